@@ -1,0 +1,56 @@
+using DriverEditor.Objects;
+using DriverEditor.Objects.Properties;
+using Editors;
+using Editors.Controls;
+using Editors.Dialogs;
+using Kernel;
+using Kernel.ConfigurationManager;
+using Kernel.Drivers;
+using Kernel.Extensions;
+using Kernel.Helpers.Drivers;
+using MibBrowser;
+using System;
+using System.ComponentModel;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Input;
+using System.Windows.Threading;
+
+using WpfDataGrid = WPFHelpers.Controls.DataGridFix;
+using WpfDataGridRow = System.Windows.Controls.DataGridRow;
+using WpfWindow = System.Windows.Window;
+
+using ListWpf = System.Windows.Controls.Primitives.Selector;
+using ValidationTools = WPFHelpers.Components.ValidationTools;
+
+namespace DriverEditor
+{
+    /// <summary>
+    /// Interaction logic for DriverView.xaml
+    /// </summary>
+    public partial class DriverView : ScrollViewer, IView, ISelectable, IDisposable, ICommunicationView, INotifyPropertyChanged
+    {
+        /// <summary>
+        /// Wires the grid and help button handlers; the scroll handler goes through AddHandler
+        /// because ScrollChanged bubbles up from the grid's inner ScrollViewer.
+        /// </summary>
+        private void InitializeComponent()
+        {
+            btnHelp.Click += new RoutedEventHandler(ShowDriverConfigDialog);
+            gridTags.AddHandler(ScrollViewer.ScrollChangedEvent, new ScrollChangedEventHandler(OnScrollChanged));
+            gridTags.LostFocus += new RoutedEventHandler(OnGridCurrentItemChanged);
+            gridTags.PreviewLostKeyboardFocus += new KeyboardFocusChangedEventHandler(OnGridFocusChanged);
+            gridTags.PreviewKeyDown += new KeyEventHandler(HandlePasteKeyDown);
+            gridTags.PreviewKeyUp += new KeyEventHandler(OnTagPickerKeyDown);
+        }
+
+        /// <summary>
+        /// Rebuilds the tag grid from the open document's name, so the document must already be
+        /// set.
+        /// </summary>
+        private void RefreshGrid()
+        {
+            InitializeGrid(m_oDocument.Name);
+        }
+    }
+}

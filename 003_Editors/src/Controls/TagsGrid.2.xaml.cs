@@ -1,0 +1,224 @@
+using System;
+using System.Collections.Generic;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Media;
+using System.Windows.Forms;
+using WPFHelpers.Controls;
+using ConfigSuite;
+using Editors.Controls.Validation;
+using Kernel;
+using Editors.Controls.Core;
+using Kernel.Helpers;
+using Kernel.Tag;
+using Kernel.Tag.FieldDevices.OpcDriver;
+using Kernel.Tag.FieldDevices.Modbus;
+using Kernel.Tag.FieldDevices.S7;
+using Kernel.Tag.FieldDevices.EIP10x;
+using Kernel.Tag.FieldDevices.EIP1756;
+using Kernel.Tag.FieldDevices.OpcUa;
+using ICSharpCode.AvalonEdit.Highlighting;
+using LibUA;
+
+namespace Editors.Controls
+{
+    /// <summary>
+    /// Logica di interazione per TagsGrid.xaml
+    /// </summary>
+    public partial class TagsGrid : DataGridFix, IDisposable
+    {
+        #region Dichiarazioni
+
+        public static event UpdateView UpdateViewEvent;
+        /// <summary>
+        /// Ensures one UpdateViewEvent handler per host: any earlier registration of the same
+        /// method for a grid with the same SuXPcSclmOG, or the same target, is removed before the
+        /// new handler is added.
+        /// </summary>
+        public static void RegisterUpdateView(UpdateView handler)
+        {
+            if (UpdateViewEvent == null)
+                UpdateViewEvent += handler;
+            else
+            {
+                UnregisterUpdateView(handler);
+
+                UpdateViewEvent += handler;
+            }
+        }
+        public static void UnregisterUpdateView(UpdateView handler)
+        {
+            if (UpdateViewEvent != null)
+            {
+                // The invocation list is a snapshot, so removing handlers inside the loop does not
+                // disturb the iteration.
+                var invocationList = UpdateViewEvent.GetInvocationList();
+
+                for (int i = 0; i < invocationList.Length; i++)
+                {
+                    var existingHandler = ((Delegate)invocationList[i]);
+
+                    // Only handlers for the same method are candidates for removal; other
+                    // subscribers stay registered.
+                    if (existingHandler.Method != handler.Method)
+                        continue;
+
+                    TagsGrid tagGrid1 = existingHandler.Target as TagsGrid;
+                    TagsGrid tagGrid2 = handler.Target as TagsGrid;
+
+                    // Two grids with equal SuXPcSclmOG count as the same host, so a new grid
+                    // replaces the old grid's handler even though the targets differ.
+                    if ((tagGrid1 != null) && (tagGrid2 != null) && (tagGrid1.SuXPcSclmOG == tagGrid2.SuXPcSclmOG))
+                        UpdateViewEvent -= (UpdateView)existingHandler;
+
+                    else if (existingHandler.Target == handler.Target)
+                        UpdateViewEvent -= (UpdateView)existingHandler;
+                }
+            }
+        }
+
+        public static event InsertNewTag InsertNewTagEvent;
+        /// <summary>
+        /// Same one-per-host rule as RegisterUpdateView, applied to InsertNewTagEvent.
+        /// </summary>
+        public static void RegisterInsertNewTag(InsertNewTag handler)
+        {
+            if (InsertNewTagEvent == null)
+                InsertNewTagEvent += handler;
+            else
+            {
+                UnregisterInsertNewTag(handler);
+
+                InsertNewTagEvent += handler;
+            }
+        }
+        public static void UnregisterInsertNewTag(InsertNewTag handler)
+        {
+            if (InsertNewTagEvent != null)
+            {
+                var invocationList = InsertNewTagEvent.GetInvocationList();
+
+                for (int i = 0; i < invocationList.Length; i++)
+                {
+                    var existingHandler = ((Delegate)invocationList[i]);
+
+                    if (existingHandler.Method != handler.Method)
+                        continue;
+
+                    TagsGrid tagGrid1 = existingHandler.Target as TagsGrid;
+                    TagsGrid tagGrid2 = handler.Target as TagsGrid;
+
+                    if ((tagGrid1 != null) && (tagGrid2 != null) && (tagGrid1.SuXPcSclmOG == tagGrid2.SuXPcSclmOG))
+                        InsertNewTagEvent -= (InsertNewTag)existingHandler;
+                    else if (existingHandler.Target == handler.Target)
+                        InsertNewTagEvent -= (InsertNewTag)existingHandler;
+                }
+            }
+        }
+
+        public TagsListItem ItemOldValue
+        {
+            get { return LDXPczq33wF; }
+            set { LDXPczq33wF = value; }
+        }
+
+        // Tiene memoria dei cambiamenti intercorsi nelle celle editate.
+        public List<TagsListItem> UpdatedItems
+        {
+            get { return FaZP4PL2yMM; }
+            set { FaZP4PL2yMM = value; }
+        }
+
+        public int OldSelectedIndex
+        {
+            get { return iN3P4tD7QU1; }
+            set { iN3P4tD7QU1 = value; }
+        }
+
+        public int EditingIndex
+        {
+            get
+            {
+                // Returns -1 when EditingItem is null or is not in Items.
+                return Items.IndexOf(EditingItem);
+            }
+        }
+
+        public bool IsEditingCell
+        {
+            get
+            {
+                return DL7PcDd3IwE;
+            }
+        }
+
+        public TagsListItem EditingItem
+        {
+            get { return qfgP41dPnGr; }
+            set { qfgP41dPnGr = value; }
+        }
+
+        #endregion
+
+        #region Metodi di inizializzazione
+
+        public TagsGrid()
+        {
+            // Starts empty, so every grid shares one host key until it is assigned, and
+            // registration would treat unassigned grids as the same host.
+            SuXPcSclmOG = "";
+            PP5Pc7DWM7a = default(ServerType).ToString();
+
+            InitializeComponent();
+
+            PreviewKeyDown += DataGridPreviewKeyDown;
+
+            GridLinesVisibility = DataGridGridLinesVisibility.None;
+            EnableRowVirtualization = true;
+            // The grid binds to oTagsList; TagsGrid_Highlight searches that list and uses its
+            // index as the selected row.
+            DataContext = oTagsList;
+
+            BeginningEdit += TagsGrid_BeginningEdit;
+            BorderBrush = Brushes.Transparent;
+
+            // The static registration keeps this grid reachable until it unregisters.
+            ViewUpdater.RegisterUpdateOpenedViewGridEvent(TagsGrid_UpdateOpenedTagsGridEvent);
+            CellEditEnding += TagsGrid_CellEditEnding;
+            BeginningEdit += TagsGrid_BeginningEdit;
+            CurrentCellChanged += TagsGrid_CurrentCellChanged;
+        }
+
+        #endregion
+
+        #region Helpers
+
+        #region Event Handlers
+
+        public void TagsGrid_Highlight(string tagName)
+        {
+            foreach (TagsListItem item in oTagsList)
+            {
+                // The match ignores case by upper-casing both names. A null item tag or a null
+                // tagName throws here. Only the first match is selected.
+                if (item.Tag.ToUpper().Equals(tagName.ToUpper()))
+                {
+                    int index = oTagsList.IndexOf(item);
+
+                    // O68Pckm5lUA stays false while the selection is reset in code and is set back
+                    // to true afterwards. If UnselectAllCells or setting SelectedIndex throws, it
+                    // stays false.
+                    O68Pckm5lUA = false;
+                    UnselectAllCells();
+                    SelectedIndex = index;
+                    O68Pckm5lUA = true;
+                    break;
+                }
+            }
+        }
+
+        #endregion
+
+        #endregion
+    }
+}

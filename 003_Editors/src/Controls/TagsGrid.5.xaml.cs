@@ -1,0 +1,78 @@
+#nullable enable
+
+using Kernel.Helpers;
+using Kernel.Interfaces;
+using Kernel.Tag;
+using System;
+using System.Windows;
+using System.Windows.Controls;
+using UserControl = System.Windows.Controls.UserControl;
+#if NETCOREAPP
+using System.Windows.Forms.Integration;
+#endif
+using ConfigSuite.CS00Translate;
+using WPFHelpers;
+using ConfigSuite.Internationalization;
+
+namespace Editors.Controls
+{
+    public partial class TagsGrid : WPFHelpers.Controls.DataGridFix
+    {
+        private void AddTagReference (TagsListItem t, ITag tag, TagManager tagManager)
+        {
+            ICommURI uri, commUri;
+            TagsListErrorItem err;
+
+            if (!_addedTags.Contains(tag))
+            {
+                _addedTags.Add(tag);
+
+                AddImplicitTags(t, tag);
+
+                if ((t.Tag != tag.AtomicName || t.Comment != tag.Comment || t.Format != tag.Format.Value || t.HiEngineering != tag.Engineering.Hi ||
+                     t.HiHiLimit != tag.HiHiLimit.Value || t.HiLimit != tag.HiLimit.Value || t.LoEngineering != tag.Engineering.Lo || t.LoLimit != tag.LoLimit.Value ||
+                     t.LoLoLimit != tag.LoLoLimit.Value || t.Unit != tag.Engineering.Unit || !tag.Item.Value.Equals(t.Item)) && TGAction.None == t.Action)
+                {
+                    err = new TagsListErrorItem();
+
+                    err.Tag = new TagsListItem()
+                    {
+                        Tag = tag.AtomicName,
+                        Action = TGAction.New
+                    };
+
+                    err.Message = string.Format(StringTable.TagsGrid_CommConfiguredAnotherServer, t.Tag);
+
+                    _tagsListErrors.Add(err);
+                }
+
+                uri = new CommURI(string.Empty);
+                tag.CommUri.Uri = uri.Uri;
+                ((IDisposable)uri).Dispose();
+
+                commUri = GetCommUriFromTagList(t);
+                tag.CommUri.Server = commUri.Server;
+                tag.CommUri.Group = commUri.Group;
+                tag.CommUri.Item = commUri.Item;
+                tag.Comm.Value = commUri.Uri;
+            }
+
+            if (!_addedTmgrs.ContainsKey(tagManager.Name))
+            {
+                _addedTmgrs.Add(tagManager.Name, tagManager);
+            }
+        }
+
+        ICommURI GetCommUriFromTagList (TagsListItem t)
+        {
+            ICommURI commUri;
+
+            commUri = new CommURI(string.Empty);
+            commUri.Server = this._server;
+            commUri.Group = this._group;
+            commUri.Item = t.Item;
+
+            return commUri;
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace Editors
+{
+    /// <summary>
+    /// Supplies the help topic index for the object.
+    /// </summary>
+    public interface IHelpIndex
+    {
+        string getIndex();
+    }
+}

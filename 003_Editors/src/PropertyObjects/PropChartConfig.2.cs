@@ -1,0 +1,346 @@
+using System;
+using System.Collections.Generic;
+#if !SILVERLIGHT
+#endif
+using System.Collections.Concurrent;
+
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Controls.DataVisualization.Charting;
+using System.Windows.Threading;
+
+using WPFHelpers;
+using WPFHelpers.Collections;
+
+using Kernel;
+using Kernel.Helpers;
+using Kernel.Tag;
+using System.Windows.Controls.DataVisualization.Charting.Primitives;
+using System.Xml.Serialization;
+using System.Runtime.Serialization.Json;
+using System.ComponentModel;
+
+namespace Editors.PropertyObjects
+{
+    public partial class PropChartConfig : AbstractPropertyContainer, IComparable, ICloneable, IDisposable, IDataErrorInfo, IScreenTagProperty
+    {
+        public PropEditDateTime HistoricalDataDates
+        {
+            get
+            {
+                return j8xPQ6ocQp7;
+            }
+            set
+            {
+                if (m_bInUndoRedo)
+                {
+                    j8xPQ6ocQp7 = value;
+                    SetChanged("HistoricalDataDates");
+                    return;
+                }
+
+                SetChanging("HistoricalDataDates");
+                j8xPQ6ocQp7 = value;
+                SetChanged("HistoricalDataDates");
+            }
+        }
+
+        public PropBrush AxisColor
+        {
+            get
+            {
+                return yeTPQsd9a2K;
+            }
+            set
+            {
+                if (m_bInUndoRedo)
+                {
+                    yeTPQsd9a2K = value;
+                    SetChanged("AxisColor");
+                    return;
+                }
+
+                SetChanging("AxisColor");
+                yeTPQsd9a2K = value;
+                SetChanged("AxisColor");
+            }
+        }
+
+        public PropBrush BackgroundColor
+        {
+            get
+            {
+                return rXOPQgtGswg;
+            }
+            set
+            {
+                if (m_bInUndoRedo)
+                {
+                    rXOPQgtGswg = value;
+                    SetChanged("BackgroundColor");
+                    return;
+                }
+
+                SetChanging("BackgroundColor");
+                rXOPQgtGswg = value;
+                SetChanged("BackgroundColor");
+            }
+        }
+
+        public PropBrush PlotAreaColor
+        {
+            get
+            {
+                return DULPQldFB4i;
+            }
+            set
+            {
+                if (m_bInUndoRedo)
+                {
+                    DULPQldFB4i = value;
+                    SetChanged("PlotAreaColor");
+                    return;
+                }
+
+                SetChanging("PlotAreaColor");
+                DULPQldFB4i = value;
+                SetChanged("PlotAreaColor");
+            }
+        }
+
+        public PropBrush TitleColor
+        {
+            get
+            {
+                return BVnPQrmkeF4;
+            }
+            set
+            {
+                if (m_bInUndoRedo)
+                {
+                    BVnPQrmkeF4 = value;
+                    SetChanged("TitleColor");
+                    return;
+                }
+
+                SetChanging("TitleColor");
+                BVnPQrmkeF4 = value;
+                SetChanged("TitleColor");
+            }
+        }
+
+        public PropBrush LegendColor
+        {
+            get
+            {
+                return slMPQXlwP2T;
+            }
+            set
+            {
+                if (m_bInUndoRedo)
+                {
+                    slMPQXlwP2T = value;
+                    SetChanged("LegendColor");
+                    return;
+                }
+
+                SetChanging("LegendColor");
+                slMPQXlwP2T = value;
+                SetChanged("LegendColor");
+            }
+        }
+
+        public int SeriesIndex
+        {
+            get
+            {
+                return Kb4PQwSiIf0;
+            }
+            set
+            {
+                if (Kb4PQwSiIf0 != value)
+                {
+                    Kb4PQwSiIf0 = value;
+
+                    if (Kb4PQwSiIf0 == -1)
+                    {
+                        SelectedSerie = null;
+                    }
+
+                    SetChanged("SeriesIndex");
+                }
+
+                SetChanged("ConfigIsEnabled");
+            }
+        }
+
+        public List<object> ToLog
+        {
+            get { return kXYPQnR65Mh; }
+            internal set { kXYPQnR65Mh = value; }
+        }
+
+        public Serie SelectedSerie
+        {
+            get
+            {
+                return LVUPQDW25ZL;
+            }
+            set
+            {
+                if (LVUPQDW25ZL == value)
+                    return;
+                LVUPQDW25ZL = value;
+                SetChanged("SelectedSerie");
+                SetChanged("SerieVisibility");
+                UpdateColorVisibility();
+            }
+        }
+
+        public PHIObservableCollectionWpf<ChartValue> Categories
+        {
+            get
+            {
+                return _categories;
+            }
+            set
+            {
+                if (!IsCategoriesEquals(value))
+                {
+                    if (!InUndoRedo)
+                    {
+                        SetChanging("Categories");
+                    }
+
+                    _categories = value;
+                    SetChanged("Categories");
+                }
+            }
+        }
+        public PropBool ShowLine
+        {
+            get
+            {
+                return m_bShowLine;
+            }
+            set
+            {
+                if (m_bInUndoRedo)
+                {
+                    m_bShowLine = value;
+                    SetChanged("ShowLine");
+                    return;
+                }
+
+                SetChanging("ShowLine");
+                m_bShowLine = value;
+                SetChanged("ShowLine");
+            }
+        }
+
+        public PropBool HistoricalData
+        {
+            get
+            {
+                return m_bHistoricalData;
+            }
+            set
+            {
+                if (m_bInUndoRedo)
+                {
+                    m_bHistoricalData = value;
+                    SetChanged("HistoricalData");
+                    return;
+                }
+
+				SetChanging("m_bHistoricalData");
+                m_bHistoricalData = value;
+                SetChanged("HistoricalData");
+			}
+        }
+
+        public override bool InUndoRedo
+        {
+            get
+            {
+                return m_bInUndoRedo;
+            }
+
+            set
+            {
+                m_bInUndoRedo = value;
+
+                foreach (var serie in Series)
+                {
+                    serie.InUndoRedo = m_bInUndoRedo;
+                }
+
+                foreach (var value_ in Categories)
+                {
+                    value_.InUndoRedo = m_bInUndoRedo;
+                }
+            }
+        }
+
+        public bool CanChanging
+        {
+            get
+            {
+                return ywOPQkjhBZP;
+            }
+            set
+            {
+                if (ywOPQkjhBZP == value)
+                    return;
+                ywOPQkjhBZP = value;
+            }
+        }
+
+        public int CategoriesCount
+        {
+            get
+            {
+                int res = 0;
+
+                foreach (ChartValue category in Categories)
+                {
+                    res += GetChartValueCount(category.Header);
+                }
+
+                return res;
+            }
+        }
+
+        public virtual int GetChartValueCount(string name)
+        {
+            int _res = 0;
+            if (name.StartsWith("\"") && name.EndsWith("\"")) /// lista é constante
+            {
+                _res = _res + 1; 
+                return _res;
+            }
+
+            VectorGeneralTagEnumerator tagE = new VectorGeneralTagEnumerator(name.StartsWith("@") ? name : "@" + name, null);
+            if (tagE.MoveNext() && tagE.Current.ErrorCode.Key == EnumTagStringErrors.NoErrors)
+            {
+                ITypeString tag = tagE.FindTag(tagE.Current);
+                if (tag != null)
+                {
+                    List<ITag> tags = new List<ITag>();
+                    TagManager.GetAllITags(tag, tags);
+                    _res = _res + tags.Count;
+                }
+            }
+
+            tagE.Dispose();
+            tagE = null;
+
+            return _res;
+        }
+
+        public virtual bool IsCategoryInteger()
+        {
+            return false;
+        }
+    }
+}

@@ -1,0 +1,81 @@
+using ConfigSuite.Globals;
+using ConfigSuite.Internationalization;
+using ConfigSuite.ProjectSettings;
+using ConfigSuite.Tools;
+using Kernel.Abstraction;
+using Kernel.Helpers;
+using LibUA;
+using LibUA.Server;
+using LoggingAdapters;
+using System;
+using System.Threading;
+using System.Timers;
+
+namespace NSPlugin
+{
+    public class SVOpcUAServer
+    {
+        public static void Init()
+        {
+            // RunServer blocks in its loop, so it runs on its own thread and Init returns at once.
+            new System.Threading.Thread(new System.Threading.ThreadStart(RunServer)).Start();
+        }
+
+        public SVOpcUAServer()
+        {
+        }
+
+        //
+        //  [server engine handling thread]
+        //
+        static void RunServer()
+        {
+            Master server = null;
+            System.Timers.Timer playTimer = null;
+            bool stopping = false;
+
+            try
+            {
+                int port = ProjectSettingsHandler.OpcUaServerPort;
+                SVServerUa sa = new SVServerUa();
+
+                server = new Master(sa, port, 10, 30, 100, new LoggerAdapter(), 1048576);
+
+
+                // If Start fails, the thread ends here without logging and no timer is created.
+                if (!server.Start())
+                {
+                    return;
+                }
+
+                RuntimeLogger.Log(LogLevel.MessageSeverity.INFO, Kernel.Messages.RuntimeSource.OPCUAServer, StringTable.OPCUAServer_Started);
+
+                playTimer = new System.Timers.Timer(1000);
+                // Elapsed is raised on a thread-pool thread every 1000 ms, replaying one row per
+                // tick.
+                playTimer.Elapsed += (Object sender, ElapsedEventArgs e) =>
+                {
+                    sa.PlayRow();
+                };
+                playTimer.Start();
+                stopping = false;
+
+                // Keeps this thread alive while the server runs; the stop calls below follow this
+                // loop.
+                while (!stopping)
+                {
+                    System.Threading.Thread.Sleep(100);
+                }
+
+                playTimer.Stop();
+                server.Stop();
+            }
+            catch (Exception e)
+            {
+                string errDesc = string.Format(StringTable.OpcUaServer_FailureStopped, e.Message);
+
+                RuntimeLogger.Log(LogLevel.MessageSeverity.ERROR, Kernel.Messages.RuntimeSource.OPCUAServer, e.Message);
+            }
+        }
+    }
+}

@@ -1,0 +1,117 @@
+using Ab.IO;
+using Ab.TypeConvertor;
+using Alarm;
+using Alarm.Enums;
+using Common;
+using Common.Attributes;
+using ConfigSuite;
+using ConfigSuite.Attributes;
+using ConfigSuite.ValueEditors.Property;
+using Editors;
+using Graphics.Objects.Common;
+using Graphics.Objects.Properties;
+using Kernel.Alarm;
+using Kernel.GObjects;
+using Kernel.Tag;
+using System;
+using System.Linq;
+using System.Runtime.Serialization;
+using System.Windows;
+using System.Windows.Controls;
+using DialogResult = System.Windows.Forms.DialogResult;
+
+namespace Graphics.Objects
+{
+    [DataContract(Name = "GAlarm", Namespace = "Graphics.Objects")]
+    [KnownType(typeof(System.Windows.Media.SolidColorBrush))]
+    [KnownType(typeof(System.Windows.Media.MatrixTransform))]
+    [ConfigSuite.AttributeHelper.AttributeDisplayName("DisplayName_GAlarm")]
+    public partial class GAlarm : AbstractGObjectWithoutAction,
+        ICloneable,
+        IEventHandler
+    {
+        #region Методы-обработчики событий от объекта EventlogController
+        /// <summary>
+        /// Метод-обработчик события при срабатывании аварийного сигнала контроллера.
+        /// </summary>
+        /// <param name="state">Объект, содержащий параметры о происходящем событие.</param>
+        private void ApplyEventToComponent(object state)
+        {
+            // A display record is always built, even when state is not an EventItem; the screen is
+            // then synced with an empty event.
+            AlarmDateSync alarmDateSync = new AlarmDateSync();
+            alarmDateSync.Owner = this;
+            alarmDateSync.Event = new EventItem();
+
+            EventItem eventItem = state as EventItem;
+            if (eventItem != null)
+            {
+                // передача полей события для отображения
+                alarmDateSync.Event.MessageString = eventItem.MessageString;
+                alarmDateSync.Event.GroupString = eventItem.GroupString;
+                alarmDateSync.Event.PriorityInt = eventItem.PriorityInt;
+                alarmDateSync.Event.EventTime = eventItem.OrderTime;
+            }
+
+            if (Component != null)
+            {
+                // Invoke blocks this thread until the screen thread has applied the record, so the
+                // state below is disposed only after its fields were copied.
+                Component.Dispatcher.Invoke(new Action(alarmDateSync.SyncAlarmDates));
+            }
+
+            // The handler disposes the incoming state itself, after its fields are copied and the
+            // sync is done.
+            if (state is IDisposable disposable)
+                disposable.Dispose();
+        }
+        #endregion
+
+        private ITag EventprocessSimpleSymbol(string args)
+        {
+            string expression = args;
+
+            // добавление '@' для переменных окружения
+            if (!expression.StartsWith("@"))
+                expression = string.Concat("@", expression);
+
+            Kernel.Tag.ITag tagResult = null;
+
+            using (TagEnumerator tagEnumerator = new(expression, ParentDocument.ScreenTags.Dic))
+            {
+                // Only the first tag from the expression is used, and only when it parsed with
+                // ResultOk.
+                if (tagEnumerator.MoveNext() &&
+                    tagEnumerator.Current.ErrorCode.Key == Kernel.Tag.EnumTagStringErrors.ResultOk)
+                {
+                    using (Kernel.Tag.GeneralTagEnumerator tagEnumeratorX =
+                            new(expression, (System.Collections.Generic.Dictionary<string, string>)null))
+                    {
+                        tagResult = tagEnumeratorX.FindTag(tagEnumerator.Current) as ITag;
+                    }
+                }
+            }
+
+            // Only Int64 and Discrete tags are returned; any other type yields null, as does a
+            // failed parse or lookup.
+            if (tagResult != null &&
+                (tagResult.Type == EnumTagType.Int64 || tagResult.Type == EnumTagType.Discrete))
+                return tagResult;
+
+            return null;
+        }
+
+
+        private IOrderedAlarmEvent FindAlarmEvent(GAlarmItem alarm, int coutner)
+        {
+            try
+            {
+                // An event matches only by both alarm index and counter; with duplicates the first
+                // queued one wins.
+                return alarmEvents.FirstOrDefault(t => t.AlarmIndex() == alarm.Index && t.Counter == coutner);
+            }
+            catch { }
+            return null;
+        }
+    }
+}

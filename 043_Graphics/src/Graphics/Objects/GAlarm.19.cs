@@ -1,0 +1,257 @@
+using System;
+using System.Linq;
+using System.Windows;
+using System.Collections.ObjectModel;
+using System.Collections.Generic;
+using System.Threading;
+using System.Threading.Tasks;
+using System.Windows.Controls;
+
+using Graphics.Objects.Properties;
+using WPFHelpers.Controls;
+using Kernel.Alarm;
+using Kernel.Tag;
+using Kernel.Helpers;
+using WPFHelpers.Converters;
+using Editors.Manager.Alarm.Helpers;
+using ConfigSuite.AttributeHelper;
+using Editors.Manager.Alarm.Managers;
+using Editors.Manager.Alarm.Controls;
+using Graphics.Objects.ViewModel;
+using Editors.Manager.Alarm.Filter;
+
+namespace Graphics.Objects
+{
+	public partial class GAlarm : AbstractGObjectWithoutAction, ICloneable, IEventHandler
+	{
+		/// <summary>
+		/// Preenche a coleção alarmEvents.
+		/// </summary>
+		/// <param name="alarms">Alarmes a serem carregados.</param>
+		void RebuildAlarmList(AlarmHistItem[] alarms)
+		{
+			if (alarmEvents == null)
+				return;
+
+			// Caches each tag's type for this call, so every tag name is looked up once even when
+			// it has many alarms.
+			Dictionary<string, string> dicTagsType = new Dictionary<string, string>();
+
+			ExponentialToDoubleConverter converter = new ExponentialToDoubleConverter();
+			for (int i = 0; i < alarms.Length; i++)
+			{
+				AlarmHistItem item = alarms[i];
+				VMAlarm alarm;
+
+				alarm = new VMAlarm(item, DispatchAlarm, this.alarmConfiguration.AlarmDates);
+
+				// Pega os tipo das tags. Isso porque no controle exibimos um texto formatado.
+				string tagType = "";
+				if (!dicTagsType.TryGetValue(item.TagName, out tagType)) {
+                    tagType = ViewerTagManager.GetTagType(item.TagName);
+                    dicTagsType.Add(item.TagName, tagType);
+                }
+
+				// Float values are converted to a readable decimal in the current culture, for
+				// example an exponent form shown as a plain number.
+				if (tagType == "Float")
+					alarm.TagValue = converter.Convert(alarm.TagValue, typeof(double), null,
+													   System.Threading.Thread.CurrentThread.CurrentCulture).ToString();
+
+				// Only alarms that are new to the collection and whose state type passes the
+				// filter become rows; the others are disposed here, since nothing else holds them.
+				if (!ExtensionObservableCollection.ContainsItem<IOrderedAlarmEvent, VMAlarm>(alarmEvents, alarm)
+					&& AlarmConfiguration.TypeFilter.ShowAlarmType((int)alarm.AlarmStateEnum))
+				{
+					alarm.OriginalName = item.OriginalName;
+
+					lock (alarmEvents)
+					{
+						alarmEvents.Add(alarm);
+					}
+				}
+				else
+					alarm.Dispose();
+			}
+		}
+
+		/// <summary>
+		/// Adiciona os eventos na coleção.
+		/// </summary>
+		/// <param name="items">Eventos recebidos.</param>
+		async Task ProcessEventsAsync(EventItem[] items, CancellationToken cancellationToken)
+        {
+			Task task = Task.Factory.StartNew(() =>
+			{
+				RebuildAlarmList(AlarmManager.CollectionFromEventItem(items));
+
+				RefreshAlarmCollection();
+			});
+		}
+
+        /// <summary>
+        /// Ordena a lista de alarmes e atualiza o valor da lista do datagrid.
+        /// </summary>
+        private void RefreshAlarmCollection()
+        {
+			if (alarmEvents == null)
+				return;
+
+			lock (alarmEvents)
+			{
+				var temp = alarmEvents;
+
+				IEnumerable<IOrderedAlarmEvent> tempOrdered;
+
+				// Index 0 shows the newest alarms first; any other index sorts by Number
+				// ascending, newest first within the same Number.
+				if (this.Order.SelectedIndex == 0)
+				{
+					tempOrdered = temp.Cast<IOrderedAlarmEvent>().OrderByDescending(x => x.ActiveTimeDate);
+				}
+				else
+				{
+					tempOrdered = temp.Cast<IOrderedAlarmEvent>().OrderBy(x => x.Number).ThenByDescending(x => x.ActiveTimeDate);
+				}
+
+				// Builds a new collection and points the grid at it, so the grid picks up the new
+				// order.
+				alarmEvents = new ObservableCollection<IOrderedAlarmEvent>(tempOrdered);
+
+				alarmGrid.ItemsSource = alarmEvents;
+
+				// The filter runs after the rebind so it acts on the new collection.
+				ApplyFilter();
+
+				POOs0pHsov(!(alarmConfiguration.AlarmType.SelectedIndex == 3));
+			}
+        }
+
+        private List<AlarmHistItem> MergeAlarmHistory(List<AlarmHistItem> listA)
+        {
+			List<AlarmHistItem> result = new List<AlarmHistItem>();
+			if (listA == null || listA.Count == 0)
+				return result;
+
+            List<AlarmHistItem> controlValidate = new List<AlarmHistItem>();
+
+			// Each item in the result keeps the state of up to two later entries folded into it,
+			// so the grid shows one row per occurrence instead of one per state change.
+			foreach (AlarmHistItem itemA in listA)
+			{
+				// Entries already folded into an earlier item are skipped so they do not come back
+				// as rows of their own.
+				if (controlValidate.Contains(itemA))
+					continue;
+
+				result.Add(itemA);
+
+				AlarmHistItem itemB = FindNextAlarm(listA, itemA);
+
+				if (itemB == null)
+					continue;
+
+				if (itemB.AlarmStateEnum == EnumAlarmState.ReturnedAcknowledged || itemB.AlarmStateEnum == EnumAlarmState.Returned)
+					itemA.ReturnTimeDate = itemB.ReturnTimeDate;
+
+				if (itemB.AlarmStateEnum == EnumAlarmState.Acknowledged || itemB.AlarmStateEnum == EnumAlarmState.ReturnedAcknowledged)
+					itemA.AckTimeDate = itemB.AckTimeDate;
+
+				if (!string.IsNullOrEmpty(itemB.Commentary))
+					itemA.Commentary = itemB.Commentary;
+
+                itemA.LastAlarmStateEnum = itemB.LastAlarmStateEnum;
+                itemA.AlarmStateEnum = itemB.AlarmStateEnum;
+
+				controlValidate.Add(itemB);
+
+				// A second follow-up covers a chain such as Active, then Acknowledged, then
+				// ReturnedAcknowledged.
+				AlarmHistItem itemC = FindNextAlarm(listA, itemB);
+
+                if (itemC == null)
+                    continue;
+
+                // An Active entry starts a new occurrence, so it is not merged into this one.
+                if (itemC.AlarmStateEnum == EnumAlarmState.Active)
+                    continue;
+
+                if (itemC.AlarmStateEnum == EnumAlarmState.ReturnedAcknowledged || itemC.AlarmStateEnum == EnumAlarmState.Returned)
+                    itemA.ReturnTimeDate = itemC.ReturnTimeDate;
+
+                if (itemC.AlarmStateEnum == EnumAlarmState.Acknowledged || itemC.AlarmStateEnum == EnumAlarmState.ReturnedAcknowledged)
+                    itemA.AckTimeDate = itemC.AckTimeDate;
+
+                if (!string.IsNullOrEmpty(itemC.Commentary))
+                    itemA.Commentary = itemC.Commentary;
+
+                itemA.LastAlarmStateEnum = itemC.LastAlarmStateEnum;
+                itemA.AlarmStateEnum = itemC.AlarmStateEnum;
+
+                controlValidate.Add(itemC);
+            }
+				
+            return result;
+        }
+
+
+		/// <summary>
+		/// A follow-up is the first entry with the same tag and activation time, and only counts if
+		/// the state it came from equals the current state of the given alarm.
+		/// </summary>
+		AlarmHistItem FindNextAlarm(List<AlarmHistItem> list, AlarmHistItem alarm)
+		{
+			var itemB = list.FirstOrDefault(x => x.ActiveTimeDate == alarm.ActiveTimeDate && x.TagName == alarm.TagName);
+
+			if (itemB == null || alarm.AlarmStateEnum != itemB.LastAlarmStateEnum)
+				return null;
+
+            return itemB;
+        }
+
+		AlarmHistItem SearchAlarmAnotherApproach(List<AlarmHistItem> list, AlarmHistItem alarm)
+		{
+			AlarmHistItem result = null;
+			if (alarm != null && alarm.AlarmStateEnum != EnumAlarmState.Active) 
+			{
+				// Here the match runs the other way: the found entry's current state must equal
+				// the given alarm's previous state.
+				var data = list.FirstOrDefault(x => x.ActiveTimeDate == alarm.ActiveTimeDate && x.TagName == alarm.TagName);
+				if(null != data && alarm.LastAlarmStateEnum == data.AlarmStateEnum)
+				{
+					result = data;
+				}
+			}
+			return result;
+		}
+
+		/// <summary>
+		/// Retorna o identificador único da classe GAlarm.
+		/// </summary>
+		/// <returns>Identificador único da classe GAlarm.</returns>
+		public override string getIndex()
+		{
+			return "alarm-object";
+        }
+
+		/// <summary>
+		/// Atualiza a linguagem do objeto.
+		/// </summary>
+		public override void UpdateLanguageExpression()
+        {
+			if(LanguageHelper.IsLanguageEnabled)
+			{
+				// Null column entries are skipped; the base update runs whether or not translation
+				// is enabled.
+				foreach (GAlarmPropItem property in alarmConfiguration.GridConfig.ColumnsFields)
+				{
+					if (property != null)
+					{
+						LanguageHelper.UpdateLanguageDictionary(property.Header);
+					}
+				}
+			}
+			base.UpdateLanguageExpression();
+		}
+    }
+}

@@ -1,0 +1,32 @@
+using System.Windows.Controls;
+using System.Windows;
+using Kernel.Tag;
+using TagsGroupEditor.Entities;
+using ICSharpCode.AvalonEdit.Document;
+using ICSharpCode.AvalonEdit;
+using System.Xml.Serialization;
+using System.Windows.Threading;
+using Graphics.Objects.Helpers;
+using System.Windows.Controls.Primitives;
+using XamlAnimatedGif;
+using ImagesEditor.Entities;
+using WPFToolkit.Extended.Command;
+using WPFToolkit.Extended.Converters;
+
+namespace Graphics.Objects
+{
+    /// <summary>
+    /// Interaction logic for GContentControl.xaml
+    /// </summary>
+    public partial class GContentControl : UserControl
+    {
+        /// <summary>
+        /// Hosts content defined by its XAML; the markup declares no children, so the control
+        /// starts empty.
+        /// </summary>
+        public GContentControl()
+        {
+            InitializeComponent ();
+        }
+    }
+}

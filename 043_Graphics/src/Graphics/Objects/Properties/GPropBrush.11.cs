@@ -1,0 +1,93 @@
+using System;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Media;
+using System.Windows.Media.Animation;
+using System.Windows.Shapes;
+using ConfigSuite.RuntimeConfiguration;
+using Editors;
+using WPFHelpers.Controls;
+using XamlAnimatedGif;
+
+namespace Graphics.Objects.Properties
+{
+	/// <summary>
+	/// Цвет рисования, как линий, так и цвет заливки, а также эффекты
+	/// </summary>
+	public partial class GPropBrush : AbstractPropertyContainer, ICloneable, IComparable, IGraphicProperty, Kernel.Helpers.ICommonProperty, Kernel.Helpers.ITooltip
+	{
+		private enum Orientation2
+		{
+			Vertical = 0,
+			Horizontal = 1
+		}
+
+		/// <summary>
+		/// Swaps a picture fill on a Control, Panel or Shape for an animated one when the picture
+		/// is a GIF. Runs only at runtime and only on those three element kinds.
+		/// </summary>
+		public async void InitBrush(FrameworkElement element)
+		{
+			if (isGifAnimated)
+				return;
+			if (!Program.IsRuntime)
+				return;
+			if (!(element is Control) && !(element is Panel) && !(element is Shape))
+				return;
+
+			// Re-entry guard: a second call made while the await below is pending returns at once.
+			isGifAnimated = true;
+			string path = "";
+			//Control
+			if (element is Control && ((Control) element).Background is ImageBrush)
+				path = ((ImageBrush) ((Control) element).Background).ImageSource.ToString().Replace("file:///", "");
+			//Panel
+			else if (element is Panel && ((Panel) element).Background is ImageBrush)
+				path = ((ImageBrush) ((Panel) element).Background).ImageSource.ToString().Replace("file:///", "");
+			//Rectangle, Ellipse
+			else if (element is Shape && ((Shape) element).Fill is ImageBrush)
+				path = ((ImageBrush) ((Shape) element).Fill).ImageSource.ToString().Replace("file:///", "");
+
+			if (!string.IsNullOrEmpty(path))
+			{
+				string expression = _expression.Expression.Trim();
+				// Values starting with "@" or "#" skip the colour table lookup, and the current
+				// picture path is kept.
+				if (!expression.StartsWith("@") && !_expression.Expression.Trim().StartsWith("#"))
+				{
+					foreach (DynamicColorColumns column in dynamicColorColumns)
+					{
+						// Case-insensitive match on the trimmed value. If several columns match,
+						// the last one wins.
+						if (column.Color is ImageBrush && column.Value.Trim().ToLower() == expression.ToLower())
+						{
+							path = column.PathPicture;
+						}
+					}
+				}
+			}
+
+			if (path != null && path.Trim().ToLower().EndsWith(".gif"))
+			{
+				// The previous animator is disposed before a new one is created.
+				if (Brush != null)
+				{
+					((Animator) Brush).Dispose();
+					Brush = null;
+				}
+				var anim = await BrushAnimator.CreateAsync(new Uri(path, UriKind.Absolute), RepeatBehavior.Forever);
+				Brush = anim;
+				if (element is Control)
+					((Control) element).Background = Brush.Brush;
+				else if (element is Panel)
+					((Panel) element).Background = Brush.Brush;
+				else if (element is Shape)
+					((Shape) element).Fill = Brush.Brush;
+				((Animator) Brush).Play();
+			}
+			// Reached only if CreateAsync does not throw. After an exception the flag stays set
+			// and later calls return early.
+			isGifAnimated = false;
+		}
+	}
+}

@@ -1,0 +1,30 @@
+using Editors;
+using Kernel.Messages;
+
+namespace Graphics.Objects.Properties
+{
+	public class GValidatedPropSizeDouble : GValidatedPropEditDouble
+	{
+		bool mDisposed;
+
+		/// <summary>
+		/// The flag makes a second Dispose call a no-op, so the base cleanup runs only once.
+		/// </summary>
+		protected override void Dispose(bool disposing)
+		{
+			if (!mDisposed)
+			{
+				base.Dispose(disposing);
+				mDisposed = true;
+			}
+		}
+
+		#region Constructors - Destructors
+		public GValidatedPropSizeDouble()
+		{
+		}
+		#endregion
+
+		
+	}
+}

@@ -1,0 +1,62 @@
+using Graphics;
+using Graphics.Mementos;
+using Graphics.Objects;
+using Graphics.Objects.Properties;
+using Memento;
+using System.Collections.Generic;
+
+namespace MouseOverBrushMementos
+{
+    /// <summary>
+    /// Undo/redo snapshot of a button's mouse-over brush; the object at the index, or its named
+    /// child, must be a GButton.
+    /// </summary>
+    internal class MouseOverBrushMemento : GraphicsMemento
+	{
+		private int objIndex;
+
+		private object brushValue;
+
+		private object name;
+
+		public MouseOverBrushMemento(int objIndex, GPropBrush value)
+		{
+			this.objIndex = objIndex;
+			brushValue = value;
+		}
+
+		public MouseOverBrushMemento(int objIndex, string name, GPropBrush value)
+		{
+			this.name = name;
+			this.objIndex = objIndex;
+			brushValue = value;
+		}
+
+		public override IMemento<List<object>> Restore(List<object> state)
+		{
+			IGraphicObject graphicObject = (IGraphicObject)state[objIndex];
+			// A non-empty name redirects the restore to that named child of the grouping.
+			if (graphicObject is GGrouping && !string.IsNullOrEmpty((string)name))
+			{
+				graphicObject = ((GGrouping)graphicObject).FindChildByName((string)name);
+			}
+			GPropBrush gPropBrush = ((GButton)graphicObject).MouseOverBrush;
+			IMemento<List<object>> result;
+			if (string.IsNullOrEmpty((string)name))
+			{
+				// Clone the current brush for the reverse snapshot, since SetValue below changes
+				// this same instance.
+				result = new MouseOverBrushMemento(objIndex, gPropBrush.Clone() as GPropBrush);
+			}
+			else
+			{
+				result = new MouseOverBrushMemento(objIndex, (string)name, gPropBrush.Clone() as GPropBrush);
+			}
+			// InUndoRedo brackets SetValue so the change is marked as coming from undo/redo.
+			gPropBrush.InUndoRedo = true;
+			gPropBrush.SetValue(brushValue, "");
+			gPropBrush.InUndoRedo = false;
+			return result;
+		}
+	}
+}

@@ -1,0 +1,104 @@
+using Graphics;
+using Graphics.Mementos;
+using Graphics.Objects;
+using Graphics.Objects.Properties;
+using Memento;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace PermissionMementos2
+{
+    /// <summary>
+    /// Undo/redo snapshot of one object's e-signature permissions, as parallel lists of user id and
+    /// can-e-sign flag.
+    /// </summary>
+    internal class PermissionsMemento : GraphicsMemento
+    {
+        private List<long> userIds;
+
+        private List<bool> canEsignFlags;
+
+        private object name;
+
+        private int index;
+
+        public PermissionsMemento(int index, List<long> userIds, List<bool> bcanEsign)
+        {
+            this.index = index;
+            this.userIds = userIds;
+            canEsignFlags = bcanEsign;
+        }
+
+        public PermissionsMemento(int index, string name, List<long> userIds, List<bool> bcanEsign)
+        {
+            this.index = index;
+            this.userIds = userIds;
+            canEsignFlags = bcanEsign;
+            this.name = name;
+        }
+
+        public override IMemento<List<object>> Restore(List<object> state)
+        {
+            AbstractGObject value = (AbstractGObject)state[index];
+            // With a name, the snapshot targets a named child of the grouping at index, not the
+            // grouping itself.
+            if (value is GGrouping && !string.IsNullOrEmpty((string)name))
+            {
+                value = ((GGrouping)(object)value).FindChildByName((string)name) as AbstractGObject;
+            }
+            // Capture the current permissions before overwriting them, so the returned snapshot
+            // reverses this restore.
+            List<bool> list = new List<bool>();
+            List<long> list2 = new List<long>();
+            IMemento<List<object>> result;
+            if (value.CanEsign.Permissions.Keys.Count > 0)
+            {
+                for (int i = 0; i < value.CanEsign.Permissions.Keys.Count; i++)
+                {
+                    list.Add(value.CanEsign.Permissions.Values.ElementAt(i));
+                    list2.Add(value.CanEsign.Permissions.Keys.ElementAt(i));
+                }
+            }
+            else
+            {
+                // An empty permission set is recorded as the single entry -1 with true; restoring
+                // such a snapshot clears the permissions.
+                list2.Add(-1L);
+                list.Add(true);
+            }
+            result = ((!string.IsNullOrEmpty((string)name)) ? new PermissionsMemento(index, (string)name, list2, list) : new PermissionsMemento(index, list2, list));
+            // Only the first id is checked for the empty marker, so userIds must hold at least one
+            // entry.
+            if (userIds[0] < 0L)
+            {
+                value.CanEsign.Permissions.Clear();
+            }
+            else
+            {
+                int j;
+                for (j = 0; j < userIds.Count; j++)
+                {
+                    long num = userIds[j];
+                    bool value2 = canEsignFlags[j];
+                    // Remove then Add so an existing user's flag is replaced instead of Add
+                    // throwing on a duplicate key.
+                    if (value.CanEsign.Permissions.ContainsKey(userIds[j]))
+                    {
+                        value.CanEsign.Permissions.Remove(num);
+                    }
+                    value.CanEsign.Permissions.Add(num, value2);
+                }
+                // Keys present now but absent from the snapshot are not removed by id here; only
+                // key 9 is ever removed.
+                for (; j < value.CanEsign.Permissions.Count; j++)
+                {
+                    value.CanEsign.Permissions.Remove(9L);
+                }
+            }
+            // Refresh whatever is bound to the permissions after the dictionary was changed
+            // directly.
+            value.CanEsign.UpdateMementoItemsSource();
+            return result;
+        }
+    }
+}

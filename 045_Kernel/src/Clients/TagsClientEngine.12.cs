@@ -1,0 +1,198 @@
+using ConfigSuite.ProjectSettings;
+using GrpcProto.Protos;
+using Kernel.Engine;
+using Kernel.Helpers;
+using System;
+using System.IO;
+using System.Threading;
+
+namespace Kernel.Clients;
+
+public partial class TagsClientEngine : AbstractEngine
+{
+	public override string EngineName => "AppClient";
+
+    public string[] GetManagers()
+    {
+        // When this check is true, the server is never contacted and the fallback array is
+        // returned.
+        if (Y76kMOwR7p())
+        {
+            return zsOkSDk2ap;
+        }
+
+        Mutex mutex = null;
+        try
+        {
+            // The named mutex is shared by every process that opens the same name. Whoever creates
+            // it owns it straight away, and any other caller waits in WaitOne, so only one
+            // init-read-finalize sequence runs at a time.
+            mutex = new Mutex(initiallyOwned: true, J9HkN2WHas, out var createdNew);
+            if (!createdNew)
+            {
+                mutex.WaitOne();
+            }
+
+            // The init call must report HasInitialized before ReadAllManagers is called. Each call
+            // uses a 60-second deadline.
+            if (!b9jkkvkf5n.InitGetManagers(new InitGetManagersRequest(), null, DateTime.UtcNow.AddMilliseconds(60000.0)).HasInitialized)
+            {
+                return zsOkSDk2ap;
+            }
+
+            MemoryStream memoryStream = null;
+            try
+            {
+                int size = 0;
+                memoryStream = new MemoryStream();
+                ReadAllManagersReply readAllManagersReply = b9jkkvkf5n.ReadAllManagers(new ReadAllManagersRequest(), null, DateTime.UtcNow.AddMilliseconds(60000.0));
+                if (readAllManagersReply.FileBytes == null)
+                {
+                    return zsOkSDk2ap;
+                }
+
+                while (readAllManagersReply.FileBytes != null)
+                {
+                    byte[] array = readAllManagersReply.FileBytes.ToByteArray();
+                    if (array.Length == 0)
+                    {
+                        break;
+                    }
+
+                    // Each chunk starts with a two-byte big-endian payload length, followed by the
+                    // payload; for example, leading bytes 0x01 0x2C give 300 payload bytes. The
+                    // loop ends at the first empty chunk or at a null FileBytes.
+                    size = (array[0] << 8) | array[1];
+                    memoryStream.Write(array, 2, size);
+                    readAllManagersReply = b9jkkvkf5n.ReadAllManagers(new ReadAllManagersRequest(), null, DateTime.UtcNow.AddMilliseconds(60000.0));
+                }
+
+                // The stream is rewound before deserializing because the writes left its position
+                // at the end.
+                memoryStream.Seek(0L, SeekOrigin.Begin);
+                return ProtoBuf.Serializer.Deserialize<string[]>(memoryStream);
+            }
+            catch (Exception ex)
+            {
+                Logger.Log(LogLevel.MessageSeverity.Error, ex, "TagsClientEngine.GetManagers - Internal");
+                return zsOkSDk2ap;
+            }
+            finally
+            {
+                // The finalize call runs even after a read or deserialize failure, as long as init
+                // reported success. If it throws, the outer handler logs the error and returns the
+                // fallback array.
+                b9jkkvkf5n.FinalizeGetManagers(new FinalizeGetManagersRequest(), null, DateTime.UtcNow.AddMilliseconds(60000.0));
+                memoryStream?.Dispose();
+            }
+        }
+        catch (Exception ex2)
+        {
+            Logger.Log(LogLevel.MessageSeverity.Error, ex2, "TagsClientEngine.GetManagers");
+            return zsOkSDk2ap;
+        }
+        finally
+        {
+            // The mutex is released on every return path, including the early returns and the
+            // error paths.
+            mutex?.ReleaseMutex();
+        }
+    }
+
+    public string[] GetUDTs()
+	{
+		if (Y76kMOwR7p())
+		{
+			return zsOkSDk2ap;
+		}
+
+		Mutex mutex = null;
+		try
+		{
+			mutex = new Mutex(initiallyOwned: true, R1gk9S1S1d, out var createdNew);
+			if (!createdNew)
+			{
+				mutex.WaitOne();
+			}
+
+			if (!b9jkkvkf5n.InitGetUDTs(new InitGetUDTsRequest(), null, DateTime.UtcNow.AddMilliseconds(60000.0)).HasInitialized)
+			{
+				return zsOkSDk2ap;
+			}
+
+			try
+			{
+				int size = 0;
+				MemoryStream memoryStream = new MemoryStream();
+				ReadAllUDTsReply readAllUDTsReply = b9jkkvkf5n.ReadAllUDTs(new ReadAllUDTsRequest(), null, DateTime.UtcNow.AddMilliseconds(60000.0));
+				if (readAllUDTsReply.FileBytes == null)
+				{
+					return zsOkSDk2ap;
+				}
+
+				while (readAllUDTsReply.FileBytes != null)
+				{
+					byte[] array = readAllUDTsReply.FileBytes.ToByteArray();
+					if (array.Length == 0)
+					{
+						break;
+					}
+
+					size = (array[0] << 8) | array[1];
+					memoryStream.Write(array, 2, size);
+					readAllUDTsReply = b9jkkvkf5n.ReadAllUDTs(new ReadAllUDTsRequest(), null, DateTime.UtcNow.AddMilliseconds(60000.0));
+				}
+
+				memoryStream.Seek(0L, SeekOrigin.Begin);
+				return ProtoBuf.Serializer.Deserialize<string[]>(memoryStream);
+			}
+			catch (Exception ex)
+			{
+				Logger.Log(LogLevel.MessageSeverity.Error, ex, "TagsClientEngine.GetUDTs - Internal");
+			}
+			finally
+			{
+				b9jkkvkf5n.FinalizeGetUDTs(new FinalizeGetUDTsRequest(), null, DateTime.UtcNow.AddMilliseconds(60000.0));
+			}
+
+			return zsOkSDk2ap;
+		}
+		catch (Exception ex2)
+		{
+			Logger.Log(LogLevel.MessageSeverity.Error, ex2, "TagsClientEngine.GetUDTs");
+			return zsOkSDk2ap;
+		}
+		finally
+		{
+			mutex?.ReleaseMutex();
+		}
+	}
+
+	/// <summary>
+	/// Returns false when the check above is true, and also on any exception, so a call failure
+	/// looks the same as an invalid name.
+	/// </summary>
+	public bool IsManagerValid(string managerName)
+	{
+		bool isValid;
+		try
+		{
+			if (Y76kMOwR7p())
+			{
+				return false;
+			}
+
+			isValid = b9jkkvkf5n.IsManagerValid(new IsManagerValidRequest
+			{
+				ManagerName = managerName
+			}, null, DateTime.UtcNow.AddMilliseconds(60000.0)).IsValid;
+		}
+		catch (Exception ex)
+		{
+			Logger.Log(LogLevel.MessageSeverity.Error, ex, "TagsClientEngine.IsMAnagerValid");
+			return false;
+		}
+
+		return isValid;
+	}
+}

@@ -1,0 +1,274 @@
+using ConfigSuite.ProjectSettings;
+using GrpcProto.Converters;
+using GrpcProto.Protos;
+using Google.Protobuf.Collections;
+using Kernel.Engine;
+using Kernel.Events;
+using Kernel.Helpers;
+using Kernel.Tag;
+using Grpc.Core;
+using Grpc.Net.Client;
+using ServiceCommonTypes.Tags;
+using Google.Protobuf;
+using System;
+using System.Linq;
+
+namespace Kernel.Clients
+{
+    public partial class TagsClientEngine : AbstractEngine
+    {
+        private void ReleaseClients()
+        {
+            // The timer is stopped first so a tick cannot run against a client that is being
+            // released.
+            StopCheckCommunicationTimer();
+            UnregisterCommunicationChanged();
+
+            if (NrxkpW9miy != null)
+            {
+                NrxkpW9miy.Cancel();
+                NrxkpW9miy.Dispose();
+                NrxkpW9miy = null;
+            }
+
+            if (S2GkEahpB6 != null)
+            {
+                S2GkEahpB6.Cancel();
+                S2GkEahpB6.Dispose();
+                S2GkEahpB6 = null;
+            }
+
+            if (A17kiDRqqf != null)
+            {
+                A17kiDRqqf.Cancel();
+                A17kiDRqqf.Dispose();
+                A17kiDRqqf = null;
+            }
+
+            try
+            {
+                if (b9jkkvkf5n != null)
+                {
+                    // The server-side callback is unregistered before the client reference is
+                    // dropped. A failure here is ignored so the release still completes.
+                    b9jkkvkf5n.UnregisterClientCallback(new UnregisterClientCallbackRequest());
+                }
+
+                b9jkkvkf5n = null;
+            }
+            catch
+            {
+            }
+        }
+
+        public void RunServers()
+        {
+            Run();
+
+            // File service clients are created at most once, and never while ViewerTagManager is
+            // running.
+            if (ViewerTagManager.IsRunning)
+                return;
+
+            if (WXTkDw8djv != null)
+                return;
+
+            WXTkDw8djv = new FileServiceClients();
+        }
+
+        private void CreateClient()
+        {
+            if (b9jkkvkf5n != null)
+                return;
+
+            var channel = Helpers.GrpcCertificateHelper.CreateGrpcChannel(true);
+
+            b9jkkvkf5n = new GrpcProto.Protos.Tags.TagsClient(channel);
+
+        }
+
+        void Run()
+        {
+            try
+            {
+
+                // The client is created only once. The first check is sent only on that creation.
+                if (b9jkkvkf5n == null)
+                {
+                    CreateClient();
+                    CheckTagsChanged();
+                }
+            }
+            catch (Exception ex)
+            {
+                Kernel.Helpers.Logger.Log(LogLevel.MessageSeverity.error, ex, "AppClientEngine.RunServer");
+            }
+
+
+        }
+
+        public async void CheckTagsChanged()
+        {
+            if (b9jkkvkf5n == null)
+                return;
+
+            HelloRequest req = new HelloRequest();
+            req.Visible = true;
+            req.Name = "Test User";
+            var response = b9jkkvkf5n.SayHello(req);
+
+        }
+
+        public void CheckCommunicationTagsIsOnline()
+        {
+            if (Y0nk8pqUY1 != null)
+                Y0nk8pqUY1.Dispose();
+
+            // The first tick fires after 1000 ms and then every 1000 ms. Any earlier timer is
+            // disposed first so only one timer drives the checks.
+            Y0nk8pqUY1 = new System.Threading.Timer(OnCheckCommunicationTimer, null, 1000, 1000);
+
+        }
+
+        public void StopCheckCommunicationTimer()
+        {
+            // The loop exits only once the field is null, so calling this with no timer running
+            // does nothing.
+            while (true)
+            {
+                if (Y0nk8pqUY1 != null)
+                {
+                    Y0nk8pqUY1.Dispose();
+                    Y0nk8pqUY1 = null;
+                    continue;
+                }
+                break;
+            }
+        }
+
+        private void OnCheckCommunicationTimer(object c)
+        {
+            // The string literal is interned, so every tick locks the same object. If the previous
+            // tick still holds it, this tick is skipped rather than queued behind it.
+            if (!System.Threading.Monitor.TryEnter("MonitorCheckCommunicationTagsIsOnline"))
+                return;
+
+            try
+            {
+                // No check is sent while MNQkLdoUPi is set. Errors from the call are swallowed so
+                // the timer keeps firing.
+                if (!MNQkLdoUPi)
+                {
+                    try
+                    {
+                        CheckTagsChanged();
+                    }
+                    catch 
+                    {
+                    }
+                }
+            }
+            catch
+            {
+                // do nothing
+            }
+            finally
+            {
+                // Exit runs only when TryEnter succeeded, because the early return above leaves
+                // before the try block.
+                System.Threading.Monitor.Exit("MonitorCheckCommunicationTagsIsOnline");
+            }
+        }
+
+        public string GetTagNameFromScreenTagName(string screenName)
+        {
+            if (b9jkkvkf5n != null)
+            {
+                GetTagNameFromScreenTagNameRequest req = new GetTagNameFromScreenTagNameRequest();
+                req.TagName = screenName;
+                return b9jkkvkf5n.GetTagNameFromScreenTagName(req).TagName;
+            }
+            // Returns null when no client exists yet, so callers must handle a missing mapping.
+            return null;
+        }
+
+        public async void RegisterReloadTagsClient(ITagChangedCallback callback)
+        {
+            NrxkpW9miy = new System.Threading.CancellationTokenSource();
+
+
+        }
+
+        public void UnregisterReloadTagsClient()
+        {
+            try
+            {
+                if (b9jkkvkf5n != null)
+                {
+                    if (NrxkpW9miy != null)
+                    {
+                        NrxkpW9miy.Cancel();
+                        NrxkpW9miy.Dispose();
+                        NrxkpW9miy = null;
+                    }
+
+                    if (S2GkEahpB6 != null)
+                    {
+                        S2GkEahpB6.Cancel();
+                        S2GkEahpB6.Dispose();
+                        S2GkEahpB6 = null;
+                    }
+
+                    // Clearing the client lets the next Run create a fresh one.
+                    b9jkkvkf5n = null;
+                }
+            }
+            catch (Exception ex)
+            {
+                Logger.Log(LogLevel.MessageSeverity.error, ex, "TagsClientEngine.UnregisterReloadTagsClient");
+            }
+        }
+
+        public void SubscribeProperty(ITagProperty prop, bool forceSendProperties = false)
+        {
+            lock (jf2k3L4HDr)
+            {
+                jf2k3L4HDr.Add(prop);
+            }
+
+            // Unless forced, the added property waits in the pending set for a later send.
+            if (forceSendProperties)
+                SendPendingProperties();
+        }
+
+        public void UnsubscribeProperty(ITagProperty prop)
+        {
+            string key;
+
+            lock (jf2k3L4HDr)
+            {
+                key = "";
+
+                if (prop.Tag is ITag)
+                {
+                    // The key is the segment after the first '/' plus the index, in upper case.
+                    // For example, a name of "a/b" with index 2 gives "B;2". A name with no '/'
+                    // throws here.
+                    key = string.Format("{0};{1}", ((ITag)prop.Tag).Name.ValueString.Split('/')[1], prop.Index).ToUpper();
+                }
+                else if (prop.Tag is DynamicVector)
+                {
+                    key = string.Format("{0};{1}", TagManager.GetVectorFullName((DynamicVector)prop.Tag), prop.Index).ToUpper();
+                }
+                else if (prop.Tag is TagKey)
+                {
+                    key = ((TagKey)prop.Tag).ToString();
+                }
+
+                // Tags of any other type leave the key empty, so nothing is unsubscribed.
+                if (!string.IsNullOrEmpty(key))
+                    Unsubscribe(key);
+            }
+        }
+    }
+}

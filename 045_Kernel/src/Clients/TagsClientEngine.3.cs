@@ -1,0 +1,267 @@
+using System;
+using System.Threading;
+using System.Collections.Generic;
+using GrpcProto.Protos;
+using Grpc.Core;
+using Kernel.Engine;
+using Kernel.Tag;
+using ServiceCommonTypes.Tags;
+using GrpcProto.Support;
+using Kernel.Security;
+using Kernel.Helpers;
+using System.Windows.Forms;
+using ConfigSuite.ProjectSettings.LogLevel;
+using ServiceCommonTypes;
+
+namespace Kernel.Clients
+{
+    public partial class TagsClientEngine : AbstractEngine
+    {
+        public void Unsubscribe(string propertyName)
+        {
+            TagKey key;
+
+            try
+            {
+                // The monitor stays held through the server call and the local removal, so other
+                // callers never see a key that is half removed. The finally block releases it on
+                // the early return and on exceptions too.
+                Monitor.Enter(HK6kcRlwO7);
+
+                key = new TagKey(propertyName);
+
+                if (!HK6kcRlwO7.ContainsKey(key))
+                {
+                    return;
+                }
+
+                if (!Connect())
+                {
+                    try
+                    {
+                        // The call has a 60000 ms (60 s) deadline. Any failure is swallowed, so
+                        // the local entry is still disposed and removed below.
+                        b9jkkvkf5n.Unsubscribe(new UnsubscribeRequest { PropertyName = propertyName }, null, DateTime.UtcNow.AddMilliseconds(60000));
+                    }
+                    catch
+                    {
+                        // do nothing at all
+                    }
+                }
+
+                // Dispose runs before Remove because the entry can no longer be reached once its
+                // key is gone.
+                HK6kcRlwO7[key].Dispose();
+                HK6kcRlwO7.Remove(key);
+            }
+            catch (Exception e)
+            {
+                RuntimeLogger.Log(MessageSeverity.Fatal, Messages.RuntimeSource.TagsClientEngine, e);
+
+                // This flag stops a nested restart. If Unsubscribe fails again while
+                // RestartServers is running, that failure is only logged.
+                if (!B5KkWXyO2y)
+                {
+                    B5KkWXyO2y = true;
+
+                    Logger.LogDumpFile(e, "Unsubscribe");
+
+                    RestartServers();
+
+                    B5KkWXyO2y = false;
+                }
+            }
+            finally
+            {
+                Monitor.Exit(HK6kcRlwO7);
+            }
+        }
+
+        public bool HasPendingTags
+        {
+            get
+            {
+                bool has;
+
+                lock (jf2k3L4HDr)
+                {
+                    // The count is read under the same lock that guards the collection.
+                    has = jf2k3L4HDr.Count > 0;
+                }
+
+                return has;
+            }
+        }
+
+        private void ProcessTagChangedCallback(StateInfoWithTypeServer stateInfo)
+        {
+            int i;
+            ChangedItemWithTypeServer item;
+            TagKey key;
+            ITagProperty property = null;
+            object updateObj = null;
+            int x;
+            ChangedItemWithTypeServer dsItem;
+
+            try
+            {
+                if (Connect())
+                {
+                    return;
+                }
+
+                if (stateInfo == null)
+                {
+                    return;
+                }
+
+                if (stateInfo.Action == 0)
+                {
+                    if (stateInfo.TagsData != null)
+                    {
+                        // Loop through our tags
+                        for (i = 0; i < stateInfo.TagsData.Length; i++)
+                        {
+                            // Go through each returned item
+                            item = stateInfo.TagsData[i];
+
+                            // Viewer system tags are matched in lower case against the lowered key
+                            // and are never applied from the server.
+                            if (TagManager.LowerViewerSystemTags.Contains(item.Key.ToLower()))
+                            {
+                                continue;
+                            }
+
+                            // Items whose ViewerId matches this viewer are skipped, so this viewer
+                            // does not apply updates that carry its own id.
+                            if (item.ViewerId == Tag.ViewerTagManager.Id)
+                            {
+                                continue;
+                            }
+
+                            key = new TagKey(item);
+
+                            // A dynamically sized tag has its member subscriptions cleared before
+                            // the key check. This happens even when the tag is not tracked here.
+                            if (item.IsDynamicTagSize)
+                            {
+                                Tag.ViewerTagManager.ClearTagMembersSubscription(item.Key);
+                            }
+
+                            // Untracked keys still reset IsServerUpdate, so the flag is false
+                            // whenever an item is skipped at this point.
+                            if (HK6kcRlwO7 == null || HK6kcRlwO7.Count <= 0 || !HK6kcRlwO7.ContainsKey(key))
+                            {
+                                PermissionHandler.IsServerUpdate = false;
+                                continue;
+                            }
+
+                            property = ViewerTagManager.GetTagProperty(item.Key, (int)item.PropertyIndex, false);
+
+                            if (property == null)
+                            {
+                                continue;
+                            }
+
+                            if (item.Value == null)
+                            {
+                                continue;
+                            }
+
+                            // IsServerUpdate is true only while SetValueFromClient runs, so the
+                            // property can tell that the value came from the server.
+                            PermissionHandler.IsServerUpdate = true;
+
+                            if (PermissionHandler.ServerUpdateLocker == null)
+                            {
+                                PermissionHandler.ServerUpdateLocker = new object();
+                            }
+
+                            updateObj = null;
+
+                            // A Boolean is handed on as its title-cased string rather than as a
+                            // bool. Other values are passed through as they are.
+                            if (item.Value.GetType().ToString() == "System.Boolean")
+                            {
+                                updateObj = System.Globalization.CultureInfo.CurrentCulture.TextInfo.ToTitleCase(item.Value.ToString());
+                            }
+                            else
+                            {
+                                updateObj = item.Value;
+                            }
+
+                            // EngineInfo names this engine only for the duration of the set and is
+                            // cleared right after.
+                            property.EngineInfo = new Engine.EngineInfo(this);
+                            property.SetValueFromClient(updateObj, item.ViewerId.ToString());
+                            property.EngineInfo = null;
+
+                            PermissionHandler.IsServerUpdate = false;
+                        }
+
+                        // The reload runs once, after the whole batch has been applied, and only
+                        // when the tag manager is not running. The engines stay paused while it
+                        // runs.
+                        if (stateInfo.NeedsReload && !Tag.ViewerTagManager.IsRunning)
+                        {
+                            Engine.AbstractEngine.Pause();
+                            Reload();
+                            Engine.AbstractEngine.Unpause();
+                        }
+                    }
+                }
+                else if (stateInfo.Action == 1)
+                {
+                    // Action 1 clears the subscription of every listed key in a single call.
+                    if (Tag.ViewerTagManager.IsRunning && stateInfo.TagsData.Length != 0)
+                    {
+                        string[] changedItemsData = new string[stateInfo.TagsData.Length];
+
+                        for (x = 0; x < stateInfo.TagsData.Length; x++)
+                        {
+                            dsItem = stateInfo.TagsData[x];
+                            changedItemsData[x] = dsItem.Key;
+                        }
+
+                        Tag.ViewerTagManager.ClearTagSubscription(changedItemsData);
+                    }
+                }
+                else if (stateInfo.Action == 2)
+                {
+                    // Action 2 clears the member subscriptions of every listed key.
+                    if (Tag.ViewerTagManager.IsRunning && stateInfo.TagsData.Length != 0)
+                    {
+                        string[] deletedItemsData = new string[stateInfo.TagsData.Length];
+
+                        for (x = 0; x < stateInfo.TagsData.Length; x++)
+                        {
+                            dsItem = stateInfo.TagsData[x];
+                            deletedItemsData[x] = dsItem.Key;
+                        }
+
+                        Tag.ViewerTagManager.ClearTagMembersSubscription(deletedItemsData);
+                    }
+                }
+
+                stateInfo.Dispose();
+            }
+            catch (Exception e)
+            {
+                Console.WriteLine(e.StackTrace);
+
+                Logger.Log(MessageSeverity.Error, e, "TagsClientEngine.ProcessTagChangedCallback");
+
+                // A NullReferenceException is logged but writes no dump file and does not restart
+                // the servers. Every other exception does both.
+                if (e is NullReferenceException)
+                {
+                    return;
+                }
+
+                Logger.LogDumpFile(e, "ProcessTagChangedCallback");
+
+                RestartServers();
+            }
+        }
+    }
+}

@@ -1,0 +1,6 @@
+namespace Kernel.DataBaseHelper
+{
+    public partial class DatabaseManager
+    {
+    }
+}

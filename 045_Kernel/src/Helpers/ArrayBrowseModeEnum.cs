@@ -1,0 +1,11 @@
+namespace Kernel.Helpers
+{
+    /// <summary>
+    /// How arrays are shown when browsing.
+    /// </summary>
+    public enum ArrayBrowseModeEnum
+    {
+        NodePerElement,
+        SingleArrayNode
+    }
+}

@@ -1,0 +1,13 @@
+namespace Kernel.Helpers
+{
+    /// <summary>
+    /// Kinds of entries offered by auto-complete.
+    /// </summary>
+    public enum AutoCompleteItemTypes
+    {
+        ITag,
+        Property,
+        TagManager,
+        Vector,
+    }
+}

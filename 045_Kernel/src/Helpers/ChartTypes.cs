@@ -1,0 +1,15 @@
+namespace Kernel.Helpers
+{
+    /// <summary>
+    /// Chart styles available.
+    /// </summary>
+    public enum ChartTypes
+    {
+        Column,
+        Pie,
+        Area,
+        Bar,
+        Scatter,
+        Line
+    }
+}

@@ -1,0 +1,13 @@
+namespace Kernel.Helpers
+{
+    /// <summary>
+    /// Data source kinds for a grid.
+    /// </summary>
+    public enum DataGridType
+    {
+        Audit,
+        Table,
+        History,
+        CSV
+    }
+}

@@ -1,0 +1,11 @@
+namespace Kernel.Helpers
+{
+    /// <summary>
+    /// Notification channels.
+    /// </summary>
+    public enum NotitificationsTypes
+    {
+        Email,
+        WhatsApp
+    }
+}

@@ -1,0 +1,12 @@
+namespace Kernel.Helpers
+{
+    /// <summary>
+    /// Record types with priorities.
+    /// </summary>
+    public enum PrioritaryTypesEnum
+    {
+        Alarm,
+        Event,
+        History,
+    }
+}

@@ -1,0 +1,11 @@
+namespace Kernel.Helpers
+{
+    /// <summary>
+    /// Change type that triggers an update.
+    /// </summary>
+    public enum UpdateEventsEnum
+    {
+        Save,
+        Remove,
+    }
+}

@@ -1,0 +1,35 @@
+using System;
+
+namespace OldParser
+{
+    /// <summary>
+    /// Eccezione lanciata dal parser dei progetti in caso di tag chiuso prima che sia disponibile sia il gruppo che il nome
+    /// </summary>
+    internal class IncompleteTagException : Exception
+    {
+        private string tagName;
+        private int address;
+
+        /// <summary>
+        /// Crea una nuova eccezione <see cref="IncompleteTagException"/>
+        /// </summary>
+        /// <param name="address">Indirizzo del tag</param>
+        /// <param name="tagName">Nome del tag</param>
+        public IncompleteTagException(int address, string tagName, string msg) : base(msg)
+        {
+            // Records where the incomplete tag was found, together with its name, for error
+            // reports.
+            this.address = address;
+            this.tagName = tagName;
+        }
+
+        /// <summary>
+        /// Nome del tag che ha causato il problema
+        /// </summary>
+        public string TagName { get { return tagName; } }
+        /// <summary>
+        /// The tag address passed to the constructor.
+        /// </summary>
+        public int Address { get { return address; } }
+    }
+}

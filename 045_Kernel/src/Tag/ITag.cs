@@ -1,0 +1,24 @@
+using Kernel.Engine;
+using System;
+
+namespace Kernel.Tag
+{
+    public enum EnumTagType { None, Integer, String, Float, Boolean, DateTime }
+
+    /// <summary>
+    /// Bit flags; Good sets the top two bits, and Low/HighLimited keep bit 6 with a low limit bit,
+    /// so masking with 0b_11000000 groups them.
+    /// </summary>
+    public enum EnumQuality { Bad = 00, ConfigurationError = 0b_0100, NotConnected = 0b_1000, LowLimited = 0b_01000001, HighLimited = 0b_01000010, Good = 0b_11000000 }
+    public enum EnumTagStringErrors { NoError, InvalidTag, InvalidPath, InvalidMember, InvalidIndex, InvalidProperty, MissingMember, InvalidDynamicVector }
+
+    /// <summary>
+    /// Returns false to refuse a pending change.
+    /// </summary>
+    public delegate bool CanChangingHandler();
+
+    public interface IReferencedObject
+    {
+        Messages.EditorReference GetEditorReference();
+    }
+}

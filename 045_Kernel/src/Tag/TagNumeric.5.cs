@@ -1,0 +1,231 @@
+using System;
+using Kernel.Helpers;
+using Kernel.Messages;
+using ConfigSuite.Internationalization;
+using ServiceCommonTypes.Tags;
+using MessageSeverity = ConfigSuite.ProjectSettings.LogLevel.MessageSeverity;
+
+namespace Kernel.Tag
+{
+    public abstract partial class TagNumeric : AbstractTag
+    {
+        public bool ValueChanging(ITagProperty sender, int index, object newValue)
+        {
+            var num = Convert.ToDouble(newValue);
+            // Null converts to 0, and text that is not a number throws. NaN fails both comparisons
+            // below, so it passes the range checks.
+            if (num > _maxValue.ValueReal)
+            {
+                var str = (_parent != null) ? _parent.Name : "";
+                var str2 = Name.ValueString;
+                if (str2.Contains("/")) str2 = TagKey.FormatTagNameNormalCase(str2);
+                var messageData = new MessageData($"{StringTable.MaxValueMessage}'{str2}'", str);
+                RuntimeLogger.Log(MessageSeverity.Warning, messageData);
+                // Quality and timestamp are written only when the quality changes, so repeated
+                // rejections keep the time of the first one.
+                if (sender.UpdateQuality && Quality.ValueInt != 66)
+                {
+                    Quality.ValueInt = 66;
+                    Timestamp.Value = DateTime.Now;
+                }
+
+                return false;
+            }
+
+            if (num < _minValue.ValueReal)
+            {
+                var str3 = (_parent != null) ? _parent.Name : "";
+                var str4 = Name.ValueString;
+                if (str4.Contains("/")) str4 = TagKey.FormatTagNameNormalCase(str4);
+                var messageData2 = new MessageData($"{StringTable.MinValueMessage}'{str4}'", str3);
+                RuntimeLogger.Log(MessageSeverity.Warning, messageData2);
+                if (sender.UpdateQuality && Quality.ValueInt != 65)
+                {
+                    Quality.ValueInt = 65;
+                    Timestamp.Value = DateTime.Now;
+                }
+
+                return false;
+            }
+
+            // Only a value equal to the current one resets quality here. Other accepted values
+            // leave quality as it is.
+            if (sender.UpdateQuality)
+            {
+                if (num == Value.ValueReal && Quality.ValueInt != 192)
+                {
+                    Quality.ValueInt = 192;
+                    Timestamp.Value = DateTime.Now;
+                }
+            }
+
+            return true;
+        }
+
+        public bool MinMaxValueChanging(ITagProperty sender, int index, object newValue)
+        {
+            var num = Convert.ToDouble(newValue);
+            // Only index 0 is checked against the current value. Any other index skips the check
+            // and goes straight to the quality reset below.
+            if (index == 0)
+            {
+                // Any sender other than MaxValue is treated as the minimum limit.
+                if (sender == MaxValue)
+                {
+                    // A new maximum equal to the current value is allowed. Only a strictly lower
+                    // one is rejected.
+                    if (num < Value.ValueReal)
+                    {
+                        // Unlike ValueChanging, a rejected limit does not update the timestamp.
+                        if (Quality.ValueInt != 0)
+                        {
+                            Quality.ValueInt = 0;
+                        }
+
+                        RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.System,
+                            StringTable.MinChangedValueMessage + NameInternal);
+                        return false;
+                    }
+                }
+                else
+                {
+                    if (num > Value.ValueReal)
+                    {
+                        if (Quality.ValueInt != 0)
+                        {
+                            Quality.ValueInt = 0;
+                        }
+
+                        RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.System,
+                            StringTable.MaxChangedValueMessage + NameInternal);
+                        return false;
+                    }
+                }
+            }
+
+            // An accepted limit always leaves quality at 192, whatever it was before.
+            if (Quality.ValueInt != 192)
+            {
+                Quality.ValueInt = 192;
+            }
+
+            return true;
+        }
+
+        public bool AlarmActiveChanging(ITagProperty sender, int index, object newValue)
+        {
+            var flag = XOavsyrNyh();
+
+            // Text that does not parse as a boolean is rejected. A parsed value is accepted only
+            // when it matches the computed flag.
+            if (!bool.TryParse(newValue.ToString(), out var result)) return false;
+
+            return result == flag;
+        }
+
+        protected override byte NumParams
+        {
+            get
+            {
+                // The sum is cast to byte, so a total above 255 wraps around.
+                return (byte)(base.NumParams + 3 + (IsLimitAlarmLoLoEnabled ? BFUvO3LWWU.NumParams : 0) +
+                              (IsLimitAlarmLoEnabled ? l3ZvvRCEne.NumParams : 0) +
+                              (IsLimitAlarmHiEnabled ? X8PvLWcjkf.NumParams : 0) +
+                              (IsLimitAlarmHiHiEnabled ? RKmv8BelSk.NumParams : 0) +
+                              (IsDeviationAlarmEnabled ? YM0vSNiVbn.NumParams : 0) +
+                              (IsFreezeAlarmEnabled ? mEsvyf9tnT.NumParams : 0) +
+                              (IsWatchDogAlarmEnabled ? FQ3vfHvoZi.NumParams : 0));
+            }
+        }
+
+        protected override void GetParams(StringLine sl)
+        {
+            base.GetParams(sl);
+            sl.Add(_minValue.ValueString);
+            sl.Add(_maxValue.ValueString);
+            sl.Add(fbnv4Sg5lk.ValueString);
+            sl.Add(KvPvTyhAyQ.ValueString);
+            // Alarms are appended in a fixed order (LoLo, Lo, Hi, HiHi, deviation, freeze,
+            // watchdog). GetHeader uses the same order, so each value lines up with its header.
+            if (IsLimitAlarmLoLoEnabled)
+            {
+                BFUvO3LWWU.GetParams(sl);
+            }
+
+            if (IsLimitAlarmLoEnabled)
+            {
+                l3ZvvRCEne.GetParams(sl);
+            }
+
+            if (IsLimitAlarmHiEnabled)
+            {
+                X8PvLWcjkf.GetParams(sl);
+            }
+
+            if (IsLimitAlarmHiHiEnabled)
+            {
+                RKmv8BelSk.GetParams(sl);
+            }
+
+            if (IsDeviationAlarmEnabled)
+            {
+                YM0vSNiVbn.GetParams(sl);
+            }
+
+            if (IsFreezeAlarmEnabled)
+            {
+                mEsvyf9tnT.GetParams(sl);
+            }
+
+            if (IsWatchDogAlarmEnabled)
+            {
+                FQ3vfHvoZi.GetParams(sl);
+            }
+        }
+
+        protected override void GetHeader(StringLine sl)
+        {
+            base.GetHeader(sl);
+            sl.Add(StringTable.TagNumeric_Header_MinValue);
+            sl.Add(StringTable.TagNumeric_Header_MaxValue);
+            sl.Add(StringTable.TagNumeric_Header_EngUnits);
+            sl.Add(StringTable.DisplayName_SetPoint);
+            // This order must stay the same as in GetParams, or headers and values fall out of
+            // step.
+            if (IsLimitAlarmLoLoEnabled)
+            {
+                BFUvO3LWWU.GetHeader(sl);
+            }
+
+            if (IsLimitAlarmLoEnabled)
+            {
+                l3ZvvRCEne.GetHeader(sl);
+            }
+
+            if (IsLimitAlarmHiEnabled)
+            {
+                X8PvLWcjkf.GetHeader(sl);
+            }
+
+            if (IsLimitAlarmHiHiEnabled)
+            {
+                RKmv8BelSk.GetHeader(sl);
+            }
+
+            if (IsDeviationAlarmEnabled)
+            {
+                YM0vSNiVbn.GetHeader(sl);
+            }
+
+            if (IsFreezeAlarmEnabled)
+            {
+                mEsvyf9tnT.GetHeader(sl);
+            }
+
+            if (IsWatchDogAlarmEnabled)
+            {
+                FQ3vfHvoZi.GetHeader(sl);
+            }
+        }
+    }
+}

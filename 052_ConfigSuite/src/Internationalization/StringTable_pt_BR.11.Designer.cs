@@ -1,0 +1,1403 @@
+namespace ConfigSuite.Internationalization {
+    using System;
+    
+    
+    public partial class StringTable_pt_BR {
+
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a Contains.
+        /// </summary>
+        public static string PHIFunctionLibrary_PHIString_Contains {
+            get {
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Contains", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a Copy.
+        /// </summary>
+        public static string PHIFunctionLibrary_PHIString_Copy {
+            get {
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Copy", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a Copy To.
+        /// </summary>
+        public static string PHIFunctionLibrary_PHIString_CopyTo {
+            get {
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_CopyTo", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a Ends With.
+        /// </summary>
+        public static string PHIFunctionLibrary_PHIString_EndsWith {
+            get {
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_EndsWith", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a Equals.
+        /// </summary>
+        public static string PHIFunctionLibrary_PHIString_Equals {
+            get {
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Equals", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a Format.
+        /// </summary>
+        public static string PHIFunctionLibrary_PHIString_Format1 {
+            get {
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Format1", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a Format.
+        /// </summary>
+        public static string PHIFunctionLibrary_PHIString_Format2 {
+            get {
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Format2", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a Format.
+        /// </summary>
+        public static string PHIFunctionLibrary_PHIString_Format3 {
+            get {
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Format3", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a Format.
+        /// </summary>
+        public static string PHIFunctionLibrary_PHIString_Format4 {
+            get {
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Format4", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a Get Hash Code.
+        /// </summary>
+        public static string PHIFunctionLibrary_PHIString_GetHashCode {
+            get {
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_GetHashCode", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a Get Type.
+        /// </summary>
+        public static string PHIFunctionLibrary_PHIString_GetType {
+            get {
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_GetType", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a Get Type Code.
+        /// </summary>
+        public static string PHIFunctionLibrary_PHIString_GetTypeCode {
+            get {
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_GetTypeCode", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a Index Of.
+        /// </summary>
+        public static string PHIFunctionLibrary_PHIString_IndexOf1 {
+            get {
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_IndexOf1", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a Index Of.
+        /// </summary>
+        public static string PHIFunctionLibrary_PHIString_IndexOf2 {
+            get {
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_IndexOf2", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a Index Of.
+        /// </summary>
+        public static string PHIFunctionLibrary_PHIString_IndexOf3 {
+            get {
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_IndexOf3", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a Index Of.
+        /// </summary>
+        public static string PHIFunctionLibrary_PHIString_IndexOf4 {
+            get {
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_IndexOf4", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a Index Of.
+        /// </summary>
+        public static string PHIFunctionLibrary_PHIString_IndexOf5 {
+            get {
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_IndexOf5", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a Index Of.
+        /// </summary>
+        public static string PHIFunctionLibrary_PHIString_IndexOf6 {
+            get {
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_IndexOf6", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a Index Of Any.
+        /// </summary>
+        public static string PHIFunctionLibrary_PHIString_IndexOfAny1 {
+            get {
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_IndexOfAny1", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a Index Of Any.
+        /// </summary>
+        public static string PHIFunctionLibrary_PHIString_IndexOfAny2 {
+            get {
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_IndexOfAny2", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a Index Of Any.
+        /// </summary>
+        public static string PHIFunctionLibrary_PHIString_IndexOfAny3 {
+            get {
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_IndexOfAny3", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a Insert.
+        /// </summary>
+        public static string PHIFunctionLibrary_PHIString_Insert {
+            get {
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Insert", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a Intern.
+        /// </summary>
+        public static string PHIFunctionLibrary_PHIString_Intern {
+            get {
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Intern", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a Is Interned.
+        /// </summary>
+        public static string PHIFunctionLibrary_PHIString_IsInterned {
+            get {
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_IsInterned", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a Is Normalized.
+        /// </summary>
+        public static string PHIFunctionLibrary_PHIString_IsNormalized {
+            get {
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_IsNormalized", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a Is Null Or Empty.
+        /// </summary>
+        public static string PHIFunctionLibrary_PHIString_IsNullOrEmpty {
+            get {
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_IsNullOrEmpty", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a Is Null Or White Space.
+        /// </summary>
+        public static string PHIFunctionLibrary_PHIString_IsNullOrWhiteSpace {
+            get {
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_IsNullOrWhiteSpace", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a Join.
+        /// </summary>
+        public static string PHIFunctionLibrary_PHIString_Join1 {
+            get {
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Join1", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a Join.
+        /// </summary>
+        public static string PHIFunctionLibrary_PHIString_Join2 {
+            get {
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Join2", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a Join.
+        /// </summary>
+        public static string PHIFunctionLibrary_PHIString_Join3 {
+            get {
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Join3", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a Last Index Of.
+        /// </summary>
+        public static string PHIFunctionLibrary_PHIString_LastIndexOf1 {
+            get {
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_LastIndexOf1", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a Last Index Of.
+        /// </summary>
+        public static string PHIFunctionLibrary_PHIString_LastIndexOf2 {
+            get {
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_LastIndexOf2", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a Last Index Of.
+        /// </summary>
+        public static string PHIFunctionLibrary_PHIString_LastIndexOf3 {
+            get {
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_LastIndexOf3", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a Last Index Of.
+        /// </summary>
+        public static string PHIFunctionLibrary_PHIString_LastIndexOf4 {
+            get {
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_LastIndexOf4", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a Last Index Of.
+        /// </summary>
+        public static string PHIFunctionLibrary_PHIString_LastIndexOf5 {
+            get {
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_LastIndexOf5", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a Last Index Of.
+        /// </summary>
+        public static string PHIFunctionLibrary_PHIString_LastIndexOf6 {
+            get {
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_LastIndexOf6", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a Last Index Of Any.
+        /// </summary>
+        public static string PHIFunctionLibrary_PHIString_LastIndexOfAny1 {
+            get {
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_LastIndexOfAny1", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a Last Index Of Any.
+        /// </summary>
+        public static string PHIFunctionLibrary_PHIString_LastIndexOfAny2 {
+            get {
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_LastIndexOfAny2", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a Last Index Of Any.
+        /// </summary>
+        public static string PHIFunctionLibrary_PHIString_LastIndexOfAny3 {
+            get {
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_LastIndexOfAny3", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a Normalize.
+        /// </summary>
+        public static string PHIFunctionLibrary_PHIString_Normalize {
+            get {
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Normalize", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a Pad Left.
+        /// </summary>
+        public static string PHIFunctionLibrary_PHIString_PadLeft1 {
+            get {
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_PadLeft1", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a Pad Left.
+        /// </summary>
+        public static string PHIFunctionLibrary_PHIString_PadLeft2 {
+            get {
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_PadLeft2", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a Pad Right.
+        /// </summary>
+        public static string PHIFunctionLibrary_PHIString_PadRight1 {
+            get {
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_PadRight1", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a Pad Right.
+        /// </summary>
+        public static string PHIFunctionLibrary_PHIString_PadRight2 {
+            get {
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_PadRight2", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a Remove.
+        /// </summary>
+        public static string PHIFunctionLibrary_PHIString_Remove1 {
+            get {
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Remove1", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a Remove.
+        /// </summary>
+        public static string PHIFunctionLibrary_PHIString_Remove2 {
+            get {
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Remove2", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a Replace.
+        /// </summary>
+        public static string PHIFunctionLibrary_PHIString_Replace1 {
+            get {
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Replace1", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a Replace.
+        /// </summary>
+        public static string PHIFunctionLibrary_PHIString_Replace2 {
+            get {
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Replace2", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a Split.
+        /// </summary>
+        public static string PHIFunctionLibrary_PHIString_Split1 {
+            get {
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Split1", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a Split.
+        /// </summary>
+        public static string PHIFunctionLibrary_PHIString_Split2 {
+            get {
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Split2", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a Starts With.
+        /// </summary>
+        public static string PHIFunctionLibrary_PHIString_StartsWith {
+            get {
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_StartsWith", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a Substring.
+        /// </summary>
+        public static string PHIFunctionLibrary_PHIString_Substring1 {
+            get {
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Substring1", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a Substring.
+        /// </summary>
+        public static string PHIFunctionLibrary_PHIString_Substring2 {
+            get {
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Substring2", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a Sum.
+        /// </summary>
+        public static string PHIFunctionLibrary_PHIString_Sum {
+            get {
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Sum", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a To Char Array.
+        /// </summary>
+        public static string PHIFunctionLibrary_PHIString_ToCharArray1 {
+            get {
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_ToCharArray1", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a To Char Array.
+        /// </summary>
+        public static string PHIFunctionLibrary_PHIString_ToCharArray2 {
+            get {
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_ToCharArray2", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a To Lower.
+        /// </summary>
+        public static string PHIFunctionLibrary_PHIString_ToLower {
+            get {
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_ToLower", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a To Lower Invariant.
+        /// </summary>
+        public static string PHIFunctionLibrary_PHIString_ToLowerInvariant {
+            get {
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_ToLowerInvariant", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a To String.
+        /// </summary>
+        public static string PHIFunctionLibrary_PHIString_ToString {
+            get {
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_ToString", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a To Upper.
+        /// </summary>
+        public static string PHIFunctionLibrary_PHIString_ToUpper {
+            get {
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_ToUpper", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a To Upper Invariant.
+        /// </summary>
+        public static string PHIFunctionLibrary_PHIString_ToUpperInvariant {
+            get {
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_ToUpperInvariant", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a Trim.
+        /// </summary>
+        public static string PHIFunctionLibrary_PHIString_Trim1 {
+            get {
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Trim1", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a Trim.
+        /// </summary>
+        public static string PHIFunctionLibrary_PHIString_Trim2 {
+            get {
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Trim2", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a Trim End.
+        /// </summary>
+        public static string PHIFunctionLibrary_PHIString_TrimEnd {
+            get {
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_TrimEnd", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a Trim Start.
+        /// </summary>
+        public static string PHIFunctionLibrary_PHIString_TrimStart {
+            get {
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_TrimStart", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a Add Dynamic Tag.
+        /// </summary>
+        public static string PHIFunctionLibrary_PHITag_AddDynamicTag1 {
+            get {
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_AddDynamicTag1", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a Tag.AddDynamicTag.
+        /// </summary>
+        public static string PHIFunctionLibrary_PHITag_AddDynamicTag2 {
+            get {
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_AddDynamicTag2", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a Add Dynamic Tag.
+        /// </summary>
+        public static string PHIFunctionLibrary_PHITag_AddDynamicTag3 {
+            get {
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_AddDynamicTag3", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a Tag.AddDynamicTag.
+        /// </summary>
+        public static string PHIFunctionLibrary_PHITag_AddDynamicTagUserFunction {
+            get {
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_AddDynamicTagUserFunction", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a Change Tag Property.
+        /// </summary>
+        public static string PHIFunctionLibrary_PHITag_ChangeTagProperty1 {
+            get {
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_ChangeTagProperty1", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a When Changed, make the Tag {0}.
+        /// </summary>
+        public static string PHIFunctionLibrary_PHITag_ChangeTagProperty2 {
+            get {
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_ChangeTagProperty2", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a Tag.ChangeTagProperty.
+        /// </summary>
+        public static string PHIFunctionLibrary_PHITag_ChangeTagPropertyUserFunction1 {
+            get {
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_ChangeTagPropertyUserFunction1", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a When Changed, make the Tag {3}.
+        /// </summary>
+        public static string PHIFunctionLibrary_PHITag_ChangeTagPropertyUserFunction2 {
+            get {
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_ChangeTagPropertyUserFunction2", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a Clear Dynamic Tag.
+        /// </summary>
+        public static string PHIFunctionLibrary_PHITag_ClearDynamicTag {
+            get {
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_ClearDynamicTag", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a Create.
+        /// </summary>
+        public static string PHIFunctionLibrary_PHITag_Copy {
+            get {
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_Copy", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a Create.
+        /// </summary>
+        public static string PHIFunctionLibrary_PHITag_Create {
+            get {
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_Create", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a Create Array.
+        /// </summary>
+        public static string PHIFunctionLibrary_PHITag_CreateArray {
+            get {
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_CreateArray", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a Tag.CreateTag.
+        /// </summary>
+        public static string PHIFunctionLibrary_PHITag_CreateTag {
+            get {
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_CreateTag", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a Delete Tag.
+        /// </summary>
+        public static string PHIFunctionLibrary_PHITag_DeleteTag {
+            get {
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_DeleteTag", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a Disable Boolean False.
+        /// </summary>
+        public static string PHIFunctionLibrary_PHITag_DisableBooleanFalse {
+            get {
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_DisableBooleanFalse", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a Disable Boolean True.
+        /// </summary>
+        public static string PHIFunctionLibrary_PHITag_DisableBooleanTrue {
+            get {
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_DisableBooleanTrue", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a Disable Deviation.
+        /// </summary>
+        public static string PHIFunctionLibrary_PHITag_DisableDeviation {
+            get {
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_DisableDeviation", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a Disable Freeze.
+        /// </summary>
+        public static string PHIFunctionLibrary_PHITag_DisableFreeze {
+            get {
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_DisableFreeze", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a Disable Hi.
+        /// </summary>
+        public static string PHIFunctionLibrary_PHITag_DisableHi {
+            get {
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_DisableHi", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a Disable Hi Hi.
+        /// </summary>
+        public static string PHIFunctionLibrary_PHITag_DisableHiHi {
+            get {
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_DisableHiHi", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a Disable Lo.
+        /// </summary>
+        public static string PHIFunctionLibrary_PHITag_DisableLo {
+            get {
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_DisableLo", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a Disable Lo Lo.
+        /// </summary>
+        public static string PHIFunctionLibrary_PHITag_DisableLoLo {
+            get {
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_DisableLoLo", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a Disable Watchdog.
+        /// </summary>
+        public static string PHIFunctionLibrary_PHITag_DisableWatchDog {
+            get {
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_DisableWatchDog", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a Dynamic Length.
+        /// </summary>
+        public static string PHIFunctionLibrary_PHITag_DynamicLength {
+            get {
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_DynamicLength", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a Enable Boolean False.
+        /// </summary>
+        public static string PHIFunctionLibrary_PHITag_EnableBooleanFalse1 {
+            get {
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_EnableBooleanFalse1", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a Tag {0}.EnableBooleanFalse.
+        /// </summary>
+        public static string PHIFunctionLibrary_PHITag_EnableBooleanFalse2 {
+            get {
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_EnableBooleanFalse2", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a Enable Boolean True.
+        /// </summary>
+        public static string PHIFunctionLibrary_PHITag_EnableBooleanTrue1 {
+            get {
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_EnableBooleanTrue1", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a Tag {0}.EnableBooleanTrue.
+        /// </summary>
+        public static string PHIFunctionLibrary_PHITag_EnableBooleanTrue2 {
+            get {
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_EnableBooleanTrue2", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a Enable Deviation.
+        /// </summary>
+        public static string PHIFunctionLibrary_PHITag_EnableDeviation1 {
+            get {
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_EnableDeviation1", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a Tag {0}.EnableDeviation.
+        /// </summary>
+        public static string PHIFunctionLibrary_PHITag_EnableDeviation2 {
+            get {
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_EnableDeviation2", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a Enable Freeze.
+        /// </summary>
+        public static string PHIFunctionLibrary_PHITag_EnableFreeze1 {
+            get {
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_EnableFreeze1", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a Tag {0}.EnableFreeze.
+        /// </summary>
+        public static string PHIFunctionLibrary_PHITag_EnableFreeze2 {
+            get {
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_EnableFreeze2", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a Enable Hi.
+        /// </summary>
+        public static string PHIFunctionLibrary_PHITag_EnableHi1 {
+            get {
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_EnableHi1", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a Tag {0}.EnableHi.
+        /// </summary>
+        public static string PHIFunctionLibrary_PHITag_EnableHi2 {
+            get {
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_EnableHi2", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a Enable Hi Hi.
+        /// </summary>
+        public static string PHIFunctionLibrary_PHITag_EnableHiHi1 {
+            get {
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_EnableHiHi1", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a Tag {0}.EnableHiHi.
+        /// </summary>
+        public static string PHIFunctionLibrary_PHITag_EnableHiHi2 {
+            get {
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_EnableHiHi2", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a Enable Lo.
+        /// </summary>
+        public static string PHIFunctionLibrary_PHITag_EnableLo1 {
+            get {
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_EnableLo1", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a Tag {0}.EnableLo.
+        /// </summary>
+        public static string PHIFunctionLibrary_PHITag_EnableLo2 {
+            get {
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_EnableLo2", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a Enable Lo Lo.
+        /// </summary>
+        public static string PHIFunctionLibrary_PHITag_EnableLoLo1 {
+            get {
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_EnableLoLo1", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a Tag {0}.EnableLoLo.
+        /// </summary>
+        public static string PHIFunctionLibrary_PHITag_EnableLoLo2 {
+            get {
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_EnableLoLo2", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a Enable Watchdog.
+        /// </summary>
+        public static string PHIFunctionLibrary_PHITag_EnableWatchDog1 {
+            get {
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_EnableWatchDog1", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a Tag {0}.EnableWatchDog.
+        /// </summary>
+        public static string PHIFunctionLibrary_PHITag_EnableWatchDog2 {
+            get {
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_EnableWatchDog2", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a Filter.
+        /// </summary>
+        public static string PHIFunctionLibrary_PHITag_Filter {
+            get {
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_Filter", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a Filter.
+        /// </summary>
+        public static string PHIFunctionLibrary_PHITag_Filter1 {
+            get {
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_Filter1", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a Get Value.
+        /// </summary>
+        public static string PHIFunctionLibrary_PHITag_GetValue {
+            get {
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_GetValue", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a Remove Dynamic Tag.
+        /// </summary>
+        public static string PHIFunctionLibrary_PHITag_RemoveDynamicTag2 {
+            get {
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_RemoveDynamicTag2", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a Tag.StartTagSimulation.
+        /// </summary>
+        public static string PHIFunctionLibrary_PHITag_StartTagSimulation {
+            get {
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_StartTagSimulation", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a Tag.StopTagSimulation.
+        /// </summary>
+        public static string PHIFunctionLibrary_PHITag_StopTagSimulation {
+            get {
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_StopTagSimulation", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a Shutdown Windows.
+        /// </summary>
+        public static string PHIFunctionLibrary_ShutdownWindows {
+            get {
+                return ResourceManager.GetString("PHIFunctionLibrary_ShutdownWindows", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a Sleep.
+        /// </summary>
+        public static string PHIFunctionLibrary_Sleep {
+            get {
+                return ResourceManager.GetString("PHIFunctionLibrary_Sleep", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a Phi Suite Function.
+        /// </summary>
+        public static string PHIFunctionLibraryEditor_Name {
+            get {
+                return ResourceManager.GetString("PHIFunctionLibraryEditor_Name", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a The format name is empty.
+        /// </summary>
+        public static string PHIReport_Error_ChangeFormat_EmptyFormat {
+            get {
+                return ResourceManager.GetString("PHIReport_Error_ChangeFormat_EmptyFormat", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a Please set the a valid format path.
+        /// </summary>
+        public static string PHIReport_Error_ChangeFormat_EmptyPath {
+            get {
+                return ResourceManager.GetString("PHIReport_Error_ChangeFormat_EmptyPath", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a Exception.
+        /// </summary>
+        public static string PHIReport_Error_ChangeFormat_Exception {
+            get {
+                return ResourceManager.GetString("PHIReport_Error_ChangeFormat_Exception", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a Format or site does not exist.
+        /// </summary>
+        public static string PHIReport_Error_ChangeFormat_NotFound {
+            get {
+                return ResourceManager.GetString("PHIReport_Error_ChangeFormat_NotFound", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a The report format is not supported on Change Format Command.
+        /// </summary>
+        public static string PHIReport_Error_ChangeFormat_WrongFormat {
+            get {
+                return ResourceManager.GetString("PHIReport_Error_ChangeFormat_WrongFormat", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a Exception.
+        /// </summary>
+        public static string PHIReport_Error_Print_Exception {
+            get {
+                return ResourceManager.GetString("PHIReport_Error_Print_Exception", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a Printer configuration file not found.
+        /// </summary>
+        public static string PHIReport_Error_Print_NotFound {
+            get {
+                return ResourceManager.GetString("PHIReport_Error_Print_NotFound", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a ConfigSuite 4.1.
+        /// </summary>
+        public static string PhiSuite_Version {
+            get {
+                return ResourceManager.GetString("PhiSuite_Version", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura a cadeia de caracteres localizada do aviso de direitos autorais.
+        /// </summary>
+        public static string PhiSuiteRights {
+            get {
+                return ResourceManager.GetString("PhiSuiteRights", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a Start date is invalid.
+        /// </summary>
+        public static string PI_EndDate_InvalidDate {
+            get {
+                return ResourceManager.GetString("PI_EndDate_InvalidDate", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a Error!.
+        /// </summary>
+        public static string PI_Error_Item {
+            get {
+                return ResourceManager.GetString("PI_Error_Item", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a Server field was not informed.
+        /// </summary>
+        public static string PI_Error_Server {
+            get {
+                return ResourceManager.GetString("PI_Error_Server", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a Server field is blank.
+        /// </summary>
+        public static string PI_Error_Server_Blank {
+            get {
+                return ResourceManager.GetString("PI_Error_Server_Blank", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a Cannot connect to Pi Server. 
+        ///Please check the IP, PORT, USER and PASSWORD fields and try again!.
+        /// </summary>
+        public static string PI_ErrorConnection {
+            get {
+                return ResourceManager.GetString("PI_ErrorConnection", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a Unable to connect to PI SDK caused by.
+        /// </summary>
+        public static string PI_MessageBoxError {
+            get {
+                return ResourceManager.GetString("PI_MessageBoxError", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a PI Data Archive Manager is not installed on your machine.
+        /// </summary>
+        public static string PI_NotInstalled {
+            get {
+                return ResourceManager.GetString("PI_NotInstalled", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a Password.
+        /// </summary>
+        public static string PI_Password {
+            get {
+                return ResourceManager.GetString("PI_Password", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a Refresh time.
+        /// </summary>
+        public static string PI_RefreshTime {
+            get {
+                return ResourceManager.GetString("PI_RefreshTime", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a PI Data Archive Manager is not installed on your machine.
+        /// </summary>
+        public static string PI_SDK_NotInstalled {
+            get {
+                return ResourceManager.GetString("PI_SDK_NotInstalled", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a Start date is invalid.
+        /// </summary>
+        public static string PI_StartDate_InvalidDate {
+            get {
+                return ResourceManager.GetString("PI_StartDate_InvalidDate", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a User.
+        /// </summary>
+        public static string PI_User {
+            get {
+                return ResourceManager.GetString("PI_User", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a PI Archive.
+        /// </summary>
+        public static string PIArchive {
+            get {
+                return ResourceManager.GetString("PIArchive", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a Historical Archive.
+        /// </summary>
+        public static string PIEditor_Name {
+            get {
+                return ResourceManager.GetString("PIEditor_Name", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a Abort.
+        /// </summary>
+        public static string PISearchPoints_Abort {
+            get {
+                return ResourceManager.GetString("PISearchPoints_Abort", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a Alarm.
+        /// </summary>
+        public static string PISearchPoints_Alarm {
+            get {
+                return ResourceManager.GetString("PISearchPoints_Alarm", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a All Connected Servers.
+        /// </summary>
+        public static string PISearchPoints_AllConnectedServers {
+            get {
+                return ResourceManager.GetString("PISearchPoints_AllConnectedServers", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a Any Float.
+        /// </summary>
+        public static string PISearchPoints_AnyFloat {
+            get {
+                return ResourceManager.GetString("PISearchPoints_AnyFloat", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a Any Integer.
+        /// </summary>
+        public static string PISearchPoints_AnyInteger {
+            get {
+                return ResourceManager.GetString("PISearchPoints_AnyInteger", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a Base.
+        /// </summary>
+        public static string PISearchPoints_Base {
+            get {
+                return ResourceManager.GetString("PISearchPoints_Base", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a Blob.
+        /// </summary>
+        public static string PISearchPoints_Blob {
+            get {
+                return ResourceManager.GetString("PISearchPoints_Blob", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a Cancel.
+        /// </summary>
+        public static string PISearchPoints_Cancel {
+            get {
+                return ResourceManager.GetString("PISearchPoints_Cancel", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a Classic.
+        /// </summary>
+        public static string PISearchPoints_Classic {
+            get {
+                return ResourceManager.GetString("PISearchPoints_Classic", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a Connection.
+        /// </summary>
+        public static string PISearchPoints_Connection {
+            get {
+                return ResourceManager.GetString("PISearchPoints_Connection", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a Default Server.
+        /// </summary>
+        public static string PISearchPoints_DefaultServer {
+            get {
+                return ResourceManager.GetString("PISearchPoints_DefaultServer", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a Descriptor.
+        /// </summary>
+        public static string PISearchPoints_Descriptor {
+            get {
+                return ResourceManager.GetString("PISearchPoints_Descriptor", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a Descriptor:.
+        /// </summary>
+        public static string PISearchPoints_DG_Descriptor {
+            get {
+                return ResourceManager.GetString("PISearchPoints_DG_Descriptor", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a Server:.
+        /// </summary>
+        public static string PISearchPoints_DG_Server {
+            get {
+                return ResourceManager.GetString("PISearchPoints_DG_Server", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a Tag Name:.
+        /// </summary>
+        public static string PISearchPoints_DG_Tag {
+            get {
+                return ResourceManager.GetString("PISearchPoints_DG_Tag", Hvh4ynG8va8);
+            }
+        }
+        
+        /// <summary>
+        ///   Procura uma cadeia de caracteres localizada semelhante a Digital.
+        /// </summary>
+        public static string PISearchPoints_Digital {
+            get {
+                return ResourceManager.GetString("PISearchPoints_Digital", Hvh4ynG8va8);
+            }
+        }
+    }
+}

@@ -1,0 +1,210 @@
+using ConfigSuite.Configuration;
+using System;
+using System.IO;
+using System.Linq;
+using System.Runtime.Serialization;
+using System.Security.Cryptography;
+using System.Text;
+using System.Xml;
+using System.Xml.Linq;
+
+namespace ConfigSuite.ProjectSettings
+{
+  public abstract partial class ProjectSettingsHandler
+  {
+    /// <summary>
+    /// Rewrites the first element named c in o into two sibling elements, cHeight holding its first
+    /// child's value and cWidth holding its last child's value. Returns true only when both values
+    /// are non-empty; otherwise o is left untouched.
+    /// </summary>
+    private static bool AddWidth(object c, ref string o)
+    {
+      int num1 = o.IndexOf("<" + (string) c + " xmlns");
+      if (num1 < 0)
+        return false;
+      try
+      {
+        // If the closing tag is missing, IndexOf gives -1 plus the tag length, so this check
+        // cannot catch it; Substring or Parse then throws and the catch returns false.
+        int startIndex = o.IndexOf("</" + (string) c + ">") + ("</" + (string) c + ">").Length;
+        if (startIndex < 0)
+          return false;
+        string str2 = o.Substring(0, num1);
+        string empty1 = o.Substring(startIndex);
+        XElement xelement3 = XElement.Parse(o.Substring(num1, startIndex - num1));
+        string empty2 = "";
+        string empty3 = "";
+        if (xelement3.FirstNode is XElement firstNode1)
+          empty2 = firstNode1.Value;
+        if (xelement3.LastNode is XElement firstNode2)
+          empty3 = firstNode2.Value;
+        if (!string.IsNullOrEmpty(empty2))
+        {
+          if (!string.IsNullOrEmpty(empty3))
+          {
+            // The xmlns attribute of the original element is dropped here, so the new elements
+            // take the namespace of their context.
+            string source = str2 + "<" + (string) c + "Height>" + empty2 + "</" + (string) c + "Height><" + (string) c + "Width>" + empty3 + "</" + (string) c + "Width>" + empty1;
+            o = source;
+            return true;
+          }
+        }
+        return false;
+      }
+      catch
+      {
+      }
+      return false;
+    }
+
+    public static void initProjectSettings(string sProjectFile, Stream file)
+    {
+      try
+      {
+        XmlDictionaryReader reader = XmlDictionaryReader.CreateTextReader(file, new XmlDictionaryReaderQuotas());
+        CurrentProjectSetting = (ProjectSettings) new DataContractSerializer(typeof (ProjectSettings)).ReadObject(reader);
+        reader.Close();
+        reader = (XmlDictionaryReader) null;
+        file.Close();
+        file.Dispose();
+        file = (Stream) null;
+        RC04flfXswl = sProjectFile;
+        ProjectSettingsStartedHandler settingsStartedEvent = CTK4fxxuA09;
+        if (settingsStartedEvent == null)
+          return;
+        settingsStartedEvent();
+      }
+      catch (Exception ex)
+      {
+      }
+    }
+
+    public static void newProjectSettings(string sProjectFile)
+    {
+      CurrentProjectSetting = new ProjectSettings();
+      RC04flfXswl = sProjectFile;
+      // Listeners are dropped before the first save, so creating a project raises no started
+      // event.
+      CTK4fxxuA09 = (ProjectSettingsStartedHandler) null;
+      Configuration.Version.VersionError = false;
+      ProjectSettingsHandler.saveProjectSettings();
+    }
+
+    public static void saveProjectSettings()
+    {
+      if (SaveProjectDisabled)
+        return;
+      ProjectSettingsHandler.saveProjectSettings(true);
+    }
+
+    public static void saveProjectSettings(bool reload)
+    {
+      try
+      {
+        // Nothing is written when the file came from a newer release, so its newer content is not
+        // overwritten; listeners and the redundant partner are not notified either.
+        if (Configuration.Version.Checklargerversion(ProjectSettingsHandler.PHISuiteVersion))
+          return;
+        // Stays set through the whole write, and the finally clears it even when saving fails, so
+        // it reads true only while this process is saving.
+        ProjectSettingsHandler.SameProcessSaving = true;
+        if (!Configuration.Version.VersionError)
+          ProjectSettingsHandler.CurrentProjectSetting.SetMinimumPhiSuiteVersionForSaving(Configuration.Version.PhiSuiteVersion);
+        // The hash is regenerated only if it validates before saving, so a file that already fails
+        // validation keeps its mismatched hash.
+        if (ProjectSettingsHandler.ValidateHashCode())
+          ProjectSettingsHandler.RegenerateHashCode();
+        // FileMode.Create truncates the existing file first, so a failure part-way through the
+        // write leaves it incomplete.
+        FileStream output = new FileStream(RC04flfXswl, FileMode.Create);
+        XmlDictionaryWriter xmlDictionaryWriter = XmlDictionaryWriter.CreateTextWriter((Stream) output);
+        new DataContractSerializer(typeof (ProjectSettings)).WriteObject((XmlWriter) xmlDictionaryWriter, (object) ProjectSettingsHandler.CurrentProjectSetting);
+        xmlDictionaryWriter.Close();
+        xmlDictionaryWriter = (XmlDictionaryWriter) null;
+        output.Close();
+        output.Dispose();
+        // Cleared only after the writer and stream are closed; if the write throws, Changed stays
+        // as it was.
+        ProjectSettingsHandler.CurrentProjectSetting.Changed = false;
+        if (ProjectSettingsHandler.CurrentProjectSetting != null && ProjectSettingsHandler.CurrentProjectSetting.IsAppRedundant)
+        {
+          ProjectSettingsHandler.SendToRedundantHandler toRedundantEvent = ProjectSettingsHandler.ABE4fripkmC;
+          if (toRedundantEvent != null)
+            toRedundantEvent();
+        }
+        // The redundant partner is told about every successful save, but listeners only when
+        // reload is true.
+        if (!reload)
+          return;
+        if (ProjectSettingsHandler.CTK4fxxuA09 != null)
+          ProjectSettingsHandler.CTK4fxxuA09();
+      }
+      catch (Exception ex)
+      {
+      }
+      finally
+      {
+        ProjectSettingsHandler.SameProcessSaving = false;
+      }
+    }
+
+    internal static long GetNextUserId()
+    {
+      // Returns 0 both with no settings and with an empty list, so the first ID is 0. Otherwise it
+      // is the highest ID plus one, e.g. IDs 3 and 7 give 8.
+      if (ProjectSettingsHandler.CurrentProjectSetting == null)
+        return 0;
+      if (ProjectSettingsHandler.CurrentProjectSetting.Users.Count > 0)
+      {
+        long num = 0;
+        foreach (ConfigSuite.Security.User user in ProjectSettingsHandler.CurrentProjectSetting.Users)
+        {
+          if (user.Id > num)
+            num = user.Id;
+        }
+        return num + 1L;
+      }
+      return 0;
+    }
+
+    internal static long GetNextUserProfileId()
+    {
+      if (ProjectSettingsHandler.CurrentProjectSetting == null)
+        return 0;
+      if (ProjectSettingsHandler.CurrentProjectSetting.UserProfiles.Count > 0)
+      {
+        long num = 0;
+        foreach (ConfigSuite.Security.Profile userProfile in ProjectSettingsHandler.CurrentProjectSetting.UserProfiles)
+        {
+          if (userProfile.Id > num)
+            num = userProfile.Id;
+        }
+        return num + 1L;
+      }
+      return 0;
+    }
+
+    public static void CloseProjectSettings(bool saveProject)
+    {
+      ProjectSettingsHandler.CTK4fxxuA09 = (ProjectSettingsStartedHandler) null;
+      if (ProjectSettingsHandler.CurrentProjectSetting == null)
+        return;
+      if (saveProject)
+        ProjectSettingsHandler.saveProjectSettings();
+      ProjectSettingsHandler.CurrentProjectSetting = (ProjectSettings) null;
+    }
+
+    /// <summary>
+    /// Hex-encodes the hash of the UTF-8 bytes of o as two lowercase digits per byte; a 16-byte
+    /// hash gives 32 characters.
+    /// </summary>
+    private static string GetMD5(object c, object o)
+    {
+      byte[] hash = ((HashAlgorithm) c).ComputeHash(Encoding.UTF8.GetBytes((string) o));
+      StringBuilder stringBuilder = new StringBuilder();
+      for (int index = 0; index < hash.Length; ++index)
+        stringBuilder.Append(hash[index].ToString("x2"));
+      return stringBuilder.ToString();
+    }
+  }
+}

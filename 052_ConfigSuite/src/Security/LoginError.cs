@@ -1,0 +1,22 @@
+namespace ConfigSuite.Security
+{
+    public enum LoginError
+    {
+        /// <summary>
+        /// Cancel is the only negative value, and LoginOK is 0; every failure is positive.
+        /// </summary>
+        Cancel = -1,
+
+        LoginOK = 0,
+
+        UserNotFound = 1,
+
+        PasswordIncorrect = 2,
+
+        PasswordExpired = 3,
+
+        UserMustChangePassword = 4,
+
+        UserDisabled = 5
+    }
+}

@@ -1,0 +1,11 @@
+using Editors;
+
+namespace ViewFactories
+{
+    /// <summary>
+    /// Empty placeholder for the document view factory.
+    /// </summary>
+    internal class ViewFactory
+    {
+    }
+}

@@ -1,0 +1,38 @@
+using ConfigSuite;
+using Editors;
+using Kernel;
+using Kernel.Helpers;
+using Kernel.Logic;
+using Kernel.Objects;
+using System;
+
+namespace DriverEditor
+{
+    public partial class DriverDocument : AbstractDocument, IDriverDocument, IDriverAsDeviceDocument
+    {
+        public delegate void FillView(DriverDocument doc);
+
+        private sealed partial class PropertyHolder
+        {
+            internal bool MatchesName(DriverEditor.Objects.Properties.DriverDocumentProperty p)
+            {
+                // Exact, case-sensitive comparison; PropertyKeyMatcher does the case-insensitive
+                // match.
+                return p.Name == Property.Name;
+            }
+        }
+
+        private sealed class PropertyKeyMatcher
+        {
+            public string TargetName;
+
+            internal bool MatchesTargetName(DriverEditor.Objects.Properties.DriverDocumentProperty prop)
+            {
+                // A null property name gives null, which never equals an uppercased target, so
+                // unnamed properties never match; TargetName must be non-null or this throws.
+                string name = prop.Name?.ToUpper();
+                return name == TargetName.ToUpper();
+            }
+        }
+    }
+}

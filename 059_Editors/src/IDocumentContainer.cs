@@ -1,0 +1,23 @@
+#nullable disable
+using System.ComponentModel;
+
+namespace Editors
+{
+    /// <summary>
+    /// Tracks open documents and which one is active; it notifies through INotifyPropertyChanged
+    /// when that changes.
+    /// </summary>
+    public interface IDocumentContainer : INotifyPropertyChanged
+    {
+        void Add(IDocument doc);
+        void Activate(IDocument doc);
+        IDocument ActiveDocument { get; }
+    }
+
+    /// <summary>
+    /// These delegates take AbstractDocument rather than IDocument, so only that base class can
+    /// raise them.
+    /// </summary>
+    public delegate void ReplaceExistentHandler(AbstractDocument sender);
+    public delegate bool CheckFileSameNameOpenedHandler(AbstractDocument sender);
+}

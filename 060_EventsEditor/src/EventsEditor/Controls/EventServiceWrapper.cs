@@ -1,0 +1,163 @@
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Threading;
+using System.Windows;
+using System.Windows.Controls;
+using Kernel.Helpers;
+using PresentationHelpers;
+
+namespace EventsEditor.Controls
+{
+    /// <summary>
+    /// Exposes one event's service trigger to a row of the events view and raises changing and
+    /// changed events for its bindings.
+    /// </summary>
+    class EventServiceWrapper : WrapperAutomationModel, INotifyPropertyChanged, INotifyPropertyChanging
+    {
+        private object mView;
+        private object m_Event;
+
+        public IEvent Event
+        {
+            get { return (IEvent)m_Event; }
+        }
+
+        public EventServiceWrapper(IEvent evt, EventsView view)
+        {
+            mView = view;
+            m_Event = evt;
+        }
+        public bool cantDirty;
+        public string EventServiceTrigger
+        {
+            get
+            {
+                if (((IEvent)m_Event).Service == null)
+                    return ((string.Empty));
+
+                return ((IEvent)m_Event).Service;
+            }
+            set
+            {
+                // Null counts as empty, so assigning null to an unset service raises no events; a
+                // value the getter already returns is a no-op too.
+                if (string.Compare(value ?? string.Empty, EventServiceTrigger) == 0)
+                    return;
+                SetChanging("ServiceTrigger");
+                (((IEvent)m_Event)).Service = (((string)(value)));(((IEvent)m_Event)).TriggerAction = (EventServiceTrigger);SetChanged("EventActionTxtBlck");SetChanged("EventServiceTrigger");
+            }
+        }
+
+        public IList<string> AvailableServices
+        {
+            get
+            {
+                IList<string> serviceList = new List<string>();
+                // The list is rebuilt from the service folder on every read, so raising
+                // AvailableServices makes the view re-read the current *.script files.
+                Paths.GetDocuments(Paths.ServicePath, serviceList, "*.script");
+                return serviceList;
+            }
+        }
+        public void UpdateServices(string newName, string oldName)
+        {
+            // Only wrappers whose event uses the renamed service adopt the new name; the others
+            // just refresh their script list.
+            if (EventServiceTrigger == oldName)
+            {
+                SetChanged("AvailableServices");
+                // The setter already raises EventServiceTrigger, so this event is raised again
+                // after it.
+                EventServiceTrigger = newName;
+                SetChanged("EventServiceTrigger");
+            }
+            else
+            {
+                // The flag is up only while the list refresh is raised, telling listeners this
+                // notification should not mark the event dirty.
+                cantDirty = true;
+                SetChanged("AvailableServices");
+                cantDirty = false;
+            }
+        }
+        private PropertyChangedEventHandler mPropertyChanged;
+        public event PropertyChangedEventHandler PropertyChanged
+        {
+            add
+            {
+                PropertyChangedEventHandler handler2;
+                PropertyChangedEventHandler handler = mPropertyChanged;
+                // Lock-free add: the combined delegate is stored only if no other thread replaced
+                // the field meanwhile, otherwise the loop retries with the newer value.
+                do
+                {
+                    handler2 = handler;
+                    PropertyChangedEventHandler handler3 = (PropertyChangedEventHandler)System.Delegate.Combine(handler2, value);
+                    handler = System.Threading.Interlocked.CompareExchange<PropertyChangedEventHandler>(ref mPropertyChanged, handler3, handler2);
+                }
+                while (handler != handler2);
+            }
+            remove
+            {
+                PropertyChangedEventHandler handler2;
+                PropertyChangedEventHandler handler = mPropertyChanged;
+                do
+                {
+                    handler2 = handler;
+                    PropertyChangedEventHandler handler3 = (PropertyChangedEventHandler)System.Delegate.Remove(handler2, value);
+                    handler = System.Threading.Interlocked.CompareExchange<PropertyChangedEventHandler>(ref mPropertyChanged, handler3, handler2);
+                }
+                while (handler != handler2);
+            }
+        }
+        private void SetChanged(string name)
+        {
+            // A handler removed on another thread between the check and the call can still be
+            // invoked once.
+            if (mPropertyChanged != null)
+                mPropertyChanged(this, new PropertyChangedEventArgs(name));
+        }
+        private PropertyChangingEventHandler mPropertyChanging;
+        public event PropertyChangingEventHandler PropertyChanging
+        {
+            add
+            {
+                PropertyChangingEventHandler handler2;
+                PropertyChangingEventHandler handler = mPropertyChanging;
+                do
+                {
+                    handler2 = handler;
+                    PropertyChangingEventHandler handler3 = (PropertyChangingEventHandler)System.Delegate.Combine(handler2, value);
+                    handler = System.Threading.Interlocked.CompareExchange<PropertyChangingEventHandler>(ref mPropertyChanging, handler3, handler2);
+                }
+                while (handler != handler2);
+            }
+            remove
+            {
+                PropertyChangingEventHandler handler2;
+                PropertyChangingEventHandler handler = mPropertyChanging;
+                do
+                {
+                    handler2 = handler;
+                    PropertyChangingEventHandler handler3 = (PropertyChangingEventHandler)System.Delegate.Remove(handler2, value);
+                    handler = System.Threading.Interlocked.CompareExchange<PropertyChangingEventHandler>(ref mPropertyChanging, handler3, handler2);
+                }
+                while (handler != handler2);
+            }
+        }
+        private void SetChanging(string name)
+        {
+            if (mPropertyChanging != null)
+                mPropertyChanging(this, new PropertyChangingEventArgs(name));
+        }
+        public string ComboServiceAutomationId
+        {
+            get
+            {
+                // Index 3 gives "3ServicesCombo", keeping each row's combo box id distinct for UI
+                // automation.
+                return ItemIndex.ToString() + "ServicesCombo";
+            }
+        }
+    }
+}

@@ -1,0 +1,101 @@
+using Grpc.Core;
+using GrpcProto.Protos;
+using RENRIVANFunctionLibrary.Libs;
+
+namespace GrpcService.Services;
+
+public class RuleBasedSystemService : RuleBasedSystem.RuleBasedSystemBase
+{
+    private readonly ILogger<RuleBasedSystemService> _logger;
+
+    public RuleBasedSystemService(ILogger<RuleBasedSystemService> logger)
+    {
+        _logger = logger;
+    }
+
+    public override Task<RunFlowchartReply> RunFlowchart(RunFlowchartRequest request, ServerCallContext context)
+    {
+            int num = SVRuleBasedSystem.RunFlowchart(request.FlowchartName);
+            return Task.FromResult(new RunFlowchartReply
+            {
+                Result = num
+            });        
+    }
+
+    public override Task<RunAllFlowchartsReply> RunAllFlowcharts(RunAllFlowchartsRequest request, ServerCallContext context)
+    {
+            int num = SVRuleBasedSystem.RunAllFlowcharts(request.RuleSetName);
+            return Task.FromResult(new RunAllFlowchartsReply
+            {
+                Result = num
+            });        
+    }
+
+    public override Task<StopFlowchartReply> StopFlowchart(StopFlowchartRequest request, ServerCallContext context)
+    {
+            int num = SVRuleBasedSystem.StopFlowchart(request.FlowchartName);
+            return Task.FromResult(new StopFlowchartReply
+            {
+                Result = num
+            });        
+    }
+
+    public override Task<StopAllFlowchartsReply> StopAllFlowcharts(StopAllFlowchartsRequest request, ServerCallContext context)
+    {
+            int num = SVRuleBasedSystem.StopAllFlowcharts(request.RuleSetName);
+            return Task.FromResult(new StopAllFlowchartsReply
+            {
+                Result = num
+            });        
+    }
+
+    public override Task<ResetAssertionsReply> ResetAssertions(ResetAssertionsRequest request, ServerCallContext context)
+    {
+            int num = SVRuleBasedSystem.ResetAssertionList(request.RuleSetName);
+            return Task.FromResult(new ResetAssertionsReply
+            {
+                Result = num
+            });        
+    }
+
+    public override Task<InsertAssertionsReply> InsertAssertions(InsertAssertionsRequest request, ServerCallContext context)
+    {
+            int num = SVRuleBasedSystem.InsertNewAssertions(request.RuleSetName, request.Assertions.ToList());
+            return Task.FromResult(new InsertAssertionsReply
+            {
+                Result = num
+            });        
+    }
+
+    public override Task<DeleteAssertionsReply> DeleteAssertions(DeleteAssertionsRequest request, ServerCallContext context)
+    {
+            int num = SVRuleBasedSystem.DeleteAssertions(request.RuleSetName, request.Assertions.ToList());
+            return Task.FromResult(new DeleteAssertionsReply
+            {
+                Result = num
+            });        
+    }
+
+    public override Task<DeleteAssertionsContainingReply> DeleteAssertionsContaining(DeleteAssertionsContainingRequest request, ServerCallContext context)
+    {
+            int num = SVRuleBasedSystem.DeleteAssertionsContaining(request.RuleSetName, request.Filter);
+            return Task.FromResult(new DeleteAssertionsContainingReply
+            {
+                Result = num
+            });        
+    }
+
+    public override Task<GetAssertionsReply> GetAssertions(GetAssertionsRequest request, ServerCallContext context)
+    {
+            List<string> list = SVRuleBasedSystem.GetAssertions(request.RuleSetName);
+            if (list == null)
+            {
+                list = new List<string>();
+            }
+
+            return Task.FromResult(new GetAssertionsReply
+            {
+                Result = { list }
+            });        
+    }
+}

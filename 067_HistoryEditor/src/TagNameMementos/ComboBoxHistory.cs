@@ -1,0 +1,65 @@
+using System.Collections;
+using HistoryEditor.Mementos;
+using Memento;
+
+namespace TagNameMementos
+{
+    /// <summary>
+    /// Swaps the TPNameTag of a TagPicker found at _index; there is no grid row form of this step.
+    /// </summary>
+    class TagNameMemento : HistoryMemento
+    {
+        private object _tagName;
+        private int _index;
+        
+        public TagNameMemento(int index, object tagName)
+        {
+            _tagName = tagName;
+            _index = index;
+        }
+
+        public override IMemento<ArrayList> Restore(ArrayList listOfThings)
+        {
+            // The entry at _index must be a TagPicker, or the direct cast throws
+            // InvalidCastException.
+            var element = ((Editors.Controls.TagPicker)((System.Windows.UIElement)(((ArrayList)listOfThings)[_index])));
+            var memento = new TagNameMemento(_index, element.TPNameTag);
+            // The stored value is either a string from the picker or one passed in by the caller;
+            // anything other than a string or null throws here.
+            element.TPNameTag = (string)_tagName;
+            return memento;
+        }
+    }
+}
+
+namespace ComboSelectionMementos
+{
+    /// <summary>
+    /// Swaps a ComboBox SelectedIndex; -1 is a valid stored value and clears the selection when
+    /// restored.
+    /// </summary>
+    class ComboSelectionMemento : HistoryMemento
+    {
+        private int _resultCopyColumnIndex;
+        private int _index;
+        
+        public ComboSelectionMemento(int index, int resultCopyColumnIndex)
+        {
+            _resultCopyColumnIndex = resultCopyColumnIndex;
+            _index = index;
+        }
+
+        public override IMemento<ArrayList> Restore(ArrayList listOfThings)
+        {
+            // Create a memento for this UI element and this event.
+            var element = ((System.Windows.Controls.ComboBox)((System.Windows.UIElement)(((ArrayList)listOfThings)[_index])));
+            // Reading SelectedIndex before setting it lets the returned step reselect the item
+            // that was shown before the restore.
+            var memento = new ComboSelectionMemento(_index, element.SelectedIndex);
+            // Now restore this UI element to the event before the change.
+            element.SelectedIndex = _resultCopyColumnIndex;
+            // Return this memento so it can be stored in the history list.
+            return memento;
+        }
+    }
+}

@@ -1,0 +1,43 @@
+using Memento;
+using System.Collections.Generic;
+using System.Collections;
+using System.Windows;
+using HistoryEditor;
+using HistoryEditor.Mementos;
+using System.Windows.Controls;
+using Editors.Controls;
+
+
+namespace TagNameMementos
+{
+ /// <summary>
+ /// Undo step that puts back one grid row's earlier tag text.
+ /// </summary>
+ internal class TagNameMemento:HistoryMemento
+ {
+   private object tag;
+   private int _ctrlIndex;
+   private int _row;
+
+   public TagNameMemento(int c, int d, string e)
+   {
+    _ctrlIndex = c;
+    _row = d;
+    tag = e;
+   }
+
+   public override IMemento < ArrayList > Restore(ArrayList c)
+   {
+    var historyItem = 
+     (((DataGrid)c[_ctrlIndex]).ItemsSource as IList < HistoryItem > )[_row];
+
+    // The current value is read before the assignment below so that the returned step reverses
+    // this restore.
+    var theMementoMemento = new TagNameMemento(_ctrlIndex, _row,
+                                               historyItem.
+                                                TagName);
+    historyItem.Tag = (string)tag;
+    return theMementoMemento;
+   }
+  }
+}

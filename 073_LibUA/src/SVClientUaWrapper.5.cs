@@ -1,0 +1,118 @@
+using ConfigSuite;
+using LibUA.Core;
+using Kernel.Helpers;
+using System;
+using System.Collections.Generic;
+using SLogger = Kernel.Helpers.RuntimeLogger;
+using Kernel;
+using Kernel.Driver;
+using Kernel.Tag;
+using Kernel.Messages;
+using Kernel.Synchronization;
+using Kernel.OpcUAClient;
+using Kernel.Data.Base;
+using ConfigSuite.Triggers;
+using ConfigSuite.Internationalization;
+
+namespace LibUA
+{
+    public partial class SVClientUaWrapper
+    {
+        #region Public
+        public void Read(string item, ITag tag)
+        {
+            DataValue[] values = null;
+            string OPCAddress = default;
+            string text = default;
+            try
+            {
+                if (!CheckClient())
+                    return;
+
+                if (uaClient == null)
+                    return;
+
+                // Reads go ahead only when nothing is pending or the pending action is itself a
+                // read.
+                if (PendingAction != Actions.NONE && PendingAction != Actions.READ_VALUE && PendingAction != Actions.READ_ALL)
+                    return;
+
+                if (!uaClient.IsConnected)
+                {
+                    if (Documents != null)
+                        foreach (string document in Documents)
+                            UpdateDriverStatusByDocName(5, 1, document);
+
+                    tag.Quality.Value = 0;
+                    // The address is Target alone when Path is empty, otherwise Target/Path.
+                    OPCAddress = uaClient.Target + (string.IsNullOrEmpty(uaClient.Path) ? "" : "/" + uaClient.Path);
+                    text = string.Format(StringTable.OPCUAClient_Read_Error, "Server is not connected", OPCAddress, tag.CommUri.Item);
+                    SLogger.Log(ProjectSettings.LogLevel.MessageSeverity.Debug, RuntimeSource.OPCUAClient, text);
+                }
+
+                values = null;
+                // TryParse yields null for an unparsable id. That case is logged at Error level,
+                // while the other paths log at Debug.
+                NodeId nodeId = NodeId.TryParse(item);
+
+                if (nodeId == null)
+                {
+                    text = string.Format(StringTable.OPCUAClient_Read_Error, item, StringTable.OPCUaClient_InvalidNodeId);
+                    SLogger.Log(ProjectSettings.LogLevel.MessageSeverity.Error, RuntimeSource.OPCUAClient, text);
+                    tag.Quality.Value = 0;
+
+                    if (Documents != null)
+                        foreach (string document in Documents)
+                            UpdateDriverStatusByDocName(2, 1, document);
+                    return;
+                }
+
+                // One ReadValueId is sent, for the Value attribute, so only values[0] is used.
+                uaClient.Read(new[] { new ReadValueId(nodeId, NodeAttribute.Value, null, default(QualifiedName)) }, out values);
+
+                // A null or empty result leaves the tag's quality and the document status exactly
+                // as they were.
+                if (values != null && values.Length > 0)
+                {
+                    if (Documents != null)
+                        foreach (string document in Documents)
+                            UpdateDriverStatusByDocName(0, 1, document);
+
+                    // 192 marks a good read. Every failure path sets 0 instead.
+                    tag.Quality.Value = 192;
+                    // EngineInfo carries server and group joined by an underscore, e.g. server
+                    // "S1" and group "G2" give "S1_G2".
+                    uaClient.EngineInfo.Info = tag.CommUri.Server + "_" + tag.CommUri.Group;
+                    tag.SetValueWithEngineInfo(values[0].Value, uaClient.EngineInfo);
+                    OPCAddress = uaClient.Target + (string.IsNullOrEmpty(uaClient.Path) ? "" : "/" + uaClient.Path);
+                    text = string.Format(StringTable.OPCUAClient_Read, OPCAddress, tag.CommUri.Item, values[0].Value);
+                    SLogger.Log(ProjectSettings.LogLevel.MessageSeverity.Debug, RuntimeSource.OPCUAClient, text);
+                }
+            }
+            catch (Exception ex)
+            {
+                // Any exception from the steps above lands here. The tag is set to quality 0 and
+                // each document to status 6.
+                tag.Quality.Value = 0;
+
+                if (Documents != null)
+                    foreach (string document in Documents)
+                        UpdateDriverStatusByDocName(6, 1, document);
+
+                OPCAddress = uaClient.Target + (string.IsNullOrEmpty(uaClient.Path) ? "" : "/" + uaClient.Path);
+                text = string.Format(StringTable.OPCUAClient_Read_Error, ex.Message, OPCAddress, tag.CommUri.Item);
+                SLogger.Log(ProjectSettings.LogLevel.MessageSeverity.Debug, RuntimeSource.OPCUAClient, text);
+            }
+        }
+        /// <summary>
+        /// Each entry's value is the node id and its key is the tag. Read catches its own
+        /// exceptions, so one failing tag does not stop the rest.
+        /// </summary>
+        public void ReadAll(Dictionary<ITag, string> dic)
+        {
+            foreach (KeyValuePair<ITag, string> item in dic)
+                Read(item.Value, item.Key);
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,32 @@
+using System.Collections;
+using Memento;
+using Editors.Controls;
+using Mementos;
+
+namespace TagPickerRestoreMemento
+{
+    /// <summary>
+    /// Holds a tag picker's list position and earlier name; the list passed to Restore must hold a
+    /// TagPicker there.
+    /// </summary>
+    class TagRestoreMemento : MementoBase
+    {
+        private object _tagName;
+        private int _index;
+        public TagRestoreMemento(int index, string tagName)
+        {
+            _tagName = tagName;
+            _index = index;
+        }
+        public override IMemento<ArrayList> Restore(ArrayList e)
+        {
+            TagPicker o = (TagPicker)((System.Windows.UIElement)e[_index]);
+            // Taken before assignment so the returned step, when restored, puts the present name
+            // back, giving redo.
+            TagRestoreMemento p = new TagRestoreMemento(_index, o.TPNameTag);
+            o.TPNameTag = (string)_tagName;
+            o.GetFocus();
+            return p;
+        }
+    }
+}

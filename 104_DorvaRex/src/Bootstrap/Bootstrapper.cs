@@ -1,0 +1,9 @@
+namespace Bootstrap
+{
+    /// <summary>
+    /// This class has no members.
+    /// </summary>
+    class Bootstrapper
+    {
+    }
+}

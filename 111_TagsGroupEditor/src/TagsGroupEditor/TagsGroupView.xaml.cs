@@ -1,0 +1,232 @@
+using System;
+using System.Collections;
+using System.Collections.ObjectModel;
+using System.ComponentModel;
+using System.Diagnostics.CodeAnalysis;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Input;
+using System.Windows.Threading;
+using TagsGroupEditor;
+using AlarmNotificationDocuments;
+using Editors;
+using Kernel.Communication;
+using Kernel.Messages;
+using Kernel.Security;
+using Memento;
+using Microsoft.Win32;
+using WPFHelpers.Controls;
+using WPFHelpers.Converters;
+
+namespace TagsGroupEditor
+{
+	/// <summary>
+	/// Interaction logic for TagsGroupView.xaml
+	/// </summary>
+	public partial class TagsGroupView : ContentControl, INotifyPropertyChanged
+	{
+		private readonly string AdditionalColumns = "Tag Name";
+		private readonly string Columns = "Alias;IsEnabled;LoLo;Lo;Hi;HiHi;Deviation;Freeze;WatchDog;True;False;Email/WhatsApp";
+
+		protected TagsGroupDocument _model;
+
+		private UndoRedoHistory<ArrayList>	_undoHistory;
+		private ArrayList					_modelTrack;
+		private DataGridCell                _currentDataGridCell;
+		private AlarmNotificationDocument   _alarmDocument;
+		private int                         _fixedColumnCount = 2;
+		private bool                        _isUpdating;
+
+		internal static TagsGroupView currentView;
+
+		public TagsGroupView(TagsGroupDocument document)
+		{
+			_model = document;
+			this.InitializeComponent();
+			_modelTrack = new ArrayList();
+			// The undo history is built over this list, so each entry covers both the grid's tags
+			// and the alarm notification together.
+			_modelTrack.Add(GroupTags);
+			_modelTrack.Add(document.AlarmNotification);
+
+			_undoHistory = new UndoRedoHistory<ArrayList>(_modelTrack);
+			BindTagItems();
+			dgTags.BeginningEdit += new EventHandler<DataGridBeginningEditEventArgs>(OnBeginningEdit);
+			dgTags.CellEditEnding += new EventHandler<DataGridCellEditEndingEventArgs>(OnCellEditEnding);
+			dgTags.SelectedCellsChanged += new SelectedCellsChangedEventHandler(OnSelectedCellsChanged);
+			dgTags.PreviewKeyDown += new KeyEventHandler(OnPreviewKeyDown);
+
+			// An empty group leaves the grid without a selection.
+			if (dgTags.Items.Count > 0)
+				dgTags.SelectedItem = dgTags.Items[0];
+
+			dgTags.Loaded += new RoutedEventHandler(OnLoaded);
+		}
+
+		private void OnLoaded(object sender, RoutedEventArgs e)
+		{
+			dgTags.Focus();
+			// Loaded can fire again when the view is re-attached, so focus is taken only on first
+			// load.
+			dgTags.Loaded -= new RoutedEventHandler(OnLoaded);
+		}
+
+		public ObservableCollection<TagsGroupItem> GroupTags
+		{
+			get
+			{
+				return _model?.ViewTags;
+			}
+		}
+
+		protected TagsGroupItem	_selectedTag;
+		public TagsGroupItem SelectedTag
+		{
+			get
+			{
+				return _selectedTag;
+			}
+
+			set
+			{
+				_selectedTag = value;
+				OnPropertyChanged("SelectedTag");
+			}
+		}
+
+		private TagsGroupItem _selectedTagCopy;
+		public TagsGroupItem SelectedTagCopy
+		{
+			get
+			{
+				return _selectedTagCopy;
+			}
+
+			set
+			{
+				_selectedTagCopy = value;
+				OnPropertyChanged("SelectedTagCopy");
+			}
+		}
+
+		public event PropertyChangedEventHandler PropertyChanged;
+		void OnPropertyChanged(string propertyName)
+		{
+			if (PropertyChanged != null)
+				PropertyChanged(this, new PropertyChangedEventArgs(propertyName));
+		}
+
+		public FrameworkElement Container
+		{
+			get
+			{
+				return this;
+			}
+		}
+		public IDocument Document
+		{
+			get 
+			{
+				return _model;
+			}
+			set
+			{
+				// Any document that is not a TagsGroupDocument leaves the model null.
+				_model = value as TagsGroupDocument;
+			}
+		}
+
+		public void MenuCommand(string cmd)
+		{
+			// Null, empty or unknown commands do nothing.
+			if (String.IsNullOrEmpty(cmd))
+				return;
+
+			switch (cmd)
+			{
+				case "Save":
+				case "SaveAll":
+					{
+						UpdateData();
+						Document.Save();
+						// Clearing the history after saving means Undo cannot step back past the
+						// saved state.
+						_undoHistory.Clear();
+						break;
+					}
+				case "SaveAs":
+					{
+						UpdateData();
+						Document.SaveAs();
+						_undoHistory.Clear();
+						break;
+					}
+				case "Undo":
+					{
+						Undo();
+						break;
+					}
+				case "Redo":
+					{
+						Redo();
+						break;
+					}
+					case "DeleteGroups":
+				{
+					if (cmd == "DeleteGroups")
+						DeleteGroups();
+					break;
+				}
+				case "Import":
+					{
+						if (cmd == "Import")
+							Import();
+						break;
+					}
+				case "Export":
+					{
+						if (cmd == "Export")
+							Export();
+						break;
+					}
+			}
+		}
+		public void UpdateData()
+		{
+			// Moving keyboard focus onto the view takes it away from any open cell editor, so
+			// bindings that update on lost focus push their value before the document is saved.
+			Keyboard.Focus(this);
+		}
+
+		public int UndoCount { get { return _undoHistory.UndoCount; } }
+		public int RedoCount { get { return _undoHistory.RedoCount; } }
+		public void Undo()
+		{
+			if (_undoHistory.CanUndo)
+			{
+				_undoHistory.Undo();
+				// Undo lets the history decide whether the model is still dirty, while Redo below
+				// always marks it dirty.
+				_undoHistory.ClearIsDirty(_model);
+			}
+		}
+		public void Redo()
+		{
+			if (_undoHistory.CanRedo)
+			{
+				_undoHistory.Redo();
+				_model.IsDirty = true;
+			}
+		}
+
+		EditorReference _editorReference = null;
+		public EditorReference LateHighlight
+		{
+			get { return _editorReference; }
+			set 
+			{
+				_editorReference = value; 
+			}
+		}
+	}
+}

@@ -1,0 +1,8 @@
+namespace TunnelingEditor
+{
+    using System.Windows.Data;
+
+    public sealed partial class BackgroundConverter : IValueConverter
+    {
+    }
+}

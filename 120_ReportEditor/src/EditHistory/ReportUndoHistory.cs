@@ -1,0 +1,42 @@
+using System;
+using ConfigSuite.Internationalization;
+using ConfigSuite.TransactionEngine;
+namespace EditHistory
+{
+    /// <summary>
+    /// Overloaded UndoHistory which support compound undos
+    /// </summary>
+    internal class ReportUndoHistory<TContent> : Memento.UndoRedoHistory<TContent>
+    {
+        #region constructors/destructors
+        public ReportUndoHistory(TContent listessenContent):base(listessenContent)
+        {
+
+        }
+        #endregion
+
+        #region public methods
+        public override void BeginCompoundDo()
+        {
+            // A second begin while a group is open keeps the existing group, so nested begins join
+            // one compound step.
+            if (tempMemento == null)
+                tempMemento = new ReportEditor.Mementos.ReportCompoundMemento<TContent>();
+        }
+
+        public override void EndCompoundDo()
+        {
+            if (tempMemento != null)
+            {
+                // An empty group is dropped instead of being added to the history.
+                if (tempMemento.Size > 0)
+                    base._Do(tempMemento);
+
+                tempMemento = null;
+            }
+            else
+                throw new System.InvalidOperationException(StringTable.EndCompoundDo_Exception);
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,209 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Controls.DataVisualization.Charting;
+using System.Windows.Controls.Primitives;
+using System.Windows.Documents;
+using Editors;
+using Graphics;
+using Graphics.Tools;
+using Kernel;
+using Kernel.Logic;
+using Kernel.Tag;
+using ReportEditor.Tools;
+using WPFHelpers.Windows;
+using Window = System.Windows.Window;
+
+namespace ReportEditor
+{
+    public partial class ReportDocument : AbstractDocument, IReferencedObject
+    {
+        /// <summary>
+        /// Walks a block and every sibling after it through NextBlock, recursing into list items,
+        /// figure contents, table cells and spans. Picture names found along the way are added to
+        /// referencedImageNames, and auto-complete boxes are removed from paragraphs.
+        /// </summary>
+        public void SearchInBlocks(Block block)
+        {
+            while (block != null)
+            {
+                if (block is List)
+                {
+                    ListItem it1 = (block as List).ListItems.FirstListItem;
+
+                    while (it1 != null)
+                    {
+                        // The loop repeats until one pass over the item's blocks finishes without
+                        // an exception. A failure that happens on every pass makes it spin
+                        // forever.
+                        bool searched = false;
+                        while (!searched)
+                        {
+                            try
+                            {
+                                foreach (Block x in it1.Blocks)
+                                {
+                                    SearchInBlocks(x);
+                                }
+
+                                searched = true;
+                            }
+                            catch
+                            {
+                            }
+                        }
+
+                        it1 = it1.NextListItem;
+                    }
+                }
+                else if (block is Paragraph)
+                {
+                    Inline it = (block as Paragraph).Inlines.FirstInline;
+                    while (it != null)
+                    {
+                        // The next inline is read before the current one can be removed, because
+                        // removal unlinks the current inline and its NextInline would be lost.
+                        Inline next = it.NextInline;
+
+                        if (it is InlineUIContainer &&
+                            (it as InlineUIContainer).Child is MyChart &&
+                            ((it as InlineUIContainer).Child as MyChart).Name.ToString().StartsWith("Chart"))
+                        {
+                            // The result is discarded, so this line only checks that the text
+                            // after the five-character "Chart" prefix parses as an integer. For
+                            // example, "Chart12" gives 12, while "ChartX" throws a FormatException
+                            // that nothing in this method catches.
+                            Convert.ToInt32(((it as InlineUIContainer).Child as MyChart).Name.ToString().Substring(5));
+                        }
+                        else if (it is InlineUIContainer &&
+                                 (it as InlineUIContainer).Child is System.Windows.Controls.Image &&
+                                 ((it as InlineUIContainer).Child as System.Windows.Controls.Image).Name.ToString().Contains("Image"))
+                        {
+                            // Contains is used rather than StartsWith, but Substring(5) still
+                            // assumes the name begins with a five-character prefix. "Image7" gives
+                            // 7, while a name such as "MyImage3" would throw here.
+                            int i = Convert.ToInt32(
+                                ((it as InlineUIContainer).Child as System.Windows.Controls.Image).Name.ToString().Substring(5));
+                            // The name is rebuilt from the parsed number, so leading zeros are
+                            // dropped. For example, "Image007" is recorded as "Image7".
+                            referencedImageNames.Add("Image" + (i).ToString());
+                        }
+                        else if (it is Figure)
+                        {
+                            bool exit = false;
+                            // This retry loop works the same way as the list-item loop, so a
+                            // failure that repeats on every pass never lets it exit.
+                            while (!exit)
+                            {
+                                try
+                                {
+                                    Figure figure = it as Figure;
+                                    for (int i = 0; i < figure.Blocks.Count; i++)
+                                    {
+                                        if (figure.Blocks.ToArray()[i] is Table)
+                                        {
+                                            foreach (TableRowGroup group in ((Table)figure.Blocks.ToArray()[i]).RowGroups)
+                                            {
+                                                foreach (TableRow t in group.Rows)
+                                                {
+                                                    for (int j = 0; j < t.Cells.Count; j++)
+                                                    {
+                                                        for (int k = 0; k < t.Cells[j].Blocks.Count; k++)
+                                                        {
+                                                            // For each block in the cell, the cell's first block
+                                                            // is passed, and that call then walks the first
+                                                            // block's siblings itself. A cell with n blocks is
+                                                            // therefore walked n times from its first block.
+                                                            SearchInBlocks(t.Cells[j].Blocks.ToArray()[0]);
+                                                        }
+                                                    }
+                                                }
+                                            }
+                                        }
+                                        else
+                                        {
+                                            // A nested table is only entered when it is a direct
+                                            // child of the figure. Other blocks are searched with
+                                            // their following siblings as well, so later figure
+                                            // blocks may be visited more than once.
+                                            SearchInBlocks(figure.Blocks.ToArray()[i]);
+                                        }
+                                    }
+
+                                    exit = true;
+                                }
+                                catch
+                                {
+                                }
+                            }
+                        }
+                        else if (it is Span)
+                        {
+                            // Inside a span, only Figure inlines are examined. Pictures, charts
+                            // and auto-complete boxes nested in a span are neither recorded nor
+                            // removed.
+                            Inline spanInline = (it as Span).Inlines.FirstInline;
+                            while (spanInline != null)
+                            {
+                                if (spanInline is Figure)
+                                {
+                                    bool exit = false;
+                                    while (!exit)
+                                    {
+                                        try
+                                        {
+                                            Figure figure = spanInline as Figure;
+                                            for (int i = 0; i < figure.Blocks.Count; i++)
+                                            {
+                                                if (figure.Blocks.ToArray()[i] is Table)
+                                                {
+                                                    foreach (TableRowGroup group in ((Table)figure.Blocks.ToArray()[i]).RowGroups)
+                                                    {
+                                                        foreach (TableRow t in group.Rows)
+                                                        {
+                                                            for (int j = 0; j < t.Cells.Count; j++)
+                                                            {
+                                                                for (int k = 0; k < t.Cells[j].Blocks.Count; k++)
+                                                                {
+                                                                    SearchInBlocks(t.Cells[j].Blocks.ToArray()[0]);
+                                                                }
+                                                            }
+                                                        }
+                                                    }
+                                                }
+                                                else
+                                                {
+                                                    SearchInBlocks(figure.Blocks.ToArray()[i]);
+                                                }
+                                            }
+
+                                            exit = true;
+                                        }
+                                        catch
+                                        {
+                                        }
+                                    }
+                                }
+
+                                spanInline = spanInline.NextInline;
+                            }
+                        }
+                        else if (it is InlineUIContainer &&
+                                 (it as InlineUIContainer).Child is System.Windows.Controls.AutoCompleteBox)
+                        {
+                            (block as Paragraph).Inlines.Remove(it);
+                        }
+
+                        it = next;
+                    }
+                }
+
+                // Lists and paragraphs are both followed by their next sibling. Any other block
+                // type, such as a top-level table, is skipped without descending into it.
+                block = block.NextBlock;
+            }
+        }
+    }
+}

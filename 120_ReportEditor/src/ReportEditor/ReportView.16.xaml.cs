@@ -1,0 +1,171 @@
+using Editors;
+using ReportEditor.Objects;
+using System;
+using System.CodeDom;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Linq;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Documents;
+using System.Windows.Threading;
+
+namespace ReportEditor
+{
+    public partial class ReportView : ScrollViewer, INotifyPropertyChanged, IView, ISelectable, IDisposable
+    {
+        /// <summary>
+        /// Removes images and charts from this paragraph and each following sibling paragraph,
+        /// stopping at the first paragraph that starts at or after the selection end, or at the
+        /// first sibling block that is not a Paragraph. Each item is removed from the report data
+        /// and from the document text.
+        /// </summary>
+        public void RemoveInnerImages(Paragraph paragraph, bool isChart = false)
+        {
+            List<Inline> list = new List<Inline>();
+            while (paragraph != null)
+            {
+                // A paragraph that begins exactly at the selection end counts as outside the
+                // range, so it is left untouched.
+                if (paragraph.ContentStart.CompareTo(rtbReport.Selection.End) >= 0)
+                {
+                    return;
+                }
+                // The list is rebuilt for each paragraph, so every item it holds belongs to the
+                // paragraph being processed.
+                list = new List<Inline>();
+                using (IEnumerator<Inline> enumerator = paragraph.Inlines.GetEnumerator())
+                {
+                    Inline current;
+                    while (enumerator.MoveNext())
+                    {
+                        current = enumerator.Current;
+                        if (current is InlineUIContainer && (current as InlineUIContainer).Child is Image)
+                        {
+                            list.Add(current);
+                        }
+                        else if (current is Figure)
+                        {
+                            // Any exception raised while walking a figure is ignored, and the
+                            // outer loop moves on to the next inline of the paragraph.
+                            try
+                            {
+                                using (IEnumerator<Block> enumerator2 = (current as Figure).Blocks.GetEnumerator())
+                                {
+                                    while (enumerator2.MoveNext())
+                                    {
+                                        Block current2 = enumerator2.Current;
+                                        if (current2 is Table)
+                                        {
+                                            using (IEnumerator<TableRowGroup> enumerator3 = (current2 as Table).RowGroups.GetEnumerator())
+                                            {
+                                                while (enumerator3.MoveNext())
+                                                {
+                                                    using (IEnumerator<TableRow> enumerator4 = enumerator3.Current.Rows.GetEnumerator())
+                                                    {
+                                                        while (enumerator4.MoveNext())
+                                                        {
+                                                            using (IEnumerator<TableCell> enumerator5 = enumerator4.Current.Cells.GetEnumerator())
+                                                            {
+                                                                while (enumerator5.MoveNext())
+                                                                {
+                                                                    using (IEnumerator<Block> enumerator6 = enumerator5.Current.Blocks.GetEnumerator())
+                                                                    {
+                                                                        Block block;
+                                                                        while (enumerator6.MoveNext())
+                                                                        {
+                                                                            block = enumerator6.Current;
+                                                                            if (block is Paragraph)
+                                                                            {
+                                                                                // The recursive call also walks this cell
+                                                                                // paragraph's following siblings, stopping at the
+                                                                                // same selection end.
+                                                                                RemoveInnerImages(block as Paragraph);
+                                                                            }
+                                                                        }
+                                                                    }
+                                                                }
+                                                            }
+                                                        }
+                                                    }
+                                                }
+                                            }
+                                        }
+                                        else if (current2 is Paragraph)
+                                        {
+                                            // The recursive call walks the figure's paragraphs
+                                            // forward from this one, bounded by the same selection
+                                            // end.
+                                            RemoveInnerImages(current2 as Paragraph);
+                                        }
+                                    }
+                                }
+                            }
+                            catch
+                            {
+                            }
+                        }
+                        else if (current is Span)
+                        {
+                            Inline inline2 = (current as Span).Inlines.FirstInline;
+                            while (inline2 is not null)
+                            {
+                                if (inline2 is InlineUIContainer && (inline2 as InlineUIContainer).Child is Image)
+                                {
+                                    list.Add(inline2);
+                                }
+                                else if (inline2 is Figure)
+                                {
+                                    // A Figure inside a span stops the scan of that span, so any
+                                    // images after it in the same span are not collected.
+                                    break;
+                                }
+                                inline2 = inline2.NextInline;
+                            }
+                        }
+                    }
+                }
+                // Removal runs only after enumeration has finished, because changing
+                // paragraph.Inlines while its enumerator is live would invalidate the enumerator.
+                using (IEnumerator<Inline> enumerator7 = list.GetEnumerator())
+                {
+                    while (enumerator7.MoveNext())
+                    {
+                        Inline current3 = enumerator7.Current;
+                        // Only inlines that are direct children of this paragraph are removed
+                        // here. Items found inside a Span fail this check and are skipped.
+                        if (paragraph.Inlines.Contains(current3))
+                        {
+                            string text = (string)((current3 as InlineUIContainer).Child as Image).Name;
+                            // The image name alone decides the kind: a name starting with "Chart"
+                            // is looked up as a chart, and any other name is looked up as an
+                            // image.
+                            if (text.StartsWith("Chart"))
+                            {
+                                RChart chartByName = reportDocument.GetChartByName(text);
+                                if (chartByName is not null)
+                                {
+                                    RemoveChart(chartByName);
+                                }
+                            }
+                            else
+                            {
+                                RImage rimageByName = reportDocument.GetRImageByName(text);
+                                if (rimageByName is not null)
+                                {
+                                    RemoveImage(rimageByName);
+                                }
+                            }
+                            // The inline leaves the text even when no matching chart or image is
+                            // found in the report data.
+                            paragraph.Inlines.Remove(current3);
+                        }
+                    }
+                }
+                // A table, list or other non-Paragraph block after this one ends the walk, as does
+                // running out of siblings.
+                paragraph = (paragraph.NextBlock as Paragraph);
+            }
+        }
+    }
+}

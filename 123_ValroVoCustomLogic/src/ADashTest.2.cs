@@ -1,0 +1,26 @@
+namespace ValroVo.CustomLogic
+{
+    using System.Drawing.Drawing2D;
+    using Graphics;
+    using Graphics.Objects;
+    using Graphics.Objects.ScriptObjects;
+    using Graphics.Trends;
+    using Kernel.Tag;
+    using Kernel.Alarms;
+    using Kernel.Logic;
+    using Kernel.AppClient;
+
+    public partial class ADashTest
+    {
+
+        /// <summary>
+        /// Called once when the screen opens; it starts the background service client under the
+        /// name "Startup".
+        /// </summary>
+        public void Startup(ILogicalUnit sender)
+        {
+            RunServiceClientHelper.RunServiceClient("Startup");
+        }
+
+    }
+}

@@ -1,0 +1,17 @@
+using Graphics;
+using Graphics.Objects.ScriptObjects;
+using Graphics.ValueLogic;
+using Kernel;
+using Kernel.Logic;
+using Kernel.PluginSupport;
+using Kernel.Tag;
+
+namespace ValroVo.CustomLogic
+{
+    /// <summary>
+    /// Main class for logic scripting
+    /// </summary>
+    public partial class ScrGaugesT : IDocumentLogic
+    {
+    }
+}

@@ -1,0 +1,57 @@
+using System;
+using System.Linq;
+using Kernel.Tag;
+using TagsEditor.Mementos;
+using WPFHelpers.DataVirtualization;
+using TagsEditor.Controls.TagsList;
+
+namespace TagMaxValueUndo
+{
+    /// <summary>
+    /// Undo record for a numeric tag's maximum; the value is kept as object so any numeric type can
+    /// be restored.
+    /// </summary>
+    class MaxValueMemento : TagMemento
+    {
+        private int index;
+        private object tagPath;
+        private object maxValue;
+
+        public MaxValueMemento(int i, string path, object value)
+        {
+            tagPath = "";
+            index = i;
+            tagPath = path;
+            maxValue = value;
+        }
+
+        public override Memento.IMemento<VirtualizingCollection<TagWrapper>> Restore(VirtualizingCollection<TagWrapper> tagWrapperCollection)
+        {
+            TagWrapper container = tagWrapperCollection[index].Data;
+            ITagNumeric tag = container.GetTagFromTagObject(container.TagObject, ((string)tagPath).Split('.').ToList()) as ITagNumeric;
+            var memento = new MaxValueMemento(index, (string)tagPath, tag.MaxValue.Value);
+
+            // Compared before the write: an unchanged value also forces the selected property to
+            // be reset.
+            bool isSelected = ((object)tag.MaxValue.Value).Equals(maxValue);
+            tag.MaxValue.Value = maxValue;
+
+            // A different selected row also forces the reset; the edited row is always reselected
+            // afterwards.
+            if (container.View.CanReselectInUndoRedo)
+            {
+                if (container.View.TagList.SelectedItem.Data != container)
+                {
+                    isSelected = true;
+                }
+                if (isSelected)
+                {
+                    container.View.SetSelectedProperty(container, false);
+                }
+            }
+            container.View.SetSelectedItem(container, false);
+
+            return memento;
+        }
+    }
+}

@@ -1,0 +1,65 @@
+using System;
+using System.Linq;
+using System.Xml.Serialization;
+using Kernel.Alarm;
+using Kernel.Driver;
+using TagsEditor.Controls.DriverPicker;
+using Kernel.Helpers;
+using Kernel.Tag;
+using Memento;
+using TagsEditor.Controls.AlarmEditor;
+using TagsEditor.Controls.TagsList;
+using TagsEditor.Mementos;
+using WPFHelpers.DataVirtualization;
+
+namespace TagSize3Mementos
+{
+    /// <summary>
+    /// Restores only the third size of a tag. It works like the other size records but reads and
+    /// writes Size3.
+    /// </summary>
+    internal class TagSize3Memento : TagMemento
+    {
+        int index;
+        int size;
+        object oldName = "";
+
+        public TagSize3Memento(int index, int newSize2, string oldName)
+        {
+            this.index = index;
+            this.size = newSize2;
+            this.oldName = oldName;
+        }
+
+        #region IMemento<VirtualizingCollection<TagWrapper>> Members
+
+        /// <summary>
+        /// Eseguo l'undo o il redo
+        /// </summary>
+        /// <param name="tagsColl">La lista dei tag</param>
+        public override IMemento<VirtualizingCollection<TagWrapper>> Restore(VirtualizingCollection<TagWrapper> tagsColl)
+        {
+            TagWrapper tagWr = tagsColl[this.index].Data;
+
+            ITypeString actTag = tagWr.GetTagFromTagObject(tagWr.TagObject, ((string)this.oldName).Split('.').ToList());
+
+            // The current Size3 is captured before the restore so the returned record can put it
+            // back.
+            IMemento<VirtualizingCollection<TagWrapper>> reverseMemento =
+                            new TagSize3Memento(index, tagWr.Size3, actTag.AtomicName);
+
+            tagWr.Index = this.index;
+            tagWr.Size3 = this.size;
+            // A null return means the size was rejected and there is no step to redo.
+            if (tagWr.Size3 != this.size)
+                return null;
+
+            tagWr.View.SetSelectedProperty(tagWr, false);
+            tagWr.View.SetSelectedItem(tagWr, false);
+
+            return reverseMemento;
+        }
+
+        #endregion
+    }
+}

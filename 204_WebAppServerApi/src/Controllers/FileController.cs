@@ -1,0 +1,66 @@
+using Microsoft.AspNetCore.Mvc;
+using WebAppServerApi.Models;
+
+namespace WebAppServerApi.Controllers
+{
+    [ApiController]
+    [Route("[controller]")]
+    public class FileController : ControllerBase
+    {
+        [HttpPost("fileExists")]
+        public bool FileExists([FromBody] FileModel model)
+        {
+            return System.IO.File.Exists(model.path);
+        }
+
+        static System.IO.FileStream? fileStream;
+        static System.IO.StreamWriter? streamWriter;
+        [HttpPost("fileStreamCreate")]
+        public void FileStreamCreate([FromBody] FileModel model)
+        {
+            if (fileStream != null)
+            {
+                fileStream.Dispose();
+                fileStream.Close();
+                fileStream = null;
+            }
+            fileStream = System.IO.File.Create(model.path);
+        }
+
+        [HttpPost("closeFileStream")]
+        public void CloseFileStream()
+        {
+            if (fileStream == null)
+                return;
+            fileStream.Close();
+        }
+
+        [HttpPost("fileAppendText")]
+        public void FileAppendText([FromBody] FileModel model)
+        {
+            if (streamWriter != null)
+            {
+                streamWriter.Dispose();
+                streamWriter.Close();
+                streamWriter = null;
+            }
+            streamWriter = System.IO.File.AppendText(model.path);
+        }
+
+        [HttpPost("writeLine")]
+        public void WriteLine([FromBody] FileModel model)
+        {
+            if (streamWriter == null)
+                return;
+            streamWriter.WriteLine(model.text);
+        }
+
+        [HttpPost("closeStreamWrite")]
+        public void CloseStreamWrite()
+        {
+            if (streamWriter == null)
+                return;
+            streamWriter.Close();
+        }
+    }
+}

@@ -1,0 +1,24 @@
+using Microsoft.AspNetCore.Mvc;
+
+namespace WebAppServerApi.Controllers {
+
+    [ApiController]
+    [Route("[controller]")]
+    public class SVReportController : ControllerBase {
+
+        [HttpPost("ChangeFormat")]
+        public void ChangeFormat([FromBody] Models.ChangeFormatModel model) {
+            ZentaDex.Libs.SVReport.ChangeFormat(model.ReportFileName, model.NewFormat, model.Delete);
+        }
+
+        [HttpPost("Print")]
+        public void Print([FromBody] Models.PrintModel model) {
+            ZentaDex.Libs.SVReport.Print(model.ReportFileName);
+        }
+
+        [HttpPost("SaveFile")]
+        public void SaveFile([FromBody] Models.SaveFileModel model) {
+            ZentaDex.Libs.SVReport.SaveFile(model.ReportFile, model.Path);
+        }
+    }
+}

@@ -1,0 +1,119 @@
+using System;
+using System.CodeDom.Compiler;
+using Kernel.Tag;
+using System.ComponentModel;
+using System.Threading;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Data;
+using System.Windows.Input;
+using System.Windows.Media;
+using System.Collections.Generic;
+
+namespace WPFHelpers.Controls
+{
+    public partial class TagAutoCompleteBox : UserControl, INotifyPropertyChanged
+    {
+        static TagAutoCompleteBox()
+        {
+            FilterProperty = DependencyProperty.Register(nameof(Filter), typeof(HashSet<string>), typeof(TagAutoCompleteBox),
+             new FrameworkPropertyMetadata(new HashSet<string>(), filterChangeCallback));
+
+            TextProperty = DependencyProperty.Register(nameof(Text), typeof(string), typeof(TagAutoCompleteBox),
+                new FrameworkPropertyMetadata(null, textChangeCallback)
+                {
+                    DefaultUpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged,
+                    BindsTwoWayByDefault = true
+                });
+
+            IsReadOnlyProperty = DependencyProperty.Register("IsReadOnly", typeof(bool), typeof(TagAutoCompleteBox),
+                new FrameworkPropertyMetadata(false, onIsReadonlyChange)
+                {
+                    DefaultUpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged,
+                    BindsTwoWayByDefault = true
+                });
+        }
+
+        public void InitializeComponent()
+        {
+            if (baNQUB9UHYo)
+                return;
+            baNQUB9UHYo = true;
+
+            acTextBox = new AutoCompleteBox();
+            acTextBox.Populating += acTextBox_Populating;
+            acTextBox.SelectionChanged += acTextBox_SelectionChanged;
+            acTextBox.Loaded += yabQURSykjp;
+            acTextBox.TextSelectionChanged += t6tQUZIxNhS;
+            acTextBox.PreviewKeyDown += acTextBox_PreviewKeyDown;
+            Content = acTextBox;
+        }
+
+        private void acTextBox_PreviewKeyDown(object a, KeyEventArgs c)
+        {
+            // Delete always counts as an edit, while Backspace counts only when the inner text box
+            // has text to remove.
+            if (c.Key == Key.Delete
+                || (c.Key == Key.Back && acTextBox.TextBox != null && acTextBox.TextBox.Text.Length > 0))
+            { 
+                // A one-character text is about to become empty: only the colour is reset to
+                // black, and the edited flag is left unset.
+                if (TextBox != null && TextBox.Text.Length == 1)
+                {
+                    TextBox.Foreground = new SolidColorBrush(Colors.Black);
+                    return;
+                }
+                IE6QU2qGcNO = true;
+                return;
+            }
+            if(c.KeyboardDevice.Modifiers == ModifierKeys.Control && c.Key == Key.Space)
+            {
+                Populate();
+                // Marked handled so the space is not typed into the box after the list opens.
+                c.Handled = true;
+            }
+        }
+
+        private void onPropertyChanged(string name)
+        {
+            // With no subscribers eg is null, so no event arguments are built.
+            if (eg == null)
+                return;
+            PropertyChangedEventArgs e = new PropertyChangedEventArgs(name);
+            eg.Invoke(this, e);
+        }
+
+        public event PropertyChangedEventHandler PropertyChanged
+        {
+            add
+            {
+                PropertyChangedEventHandler current = eg;
+                PropertyChangedEventHandler previous;
+                do
+                {
+                    previous = current;
+                    PropertyChangedEventHandler combined = (PropertyChangedEventHandler)Delegate.Combine(previous, value);
+                    // CompareExchange swaps in the combined delegate only if eg still holds the
+                    // value read; if another thread changed it, the loop retries with the newer
+                    // list, so no concurrent subscription is lost.
+                    current = Interlocked.CompareExchange(ref eg, combined, previous);
+                }
+                while (current != previous);
+            }
+            remove
+            {
+                PropertyChangedEventHandler current = eg;
+                PropertyChangedEventHandler previous;
+                do
+                {
+                    previous = current;
+                    PropertyChangedEventHandler reduced = (PropertyChangedEventHandler)Delegate.Remove(previous, value);
+                    // Same retry loop as add; Delegate.Remove yields null when the last handler
+                    // goes, which makes onPropertyChanged return early.
+                    current = Interlocked.CompareExchange(ref eg, reduced, previous);
+                }
+                while (current != previous);
+            }
+        }
+    }
+}
