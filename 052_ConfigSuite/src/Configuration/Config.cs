@@ -89,7 +89,7 @@ namespace ConfigSuite.Configuration
 
 		private static void ConvertToJson()
         {
-			var appDataPath = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
+			var appDataPath = System.Environment.GetFolderPath(System.Environment.SpecialFolder.LocalApplicationData);
                                                                                             
 			// Attach the Quamelin directory to directory path
 			var quamelinAppDataPath = appDataPath + "\\Quamelin";

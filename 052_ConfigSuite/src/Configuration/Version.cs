@@ -9,6 +9,7 @@ namespace ConfigSuite.Configuration
     public class Version
     {
         public static readonly string PhiSuiteVersion = "4.1.5.0";
+        public static string JalleTixVersion => PhiSuiteVersion;
 
         public static string PhiSuiteOldVersion = "";
 

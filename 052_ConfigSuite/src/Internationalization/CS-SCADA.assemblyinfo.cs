@@ -362,6 +362,8 @@ namespace ConfigSuite.Internationalization
 
         public static string Launcher_Viewer_SubTitle => ResourceManager.GetString("Launcher_Viewer_SubTitle", Hvh4ynG8va8);
 
+        private static StringTable_pt_BR Sicrmd4c1a0jRDeSBCkk;
+
         internal static bool IsInstanceMissing() => Sicrmd4c1a0jRDeSBCkk == null;
 
         internal static StringTable_pt_BR GetInstance() => Sicrmd4c1a0jRDeSBCkk;

@@ -175,6 +175,8 @@ namespace ConfigSuite.Internationalization {
             }
         }
         
+        private static StringTable I196Px4cK3beujG0XH4B;
+
         internal static bool IsInstanceMissing() {
             return I196Px4cK3beujG0XH4B == null;
         }

@@ -14,9 +14,7 @@ namespace ConfigSuite.ProjectSettings
 
 	using ConfigSuite.Configuration;
 	using ConfigSuite.Configuration.Environment;
-	using ConfigSuite.Configuration.System;
 	using ConfigSuite.Security;
-	using ConfigSuite.Security.Cryptography;
 	using ConfigSuite.Notifications;
 	using ConfigSuite.ProjectSettings.Classes;
 
@@ -200,6 +198,81 @@ namespace ConfigSuite.ProjectSettings
 
 		[DataMember(Name = "RuntimeLoggerSourceRbsConfigured", Order = 1)]
 		Dictionary<string, List<string>> m_InitLogRbsConfigured = null;
+
+		[DataMember(Name = "RuntimeLoggerSourceExtra01", Order = 1)]
+		bool m_InitLogExtra01 = false;
+
+		[DataMember(Name = "RuntimeLoggerSourceExtra02", Order = 1)]
+		bool m_InitLogExtra02 = false;
+
+		[DataMember(Name = "RuntimeLoggerSourceExtra03", Order = 1)]
+		bool m_InitLogExtra03 = false;
+
+		[DataMember(Name = "RuntimeLoggerSourceExtra04", Order = 1)]
+		bool m_InitLogExtra04 = false;
+
+		[DataMember(Name = "RuntimeLoggerSourceExtra05", Order = 1)]
+		bool m_InitLogExtra05 = false;
+
+		[DataMember(Name = "RuntimeLoggerSourceExtra06", Order = 1)]
+		bool m_InitLogExtra06 = false;
+
+		[DataMember(Name = "RuntimeLoggerSourceExtra07", Order = 1)]
+		bool m_InitLogExtra07 = false;
+
+		[DataMember(Name = "RuntimeLoggerSourceExtra08", Order = 1)]
+		bool m_InitLogExtra08 = false;
+
+		[DataMember(Name = "RuntimeLoggerSourceExtra09", Order = 1)]
+		bool m_InitLogExtra09 = false;
+
+		[DataMember(Name = "RuntimeLoggerSourceExtra10", Order = 1)]
+		bool m_InitLogExtra10 = false;
+
+		[DataMember(Name = "RuntimeLoggerSourceExtra11", Order = 1)]
+		bool m_InitLogExtra11 = false;
+
+		[DataMember(Name = "RuntimeLoggerSourceExtra12", Order = 1)]
+		bool m_InitLogExtra12 = false;
+
+		[DataMember(Name = "RuntimeLoggerSourceExtra13", Order = 1)]
+		bool m_InitLogExtra13 = false;
+
+		[DataMember(Name = "RuntimeLoggerSourceExtra14", Order = 1)]
+		bool m_InitLogExtra14 = false;
+
+		[DataMember(Name = "RuntimeLoggerSourceExtra15", Order = 1)]
+		bool m_InitLogExtra15 = false;
+
+		[DataMember(Name = "RuntimeLoggerSourceExtra16", Order = 1)]
+		bool m_InitLogExtra16 = false;
+
+		[DataMember(Name = "RuntimeLoggerSourceExtra17", Order = 1)]
+		bool m_InitLogExtra17 = false;
+
+		[DataMember(Name = "RuntimeLoggerSourceExtra18", Order = 1)]
+		bool m_InitLogExtra18 = false;
+
+		[DataMember(Name = "RuntimeLoggerSourceExtra19", Order = 1)]
+		bool m_InitLogExtra19 = false;
+
+		[DataMember(Name = "RuntimeLoggerSourceExtra20", Order = 1)]
+		bool m_InitLogExtra20 = false;
+
+		[DataMember(Name = "RuntimeLoggerSourceExtra21", Order = 1)]
+		bool m_InitLogExtra21 = false;
+
+		[DataMember(Name = "RuntimeLoggerSourceExtra22", Order = 1)]
+		bool m_InitLogExtra22 = false;
+
+		[DataMember(Name = "RuntimeLoggerSourceExtra23", Order = 1)]
+		bool m_InitLogExtra23 = false;
+
+		[DataMember(Name = "RuntimeLoggerSourceText", Order = 1)]
+		Dictionary<string, List<string>> m_InitLogText = null;
+
+		[DataMember(Name = "RuntimeLoggerSourceTextFilter", Order = 1)]
+		Dictionary<string, List<string>> m_InitLogTextFilter = null;
 
 		[DataMember(Name = "SaveEventsToDisk", Order = 1)]
 		bool m_SaveEventsToDisk = false;
@@ -577,7 +650,7 @@ namespace ConfigSuite.ProjectSettings
 		#endregion Singleton Config
 
 		#region Accessors
-		internal string BodyColor
+		internal string Background
 		{
 			get
 			{
@@ -664,21 +737,16 @@ namespace ConfigSuite.ProjectSettings
 			get { return m_DatabaseConnection; }
 			set { m_DatabaseConnection = value; }
 		}
-		internal string SecurityOff
-		{
-			get { return m_SecurityOff; }
-			set { m_SecurityOff = value; }
-		}
+		internal string SecurityOff() => m_SecurityOff;
+		internal void SecurityOff(string value) => m_SecurityOff = value;
 
-		internal string ExportSeparator
+		internal string ExportSeparator() => m_ExportSeparator;
+
+		internal void ExportSeparator(string value)
 		{
-			get { return m_ExportSeparator; }
-			set
-			{
-				// A null or empty separator is replaced by the current culture's list separator,
-				// for example "," in en-US or ";" in de-DE.
-				this.m_ExportSeparator = ((value == null)||(value==string.Empty))? System.Threading.Thread.CurrentThread.CurrentCulture.TextInfo.ListSeparator : value;
-			}
+			// A null or empty separator is replaced by the current culture's list separator,
+			// for example "," in en-US or ";" in de-DE.
+			this.m_ExportSeparator = ((value == null)||(value==string.Empty))? System.Threading.Thread.CurrentThread.CurrentCulture.TextInfo.ListSeparator : value;
 		}
 
 		public string HashCode
@@ -695,35 +763,20 @@ namespace ConfigSuite.ProjectSettings
 
 		public string DateTimeFormatWithSeparator => ProjectSettingsHandler.DateTimeFormatWithSeparator;
 
-		internal int? WebServerPort
-		{
-			get => m_Port;
-			set => m_Port = value;
-		}
+		internal int? Port() => m_Port;
+		internal void Port(int? value) => m_Port = value;
 
-		internal int? RefreshRate
-		{
-			get => m_RefreshRate;
-			set => m_RefreshRate = value;
-		}
+		internal int? RefreshRate() => m_RefreshRate;
+		internal void RefreshRate(int? value) => m_RefreshRate = value;
 		
-		internal int? RefreshRateWeb
-		{
-			get => m_RefreshRateWeb;
-			set => m_RefreshRateWeb = value;
-		}
+		internal int? RefreshRateWeb() => m_RefreshRateWeb;
+		internal void RefreshRateWeb(int? value) => m_RefreshRateWeb = value;
 
-		internal int? WebTimeout
-		{
-			get => m_TimeoutWebViewer;
-			set => m_TimeoutWebViewer = value;
-		}
+		internal int? TimeoutWebViewer() => m_TimeoutWebViewer;
+		internal void TimeoutWebViewer(int? value) => m_TimeoutWebViewer = value;
 
-		internal int? ModeOfOperation
-		{
-			get => m_ModeOfOperation;
-			set => m_ModeOfOperation = value;
-		}
+		internal int? ServiceType() => m_ModeOfOperation;
+		internal void ServiceType(int? value) => m_ModeOfOperation = value;
 
 		public bool? IsLocalTagServer
 		{
@@ -912,11 +965,11 @@ namespace ConfigSuite.ProjectSettings
 			}
 		}
 		internal string InitialUser { get => m_InitialUser; set => m_InitialUser = value; }
-		internal string LoginUser { get => m_LoginUser; set => m_LoginUser = value; }
+		internal string UserLogin { get => m_LoginUser; set => m_LoginUser = value; }
 		internal bool ShowScreensInTrayIcon { get => m_ShowScreensInTrayIcon; set => m_ShowScreensInTrayIcon = value; }
 		internal bool ShowLanguagesInTrayIcon { get => m_ShowLanguagesInTrayIcon; set => m_ShowLanguagesInTrayIcon = value; }
 
-		internal bool startupFullScreen
+		internal bool IsFullScreen
 		{
 			get { return this.m_IsFullScreen; }
 			set
@@ -933,52 +986,107 @@ namespace ConfigSuite.ProjectSettings
 		/// <summary>
 		/// The member is nullable so that files without it read as true, matching the initializer.
 		/// </summary>
-		internal bool Runtime_Logger_source_all { get => m_InitLogEverything ?? true; set => m_InitLogEverything = value; }
-		internal bool Runtime_Logger_source_opc { get => m_InitLogOpc; set => m_InitLogOpc = value; }
-		internal bool Runtime_Logger_source_DataBase { get => m_InitLogDatabase; set => m_InitLogDatabase = value; }
-		internal bool Runtime_Logger_source_VXL { get => m_InitLogVXL; set => m_InitLogVXL = value; }
-		internal bool Runtime_Logger_source_Graphics { get => m_InitLogGraphics; set => m_InitLogGraphics = value; }
-		internal bool Runtime_Logger_source_Security { get => m_InitLogSecurity; set => m_InitLogSecurity = value; }
-		internal bool Runtime_Logger_source_Tunneling { get => m_InitLogTunneling; set => m_InitLogTunneling = value; }
-		internal bool Runtime_Logger_source_Alarm { get => m_InitLogAlarm; set => m_InitLogAlarm = value; }
-		internal bool Runtime_Logger_source_System { get => m_InitLogSystem; set => m_InitLogSystem = value; }
-		internal bool Runtime_Logger_source_Service { get => m_InitLogService; set => m_InitLogService = value; }
-		internal bool Runtime_Logger_source_OPCHDA { get => m_InitLogHda; set => m_InitLogHda = value; }
-		internal bool Runtime_Logger_source_Report { get => m_InitLogReport; set => m_InitLogReport = value; }
-		internal bool Runtime_Logger_source_RuleBasedSystem { get => m_InitLogRule; set => m_InitLogRule = value; }
-		internal bool Runtime_Logger_source_RuleBasedSystem_Advanced { get => m_InitLogAdvancedRule; set => m_InitLogAdvancedRule = value; }
-		internal bool Runtime_Logger_source_History { get => m_InitLogHistory; set => m_InitLogHistory = value; }
-		internal bool Runtime_Logger_source_Recipe { get => m_InitLogRecipe; set => m_InitLogRecipe = value; }
-		internal bool Runtime_Logger_source_PI { get => m_InitLogPi; set => m_InitLogPi = value; }
-		internal bool Runtime_Logger_source_PI_Read { get => m_InitLogPiRead; set => m_InitLogPiRead = value; }
-		internal bool Runtime_Logger_source_PI_Write { get => m_InitLogPiWrite; set => m_InitLogPiWrite = value; }
-		internal bool Runtime_Logger_source_Driver { get => m_InitLogDriver; set => m_InitLogDriver = value; }
-		internal bool Runtime_Logger_source_Driver_Read { get => m_InitLogDriverRead; set => m_InitLogDriverRead = value; }
-		internal bool Runtime_Logger_source_Driver_Write { get => m_InitLogDriverWrite; set => m_InitLogDriverWrite = value; }
-		internal bool Runtime_Logger_source_Driver_ProtocolAnalyzer { get => m_InitLogDriverProtocoAnalyzer; set => m_InitLogDriverProtocoAnalyzer = value; }
-		internal bool Runtime_Logger_source_OPC_Read { get => m_InitLogOpcRead; set => m_InitLogOpcRead = value; }
-		internal bool Runtime_Logger_source_OPC_Write { get => m_InitLogOpcWrite; set => m_InitLogOpcWrite = value; }
-		internal bool Runtime_Logger_enable_OPC { get => m_EnableOpc; set => m_EnableOpc = value; }
-		internal bool Runtime_Logger_source_Trigger { get => m_InitLogTrigger; set => m_InitLogTrigger = value; }
-		internal bool Runtime_Logger_source_Viewer { get => m_InitLogViewer; set => m_InitLogViewer = value; }
-		internal bool Runtime_Logger_source_Web { get => m_InitLogWeb; set => m_InitLogWeb = value; }
-		internal bool Runtime_Logger_source_OpcUaClient { get => m_InitLogOpcUaClient; set => m_InitLogOpcUaClient = value; }
-		internal bool Runtime_Logger_source_OpcUaServer { get => m_InitLogOpcUaServer; set => m_InitLogOpcUaServer = value; }
-		internal bool Runtime_Logger_source_UserMessage { get => m_InitLogUserMessage; set => m_InitLogUserMessage = value; }
-		internal bool Runtime_Logger_source_Audit { get => m_InitAudit; set => m_InitAudit = value; }
-		internal bool Runtime_Logger_source_Tags { get => m_InitLogTags; set => m_InitLogTags = value; }
+		internal bool RuntimeLoggerSourceAll { get => m_InitLogEverything ?? true; set => m_InitLogEverything = value; }
+		internal bool RuntimeLoggerSourceOPC { get => m_InitLogOpc; set => m_InitLogOpc = value; }
+		internal bool RuntimeLoggerSourceDatabase { get => m_InitLogDatabase; set => m_InitLogDatabase = value; }
+		internal bool RuntimeLoggerSourceVXL { get => m_InitLogVXL; set => m_InitLogVXL = value; }
+		internal bool RuntimeLoggerSourceGraphics { get => m_InitLogGraphics; set => m_InitLogGraphics = value; }
+		internal bool RuntimeLoggerSourceSecurity { get => m_InitLogSecurity; set => m_InitLogSecurity = value; }
+		internal bool RuntimeLoggerSourceTunneling { get => m_InitLogTunneling; set => m_InitLogTunneling = value; }
+		internal bool RuntimeLoggerSourceAlarm { get => m_InitLogAlarm; set => m_InitLogAlarm = value; }
+		internal bool RuntimeLoggerSourceSystem { get => m_InitLogSystem; set => m_InitLogSystem = value; }
+		internal bool RuntimeLoggerSourceService { get => m_InitLogService; set => m_InitLogService = value; }
+		internal bool RuntimeLoggerSourceExtra01 { get => m_InitLogExtra01; set => m_InitLogExtra01 = value; }
+		internal bool RuntimeLoggerSourceExtra02 { get => m_InitLogExtra02; set => m_InitLogExtra02 = value; }
+		internal bool RuntimeLoggerSourceExtra03 { get => m_InitLogExtra03; set => m_InitLogExtra03 = value; }
+		internal bool RuntimeLoggerSourceExtra04 { get => m_InitLogExtra04; set => m_InitLogExtra04 = value; }
+		internal bool RuntimeLoggerSourceExtra05 { get => m_InitLogExtra05; set => m_InitLogExtra05 = value; }
+		internal bool RuntimeLoggerSourceExtra06 { get => m_InitLogExtra06; set => m_InitLogExtra06 = value; }
+		internal bool RuntimeLoggerSourceExtra07 { get => m_InitLogExtra07; set => m_InitLogExtra07 = value; }
+		internal bool RuntimeLoggerSourceExtra08 { get => m_InitLogExtra08; set => m_InitLogExtra08 = value; }
+		internal bool RuntimeLoggerSourceExtra09 { get => m_InitLogExtra09; set => m_InitLogExtra09 = value; }
+		internal bool RuntimeLoggerSourceExtra10 { get => m_InitLogExtra10; set => m_InitLogExtra10 = value; }
+		internal bool RuntimeLoggerSourceExtra11 { get => m_InitLogExtra11; set => m_InitLogExtra11 = value; }
+		internal bool RuntimeLoggerSourceExtra12 { get => m_InitLogExtra12; set => m_InitLogExtra12 = value; }
+		internal bool RuntimeLoggerSourceExtra13 { get => m_InitLogExtra13; set => m_InitLogExtra13 = value; }
+		internal bool RuntimeLoggerSourceExtra14 { get => m_InitLogExtra14; set => m_InitLogExtra14 = value; }
+		internal bool RuntimeLoggerSourceExtra15 { get => m_InitLogExtra15; set => m_InitLogExtra15 = value; }
+		internal bool RuntimeLoggerSourceExtra16 { get => m_InitLogExtra16; set => m_InitLogExtra16 = value; }
+		internal bool RuntimeLoggerSourceExtra17 { get => m_InitLogExtra17; set => m_InitLogExtra17 = value; }
+		internal bool RuntimeLoggerSourceExtra18 { get => m_InitLogExtra18; set => m_InitLogExtra18 = value; }
+		internal bool RuntimeLoggerSourceExtra19 { get => m_InitLogExtra19; set => m_InitLogExtra19 = value; }
+		internal bool RuntimeLoggerSourceExtra20 { get => m_InitLogExtra20; set => m_InitLogExtra20 = value; }
+		internal bool RuntimeLoggerSourceExtra21 { get => m_InitLogExtra21; set => m_InitLogExtra21 = value; }
+		internal bool RuntimeLoggerSourceExtra22 { get => m_InitLogExtra22; set => m_InitLogExtra22 = value; }
+		internal bool RuntimeLoggerSourceExtra23 { get => m_InitLogExtra23; set => m_InitLogExtra23 = value; }
+		internal Dictionary<string, List<string>> RuntimeLoggerSourceText { get => m_InitLogText; set => m_InitLogText = value; }
+		internal Dictionary<string, List<string>> RuntimeLoggerSourceTextFilter { get => m_InitLogTextFilter; set => m_InitLogTextFilter = value; }
+		internal bool GetRuntimeLoggerSourceOPCHDA() => m_InitLogHda;
+		internal void SetRuntimeLoggerSourceOPCHDA(bool value) => m_InitLogHda = value;
+		internal bool GetRuntimeLoggerSourceReport() => m_InitLogReport;
+		internal void SetRuntimeLoggerSourceReport(bool value) => m_InitLogReport = value;
+		internal bool GetRuntimeLoggerSourceRuleBasedSystem() => m_InitLogRule;
+		internal void SetRuntimeLoggerSourceRuleBasedSystem(bool value) => m_InitLogRule = value;
+		internal bool GetRuntimeLoggerSourceRuleBasedSystemAdvanced() => m_InitLogAdvancedRule;
+		internal void SetRuntimeLoggerSourceRuleBasedSystemAdvanced(bool value) => m_InitLogAdvancedRule = value;
+		internal bool GetRuntimeLoggerSourceHistory() => m_InitLogHistory;
+		internal void SetRuntimeLoggerSourceHistory(bool value) => m_InitLogHistory = value;
+		internal bool GetRuntimeLoggerSourceRecipe() => m_InitLogRecipe;
+		internal void SetRuntimeLoggerSourceRecipe(bool value) => m_InitLogRecipe = value;
+		internal bool GetRuntimeLoggerSourcePI() => m_InitLogPi;
+		internal void SetRuntimeLoggerSourcePI(bool value) => m_InitLogPi = value;
+		internal bool GetRuntimeLoggerSourcePIRead() => m_InitLogPiRead;
+		internal void SetRuntimeLoggerSourcePIRead(bool value) => m_InitLogPiRead = value;
+		internal bool GetRuntimeLoggerSourcePIWrite() => m_InitLogPiWrite;
+		internal void SetRuntimeLoggerSourcePIWrite(bool value) => m_InitLogPiWrite = value;
+		internal bool GetRuntimeLoggerSourceDriver() => m_InitLogDriver;
+		internal void SetRuntimeLoggerSourceDriver(bool value) => m_InitLogDriver = value;
+		internal bool GetRuntimeLoggerSourceDriverRead() => m_InitLogDriverRead;
+		internal void SetRuntimeLoggerSourceDriverRead(bool value) => m_InitLogDriverRead = value;
+		internal bool GetRuntimeLoggerSourceDriverWrite() => m_InitLogDriverWrite;
+		internal void SetRuntimeLoggerSourceDriverWrite(bool value) => m_InitLogDriverWrite = value;
+		internal bool GetRuntimeLoggerSourceDriverProtocolAnalyzer() => m_InitLogDriverProtocoAnalyzer;
+		internal void SetRuntimeLoggerSourceDriverProtocolAnalyzer(bool value) => m_InitLogDriverProtocoAnalyzer = value;
+		internal bool GetRuntimeLoggerSourceOPCRead() => m_InitLogOpcRead;
+		internal void SetRuntimeLoggerSourceOPCRead(bool value) => m_InitLogOpcRead = value;
+		internal bool GetRuntimeLoggerSourceOPCWrite() => m_InitLogOpcWrite;
+		internal void SetRuntimeLoggerSourceOPCWrite(bool value) => m_InitLogOpcWrite = value;
+		internal bool GetRuntimeLoggerEnableOPC() => m_EnableOpc;
+		internal void SetRuntimeLoggerEnableOPC(bool value) => m_EnableOpc = value;
+		internal bool GetRuntimeLoggerSourceTrigger() => m_InitLogTrigger;
+		internal void SetRuntimeLoggerSourceTrigger(bool value) => m_InitLogTrigger = value;
+		internal bool GetRuntimeLoggerSourceViewer() => m_InitLogViewer;
+		internal void SetRuntimeLoggerSourceViewer(bool value) => m_InitLogViewer = value;
+		internal bool GetRuntimeLoggerSourceWeb() => m_InitLogWeb;
+		internal void SetRuntimeLoggerSourceWeb(bool value) => m_InitLogWeb = value;
+		internal bool GetRuntimeLoggerSourceOpcUaClient() => m_InitLogOpcUaClient;
+		internal void SetRuntimeLoggerSourceOpcUaClient(bool value) => m_InitLogOpcUaClient = value;
+		internal bool GetRuntimeLoggerSourceOpcUaServer() => m_InitLogOpcUaServer;
+		internal void SetRuntimeLoggerSourceOpcUaServer(bool value) => m_InitLogOpcUaServer = value;
+		internal bool GetRuntimeLoggerSourceUserMessage() => m_InitLogUserMessage;
+		internal void SetRuntimeLoggerSourceUserMessage(bool value) => m_InitLogUserMessage = value;
+		internal bool GetRuntimeLoggerSourceAudit() => m_InitAudit;
+		internal void SetRuntimeLoggerSourceAudit(bool value) => m_InitAudit = value;
+		internal bool GetRuntimeLoggerSourceTags() => m_InitLogTags;
+		internal void SetRuntimeLoggerSourceTags(bool value) => m_InitLogTags = value;
 		/// <summary>
 		/// When no list is stored, a new empty list is returned each time, so items added to it are
 		/// lost. Use the setter to store a list.
 		/// </summary>
-		internal List<string> Runtime_Logger_source_TagsConfigured { get => m_InitLogTagsConfigured == null ? new List<string>() : m_InitLogTagsConfigured; set => m_InitLogTagsConfigured = value; }
-		internal Dictionary<string, List<string>> Runtime_Logger_source_DriversConfigured { get => m_InitLogDriversConfigured; set => m_InitLogDriversConfigured = value; }
-		internal Dictionary<string, List<string>> Runtime_Logger_source_RbsConfigured { get => m_InitLogRbsConfigured; set => m_InitLogRbsConfigured = value; }
-		internal bool SaveEventsToDisk { get => m_SaveEventsToDisk; set => m_SaveEventsToDisk = value; }
+		internal List<string> GetRuntimeLoggerSourceTagsConfigured() => m_InitLogTagsConfigured == null ? new List<string>() : m_InitLogTagsConfigured;
+		internal void SetRuntimeLoggerSourceTagsConfigured(List<string> value) => m_InitLogTagsConfigured = value;
+		internal Dictionary<string, List<string>> GetRuntimeLoggerSourceDriversConfigured() => m_InitLogDriversConfigured;
+		internal void SetRuntimeLoggerSourceDriversConfigured(Dictionary<string, List<string>> value) => m_InitLogDriversConfigured = value;
+		internal Dictionary<string, List<string>> GetRuntimeLoggerSourceRbsConfigured() => m_InitLogRbsConfigured;
+		internal void SetRuntimeLoggerSourceRbsConfigured(Dictionary<string, List<string>> value) => m_InitLogRbsConfigured = value;
+		internal bool GetSaveEventsToDisk() => m_SaveEventsToDisk;
+		internal void SetSaveEventsToDisk(bool value) => m_SaveEventsToDisk = value;
 		internal int? DaysToKeepEvents { get => m_DaysToKeepEvents; set => m_DaysToKeepEvents = value; }
 		internal bool NeverDeleteEventsHistory { get => m_NeverDelEventsHist; set => m_NeverDelEventsHist = value; }
-		internal int Decimals { get => m_Decimals; set => m_Decimals = value; }
-		internal bool UseNumericDll { get => m_UseNumericDll; set => m_UseNumericDll = value; }
+		internal int Decimals() => m_Decimals;
+		internal void Decimals(int value) => m_Decimals = value;
+		internal bool UseNumericDll() => m_UseNumericDll;
+		internal void UseNumericDll(bool value) => m_UseNumericDll = value;
 
 		public bool Changed
 		{
@@ -1039,11 +1147,8 @@ namespace ConfigSuite.ProjectSettings
 			set { m_Server2 = value; }
 		}
 
-		internal int RedundancyPort
-		{
-			get { return m_RedundancyPort; }
-			set { m_RedundancyPort = value; }
-		}
+		internal int RedundancyPort() => m_RedundancyPort;
+		internal void RedundancyPort(int value) => m_RedundancyPort = value;
 
 		public string DefaultMainServer
 		{
@@ -1102,6 +1207,16 @@ namespace ConfigSuite.ProjectSettings
 			#endregion Users
 
 			LogLevel = ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error;
+		}
+
+		/// <summary>
+		/// Puts loaded settings in effect: when the date or time format differs from the previous
+		/// settings (or there are none), listeners of the time format are told.
+		/// </summary>
+		internal void ApplyConfigurations(ProjectSettings previous)
+		{
+			if (previous == null || previous.DateFormat != DateFormat || previous.TimeFormat != TimeFormat)
+				ConfigHelper.RaiseUpdateTimeFormatEvent();
 		}
 
 		public void AddUser(User user)
@@ -1399,7 +1514,7 @@ namespace ConfigSuite.ProjectSettings
 		 * Bellow get methods for every property
 		 */
 		#region Get
-		internal bool kiosk_mode
+		internal bool KioskMode
 		{
 			get { return m_KioskMode; }
 			set { m_KioskMode = value; }
@@ -1414,7 +1529,7 @@ namespace ConfigSuite.ProjectSettings
 			set { m_KioskLanguage = value; }
 		}
 
-		internal List<string> ImportedNetControl
+		internal List<string> ImportedNetControls
 		{
 			// Same as above: a null member yields a throwaway empty list.
 			get { return m_ImportedNetControl == null ? new List<string>() : m_ImportedNetControl; }
@@ -1445,11 +1560,21 @@ namespace ConfigSuite.ProjectSettings
 			set { m_ScriptsReferences = value; }
 		}
 
-		internal string PhiSuiteVersion
+		internal string JalleTixVersion
 		{
 			get { return m_VersionPhiSuite; }
 			set { m_VersionPhiSuite = value; }
 		}
+
+		/// <summary>
+		/// Version of the release that saved the project last; "" when the file holds none.
+		/// </summary>
+		internal string GetOldProjectVersion() => m_VersionPhiSuite ?? "";
+
+		/// <summary>
+		/// Stamps the project with the running release, the oldest one that can open it once saved.
+		/// </summary>
+		internal void SetMinimumPhiSuiteVersionForSaving(string version) => m_VersionPhiSuite = version;
 		#endregion Get
 
 		#region Settings
@@ -1555,77 +1680,41 @@ namespace ConfigSuite.ProjectSettings
 			set { m_IsCustomResolution = value; }
 		}
 
-		internal bool IsDefaultModResolution
-		{
-			get { return m_IsDefaultModResolution; }
-			set { m_IsDefaultModResolution = value; }
-		}
+		internal bool getIsDefaultModResolution() => m_IsDefaultModResolution;
+		internal void setIsDefaultModResolution(bool value) => m_IsDefaultModResolution = value;
 
-		internal bool IsCustomModResolution
-		{
-			get { return m_IsCustomModResolution; }
-			set { m_IsCustomModResolution = value; }
-		}
+		internal bool getIsCustomRes() => m_IsCustomModResolution;
+		internal void setIsCustomRes(bool value) => m_IsCustomModResolution = value;
 
-		internal bool UseOpcUa
-		{
-			get { return m_UseOPCUA; }
-			set { m_UseOPCUA = value; }
-		}
+		internal bool getUseOPCUA() => m_UseOPCUA;
+		internal void setUseOPCUA(bool value) => m_UseOPCUA = value;
 
-		internal bool? OpcUaAnonymous
-		{
-			get { return m_OpcUaAnonymous; }
-			set { m_OpcUaAnonymous = value; }
-		}
+		internal bool? getOpcUaAnonymous() => m_OpcUaAnonymous;
+		internal void setOpcUaAnonymous(bool? value) => m_OpcUaAnonymous = value;
 
-		internal bool OpcUaUsernamePassword
-		{
-			get { return m_OpcUaUsernamePassword; }
-			set { m_OpcUaUsernamePassword = value; }
-		}
+		internal bool getOpcUaUsernamePassword() => m_OpcUaUsernamePassword;
+		internal void setOpcUaUsernamePassword(bool value) => m_OpcUaUsernamePassword = value;
 
-		internal int OpcUaServerPort
-		{
-			get { return m_OpcUaServerPort; }
-			set { m_OpcUaServerPort = value; }
-		}
+		internal int getOpcUaServerPort() => m_OpcUaServerPort;
+		internal void setOpcUaServerPort(int value) => m_OpcUaServerPort = value;
 
-		internal string OpcUaSecurityModes
-		{
-			get { return m_OpcUaSecurityModes; }
-			set { m_OpcUaSecurityModes = value; }
-		}
+		internal string getOpcUaSecurityModes() => m_OpcUaSecurityModes;
+		internal void setOpcUaSecurityModes(string value) => m_OpcUaSecurityModes = value;
 
-		internal string OpcUaSecurityPolicies
-		{
-			get { return m_OpcUaSecurityPolicies; }
-			set { m_OpcUaSecurityPolicies = value; }
-		}
+		internal string getOpcUaSecurityPolicies() => m_OpcUaSecurityPolicies;
+		internal void setOpcUaSecurityPolicies(string value) => m_OpcUaSecurityPolicies = value;
 
-		internal bool AutomaticOPCServerInit
-		{
-			get { return m_AutomaticOPCServerInit; }
-			set { m_AutomaticOPCServerInit = value; }
-		}
+		internal bool getAutomaticOPCServerInit() => m_AutomaticOPCServerInit;
+		internal void setAutomaticOPCServerInit(bool value) => m_AutomaticOPCServerInit = value;
 
-		internal string WebFolder
-		{
-			get { return m_DefaultWebFolder; }
-			set { m_DefaultWebFolder = value; }
-		}
+		internal string getDefaultWebFolder() => m_DefaultWebFolder;
+		internal void setDefaultWebFolder(string value) => m_DefaultWebFolder = value;
 
-		internal string runtimeSplash
-		{
-			get { return m_runtimeSplash; }
-			set { m_runtimeSplash = value; }
-		}
+		internal string getRuntimeSplashImage() => m_runtimeSplash;
+		internal void setRuntimeSplashImage(string value) => m_runtimeSplash = value;
 
-		internal string runtimeSplashAndPrintColor
-		{
-			get { return m_runtimeSplashAndPrintColor; }
-			set { m_runtimeSplashAndPrintColor = value; }
-		}
+		internal string getRuntimeSplashColor() => m_runtimeSplashAndPrintColor;
+		internal void setRuntimeSplashColor(string value) => m_runtimeSplashAndPrintColor = value;
 
 		internal bool AuditEnabled
 		{
@@ -1644,12 +1733,14 @@ namespace ConfigSuite.ProjectSettings
 			get { return this.m_HasEngineeringAccess; }
 			set { this.m_HasEngineeringAccess = value; }
 		}
+		internal bool GetHasEngineeringAccess() => m_HasEngineeringAccess;
 
 		internal string EngineeringAccessPassword
 		{
 			get { return m_EngineeringAccessPassword; }
 			set { m_EngineeringAccessPassword = value; }
 		}
+		internal string GetEngineeringAccessPassword() => m_EngineeringAccessPassword;
 
 		internal string TrendPointsMultipliers
 		{
@@ -1657,11 +1748,8 @@ namespace ConfigSuite.ProjectSettings
 			set { m_TrendPointsMultipliers = value; }
 		}
 
-		internal List<int> IntRGBList
-		{
-			get { return m_IntRGBList; }
-			set { m_IntRGBList = value; }
-		}
+		internal List<int> getIntRGBList() => m_IntRGBList;
+		internal void setIntRGBList(List<int> value) => m_IntRGBList = value;
 
 		#region Database
 
@@ -1714,7 +1802,7 @@ namespace ConfigSuite.ProjectSettings
 
 		#region Configurator
 
-		internal bool ExportSaveHTMLWithDocument
+		internal bool SaveHTMLWithDocument
 		{
 			get { return m_SaveHTMLWithDocument; }
 			set { m_SaveHTMLWithDocument = value; }
@@ -1748,7 +1836,7 @@ namespace ConfigSuite.ProjectSettings
 		/// -All alarm enumeration converters
 		/// -Only consider the Converter name
 		/// </summary>
-		internal List<string> AlarmEnumerationConfigs
+		internal List<string> AlarmEnumerationConfig
 		{
 			get { return m_alarmEnumerationConfigs; }
 			set { m_alarmEnumerationConfigs = value; }
@@ -1758,17 +1846,14 @@ namespace ConfigSuite.ProjectSettings
 		/// -All driver structure configs
 		/// -Only consider the name
 		/// </summary>
-		internal List<string> DriverStructureConfigs
+		internal List<string> DriverStructureConfig
 		{
 			get { return this.m_driverStructureConfigs; }
 			set { this.m_driverStructureConfigs = value; }
 		}
 
-		internal bool UsingScalingModifier
-		{
-			get { return m_UsingScalingModifier; }
-			set { m_UsingScalingModifier = value; }
-		}
+		internal bool getUsingScalingModifier() => m_UsingScalingModifier;
+		internal void setUsingScalingModifier(bool value) => m_UsingScalingModifier = value;
 
 		internal double ScalingModifierHeight
 		{

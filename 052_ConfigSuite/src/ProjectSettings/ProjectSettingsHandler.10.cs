@@ -1,5 +1,3 @@
-using ConfigSuite.Interfaces;
-using ConfigSuite.RuntimeParameterHandling;
 using Microsoft.Extensions.Configuration;
 using System.Dynamic;
 using System.Text.Json;

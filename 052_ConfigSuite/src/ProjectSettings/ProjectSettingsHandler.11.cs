@@ -215,7 +215,7 @@ namespace ConfigSuite.ProjectSettings
 
             var md5 = MD5.Create();
             var senha = CurrentProjectSetting.EngineeringAccessPassword;
-            var hash = getHash(md5, senha);
+            var hash = GetMD5(md5, senha);
             CurrentProjectSetting.EPHC = hash;
         }
 

@@ -39,7 +39,7 @@ public abstract partial class ProjectSettingsHandler
             var boolString = text.Substring(num1, num2 - num1);
             var strToHash = text.Substring(num3, num4 - num3);
             var str = text.Substring(num5, num6 - num5);
-            var hashCode = GenerateHashCode(MD5.Create(), string.Concat(boolString.ToLower(), strToHash, str));
+            var hashCode = GetMD5(MD5.Create(), string.Concat(boolString.ToLower(), strToHash, str));
             if (CurrentProjectSetting.HashCode.Equals(hashCode))
                 return true;
         }
@@ -59,7 +59,7 @@ public abstract partial class ProjectSettingsHandler
         strToHash += CurrentProjectSetting.GetEngineeringAccessPassword();
         strToHash += CurrentProjectSetting.EPHC;
 
-        CurrentProjectSetting.HashCode = GenerateHashCode(MD5.Create(), strToHash);
+        CurrentProjectSetting.HashCode = GetMD5(MD5.Create(), strToHash);
     }
 
     public static string HashCode

@@ -285,6 +285,8 @@ namespace ConfigSuite.ProjectSettings
         /// <summary>Gets or sets the suite version.
         /// </summary>
         /// <value>The suite version.</value>
+        public static string PHISuiteVersion => JalleTixVersion;
+
         public static string JalleTixVersion
         {
             get

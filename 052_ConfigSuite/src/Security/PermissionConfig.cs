@@ -1,4 +1,3 @@
-using ConfigSuite.Xml;
 using System;
 using System.ComponentModel;
 

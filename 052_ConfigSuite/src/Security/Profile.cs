@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using System.Runtime.Serialization;
-using ConfigSuite.Interfaces;
 using ConfigSuite.ProjectSettings;
 
 namespace ConfigSuite.Security
@@ -46,7 +45,7 @@ namespace ConfigSuite.Security
         public Profile()
         {
             // Each profile made this way takes a new Id from the shared project settings.
-            Id = ProjectSettingsHandler.Instance().getNextID();
+            Id = ProjectSettingsHandler.GetNextUserProfileId();
         }
 
         /// <summary>

@@ -15,14 +15,14 @@ namespace ConfigSuite.Security
 		private string login;
 		private string password;
 		private bool isDomainUser;
-		private ProjectSettings.Profile userProfile;
+		private Profile userProfile;
 		private string originalName;
 		private long id;
 		private DateTime lastPasswordChanged;
 		private bool firstLogin;
 		private System.Collections.Generic.List<string> oldPasswords;
-		private System.Collections.ObjectModel.ReadOnlyCollection<ProjectSettings.Profile> listOfUserProfiles;
-		private System.Collections.Generic.List<ProjectSettings.Profile> listOfCopyUserProfiles;
+		private System.Collections.ObjectModel.ReadOnlyCollection<Profile> listOfUserProfiles;
+		private System.Collections.Generic.List<Profile> listOfCopyUserProfiles;
 
 
 		#endregion
@@ -150,7 +150,7 @@ namespace ConfigSuite.Security
 		}
 
 		[DataMember(Name = "UserProfile")]
-		public ProjectSettings.Profile UserProfile
+		public Profile UserProfile
 		{
 			get { return userProfile; }
 			set
@@ -180,24 +180,24 @@ namespace ConfigSuite.Security
 			Id = id;
 		}
 
-		public System.Collections.ObjectModel.ReadOnlyCollection<ProjectSettings.Profile> ListOfUserProfiles
+		public System.Collections.ObjectModel.ReadOnlyCollection<Profile> ListOfUserProfiles
 		{
 			get
 			{
 				if (listOfUserProfiles == null)
 				{
-					listOfUserProfiles = new System.Collections.ObjectModel.ReadOnlyCollection<ProjectSettings.Profile>(ProjectSettings.ProjectSettingsHandler.UserProfiles);
+					listOfUserProfiles = new System.Collections.ObjectModel.ReadOnlyCollection<Profile>(ProjectSettings.ProjectSettingsHandler.UserProfiles);
 				}
 				return listOfUserProfiles;
 			}
 		}
 
-		public System.Collections.Generic.List<ProjectSettings.Profile> ListOfCopyUserProfiles
+		public System.Collections.Generic.List<Profile> ListOfCopyUserProfiles
 		{
 			get
 			{
-				listOfCopyUserProfiles = new System.Collections.Generic.List<ProjectSettings.Profile>();
-				foreach (ProjectSettings.Profile p in ProjectSettings.ProjectSettingsHandler.CopyProfiles)
+				listOfCopyUserProfiles = new System.Collections.Generic.List<Profile>();
+				foreach (Profile p in ProjectSettings.ProjectSettingsHandler.CopyProfiles)
 				{
 					if (! p.IsDomainProfile)
 					{
@@ -254,7 +254,7 @@ namespace ConfigSuite.Security
 
 			oldPasswords = new System.Collections.Generic.List<string>();
 			this.originalName = "";
-			this.Id = ProjectSettings.ProjectSettingsHandler.getNewId();
+			this.Id = ProjectSettings.ProjectSettingsHandler.GetNextUserId();
 			this.firstLogin = true;
 			this.lastPasswordChanged = DateTime.Now;
 		}
