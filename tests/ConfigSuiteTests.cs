@@ -1,3 +1,6 @@
+using System.Globalization;
+using ConfigSuite.Configuration;
+using ConfigSuite.Internationalization;
 using ConfigSuite.ProjectSettings;
 using ConfigSuite.Security;
 using Xunit;
@@ -30,6 +33,24 @@ namespace Tests
 			Assert.NotEqual("secret text", cipher);
 			Assert.Equal("secret text", new Crypt { Key = "k1" }.Decrypt(cipher));
 			Assert.NotEqual("secret text", new Crypt { Key = "other" }.Decrypt(cipher));
+		}
+
+		[Fact]
+		public void StringTableFollowsTheLanguageSetting()
+		{
+			Assert.Equal("Line Color", StringTable.DisplayName_MG_LineColor);
+			Config.SetConfigurationValue("Language", "Português");
+			try
+			{
+				StringTable.Culture = InternationalizationHelper.GetCulture();
+				Assert.Equal("Cor da linha", StringTable.DisplayName_MG_LineColor);
+				Assert.Equal("Cor da linha", StringTable_pt_BR.DisplayName_MG_LineColor);
+			}
+			finally
+			{
+				Config.SetConfigurationValue("Language", "English");
+				StringTable.Culture = null;
+			}
 		}
 	}
 }
