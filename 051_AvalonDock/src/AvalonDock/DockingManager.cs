@@ -8,7 +8,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Interop;
 using System.Windows.Threading;
-using x14Qkoa5llFqojZ9GNqt;
 
 namespace AvalonDock
 {

@@ -1,6 +1,4 @@
-using Kernel.Common;
 using Kernel.Messages;
-using Kernel.Resources;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -153,13 +151,13 @@ namespace AvalonDock
                     // here.
                     switch (((Kernel.Helpers.IDriverDocument)Document).Type)
                     {
-                        case Kernel.Helpers.DriverTypes.AllenBradleyLogix:
+                        case Kernel.Helpers.DriverTypes.AB:
                             return "allen-bradley-logix";
-                        case Kernel.Helpers.DriverTypes.BACnet:
+                        case Kernel.Helpers.DriverTypes.Bacnet:
                             return "bacnet";
-                        case Kernel.Helpers.DriverTypes.GeSrtp:
+                        case Kernel.Helpers.DriverTypes.GESRTP:
                             return "ge-srtp";
-                        case Kernel.Helpers.DriverTypes.ModbusTcp:
+                        case Kernel.Helpers.DriverTypes.Modbus:
                             return "mod-bus-tcp";
                         case Kernel.Helpers.DriverTypes.Mqtt:
                             return "mqtt";
