@@ -9,4 +9,7 @@ namespace ConfigSuite.AttributeHelper;
 /// </summary>
 public class AttributeDescription : DescriptionAttribute
 {
+    public AttributeDescription(string description) : base(description) { }
+
+    public override string Description => Internationalization.StringTable.ResourceManager.GetString(DescriptionValue) ?? DescriptionValue;
 }

@@ -9,4 +9,7 @@ namespace ConfigSuite.AttributeHelper;
 /// </summary>
 public class AttributeDisplayName : DisplayNameAttribute
 {
+    public AttributeDisplayName(string displayName) : base(displayName) { }
+
+    public override string DisplayName => Internationalization.StringTable.ResourceManager.GetString(DisplayNameValue) ?? DisplayNameValue;
 }

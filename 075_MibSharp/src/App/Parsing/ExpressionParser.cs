@@ -1,7 +1,6 @@
 using Grammatica.Runtime;
 using GrammarAnalysis;
 using System.IO;
-using vvBhEeVt1kxdQlK8tkXl;
 
 namespace App.Parsing;
 
