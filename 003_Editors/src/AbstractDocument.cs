@@ -1,4 +1,3 @@
-using AutoCompleteBox;
 using ConfigSuite.Internationalization;
 using ConfigSuite.ProjectSettings;
 using ConfigSuite.ProjectSettings.Devices;

@@ -10,7 +10,6 @@ using System.Runtime.CompilerServices;
 using System.Windows;
 using System.Windows.Controls;
 using Aga.Controls.Tree;
-using Aga.Controls.Tree.NodeControls;
 using Kernel.Common;
 using Kernel.Tag;
 

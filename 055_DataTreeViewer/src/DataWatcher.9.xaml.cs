@@ -1,5 +1,4 @@
 using Aga.Controls.Tree;
-using Aga.Controls.Tree.NodeControls;
 using Kernel;
 using Kernel.Tag;
 using ServiceCommonTypes.Tags;

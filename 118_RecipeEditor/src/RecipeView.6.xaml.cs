@@ -14,7 +14,6 @@ namespace RecipeEditor
     using RecipeEditor.Objects.Properties;
     using Windows = System.Windows;
     using RecipeEditor.Dialogs;
-    using WPFToolkit.Extended.Controls;
 
     public partial class RecipeView : IView
     {

@@ -7,7 +7,6 @@ using Kernel;
 using Kernel.Helpers;
 using Kernel.Logic;
 using Kernel.Tag;
-using Microsoft.Data.ConnectionUI;
 using Npgsql;
 
 namespace DatabaseEditor

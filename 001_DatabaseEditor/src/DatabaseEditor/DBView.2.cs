@@ -17,7 +17,6 @@ using System.Data.OleDb;
 using Memento;
 using Editors;
 using ConfigSuite.ProjectSettings;
-using Microsoft.Data.ConnectionUI;
 using UndoInsertCommands;
 using UndoRemoveCommands;
 using UndoReplaceCommands;

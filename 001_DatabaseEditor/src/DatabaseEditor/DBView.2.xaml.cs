@@ -17,8 +17,6 @@ using WPFHelpers.MockHelper;
 using System.Windows.Markup;
 using Kernel.Models;
 using DatabaseEditor.Mementos;
-using Providers.OleDb.SqlConnectionUI;
-using Providers.OleDb.SqlConnectionUI.Connections;
 
 namespace DatabaseEditor
 {

@@ -1,4 +1,3 @@
-using Microsoft.Data.ConnectionUI;
 using Microsoft.Win32;
 using System.Data.Common;
 using System.Data.OleDb;

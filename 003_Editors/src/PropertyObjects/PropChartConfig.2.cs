@@ -15,7 +15,6 @@ using WPFHelpers.Collections;
 using Kernel;
 using Kernel.Helpers;
 using Kernel.Tag;
-using System.Windows.Controls.DataVisualization.Charting.Primitives;
 using System.Xml.Serialization;
 using System.Runtime.Serialization.Json;
 using System.ComponentModel;

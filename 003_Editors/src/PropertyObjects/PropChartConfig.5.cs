@@ -3,8 +3,6 @@ using System.Windows.Controls.DataVisualization.Charting;
 using WPFHelpers.Collections;
 using System.Windows.Controls.DataVisualization;
 using System.ComponentModel;
-using System.Windows.Controls.DataVisualization.Charting.Primitives;
-using System.Windows.Controls.DataVisualization.Charting.Compat;
 using Kernel.Helpers;
 
 namespace Editors.PropertyObjects

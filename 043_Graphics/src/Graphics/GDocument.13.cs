@@ -18,7 +18,6 @@ using Kernel.Engine;
 using Graphics.Objects.ScriptObjects;
 using System.Runtime.CompilerServices;
 using Kernel.Compiler;
-using WPFToolkit.Extended.Dialogs;
 
 namespace Graphics
 {

@@ -25,7 +25,6 @@ using System.Linq;
 using Kernel.Logic.Parser;
 using Kernel.ServiceCommunication;
 using Kernel.Helpers.DataEditing;
-using System.Windows.Controls.DataVisualization.Charting.Compatible;
 using System.Text.RegularExpressions;
 using System.Security;
 using Graphics.Objects.GroupHelpers;

@@ -30,8 +30,6 @@ using ValroVo.Frontend.Controls.BoolExpressionControls;
 using ValroVo.Frontend.Controls.Editors.TagsMatchingEditor.Grid;
 using ValroVo.Frontend.Dialogs.BoolExpression;
 using ValroVo.Frontend.WPFControls;
-using SymbolFactory;
-using SymbolFactory.IconReaders.SVGIcons;
 using System;
 using System.CodeDom;
 using System.CodeDom.Compiler;

@@ -21,7 +21,6 @@ using Kernel.Trend;
 using Kernel.Utils;
 using Kernel.WPF;
 using Microsoft.Win32;
-using ScottPlot.Statistics.Interpolation;
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;

@@ -9,7 +9,6 @@ using Graphics.Objects.ChartObjects;
 using ConfigSuite.PluginManagement;
 using System.Windows.Controls.DataVisualization.Charting;
 using Graphics.Objects.Trend;
-using DynamicDataDisplay.Common.Auxiliary;
 using WPFHelpers.Dialogs;
 using ConfigSuite.Internationalization;
 using ConfigSuite.Security;

@@ -1,7 +1,6 @@
 using HelperFunctions;
 using Shared.Classes;
 using Shared.Objects;
-using SWTB.SymbolFactory.Common;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -26,7 +26,6 @@ using System.Xml.Linq;
 using System.Windows.Controls.Primitives;
 using SWTB.SymbolFactory.API;
 using Scripting.Helpers;
-using Xceed.Wpf.Toolkit.Primitives;
 using ImagesEditor;
 using Multimedia;
 using Kernel;

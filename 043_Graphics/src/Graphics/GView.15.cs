@@ -14,7 +14,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Data;
-using Xceed.Wpf.Toolkit.PropertyGrid;
 
 namespace Graphics
 {

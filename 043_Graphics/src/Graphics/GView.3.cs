@@ -1,5 +1,4 @@
 using ConfigSuite.Internationalization;
-using DynamicDataDisplay;
 using Editors;
 using Editors.Common;
 using Editors.Documents;

@@ -11,7 +11,6 @@ using ICSharpCode.AvalonEdit.Editing;
 using Microsoft.Win32;
 using Newtonsoft.Json.Linq;
 using SWTB.SymbolFactory;
-using SWTB.SymbolFactory.RestAPI;
 using System;
 using System.Globalization;
 using System.Linq;

@@ -19,7 +19,6 @@ using WPFHelpers.Dock.Docks;
 using WPFHelpers.Dock;
 using Graphics.Mementos;
 using WPFHelpers;
-using DynamicDataDisplay;
 using ScottPlot.Plottables;
 using Graphics.Objects.Texts.Tables;
 using static Graphics.Resources.Pictograms.Pictograms16;

@@ -39,7 +39,6 @@ using System.Diagnostics.CodeAnalysis;
 using Graphics.Global;
 using ToolBoxSFC;
 using Microsoft.Win32;
-using WPFToolkit.Extended.Run.Symbology;
 
 namespace Graphics
 {

@@ -17,7 +17,6 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Input;
 using WPFHelpers;
-using WPFToolkit.Extended;
 using CompletionWindow = ICSharpCode.AvalonEdit.CodeCompletion.CompletionWindow;
 
 namespace Graphics

@@ -4,7 +4,6 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Media;
 using System.Xml.Serialization;
-using AutoCompleteBox.Annotations;
 using Editors;
 using Editors.PropertyObjects;
 using ReportEditor.Objects;

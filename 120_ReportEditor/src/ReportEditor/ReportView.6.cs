@@ -6,7 +6,6 @@ using Editors.PropertyObjects;
 using Graphics;
 using ReportEditor.Objects;
 using WPFHelpers;
-using DXV = System.Windows.Controls.DataVisualization.Toolkit;
 using System.ComponentModel;
 using ConfigSuite;
 

@@ -22,7 +22,6 @@ using Editors.EditorAdvanced;
 using Graphics.Images;
 using Memento;
 using ReportEditor.Objects;
-using WPFToolkit.Extended;
 
 namespace ReportEditor
 {

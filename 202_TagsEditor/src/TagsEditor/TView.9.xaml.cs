@@ -8,7 +8,6 @@ using Editors;
 
 using WPFHelpers;
 using WPFHelpers.Dialogs;
-using WPFToolkit.Extended.Controls;
 
 using Kernel;
 using Kernel.Tag;

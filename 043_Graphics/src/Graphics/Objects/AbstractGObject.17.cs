@@ -8,7 +8,6 @@ using Graphics.Undo;
 using WPF.JoshSmith.ServiceProviders.UI;
 using System.ComponentModel.Design;
 using Editors.ConfigSuite;
-using DynamicDataDisplay.Filters;
 using ConfigSuite.Security;
 using System.Windows.Threading;
 using Kernel.Helpers;

@@ -1,4 +1,3 @@
-using DynamicDataDisplay.Markers;
 using Editors;
 using Graphics.Core;
 using Graphics.Graphics;

@@ -3,8 +3,6 @@ using Graphics.Objects.ViewModel;
 using Kernel;
 using Kernel.Alarm;
 using Kernel.Tag;
-using SWTB.SymbolFactory.API.Alarm;
-using SWTB.SymbolFactory.WPF;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

@@ -28,8 +28,6 @@ using Kernel.Utility;
 using Microsoft.Win32;
 using Newtonsoft.Json;
 using ScottPlot.Drawing.Colormaps;
-using SymbolFactory.API.Classes;
-using SymbolFactory.SVG.Images.Classes;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

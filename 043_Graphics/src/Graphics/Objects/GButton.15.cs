@@ -21,7 +21,6 @@ using Kernel.Tag;
 using ServiceCommonTypes;
 using ServiceCommonTypes.ConnectionFields;
 using SWTB.SymbolFactory;
-using SWTB.SymbolFactory.Application;
 
 namespace Graphics.Objects
 {

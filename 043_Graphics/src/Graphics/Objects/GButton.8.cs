@@ -12,7 +12,6 @@ using Kernel;
 using Kernel.Helpers;
 using Kernel.Tag;
 using Memento.Utilities.SafeThreading;
-using SymbolFactory;
 using System;
 using System.ComponentModel;
 using System.Windows;

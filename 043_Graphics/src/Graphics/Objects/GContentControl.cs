@@ -10,8 +10,6 @@ using Graphics.Objects.Helpers;
 using System.Windows.Controls.Primitives;
 using XamlAnimatedGif;
 using ImagesEditor.Entities;
-using WPFToolkit.Extended.Command;
-using WPFToolkit.Extended.Converters;
 
 namespace Graphics.Objects
 {

@@ -1,6 +1,5 @@
 using GraphicsInterface;
 using Kernel.Tag;
-using SWTB.SymbolFactory.Parts;
 using System;
 using System.Windows;
 using System.Windows.Controls;

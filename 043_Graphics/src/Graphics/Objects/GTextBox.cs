@@ -14,7 +14,6 @@ using ConfigSuite.ConfigObjects;
 using Graphics.Tags;
 using Graphics.Pages;
 using Graphics.Scene.DataGridHelper;
-using WPFToolkit.Extended;
 using Kernel;
 using System.Windows.Interop;
 using Kernel.DataTypes;

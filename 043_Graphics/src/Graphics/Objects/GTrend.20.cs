@@ -8,8 +8,6 @@ using Kernel;
 using Kernel.Tag;
 using Memento;
 using Microsoft.Research.DynamicDataDisplay;
-using Microsoft.Research.DynamicDataDisplay.Common.Auxiliary;
-using Microsoft.Research.DynamicDataDisplay.TrendObject.Dragger;
 using Newtonsoft.Json.Linq;
 using System.Text.Json;
 using System.Windows;

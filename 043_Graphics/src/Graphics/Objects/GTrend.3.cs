@@ -7,7 +7,6 @@ using System.Linq;
 using System.Windows;
 using Newtonsoft.Json;
 using Graphics.Objects.Trend;
-using Microsoft.Research.DynamicDataDisplay.Charts;
 using ConfigSuite.Internationalization;
 using DynamicExpresso;
 using Microsoft.Research.DynamicDataDisplay;

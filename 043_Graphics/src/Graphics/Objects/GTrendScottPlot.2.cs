@@ -10,7 +10,6 @@ using System.Windows.Controls;
 using Graphics.Objects.Properties;
 using Graphics.Objects.Trend;
 using Kernel.AppClient;
-using WPFToolkit.Extended.PropertiesEditor.EditorObjects;
 using WPFHelpers.Collections;
 using ConfigSuite.RuntimeConfiguration;
 using ConfigSuite.ObjectConversion;
@@ -19,7 +18,6 @@ using ConfigSuite.UserDiagnostic;
 using ConfigSuite.ProjectSettings;
 using Kernel.History;
 using Kernel.Tag.Collections;
-using WPFToolkit.Extended.PropertiesEditor;
 using Graphics.Objects.Picture;
 using System.Threading;
 

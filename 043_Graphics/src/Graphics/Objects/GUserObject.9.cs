@@ -18,7 +18,6 @@ using System.Windows.Controls.Primitives;
 using WPFHelpers;
 using Graphics.Objects.Adorners;
 using Structures;
-using Xceed.Wpf.Toolkit.PropertyGrid.Attributes;
 using Graphics.Objects.ChartObjects;
 using Kernel.Tag;
 using Graphics.Objects.Properties;

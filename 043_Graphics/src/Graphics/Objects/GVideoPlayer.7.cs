@@ -21,7 +21,6 @@ using Kernel.Messages;
 using Kernel.Clients;
 using Application = System.Windows.Application;
 using ConfigSuite.ProjectSettings;
-using Video = LibVLCSharp.Shared.Video;
 using WPFHelpers.Dialogs;
 using ConfigSuite.RuntimeConfiguration;
 using ConfigSuite.ProjectSettings.Configs.CommunicationSettings;

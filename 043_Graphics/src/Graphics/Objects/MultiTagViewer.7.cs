@@ -1,6 +1,5 @@
 #region Using Directives
 
-using CommonFunctions.SymbolFactoryUtilities;
 using ConfigSuite.AttributeHelper;
 using ExpressionType = Expression.ExpressionType;
 using Expression;
@@ -19,9 +18,7 @@ using System.Xml.Serialization;
 
 using Kernel;
 using Kernel.Tag;
-using SWTB.SymbolFactory.API.v1_0.Common;
 
-using CommonFunctions;
 
 #endregion
 

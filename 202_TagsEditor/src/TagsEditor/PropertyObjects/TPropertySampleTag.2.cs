@@ -13,7 +13,6 @@ using ConfigSuite;
 using ConfigSuite.DALBinaryConfig;
 using ConfigSuite.AttributeHelper;
 
-using WPFToolkit.Extended.PropertyGrid;
 
 using Editors;
 using Editors.PropertyObjects;

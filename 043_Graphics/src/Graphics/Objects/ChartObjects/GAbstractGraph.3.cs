@@ -9,7 +9,6 @@ using Graphics.Objects.ChartObjects.Converters;
 using System.Windows;
 using System.Windows.Media;
 using Model.Exports;
-using System.Windows.Controls.DataVisualization.Charting.Primitives;
 using System.Windows.Media.Animation;
 using Editors.Panels;
 using ConfigSuite;

@@ -6,7 +6,6 @@ using System.Windows.Threading;
 using System.Windows.Controls;
 using System.Windows.Controls.DataVisualization.Charting;
 using System.Windows;
-using DynamicDataDisplay;
 using ConfigSuite.AttributeHelper;
 using System.Xml.Serialization;
 using WPFHelpers;

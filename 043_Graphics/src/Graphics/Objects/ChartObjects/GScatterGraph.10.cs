@@ -15,10 +15,6 @@ using Editors;
 
 using WPFHelpers;
 
-using DynamicDataDisplay;
-using DynamicDataDisplay.Markers;
-using DynamicDataDisplay.Charts;
-using DynamicDataDisplay.Charts.NotifyingDataSources;
 using Xceed.Wpf.Toolkit;
 using System.Linq.Expressions;
 using System.Windows.Input;

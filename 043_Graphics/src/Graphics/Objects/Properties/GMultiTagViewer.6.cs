@@ -1,6 +1,5 @@
 using ConfigSuite.Internationalization;
 using ConfigSuite.RuntimeConfiguration.Logger;
-using DynamicDataDisplay.Runtime;
 using Kernel;
 using Kernel.CodePatterns;
 using Kernel.Helpers;

@@ -1,8 +1,6 @@
 using Counter.Application;
 using Graphics.Interfaces;
 using Graphics.Objects.Properties;
-using SWTB.ManageData.Datatables;
-using SWTB.ManageData.Other;
 using System;
 using System.ComponentModel;
 using System.Runtime.Serialization;

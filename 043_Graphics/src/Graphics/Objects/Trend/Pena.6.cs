@@ -5,7 +5,6 @@ using System.Windows.Controls.DataVisualization;
 using System.Windows.Threading;
 using System.Windows;
 using Microsoft.Research.DynamicDataDisplay.DataSources.OneDimensional;
-using Microsoft.Research.DynamicDataDisplay.DataSources.MultiDimensional;
 using Microsoft.Research.DynamicDataDisplay.DataSources;
 using ConfigSuite.Internationalization;
 using Kernel.Drawing;
@@ -17,7 +16,6 @@ using System.ComponentModel;
 using Kernel.Tag;
 using System.Windows.Media;
 using ScottPlot;
-using ScottPlot.Plottable;
 using Kernel.History;
 
 namespace Graphics.Objects.Trend

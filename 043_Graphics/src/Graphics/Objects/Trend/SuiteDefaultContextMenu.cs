@@ -1,5 +1,4 @@
 using Microsoft.Research.DynamicDataDisplay;
-using Microsoft.Research.DynamicDataDisplay.Common;
 using Microsoft.Research.DynamicDataDisplay.Navigation;
 using System.Windows;
 using System.Windows.Controls;

@@ -7,7 +7,6 @@ using System.ComponentModel;
 using System.Threading;
 using System.Windows;
 using System.Windows.Controls;
-using Point = ScottPlot.Point;
 
 namespace Graphics.Objects.Trend {
     /// <summary>
