@@ -3,7 +3,6 @@ using Kernel;
 using Kernel.Helpers;
 using Kernel.Messages;
 using Kernel.Tag;
-using Kernel.UserAct;
 using System;
 using System.Collections.Generic;
 using System.Linq;

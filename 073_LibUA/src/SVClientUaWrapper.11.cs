@@ -14,8 +14,6 @@ using Kernel.Helpers;
 
 using Kernel.Exceptions;
 using Kernel.Tag;
-using Kernel.ProcessVariables;
-using Kernel.Server;
 using System.Security.Cryptography;
 
 namespace LibUA {

@@ -1,6 +1,5 @@
 using ConfigSuite.Internationalization;
 using Kernel.Helpers;
-using Kernel.Implementations;
 using Kernel.Messages;
 using Kernel.Tag;
 using LibUA.Core;

@@ -5,13 +5,8 @@ using System;
 using System.Collections.Generic;
 using SLogger = Kernel.Helpers.RuntimeLogger;
 using Kernel;
-using Kernel.Driver;
 using Kernel.Tag;
 using Kernel.Messages;
-using Kernel.Synchronization;
-using Kernel.OpcUAClient;
-using Kernel.Data.Base;
-using ConfigSuite.Triggers;
 using ConfigSuite.Internationalization;
 
 namespace LibUA

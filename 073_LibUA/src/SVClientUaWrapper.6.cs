@@ -66,7 +66,7 @@ namespace LibUA
                         // The element type comes from the first element, so a null first element
                         // throws and the catch turns it into null.
                         var tType = dataArray.GetValue(0).GetType();
-                        data = TypeDescriptor.GetConverter(tType).ConvertFromInvariantString(GetTagValueText(listTags[currentIndex]));
+                        data = TypeDescriptor.GetConverter(tType).ConvertFromInvariantString(GetValueAsString(listTags[currentIndex]));
 
                         // Copies into a fresh array so the array just read is left unchanged and
                         // only the element at currentIndex differs.
@@ -92,7 +92,7 @@ namespace LibUA
                         finalVal = tag.Value.ValueBool;
                         break;
                     case "Single":
-                        finalVal = (float.Parse(GetTagValueText(tag)));
+                        finalVal = (float.Parse(GetValueAsString(tag)));
                         break;
                     case "Int32":
                         finalVal = tag.Value.ValueInt;
@@ -115,7 +115,7 @@ namespace LibUA
                         finalVal = (ushort.Parse(tag.Value.ValueString));
                         break;
                     case "Double":
-                        finalVal = (double.Parse(GetTagValueText(tag)));
+                        finalVal = (double.Parse(GetValueAsString(tag)));
                         break;
                     case "Int64":
                         finalVal = (long.Parse(tag.Value.ValueString));

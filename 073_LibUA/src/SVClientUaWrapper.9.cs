@@ -19,6 +19,7 @@ using System.Net.NetworkInformation;
 using Kernel.Helpers.Drivers;
 using Kernel.Messages;
 using ConfigSuite.Internationalization;
+using Logger = Kernel.Helpers.Logger;
 
 namespace LibUA
 {
@@ -167,7 +168,7 @@ namespace LibUA
 			// 9. Tags must already be added through AddTagsMonitored, otherwise the unsigned
 			// subtraction wraps to a huge value.
 			uint handle = (uint) lTagsMonitored.Count() - (uint) items.Count() ;
-			CreateMonitoredItems(handle, items, docName);
+			CreateSubscription(handle, items, docName);
 		}
 	    public void DeleteMonitoredItems(ITag tag) 
 		{

@@ -101,6 +101,7 @@ namespace WPFHelpers
         }
 
 
+        public delegate void CompleteMyCompletionDataHandler(string text);
         public static CompleteMyCompletionDataHandler onCompleteMyCompletionDataEvent;
         public static void RegisterOnCompleteMyCompletionDataEvent(CompleteMyCompletionDataHandler handler)
         {

@@ -34,6 +34,9 @@ namespace WPFHelpers.Controls
                 });
         }
 
+        private AutoCompleteBox acTextBox;
+        private bool _isPopulating;
+
         public void InitializeComponent()
         {
             if (baNQUB9UHYo)
@@ -43,7 +46,7 @@ namespace WPFHelpers.Controls
             acTextBox = new AutoCompleteBox();
             acTextBox.Populating += acTextBox_Populating;
             acTextBox.SelectionChanged += acTextBox_SelectionChanged;
-            acTextBox.Loaded += yabQURSykjp;
+            acTextBox.Loaded += UpdateToolTip;
             acTextBox.TextSelectionChanged += t6tQUZIxNhS;
             acTextBox.PreviewKeyDown += acTextBox_PreviewKeyDown;
             Content = acTextBox;
