@@ -2,20 +2,17 @@ using System;
 using System.Reflection;
 using System.Runtime.Serialization;
 using ConfigSuite;
-using Kernel.Communication;
-using Kernel.Schedule;
-using Utils;
 
 namespace Kernel
 {
     namespace Tag
     {
         [DataContract(Name = "TagString", Namespace = "Kernel.Tag")]
-        class StringTag : AbstractTag, ITagString
+        public class TagString : AbstractTag, ITagString
         {
-            public StringTag(bool init) : base(init) {}
+            public TagString(bool init) : base(init) {}
 
-            public StringTag() : base(false) {}
+            public TagString() : base(false) {}
 
             public override EnumTagType Type
             {
@@ -34,7 +31,7 @@ namespace Kernel
             #region Clone
             public override object Clone ()
             {
-                StringTag ret = base.Clone () as StringTag;
+                TagString ret = base.Clone () as TagString;
 
                 // Clone all properties
                 foreach (PropertyInfo prop in ret.GetType ().GetProperties ()) {

@@ -97,9 +97,9 @@ namespace Kernel
 			/// <summary>
 			/// Copies event subscriptions only when the source is also a TagNumeric.
 			/// </summary>
-			internal override void EyDV0OENNe(AbstractTag tag)
+			internal override void CopyPropertyEvents(AbstractTag tag)
 			{
-				base.EyDV0OENNe(tag);
+				base.CopyPropertyEvents(tag);
 
 				TagNumeric tagNumeric = tag as TagNumeric;
 				if (tagNumeric == null)

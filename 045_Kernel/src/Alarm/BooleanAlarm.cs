@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using Kernel.Tag;
 
 using Kernel.Helpers;
-using Kernel.Smart;
 using ConfigSuite.Internationalization;
 
 

@@ -5,7 +5,7 @@ using Kernel.Tag;
 using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
-using static ConfigSuite.ProjectSettings.LogLevel;
+using MessageSeverity = ConfigSuite.ProjectSettings.LogLevel.MessageSeverity;
 
 namespace Kernel.Alarm
 {

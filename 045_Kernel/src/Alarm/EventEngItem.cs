@@ -1,6 +1,5 @@
 using System;
 using System.Resources;
-using ConfigSuite.GlobalSettings;
 using Kernel.Helpers;
 
 

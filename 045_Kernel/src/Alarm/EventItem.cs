@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Resources;
 using System.Runtime.Serialization;
-using ConfigSuite.GlobalSettings;
 using ConfigSuite.ProjectSettings;
 using Kernel.Helpers;
 using Kernel.Tag;

@@ -22,7 +22,10 @@ namespace Kernel.Alarm
         ActiveUnack,
         ReturnedUnack,
         ActiveAck,
-        ReturnedAck
+        ReturnedAck,
+        // The names the alarms give the state without an alarm.
+        NormalUnack = None,
+        NormalAck = None
     }
 
     /// <summary>

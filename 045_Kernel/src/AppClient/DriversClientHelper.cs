@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using GrpcProto.Protos;
-using LogLevel = ConfigSuite.ProjectSettings.LogLevel;
 
 namespace Kernel.AppClient
 {
@@ -57,7 +56,7 @@ namespace Kernel.AppClient
                 // both a server refusal and a failed call, so callers cannot tell them apart.
                 client = null;
 
-                Helpers.Logger.Log(LogLevel.MessageSeverity.CRITICAL, ex, "DriversClientHelper.Create");
+                Kernel.Helpers.Logger.Log(LogLevel.MessageSeverity.CRITICAL, ex, "DriversClientHelper.Create");
                 return false;
             }
         }
@@ -83,7 +82,7 @@ namespace Kernel.AppClient
                 hasDeleted = false;
                 client = null;
 
-                Helpers.Logger.Log(LogLevel.MessageSeverity.CRITICAL, ex, "DriversClientHelper.Delete");
+                Kernel.Helpers.Logger.Log(LogLevel.MessageSeverity.CRITICAL, ex, "DriversClientHelper.Delete");
             }
 
             return hasDeleted;
@@ -144,7 +143,7 @@ namespace Kernel.AppClient
             {
                 client = null;
 
-                Helpers.Logger.Log(LogLevel.MessageSeverity.CRITICAL, ex, "DriversClientHelper.AppendTags");
+                Kernel.Helpers.Logger.Log(LogLevel.MessageSeverity.CRITICAL, ex, "DriversClientHelper.AppendTags");
                 return false;
             }
         }
@@ -165,7 +164,7 @@ namespace Kernel.AppClient
             {
                 client = null;
 
-                Helpers.Logger.Log(LogLevel.MessageSeverity.CRITICAL, ex, "DriversClientHelper.RemoveTags");
+                Kernel.Helpers.Logger.Log(LogLevel.MessageSeverity.CRITICAL, ex, "DriversClientHelper.RemoveTags");
                 return false;
             }
         }
@@ -191,7 +190,7 @@ namespace Kernel.AppClient
                 hasSetted = false;
                 client = null;
 
-                Helpers.Logger.Log(LogLevel.MessageSeverity.CRITICAL, ex, "DriversClientHelper.SetTriggerOnRead");
+                Kernel.Helpers.Logger.Log(LogLevel.MessageSeverity.CRITICAL, ex, "DriversClientHelper.SetTriggerOnRead");
             }
 
             return hasSetted;
@@ -218,7 +217,7 @@ namespace Kernel.AppClient
                 hasSetted = false;
                 client = null;
 
-                Helpers.Logger.Log(LogLevel.MessageSeverity.CRITICAL, ex, "DriversClientHelper.SetRefreshTimeOnRead");
+                Kernel.Helpers.Logger.Log(LogLevel.MessageSeverity.CRITICAL, ex, "DriversClientHelper.SetRefreshTimeOnRead");
             }
 
             return hasSetted;
@@ -245,7 +244,7 @@ namespace Kernel.AppClient
                 hasSetted = false;
                 client = null;
 
-                Helpers.Logger.Log(LogLevel.MessageSeverity.CRITICAL, ex, "DriversClientHelper.SetTriggerOnWrite");
+                Kernel.Helpers.Logger.Log(LogLevel.MessageSeverity.CRITICAL, ex, "DriversClientHelper.SetTriggerOnWrite");
             }
 
             return hasSetted;
@@ -271,7 +270,7 @@ namespace Kernel.AppClient
                 hasSetted = false;
                 client = null;
 
-                Helpers.Logger.Log(LogLevel.MessageSeverity.CRITICAL, ex, "DriversClientHelper.SetTagChangedOnWrite");
+                Kernel.Helpers.Logger.Log(LogLevel.MessageSeverity.CRITICAL, ex, "DriversClientHelper.SetTagChangedOnWrite");
             }
 
             return hasSetted;
@@ -293,7 +292,7 @@ namespace Kernel.AppClient
             {
                 client = null;
 
-                Helpers.Logger.Log(LogLevel.MessageSeverity.CRITICAL, ex, "DriversClientHelper.GetDriverHeader");
+                Kernel.Helpers.Logger.Log(LogLevel.MessageSeverity.CRITICAL, ex, "DriversClientHelper.GetDriverHeader");
                 // Null means the call failed, while an empty list is a valid answer from the
                 // service. Callers must check for null before using the result.
                 return null;
@@ -316,7 +315,7 @@ namespace Kernel.AppClient
             {
                 client = null;
 
-                Helpers.Logger.Log(LogLevel.MessageSeverity.CRITICAL, ex, "DriversClientHelper.GetDriverTagsList");
+                Kernel.Helpers.Logger.Log(LogLevel.MessageSeverity.CRITICAL, ex, "DriversClientHelper.GetDriverTagsList");
                 // Null signals failure here too, which sets it apart from a driver that has no
                 // tags.
                 return null;
@@ -345,7 +344,7 @@ namespace Kernel.AppClient
             {
                 client = null;
 
-                Helpers.Logger.Log(LogLevel.MessageSeverity.CRITICAL, ex, "DriversClientHelper.SetDriverHeaders");
+                Kernel.Helpers.Logger.Log(LogLevel.MessageSeverity.CRITICAL, ex, "DriversClientHelper.SetDriverHeaders");
                 // -1 is returned only when an exception is caught. Any other value is the status
                 // reported by the service.
                 return -1;
@@ -373,7 +372,7 @@ namespace Kernel.AppClient
             {
                 client = null;
 
-                Helpers.Logger.Log(LogLevel.MessageSeverity.CRITICAL, ex, "DriversClientHelper.TagIntegration");
+                Kernel.Helpers.Logger.Log(LogLevel.MessageSeverity.CRITICAL, ex, "DriversClientHelper.TagIntegration");
                 // -1 is returned only on an exception. Otherwise the service status is passed back
                 // as it came.
                 return -1;

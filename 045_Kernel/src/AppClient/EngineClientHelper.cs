@@ -2,6 +2,7 @@ using ConfigSuite.ProjectSettings;
 using GrpcProto;
 using GrpcProto.Protos;
 using Kernel.Helpers;
+using Logger = Kernel.Helpers.Logger;
 using System;
 
 namespace Kernel.AppClient

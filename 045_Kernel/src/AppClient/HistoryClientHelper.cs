@@ -8,6 +8,7 @@ using Google.Protobuf;
 using Google.Protobuf.WellKnownTypes;
 using GrpcProto.Protos;
 using Kernel.Helpers;
+using Logger = Kernel.Helpers.Logger;
 using Kernel.History;
 using Kernel.Messages;
 using ProtoBuf;

@@ -5,7 +5,6 @@ using System.Collections.Concurrent;
 using System.Threading;
 using Grpc.Core;
 using GrpcProto.Protos;
-using Kernel.AppLoader;
 using Google.Protobuf;
 
 
@@ -13,21 +12,19 @@ namespace Kernel.AppClient;
 
 public partial class MasterListenerClientHelper
 {
-    public delegate void OnProcessHistItemRedundancyHandler(List<string> tags);
-
     public static event OnProcessHistItemRedundancyHandler OnProcessHistItemRedundancyEvent
     {
         add
         {
             // Lock-free add: it retries the compare-exchange until no other thread has swapped the
             // delegate between the read and the write.
-            OnProcessHistItemRedundancyHandler current = DS4kl5llsw;
+            OnProcessHistItemRedundancyHandler current = onProcessHistItemRedundancy;
             OnProcessHistItemRedundancyHandler previous;
             do
             {
                 previous = current;
                 var combined = (OnProcessHistItemRedundancyHandler)Delegate.Combine(previous, value);
-                current = Interlocked.CompareExchange(ref DS4kl5llsw, combined, previous);
+                current = Interlocked.CompareExchange(ref onProcessHistItemRedundancy, combined, previous);
             }
             while (current != previous);
         }
@@ -35,13 +32,13 @@ public partial class MasterListenerClientHelper
         {
             // It uses the same compare-exchange retry as add, so that concurrent removes do not
             // lose each other's changes.
-            OnProcessHistItemRedundancyHandler current = DS4kl5llsw;
+            OnProcessHistItemRedundancyHandler current = onProcessHistItemRedundancy;
             OnProcessHistItemRedundancyHandler previous;
             do
             {
                 previous = current;
                 var remaining = (OnProcessHistItemRedundancyHandler)Delegate.Remove(previous, value);
-                current = Interlocked.CompareExchange(ref DS4kl5llsw, remaining, previous);
+                current = Interlocked.CompareExchange(ref onProcessHistItemRedundancy, remaining, previous);
             }
             while (current != previous);
         }
@@ -53,7 +50,7 @@ public partial class MasterListenerClientHelper
     /// </summary>
     public void RegisterOnProcessHistItemRedundancyEvent(OnProcessHistItemRedundancyHandler handler)
     {
-        if (DS4kl5llsw == null)
+        if (onProcessHistItemRedundancy == null)
         {
             OnProcessHistItemRedundancyEvent += handler;
             return;
@@ -64,11 +61,11 @@ public partial class MasterListenerClientHelper
 
     public void UnregisterOnProcessHistItemRedundancyEvent(OnProcessHistItemRedundancyHandler handler)
     {
-        if (DS4kl5llsw == null)
+        if (onProcessHistItemRedundancy == null)
         {
             return;
         }
-        var handlers = DS4kl5llsw.GetInvocationList();
+        var handlers = onProcessHistItemRedundancy.GetInvocationList();
         for (int i = 0; i < handlers.Length; i++)
         {
             // Handlers are matched by method only, not by target. The remove below still uses the

@@ -7,9 +7,6 @@ using System.Linq;
 
 namespace Kernel.AppClient
 {
-    using Service;
-    using Sys.Data;
-    using Common;
     using Kernel.Helpers;
     using System.IO;
     using Google.Protobuf;
@@ -18,58 +15,6 @@ namespace Kernel.AppClient
     public partial class MasterListenerClientHelper
     {
         #region Methods
-        /// <summary>
-        /// Each entry must look like "Vector.Tag". Only the first two dot-separated parts are used,
-        /// so "a.b.c" asks for vector "a" and tag "b".
-        /// </summary>
-        public async void DownloadParcialHistoryFiles(List<string> tagNames, DateTime startDate, DateTime endDate)
-        {
-            foreach (var tagName in tagNames)
-            {
-                try
-                {
-                    var splits = tagName.Split('.');
-                    string vectorName = splits[0];
-                    string tag = splits[1];
-
-                    // Each tag opens its own server stream. A failure on one tag is logged in the
-                    // catch below, and the loop goes on with the next tag.
-                    var reply = _client.DownloadEventHistoryFiles(
-                    new GetEventHistoryFilesRequest()
-                    {
-                        VectorName = vectorName,
-                        Tag = tag,
-                        StartDate = new GrpcProto.Protos.DateTime2() { Year = startDate.Year, Month = startDate.Month, Day = startDate.Day },
-                        EndDate = new GrpcProto.Protos.DateTime2() { Year = endDate.Year, Month = endDate.Month, Day = endDate.Day }
-                    });
-                    while (await reply.ResponseStream.MoveNext())
-                    {
-                        string path = reply.ResponseStream.Current.FilePath;
-                        byte[] content = null;
-                        // When the reply carries no content, content stays null and CreateFile is
-                        // still called with that null.
-                        if (reply.ResponseStream.Current.FileContent != null)
-                        {
-                            content = reply.ResponseStream.Current.FileContent.ToByteArray();
-                        }
-                        LogHelper.Trace(LogType.File, "DownloadPath=" + path);
-                        // The server sends the file paths. Any path that resolves outside the
-                        // project folder is not written to disk.
-                        if (!IsInsideProjectFolder(path))
-                        {
-                            LogHelper.Trace(LogType.File, "DownloadPath outside project folder skipped=" + path);
-                            continue;
-                        }
-                        FileManager.CreateFile(path, content, true);
-                    }
-                }
-                catch (Exception ex)
-                {
-                    LogHelper.Error("MasterListenerHelper.DownloadParcialHistoryFiles ", ex);
-                }
-            }
-        }
-
         /// <summary>
         /// Resolves path against the project folder and returns true only if the result lies under
         /// that folder. Null or empty paths are rejected.
@@ -91,73 +36,6 @@ namespace Kernel.AppClient
                 : Path.Combine(root, path.TrimStart('\\', '/')));
             // The comparison ignores case, following Windows path rules.
             return full.StartsWith(root, StringComparison.OrdinalIgnoreCase);
-        }
-
-        /// <summary>
-        /// Keys are paths relative to ProjectPath and values are file dates. Every entry is
-        /// announced to the server, even when no local file is read for it.
-        /// </summary>
-        public async void DownloadHistoryFiles(Dictionary<string, long> dic)
-        {
-            try
-            {
-                List<ByteString> contentList = new List<ByteString>();
-                using (var call = Client.GetHistoryFiles())
-                {
-                    foreach (var item in dic)
-                    {
-                        string filePath = item.Key;
-                        await call.RequestStream.WriteAsync(
-                            new GrpcProto.Protos.GetHistoryFilesRequest()
-                            { FilePath = filePath, FileDate = item.Value });
-
-                        // if client is local, then do not read and transfer the file
-                        if (Service.Appmanager.Current["TelnevioServer"] == "http://localhost:888")
-                            continue;
-
-                        //check if file exists then only move next
-                        if (!FileManager.IsFileExists(Paths.ProjectPath + filePath))
-                            continue;
-
-                        // ProjectPath and filePath are joined by plain concatenation, so filePath
-                        // is expected to start with a directory separator.
-                        var bytes = File.ReadAllBytes(Paths.ProjectPath + filePath);
-                        if (bytes != null)
-                        {
-                            // Contents are queued in dictionary order, one entry for each file
-                            // actually read. Missing files leave no gap in the queue.
-                            var b = ByteString.CopyFrom(bytes);
-                            contentList.Add(b);
-                        }
-                    }
-                    await call.RequestStream.CompleteAsync();
-
-                    //No Files have been Read In above loop So no need to send below request to Server
-                    if (contentList.Count <= 0)
-                        return;
-
-                    // Replies are paired with queued contents by position only. The Nth path the
-                    // server returns is sent the Nth file read above, so both sides must keep the
-                    // same order.
-                    int index = 0;
-                    while (await call.ResponseStream.MoveNext())
-                    {
-                        string arg1 = call.ResponseStream.Current.FilePath;
-
-                        var d = new GrpcProto.Protos.UploadHistoryFilesRequest()
-                        {
-                            FilePath = arg1,
-                            FileContent = contentList[index++]
-                        };
-                        await call.RequestStream.WriteAsync(d);
-                    }
-                    await call.RequestStream.CompleteAsync();
-                }
-            }
-            catch (Exception ex)
-            {
-                throw ex;
-            }
         }
 
         /// <summary>
@@ -251,61 +129,6 @@ namespace Kernel.AppClient
         }
 
         /// <summary>
-        /// Follows the same two-phase exchange as DownloadHistoryFiles, but has no local-server
-        /// shortcut. Contents are always read here.
-        /// </summary>
-        public async void DownloadAlarmFiles(Dictionary<string, long> dic)
-        {
-            try
-            {
-                List<ByteString> contentList = new List<ByteString>();
-                using (var call = Client.GetAlarmFiles())
-                {
-                    foreach (var item in dic)
-                    {
-                        string filePath = item.Key;
-                        await call.RequestStream.WriteAsync(
-                            new GrpcProto.Protos.GetAlarmFilesRequest()
-                            { FilePath = filePath, FileDate = item.Value });
-
-                        if (!FileManager.IsFileExists(Paths.ProjectPath + filePath))
-                            continue;
-
-                        var bytes = File.ReadAllBytes(Paths.ProjectPath + filePath);
-                        if (bytes != null)
-                        {
-                            var b = ByteString.CopyFrom(bytes);
-                            contentList.Add(b);
-                        }
-                    }
-                    await call.RequestStream.CompleteAsync();
-
-                    //No Files have been Read In above loop So no need to send below request to Server
-                    if (contentList.Count <= 0)
-                        return;
-
-                    int index = 0;
-                    while (await call.ResponseStream.MoveNext())
-                    {
-                        string arg1 = call.ResponseStream.Current.FilePath;
-
-                        var d = new GrpcProto.Protos.UploadAlarmFilesRequest()
-                        {
-                            FilePath = arg1,
-                            FileContent = contentList[index++]
-                        };
-                        await call.RequestStream.WriteAsync(d);
-                    }
-                    await call.RequestStream.CompleteAsync();
-                }
-            }
-            catch (Exception ex)
-            {
-                throw ex;
-            }
-        }
-
-        /// <summary>
         /// Static, so it is shared by every instance, like the alarm event above.
         /// </summary>
         public static event OnProcessEventItemRedundancyHandler OnProcessEventItemRedundancyEvent = null;
@@ -334,62 +157,6 @@ namespace Kernel.AppClient
             }
         }
 
-
-        /// <summary>
-        /// Uses the same positional pairing of server paths to queued file contents as
-        /// DownloadHistoryFiles.
-        /// </summary>
-        public async void DownloadEventFiles(Dictionary<string, long> dic)
-        {
-            try
-            {
-                List<ByteString> contentList = new List<ByteString>();
-                using (var call = Client.GetEventFiles())
-                {
-                    foreach (var item in dic)
-                    {
-                        string filePath = item.Key;
-                        await call.RequestStream.WriteAsync(
-                            new GrpcProto.Protos.GetEventFilesRequest()
-                            { FilePath = filePath, FileDate = item.Value });
-
-                        if (!FileManager.IsFileExists(Paths.ProjectPath + filePath))
-                            continue;
-
-                        var bytes = File.ReadAllBytes(Paths.ProjectPath + filePath);
-                        if (bytes != null)
-                        {
-                            var b = ByteString.CopyFrom(bytes);
-                            contentList.Add(b);
-                        }
-                    }
-                    await call.RequestStream.CompleteAsync();
-
-                    //No Files have been Read In above loop So no need to send below request to Server
-                    if (contentList.Count <= 0)
-                        return;
-
-
-                    int index = 0;
-                    while (await call.ResponseStream.MoveNext())
-                    {
-                        string arg1 = call.ResponseStream.Current.FilePath;
-
-                        var d = new GrpcProto.Protos.UploadEventFilesRequest()
-                        {
-                            FilePath = arg1,
-                            FileContent = contentList[index++]
-                        };
-                        await call.RequestStream.WriteAsync(d);
-                    }
-                    await call.RequestStream.CompleteAsync();
-                }
-            }
-            catch (Exception ex)
-            {
-                throw ex;
-            }
-        }
 
         /// <summary>
         /// Returns false for null content or any failure. After a failure the client reference is
@@ -453,63 +220,6 @@ namespace Kernel.AppClient
             {
                 _client = null;
                 return false;
-            }
-        }
-
-        /// <summary>
-        /// Recipe requests carry no file date. Only the relative paths are announced, and the
-        /// contents are paired by position as in the other downloads.
-        /// </summary>
-        public async void DownloadRecipeFiles(List<string> paths)
-        {
-            try
-            {
-                List<ByteString> contentList = new List<ByteString>();
-                using (var call = Client.GetRecipeFiles())
-                {
-                    foreach (var item in paths)
-                    {
-                        string filePath = item;
-                        await call.RequestStream.WriteAsync(
-                            new GrpcProto.Protos.GetRecipeFilesRequest()
-                            { FilePath = filePath });
-
-                        //If fileExists then only read and send It to server
-                        if (!FileManager.IsFileExists(Paths.ProjectPath + filePath))
-                            continue;
-
-                        var bytes = File.ReadAllBytes(Paths.ProjectPath + filePath);
-                        if (bytes != null)
-                        {
-                            var b = ByteString.CopyFrom(bytes);
-                            contentList.Add(b);
-                        }
-                    }
-                    await call.RequestStream.CompleteAsync();
-
-                    //No Files have been Read In above loop So no need to send below request to Server
-                    if (contentList.Count <= 0)
-                        return;
-
-                    int index = 0;
-                    while (await call.ResponseStream.MoveNext())
-                    {
-                        string arg2 = call.ResponseStream.Current.FilePath;
-
-                        var d = new GrpcProto.Protos.UploadRecipeFilesRequest()
-                        {
-                            FilePath = arg2,
-                            FileContent = contentList[index++]
-                        };
-
-                        await call.RequestStream.WriteAsync(d);
-                    }
-                    await call.RequestStream.CompleteAsync();
-                }
-            }
-            catch (Exception ex)
-            {
-                throw ex;
             }
         }
 

@@ -50,7 +50,7 @@ namespace Kernel.AppClient
         /// async void: the caller cannot await this or observe exceptions, so every failure must be
         /// caught here.
         /// </summary>
-        private async void DownloadAlarmFilesStreamAsync(Dictionary<string, long> dic)
+        public async void DownloadAlarmFiles(Dictionary<string, long> dic)
         {
             try
             {

@@ -15,7 +15,7 @@ namespace Kernel.AppClient
         /// here; an exception escaping would go to the synchronization context and could end the
         /// process.
         /// </summary>
-        private async void DownloadEventFiles(Dictionary<string, long> dic)
+        public async void DownloadEventFiles(Dictionary<string, long> dic)
         {
             try
             {
@@ -52,35 +52,5 @@ namespace Kernel.AppClient
             }
         }
 
-        private async void DownloadHistoryFiles(Dictionary<string, long> dic)
-        {
-            try
-            {
-                using (var call = this.Client.DownloadHistoryFilesStream(new DownloadHistoryFilesRequest
-                {
-                    EventFilesNames = {
-                        dic
-                    }
-                }))
-                {
-                    try
-                    {
-                        await foreach (var reply in call.ResponseStream.ReadAllAsync())
-                        {
-                            var events = ProtobufConverter.ConvertToListEventItems(reply.Items.ToList());
-                            OnProcessEventItemRedundancy?.Invoke(events);
-                        }
-                    }
-                    catch
-                    {
-                        this.selktgtsDx = null;
-                    }
-                }
-            }
-            catch
-            {
-                this.selktgtsDx = null;
-            }
-        }
     }
 }

@@ -3,9 +3,9 @@ using GrpcProto;
 using GrpcProto.Protos;
 using System;
 using System.Collections.Generic;
-using Kernel.Diagnostics;
 using Google.Protobuf.Collections;
 using Kernel.Helpers;
+using Grpc.Core;
 using Metadata = Grpc.Core.Metadata;
 
 namespace Kernel.AppClient
@@ -28,11 +28,11 @@ namespace Kernel.AppClient
 
                 // Both bounds are converted to universal time before building the Timestamps,
                 // because Timestamp.FromDateTime rejects a DateTime whose Kind is not Utc.
-                using var downloadStream = Client.DownloadParcialHistoryFilesStream(new DownloadParcialHistoryFilesRequest() { TagList = { tagNames }, StartTime = Google.Protobuf.WellKnownTypes.Timestamp.FromDateTime(Converter.DateTimeToUniversal(startDate)), EndTime = Google.Protobuf.WellKnownTypes.Timestamp.FromDateTime(Converter.DateTimeToUniversal(endDate)) });
+                using var downloadStream = Client.DownloadParcialHistoryFilesStream(new DownloadParcialHistoryFilesRequest() { TagList = { tagNames }, StartTime = Google.Protobuf.WellKnownTypes.Timestamp.FromDateTime(startDate.ToUniversalTime()), EndTime = Google.Protobuf.WellKnownTypes.Timestamp.FromDateTime(endDate.ToUniversalTime()) });
                 while (await downloadStream.ResponseStream.MoveNext())
                 {
                     //after the last item has been sent, we finalize the streaming suscription
-                    var historyItems = Helpers.ProtobufConverter.ConvertToDicHistoryItems(downloadStream.ResponseStream.Current.Items);
+                    var historyItems = Kernel.Helpers.ProtobufConverter.ConvertToDicHistoryItems(downloadStream.ResponseStream.Current.Items);
                     // A null conversion result ends the subscription, even if the server still has
                     // messages queued.
                     if (historyItems == null)
@@ -73,7 +73,7 @@ namespace Kernel.AppClient
         /// Unlike the partial download, this never calls SetNewInstance, so it relies on Client
         /// already being set. If Client is null or the call fails, the catch clears the instance.
         /// </summary>
-        public async void DownloadHistoryFileStrean(Dictionary<string, long> dic)
+        public async void DownloadHistoryFiles(Dictionary<string, long> dic)
         {
             try
             {
@@ -81,7 +81,7 @@ namespace Kernel.AppClient
                 while (await downloadStream.ResponseStream.MoveNext())
                 {
                     //after the last item has been sent, we finalize the streaming suscription
-                    var historyItems = Helpers.ProtobufConverter.ConvertToDicHistoryItems(downloadStream.ResponseStream.Current.Items);
+                    var historyItems = Kernel.Helpers.ProtobufConverter.ConvertToDicHistoryItems(downloadStream.ResponseStream.Current.Items);
                     if (historyItems == null)
                     {
                         break;

@@ -13,6 +13,19 @@ namespace Kernel.AppClient
 {
     public partial class MasterListenerClientHelper : BaseClient
     {
+        protected override bool SetNewInstance()
+        {
+            _client = null;
+            try
+            {
+                return Client != null;
+            }
+            catch
+            {
+                return false;
+            }
+        }
+
         /// <summary>
         /// Fire-and-forget: async void means callers cannot await completion or see failures, so
         /// every exception is caught here rather than escaping.

@@ -16,7 +16,7 @@ namespace Kernel.AppClient
         public delegate void OnProcessEventItemRedundancyHandler(List<EventEngItem> eventItems);
         public delegate void OnProcessHistItemRedundancyHandler(Dictionary<string, HistoryItem[]> histItems);
 
-        public async void DownloadRecipeFilesStream(List<string> paths)
+        public async void DownloadRecipeFiles(List<string> paths)
         {
             try
             {

@@ -293,11 +293,12 @@ namespace Kernel.AppClient
         private static OnProcessAlarmItemRedundancyHandler onProcessAlarmItemRedundancy;
         private static OnProcessEventItemRedundancyHandler onProcessEventItemRedundancy;
 
-        public delegate void OnProcessAlarmItemRedundancyHandler(object sender, AlarmServerItem e);
-
-        public delegate void OnProcessEventItemRedundancyHandler(object sender, EventServerItem e);
-
-        public delegate void OnProcessHistItemRedundancyHandler(object sender, HistItem e);
+        // The names the other parts of this class give the same handlers and the same stub.
+        private static OnProcessHistItemRedundancyHandler OnHistFileRedundancyItemsReceived => onProcessHistItemRedundancy;
+        private static OnProcessHistItemRedundancyHandler OnProcessHistItem => onProcessHistItemRedundancy;
+        private static OnProcessAlarmItemRedundancyHandler OnProcessAlarmItemRedundancy => OnProcessAlarmItemRedundancyEvent;
+        private static OnProcessEventItemRedundancyHandler OnProcessEventItemRedundancy => OnProcessEventItemRedundancyEvent;
+        private MasterListener.MasterListenerClient selktgtsDx { get => _client; set => _client = value; }
         #endregion
     }
 }

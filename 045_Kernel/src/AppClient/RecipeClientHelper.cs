@@ -1,8 +1,8 @@
 using ConfigSuite;
-using ConfigSuite.AppClient;
 using Grpc.Core;
 using GrpcProto.Protos;
 using Kernel.Helpers;
+using Logger = Kernel.Helpers.Logger;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -32,7 +32,7 @@ namespace Kernel.AppClient
             get
             {
                 if (_client == null)
-                    _client = new Recipes.RecipesClient(GrpcCertificateHelper.CreateGrpcChannel(ClientConfiguration.Settings.MainConfiguration.ForceHttpV1));
+                    _client = new Recipes.RecipesClient(GrpcCertificateHelper.CreateGrpcChannel(false));
 
                 return _client;
             }

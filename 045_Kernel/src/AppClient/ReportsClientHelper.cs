@@ -5,6 +5,7 @@ using ConfigSuite.Internationalization;
 using ConfigSuite.ProjectSettings;
 using GrpcProto.Protos;
 using Kernel.Helpers;
+using Logger = Kernel.Helpers.Logger;
 
 namespace Kernel.AppClient;
 

@@ -2,6 +2,7 @@ using ConfigSuite.ProjectSettings;
 using Grpc.Core;
 using GrpcProto;
 using GrpcProto.Protos;
+using Protos = GrpcProto.Protos;
 using Logger = Kernel.Helpers.Logger;
 
 namespace Kernel.AppClient;
@@ -18,7 +19,7 @@ public abstract class RunServiceClientHelper
         get
         {
             if (_client == null)
-                _client = new Protos.Services.ServicesClient(Helpers.GrpcCertificateHelper.CreateGrpcChannel(false));
+                _client = new Protos.Services.ServicesClient(Kernel.Helpers.GrpcCertificateHelper.CreateGrpcChannel(false));
             return _client;
         }
     }

@@ -12,6 +12,7 @@ using Grpc.Core;
 using Grpc.Net.Client;
 using Kernel.Alarm;
 using Kernel.Helpers;
+using Logger = Kernel.Helpers.Logger;
 using Kernel.Tag;
 using ProtoBuf;
 

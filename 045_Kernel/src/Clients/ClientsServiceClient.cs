@@ -4,7 +4,6 @@ using ConfigSuite.ProjectSettings;
 using ConfigSuite.RuntimeConfiguration;
 using Grpc.Core;
 using GrpcProto.Protos;
-using Kernel.Clients.Utility;
 using Kernel.Helpers;
 using Kernel.Messages;
 using System.Collections.Concurrent;

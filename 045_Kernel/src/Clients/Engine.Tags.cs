@@ -3,9 +3,10 @@ using Google.Protobuf;
 using GrpcProto.Protos;
 using Kernel.Engine;
 using Kernel.Helpers;
+using Logger = Kernel.Helpers.Logger;
 using System;
 using System.IO;
-using static ServiceCommonTypes.Tags;
+using ServiceCommonTypes.Tags;
 
 
 namespace Kernel.Clients

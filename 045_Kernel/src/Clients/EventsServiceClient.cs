@@ -6,6 +6,7 @@ using ConfigSuite.ProjectSettings;
 using ConfigSuite.ProjectSettings.LogLevel;
 using GrpcProto.Protos;
 using Kernel.Helpers;
+using Logger = Kernel.Helpers.Logger;
 using Kernel.Messages;
 
 namespace Kernel.Clients

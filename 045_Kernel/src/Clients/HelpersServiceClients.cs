@@ -5,6 +5,7 @@ using Grpc.Core;
 using GrpcProto;
 using GrpcProto.Protos;
 using Kernel.Helpers;
+using Logger = Kernel.Helpers.Logger;
 using Kernel.Messages;
 using Kernel.Security;
 using Kernel.Tag;

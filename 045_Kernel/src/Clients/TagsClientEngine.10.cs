@@ -5,6 +5,7 @@ using System;
 using System.IO;
 using System.Threading;
 using Kernel.Helpers;
+using Logger = Kernel.Helpers.Logger;
 using Kernel.Engine;
 
 namespace Kernel.Clients

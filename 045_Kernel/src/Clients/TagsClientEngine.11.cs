@@ -11,6 +11,7 @@ using GrpcProto.Protos;
 using Kernel.Clients;
 using Kernel.Engine;
 using Kernel.Helpers;
+using Logger = Kernel.Helpers.Logger;
 using ProtoBuf;
 
 namespace Kernel.Clients

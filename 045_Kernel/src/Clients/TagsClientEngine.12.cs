@@ -2,6 +2,7 @@ using ConfigSuite.ProjectSettings;
 using GrpcProto.Protos;
 using Kernel.Engine;
 using Kernel.Helpers;
+using Logger = Kernel.Helpers.Logger;
 using System;
 using System.IO;
 using System.Threading;

@@ -6,6 +6,7 @@ using System.Threading;
 using Kernel.Engine;
 using Kernel.Tag;
 using Kernel.Helpers;
+using Logger = Kernel.Helpers.Logger;
 using Kernel.Security;
 using ServiceCommonTypes.Tags;
 

@@ -2,28 +2,16 @@ using ConfigSuite;
 using Google.Protobuf.Collections;
 using Grpc.Core;
 using GrpcProto.Protos;
-using GrpcProto.Protos.Tags;
+using static GrpcProto.Protos.Tags;
 using Kernel.Engine;
 using Kernel.Helpers;
+using Logger = Kernel.Helpers.Logger;
 using Kernel.Tag;
 using ServiceCommonTypes;
 using ServiceCommonTypes.Tags;
 using System;
 using System.Linq;
-using Values = GrpcProto.Protos.Values;
-using Double = GrpcProto.Protos.Double;
-using SByte = GrpcProto.Protos.SByte;
-using Byte = GrpcProto.Protos.Byte;
-using Int16 = GrpcProto.Protos.Int16;
-using UInt16 = GrpcProto.Protos.UInt16;
-using Int32 = GrpcProto.Protos.Int32;
-using UInt32 = GrpcProto.Protos.UInt32;
-using String = GrpcProto.Protos.String;
-using Bool = GrpcProto.Protos.Bool;
 using DateTime = System.DateTime;
-using PropertyValues = GrpcProto.Protos.PropertyValues;
-using PropertyValue = GrpcProto.Protos.PropertyValue;
-using AlarmSubscriber = Kernel.Helpers.AlarmSubscriber;
 
 
 namespace Kernel.Clients

@@ -2,6 +2,7 @@ using System;
 using System.Threading;
 using ConfigSuite.ProjectSettings;
 using Kernel.Helpers;
+using Logger = Kernel.Helpers.Logger;
 using Grpc.Core;
 using GrpcProto.Protos;
 using Google.Protobuf;
@@ -21,7 +22,7 @@ namespace Kernel.Clients
                 // This check sits inside the try so that a throwing IsConnected is logged like any
                 // call failure. When disconnected, the method returns silently and nothing is
                 // queued or retried.
-                if (!IsConnected) return;
+                if (IsServerUnavailable()) return;
 
                 // The deadline is an absolute UTC time, 60000 ms (60 s) from the moment the
                 // request is built. The call gets no cancellation token, so only this deadline or
@@ -45,7 +46,7 @@ namespace Kernel.Clients
         {
             try
             {
-                if (!IsConnected) return;
+                if (IsServerUnavailable()) return;
 
                 _tagsClient.DisableHi(new DisableHiRequest() { Tag = tag },
                     null, DateTime.UtcNow.AddMilliseconds(60000), CancellationToken.None);
@@ -64,7 +65,7 @@ namespace Kernel.Clients
         {
             try
             {
-                if (!IsConnected) return;
+                if (IsServerUnavailable()) return;
 
                 // This uses the Ex request so the message and priority go with the alarm.
                 // Google.Protobuf string properties reject null, so a null tag or message throws
@@ -92,7 +93,7 @@ namespace Kernel.Clients
         {
             try
             {
-                if (!IsConnected) return;
+                if (IsServerUnavailable()) return;
 
                 // A null tag makes this assignment throw, and the exception is caught and logged
                 // like an RPC failure.
@@ -113,7 +114,7 @@ namespace Kernel.Clients
         {
             try
             {
-                if (!IsConnected) return;
+                if (IsServerUnavailable()) return;
 
                 _tagsClient.DisableDeviation(new DisableDeviationRequest() { Tag = tag },
                     null, DateTime.UtcNow.AddMilliseconds(60000), CancellationToken.None);
@@ -132,7 +133,7 @@ namespace Kernel.Clients
         {
             try
             {
-                if (!IsConnected) return;
+                if (IsServerUnavailable()) return;
 
                 _tagsClient.EnableWatchDogEx(new EnableWatchDogExRequest()
                 {
@@ -154,7 +155,7 @@ namespace Kernel.Clients
         {
             try
             {
-                if (!IsConnected) return;
+                if (IsServerUnavailable()) return;
 
                 _tagsClient.EnableWatchDog(new EnableWatchDogRequest()
                 {
@@ -172,7 +173,7 @@ namespace Kernel.Clients
         {
             try
             {
-                if (!IsConnected) return;
+                if (IsServerUnavailable()) return;
 
                 _tagsClient.DisableWatchDog(new DisableWatchDogRequest() { Tag = tag },
                     null, DateTime.UtcNow.AddMilliseconds(60000), CancellationToken.None);
@@ -191,7 +192,7 @@ namespace Kernel.Clients
         {
             try
             {
-                if (!IsConnected) return;
+                if (IsServerUnavailable()) return;
 
                 _tagsClient.EnableFreezeEx(new EnableFreezeExRequest()
                 {
@@ -213,7 +214,7 @@ namespace Kernel.Clients
         {
             try
             {
-                if (!IsConnected) return;
+                if (IsServerUnavailable()) return;
 
                 _tagsClient.EnableFreeze(new EnableFreezeRequest()
                 {
@@ -232,7 +233,7 @@ namespace Kernel.Clients
         {
             try
             {
-                if (!IsConnected) return;
+                if (IsServerUnavailable()) return;
 
                 _tagsClient.DisableFreeze(new DisableFreezeRequest() { Tag = tag }, 
                     null, DateTime.UtcNow.AddMilliseconds(60000), CancellationToken.None);
@@ -251,7 +252,7 @@ namespace Kernel.Clients
         {
             try
             {
-                if (!IsConnected) return;
+                if (IsServerUnavailable()) return;
 
                 _tagsClient.EnableBooleanTrueEx(new EnableBooleanTrueExRequest()
                 {
@@ -274,7 +275,7 @@ namespace Kernel.Clients
         {
             try
             {
-                if (!IsConnected) return;
+                if (IsServerUnavailable()) return;
 
                 _tagsClient.EnableBooleanFalseEx(new EnableBooleanFalseExRequest()
                 {

@@ -8,8 +8,6 @@ using Grpc.Core;
 using GrpcProto.Protos;
 using Kernel.Engine;
 using Kernel.Helpers;
-using Kernel.Helpers.Configurations;
-using Kernel.Helpers.MemoryMapped.Client;
 using Kernel.Messages;
 using ServiceCommonTypes;
 using ServiceCommonTypes.Tags;
@@ -300,96 +298,5 @@ namespace Kernel.Clients
 
         #endregion
 
-        /// <summary>
-        /// Runs as async void, so a failure in the stream or in a handler escapes to the
-        /// synchronization context instead of to a caller; nothing here catches it. The loop ends
-        /// only when the server closes the stream.
-        /// </summary>
-        private async void CheckStreamTags()
-        {
-            var call = b9jkkvkf5n.CheckTagsChangedStream(new CheckTagsChangedStreamRequest());
-
-            // Started after the call is opened and before the first read, so trd runs alongside
-            // the stream for its whole life.
-            trd.Run();
-
-            await foreach (var reply in call.ResponseStream.ReadAllAsync())
-            {
-                // Fresh lists per reply: each reply is published as one batch, and nothing from an
-                // earlier reply is sent again.
-                var tagsChanged = new List<TagChangedValue>();
-                var notis = new List<AlarmNotification>();
-                var actions = new List<ActionItem>();
-
-                // Appends into the three lists of the current reply; time is accepted but each tag
-                // keeps its own item.Time.
-                void GetAll(ulong time, List<TagChangedProto> tChange, List<AlarmNotificationProto> aChange,
-                    List<ActionItemProto> actItens)
-                {
-                    foreach (var item in tChange)
-                    {
-                        tagsChanged.Add(new TagChangedValue
-                        {
-                            Key = item.Key,
-                            Time = item.Time,
-                            Value = Convert.FromBase64String(item.Value),
-                            Quality = item.Quality,
-                            Type = item.Type
-                        });
-                    }
-
-                    foreach (var item in aChange)
-                    {
-                        notis.Add(new AlarmNotification
-                        {
-                            Key = item.Key,
-                            Action = item.Action,
-                            Enabled = item.Enabled
-                        });
-                    }
-
-                    foreach (var item in actItens)
-                    {
-                        actions.Add(new ActionItem
-                        {
-                            EventName = item.EventName,
-                            Vars = {item.Vars.ToArray()}
-                        });
-                    }
-                }
-
-                // A reply carries either a single change or a list of them; when OneChange is null
-                // every entry of Changes is merged, in order, into the same batch.
-                if (reply.OneChange != null)
-                {
-                    GetAll(reply.OneChange.Time, reply.OneChange.TagsChanged
-                        .ToList(), reply.OneChange.AlarmsChanged.ToList(),
-                        reply.OneChange.Actions.ToList());
-                }
-                else
-                {
-                    var all = reply.Changes.ToList();
-                    for (int h = 0; h < all.Count; h++)
-                        GetAll(all[h].Time, all[h].TagsChanged.ToList(), all[h].AlarmsChanged.ToList(),
-                            all[h].Actions.ToList());
-                }
-
-                // Tag values are published before notifications and actions, so handlers for those
-                // see the values from the same reply.
-                Signalizer.SetMany(tagsChanged);
-
-                foreach (var item in notis)
-                {
-                    // The action is narrowed to short; values outside -32768..32767 wrap instead
-                    // of failing.
-                    BaseEngine.SignalOneNotification(item.Key, (short) item.Action, item.Enabled, true);
-                }
-
-                foreach (var item in actions)
-                {
-                    BaseEngine.SendAction(item);
-                }
-            }
-        }
     }
 }

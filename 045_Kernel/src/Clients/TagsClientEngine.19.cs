@@ -1,9 +1,6 @@
-using ConfigurationSub.Models;
 using Grpc.Core;
-using GrpcClientLib;
 using Kernel.Engine;
 using Kernel.Helpers;
-using Kernel.Managers;
 using Kernel.Tag;
 using Microsoft.CodeAnalysis.CSharp;
 using ServiceCommonTypes.Tags;
@@ -72,48 +69,5 @@ namespace Kernel.Clients
             }
         }
 
-        /// <summary>
-        /// Runs fire-and-forget as async void, so exceptions are swallowed here rather than
-        /// reaching the tag stream loop. It reuses the current cancellation token, so it must be
-        /// started after that source has been created.
-        /// </summary>
-        async void CheckCommunicationTagsIsOnline()
-        {
-            var engine = this;
-
-            try
-            {
-                using var serverStream = engine._tagsClient.CheckCommunicationChangedStream(new GrpcProto.Protos.CheckCommunicationChangedStreamRequest { Id = ViewerTagManager.Id.ToString() }, cancellationToken: engine._cancellationTokenSource.Token);
-
-                await foreach (var reply in serverStream.ResponseStream.ReadAllAsync())
-                {
-                    // Each reply is handled in its own try block, so one bad reply does not end
-                    // the communication stream.
-                    try
-                    {
-                        List<CommunicationInfo> communicationInfo = new List<CommunicationInfo>();
-
-                        communicationInfo = ProtobufConverter.ConvertToListCommunicationInfo(reply.Info.ToList());
-
-                        foreach (var com in communicationInfo)
-                        {
-                            // Handlers receive a copy holding only Name, Id and IsOnline.
-                            engine.ProcessCommunicationChangedCallback(new CommunicationInfo
-                            {
-                                Name = com.Name,
-                                Id = com.Id,
-                                IsOnline = com.IsOnline
-                            });
-                        }
-                    }
-                    catch (Exception ex)
-                    {
-                    }
-                }
-            }
-            catch (Exception ex)
-            {
-            }
-        }
     }
 }

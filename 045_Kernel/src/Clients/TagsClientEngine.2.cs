@@ -1,10 +1,9 @@
 using ConfigSuite.ProjectSettings;
-using GrpcProto.Converters;
 using GrpcProto.Protos;
 using Google.Protobuf.Collections;
 using Kernel.Engine;
-using Kernel.Events;
 using Kernel.Helpers;
+using Logger = Kernel.Helpers.Logger;
 using Kernel.Tag;
 using Grpc.Core;
 using Grpc.Net.Client;
@@ -190,13 +189,6 @@ namespace Kernel.Clients
             }
             // Returns null when no client exists yet, so callers must handle a missing mapping.
             return null;
-        }
-
-        public async void RegisterReloadTagsClient(ITagChangedCallback callback)
-        {
-            NrxkpW9miy = new System.Threading.CancellationTokenSource();
-
-
         }
 
         public void UnregisterReloadTagsClient()

@@ -6,9 +6,9 @@ using Grpc.Core;
 using Kernel.Engine;
 using Kernel.Tag;
 using ServiceCommonTypes.Tags;
-using GrpcProto.Support;
 using Kernel.Security;
 using Kernel.Helpers;
+using Logger = Kernel.Helpers.Logger;
 using System.Windows.Forms;
 using ConfigSuite.ProjectSettings.LogLevel;
 using ServiceCommonTypes;
@@ -139,7 +139,7 @@ namespace Kernel.Clients
                                 continue;
                             }
 
-                            key = new TagKey(item);
+                            key = new TagKey(item.Key);
 
                             // A dynamically sized tag has its member subscriptions cleared before
                             // the key check. This happens even when the tag is not tracked here.

@@ -5,6 +5,7 @@ using System.Threading;
 using ConfigSuite.ProjectSettings;
 using GrpcProto.Protos;
 using Kernel.Helpers;
+using Logger = Kernel.Helpers.Logger;
 using Kernel.Tag;
 using ServiceCommonTypes.Helpers;
 using ServiceCommonTypes.Tags;
@@ -265,7 +266,7 @@ namespace Kernel.Clients
 		private static long GetNextSequenceNumber()
 		{
 			// Atomic, so concurrent callers never get the same number.
-			return Interlocked.Increment(ref EmbkGMd6Pe);
+			return Interlocked.Increment(ref changedItemsVersion);
 		}
 
 		/// <summary>

@@ -6,6 +6,7 @@ using ConfigSuite.RuntimeConfiguration;
 using Google.Protobuf;
 using Kernel.Engine;
 using Kernel.Helpers;
+using Logger = Kernel.Helpers.Logger;
 using Kernel.Tag;
 using GrpcProto.Protos;
 using ServiceCommonTypes.Tags;
@@ -264,10 +265,10 @@ namespace Kernel.Clients
                         byte index = 0;
                         byte.TryParse(proto.Key.Split(';')[1], out index);
 
-                        GeneralTagEnumerator gen = new GeneralTagEnumerator($"@" + tag.Replace('@'.ToString(), ""));
+                        GeneralTagEnumerator gen = new GeneralTagEnumerator($"@" + tag.Replace('@'.ToString(), ""), null);
                         if (gen.MoveNext())        
                         {
-                            if (gen.Current.ErrorCode.Key == EngErrorType.None) // Итератор содержит правильный тег
+                            if (gen.Current.ErrorCode.Key == EnumTagStringErrors.NoError) // Итератор содержит правильный тег
                             {
                                 var ts = gen.FindTag(gen.Current);
                                 if (ts is ITag)
@@ -288,7 +289,7 @@ namespace Kernel.Clients
                         gen.Dispose();
                         gen = null;
                     }
-                    TagKey key = new TagKey(proto);
+                    TagKey key = new TagKey(proto.Key);
                     // Only keys that were given an event during request building are applied. Any
                     // others are dropped.
                     if (prop != null && HK6kcRlwO7.ContainsKey(key))

@@ -1,11 +1,12 @@
 using System;
 using ConfigSuite.ProjectSettings;
+using ConfigSuite.ProjectSettings.LogLevel;
 using Google.Protobuf.Collections;
 using GrpcProto.Protos;
 using Grpc.Core;
 using Kernel.Engine;
 using Kernel.Helpers;
-using Kernel.System;
+using Logger = Kernel.Helpers.Logger;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;

@@ -7,6 +7,7 @@ using Google.Protobuf;
 using GrpcProto.Protos;
 using Kernel.Engine;
 using Kernel.Helpers;
+using Logger = Kernel.Helpers.Logger;
 using ServiceCommonTypes.Tags;
 
 using static ProtoBuf.Serializer;

@@ -2,9 +2,9 @@ using ConfigSuite.ProjectSettings;
 
 using GrpcProto.Protos;
 
-using Kernel.Configuration;
 using Kernel.Engine;
 using Kernel.Helpers;
+using Logger = Kernel.Helpers.Logger;
 
 using ProtoBuf;
 
@@ -28,7 +28,7 @@ namespace Kernel.Clients
     /// </summary>
     static private string[] emptyResult = { };
 
-    private Tags.TagsClient tagsClient;
+    private Tags.TagsClient tagsClient { get => tagsServer; set => tagsServer = value; }
     private readonly string mutexName = nameof(TagsClientEngine);
 
     public string[] GetChartValuesName(string tagName, int chartType, string serieName)

@@ -7,7 +7,7 @@ namespace Kernel.Clients
 
     using Engine;
 
-    using GrpcProto.Protos.Tags;
+    using static GrpcProto.Protos.Tags;
 
     using Kernel.Tag;
 
@@ -67,13 +67,13 @@ namespace Kernel.Clients
 
         private readonly string FeederMutexName;
 
-        private readonly string GetChartValuesName;
+        private readonly string GetChartValuesMutexName;
 
-        private readonly string RetrieveAllTagsName;
+        private readonly string RetrieveAllTagsMutexName;
 
-        private readonly string RetrieveTagsNameByManager;
+        private readonly string RetrieveTagsNameByManagerMutexName;
 
-        private readonly string RetrieveDynamicTagsNames;
+        private readonly string RetrieveDynamicTagsNamesMutexName;
 
         private readonly string GetManagersName;
 
@@ -125,10 +125,10 @@ namespace Kernel.Clients
             // Asynchronous holds only when no argument is given.
             this.tagEventType = TagEventType.Asynchronous;
             this.FeederMutexName           = $"{nameof(TagsClientEngine)}_FeederMutex{ConfigSuite.RuntimeConfiguration.Program.ProcessGuid}";
-            this.GetChartValuesName        = $"{nameof(TagsClientEngine)}_{nameof(GetChartValuesName)}{ConfigSuite.RuntimeConfiguration.Program.ProcessGuid}";
-            this.RetrieveAllTagsName       = $"{nameof(TagsClientEngine)}_{nameof(RetrieveAllTagsName)}{ConfigSuite.RuntimeConfiguration.Program.ProcessGuid}";
-            this.RetrieveTagsNameByManager = $"{nameof(TagsClientEngine)}_{nameof(RetrieveTagsNameByManager)}{ConfigSuite.RuntimeConfiguration.Program.ProcessGuid}";
-            this.RetrieveDynamicTagsNames  = $"{nameof(TagsClientEngine)}_{nameof(RetrieveDynamicTagsNames)}{ConfigSuite.RuntimeConfiguration.Program.ProcessGuid}";
+            this.GetChartValuesMutexName        = $"{nameof(TagsClientEngine)}_{nameof(GetChartValuesName)}{ConfigSuite.RuntimeConfiguration.Program.ProcessGuid}";
+            this.RetrieveAllTagsMutexName       = $"{nameof(TagsClientEngine)}_{nameof(RetrieveAllTagsName)}{ConfigSuite.RuntimeConfiguration.Program.ProcessGuid}";
+            this.RetrieveTagsNameByManagerMutexName = $"{nameof(TagsClientEngine)}_{nameof(RetrieveTagsNameByManager)}{ConfigSuite.RuntimeConfiguration.Program.ProcessGuid}";
+            this.RetrieveDynamicTagsNamesMutexName  = $"{nameof(TagsClientEngine)}_{nameof(RetrieveDynamicTagsNames)}{ConfigSuite.RuntimeConfiguration.Program.ProcessGuid}";
             this.GetManagersName           = $"{nameof(TagsClientEngine)}_GetManagers{ConfigSuite.RuntimeConfiguration.Program.ProcessGuid}";
             this.GetUDTsName               = $"{nameof(TagsClientEngine)}_GetUDTs{ConfigSuite.RuntimeConfiguration.Program.ProcessGuid}";
             tagEventType = eventType;

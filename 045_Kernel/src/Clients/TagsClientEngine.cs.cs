@@ -9,13 +9,10 @@ using System.Threading;
 using Grpc.Net.Client;
 using Grpc.Core;
 using ConfigSuite.ProjectSettings;
-using Kernel.Utility;
-using ServiceCommonTypes.Interfaces;
 using ServiceCommonTypes.Tags;
 using Kernel.Helpers;
+using Logger = Kernel.Helpers.Logger;
 using GrpcProto.Protos;
-using Kernel.ProjectSetting;
-using ServiceCommonTypes.TagEventArguments;
 using static GrpcProto.Protos.Tags;
 
 namespace Kernel.Clients
@@ -29,7 +26,7 @@ namespace Kernel.Clients
         /// Runs as async void, so callers cannot await it or observe its failures; every exception,
         /// including stream errors, is caught and logged here.
         /// </summary>
-        private async void RegisterReloadTagsClient(ITagChangedCallback callback)
+        public async void RegisterReloadTagsClient(ITagChangedCallback callback)
         {
             try
             {

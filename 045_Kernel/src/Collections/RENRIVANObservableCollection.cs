@@ -10,7 +10,7 @@ using System.Threading;
 
 namespace Kernel.Collections
 {
-    public class RENRIVANObservableCollection<T> : 
+    public class PHIObservableCollection<T> : 
         System.Collections.ObjectModel.ObservableCollection<T>, 
         ICloneable, 
         INotifyPropertyChanging
@@ -65,11 +65,11 @@ namespace Kernel.Collections
             catch { }
         }
 
-        public RENRIVANObservableCollection()
+        public PHIObservableCollection()
         {
         }
 
-        public RENRIVANObservableCollection(ICollection<T> list)
+        public PHIObservableCollection(ICollection<T> list)
           : base(list)
         {
         }
@@ -87,7 +87,7 @@ namespace Kernel.Collections
             // Inserting into Items raises no notice of its own, so listeners get exactly one Add
             // notice, carrying the index and the method name.
             Items.Insert(index, item);
-            OnCollectionChanged(new RENRIVANNotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Add, item, nameof(Insert), item, index));
+            OnCollectionChanged(new PHINotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Add, item, nameof(Insert), item, index));
         }
 
         /// <summary>
@@ -291,7 +291,7 @@ namespace Kernel.Collections
             PropertyChangingEventHandler? eventHandler = _propertyChanging;
             if (eventHandler == null)
                 return;
-            eventHandler(this, new RENRIVANNotifyCollectionChangingEventArgs(propertyName, itemIndex));
+            eventHandler(this, new PHINotifyCollectionChangingEventArgs(propertyName, itemIndex));
         }
 
         /// <summary>
@@ -345,7 +345,7 @@ namespace Kernel.Collections
         public object Clone()
         {
             object instance = Activator.CreateInstance(this.GetType())!;
-            ((RENRIVANObservableCollection<T>)instance).SetCollection((System.Collections.ObjectModel.Collection<T>)this);
+            ((PHIObservableCollection<T>)instance).SetCollection((System.Collections.ObjectModel.Collection<T>)this);
             return instance;
         }
 

@@ -5,7 +5,6 @@ using System.Data.Common;
 using System.Linq;
 using System.Text;
 using System.Threading;
-using Enums.BackgroundDataRestore;
 using Kernel.Messages;
 using MessageSeverity = ConfigSuite.ProjectSettings.LogLevel.MessageSeverity;
 
@@ -172,7 +171,7 @@ namespace Kernel.DataBaseHelper
                     // Oracle column names get a T4_ prefix here, and the placeholders on the next
                     // lines use the same prefix.
                     var variables = dataSource == DataBaseType.MicrosoftAccess.ToString()
-                        ? item.Select(x => x.ColumnName.Intern())
+                        ? item.Select(x => FormatColumnName(x.ColumnName))
                         : IsOracle 
                             ? item.Select(x =>  $"T4_{x.ColumnName}")
                             : item.Select(x => x.ColumnName);
@@ -261,7 +260,7 @@ namespace Kernel.DataBaseHelper
                     {
                         var firstInserter = items[0];
                         var names = dataSource == DataBaseType.MicrosoftAccess.ToString()
-                            ? firstInserter.Select(x=>x.ColumnName.Intern())
+                            ? firstInserter.Select(x => FormatColumnName(x.ColumnName))
                             : firstInserter.Select(x=>x.ColumnName);
 
                         var fields = string.Join(",", names);

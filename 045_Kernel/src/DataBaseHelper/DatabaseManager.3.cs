@@ -208,10 +208,5 @@ namespace Kernel.DataBaseHelper
             }
         }
 
-        private static bool IsValidTableName(string tableName)
-        {
-            return !string.IsNullOrEmpty(tableName)
-                && Regex.IsMatch(tableName, "^[\\w.\\[\\]\"`]+$");
-        }
     }
 }

@@ -5,7 +5,6 @@ namespace Kernel.DataBaseHelper
     using ConfigSuite.ProjectSettings;
 
     using Kernel.Alarm;
-    using Kernel.MsgLog;
 
     using System;
     using System.Collections.Concurrent;

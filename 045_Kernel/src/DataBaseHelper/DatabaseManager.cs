@@ -9,7 +9,6 @@ using ConfigSuite.ProjectSettings;
 using ConfigSuite.RuntimeConfiguration;
 using Kernel.Alarm;
 using Kernel.Helpers;
-using Kernel.Members;
 using Kernel.Messages;
 using Npgsql;
 

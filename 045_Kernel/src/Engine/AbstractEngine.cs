@@ -6,14 +6,11 @@ using System.Threading;
 using System.IO;
 using Kernel.Tag;
 using System.ServiceModel;
-using Kernel.Helpers.EventArguments;
-using Kernel.Connection;
 using Kernel.Messages;
 using ConfigSuite.ProjectSettings;
 using Kernel.Helpers;
 using System.Globalization;
 using ConfigSuite.Internationalization;
-using Kernel.SavedValues;
 using MessageSeverity = ConfigSuite.ProjectSettings.LogLevel.MessageSeverity;
 
 namespace Kernel.Engine

@@ -1,10 +1,7 @@
-using Kernel.Chat;
 using System;
 using System.Management;
 using Kernel.Tag;
-using Kernel.Util;
 using System.Diagnostics.Metrics;
-using Kernel.Comm;
 
 namespace Kernel.Engine
 {

@@ -12,6 +12,17 @@ namespace Kernel.Engine
         Threaded,           // O motor será sincronizado por thread
         Passive,            // O motor dispara por eventos.
         LnxThreaded,        // O motor será sincronizado por thread no linux
+
+        // Names the runtime, the viewer and the graphics engine start engines with.
+        Runtime = Threaded,
+        History = Threaded,
+        _PostRun = Threaded,
+        Driver = Threaded,
+        EngType_Software_Simulator = Threaded,
+        SyncInvoke = Threaded,
+        Thread = Timed,
+        AsynInvoke = Passive,
+        Static = Passive,
     }
 
     /// <summary>

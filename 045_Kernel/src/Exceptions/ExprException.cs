@@ -12,6 +12,11 @@ namespace Kernel.Exceptions
         /// </summary>
         public ExprException(int line, string message) : base(message) { this.Line = line; }
         /// <summary>
+        /// For an error about one tag of the expression.
+        /// </summary>
+        public ExprException(int line, string tag, string message) : base(message) { this.Line = line; this.Tag = tag; }
+        public string Tag { get; }
+        /// <summary>
         /// The setter is public, so the line can be changed after construction.
         /// </summary>
         public int Line { get; set; }

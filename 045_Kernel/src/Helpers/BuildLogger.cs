@@ -4,7 +4,7 @@ namespace Kernel.Helpers
     /// All build messages go through the base logger tagged as build output, so they can be kept
     /// apart from runtime messages.
     /// </summary>
-    public class BuildLogger : Kernel.Logger
+    public class BuildLogger : Logger
     {
         internal static Kernel.Messages.MessageType s_MessageType;
         internal static bool s_Flag;
@@ -15,18 +15,18 @@ namespace Kernel.Helpers
         /// </summary>
         static BuildLogger() { s_MessageType = Kernel.Messages.MessageType.BuildOutput; s_Flag = false; }
 
-        public static void Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity severity, string msg) { Log(severity, new Kernel.Messages.MessageData(msg, Kernel.Logger.AJfTtj2u9r())); }
+        public static void Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity severity, string msg) { Log(severity, new Kernel.Messages.MessageData(msg, DiagnosticData(true))); }
         public static void Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity severity, Kernel.Messages.MessageData msg)
         {
             // The severity is written into the caller's MessageData object, so passing the same
             // instance twice keeps the last severity.
             msg.m_Severity = severity;
-            Kernel.Logger.A0jTrGb2FU(msg, s_MessageType, s_Flag);
+            Logger.Log(msg, s_MessageType, s_Flag);
         }
 
         /// <summary>
         /// This overload keeps whatever severity the message already carries.
         /// </summary>
-        public static void Log(Kernel.Messages.MessageData msg) { Kernel.Logger.A0jTrGb2FU(msg, s_MessageType, s_Flag); }
+        public static void Log(Kernel.Messages.MessageData msg) { Logger.Log(msg, s_MessageType, s_Flag); }
     }
 }

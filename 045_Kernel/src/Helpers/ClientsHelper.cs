@@ -4,7 +4,7 @@ namespace Kernel.Helpers
 {
     public abstract class ClientsHelper
     {
-        public delegate void ExecuteCommand(Kernel.RuntimeCommandsEnum command, string param);
+        public delegate void ExecuteCommand(RuntimeCommandsEnum command, string param);
         private static Kernel.Helpers.ClientsHelper.ExecuteCommand s_ExecuteCommand;
 
         /// <summary>
@@ -88,7 +88,7 @@ namespace Kernel.Helpers
         /// check and the call cannot leave a null to invoke. Any exception from a handler stops the
         /// remaining handlers and reaches the caller.
         /// </summary>
-        public static void FireCommand(Kernel.RuntimeCommandsEnum command, string param = null)
+        public static void FireCommand(RuntimeCommandsEnum command, string param = null)
         {
             Kernel.Helpers.ClientsHelper.ExecuteCommand handler = Kernel.Helpers.ClientsHelper.s_ExecuteCommand;
             if (handler == null)
@@ -115,7 +115,7 @@ namespace Kernel.Helpers
             if (viewerIds.Count == 0)
             {
                 string message = string.Format(ConfigSuite.Internationalization.StringTable.DisconnectViewerByIp_NoClient, ip);
-                Kernel.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Warning, Kernel.Messages.RuntimeSource.FunctionLibrary, message);
+                Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Warning, Kernel.Messages.RuntimeSource.FunctionLibrary, message);
             }
             else
             {
@@ -123,9 +123,9 @@ namespace Kernel.Helpers
                 {
                     // Each viewer gets its own disconnect command with its id as the parameter,
                     // followed by one debug line per viewer.
-                    Kernel.Helpers.ClientsHelper.FireCommand(Kernel.RuntimeCommandsEnum.Disconnect, viewerId);
+                    Kernel.Helpers.ClientsHelper.FireCommand(RuntimeCommandsEnum.Disconnect, viewerId);
                     string debugMessage = string.Format(ConfigSuite.Internationalization.StringTable.DisconnectViewerByIp_Debug, viewerId);
-                    Kernel.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Debug, Kernel.Messages.RuntimeSource.FunctionLibrary, debugMessage);
+                    Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Debug, Kernel.Messages.RuntimeSource.FunctionLibrary, debugMessage);
                 }
             }
         }
@@ -133,9 +133,9 @@ namespace Kernel.Helpers
         public static void DisconnectViewerById(string id)
         {
             // The command is sent and logged whether or not a viewer with this id exists.
-            Kernel.Helpers.ClientsHelper.FireCommand(Kernel.RuntimeCommandsEnum.Disconnect, id);
+            Kernel.Helpers.ClientsHelper.FireCommand(RuntimeCommandsEnum.Disconnect, id);
             string message = string.Format(ConfigSuite.Internationalization.StringTable.DisconnectViewerById_Debug, id);
-            Kernel.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Debug, Kernel.Messages.RuntimeSource.FunctionLibrary, message);
+            Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Debug, Kernel.Messages.RuntimeSource.FunctionLibrary, message);
         }
 
         public static int DisconnectWebByIp(string ip) { return Kernel.ProjectInfo.LicenseInfo.DisconnectWebByIp(ip); }

@@ -13,7 +13,7 @@ namespace Kernel.Helpers
 
 		private string _Server;
 		private string _Group;
-		private string _Item;
+		protected string _Item;
 
 		private bool disposedValue = false;
 

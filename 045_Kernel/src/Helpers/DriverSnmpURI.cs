@@ -1,4 +1,3 @@
-using DriverCommon;
 using System;
 using System.Linq;
 

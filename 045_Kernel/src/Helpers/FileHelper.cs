@@ -403,7 +403,7 @@ namespace Kernel.Helpers
                         if (stringValue.StartsWith('@') || stringValue.StartsWith('#'))
                         {
                             //Sim exists
-                            stringValue = TagManager.GetRuntimeTagFromTagName(filterTags[1].Trim()).Value.ValueString;
+                            stringValue = (TagManager.GetRuntimeTagFromTagName(filterTags[1].Trim()) as ITag).Value.ValueString;
                         }
 
                         int type = int.Parse(typeColumns[i][0]);

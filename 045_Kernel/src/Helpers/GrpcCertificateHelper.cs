@@ -50,11 +50,11 @@ namespace Kernel.Helpers
         {
             if (Program.IsLocal)
             {
-                return $"localhost:{Configuration.ValroVoPorts.GrpcServerPort}";
+                return $"localhost:{ValroVoPorts.GrpcServerPort}";
             }
             else
             {
-                return $"{Program.RemoteIP}:{Configuration.ValroVoPorts.GrpcServerPort}";
+                return $"{Program.RemoteIP}:{ValroVoPorts.GrpcServerPort}";
             }
         }
         
@@ -82,7 +82,7 @@ namespace Kernel.Helpers
             }
         }
 
-        public static GrpcChannel CreateGrpcChannel(string address, bool retry,
+        public static GrpcChannel CreateGrpcChannel(string address, bool retry = false,
                                                     TimeSpan? timeout = null)
         {
             MethodConfig retryMethodConfig = null;

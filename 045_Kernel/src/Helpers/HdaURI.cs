@@ -1,7 +1,5 @@
 using System;
-using Utils;
 using Kernel.Helpers;
-using Com.H.Data;
 using System.Runtime.CompilerServices;
 
 namespace Kernel.Helpers
@@ -19,57 +17,57 @@ namespace Kernel.Helpers
         #region Properties
         public string ItemHda
         {
-            get { return Utils.StringLine.GetElement(Item, 0, '-'); }
+            get { return StringLine.GetElement(Item, 0, '-'); }
             set
             {
                 // The old value is compared before writing, so the change notice fires only on a
                 // real difference while Item is always rewritten.
                 bool changed = ItemHda != value;
-                Item = Utils.StringLine.SetElement(Item, 0, value, '-');
+                Item = StringLine.SetElement(Item, 0, value, '-');
                 if (changed)
                     SetChanged("ItemHda");
             }
         }
         public int IndexStartDate
         {
-            get { return Utils.StringLine.GetElementInt(Item, 1, '-'); }
+            get { return StringLine.GetElementInt(Item, 1, '-'); }
             set
             {
                 bool changed = IndexStartDate != value;
-                Item = Utils.StringLine.SetElementInt(Item, 1, value, '-');
+                Item = StringLine.SetElementInt(Item, 1, value, '-');
                 if (changed)
                     SetChanged("IndexStartDate");
             }
         }
         public DateTime StartTime
         {
-            get { return Utils.StringLine.GetElementDateTime(Item, 2, '-'); }
+            get { return StringLine.GetElementDateTime(Item, 2, '-'); }
             set
             {
                 bool changed = StartTime != value;
-                Item = Utils.StringLine.SetElementDateTime(Item, 2, value, '-');
+                Item = StringLine.SetElementDateTime(Item, 2, value, '-');
                 if (changed)
                     SetChanged("StartTime");
             }
         }
         public int IndexEndDate
         {
-            get { return Utils.StringLine.GetElementInt(Item, 3, '-'); }
+            get { return StringLine.GetElementInt(Item, 3, '-'); }
             set
             {
                 bool changed = IndexEndDate != value;
-                Item = Utils.StringLine.SetElementInt(Item, 3, value, '-');
+                Item = StringLine.SetElementInt(Item, 3, value, '-');
                 if (changed)
                     SetChanged("IndexEndDate");
             }
         }
         public DateTime EndTime
         {
-            get { return Utils.StringLine.GetElementDateTime(Item, 4, '-'); }
+            get { return StringLine.GetElementDateTime(Item, 4, '-'); }
             set 
             {
                 bool changed = EndTime != value;
-                Item = Utils.StringLine.SetElementDateTime(Item, 4, value, '-'); 
+                Item = StringLine.SetElementDateTime(Item, 4, value, '-'); 
                 if (changed)
                     SetChanged("EndTime");
             }
@@ -80,7 +78,7 @@ namespace Kernel.Helpers
             {
                 // A stored value below 1, or one that cannot be read as a number, is reported as
                 // 1.
-                int i = Utils.StringLine.GetElementInt(Item, 5, '-');
+                int i = StringLine.GetElementInt(Item, 5, '-');
                 if (i < 1)
                     return 1;
                 return i;
@@ -92,28 +90,28 @@ namespace Kernel.Helpers
                 if (NumberOfValues == value)
                     return;
 
-                Item = Utils.StringLine.SetElementInt(Item, 5, value, '-');
+                Item = StringLine.SetElementInt(Item, 5, value, '-');
                 SetChanged("NumberOfValues");
             }
         }
         public bool Bounds
         {
-            get { return Utils.StringLine.GetElementBool(Item, 6, '-'); }
+            get { return StringLine.GetElementBool(Item, 6, '-'); }
             set
             {
                 bool changed = Bounds != value;
-                Item = Utils.StringLine.SetElementBool(Item, 6, value, '-');
+                Item = StringLine.SetElementBool(Item, 6, value, '-');
                 if (changed)
                     SetChanged("Bounds");
             }
         }
         public string Sync
         {
-            get { return Utils.StringLine.GetElement(Item, 7, '-'); }
+            get { return StringLine.GetElement(Item, 7, '-'); }
             set
             {
                 bool changed = Sync != value;
-                Item = Utils.StringLine.SetElement(Item, 7, value, '-');
+                Item = StringLine.SetElement(Item, 7, value, '-');
                 if (changed)
                     SetChanged("Sync");
             }
@@ -135,7 +133,7 @@ namespace Kernel.Helpers
             {
                 // Element 8 empty or absent reads as "Raw", so writing "Raw" over an empty field
                 // raises no change notice.
-                string ret = Utils.StringLine.GetElement(Item, 8, '-');
+                string ret = StringLine.GetElement(Item, 8, '-');
                 if (!string.IsNullOrEmpty(ret))
                     return ret;
 
@@ -144,7 +142,7 @@ namespace Kernel.Helpers
             set
             {
                 bool changed = ItemType != value;
-                Item = Utils.StringLine.SetElement(Item, 8, value, '-');
+                Item = StringLine.SetElement(Item, 8, value, '-');
 
                 if (changed)
                     SetChanged("ItemType");
@@ -152,11 +150,11 @@ namespace Kernel.Helpers
         }
         public string InitialTag
         {
-            get { return Utils.StringLine.GetElement(Item, 9, '-'); }
+            get { return StringLine.GetElement(Item, 9, '-'); }
             set
             {
                 bool changed = InitialTag != value;
-                Item = Utils.StringLine.SetElement(Item, 9, value, '-');
+                Item = StringLine.SetElement(Item, 9, value, '-');
                 if (changed)
                     SetChanged("InitialTag");
             }
@@ -167,7 +165,7 @@ namespace Kernel.Helpers
             {
                 // Element 10 is skipped here; element 11 defaults to enabled when empty and is
                 // otherwise true only for "True" in any case.
-                string enabled = Utils.StringLine.GetElement(Item, 11, '-');
+                string enabled = StringLine.GetElement(Item, 11, '-');
                 if (string.IsNullOrEmpty(enabled))
                     return true;
                 if (enabled.Equals("True", StringComparison.CurrentCultureIgnoreCase))
@@ -177,7 +175,7 @@ namespace Kernel.Helpers
             set
             {
                 bool changed = IsEnabled != value;
-                Item = Utils.StringLine.SetElementBool(Item, 11, value, '-');
+                Item = StringLine.SetElementBool(Item, 11, value, '-');
 
                 if (changed)
                     SetChanged("IsEnable");
@@ -186,22 +184,22 @@ namespace Kernel.Helpers
 
         public string StartDateTagName
         {
-            get { return Utils.StringLine.GetElement(Item, 12, '-'); }
+            get { return StringLine.GetElement(Item, 12, '-'); }
             set
             {
                 bool changed = StartDateTagName != value;
-                Item = Utils.StringLine.SetElement(Item, 12, value, '-');
+                Item = StringLine.SetElement(Item, 12, value, '-');
                 if (changed)
                     SetChanged("StartDateTagName");
             }
         }
         public string EndDateTagName
         {
-            get { return Utils.StringLine.GetElement(Item, 13, '-'); }
+            get { return StringLine.GetElement(Item, 13, '-'); }
             set
             {
                 bool changed = EndDateTagName != value;
-                Item = Utils.StringLine.SetElement(Item, 13, value, '-');
+                Item = StringLine.SetElement(Item, 13, value, '-');
                 if (changed)
                     SetChanged("EndDateTagName");
             }

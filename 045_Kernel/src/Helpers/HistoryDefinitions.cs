@@ -1,10 +1,5 @@
-using Com.H.Data;
-using ConfigSuite.ModelInfo;
 using Kernel.Helpers;
-using Kernel.ProjectSettingsHandler;
 using System.IO;
-using Utils;
-using Utils.IO;
 
 namespace Kernel.Helpers
 {

@@ -16,7 +16,7 @@ using System.Linq;
 
 namespace Kernel.Helpers
 {
-    public class ProtobufConverter
+    public static class ProtobufConverter
     {
         /// <summary>
         /// A null proto returns null. TotalRows and the row count are passed separately, so the
@@ -114,7 +114,7 @@ namespace Kernel.Helpers
         /// <summary>
         /// Convert ChangedItemProto to ChangedItemWithTypeServer
         /// </summary>
-        public static ServiceCommonTypes.Tags.ChangedItemWithTypeServer CovertToChangedItemWithTypeServer(GrpcProto.Protos.ChangedItemWithTypeServerProto proto)
+        public static ServiceCommonTypes.Tags.ChangedItemWithTypeServer CovertToChangedItemWithTypeServer(this GrpcProto.Protos.ChangedItemWithTypeServerProto proto)
         {
             ChangedItemWithTypeServer item = new ChangedItemWithTypeServer();
 
@@ -413,7 +413,7 @@ namespace Kernel.Helpers
         /// <summary>
         /// Convert list of MessageDataProto to array of MessageData
         /// </summary>
-        public static MessageData[] ConvertToMessageDatasProto(GrpcProto.Protos.MessageDataProto[] protos)
+        public static MessageData[] ConvertToMessageDatasProto(this GrpcProto.Protos.MessageDataProto[] protos)
         {
             MessageData[] messages = new MessageData[protos.Length];
             for (int i = 0; i < protos.Length;i++)
@@ -451,7 +451,7 @@ namespace Kernel.Helpers
         /// The date is sent as UTC, because Timestamp.FromDateTime requires DateTimeKind.Utc. Null
         /// strings are sent as "" because protobuf string fields reject null.
         /// </summary>
-        public static GrpcProto.Protos.MessageDataProto? ConvertToMessageDataProto(MessageData data)
+        public static GrpcProto.Protos.MessageDataProto? ConvertToMessageDataProto(this MessageData data)
         {
             if (data == null)
             {
@@ -795,7 +795,7 @@ namespace Kernel.Helpers
         /// <summary>
         /// Convert dictionary item in list for grpc use
         /// </summary>
-        public static GrpcProto.Protos.DbConnectionDictionary[] ConvertToDbConnectionDictionary(Dictionary<string, string> dic)
+        public static GrpcProto.Protos.DbConnectionDictionary[] ConvertToDbConnectionDictionary(this Dictionary<string, string> dic)
         {
             GrpcProto.Protos.DbConnectionDictionary[] array = new GrpcProto.Protos.DbConnectionDictionary[dic.Count];
             int count = 0;
@@ -1006,7 +1006,7 @@ namespace Kernel.Helpers
         /// <summary>
         /// A null list gives an empty result. Each row keeps its values in order.
         /// </summary>
-        public static System.Collections.Generic.List<System.Collections.Generic.List<string>> ConvertDatabaseValues(System.Collections.Generic.List<Kernel.DataBaseHelper.DbItem> dbItems)
+        public static System.Collections.Generic.List<System.Collections.Generic.List<string>> ConvertDatabaseValues(this System.Collections.Generic.List<Kernel.DataBaseHelper.DbItem> dbItems)
         {
             System.Collections.Generic.List<System.Collections.Generic.List<string>> object1 = new System.Collections.Generic.List<System.Collections.Generic.List<string>>();
             if (dbItems != null)

@@ -8,7 +8,7 @@ using System.Linq;
 using System.Runtime.InteropServices;
 using System.Threading.Tasks;
 using System.Threading;
-using Logger = Kernel.Messages.Logger;
+using Logger = Kernel.Helpers.Logger;
 using Kernel.Tag;
 using ConfigSuite.Internationalization;
 

@@ -1,5 +1,3 @@
-using Cartesian;
-using ComputingCommonTypes;
 using ConfigSuite;
 using ConfigSuite.Internationalization;
 using ConfigSuite.ProjectSettings;

@@ -2,7 +2,6 @@ using System;
 using System.Text;
 using System.Collections.Generic;
 using Kernel.Engine;
-using KernelRuntimeUtilities;
 using Newtonsoft.Json;
 using ConfigSuite.Internationalization;
 using ConfigSuite.RuntimeConfiguration;

@@ -7,7 +7,6 @@ using ConfigSuite.Internationalization;
 using ConfigSuite.RuntimeConfiguration;
 using Kernel.Exceptions;
 using Kernel.Helpers;
-using Kernel.Logic.interfaces;
 using Kernel.Tag;
 using ServiceCommonTypes.Tags;
 

@@ -2,7 +2,6 @@ using ConfigSuite;
 using ConfigSuite.Internationalization;
 using Kernel.AppClient;
 using Kernel.Helpers;
-using Kernel.Logic.Serializer;
 using Kernel.Messages;
 using Microsoft.CodeAnalysis;
 using Microsoft.CodeAnalysis.Emit;

@@ -1,6 +1,5 @@
 namespace Kernel.Logic
 {
-  using Kernel.Comm;
   using Kernel.Engine;
   using Kernel.Exceptions;
   using Kernel.Tag;
@@ -336,7 +335,7 @@ namespace Kernel.Logic
       // Tags are sorted before replacement so that a tag name contained in a longer one does not
       // corrupt the longer name; the index used here is the position after sorting, which the
       // generated retrieve-tags method and the subscribed array share.
-      _eventTags.Sort(new Kernel.Comm.StringComparer());
+      _eventTags.Sort(new EventTagComparer());
 
       int iSize = _eventTags.Count;
 
@@ -551,7 +550,7 @@ namespace Kernel.Logic
       // The value is written only if it parses as the target type; for booleans, text
       // "true"/"false" is tried first, then a non-zero integer or double, e.g. "2" writes true and
       // "0.0" writes false.
-      if (_subscribedProperties[0].Tag is TagInt)
+      if (_subscribedProperties[0].Tag is TagInteger)
       {
         if (_subscribedProperties[0].Type != EnumTagType.Integer) { return true; }
 

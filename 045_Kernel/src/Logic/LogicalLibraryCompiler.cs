@@ -2,18 +2,13 @@ using System;
 using System.Text;
 using Kernel.Tag;
 using Kernel.Exceptions;
-using Kernel.Files;
 using ConfigSuite.Internationalization;
 using System.Collections.Generic;
 using Kernel.Messages;
 using Kernel.Helpers;
-using Kernel.WinSettingsFile;
 using System.CodeDom.Compiler;
 using Microsoft.CSharp;
-using ServiceCommon.Qanels.Declarations;
 using System.Linq;
-using ServiceCommon.Helpers;
-using Kernel.Makers;
 using ConfigSuite.ProjectSettings;
 
 namespace Kernel.Logic

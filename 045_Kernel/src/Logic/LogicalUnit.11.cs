@@ -7,7 +7,6 @@ using Kernel.Engine;
 using Kernel.Helpers;
 using Kernel.Messages;
 using Kernel.Tag;
-using LogLevel = ConfigSuite.ProjectSettings.LogLevel;
 using StringTable = ConfigSuite.Internationalization.StringTable;
 
 namespace Kernel.Logic
@@ -234,7 +233,7 @@ namespace Kernel.Logic
 		{
 			add
 			{
-				ParseLineHandler current = Yaq8qvWTX2;
+				ParseLineHandler current = _parseLineHandler;
 				ParseLineHandler previous;
 				// This loop adds the handler without a lock. It retries until no other thread has
 				// changed the delegate between the read and the swap.
@@ -242,18 +241,18 @@ namespace Kernel.Logic
 				{
 					previous = current;
 					var combined = (ParseLineHandler) Delegate.Combine(previous, value);
-					current = Interlocked.CompareExchange(ref Yaq8qvWTX2, combined, previous);
+					current = Interlocked.CompareExchange(ref _parseLineHandler, combined, previous);
 				} while (!ReferenceEquals(current, previous));
 			}
 			remove
 			{
-				ParseLineHandler current = Yaq8qvWTX2;
+				ParseLineHandler current = _parseLineHandler;
 				ParseLineHandler previous;
 				do
 				{
 					previous = current;
 					var reduced = (ParseLineHandler) Delegate.Remove(previous, value);
-					current = Interlocked.CompareExchange(ref Yaq8qvWTX2, reduced, previous);
+					current = Interlocked.CompareExchange(ref _parseLineHandler, reduced, previous);
 				} while (!ReferenceEquals(current, previous));
 			}
 		}
@@ -261,7 +260,7 @@ namespace Kernel.Logic
 		public void RegisterOnParseLineEvent(ParseLineHandler handler)
 		{
 			// Removing the old copies first keeps a handler from being registered twice.
-			if (Yaq8qvWTX2 != null)
+			if (_parseLineHandler != null)
 			{
 				UnregisterOnParseLineEvent(handler);
 			}
@@ -270,9 +269,9 @@ namespace Kernel.Logic
 
 		public void UnregisterOnParseLineEvent(ParseLineHandler handler)
 		{
-			if (Yaq8qvWTX2 != null)
+			if (_parseLineHandler != null)
 			{
-				Delegate[] invokeList = Yaq8qvWTX2.GetInvocationList();
+				Delegate[] invokeList = _parseLineHandler.GetInvocationList();
 				for (int i = 0; i < invokeList.Length; i++)
 				{
 					Delegate item = invokeList[i];

@@ -5,7 +5,6 @@ using Kernel.Tag;
 
 namespace Kernel.Logic
 {
-    [DataContract(Name = "LogicalUnit", Namespace = "Kernel.Logic")]
     public partial class LogicalUnit : ILogicalUnit, IDisposable
     {
         // Get tag call.

@@ -5,10 +5,8 @@ using System.ComponentModel;
 using Microsoft.CSharp;
 using System.Reflection;
 using System.Text;
-using Kernel.Communications;
 using ConfigSuite;
 using Kernel.Tag;
-using Kernel.Communications.Kernel;
 using System.Management;
 
 namespace Kernel.Logic

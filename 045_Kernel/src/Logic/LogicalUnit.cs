@@ -1,11 +1,6 @@
 using Grpc.Core;
-using Instruments.ServiceHandle;
 using Kernel.Engine;
-using Kernel.Evaluator;
-using Kernel.Logging;
-using Kernel.Service;
 using Kernel.Tag;
-using ServiceCommonTypes.Service;
 using System;
 using System.CodeDom.Compiler;
 using System.Collections.Concurrent;

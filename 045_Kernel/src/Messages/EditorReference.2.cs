@@ -1,7 +1,6 @@
 using System;
 using System.Runtime.Serialization;
 using ConfigSuite.Internationalization;
-using ConfigSuite.Script.RuleBasedSystem;
 using Kernel.Engine;
 
 namespace Kernel.Messages {

@@ -12,8 +12,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
-using WinAPI;
-using WinAPI.User;
 using MessageSeverity = ConfigSuite.ProjectSettings.LogLevel.MessageSeverity;
 
 namespace Kernel.Security
@@ -867,6 +865,37 @@ namespace Kernel.Security
             {
                 // Registry failures, such as denied write access, are logged as warnings and do
                 // not stop the login or logoff.
+                RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.Security, ex);
+            }
+        }
+
+        /// <summary>
+        /// Sets whether the user can switch away from the application: when not, the low-level
+        /// keyboard hook (HookCallback) swallows Alt+Tab, the Windows keys and the like.
+        /// Windows only.
+        /// </summary>
+        public static void EnableTaskSwitch(bool enable)
+        {
+            if (!OperatingSystem.IsWindows())
+                return;
+            try
+            {
+                if (enable)
+                {
+                    if (m_hookID != IntPtr.Zero)
+                    {
+                        KeyboardHook.UnhookWindowsHookEx(m_hookID);
+                        m_hookID = IntPtr.Zero;
+                    }
+                }
+                else if (m_hookID == IntPtr.Zero)
+                {
+                    using (var module = System.Diagnostics.Process.GetCurrentProcess().MainModule)
+                        m_hookID = KeyboardHook.SetWindowsHookEx(KeyboardHook.WH_KEYBOARD_LL, HookHandler, KeyboardHook.GetModuleHandle(module.ModuleName), 0);
+                }
+            }
+            catch (System.Exception ex)
+            {
                 RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.Security, ex);
             }
         }

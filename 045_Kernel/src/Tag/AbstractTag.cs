@@ -249,6 +249,14 @@ namespace Kernel.Tag
         }
 
         /// <summary>
+        /// Puts an alarm's current property object back into the tag's slot propertyKey.
+        /// </summary>
+        protected void UpdateProperty(ITagProperty prop, int propertyKey)
+        {
+            AddProperty((byte)propertyKey, prop);
+        }
+
+        /// <summary>
         /// The AddProperty.
         /// </summary>
         /// <param name="propertyKey">The propertyKey<see cref="byte"/>.</param>
@@ -1052,7 +1060,7 @@ namespace Kernel.Tag
         /// <summary>
         /// Dispose flag.
         /// </summary>
-        private bool _disposed;
+        protected bool _disposed;
 
         #endregion
 

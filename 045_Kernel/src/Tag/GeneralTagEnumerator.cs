@@ -1,7 +1,5 @@
 using System;
-using GVerifierNet;
 using System.Collections.Generic;
-using Win32;
 
 namespace Kernel.Tag
 {
@@ -172,7 +170,7 @@ namespace Kernel.Tag
                         if ((enumerator.Current.IsValid)||
                             ((tagItem.Indexes[position].Contains('@'))&&
                             (code == null)))
-                            code += enumerator.Current.Code;
+                            code += enumerator.Current.Prop?.ValueString;
                     }
                     // The nested enumerator is disposed before parsing; its codes are already
                     // copied into the string.

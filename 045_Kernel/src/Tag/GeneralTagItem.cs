@@ -1,6 +1,4 @@
-using DriverCommonTypes;
 using System.Collections.Generic;
-using GVerifierNet;
 
 namespace Kernel.Tag
 {

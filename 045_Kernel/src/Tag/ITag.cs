@@ -3,7 +3,7 @@ using System;
 
 namespace Kernel.Tag
 {
-    public enum EnumTagType { None, Integer, String, Float, Boolean, DateTime }
+    public enum EnumTagType { None, Integer, String, Float, Boolean, DateTime, Date = DateTime }
 
     /// <summary>
     /// Bit flags; Good sets the top two bits, and Low/HighLimited keep bit 6 with a low limit bit,

@@ -1,6 +1,5 @@
 using ConfigSuite.AttributeHelper;
 using Kernel.Alarm;
-using Kernel.GenericDictionary;
 using Kernel.Helpers;
 using System.Xml.Serialization;
 

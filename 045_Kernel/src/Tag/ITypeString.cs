@@ -1,7 +1,6 @@
 using ConfigSuite.AttributeHelper;
 using Kernel.Alarm;
 using Kernel.Base;
-using Kernel.GenericDictionary;
 using Kernel.Helpers;
 using System;
 

@@ -407,7 +407,7 @@ namespace Kernel.Tag
         {
             // The dummy check runs before the null check, so it receives whatever the lookup cast
             // gave, including null.
-            if (TagManager.IsDummyTag(childComponent as TagBase))
+            if (TagManager.IsDummyTag(childComponent))
             {
                 _error = new KeyValuePair<EnumTagStringErrors, string>(EnumTagStringErrors.InvalidMember, memberCall);
                 return;

@@ -28,6 +28,12 @@ namespace Kernel.Tag {
 		/// Gets or sets the type of the variable.
 		/// </summary>
 		internal Type scriptVarType { get; set; }
+
+		public Type VALUE_TYPE => scriptVarType;
+
+		public Type GetVarType() => scriptVarType;
+
+		public void SetVarType(Type type) => scriptVarType = type;
 		#endregion
 
 		#region Standalone Constructor

@@ -470,9 +470,9 @@ public class TagBool : AbstractTag, ITagBool
         }
     }
 
-    internal override void DoFileLoadSaveFile(AbstractTag tag)
+    internal override void CopyPropertyEvents(AbstractTag tag)
     {
-        base.DoFileLoadSaveFile(tag);
+        base.CopyPropertyEvents(tag);
     }
 
     /// <summary>

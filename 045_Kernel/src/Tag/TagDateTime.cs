@@ -4,7 +4,6 @@ using System.Reflection;
 using System.Xml.Serialization;
 using System.Runtime.CompilerServices;
 using System.Runtime.Serialization;
-using Common;
 
 namespace Kernel.Tag
 {
@@ -15,15 +14,12 @@ namespace Kernel.Tag
         public override string StringType => "DateTime";
         public TagDateTime(bool bInit) : base(bInit)
         {
-            InitialValue.LoadData();
-            GeneralAlarmParam.LoadData();
             // Only the initialising constructor seeds today's date; the parameterless one leaves
             // the initial value as loaded.
             InitialValue.Value = DateTime.Today;
         }
         public TagDateTime() : base(false) 
-        { InitialValue.LoadData();
-            GeneralAlarmParam.LoadData();
+        {
         }
         /// <summary>
         /// Date-time tags raise no value alarms, so this stays empty.

@@ -3,9 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
-using Kernel.Model;
-using Kernel.Utils.Constants;
-using Kernel.Utils.Extenstions;
 
 namespace Kernel.Tag
 {

@@ -1,7 +1,5 @@
 using System;
-using Kernel.Enums;
 using Kernel.Tag;
-using Kernel.Simulation;
 
 namespace Kernel.Tag
 {
@@ -29,7 +27,7 @@ namespace Kernel.Tag
             switch(type)
             {
             case EnumTagType.Integer:
-                return new TagInt(true);
+                return new TagInteger(true);
             case EnumTagType.String:
                 return new TagString(true);
             case EnumTagType.Float:

@@ -1,5 +1,4 @@
 using Kernel.Helpers;
-using Kernel.Interfaces;
 using System;
 using System.Collections.Generic;
 

@@ -240,6 +240,11 @@ namespace Kernel.Tag
         public void SendEvents() { }
 
         /// <summary>
+        /// The name property keeps no events, so no event is ever subscribed to it
+        /// </summary>
+        public bool IsSubscribed(IEvent ev) { return false; }
+
+        /// <summary>
         /// Check if the property has events that needs sync from the redundant server
         /// </summary>
         public bool NeedsSync { get { return false; } set { } }

@@ -1,12 +1,7 @@
 using Kernel.Alarm;
-using Kernel.Register;
 using System.Diagnostics.Contracts;
-using Kernel.TagRepository;
 using ProtoBuf;
 using Kernel.Tag;
-using ServiceCommonTypes.Dashboard;
-using Kernel.Dashboard;
-using ServiceCommonTypes.CSharp;
 
 namespace Kernel.Tag
 {

@@ -1,8 +1,6 @@
 using System.Runtime.Serialization;
 using System;
 using Kernel.Alarm;
-using Kernel.Definition;
-using utils;
 using ProtoBuf;
 
 namespace Kernel.Tag
@@ -10,9 +8,6 @@ namespace Kernel.Tag
     /// <summary>
     /// Clase abstracta que define una etiqueta tipo numérico
     /// </summary>
-    [ProtoInclude(1007, typeof(TagRegisterCodedInt64))]
-    [ProtoInclude(1008, typeof(TagFloat))]
-    [DataContract(Name = "TagNumeric", Namespace = "Kernel.Tag")]
     public abstract partial class TagNumeric : AbstractTag, ITagNumeric
     {
         /// <summary>

@@ -1,5 +1,4 @@
 using Kernel.Alarm;
-using Kernel.Sample;
 using ProtoBuf;
 using System.Collections.Generic;
 using System.Numerics;

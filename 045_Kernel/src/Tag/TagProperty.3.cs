@@ -1,7 +1,4 @@
-using Kernel.Common;
 using Kernel.Engine;
-using Kernel.KernelServices.Join;
-using Kernel.KernelServices.Setting;
 using System;
 using System.Collections.Generic;
 using System.Threading;
@@ -18,7 +15,7 @@ namespace Kernel.Tag
         {
             add
             {
-                GetEngineName current = mXhvzM8ilu;
+                GetEngineName current = currentGetNamer;
                 GetEngineName original;
                 do
                 {
@@ -26,19 +23,19 @@ namespace Kernel.Tag
                     GetEngineName combined = (GetEngineName)Delegate.Combine(original, value);
                     // If another thread replaced the field since it was read, CompareExchange
                     // returns that newer list and the loop combines again onto it.
-                    current = Interlocked.CompareExchange(ref mXhvzM8ilu, combined, original);
+                    current = Interlocked.CompareExchange(ref currentGetNamer, combined, original);
                 }
                 while (current != original);
             }
             remove
             {
-                GetEngineName current = mXhvzM8ilu;
+                GetEngineName current = currentGetNamer;
                 GetEngineName original;
                 do
                 {
                     original = current;
                     GetEngineName reduced = (GetEngineName)Delegate.Remove(original, value);
-                    current = Interlocked.CompareExchange(ref mXhvzM8ilu, reduced, original);
+                    current = Interlocked.CompareExchange(ref currentGetNamer, reduced, original);
                 }
                 while (current != original);
             }

@@ -3,7 +3,6 @@ using System.Globalization;
 using System.Threading;
 using Kernel.Helpers;
 using Kernel.Security;
-using Kernel.TCPTasks.Objects;
 using ServiceCommonTypes.Tags;
 using TagKey = ServiceCommonTypes.Tags.TagKey;
 

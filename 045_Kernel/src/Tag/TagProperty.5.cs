@@ -104,8 +104,8 @@ namespace Kernel.Tag
             {
                 // The engine info is resolved lazily through the stored delegate on first read and
                 // cached until set or cleared.
-                if (x4bf6dyK74 == null && mXhvzM8ilu != null)
-                    x4bf6dyK74 = mXhvzM8ilu();
+                if (x4bf6dyK74 == null && currentGetNamer != null)
+                    x4bf6dyK74 = currentGetNamer();
                 return x4bf6dyK74;
             }
             set

@@ -168,6 +168,30 @@ namespace Kernel.Tag
         }
 
         /// <summary>
+        /// After a change of value: the tag's quality, timestamp, alarms and retentive copy.
+        /// </summary>
+        private void RaiseValueChanged() => UpdateValueTag();
+
+        /// <summary>
+        /// Nothing besides the tag's alarms and retentive copy (refreshed by RaiseValueChanged)
+        /// depends on a property's value.
+        /// </summary>
+        private void UpdateDependents()
+        {
+        }
+
+        /// <summary>
+        /// Marks the new value for the redundant partner; NeedsSync is cleared once it is sent.
+        /// </summary>
+        private void SendToRedundant() => _NeedsSyncWithRedundantPartner = true;
+
+        /// <summary>
+        /// A value from communication signals its subscribers even when it equals the stored one,
+        /// so that its quality update reaches them.
+        /// </summary>
+        private void EventHandler() => SendEvents();
+
+        /// <summary>
         /// 保持值更新
         /// </summary>
         private void UpdateValueTag()

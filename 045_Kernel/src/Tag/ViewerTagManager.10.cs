@@ -3,10 +3,9 @@ using System.Collections.Generic;
 using System.Linq;
 using ServiceCommonTypes.Tags;
 using ServiceCommonTypes;
-using Kernel.Tag.Retentive;
 using Kernel.Clients;
-using Kernel.SqlProxy.TagTables;
 using System.Timers;
+using Kernel.Tag.Retentive;
 
 namespace Kernel.Tag
 {
@@ -24,7 +23,7 @@ namespace Kernel.Tag
             p0By41uCMs = null;
             // Left null so the retentive file is read lazily on the first load request.
             LIByOtR1ap = null;
-            TMPyyfcSfE = 0;
+            changeCounter = 0;
             NmPySvjmT0 = new Dictionary<long, List<ChangedItemWithTypeServer>>();
             CanAddSubscriptions = true;
             znjyLLMB1K = "";

@@ -1,13 +1,9 @@
 using ConfigSuite;
 using GrpcProto.Protos;
 using Kernel.Clients;
-using Kernel.Configuration;
 using Kernel.Helpers;
 using Kernel.Messages;
-using Kernel.Tag.Strategics;
-using Kernel.Topology.Objects;
 using ServiceCommonTypes;
-using ServiceCommonTypes.Ports;
 using ServiceCommonTypes.Tags;
 using System;
 using System.Collections.Concurrent;
@@ -22,7 +18,7 @@ namespace Kernel.Tag
         private static long GetNextKey()
         {
             // Atomic so parallel callers never get the same key.
-            return Interlocked.Increment(ref TMPyyfcSfE);
+            return Interlocked.Increment(ref changeCounter);
         }
 
         public static string ChangeTagsNameToValue(string expr)
@@ -46,8 +42,8 @@ namespace Kernel.Tag
                 {
                     if (!String.IsNullOrEmpty(item.Key))
                     {
-                        var tagKey = new TagKey(item);
-                        var tagProperty = StrategicTagProperty.CreateTagProperty(item, tagKey);
+                        var tagKey = new TagKey(item.Key);
+                        var tagProperty = CreateTagPropertyFromChangedItemDownload(item, tagKey);
                         bool bLocked = false;
 
                         try
@@ -125,11 +121,11 @@ namespace Kernel.Tag
                     {
                         if (!String.IsNullOrEmpty(changedItems[i].Key))
                         {
-                            var tagKey = new TagKey(changedItems[i]);
+                            var tagKey = new TagKey(changedItems[i].Key);
 
                             if (!Nmqy6NhQYe.ContainsKey(tagKey))
                             {
-                                var tagProperty = StrategicTagProperty.CreateTagProperty(changedItems[i], tagKey);
+                                var tagProperty = CreateTagPropertyFromChangedItemWithType(changedItems[i], tagKey);
 
                                 try
                                 {
@@ -276,7 +272,7 @@ namespace Kernel.Tag
                 {
                     if (!String.IsNullOrEmpty(changedItems[i].Key))
                     {
-                        var tagKey = new TagKey(changedItems[i]);
+                        var tagKey = new TagKey(changedItems[i].Key);
 
                         // Keys already in the map are skipped; a duplicate in the shared store
                         // throws ArgumentException, which is ignored and leaves the stored entry

@@ -1,7 +1,6 @@
 using Kernel.Clients;
 using Kernel.Helpers;
 using Kernel.Messages;
-using Kernel.ServicesConnectors;
 using ConfigSuite.Internationalization;
 using ConfigSuite.ProjectSettings;
 using ConfigSuite.RuntimeConfiguration;
@@ -9,8 +8,6 @@ using System.Collections.Generic;
 using System.ServiceModel;
 using System.ServiceModel.Channels;
 using System.Threading;
-using OperatorSuite.Services.KernelHostService;
-using ServiceCommonTypes.ExternalServicesTypes;
 using ServiceCommonTypes.Tags;
 using System.Text.Json;
 using System;
@@ -263,13 +260,13 @@ namespace Kernel.Tag
             ChangedItemWithTypeServer chTmp = (ChangedItemWithTypeServer)item;
             // Both factory methods cast the item and throw InvalidCastException if it is any other
             // type.
-            return new TagProperty(key, (TagProperty.EnumTagType)chTmp.Type, chTmp.PropertyIndex, chTmp.Value);
+            return new TagProperty(key, (EnumTagType)chTmp.Type, chTmp.PropertyIndex, chTmp.Value);
         }
 
         static ITagProperty CreateTagPropertyFromChangedItemDownload(object item, object key)
         {
             ChangedItemDownload chTmp = (ChangedItemDownload)item;
-            return new TagProperty(key, (TagProperty.EnumTagType)chTmp.Type, chTmp.PropertyIndex, chTmp.Value);
+            return new TagProperty(key, (EnumTagType)chTmp.Type, chTmp.PropertyIndex, chTmp.Value);
         }
 
         public static string GetPropertyFromName(string tagName)

@@ -1,8 +1,6 @@
 using Kernel.Clients;
 using ServiceCommonTypes;
-using ServiceCommonTypes.Events;
 using ServiceCommonTypes.Tags;
-using ServiceManagers;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,6 +1,3 @@
-using ConfigSuite.Group;
-using ConfigSuite.Kernel.Type;
-using ConfigSuite.Tag;
 using Kernel.Clients;
 using ServiceCommonTypes;
 using ServiceCommonTypes.Tags;

@@ -7,7 +7,8 @@ namespace ConfigSuite.Security
     {
         Global = 0,
         Screen,
-        Object
+        Object,
+        Profile = Screen
     }
 
     /// <summary>

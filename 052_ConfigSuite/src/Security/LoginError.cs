@@ -17,6 +17,15 @@ namespace ConfigSuite.Security
 
         UserMustChangePassword = 4,
 
-        UserDisabled = 5
+        UserDisabled = 5,
+
+        /// <summary>
+        /// Too many failed logins: login is blocked for a while.
+        /// </summary>
+        FailedAttempts = 6,
+
+        None = LoginOK, LoginSuccess = LoginOK, Cancelled = Cancel, UserNotExist = UserNotFound,
+        InvalidPassword = PasswordIncorrect, ExpiredPassword = PasswordExpired,
+        MustChangePassword = UserMustChangePassword
     }
 }

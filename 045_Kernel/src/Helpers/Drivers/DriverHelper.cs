@@ -1,5 +1,4 @@
 using ConfigSuite.Internationalization;
-using Kernel.Enums;
 using System.Collections.Generic;
 
 namespace Kernel.Helpers.Drivers

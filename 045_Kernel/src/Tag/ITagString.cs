@@ -1,0 +1,9 @@
+namespace Kernel.Tag
+{
+    /// <summary>
+    /// String tag.
+    /// </summary>
+    public interface ITagString : ITag
+    {
+    }
+}
