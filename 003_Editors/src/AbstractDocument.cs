@@ -1,22 +1,18 @@
 using ConfigSuite.Internationalization;
 using ConfigSuite.ProjectSettings;
-using ConfigSuite.ProjectSettings.Devices;
 using Kernel;
 using Kernel.Collections;
 using Kernel.Engine;
 using Kernel.Helpers;
-using Kernel.Interface.Devices;
 using Kernel.Logic;
 using Kernel.Messages;
-using Kernel.Validations;
 using Microsoft.Win32;
-using OpcHDAWrapperB;
-using OpcNetBase;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.IO;
 using System.Linq;
+using System.Runtime.InteropServices;
 using System.Runtime.Serialization;
 using System.Security.Cryptography;
 using System.Text;
@@ -24,9 +20,7 @@ using System.Windows;
 using System.Windows.Input;
 using System.Xml;
 using WPFHelpers.Dialogs;
-using Kernel.VariableResolve;
 using Kernel.Tag;
-using WPFHelpers.MockHelper;
 
 namespace Editors
 {
@@ -202,10 +196,43 @@ namespace Editors
         }
         #endregion
 
-        /// <summary>
-        /// Event for replace existent
-        /// </summary>
-        public delegate void ReplaceExistentHandler(IDocument doc);
+        #region CreateChannel Event
+
+        public delegate void CreateChannelHandler(string newDocPath, string parentPath);
+
+        public static event CreateChannelHandler CreateChannellEvent;
+
+        public static void RegisterCreateChannelEvent(CreateChannelHandler handler)
+        {
+            if (CreateChannellEvent != null)
+            {
+                UnregisterCreateChannelEvent(handler);
+            }
+            CreateChannellEvent += handler;
+        }
+
+        public static void UnregisterCreateChannelEvent(CreateChannelHandler handler)
+        {
+            var b = CreateChannellEvent;
+            if (b != null)
+            {
+                var eventDelegates = b.GetInvocationList();
+                for (int i = 0; i < eventDelegates.Length; i++)
+                {
+                    Delegate d = eventDelegates[i];
+                    if (d.Target == handler.Target && d.Method == handler.Method)
+                        CreateChannellEvent -= handler;
+                }
+            }
+        }
+
+        protected static void OnCreateChannellEvent(string newDocPath, string parentPath)
+        {
+            var b = CreateChannellEvent;
+            if (b != null) { b(newDocPath, parentPath); }
+        }
+        #endregion
+
         /// <summary>
         /// Attach
         /// </summary>
@@ -220,8 +247,6 @@ namespace Editors
         }
 
         #region CheckSameName Event
-
-        public delegate bool CheckFileSameNameOpenedHandler(IDocument doc);
 
         /// <summary>
         /// Verifica se tem algum arquivo aberto com o mesmo nome.
@@ -250,11 +275,17 @@ namespace Editors
 
             if (OnCheckFileSameNameOpened())
             {
-                CustomMessageBox.Show(StringTable.Document_SaveSameName, StringTable.Warning, MessageBoxButton.OK, MessageBoxImage.Warning);
+                if (!RuntimeInformation.IsOSPlatform(OSPlatform.Linux))
+                    ShowSaveSameNameWarning();
                 return true;
             }
 
             return false;
+        }
+
+        private static void ShowSaveSameNameWarning()
+        {
+            CustomMessageBox.Show(StringTable.Document_SaveSameName, StringTable.Warning, MessageBoxButton.OK, MessageBoxImage.Warning);
         }
 
         /// <summary>
@@ -453,7 +484,209 @@ namespace Editors
             set { saveCancel = value; }
         }
 
+        /// <summary>
+        /// Writes the document (DataContract XML) to its path, keeping a .bak copy of the previous
+        /// file that is restored when writing fails.
+        /// </summary>
+        public virtual void Save()
+        {
+            FileStream fileStream = null;
+            XmlDictionaryWriter writer = null;
+            bool restoreBackup = false;
+            string originalDestinationFileName = string.Format("{0}.bak", _path);
+
+            #region Backup
+
+            if (File.Exists(_path))
+            {
+                if (File.Exists(originalDestinationFileName))
+                {
+                    File.Delete(originalDestinationFileName);
+                }
+
+                File.Copy(_path, originalDestinationFileName);
+            }
+
+            if (!Directory.Exists(System.IO.Path.GetDirectoryName(Path)))
+            {
+                try
+                {
+                    Directory.CreateDirectory(System.IO.Path.GetDirectoryName(Path));
+                }
+                catch
+                {
+                    return;
+                }
+            }
+
+            #endregion
+
+            if (string.IsNullOrEmpty(EngineeringPassword))
+            {
+                if (string.IsNullOrEmpty(EPHC) || ValidateEPHC())
+                {
+                    EngineeringPassword = ProjectSettingsHandler.EngineeringAccessPassword;
+                    UpdateEPHC();
+                }
+            }
+
+            #region Save Document
+
+            try
+            {
+                if (_path == null)
+                {
+                    return;
+                }
+
+                if (!_hasFile)
+                {
+                    _newFile = true;
+                    SaveAs();
+                    return;
+                }
+
+                string folder;
+                if (System.IO.Path.IsPathRooted(Path) && !Path.Contains("."))
+                {
+                    folder = Path;
+                }
+                else
+                {
+                    folder = System.IO.Path.GetDirectoryName(Path);
+                }
+
+                if (string.IsNullOrEmpty(folder))
+                {
+                    folder = Editor.Path;
+                }
+
+                if (!Directory.Exists(folder))
+                {
+                    Directory.CreateDirectory(folder);
+                }
+
+                restoreBackup = true;
+                File.WriteAllText(_path, string.Empty);
+                fileStream = new FileStream(_path, FileMode.OpenOrCreate);
+                writer = XmlDictionaryWriter.CreateTextWriter(fileStream);
+                DataContractSerializer serializer = new DataContractSerializer(GetType());
+
+                try
+                {
+                    serializer.WriteObject(writer, this);
+                    restoreBackup = false;
+                    writer.Close();
+                    writer = null;
+                    fileStream.Close();
+                    fileStream.Dispose();
+                    fileStream = null;
+                }
+                catch
+                {
+                }
+
+                IsDirty = false;
+
+                if (Saved != null)
+                {
+                    Saved(this, new EventArgs());
+                }
+
+                if (Kernel.ProjectInfo.ProjectInfo.Info != null)
+                {
+                    Kernel.ProjectInfo.ProjectInfo.Info.Save(true);
+                }
+            }
+            catch (System.Threading.ThreadAbortException) { }
+            catch (Exception) { }
+            finally
+            {
+                _hasError = false;
+
+                if (Extension == "flb")
+                {
+                    List<string> projectUserFunctionList = new List<string>();
+                    foreach (string fileName in Paths.GetFiles(Paths.ServicePath, "*"))
+                    {
+                        FileInfo fileInfo = new FileInfo(fileName);
+                        projectUserFunctionList.Add(fileInfo.Name.Substring(0, fileInfo.Name.IndexOf(".")));
+                    }
+
+                    List<string> userFuncNames = this.GetUserFunctionName();
+
+                    for (int i = 0; i < userFuncNames.Count; i++)
+                    {
+                        if (projectUserFunctionList.Contains(userFuncNames[i].ToString()))
+                        {
+                            restoreBackup = true;
+                            _messagedisplayed = true;
+                            _hasError = true;
+                            break;
+                        }
+                    }
+
+                    if (_hasError)
+                    {
+                        if (_newFile)
+                        {
+                            File.Delete(_path);
+                        }
+                    }
+                    else if (_newFile)
+                    {
+                        _newFile = false;
+                    }
+                }
+
+                if (writer != null)
+                {
+                    writer.Close();
+                    writer = null;
+                }
+
+                if (fileStream != null)
+                {
+                    fileStream.Close();
+                    fileStream.Dispose();
+                    fileStream = null;
+                }
+
+                try
+                {
+                    if (restoreBackup)
+                    {
+                        // Restaura o arquivo a partir do .bak
+                        if (File.Exists(originalDestinationFileName))
+                        {
+                            if (File.Exists(_path))
+                            {
+                                File.Delete(_path);
+                            }
+
+                            File.Copy(originalDestinationFileName, _path);
+                        }
+                    }
+                    else if (File.Exists(originalDestinationFileName))
+                    {
+                        File.Delete(originalDestinationFileName);
+                    }
+                }
+                catch
+                {
+                }
+            }
+
+            #endregion
+        }
         public virtual void SaveAs()
+        {
+            if (RuntimeInformation.IsOSPlatform(OSPlatform.Linux))
+                return;
+            SaveAsWithDialog();
+        }
+
+        private void SaveAsWithDialog()
         {
             try
             {
@@ -497,6 +730,17 @@ namespace Editors
                 CustomMessageBox.Show(Application.Current.MainWindow, StringTable.SaveFile_PathTooLong, StringTable.SaveFile_InvalidDirectory_Caption);
             }
         }        
+
+        /// <summary>
+        /// Provide a default FileOk event handler for the SaveFileDialog control.
+        /// </summary>
+        public virtual void SaveFileDialog_FileOk(object sender, System.ComponentModel.CancelEventArgs e)
+        {
+        }
+
+        public void SaveAsDevice()
+        {
+        }
 
         /// <summary>
         /// Método que valida se o documento que está sendo salvo possúi propriedades com erro
@@ -762,8 +1006,7 @@ namespace Editors
                             }
                         }
 
-                        if (CustomMessageBox.Show(string.Format(StringTable.Error_Open_Document_Restore_Backup, FullNameDocument), StringTable.Error_Open_Document,
-                                                  MessageBoxButton.YesNo, MessageBoxImage.Question) == MessageBoxResult.Yes)
+                        if (!RuntimeInformation.IsOSPlatform(OSPlatform.Linux) && AskRestoreBackup())
                         {
                             _isRestoringBackup = true;
                             string tempPath = string.Format("{0}.tmp", _path);
@@ -801,6 +1044,12 @@ namespace Editors
                 Logger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Warning, new MessageData(errorMSG, Name));
             }
             return null;
+        }
+
+        private bool AskRestoreBackup()
+        {
+            return CustomMessageBox.Show(string.Format(StringTable.Error_Open_Document_Restore_Backup, FullNameDocument), StringTable.Error_Open_Document,
+                                         MessageBoxButton.YesNo, MessageBoxImage.Question) == MessageBoxResult.Yes;
         }
 
         public virtual bool Close()
@@ -998,6 +1247,28 @@ namespace Editors
             return item;
         }
 
+        #region LogicalTree
+        public virtual IList<object> getLogicalObjects()
+        {
+            return new List<object>();
+        }
+
+        public virtual string getLogicalObjectDescription(object logicalObject)
+        {
+            return "";
+        }
+
+        public virtual System.Windows.Media.Imaging.BitmapImage getLogicalObjectIcon(object logicalObject)
+        {
+            return null;
+        }
+
+        public virtual Uri getLogicalObjectIconUri(object logicalObject)
+        {
+            return null;
+        }
+        #endregion
+
         [DataContract(Name = "GroupItem", Namespace = "Editors")]
         private class GroupItem : IGroupItem, IDisposable
         {
@@ -1078,12 +1349,6 @@ namespace Editors
         {
             return true;
         }
-
-        /// <summary>
-        /// Evento que será adicionado um métodoo a ser chamado após o termino da validação do documento
-        /// </summary>
-        public delegate void FinalizeValidationHandler(List<MessageData> errors);
-       
 
         /// <summary>
         /// Evento que será chamado após o TERMINO da validação do documento

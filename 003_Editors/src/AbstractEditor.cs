@@ -20,6 +20,9 @@ namespace Editors
     public abstract partial class AbstractEditor : IEditor
     {
         protected FileServiceClients fileServiceClient;
+        public delegate List<string> GetOpenedDocumentsHandler(string extension);
+        public delegate void UpdatedTagsDocument();
+
         protected IDocumentFactory m_docFactory;
         protected IViewFactory m_viewFactory;
         private IViewContainer m_container;
@@ -652,6 +655,12 @@ namespace Editors
         public virtual ELogicalTreeOrder getLogicalTreeOrder
         {
             get { return ELogicalTreeOrder.None; }
+        }
+
+        /// <summary>Gets the extension of device documents.</summary>
+        public virtual string DeviceExtention
+        {
+            get { return "chnl"; }
         }
 
         /// <summary>Gets the editor icon URI.</summary>

@@ -3,16 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Text.RegularExpressions;
 using Kernel;
-using Kernel.Execution;
-using Kernel.Graphics;
-using Kernel.Graphics.Interfaces;
-using Kernel.Graphics.KDI;
 using Kernel.Helpers;
-using Kernel.Plugin;
-using Kernel.Plugin.Configurations;
-using Kernel.Plugin.Configurations.Tags;
-using Kernel.Plugin.Groups.Server;
-using Kernel.Plugin.Interfaces;
 using Kernel.Properties;
 namespace Editors
 {

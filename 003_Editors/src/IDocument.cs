@@ -8,6 +8,9 @@ using Kernel.Messages;
 
 namespace Editors
 {
+    public delegate void FinalizeValidationHandler(List<MessageData> errors);
+    public delegate void UpdateReservedWordsEnvetHandler(IDocument oDocument, Dictionary<ReservedWordsErrors, List<string>> reservedWords);
+
     /// <summary>
     /// A project document opened in editors, covering its file, validation, tag references and tag
     /// group items.

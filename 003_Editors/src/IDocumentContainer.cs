@@ -13,4 +13,11 @@ namespace Editors
 
         IDocument ActiveDocument { get; }
     }
+
+    /// <summary>
+    /// These delegates take AbstractDocument rather than IDocument, so only that base class can
+    /// raise them.
+    /// </summary>
+    public delegate void ReplaceExistentHandler(AbstractDocument sender);
+    public delegate bool CheckFileSameNameOpenedHandler(AbstractDocument sender);
 }

@@ -6,6 +6,11 @@ using System.Windows.Media.Imaging;
 namespace Editors
 {
     /// <summary>
+    /// Reports each document name an editor touches while it migrates documents to a newer version.
+    /// </summary>
+    public delegate void UpdateMigratingDocument(IEditor oEditor, string fullDocumentName);
+
+    /// <summary>
     /// Describes one document type: how its documents and views are created, where they live and
     /// what the project tree may do with them.
     /// </summary>

@@ -12,7 +12,6 @@ using System.Windows;
 using Services.Tags;
 using Kernel.Tag;
 using Kernel.Engine;
-using Kernel.Tag.Subscriber;
 
 namespace Editors
 {

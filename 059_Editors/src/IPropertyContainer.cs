@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Collections.Generic;
 using Kernel;
 using Kernel.Logic;
-using Kernel.Tag.Subscriber;
 using Kernel.Engine;
 using Kernel.Helpers;
 

@@ -1,4 +1,3 @@
-using Editors.Extensions;
 using Kernel.Helpers;
 using OutputTabs.Dialogs;
 using System.Collections.Generic;

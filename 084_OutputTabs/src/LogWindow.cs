@@ -15,9 +15,6 @@ using WPFHelpers.ResxClasses;
 using WPFHelpers.Controls;
 using WPFHelpers.Utils;
 using Kernel.Messages;
-using ConfigSuite.ConnectionSettings;
-using Kernel.Drivers;
-using ConfigSuite.Runtime;
 
 namespace OutputTabs
 {

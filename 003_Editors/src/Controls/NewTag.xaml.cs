@@ -15,6 +15,12 @@ using System.Windows.Input;
 namespace Editors.Controls
 {
     /// <summary>
+    /// Both receive the tag document chosen in the dialog.
+    /// </summary>
+    public delegate void CanSaveNewTagHandler(string tagDocument);
+    public delegate void UpdateNewTagHandler(string tagDocument);
+
+    /// <summary>
     /// Logique d'interaction pour NewTag.xaml
     /// </summary>
     public partial class NewTag : Window, INotifyPropertyChanged

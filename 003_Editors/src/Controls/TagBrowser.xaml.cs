@@ -86,7 +86,7 @@ namespace Editors.Controls
 
         private void btnSearch_Click(object sender, RoutedEventArgs e)
         {
-            new TagItemFilter(CollectionViewSource.GetDefaultView(lbxTags.Items), tbTag,
+            new Controls_Old.Filters_Old.TagListFilter(CollectionViewSource.GetDefaultView(lbxTags.Items), tbTag,
                 cbxType.SelectedValue.ToString());
         }
 

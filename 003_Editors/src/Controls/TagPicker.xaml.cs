@@ -1,9 +1,5 @@
-using Editors.Debug;
-using Editors.ExternalConfigurationValues;
-using Editors.RealTime.RealTimeModules;
 using Kernel;
 using Kernel.Messages;
-using Kernel.Tags;
 using System;
 using System.Collections.Generic;
 using System.Windows;

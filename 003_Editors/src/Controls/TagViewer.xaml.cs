@@ -30,6 +30,11 @@ namespace Editors.Controls
 {
     public partial class TagViewer : Window, System.Windows.Markup.IComponentConnector, System.Windows.Markup.IStyleConnector
     {
+        /// <summary>
+        /// Tells the open tag views which properties of the tag were changed in the viewer.
+        /// </summary>
+        public delegate void UpdateView(ITag oTag, IEnumerable oChangedItems);
+
         public static event UpdateView UpdateViewEvent;
 
         public static void RegisterUpdateView(UpdateView handler)

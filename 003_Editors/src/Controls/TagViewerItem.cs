@@ -5,6 +5,11 @@ using System.ComponentModel;
 
 namespace Editors.Controls
 {
+    /// <summary>
+    /// Asked before a value typed in the tag viewer is taken; false rejects it.
+    /// </summary>
+    public delegate bool AcceptValueHandler(TagViewerItem item, object value);
+
     public class TagViewerItem : INotifyPropertyChanged, IDataErrorInfo
     {
         private string property;

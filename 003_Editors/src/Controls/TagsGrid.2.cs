@@ -1,6 +1,5 @@
 using Kernel;
 using Kernel.Collections;
-using Kernel.Extensions;
 using WPFHelpers.Dialogs;
 using System;
 using System.Collections.Generic;

@@ -8,15 +8,8 @@ using WPFHelpers.Controls;
 using ConfigSuite;
 using Editors.Controls.Validation;
 using Kernel;
-using Editors.Controls.Core;
 using Kernel.Helpers;
 using Kernel.Tag;
-using Kernel.Tag.FieldDevices.OpcDriver;
-using Kernel.Tag.FieldDevices.Modbus;
-using Kernel.Tag.FieldDevices.S7;
-using Kernel.Tag.FieldDevices.EIP10x;
-using Kernel.Tag.FieldDevices.EIP1756;
-using Kernel.Tag.FieldDevices.OpcUa;
 using ICSharpCode.AvalonEdit.Highlighting;
 using LibUA;
 

@@ -10,7 +10,6 @@ using Kernel.Tag;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows;
-using WPFHelpers.MockHelper;
 using CellEditEndingEventArgs = System.Windows.Controls.DataGridCellEditEndingEventArgs;
 using DataGrid = System.Windows.Controls.DataGrid;
 using MessageBox = System.Windows.MessageBox;

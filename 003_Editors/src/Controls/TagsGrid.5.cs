@@ -10,15 +10,10 @@ using System.Xaml;
 // PhiTextBox Custom Library
 using WPFHelpers.Controls;
 // Support Library
-using Kernel.Tools;
-using Kernel.Binding;
 using Kernel.Helpers;
-using Kernel.Stores;
 using Kernel.Tag;
-using ConfigSuite.Parameters;
 using ConfigSuite.ProjectSettings;
 using Kernel.Messages;
-using ConfigSuite.Models;
 
 namespace Editors.Controls
 {

@@ -1,7 +1,6 @@
 #nullable enable
 
 using Kernel.Helpers;
-using Kernel.Interfaces;
 using Kernel.Tag;
 using System;
 using System.Windows;
@@ -10,7 +9,6 @@ using UserControl = System.Windows.Controls.UserControl;
 #if NETCOREAPP
 using System.Windows.Forms.Integration;
 #endif
-using ConfigSuite.CS00Translate;
 using WPFHelpers;
 using ConfigSuite.Internationalization;
 

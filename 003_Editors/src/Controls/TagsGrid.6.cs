@@ -10,22 +10,10 @@ using Kernel;
 using WPFHelpers.Controls;
 using System.Windows.Threading;
 using System.Windows.Controls.Primitives;
-using ConfigSuite.Exceptions;
 using MessageBox = System.Windows.MessageBox;
 using Editors.Controls.Validation;
 using DataGridCell = WPFHelpers.DataGridCell;
-using ConfigSuite.UAComboBox;
-using ConfigSuite.Controls;
 using System.ComponentModel;
-using ConfigSuite.AlarmRouting;
-using ConfigSuite.Interfaces;
-using ConfigSuite.ConfigureOPCUANamespace;
-using ConfigSuite.ConfigureOPCUANamespace.ClientUIDefinition.View;
-using ConfigSuite.ConfigureOPCUANamespace.ClientUIDefinition.ViewModel;
-using ConfigSuite.ConfigureOPCUANamespace.Controls;
-using ConfigSuite.ConfigureOPCUANamespace.Converters;
-using ConfigSuite.ConfigureOPCUANamespace.GraphicConfig;
-using ConfigSuite.ConfigureOPCUANamespace.UAClientConfig;
 
 namespace Editors.Controls
 {

@@ -5,7 +5,7 @@ using System.Windows;
 using System.Windows.Controls;
 using WPFHelpers.Controls;
 using WPFHelpers.Events.Comparers;
-using static ConfigSuite.ProjectSettings.LogLevel;
+using ConfigSuite.ProjectSettings.LogLevel;
 
 namespace Editors.Controls
 {

@@ -1,6 +1,4 @@
 #region Using Directives
-using ConfigSuite.Common;
-using ConfigSuite.Common.DataLayer;
 using ConfigSuite.Internationalization;
 using System;
 using System.Windows;

@@ -8,7 +8,6 @@ using Commons.Helpers;
 using Kernel;
 using Kernel.Tag;
 using Kernel.Helpers;
-using Editors.SymbolBrowser;
 
 namespace Editors.Controls
 {

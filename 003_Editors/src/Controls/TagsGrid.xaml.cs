@@ -1,8 +1,5 @@
 using Kernel;
-using Kernel.ConfigurationFiles;
-using Kernel.Data;
 using Kernel.Exceptions;
-using Kernel.Helper;
 using Kernel.Tag;
 using Editors.Controls.Validation;
 using LibUA;

@@ -5,6 +5,9 @@ namespace Editors.Controls
 {
     public abstract partial class ViewUpdater
     {
+        public delegate void UpdateView(ITypeString oTag, string oldGroup);
+        public delegate void UpdateOpenedViewGrid(string tag, string document);
+
         /// <summary>
         /// Static, so every subscriber stays referenced until it is unregistered; a screen that
         /// never unregisters is kept alive by this event.

@@ -1,5 +1,4 @@
 using ConfigSuite;
-using Kernel.Screens.PropertyObjects;
 using System;
 using System.Runtime.Serialization;
 using System.Windows.Controls;

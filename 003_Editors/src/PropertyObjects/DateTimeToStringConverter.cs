@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Data;
-using Kernel.PropertyObjects;
 
 namespace Editors.PropertyObjects
 {

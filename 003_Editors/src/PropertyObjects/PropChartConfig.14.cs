@@ -1,8 +1,6 @@
 using System.Xml.Serialization;
-using Kernel.ObjectManager;
 using Kernel.Tag;
 using Kernel.Helpers;
-using Kernel.Config;
 
 using WPFHelpers.Collections;
 using System.Windows;

@@ -4,8 +4,6 @@ using System.Runtime.Serialization;
 using System.Windows.Media;
 using System.Windows.Threading;
 using ConfigSuite.RuntimeConfiguration;
-using Editors.Helpers;
-using Editors.Languages;
 using Kernel.Helpers;
 using WPFHelpers.Collections;
 

@@ -1,6 +1,3 @@
-using Editors.PropertyObjects.Chart_serie;
-using Editors.PropertyTypes;
-using Editors.Resources;
 using Kernel;
 using Kernel.Helpers;
 using System;

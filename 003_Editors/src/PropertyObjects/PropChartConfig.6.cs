@@ -1,6 +1,5 @@
 using ConfigSuite;
 using ConfigSuite.RuntimeConfiguration;
-using Editors.Screens;
 using Kernel;
 using Kernel.Helpers;
 using Kernel.Tag;

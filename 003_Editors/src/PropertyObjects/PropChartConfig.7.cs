@@ -4,9 +4,7 @@ using System.Collections.Specialized;
 using System.ComponentModel;
 using System.Linq;
 using Core.Chart;
-using Editors.Res;
 using Kernel.Helpers;
-using Kernel.ManagedExtendedProperties;
 using WPFHelpers.Collections;
 
 namespace Editors.PropertyObjects

@@ -6,13 +6,11 @@ using System.Text;
 using System.Windows;
 using System.Windows.Media;
 using ConfigSuite;
-using ConfigSuite.ColorTable;
 using ConfigSuite.Internationalization;
 using ConfigSuite.ProjectSettings;
 using WPFHelpers;
 using WPFHelpers.Collections;
 using Kernel;
-using Kernel.Configurations;
 using Kernel.Helpers;
 using Kernel.Tag;
 

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Editors.CustomPropertiesEditors;
 
 namespace Editors.PropertyObjects;
 

@@ -1,13 +1,11 @@
 using Kernel;
 using Kernel.AppClient;
-using Kernel.Common;
 using Kernel.DataBaseHelper;
 using Kernel.Engine;
 using Kernel.Helpers;
 using Kernel.History;
 using Kernel.Tag;
 using Kernel.Messages;
-using Kernel.Services;
 using LibUA.Core;
 
 using System;

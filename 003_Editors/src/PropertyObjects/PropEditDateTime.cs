@@ -3,7 +3,6 @@ using System.Windows;
 using Kernel;
 using Kernel.Helpers;
 using Kernel.Tag;
-using Kernel.Language;
 
 namespace Editors.PropertyObjects
 {

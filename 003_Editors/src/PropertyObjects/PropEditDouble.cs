@@ -1,4 +1,3 @@
-using Kernel.PropertyObjects;
 using System;
 using System.Windows;
 using Kernel;

@@ -1,7 +1,6 @@
 using System;
 using Kernel;
 using System.ComponentModel;
-using Kernel.PropertyObjects;
 
 
 namespace Editors.PropertyObjects

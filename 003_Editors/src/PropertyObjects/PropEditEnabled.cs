@@ -1,4 +1,3 @@
-using ConfigSuite.XMLHelper;
 using LanguageIndependenceHelper;
 using System;
 using System.ComponentModel;

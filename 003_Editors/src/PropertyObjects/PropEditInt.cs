@@ -1,4 +1,3 @@
-using Editors.MultiUndoRedo;
 using System;
 using System.Runtime.Serialization;
 using System.Windows.Controls.WpfPropertyGrid;

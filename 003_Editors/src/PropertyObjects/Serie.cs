@@ -1,6 +1,5 @@
 using ConfigSuite.Internationalization;
 using ConfigSuite.ProjectSettings;
-using Kernel.Commands.EventHandlers;
 using Kernel.Helpers;
 using Kernel.Tag;
 using System;

@@ -10,6 +10,10 @@ namespace TagsGroupEditor
     /// </summary>
     public class TGroupEditor : Editors.AbstractEditor
     {
+        public TGroupEditor() : base(new DocumentFactories.TagsGroupDocumentFactory(), new ViewFactories.TagsGroupViewFactory())
+        {
+        }
+
         /// <summary>
         /// Icons are loaded from this assembly's packed resources, so the icon files must stay
         /// embedded under the Icons folder.

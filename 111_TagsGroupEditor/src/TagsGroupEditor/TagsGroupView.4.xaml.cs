@@ -71,7 +71,7 @@ namespace TagsGroupEditor
 					RecordAlarmItemRemoval(alarmDocument.AlarmNotification.AlarmNotificationItems.Count);
 					return;
 				}
-				DuplicateAlarmItem(alarmDocument.DuplicatingItemIndex);
+				DuplicateAlarmItem(alarmDocument.ChangingItemIndex);
 			}
 		}
 
@@ -152,7 +152,7 @@ namespace TagsGroupEditor
 					{
 						foreach (string rowString in csvString.Split(new string[] { "\r", "\n" }, StringSplitOptions.RemoveEmptyEntries))
 						{
-							DataGridRowReset(rowIndex, columnIndex, rowString);
+							Insertion(rowIndex, columnIndex, rowString);
 							rowIndex++;
 						}
 					}
@@ -162,17 +162,17 @@ namespace TagsGroupEditor
 						copiedRows.RemoveAll(string.IsNullOrEmpty);
 						foreach (String stringRow in copiedRows)
 						{
-							DataGridCellReset(rowIndex, columnIndex, stringRow);
+							InsertValue(rowIndex, columnIndex, stringRow);
 							rowIndex++;
 						}
 					}
 					else if (csvString.Contains('\t'))
 					{
-						DataGridRowReset(rowIndex, columnIndex, csvString);
+						Insertion(rowIndex, columnIndex, csvString);
 					}
 					else
 					{
-						DataGridCellReset(rowIndex, columnIndex, csvString);
+						InsertValue(rowIndex, columnIndex, csvString);
 					}
 
 					// Once the clipboard is at least as wide as the grid, the first selected cell

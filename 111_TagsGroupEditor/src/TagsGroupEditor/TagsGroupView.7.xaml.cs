@@ -13,8 +13,16 @@ using ConfigSuite.ProjectSettings;
 
 namespace TagsGroupEditor
 {
-    public partial class TagsGroupView : ContentControl, INotifyPropertyChanged, IComponentConnector, IStyleConnector
+    public partial class TagsGroupView : ContentControl, INotifyPropertyChanged, IComponentConnector
     {
+        /// <summary>
+        /// Headers an imported file must hold, as Export writes them.
+        /// </summary>
+        private string tagNameHeader => AdditionalColumns;
+
+        private string alarmGridHeader => string.Join(ProjectSettingsHandler.ExportSeparator, "Alias", "IsEnabled", "LoLo", "Lo", "Hi", "HiHi",
+            "Deviation", "Freeze", "WatchDog", "WatchDog", "True", "False", "Email/WhatsApp");
+
         private void Import()
         {
             try

@@ -11,6 +11,12 @@ namespace TagsGroupEditor
 {
     public partial class TagsGroupView : ContentControl, INotifyPropertyChanged, System.Windows.Markup.IComponentConnector
     {
+        internal WPFHelpers.Controls.DataGridFix dgTags;
+
+        private bool isBusy;
+
+        private bool isDisposed;
+
         #region Dispose.
         /// <summary>
         /// Clean up any resources being used.

@@ -10,7 +10,6 @@ using System.Windows.Threading;
 using TagsGroupEditor;
 using AlarmNotificationDocuments;
 using Editors;
-using Kernel.Communication;
 using Kernel.Messages;
 using Kernel.Security;
 using Memento;
@@ -28,28 +27,28 @@ namespace TagsGroupEditor
 		private readonly string AdditionalColumns = "Tag Name";
 		private readonly string Columns = "Alias;IsEnabled;LoLo;Lo;Hi;HiHi;Deviation;Freeze;WatchDog;True;False;Email/WhatsApp";
 
-		protected TagsGroupDocument _model;
+		protected TagsGroupDocument document;
 
-		private UndoRedoHistory<ArrayList>	_undoHistory;
-		private ArrayList					_modelTrack;
-		private DataGridCell                _currentDataGridCell;
-		private AlarmNotificationDocument   _alarmDocument;
-		private int                         _fixedColumnCount = 2;
+		private UndoRedoHistory<ArrayList>	undoHistory;
+		private ArrayList					historyItems;
+		private DataGridCell                editingCell;
+		private AlarmNotificationDocument   propertyContainer;
+		private int                         columnCount = 2;
 		private bool                        _isUpdating;
 
 		internal static TagsGroupView currentView;
 
 		public TagsGroupView(TagsGroupDocument document)
 		{
-			_model = document;
+			this.document = document;
 			this.InitializeComponent();
-			_modelTrack = new ArrayList();
+			historyItems = new ArrayList();
 			// The undo history is built over this list, so each entry covers both the grid's tags
 			// and the alarm notification together.
-			_modelTrack.Add(GroupTags);
-			_modelTrack.Add(document.AlarmNotification);
+			historyItems.Add(GroupTags);
+			historyItems.Add(document.AlarmNotification);
 
-			_undoHistory = new UndoRedoHistory<ArrayList>(_modelTrack);
+			undoHistory = new UndoRedoHistory<ArrayList>(historyItems);
 			BindTagItems();
 			dgTags.BeginningEdit += new EventHandler<DataGridBeginningEditEventArgs>(OnBeginningEdit);
 			dgTags.CellEditEnding += new EventHandler<DataGridCellEditEndingEventArgs>(OnCellEditEnding);
@@ -75,7 +74,7 @@ namespace TagsGroupEditor
 		{
 			get
 			{
-				return _model?.ViewTags;
+				return document?.ViewTags;
 			}
 		}
 
@@ -127,12 +126,12 @@ namespace TagsGroupEditor
 		{
 			get 
 			{
-				return _model;
+				return document;
 			}
 			set
 			{
 				// Any document that is not a TagsGroupDocument leaves the model null.
-				_model = value as TagsGroupDocument;
+				document = value as TagsGroupDocument;
 			}
 		}
 
@@ -151,14 +150,14 @@ namespace TagsGroupEditor
 						Document.Save();
 						// Clearing the history after saving means Undo cannot step back past the
 						// saved state.
-						_undoHistory.Clear();
+						undoHistory.Clear();
 						break;
 					}
 				case "SaveAs":
 					{
 						UpdateData();
 						Document.SaveAs();
-						_undoHistory.Clear();
+						undoHistory.Clear();
 						break;
 					}
 				case "Undo":
@@ -198,24 +197,24 @@ namespace TagsGroupEditor
 			Keyboard.Focus(this);
 		}
 
-		public int UndoCount { get { return _undoHistory.UndoCount; } }
-		public int RedoCount { get { return _undoHistory.RedoCount; } }
+		public int UndoCount { get { return undoHistory.UndoCount; } }
+		public int RedoCount { get { return undoHistory.RedoCount; } }
 		public void Undo()
 		{
-			if (_undoHistory.CanUndo)
+			if (undoHistory.CanUndo)
 			{
-				_undoHistory.Undo();
+				undoHistory.Undo();
 				// Undo lets the history decide whether the model is still dirty, while Redo below
 				// always marks it dirty.
-				_undoHistory.ClearIsDirty(_model);
+				undoHistory.ClearIsDirty(document);
 			}
 		}
 		public void Redo()
 		{
-			if (_undoHistory.CanRedo)
+			if (undoHistory.CanRedo)
 			{
-				_undoHistory.Redo();
-				_model.IsDirty = true;
+				undoHistory.Redo();
+				document.IsDirty = true;
 			}
 		}
 

@@ -664,10 +664,10 @@ public class AlarmNotificationItem : INotifyPropertyChanged, INotifyPropertyChan
             case AlarmFields.Freeze:
                 return IsFreeze;
 
-            case AlarmFields.Watchdog:
+            case AlarmFields.WatchDog:
                 return IsWatchDog;
 
-            case AlarmFields.Enum:
+            case AlarmFields.Enumeration:
                 return IsEnumeration;
 
             case AlarmFields.True:

@@ -5,6 +5,7 @@ using System.Reflection.Emit;
 using Editors.Controls.Validation;
 using Kernel.Messages;
 using Kernel.Tag;
+using TypeString = Kernel.Tag.TagManager;
 
 namespace TagsGroupEditor
 {

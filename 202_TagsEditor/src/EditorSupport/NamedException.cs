@@ -1,5 +1,4 @@
 using System;
-using Kernel.ResultsManager;
 
 namespace EditorSupport
 {

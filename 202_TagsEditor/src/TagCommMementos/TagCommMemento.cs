@@ -3,10 +3,8 @@ using System.Linq;
 using System.Xml.Serialization;
 using Kernel.Alarm;
 using Kernel.Tag;
-using TagsEditor.Controls.DriverPicker;
 using Kernel.Helpers;
 using Memento;
-using TagsEditor.Controls.AlarmEditor;
 using TagsEditor.Mementos;
 
 using WPFHelpers.DataVirtualization;

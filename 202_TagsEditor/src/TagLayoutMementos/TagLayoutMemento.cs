@@ -1,13 +1,10 @@
 using System;
 using System.Xml.Serialization;
 using Kernel.Alarm;
-using Kernel.Driver;
 using TagsEditor;
-using TagsEditor.Controls.DriverPicker;
 using Kernel.Helpers;
 using Kernel.Tag;
 using Memento;
-using TagsEditor.Controls.AlarmEditor;
 using TagsEditor.Controls.TagsList;
 using TagsEditor.Mementos;
 using WPFHelpers.DataVirtualization;

@@ -3,11 +3,9 @@ using System.Linq;
 using System.Xml.Serialization;
 
 using Kernel.Alarm;
-using Kernel.Driver;
 using Kernel.Helpers;
 using Kernel.Tag;
 using Memento;
-using TagsEditor.Controls.DriverPicker;
 using TagsEditor.Controls.TagsList;
 using TagsEditor.Mementos;
 using WPFHelpers.DataVirtualization;

@@ -624,7 +624,7 @@ namespace TagsEditor
                     return;
 
                 // Enum.IsDefined is case-sensitive. DATETIME is also compared without case.
-                if (Enum.IsDefined(typeof(EnumTagType), name) || name.ToUpper().Equals(EnumTagType.DATETIME.ToString().ToUpper()))
+                if (Enum.IsDefined(typeof(EnumTagType), name) || name.ToUpper().Equals(EnumTagType.DateTime.ToString().ToUpper()))
                 {
                     CustomMessageBox.Show(System.Windows.Application.Current.MainWindow, string.Format(ConfigSuite.Internationalization.StringTable.TDocument_NameError_PredefinedType, name));
 
@@ -1525,15 +1525,15 @@ namespace TagsEditor
                 EnumTagType type = ((ITag)tag).Type;
                 switch (type)
                 {
-                    case EnumTagType.INT:
+                    case EnumTagType.Integer:
                         return WPFHelpers.Res.LoadBmpPackedImage("/Icons/Int.ico", "TagsEditor");
-                    case EnumTagType.STRING:
+                    case EnumTagType.String:
                         return WPFHelpers.Res.LoadBmpPackedImage("/Icons/String.ico", "TagsEditor");
-                    case EnumTagType.FLOAT:
+                    case EnumTagType.Float:
                         return WPFHelpers.Res.LoadBmpPackedImage("/Icons/Float.ico", "TagsEditor");
-                    case EnumTagType.BOOL:
+                    case EnumTagType.Boolean:
                         return WPFHelpers.Res.LoadBmpPackedImage("/Icons/Boolean.png", "TagsEditor");
-                    case EnumTagType.DATETIME:
+                    case EnumTagType.DateTime:
                         return WPFHelpers.Res.LoadBmpPackedImage("/Icons/DateTime.ico", "TagsEditor");
                     default:
                         return WPFHelpers.Res.LoadBmpPackedImage("/Icons/Tags.ico", "TagsEditor");
@@ -1570,15 +1570,15 @@ namespace TagsEditor
                 EnumTagType type = ((ITag)tag).Type;
                 switch (type)
                 {
-                    case EnumTagType.INT:
+                    case EnumTagType.Integer:
                         return WPFHelpers.Res.GetBmpPackedImageUri("/Icons/Int.ico", "TagsEditor");
-                    case EnumTagType.STRING:
+                    case EnumTagType.String:
                         return WPFHelpers.Res.GetBmpPackedImageUri("/Icons/String.ico", "TagsEditor");
-                    case EnumTagType.FLOAT:
+                    case EnumTagType.Float:
                         return WPFHelpers.Res.GetBmpPackedImageUri("/Icons/Float.ico", "TagsEditor");
-                    case EnumTagType.BOOL:
+                    case EnumTagType.Boolean:
                         return WPFHelpers.Res.GetBmpPackedImageUri("/Icons/Boolean.png", "TagsEditor");
-                    case EnumTagType.DATETIME:
+                    case EnumTagType.DateTime:
                         return WPFHelpers.Res.GetBmpPackedImageUri("/Icons/DateTime.ico", "TagsEditor");
                     default:
                         return WPFHelpers.Res.GetBmpPackedImageUri("/Icons/Tags.ico", "TagsEditor");

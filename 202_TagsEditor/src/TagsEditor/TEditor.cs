@@ -25,6 +25,18 @@ namespace TagsEditor
 		private bool isDTE;
 
 		private bool isInitializing;
+
+		public TEditor() : base(new TagsEditorBootstrap.TagsDocumentFactory(), new EditorFactories.ViewFactory())
+		{
+		}
+
+		/// <summary>
+		/// isDTE selects the data types (.dt) mode.
+		/// </summary>
+		public TEditor(bool isDTE) : this()
+		{
+			this.isDTE = isDTE;
+		}
 	
 		public override BitmapImage DocumentIcon
 		{

@@ -12,7 +12,6 @@ using Editors;
 using WPFHelpers;
 using Microsoft.Win32;
 using Kernel;
-using Kernel.File;
 using Kernel.Tag;
 using TagsEditor.Controls.TagsList;
 

@@ -9,8 +9,6 @@ using System.Linq;
 using System.Text;
 using System.Windows;
 using System.Windows.Controls;
-using WPFHelpers.ExtendedControls;
-using ConfigSuite.Commands;
 using Microsoft.Win32;
 using WPFHelpers.DataVirtualization;
 using ConfigSuite;

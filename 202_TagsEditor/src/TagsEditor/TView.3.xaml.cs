@@ -1,6 +1,4 @@
 using ConfigSuite;
-using ConfigSuite.CustomControls;
-using ConfigSuite.CustomControls.DataGridView;
 using ConfigSuite.Internationalization;
 using Editors;
 using Kernel;
@@ -14,8 +12,6 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using TagsEditor.Controls;
 using TagsEditor.Controls.TagsList;
-using TagsEditor.Controls.TemplateDescriptor;
-using TagsEditor.EditActions;
 using TagsEditor.PropertyObjects;
 using WPFHelpers.DataVirtualization;
 using WPFHelpers.Dialogs;

@@ -5,15 +5,12 @@ using Editors;
 using Kernel.Tag;
 using TagsEditor.Controls.TagsList;
 using TagsEditor.DockableWindow;
-using TagsEditor.TagEditor;
 using TagsEditor.PropertyObjects;
 using System.Threading;
 using XCmd;
 using System.Linq;
-using ConfigSuite.ConfigPrivilegesUI;
 using System;
 using System.Collections.Generic;
-using WPFHelpers.Helpers;
 
 namespace TagsEditor
 {

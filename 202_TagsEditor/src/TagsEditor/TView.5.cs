@@ -4,31 +4,23 @@ using Editors;
 using Kernel.Tag;
 using System.Windows.Input;
 using ConfigSuite.Internationalization;
-using TagsEditor.Controls.Searcher;
 using System.Windows.Controls;
 using Kernel;
 using Kernel.Helpers;
 using Kernel.Messages;
 using Microsoft.Win32;
-using AlarmsEditor.AlarmsData;
 using AlarmsEditor;
-using TagsEditor.UndoRedo;
 using TagsEditor.Controls.TagsList;
-using TagsEditor.Controls.TagsFilter;
 using TagsEditor.PropertyObjects;
 using TagsEditor.Controls;
-using WPFHelpers.PopupEditor.Controls;
 using System.Windows.Controls.Primitives;
 using System.Linq;
 using System;
 using System.IO;
 using TagsEditor.Utils;
 using WPFHelpers.DataVirtualization;
-using TagsEditor.Controls.Globals;
-using TagsEditor.Controls.Quality;
 using ConfigSuite;
 using ConfigSuite.ProjectSettings;
-using TagsEditor.Controls.Scales;
 
 namespace TagsEditor
 {

@@ -6,7 +6,6 @@ using Kernel.Tag;
 using WPFHelpers.DataVirtualization;
 using System.Collections;
 using System.Collections.Generic;
-using Kernel.Memento;
 using TagsEditor.Controls.TagsList;
 using Editors.Controls;
 using TagsEditor.PropertyObjects;

@@ -3,14 +3,10 @@ using System.ComponentModel;
 using System.Windows;
 using System.Windows.Controls;
 
-using Kernel.ConfigurationFile;
-using Kernel.Drivers;
 using Kernel.Tag;
 
 using TagsEditor.Controls;
-using TagsEditor.Controls.Alarms;
 using TagsEditor.Controls.TagsList;
-using TagsEditor.Model;
 
 
 namespace TagsEditor

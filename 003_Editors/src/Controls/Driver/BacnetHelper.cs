@@ -4,7 +4,6 @@ namespace Editors.Controls.Driver
     using System;
     using Kernel.Helpers;
 
-    using Kernel.Drivers;
 
     /// <summary>
     /// Maps an object type, given as its integer index, to the set of property enum values an

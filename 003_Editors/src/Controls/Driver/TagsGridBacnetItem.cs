@@ -1,5 +1,4 @@
 using Kernel;
-using Kernel.ComponentModel;
 using Kernel.Helpers;
 using Kernel.Helpers.Drivers;
 using Kernel.Logic;

@@ -4,7 +4,6 @@ namespace Editors.Controls.Driver
     using System.Windows.Controls;
 
     using WPFHelpers;
-    using Kernel.Drivers;
 
     using Kernel.Helpers;
     using LibUA.Core;

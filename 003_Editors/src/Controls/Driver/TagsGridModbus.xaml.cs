@@ -2,7 +2,6 @@ using WPFHelpers.Controls;
 using Kernel.Logic;
 using System.Windows.Controls;
 using System.Windows;
-using Kernel.Data.Tag;
 
 namespace Editors.Controls.Driver
 {

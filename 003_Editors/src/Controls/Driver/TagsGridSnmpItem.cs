@@ -3,7 +3,6 @@ using System.Collections.Generic;
 
 using Kernel.Tag;
 using Kernel.Helpers;
-using Kernel.Helpers.Serialize;
 using Kernel.Helpers.Drivers;
 using System.ComponentModel;
 using Kernel.Logic;

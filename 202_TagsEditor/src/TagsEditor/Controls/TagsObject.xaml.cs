@@ -1,4 +1,3 @@
-using Kernel.ConfigObjects;
 using System;
 using System.Collections.Generic;
 using System.Windows.Controls;

@@ -1,12 +1,10 @@
 using ConfigSuite.AttributeHelper;
-using ConfigSuite.Enums;
 using ConfigSuite.ProjectSettings;
 using Editors;
 using Editors.PropertyObjects;
 using Kernel.Messages;
 using System.Collections.Generic;
 using System.ComponentModel;
-using TagsEditor.Model;
 
 namespace TagsEditor.PropertyObjects
 {

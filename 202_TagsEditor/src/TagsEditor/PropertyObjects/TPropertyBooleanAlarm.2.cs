@@ -2,11 +2,9 @@ using System.Windows;
 
 using Kernel.Tag;
 using Kernel.Alarm;
-using Kernel.Device;
 
 using Memento;
 using ConfigSuite;
-using ConfigSuite.TreeHelper ;
 using ConfigSuite.AttributeHelper;
 using UtilityHelper;
 

@@ -7,21 +7,12 @@ using System.Reflection;
 
 using Kernel;
 using Kernel.Tag;
-using Kernel.Utility.ConfigurationService;
-using Kernel.ProjectManager;
 using ConfigSuite;
-using ConfigSuite.DALBinaryConfig;
 using ConfigSuite.AttributeHelper;
 
 
 using Editors;
 using Editors.PropertyObjects;
-using Editors.Multilingual;
-using Editors.Utility;
-using Editors.GenericServicesEditor.BinaryBlocks;
-using Kernel.AlphanumericsCodes;
-using ConfigSuite.Commands;
-using WPFHelpers.ViewModels;
 
 using TagMementos;
 

@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Linq;
 using System.Reflection;
 using ConfigSuite;
-using ConfigSuite.Extensions;
 using Editors.PropertyObjects;
 using Kernel;
 using Kernel.Helpers;

@@ -14,9 +14,7 @@ using Kernel.Helpers;
 using Memento;
 using System.Linq;
 using System.Reflection;
-using Editors.SchemeEditor;
 using Editors.PropertyObjects;
-using ConfigSuite.BaseObjects;
 
 namespace TagsEditor.PropertyObjects
 {

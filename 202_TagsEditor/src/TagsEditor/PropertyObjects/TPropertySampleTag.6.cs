@@ -1,7 +1,5 @@
 using Editors.PropertyObjects;
 using ConfigSuite.AttributeHelper;
-using Kernel.Log;
-using Kernel.Sampling;
 using System.Collections.Generic;
 using System;
 using Kernel.Helpers;

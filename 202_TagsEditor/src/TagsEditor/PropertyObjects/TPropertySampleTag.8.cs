@@ -2,7 +2,6 @@ using System;
 using ConfigSuite;
 using TagsEditor;
 using Kernel.Helpers;
-using Kernel.Encryption;
 using Kernel.Tag;
 using System.Windows;
 using ConfigSuite.AttributeHelper;

@@ -5,16 +5,11 @@ using Editors;
 using Kernel.Tag;
 using Editors.PropertyObjects;
 using System.Windows;
-using Editors.CustomTypeConverters;
-using Kernel.CommProtocol;
 using Color = System.Windows.Media.Color;
 
 using ConfigSuite.Internationalization;
 using ConfigSuite.AttributeHelper;
-using Kernel.XMLModels;
-using Kernel.Devices;
 using Kernel.Messages;
-using Kernel.Configuration;
 using Kernel.Helpers;
 using Kernel;
 

@@ -2,7 +2,6 @@ namespace TagsEditor.PropertyObjects
 {
     using ConfigSuite.AttributeHelper;
     using Editors.PropertyObjects;
-    using Kernel.Tags;
     using Microsoft.Windows.Controls.PropertyGrid.Attributes;
     using System;
     using System.Collections.Generic;

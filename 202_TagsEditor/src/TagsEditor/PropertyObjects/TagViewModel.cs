@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using WPFHelpers.ViewModels;
 using WPFHelpers.Collections;
 using System.Windows;
 

@@ -1,7 +1,4 @@
 using AlarmsEditorGui;
-using Editors.ProjectEditor;
-using Editors.TagsEditorGUI.AlarmsNS;
-using Kernel.GeneralProject;
 using Toolbox;
 
 namespace TagsEditor.PropertyObjects

@@ -5,15 +5,12 @@ using System.Linq;
 using System.Windows;
 using ConfigSuite.RuntimeConfiguration;
 using Kernel.Tag;
-using Kernel.Filter;
 using System.Windows.Controls;
 using ConfigSuite.AttributeHelper;
 using ConfigSuite.ProjectSettings;
 using System.Collections;
 using ConfigSuite.Internationalization;
-using TagsEditor.Helpers;
 using Kernel;
-using TagsEditor.Controls.Scales;
 
 namespace TagsEditor.Utils
 {

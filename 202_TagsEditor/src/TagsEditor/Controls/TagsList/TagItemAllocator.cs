@@ -428,7 +428,7 @@ namespace TagsEditor.Controls.TagsList
                     // new tag keeps its own default.
                     if (pspecNew[i].Name == "InitialValue")
                     {
-                        if (((ITag)oldTag).Type != EnumTagType.Bool && ((ITag)newTag).Type == EnumTagType.Bool)
+                        if (((ITag)oldTag).Type != EnumTagType.Boolean && ((ITag)newTag).Type == EnumTagType.Boolean)
                             continue;
                     }
                     else if (pspecNew[i].Name == "MaxValue" || pspecNew[i].Name == "MinValue")
@@ -436,7 +436,7 @@ namespace TagsEditor.Controls.TagsList
                         // Limits of a real tag are clamped when it becomes an integer tag
                         if ((oldTag is ITagNumeric) && (newTag is ITagNumeric)
                             && ((ITag)oldTag).Type == EnumTagType.Real
-                            && ((ITag)newTag).Type == EnumTagType.Int)
+                            && ((ITag)newTag).Type == EnumTagType.Integer)
                         {
                             // Only a Real-to-Int change of a numeric tag reaches here, so the old
                             // limit is read as a real. A limit beyond the int range, e.g. 3e9 for

@@ -6,7 +6,6 @@ using System.ComponentModel;
 using System.Windows;
 using Kernel.Tag;
 using Kernel.Helpers;
-using Kernel.Helpers.RegularExpressions;
 using WPFHelpers;
 using WPFHelpers.Dialogs;
 
