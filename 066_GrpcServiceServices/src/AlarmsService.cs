@@ -22,7 +22,7 @@ using AlarmsEditor.Util;
 namespace GrpcService.Services
 {
     // Implementations for services defined in AlarmsService.proto
-    public class AlarmsService : Alarms.AlarmsBase
+    public partial class AlarmsService : GrpcProto.Protos.Alarms.AlarmsBase
     {
         #region Static variables
 
@@ -92,7 +92,7 @@ namespace GrpcService.Services
                 // We need to convert our data
                 List<Tuple<string, AlarmFields>> itemsName = new List<Tuple<string, AlarmFields>>();
                 foreach (AlarmItemProto item in request.AlarmItem)
-                    itemsName.Add(new Tuple<string, AlarmFields>(item.TagName, Enum.Parse<AlarmFields>(item.Field.ToString())));
+                    itemsName.Add(new Tuple<string, AlarmFields>(item.TagName, System.Enum.Parse<AlarmFields>(item.Field.ToString())));
 
                 // Convert the protobuf filter
                 Kernel.Alarm.AlarmHistFilter alarmHistFilter = ConvertProtobuf.ConvetToAlarmHistFilter(request.Filter);

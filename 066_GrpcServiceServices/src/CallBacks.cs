@@ -16,3 +16,5 @@ public delegate void DeactivateRedundancyHandler();
 
 public delegate void ProjectSavedHandler();
 public delegate void StandByHandler();
+
+public delegate void NotifyPlayerStarted();

@@ -48,7 +48,7 @@ namespace GrpcService.Services
         }
         public override Task<AppendTagsToDatabaseReply> AppendTagsToDatabase(AppendTagsToDatabaseRequest request, ServerCallContext context)
         {
-            var mapped = request.Tags.ToArray().ConvertToDictionary();
+            var mapped = ConvertProtobuf.ConvertToDictionary(request.Tags.ToArray());
             var result=DatabaseUtil.AppendTagsToDatabase(request.DocName, mapped);
 
             return Task.FromResult(new AppendTagsToDatabaseReply() { HasAppended = result });

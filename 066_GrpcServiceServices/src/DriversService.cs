@@ -18,7 +18,7 @@ namespace GrpcService.Services
 
         public override Task<CreateDriverReply> CreateDriver(CreateDriverRequest request, ServerCallContext context)
         {
-            var mapped = request.Config.ToList().ConvertConfigurationItem();
+            var mapped = ConvertProtobuf.ConvertConfigurationItem(request.Config.ToList());
             var result= DriverUtil.Create(request.ChannelName, request.DocName, request.Type, mapped);
             return Task.FromResult(new CreateDriverReply() { HasCreated=result });
         }
@@ -30,7 +30,7 @@ namespace GrpcService.Services
         }
         public override Task<AppendTagsDriverReply> AppendTagsDriver(AppendTagsDriverRequest request, ServerCallContext context)
         {
-            var mapped = request.Config.ToList().ConvertConfigurationItem();
+            var mapped = ConvertProtobuf.ConvertConfigurationItem(request.Config.ToList());
 
             var result = DriverUtil.AppendTags(request.DocName, request.Type,mapped,request.Overwrite);
             return Task.FromResult(new AppendTagsDriverReply() { HasAppended= result});

@@ -10,7 +10,6 @@ using ProtoBuf;
 using System.Runtime.InteropServices;
 using Microsoft.Extensions.Logging;
 using System;
-using LogLevel = ConfigSuite.ProjectSettings.LogLevel;
 
 namespace GrpcService.Services
 {

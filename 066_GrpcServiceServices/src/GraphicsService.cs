@@ -16,7 +16,7 @@ namespace GrpcService.Services
     /// shared helper, log other errors, return an empty reply. Keep the four methods in step when
     /// changing one.
     /// </summary>
-    public class GraphicsService : Graphics.GraphicsBase
+    public class GraphicsService : GrpcProto.Protos.Graphics.GraphicsBase
     {
         /// <summary>
         /// The injected logger is stored but never written to; logging goes through RuntimeLogger

@@ -1,24 +1,21 @@
 using ConfigSuite.ProjectSettings;
 using Google.Protobuf;
 using Grpc.Core;
-using GrpcService.Protocols;
 using Kernel;
 using Kernel.Helpers;
 using Kernel.Messages;
 using Kernel.Tag;
 using Microsoft.Extensions.Logging;
-using SVFunctionLibrary;
 using System;
 using System.Collections.Generic;
 using System.Dynamic;
 using System.IO;
 using System.Threading;
 using System.Threading.Tasks;
-using LogLevel = ConfigSuite.ProjectSettings.LogLevel;
 
 namespace GrpcService.Services
 {
-    public class HelpersService : GrpcProto.Protos.Helpers.HelpersBase
+    public partial class HelpersService : GrpcProto.Protos.Helpers.HelpersBase
     {
 
         private readonly ILogger<HelpersService> logger;

@@ -7,7 +7,7 @@ using Kernel.Messages;
 using System;
 using System.Threading;
 using System.Threading.Tasks;
-using static ConfigSuite.ProjectSettings.LogLevel;
+using ConfigSuite.ProjectSettings.LogLevel;
 using static Kernel.Messages.MessageData;
 using Microsoft.Extensions.Logging;
 using Logger = Kernel.Helpers.Logger;

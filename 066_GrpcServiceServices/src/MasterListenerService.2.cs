@@ -2,7 +2,6 @@ using Grpc.Core;
 using GrpcProto.Protos;
 using Kernel.Clients;
 using Kernel.Helpers;
-using Kernel.Messages.Redundancy;
 using System;
 
 namespace GrpcService.Services;
@@ -14,6 +13,14 @@ public partial class MasterListenerService : MasterListener.MasterListenerBase
     /// Registers a method to handle the activate runtime event.
     /// </summary>
     /// <param name="handler">The handler.</param>
+    // The handlers are kept in the events declared in MasterListenerService.cs.
+    private static ActivateRuntimeHandler vjXyJz2BQW0 { get => ActivateRuntime; set => ActivateRuntime = value; }
+    private static DeactivateRuntimeHandler BdyyQ6tPKPD { get => DeactivateRuntime; set => DeactivateRuntime = value; }
+    private static StandByHandler o2QyQs9gIRE { get => StandBy; set => StandBy = value; }
+    private static ProjectSavedHandler tm9yQMMUcIV { get => ProjectSaved; set => ProjectSaved = value; }
+    private static StartSecondaryAloneHandler cTdyQ4AQYxj { get => StartSecondaryAlone; set => StartSecondaryAlone = value; }
+    private static void p3QyJk7cSll() => InvokeOnProjectSaved();
+
     public static void RegisterOnActivateRuntime(ActivateRuntimeHandler handler)
     {
         // Removing first keeps registration idempotent, so calling this twice leaves one

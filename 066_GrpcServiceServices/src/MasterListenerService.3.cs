@@ -43,9 +43,10 @@ namespace GrpcService.Services
         }
 
         #region GetDiscrepantHistory
+        private static GetDiscrepantHistoryHandler zY7yQO3dg13 { get => GetDiscrepantHistory; set => GetDiscrepantHistory = value; }
 
         //Define o evento a ser chamado pelo cliente
-        private static Dictionary<string, List<HistoryItem>> GetDiscrepantHistory(List<string> tags, DateTime start, DateTime end)
+        private static Dictionary<string, List<HistoryItem>> InvokeOnGetDiscrepantHistory(List<string> tags, DateTime start, DateTime end)
             => zY7yQO3dg13 != null ? zY7yQO3dg13(tags, start, end) : new Dictionary<string, List<HistoryItem>>();
 
         public static void RegisterOnGetDiscrepantHistory(GetDiscrepantHistoryHandler handler)
@@ -73,9 +74,10 @@ namespace GrpcService.Services
 
 
         #region GetDiscrepantAlarm
+        private static GetDiscrepantAlarmHandler quTyQvtViJd { get => GetDiscrepantAlarm; set => GetDiscrepantAlarm = value; }
 
         //Define o evento a ser chamado pelo cliente
-        private static Dictionary<string, List<AlarmEngItem>> GetDiscrepantAlarm(List<string> tags, DateTime start, DateTime end)
+        private static Dictionary<string, List<AlarmEngItem>> InvokeOnGetDiscrepantAlarm(List<string> tags, DateTime start, DateTime end)
             => quTyQvtViJd != null ? quTyQvtViJd(tags, start, end) : new Dictionary<string, List<AlarmEngItem>>();
 
         public static void RegisterOnGetDiscrepantAlarm(GetDiscrepantAlarmHandler handler)
@@ -102,9 +104,10 @@ namespace GrpcService.Services
         #endregion
 
         #region GetDiscrepantEvent
+        private static GetDiscrepantEventHandler T8NyQfri4Rr { get => GetDiscrepantEvent; set => GetDiscrepantEvent = value; }
 
         //Define o evento a ser chamado pelo cliente
-        private static List<EventEngItem> GetDiscrepantEvents(List<string> tags, DateTime start, DateTime end)
+        private static List<EventEngItem> InvokeOnGetDiscrepantEvents(List<string> tags, DateTime start, DateTime end)
             => T8NyQfri4Rr != null ? T8NyQfri4Rr(start, end) : new List<EventEngItem>();
 
         public static void RegisterOnGetDiscrepantEvent(GetDiscrepantEventHandler handler)

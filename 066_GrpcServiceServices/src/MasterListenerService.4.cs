@@ -1,5 +1,4 @@
 using ConfigSuite.Configuration;
-using ConfigSuite.FunctionHelpers;
 using ConfigSuite.ProjectSettings;
 using GrpcProto.Protos;
 using GrpcService.HelpersGrpc;
@@ -32,6 +31,9 @@ namespace GrpcService.Services
     /// </summary>
     public partial class MasterListenerService : MasterListener.MasterListenerBase
     {
+        // Size of the chunks the history file downloads read and send, as the other streamed transfers use.
+        private const int CHUNK_SIZE = 1024 * 16;
+
         private void ClearMasterInfoRedundance()
         {
             try
@@ -698,9 +700,9 @@ namespace GrpcService.Services
         {
             return Task.FromResult(new GetProprietaryFilesInfoReply
             {
-                AlarmsItems = { GetPrioritaryInfo(PrioritaryTypesEnum.ALARMS) },
-                EventsItems = { GetPrioritaryInfo(PrioritaryTypesEnum.EVENT) },                
-                HistoryItems = { GetPrioritaryInfo(PrioritaryTypesEnum.HISTORY) },                
+                AlarmsItems = { GetPrioritaryInfo(PrioritaryTypesEnum.Alarm) },
+                EventsItems = { GetPrioritaryInfo(PrioritaryTypesEnum.Event) },                
+                HistoryItems = { GetPrioritaryInfo(PrioritaryTypesEnum.History) },                
             });
         }
     }

@@ -30,16 +30,16 @@ namespace GrpcService.Services
             string redundancyFileExtension;
             switch (type)
             {
-                case PrioritaryTypesEnum.ALR:
+                case PrioritaryTypesEnum.Alarm:
                     directory2Scan = "Alarms";
                     redundancyFileExtension = "ALR";
                     break;
-                case PrioritaryTypesEnum.EV:
+                case PrioritaryTypesEnum.Event:
                     directory2Scan = "Alarms";
                     redundancyFileExtension = "EV";
                     break;
 
-                case PrioritaryTypesEnum.HF:
+                case PrioritaryTypesEnum.History:
                     directory2Scan = "History";
                     redundancyFileExtension = "HF";
                     break;
@@ -72,7 +72,7 @@ namespace GrpcService.Services
 
                     switch (type)
                     {
-                        case PrioritaryTypesEnum.ALR:
+                        case PrioritaryTypesEnum.Alarm:
                             {
                                 using StreamReader reader = new StreamReader(stream);
 
@@ -100,7 +100,7 @@ namespace GrpcService.Services
                             }
 
                             break;
-                        case PrioritaryTypesEnum.EV:
+                        case PrioritaryTypesEnum.Event:
                             {
                                 using StreamReader reader = new StreamReader(stream);
                                 while (!reader.EndOfStream)
@@ -126,7 +126,7 @@ namespace GrpcService.Services
                             }
 
                             break;
-                        case PrioritaryTypesEnum.HF:
+                        case PrioritaryTypesEnum.History:
                             var vals = ProtoBuf.Serializer.DeserializeItems<Kernel.History.HistoryEngItem>(stream, ProtoBuf.PrefixStyle.Base128, 0).ToList();
 
                             if (vals != null && vals.Count > 0)
@@ -223,45 +223,6 @@ namespace GrpcService.Services
             return Task.FromResult(new UploadAlarmHistoryFileReply() { HasUploaded = hasData });
         }
 
-        public override async Task DownloadAlarmFilesStream(DownloadAlarmFilesRequest request, IServerStreamWriter<DownloadAlarmFilesReply> responseStream, ServerCallContext context)
-        {
-            try
-            {
-                #region VALIDATE PRIORITARY FILES
-
-                Dictionary<string, long> d = GetPrioritaryInfo(PrioritaryTypesEnum.ALR);
-
-                #endregion
-
-                #region GET PROJECT NEW FILES
-
-                NetHelper netHelper = new NetHelper("", 0);
-
-                string[] allFiles = netHelper.SearchFiles(Paths.AlarmsPath, true, request.ProjectAlarmsAndEvents);
-
-                foreach (var file in allFiles)
-                {
-                    DownloadAlarmFilesReply reply = new DownloadAlarmFilesReply()
-                    {
-                        FileContent = Google.Protobuf.ByteString.CopyFrom(File.ReadAllBytes(file)),
-                        FileName = file.Replace(Paths.AlarmsPath, "")
-                    };
-
-                    await responseStream.WriteAsync(reply).ConfigureAwait(false);
-                } 
-
-                #endregion
-            }
-            catch (IOException)
-            {
-
-            }
-            catch (Exception ex)
-            {
-                RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.CRITICAL, new Kernel.Messages.MessageData("Error: ", ex.StackTrace + " - " + ex.Message));
-            }
-        }
-
         public override Task<UploadEventHistoryFileReply> UploadEventHistoryFile(UploadEventHistoryFileRequest request, ServerCallContext context)
         {
             bool hasData = false;
@@ -329,45 +290,6 @@ namespace GrpcService.Services
             RedundancyHelper.HasEVFileToProcess = true;
 
             return Task.FromResult(new UploadEventHistoryFileReply() { HasUploaded = hasData });
-        }
-
-        public override async Task DownloadEventFilesStream(DownloadEventFilesRequest request, IServerStreamWriter<DownloadEventFilesReply> responseStream, ServerCallContext context)
-        {
-            try
-            {
-                #region VALIDATE PRIORITARY FILES
-
-                Dictionary<string, long> d = GetPrioritaryInfo(PrioritaryTypesEnum.ALR);
-
-                #endregion
-
-                #region GET PROJECT NEW FILES
-
-                NetHelper netHelper = new NetHelper("", 0);
-
-                string[] allFiles = netHelper.SearchFiles(Paths.AlarmsPath, request.ProjectAlarmsAndEvents);
-
-                foreach (var file in allFiles)
-                {
-                    DownloadEventFilesReply reply = new DownloadEventFilesReply()
-                    {
-                        FileContent = Google.Protobuf.ByteString.CopyFrom(File.ReadAllBytes(file)),
-                        FileName = file.Replace(Paths.AlarmsPath, "")
-                    };
-
-                    await responseStream.WriteAsync(reply).ConfigureAwait(false);
-                } 
-
-                #endregion
-            }
-            catch (IOException)
-            {
-
-            }
-            catch (Exception ex)
-            {
-                RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.CRITICAL, new Kernel.Messages.MessageData("Error: ", ex.StackTrace + " - " + ex.Message));
-            }
         }
 
         public override Task<GetRunningProjectInfoReply> GetRunningProjectInfo(GetRunningProjectInfoRequest request, ServerCallContext context)

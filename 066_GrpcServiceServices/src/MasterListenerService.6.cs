@@ -93,7 +93,7 @@ namespace GrpcService.Services
                 }
             }
 
-            var items = MasterAlarm.ReadRemoteAlarmAsync(availableFiles, dateFilter.Value.ToLocalTime(), DateTime.Now.ToLocalTime());
+            var items = InvokeOnGetDiscrepantAlarm(availableFiles, dateFilter.Value.ToLocalTime(), DateTime.Now.ToLocalTime());
 
             foreach (var item in items)
             {
@@ -122,7 +122,7 @@ namespace GrpcService.Services
                     dateFilter = fileDate;
             }
 
-            events = MasterEvent.GetRemoteEvents(availableFiles, dateFilter.Value.ToLocalTime(), DateTime.Now.ToLocalTime());
+            events = InvokeOnGetDiscrepantEvents(availableFiles, dateFilter.Value.ToLocalTime(), DateTime.Now.ToLocalTime());
 
             var eventItems = HelpersGrpc.ConvertProtobuf.ConvertToListEventProto(events);
 

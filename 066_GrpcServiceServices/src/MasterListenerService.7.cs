@@ -3,16 +3,9 @@ using static GrpcService.HelpersGrpc.ConvertProtobuf;
 
 namespace GrpcService.Services
 {
-    using EditorsLnx.Controls.TagsGroup.Model;
     using Grpc.Core;
     using GrpcProto.Protos;
-    using Kernel.Alarms;
-    using Kernel.Drivers;
-    using Kernel.Events;
     using Kernel.History;
-    using Kernel.Recipes;
-    using Kernel.TagProject;
-    using Kernel.TagsDatabase;
     using System;
     using System.Collections.Generic;
     using System.IO.Compression;
@@ -33,7 +26,7 @@ namespace GrpcService.Services
         /// <param name="request">The request.</param>
         /// <param name="responseStream">The response stream.</param>
         /// <returns>Task.</returns>
-        public override async Task DownloadHistoryFiles(DownloadHistoryFilesRequest request, IServerStreamWriter<DownloadHistoryFilesReply> responseStream)
+        public override async Task DownloadHistoryFiles(DownloadHistoryFilesRequest request, IServerStreamWriter<DownloadHistoryFilesReply> responseStream, ServerCallContext context)
         {
             List<string> names = new();
             DateTime? startDate = null;
@@ -52,7 +45,7 @@ namespace GrpcService.Services
             // The start is the earliest file date, so one read covers every requested file up to
             // the current time. If the request has no files, startDate stays null and .Value
             // throws InvalidOperationException.
-            var items = Core.History.ReadValuesFromFiles(names, startDate.Value.ToLocalTime(), DateTime.Now.ToLocalTime());
+            var items = InvokeOnGetDiscrepantHistory(names, startDate.Value.ToLocalTime(), DateTime.Now.ToLocalTime());
 
             Dictionary<string, HistoryItem[]> temp = new();
             foreach (var h in items)
@@ -74,7 +67,7 @@ namespace GrpcService.Services
         /// <param name="request">The request.</param>
         /// <param name="responseStream">The response stream.</param>
         /// <returns>Task.</returns>
-        public override async Task DownloadParcialHistoryFiles(DownloadParcialHistoryFilesRequest request, IServerStreamWriter<DownloadParcialHistoryFilesReply> responseStream)
+        public async Task DownloadParcialHistoryFiles(DownloadParcialHistoryFilesRequest request, IServerStreamWriter<DownloadParcialHistoryFilesReply> responseStream)
         {
             // Timestamp.ToDateTime yields UTC, which ToLocalTime converts to server-local time
             // before reading.

@@ -1,30 +1,15 @@
 using System.IO.Compression;
-using ConfigSuite.Config;
 using Google.Protobuf;
 using Grpc.Core;
 using GrpcProto.Protos;
-using Kernel.Drivers;
 using Kernel.Helpers;
 using Kernel.Messages;
-using ModuleList.Utils;
 using RecipeEditor.Utils;
 using HistoryEditor.Utils;
 using HistoryEditor;
 using DatabaseEditor;
-using SVFunctionLibrary.Diagnostic;
-using SVFunctionLibrary.Utils;
-using PngOcxEditor;
 using DriverEditor;
-using Kernel.Structs;
-using Kernel.Enums;
-using GrpcService.Services.Utils;
-using AdminLibrary.Utils;
 using EventsEditor;
-using DomainCIP.ResourcesCreator;
-using Dratetix.SVSuite.Engineering.Domain.Base.CommonTypes;
-using SV.Drivers.CSharp.DeclarationAttributes;
-using DriverLibrary.DomainEngineering.LogicDriverEngineering;
-using DriverLibrary.GenericEngineering;
 
 namespace GrpcService.Services
 {

@@ -2,11 +2,6 @@ using ConfigSuite.ProjectSettings;
 using DatabaseEditor;
 using GrpcProto.Protos;
 using Kernel;
-using Kernel.Converters;
-using Kernel.Cryptography;
-using Kernel.EditorPlugin;
-using Kernel.EditorPlugin.Desktop;
-using Kernel.Event;
 using Kernel.Helpers;
 using Kernel.History;
 using Kernel.Messages;
@@ -19,7 +14,6 @@ using System.Net.NetworkInformation;
 using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
 using System.Threading.Tasks;
-using TagEditor;
 using static Kernel.Helpers.RedundancyHelper;
 using static System.Net.Mime.MediaTypeNames;
 using Helpers = Kernel.Helpers;
@@ -273,6 +267,7 @@ namespace GrpcService.Services
     }
 
     private static MemoryStream _ms = default!;
+    private static MemoryStream iDFyQyOKtwK { get => _ms; set => _ms = value; }
     internal static MasterListenerService _this = default!;
 
     /// <summary>

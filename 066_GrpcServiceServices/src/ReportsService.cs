@@ -1,5 +1,4 @@
 using System.Runtime.InteropServices;
-using ConfigSuite.Config;
 using ConfigSuite.Internationalization;
 using ConfigSuite.ProjectSettings;
 using Grpc.Core;

@@ -1,6 +1,5 @@
 using Grpc.Core;
 using GrpcProto.Protos;
-using RENRIVANFunctionLibrary.Libs;
 
 namespace GrpcService.Services;
 

@@ -1,6 +1,5 @@
 using Grpc.Core;
 using GrpcProto.Protos;
-using RENRIVANFunctionLibrary.Libs;
 using ConfigSuite.ProjectSettings;
 using GrpcService.HelpersGrpc;
 using Kernel.Helpers;

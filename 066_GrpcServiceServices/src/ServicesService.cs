@@ -3,7 +3,7 @@ using GrpcProto.Protos;
 
 namespace GrpcService.Services;
 
-public class ServicesService : Services.ServicesBase
+public class ServicesService : GrpcProto.Protos.Services.ServicesBase
 {
     public delegate void ExecuteServiceHandler(string ServiceName);
 

@@ -2,11 +2,8 @@ using Google.Protobuf.WellKnownTypes;
 using GrpcProto.Protos;
 using Grpc.Core;
 using Kernel;
-using Kernel.Classes;
 using Kernel.Collections;
-using Kernel.DBConfig;
 using Kernel.Tag;
-using RENRIVANFunctionLibrary;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 

@@ -20,7 +20,7 @@ namespace GrpcService.Services
 
         /// <summary>
         /// Streams one client's tag changes until the call is cancelled or a write fails. The
-        /// client's queue in CheckChangedTagsData is keyed by request.Id and created on the first
+        /// client's queue in dicCurrentValuesOfSubscriptions is keyed by request.Id and created on the first
         /// pass if absent.
         /// </summary>
         public override async Task CheckTagsChangedStream(CheckTagsChangedStreamRequest request, IServerStreamWriter<CheckTagsChangedStreamReply> responseStream, ServerCallContext context)
@@ -43,13 +43,13 @@ namespace GrpcService.Services
 
                     // TryEnter does not block: if another thread holds the lock, this pass sends
                     // nothing and the loop retries after the short sleep.
-                    if (Monitor.TryEnter(CheckChangedTagsData))
+                    if (Monitor.TryEnter(dicCurrentValuesOfSubscriptions))
                     {
                         try
                         {
-                            if (CheckChangedTagsData.ContainsKey(uId))
+                            if (dicCurrentValuesOfSubscriptions.ContainsKey(uId))
                             {
-                                var changesInfo = CheckChangedTagsData[uId];
+                                var changesInfo = dicCurrentValuesOfSubscriptions[uId];
                                 if (changesInfo.Count > 0)
                                 {
                                     // The pending entries are copied and then cleared while the
@@ -61,12 +61,12 @@ namespace GrpcService.Services
                             }
                             else
                             {
-                                CheckChangedTagsData.Add(uId, new List<StateInfoWithTypeServer>());
+                                dicCurrentValuesOfSubscriptions.Add(uId, new List<StateInfoWithTypeServer>());
                             }
                         }
                         finally
                         {
-                            Monitor.Exit(CheckChangedTagsData);
+                            Monitor.Exit(dicCurrentValuesOfSubscriptions);
                         }
                     }
 
@@ -96,7 +96,7 @@ namespace GrpcService.Services
             {
                 // Runs on cancellation and on exceptions alike, so the client's queue is always
                 // removed when the stream ends.
-                RemoveNecessary(request.Id);
+                ClearSubscriptions(request.Id);
             }
 
         }

@@ -346,7 +346,7 @@ namespace GrpcService.Services
 
 			return Task.FromResult(new SubscribeReply()
 			{
-				Items = { retValue.CovertToChangedItemsProto() }
+				Items = { Kernel.Helpers.ProtobufConverter.CovertToChangedItemsProto(retValue) }
 			});
 		}
 	}

@@ -1,9 +1,7 @@
 using Google.Protobuf;
 using Grpc.Core;
 using GrpcProto.Protos;
-using GrpcService.GrpcManager;
 using GrpcService.HelpersGrpc;
-using GrpcService.Services.BackgroundTasks.Tags;
 using Kernel.Engine;
 using Kernel.Helpers;
 using Kernel.Security;
@@ -59,22 +57,22 @@ namespace GrpcService.Services
 
                         var key = new TagKey(tagName, property.Index);
                         IEvent? evento = null;
-                        lock (TagEvents)
+                        lock (dicTagSubscriptions)
                         {
-                            if (!TagEvents.ContainsKey(key))
+                            if (!dicTagSubscriptions.ContainsKey(key))
                             {
-                                evento = tagsGrpc.CreateEvent(EngEventType.Gui, TagEventType.ValueChanged);
-                                evento.Id = Interlocked.Increment(ref _needRefreshEventId);
+                                evento = _tagsEngine.CreateEvent(EngEventType.Gui, TagEventType.ValueChanged);
+                                evento.Id = Interlocked.Increment(ref subscribtionId);
                                 evento.Info = property;
                                 property.Subscribe(evento, true);
 
-                                TagEvents.Add(key, evento);
-                                SubscribeCount.Add(evento.Id, 1);
+                                dicTagSubscriptions.Add(key, evento);
+                                dicSubscriptions.Add(evento.Id, 1);
                             }
                             else
                             {
-                                evento = TagEvents[key];
-                                SubscribeCount[evento.Id]++;
+                                evento = dicTagSubscriptions[key];
+                                dicSubscriptions[evento.Id]++;
                             }
                         }
 
@@ -120,24 +118,24 @@ namespace GrpcService.Services
         {
             var key = new TagKey(request.PropertyName);
 
-            lock (TagEvents)
+            lock (dicTagSubscriptions)
             {
-                if (TagEvents.ContainsKey(key))
+                if (dicTagSubscriptions.ContainsKey(key))
                 {
-                    var evento = TagEvents[key];
+                    var evento = dicTagSubscriptions[key];
 
-                    SubscribeCount[evento.Id]--;
-                    if (SubscribeCount[evento.Id] <= 0)
+                    dicSubscriptions[evento.Id]--;
+                    if (dicSubscriptions[evento.Id] <= 0)
                     {
-                        if (TagEvents.ContainsKey(key))
+                        if (dicTagSubscriptions.ContainsKey(key))
                         {
-                            var comments = TagEvents[key];
+                            var comments = dicTagSubscriptions[key];
                             if (comments.Info is ITagProperty)
                             {
                                 (comments.Info as ITagProperty).Subscribe(comments, false);
                             }
                             comments.Dispose(); comments = null;
-                            TagEvents.Remove(key);
+                            dicTagSubscriptions.Remove(key);
                         }
                     }
                 }
@@ -190,12 +188,12 @@ namespace GrpcService.Services
 
                         var compositeKey = new TagKey(key, property.Index);
                         IEvent? evento = null;
-                        lock (TagEvents)
+                        lock (dicTagSubscriptions)
                         {
-                            if (!TagEvents.ContainsKey(compositeKey))
+                            if (!dicTagSubscriptions.ContainsKey(compositeKey))
                             {
-                                evento = tagsGrpc.CreateEvent(EngEventType.Gui, TagEventType.ValueChanged);
-                                evento.Id = Interlocked.Increment(ref _needRefreshEventId);
+                                evento = _tagsEngine.CreateEvent(EngEventType.Gui, TagEventType.ValueChanged);
+                                evento.Id = Interlocked.Increment(ref subscribtionId);
                                 evento.Info = property;
                                 if (evento.ViewerIds == null)
                                 {
@@ -204,13 +202,13 @@ namespace GrpcService.Services
                                 evento.ViewerIds.Add(viewerId);
                                 property.Subscribe(evento, true);
 
-                                TagEvents.Add(compositeKey, evento);
-                                SubscribeCount.Add(evento.Id, 1);
+                                dicTagSubscriptions.Add(compositeKey, evento);
+                                dicSubscriptions.Add(evento.Id, 1);
                             }
                             else
                             {
-                                evento = TagEvents[compositeKey];
-                                SubscribeCount[evento.Id]++;
+                                evento = dicTagSubscriptions[compositeKey];
+                                dicSubscriptions[evento.Id]++;
                                 if (evento.ViewerIds == null)
                                 {
                                     evento.ViewerIds = new();
@@ -252,7 +250,7 @@ namespace GrpcService.Services
             }
             catch (Exception ex)
             {
-                Logger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Warning, ex);
+                Kernel.Helpers.Logger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Warning, ex);
                 return new ChangedItem[0];
             }
             finally
@@ -288,9 +286,9 @@ namespace GrpcService.Services
                     if (_aux != null && _aux.Key != null)
                     {
                         var key = new TagKey(_aux);
-                        if (TagEvents != null && TagEvents.Count > 0 && TagEvents.ContainsKey(key))
+                        if (dicTagSubscriptions != null && dicTagSubscriptions.Count > 0 && dicTagSubscriptions.ContainsKey(key))
                         {
-                            var evento = TagEvents[key];
+                            var evento = dicTagSubscriptions[key];
                             if (evento.Info is ITagProperty)
                             {
                                 var prop = evento.Info as ITagProperty;

@@ -7,8 +7,6 @@ using GrpcService.HelpersGrpc;
 using Kernel;
 using Kernel.Collections;
 using Kernel.Helpers;
-using Kernel.Helpers.Log;
-using Kernel.Log.InformationLog;
 using Kernel.ProjectInfo;
 using Kernel.Tag;
 using Microsoft.Extensions.Logging;
@@ -75,6 +73,22 @@ namespace GrpcService.Services
 
         private List<ITagChangedCallback> lstCallback = new List<ITagChangedCallback>();
         private static PHIObservableCollection<ITagChangedCallback> lstCallbacksResult = new PHIObservableCollection<ITagChangedCallback>();
+
+        // The same state under the names the other parts of the class use.
+        private static Dictionary<TagKey, IEvent> wk8yQt1HgIH => dicTagSubscriptions;
+        private static Dictionary<int, int> lWuyQlHMAwN => dicSubscriptions;
+        private static Dictionary<long, MemoryStream> VU9yQP6Q0sj => streams;
+        private static long OO2yQxxEVbv { get => lastUsedStreamKey; set => lastUsedStreamKey = value; }
+        private List<ITagChangedCallback> Ld7yQzKKCM6 => lstCallback;
+        private static PHIObservableCollection<ITagChangedCallback> rchyX6MRILS => lstCallbacksResult;
+
+        // Streams, read buffers and state of the Init/Read/Finalize rpcs that had no declaration.
+        private static MemoryStream IQ7yQAZqTUW, UA1yQ5lMksl, j7GyQ7rBWSi, sXyyQIXeICe, y5XyQuhQN5q, y7xyQZ3in8y, xeDyQhWCMZI;
+        private static byte[] PW5yQ0vEGvH, ScUyQYkUsTl, UFJyQjEPvsg, c5JyQH6SWTU, tixyQbDujox, xDLyQm4lRjM;
+        private static Dictionary<long, MemoryStream> VgyyQFNLNb3 = new Dictionary<long, MemoryStream>();
+        private static long iyEyQg1XDvQ;
+        private static bool DkQyQK0YMaL;
+        private static Thread nIVyQCHOxdt;
         #endregion Attributes
 
         #region Constructor
@@ -109,60 +123,6 @@ namespace GrpcService.Services
         #endregion Constructor
 
         #region Override Methods
-
-        public async override Task CheckTagsChangedStream(CheckTagsChangedStreamRequest request, IServerStreamWriter<CheckTagsChangedStreamReply> responseStream, ServerCallContext context)
-        {
-            // Polls every millisecond until the client cancels. Only an entry already present in
-            // dicCurrentValuesOfSubscriptions under request.Id gets anything; this method never
-            // creates one.
-            while (!context.CancellationToken.IsCancellationRequested)
-            {
-                await Task.Delay(1);
-
-
-                // This check runs before the lock so the loop can skip taking the lock when this
-                // viewer has no queue. The TryGetValue inside the lock is the one that counts.
-                if (dicCurrentValuesOfSubscriptions != null && dicCurrentValuesOfSubscriptions.ContainsKey(request.Id) && dicCurrentValuesOfSubscriptions[request.Id] != null)
-                {
-                    List<StateInfoWithTypeServer> lstBase = null;
-                    CheckTagsChangedStreamReply reply = null;
-
-                    lock (dicCurrentValuesOfSubscriptions)
-                    {
-                        if (dicCurrentValuesOfSubscriptions.TryGetValue(request.Id, out lstBase))
-                        {
-                            reply = new CheckTagsChangedStreamReply
-                            {
-                                IsDataAvailable = true
-                            };
-                            // Copies the queued states into the reply and empties the queue under
-                            // the same lock, so OnStateChanged cannot add an item between the copy
-                            // and the clear and have it lost.
-                            foreach (StateInfoWithTypeServer st in lstBase)
-                            {
-                                reply.Data.Add(st);
-                            }
-
-                            if (reply.Data.Count > 0)
-                            {
-                                lstBase.Clear();
-                            }
-                        }
-                    }
-
-                    // The write happens outside the lock so a slow client does not hold up
-                    // OnStateChanged for everyone else.
-                    if (reply != null && reply.Data.Count > 0)
-                    {
-                        await responseStream.WriteAsync(reply);
-                    }
-                }
-            }
-
-            // On cancellation the viewer's queue is removed and its items are disposed, so later
-            // state changes stop piling up for a viewer that has gone.
-            ClearSubscriptions(request.Id);
-        }
 
         void ClearSubscriptions(string id)
         {

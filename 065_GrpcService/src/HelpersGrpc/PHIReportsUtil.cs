@@ -34,30 +34,4 @@ namespace GrpcService.HelpersGrpc {
         // Fields
         private static ReportEditor.RepEditor reportEditor;
     }
-
-    /// <summary>
-    /// A queue where enqueue removes the oldest item if container is full
-    /// </summary>
-    /// <typeparam name="T">Type of the queued items</typeparam>
-    public class RoundQueue<T> : Queue<T> {
-        // Constructors
-        public RoundQueue(int capacity)
-            : base(capacity) {
-            maxCount = capacity;
-        }
-
-        // Methods/Events
-        public void RoundlyEnqueue(T item) {
-            // Only this method keeps the size bound; plain Enqueue can exceed it. With capacity
-            // zero the queue is empty here, so Dequeue throws InvalidOperationException.
-            if ((this.Count >= maxCount)) {
-                base.Dequeue();
-            }
-
-            base.Enqueue(item);
-        }
-
-        // Fields
-        private int maxCount;
-    }
 }

@@ -1,7 +1,6 @@
 using Grpc.Core;
 using GrpcProto.Protos;
 using GrpcService.HelpersGrpc;
-using Kernel.Helpers.Interfaces;
 using Microsoft.Extensions.Logging;
 using System;
 using System.Linq;

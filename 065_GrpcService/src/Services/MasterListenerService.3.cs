@@ -1,7 +1,6 @@
 using ConfigSuite.ProjectSettings;
 using GrpcProto.Protos;
 using Kernel.Alarm;
-using Kernel.GA;
 using Kernel.Helpers;
 using Kernel.History;
 using Kernel.ProjectInfo;

@@ -1,7 +1,6 @@
 using ConfigSuite;
 using ConfigSuite.ProjectSettings;
 using DatabaseEditor;
-using DatabaseEditor.Utility;
 using Google.Protobuf;
 using GrpcProto.Protos;
 using GrpcService.HelpersGrpc;

@@ -1,23 +1,10 @@
 using ConfigSuite;
 using GrpcProto.Protos;
 using Grpc.Core;
-using GrpcService.common;
 using GrpcService.HelpersGrpc;
 using Kernel;
-using Kernel.RecipesChild;
-using Kernel.Ret;
-using Kernel.SVFunctionsDriver;
-using Kernel.TypeProcessing;
-using Kernel.TypeProcessing.Pair;
-using Kernel.TypeProcessing.Set;
-using Kernel.TypeProcessing.Single;
-using Kernel.TypeProcessing.Single.BaseSingle.Helpers;
-using Kernel.TypeProcessing.Single.BaseSingle.Helpers.EnumData;
-using Kernel.TypeProcessing.Tools;
 using MasterControlOfMachinery;
 using OPCClassLibrary;
-using RecipeEditor.Recipes;
-using HistoryEditor.TypesFormat;
 using Kernel.History;
 
 namespace GrpcService.Services

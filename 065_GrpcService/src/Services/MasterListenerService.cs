@@ -15,12 +15,10 @@ using ConfigSuite;
 using ConfigSuite.ProjectSettings;
 
 using ServiceCommonTypes;
-using ServiceCommonTypes.DataSet;
 
 using Editors;
 
 using Kernel.Messages;
-using ServiceCommonTypes.ServiceCommonTypes.DataSet;
 
 namespace GrpcService.Services
 {

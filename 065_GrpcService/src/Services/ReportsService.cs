@@ -14,7 +14,6 @@ using System.IO;
 using ReportEditor.Utils;
 using System.Runtime.InteropServices;
 using Microsoft.Extensions.Logging;
-using LogLevel = ConfigSuite.ProjectSettings.LogLevel;
 
 namespace GrpcService.Services
 {

@@ -1,18 +1,12 @@
 using ConfigSuite.ProjectSettings;
 using ConfigSuite.Security;
-using EditorLnx.Alarm;
-using EditorLnx.DriverEditor;
-using EditorLnx.EventEditor;
-using EditorLnx.Tags;
 using GrpcProto.Protos;
 using Kernel;
 using Kernel.Alarm;
 using Kernel.DataBaseHelper;
-using Kernel.ExceptionHandler;
 using Kernel.Helpers;
 using Kernel.Helpers.Drivers;
 using Kernel.History;
-using Kernel.Tags;
 using ServiceCommonTypes.Tags;
 using System;
 using System.Collections.Generic;
@@ -780,7 +774,7 @@ namespace GrpcService.HelpersGrpc
         /// <summary>
         /// A repeated configuration name throws ArgumentException.
         /// </summary>
-        public static Dictionary<string, string> ConvertConfigurationItem(List<ConfigurationItem> protos)
+        public static Dictionary<string, string> ConvertConfigurationItem(List<GrpcProto.Protos.ConfigurationItem> protos)
         {
             Dictionary<string, string> dictionaryConfigurationItem = new Dictionary<string, string>();
             foreach (var item in protos)
