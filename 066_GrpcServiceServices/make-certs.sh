@@ -2,6 +2,7 @@
 # Makes the certificates of the in-process gRPC server and of its clients for this machine:
 #   <dir>/ValroVoGrpcServer.pfx  loaded by GrpcService.Program (Kestrel's server certificate)
 #   <dir>/ValroVoGrpcClient.pfx  loaded by Kernel.Helpers.GrpcCertificateHelper (client certificate)
+#   <dir>/RemoteToolsService.pfx, RemoteToolsClient.pfx  the same pair for RemoteToolsService
 # Both are self-signed and carry the name and e-mail that GrpcCertificateHelper checks, under the
 # password the code opens them with. Files already there are kept.
 # Usage: make-certs.sh <dir>   (the build calls it with <install folder>/certs)
@@ -9,7 +10,7 @@ set -euo pipefail
 dir="${1:?usage: make-certs.sh <dir>}"
 password='<certificate-password>'
 mkdir -p "$dir"
-for name in ValroVoGrpcServer ValroVoGrpcClient; do
+for name in ValroVoGrpcServer ValroVoGrpcClient RemoteToolsService RemoteToolsClient; do
     pfx="$dir/$name.pfx"
     [ -s "$pfx" ] && continue
     tmp=$(mktemp -d)

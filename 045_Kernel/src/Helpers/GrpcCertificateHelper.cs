@@ -151,7 +151,7 @@ namespace Kernel.Helpers
 
         public static HttpClient CreateHttpClientRemoteTools()
         {
-            var certificatePath = Paths.AppendInstallPath("certs\\RemoteToolsClient.pfx");
+            var certificatePath = Paths.AppendInstallPath($"certs{Path.DirectorySeparatorChar}RemoteToolsClient.pfx");
             var httpHandler = new HttpClientHandler();
             var certificate = new X509Certificate2(certificatePath, "<certificate-password>");
             httpHandler.ClientCertificates.Add(certificate);

@@ -442,9 +442,9 @@ namespace RemoteToolsService.Helpers
 
                     String param = $"'{path2.Replace("'", "'\\''")}' ProjectPath='{project.Replace("'", "'\\''")}'";
 
-                    if (VersionManager.IsDeveloper())
+                    if (Debug.IsDebugContext)
                     {
-                        param += " IsDebugContext=" + VersionManager.IsDeveloper();
+                        param += " IsDebugContext=" + Debug.IsDebugContext;
                     }
 
                     ProcessStartInfo start = new ProcessStartInfo("bash");

@@ -148,5 +148,10 @@ namespace RemoteToolsService.Services
                 Files = { bytesMap }
             });
         }
+
+        public override Task<GetGrpcPortReply> GetGrpcPort(GetGrpcPortRequest request, ServerCallContext context)
+        {
+            return Task.FromResult(new GetGrpcPortReply { Port = ConfigSuite.Configuration.ValroVoPorts.GrpcServerPort });
+        }
     }
 }
