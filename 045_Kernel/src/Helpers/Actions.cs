@@ -8,6 +8,16 @@ namespace Kernel.Helpers
         Read,
         Write,
         ReadWrite,
-        WriteRead
+        WriteRead,
+        Update,
+        NONE,
+        READ_ALL,
+        WriteAndConfirm,
+        Unsubscribe,
+
+        // Names the OPC UA client wrapper uses for its pending action.
+        DoNothing = NONE,
+        READ_VALUE = Read,
+        WriteAndRead = WriteRead
     }
 }

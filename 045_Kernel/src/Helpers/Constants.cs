@@ -26,6 +26,11 @@ namespace Kernel.Helpers
         public static readonly char[] OperatorsBasicArithmetic = { '+', '-', '*', '/', '%' };
 
         /// <summary>
+        /// Whether the script and expression editors offer word completion while typing.
+        /// </summary>
+        public static bool CanUseAutocomplete = true;
+
+        /// <summary>
         /// Type names a script variable may be declared with.
         /// </summary>
         public static readonly HashSet<string> CSharpTypes = new HashSet<string>

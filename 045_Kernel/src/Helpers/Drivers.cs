@@ -181,7 +181,24 @@ namespace Kernel.Helpers
         Program,
         Pulse_Converter,
         Schedule,
-        Trend_Log
+        Trend_Log,
+
+        // Names the BACnet tag grid uses.
+        AnalogInput = Analog_Input,
+        AnalogOutput = Analog_Output,
+        AnalogValue = Analog_Value,
+        BinaryInput = Binary_Input,
+        BinaryOutput = Binary_Output,
+        BinaryValue = Binary_Value,
+        EventEnrollment = Event_Enrollment,
+        LifeSafetyPoint = Life_Safety_Point,
+        LifeSafetyZone = Life_Safety_Zone,
+        MultiStateInput = Multi_State_Input,
+        MultiStateOutput = Multi_State_Output,
+        MultiStateValue = Multi_State_Value,
+        NotificationClass = Notification_Class,
+        PulseConverter = Pulse_Converter,
+        TrendLog = Trend_Log
     }
 
     /// <summary>

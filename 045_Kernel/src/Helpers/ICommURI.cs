@@ -37,7 +37,13 @@ namespace Kernel.Helpers
 		 OpcUA,
 		 Database,        
 		 Driver,
-		 Simulation
+		 Simulation,
+		 Csv,
+
+		 // Names the editors use for the same servers.
+		 OPCDAClient = OpcDA,
+		 ITtuning = Simulation,
+		 Virtual = Simulation
 	 }	
 	 #endregion
 

@@ -6,6 +6,10 @@ namespace Kernel.Helpers
     public enum NotitificationsTypes
     {
         Email,
-        WhatsApp
+        WhatsApp,
+
+        // Names the notifications dialog uses.
+        email = Email,
+        whatsApp = WhatsApp
     }
 }

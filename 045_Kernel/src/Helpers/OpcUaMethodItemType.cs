@@ -6,6 +6,12 @@ namespace Kernel.Helpers
     public enum OpcUaMethodItemType
     {
         Input,
-        Output
+        Output,
+
+        // Names the OPC UA client wrapper and the method dialog use.
+        In = Input,
+        Out = Output,
+        AttributeItem = Input,
+        ReturnItem = Output
     }
 }

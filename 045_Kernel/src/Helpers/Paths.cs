@@ -128,6 +128,8 @@ namespace Kernel.Helpers
         public const string FILE_EXTENSION_TAGSGROUP = "tgr";
         public const string FILE_EXTENSION_VXL = "VXL";
         public const string FILE_EXTENSION_RULEBASEDSYSTEM = "rbs";
+        // The rule based system editor's documents; a copy it leaves while editing ends in "~".
+        public const string EDITOR_EXTENSION = FILE_EXTENSION_RULEBASEDSYSTEM;
         public const string FILE_EXTENSION_DRIVERDEVICE = "chnl";
         public const string ImportedControlsFolder = "Imported .Net Controls";
 

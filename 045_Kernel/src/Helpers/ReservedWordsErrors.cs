@@ -16,6 +16,21 @@ namespace Kernel.Helpers
         ServiceName,
         GraphicName,
         TriggerName,
-        ReservedFolderNames
+        ReservedFolderNames,
+
+        // Names the document editors use for the same errors.
+        KeyWord = KeyWords,
+        ReservedKeywords = KeyWords,
+        Reserved_Word = KeyWords,
+        LogDiag = KeyWords,
+        Object = ObjectsName,
+        Object_Name = ObjectsName,
+        ReservedObjects = ObjectsName,
+        GenericTypeError = ObjectsName,
+        NumberNotValid = InvalidDigitAsInitialChar,
+        DataLogger = ServiceName,
+        ReservedGraphics = GraphicName,
+        ReservedServices = TriggerName,
+        Function = TriggerName
     }
 }

@@ -56,7 +56,21 @@ namespace Kernel.License
 			Activated,
 			Blocked,
 			Dongle,
-			DongleWithoutLicense
+			DongleWithoutLicense,
+			Invalid,
+			Ok,
+			Timeout,
+			BlockedByDongle,
+			LICENSE_USB_ERROR,
+
+			// Names the Linux licence check (LicenseControl) and the runtime use for the same states.
+			Undefined = None,
+			NotLicensed = None,
+			Licensed = Activated,
+			Valid = Activated,
+			Evaluation = Trial,
+			LICENSE_INREAD = Dongle,
+			LICENSE_LIC_ERROR = DongleWithoutLicense
 		}
 
 		public static event CheckLicenseFinalize CheckLicenseFinalizeEvent;

@@ -72,6 +72,37 @@ namespace ConfigSuite.AttributeHelper
         /// <summary>
         ///     Documentation
         /// </summary>
-        Graphics_CategoryDoc
+        Graphics_CategoryDoc,
+
+        // Names the editors' property objects use, joined by the category they stand in.
+        Tag = Tag_CategoryTag,
+        Data = Tag_CategoryTag,
+        TagAlarms = Tag_CategoryAlarm,
+        Alarmes = Tag_CategoryAlarm,
+        Type = Tag_CategoryAlarm,
+        Info = Graphics_CategoryInfo,
+        Configuration = Graphics_CategoryConfiguration,
+        General = Graphics_CategoryConfiguration,
+        Formatting = Graphics_CategoryConfiguration,
+        SelectedRow = Graphics_CategoryConfiguration,
+        Adverage = Graphics_CategoryConfiguration,
+        Brushes = Graphics_CategoryBrushes,
+        BrushProperties = Graphics_CategoryBrushes,
+        Coloring = Graphics_CategoryBrushes,
+        Esign = Graphics_CategoryBrushes,
+        ObjectSetup = Graphics_CategoryBrushes,
+
+        // Ordinal names, as their numbers.
+        Second = 2,
+        Third = 3,
+        Category_3 = 3,
+        Brushes_3 = 3,
+        Fourth = 4,
+        _4 = 4,
+        Brushes_4 = 4,
+        Configuration_5 = 5,
+        Configuration_6 = 6,
+        Configuration_7 = 7,
+        Seven = 7
     }
 }
