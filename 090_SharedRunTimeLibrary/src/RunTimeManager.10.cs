@@ -11,36 +11,20 @@ using Kernel.Helpers;
 using MigratorVersionHelper;
 using ConfigSuite.ProjectSettings;
 using ConfigSuite.Configuration;
-using Editors.Plugins.PluginHandler;
-using Kernel.Language;
-using Kernel.Setup;
 using Kernel.AppClient;
-using Kernel.Logging;
 using Kernel.Tag;
 using Kernel.Security;
-using Kernel.Server;
 using HistoryEngine;
-using ScriptEngine;
 using LicenseControl;
 using RuleBasedSystemEngine;
-using RuleBasedSystemAdvancedEngine;
-using RuleBasedSystemEngine.Logging;
 using Kernel.ProjectInfo;
-using Kernel.ProjectManager;
-using OPCUAServerEngine;
-using Kernel.AppServer;
-using Kernel.AppServer.Phone;
-using Kernel.DBPooling;
+using LicenseInfo = Kernel.ProjectInfo.LicenseInfo;
 using DriverEngine;
-using Kernel.Troubleshooting;
 using VXLEngine;
-using ConfigSuite.Configuration.Options;
 using GrpcService.Services;
 using GrpcService;
 using SharedRunTimeLibrary;
-using Kernel.Internationalization.Cultures;
 using WebAppServerApi;
-using Kernel.Cloud;
 
 
 namespace SharedRunTimeLibrary

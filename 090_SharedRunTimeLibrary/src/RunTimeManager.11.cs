@@ -1,26 +1,14 @@
 #if NETCOREAPP
-using Kernel.Extensions.Net;
 #else
 #endif
 using ConfigSuite.ProjectSettings;
 using Kernel;
-using Kernel.Alarms;
 using Kernel.Helpers;
-using Kernel.Logger;
 using Kernel.ProjectInfo;
 using Kernel.Tag;
-using Kernel.Tag.EventArgs;
-using Kernel.Utilities;
-using Kernel.Values;
-using RuleBasedSystemAdvancedEngine;
-using RuleBasedSystemAdvancedEngine.EventArgs;
 using RuleBasedSystemEngine;
-using RuleBasedSystemEngine.Utilities;
-using ScriptEngine.ScriptExtensions;
-using ScriptEngine.Scripting;
 using System;
 using kernelClient = Kernel.AppClient;
-using tagType = Kernel.Tag.TagType;
 
 namespace SharedRunTimeLibrary
 {
@@ -28,7 +16,7 @@ namespace SharedRunTimeLibrary
     {
         #region Runtime Information
 
-        private void SetSystemTags(bool timerTagsTime, bool projectSaved, bool appStartup, bool msAppStartup)
+        private void SetSystemTags(bool timerTagsTime, bool projectSaved = false, bool appStartup = false, bool msAppStartup = false)
         {
             var now = DateTime.Now;
             ITag systemTag;

@@ -19,9 +19,6 @@ using System.Windows;
 using System.Windows.Forms;
 using WPFHelpers;
 using WPFHelpers.Dialogs;
-using WPFHelpers.Preview;
-using WPFHelpers.ProjectLoader;
-using WPFHelpers.Splash;
 using DialogResult = System.Windows.Forms.DialogResult;
 using MessageBox = System.Windows.MessageBox;
 
@@ -29,15 +26,6 @@ namespace SharedRunTimeLibrary
 {
     public partial class RunTimeManager
     {
-        #region Construct
-        static RunTimeManager()
-        {
-            // Runs once per process, before any RunTimeManager member is used, so Client is shared
-            // by all instances.
-            Client = new MasterListenerClientHelper(MasterListenerClientHelper.GetOtherServerIP());
-        }
-        #endregion
-
         #region Methods
 
         #region Splash Management

@@ -1,9 +1,7 @@
 using WPFHelpers;
 using Kernel.AppClient;
-using Kernel.CommandHelpers;
 using Kernel.License;
 using Kernel.ProjectInfo;
-using Kernel.Property;
 using System;
 using System.Diagnostics;
 using System.Threading;
@@ -11,20 +9,12 @@ using System.Windows.Forms;
 using System.Xml.Serialization;
 using Kernel;
 using GrpcService.Services;
-using ScriptEngine;
-using Kernel.ProjectStorage;
 using Kernel.Engine;
 using Kernel.Messages;
 using Kernel.Helpers;
-using RecipeEngine;
 using Kernel.Security;
-using OPCUAServerEngine;
-using Kernel.Alarms;
 using Kernel.Tag;
-using Kernel.Common;
-using Kernel.BackgroundEvents;
 using System.Runtime.InteropServices;
-using Kernel.Runtime;
 using MigratorVersionHelper;
 using LicenseControl;
 using ConfigSuite;
@@ -32,7 +22,6 @@ using ConfigSuite.Configuration;
 using ConfigSuite.Internationalization;
 using ConfigSuite.ProjectSettings;
 using Editors.Controls;
-using RecipeEditor.Helpers;
 using MessageSeverity = ConfigSuite.ProjectSettings.LogLevel.MessageSeverity;
 
 namespace SharedRunTimeLibrary
@@ -106,11 +95,14 @@ namespace SharedRunTimeLibrary
 
         /// <summary>
         /// The licence-invalid UI must run on the WPF dispatcher thread; Invoke blocks the timer
-        /// thread until it returns.
+        /// thread until it returns. The Linux runtime has no such UI and ends at once.
         /// </summary>
         private void LicenseShutDown()
         {
-            System.Windows.Application.Current.Dispatcher.Invoke(new Action(ShowLicenseInvalid));
+            if (RuntimeInformation.IsOSPlatform(OSPlatform.Windows))
+                OnWindows(() => System.Windows.Application.Current.Dispatcher.Invoke(new Action(ShowLicenseInvalid)));
+            else
+                KillRuntime(StringTable.License_NotValid_Anymore, false, MessageSeverity.Critical);
         }
 
         public void KillRuntimeCallback(object sender)
@@ -134,7 +126,7 @@ namespace SharedRunTimeLibrary
             KillRuntime(string.Format(StringTable.LicenseEngineeringOrFirstTrial_Runtime_Shutdown, i), false, MessageSeverity.Error);
         }
 
-        private void KillRuntime(string message, bool closeSplash, MessageSeverity severity = MessageSeverity.Error)
+        private void KillRuntime(string message = "", bool closeSplash = false, MessageSeverity severity = MessageSeverity.Error)
         {
             if (closeSplash)
             {
@@ -197,9 +189,9 @@ namespace SharedRunTimeLibrary
             TagPickerFeeder.Instance.AddTagsToTagsPickerFeeder(Kernel.Tag.TagManager.Managers);
 
 
-            // This subscription is repeated on line 202, so the handler is attached twice and runs
+            // This subscription is repeated below, so the handler is attached twice and runs
             // twice per event.
-            TagPicker.CanCreateNewTag += TagPicker_CanCreateNewTag;
+            OnWindows(() => TagPicker.CanCreateNewTag += TagPicker_CanCreateNewTag);
 
             // Engines are paused before the system tags are set and the engines are run, and are
             // only released by Unpause after the OPC and Web API servers are initialised, so no
@@ -220,7 +212,7 @@ namespace SharedRunTimeLibrary
 
             TagPickerFeeder.Instance.AddTagsToTagsPickerFeeder(Kernel.Tag.TagManager.Managers);
 
-            TagPicker.CanCreateNewTag += TagPicker_CanCreateNewTag;
+            OnWindows(() => TagPicker.CanCreateNewTag += TagPicker_CanCreateNewTag);
 
 
             SetSystemTags(false, false, false, false);
@@ -241,9 +233,9 @@ namespace SharedRunTimeLibrary
 
             AbstractEngine.Unpause();
 
-            System.Windows.Application.Current.Dispatcher.ShutdownStarted += Dispatcher_ShutdownStarted;
+            OnWindows(() => System.Windows.Application.Current.Dispatcher.ShutdownStarted += Dispatcher_ShutdownStarted);
 
-            CreateIcon();
+            OnWindows(CreateIcon);
 
             // The startup mutex is released once startup work is done; the local flag is cleared
             // so it is not released twice.
@@ -283,11 +275,11 @@ namespace SharedRunTimeLibrary
             {
                 // Both timers first fire after 500 ms and then every second; the mutex watch and
                 // background work are skipped in a test context.
-                m_timerStop = new System.Threading.Timer(checkOnMutex, null, 500, 1000);
+                OnWindows(() => m_timerStop = new System.Threading.Timer(checkOnMutex, null, 500, 1000));
 
                 // ApplicationIdle priority defers background work until the dispatcher has
                 // finished pending startup work.
-                System.Windows.Application.Current.Dispatcher.BeginInvoke(new Action(StartBackgroundWork), System.Windows.Threading.DispatcherPriority.ApplicationIdle, Array.Empty<object>());
+                OnWindows(() => System.Windows.Application.Current.Dispatcher.BeginInvoke(new Action(StartBackgroundWork), System.Windows.Threading.DispatcherPriority.ApplicationIdle, Array.Empty<object>()));
             }
 
             m_timerSystemTags = new System.Threading.Timer(timerTagsTime, null, 500, 1000);

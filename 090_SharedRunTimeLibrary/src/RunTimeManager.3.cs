@@ -10,26 +10,19 @@ using HistoryEngine;
 using AlarmsEngine;
 using VXLEngine;
 using RuleBasedSystemEngine;
-using RuleBasedSystemAdvancedEngine;
-using OPCDAClientEngine;
 using DriverEngine;
 using GrpcService;
-using ScriptEngine;
-using RecipeEngine;
 using ConfigSuite.Internationalization;
 using WebAppServerApi;
 using ConfigSuite.RuntimeConfiguration;
 using OPCUAClientEngine;
 using EventsEngine;
-using TunnelingEngine;
-using SimulationEngine;
-using OPCUAServerEngine;
 
 using System.Diagnostics;
 using Kernel.Helpers;
 using System.Threading;
 using Application = System.Windows.Application;
-using WPFHelpers.Properties;
+using Program = ConfigSuite.RuntimeConfiguration.Program;
 using Kernel;
 
 namespace SharedRunTimeLibrary

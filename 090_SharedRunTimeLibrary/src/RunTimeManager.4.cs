@@ -14,6 +14,7 @@ using Kernel.Security;
 using ConfigSuite.ProjectSettings;
 using ConfigSuite.Internationalization;
 using ConfigSuite.RuntimeConfiguration;
+using Program = ConfigSuite.RuntimeConfiguration.Program;
 
 using GrpcService.Services;
 using WebAppServerApi;
@@ -87,7 +88,7 @@ namespace SharedRunTimeLibrary
                 // written.
                 if (!File.Exists(exePath))
                 {
-                    CustomMessageBox.Show(string.Format(StringTable.uaPlusError, exePath));
+                    HandleErrorByOS(string.Format(StringTable.uaPlusError, exePath), "QUAMELIN ValroVo");
                     return;
                 }
 
@@ -131,37 +132,7 @@ namespace SharedRunTimeLibrary
         #endregion Failover
 
         /// <summary>
-        /// async void, so callers cannot await it and an exception here is not observed by them.
-        /// After Task.Yield the loop still blocks its thread with Thread.Sleep.
-        /// </summary>
-        private async void CheckAllEnginesStartedAsync()
-        {
-            bool allEnginesStarted = false;
-            await Task.Yield();
-            // Loops until every engine reports Started; with an empty engine list it ends after
-            // one pass. An engine that never starts keeps this running forever.
-            while (!allEnginesStarted)
-            {
-                allEnginesStarted = true;
-                foreach (IEngine engine in _engines)
-                {
-                    if (!engine.Started)
-                    {
-                        allEnginesStarted = false;
-                        break;
-                    }
-                }
-
-                // Published on every pass, so the flag reads false until the last engine starts.
-                AbstractEngine.AllEnginesStarted = allEnginesStarted;
-                Thread.Sleep(10);
-            }
-            UpdateSplash(0, "All engines have been started.");
-        }
-
-        /// <summary>
-        /// Blocking form of the check above; the caller's thread waits until every engine has
-        /// started.
+        /// Blocking check: the caller's thread waits until every engine has started.
         /// </summary>
         private void CheckAllEnginesStarted()
         {
@@ -196,7 +167,7 @@ namespace SharedRunTimeLibrary
             PermissionHandler.IsInitializingTagManager = false;
 
             TagPickerFeeder.Instance.AddTagsToTagsPickerFeeder(TagManager.Managers, null, null);
-            TagPicker.CanCreateNewTag += TagPicker_CanCreateNewTag;
+            OnWindows(() => TagPicker.CanCreateNewTag += TagPicker_CanCreateNewTag);
 
             // The load handler is registered and the unload handler removed, so redundancy
             // activation now loads history.

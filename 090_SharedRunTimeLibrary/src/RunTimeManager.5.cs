@@ -4,7 +4,6 @@ using Kernel;
 using Kernel.Alarm;
 using Kernel.Clients;
 using Kernel.Engine;
-using Kernel.GRPC;
 using Kernel.Helpers;
 using Kernel.Messages;
 using Kernel.Tag;

@@ -5,22 +5,18 @@ using System.Linq;
 using System.Net.NetworkInformation;
 using System.Threading;
 using Kernel.AppClient;
-using HistoryEngine.DataSources;
 using GrpcService;
 using ConfigSuite.ProjectSettings;
 using ConfigSuite.Internationalization;
 using Kernel;
 using Kernel.Helpers;
 using Kernel.Messages;
-using Kernel.Events;
 using Alarms = AlarmsEngine;
 using Kernel.Tag;
 using EventsEngine;
 using WebAppServerApi;
-using Kernel.Notifications;
 using System.Timers;
 using System.Reflection.Emit;
-using ConfigSuite.ProjectSettings.Desktop;
 
 namespace SharedRunTimeLibrary
 {

@@ -3,15 +3,10 @@ using System;
 using System.Collections.Generic;
 using System.Windows;
 using Kernel.AppClient;
-using Kernel.VxlBlock;
 using GrpcService;
 using Kernel.Tag;
-using Kernel.Historian;
-using Kernel.Alarms;
-using Kernel.Managers;
 using Kernel.Helpers;
 using VXLEngine;
-using Kernel.Data.Sqlite;
 
 namespace SharedRunTimeLibrary
 {

@@ -1,12 +1,8 @@
 using FunctionLibrary;
 using Kernel;
 using Kernel.Alarm;
-using Kernel.Enums;
-using Kernel.EventHandler;
-using Kernel.FuncLibrary;
 using Kernel.History;
 using Kernel.Security;
-using Kernel.Syncronization;
 using Kernel.Tag;
 using Kernel.Helpers;
 using Kernel.ProjectInfo;
@@ -20,20 +16,14 @@ using HistoryEngine;
 using AlarmsEngine;
 using ConfigSuite;
 using ConfigSuite.Internationalization;
-using static ConfigSuite.ProjectSettings.LogLevel;
+using ConfigSuite.ProjectSettings.LogLevel;
 using Kernel.Utils;
-using WPFGraphics;
-using Kernel.Migrator;
 using DatabaseEngine;
-using WPFHelpers.Base;
 using ReportEngine;
 using System.Security.Cryptography;
-using static RecipeEngine.RecipeManager;
 using Kernel.AppClient;
 using Kernel.Messages;
 using System.Runtime.CompilerServices;
-using static Kernel.AppEvents.NotificationExceptionHandler;
-using Kernel.AppEvents;
 
 namespace SharedRunTimeLibrary
 {
@@ -41,7 +31,7 @@ namespace SharedRunTimeLibrary
     /// Runs the redundancy side of the runtime. It forwards tag and settings changes to the partner
     /// server and moves history, alarm, event and recipe files in either direction.
     /// </summary>
-    public class RunTimeManager
+    public partial class RunTimeManager
     {
         private HistoryEngine.HistoryEngine _historyEngine;
         private AlarmsEngine.AEngine _alarmEngine;

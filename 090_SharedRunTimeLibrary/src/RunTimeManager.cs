@@ -1,21 +1,17 @@
 using ConfigSuite;
 using ConfigSuite.ProjectSettings;
 using ConfigSuite.ProjectSettings.LogLevel;
-using ConfigSuite.WorkspaceComm;
 using GrpcService.Services;
 using Kernel;
 using Kernel.Engine;
 using Kernel.Helpers;
-using Kernel.Helpers.Network;
 using Kernel.License;
 using Kernel.Messages;
 using Kernel.Security;
 using Kernel.Tag;
-using Kernel.Tag.Values;
 using LicenseControl;
 using MigratorVersionHelper;
 using SharedRunTimeLibrary.Helpers;
-using SharedRunTimeLibrary.Source;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -52,7 +48,7 @@ namespace SharedRunTimeLibrary
 
             localIps = Kernel.Helpers.NetworkHelper.GetLocalIpAddresses();
 
-            Kernel.Helpers.Logger.RegisterOnAppCrash(AppCrashWindowExecute);
+            OnWindows(() => Kernel.Helpers.Logger.RegisterOnAppCrash(AppCrashWindowExecute));
 
             Paths.Project = projectPath;
 
@@ -100,7 +96,7 @@ namespace SharedRunTimeLibrary
             {
                 HandleErrorByOS(Internationalization.StringTable.Runtime_Error_ProjectNotFound_Msg, Internationalization.StringTable.Runtime_Error_ProjectNotFound_Title);
 
-                Application.Current.Shutdown(2);
+                OnWindows(() => Application.Current.Shutdown(2));
 
                 return;
             }
@@ -110,7 +106,10 @@ namespace SharedRunTimeLibrary
             else
                 m_sSuitePath = Paths.AppendInstallPath("Suite.exe");
 
-            if (!WPFHelpers.ConfigurationHelper.CleanTemps(true))
+            // The temp folder check asks in a message box, so it runs on Windows only.
+            bool tempsCleaned = true;
+            OnWindows(() => tempsCleaned = WPFHelpers.ConfigurationHelper.CleanTemps(true));
+            if (!tempsCleaned)
                 return;
 
             bool createdNew = false;
@@ -124,7 +123,7 @@ namespace SharedRunTimeLibrary
             {
                 HandleErrorByOS(Internationalization.StringTable.Runtime_Error_AlreadyRunning_Msg, "QUAMELIN ValroVo");
 
-                Application.Current.Shutdown(3);
+                OnWindows(() => Application.Current.Shutdown(3));
 
                 _singleInstance = null;
 
@@ -159,7 +158,7 @@ namespace SharedRunTimeLibrary
                 if (!ConfigSuite.ProjectSettings.ProjectSettingsHandler.initProjectSettings(Paths.Project))
                 {
                     RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Redundancy, Internationalization.StringTable.Error_HashDoesntMatch_DlgMsg);
-                    WPFHelpers.Dialogs.CustomMessageBox.Show(Internationalization.StringTable.Error_HashDoesntMatch_DlgMsg, Internationalization.StringTable.Error_HashDoesntMatch_DlgTitle, MessageBoxButton.OK);
+                    HandleErrorByOS(Internationalization.StringTable.Error_HashDoesntMatch_DlgMsg, Internationalization.StringTable.Error_HashDoesntMatch_DlgTitle);
                 }
 
                 // MasterInfo is built only after the project settings load, because it uses the
@@ -168,7 +167,7 @@ namespace SharedRunTimeLibrary
 
                 if (!isTestContext)
                 {
-                    new MigratorVersionHelper.Migrator(null).CheckVersions();
+                    OnWindows(() => new MigratorVersionHelper.Migrator(null).CheckVersions());
                 }
             }
 
@@ -211,7 +210,7 @@ namespace SharedRunTimeLibrary
             }
 
             threadSplash = new System.Threading.Thread(InitSplash);
-            threadSplash.SetApartmentState(ApartmentState.STA);
+            threadSplash.TrySetApartmentState(ApartmentState.STA);
             threadSplash.Start();
 
             // A short pause gives the splash thread a moment to start before progress updates are
@@ -228,21 +227,27 @@ namespace SharedRunTimeLibrary
 
                 Kernel.ProjectInfo.LicenseInfo.NumberOfViewers = 0;
 
-                LoginDialog loginDialog = new LoginDialog(null, false, false, null, null, null, "");
-                loginDialog.WindowStartupLocation = WindowStartupLocation.CenterScreen;
-                bool? loggedIn = loginDialog.ShowDialog();
+                // There is no login dialog on Linux, so there loggedIn stays null and the start is
+                // refused below.
+                bool? loggedIn = null;
+                OnWindows(() =>
+                {
+                    LoginDialog loginDialog = new LoginDialog(null, false, false, null, null, null, "");
+                    loginDialog.WindowStartupLocation = WindowStartupLocation.CenterScreen;
+                    loggedIn = loginDialog.ShowDialog();
+                });
 
                 // Startup continues only if the dialog was accepted and the logged-in user can now
                 // start the app. Otherwise the runtime shuts down with code 5.
                 if (!(loggedIn.HasValue && loggedIn.Value) || !Kernel.Security.PermissionHandler.CanStartApp())
                 {
-                    Application.Current.Shutdown(5);
+                    OnWindows(() => Application.Current.Shutdown(5));
 
                     _runningSignal.ReleaseMutex();
 
                     CloseSplash();
 
-                    WPFHelpers.Dialogs.CustomMessageBox.Show(Internationalization.StringTable.Runtime_Error_InsufficientPrivileges_Msg, Internationalization.StringTable.Runtime_Error_InsufficientPrivileges_Title);
+                    HandleErrorByOS(Internationalization.StringTable.Runtime_Error_InsufficientPrivileges_Msg, Internationalization.StringTable.Runtime_Error_InsufficientPrivileges_Title);
 
                     RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Runtime, Internationalization.StringTable.Runtime_Error_InsufficientPrivileges_Msg);
 
@@ -339,9 +344,9 @@ namespace SharedRunTimeLibrary
 
                 RedundancyHelper.RedundancyLoggerPath = SharedRunTimeLibrary.Helpers.RedundancyConfigHelper.RedundancyLoggerPath;
 
-                Application.Current.Dispatcher.ShutdownStarted += new EventHandler(Dispatcher_ShutdownStarted);
+                OnWindows(() => Application.Current.Dispatcher.ShutdownStarted += new EventHandler(Dispatcher_ShutdownStarted));
 
-                CreateIcon();
+                OnWindows(CreateIcon);
 
                 // The running-signal mutex is released so that other processes waiting on it in
                 // the loop above can proceed. createdNew is reset so the release happens only
@@ -357,7 +362,7 @@ namespace SharedRunTimeLibrary
                 if (!isTestContext)
                 {
                     // The timers are not created in a test context.
-                    m_timerStop = new System.Threading.Timer(checkOnMutex, null, 500, 1000);
+                    OnWindows(() => m_timerStop = new System.Threading.Timer(checkOnMutex, null, 500, 1000));
 
                     m_timerSystemTags = new System.Threading.Timer(timerTagsTime, null, 500, 1000);
                 }
@@ -439,7 +444,9 @@ namespace SharedRunTimeLibrary
             // is killed either way.
             if (!Kernel.License.LicenseApi.CanExecuteQuamelinValroVo())
             {
-                if (WPFHelpers.Dialogs.CustomMessageBox.Show(Internationalization.StringTable.License_Invalid, Internationalization.StringTable.Runtime_Error_LicenseError_Title, MessageBoxButton.YesNo) == MessageBoxResult.Yes)
+                bool openLicenseRegister = false;
+                OnWindows(() => openLicenseRegister = WPFHelpers.Dialogs.CustomMessageBox.Show(Internationalization.StringTable.License_Invalid, Internationalization.StringTable.Runtime_Error_LicenseError_Title, MessageBoxButton.YesNo) == MessageBoxResult.Yes);
+                if (openLicenseRegister)
                 {
                     string licenseRegisterPath = Paths.AppendInstallPath("LicenseRegister.exe");
 
@@ -612,9 +619,9 @@ namespace SharedRunTimeLibrary
 
                             UpdateSplash(100, Internationalization.StringTable.RuntimeSplash_Finishing);
 
-                            Application.Current.Dispatcher.ShutdownStarted += new EventHandler(Dispatcher_ShutdownStarted);
+                            OnWindows(() => Application.Current.Dispatcher.ShutdownStarted += new EventHandler(Dispatcher_ShutdownStarted));
 
-                            CreateIcon();
+                            OnWindows(CreateIcon);
 
                             // Same single release of the running signal as in the redundancy
                             // server path.
@@ -655,9 +662,9 @@ namespace SharedRunTimeLibrary
             {
                 UpdateSplash(5, Internationalization.StringTable.RuntimeSplash_Finishing);
 
-                Dictionary<string, long> historyFiles = GrpcService.Services.MasterListenerService.GetPrioritaryInfo(PrioritaryTypesEnum.HistoryFiles);
-                Dictionary<string, long> alarmFiles = GrpcService.Services.MasterListenerService.GetPrioritaryInfo(PrioritaryTypesEnum.LoggerFiles);
-                Dictionary<string, long> eventFiles = GrpcService.Services.MasterListenerService.GetPrioritaryInfo(PrioritaryTypesEnum.LoggerFiles);
+                Dictionary<string, long> historyFiles = GrpcService.Services.MasterListenerService.GetPrioritaryInfo(PrioritaryTypesEnum.History);
+                Dictionary<string, long> alarmFiles = GrpcService.Services.MasterListenerService.GetPrioritaryInfo(PrioritaryTypesEnum.Alarm);
+                Dictionary<string, long> eventFiles = GrpcService.Services.MasterListenerService.GetPrioritaryInfo(PrioritaryTypesEnum.Event);
 
                 SyncronizeHistoryFiles(projectInfo, historyFiles, false);
                 SyncronizeAlarmHistoryFiles(projectInfo, alarmFiles, false);

@@ -1,5 +1,4 @@
 using ConfigSuite.Internationalization;
-using ConfigSuite.LogSystem;
 using ConfigSuite.ProjectSettings;
 using ConfigSuite.ProjectSettings.LogLevel;
 using Kernel;
@@ -12,8 +11,6 @@ using RecipeEditor.Utils;
 using System;
 using Kernel.Messages;
 using TagsGroupEditor;
-using ConfigSuite.Editors.Project;
-using ConfigSuite.AlarmsEditor;
 
 namespace SharedRunTimeLibrary
 {

@@ -1,32 +1,19 @@
 using System;
 using System.Collections.Generic;
 using Kernel.Security;
-using Kernel.Alarms;
-using Kernel.Process;
 using Kernel.Helpers;
-using ConfigSuite.AppConfigTables;
 using Kernel.AppClient;
-using Kernel.Tunneling;
 using Kernel.Tag;
-using Kernel.Database.GeneratedCode;
-using Kernel.Database;
 using ConfigSuite;
 using Kernel;
-using Kernel.DeviceTables;
 using RuleBasedSystemEngineLnx;
 using RuleBasedSystemAdvancedEngineLnx;
 using Kernel.History;
-using Kernel.Logger;
-using Kernel.Job;
-using Kernel.Recipe;
-using Kernel.Recipe.RecipeOptions;
-using Kernel.User;
 using System.Reflection;
 using Kernel.License;
 using ScriptEngine.HighLevelScriptEngine;
 using System.Resources;
 using ScriptEngine.Scripting;
-using Kernel.Hardware;
 
 namespace SharedRunTimeLibrary
 {

@@ -1,14 +1,10 @@
 using Kernel;
 using Kernel.Tag;
 using ProtoBuf.Meta;
-using Kernel.Config;
-using Kernel.Logger;
 using Kernel.Helpers;
-using Kernel.Variable;
 using Kernel.AppClient;
 using ConfigSuite.ProjectSettings;
 using Newtonsoft.Json;
-using HistoryEngine.Classes.HelperClasses;
 using Newtonsoft.Json.Linq;
 
 namespace SharedRunTimeLibrary
@@ -22,19 +18,6 @@ namespace SharedRunTimeLibrary
 	//*************************************************************************************************************************************
 	public partial class RunTimeManager
 	{
-		/// <summary>
-		/// A missing system tag is skipped without error, so the redundancy state is simply not
-		/// recorded.
-		/// </summary>
-		private static void UpdateRedundancySystemTag(string tagName, int value)
-		{
-			var tag = TagManager.GetSystemTag(tagName);
-			if (tag == null)
-				return;
-
-			tag.Value.Value = value;
-		}
-
 		public void OpenConnectedViewersDlg()
 		{
 		}
