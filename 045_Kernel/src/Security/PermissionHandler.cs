@@ -583,12 +583,15 @@ namespace Kernel.Security
         {
             if (Program.IsRuntime || IsInitializingTagManager)
             {
+                return false;
             }
             else if (IsServerUpdate)
             {
+                return false;
             }
             else if (RedundancyHelper.IsRedundancyServer)
             {
+                return false;
             }
             else if (IsSecurityOff())
             {

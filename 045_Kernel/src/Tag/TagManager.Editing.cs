@@ -20,7 +20,7 @@ namespace Kernel.Tag
     {
         #region Syntax
 
-        private const string NAME_PATTERN = @"[A-Za-z_][A-Za-z0-9_]*";
+        private const string NAME_PATTERN = @"[\p{L}_][\p{L}\p{Nd}_]*";
         private const string INDEX_PATTERN = @"(\[[^\[\]]*(\[[^\[\]]*\][^\[\]]*)*\])?";
         private const string REFERENCE_PATTERN = "(" + NAME_PATTERN + "/)*" + NAME_PATTERN + INDEX_PATTERN + @"(\." + NAME_PATTERN + INDEX_PATTERN + ")*";
 
@@ -106,11 +106,11 @@ namespace Kernel.Tag
         }
 
         /// <summary>
-        /// Characters a tag name may hold.
+        /// Characters of a tag reference: letters, digits, '_' and the leading '@'.
         /// </summary>
         public static bool IsValidTagChar(char c)
         {
-            return c == '_' || (c < 128 && char.IsLetterOrDigit(c));
+            return c == '_' || c == '@' || char.IsLetterOrDigit(c);
         }
 
         /// <summary>
@@ -204,7 +204,7 @@ namespace Kernel.Tag
                 return replacement.ToString();
             var builder = new StringBuilder(name.Length + 1);
             foreach (char c in name)
-                builder.Append(IsValidTagChar(c) ? c : replacement);
+                builder.Append(c != '@' && IsValidTagChar(c) ? c : replacement);
             if (char.IsDigit(builder[0]))
                 builder.Insert(0, replacement);
             return builder.ToString();
@@ -827,16 +827,16 @@ namespace Kernel.Tag
             bool changed = false;
             for (int i = 0; i < manager.m_oTags.Count; i++)
             {
-                object tag = manager.m_oTags[i];
+                AbstractTypeString tag = manager.m_oTags[i];
                 string type = (tag as ITypeString)?.StringType;
                 if (type != null && TagFactory.IsUDT(type) && types.Keys.Any(key => NameComparer.Instance.Equals(key, type)))
                 {
                     string name = ((ITypeString)tag).AtomicName;
                     object rebuilt = Reallocator.reallocDataTypeObject(tag, type, renamedMembers);
-                    if (rebuilt is ITypeString typeString)
+                    if (rebuilt is AbstractTypeString typeString)
                     {
                         typeString.SetName(manager, name);
-                        manager.m_oTags[i] = rebuilt;
+                        manager.m_oTags[i] = typeString;
                         if (manager._parent == null && TagsMap.ContainsKey(name.ToUpper()))
                             TagsMap[name.ToUpper()] = rebuilt;
                         changed = true;

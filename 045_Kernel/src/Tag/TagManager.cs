@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Runtime.Serialization;
-using System.Xml;
 using ConfigSuite.Internationalization;
 using ConfigSuite.ProjectSettings.LogLevel;
 using Kernel.Helpers;
@@ -39,7 +38,7 @@ namespace Kernel.Tag
         /// Member tags in document order.
         /// </summary>
         [DataMember(Name = "Tags", Order = 3)]
-        private List<object> m_oTags;
+        private List<AbstractTypeString> m_oTags;
 
         [DataMember(Name = "Comm", Order = 4)]
         private string _comm;
@@ -57,6 +56,7 @@ namespace Kernel.Tag
         private TagProperty m_oCommProperty;
         private bool _disposed;
         private List<ITypeString> _registeredTags;
+        private TagsView m_oTagsView;
 
         #endregion
 
@@ -64,7 +64,7 @@ namespace Kernel.Tag
 
         public TagManager()
         {
-            m_oTags = new List<object>();
+            m_oTags = new List<AbstractTypeString>();
         }
 
         private TagManager(string name) : this()
@@ -110,7 +110,9 @@ namespace Kernel.Tag
             {
                 if (_isRoot)
                     return TagsMap.Values.ToList();
-                return m_oTags;
+                if (m_oTagsView == null)
+                    m_oTagsView = new TagsView(this);
+                return m_oTagsView;
             }
         }
 
@@ -301,11 +303,10 @@ namespace Kernel.Tag
         /// </summary>
         public void Add(string name, object tag)
         {
-            if (tag == null)
+            if (!(tag is AbstractTypeString typeString))
                 return;
-            if (tag is ITypeString typeString)
-                typeString.SetName(this, name);
-            m_oTags.Add(tag);
+            typeString.SetName(this, name);
+            m_oTags.Add(typeString);
             Changed();
         }
 
@@ -320,9 +321,10 @@ namespace Kernel.Tag
                 Add(name, tag);
                 return;
             }
-            if (tag is ITypeString typeString)
-                typeString.SetName(this, name);
-            m_oTags[index] = tag;
+            if (!(tag is AbstractTypeString typeString))
+                return;
+            typeString.SetName(this, name);
+            m_oTags[index] = typeString;
             Changed();
         }
 
@@ -401,9 +403,10 @@ namespace Kernel.Tag
 
                 lock (s_lock)
                 {
+                    // The tag model is a protobuf contract (member orders and ProtoInclude numbers of
+                    // AbstractTypeString and its subclasses).
                     using (var stream = new FileStream(path, FileMode.Create, FileAccess.Write))
-                    using (var writer = XmlDictionaryWriter.CreateTextWriter(stream))
-                        CreateSerializer().WriteObject(writer, this);
+                        ProtoBuf.Serializer.Serialize<AbstractTypeString>(stream, this);
 
                     if (_version == 0)
                         _version = 1;
@@ -462,17 +465,13 @@ namespace Kernel.Tag
         {
             base.Deserialized(context);
             if (m_oTags == null)
-                m_oTags = new List<object>();
+                m_oTags = new List<AbstractTypeString>();
             if (_comm == null)
                 _comm = "";
             if (_type != null && _type.Contains("/"))
                 _type = _type.Replace("/", "\\");
-            // Members are re-attached to this manager (the parent link is not serialized).
-            foreach (object tag in m_oTags)
-            {
-                if (tag is ITypeString typeString)
-                    typeString.SetName(this, typeString.AtomicName);
-            }
+            m_oTags.RemoveAll(tag => tag == null);
+            AttachMembers();
             m_dIndexes = null;
             _version = 1;
         }
@@ -533,7 +532,6 @@ namespace Kernel.Tag
         private static bool s_initialized;
         private static bool s_isolated;
         private static bool s_createAllTags = true;
-        private static Type[] s_knownTypes;
         private static Kernel.Clients.TagsClientEngine s_tagsClient;
 
         /// <summary>
@@ -705,19 +703,14 @@ namespace Kernel.Tag
                 {
                     if (stream == null || stream.Length == 0)
                         return null;
-                    var quotas = new XmlDictionaryReaderQuotas
-                    {
-                        MaxStringContentLength = 10485760,
-                        MaxDepth = 1024,
-                        MaxArrayLength = 4194304
-                    };
-                    using (var reader = XmlDictionaryReader.CreateTextReader(stream, quotas))
-                    {
-                        var manager = (TagManager)CreateSerializer().ReadObject(reader);
-                        manager._name = ManagerNameFromPath(path, isUDT ? Paths.UDTPath : Paths.TagsPath);
-                        manager._parent = null;
-                        return manager;
-                    }
+                    if (!(ProtoBuf.Serializer.Deserialize<AbstractTypeString>(stream) is TagManager manager))
+                        return null;
+                    manager._name = ManagerNameFromPath(path, isUDT ? Paths.UDTPath : Paths.TagsPath);
+                    manager._parent = null;
+                    manager.m_oTags.RemoveAll(tag => tag == null);
+                    manager.AttachMembers();
+                    manager._version = 1;
+                    return manager;
                 }
             }
             catch (Exception e)
@@ -1044,25 +1037,72 @@ namespace Kernel.Tag
         }
 
         /// <summary>
-        /// Serializer of the files: every tag class (data contract) may stand in a member list.
+        /// Re-attaches the members to this manager (the parent link is not stored), nested
+        /// instances included.
         /// </summary>
-        private static DataContractSerializer CreateSerializer()
+        private void AttachMembers()
         {
-            if (s_knownTypes == null)
+            foreach (AbstractTypeString tag in m_oTags)
             {
-                // One type per contract name: the serializer refuses two known types of one name.
-                s_knownTypes = typeof(TagManager).Assembly.GetTypes()
-                    .Where(type => !type.IsAbstract && !type.IsGenericTypeDefinition && type.IsDefined(typeof(DataContractAttribute), false)
-                        && typeof(AbstractTypeString).IsAssignableFrom(type))
-                    .GroupBy(type =>
-                    {
-                        var contract = (DataContractAttribute)Attribute.GetCustomAttribute(type, typeof(DataContractAttribute), false);
-                        return (contract.Namespace ?? type.Namespace) + ":" + (contract.Name ?? type.Name);
-                    })
-                    .Select(group => group.First())
-                    .ToArray();
+                tag.SetName(this, tag.AtomicName);
+                (tag as TagManager)?.AttachMembers();
             }
-            return new DataContractSerializer(typeof(TagManager), s_knownTypes);
+        }
+
+        /// <summary>
+        /// The members seen as a list of objects (the type the editors and services use).
+        /// </summary>
+        private sealed class TagsView : IList<object>
+        {
+            private readonly TagManager _owner;
+
+            public TagsView(TagManager owner)
+            {
+                _owner = owner;
+            }
+
+            public object this[int index]
+            {
+                get => _owner.m_oTags[index];
+                set => _owner.Set(((ITypeString)_owner.m_oTags[index]).AtomicName, value);
+            }
+
+            public int Count => _owner.m_oTags.Count;
+            public bool IsReadOnly => false;
+            public void Add(object item) => _owner.Add((item as ITypeString)?.AtomicName, item);
+            public void Clear() => _owner.Clear();
+            public bool Contains(object item) => item is AbstractTypeString tag && _owner.m_oTags.Contains(tag);
+            public void CopyTo(object[] array, int arrayIndex)
+            {
+                for (int i = 0; i < _owner.m_oTags.Count; i++)
+                    array[arrayIndex + i] = _owner.m_oTags[i];
+            }
+            public IEnumerator<object> GetEnumerator() => _owner.m_oTags.Cast<object>().GetEnumerator();
+            IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+            public int IndexOf(object item) => item is AbstractTypeString tag ? _owner.m_oTags.IndexOf(tag) : -1;
+
+            public void Insert(int index, object item)
+            {
+                if (!(item is AbstractTypeString tag))
+                    return;
+                tag.SetName(_owner, tag.AtomicName);
+                _owner.m_oTags.Insert(index, tag);
+                _owner.Changed();
+            }
+
+            public bool Remove(object item)
+            {
+                if (!(item is AbstractTypeString tag) || !_owner.m_oTags.Remove(tag))
+                    return false;
+                _owner.Changed();
+                return true;
+            }
+
+            public void RemoveAt(int index)
+            {
+                _owner.m_oTags.RemoveAt(index);
+                _owner.Changed();
+            }
         }
 
         /// <summary>

@@ -1442,6 +1442,15 @@ namespace ConfigSuite.Internationalization {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to General.
+        /// </summary>
+        public static string TrendPenaDlg_General {
+            get {
+                return ResourceManager.GetString("TrendPenaDlg_General", eD54ywBtt6v);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Is Interpolated.
         /// </summary>
         public static string TrendPenaDlg_IsInterpol {
