@@ -9,6 +9,14 @@ namespace Editors;
 
 public partial class AbstractPropertyContainer : IPropertyContainer, INotifyPropertyChanged, INotifyPropertyChanging, IHelpIndex, IDisposable, WPFHelpers.Guide.IGuide
 {
+	// The names the other parts of this class use for the fields declared in AbstractPropertyContainer.cs.
+	private ref PropertyChangedEventHandler ba => ref propertyChanged;
+	private ref PropertyChangingEventHandler XpePxkGx9xk => ref propertyChanging;
+	private ref System.Collections.Generic.List<object> sT2PxDIfoMJ => ref items;
+	private ref System.Collections.Generic.IList<Kernel.Logic.ILogicalUnit> getPx6sfQCn => ref logicalUnits;
+	private ref System.Collections.Generic.IList<Kernel.Logic.ILogicalExpr> YktPxwow69C => ref logicalExprs;
+	private ref bool t2YPxB0a9hU => ref executeExprOnSubscribe;
+
 	[BrowsableAttribute(false)]
 	public virtual Dispatcher DispatcherObject => null;
 

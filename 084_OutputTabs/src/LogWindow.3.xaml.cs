@@ -12,7 +12,6 @@ using System;
 using System.Collections.Concurrent;
 using System.Timers;
 using WPFHelpers.Controls;
-using WPFHelpers.WindowHelpers;
 using MessageSeverity = ConfigSuite.ProjectSettings.LogLevel.MessageSeverity;
 
 namespace OutputTabs;

@@ -37,7 +37,7 @@ namespace Editors.Controls
             this.property = property;
         }
         
-        public TagViewerItem(string property, Tag.ScriptVar value) : this()
+        public TagViewerItem(string property, Kernel.Tag.ScriptVar value) : this()
         {
             this.property = property;
             this.value = value;

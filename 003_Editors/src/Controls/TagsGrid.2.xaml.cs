@@ -22,7 +22,6 @@ namespace Editors.Controls
     {
         #region Dichiarazioni
 
-        public static event UpdateView UpdateViewEvent;
         /// <summary>
         /// Ensures one UpdateViewEvent handler per host: any earlier registration of the same
         /// method for a grid with the same SuXPcSclmOG, or the same target, is removed before the
@@ -30,7 +29,7 @@ namespace Editors.Controls
         /// </summary>
         public static void RegisterUpdateView(UpdateView handler)
         {
-            if (UpdateViewEvent == null)
+            if (updateViewEventInvokeList == null)
                 UpdateViewEvent += handler;
             else
             {
@@ -41,11 +40,11 @@ namespace Editors.Controls
         }
         public static void UnregisterUpdateView(UpdateView handler)
         {
-            if (UpdateViewEvent != null)
+            if (updateViewEventInvokeList != null)
             {
                 // The invocation list is a snapshot, so removing handlers inside the loop does not
                 // disturb the iteration.
-                var invocationList = UpdateViewEvent.GetInvocationList();
+                var invocationList = updateViewEventInvokeList.GetInvocationList();
 
                 for (int i = 0; i < invocationList.Length; i++)
                 {
@@ -161,6 +160,9 @@ namespace Editors.Controls
             // registration would treat unassigned grids as the same host.
             SuXPcSclmOG = "";
             PP5Pc7DWM7a = default(ServerType).ToString();
+            // The conflicts found while editing, and the validator of the edited cells.
+            T3kP4adYY3u = new List<TagsListErrorItem>();
+            x4nP4GdRmNh = new TagsValidationRules(this);
 
             InitializeComponent();
 

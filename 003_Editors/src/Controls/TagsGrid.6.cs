@@ -12,7 +12,6 @@ using System.Windows.Threading;
 using System.Windows.Controls.Primitives;
 using MessageBox = System.Windows.MessageBox;
 using Editors.Controls.Validation;
-using DataGridCell = WPFHelpers.DataGridCell;
 using System.ComponentModel;
 
 namespace Editors.Controls
@@ -20,7 +19,7 @@ namespace Editors.Controls
     /// <summary>
     /// Interaction logic for TagsGrid.xaml
     /// </summary>
-    public partial class TagsGrid : WPFHelpers.Controls.DataGridFix, IDisposable, System.Windows.Markup.IComponentConnector, System.Windows.Markup.IStyleConnector
+    public partial class TagsGrid : WPFHelpers.Controls.DataGridFix, IDisposable
     {
         /// <summary>
         /// Registers the routed events of the grid.
@@ -146,17 +145,6 @@ namespace Editors.Controls
         }
 
         /// <summary>
-        /// A default constructor.
-        /// </summary>
-        public TagsGrid()
-        {
-            // Initialize the handlers list.
-            T3kP4adYY3u = new List<TagsListErrorItem>();
-            // Initialize the validator.
-            x4nP4GdRmNh = new TagsValidationRules(this);
-        }
-
-        /// <summary>
         /// Ensures that the "update view" event handler are not registered multiple times.
         /// </summary>
         /// <param name="prospectiveHandler">The handler.</param>
@@ -220,72 +208,6 @@ namespace Editors.Controls
             }
 
             return false;
-        }
-
-        /// <summary>
-        /// Performs the XAML load.
-        /// </summary>
-        [System.Diagnostics.DebuggerNonUserCode()]
-        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("PresentationBuildTasks", "9.0.1.0")]
-        public void InitializeComponent() {
-            if (ADbP4v5YcQ5) {
-                return;
-            }
-            ADbP4v5YcQ5 = true;
-            System.Uri resourceLocater = new System.Uri("/Editors;V4.1.3.0;component/controls/tagsgrid.xaml", System.UriKind.Relative);
-            
-            #line 1 "..\..\..\controls\tagsgrid.xaml"
-            System.Windows.Application.LoadComponent(this, resourceLocater);
-            
-            #line default
-            #line hidden
-        }
-        
-        /// <summary>
-        /// Called by the XAML loader for each named element or event hook in the markup; connection
-        /// ids come from the compiled XAML.
-        /// </summary>
-        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("PresentationBuildTasks", "9.0.1.0")]
-        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Never)]
-        void System.Windows.Markup.IComponentConnector.Connect(int connectionId, object target) {
-            #pragma warning disable 1591, 1573
-            switch (connectionId)
-            {
-            // Id 1 is the root grid itself; its selection and bubbling scroll-change handlers are
-            // attached here.
-            case 1:
-            this.TGrid = ((Editors.Controls.TagsGrid)(target));
-            this.TGrid.SelectionChanged += new System.Windows.Controls.SelectionChangedEventHandler(this.DataGridTags_SelectionChanged);
-            // AddHandler is used because ScrollChanged is raised by the inner ScrollViewer and
-            // reaches the grid only as a routed event.
-            this.TGrid.AddHandler(System.Windows.Controls.ScrollViewer.ScrollChangedEvent, new System.Windows.Controls.ScrollChangedEventHandler(this.DataGrid_ScrollChanged));
-                return;
-            }
-            // Any id other than 1 marks the component as loaded, so a later InitializeComponent
-            // call returns without reloading.
-            this.ADbP4v5YcQ5 = true;
-            #pragma warning restore 1591, 1573
-        }
-        
-        /// <summary>
-        /// Called for elements created from styles or templates, which may happen once per
-        /// generated row or cell.
-        /// </summary>
-        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("PresentationBuildTasks", "9.0.1.0")]
-        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Never)]
-        void System.Windows.Markup.IStyleConnector.Connect(int connectionId, object target) {
-            #pragma warning disable 1591, 1573
-            switch (connectionId)
-            {
-            // Id 2 is a button inside a template; each instance gets the browse click handler as
-            // it is created.
-            case 2:
-            ((System.Windows.Controls.Primitives.ButtonBase)(target)).Click += new System.Windows.RoutedEventHandler(this.browse_Click);
-                break;
-            }
-            #pragma warning restore 1591, 1573
         }
     }
 }

@@ -4,7 +4,6 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using WPFHelpers.Controls;
-using WPFHelpers.Events.Comparers;
 using ConfigSuite.ProjectSettings.LogLevel;
 
 namespace Editors.Controls

@@ -4,7 +4,6 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using Commons.Helpers;
 using Kernel;
 using Kernel.Tag;
 using Kernel.Helpers;

@@ -335,7 +335,6 @@ namespace Editors.Controls
 			this.IsEnabled = true;
 		}
 
-        internal TagsGrid TGrid; 
         /// <summary>
         /// Static, so one reference is shared by all instances.
         /// </summary>

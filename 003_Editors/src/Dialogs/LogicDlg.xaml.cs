@@ -19,6 +19,16 @@ using WPFHelpers;
 namespace Editors.Dialogs
 {
     /// <summary>
+    /// Checks a script's code and returns the error text (empty when the code is valid).
+    /// </summary>
+    public delegate string ValidateCodeHandler(string code, string scriptName, bool isMultiTagViewerItem, bool isExpression, bool isDynamicColor, IDocument document);
+
+    /// <summary>
+    /// Raised for the editing keys (Delete, Enter, Backspace) typed in the script editor.
+    /// </summary>
+    public delegate void KeyPressedHandler(KeyEventArgs e);
+
+    /// <summary>
     /// Interaction logic for LogicDlg.xaml
     /// </summary>
     public partial class LogicDlg : Window, ITextEditor, INotifyPropertyChanged

@@ -14,7 +14,6 @@ using Kernel.AppClient;
 using WPFHelpers.Collections;
 using WPFHelpers.Controls;
 using BrushConverter = System.Windows.Media.BrushConverter;
-using Colors = ConfigSuite.ProjectSettings.Colors;
 using Color = System.Windows.Media.Color;
 using ConfigSuite.ProjectSettings;
 using Kernel.Helpers;

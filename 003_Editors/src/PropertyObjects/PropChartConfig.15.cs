@@ -6,7 +6,6 @@ using System.Security.Cryptography;
 
 namespace Editors.PropertyObjects
 {
-    [DataContract(Name = "PropChartConfig", Namespace = "Editors.PropertyObjects")]
     public partial class PropChartConfig : AbstractPropertyContainer, IComparable, ICloneable, IDisposable, System.ComponentModel.IDataErrorInfo, IScreenTagProperty
     {
         #region [-- Methods --]

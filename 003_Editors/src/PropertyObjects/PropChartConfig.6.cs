@@ -25,7 +25,8 @@ namespace Editors.PropertyObjects
         void Categories_PropertyChanging(object sender, System.ComponentModel.PropertyChangingEventArgs e)
         {
             if (InUndoRedo) return;
-            if (!RemovingChangingCategory)
+            // A tag picker being shown is not a change of the categories.
+            if (!RemovingChangingCategory && e.PropertyName != "ShowTagPicker")
                 SetChanging("Categories");
         }
 

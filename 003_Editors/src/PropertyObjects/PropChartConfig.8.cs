@@ -6,7 +6,6 @@ using WPFHelpers.Collections;
 using Kernel;
 using Kernel.Tag;
 using WPFHelpers;
-using WPFHelpers.DependencyHelpers;
 using Kernel.Helpers;
 
 namespace Editors.PropertyObjects

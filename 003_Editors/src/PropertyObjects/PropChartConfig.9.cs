@@ -43,19 +43,6 @@ namespace Editors.PropertyObjects
 
 
 		/// <summary>
-		/// Reacts to an event from the catetories
-		/// </summary>
-		/// <param name="sender">sender of the event</param>
-		/// <param name="e">event arguments</param>
-		void Categories_PropertyChanging(object sender, PropertyChangingEventArgs e)
-		{
-			// Inform the program that a tag is changing because we don't hook two objects together
-			if (e.PropertyName != "ShowTagPicker")
-				SetChanging("Categories");
-
-		}
-
-		/// <summary>
 		/// Updates the visibility of the color options
 		/// </summary>
 		public void UpdateColorVisibility()

@@ -26,6 +26,7 @@ using Thread = System.Threading.Thread;
 using CultureInfo = System.Globalization.CultureInfo;
 using DateTimeFormatInfo = System.Globalization.DateTimeFormatInfo;
 using DBNull = System.DBNull;
+using DatabaseManager = Kernel.DataBaseHelper.DatabaseManager;
 
 namespace Editors.PropertyObjects
 {
@@ -1086,7 +1087,7 @@ namespace Editors.PropertyObjects
                 pattern = @"\b\d{2}" + dtfi.DateSeparator + @"\d{2}" + dtfi.DateSeparator + @"\d{4}";
             }
 
-            if (Config.GetConfigurationValue("TimeFormat") == "12H")
+            if (ConfigSuite.Configuration.Config.GetConfigurationValue("TimeFormat") == "12H")
             {
                 pattern = pattern + @" \d{2}:\d{2}:\d{2} (AM|PM)\b|" + pattern + @" \d{2}:\d{2}:\d{2}\b|" + pattern;
             }

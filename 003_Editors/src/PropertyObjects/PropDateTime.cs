@@ -2,7 +2,6 @@ namespace Editors.PropertyObjects;
 
 #region Using Directives
 
-using ProcessEngineering.PropertyObjects;
 using System;
 using System.ComponentModel;
 

@@ -1,4 +1,3 @@
-using LanguageIndependenceHelper;
 using System;
 using System.ComponentModel;
 using System.Runtime.Serialization;

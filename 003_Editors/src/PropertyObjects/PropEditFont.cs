@@ -1,4 +1,3 @@
-using LanguageIndependenceHelper;
 using System;
 using System.Runtime.Serialization;
 using System.Windows;

@@ -1,6 +1,5 @@
 using System;
 using System.Runtime.Serialization;
-using System.Windows.Controls.WpfPropertyGrid;
 using Kernel.Helpers;
 using WPFHelpers.InterfacesWpf;
 using System.Windows;
