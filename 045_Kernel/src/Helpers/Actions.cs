@@ -6,18 +6,16 @@ namespace Kernel.Helpers
     public enum Actions
     {
         Read,
+        READ_VALUE = Read,
         Write,
         ReadWrite,
         WriteRead,
+        WriteAndRead = WriteRead,
         Update,
         NONE,
+        DoNothing = NONE,
         READ_ALL,
         WriteAndConfirm,
-        Unsubscribe,
-
-        // Names the OPC UA client wrapper uses for its pending action.
-        DoNothing = NONE,
-        READ_VALUE = Read,
-        WriteAndRead = WriteRead
+        Unsubscribe
     }
 }

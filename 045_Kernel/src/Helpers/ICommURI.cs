@@ -34,16 +34,14 @@ namespace Kernel.Helpers
 		 PI,
 		 OpcHDA,
 		 OpcDA,
+		 OPCDAClient = OpcDA,
 		 OpcUA,
 		 Database,        
 		 Driver,
 		 Simulation,
-		 Csv,
-
-		 // Names the editors use for the same servers.
-		 OPCDAClient = OpcDA,
 		 ITtuning = Simulation,
-		 Virtual = Simulation
+		 Virtual = Simulation,
+		 Csv
 	 }	
 	 #endregion
 

@@ -6,10 +6,8 @@ namespace Kernel.Helpers
     public enum NotitificationsTypes
     {
         Email,
-        WhatsApp,
-
-        // Names the notifications dialog uses.
         email = Email,
+        WhatsApp,
         whatsApp = WhatsApp
     }
 }

@@ -6,12 +6,10 @@ namespace Kernel.Helpers
     public enum OpcUaMethodItemType
     {
         Input,
-        Output,
-
-        // Names the OPC UA client wrapper and the method dialog use.
         In = Input,
-        Out = Output,
         AttributeItem = Input,
+        Output,
+        Out = Output,
         ReturnItem = Output
     }
 }

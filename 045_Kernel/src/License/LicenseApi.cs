@@ -47,30 +47,30 @@ namespace Kernel.License
 
 		public delegate void CheckLicenseFinalize();
 
+		// The names after "=" are those the Linux licence check (LicenseControl) and the runtime
+		// use for the same states; each follows its state, so ToString keeps the state's own name.
 		public enum Status
 		{
 			None,
+			Undefined = None,
+			NotLicensed = None,
 			Trial,
+			Evaluation = Trial,
 			TrialExpired,
 			FirstTrial,
 			Activated,
+			Licensed = Activated,
+			Valid = Activated,
 			Blocked,
 			Dongle,
+			LICENSE_INREAD = Dongle,
 			DongleWithoutLicense,
+			LICENSE_LIC_ERROR = DongleWithoutLicense,
 			Invalid,
 			Ok,
 			Timeout,
 			BlockedByDongle,
-			LICENSE_USB_ERROR,
-
-			// Names the Linux licence check (LicenseControl) and the runtime use for the same states.
-			Undefined = None,
-			NotLicensed = None,
-			Licensed = Activated,
-			Valid = Activated,
-			Evaluation = Trial,
-			LICENSE_INREAD = Dongle,
-			LICENSE_LIC_ERROR = DongleWithoutLicense
+			LICENSE_USB_ERROR
 		}
 
 		public static event CheckLicenseFinalize CheckLicenseFinalizeEvent;

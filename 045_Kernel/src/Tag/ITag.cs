@@ -3,16 +3,16 @@ using System;
 
 namespace Kernel.Tag
 {
-    public enum EnumTagType { None, Integer, String, Float, Boolean, DateTime, Date = DateTime,
-        STRING = String, INTEGER = Integer, Int32 = Integer, Lint = Integer, FLOAT = Float, EnumVariableAnalog = Float,
-        BOOLEAN = Boolean, Bit = Boolean, TypeBool = Boolean, DATETIME = DateTime }
+    public enum EnumTagType { None, Integer, INTEGER = Integer, Int32 = Integer, Lint = Integer, String, STRING = String,
+        Float, FLOAT = Float, EnumVariableAnalog = Float, Boolean, BOOLEAN = Boolean, Bit = Boolean, TypeBool = Boolean,
+        DateTime, Date = DateTime, DATETIME = DateTime }
 
     /// <summary>
     /// Bit flags; Good sets the top two bits, and Low/HighLimited keep bit 6 with a low limit bit,
     /// so masking with 0b_11000000 groups them.
     /// </summary>
-    public enum EnumQuality { Bad = 00, ConfigurationError = 0b_0100, NotConnected = 0b_1000, LowLimited = 0b_01000001, HighLimited = 0b_01000010, Good = 0b_11000000, BadNotConnected = NotConnected }
-    public enum EnumTagStringErrors { NoError, InvalidTag, InvalidPath, InvalidMember, InvalidIndex, InvalidProperty, MissingMember, InvalidDynamicVector, OkValid = NoError }
+    public enum EnumQuality { Bad = 00, ConfigurationError = 0b_0100, NotConnected = 0b_1000, BadNotConnected = NotConnected, LowLimited = 0b_01000001, HighLimited = 0b_01000010, Good = 0b_11000000 }
+    public enum EnumTagStringErrors { NoError, OkValid = NoError, InvalidTag, InvalidPath, InvalidMember, InvalidIndex, InvalidProperty, MissingMember, InvalidDynamicVector }
 
     /// <summary>
     /// Returns false to refuse a pending change.

@@ -405,6 +405,7 @@ namespace Kernel.Tag
                 {
                     // The tag model is a protobuf contract (member orders and ProtoInclude numbers of
                     // AbstractTypeString and its subclasses).
+                    SkipTagConstructors();
                     using (var stream = new FileStream(path, FileMode.Create, FileAccess.Write))
                         ProtoBuf.Serializer.Serialize<AbstractTypeString>(stream, this);
 
@@ -703,6 +704,7 @@ namespace Kernel.Tag
                 {
                     if (stream == null || stream.Length == 0)
                         return null;
+                    SkipTagConstructors();
                     if (!(ProtoBuf.Serializer.Deserialize<AbstractTypeString>(stream) is TagManager manager))
                         return null;
                     manager._name = ManagerNameFromPath(path, isUDT ? Paths.UDTPath : Paths.TagsPath);
@@ -719,6 +721,24 @@ namespace Kernel.Tag
                 return null;
             }
         }
+
+        /// <summary>
+        /// Tags and vectors are read without running their constructors (their parameterless
+        /// constructors leave the property table empty): their [OnDeserialized] handlers build it.
+        /// </summary>
+        private static void SkipTagConstructors()
+        {
+            if (s_tagConstructorsSkipped)
+                return;
+            foreach (Type type in typeof(AbstractTypeString).Assembly.GetTypes())
+            {
+                if (!type.IsAbstract && type != typeof(TagManager) && typeof(AbstractTypeString).IsAssignableFrom(type))
+                    ProtoBuf.Meta.RuntimeTypeModel.Default[type].UseConstructor = false;
+            }
+            s_tagConstructorsSkipped = true;
+        }
+
+        private static bool s_tagConstructorsSkipped;
 
         /// <summary>
         /// Registered document (or data type) by name; a file not loaded yet is read and
