@@ -5,6 +5,7 @@ using Kernel.Engine;
 using Kernel.Exceptions;
 using Kernel.Helpers;
 using Kernel.History;
+using DatabaseManager = Kernel.DataBaseHelper.DatabaseManager;
 using Kernel.Logic;
 using Kernel.Messages;
 using Kernel.Tag;
@@ -355,7 +356,7 @@ namespace HistoryEditor
             for (int i = 0; i < Files.Length; i++)
             {
                 string j = Files[i];
-                unitName = Path.GetFileName(j);
+                unitName = System.IO.Path.GetFileName(j);
                 // Matching is by prefix, ignoring case, so files of any tag whose name begins with
                 // this item's tag are also deleted, e.g. tag "Pump" also matches
                 // "PUMP10_20210303.HF".
@@ -408,7 +409,7 @@ namespace HistoryEditor
                     // 00:00:00 to 3 March 23:59:59, then 4 March, and so on.
                     for (DateTime searchDate = firstDate.Date; searchDate < DateTime.Now; searchDate = searchDate.AddDays(1.0))
                     {
-                        List<HistoryEngItem> values = DataBaseConnection.GetHistoryEngItem(tableName, searchDate, searchDate.AddDays(1.0).AddSeconds(-1.0));
+                        List<HistoryEngItem> values = DataBaseConnection.GetHistoryEngItem(tableName, searchDate, searchDate.AddDays(1.0).AddSeconds(-1.0), false, false);
 
                         if (values.Count == 0)
                             continue;
@@ -430,7 +431,7 @@ namespace HistoryEditor
                             // file contends on the same named mutex. Initial ownership is
                             // requested; when the mutex already existed, ownership is not granted
                             // by the constructor and WaitOne has to be called before writing.
-                            mut = new Mutex(true, fileName.ToUpper().Replace(Path.DirectorySeparatorChar.ToString(), "_"), out isNew);
+                            mut = new Mutex(true, fileName.ToUpper().Replace(System.IO.Path.DirectorySeparatorChar.ToString(), "_"), out isNew);
 
                             // An existing mutex means another writer may hold this file, so the
                             // append waits here until it is released.
@@ -945,7 +946,7 @@ namespace HistoryEditor
             m_Compiler.Path = Folder;
 
             // At runtime an existing DLL for this document is loaded instead of compiling again.
-            string dllFileName = Path.Combine(this.Folder, "ValroVo.CustomLogic." + this.Name) + ".dll";
+            string dllFileName = System.IO.Path.Combine(this.Folder, "ValroVo.CustomLogic." + this.Name) + ".dll";
 
             if (isRuntime && File.Exists(dllFileName))
             {

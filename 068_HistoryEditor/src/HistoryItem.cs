@@ -12,7 +12,6 @@ using ConfigSuite.ProjectSettings;
 
 using Kernel.DataBaseHelper;
 using Kernel.Helpers;
-using Kernel.IO;
 using Kernel.Logic;
 using Kernel.Tag;
 
@@ -1172,6 +1171,15 @@ namespace HistoryEditor
         public delegate bool CheckDocumentStatusHandler();
 
         public delegate int GetItemIndexHandler(HistoryItem item);
+
+        /// <summary>
+        /// Values of HistoryType: 0 keeps the history in the project's own files, 1 in a database.
+        /// </summary>
+        public enum HistoryItemType
+        {
+            Proprietary = 0,
+            Database = 1
+        }
 
         private bool isDispose = false;
 

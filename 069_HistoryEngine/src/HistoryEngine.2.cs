@@ -3,12 +3,7 @@ using System.Linq;
 using System.Collections.Generic;
 
 using Kernel;
-using Kernel.VariableTypes;
-using Kernel.Editors;
-using Kernel.Configuration;
 using Kernel.Engine;
-using Kernel.Functions;
-using Kernel.Devices;
 using HistoryEditor;
 using Kernel.Tag;
 using WPFHelpers;

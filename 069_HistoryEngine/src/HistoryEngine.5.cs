@@ -1,17 +1,12 @@
 using ConfigSuite;
 using ConfigSuite.Internationalization;
-using ConfigSuite.LanguageComp;
-using ConfigSuite.LicenseProtection;
 using ConfigSuite.ProjectSettings;
 using Editors;
 using GrpcService;
 using GrpcService.Services;
 using HistoryEditor;
 using Kernel;
-using Kernel.Communication;
-using Kernel.Comunication;
 using Kernel.Engine;
-using Kernel.EventHistory;
 using Kernel.History;
 using Kernel.Helpers;
 using Kernel.Messages;

@@ -7,15 +7,11 @@ using System.Linq;
 using System.Windows;
 using Editors;
 using HistoryEditor;
-using HistoryEngine.MultiDatabaseProvider;
 using Kernel;
 using Kernel.DataBaseHelper;
 using Kernel.Engine;
-using Kernel.EventSystem;
 using Kernel.Helpers;
 using Kernel.History;
-using Kernel.Log;
-using Kernel.Spooler;
 using Kernel.Tag;
 using PostConstructInitialization;
 

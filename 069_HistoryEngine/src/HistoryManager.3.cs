@@ -3,7 +3,6 @@ using Kernel;
 using Kernel.DataBaseHelper;
 using Kernel.Helpers;
 using Kernel.History;
-using Kernel.Service;
 using Kernel.Tag;
 using ConfigSuite.ProjectSettings;
 using System.Collections.Concurrent;

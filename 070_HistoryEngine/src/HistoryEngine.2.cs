@@ -1,4 +1,3 @@
-using GrpcServiceLnx;
 
 using ZentaDex.Libs;
 

@@ -4,21 +4,9 @@ using System.ComponentModel.Design;
 using System.Data.Common;
 using System.Linq;
 using HistoryEditor;
-using HistoryEditor.Request;
-using HistoryEditor.Response;
 using Kernel;
-using Kernel.CaseConverter;
-using Kernel.CopacSource;
 using Kernel.Engine;
-using Kernel.Interface;
-using Kernel.Lang;
-using Kernel.OS;
 using Kernel.Tag;
-using Kernel.Tag.Constant;
-using HistoryEngine.Command;
-using Kernel.Tag.TypeString;
-using Kernel.Tag.TypeValue;
-using Kernel.Threading;
 namespace HistoryEngine
 {
     public partial class HistoryEngine : AbstractEngine

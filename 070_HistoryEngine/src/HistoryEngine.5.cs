@@ -2,21 +2,10 @@ using Kernel.Engine;
 
 namespace HistoryEngine
 {
-    using HistoryEditor.AdminUI;
     using ConfigSuite.Internationalization;
-    using ConfigSuite.Objects;
     using ConfigSuite.ProjectSettings;
-    using ConfigSuite.Synchronization;
-    using ConfigSuite.Utils;
-    using ConfigSuite.Workspaces;
-    using Kernel.EngineExtension;
     using Editors;
-    using Editors.Arguments;
-    using Editors.Functions;
-    using Editors.Helpers.Options;
-    using Editors.Utils;
     using HistoryEditor;
-    using HistoryEditor.Exceptions;
     using HistoryEditor.Utils;
     using Kernel.Helpers;
     using Kernel.Messages;

@@ -1,19 +1,18 @@
 extern alias HistoryEditorLnx;
 extern alias GrpcServiceLnx;
 using HistoryEditorLnx::HistoryEditor;
-using GrpcServiceLnx::GrpcService.Grpc;
 using ConfigSuite;
 using ConfigSuite.ProjectSettings;
 using ConfigSuite.Configuration;
 using Kernel;
 using GrpcServiceLnx::GrpcService.Services;
-using GrpcServiceLnx::GrpcService.Helpers;
-using Kernel.BrowserNavigation;
 using Kernel.Engine;
 using Kernel.History;
 using Kernel.Messages;
 using Kernel.Tag;
 using Kernel.Helpers;
+using Helpers = Kernel.Helpers;
+using MessageSeverity = ConfigSuite.ProjectSettings.LogLevel.MessageSeverity;
 using Editors;
 using WebAppServerApi.Controllers;
 using SVFunctionLibrary.scada4.Defines.Alarms;
@@ -22,7 +21,6 @@ using ConfigSuite.Internationalization;
 using System;
 using System.ComponentModel.Design;
 using System.Threading.Tasks;
-using Kernel.Engine.ScriptingEngine;
 
 namespace HistoryEngine
 {
@@ -123,10 +121,10 @@ namespace HistoryEngine
                     pendingDocuments = null;
                 }
 
-                if (remover != null)
+                if (m_remover != null)
                 {
-                    remover.Stop();
-                    remover = null;
+                    m_remover.Stop();
+                    m_remover = null;
                 }
 
                 // The base engine stops only after this engine's own state is released.

@@ -9,10 +9,6 @@ using Kernel;
 using Kernel.DataBaseHelper;
 using Kernel.Engine;
 using Kernel.History;
-using Kernel.Interfaces;
-using Kernel.Procedures;
-using Kernel.Structures;
-using Kernel.Types;
 using SVFunctionLibrary;
 
 namespace HistoryEngine

@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using ConfigSuite.Internationalization;
-using ConfigSuite.Options;
 using ConfigSuite.ProjectSettings;
 using HistoryEditor;
 using Kernel;
@@ -12,6 +11,7 @@ using Kernel.DataBaseHelper;
 using Kernel.Engine;
 using Kernel.Helpers;
 using Kernel.History;
+using HistoryItem = HistoryEditor.HistoryItem;
 using Kernel.Messages;
 using Kernel.Tag;
 

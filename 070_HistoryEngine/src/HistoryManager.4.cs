@@ -13,6 +13,7 @@ using ProtoBuf;
 using Kernel;
 using Kernel.Tag;
 using Kernel.History;
+using DatabaseManager = Kernel.DataBaseHelper.DatabaseManager;
 using Kernel.Messages;
 using HistoryEditor;
 

@@ -6,6 +6,7 @@ using System.IO;
 using HistoryEditor;
 using System.ComponentModel;
 using Kernel.History;
+using HistoryItem = HistoryEditor.HistoryItem;
 using System.Threading;
 using Kernel.Tag;
 

@@ -2,7 +2,6 @@
 
 using Kernel.History;
 using Kernel.Tag;
-using Kernel.Tag.AbsRuleLexer;
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;

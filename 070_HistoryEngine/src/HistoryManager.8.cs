@@ -1,27 +1,23 @@
 using ConfigSuite;
-using ConfigSuite.HistoryStorage;
 using ConfigSuite.Internationalization;
 using ConfigSuite.ProjectSettings;
-using Editors.Interfaces;
-using GrpcHistory;
 using HistoryEditor;
-using HistoryLogic.Controllers;
 using Kernel;
 using Kernel.Collections;
 using Kernel.DataBaseHelper;
 using Kernel.Helpers;
 using Kernel.History;
+using MessageSeverity = ConfigSuite.ProjectSettings.LogLevel.MessageSeverity;
+using HistoryItem = HistoryEditor.HistoryItem;
+using DatabaseManager = Kernel.DataBaseHelper.DatabaseManager;
 using Kernel.Messages;
-using Kernel.ProjectSettings;
 using Kernel.Tag;
-using Kernel.Threading;
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
 using System.Threading;
-using WebAppServer.Api;
 
 namespace HistoryEngine
 {

@@ -9,22 +9,13 @@ using System.Linq;
 using HistoryEditor;
 using Kernel;
 using Kernel.Alarm;
-using Kernel.App;
 using Kernel.Helpers;
-using Kernel.Log;
-using Kernel.Manager;
 using Kernel.Tag;
-using Kernel.UserManagement;
-using MicroKernel;
-using SML;
-using Device.DataBaseHelper;
-using Domain;
 using Kernel.History;
-using Kernel.OS;
+using HistoryItem = HistoryEditor.HistoryItem;
+using DatabaseManager = Kernel.DataBaseHelper.DatabaseManager;
 using Editors;
 using Kernel.DataBaseHelper;
-using Kernel.Devices;
-using Editors.NodeUtility;
 using static Kernel.Helpers.Paths;
 
 namespace HistoryEngine

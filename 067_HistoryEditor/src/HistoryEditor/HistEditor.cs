@@ -6,7 +6,6 @@ using ConfigSuite.Internationalization;
 using Editors;
 using System.IO;
 using System.Windows.Media.Imaging;
-using Editors.EditorDocuments;
 using ConfigSuite.ProjectSettings;
 using System.Windows;
 using System.Linq;
@@ -21,6 +20,10 @@ namespace HistoryEditor
     /// </summary>
     public class HistEditor : AbstractEditor
     {
+        public HistEditor() : base(new HistoryDocumentFactory(), new HistoryViewFactory())
+        {
+        }
+
         public override BitmapImage DocumentIcon => Res.LoadBmpPackedImage(@"\Icons\History.ico", "HistoryEditor");
         public override string Name => global::ConfigSuite.Internationalization.StringTable.DisplayName_HistoryDocument;
         public override string Extention => "hist";
@@ -41,7 +44,7 @@ namespace HistoryEditor
         {
             FileInfo fi = new FileInfo(Assembly.GetExecutingAssembly().Location);
             var fvi = FileVersionInfo.GetVersionInfo(fi.FullName);
-            return Configuration.Version.CompareVersion(fvi.FileVersion) < 0;
+            return ConfigSuite.Configuration.Version.CompareVersion(fvi.FileVersion) < 0;
         }
         /// <summary>
         /// Migrations run in ascending version order. A project older than 0.9 also passes the 0.11

@@ -6,11 +6,9 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 
 
-using WPFHelpers.ExtensionMethods;
 
 using Editors.Controls;
 
-using HistoryEditor.Loaders;
 
 using Kernel.Tag;
 

@@ -1,5 +1,4 @@
 using Kernel;
-using Kernel.Language;
 using System;
 using System.Collections.Generic;
 using System.Data.Common;

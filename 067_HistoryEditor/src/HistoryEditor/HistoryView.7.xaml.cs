@@ -6,7 +6,6 @@ using System.Windows;
 using System.Windows.Controls;
 
 using WPFHelpers.Dialogs;
-using WPFHelpers.Behaviours;
 using WPFHelpers.Converters;
 
 using Editors;

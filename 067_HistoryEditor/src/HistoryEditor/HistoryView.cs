@@ -1,10 +1,7 @@
 using Editors;
 using Kernel;
-using Kernel.AsyncProcess;
 using Kernel.Helpers;
 using Kernel.Logic;
-using Kernel.Model;
-using Kernel.ObjectModel;
 using Kernel.Tag;
 using System;
 using System.Collections.Generic;

@@ -1015,7 +1015,7 @@ namespace HistoryEditor.Utils
                     histDoc.DefaultItem = new HistoryItem();
                 }
 
-                if (type == (int)SaveMode.OnTagChanged)
+                if (type == (int)HistorySaveMode.OnTagChange)
                 {
                     if (histDoc.DefaultItem.IsOnTagChanged)
                     {
@@ -1030,7 +1030,7 @@ namespace HistoryEditor.Utils
                         }
                     }
                 }
-                else if (type == (int)SaveMode.Periodic)
+                else if (type == (int)HistorySaveMode.TimeFrequency)
                 {
                     if (histDoc.DefaultItem.IsTimeFrequency && histDoc.DefaultItem.TimeFrequency == param)
                     {
@@ -1145,7 +1145,7 @@ namespace HistoryEditor.Utils
                 }
 
                 // Any type that is neither OnTagChanged nor Periodic is treated as Trigger.
-                if (type == (int)SaveMode.OnTagChanged)
+                if (type == (int)HistorySaveMode.OnTagChange)
                 {
                     if (histDoc.DefaultItem.IsOnTagChanged)
                     {
@@ -1157,7 +1157,7 @@ namespace HistoryEditor.Utils
                         endIProcess = false;
                     }
                 }
-                else if (type == (int)SaveMode.Periodic)
+                else if (type == (int)HistorySaveMode.TimeFrequency)
                 {
                     if (histDoc.DefaultItem.IsTimeFrequency)
                     {
@@ -1364,8 +1364,8 @@ namespace HistoryEditor.Utils
                 {
                     info.Add("Database");
                     info.Add(doc.DefaultItem.DatabaseConnection.ToString());
-                    info.Add(doc.TableType == (int)HistoryItem.TableNameType.OneTablePerTag ? "OneTablePerTag" : "SingleTable");
-                    if (doc.TableType == (int)HistoryItem.TableNameType.SingleTable)
+                    info.Add(doc.TableType == (int)HistoryTableType.OneTablePerTag ? "OneTablePerTag" : "SingleTable");
+                    if (doc.TableType == (int)HistoryTableType.SingleTable)
                     {
                         info.Add(doc.TableName);
                         info.Add(doc.StoreQuality.ToString());
@@ -1418,7 +1418,7 @@ namespace HistoryEditor.Utils
                     return false;
                 }
 
-                if (type != (int)HistoryItem.TableNameType.OneTablePerTag && type != (int)HistoryItem.TableNameType.SingleTable)
+                if (type != (int)HistoryTableType.OneTablePerTag && type != (int)HistoryTableType.SingleTable)
                 {
                     string msg = string.Format(StringTable.ValleTor_InvalidParameter1, "tableType", "ValleTor.ChangeTableType");
                     RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.History_Editor, msg);
@@ -1439,7 +1439,7 @@ namespace HistoryEditor.Utils
                     }
 
                     // If TableNameType is SingleTable, change TableName and/or storeQuality
-                    if (histDoc.TableType == (int)HistoryItem.TableNameType.SingleTable)
+                    if (histDoc.TableType == (int)HistoryTableType.SingleTable)
                     {
                         // A null tableName or storeQuality means "keep the current value". The
                         // values are only looked at while the resulting type is SingleTable.
@@ -1463,7 +1463,7 @@ namespace HistoryEditor.Utils
                         // drops the single table. Any change to the name or quality flag also
                         // counts as a change, so in SingleTable mode a rename alone still drops
                         // the per-tag tables.
-                        if (histDoc.TableType == (int)HistoryItem.TableNameType.SingleTable)
+                        if (histDoc.TableType == (int)HistoryTableType.SingleTable)
                         {
                             RenameTableNameOneTablePerTag(histDoc);
                         }

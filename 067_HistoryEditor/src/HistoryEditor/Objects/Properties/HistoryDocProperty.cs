@@ -2,7 +2,6 @@ using AvalonDock;
 
 using ConfigSuite.AttributeHelper;
 
-using HistoryEditor.Sort;
 
 namespace HistoryEditor.Objects.Properties;
 
