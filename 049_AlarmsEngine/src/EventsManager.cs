@@ -7,7 +7,6 @@ using System.Threading;
 
 using Kernel;
 using ConfigSuite.Internationalization;
-using Kernel.ConfigSuiteInterface;
 using Kernel.DataBaseHelper;
 using ConfigSuite.ProjectSettings;
 using Kernel.Alarm;

@@ -1,7 +1,6 @@
 using AlarmsEditor.Util;
 using ConfigSuite.Internationalization;
 using ConfigSuite.ProjectSettings;
-using Editors.Util;
 using GrpcService.Services;
 using Kernel.Alarm;
 using Kernel.Engine;
@@ -922,7 +921,7 @@ namespace AlarmsEngine
 
 
         #region CLI commands
-        public EventItem[] GetEvents(DateTime start, DateTime end, AlarmHistFilter eventHistFilter)
+        public EventItem[] GetEvents(DateTime start, DateTime end, AlarmHistFilter eventHistFilter = null)
         {
             EventItem[] result = null;
             List<EventItem> AlarmEventList = new List<EventItem>();
@@ -1203,7 +1202,7 @@ namespace AlarmsEngine
             DateTime start,
             DateTime end,
             List<AlarmHistItem> alarms,
-            AlarmHistFilter alarmHistFilter)
+            AlarmHistFilter alarmHistFilter = null)
         {
             if (start >= end)
             {

@@ -40,6 +40,7 @@ namespace AlarmsEditor
         private bool? bOldAlarmsIntegrated;
         private bool _disposed;
 
+        public delegate void FillView(ADocument doc);
         public event FillView? FillViewEvent;
 
         /// <summary>
@@ -361,7 +362,7 @@ namespace AlarmsEditor
                                 // allowed in it outside the namespace prefix, so separators become
                                 // "_". Its name is shared across processes, so other writers of
                                 // the same day file are serialized.
-                                m_DailyLogFileMutex = new Mutex(true, historyFilePath.ToUpper().Replace(Path.DirectorySeparatorChar.ToString(), "_"), out createdNew);
+                                m_DailyLogFileMutex = new Mutex(true, historyFilePath.ToUpper().Replace(System.IO.Path.DirectorySeparatorChar.ToString(), "_"), out createdNew);
                                 if (!createdNew) // if opened by another thread or process then wait
                                 {
                                     m_DailyLogFileMutex.WaitOne();
@@ -555,7 +556,7 @@ namespace AlarmsEditor
                     try
                     {
                         bool createdNew;
-                        m_DailyLogFileMutex = new Mutex(true, historyFilePath.ToUpper().Replace(Path.DirectorySeparatorChar.ToString(), "_"), out createdNew);
+                        m_DailyLogFileMutex = new Mutex(true, historyFilePath.ToUpper().Replace(System.IO.Path.DirectorySeparatorChar.ToString(), "_"), out createdNew);
                         if (!createdNew) // if opened by another thread or process then wait
                         {
                             m_DailyLogFileMutex.WaitOne();
@@ -595,6 +596,32 @@ namespace AlarmsEditor
             }
 
             datamge.Close();
+        }
+
+        /// <summary>
+        /// The way back of RenameNormalToTemp: reads this document's daily .ALR files and writes
+        /// their alarms into the database table through MigrateFromOldDatabase.
+        /// </summary>
+        private void RenameTempToNormal()
+        {
+            List<AlarmHistItem> alarms = new List<AlarmHistItem>();
+            string historyPath = Paths.AppendProjectPath("Alarms");
+            if (!Directory.Exists(historyPath))
+                return;
+
+            foreach (string file in Directory.GetFiles(historyPath, "*.ALR"))
+            {
+                if (!System.IO.Path.GetFileName(file).ToUpper().StartsWith(FullNameDocument.ToUpper() + "_"))
+                    continue;
+                foreach (string line in File.ReadAllLines(file))
+                {
+                    AlarmEngItem alarm = AlarmEngItem.Deserialize(line);
+                    if (alarm != null)
+                        alarms.Add(alarm);
+                }
+            }
+
+            MigrateFromOldDatabase(alarms);
         }
 
         /// <summary>
@@ -702,13 +729,7 @@ namespace AlarmsEditor
                 // in the old storage. Yes means migrate (false), No means discard (true), and
                 // Cancel leaves the previous choice unchanged.
                 if (sAlarmTypeSaved != alarmType && ExistsOldFile())
-                {
-                    MessageBoxResult result = CustomMessageBox.Show(StringTable.History_ChangeType_Question, StringTable.History_ChangeType_Title, MessageBoxButton.YesNoCancel, MessageBoxImage.Question);
-                    if (result == MessageBoxResult.Yes)
-                        bOldAlarmsIntegrated = false;
-                    else if (result == MessageBoxResult.No)
-                        bOldAlarmsIntegrated = true;
-                }
+                    AskOldAlarmsIntegrated();
 
                 CheckFileForMemory();
             }
@@ -717,6 +738,18 @@ namespace AlarmsEditor
             // migration or discard runs once per type change.
             sAlarmTypeSaved = AlarmType;
             base.Save();
+        }
+
+        /// <summary>
+        /// The editor's prompt, kept apart from Save so that the runtime's save path names no WPF type.
+        /// </summary>
+        private void AskOldAlarmsIntegrated()
+        {
+            MessageBoxResult result = CustomMessageBox.Show(StringTable.History_ChangeType_Question, StringTable.History_ChangeType_Title, MessageBoxButton.YesNoCancel, MessageBoxImage.Question);
+            if (result == MessageBoxResult.Yes)
+                bOldAlarmsIntegrated = false;
+            else if (result == MessageBoxResult.No)
+                bOldAlarmsIntegrated = true;
         }
 
         public void SaveAs(VirtualizingCollection<AlarmsEditor.Controls.AlarmItemWrapper> Items, IList<object> originalItems, List<IndexAlarmWrapper> changedItems)
@@ -776,8 +809,13 @@ namespace AlarmsEditor
             }
 
             if (found)
-                Dispatcher.CurrentDispatcher.Invoke(new Action(SaveAndFillView));
+                InvokeSaveAndFillView();
             return messages;
+        }
+
+        private void InvokeSaveAndFillView()
+        {
+            Dispatcher.CurrentDispatcher.Invoke(new Action(SaveAndFillView));
         }
 
         public override bool Validate(ref List<Kernel.Messages.MessageData> errors, bool detailedValition)

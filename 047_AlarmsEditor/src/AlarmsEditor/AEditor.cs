@@ -23,6 +23,14 @@ namespace AlarmsEditor
 {
     public class AEditor : AbstractEditor
     {
+        /// <summary>
+        /// The dock view opens the documents in the WPF editor; the runtime without WPF gets the
+        /// factory that opens none.
+        /// </summary>
+        public AEditor() : base(new ADocumentFactory(), OperatingSystem.IsWindows() ? new ViewFactories.AlarmsDockViewFactory() : new EditorViews.NotImplementedViewFactory())
+        {
+        }
+
         #region Propiedades
 
         /// <summary>
@@ -328,7 +336,7 @@ namespace AlarmsEditor
                             ADocument document = null;
                             OnUpdateMigratingDocument(tm.Name);
                             string alarmsPath = Paths.AlarmsPath;
-                            string documentPath = Path.Combine(alarmsPath, tm.Name) + ".alm";
+                            string documentPath = System.IO.Path.Combine(alarmsPath, tm.Name) + ".alm";
 
                             if (File.Exists(documentPath))
                             {

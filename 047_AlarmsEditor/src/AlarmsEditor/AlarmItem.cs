@@ -1,10 +1,8 @@
 using System;
 using System.Runtime.Serialization;
 using Kernel;
-using Kernel.EventDispatcher;
 using Kernel.Messages;
 using Kernel.Tag;
-using Kernel.Translator;
 using WPFHelpers;
 
 namespace AlarmsEditor

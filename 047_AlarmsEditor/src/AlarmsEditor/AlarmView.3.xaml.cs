@@ -8,7 +8,6 @@ using Editors;
 using WPFHelpers;
 using WPFHelpers.Controls;
 using WPFHelpers.DataVirtualization;
-using WPFHelpers.UIElementHelpers;
 
 namespace AlarmsEditor
 {

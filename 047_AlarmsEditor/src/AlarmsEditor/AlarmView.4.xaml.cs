@@ -9,7 +9,6 @@ using AlarmsEditor.Controls;
 using AlarmsEditor.UndoAppendAlarm;
 
 using ConfigSuite;
-using ConfigSuite.Alarms;
 using ConfigSuite.Configuration;
 using ConfigSuite.Internationalization;
 using ConfigSuite.ProjectSettings;

@@ -7,7 +7,6 @@ using System.Linq;
 using System.Windows.Controls;
 using System;
 using WPFHelpers.DataVirtualization;
-using Document;
 using jEiUHKaay6M9olTqrToX;
 
 namespace AlarmsEditor

@@ -16,7 +16,6 @@ namespace AlarmsEditor
 	using AlarmsEditor.Properties;
 
 	using Editors;
-	using Editors.Root;
 	using ConfigSuite;
 	using WPFHelpers.DataVirtualization;
 	using Memento;

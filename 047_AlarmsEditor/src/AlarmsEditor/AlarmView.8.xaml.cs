@@ -5,7 +5,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using AlarmsEditor.UndoInsertAlarm;
 using ConfigSuite.Internationalization;
-using Core.Design;
 using Editors;
 using WPFHelpers.DataVirtualization;
 

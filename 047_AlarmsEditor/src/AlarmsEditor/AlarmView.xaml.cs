@@ -21,6 +21,8 @@ namespace AlarmsEditor
     /// </summary>
     public partial class AlarmView : ScrollViewer, IView, ISelectable, IDisposable
     {
+        public delegate void SelectDocPropertiesHandler();
+
         private ADocument document;
         private List<object> items;
         private HashSet<string> uniqueNames;

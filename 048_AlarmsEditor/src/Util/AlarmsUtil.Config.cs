@@ -4,7 +4,6 @@ using System.Linq;
 
 using Kernel.Alarm;
 using Kernel.DataBaseHelper;
-using Kernel.Diagnostics;
 using Kernel.Helpers;
 using Kernel.Messages;
 using Kernel.Tag;

@@ -5,13 +5,11 @@ using System.IO;
 using System.Threading;
 using Kernel.Alarm;
 using Kernel.DataBaseHelper;
-using Kernel.Diagnostics;
 using Kernel.Helpers;
 using Kernel.Logic;
 using Kernel.Messages;
 using Kernel.Tag;
 using Editors;
-using EditorsLnx;
 using ConfigSuite.Internationalization;
 using ConfigSuite.ProjectSettings;
 

@@ -1,6 +1,5 @@
 namespace AlarmsEditor.Controls
 {
-    using AlarmsEditor.Logic;
     using ConfigSuite.Internationalization;
     using ConfigSuite.ProjectSettings;
     using Kernel.Alarm;

@@ -11,13 +11,13 @@ using AvalonDock;
 using ConfigSuite;
 using Editors;
 using Kernel;
-using Kernel.Alarms;
 using WPFHelpers;
-using AlarmsEditor.Editors;
 namespace AlarmsEditor.DockableWindows;
 
 public partial class AlarmsDock : DockableContent, IView, ISelectable, IDisposable
 {
+	public delegate void GotFocusHandler(AlarmView view);
+
 	private AlarmView alarmView;
 
 	/// <summary>

@@ -5,8 +5,6 @@ using System.Windows.Threading;
 using AlarmsEditor.Controls;
 using System.Windows.Controls;
 using WPFHelpers.DataVirtualization;
-using Memento.MementoUtilities;
-using ConfigSuite.Collections;
 using AlarmsEditor.Mementos;
 using AlarmsEditor.UndoRemoveAlarm;
 using AlarmsEditor.UndoInsertAlarm;
