@@ -3,8 +3,6 @@ using System.Linq;
 using Editors;
 using ZentaDex.Libs;
 using ConfigSuite.ProjectSettings;
-using Kernel.Signals;
-using Kernel.Lines;
 using Kernel.Tag;
 using System.Reflection;
 
@@ -20,12 +18,12 @@ namespace ZentaDex
 
         IDocument IDocumentFactory.Create()
         {
-            return new PHIFunctionLibraryDocument();
+            return new ZentaDexDocument();
         }
 
         public Type DocumentType
         {
-            get { return typeof(ZentaDex.PHIFunctionLibraryDocument); }
+            get { return typeof(ZentaDex.ZentaDexDocument); }
         }
         #endregion
 
@@ -33,13 +31,13 @@ namespace ZentaDex
         /// Returns null when the type has no public methods. Otherwise it returns a document that
         /// may be empty if no method carries PhiFunctionComments.
         /// </summary>
-        public PHIFunctionLibraryDocument CreateDocFromClass(Type tClass)
+        public ZentaDexDocument CreateDocFromClass(Type tClass)
         {
             MethodInfo[] methods = tClass.GetMethods();
 
             if (methods == null || methods.Length == 0) return null;
 
-            PHIFunctionLibraryDocument ffld = new PHIFunctionLibraryDocument();
+            ZentaDexDocument ffld = new ZentaDexDocument();
             MethodInfo[] ms = methods;
             for (int i = 0; i < ms.Length; i++)
             {

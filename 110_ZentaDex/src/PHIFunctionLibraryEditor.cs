@@ -8,6 +8,7 @@ using System.Reflection;
 using Kernel.Helpers;
 using Kernel.Messages;
 using ZentaDex.Libs;
+using ZentaDex.DockableWindows;
 
 
 
@@ -25,6 +26,10 @@ namespace ZentaDex
         /// </summary>
         private static List<IDocument> docsInMemory;
         private static List<string> docsInMemoryNames;
+
+        public PHIFunctionLibraryEditor() : base(new PHIFunctionLibraryDocumentFactory(), new ZentaDexViewFactory())
+        {
+        }
 
         #region IEditor Members
 
@@ -63,6 +68,16 @@ namespace ZentaDex
             get { return ELogicalTreeOrder.Last; }
         }
         
+        public override System.Windows.Media.Imaging.BitmapImage DocumentIcon
+        {
+            get { return WPFHelpers.Res.LoadBmpPackedImage("\\FLib.ico", DocDirectory); }
+        }
+
+        public override Uri DocumentIconUri
+        {
+            get { return WPFHelpers.Res.GetBmpPackedImageUri("\\FLib.ico", DocDirectory); }
+        }
+
         public override bool IncludeDocsInLogicalTree
         {
             get { return true; }
@@ -86,7 +101,7 @@ namespace ZentaDex
                 {
                     // This relies on m_docFactory being a PHIFunctionLibraryDocumentFactory; any
                     // other factory makes the cast throw.
-                    PHIFunctionLibraryDocument docPhiFl = ((PHIFunctionLibraryDocumentFactory)m_docFactory).CreateDocFromClass(ty);
+                    ZentaDexDocument docPhiFl = ((PHIFunctionLibraryDocumentFactory)m_docFactory).CreateDocFromClass(ty);
                     docPhiFl.Editor = this;
                     // The document path is the editor path plus the class name and extension, e.g.
                     // class Trig gives "Trig.plb". This matches the names built in
@@ -111,14 +126,14 @@ namespace ZentaDex
             {
                 // The file name is mapped back to a class in the Libs namespace. This is the
                 // reverse of the path built in LoadAllDocuments.
-                string type = string.Format("PHIFunctionLibrary.Libs.{0}", Paths.GetNameFromPath(path));
+                string type = string.Format("ZentaDex.Libs.{0}", Paths.GetNameFromPath(path));
 
                 // With throwOnError false and ignoreCase true, an unknown name gives null instead
                 // of an exception, and the case of the file name need not match the class.
                 Type tClass = GetType().Assembly.GetType(type, false, true);
                 if (tClass != null)
                 {
-                    PHIFunctionLibraryDocument ffld = ((PHIFunctionLibraryDocumentFactory)m_docFactory).CreateDocFromClass(tClass);
+                    ZentaDexDocument ffld = ((PHIFunctionLibraryDocumentFactory)m_docFactory).CreateDocFromClass(tClass);
                     ffld.Path = path;
                     ffld.Editor = this;
 

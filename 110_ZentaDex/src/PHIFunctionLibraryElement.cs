@@ -1,7 +1,5 @@
 using System;
 using Kernel.Messages;
-using Kernel.Isp;
-using Kernel.Representation;
 using Kernel.Tag;
 using System.Timers;
 

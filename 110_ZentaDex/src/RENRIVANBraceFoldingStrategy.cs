@@ -61,7 +61,7 @@ namespace ZentaDex
 					// stack is empty.
 					NewFolding nf = new NewFolding(startOffsets.Pop(), i + ClosingBrace.Length);
 					nf.DefaultClosed = true;
-					nf.Name = StringTable.RenrivanFunction_FolderingsName;
+					nf.Name = StringTable.PhiFunction_FolderingsName;
 					newFoldings.Add(nf);
 				}
 			}

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Collections;
 using System.Linq;
-using Message = Kernel.Messages.Message;
 using System.Runtime.Serialization;
 using Kernel.Engine;
 using ConfigSuite.Internationalization;
@@ -51,14 +50,14 @@ namespace ZentaDex
         {
             get { return false; }
         }
-        private List<ZentaDexElement> functionLibraryElements;
-        public List<ZentaDexElement> FunctionLibraryElements
+        private List<PHIFunctionLibraryElement> functionLibraryElements;
+        public List<PHIFunctionLibraryElement> FunctionLibraryElements
         {
             get
             {
                 if (functionLibraryElements == null)
                 {
-                    functionLibraryElements = new List<ZentaDexElement>();
+                    functionLibraryElements = new List<PHIFunctionLibraryElement>();
                 }
                 return functionLibraryElements;
             }
@@ -84,17 +83,17 @@ namespace ZentaDex
             if (functionLibraryElements != null)
                 return;
 
-            ZentaDexElement library = new ZentaDexElement();
+            PHIFunctionLibraryElement library = new PHIFunctionLibraryElement();
             library.Code = "{//JallaTra};";
             library.Signature = "int sum(int a, int b)";
             FunctionLibraryElements.Add(library);
 
-            library = new ZentaDexElement();
+            library = new PHIFunctionLibraryElement();
             library.Code = "{//JallaTra};";
             library.Signature = "sum(float a, float b)";
             FunctionLibraryElements.Add(library);
 
-            library = new ZentaDexElement();
+            library = new PHIFunctionLibraryElement();
             library.Code = "{//JallaTra};";
             library.Signature = "string sum(string a, string b)";
             FunctionLibraryElements.Add(library);
@@ -105,7 +104,7 @@ namespace ZentaDex
 
             if(FunctionLibraryElements != null)
             {
-                foreach(ZentaDexElement renrivan in FunctionLibraryElements)
+                foreach(PHIFunctionLibraryElement renrivan in FunctionLibraryElements)
                 {
                     sourceCode = sourceCode + renrivan.Signature + "\r\n";
                     sourceCode = sourceCode + renrivan.Code + "\r\n\r\n";
@@ -120,7 +119,7 @@ namespace ZentaDex
             sourceCode = "";
 
             // Unlike LoadObjects, this orders entries by signature text.
-            foreach (ZentaDexElement renrivan in FunctionLibraryElements.OrderBy(d => d.Signature))
+            foreach (PHIFunctionLibraryElement renrivan in FunctionLibraryElements.OrderBy(d => d.Signature))
             {
                 sourceCode = sourceCode + renrivan.Signature + "\r\n";
                 sourceCode = sourceCode + renrivan.Code + "\r\n\r\n";
@@ -135,7 +134,7 @@ namespace ZentaDex
             List<object> library = new List<object>();
             if (functionLibraryElements != null)
             {
-                foreach (ZentaDexElement renrivan in functionLibraryElements)
+                foreach (PHIFunctionLibraryElement renrivan in functionLibraryElements)
                 {
                     library.Add(renrivan);
                 }
@@ -144,7 +143,7 @@ namespace ZentaDex
         }
         public override string getLogicalObjectDescription(object logicalObject)
         {
-            ZentaDexElement library = logicalObject as ZentaDexElement;
+            PHIFunctionLibraryElement library = logicalObject as PHIFunctionLibraryElement;
             if (library != null)
             {
                 return library.Signature;
@@ -169,7 +168,7 @@ namespace ZentaDex
                 return;
 
             string entry;
-            foreach (ZentaDexElement zentaDexElement in functionLibraryElements)
+            foreach (PHIFunctionLibraryElement zentaDexElement in functionLibraryElements)
             {
                 // A dotted entry is treated as qualified; otherwise it matches the document name
                 // or the start of a function name.

@@ -46,7 +46,7 @@ namespace ZentaDex
             add { }
             remove { }
         }
-        private RENRIVANFunctionLibDocProperty m_oProperty = null;
+        private PHIFunctionLibDocProperty m_oProperty = null;
 
 
         
@@ -217,7 +217,7 @@ namespace ZentaDex
                 {
                     // References with an empty signature fall to the default branch and are
                     // ignored.
-                    case RENRIVANLibraryEditorReference oRENRIVANLibReference when oRENRIVANLibReference.m_sSignature !=String.Empty:
+                    case PHILibraryEditorReference oRENRIVANLibReference when oRENRIVANLibReference.m_sSignature !=String.Empty:
                         // A quick substring check first, so the line split below runs only when
                         // the signature occurs somewhere in the text.
                         if (oTextDocument.Text.IndexOf(oRENRIVANLibReference.m_sSignature) < 0)
@@ -286,7 +286,7 @@ namespace ZentaDex
         public IPropertyContainer getPropertyForDoc()
         {
             // Created lazily on first request and reused afterwards.
-            return m_oProperty ?? (m_oProperty = new RENRIVANFunctionLibDocProperty((ZentaDexDocument) Document));
+            return m_oProperty ?? (m_oProperty = new PHIFunctionLibDocProperty((ZentaDexDocument) Document));
         }
 
         public void OnSelected()

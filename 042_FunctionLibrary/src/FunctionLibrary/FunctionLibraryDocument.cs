@@ -259,12 +259,21 @@ namespace FunctionLibrary
 		public void LoadCompilerObjects()
 		{
 			// Unit tests run the update inline; otherwise it is marshalled to the auxiliary
-			// dispatcher, and when that dispatcher is null nothing is loaded at all.
+			// dispatcher, and when that dispatcher is null (always so off Windows, where the
+			// dispatcher's WPF type cannot load) nothing is loaded at all.
 			if (ProjectSettingsHandler.IsUnitTest)
 			{
 				UpdateDocumentsCompiledInfo();
 			}
-			else if (UIHelper.AuxDispatcher != null)
+			else if (OperatingSystem.IsWindows())
+			{
+				LoadCompilerObjectsOnAuxDispatcher();
+			}
+		}
+
+		private void LoadCompilerObjectsOnAuxDispatcher()
+		{
+			if (UIHelper.AuxDispatcher != null)
 			{
 				UIHelper.AuxDispatcher.Invoke(new Action(UpdateDocumentsCompiledInfo));
 			}

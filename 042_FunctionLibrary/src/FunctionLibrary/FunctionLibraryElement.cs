@@ -3,7 +3,6 @@ using System;
 using Kernel.Messages;
 using Kernel.Tag;
 
-using static Kernel.Utils.XMLUtils;
 
 namespace FunctionLibrary
 {

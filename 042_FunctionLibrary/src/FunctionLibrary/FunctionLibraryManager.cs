@@ -680,7 +680,7 @@ namespace FunctionLibrary
                                     .Length) : err.Value, o.FullNameDocument),
                                     o.FullNameDocument, new FunctionLibraryEditorReference(
                                         err.Key,
-                                        o.FullNameDocument));
+                                        o.FullNameDocument, -1));
                                 if (!AddMessageWithoutDuplicates(messageData))
                                     FunctionLibraryManager.LogMessages.Add(messageData);
                                 if (o.Path.Equals(currentDocument.Path))

@@ -42,6 +42,10 @@ namespace FunctionLibrary
 
         private FunctionLibraryManager  _functionLibraryManagerDoc;
 
+        public FunctionLibraryEditor() : base(new FunctionLibraryDocumentFactory(), new DockFactories.FunctionLibraryViewFactory())
+        {
+        }
+
         public override BitmapImage DocumentIcon
         {
             get
@@ -190,7 +194,7 @@ namespace FunctionLibrary
                             bool hadError = dcct.HasError;
                             string sout = dcct.LogicalUnit == null ? "" : dcct.LogicalUnit.SourceCode;
                             LogicalLibraryFactory factory = new LogicalLibraryFactory();
-                            var _logicalLibraryCompiler =  factory.CreateLogicalLibraryCompiler();
+                            var _logicalLibraryCompiler =  (LogicalLibraryCompiler)factory.CreateLogicalLibraryCompiler();
                             var defList = oDocuments.Where(oItem => oItem.Name.Equals(dcct.Name)).GroupBy(oItem => (oItem).Name, oItem => oItem).ToList();
                             FunctionLibraryManager.LogMessages.Clear();
                             if (defList.Count > 0)

@@ -15,7 +15,7 @@ using ICSharpCode.AvalonEdit.Highlighting;
 
 using Kernel.Messages;
 
-using RENRIVANFunctionLibrary.Objects.Properties;
+using ZentaDex.Objects.Properties;
 
 namespace FunctionLibrary
 {

@@ -11,16 +11,13 @@ namespace FunctionLibrary
     using System.Windows.Controls;
 
     using Kernel.Logic;
-    using Kernel.Utilities;
     using Kernel.Messages;
-    using Kernel.Editor;
     using Kernel.Helpers;
 
     using ConfigSuite.Internationalization;
     using ConfigSuite.ProjectSettings.LogLevel;
 
     using Editors;
-    using Editors.Helpers;
     #endregion
 
     /// <summary>

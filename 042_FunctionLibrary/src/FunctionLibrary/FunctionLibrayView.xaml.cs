@@ -20,7 +20,7 @@ namespace FunctionLibrary
     {
         #region // Highlighting //
 
-        private void WaitAsync(CancellationTokenSource cts)
+        private void CheckCancellation(CancellationTokenSource cts)
         {
             // A default token is never cancelled, so a null source never throws.
             CancellationToken token = new();
@@ -113,7 +113,7 @@ namespace FunctionLibrary
 
         #endregion // Menu Management //
 
-        private void FunctionLibraryDocument_PropertyChanged(object sender, PropertyChangedEventArgs e)
+        private void Document_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
             // IsToolbarVisible is derived from IsSubscribed, so bindings must be told when it
             // changes.
@@ -142,7 +142,7 @@ namespace FunctionLibrary
         }
 
         #region // Completion Window // 
-        private void TextEditorTextInput(object sender, TextCompositionEventArgs e)
+        private void textArea_TextEntering(object sender, TextCompositionEventArgs e)
         {
             if (e.Text.Length > 0)
             {

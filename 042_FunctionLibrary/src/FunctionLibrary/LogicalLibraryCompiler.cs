@@ -95,9 +95,13 @@ namespace FunctionLibrary
                 sb.AppendLine("using System.Security.Cryptography;");
                 sb.AppendLine("using System.Text;");
                 sb.AppendLine("using System.Text.RegularExpressions;");
-                sb.AppendLine("using System.Windows;");
-                sb.AppendLine("using System.Windows.Forms;");
-                sb.AppendLine("using PHIFunctionLibrary.Libs;");
+                // The Windows Forms library is referenced only on Windows (LogicalFactory).
+                if (System.Runtime.InteropServices.RuntimeInformation.IsOSPlatform(System.Runtime.InteropServices.OSPlatform.Windows))
+                {
+                    sb.AppendLine("using System.Windows;");
+                    sb.AppendLine("using System.Windows.Forms;");
+                }
+                sb.AppendLine("using ZentaDex.Libs;");
 
                 foreach (KeyValuePair<string, string> reference in ProjectSettingsHandler.ScriptReferences)
                 {
@@ -105,9 +109,9 @@ namespace FunctionLibrary
                     // without extension; otherwise the value is used as an alias, e.g. "Foo.dll"
                     // with value "F" gives "using F = Foo;".
                     if (string.IsNullOrEmpty(reference.Value))
-                        sb.AppendLine(string.Format("using {0};", Path.GetFileNameWithoutExtension(reference.Key)));
+                        sb.AppendLine(string.Format("using {0};", System.IO.Path.GetFileNameWithoutExtension(reference.Key)));
                     else
-                        sb.AppendLine(string.Format("using {0} = {1};", reference.Value, Path.GetFileNameWithoutExtension(reference.Key)));
+                        sb.AppendLine(string.Format("using {0} = {1};", reference.Value, System.IO.Path.GetFileNameWithoutExtension(reference.Key)));
                 }
 
                 if (ProjectSettingsHandler.UseNumericDll && File.Exists(Paths.DotNumericsPath))
@@ -558,7 +562,7 @@ namespace FunctionLibrary
                 //si llego a este punto es que es un error
                 string sErr = strings[i].Replace("public", "").Replace("static", "").Trim();
 
-                throw new UserFunctionParseException(string.Format(StringTable.UserFunctionError_InvalidStringPosition, sErr), sErr);
+                throw new UserFunctionParseException(string.Format(StringTable.UserFunctionError_InvalidStringPosition, sErr), sErr, false);
             }
             return definitions;
         }

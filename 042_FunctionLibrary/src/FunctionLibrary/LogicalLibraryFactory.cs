@@ -15,7 +15,7 @@ namespace FunctionLibrary
 #else
             var path = RuntimeEnvironment.GetRuntimeDirectory();
             if (path != null && path.Contains("dotnet"))
-                compiler = new LogicalLibraryCompilerCore();
+                compiler = new LogicalLibraryCompiler();
             else
                 compiler = new LogicalLibraryCompiler();
 #endif

@@ -14,6 +14,7 @@ namespace ZentaDex.DockableWindows
     {
         private ZentaDexView oZentaDexView;
         private bool disposed;
+        public delegate void GotFocusHandler(ZentaDexView view);
         public static event GotFocusHandler GotFocusEvent;
         public ZentaDexDock()
         {

@@ -14,12 +14,12 @@ namespace ZentaDex.Libs
     /// first: a remote client routes it to the server through DriversClientHelper, otherwise
     /// DriverUtil runs it locally.
     /// </summary>
-    [RenrivanSystemLibraryAttribute]
+    [PhiSystemLibrary]
     public abstract class DorvaRex
     {
         #region Methods
 
-        [RenrivanFunctionCommentsAttribute("bool Create(string docName, string type, Dictionary<string, string> configurations)", "ZentaDex_RENRIVANDrivers_Create")]
+        [PhiFunctionComments("bool Create(string docName, string type, Dictionary<string, string> configurations)", "ZentaDex_RENRIVANDrivers_Create")]
         public static bool Create(string docName, string type, Dictionary<string, string> configurations)
         {
             // An empty channel name is passed so this overload behaves like the channel overload
@@ -30,7 +30,7 @@ namespace ZentaDex.Libs
                 return DriverUtil.Create("", docName, type, configurations);
         }
 
-        [RenrivanFunctionCommentsAttribute("bool Create(string channelName, string docName, string type, Dictionary<string, string> configurations)", "SVFunctionLibrary_RENRIVANDrivers_Create1")]
+        [PhiFunctionComments("bool Create(string channelName, string docName, string type, Dictionary<string, string> configurations)", "SVFunctionLibrary_RENRIVANDrivers_Create1")]
         public static bool Create(string channelName, string docName, string type, Dictionary<string, string> configurations)
         {
             if (RuntimeConfiguration.Program.IsRemote)
@@ -39,7 +39,7 @@ namespace ZentaDex.Libs
                 return DriverUtil.Create(channelName, docName, type, configurations);
         }
 
-        [RenrivanFunctionCommentsAttribute("bool Delete(string docName, string type)", "ZentaDex_RENRIVANDrivers_Delete")]
+        [PhiFunctionComments("bool Delete(string docName, string type)", "ZentaDex_RENRIVANDrivers_Delete")]
         public static bool Delete(string docName, string type)
         {
             if (RuntimeConfiguration.Program.IsRemote)
@@ -48,7 +48,7 @@ namespace ZentaDex.Libs
                 return DriverUtil.Delete(docName, type);
         }
 
-        [RenrivanFunctionCommentsAttribute("bool AppendTags(string docName, string type, string tagName, Dictionary<string, string> configurations)", "ZentaDex_RENRIVANDrivers_AppendTags")]
+        [PhiFunctionComments("bool AppendTags(string docName, string type, string tagName, Dictionary<string, string> configurations)", "ZentaDex_RENRIVANDrivers_AppendTags")]
         public static bool AppendTags(string docName, string type, string tagName, Dictionary<string, string> configurations)
         {
             // Rejected here because the tag name becomes a dictionary key below, and a null key
@@ -67,7 +67,7 @@ namespace ZentaDex.Libs
             return AppendTags(docName, type, configs);
         }
 
-        [RenrivanFunctionCommentsAttribute("bool AppendTags(string docName, string type, Dictionary<string, Dictionary<string, string>> configurations)", "ZentaDex_RENRIVANDrivers_AppendTags1")]
+        [PhiFunctionComments("bool AppendTags(string docName, string type, Dictionary<string, Dictionary<string, string>> configurations)", "ZentaDex_RENRIVANDrivers_AppendTags1")]
         public static bool AppendTags(string docName, string type, Dictionary<string, Dictionary<string, string>> configurations)
         {
             // The false passed here goes unchanged to both the remote and local paths, so both
@@ -78,7 +78,7 @@ namespace ZentaDex.Libs
                 return DriverUtil.AppendTags(docName, type, configurations, false);
         }
 
-        [RenrivanFunctionCommentsAttribute("bool RemoveTags(string docName, string type, string tagName)", "ZentaDex_RENRIVANDrivers_RemoveTags")]
+        [PhiFunctionComments("bool RemoveTags(string docName, string type, string tagName)", "ZentaDex_RENRIVANDrivers_RemoveTags")]
         public static bool RemoveTags(string docName, string type, string tagName)
         {
             // Only the tag name is checked; docName and type are passed on as given.
@@ -94,7 +94,7 @@ namespace ZentaDex.Libs
             return RemoveTags(docName, type, tags);
         }
 
-        [RenrivanFunctionCommentsAttribute("bool RemoveTags(string docName, string type, List<string> tags)", "ZentaDex_RENRIVANDrivers_RemoveTags1")]
+        [PhiFunctionComments("bool RemoveTags(string docName, string type, List<string> tags)", "ZentaDex_RENRIVANDrivers_RemoveTags1")]
         public static bool RemoveTags(string docName, string type, List<string> tags)
         {
             // Unlike the single-tag overload, a null or empty list is not checked here and is
@@ -105,7 +105,7 @@ namespace ZentaDex.Libs
                 return DriverUtil.RemoveTags(docName, type, tags);
         }
 
-        [RenrivanFunctionCommentsAttribute("bool SetTriggerOnRead(string docName, string type, bool enable, string tag)", "ZentaDex_RENRIVANDrivers_SetTriggerOnRead")]
+        [PhiFunctionComments("bool SetTriggerOnRead(string docName, string type, bool enable, string tag)", "ZentaDex_RENRIVANDrivers_SetTriggerOnRead")]
         public static bool SetTriggerOnRead(string docName, string type, bool enable, string tag)
         {
             if (RuntimeConfiguration.Program.IsRemote)
@@ -114,7 +114,7 @@ namespace ZentaDex.Libs
                 return DriverUtil.SetTriggerOnRead(docName, type, enable, tag);
         }
 
-        [RenrivanFunctionCommentsAttribute("bool SetRefreshTimeOnRead(string docName, string type, bool enable, int time)", "ZentaDex_RENRIVANDrivers_SetRefreshTimeOnRead")]
+        [PhiFunctionComments("bool SetRefreshTimeOnRead(string docName, string type, bool enable, int time)", "ZentaDex_RENRIVANDrivers_SetRefreshTimeOnRead")]
         public static bool SetRefreshTimeOnRead(string docName, string type, bool enable, int time)
         {
             if (RuntimeConfiguration.Program.IsRemote)
@@ -123,7 +123,7 @@ namespace ZentaDex.Libs
                 return DriverUtil.SetRefreshTimeOnRead(docName, type, enable, time);
         }
 
-        [RenrivanFunctionCommentsAttribute("bool SetTriggerOnWrite(string docName, string type, bool enable, string tag)", "ZentaDex_RENRIVANDrivers_SetTriggerOnWrite")]
+        [PhiFunctionComments("bool SetTriggerOnWrite(string docName, string type, bool enable, string tag)", "ZentaDex_RENRIVANDrivers_SetTriggerOnWrite")]
         public static bool SetTriggerOnWrite(string docName, string type, bool enable, string tag)
         {
             if (RuntimeConfiguration.Program.IsRemote)
@@ -132,7 +132,7 @@ namespace ZentaDex.Libs
                 return DriverUtil.SetTriggerOnWrite(docName, type, enable, tag);
         }
 
-        [RenrivanFunctionCommentsAttribute("bool SetTagChangedOnWrite(string docName, string type, bool enable)", "ZentaDex_RENRIVANDrivers_SetTagChangedOnWrite")]
+        [PhiFunctionComments("bool SetTagChangedOnWrite(string docName, string type, bool enable)", "ZentaDex_RENRIVANDrivers_SetTagChangedOnWrite")]
         public static bool SetTagChangedOnWrite(string docName, string type, bool enable)
         {
             if (RuntimeConfiguration.Program.IsRemote)
@@ -141,7 +141,7 @@ namespace ZentaDex.Libs
                 return DriverUtil.SetTagChangedOnWrite(docName, type, enable);
         }
 
-        [RenrivanFunctionCommentsAttribute("List<string> GetDriverHeader(string docName, string type)", "ZentaDex_RENRIVANDrivers_GetDriverHeader")]
+        [PhiFunctionComments("List<string> GetDriverHeader(string docName, string type)", "ZentaDex_RENRIVANDrivers_GetDriverHeader")]
         public static List<string> GetDriverHeader(string docName, string type)
         {
             if (RuntimeConfiguration.Program.IsRemote)
@@ -150,7 +150,7 @@ namespace ZentaDex.Libs
                 return DriverUtil.GetDriverHeader(docName, type);
         }
 
-        [RenrivanFunctionCommentsAttribute("List<string> GetDriverTagsList(string docName, string type)", "ZentaDex_RENRIVANDrivers_GetDriverTagsList")]
+        [PhiFunctionComments("List<string> GetDriverTagsList(string docName, string type)", "ZentaDex_RENRIVANDrivers_GetDriverTagsList")]
         public static List<string> GetDriverTagsList(string docName, string type)
         {
             if (RuntimeConfiguration.Program.IsRemote)
@@ -162,7 +162,7 @@ namespace ZentaDex.Libs
         /// <summary>
         /// Set driver's header.
         /// </summary>
-        [RenrivanFunctionCommentsAttribute("int SetDriverHeaders(string document, string type, Dictionary<string, string> dic)", "ZentaDex_RENRIVANDrivers_SetDriverHeaders")]
+        [PhiFunctionComments("int SetDriverHeaders(string document, string type, Dictionary<string, string> dic)", "ZentaDex_RENRIVANDrivers_SetDriverHeaders")]
         public static int SetDriverHeaders(string document, string type, Dictionary<string, string> dic)
         {
             if (RuntimeConfiguration.Program.IsRemote)
@@ -175,7 +175,7 @@ namespace ZentaDex.Libs
         /// The script-visible signature names the first parameter documentPath, while the method
         /// itself calls it docName.
         /// </summary>
-        [RenrivanFunctionCommentsAttribute("int OpenTagIntegration(string documentPath, string type)", "ZentaDex_DorvaRex_OpenTagIntegration")]
+        [PhiFunctionComments("int OpenTagIntegration(string documentPath, string type)", "ZentaDex_DorvaRex_OpenTagIntegration")]
 		public static int OpenTagIntegration(string docName, string type)
         {
             // Works only in the viewer and does not check IsRemote; every other runtime logs a

@@ -6,7 +6,6 @@ using Graphics.Objects;
 using Graphics.Objects.ScriptObjects;
 using Kernel.Messages;
 using Kernel.Tag;
-using WPFHelpers.Attributes;
 using WPFHelpers.Utils;
 using Kernel.Helpers;
 using System.IO;

@@ -1,7 +1,6 @@
 using System;
 using ZentaDex;
 using ConfigSuite.Internationalization;
-using GeneracionTag.Libs.Fuzzy;
 
 namespace ZentaDex.Libs
 {

@@ -8,7 +8,6 @@ using Kernel.Clients;
 using Kernel.Helpers;
 using Kernel.Messages;
 using Kernel.Tag;
-using PHIFunctionLibrary.Models;
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -3,7 +3,6 @@ using System.Diagnostics;
 using ConfigSuite.ProjectSettings;
 using Kernel;
 using Kernel.AppClient;
-using Kernel.Configurator;
 using Kernel.Engine;
 using Kernel.Helpers;
 using Kernel.Messages;
@@ -15,7 +14,7 @@ namespace ZentaDex.Libs
 {
 	public abstract partial class SVApplications
 	{
-		[RenrivanFunctionComments("bool StopApp()", "ZentaDex_RENRIVANApplication_StopApp")]
+		[PhiFunctionComments("bool StopApp()", "ZentaDex_RENRIVANApplication_StopApp")]
 		public static bool StopApp()
 		{
 			// A read-only session, or a user without shutdown permission, gets false and nothing
@@ -35,7 +34,7 @@ namespace ZentaDex.Libs
 			return true;
 		}
 
-		[RenrivanFunctionComments("bool StopViewer()", "ZentaDex_RENRIVANApplication_StopViewer")]
+		[PhiFunctionComments("bool StopViewer()", "ZentaDex_RENRIVANApplication_StopViewer")]
 		public static bool StopViewer()
 		{
 			// Read-only sessions cannot stop the viewer. Without a registered callback there is
@@ -51,7 +50,7 @@ namespace ZentaDex.Libs
 			return false;
 		}
 
-		[RenrivanFunctionComments("bool DisconnectViewer()", "ZentaDex_RENRIVANApplication_DisconnectViewer")]
+		[PhiFunctionComments("bool DisconnectViewer()", "ZentaDex_RENRIVANApplication_DisconnectViewer")]
 		public static bool DisconnectViewer()
 		{
 			// Read-only sessions cannot disconnect. With no registered callback the result is
@@ -67,7 +66,7 @@ namespace ZentaDex.Libs
 			return false;
 		}
 
-		[RenrivanFunctionComments("bool PauseEngines()", "ZentaDex_RENRIVANApplication_PauseEngines")]
+		[PhiFunctionComments("bool PauseEngines()", "ZentaDex_RENRIVANApplication_PauseEngines")]
 		public static bool PauseEngines()
 		{
 			if (PermissionHandler.IsReadOnly())
@@ -94,7 +93,7 @@ namespace ZentaDex.Libs
 			}
 		}
 
-		[RenrivanFunctionComments("bool UnpauseEngines()", "ZentaDex_RENRIVANApplication_UnpauseEngines")]
+		[PhiFunctionComments("bool UnpauseEngines()", "ZentaDex_RENRIVANApplication_UnpauseEngines")]
 		public static bool UnpauseEngines()
 		{
 			if (PermissionHandler.IsReadOnly())
@@ -123,7 +122,7 @@ namespace ZentaDex.Libs
 		/// <summary>
 		/// Retorna o caminho da Aplicacão
 		/// </summary>
-		[RenrivanFunctionComments("string ProjectPath()", "ZentaDex_RENRIVANApplication_ProjectPath")]
+		[PhiFunctionComments("string ProjectPath()", "ZentaDex_RENRIVANApplication_ProjectPath")]
 		public static string ProjectPath()
 		{
 			return Paths.ProjectPath;
@@ -132,7 +131,7 @@ namespace ZentaDex.Libs
 		/// <summary>
 		/// Retorna o caminho da Aplicacão
 		/// </summary>
-		[RenrivanFunctionComments("string AppPath()", "ZentaDex_RENRIVANApplication_AppPath")]
+		[PhiFunctionComments("string AppPath()", "ZentaDex_RENRIVANApplication_AppPath")]
 		public static string AppPath()
 		{
 			// This returns Paths.Project, which is a different member from the Paths.ProjectPath
@@ -140,14 +139,14 @@ namespace ZentaDex.Libs
 			return Paths.Project;
 		}
 
-		[RenrivanFunctionComments("void Output(string Msg)", "ZentaDex_RENRIVANApplication_Output")]
+		[PhiFunctionComments("void Output(string Msg)", "ZentaDex_RENRIVANApplication_Output")]
 		public static void Output(string Msg)
 		{
 			// Script output is logged at DEBUG level under the Language source.
 			RuntimeLogger.Log(LogLevel.MessageSeverity.DEBUG, RuntimeSource.Language, Msg);
 		}
 
-		[RenrivanFunctionComments("void ShutdownWindows(bool shutdown, int timeToWait, bool force)", "ZentaDex_ShutdownWindows")]
+		[PhiFunctionComments("void ShutdownWindows(bool shutdown, int timeToWait, bool force)", "ZentaDex_ShutdownWindows")]
 		public static void ShutdownWindows(bool shutdown, int timeToWait, bool force)
 		{
 			// Builds the arguments for the system shutdown command. For example, shutdown=false,
@@ -170,7 +169,7 @@ namespace ZentaDex.Libs
 			Process.Start(startInfo);
 		}
 
-		[RenrivanFunctionComments("void Sleep(int millisecondsTimeout)", "ZentaDex_Sleep")]
+		[PhiFunctionComments("void Sleep(int millisecondsTimeout)", "ZentaDex_Sleep")]
 		public static void Sleep(int millisecondsTimeout)
 		{
 			// Above 100 ms the wait runs in 100 ms slices until the elapsed wall-clock time
@@ -202,7 +201,7 @@ namespace ZentaDex.Libs
 		/// <param name="sourceLanguage">Idioma de origem</param>
 		/// <param name="targetLanguage">Idioma alvo</param>
 		/// <returns>Texto traduzido</returns>
-		[RenrivanFunctionComments("string GetTranslation(string text, string sourceLanguage, string targetLanguage)", "ZentaDex_RENRIVANApplication_GetTranslation")]
+		[PhiFunctionComments("string GetTranslation(string text, string sourceLanguage, string targetLanguage)", "ZentaDex_RENRIVANApplication_GetTranslation")]
 		public static string GetTranslation(string text, string sourceLanguage, string targetLanguage)
 		{
 			// The helper takes the target language before the source language, so the script's
@@ -215,7 +214,7 @@ namespace ZentaDex.Libs
 		/// </summary>
 		/// <param name="text">Texto a ser traduzido</param>
 		/// <returns>Texto traduzido</returns>
-		[RenrivanFunctionComments("string GetTranslation(string text, string targetLanguage = null)", "ZentaDex_RENRIVANApplication_GetTranslation")]
+		[PhiFunctionComments("string GetTranslation(string text, string targetLanguage = null)", "ZentaDex_RENRIVANApplication_GetTranslation")]
 		public static string GetTranslation(string text, string targetLanguage = null)
 		{
 			// A null targetLanguage is passed through as it is, so the helper decides which
@@ -227,7 +226,7 @@ namespace ZentaDex.Libs
 		/// Retorna o idioma selecionado
 		/// </summary>
 		/// <returns>Idioma selecionado</returns>
-		[RenrivanFunctionComments("string GetLanguage()", "ZentaDex_RENRIVANApplication_GetLanguage")]
+		[PhiFunctionComments("string GetLanguage()", "ZentaDex_RENRIVANApplication_GetLanguage")]
 		public static string GetLanguage()
 		{
 			return LanguageHelper.GetSelectedLanguage();
@@ -238,7 +237,7 @@ namespace ZentaDex.Libs
 		/// </summary>
 		/// <param name="language">Idioma selecionado</param>
 		/// <returns>True, caso o idioma foi selecionado</returns>
-		[RenrivanFunctionComments("bool SetLanguage(string language)", "ZentaDex_RENRIVANApplication_SetLanguage")]
+		[PhiFunctionComments("bool SetLanguage(string language)", "ZentaDex_RENRIVANApplication_SetLanguage")]
 		public static bool SetLanguage(string language)
 		{
 			// Switching language is only possible while the viewer is running. Otherwise the call
@@ -287,7 +286,7 @@ namespace ZentaDex.Libs
 		/// <param name="smtpDomain">Domínio do Esmtp</param>
 		/// <param name="attachments">Anexos</param>
 		/// <returns>True, caso o email seja enviado, false caso contrario</returns>
-		[RenrivanFunctionComments("bool SendEmail(string senderEmail, string senderPassword, string senderName, string recipientEmails, string emailSubject, string emailBody, string smtpClientHost, int smtpClientPort, string smtpDomain = null, string attachments = null)", "ZentaDex_RENRIVANApplication_SendEmail1")]
+		[PhiFunctionComments("bool SendEmail(string senderEmail, string senderPassword, string senderName, string recipientEmails, string emailSubject, string emailBody, string smtpClientHost, int smtpClientPort, string smtpDomain = null, string attachments = null)", "ZentaDex_RENRIVANApplication_SendEmail1")]
 		public static bool SendEmail(string senderEmail, string senderPassword, string senderName, string recipientEmails, string emailSubject, string emailBody, string smtpClientHost, int smtpClientPort, string smtpDomain = null, string attachments = null)
 		{
 			// This shorthand passes senderEmail as both of the first two arguments of the full
@@ -309,7 +308,7 @@ namespace ZentaDex.Libs
 		/// <param name="smtpDomain">Domínio do Esmtp</param>
 		/// <param name="attachments">Anexos</param>
 		/// <param name="statusTagName">nome da tag que sera atualizada com o status</param>
-		[RenrivanFunctionComments("void SendEmailAsync(string senderEmail, string senderPassword, string senderName, string recipientEmails, string emailSubject, string emailBody, string smtpClientHost, int smtpClientPort, string smtpDomain = null, string attachments = null, string statusTagName)", "ZentaDex_RENRIVANApplication_SendEmailAsync1")]
+		[PhiFunctionComments("void SendEmailAsync(string senderEmail, string senderPassword, string senderName, string recipientEmails, string emailSubject, string emailBody, string smtpClientHost, int smtpClientPort, string smtpDomain = null, string attachments = null, string statusTagName)", "ZentaDex_RENRIVANApplication_SendEmailAsync1")]
 		public static void SendEmailAsync(string senderEmail, string senderPassword, string senderName, string recipientEmails, string emailSubject, string emailBody, string smtpClientHost, int smtpClientPort, string smtpDomain = null, string attachments = null, string statusTagName = null)
 		{
 			// Like SendEmail, this passes senderEmail twice to the full overload. The result is

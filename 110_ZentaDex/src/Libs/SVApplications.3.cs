@@ -42,7 +42,7 @@ namespace ZentaDex.Libs
                             emailMessage.To.Add(new MailAddress(email));
                         else
                         {
-                            var logError = $"SVApplications.SendEmail: {string.Format(StringTable.PHIFunctionLibrary_PHIApplication_SendEmail_RecipientError, email)}";
+                            var logError = $"SVApplications.SendEmail: {string.Format(StringTable.RENRIVANFunctionLibrary_RENRIVANApplication_SendEmail_RecipientError, email)}";
                             RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.PhiFunctionLibrary, logError);
                         }
                     }
@@ -139,7 +139,7 @@ namespace ZentaDex.Libs
             }
             else
             {
-                log = $"SVApplications.SendEmail: {string.Format(StringTable.PHIFunctionLibrary_PHIApplication_SendEmail_SenderError, senderEmail)}";
+                log = $"SVApplications.SendEmail: {string.Format(StringTable.RENRIVANFunctionLibrary_RENRIVANApplication_SendEmail_SenderError, senderEmail)}";
             }
             RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.PhiControlLibrary, log);
             return false;

@@ -1,27 +1,18 @@
 using ConfigSuite;
 using ConfigSuite.Internationalization;
-using ConfigSuite.PersistanceCore;
 using ConfigSuite.ProjectSettings;
-using Kernel.ArchiveManagement;
-using Kernel.FileSystemManagement;
 using Kernel;
 using Kernel.Helpers;
-using Kernel.Shell;
 using Kernel.Tag;
 using Kernel.Messages;
 using System.IO;
 using System;
-using Kernel.DatabaseChannel;
 using Newtonsoft.Json;
-using Kernel.RestClient;
-using Kernel.CommunicationDrivers.HttpDriver.TwilioLibs;
 using System.Net.Mail;
 using System.Net;
-using Kernel.CommunicationDrivers.HttpDriver;
 
 namespace ZentaDex.Libs
 {
-    [PhiSystemLibrary]
     public abstract partial class SVApplications
     {       
         [PhiFunctionComments("void SendEmailAsync(string senderEmail, string senderUsername, string senderPassword, string senderName, string recipientEmails, string emailSubject, string emailBody, string smtpClientHost, int smtpClientPort, string smtpDomain = null, string attachments = null, string statusTagName = null)", "PHIFunctionLibrary_PHIApplication_SendEmailAsync2")]
@@ -68,7 +59,7 @@ namespace ZentaDex.Libs
 
             if(string.IsNullOrWhiteSpace(senderEmail))
             {
-                logMessage = "SVApplications.SendEmailAsync: " + string.Format(StringTable.PHIFunctionLibrary_PHIApplication_SendEmail_SenderError, senderEmail);
+                logMessage = "SVApplications.SendEmailAsync: " + string.Format(StringTable.RENRIVANFunctionLibrary_RENRIVANApplication_SendEmail_SenderError, senderEmail);
                 RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.System, logMessage);
                 if (tag != null)
                 {
@@ -79,7 +70,7 @@ namespace ZentaDex.Libs
 
             if (string.IsNullOrWhiteSpace(smtpClientHost))
             {
-                logMessage = "SVApplications.SendEmailAsync: " + string.Format(StringTable.PHIFunctionLibrary_PHIApplication_SendEmail_EmptyHostError, senderEmail);
+                logMessage = "SVApplications.SendEmailAsync: " + string.Format(StringTable.RENRIVANFunctionLibrary_RENRIVANApplication_SendEmail_EmptyHostError, senderEmail);
                 RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.System, logMessage);
                 if (tag != null)
                 {
@@ -90,7 +81,7 @@ namespace ZentaDex.Libs
 
             if (string.IsNullOrWhiteSpace(senderUsername))
             {
-                logMessage = "SVApplications.SendEmailAsync: " + string.Format(StringTable.PHIFunctionLibrary_PHIApplication_SendEmail_EmptyUsernameError, senderEmail);
+                logMessage = "SVApplications.SendEmailAsync: " + string.Format(StringTable.RENRIVANFunctionLibrary_RENRIVANApplication_SendEmail_EmptyUsernameError, senderEmail);
                 RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.System, logMessage);
                 if (tag != null)
                 {
@@ -121,7 +112,7 @@ namespace ZentaDex.Libs
 
                 if (string.IsNullOrWhiteSpace(s))
                 {
-                    logMessage = "SVApplications.SendEmailAsync: " + string.Format(StringTable.PHIFunctionLibrary_PHIApplication_SendEmail_RecipientError, s);
+                    logMessage = "SVApplications.SendEmailAsync: " + string.Format(StringTable.RENRIVANFunctionLibrary_RENRIVANApplication_SendEmail_RecipientError, s);
                     RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.Machine, logMessage);
                     continue;
                 }
@@ -132,14 +123,14 @@ namespace ZentaDex.Libs
                 }
                 catch
                 {
-                    var errorMsg = "SVApplications.SendEmailAsync: " + string.Format(StringTable.PHIFunctionLibrary_PHIApplication_SendEmail_RecipientError, s);
+                    var errorMsg = "SVApplications.SendEmailAsync: " + string.Format(StringTable.RENRIVANFunctionLibrary_RENRIVANApplication_SendEmail_RecipientError, s);
                     RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.Machine, errorMsg);
                 }
             }
 
             if (mailMessage.To.Count == 0)
             {
-                logMessage = "SVApplications.SendEmailAsync: " + StringTable.PHIFunctionLibrary_PHIApplication_SendEmail_EmptyRecipientsWarning;
+                logMessage = "SVApplications.SendEmailAsync: " + StringTable.RENRIVANFunctionLibrary_RENRIVANApplication_SendEmail_EmptyRecipientsWarning;
                 RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Machine, logMessage);
                 if (tag != null)
                 {
@@ -154,7 +145,7 @@ namespace ZentaDex.Libs
             }
             catch
             {
-                var errorMsg = "SVApplications.SendEmailAsync: " + string.Format(StringTable.PHIFunctionLibrary_PHIApplication_SendEmail_SenderError, senderEmail);
+                var errorMsg = "SVApplications.SendEmailAsync: " + string.Format(StringTable.RENRIVANFunctionLibrary_RENRIVANApplication_SendEmail_SenderError, senderEmail);
                 RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.System, errorMsg);
                 if (tag != null)
                 {

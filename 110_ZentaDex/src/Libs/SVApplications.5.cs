@@ -23,7 +23,7 @@ namespace ZentaDex.Libs
     public abstract partial class SVApplications
     {
         //-------------------------------------------------------------------------------------------
-        [RenrivanFunctionComments("bool SendEmail(string alias, string recipientEmails, string emailSubject, string emailBody, string attachments = null)", "ZentaDex_RENRIVANApplication_SendEmail3")]
+        [PhiFunctionComments("bool SendEmail(string alias, string recipientEmails, string emailSubject, string emailBody, string attachments = null)", "ZentaDex_RENRIVANApplication_SendEmail3")]
         public static bool SendEmail(string alias, string recipientEmails, string emailSubject, string emailBody, string attachments = null)
         {
             //  Variables
@@ -144,7 +144,7 @@ namespace ZentaDex.Libs
         }
 
         //-------------------------------------------------------------------------------------------
-        [RenrivanFunctionComments("void SendEmailAsync(string alias, string recipientEmails, string emailSubject, string emailBody, string attachments = null, string statusTagName = null)", "ZentaDex_RENRIVANApplication_SendEmailAsync3")]
+        [PhiFunctionComments("void SendEmailAsync(string alias, string recipientEmails, string emailSubject, string emailBody, string attachments = null, string statusTagName = null)", "ZentaDex_RENRIVANApplication_SendEmailAsync3")]
         public static void SendEmailAsync(string alias, string recipientEmails, string emailSubject, string emailBody, string attachments = null, string statusTagName = null)
         {
             //  Variables
@@ -302,7 +302,7 @@ namespace ZentaDex.Libs
         }
 
         //-------------------------------------------------------------------------------------------
-        [RenrivanFunctionComments("bool SendWhatsApp(string alias, string recipientPhoneNumber, string body)", "ZentaDex_RENRIVANApplication_SendWhatsApp")]
+        [PhiFunctionComments("bool SendWhatsApp(string alias, string recipientPhoneNumber, string body)", "ZentaDex_RENRIVANApplication_SendWhatsApp")]
         public static bool SendWhatsApp(string alias, string recipientPhoneNumber, string body)
         {
             //  Variables
@@ -397,7 +397,7 @@ namespace ZentaDex.Libs
         }
 
         //-------------------------------------------------------------------------------------------
-        [RenrivanFunctionComments("void OpenRegisteLicense()", "ZentaDex_RENRIVANApplication_OpenRegisteLicense")]
+        [PhiFunctionComments("void OpenRegisteLicense()", "ZentaDex_RENRIVANApplication_OpenRegisteLicense")]
         public static void OpenRegisteLicense()
         {
             //  Variables
@@ -418,7 +418,7 @@ namespace ZentaDex.Libs
         }
 
         //-------------------------------------------------------------------------------------------
-        [RenrivanFunctionComments("List<string> GetEmailList()", "SVFunctionLibrary_SVApplications_GetEmailList")]
+        [PhiFunctionComments("List<string> GetEmailList()", "SVFunctionLibrary_SVApplications_GetEmailList")]
         public static List<string> GetEmailList()
         {
             // In the viewer the list comes through the service client; otherwise it is read
@@ -441,7 +441,7 @@ namespace ZentaDex.Libs
         }
 
         //-------------------------------------------------------------------------------------------
-        [RenrivanFunctionComments("List<string> GetEmailSettings(string alias)", "SVFunctionLibrary_SVApplications_GetEmailSettings")]
+        [PhiFunctionComments("List<string> GetEmailSettings(string alias)", "SVFunctionLibrary_SVApplications_GetEmailSettings")]
         public static Dictionary<string, string> GetEmailSettings(string alias)
         {
             //  Variables

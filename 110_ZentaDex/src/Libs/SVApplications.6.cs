@@ -4,27 +4,10 @@ using System.IO;
 using ConfigSuite.Internationalization;
 using ConfigSuite.ProjectSettings;
 using Kernel;
-using Kernel.Alarms;
 using Kernel.Clients;
-using Kernel.Database;
-using Kernel.Driver;
-using Kernel.Groups;
 using Kernel.Messages;
-using Kernel.Printers;
-using Kernel.Security.UserAccessAndRoles;
-using Kernel.Services;
 using Kernel.Tag;
-using Kernel.Tag.Chart;
-using Kernel.Tag.Report;
-using Kernel.Tag.Vba;
-using Kernel.Enums;
-using HelperClasses;
-using RecipeEditor.Base;
 using Kernel.Helpers;
-using PID;
-using Kernel.Security.Encryption;
-using Serializer;
-using Serializer.Base;
 using MessageSeverity = ConfigSuite.ProjectSettings.LogLevel.MessageSeverity;
 
 namespace ZentaDex.Libs

@@ -1,4 +1,3 @@
-using PHIFunctionLibrary.Models;
 using Kernel;             
 using Kernel.Engine;
 using Kernel.AppClient;
@@ -12,7 +11,6 @@ using ConfigSuite.Internationalization;
 using ConfigSuite.RuntimeConfiguration;
 using ConfigSuite.ProjectSettings;
 using Kernel.Security;
-using Kernel.Recipe;
 using Kernel.Tag;
 
 namespace ZentaDex.Libs
@@ -26,7 +24,6 @@ namespace ZentaDex.Libs
         private static StopViewerHandler StopViewerCallback;
         private static DisconnectViewerHandler DisconnectViewerCallback;
 
-        public delegate void StopViewerHandler();
         /// <summary>
         /// Occurs when the user requests the viewer to stop.
         /// </summary>
@@ -58,7 +55,6 @@ namespace ZentaDex.Libs
             }
         }
 
-        public delegate void DisconnectViewerHandler();
         /// <summary>
         /// Occurs when the user requests the viewer to disconnect.
         /// </summary>

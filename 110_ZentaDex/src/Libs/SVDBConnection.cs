@@ -44,7 +44,7 @@ namespace ZentaDex.Libs
         /// This overload takes one connection parameter in place of a provider and connection
         /// string pair.
         /// </summary>
-        [RenrivanFunctionCommentsAttribute("List<List<string>> Select(string connParameter, string selString)", "ZentaDex_PHIDBConnection_select1")]
+        [PhiFunctionComments("List<List<string>> Select(string connParameter, string selString)", "ZentaDex_PHIDBConnection_select1")]
         public static List<List<string>> Select(String connParameter, string selString)
         {
             return SVDatabase.Select(connParameter, selString);         
@@ -54,7 +54,7 @@ namespace ZentaDex.Libs
         /// This overload takes the provider name and full connection string directly, as Connect
         /// does.
         /// </summary>
-        [RenrivanFunctionCommentsAttribute("List<List<string>> Select(string provider, string connString, string selString)", "ZentaDex_PHIDBConnection_select2")]
+        [PhiFunctionComments("List<List<string>> Select(string provider, string connString, string selString)", "ZentaDex_PHIDBConnection_select2")]
         public static List<List<string>> Select(String provider, string connString, string selString)
         {
             return SVDatabase.Select(provider, connString, selString);           
@@ -63,13 +63,13 @@ namespace ZentaDex.Libs
         /// <summary>
         /// The int returned is whatever SVDatabase.Insert returns for the statement.
         /// </summary>
-        [RenrivanFunctionCommentsAttribute("int Insert(string connParameter, string insString)", "ZentaDex_PHIDBConnection_insert1")]
+        [PhiFunctionComments("int Insert(string connParameter, string insString)", "ZentaDex_PHIDBConnection_insert1")]
         public static int Insert(string connParameter, string insString)
         {
             return SVDatabase.Insert(connParameter, insString);
         }
               
-		[RenrivanFunctionCommentsAttribute("int Insert(string provider, string connString, string insString)", "ZentaDex_PHIDBConnection_insert2")]
+		[PhiFunctionComments("int Insert(string provider, string connString, string insString)", "ZentaDex_PHIDBConnection_insert2")]
         public static int Insert(string provider, string connString, string insString)
         {
             return SVDatabase.Insert(provider, connString, insString);
@@ -79,26 +79,26 @@ namespace ZentaDex.Libs
         /// Delete, Insert and Update differ only in which SVDatabase method they forward the
         /// statement text to.
         /// </summary>
-        [RenrivanFunctionCommentsAttribute("int Delete(string connParameter, string delString)", "ZentaDex_PHIDBConnection_delete1")]
+        [PhiFunctionComments("int Delete(string connParameter, string delString)", "ZentaDex_PHIDBConnection_delete1")]
         public static int Delete(string connParameter, string delString)
         {
             return SVDatabase.Delete(connParameter, delString);
         }
    
-        [RenrivanFunctionCommentsAttribute("int Delete(string provider, string connString, string delString)", "ZentaDex_PHIDBConnection_delete2")]
+        [PhiFunctionComments("int Delete(string provider, string connString, string delString)", "ZentaDex_PHIDBConnection_delete2")]
         public static int Delete(string provider, string connString, string delString)
         {
             return SVDatabase.Delete(provider, connString, delString);      
         }
     
-        [RenrivanFunctionCommentsAttribute("int Update(string connParameter, string updString)", "ZentaDex_PHIDBConnection_update1")]
+        [PhiFunctionComments("int Update(string connParameter, string updString)", "ZentaDex_PHIDBConnection_update1")]
         public static int Update(string connParameter, string updString)
         {
             return SVDatabase.Update(connParameter, updString);
         }
        
         
-        [RenrivanFunctionCommentsAttribute("int Update(string provider, string connString, string updString)", "ZentaDex_PHIDBConnection_update2")]
+        [PhiFunctionComments("int Update(string provider, string connString, string updString)", "ZentaDex_PHIDBConnection_update2")]
         public static int Update(string provider, string connString, string updString)
         {
             return SVDatabase.Update(provider, connString, updString);      
@@ -107,19 +107,19 @@ namespace ZentaDex.Libs
         /// <summary>
         /// Takes no arguments; which connections are opened is decided inside SVDatabase.
         /// </summary>
-        [RenrivanFunctionCommentsAttribute("void OpenDBConnections()", "ZentaDex_PHIDBConnection_OpenDBConnections")]
+        [PhiFunctionComments("void OpenDBConnections()", "ZentaDex_PHIDBConnection_OpenDBConnections")]
         public static void OpenDBConnections()
         {
             SVDatabase.OpenDBConnections();
         }
 
-        [RenrivanFunctionCommentsAttribute("List<string> GetDBConnections()", "ZentaDex_PHIDBConnection_GetDBConnections")]
+        [PhiFunctionComments("List<string> GetDBConnections()", "ZentaDex_PHIDBConnection_GetDBConnections")]
         public static List<string> GetDBConnections()
         {
             return SVDatabase.GetDBConnections();
         }
 
-        [RenrivanFunctionCommentsAttribute("bool CreateDatabase(string docName, string connectionItem)", "ZentaDex_PHIDBConnection_CreateDatabase")]
+        [PhiFunctionComments("bool CreateDatabase(string docName, string connectionItem)", "ZentaDex_PHIDBConnection_CreateDatabase")]
         public static bool CreateDatabase(string docName, string connectionItem)
         {
             return SVDatabase.CreateDatabase(docName, connectionItem);
@@ -129,7 +129,7 @@ namespace ZentaDex.Libs
         /// The action, retryInterval and timeout values are passed through unchanged; their units
         /// and accepted ranges are set by SVDatabase.
         /// </summary>
-        [RenrivanFunctionCommentsAttribute("bool CreateDatabase(string docName, string connectionItem, int action, int retryInterval, int timeout)", "ZentaDex_PHIDBConnection_CreateDatabase1")]
+        [PhiFunctionComments("bool CreateDatabase(string docName, string connectionItem, int action, int retryInterval, int timeout)", "ZentaDex_PHIDBConnection_CreateDatabase1")]
         public static bool CreateDatabase(string docName, string connectionItem, int action, int retryInterval, int timeout)
         {
             return SVDatabase.CreateDatabase(docName, connectionItem, action, retryInterval, timeout);
@@ -139,24 +139,24 @@ namespace ZentaDex.Libs
         /// Same as the five-argument overload plus a channel name; its resource key uses a
         /// different prefix from the other members.
         /// </summary>
-        [RenrivanFunctionCommentsAttribute("bool CreateDatabase(string channelName, string docName, string connectionItem, int action, int retryInterval, int timeout)", "SVFunctionLibrary_SVDatabase_CreateDatabase2")]
+        [PhiFunctionComments("bool CreateDatabase(string channelName, string docName, string connectionItem, int action, int retryInterval, int timeout)", "SVFunctionLibrary_SVDatabase_CreateDatabase2")]
         public static bool CreateDatabase(string channelName, string docName, string connectionItem, int action, int retryInterval, int timeout)
         {
             return SVDatabase.CreateDatabase(channelName, docName, connectionItem, action, retryInterval, timeout);
         }
-        [RenrivanFunctionCommentsAttribute("bool CreateTableQuery(string docName, string queryName, string tableName, string key, string value, string ts, string quality)", "ZentaDex_PHIDBConnection_CreateTableQuery")]
+        [PhiFunctionComments("bool CreateTableQuery(string docName, string queryName, string tableName, string key, string value, string ts, string quality)", "ZentaDex_PHIDBConnection_CreateTableQuery")]
         public static bool CreateTableQuery(string docName, string queryName, string tableName, string key, string value, string ts, string quality)
         {
             return SVDatabase.CreateTableQuery(docName, queryName, tableName, key, value, ts, quality);
         }
 
-        [RenrivanFunctionCommentsAttribute("void AppendTagsToDatabase(string docName, string tagName, string itemValue)", "ZentaDex_PHIDBConnection_AppendTagsToDatabase")]
+        [PhiFunctionComments("void AppendTagsToDatabase(string docName, string tagName, string itemValue)", "ZentaDex_PHIDBConnection_AppendTagsToDatabase")]
         public static void AppendTagsToDatabase(string docName, string tagName, string itemValue)
         {
             SVDatabase.AppendTagsToDatabase(docName, tagName, itemValue);
         }
 
-        [RenrivanFunctionCommentsAttribute("void AppendTagsToDatabase(string docName, Dictionary<string, string> tags)", "ZentaDex_PHIDBConnection_AppendTagsToDatabase1")]
+        [PhiFunctionComments("void AppendTagsToDatabase(string docName, Dictionary<string, string> tags)", "ZentaDex_PHIDBConnection_AppendTagsToDatabase1")]
         public static void AppendTagsToDatabase(string docName, Dictionary<string, string> tags)
         {
             SVDatabase.AppendTagsToDatabase(docName, tags);
@@ -166,19 +166,19 @@ namespace ZentaDex.Libs
         /// These out-bool overloads report success through ret, while the same-named overloads
         /// without it give the caller no result.
         /// </summary>
-        [RenrivanFunctionCommentsAttribute("void AppendTagsToDatabase(string docName, string tagName, string itemValue, out bool ret)", "ZentaDex_PHIDBConnection_AppendTagsToDatabase2")]
+        [PhiFunctionComments("void AppendTagsToDatabase(string docName, string tagName, string itemValue, out bool ret)", "ZentaDex_PHIDBConnection_AppendTagsToDatabase2")]
         public static void AppendTagsToDatabase(string docName, string tagName, string itemValue, out bool ret)
         {
             SVDatabase.AppendTagsToDatabase(docName, tagName, itemValue, out ret);
         }
 
-        [RenrivanFunctionCommentsAttribute("void AppendTagsToDatabase(string docName, Dictionary<string, string> tags, out bool ret)", "ZentaDex_PHIDBConnection_AppendTagsToDatabase3")]
+        [PhiFunctionComments("void AppendTagsToDatabase(string docName, Dictionary<string, string> tags, out bool ret)", "ZentaDex_PHIDBConnection_AppendTagsToDatabase3")]
         public static void AppendTagsToDatabase(string docName, Dictionary<string, string> tags, out bool ret)
         {
             SVDatabase.AppendTagsToDatabase(docName, tags, out ret);
         }
 
-        [RenrivanFunctionCommentsAttribute("void RemoveTagsFromDatabase(string docName, string tagName)", "ZentaDex_PHIDBConnection_RemoveTagsFromDatabase")]
+        [PhiFunctionComments("void RemoveTagsFromDatabase(string docName, string tagName)", "ZentaDex_PHIDBConnection_RemoveTagsFromDatabase")]
         public static void RemoveTagsFromDatabase(string docName, string tagName)
         {
             SVDatabase.RemoveTagsFromDatabase(docName, tagName);
@@ -187,19 +187,19 @@ namespace ZentaDex.Libs
         /// <summary>
         /// Takes a list so several tags can be removed in one call instead of one call per tag.
         /// </summary>
-        [RenrivanFunctionCommentsAttribute("void RemoveTagsFromDatabase(string docName, List<string> tags)", "ZentaDex_PHIDBConnection_RemoveTagsFromDatabase1")]
+        [PhiFunctionComments("void RemoveTagsFromDatabase(string docName, List<string> tags)", "ZentaDex_PHIDBConnection_RemoveTagsFromDatabase1")]
         public static void RemoveTagsFromDatabase(string docName, List<string> tags)
         {
             SVDatabase.RemoveTagsFromDatabase(docName, tags);
         }
 
-        [RenrivanFunctionCommentsAttribute("void RemoveTagsFromDatabase(string docName, string tagName, out bool ret)", "ZentaDex_PHIDBConnection_RemoveTagsFromDatabase2")]
+        [PhiFunctionComments("void RemoveTagsFromDatabase(string docName, string tagName, out bool ret)", "ZentaDex_PHIDBConnection_RemoveTagsFromDatabase2")]
         public static void RemoveTagsFromDatabase(string docName, string tagName, out bool ret)
         {
             SVDatabase.RemoveTagsFromDatabase(docName, tagName, out ret);
         }
         
-        [RenrivanFunctionCommentsAttribute("void RemoveTagsFromDatabase(string docName, List<string> tags, out bool ret)", "ZentaDex_PHIDBConnection_RemoveTagsFromDatabase3")]
+        [PhiFunctionComments("void RemoveTagsFromDatabase(string docName, List<string> tags, out bool ret)", "ZentaDex_PHIDBConnection_RemoveTagsFromDatabase3")]
         public static void RemoveTagsFromDatabase(string docName, List<string> tags, out bool ret)
         {
             SVDatabase.RemoveTagsFromDatabase(docName, tags, out ret);

@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using EventsEditorLnx;
-using HelperClassesLnx;
 using Kernel;
 using System.Threading;
 using Kernel.Alarm;

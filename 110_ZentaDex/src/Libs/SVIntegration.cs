@@ -2,10 +2,10 @@ using System.Linq;
 
 namespace ZentaDex.Libs
 {
-    [RenrivanSystemLibrary]
+    [PhiSystemLibrary]
     public class SVIntegration
     {
-        [RenrivanFunctionComments("string XmlReadString(string path)", "SVFunctionLibrary_SVIntegration_XmlReadString")]
+        [PhiFunctionComments("string XmlReadString(string path)", "SVFunctionLibrary_SVIntegration_XmlReadString")]
         public static string XmlReadString(string path)
         {
             string result = "";
@@ -60,7 +60,7 @@ namespace ZentaDex.Libs
 
             return result;
         }
-        [RenrivanFunctionComments("Dictionary<string, string> XmlReadDictionary(string path)", "SVFunctionLibrary_SVIntegration_XmlReadDictionary")]
+        [PhiFunctionComments("Dictionary<string, string> XmlReadDictionary(string path)", "SVFunctionLibrary_SVIntegration_XmlReadDictionary")]
         public static System.Collections.Generic.Dictionary<string, string> XmlReadDictionary(string path)
         {
             string _Error = "";
@@ -119,7 +119,7 @@ namespace ZentaDex.Libs
         /// <summary>
         /// One entry is added per matched node, in document order.
         /// </summary>
-        [RenrivanFunctionComments("List<string> XmlReadNodes(string path, string node)", "SVFunctionLibrary_SVIntegration_XmlReadNodes")]
+        [PhiFunctionComments("List<string> XmlReadNodes(string path, string node)", "SVFunctionLibrary_SVIntegration_XmlReadNodes")]
         public static System.Collections.Generic.List<string> XmlReadNodes(string path, string node)
         {
             string _Error = "";
@@ -198,7 +198,7 @@ namespace ZentaDex.Libs
 
             return nodes;
         }
-        [RenrivanFunctionComments("bool XmlWriteString(string path, string xml)", "SVFunctionLibrary_SVIntegration_XmlWriteString")]
+        [PhiFunctionComments("bool XmlWriteString(string path, string xml)", "SVFunctionLibrary_SVIntegration_XmlWriteString")]
         public static bool XmlWriteString(string path, string xml)
         {
             if (Kernel.Tag.ViewerTagManager.IsRunning)
@@ -262,7 +262,7 @@ namespace ZentaDex.Libs
 
             return flag;
         }
-        [RenrivanFunctionComments("bool XmlWriteDictionary(string path, Dictionary<string, string> xml)", "SVFunctionLibrary_SVIntegration_XmlWriteDictionary")]
+        [PhiFunctionComments("bool XmlWriteDictionary(string path, Dictionary<string, string> xml)", "SVFunctionLibrary_SVIntegration_XmlWriteDictionary")]
         public static bool XmlWriteDictionary(string path, System.Collections.Generic.Dictionary<string, string> xml)
         {
             string _Error;
@@ -534,7 +534,7 @@ namespace ZentaDex.Libs
         /// Returns the file text unchanged. Any failure returns "" and is logged rather than
         /// thrown.
         /// </summary>
-        [RenrivanFunctionComments("string JsonReadString(string path)", "SVFunctionLibrary_SVIntegration_JsonReadString")]
+        [PhiFunctionComments("string JsonReadString(string path)", "SVFunctionLibrary_SVIntegration_JsonReadString")]
         public static string JsonReadString(string path)
         {
             string result = "";
@@ -582,7 +582,7 @@ namespace ZentaDex.Libs
         /// Every failure path returns an empty map, so callers cannot tell a missing file from an
         /// empty JSON object.
         /// </summary>
-        [RenrivanFunctionComments("Dictionary<string, string> JsonReadDictionary(string path)", "SVFunctionLibrary_SVIntegration_JsonReadDictionary")]
+        [PhiFunctionComments("Dictionary<string, string> JsonReadDictionary(string path)", "SVFunctionLibrary_SVIntegration_JsonReadDictionary")]
         public static System.Collections.Generic.Dictionary<string, string> JsonReadDictionary(string path)
         {
             string _Error = "";
@@ -632,7 +632,7 @@ namespace ZentaDex.Libs
 
             return xmls;
         }
-        [RenrivanFunctionComments("List<string> JsonReadNodes(string path, string node)", "SVFunctionLibrary_SVIntegration_JsonReadNodes")]
+        [PhiFunctionComments("List<string> JsonReadNodes(string path, string node)", "SVFunctionLibrary_SVIntegration_JsonReadNodes")]
         public static System.Collections.Generic.List<string> JsonReadNodes(string path, string node)
         {
             string _Error = "";
@@ -729,7 +729,7 @@ namespace ZentaDex.Libs
 
             return nodes;
         }
-        [RenrivanFunctionComments("bool JsonWriteString(string path, string json)", "SVFunctionLibrary_SVIntegration_JsonWriteString")]
+        [PhiFunctionComments("bool JsonWriteString(string path, string json)", "SVFunctionLibrary_SVIntegration_JsonWriteString")]
         public static bool JsonWriteString(string path, string json)
         {
             if (Kernel.Tag.ViewerTagManager.IsRunning)
@@ -786,7 +786,7 @@ namespace ZentaDex.Libs
 
             return flag;
         }
-        [RenrivanFunctionComments("bool JsonWriteDictionary(string path, Dictionary<string, string> json)", "SVFunctionLibrary_SVIntegration_XmlWriteDictionary")]
+        [PhiFunctionComments("bool JsonWriteDictionary(string path, Dictionary<string, string> json)", "SVFunctionLibrary_SVIntegration_XmlWriteDictionary")]
         public static bool JsonWriteDictionary(string path, System.Collections.Generic.Dictionary<string, string> json)
         {
             string _Error;
@@ -853,7 +853,7 @@ namespace ZentaDex.Libs
             return flag;
         }
 
-        [RenrivanFunctionComments("Dictionary<string, string> JsonParseToDictionary(string json)", "SVFunctionLibrary_SVIntegration_JsonParseToDictionary")]
+        [PhiFunctionComments("Dictionary<string, string> JsonParseToDictionary(string json)", "SVFunctionLibrary_SVIntegration_JsonParseToDictionary")]
         public static System.Collections.Generic.Dictionary<string, string> JsonParseToDictionary(string json)
         {
             System.Collections.Generic.Dictionary<string, string> result = new System.Collections.Generic.Dictionary<string, string>();
@@ -882,7 +882,7 @@ namespace ZentaDex.Libs
             return result;
         }
 
-        [RenrivanFunctionComments("string GetJsonValue(string key, string json)", "SVFunctionLibrary_SVIntegration_GetJsonValue")]
+        [PhiFunctionComments("string GetJsonValue(string key, string json)", "SVFunctionLibrary_SVIntegration_GetJsonValue")]
         public static string GetJsonValue(string key, string json)
         {
             string uValues = string.Empty;

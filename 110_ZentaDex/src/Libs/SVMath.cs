@@ -4,7 +4,6 @@ using DotNumerics.LinearAlgebra;
 using Kernel.Helpers;
 using Kernel.Messages;
 using Kernel.Tag;
-using Kernel.AAFunctions;
 using System;
 
 #nullable enable
@@ -15,7 +14,7 @@ namespace ZentaDex.Libs {
     /// copies tag arrays to and from DotNumerics matrices and vectors. The second wraps System.Math
     /// and adds shape formulas that log a warning and return -1 for input they reject.
     /// </summary>
-    [RenrivanSystemLibrary]
+    [PhiSystemLibrary]
     public abstract class SVMath {
         #region DotNumerics
 
@@ -23,7 +22,7 @@ namespace ZentaDex.Libs {
         /// The trailing true in the attribute is passed only to the DotNumerics conversion
         /// functions; the plain math wrappers omit it.
         /// </summary>
-        [RenrivanFunctionComments(
+        [PhiFunctionComments(
                 "Matrix ConvertTagToMatrix(string tagName)",
                 "ZentaDex_RENRIVANMath_ConvertTagToMatrix",
                 true
@@ -54,7 +53,7 @@ namespace ZentaDex.Libs {
             return null;
         }
 
-        [RenrivanFunctionComments(
+        [PhiFunctionComments(
                 "BandMatrix ConvertTagToBandMatrix(string tagName,int lowerBandWidth, int upperBandWidth)",
                 "ZentaDex_RENRIVANMath_ConvertTagToBandMatrix",
                 true
@@ -83,7 +82,7 @@ namespace ZentaDex.Libs {
             return null;
         }
 
-        [RenrivanFunctionComments(
+        [PhiFunctionComments(
                 "BandMatrix ConvertTagToSymmetricBandMatrix(string tagName, int bandWidth)",
                 "ZentaDex_RENRIVANMath_ConvertTagToSymmetricBandMatrix",
                 true
@@ -121,7 +120,7 @@ namespace ZentaDex.Libs {
             return null;
         }
 
-        [RenrivanFunctionComments(
+        [PhiFunctionComments(
                 "SymmetricMatrix ConvertTagToSymmetricMatrix(string tagName)",
                 "ZentaDex_RENRIVANMath_ConvertTagToSymmetricMatrix",
                 true
@@ -155,7 +154,7 @@ namespace ZentaDex.Libs {
             return null;
         }
 
-        [RenrivanFunctionComments(
+        [PhiFunctionComments(
                 "TridiagonalMatrix ConvertTagToTridiagonalMatrix(string tagName)",
                 "ZentaDex_RENRIVANMath_ConvertTagToTridiagonalMatrix",
                 true
@@ -187,7 +186,7 @@ namespace ZentaDex.Libs {
             return null;
         }
 
-        [RenrivanFunctionComments(
+        [PhiFunctionComments(
                 "Vector ConvertTagToVector(string tagName)",
                 "ZentaDex_RENRIVANMath_ConvertTagToVector",
                 true
@@ -212,7 +211,7 @@ namespace ZentaDex.Libs {
             return null;
         }
 
-        [RenrivanFunctionComments(
+        [PhiFunctionComments(
                 "void ConvertMatrixToTag(string tagName, BaseMatrix matrix)",
                 "ZentaDex_RENRIVANMath_ConvertMatrixToTag",
                 true
@@ -235,7 +234,7 @@ namespace ZentaDex.Libs {
             }
         }
 
-        [RenrivanFunctionComments(
+        [PhiFunctionComments(
                 "void ConvertVectorToTag(string tagName, Vector vector)",
                 "ZentaDex_RENRIVANMath_ConvertVectorToTag",
                 true
@@ -260,7 +259,7 @@ namespace ZentaDex.Libs {
         #endregion
         #region Math
 
-        [RenrivanFunctionComments(
+        [PhiFunctionComments(
                 "decimal Abs(decimal value)",
                 "ZentaDex_RENRIVANMath_Abs"
             )]
@@ -268,7 +267,7 @@ namespace ZentaDex.Libs {
             return Math.Abs(value);
         }
 
-        [RenrivanFunctionComments(
+        [PhiFunctionComments(
                 "double Abs(double value)",
                 "ZentaDex_RENRIVANMath_Abs1"
             )]
@@ -276,7 +275,7 @@ namespace ZentaDex.Libs {
             return Math.Abs(value);
         }
 
-        [RenrivanFunctionComments(
+        [PhiFunctionComments(
                 "float Abs(float value)",
                 "ZentaDex_RENRIVANMath_Abs2"
             )]
@@ -284,7 +283,7 @@ namespace ZentaDex.Libs {
             return Math.Abs(value);
         }
 
-        [RenrivanFunctionComments(
+        [PhiFunctionComments(
                 "int Abs(int value)",
                 "ZentaDex_RENRIVANMath_Abs3"
             )]
@@ -295,7 +294,7 @@ namespace ZentaDex.Libs {
             return Math.Abs(value);
         }
 
-        [RenrivanFunctionComments(
+        [PhiFunctionComments(
                 "short Abs(short value)",
                 "ZentaDex_RENRIVANMath_Abs4"
             )]
@@ -303,7 +302,7 @@ namespace ZentaDex.Libs {
             return Math.Abs(value);
         }
 
-        [RenrivanFunctionComments(
+        [PhiFunctionComments(
                 "sbyte Abs(sbyte value)",
                 "ZentaDex_RENRIVANMath_Abs5"
             )]
@@ -311,7 +310,7 @@ namespace ZentaDex.Libs {
             return Math.Abs(value);
         }
 
-        [RenrivanFunctionComments(
+        [PhiFunctionComments(
                 "long Abs(long value)",
                 "ZentaDex_RENRIVANMath_Abs6"
             )]
@@ -319,7 +318,7 @@ namespace ZentaDex.Libs {
             return Math.Abs(value);
         }
 
-        [RenrivanFunctionComments(
+        [PhiFunctionComments(
                 "double Acos(double d)",
                 "ZentaDex_RENRIVANMath_Acos"
             )]
@@ -327,7 +326,7 @@ namespace ZentaDex.Libs {
             return Math.Acos(d);
         }
 
-        [RenrivanFunctionComments(
+        [PhiFunctionComments(
                 "double Asin(double d)",
                 "ZentaDex_RENRIVANMath_Asin"
             )]
@@ -335,7 +334,7 @@ namespace ZentaDex.Libs {
             return Math.Asin(d);
         }
 
-        [RenrivanFunctionComments(
+        [PhiFunctionComments(
                 "double Atan(double d)",
                 "ZentaDex_RENRIVANMath_Atan"
             )]
@@ -343,7 +342,7 @@ namespace ZentaDex.Libs {
             return Math.Atan(d);
         }
 
-        [RenrivanFunctionComments(
+        [PhiFunctionComments(
                 "double Atan2(double y, double x)",
                 "ZentaDex_RENRIVANMath_Atan2"
             )]
@@ -351,7 +350,7 @@ namespace ZentaDex.Libs {
             return Math.Atan2(y, x);
         }
 
-        [RenrivanFunctionComments(
+        [PhiFunctionComments(
                 "long BigMul(int a,int b)",
                 "ZentaDex_RENRIVANMath_BigMul"
             )]
@@ -361,7 +360,7 @@ namespace ZentaDex.Libs {
             return Math.BigMul(a, b);
         }
 
-        [RenrivanFunctionComments(
+        [PhiFunctionComments(
                 "decimal Ceiling(decimal d)",
                 "ZentaDex_RENRIVANMath_Ceiling"
             )]
@@ -369,7 +368,7 @@ namespace ZentaDex.Libs {
             return Math.Ceiling(d);
         }
 
-        [RenrivanFunctionComments(
+        [PhiFunctionComments(
                 "double Ceiling(double d)",
                 "ZentaDex_RENRIVANMath_Ceiling1"
             )]
@@ -377,7 +376,7 @@ namespace ZentaDex.Libs {
             return Math.Ceiling(d);
         }
 
-        [RenrivanFunctionComments(
+        [PhiFunctionComments(
                 "double Cos(double d)",
                 "ZentaDex_RENRIVANMath_Cos"
             )]
@@ -385,7 +384,7 @@ namespace ZentaDex.Libs {
             return Math.Cos(d);
         }
 
-        [RenrivanFunctionComments(
+        [PhiFunctionComments(
                 "double Cosh(double value",
                 "ZentaDex_RENRIVANMath_Cosh"
             )]
@@ -393,7 +392,7 @@ namespace ZentaDex.Libs {
             return Math.Cosh(value);
         }
 
-        [RenrivanFunctionComments(
+        [PhiFunctionComments(
                 "int DivRem(int a, int b, out int result)",
                 "ZentaDex_RENRIVANMath_DivRem"
             )]
@@ -404,7 +403,7 @@ namespace ZentaDex.Libs {
             return Math.DivRem(a, b, out result);
         }
 
-        [RenrivanFunctionComments(
+        [PhiFunctionComments(
                 "long DivRem(long a, long b, out long result)",
                 "ZentaDex_RENRIVANMath_DivRem1"
             )]
@@ -412,7 +411,7 @@ namespace ZentaDex.Libs {
             return Math.DivRem(a, b, out result);
         }
 
-        [RenrivanFunctionComments(
+        [PhiFunctionComments(
                 "double Exp(double d)",
                 "ZentaDex_RENRIVANMath_Exp"
             )]
@@ -420,7 +419,7 @@ namespace ZentaDex.Libs {
             return Math.Exp(d);
         }
 
-        [RenrivanFunctionComments(
+        [PhiFunctionComments(
                 "decimal Floor(decimal d)",
                 "ZentaDex_RENRIVANMath_Floor"
             )]
@@ -428,7 +427,7 @@ namespace ZentaDex.Libs {
             return Math.Floor(d);
         }
 
-        [RenrivanFunctionComments(
+        [PhiFunctionComments(
                 "double Floor(double d)",
                 "ZentaDex_RENRIVANMath_Floor1"
             )]
@@ -436,7 +435,7 @@ namespace ZentaDex.Libs {
             return Math.Floor(d);
         }
 
-        [RenrivanFunctionComments(
+        [PhiFunctionComments(
                 "double IEEERemainder(double x, double y)",
                 "ZentaDex_RENRIVANMath_IEEERemainder"
             )]
@@ -447,7 +446,7 @@ namespace ZentaDex.Libs {
             return Math.IEEERemainder(x, y);
         }
 
-        [RenrivanFunctionComments(
+        [PhiFunctionComments(
                 "double Log(double a, double newBase)",
                 "ZentaDex_RENRIVANMath_Log"
             )]
@@ -456,7 +455,7 @@ namespace ZentaDex.Libs {
             return Math.Log(a, newBase);
         }
 
-        [RenrivanFunctionComments(
+        [PhiFunctionComments(
                 "double Log(double d)",
                 "ZentaDex_RENRIVANMath_Log1"
             )]
@@ -464,7 +463,7 @@ namespace ZentaDex.Libs {
             return Math.Log(d);
         }
 
-        [RenrivanFunctionComments(
+        [PhiFunctionComments(
                 "double Log10(double d)",
                 "ZentaDex_RENRIVANMath_Log10"
             )]
@@ -472,7 +471,7 @@ namespace ZentaDex.Libs {
             return Math.Log10(d);
         }
 
-        [RenrivanFunctionComments(
+        [PhiFunctionComments(
                 "short Max(short val1, short val2)",
                 "ZentaDex_RENRIVANMath_Max"
             )]
@@ -480,7 +479,7 @@ namespace ZentaDex.Libs {
             return Math.Max(val1, val2);
         }
 
-        [RenrivanFunctionComments(
+        [PhiFunctionComments(
                 "ushort Max(ushort val1, ushort val2)",
                 "ZentaDex_RENRIVANMath_Max1"
             )]
@@ -488,7 +487,7 @@ namespace ZentaDex.Libs {
             return Math.Max(val1, val2);
         }
 
-        [RenrivanFunctionComments(
+        [PhiFunctionComments(
                 "int Max(int val1, int val2)",
                 "ZentaDex_RENRIVANMath_Max2"
             )]
@@ -496,7 +495,7 @@ namespace ZentaDex.Libs {
             return Math.Max(val1, val2);
         }
 
-        [RenrivanFunctionComments(
+        [PhiFunctionComments(
                 "long Max(long val1, long val2)",
                 "ZentaDex_RENRIVANMath_Max3"
             )]
@@ -504,7 +503,7 @@ namespace ZentaDex.Libs {
             return Math.Max(val1, val2);
         }
 
-        [RenrivanFunctionComments(
+        [PhiFunctionComments(
                 "ulong Max(ulong val1, ulong val2)",
                 "ZentaDex_RENRIVANMath_Max4"
             )]
@@ -512,7 +511,7 @@ namespace ZentaDex.Libs {
             return Math.Max(val1, val2);
         }
 
-        [RenrivanFunctionComments(
+        [PhiFunctionComments(
                 "float Max(float val1, float val2)",
                 "ZentaDex_RENRIVANMath_Max5"
             )]
@@ -520,7 +519,7 @@ namespace ZentaDex.Libs {
             return Math.Max(val1, val2);
         }
 
-        [RenrivanFunctionComments(
+        [PhiFunctionComments(
                 "double Max(double val1, double val2)",
                 "ZentaDex_RENRIVANMath_Max6"
             )]
@@ -528,7 +527,7 @@ namespace ZentaDex.Libs {
             return Math.Max(val1, val2);
         }
 
-        [RenrivanFunctionComments(
+        [PhiFunctionComments(
                 "decimal Max(decimal val1, decimal val2)",
                 "ZentaDex_RENRIVANMath_Max7"
             )]
@@ -536,7 +535,7 @@ namespace ZentaDex.Libs {
             return Math.Max(val1, val2);
         }
 
-        [RenrivanFunctionComments(
+        [PhiFunctionComments(
                 "uint Max(uint val1, uint val2)",
                 "ZentaDex_RENRIVANMath_Max8"
             )]
@@ -544,7 +543,7 @@ namespace ZentaDex.Libs {
             return Math.Max(val1, val2);
         }
 
-        [RenrivanFunctionComments(
+        [PhiFunctionComments(
                 "sbyte Max(sbyte val1, sbyte val2)",
                 "ZentaDex_RENRIVANMath_Max9"
             )]
@@ -552,7 +551,7 @@ namespace ZentaDex.Libs {
             return Math.Max(val1, val2);
         }
 
-        [RenrivanFunctionComments(
+        [PhiFunctionComments(
                 "byte Max(byte val1, byte val2)",
                 "ZentaDex_RENRIVANMath_Max10"
             )]
@@ -560,7 +559,7 @@ namespace ZentaDex.Libs {
             return Math.Max(val1, val2);
         }
 
-        [RenrivanFunctionComments(
+        [PhiFunctionComments(
                 "int Min(int val1, int val2)",
                 "ZentaDex_RENRIVANMath_Min"
             )]
@@ -568,7 +567,7 @@ namespace ZentaDex.Libs {
             return Math.Min(val1, val2);
         }
 
-        [RenrivanFunctionComments(
+        [PhiFunctionComments(
                 "decimal Min(decimal val1, decimal val2)",
                 "ZentaDex_RENRIVANMath_Min1"
             )]
@@ -576,7 +575,7 @@ namespace ZentaDex.Libs {
             return Math.Min(val1, val2);
         }
 
-        [RenrivanFunctionComments(
+        [PhiFunctionComments(
                 "double Min(double val1, double val2)",
                 "ZentaDex_RENRIVANMath_Min2"
             )]
@@ -584,7 +583,7 @@ namespace ZentaDex.Libs {
             return Math.Min(val1, val2);
         }
 
-        [RenrivanFunctionComments(
+        [PhiFunctionComments(
                 "float Min(float val1, float val2)",
                 "ZentaDex_RENRIVANMath_Min3"
             )]
@@ -592,7 +591,7 @@ namespace ZentaDex.Libs {
             return Math.Min(val1, val2);
         }
 
-        [RenrivanFunctionComments(
+        [PhiFunctionComments(
                 "ulong Min(ulong val1, ulong val2)",
                 "ZentaDex_RENRIVANMath_Min4"
             )]
@@ -600,7 +599,7 @@ namespace ZentaDex.Libs {
             return Math.Min(val1, val2);
         }
 
-        [RenrivanFunctionComments(
+        [PhiFunctionComments(
                 "long Min(long val1, long val2)",
                 "ZentaDex_RENRIVANMath_Min5"
             )]
@@ -608,7 +607,7 @@ namespace ZentaDex.Libs {
             return Math.Min(val1, val2);
         }
 
-        [RenrivanFunctionComments(
+        [PhiFunctionComments(
                 "uint Min(uint val1, uint val2)",
                 "ZentaDex_RENRIVANMath_Min6"
             )]
@@ -616,7 +615,7 @@ namespace ZentaDex.Libs {
             return Math.Min(val1, val2);
         }
 
-        [RenrivanFunctionComments(
+        [PhiFunctionComments(
                 "ushort Min(ushort val1, ushort val2)",
                 "ZentaDex_RENRIVANMath_Min7"
             )]
@@ -624,7 +623,7 @@ namespace ZentaDex.Libs {
             return Math.Min(val1, val2);
         }
 
-        [RenrivanFunctionComments(
+        [PhiFunctionComments(
                 "short Min(short val1, short val2)",
                 "ZentaDex_RENRIVANMath_Min8"
             )]
@@ -632,7 +631,7 @@ namespace ZentaDex.Libs {
             return Math.Min(val1, val2);
         }
 
-        [RenrivanFunctionComments(
+        [PhiFunctionComments(
                 "sbyte Min(sbyte val1, sbyte val2)",
                 "ZentaDex_RENRIVANMath_Min9"
             )]
@@ -640,7 +639,7 @@ namespace ZentaDex.Libs {
             return Math.Min(val1, val2);
         }
 
-        [RenrivanFunctionComments(
+        [PhiFunctionComments(
                 "byte Min(byte val1, byte val2)",
                 "ZentaDex_RENRIVANMath_Min10"
             )]
@@ -648,7 +647,7 @@ namespace ZentaDex.Libs {
             return Math.Min(val1, val2);
         }
 
-        [RenrivanFunctionComments(
+        [PhiFunctionComments(
                 "double Pow(double x, double y)",
                 "ZentaDex_RENRIVANMath_Pow"
             )]
@@ -656,7 +655,7 @@ namespace ZentaDex.Libs {
             return Math.Pow(x, y);
         }
 
-        [RenrivanFunctionComments(
+        [PhiFunctionComments(
                 "decimal Round(decimal d, int decimals)",
                 "ZentaDex_RENRIVANMath_Round"
             )]
@@ -664,7 +663,7 @@ namespace ZentaDex.Libs {
             return Math.Round(d, decimals);
         }
 
-        [RenrivanFunctionComments(
+        [PhiFunctionComments(
                 "decimal Round(decimal d, bool mode)",
                 "ZentaDex_RENRIVANMath_Round1"
             )]
@@ -675,7 +674,7 @@ namespace ZentaDex.Libs {
             return Math.Round(d, aMode);
         }
 
-        [RenrivanFunctionComments(
+        [PhiFunctionComments(
                 "decimal Round(decimal d)",
                 "ZentaDex_RENRIVANMath_Round2"
             )]
@@ -685,7 +684,7 @@ namespace ZentaDex.Libs {
             return Math.Round(d);
         }
 
-        [RenrivanFunctionComments(
+        [PhiFunctionComments(
                 "double Round(double value, int digits, bool mode)",
                 "ZentaDex_RENRIVANMath_Round3"
             )]
@@ -696,7 +695,7 @@ namespace ZentaDex.Libs {
             return Math.Round(value, digits, aMode);
         }
 
-        [RenrivanFunctionComments(
+        [PhiFunctionComments(
                 "double Round(double value, bool mode)",
                 "ZentaDex_RENRIVANMath_Round4"
             )]
@@ -705,7 +704,7 @@ namespace ZentaDex.Libs {
             return Math.Round(value, aMode);
         }
 
-        [RenrivanFunctionComments(
+        [PhiFunctionComments(
                 "double Round(double value, int digits)",
                 "ZentaDex_RENRIVANMath_Round5"
             )]
@@ -714,7 +713,7 @@ namespace ZentaDex.Libs {
             return Math.Round(value, digits);
         }
 
-        [RenrivanFunctionComments(
+        [PhiFunctionComments(
                 "double Round(double a)",
                 "ZentaDex_RENRIVANMath_Round6"
             )]
@@ -722,7 +721,7 @@ namespace ZentaDex.Libs {
             return Math.Round(a);
         }
 
-        [RenrivanFunctionComments(
+        [PhiFunctionComments(
                 "decimal Round(decimal d, int decimals, bool mode)",
                 "ZentaDex_RENRIVANMath_Round7"
             )]
@@ -731,7 +730,7 @@ namespace ZentaDex.Libs {
             return Math.Round(d, decimals, aMode);
         }
 
-        [RenrivanFunctionComments(
+        [PhiFunctionComments(
                 "int Sign(sbyte value)",
                 "ZentaDex_RENRIVANMath_Sign"
             )]
@@ -739,7 +738,7 @@ namespace ZentaDex.Libs {
             return Math.Sign(value);
         }
 
-        [RenrivanFunctionComments(
+        [PhiFunctionComments(
                 "int Sign(decimal value)",
                 "ZentaDex_RENRIVANMath_Sign1"
             )]
@@ -747,7 +746,7 @@ namespace ZentaDex.Libs {
             return Math.Sign(value);
         }
 
-        [RenrivanFunctionComments(
+        [PhiFunctionComments(
                 "int Sign(double value)",
                 "ZentaDex_RENRIVANMath_Sign2"
             )]
@@ -755,7 +754,7 @@ namespace ZentaDex.Libs {
             return Math.Sign(value);
         }
 
-        [RenrivanFunctionComments(
+        [PhiFunctionComments(
                 "int Sign(float value)",
                 "ZentaDex_RENRIVANMath_Sign3"
             )]
@@ -763,7 +762,7 @@ namespace ZentaDex.Libs {
             return Math.Sign(value);
         }
 
-        [RenrivanFunctionComments(
+        [PhiFunctionComments(
                 "int Sign(long value)",
                 "ZentaDex_RENRIVANMath_Sign4"
             )]
@@ -771,7 +770,7 @@ namespace ZentaDex.Libs {
             return Math.Sign(value);
         }
 
-        [RenrivanFunctionComments(
+        [PhiFunctionComments(
                 "int Sign(short value)",
                 "ZentaDex_RENRIVANMath_Sign5"
             )]
@@ -779,7 +778,7 @@ namespace ZentaDex.Libs {
             return Math.Sign(value);
         }
 
-        [RenrivanFunctionComments(
+        [PhiFunctionComments(
                 "int Sign(int value)",
                 "ZentaDex_RENRIVANMath_Sign6"
             )]
@@ -787,7 +786,7 @@ namespace ZentaDex.Libs {
             return Math.Sign(value);
         }
 
-        [RenrivanFunctionComments(
+        [PhiFunctionComments(
                 "double Sin(double a)",
                 "ZentaDex_RENRIVANMath_Sin"
             )]
@@ -795,7 +794,7 @@ namespace ZentaDex.Libs {
             return Math.Sin(a);
         }
 
-        [RenrivanFunctionComments(
+        [PhiFunctionComments(
                 "double Sinh(double value)",
                 "ZentaDex_RENRIVANMath_Sinh"
             )]
@@ -803,7 +802,7 @@ namespace ZentaDex.Libs {
             return Math.Sinh(value);
         }
 
-        [RenrivanFunctionComments(
+        [PhiFunctionComments(
                 "double Sqrt(double d)",
                 "ZentaDex_RENRIVANMath_Sqrt"
             )]
@@ -811,7 +810,7 @@ namespace ZentaDex.Libs {
             return Math.Sqrt(d);
         }
 
-        [RenrivanFunctionComments(
+        [PhiFunctionComments(
                 "double Tan(double a)",
                 "ZentaDex_RENRIVANMath_Tan"
             )]
@@ -819,7 +818,7 @@ namespace ZentaDex.Libs {
             return Math.Tan(a);
         }
 
-        [RenrivanFunctionComments(
+        [PhiFunctionComments(
                 "double Tanh(double value)",
                 "ZentaDex_RENRIVANMath_Tanh"
             )]
@@ -827,7 +826,7 @@ namespace ZentaDex.Libs {
             return Math.Tanh(value);
         }
 
-        [RenrivanFunctionComments(
+        [PhiFunctionComments(
                 "double Truncate(double d)",
                 "ZentaDex_RENRIVANMath_Truncate"
             )]
@@ -835,7 +834,7 @@ namespace ZentaDex.Libs {
             return Math.Truncate(d);
         }
 
-        [RenrivanFunctionComments(
+        [PhiFunctionComments(
                 "decimal Truncate(decimal d)",
                 "ZentaDex_RENRIVANMath_Truncate1"
             )]
@@ -843,7 +842,7 @@ namespace ZentaDex.Libs {
             return Math.Truncate(d);
         }
 
-        [RenrivanFunctionComments(
+        [PhiFunctionComments(
                 "double GetPI()",
                 "ZentaDex_RENRIVANMath_GetPI"
             )]
@@ -851,7 +850,7 @@ namespace ZentaDex.Libs {
             return Math.PI;
         }
 
-        [RenrivanFunctionComments(
+        [PhiFunctionComments(
                 "double GetE()",
                 "ZentaDex_RENRIVANMath_GetE"
             )]
@@ -859,7 +858,7 @@ namespace ZentaDex.Libs {
             return Math.E;
         }
 
-        [RenrivanFunctionComments(
+        [PhiFunctionComments(
                 "double SquareArea(double side)",
                 "ZentaDex_RENRIVANMath_SquareArea"
             )]
@@ -883,7 +882,7 @@ namespace ZentaDex.Libs {
         /// Area from the diagonal d is d^2 / 2. For example, d = 4 gives 8, which matches side
         /// sqrt(8).
         /// </summary>
-        [RenrivanFunctionComments(
+        [PhiFunctionComments(
                 "double SquareAreaDiagonal(double diagonal)",
                 "ZentaDex_RENRIVANMath_SquareAreaDiagonal"
             )]
@@ -899,7 +898,7 @@ namespace ZentaDex.Libs {
             return area;
         }
 
-        [RenrivanFunctionComments(
+        [PhiFunctionComments(
                 "double TriangleArea(double height, double baseValue)",
                 "ZentaDex_RENRIVANMath_TriangleArea"
             )]
@@ -929,7 +928,7 @@ namespace ZentaDex.Libs {
             return area;
         }
 
-        [RenrivanFunctionComments(
+        [PhiFunctionComments(
                 "double RectangleArea(double baseValue, double height)",
                 "ZentaDex_RENRIVANMath_RectangleArea"
             )]
@@ -957,7 +956,7 @@ namespace ZentaDex.Libs {
             return area;
         }
 
-        [RenrivanFunctionComments(
+        [PhiFunctionComments(
                 "double CircleArea(double radius)",
                 "ZentaDex_RENRIVANMath_CircleArea"
             )]
@@ -974,7 +973,7 @@ namespace ZentaDex.Libs {
             return area;
         }
 
-        [RenrivanFunctionComments(
+        [PhiFunctionComments(
                 "double TrapezoidArea(double height, double base1, double base2)",
                 "ZentaDex_RENRIVANMath_TrapezoidArea"
             )]
@@ -1005,7 +1004,7 @@ namespace ZentaDex.Libs {
             return area;
         }
 
-        [RenrivanFunctionComments(
+        [PhiFunctionComments(
                 "double CircleSectorArea(double innerRadius, double outerRadius)",
                 "ZentaDex_RENRIVANMath_CircleSectorArea"
             )]
@@ -1037,7 +1036,7 @@ namespace ZentaDex.Libs {
             return area;
         }
 
-        [RenrivanFunctionComments(
+        [PhiFunctionComments(
                 "double CylinderVolume(double height, double radius)",
                 "ZentaDex_RENRIVANMath_CylinderVolume"
             )]
@@ -1065,7 +1064,7 @@ namespace ZentaDex.Libs {
             return area;
         }
 
-        [RenrivanFunctionComments(
+        [PhiFunctionComments(
                 "double TubeCylinderVolume(double height, double outerRadius, double innerRadius)",
                 "ZentaDex_RENRIVANMath_TubeCylinderVolume"
             )]
@@ -1106,7 +1105,7 @@ namespace ZentaDex.Libs {
             return area;
         }
 
-        [RenrivanFunctionComments(
+        [PhiFunctionComments(
                 "double SphereVolume(double radius)",
                 "ZentaDex_RENRIVANMath_SphereVolume"
             )]
@@ -1123,7 +1122,7 @@ namespace ZentaDex.Libs {
             return area;
         }
 
-        [RenrivanFunctionComments(
+        [PhiFunctionComments(
                 "double SphereArea(double radius)",
                 "ZentaDex_RENRIVANMath_SphereArea"
             )]
@@ -1140,7 +1139,7 @@ namespace ZentaDex.Libs {
             return area;
         }
 
-        [RenrivanFunctionComments(
+        [PhiFunctionComments(
                 "double PyramidVolume(double height, double baseArea)",
                 "ZentaDex_RENRIVANMath_PyramidVolume"
             )]

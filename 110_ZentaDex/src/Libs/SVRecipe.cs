@@ -2,7 +2,6 @@ using ConfigSuite.RuntimeConfiguration;
 
 using Kernel.AppClient;
 
-using PhiOperators.Utils;
 
 using RecipeEditor.Utils;
 

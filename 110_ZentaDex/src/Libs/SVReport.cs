@@ -1,6 +1,5 @@
 using Kernel.AppClient;
 
-using PhiOperators.Utils;
 namespace ZentaDex.Libs
 {
     /// <summary>

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using ZentaDex.Contracts;
 using ConfigSuite.ProjectSettings;
 using ConfigSuite.Security;
 using Kernel.AppClient;

@@ -1,4 +1,3 @@
-using PHIFunctionLibraryLnx.Libs;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -3,12 +3,9 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Data.Common;
 
-using HMIProject;
 using ConfigSuite;
-using PHILibTest;
 using Kernel.Tag;
 using ConfigSuite.ProjectSettings;
-using HMIConstants = ConfigSuite.Constants;
 using MessageSeverity = ConfigSuite.ProjectSettings.LogLevel.MessageSeverity;
 using Kernel.Helpers;
 using System.Text.RegularExpressions;
@@ -17,15 +14,13 @@ using ConfigSuite.Internationalization;
 using Kernel.Messages;
 using TagsGroupEditor.Util;
 using AlarmsEditor.Util;
-using HMIProject.Project;
 using System.IO;
-using Kernel.Tag.Scripting;
 using HistoryEditor.Utils;
 using EventsEditor.Utils;
 
 namespace ZentaDex.Libs
 {
-    [Tools.PhiSystemLibrary]
+    [PhiSystemLibrary]
     /// <summary>
     /// PHI library class containing all PHI Functions related with managing Tags.
     /// </summary>
@@ -44,7 +39,7 @@ namespace ZentaDex.Libs
         /// </param>
         /// <param name="value">the default value of the property for the Dynamic Tag.</param>
         /// <returns>1 if the Dynamic Tag is successfully added, 0 -2 otherwise.</returns>
-        [Tools.PhiFunctionComments(
+        [PhiFunctionComments(
         "int AddDynamicTag(string tagName, string property, object value)", 
         "ZentaDex_PHITag_AddDynamicTag1")]
         public static int AddDynamicTag(string tagName, string property, object value)
@@ -108,7 +103,7 @@ namespace ZentaDex.Libs
         /// avoid redundant refreshes when the Viewer is being stopped or paused.</param>
         /// <param name="canSaveManager">a bitflag determining whether or not to fire FireTagChangedEvent for the Tag.</param>
         /// <returns>1 if the Dynamic Tag is successfully added, 0 -2 otherwise.</returns>
-        [Tools.PhiFunctionComments(
+        [PhiFunctionComments(
         "int AddDynamicTag(string tagName, Dictionary<string, object> properties)", 
         "ZentaDex_PHITag_AddDynamicTag2")]
         public static int AddDynamicTag(string tagName, Dictionary<string, object> properties, bool canPauseUnpause = true, bool canSaveManager = true)
@@ -125,7 +120,7 @@ namespace ZentaDex.Libs
         /// avoid redundant refreshes when the Viewer is being stopped or paused.</param>
         /// <param name="canSaveManager">a bitflag determining whether or not to fire FireTagChangedEvent for the Tag.</param>
         /// <returns>1 if the Dynamic Tag is successfully added, 0 -2 otherwise.</returns>
-        [Tools.PhiFunctionComments(
+        [PhiFunctionComments(
         "int AddDynamicTag(string tagName)", 
         "ZentaDex_PHITag_AddDynamicTag3")]
         public static int AddDynamicTag(string tagName, bool canPauseUnpause = true, bool canSaveManager = true)
@@ -140,7 +135,7 @@ namespace ZentaDex.Libs
         /// </summary>
         /// <param name="tagName">a string containing the Vector-like name of the Tag
 		/// whose collection of elements needs to be cleared.</param>
-        [Tools.PhiFunctionComments(
+        [PhiFunctionComments(
         "void ClearDynamicTag(string tagName)", 
         "ZentaDex_PHITag_ClearDynamicTag")]
         public static void ClearDynamicTag(string tagName)
@@ -160,7 +155,7 @@ namespace ZentaDex.Libs
         /// <param name="tagName">a string containing the Vector-like name of the Tag
         /// from which this Dynamic Tag needs to be removed.</param>
         /// <param name="index">the position of the Tag to be removed from the Vector.</param>
-        [Tools.PhiFunctionComments(
+        [PhiFunctionComments(
         "void RemoveDynamicTag(string tagName, int index)",
         "ZentaDex_PHITag_RemoveDynamicTag2")]
         public static void RemoveDynamicTag(string tagName, int index)
@@ -181,7 +176,7 @@ namespace ZentaDex.Libs
         /// whose number of Tags needs to be checked.</param>
         /// <returns>a number corresponding to the number of Dynamic Tags contained by the given Vector.
         /// </returns>
-        [Tools.PhiFunctionComments(
+        [PhiFunctionComments(
         "int DynamicLength(string tagName)",
         "ZentaDex_PHITag_DynamicLength")]
         public static int DynamicLength(string tagName)
@@ -207,7 +202,7 @@ namespace ZentaDex.Libs
         ///   SVTags.ChangeTagPropertyUserFunction(properties);
         /// </code>}
         /// </example>
-        [Tools.PhiFunctionComments(
+        [PhiFunctionComments(
         "void ChangeTagPropertyUserFunction(Dictionary<string, object> properties)", 
         "ZentaDex_PHITag_ChangeTagPropertyUserFunction2")]
         public static void ChangeTagPropertyUserFunction(Dictionary<string, object> properties)
@@ -232,7 +227,7 @@ namespace ZentaDex.Libs
         /// </summary>
         /// <param name="propertyName">Name of the Tag Property to be changed.</param>
         /// <param name="value">the new property's value.</param>
-        [Tools.PhiFunctionComments(
+        [PhiFunctionComments(
         "void ChangeTagProperty(string propertyName, object value)", 
         "ZentaDex_PHITag_ChangeTagProperty2")]
         public static void ChangeTagProperty(string propertyName, ScriptVar value)
@@ -249,7 +244,7 @@ namespace ZentaDex.Libs
         /// </summary>
         /// <param name="tagToCopy">the Tag name of the element to copy data from.</param>
         /// <param name="tagToPaste">the Tag name of the element to paste data to.</param>
-        [Tools.PhiFunctionComments(
+        [PhiFunctionComments(
             "void CopyDataTypes(string tagToCopy, string tagToPaste)",
             "ZentaDex_PHITag_Copy")]
         public static void CopyDataTypes(string tagToCopy, string tagToPaste)
@@ -289,7 +284,7 @@ namespace ZentaDex.Libs
         /// <param name="CopyAllProperties">To indicate if the user wants to paste all Tag properties to the new Tags,
         /// or only the ones having different data types or vector sizes living between their corresponding
         /// Tags to copy and paste.</param>
-        [Tools.PhiFunctionComments(
+        [PhiFunctionComments(
             "void CopyDataTypes(string tagToCopy, string tagToPaste, bool CopyAllProperties)", 
             "ZentaDex_PHITag_Copy2")]
         public static void CopyDataTypes(string tagToCopy, string tagToPaste, bool CopyAllProperties)
@@ -344,7 +339,7 @@ namespace ZentaDex.Libs
                 // throws InvalidCastException.
                 int result = ViewerTagManager.AddTagToDynamicVector((string)tagName, properties, canPauseUnpause, canSaveManager);
                 if (result == -2)
-                    Logger.Log(MessageSeverity.Error, StringTable.ZentaDex_PHIDBConnection_QueryConnectionError);
+                    Logger.Log(MessageSeverity.Error, StringTable.RENRIVANFunctionLibrary_PHIDBConnection_QueryConnectionError);
                 return result;
             }
             return TagManager.AddTagToDynamicVector((string)tagName, properties, false, false, canPauseUnpause, canSaveManager, true);
@@ -354,7 +349,7 @@ namespace ZentaDex.Libs
         /// </summary>
         /// <param name="tagName">Name of the Tag</param>
         /// <returns>object containing the value of the Tag.</returns>
-        [Tools.PhiFunctionComments(
+        [PhiFunctionComments(
         "object GetValue(string tagName)", 
         "ZentaDex_PHITag_GetValue")]
         public static object GetValue(string tagName)
@@ -398,7 +393,7 @@ namespace ZentaDex.Libs
         /// <param name="satisfies">specifies if the tags must satisfy 
         /// the filter or be the opposite</param>
         /// <returns>List containing the Tags which are going to be satisfied</returns>
-        [Tools.PhiFunctionComments(
+        [PhiFunctionComments(
             "List<string> Filter(Dictionary<string, List<string>> filters, bool satisfies)", 
             "ZentaDex_PHITag_Filter")]
         public static List<string> Filter(Dictionary<string, List<string>> filters, bool satisfies)
@@ -414,7 +409,7 @@ namespace ZentaDex.Libs
         /// <param name="satisfies">specifies if the tags must satisfy 
         /// the filter or be the opposite</param>
         /// <returns>List containing the Tags which are going to be satisfied</returns>
-        [Tools.PhiFunctionComments(
+        [PhiFunctionComments(
             "List<string> Filter(string docName, Dictionary<string, List<string>> filters, bool satisfies)", 
             "ZentaDex_PHITag_Filter1")]
         public static List<string> Filter(string docName, Dictionary<string, List<string>> filters, bool satisfies)
@@ -431,7 +426,7 @@ namespace ZentaDex.Libs
         /// <param name="excludeMembers">specifies if members of vector tags will be excluded 
         /// from results or if only members of vector tags will be considered for the results</param>
         /// <returns>List containing the Tags which are going to be satisfied</returns>
-        [Tools.PhiFunctionComments(
+        [PhiFunctionComments(
             "List<string> Filter(Dictionary<string, List<string>> filters, bool satisfies, bool excludeMembers)", 
             "ZentaDex_PHITag_Filter2")]
         public static List<string> Filter(Dictionary<string, List<string>> filters, bool satisfies, bool excludeMembers)
@@ -449,7 +444,7 @@ namespace ZentaDex.Libs
         /// <param name="excludeMembers">specifies if members of vector tags will be excluded 
         /// from results or if only members of vector tags will be considered for the results</param>
         /// <returns>List containing the Tags which are going to be satisfied</returns>
-        [Tools.PhiFunctionComments(
+        [PhiFunctionComments(
             "List<string> Filter(string docName, Dictionary<string, List<string>> filters, bool satisfies, bool excludeMembers)", 
             "ZentaDex_PHITag_Filter3")]
         public static List<string> Filter(string docName, Dictionary<string, List<string>> filters, bool satisfies,
@@ -724,7 +719,7 @@ namespace ZentaDex.Libs
         /// Tells the running project to start simulation for the corresponding tag regardless of its reference state
         /// </summary>
         /// <param name="tagName">Tag name for which to start simulation</param>
-        [Tools.PhiFunctionComments(
+        [PhiFunctionComments(
         "void StartTagSimulation(string tagName)", 
         "ZentaDex_PHITag_StartTagSimulation")]
         public static void StartTagSimulation(string tagName)
@@ -739,7 +734,7 @@ namespace ZentaDex.Libs
         /// Tells the running project to stop simulation for the corresponding tag regardless of its reference state
         /// </summary>
         /// <param name="tagName">Tag name for which to stop simulation</param>
-        [Tools.PhiFunctionComments(
+        [PhiFunctionComments(
         "void StopTagSimulation(string tagName)", 
         "ZentaDex_PHITag_StopTagSimulation")]
         public static void StopTagSimulation(string tagName)
@@ -754,7 +749,7 @@ namespace ZentaDex.Libs
         /// Remove tag communication and subscriptions
         /// </summary>
         /// <param name="tagName">Tag name to be removed from communications and subscriptions</param>
-        [Tools.PhiFunctionComments(
+        [PhiFunctionComments(
         "void RemoveTagCommunication(string tagName)", 
         "ZentaDex_PHITag_RemoveTagCommunication")]
         public static void RemoveTagCommunication(string tagName)
@@ -770,7 +765,7 @@ namespace ZentaDex.Libs
         /// </summary>
         /// <param name="docName">Document name</param>
         /// <returns>bool indicating whether or not the operation succeeded</returns>
-        [Tools.PhiFunctionComments(
+        [PhiFunctionComments(
         "bool Create(string docName)", 
         "ZentaDex_PHITag_Create")]
         public static bool Create(string docName)
@@ -789,7 +784,7 @@ namespace ZentaDex.Libs
         /// <param name="tagName">Name for the new tag</param>
         /// <param name="type">Tag Type</param>
         /// <returns>bool indicating whether or not the operation succeeded</returns>
-        [Tools.PhiFunctionComments(
+        [PhiFunctionComments(
         "bool CreateTag(string docName, string tagName, string type)", 
         "ZentaDex_PHITag_CreateTag")]
         public static bool CreateTag(string docName, string tagName, string type)
@@ -811,7 +806,7 @@ namespace ZentaDex.Libs
         /// <param name="dim2">Size of the second dimension of the new tag</param>
         /// <param name="dim3">Size of the third dimension of the new tag</param>
         /// <returns>bool indicating whether or not the operation succeeded</returns>
-        [Tools.PhiFunctionComments(
+        [PhiFunctionComments(
         "bool CreateArray(string docName, string tagName, string type, int dim1, int dim2, int dim3)", 
         "ZentaDex_PHITag_CreateArray")]
         public static bool CreateArray(string docName, string tagName, string type, int dim1, int dim2, int dim3)
@@ -830,7 +825,7 @@ namespace ZentaDex.Libs
         /// <param name="tagName">Tag name</param>
         /// <param name="type">Tag type</param>
         /// <returns>bool indicating whether or not the operation succeeded</returns>
-        [Tools.PhiFunctionComments(
+        [PhiFunctionComments(
         "bool CreateDynamicTag(string docName, string tagName, string type)", 
         "ZentaDex_PHITag_CreateDynamicTag")]
         public static bool CreateDynamicTag(string docName, string tagName, string type)
@@ -847,7 +842,7 @@ namespace ZentaDex.Libs
         /// </summary>
         /// <param name="tagName">Tag name</param>
         /// <returns>bool indicating whether or not the operation succeeded</returns>
-        [Tools.PhiFunctionComments(
+        [PhiFunctionComments(
         "bool DeleteTag(string tagName)", 
         "ZentaDex_PHITag_DeleteTag")]
         public static bool DeleteTag(string tagName)
@@ -864,7 +859,7 @@ namespace ZentaDex.Libs
         /// </summary>
         /// <param name="tagName">Tag name</param>
         /// <returns>A list containing Sample and Deadband values</returns>
-        [Tools.PhiFunctionComments(
+        [PhiFunctionComments(
         "List<string> GetHistoryInfo(string tagName)", 
         "ZentaDex_PHITag_GetHistoryInfo")]
         public static List<string> GetHistoryInfo(string tagName)
@@ -883,7 +878,7 @@ namespace ZentaDex.Libs
         /// </summary>
         /// <param name="tagName">Tag name</param>
         /// <returns>A list containing Alarm History values</returns>
-        [Tools.PhiFunctionComments(
+        [PhiFunctionComments(
         "List<string> GetAlarmHistoryInfo(string tagName)", 
         "ZentaDex_PHITag_GetAlarmHistoryInfo")]
         public static List<string> GetAlarmHistoryInfo(string tagName)
@@ -902,7 +897,7 @@ namespace ZentaDex.Libs
         /// </summary>
         /// <param name="tagName">Tag name</param>
         /// <returns>A list containing Communication values</returns>
-        [Tools.PhiFunctionComments(
+        [PhiFunctionComments(
         "List<string> GetCommunicationInfo(string tagName)", 
         "ZentaDex_PHITag_GetCommunicationInfo")]
         public static List<string> GetCommunicationInfo(string tagName)
@@ -919,7 +914,7 @@ namespace ZentaDex.Libs
         /// </summary>
         /// <param name="tagName">Tag name</param>
         /// <returns>A list containing Alarms values</returns>
-        [Tools.PhiFunctionComments(
+        [PhiFunctionComments(
         "List<string> GetAlarmInfo(string tagName)", 
         "ZentaDex_PHITag_GetAlarmInfo")]
         public static List<string> GetAlarmInfo(string tagName)
@@ -936,7 +931,7 @@ namespace ZentaDex.Libs
         /// </summary>
         /// <param name="tagName">Tag name</param>
         /// <returns>A list containing the names of triggers configured for the specified tag</returns>
-        [Tools.PhiFunctionComments(
+        [PhiFunctionComments(
         "List<string> GetTriggersInfo(string tagName)", 
         "ZentaDex_PHITag_GetTriggersInfo")]
         public static List<string> GetTriggersInfo(string tagName)
@@ -955,7 +950,7 @@ namespace ZentaDex.Libs
         /// </summary>
         /// <param name="tagName">Tag name</param>
         /// <returns>A list containing Simulation values</returns>
-        [Tools.PhiFunctionComments(
+        [PhiFunctionComments(
         "List<string> GetSimulationInfo(string tagName)", 
         "ZentaDex_PHITag_GetSimulationInfo")]
         public static List<string> GetSimulationInfo(string tagName)
@@ -972,7 +967,7 @@ namespace ZentaDex.Libs
         /// </summary>
         /// <param name="docName">Tag File Name</param>
         /// <returns>List containing all the tags in the Tag manager document</returns>
-        [Tools.PhiFunctionComments(
+        [PhiFunctionComments(
         "List<string> GetListOfTags(string docName)", 
         "ZentaDex_PHITag_GetListOfTags")]
         public static List<string> GetListOfTags(string docName)
@@ -989,7 +984,7 @@ namespace ZentaDex.Libs
         /// </summary>
         /// <param name="groupName">new group name</param>
         /// <returns>true if the action is successful, false otherwise</returns>
-        [Tools.PhiFunctionComments(
+        [PhiFunctionComments(
         "bool CreatesTagGroup(string groupName)", 
         "ZentaDex_CreateTagsGroup")]
         public static bool CreateTagsGroup(string groupName)
@@ -1008,7 +1003,7 @@ namespace ZentaDex.Libs
         /// </summary>
         /// <param name="groupName">group name to be deleted</param>
         /// <returns>true if the action is successful, false otherwise</returns>
-        [Tools.PhiFunctionComments(
+        [PhiFunctionComments(
         "bool DeleteTagsGroup(string groupName)", 
         "ZentaDex_DeleteTagsGroup")]
         public static bool DeleteTagsGroup(string groupName)
@@ -1025,7 +1020,7 @@ namespace ZentaDex.Libs
         /// </summary>
         /// <param name="groupName">group name</param>
         /// <returns>a complete tag name list</returns>
-        [Tools.PhiFunctionComments(
+        [PhiFunctionComments(
         "List<string> GetTagsFromGroup(string groupName)", 
         "ZentaDex_GetTagsFromGroup")]
         public static List<string> GetTagsFromGroup(string groupName)
@@ -1045,7 +1040,7 @@ namespace ZentaDex.Libs
         /// <param name="groupName">Group name to add the tag</param>
         /// <param name="tagName">Tag name to be added</param>
         /// <returns>true if the action is successful, false otherwise</returns>
-        [Tools.PhiFunctionComments(
+        [PhiFunctionComments(
         "bool AddTagsToGroup(string groupName, string tagName)", 
         "ZentaDex_AddTagsToGroup")]
         public static bool AddTagsToGroup(string groupName, string tagName)
@@ -1062,7 +1057,7 @@ namespace ZentaDex.Libs
         /// <param name="groupName">Group name to add the tags</param>
         /// <param name="tagsName">Tag names list to be added</param>
         /// <returns>true if the action is successful, false otherwise</returns>
-        [Tools.PhiFunctionComments(
+        [PhiFunctionComments(
         "bool AddTagsToGroup(string groupName, List<string> tagsName)", 
         "ZentaDex_AddTagsToGroup1")]
         public static bool AddTagsToGroup(string groupName, List<string> tagsName)
@@ -1080,7 +1075,7 @@ namespace ZentaDex.Libs
         /// <param name="groupName">Group name to remove the tag</param>
         /// <param name="tagName">Tag name to be removed</param>
         /// <returns>true if the action is successful, false otherwise</returns>
-        [Tools.PhiFunctionComments(
+        [PhiFunctionComments(
         "bool RemoveTagsFromGroup(string groupName, string tagName)", 
         "ZentaDex_RemoveTagsFromGroup")]
         public static bool RemoveTagsFromGroup(string groupName, string tagName)
@@ -1097,7 +1092,7 @@ namespace ZentaDex.Libs
         /// <param name="groupName">Group name to remove the tag</param>
         /// <param name="tagsName">Tag names list to be removed</param>
         /// <returns>true if the action is successful, false otherwise</returns>
-        [Tools.PhiFunctionComments(
+        [PhiFunctionComments(
         "bool RemoveTagsFromGroup(string groupName, List<string> tagsName)", 
         "ZentaDex_RemoveTagsFromGroup1")]
         public static bool RemoveTagsFromGroup(string groupName, List<string> tagsName)
@@ -1116,7 +1111,7 @@ namespace ZentaDex.Libs
         /// </summary>
         /// <param name="docName">document name</param>
         /// <returns>Alarm tables</returns>
-        [Tools.PhiFunctionComments(
+        [PhiFunctionComments(
         "List<string> GetAlarmConfig(string tagName)", 
         "ZentaDex_SVTag_GetAlarmConfig")]
         public static List<string> GetAlarmConfig(string docName)
@@ -1137,7 +1132,7 @@ namespace ZentaDex.Libs
         /// <param name="saveType">Used to identify the event that originated the save a new element or just an edit</param>
         /// <param name="connItem">Alarms connection document item</param>
         /// <returns>true whether the operation is successful</returns>
-        [Tools.PhiFunctionComments(
+        [PhiFunctionComments(
         "bool SetAlarmConfig(string docName, int saveType, string connItem)", 
         "ZentaDex_SVTag_SetAlarmConfig")]
         public static bool SetAlarmConfig(string docName, int saveType, string connItem)
@@ -1155,7 +1150,7 @@ namespace ZentaDex.Libs
         /// </summary>
         /// <param name="tagName">tag name</param>
         /// <returns>Tag file and number of days to keep the historization </returns>
-        [Tools.PhiFunctionComments(
+        [PhiFunctionComments(
         "List<string> GetSaveHist(string tagName)", 
         "ZentaDex_SVTag_GetSaveHist")]
         public static List<string> GetSaveHist(string tagName)
@@ -1176,7 +1171,7 @@ namespace ZentaDex.Libs
         /// <param name="saveAlarmHist">true to save history, false otherwise</param>
         /// <param name="daysToKeep">number of days to cache the history (values supported 7, 30, 90, 365 or 0)</param>
         /// <returns>true whether the operation is successful</returns>
-        [Tools.PhiFunctionComments(
+        [PhiFunctionComments(
         "bool SetSaveHist(string tagName, bool saveAlarmHist, int daysToKeep)", 
         "ZentaDex_SVTag_SetSaveHist")]
         public static bool SetSaveHist(string tagName, bool saveAlarmHist, int daysToKeep)
@@ -1199,7 +1194,7 @@ namespace ZentaDex.Libs
         /// </summary>
         /// <param name="groupName">the group name to be found</param>
         /// <returns>a list of dictionaries with the values</returns>
-        [Tools.PhiFunctionComments(
+        [PhiFunctionComments(
         "List<Dictionary<string, string>> GetNotificationInfo(string tagGroupName)", 
         "ZentaDex_SVTag_GetNotificationInfo")]
         public static List<Dictionary<string, string>> GetNotificationInfo(string groupName)
@@ -1219,7 +1214,7 @@ namespace ZentaDex.Libs
         /// <param name="groupName">the group name</param>
         /// <param name="notificationAlias">the notification name to be found</param>
         /// <returns>a dictionary with the values</returns>
-        [Tools.PhiFunctionComments(
+        [PhiFunctionComments(
         "Dictionary<string, string> GetNotificationInfo(string tagGroupName, string notificationAlias)", 
         "ZentaDex_SVTag_GetNotificationInfo1")]
         public static Dictionary<string, string> GetNotificationInfo(string groupName, string notificationAlias)
@@ -1238,7 +1233,7 @@ namespace ZentaDex.Libs
         /// <param name="alias">the notification alias</param>
         /// <param name="properties">Notification properties</param>
         /// <returns>0 if success, -3 if the group doesn't exists, -2 if the alias name is null or empty, -1 if the alias name already exists, otherwise -2</returns>
-        [Tools.PhiFunctionComments(
+        [PhiFunctionComments(
         "int CreateNotification(string groupName, string alias, Dictionary<string, string> properties)", 
         "ZentaDex_SVTag_CreateNotification")]
         public static int CreateNotification(string groupName, string alias, Dictionary<string, string> properties)
@@ -1259,7 +1254,7 @@ namespace ZentaDex.Libs
         /// <param name="groupName">the group name</param>
         /// <param name="alias">the notification alias</param>
         /// <returns>0 if success, -1 if the alias name doesn't exist, otherwise -2</returns>
-        [Tools.PhiFunctionComments(
+        [PhiFunctionComments(
         "int DeleteNotification(string groupName, string alias)", 
         "ZentaDex_SVTag_DeleteNotification")]
         public static int DeleteNotification(string groupName, string alias)
@@ -1283,7 +1278,7 @@ namespace ZentaDex.Libs
         /// <param name="operand">32-bit unsigned integer flag</param>
         /// <param name="bitPosition">Desired signal bit position (0 - 31)</param>
         /// <returns>true if the selected bit is set</returns>
-        [Tools.PhiFunctionComments(
+        [PhiFunctionComments(
         "bool GetBit(uint operand, int bitPosition)", 
         "ZentaDex_SVTags_GetBit1")]
         public static bool GetBit(uint operand, int bitPosition)
@@ -1306,7 +1301,7 @@ namespace ZentaDex.Libs
         /// <param name="operand">32-bit signed integer flag</param>
         /// <param name="bitPosition">Desired signal bit position (0 - 31)</param>
         /// <returns>true if the selected bit is set</returns>
-        [Tools.PhiFunctionComments(
+        [PhiFunctionComments(
         "bool GetBit(int operand, int bitPosition)", 
         "ZentaDex_SVTags_GetBit2")]
         public static bool GetBit(int operand, int bitPosition)
@@ -1325,7 +1320,7 @@ namespace ZentaDex.Libs
         /// <param name="bitValue">New Value</param>
         /// <param name="bitPosition">desired signal bit position (0 - 31)</param>
         /// <returns>32-bit unsigned integer flag modified</returns>
-        [Tools.PhiFunctionComments(
+        [PhiFunctionComments(
         "uint SetBit(uint operand, bool bitValue, int bitPosition)", 
         "ZentaDex_SVTags_SetBit1")]
         public static uint SetBit(uint operand, bool bitValue, int bitPosition)
@@ -1347,7 +1342,7 @@ namespace ZentaDex.Libs
         /// <param name="bitValue">New Value</param>
         /// <param name="bitPosition">desired signal bit position (0 - 31)</param>
         /// <returns>32-bit signed integer flag modified</returns>
-        [Tools.PhiFunctionComments(
+        [PhiFunctionComments(
         "int SetBit(int operand, bool bitValue, int bitPosition)", 
         "ZentaDex_SVTags_SetBit2")]
         public static int SetBit(int operand, bool bitValue, int bitPosition)

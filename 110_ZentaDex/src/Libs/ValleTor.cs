@@ -263,7 +263,7 @@ namespace ZentaDex.Libs
                 runtimeTag = TagManager.GetRuntimeTagFromTagName("@" + targetTagName.Replace("@", ""));
                 if (runtimeTag == null)
                 {
-                    RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, RuntimeSource.PHI, StringTable.ZentaDex_PHIHistory_LoadHistoryToTag1_TagError);
+                    RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, RuntimeSource.PHI, StringTable.PHIFunctionLibrary_PHIHistory_LoadHistoryToTag1_TagError);
                     return;
                 }
 
@@ -271,7 +271,7 @@ namespace ZentaDex.Libs
                 // rejected before any history is read.
                 if (!(runtimeTag is ITag || runtimeTag is Vector1Dim))
                 {
-                    RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, RuntimeSource.PHI, StringTable.ZentaDex_PHIHistory_LoadHistoryToTag1_TagTypeError);
+                    RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, RuntimeSource.PHI, StringTable.PHIFunctionLibrary_PHIHistory_LoadHistoryToTag1_TagTypeError);
                     return;
                 }
             }
@@ -281,14 +281,14 @@ namespace ZentaDex.Libs
             citDate = tryParseDate(startDate);
             if (citDate == null)
             {
-                message = String.Format(StringTable.ZentaDex_PHIHistory_LoadHistoryToTag1_ParamError, "startDate");
+                message = String.Format(StringTable.PHIFunctionLibrary_PHIHistory_LoadHistoryToTag1_ParamError, "startDate");
                 RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, RuntimeSource.PHI, message);
                 return;
             }
 
             if (daysCount <= 0)
             {
-                message2 = String.Format(StringTable.ZentaDex_PHIHistory_LoadHistoryToTag1_ParamError, "daysCount");
+                message2 = String.Format(StringTable.PHIFunctionLibrary_PHIHistory_LoadHistoryToTag1_ParamError, "daysCount");
                 RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, RuntimeSource.PHI, message2);
                 return;
             }
@@ -297,7 +297,7 @@ namespace ZentaDex.Libs
             // other invalid parameters.
             if (numberOfValues < 1)
             {
-                message3 = String.Format(StringTable.ZentaDex_PHIHistory_LoadHistoryToTag1_ParamError, "numberOfValues");
+                message3 = String.Format(StringTable.PHIFunctionLibrary_PHIHistory_LoadHistoryToTag1_ParamError, "numberOfValues");
                 RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, RuntimeSource.PHI, message3);
                 return;
             }

@@ -14,7 +14,6 @@ using System.CodeDom.Compiler;
 using WPFHelpers;
 using WPFHelpers.Controls;
 using WPFHelpers.Dialogs;
-using WPFHelpers.EditorOptions;
 using ConfigSuite.Internationalization;
 using Kernel.Helpers;
 using Kernel.Logic;

@@ -20,6 +20,7 @@ namespace FunctionLibrary.DockableWindows
 
 
 		#region Event *** GotfocusEvent ***
+		public delegate void GotFocusHandler(FunctionLibraryView view);
 		public static event GotFocusHandler GotFocusEvent;
 		#endregion
 

@@ -13,7 +13,7 @@ public class PHIFunctionLibDocProperty : GenericDocProperty
 	/// <summary>
 	/// Passes the document on as IDocument to the base sheet.
 	/// </summary>
-	public PHIFunctionLibDocProperty(PHIFunctionLibraryDocument doc)
+	public PHIFunctionLibDocProperty(ZentaDexDocument doc)
 		: base((IDocument)doc)
 	{
 	}
