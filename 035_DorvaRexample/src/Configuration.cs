@@ -1,4 +1,4 @@
-namespace DorvaRexample
+namespace DorvaRex
 {
     /// <summary>
     /// Configuration class. This class will map the configuration page specified on manifest.json --> driverConfiguration.

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 
-namespace DorvaRexample
+namespace DorvaRex
 {
     /// <summary>
     /// This class defines the tags that will be read or written by the driver.

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-namespace DorvaRexample
+namespace DorvaRex
 {
     /// <summary>
     /// Additional type of errors.

@@ -4,7 +4,7 @@ using System.Diagnostics;
 using System.Linq;
 using System.Net.NetworkInformation;
 
-namespace DorvaRexample
+namespace DorvaRex
 {
     /// <summary>
     /// Your driver implementation mechanism.

@@ -1,11 +1,9 @@
 using System;
 using Editors;
 using Newtonsoft.Json;
-using Editors.Driver;
 using System.Linq.Expressions;
 using Kernel.Logic;
 using Kernel.Tag;
-using Kernel.Tag.Interface;
 using ConfigSuite;
 
 namespace DriverEditor

@@ -194,7 +194,7 @@ namespace DriverEditor
             isRefreshTimeRead = true;
             refreshTime = 1000;
             isTagChanged = true;
-            snmpPort = 161;
+            snmpTrapPortReceiver = 161;
             snmpTrapPortSender = 162;
             snmpReadCommunity = "public";
             snmpWriteCommunity = "public";

@@ -3,7 +3,6 @@ using Editors;
 using Kernel;
 using Kernel.Helpers;
 using Kernel.Logic;
-using Kernel.Objects;
 using System;
 
 namespace DriverEditor
@@ -14,7 +13,9 @@ namespace DriverEditor
 
         private sealed partial class PropertyHolder
         {
-            internal bool MatchesName(DriverEditor.Objects.Properties.DriverDocumentProperty p)
+            public global::DriverEditor.Objects.Properties.DriverDocumentProperty Property;
+
+            internal bool MatchesName(global::DriverEditor.Objects.Properties.DriverDocumentProperty p)
             {
                 // Exact, case-sensitive comparison; PropertyKeyMatcher does the case-insensitive
                 // match.
@@ -26,7 +27,7 @@ namespace DriverEditor
         {
             public string TargetName;
 
-            internal bool MatchesTargetName(DriverEditor.Objects.Properties.DriverDocumentProperty prop)
+            internal bool MatchesTargetName(global::DriverEditor.Objects.Properties.DriverDocumentProperty prop)
             {
                 // A null property name gives null, which never equals an uppercased target, so
                 // unnamed properties never match; TargetName must be non-null or this throws.

@@ -3,11 +3,9 @@
 using System;
 using System.Collections.Generic;
 
-using ConfigSuite.Helpers;
 
 using Editors;
 
-using DriverEditor.Objects.Addressing;
 using DriverEditor.Objects.Properties;
 
 using Kernel.Helpers;

@@ -159,10 +159,10 @@ namespace DriverEditor
             {
                 name = name.Substring(1);
             }
-            GeneralTagEnumerator loggedTag_Enumerator = new GeneralTagEnumerator(complete + name);
+            GeneralTagEnumerator loggedTag_Enumerator = new GeneralTagEnumerator(complete + name, null);
             if (loggedTag_Enumerator.MoveNext())
             {
-                if (loggedTag_Enumerator.Current.ErrorCode.Key == EnumTagStringErrors.NO_ERROR)
+                if (loggedTag_Enumerator.Current.ErrorCode.Key == EnumTagStringErrors.NoError)
                 {
                     ITypeString str = loggedTag_Enumerator.FindTag(loggedTag_Enumerator.Current);
                     if (str is ITag it)

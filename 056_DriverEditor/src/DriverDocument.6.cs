@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using ConfigSuite.Internationalization;
 using DatabaseEditor;
-using DatabaseEditor.Data;
-using DatabaseEditor.Db;
 using Editors;
 using Kernel;
 using Kernel.Helpers;

@@ -50,7 +50,7 @@ namespace DriverEditor
             // If we do not have to, just load the current dlls into memory.
             if (isRuntime
                 && !this.NeedRecompileDll
-                && File.Exists(Path.Combine(this.Folder, "ValroVo.CustomLogic." + Name + ".dll")))
+                && File.Exists(System.IO.Path.Combine(this.Folder, "ValroVo.CustomLogic." + Name + ".dll")))
             {
                 return compiler.Load();
             }
@@ -91,11 +91,11 @@ namespace DriverEditor
 					// only the tags that are about this device
 					Kernel.Tag.ITagComm oTagComm = oParent as Kernel.Tag.ITagComm;
 					// A tag is kept only when it is a driver comm tag or a dynamic vector whose
-					// server is DRIVER and whose group matches this document's path.
-					if (oTagComm == null || oTagComm.CommUri.Server != Kernel.Helpers.ServerType.DRIVER.ToString() || oTagComm.CommUri.Group.Replace("\\", "/") != parcialPath)
+					// server is Driver and whose group matches this document's path.
+					if (oTagComm == null || oTagComm.CommUri.Server != Kernel.Helpers.ServerType.Driver.ToString() || oTagComm.CommUri.Group.Replace("\\", "/") != parcialPath)
 					{
 						DynamicVector oVector = oParent as DynamicVector;
-						if (oVector == null || oVector.CommUri.Server != Kernel.Helpers.ServerType.DRIVER.ToString() || oVector.CommUri.Group.Replace("\\", "/") != parcialPath)
+						if (oVector == null || oVector.CommUri.Server != Kernel.Helpers.ServerType.Driver.ToString() || oVector.CommUri.Group.Replace("\\", "/") != parcialPath)
 						{
 							continue;
 						}

@@ -3,17 +3,12 @@ using Kernel;
 using Kernel.Helpers;
 using System.Linq;
 using System.Collections.Generic;
-using Kernel.Databases;
 using System.Runtime.Serialization;
-using Kernel.Syntax;
 using System.Threading;
 using Kernel.Logic;
 using DriverEditor.Objects.Properties;
-using Kernel.Tools.KernelParsing;
-using Kernel.Tools.KernelParsing.KernelLanguageParsers;
 using Editors;
 using System.Runtime.InteropServices;
-using Kernel.Tools;
 
 namespace DriverEditor
 {
@@ -164,6 +159,8 @@ namespace DriverEditor
 		[DataMember(Name = "SnmpTrapPortReceiver")]
 		private int snmpTrapPortReceiver;
 
+		private int HUw49MptiBl { get => snmpTrapPortReceiver; set => snmpTrapPortReceiver = value; }
+
 		[DataMember(Name = "SnmpTrapPortSender")]
 		private int snmpTrapPortSender;
 
@@ -229,7 +226,9 @@ namespace DriverEditor
 
 		private static Kernel.Logic.LogicalFactory logicalFactory;
 
-		private Kernel.Logic.ILogicalCompiler logicalCompiler;
+		private Kernel.Logic.ILogicalCompiler compiler;
+
+		private Kernel.Logic.ILogicalCompiler C4S49NbMsym => compiler;
 
 		private List<string> itemNames;
 

@@ -19,9 +19,9 @@ namespace DriverEditor {
 	public class DriverEditor : AbstractEditor, ICommunicationEditor {
 		public override string Name => StringTable.DriverEditor_Name;
 		public override string Extention => "drv";
-		public override string Server => ServerType.OPCUAClient.ToString();
+		public override string Server => ServerType.OpcUA.ToString();
 		public override string DocDirectory => "Driver";
-		public override string ComboName => ServerType.OPCUAClient.ToString();
+		public override string ComboName => ServerType.OpcUA.ToString();
 		public override bool IncludeInLogicalTree => true;
 		public override bool IncludeDocsInLogicalTree => true;
 		public override ELogicalTreeOrder getLogicalTreeOrder => ELogicalTreeOrder.DRIVERS;
@@ -223,7 +223,7 @@ namespace DriverEditor {
 
 					// Move the driver tags to their device group
 					foreach (var tag in tags) {
-						if (tag.CommUri.Server == ServerType.OPCUAClient.ToString()) {
+						if (tag.CommUri.Server == ServerType.OpcUA.ToString()) {
 							var group = tag.CommUri.Group;
 							// Only tags whose group exactly equals a converted document name are
 							// moved; others keep their group.

@@ -1,18 +1,12 @@
 using ConfigSuite;
 using ConfigSuite.ProjectSettings;
 using DriverEditor;
-using DriverEditor.Attributes;
-using DriverEditor.Tag;
 using Editors;
 
 using Kernel;
-using Kernel.Communications;
-using Kernel.Communications.Messages;
 using Kernel.Engine;
 using Kernel.Helpers;
 using Kernel.Messages;
-using Kernel.Sources;
-using Kernel.Synchronization;
 using Kernel.Tag;
 
 using Newtonsoft.Json;

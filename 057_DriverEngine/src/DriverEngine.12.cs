@@ -8,7 +8,6 @@ using Kernel.Helpers;
 using Kernel.Messages;
 using Kernel.Tag;
 using System.Linq;
-using Kernel.Socket;
 //Fim using's padrão GALNEREL.
 
 using System.Runtime.InteropServices;

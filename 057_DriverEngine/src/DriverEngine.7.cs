@@ -2,21 +2,14 @@ using DriverEditor;
 using DriverEditor.Dialogs;
 using Kernel;
 using Kernel.Engine;
-using Kernel.Errors;
-using Kernel.Logger;
-using Kernel.Misc;
 using Kernel.Tag;
 using System;
 using System.ComponentModel.Design;
-using DriverEditor.Communication;
-using Kernel.Communication;
-using Kernel.Configuration.Csv;
 using System.Xml.Serialization;
 using static Kernel.Communication.CommunicationManager;
 using System.Linq;
 using ConfigSuite;
 using System.Threading.Tasks;
-using Kernel.Communication.Exceptions;
 
 namespace DriverEngine
 {

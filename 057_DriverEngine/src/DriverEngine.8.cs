@@ -1,10 +1,7 @@
-using ConfigSuite.BaseFormats;
-using ConfigSuite.BaseFormats.Drivers;
 using ConfigSuite.Internationalization;
 using ConfigSuite.ProjectSettings;
 using DriverEditor;
 using Kernel;
-using Kernel.DataCollector;
 using Kernel.Engine;
 using Kernel.Helpers;
 using Kernel.Helpers.Drivers;

@@ -1,10 +1,5 @@
 using ConfigSuite;
-using Editors.Delegates.Double;
-using Editors.Properties.Helpers;
 using Kernel;
-using Kernel.Coding.DataItems;
-using Kernel.Commands;
-using Kernel.Delegates;
 using Kernel.Engine;
 using Kernel.Helpers;
 using Kernel.Helpers.Drivers;

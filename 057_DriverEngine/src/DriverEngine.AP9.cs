@@ -1,9 +1,6 @@
 using System;
 using System.Threading;
-using Kernel.Types.Registry;
-using Kernel.Attributes.Access;
 using Kernel.Engine;
-using Kernel.Types.Exceptions;
 using System.Collections.Generic;
 using Kernel.Tag;
 using DriverEditor;

@@ -60,8 +60,20 @@ namespace DriverEngine
 
             try
             {
-                if (externDlls == null || !externDlls.ContainsKey(driverFullName) || !doc.IsEnable)
+                if (!doc.IsEnable)
                 {
+                    return;
+                }
+
+                // No plug-in TordaLin<DriverType>.dll was loaded for this driver: reported as a
+                // failed connect, on the status tag and in the log.
+                if (externDlls == null || !externDlls.ContainsKey(driverFullName))
+                {
+                    UpdateDriverStatus(driverFullName, -1, 0, null);
+                    RuntimeLogger.Log(
+                        ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error,
+                        RuntimeSource.DriverManager,
+                        string.Format(StringTable.DriverExternDll_Connect_Error, Path.GetFileNameWithoutExtension(driverFullName), "TordaLin" + doc.DriverType + ".dll"));
                     return;
                 }
 

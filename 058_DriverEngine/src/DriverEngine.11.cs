@@ -1,18 +1,12 @@
 using Editors;
-using EditorsLnx.Controls;
-using Kernel.Dispatcher;
 using System;
 using System.Collections.Generic;
 using Kernel.Engine;
 using Newtonsoft.Json.Linq;
 
-using Kernel.Messaging;
 using Kernel.Tag;
 using System.Runtime.Loader;
-using Kernel.Messaging.Mess;
-using EditorsLnx.Common;
 using Kernel;
-using Kernel.Plc.External;
 using DriverEditor;
 using DriverEditor.Objects;
 using DriverEditor.Objects.Properties;

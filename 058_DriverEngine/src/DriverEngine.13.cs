@@ -33,7 +33,7 @@ namespace DriverEngine
                 object msgObj = Activator.CreateInstance(writeMeth.GetParameters()[1].ParameterType);
 
                 PropertyInfo p = assemblyItem.ValuesProperty;
-                foreach (var o in assemblyItem.DriverItemsDic[workingDrawingDoc])
+                foreach (object o in assemblyItem.DriverItemsDic[workingDrawingDoc])
                 {
                     // The Values property is looked up by name on the first item and cached on the
                     // DLL entry, so all items of this driver are assumed to share one type.

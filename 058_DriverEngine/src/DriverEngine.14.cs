@@ -262,7 +262,7 @@ public partial class DriverEngine : AbstractEngine
                                                             // dropped. The remaining segments select the member
                                                             // inside the structure definition.
                                                             var names = singleTagName.Split('.');
-                                                            var itemGiven = SetItemStructure(info, names.Skip(1).ToArray());
+                                                            var itemGiven = GetMemberPlcType(info, names.Skip(1).ToArray());
                                                             if (!string.IsNullOrEmpty(itemGiven))
                                                                 item2Info.SetValue(o, itemGiven);
                                                         }

@@ -7,7 +7,6 @@ using System.Collections.Generic;
 using System.IO;
 using DriverEditor;
 using DriverEngine;
-using PropertyDescriptors = Kernel.Tag.PropertyDescriptors;
 using MessageSeverity = ConfigSuite.ProjectSettings.LogLevel.MessageSeverity;
 using System.Reflection;
 using ConfigSuite.Internationalization;
@@ -15,12 +14,7 @@ using Editors;
 using Kernel.Tag;
 using System.Linq;
 using Kernel.Helpers;
-using Kernel.Model.PCell;
-using Kernel.Binding;
-using Kernel.Communication;
 using System.Collections;
-using Kernel.Data;
-using Kernel.System.Archive;
 
 namespace DriverEngine
 {

@@ -212,7 +212,7 @@ namespace DriverEngine
                     }
                     // True when any document on this channel is enabled, not only the one just
                     // added; this reports the whole channel.
-                    return o.FirstOrDefault(IsDocumentEnabled) != null;
+                    return o.FirstOrDefault(e => e.IsEnabled) != null;
                 }
             }
             return false;

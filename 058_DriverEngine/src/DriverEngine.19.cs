@@ -3,16 +3,13 @@ using System.Collections.Generic;
 using System.IO;
 using Kernel.Engine;
 using Kernel;
-using Kernel.Simulations;
 using Editors;
 using DriverEditor;
 using Kernel.Messages;
 using Kernel.Tag;
-using DriverEngine.Messages;
 using Kernel.Helpers;
 using DriverEditor.Objects.Properties;
 using DriverEditor.Objects;
-using Kernel.Statistics;
 using Kernel.Helpers.Drivers;
 
 namespace DriverEngine
@@ -191,6 +188,15 @@ namespace DriverEngine
 
         public DriverEngine()
         {
+            documentsByName = new Dictionary<string, DriverDocument>();
+            typeStringsByDocument = new Dictionary<DriverDocument, List<ITypeString>>();
+            tagEventsByName = new Dictionary<string, Dictionary<string, ITagEvent>>();
+            DriverTimers = new Dictionary<string, System.Threading.Timer>();
+            typeStrings = new List<ITypeString>();
+            driverStatuses = new Dictionary<string, DriverStatus>();
+            readOnlyItemsByDocument = new Dictionary<DriverDocument, List<AutoReadOnlyOnScreenItem>>();
+            QueuesByOwner = new Dictionary<object, System.Collections.Queue>();
+            DocumentsByChannel = new Dictionary<string, List<DriverDocument>>();
         }
 
         private void ShutdownDrivers()

@@ -10,6 +10,7 @@ using Kernel.Engine;
 using Kernel.Helpers;
 using Kernel.Messages;
 using Kernel.Tag;
+using MessageSeverity = ConfigSuite.ProjectSettings.LogLevel.MessageSeverity;
 
 namespace DriverEngine
 {

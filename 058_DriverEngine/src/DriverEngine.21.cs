@@ -5,7 +5,6 @@ using DriverEditor;
 using Editors;
 using Kernel;
 using Kernel.Engine;
-using Kernel.FAT;
 using FAT = Kernel.FAT;
 using Kernel;
 using ConfigSuite;

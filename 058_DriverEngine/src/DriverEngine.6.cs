@@ -37,7 +37,7 @@ namespace DriverEngine
                         if (s == null)
                             continue;
 
-                        if (s.CommUri.Server != ServerType.Server.ToString())
+                        if (s.CommUri.Server != ServerType.Driver.ToString())
                             continue;
 
                         var driverDoc = FindDocumentByTypeString(s);

@@ -49,13 +49,13 @@ namespace DriverEngine
             IList<ITag> remoteTags = TagManager.RetrieveAllTags(onlyRemotes: true);
             IList<DynamicVector> dynamicTags = TagManager.RetrieveAllDynamicsTags();
             IList<TagManager> tagManagers = TagManager.RetrieveAllTagManagersBeforeSerializing();
-            // Only tags whose server is File are collected; the casts to ITypeString assume every
+            // Only tags whose server is Driver are collected; the casts to ITypeString assume every
             // such tag, vector and manager implements it.
             lock (typeStrings)
             {
                 foreach (ITag item in remoteTags)
                 {
-                    if (item.CommUri.Server == ServerType.File.ToString())
+                    if (item.CommUri.Server == ServerType.Driver.ToString())
                     {
                         typeStrings.Add((ITypeString)item);
                     }
@@ -63,7 +63,7 @@ namespace DriverEngine
 
                 foreach (DynamicVector item2 in dynamicTags)
                 {
-                    if (item2.CommUri.Server == ServerType.File.ToString())
+                    if (item2.CommUri.Server == ServerType.Driver.ToString())
                     {
                         typeStrings.Add((ITypeString)item2);
                     }
@@ -71,7 +71,7 @@ namespace DriverEngine
 
                 foreach (TagManager item3 in tagManagers)
                 {
-                    if (item3.CommUri.Server == ServerType.File.ToString())
+                    if (item3.CommUri.Server == ServerType.Driver.ToString())
                     {
                         typeStrings.Add((ITypeString)item3);
                     }
@@ -102,7 +102,7 @@ namespace DriverEngine
                         continue;
                     }
                     item4.BuildDll(true);
-                    item4.Subscribe(this, enable: true, tagEventsByName);
+                    item4.Subscribe(this, true, tagEventsByName);
                     // A later document with the same FullName replaces the earlier entry instead
                     // of making Add throw.
                     if (documentsByName.ContainsKey(item4.FullName))

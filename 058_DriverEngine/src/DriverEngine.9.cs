@@ -3,7 +3,6 @@ using System;
 using Kernel;
 using ConfigSuite;
 using ConfigSuite.Internationalization;
-using Kernel.Runtime;
 using Kernel.Engine;
 using Kernel.Messages;
 using Kernel.Helpers;
@@ -15,7 +14,6 @@ using System.Linq;
 using System.Collections.Generic;
 using Kernel.Tag;
 using ConfigSuite.ProjectSettings;
-using Kernel.Commons;
 using System.Threading.Tasks;
 using Kernel.Helpers.Drivers;
 using System.ComponentModel;
@@ -526,7 +524,7 @@ namespace DriverEngine
         {
             if (!isAutoReadEnabledChanged)
             {
-                await ConnectDriverSync(doc, tryReconnect, isAutoReadEnabledChanged);
+                await Task.Run(() => ConnectDriverSync(doc, tryReconnect, isAutoReadEnabledChanged));
             }
         }
     }

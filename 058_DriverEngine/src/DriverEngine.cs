@@ -2,8 +2,6 @@ using DriverEditor;
 using DriverEditor.Objects;
 using DriverEditor.Util;
 using Kernel.Collections;
-using Kernel.Constants;
-using Kernel.Extra;
 using Kernel.Messages;
 using System;
 using System.Collections;
@@ -12,18 +10,13 @@ using ConfigSuite.ProjectSettings;
 namespace DriverEngine
 {
     using Kernel;
-    using Kernel.Helpers.Drivers.Generic;
     using Kernel.Helpers;
     using System.Collections.Generic;
     using System.Collections.Concurrent;
     using Kernel.Engine;
     using Kernel.Tag;
-    using ConfigSuite.UI.RandomGenerators;
     using ConfigSuite.Internationalization;
     using System.Threading;
-    using Kernel.ServerSocket;
-    using DriverEditor.Events;
-    using DriverEditor.Enumerables;
     using Kernel.Helpers.Drivers;
 
     public partial class DriverEngine : AbstractEngine
@@ -101,7 +94,7 @@ namespace DriverEngine
         private Dictionary<string, string> configTextByType;
         private bool isStopping;
         private bool isRunning;
-        private Dictionary<string, Timer> documentTimers;
+        private Dictionary<string, Timer> documentTimers = new Dictionary<string, Timer>();
         private EngineInfo engineInfo;
         private bool AutoConnectEnabled;
         private IListenerRule cachedListenerRule;

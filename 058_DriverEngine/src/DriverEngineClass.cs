@@ -1,10 +1,8 @@
 using ConfigSuite.ProjectSettings;
-using EditorsLnx.ProjectSettings;
 using Kernel;
 using Kernel.Helpers;
 using Kernel.Helpers.Drivers;
 using Kernel.Messages;
-using Kernel.Protocols;
 using Kernel.Tag;
 using System;
 using System.Collections.Generic;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Serialization;
 using Kernel.Helpers;
-using Memento.Memento.Identities;
 using System.IO;
 using Kernel.Helpers.Drivers;
 

@@ -6,10 +6,6 @@ using DriverEditor.Objects.Properties;
 using DriverEditor.Util;
 using Editors;
 using Kernel.Helpers;
-using Kernel.Logs;
-using Kernel.Studio;
-using Kernel.Studio.Helpers;
-using Kernel.Studio.Properties;
 using Kernel.Tag;
 using System;
 using System.Collections.Generic;
@@ -26,15 +22,19 @@ namespace DriverEditor
 {
 	public class DriverEditor : AbstractEditor, ICommunicationEditor
 	{
+		public DriverEditor() : base(new DocumentFactories.DriverDocumentFactory(), new ViewFactories.DriverViewFactory())
+		{
+		}
+
 		public override string Name => StringTable.DriverEditor_Name;
 
 		public override string Extention => "drv";
 
-		public override string Server => ServerType.Internal_Device.ToString();
+		public override string Server => ServerType.Driver.ToString();
 
 		public override string DocDirectory => "Driver";
 
-		public override string ComboName => ServerType.Internal_Device.ToString();
+		public override string ComboName => ServerType.Driver.ToString();
 
 		public override bool IncludeInLogicalTree => true;
 		public override bool IncludeDocsInLogicalTree => true;
@@ -50,7 +50,7 @@ namespace DriverEditor
 		{
 			// True when the configuration's version is older than this assembly's file version,
 			// meaning an upgrade is due.
-			return Configuration.Version.CompareVersion(FileVersionInfo.GetVersionInfo(Assembly.GetExecutingAssembly().Location).FileVersion) < 0;
+			return ConfigSuite.Configuration.Version.CompareVersion(FileVersionInfo.GetVersionInfo(Assembly.GetExecutingAssembly().Location).FileVersion) < 0;
 		}
 
 		public override void UpgradeVersion()
@@ -58,7 +58,7 @@ namespace DriverEditor
 			base.UpgradeVersion();
 			try
 			{
-				if (Configuration.Version.CompareVersion("0.9") < 0)
+				if (ConfigSuite.Configuration.Version.CompareVersion("0.9") < 0)
 				{
 					IList<IDocument> list = LoadAllDocuments();
 					if (list != null)
@@ -66,7 +66,7 @@ namespace DriverEditor
 						foreach (IDocument item in list)
 						{
 							base.OnUpdateMigratingDocument(item.FullNameDocument);
-							item.BuildDll(showLogQuittance: false);
+							item.BuildDll(false);
 						}
 					}
 				}
@@ -77,7 +77,7 @@ namespace DriverEditor
 			}
 			try
 			{
-				if (Configuration.Version.CompareVersion("0.11") < 0)
+				if (ConfigSuite.Configuration.Version.CompareVersion("0.11") < 0)
 				{
 					IList<IDocument> list = LoadAllDocuments();
 					if (list != null)
@@ -86,7 +86,7 @@ namespace DriverEditor
 						{
 							IDocument iDocument = item2;
 							base.OnUpdateMigratingDocument(iDocument.FullNameDocument);
-							iDocument.BuildDll(showLogQuittance: false);
+							iDocument.BuildDll(false);
 							iDocument.Save();
 						}
 					}
@@ -100,7 +100,7 @@ namespace DriverEditor
 			// MigrateToDriverAsDevice reports its own errors in a message box.
 			try
 			{
-				if (Configuration.Version.CompareVersion("4.1.3.0") < 0)
+				if (ConfigSuite.Configuration.Version.CompareVersion("4.1.3.0") < 0)
 				{
 					MigrateToDriverAsDevice();
 				}
@@ -127,7 +127,7 @@ namespace DriverEditor
 				for (int i = 0; i < files.Length; i++)
 				{
 					string path = files[i];
-					list.Add(Path.GetFileNameWithoutExtension(path));
+					list.Add(System.IO.Path.GetFileNameWithoutExtension(path));
 				}
 			}
 			// Takes the first path segment below the driver root, which is the driver type folder.
@@ -138,7 +138,7 @@ namespace DriverEditor
 			{
 				return true;
 			}
-			if (list.Contains(Path.GetFileName(value)))
+			if (list.Contains(System.IO.Path.GetFileName(value)))
 			{
 				return true;
 			}
@@ -233,21 +233,21 @@ namespace DriverEditor
 				}
 				foreach (DriverDeviceMigrator item2 in list2)
 				{
-					string path2 = Path.Combine(Paths.DriverPath, Path.Combine(item2.Type, item2.Key));
+					string path2 = System.IO.Path.Combine(Paths.DriverPath, System.IO.Path.Combine(item2.Type, item2.Key));
 					if (!System.IO.Directory.Exists(path2))
 					{
 						System.IO.Directory.CreateDirectory(path2);
 					}
-					CreateDeviceDocument(Path.Combine(path2, item2.Key + ".chnl"), item2);
+					CreateDeviceDocument(System.IO.Path.Combine(path2, item2.Key + ".chnl"), item2);
 					foreach (string item3 in item2.DocsConverted)
 					{
-						string text3 = Path.Combine(Paths.DriverPath, item3 + ".drv");
-						string directoryName = Path.GetDirectoryName(text3);
+						string text3 = System.IO.Path.Combine(Paths.DriverPath, item3 + ".drv");
+						string directoryName = System.IO.Path.GetDirectoryName(text3);
 						if (File.Exists(text3))
 						{
-							string text4 = item3.Replace(item2.Type + Path.DirectorySeparatorChar, "");
-							string text5 = Path.Combine(path2, text4 + ".drv");
-							string directoryName2 = Path.GetDirectoryName(text5);
+							string text4 = item3.Replace(item2.Type + System.IO.Path.DirectorySeparatorChar, "");
+							string text5 = System.IO.Path.Combine(path2, text4 + ".drv");
+							string directoryName2 = System.IO.Path.GetDirectoryName(text5);
 							if (!System.IO.Directory.Exists(directoryName2))
 							{
 								System.IO.Directory.CreateDirectory(directoryName2);
@@ -264,7 +264,7 @@ namespace DriverEditor
 							}
 							// The compiled library built from the worksheet's old name is deleted
 							// so it does not remain under the old location.
-							string path4 = Path.Combine(Paths.DriverPath, "ValroVo.CustomLogic." + item3 + ".dll");
+							string path4 = System.IO.Path.Combine(Paths.DriverPath, "ValroVo.CustomLogic." + item3 + ".dll");
 							if (File.Exists(path4))
 							{
 								File.Delete(path4);
@@ -281,22 +281,22 @@ namespace DriverEditor
 				{
 					ITag iTag = iList[i];
 					string server = iTag.CommUri.Server;
-					ServerType serverType = ServerType.Internal_Device;
+					ServerType serverType = ServerType.Driver;
 					if (server == serverType.ToString())
 					{
 						DriverDeviceMigrator devMig = list2.FirstOrDefault((DriverDeviceMigrator migrator) => migrator.DocsConverted.Contains(iTag.CommUri.Group));
 						if (devMig != null)
 						{
-							string[] array = iTag.CommUri.Group.Split(Path.DirectorySeparatorChar);
+							string[] array = iTag.CommUri.Group.Split(System.IO.Path.DirectorySeparatorChar);
 							// A group without a separator has no driver-type prefix to insert the
 							// device key after, so it is left unchanged.
 							if (array.Length > 1)
 							{
 								string text2 = array[0];
-								string path = string.Join(Path.DirectorySeparatorChar.ToString(), array.Skip(1).ToArray());
+								string path = string.Join(System.IO.Path.DirectorySeparatorChar.ToString(), array.Skip(1).ToArray());
 								// Inserts the device key after the driver type, e.g. "Type\Sheet"
 								// becomes "Type\Device1\Sheet", matching the new folder layout.
-								iTag.CommUri.Group = text2 + Path.DirectorySeparatorChar + devMig.Key + Path.DirectorySeparatorChar + path;
+								iTag.CommUri.Group = text2 + System.IO.Path.DirectorySeparatorChar + devMig.Key + System.IO.Path.DirectorySeparatorChar + path;
 								// Writes the rebuilt URI back into the tag's communication value
 								// so the new group is what gets stored.
 								iTag.Comm.Value = iTag.CommUri.Uri;

@@ -103,9 +103,9 @@ namespace DriverEditor
                                 }
                             }
 
-                            // A server of OpcUADA on the vector itself is not counted here; only
+                            // A server of Driver on the vector itself is not counted here; only
                             // the group check below can still report it.
-                            if (oDVector.CommUri.Server != ServerType.OpcUADA.ToString() && oDVector.CommUri.Server != null)
+                            if (oDVector.CommUri.Server != ServerType.Driver.ToString() && oDVector.CommUri.Server != null)
                             {
                                 if (oDVector.CommUri.Server != ServerType.None.ToString())
                                 {
@@ -245,9 +245,9 @@ namespace DriverEditor
                             }
                         }
 
-                        // Like the vector case, an OpcUADA server on the variable does not count,
+                        // Like the vector case, a Driver server on the variable does not count,
                         // leaving only the group check.
-                        if (oTag.CommUri.Server != ServerType.OpcUADA.ToString() && oTag.CommUri.Server != null)
+                        if (oTag.CommUri.Server != ServerType.Driver.ToString() && oTag.CommUri.Server != null)
                         {
                             if (oTag.CommUri.Server != ServerType.None.ToString())
                             {

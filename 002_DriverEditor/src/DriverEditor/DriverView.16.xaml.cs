@@ -17,7 +17,6 @@ using WPFHelpers.MockHelper;
 using DriverEditor.Objects.Properties;
 using System.ComponentModel;
 using WPFHelpers.Collections;
-using WPFHelpers.Objects;
 
 namespace DriverEditor
 {
@@ -142,7 +141,7 @@ namespace DriverEditor
             // virtualized out of view, so those cells are skipped.
             if (cont != null)
             {
-               int row = GetRow(cont);
+               int row = GetRowIndex(cont);
 
                var fd = Mock.GetCell(grid, row, i.Column.DisplayIndex);
                if (fd != null)

@@ -6,23 +6,17 @@ using System.Windows.Input;
 using Kernel.Helpers.Drivers;
 using WPFHelpers.Collections;
 using Editors;
-using DriverEditor.CommunicationModel.DriverItems;
-using WPFHelpers.UICommansLibrary;
 using DriverEditor.Objects.Properties;
-using DriverEditor.TemplateModel.DriverItems;
 using System.Windows.Controls;
 using Kernel.Helpers;
 using ConfigSuite;
 using ConfigSuite.Internationalization;
 using WPFHelpers;
-using WPFHelpers.Windows.Commands.WindowsWithoutButtons;
 using System.ComponentModel;
 using Kernel.Tag;
 using System.Windows.Markup;
 using Kernel;
-using WPFHelpers.Controls.PropertyEditors;
 using Memento;
-using WPFHelpers.UndoRedoOperations;
 
 namespace DriverEditor
 {
@@ -185,7 +179,7 @@ namespace DriverEditor
             {
                 // For a property, its password controls are handled before the value changes; for
                 // anything else, the selected cells are synced instead.
-                RemovePasswordControlToDictionary(sender as DriverDocumentProperty);
+                OnValueChanged(sender as DriverDocumentProperty);
             }
             else
             {

@@ -9,7 +9,6 @@ using Editors;
 using Editors.Controls;
 using WPFHelpers;
 using Memento;
-using Kernel.Common;
 using WPFHelpers.Controls;
 using Kernel.Helpers.Drivers;
 using Mementos.BoolControl;

@@ -86,7 +86,7 @@ namespace DriverEditor
             // list yields -1.
             arrayIndex = m_oDocument.PropsDocument.IndexOf(property);
 
-            var args = new ValueChanged(driver, property.Value, arrayIndex);
+            var args = new lTlZfvtDF4q49RuVxKkJ.ChangePropertyMemento(driver, property.Value, arrayIndex);
             RecordMemento(args);
         }
         #endregion Events

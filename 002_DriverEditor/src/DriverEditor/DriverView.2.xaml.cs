@@ -46,9 +46,9 @@ namespace DriverEditor
 
         private List<ITypeString> tagsToUpdateView = new List<ITypeString>();
 
-        private readonly Dictionary<int, StackPanel> mainPanels = new Dictionary<int, StackPanel>();
+        private Dictionary<int, StackPanel> mainPanels = new Dictionary<int, StackPanel>();
 
-        private readonly Dictionary<int, StackPanel> panelsByKey = new Dictionary<int, StackPanel>();
+        private Dictionary<int, StackPanel> panelsByKey = new Dictionary<int, StackPanel>();
 
         private string driverItemName = string.Empty;
 
@@ -63,7 +63,7 @@ namespace DriverEditor
 
         private List<string> errorMessages;
 
-        private List<string> disabledColumnValues;
+        private List<TagsGridColumnDisabledValues> disabledColumnValues;
 
         private bool isInitialized;
 

@@ -13,7 +13,6 @@ using TagInsertUndo;
 using WPFHelpers.Collections;
 using WPFHelpers.Controls;
 using WPFHelpers.MockHelper;
-using static Editors.EditorHelper;
 
 namespace DriverEditor
 {
@@ -81,7 +80,7 @@ namespace DriverEditor
             foreach (var type in types)
                 clipboardCellContents[type] = new StringBuilder();
 
-            var selectedCells = SelectedCellsIndex(sender);
+            var selectedCells = GetSelected(sender);
             // With no selected cells, the clipboard is left unchanged.
             if (selectedCells.Count <= 0)
                 return;

@@ -1,13 +1,9 @@
 using Editors;
-using Editors.Commands;
 using Editors.Controls;
 using Editors.Controls.Validation;
-using Editors.Services.ConfigurationServices;
-using Editors.Services.ConfigurationServices.Extensions;
 using Kernel;
 using Kernel.Helpers;
 using Kernel.Helpers.Drivers;
-using Kernel.HistoricalArchive;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,9 +1,5 @@
 using Editors;
-using Editors.Attributes;
 using Editors.Controls;
-using Editors.DataCollectionHelper;
-using Editors.DataCollectionHelper.Logger;
-using Editors.DriverCommonHelpers;
 using Kernel.Helpers;
 using Kernel.Helpers.Drivers;
 using Kernel.Tag;
@@ -14,14 +10,9 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using WPFHelpers.Collections;
-using Kernel.Configuration;
 using ConfigSuite;
 using WPFHelpers.MockHelper;
 using WPFHelpers.Controls;
-using Editors.Structures;
-using MibBrowser.Structures;
-using Editors.Controls.Raw;
-using Editors.DataCollectionHelper.MemoryBuffer;
 
 namespace DriverEditor
 {
@@ -55,7 +46,7 @@ namespace DriverEditor
             foreach (var driverItem in Items) RemoveComm(driverItem);
             for (int i = 0; i < tagsToUpdateView.Count; i++)
             {
-                ViewUpdater.OnUpdateView(tagsToUpdateView[i]);
+                ViewUpdater.OnUpdateView(tagsToUpdateView[i], null);
             }
             // Each store is saved under a lock on itself so a save does not run alongside other
             // code that locks the same store.

@@ -8,7 +8,6 @@ using System.Windows.Input;
 using Editors;
 using DriverEditor;
 using Editors.Controls;
-using Editors.Forms;
 using WPFHelpers.Collections;
 using WPFHelpers;
 using Kernel;

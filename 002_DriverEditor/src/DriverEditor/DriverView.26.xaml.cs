@@ -47,7 +47,7 @@ namespace DriverEditor
 					continue;
 
 				var idDriver = new CommURI("");
-				idDriver.Server = ServerType.DMA.ToString();
+				idDriver.Server = ServerType.Driver.ToString();
 				idDriver.Group = m_oDocument.FullNameDocument;
 				// Fields are joined in the order of errorMessages, each closed by '¨', and a
 				// missing key leaves its field empty, so positions stay fixed. For two names with
@@ -67,7 +67,7 @@ namespace DriverEditor
 
 				IDriverItem generic = null;
 
-				generic = driverItems.FirstOrDefault(x => x.TagName == t.TagName);
+				generic = driverItems.FirstOrDefault(x => x.Tag == t.TagName);
 
 				// An existing grid entry for the same tag is removed and disposed first, so each
 				// tag has only one entry.
@@ -81,7 +81,7 @@ namespace DriverEditor
 
 				generic = new TagsGridDriverItem(idDriver.Uri, item2);
 				driverItems.Add(generic);
-				undoRedoHistory.Do(new UndoMementos.RemoveDriverAction(gridItems.IndexOf(gridTags), generic));
+				undoRedoHistory.Do(new DriverRemoval.RemoveDriverAction(gridItems.IndexOf(gridTags), generic));
 				m_oDocument.IsDirty = true;
 			}
 

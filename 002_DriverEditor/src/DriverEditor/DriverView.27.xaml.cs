@@ -81,7 +81,7 @@ namespace DriverEditor
                 if (!string.IsNullOrEmpty(item.Tag))
                 {
                     //If no longer there
-                    if (tags.FirstOrDefault(x => x.Tag == item.Tag) == null)
+                    if (tags.FirstOrDefault(x => x.TagName == item.Tag) == null)
                     {
                         // Each item is only marked here and taken out of driverItems after the
                         // loop, because removing from the collection while it is being enumerated
@@ -110,7 +110,7 @@ namespace DriverEditor
                     continue;
 
                 commUri = new CommURI("");
-                commUri.Server = ServerType.SNMP.ToString();
+                commUri.Server = ServerType.Driver.ToString();
                 commUri.Group = m_oDocument.FullNameDocument;
 
                 itemText = "\u00a8";
@@ -128,7 +128,7 @@ namespace DriverEditor
 
                 // Any existing entry for this tag is removed and disposed first, so the tag ends
                 // up with exactly one driver item, carrying the newly built address.
-                driverItem = driverItems.FirstOrDefault(x => x.Tag == snmpItem.Tag);
+                driverItem = driverItems.FirstOrDefault(x => x.Tag == snmpItem.TagName);
                 if (driverItem != null)
                 {
                     indexes = new List<int>();

@@ -4,9 +4,6 @@ using Editors;
 using Editors.Controls;
 using Editors.Dialogs;
 using Kernel;
-using Kernel.ConfigurationManager;
-using Kernel.Drivers;
-using Kernel.Extensions;
 using Kernel.Helpers.Drivers;
 using MibBrowser;
 using System;
@@ -21,7 +18,6 @@ using WpfDataGridRow = System.Windows.Controls.DataGridRow;
 using WpfWindow = System.Windows.Window;
 
 using ListWpf = System.Windows.Controls.Primitives.Selector;
-using ValidationTools = WPFHelpers.Components.ValidationTools;
 
 namespace DriverEditor
 {
@@ -34,7 +30,7 @@ namespace DriverEditor
         /// Wires the grid and help button handlers; the scroll handler goes through AddHandler
         /// because ScrollChanged bubbles up from the grid's inner ScrollViewer.
         /// </summary>
-        private void InitializeComponent()
+        public void InitializeComponent()
         {
             btnHelp.Click += new RoutedEventHandler(ShowDriverConfigDialog);
             gridTags.AddHandler(ScrollViewer.ScrollChangedEvent, new ScrollChangedEventHandler(OnScrollChanged));
@@ -45,12 +41,10 @@ namespace DriverEditor
         }
 
         /// <summary>
-        /// Rebuilds the tag grid from the open document's name, so the document must already be
-        /// set.
+        /// The view's markup (DriverView.xaml) is not in the tree, so no element is connected here.
         /// </summary>
-        private void RefreshGrid()
+        void System.Windows.Markup.IComponentConnector.Connect(int connectionId, object target)
         {
-            InitializeGrid(m_oDocument.Name);
         }
     }
 }

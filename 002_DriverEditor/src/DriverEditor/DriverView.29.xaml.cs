@@ -1,11 +1,9 @@
-using Kernel.Editors;
 using Editors;
 using System;
 using System.Threading.Tasks;
 using System.Windows.Controls;
 using Kernel.Helpers.Drivers;
 using System.Windows;
-using Editors.Helpers;
 // ------------------------------------------------------------------------------
 #pragma warning disable CA1416, CA1822
 #pragma warning disable CS8602

@@ -1,6 +1,5 @@
 using Kernel;
 using Kernel.Tag;
-using Server.Helper;
 using WPFHelpers;
 using WPFHelpers.Collections;
 using System;
@@ -10,7 +9,6 @@ using System.Windows.Threading;
 using Kernel.Helpers.Drivers;
 using Kernel.Helpers;
 using WPFHelpers.Dialogs;
-using Kernel.Alarms;
 using System.Windows.Controls;
 using Editors;
 
@@ -24,7 +22,7 @@ namespace DriverEditor
         private ICommURI BuildCommUri(IDriverItem driverItem)
         {
             ICommURI driverURI = new CommURI("");
-            driverURI.Server = ServerType.DRV.ToString();
+            driverURI.Server = ServerType.Driver.ToString();
             driverURI.Group = m_oDocument.FullNameDocument;
 
             // The item is read with this view's property-changed handler detached and then

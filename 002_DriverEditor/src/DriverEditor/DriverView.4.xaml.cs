@@ -1,11 +1,8 @@
 using Editors;
-using Editors.Events;
 using Kernel.Helpers.Drivers;
 using ConfigSuite;
-using ConfigSuite.Core.Drivers;
 using DriverEditor.Objects;
 using Kernel.Helpers;
-using Kernel.Helpers.Extensions;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -15,11 +12,7 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using WPFHelpers.Collections;
 using DriverEditor.Objects.Properties;
-using DriverEditor.Objects.Structs;
-using DriverEditor.Objects.Run;
-using DriverEditor.Views;
 using Kernel;
-using DatabaseEditor.Icd.DataBaseElemets;
 using WPFHelpers.Controls;
 
 namespace DriverEditor
@@ -50,7 +43,7 @@ namespace DriverEditor
             // The document property is looked up by name and created when absent, so every item
             // has a stored value to bind to before its control is built.
             prop = m_oDocument.PropsDocument.FirstOrDefault(x => x.Name == item.Name);
-            if (prop is null) prop = CreateDocumentProperty(item);
+            if (prop is null) prop = CreateDriverProperty(item);
             string? strType = item.Component;
             if (strType == "combobox")
             {

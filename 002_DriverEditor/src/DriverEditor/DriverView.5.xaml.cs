@@ -5,7 +5,6 @@ using DriverEditor.Objects.Properties;
 using Kernel;
 using Kernel.Helpers;
 using Kernel.Helpers.Drivers;
-using Kernel.Objects;
 using Memento;
 using System;
 using System.Collections.Generic;
@@ -14,6 +13,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
 using System.Xml;
+using XmlHelper = DriverEditor.Helpers.XmlHelper;
 
 namespace DriverEditor
 {

@@ -3,21 +3,9 @@ using System.Xml;
 using DriverEditor.Helpers;
 using System.Windows;
 using System.Windows.Controls;
-using DriverEditor.Objects.Schema;
 using DriverEditor.Objects.Properties;
-using DriverEditor.Controls.Operations;
 using System.Collections.Generic;
-using DriverEditor.Controls.Operations.Windows;
-using Constants;
-using DriverEditor.Controls.Operations.DataPoints;
-using DriverEditor.Base;
-using DriverEditor.Controls.Operations.SystemMessages;
 using System.Windows.Markup;
-using Constants.Application;
-using Constants.Schema;
-using Utils;
-using DriverEditor.Enums;
-using Driver100;
 
 namespace DriverEditor
 {

@@ -1,4 +1,3 @@
-using WPFHelpers.Commands;
 using Kernel;
 using DriverEditor.Objects;
 using Editors;
@@ -13,8 +12,7 @@ using System.Windows.Controls.Primitives;
 using DriverEditor.Helpers;
 using WPFHelpers.Controls;
 using Kernel.Helpers.Drivers;
-using DriverEditor.Objects.Tags;
-using Kernel.Logging;
+using XmlHelper = DriverEditor.Helpers.XmlHelper;
 
 namespace DriverEditor
 {

@@ -8,6 +8,7 @@ using System.ComponentModel;
 using System.Windows.Controls;
 using System.Xml;
 using WPFHelpers.MockHelper;
+using XmlHelper = DriverEditor.Helpers.XmlHelper;
 
 namespace DriverEditor
 {

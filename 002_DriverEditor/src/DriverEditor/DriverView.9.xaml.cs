@@ -1,11 +1,8 @@
 using ConfigSuite.Internationalization;
-using DriverEditor.Events;
-using DriverEditor.Generic.Events;
 using Editors;
 using Kernel;
 using Kernel.Helpers;
 using Kernel.Helpers.Drivers;
-using Kernel.Logging;
 using Kernel.Tag;
 using Kernel.Messages;
 using System;
@@ -78,9 +75,9 @@ namespace DriverEditor
                         // either as stored or with '/' turned into '\'.
                         if (Document.FullNameDocument.ToUpper() != tag.CommUri.Group.ToUpper() && Document.FullNameDocument.ToUpper() != tag.CommUri.Group.ToUpper().Replace("/", "\\")) continue;
 
-                        ServerType server = ServerType.USERDRIVER;
+                        ServerType server = ServerType.Driver;
 
-                        // Only entries bound to the user driver server are kept.
+                        // Only entries bound to the driver server are kept.
                         if (server.ToString() != tag.CommUri.Server) continue;
 
                         newItem = null;
@@ -126,7 +123,7 @@ namespace DriverEditor
                         // compared without case. No '/' to '\' form is tried here.
                         if (Document.FullNameDocument.ToUpper() == dynamicVector.CommUri.Group.ToUpper())
                         {
-                            ServerType server = ServerType.USERDRIVER;
+                            ServerType server = ServerType.Driver;
 
                             if (server.ToString() != dynamicVector.CommUri.Server) continue;
 
@@ -154,7 +151,7 @@ namespace DriverEditor
                     {
                         if (Document.FullNameDocument.ToUpper() != tag.CommUri.Group.ToUpper()) continue;
 
-                        ServerType server = ServerType.USERDRIVER;
+                        ServerType server = ServerType.Driver;
 
                         if (server.ToString() != tag.CommUri.Server) continue;
 

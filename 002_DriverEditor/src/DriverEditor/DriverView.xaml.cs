@@ -20,6 +20,10 @@ namespace DriverEditor
 {
 	public partial class DriverView : ScrollViewer, IView, ISelectable, IDisposable, ICommunicationView, INotifyPropertyChanged
 	{
+		public delegate void SelectDocPropertiesHandler();
+
+		public delegate void Refresh();
+
 		/// <summary>
 		/// Backing delegate for SelectDocPropertiesEvent. It is null while the event has no
 		/// subscribers.
@@ -63,57 +67,15 @@ namespace DriverEditor
 			}
 		}
 
-		/// <summary>
-		/// Undo and redo snapshots of the grid contents, each stored as an ArrayList.
-		/// </summary>
-		private Memento.UndoRedoHistory<ArrayList> undoRedoHistory;
-
-		private PHIObservableCollectionWpf<Kernel.Helpers.Drivers.IDriverItem> driverItems;
-
-		private List<Kernel.Helpers.Drivers.IDriverItem> pendingItems;
-
-		private List<int> rowIndexes;
-
-		/// <summary>
-		/// RemovedItems and AddedItems record what changed in the grid since the last load.
-		/// </summary>
-		private List<Kernel.Helpers.Drivers.IDriverItem> RemovedItems;
-
-		private List<Kernel.Helpers.Drivers.IDriverItem> AddedItems;
-
-		public Dictionary<string, TagManager> managersToSave;
-
-		private Dictionary<DriverDocumentProperty, List<PasswordBox>> passwordBoxesByProperty;
-
-		public List<ITypeString> tagsToUpdateView;
-
-		private List<TagsGridColumnDisabledValues> disabledColumnValues;
-
-		private Dictionary<int, StackPanel> mainPanels;
-
-		private Dictionary<int, StackPanel> panelsByKey;
-
 		private IDriverItem selectedItem;
 
 		private int pendingCount;
 
-		private ArrayList gridItems;
+		private int CiatBmy74pj;
 
 		private bool isLoading;
 
 		private bool allowDuplicateTags;
-
-		private string driverItemName;
-
-		private SelectionChangedEventHandler selectionChangedHandler;
-
-		private List<string> errorMessages;
-
-		private bool isRefreshing;
-
-		private bool isInitialized;
-
-		private bool isReadOnly;
 
 		private TagsValidationRules tagValidationRules;
 
@@ -165,11 +127,6 @@ namespace DriverEditor
 		/// separate options.
 		/// </summary>
 		private Dictionary<IDriverItem, Dictionary<string, List<string>>> ItemOptions;
-
-		/// <summary>
-		/// Validation errors keyed by item reference; an item with no entry has no recorded error.
-		/// </summary>
-		private Dictionary<IDriverItem, TagsListErrorItem> errorItems;
 
 		private EventHandler contentChanged;
 

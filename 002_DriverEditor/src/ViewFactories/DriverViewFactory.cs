@@ -1,7 +1,6 @@
 using DriverEditor;
 using DriverEditor.DockableWindows;
 using Editors;
-using Kernel.Serialization;
 using Kernel;
 using System;
 

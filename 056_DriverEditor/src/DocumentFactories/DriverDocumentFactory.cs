@@ -1,7 +1,6 @@
 using Editors;
 using Kernel;
 using Kernel.Logic;
-using Kernel.Objects;
 using System;
 
 namespace DocumentFactories

@@ -52,13 +52,13 @@ namespace DriverEditor.Util
             // are treated as generic drivers.
             serverTypeByName = new Dictionary<string, ServerType>()
             {
-                { "DATABASE",  ServerType.DATABASE},
-                { "OPCDACLIENT",  ServerType.OPCDA},
-                { "OPCDA",  ServerType.OPCDA},
-                { "OPCHDACLIENT",  ServerType.OPCHDA},
-                { "OPCHDA",  ServerType.OPCHDA},
-                { "OPCUACLIENT",  ServerType.OPCUA},
-                { "OPCUA",  ServerType.OPCUA},
+                { "DATABASE",  ServerType.Database},
+                { "OPCDACLIENT",  ServerType.OpcDA},
+                { "OPCDA",  ServerType.OpcDA},
+                { "OPCHDACLIENT",  ServerType.OpcHDA},
+                { "OPCHDA",  ServerType.OpcHDA},
+                { "OPCUACLIENT",  ServerType.OpcUA},
+                { "OPCUA",  ServerType.OpcUA},
             };
         }
 
@@ -123,7 +123,7 @@ namespace DriverEditor.Util
         public static string GetDriverFilePath(string docName, string type)
         {
             ServerType serverType = GetDriverServerType(type);
-            if (serverType == ServerType.UNKNOWN)
+            if (serverType == ServerType.None)
                 return null;
 
             var abstractEditor = allEditors[(int)serverType];
@@ -152,7 +152,7 @@ namespace DriverEditor.Util
 
             // Generic drivers get one subfolder per driver type. For example, type "MyType" and
             // name "d1" give DriverPath + "MyType\d1.<ext>".
-            if (serverType == ServerType.DRIVER)
+            if (serverType == ServerType.Driver)
                 path += type + Path.DirectorySeparatorChar;
 
             return path + docName + "." + abstractEditor.Extention;
@@ -168,7 +168,7 @@ namespace DriverEditor.Util
                 return docName;
 
             ServerType serverType = GetDriverServerType(type);
-            if (serverType == ServerType.UNKNOWN)
+            if (serverType == ServerType.None)
                 return null;
 
             var abstractEditor = allEditors[(int)serverType];
@@ -179,7 +179,7 @@ namespace DriverEditor.Util
             if (path == null)
                 return null;
 
-            if (serverType == ServerType.DRIVER)
+            if (serverType == ServerType.Driver)
                 path += type + Path.DirectorySeparatorChar;
 
             // Each document has its own folder holding a channel file of the same name. For
@@ -196,7 +196,7 @@ namespace DriverEditor.Util
                 return docName;
 
             ServerType serverType = GetDriverServerType(type);
-            if (serverType == ServerType.UNKNOWN)
+            if (serverType == ServerType.None)
                 return null;
 
             if (allEditors[(int)serverType] == null)
@@ -208,7 +208,7 @@ namespace DriverEditor.Util
 
             // In the generic driver branch the result has no trailing separator. The other
             // branches end with one.
-            if (serverType == ServerType.DRIVER)
+            if (serverType == ServerType.Driver)
                 path += type + Path.DirectorySeparatorChar + docName;
             else
                 path += docName + Path.DirectorySeparatorChar;
@@ -219,20 +219,20 @@ namespace DriverEditor.Util
         public static ServerType GetDriverServerType(string type)
         {
             if (string.IsNullOrEmpty(type))
-                return ServerType.UNKNOWN;
+                return ServerType.None;
 
             // Normalizing makes the lookup insensitive to case and to spaces. A string made only
             // of spaces counts as unknown.
             type = type.Trim().Replace(" ", "").ToUpper();
 
             if (type.Length == 0)
-                return ServerType.UNKNOWN;
+                return ServerType.None;
 
             if (serverTypeByName.TryGetValue(type, out var result))
                 return result;
 
             // Any non-empty name that isn't listed counts as a generic driver, never UNKNOWN.
-            return ServerType.DRIVER;
+            return ServerType.Driver;
         }
 
         /// <summary>
@@ -272,7 +272,7 @@ namespace DriverEditor.Util
 
                     // The license check runs per tag, before creation. A refusal stops the loop,
                     // but tags created earlier in the loop are kept.
-                    if (!ProjectInfo.LicenseInfo.CanCreateNewTag(qtt))
+                    if (!Kernel.ProjectInfo.LicenseInfo.CanCreateNewTag(qtt))
                         return 6;
 
                     ITag tag = null;
@@ -301,7 +301,7 @@ namespace DriverEditor.Util
                     {
                         // The group is the driver document name taken relative to the driver
                         // folder.
-                        ICommURI cuDriver = new CommURI("") { Server = ServerType.DRIVER.ToString(), Group = fileName };
+                        ICommURI cuDriver = new CommURI("") { Server = ServerType.Driver.ToString(), Group = fileName };
 
                         // The item string is '¨'-delimited with one field per comm key, in list
                         // order. A missing key leaves an empty field. For example, keys [A,B] with

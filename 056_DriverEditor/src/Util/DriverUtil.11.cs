@@ -9,6 +9,8 @@ namespace DriverEditor.Util
     {
         private sealed partial class ConfigNameMatcher
         {
+            public string ConfigName;
+
             internal bool MatchesName(ConfigurationItem config)
             {
                 // Both sides are trimmed and upper-cased, so "Port " matches "port"; a null Name

@@ -12,7 +12,6 @@ using Editors;
 using ConfigSuite.ProjectSettings;
 using DriverEditor.Objects.Properties;
 using ConfigSuite.Internationalization;
-using Editors.Util;
 using Newtonsoft.Json.Linq;
 
 namespace DriverEditor.Util
@@ -61,7 +60,7 @@ namespace DriverEditor.Util
                         goto case ServerType.Driver;
 
                     // Removing tags is not supported for OPC HDA clients.
-                    case ServerType.OPC_HDA_Client:
+                    case ServerType.OpcHDA:
                         message = string.Format(StringTable.TordaLin_RemoveTags_InvalidFunctionality, "OPC HDA Client");
                         RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.DriverEditor, message);
                         return false;
@@ -73,7 +72,7 @@ namespace DriverEditor.Util
 
                     case ServerType.Driver:
                     case ServerType.Database:
-                    case ServerType.OPC_UA:
+                    case ServerType.OpcUA:
                         var driverPath = GetDriverFilePath(driverName, type);
                         var document = GetAbstractDriverDocument(driverName, type);
                         if (document == null)
@@ -103,7 +102,7 @@ namespace DriverEditor.Util
                             {
                                 // The warning distinguishes a tag with no communication at all
                                 // from one configured for another server or channel.
-                                if (string.IsNullOrEmpty(serverTag) || serverTag.ToUpper() == ServerType.Null.ToString().ToUpper())
+                                if (string.IsNullOrEmpty(serverTag) || serverTag.ToUpper() == ServerType.None.ToString().ToUpper())
                                     message = string.Format(StringTable.TordaLin_RemoveTags_TagCommNotConfig, tagName, driverName);
                                 else
                                     message = string.Format(StringTable.TordaLin_RemoveTags_TagCommAlreadyConfig, tagName, driverName);
@@ -304,11 +303,11 @@ namespace DriverEditor.Util
                             }
                         }
                         break;
-                    case ServerType.OPC_HDA_Client:
+                    case ServerType.OpcHDA:
                         message = string.Format(StringTable.TordaLin_Create_InvalidFunctionality, "OPC HDA Client");
                         RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.DriverEditor, message);
                         return false;
-                    case ServerType.OPC_UA:
+                    case ServerType.OpcUA:
                         driverDocument = new OPCUADocument();
                         // An existing OPC UA channel must already carry the same configuration.
                         if (!newChannel && channelDocument is OPCUADocument opcDocument)
@@ -418,7 +417,7 @@ namespace DriverEditor.Util
                     editor = new DBEditor();
                     channelPath = Path.Combine(Paths.DatabasePath, channelName);
                     break;
-                case ServerType.OPC_UA:
+                case ServerType.OpcUA:
                     editor = new OPCUAEditor();
                     channelPath = Path.Combine(Paths.OPCUAClientPath, channelName);
                     break;

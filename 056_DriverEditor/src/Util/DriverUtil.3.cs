@@ -49,14 +49,14 @@ namespace DriverEditor.Util
                 {
                     // HDA client documents cannot be deleted here; the call stops before anything
                     // is touched.
-                    case ServerType.OPCHDA:
+                    case ServerType.OpcHDA:
                         RuntimeLogger.Log(MessageSeverity.error, RuntimeSource.Common, string.Format(StringTable.TordaLin_Delete_InvalidFunctionality, "OPC HDA Client"));
                         return success;
-                    case ServerType.OPCUAC:
+                    case ServerType.OpcUA:
                         tipoDriver = "OPC UA Client";
                         fileExtension = ".opcuacl";
                         break;
-                    case ServerType.DB:
+                    case ServerType.Database:
                         tipoDriver = "Database";
                         fileExtension = ".db";
                         break;

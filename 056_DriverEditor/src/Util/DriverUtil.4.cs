@@ -3,7 +3,7 @@ namespace DriverEditor.Util
     using ConfigSuite.Internationalization;
     using ConfigSuite.ProjectSettings;
     using DatabaseEditor;
-    using DriverEditor.Objects.Properties;
+    using global::DriverEditor.Objects.Properties;
     using Editors;
     using Kernel.Helpers;
     using Kernel.Helpers.Drivers;
@@ -14,7 +14,7 @@ namespace DriverEditor.Util
     using System.Collections.Generic;
     using System.IO;
     using System.Linq;
-    using static DriverEditor.DriverEditor;
+    using static global::DriverEditor.DriverEditor;
 
     /// <summary>
     /// Driver Util.
@@ -49,12 +49,12 @@ namespace DriverEditor.Util
 
                 switch (serverType)
                 {
-                    case ServerType.OPCHDAClient:
+                    case ServerType.OpcHDA:
                         msg = string.Format(StringTable.TordaLin_GetHeader_InvalidFunctionality, "OPC HDA Client");
                         RuntimeLogger.Log(LogLevel.MessageSeverity.WARNING, RuntimeSource.Server, msg);
                         return dataList;
 
-                    case ServerType.UniversalDriver:
+                    case ServerType.Driver:
                         // For a generic driver, type is replaced by the vendor type read from the
                         // driver definition. All later path lookups and the Modbus-FC23 check use
                         // that vendor type.
@@ -74,7 +74,7 @@ namespace DriverEditor.Util
                         goto case ServerType.OPCDAClient;
 
                     case ServerType.OPCDAClient:
-                    case ServerType.OPCUAClient:
+                    case ServerType.OpcUA:
                     case ServerType.Database:
 
                         string docPath = GetDriverFilePath(docName, type);
@@ -104,7 +104,7 @@ namespace DriverEditor.Util
                             dataList.Add(dbDocument.RetryInterval.ToString());
                             dataList.Add(dbDocument.TimeOut.ToString());
                         }
-                        else if (serverType == ServerType.UniversalDriver)
+                        else if (serverType == ServerType.Driver)
                         {
                             DriverDocument driverDocument = (DriverDocument)document;
                             string enable = driverDocument.Enable;
@@ -232,7 +232,7 @@ namespace DriverEditor.Util
                         {
                             //Servidor OPC DA
                         }
-                        else if (serverType == ServerType.OPCUAClient)
+                        else if (serverType == ServerType.OpcUA)
                         {
                             OPCUADocument opcuaDocument = (OPCUADocument)document;
                             // For an OPC UA client the document builds the whole list itself,
@@ -300,11 +300,11 @@ namespace DriverEditor.Util
                         editorChannel = new DBEditor();
                         break;
 
-                    case ServerType.OPCUAClient:
+                    case ServerType.OpcUA:
                         editorChannel = new OPCUAEditor();
                         break;
 
-                    case ServerType.UniversalDriver:
+                    case ServerType.Driver:
                         editorChannel = new DriverEditor();
                         // The editor is created before the vendor check. If the check fails, the
                         // call still returns 1 before the editor is used.
@@ -320,7 +320,7 @@ namespace DriverEditor.Util
                         type = typeFromDocDriver;
                         break;
 
-                    case ServerType.OPCHDAClient:
+                    case ServerType.OpcHDA:
                         msg = string.Format(StringTable.TordaLin_SetHeader_InvalidFunctionality, "OPC HDA Client");
                         RuntimeLogger.Log(LogLevel.MessageSeverity.WARNING, RuntimeSource.Server, msg);
                         return 1;
@@ -414,11 +414,11 @@ namespace DriverEditor.Util
                     if (setChannelDrivers && channelDocument != null && editorChannel != null)
                     {
                         string? fileDir = null;
-                        if (serverType == ServerType.UniversalDriver)
+                        if (serverType == ServerType.Driver)
                         {
                             fileDir = Path.Combine(Paths.DriverPath, type + Path.DirectorySeparatorChar);
                         }
-                        else if (serverType == ServerType.OPCUAClient)
+                        else if (serverType == ServerType.OpcUA)
                         {
                             fileDir = Paths.OPCUAClientPath;
                         }

@@ -1,11 +1,9 @@
 using ConfigSuite;
 using ConfigSuite.Internationalization;
 using ConfigSuite.ProjectSettings;
-using DriverEditor.Document;
 using Kernel;
 using Kernel.Helpers;
 using Kernel.Messages;
-using LanrovelEditor.DriverEditor.Document;
 using Newtonsoft.Json.Linq;
 using System;
 
@@ -42,19 +40,19 @@ namespace DriverEditor.Util
                     {
                         // The OPC client and database connection types have no trigger on read, so
                         // they are logged and rejected before any document is touched.
-                        case ServerType.OPC_HDA_Client:
+                        case ServerType.OpcHDA:
                             strDebug = string.Format(StringTable.TordaLin_SetReadWrite_InvalidProperty,
                                 "DorvaRex.SetTriggerOnRead", "Trigger", "OPC HDA Client");
                             RuntimeLogger.Log(RuntimeLogger.TARGET_LOG_FILE, RuntimeSource.TordaLin, strDebug);
                             return false;
 
-                        case ServerType.OPC_DA_Client:
+                        case ServerType.OpcDA:
                             strDebug = string.Format(StringTable.TordaLin_SetReadWrite_InvalidProperty,
                                 "DorvaRex.SetTriggerOnRead", "Trigger", "OPC DA Client");
                             RuntimeLogger.Log(RuntimeLogger.TARGET_LOG_FILE, RuntimeSource.TordaLin, strDebug);
                             return false;
 
-                        case ServerType.OPC_UA_Client:
+                        case ServerType.OpcUA:
                             strDebug = string.Format(StringTable.TordaLin_SetReadWrite_InvalidProperty,
                                 "DorvaRex.SetTriggerOnRead", "Trigger", "OPC UA Client");
                             RuntimeLogger.Log(RuntimeLogger.TARGET_LOG_FILE, RuntimeSource.TordaLin, strDebug);

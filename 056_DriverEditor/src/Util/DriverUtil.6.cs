@@ -32,15 +32,15 @@ namespace DriverEditor.Util;
 
             switch (serverType)
             {
-                case ServerType.ClientOpcDA:
+                case ServerType.OpcDA:
                     message = string.Format(StringTable.TordaLin_SetReadWrite_InvalidProperty, "DorvaRex.SetRefreshTimeOnRead", "RefreshTime", "OPC DA Client");
                     RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.System, message);
                     return false;
-                case ServerType.ClientOpcHDA:
+                case ServerType.OpcHDA:
                     message = string.Format(StringTable.TordaLin_SetReadWrite_InvalidProperty, "DorvaRex.SetRefreshTimeOnRead", "RefreshTime", "OPC HDA Client");
                     RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.System, message);
                     return false;
-                case ServerType.ClientOpcUA:
+                case ServerType.OpcUA:
                     message = string.Format(StringTable.TordaLin_SetReadWrite_InvalidProperty, "DorvaRex.SetRefreshTimeOnRead", "RefreshTime", "OPC UA Client");
                     RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.System, message);
                     return false;
@@ -69,7 +69,7 @@ namespace DriverEditor.Util;
                     }
                         
                     break;
-                case ServerType.ClientDatabase:
+                case ServerType.Database:
                     message = string.Format(StringTable.TordaLin_SetReadWrite_InvalidProperty, "DorvaRex.SetRefreshTimeOnRead", "RefreshTime", "Database");
                     RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.System, message);
                     return false;

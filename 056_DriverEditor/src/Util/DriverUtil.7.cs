@@ -35,11 +35,11 @@ namespace DriverEditor.Util
                 // kinds are rejected before any document is loaded.
                 switch (serverType)
                 {
-                    case ServerType.OpcDaClient:
+                    case ServerType.OpcDA:
                         errorMsg = string.Format(ConfigSuite.Internationalization.StringTable.TordaLin_SetReadWrite_InvalidProperty, "DorvaRex.SetTriggerOnWrite", "Trigger", "OPC DA Client");
                         Kernel.Helpers.RuntimeLogger.Log(LogLevel.MessageSeverity.warn, RuntimeSource.kernel, errorMsg);
                         return false;
-                    case ServerType.OpcUaClient:
+                    case ServerType.OpcUA:
                         errorMsg = string.Format(ConfigSuite.Internationalization.StringTable.TordaLin_SetReadWrite_InvalidProperty, "DorvaRex.SetTriggerOnWrite", "Trigger", "OPC UA Client");
                         Kernel.Helpers.RuntimeLogger.Log(LogLevel.MessageSeverity.warn, RuntimeSource.kernel, errorMsg);
                         return false;
@@ -47,7 +47,7 @@ namespace DriverEditor.Util
                         errorMsg = string.Format(ConfigSuite.Internationalization.StringTable.TordaLin_SetReadWrite_InvalidProperty, "DorvaRex.SetTriggerOnWrite", "Trigger", "Database");
                         Kernel.Helpers.RuntimeLogger.Log(LogLevel.MessageSeverity.warn, RuntimeSource.kernel, errorMsg);
                         return false;
-                    case ServerType.OpcHdaClient:
+                    case ServerType.OpcHDA:
                         errorMsg = string.Format(ConfigSuite.Internationalization.StringTable.TordaLin_SetReadWrite_InvalidProperty, "DorvaRex.SetTriggerOnWrite", "Trigger", "OPC HDA Client");
                         Kernel.Helpers.RuntimeLogger.Log(LogLevel.MessageSeverity.warn, RuntimeSource.kernel, errorMsg);
                         return false;

@@ -1,30 +1,10 @@
 using System;
 using System.IO;
 using System.Linq;
-using ConfigSuite.Common.Sections.NamesAndId;
-using ConfigSuite.Common.Sections.Type;
 using ConfigSuite.Internationalization;
-using ConfigSuite.OPCClient;
-using ConfigSuite.OPCClient.Methods;
-using ConfigSuite.OPCClient.Variables;
 using ConfigSuite.ProjectSettings;
-using ConfigSuite.TordaLin;
-using ConfigSuite.TordaLin.Drivers.Enum;
-using DatabaseEditorLnx.UtilsForForm;
-using Driver_EditorLnx.ChannelPage;
-using Driver_EditorLnx.ChannelPage.Dialogs;
-using EditorsLnx.BusinessObjects;
-using EditorsLnx.Views;
 using Kernel.Helpers;
 using Kernel.Messages;
-using Driver_EditorLnx;
-using Driver_EditorLnx.Pages;
-using DriverEditor.Drivers_Common;
-using DriverEditor.Drivers_Common365_;
-using DriverEditor.Forms;
-using DriverEditor.Forms.Channel;
-using DriverEditor.Forms.Service;
-using Driver_EditorLnx.UASubscribtions.Dialogs;
 using Newtonsoft.Json.Linq;
 
 namespace DriverEditor.Util
@@ -64,15 +44,15 @@ namespace DriverEditor.Util
                 // refused, and any unlisted type falls to the default rejection.
                 switch (serverType)
                 {
-                    case ServerType.OPC_HDA_Client:
+                    case ServerType.OpcHDA:
                         message = string.Format(StringTable.TordaLin_SetReadWrite_InvalidProperty, "DorvaRex.SetTagChangedOnWrite", "TagChanged", "OPC HDA Client");
                         RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Editor, message);
                         return false;
-                    case ServerType.OPC_DA_Client:
+                    case ServerType.OpcDA:
                         message = string.Format(StringTable.TordaLin_SetReadWrite_InvalidProperty, "DorvaRex.SetTagChangedOnWrite", "TagChanged", "OPC DA Client");
                         RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Editor, message);
                         return false;
-                    case ServerType.OPC_UA_Client:
+                    case ServerType.OpcUA:
                         message = string.Format(StringTable.TordaLin_SetReadWrite_InvalidProperty, "DorvaRex.SetTagChangedOnWrite", "TagChanged", "OPC UA Client");
                         RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Editor, message);
                         return false;

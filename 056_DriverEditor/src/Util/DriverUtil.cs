@@ -2,12 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using ConfigSuite.Drivers;
 using ConfigSuite.Internationalization;
 using ConfigSuite.ProjectSettings;
 using DatabaseEditor;
-using DriverEditor.Util.EditorsUtil;
-using DriverEditorLnx;
 using Editors;
 using Kernel.Helpers;
 using Kernel.Helpers.Drivers;
@@ -25,26 +22,6 @@ namespace DriverEditor.Util
     /// </summary>
     public abstract partial class DriverUtil
     {
-        /// <summary>
-        /// delegate of the function called when Read/write tags function is called
-        /// </summary>
-        public delegate bool UpdateReadWrite(bool readwriteTags);
-
-        /// <summary>
-        /// delegate of the function called when validation request init is called
-        /// </summary>
-        public delegate void InitDriver();
-
-        /// <summary>
-        /// delegate of the function called when validation request end is called
-        /// </summary>
-        public delegate void FinishDriver();
-
-        /// <summary>
-        /// delegate of the function called each time a document property is updated
-        /// </summary>
-        public delegate void UpdateDocumentProperty();
-
         #region fields
 
         #region static fields
@@ -335,7 +312,7 @@ namespace DriverEditor.Util
                         RuntimeLogger.Log(LogLevel.MessageSeverity.ERROR, Kernel.Messages.RuntimeSource.SERVER, message);
                         return false;
 
-                    case ServerType.OPC_HDA_CLIENT:
+                    case ServerType.OpcHDA:
                         // No tags assigned in the HDA server because each alarm has it's own server
                         message = string.Format(StringTable.TordaLin_AppendTags_InvalidFunctionality, "OPC HDA Client");
                         RuntimeLogger.Log(LogLevel.MessageSeverity.ERROR, Kernel.Messages.RuntimeSource.SERVER, message);
@@ -356,11 +333,11 @@ namespace DriverEditor.Util
                         // with OPC, OPC UA and database drivers. By this point type has been
                         // replaced with the vendor protocol name, and the default item properties
                         // are loaded.
-                        goto case ServerType.OPC_CLIENT;
+                        goto case ServerType.OpcDA;
 
-                    case ServerType.OPC_CLIENT:
-                    case ServerType.OPC_UA_CLIENT:
-                    case ServerType.DATABASE:
+                    case ServerType.OpcDA:
+                    case ServerType.OpcUA:
+                    case ServerType.Database:
 
                         string filePath;
                         AbstractDocument document;
@@ -404,7 +381,7 @@ namespace DriverEditor.Util
                                 // other server blocks the tag unless overwrite is set and that
                                 // server equals this driver's type. A tag linked to a different
                                 // driver type is skipped even with overwrite.
-                                if (newServerTag.ToUpper() != ServerType.INVALID.ToString().ToUpper())
+                                if (newServerTag.ToUpper() != ServerType.None.ToString().ToUpper())
                                 {
                                     if (!(overwrite && newServerTag.ToUpper() == typeDriver.ToString().ToUpper()))
                                     {
@@ -539,7 +516,7 @@ namespace DriverEditor.Util
                 ServerType typeDriver = DriverUtil.GetDriverServerType(type);
                 switch (typeDriver)
                 {
-                    case ServerType.DATABASE:
+                    case ServerType.Database:
                         category = "Database";
                         break;
 
@@ -558,18 +535,18 @@ namespace DriverEditor.Util
                         category = "Driver";
                         break;
 
-                    case ServerType.OPC_CLIENT:
+                    case ServerType.OpcDA:
                         category = "OPC Client";
                         break;
 
-                    case ServerType.OPC_HDA_CLIENT:
+                    case ServerType.OpcHDA:
                         // HDA client documents hold no tag list, so this request is refused with
                         // an error and an empty result.
                         message = string.Format(StringTable.TordaLin_GetDriverTagList_InvalidFunctionality, "OPC HDA Client");
                         RuntimeLogger.Log(LogLevel.MessageSeverity.ERROR, Kernel.Messages.RuntimeSource.SERVER, message);
                         return emptyResult;
 
-                    case ServerType.OPC_UA_CLIENT:
+                    case ServerType.OpcUA:
                         category = "OPC UA Client";
                         break;
 

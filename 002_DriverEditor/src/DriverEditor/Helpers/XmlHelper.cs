@@ -1,4 +1,5 @@
 using Editors.Controls;
+using Kernel.Helpers.Drivers;
 using global::DriverEditor.Objects.Properties;
 using System;
 using System.Collections.Generic;
@@ -187,7 +188,7 @@ namespace DriverEditor.Helpers
                     TagPicker tp = new TagPicker();
                     if (binding != null)
                     {
-                        SetBinding(tp, TagPicker.TagPickerProperty, binding);
+                        SetBinding(tp, TagPicker.TPNameTagProperty, binding);
                     }
 
                     if (isEnabled != null)
@@ -340,7 +341,7 @@ namespace DriverEditor.Helpers
         }
 
         /// <summary>
-        /// Builds a grid column whose cell template edits one TagDriverItem field. The cell editor
+        /// Builds a grid column whose cell template edits one TagsGridDriverItem field. The cell editor
         /// is the first child of the column node, and the column's Index attribute chooses which
         /// value the converter reads and writes. A node without a supported editor gives an empty
         /// template.
@@ -351,7 +352,7 @@ namespace DriverEditor.Helpers
             string header = GetAttributeValue(node, "Header");
             column.Header = header ?? "";
             DataTemplate template = new DataTemplate();
-            template.DataType = typeof(TagDriverItem);
+            template.DataType = typeof(TagsGridDriverItem);
             FrameworkElementFactory factory = GetFactoryFromNode(node);
             if (factory != null)
             {

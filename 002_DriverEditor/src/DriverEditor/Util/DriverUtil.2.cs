@@ -4,7 +4,6 @@ using Editors;
 using Kernel;
 using Kernel.Helpers;
 using Kernel.Helpers.Drivers;
-using Kernel.Interfaces;
 using Kernel.Messages;
 using Kernel.Tag;
 using Newtonsoft.Json.Linq;

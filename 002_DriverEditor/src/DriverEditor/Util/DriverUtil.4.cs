@@ -1,13 +1,11 @@
 using ConfigSuite.Internationalization;
 using ConfigSuite.ProjectSettings;
 using DatabaseEditor;
-using DriverEditor.Types;
 using Editors;
 using Kernel.Helpers;
 using Kernel.Helpers.Drivers;
 using Kernel.Messages;
 using Memento;
-using Memento.MementoHelpers;
 using Newtonsoft.Json.Linq;
 using OPCDAClientEditor;
 using OPCHDAClientEditor;

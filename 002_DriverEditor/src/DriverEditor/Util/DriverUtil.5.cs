@@ -1,12 +1,8 @@
 using ConfigSuite.Internationalization;
 using ConfigSuite.ProjectSettings;
 using DatabaseEditor;
-using Kernel.Communications.Recorder;
-using Kernel.Communications.SimpleProtocolSystem;
-using Kernel.Drivers;
 using Kernel.Helpers;
 using Kernel.Messages;
-using Kernel.Tags;
 using Newtonsoft.Json.Linq;
 using OPCDAClientEditor;
 using OPCHDAClientEditor;

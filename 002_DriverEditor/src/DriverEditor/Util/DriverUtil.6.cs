@@ -1,8 +1,6 @@
 using ConfigSuite;
 using ConfigSuite.Internationalization;
 using ConfigSuite.ProjectSettings;
-using ConfigSuite.ProjectSettings.OPCClients.DatabaseClient;
-using ConfigSuite.ProjectSettings.OPCClients.OPCUAClient;
 using Kernel.Helpers;
 using Kernel.Messages;
 using Newtonsoft.Json;

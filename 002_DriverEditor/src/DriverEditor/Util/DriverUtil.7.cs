@@ -1,9 +1,6 @@
 using ConfigSuite;
-using ConfigSuite.AppClient;
-using ConfigSuite.Helpers;
 using ConfigSuite.Internationalization;
 using ConfigSuite.ProjectSettings;
-using DriverEditor.AppClient;
 using Kernel;
 using Kernel.AppClient;
 using Kernel.Helpers;

@@ -1,16 +1,7 @@
-using ConfigSuite.Controls.ProgressBar;
-using ConfigSuite.Elements.RefElementV2;
-using ConfigSuite.Elements.Results;
 using DriverEditor.Objects.Properties;
 using Editors;
-using Kernel.Attributes;
-using Kernel.Elements;
 using Kernel.Helpers;
-using Kernel.Helpers.Configuration;
 using Kernel.Helpers.Drivers;
-using Kernel.Helpers.Logging;
-using Kernel.IO;
-using Kernel.Serializer.Json;
 using Kernel.Tag;
 using Memento;
 using System.Collections.Generic;

@@ -2,7 +2,6 @@ using System;
 using Newtonsoft.Json.Linq;
 using ConfigSuite.Internationalization;
 using ConfigSuite.ProjectSettings;
-using Editors.DriverEditor;
 using Kernel.Helpers;
 
 namespace DriverEditor.Util
