@@ -161,6 +161,19 @@ namespace Editors
         }
 
         /// <summary>
+        /// A collection created in place as a call argument ("new List&lt;string&gt; { a, b }",
+        /// "new string[] { a, b }") becomes the script array "[a, b]"; any other argument is kept.
+        /// </summary>
+        private string FixCollectionCreationCode(string argument)
+        {
+            Match creation = Regex.Match(argument, "^\\s*new\\s+[\\w.]+\\s*(<[^{]*>)?\\s*(\\[\\s*\\])?\\s*(\\(\\s*\\))?\\s*\\{(?<items>.*)\\}\\s*$", RegexOptions.Singleline);
+            if (!creation.Success)
+                return argument;
+
+            return "[" + creation.Groups["items"].Value.Trim() + "]";
+        }
+
+        /// <summary>
         /// Rewrites calls in script text. Each block finds its matches on the text as it stood
         /// before that block started. After every rewrite the running offset adds (new length - old
         /// length), so the next match index still points at the same call.

@@ -54,6 +54,20 @@ namespace Editors
 			}
 			return a;
 		}
+
+		/// <summary>
+		/// The tags an expression refers to, in the order they appear.
+		/// </summary>
+		protected List<string> GetUnderlyingTags(string expression)
+		{
+			List<string> tags = new List<string>();
+			using (var enumerator = new Kernel.Tag.GeneralTagEnumerator(expression, null))
+			{
+				while (enumerator.MoveNext())
+					tags.Add(enumerator.Current.TagName);
+			}
+			return tags;
+		}
 		#endregion
 
         #region INotifyPropertyChanged Members

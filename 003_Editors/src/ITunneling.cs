@@ -12,7 +12,8 @@ namespace Editors
         {
             New,
             Replaced,
-            Deleted
+            Deleted,
+            None
         }
     }
 

@@ -135,22 +135,22 @@ namespace Editors
                 if (m_bShowHorizontalLines.CompareTo(propChartConfig.ShowHorizontalLines) != 0)
                     return 1;
 
-                if (WLfPQSoILmI.CompareTo(propChartConfig.ShowMarkers) != 0)
+                if (m_bShowMarkers.CompareTo(propChartConfig.ShowMarkers) != 0)
                     return 1;
 
-                if (yeTPQsd9a2K.CompareTo(propChartConfig.AxisColor) != 0)
+                if (m_AxisColor.CompareTo(propChartConfig.AxisColor) != 0)
                     return 1;
 
-                if (rXOPQgtGswg.CompareTo(propChartConfig.BackgroundColor) != 0)
+                if (m_BackgroundColor.CompareTo(propChartConfig.BackgroundColor) != 0)
                     return 1;
 
-                if (DULPQldFB4i.CompareTo(propChartConfig.PlotAreaColor) != 0)
+                if (m_DataColor.CompareTo(propChartConfig.PlotAreaColor) != 0)
                     return 1;
 
-                if (BVnPQrmkeF4.CompareTo(propChartConfig.TitleColor) != 0)
+                if (m_TitleColor.CompareTo(propChartConfig.TitleColor) != 0)
                     return 1;
 
-                if (slMPQXlwP2T.CompareTo(propChartConfig.LegendColor) != 0)
+                if (m_LegendColor.CompareTo(propChartConfig.LegendColor) != 0)
                     return 1;
 
                 return 0;

@@ -27,7 +27,7 @@ namespace OutputTabs
         /// <summary>
         /// The event is static, so every BuildWindow instance raises it to the same subscribers.
         /// </summary>
-        public static event MsgHandler HighLightErrorEvent;
+        public static event OutputWindow.MsgHandler HighLightErrorEvent;
         private List<ErrorDataSet> m_PrecessingList;
         private CultureInfo m_oCultureInfo;
 

@@ -26,22 +26,22 @@ namespace OutputTabs
         public static List<FindDataSet>  oTags = new List<FindDataSet>();
         private List<FindDataSet> mTags;
 
-        private static MsgHandler ms_fnHighLightError;
+        private static OutputWindow.MsgHandler ms_fnHighLightError;
         private List<MessageData> mMessages;
-        public static event MsgHandler HighLightErrorEvent
+        public static event OutputWindow.MsgHandler HighLightErrorEvent
         {
             add
             {
-                MsgHandler oldHandler = ms_fnHighLightError;
-                MsgHandler newHandler;
-                MsgHandler currentHandler;
+                OutputWindow.MsgHandler oldHandler = ms_fnHighLightError;
+                OutputWindow.MsgHandler newHandler;
+                OutputWindow.MsgHandler currentHandler;
                 // Lock-free subscribe. If another thread changed the field between the read and
                 // the swap, CompareExchange returns the newer delegate and the combine is retried
                 // on it, so no concurrent subscription is lost.
                 do
                 {
                     currentHandler = oldHandler;
-                    newHandler = (MsgHandler)Delegate.Combine(currentHandler, value);
+                    newHandler = (OutputWindow.MsgHandler)Delegate.Combine(currentHandler, value);
                     oldHandler = System.Threading.Interlocked.CompareExchange(ref ms_fnHighLightError, newHandler, currentHandler);
                 }
                 while (oldHandler != currentHandler);
@@ -49,15 +49,15 @@ namespace OutputTabs
 
             remove
             {
-                MsgHandler oldHandler = ms_fnHighLightError;
-                MsgHandler currentHandler;
-                MsgHandler newHandler;
+                OutputWindow.MsgHandler oldHandler = ms_fnHighLightError;
+                OutputWindow.MsgHandler currentHandler;
+                OutputWindow.MsgHandler newHandler;
                 // This is the same retry loop as in add, so a concurrent add or remove is not
                 // overwritten by a stale delegate.
                 do
                 {
                     currentHandler = oldHandler;
-                    newHandler = (MsgHandler)Delegate.Remove(currentHandler, value);
+                    newHandler = (OutputWindow.MsgHandler)Delegate.Remove(currentHandler, value);
                     oldHandler = System.Threading.Interlocked.CompareExchange(ref ms_fnHighLightError, newHandler, currentHandler);
                 }
                 while (oldHandler != currentHandler);

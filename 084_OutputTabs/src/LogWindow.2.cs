@@ -140,24 +140,24 @@ namespace OutputTabs
             }
         }
 
-        public static event PauseChanged PauseChangedEvent
+        public static event OutputWindow.PauseChanged PauseChangedEvent
         {
             add
             {
-                PauseChanged handler, newHandler;
+                OutputWindow.PauseChanged handler, newHandler;
                 do
                 {
                     handler = pauseChangedHandler;
-                    newHandler = (PauseChanged)Delegate.Combine(handler, value);
+                    newHandler = (OutputWindow.PauseChanged)Delegate.Combine(handler, value);
                 } while (handler != Interlocked.CompareExchange(ref pauseChangedHandler, newHandler, handler));
             }
             remove
             {
-                PauseChanged handler, newHandler;
+                OutputWindow.PauseChanged handler, newHandler;
                 do
                 {
                     handler = pauseChangedHandler;
-                    newHandler = (PauseChanged)Delegate.Remove(handler, value);
+                    newHandler = (OutputWindow.PauseChanged)Delegate.Remove(handler, value);
                 } while (handler != Interlocked.CompareExchange(ref pauseChangedHandler, newHandler, handler));
             }
         }

@@ -74,7 +74,7 @@ namespace OutputTabs
                     }
 
                     string[] files = Directory.GetFiles(Paths.RuleBasedSystemPath, "*.rbs", SearchOption.AllDirectories);
-                    if (currRuleCount != files.Count(PredicateCache.Default.MatchesRuleFile))
+                    if (currRuleCount != files.Count(i => !i.ToLower().EndsWith(Paths.EDITOR_EXTENSION + "~")))
                         update = true;
                 }
                 else

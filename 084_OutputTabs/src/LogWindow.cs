@@ -20,6 +20,11 @@ public partial class LogWindow : WPFHelpers.Controls.DataGridFix, INotifyPropert
     {
         #region Events
         /// <summary>
+        /// Told when the runtime logger settings changed, so the runtime gets the new ones.
+        /// </summary>
+        public delegate void UpdateRuntimeLoggerDelegate();
+
+        /// <summary>
         /// Custom accessors swap the backing delegate with a compare-and-exchange loop, so
         /// concurrent add and remove calls from different threads cannot lose each other's
         /// handlers.
@@ -203,7 +208,7 @@ public partial class LogWindow : WPFHelpers.Controls.DataGridFix, INotifyPropert
 
         private static UpdateRuntimeLoggerDelegate pendingRuntimeUpdate;
         private CultureInfo culture;
-        private static PauseChanged pauseChangedHandler;
+        private static OutputWindow.PauseChanged pauseChangedHandler;
         private bool isInitialized;
         private PropertyChangedEventHandler propertyChanged;
         private static LogWindow instance;

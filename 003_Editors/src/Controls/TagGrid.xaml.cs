@@ -72,7 +72,7 @@ namespace Editors.Controls
         public void SaveGrid(List<TagsListItem> aux)
         {
             IsPasting = false;
-            if (DL7PcDd3IwE == true)
+            if (isEditing == true)
             {
                 // The cell still being edited is committed by hand and the edit-ending handler is
                 // called directly, so its value is part of the rows written below.
@@ -89,7 +89,7 @@ namespace Editors.Controls
                         presenter.UpdateLayout();
 
                         // raise DataGridCellEditEnding
-                        OnDataGridCellEditEnding(this, new DataGridCellEditEndingEventArgs(this.CurrentColumn,
+                        OnCellEditEnding(this, new DataGridCellEditEndingEventArgs(this.CurrentColumn,
                                             DataGridHelper.GetRow(this, this.Items.IndexOf(this.CurrentItem as TagsListItem)),
                                             cell, DataGridEditAction.Commit));
                     }
@@ -104,7 +104,7 @@ namespace Editors.Controls
                         cell.IsEditing = false;
                     }
 
-                    DL7PcDd3IwE = false;
+                    isEditing = false;
                 }
 
                 TGrid.TGCellChanged = true;
@@ -150,11 +150,11 @@ namespace Editors.Controls
 
 
             // some item had errors
-            if (T3kP4adYY3u.Count > 0)
+            if (errorItems.Count > 0)
             {
                 // When the error dialog returns true, the pending changes are rolled back before
                 // the stores are saved.
-                if (CheckErrors(T3kP4adYY3u)) // discard changes and reload tagmanagers
+                if (CheckErrors(errorItems)) // discard changes and reload tagmanagers
                 {
                     UndoChanges((List<object>)WPFHelpers.MockHelper.Mock.notification.updateCommItems);
                 }
@@ -162,7 +162,7 @@ namespace Editors.Controls
 
            
             // Errors are cleared before saving so the same list is not reported on the next save.
-            T3kP4adYY3u.Clear();
+            errorItems.Clear();
             // save changes
             SaveScadaBase();
 
@@ -170,7 +170,7 @@ namespace Editors.Controls
             // afterwards, so the next save starts empty.
             TGrid.CanOrderCollection = true;
             OrderCollection();
-            BEJPcLKDfDd.Clear();
+            typeStrings.Clear();
         }
 
         // Delete communications related with tag
@@ -208,7 +208,7 @@ namespace Editors.Controls
                 oTagsList.Remove(tag);
             }
 
-            foreach (TagManager t in O8VPcKryljZ.Values)
+            foreach (TagManager t in tagManagers.Values)
             {
                 // Each manager is locked while it saves, so other code locking the same manager
                 // cannot interleave with the write.
@@ -219,15 +219,15 @@ namespace Editors.Controls
             }
 
             // notify views the information has been changed
-            for (int i = 0; i < BEJPcLKDfDd.Count; i++)
+            for (int i = 0; i < typeStrings.Count; i++)
             {
-                ITypeString item = BEJPcLKDfDd[i];
+                ITypeString item = typeStrings[i];
                 OnUpdateView((ITag)item, null);
             }
             // Both collections are cleared only after every manager has saved and every view was
             // notified.
-            O8VPcKryljZ.Clear();
-            BEJPcLKDfDd.Clear();
+            tagManagers.Clear();
+            typeStrings.Clear();
         }
 
         // checks if the tag of the item belongs to a tag manager
@@ -284,7 +284,7 @@ namespace Editors.Controls
                     // it cleared, the item is always synchronized.
                     if (!onlyIfChanged || !ItemMatchesTag(item, tag))
                     {
-                        SynchronizeItem(item);
+                        UpdateItemCommunication(item);
                     }
                 }
             }
@@ -346,7 +346,7 @@ namespace Editors.Controls
             }
             // change the separator from slash to backslash
             group = group.Replace("/", "\\"); // ex. DB/SCIP.98 -> DB\SCIP.98
-            SuXPcSclmOG = group;
+            currentGroup = group;
         }
     }
 }

@@ -124,7 +124,7 @@ namespace Editors.Controls
                 return isValid;
             }
 
-            if (tagType == "Generic" && !AcceptGeneric)
+            if (tagType == "Generic" && !AcceptsGenericTag)
             {
                 ErrorMessage = string.Format(ConfigSuite.Internationalization.StringTable.TagException_DoNotAcepptGeneric, label);
                 isValid = false;

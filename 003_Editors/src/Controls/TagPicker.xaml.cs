@@ -11,9 +11,9 @@ namespace Editors.Controls
     public partial class TagPicker : UserControl, System.ComponentModel.IDataErrorInfo, System.ComponentModel.INotifyPropertyChanged
     {
         #region Delegates
-        public delegate void TagBrowserButtonClick();
+        public delegate void TagBrowserButtonClickHandler(TagPicker sender);
         public delegate void TagBrowserShow();
-        public delegate void TagBrowserClose();
+        public delegate void TagBrowserClose(TagPicker sender);
 
         /// <summary>
         /// Describes a function that validates the existence of the tag.

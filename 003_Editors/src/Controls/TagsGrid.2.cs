@@ -33,7 +33,7 @@ namespace Editors.Controls
                 {
                     // In this mode every unmodified or Shift key raises the change event and does
                     // nothing else.
-                    if (DL7PcDd3IwE)
+                    if (isEditing)
                     {
                         if (Keyboard.Modifiers == ModifierKeys.None || Keyboard.Modifiers == ModifierKeys.Shift)
                             RaiseEvent(new TGChangedRoutedEventArgs(OnChangeEvent));
@@ -62,7 +62,7 @@ namespace Editors.Controls
                 switch (e.Key)
                 {
                     case Key.Delete:
-                        oBHPcRN0YlN(grid);
+                        ProcessSelectedItemsStructure(grid);
                         return;
                     case Key.V when Keyboard.Modifiers == ModifierKeys.Control:
                         if (!Clipboard.ContainsText()) return;
@@ -91,14 +91,14 @@ namespace Editors.Controls
                             {
                                 // The edit-ending handler is detached while the modal box is open,
                                 // because showing it can end the current cell edit.
-                                CellEditEnding -= jNUPc3ka75n;
+                                CellEditEnding -= OnCellEditEnding;
                                 CustomMessageBox.Show(ConfigSuite.Internationalization.StringTable.TagsGrid_ClipboardMoreThanTwoColumns, ConfigSuite.Internationalization.StringTable.Information, MessageBoxButton.OK, MessageBoxImage.Information);
-                                CellEditEnding += jNUPc3ka75n;
+                                CellEditEnding += OnCellEditEnding;
                             }
 
                             foreach (var row in clipboard)
                             {
-                                LffPcHwuH3I(grid, curRow, row);
+                                PasteRow(grid, curRow, row);
                                 // When either flag is set the same row index is reused for the
                                 // next clipboard line instead of advancing. The first flag is
                                 // reset after each use.
@@ -118,7 +118,7 @@ namespace Editors.Controls
 
                             foreach (var row in clipboard)
                             {
-                                G86PcUMIUcC(grid, curRow, curCol, row);
+                                HandleManualKeyEdit(grid, curRow, curCol, row);
                                 if (ne6PcwpmH0T)
                                     ne6PcwpmH0T = false;
                                 else
@@ -127,22 +127,22 @@ namespace Editors.Controls
                         }
                         else if (!text.Contains('\t'))
                         {
-                            G86PcUMIUcC(grid, curRow, curCol, text);
+                            HandleManualKeyEdit(grid, curRow, curCol, text);
                         }
                         else
                         {
                             if (text.Split('\t').ToList().Count > 2)
                             {
-                                CellEditEnding -= jNUPc3ka75n;
+                                CellEditEnding -= OnCellEditEnding;
                                 CustomMessageBox.Show(ConfigSuite.Internationalization.StringTable.TagsGrid_ClipboardMoreThanTwoColumns, ConfigSuite.Internationalization.StringTable.Information, MessageBoxButton.OK, MessageBoxImage.Information);
-                                CellEditEnding += jNUPc3ka75n;
+                                CellEditEnding += OnCellEditEnding;
                             }
 
-                            LffPcHwuH3I(grid, curRow, text);
+                            PasteRow(grid, curRow, text);
                         }
                         return;
                     case Key.C when Keyboard.Modifiers == ModifierKeys.Control:
-                        gWOPciRAaAL(grid);
+                        CopyToClipboard(grid);
                         break;
                     case Key.X when Keyboard.Modifiers == ModifierKeys.Control:
                         CutData(grid);
@@ -151,7 +151,7 @@ namespace Editors.Controls
                         // Ctrl+A works off the pending items one by one until none are left, and
                         // does not select all. It returns before e.Handled is set.
                         while (xi8Pcs6ifyJ.Count > 0)
-                            IjWPcpEDR0A();
+                            ShowClonedItems();
                         return;
                     default:
                         return;
@@ -169,8 +169,8 @@ namespace Editors.Controls
 
         private void CutData(DataGrid grid)
         {
-            gWOPciRAaAL(grid);
-            oBHPcRN0YlN(grid);
+            CopyToClipboard(grid);
+            ProcessSelectedItemsStructure(grid);
         }
 
         #endregion

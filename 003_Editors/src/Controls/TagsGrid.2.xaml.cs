@@ -24,7 +24,7 @@ namespace Editors.Controls
 
         /// <summary>
         /// Ensures one UpdateViewEvent handler per host: any earlier registration of the same
-        /// method for a grid with the same SuXPcSclmOG, or the same target, is removed before the
+        /// method for a grid with the same currentGroup, or the same target, is removed before the
         /// new handler is added.
         /// </summary>
         public static void RegisterUpdateView(UpdateView handler)
@@ -58,9 +58,9 @@ namespace Editors.Controls
                     TagsGrid tagGrid1 = existingHandler.Target as TagsGrid;
                     TagsGrid tagGrid2 = handler.Target as TagsGrid;
 
-                    // Two grids with equal SuXPcSclmOG count as the same host, so a new grid
+                    // Two grids with equal currentGroup count as the same host, so a new grid
                     // replaces the old grid's handler even though the targets differ.
-                    if ((tagGrid1 != null) && (tagGrid2 != null) && (tagGrid1.SuXPcSclmOG == tagGrid2.SuXPcSclmOG))
+                    if ((tagGrid1 != null) && (tagGrid2 != null) && (tagGrid1.currentGroup == tagGrid2.currentGroup))
                         UpdateViewEvent -= (UpdateView)existingHandler;
 
                     else if (existingHandler.Target == handler.Target)
@@ -100,7 +100,7 @@ namespace Editors.Controls
                     TagsGrid tagGrid1 = existingHandler.Target as TagsGrid;
                     TagsGrid tagGrid2 = handler.Target as TagsGrid;
 
-                    if ((tagGrid1 != null) && (tagGrid2 != null) && (tagGrid1.SuXPcSclmOG == tagGrid2.SuXPcSclmOG))
+                    if ((tagGrid1 != null) && (tagGrid2 != null) && (tagGrid1.currentGroup == tagGrid2.currentGroup))
                         InsertNewTagEvent -= (InsertNewTag)existingHandler;
                     else if (existingHandler.Target == handler.Target)
                         InsertNewTagEvent -= (InsertNewTag)existingHandler;
@@ -140,14 +140,14 @@ namespace Editors.Controls
         {
             get
             {
-                return DL7PcDd3IwE;
+                return isEditing;
             }
         }
 
         public TagsListItem EditingItem
         {
-            get { return qfgP41dPnGr; }
-            set { qfgP41dPnGr = value; }
+            get { return editedItem; }
+            set { editedItem = value; }
         }
 
         #endregion
@@ -158,15 +158,15 @@ namespace Editors.Controls
         {
             // Starts empty, so every grid shares one host key until it is assigned, and
             // registration would treat unassigned grids as the same host.
-            SuXPcSclmOG = "";
-            PP5Pc7DWM7a = default(ServerType).ToString();
+            currentGroup = "";
+            currentServer = default(ServerType).ToString();
             // The conflicts found while editing, and the validator of the edited cells.
-            T3kP4adYY3u = new List<TagsListErrorItem>();
-            x4nP4GdRmNh = new TagsValidationRules(this);
+            errorItems = new List<TagsListErrorItem>();
+            validationRules = new TagsValidationRules();
 
             InitializeComponent();
 
-            PreviewKeyDown += DataGridPreviewKeyDown;
+            PreviewKeyDown += ShortCuts;
 
             GridLinesVisibility = DataGridGridLinesVisibility.None;
             EnableRowVirtualization = true;
@@ -174,14 +174,14 @@ namespace Editors.Controls
             // index as the selected row.
             DataContext = oTagsList;
 
-            BeginningEdit += TagsGrid_BeginningEdit;
+            BeginningEdit += OnBeginningEdit;
             BorderBrush = Brushes.Transparent;
 
             // The static registration keeps this grid reachable until it unregisters.
             ViewUpdater.RegisterUpdateOpenedViewGridEvent(TagsGrid_UpdateOpenedTagsGridEvent);
-            CellEditEnding += TagsGrid_CellEditEnding;
-            BeginningEdit += TagsGrid_BeginningEdit;
-            CurrentCellChanged += TagsGrid_CurrentCellChanged;
+            CellEditEnding += OnCellEditEnding;
+            BeginningEdit += OnBeginningEdit;
+            CurrentCellChanged += dataGridTagsList_OnCurrentCellChanged;
         }
 
         #endregion

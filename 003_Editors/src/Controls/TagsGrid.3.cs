@@ -133,13 +133,13 @@ namespace Editors.Controls
                 ne6PcwpmH0T = true;
                 return;
             }
-            else if (G86PcUMIUcC(grid, _columnDisplayIndex, 0, d[0]))
+            else if (HandleManualKeyEdit(grid, _columnDisplayIndex, 0, d[0]))
             {
                 FK6PcB3jse4 = false;
                 return;
             }
             // Needs a tab in the text; without one d has a single element and d[1] throws.
-            G86PcUMIUcC(grid, _columnDisplayIndex, 1, d[1]);
+            HandleManualKeyEdit(grid, _columnDisplayIndex, 1, d[1]);
             ne6PcwpmH0T = true;
             return;
         }
@@ -147,11 +147,11 @@ namespace Editors.Controls
         {
             get
             {
-                return Y0XP48R2IO3;
+                return isPasting;
             }
             set
             {
-                Y0XP48R2IO3 = value;
+                isPasting = value;
             }
         }
     }

@@ -23,12 +23,12 @@ namespace Editors.Controls
         #region Save management
 
         /// <summary>
-        /// Saves every entry in O8VPcKryljZ while holding that entry's lock, then empties the
+        /// Saves every entry in tagManagers while holding that entry's lock, then empties the
         /// collection, so each pending entry is saved at most once per call.
         /// </summary>
         private void RefreshOpenedViews()
         {
-            foreach (var tmEntry in O8VPcKryljZ)
+            foreach (var tmEntry in tagManagers)
             {
                 lock (tmEntry.Value)
                 {
@@ -36,17 +36,17 @@ namespace Editors.Controls
                 }
             }
 
-            O8VPcKryljZ.Clear();
+            tagManagers.Clear();
         }
 
         /// <summary>
-        /// Refreshes the open view grid for each object queued in BEJPcLKDfDd, then empties the
+        /// Refreshes the open view grid for each object queued in typeStrings, then empties the
         /// queue. Only an ITag or a DynamicVector gets OnUpdateView; any other object still
         /// triggers a grid refresh with an empty view name.
         /// </summary>
         private void UpdateListedViews()
         {
-            foreach (var o in BEJPcLKDfDd)
+            foreach (var o in typeStrings)
             {
                 var tag = (o as ITag);
                 string vName;
@@ -57,7 +57,7 @@ namespace Editors.Controls
                     // "a/b/c" also becomes "b".
                     if (vName.Contains('/')) vName = vName.Split('/')[1];
                     OnUpdateView(tag, null);
-                    ViewUpdater.OnUpdateOpenedViewGrid(vName, SuXPcSclmOG);
+                    ViewUpdater.OnUpdateOpenedViewGrid(vName, currentGroup);
                 }
                 else
                 {
@@ -67,17 +67,17 @@ namespace Editors.Controls
                         vName = TagManager.GetVectorFullName(dv);
                         if (vName.Contains('/')) vName = vName.Split('/')[1];
                         OnUpdateView(dv as ITag, null);
-                        ViewUpdater.OnUpdateOpenedViewGrid(vName, SuXPcSclmOG);
+                        ViewUpdater.OnUpdateOpenedViewGrid(vName, currentGroup);
                     }
                     else
                     {
                         vName = "";
-                        ViewUpdater.OnUpdateOpenedViewGrid(vName, SuXPcSclmOG);
+                        ViewUpdater.OnUpdateOpenedViewGrid(vName, currentGroup);
                     }
                 }
             }
 
-            BEJPcLKDfDd.Clear();
+            typeStrings.Clear();
         }
 
         /// <summary>
@@ -125,7 +125,7 @@ namespace Editors.Controls
                     if (!deleting)
                     {
                         var str = StringTable.TagsGrid_TagEmpty;
-                        var header = SuXPcSclmOG;
+                        var header = currentGroup;
                         var md = new MessageData(str, header);
                         Logger.Log(LogLevel.MessageSeverity.Error, md);
                     }
@@ -134,7 +134,7 @@ namespace Editors.Controls
                 }
                 else
                 {
-                    t.Tag = p3OPcIR9TFq(t.Tag);
+                    t.Tag = TrimTrailingSeparator(t.Tag);
 
                     // The "@" prefix is given to the enumerator here. The stored tag name is used
                     // without it by GetTag in CanSaveDocuments.
@@ -159,11 +159,11 @@ namespace Editors.Controls
 
                     if (t.Action == TGAction.Deleted)
                     {
-                        MBjPccRX9HV(t, null);
+                        DeleteCOM(t, null);
                     }
                     else
                     {
-                        GqrPch6iYXA(t);
+                        UpdateItemCommunication(t);
                     }
                 }
             }
@@ -193,7 +193,7 @@ namespace Editors.Controls
             {
                 if (string.IsNullOrEmpty(t.Tag)) continue;
 
-                t.Tag = p3OPcIR9TFq(t.Tag);
+                t.Tag = TrimTrailingSeparator(t.Tag);
 
                 var ite = new GeneralTagEnumerator("@" + t.Tag);
                 // The enumerator is disposed on every exit path from this iteration, including the
@@ -212,13 +212,13 @@ namespace Editors.Controls
                 }
 
                 var tag = manager.GetTag(t.Tag);
-                var isInvalidAppChannel = bITPcyT7kg2(t, tag);
+                var isInvalidAppChannel = IsInList(t, tag);
                 if (isInvalidAppChannel == true)
                 {
                     var tagErrorItem = new TagsListErrorItem();
                     tagErrorItem.Tag = new TagsListItem { Tag = t.Tag, Action = TGAction.New };
                     tagErrorItem.Message = string.Format(StringTable.TagsGrid_CommConfiguredAnotherServer, t.Tag);
-                    T3kP4adYY3u.Add(tagErrorItem);
+                    errorItems.Add(tagErrorItem);
                 }
 
                 var view = container.IsViewOpened(Paths.AppendTagsPath(manager.Name + ".tg"));
@@ -227,7 +227,7 @@ namespace Editors.Controls
                     if (view.Document.IsDirty)
                     {
                         WPFHelpers.MockHelper.Mock.notification.Show(string.Format(StringTable.TagsGrid_TagsModifiedError, manager.Name));
-                        T3kP4adYY3u.Clear();
+                        errorItems.Clear();
                         {
                             ite.Dispose();
                             return false;
@@ -238,17 +238,17 @@ namespace Editors.Controls
                 ite.Dispose();
             }
 
-            if (T3kP4adYY3u.Count > 0)
+            if (errorItems.Count > 0)
             {
                 // Tags the notification hands back in updateCommItems are applied through
-                // pFjPcM0ChNw. That list is then emptied so the same items are not handled again
+                // UndoChanges. That list is then emptied so the same items are not handled again
                 // on a later call.
-                sTLPcV9EpmL(T3kP4adYY3u);
+                CheckErrors(errorItems);
 
                 var ErrorItemsToRemove = WPFHelpers.MockHelper.Mock.notification.updateCommItems;
                 if (ErrorItemsToRemove.Count > 0)
                 {
-                    pFjPcM0ChNw(ErrorItemsToRemove);
+                    UndoChanges(ErrorItemsToRemove);
                     ErrorItemsToRemove.Clear();
                     RefreshOpenedViews();
                     UpdateListedViews();
@@ -256,7 +256,7 @@ namespace Editors.Controls
                     UpdatedItems.Clear();
                 }
 
-                T3kP4adYY3u.Clear();
+                errorItems.Clear();
             }
 
             return true;
@@ -272,7 +272,7 @@ namespace Editors.Controls
         {
             foreach (var t in oTagsList)
             {
-                t.Tag = p3OPcIR9TFq(t.Tag);
+                t.Tag = TrimTrailingSeparator(t.Tag);
 
                 ITag tag = null;
                 // The name is normalized before this check, so even rows that are skipped keep the
@@ -308,11 +308,11 @@ namespace Editors.Controls
                 // For a deletion, tag stays null when the enumerator yields nothing.
                 if (t.Action == TGAction.Deleted)
                 {
-                    MBjPccRX9HV(t, tag);
+                    DeleteCOM(t, tag);
                 }
                 else
                 {
-                    GqrPch6iYXA(t);
+                    UpdateItemCommunication(t);
                 }
             }
         }

@@ -200,7 +200,7 @@ namespace Editors.Controls
         public void RefreshTGrid()
         {
             // Nothing to refresh until a refresh handler has been registered.
-            if (ixCPcgUsiXx == null)
+            if (refreshEventInvokeList == null)
             {
                 return;
             }
@@ -226,7 +226,7 @@ namespace Editors.Controls
                 }
             }
 
-            InitializeTagsGrid(SuXPcSclmOG, PP5Pc7DWM7a);
+            InitializeTagsGrid(currentGroup, currentServer);
             this.Items.Refresh();
 
             ///Here is where we check if a tag has been removed.
@@ -238,26 +238,26 @@ namespace Editors.Controls
                 // "pump1". A missing name is logged, not restored.
                 if ((oTagsList.ToList<TagsListItem>().Find(t => t.Tag.ToUpper() == upperTag)) == null)
                 {
-                    Logger.Log(MessageSeverity.Information, new MessageData(string.Format(StringTable.DriverView_TagHasBeenRemoved, "@" + repTag, SuXPcSclmOG), SuXPcSclmOG));
+                    Logger.Log(MessageSeverity.Information, new MessageData(string.Format(StringTable.DriverView_TagHasBeenRemoved, "@" + repTag, currentGroup), currentGroup));
                 }
             }
         }
 
         /// <summary>
-        /// Static entry point that forwards to whatever handler ixCPcgUsiXx holds.
+        /// Static entry point that forwards to whatever handler refreshEventInvokeList holds.
         /// </summary>
         public static void RefreshGrid()
         {
-            if (ixCPcgUsiXx != null)
+            if (refreshEventInvokeList != null)
             {
-                ixCPcgUsiXx();
+                refreshEventInvokeList();
             }
         }
 
         public void OnInsertNewTag(object oTag)
         {
-            if (l1SPcXOqJnr != null)
-                l1SPcXOqJnr(oTag);
+            if (insertNewTagEventInvokeList != null)
+                insertNewTagEventInvokeList((TagsListItem)oTag);
         }
 
         public bool CanOrderCollection

@@ -25,9 +25,9 @@ namespace Editors.Controls
             if (string.IsNullOrEmpty(item.Tag))
                 return;
 
-            if (updatedManagers == null)
+            if (tagManagers == null)
             {
-                updatedManagers = new Dictionary<string, TagManager>();
+                tagManagers = new Dictionary<string, TagManager>();
             }
 
             // The name is looked up with a leading "@"; when no manager matches that form, the
@@ -113,7 +113,7 @@ namespace Editors.Controls
                                 parentEnumerator.Dispose();
                             }
 
-                            UpdateTagCommunication(item, tag, manager);
+                            AddTagReference(item, tag, manager);
                         }
                         else
                         {
@@ -122,9 +122,9 @@ namespace Editors.Controls
                             DynamicVector dynamicVector = found as DynamicVector;
                             if (dynamicVector != null)
                             {
-                                UpdateVectorCommunication(item, dynamicVector as ITag);
+                                AddImplicitTags(item, dynamicVector as ITag);
 
-                                if (IsCommConfiguredOnAnotherServer(item, tag))
+                                if (IsInList(item, tag))
                                 {
                                     TagsListErrorItem errorItem = new TagsListErrorItem();
                                     errorItem.Tag = new TagsListItem()
@@ -151,7 +151,7 @@ namespace Editors.Controls
                                     ((IDisposable)emptyUri).Dispose();
                                 }
 
-                                ICommURI commUri = GetItemCommUri(item);
+                                ICommURI commUri = GetCommUriFromTagList(item);
                                 dynamicVector.CommUri.Server = commUri.Server;
                                 dynamicVector.CommUri.Group = commUri.Group;
                                 dynamicVector.CommUri.Item = commUri.Item;
@@ -159,14 +159,14 @@ namespace Editors.Controls
 
                                 // The manager and vector are recorded once each, keyed by name and
                                 // by reference, so later processing sees no duplicates.
-                                if (!updatedManagers.ContainsKey(manager.Name))
+                                if (!tagManagers.ContainsKey(manager.Name))
                                 {
-                                    updatedManagers.Add(manager.Name, manager);
+                                    tagManagers.Add(manager.Name, manager);
                                 }
 
-                                if (!updatedVectors.Contains(dynamicVector))
+                                if (!typeStrings.Contains(dynamicVector))
                                 {
-                                    updatedVectors.Add(dynamicVector);
+                                    typeStrings.Add(dynamicVector);
                                 }
                             }
                             else
@@ -181,7 +181,7 @@ namespace Editors.Controls
                                     {
                                         if (childManager.Tags[index] is ITag)
                                         {
-                                            UpdateTagCommunication(item, childManager.Tags[index] as ITag, manager);
+                                            AddTagReference(item, childManager.Tags[index] as ITag, manager);
                                             continue;
                                         }
 
@@ -193,7 +193,7 @@ namespace Editors.Controls
                                                 childVector.Reset();
                                                 while (childVector.MoveNext())
                                                 {
-                                                    UpdateTagCommunication(item, childVector.Current as ITag, manager);
+                                                    AddTagReference(item, childVector.Current as ITag, manager);
                                                 }
 
                                                 // Skips the nested-manager check, which a vector
@@ -210,7 +210,7 @@ namespace Editors.Controls
                                                 ITag nestedTag = nestedEntry as ITag;
                                                 if (nestedTag != null)
                                                 {
-                                                    UpdateTagCommunication(item, nestedTag, manager);
+                                                    AddTagReference(item, nestedTag, manager);
                                                 }
                                             }
                                         }

@@ -24,9 +24,9 @@ namespace Editors.Controls
         {
             if (canOrder)
                 OrderCollection();
-            if (bDrPcrxA98d != null)
+            if (updateViewEventInvokeList != null)
             {
-                bDrPcrxA98d(oTag, oldGroup);
+                updateViewEventInvokeList(oTag, oldGroup);
             }
         }
 
@@ -62,14 +62,14 @@ namespace Editors.Controls
 
         public void OnSaveDocument()
         {
-            if (gVBPc2oFV8S != null)
-                gVBPc2oFV8S();
+            if (saveDocumentEventInvokeList != null)
+                saveDocumentEventInvokeList();
         }
 
         public bool OnDocumentExists(string docName)
         {
-            if (vCxPcbnKg6p != null)
-                return vCxPcbnKg6p(docName);
+            if (documentExistsEventInvokeList != null)
+                return documentExistsEventInvokeList(docName);
             // With no handler attached, every document is reported as existing.
             return true;
         }
@@ -119,7 +119,7 @@ namespace Editors.Controls
             else
             {
                 if (TagManager.TagsMap.ContainsKey(currentTagName))
-                    tag = TagManager.TagsMap[currentTagName];
+                    tag = TagManager.TagsMap[currentTagName] as ITag;
             }
 
             // The host is told even when no tag was found, and then receives null.
@@ -177,7 +177,7 @@ namespace Editors.Controls
                     textBox.SelectAll();
                 }
             }
-            this.DL7PcDd3IwE = true;
+            this.isEditing = true;
         }
         public static List<string> SearchTagsGrid(string type, string serverName)
         {
@@ -215,7 +215,7 @@ namespace Editors.Controls
                 // the content.
                 if (e.VerticalOffset + e.ViewportHeight > e.ExtentHeight - 30)
                 {
-                    IjWPcpEDR0A();
+                    ShowClonedItems();
                 }
             }
         }

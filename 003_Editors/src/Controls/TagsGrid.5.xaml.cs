@@ -21,9 +21,9 @@ namespace Editors.Controls
             ICommURI uri, commUri;
             TagsListErrorItem err;
 
-            if (!_addedTags.Contains(tag))
+            if (!typeStrings.Contains(tag))
             {
-                _addedTags.Add(tag);
+                typeStrings.Add(tag);
 
                 AddImplicitTags(t, tag);
 
@@ -41,7 +41,7 @@ namespace Editors.Controls
 
                     err.Message = string.Format(StringTable.TagsGrid_CommConfiguredAnotherServer, t.Tag);
 
-                    _tagsListErrors.Add(err);
+                    errorItems.Add(err);
                 }
 
                 uri = new CommURI(string.Empty);
@@ -55,9 +55,9 @@ namespace Editors.Controls
                 tag.Comm.Value = commUri.Uri;
             }
 
-            if (!_addedTmgrs.ContainsKey(tagManager.Name))
+            if (!tagManagers.ContainsKey(tagManager.Name))
             {
-                _addedTmgrs.Add(tagManager.Name, tagManager);
+                tagManagers.Add(tagManager.Name, tagManager);
             }
         }
 
@@ -66,8 +66,8 @@ namespace Editors.Controls
             ICommURI commUri;
 
             commUri = new CommURI(string.Empty);
-            commUri.Server = this._server;
-            commUri.Group = this._group;
+            commUri.Server = this.currentServer;
+            commUri.Group = this.currentGroup;
             commUri.Item = t.Item;
 
             return commUri;

@@ -40,7 +40,7 @@ namespace Editors.Controls
         {
             // Dispose runs its body at most once; the flag is set at the end, so a second call
             // returns here without touching the already nulled lists.
-            if (Md2P4Oykh3c)
+            if (isDisposed)
                 return;
             
             // Managed lists, cached items and event handlers are released only when called from
@@ -48,21 +48,21 @@ namespace Editors.Controls
             if (disposing == true)
             {
                 // Remove references to the objects.
-                if (O8VPcKryljZ != null)
+                if (tagManagers != null)
                 {
-                    O8VPcKryljZ.Clear();
-                    O8VPcKryljZ = null;
+                    tagManagers.Clear();
+                    tagManagers = null;
                 }
-                if (BEJPcLKDfDd != null)
+                if (typeStrings != null)
                 {
                     // Each slot is nulled before Clear so the list drops every reference even if
                     // another holder keeps the list instance alive.
-                    for (int i = 0; i < BEJPcLKDfDd.Count; i++)
+                    for (int i = 0; i < typeStrings.Count; i++)
                     {
-                        BEJPcLKDfDd[i] = null;
+                        typeStrings[i] = null;
                     }
-                    BEJPcLKDfDd.Clear();
-                    BEJPcLKDfDd = null;
+                    typeStrings.Clear();
+                    typeStrings = null;
                 }
                 if (xi8Pcs6ifyJ != null)
                 {
@@ -97,43 +97,43 @@ namespace Editors.Controls
                     UpdatedItems.Clear();
                     UpdatedItems = null;
                 }
-                if (qfgP41dPnGr != null)
+                if (editedItem != null)
                 {
-                    qfgP41dPnGr.Dispose();
-                    qfgP41dPnGr = null;
+                    editedItem.Dispose();
+                    editedItem = null;
                 }
                 if (LDXPczq33wF != null)
                 {
                     LDXPczq33wF.Dispose();
                     LDXPczq33wF = null;
                 }
-                if (T3kP4adYY3u != null)
+                if (errorItems != null)
                 {
                     // This list is created in the constructor, so it is normally non-null here;
                     // its entries are disposed and then dereferenced.
-                    for (int i = 0; i < T3kP4adYY3u.Count; i++)
+                    for (int i = 0; i < errorItems.Count; i++)
                     {
-                        T3kP4adYY3u[i].Dispose();
-                        T3kP4adYY3u[i] = null;
+                        errorItems[i].Dispose();
+                        errorItems[i] = null;
                     }             
-                    T3kP4adYY3u.Clear();
-                    T3kP4adYY3u = null;
+                    errorItems.Clear();
+                    errorItems = null;
                 }
-                if (SuXPcSclmOG != null) SuXPcSclmOG = null;
-                if (PP5Pc7DWM7a != null) PP5Pc7DWM7a = null;
+                if (currentGroup != null) currentGroup = null;
+                if (currentServer != null) currentServer = null;
                 if (HostName != null) HostName = null;
-                if (this.x4nP4GdRmNh != null)
-                    this.x4nP4GdRmNh = null;
+                if (this.validationRules != null)
+                    this.validationRules = null;
 
                 // Handlers are removed with new delegates; removal matches by target and method,
                 // so this detaches the instances wired elsewhere.
-                this.CurrentCellChanged -= new EventHandler<EventArgs>(DataGridTags_CurrentCellChanged);
-                this.PreviewKeyDown -= new KeyEventHandler(DataGridTags_PreviewKeyDown);
-                this.CellEditEnding -= new EventHandler<DataGridCellEditEndingEventArgs>(DataGridTags_CellEditEnding);
-                this.BeginningEdit -= new EventHandler<DataGridBeginningEditEventArgs>(DataGridTags_BeginningEdit);
+                this.CurrentCellChanged -= new EventHandler<EventArgs>(dataGridTagsList_OnCurrentCellChanged);
+                this.PreviewKeyDown -= new KeyEventHandler(ShortCuts);
+                this.CellEditEnding -= new EventHandler<DataGridCellEditEndingEventArgs>(OnCellEditEnding);
+                this.BeginningEdit -= new EventHandler<DataGridBeginningEditEventArgs>(OnBeginningEdit);
                 // BeginningEdit is removed twice; a second removal with no match leaves the event
                 // unchanged.
-                this.BeginningEdit -= new EventHandler<DataGridBeginningEditEventArgs>(DataGridTags_BeginningEdit);
+                this.BeginningEdit -= new EventHandler<DataGridBeginningEditEventArgs>(OnBeginningEdit);
                 // Unregistering from the static updater drops its reference to this grid, which
                 // otherwise keeps the control alive after disposal.
                 ViewUpdater.UnregisterUpdateOpenedViewGridEvent(new ViewUpdater.UpdateOpenedViewGrid(TagsGrid_UpdateOpenedTagsGridEvent));
@@ -141,7 +141,7 @@ namespace Editors.Controls
             }
 
             // Mark the object as disposed.
-            Md2P4Oykh3c = true; 
+            isDisposed = true; 
         }
 
         /// <summary>
@@ -152,11 +152,11 @@ namespace Editors.Controls
         public static bool IsUpdateViewEventHandlerRegistered(UpdateView prospectiveHandler)
         {
             // A null event field means nothing is subscribed, so no handler can match.
-            if (bDrPcrxA98d == null) return false;
+            if (updateViewEventInvokeList == null) return false;
 
             // GetInvocationList returns a snapshot, so the loop is unaffected by subscriptions
             // changing during the scan.
-            Delegate[] inv = bDrPcrxA98d.GetInvocationList();
+            Delegate[] inv = updateViewEventInvokeList.GetInvocationList();
             for (int i = 0; i < inv.Length; i++)
             {
                 // A match is any subscribed delegate with the same target object, whatever its
@@ -176,9 +176,9 @@ namespace Editors.Controls
         public static bool IsRefreshEventHandlerRegistered(Refresh prospectiveHandler)
         {
             // Same rule as the update-view check: no subscribers means not registered.
-            if (ixCPcgUsiXx == null) return false;
+            if (refreshEventInvokeList == null) return false;
 
-            Delegate[] inv = ixCPcgUsiXx.GetInvocationList();
+            Delegate[] inv = refreshEventInvokeList.GetInvocationList();
             for (int i = 0; i < inv.Length; i++)
             {
                 // Matching is by target object only, as in the update-view check.
@@ -196,9 +196,9 @@ namespace Editors.Controls
         public static bool IsSaveDocumentEventHandlerRegistered(SaveDocument prospectiveHandler)
         {
             // A null save event means no handler is subscribed yet.
-            if (gVBPc2oFV8S == null) return false;
+            if (saveDocumentEventInvokeList == null) return false;
 
-            Delegate[] inv = gVBPc2oFV8S.GetInvocationList();
+            Delegate[] inv = saveDocumentEventInvokeList.GetInvocationList();
             for (int i = 0; i < inv.Length; i++)
             {
                 // Unlike the other checks, this compares method names only, so a handler with the

@@ -19,7 +19,7 @@ namespace Editors.Controls
         /// <summary>
         /// Resolves the tag named by cur through its related entry, resets its communication
         /// settings and records it with its manager; a non-dummy tag is changed only when its group
-        /// equals _lastGroup.
+        /// equals currentGroup.
         /// </summary>
         private void GetRelatedTags(TagsListItem cur, ITag dataTag = null)
         {
@@ -45,7 +45,7 @@ namespace Editors.Controls
                 // enumerator.
                 if (!TagManager.IsDummyTag(dataTag))
                 {
-                    if (_lastGroup != dataTag.CommUri.Group)
+                    if (currentGroup != dataTag.CommUri.Group)
                         return;
 
                     // The group check above has to run before this block, which clears the group.
@@ -58,13 +58,13 @@ namespace Editors.Controls
                         dataTag.CommUri.Uri = commUri.Uri;
                     }
 
-                    if (_relatedManagers == null) _relatedManagers = new Dictionary<string, TagManager>();
+                    if (tagManagers == null) tagManagers = new Dictionary<string, TagManager>();
 
-                    if (!_relatedManagers.ContainsKey(manager.Name)) _relatedManagers.Add(manager.Name, manager);
+                    if (!tagManagers.ContainsKey(manager.Name)) tagManagers.Add(manager.Name, manager);
 
-                    if (!_itemtagsRelated.Contains(dataTag))
+                    if (!typeStrings.Contains(dataTag))
                     {
-                        _itemtagsRelated.Add(dataTag);
+                        typeStrings.Add(dataTag);
                     }
                     return;
                 }
@@ -77,16 +77,16 @@ namespace Editors.Controls
                 {
                     v.Comm = commUri.Uri;
 
-                    // _relatedManagers is created only in the non-dummy branch, so this branch
+                    // tagManagers is created only in the non-dummy branch, so this branch
                     // assumes an earlier call has created it.
-                    if (!_relatedManagers.ContainsKey(manager.Name))
+                    if (!tagManagers.ContainsKey(manager.Name))
                     {
-                        _relatedManagers.Add(manager.Name, manager);
+                        tagManagers.Add(manager.Name, manager);
                     }
 
-                    if (!_itemtagsRelated.Contains(v))
+                    if (!typeStrings.Contains(v))
                     {
-                        _itemtagsRelated.Add(v);
+                        typeStrings.Add(v);
                     }
                 }
             }

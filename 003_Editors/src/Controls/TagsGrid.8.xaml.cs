@@ -144,7 +144,7 @@ namespace Editors.Controls
             // While the browser dialog is open, losing focus to it must not end the cell edit; the
             // handler is added back in OnTagBrowserClose, so each show must be paired with a
             // close.
-            this.CellEditEnding -= TagsGrid_TagGrid_CellEditEnding;
+            this.CellEditEnding -= OnCellEditEnding;
         }
 
         /// <summary>
@@ -154,7 +154,7 @@ namespace Editors.Controls
         private void OnTagBrowserClose(TagPicker sender)
         {
             // The handler is added back even when sender is null, so editing resumes either way.
-            this.CellEditEnding += TagsGrid_TagGrid_CellEditEnding;
+            this.CellEditEnding += OnCellEditEnding;
 
             if (sender == null)
                 return;

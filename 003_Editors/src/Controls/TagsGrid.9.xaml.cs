@@ -42,7 +42,7 @@ namespace Editors.Controls
 
 			rowItem = (TagsListItem)e.Row.Item;
 			events = new TGChangedRoutedEventArgs(OnChangeEvent);
-			DL7PcDd3IwE = false;
+			isEditing = false;
 
 			// An empty snapshot tag means the row was blank before the edit, so a successful edit
 			// counts as New rather than Replaced.
@@ -138,7 +138,7 @@ namespace Editors.Controls
 				}
 			}
 
-			DL7PcDd3IwE = false;
+			isEditing = false;
 			TryAddNewItem();
 		}
 		#endregion

@@ -27,13 +27,13 @@ namespace Editors.Controls
             //When editing we save the edited item + an unmodified clone of the item
             LDXPczq33wF = (TagsListItem)((TagsListItem)cell.Item).Clone();
             EditingItem = (TagsListItem)cell.Item;
-            AlTPcuteJdx();
+            Check();
         }
 
         public void TagsGrid_UpdateOpenedTagsGridEvent(string tag, string document)
         {
             // Changes that come from this same document are ignored.
-            if (document == SuXPcSclmOG)
+            if (document == currentGroup)
                 return;
 
             TagsListItem tempItem = oTagsList.FirstOrDefault(u => u.Tag == tag);
@@ -62,12 +62,12 @@ namespace Editors.Controls
             // including the first '/' is dropped, and the remaining '/' become '\\'.
             separator = docFullName.IndexOf("/");
             if (separator > 0)
-                this.SuXPcSclmOG = docFullName.Substring(separator + 1);
+                this.currentGroup = docFullName.Substring(separator + 1);
             else
-                this.SuXPcSclmOG = docFullName;
+                this.currentGroup = docFullName;
 
-            this.SuXPcSclmOG = this.SuXPcSclmOG.Replace("/", "\\");
-            this.PP5Pc7DWM7a = docServer;
+            this.currentGroup = this.currentGroup.Replace("/", "\\");
+            this.currentServer = docServer;
 
             if (this.xi8Pcs6ifyJ == null)
                 this.xi8Pcs6ifyJ = new List<TagsListItem>();
@@ -81,10 +81,10 @@ namespace Editors.Controls
             {
                 // The group may be stored with '/' or '\\', so both forms are compared against the
                 // document name.
-                if (SuXPcSclmOG != item.CommUri.Group && SuXPcSclmOG != item.CommUri.Group.Replace("/", "\\"))
+                if (currentGroup != item.CommUri.Group && currentGroup != item.CommUri.Group.Replace("/", "\\"))
                     continue;
 
-                if (PP5Pc7DWM7a != item.CommUri.Server)
+                if (currentServer != item.CommUri.Server)
                     continue;
 
                 // Takes the part after the first '/' of the tag name; a name without '/' throws
@@ -127,7 +127,7 @@ namespace Editors.Controls
                     if (index != -1)
                     {
                         xi8Pcs6ifyJ.RemoveAt(index);
-                        MBjPccRX9HV(updated, null);
+                        DeleteCOM(updated, null);
                     }
                 }
                 else if (index != -1)
@@ -201,7 +201,7 @@ namespace Editors.Controls
         {
             // Passes the already trimmed name back in, so it goes through the '/' handling a
             // second time.
-            InitializeTagsGrid(SuXPcSclmOG, PP5Pc7DWM7a);
+            InitializeTagsGrid(currentGroup, currentServer);
         }
 
         #region Save Methods

@@ -46,7 +46,7 @@ namespace Editors.Controls
         /// <summary>
         /// Document Exists events
         /// </summary>
-        public delegate bool DocumentExists();
+        public delegate bool DocumentExists(string docName);
         /// <summary>
         /// Static, so every TagsGrid instance shares one subscriber list, and handlers stay
         /// referenced until they are removed.
@@ -253,8 +253,9 @@ namespace Editors.Controls
         /// <summary>
         /// Update View events
         /// </summary>
-        /// <param name="element"></param>
-        public delegate void UpdateView(UIElement element, TagsListItem tagItemToUpdate);
+        /// <param name="tag">The tag that changed.</param>
+        /// <param name="oldGroup">The group the tag was in before.</param>
+        public delegate void UpdateView(ITag tag, string oldGroup);
         private static UpdateView updateViewEventInvokeList;
         /// <summary>
         /// Add and remove use the same lock-free compare-and-swap loop as DocumentExistsEvent.
@@ -309,8 +310,8 @@ namespace Editors.Controls
         private bool isDeleting = false;
         private bool isPasting = false;
         private string selectedTagName;
-        private List<ITypeString> typeStrings;
-        private Dictionary<string, TagManager> tagManagers;
+        private List<ITypeString> typeStrings = new List<ITypeString>();
+        private Dictionary<string, TagManager> tagManagers = new Dictionary<string, TagManager>();
         private TagsListItem currentItem;
         /// <summary>
         /// Public collection of the items shown in the grid.

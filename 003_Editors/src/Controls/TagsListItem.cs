@@ -14,6 +14,13 @@ namespace Editors.Controls
         private string comment = "";
         private string unit = "";
         private string error = "";
+        private string format = "";
+        private string hiEngineering = "";
+        private string loEngineering = "";
+        private string hiHiLimit = "";
+        private string hiLimit = "";
+        private string loLimit = "";
+        private string loLoLimit = "";
         private TGAction action = TGAction.New;
 
         /// <summary>The tag's name.</summary>
@@ -40,6 +47,51 @@ namespace Editors.Controls
         {
             get { return unit; }
             set { unit = value; OnPropertyChanged("Unit"); }
+        }
+
+        /// <summary>The display format of the tag's value.</summary>
+        public string Format
+        {
+            get { return format; }
+            set { format = value; OnPropertyChanged("Format"); }
+        }
+
+        /// <summary>The upper and lower ends of the engineering range.</summary>
+        public string HiEngineering
+        {
+            get { return hiEngineering; }
+            set { hiEngineering = value; OnPropertyChanged("HiEngineering"); }
+        }
+
+        public string LoEngineering
+        {
+            get { return loEngineering; }
+            set { loEngineering = value; OnPropertyChanged("LoEngineering"); }
+        }
+
+        /// <summary>The limits of the tag's limit alarms.</summary>
+        public string HiHiLimit
+        {
+            get { return hiHiLimit; }
+            set { hiHiLimit = value; OnPropertyChanged("HiHiLimit"); }
+        }
+
+        public string HiLimit
+        {
+            get { return hiLimit; }
+            set { hiLimit = value; OnPropertyChanged("HiLimit"); }
+        }
+
+        public string LoLimit
+        {
+            get { return loLimit; }
+            set { loLimit = value; OnPropertyChanged("LoLimit"); }
+        }
+
+        public string LoLoLimit
+        {
+            get { return loLoLimit; }
+            set { loLoLimit = value; OnPropertyChanged("LoLoLimit"); }
         }
 
         /// <summary>The validation message of the row; empty when the row is valid.</summary>

@@ -97,9 +97,9 @@ namespace Editors.PropertyObjects
             }
 
             // subscribe for each tag with category
-            if (this.mJwPQLsBeVy != null)
+            if (this.m_vectorIndexItems != null)
             {
-                foreach (ChartVectorIndexItem item in this.mJwPQLsBeVy)
+                foreach (ChartVectorIndexItem item in this.m_vectorIndexItems)
                 {
                     // for each tag to subscribe:
 
@@ -152,10 +152,10 @@ namespace Editors.PropertyObjects
                 object category = null;
                 // Dynamic-category membership is checked before the per-tag category map, so it
                 // wins when a tag is in both.
-                if (this.ypnPQK6sd0t.Contains(tagName))
+                if (this.m_strListCalculatedTags.Contains(tagName))
                     category = COLUMN_CATEGORY_DYNAMIC_TYPE;
-                else if (this.gdHPQ73vloU.ContainsKey(tagName))
-                    category = this.gdHPQ73vloU[tagName];
+                else if (this.m_SubscribedChartValues.ContainsKey(tagName))
+                    category = this.m_SubscribedChartValues[tagName];
 
                 // Tags with no category are not subscribed.
                 if (category == null)

@@ -37,8 +37,8 @@ namespace Editors.PropertyObjects
 
                 this.m_dTagsToSubscribe = new Dictionary<string, Kernel.Tag.ITagProperty>();
 
-                this.m_dTagPositions = new Dictionary<string, Dictionary<int, Dictionary<int, List<string>>>>();
-                this.m_lTagNames = new List<string>();
+                this.m_SubscribedChartValues = new Dictionary<string, Dictionary<int, Dictionary<int, List<string>>>>();
+                this.m_strListCalculatedTags = new List<string>();
 
                 var p = new ResourceDictionaryCollection();
                 var series = new System.Collections.Generic.List<DataPointSeries>();
@@ -76,17 +76,17 @@ namespace Editors.PropertyObjects
                 foreach (Serie s in this.Series)
                 {
                     int serieIndex = this.Series.IndexOf(s);
-                    if (this.ChartType.SelectedIndex != (int)E_ChartTypes.Pie)
+                    if (this.ChartType.SelectedIndex != (int)Kernel.Helpers.ChartTypes.Pie)
                     {
                         values.Clear();
                         int index = 0;
-                        if (this.m_dTagPositions == null)
+                        if (this.m_SubscribedChartValues == null)
                         {
-                            this.m_dTagPositions = new Dictionary<string, Dictionary<int, Dictionary<int, List<string>>>>();
+                            this.m_SubscribedChartValues = new Dictionary<string, Dictionary<int, Dictionary<int, List<string>>>>();
                         }
-                        if (this.m_lTagNames == null)
+                        if (this.m_strListCalculatedTags == null)
                         {
-                            this.m_lTagNames = new List<string>();
+                            this.m_strListCalculatedTags = new List<string>();
                         }
 
                         // Fixed categories are applied only outside historical mode, where the
@@ -189,7 +189,7 @@ namespace Editors.PropertyObjects
                                             Kernel.Tag.ViewerTagManager.GetDynamicVectorSize(valueTriggerKey) : Kernel.Tag.TagManager.GetDynamicVectorSize(valueTriggerKey);
                                     if (tagVectorProps != null)
                                     {
-                                        this.CallSubscribeNewTags(valueTriggerKey.ToUpper(), tagVectorProps);
+                                        this.RegisterTags(valueTriggerKey.ToUpper(), tagVectorProps);
                                     }
 
                                     Dictionary<ServiceCommonTypes.Tags.TagKey, Kernel.Tag.ITagProperty> tagsProps
@@ -256,12 +256,12 @@ namespace Editors.PropertyObjects
                                                     // Records which index tag drives this point (serie
                                                     // and point position) in the values column, so the
                                                     // point can be tied to later changes of the index.
-                                                    var vectorIndexItem = new ChartVectorIndexItem(kvp.Key, valueTriggerKey, kvp.Value, serieIndex, index, this.COLUMN_VECTOR_INDEX_VALUES);
-                                                    if (vectorIndexItems == null)
+                                                    var vectorIndexItem = new ChartVectorIndexItem(kvp.Key, valueTriggerKey, kvp.Value, serieIndex, index, COLUMN_VECTOR_INDEX_VALUES);
+                                                    if (m_vectorIndexItems == null)
                                                     {
-                                                        vectorIndexItems = new List<ChartVectorIndexItem>();
+                                                        m_vectorIndexItems = new List<ChartVectorIndexItem>();
                                                     }
-                                                    vectorIndexItems.Add(vectorIndexItem);
+                                                    m_vectorIndexItems.Add(vectorIndexItem);
                                                 }
                                                 //Now, because the name tag can contain substituted vector indexes, it's necessary to update the tag name, 
                                                 tagsProps = Kernel.Tag.ViewerTagManager.IsRunning ?
@@ -292,12 +292,12 @@ namespace Editors.PropertyObjects
                                                 // The result is cast to double, so a null return
                                                 // here throws and ends in the outer catch, which
                                                 // returns an empty list.
-                                                serieValue = (double)this.HandleSubscribedTag(serieIndex,
+                                                serieValue = (double)this.subscribeProperty(serieIndex,
                                                                                                         index,
                                                                                                         serieValue,
                                                                                                         "@" + kvp.Key.Name,
                                                                                                         kvp.Value,
-                                                                                                        this.COLUMN_VALUES_TYPE,
+                                                                                                        COLUMN_VALUES_TYPE,
                                                                                                         numberOfDecimals);
                                                 values.Add(serieValue);
                                                 ++index;
@@ -308,8 +308,8 @@ namespace Editors.PropertyObjects
                                 else
                                 {
                                     // A literal number. It is parsed into valueAsDouble, which is
-                                    // declared once for the whole method and passed by ref.
-                                    Kernel.Helpers.ParserHelper.TryToConvertStringToDouble(valueTriggerKey, ref valueAsDouble);
+                                    // declared once for the whole method.
+                                    Kernel.Helpers.ParserHelper.TryToConvertStringToDouble(valueTriggerKey, out valueAsDouble);
                                     serieValue = valueAsDouble;
                                     values.Add(serieValue);
                                     ++index;
@@ -324,7 +324,7 @@ namespace Editors.PropertyObjects
                         // values, it uses "0".
                         ChartValue header = (s.DataValues.Count > 0) ? s.DataValues.First() : new ChartValue("0");
 
-                        List<object> members = this.ExtractMembers(header.Header, false);
+                        List<object> members = ExtractMembers(header.Header, false);
                         if (members.Count > 0)
                         {
                             string tag_name = members[0].ToString();
@@ -351,17 +351,17 @@ namespace Editors.PropertyObjects
                         }
                         // One palette entry is added per Serie in order, so slice colours follow
                         // the order of the series.
-                        p.Add(this.GenerateDataPointColor(s.Color));
+                        p.Add(GenerateDataPointColor(s.Color));
 
                         if (header.Header.StartsWith('@'))
                         {
-                            if (this.m_dTagPositions == null)
+                            if (this.m_SubscribedChartValues == null)
                             {
-                                this.m_dTagPositions = new Dictionary<string, Dictionary<int, Dictionary<int, List<string>>>>();
+                                this.m_SubscribedChartValues = new Dictionary<string, Dictionary<int, Dictionary<int, List<string>>>>();
                             }
-                            if (this.m_lTagNames == null)
+                            if (this.m_strListCalculatedTags == null)
                             {
-                                this.m_lTagNames = new List<string>();
+                                this.m_strListCalculatedTags = new List<string>();
                             }
 
                             if (header.Header.Contains('[') && header.Header.LastIndexOf('@') > 1)
@@ -401,12 +401,12 @@ namespace Editors.PropertyObjects
                                             tagName = tagName.Replace("@" + kvp.Key, kvp.Value.ValueString);
                                             // The position is swapped here (0, serieIndex) because
                                             // a pie has one row per Serie.
-                                            var vectorIndexItem = new ChartVectorIndexItem(kvp.Key, header.Header, kvp.Value, 0, serieIndex, this.COLUMN_VECTOR_INDEX_CATEGORY);
-                                            if (vectorIndexItems == null)
+                                            var vectorIndexItem = new ChartVectorIndexItem(kvp.Key, header.Header, kvp.Value, 0, serieIndex, COLUMN_VECTOR_INDEX_CATEGORY);
+                                            if (m_vectorIndexItems == null)
                                             {
-                                                vectorIndexItems = new List<ChartVectorIndexItem>();
+                                                m_vectorIndexItems = new List<ChartVectorIndexItem>();
                                             }
-                                            vectorIndexItems.Add(vectorIndexItem);
+                                            m_vectorIndexItems.Add(vectorIndexItem);
                                         }
                                         //Now, because the name tag can contain substituted vector indexes, it's necessary to update the tag name, 
                                         var tagsProps = Kernel.Tag.ViewerTagManager.IsRunning ?
@@ -418,7 +418,7 @@ namespace Editors.PropertyObjects
                                             if (kvp.Value != null)
                                             {
                                                 double numValue2 = 0;
-                                                var value = this.HandleSubscribedTag(0, serieIndex, numValue, "@" + kvp.Key.Name, kvp.Value, this.COLUMN_CATEGORY_TYPE, numberOfDecimals);
+                                                var value = this.subscribeProperty(0, serieIndex, numValue, "@" + kvp.Key.Name, kvp.Value, COLUMN_CATEGORY_TYPE, numberOfDecimals);
                                                 if (value != null)
                                                 {
                                                     double.TryParse(value.ToString(), out numValue2);
@@ -441,7 +441,7 @@ namespace Editors.PropertyObjects
                                 // If the name is not found as a single tag but reports a size of 0
                                 // or more, it is treated as a vector, and element [0] is
                                 // subscribed for the slice value.
-                                Kernel.Tag.ITagProperty TagProp2 = this.AddNewTag(header.Header, out valueTriggerKeyCat, out tag_name_cat);
+                                Kernel.Tag.ITagProperty TagProp2 = GetTagProperty(header.Header, out valueTriggerKeyCat, out tag_name_cat);
                                 if (TagProp2 == null)
                                 {
                                     var tagsize = Kernel.Tag.ViewerTagManager.IsRunning ?
@@ -451,21 +451,21 @@ namespace Editors.PropertyObjects
                                     if (tagsize >= 0)
                                     {
                                         //it seems to be a vector, so just take the first tag for test
-                                        TagProp2 = this.AddNewTag(header.Header + "[0]", out valueTriggerKeyCat, out tag_name_cat);
+                                        TagProp2 = GetTagProperty(header.Header + "[0]", out valueTriggerKeyCat, out tag_name_cat);
                                     }
                                 }
                                 if (TagProp2 != null)
                                 {
                                     double numValue2 = 0;
                                     // The slice value is read through the category column type.
-                                    double.TryParse(this.HandleSubscribedTag(0, serieIndex, numValue, valueTriggerKeyCat, TagProp2, this.COLUMN_CATEGORY_TYPE, numberOfDecimals).ToString(), out numValue2);
+                                    double.TryParse(this.subscribeProperty(0, serieIndex, numValue, valueTriggerKeyCat, TagProp2, COLUMN_CATEGORY_TYPE, numberOfDecimals).ToString(), out numValue2);
                                     numValue = numValue2;
                                 }
                             }
                         }
                         else
                         {
-                            Kernel.Helpers.ParserHelper.TryToConvertStringToDouble(header.Header, ref numValue);
+                            Kernel.Helpers.ParserHelper.TryToConvertStringToDouble(header.Header, out numValue);
                         }
 
                         // The slice label is the serie name and its value is numValue, which is 0
@@ -476,7 +476,7 @@ namespace Editors.PropertyObjects
 
                     // With integer categories, the category values are converted to doubles so
                     // they can serve as numeric X keys.
-                    object[] x = IntegerCat ? this.ConvertCategoriesToDouble(categories) : categories.ToArray();
+                    object[] x = IntegerCat ? this.SetValuesInArray(categories) : categories.ToArray();
                     //Should continue only in these cases
                     if ((this.HistoricalData.Value) || ((x != null) && (x.Length > 0)))
                     {
@@ -485,7 +485,7 @@ namespace Editors.PropertyObjects
                         {
                             string serie_name = string.Empty;
                             object[][] data = new object[y.Length][];
-                            if (this.ChartType.SelectedIndex != (int)E_ChartTypes.Pie)
+                            if (this.ChartType.SelectedIndex != (int)Kernel.Helpers.ChartTypes.Pie)
                             {
                                 //Create a new serie, a line
                                 if (this.HistoricalData.Value)
@@ -598,12 +598,12 @@ namespace Editors.PropertyObjects
                                             foreach (var kvp in vectorIndexVars)
                                             {
                                                 tagName = tagName.Replace("@" + kvp.Key, kvp.Value.ValueString);
-                                                var vectorIndexItem = new ChartVectorIndexItem(kvp.Key, serie_name, kvp.Value, 0, serieIndex, this.COLUMN_VECTOR_INDEX_LEGEND);
-                                                if (vectorIndexItems == null)
+                                                var vectorIndexItem = new ChartVectorIndexItem(kvp.Key, serie_name, kvp.Value, 0, serieIndex, COLUMN_VECTOR_INDEX_LEGEND);
+                                                if (m_vectorIndexItems == null)
                                                 {
-                                                    vectorIndexItems = new List<ChartVectorIndexItem>();
+                                                    m_vectorIndexItems = new List<ChartVectorIndexItem>();
                                                 }
-                                                vectorIndexItems.Add(vectorIndexItem);
+                                                m_vectorIndexItems.Add(vectorIndexItem);
                                             }
                                             //Now, because the name tag can contain substituted vector indexes, it's necessary to update the tag name, 
                                             tagsProps = Kernel.Tag.ViewerTagManager.IsRunning ?
@@ -617,7 +617,7 @@ namespace Editors.PropertyObjects
                                                     // The legend shows the tag's formatted value, read
                                                     // through the legend column type.
                                                     serie_name =
-                                                        this.HandleSubscribedTag(0, serieIndex, kvp.Value.Value, "@" + kvp.Key.Name, kvp.Value, this.COLUMN_LEGEND_TYPE, numberOfDecimals).ToString();
+                                                        this.subscribeProperty(0, serieIndex, kvp.Value.Value, "@" + kvp.Key.Name, kvp.Value, COLUMN_LEGEND_TYPE, numberOfDecimals).ToString();
                                                 }
                                             }
                                         }
@@ -627,22 +627,22 @@ namespace Editors.PropertyObjects
                                         double doubleValue = 0;
                                         double.TryParse(serie_name.ToString(), out doubleValue);
 
-                                        if (this.m_dTagPositions == null)
+                                        if (this.m_SubscribedChartValues == null)
                                         {
-                                            this.m_dTagPositions = new Dictionary<string, Dictionary<int, Dictionary<int, List<string>>>>();
+                                            this.m_SubscribedChartValues = new Dictionary<string, Dictionary<int, Dictionary<int, List<string>>>>();
                                         }
-                                        if (this.m_lTagNames == null)
+                                        if (this.m_strListCalculatedTags == null)
                                         {
-                                            this.m_lTagNames = new List<string>();
+                                            this.m_strListCalculatedTags = new List<string>();
                                         }
 
                                         string valueTriggerKey4, tag_name4;
-                                        Kernel.Tag.ITagProperty TagProp = this.AddNewTag(serie_name.ToString(), out valueTriggerKey4, out tag_name4);
+                                        Kernel.Tag.ITagProperty TagProp = GetTagProperty(serie_name.ToString(), out valueTriggerKey4, out tag_name4);
 
                                         {
                                             if (TagProp != null)
                                             {
-                                                serie_name = this.HandleSubscribedTag(0, serieIndex, doubleValue, valueTriggerKey4, TagProp, this.COLUMN_LEGEND_TYPE, numberOfDecimals).ToString();
+                                                serie_name = this.subscribeProperty(0, serieIndex, doubleValue, valueTriggerKey4, TagProp, COLUMN_LEGEND_TYPE, numberOfDecimals).ToString();
                                             }
                                         }
                                     }
@@ -663,7 +663,7 @@ namespace Editors.PropertyObjects
 
                                     string tag_name = x[serieIndex].ToString();
 
-                                    if (this.ChartType.SelectedIndex == (int)E_ChartTypes.Pie &&
+                                    if (this.ChartType.SelectedIndex == (int)Kernel.Helpers.ChartTypes.Pie &&
                                         tag_name.StartsWith('#'))
                                     {
                                         //Screentag, get its real value
@@ -674,7 +674,7 @@ namespace Editors.PropertyObjects
                                         tag_name = string.IsNullOrEmpty(screenTag) ? "????" : "@" + screenTag;
                                         x[serieIndex] = tag_name;
                                     }
-                                    else if (this.ChartType.SelectedIndex == (int)E_ChartTypes.Pie &&
+                                    else if (this.ChartType.SelectedIndex == (int)Kernel.Helpers.ChartTypes.Pie &&
                                         tag_name.StartsWith('@'))
                                     {
                                         //Name contains a vector tag
@@ -712,12 +712,12 @@ namespace Editors.PropertyObjects
                                                 foreach (var kvp in vectorIndexVars)
                                                 {
                                                     tagName = tagName.Replace("@" + kvp.Key, kvp.Value.ValueString);
-                                                    var vectorIndexItem = new ChartVectorIndexItem(kvp.Key, tag_name, kvp.Value, 0, serieIndex, this.COLUMN_VECTOR_INDEX_LEGEND);
-                                                    if (vectorIndexItems == null)
+                                                    var vectorIndexItem = new ChartVectorIndexItem(kvp.Key, tag_name, kvp.Value, 0, serieIndex, COLUMN_VECTOR_INDEX_LEGEND);
+                                                    if (m_vectorIndexItems == null)
                                                     {
-                                                        vectorIndexItems = new List<ChartVectorIndexItem>();
+                                                        m_vectorIndexItems = new List<ChartVectorIndexItem>();
                                                     }
-                                                    vectorIndexItems.Add(vectorIndexItem);
+                                                    m_vectorIndexItems.Add(vectorIndexItem);
                                                 }
                                                 //Now, because the name tag can contain substituted vector indexes, it's necessary to update the tag name, 
                                                 var tagsProps = Kernel.Tag.ViewerTagManager.IsRunning ?
@@ -729,7 +729,7 @@ namespace Editors.PropertyObjects
                                                     if (kvp.Value != null)
                                                     {
                                                         x[serieIndex] =
-                                                this.HandleSubscribedTag(0, serieIndex, kvp.Value.Value, "@" + kvp.Key.Name, kvp.Value, this.COLUMN_LEGEND_TYPE, numberOfDecimals).ToString();
+                                                this.subscribeProperty(0, serieIndex, kvp.Value.Value, "@" + kvp.Key.Name, kvp.Value, COLUMN_LEGEND_TYPE, numberOfDecimals).ToString();
                                                     }
                                                 }
                                             }
@@ -740,21 +740,21 @@ namespace Editors.PropertyObjects
                                             double.TryParse(x[serieIndex].ToString(), out value);
 
                                             //Get the tag name
-                                            if (this.m_dTagPositions == null)
+                                            if (this.m_SubscribedChartValues == null)
                                             {
-                                                this.m_dTagPositions = new Dictionary<string, Dictionary<int, Dictionary<int, List<string>>>>();
+                                                this.m_SubscribedChartValues = new Dictionary<string, Dictionary<int, Dictionary<int, List<string>>>>();
                                             }
-                                            if (this.m_lTagNames == null)
+                                            if (this.m_strListCalculatedTags == null)
                                             {
-                                                this.m_lTagNames = new List<string>();
+                                                this.m_strListCalculatedTags = new List<string>();
                                             }
 
                                             string valueTriggerKey = x[serieIndex].ToString(), tag_name2;
-                                            Kernel.Tag.ITagProperty TagProp = this.AddNewTag(valueTriggerKey, out valueTriggerKey, out tag_name2);
+                                            Kernel.Tag.ITagProperty TagProp = GetTagProperty(valueTriggerKey, out valueTriggerKey, out tag_name2);
 
                                             if (TagProp != null)
                                             {
-                                                x[serieIndex] = this.HandleSubscribedTag(0, serieIndex, value, valueTriggerKey, TagProp, this.COLUMN_LEGEND_TYPE, numberOfDecimals).ToString();
+                                                x[serieIndex] = this.subscribeProperty(0, serieIndex, value, valueTriggerKey, TagProp, COLUMN_LEGEND_TYPE, numberOfDecimals).ToString();
                                             }
                                         }
                                     }
@@ -805,7 +805,7 @@ namespace Editors.PropertyObjects
                             this.m_bShowLine.Value = (subType == 1);
                             switch (this.ChartType.SelectedIndex)
                             {
-                                case (int)E_ChartTypes.Area:
+                                case (int)Kernel.Helpers.ChartTypes.Area:
                                     if (this.ShowMarkers.Value == true)
                                     {
                                         serie = new AreaSeries();
@@ -816,7 +816,7 @@ namespace Editors.PropertyObjects
                                     }
                                     break;
 
-                                case (int)E_ChartTypes.Bar:
+                                case (int)Kernel.Helpers.ChartTypes.Bar:
                                     // For a Bar chart, subType 0 gives horizontal bars, and any
                                     // other subType gives columns.
                                     if (subType == 0)
@@ -829,11 +829,11 @@ namespace Editors.PropertyObjects
                                     }
                                     break;
 
-                                case (int)E_ChartTypes.Column:
+                                case (int)Kernel.Helpers.ChartTypes.Column:
                                     serie = new ColumnSeries();
                                     break;
 
-                                case (int)E_ChartTypes.XYScatter:
+                                case (int)Kernel.Helpers.ChartTypes.Scatter:
                                     if (subType == (int)E_SubtypeChart.Scatter)
                                     {
                                         serie = new ScatterSeries();
@@ -850,11 +850,11 @@ namespace Editors.PropertyObjects
                                     }
                                     break;
 
-                                case (int)E_ChartTypes.Pie:
+                                case (int)Kernel.Helpers.ChartTypes.Pie:
                                     serie = new PieSeries();
                                     break;
 
-                                case (int)E_ChartTypes.Line:
+                                case (int)Kernel.Helpers.ChartTypes.Line:
                                     if (this.ShowMarkers.Value == true)
                                     {
                                         serie = new LineSeries();
@@ -894,7 +894,7 @@ namespace Editors.PropertyObjects
                                 //This has to be done after setting itemSource
                                 if (this.ShowMarkers.Value == true)
                                 {
-                                    serie.DataPointStyle = this.GetDataPointStyleWithMarker(serie, s.Color,
+                                    serie.DataPointStyle = GetDataPointStyleWithMarker(serie, s.Color,
                                                                 (this.HistoricalData.Value == false && IntegerCat == false), numberOfDecimals);
                                 }
                                 else if (s.Color != null)

@@ -195,9 +195,9 @@ namespace Editors.PropertyObjects
                 m_dTagsToSubscribe.Add(tag, myTag);
             }
 
-            if (ypnPQK6sd0t.Contains(tag) == false)
+            if (m_strListCalculatedTags.Contains(tag) == false)
             {
-                ypnPQK6sd0t.Add(tag);
+                m_strListCalculatedTags.Add(tag);
             }
 
         }

@@ -45,22 +45,22 @@ namespace Editors.PropertyObjects
 
             // Builds the tag -> index -> subindex -> column-type map one level at a time, so that
             // each level exists before the next is indexed.
-            if (!gdHPQ73vloU.ContainsKey(sTemp))
-                gdHPQ73vloU.Add(sTemp, new Dictionary<int, Dictionary<int, List<string>>>());
+            if (!m_SubscribedChartValues.ContainsKey(sTemp))
+                m_SubscribedChartValues.Add(sTemp, new Dictionary<int, Dictionary<int, List<string>>>());
 
-            if (!gdHPQ73vloU[sTemp].ContainsKey(index))
-                gdHPQ73vloU[sTemp].Add(index, new Dictionary<int, List<string>>());
+            if (!m_SubscribedChartValues[sTemp].ContainsKey(index))
+                m_SubscribedChartValues[sTemp].Add(index, new Dictionary<int, List<string>>());
 
-            if (!gdHPQ73vloU[sTemp][index].ContainsKey(subindex))
-                gdHPQ73vloU[sTemp][index].Add(subindex, new List<string>());
+            if (!m_SubscribedChartValues[sTemp][index].ContainsKey(subindex))
+                m_SubscribedChartValues[sTemp][index].Add(subindex, new List<string>());
 
             //If this row is a Category, then add this new element to the categories.
             if (colType == COLUMN_CATEGORY_TYPE)
             {
                 // Each column type is recorded once per position, even when the same tag is
                 // subscribed again.
-                if (!gdHPQ73vloU[sTemp][index][subindex].Contains(COLUMN_CATEGORY_TYPE))
-                    gdHPQ73vloU[sTemp][index][subindex].Add(COLUMN_CATEGORY_TYPE);
+                if (!m_SubscribedChartValues[sTemp][index][subindex].Contains(COLUMN_CATEGORY_TYPE))
+                    m_SubscribedChartValues[sTemp][index][subindex].Add(COLUMN_CATEGORY_TYPE);
 
                 if (tagProperty.Type == EnumTagType.REAL)
                 {
@@ -79,8 +79,8 @@ namespace Editors.PropertyObjects
             }
             else if (colType == COLUMN_VALUES_TYPE)
             {
-                if (!gdHPQ73vloU[sTemp][index][subindex].Contains(COLUMN_VALUES_TYPE))
-                    gdHPQ73vloU[sTemp][index][subindex].Add(COLUMN_VALUES_TYPE);
+                if (!m_SubscribedChartValues[sTemp][index][subindex].Contains(COLUMN_VALUES_TYPE))
+                    m_SubscribedChartValues[sTemp][index][subindex].Add(COLUMN_VALUES_TYPE);
 
                 // Value and dynamic category columns always take the real value, whatever the tag
                 // type.
@@ -88,16 +88,16 @@ namespace Editors.PropertyObjects
             }
             else if (colType == COLUMN_CATEGORY_DYNAMIC_TYPE)
             {
-                if (!gdHPQ73vloU[sTemp][index][subindex].Contains(COLUMN_CATEGORY_DYNAMIC_TYPE))
-                    gdHPQ73vloU[sTemp][index][subindex].Add(COLUMN_CATEGORY_DYNAMIC_TYPE);
+                if (!m_SubscribedChartValues[sTemp][index][subindex].Contains(COLUMN_CATEGORY_DYNAMIC_TYPE))
+                    m_SubscribedChartValues[sTemp][index][subindex].Add(COLUMN_CATEGORY_DYNAMIC_TYPE);
 
                 sValue = tagProperty.ValueReal;
             }
             else
             {
                 // Any colType other than the three named ones is recorded as a legend column.
-                if (!gdHPQ73vloU[sTemp][index][subindex].Contains(COLUMN_LEGEND_TYPE))
-                    gdHPQ73vloU[sTemp][index][subindex].Add(COLUMN_LEGEND_TYPE);
+                if (!m_SubscribedChartValues[sTemp][index][subindex].Contains(COLUMN_LEGEND_TYPE))
+                    m_SubscribedChartValues[sTemp][index][subindex].Add(COLUMN_LEGEND_TYPE);
 
                 if (tagProperty.Type == EnumTagType.REAL)
                 {
@@ -257,12 +257,12 @@ namespace Editors.PropertyObjects
             var item = (PropChartConfig)Activator.CreateInstance(this.GetType());
             // Property objects and collections are cloned through their own Clone, while
             // SeriesIndex, ShowChartType and Error are copied as values.
-            item.Categories = this.Categories.Clone() as RENRIVANObservableCollectionWpf<ChartValue>;
+            item.Categories = this.Categories.Clone() as PHIObservableCollectionWpf<ChartValue>;
             item.ChartType = this.ChartType.Clone() as PropCombo;
-            item.ShowMarkers = this.WLfPQSoILmI.Clone() as PropBool;
+            item.ShowMarkers = this.m_bShowMarkers.Clone() as PropBool;
             item.HistoricalData = this.HistoricalData.Clone() as PropBool;
        		item.InitialPointsCount = this.InitialPointsCount.Clone() as PropEditInt;
-            item.Series = this.Series.Clone() as RENRIVANObservableCollectionWpf<Serie>;
+            item.Series = this.Series.Clone() as PHIObservableCollectionWpf<Serie>;
        		item.SeriesIndex = this.SeriesIndex;
             item.ShowChartType = this.ShowChartType;
             // Clone on a string returns the same instance, which works here because strings are
@@ -272,12 +272,12 @@ namespace Editors.PropertyObjects
             item.ShowGridBorder = m_bShowGridBorder.Clone() as PropBool;
             item.ShowVerticalLines = m_bShowVerticalLines.Clone() as PropBool;
             item.ShowHorizontalLines = m_bShowHorizontalLines.Clone() as PropBool;
-            item.AxisColor = yeTPQsd9a2K.Clone() as PropBrush;
-            item.BackgroundColor = rXOPQgtGswg.Clone() as PropBrush;
-            item.PlotAreaColor = DULPQldFB4i.Clone() as PropBrush;
-            item.TitleColor = BVnPQrmkeF4.Clone() as PropBrush;
-            item.LegendColor = slMPQXlwP2T.Clone() as PropBrush;
-            item.HistoricalDataDates = j8xPQ6ocQp7.Clone() as PropEditDateTime;
+            item.AxisColor = m_AxisColor.Clone() as PropBrush;
+            item.BackgroundColor = m_BackgroundColor.Clone() as PropBrush;
+            item.PlotAreaColor = m_DataColor.Clone() as PropBrush;
+            item.TitleColor = m_TitleColor.Clone() as PropBrush;
+            item.LegendColor = m_LegendColor.Clone() as PropBrush;
+            item.HistoricalDataDates = m_dHistoricalDataDates.Clone() as PropEditDateTime;
 
             return item;
         }

@@ -50,34 +50,34 @@ namespace Editors.PropertyObjects
 
                     if (_series != null)
                     {
-                        _series.UnregisterOnCollectionChanged(OnSeriesCollectionChanged);
-                        _series.UnregisterOnPropertyChanging(OnSeriesPropertyChanging);
+                        _series.UnregisterOnCollectionChanged(SeriesCollectionChanged);
+                        _series.UnregisterOnPropertyChanging(SeriesCollectionChanging);
                         // Each element is unhooked and disposed before Clear, since Clear only
                         // empties the list and would leave element handlers still pointing at this
                         // object.
                         for (int i = 0; i < _series.Count; i++)
                         {
-                            _series[i].UnregisterOnPropertyChanging(OnSeriesElementChanging);
-                            _series[i].UnregisterOnPropertyChanged(OnSeriesElementChanged);
+                            _series[i].UnregisterOnPropertyChanging(SerieChanging);
+                            _series[i].UnregisterOnPropertyChanged(SerieChanged);
                             _series[i].Dispose();
                             // Setting the slot to null keeps Count the same, so the loop still
                             // visits every element; removing items here would skip some.
                             _series[i] = null;
                         }
                         // Clear runs after the collection-level handlers were removed, so emptying
-                        // the list raises no OnSeriesCollectionChanged here.
+                        // the list raises no SeriesCollectionChanged here.
                         _series.Clear();
                         _series = null;
                     }
 
                     if (_categories != null)
                     {
-                        _categories.UnregisterOnCollectionChanged(OnCategoriesCollectionChanged);
-                        _categories.UnregisterOnPropertyChanging(OnCategoriesPropertyChanging);
+                        _categories.UnregisterOnCollectionChanged(CategoriesCollectionChanged);
+                        _categories.UnregisterOnPropertyChanging(Categories_PropertyChanging);
                         for (int i = 0; i < _categories.Count; i++)
                         {
-                            _categories[i].UnregisterOnPropertyChanging(OnCategoriesElementChanging);
-                            _categories[i].UnregisterOnPropertyChanged(OnCategoriesElementChanged);
+                            _categories[i].UnregisterOnPropertyChanging(Categories_PropertyChanging);
+                            _categories[i].UnregisterOnPropertyChanged(Series_PropertyChanged);
                             _categories[i].Dispose();
                             _categories[i] = null;
                         }
@@ -117,12 +117,12 @@ namespace Editors.PropertyObjects
                         m_bShowHorizontalLines = null;
                     }
 
-                    if (_historicalDataDates != null)
+                    if (m_dHistoricalDataDates != null)
                     {
                         // Only Dispose is called here, with no unregistering, because this class
                         // attached no change handlers to it.
-                        _historicalDataDates.Dispose();
-                        _historicalDataDates = null;
+                        m_dHistoricalDataDates.Dispose();
+                        m_dHistoricalDataDates = null;
                     }
 
                     // The tag dictionaries are emptied and then dropped; the null-conditional

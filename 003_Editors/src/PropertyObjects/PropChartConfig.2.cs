@@ -27,19 +27,19 @@ namespace Editors.PropertyObjects
         {
             get
             {
-                return j8xPQ6ocQp7;
+                return m_dHistoricalDataDates;
             }
             set
             {
                 if (m_bInUndoRedo)
                 {
-                    j8xPQ6ocQp7 = value;
+                    m_dHistoricalDataDates = value;
                     SetChanged("HistoricalDataDates");
                     return;
                 }
 
                 SetChanging("HistoricalDataDates");
-                j8xPQ6ocQp7 = value;
+                m_dHistoricalDataDates = value;
                 SetChanged("HistoricalDataDates");
             }
         }
@@ -48,19 +48,19 @@ namespace Editors.PropertyObjects
         {
             get
             {
-                return yeTPQsd9a2K;
+                return m_AxisColor;
             }
             set
             {
                 if (m_bInUndoRedo)
                 {
-                    yeTPQsd9a2K = value;
+                    m_AxisColor = value;
                     SetChanged("AxisColor");
                     return;
                 }
 
                 SetChanging("AxisColor");
-                yeTPQsd9a2K = value;
+                m_AxisColor = value;
                 SetChanged("AxisColor");
             }
         }
@@ -69,19 +69,19 @@ namespace Editors.PropertyObjects
         {
             get
             {
-                return rXOPQgtGswg;
+                return m_BackgroundColor;
             }
             set
             {
                 if (m_bInUndoRedo)
                 {
-                    rXOPQgtGswg = value;
+                    m_BackgroundColor = value;
                     SetChanged("BackgroundColor");
                     return;
                 }
 
                 SetChanging("BackgroundColor");
-                rXOPQgtGswg = value;
+                m_BackgroundColor = value;
                 SetChanged("BackgroundColor");
             }
         }
@@ -90,19 +90,19 @@ namespace Editors.PropertyObjects
         {
             get
             {
-                return DULPQldFB4i;
+                return m_DataColor;
             }
             set
             {
                 if (m_bInUndoRedo)
                 {
-                    DULPQldFB4i = value;
+                    m_DataColor = value;
                     SetChanged("PlotAreaColor");
                     return;
                 }
 
                 SetChanging("PlotAreaColor");
-                DULPQldFB4i = value;
+                m_DataColor = value;
                 SetChanged("PlotAreaColor");
             }
         }
@@ -111,19 +111,19 @@ namespace Editors.PropertyObjects
         {
             get
             {
-                return BVnPQrmkeF4;
+                return m_TitleColor;
             }
             set
             {
                 if (m_bInUndoRedo)
                 {
-                    BVnPQrmkeF4 = value;
+                    m_TitleColor = value;
                     SetChanged("TitleColor");
                     return;
                 }
 
                 SetChanging("TitleColor");
-                BVnPQrmkeF4 = value;
+                m_TitleColor = value;
                 SetChanged("TitleColor");
             }
         }
@@ -132,19 +132,19 @@ namespace Editors.PropertyObjects
         {
             get
             {
-                return slMPQXlwP2T;
+                return m_LegendColor;
             }
             set
             {
                 if (m_bInUndoRedo)
                 {
-                    slMPQXlwP2T = value;
+                    m_LegendColor = value;
                     SetChanged("LegendColor");
                     return;
                 }
 
                 SetChanging("LegendColor");
-                slMPQXlwP2T = value;
+                m_LegendColor = value;
                 SetChanged("LegendColor");
             }
         }

@@ -40,10 +40,10 @@ namespace Editors.PropertyObjects
                 m_bHistoricalData = new PropBool {Value = false};
             if (m_iInitialPointsCount == null)
                 m_iInitialPointsCount = new PropEditInt {Value = -1};
-            if (WLfPQSoILmI == null)
+            if (m_bShowMarkers == null)
             {
-                WLfPQSoILmI = new PropBool();
-                WLfPQSoILmI.Value = false;
+                m_bShowMarkers = new PropBool();
+                m_bShowMarkers.Value = false;
             }
             if (m_bShowGridBorder == null)
             {
@@ -60,35 +60,35 @@ namespace Editors.PropertyObjects
                 m_bShowHorizontalLines = new PropBool();
                 m_bShowHorizontalLines.Value = false;
             }
-            if (yeTPQsd9a2K == null)
+            if (m_AxisColor == null)
             {
-                yeTPQsd9a2K = new PropBrush();
-                yeTPQsd9a2K.SelectedBrush = Brushes.Black;
+                m_AxisColor = new PropBrush();
+                m_AxisColor.SelectedBrush = Brushes.Black;
             }
-            if (rXOPQgtGswg == null)
+            if (m_BackgroundColor == null)
             {
-                rXOPQgtGswg = new PropBrush();
-                rXOPQgtGswg.SelectedBrush = Brushes.Transparent;
+                m_BackgroundColor = new PropBrush();
+                m_BackgroundColor.SelectedBrush = Brushes.Transparent;
             }
-            if (DULPQldFB4i == null)
+            if (m_DataColor == null)
             {
-                DULPQldFB4i = new PropBrush();
-                DULPQldFB4i.SelectedBrush = Brushes.Transparent;
+                m_DataColor = new PropBrush();
+                m_DataColor.SelectedBrush = Brushes.Transparent;
             }
-            if (BVnPQrmkeF4 == null)
+            if (m_TitleColor == null)
             {
-                BVnPQrmkeF4 = new PropBrush();
-                BVnPQrmkeF4.SelectedBrush = Brushes.Black;
+                m_TitleColor = new PropBrush();
+                m_TitleColor.SelectedBrush = Brushes.Black;
             }
-            if (slMPQXlwP2T == null)
+            if (m_LegendColor == null)
             {
-                slMPQXlwP2T = new PropBrush();
-                slMPQXlwP2T.SelectedBrush = Brushes.Black;
+                m_LegendColor = new PropBrush();
+                m_LegendColor.SelectedBrush = Brushes.Black;
             }
             // The default time range is the last hour, taken from the clock at load time, so it
             // differs on each load; both tag names start empty.
-            if (j8xPQ6ocQp7 == null)
-                j8xPQ6ocQp7 = new PropEditDateTime
+            if (m_dHistoricalDataDates == null)
+                m_dHistoricalDataDates = new PropEditDateTime
                 {
                     StartDate = DateTime.Now.AddHours(-1),
                     EndDate = DateTime.Now,
@@ -106,14 +106,21 @@ namespace Editors.PropertyObjects
         public virtual void SetNotificationChanges()
         {
             // Series notifications are wired on every call, whatever the subscription state.
-            _series.RegisterOnCollectionChanged(oLKPQZyOBh0);
-            _series.RegisterOnPropertyChanging(xRFPQ3YpLhv);
+            _series.RegisterOnCollectionChanged(SeriesCollectionChanged);
+            _series.RegisterOnPropertyChanging(SeriesCollectionChanging);
             // Only series present now get item handlers; series added later are reached only
             // through the collection-changed handler.
             foreach (var i in _series)
             {
-                i.RegisterOnPropertyChanged(Jp7PQNPjLmk);
-                i.RegisterOnPropertyChanging(dnnPQETvjph);
+                i.RegisterOnPropertyChanged(SerieChanged);
+                i.RegisterOnPropertyChanging(SerieChanging);
+            }
+            _categories.RegisterOnCollectionChanged(CategoriesCollectionChanged);
+            _categories.RegisterOnPropertyChanging(Categories_PropertyChanging);
+            foreach (var c in _categories)
+            {
+                c.RegisterOnPropertyChanged(Series_PropertyChanged);
+                c.RegisterOnPropertyChanging(Categories_PropertyChanging);
             }
 
             // Changing handlers are attached only in the editor and only while not yet subscribed,
@@ -122,36 +129,36 @@ namespace Editors.PropertyObjects
             {
                 m_bShowLine.RegisterOnPropertyChanging(ProcessPropertyChanging);
                 m_bHistoricalData.RegisterOnPropertyChanging(ProcessPropertyChanging);
-                WLfPQSoILmI.RegisterOnPropertyChanging(ProcessPropertyChanging);
+                m_bShowMarkers.RegisterOnPropertyChanging(ProcessPropertyChanging);
                 _chartType.RegisterOnPropertyChanging(ProcessPropertyChanging);
                 m_iInitialPointsCount.RegisterOnPropertyChanging(ProcessPropertyChanging);
                 m_bShowGridBorder.RegisterOnPropertyChanging(ProcessPropertyChanging);
                 m_bShowVerticalLines.RegisterOnPropertyChanging(ProcessPropertyChanging);
                 m_bShowHorizontalLines.RegisterOnPropertyChanging(ProcessPropertyChanging);
-                rXOPQgtGswg.RegisterOnPropertyChanging(ProcessPropertyChanging);
-                DULPQldFB4i.RegisterOnPropertyChanging(ProcessPropertyChanging);
-                yeTPQsd9a2K.RegisterOnPropertyChanging(ProcessPropertyChanging);
-                BVnPQrmkeF4.RegisterOnPropertyChanging(ProcessPropertyChanging);
-                slMPQXlwP2T.RegisterOnPropertyChanging(ProcessPropertyChanging);
-                j8xPQ6ocQp7.RegisterOnPropertyChanging(ProcessPropertyChanging);
+                m_BackgroundColor.RegisterOnPropertyChanging(ProcessPropertyChanging);
+                m_DataColor.RegisterOnPropertyChanging(ProcessPropertyChanging);
+                m_AxisColor.RegisterOnPropertyChanging(ProcessPropertyChanging);
+                m_TitleColor.RegisterOnPropertyChanging(ProcessPropertyChanging);
+                m_LegendColor.RegisterOnPropertyChanging(ProcessPropertyChanging);
+                m_dHistoricalDataDates.RegisterOnPropertyChanging(ProcessPropertyChanging);
             }
 
             // Changed handlers are attached on every call with no guard, so calling this twice
             // registers them twice unless the register methods skip duplicates.
             m_bShowLine.RegisterOnPropertyChanged(ProcessPropertyChanged);
             m_bHistoricalData.RegisterOnPropertyChanged(ProcessPropertyChanged);
-            WLfPQSoILmI.RegisterOnPropertyChanged(ProcessPropertyChanged);
+            m_bShowMarkers.RegisterOnPropertyChanged(ProcessPropertyChanged);
             _chartType.RegisterOnPropertyChanged(ProcessPropertyChanged);
             m_iInitialPointsCount.RegisterOnPropertyChanged(ProcessPropertyChanged);
             m_bShowGridBorder.RegisterOnPropertyChanged(ProcessPropertyChanged);
             m_bShowVerticalLines.RegisterOnPropertyChanged(ProcessPropertyChanged);
             m_bShowHorizontalLines.RegisterOnPropertyChanged(ProcessPropertyChanged);
-            rXOPQgtGswg.RegisterOnPropertyChanged(ProcessPropertyChanged);
-            DULPQldFB4i.RegisterOnPropertyChanged(ProcessPropertyChanged);
-            yeTPQsd9a2K.RegisterOnPropertyChanged(ProcessPropertyChanged);
-            BVnPQrmkeF4.RegisterOnPropertyChanged(ProcessPropertyChanged);
-            slMPQXlwP2T.RegisterOnPropertyChanged(ProcessPropertyChanged);
-            j8xPQ6ocQp7.RegisterOnPropertyChanged(ProcessPropertyChanged);
+            m_BackgroundColor.RegisterOnPropertyChanged(ProcessPropertyChanged);
+            m_DataColor.RegisterOnPropertyChanged(ProcessPropertyChanged);
+            m_AxisColor.RegisterOnPropertyChanged(ProcessPropertyChanged);
+            m_TitleColor.RegisterOnPropertyChanged(ProcessPropertyChanged);
+            m_LegendColor.RegisterOnPropertyChanged(ProcessPropertyChanged);
+            m_dHistoricalDataDates.RegisterOnPropertyChanged(ProcessPropertyChanged);
         }
         #endregion
     }

@@ -18,19 +18,19 @@ namespace Editors.PropertyObjects
     /// the target and method are the same.
     /// </summary>
     public virtual void UnsetNotificationChanges() {
-      this._series.UnregisterOnCollectionChanged(new NotifyCollectionChangedEventHandler(this.oLKPQZyOBh0));
-      this._series.UnregisterOnPropertyChanging(new PropertyChangingEventHandler(this.xRFPQ3YpLhv));
+      this._series.UnregisterOnCollectionChanged(new NotifyCollectionChangedEventHandler(this.SeriesCollectionChanged));
+      this._series.UnregisterOnPropertyChanging(new PropertyChangingEventHandler(this.SeriesCollectionChanging));
       // Only the series in the collection now are detached. A series removed earlier is expected
       // to have been detached when it left.
       foreach(Serie serie in this._series) {
-        serie.UnregisterOnPropertyChanged(new PropertyChangedEventHandler(this.Jp7PQNPjLmk));
-        serie.UnregisterOnPropertyChanging(new PropertyChangingEventHandler(this.dnnPQETvjph));
+        serie.UnregisterOnPropertyChanged(new PropertyChangedEventHandler(this.SerieChanged));
+        serie.UnregisterOnPropertyChanging(new PropertyChangingEventHandler(this.SerieChanging));
       }
-      this._categories.UnregisterOnCollectionChanged(new NotifyCollectionChangedEventHandler(this.XtxPQ4DmNfj));
-      this._categories.UnregisterOnPropertyChanging(new PropertyChangingEventHandler(this.UcwPQRlW5lC));
+      this._categories.UnregisterOnCollectionChanged(new NotifyCollectionChangedEventHandler(this.CategoriesCollectionChanged));
+      this._categories.UnregisterOnPropertyChanging(new PropertyChangingEventHandler(this.Categories_PropertyChanging));
       foreach(ChartValue category in this._categories) {
-        category.UnregisterOnPropertyChanged(new PropertyChangedEventHandler(this.MKcPQiKHPHa));
-        category.UnregisterOnPropertyChanging(new PropertyChangingEventHandler(this.JG7PQ5uC2Tu));
+        category.UnregisterOnPropertyChanged(new PropertyChangedEventHandler(this.Series_PropertyChanged));
+        category.UnregisterOnPropertyChanging(new PropertyChangingEventHandler(this.Categories_PropertyChanging));
       }
       // Every option is detached from both the changed and the changing event. Adding a new option
       // means adding both lines here as well as its branch in ProcessPropertyChanged.
@@ -45,23 +45,23 @@ namespace Editors.PropertyObjects
       this.m_bShowGridBorder.UnregisterOnPropertyChanged(new PropertyChangedEventHandler(this.ProcessPropertyChanged));
       this.m_bShowVerticalLines.UnregisterOnPropertyChanged(new PropertyChangedEventHandler(this.ProcessPropertyChanged));
       this.m_bShowHorizontalLines.UnregisterOnPropertyChanged(new PropertyChangedEventHandler(this.ProcessPropertyChanged));
-      this.rXOPQgtGswg.UnregisterOnPropertyChanged(new PropertyChangedEventHandler(this.ProcessPropertyChanged));
-      this.DULPQldFB4i.UnregisterOnPropertyChanged(new PropertyChangedEventHandler(this.ProcessPropertyChanged));
-      this.yeTPQsd9a2K.UnregisterOnPropertyChanged(new PropertyChangedEventHandler(this.ProcessPropertyChanged));
-      this.BVnPQrmkeF4.UnregisterOnPropertyChanged(new PropertyChangedEventHandler(this.ProcessPropertyChanged));
-      this.slMPQXlwP2T.UnregisterOnPropertyChanged(new PropertyChangedEventHandler(this.ProcessPropertyChanged));
+      this.m_BackgroundColor.UnregisterOnPropertyChanged(new PropertyChangedEventHandler(this.ProcessPropertyChanged));
+      this.m_DataColor.UnregisterOnPropertyChanged(new PropertyChangedEventHandler(this.ProcessPropertyChanged));
+      this.m_AxisColor.UnregisterOnPropertyChanged(new PropertyChangedEventHandler(this.ProcessPropertyChanged));
+      this.m_TitleColor.UnregisterOnPropertyChanged(new PropertyChangedEventHandler(this.ProcessPropertyChanged));
+      this.m_LegendColor.UnregisterOnPropertyChanged(new PropertyChangedEventHandler(this.ProcessPropertyChanged));
       this.m_bShowGridBorder.UnregisterOnPropertyChanging(new PropertyChangingEventHandler(this.ProcessPropertyChanging));
       this.m_bShowVerticalLines.UnregisterOnPropertyChanging(new PropertyChangingEventHandler(this.ProcessPropertyChanging));
       this.m_bShowHorizontalLines.UnregisterOnPropertyChanging(new PropertyChangingEventHandler(this.ProcessPropertyChanging));
-      this.rXOPQgtGswg.UnregisterOnPropertyChanging(new PropertyChangingEventHandler(this.ProcessPropertyChanging));
-      this.DULPQldFB4i.UnregisterOnPropertyChanging(new PropertyChangingEventHandler(this.ProcessPropertyChanging));
-      this.yeTPQsd9a2K.UnregisterOnPropertyChanging(new PropertyChangingEventHandler(this.ProcessPropertyChanging));
-      this.BVnPQrmkeF4.UnregisterOnPropertyChanging(new PropertyChangingEventHandler(this.ProcessPropertyChanging));
-      this.slMPQXlwP2T.UnregisterOnPropertyChanging(new PropertyChangingEventHandler(this.ProcessPropertyChanging));
-      this.WLfPQSoILmI.UnregisterOnPropertyChanging(new PropertyChangingEventHandler(this.ProcessPropertyChanging));
-      this.WLfPQSoILmI.UnregisterOnPropertyChanged(new PropertyChangedEventHandler(this.ProcessPropertyChanged));
-      this.j8xPQ6ocQp7.UnregisterOnPropertyChanging(new PropertyChangingEventHandler(this.ProcessPropertyChanging));
-      this.j8xPQ6ocQp7.UnregisterOnPropertyChanged(new PropertyChangedEventHandler(this.ProcessPropertyChanged));
+      this.m_BackgroundColor.UnregisterOnPropertyChanging(new PropertyChangingEventHandler(this.ProcessPropertyChanging));
+      this.m_DataColor.UnregisterOnPropertyChanging(new PropertyChangingEventHandler(this.ProcessPropertyChanging));
+      this.m_AxisColor.UnregisterOnPropertyChanging(new PropertyChangingEventHandler(this.ProcessPropertyChanging));
+      this.m_TitleColor.UnregisterOnPropertyChanging(new PropertyChangingEventHandler(this.ProcessPropertyChanging));
+      this.m_LegendColor.UnregisterOnPropertyChanging(new PropertyChangingEventHandler(this.ProcessPropertyChanging));
+      this.m_bShowMarkers.UnregisterOnPropertyChanging(new PropertyChangingEventHandler(this.ProcessPropertyChanging));
+      this.m_bShowMarkers.UnregisterOnPropertyChanged(new PropertyChangedEventHandler(this.ProcessPropertyChanged));
+      this.m_dHistoricalDataDates.UnregisterOnPropertyChanging(new PropertyChangingEventHandler(this.ProcessPropertyChanging));
+      this.m_dHistoricalDataDates.UnregisterOnPropertyChanged(new PropertyChangedEventHandler(this.ProcessPropertyChanged));
     }
 
     /// <summary>
@@ -80,19 +80,19 @@ namespace Editors.PropertyObjects
         this.SetChanged("ShowVerticalLines");
       else if(sender == this.m_bShowHorizontalLines)
         this.SetChanged("ShowHorizontalLines");
-      else if(sender == this.WLfPQSoILmI)
+      else if(sender == this.m_bShowMarkers)
         this.SetChanged("ShowMarkers");
-      else if(sender == this.yeTPQsd9a2K)
+      else if(sender == this.m_AxisColor)
         this.SetChanged("AxisColor");
-      else if(sender == this.rXOPQgtGswg)
+      else if(sender == this.m_BackgroundColor)
         this.SetChanged("BackgroundColor");
-      else if(sender == this.DULPQldFB4i)
+      else if(sender == this.m_DataColor)
         this.SetChanged("PlotAreaColor");
-      else if(sender == this.BVnPQrmkeF4)
+      else if(sender == this.m_TitleColor)
         this.SetChanged("TitleColor");
-      else if(sender == this.slMPQXlwP2T)
+      else if(sender == this.m_LegendColor)
         this.SetChanged("LegendColor");
-      else if(sender == this.j8xPQ6ocQp7)
+      else if(sender == this.m_dHistoricalDataDates)
         this.SetChanged("HistoricalDataDates");
       else if(sender == this.ChartType) {
         // A new chart kind changes which colour and line options apply, so the dependent

@@ -27,11 +27,11 @@ namespace Editors.PropertyObjects
                 SetChanging("ShowLine");
             else if (sender == m_bHistoricalData)
                 SetChanging("HistoricalData");
-            else if (sender == WLfPQSoILmI)
+            else if (sender == m_bShowMarkers)
                 SetChanging("ShowMarkers");
             else if (sender == _chartType)
                 SetChanging("ChartType");
-            else if (sender == yeTPQsd9a2K)
+            else if (sender == m_AxisColor)
                 SetChanging("AxisColor");
             else if (e.PropertyName == "AutoValueAxis")
                 SetChanging("AutoValueAxis");
@@ -59,15 +59,15 @@ namespace Editors.PropertyObjects
                 SetChanging("ShowVerticalLines");
             else if (sender == m_bShowHorizontalLines)
                 SetChanging("ShowHorizontalLines");
-            else if (sender == rXOPQgtGswg)
+            else if (sender == m_BackgroundColor)
                 SetChanging("BackgroundColor");
-            else if (sender == DULPQldFB4i)
+            else if (sender == m_DataColor)
                 SetChanging("PlotAreaColor");
-            else if (sender == BVnPQrmkeF4)
+            else if (sender == m_TitleColor)
                 SetChanging("TitleColor");
-            else if (sender == slMPQXlwP2T)
+            else if (sender == m_LegendColor)
                 SetChanging("LegendColor");
-            else if (sender == j8xPQ6ocQp7)
+            else if (sender == m_dHistoricalDataDates)
                 SetChanging("HistoricalDataDates");
         }
 

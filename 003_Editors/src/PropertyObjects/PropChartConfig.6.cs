@@ -71,7 +71,7 @@ namespace Editors.PropertyObjects
         {
             object[] m = new object[0];
 
-            AxtPj1KYFRk = new Dictionary<string, Dictionary<string, ITagProperty>>();
+            m_dCompleteScreenTags = new Dictionary<string, Dictionary<string, ITagProperty>>();
             Dictionary<string, string> dCorrectTags = new Dictionary<string, string>();
             foreach (var oChartCategory in Categories)
             {
@@ -82,7 +82,7 @@ namespace Editors.PropertyObjects
                 // skipped.
                 if (cs.StartsWith('#'))
                 {
-                    cs = GetScreenTag(cs);
+                    cs = GetScreenTag(cs, false);
 
                     if (!string.IsNullOrEmpty(cs))
                         cs = "@" + cs;
@@ -152,7 +152,7 @@ namespace Editors.PropertyObjects
                     }
 
                     var vs = ViewerTagManager.IsRunning? ViewerTagManager.GetDynamicVectorSize(cs) : TagManager.GetDynamicVectorSize(cs);
-                    if (vs != null) { AddFilter(cs.ToUpper(), vs); }
+                    if (vs != null) { RegisterTags(cs.ToUpper(), vs); }
                 }
 
                 List<object> gh = new List<object>();
@@ -167,8 +167,8 @@ namespace Editors.PropertyObjects
                 foreach (var tag2 in tags2) {
                     // The first category that yields a member name owns its filter set; later
                     // categories with the same upper-cased member keep the earlier filters.
-                    if (!AxtPj1KYFRk.ContainsKey(tag2.ToString().ToUpper())) 
-                        AxtPj1KYFRk.Add(tag2.ToString().ToUpper(), FiltersDic); }
+                    if (!m_dCompleteScreenTags.ContainsKey(tag2.ToString().ToUpper())) 
+                        m_dCompleteScreenTags.Add(tag2.ToString().ToUpper(), FiltersDic); }
                 gh.AddRange(tags2);
 
                 m = gh.ToArray();
@@ -210,28 +210,28 @@ namespace Editors.PropertyObjects
                 // header.
                 if (eq.StartsWith('#'.ToString()))
                 {
-                    eq = "@" + GetScreenTag(eq);
+                    eq = "@" + GetScreenTag(eq, false);
                 }
 
                 if (eq.StartsWith('@'.ToString()))
                 {
                     string tagName, fullTag;
-                    var mb = ExtractTagAndPolygon(eq, out tagName, out fullTag);
+                    var mb = GetTagProperty(eq, out tagName, out fullTag);
                     if (mb != null)
                     {
                         // ad counts only '@' headers, so it indexes tag categories, not every
                         // category.
-                        eq = ApplyPolygon(prd, ad, eq, tagName, mb, COLUMN_CATEGORY_TYPE, ConfigSuite.ProjectSettings.ProjectSettingsHandler.Decimals) as string;
+                        eq = subscribeProperty(prd, ad, eq, tagName, mb, COLUMN_CATEGORY_TYPE, ConfigSuite.ProjectSettings.ProjectSettingsHandler.Decimals) as string;
 
                         // Each filter of the category's vector records a vector index item so the
                         // index source can be traced back to its serie and category.
-                        if (AxtPj1KYFRk.ContainsKey(tagName))
+                        if (m_dCompleteScreenTags.ContainsKey(tagName))
                         {
-                            foreach (var oFilter in AxtPj1KYFRk[tagName])
+                            foreach (var oFilter in m_dCompleteScreenTags[tagName])
                             {
                                 ChartVectorIndexItem oIndexedItem = new ChartVectorIndexItem(oFilter.Key, current.HeaderWithAt, oFilter.Value, prd, ad, COLUMN_VECTOR_INDEX_CATEGORY);
-                                if (mJwPQLsBeVy == null) mJwPQLsBeVy = new List<ChartVectorIndexItem>();
-                                mJwPQLsBeVy.Add(oIndexedItem);
+                                if (m_vectorIndexItems == null) m_vectorIndexItems = new List<ChartVectorIndexItem>();
+                                m_vectorIndexItems.Add(oIndexedItem);
                             }
 
                         }

@@ -129,7 +129,7 @@ namespace Editors.PropertyObjects
                                     error_2 = string.Format(StringTable.Graphics_Chart_InvalidTagInSerie, tagpickerTemp, _name);
                                 }
                             }
-                            else if (!ParserHelper.TryToConvertStringToDouble(tagpickerTemp, ref number))
+                            else if (!ParserHelper.TryToConvertStringToDouble(tagpickerTemp, out number))
                             {
                                 error_2 = string.Format(StringTable.Graphics_Chart_InvalidTagInSerie, tagpickerTemp, _name);
                             }

@@ -1,0 +1,192 @@
+using System;
+using System.Collections.Generic;
+using System.Text;
+using System.Windows;
+using System.Windows.Controls;
+using Kernel;
+using Kernel.Tag;
+using Kernel.Helpers;
+
+namespace Editors.Controls
+{
+    public partial class TagsGrid
+    {
+        #region Fields
+        // The document (group) and server whose tags the grid shows.
+        private string currentGroup = "";
+        private string currentServer;
+        // Rows loaded but not shown yet; ShowClonedItems moves them into oTagsList in batches.
+        private List<TagsListItem> xi8Pcs6ifyJ = new List<TagsListItem>();
+        // An unmodified clone of the row being edited.
+        private TagsListItem LDXPczq33wF = new TagsListItem();
+        private List<TagsListItem> FaZP4PL2yMM = new List<TagsListItem>();
+        private int iN3P4tD7QU1 = -1;
+        // Set by a paste when a row was added or left out, so the next row keeps the same index.
+        private bool ne6PcwpmH0T;
+        private bool FK6PcB3jse4;
+        private bool LRZPc64IplL;
+        private bool lqkPcnspo42;
+        private bool _FcancelChange;
+        // False while the selection is set in code, so the host is not told of it.
+        private bool O68Pckm5lUA = true;
+        // Tells the host which tag the current row holds.
+        private Action<string, object> nQ8PclC47Et = delegate { };
+        #endregion
+
+        #region Methods
+        /// <summary>
+        /// A key typed on a cell that is not being edited starts editing it; the key goes on to the
+        /// cell's editor.
+        /// </summary>
+        private void sLhPceQixQU(DataGridCell cell, string key)
+        {
+            cell.Focus();
+            BeginEdit();
+        }
+
+        private void K54PcEQr0Ln(List<TagsListItem> items)
+        {
+            foreach (TagsListItem item in items)
+                DeleteCOM(item, null);
+        }
+
+        /// <summary>
+        /// A pending row that is not among the document's tags yet is shown when it names a tag.
+        /// </summary>
+        private bool cGUPcd3hp4P(TagsListItem item)
+        {
+            return !string.IsNullOrEmpty(item.Tag);
+        }
+
+        /// <summary>
+        /// Removes the communication of the row's tag (or dynamic vector); its manager is saved and
+        /// its views updated by the next save.
+        /// </summary>
+        private void DeleteCOM(TagsListItem item, ITag tag)
+        {
+            if (item == null || string.IsNullOrEmpty(item.Tag))
+                return;
+
+            using (var enumerator = new GeneralTagEnumerator("@" + item.Tag, null))
+            {
+                if (!enumerator.MoveNext())
+                    return;
+
+                TagManager manager = TagManager.GetManagerFromTagName(enumerator.Current.MainTag);
+                if (manager == null)
+                    return;
+
+                lock (manager)
+                {
+                    if (tag == null)
+                        tag = manager.GetTag(item.Tag, false);
+
+                    if (!TagManager.IsDummyTag(tag))
+                    {
+                        using (var commUri = new CommURI(""))
+                        {
+                            tag.Comm.Value = "";
+                            tag.CommUri.Uri = commUri.Uri;
+                        }
+                        if (!typeStrings.Contains(tag))
+                            typeStrings.Add(tag);
+                    }
+                    else if (enumerator.FindTag(enumerator.Current) is DynamicVector vector)
+                    {
+                        using (var commUri = new CommURI(""))
+                        {
+                            vector.Comm = commUri.Uri;
+                        }
+                        if (!typeStrings.Contains(vector))
+                            typeStrings.Add(vector);
+                    }
+                }
+
+                if (!tagManagers.ContainsKey(manager.Name))
+                    tagManagers.Add(manager.Name, manager);
+            }
+        }
+
+        /// <summary>
+        /// Saves the tag managers changed by the grid and updates the views of the changed tags.
+        /// </summary>
+        private void SaveScadaBase()
+        {
+            RefreshOpenedViews();
+            UpdateListedViews();
+        }
+
+        /// <summary>
+        /// True when the tag already has the communication the row gives it.
+        /// </summary>
+        private bool ItemMatchesTag(TagsListItem item, ITag tag)
+        {
+            if (TagManager.IsDummyTag(tag))
+                return false;
+
+            return tag.CommUri.Server == currentServer
+                && tag.CommUri.Group == currentGroup
+                && tag.CommUri.Item == item.Item;
+        }
+
+        /// <summary>
+        /// An element of a dynamic vector ("V[2]") also updates the views of its vector.
+        /// </summary>
+        private void AddImplicitTags(TagsListItem item, ITag tag)
+        {
+            if (item == null || string.IsNullOrEmpty(item.Tag) || !item.Tag.EndsWith("]"))
+                return;
+
+            using (var enumerator = new GeneralTagEnumerator("@" + item.Tag.Substring(0, item.Tag.LastIndexOf('[')), null))
+            {
+                if (enumerator.MoveNext() && enumerator.FindTag(enumerator.Current) is DynamicVector vector && !typeStrings.Contains(vector))
+                    typeStrings.Add(vector);
+            }
+        }
+
+        private void bTagGrid_BeginningEdit(object sender, DataGridBeginningEditEventArgs e)
+        {
+            // Called by hand with no event when a row is removed; there is then no cell to edit.
+            if (e != null)
+                OnBeginningEdit(sender, e);
+        }
+
+        /// <summary>
+        /// The tag picker of the cell keeps the edit open while its tag browser is shown.
+        /// </summary>
+        private void ConfigureCellTemplate(DataGridCell cell, DataTemplate template)
+        {
+            TagPicker picker = WPFHelpers.WPFHelper.FindVisualChild<TagPicker>(cell);
+            if (picker == null)
+                return;
+
+            picker.RegisterOnTagBrowserShow(OnTagBrowserShow);
+            picker.RegisterOnTagBrowserClosed(OnTagBrowserClose);
+        }
+        #endregion
+    }
+
+    /// <summary>
+    /// Clipboard text in the CF_HTML format (the header with the offsets of the HTML and of the
+    /// fragment that Windows expects before the HTML of copied cells).
+    /// </summary>
+    internal static class ClipboardHelper
+    {
+        private const string HeaderFormat = "Version:1.0\r\nStartHTML:{0:0000000000}\r\nEndHTML:{1:0000000000}\r\nStartFragment:{2:0000000000}\r\nEndFragment:{3:0000000000}\r\n";
+        private const string HtmlStart = "<HTML>\r\n<BODY>\r\n<!--StartFragment-->";
+        private const string HtmlEnd = "<!--EndFragment-->\r\n</BODY>\r\n</HTML>";
+
+        internal static void GetClipboardContentForHtml(StringBuilder content)
+        {
+            int headerLength = string.Format(HeaderFormat, 0, 0, 0, 0).Length;
+            int fragmentLength = Encoding.UTF8.GetByteCount(content.ToString());
+            int startHtml = headerLength;
+            int startFragment = startHtml + Encoding.UTF8.GetByteCount(HtmlStart);
+            int endFragment = startFragment + fragmentLength;
+            int endHtml = endFragment + Encoding.UTF8.GetByteCount(HtmlEnd);
+
+            content.Insert(0, string.Format(HeaderFormat, startHtml, endHtml, startFragment, endFragment) + HtmlStart);
+            content.Append(HtmlEnd);
+        }
+    }
+}
