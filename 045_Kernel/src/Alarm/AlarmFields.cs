@@ -1,9 +1,14 @@
 using System;
+using System.Runtime.Serialization;
 
 namespace Kernel.Alarm
 {
     /// <summary>
     /// Values are distinct bits, so several alarm kinds combine in one value; None means no alarm.
+    /// The other spellings the parts use stand before each value's own name, where a flags enum's
+    /// ToString finds it; documents are written with the [EnumMember] names only.
     /// </summary>
-    [Flags] public enum AlarmFields { None = 0, LoLo = 1, Lo = 2, Hi = 4, HiHi = 8, Deviation = 16, Freeze = 32, WatchDog = 64, True = 128, False = 256, Enumeration = 512 }
+    [Flags, DataContract] public enum AlarmFields { [EnumMember] None = 0, [EnumMember] LoLo = 1, LO = Lo, [EnumMember] Lo = 2, HI = Hi, [EnumMember] Hi = 4, [EnumMember] HiHi = 8,
+        Limit = Deviation, [EnumMember] Deviation = 16, Freezed = Freeze, [EnumMember] Freeze = 32, Watchdog = WatchDog, [EnumMember] WatchDog = 64,
+        AlarmBit = True, BooleanTrue = True, [EnumMember] True = 128, AlarmBitFalse = False, BooleanFalse = False, [EnumMember] False = 256, [EnumMember] Enumeration = 512 }
 }

@@ -20,8 +20,10 @@ namespace Kernel.Alarm
     {
         None,
         ActiveUnack,
+        ACTIVE_UNACK = ActiveUnack,
         ReturnedUnack,
         ActiveAck,
+        ACTIVE_ACK = ActiveAck,
         ReturnedAck,
         // The names the alarms give the state without an alarm.
         NormalUnack = None,

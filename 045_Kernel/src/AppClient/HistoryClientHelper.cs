@@ -31,7 +31,7 @@ namespace Kernel.AppClient
         /// null when initialization is refused or any step fails.
         /// </summary>
         public static History.HistoryItem[] getTagHistory(string tagName, DateTime start, DateTime end,
-            long interval)
+            long interval = 0)
         {
             Mutex mutex = null;
 
@@ -150,7 +150,7 @@ namespace Kernel.AppClient
         /// deadline.
         /// </summary>
         public static History.HistoryItem[] getTagsHistory(List<string> tagsName, DateTime start, DateTime end,
-            long interval)
+            long interval = 0)
         {
             Mutex mutex = null;
 

@@ -254,6 +254,27 @@ namespace Kernel.Collections
             return false;
         }
 
+        /// <summary>
+        /// As RegisterOnPropertyChanging: the handler's method is removed before it is added.
+        /// </summary>
+        public void RegisterOnCollectionChanged(NotifyCollectionChangedEventHandler handler)
+        {
+            UnregisterOnCollectionChanged(handler);
+            CollectionChanged += handler;
+        }
+
+        public void UnregisterOnCollectionChanged(NotifyCollectionChangedEventHandler handler)
+        {
+            if (_collectionChanged == null)
+                return;
+            foreach (Delegate @delegate in _collectionChanged.GetInvocationList())
+            {
+                // Every handler with the same method goes, whatever its target.
+                if (((NotifyCollectionChangedEventHandler)@delegate).Method == handler.Method)
+                    CollectionChanged -= (NotifyCollectionChangedEventHandler)@delegate;
+            }
+        }
+
         public event PropertyChangingEventHandler? PropertyChanging
         {
             add

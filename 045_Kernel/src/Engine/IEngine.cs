@@ -32,6 +32,13 @@ namespace Kernel.Engine
     {
         Simple,             // Um dispara sem passar o TagManager 
         Accumulated,        // Não dispara passa o TagManager
+
+        // Names the engines create their tag value events with.
+        TagEvent = Simple,
+        ModifyTagMessage = Simple,
+        PERIODIC = Simple,
+        Local = Simple,
+        Interval = Simple,
     }
 
     /// <summary>

@@ -31,7 +31,8 @@ namespace Kernel.Helpers
 		{
 			get
 			{
-				return Enum.GetNames(typeof(ServerType));
+				// Each server once, under its own name (the other spellings share its value).
+				return Enum.GetValues(typeof(ServerType)).Cast<ServerType>().Distinct().Select(s => s.ToString()).ToArray();
 			}
 		}
 

@@ -1,4 +1,7 @@
+using System;
 using System.Collections.Generic;
+using System.Globalization;
+using Kernel.Alarm;
 
 namespace Kernel.Helpers
 {
@@ -29,6 +32,36 @@ namespace Kernel.Helpers
         /// Whether the script and expression editors offer word completion while typing.
         /// </summary>
         public static bool CanUseAutocomplete = true;
+
+        /// <summary>
+        /// Number format user-typed values are parsed with: the current culture's.
+        /// </summary>
+        public static IFormatProvider CurrentFloatFormat => CultureInfo.CurrentCulture.NumberFormat;
+
+        /// <summary>
+        /// Alarm type names of the alarm history export, with the flag of each.
+        /// </summary>
+        public static readonly Dictionary<string, AlarmFields> AlarmFieldsMappings = new Dictionary<string, AlarmFields>
+        {
+            { "LoLo", AlarmFields.LoLo }, { "Lo", AlarmFields.Lo }, { "Hi", AlarmFields.Hi }, { "HiHi", AlarmFields.HiHi },
+            { "Deviation", AlarmFields.Deviation }, { "Freeze", AlarmFields.Freeze }, { "WatchDog", AlarmFields.WatchDog },
+            { "True", AlarmFields.True }, { "False", AlarmFields.False }, { "Enumeration", AlarmFields.Enumeration }
+        };
+
+        /// <summary>
+        /// Column titles of an alarm history CSV export, in the order of the fields
+        /// AlarmHistItem.ConvertToCsvLineFields(null) gives (the header names it also reads).
+        /// </summary>
+        public static readonly string[] CsvAlarmsHeaders = { "TAGNAME", "TYPE", "STATE", "PRIORITY", "TAGVALUE", "STARTTIME", "RETURNTIME", "ACKTIME" };
+
+        /// <summary>
+        /// Type folders of the drivers whose older documents the driver editor converts itself;
+        /// the other drivers are described by a JSON manifest in the driver configuration folder.
+        /// </summary>
+        public static readonly HashSet<string> SupportedDrivers = new HashSet<string>
+        {
+            "Snmp", "Allen-Bradley", "AB", "Bacnet", "Modbus", "Siemens", "Mqtt"
+        };
 
         /// <summary>
         /// Type names a script variable may be declared with.

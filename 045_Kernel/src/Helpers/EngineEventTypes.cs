@@ -7,8 +7,11 @@ namespace Kernel.Helpers
     {
         ItemChanged,
         ValueChanged,
+        TagEvenStart = ValueChanged,
         EnableChanged,
+        DocumentEnabledDisabled = EnableChanged,
         TriggerChanged,
+        ComplexDocumentCompile = TriggerChanged,
         ItemAddedRemoved,
         FrequencyChanged,
     }

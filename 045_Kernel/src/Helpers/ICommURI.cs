@@ -31,6 +31,8 @@ namespace Kernel.Helpers
 	 public enum ServerType
 	 {
 		 None,
+		 // A tag without communication.
+		 DAQ = None, SAME_AS_WEB = None,
 		 PI,
 		 OpcHDA,
 		 OpcDA,
@@ -38,10 +40,13 @@ namespace Kernel.Helpers
 		 OpcUA,
 		 Database,        
 		 Driver,
+		 // The driver utilities' names for the drivers described by a JSON manifest.
+		 TCP_CUSTOMPROTOCOL = Driver, OPENPROTOCOL = Driver, ClientMqtt = Driver, Private = Driver, Local = Driver,
 		 Simulation,
 		 ITtuning = Simulation,
 		 Virtual = Simulation,
-		 Csv
+		 Csv,
+		 DriverClient
 	 }	
 	 #endregion
 

@@ -1009,6 +1009,17 @@ namespace Kernel.Helpers
 
             dir = dir.Replace("\\", "/");
 
+            // A name under dir ("Driver/Database/Chan/Doc1"), or under dir's last folder as a tag's
+            // group holds it ("Database/Chan/Doc1"), keeps the part below it ("Chan_Doc1"); the
+            // checks further down are for names outside dir.
+            string lastFolder = dir.Substring(dir.LastIndexOf('/') + 1) + "/";
+            string slashName = docFullName.Replace("\\", "/");
+            if (slashName.StartsWith(dir + "/") || (lastFolder != dir + "/" && slashName.StartsWith(lastFolder)))
+            {
+                retorno = docFullName.Substring(slashName.IndexOf(lastFolder) + lastFolder.Length);
+                return replaceChar ? retorno.Replace("\\", "_").Replace("/", "_").Replace(" ", "_").Replace("-", "_") : retorno;
+            }
+
             int ind, indiceFim;
 
             ind = 0;

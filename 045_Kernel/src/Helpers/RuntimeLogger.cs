@@ -28,6 +28,11 @@ namespace Kernel.Helpers
         internal readonly static bool ShowLogMessageOnMessageWindow = true;
         #endregion
 
+        /// <summary>
+        /// Severity of the debug lines that go to the runtime log file only.
+        /// </summary>
+        public const LogLevel.MessageSeverity TARGET_LOG_FILE = LogLevel.MessageSeverity.Debug;
+
         #region Private Methods
 
         private static int LogWritingTaskCount;

@@ -10,6 +10,11 @@ using Kernel.Tag;
 [DataContract(Name = "HistoryEngItem", Namespace = "HistoryEngine")]
 public class HistoryEngItem : IEquatable<HistoryEngItem>
 {
+    /// <summary>
+    /// Where a history item is kept, as HistoryItem.HistoryType holds it (0 files, 1 database).
+    /// </summary>
+    public enum HistoryOrigin { Disk, Database }
+
     [DataMember(Name = "Value", Order = 1)]
     private string _strValue;
     [DataMember(Name = "Quality", Order = 2)]
@@ -159,4 +164,9 @@ public class HistoryEngItem : IEquatable<HistoryEngItem>
         }
         return iSave;
     }
+}
+
+public static class HistoryOriginExtensions
+{
+    public static int ToInt(this HistoryEngItem.HistoryOrigin origin) => (int)origin;
 }

@@ -346,7 +346,7 @@ namespace Kernel.Logic
                 stringBuilder.AppendLine("using Kernel;");
                 stringBuilder.AppendLine("using Kernel.Tag;");
                 stringBuilder.AppendLine("using Kernel.Logic;");
-                stringBuilder.AppendLine("using PHIFunctionLibrary.Libs;");
+                stringBuilder.AppendLine("using ZentaDex.Libs;");
                 stringBuilder.AppendLine("using System.Collections.Generic;");
                 stringBuilder.AppendLine("using ServiceCommonTypes.Tags;");
                 stringBuilder.AppendLine("using System.Linq;");

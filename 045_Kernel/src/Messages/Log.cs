@@ -106,4 +106,10 @@ namespace Kernel.Messages
         RuleBasedSystemAdvanced = 36, AdvancedRule = RuleBasedSystemAdvanced,
         RuleBasedAdvancedSystem = RuleBasedSystemAdvanced
     }
+
+    /// <summary>
+    /// The history engine's names of where a logged message came from, with the values of the
+    /// RuntimeSource it is logged under.
+    /// </summary>
+    public enum SourceExceptionOrigin { HistoryManager = RuntimeSource.History, TimeConversion = RuntimeSource.History }
 }

@@ -12,7 +12,7 @@ namespace Kernel.Tag
         /// Constructs a tag enumerator to iterate over a definition code.
         /// </summary>
         /// <param name="code">Definition code.</param>
-        public GeneralTagEnumerator(string code, Dictionary<string, string> screenTagsDic) : base(code, screenTagsDic)
+        public GeneralTagEnumerator(string code, Dictionary<string, string> screenTagsDic = null) : base(code, screenTagsDic)
         {
         }
         /// <summary>

@@ -22,6 +22,8 @@ namespace Kernel.Tag
     }
     public enum TagEventType
     {
-        Synchronous=0,Asynchronous=1
+        Synchronous=0,Asynchronous=1,
+        // Names the engines create their value-change events with.
+        ValueChanged=Asynchronous,ModifyTagSent=Asynchronous,VALUE=Asynchronous,Value=Asynchronous
     }
 }

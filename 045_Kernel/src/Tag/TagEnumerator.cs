@@ -18,7 +18,7 @@ namespace Kernel.Tag
         public Dictionary<string, string> ScreenTagsDic { get => _screenTagsDic; set => _screenTagsDic = value; }
 
         /// <param name="screenTagsDic">ERP标签定义的映射字典</param>
-        public TagEnumerator(string code, Dictionary<string, string> screenTagsDic)
+        public TagEnumerator(string code, Dictionary<string, string> screenTagsDic = null)
         {
             _screenTagsDic = new Dictionary<string, string>();
 

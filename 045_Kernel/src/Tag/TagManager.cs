@@ -243,7 +243,7 @@ namespace Kernel.Tag
         /// Resolves a tag reference ("Tag", "@Tag", "Tag[2].Member") against this manager; a top
         /// level manager also looks in every document. An unknown name gives the dummy tag.
         /// </summary>
-        public ITag GetTag(string name, bool showMessage)
+        public ITag GetTag(string name, bool showMessage = false)
         {
             ITag tag = GetTagByFullName(name) as ITag;
             if (tag == null && _parent == null && !UDTs.ContainsValue(this))

@@ -281,7 +281,7 @@ namespace Kernel.Tag
             return "";
         }
 
-        public static string[] GetTagValues(string tagName, string members)
+        public static string[] GetTagValues(string tagName, string members = "")
         {
             if (Iu5fzUe1uV != null)
             {
@@ -427,7 +427,7 @@ namespace Kernel.Tag
             return Iu5fzUe1uV.DynamicLength(tagName);
         }
 
-        public static int GetTagSize(string tagName, int dim)
+        public static int GetTagSize(string tagName, int dim = 1)
         {
             return Iu5fzUe1uV.GetTagSize(tagName, dim);
         }

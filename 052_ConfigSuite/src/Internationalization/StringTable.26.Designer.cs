@@ -989,6 +989,24 @@ namespace ConfigSuite.Internationalization {
         }
         
         /// <summary>
+        /// Looks up a localized string similar to Failed: the e-mail alias has no sender address configured. Check the configuration..
+        /// </summary>
+        public static string SVApplications_SendEmail_InvalidFromEmail {
+            get {
+                return ResourceManager.GetString("SVApplications_SendEmail_InvalidFromEmail", eD54ywBtt6v);
+            }
+        }
+        
+        /// <summary>
+        /// Looks up a localized string similar to Failed: no SMTP host is configured for the sender &apos;{0}&apos;. Check the configuration..
+        /// </summary>
+        public static string SVApplications_SendEmail_InvalidHost {
+            get {
+                return ResourceManager.GetString("SVApplications_SendEmail_InvalidHost", eD54ywBtt6v);
+            }
+        }
+        
+        /// <summary>
         /// Looks up a localized string similar to Failed: check the configuration, the email parameters may be invalid..
         /// </summary>
         public static string SVApplications_SendEmail_InvalidParam {
@@ -998,11 +1016,29 @@ namespace ConfigSuite.Internationalization {
         }
         
         /// <summary>
+        /// Looks up a localized string similar to Failed: the SMTP port configured for the sender &apos;{0}&apos; is not a valid number. Check the configuration..
+        /// </summary>
+        public static string SVApplications_SendEmail_InvalidPort {
+            get {
+                return ResourceManager.GetString("SVApplications_SendEmail_InvalidPort", eD54ywBtt6v);
+            }
+        }
+        
+        /// <summary>
         /// Looks up a localized string similar to Failed: there&apos;s no e-mail address configured. Check the configuration..
         /// </summary>
         public static string SVApplications_SendEmail_NoEmail {
             get {
                 return ResourceManager.GetString("SVApplications_SendEmail_NoEmail", eD54ywBtt6v);
+            }
+        }
+        
+        /// <summary>
+        /// Looks up a localized string similar to Failed: no password is configured for the sender &apos;{0}&apos;. Check the configuration..
+        /// </summary>
+        public static string SVApplications_SendEmail_NoPassword {
+            get {
+                return ResourceManager.GetString("SVApplications_SendEmail_NoPassword", eD54ywBtt6v);
             }
         }
         

@@ -25,7 +25,8 @@ namespace ConfigSuite.Security
         FailedAttempts = 6,
 
         None = LoginOK, LoginSuccess = LoginOK, Cancelled = Cancel, UserNotExist = UserNotFound,
-        InvalidPassword = PasswordIncorrect, ExpiredPassword = PasswordExpired,
+        InvalidPassword = PasswordIncorrect, ExpiredPassword = PasswordExpired, NO_ERROR = LoginOK,
+        PASSWORD_EXPIRED = PasswordExpired,
         MustChangePassword = UserMustChangePassword
     }
 }

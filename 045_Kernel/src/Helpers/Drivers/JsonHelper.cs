@@ -201,6 +201,12 @@ namespace Kernel.Helpers.Drivers
             return items;
         }
 
+        // Flags of the driver manifest; a missing or unparseable flag is false.
+        public static bool CheckTagIntegration(JObject jsonDoc) => CheckProperty(jsonDoc, "tagIntegration");
+        public static bool CheckTagIntegrationOffline(JObject jsonDoc) => CheckProperty(jsonDoc, "tagIntegrationOffline");
+        public static bool CheckReadWriteGrouped(JObject jsonDoc) => CheckProperty(jsonDoc, "isReadWriteGrouped");
+        public static bool HideReadOnlyOnScreen(JObject jsonDoc) => CheckProperty(jsonDoc, "hideReadOnlyOnScreen");
+
         public static bool CheckProperty(JObject jsonDoc, string property)
         {
             if (jsonDoc != null)

@@ -33,4 +33,9 @@ namespace ConfigSuite.ProjectSettings.LogLevel
 
         None = -1
     }
+
+    /// <summary>
+    /// The history engine's names of the severities, with MessageSeverity's values.
+    /// </summary>
+    public enum LogSeverity { Error = MessageSeverity.Error, Debug = MessageSeverity.Debug }
 }
