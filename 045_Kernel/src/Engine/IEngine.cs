@@ -39,6 +39,7 @@ namespace Kernel.Engine
         PERIODIC = Simple,
         Local = Simple,
         Interval = Simple,
+        TagEventReceived = Simple,
     }
 
     /// <summary>

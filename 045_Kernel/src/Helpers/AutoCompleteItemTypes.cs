@@ -6,8 +6,11 @@ namespace Kernel.Helpers
     public enum AutoCompleteItemTypes
     {
         ITag,
+        Tag = ITag,
         Property,
         TagManager,
+        TagArray = TagManager,
         Vector,
+        TagProperty = Vector,
     }
 }

@@ -4,7 +4,7 @@ using System;
 namespace Kernel.Tag
 {
     public enum EnumTagType { None, Integer, INTEGER = Integer, Int32 = Integer, Lint = Integer, Word = Integer, String, STRING = String,
-        Float, FLOAT = Float, EnumVariableAnalog = Float, DOUBLE = Float, TagType_Double = Float, REAL = Float, Boolean, BOOLEAN = Boolean, Bit = Boolean, TypeBool = Boolean,
+        Float, FLOAT = Float, EnumVariableAnalog = Float, DOUBLE = Float, TagType_Double = Float, REAL = Float, Numeric = Float, Boolean, BOOLEAN = Boolean, Bit = Boolean, TypeBool = Boolean,
         DateTime, Date = DateTime, DATETIME = DateTime }
 
     /// <summary>
@@ -12,6 +12,10 @@ namespace Kernel.Tag
     /// so masking with 0b_11000000 groups them.
     /// </summary>
     public enum EnumQuality { Bad = 00, ConfigurationError = 0b_0100, NotConnected = 0b_1000, BadNotConnected = NotConnected, LowLimited = 0b_01000001, HighLimited = 0b_01000010, Good = 0b_11000000 }
+    /// <summary>
+    /// The OPC UA client's names of the qualities it sets (a communication error is NotConnected).
+    /// </summary>
+    public enum TagQualities { Bad = EnumQuality.Bad, CommError = EnumQuality.NotConnected }
     public enum EnumTagStringErrors { NoError, OkValid = NoError, Valid = NoError, EmptyError = NoError, Success = NoError, NoErrors = NoError,
         InvalidTag, Tag = InvalidTag, InvalidPath, Path = InvalidPath, InvalidMember, Member = InvalidMember, InvalidIndex, Index = InvalidIndex,
         InvalidProperty, Property = InvalidProperty, MissingMember, InvalidDynamicVector, DynamicVector = InvalidDynamicVector }

@@ -24,6 +24,6 @@ namespace Kernel.Tag
     {
         Synchronous=0,Asynchronous=1,
         // Names the engines create their value-change events with.
-        ValueChanged=Asynchronous,ModifyTagSent=Asynchronous,VALUE=Asynchronous,Value=Asynchronous
+        ValueChanged=Asynchronous,ModifyTagSent=Asynchronous,VALUE=Asynchronous,Value=Asynchronous,ChangeValue=Asynchronous
     }
 }

@@ -1,6 +1,8 @@
 using System.Reflection;
 
 [assembly: AssemblyVersion("4.1.5")]
+// The version the project settings upgrade compares a project with (= Version.PhiSuiteVersion).
+[assembly: AssemblyFileVersion("4.1.5.0")]
 
 namespace ConfigSuite.Internationalization
 {

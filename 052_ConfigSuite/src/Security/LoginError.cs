@@ -3,19 +3,24 @@ namespace ConfigSuite.Security
     public enum LoginError
     {
         /// <summary>
-        /// Cancel is the only negative value, and LoginOK is 0; every failure is positive.
+        /// LoginOK is 0 and every failure is positive; Cancel, the only negative value, stands last.
+        /// The other spellings the parts use follow each value's own name, so ToString keeps the
+        /// own name.
         /// </summary>
-        Cancel = -1,
-
         LoginOK = 0,
+        None = LoginOK, LoginSuccess = LoginOK, NO_ERROR = LoginOK,
 
         UserNotFound = 1,
+        UserNotExist = UserNotFound,
 
         PasswordIncorrect = 2,
+        InvalidPassword = PasswordIncorrect,
 
         PasswordExpired = 3,
+        ExpiredPassword = PasswordExpired, PASSWORD_EXPIRED = PasswordExpired,
 
         UserMustChangePassword = 4,
+        MustChangePassword = UserMustChangePassword,
 
         UserDisabled = 5,
 
@@ -24,9 +29,7 @@ namespace ConfigSuite.Security
         /// </summary>
         FailedAttempts = 6,
 
-        None = LoginOK, LoginSuccess = LoginOK, Cancelled = Cancel, UserNotExist = UserNotFound,
-        InvalidPassword = PasswordIncorrect, ExpiredPassword = PasswordExpired, NO_ERROR = LoginOK,
-        PASSWORD_EXPIRED = PasswordExpired,
-        MustChangePassword = UserMustChangePassword
+        Cancel = -1,
+        Cancelled = Cancel
     }
 }
