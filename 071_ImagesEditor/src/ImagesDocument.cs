@@ -3,8 +3,6 @@ using System.Windows;
 using System.Xml.Serialization;
 using Kernel;
 using Kernel.Helpers;
-using Kernel.Xml;
-using Kernel.ConfigSuite;
 namespace ImagesEditor
 {
     //--------------------------------------------------------------------------------------------------

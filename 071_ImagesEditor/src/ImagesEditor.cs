@@ -11,13 +11,15 @@ using System.Reflection;
 using Kernel;
 using WPFHelpers;
 using Kernel.Helpers;
-using Kernel.ConfigSuite;
 using ConfigSuite.Internationalization;
 namespace ImagesEditor
 {
     //--------------------------------------------------------------------------------------------------
     public class ImagesEditor: AbstractEditor
     {
+        public ImagesEditor() : base(new ImagesDocumentFactory(), new ImagesViewFactory())
+        {
+        }
         public override string Name {get{ return StringTable.ImagesEditor_Name; }}
         /// <summary>
         /// Resolves a name or path to a document. An existing file is opened first, then the same

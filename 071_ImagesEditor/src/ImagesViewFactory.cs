@@ -1,7 +1,7 @@
 namespace ImagesEditor
 {
     using Editors;
-    using ImagesEditor.DockableWindows;
+    using global::ImagesEditor.DockableWindows;
     using System;
 
     public class ImagesViewFactory : IViewFactory

@@ -1,5 +1,4 @@
 using ConfigSuite;
-using ConfigSuite.Generics;
 
 namespace LanguageEditor;
 

@@ -16,9 +16,20 @@ namespace LanguageEditor
         /// <summary> Currently loaded language document. </summary>
         private static LanguageDocument languageDocument;
 
+        /// <summary> Documents only; the editor has no views (LanguageViewFactory). </summary>
+        public LanguageEditor() : base(new LanguageDocumentFactory(), null)
+        {
+        }//CON
+
         public override string Name
         {
             get { return StringTable.LanguageEditor_Name; }
+        }//EDP
+
+
+        public override Uri DocumentIconUri
+        {
+            get { return null; }
         }//EDP
 
 
@@ -114,7 +125,7 @@ namespace LanguageEditor
                 // The mutex is named after the file path with separators replaced, since a named
                 // mutex may not contain backslashes; every process that opens this file shares the
                 // same lock.
-                aMutex = new Mutex(true, path.Replace(Path.DirectorySeparatorChar, '_'), out isLocked);
+                aMutex = new Mutex(true, path.Replace(System.IO.Path.DirectorySeparatorChar, '_'), out isLocked);
                 if (!isLocked)
                 {
                     // If another process holds the mutex this blocks without a timeout until it is

@@ -13,7 +13,6 @@ namespace MigratorVersionHelper.Dialogs
         /// leaves no choice recorded.
         /// </summary>
         private bool? selectedOption;
-        private bool _contentLoaded;
 
         public MigratorDialog()
         {
