@@ -1,4 +1,3 @@
-using Ookii.Dialogs.Wpf;
 using System;
 using System.Globalization;
 using System.Windows.Data;

@@ -466,6 +466,8 @@ namespace WPFHelpers
 
     #region Focus Tag Picker
 
+    public delegate void FocusTagPicker();
+
         public static event FocusTagPicker FocusTagPickerEvent;
 
     public static void RegisterOnFocusTagPicker(FocusTagPicker handler)
@@ -616,6 +618,8 @@ namespace WPFHelpers
     #endregion
 
     #region OpenView
+
+    public delegate void OpenNewViewHandler(string path);
 
     public static event OpenNewViewHandler OpenNewView;
 

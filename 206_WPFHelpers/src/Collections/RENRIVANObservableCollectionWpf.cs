@@ -14,7 +14,7 @@ namespace WPFHelpers.Collections
     /// Thread-safe way to 'Bind' the INotifyCollectionChanged events to the WPF
     /// UI.
     /// </summary>
-    public class RENRIVANObservableCollectionWpf<T> : ObservableCollection<T>, ICloneable, INotifyPropertyChanging
+    public class PHIObservableCollectionWpf<T> : ObservableCollection<T>, ICloneable, INotifyPropertyChanging
     {
         private bool _isBulkEdit = false;
 
@@ -110,7 +110,7 @@ namespace WPFHelpers.Collections
             {
                 return;
             }
-            PropertyChanging(this, new RENRIVANNotifyCollectionChangingEventArgs(propertyName, itemIndex));
+            PropertyChanging(this, new PHINotifyCollectionChangingEventArgs(propertyName, itemIndex));
         }
 
         public void RegisterOnPropertyChanging(PropertyChangingEventHandler handler)
@@ -236,11 +236,11 @@ namespace WPFHelpers.Collections
             }
         }
 
-        public RENRIVANObservableCollectionWpf()
+        public PHIObservableCollectionWpf()
         {
         }
 
-        public RENRIVANObservableCollectionWpf(ICollection<T> list) : base(list)
+        public PHIObservableCollectionWpf(ICollection<T> list) : base(list)
         {
         }
 
@@ -268,7 +268,7 @@ namespace WPFHelpers.Collections
             // single notice below is raised instead.
             this.Items.Insert(index, item);
 
-            OnCollectionChanged(new RENRIVANNotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Add, item, "Insert", item, index));
+            OnCollectionChanged(new PHINotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Add, item, "Insert", item, index));
 
         }
 
@@ -529,7 +529,7 @@ namespace WPFHelpers.Collections
             // and the clone keeps that type.
             var t = Activator.CreateInstance(this.GetType());
 
-            ((RENRIVANObservableCollectionWpf<T>)t).SetCollection(this);
+            ((PHIObservableCollectionWpf<T>)t).SetCollection(this);
 
             return t;
         }

@@ -9,9 +9,7 @@ using System.Linq;
 using Microsoft.CSharp;
 using System.Reflection.Emit;
 using System.Reflection.PortableExecutable;
-using Kernel.SubSystems.SPP;
 using System.Collections.Generic;
-using Kernel.SubSystems.SPP.Debugger;
 using System.Text.RegularExpressions;
 
 namespace WPFHelpers.Compilers

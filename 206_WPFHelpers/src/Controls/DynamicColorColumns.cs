@@ -511,6 +511,8 @@ namespace WPFHelpers.Controls
 
         #region CanAddValueEvent
 
+        public delegate bool CanAddValueHandler(DynamicColorColumns column);
+
         CanAddValueHandler canAddValue;
         public event CanAddValueHandler CanAddValueEvent
         {

@@ -30,6 +30,8 @@ namespace WPFHelpers.Controls
 
         private PropertyChangedEventHandler PropertyChangedEvent;
         private PropertyChangingEventHandler PropertyChangingEvent;
+        public delegate bool CanAddValueHandler(DynamicImagesColumns column);
+
         private CanAddValueHandler _canAddValueEvent;
 
         public DynamicImagesColumns()

@@ -1,4 +1,3 @@
-using Kernel.CodingTools;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -5,12 +5,9 @@ namespace WPFHelpers.Controls
     using System.ComponentModel;
     using System.IO;
     using ConfigSuite;
-    using ConfigSuite.Reference;
-    using ConfigSuite.Settings;
     using Kernel;
     using Microsoft.Win32;
     using WPFHelpers.Controls.Images;
-    using ConfigSuite.Properties.Configuration;
     using System.Collections.ObjectModel;
     using System.Windows.Controls;
     using System.Windows;
@@ -31,6 +28,10 @@ namespace WPFHelpers.Controls
     /// </summary>
     public partial class ImagesBrowser : Window, System.ComponentModel.INotifyPropertyChanged
     {
+        public delegate void AddNewImageDelegate();
+
+        public delegate void UpdateImagesHandler();
+
         /// <summary>
         /// Evènement levé lorsqu'une nouvelle image est ajoutée
         /// </summary>
@@ -226,7 +227,7 @@ namespace WPFHelpers.Controls
             // The filter works on the default view of the collection, which is the same view that
             // lbxImages shows.
             var collectionView = CollectionViewSource.GetDefaultView(this.mlistImages);
-            new InstantFilter(collectionView, this.tbFilter);
+            new Filtering.TextSearchFilter(collectionView, this.tbFilter);
         }
 
         /// <summary>

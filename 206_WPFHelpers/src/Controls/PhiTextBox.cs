@@ -1,8 +1,6 @@
 using ConfigSuite.Internationalization;
-using Kernel.Concrete.Generic;
 using Kernel.Helpers;
 using ConfigSuite.ProjectSettings;
-using Kernel.Controls.Interfaces;
 using Kernel.Messages;
 using System;
 using System.Collections.Generic;
@@ -52,6 +50,8 @@ namespace WPFHelpers.Controls
             ptb.RaisePropertyChangedEvent("EventHandledOnEnter");
         }
         #region RoutedEvent
+
+        public delegate void ValorChanged(object sender);
 
         private event ValorChanged valorChanged;
 

@@ -11,7 +11,6 @@ using System.Text.RegularExpressions;
 using System.Collections.Generic;
 using Kernel.RuleBasedSystem;
 using ConfigSuite.AttributeHelper;
-using Kernel.Core.Lib;
 using Kernel.Helpers;
 using ConfigSuite;
 using System.ComponentModel;
@@ -398,7 +397,7 @@ namespace WPFHelpers.Controls
                     if (vector != null)
                     {
                         subOutputs = new List<ITypeString>();
-                        List<object> vectorTags = vector.GetTags();
+                        List<object> vectorTags = vector.GetTags().ToList<object>();
 
                         foreach (object vTag in vectorTags)
                         {
@@ -464,7 +463,7 @@ namespace WPFHelpers.Controls
                 // set has to hold names in that form.
                 if (!(this is PhiTextBox) || !(this as PhiTextBox).BlockedTagDocuments.Contains(managerName.Replace("/", "\\").ToUpper()))
                 {
-                    List<KeyValuePair<string, string>> tagsInManagerNameAndType = Kernel.Tag.ViewerTagManager.RetrieveTagsNameTypeByManager(managerName, false);
+                    Dictionary<string, string> tagsInManagerNameAndType = Kernel.Tag.ViewerTagManager.RetrieveTagsNameTypeByManager(managerName, false);
                     foreach (KeyValuePair<string, string> tagNameWithType in tagsInManagerNameAndType)
                     {
                         string tagName = tagNameWithType.Key;
@@ -602,7 +601,7 @@ namespace WPFHelpers.Controls
                     // upper case form as the candidate lookup.
                     if (!(this is PhiTextBox) || !(this as PhiTextBox).BlockedTagDocuments.Contains(managerName.Replace("/", "\\").ToUpper()))
                     {
-                        List<string> tagsInManagerName = ViewerTagManager.RetrieveTagsNameByManager(managerName);
+                        List<string> tagsInManagerName = ViewerTagManager.RetrieveTagsNameByManager(managerName, false).ToList();
                         foreach (string tagName in tagsInManagerName)
                         {
                             var t2 = ViewerTagManager.GetTagProperty(tagName);

@@ -14,27 +14,7 @@ namespace WPFHelpers.Controls
 {
     public partial class TagAutoCompleteBox : UserControl, INotifyPropertyChanged
     {
-        static TagAutoCompleteBox()
-        {
-            FilterProperty = DependencyProperty.Register(nameof(Filter), typeof(HashSet<string>), typeof(TagAutoCompleteBox),
-             new FrameworkPropertyMetadata(new HashSet<string>(), filterChangeCallback));
-
-            TextProperty = DependencyProperty.Register(nameof(Text), typeof(string), typeof(TagAutoCompleteBox),
-                new FrameworkPropertyMetadata(null, textChangeCallback)
-                {
-                    DefaultUpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged,
-                    BindsTwoWayByDefault = true
-                });
-
-            IsReadOnlyProperty = DependencyProperty.Register("IsReadOnly", typeof(bool), typeof(TagAutoCompleteBox),
-                new FrameworkPropertyMetadata(false, onIsReadonlyChange)
-                {
-                    DefaultUpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged,
-                    BindsTwoWayByDefault = true
-                });
-        }
-
-        private AutoCompleteBox acTextBox;
+        protected AutoCompleteBox acTextBox;
         private bool _isPopulating;
 
         public void InitializeComponent()
@@ -74,48 +54,6 @@ namespace WPFHelpers.Controls
                 Populate();
                 // Marked handled so the space is not typed into the box after the list opens.
                 c.Handled = true;
-            }
-        }
-
-        private void onPropertyChanged(string name)
-        {
-            // With no subscribers eg is null, so no event arguments are built.
-            if (eg == null)
-                return;
-            PropertyChangedEventArgs e = new PropertyChangedEventArgs(name);
-            eg.Invoke(this, e);
-        }
-
-        public event PropertyChangedEventHandler PropertyChanged
-        {
-            add
-            {
-                PropertyChangedEventHandler current = eg;
-                PropertyChangedEventHandler previous;
-                do
-                {
-                    previous = current;
-                    PropertyChangedEventHandler combined = (PropertyChangedEventHandler)Delegate.Combine(previous, value);
-                    // CompareExchange swaps in the combined delegate only if eg still holds the
-                    // value read; if another thread changed it, the loop retries with the newer
-                    // list, so no concurrent subscription is lost.
-                    current = Interlocked.CompareExchange(ref eg, combined, previous);
-                }
-                while (current != previous);
-            }
-            remove
-            {
-                PropertyChangedEventHandler current = eg;
-                PropertyChangedEventHandler previous;
-                do
-                {
-                    previous = current;
-                    PropertyChangedEventHandler reduced = (PropertyChangedEventHandler)Delegate.Remove(previous, value);
-                    // Same retry loop as add; Delegate.Remove yields null when the last handler
-                    // goes, which makes onPropertyChanged return early.
-                    current = Interlocked.CompareExchange(ref eg, reduced, previous);
-                }
-                while (current != previous);
             }
         }
     }

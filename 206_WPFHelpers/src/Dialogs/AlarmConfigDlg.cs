@@ -16,7 +16,7 @@ namespace WPFHelpers.Dialogs
     /// </summary>
     public partial class AlarmConfigDlg : Window
     {
-        RENRIVANObservableCollection<AlarmEnumerationConfig> vals;
+        PHIObservableCollection<AlarmEnumerationConfig> vals;
 
         public AlarmEnumeration AlarmEnumeration
         {
@@ -76,7 +76,7 @@ namespace WPFHelpers.Dialogs
             // The dialog edits a clone and cloned items, so Cancel leaves the caller's enumeration
             // untouched. The clone is published only by OK.
             this.alarmEnumeration = alarmEnumeration.Clone();
-            vals = new RENRIVANObservableCollection<AlarmEnumerationConfig>();
+            vals = new PHIObservableCollection<AlarmEnumerationConfig>();
             foreach (AlarmEnumerationConfig item in this.alarmEnumeration.Items)
             {
                 vals.Add(item.Clone());

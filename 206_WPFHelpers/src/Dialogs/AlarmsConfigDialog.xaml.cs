@@ -1,7 +1,5 @@
-using ConfigSuite.Alarm;
 using ConfigSuite.ProjectSettings;
 using Kernel.Alarm;
-using Kernel.Enums;
 using Kernel.Helpers;
 using Kernel.Tag;
 using Microsoft.Win32;

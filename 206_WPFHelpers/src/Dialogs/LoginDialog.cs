@@ -9,7 +9,6 @@ using Kernel.AppClient;
 using Kernel.Helpers;
 using Kernel.Security;
 using Kernel.Tag;
-using WPFHelpers.Windows.Configuration;
 using ConfigSuite.Internationalization;
 using ConfigSuite.ProjectSettings;
 using ConfigSuite.Security;

@@ -4,7 +4,6 @@ using System.Windows.Input;
 using ConfigSuite;
 using ConfigSuite.Internationalization;
 using WPFHelpers;
-using WPFHelpers.Internationalization;
 using WPFHelpers.MockHelper;
 
 namespace WPFHelpers.Dialogs

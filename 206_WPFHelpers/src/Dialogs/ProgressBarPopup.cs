@@ -16,7 +16,7 @@ namespace WPFHelpers.Dialogs
     public abstract class ProgressBarPopup
     {
         private static Thread popupThread = null;
-        private static ProgressBarWindow popupWindow = null;
+        private static ProgressbarPopupDialog popupWindow = null;
         public static bool IsRunning
         {
             get
@@ -146,7 +146,7 @@ namespace WPFHelpers.Dialogs
             // first window rather than stacking another.
             popupThread = new Thread(new ThreadStart(() =>
             {
-                popupWindow = new ProgressBarWindow();
+                popupWindow = new ProgressbarPopupDialog();
                 popupWindow.Closed += OnPopupClosed;
                 popupWindow?.UpdateLayout();
                 popupWindow?.ShowDialog();
@@ -167,7 +167,7 @@ namespace WPFHelpers.Dialogs
 
             popupThread = new Thread(new ThreadStart(() =>
             {
-                popupWindow = new ProgressBarWindow(maximum);
+                popupWindow = new ProgressbarPopupDialog(maximum);
                 popupWindow.Closed += OnPopupClosed;
                 popupWindow?.UpdateLayout();
                 popupWindow?.ShowDialog();
@@ -186,7 +186,7 @@ namespace WPFHelpers.Dialogs
 
             popupThread = new Thread(new ThreadStart(() =>
             {
-                popupWindow = new ProgressBarWindow(minimum, maximum);
+                popupWindow = new ProgressbarPopupDialog(minimum, maximum);
                 popupWindow.Closed += OnPopupClosed;
                 popupWindow?.UpdateLayout();
                 popupWindow?.ShowDialog();
@@ -212,7 +212,7 @@ namespace WPFHelpers.Dialogs
 
             popupThread = new Thread(new ThreadStart(() =>
             {
-                popupWindow = new ProgressBarWindow(caption, minimum, maximum, isIndeterminate);
+                popupWindow = new ProgressbarPopupDialog(caption, minimum, maximum, isIndeterminate);
                 popupWindow.Closed += OnPopupClosed;
                 popupWindow?.UpdateLayout();
                 popupWindow?.ShowDialog();

@@ -1,5 +1,4 @@
 using Kernel.Helpers;
-using Kernel.Model;
 using System;
 using System.IO;
 using System.Diagnostics;

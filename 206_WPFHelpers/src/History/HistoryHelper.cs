@@ -82,7 +82,7 @@ public class HistoryHelper
         var valueIsReal = false;
         if (!ConfigSuite.RuntimeConfiguration.Program.IsViewer)
         {
-            var varr = TagManager.GetRuntimeTagFromTagName(tag);
+            var varr = TagManager.GetRuntimeTagFromTagName(tag) as ITag;
             if (varr != null)
                 valueIsReal = varr.Type == EnumTagType.Float;
         }

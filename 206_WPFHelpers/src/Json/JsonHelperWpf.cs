@@ -344,7 +344,7 @@ namespace WPFHelpers.Json
             itemColumn.Header = header;
             //DataTemplate for combox Cells.
             DataTemplate combBoxTemplate = new DataTemplate();
-            combBoxTemplate.DataType = typeof(DriverItem);
+            combBoxTemplate.DataType = typeof(IDriverItem);
             FrameworkElementFactory factory = null;
 
             factory = CreateControl(variableItems, component, items, width, column, depedentColumn, isEnableParams, handler);

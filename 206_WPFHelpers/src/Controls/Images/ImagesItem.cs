@@ -28,6 +28,8 @@ namespace WPFHelpers.Controls.Images
 
         private PropertyChangedEventHandler propertyChanged;
 
+        public delegate int GetItemIndexHandler(ImagesItem item);
+
         private GetItemIndexHandler getItemIndex;
 
         private bool disposed;

@@ -153,6 +153,8 @@ public partial class VideosItem : INotifyPropertyChanged, IDisposable, IEquatabl
 		}
 	}
 
+	public delegate int GetItemIndexHandler(VideosItem item);
+
 	public event GetItemIndexHandler GetItemIndex;
 
 	/// <summary>

@@ -1,0 +1,15 @@
+using System.Drawing;
+
+namespace WPFHelpers.Properties
+{
+    /// <summary>
+    /// Resources of the Windows Forms message box (PhiMessageBoxHelper).
+    /// </summary>
+    internal static class Resources
+    {
+        /// <summary>
+        /// The product's window icon is not in the tree; the system application icon stands in.
+        /// </summary>
+        internal static Icon Quamelin => SystemIcons.Application;
+    }
+}
