@@ -26,10 +26,10 @@ namespace DatabaseEditor
 
             // A channel file that does not exist yet, or a missing folder, never blocks saving;
             // only an existing channel with database files beside it does.
-            if (!File.Exists(fileName) || !Directory.Exists(Path.GetDirectoryName(fileName)))
+            if (!File.Exists(fileName) || !Directory.Exists(System.IO.Path.GetDirectoryName(fileName)))
                 return result;
 
-            var dirName = Path.GetDirectoryName(fileName);
+            var dirName = System.IO.Path.GetDirectoryName(fileName);
 
             // The search covers every subfolder of the channel folder, so one .db file anywhere
             // below it blocks saving.
@@ -159,7 +159,7 @@ namespace DatabaseEditor
         {
             string path = FullNameDocument;
 
-            var parts = path.Split(Path.DirectorySeparatorChar, StringSplitOptions.None);
+            var parts = path.Split(System.IO.Path.DirectorySeparatorChar, StringSplitOptions.None);
 
             if (parts.Length == 0)
                 return path;
@@ -174,9 +174,9 @@ namespace DatabaseEditor
             // The channel always lives in a folder named after the first path segment, with the
             // same name plus ".chnl"; for "Plant/Line1/Doc" this gives "Plant/Plant.chnl". Deeper
             // segments never change the result.
-            var channelPath = Path.Combine(parts[0], $"{parts[0]}.chnl");
+            var channelPath = System.IO.Path.Combine(parts[0], $"{parts[0]}.chnl");
 
-            return Path.Combine(baseApp, channelPath);
+            return System.IO.Path.Combine(baseApp, channelPath);
         }
 
         public void CopyDeviceValue()

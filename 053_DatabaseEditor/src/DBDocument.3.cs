@@ -1,10 +1,6 @@
-using DatabaseEditor.Data;
-using DatabaseEditor.Exceptions;
 using DatabaseEditor.Properties;
 using Editors;
-using Editors.Helpers;
 using Kernel;
-using Kernel.Database;
 using Kernel.Helpers;
 using Kernel.Logic;
 using Kernel.Tag;

@@ -1,5 +1,4 @@
 using ConfigSuite.ProjectSettings;
-using DatabaseEditor.DriverHelpers;
 using Editors;
 using Kernel.Helpers;
 using Kernel.Logic;

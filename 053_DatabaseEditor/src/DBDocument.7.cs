@@ -10,26 +10,13 @@ using System.Security.Cryptography.X509Certificates;
 using System.Text.RegularExpressions;
 using System.Threading;
 using ConfigSuite;
-using ConfigSuite.JsonNet;
 using ConfigSuite.ProjectSettings;
-using ConfigSuite.ProjectSettings.PackXML;
-using ConfigSuite.ProjectSettings.PackXML.Blocks.BlackBoard;
-using ConfigSuite.ProjectSettings.PackXML.Blocks.ProcedureFunction;
-using DatabaseEditor.Queries;
 using Editors;
-using Editors.Communication;
-using Editors.EditorsBase;
-using Editors.Enums;
-using Editors.Extensions;
 using Kernel;
-using Kernel.ErrorsManagement;
-using Kernel.FileEdit;
-using Kernel.FileEdit.Xml;
 using Kernel.Helpers;
 using Kernel.Logic;
 using Kernel.Messages;
 using Kernel.Tag;
-using Kernel.Variables;
 using Npgsql;
 using NpgsqlTypes;
 
@@ -182,7 +169,7 @@ namespace DatabaseEditor
             }
             // Right after a reconnect in a write mode, every item is flagged as changed so all
             // values are written again to the freshly opened source.
-            if (connectionOpened && (Action == Actions.Write || Action == Actions.WriteThenUpdate))
+            if (connectionOpened && (Action == Actions.Write || Action == Actions.WriteRead))
             {
                 foreach (DBQuery q in Queries.Values)
                 {
@@ -202,9 +189,9 @@ namespace DatabaseEditor
                         {
                             switch (Action)
                             {
-                                case Actions.Update: q.Read(); break;
-                                case Actions.Refresh: q.Read(); break;
-                                case Actions.WriteThenUpdate: q.Read(); break;
+                                case Actions.ReadWrite: q.Read(); break;
+                                case Actions.Read: q.Read(); break;
+                                case Actions.WriteRead: q.Read(); break;
                             }
                         }
                         // Cleared for every query that got the lock, even those not read here.

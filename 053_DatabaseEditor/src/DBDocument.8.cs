@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Xml.Serialization;
 using Kernel;
-using Kernel.Manager;
 using ConfigSuite.Internationalization;
 using Kernel.Messages;
 using Kernel.Tag;
@@ -245,7 +244,7 @@ namespace DatabaseEditor
                         {
                             // Each faulty tag adds its own message, and scanning goes on, so all
                             // errors in the expression are reported.
-                            if (eTags.Current.ErrorCode.Key != EnumTagStringErrors.EnumTagStringErrors_None)
+                            if (eTags.Current.ErrorCode.Key != EnumTagStringErrors.NoError)
                             {
                                 // The reference names the field ("Enable"), so the editor can
                                 // point to it.
@@ -275,7 +274,7 @@ namespace DatabaseEditor
                     {
                         if (eTags.Current != null)
                         {
-                            if (eTags.Current.ErrorCode.Key != EnumTagStringErrors.EnumTagStringErrors_None)
+                            if (eTags.Current.ErrorCode.Key != EnumTagStringErrors.NoError)
                             {
                                 errors.Add(new MessageData(
                                     string.Format(StringTable.GeneralValidation_Error,
@@ -303,7 +302,7 @@ namespace DatabaseEditor
                     {
                         if (eTags.Current != null)
                         {
-                            if (eTags.Current.ErrorCode.Key != EnumTagStringErrors.EnumTagStringErrors_None)
+                            if (eTags.Current.ErrorCode.Key != EnumTagStringErrors.NoError)
                             {
                                 errors.Add(new MessageData(
                                     string.Format(StringTable.GeneralValidation_Error,
@@ -331,7 +330,7 @@ namespace DatabaseEditor
                     {
                         if (eTags.Current != null)
                         {
-                            if (eTags.Current.ErrorCode.Key != EnumTagStringErrors.EnumTagStringErrors_None)
+                            if (eTags.Current.ErrorCode.Key != EnumTagStringErrors.NoError)
                             {
                                 errors.Add(new MessageData(
                                     string.Format(StringTable.GeneralValidation_Error,

@@ -59,7 +59,7 @@ namespace DatabaseEditor
             // compile is done.
             if (isRuntime)
             {
-                var customBll = Path.Combine(Folder, "ValroVo.CustomLogic." + Name + ".dll");
+                var customBll = System.IO.Path.Combine(Folder, "ValroVo.CustomLogic." + Name + ".dll");
                 if(File.Exists(customBll))
                 {
                     return compiler.Load();

@@ -10,7 +10,6 @@ using Npgsql;
 
 using Editors;
 
-using ConfigSuite.Driver;
 using ConfigSuite;
 using ConfigSuite.Internationalization;
 using Kernel.Helpers;
@@ -37,6 +36,7 @@ namespace DatabaseEditor
             {"SELECT  QUERY",   "SELECT %COLUMNLIST% FROM %TABLENAME% WHERE %CONDITION%"}};
 
         static LogicalFactory logicalFactory = new LogicalFactory();
+        private static readonly Dictionary<string, string> J1U4EuralS6;
         #endregion
 
         #region Fields
@@ -85,9 +85,12 @@ namespace DatabaseEditor
 
         [DataMember(Name = "DBFilePath")]
         private string filePath;
+        private ref string dbFilePath => ref filePath;
+        private ref string L6E4Erumpuq => ref filePath;
 
         [DataMember(Name = "RelativePath")]
         bool relativePath = false;
+        private ref bool isRelativePath => ref relativePath;
 
         [DataMember(Name = "Queries")]
         private Dictionary<string, DBQuery> queries;

@@ -10,12 +10,10 @@ using Kernel.Logic;
 using ConfigSuite.Internationalization;
 using ConfigSuite.ProjectSettings;
 using Kernel.Tag;
-using EditorsLnx;
 using Kernel.Helpers;
 using Kernel.Messages;
 using Kernel.Engine;
 using System.ComponentModel;
-using Kernel.Expressions;
 using MessageSeverity = ConfigSuite.ProjectSettings.LogLevel.MessageSeverity;
 
 namespace DatabaseEditor
@@ -789,10 +787,10 @@ namespace DatabaseEditor
 
             foreach (var item in Items)
             {
-                // In Single mode an item whose quality is not 192 is skipped. A failed or pending
+                // In read/write mode an item whose quality is not 192 is skipped. A failed or pending
                 // item is therefore not overwritten from the table until its quality is good
                 // again.
-                if (_doc.Action == Actions.Single && item.Tag.Quality.ValueInt != 192)
+                if (_doc.Action == Actions.ReadWrite && item.Tag.Quality.ValueInt != 192)
                     continue;
                 // An item with a pending local change is not refreshed from the database, so a
                 // value waiting to be written is not replaced by the stale row.

@@ -2,10 +2,6 @@ using Editors;
 using System;
 using System.Data;
 using System.Diagnostics;
-using IGKEngine.Debugger;
-using static IGKEngine.Debugger.ThrowException;
-using ConfigSuite.IO;
-using ConfigSuite.Db.Providers;
 
 
 namespace DatabaseEditor

@@ -293,9 +293,9 @@ namespace DatabaseEngine
             dBItem = new DBItem(text4, tag, dBQuery);
             dBQuery.Items.Add(dBItem);
 
-            // Only documents whose Action is New, Update or Delete send tag changes to the
+            // Only documents whose Action is Write, ReadWrite or WriteRead send tag changes to the
             // database, so only their items get a change subscription and an entry in _TimedItems.
-            if (firstOrDefault2.Action != Actions.New && firstOrDefault2.Action != Actions.Update && firstOrDefault2.Action != Actions.Delete)
+            if (firstOrDefault2.Action != Actions.Write && firstOrDefault2.Action != Actions.ReadWrite && firstOrDefault2.Action != Actions.WriteRead)
                 return;
 
             UpdateRequestEvent(tag, dBItem, true);
@@ -324,15 +324,15 @@ namespace DatabaseEngine
                 // Each call creates a new event, so one event exists per DBItem; its Info holds
                 // that item, and the removal branch below finds it again by comparing Info by
                 // reference.
-                oneTouchRequestEvent = CreateEvent(EngEventType.Delegated, TagEventType.ServerChangeRequest);
+                oneTouchRequestEvent = CreateEvent(EngEventType.Simple, TagEventType.Asynchronous);
                 oneTouchRequestEvent.Info = DI;
                 ITag cTag = ITag;
                 IEvent nEv = oneTouchRequestEvent;
                 // Value, quality and timestamp are all subscribed to the same event, so a change
                 // to any of the three delivers that item to OnEvent.
-                cTag.Value.Subscribe(nEv, persists: true, correspondent: false);
-                cTag.Quality.Subscribe(nEv, persists: true, correspondent: false);
-                cTag.Timestamp.Subscribe(nEv, persists: true, correspondent: false);
+                cTag.Value.Subscribe(nEv, true, false);
+                cTag.Quality.Subscribe(nEv, true, false);
+                cTag.Timestamp.Subscribe(nEv, true, false);
                 _timedQueries.Add(nEv);
                 // Setting the event at once pushes the tag's current state to the query without
                 // waiting for the first tag change.
@@ -351,9 +351,9 @@ namespace DatabaseEngine
                 IEvent ev = oneTouchRequestEvent;
                 // Subscribe with persists false on the same three properties drops the
                 // subscriptions made when the item was added.
-                mTag.Value.Subscribe(ev, persists: false, correspondent: false);
-                mTag.Quality.Subscribe(ev, persists: false, correspondent: false);
-                mTag.Timestamp.Subscribe(ev, persists: false, correspondent: false);
+                mTag.Value.Subscribe(ev, false, false);
+                mTag.Quality.Subscribe(ev, false, false);
+                mTag.Timestamp.Subscribe(ev, false, false);
                 ev.Clear();
                 _timedQueries.Remove(ev);
             }
@@ -365,9 +365,9 @@ namespace DatabaseEngine
             {
                 base.ProcessTasks();
 
-                // The documents are not processed while this engine is paused, unless a pause is
-                // still pending.
-                if (AbstractEngine.s_ePause != EnginePauseState.PendingToPause && s_pausedEngines.Contains(EngineName))
+                // The documents are not processed while a pause is active and this engine is in
+                // the paused list.
+                if (AbstractEngine.s_ePause != EnginePauseState.Running && s_pausedEngines.Contains(EngineName))
                 {
                     return;
                 }
@@ -424,9 +424,9 @@ namespace DatabaseEngine
                 {
                     item = _timedQueries[i];
                     DBItem obj = (DBItem)item.Info;
-                    obj.Tag.Value.Subscribe(item, persists: false, correspondent: false);
-                    obj.Tag.Quality.Subscribe(item, persists: false, correspondent: false);
-                    obj.Tag.Timestamp.Subscribe(item, persists: false, correspondent: false);
+                    obj.Tag.Value.Subscribe(item, false, false);
+                    obj.Tag.Quality.Subscribe(item, false, false);
+                    obj.Tag.Timestamp.Subscribe(item, false, false);
                     i++;
                 }
                 _timedQueries.Clear();
@@ -579,7 +579,7 @@ namespace DatabaseEngine
                 dBQuery.Items.Remove(dBItem);
             }
 
-            if (dBDocument.Action != Actions.New && dBDocument.Action != Actions.Update && dBDocument.Action != Actions.Delete)
+            if (dBDocument.Action != Actions.Write && dBDocument.Action != Actions.ReadWrite && dBDocument.Action != Actions.WriteRead)
                 return;
 
             // The event is looked up and unsubscribed even if no matching item was found.
@@ -615,7 +615,7 @@ namespace DatabaseEngine
 
                                 if (mTag == null) { continue; }
 
-                                if (mTag.CommUri.Server != ServerType.OneTouch.ToString()) continue;
+                                if (mTag.CommUri.Server != ServerType.Database.ToString()) continue;
 
                                 if (_TimedItems == null) continue;
 

@@ -7,8 +7,6 @@ using System.Linq;
 
 using Kernel;
 using Kernel.Engine;
-using Kernel.Interfaces;
-using Kernel.Drivers;
 using Kernel.Helpers;
 using Kernel.Logic;
 using Kernel.Tag;

@@ -8,8 +8,6 @@ using ConfigSuite;
 using ConfigSuite.Internationalization;
 using ConfigSuite.ProjectSettings;
 using ConfigSuite.RuntimeConfiguration;
-using DatabaseEditor.Database.AdoNet;
-using DatabaseEditor.Pages;
 using Editors;
 using Kernel;
 using Kernel.DataBaseHelper;

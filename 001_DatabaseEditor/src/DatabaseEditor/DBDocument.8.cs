@@ -5,7 +5,6 @@ using System.Data;
 using Kernel.Tag;
 using Newtonsoft.Json;
 using Kernel.Logic;
-using Kernel.Serializer;
 using ConfigSuite.ProjectSettings;
 using System.Data.Common;
 

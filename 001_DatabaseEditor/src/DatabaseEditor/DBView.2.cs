@@ -1,6 +1,5 @@
 using ConfigSuite;
 using ConfigSuite.Internationalization;
-using DatabaseEditor.Advanced;
 using DatabaseEditor.Properties;
 using Editors.Controls;
 using Kernel.Helpers;

@@ -1,22 +1,16 @@
-using DatabaseEditor.Helpers;
 using Editors;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows;
 using System.Windows.Controls;
-using static Kernel.Enums;
 using Kernel;
-using Kernel.ObjectSources;
 using ConfigSuite;
-using ConfigSuite.Core;
-using static Kernel.Assertor;
 using Newtonsoft.Json;
 using Memento;
+using DatabaseEditor.ZaltetiaWpfUserControls;
 using WPFHelpers.MockHelper;
 using System.Windows.Markup;
-using Kernel.Models;
-using DatabaseEditor.Mementos;
 
 namespace DatabaseEditor
 {
@@ -29,7 +23,7 @@ namespace DatabaseEditor
         {
             // The table memento also stores all four config columns, so undoing a table change
             // brings back the columns that went with the old table.
-            var memento = new TableMemento(controls.IndexOf(query), query.Table, query.ConfigColumn1, query.ConfigColumn2, query.ConfigColumn3, query.ConfigColumn4);
+            var memento = new DbQueryMemento(controls.IndexOf(query), query.Table, query.ConfigColumn1, query.ConfigColumn2, query.ConfigColumn3, query.ConfigColumn4);
             ApplyMemento(memento);
         }
 
@@ -37,33 +31,33 @@ namespace DatabaseEditor
         {
             // Each memento locates its query by position in controls, so the order of controls
             // must not change while these mementos can still be undone.
-            var memento = new ConfigColumn1Memento(controls.IndexOf(query), query.ConfigColumn1);
+            var memento = new Config1Memento(controls.IndexOf(query), query.ConfigColumn1);
             ApplyMemento(memento);
         }
 
         public void PushConfigColumn2Memento(DBQuery query)
         {
-            var memento = new ConfigColumn2Memento(controls.IndexOf(query), query.ConfigColumn2);
+            var memento = new Config2Memento(controls.IndexOf(query), query.ConfigColumn2);
             ApplyMemento(memento);
         }
         public void PushConfigColumn3Memento(DBQuery query)
         {
-            var memento = new ConfigColumn3Memento(controls.IndexOf(query), query.ConfigColumn3);
+            var memento = new Config3Memento(controls.IndexOf(query), query.ConfigColumn3);
             ApplyMemento(memento);
         }
         public void PushConfigColumn4Memento(DBQuery query)
         {
-            var memento = new ConfigColumn4Memento(controls.IndexOf(query), query.ConfigColumn4);
+            var memento = new Config4Memento(controls.IndexOf(query), query.ConfigColumn4);
             ApplyMemento(memento);
         }
         public void PushSQLQueryMemento(DBQuery query)
         {
-            var memento = new SQLQueryMemento(controls.IndexOf(query), query.SQLQuery);
+            var memento = new SqlQueryMemento(controls.IndexOf(query), query.SQLQuery);
             ApplyMemento(memento);
         }
         public void PushSQLUpdateMemento(DBQuery query)
         {
-            var memento = new SQLUpdateMemento(controls.IndexOf(query), query.SQLUpdate);
+            var memento = new SqlUpdateMemento(controls.IndexOf(query), query.SQLUpdate);
             ApplyMemento(memento);
         }
         public void PushSimultaneousUpdatesMemento(DBQuery query)
@@ -214,7 +208,7 @@ namespace DatabaseEditor
                     // query again adds it again; IndexOf still returns the first position, which
                     // is the index the mementos record.
                     controls.Add(currentQuery);
-                    currentQuery.SetView(document, this);
+                    currentQuery.SetDoc(document);
                 }
                 RaisePropertyChanged(nameof(SelectedQuery));
                 RaisePropertyChanged(nameof(TableQueryVisibility));

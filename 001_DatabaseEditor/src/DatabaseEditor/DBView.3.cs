@@ -24,12 +24,12 @@ namespace DatabaseEditor
             {
                 // Rows match only when the first '/' segment equals startName exactly; the
                 // comparison is ordinal and case-sensitive.
-                var myKey = t.Item.GetElement(0, '/');
+                var myKey = StringLine.GetElement(t.Item, 0, '/');
                 if (myKey.Equals(startName))
                 {
                     // The rebuilt name keeps only the segment after the first '/'. Later segments
                     // are not carried over.
-                    t.Item = newStartName + "/" + t.Item.GetElement(1, '/');
+                    t.Item = newStartName + "/" + StringLine.GetElement(t.Item, 1, '/');
                     updated = true;
                 }
             }

@@ -13,14 +13,12 @@ using ConfigSuite.Internationalization;
 using DatabaseEditor.Objects.Properties;
 using Editors;
 using Editors.Controls;
-using Kernel.Commands;
 using Kernel.Helpers;
 using Kernel.Messages;
 using Memento.Controls;
 using Microsoft.Win32;
 using Newtonsoft.Json;
 using WPFHelpers;
-using WPFHelpers.Commands;
 using WPFHelpers.Controls;
 
 

@@ -222,7 +222,7 @@ namespace DatabaseEditor
                 case 22:
                     this.TGrid = ((Editors.Controls.TagsGrid)(target));
                     this.TGrid.OnChange += new System.Windows.RoutedEventHandler(this.OnTagsGridChanged);
-                    this.TGrid.BrowseItem += new System.Windows.RoutedEventHandler(this.OnTagsGridBrowse);
+                    this.TGrid.BrowseItem += new System.Windows.RoutedEventHandler(this.TGrid_BrowseItem);
                     return;
             }
             this.isComponentInitialized = true;

@@ -17,7 +17,6 @@ using WPFHelpers.Utils;
 using SolidColorBrush = System.Windows.Media.SolidColorBrush;
 using Memento;
 using Kernel.Messages;
-using Editors.Enums;
 
 namespace DatabaseEditor
 {
@@ -137,7 +136,7 @@ namespace DatabaseEditor
 
             if (currentQuery != null)
             {
-                currentQuery.SetView(document, this);
+                currentQuery.SetDoc(document);
             }
         }
 

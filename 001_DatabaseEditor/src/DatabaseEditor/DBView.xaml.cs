@@ -1,5 +1,4 @@
 using Editors;
-using Editors.Helpers;
 using System;
 using System.ComponentModel;
 using System.Windows;

@@ -87,7 +87,7 @@ public class DatabaseUtil
                 // document then goes into that new channel.
                 if (string.IsNullOrEmpty(channelName))//The channel name is null or empty
                 {
-                    channelName = DeviceHelper.GetNextChannelName(ServerType.DATABASE, null);
+                    channelName = DeviceHelper.GetNextChannelName(ServerType.Database, null);
                 }
                 // From here on, docName is relative to the database root. For example, channel
                 // "Db1" and name "Sub/Data" become "Db1/Sub/Data" with the platform separator.
@@ -109,7 +109,7 @@ public class DatabaseUtil
                         var items = Directory.GetFiles(directoryPath, "*.db", SearchOption.AllDirectories);
                         if (items.Length > 0)
                         {
-                            var message = string.Format(ConfigSuite.Internationalization.StringTable.Channel_CannotSave_MoreThanOne, ServerType.DATABASE);
+                            var message = string.Format(ConfigSuite.Internationalization.StringTable.Channel_CannotSave_MoreThanOne, ServerType.Database);
                             RuntimeLogger.Log(LogLevel.MessageSeverity.Error,
                                                     RuntimeSource.Database,
                                                     message);
@@ -448,7 +448,7 @@ public class DatabaseUtil
                 // skipped.
                 if (!string.IsNullOrEmpty(server))
                 {
-                    if (server.ToUpper() != ServerType.NONE.ToString().ToUpper())
+                    if (server.ToUpper() != ServerType.None.ToString().ToUpper())
                     {
                         var message = string.Format(ConfigSuite.Internationalization.StringTable.SVDatabase_AppendTagsToDatabase_TagInUse,
                             tagName, docName);
@@ -462,7 +462,7 @@ public class DatabaseUtil
                 //Crear el nuevo uri con la configuracion
                 var newComm = new CommURI()
                 {
-                    Server = ServerType.DATABASE.ToString(),
+                    Server = ServerType.Database.ToString(),
                     Group = group,
                     Item = itemId ?? string.Empty
                 };
@@ -582,7 +582,7 @@ public class DatabaseUtil
 
                 // Only tags bound to DATABASE with this document's group are unbound. Tags bound
                 // elsewhere are left untouched and logged.
-                if (server.ToUpper() != ServerType.DATABASE.ToString().ToUpper() || !sameGroup)
+                if (server.ToUpper() != ServerType.Database.ToString().ToUpper() || !sameGroup)
                 {
                     var message = string.Format(ConfigSuite.Internationalization.StringTable.SVDatabase_RemoveTagsFromDatabase_TagNotConfig,
                         tag, docName);
