@@ -6,10 +6,10 @@ namespace Memento {
 	/// Steps done between BeginCompoundDo and EndCompoundDo are undone and redone as one.
 	/// </summary>
 	public class UndoRedoHistory<T> {
-		private readonly T subject;
-		private readonly Stack<IMemento<T>> undoStack = new Stack<IMemento<T>>();
-		private readonly Stack<IMemento<T>> redoStack = new Stack<IMemento<T>>();
-		private CompoundMemento compound;
+		protected T subject;
+		protected Stack<IMemento<T>> undoStack = new Stack<IMemento<T>>();
+		protected Stack<IMemento<T>> redoStack = new Stack<IMemento<T>>();
+		protected CompoundMemento<T> tempMemento;
 
 		public UndoRedoHistory(T subject) {
 			this.subject = subject;
@@ -17,7 +17,7 @@ namespace Memento {
 
 		public bool InUndoRedo { get; private set; }
 
-		public bool IsCompoundindDo => compound != null;
+		public bool IsCompoundindDo => tempMemento != null;
 
 		public bool CanUndo => undoStack.Count > 0;
 
@@ -30,26 +30,29 @@ namespace Memento {
 		/// <summary>
 		/// Records a step that was just done; a new step drops the steps that could be redone.
 		/// </summary>
-		public void Do(IMemento<T> memento) {
+		public virtual void Do(IMemento<T> memento) {
 			if (InUndoRedo)
 				return;
-			if (compound != null) {
-				compound.Add(memento);
-				return;
-			}
-			undoStack.Push(memento);
+			if (tempMemento != null)
+				tempMemento.Add(memento);
+			else
+				_Do(memento);
+		}
+
+		protected void _Do(IMemento<T> memento) {
 			redoStack.Clear();
+			undoStack.Push(memento);
 		}
 
-		public void BeginCompoundDo() {
-			compound = new CompoundMemento();
+		public virtual void BeginCompoundDo() {
+			if (tempMemento == null)
+				tempMemento = new CompoundMemento<T>();
 		}
 
-		public void EndCompoundDo() {
-			CompoundMemento done = compound;
-			compound = null;
-			if (done != null && done.Count > 0)
-				Do(done);
+		public virtual void EndCompoundDo() {
+			if (tempMemento != null && tempMemento.Size > 0)
+				_Do(tempMemento);
+			tempMemento = null;
 		}
 
 		public void Undo() {
@@ -69,7 +72,13 @@ namespace Memento {
 		public void Clear() {
 			undoStack.Clear();
 			redoStack.Clear();
-			compound = null;
+			tempMemento = null;
+		}
+
+		/// <summary>
+		/// Hook for histories that drop some kinds of steps from the undo stack.
+		/// </summary>
+		public virtual void Clean() {
 		}
 
 		/// <summary>
@@ -86,21 +95,6 @@ namespace Memento {
 				return memento.Restore(subject);
 			} finally {
 				InUndoRedo = false;
-			}
-		}
-
-		private class CompoundMemento : IMemento<T> {
-			private readonly List<IMemento<T>> steps = new List<IMemento<T>>();
-
-			public int Count => steps.Count;
-
-			public void Add(IMemento<T> memento) => steps.Add(memento);
-
-			public IMemento<T> Restore(T target) {
-				var inverse = new CompoundMemento();
-				for (int i = steps.Count - 1; i >= 0; i--)
-					inverse.Add(steps[i].Restore(target));
-				return inverse;
 			}
 		}
 	}
