@@ -7,9 +7,12 @@ namespace Kernel.Helpers
     {
         Read,
         READ_VALUE = Read,
+        READ_ONLY = Read,
         Write,
+        WRITE_ONLY = Write,
         ReadWrite,
         Update = ReadWrite,
+        READ_WRITE = ReadWrite,
         WriteRead,
         WriteAndRead = WriteRead,
         NONE = 5,

@@ -35,9 +35,12 @@ namespace Kernel.Helpers
 		 DAQ = None, SAME_AS_WEB = None,
 		 PI,
 		 OpcHDA,
+		 OPC_HDA = OpcHDA,
 		 OpcDA,
 		 OPCDAClient = OpcDA,
+		 OPCDA = OpcDA,
 		 OpcUA,
+		 OPCUA = OpcUA,
 		 Database,        
 		 Driver,
 		 // The driver utilities' names for the drivers described by a JSON manifest.

@@ -16,7 +16,7 @@ namespace Kernel.Tag
     /// The OPC UA client's names of the qualities it sets (a communication error is NotConnected).
     /// </summary>
     public enum TagQualities { Bad = EnumQuality.Bad, CommError = EnumQuality.NotConnected }
-    public enum EnumTagStringErrors { NoError, OkValid = NoError, Valid = NoError, EmptyError = NoError, Success = NoError, NoErrors = NoError,
+    public enum EnumTagStringErrors { NoError, OkValid = NoError, Valid = NoError, EmptyError = NoError, Success = NoError, NoErrors = NoError, NOERROR = NoError,
         InvalidTag, Tag = InvalidTag, InvalidPath, Path = InvalidPath, InvalidMember, Member = InvalidMember, InvalidIndex, Index = InvalidIndex,
         InvalidProperty, Property = InvalidProperty, MissingMember, InvalidDynamicVector, DynamicVector = InvalidDynamicVector }
 
