@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.ComponentModel;
 using Editors;
-using SVS;
 using Kernel;
 using Kernel.Tag;
 using System.Xml.Serialization;
@@ -69,13 +68,13 @@ namespace RuleBasedSystemEditor
 
                                 if (Exp != null)
                                 {
-                                    Exp.RegisterOnPropertyChanged(Expression_PropertyChanged);
-                                    Exp.RegisterOnPropertyChanging(Element_PropertyChanging);
+                                    Exp.RegisterOnPropertyChanged(ActionsProperty_Changed);
+                                    Exp.RegisterOnPropertyChanging(ActionsProperty_Changing);
                                     Exp.ConnectorsTo.RegisterOnPropertyChanging(Connector_PropertyChanging);
                                     // The handlers registered here must match those unregistered
                                     // on removal one for one, or a removed expression would go on
                                     // holding this document through its events.
-                                    Exp.ConnectorsTo.RegisterOnCollectionChanged(xyz);
+                                    Exp.ConnectorsTo.RegisterOnCollectionChanged(HandleOnCollectionChangedConnectors);
                                 }
                             }
                         }
@@ -100,9 +99,9 @@ namespace RuleBasedSystemEditor
                                 if (Exp != null)
                                 {
                                     Exp.ConnectorsTo.UnregisterOnPropertyChanging(Connector_PropertyChanging);
-                                    Exp.ConnectorsTo.UnregisterOnCollectionChanged(xyz);
-                                    Exp.UnregisterOnPropertyChanging(Element_PropertyChanging);
-                                    Exp.UnregisterOnPropertyChanged(Expression_PropertyChanged);
+                                    Exp.ConnectorsTo.UnregisterOnCollectionChanged(HandleOnCollectionChangedConnectors);
+                                    Exp.UnregisterOnPropertyChanging(ActionsProperty_Changing);
+                                    Exp.UnregisterOnPropertyChanged(ActionsProperty_Changed);
                                 }
                             }
                         }
@@ -167,13 +166,13 @@ namespace RuleBasedSystemEditor
 
                                 if (A != null)
                                 {
-                                    A.RegisterOnPropertyChanged(Expression_PropertyChanged);
-                                    A.RegisterOnPropertyChanging(Element_PropertyChanging);
+                                    A.RegisterOnPropertyChanged(ActionsProperty_Changed);
+                                    A.RegisterOnPropertyChanging(ActionsProperty_Changing);
                                     // Actions route connector changes to ActionChanging, where
                                     // expressions use Connector_PropertyChanging, so the document
                                     // reports "Action" instead of "RuleExpression".
                                     A.ConnectorsTo.RegisterOnPropertyChanging(ActionChanging);
-                                    A.ConnectorsTo.RegisterOnCollectionChanged(xyz);
+                                    A.ConnectorsTo.RegisterOnCollectionChanged(HandleOnCollectionChangedConnectors);
                                     
                                 }
                                 else
@@ -182,8 +181,8 @@ namespace RuleBasedSystemEditor
                                     
                                     if (R != null)
                                     {
-                                        R.RegisterOnPropertyChanged(Expression_PropertyChanged);
-                                        R.RegisterOnPropertyChanging(Element_PropertyChanging);
+                                        R.RegisterOnPropertyChanged(ActionsProperty_Changed);
+                                        R.RegisterOnPropertyChanging(ActionsProperty_Changing);
                                         // Subscribing to the rule's Expressions list lets
                                         // expressions added to this rule later be wired through
                                         // RulesExpressions_CollectionChanged. Expressions already
@@ -220,18 +219,18 @@ namespace RuleBasedSystemEditor
                                     // Unsubscribes the same four handlers that the Add branch
                                     // registered for an Action, in a different order. Order has no
                                     // effect because each removal is independent.
-                                    A.UnregisterOnPropertyChanging(Element_PropertyChanging);
+                                    A.UnregisterOnPropertyChanging(ActionsProperty_Changing);
                                     A.ConnectorsTo.UnregisterOnPropertyChanging(ActionChanging);
-                                    A.ConnectorsTo.UnregisterOnCollectionChanged(xyz);
-                                    A.UnregisterOnPropertyChanged(Expression_PropertyChanged);
+                                    A.ConnectorsTo.UnregisterOnCollectionChanged(HandleOnCollectionChangedConnectors);
+                                    A.UnregisterOnPropertyChanged(ActionsProperty_Changed);
                                 }
                                 else
                                 {
                                     Rule R1 = rn as Rule;
                                     if (R1 != null)
                                     {
-                                        R1.UnregisterOnPropertyChanged(Expression_PropertyChanged);
-                                        R1.UnregisterOnPropertyChanging(Element_PropertyChanging);
+                                        R1.UnregisterOnPropertyChanged(ActionsProperty_Changed);
+                                        R1.UnregisterOnPropertyChanging(ActionsProperty_Changing);
                                         // Only the list handlers are removed. Expressions still
                                         // inside the removed rule keep their own subscriptions.
                                         R1.Expressions.UnregisterOnCollectionChanged(RulesExpressions_CollectionChanged);

@@ -9,7 +9,6 @@ using Kernel.Tag;
 using Kernel;
 using ConfigSuite;
 using Editors;
-using Editors.Converters;
 using RuleBasedSystemEditor.Properties;
 
 
@@ -65,9 +64,9 @@ namespace RuleBasedSystemEditor
 				// handlers.
 				foreach(RuleBasedSystemEditor.Properties.LogicalOperator registeredObject in e.NewItems.OfType<RuleBasedSystemEditor.Properties.LogicalOperator>())
 				{
-					registeredObject.RegisterOnPropertyChanging(HandleOnPropertyChangingLogicalOperator);
-					registeredObject.ConnectorsTo.RegisterOnPropertyChanging(HandleOnPropertyChangingLogicalOperatorConnectorsTo);
-					registeredObject.RegisterOnPropertyChanged(HandleOnPropertyChangedLogicalOperator);
+					registeredObject.RegisterOnPropertyChanging(ActionsProperty_Changing);
+					registeredObject.ConnectorsTo.RegisterOnPropertyChanging(x1_PropertyChanging);
+					registeredObject.RegisterOnPropertyChanged(ActionsProperty_Changed);
 					registeredObject.ConnectorsTo.RegisterOnCollectionChanged(HandleOnCollectionChangedConnectors);
 				}
 		    }
@@ -77,9 +76,9 @@ namespace RuleBasedSystemEditor
 				// list no longer marks this document as changing or changed.
 				foreach(RuleBasedSystemEditor.Properties.LogicalOperator registeredObject in e.OldItems.OfType<RuleBasedSystemEditor.Properties.LogicalOperator>())
 				{
-					registeredObject.UnregisterOnPropertyChanging(HandleOnPropertyChangingLogicalOperator);
-					registeredObject.ConnectorsTo.UnregisterOnPropertyChanging(HandleOnPropertyChangingLogicalOperatorConnectorsTo);
-					registeredObject.UnregisterOnPropertyChanged(HandleOnPropertyChangedLogicalOperator);
+					registeredObject.UnregisterOnPropertyChanging(ActionsProperty_Changing);
+					registeredObject.ConnectorsTo.UnregisterOnPropertyChanging(x1_PropertyChanging);
+					registeredObject.UnregisterOnPropertyChanged(ActionsProperty_Changed);
 					registeredObject.ConnectorsTo.UnregisterOnCollectionChanged(HandleOnCollectionChangedConnectors);
 				}
 			}
@@ -108,9 +107,9 @@ namespace RuleBasedSystemEditor
 		    {
 				foreach(RuleBasedSystemEditor.Properties.FlowchartRule registeredObject in e.NewItems.OfType<RuleBasedSystemEditor.Properties.FlowchartRule>())
 				{
-					registeredObject.RegisterOnPropertyChanging(HandleOnPropertyChangingLogicalOperator);
-					registeredObject.ConnectorsTo.RegisterOnPropertyChanging(HandleOnPropertyChangingFlowchartRuleConnectorsTo);
-					registeredObject.RegisterOnPropertyChanged(HandleOnPropertyChangedLogicalOperator);
+					registeredObject.RegisterOnPropertyChanging(ActionsProperty_Changing);
+					registeredObject.ConnectorsTo.RegisterOnPropertyChanging(FlowchartRules_PropertyChanging);
+					registeredObject.RegisterOnPropertyChanged(ActionsProperty_Changed);
 					registeredObject.ConnectorsTo.RegisterOnCollectionChanged(HandleOnCollectionChangedConnectors);
 				}
 		    }
@@ -120,9 +119,9 @@ namespace RuleBasedSystemEditor
 				// rule stops reporting edits.
 				foreach(RuleBasedSystemEditor.Properties.FlowchartRule registeredObject in e.OldItems.OfType<RuleBasedSystemEditor.Properties.FlowchartRule>())
 				{
-					registeredObject.UnregisterOnPropertyChanging(HandleOnPropertyChangingLogicalOperator);
-					registeredObject.ConnectorsTo.UnregisterOnPropertyChanging(HandleOnPropertyChangingFlowchartRuleConnectorsTo);
-					registeredObject.UnregisterOnPropertyChanged(HandleOnPropertyChangedLogicalOperator);
+					registeredObject.UnregisterOnPropertyChanging(ActionsProperty_Changing);
+					registeredObject.ConnectorsTo.UnregisterOnPropertyChanging(FlowchartRules_PropertyChanging);
+					registeredObject.UnregisterOnPropertyChanged(ActionsProperty_Changed);
 					registeredObject.ConnectorsTo.UnregisterOnCollectionChanged(HandleOnCollectionChangedConnectors);
 				}
 			}

@@ -1,7 +1,6 @@
 using ConfigSuite.Internationalization;
 using ConfigSuite.ProjectSettings;
 using ConfigSuite.RuntimeConfiguration;
-using Kernel.Events;
 using Kernel.Helpers;
 using Kernel.Tag;
 using RuleBasedSystemEditor.Helper;
@@ -35,7 +34,7 @@ public partial class RBSDocument : AbstractDocument, IReferencedObject
                     action.RegisterOnPropertyChanged(ActionsProperty_Changed);
                     action.RegisterOnPropertyChanging(ActionsProperty_Changing);
                     action.ConnectorsTo.RegisterOnPropertyChanging(Connector_PropertyChanging);
-                    action.ConnectorsTo.RegisterOnCollectionChanged(Connector_CollectionChanged);
+                    action.ConnectorsTo.RegisterOnCollectionChanged(HandleOnCollectionChangedConnectors);
                 }
             }
         }
@@ -49,7 +48,7 @@ public partial class RBSDocument : AbstractDocument, IReferencedObject
                     action.UnregisterOnPropertyChanged(ActionsProperty_Changed);
                     action.UnregisterOnPropertyChanging(ActionsProperty_Changing);
                     action.ConnectorsTo.UnregisterOnPropertyChanging(Connector_PropertyChanging);
-                    action.ConnectorsTo.UnregisterOnCollectionChanged(Connector_CollectionChanged);
+                    action.ConnectorsTo.UnregisterOnCollectionChanged(HandleOnCollectionChangedConnectors);
                 }
             }
         }

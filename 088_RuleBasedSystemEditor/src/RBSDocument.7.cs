@@ -222,7 +222,7 @@ namespace RuleBasedSystemEditor
                     // appears even with no incoming links.
                     if (retCollection.FirstOrDefault(lcing => lcing.Id == action.Id) == null)
                     {
-                        retCollection.Add(new SvConnectorsTo(action.Id, DiagramTypesEnum.Action));
+                        retCollection.Add(new SvConnectorsTo(action.Id, DiagramTypesEnum.Actions));
                     }
                 }
 
@@ -259,9 +259,9 @@ namespace RuleBasedSystemEditor
                 if (lTo == null)
                 {
                     lTo = new SvConnectorsTo(connector.Id, u59TsuYcInF(connector.Id));
-                    // A target of type Rule that matches a logical operator Id takes that operator
+                    // A target that is a logical operator takes that operator
                     // as NextOperator.
-                    if (lTo.Type == DiagramTypesEnum.Rule)
+                    if (lTo.Type == DiagramTypesEnum.LogicalOperators)
                     {
                         LogicalOperator logOp = RulesConfig?.LogicalOperators?.FirstOrDefault(lRule => lRule.Id == connector.Id);
                         if (logOp != null)

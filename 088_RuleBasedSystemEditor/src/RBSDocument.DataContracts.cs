@@ -32,12 +32,12 @@ namespace RuleBasedSystemEditor
                         var obj = item as Goal;
                         if (obj != null)
                         {
-                            obj.RegisterOnPropertyChanging(Item_PropertyChanging);
-                            obj.RegisterOnPropertyChanged(Item_PropertyChanged);
+                            obj.RegisterOnPropertyChanging(ActionsProperty_Changing);
+                            obj.RegisterOnPropertyChanged(ActionsProperty_Changed);
                             // Goals also forward changes to their ConnectorsTo collection, so both
                             // its changing and collection-changed events are subscribed here.
-                            obj.ConnectorsTo.RegisterOnPropertyChanging(Goal_ConnectorsTo_PropertyChanging);
-                            obj.ConnectorsTo.RegisterOnCollectionChanged(Goal_ConnectorsTo_Changed);
+                            obj.ConnectorsTo.RegisterOnPropertyChanging(HandleOnPropertyChangingGoals);
+                            obj.ConnectorsTo.RegisterOnCollectionChanged(HandleOnCollectionChangedConnectors);
                         }
                     }
                 }
@@ -51,10 +51,10 @@ namespace RuleBasedSystemEditor
                     var obj = item as Goal;
                     if (obj != null)
                     {
-                        obj.UnregisterOnPropertyChanged(Item_PropertyChanged);
-                        obj.UnregisterOnPropertyChanging(Item_PropertyChanging);
-                        obj.ConnectorsTo.UnregisterOnPropertyChanging(Goal_ConnectorsTo_PropertyChanging);
-                        obj.ConnectorsTo.UnregisterOnCollectionChanged(Goal_ConnectorsTo_Changed);
+                        obj.UnregisterOnPropertyChanged(ActionsProperty_Changed);
+                        obj.UnregisterOnPropertyChanging(ActionsProperty_Changing);
+                        obj.ConnectorsTo.UnregisterOnPropertyChanging(HandleOnPropertyChangingGoals);
+                        obj.ConnectorsTo.UnregisterOnCollectionChanged(HandleOnCollectionChangedConnectors);
                     }
                 }
 
@@ -78,8 +78,8 @@ namespace RuleBasedSystemEditor
                         var obj = item as Fact;
                         if (obj != null)
                         {
-                            obj.RegisterOnPropertyChanging(Item_PropertyChanging);
-                            obj.RegisterOnPropertyChanged(Item_PropertyChanged);
+                            obj.RegisterOnPropertyChanging(ActionsProperty_Changing);
+                            obj.RegisterOnPropertyChanged(ActionsProperty_Changed);
                         }
                     }
                 }
@@ -91,8 +91,8 @@ namespace RuleBasedSystemEditor
                     var obj = item as Fact;
                     if (obj != null)
                     {
-                        obj.UnregisterOnPropertyChanging(Item_PropertyChanging);
-                        obj.UnregisterOnPropertyChanged(Item_PropertyChanged);
+                        obj.UnregisterOnPropertyChanging(ActionsProperty_Changing);
+                        obj.UnregisterOnPropertyChanged(ActionsProperty_Changed);
                     }
                 }
             }
@@ -126,8 +126,8 @@ namespace RuleBasedSystemEditor
                         var obj = item as Assertion;
                         if (obj != null)
                         {
-                            obj.RegisterOnPropertyChanging(Item_PropertyChanging);
-                            obj.RegisterOnPropertyChanged(Item_PropertyChanged);
+                            obj.RegisterOnPropertyChanging(ActionsProperty_Changing);
+                            obj.RegisterOnPropertyChanged(ActionsProperty_Changed);
                         }
                     }
                 }
@@ -139,8 +139,8 @@ namespace RuleBasedSystemEditor
                     var obj = item as Assertion;
                     if (obj != null)
                     {
-                        obj.UnregisterOnPropertyChanging(Item_PropertyChanging);
-                        obj.UnregisterOnPropertyChanged(Item_PropertyChanged);
+                        obj.UnregisterOnPropertyChanging(ActionsProperty_Changing);
+                        obj.UnregisterOnPropertyChanged(ActionsProperty_Changed);
                     }
                 }
             }

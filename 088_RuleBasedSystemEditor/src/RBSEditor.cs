@@ -11,6 +11,11 @@ namespace RuleBasedSystemEditor
   public class RBSEditor : AbstractEditor
   {
     static RBSEditor instance = null;
+
+    public RBSEditor() : base(new RBSDocumentFactory(), new RBSViewFactory())
+    {
+    }
+
     #region Xu ly hien thi icon document tren thanh tab docs
     private Kernel.Helpers.RbsTypes type;
     public override String Name
@@ -71,7 +76,7 @@ namespace RuleBasedSystemEditor
       }
       // The counter is reset after each lookup, so every call starts counting from 1 again.
       _unnamedIndex = 1;
-      return Path.GetFileNameWithoutExtension(pathChecking);
+      return System.IO.Path.GetFileNameWithoutExtension(pathChecking);
     }
 
     /// <summary>
@@ -86,7 +91,7 @@ namespace RuleBasedSystemEditor
       {
         // The fact document always has the fixed file name Fact.rbs; null is returned when the
         // folder or file is absent.
-        string strFilePath = Path.Combine(folderPath, "Fact.rbs");
+        string strFilePath = System.IO.Path.Combine(folderPath, "Fact.rbs");
         if (File.Exists(strFilePath))
         {
           doc = CreateDocument(strFilePath) as RBSDocument;

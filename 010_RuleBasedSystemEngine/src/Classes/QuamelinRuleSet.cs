@@ -253,11 +253,11 @@ namespace RuleBasedSystemEngine.Classes
                             Expression expression = null;
                             if (docRule.IsBlock)
                             {
-                                expression = LambaExpressionHelper.CreateExpressionBlock(parameters, _facts, rule.Expressions.ToList(), factTypes, docRule.BlockConnectors, aggregateFunctions);
+                                expression = LambaExpressionHelper.CreateExpressionBlock(parameters, _facts, rule.Expressions.ToList(), factTypes, docRule.BlockConnectors, aggregateFunctions, true, null);
                             }
                             else
                             {
-                                expression = LambaExpressionHelper.CreateExpression(parameters, _facts, rule.Expressions.ToList(), factTypes, aggregateFunctions);
+                                expression = LambaExpressionHelper.CreateExpression(parameters, _facts, rule.Expressions.ToList(), factTypes, aggregateFunctions, true, null);
                             }
 
                             if (allExpressions == null)
@@ -336,7 +336,7 @@ namespace RuleBasedSystemEngine.Classes
 
 
                             // cria a expressão lambda para a ação
-                            LambdaExpression lambdaAction = RuleBasedSystemEngine.Helper.RuntimeHelper.CreateLambaExpressionAction(actionType, factTypes);
+                            LambdaExpression lambdaAction = global::RuleBasedSystemEngine.Helper.RuntimeHelper.CreateLambaExpressionAction(actionType, factTypes);
                             List<LambaExpressionItem> actions = new List<LambaExpressionItem>()
                             {
                                 new LambaExpressionItem(factTypes, lambdaAction)
@@ -491,7 +491,7 @@ namespace RuleBasedSystemEngine.Classes
         {
             // Converts the flattened document name back to a path for the log.
             string ruleDocName = e.Rule.Name.Replace('_', Path.DirectorySeparatorChar);
-            string msg = string.Format(StringTable.Rbs_RuleSet_Event_RuleFiring, ruleDocName);
+            string msg = string.Format(StringTable.Rbs_RuleSet_Event_RuleFiring, ruleDocName, DocFullName);
             RuntimeHelper.Log(ruleDocName, true, MessageSeverity.Debug, msg);
         }
 
@@ -503,7 +503,7 @@ namespace RuleBasedSystemEngine.Classes
         private void Events_RuleFiredEvent(object? sender, AgendaEventArgs e)
         {
             string ruleDocName = e.Rule.Name.Replace('_', Path.DirectorySeparatorChar);
-            string msg = string.Format(StringTable.Rbs_RuleSet_Event_RuleFired, ruleDocName);
+            string msg = string.Format(StringTable.Rbs_RuleSet_Event_RuleFired, ruleDocName, DocFullName);
             RuntimeHelper.Log(ruleDocName, true, MessageSeverity.Debug, msg);
         }
 

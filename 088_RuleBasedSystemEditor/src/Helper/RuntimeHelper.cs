@@ -1,4 +1,3 @@
-using Kernel.Classes;
 using Kernel;
 using System;
 using Kernel.Tag;
@@ -10,8 +9,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Linq.Expressions;
 using RuleBasedSystemEditor.Objects;
-using RuleBasedSystemEditor.Enums;
-using Kernel.Methods;
 using RuleBasedSystemAdvancedEngine.Classes;
 
 namespace RuleBasedSystemEditor.Helper

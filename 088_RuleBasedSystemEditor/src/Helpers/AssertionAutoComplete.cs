@@ -12,9 +12,9 @@ public class AssertionAutoComplete : IFact
     /// </summary>
     private readonly List<ColumnInfo> _columnInfos = new()
     {
-        new('C', "T", "string", 5, 0),
-        new('C', "F", "string", 10, 0),
-        new('C', "O", "string", 10, 0)
+        new("T", "string"),
+        new("F", "string"),
+        new("O", "string")
     };
 
     public List<ColumnInfo> ColumnInfos => _columnInfos;

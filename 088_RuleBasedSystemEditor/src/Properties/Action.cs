@@ -7,12 +7,10 @@
  using System.Threading.Tasks;
  using Kernel.Tag;
  using RuleBasedSystemEditor.Helpers;
- using RuleBasedSystemEditor.Configuration;
  using ZentaDex.Libs;
  using RuleBasedSystemEditor.Properties.ConditionExpression;
  using System.Linq.Expressions;
  using System.Runtime.Serialization;
- using RuleBasedSystemEditor.Attributes;
  using ConfigSuite.Internationalization;
 
  namespace RuleBasedSystemEditor.Properties

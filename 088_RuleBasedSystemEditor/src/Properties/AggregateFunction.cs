@@ -2,15 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Kernel.Logic;
-using Kernel.References;
-using Action = Kernel.Actions.Action;
 using Kernel.Collections;
 using System.Runtime.Serialization;
 using Kernel.Messages;
 using System.ComponentModel;
-using Kernel.Actions;
 using Kernel.Tag;
-using Kernel.Condition;
 using RuleBasedSystemEditor.Properties;
 using Kernel.DataBaseHelper;
 

@@ -8,7 +8,6 @@ using Kernel.Collections;
 using Kernel.Logic;
 using Kernel.Tag;
 using Kernel.Helpers;
-using Kernel.Language;
 using System;
 using System.Collections;
 
@@ -536,7 +535,7 @@ namespace RuleBasedSystemEditor.Properties
                         if (CsvRelativePath)
                                 path = Paths.GetPathAbsolutFromProjectPath(path, Paths.RuleBasedSystemPath);
 
-                        values = FileHelper.GetCsvValues(path, csvSeparator, false, ref error);
+                        values = FileHelper.GetCsvValues(path, csvSeparator, false, ref error, "", new List<string[]>(), new string[0]);
 
                         // Only the first empty string cell in the header row is dropped, and that
                         // column index is removed from every row, header included, before the loop

@@ -18,8 +18,8 @@ namespace RuleBasedSystemEditor.Properties
     {
         //////////////////////// Public Properties ////////////////////////
         [DataMember(Name = "Facts")]
-        private RENRIVANObservableCollection<Fact> _Facts;
-        public RENRIVANObservableCollection<Fact> Facts
+        private PHIObservableCollection<Fact> _Facts;
+        public PHIObservableCollection<Fact> Facts
         {
             get { return _Facts; }
             set { _Facts = value; }
@@ -29,7 +29,7 @@ namespace RuleBasedSystemEditor.Properties
         public FactsConfig()
         {
             // Starts with an empty list so Facts is never null before disposal.
-            _Facts = new RENRIVANObservableCollection<Fact>();
+            _Facts = new PHIObservableCollection<Fact>();
         }
 
         //////////////////////// Other Helper Functions ////////////////////////
@@ -92,7 +92,7 @@ namespace RuleBasedSystemEditor.Properties
         /// Passes the collection-changing arguments on as the PropertyChanging argument, so
         /// subscribers can cast to see collection details.
         /// </summary>
-        protected void SetChanging(RENRIVANNotifyCollectionChangingEventArgs args)
+        protected void SetChanging(PHINotifyCollectionChangingEventArgs args)
         {
             if (PropertyChanging != null)
                 PropertyChanging(this, args);

@@ -216,19 +216,19 @@ public class Rule : INotifyPropertyChanging, INotifyPropertyChanged
     public string GetRuleOperator(List<SvConnectorsTo> blockConnectors)
     {
         // The result is "Or" when no connector list is given, when no expression has a connector,
-        // or when no matching block is of type RBSAnd.
+        // or when no matching block is a logical operator.
         string nextOperator = "Or";
         if (blockConnectors != null && this.Expressions != null)
         {
             foreach (RuleExpression expression in this.Expressions)
             {
                 // Only the first connector of each expression is looked up. The first expression
-                // whose connector belongs to an RBSAnd block decides the result.
+                // whose connector belongs to a logical operator block decides the result.
                 if (expression.ConnectorsTo.Count > 0)
                 {
                     SvConnectorInfo connector = expression.ConnectorsTo[0];
                     SvConnectorsTo cBlock = blockConnectors.FirstOrDefault(c => c.ItemsConnecting.FirstOrDefault(i => i.Id == connector.Id) != null);
-                    if (cBlock != null && cBlock.Type == DiagramTypesEnum.RBSAnd)
+                    if (cBlock != null && cBlock.Type == DiagramTypesEnum.LogicalOperators)
                     {
                         nextOperator = cBlock.NextOperator;
                         break;

@@ -1,6 +1,5 @@
 using ConfigSuite.Internationalization;
 using ConfigSuite.ProjectSettings;
-using ConfigSuite.UserManagement;
 using Kernel.Collections;
 using Kernel.Helpers;
 using Kernel.Logic;
@@ -9,20 +8,13 @@ using Kernel.Tag;
 using RuleBasedSystemAdvancedEngine.Classes;
 using RuleBasedSystemEditor.Helpers;
 using RuleBasedSystemEditor.Helper;
-using RuleBasedSystemEditor.Library;
 using RuleBasedSystemEditor.Objects;
 using RuleBasedSystemEditor.Properties.ConditionExpression;
-using RuleBasedSystemEditor.Shared;
-using RuleBasedSystemEditor.ViewModels;
-using RuleBasedSystemEditor.Views;
-using SV.Common.Models.AdapterConfig;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Runtime.Serialization;
 using System.Linq;
-using RuleBasedSystemEditor.Models.Blocks;
-using RuleBasedSystemEditor.Models.Properties;
 
 namespace RuleBasedSystemEditor.Properties
 {
@@ -143,7 +135,7 @@ namespace RuleBasedSystemEditor.Properties
         private Kernel.Helpers.IConditionExpression _conditionExpression;
 
         [DataMember(Name = "ConnectorsTo")]
-        private RENRIVANObservableCollection<SvConnectorInfo> _connectorsTo;
+        private PHIObservableCollection<SvConnectorInfo> _connectorsTo;
         
         [DataMember(Name = "AggregateFunctionId")]
         private Guid _aggregateFunctionId = Guid.Empty;
@@ -185,14 +177,14 @@ namespace RuleBasedSystemEditor.Properties
         /// Gets or sets the connectors to.
         /// </summary>
         /// <value>The connectors to.</value>
-        public RENRIVANObservableCollection<SvConnectorInfo> ConnectorsTo
+        public PHIObservableCollection<SvConnectorInfo> ConnectorsTo
         {
             get
             {
                 // Created on first read, so callers can always enumerate or add without a null
                 // check.
                 if (_connectorsTo == null)
-                    _connectorsTo = new RENRIVANObservableCollection<SvConnectorInfo>();
+                    _connectorsTo = new PHIObservableCollection<SvConnectorInfo>();
                 return _connectorsTo;
             }
             set
@@ -715,7 +707,7 @@ namespace RuleBasedSystemEditor.Properties
             // mutable parts with the source.
             ConditionExpression = ruleExpression.ConditionExpression == null ? null : ruleExpression.ConditionExpression.Clone();
             if (ConnectorsTo == null)
-                ConnectorsTo = new RENRIVANObservableCollection<SvConnectorInfo>();
+                ConnectorsTo = new PHIObservableCollection<SvConnectorInfo>();
             else if (ConnectorsTo.Count > 0)
                 ConnectorsTo.Clear();
             AggregateFunctionId = ruleExpression.AggregateFunctionId;
@@ -744,7 +736,7 @@ namespace RuleBasedSystemEditor.Properties
                 Not = this.Not,
                 ConditionExpression = this.ConditionExpression == null ? null : this.ConditionExpression.Clone(),
                 AggregateFunctionId = this.AggregateFunctionId,
-                ConnectorsTo = new RENRIVANObservableCollection<SvConnectorInfo>()
+                ConnectorsTo = new PHIObservableCollection<SvConnectorInfo>()
             };
             foreach (SvConnectorInfo connectorInfo in this.ConnectorsTo)
             {
@@ -847,7 +839,7 @@ namespace RuleBasedSystemEditor.Properties
             PropertyChanging(this, args);
         }
 
-        protected void SetChanging(RENRIVANNotifyCollectionChangingEventArgs args)
+        protected void SetChanging(PHINotifyCollectionChangingEventArgs args)
         {
             if (this.PropertyChanging != null)
                 PropertyChanging(this, args);

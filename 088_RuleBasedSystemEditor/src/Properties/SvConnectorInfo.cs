@@ -3,10 +3,8 @@ using System.Collections.Generic;
 using System.Threading;
 using Kernel;
 using Kernel.Collections;
-using Kernel.IO;
 using System.ComponentModel;
 using Kernel.Logic;
-using Kernel.IO.Compression;
 using System.Runtime.Serialization;
 namespace RuleBasedSystemEditor.Properties
 {

@@ -1,6 +1,5 @@
 using System;
 using System.Runtime.Serialization;
-using RuleBasedSystemEditorLnx;
 using ConfigSuite;
 using System.Collections.Generic;
 using Kernel.Collections;
@@ -9,7 +8,6 @@ using Kernel.Logic;
 using RuleBasedSystemAdvancedEngine.Classes;
 using System.ComponentModel;
 using Kernel;
-using ConfigSuite.Extension;
 using RuleBasedSystemAdvancedEngine;
 
 namespace RuleBasedSystemEditor.Properties {

@@ -1,7 +1,6 @@
 using Kernel.Helpers;
 using System;
 using System.Runtime.Serialization;
-using ConfigSuite.Helpers;
 
 namespace RuleBasedSystemEditor.Properties.ConditionExpression
 {

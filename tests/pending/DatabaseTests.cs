@@ -1,0 +1,132 @@
+using ConfigSuite.ProjectSettings;
+using ConfigSuite.RuntimeConfiguration;
+using DatabaseEditor;
+using DatabaseEngine;
+using Kernel.Engine;
+using Kernel.Helpers;
+using Kernel.Security;
+using Kernel.Tag;
+using Npgsql;
+using Xunit;
+
+namespace Tests
+{
+	/// <summary>
+	/// The database engine as the runtime starts it, against the PostgreSQL server on 127.0.0.1
+	/// (user postgres, no password; PGPORT overrides the port 5432): database documents saved in
+	/// the project's "Driver/Database" folder, tags addressed to them as "Database", group
+	/// "Database/&lt;document&gt;", item "&lt;query&gt;/&lt;key&gt;".
+	/// </summary>
+	public class DatabaseTests
+	{
+		private static readonly string Server = "Host=127.0.0.1;Port=" + (Environment.GetEnvironmentVariable("PGPORT") ?? "5432") + ";Username=postgres;Database=postgres";
+
+		private static void Sql(string text, params (string Name, object Value)[] args)
+		{
+			using var connection = new NpgsqlConnection(Server);
+			connection.Open();
+			using var command = new NpgsqlCommand(text, connection);
+			foreach (var a in args)
+				command.Parameters.AddWithValue(a.Name, a.Value);
+			command.ExecuteNonQuery();
+		}
+
+		private static object SqlValue(string text, params (string Name, object Value)[] args)
+		{
+			using var connection = new NpgsqlConnection(Server);
+			connection.Open();
+			using var command = new NpgsqlCommand(text, connection);
+			foreach (var a in args)
+				command.Parameters.AddWithValue(a.Name, a.Value);
+			return command.ExecuteScalar();
+		}
+
+		/// <summary>
+		/// A document with one table query "q1" on the key and value columns of the table, saved as
+		/// the editor saves it.
+		/// </summary>
+		private static void SaveDocument(string name, Actions action, string connectionString, string table, string statusTag = null)
+		{
+			var doc = new DBDocument();
+			doc.Editor = new DBEditor();
+			doc.Path = Path.Combine(Paths.DatabasePath, name + ".db");
+			doc.IsDriverDevice = false;
+			doc.SelectedSource = DBSource.PostgresSQL;
+			doc.SelectedProvider = DBProvider.PostgresSQL;
+			doc.ConnectionString = connectionString;
+			doc.Action = action;
+			doc.StatusRead = statusTag;
+			var query = new DBQuery(doc);
+			query.Name = "q1";
+			query.Table = table;
+			query.ConfigColumn1 = "TagKey";
+			query.ConfigColumn2 = "TagValue";
+			doc.AddQuery(query);
+			doc.SaveForced();
+		}
+
+		private static ITag Tag(string name, string comm)
+		{
+			var tag = (ITag)TagManager.GetRuntimeTagFromTagName(name);
+			tag.Comm.ValueString = comm;
+			return tag;
+		}
+
+		/// <summary>
+		/// A write document updates the row of its key with the tag's new value (the value goes as
+		/// a parameter), a read document sets its tag from the row of its key, and a document with
+		/// a wrong connection string reports the failure in its status tag and gives its tag the
+		/// quality "not connected" (8).
+		/// </summary>
+		[Fact]
+		public void EngineWritesATagToItsRowReadsARowIntoATagAndReportsAFailedConnection()
+		{
+			string table = "DbTest" + Guid.NewGuid().ToString("N").Substring(0, 8);
+			var engine = new DBEngine();
+			try
+			{
+				Sql("CREATE TABLE \"" + table + "\" (\"TagKey\" text PRIMARY KEY, \"TagValue\" integer)");
+				Sql("INSERT INTO \"" + table + "\" VALUES (@k1, @v1), (@k2, @v2)", ("k1", "K1"), ("v1", 0), ("k2", "K2"), ("v2", 99));
+
+				string folder = Directory.CreateTempSubdirectory().FullName;
+				Paths.Project = Path.Combine(folder, "Test.prj");
+				ProjectSettingsHandler.newProjectSettings(Paths.Project);
+				SecurityHandler.init();
+				Assert.True(ProjectSettingsHandler.initProjectSettings(Paths.Project));
+				TagManager.Reset();
+				foreach (var name in new[] { "Out", "In", "Lost", "Status" })
+					Assert.True(TagManager.CreateTag("Plant", name, "Integer"));
+				TagManager.Reset();
+				Program.IsRuntime = true;
+				TagManager.Init(false, true);
+
+				SaveDocument("W", Actions.Write, Server, table);
+				SaveDocument("R", Actions.Read, Server, table);
+				SaveDocument("E", Actions.Read, "Host=127.0.0.1;Port=1;Username=postgres;Database=postgres;Timeout=2", table, "Status");
+				ITag output = Tag("Out", "Database\tDatabase/W\tq1/K1");
+				ITag input = Tag("In", "Database\tDatabase/R\tq1/K2");
+				ITag lost = Tag("Lost", "Database\tDatabase/E\tq1/K2");
+				ITag status = (ITag)TagManager.GetRuntimeTagFromTagName("Status");
+
+				engine.Run(EngType.Passive);
+				engine.ProcessTasks();
+				output.Value.Value = 42;
+				engine.ProcessEvents();
+
+				Assert.Equal(42, Convert.ToInt32(SqlValue("SELECT \"TagValue\" FROM \"" + table + "\" WHERE \"TagKey\" = @k", ("k", "K1"))));
+				Assert.Equal(99, input.Value.ValueInt);
+				Assert.Equal(192, input.Quality.ValueInt);
+				Assert.Equal(8, lost.Quality.ValueInt);
+				Assert.Equal(1, status.Value.ValueInt);
+			}
+			finally
+			{
+				engine.Stop();
+				Program.IsRuntime = false;
+				TagManager.Reset();
+				ProjectSettingsHandler.CloseProjectSettings(false);
+				try { Sql("DROP TABLE IF EXISTS \"" + table + "\""); } catch (NpgsqlException) { }
+			}
+		}
+	}
+}

@@ -1,0 +1,164 @@
+using ConfigSuite.ProjectSettings;
+using ConfigSuite.RuntimeConfiguration;
+using Kernel.Engine;
+using Kernel.Helpers;
+using Kernel.Security;
+using Kernel.Tag;
+using RuleBasedSystemEditor;
+using RuleBasedSystemEditor.Properties;
+using Xunit;
+
+namespace Tests
+{
+	public class RbsTests
+	{
+		private static int Value(string tag) => Convert.ToInt32(TagManager.GetRuntimeTagPropertyFromTagName(tag).Value);
+
+		private static void SetValue(string tag, int value) => TagManager.GetRuntimeTagPropertyFromTagName(tag).Value = value;
+
+		private static void OpenProject(params string[] tags)
+		{
+			string folder = Directory.CreateTempSubdirectory().FullName;
+			Paths.Project = Path.Combine(folder, "Test.prj");
+			ProjectSettingsHandler.newProjectSettings(Paths.Project);
+			SecurityHandler.init();
+			Assert.True(ProjectSettingsHandler.initProjectSettings(Paths.Project));
+			TagManager.Reset();
+			foreach (string tag in tags)
+				Assert.True(TagManager.CreateTag("Plant", tag, "Integer"));
+			TagManager.Reset();
+			TagManager.Init(false, true);
+		}
+
+		/// <summary>
+		/// A basic rule set as the runtime starts it: the fact Level takes the value of the tag
+		/// Level, and the rule "#Level > 10" sets the tag Out to 1 through its Tag action.
+		/// </summary>
+		[Fact]
+		public void BasicRuleSetFiresARuleOnAFactFromATagAndItsActionSetsATag()
+		{
+			global::RuleBasedSystemEngine.RuleBasedSystemEngine engine = null;
+			try
+			{
+				OpenProject("Level", "Out");
+				string setFolder = Path.Combine(Paths.RuleBasedSystemPath, "Mixing");
+				Directory.CreateDirectory(setFolder);
+				var editor = new RBSEditor();
+				string setPath = Path.Combine(setFolder, "Mixing.rbs");
+				string factPath = Path.Combine(setFolder, "Fact.rbs");
+				string rulePath = Path.Combine(setFolder, "HighLevel.rbs");
+				editor.CreateRbsDocument(setPath, (int)RbsTypes.RuleSets, (int)RbsStatus.RuleSets);
+				editor.CreateRbsDocument(factPath, (int)RbsTypes.Fact, (int)RbsStatus.Fact);
+				editor.CreateRbsDocument(rulePath, (int)RbsTypes.Rules, (int)RbsStatus.RuleNotConfigured, 0);
+
+				var set = (RBSDocument)editor.CreateDocument(setPath);
+				set.RuleSetsConfig.Frequency = 200;
+				set.Save();
+
+				var factDoc = (RBSDocument)editor.CreateDocument(factPath);
+				var columns = new List<Kernel.RuleBasedSystem.ColumnInfo>();
+				var fact = new Fact { Name = "Level", Type = "Tag", Tag = "Level", Enabled = true };
+				fact.ClassCode = RuleBasedSystemEditor.Helpers.RbsHelper.CreateClassTag("Level", "Level", columns);
+				fact.ColumnInfos = columns;
+				factDoc.FactsConfig.Facts.Add(fact);
+				factDoc.Save();
+
+				var ruleDoc = (RBSDocument)editor.CreateDocument(rulePath);
+				var rule = new Rule();
+				rule.Expressions.Add(new RuleExpression { Property = "#Level", Operator = ">", Value = "10", Condition = "Numeric" });
+				ruleDoc.RulesConfig.Rules.Add(rule);
+				var action = new RuleBasedSystemEditor.Properties.Action { Name = "SetOut", Type = "Tag" };
+				action.TagsToSet.Add(new TagToSet { Tag = "Out", Value = "1" });
+				action.UpdateStatus();
+				ruleDoc.RulesConfig.Actions.Add(action);
+				ruleDoc.RulesConfig.UpdateRuleStatus();
+				Assert.Equal(RuleBasedSystemEditor.Helpers.ARuleSetStatus.RuleStatus.Ok, ruleDoc.RulesConfig.RuleStatus);
+				ruleDoc.Save();
+
+				TagManager.Reset();
+				Program.IsRuntime = true;
+				TagManager.Init(false, true);
+				engine = new global::RuleBasedSystemEngine.RuleBasedSystemEngine();
+				engine.Run(EngType.Runtime);
+
+				SetValue("Level", 3);
+				Thread.Sleep(1000);
+				Assert.Equal(0, Value("Out"));
+				SetValue("Level", 12);
+				Assert.True(SpinWait.SpinUntil(() => Value("Out") == 1, 5000));
+			}
+			finally
+			{
+				engine?.Stop();
+				Program.IsRuntime = false;
+				TagManager.Reset();
+				ProjectSettingsHandler.CloseProjectSettings(false);
+			}
+		}
+
+		/// <summary>
+		/// An advanced rule set as the runtime starts it: its assertions file is written from the
+		/// assertions document, and the engine answers the RuleBasedSystem rpcs' calls (through
+		/// RuleBasedSystemHelper, as the system library SVRuleBasedSystem makes them): assertions
+		/// inserted, read back, deleted and reset, and a flowchart run.
+		/// </summary>
+		[Fact]
+		public void AdvancedRuleSetKeepsItsAssertionsAndRefusesAnUnknownRuleSet()
+		{
+			RuleBasedSystemAdvancedEngine.RuleBasedSystemAdvancedEngine engine = null;
+			try
+			{
+				OpenProject("Out");
+				string setFolder = Path.Combine(Paths.RuleBasedSystemPath, "Mixing");
+				Directory.CreateDirectory(setFolder);
+				var editor = new RBSEditor();
+				editor.CreateRbsDocument(Path.Combine(setFolder, "Mixing.rbs"), (int)RbsTypes.RuleSets, (int)RbsStatus.RuleSets, 1, true);
+				string assertionsDocPath = Path.Combine(setFolder, "Assertions.rbs");
+				editor.CreateRbsDocument(assertionsDocPath, (int)RbsTypes.Assertions, (int)RbsStatus.Assertion);
+				var assertionsDoc = (RBSDocument)editor.CreateDocument(assertionsDocPath);
+				assertionsDoc.AssertionsConfig.Assertions.Add(new Assertion { Statement = "Pump(On)" });
+				assertionsDoc.Save();
+				// A flowchart of one block: a Tag action that sets Out.
+				string flowchartPath = Path.Combine(setFolder, "Fill.rbs");
+				editor.CreateRbsDocument(flowchartPath, (int)RbsTypes.Rules, (int)RbsStatus.Flowchart, 1, true);
+				var flowchart = (RBSDocument)editor.CreateDocument(flowchartPath);
+				var action = new RuleBasedSystemEditor.Properties.Action { Name = "SetOut", Type = "Tag" };
+				action.TagsToSet.Add(new TagToSet { Tag = "Out", Value = "1" });
+				action.UpdateStatus();
+				flowchart.RulesConfig.Actions.Add(action);
+				flowchart.Save();
+				TagManager.Reset();
+				TagManager.Init(false, true);
+
+				Program.IsRuntime = true;
+				engine = new RuleBasedSystemAdvancedEngine.RuleBasedSystemAdvancedEngine();
+				engine.Run(EngType.Runtime);
+				Assert.True(SpinWait.SpinUntil(() => RuleBasedSystemHelper.GetAssertionsEvent != null, 5000));
+
+				Assert.Equal(new List<string> { "Pump(On)" }, RuleBasedSystemHelper.GetAssertionsEvent("Mixing"));
+				Assert.Equal(0, RuleBasedSystemHelper.InsertAssertionsEvent("Mixing", new List<string> { "Valve(Open)", "Pump(On)" }));
+				Assert.Equal(new List<string> { "Pump(On)", "Valve(Open)" }, RuleBasedSystemHelper.GetAssertionsEvent("Mixing"));
+				Assert.Equal(0, RuleBasedSystemHelper.DeleteAssertionsEvent("Mixing", null, "Valve"));
+				Assert.Equal(new List<string> { "Pump(On)" }, RuleBasedSystemHelper.GetAssertionsEvent("Mixing"));
+				Assert.Equal(0, RuleBasedSystemHelper.ResetAssertionsEvent("Mixing"));
+				Assert.Equal(new List<string> { "Pump(On)" }, RuleBasedSystemHelper.GetAssertionsEvent("Mixing"));
+
+				// The flowchart runs to its end (0) and its action sets the tag.
+				Assert.Equal(0, RuleBasedSystemHelper.RunFlowchartEvent("Fill"));
+				Assert.Equal(1, Value("Out"));
+
+				// Error path: an unknown rule set or flowchart is refused.
+				Assert.Equal(-1, RuleBasedSystemHelper.InsertAssertionsEvent("NoSuchSet", new List<string> { "X" }));
+				Assert.Null(RuleBasedSystemHelper.GetAssertionsEvent("NoSuchSet"));
+				Assert.Equal(-1, RuleBasedSystemHelper.RunFlowchartEvent("NoSuchFlowchart"));
+			}
+			finally
+			{
+				engine?.Stop();
+				Program.IsRuntime = false;
+				TagManager.Reset();
+				ProjectSettingsHandler.CloseProjectSettings(false);
+			}
+		}
+	}
+}
