@@ -10,7 +10,7 @@ using Xunit;
 
 namespace Tests
 {
-	public class KernelTests
+	public partial class KernelTests
 	{
 		/// <summary>
 		/// Engine that, like the runtime's, queues the events of the tags it subscribed to and
