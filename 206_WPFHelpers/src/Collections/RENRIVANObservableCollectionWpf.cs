@@ -69,6 +69,26 @@ namespace WPFHelpers.Collections
             }
         }
 
+        /// <summary>
+        /// As RegisterOnPropertyChanging: the handler's method is removed before it is added.
+        /// </summary>
+        public void RegisterOnCollectionChanged(NotifyCollectionChangedEventHandler handler)
+        {
+            UnregisterOnCollectionChanged(handler);
+            CollectionChanged += handler;
+        }
+
+        public void UnregisterOnCollectionChanged(NotifyCollectionChangedEventHandler handler)
+        {
+            if (_CollectionChanged == null)
+                return;
+            foreach (Delegate @delegate in _CollectionChanged.GetInvocationList())
+            {
+                if (((NotifyCollectionChangedEventHandler)@delegate).Method == handler.Method)
+                    CollectionChanged -= (NotifyCollectionChangedEventHandler)@delegate;
+            }
+        }
+
         public bool IsOnCollectionChangedRegistered(NotifyCollectionChangedEventHandler prospectiveHandler)
         {
             if (_CollectionChanged != null)
