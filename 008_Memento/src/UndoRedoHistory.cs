@@ -15,7 +15,7 @@ namespace Memento {
 			this.subject = subject;
 		}
 
-		public bool InUndoRedo { get; private set; }
+		public bool InUndoRedo { get; set; }
 
 		public bool IsCompoundindDo => tempMemento != null;
 

@@ -1,5 +1,4 @@
 using Editors;
-using Editors.Helper;
 using Editors.Migrator;
 using Kernel.Helpers;
 using System.Diagnostics;

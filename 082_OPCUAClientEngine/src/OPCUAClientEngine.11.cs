@@ -1,7 +1,6 @@
 using System;
 using System.Threading.Tasks;
 
-using Kernel.Interfaces;
 using Kernel.Engine;
 using Kernel.Tag;
 

@@ -55,7 +55,7 @@ namespace OPCUAClientEngine
                 }
                 else
                 {
-                    ProduceQualityError(opcUADriver, -2, 0);
+                    UpDateStatusPLCTag(opcUADriver, -2, 0);
                 }
             }
 

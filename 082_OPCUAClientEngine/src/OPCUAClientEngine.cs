@@ -34,6 +34,9 @@ namespace OPCUAClientEngine
         Dictionary<ITag, ITagEvent> tagEvents;
         
         CancellationTokenSource cancelSource;
+        // The start's cancellation source under the name the startup and Dispose read it by.
+        CancellationTokenSource tTR01LROcol { get => cancelSource; set => cancelSource = value; }
+        CancellationTokenSource tokenSourceStartDelay;
 
         object syncLock = new object();
         Dictionary<string, List<OPCUAItem>> itemsByGroup = null;
@@ -71,7 +74,7 @@ namespace OPCUAClientEngine
             TagManager.RegisterCollectionChanged(ListenerRule, new NotifyCollectionChangedEventHandler(OnTagCollectionChanged));
             // The token only keeps ConnectToServer from starting if cancelled first. Once running,
             // the task must watch the token itself.
-            Task.Run(ConnectToServer, cancelSource.Token);
+            Task.Run(RunStartup, cancelSource.Token);
             
             base.Starting();
         }

@@ -65,7 +65,7 @@ namespace OPCUAClientEngine
 				_tagEvent.Info = i;
 				_tagEvent.Tag = Tag;
 			}
-			Tag.Value.Subscribe(_tagEvent, activate, checkExit: false);
+			Tag.Value.Subscribe(_tagEvent, activate, forceSendProperties: false);
 		}
 
 		public void Subscribe(IEngine eng, ITag tag, OPCUADocument doc, int index, bool activate)
@@ -99,7 +99,7 @@ namespace OPCUAClientEngine
 				// The index travels as text in Aux, so 3 becomes "3".
 				y.Aux = index.ToString();
 			}
-			tag.Value.Subscribe(y, activate, checkExit: false);
+			tag.Value.Subscribe(y, activate, forceSendProperties: false);
 		}
 		public void Subscribe(IEngine eng, OPCUADocument doc, bool activate)
 		{
@@ -123,7 +123,7 @@ namespace OPCUAClientEngine
 					_tagEvent.Tag = Tag;
 				}
 			}
-			Tag.Value.Subscribe(_tagEvent, activate, checkExit: false);
+			Tag.Value.Subscribe(_tagEvent, activate, forceSendProperties: false);
 		}
 		public void UnsubscribeChild()
 		{
@@ -133,7 +133,7 @@ namespace OPCUAClientEngine
 			}
 			foreach (KeyValuePair<ITag, ITagEvent> keyValuePair in _childTagEvents)
 			{
-				keyValuePair.Key.Value.Subscribe(keyValuePair.Value, activate: false, checkExit: false);
+				keyValuePair.Key.Value.Subscribe(keyValuePair.Value, activate: false, forceSendProperties: false);
 			}
 			// Every child is unsubscribed before the map is dropped, so no child event stays
 			// registered.

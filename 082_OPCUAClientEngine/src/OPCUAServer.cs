@@ -8,9 +8,7 @@ namespace OPCUAClientEngine
     #region Usings
 
     using OPCDA.NET;
-    using OpcNetApi;
     using OPC;
-    using OPC.Common;
     using Kernel.Helpers;
     using Kernel;
     using Kernel.Messages;
@@ -361,7 +359,7 @@ namespace OPCUAClientEngine
                 // Throws if the server was never connected or has gone away; the empty catch below
                 // swallows that and every other error, so the next tick simply retries.
                 this._server.GetStatus(out status);
-                if (status.eServerState == OPCDA.OpcServerState.running)
+                if (status.eServerState == OPCDA.OpcServerState.RUNNING)
                     return;
 
                 // Create server

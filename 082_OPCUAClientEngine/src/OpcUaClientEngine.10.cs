@@ -2,7 +2,6 @@ namespace OPCUAClientEngine {
 	using Kernel.Engine;
 	using System;
 	using Kernel.Tag;
-	using Kernel.Helpers.Misc;
 	using Editors;
 	using Kernel.Helpers.Drivers;
 	using System.Threading;
@@ -12,9 +11,6 @@ namespace OPCUAClientEngine {
 	using OPCUAClientEditor;
 	using LibUA.Core;
 	using LibUA;
-	using Kernel.Tag.Misc;
-	using Kernel.Misc;
-	using ConfigSuite.Dialogs;
 	using ConfigSuite;
 	using Kernel;
 
@@ -164,7 +160,7 @@ namespace OPCUAClientEngine {
 
 						// Enable is checked again because it can change during the wait above.
 						if(!linkedDoc.EvaluateEnable()) {
-							Engine.UpdateChannelState(linkedDoc, -2, 0);
+							Engine.UpDateStatusPLCTag(linkedDoc, -2, 0);
 							return;
 						}
 

@@ -2,7 +2,6 @@ using ConfigSuite;
 using Kernel;
 using Kernel.Engine;
 using Kernel.Helpers;
-using Kernel.Interfaces;
 using Kernel.Messages;
 using Kernel.Tag;
 

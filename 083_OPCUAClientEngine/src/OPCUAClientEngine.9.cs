@@ -6,10 +6,8 @@ using System.Collections.Generic;
 using System.Linq;
 using Kernel.Helpers;
 using Kernel.Engine;
-using Kernel.Helpers.Licensing;
 using LibUA;
 using Kernel.Helpers.Drivers;
-using static LibUA.Core.SecureChannel;
 using LibUA.Core;
 using Kernel.Tag;
 

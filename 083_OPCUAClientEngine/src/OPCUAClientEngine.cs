@@ -1,14 +1,9 @@
 namespace OPCUAClientEngine
 {
-    using ConfigSuite.Bindings;
     using ConfigSuite.Internationalization;
     using ConfigSuite.ProjectSettings;
     using Editors;
-    using ConfigSuite.Bindings.UI.Controls;
     using ConfigSuite;
-    using ConfigSuite.Tag;
-    using ConfigSuite.UI.Elements;
-    using Kernel.Editors;
     using Kernel.Engine;
     using Kernel.Helpers;
     using Kernel.Helpers.Drivers;
@@ -16,8 +11,6 @@ namespace OPCUAClientEngine
     using Kernel.Tag;
     using OPCUAClientEditor;
     using LibUA;
-    using OpcNetUtilities.Entities;
-    using OpcServices;
     using System;
     using System.Collections.Generic;
     using System.Collections.Specialized;
@@ -25,12 +18,10 @@ namespace OPCUAClientEngine
     using System.IO;
     using System.Linq;
     using System.Threading.Tasks;
-    using OPCUAServer = OPCUAEditors.OPCUAServer;
 
     using LibUA.Core;
 
     using System.Threading;
-    using OPCUAClient.Editors;
 
 #pragma warning disable SA1124 // Do not use regions
     public partial class OPCUAClientEngine : AbstractEngine

@@ -12,8 +12,6 @@ using Kernel.Tag;
 using Kernel.Helpers;
 using Kernel.Engine;
 using Kernel.Messages;
-using Kernel.OPC;
-using ConfigSuite.AssemblyCode;
 using ConfigSuite;
 using ConfigSuite.Internationalization;
 using OPCDA.NET;

@@ -5,7 +5,6 @@ using Kernel;
 using OPC;
 using OPCDA.NET;
 using OPCUAClientEditor;
-using Config.API;
 using ConfigSuite.Internationalization;
 using System.Linq;
 using Kernel.Engine;

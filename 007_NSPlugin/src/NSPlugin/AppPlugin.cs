@@ -10,7 +10,6 @@ using System.Linq;
 using System.Threading;
 using ConfigSuite.ProjectSettings;
 using Kernel.Messages;
-using Kernel.States;
 using System.Collections.Concurrent;
 using System.IO;
 using ConfigSuite.Internationalization;

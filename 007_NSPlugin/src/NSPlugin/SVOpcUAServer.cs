@@ -1,8 +1,5 @@
-using ConfigSuite.Globals;
 using ConfigSuite.Internationalization;
 using ConfigSuite.ProjectSettings;
-using ConfigSuite.Tools;
-using Kernel.Abstraction;
 using Kernel.Helpers;
 using LibUA;
 using LibUA.Server;

@@ -11,7 +11,6 @@ using WPFHelpers;
 using ConfigSuite.ProjectSettings;
 using ConfigSuite.Internationalization;
 using Editors;
-using Editors.View;
 using System.Windows;
 using Editors.Controls;
 using System.Windows.Media.Imaging;
@@ -261,11 +260,13 @@ namespace OPCDAClientEditor
 
         #endregion // Header
 
-        Brush foreground = System.Windows.Media.Brushes.Black;
+        // Black until set; taken on first read, so a document made without WPF (the Linux
+        // runtime) never touches the brushes.
+        Brush foreground;
 
         public Brush Foreground
         {
-            get { return foreground; }
+            get { return foreground ?? (foreground = System.Windows.Media.Brushes.Black); }
             set
             {
                 if (foreground == value)
@@ -377,7 +378,7 @@ namespace OPCDAClientEditor
         }
         #endregion Scripts
 
-        public override string BrowseItem(Window parent, string item)
+        public override string BrowseItem(object parent, string item)
         {
             bool? result;
             string selectedItem;

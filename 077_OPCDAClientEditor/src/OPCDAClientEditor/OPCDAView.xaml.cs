@@ -63,6 +63,7 @@ namespace OPCDAClientEditor
 		private bool                                    disposed;			
 		#endregion
 
+		public delegate void SelectDocPropertiesHandler();
 		public event SelectDocPropertiesHandler SelectDocPropertiesEvent;
 
 		public void m_oTextBoxRemotePC_LostFocus (object sender, RoutedEventArgs e)

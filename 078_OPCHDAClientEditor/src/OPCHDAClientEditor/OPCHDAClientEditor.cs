@@ -10,7 +10,6 @@ using System.Runtime.Serialization;
 using Kernel;
 using Kernel.Helpers;
 using Kernel.Messages;
-using Kernel.Configurations;
 
 using Editors;
 using WPFHelpers;
@@ -48,7 +47,7 @@ namespace OPCHDAClientEditor
     }
 
     [DataContract(Name = "AbstractOPCHDAItem", Namespace="OPCHDAClientEditor")]
-    public abstract class AbstractOPCHDAItem : IOPCHDAItem, Tag.IReferencedObject, ICloneable, IDisposable
+    public abstract class AbstractOPCHDAItem : IOPCHDAItem, Kernel.Tag.IReferencedObject, ICloneable, IDisposable
     {
         [DebuggerBrowsable(DebuggerBrowsableState.Never), DataMember(Name = "Tag")]
         string _Tag;

@@ -15,7 +15,6 @@ using Kernel.Tag;
 using Memento;
 using WPFHelpers;
 using WPFHelpers.Dialogs;
-using WPFHelpers.Styles;
 using OPCHDAClientEditor.Controls;
 using OPCHDAClientEditor.OPCHDAKernel;
 using ConfigSuite.Internationalization;
@@ -37,7 +36,7 @@ namespace OPCHDAClientEditor
 
         public OPCHDA_Contract contract;
 
-        public delegate void FillView(object sender, bool fillRows);
+        public delegate void FillView(OPCHDADocument sender, bool fillRows);
 
         private event FillView _fillViewEvent;
 

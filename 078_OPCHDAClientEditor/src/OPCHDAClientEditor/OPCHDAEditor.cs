@@ -19,7 +19,11 @@ namespace OPCHDAClientEditor
     /// deletion cleanup and migration.
     /// </summary>
     public class OPCHDAEditor : AbstractEditor, ICommunicationEditor
-    {        
+    {
+        public OPCHDAEditor() : base(new OPCHDADocumentFactory(), new ViewFactories.OPCHDADockViewFactory())
+        {
+        }
+
         public override BitmapImage DocumentIcon
         {
             get { return Res.LoadBmpPackedImage("\\Icons\\docOPCHDAClient.ico", "OPCHDAClientEditor"); }

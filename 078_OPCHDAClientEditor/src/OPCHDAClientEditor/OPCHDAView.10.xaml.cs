@@ -110,7 +110,7 @@ namespace OPCHDAClientEditor
                 {
                     // The property-changed handler comes off before the wrapper is disposed, for
                     // the same reason.
-                    wrapper.UnregisterOnPropertyChanged(OnWrapperPropertyChanged);
+                    wrapper.UnregisterOnPropertyChanged(opcHDAWrapper_PropertyChanged);
                     wrapper.Dispose();
                     wrapper = null;
                 }
@@ -249,13 +249,13 @@ namespace OPCHDAClientEditor
 
         private sealed class RowChange
         {
-            public TagsListItem TagItem;
+            public TagsListItem Item;
 
             internal bool MatchesTagItem(TagsListErrorItem errorItem)
             {
                 // This compares by reference, so an error row matches only the exact item instance
                 // and not an equal copy.
-                return ReferenceEquals(errorItem.Tag, TagItem);
+                return ReferenceEquals(errorItem.Tag, Item);
             }
         }
 

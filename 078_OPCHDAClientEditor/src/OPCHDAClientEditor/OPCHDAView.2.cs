@@ -103,7 +103,7 @@ namespace OPCHDAClientEditor
 
 			// Registered after the values above are set, so loading them does not raise change
 			// notifications here.
-			opcHDAWrapper.RegisterOnPropertyChanging(new System.ComponentModel.PropertyChangingEventHandler(OnHdaWrapperPropertyChanging));
+			opcHDAWrapper.RegisterOnPropertyChanging(new System.ComponentModel.PropertyChangingEventHandler(OnPropertyChanging));
 
 			if (!saving)
 			{

@@ -13,7 +13,7 @@ using WPFHelpers.DataVirtualization;
 
 namespace OPCHDAClientEditor;
 
-public partial class OPCHDAView : Grid, IView, ISelectable, System.IDisposable, ICommunicationView, INotifyPropertyChanged, IComponentConnector, IStyleConnector
+public partial class OPCHDAView : Grid, IView, ISelectable, System.IDisposable, ICommunicationView, INotifyPropertyChanged
 {
 	public IDocument Document
 	{
@@ -102,7 +102,7 @@ public partial class OPCHDAView : Grid, IView, ISelectable, System.IDisposable, 
 						ViewUpdater.OnUpdateOpenedViewGrid(name, m_OPCHDADocument.FullNameDocument.Replace("/", "\\"));
 					}
 					tagsToUpdateView.Clear();
-					FillView(Document as OPCHDADocument, updateFromResources: true);
+					FillView(Document as OPCHDADocument, saving: true);
 					// After a successful save the history is cleared, so undo cannot step back
 					// past saved state.
 					UndoHistory.Clear();

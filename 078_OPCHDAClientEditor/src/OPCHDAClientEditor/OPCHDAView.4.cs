@@ -5,8 +5,6 @@ using System.ComponentModel;
 using System.Linq;
 
 using Editors;
-using Editors.Wrapper;
-using Editors.Interfaces;
 using OPCHDAClientEditor.Controls;
 
 using WPFHelpers.DataVirtualization;
@@ -76,6 +74,12 @@ namespace OPCHDAClientEditor
 
             return wrappers;
         }
+        // An item row changed: the document has unsaved changes.
+        private void HDAItemPropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
+        {
+            m_OPCHDADocument.IsDirty = true;
+        }
+
         private void DetachWrappers(int pageIndex, IList<OPCHDAItemWrapper> items)
         {
             for (int i = 0; i < items.Count; i++)

@@ -16,15 +16,11 @@ using System.Windows.Forms;
 using System.Windows.Forms.Integration;
 using Kernel.Helpers;
 using System.Windows.Controls.Primitives;
-using Kernel.Comm.OPC;
-using Kernel.Comm.OPCHDA;
 using System.Windows.Input;
 using Kernel.Helpers;
-using ADONETDataSource;
 using Kernel;
 using WPFHelpers.Controls;
 using Application = System.Windows.Application;
-using Action = OPCHDAClientEditor.Controls.OPCHDAWrapper.Actions;
 
 namespace OPCHDAClientEditor
 {

@@ -4,7 +4,6 @@ using Kernel.Tag;
 using Memento;
 using OPCHDAClientEditor.Controls;
 using OPCHDAClientEditor.OPCHDAKernel;
-using OPCHDAClientEditor.OPCHDAKernel.Helpers;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -180,7 +179,7 @@ namespace OPCHDAClientEditor
             RefreshItemList();
             this.wrapper = (OPCHDAWrapper)this.FindResource("opcHDAWrapper");
             this.wrapper.View = this;
-            this.wrapper.RegisterOnPropertyChanged(new PropertyChangedEventHandler(OnWrapperPropertyChanged));
+            this.wrapper.RegisterOnPropertyChanged(new PropertyChangedEventHandler(opcHDAWrapper_PropertyChanged));
             m_oTextBoxRemotePC.LostFocus += new RoutedEventHandler(m_oTextBoxRemotePC_LostFocus);
             this.ItemsToSave = new System.Collections.Generic.List<object>();
             this.AttributesToSave = new List<object>();

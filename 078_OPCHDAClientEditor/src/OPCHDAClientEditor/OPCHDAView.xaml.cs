@@ -20,6 +20,10 @@ namespace OPCHDAClientEditor
 {
     public partial class OPCHDAView : Grid, IView, ISelectable, IDisposable, ICommunicationView, INotifyPropertyChanged
     {
+        public delegate void Refresh();
+        public delegate void UpdateView(ITag tag, string oldGroup);
+        public delegate void SelectDocPropertiesHandler();
+
         private UndoRedoHistory<ArrayList> UndoHistory;
         private ArrayList TrackedControls;
         private string lastRemotePC;
@@ -47,6 +51,9 @@ namespace OPCHDAClientEditor
         private PropertyChangedEventHandler propertyChangedHandler;
         private string selectedServer;
         private string currentFilter;
+        private string currentSource;
+        // The wrapper action the item hosts were built for, under the name UpdateItemHosts reads it by.
+        private string ScECqV9jqur { get => currentSource; set => currentSource = value; }
         private OPCDAClientEditor.Objects.Properties.OPCHDADocProperty docProperties;
         private bool isDirty;
 

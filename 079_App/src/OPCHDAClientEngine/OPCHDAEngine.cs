@@ -20,6 +20,9 @@ namespace OPCHDAClientEngine
 
     public class OPCHDAEngine : AbstractEngine
     {
+        /// <summary>Tells the multi-tag viewers that a tag's history was read (the tag's name).</summary>
+        public delegate void UpdateMTVDynamicHandler(string tagName);
+
         private Dictionary<string, ITagEvent> _internalEvents;
         private static UpdateMTVDynamicHandler _updateMTVDynamicCallback;
         private Dictionary<string, OpcHdaClient2> _serverObjects;

@@ -8,9 +8,7 @@ using Kernel.Helpers;
 using Kernel.Messages;
 using Kernel.Tag;
 using Kernel.Exceptions;
-using Kernel.Translation;
 using Editors;
-using Kernel.Translation.Language;
 using Kernel.Logic;
 using Newtonsoft.Json;
 using System.Linq;
@@ -23,14 +21,13 @@ using Editors.Controls;
 using System.Text.Json;
 using System.Reflection;
 using WPFHelpers;
-using Kernel.Compiler;
 using ConfigSuite.ProjectSettings;
 
 namespace OPCUAClientEditor
 {
     [DataContract(Name = "OPCUADocument", Namespace = "OPCUAEditor")]
     [KnownType(typeof(LogicalExpr))]
-    public class OPCUADocument : AbstractDocument, IDriverAsDeviceDocument
+    public partial class OPCUADocument : AbstractDocument, IDriverAsDeviceDocument
     {
         #region Private Members
 
@@ -1381,7 +1378,7 @@ namespace OPCUAClientEditor
 
             ServerType serverType = ServerType.OPCUA;
 
-            string[] tags = TagsGrid.SearchTagsGrid(serverType.ToString(), docName);
+            string[] tags = TagsGrid.SearchTagsGrid(serverType.ToString(), docName).ToArray();
 
             for (int index = 0; index < tags.Length; index++)
             {

@@ -5,7 +5,6 @@ using Editors;
 using Editors.Migrator;
 
 using WPFHelpers;
-using WPFHelpers.Docking;
 using WPFHelpers.Dialogs;
 
 using ConfigSuite.Internationalization;
@@ -28,6 +27,10 @@ namespace OPCUAClientEditor
 {
     public class OPCUAEditor : AbstractEditor, ICommunicationEditor
     {
+        public OPCUAEditor() : base(new OPCUADocumentFactory(), new ViewFactories.OPCUADockViewFactory())
+        {
+        }
+
         public override BitmapImage DocumentIcon => Res.LoadBmpPackedImage(@"\Icons\driverWorksheet.ico", "OPCUAClientEditor");
         public override BitmapImage EditorIcon => Res.LoadBmpPackedImage(@"\Icons\Comm.ico", "OPCUAClientEditor");
         public override string Name => StringTable.OPCUA_Editor;
@@ -131,24 +134,24 @@ namespace OPCUAClientEditor
                 foreach (var i in migrate)
                 {
                     //create new folder device 
-                    var folderPath = Path.Combine(Paths.OPCUAClientPath, i.Key);
+                    var folderPath = System.IO.Path.Combine(Paths.OPCUAClientPath, i.Key);
                     if (!Directory.Exists(folderPath))
                     {
                         Directory.CreateDirectory(folderPath);
                     }
 
                     //create new device document 
-                    CreateDeviceDocument(Path.Combine(folderPath, i.Key + ".chnl"), i);
+                    CreateDeviceDocument(System.IO.Path.Combine(folderPath, i.Key + ".chnl"), i);
 
                     foreach (var dStr in i.DocsConverted)
                     {
-                        var oldPath = Path.Combine(Paths.OPCUAClientPath, dStr + ".opcuacl");
+                        var oldPath = System.IO.Path.Combine(Paths.OPCUAClientPath, dStr + ".opcuacl");
                         // Documents already moved or missing on disk are skipped, so running the
                         // migration again does not fail on them.
                         if (!File.Exists(oldPath))
                             continue;
-                        var newPath = Path.Combine(folderPath, dStr + ".opcuacl");
-                        var newFolder = Path.GetDirectoryName(newPath);
+                        var newPath = System.IO.Path.Combine(folderPath, dStr + ".opcuacl");
+                        var newFolder = System.IO.Path.GetDirectoryName(newPath);
                         if (!Directory.Exists(newFolder))
                         {
                             Directory.CreateDirectory(newFolder);
@@ -157,7 +160,7 @@ namespace OPCUAClientEditor
 
                         // The source folder is removed only when no driver documents remain
                         // anywhere beneath it.
-                        var folderToDelete = Path.GetDirectoryName(oldPath);
+                        var folderToDelete = System.IO.Path.GetDirectoryName(oldPath);
                         var files = Directory.GetFiles(folderToDelete, "*.opcuacl", SearchOption.AllDirectories);
                         if (files.Length == 0)
                         {
@@ -165,7 +168,7 @@ namespace OPCUAClientEditor
                         }
 
                         //remove custm logic 
-                        var customLogicPath = Path.Combine(Paths.DriverPath, $"ValroVo.CustomLogic.{dStr}.dll");
+                        var customLogicPath = System.IO.Path.Combine(Paths.DriverPath, $"ValroVo.CustomLogic.{dStr}.dll");
                         if (File.Exists(customLogicPath))
                             File.Delete(customLogicPath);
                     }
@@ -182,21 +185,21 @@ namespace OPCUAClientEditor
                     var drv_path = t.CommUri.Server;
                     if (drv_path != ServerType.OPCUA.ToString())
                         continue;
-                    var tagKeys = t.CommUri.Group.Split(Path.DirectorySeparatorChar);
+                    var tagKeys = t.CommUri.Group.Split(System.IO.Path.DirectorySeparatorChar);
                     if (tagKeys == null || tagKeys.Length <= 1)
                         continue;
                     var drvKey = tagKeys[0];
                     // The group path is rebuilt without the driver segment so it can be matched
                     // against the document names collected above; only groups with at least a
                     // driver and a document segment are migrated.
-                    var docKey = string.Join(Path.DirectorySeparatorChar.ToString(), tagKeys.Skip(1).ToArray());
+                    var docKey = string.Join(System.IO.Path.DirectorySeparatorChar.ToString(), tagKeys.Skip(1).ToArray());
                     var item = migrate.FirstOrDefault(m => m.DocsConverted.Contains(docKey));
                     if (item == null)
                         continue;
                     // The device folder key is inserted between the driver segment and the
                     // document name, so the group follows the file that was moved into that device
                     // folder.
-                    t.CommUri.Group = drvKey + Path.DirectorySeparatorChar + item.Key + Path.DirectorySeparatorChar + docKey;
+                    t.CommUri.Group = drvKey + System.IO.Path.DirectorySeparatorChar + item.Key + System.IO.Path.DirectorySeparatorChar + docKey;
                     // The stored comm value is refreshed from the rebuilt URI, otherwise the saved
                     // tag would still carry the old group path.
                     t.Comm.Value = t.CommUri.Uri;

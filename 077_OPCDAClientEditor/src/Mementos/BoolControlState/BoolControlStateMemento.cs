@@ -1,9 +1,5 @@
 using Editors;
-using Editors.Memento;
 using Kernel;
-using Kernel.Drawing.Basics;
-using Kernel.Plc.Canvas;
-using Kernel.Plc.Enums;
 using Memento;
 using System.Collections;
 using System.Windows;

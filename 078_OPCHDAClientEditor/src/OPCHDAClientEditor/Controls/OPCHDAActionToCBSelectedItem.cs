@@ -1,7 +1,5 @@
 using System;
 using System.Windows.Data;
-using ConfigSuite.WPFElements;
-using ConfigSuite.WPFHelpers;
 using System.Globalization;
 using Editors;
 using ConfigSuite.Internationalization;

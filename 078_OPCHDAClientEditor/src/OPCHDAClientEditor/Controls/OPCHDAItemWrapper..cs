@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Threading;
 using System.Windows.Controls;
-using Kernel.CommDrivers;
-using Kernel.CommDrivers.PDI;
 using OPCHDAClientEditor.OPCHDAKernel;
 using WPFHelpers;
 using WPFHelpers.Controls;

@@ -271,6 +271,7 @@ namespace OPCHDAClientEditor.DockableWindows
         /// The event is static, so handlers are shared across every dock instance and stay
         /// referenced until they are removed.
         /// </summary>
+        public delegate void GotFocusHandler(OPCHDAView view);
         public static event GotFocusHandler GotFocusEvent;
 
         public void OnSelected()

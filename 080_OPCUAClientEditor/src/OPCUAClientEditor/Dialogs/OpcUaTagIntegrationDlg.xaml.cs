@@ -287,7 +287,7 @@ namespace OPCUAClientEditor.Dialogs
                     int.TryParse(port_prefix, out port);
                 }
 
-                this.uaClient = new SVClientUaWrapper(domain, port, server_prefix, 120, _isAnonymous, _username, _password, _securityMode, _securityPolicy);
+                this.uaClient = new SVClientUaWrapper(domain, port, server_prefix, 120, _isAnonymous, _username, _password, _securityMode, _securityPolicy, false, "", null, null);
 
                 // On failure, the status code is shown next to the server box and no tree is
                 // built.

@@ -17,7 +17,7 @@ namespace OPCUAClientEditor.DockableWindows
 	/// </summary>
 	public partial class OPCUADock : DockableContent, IView, ISelectable, IDisposable, ITagsGridDock, IComponentConnector
 	{
-		public delegate void GotFocusHandler(IView view);
+		public delegate void GotFocusHandler(OPCUAView view);
 
 		private OPCUAView oOPCUAView;
 
