@@ -40,6 +40,10 @@ namespace Kernel.Engine
         Local = Simple,
         Interval = Simple,
         TagEventReceived = Simple,
+        TAG_CHANGED = Simple,
+        Write = Simple,
+        ENG_EVENT_UNDEFINED = Simple,
+        TAG_CHANGE = Simple,
     }
 
     /// <summary>

@@ -25,7 +25,8 @@ namespace Kernel.Helpers
 	 }
 
 	 /// <summary>
-	 /// PI is 1 here, so values cannot be cast directly to ServerTypeWithoutPI.
+	 /// PI is 1 here, so values cannot be cast directly to ServerTypeWithoutPI. The other spellings
+	 /// follow each value's own name; past 32 names ToString may return another spelling.
 	 /// </summary>
 	 [Browsable(false)]	
 	 public enum ServerType
@@ -35,7 +36,7 @@ namespace Kernel.Helpers
 		 DAQ = None, SAME_AS_WEB = None,
 		 PI,
 		 OpcHDA,
-		 OPC_HDA = OpcHDA,
+		 OPC_HDA = OpcHDA, OPCHDA = OpcHDA, HDA = OpcHDA, HistorianServer = OpcHDA, kDesktop = OpcHDA, OPCItemServer = OpcHDA,
 		 OpcDA,
 		 OPCDAClient = OpcDA,
 		 OPCDA = OpcDA,

@@ -3,7 +3,7 @@ using System;
 
 namespace Kernel.Tag
 {
-    public enum EnumTagType { None, Integer, INTEGER = Integer, Int32 = Integer, Lint = Integer, Word = Integer, String, STRING = String,
+    public enum EnumTagType { None, Integer, INTEGER = Integer, Int32 = Integer, Lint = Integer, Word = Integer, MEMBER = Integer, String, STRING = String,
         Float, FLOAT = Float, EnumVariableAnalog = Float, DOUBLE = Float, TagType_Double = Float, REAL = Float, Numeric = Float, Boolean, BOOLEAN = Boolean, Bit = Boolean, TypeBool = Boolean,
         DateTime, Date = DateTime, DATETIME = DateTime }
 
@@ -16,7 +16,7 @@ namespace Kernel.Tag
     /// The OPC UA client's names of the qualities it sets (a communication error is NotConnected).
     /// </summary>
     public enum TagQualities { Bad = EnumQuality.Bad, CommError = EnumQuality.NotConnected }
-    public enum EnumTagStringErrors { NoError, OkValid = NoError, Valid = NoError, EmptyError = NoError, Success = NoError, NoErrors = NoError, NOERROR = NoError,
+    public enum EnumTagStringErrors { NoError, OkValid = NoError, Valid = NoError, EmptyError = NoError, Success = NoError, NoErrors = NoError, NOERROR = NoError, StringOk = NoError,
         InvalidTag, Tag = InvalidTag, InvalidPath, Path = InvalidPath, InvalidMember, Member = InvalidMember, InvalidIndex, Index = InvalidIndex,
         InvalidProperty, Property = InvalidProperty, MissingMember, InvalidDynamicVector, DynamicVector = InvalidDynamicVector }
 

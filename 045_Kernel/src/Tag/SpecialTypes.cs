@@ -22,8 +22,13 @@ namespace Kernel.Tag
     }
     public enum TagEventType
     {
-        Synchronous=0,Asynchronous=1,
-        // Names the engines create their value-change events with.
-        ValueChanged=Asynchronous,ModifyTagSent=Asynchronous,VALUE=Asynchronous,Value=Asynchronous,ChangeValue=Asynchronous
+        Synchronous=0,
+        // Names the engines create their events with.
+        Read=Synchronous,
+        Asynchronous=1,
+        ValueChanged=Asynchronous,ModifyTagSent=Asynchronous,VALUE=Asynchronous,Value=Asynchronous,ChangeValue=Asynchronous,
+        MESSAGE_BY_ENGINE=Asynchronous,Write=Asynchronous,TAG_DATA_CHANGE=Asynchronous,VALUE_CHANGED=Asynchronous,
+        // A change of a tag collection, which an engine leaves to its event queue.
+        CollectionModified=2
     }
 }
