@@ -7,7 +7,6 @@ using System.Threading;
 
 using ConfigSuite.Internationalization;
 using ConfigSuite.ProjectSettings;
-using ConfigSuite.ToolList;
 
 using Editors;
 

@@ -1,5 +1,3 @@
-using ConfigSuite.Project.Event;
-using EventsEditor.Events;
 
 namespace EventsEditor
 {

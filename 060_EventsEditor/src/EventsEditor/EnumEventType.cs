@@ -1,4 +1,3 @@
-using Kernel.Attributes;
 
 namespace EventsEditor
 {

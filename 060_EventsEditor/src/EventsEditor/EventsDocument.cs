@@ -20,21 +20,16 @@ using Kernel.Logic;
 using Kernel.Tag;
 using Kernel.Helpers;
 using Kernel.Messages;
-using Kernel.Tag.API;
 
 using ConfigSuite.ProjectSettings;
 using ConfigSuite.Internationalization;
-using ConfigSuite.ProjectSettings.Behavior;
 
 using Editors;
-using EventsEditor.Common;
-using EventsEditor.Interfaces;
 using EventsEditor.EventKernel;
 using EventsEditor.Controls;
 
 using WPFHelpers;
 using WPFHelpers.DataVirtualization;
-using WPFHelpers.UndoRedoMechanism;
 
 namespace EventsEditor
 {
@@ -380,7 +375,7 @@ namespace EventsEditor
 
                 // Only expression actions are scanned, and only when the text contains '@' or
                 // "SV".
-                if (evt.ActionTypeIndex == (int)EventActionTypes.Expression)
+                if (evt.ActionTypeIndex == (int)EventActionTypes.Expressions)
                     if (evt.Expression != null)
                         if (evt.Expression.Contains('@') || evt.Expression.Contains("SV"))
                         {
@@ -441,7 +436,7 @@ namespace EventsEditor
                                     if (searchList[k].m_Reference is EventsEditorReference)
                                     {
                                         ((EventsEditorReference)searchList[k].m_Reference).ItemIndex = i + 1;
-                                        ((EventsEditorReference)searchList[k].m_Reference).ActionType = EventActionTypes.Expression.ToString();
+                                        ((EventsEditorReference)searchList[k].m_Reference).ActionType = EventActionTypes.Expressions.ToString();
                                     }
                             }
                         }
@@ -496,18 +491,24 @@ namespace EventsEditor
             // The save and view refresh run synchronously on the current thread's dispatcher, only
             // when something was replaced, and never under unit tests.
             if (found)
-                Dispatcher.CurrentDispatcher.Invoke((Action)delegate ()
-                {
-                    //Ya unit test derrière
-                    if (ProjectSettingsHandler.IsUnitTest)
-                        return;
-
-                    this.Save();
-                    if (this.FillViewEvent != null)
-                        this.FillViewEvent(this);
-                });
+                SaveAndFillViewOnDispatcher();
 
             return searchList;
+        }
+
+        // The dispatcher call sits in its own method, so that GetTagReferences runs on Linux.
+        private void SaveAndFillViewOnDispatcher()
+        {
+            Dispatcher.CurrentDispatcher.Invoke((Action)delegate ()
+            {
+                //Ya unit test derrière
+                if (ProjectSettingsHandler.IsUnitTest)
+                    return;
+
+                this.Save();
+                if (this.FillViewEvent != null)
+                    this.FillViewEvent(this);
+            });
         }
 
         public override void SearchTags(string searchEntry, string property, List<MessageData> list, EditorReference ed,
@@ -812,7 +813,7 @@ namespace EventsEditor
                 IEvent evt = eventsList._eventsSerialization[i];
 
                 //Expression
-                if (evt.ActionTypeIndex == (int)EventActionTypes.Expression)
+                if (evt.ActionTypeIndex == (int)EventActionTypes.Expressions)
                 {
                     myCompiler.Units.Add(evt.LogicalExpression);
 
@@ -954,7 +955,7 @@ namespace EventsEditor
                 }
                 // An expression action gets its own unit and may sit alongside a trigger unit for
                 // the same event.
-                if (evt.ActionTypeIndex == (int)EventActionTypes.Expression)
+                if (evt.ActionTypeIndex == (int)EventActionTypes.Expressions)
                 {
                     evt.LogicalExpression = logicalFactory.CreateUnit(nameDoc + "_Expression" + i.ToString(), false);
                     evt.LogicalExpression.SourceCode = evt.Expression;
@@ -994,7 +995,7 @@ namespace EventsEditor
                             ((ILogicalUnit)((EventCondition)evt2).ConditionTriggerExpression).SourceCode = ((EventCondition)evt2).ConditionTrigger;
                             objFromTag = ((EventCondition)evt2).ConditionTriggerExpression;
                         }
-                        if (evt2.ActionTypeIndex == (int)EventActionTypes.Expression)
+                        if (evt2.ActionTypeIndex == (int)EventActionTypes.Expressions)
                         {
                             evt2.LogicalExpression = logicalFactory.CreateUnit(nameDoc + "_Expression" + j.ToString(), false);
                             evt2.LogicalExpression.SourceCode = evt2.Expression;

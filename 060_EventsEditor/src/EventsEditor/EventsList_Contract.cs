@@ -75,7 +75,6 @@ namespace EventsEditor
         {
             XmlDictionaryWriter writer = null;
             string bak = null;
-            Dispatcher disp = null;
             bool successful = false;
             FileStream fileStream = null;
 
@@ -109,15 +108,7 @@ namespace EventsEditor
                 }
                 catch (Exception exception)
                 {
-                    disp = UIHelper.AuxDispatcher ?? Dispatcher.CurrentDispatcher;
-                    Window window = ConfigSuite.RuntimeConfiguration.Program.IsRuntime ? null : Application.Current.MainWindow;
-                    disp.Invoke(
-                    new Action(
-                    delegate()
-                    {
-                        Mock.notification.Show(window,
-                        String.Format(StringTable.AbstractDocument_Save_Exception_Alert, exception.ToString()));
-                    }));
+                    ShowSaveAlert(exception);
                 }
                 finally
                 {
@@ -167,6 +158,20 @@ namespace EventsEditor
             for (int i = 0; i < data.Length; i++)
                 sBuilder.Append(data[i].ToString("x2"));
             return sBuilder.ToString();
+        }
+
+        // The WPF alert of a failed save sits in its own method, so that Save runs on Linux.
+        private static void ShowSaveAlert(Exception exception)
+        {
+            Dispatcher disp = UIHelper.AuxDispatcher ?? Dispatcher.CurrentDispatcher;
+            Window window = ConfigSuite.RuntimeConfiguration.Program.IsRuntime ? null : Application.Current.MainWindow;
+            disp.Invoke(
+            new Action(
+            delegate()
+            {
+                Mock.notification.Show(window,
+                String.Format(StringTable.AbstractDocument_Save_Exception_Alert, exception.ToString()));
+            }));
         }
 
         public Boolean ValidateEPHC(String compare = null)

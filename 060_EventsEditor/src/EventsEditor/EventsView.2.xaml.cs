@@ -10,7 +10,6 @@ using Microsoft.Win32;
 
 using Editors;
 using EventsEditor.Controls;
-using EventsEditor.Data;
 using Memento;
 using WPFHelpers.DataVirtualization;
 

@@ -5,7 +5,6 @@ using Editors;
 using System;
 using EventsEditor.Controls;
 using WPFHelpers.DataVirtualization;
-using Kernel.Commands;
 using Kernel.Messages;
 using Kernel.Helpers;
 using ConfigSuite.ProjectSettings;

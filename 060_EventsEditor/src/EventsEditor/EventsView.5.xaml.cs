@@ -12,12 +12,12 @@ using System.Windows.Input;
 using System.ComponentModel;
 using EventsEditor.Mementos;
 using ConfigSuite.Internationalization;
-using Kernel.Controls;
 using WPFHelpers.Controls;
 using WPFHelpers.DataVirtualization;
 using WPFHelpers;
 using Undo.InsertItem;
 using Undo.ReinsertItem;
+using static WPFHelpers.MockHelper.Mock;
 
 namespace EventsEditor
 {

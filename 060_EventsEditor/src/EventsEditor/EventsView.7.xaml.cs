@@ -5,17 +5,14 @@ using System.Windows;
 using System.Windows.Controls;
 using Editors;
 using EventsEditor.Controls;
-using EventsEditor.Code;
 using System.Collections.Generic;
 using EventsEditor.Objects;
 using WPFHelpers;
 using System.Windows.Threading;
-using EventsEditor.Objects.Des;
-using EventsEditor.View;
 using WPFHelpers.DataVirtualization;
 using Kernel.Messages;
 using EventsEditor.Objects.Properties;
-using q4fmdyPsZmvCMngEgccj;
+using EventsEditor.Mementos;
 
 namespace EventsEditor
 {

@@ -5,6 +5,7 @@ using System.Windows.Input;
 using ConfigSuite.Configuration;
 using Editors;
 using Editors.Controls;
+using EventsEditor.Controls;
 
 namespace EventsEditor
 {

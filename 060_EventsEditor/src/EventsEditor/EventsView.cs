@@ -185,7 +185,7 @@ namespace EventsEditor
 		{
 			int triggerIndex = triggerItems.IndexOf (TriggersList);
 			int eventIndex = oEventWrapper.Index;
-			PushEventMemento (new IntervalTimeTriggerMemento (triggerIndex, eventIndex,
+			PushEventMemento (new LjoGgZPrmgLmtP04Oi9n.IntervalMemento (triggerIndex, eventIndex,
 			                                                  ((EventIntervalWrapper)oEventWrapper.Wrapper).IntervalTimeTrigger));
 		}
 		public void PushCalendarDateTimeTriggerMemento (EventsWrapper oEventWrapper)

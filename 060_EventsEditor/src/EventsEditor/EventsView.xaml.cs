@@ -12,13 +12,10 @@ using AvalonDock;
 using EventsEditor.Controls;
 using EventsEditor.DockableWindows;
 using Editors;
-using Editors.Classes;
 using EventsEditor.Objects.Properties;
 using WPFHelpers.DataVirtualization;
 using WPFHelpers;
 using ConfigSuite.Configuration;
-using ConfigSuite.Helpers;
-using static ConfigSuite.Configuration.ConfigDataAttributes;
 
 namespace EventsEditor
 {

@@ -17,6 +17,10 @@ namespace EventsEditor
 {
     public class Events_Editor : AbstractEditor
     {
+        public Events_Editor() : base(new EventsDocumentFactory(), new ViewFactories.EventsViewFactory())
+        {
+        }
+
         #region DocumentIcon
 
         /// <summary>

@@ -4,7 +4,6 @@ using System.Runtime.Serialization;
 using System.Xml.Serialization;
 using System.Xml.Schema;
 
-using Kernel.Validation;
 
 namespace EventsEditor.EventKernel
 {

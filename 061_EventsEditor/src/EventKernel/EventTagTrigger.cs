@@ -5,7 +5,6 @@ using Kernel.Logic;
 using Kernel.Tag;
 using Kernel.Messages;
 using ConfigSuite.Internationalization;
-using Kernel.NamingConvention;
 
 namespace EventsEditor.EventKernel
 {

@@ -5,7 +5,6 @@ using Kernel.Logic;
 using Kernel.Tag;
 using Kernel.Messages;
 using ConfigSuite.Internationalization;
-using Kernel.Scanner;
 using System.Diagnostics;
 
 namespace EventsEditor.EventKernel

@@ -69,7 +69,7 @@ namespace EventsEditor.Utils
                 if (type == 0)
                 {
                     ITag tag = TagManager.GetRuntimeTagFromTagName(parameter) as ITag;
-                    if (tag == null || TagManager.IsDummyTag((ITypeString)tag))
+                    if (tag == null || TagManager.IsDummyTag((Kernel.Tag.ITypeString)tag))
                     {
                         string message = string.Format(StringTable.SVEvent_SaveEvent_InvalidParameter, "parameter", "contains reserved words or invalid characters");
                         RuntimeLogger.Log(LogLevel.MessageSeverity.error, RuntimeSource.runtime, message);
@@ -160,14 +160,14 @@ namespace EventsEditor.Utils
             if (actionType == 1)
             {
                 // Services
-                e.ActionType = EventActionTypes.Service.ToString();
+                e.ActionType = EventActionTypes.Services.ToString();
                 e.Service = actionValue;
                 e.ActionTypeIndex = 1;
             }
             else
             {
                 // Expressions
-                e.ActionType = EventActionTypes.Expression.ToString();
+                e.ActionType = EventActionTypes.Expressions.ToString();
                 e.Expression = actionValue;
                 e.ActionTypeIndex = 0;
             }
@@ -285,7 +285,7 @@ namespace EventsEditor.Utils
                 // null between the check and the call.
                 AbstractEngine.UpdateEventsDelegate del = AbstractEngine.UpdateEventsEvent;
                 if (del != null)
-                    del(UpdateEventsEnum.AddEvent, docName, item.Alias, position);
+                    del(UpdateEventsEnum.Save, docName, item.Alias, position);
 
                 return true;
             }
@@ -367,7 +367,7 @@ namespace EventsEditor.Utils
                 {
                     AbstractEngine.UpdateEventsDelegate del = AbstractEngine.UpdateEventsEvent;
                     if (del != null)
-                        del(UpdateEventsEnum.RemoveEvent, docName, alias, -1);
+                        del(UpdateEventsEnum.Remove, docName, alias, -1);
                 }
                 return true;
             }

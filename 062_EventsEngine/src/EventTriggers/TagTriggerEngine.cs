@@ -24,7 +24,7 @@ namespace EventTriggers
 
         public EnumEventType GetEventType()
         {
-            return EnumEventType.Click;
+            return EnumEventType.Trigger;
         }
 
         /// <summary>

@@ -10,6 +10,7 @@ using Kernel.Logic;
 using Kernel.Tag;
 using Kernel.Messages;
 using ConfigSuite.Internationalization;
+using IEvent = EventsEditor.IEvent;
 
 namespace EventsEngine;
 
@@ -31,7 +32,7 @@ public abstract class AbstractEventEngine : IEventEngine
 
 	public ILogicalUnit Logic => _ev.LogicalExpression;
 
-	public EnumEventType GetType => EnumEventType.KernelContactInside;
+	public EnumEventType GetType => EnumEventType.None;
 
 	public virtual string ReasonExecuted => "";
 
@@ -109,12 +110,12 @@ public abstract class AbstractEventEngine : IEventEngine
 			{
 				if (TagTriggerActive())
 				{
-					Logic.Execute(Logic);
+					Logic.Execute(new object[] { Logic });
 				}
 			}
 			else
 			{
-				Logic.Execute(Logic);
+				Logic.Execute(new object[] { Logic });
 			}
 		}
 		else
@@ -170,7 +171,7 @@ public abstract class AbstractEventEngine : IEventEngine
 		}
 		// Only Integer and Real tags are compared against the dead band; any other type fires on
 		// every call.
-		if (tagProperty.Type != EnumTagType.Integer && tagProperty.Type != EnumTagType.Real)
+		if (tagProperty.Type != EnumTagType.Integer && tagProperty.Type != EnumTagType.Float)
 		{
 			return true;
 		}

@@ -8,7 +8,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
 using EventsEditor.EventKernel;
-using WPFHelpers.Automation;
 
 
 

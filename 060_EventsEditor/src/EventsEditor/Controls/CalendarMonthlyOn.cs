@@ -5,13 +5,9 @@ using System.ComponentModel;
 using System.Windows;
 using System.Windows.Controls;
 using ConfigSuite;
-using ConfigSuite.ConfigWrappers;
 using System.Windows.Automation.Peers;
-using ConfigSuite.CondEditing;
 using EventsEditor.EventKernel;
 using WPFHelpers;
-using ConfigSuite.ConfigWrappers.Actions;
-using ConfigSuite.Tables;
 
 namespace EventsEditor.Controls
 {
@@ -29,8 +25,8 @@ namespace EventsEditor.Controls
         int chkFirst = 0, chkSecond = 0, chkThird = 0, chkFourth = 0, chkLast = 0;
 
         /// <summary>
-        /// Requires an event whose evWrapper is an EventCalendar; otherwise the Occurence_On and
-        /// Occurence_Days accessors fail when the constructor reads them.
+        /// Requires a calendar event whose monthly wrapper is an EventMonthlyOnCalendar; otherwise
+        /// the Occurence_On and Occurence_Days accessors fail when the constructor reads them.
         /// </summary>
         public CalendarMonthlyOn(IEvent m_Event)
         {
@@ -476,22 +472,22 @@ namespace EventsEditor.Controls
         {
             get
             {
-                return (this.item.evWrapper as EventCalendar).evMthWrapper.SelectedOn;
+                return ((EventMonthlyOnCalendar)((EventMonthlyCalendar)((EventCalendar)this.item).evWrapper).evMthWrapper).SelectedOn;
             }
             set
             {
-                (this.item.evWrapper as EventCalendar).evMthWrapper.SelectedOn = value;
+                ((EventMonthlyOnCalendar)((EventMonthlyCalendar)((EventCalendar)this.item).evWrapper).evMthWrapper).SelectedOn = value;
             }
         }
         public string Occurence_Days
         {
             get
             {
-                return (this.item.evWrapper as EventCalendar).evMthWrapper.SelectedWeekDays;
+                return ((EventMonthlyOnCalendar)((EventMonthlyCalendar)((EventCalendar)this.item).evWrapper).evMthWrapper).SelectedWeekDays;
             }
             set
             {
-                (this.item.evWrapper as EventCalendar).evMthWrapper.SelectedWeekDays = value;
+                ((EventMonthlyOnCalendar)((EventMonthlyCalendar)((EventCalendar)this.item).evWrapper).evMthWrapper).SelectedWeekDays = value;
             }
         }
 

@@ -4,7 +4,6 @@ using System.Threading;
 using System.Windows;
 using System.Windows.Controls;
 using Kernel.Helpers;
-using PresentationHelpers;
 
 namespace EventsEditor.Controls
 {

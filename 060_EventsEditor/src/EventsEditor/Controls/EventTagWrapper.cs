@@ -1,6 +1,5 @@
 using Editors.Controls.Validation;
 using EventsEditor.EventKernel;
-using EventsEditor.Events;
 using System;
 using System.ComponentModel;
 using System.Windows.Controls;

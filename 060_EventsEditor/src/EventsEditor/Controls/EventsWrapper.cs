@@ -1,7 +1,6 @@
 using ConfigSuite.Internationalization;
 using ConfigSuite.ProjectSettings;
 using EventsEditor.EventKernel;
-using EventsEditor.EventKernel.ActionParser;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

@@ -1,11 +1,7 @@
 using ConfigSuite.Internationalization;
-using Kernel.Interface;
 using Kernel.Logic;
-using Kernel.Material;
 using Kernel.Messages;
 using Kernel.Tag;
-using Kernel.Traits;
-using Kernel.Templates;
 using System;
 using System.Xml.Serialization;
 using System.Runtime.Serialization;

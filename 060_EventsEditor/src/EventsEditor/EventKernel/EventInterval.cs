@@ -1,10 +1,6 @@
 using ConfigSuite.Internationalization;
-using Kernel.Interface;
-using Kernel.Material;
 using Kernel.Messages;
 using Kernel.Tag;
-using Kernel.Templates;
-using Kernel.Traits;
 using System;
 using System.Runtime.Serialization;
 using System.Xml.Serialization;

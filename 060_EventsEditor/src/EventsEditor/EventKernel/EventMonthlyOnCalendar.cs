@@ -1,4 +1,3 @@
-using Kernel.Traits;
 using System.Runtime.Serialization;
 using System.Xml.Serialization;
 

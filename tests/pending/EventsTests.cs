@@ -1,0 +1,92 @@
+using ConfigSuite.ProjectSettings;
+using ConfigSuite.RuntimeConfiguration;
+using Kernel.Security;
+using EventsEditor.Utils;
+using EventsEngine;
+using Kernel.Engine;
+using Kernel.Helpers;
+using Kernel.Tag;
+using Xunit;
+
+namespace Tests
+{
+	public class EventsTests
+	{
+		private static int Value(string tag) => Convert.ToInt32(TagManager.GetRuntimeTagPropertyFromTagName(tag).Value);
+
+		private static void SetValue(string tag, int value) => TagManager.GetRuntimeTagPropertyFromTagName(tag).Value = value;
+
+		/// <summary>
+		/// Polls until the condition holds; the engine works on its own thread as in the runtime.
+		/// </summary>
+		private static bool WaitFor(Func<bool> condition, int milliseconds = 5000)
+		{
+			var watch = System.Diagnostics.Stopwatch.StartNew();
+			while (watch.ElapsedMilliseconds < milliseconds)
+			{
+				if (condition())
+					return true;
+				Thread.Sleep(50);
+			}
+			return condition();
+		}
+
+		[Fact]
+		public void TriggersOnATagAConditionAndAnIntervalRunTheirActionsAndABadOneIsRefused()
+		{
+			EvEngine engine = null;
+			try
+			{
+				string folder = Directory.CreateTempSubdirectory().FullName;
+				Paths.Project = Path.Combine(folder, "Test.prj");
+				ProjectSettingsHandler.newProjectSettings(Paths.Project);
+				SecurityHandler.init();
+				Assert.True(ProjectSettingsHandler.initProjectSettings(Paths.Project));
+				TagManager.Reset();
+				foreach (string tag in new[] { "Level", "Out", "High", "Ticks" })
+					Assert.True(TagManager.CreateTag("Plant", tag, "Integer"));
+				TagManager.Reset();
+				TagManager.Init(false, true);
+
+				// Events made as the gRPC EventsService (CreateTrigger, SaveEvent) makes them; saving
+				// compiles every event into the project's trigger library.
+				Assert.True(EventsUtil.CreateTrigger("Plant"));
+				Assert.True(EventsUtil.SaveEvent("Plant", "OnLevel", 0, 0, "@Out = @Level * 2;", "Level"));
+				Assert.True(EventsUtil.SaveEvent("Plant", "High", 1, 0, "@High = 1;", "@Level > 10"));
+				Assert.True(EventsUtil.SaveEvent("Plant", "Tick", 2, 0, "@Ticks = @Ticks + 1;", "00:00:00.300"));
+
+				// Error path: a trigger on a tag that does not exist is refused and not stored.
+				Assert.False(EventsUtil.SaveEvent("Plant", "Bad", 0, 0, "@Out = 1;", "NoSuchTag"));
+				Assert.Empty(EventsUtil.GetTriggerInfo("Plant", "Bad"));
+				Assert.NotEmpty(EventsUtil.GetTriggerInfo("Plant", "OnLevel"));
+				Assert.False(EventsUtil.CreateTrigger("Plant"));
+
+				TagManager.Reset();
+				Program.IsRuntime = true;
+				TagManager.Init(false, true);
+				engine = new EvEngine();
+				engine.Run(EngType.Runtime);
+
+				// Tag trigger: a change of @Level runs OnLevel.
+				SetValue("Level", 3);
+				Assert.True(WaitFor(() => Value("Out") == 6));
+				Assert.Equal(0, Value("High"));
+
+				// Condition: High runs when @Level > 10 turns true.
+				SetValue("Level", 12);
+				Assert.True(WaitFor(() => Value("High") == 1));
+				Assert.True(WaitFor(() => Value("Out") == 24));
+
+				// Interval: Tick runs every 300 ms.
+				Assert.True(WaitFor(() => Value("Ticks") >= 2));
+			}
+			finally
+			{
+				engine?.Stop();
+				Program.IsRuntime = false;
+				TagManager.Reset();
+				ProjectSettingsHandler.CloseProjectSettings(false);
+			}
+		}
+	}
+}
