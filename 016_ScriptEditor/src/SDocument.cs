@@ -1,6 +1,5 @@
 using ConfigSuite.Internationalization;
 using ConfigSuite.ProjectSettings;
-using ConfigSuite.ProjectSettings.ProjectSettingsHandler;
 using Editors;
 using Kernel;
 using Kernel.Engine;

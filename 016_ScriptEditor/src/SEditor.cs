@@ -6,7 +6,6 @@ using ConfigSuite.Internationalization;
 
 using Kernel.Helpers;
 using Editors;
-using Editors.Helpers;
 using System.Diagnostics;
 using System.Reflection;
 using ConfigSuite.Configuration;

@@ -711,8 +711,15 @@ namespace ScriptEditor
             }
             catch (Exception e)
             {
-                WPFHelpers.MockHelper.Mock.notification.Show(string.Format(ConfigSuite.Internationalization.StringTable.AbstractDocument_Save_Exception_Alert, e.ToString()));
+                ShowSaveException(e);
             }
+        }
+
+        // Kept apart from Save, which the runtime reaches: a method naming a WPF type fails as a
+        // whole where WPF is absent.
+        private void ShowSaveException(Exception e)
+        {
+            WPFHelpers.MockHelper.Mock.notification.Show(string.Format(ConfigSuite.Internationalization.StringTable.AbstractDocument_Save_Exception_Alert, e.ToString()));
         }
 
         /// <summary>
@@ -1329,13 +1336,13 @@ namespace ScriptEditor
                 try
                 {
                     // The tag is normalized to a single leading "@" before parsing. Any error code
-                    // other than MISC is reported, and a parser exception is ignored.
+                    // other than NoError is reported, and a parser exception is ignored.
                     GeneralTagEnumerator tem = new GeneralTagEnumerator("@" + Tag.Replace("@", ""));
                     if (tem.MoveNext())
                     {
                         var ab = tem.Current.ErrorCode;
 
-                        if (ab.Key != EnumTagStringErrors.MISC)
+                        if (ab.Key != EnumTagStringErrors.NoError)
                         {
                             errors.Add(new MessageData("Trigger - " + ab.Key.ToString(), FullNameDocument, GetEditorReference()));
                             ret = false;

@@ -9,6 +9,12 @@ namespace ScriptEditor
 {
     public class SEditor : AbstractEditor
     {
+        // The editor's view (SView) is not in the tree, so the editor is made without a view
+        // factory.
+        public SEditor() : base(new SDocumentFactory(), null)
+        {
+        }
+
         public override System.Windows.Media.Imaging.BitmapImage DocumentIcon
         {
             get { return WPFHelpers.Res.LoadBmpPackedImage("\\Icons\\docService.ico", "ScriptEditor"); }
@@ -73,7 +79,7 @@ namespace ScriptEditor
 
         public override ELogicalTreeOrder getLogicalTreeOrder
         {
-            get { return ELogicalTreeOrder.sorted; }
+            get { return ELogicalTreeOrder.NameAsc; }
         }
 
         public override bool IsDeletable(string docName)

@@ -1,0 +1,98 @@
+using ConfigSuite.ProjectSettings;
+using ConfigSuite.RuntimeConfiguration;
+using Kernel.Security;
+using GrpcProto.Protos;
+using GrpcService.Services;
+using Kernel.Engine;
+using Kernel.Helpers;
+using Kernel.Tag;
+using ScriptEditor;
+using ScriptEngine;
+using Xunit;
+
+namespace Tests
+{
+	public class ScriptTests
+	{
+		/// <summary>
+		/// Service document made and saved as the editor does (saving compiles every service into
+		/// the project's service library). HasFile as after the editor's Save As dialog.
+		/// </summary>
+		private static SDocument SaveService(string name, SDocument.ExprType type, string logic, string tag = "", string condition = "true", int interval = 1000)
+		{
+			var document = new SDocument { Editor = new SEditor(), Path = Path.Combine(Paths.ServicePath, name + ".script") };
+			document.STypeIndex = type == SDocument.ExprType.Trigger ? 1 : 0;
+			document.Tag = tag;
+			document.Expression = condition;
+			document.Interval = interval;
+			document.Logic = logic;
+			document.HasFile = true;
+			document.Save();
+			return document;
+		}
+
+		private static object Value(string tag) => TagManager.GetRuntimeTagPropertyFromTagName(tag).Value;
+
+		[Fact]
+		public void ServicesRunOnTheirTriggerIntervalAndNameAndABrokenOneDoesNotRun()
+		{
+			SEngine engine = null;
+			try
+			{
+				string folder = Directory.CreateTempSubdirectory().FullName;
+				Paths.Project = Path.Combine(folder, "Test.prj");
+				ProjectSettingsHandler.newProjectSettings(Paths.Project);
+				SecurityHandler.init();
+				Assert.True(ProjectSettingsHandler.initProjectSettings(Paths.Project));
+				TagManager.Reset();
+				foreach (string tag in new[] { "Trig", "Out", "Level", "Named", "Bad" })
+					Assert.True(TagManager.CreateTag("Plant", tag, "Integer"));
+
+				SaveService("OnTrig", SDocument.ExprType.Trigger, "@Out = @Trig * 2;", tag: "Trig");
+				SaveService("Every", SDocument.ExprType.Condition, "@Level = @Level + 1;", interval: 300);
+				SaveService("ByName", SDocument.ExprType.Condition, "@Named = 5;", condition: "false");
+				SDocument broken = SaveService("Broken", SDocument.ExprType.Condition, "@Bad = 9 +;", interval: 100);
+				Assert.True(broken.HasError);
+				var errors = new List<Kernel.Messages.MessageData>();
+				Assert.False(broken.Validate(ref errors, false));
+				Assert.NotEmpty(errors);
+
+				TagManager.Reset();
+				Program.IsRuntime = true;
+				TagManager.Init(false, true);
+				engine = new SEngine();
+				engine.Run(EngType.Passive);
+
+				// Trigger: a change of @Trig runs OnTrig.
+				TagManager.GetRuntimeTagPropertyFromTagName("Trig").Value = 3;
+				engine.ProcessEvents();
+				Assert.Equal(6, Convert.ToInt32(Value("Out")));
+
+				// Condition: Every runs at once, then again only once its interval has passed.
+				engine.ProcessTasks();
+				Assert.Equal(1, Convert.ToInt32(Value("Level")));
+				engine.ProcessTasks();
+				Assert.Equal(1, Convert.ToInt32(Value("Level")));
+				Thread.Sleep(400);
+				engine.ProcessTasks();
+				Assert.Equal(2, Convert.ToInt32(Value("Level")));
+
+				// By name: the gRPC rpc RunService runs ByName, whose condition never holds.
+				Assert.Equal(0, Convert.ToInt32(Value("Named")));
+				new ServicesService().RunService(new RunServiceRequest { SServiceName = "ByName" }, null);
+				engine.ProcessTasks();
+				Assert.Equal(5, Convert.ToInt32(Value("Named")));
+
+				// The service that does not compile never sets its tag.
+				Assert.Equal(0, Convert.ToInt32(Value("Bad")));
+			}
+			finally
+			{
+				engine?.Stop();
+				Program.IsRuntime = false;
+				TagManager.Reset();
+				ProjectSettingsHandler.CloseProjectSettings(false);
+			}
+		}
+	}
+}
