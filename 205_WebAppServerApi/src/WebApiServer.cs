@@ -10,7 +10,6 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using WebAppServerApi.Classes;
 using System.Linq;
-using Kernel.EventsHist;
 using Kernel.Alarm;
 using System.Globalization;
 using ConfigSuite;
@@ -230,7 +229,7 @@ namespace WebAppServerApi
         {
             switch (action)
             {
-                case ServiceCommonTypes.Tags.ActionType.ATTagsRemove:
+                case ServiceCommonTypes.Tags.ActionType.TagRemoved:
                     {
                         resubscribe(removedTags);
                         break;
@@ -619,7 +618,7 @@ namespace WebAppServerApi
                     // The client receives the fixed text "----" instead of a stale value.
                     data[0].Value = "----";
                 }
-                else if (varProp.Type == Kernel.Tag.EnumTagType.ETT_DOUBLE)
+                else if (varProp.Type == Kernel.Tag.EnumTagType.Float)
                 {
                     //замена запятых на точки для клиентской части вебвьювера
                     if (varProp.ValueString.Contains(','))
@@ -627,12 +626,12 @@ namespace WebAppServerApi
                     else
                         data[0].Value = varProp.ValueString;
                 }
-                else if (varProp.Type == Kernel.Tag.EnumTagType.ETT_SYSTEM_MESSAGE)
+                else if (varProp.Type == Kernel.Tag.EnumTagType.String)
                 {
-                    // System message values carry a trailing '#'.
+                    // String values carry a trailing '#'.
                     data[0].Value = System.Convert.ToString(varProp.Value) + "#";
                 }
-                else if (varProp.Type == Kernel.Tag.EnumTagType.ETT_BYTEVECTOR)
+                else if (varProp.Type == Kernel.Tag.EnumTagType.DateTime)
                 {
                     // The invariant culture is used when the date-time format contains the "tt"
                     // designator; otherwise the current thread culture set in the constructor

@@ -1,6 +1,6 @@
 using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Mvc;
-using RENRIVANFunctionLibrary.Libs;
+using ZentaDex.Libs;
 using System.Security.Cryptography.X509Certificates;
 using WebAppServerApi.Helpers;
 using WebAppServerApi.Models;

@@ -1,5 +1,5 @@
 using Microsoft.AspNetCore.Mvc;
-using RENRIVANFunctionLibrary.Libs;
+using ZentaDex.Libs;
 using System.Data;
 using WebAppServerApi.Helpers;
 using WebAppServerApi.Models;
@@ -98,7 +98,7 @@ namespace WebAppServerApi.Controllers
         public bool AppendTagsToDatabase1([FromBody] AppendTagsDatabaseModel model)
         {
             bool res = false;
-            SVDatabase.AppendTagsToDatabase(model.DocName, model.Tags, ref res);
+            SVDatabase.AppendTagsToDatabase(model.DocName, model.Tags, out res);
             return res;
         }
 
@@ -112,7 +112,7 @@ namespace WebAppServerApi.Controllers
         public bool RemoveTagsFromDatabase1([FromBody] RemoveTagsFromDatabaseModel model)
         {
             bool res = false;
-            SVDatabase.RemoveTagsFromDatabase(model.DocName, model.Tags, ref res);
+            SVDatabase.RemoveTagsFromDatabase(model.DocName, model.Tags, out res);
             return res;
         }
 

@@ -1,16 +1,12 @@
-using RENRIVANFunctionLibrary.Libs;
+using ZentaDex.Libs;
 using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Mvc;
-using StringHelper;
 using System;
 using WebAppServerApi.Helpers;
 using ConfigSuite.ProjectSettings;
 using WebAppServerApi.Models;
-using HelperClassesLnx.Models;
 using System.Collections.Generic;
 using System.IO;
-using WebAppServerApiLnx.Helpers;
-using HelperClassesLnx;
 using System.Drawing;
 using System.Linq;
 
@@ -112,7 +108,7 @@ namespace WebAppServerApi.Controllers
         {
             bool ret = false;
 
-            SVFile.Create(model.Path, ref ret);
+            SVFile.Create(model.Path, out ret);
 
             return (ret);
         }
@@ -126,7 +122,7 @@ namespace WebAppServerApi.Controllers
         {
             bool ret = false;
 
-            SVFile.Delete(model.Path, ref ret);
+            SVFile.Delete(model.Path, out ret);
 
             return (ret);
         }
@@ -158,7 +154,7 @@ namespace WebAppServerApi.Controllers
         {
             bool ret = false;
 
-            SVFile.Copy(model.SourceFileName, model.DestFileName, model.Overwrite, ref ret);
+            SVFile.Copy(model.SourceFileName, model.DestFileName, model.Overwrite, out ret);
 
             return (ret);
         }
@@ -177,7 +173,7 @@ namespace WebAppServerApi.Controllers
         {
             bool ret = false;
 
-            SVFile.Move(model.SourceFileName, model.DestFileName, ref ret);
+            SVFile.Move(model.SourceFileName, model.DestFileName, out ret);
 
             return (ret); 
         }
@@ -191,7 +187,7 @@ namespace WebAppServerApi.Controllers
         {
             bool ret = false;
 
-            SVFile.CreateDirectory(model.Path, ref ret);
+            SVFile.CreateDirectory(model.Path, out ret);
 
             return (ret);
         }
@@ -205,7 +201,7 @@ namespace WebAppServerApi.Controllers
         {
             bool ret = false;
 
-            SVFile.DeleteDirectory(model.Path, ref ret);
+            SVFile.DeleteDirectory(model.Path, out ret);
 
             return (ret);
         }
@@ -219,7 +215,7 @@ namespace WebAppServerApi.Controllers
         {
             bool ret = false;
 
-            SVFile.DeleteDirectory(model.Path, model.DeleteSub, ref ret);
+            SVFile.DeleteDirectory(model.Path, model.DeleteSub, out ret);
 
             return (ret);
         }

@@ -63,7 +63,7 @@ namespace WebAppServerApi.Controllers {
             }
             else {
                 result = new Models.DivRemResult();
-                result.Value = Helpers.Converters.ToString(ZentaDex.Libs.SVMath.DivRem(model.A, model.B, ref remainder));
+                result.Value = Helpers.Converters.ToString(ZentaDex.Libs.SVMath.DivRem(model.A, model.B, out remainder));
                 result.Result = remainder;
                 return Helpers.JsonHelper.ConvertToJsonString(result);
             }

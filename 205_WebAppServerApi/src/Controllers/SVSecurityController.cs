@@ -1,6 +1,6 @@
 using System;
 using Microsoft.AspNetCore.Mvc;
-using RENRIVANFunctionLibrary.Libs;
+using ZentaDex.Libs;
 using System.Collections.Generic;
 using System.Linq;
 

@@ -1,11 +1,9 @@
 using GrpcService.Services;
 using Kernel.Tag;
-using Kernel.Util;
 using Microsoft.AspNetCore.Mvc;
-using RENRIVANFunctionLibrary.Libs;
+using ZentaDex.Libs;
 using System.Collections.Generic;
 using System.Linq;
-using ServiceCommonTypes.Gateway;
 using WebAppServerApi.Helpers;
 using WebAppServerApi.Models;
 
@@ -71,14 +69,14 @@ namespace WebAppServerApi.Controllers
         [HttpPost("ClearDynamicTag")]
         public void ClearDynamicTag([FromBody] DynamicTagModel model)
         {
-            TagsService.SendActionInfoToClients(new string[] { model.TagName }, ServiceCommonTypes.Tags.ActionType.Updated);
+            TagsService.SendActionInfoToClients(new string[] { model.TagName }, ServiceCommonTypes.Tags.ActionType.TagChanged);
             SVTags.ClearDynamicTag(model.TagName);
         }
 
         [HttpPost("RemoveDynamicTag1")]
         public void RemoveDynamicTag1([FromBody] DynamicTagModel model)
         {
-            TagsService.SendActionInfoToClients(new string[] { model.TagName }, ServiceCommonTypes.Tags.ActionType.Updated);
+            TagsService.SendActionInfoToClients(new string[] { model.TagName }, ServiceCommonTypes.Tags.ActionType.TagChanged);
             SVTags.RemoveDynamicTag(model.TagName, model.Index);
         }
 

@@ -8,7 +8,6 @@ using System.IO;
 using System.Linq;
 using ServiceCommonTypes.Tags;
 using ConfigSuite.ProjectSettings;
-using Kernel.UserProfiles;
 using ConfigSuite.Internationalization;
 using Microsoft.AspNetCore.Http;
 using System.Globalization;
@@ -17,7 +16,6 @@ using WebAppServerApi.Helpers;
 using ConfigSuite.Security;
 using Kernel.Security;
 using Kernel.ProjectInfo;
-using Kernel.Projects;
 using Kernel.Helpers;
 
 namespace WebAppServerApi.Controllers

@@ -2,8 +2,6 @@ using System; using System.Collections.Generic; using System.Linq; using Kernel.
 
 namespace WebAppServerApi.Controllers;
 
-[ApiController]
-[Route("[controller]")]
 public partial class TagController : ControllerBase
 {
     /// <summary>
@@ -228,9 +226,9 @@ public partial class TagController : ControllerBase
     public string[] GetTagPropertiesIndexes([FromBody] TagModel model)
     {
     	string tagName = model.tagName;
-    	string[] properties = model.properties;
+    	string properties = model.properties;
 
-    	return GetPropertiesIndexes(tagName, properties);
+    	return GetPropertiesFromTag(tagName, properties);
 
     }
 

@@ -1,5 +1,4 @@
 using Kernel.Helpers;
-using Kernel.Router;
 using Kernel.Security;
 using Kernel.Tag;
 using Microsoft.AspNetCore.Mvc;
@@ -11,11 +10,8 @@ using WPFHelpers.Converters;
 
 namespace WebAppServerApi.Controllers
 {
-    [ApiController]
-    [Route("[controller]")]
-    public class TagController : ControllerBase
+    public partial class TagController : ControllerBase
     {
-        private static Kernel.Engine.EngineInfo engineInfo;
 
         [HttpPost("writeTag")]
         public void WriteTag([FromBody] TagModel model)
@@ -87,7 +83,7 @@ namespace WebAppServerApi.Controllers
             {
                 switch (prop.Type)
                 {
-                    case EnumTagType.BIT:
+                    case EnumTagType.Integer:
                         {
                             if (int.TryParse(value, out int t))
                             {
@@ -107,9 +103,9 @@ namespace WebAppServerApi.Controllers
                                     }
                                     else
                                     {
-                                        var converter = new ExponentialToDoubleConverter();
-
-                                        var val = (double)converter.ConvertBack(value, typeof(double), null, System.Threading.Thread.CurrentThread.CurrentCulture);
+                                        // The web API's own parser: ExponentialToDoubleConverter is a WPF
+                                        // IValueConverter, which the Linux runtime cannot load.
+                                        var val = (double)Helpers.Converters.ConvertToDouble(value);
                                         var main = Math.Truncate(val);
 
                                         value = main.ToString();
@@ -123,7 +119,7 @@ namespace WebAppServerApi.Controllers
                             break;
                         }
 
-                    case EnumTagType.REAL:
+                    case EnumTagType.Float:
                         {
                             if (value.ToUpper().Equals("TRUE"))
                             {
@@ -139,8 +135,7 @@ namespace WebAppServerApi.Controllers
                             }
                             else
                             {
-                                var converter = new ExponentialToDoubleConverter();
-                                value = converter.ConvertBack(value, typeof(double), null, System.Threading.Thread.CurrentThread.CurrentCulture).ToString();
+                                value = Helpers.Converters.ConvertToDouble(value)?.ToString() ?? value;
                             }
 
                             break;
@@ -163,7 +158,7 @@ namespace WebAppServerApi.Controllers
                             engineInfo.Info = model.docName;
                         }
 
-                        if (prop.Type == EnumTagType.DATETIM)
+                        if (prop.Type == EnumTagType.DateTime)
                         {
                             try
                             {

@@ -1,18 +1,12 @@
 using ConfigSuite.ProjectSettings;
 using GrpcService.Services;
-using HelperClasses.Managers;
-using HelperClasses.Web;
-using Kernel.Data;
 using Kernel.Tag;
 using Microsoft.AspNetCore.Mvc;
-using ServiceCommonTypes.Data;
 using System.Globalization;
 using System.Net;
 using System.Text.Json;
 using System.Text.Json.Nodes;
 using WebAppServerApi.Models;
-using static Kernel.HMIPage.InnerWindow;
-using static Kernel.HMIPage.Widget;
 
 namespace WebAppServerApi.Controllers
 {

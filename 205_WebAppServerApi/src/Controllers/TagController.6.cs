@@ -26,7 +26,7 @@ public partial class TagController : ControllerBase
         if (reM5umyQjb != null)
             UnregisterOnGetEvents(handler);
 
-        bq45CqG6S9(handler);
+        OnGetEvents += handler;
     }
 
     public static void UnregisterOnGetEvents(GetEventsHandler handler)
@@ -43,7 +43,7 @@ public partial class TagController : ControllerBase
             // Matches by target and method rather than by reference, so an equivalent delegate
             // created separately is still removed.
             if (del.Target == handler.Target && del.Method == handler.Method)
-                st75r3inVn(handler);
+                OnGetEvents -= handler;
         }
     }
 
@@ -74,7 +74,7 @@ public partial class TagController : ControllerBase
         // This single-tag endpoint takes fields as one JSON array string, unlike the batch
         // endpoints, which take nested lists.
         var fields = JsonHelper.ConvertToStringArray(model.fields);
-        var grpcAlarmHistory = GrpcAlarmHistory(MUr5IaIEBN(model.tagName), fields, model.description, model.start, model.end,
+        var grpcAlarmHistory = GrpcAlarmHistory(GetRealName(model.tagName), fields, model.description, model.start, model.end,
             model.isAbsolut, model.isForward, model.isBackward, model.relative, model.dateFormat);
 
         return JsonHelper.ConvertToJsonString(grpcAlarmHistory);
@@ -95,7 +95,7 @@ public partial class TagController : ControllerBase
         // The end time is taken after the provider call, so events logged during that call are
         // still included.
         timeTemp = DateTime.Now;
-        grpcEventHistItems = DRQ5Q84075(grpcOldestEvent, timeTemp);
+        grpcEventHistItems = GetEventsHistory(grpcOldestEvent, timeTemp);
         return JsonHelper.ConvertToJsonString(grpcEventHistItems);
     }
 

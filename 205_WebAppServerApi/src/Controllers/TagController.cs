@@ -7,23 +7,16 @@ using Microsoft.Extensions.Configuration;
 using Kernel.Engine;
 using System.Xml.Serialization;
 using Kernel;
-using HelperClassesLnx;
 using System.Threading;
-using GrpcServiceLnx;
 using GrpcService.Services;
 using ConfigSuite;
 using System.Net.NetworkInformation;
 using Newtonsoft.Json;
 using Microsoft.AspNetCore.Mvc.Infrastructure;
 using ServiceCommonTypes.Tags;
-using ServiceCommonTypes.Services;
 using Kernel.Tag;
-using static Kernel.FileEditors.AlarmsEditor.AlarmsEditorWin;
-using Kernel.FileEditors.AlarmsEditor;
-using LibUALnx;
 using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.StaticFiles;
-using EventsEngineLnx;
 using WebAppServerApi.Models;
 using WebAppServerApi.Helpers;
 using WebAppServerApi.Classes;
@@ -41,6 +34,22 @@ namespace WebAppServerApi.Controllers
         private static GetEventsHandler getEventsHandler;
         private static GetTagHistoryHandler getTagHistoryHandler;
         private static GetTagsHistoryHandler getTagsHistoryHandler;
+
+        // The other parts of the class name these handler fields otherwise.
+        private static ref GetAlarmHistoryHandlerItems O4r5N9T87G => ref getAlarmHistoryHandlerItems;
+        private static ref GetOldestEventHandler Fio5hKMxUq => ref getOldestEventHandler;
+        private static ref GetEventsHandler reM5umyQjb => ref getEventsHandler;
+        private static ref GetTagHistoryHandler Qic5t7PFL3 => ref getTagHistoryHandler;
+        private static ref GetTagsHistoryHandler jfU5RRwxBE => ref getTagsHistoryHandler;
+
+        /// <summary>
+        /// The runtime name of a tag the page sends ("@Folder/Tag", "Tag"): without '@' and folder,
+        /// as the history and alarm engines key their tags.
+        /// </summary>
+        private static string GetRealName(string tagName)
+        {
+            return TagManager.FormatName(tagName).Substring(1);
+        }
 
         [HttpPost("subscribeWithType")]
         public string SubscribeWithType([FromBody] SubscribeModel model)
@@ -190,7 +199,7 @@ namespace WebAppServerApi.Controllers
                             Monitor.Enter(eventList, ref lockTaken);
 
                             // ordena por data
-                            events = eventList.Cast<AlarmEventHistItem>().OrderByDescending(it => it.Time).ToList<AlarmEventHistItem>();
+                            events = eventList.Cast<AlarmEventHistItem>().OrderByDescending(it => it.OrderTime).ToList<AlarmEventHistItem>();
 
                             eventList.Clear();
                         }

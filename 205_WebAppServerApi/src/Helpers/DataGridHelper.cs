@@ -8,7 +8,6 @@ using Kernel.Helpers;
 using Kernel.History;
 using ServiceCommonTypes.Tags;
 using System.Data;
-using HelperClasses.Helpers;
 using System.Text.RegularExpressions;
 
 namespace WebAppServerApi.Helpers
@@ -103,7 +102,7 @@ namespace WebAppServerApi.Helpers
 
             if (!String.IsNullOrEmpty(query))
                 query = TagManager.UpdateTagsFromDataGridFilter(query, false, false);
-            var dotNetDatabaseManager = new DatabaseManager(connectionItem);
+            var dotNetDatabaseManager = new Kernel.DataBaseHelper.DatabaseManager(connectionItem);
             if (dotNetDatabaseManager != null)
             {
                 var tableValues = dotNetDatabaseManager.ReadTable(query, maxColumns, true, dateTimeFields);

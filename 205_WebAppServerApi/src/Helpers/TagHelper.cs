@@ -503,7 +503,7 @@ namespace WebAppServerApi.Helpers
                 // reuse the event found under the same key.
                 if (!WebApiServer.IndexToEvent.ContainsKey(key))
                 {
-                    ev = engine.CreateEvent(Kernel.Engine.EngEventType.EE_PROPERTY_CHANGED, Kernel.Tag.TagEventType.TA_ASYNC_INFO);
+                    ev = engine.CreateEvent(Kernel.Engine.EngEventType.TagEvent, Kernel.Tag.TagEventType.ValueChanged);
                     ev.Info = prop;
 
                     prop.Subscribe(ev, true, false);
@@ -520,7 +520,7 @@ namespace WebAppServerApi.Helpers
 
                         if (!WebApiServer.IndexToEvent.ContainsKey(evId))
                         {
-                            evAlt = engine.CreateEvent(Kernel.Engine.EngEventType.EE_PROPERTY_CHANGED, Kernel.Tag.TagEventType.TA_ASYNC_INFO);
+                            evAlt = engine.CreateEvent(Kernel.Engine.EngEventType.TagEvent, Kernel.Tag.TagEventType.ValueChanged);
                             evAlt.Info = quality;
 
                             quality.Subscribe(evAlt, true, false);
@@ -532,7 +532,7 @@ namespace WebAppServerApi.Helpers
 
                 changedItems[i].Key = key;
 
-                if (prop.Type == EnumTagType.TD_ET_DATETIME)
+                if (prop.Type == EnumTagType.DateTime)
                 {
                     format = ConfigSuite.ProjectSettings.ProjectSettingsHandler.DateTimeFormatWithSeparator;
 
@@ -556,7 +556,7 @@ namespace WebAppServerApi.Helpers
                 {
                     changedItems[i].Value = "";
                 }
-                else if (prop.Type == EnumTagType.TD_ET_FLOAT)
+                else if (prop.Type == EnumTagType.Float)
                 {
                     // 192 is the good quality value.
 
@@ -575,9 +575,9 @@ namespace WebAppServerApi.Helpers
                         changedItems[i].Value = prop.ValueString;
                     }
                 }
-                else if (prop.Type == EnumTagType.TD_ET_BOOL)
+                else if (prop.Type == EnumTagType.String)
                 {
-                    // A trailing "#" sets boolean values apart from other text, e.g. "True#".
+                    // A trailing "#" sets string values apart from other text, e.g. "abc#".
                     changedItems[i].Value = Convert.ToString(prop.Value) + "#";
                 }
                 else if (t is TagManager)

@@ -1,8 +1,3 @@
-using ConfigSuite.Language;
-using ConfigSuite.TagGroupPowerfull;
-using ConfigSuite.WebAppsSettings;
-using EventsEngineLnx.Managment;
-using GrpcService.Common;
 
 namespace WebAppServerApi.Models
 {

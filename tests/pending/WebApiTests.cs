@@ -1,0 +1,81 @@
+using System.Net;
+using System.Net.Http.Json;
+using System.Net.Sockets;
+using ConfigSuite.ProjectSettings;
+using ConfigSuite.RuntimeConfiguration;
+using Kernel.Helpers;
+using Kernel.Security;
+using Kernel.Tag;
+using Microsoft.Extensions.Hosting;
+using Xunit;
+
+namespace Tests
+{
+	/// <summary>
+	/// The web API as a web client uses it: a project with an Integer tag "Level" loaded the way
+	/// the runtime loads it, the web API served on 127.0.0.1 at the project's web port.
+	/// </summary>
+	public class WebApiTests
+	{
+		static int FreePort()
+		{
+			var listener = new TcpListener(IPAddress.Loopback, 0);
+			listener.Start();
+			int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+			listener.Stop();
+			return port;
+		}
+
+		[Fact]
+		public async Task PageWritesAndReadsATagCallsTheLibraryAndGetsNoValueForAnUnknownTag()
+		{
+			string folder = Directory.CreateTempSubdirectory().FullName;
+			Paths.Project = Path.Combine(folder, "Web.prj");
+			ProjectSettingsHandler.newProjectSettings(Paths.Project);
+			SecurityHandler.init();
+			Assert.True(ProjectSettingsHandler.initProjectSettings(Paths.Project));
+			TagManager.Reset();
+			Assert.True(TagManager.CreateTag("Plant", "Level", "Integer"));
+			TagManager.Reset();
+			Program.IsRuntime = true;
+			TagManager.Init(false, true);
+			ProjectSettingsHandler.WebPort = FreePort();
+			WebAppServerApi.WebApiServer.InitWebApiServer();
+
+			using var host = WebAppServerApi.Program.CreateHostBuilder(new string[0]).Build();
+			await host.StartAsync();
+			try
+			{
+				using var client = new HttpClient { BaseAddress = new Uri($"http://127.0.0.1:{ProjectSettingsHandler.WebPort}/") };
+
+				// The page subscribes to the tag's value (property 0), writes it and reads it back.
+				var subscribe = await client.PostAsJsonAsync("Tag/subscribeWithType", new { tags = "[\"Level\"]", properties = "[0]", pageGuid = "page1" });
+				Assert.Equal(HttpStatusCode.OK, subscribe.StatusCode);
+				Assert.Contains("LEVEL;0", await subscribe.Content.ReadAsStringAsync());
+
+				var write = await client.PostAsJsonAsync("Tag/writeTag", new { property = "Level;0", value = "42", pageGuid = "page1" });
+				Assert.Equal(HttpStatusCode.OK, write.StatusCode);
+				Assert.Equal(42, TagManager.GetRuntimeTagPropertyFromTagName("Level").ValueInt);
+
+				var read = await client.PostAsJsonAsync("Tag/ReadTag", new { property = "Level;0" });
+				Assert.Equal("42", await read.Content.ReadAsStringAsync());
+
+				// A system function library call.
+				var abs = await client.PostAsJsonAsync("SVMath/Abs", new { Value = -2.5 });
+				Assert.Equal("2.5", await abs.Content.ReadAsStringAsync());
+
+				// A tag the project does not hold has no value: the answer is empty (204).
+				var unknown = await client.PostAsJsonAsync("Tag/ReadTag", new { property = "NoSuchTag;0" });
+				Assert.Equal(HttpStatusCode.NoContent, unknown.StatusCode);
+			}
+			finally
+			{
+				await host.StopAsync();
+				WebAppServerApi.WebApiServer.FinalizeWebApiServer();
+				Program.IsRuntime = false;
+				TagManager.Reset();
+				ProjectSettingsHandler.CloseProjectSettings(false);
+			}
+		}
+	}
+}
