@@ -1,10 +1,7 @@
 using ConfigSuite;
 using Editors;
-using Kernel.Control;
 using Kernel.Helpers;
 using Memento;
-using RecipeEditor.Actions;
-using RecipeEditor.Properties;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -17,21 +14,18 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Documents;
 using System.Xml.Serialization;
-using Resources = Kernel.Internationalization.Resources;
 using StringTable = ConfigSuite.Internationalization.StringTable;
 using MessageSeverity = ConfigSuite.ProjectSettings.LogLevel.MessageSeverity;
 using Microsoft.Win32;
 using WPFHelpers.Dialogs;
 using Kernel.Tag;
-using Kernel.Tag.Exceptions;
-using Kernel.Control.Search;
 using Kernel.Messages;
 
 namespace RecipeEditor
 {
 	public partial class RecipeDocument : AbstractDocument, IReferencedObject
     {
-        private Recipe LoadRecipe(string path)
+        private Recipe LoadPlainFile(string path)
         {
             StreamReader? streamReader = null;
             Stream stream = null;

@@ -11,7 +11,6 @@ using WPFHelpers;
 
 namespace RecipeEditor
 {
-    [DataContract(Name = "RecipeDocument", Namespace = "RecipeEditor")]
     public partial class RecipeDocument : AbstractDocument, Kernel.Tag.IReferencedObject
     {
         #region Public Methods
@@ -108,7 +107,7 @@ namespace RecipeEditor
             {
                 // CurrentDispatcher belongs to the calling thread. Invoke runs ApplyRecipeChanges
                 // synchronously before the list is returned.
-                System.Windows.Threading.Dispatcher.CurrentDispatcher.Invoke(new Action(ApplyRecipeChanges));
+                System.Windows.Threading.Dispatcher.CurrentDispatcher.Invoke(new Action(DoSave));
             }
 
             return messageDataList;
@@ -122,7 +121,7 @@ namespace RecipeEditor
             // listed. The two kinds are never mixed.
             if (yeU0QUBHHuF == 1)
             {
-                foreach (RecipeEditor.Objects.Properties.SmartItem recipeItem in this.a0M0QulGVZ6.SmartItems)
+                foreach (SmartItem recipeItem in this.a0M0QulGVZ6.SmartItems)
                 {
                     // Items with a null or empty tag are left out, so every listed object has a
                     // non-empty description.
@@ -146,8 +145,8 @@ namespace RecipeEditor
         /// </summary>
         public override string getLogicalObjectDescription(object logicalObject)
         {
-            if (logicalObject is RecipeEditor.Objects.Properties.SmartItem)
-                return ((RecipeEditor.Objects.Properties.SmartItem)logicalObject).Tag;
+            if (logicalObject is SmartItem)
+                return ((SmartItem)logicalObject).Tag;
             if (logicalObject is RcpItem)
                 return ((RcpItem)logicalObject).TagName;
             return "";
@@ -155,7 +154,7 @@ namespace RecipeEditor
 
         public override BitmapImage getLogicalObjectIcon(object logicalObject)
         {
-            if (logicalObject is RecipeEditor.Objects.Properties.SmartItem)
+            if (logicalObject is SmartItem)
                 return Res.LoadBmpPackedImage("/Icons/AnchorItem.ico", "RecipeEditor");
             // Anything that is not a SmartItem, including unknown objects, gets the recipe item
             // icon.
@@ -164,7 +163,7 @@ namespace RecipeEditor
 
         public override System.Uri getLogicalObjectIconUri(object logicalObject)
         {
-            if (logicalObject is RecipeEditor.Objects.Properties.SmartItem)
+            if (logicalObject is SmartItem)
                 return Res.GetBmpPackedImageUri("/Icons/AnchorItem.ico", "RecipeEditor");
             return Res.GetBmpPackedImageUri("/Icons/recipeItem.ico", "RecipeEditor");
         }
@@ -192,6 +191,11 @@ namespace RecipeEditor
 
         #region Events
         /// <summary>
+        /// Lets the UI code update the MTV grids of a dynamic vector tag.
+        /// </summary>
+        public delegate void UpdateMTVDynamicHandler(string tagName);
+
+        /// <summary>
         /// Lock-free add and remove: the loop retries until no other thread has replaced the
         /// delegate between the read and the CompareExchange.
         /// </summary>
@@ -199,25 +203,25 @@ namespace RecipeEditor
         {
             add
             {
-                UpdateMTVDynamicHandler current = Rb50Q2ZDdlV;
+                UpdateMTVDynamicHandler current = _UpdateMTVDynamicHandler;
                 UpdateMTVDynamicHandler previous;
                 do
                 {
                     previous = current;
                     UpdateMTVDynamicHandler combined = (UpdateMTVDynamicHandler)Delegate.Combine(previous, value);
-                    current = System.Threading.Interlocked.CompareExchange(ref Rb50Q2ZDdlV, combined, previous);
+                    current = System.Threading.Interlocked.CompareExchange(ref _UpdateMTVDynamicHandler, combined, previous);
                 }
                 while (current != previous);
             }
             remove
             {
-                UpdateMTVDynamicHandler current = Rb50Q2ZDdlV;
+                UpdateMTVDynamicHandler current = _UpdateMTVDynamicHandler;
                 UpdateMTVDynamicHandler previous;
                 do
                 {
                     previous = current;
                     UpdateMTVDynamicHandler remaining = (UpdateMTVDynamicHandler)Delegate.Remove(previous, value);
-                    current = System.Threading.Interlocked.CompareExchange(ref Rb50Q2ZDdlV, remaining, previous);
+                    current = System.Threading.Interlocked.CompareExchange(ref _UpdateMTVDynamicHandler, remaining, previous);
                 }
                 while (current != previous);
             }
@@ -230,8 +234,8 @@ namespace RecipeEditor
         {
             // The static field is read twice, so a handler removed on another thread between the
             // check and the call can still leave a null delegate here.
-            if (Rb50Q2ZDdlV != null)
-                Rb50Q2ZDdlV(tagName);
+            if (_UpdateMTVDynamicHandler != null)
+                _UpdateMTVDynamicHandler(tagName);
         }
 
         /// <summary>
@@ -241,7 +245,7 @@ namespace RecipeEditor
         {
             // Removes any earlier subscription with the same method first, so registering twice
             // does not make the handler run twice.
-            if (Rb50Q2ZDdlV != null)
+            if (_UpdateMTVDynamicHandler != null)
                 UnregisterOnUpdateMTVDynamic(handler);
 
             UpdateMTVDynamicEvent += handler;
@@ -253,9 +257,9 @@ namespace RecipeEditor
         /// </summary>
         public static void UnregisterOnUpdateMTVDynamic(UpdateMTVDynamicHandler handler)
         {
-            if (Rb50Q2ZDdlV != null)
+            if (_UpdateMTVDynamicHandler != null)
             {
-                foreach (Delegate existingHandler in Rb50Q2ZDdlV.GetInvocationList())
+                foreach (Delegate existingHandler in _UpdateMTVDynamicHandler.GetInvocationList())
                 {
                     // Compares only MethodInfo, not the target. A handler on a different instance
                     // with the same method also triggers the removal, but `-=` removes only a
@@ -274,9 +278,9 @@ namespace RecipeEditor
         /// </summary>
         public bool IsOnUpdateMTVDynamicEventHandlerRegistered(UpdateMTVDynamicHandler prospectiveHandler)
         {
-            if (Rb50Q2ZDdlV != null)
+            if (_UpdateMTVDynamicHandler != null)
             {
-                foreach (Delegate existingHandler in Rb50Q2ZDdlV.GetInvocationList())
+                foreach (Delegate existingHandler in _UpdateMTVDynamicHandler.GetInvocationList())
                 {
                     // Matches on method name alone, so an unrelated handler with the same name
                     // also reports true.

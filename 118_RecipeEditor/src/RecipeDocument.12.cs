@@ -16,13 +16,37 @@ using RecipeEditor.Objects.Properties;
 using Kernel.Tag;
 using Kernel.Helpers;
 using Kernel.Engine;
-using RecipeEditor.Objects.BufferStreams;
 using Editors;
 
 namespace RecipeEditor
 {
     public partial class RecipeDocument : AbstractDocument, Kernel.Tag.IReferencedObject
     {
+        // Other names the partial files use for the fields declared in RecipeDocument.cs and
+        // RecipeDocumentMTV.cs.
+        private static char[] OOs0QceRGab { get => _SplitChars; set => _SplitChars = value; }
+        private static char[] odR0Q4lqldO { get => _TrimChars; set => _TrimChars = value; }
+        private List<RcpItem> q360QEmIatF { get => _RecipeItems; set => _RecipeItems = value; }
+        private string FNJ0QqfRWLx { get => _RecipePath; set => _RecipePath = value; }
+        private string sBY0QivtI61 { get => _TriggerSave; set => _TriggerSave = value; }
+        private string bsS0Q5q9KRq { get => _TriggerLoad; set => _TriggerLoad = value; }
+        private bool T8B0QHHSTiQ { get => _RelativePath; set => _RelativePath = value; }
+        private int yeU0QUBHHuF { get => _TypeIndex; set => _TypeIndex = value; }
+        private SmartConfig a0M0QulGVZ6 { get => _SmartConfig; set => _SmartConfig = value; }
+        private PHIObservableCollectionWpf<RcpItem> xwQ0QeUHyJk { get => _RecipeViewItems; set => _RecipeViewItems = value; }
+        private bool? XTT0Q38duV1 { get => _SaveOk; set => _SaveOk = value; }
+        private bool? jCB0QZs18ZA { get => _LoadOk; set => _LoadOk = value; }
+        private EngineInfo fQI0QNuxpRS { get => _EngineInfo; set => _EngineInfo = value; }
+        private FillView xBI0QRKBVRo => FillViewEvent;
+        private System.Windows.Controls.RichTextBox BLD0QTSmrtU { get => _RTBRecipe; set => _RTBRecipe = value; }
+        private List<System.Windows.Documents.Block> Jcx0QbjUaHc { get => _Blocks; set => _Blocks = value; }
+
+        private List<System.Windows.Documents.Block> blocks { get => _Blocks; set => _Blocks = value; }
+        private static char[] separators => _TrimChars;
+        private static char[] separatorsN => _SplitChars;
+
+        private bool _IsDisposed;
+
         static RecipeDocument()
         {
             OOs0QceRGab = ConfigHelper.GetSmartRecipeSepTokens();
@@ -174,7 +198,7 @@ namespace RecipeEditor
         {
             // This guard makes repeated Dispose calls do nothing; the flag is set only after
             // base.Dispose has completed.
-            if (mVh0QgVW63u)
+            if (_IsDisposed)
                 return;
 
             // Managed members are released only on an explicit dispose; the finalizer path goes
@@ -228,7 +252,7 @@ namespace RecipeEditor
 
             base.Dispose(disposing);
 
-            mVh0QgVW63u = true;
+            _IsDisposed = true;
         }
     }
 }

@@ -97,7 +97,7 @@ namespace RecipeEditor
 					SavePlainFile(sPath, rRecipe);
 					break;
 				case RecipeSaveMode.XML:
-					Q4i0Q0Zy12w(sPath, rRecipe);
+					SaveRecipe(sPath, rRecipe);
 					break;
 			}
 		}
@@ -154,7 +154,7 @@ namespace RecipeEditor
 					sFile = sFile + ".rpf";
 				}
 
-				var sDir = Path.GetDirectoryName(sFile);
+				var sDir = System.IO.Path.GetDirectoryName(sFile);
 				if (!Directory.Exists(sDir))
 				{
 					try

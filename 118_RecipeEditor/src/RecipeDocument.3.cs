@@ -6,7 +6,6 @@ using System.Xml.Serialization;
 using ConfigSuite.Internationalization;
 using ConfigSuite.ProjectSettings;
 using Editors;
-using Kernel.Attributes;
 using Kernel.Collections;
 using Kernel.Engine;
 using Kernel.Helpers;
@@ -58,8 +57,8 @@ namespace RecipeEditor
                 }
 
                 //if the folder doesn't exists we create it
-                if (!Directory.Exists(Path.GetDirectoryName(sPath)))
-                    Directory.CreateDirectory(Path.GetDirectoryName(sPath));
+                if (!Directory.Exists(System.IO.Path.GetDirectoryName(sPath)))
+                    Directory.CreateDirectory(System.IO.Path.GetDirectoryName(sPath));
 
                 // FileMode.Create truncates an existing file, so an earlier recipe at the same
                 // path is overwritten.
@@ -151,9 +150,9 @@ namespace RecipeEditor
                 Recipe recipe = null;
                 var saveMode = SaveMode;
                 if (saveMode == RecipeSaveMode.DB)
-                    recipe = hYP0QV37CPW(sPath);
+                    recipe = LoadPlainFile(sPath);
                 else if (saveMode == RecipeSaveMode.XML)
-                    recipe = sDd0Qye3qBf(sPath);
+                    recipe = LoadDefinitions(sPath);
 
                 // If the save mode is neither DB nor XML, or loading fails, the recipe stays null
                 // and no tag is touched.
@@ -164,7 +163,7 @@ namespace RecipeEditor
                 }
 
                 MakeSureTagsAreAlwaysUpdated();
-                Ber0QpJyuMQ(recipe);
+                Check_Runtime(recipe);
 
                 List<ITag> tags = new List<ITag>();
                 foreach (var recipeItem in RecipeItems)

@@ -81,7 +81,7 @@ namespace RecipeEditor
             {
                 foreach (var item in SmartConfig.SmartItems)
                 {
-                    SetBackgroundColor(item, System.Windows.Media.Brushes.Aqua, oEditor, false);
+                    DoSetAnchorBackgroundColor(item, System.Windows.Media.Brushes.Aqua, oEditor, false);
 
                     bool isUnique = IsAnchorsUnique(item, oEditor, true);
 
@@ -107,7 +107,7 @@ namespace RecipeEditor
             {
                 if (itemChangedAction == "Changed")
                 {
-                    SetBackgroundColor(itemChanged, System.Windows.Media.Brushes.Aqua, oEditor, false);
+                    DoSetAnchorBackgroundColor(itemChanged, System.Windows.Media.Brushes.Aqua, oEditor, false);
 
                     bool isUnique = IsAnchorsUnique(itemChanged, oEditor, true);
 
@@ -128,7 +128,7 @@ namespace RecipeEditor
                 }
                 else if(itemChangedAction == "Add")
                 {
-                    SetBackgroundColor(itemChanged, System.Windows.Media.Brushes.Aqua, oEditor, false);
+                    DoSetAnchorBackgroundColor(itemChanged, System.Windows.Media.Brushes.Aqua, oEditor, false);
 
                     bool isUnique = IsAnchorsUnique(itemChanged, oEditor, true);
 
@@ -151,11 +151,11 @@ namespace RecipeEditor
                 {
                     // On remove, colors are cleared on the item's lines and on each non-empty
                     // anchor still found in the document.
-                    SetBackgroundColor(itemChanged, null, oEditor, true);
+                    DoSetAnchorBackgroundColor(itemChanged, null, oEditor, true);
 
                     foreach (var item in itemChanged.Anchors)
                     {
-                        if (!item.IsEmpty() && IsAnchorInDocument(itemChanged, item))
+                        if (!item.IsEmpty() && CheckAnchors(itemChanged, item))
                         {
                             SetAnchorBackgroundColor(item.Line + itemChanged.Line, null, item.Token, oEditor, true);
                         }
@@ -168,11 +168,11 @@ namespace RecipeEditor
                 // longer exist in the text are skipped.
                 foreach (var item in SmartConfig.SmartItems)
                 {
-                    SetBackgroundColor(item, null, oEditor, false);
+                    DoSetAnchorBackgroundColor(item, null, oEditor, false);
 
                     foreach (var anchor in item.Anchors)
                     {
-                        if (IsAnchorInDocument(item, anchor))
+                        if (CheckAnchors(item, anchor))
                         {
                             SetAnchorBackgroundColor(anchor.Line + item.Line, null, anchor.Token, oEditor, false);
                         }

@@ -246,14 +246,14 @@ namespace RecipeEditor
                     // Empty smart items are skipped so they neither colour nor write anything.
                     if (sitem.IsEmpty())
                         continue;
-                    LoadSaveSmartItem(BLD0QTSmrtU, sitem, sitem.Anchors.ToList<AnchorItem>(), isSave);
+                    LookForAnchors(BLD0QTSmrtU, sitem, sitem.Anchors.ToList<AnchorItem>(), isSave);
                 }
 
                 if (isSave)
                 {
                     // Saving takes place only after every smart item has been applied to the
                     // hidden editor.
-                    SaveSmartFile(sfile, documentTextRange.Text, BLD0QTSmrtU);
+                    WriteWithLock(sfile, documentTextRange.Text, BLD0QTSmrtU);
                 }
 
                 documentTextRange.ClearAllProperties();

@@ -211,6 +211,23 @@ public partial class RecipeDocument : AbstractDocument, IReferencedObject
         }
     }
 
+    /// <summary>
+    /// Reads the item's tag values from the section whose first anchor stands in the given block
+    /// (or writes them into it, with write); sets anchorFound once the anchor matches there.
+    /// </summary>
+    private void LookFirstAnchor(RichTextBox oEditor, SmartItem item, ITypeString it, Block block, int line,
+        List<AnchorItem> anIt, bool write, ref bool anchorFound)
+    {
+        if (block is not Paragraph paragraph || paragraph.Inlines.Count == 0)
+            return;
+        AnchorItem first = anIt[0];
+        if (!first.IsEmpty() && GetElementAt(block, first.Token, false).ToString() != first.Anchor)
+            return;
+        bool changed = false;
+        SetSmartRecipeSection(oEditor, item, it, block, line - first.Line, anIt, write, ref changed);
+        anchorFound = true;
+    }
+
     #endregion
 
     #endregion

@@ -8,18 +8,15 @@ using System.Windows.Documents;
 using System.Windows.Controls;
 using AvalonDock;
 using ConfigSuite;
-using ConfigSuite.MachineConfiguration;
 using ConfigSuite.ProjectSettings;
 using ConfigSuite.Internationalization;
 using Editors;
-using Editors.Messages;
 using Kernel;
 using Kernel.Helpers;
 using Kernel.Messages;
 using Kernel.Tag;
 using RecipeEditor.Objects;
 using RecipeEditor.Objects.Properties;
-using RecipeEditor.Properties;
 using WPFHelpers.Converters;
 using Boolean = System.Boolean;
 using String = System.String;
@@ -123,7 +120,7 @@ namespace RecipeEditor
 							nC = GetNumberOfColumnsTokens(properties.Line, properties.Token, editor);
 						}
 
-						AgregarTag(tag, nC, tags);
+						ReadTags(tag, nC, tags);
 					}
 					else if (properties.TypeIndex == 2)
 					{
@@ -132,7 +129,7 @@ namespace RecipeEditor
 							nC = GetNumberOfColumnsTokens(properties.Line, properties.Token, editor);
 						}
 
-						AgregarTag(tag, nC, tags);
+						ReadTags(tag, nC, tags);
 					}
 					else if (properties.TypeIndex == 3)
 					{
@@ -155,7 +152,7 @@ namespace RecipeEditor
 									if ((tag as Vector2Dim).GetLength(0) > l && (tag as Vector2Dim).GetLength(1) > k)
 									{
 										List<ITag> tagsIn = new List<ITag>();
-										AgregarTag((tag as Vector2Dim)[l, k], 1, tagsIn);
+										ReadTags((tag as Vector2Dim)[l, k], 1, tagsIn);
 										tags.AddRange(tagsIn);
 									}
 								}
@@ -166,7 +163,7 @@ namespace RecipeEditor
 							// A tag that is not a Vector2Dim is expanded to Quant1 * Quant2
 							// values. For example, 3 columns by 4 lines gives 12 values. The
 							// UntilEnd counts computed above are not used here.
-							AgregarTag(tag, properties.Quant1 * properties.Quant2, tags);
+							ReadTags(tag, properties.Quant1 * properties.Quant2, tags);
 						}
 					}
 

@@ -13,10 +13,7 @@ using Kernel.Messages;
 using Kernel.Tag;
 using Editors.Dialogs;
 using Editors;
-using RecipeEditor.Dialogs;
-using Kernel.Helpers.PouCheck;
 using RecipeEditor.Objects.Properties;
-using RecipeEditor.Utilities;
 using ConfigSuite.Internationalization;
 using ConfigSuite.ProjectSettings;
 

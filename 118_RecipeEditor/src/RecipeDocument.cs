@@ -1,5 +1,4 @@
 using Kernel.Tag;
-using Kernel.Win;
 using System;
 using Kernel;
 using Editors;
@@ -14,12 +13,10 @@ using System.Windows.Documents;
 using RecipeEditor.Objects.Properties;
 using WPFHelpers.Collections;
 using FrameworkElement = System.Windows.FrameworkElement;
-using Styles = RecipeEditor.Objects.Editor.Styles;
 using WPFHelpers.Utils;
 using Kernel.Helpers;
 using Kernel.Engine;
 using Kernel.Logic;
-using RecipeEditor.Procedures;
 
 namespace RecipeEditor {
     /// <summary> 
@@ -42,6 +39,8 @@ namespace RecipeEditor {
         private Boolean? _SaveOk;
 
         private EngineInfo _EngineInfo;
+
+        public delegate void FillView(RecipeDocument doc);
 
         /// <summary>
         /// Event information for Fill view

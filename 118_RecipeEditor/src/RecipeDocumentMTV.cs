@@ -1,15 +1,10 @@
 using System.Windows.Controls;
 using System.Windows.Documents;
 using Kernel;
-using RecipeEditor.Objects.Editor;
-using Styles = RecipeEditor.Objects.Editor.Styles;
 using System.Windows;
 using System.Collections.Generic;
-using Kernel.Compile;
 using Kernel.Engine;
 using Kernel.Logic;
-using RecipeEditor.FastFunctionBlock;
-using Kernel.Actions;
 using Kernel.Helpers;
 using RecipeEditor.Objects.Properties;
 
@@ -29,7 +24,7 @@ namespace RecipeEditor {
         /// <summary>
         /// The Blocks List
         /// </summary>
-        private List<Block> _Blocks = new List<Block>();
+        private List<Block> _Blocks;
 
         /// <summary>
         /// The dynamic Handler for Update MTV

@@ -72,7 +72,7 @@ namespace RecipeEditor
                         bPO0jDU1QBW.SmartConfig.SmartItems.UnregisterOnCollectionChanged(ORh0joVrHfj);
                         foreach (var smartItem in bPO0jDU1QBW.SmartConfig.SmartItems)
                         {
-                            smartItem.UnregisterBrushEditorEvent(reE0j9v0Xil);
+                            smartItem.UnregisterBrushEditorEvent(reSetBackgroundColor);
                         }
                     }
                     bPO0jDU1QBW.UnregisterOnPropertyChanging(ProcessPropertyChanging);

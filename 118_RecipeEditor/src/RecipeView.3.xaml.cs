@@ -18,13 +18,9 @@ using ConfigSuite.Configuration;
 using ConfigSuite.Internationalization;
 using ConfigSuite.ProjectSettings;
 using Editors;
-using Editors.Controls.QuickList;
 using Kernel.Helpers;
 using Kernel.Messages;
-using Kernel.Models;
 using Microsoft.Win32;
-using RecipeEditor.Components.Intellisense;
-using RecipeEditor.Components.Operands;
 using RecipeEditor.Mementos;
 using RecipeEditor.Objects;
 using RecipeEditor.Objects.Properties;
@@ -37,7 +33,6 @@ using KeyEventArgs = System.Windows.Input.KeyEventArgs;
 using MessageBox = System.Windows.MessageBox;
 using SelectionChangedEventArgs = System.Windows.Controls.SelectionChangedEventArgs;
 using System.Windows.Documents;
-using ConfigSuite.ConfigForm.ViewModels.Controls;
 
 namespace RecipeEditor
 {

@@ -1,18 +1,10 @@
-using AvalonDock.Layout;
 using Editors;
 using Editors.Controls;
 using Kernel;
-using Kernel.CustomEventArgs;
 using Kernel.Messages;
 using Memento;
 using Microsoft.Win32;
-using RecipeEditor.Dialogs;
 using RecipeEditor.Mementos;
-using RecipeEditor.Mementos.RecipeMonitor;
-using RecipeEditor.Mementos.SmartProperties;
-using RecipeEditor.RecipeMonitor;
-using RecipeEditor.Smart;
-using RecipeEditor.UserControls;
 using System;
 using System.Collections;
 using System.ComponentModel;
@@ -21,8 +13,6 @@ using System.Runtime.CompilerServices;
 using System.Windows;
 using System.Windows.Controls;
 using WPFHelpers.Converters;
-using WPFHelpers.Extensions;
-using WPFHelpers.Messages;
 using WPFHelpers.Utils;
 
 namespace RecipeEditor

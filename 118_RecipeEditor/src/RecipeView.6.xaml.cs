@@ -6,14 +6,11 @@ namespace RecipeEditor
     using System.Windows;
     using System.Windows.Media;
     using System.Windows.Input;
-    using WPFHelpers.BitmapHelpers;
     using System.Windows.Controls;
-    using WPFHelpers.Utils.ExtensionMethods;
     using System.Windows.Controls.Primitives;
     using System.Collections.Specialized;
     using RecipeEditor.Objects.Properties;
     using Windows = System.Windows;
-    using RecipeEditor.Dialogs;
 
     public partial class RecipeView : IView
     {

@@ -12,19 +12,12 @@ using ConfigSuite.Internationalization;
 using ConfigSuite.ProjectSettings;
 using Editors;
 using Editors.Controls;
-using Editors.Controls.IconManager;
-using Kernel.Authentication;
-using Kernel.Authentication.Actions;
 using Kernel.Helpers;
-using Kernel.Helpers.HelperCLR;
-using Kernel.Helpers.Logger.DatabaseManager;
-using Kernel.Helpers.Logger.DatabaseManager.DataAccess;
 using Kernel.Messages;
 using RecipeEditor.Mementos;
 using WPFHelpers;
 using WPFHelpers.Collections;
 using WPFHelpers.Controls;
-using WPFHelpers.Extensions;
 using WPFHelpers.MockHelper;
 
 namespace RecipeEditor

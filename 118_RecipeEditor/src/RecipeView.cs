@@ -3,7 +3,6 @@ using ConfigSuite;
 using ConfigSuite.Internationalization;
 using ConfigSuite.ProjectSettings;
 using Editors;
-using Editors.Behaviors;
 using Kernel.Helpers;
 using Kernel.Messages;
 using RecipeEditor.DockableWindows;

@@ -4,9 +4,7 @@ using System.Collections;
 
 using WPFHelpers.Controls;
 using WPFHelpers;
-using Utilities;
 using Memento;
-using Rentarel.CheckpointServer.Domain;
 namespace RecipeEditor.Mementos
 {
 	/// <summary>

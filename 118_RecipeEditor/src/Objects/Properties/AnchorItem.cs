@@ -54,9 +54,9 @@ namespace RecipeEditor.Objects.Properties
                     // the anchor is gone.
                     if (fFirePropertyChanged) { 
                         if (!(string.IsNullOrEmpty(Anchor))) {
-                            this.SetChildChanged(new WPFHelpers.Controls.PHIPropertyChangedEventArgs("Anchor", "", this, "Changed"));
+                            this.SetChildChanged(new WPFHelpers.Controls.RENRIVANPropertyChangedEventArgs("Anchor", "", this, "Changed"));
                         } else {
-                            this.SetChildChanged(new WPFHelpers.Controls.PHIPropertyChangedEventArgs("Anchor", "", this, "Remove"));
+                            this.SetChildChanged(new WPFHelpers.Controls.RENRIVANPropertyChangedEventArgs("Anchor", "", this, "Remove"));
                         }
 
                     }
@@ -269,7 +269,7 @@ namespace RecipeEditor.Objects.Properties
             }
         }
 
-        protected void SetChildChanged(WPFHelpers.Controls.PHIPropertyChangedEventArgs e)
+        protected void SetChildChanged(WPFHelpers.Controls.RENRIVANPropertyChangedEventArgs e)
         {
             if ((this.mvarOnPropertyChanged != null))
             {
@@ -496,6 +496,8 @@ namespace RecipeEditor.Objects.Properties
             }
         }
         #endregion
+
+        public delegate string GetItemIndexHandler(AnchorItem item);
 
         /// <summary>
         /// Raised to obtain the index of this item within its owner

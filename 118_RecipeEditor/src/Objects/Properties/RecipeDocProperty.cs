@@ -1,7 +1,5 @@
 using AvalonDock;
 using ConfigSuite.AttributeHelper;
-using RecipeEditor.Elements.Recipe;
-using RecipeEditor.ImportExport;
 using System.Windows;
 using System.Windows.Controls;
 using System.Xml.Serialization;

@@ -136,7 +136,7 @@ namespace RecipeEditor.Objects.Properties
                 return;
 
             string Name;
-            PHIPropertyChangedEventArgs propChangedArg;
+            RENRIVANPropertyChangedEventArgs propChangedArg;
 
 
             switch (e.PropertyName)
@@ -144,7 +144,7 @@ namespace RecipeEditor.Objects.Properties
                 case "IsUnique":
                     return;
                 default:
-                    propChangedArg = e as PHIPropertyChangedEventArgs;
+                    propChangedArg = e as RENRIVANPropertyChangedEventArgs;
 
                     // Extended arguments carry the child and change type; the sub-property name
                     // wins over the property name when it is set.
@@ -155,7 +155,7 @@ namespace RecipeEditor.Objects.Properties
                         else
                             Name = propChangedArg.PropertyName;
 
-                        SetChildChanged(new PHIPropertyChangedEventArgs("SmartItems", Name, propChangedArg.ChildObject, propChangedArg.ChangedType));
+                        SetChildChanged(new RENRIVANPropertyChangedEventArgs("SmartItems", Name, propChangedArg.ChildObject, propChangedArg.ChangedType));
                         return;
                     }
                     break;
@@ -165,7 +165,7 @@ namespace RecipeEditor.Objects.Properties
             // any other sender only a plain SmartItems change is raised.
             if (sender is SmartItem)
             {
-                SetChildChanged(new PHIPropertyChangedEventArgs("SmartItems", e.PropertyName, sender, "Changed"));
+                SetChildChanged(new RENRIVANPropertyChangedEventArgs("SmartItems", e.PropertyName, sender, "Changed"));
             }
             else
                 SetChanged("SmartItems");
@@ -270,13 +270,13 @@ namespace RecipeEditor.Objects.Properties
                     // only the final SmartItems change.
                     if (e.OldItems.Count > 0)
                         foreach (SmartItem item in e.OldItems)
-                            SetChildChanged(new PHIPropertyChangedEventArgs("SmartItems", "SmartItems", item, "Remove"));
+                            SetChildChanged(new RENRIVANPropertyChangedEventArgs("SmartItems", "SmartItems", item, "Remove"));
                     break;
                 case NotifyCollectionChangedAction.Add:
                     if (e.NewItems.Count > 0)
                         foreach (SmartItem item in e.NewItems)
                         {
-                            SetChildChanged(new PHIPropertyChangedEventArgs("SmartItems", "SmartItems", item, "Add"));
+                            SetChildChanged(new RENRIVANPropertyChangedEventArgs("SmartItems", "SmartItems", item, "Add"));
                             // A newly added entry gets its own notifications set up, but this
                             // container does not attach its handlers to it here.
                             item.SetNotificationChanges();

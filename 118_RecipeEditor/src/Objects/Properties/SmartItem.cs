@@ -32,7 +32,7 @@ namespace RecipeEditor.Objects.Properties
 		private int line;
 
 		[DataMember(Name = "Anchors")]
-		private RENRIVANObservableCollectionWpf<AnchorItem> anchors;
+		private PHIObservableCollectionWpf<AnchorItem> anchors;
 
 		[DataMember(Name = "Quant1")]
 		private int quant1;
@@ -89,7 +89,7 @@ namespace RecipeEditor.Objects.Properties
 			this.Tag = "";
 			this.ValueAnchored = "";
 			this.Line = -1;
-			this.Anchors = new RENRIVANObservableCollectionWpf<AnchorItem>();
+			this.Anchors = new PHIObservableCollectionWpf<AnchorItem>();
 			this.Quant1 = 1;
 			this.Quant2 = 1;
 			this.IsUnique = true;
@@ -132,15 +132,15 @@ namespace RecipeEditor.Objects.Properties
 
 		private void OnChildPropertyChanging(object sender, PropertyChangingEventArgs e)
 		{
-			if (e is RENRIVANPropertyChangingEventArgs)
+			if (e is PHIPropertyChangingEventArgs)
 			{
-				RENRIVANPropertyChangingEventArgs changingArgs = e as RENRIVANPropertyChangingEventArgs;
+				PHIPropertyChangingEventArgs changingArgs = e as PHIPropertyChangingEventArgs;
 				// A nested sub-property name is preferred, so the deepest changed member is
 				// forwarded. With no sub-property name, the child's own property name is used.
 				string text = string.IsNullOrEmpty(changingArgs.SubPropertyName) ? changingArgs.PropertyName : changingArgs.SubPropertyName;
 				// The sender chain is passed on as a pair, this item then the child object, so
 				// listeners higher up can locate the changed object.
-				this.SetChildChanging(new RENRIVANPropertyChangingEventArgs("SmartItems", text, new object[2] { this, changingArgs.ChildObject }, changingArgs.ChangingType));
+				this.SetChildChanging(new PHIPropertyChangingEventArgs("SmartItems", text, new object[2] { this, changingArgs.ChildObject }, changingArgs.ChangingType));
 			}
 			else if (sender is AnchorItem)
 			{
@@ -150,7 +150,7 @@ namespace RecipeEditor.Objects.Properties
 				{
 					this.BrushEditorEvent(this, null, sender as AnchorItem);
 				}
-				this.SetChildChanging(new RENRIVANPropertyChangingEventArgs("Anchors", e.PropertyName, new object[2] { this, sender }, "Changed"));
+				this.SetChildChanging(new PHIPropertyChangingEventArgs("Anchors", e.PropertyName, new object[2] { this, sender }, "Changed"));
 			}
 			else
 			{
@@ -266,7 +266,7 @@ namespace RecipeEditor.Objects.Properties
 			}
 		}
 
-		public RENRIVANObservableCollectionWpf<AnchorItem> Anchors
+		public PHIObservableCollectionWpf<AnchorItem> Anchors
 		{
 			get
 			{
@@ -287,7 +287,7 @@ namespace RecipeEditor.Objects.Properties
 			}
 		}
 
-		private bool AreAnchorsEqual(RENRIVANObservableCollectionWpf<AnchorItem> other)
+		private bool AreAnchorsEqual(PHIObservableCollectionWpf<AnchorItem> other)
 		{
 			// Lists of different lengths are unequal. Otherwise anchors are compared pairwise in
 			// order using their Equals.
@@ -626,7 +626,7 @@ namespace RecipeEditor.Objects.Properties
 			}
 		}
 
-		protected void SetChildChanging(RENRIVANPropertyChangingEventArgs e)
+		protected void SetChildChanging(PHIPropertyChangingEventArgs e)
 		{
 			if (this.PropertyChanging == null)
 			{
@@ -662,6 +662,8 @@ namespace RecipeEditor.Objects.Properties
 				}
 			}
 		}
+
+		public delegate void BrushEditor(SmartItem sItem, System.Windows.Media.Brush newBrush, AnchorItem item = null);
 
 		public event BrushEditor BrushEditorEvent;
 
@@ -782,7 +784,7 @@ namespace RecipeEditor.Objects.Properties
 			// same defaults the constructor would give: three anchors and indentation kept on.
 			if (this.anchors == null)
 			{
-				this.anchors = new RENRIVANObservableCollectionWpf<AnchorItem>();
+				this.anchors = new PHIObservableCollectionWpf<AnchorItem>();
 				this.anchors.Add(new AnchorItem());
 				this.anchors.Add(new AnchorItem());
 				this.anchors.Add(new AnchorItem());
@@ -834,6 +836,8 @@ namespace RecipeEditor.Objects.Properties
 			// The flag makes a repeated Dispose call return at once.
 			this.disposed = true;
 		}
+
+		public delegate int GetItemIndexHandler(SmartItem item);
 
 		public event GetItemIndexHandler GetItemIndex;
 
