@@ -29,7 +29,7 @@ namespace Editors
     /// </summary>
     [DataContract(Name = "DocBase", Namespace = "Editors", IsReference = true)]
     [KnownType(typeof(GroupItem))]
-    public abstract partial class AbstractDocument : IDocument, INotifyPropertyChanging, INotifyPropertyChanged, ISelectable, IDisposable
+    public abstract partial class AbstractDocument : IDocument, INotifyPropertyChanging, INotifyPropertyChanged, IDisposable
     {
         #region Private Attributes
         /// <summary>
@@ -1242,7 +1242,7 @@ namespace Editors
             _items.Add(item);
         }
 
-        public virtual string BrowseItem(Window parent, string item)
+        public virtual string BrowseItem(object parent, string item)
         {
             return item;
         }
@@ -1258,7 +1258,7 @@ namespace Editors
             return "";
         }
 
-        public virtual System.Windows.Media.Imaging.BitmapImage getLogicalObjectIcon(object logicalObject)
+        public virtual object getLogicalObjectIcon(object logicalObject)
         {
             return null;
         }
@@ -1527,16 +1527,6 @@ namespace Editors
                         PropertyChanging -= (PropertyChangingEventHandler)d;
                 }
             }
-        }
-
-        #endregion
-
-        #region ISelectable Members
-
-        public event MouseButtonEventHandler Selected
-        {
-            add { }
-            remove { }
         }
 
         #endregion

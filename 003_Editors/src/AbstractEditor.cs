@@ -56,8 +56,9 @@ namespace Editors
         /// <summary>Gets the document factory.</summary>
         public IDocumentFactory DocFactory { get { return m_docFactory; } }
 
-        /// <summary>Gets the document icon for this type of document.</summary>
-        public abstract System.Windows.Media.Imaging.BitmapImage DocumentIcon { get; }
+        /// <summary>Gets the document icon for this type of document; none unless the editor gives one.
+        /// Not abstract: an editor that loads on Linux (no WPF there) must not override it with a WPF type.</summary>
+        public virtual System.Windows.Media.Imaging.BitmapImage DocumentIcon { get { return null; } }
         
         /// <summary>Gets the name of this driver.</summary>
         public abstract string Name { get; }
@@ -673,6 +674,12 @@ namespace Editors
         public virtual String ComboName
         {
             get { return ""; }
+        }
+
+        /// <summary>Whether the editor's documents may be edited; editors that allow it say so.</summary>
+        public virtual bool IsEditable
+        {
+            get { return false; }
         }
 
 

@@ -118,7 +118,7 @@ namespace Editors
         /// Forwards an event args object from a child as is, so listeners receive the child's
         /// details instead of only a property name.
         /// </summary>
-        protected void SetChildChanged(PHIPropertyChangedEventArgs e)
+        protected void SetChildChanged(RENRIVANPropertyChangedEventArgs e)
         {
             if (this.ba != null)
             {

@@ -9,6 +9,25 @@ namespace Editors
         None,
         NameAsc,
         NameDesc,
-        Type
+        Type,
+        // Where the editor's node stands among the other editors' nodes.
+        First,
+        Before,
+        After,
+        Last,
+        // How the editor's documents are laid out under its node.
+        SubFolders,
+        Documents,
+        Tree,
+        List,
+        udts,
+        // Other names the editors give the same orders.
+        Asc = NameAsc,
+        ANY = None,
+        IN_END = Last,
+        AfterDocs = After,
+        After_CustomDocs = After,
+        AfterInterfaceMap = After,
+        DocByEditors = Type
     }
 }

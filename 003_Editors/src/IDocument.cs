@@ -15,7 +15,7 @@ namespace Editors
     /// A project document opened in editors, covering its file, validation, tag references and tag
     /// group items.
     /// </summary>
-    public interface IDocument : INotifyPropertyChanging, INotifyPropertyChanged, ISelectable, IDisposable
+    public interface IDocument : INotifyPropertyChanging, INotifyPropertyChanged, IDisposable
     {
         void Save();
         void SaveAs();
@@ -82,14 +82,16 @@ namespace Editors
         /// </summary>
         void AddGroupItem(string TagName, ICommURI uri);
 
-        string BrowseItem(Window window, string item);
+        /// <summary>The window is the caller's WPF window (object, so the document names no WPF type).</summary>
+        string BrowseItem(object window, string item);
         /// <summary>
         /// Obtener los objetos lógicos que quiero incluir en el documento lógico.
         /// </summary>
         /// <returns>Lista de objetos lógicos</returns>
         IList<object> getLogicalObjects();
         string getLogicalObjectDescription(object logicalObject);
-        BitmapImage getLogicalObjectIcon(object logicalObject);
+        /// <summary>A WPF image (object, so the document names no WPF type).</summary>
+        object getLogicalObjectIcon(object logicalObject);
         Uri getLogicalObjectIconUri(object logicalObject);
 
         /// <summary>

@@ -13,7 +13,14 @@ namespace Editors
             New,
             Replaced,
             Deleted,
-            None
+            None,
+            // A conflicting row whose binding is only renamed, and one whose binding stays as is.
+            OnlyModify,
+            Write,
+            // The names the views give a row inserted or edited in place.
+            Add = New,
+            Insert = New,
+            Edit = Replaced
         }
     }
 

@@ -163,7 +163,25 @@ namespace Editors.Controls
             picker.RegisterOnTagBrowserShow(OnTagBrowserShow);
             picker.RegisterOnTagBrowserClosed(OnTagBrowserClose);
         }
+
+        /// <summary>
+        /// Builds the grid's columns from the control's description: one text column per entry.
+        /// </summary>
+        private void GenerateTagsGrid(DataGrid grid, ControlData control)
+        {
+            grid.Columns.Clear();
+            foreach (KeyValuePair<string, string> column in control.Columns)
+                grid.Columns.Add(new DataGridTextColumn { Header = column.Key, Binding = new System.Windows.Data.Binding(column.Value) });
+        }
         #endregion
+    }
+
+    /// <summary>
+    /// The columns of a tags grid: header and the TagsListItem property each column shows.
+    /// </summary>
+    public class ControlData
+    {
+        public List<KeyValuePair<string, string>> Columns = new List<KeyValuePair<string, string>>();
     }
 
     /// <summary>
