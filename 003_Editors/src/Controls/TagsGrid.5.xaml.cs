@@ -27,9 +27,7 @@ namespace Editors.Controls
 
                 AddImplicitTags(t, tag);
 
-                if ((t.Tag != tag.AtomicName || t.Comment != tag.Comment || t.Format != tag.Format.Value || t.HiEngineering != tag.Engineering.Hi ||
-                     t.HiHiLimit != tag.HiHiLimit.Value || t.HiLimit != tag.HiLimit.Value || t.LoEngineering != tag.Engineering.Lo || t.LoLimit != tag.LoLimit.Value ||
-                     t.LoLoLimit != tag.LoLoLimit.Value || t.Unit != tag.Engineering.Unit || !tag.Item.Value.Equals(t.Item)) && TGAction.None == t.Action)
+                if ((t.Tag != tag.AtomicName || t.Comment != tag.Description.ValueString || !Equals(tag.CommUri.Item, t.Item)) && TGAction.None == t.Action)
                 {
                     err = new TagsListErrorItem();
 
