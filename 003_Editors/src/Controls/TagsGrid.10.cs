@@ -188,14 +188,20 @@ namespace Editors.Controls
     /// Clipboard text in the CF_HTML format (the header with the offsets of the HTML and of the
     /// fragment that Windows expects before the HTML of copied cells).
     /// </summary>
-    internal static class ClipboardHelper
+    public static class ClipboardHelper
     {
         private const string HeaderFormat = "Version:1.0\r\nStartHTML:{0:0000000000}\r\nEndHTML:{1:0000000000}\r\nStartFragment:{2:0000000000}\r\nEndFragment:{3:0000000000}\r\n";
         private const string HtmlStart = "<HTML>\r\n<BODY>\r\n<!--StartFragment-->";
         private const string HtmlEnd = "<!--EndFragment-->\r\n</BODY>\r\n</HTML>";
 
-        internal static void GetClipboardContentForHtml(StringBuilder content)
+        /// <summary>
+        /// Wraps the HTML rows of the copied cells in a table and the CF_HTML header whose byte
+        /// offsets locate the document and the fragment.
+        /// </summary>
+        public static void GetClipboardContentForHtml(StringBuilder content)
         {
+            content.Insert(0, "<TABLE>");
+            content.Append("</TABLE>");
             int headerLength = string.Format(HeaderFormat, 0, 0, 0, 0).Length;
             int fragmentLength = Encoding.UTF8.GetByteCount(content.ToString());
             int startHtml = headerLength;
