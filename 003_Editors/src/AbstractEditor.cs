@@ -57,8 +57,8 @@ namespace Editors
         public IDocumentFactory DocFactory { get { return m_docFactory; } }
 
         /// <summary>Gets the document icon for this type of document; none unless the editor gives one.
-        /// Not abstract: an editor that loads on Linux (no WPF there) must not override it with a WPF type.</summary>
-        public virtual System.Windows.Media.Imaging.BitmapImage DocumentIcon { get { return null; } }
+        /// Typed object: an editor that loads on Linux (no WPF there) must not name a WPF type in its signature.</summary>
+        public virtual object DocumentIcon { get { return null; } }
         
         /// <summary>Gets the name of this driver.</summary>
         public abstract string Name { get; }
@@ -301,7 +301,7 @@ namespace Editors
         }
 
         /// <summary>Gets the editor icon.</summary>
-        public virtual System.Windows.Media.Imaging.BitmapImage EditorIcon
+        public virtual object EditorIcon
         {
             get { return null; }
         }

@@ -35,10 +35,10 @@ namespace Editors
         /// </summary>
         void RenameFolder(string oldPath, string newPath, List<String> filesToRename = null);
 
-        BitmapImage EditorIcon { get; }
+        object EditorIcon { get; }
         Uri EditorIconUri { get; }
 
-        BitmapImage DocumentIcon { get; }
+        object DocumentIcon { get; }
         Uri DocumentIconUri { get; }
         String Name { get; }
         String Path { get; }

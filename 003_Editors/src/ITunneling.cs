@@ -20,7 +20,12 @@ namespace Editors
             // The names the views give a row inserted or edited in place.
             Add = New,
             Insert = New,
-            Edit = Replaced
+            Edit = Replaced,
+            Change = Replaced,
+            Update = Replaced,
+            Replace = Replaced,
+            Delete = Deleted,
+            Paste = New
         }
     }
 

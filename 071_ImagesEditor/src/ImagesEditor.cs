@@ -75,9 +75,9 @@ namespace ImagesEditor
         {
             get { return true; }
         }
-        public override BitmapImage DocumentIcon {get{ return Res.LoadBmpPackedImage(@"\Icons\Images.ico","ImagesEditor"); }}
+        public override object DocumentIcon {get{ return Res.LoadBmpPackedImage(@"\Icons\Images.ico","ImagesEditor"); }}
         public override Uri DocumentIconUri { get { return Res.GetBmpPackedImageUri(@"\Icons\Images.ico","ImagesEditor"); } }
-        public override BitmapImage EditorIcon {get{ return Res.LoadBmpPackedImage(@"\Icons\Images.ico","ImagesEditor"); }}
+        public override object EditorIcon {get{ return Res.LoadBmpPackedImage(@"\Icons\Images.ico","ImagesEditor"); }}
         public override Uri EditorIconUri { get { return Res.GetBmpPackedImageUri(@"\Icons\Images.ico","ImagesEditor"); } }
         //----------------------------------------------------------------------------------------------
         public override bool CheckVersion()

@@ -68,7 +68,7 @@ namespace ZentaDex
             get { return ELogicalTreeOrder.Last; }
         }
         
-        public override System.Windows.Media.Imaging.BitmapImage DocumentIcon
+        public override object DocumentIcon
         {
             get { return WPFHelpers.Res.LoadBmpPackedImage("\\FLib.ico", DocDirectory); }
         }

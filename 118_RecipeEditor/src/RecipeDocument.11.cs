@@ -152,7 +152,7 @@ namespace RecipeEditor
             return "";
         }
 
-        public override BitmapImage getLogicalObjectIcon(object logicalObject)
+        public override object getLogicalObjectIcon(object logicalObject)
         {
             if (logicalObject is SmartItem)
                 return Res.LoadBmpPackedImage("/Icons/AnchorItem.ico", "RecipeEditor");

@@ -25,7 +25,7 @@ namespace RecipeEditor
 
         #region Properties
 
-        public override BitmapImage DocumentIcon { get => Res.LoadBmpPackedImage("\\Icons\\RecipeDocument.ico", "RecipeEditor"); }
+        public override object DocumentIcon { get => Res.LoadBmpPackedImage("\\Icons\\RecipeDocument.ico", "RecipeEditor"); }
 
         public override string Name { get => StringTable.RecipeEditor_Name; }
 
@@ -75,7 +75,7 @@ namespace RecipeEditor
 
         public override Uri DocumentIconUri { get => Res.GetBmpPackedImageUri("\\Icons\\RecipeDocument.ico", "RecipeEditor"); }
 
-        public override BitmapImage EditorIcon { get => Res.LoadBmpPackedImage("\\Icons\\RecipeEditor.ico", "RecipeEditor"); }
+        public override object EditorIcon { get => Res.LoadBmpPackedImage("\\Icons\\RecipeEditor.ico", "RecipeEditor"); }
 
         public override Uri EditorIconUri { get => Res.GetBmpPackedImageUri("\\Icons\\RecipeEditor.ico", "RecipeEditor"); }
 

@@ -88,13 +88,13 @@ namespace SymbolLibraryEditor
 
         public override bool IsSymbolLibrary => true;
 
-        public override BitmapImage DocumentIcon => WPFHelpers.Res.LoadBmpPackedImage("/Icons/SymbolLibrary.png",
+        public override object DocumentIcon => WPFHelpers.Res.LoadBmpPackedImage("/Icons/SymbolLibrary.png",
                                                                             "SymbolLibraryEditor");
 
         public override Uri DocumentIconUri => WPFHelpers.Res.GetBmpPackedImageUri("/Icons/SymbolLibrary.png",
                                                                         "SymbolLibraryEditor");
 
-        public override BitmapImage EditorIcon => WPFHelpers.Res.LoadBmpPackedImage("/Icons/images.ico",
+        public override object EditorIcon => WPFHelpers.Res.LoadBmpPackedImage("/Icons/images.ico",
                                                                         "ImagesEditor");
 
         public override Uri EditorIconUri => WPFHelpers.Res.GetBmpPackedImageUri("/images/SymbolLibrary.png",

@@ -26,8 +26,8 @@ namespace DatabaseEditor
         {
         }
 
-        public override BitmapImage DocumentIcon => Res.LoadBmpPackedImage(@"\Icons\Database.ico", "DatabaseEditor");
-        public override BitmapImage EditorIcon => Res.LoadBmpPackedImage(@"\Icons\Database.ico", "DatabaseEditor");
+        public override object DocumentIcon => Res.LoadBmpPackedImage(@"\Icons\Database.ico", "DatabaseEditor");
+        public override object EditorIcon => Res.LoadBmpPackedImage(@"\Icons\Database.ico", "DatabaseEditor");
         public override Uri DocumentIconUri => Res.GetBmpPackedImageUri(@"\Icons\Database.ico", "DatabaseEditor");
         public override Uri EditorIconUri => Res.GetBmpPackedImageUri(@"\Icons\Database.ico", "DatabaseEditor");
 

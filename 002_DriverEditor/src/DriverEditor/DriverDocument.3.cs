@@ -343,7 +343,7 @@ public partial class DriverDocument : AbstractDocument, IDriverDocument, IDriver
 		return tag.Name.ValueString;
 	}
 
-	public override BitmapImage getLogicalObjectIcon(object logicalObject)
+	public override object getLogicalObjectIcon(object logicalObject)
 	{
 		return Res.LoadBmpPackedImage("/Icons/DriverEditor.ico", "DriverEditor");
 	}

@@ -38,9 +38,9 @@ namespace DriverEditor
 
 		public override bool IncludeInLogicalTree => true;
 		public override bool IncludeDocsInLogicalTree => true;
-		public override BitmapImage DocumentIcon => Res.LoadBmpPackedImage("\\Icons\\driverWorksheet.ico", "DriverEditor");
+		public override object DocumentIcon => Res.LoadBmpPackedImage("\\Icons\\driverWorksheet.ico", "DriverEditor");
 
-		public override BitmapImage EditorIcon => Res.LoadBmpPackedImage("\\Icons\\DriverEditor.ico", "DriverEditor");
+		public override object EditorIcon => Res.LoadBmpPackedImage("\\Icons\\DriverEditor.ico", "DriverEditor");
 
 		public override ELogicalTreeOrder getLogicalTreeOrder => ELogicalTreeOrder.SubFolders;
 		public override Uri DocumentIconUri => Res.GetBmpPackedImageUri("\\Icons\\docDriver.ico", "DriverEditor");

@@ -717,7 +717,7 @@ namespace FunctionLibrary
 				return logicalObject.ToString( );
 		}
 
-		public override BitmapImage getLogicalObjectIcon( object logicalObject )
+		public override object getLogicalObjectIcon( object logicalObject )
 		{
 			return Res.LoadBmpPackedImage("/FLib.ico", "FunctionLibrary");
 		}

@@ -46,7 +46,7 @@ namespace FunctionLibrary
         {
         }
 
-        public override BitmapImage DocumentIcon
+        public override object DocumentIcon
         {
             get
             {
@@ -70,7 +70,7 @@ namespace FunctionLibrary
             }
         }
 
-        public override BitmapImage EditorIcon
+        public override object EditorIcon
         {
             get
             {

@@ -190,7 +190,7 @@ namespace Graphics
         /// checked first. GListBox shares the combo box icon, and any unlisted type falls back to
         /// the pie graph icon.
         /// </summary>
-        public override BitmapImage getLogicalObjectIcon(object logicalObject)
+        public override object getLogicalObjectIcon(object logicalObject)
         {
             if (logicalObject is GSmartMessage) return Res.LoadBmpPackedImage("/images/Symbol.png", "Suite");
             if (logicalObject is GGrouping) return Res.LoadBmpPackedImage("/Icons/groupObject.ico", "Graphics");

@@ -63,7 +63,7 @@ namespace Graphics
 		/// <summary>
 		/// Gets the editor's icon (16*16) associated with the document
 		/// </summary>
-		public override BitmapImage DocumentIcon
+		public override object DocumentIcon
         {
 			get 
 			{
@@ -131,7 +131,7 @@ namespace Graphics
 		/// <summary>
 		/// Gets the icon (16*16) for this editor
 		/// </summary>
-		public override BitmapImage EditorIcon
+		public override object EditorIcon
         {
 			get 
 			{

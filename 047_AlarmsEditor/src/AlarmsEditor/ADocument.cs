@@ -672,7 +672,7 @@ namespace AlarmsEditor
                 return logicalObject.ToString();
         }
 
-        public override BitmapImage getLogicalObjectIcon(object logicalObject)
+        public override object getLogicalObjectIcon(object logicalObject)
         {
             return Res.LoadBmpPackedImage("\\Icons\\Alarm.ico", "AlarmsEditor");
         }

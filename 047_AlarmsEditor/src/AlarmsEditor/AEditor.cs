@@ -36,7 +36,7 @@ namespace AlarmsEditor
         /// <summary>
         /// Icono de los documentos de Alarmas
         /// </summary>
-        public override BitmapImage DocumentIcon
+        public override object DocumentIcon
         {
             get { return Res.LoadBmpPackedImage(@"\Icons\Alarm.ico", "AlarmsEditor"); }
         }
@@ -60,7 +60,7 @@ namespace AlarmsEditor
         /// <summary>
         /// Icono del editor
         /// </summary>
-        public override BitmapImage EditorIcon
+        public override object EditorIcon
         {
             get { return Res.LoadBmpPackedImage(@"\Icons\Alarm.ico", "AlarmsEditor"); }
         }

@@ -313,7 +313,7 @@ namespace EventsEditor
         /// <summary>
         /// Return a icon for a given object
         /// </summary>
-        public override BitmapImage getLogicalObjectIcon(object logicalObject)
+        public override object getLogicalObjectIcon(object logicalObject)
         {
             return Res.LoadBmpPackedImage("/Icons/EventsIcon.ico", "EventsEditor");
         }

@@ -26,7 +26,7 @@ namespace EventsEditor
         /// <summary>
         ///     Image for the document
         /// </summary>
-        public override BitmapImage DocumentIcon =>
+        public override object DocumentIcon =>
             Res.LoadBmpPackedImage(@"\Icons\docEvent.ico", "EventsEditor");
 
         #endregion
@@ -36,7 +36,7 @@ namespace EventsEditor
         /// <summary>
         ///     Image for the editor
         /// </summary>
-        public override BitmapImage EditorIcon =>
+        public override object EditorIcon =>
             Res.LoadBmpPackedImage(@"\Icons\EventEditor.ico", "EventsEditor");
 
         #endregion

@@ -24,13 +24,13 @@ namespace HistoryEditor
         {
         }
 
-        public override BitmapImage DocumentIcon => Res.LoadBmpPackedImage(@"\Icons\History.ico", "HistoryEditor");
+        public override object DocumentIcon => Res.LoadBmpPackedImage(@"\Icons\History.ico", "HistoryEditor");
         public override string Name => global::ConfigSuite.Internationalization.StringTable.DisplayName_HistoryDocument;
         public override string Extention => "hist";
         public override string DocDirectory => "History";
         public override System.Uri DocumentIconUri
         { get { return Res.GetBmpPackedImageUri(@"\Icons\History.ico", "HistoryEditor"); } }
-        public override BitmapImage EditorIcon => Res.LoadBmpPackedImage(@"\Icons\History.ico", "HistoryEditor");
+        public override object EditorIcon => Res.LoadBmpPackedImage(@"\Icons\History.ico", "HistoryEditor");
         public override Uri EditorIconUri => Res.GetBmpPackedImageUri(@"\Icons\History.ico", "HistoryEditor");
         public override bool IncludeInLogicalTree => true;
         public override ELogicalTreeOrder getLogicalTreeOrder => ELogicalTreeOrder.First;

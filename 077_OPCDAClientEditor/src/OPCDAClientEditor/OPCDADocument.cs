@@ -811,7 +811,7 @@ namespace OPCDAClientEditor
             return logicalObject.ToString();
         }
 
-        public override BitmapImage getLogicalObjectIcon(object logicalObject)
+        public override object getLogicalObjectIcon(object logicalObject)
         {
             return Res.LoadBmpPackedImage("/Icons/Comm.ico", "OPCDAClientEditor");
         }

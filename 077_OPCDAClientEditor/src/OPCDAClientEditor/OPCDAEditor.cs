@@ -25,8 +25,8 @@ namespace OPCDAClientEditor
         {
         }
 
-        public override BitmapImage DocumentIcon => Res.LoadBmpPackedImage(@"\Icons\driverWorksheet.ico", "OPCDAClientEditor");
-        public override BitmapImage EditorIcon => Res.LoadBmpPackedImage(@"\Icons\Comm.ico", "OPCDAClientEditor");
+        public override object DocumentIcon => Res.LoadBmpPackedImage(@"\Icons\driverWorksheet.ico", "OPCDAClientEditor");
+        public override object EditorIcon => Res.LoadBmpPackedImage(@"\Icons\Comm.ico", "OPCDAClientEditor");
         public override string Name => StringTable.OPCDAEditor_Name;
         public override string Extention => "opcdacl";
 

@@ -613,7 +613,7 @@ namespace OPCHDAClientEditor
             }
         }
 
-        public override BitmapImage getLogicalObjectIcon(object logicalObject)
+        public override object getLogicalObjectIcon(object logicalObject)
         {
             return Res.LoadBmpPackedImage("/Icons/Comm.ico", "OPCDAClientEditor");
         }

@@ -24,12 +24,12 @@ namespace OPCHDAClientEditor
         {
         }
 
-        public override BitmapImage DocumentIcon
+        public override object DocumentIcon
         {
             get { return Res.LoadBmpPackedImage("\\Icons\\docOPCHDAClient.ico", "OPCHDAClientEditor"); }
         }
         
-        public override BitmapImage EditorIcon
+        public override object EditorIcon
         {
             get { return Res.LoadBmpPackedImage("\\Icons\\OPCHDAEditor.ico", "OPCHDAClientEditor"); }
         }

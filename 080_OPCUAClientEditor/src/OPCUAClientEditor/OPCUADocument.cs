@@ -1491,7 +1491,7 @@ namespace OPCUAClientEditor
             return tag.Name.ValueString;
         }
 
-        public override BitmapImage getLogicalObjectIcon(object logicalObject)
+        public override object getLogicalObjectIcon(object logicalObject)
         {
             return Res.LoadBmpPackedImage("/Icons/Comm.ico", "OPCUAClientEditor");
         }

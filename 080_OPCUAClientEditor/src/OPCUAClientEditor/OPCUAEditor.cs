@@ -31,8 +31,8 @@ namespace OPCUAClientEditor
         {
         }
 
-        public override BitmapImage DocumentIcon => Res.LoadBmpPackedImage(@"\Icons\driverWorksheet.ico", "OPCUAClientEditor");
-        public override BitmapImage EditorIcon => Res.LoadBmpPackedImage(@"\Icons\Comm.ico", "OPCUAClientEditor");
+        public override object DocumentIcon => Res.LoadBmpPackedImage(@"\Icons\driverWorksheet.ico", "OPCUAClientEditor");
+        public override object EditorIcon => Res.LoadBmpPackedImage(@"\Icons\Comm.ico", "OPCUAClientEditor");
         public override string Name => StringTable.OPCUA_Editor;
         public override string Extention => "opcuacl";
         

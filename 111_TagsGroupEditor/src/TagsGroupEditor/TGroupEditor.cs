@@ -18,8 +18,8 @@ namespace TagsGroupEditor
         /// Icons are loaded from this assembly's packed resources, so the icon files must stay
         /// embedded under the Icons folder.
         /// </summary>
-        public override BitmapImage DocumentIcon { get { return WPFHelpers.Res.LoadBmpPackedImage(@"\Icons\Document.png", "TagsGroupEditor"); } }
-        public override BitmapImage EditorIcon { get { return WPFHelpers.Res.LoadBmpPackedImage(@"\Icons\Editor.png", "TagsGroupEditor"); } }
+        public override object DocumentIcon { get { return WPFHelpers.Res.LoadBmpPackedImage(@"\Icons\Document.png", "TagsGroupEditor"); } }
+        public override object EditorIcon { get { return WPFHelpers.Res.LoadBmpPackedImage(@"\Icons\Editor.png", "TagsGroupEditor"); } }
         public override string Name { get { return "Tags Group"; } }
         public override string Extention { get { return "tgr"; } }
         public override string DocDirectory { get { return "Tags\\Tags Group"; } }

@@ -163,7 +163,7 @@ public class TagsGroupDocument : AbstractDocument, IReferencedObject
 		return "";
 	}
 
-	public override BitmapImage getLogicalObjectIcon(object logicalObject)
+	public override object getLogicalObjectIcon(object logicalObject)
 	{
 		return Res.LoadBmpPackedImage("/Icons/Editor.ico", "TagsEditor");
 	}

@@ -51,7 +51,7 @@ namespace TunnelingEditor
         /// <summary>
         /// Get the document icon.
         /// </summary>
-        public override BitmapImage DocumentIcon
+        public override object DocumentIcon
         {
             get { return Res.LoadBmpPackedImage("\\Icons\\TunDoc.ico", "TunnelingEditor"); }
         }
@@ -59,7 +59,7 @@ namespace TunnelingEditor
         /// <summary>
         /// Get the editor icon.
         /// </summary>
-        public override BitmapImage EditorIcon
+        public override object EditorIcon
         {
             get { return Res.LoadBmpPackedImage("\\Icons\\TunEditor.ico", "TunnelingEditor"); }
         }

@@ -221,7 +221,7 @@ namespace VXLEditor
             return logicalObject.ToString();
         }
 
-        public override BitmapImage getLogicalObjectIcon(object logicalObject)
+        public override object getLogicalObjectIcon(object logicalObject)
         {
             return WPFHelpers.Res.LoadBmpPackedImage("/Icons/Comm.ico", "VXLEditor");
         }

@@ -17,12 +17,12 @@ namespace VXLEditor
         }
         #region ICommunicationEditor Members
 
-        public override BitmapImage DocumentIcon
+        public override object DocumentIcon
         {
             get { return WPFHelpers.Res.LoadBmpPackedImage("\\Icons\\Server.ico", "VXLEditor"); }
         }
 
-        public override BitmapImage EditorIcon
+        public override object EditorIcon
         {
             get { return WPFHelpers.Res.LoadBmpPackedImage("\\Icons\\Comm.ico", "VXLEditor"); }
         }

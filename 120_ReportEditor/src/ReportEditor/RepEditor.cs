@@ -6,9 +6,9 @@ namespace ReportEditor;
 /// </summary>
 public class RepEditor : Editors.AbstractEditor
 {
-    public override System.Windows.Media.Imaging.BitmapImage DocumentIcon => WPFHelpers.Res.LoadBmpPackedImage("\\Icons\\Report.ico", "ReportEditor");
+    public override object DocumentIcon => WPFHelpers.Res.LoadBmpPackedImage("\\Icons\\Report.ico", "ReportEditor");
 
-    public override System.Windows.Media.Imaging.BitmapImage EditorIcon => WPFHelpers.Res.LoadBmpPackedImage("\\Icons\\Report.ico", "ReportEditor");
+    public override object EditorIcon => WPFHelpers.Res.LoadBmpPackedImage("\\Icons\\Report.ico", "ReportEditor");
 
     public override string Name => ConfigSuite.Internationalization.StringTable.DisplayName_ReportDocument;
 

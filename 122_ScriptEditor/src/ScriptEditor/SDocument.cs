@@ -405,7 +405,7 @@ namespace ScriptEditor
                 return logicalObject.ToString();
         }
 
-        public override BitmapImage getLogicalObjectIcon(object logicalObject)
+        public override object getLogicalObjectIcon(object logicalObject)
         {
             if (logicalObject is SDocument)
                 return WPFHelpers.Res.LoadBmpPackedImage("/Icons/service.ico", "ScriptEditor");

@@ -15,11 +15,11 @@ namespace ScriptEditor
         {
         }
 
-        public override System.Windows.Media.Imaging.BitmapImage DocumentIcon
+        public override object DocumentIcon
         {
             get { return WPFHelpers.Res.LoadBmpPackedImage("\\Icons\\docService.ico", "ScriptEditor"); }
         }
-        public override System.Windows.Media.Imaging.BitmapImage EditorIcon
+        public override object EditorIcon
         {
             get { return WPFHelpers.Res.LoadBmpPackedImage("\\Icons\\serviceEditor.ico", "ScriptEditor"); }
         }

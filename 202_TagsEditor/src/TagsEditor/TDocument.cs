@@ -1509,7 +1509,7 @@ namespace TagsEditor
         /// </summary>
         /// <param name="logicalObject"></param>
         /// <returns></returns>
-        public override System.Windows.Media.Imaging.BitmapImage getLogicalObjectIcon(object oTag)
+        public override object getLogicalObjectIcon(object oTag)
         {
             object tag = null;
             if (oTag is AbstractVector)

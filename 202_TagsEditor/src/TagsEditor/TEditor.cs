@@ -38,7 +38,7 @@ namespace TagsEditor
 			this.isDTE = isDTE;
 		}
 	
-		public override BitmapImage DocumentIcon
+		public override object DocumentIcon
 		{
 			get
 			{
@@ -74,7 +74,7 @@ namespace TagsEditor
 			}
 		}
 
-		public override BitmapImage EditorIcon
+		public override object EditorIcon
 		{
 			get
 			{

@@ -17,7 +17,7 @@ namespace TunnelingEditor.FakeEditors
         {
         }
 
-        public override BitmapImage DocumentIcon
+        public override object DocumentIcon
         {
             get
             {
