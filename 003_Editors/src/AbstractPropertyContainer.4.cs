@@ -18,7 +18,7 @@ public partial class AbstractPropertyContainer : IPropertyContainer, INotifyProp
 	private ref bool t2YPxB0a9hU => ref executeExprOnSubscribe;
 
 	[BrowsableAttribute(false)]
-	public virtual Dispatcher DispatcherObject => null;
+	public virtual object DispatcherObject => null;
 
 	public static void GenerateLogMessageOnSaveHTML(Exception e, IDocument document)
 	{

@@ -70,7 +70,7 @@ namespace Editors {
             }
         }
 
-        public virtual void Config(object sender, RoutedEventArgs e) {
+        public virtual void Config(object sender, EventArgs e) {
         }
 
         [HideProperty]

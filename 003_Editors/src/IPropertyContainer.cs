@@ -15,7 +15,7 @@ namespace Editors
     {
         IList<object> Items { get; }
 
-        void Config(object sender, RoutedEventArgs e);
+        void Config(object sender, EventArgs e);
 
         /// <summary>
         /// Passing false for activate presumably undoes a subscription; IsSubscribed reports the
@@ -46,6 +46,6 @@ namespace Editors
         /// <summary>
         /// Dispatcher owning the container, used to marshal changes onto its UI thread.
         /// </summary>
-        Dispatcher DispatcherObject { get; }
+        object DispatcherObject { get; }
     }
 }

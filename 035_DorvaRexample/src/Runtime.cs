@@ -60,8 +60,14 @@ namespace DorvaRex
         {
             // Always reports success; any state created here should be released again in
             // Disconnect, since Connect runs again after communication is lost.
+            connected = true;
             return 0;
         }
+
+        /// <summary>
+        /// Set by Connect and cleared by Disconnect.
+        /// </summary>
+        private bool connected;
 
         /// <summary>
         /// Checks if a driver is connected or not.
@@ -71,9 +77,8 @@ namespace DorvaRex
         /// <returns></returns>
         public bool IsConnected()
         {
-            // Always true, so Read never takes its not-connected path and Connect is never retried
-            // from here.
-            return true;
+            // True from Connect until Disconnect; while false, UZ OPC calls Connect again.
+            return connected;
         }
 
         /// <summary>
@@ -83,6 +88,7 @@ namespace DorvaRex
         public int Disconnect()
         {
             // Always reports success.
+            connected = false;
             return 0;
         }
 

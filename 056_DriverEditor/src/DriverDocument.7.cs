@@ -80,14 +80,9 @@ namespace DriverEditor
                 for (int i = 0; i < lDriverTags.Count; i++)
                 {
                     oParent = lDriverTags[i];
-					// The partial path is the same for every tag; tab separators become '/' so it
-					// can be compared with a CommUri group whose backslashes are also turned into
-					// '/'.
-					parcialPath = Kernel.Helpers.Paths.GetParcialPath(this.FullName);
-					if (!string.IsNullOrEmpty(parcialPath))
-					{
-						parcialPath = parcialPath.Replace('\t', '/');
-					}
+					// A driver tag's CommUri group is the document's name under the Driver folder
+					// (FullNameDocument, as DriverUtil.AppendTags sets it), compared with '/'.
+					parcialPath = this.FullNameDocument.Replace('\\', '/');
 					// only the tags that are about this device
 					Kernel.Tag.ITagComm oTagComm = oParent as Kernel.Tag.ITagComm;
 					// A tag is kept only when it is a driver comm tag or a dynamic vector whose
@@ -207,8 +202,7 @@ namespace DriverEditor
 
 			if (this.NeedRecompileDll)
 			{
-				// The builder called for each kind is taken as it stands; after this block the
-				// original kind is lost, so any per-kind work has to happen here.
+				// After this block the original kind is lost, so any per-kind work has to happen here.
 				if (this.driverKind == DriverTypes.MODBUS_ADVANCED)
 				{
 					this.BuildMqttProperties();
@@ -219,7 +213,7 @@ namespace DriverEditor
 				}
 				else if (this.driverKind == DriverTypes.LOGICDRIVER)
 				{
-					this.BuildBacnetProperties();
+					this.LoadDeviceProperties();
 				}
 				else if (this.driverKind == DriverTypes.SNMP)
 				{
@@ -227,11 +221,11 @@ namespace DriverEditor
 				}
 				else if (this.driverKind == DriverTypes.SIEMENS)
 				{
-					this.LoadDeviceProperties();
+					this.BuildDefaultProperties();
 				}
 				else if (this.driverKind == DriverTypes.BACNET)
 				{
-					this.BuildDefaultProperties();
+					this.BuildBacnetProperties();
 				}
 				// This must stay after the builders above, since they run while driverKind still
 				// holds the saved kind.

@@ -470,10 +470,10 @@ namespace DriverEngine
                 filterStr = "";
             }
 
-            // With a watcher, the subscription only happens when the path equals the group's
-            // CommUri.Group, ignoring '\' versus '/'. A tag with no group uses "", so it never
-            // matches a non-empty path.
-            if (addWatcher && path.Replace(@"\", @"/") != filterStr.Replace(@"\", @"/"))
+            // With a watcher, the subscription only happens when the tag's CommUri.Group names
+            // this document (its FullNameDocument, "<type>/<channel>/<device>"), ignoring '\'
+            // versus '/'. A tag with no group uses "", so it never matches.
+            if (addWatcher && d.FullNameDocument.Replace(@"\", @"/") != filterStr.Replace(@"\", @"/"))
             {
                 return;
             }

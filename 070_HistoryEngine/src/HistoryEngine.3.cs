@@ -78,9 +78,9 @@ namespace HistoryEngine
                 }
                 else
                 {
-                    // On stop, the entry is matched by DocumentName rather than by reference, so a
+                    // On stop, the entry is matched by FullName rather than by reference, so a
                     // different instance of the same document still finds its event.
-                    HistoryDocument foo = documentEvents.Keys.FirstOrDefault(v => v.DocumentName == doc.DocumentName);
+                    HistoryDocument foo = documentEvents.Keys.FirstOrDefault(v => v.FullName == doc.FullName);
                     if (foo != null)
                     {
                         tagEvent = documentEvents[foo];

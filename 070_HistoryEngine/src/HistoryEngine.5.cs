@@ -104,7 +104,7 @@ namespace HistoryEngine
                 return;
 
             // Documents whose default item is only optimized are not attached or detached here.
-            if (doc.DefaultItem.HistoryType == HistoryType.OnlyOptimized)
+            if (doc.DefaultItem.HistoryType == Kernel.Generics.HistoryType.PI)
                 return;
 
             // Items are detached before they are attached again, so a reloaded document does not
@@ -145,7 +145,7 @@ namespace HistoryEngine
             if (docAux == null)
                 return;
 
-            if (historyManager != null && docAux.TableType == HistoryDocument.HLCTableType.OneTablePerDocument)
+            if (historyManager != null && docAux.TableType == (int)HistoryTableType.SingleTable)
                 historyManager.UnloadSingleTable(docAux);
 
             foreach (HistoryItem item in doc.Items)
@@ -176,7 +176,7 @@ namespace HistoryEngine
                 return;
 
             // A document-wide table must be loaded before items start saving into it.
-            if (historyManager != null && historyDocument.TableType == HistoryDocument.HLCTableType.OneTablePerDocument)
+            if (historyManager != null && historyDocument.TableType == (int)HistoryTableType.SingleTable)
                 historyManager.LoadSingleTable(historyDocument);
 
             historyManager.LoadSaveIsEnabled(historyDocument, this);
@@ -190,7 +190,7 @@ namespace HistoryEngine
                 item.RegisterOnCheckDocumentStatus(historyDocument.EvaluateSaveTrigger);
 
                 // Tag changes are applied per item only for one-table-per-tag documents.
-                if (historyDocument.TableType == HistoryDocument.HLCTableType.OneTablePerTag)
+                if (historyDocument.TableType == (int)HistoryTableType.OneTablePerTag)
                 {
                     ITypeString tag = TagManager.GetRuntimeTagFromTagName(item.TagName);
                     if (tag != null)

@@ -15,7 +15,6 @@ using Helpers = Kernel.Helpers;
 using MessageSeverity = ConfigSuite.ProjectSettings.LogLevel.MessageSeverity;
 using Editors;
 using WebAppServerApi.Controllers;
-using SVFunctionLibrary.scada4.Defines.Alarms;
 using ZentaDex.Libs;
 using ConfigSuite.Internationalization;
 using System;

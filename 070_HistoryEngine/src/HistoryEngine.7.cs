@@ -9,7 +9,6 @@ using Kernel;
 using Kernel.DataBaseHelper;
 using Kernel.Engine;
 using Kernel.History;
-using SVFunctionLibrary;
 
 namespace HistoryEngine
 {

@@ -191,7 +191,7 @@ namespace HistoryEngine
                                             string tagName2 = !tag2.Name.ValueString.Contains('/') ? tag2.Name.ValueString : tag2.Name.ValueString.Split('/')[1];
                                             if (tagNames.Contains(tagName2, StringComparer.OrdinalIgnoreCase))
                                             {
-                                                var targetItems = itemCollections.Where(c => string.Equals(c.Tag, tagName2, StringComparison.OrdinalIgnoreCase)).ToList();
+                                                var targetItems = itemCollections.Where(c => string.Equals(c.TagName, tagName2, StringComparison.OrdinalIgnoreCase)).ToList();
                                                 if (targetItems != null)
                                                 {
                                                     collections.AddRange(targetItems);
@@ -215,7 +215,7 @@ namespace HistoryEngine
                                                         string tagName2 = !vTag.Name.ValueString.Contains('/') ? vTag.Name.ValueString : vTag.Name.ValueString.Split('/')[1];
                                                         if (tagNames.Contains(tagName2, StringComparer.OrdinalIgnoreCase))
                                                         {
-                                                            var targetItems = itemCollections.Where(c => string.Equals(c.Tag, tagName2, StringComparison.OrdinalIgnoreCase)).ToList();
+                                                            var targetItems = itemCollections.Where(c => string.Equals(c.TagName, tagName2, StringComparison.OrdinalIgnoreCase)).ToList();
                                                             if (targetItems != null)
                                                             {
                                                                 collections.AddRange(targetItems);
@@ -295,8 +295,8 @@ namespace HistoryEngine
             // filtered back to the exact clamped range by ticks and sorted ascending before
             // conversion.
             IEnumerable<HistoryEngItem> items = from item in cache.Cast<HistoryEngItem>()
-                                                where start.Ticks <= item.Timestamp.Timestamp && item.Timestamp.Timestamp <= end.Ticks
-                                                orderby item.Timestamp.Timestamp ascending
+                                                where start.Ticks <= item.Timestamp && item.Timestamp <= end.Ticks
+                                                orderby item.Timestamp ascending
                                                 select item;
 
             // The interval is passed on to the manager's conversion; the list handed over is
@@ -375,7 +375,7 @@ namespace HistoryEngine
                 {
                     // The filter is deferred, so it runs each time the returned sequence is
                     // enumerated. Tags with no items on any day get no entry in the dictionary.
-                    IEnumerable<HistoryEngItem> items = lstHistoryEngItemForDates.Where(item => start.Ticks <= item.Timestamp.Timestamp && item.Timestamp.Timestamp <= end.Ticks);
+                    IEnumerable<HistoryEngItem> items = lstHistoryEngItemForDates.Where(item => start.Ticks <= item.Timestamp && item.Timestamp <= end.Ticks);
                     dict.Add(tag, items);
                 }
             }

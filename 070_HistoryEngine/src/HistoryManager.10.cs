@@ -18,6 +18,9 @@ namespace HistoryEngine
     {
         private sealed partial class EngineHolder
         {
+            internal HistoryManager Manager;
+            internal Kernel.Engine.IEngine Engine;
+
             internal void RunSaveLoop()
             {
                 // Target time of the current tick. It advances by exactly 100 ms per pass, so the

@@ -129,11 +129,11 @@ public partial class HistoryManager
             if (historyItemsByTag.ContainsKey(tag.ToUpper()))
                 if (isProperty)
                 {
-                    historyItemsByTag[tag.ToUpper()].HistoryType = HistoryType.FILE;
+                    historyItemsByTag[tag.ToUpper()].HistoryType = Kernel.Generics.HistoryType.PI;
                 }
                 else
                 {
-                    historyItemsByTag[tag.ToUpper()].HistoryType = HistoryType.DATABASE;
+                    historyItemsByTag[tag.ToUpper()].HistoryType = Kernel.Generics.HistoryType.DB;
                     historyItemsByTag[tag.ToUpper()].DatabaseConnection = connectionItem;
                 }
     }

@@ -236,6 +236,8 @@ namespace HistoryEngine
             return result;
         }
 
+        private System.Collections.Concurrent.ConcurrentDictionary<string, DatabaseManager> DAGyY8Omix0 { get => databaseManagers; set => databaseManagers = value; }
+
         private DatabaseManager GetDatabaseManager(string databaseConnection)
         {
             if (string.IsNullOrWhiteSpace(databaseConnection))
@@ -422,7 +424,7 @@ namespace HistoryEngine
                         result.Add(new Kernel.History.HistoryItem { 
                             TagName = iName, 
                             Timestamp = row[indexTimestamp] is DateTime ? (DateTime)row[indexTimestamp] : default(DateTime),
-                            Quality = doc.StoreQuality && row.Length > iqualityIndex && row[iqualityIndex] != null && Int32.TryParse(row[iqualityIndex].ToString(), out int quality) ? quality : (int)Generics.Quality.GoodNonSpecific,
+                            Quality = doc.StoreQuality && row.Length > iqualityIndex && row[iqualityIndex] != null && Int32.TryParse(row[iqualityIndex].ToString(), out int quality) ? quality : (int)Kernel.Tag.EnumQuality.Good,
                             Value = (row.Length > (ivalueIndex) && row[ivalueIndex] != null ? row[ivalueIndex].ToString() : "") 
                         });
                     }

@@ -40,9 +40,9 @@ namespace HistoryEngine
 			        var valuesFound = new List<HistoryEngItem>();
 			        if (item != null)
 			        {
-				        if (item.HistoryType == HistoryType.SinglePointXHr)
+				        if (item.HistoryType == Generics.HistoryType.PI)
 				        {
-					        valuesFound = GetHistoryDataFromFileSinglePoints(tagName, day); 
+					        valuesFound = getHistoryDataFromFile(tagName, day); 
 				        }
 				        else
 				        {
@@ -64,9 +64,9 @@ namespace HistoryEngine
 
 		            if (item != null)
 		            {
-		                if (item.HistoryType == HistoryType.SinglePointXHr)
+		                if (item.HistoryType == Generics.HistoryType.PI)
 		                {
-		                    valuesFound = GetHistoryDataFromFileSinglePoints(tagName, day);
+		                    valuesFound = getHistoryDataFromFile(tagName, day);
 		                }
 		                else
 		                {

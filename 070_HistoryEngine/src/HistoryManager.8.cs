@@ -6,6 +6,7 @@ using Kernel;
 using Kernel.Collections;
 using Kernel.DataBaseHelper;
 using Kernel.Helpers;
+using ConfigSuite.ProjectSettings.LogLevel;
 using Kernel.History;
 using MessageSeverity = ConfigSuite.ProjectSettings.LogLevel.MessageSeverity;
 using HistoryItem = HistoryEditor.HistoryItem;

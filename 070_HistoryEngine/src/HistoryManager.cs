@@ -35,7 +35,7 @@ namespace HistoryEngine
         private static List<HistoryDocument> activeDocuments = new List<HistoryDocument>();
         private static List<DateTime> savedTimestamps = new List<DateTime>();
         public const string HistoryFilesFolder = "History";
-        private string dataFolderPath = SVCAD.SOSApplicationFolder;
+        private string dataFolderPath = Kernel.Helpers.Paths.HistoryPath;
         
         private Dictionary<HistoryItem, Dictionary<string, List<HistoryEngItem>>> historyBuffer = new Dictionary<HistoryItem, Dictionary<string, List<HistoryEngItem>>>();
         private Dictionary<HistoryItem, Dictionary<string, List<HistoryEngItem>>> alternateHistoryBuffer = new Dictionary<HistoryItem, Dictionary<string, List<HistoryEngItem>>>();

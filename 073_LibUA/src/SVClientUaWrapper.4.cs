@@ -152,8 +152,11 @@ namespace LibUA
         {
             if (HeartbeatTimer != null)
             {
-                HeartbeatTimer.Dispose();
+                // Cleared before the dispose: the heartbeat loop resumes inside Dispose and must
+                // find the field cleared, or it waits on the disposed timer again and again.
+                PeriodicTimer timer = HeartbeatTimer;
                 HeartbeatTimer = null;
+                timer.Dispose();
             }
             if (RegisteredClients == null)
             {

@@ -54,6 +54,8 @@ namespace LibUA
                     return null;
                 }
 
+                PendingAction = Action.Write;
+
                 // Only write-type pending actions may send a write.
                 if (PendingAction != Action.Write && PendingAction != Action.WriteAndRead && PendingAction != Action.WriteAndConfirm)
                 {
@@ -193,6 +195,10 @@ namespace LibUA
                                         (string.IsNullOrEmpty(uaClient.Path) ? "" : "/" + uaClient.Path);
                 message             = string.Format(StringTable.OPCUAClient_Write_Error, ex.Message, serializedUrl, tag.CommUri.Item);
                 RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.OpcUaClient, message);
+            }
+            finally
+            {
+                PendingAction = Action.DoNothing;
             }
             return stCodes_Return;
         }

@@ -26,6 +26,9 @@ using Paths = Kernel.Helpers.Paths;
 
 namespace MigratorVersionHelper
 {
+    // Inside the namespace, so that it wins over MibBrowser's top-level namespace Configuration.
+    using Configuration = ConfigSuite.Configuration;
+
     /// <summary>
     /// Checks every editor for old-version documents, asks for confirmation and an optional backup,
     /// upgrades project settings and editors while a progress window runs on its own STA thread,

@@ -189,8 +189,8 @@ namespace OPCUAClientEngine
                 // OPC UA server type.
                 if (this.listenerRule == null)
                 {
-                    this.listenerRule = new CommListenerRule(this.EngineName, new object[] { 
-                                                        Kernel.Helpers.ServerType.OPCUA.ToString() });
+                    this.listenerRule = new CommListenerRule(this.EngineName,
+                                                        Kernel.Helpers.ServerType.OPCUA.ToString());
                 }
                 return this.listenerRule;
             }

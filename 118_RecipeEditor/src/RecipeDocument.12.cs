@@ -38,10 +38,6 @@ namespace RecipeEditor
         private bool? jCB0QZs18ZA { get => _LoadOk; set => _LoadOk = value; }
         private EngineInfo fQI0QNuxpRS { get => _EngineInfo; set => _EngineInfo = value; }
         private FillView xBI0QRKBVRo => FillViewEvent;
-        private System.Windows.Controls.RichTextBox BLD0QTSmrtU { get => _RTBRecipe; set => _RTBRecipe = value; }
-        private List<System.Windows.Documents.Block> Jcx0QbjUaHc { get => _Blocks; set => _Blocks = value; }
-
-        private List<System.Windows.Documents.Block> blocks { get => _Blocks; set => _Blocks = value; }
         private static char[] separators => _TrimChars;
         private static char[] separatorsN => _SplitChars;
 

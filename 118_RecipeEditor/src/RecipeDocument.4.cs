@@ -68,8 +68,10 @@ namespace RecipeEditor
         /// true, only itemChanged is handled, by itemChangedAction; with no itemChanged, colors are
         /// cleared for all items.
         /// </summary>
-        public void ColorAnchors( bool isClean, RichTextBox oEditor, SmartItem itemChanged = null, string itemChangedAction = "")
+        public void ColorAnchors( bool isClean, object editorElement, SmartItem itemChanged = null, string itemChangedAction = "")
         {
+            // Typed object in the signature, so that the document loads and serializes without WPF.
+            RichTextBox oEditor = editorElement as RichTextBox;
             oEditor.BeginInit();
 
             // The block list is captured once so the helpers read a single copy for the whole

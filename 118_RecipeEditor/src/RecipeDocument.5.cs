@@ -17,7 +17,9 @@ namespace RecipeEditor;
 
 public partial class RecipeDocument : AbstractDocument, IReferencedObject {
   /// <summary>Checks if all indexed variables are unique in the document</summary>
-  public bool IsAnchorsUnique(SmartItem item, RichTextBox oEditor, bool toLog = true) {
+  public bool IsAnchorsUnique(SmartItem item, object editorElement, bool toLog = true) {
+    // Typed object in the signature, so that the document loads and serializes without WPF.
+    RichTextBox oEditor = editorElement as RichTextBox;
     // An item with no anchored value has nothing to find, so it counts as unique without touching
     // the document or its IsUnique flag.
     if (string.IsNullOrEmpty(item.ValueAnchored)) {

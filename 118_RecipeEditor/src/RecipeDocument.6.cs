@@ -21,8 +21,11 @@ namespace RecipeEditor
     public partial class RecipeDocument : Editors.AbstractDocument, IReferencedObject
     {
         // Colore il Background della parola
-        private void DoSetAnchorBackgroundColor(SmartItem si, Brush color, RichTextBox oEditor,  bool force_row = false)
+        private void DoSetAnchorBackgroundColor(SmartItem si, object colorBrush, object editorElement,  bool force_row = false)
         {
+            // Typed object in the signature, so that the document loads and serializes without WPF.
+            Brush color = colorBrush as Brush;
+            RichTextBox oEditor = editorElement as RichTextBox;
             switch (si.TypeIndex)
             {
                 case 0: //singola parola
@@ -130,9 +133,12 @@ namespace RecipeEditor
         /// <param name="color">il codice del colore</param>
         /// <param name="token">la posizione della parola all'interno della riga</param>
         /// <param name="oEditor">usata per estrarre solo il testo da analizzare</param>
-        public void SetAnchorBackgroundColor(int line, Brush color, int token,
-                                              RichTextBox oEditor, Boolean isAnchoring = false)
+        public void SetAnchorBackgroundColor(int line, object colorBrush, int token,
+                                              object editorElement, Boolean isAnchoring = false)
         {
+            // Typed object in the signature, so that the document loads and serializes without WPF.
+            Brush color = colorBrush as Brush;
+            RichTextBox oEditor = editorElement as RichTextBox;
             Block block;
 
             // The block list is cached across calls and rebuilt only when empty or under unit

@@ -23,7 +23,7 @@ public partial class RecipeDocument : AbstractDocument, IReferencedObject
 
     #region ExternalFiles
 
-    private void WriteWithLock(string path, string text, RichTextBox requiredElement)
+    private void WriteWithLock(string path, string text, object requiredElement)
     {
         // Use a mutex to ensure that only one process at a time can write to the file.
 
@@ -65,8 +65,10 @@ public partial class RecipeDocument : AbstractDocument, IReferencedObject
         }
     }
 
-    public int GetAnchorLine(RichTextBox oEditor, SmartItem item)
+    public int GetAnchorLine(object editorElement, SmartItem item)
     {
+        // Typed object in the signature, so that the document loads and serializes without WPF.
+        RichTextBox oEditor = editorElement as RichTextBox;
         _ = item.Tag;
         _ = item.Token;
 
@@ -103,7 +105,7 @@ public partial class RecipeDocument : AbstractDocument, IReferencedObject
 
             if (!string.IsNullOrEmpty(begAnc))
             {
-                Block begBlock = GetCachedBlock(anchorLine + begLn, blockCount);
+                Block begBlock = GetCachedBlock(anchorLine + begLn, blockCount) as Block;
                 // An anchor whose line falls outside the document yields a null block and does not
                 // reject the candidate; an empty anchor is never checked.
                 if (begBlock != null && GetElementAt(begBlock, begTken, false).ToString() != begAnc)
@@ -114,7 +116,7 @@ public partial class RecipeDocument : AbstractDocument, IReferencedObject
 
             if (!string.IsNullOrEmpty(endAnc))
             {
-                Block endBlock = GetCachedBlock(anchorLine + endLn, blockCount);
+                Block endBlock = GetCachedBlock(anchorLine + endLn, blockCount) as Block;
                 if (endBlock != null && GetElementAt(endBlock, endTken, false).ToString() != endAnc)
                 {
                     continue;
@@ -123,7 +125,7 @@ public partial class RecipeDocument : AbstractDocument, IReferencedObject
 
             if (!string.IsNullOrEmpty(posAnc))
             {
-                Block posBlock = GetCachedBlock(anchorLine + posLn, blockCount);
+                Block posBlock = GetCachedBlock(anchorLine + posLn, blockCount) as Block;
                 if (posBlock != null && GetElementAt(posBlock, posTken, false).ToString() != posAnc)
                 {
                     continue;
@@ -144,14 +146,16 @@ public partial class RecipeDocument : AbstractDocument, IReferencedObject
         return -1;
     }
 
-    private Block GetCachedBlock(int index, int blockCount)
+    private object GetCachedBlock(int index, int blockCount)
     {
         // Returns null rather than throwing for any index outside the cached list.
         return index >= 0 && index < blockCount ? Jcx0QbjUaHc[index] : null;
     }
 
-    private void LookForAnchors(RichTextBox oEditor, SmartItem item, List<AnchorItem> anIt, bool write)
+    private void LookForAnchors(object editorElement, SmartItem item, List<AnchorItem> anIt, bool write)
     {
+        // Typed object in the signature, so that the document loads and serializes without WPF.
+        RichTextBox oEditor = editorElement as RichTextBox;
         string tag = item.Tag;
         _ = item.KeepIndentation;
         // Runtime tag names are looked up with a leading '@'.
@@ -215,9 +219,12 @@ public partial class RecipeDocument : AbstractDocument, IReferencedObject
     /// Reads the item's tag values from the section whose first anchor stands in the given block
     /// (or writes them into it, with write); sets anchorFound once the anchor matches there.
     /// </summary>
-    private void LookFirstAnchor(RichTextBox oEditor, SmartItem item, ITypeString it, Block block, int line,
+    private void LookFirstAnchor(object editorElement, SmartItem item, ITypeString it, object blockElement, int line,
         List<AnchorItem> anIt, bool write, ref bool anchorFound)
     {
+        // Typed object in the signature, so that the document loads and serializes without WPF.
+        RichTextBox oEditor = editorElement as RichTextBox;
+        Block block = blockElement as Block;
         if (block is not Paragraph paragraph || paragraph.Inlines.Count == 0)
             return;
         AnchorItem first = anIt[0];

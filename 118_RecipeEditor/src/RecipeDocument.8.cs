@@ -39,9 +39,12 @@ namespace RecipeEditor
 		/// <param name="anchorItems"> List of anchors in the section </param>
 		/// <param name="zeroIndexation"> Writes the tag values into the document instead of reading them </param>
 		/// <param name="isChanged">Indicates if there has been a change in the section</param>
-		private void SetSmartRecipeSection(RichTextBox editor, SmartItem properties, ITypeString tag, Block oBlock,
+		private void SetSmartRecipeSection(object editorElement, SmartItem properties, ITypeString tag, object blockElement,
 			Int32 init, List<AnchorItem> anchorItems, Boolean zeroIndexation, ref Boolean isChanged)
 		{
+			// Typed object in the signature, so that the document loads and serializes without WPF.
+			RichTextBox editor = editorElement as RichTextBox;
+			Block oBlock = blockElement as Block;
 			// Only the first value actually written in this call is stored in ValueAnchored. Later
 			// writes in the same section leave it unchanged.
 			Boolean succesChanged = false;
@@ -369,8 +372,10 @@ namespace RecipeEditor
 		/// <param name="token"> Token index </param>
 		/// <param name="inlineIndex"> Index of the inline found in the inline list </param>
 		/// <returns></returns>
-		private Inline GetInlineAtToken(Block block, Int32 token, ref Int32 inlineIndex)
+		private object GetInlineAtToken(object blockElement, Int32 token, ref Int32 inlineIndex)
 		{
+			// Typed object in the signature, so that the document loads and serializes without WPF.
+			Block block = blockElement as Block;
 			Inline inline = null;
 			TextPointer start = null, end = null;
 			TextRange range = null, tokenRange = null;
@@ -447,12 +452,14 @@ namespace RecipeEditor
 		/// <param name="valueToken"> value's token</param>
 		/// <param name="isSave"> Returns the value's position instead of the value </param>
 		/// <returns> The value's text, or an array of integers where [0] is the start position of the value, [1] its length and [2] the index of its inline </returns>
-		public Object GetElementAt(Block oBlock, Int32 valueToken, Boolean isSave = false)
+		public Object GetElementAt(object blockElement, Int32 valueToken, Boolean isSave = false)
 		{
+			// Typed object in the signature, so that the document loads and serializes without WPF.
+			Block oBlock = blockElement as Block;
 			String p = "";
 			Int32 start = -1;
 			Int32 fInlineIndex = -1;
-			Inline fInline = GetInlineAtToken(oBlock, valueToken, ref fInlineIndex);
+			Inline fInline = GetInlineAtToken(oBlock, valueToken, ref fInlineIndex) as Inline;
 			if (fInline != null)
 			{
 				TextRange c = new TextRange(fInline.ContentStart, fInline.ContentEnd);

@@ -34,8 +34,10 @@ namespace RecipeEditor
         /// <param name="line"></param>
         /// <param name="oEditor"></param>
         /// <param name="token"></param>
-        public int GetNumberOfLineTokens(int line, int token, RichTextBox oEditor)
+        public int GetNumberOfLineTokens(int line, int token, object editorElement)
         {
+            // Typed object in the signature, so that the document loads and serializes without WPF.
+            RichTextBox oEditor = editorElement as RichTextBox;
             // Starts at 1 so the loop condition holds for token 0 or 1 even when the first block
             // is not a paragraph.
             int count = 1;
@@ -47,13 +49,13 @@ namespace RecipeEditor
 
             // The block list is kept between calls and rebuilt only when missing or under unit
             // tests.
-            if (blocks == null || ProjectSettingsHandler.IsUnitTest)
-                blocks = oEditor.Document.Blocks.ToList();
+            if (Jcx0QbjUaHc == null || ProjectSettingsHandler.IsUnitTest)
+                Jcx0QbjUaHc = oEditor.Document.Blocks.ToList();
 
             do
             {
                 text = null;
-                var paragraph = blocks[line] as Paragraph ;
+                var paragraph = Jcx0QbjUaHc[line] as Paragraph ;
                 List<Inline> inlines;
 
                 // A block that is not a paragraph is skipped without being counted, and the
@@ -136,8 +138,10 @@ namespace RecipeEditor
         /// <param name="line"></param>
         /// <param name="oEditor"></param>
         /// <param name="token"></param>
-        public int GetNumberOfColumnsTokens(int line, int token, RichTextBox oEditor)
+        public int GetNumberOfColumnsTokens(int line, int token, object editorElement)
         {
+            // Typed object in the signature, so that the document loads and serializes without WPF.
+            RichTextBox oEditor = editorElement as RichTextBox;
             if (oEditor == null || line < 0 || line >= oEditor.Document.Blocks.Count)
                 return 0;
 
@@ -167,8 +171,10 @@ namespace RecipeEditor
         /// Fix the items line when adding or removing lines on recipe
         /// </summary>
         /// <param name="oEditor"></param>
-        public void FixItemsLine(RichTextBox oEditor)
+        public void FixItemsLine(object editorElement)
         {
+            // Typed object in the signature, so that the document loads and serializes without WPF.
+            RichTextBox oEditor = editorElement as RichTextBox;
             foreach (var item in SmartConfig.SmartItems)
             {
                 int line = GetAnchorLine(oEditor, item);

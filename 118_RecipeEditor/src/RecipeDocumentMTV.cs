@@ -14,7 +14,7 @@ namespace RecipeEditor {
         /// <summary>
         /// Backfield for rich text box.
         /// </summary>
-        private RichTextBox _RTBRecipe;
+        private RichTextBox BLD0QTSmrtU;
 
         /// <summary>
         /// Backfield for use dynamic handler.
@@ -24,7 +24,7 @@ namespace RecipeEditor {
         /// <summary>
         /// The Blocks List
         /// </summary>
-        private List<Block> _Blocks;
+        private List<Block> Jcx0QbjUaHc;
 
         /// <summary>
         /// The dynamic Handler for Update MTV

@@ -42,9 +42,9 @@ namespace RecipeEditor
             result = base.CreateDocument(path);
             if (result == null)
                 return null;
-            // A default name is only generated when the base path is already taken; otherwise the
-            // base result is returned unchanged.
-            if (Paths.Exists(result.Path))
+            // A default name is only generated for a new document (its path not on disk yet); an
+            // existing document that the base opened is returned unchanged.
+            if (!Paths.Exists(result.Path))
             {                            
                 do
                 {                        

@@ -39,9 +39,13 @@ namespace ReportEngine
 
         private Dictionary<ReportDocument, ITagEvent> tagEvents = new Dictionary<ReportDocument, ITagEvent>();
 
-        private Dictionary<string, Size> imageSizes = new Dictionary<string, Size>();
+        // Made when first used (CollectImageSizes): Size is a WPF type, and the engine must load on
+        // Linux, where WPF is missing.
+        private Dictionary<string, Size> imageSizes;
 
-        private List<TableInfo> tables = new List<TableInfo>();
+        // Not made with the engine: TableInfo holds a WPF value (its alignment), and the engine
+        // must load on Linux, where WPF is missing.
+        private List<TableInfo> tables;
 
         /// <summary>
         /// Rebuilds the name-to-report map from scratch. Keys are the compiled group names in upper
@@ -66,7 +70,7 @@ namespace ReportEngine
                     reportDocument.BuildDll(true);
                     reportDocument.Subscribe(this, true);
                     reportDocument.EnableChanged();
-                    var groupName = Paths.ReturnCompiledGroupName(reportDocument.FullName, reportDocument.Editor.DocDirectory);
+                    var groupName = Paths.ReturnCompiledGroupName(reportDocument.FullName, ((AbstractDocument)reportDocument).Editor.DocDirectory);
                     lock (reports)
                     {
                         // Only the Add is locked, not the load and build, so other threads can see
@@ -146,7 +150,7 @@ namespace ReportEngine
 
         private void CollectImageSizes(string html)
         {
-            imageSizes.Clear();
+            imageSizes = new Dictionary<string, Size>();
             var start = html.IndexOf("<img");
             while (start >= 0)
             {
@@ -393,7 +397,7 @@ namespace ReportEngine
         /// </summary>
         private string InsertTables(string html, double scale)
         {
-            if (tables.Count == 0)
+            if (tables == null || tables.Count == 0)
                 return html;
             var index = 0;
             using (var enumerator = tables.GetEnumerator())
@@ -516,7 +520,7 @@ namespace ReportEngine
             var info = ev.Info as object[];
             switch (eventType)
             {
-                case EngineEventTypes.DocEnabled:
+                case EngineEventTypes.ValueChanged:
                 {
                     var reportDocument = info[0] as ReportDocument;
                     if (!bool.Parse(reportDocument.Enabled))
@@ -527,7 +531,7 @@ namespace ReportEngine
                     ProcessDocumentAsync(reportDocument, info);
                     break;
                 }
-                case EngineEventTypes.TagChanged:
+                case EngineEventTypes.EnableChanged:
                 {
                     // This returns early unless element 1 of info is a ReportDocument.
                     var reportDocument = info.Length > 1 ? info[1] as ReportDocument : null;
@@ -605,7 +609,7 @@ namespace ReportEngine
                 if (subscribe)
                 {
                     tagEvent =
-                        CreateEvent(EngEventType.ET_TAG_EVENT, TagEventType.TAG_CHANGED_EVENT) as ITagEvent;
+                        CreateEvent(EngEventType.TagEvent, TagEventType.ValueChanged) as ITagEvent;
                     tagEvent.Id = 1;
                     tagEvent.Tag = tag;
                     var info = new object[]

@@ -7,6 +7,7 @@ using Kernel.Tag;
 using RuleBasedSystemEditor;
 using RuleBasedSystemEditor.Properties;
 using Xunit;
+using ZentaDex.Libs;
 
 namespace Tests
 {
@@ -98,8 +99,8 @@ namespace Tests
 
 		/// <summary>
 		/// An advanced rule set as the runtime starts it: its assertions file is written from the
-		/// assertions document, and the engine answers the RuleBasedSystem rpcs' calls (through
-		/// RuleBasedSystemHelper, as the system library SVRuleBasedSystem makes them): assertions
+		/// assertions document, and the engine answers the RuleBasedSystem rpcs' calls (the system
+		/// library's SVRuleBasedSystem functions, which the rpcs call): assertions
 		/// inserted, read back, deleted and reset, and a flowchart run.
 		/// </summary>
 		[Fact]
@@ -135,22 +136,22 @@ namespace Tests
 				engine.Run(EngType.Runtime);
 				Assert.True(SpinWait.SpinUntil(() => RuleBasedSystemHelper.GetAssertionsEvent != null, 5000));
 
-				Assert.Equal(new List<string> { "Pump(On)" }, RuleBasedSystemHelper.GetAssertionsEvent("Mixing"));
-				Assert.Equal(0, RuleBasedSystemHelper.InsertAssertionsEvent("Mixing", new List<string> { "Valve(Open)", "Pump(On)" }));
-				Assert.Equal(new List<string> { "Pump(On)", "Valve(Open)" }, RuleBasedSystemHelper.GetAssertionsEvent("Mixing"));
-				Assert.Equal(0, RuleBasedSystemHelper.DeleteAssertionsEvent("Mixing", null, "Valve"));
-				Assert.Equal(new List<string> { "Pump(On)" }, RuleBasedSystemHelper.GetAssertionsEvent("Mixing"));
-				Assert.Equal(0, RuleBasedSystemHelper.ResetAssertionsEvent("Mixing"));
-				Assert.Equal(new List<string> { "Pump(On)" }, RuleBasedSystemHelper.GetAssertionsEvent("Mixing"));
+				Assert.Equal(new List<string> { "Pump(On)" }, SVRuleBasedSystem.GetAssertions("Mixing"));
+				Assert.Equal(0, SVRuleBasedSystem.InsertNewAssertions("Mixing", new List<string> { "Valve(Open)", "Pump(On)" }));
+				Assert.Equal(new List<string> { "Pump(On)", "Valve(Open)" }, SVRuleBasedSystem.GetAssertions("Mixing"));
+				Assert.Equal(0, SVRuleBasedSystem.DeleteAssertionsContaining("Mixing", "Valve"));
+				Assert.Equal(new List<string> { "Pump(On)" }, SVRuleBasedSystem.GetAssertions("Mixing"));
+				Assert.Equal(0, SVRuleBasedSystem.ResetAssertionList("Mixing"));
+				Assert.Equal(new List<string> { "Pump(On)" }, SVRuleBasedSystem.GetAssertions("Mixing"));
 
 				// The flowchart runs to its end (0) and its action sets the tag.
-				Assert.Equal(0, RuleBasedSystemHelper.RunFlowchartEvent("Fill"));
+				Assert.Equal(0, SVRuleBasedSystem.RunFlowchart("Fill"));
 				Assert.Equal(1, Value("Out"));
 
 				// Error path: an unknown rule set or flowchart is refused.
-				Assert.Equal(-1, RuleBasedSystemHelper.InsertAssertionsEvent("NoSuchSet", new List<string> { "X" }));
-				Assert.Null(RuleBasedSystemHelper.GetAssertionsEvent("NoSuchSet"));
-				Assert.Equal(-1, RuleBasedSystemHelper.RunFlowchartEvent("NoSuchFlowchart"));
+				Assert.Equal(-1, SVRuleBasedSystem.InsertNewAssertions("NoSuchSet", new List<string> { "X" }));
+				Assert.Null(SVRuleBasedSystem.GetAssertions("NoSuchSet"));
+				Assert.Equal(-1, SVRuleBasedSystem.RunFlowchart("NoSuchFlowchart"));
 			}
 			finally
 			{

@@ -17,6 +17,13 @@ namespace Alarms
         }
 
 
+        private void OnFilterTextChanged(object sender, TextChangedEventArgs e)
+        {
+            // Shows only the available entries whose text holds the filter, ignoring case.
+            string filter = this.textBox2.Text;
+            this.availableDelayDatas.Items.Filter = item => string.IsNullOrEmpty(filter) || item.ToString().IndexOf(filter, System.StringComparison.OrdinalIgnoreCase) >= 0;
+        }
+
         private void btnDelayData_Click(object sender, RoutedEventArgs e)
         {
             if (this.availableDelayDatas.SelectedItem == null)

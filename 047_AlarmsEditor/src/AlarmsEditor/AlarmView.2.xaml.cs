@@ -87,11 +87,11 @@ namespace AlarmsEditor
         {
             if (e.PropertyName.Equals("AlarmType"))
             {
-                OnAlarmTypeChanging();
+                ChangeAlarmsType();
             }
             else if (e.PropertyName.Equals("DatabaseConnection"))
             {
-                OnDatabaseConnectionChanging();
+                ChangeConnectionItem();
             }
         }
 
@@ -305,7 +305,7 @@ namespace AlarmsEditor
         {
             List<string> alarmItemsName = new List<string>();
             // Loads every document on each call.
-            List<IDocument> docList = new AEditor().LoadAllDocuments();
+            IList<IDocument> docList = new AEditor().LoadAllDocuments();
             
             foreach(var doc in docList)
             {

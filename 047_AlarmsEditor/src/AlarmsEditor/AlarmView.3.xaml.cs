@@ -105,7 +105,7 @@ namespace AlarmsEditor
 				// swallows the failure.
 				var item2 = ((ListBoxItem)AlarmsListBox.ItemContainerGenerator.ContainerFromIndex(collectionIndex));
 				item2.IsSelected = true;
-				var b = item2.FindVisualChild<ContentPresenter>().FindVisualChild<PhiTextBox>();
+				var b = WPFHelper.FindVisualChild<PhiTextBox>(WPFHelper.FindVisualChild<ContentPresenter>(item2));
 				b.Focus();
 				b.SelectAll();
 			}
@@ -128,7 +128,7 @@ namespace AlarmsEditor
 													  if (((VirtualizingCollection<AlarmItemWrapper>)AlarmsListBox.ItemsSource).Count>0)
 													  {
 
-													   ((VirtualizingCollection<AlarmItemWrapper>)AlarmsListBox.ItemsSource).ItemsProvider.RemoveElementAt(((VirtualizingCollection<AlarmItemWrapper>)AlarmsListBox.ItemsSource).Count - 1);
+													   ((VirtualizingCollection<AlarmItemWrapper>)AlarmsListBox.ItemsSource).RemoveAt(((VirtualizingCollection<AlarmItemWrapper>)AlarmsListBox.ItemsSource).Count - 1);
 												  }}));
 		}
 		/// <summary>
@@ -181,6 +181,19 @@ namespace AlarmsEditor
 			alarm.PropertyChanging += OnItemPropertyChanging;
 
 			return alarm;
+		}
+
+		/// <summary>
+		/// Finds the index wrapper that stands at a given list position (HandleCloneAlarm).
+		/// </summary>
+		private sealed class AlarmIndexSearch
+		{
+			public int TargetIndex;
+
+			internal bool MatchesIndex(IndexAlarmWrapper wrapper)
+			{
+				return wrapper.Index == TargetIndex;
+			}
 		}
 	}
 }

@@ -328,5 +328,47 @@ namespace AlarmsEditor
                     undoHistory.EndCompoundDo();
             }
         }
+
+        /// <summary>
+        /// Writes the document's alarms to a csv file in the layout ImportAlarm reads: a version
+        /// line, the alarm type and connection, a header, then one line per alarm.
+        /// </summary>
+        private void ExportAlarm()
+        {
+            try
+            {
+                string Separator = ProjectSettingsHandler.ExportSeparator;
+                string FieldSeparator = Separator == "|" ? "-" : "|";
+
+                SaveFileDialog File = new SaveFileDialog();
+                File.Filter = string.Format(StringTable.ImportExport_BrowseFilter + "|*.csv");
+                File.InitialDirectory = Paths.AlarmsPath;
+
+                bool? Result = File.ShowDialog();
+
+                if (!Result.HasValue || !Result.Value)
+                    return;
+
+                using (StreamWriter Writer = new StreamWriter(new FileStream(File.FileName, FileMode.Create, FileAccess.Write)))
+                {
+                    Writer.WriteLine("Alarms version" + Separator + ConfigSuite.Configuration.Version.PhiSuiteVersion);
+                    Writer.WriteLine((cbAlarmType.SelectedIndex == 1 ? StringTable.History_Database : StringTable.History_Owner) + Separator + (cbAlarmType.SelectedIndex == 1 ? (Document as ADocument).DatabaseConnection : ""));
+                    Writer.WriteLine("NeverDeleteHistory" + Separator + "Days" + Separator + "Tag" + Separator + "Fields");
+
+                    foreach (DataWrapper<AlarmItemWrapper> Wrapper in Items)
+                    {
+                        if (Wrapper.Data == null)
+                            continue;
+
+                        AlarmItem Item = Wrapper.Data.Item;
+                        Writer.WriteLine(Item.NeverDeleteHistory + Separator + Item.Days + Separator + Item.Tag + Separator + Item.Fields.ToString().Replace(", ", FieldSeparator));
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                Logger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, new MessageData(ex.Message, Document.Name, ex));
+            }
+        }
     }
 }

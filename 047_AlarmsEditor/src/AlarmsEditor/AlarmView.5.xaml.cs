@@ -50,7 +50,7 @@ namespace AlarmsEditor
 
                 // Every alarm field is copied into the memento at this point, so undoing restores
                 // the values the item held before the change.
-                undoHistory.Do(new DeleteMemento(index, item.Tag, item.Hi, item.HiHi, item.Lo, item.LoLo, item.Deviation, item.Freeze, item.WatchDog, item.True, item.False, item.NeverDeleteHistory, item.Days, item.Item.TagDescription));
+                undoHistory.Do(new TagMemento(index, item.Tag, item.Hi, item.HiHi, item.Lo, item.LoLo, item.Deviation, item.Freeze, item.WatchDog, item.True, item.False, item.NeverDeleteHistory, item.Days, item.Item.TagDescription));
             }
         }
 
@@ -79,27 +79,27 @@ namespace AlarmsEditor
             {
                 case 'D':
                     if (e.PropertyName == "Days")
-                        Days((Controls.AlarmItemWrapper)sender);
+                        OnAlarmDaysChanged((Controls.AlarmItemWrapper)sender);
                     else if (e.PropertyName == "Deviation")
-                        Deviation((Controls.AlarmItemWrapper)sender);
+                        OnAlarmDeviationChanged((Controls.AlarmItemWrapper)sender);
                     break;
                 case 'F':
                     if (e.PropertyName == "False")
-                        False((Controls.AlarmItemWrapper)sender);
+                        OnAlarmFalseChanged((Controls.AlarmItemWrapper)sender);
                     else if (e.PropertyName == "Freeze")
-                        Freeze((Controls.AlarmItemWrapper)sender);
+                        OnAlarmFreezeChanged((Controls.AlarmItemWrapper)sender);
                     break;
                 case 'H':
                     if (e.PropertyName == "HiHi")
-                        HiHi((Controls.AlarmItemWrapper)sender);
+                        OnAlarmHiHiChanged((Controls.AlarmItemWrapper)sender);
                     else if (e.PropertyName == "Hi")
-                        Hi((Controls.AlarmItemWrapper)sender);
+                        OnAlarmHiChanged((Controls.AlarmItemWrapper)sender);
                     break;
                 case 'L':
                     if (e.PropertyName == "LoLo")
-                        LoLo((Controls.AlarmItemWrapper)sender);
+                        OnAlarmLoLoChanged((Controls.AlarmItemWrapper)sender);
                     else if (e.PropertyName == "Lo")
-                        Lo((Controls.AlarmItemWrapper)sender);
+                        OnAlarmLoChanged((Controls.AlarmItemWrapper)sender);
                     break;
                 case 'N':
                     // A change of this setting is recorded through RecordRemoval, not through a
@@ -109,13 +109,13 @@ namespace AlarmsEditor
                     break;
                 case 'T':
                     if (e.PropertyName == "True")
-                        True((Controls.AlarmItemWrapper)sender);
+                        OnAlarmTrueChanged((Controls.AlarmItemWrapper)sender);
                     else if (e.PropertyName == "Tag")
-                        Tag((Controls.AlarmItemWrapper)sender);
+                        OnAlarmPropertiesChanged((Controls.AlarmItemWrapper)sender);
                     break;
                 case 'W':
                     if (e.PropertyName == "WatchDog")
-                        WatchDog((Controls.AlarmItemWrapper)sender);
+                        OnAlarmWatchDogChanged((Controls.AlarmItemWrapper)sender);
                     break;
             }
         }
@@ -137,6 +137,13 @@ namespace AlarmsEditor
         #endregion
 
         #region Methods
+
+        /// <summary>
+        /// Called at the end of the list and undo handlers; nothing is left to do there.
+        /// </summary>
+        private void DoNothing()
+        {
+        }
 
         /// <summary>
         /// Undo the last change.

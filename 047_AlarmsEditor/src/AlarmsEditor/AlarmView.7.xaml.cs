@@ -229,8 +229,8 @@ namespace AlarmsEditor
 		/// </summary>
 		public void OnSelected() {
 
-			if (Joka1eRsIXg != null) {
-				Joka1eRsIXg(getPropertyForDoc(), null);
+			if (mouseDownHandler != null) {
+				mouseDownHandler(getPropertyForDoc(), null);
 			}
 		}
 
@@ -245,10 +245,10 @@ namespace AlarmsEditor
 
 		public event MouseButtonEventHandler Selected {
 			add {
-				Joka1eRsIXg += value;
+				mouseDownHandler += value;
 			}
 			remove {
-				Joka1eRsIXg -= value;
+				mouseDownHandler -= value;
 			}
 		}
 

@@ -17,6 +17,8 @@ namespace AlarmsEditor
     {
         #region Methods
 
+        private bool isComponentLoaded;
+
         [System.Diagnostics.DebuggerNonUserCode]
         [System.CodeDom.Compiler.GeneratedCodeAttribute("PresentationBuildTasks", "9.0.1.0")]
         public void InitializeComponent() {
@@ -106,7 +108,7 @@ namespace AlarmsEditor
         /// <param name="disposing">if set to true [disposing].</param>
         protected virtual void Dispose(bool disposing)
         {
-            if (!Jifa1m5bOUJ)
+            if (!stateFlag)
             {
                 if (disposing)
                 {
@@ -122,7 +124,7 @@ namespace AlarmsEditor
                         document.UnregisterFillViewEvent(new ADocument.FillView(this.OnFillView));
                         AlarmsListBox.PreviewKeyDown -= new KeyEventHandler(OnAlarmsKeyDown);
                         AlarmsListBox.PreviewMouseDown -= new System.Windows.Input.MouseButtonEventHandler(OnAlarmsMouseDown);
-                        AlarmsListBox.SelectionChanged -= new SelectionChangedEventHandler(elUa1MWmise);
+                        AlarmsListBox.SelectionChanged -= new SelectionChangedEventHandler(AlarmsListBox_SelectionChanged);
                         document.Dispose();
                         document = null;
                     }
@@ -146,7 +148,7 @@ namespace AlarmsEditor
                     }
                 }
             }
-            Jifa1m5bOUJ = true;
+            stateFlag = true;
         }
         #endregion
     }

@@ -101,7 +101,7 @@ namespace AlarmsEditor
             this.document.RegisterOnPropertyChanging(new System.ComponentModel.PropertyChangingEventHandler(this.OnDocumentPropertyChanging));
             this.document.RegisterOnPropertyChanged(new System.ComponentModel.PropertyChangedEventHandler(this.OnDocumentPropertyChanged));
             this.document.RegisterFillViewEvent(new ADocument.FillView(this.OnFillView));
-            this.AlarmsListBox.SelectionChanged += new SelectionChangedEventHandler(this.OnAlarmsSelectionChanged);
+            this.AlarmsListBox.SelectionChanged += new SelectionChangedEventHandler(this.AlarmsListBox_SelectionChanged);
             this.AlarmsListBox.PreviewKeyDown += new KeyEventHandler(this.OnAlarmsKeyDown);
             this.AlarmsListBox.PreviewMouseDown += new MouseButtonEventHandler(this.OnAlarmsMouseDown);
 

@@ -14,6 +14,7 @@ using Newtonsoft.Json.Linq;
 using ConfigSuite.ProjectSettings;
 using ConfigSuite.Internationalization;
 using Kernel.Tag;
+using Kernel.AppClient;
 
 namespace DriverEditor.Util
 {
@@ -351,5 +352,79 @@ namespace DriverEditor.Util
             }
             return returnedList;
         }
+        #region Tag Integration
+
+        /// <summary>
+        /// Returns -1 on exception, 3 when the document is not found, 0 when the user picked no
+        /// tags, the dialog's Error code when it fails or is cancelled, and otherwise the
+        /// integration result.
+        /// </summary>
+        public static int OpenTagIntegration(string docName, string type)
+        {
+            int nRet = -1;
+
+            try
+            {
+                DriverDocument doc = null;
+                doc = GetDriverDocument(docName, type);
+
+                if (doc == null)
+                {
+                    nRet = 3;
+                    return nRet;
+                }
+
+                bool isOffline = JsonHelper.CheckTagIntegrationOffline(JsonHelper.GetJsonDoc(doc.FullName));
+                List<Kernel.Helpers.Drivers.TagIntegrationItem> tagsIntegrationItems = null;
+                String tagsDB = string.Empty;
+
+                var dlg = new Dialogs.TagIntegrationDlg(doc.DriverType, doc.PropsDocument, isOffline);
+
+                // A nonzero Error right after construction means the dialog could not initialise,
+                // so it is never shown.
+                if (dlg.Error != 0)
+                {
+                    nRet = dlg.Error;
+                    return nRet;
+                }
+
+                var dlgResult = dlg.ShowDialog();
+                if (dlgResult == null || !dlgResult.Value)
+                {
+                    nRet = dlg.Error;
+                    return nRet;
+                }
+
+                tagsDB = dlg.TagsDocument;
+                tagsIntegrationItems = dlg.Tags;
+                if (string.IsNullOrEmpty(tagsDB))
+                {
+                    nRet = dlg.Error;
+                    return nRet;
+                }
+                if (tagsIntegrationItems == null )
+                {
+                    nRet = dlg.Error;
+                    return nRet;
+                }
+                // An empty selection counts as success with nothing to integrate, unlike a null
+                // list, which returns the dialog's error.
+                if (tagsIntegrationItems.Count == 0)
+                {
+                    nRet = 0;
+                    return nRet;
+                }
+
+                nRet = DriversClientHelper.TagIntegration(tagsDB, tagsIntegrationItems, doc.Path);
+            }
+            catch (Exception ex)
+            {
+                var strDebugInfo = string.Format(StringTable.OpenTagIntegration_Exception, ex.Message);
+                nRet = -1;
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.DriversPlugin, strDebugInfo);
+            }
+            return nRet;
+        }
+        #endregion
     }
 }

@@ -252,7 +252,7 @@ namespace DriverEditor.Util
                             }
                         }
                         break;
-                    case ServerType.DriverClient:
+                    case ServerType.Driver:
                         var typeFromProtocol = GetDriverVendor(type, out var driverJson);
                         if (string.IsNullOrEmpty(typeFromProtocol))
                         {
@@ -380,7 +380,7 @@ namespace DriverEditor.Util
 
                 // The event fires only after the driver document has been saved.
                 InitDriverEvent?.Invoke(docName, type);
-                message = string.Format(StringTable.TordaLin_Create_Debug, drvPath);
+                message = string.Format(StringTable.TordaLin_Create_Debug, drvPath, 0);
                 RuntimeLogger.Log(LogLevel.MessageSeverity.Debug, RuntimeSource.DriverEditor, message);
                 return true;
             }

@@ -460,7 +460,7 @@ namespace DriverEditor.Util
 
                 if (invalid > 0)
                 {
-                    msg = string.Format(StringTable.TordaLin_SetHeader_InvalidProperty_Debug, docPath);
+                    msg = string.Format(StringTable.TordaLin_SetHeader_InvalidProperty_Debug, docPath, invalid);
                     RuntimeLogger.Log(LogLevel.MessageSeverity.DEBUG, RuntimeSource.Server, msg);
                     return 2;
                 }

@@ -157,7 +157,7 @@ namespace DriverEditor.Util
 
                             strDebug = string.Format(StringTable.TordaLin_SetReadWrite_Debug,
                                 "DorvaRex.SetTriggerOnRead", "Trigger", strDocPath);
-                            RuntimeLogger.Log(RuntimeLogger.LogLevel.VERBOSE, RuntimeSource.TordaLin, strDebug);
+                            RuntimeLogger.Log(LogLevel.MessageSeverity.Verbose, RuntimeSource.TordaLin, strDebug);
 
                             return true;
                         }

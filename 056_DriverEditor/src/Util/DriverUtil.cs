@@ -470,7 +470,7 @@ namespace DriverEditor.Util
                             {
                                 dirtyAlarmTag.Save();
                             }
-                            message = string.Format(StringTable.TordaLin_AppendTags_Debug, filePath);
+                            message = string.Format(StringTable.TordaLin_AppendTags_Debug, tagsData.Count, filePath);
                             RuntimeLogger.Log(LogLevel.MessageSeverity.DEBUG2, Kernel.Messages.RuntimeSource.SERVER, message);
                             return true;
                         }
@@ -572,7 +572,7 @@ namespace DriverEditor.Util
                 // Tags are matched by the document's relative path, the server type and the editor
                 // category chosen above.
                 List<string> driverTags = RetrieveTagNames(GetRelativeDocPath(document), typeDriver.ToString(), category, isCustomProtocol);
-                message = string.Format(StringTable.TordaLin_GetDriverTagList_Debug, filePath);
+                message = string.Format(StringTable.TordaLin_GetDriverTagList_Debug, driverTags.Count, filePath);
                 RuntimeLogger.Log(LogLevel.MessageSeverity.DEBUG2, Kernel.Messages.RuntimeSource.SERVER, message);
 
                 return driverTags;

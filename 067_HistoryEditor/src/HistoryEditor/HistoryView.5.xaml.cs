@@ -226,7 +226,7 @@ namespace HistoryEditor {
             // any of the checks below.
             if (this.historyItems == null || this.historyItems.Count == 0) {
                 return true;
-            } else if (this.HasDuplicateDocument()) {
+            } else if (this.HasDuplicateDocument) {
                 CustomMessageBox.Show(
                     StringTable.HistoryView_DuplicatedTableName,
                     StringTable.Warning,
@@ -241,7 +241,7 @@ namespace HistoryEditor {
                     this.Document.FullNameDocument,
                     this.Document.GetEditorReference()));
                 return false;
-            } else if (this.IsDirty()) {
+            } else if (this.IsDirty) {
                 CustomMessageBox.Show(
                     StringTable.HistoryView_DuplicatedTags,
                     StringTable.Warning,
@@ -256,7 +256,7 @@ namespace HistoryEditor {
                     this.Document.FullNameDocument,
                     this.Document.GetEditorReference()));
                 return false;
-            } else if (this.HasMatchingTags()) {
+            } else if (this.HasMatchingTags) {
                 CustomMessageBox.Show(
                     StringTable.Hist_Error_SameName,
                     StringTable.Warning,

@@ -54,6 +54,7 @@ namespace HistoryEditor
             InitializeComponent();
 
             document = doc;
+            DataContext = document;
 
             // A document without defaults gets a fresh default item flagged as default, so the
             // code below can read DefaultItem without a null check.

@@ -2,36 +2,6 @@ using System.Collections;
 using HistoryEditor.Mementos;
 using Memento;
 
-namespace TagNameMementos
-{
-    /// <summary>
-    /// Swaps the TPNameTag of a TagPicker found at _index; there is no grid row form of this step.
-    /// </summary>
-    class TagNameMemento : HistoryMemento
-    {
-        private object _tagName;
-        private int _index;
-        
-        public TagNameMemento(int index, object tagName)
-        {
-            _tagName = tagName;
-            _index = index;
-        }
-
-        public override IMemento<ArrayList> Restore(ArrayList listOfThings)
-        {
-            // The entry at _index must be a TagPicker, or the direct cast throws
-            // InvalidCastException.
-            var element = ((Editors.Controls.TagPicker)((System.Windows.UIElement)(((ArrayList)listOfThings)[_index])));
-            var memento = new TagNameMemento(_index, element.TPNameTag);
-            // The stored value is either a string from the picker or one passed in by the caller;
-            // anything other than a string or null throws here.
-            element.TPNameTag = (string)_tagName;
-            return memento;
-        }
-    }
-}
-
 namespace ComboSelectionMementos
 {
     /// <summary>

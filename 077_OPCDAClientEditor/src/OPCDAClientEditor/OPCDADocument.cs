@@ -261,10 +261,11 @@ namespace OPCDAClientEditor
         #endregion // Header
 
         // Black until set; taken on first read, so a document made without WPF (the Linux
-        // runtime) never touches the brushes.
-        Brush foreground;
+        // runtime) never touches the brushes. Typed object (a Brush): a WPF type in the member's
+        // signature keeps the document from being saved or loaded where WPF is missing.
+        object foreground;
 
-        public Brush Foreground
+        public object Foreground
         {
             get { return foreground ?? (foreground = System.Windows.Media.Brushes.Black); }
             set

@@ -578,7 +578,9 @@ namespace RecipeEditor.Utils
 
                 doc.IsRelativePath = relativeRpfPath;
                 doc.Editor = docType;
-                doc.Path = Path.Combine(Paths.RecipePath, recipeName);
+                // With its extension, so that Folder is the recipe's folder on Linux too (a
+                // Unix path without an extension counts as a folder).
+                doc.Path = Path.Combine(Paths.RecipePath, recipeName) + ".rcp";
 
                 // The data-file extension follows the save mode, compared case-insensitively. For
                 // example, "batch" becomes "batch.rpf" under UseDefault and "batch.xml" otherwise.

@@ -48,13 +48,13 @@ namespace ChartInsertCommands
                 _rv.firstKeyDown = true;
                 // InUndoRedo stays true only around the Add, so handlers reacting to the list
                 // change can tell it apart from a user edit.
-                _rv.Document.InUndoRedo = true;
+                _rv.Settings.InUndoRedo = true;
                 _rv._selectedChart = _chart;
                 _rv._insertPointer = _insertPointer;
                 // Any exception leaves the memento as whatever was set so far, and it is
                 // swallowed, so the caller may get a step whose Add never happened.
                 chartList.Add(_chart);
-                _rv.Document.InUndoRedo = false;
+                _rv.Settings.InUndoRedo = false;
             }
             catch
             {

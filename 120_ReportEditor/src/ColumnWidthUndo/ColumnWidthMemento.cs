@@ -54,9 +54,9 @@ namespace ColumnWidthUndo
             _reportView._selectedTable = _table;
             // The flag marks this width change as coming from undo or redo, so it must be cleared
             // right after even though the assignment sits between the two lines.
-            _reportView.Document.InUndoRedo = true;
+            _reportView.Settings.InUndoRedo = true;
             _reportView._selectedTable.ColumnWidth.Value = _nColumnWidth;
-            _reportView.Document.InUndoRedo = false;
+            _reportView.Settings.InUndoRedo = false;
             // Replacing the document drops the live table objects, so the selection is rebuilt
             // from the refreshed dictionary under the same key.
             rtb.Document = _doc;
@@ -67,7 +67,7 @@ namespace ColumnWidthUndo
             _reportView.SetNotificationChangesForTable(_reportView._selectedTable);
 
             return new ColumnWidthMemento(_nReportViewIndex, _columnWidthProp, oldWidth,
-                _reportView.Document.CopyFlowDocument(), _reportView,
+                _reportView.Settings.CopyFlowDocument(), _reportView,
                 _table, this._nColumnIndex, this._nTableDictIndex, this._name);
 
         }

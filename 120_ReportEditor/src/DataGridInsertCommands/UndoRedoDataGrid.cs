@@ -102,9 +102,9 @@ namespace DataGridRemoveCommands
                 rDataGrid.Table.Name = _dataGrid.Name;
                 rDataGrid.Table.Tag = _dataGrid.Name;
                 _rv.InsertDataGrid(paras.Selection.Start, rDataGrid, true);
-                _rv.Document.InUndoRedo = true;
+                _rv.Settings.InUndoRedo = true;
                 paras.CaretPosition = paras.Document.ContentEnd;
-                _rv.Document.InUndoRedo = false;
+                _rv.Settings.InUndoRedo = false;
 
                 // The opposite step is built only after a successful insert; on failure null is
                 // returned.

@@ -1,6 +1,5 @@
 using System;
 using ConfigSuite.Internationalization;
-using ConfigSuite.TransactionEngine;
 namespace EditHistory
 {
     /// <summary>

@@ -3,7 +3,6 @@ using System.Windows;
 using Editors.Controls;
 using ReportEditor.Objects;
 using WPFHelpers.Controls;
-using WPFHelpers.Primitives;
 
 
 namespace EnableHistory

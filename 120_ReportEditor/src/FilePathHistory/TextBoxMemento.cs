@@ -4,7 +4,6 @@ using Editors.Controls;
 using ReportEditor;
 using ReportEditor.Objects;
 using WPFHelpers.Controls;
-using WPFHelpers.Primitives;
 
 
 namespace FilePathHistory

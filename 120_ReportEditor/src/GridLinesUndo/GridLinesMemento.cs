@@ -57,7 +57,7 @@ namespace GridLinesUndo
             _reportView.SetNotificationChangesForTable(_reportView._selectedTable);
 
             return new GridLinesMemento(_nReportViewIndex, _bGridLines, bGridLines,
-                _reportView.Document.CopyFlowDocument(), _reportView,
+                _reportView.Settings.CopyFlowDocument(), _reportView,
                 _table, this._nTableDictIndex, this._name);
         }
     }

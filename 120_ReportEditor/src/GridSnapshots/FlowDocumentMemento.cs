@@ -2,17 +2,13 @@ using System.Collections;
 using System.IO;
 using System.Windows;
 using System.Windows.Documents;
-using WPFHelpers.Primitives;
 using System.Windows.Controls;
 using System.Windows.Media.Effects;
-using Editors.TableTools;
-using Editors.Converters;
 using System.Xml;
 using System.Windows.Markup;
 using System;
 using Editors.Controls;
 using Kernel.Helpers;
-using Kernel.Framework.Exceptions;
 using ReportEditor;
 using WPFHelpers.Collections;
 

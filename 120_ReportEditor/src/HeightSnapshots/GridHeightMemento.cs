@@ -1,15 +1,11 @@
 using System.Linq;
 using System.Collections;
-using ConfigSuite.TransactionEngine;
 
 using ReportEditor.Objects;
-using ReportEditor.Objects.DataArea;
 
 using Editors;
 using Editors.PropertyObjects;
-using Editors.PropertyValues;
 
-using PropertyType = Editors.PropertyTypes.Text;
 
 namespace HeightSnapshots
 {

@@ -1,5 +1,4 @@
 using Editors.Controls;
-using Kernel.Framework.Exceptions;
 using Memento;
 using ReportEditor.Objects;
 using System.Collections;

@@ -6,6 +6,14 @@ namespace ReportEditor;
 /// </summary>
 public class RepEditor : Editors.AbstractEditor
 {
+    /// <summary>
+    /// The WPF view (ReportView, ReportDock, ReportViewFactory) is not in the build yet, so the
+    /// editor opens no views; its factory is passed here once it builds.
+    /// </summary>
+    public RepEditor() : base(new ReportDocumentFactory(), null)
+    {
+    }
+
     public override object DocumentIcon => WPFHelpers.Res.LoadBmpPackedImage("\\Icons\\Report.ico", "ReportEditor");
 
     public override object EditorIcon => WPFHelpers.Res.LoadBmpPackedImage("\\Icons\\Report.ico", "ReportEditor");

@@ -34,7 +34,7 @@ namespace ReportEditor {
                 // "@A" and "A" are both checked as "@A".
                 tagEnumerator = new TagEnumerator("@" + triggerSource.Replace("@", ""));
                 while (tagEnumerator.MoveNext()) {
-                    if (tagEnumerator.Current != null && tagEnumerator.Current.ErrorCode.Key != EnumTagStringErrors.OK) {
+                    if (tagEnumerator.Current != null && tagEnumerator.Current.ErrorCode.Key != EnumTagStringErrors.NoError) {
                         errors.Add(new MessageData(string.Format(StringTable.GeneralValidation_Error, string.Format("{0} - {1}", tagEnumerator.Current.ErrorCode.Key, tagEnumerator.Current.ErrorCode.Value), this.Name, "Trigger"), this.FullNameDocument, GetEditorReference("Trigger")));
                         valid = false;
                     }
@@ -56,7 +56,7 @@ namespace ReportEditor {
             if (tagEnumerator != null) {
                 while (tagEnumerator.MoveNext()) {
                     if (tagEnumerator.Current != null) {
-                        if (tagEnumerator.Current.ErrorCode.Key != EnumTagStringErrors.OK) {
+                        if (tagEnumerator.Current.ErrorCode.Key != EnumTagStringErrors.NoError) {
                             errors.Add(new MessageData(string.Format(StringTable.GeneralValidation_Error, string.Format("{0} - {1}", tagEnumerator.Current.ErrorCode.Key, tagEnumerator.Current.ErrorCode.Value), this.Name, "Enable"), this.FullNameDocument, GetEditorReference("Enable")));
                             valid = false;
                         }
@@ -84,7 +84,7 @@ namespace ReportEditor {
                     while (i < split.Length) {
                         tagEnumerator = new TagEnumerator(split[i].Trim());
                         while (tagEnumerator.MoveNext()) {
-                            if (tagEnumerator.Current != null && tagEnumerator.Current.ErrorCode.Key != EnumTagStringErrors.OK) {
+                            if (tagEnumerator.Current != null && tagEnumerator.Current.ErrorCode.Key != EnumTagStringErrors.NoError) {
                                 errors.Add(new MessageData(
                                     string.Format(StringTable.GeneralValidation_Error, string.Format("{0} - {1}", tagEnumerator.Current.ErrorCode.Key, tagEnumerator.Current.ErrorCode.Value), this.Name, "Editor"), this.FullNameDocument,
                                         new ReportEditorReference(lineNumber, tagEnumerator.Current.Position + 1, tagEnumerator.Current.TagFull.Length, tagEnumerator.Current.TagFull.Replace("@", ""), 1)));
@@ -117,7 +117,7 @@ namespace ReportEditor {
             logicalCompiler.Name = this.Name;
             logicalCompiler.Path = this.Folder;
             if (isRuntime) {
-                var dllPath = Path.Combine(this.Folder, "ValroVo.CustomLogic." + this.Name) + ".dll";
+                var dllPath = System.IO.Path.Combine(this.Folder, "ValroVo.CustomLogic." + this.Name) + ".dll";
                 if (File.Exists(dllPath)) return logicalCompiler.Load();
             }
             return logicalCompiler.Compile(false);

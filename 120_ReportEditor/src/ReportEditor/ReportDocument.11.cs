@@ -16,6 +16,12 @@ namespace ReportEditor
 {
     public partial class ReportDocument : Editors.AbstractDocument, IReferencedObject
     {
+        // Set once Dispose has run (see Dispose below).
+        private bool pQd0Xave0oc;
+
+        // Released with the document on Dispose; nothing else in the tree names it.
+        private object j2T0rThUava;
+
         /// <summary>
         /// Runs its cleanup at most once: pQd0Xave0oc is set only after base.Dispose returns, so
         /// later calls do nothing.

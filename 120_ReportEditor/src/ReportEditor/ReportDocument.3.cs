@@ -3,13 +3,9 @@ using Editors;
 using Kernel;
 using Kernel.Logic;
 using Kernel.Messages;
-using Kernel.Serialization;
 using Kernel.Tag;
-using Kernel.Types.Debug;
-using Kernel.Values;
 using Memento;
 using ReportEditor.Objects;
-using ReportEditor.Serialization;
 using System;
 using System.IO;
 using System.Linq;
@@ -18,7 +14,6 @@ using System.Windows;
 using System.Windows.Media;
 using System.Windows.Xps.Packaging;
 using WPFHelpers.Collections;
-using Action = Kernel.Action;
 
 namespace ReportEditor
 {

@@ -7,21 +7,12 @@ using System.Windows.Threading;
 using System.ComponentModel;
 
 using ConfigSuite;
-using ConfigSuite.Attributes;
 
 using WPFHelpers;
-using WPFHelpers.OSInterop;
-using WPFHelpers.FileUtils;
 using WPFHelpers.Collections;
 
 using Memento;
 
-using Kernel.Objects;
-using Kernel.Serialization;
-using Kernel.DraftParser;
-using Kernel.TypeExtension;
-using Kernel.Templates;
-using Kernel.PrintModel;
 using Kernel.Tag;
 using Kernel.Logic;
 

@@ -8,12 +8,9 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Documents;
 using Editors;
 using Graphics;
-using Graphics.Tools;
 using Kernel;
 using Kernel.Logic;
 using Kernel.Tag;
-using ReportEditor.Tools;
-using WPFHelpers.Windows;
 using Window = System.Windows.Window;
 
 namespace ReportEditor

@@ -1,6 +1,5 @@
 namespace ReportEditor
 {
-    using Helpers;
     using Kernel.Helpers;
     using Kernel.Logic;
     using Kernel.Tag;

@@ -6,23 +6,20 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Markup;
 using Editors;
-using Editors.Events;
 using Kernel.Helpers;
 using Kernel.Messages;
 using Kernel.Tag;
 using Microsoft.Win32;
 using System.Xml;
 using Editors.Controls;
-using Editors.Controls.Events;
 using Editors.Controls.Validation;
 using WPFHelpers.MockHelper;
 using Kernel.Logic;
-using QuoteString = Kernel.Logic.StringFormater.QuoteString;
-using RecordSetFormating = Kernel.Logic.StringFormater.RecordSetFormatingValue;
 using System.Windows.Markup.Primitives;
-using WPFHelpers.Popup;
 using ConfigSuite;
 using ConfigSuite.ProjectSettings;
+using MessageSeverity = ConfigSuite.ProjectSettings.LogLevel.MessageSeverity;
+using Internationalization = ConfigSuite.Internationalization;
 
 namespace ReportEditor
 {
@@ -439,7 +436,7 @@ namespace ReportEditor
 
                // Validation is skipped while isReplacing is set. An invalid tag only logs a
                // warning and does not stop the save.
-               if (!isReplacing && !TagsValidationRules.ValScript(tr.Text, vScripted: false, vRS: true, vRest: true))
+               if (!isReplacing && !TagsValidationRules.ValScript(tr.Text, false, true, true))
                {
                   Logger.Log(MessageSeverity.warning, new MessageData(string.Format(Internationalization.StringTable.ReportInvalidTag, Name), this.FullNameDocument, GetEditorReference()));
                }

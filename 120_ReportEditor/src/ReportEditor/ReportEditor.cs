@@ -146,6 +146,38 @@ namespace ReportEditor
             GlobalUnlock(devModeHandle);
             GlobalFree(devModeHandle);
         }
+
+        /// <summary>
+        /// Gives settings the stored printer names and device mode (the reverse of
+        /// SetPrinterSettings); with nothing stored, settings stay as they are.
+        /// </summary>
+        public void GetPrinterSettings(ref PrinterSettings settings)
+        {
+            if (buffer_devNames != null && buffer_devNames.Length > 0)
+            {
+                IntPtr handle = CopyToGlobal(buffer_devNames);
+                settings.SetHdevnames(handle);
+                GlobalFree(handle);
+            }
+            if (buffer_devMode != null && buffer_devMode.Length > 0)
+            {
+                IntPtr handle = CopyToGlobal(buffer_devMode);
+                settings.SetHdevmode(handle);
+                settings.DefaultPageSettings.SetHdevmode(handle);
+                GlobalFree(handle);
+            }
+            ActiveSettings = settings;
+        }
+
+        private static IntPtr CopyToGlobal(byte[] buffer)
+        {
+            // GMEM_MOVEABLE | GMEM_ZEROINIT
+            IntPtr handle = GlobalAlloc(0x0042, buffer.Length);
+            IntPtr pointer = GlobalLock(handle);
+            Marshal.Copy(buffer, 0, pointer, buffer.Length);
+            GlobalUnlock(handle);
+            return handle;
+        }
 		
     }
     [Serializable]

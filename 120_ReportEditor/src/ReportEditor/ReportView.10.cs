@@ -19,7 +19,6 @@ using System.Printing;
 using Microsoft.Win32;
 using Kernel;
 using ConfigSuite;
-using ConfigSuite.Config;
 using Graphics;
 using Memento;
 using HistoryModel;

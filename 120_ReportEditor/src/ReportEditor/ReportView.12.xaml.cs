@@ -16,13 +16,8 @@ namespace ReportEditor
 	using System.Windows.Shapes;
 	using Editors;
 	using Kernel;
-	using Editors.CodeEditor;
-	using Editors.Find;
 	using ReportEditor.Objects;
-	using RichTextBoxControl;
-	using ReportEditor.XmlObj;
 	using Editors.PropertyObjects;
-	using ReportEditor.Properties;
 	using Graphics;
 	using WPFHelpers;
 	using Application = System.Windows.Application;

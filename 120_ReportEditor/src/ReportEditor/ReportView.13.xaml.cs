@@ -7,14 +7,11 @@ using System.Xml.Serialization;
 using Editors;
 using Editors.PropertyObjects;
 using ReportEditor.Objects;
-using ReportEditor.Property;
 using Graphics;
 using System.ComponentModel;
 using System.Printing;
 using Microsoft.Win32;
 using Memento;
-using Formatting;
-using Util = Editors.Util;
 
 namespace ReportEditor
 {

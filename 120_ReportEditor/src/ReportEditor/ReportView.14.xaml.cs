@@ -1,9 +1,7 @@
-using Controls;
 using Editors;
 using Editors.PropertyObjects;
 using Graphics;
 using Memento;
-using PreFlighter;
 using ReportEditor.Objects;
 using System;
 using System.ComponentModel;

@@ -1,8 +1,6 @@
 namespace ReportEditor
 {
     using Editors;
-    using Editors.JSONExport;
-    using Editors.Providers;
     using Editors.PropertyObjects;
     using Kernel;
     using Memento;

@@ -1,6 +1,5 @@
 using Editors;
 using ReportEditor.Objects;
-using ReportEditor.Properties;
 using ReportEditor.Utils;
 using System;
 using System.Collections.Generic;

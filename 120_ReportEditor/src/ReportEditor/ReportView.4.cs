@@ -7,7 +7,6 @@ using System.Windows;
 using System.ComponentModel;
 using WPFHelpers;
 using Kernel;
-using ReportEditor.Templates;
 
 namespace ReportEditor
 {

@@ -1,7 +1,6 @@
 #nullable disable
 using Editors;
 using Insertion;
-using ReportEditor.Properties;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -12,12 +11,9 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Documents;
 using System.Windows.Markup;
-using WPFHelpers.Attached;
 using WPFHelpers.Collections;
 using WPFHelpers.Controls;
-using WPFHelpers.Extensions;
 using System.Xml;
-using WPFHelpers.Rtf.Wpf;
 
 namespace ReportEditor
 {

@@ -5,7 +5,6 @@ using System.Windows.Controls;
 using Editors;
 using System.Windows.Documents;
 using Editors.Dialogs;
-using ReportEditor.Paginator;
 using System.ComponentModel;
 using Kernel;
 using Memento;

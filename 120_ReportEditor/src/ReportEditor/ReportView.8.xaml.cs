@@ -12,14 +12,11 @@ using System.Windows.Markup;
 using System.Windows.Media;
 using System.Windows.Threading;
 using ConfigSuite;
-using ConfigSuite.Commands;
 using ConfigSuite.Internationalization;
 using ConfigSuite.ProjectSettings;
 using WPFHelpers;
 using WPFHelpers.Controls.ColorPicker;
 using Editors;
-using Editors.EditorAdvanced;
-using Graphics.Images;
 using Memento;
 using ReportEditor.Objects;
 

@@ -21,7 +21,11 @@ namespace ReportEditor
     public enum eReportOutput
     {
         File,
-        Printer
+        Printer,
+        MAPI,
+        // Names the gRPC reports service (065 ReportsService) uses.
+        FILE = File,
+        PRINTER = Printer
     }
 
     public enum eReportPageSize

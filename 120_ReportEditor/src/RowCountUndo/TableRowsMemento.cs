@@ -49,7 +49,7 @@ namespace RowCountUndo
 
             // Store State to return as Redo
             var redo = new TableRowsMemento(_nReportViewIndex, _nRows, t.NumberOfRows.Value,
-                _reportView.Document.CopyFlowDocument(), _reportView, _table, this._nRowIndex, this._name);
+                _reportView.Settings.CopyFlowDocument(), _reportView, _table, this._nRowIndex, this._name);
 
             // State to Restore
             _reportView._selectedTable = _table;

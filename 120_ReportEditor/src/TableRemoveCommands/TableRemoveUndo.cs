@@ -43,9 +43,9 @@ namespace TableRemoveCommands
                 // The same Table instance is reused, so its content and formatting come back
                 // unchanged.
                 _rv.InsertTable(paras.Selection.Start, _table);
-                _rv.Document.InUndoRedo = true;
+                _rv.Settings.InUndoRedo = true;
                 paras.CaretPosition = paras.Document.ContentEnd;
-                _rv.Document.InUndoRedo = false;
+                _rv.Settings.InUndoRedo = false;
 
                 // Only a successful insert yields an opposite step; a failure is logged and null
                 // is returned.

@@ -437,9 +437,10 @@ namespace ScriptEditor
 
         /// <summary>
         /// Hidden for the startup service. As a side effect, this getter turns an empty Expression
-        /// into "true", which raises change notifications during binding.
+        /// into "true", which raises change notifications during binding. Both visibilities are
+        /// typed object (a Visibility) so that the document loads where WPF is missing.
         /// </summary>
-        public System.Windows.Visibility isExpressionVisible
+        public object isExpressionVisible
         {
             get
             {
@@ -453,7 +454,7 @@ namespace ScriptEditor
             }
         }
 
-        public System.Windows.Visibility isTriggerVisible
+        public object isTriggerVisible
         {
             get
             {
@@ -644,8 +645,11 @@ namespace ScriptEditor
         /// function library, where the match is case-sensitive. Any exception leaves the result as
         /// "not found".
         /// </summary>
-        public bool ExistDocument(Microsoft.Win32.SaveFileDialog dlg)
+        public bool ExistDocument(object saveDialog)
         {
+            // The dialog is typed object so that the document loads (and serializes) where WPF is
+            // missing.
+            Microsoft.Win32.SaveFileDialog dlg = saveDialog as Microsoft.Win32.SaveFileDialog;
             bool exists = false;
             try
             {

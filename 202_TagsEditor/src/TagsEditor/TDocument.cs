@@ -1408,7 +1408,7 @@ namespace TagsEditor
         /// Gets the full path that the file uses.
         /// </summary>
         /// <returns></returns>
-        public override string BrowseItem(Window parent, string item)
+        public override string BrowseItem(object parent, string item)
         {
             return item;
         }

@@ -167,7 +167,7 @@ namespace TagsEditor
             // drops out. With the list just cleared, the lookup below always finds nothing and a
             // new item is made.
             alarmDocument.Alarms.Clear();
-            if (alarmDocument.AlarmType != Kernel.Runtime.Manager.AlarmGeneratorType.Disabled)
+            if (alarmDocument.AlarmType != (int)Kernel.Helpers.AlarmHistoryType.None)
             {
                 foreach (TagsEditor.Controls.TagAlarmItem tagalarmconfig in this.AlarmView.Items)
                 {

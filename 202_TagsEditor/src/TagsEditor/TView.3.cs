@@ -33,7 +33,7 @@ namespace TagsEditor
 		{
 			if (TagList.HasItemSelected())
 			{
-				bool tags = TagList.CompareSelectedItemsWithOne(pre: true, actual: false, undo: false);
+				bool tags = TagList.CompareSelectedItemsWithOne(true, false, false);
 
 				MessageBoxResult result = WPFHelpers.Dialogs.CustomMessageBox.Show(Window.GetWindow(this), tags ? StringTable.RemoveTag_Confirm_Text : StringTable.RemoveTags_Confirm_Text, StringTable.RemoveTag_Confirm_Caption, MessageBoxButton.YesNo);
 				// Only an explicit No cancels the removal.

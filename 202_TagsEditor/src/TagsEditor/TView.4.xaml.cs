@@ -7,7 +7,6 @@ using TagsEditor.Controls.TagsList;
 using TagsEditor.DockableWindow;
 using TagsEditor.PropertyObjects;
 using System.Threading;
-using XCmd;
 using System.Linq;
 using System;
 using System.Collections.Generic;
@@ -151,7 +150,7 @@ namespace TagsEditor
             if (SecondaryProperty == null)
                 SecondaryProperty = currentProperty;
 
-            ((TPropertySampleTag)((ITPropertyWithMembers)currentProperty).SelectedMember).RegisterBeginPropertiesChanged(new BeginPropertiesChangedHandler(BeginComposedMemento));
+            ((TPropertySampleTag)((ITPropertyWithMembers)currentProperty).SelectedMember).RegisterBeginPropertiesChanged(new TPropertySampleTag.BeginPropertiesChangedHandler(BeginComposedMemento));
             ((TPropertySampleTag)((ITPropertyWithMembers)currentProperty).SelectedMember).RegisterEndPropertiesChanged(new TPropertySampleTag.EndPropertiesChangedHandler(EndComposedMemento));
             currentProperty = ((ITPropertyWithMembers)currentProperty).SelectedMember;
 

@@ -86,10 +86,10 @@ namespace TagsEditor {
 
         public void UpdateTagTypes() {
             // Undo recording is off while the views refresh, so the refresh itself adds no undo
-            // steps. If UpdateViews throws, allowUndoRedo stays false.
+            // steps. If a refresh throws, allowUndoRedo stays false.
             allowUndoRedo = false;
 
-            Items.ApplyToInUseMembers(t => t.tagFamily.UpdateViews());
+            Items.ApplyToInUseMembers(t => t.SetChanged("TagTypes"));
 
             allowUndoRedo = true;
         }

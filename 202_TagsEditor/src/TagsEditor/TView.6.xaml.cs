@@ -164,7 +164,7 @@ namespace TagsEditor
 
             DataWrapper<TagWrapper> item;
             var name = AlarmView.SelectedItem.TagName;
-            item = virtualizingCollection.FirstOrDefault(d => d.Data.FocusTextName == name);
+            item = virtualizingCollection.FirstOrDefault(d => d.Data.Name == name);
 
             if (item is null)
             {

@@ -10,6 +10,7 @@ using AvalonDock;
 using Editors;
 using Kernel;
 using Kernel.Messages;
+using Kernel.Tag;
 using Memento;
 using TagsEditor.Controls;
 using TagsEditor.Controls.TagsList;
@@ -84,6 +85,105 @@ namespace TagsEditor
 			}
 		}
 
+		/// <summary>
+		/// Fills the view from the document's tags (the document's FillView event).
+		/// </summary>
+		public void FillView()
+		{
+			FillView(document.Manager, false);
+		}
+
+		public void FillView(bool keepSelection)
+		{
+			FillView(document.Manager, keepSelection);
+		}
+
+		/// <summary>
+		/// Rebuilds the rows from the manager's tags: one index entry per tag, the virtualized
+		/// source of the grid and a new undo history. keepSelection selects the same row again.
+		/// </summary>
+		public void FillView(TagManager manager, bool keepSelection)
+		{
+			int selected = keepSelection && TagList.dgTags != null ? TagList.dgTags.SelectedIndex : -1;
+			ViewItems = manager == null ? new List<object>() : new List<object>(manager.Tags);
+			indexTagWrappers = new List<IndexTagWrapper>(ViewItems.Count);
+			TagNameSet.Clear();
+			for (int i = 0; i < ViewItems.Count; i++)
+			{
+				indexTagWrappers.Add(new IndexTagWrapper(i));
+				if (ViewItems[i] is ITypeString tag && !string.IsNullOrEmpty(tag.AtomicName))
+					TagNameSet.Add(tag.AtomicName);
+			}
+
+			var provider = new TagWrapperItemProvider(ViewItems.Count, BuildWrapperList, UnregisterWrappers, AddIndexEntry, InsertIndexEntry, RemoveIndexEntry);
+			var collection = new VirtualizingCollection<TagWrapper>(provider, 5, 5000);
+			TagList.DataContext = collection;
+			undoHistory = new UndoRedoHistory<VirtualizingCollection<TagWrapper>>(collection);
+
+			if (selected >= 0 && selected < ViewItems.Count)
+				TagList.dgTags.SelectedIndex = selected;
+		}
+
+		/// <summary>
+		/// A tag of this document changed elsewhere (tags grid, new tag dialog): the rows are
+		/// built again.
+		/// </summary>
+		public void TagsGridUpdateView(ITypeString tag, string oldGroup)
+		{
+			if (document == null || document.Manager == null || tag == null)
+				return;
+			TagManager parent = tag as TagManager ?? tag.GetParent();
+			while (parent != null && ((AbstractTypeString)parent).GetParent() != null)
+				parent = ((AbstractTypeString)parent).GetParent();
+			if (parent != null && string.Equals(parent.Name, document.Manager.Name, StringComparison.OrdinalIgnoreCase))
+				Dispatcher.BeginInvoke(new Action(() => FillView(true)));
+		}
+
+		/// <summary>
+		/// The runtime or another editor reloaded a tag manager: this view follows when it is its own.
+		/// </summary>
+		public void OnTagManagerReloaded(string managerName)
+		{
+			if (document != null && document.Manager != null && string.Equals(managerName, document.Manager.Name, StringComparison.OrdinalIgnoreCase))
+				Dispatcher.BeginInvoke(new Action(() => FillView(true)));
+		}
+
+		/// <summary>
+		/// Another tags document was saved (types, members may have changed): the rows are built again.
+		/// </summary>
+		public void OnUpdatedTagsDocument()
+		{
+			if (document != null && document.Manager != null)
+				Dispatcher.BeginInvoke(new Action(() => FillView(true)));
+		}
+
+		/// <summary>
+		/// A value edited in a row marks the document changed.
+		/// </summary>
+		private void OnTagDataPropertyChanged(object sender, PropertyChangedEventArgs e)
+		{
+			if (document != null)
+				document.IsDirty = true;
+		}
+
+		/// <summary>
+		/// The document is being deleted: its rows, index and undo steps go first.
+		/// </summary>
+		public void RefreshOnDocumentDeleting(bool clearOriginalTags = true)
+		{
+			if (clearOriginalTags && ViewItems != null)
+				ClearCollections(this, EventArgs.Empty);
+		}
+
+		/// <summary>
+		/// The document was deleted: the view shows its new, empty manager.
+		/// </summary>
+		public void RefreshOnDocumentDeleted()
+		{
+			document.RefreshOnDocumentDeleted();
+			FillView(document.Manager, false);
+		}
+
 		private void ClearCollections(object sender, EventArgs e)
 		{
 			indexTagWrappers.Clear();
@@ -134,7 +234,7 @@ namespace TagsEditor
 					tw.RegisterOnCloneTag(OnCloneTag);
 					tw.RegisterGetItemIndex(GetItemIndex);
 				}
-				tw.RegisterOnPropertyChanged(OnItemMemberPropertyChanged);
+				tw.RegisterOnPropertyChanged(OnTagDataPropertyChanged);
 				tagsList.Add(tw);
 			}
 
@@ -146,7 +246,7 @@ namespace TagsEditor
 			for (var i = 0; i < items.Count; i++)
 			{
 				if (items[i] == null) continue;
-				items[i].UnregisterOnPropertyChanged(OnItemMemberPropertyChanged);
+				items[i].UnregisterOnPropertyChanged(OnTagDataPropertyChanged);
 
 				// A clone's wrapper is written back into its index entry when its page is
 				// released. The next BuildWrapperList for that slot then reuses the same wrapper
@@ -211,7 +311,7 @@ namespace TagsEditor
 
 			SetSelectedProperty(SelectedTag(), true);
 
-			AbstractEditor.RegisterUpdatedTagsDocument(EASubscription_UpdatedTagsDocument);
+			AbstractEditor.RegisterUpdatedTagsDocument(OnUpdatedTagsDocument);
 		}
 
 
@@ -281,6 +381,36 @@ namespace TagsEditor
 			remove { }
 		}
 
+		public int UndoCount => undoHistory.UndoCount;
+
+		public int RedoCount => undoHistory.RedoCount;
+
+		/// <summary>
+		/// Ends a pending cell edit, so what was typed is in the tags before a save.
+		/// </summary>
+		public void UpdateData()
+		{
+			TagList.dgTags.CommitEdit(DataGridEditingUnit.Row, true);
+		}
+
+		/// <summary>
+		/// Selects the tag the reference names (a message of the output window).
+		/// </summary>
+		public void Highlight(EditorReference reference)
+		{
+			TagEditorReference tagReference = reference as TagEditorReference;
+			if (tagReference == null || Items == null)
+				return;
+			foreach (DataWrapper<TagWrapper> item in Items)
+			{
+				if (item.Data != null && string.Equals(item.Data.Name, tagReference.m_sName, StringComparison.OrdinalIgnoreCase))
+				{
+					SetSelectedItem(item.Data, true);
+					return;
+				}
+			}
+		}
+
 		public EditorReference LateHighlight
 		{
 			get { return lateHighlightReference; }
@@ -306,20 +436,20 @@ namespace TagsEditor
 
 			// The document property is created once and cached. Only the non-DTE variant is wired
 			// to TPropertyChanged.
-			if (faixca8bkLO == null)
+			if (docProperty == null)
 			{
 				if (((TDocument) Document).IsDTE)
 				{
-					faixca8bkLO = new DTDocProperty((TDocument) Document);
+					docProperty = new DTDocProperty((TDocument) Document);
 				}
 				else
 				{
-					faixca8bkLO = new TDocProperty((TDocument) Document);
-					faixca8bkLO.RegisterOnPropertyChanged(TPropertyChanged);
+					docProperty = new TDocProperty((TDocument) Document);
+					docProperty.RegisterOnPropertyChanged(TPropertyChanged);
 				}
 			}
 
-			return faixca8bkLO;
+			return docProperty;
 		}
 
 		#endregion

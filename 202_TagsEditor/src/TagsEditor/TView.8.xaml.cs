@@ -58,11 +58,11 @@ namespace TagsEditor
                     SecondaryProperty.Dispose();
                     SecondaryProperty = null;
                 }
-                if (DocumentProperties != null)
+                if (docProperty != null)
                 {
-                    ((AbstractPropertyContainer)DocumentProperties).UnregisterOnPropertyChanged(TPropertyChanged);
-                    ((AbstractPropertyContainer)DocumentProperties).Dispose();
-                    DocumentProperties = null;
+                    ((AbstractPropertyContainer)docProperty).UnregisterOnPropertyChanged(TPropertyChanged);
+                    ((AbstractPropertyContainer)docProperty).Dispose();
+                    docProperty = null;
                 }
                 if (undoHistory != null)
                 {

@@ -287,5 +287,58 @@ namespace TagsEditor
             Document.IsDirty = true;
         }
 
+        /// <summary>
+        /// Before an alarm row changes, the alarm settings of its tag go to the undo history (the
+        /// row names the alarm group: Deviation, Freeze, WatchDog...).
+        /// </summary>
+        public void AlarmsPropertyChanging(object sender, PropertyChangingEventArgs args)
+        {
+            TagAlarmItem item = sender as TagAlarmItem;
+            if (item == null || AlarmView.Items == null)
+                return;
+            int wrapperIndex = AlarmView.Items.IndexOf(item);
+            if (wrapperIndex < 0)
+                return;
+            ITagNumeric numeric = FindTagByName(item.TagName, GetTag(item.WrapperIndex)) as ITagNumeric;
+            if (numeric == null)
+                return;
+            switch (args.PropertyName)
+            {
+                case "Deviation":
+                    PushTagDeviationMemento(numeric, item.WrapperIndex, wrapperIndex);
+                    break;
+                case "Freeze":
+                    PushTagFreezeMemento(numeric, item.WrapperIndex, wrapperIndex);
+                    break;
+                case "WatchDog":
+                    PushTagWatchDogMemento(numeric, item.WrapperIndex, wrapperIndex);
+                    break;
+            }
+        }
+
+        /// <summary>
+        /// The tag of an alarm row: the row's wrapped tag itself, or its member of that short name
+        /// when the row wraps an array or a folder. Null when none matches.
+        /// </summary>
+        private ITag FindTagByName(string name, TagWrapper wrapper)
+        {
+            if (wrapper == null || string.IsNullOrEmpty(name))
+                return null;
+            ITypeString typeString = wrapper.TagObject as ITypeString;
+            if (typeString == null)
+                return null;
+            var tags = new System.Collections.Generic.List<ITag>();
+            if (typeString is ITag single)
+                tags.Add(single);
+            else
+                TagManager.GetAllITags(typeString, tags);
+            foreach (ITag tag in tags)
+            {
+                string tagName = tag.Name.ValueString;
+                if (tagName.Substring(tagName.LastIndexOf('/') + 1) == name)
+                    return tag;
+            }
+            return null;
+        }
     }
 }

@@ -45,6 +45,8 @@ namespace TagsEditor
     private Brush highlightBrush = new SolidColorBrush(Color.FromArgb(255, 10, 38, 71));
     public int previousSelectionIndex;
     private bool isDirty;
+    public delegate bool CanSaveDataTypeHandler(string documentName);
+    public delegate void SelectDocPropertiesHandler();
     private static CanSaveDataTypeHandler canSaveDataHandler;
     private ADocument alarmDocument;
     private bool isCloning;
@@ -56,6 +58,24 @@ namespace TagsEditor
     private GenericDocProperty docProperty;
     private bool disposed;
     private bool isContentLoaded;
+    // The parts InitializeComponent builds: the tags grid, the alarms grid and the two mode buttons.
+    internal Grid gridTagsView;
+    internal TagsEditor.Controls.TagsObject TagList;
+    internal Grid gridAlarmView;
+    internal TagsEditor.Controls.AlarmsObject AlarmView;
+    internal System.Windows.Controls.Button btTag;
+    internal System.Windows.Controls.Button btAlarm;
+    internal Border bModeView;
+
+    /// <summary>
+    /// The property object of the selected tag (the property grid's object).
+    /// </summary>
+    public TProperty SelectedTProperty => currentProperty;
+
+    /// <summary>
+    /// Row selected when the dock last lost focus (-1: none), restored by the dock.
+    /// </summary>
+    public int LastSelectedItemIndex { get => lastSelectedIndex; set => lastSelectedIndex = value; }
 
     public TView(TDocument document)
     {
@@ -306,7 +326,7 @@ namespace TagsEditor
           tag.RegisterOnCloneTag(this.OnCloneTag);
           tag.RegisterGetItemIndex(this.GetItemIndex);
 
-          TagObject value = tag.TagObject;
+          object value = tag.TagObject;
 
           indexs.Add(startIndex);
           tags.Add(tag);
@@ -333,8 +353,6 @@ namespace TagsEditor
         return (VirtualizingCollection<TagWrapper>)this.TagList.DataContext;
       }
     }
-
-    public IDocument Document { get; set; }
 
     public List<IndexTagWrapper> ListChangedTags
     {

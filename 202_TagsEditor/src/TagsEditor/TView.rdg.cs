@@ -143,6 +143,14 @@ namespace TagsEditor
 
         private bool CloneTag(TagWrapper TW) => ForceClone(TW);
 
+        /// <summary>
+        /// Gives the row its own copy of the tag (reading TagObject clones it once).
+        /// </summary>
+        private static bool ForceClone(TagWrapper wrapper)
+        {
+            return wrapper != null && wrapper.TagObject != null && wrapper.IsCloned;
+        }
+
         [Serializable]
         private sealed class DelegateCache
         {
@@ -177,12 +185,6 @@ namespace TagsEditor
         {
             public object[] Values;
             public TView View;
-        }
-
-        private sealed partial class ExternalReloadHandler
-        {
-            public TView Owner;
-            public string Key;
         }
     }
 }

@@ -10,8 +10,6 @@ using ConfigSuite.ProjectSettings;
 using Kernel.Helpers;
 using Kernel.Tag;
 using TagsEditor.Controls.TagsList;
-using TEditor = TagsEditor.Editing.TagsEditor;
-using TDocument = TagsEditor.Controls.TagsList.TagItemTable;
 
 #endregion Using Directives
 

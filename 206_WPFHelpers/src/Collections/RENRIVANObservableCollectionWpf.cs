@@ -1,3 +1,4 @@
+using System.Runtime.CompilerServices;
 using Kernel.Collections;
 using System;
 using System.Collections.Generic;
@@ -192,6 +193,18 @@ namespace WPFHelpers.Collections
         /// </summary>
         protected void OnCollectionChangedMultiItem(NotifyCollectionChangedEventArgs e)
         {
+            // Views exist only where WPF runs; elsewhere no method that names their types is run.
+            if (!OperatingSystem.IsWindows())
+            {
+                _CollectionChanged?.Invoke(this, e);
+                return;
+            }
+            OnCollectionChangedMultiItemViews(e);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void OnCollectionChangedMultiItemViews(NotifyCollectionChangedEventArgs e)
+        {
             // Be nice to whoever is listening in on the 'event'.. copy the 'event' to protect against a third
             // party (who is on a differnet thread than us.. ) from unregistring/registring a handler during our iteration.
             NotifyCollectionChangedEventHandler temp = _CollectionChanged;
@@ -372,6 +385,13 @@ namespace WPFHelpers.Collections
         /// As a result I added code to auto-detect for 'CommitEditing' scenarios.
         /// </summary>
         public void CommitListCollctionViewEditing()
+        {
+            if (_CollectionChanged != null && OperatingSystem.IsWindows())
+                CommitViews();
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void CommitViews()
         {
             NotifyCollectionChangedEventHandler temp = _CollectionChanged;
 

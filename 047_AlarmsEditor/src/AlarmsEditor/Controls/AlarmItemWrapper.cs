@@ -4,6 +4,7 @@ namespace AlarmsEditor.Controls
     using ConfigSuite.ProjectSettings;
     using Kernel.Alarm;
     using Kernel.Helpers;
+    using Kernel.Messages;
     using Kernel.Tag;
     using System;
     using System.ComponentModel;
@@ -448,7 +449,7 @@ namespace AlarmsEditor.Controls
                 string name = tag != null ? ((ITypeString)tag).AtomicName : Tag;
                 EnumTagType type = tag != null ? tag.Type : default(EnumTagType);
                 // GetView() must not be null here, or logging throws.
-                Logger.Log(severity, string.Format(format, name, type), GetView().Document.FullNameDocument, GetView().Document.Path, Id);
+                Logger.Log(severity, new MessageData(string.Format(format, name, type), GetView().Document.FullNameDocument, null, GetView().Document.Path, new AlarmEditorReference(Id)));
                 return false;
             }
         }

@@ -11,6 +11,7 @@ namespace HistoryEditor.DockableContent
     public partial class HistoryDock : AvalonDock.DockableContent, Editors.IView, Editors.ISelectable
     {
         private HistoryView historyView = null;
+        public delegate void GotFocusHandler(HistoryView view);
         /// <summary>
         /// This event is static, so it is shared by every HistoryDock, and its handlers receive the
         /// inner HistoryView, not the dock.

@@ -32,9 +32,9 @@ namespace ReportEditor.ChartMementos
             _pointer = pointer;
         }
 
-        public override Memento.IMemento<ArrayList> Restore(ArrayList target)
+        public override global::Memento.IMemento<ArrayList> Restore(ArrayList target)
         {
-            Memento.IMemento<ArrayList> memento = null;
+            global::Memento.IMemento<ArrayList> memento = null;
             try
             {
                 WPFHelpers.Collections.PHIObservableCollectionWpf<ReportEditor.Objects.RChart> chs = target[_chartPosition] as WPFHelpers.Collections.PHIObservableCollectionWpf<ReportEditor.Objects.RChart>;

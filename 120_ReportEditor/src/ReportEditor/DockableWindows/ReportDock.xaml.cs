@@ -8,11 +8,7 @@ using AvalonDock;
 using Kernel;
 using Kernel.Messages;
 using Editors;
-using ReportEditor.LibraryManager;
 using Microsoft.Win32;
-using ReportEditor.Code;
-using ReportEditor.Dialogs;
-using ReportEditor.DockableWindows.LibraryWindows;
 using System.Windows.Markup;
 
 namespace ReportEditor.DockableWindows

@@ -4,7 +4,6 @@ using System;
 using ConfigSuite;
 using System.Collections.Generic;
 using ConfigSuite.Internationalization;
-using DatabasePlugins;
 using Editors.PropertyObjects;
 using ConfigSuite.ProjectSettings;
 using ConfigSuite.RuntimeConfiguration;
@@ -16,8 +15,6 @@ using System.Linq;
 using System.IO;
 using System.Runtime.Serialization;
 using Editors;
-using Kernel.DataBaseHelper.DataBase;
-using Kernel.DataBaseHelper.JSONStructures;
 
 namespace ReportEditor.Objects
 {
@@ -802,6 +799,23 @@ namespace ReportEditor.Objects
             }
 
             return textAlignment;
+        }
+
+        /// <summary>
+        /// Reads this grid's rows (GetTableValues) into dataGridData; grids load side by side, so
+        /// the shared dictionaries are locked.
+        /// </summary>
+        public void GetReportDataSource(Dictionary<RDataGrid, List<List<object>>> dataGridData, Dictionary<string, Kernel.DataBaseHelper.DatabaseManager> usedDBs)
+        {
+            List<List<object>> values;
+            lock (usedDBs)
+            {
+                values = GetTableValues(ref usedDBs);
+            }
+            lock (dataGridData)
+            {
+                dataGridData[this] = values;
+            }
         }
 
         /// <summary>

@@ -18,9 +18,7 @@ using System.Xml.XPath;
 using System.Xml.Serialization;
 using Microsoft.Windows.Controls.PropertyGrid.Attributes;
 
-using ReportEditor.Project;
 using Editors;
-using Editors.LanguageHelper;
 using Editors.PropertyObjects;
 using Graphics;
 using Graphics.Objects.Properties;
@@ -31,7 +29,6 @@ using Kernel.AppClient;
 using AttributeHelper=ConfigSuite.AttributeHelper;
 using ConfigSuite.ProjectSettings;
 using ConfigSuite.Internationalization;
-using WPFHelpers.BindingValidation;
 
 
 namespace ReportEditor.Objects

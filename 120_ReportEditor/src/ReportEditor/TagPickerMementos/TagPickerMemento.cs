@@ -3,14 +3,10 @@ using System.Windows;
 using Editors.Controls;
 using ReportEditor.Objects;
 using WPFHelpers.Controls;
-using WPFHelpers.Primitives;
 using Editors;
 using System.Windows.Controls;
-using Kernel.Framework.Exceptions;
 using Kernel.Helpers;
-using Editors.TableTools;
 using System.Printing;
-using Editors.Converters;
 using System.Windows.Markup;
 using ReportEditor.Mementos;
 
@@ -38,7 +34,7 @@ namespace ReportEditor.TagPickerMementos
         }
 
 
-        public override Memento.IMemento<ArrayList> Restore(ArrayList target)
+        public override global::Memento.IMemento<ArrayList> Restore(ArrayList target)
         {
             // The double cast throws if the entry at this index is not a TagPicker.
             TagPicker lineObject = (TagPicker)(UIElement)target[_position];

@@ -56,7 +56,7 @@ namespace ReportEditor.Utils {
                         if (enumt.MoveNext()) {
                             KeyValuePair<EnumTagStringErrors, string> result = enumt.Current.ErrorCode;
 
-                            if (result.Key == EnumTagStringErrors.None) {
+                            if (result.Key == EnumTagStringErrors.NoError) {
                                 ITag foundTag = enumt.FindTag(enumt.Current) as ITag;
 
                                 if (foundTag != null) {
@@ -67,8 +67,8 @@ namespace ReportEditor.Utils {
                                     tagValue = tagValue.Replace("\t", "");
 
                                     bool isNumeric = (tag != null)
-                                        ? tag.Type == EnumTagType.Double
-                                        : foundTag.Type == EnumTagType.Double;
+                                        ? tag.Type == EnumTagType.Float
+                                        : foundTag.Type == EnumTagType.Float;
 
                                     // Double values are turned from exponent form into plain
                                     // numbers using the current thread's culture.

@@ -15,7 +15,7 @@ namespace ReportEditor.Utils
 {
     public abstract partial class ReportUtil
     {
-        public struct ReportInfo
+        public partial struct ReportInfo
         {
             public ReportDocument doc;
             public FlowDocument fd;

@@ -1,9 +1,6 @@
-using Kernel.Controls.Windows;
 using Kernel.Logic;
-using Kernel.Themes;
 using ReportEditor.Objects;
 using ReportEditor.Util;
-using ReportEditor.Windows;
 using System.Collections.Generic;
 using System.Linq;
 using System.IO;
@@ -121,7 +118,7 @@ namespace ReportEditor.Utils
                 {
                     // Every expression gets the same name, built from the compiled group of the
                     // document plus "_Enable".
-                    var expr = lfactory.CreateExpr($"{Paths.ReturnCompiledGroupName(doc.FullName, doc.Editor.DocDirectory)}_Enable", false);
+                    var expr = lfactory.CreateExpr($"{Paths.ReturnCompiledGroupName(doc.FullName, ((Editors.AbstractDocument)doc).Editor.DocDirectory)}_Enable", false);
                     var regExpr = new Regex(@"Expr<([^\r\n]*?)>");
                     // Each pass matches the first Expr<...> still left in plainText and then
                     // removes it, so pass n picks up the n-th occurrence while the key comes from

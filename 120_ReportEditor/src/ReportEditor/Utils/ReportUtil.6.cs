@@ -1,4 +1,3 @@
-using Kernel.Graphics;
 using ReportEditor.Objects;
 using System;
 using System.Windows.Controls;
@@ -6,7 +5,7 @@ using System.Windows.Documents;
 
 namespace ReportEditor.Utils
 {
-    public abstract class ReportUtil
+    public abstract partial class ReportUtil
     {
         /// <summary>
         /// Finds the figure that holds rTable and marks its place with a "Table" + number text. The

@@ -9,12 +9,9 @@ using System.Windows.Documents;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using System.Windows.Shapes;
-using Kernel.Enumerations;
-using ReportEditor.Controls;
 using System.Windows;
 using System.IO;
 using OpenHtmlToPdf;
-using WPFHelpers.Windows;
 using Window = System.Windows.Window;
 using ReportEditor.Objects;
 using Path = System.IO.Path;
@@ -25,7 +22,6 @@ using ConfigSuite.ProjectSettings;
 using Editors.PropertyObjects;
 using System.Windows.Controls.DataVisualization;
 using System.Windows.Controls.DataVisualization.Charting;
-using ConfigSuite.User_Settings;
 
 namespace ReportEditor.Utils
 {

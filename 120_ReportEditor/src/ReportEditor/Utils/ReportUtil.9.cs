@@ -1,12 +1,4 @@
 using Kernel;
-using Kernel.Config;
-using Kernel.Reports;
-using ReportEditor.Config;
-using ReportEditor.Controls;
-using ReportEditor.Flowcharts;
-using ReportEditor.Forms;
-using ReportEditor.Properties;
-using ReportEditor.Reports;
 using RtfPipe.Tokens;
 using System;
 using System.Collections.Generic;
@@ -17,10 +9,7 @@ using System.Linq;
 using System.Text;
 using System.Windows;
 using System.Windows.Documents;
-using Kernel.Data;
-using Kernel.Providers;
 using MessageBox = System.Windows.MessageBox;
-using Kernel.Databases;
 
 namespace ReportEditor.Utils
 {

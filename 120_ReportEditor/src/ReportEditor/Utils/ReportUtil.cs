@@ -283,7 +283,7 @@ namespace ReportEditor.Utils
                                         // Double tags are passed through the exponential converter
                                         // using the current thread culture, so exponent notation
                                         // is expanded before insertion.
-                                        if (iT.Type == EnumTagType.Double)
+                                        if (iT.Type == EnumTagType.Float)
                                         {
                                             value = new ExponentialToDoubleConverter().Convert(value, null, null, System.Threading.Thread.CurrentThread.CurrentCulture).ToString();
                                         }

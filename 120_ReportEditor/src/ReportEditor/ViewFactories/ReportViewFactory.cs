@@ -1,6 +1,4 @@
-using ReportEditor.UIUtils;
 using ReportEditor.DockableWindows;
-using ConfigSuite.UIUtils;
 using System;
 using Editors;
 

@@ -246,14 +246,14 @@ namespace TagsEditor.Controls
             {
                 // The name lists are built on first use and kept for later calls.
                 if (TagNames == null)
-                    TagNames = GetAlarmPropertyNames(typeof(Resources));
+                    TagNames = GetAlarmPropertyNames(typeof(Kernel.Tag.ITagNumeric));
 
                 tags = new List<string>(TagNames);
             }
             else if (item.IsBoolean)
             {
                 if (TypeNames == null)
-                    TypeNames = GetAlarmPropertyNames(typeof(Resources_Value));
+                    TypeNames = GetAlarmPropertyNames(typeof(Kernel.Tag.ITagBool));
 
                 tags = new List<string>(TypeNames);
             }

@@ -9,10 +9,10 @@ namespace TagsEditor.Controls {
     /// <summary>
     /// AlarmsObject
     /// </summary>
-    public partial class AlarmsObject : System.Windows.Controls.UserControl, System.ComponentModel.INotifyPropertyChanged, System.IDisposable, System.Windows.Markup.IComponentConnector, System.Windows.Markup.IStyleConnector {
+    public partial class AlarmsObject : System.Windows.Controls.UserControl, System.ComponentModel.INotifyPropertyChanged, System.IDisposable, System.Windows.Markup.IComponentConnector {
 
-        private TagsEditor.TagAlarmItem CreateAlarmItem(Kernel.Tag.ITag t, int index, System.Collections.Generic.List<AlarmsEditor.AlarmItem> adItem) {
-            var item = new TagsEditor.TagAlarmItem();
+        private TagsEditor.Controls.TagAlarmItem CreateAlarmItem(Kernel.Tag.ITag t, int index, System.Collections.Generic.List<AlarmsEditor.AlarmItem> adItem) {
+            var item = new TagsEditor.Controls.TagAlarmItem();
       // Keeps only the text after the last '/', so "Area/Pump1" becomes "Pump1". A name with no
       // '/' stays whole, because LastIndexOf gives -1 and the start becomes 0.
       string tag_name = t.Name.ValueString.Remove(0, t.Name.ValueString.LastIndexOf('/') + 1);
@@ -24,7 +24,7 @@ namespace TagsEditor.Controls {
             item.RowIndex = alarmItems.Count;
             // History settings are matched by short name only. When two entries share a name, the
             // first one wins.
-            var alarm_item = adItem.FirstOrDefault(a => a.ItemName == item.TagName);
+            var alarm_item = adItem.FirstOrDefault(a => a.Tag == item.TagName);
             if (alarm_item != null)
             {
                 item.SaveAlarmHistory = true;
@@ -137,7 +137,7 @@ namespace TagsEditor.Controls {
             }
         }
 
-        public System.Collections.ObjectModel.ObservableCollection<TagsEditor.TagAlarmItem> Items
+        public System.Collections.ObjectModel.ObservableCollection<TagsEditor.Controls.TagAlarmItem> Items
         {
             get
             {
@@ -145,7 +145,7 @@ namespace TagsEditor.Controls {
                 // is lost and never shown.
                 if (alarmItems == null)
                 {
-                    return new System.Collections.ObjectModel.ObservableCollection<TagsEditor.TagAlarmItem>();
+                    return new System.Collections.ObjectModel.ObservableCollection<TagsEditor.Controls.TagAlarmItem>();
                 }
 
                 return alarmItems;
@@ -203,7 +203,7 @@ namespace TagsEditor.Controls {
 
                 private bool Filter(object item)
                 {
-                    var tag=item as TagsEditor.TagAlarmItem;
+                    var tag=item as TagsEditor.Controls.TagAlarmItem;
                     bool select = true;
                     if(tag!=null)
                     {
@@ -226,7 +226,7 @@ namespace TagsEditor.Controls {
                 
                 private void OnFilterTypeClicked(object sender, System.Windows.RoutedEventArgs e)
                 {
-                    var dlg = new TagsEditor.FilterTypeDlg(this.ignoredNames);
+                    var dlg = new FilterTypeDlg(this.ignoredNames);
                 var res=dlg.ShowDialog();
                     // ShowDialog returns null or false on cancel. Only an explicit true replaces
                     // the type selection.

@@ -13,6 +13,7 @@ using ConfigSuite.Internationalization;
 using Kernel.Tag;
 using WPFHelpers;
 using WPFHelpers.Controls;
+using UndoRedoPasteHandler = TagsEditor.Controls.TagsObject.UndoRedoPasteHandler;
 
 namespace TagsEditor.Controls
 {

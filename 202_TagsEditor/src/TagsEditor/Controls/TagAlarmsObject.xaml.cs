@@ -32,11 +32,11 @@ namespace TagsEditor.Controls
                 separator = '\t';
             }
 
-            if (undoRedoHandler != null)
+            if (UndoRedoPasteEvent != null)
             {
                 // Called with true before any cell changes and with false after all of them, so
                 // the whole paste is bracketed as one step.
-                undoRedoHandler.Invoke(true);
+                UndoRedoPasteEvent.Invoke(true);
             }
 
             var clipboardTextData = Clipboard.GetData(DataFormats.UnicodeText).ToString();
@@ -139,9 +139,9 @@ namespace TagsEditor.Controls
                 }
             }
 
-            if (undoRedoHandler != null)
+            if (UndoRedoPasteEvent != null)
             {
-                undoRedoHandler.Invoke(false);
+                UndoRedoPasteEvent.Invoke(false);
             }
         }
 

@@ -10,9 +10,6 @@ using Keyboard = System.Windows.Input.Keyboard;
 using CheckBox = System.Windows.Controls.CheckBox;
 using ComboBox = System.Windows.Controls.ComboBox;
 using WPFHelpers;
-using ClipboardWithRetry;
-using ConfigSuiteHelpers;
-using LanguageTranslator;
 using WPFHelpers.DataVirtualization;
 
 namespace TagsEditor.Controls
@@ -77,8 +74,8 @@ namespace TagsEditor.Controls
 					if (tagWrapper == null)
 						return;
 
-					if (this.Fc7xiamSHu8 != null)
-						this.Fc7xiamSHu8(tagWrapper.Data, CompareSelectedItemsWithOne(true, false, false));
+					if (this.dataGridSelectionChangedAction != null)
+						this.dataGridSelectionChangedAction(tagWrapper.Data, CompareSelectedItemsWithOne(true, false, false));
 					return;
 				}
 			}
@@ -100,8 +97,8 @@ namespace TagsEditor.Controls
 						if (tagWrapper == null)
 							return;
 
-						if (this.Fc7xiamSHu8 != null)
-							this.Fc7xiamSHu8(tagWrapper.Data, CompareSelectedItemsWithOne(true, false, false));
+						if (this.dataGridSelectionChangedAction != null)
+							this.dataGridSelectionChangedAction(tagWrapper.Data, CompareSelectedItemsWithOne(true, false, false));
 						return;
 					}
 				}
@@ -111,8 +108,8 @@ namespace TagsEditor.Controls
 			if (dgTags.SelectedCells.Count != 0)
 				return;
 
-			if (Fc7xiamSHu8 != null)
-				Fc7xiamSHu8(null, true);
+			if (dataGridSelectionChangedAction != null)
+				dataGridSelectionChangedAction(null, true);
 		}
 
 		/// <summary>

@@ -7,7 +7,7 @@ using ConfigSuite;
 using WPFHelpers;
 using WPFHelpers.Controls;
 using WPFHelpers.DataVirtualization;
-using static TagsEditor.Controls.TagsList;
+using TagsEditor.Controls.TagsList;
 
 namespace TagsEditor.Controls
 {

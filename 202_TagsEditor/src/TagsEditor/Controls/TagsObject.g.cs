@@ -4,6 +4,26 @@ namespace TagsEditor.Controls {
     /// </summary>
     public partial class TagsObject : System.Windows.Controls.UserControl, System.IDisposable {
 
+        internal WPFHelpers.Controls.DataGridFix dgTags;
+
+        private bool contentLoaded;
+
+        /// <summary>
+        /// Builds the control: the tags grid (its rows and columns come from the data context).
+        /// </summary>
+        public void InitializeComponent() {
+            if (contentLoaded)
+                return;
+            contentLoaded = true;
+            dgTags = new WPFHelpers.Controls.DataGridFix();
+            dgTags.Name = "dgTags";
+            dgTags.SelectionMode = System.Windows.Controls.DataGridSelectionMode.Extended;
+            dgTags.SelectionUnit = System.Windows.Controls.DataGridSelectionUnit.CellOrRowHeader;
+            dgTags.CanUserAddRows = false;
+            dgTags.CanUserDeleteRows = false;
+            Content = dgTags;
+        }
+
         public System.ComponentModel.ICollectionView View {
             get {
                 return itemsView;
@@ -17,18 +37,18 @@ namespace TagsEditor.Controls {
                 return null;
         }
 
-        public object SelectedItem {
+        public WPFHelpers.DataVirtualization.DataWrapper<TagsEditor.Controls.TagsList.TagWrapper> SelectedItem {
             get {
                 if (dgTags.SelectedItem == null && dgTags.SelectedCells.Count > 0) {
                     var cellInfo = dgTags.SelectedCells[0];
                     if (cellInfo.Item != null) {
                         var rowIndex = dgTags.Items.IndexOf(cellInfo.Item);
                         if (rowIndex >= 0)
-                            return dgTags.Items[rowIndex];
+                            return dgTags.Items[rowIndex] as WPFHelpers.DataVirtualization.DataWrapper<TagsEditor.Controls.TagsList.TagWrapper>;
                     }
                     return null;
                 }
-                return dgTags.SelectedItem;
+                return dgTags.SelectedItem as WPFHelpers.DataVirtualization.DataWrapper<TagsEditor.Controls.TagsList.TagWrapper>;
             }
             set {
                 dgTags.SelectedItem = value;

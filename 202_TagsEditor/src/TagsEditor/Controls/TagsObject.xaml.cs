@@ -37,10 +37,6 @@ namespace TagsEditor.Controls
 
     public partial class TagsObject : UserControl, IDisposable
     {
-        /// <summary>
-        /// Receives the DataGridUpdates describing an undo/redo paste.
-        /// </summary>
-        public delegate void UndoRedoPasteHandler(DataGridUpdates updates);
 
         UndoRedoPasteHandler? undoRedoAction;
         DataGridSelectionChangedHandler? dataGridSelectionChangedAction;
@@ -142,7 +138,7 @@ namespace TagsEditor.Controls
             }
         }
 
-        public delegate void DataGridSelectionChangedHandler(SelectionEvents sel);
+        public delegate void DataGridSelectionChangedHandler(TagsList.TagWrapper wrapper, bool forceSelection);
 
         public event DataGridSelectionChangedHandler DataGridSelectionChangedEvent
         {
@@ -211,7 +207,6 @@ namespace TagsEditor.Controls
             }
         }
 
-        public delegate void PasteNewTagHandler();
 
         public event PasteNewTagHandler PasteNewTagEvent
         {
@@ -242,7 +237,6 @@ namespace TagsEditor.Controls
             }
         }
 
-        public delegate void InsertTagHandler();
 
         public event InsertTagHandler InsertTagEvent
         {

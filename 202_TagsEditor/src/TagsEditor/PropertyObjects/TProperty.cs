@@ -24,6 +24,8 @@ namespace TagsEditor.PropertyObjects
 
         #region Events
 
+        public delegate void UpdatePropertyDelegate(TProperty prop);
+
         /// <summary>
         /// Event to update this property.
         /// </summary>

@@ -1,5 +1,4 @@
 using System.ComponentModel;
-using AttributeHelper = ConfigSuite.AttributeHelper;
 
 namespace TagsEditor.PropertyObjects;
 

@@ -6,7 +6,6 @@ using Kernel.Alarm;
 using Memento;
 using ConfigSuite;
 using ConfigSuite.AttributeHelper;
-using UtilityHelper;
 
 using Editors.PropertyObjects;
 

@@ -7,6 +7,8 @@ namespace TagsEditor.PropertyObjects
 	{
 		private sealed partial class ChangeContext
 		{
+			public object ExpectedValue;
+
 			/// <summary>
 			/// Object operands make == compare references, so two boxed copies of the same value
 			/// never match here.

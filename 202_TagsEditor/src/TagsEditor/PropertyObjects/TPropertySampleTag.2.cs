@@ -42,7 +42,7 @@ namespace TagsEditor.PropertyObjects
             propertyInfoCache = new Dictionary<string, Dictionary<Object, PropertyInfo>>();
             OptionalFlags = new Dictionary<string, bool?>();
 
-            Egdx4KUABAW = new Dictionary<string, INotifyPropertyChanged>();
+            itemsObjectsEventHandler = new Dictionary<string, INotifyPropertyChanged>();
             Observers = new Dictionary<string, INotifyPropertyChanged>();
             Subscriptions = new Dictionary<string, INotifyPropertyChanged>();
 
@@ -139,7 +139,7 @@ namespace TagsEditor.PropertyObjects
             propertyInfoCache = new Dictionary<string, Dictionary<Object, PropertyInfo>>();
             OptionalFlags = new Dictionary<string, bool?>();
 
-            Egdx4KUABAW = new Dictionary<string, INotifyPropertyChanged>();
+            itemsObjectsEventHandler = new Dictionary<string, INotifyPropertyChanged>();
             Observers = new Dictionary<string, INotifyPropertyChanged>();
             Subscriptions = new Dictionary<string, INotifyPropertyChanged>();
 

@@ -150,7 +150,7 @@ namespace TagsEditor.PropertyObjects
                     }
 
                     PropertyDescriptorsByName.Remove(m.Current.Key);
-                    Egdx4KUABAW.Remove(m.Current.Key);
+                    itemsObjectsEventHandler.Remove(m.Current.Key);
                     ValidityFlags.Remove(m.Current.Key);
                 }
             }
@@ -169,7 +169,7 @@ namespace TagsEditor.PropertyObjects
             if (properties == null)
             {
                 PropertyDescriptorsByName.Clear();
-                Egdx4KUABAW.Clear();
+                itemsObjectsEventHandler.Clear();
 
                 foreach (PropertyDescriptor m in TypeDescriptor.GetProperties(component.GetType(), new Attribute[] { BrowsableAttribute.Yes }))
                 {
@@ -183,7 +183,7 @@ namespace TagsEditor.PropertyObjects
 
                         PropertyDescriptorsByName[m.Name].Add(component, m);
 
-                        Egdx4KUABAW.Add(m.Name, null);
+                        itemsObjectsEventHandler.Add(m.Name, null);
 
 
                         if (!ValidityFlags.ContainsKey(m.Name))
@@ -261,9 +261,9 @@ namespace TagsEditor.PropertyObjects
                 {
                     result.Add(item);
 
-                    if (!Egdx4KUABAW.ContainsKey(item.Name))
+                    if (!itemsObjectsEventHandler.ContainsKey(item.Name))
                     {
-                        Egdx4KUABAW.Add(item.Name, null);
+                        itemsObjectsEventHandler.Add(item.Name, null);
                     }
 
                     if (!(PropertyDescriptorsByName.ContainsKey(item.Name)))
@@ -320,7 +320,7 @@ namespace TagsEditor.PropertyObjects
                                     {
                                         if (PropertyDescriptorsByName.ContainsKey(item.Name)) PropertyDescriptorsByName.Remove(item.Name);
                                         if (ValidityFlags.ContainsKey(item.Name)) ValidityFlags.Remove(item.Name);
-                                        if (Egdx4KUABAW.ContainsKey(item.Name)) Egdx4KUABAW.Remove(item.Name);
+                                        if (itemsObjectsEventHandler.ContainsKey(item.Name)) itemsObjectsEventHandler.Remove(item.Name);
 
                                         result.Remove(item);
 

@@ -258,7 +258,7 @@ namespace TagsEditor.PropertyObjects
         {
             // When nothing matches, FirstOrDefault returns a default pair whose Key is null, so a
             // null Key is the signal to search Observers instead.
-            var matchingKvp = Egdx4KUABAW.FirstOrDefault(kvp => kvp.Value == prop);
+            var matchingKvp = itemsObjectsEventHandler.FirstOrDefault(kvp => kvp.Value == prop);
             if (matchingKvp.Key == null)
             {
                 matchingKvp = Observers.FirstOrDefault(kvp => kvp.Value == prop);
@@ -270,9 +270,9 @@ namespace TagsEditor.PropertyObjects
         {
             // Looks in the first dictionary before Observers. A name found in neither makes the
             // Observers indexer throw.
-            if (Egdx4KUABAW.ContainsKey(name))
+            if (itemsObjectsEventHandler.ContainsKey(name))
             {
-                return Egdx4KUABAW[name];
+                return itemsObjectsEventHandler[name];
             }
             else
             {

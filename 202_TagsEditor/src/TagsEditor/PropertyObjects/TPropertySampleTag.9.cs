@@ -35,16 +35,16 @@ namespace TagsEditor.PropertyObjects
 
                 // Each cache is emptied and then set to null, so later access fails fast instead
                 // of reaching disposed helpers.
-                if (Egdx4KUABAW != null)
+                if (itemsObjectsEventHandler != null)
                 {
-                    foreach (INotifyPropertyChanged obj in Egdx4KUABAW.Values)
+                    foreach (INotifyPropertyChanged obj in itemsObjectsEventHandler.Values)
                     {
                         if (obj is IDisposable)
                             ((IDisposable)obj).Dispose();
                     }
-                    Egdx4KUABAW.Clear();
+                    itemsObjectsEventHandler.Clear();
                 }
-                Egdx4KUABAW = null;
+                itemsObjectsEventHandler = null;
 
                 if (Observers != null)
                 {

@@ -9,7 +9,6 @@ using System.Linq;
 using ConfigSuite.AttributeHelper;
 using Kernel.Tag;
 using Kernel.Helpers;
-using Environment = ConfigSuite.Global;
 using Memento;
 using Editors.PropertyObjects;
 
@@ -22,6 +21,8 @@ namespace TagsEditor.PropertyObjects
       #region --- Fields ---
 
       #region --- Fields for TPropertyCompound
+      public delegate void BeginPropertiesChangedHandler();
+      public delegate void EndPropertiesChangedHandler();
       private BeginPropertiesChangedHandler beginPropertiesChanged;
 
       public event BeginPropertiesChangedHandler BeginPropertiesChangedEvent

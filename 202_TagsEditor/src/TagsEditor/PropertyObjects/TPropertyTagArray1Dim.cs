@@ -8,7 +8,7 @@ using Editors.PropertyObjects;
 using Microsoft.Windows.Controls.PropertyGrid.Attributes;
 using Editors;
 using ConfigSuite;
-using static ConfigSuite.AttributeHelper;
+using ConfigSuite.AttributeHelper;
 
 namespace TagsEditor.PropertyObjects
 {

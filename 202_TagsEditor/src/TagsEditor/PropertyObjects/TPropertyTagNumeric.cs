@@ -10,8 +10,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Globalization;
 using System.Windows.Media;
-using WPFHelperComponents;
-using static ConfigSuite.AttributeHelper;
+using ConfigSuite.AttributeHelper;
 
 namespace TagsEditor.PropertyObjects
 {

@@ -9,7 +9,6 @@ namespace TagsEditor.PropertyObjects
     using System.Linq;
     using System.Reflection;
 
-    [AttributeDisplayName("DisplayName_GViewSelectedItems")]
     public partial class TPropertySampleTag : TProperty, Kernel.Helpers.ICommonObject
     {
         /// <summary>

@@ -1,6 +1,8 @@
 using System;
 using System.Linq;
+using System.ComponentModel;
 using WPFHelpers.Collections;
+using WPFHelpers.ViewModels;
 using System.Windows;
 
 namespace TagsEditor.PropertyObjects
@@ -10,6 +12,20 @@ namespace TagsEditor.PropertyObjects
     /// </summary>
     public class TagViewModel : ViewModelBase
     {
+        /// <summary>
+        /// The handler's method is removed before it is added, so it is subscribed once.
+        /// </summary>
+        public void RegisterOnPropertyChanged(PropertyChangedEventHandler handler)
+        {
+            UnregisterOnPropertyChanged(handler);
+            PropertyChanged += handler;
+        }
+
+        public void UnregisterOnPropertyChanged(PropertyChangedEventHandler handler)
+        {
+            PropertyChanged -= handler;
+        }
+
         #region ItemExpanded Event handler
 
         private RoutedEventHandler OnItemExpandedEventHandler;

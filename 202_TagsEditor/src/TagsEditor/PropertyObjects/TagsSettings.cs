@@ -1,5 +1,3 @@
-using AlarmsEditorGui;
-using Toolbox;
 
 namespace TagsEditor.PropertyObjects
 {

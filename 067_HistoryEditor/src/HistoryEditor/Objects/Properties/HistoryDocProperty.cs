@@ -1,6 +1,7 @@
 using AvalonDock;
 
 using ConfigSuite.AttributeHelper;
+using Strings = ConfigSuite.Internationalization.StringTable;
 
 
 namespace HistoryEditor.Objects.Properties;

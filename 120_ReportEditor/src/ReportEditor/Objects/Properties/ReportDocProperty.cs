@@ -1,6 +1,5 @@
 using AvalonDock;
 using ConfigSuite.AttributeHelper;
-using Kernel.Framework;
 using ReportEditor;
 
 namespace ReportEditor.Objects.Properties

@@ -97,7 +97,7 @@ namespace TagsEditor.Controls.TagsList
                 // view's pending-name swap. It is stored in msInvalidName rather than applied to
                 // the tag.
                 if (!TagManager.IsValidTagName(value, false)
-                    || !ValidTagSintax.IsMatch(value)
+                    || !RegularExpressions.ValidTagSintax.IsMatch(value)
                     || (mView != null && !mView.SwapPendingName(Name, value)))
                 {
                       if (mView != null)
@@ -299,7 +299,7 @@ namespace TagsEditor.Controls.TagsList
         {
            System.Windows.Controls.DataGridCell c;
 
-           c = Editors.Controls.DataGridHelper.GetCell(mView.TagList.dgTags, Index, nColumnIndex);
+           c = WPFHelpers.DataGridHelper.GetCell(mView.TagList.dgTags, Index, nColumnIndex);
 
            if(c==null) return default(T);
 
@@ -688,7 +688,7 @@ namespace TagsEditor.Controls.TagsList
         {
                if (!TagManager.IsValidTagName(newName, false)) return;
 
-               if (!ValidTagSintax.IsMatch(newName)) return;
+               if (!RegularExpressions.ValidTagSintax.IsMatch(newName)) return;
 
                if (mView == null) return;
 

@@ -1,0 +1,108 @@
+using ConfigSuite.ProjectSettings;
+using ConfigSuite.RuntimeConfiguration;
+using DriverEditor;
+using DriverEditor.Util;
+using Kernel.Engine;
+using Kernel.Helpers;
+using Kernel.Security;
+using Kernel.Tag;
+using Xunit;
+
+namespace Tests
+{
+	public class DriverTests
+	{
+		private static ITagProperty Tag(string tag) => TagManager.GetRuntimeTagPropertyFromTagName(tag);
+
+		private static bool WaitFor(Func<bool> condition, int milliseconds = 10000)
+		{
+			var watch = System.Diagnostics.Stopwatch.StartNew();
+			while (watch.ElapsedMilliseconds < milliseconds)
+			{
+				if (condition())
+					return true;
+				Thread.Sleep(50);
+			}
+			return condition();
+		}
+
+		/// <summary>
+		/// A driver document with two tags on the example plug-in (TordaLinExample, manifest
+		/// DriversConfiguration/Example.json in the install folder), run by the driver engine as the
+		/// runtime starts it; a second driver whose plug-in is missing reports a connection error.
+		/// </summary>
+		[Fact]
+		public void TheEngineReadsAndWritesTagsThroughThePluginAndReportsAMissingOne()
+		{
+			string missingManifest = Path.Combine(Paths.DriverConfigPath, "Missing.json");
+			DriverEngine.DriverEngine engine = null;
+			try
+			{
+				Assert.True(File.Exists(Path.Combine(Paths.DriverConfigPath, "Example.json")));
+				File.WriteAllText(missingManifest, File.ReadAllText(Path.Combine(Paths.DriverConfigPath, "Example.json")).Replace("\"Example\"", "\"Missing\""));
+
+				string folder = Directory.CreateTempSubdirectory().FullName;
+				Paths.Project = Path.Combine(folder, "Test.prj");
+				ProjectSettingsHandler.newProjectSettings(Paths.Project);
+				SecurityHandler.init();
+				Assert.True(ProjectSettingsHandler.initProjectSettings(Paths.Project));
+				TagManager.Reset();
+				foreach (string tag in new[] { "A", "B", "C", "ReadStatus", "WriteStatus", "MissingStatus" })
+					Assert.True(TagManager.CreateTag("Plant", tag, "Integer"));
+				TagManager.Reset();
+				TagManager.Init(false, true);
+
+				// Documents and tag links made as the gRPC DriverService makes them.
+				var config = new Dictionary<string, string> { ["Ip"] = "127.0.0.1", ["Port"] = "502" };
+				Assert.True(DriverUtil.Create("Ch1", "Dev1", "Example", config));
+				Assert.True(DriverUtil.Create("Ch2", "Dev2", "Missing", config));
+				Assert.True(DriverUtil.AppendTags("Ch1/Dev1", "Example", new Dictionary<string, Dictionary<string, string>>
+				{
+					["A"] = new() { ["Address"] = "1" },
+					["B"] = new() { ["Address"] = "2" },
+				}));
+				Assert.True(DriverUtil.AppendTags("Ch2/Dev2", "Missing", new Dictionary<string, Dictionary<string, string>> { ["C"] = new() { ["Address"] = "1" } }));
+				SetStatusTags("Ch1/Dev1", "Example", "ReadStatus", "WriteStatus");
+				SetStatusTags("Ch2/Dev2", "Missing", "MissingStatus", null);
+
+				TagManager.Reset();
+				Program.IsRuntime = true;
+				TagManager.Init(false, true);
+				foreach (string tag in new[] { "A", "B", "ReadStatus", "WriteStatus", "MissingStatus" })
+					Tag(tag).Value = 99;
+
+				engine = new DriverEngine.DriverEngine();
+				engine.Run(EngType.Runtime);
+
+				// Read: the example driver reads 0 for every item.
+				Assert.True(WaitFor(() => Convert.ToInt32(Tag("A").Value) == 0 && Convert.ToInt32(Tag("B").Value) == 0));
+				Assert.True(WaitFor(() => Convert.ToInt32(Tag("ReadStatus").Value) == 0));
+
+				// Write: a new value goes through the plug-in's Write and is acknowledged.
+				Tag("WriteStatus").Value = 99;
+				Tag("B").Value = 7;
+				Assert.True(WaitFor(() => Convert.ToInt32(Tag("WriteStatus").Value) == 0));
+
+				// Missing plug-in: a connection error on its status tag.
+				Assert.True(WaitFor(() => Convert.ToInt32(Tag("MissingStatus").Value) == -1));
+			}
+			finally
+			{
+				engine?.Stop();
+				Program.IsRuntime = false;
+				TagManager.Reset();
+				ProjectSettingsHandler.CloseProjectSettings(false);
+				File.Delete(missingManifest);
+			}
+		}
+
+		private static void SetStatusTags(string docName, string type, string read, string write)
+		{
+			DriverDocument doc = DriverUtil.GetDriverDocument(docName, type);
+			Assert.NotNull(doc);
+			doc.StatusRead = read;
+			doc.StatusWrite = write;
+			doc.Save();
+		}
+	}
+}

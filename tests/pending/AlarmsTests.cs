@@ -1,0 +1,97 @@
+using AlarmsEditor.Util;
+using AlarmsEngine;
+using ConfigSuite.ProjectSettings;
+using ConfigSuite.RuntimeConfiguration;
+using Kernel.Alarm;
+using Kernel.Engine;
+using Kernel.Helpers;
+using Kernel.Security;
+using Kernel.Tag;
+using Xunit;
+
+namespace Tests
+{
+	public class AlarmsTests
+	{
+		/// <summary>
+		/// Polls until the condition holds; the engine handles tag events on its own thread and
+		/// writes the history on a pool thread, as in the runtime.
+		/// </summary>
+		private static bool WaitFor(Func<bool> condition, int milliseconds = 5000)
+		{
+			var watch = System.Diagnostics.Stopwatch.StartNew();
+			while (watch.ElapsedMilliseconds < milliseconds)
+			{
+				if (condition())
+					return true;
+				Thread.Sleep(50);
+			}
+			return condition();
+		}
+
+		private static List<EnumAlarmState> History(AEngine engine)
+		{
+			var items = new List<Tuple<string, AlarmFields>> { Tuple.Create("Level", AlarmFields.Hi) };
+			return engine.getAlarmHistoryItems(items, DateTime.Now.AddHours(-1), DateTime.Now.AddHours(1), null)
+				.OrderBy(item => item.OrderTime).Select(item => item.AlarmStateEnum).ToList();
+		}
+
+		[Fact]
+		public void AHiAlarmOnATagGoesActiveIsAcknowledgedAndLandsInTheHistory()
+		{
+			AEngine engine = null;
+			try
+			{
+				string folder = Directory.CreateTempSubdirectory().FullName;
+				Paths.Project = Path.Combine(folder, "Test.prj");
+				ProjectSettingsHandler.newProjectSettings(Paths.Project);
+				SecurityHandler.init();
+				Assert.True(ProjectSettingsHandler.initProjectSettings(Paths.Project));
+				TagManager.Reset();
+				Assert.True(TagManager.CreateTag("Plant", "Level", "Integer"));
+				TagManager.Reset();
+				Program.IsRuntime = true;
+				TagManager.Init(false, true);
+
+				// The alarm document as the gRPC AlarmsService makes it: "Plant.alm" watching the
+				// Hi alarm (code 2) of Level, history kept in the project's files.
+				Assert.True(AlarmsUtil.Create("Plant", null));
+				Assert.True(AlarmsUtil.UpdateTags("Plant", new Dictionary<string, List<int>> { { "Level", new List<int> { 2 } } }, false, 1));
+				// Error path: an alarm on a tag that does not exist is refused and not stored.
+				Assert.False(AlarmsUtil.UpdateTags("Plant", new Dictionary<string, List<int>> { { "NoSuchTag", new List<int> { 2 } } }, false, 1));
+				Assert.Null(AlarmsUtil.GetAlarmDocumentNameByTagName("NoSuchTag"));
+				TagManager.EnableHi("Level", 10);
+
+				// The runtime creates the engine and runs it once the tags are loaded.
+				engine = new AEngine();
+				engine.Run(EngType.Runtime);
+
+				ITagProperty level = TagManager.GetRuntimeTagPropertyFromTagName("Level");
+				level.Value = 5;
+				Assert.Empty(TagManager.GetAllAlarmedTags(null, null, 0));
+
+				// Above the limit: the alarm is active, unacknowledged, and written to the history.
+				level.Value = 15;
+				Assert.True(WaitFor(() => History(engine).Contains(EnumAlarmState.ActiveUnack)));
+				Assert.Equal(new List<string> { "Plant/Level" }, TagManager.GetAllAlarmedTags(null, null, 0));
+				Assert.Equal(nameof(EnumAlarmState.ActiveUnack), TagManager.GetTagAlarmStatus("Level", "Hi"));
+
+				// Acknowledged, then back under the limit: no longer active, the return is in the
+				// history after the activation.
+				TagManager.Ack("Level", null);
+				Assert.Equal(nameof(EnumAlarmState.ActiveAck), TagManager.GetTagAlarmStatus("Level", "Hi"));
+				level.Value = 3;
+				Assert.True(WaitFor(() => History(engine).Contains(EnumAlarmState.ReturnedAck)));
+				Assert.Empty(TagManager.GetAllAlarmedTags(null, null, 0));
+				Assert.Equal(new List<EnumAlarmState> { EnumAlarmState.ActiveUnack, EnumAlarmState.ReturnedAck }, History(engine));
+			}
+			finally
+			{
+				engine?.Stop();
+				Program.IsRuntime = false;
+				TagManager.Reset();
+				ProjectSettingsHandler.CloseProjectSettings(false);
+			}
+		}
+	}
+}

@@ -1,0 +1,81 @@
+using ConfigSuite.ProjectSettings;
+using ConfigSuite.RuntimeConfiguration;
+using HistoryEditor;
+using HistoryEditor.Utils;
+using Kernel.Engine;
+using Kernel.Helpers;
+using Kernel.Security;
+using Kernel.Tag;
+using ZentaDex.Libs;
+using Xunit;
+
+namespace Tests
+{
+	public class HistoryTests
+	{
+		/// <summary>
+		/// A history group made as a script makes it (ValleTor.Create, saving on tag change) logs
+		/// each new value of its tag once the runtime's history engine runs; after the runtime's
+		/// flush to the history files, the script query (ValleTor.getTagHistory) gives the values
+		/// of the range in order with rising timestamps. A group that does not exist answers its
+		/// query with nothing.
+		/// </summary>
+		[Fact]
+		public void EngineLogsTagChangesAndReadsThemBackForATimeRange()
+		{
+			HistoryEngine.HistoryEngine engine = null;
+			try
+			{
+				string folder = Directory.CreateTempSubdirectory().FullName;
+				Paths.Project = Path.Combine(folder, "Test.prj");
+				ProjectSettingsHandler.newProjectSettings(Paths.Project);
+				SecurityHandler.init();
+				Assert.True(ProjectSettingsHandler.initProjectSettings(Paths.Project));
+				TagManager.Reset();
+				Assert.True(TagManager.CreateTag("Plant", "Level", "Integer"));
+				Assert.True(HistoryUtil.Create("Plant", "", new List<string> { "Level" }));
+				Assert.True(HistoryUtil.AddSaveMode("Plant", (int)HistorySaveMode.OnTagChange, ""));
+				Assert.True(HistoryUtil.RemoveSaveMode("Plant", (int)HistorySaveMode.TimeFrequency));
+
+				TagManager.Reset();
+				Program.IsRuntime = true;
+				TagManager.Init(false, true);
+				engine = new HistoryEngine.HistoryEngine();
+				engine.Run(EngType.History);
+
+				DateTime start = DateTime.Now;
+				ITagProperty level = TagManager.GetRuntimeTagPropertyFromTagName("Level");
+				foreach (int value in new[] { 5, 7, 9 })
+				{
+					Thread.Sleep(300);
+					level.Value = value;
+				}
+
+				// The engine's thread logs the changes; the runtime's flush (WriteFiles) saves them in
+				// the background.
+				Kernel.History.HistoryItem[] history = null;
+				var watch = System.Diagnostics.Stopwatch.StartNew();
+				while (watch.ElapsedMilliseconds < 5000 && history?.Length != 3)
+				{
+					Thread.Sleep(200);
+					engine.Manager.WriteFiles(null);
+					history = ValleTor.getTagHistory("Level", start, DateTime.Now.AddSeconds(1), 0);
+				}
+				Assert.Equal(new[] { "5", "7", "9" }, history.Select(h => h.Value));
+				Assert.True(history.Zip(history.Skip(1)).All(p => p.First.Timestamp < p.Second.Timestamp));
+				Assert.True(history[0].Timestamp >= start);
+
+				Assert.Equal(new List<string> { "Level" }, ValleTor.GetHistoryTagsList("Plant"));
+				Assert.Empty(ValleTor.GetHistoryTagsList("NoSuchGroup"));
+				Assert.Empty(ValleTor.GetHistoryHeader("NoSuchGroup"));
+			}
+			finally
+			{
+				engine?.Stop();
+				Program.IsRuntime = false;
+				TagManager.Reset();
+				ProjectSettingsHandler.CloseProjectSettings(false);
+			}
+		}
+	}
+}

@@ -1,0 +1,58 @@
+using ConfigSuite.ProjectSettings;
+using ConfigSuite.RuntimeConfiguration;
+using Kernel.Engine;
+using Kernel.Helpers;
+using Kernel.Security;
+using Kernel.Tag;
+using ReportEditor;
+using ReportEditor.Utils;
+using Xunit;
+
+namespace Tests
+{
+	public class ReportsTests
+	{
+		/// <summary>
+		/// The report engine starts and stops in a project as the runtime runs it, also on Linux
+		/// where WPF is missing (a report's content is a WPF FlowDocument, so reports themselves are
+		/// written on Windows only); a report name that does not exist gives no report and writes
+		/// no file.
+		/// </summary>
+		[Fact]
+		public void ReportEngineRunsInTheRuntimeAndAnUnknownReportWritesNothing()
+		{
+			var engine = new ReportEngine.RepEngine();
+			try
+			{
+				string folder = Directory.CreateTempSubdirectory().FullName;
+				Paths.Project = Path.Combine(folder, "Test.prj");
+				ProjectSettingsHandler.newProjectSettings(Paths.Project);
+				SecurityHandler.init();
+				Assert.True(ProjectSettingsHandler.initProjectSettings(Paths.Project));
+				TagManager.Reset();
+				Assert.True(TagManager.CreateTag("Plant", "Trg", "Integer"));
+				TagManager.Reset();
+				Program.IsRuntime = true;
+				TagManager.Init(false, true);
+
+				Assert.True(engine.Run(EngType.Passive));
+				Assert.Equal("Report", engine.EngineName);
+				Assert.True(Directory.Exists(Paths.AppendProjectPath("Reports")));
+				((ITag)TagManager.GetRuntimeTagFromTagName("Trg")).Value.Value = 1;
+				engine.ProcessTasks();
+
+				string output = Path.Combine(folder, "none.txt");
+				Assert.Null(ReportUtil.GetReportInfo("NoSuchReport", output, eReportOutput.File));
+				Assert.Null(ReportUtil.GetReportDocument(""));
+				Assert.False(File.Exists(output));
+			}
+			finally
+			{
+				engine.Stop();
+				Program.IsRuntime = false;
+				TagManager.Reset();
+				ProjectSettingsHandler.CloseProjectSettings(false);
+			}
+		}
+	}
+}
