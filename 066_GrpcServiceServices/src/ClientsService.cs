@@ -1,3 +1,4 @@
+using ProjectInfo = Kernel.ProjectInfo;
 using Grpc.Core;
 using GrpcProto.Protos;
 using Kernel;

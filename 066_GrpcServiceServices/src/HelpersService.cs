@@ -1,3 +1,4 @@
+using ProjectInfo = Kernel.ProjectInfo;
 using ConfigSuite.ProjectSettings;
 using Google.Protobuf;
 using Grpc.Core;

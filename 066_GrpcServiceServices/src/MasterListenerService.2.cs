@@ -20,6 +20,12 @@ public partial class MasterListenerService : MasterListener.MasterListenerBase
     private static ProjectSavedHandler tm9yQMMUcIV { get => ProjectSaved; set => ProjectSaved = value; }
     private static StartSecondaryAloneHandler cTdyQ4AQYxj { get => StartSecondaryAlone; set => StartSecondaryAlone = value; }
     private static void p3QyJk7cSll() => InvokeOnProjectSaved();
+    // As 065's copy of these rpcs does: activate the redundancy, clear its master, stop the
+    // slave's runtime, and announce the stand-by once the master's values are taken.
+    private static void AGhyJc1Ify0() => HandleActivateRedundancy();
+    private void LsYyJ2SBiGc() => ClearMasterInfoRedundance();
+    private static void DBpyJEwJcYp() => InvokeOnDeactivateRuntime();
+    private static void ReloadMasterInfoRedundance() => InvokeOnStandBy();
 
     public static void RegisterOnActivateRuntime(ActivateRuntimeHandler handler)
     {

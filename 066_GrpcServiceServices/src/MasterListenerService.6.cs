@@ -54,27 +54,11 @@ namespace GrpcService.Services
         }
         public override async Task DownloadRecipeFilesStream(DownloadRecipeFilesRequest request, IServerStreamWriter<DownloadRecipeFilesReply> responseStream, ServerCallContext context)
         {
-            List<string> availableFiles = new List<string>();
-            Dictionary<string, TagChange[]> data = new Dictionary<string, TagChange[]>();
-
-            foreach (var tagItem in request.TagChangeDict)
-            {
-                var dateFile = new DateTime(tagItem.Value);
-
-                if (!request.DateFilter.HasValue || request.DateFilter.Value < dateFile)
-                {
-                    availableFiles.Add(tagItem.Key);
-                }
-            }
-
-            var tags = ReadTagsData.ReadRemoteRecipe(availableFiles);
-            var tagChanges = HelpersGrpc.ConvertProtobuf.ConvertToMapTagChangeProto(tags);
-
-            await responseStream.WriteAsync(new DownloadRecipeFilesReply
-            {
-                Items = { tagChanges }
-            });
+            // The client (MasterListenerClientHelper.DownloadRecipeFiles) reads each reply as one
+            // recipe file (Path, IsRelativePath, FileContent): the files go as DownloadRecipeFiles sends them.
+            await DownloadRecipeFiles(request, responseStream, context);
         }
+
         #region Alarm_Event
         public override async Task DownloadAlarmFilesStream(DownloadAlarmFilesRequest request, IServerStreamWriter<DownloadAlarmFilesReply> responseStream, ServerCallContext context)
         {

@@ -71,7 +71,7 @@ namespace GrpcService.Services
         {
             // Timestamp.ToDateTime yields UTC, which ToLocalTime converts to server-local time
             // before reading.
-            var h = Core.History.ReadValuesFromFiles(request.TagNames.ToList(), request.StartDate.ToDateTime().ToLocalTime(), request.EndDate.ToDateTime().ToLocalTime());
+            var h = InvokeOnGetDiscrepantHistory(request.TagNames.ToList(), request.StartDate.ToDateTime().ToLocalTime(), request.EndDate.ToDateTime().ToLocalTime());
             Dictionary<string, HistoryItem[]> temp = new();
             foreach (var h2 in h)
             {

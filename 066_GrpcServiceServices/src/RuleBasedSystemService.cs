@@ -1,5 +1,6 @@
 using Grpc.Core;
 using GrpcProto.Protos;
+using ZentaDex.Libs;
 
 namespace GrpcService.Services;
 

@@ -1,5 +1,6 @@
 using Grpc.Core;
 using GrpcProto.Protos;
+using ZentaDex.Libs;
 using ConfigSuite.ProjectSettings;
 using GrpcService.HelpersGrpc;
 using Kernel.Helpers;

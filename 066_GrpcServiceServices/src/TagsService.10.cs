@@ -4,6 +4,7 @@ using Grpc.Core;
 using Kernel;
 using Kernel.Collections;
 using Kernel.Tag;
+using ZentaDex;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 

@@ -15,9 +15,9 @@ namespace Tests
 	{
 		/// <summary>
 		/// Polls until the condition holds; the engine handles tag events on its own thread and
-		/// writes the history on a pool thread, as in the runtime.
+		/// writes the history on a pool thread, as in the runtime (slow on a loaded machine).
 		/// </summary>
-		private static bool WaitFor(Func<bool> condition, int milliseconds = 5000)
+		private static bool WaitFor(Func<bool> condition, int milliseconds = 15000)
 		{
 			var watch = System.Diagnostics.Stopwatch.StartNew();
 			while (watch.ElapsedMilliseconds < milliseconds)

@@ -509,13 +509,14 @@ namespace Kernel.Alarm
         /// </summary>
         protected virtual void SetAlarmPropsActive(string value = null)
         {
-            AlarmState.ValueInt = (int)EnumAlarmState.ActiveUnack;
             StartTime.ValueDateTime = DateTime.Now;
             // The return time is cleared only when its integer view is non-zero.
             if (ReturnTime.ValueInt != 0)
                 ReturnTime.ValueDateTime = DateTime.MinValue;
             AckTime.ValueDateTime = DateTime.MinValue;
             TagValue = value;
+            // The state goes last: its change tells the engine, which reads the times set above.
+            AlarmState.ValueInt = (int)EnumAlarmState.ActiveUnack;
             // LastAlarmState mirrors the state just written. The ReturnedAck branch of setAlarm
             // relies on it.
             LastAlarmState.ValueInt = AlarmState.ValueInt;

@@ -735,7 +735,7 @@ namespace GrpcService.HelpersGrpc
             
             proto.NotificationItems.Add(alarmNotificationItem.NotificationItems.Select(item => new NotificationItemProto{
                 Alias = item.Alias,
-                NotificationType = item.NotificationType
+                NotificationType = item.NotificationType == TagsGroupEditor.NotificationItemType.WhatsApp ? "Whatsapp" : "Email"
             }));
             proto.Subject=alarmNotificationItem.Subject;
             proto.Body=alarmNotificationItem.Body;

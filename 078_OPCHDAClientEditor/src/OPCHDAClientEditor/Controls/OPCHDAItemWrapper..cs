@@ -699,11 +699,11 @@ public class OPCHDAItemWrapper : INotifyPropertyChanged
         get
         {
             List<string> list = new List<string>();
-            // This lists the names of the HdaActionTypes members in alphabetical order, not in the
+            // This lists the names of the EnumItemType members in alphabetical order, not in the
             // order they are declared.
-            foreach (int value3 in Enum.GetValues(typeof(HdaActionTypes)))
+            foreach (int value3 in Enum.GetValues(typeof(Kernel.Helpers.EnumItemType)))
             {
-                list.Add(Enum.GetName(typeof(HdaActionTypes), value3));
+                list.Add(Enum.GetName(typeof(Kernel.Helpers.EnumItemType), value3));
             }
             list.Sort();
             return list;

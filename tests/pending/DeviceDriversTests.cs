@@ -1,0 +1,155 @@
+using ConfigSuite.ProjectSettings;
+using ConfigSuite.RuntimeConfiguration;
+using DriverEditor;
+using DriverEditor.Util;
+using Kernel.Engine;
+using Kernel.Helpers;
+using Kernel.Security;
+using Kernel.Tag;
+using Xunit;
+
+namespace Tests
+{
+	/// <summary>
+	/// The device driver plug-ins (TordaLin&lt;Type&gt;, each with its manifest in the install folder) run
+	/// by the driver engine as the runtime starts it, on their stand-in devices (stubs/): tags A and
+	/// B on one device address, A written and B read back; a device at an unreachable address
+	/// reports its error on the read status tag.
+	/// </summary>
+	public class DeviceDriversTests
+	{
+		private const string Unreachable = "192.0.2.1"; // documentation range: never a device here
+
+		private static ITagProperty Tag(string tag) => TagManager.GetRuntimeTagPropertyFromTagName(tag);
+
+		private static bool WaitFor(Func<bool> condition, int milliseconds = 15000)
+		{
+			var watch = System.Diagnostics.Stopwatch.StartNew();
+			while (watch.ElapsedMilliseconds < milliseconds)
+			{
+				if (condition())
+					return true;
+				Thread.Sleep(50);
+			}
+			return condition();
+		}
+
+		private static int Int(string tag) => Convert.ToInt32(Tag(tag).Value);
+
+		// One project for all: DriverUtil keeps the folders of the first project it saw (see the
+		// report), so each driver gets its own channels and tags in this one project.
+		private static readonly Lazy<string> project = new(() =>
+		{
+			string file = Path.Combine(Directory.CreateTempSubdirectory().FullName, "Test.prj");
+			ProjectSettingsHandler.newProjectSettings(file);
+			return file;
+		});
+
+		private static string[] names;
+
+		private static void RunDriver(string type, Dictionary<string, string> config, Dictionary<string, string> badConfig, Dictionary<string, string> item, bool readWrite = true)
+		{
+			DriverEngine.DriverEngine engine = null;
+			string key = type.Replace("-", "");
+			names = new[] { "A", "B", "C", "ReadStatus", "WriteStatus", "BadStatus" }.Select(n => key + n).ToArray();
+			string a = names[0], b = names[1], c = names[2], readStatus = names[3], writeStatus = names[4], badStatus = names[5];
+			try
+			{
+				Assert.True(File.Exists(Path.Combine(Paths.DriverConfigPath, type + ".json")));
+				Paths.Project = project.Value;
+				SecurityHandler.init();
+				Assert.True(ProjectSettingsHandler.initProjectSettings(Paths.Project));
+				TagManager.Reset();
+				foreach (string tag in names)
+					Assert.True(TagManager.CreateTag("Plant", tag, "Integer"));
+				TagManager.Reset();
+				TagManager.Init(false, true);
+
+				string good = key + "1", bad = key + "2";
+				Assert.True(DriverUtil.Create(good, "Dev1", type, config));
+				Assert.True(DriverUtil.Create(bad, "Dev2", type, badConfig));
+				Assert.True(DriverUtil.AppendTags(good + "/Dev1", type, new Dictionary<string, Dictionary<string, string>> { [a] = item, [b] = item }));
+				Assert.True(DriverUtil.AppendTags(bad + "/Dev2", type, new Dictionary<string, Dictionary<string, string>> { [c] = item }));
+				SetStatusTags(good + "/Dev1", type, readStatus, writeStatus);
+				SetStatusTags(bad + "/Dev2", type, badStatus, null);
+
+				TagManager.Reset();
+				Program.IsRuntime = true;
+				TagManager.Init(false, true);
+				foreach (string tag in names)
+					Tag(tag).Value = 99;
+
+				engine = new DriverEngine.DriverEngine();
+				engine.Run(EngType.Runtime);
+
+				// Read: the device's fresh memory reads 0 (a driver without Read/Write: connected).
+				Assert.True(WaitFor(() => (!readWrite || Int(a) == 0 && Int(b) == 0) && Int(readStatus) == 0), "read " + State());
+
+				// Write A; B, on the same device address, reads the value back.
+				if (readWrite)
+				{
+					Tag(a).Value = 7;
+					Assert.True(WaitFor(() => Int(writeStatus) == 0 && Int(b) == 7), "write/read back " + State());
+				}
+
+				// The unreachable device: an error code on its status tag.
+				Assert.True(WaitFor(() => Int(badStatus) != 0 && Int(badStatus) != 99), "error path " + State());
+			}
+			finally
+			{
+				engine?.Stop();
+				Program.IsRuntime = false;
+				TagManager.Reset();
+				ProjectSettingsHandler.CloseProjectSettings(false);
+			}
+		}
+
+		private static string State() => string.Join(", ", names.Select(t => t + "=" + Tag(t).Value));
+
+		private static void SetStatusTags(string docName, string type, string read, string write)
+		{
+			DriverDocument doc = DriverUtil.GetDriverDocument(docName, type);
+			Assert.NotNull(doc);
+			doc.StatusRead = read;
+			doc.StatusWrite = write;
+			doc.Save();
+		}
+
+		private static Dictionary<string, string> Config(string ipKey, string ip, params string[] pairs)
+		{
+			var config = new Dictionary<string, string> { [ipKey] = ip, ["Timeout"] = "200" };
+			for (int i = 0; i + 1 < pairs.Length; i += 2)
+				config[pairs[i]] = pairs[i + 1];
+			return config;
+		}
+
+		[Fact]
+		public void Omron()
+		{
+			RunDriver("Omron", Config("Ip", "127.0.0.1", "Model", "NJ"), Config("Ip", Unreachable, "Model", "NJ"),
+				new() { ["Name"] = "Counter", ["TagType"] = "DINT", ["Quantity"] = "1" });
+		}
+
+		[Fact]
+		public void AllenBradley()
+		{
+			RunDriver("Allen-Bradley", Config("Ip", "127.0.0.1", "Model", "ControlLogix", "AutoRead", "False"), Config("Ip", Unreachable, "Model", "ControlLogix", "AutoRead", "False"),
+				new() { ["Address"] = "Counter", ["TagType"] = "DINT", ["Quantity"] = "1" });
+		}
+
+		[Fact]
+		public void SiemensS7Plus()
+		{
+			RunDriver("Siemens-TIA-TLS", Config("IpAddress", "127.0.0.1"), Config("IpAddress", Unreachable),
+				new() { ["Address"] = "Blocks.Data.DInt" });
+		}
+
+		/// <summary>The symbolic S7 driver over AGLink has no Read/Write (built as it stands): it connects, or reports the error.</summary>
+		[Fact]
+		public void SiemensS7Symbolic()
+		{
+			RunDriver("Siemens-TIA", Config("IP", "127.0.0.1", "Timeout", "1"), Config("IP", Unreachable, "Timeout", "1"),
+				new() { ["Address"] = "Data.Speed" }, readWrite: false);
+		}
+	}
+}
