@@ -3,7 +3,6 @@ Graphics.Objects;
 
 using System;
 using System.Windows;
-using WPFHelpers.Native;
 using Kernel.Collections;
 
 using System.Windows.Controls;

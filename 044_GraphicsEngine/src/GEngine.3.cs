@@ -1,14 +1,9 @@
 using App.Configuration;
 using Editors;
-using Editors.Helpers;
 using Graphics;
-using Graphics.Managers;
 using Graphics.Objects;
 using Graphics.Objects.Properties;
 using Kernel.Engine;
-using Kernel.FunctionalCode.Analysis;
-using Kernel.FunctionalCode.Analysis.Models;
-using Kernel.FunctionalCode.Collections;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;

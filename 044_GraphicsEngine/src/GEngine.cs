@@ -1,6 +1,5 @@
 using Graphics;
 using Graphics.Objects;
-using Graphics.Objects.Canvases;
 using ConfigSuite.Internationalization;
 using ConfigSuite.ProjectSettings;
 using ConfigSuite.RuntimeConfiguration;
@@ -11,10 +10,8 @@ using System.Windows;
 using System.Windows.Threading;
 using Kernel.Engine;
 using Kernel.Helpers;
-using Kernel.Graphics;
 using Kernel.Messages;
 using WPFHelpers.Controls;
-using WPFHelpers.Settings;
 using Graphics.Objects.Properties;
 using App.Configuration;
 using MessageSeverity = ConfigSuite.ProjectSettings.LogLevel.MessageSeverity;
@@ -41,6 +38,9 @@ namespace GraphicsEngine
         public GRuntimeView actualView;
         private bool engineStarted;
         private static bool isLoadingState;
+
+        // Kernel logic units test for an engine named exactly "Graphics".
+        public override string EngineName => "Graphics";
         private static bool isShuttingDown;
         private Thread dataThread;
         private bool dataThreadRunning;
@@ -76,7 +76,7 @@ namespace GraphicsEngine
                 openGraphicHandler = new OpenGraphicHandler(QueueScreenRequest);
                 closeGraphicHandler = new CloseGraphicHandler(AddPrimaryEntry);
                 cacheGraphicHandler = new CacheGraphicHandler(AddSecondaryEntry);
-                cacheFinishedHandler = new CacheFinishedHandler(OnCacheFinished);
+                cacheFinishedHandler = new CacheFinishedHandler(IsEntryMissing);
                 documentHandler = new global::DocumentHandler(OpenScreenWithDefaultTag);
                 openGraphicInScreenTaggedHandler = new OpenGraphicInScreenTaggedHandler(OpenScreenWithTag);
                 openGraphicInScreenWithTagsHandler = new OpenGraphicInScreenWithTagsHandler(OpenScreen);

@@ -4,7 +4,6 @@ namespace GraphicsEngine
     using System.Windows;
     using Kernel;
     using Kernel.Engine;
-    using Kernel.Events.Files;
     using Kernel.Exceptions;
     using Microsoft.Win32;
     using Editors;

@@ -14,8 +14,6 @@ using Editors;
 using Graphics;
 using Graphics.Helpers;
 using Graphics.Objects;
-using Graphics.Objects.Charts.Execution;
-using Graphics.Objects.Charts.Xyz;
 using Graphics.Objects.Properties;
 using Graphics.Objects.ScriptObjects;
 using Kernel;

@@ -9,7 +9,6 @@ using Kernel;
 using Kernel.Engine;
 using Kernel.Helpers;
 using Kernel.Messages;
-using Kernel.Threading;
 using System.Windows.Controls;
 using ConfigSuite;
 using ConfigSuite.Internationalization;

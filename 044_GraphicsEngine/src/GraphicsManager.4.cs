@@ -3,19 +3,8 @@ using System.Linq;
 using System.Windows.Controls;
 using Editors;
 using Graphics;
-using Graphics.Attributes;
-using Graphics.Connections.Models;
-using Graphics.Controls.Dialogs.StylesDictionaries;
-using Graphics.Controls.Windows;
-using Graphics.Models;
 using Graphics.Objects;
 using Graphics.Resources;
-using Graphics.Services;
-using Graphics.Tools;
-using Graphics.Tools.CommandLines;
-using Graphics.Tools.Services;
-using Kernel.Connections.Interfaces.Enums;
-using KernelModelItem = Graphics.KernelModelItem;
 
 namespace GraphicsEngine
 {

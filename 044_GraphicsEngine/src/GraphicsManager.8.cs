@@ -1,14 +1,10 @@
 using ConfigSuite.Internationalization;
 using ConfigSuite.ProjectSettings;
 using ConfigSuite.RuntimeConfiguration;
-using EasRDVideo;
-using GraphicsEngine.LocalJson;
 using Kernel;
 using Kernel.Engine;
-using Kernel.Events;
 using Kernel.Helpers;
 using Kernel.Messages;
-using SAESEngine;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -18,23 +14,9 @@ using Editors;
 using Graphics;
 using Graphics.Objects;
 using System.ComponentModel;
-using ErrorEventArgs = Kernel.Events.ErrorEventArgs;
 using MessageSeverity = ConfigSuite.ProjectSettings.LogLevel.MessageSeverity;
-using Kernel.Configuration;
-using Graphics.Enums;
-using Graphics.Exceptions;
-using Graphics.Library;
-using Graphics.Observer.Subscribers;
 using System.Windows.Forms;
-using Button = System.Windows.Forms.Button;
-using Keys = System.Windows.Input.Keys;
-using ImplicitAnimations;
-using Graphics.Objects.MultiTags;
-using OverrideKeyboard;
 using System.Windows.Automation;
-using Graphics.Objects.VisualTag;
-using Graphics.Objects.Animations;
-using Graphics.Objects.Template;
 
 namespace GraphicsEngine
 {

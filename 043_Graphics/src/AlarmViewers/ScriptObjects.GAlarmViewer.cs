@@ -1,7 +1,5 @@
 using Graphics.Objects;
-using Graphics.Objects.DialogEditor;
 using Graphics.Objects.ScriptObjects;
-using Graphics.Script;
 using Kernel;
 using System;
 using System.Collections.Generic;

@@ -4,7 +4,6 @@ using Graphics.Mementos;
 using Graphics.Objects;
 using Graphics.Objects.ChartObjects;
 using Graphics.Objects.Properties;
-using Graphics.Objects.Tables;
 using Memento;
 using System;
 using System.Collections.Generic;

@@ -84,7 +84,7 @@ namespace Graphics {
         /// <summary>
         /// Config
         /// </summary>
-        public override void Config(object sender, System.Windows.RoutedEventArgs e) {
+        public override void Config(object sender, System.EventArgs e) {
             WPFHelpers.Controls.ImagesBrowser objC = new WPFHelpers.Controls.ImagesBrowser(SourceFile, true);
             objC.Owner = System.Windows.Application.Current.MainWindow;
             objC.WindowStartupLocation = System.Windows.WindowStartupLocation.CenterOwner;

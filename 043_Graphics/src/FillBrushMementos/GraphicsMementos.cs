@@ -8,15 +8,11 @@ using Graphics;
 using Graphics.Mementos;
 using Graphics.Objects;
 
-using Graphics.Objects.Geometry;
 using Graphics.Objects.Properties;
-using Graphics.Mementos.Helpers;
 using Graphics.Helpers;
 
-using Graphics.Objects.Geometry.Anchoring;
 
 using System.Windows.Documents;
-using Graphics.Objects.Geometry.Transforms;
 
 #region Rectangle
 

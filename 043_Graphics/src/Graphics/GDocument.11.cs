@@ -9,6 +9,7 @@ using Kernel.Helpers;
 using Kernel.Messages;
 using Kernel.Security;
 using Kernel.Tag;
+using ScreenTagItem = Graphics.Objects.Properties.ScreenTagItem;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -7,31 +7,22 @@ namespace Graphics {
     using Graphics.Dialogs;
     using Kernel;
     using Kernel.Tag;
+    using ScreenTagItem = Graphics.Objects.Properties.ScreenTagItem;
     using Kernel.Engine;
     using Kernel.Logic;
-    using Kernel.Database;
     using Kernel.Messages;
     using Kernel.Helpers;
-    using Editors.Extensions;
     using Graphics.Objects;
     using Graphics.Objects.Properties;
     using Graphics.Objects.ScriptObjects;
-    using ConfigSuite.ServiceManager;
     using ConfigSuite.Security;
-    using ConfigSuite.UserManager;
-    using ConfigSuite.Graphics.Export;
-    using ConfigSuite.Commands;
     using ConfigSuite;
-    using ConfigSuite.Mediators;
     using Editors;
-    using Kernel.TagConfigurator.Commons.Mediator;
     using MessageSeverity = ConfigSuite.ProjectSettings.LogLevel.MessageSeverity;
     using System.Diagnostics.CodeAnalysis;
     using System.Xml.Serialization;
 
     using ConfigSuite.Internationalization;
-    using Graphics.Forms;
-    using Kernel.Databus;
 
     public partial class GDocument : AbstractDocument, IGDocumentWrapper, IGraphicSecurity, IEventHandler {
         #region ScreenTag on change delegates

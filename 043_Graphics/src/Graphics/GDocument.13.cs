@@ -10,14 +10,12 @@ using Editors;
 using Graphics.Objects.Trend;
 using Graphics.Objects.ChartObjects;
 using ConfigSuite.Security;
-using Editors.Logging;
 using DynamicExpresso;
 using System.Windows.Threading;
 using Kernel.Tag;
 using Kernel.Engine;
 using Graphics.Objects.ScriptObjects;
 using System.Runtime.CompilerServices;
-using Kernel.Compiler;
 
 namespace Graphics
 {

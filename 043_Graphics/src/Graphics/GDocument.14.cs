@@ -1,20 +1,14 @@
 using ConfigSuite;
-using ConfigSuite.ConfigRights;
 using ConfigSuite.Security;
-using Dynamics;
-using Dynamics.Device;
 using Editors;
 using Graphics.Dialogs.Controls;
 using Graphics.Objects;
 using Graphics.Objects.ChartObjects;
-using Graphics.Objects.Interface;
 using Graphics.Objects.Properties;
 using Graphics.Objects.ScriptObjects;
-using Graphics.Utils;
 using Kernel;
 using Kernel.Engine;
 using Kernel.Logic;
-using Kernel.Res;
 using Kernel.Tag;
 using Microsoft.Win32;
 using Newtonsoft.Json.Linq;
@@ -31,16 +25,12 @@ using System.Windows.Media.Imaging;
 using System.Windows.Threading;
 using System.Windows.Controls;
 using System.Xml.Serialization;
-using Utils;
-using GTrend = Graphics.Objects.ChartObjects.GTrend;
-using Image = Graphics.Objects.Image;
+using GTrend = Graphics.Objects.GTrend;
 using WPFHelpers;
 using WPFHelpers.Utils;
 using Res = WPFHelpers.Res;
 using Rectangle = System.Windows.Shapes.Rectangle;
 using System.Security.Policy;
-using Editors.Windows;
-using Kernel.Interop;
 using System.Data.Common;
 
 namespace Graphics

@@ -12,7 +12,6 @@ using System.Collections.Generic;
 using System.Text;
 using System.Windows;
 using System.Xml.Serialization;
-using static ConfigSuite.Security.ViewerSecurity;
 
 
 namespace Graphics

@@ -14,22 +14,14 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 using ConfigSuite.Security;
-using Kernel.Reporting.Excel;
-using Kernel.Tag.ConfigValues;
-using Graphics.Objects.ScriptObjects.Helpers;
 using Graphics.Dialogs.Controls;
 using TagsGroupEditor;
 using System.Windows.Forms;
 using WPFHelpers;
 using System.Linq;
-using Kernel.Logic.Parser;
-using Kernel.ServiceCommunication;
-using Kernel.Helpers.DataEditing;
 using System.Text.RegularExpressions;
 using System.Security;
-using Graphics.Objects.GroupHelpers;
 using System.Windows.Controls.Primitives;
-using Graphics.Objects.FieldObjects;
 using System.Windows.Resources;
 
 namespace Graphics

@@ -1,35 +1,16 @@
 using ConfigSuite.Security;
-using Dashboard;
 using Editors;
 using Graphics.Dialogs;
-using Graphics.Interface;
-using Graphics.Languages;
 using Graphics.Objects;
 using Graphics.Objects.ChartObjects;
 using Graphics.Objects.Properties;
 using Graphics.Objects.ScriptObjects;
-using Graphics.Properties;
-using Graphics.Streaming;
-using GraphicSupport;
 using Kernel;
-using Kernel.Data.Camera;
-using Kernel.Diagnostic;
-using Kernel.Expression;
 using Kernel.Helpers;
 using Kernel.Logic;
-using Kernel.Membership;
-using Kernel.SymbolFactory;
 using Kernel.Tag;
 using Microsoft.CodeAnalysis;
 using Newtonsoft.Json;
-using ScotchBarGraph;
-using Server;
-using ValroVo;
-using ValroVo.Frontend.Controls;
-using ValroVo.Frontend.Controls.BoolExpressionControls;
-using ValroVo.Frontend.Controls.Editors.TagsMatchingEditor.Grid;
-using ValroVo.Frontend.Dialogs.BoolExpression;
-using ValroVo.Frontend.WPFControls;
 using System;
 using System.CodeDom;
 using System.CodeDom.Compiler;
@@ -41,7 +22,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Forms;
 using System.Xml.Serialization;
-using Visualization;
 
 
 namespace Graphics

@@ -1,33 +1,23 @@
 using System;
 using System.Linq;
 using System.Runtime.Serialization;
-using Common;
-using ErrorManager;
 using Graphics.Objects;
 using Graphics.Dialogs.Controls;
 using Graphics.Objects.ChartObjects;
 using Graphics.Objects.Properties;
 using Graphics.Objects.ScriptObjects;
 using Kernel;
-using Kernel.Data;
 using Kernel.Security;
 using Kernel.Tag;
 using System.Xml.Serialization;
 using System.Windows.Controls;
 using Editors;
-using Editors.Views;
 using System.Windows;
-using ErrorBrush = Kernel.Alarm.Brushes.ErrorBrush;
-using SuccessBrush = Kernel.Alarm.Brushes.SuccessBrush;
-using WarningBrush = Kernel.Alarm.Brushes.WarningBrush;
 using System.Text.RegularExpressions;
 using System.Collections.Concurrent;
 using System.ComponentModel.Design;
-using Kernel.Data.TagsGroup;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
-using Graphics.Objects.ScriptObjects.Graphics;
-using FileLocker = ErrorManager.FileLocker;
 
 namespace Graphics
 {
@@ -60,7 +50,6 @@ namespace Graphics
     [KnownType(typeof(GPolyLine))]
     [KnownType(typeof(GRadioButton))]
     [KnownType(typeof(GRectangle))]
-    [DataContract(Name = "GDocument", Namespace = "Graphics")]
     [KnownType(typeof(GBarGraph))]
     [KnownType(typeof(GScatterGraph))]
     [KnownType(typeof(GPieGraph))]

@@ -1,17 +1,13 @@
-using ConfigSuite.EnumlSets;
 using ConfigSuite.ProjectSettings;
 using ConfigSuite.Security;
 using Editors;
 using Graphics.Dialogs.Controls;
-using Graphics.Keywords;
 using Graphics.Objects;
 using Graphics.Objects.Properties;
 using Graphics.Objects.ScriptObjects;
 using Kernel;
-using Kernel.Groups;
 using Kernel.Logic;
 using Kernel.Tag;
-using Kernel.Trends;
 using System;
 using System.Windows.Media.Effects;
 using System.Windows.Xps.Packaging;

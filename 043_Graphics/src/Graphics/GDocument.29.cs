@@ -1,7 +1,6 @@
 using Editors;
 
 using Kernel.Helpers;
-using Kernel.Interfaces;
 using Kernel.Logic;
 using Kernel.Tag;
 
@@ -19,10 +18,6 @@ using Label = System.Windows.Controls.Label;
 using TextBox = System.Windows.Controls.TextBox;
 using ToolTip = System.Windows.Controls.ToolTip;
 using ToolTipService = System.Windows.Controls.ToolTipService;
-using Xceed.Wpf.AvalonDock.Controls;
-using Kernel.Components.Interfaces;
-using Graphics.Managers;
-using Graphics.Wrappers;
 using Graphics.Objects.ScriptObjects;
 using Graphics.Objects;
 using Graphics.Dialogs.Controls;
@@ -30,7 +25,6 @@ using Graphics.Dialogs;
 using System.Windows.Media.Animation;
 using Kernel.Properties;
 using System.Windows.Shapes;
-using Line = Graphics.Objects.GLine;
 using ConfigSuite.Security;
 using System.Linq.Expressions;
 using DynamicExpresso;

@@ -1,33 +1,13 @@
-using ConfigSuite.AreaNotifier;
-using ConfigSuite.AreaNotifier.Events.Models;
-using ConfigSuite.Display.AreaEditor;
-using ConfigSuite.Display.DocumentEditor;
-using ConfigSuite.InstanceConfigs;
 using ConfigSuite.Security;
 using Editors;
-using Graphics.Common;
-using Graphics.Common.GDocumentObject;
-using Graphics.Common.View;
 using Graphics.Dialogs.Controls;
 using Graphics.Objects;
 using Graphics.Objects.ChartObjects;
-using Graphics.Objects.Collections;
-using Graphics.Objects.FunctionCatalog;
-using Graphics.Objects.GraphProperties;
-using Graphics.Objects.ObjectPriority;
 using Graphics.Objects.Properties;
 using Graphics.Objects.ScriptObjects;
-using Graphics.Objects.TrendProperties.TrendLegence;
-using Graphics.Objects.TrendViewer.FilterProperty;
 using Kernel;
-using Kernel.Forces;
 using Kernel.Logic;
-using Kernel.Logic.Enums;
-using Kernel.Logic.Interfaces;
-using Kernel.Printing;
-using Kernel.ServiceConnections;
 using Kernel.Tag;
-using Kernel.Utils.Interfaces;
 using Microsoft.Win32;
 using Newtonsoft.Json.Linq;
 using System;
@@ -38,7 +18,6 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Media;
 using ConfigSuite.ProjectSettings;
-using TagsGroupEditor.Model;
 
 
 

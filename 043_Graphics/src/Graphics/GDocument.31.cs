@@ -1,4 +1,3 @@
-using Kernel.Logic.CS;
 using Kernel.Logic;
 using Kernel.Tag;
 using System;
@@ -13,8 +12,6 @@ using Graphics.Objects;
 using ICSharpCode.AvalonEdit.Document;
 using System.Windows;
 using Graphics.Dialogs.Controls;
-using Graphics.Dialogs.Forms;
-using Graphics.Graphics;
 using Graphics.Objects.ScriptObjects;
 using WPFHelpers;
 using ScottPlot;
@@ -24,7 +21,6 @@ using ConfigSuite.Configuration;
 using ConfigSuite.Security;
 using Graphics.Objects.Properties;
 using Editors;
-using position = Graphics.Objects.Properties.position;
 
 namespace Graphics
 {

@@ -8,9 +8,7 @@ using Graphics.Objects;
 using Graphics.Objects.ChartObjects;
 using Graphics.Objects.ScriptObjects;
 using Kernel;
-using Kernel.DALManager;
 using Kernel.Exceptions;
-using Kernel.Facade;
 using Kernel.Logic;
 using Kernel.Tag;
 using Editors;
@@ -20,9 +18,7 @@ using ConfigSuite.ProjectSettings;
 using System.IO;
 using Kernel.Helpers;
 using ConfigSuite.Security;
-using Graphics.Facade;
 using Kernel.ProjectInfo;
-using Editors.Helpers;
 using WPFHelpers.Compilers;
 
 namespace Graphics

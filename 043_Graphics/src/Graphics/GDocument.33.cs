@@ -13,8 +13,6 @@ using ConfigSuite.ProjectSettings;
 using ConfigSuite.Security;
 using Editors;
 using Graphics.Dialogs.Controls;
-using Graphics.Dialogs.Controls.Dashboard;
-using Graphics.Dialogs.Views;
 using Graphics.Objects;
 using Graphics.Objects.ChartObjects;
 using Graphics.Objects.Properties;
@@ -23,18 +21,12 @@ using Kernel.Helpers;
 using Kernel.Logic;
 using Kernel.Messages;
 using Kernel.Tag;
-using Microsoft.Web.WebView2.Wpf;
-using ScottPlot.Drawing;
 using WPFHelpers;
 using WPFHelpers.Controls;
-using Graphics.Objects.Adapters;
 using Kernel.Exceptions;
 using ScottPlot;
 using Font = System.Drawing.Font;
-using ConfigSuite.Devices;
 using System.Windows.Forms;
-using Graphics.Editor.ContractMatrix;
-using Graphics.Editor.Views;
 
 namespace Graphics
 {

@@ -8,34 +8,25 @@ using System.Text.RegularExpressions;
 using System.Windows;
 using Xceed.Wpf.Toolkit;
 using Graphics.Dialogs.Controls;
-using Graphics.Kits;
 using Graphics.Objects;
 using Graphics.Objects.Properties;
 using Graphics.Objects.ScriptObjects;
 using Kernel;
-using Kernel.Acquisition;
 using Kernel.Helpers;
 using Kernel.Logic;
 using Kernel.Messages;
-using Kernel.Script;
 using Kernel.Tag;
 using Graphics.Objects.ChartObjects;
 using System.Windows.Controls;
-using ConfigSuite.Resources;
 using Graphics.Helpers;
-using Graphics.Helpers.CodeHelper;
-using Graphics.Objects.EmbeddedContents;
-using Kernel.GraphicSearch;
 using Point = System.Windows.Point;
 using ConfigSuite.ProjectSettings;
 using ConfigSuite.Security;
-using ConfigSuite.XMLHelper;
 using Microsoft.Win32;
 using System.Windows.Media.Effects;
 using Graphics.Dialogs;
 using ICSharpCode.AvalonEdit;
 using Editors;
-using ConfigSuite.Tools.Localization;
 
 namespace Graphics
 {

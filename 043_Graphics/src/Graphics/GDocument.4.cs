@@ -9,15 +9,11 @@ using System.ComponentModel.Design;
 using System.Windows;
 using System.Xml.Serialization;
 using ConfigSuite;
-using Printing;
 using Editors;
 using System.Windows.Documents;
 using Kernel;
-using GraphCore;
-using SQLData;
 using Alarms;
 using TagsGroupEditor;
-using MathCore;
 using Editors.Dialogs;
 using Graphics.Objects.ScriptObjects;
 

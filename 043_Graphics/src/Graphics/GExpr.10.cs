@@ -6,7 +6,6 @@ using Graphics.Objects;
 using Graphics.Objects.ItemObjects;
 using Graphics.Objects.Properties;
 using Kernel.Helpers;
-using Kernel.Helpers.RegularExpressions;
 using Kernel.Messages;
 using Kernel.Tag;
 using System;

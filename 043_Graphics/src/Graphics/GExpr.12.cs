@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
-using Kernel.Object.GProperties;
 using Kernel.Tag;
 using ConfigSuite;
 

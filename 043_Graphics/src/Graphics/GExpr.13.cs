@@ -1,11 +1,10 @@
 using Editors; using Kernel; using Kernel.Engine;
-using Kernel.Logic; using Kernel.Logic.Evaluator; using Kernel.Logic.Lexer; using System; using System.Collections.Generic; using System.ComponentModel; using System.Diagnostics;
+using Kernel.Logic; using System; using System.Collections.Generic; using System.ComponentModel; using System.Diagnostics;
 using System.Threading.Tasks; using System.Runtime.Serialization;
 
 using Graphics.Objects;
 using System.Linq;
 using Graphics.Objects.Properties;
-using Kernel.Logic.Compiler;
 using Kernel.Tag; using Kernel.Helpers;
 
 namespace Graphics

@@ -1,14 +1,7 @@
 using DynamicExpresso;
-using EquationDisplayer;
 using Kernel;
 using Kernel.Helpers;
-using Kernel.Log;
-using Kernel.Model;
-using Kernel.Model.Wizard;
-using Kernel.Object;
-using Kernel.Serialisation;
 using Kernel.Tag;
-using Kernel.wpf.helpers;
 using System;
 using System.ComponentModel;
 using System.Windows;

@@ -1,9 +1,7 @@
 using ConfigSuite;
 using ConfigSuite.Internationalization;
 using Editors;
-using Editors.BasicControls;
 using Editors.Controls.Validation;
-using Editors.Helpers;
 using Graphics;
 using Graphics.Objects;
 using Graphics.Objects.ItemObjects;
@@ -11,7 +9,6 @@ using Graphics.Objects.Properties;
 using Kernel.Helpers;
 using Kernel.Logic;
 using Kernel.Tag;
-using ServiceCommonTypes.Desktop;
 using System;
 using System.ComponentModel;
 using System.Linq;

@@ -113,6 +113,15 @@ namespace Graphics
             return false;
         }
 
+        /// <summary>
+        /// The logical expression behind this expression, named after its object (an item
+        /// expression makes an item one).
+        /// </summary>
+        protected virtual ILogicalExpr CreateLogicalExpr(string objectName)
+        {
+            return _fact.CreateGExpr(objectName);
+        }
+
         protected virtual ILogicalExpr createExpr()
         {
             String sExpr;
@@ -135,7 +144,7 @@ namespace Graphics
             else
                 sExpr = "";
 
-            ILogicalExpr expr = _fact.CreateGExpr(sExpr);
+            ILogicalExpr expr = CreateLogicalExpr(sExpr);
 
             expr.HasLanguage = this.HasLanguage;
 

@@ -1,5 +1,4 @@
 using Graphics.Objects;
-using Graphics.Objects.Exceptions;
 using Graphics.Objects.Properties;
 using Kernel;
 using Kernel.Helpers;

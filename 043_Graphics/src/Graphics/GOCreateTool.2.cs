@@ -6,7 +6,6 @@ using System.Windows.Shapes;
 
 using Graphics.Objects;
 using Graphics.Objects.ChartObjects;
-using ConfigSuite.PluginManagement;
 using System.Windows.Controls.DataVisualization.Charting;
 using Graphics.Objects.Trend;
 using WPFHelpers.Dialogs;

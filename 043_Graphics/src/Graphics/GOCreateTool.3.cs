@@ -1,4 +1,3 @@
-using Graphics.GraphEditor;
 
 namespace Graphics
 {

@@ -9,7 +9,6 @@ using Graphics.Controls;
 using Graphics.Objects;
 using Graphics.Objects.ChartObjects;
 using Graphics.Objects.Properties;
-using GView;
 using PositionComparers;
 using WPFHelpers;
 using WPFHelpers.Dialogs;

@@ -8,7 +8,6 @@ using System.Linq;
 
 namespace Graphics
 {
-    using GView;
 
     public partial class GOCreateTool
     {

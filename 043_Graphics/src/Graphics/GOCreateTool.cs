@@ -1,6 +1,3 @@
-using HelperFunctions;
-using Shared.Classes;
-using Shared.Objects;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -19,7 +16,7 @@ namespace Graphics
 {
     /// <summary>This class faclitates interactive creation of the 
     /// desired object type onto the Canvas.</summary>
-    public class GOCreateTool
+    public partial class GOCreateTool
     {
         private List<Point> m_oCreationPoints;
         /// <summary>Creation Points on the Canvas for creating the objects.</summary>

@@ -68,17 +68,5 @@ namespace Graphics
             }
         }
 
-        /// <summary>Shows the given window as a dialog on its own dispatcher and waits for its result.</summary>
-        private static async void ShowDialogAsync(Window window)
-        {
-            var obj = new DialogContext();
-            obj.DialogWindow = window;
-            obj.Completion = new TaskCompletionSource<bool?>();
-
-            await obj.DialogWindow.Dispatcher.BeginInvoke(new Action(obj.RunDialog));
-
-            // Waits for the result that RunDialog sets on Completion.
-            await obj.Completion.Task;
-        }
     }
 }

@@ -1,5 +1,3 @@
-using Graphics.Controls.UCTab;
-using Graphics.Gus;
 using Graphics.Objects;
 using Graphics.Objects.ScriptObjects;
 using Kernel;

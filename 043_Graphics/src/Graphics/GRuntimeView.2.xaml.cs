@@ -8,15 +8,12 @@ using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using System.Windows.Interop;
 using XamlAnimatedGif;
-using Kernel.Interfaces;
-using Kernel.Diagnostics;
 using System.Windows.Threading;
 using WPFHelpers;
 
 using Editors;
 using Graphics.Objects;
 using System.Windows.Controls.Primitives;
-using Graphics.Kernel;
 using System.Threading.Tasks;
 using Kernel.Helpers;
 using System.Windows.Media.Effects;

@@ -7,7 +7,6 @@ using System.Windows.Input;
 using System.Windows.Interop;
 using Editors;
 using Graphics.Objects.ScriptObjects;
-using Kernel.Script;
 using Kernel.Tag;
 using WPFHelpers;
 

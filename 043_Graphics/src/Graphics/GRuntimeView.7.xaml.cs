@@ -10,13 +10,8 @@ using Graphics.Objects;
 using Graphics.Objects.Properties;
 using Graphics.Objects.ScriptObjects;
 using Kernel;
-using Kernel.Font;
-using Kernel.ScriptToolBox;
 using Kernel.Tag;
-using Kernel.View;
-using Controls;
 using Editors;
-using Environment = Kernel.Variables.Environment;
 
 namespace Graphics
 {

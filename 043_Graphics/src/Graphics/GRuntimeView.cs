@@ -5,7 +5,6 @@ namespace Graphics
     using Editors;
     using Graphics.Objects.Properties;
     using Graphics.Objects.ScriptObjects;
-    using Graphics.Objects.Utils;
     using Kernel.Logic;
 
     /// <summary>

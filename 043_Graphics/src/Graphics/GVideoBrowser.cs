@@ -110,7 +110,7 @@ namespace Graphics
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
-        public override void Config(object sender, RoutedEventArgs e)
+        public override void Config(object sender, EventArgs e)
         {
             // A non-null sender opens the file picker. A null sender clears the path to an empty
             // expression.

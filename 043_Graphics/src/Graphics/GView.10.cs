@@ -1,12 +1,6 @@
 using Editors;
 using Graphics.Mementos;
 using Graphics.Objects;
-using Graphics.Objects.Callouts;
-using Graphics.Objects.Dimensioning;
-using Graphics.Palettes;
-using Graphics.Printing;
-using Graphics.Selection;
-using Graphics.Serialization;
 using Microsoft.Win32;
 using System;
 using System.Collections.Generic;

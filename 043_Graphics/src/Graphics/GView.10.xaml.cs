@@ -7,14 +7,10 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Input;
 
 using Graphics.Objects;
-using Graphics.UITools;
 using Graphics.Controls;
 using System.Windows.Shapes;
 using Microsoft.Research.DynamicDataDisplay;
 using Editors;
-using LanguageInformations;
-using Customs;
-using Font = Graphics.Objects.Font;
 
 namespace Graphics
 {

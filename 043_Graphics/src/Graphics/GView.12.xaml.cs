@@ -5,7 +5,6 @@ namespace Graphics
     using System.Windows.Controls;
     using Editors;
     using Graphics.Objects;
-    using Graphics.Tools;
     using System.Windows.Threading;
 
     public partial class GView : Grid, IView

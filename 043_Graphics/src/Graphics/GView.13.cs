@@ -1,10 +1,9 @@
 using ScottPlot.Plottables;
 
-using Script;
 
-using ScriptCustomLibrary.Process;
 
 using System;
+using Editors;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
@@ -13,7 +12,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 
-using static Logger.Log;
 
 #nullable disable
 

@@ -1,12 +1,8 @@
 using Editors;
-using Editors.Helpers;
 using Graphics.Helpers;
 using Graphics.Objects;
-using Graphics.Styles;
-using Logger;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using Scripting;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -19,15 +15,10 @@ using System.Windows.Media;
 using System.Windows.Media.Animation;
 using System.Windows.Shapes;
 using WPFHelpers;
-using Shapes;
-using static Graphics.Objects.TabOwnerMgr;
-using static Graphics.Helpers.Settings;
 using System.Xml.Linq;
 using System.Windows.Controls.Primitives;
 using SWTB.SymbolFactory.API;
-using Scripting.Helpers;
 using ImagesEditor;
-using Multimedia;
 using Kernel;
 
 namespace Graphics

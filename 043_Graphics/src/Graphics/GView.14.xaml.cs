@@ -8,7 +8,6 @@ using WPFHelpers;
 using Graphics.Objects;
 using Graphics.Dialogs;
 using Editors;
-using GraphicsHelpers;
 using System.Windows.Controls.Primitives;
 using Graphics.Objects.Properties;
 using System.Windows.Threading;

@@ -1,11 +1,9 @@
-using Graphics.Code;
 using Graphics.Controls;
 using Graphics.Objects;
 
 using Editors;
 using Kernel;
 using Kernel.Messages;
-using Kernel.Services;
 using ICSharpCode.AvalonEdit.Document;
 using System;
 using System.ComponentModel;

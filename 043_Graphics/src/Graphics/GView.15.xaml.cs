@@ -1,17 +1,13 @@
-using Classes;
 using ConfigSuite.Internationalization;
 using Editors;
 using GroupMementos;
 using Graphics.Mementos;
 using Graphics.Objects;
 using Graphics.Objects.Properties;
-using Graphics.Properties;
 using Kernel;
 using Kernel.Helpers;
-using Languages;
 using Microsoft.Win32;
 using System.Windows.Documents;
-using Graphics.Objects.PCB;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

@@ -3,18 +3,15 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
-using Graphics.Messages;
 using Kernel;
 using Kernel.Messages;
 using Editors;
 using Graphics.Dialogs;
-using Graphics.SyncObjects;
 using System.ComponentModel;
 using ConfigSuite;
 using System.Windows.Media.TextFormatting;
 using Graphics.Objects.Properties;
 using Graphics.Objects;
-using ErrorBuilder;
 using System.Windows.Controls.Primitives;
 using WPFHelpers.Utils;
 

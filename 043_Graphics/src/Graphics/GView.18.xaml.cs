@@ -10,7 +10,6 @@ namespace Graphics
     using System.Windows.Controls;
     using static Graphics.Objects.GViewSelectedItems;
     using Mementos;
-    using Graphics.Scripter;
     /// <summary>
     /// Logique d'interaction pour GView.xaml
     /// </summary>

@@ -1,6 +1,5 @@
 using ConfigSuite.Internationalization;
 using ConfigSuite.ProjectSettings;
-using ConfigSuite.XMLTools;
 using Editors;
 using Graphics.Mementos;
 using Graphics.Objects;
@@ -21,7 +20,6 @@ using MessageSeverity = ConfigSuite.ProjectSettings.LogLevel.MessageSeverity;
 using Graphics.Objects.Properties;
 using WPFHelpers;
 using WPFHelpers.Dialogs;
-using WPFHelpers.Messages;
 using WPFHelpers.Utils;
 
 namespace Graphics

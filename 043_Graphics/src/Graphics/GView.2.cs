@@ -1,14 +1,7 @@
-using ConfigSuite.PropertyAttributes;
-using ConfigSuite.PropertyAttributes.Standard;
-using ConfigSuite.PropertyAttributes.ValueAttributes;
 using ConfigSuite.Security;
 using Editors;
-using Graphics.Elements;
-using Graphics.Enums;
-using Graphics.Factories;
 using Graphics.Mementos;
 using Graphics.Objects;
-using Graphics.Tools;
 using System;
 using System.IO;
 using System.Linq;
@@ -21,9 +14,6 @@ using System.Windows.Input;
 using System.Windows.Shapes;
 using System.Xml;
 using WPFHelpers.Controls;
-using WPFHelpers.Interfaces;
-using WPFHelpers.TreeView;
-using WPFHelpers.Utilities;
 
 namespace Graphics
 {

@@ -1,14 +1,8 @@
 using Editors;
-using Graphics.History;
 using Graphics.Mementos;
 using Graphics.Objects;
 using Graphics.Objects.Properties;
-using Items.Cards;
 using Kernel.Helpers;
-using Kernel.JSExtentions;
-using Kernel.Layout;
-using Kernel.Layout.Controls;
-using Localization;
 using Microsoft.Win32;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -24,13 +18,8 @@ using System.Windows.Controls;
 using System.Windows.Controls.Ribbon;
 using System.Windows.Controls.Primitives;
 using System.Windows.Markup;
-using WpfApp1.Views.ControlViews;
 using TextBox = System.Windows.Controls.TextBox;
-using Messages;
-using Editors.UpProperty;
 using Kernel;
-using Kernel.BarCode;
-using SimpleService;
 
 namespace Graphics
 {

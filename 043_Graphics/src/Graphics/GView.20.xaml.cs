@@ -3,7 +3,6 @@ using Editors;
 using Graphics.Dialogs;
 using Graphics.Objects;
 using Graphics.Objects.Adorners;
-using Graphics.Objects.Internal;
 
 using System;
 using System.Collections.Generic;

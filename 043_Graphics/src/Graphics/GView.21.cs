@@ -1,12 +1,9 @@
 using Graphics.Objects;
-using Graphics.Undo.Implementations;
-using LogicObject;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Animation;
 using XamlAnimatedGif;
 using WPFHelpers;
-using Services.Core.Configuration;
 using Newtonsoft.Json;
 
 namespace Graphics
@@ -59,8 +56,6 @@ namespace Graphics
         }
 
         public delegate void SelectDocPropertiesHandler();
-        public delegate void StartSaveHTMLDocsHandler(int numberOfDocuments);
-        public delegate void UpdateSaveHTMLDocsHandler(string documentName, string obejctName, bool finalize = false);
         public delegate void MsgHandler(object oSelectedObject);
         public delegate bool UnCheckRibbon();
         public delegate bool LogicObjectsHasErrorHandler();

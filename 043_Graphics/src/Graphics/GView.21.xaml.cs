@@ -1,5 +1,4 @@
 using Editors;
-using Editors.Graphics;
 using Graphics.Objects;
 using System;
 using System.ComponentModel;

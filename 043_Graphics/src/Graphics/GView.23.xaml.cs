@@ -6,24 +6,17 @@ using Graphics.Objects;
 using System.Windows;
 using Editors;
 using ConfigSuite.Configuration;
-using Graphics.Objects.Base;
-using Microsoft.Web.WebView2.Core;
-using Interfaces.Misc;
 using Environment = ConfigSuite.Configuration.Environment;
 using WPFHelpers;
 using ConfigSuite.RuntimeConfiguration;
 using Graphics.Objects.ScriptObjects;
 using System.Reflection;
 using Kernel.Helpers;
-using Graphics.Enums;
 using Graphics.Mementos;
 using System.ComponentModel;
 using System.Text.Json;
-using Graphics.Definers;
-using ConfigSuite.Configuration.Enums;
 using Graphics.Dialogs;
 using Kernel;
-using Graphics.Objects.Controller;
 
 namespace Graphics
 {

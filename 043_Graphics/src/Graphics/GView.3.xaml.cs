@@ -1,9 +1,4 @@
 using Editors;
-using Editors.Managers;
-using Editors.Map2DEditor.Objects.MapClasses;
-using Graphics.Attributes;
-using Graphics.Docking;
-using Graphics.Managers;
 using Graphics.Objects;
 using Graphics.Resources;
 using ICSharpCode.AvalonEdit;
@@ -24,9 +19,6 @@ using System.Windows.Media.Animation;
 using System.Windows.Media.Effects;
 using static System.Net.Mime.MediaTypeNames;
 using static System.Net.WebRequestMethods;
-using static WPFHelpers.Converters.CollectionConvertsers;
-using resources = Graphics.Properties.Resources;
-using TabControl = AvalonDock.Controls.TabControl;
 using TextBox = System.Windows.Controls.TextBox;
 
 namespace Graphics

@@ -3,34 +3,22 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.ComponentModel;
-using ConfigSuite.APIMessages.GraphicsMessages;
-using Graphics.Tools;
 using ConfigSuite.Internationalization;
 using Editors;
 using ConfigSuite;
 using Kernel.Messages;
-using Graphics.Objects.Enum;
 using Kernel.Helpers;
 using Graphics.Objects;
 using Kernel;
-using Graphics.Attributes;
 using System.Collections.Concurrent;
-using ServiceCommonTypes.Help;
 using System.Xml.Serialization;
-using ConfigSuite.Internationalization.ClassDef;
 using ConfigSuite.ProjectSettings;
-using ConfigSuite.Settings;
-using Graphics.Objects.ImagesViewport;
-using Graphics.Commands;
-using ConfigSuite.Controls;
 using System.Windows.Shapes;
 using Line = System.Windows.Shapes.Line;
 using Graphics.Objects.Properties;
-using Graphics.Objects.Pan;
 using Path = System.Windows.Shapes.Path;
 using Point = System.Windows.Point;
 using Size = System.Windows.Size;
-using ConfigSuite.Dialogs;
 
 namespace Graphics
 {

@@ -2,21 +2,14 @@
 
 using Graphics.Controls;
 using Graphics.Objects;
-using Graphics.Objects.Interfaces;
 using Graphics.Objects.Properties;
 
-using GraphicsPropertyEditor;
 
 using Kernel.Helpers;
 
 using Memento;
 
-using ParsedSymbol.Entities;
-using ParsedSymbol.Parsing;
-using ParsedSymbol.Symbols;
 
-using SimulationControl.Controls.IPControl;
-using SimulationControl.Controls.PropertyGraph;
 
 using SizeLocationMementos;
 

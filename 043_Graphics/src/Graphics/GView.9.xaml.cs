@@ -5,7 +5,6 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Input;
 using Editors;
 using ConfigSuite.ProjectSettings;
-using Graphics.GraphicsObjects;
 using Graphics.Helpers;
 using static WPFHelpers.WPFHelper;
 

@@ -5,12 +5,8 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Shapes;
 using Graphics.Objects;
 using System.ComponentModel;
-using Graphics.Undo.Command;
-using Kernel.Dialog;
-using Dialogs;
 using Graphics.Dialogs;
 using Kernel;
-using Symbol;
 
 namespace Graphics
 {

@@ -6,13 +6,9 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using Graphics.Objects;
 using Editors;
-using Editors.ObjectView.GraphicsView.Commands;
 using System.Windows.Media.Animation;
-using Server.Graphics;
 using System.Windows.Controls.Primitives;
-using DXF.Objects;
 using DynamicExpresso;
-using Editors.Prompts;
 using System.Text.Json;
 
 namespace Graphics

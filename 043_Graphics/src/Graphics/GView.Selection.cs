@@ -5,7 +5,6 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using Editors;
-using Graphics.Code;
 using Graphics.Objects;
 using Kernel.Helpers;
 using WPFHelpers;

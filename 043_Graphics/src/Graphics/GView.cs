@@ -8,18 +8,14 @@ using System.Windows.Shapes;
 
 using Microsoft.Win32;
 
-using ConfigSuite.Helpers;
 using ConfigSuite.Internationalization;
 
 using DynamicExpresso;
 
 using Graphics;
-using Graphics.Fields;
 using Graphics.Objects;
-using Graphics.Tools;
 
 using Editors;
-using Editors.FieldData;
 
 namespace Graphics
 {

@@ -1,13 +1,8 @@
 using ConfigSuite.Configuration;
-using ConfigSuite.Controls;
 using Editors;
 using Graphics.Dialogs;
 using Graphics.Mementos;
 using Graphics.Objects;
-using Graphics.ObjectsPool;
-using Graphics.PropertiesTools;
-using Graphics.ScriptObjectModel;
-using Graphics.Tools;
 using Kernel;
 using Kernel.Exceptions;
 using Kernel.Helpers;
@@ -30,7 +25,7 @@ namespace Graphics
     /// <summary>
     /// Interaction logic for GView.xaml
     /// </summary>
-    public partial class GView : Grid, IView, ISelectable, IDisposable, INotifyPropertyChanged, IComponentConnector, IStyleConnector
+    public partial class GView : Grid, IView, ISelectable, IDisposable, INotifyPropertyChanged
     {
         #region Events
         #region Document

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.ComponentModel;
 using System.Runtime.Serialization;
-using ConfigSuite.Compilers;
 using ConfigSuite.ProjectSettings;
 using Editors;
 using Editors.Controls.Validation;
@@ -22,11 +21,8 @@ using ConfigSuite.Internationalization;
 using Kernel.Helpers;
 using Kernel.Messages;
 using System.Windows.Threading;
-using Editors.Exporters;
 using ConfigSuite.Security;
-using Kernel.Tag.TagCollections;
 using Kernel.Logic;
-using Graphics.Logic;
 using Kernel.Engine;
 
 namespace Graphics

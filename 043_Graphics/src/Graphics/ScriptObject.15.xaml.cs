@@ -3,11 +3,8 @@ using System.Windows;
 using System.Windows.Controls;
 using Graphics.Objects;
 using WPFHelpers;
-using FunctionElements;
-using Graphics.ValidationChecks;
 using AvalonDock;
 using System.ComponentModel;
-using FunctionElements.ProgEditor;
 
 namespace Graphics
 {

@@ -15,7 +15,6 @@ using ICSharpCode.AvalonEdit.Editing;
 using ICSharpCode.AvalonEdit.Highlighting;
 using ICSharpCode.AvalonEdit.Highlighting.Xshd;
 using Kernel.Helpers;
-using Microsoft.Web.WebView2.Wpf;
 
 namespace Graphics
 {

@@ -10,7 +10,6 @@ namespace Graphics
     using ICSharpCode.AvalonEdit.CodeCompletion;
     using System.ComponentModel;
     using ICSharpCode.AvalonEdit.Highlighting;
-    using ICSharpCode.AvalonEdit.Snippets;
     using WPFHelpers;
     using ICSharpCode.AvalonEdit.Document;
     using Graphics.Objects;

@@ -1,10 +1,4 @@
 using ConfigSuite;
-using FlightToGround;
-using FlightToGround.ConfigSuite;
-using FlightToGround.Graphics.Objects;
-using FlightToGround.Message;
-using FlightToGround.View;
-using FlightToGround.View.Visualizer;
 using Kernel;
 using Microsoft.Win32;
 using System;
@@ -25,7 +19,6 @@ namespace Graphics
     {
         #region Key Events
 
-        public delegate void KeyPressedHandler(object sender, KeyEventArgs e);
         private KeyPressedHandler keyPressedHandler;
 
         public event KeyPressedHandler KeyPressedEvent

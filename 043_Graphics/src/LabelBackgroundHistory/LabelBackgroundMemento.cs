@@ -3,7 +3,6 @@ using System.Windows;
 using Graphics.Mementos;
 using Graphics.Objects;
 using Graphics.Objects.Properties;
-using Main.Compatibility;
 using Memento;
 using Objects = Graphics.Objects;
 

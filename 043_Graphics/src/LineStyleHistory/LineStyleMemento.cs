@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Graphics.Mementos;
-using Main.Compatibility;
 using Memento;
 using Objects = Graphics.Objects;
 

@@ -1,9 +1,7 @@
 using System;
-using Graphics.DrawingObjects;
 using Graphics.Objects;
 using Graphics.Objects.Properties;
 using Graphics.Objects.ScriptObjects;
-using Graphics.Pads;
 
 namespace ScriptWrappers
 {

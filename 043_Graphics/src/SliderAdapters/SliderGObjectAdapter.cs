@@ -1,4 +1,3 @@
-using Graphics.Functions;
 using Graphics.Objects;
 using Graphics.Objects.ScriptObjects;
 using RotatableScripts;

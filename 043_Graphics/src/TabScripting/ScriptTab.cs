@@ -1,7 +1,5 @@
-using Graphics.Editor.ScriptManagement;
 using Graphics.Objects;
 using Graphics.Objects.ScriptObjects;
-using Kernel.Types;
 using System;
 using System.Windows;
 using System.Windows.Media;

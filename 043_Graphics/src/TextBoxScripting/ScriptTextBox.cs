@@ -12,19 +12,12 @@ using System.ComponentModel;
 using System.Windows.Controls;
 using System.Windows.Threading;
 using System.Windows.Controls.Primitives;
-using Graphics.Objects.Samples;
 using Graphics.Objects.Properties;
-using EditorHelpers.Objects.Properties;
 
 using Graphics.Helpers;
 using DynamicExpresso;
 using DynamicExpresso.Exceptions;
 using ConfigSuite;
-using EditorHelpers.Objects;
-using EditorHelpers.Objects.Properties.Generic;
-using EditorHelpers.Objects.QuickViews;
-using Editors.Objects;
-using Editors.Objects.Editors;
 using Editors;
 
 /// <summary>

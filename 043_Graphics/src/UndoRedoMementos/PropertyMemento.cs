@@ -1,6 +1,4 @@
-using ConfigSuite.Extensions;
 using Kernel.Helpers;
-using Kernel.ViewModels.Interfaces;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -4,16 +4,10 @@ using System.Windows;
 using Graphics.Objects.Trend;
 using System.Collections.Generic;
 using WPFHelpers.Dialogs;
-using ConfigSuite.Logging;
 using System.Linq;
 using ConfigSuite.Internationalization;
 using System.Windows.Controls;
-using Kernel.Project;
 using Kernel.Tag;
-using Graphics.Style.Line;
-using Graphics.Editors;
-using Graphics.Style.Marker;
-using Graphics.Style.Color;
 
 namespace Graphics.Dialogs
 {

@@ -1,6 +1,5 @@
 using ConfigSuite.Security;
 using Editors;
-using Editors.Logic;
 using Graphics.Objects.Properties;
 using Kernel;
 using Kernel.Helpers;

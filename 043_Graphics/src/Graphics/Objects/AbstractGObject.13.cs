@@ -2,32 +2,17 @@ using ConfigSuite;
 using ConfigSuite.AttributeHelper;
 using ConfigSuite.Security;
 using Editors;
-using Editors.PropertyGridHelpers;
-using Graphics.CodeSync;
-using Graphics.Objects.GElements;
-using Graphics.Objects.Interfaces;
 using Graphics.Objects.Properties;
 using Kernel;
 using Kernel.Collections;
-using Kernel.DataObjects;
-using Kernel.Documents;
 using Kernel.Helpers;
-using Kernel.Lang;
 using Kernel.Logic;
-using Kernel.Management;
 using Kernel.Messages;
-using Kernel.Resources.Front;
 using Kernel.Security;
 using Kernel.Tag;
-using Kernel.Tag.ConfigureGraphic;
-using Kernel.Tag.Log;
-using Kernel.Tag.PropertyGrid;
-using Kernel.Tag.Script;
-using Kernel.Tag.State;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Kernel.Collections.Triggers;
 
 namespace Graphics.Objects
 {

@@ -10,8 +10,6 @@ using System.Windows.Controls;
 using System.Windows.Media.Animation;
 using System.Windows.Media.TextFormatting;
 using Editors;
-using Editors.Windows;
-using Kernel.Logging;
 using Kernel.Logic;
 using Kernel.Tag;
 

@@ -1,22 +1,15 @@
-using PRGO = Graphics.Resources.GraphicsProperties;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using System.Windows.Media.Animation;
-using Graphics.Undo;
-using WPF.JoshSmith.ServiceProviders.UI;
 using System.ComponentModel.Design;
-using Editors.ConfigSuite;
 using ConfigSuite.Security;
 using System.Windows.Threading;
 using Kernel.Helpers;
 using Editors;
-using Kernel.Log;
-using Editors.Dispatcher;
 using System.Windows;
 using Graphics.Objects.Properties;
-using Pipeline;
 
 namespace Graphics.Objects
 {

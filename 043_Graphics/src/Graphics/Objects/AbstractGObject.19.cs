@@ -1,11 +1,5 @@
 using Editors;
-using Graphics.Core;
-using Graphics.Graphics;
-using Graphics.Objects.HMI;
-using Graphics.Objects.Position;
 using Graphics.Objects.Properties;
-using GraphicsCanvas.DragNDrop;
-using GraphicsCanvas.UndoRedo;
 using Kernel;
 using Kernel.Helpers;
 using Kernel.Tag;

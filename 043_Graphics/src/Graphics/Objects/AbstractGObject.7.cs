@@ -5,12 +5,9 @@ using ConfigSuite.Security;
 using Editors;
 using Graphics.Helpers;
 using Kernel;
-using Kernel.Controls.TagsSelector;
-using Kernel.DataModel;
 using Kernel.Engine;
 using Kernel.Helpers;
 using Kernel.Logic;
-using Kernel.Resources.Localization;
 using Kernel.Security;
 using Kernel.Tag;
 using System;
@@ -123,7 +120,7 @@ abstract public partial class AbstractGObject : AbstractPropertyContainer, IGrap
 
         // The restriction is applied later through the dispatcher rather than on the calling
         // thread.
-        DispatcherObject.BeginInvoke(() => ApplyEditDoActionRestriction(isAuthorized));
+        ((System.Windows.Threading.Dispatcher)DispatcherObject).BeginInvoke(() => ApplyEditDoActionRestriction(isAuthorized));
     }
 
     [DebuggerHidden]

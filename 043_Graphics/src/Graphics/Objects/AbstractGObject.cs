@@ -19,9 +19,7 @@ using Kernel.Helpers;
 using Kernel.Tag;
 
 
-using Graphics.Forms;
 using Graphics.Objects.Properties;
-using Graphics.Objects.Forms;
 using Graphics.Objects.Adorners;
 
 namespace Graphics.Objects

@@ -1,7 +1,6 @@
 using Editors;
 using Graphics.Objects.Properties;
 using Kernel.Engine;
-using Kernel.Util;
 using System;
 using System.Linq;
 using System.Threading;

@@ -1,6 +1,4 @@
 using ConfigSuite.Security;
-using Graphics.Objects.Attributes;
-using Graphics.Objects.Logic;
 using Graphics.Objects.Properties;
 using System.Collections.Generic;
 

@@ -1,7 +1,4 @@
-using Editors.Actions;
-using Graphics.Actions;
 using Graphics.Objects.Properties;
-using Kernel.Debug;
 using System;
 using System.Windows;
 using System.Windows.Controls;

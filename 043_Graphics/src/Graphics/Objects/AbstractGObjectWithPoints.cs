@@ -691,7 +691,7 @@ namespace Graphics.Objects
                 var vObject = obj;
                 var vChanges = e;
 
-                var dispatcher = DispatcherObject;
+                var dispatcher = (System.Windows.Threading.Dispatcher)DispatcherObject;
 
                 if (dispatcher != null)
                 {

@@ -6,8 +6,6 @@ using Kernel;
 using Kernel.Alarm;
 using Kernel.Clients;
 using Kernel.Engine;
-using Kernel.Run;
-using Graphics.Objects.RemoteConfigurator;
 using Kernel.Tag;
 using System;
 using System.Collections.Generic;

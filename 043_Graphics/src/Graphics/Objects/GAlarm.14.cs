@@ -1,17 +1,7 @@
-using Ab.IO;
-using Ab.TypeConvertor;
-using Alarm;
-using Alarm.Enums;
-using Common;
-using Common.Attributes;
 using ConfigSuite;
-using ConfigSuite.Attributes;
-using ConfigSuite.ValueEditors.Property;
 using Editors;
-using Graphics.Objects.Common;
 using Graphics.Objects.Properties;
 using Kernel.Alarm;
-using Kernel.GObjects;
 using Kernel.Tag;
 using System;
 using System.Linq;
@@ -22,10 +12,8 @@ using DialogResult = System.Windows.Forms.DialogResult;
 
 namespace Graphics.Objects
 {
-    [DataContract(Name = "GAlarm", Namespace = "Graphics.Objects")]
     [KnownType(typeof(System.Windows.Media.SolidColorBrush))]
     [KnownType(typeof(System.Windows.Media.MatrixTransform))]
-    [ConfigSuite.AttributeHelper.AttributeDisplayName("DisplayName_GAlarm")]
     public partial class GAlarm : AbstractGObjectWithoutAction,
         ICloneable,
         IEventHandler

@@ -6,17 +6,13 @@ using System.Windows;
 using System.Windows.Controls;
 using Graphics.Objects.Properties;
 using Graphics.Objects.ViewModel;
-using Graphics.Objects.Base;
 using Kernel.Tag;
 using Kernel.Alarm;
 using ConfigSuite.AttributeHelper;
 using ServiceCommonTypes.Tags;
 using ServiceCommonTypes;
-using Resources;
-using SupervisorBufferServiceClasses;
 using System.Windows.Controls.Primitives;
 using WPFHelpers;
-using Kernel.Command;
 using Kernel;
 
 namespace Graphics.Objects

@@ -1,8 +1,5 @@
 using ConfigSuite.AttributeHelper;
-using ConfigSuite.Commons;
-using Graphics.Objects.Exceptions;
 using Graphics.Objects.Properties;
-using Graphics.Objects.Properties.Commons;
 using Graphics.Objects.ViewModel;
 using Kernel.Alarm;
 using Kernel.Clients;

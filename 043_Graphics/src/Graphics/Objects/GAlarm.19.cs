@@ -13,12 +13,8 @@ using Kernel.Alarm;
 using Kernel.Tag;
 using Kernel.Helpers;
 using WPFHelpers.Converters;
-using Editors.Manager.Alarm.Helpers;
 using ConfigSuite.AttributeHelper;
-using Editors.Manager.Alarm.Managers;
-using Editors.Manager.Alarm.Controls;
 using Graphics.Objects.ViewModel;
-using Editors.Manager.Alarm.Filter;
 
 namespace Graphics.Objects
 {

@@ -1,13 +1,7 @@
-using Graphics.Logic;
-using Graphics.Modules.UndoEngine;
 using Graphics.Objects.Properties;
 using ICSharpCode.AvalonEdit.CodeCompletion;
 using Kernel.Helpers;
-using Kernel.Interfaces;
 using Kernel.Logic;
-using Kernel.Objects;
-using Kernel.Observer;
-using Kernel.Services;
 using Kernel.Tag;
 using System;
 using System.Linq;

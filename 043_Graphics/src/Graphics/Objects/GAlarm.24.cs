@@ -1,12 +1,9 @@
 using ConfigSuite;
 using ConfigSuite.AttributeHelper;
-using ConfigSuite.ObjectBuilder;
 using ConfigSuite.ProjectSettings;
 using Graphics.Objects.Properties;
-using Graphics.Windows;
 using Kernel;
 using Kernel.Helpers;
-using Kernel.Interfaces;
 using Kernel.Logic;
 using Kernel.Tag;
 using System;

@@ -1,9 +1,6 @@
 using ConfigSuite;
 using ConfigSuite.Internationalization;
 using ConfigSuite.ProjectSettings;
-using Graphics.Controls.Configuration.Objects;
-using Graphics.Controls.MessageAndLog;
-using Graphics.Objects.AttributesHelpers;
 using Graphics.Objects.Properties;
 using System;
 using System.Collections;
@@ -16,7 +13,6 @@ using System.Windows;
 using System.Windows.Controls;
 using WPFHelpers.Controls;
 using static Graphics.Objects.GEllipse;
-using alarmsResources = Graphics.Controls.Resources.Resources;
 
 
 namespace Graphics.Objects

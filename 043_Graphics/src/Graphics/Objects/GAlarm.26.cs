@@ -1,33 +1,15 @@
 using ConfigSuite;
 using ConfigSuite.AttributeHelper;
-using ConfigSuite.Engine;
-using ConfigSuite.Input;
 using ConfigSuite.ProjectSettings;
 using ConfigSuite.Security;
-using ConfigSuite.Variables;
 using DynamicExpresso;
-using ExportToExcel;
 using Graphics.Controls;
-using Graphics.Controls.UI.Controls.AlarmControl;
-using Graphics.Globals;
-using Graphics.Layers;
-using Graphics.Objects.Controls.Grids;
 using Graphics.Objects.ViewModel;
-using Graphics.Tag;
-using Graphics.View.Controls.Fast;
-using HistoryLogView.Data.Objects;
 using Kernel.Alarm;
-using Kernel.Database;
-using Kernel.Devices.ModbusTCP.Classes.EventArguments;
 using Kernel.Engine;
-using Kernel.Interfaces;
-using Kernel.Syslog;
-using Kernel.Syslog.Rfc3164;
 using Kernel.Tag;
-using Kernel.Utility;
 using Microsoft.Win32;
 using Newtonsoft.Json;
-using ScottPlot.Drawing.Colormaps;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -40,8 +22,6 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Threading;
 using TagsGroupEditor.Util;
-using UiEditors;
-using Util = Kernel.Utility.Util;
 
 namespace Graphics.Objects
 {

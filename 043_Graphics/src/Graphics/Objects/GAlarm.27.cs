@@ -1,11 +1,8 @@
-using Graphics.Forms;
 using Graphics.Objects.Properties;
 using Graphics.Objects.ViewModel;
 using Kernel;
 using Kernel.Alarm;
-using Kernel.Alarm.WCF;
 using Kernel.Engine;
-using Kernel.ScreenServices;
 using Kernel.Tag;
 using System;
 using System.Collections.Generic;
@@ -14,7 +11,6 @@ using System.Windows;
 using System.Windows.Threading;
 using Kernel.Clients;
 using WPFHelpers.Compilers;
-using ExpressionEvaluator;
 using ConfigSuite.AttributeHelper;
 using WPFHelpers;
 

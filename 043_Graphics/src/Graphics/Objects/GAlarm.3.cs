@@ -3,7 +3,6 @@ namespace Graphics.Objects
     using System;
     using System.Windows.Media.Animation;
 
-    using ConfigSuite.Dialogs;
     using ConfigSuite.AttributeHelper;
     using ConfigSuite.Internationalization;
     using ConfigSuite.ProjectSettings;

@@ -1,15 +1,9 @@
 using ConfigSuite;
 using ConfigSuite.AttributeHelper;
-using ConfigSuite.ConfigurationObjects;
-using Graphics.Menu;
-using Graphics.Objects.GroupControl;
 using Graphics.Objects.Properties;
 using Graphics.Objects.ViewModel;
-using Graphics.Util;
-using Graphics.ValueConverter;
 using Kernel;
 using Kernel.Alarm;
-using Kernel.Dyn;
 using Kernel.Tag;
 using Memento;
 using Newtonsoft.Json;

@@ -1,4 +1,3 @@
-using Graphics.Objects.DataModel;
 using Graphics.Objects.Properties;
 using Graphics.Objects.ViewModel;
 using ICSharpCode.AvalonEdit.Document;

@@ -1,8 +1,6 @@
 using ConfigSuite.AttributeHelper;
 using Kernel;
 using Kernel.Alarm;
-using Kernel.Engineering;
-using Kernel.Language;
 using Kernel.Tag;
 using System;
 using System.Threading;

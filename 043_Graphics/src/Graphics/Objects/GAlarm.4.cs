@@ -6,33 +6,13 @@ using System.Windows.Data;
 using ConfigSuite.AttributeHelper;
 using ConfigSuite.Internationalization;
 using ConfigSuite.ProjectSettings;
-using Editors.Shapes;
-using Graphics.Actions;
-using Graphics.Enumerations;
-using Graphics.PropertiesConfiguration;
 using ImagesEditor;
 using Kernel;
-using Kernel.AlarmSystem;
-using Kernel.AlarmSystem.AlarmSchedule;
-using Kernel.AlarmSystem.Condition;
-using Kernel.AlarmSystem.Condition.Value;
 using Kernel.Helpers;
-using Kernel.Hmi;
 using Kernel.Messages;
-using Kernel.ScreenManager;
-using Kernel.Server;
-using Kernel.Settings;
-using Kernel.Settings.ConfigurationHelpers;
 using Kernel.Tag;
-using Kernel.Variables;
-using Kernel.ViewModels;
-using Kernel.ViewModels.Forms.DragAndDrop;
-using Kernel.ViewModels.Forms.LineForm;
-using Misc.Variables;
 using WPFHelpers;
-using WPFHelpers.Colors.PropertiesConfiguration;
 using WPFHelpers.Controls;
-using WPFHelpers.Extensions;
 
 namespace Graphics.Objects
 {

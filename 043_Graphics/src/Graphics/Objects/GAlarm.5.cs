@@ -3,16 +3,10 @@ namespace Graphics.Objects
     #region using
 
     using ConfigSuite.AttributeHelper;
-    using Graphics.Argument.Log;
-    using Graphics.Helper;
     using Graphics.Objects.ViewModel;
-    using Graphics.UI.Simulation;
-    using Graphics.UI.Windows;
     using Kernel.Alarm;
-    using Kernel.EDataType;
     using Kernel.Tag;
     using Memento;
-    using Microsoft.Web.WebView2.Wpf;
     using System;
     using System.Collections.Generic;
     using System.Linq;

@@ -5,23 +5,17 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 
-using DRAVEVIO.Comics.MVCServices;
 using ConfigSuite.AttributeHelper;
 using Graphics.Objects.Properties;
-using Graphics.Objects.SubGraphics;
 using Graphics.Objects.ViewModel;
 using Kernel;
 using Kernel.Alarm;
-using Kernel.Animation;
-using Kernel.Help.Search;
 using Kernel.Tag;
-using ConfigSuite.Tools.Wizards;
 using Graphics.Objects.ScriptObjects;
 using WPFHelpers.Controls;
 
 using System.Windows.Controls.Primitives;
 using AlarmViewers;
-using Kernel.Paths;
 
 namespace Graphics.Objects
 {

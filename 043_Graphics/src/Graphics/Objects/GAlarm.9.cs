@@ -1,7 +1,6 @@
 using Graphics.Objects.Properties;
 using ConfigSuite.ProjectSettings;
 using Kernel.Alarm;
-using Kernel.Base.MVVM;
 using Kernel.Helpers;
 using Kernel.Tag;
 using System;
@@ -9,8 +8,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
 using ConfigSuite.AttributeHelper;
-using Kernel.CustomObjects;
-using TemplateSelectors;
 
 namespace Graphics.Objects
 {

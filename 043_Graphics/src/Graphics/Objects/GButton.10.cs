@@ -3,8 +3,6 @@ using System.Windows.Controls;
 using Graphics.Objects.Properties;
 
 using Kernel.Tag;
-using WPFHelpers.GObjects;
-using WPFHelpers.ScreenObjects;
 using WPFHelpers;
 using ConfigSuite;
 using Kernel.Helpers;

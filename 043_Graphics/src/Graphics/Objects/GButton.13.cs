@@ -27,7 +27,7 @@ namespace Graphics.Objects
             if (Program.IsRuntime)
             {
                 // With no dispatcher the update is dropped, not run on the calling thread.
-                var dispatcher = DispatcherObject;
+                var dispatcher = (System.Windows.Threading.Dispatcher)DispatcherObject;
                 if (dispatcher == null)
                     return;
 

@@ -3,23 +3,13 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows;
 using ConfigSuite;
-using Graphics.Editors;
-using Graphics.Editors.Toolbox;
-using Graphics.Editors.Toolbox.Controls;
 using Graphics.Objects.Properties;
-using Graphics.Pages;
 using Kernel;
 using Kernel.Collections;
-using Kernel.Expressions;
 using Kernel.Helpers;
 using Kernel.Logic;
-using Kernel.Memento;
-using Kernel.Moment;
-using Kernel.Serialization;
-using Kernel.Services;
 using Kernel.Tag;
 using ServiceCommonTypes;
-using ServiceCommonTypes.ConnectionFields;
 using SWTB.SymbolFactory;
 
 namespace Graphics.Objects

@@ -8,9 +8,7 @@ using ConfigSuite.Internationalization;
 using System.Globalization;
 using Graphics.Objects.Properties;
 using static Graphics.Objects.Properties.GPropCombo;
-using Graphics.Popup;
 using Kernel;
-using Graphics.Dialog;
 
 namespace Graphics.Objects
 {

@@ -2,18 +2,12 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
-using Graphics.Core;
-using Graphics.Core.Interfaces;
 using Graphics.Objects.Properties;
 using Kernel;
-using Kernel.CommonSuite;
-using Kernel.CommonSuite.Helpers;
 using Kernel.Helpers;
 using Kernel.Logic;
 using Kernel.Messages;
-using Kernel.Names;
 using Kernel.Tag;
-using KPagesRuntime;
 
 namespace Graphics.Objects
 {

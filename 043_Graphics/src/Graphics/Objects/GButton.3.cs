@@ -7,7 +7,6 @@ using Graphics.Objects.Properties;
 using System.Windows.Input;
 using WPFHelpers.MockHelper;
 using ConfigSuite.AttributeHelper;
-using WPFHelpers.Creators;
 
 namespace Graphics.Objects
 {

@@ -7,7 +7,6 @@ using Kernel.Tag;
 using ConfigSuite.Internationalization;
 using Graphics.Objects.Properties;
 using Kernel.Helpers;
-using Kernel.MultiLanguage;
 
 namespace Graphics.Objects
 {

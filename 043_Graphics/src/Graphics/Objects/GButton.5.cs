@@ -1,15 +1,8 @@
 using ConfigSuite.AttributeHelper;
 using ConfigSuite.Internationalization;
-using ConfigSuite.Validations;
-using Graphics.Animations;
-using Graphics.Converters;
 using Graphics.Objects.Properties;
-using Graphics.Services;
-using Graphics.Web;
-using Kernel.Animations;
 using Kernel.Helpers;
 using Kernel.Logic;
-using Kernel.Resource;
 using Kernel.Security;
 using Kernel.Tag;
 using System;

@@ -1,7 +1,5 @@
 using ConfigSuite.AttributeHelper;
-using Graphics.Editor;
 using Graphics.Objects.Properties;
-using Graphics.StandardObjects;
 using Kernel;
 using Kernel.Helpers;
 using Kernel.Logic;

@@ -6,14 +6,11 @@ using ConfigSuite.AttributeHelper;
 using Graphics.Objects.Properties;
 using DynamicExpresso;
 using Kernel.Tag;
-using ConfigSuite.PropertyBuilder;
 using WPFHelpers;
-using ConfigSuite.ReferenceHelper;
 using Kernel;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Threading;
-using WPFHelpers.Debug;
 using ButtonExpressionBindings;
 
 namespace Graphics.Objects

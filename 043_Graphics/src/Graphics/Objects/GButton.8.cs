@@ -5,13 +5,10 @@
 
 #region < Using Directives >
 using ConfigSuite.AttributeHelper;
-using Graphics.Objects.Event;
 using Graphics.Objects.Properties;
-using Graphics.Objects.Shapes;
 using Kernel;
 using Kernel.Helpers;
 using Kernel.Tag;
-using Memento.Utilities.SafeThreading;
 using System;
 using System.ComponentModel;
 using System.Windows;

@@ -1,6 +1,4 @@
 using ConfigSuite.AttributeHelper;
-using Graphics.Objects.CSCompiler.Compiler;
-using Graphics.Objects.CSCompiler.Generator.ObjectModel;
 using Graphics.Objects.Properties;
 using Graphics.Objects.ScriptObjects;
 using Kernel;

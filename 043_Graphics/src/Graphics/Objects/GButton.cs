@@ -1,36 +1,11 @@
 using ConfigSuite;
 using ConfigSuite.AttributeHelper;
 using ConfigSuite.Internationalization;
-using ConfigSuite.PropertyTypeHelper;
-using ConfigSuite.ScriptAttributeHelpers;
-using ConfigSuite.ScriptComponentChecksumHelpers;
-using ConfigSuite.ScriptTips;
-using ConfigSuite.ScriptVerification;
-using ConfigSuite.TranslationEntry;
-using ConfigSuite.TypeConfiguration;
 using Graphics.Objects.Properties;
-using Graphics.Utilities.Converters;
-using Graphics.Utilities.Download;
-using Graphics.Utilities.JithHandler;
-using Graphics.Utilities.StyleLibrary;
-using Graphics.Utilities.Validation;
 using Kernel;
-using Kernel.CustomConversion.ValueConverter;
-using Kernel.DebugConsole;
-using Kernel.Esign;
 using Kernel.Exceptions;
-using Kernel.Files;
-using Kernel.General;
 using Kernel.Helpers;
-using Kernel.Helpers.Cache;
-using Kernel.Helpers.Scripts;
-using Kernel.Plugin.Enums;
-using Kernel.ScreenTags;
 using Kernel.Tag;
-using Kernel.Tag.Enums;
-using Kernel.Tag.Logic;
-using Microsoft.Web.WebView2.Core;
-using RuntimeConfiguration;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -43,7 +18,6 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Media;
 using System.Windows.Threading;
 using XamlAnimatedGif;
-using XA = ConfigSuite.XmlAttribute;
 
 namespace Graphics.Objects {
 	[DataContract(Name = $"GButton", Namespace = $"Graphics.Objects")]

@@ -1,5 +1,4 @@
 using ConfigSuite.AttributeHelper;
-using Graphics.Objects.Enum;
 using Graphics.Objects.Properties;
 using System;
 using System.ComponentModel;
@@ -9,9 +8,7 @@ using ConfigSuite.Internationalization;
 using Kernel.Logic;
 using Kernel.Messages;
 using System.Runtime.Serialization;
-using Kernel.DefaultFramework;
 using Kernel.Helpers;
-using Graphics.Objects.Buttons.Enum;
 
 namespace Graphics.Objects
 {

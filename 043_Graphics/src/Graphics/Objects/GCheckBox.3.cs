@@ -1,22 +1,13 @@
-using Graphics.Objects.Collections;
 using Graphics.Objects.Properties;
 using Graphics.Objects.ScriptObjects;
 using Kernel;
-using Kernel.Classes;
-using Kernel.Classes.Factories;
-using Kernel.File;
-using Kernel.Graph;
 using Kernel.Helpers;
-using Kernel.ScriptObjects;
 using Kernel.Tag;
-using Kernel.Xml;
-using libglobalstrings;
 using System;
 using System.Drawing.Design;
 using System.Runtime.Serialization;
 using System.Xml.Serialization;
 using ConfigSuite.AttributeHelper;
-using ConfigSuite.CodeCheckers;
 using System.ComponentModel;
 using System.Linq;
 using System.Windows;
@@ -240,7 +231,7 @@ namespace Graphics.Objects
         protected override void ProcessPropertyChanged(object obj, System.ComponentModel.PropertyChangedEventArgs e)
         {
 
-            var d = this.DispatcherObject;
+            var d = (System.Windows.Threading.Dispatcher)this.DispatcherObject;
             var l_obj = obj;
             var l_e = e;
             // The arguments are copied to locals so the queued lambda uses the values from this

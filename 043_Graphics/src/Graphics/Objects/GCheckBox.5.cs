@@ -3,10 +3,8 @@ using System.ComponentModel;
 using ConfigSuite.AttributeHelper;
 using Graphics.Objects.Properties;
 using Kernel;
-using Kernel.Interface;
 using Kernel.Tag;
 using Kernel.Logic;
-using Graphics.Objects.Properties.Utils;
 
 namespace Graphics.Objects
 {

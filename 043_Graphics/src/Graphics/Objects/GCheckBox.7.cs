@@ -1,11 +1,5 @@
 using Kernel;
-using Kernel.Attributes;
 using Kernel.Tag;
-using Kernel.Persistence;
-using Kernel.Scripting;
-using Kernel.ValueEditors;
-using Kernel.ValueEditors.Native;
-using Kernel.ValueEditors.Primitive;
 using System;
 using System.Drawing;
 using System.Windows;

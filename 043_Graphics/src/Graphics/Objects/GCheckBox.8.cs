@@ -8,7 +8,6 @@ using ConfigSuite.AttributeHelper;
 using Kernel.Messages;
 using System.Runtime.CompilerServices;
 using Kernel.Tag;
-using Kernel.Tag.Classes;
 using Kernel.Logic;
 using System.Windows.Controls;
 using Kernel.Exceptions;

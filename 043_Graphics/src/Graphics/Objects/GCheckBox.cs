@@ -8,7 +8,6 @@ using ConfigSuite.RuntimeConfiguration;
 using ConfigSuite.AttributeHelper;
 using ConfigSuite.Security;
 using ConfigSuite.Internationalization;
-using ConfigSuite.Serialization;
 using System.Runtime.Serialization;
 using System.ComponentModel;
 using System.Windows.Media;
@@ -271,7 +270,7 @@ namespace Graphics.Objects
             {
                 // The checked state is captured later on the dispatcher, not inside this call, so
                 // the captured value reflects the component after pending UI work has run.
-                DispatcherObject.BeginInvoke(new Action(CaptureCheckedState));
+                ((System.Windows.Threading.Dispatcher)DispatcherObject).BeginInvoke(new Action(CaptureCheckedState));
             }
         }
 

@@ -6,7 +6,6 @@ using System.Windows.Input;
 using Graphics.Objects.Properties;
 using Kernel.Tag;
 using Kernel.Helpers;
-using Kernel.Helpers.RegularExpressions;
 
 namespace Graphics.Objects
 {

@@ -3,8 +3,6 @@ using ConfigSuite;
 using Graphics.Helpers;
 using Graphics.Objects.Properties;
 using Graphics.Objects.ScriptObjects;
-using Graphics.Views;
-using Kernel.LogicUnits;
 using Kernel.Security;
 using Kernel.Tag;
 using System;

@@ -7,20 +7,13 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using ConfigSuite;
 using ConfigSuite.AttributeHelper;
-using Graphics.Enums;
 using Graphics.Objects.Properties;
-using Graphics.Objects.Properties.Attributes;
-using Graphics.UI;
-using Graphics.UI.Elements;
 using Kernel;
 using Kernel.Helpers;
 using Kernel.Logic;
-using Kernel.Logic.Operators;
-using Kernel.Resource;
 using Kernel.Tag;
 using Color = System.Windows.Media.Color;
 using Control = System.Windows.Controls.Control;
-using DisplayNameAttribute = ConfigSuite.AttributeHelper.DisplayNameAttribute;
 
 namespace Graphics.Objects
 {

@@ -1,12 +1,6 @@
 using ConfigSuite;
-using Graphics.CommonOpcUa;
-using Graphics.Converters;
-using Graphics.LoggerModule;
 using Graphics.Objects.Properties;
 using Kernel;
-using Kernel.Dependency;
-using Kernel.Editor;
-using Kernel.Events;
 using Kernel.Tag;
 using System;
 using System.Runtime.Serialization;

@@ -7,18 +7,13 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 
-using Graphics.Pages;
-using Graphics.Tags;
-using Graphics.Pages.Conditions;
 
-using WPFHelpers.Common;
 
 using ContentControl = System.Windows.Controls.ContentControl;
 
 using ConfigSuite;
 using ConfigSuite.AttributeHelper;
 using Graphics.Objects.Properties;
-using ConfigSuite.Tools;
 
 namespace Graphics.Objects
 {
@@ -34,7 +29,7 @@ namespace Graphics.Objects
             // BeginInvoke is asynchronous, so the change is applied after this method returns. If
             // DispatcherObject is null, the runtime change is dropped silently.
             if (RuntimeConfiguration.Program.IsRuntime)
-                DispatcherObject?.BeginInvoke(new Action(() => {
+                ((System.Windows.Threading.Dispatcher)DispatcherObject)?.BeginInvoke(new Action(() => {
                     NotifyPropertyChanges(obj, e);
                 }));
             else

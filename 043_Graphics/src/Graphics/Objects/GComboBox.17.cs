@@ -4,7 +4,6 @@ using ConfigSuite.AttributeHelper;
 using ConfigSuite.RuntimeConfiguration;
 using Graphics.Objects.Properties;
 using Kernel.Logic;
-using Kernel.Serializer;
 using Kernel.Tag;
 
 namespace Graphics.Objects

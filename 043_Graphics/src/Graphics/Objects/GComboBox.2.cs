@@ -1,10 +1,8 @@
 using System;
 using System.Collections.Generic;
-using Graphics.StaticObjects;
 using Kernel.Tag;
 using System.Windows.Controls;
 using Graphics.Objects;
-using Graphics.Objects.HMI;
 using ConfigSuite.AttributeHelper;
 using Graphics.Objects.Properties;
 

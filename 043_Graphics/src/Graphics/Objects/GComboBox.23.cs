@@ -1,112 +1,19 @@
 using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
-using Graphics.Objects.Kernel;
 using Graphics.Objects.Properties;
 using System.Windows.Controls;
-using Expression = Graphics.Objects.Kernel.Expression;
 using Ev = System.Windows;
-using Kernel.Esign;
 using Kernel.Messages;
-using FontStyle = Graphics.Objects.Kernel.FontStyle;
-using ContentControl = Graphics.Objects.Kernel.ContentControl;
-using Graphics.Objects.Kernel.Compatibility;
-using Kernel.Audit;
 using ConfigSuite.AttributeHelper;
 using Kernel.Tag;
 
 namespace Graphics.Objects
 {
-    [AttributeDisplayName("DisplayName_GComboBox")]
-    [DataContract(Name = "GComboBox", Namespace = "Graphics.Objects")]
-    public class GComboBox : AbstractGObjectWithActionRotatable, ICloneable, IEventHandler, INumberOfDecimals
+    public partial class GComboBox : AbstractGObjectWithActionRotatable, ICloneable, IEventHandler, INumberOfDecimals
     {
-        [DataMember(Name = "CBItems")]
-        private List<GText> comboItems;
-        [DataMember(Name = "SelectionChanged")]
-        private GLogic selectionChanged;
-        [DataMember(Name = "InputEnabled")]
-        private GBool inputEnabled;
-        [DataMember(Name = "SelectedIndex")]
-        private GExpr selectedIndex;
-        [DataMember(Name = "SelectedText")]
-        private GExpr selectedText;
-
-        [DataMember(Name = "Foreground", IsRequired=false)]
-        private GPropBrush foreground;
-        public GPropBrush Foreground
-        {
-            get { return foreground; }
-            set { foreground = value; }
-        }
-
-        [DataMember(Name = "Background", IsRequired = false)]
-        private GPropBrush background;
-        public GPropBrush Background
-        {
-            get { return background; }
-            set { background = value; }
-        }
-
-        [DataMember(Name = "HighlightItem", IsRequired = false)]
-        private GPropBrush highlightItem;
-        public GPropBrush HighlightItem
-        {
-            get { return highlightItem; }
-            set { highlightItem = value; }
-        }
-
-        [DataMember(Name = "Esign")]
-        private GEsignConfig esign;
-        public GEsignConfig Esign
-        {
-            get => esign;
-            set => esign = value;
-        }
-
-        public GNumberOfDecimals NumberOfDecimals
-        {
-            get ;
-            set ;
-        }
-
-        public List<GText> CBItems
-        { 
-            get { return comboItems; } 
-        }
-
-        public GItemList ItemsList { get; set; }
-
-        public GExpr SelectedIndex
-        {
-            get { return selectedIndex; }
-            set { selectedIndex = value; }
-        }
-
-        public GExpr SelectedText
-        {
-            get { return selectedText; }
-            set { selectedText = value; }
-        }
-
-        public GBool InputEnabled
-        {
-            get { return inputEnabled; }
-            set { inputEnabled = value; }
-        }
-
-        public GLogic SelectionChanged
-        {
-            get { return selectionChanged; }
-            set { selectionChanged = value; }
-        }
-
-        public GCornerRadius CornerRadius
-        {
-            get;
-            set;
-        }
-
+        // The saved "SelectedIndex" member is GComboBox.selectedIndex_; this name reads the same field.
+        private GExpr selectedIndex { get => selectedIndex_; set => selectedIndex_ = value; }
 
         public override object Clone()
         {
@@ -154,8 +61,6 @@ namespace Graphics.Objects
             comboBox.Esign = this.Esign.Clone() as GEsignConfig;
             return comboBox;
         }
-
-        private List<object> pendingItems;
 
         public override void ResetFunctionNames()
         {

@@ -3,17 +3,14 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Linq;
 using System.Windows;
-using Graphics.Properties;
 using Kernel.Tag;
 using Graphics.Objects.Properties;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.ComponentModel;
 using ConfigSuite;
-using ConfigSuite.SingleProperties;
 using System.Collections.Specialized;
 using Memento;
-using Graphics.Objects.Addons.Interfaces;
 using Kernel;
 
 namespace Graphics.Objects

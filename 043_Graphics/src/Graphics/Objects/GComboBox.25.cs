@@ -3,11 +3,9 @@ using System.Linq;
 using System.Windows.Controls;
 using System.Windows;
 using Kernel.Tag;
-using TagsGroupEditor.Entities;
 using ICSharpCode.AvalonEdit.Document;
 using ICSharpCode.AvalonEdit;
 using System.Xml.Serialization;
-using Graphics.Objects.Helpers;
 using ConfigSuite.AttributeHelper;
 using Graphics.Objects.Properties;
 

@@ -10,29 +10,15 @@ using ConfigSuite.AttributeHelper;
 using Memento;
 using Kernel;
 
-using Graphics.Classes;
-using Kernel.Helpers.ConfigSuite.ProvideValue;
 using System.Windows.Interop;
 using System.Security.Policy;
 using Graphics.Objects.Properties;
-using ConfigSuite.TypeDescriptors.EnumConfig;
-using Kernel.XsdSchemaDocument;
 using ImagesEditor;
 using ServiceCommonTypes;
 using WPFHelpers;
 using Kernel.Helpers;
-using Kernel.SchemaReader;
-using ConfigSuite.TypeDescriptors.ClassConfig;
-using Kernel.Caching;
-using Kernel.IPConnectionServer;
-using Kernel.XsdSchemaDocument.HtmlWriters;
-using ASCIIEditor;
-using System.Windows.Controls.WpfPropertyGrid.Attributes;
-using System.Windows.WpfPropertyGrid.Attributes;
 using Kernel.Tag;
-using Kernel.Tag.TagInterpreter;
 using System.Windows.Forms;
-using Kernel.Logging;
 
 namespace Graphics.Objects
 {

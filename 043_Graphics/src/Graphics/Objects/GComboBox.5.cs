@@ -5,10 +5,7 @@ using ConfigSuite;
 
 using Kernel;
 using Kernel.Logic;
-using Kernel.Data;
 
-using Kernel.SmartObjects;
-using Kernel.Graphics;
 using Kernel.Tag;
 
 using Graphics.Objects.Properties;

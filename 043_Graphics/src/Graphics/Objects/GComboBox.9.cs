@@ -1,5 +1,4 @@
 using ConfigSuite;
-using Gestionnaire.Tags;
 using Graphics.Objects.Properties;
 using Kernel.Engine;
 using System;

@@ -1,15 +1,12 @@
 using System.Windows.Controls;
 using System.Windows;
 using Kernel.Tag;
-using TagsGroupEditor.Entities;
 using ICSharpCode.AvalonEdit.Document;
 using ICSharpCode.AvalonEdit;
 using System.Xml.Serialization;
 using System.Windows.Threading;
-using Graphics.Objects.Helpers;
 using System.Windows.Controls.Primitives;
 using XamlAnimatedGif;
-using ImagesEditor.Entities;
 
 namespace Graphics.Objects
 {

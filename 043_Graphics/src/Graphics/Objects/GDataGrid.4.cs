@@ -229,7 +229,7 @@ namespace Graphics.Objects
                     // The grid belongs to the UI thread, so the reload is marshalled through the
                     // dispatcher; Invoke blocks this callback until it finishes, keeping the lock
                     // held for the whole reload.
-                    DispatcherObject.Invoke(new Action(AVBf7WNQBn));
+                    ((System.Windows.Threading.Dispatcher)DispatcherObject).Invoke(new Action(AVBf7WNQBn));
                 }
             }
             catch

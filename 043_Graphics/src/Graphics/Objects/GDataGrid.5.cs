@@ -10,7 +10,6 @@ using DynamicExpresso;
 using Graphics.Objects.Properties;
 using System.Windows.Input;
 using Editors.PropertyObjects;
-using WPFHelpers.Toolkit;
 using System.Data.Common;
 using Kernel.DataBaseHelper;
 using System.Windows.Data;

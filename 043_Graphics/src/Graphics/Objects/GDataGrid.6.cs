@@ -1,5 +1,4 @@
 using ConfigSuite;
-using ConfigSuite.LanguageSettings;
 using ConfigSuite.ProjectSettings;
 using Editors.PropertyObjects;
 using Graphics.Objects.Properties;
@@ -57,7 +56,7 @@ namespace Graphics.Objects
                     // returns nothing.
                     isLoaded = true;
 
-                    DispatcherObject.BeginInvoke(new Action(OnLoadStarted));
+                    ((System.Windows.Threading.Dispatcher)DispatcherObject).BeginInvoke(new Action(OnLoadStarted));
 
                     string orderBy = dataGridConfig.OrderBy;
 
@@ -95,7 +94,7 @@ namespace Graphics.Objects
 
             // Posted even when the method returned early or loaded nothing, so the grid always
             // leaves its loading state once the lock is released.
-            DispatcherObject.BeginInvoke(new Action(OnLoadCompleted));
+            ((System.Windows.Threading.Dispatcher)DispatcherObject).BeginInvoke(new Action(OnLoadCompleted));
         }
 
 

@@ -1,9 +1,5 @@
-using Graphics.Calculation;
 using System;
 
-using Graphics.EditObj.Actions;
-using Graphics.Forms.Actions;
-using Graphics.Tags;
 using System.Windows;
 using ConfigSuite.AttributeHelper;
 using Graphics.Objects.Properties;

@@ -9,7 +9,6 @@ using System.Xml.Serialization;
 using System.Windows.Controls;
 using System.Windows.Automation;
 using Graphics.Objects;
-using UIServices;
 using ConfigSuite.AttributeHelper;
 using WPFHelpers.Collections;
 using System.Windows.Input;

@@ -3,7 +3,6 @@ using Editors;
 using System.ComponentModel;
 
 using WPFHelpers.Collections;
-using Graphics.Design;
 using Kernel.Helpers;
 
 namespace Graphics.Objects

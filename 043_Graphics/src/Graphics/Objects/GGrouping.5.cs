@@ -1,10 +1,8 @@
 using ConfigSuite.AttributeHelper;
 using Editors;
 using Graphics.Objects;
-using Graphics.Objects.Actions;
 using Graphics.Objects.Properties;
 using Kernel;
-using Kernel.ExceptionHandling;
 using Kernel.Helpers;
 using System;
 using System.Collections.Generic;
@@ -12,8 +10,6 @@ using System.ComponentModel;
 using System.Windows;
 using System.Windows.Controls;
 using WPFHelpers.Collections;
-using ConfigSuite.Exceptions;
-using WPF.ExceptionHandling;
 using Kernel.Messages;
 namespace Graphics.Objects
 {
@@ -38,7 +34,7 @@ namespace Graphics.Objects
             catch (InvalidOperationException ex)
             {
                 // the collection was changed during the load phase, so try again
-                DispatcherObject.Invoke(new Action(LoadChildrenOnUiThread));
+                ((System.Windows.Threading.Dispatcher)DispatcherObject).Invoke(new Action(LoadChildrenOnUiThread));
                 
             }
             

@@ -10,7 +10,6 @@ using Kernel.Engine;
 using Kernel.Helpers;
 using Kernel.Logic;
 using Kernel.Tag;
-using Kernel.Widgets;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

@@ -75,7 +75,7 @@ namespace Graphics.Objects
             }
 
             if (DispatcherObject != null)
-                DispatcherObject.BeginInvoke(new Action(() =>
+                ((System.Windows.Threading.Dispatcher)DispatcherObject).BeginInvoke(new Action(() =>
             {
                 Dispatcher_PropertyChanged(_obj, _e);
             }), null);

@@ -4,7 +4,6 @@ using System.ComponentModel;
 using Kernel.Tag;
 using Graphics.Objects.Properties;
 using Kernel.Logic;
-using Graphics.Expr;
 using ConfigSuite.Internationalization;
 
 namespace Graphics.Objects

@@ -2,23 +2,16 @@
   using System.Collections.Generic;
   using Kernel;
   using Kernel.Tag;
-  using Kernel.SqlClient;
   using Graphics.Objects.Properties;
   using System.Windows.Documents;
   using System.Runtime.Serialization;
   using System.Xml.Serialization;
-  using Graphics.Objects.Properties.SplineProperty;
   using System.Windows;
   using ConfigSuite;
-  using Hydraulic.Configuration;
-  using Kernel.Attributes;
-  using Graphics.Code;
   using Kernel.Logic;
-  using Kernel.Win;
   using System.Windows.Forms;
   using System.Drawing;
   using System.Drawing.Imaging;
-  using Graphics.BaseTypes;
   using System.ComponentModel.Design;
 
   namespace Graphics.Objects
@@ -27,32 +20,9 @@
       /// Serialized through data contracts; the Name values are the stored keys, so renaming a
       /// field alone keeps old files loadable, but changing a Name breaks them.
       /// </summary>
-      [DataContract(Name = "GListBox", Namespace = "Graphics.Objects")]
-      internal class GListBox : AbstractGObjectWithActionRotatable, ICloneable, IEventHandler, Properties.INumberOfDecimals
+      internal partial class GListBox : AbstractGObjectWithActionRotatable, ICloneable, IEventHandler, Properties.INumberOfDecimals
       {
           #region field
-          [DataMember(Name = "ItemsList")]
-          private GItemList _gtItems;    //список строк отображения
-          [DataMember(Name = "LBItems")]
-          private List<GText> _items = null;    //список строк отображения
-          [DataMember(Name = "SelectionChanged")]
-          private GLogic _selectionChanged = null;
-          [DataMember(Name = "SelectedIndex")]
-          private GExpr m_exprSelectedIndex;   //выражение, определенное выбранный индекс 
-          [DataMember(Name = "SelectedText")]
-          private GExpr m_exprSelectedText;   //выражение, определенное выбранный текст 
-          [DataMember(Name = "CornerRadius")]
-          private GCornerRadius _cornerRadius;//радиус краев
-          [DataMember(Name = "Foreground", IsRequired = false)]
-          private GPropBrush _foreground = null;             //цвет текста панели
-      [DataMember(Name = "Background", IsRequired = false)]
-      private GPropBrush _background = null;                 //цвет фона панели
-      [DataMember(Name = "HighlightItem", IsRequired = false)]
-      private GPropBrush _highlightItem = null;              //цвет для выделения текста панели
-      [DataMember(Name = "NumberOfDecimals")]
-          private GNumberOfDecimals _numberOfDecimals;//количество цифр после запятой
-          [DataMember(Name = "Esign")]
-          private Properties.GEsignConfig _esign;        // Атрибуты для подписи объекта
           #endregion
 
           /// <summary>

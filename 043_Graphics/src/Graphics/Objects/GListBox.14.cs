@@ -7,7 +7,6 @@ using DynamicExpresso;
 using Kernel;
 using Kernel.Engine;
 using Kernel.Tag;
-using Graphics.View;
 using Graphics.Objects.Properties;
 using System.ComponentModel;
 

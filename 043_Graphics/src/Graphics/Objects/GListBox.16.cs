@@ -1,7 +1,6 @@
 using DynamicExpresso.Exceptions;
 
 using ICSharpCode.AvalonEdit;
-using Kernel.Device.Interfaces;
 using Kernel.Helpers;
 using Kernel.Tag;
 

@@ -1,10 +1,5 @@
 using ConfigSuite.RuntimeConfiguration;
-using Graphics.Commands;
-using Graphics.GxlDocument;
-using Graphics.ListObjectBase;
 using Graphics.Objects.Properties;
-using Graphics.Shapes;
-using GxlParserNameSpace;
 using ConfigSuite;
 using Kernel;
 using Kernel.Tag;
@@ -26,7 +21,7 @@ namespace Graphics.Objects
             {
                 if (DispatcherObject != null)
                 {
-                    DispatcherObject.BeginInvoke((Action)delegate ()
+                    ((System.Windows.Threading.Dispatcher)DispatcherObject).BeginInvoke((Action)delegate ()
                         {
                             ExecuteProcessPropertyChanged(obj, e);
                         }

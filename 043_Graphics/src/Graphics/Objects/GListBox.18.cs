@@ -2,24 +2,16 @@ using System;
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
-using Kernel.Coloring;
-using Kernel.Grid;
 using Kernel;
 using Kernel.Tag;
 using Graphics.Objects.Properties;
 using Graphics.Objects;
 using System.Media;
 using Kernel.Messages;
-using PRIROVEX.Dictionaries;
-using Kernel.Coloring.Configuraion;
 using System.Xml.Serialization;
-using Kernel.Licensing;
 using Graphics.Resources;
 using System.Drawing;
-using Kernel.Script.Esign;
-using ConfigSuite.Attributes;
 using WPFHelpers;
-using Kernel.Observer;
 
 namespace Graphics.Objects
 {

@@ -2,7 +2,6 @@ using ConfigSuite.RuntimeConfiguration;
 using Graphics.Objects.Properties;
 using Kernel;
 using Kernel.Logic;
-using Kernel.Resource;
 using Kernel.Tag;
 using System;
 using System.Collections;

@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Net;
 using System.Windows;
 using System.Windows.Controls;
-using Extensions;
 using Graphics.Objects.Properties;
 using Kernel.Tag;
 

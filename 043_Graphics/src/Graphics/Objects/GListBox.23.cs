@@ -2,9 +2,7 @@ using System;
 using System.Linq;
 using Kernel;
 using Kernel.Tag;
-using Graphics.Properties;
 using Graphics.Objects.Properties;
-using Kernel.Script.Functions;
 
 namespace Graphics.Objects
 {

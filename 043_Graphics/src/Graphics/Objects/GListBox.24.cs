@@ -5,15 +5,12 @@ using System.Linq;
 using System.Windows;
 using Editors;
 using Graphics.Objects.Properties;
-using Graphics.pages;
 using Kernel;
-using Kernel.Localization;
 using System.CodeDom.Compiler;
 using DynamicExpresso;
 using Kernel.Tag;
 using Newtonsoft.Json;
 using System.Windows.Controls;
-using Kernel.Common;
 
 #endregion
 

@@ -6,15 +6,9 @@ using System.Windows.Controls.Primitives;
 using Newtonsoft.Json;
 using Kernel;
 using Kernel.Engine;
-using Graphics.Converters;
 using Kernel.Tag;
-using Objects.Properties.TagProperties;
-using Kernel.FrameworkExtensions;
 using System.Diagnostics.CodeAnalysis;
 using Graphics.Objects.Properties;
-using Graphics.Extensions;
-using Objects.Properties;
-using StyleSuite;
 
 namespace Graphics.Objects
 {

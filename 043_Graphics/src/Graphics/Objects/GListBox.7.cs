@@ -3,21 +3,9 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
-using Graphics.Enums;
-using Graphics.GraphicInterface;
 using Graphics.Helpers;
 using Graphics.Objects.Properties;
-using Graphics.Tags;
-using Graphics.TagsControl;
-using Kernel.FunctionsAndActions;
-using Kernel.FunctionsAndActions.Enum;
 using Kernel.Tag;
-using Kernel.Tag.Enums;
-using FlexibleExpression;
-using Graphics.Objects.Dependences;
-using Graphics.Functions;
-using Graphics.EsignConfig;
-using GraphicServiceInterface;
 
 namespace Graphics.Objects
 {

@@ -1,4 +1,3 @@
-using Kernel.Object;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -8,7 +7,6 @@ using System.Threading;
 using System.Windows;
 using System.Xml.Linq;
 using System.Xml.Serialization;
-using ServiceCommonTypes.Conditions;
 using Kernel.Tag;
 using Kernel.Engine;
 using ServiceCommonTypes.Tags;

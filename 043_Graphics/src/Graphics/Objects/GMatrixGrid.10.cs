@@ -1,8 +1,6 @@
 using System.ComponentModel;
 using System;
-using static Kernel.Tag.NProp;
 using Kernel.Tag;
-using static Graphics.CsObjBuilder;
 using ConfigSuite.AttributeHelper;
 using Graphics.Objects.Properties;
 

@@ -65,7 +65,7 @@ namespace Graphics.Objects
             // On activation the cell subscriptions are deferred to the dispatcher through the
             // relay; on deactivation they are released at once, before this method returns.
             if (relay.updateFlag)
-                DispatcherObject.BeginInvoke(new Action(relay.Execute));
+                ((System.Windows.Threading.Dispatcher)DispatcherObject).BeginInvoke(new Action(relay.Execute));
             else
                 SubscribeItems(relay.engine, relay.updateFlag);
         }

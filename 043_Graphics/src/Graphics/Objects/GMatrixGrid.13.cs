@@ -1,10 +1,5 @@
 using ConfigSuite.AttributeHelper;
 using Editors;
-using Kernel.ConfigHelper;
-using Kernel.Localization;
-using Kernel.Manager;
-using Kernel.Model;
-using Kernel.Store;
 using Kernel.Tag;
 using SWTB.SymbolFactory.API;
 using WPFHelpers;

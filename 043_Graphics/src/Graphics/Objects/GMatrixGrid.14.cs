@@ -1,7 +1,5 @@
 using WPFHelpers;
 using Kernel;
-using Kernel.Data;
-using Kernel.Graphics;
 using Kernel.Tag;
 using SWTB.SymbolFactory.API;
 using ServiceCommonTypes.Tags;
@@ -14,12 +12,8 @@ using System.Windows.Documents;
 using System.Windows.Threading;
 using WPFHelpers.Converters;
 using ConfigSuite.AttributeHelper;
-using NS_BooleanExpression;
-using Graphics.Commands;
-using Kernel.Data.Locker;
 using ConfigSuite;
 using Graphics.Objects.Properties;
-using Graphics.Objects.GMatrixGridHelpers;
 
 namespace Graphics.Objects
 {

@@ -3,12 +3,8 @@ using System.Windows;
 using System.Text;
 using System.Windows.Controls;
 using Graphics.Objects.Properties;
-using Graphics.PrintPreview;
 using ConfigSuite.AttributeHelper;
-using ConfigSuite.Controller;
-using Kernel.Forms;
 using Kernel.Tag;
-using WPFHelper;
 using System.Linq;
 
 namespace Graphics.Objects

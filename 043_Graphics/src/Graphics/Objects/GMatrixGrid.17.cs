@@ -1,10 +1,6 @@
 using ConfigSuite;
 
-using Graphics.Logic;
-using Graphics.Logic.Editors;
-using Graphics.Xml;
 
-using Helpers;
 
 using System;
 using System.Text.Json.Serialization;

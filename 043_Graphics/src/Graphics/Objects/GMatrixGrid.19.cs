@@ -1,10 +1,8 @@
-using ExpressionPrompt;
 
 using Graphics.Objects.Properties;
 
 using Kernel;
 using ConfigSuite.AttributeHelper;
-using Kernel.Objects;
 using Kernel.Tag;
 
 using System;

@@ -8,15 +8,10 @@ using System.Windows.Media;
 using System.ComponentModel.Design.Serialization;
 
 using Graphics.Objects.Properties;
-using Kernel.Objects;
-using Graphics.Objects.Container;
-using Graphics.Objects.Expressions;
 using System.Runtime.CompilerServices;
 using System.Windows.Media.Media3D;
-using Graphics.Objects.Helpers;
 using Graphics.Objects.ScriptObjects;
 using Kernel.Tag;
-using Kernel.Tag.Vector;
 using GridMatrixScripts;
 
 namespace Graphics.Objects

@@ -1,17 +1,8 @@
 using ConfigSuite.AttributeHelper;
 using ConfigSuite.RuntimeConfiguration;
-using Graphics.Converters.MultiLanguage;
-using Graphics.EditObject.Components;
-using Graphics.GFrameworkElement.BackendGrid.GCell;
-using Graphics.GFrameworkElement.BackendGrid.Satellite;
-using Graphics.Objects.Enums;
 using Graphics.Objects.Properties;
-using Graphics.Reflection;
 using Graphics.Resources;
-using Graphics.UtilityClass;
 using Kernel.Tag;
-using Kernel.Utility.Logging;
-using Kernel.Utility.Performances;
 using System;
 using System.Collections.ObjectModel;
 using System.Linq;

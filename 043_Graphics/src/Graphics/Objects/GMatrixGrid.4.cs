@@ -5,12 +5,9 @@ using System.Xml.Serialization;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using ConfigSuite.AttributeHelper;
-using Utilities.PropertyBrowser.CGridProperty;
 using Editors;
-using Graphics.Objects.MenuItemBrowser;
 using Graphics.Objects.Properties;
 using Kernel.Logic;
-using WPFHelper;
 using Kernel.Tag;
 
 namespace Graphics.Objects

@@ -4,7 +4,6 @@ using System.Windows.Controls;
 using System.Windows.Data;
 using ConfigSuite;
 using ConfigSuite.AttributeHelper;
-using Graphics.Objects.Annotations.ManualDrawedAnnotations;
 using Graphics.Objects.Properties;
 using Kernel.Tag;
 using ServiceCommonTypes;

@@ -6,10 +6,7 @@ using System.Windows.Controls;
 using System.Windows.Data;
 using Kernel;
 using Kernel.Tag;
-using Printing.Elements;
-using Printing.Elements.Interfaces;
 using ConfigSuite.AttributeHelper;
-using ConfigSuite.Models;
 using Graphics.Objects.Properties;
 
 namespace Graphics.Objects {

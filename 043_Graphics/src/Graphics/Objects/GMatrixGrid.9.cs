@@ -11,7 +11,6 @@ using ConfigSuite.ProjectSettings;
 using ConfigSuite.RuntimeConfiguration;
 using WPFHelpers;
 using WPFHelpers.MockHelper;
-using Kernel.Editors.TagsAssocation;
 using Kernel.Helpers;
 using Kernel.Messages;
 using Kernel.Tag;

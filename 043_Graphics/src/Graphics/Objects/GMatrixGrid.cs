@@ -7,17 +7,11 @@ using System.Windows;
 using System.Windows.Media;
 using System.Windows.Controls;
 using ConfigSuite.AttributeHelper;
-using ConfigSuite.EditorHelpers;
 using ConfigSuite.Internationalization;
 using Graphics.Objects.Properties;
 using Kernel.Collections;
-using Kernel.Drive.AssemblyInfo;
-using Kernel.SystemHelper;
 using Kernel.Tag;
-using Kernel.Toolkit;
-using Kernel.Toolkit.Interpreters;
 using Memento;
-using WPFHelpers.CellsOfMatrix;
 
 namespace Graphics.Objects
 {
@@ -184,10 +178,6 @@ namespace Graphics.Objects
             }
         }
 
-        /// <summary>
-        /// May hold a "#" reference, which DgZIndex resolves before use.
-        /// </summary>
-        public string CurrentTagName { get; set; }
 
         [BrowsableAttribute(false)]
         public override string NamePrefix => StringTable.MatrixGrid_NamePrefix;

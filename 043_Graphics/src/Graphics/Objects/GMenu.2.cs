@@ -3,7 +3,6 @@ using System.Xml.Serialization;
 using System.Windows;
 using System.Windows.Controls;
 using ConfigSuite.AttributeHelper;
-using Graphics.Properties;
 using System.ComponentModel.Design;
 using ICSharpCode.AvalonEdit;
 namespace Graphics.Objects

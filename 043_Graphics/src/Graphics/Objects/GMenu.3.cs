@@ -184,7 +184,7 @@ namespace Graphics.Objects
             {
                 // At runtime the change is queued on the UI dispatcher because the handler touches
                 // WPF controls; if no dispatcher is set the change is dropped.
-                DispatcherObject?.BeginInvoke(new Action(() => HandleChildPropertyChanged(obj, e)), new object[] { });
+                ((System.Windows.Threading.Dispatcher)DispatcherObject)?.BeginInvoke(new Action(() => HandleChildPropertyChanged(obj, e)), new object[] { });
             }
         }
     }

@@ -7,9 +7,7 @@ using Kernel;
 using Kernel.Security;
 
 using ConfigSuite.Internationalization;
-using Graphics.Miscellaneous;
 using Graphics.Objects.Properties;
-using Graphics.Objects.Properties.Editor;
 
 namespace Graphics.Objects
 {

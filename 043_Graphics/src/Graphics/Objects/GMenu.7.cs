@@ -2,14 +2,12 @@ using Graphics.Objects.Properties;
 using Kernel.Exceptions;
 using Kernel.Helpers;
 using Kernel.Messages;
-using Kernel.Validation;
 using System;
 using System.Collections.Generic;
 using ConfigSuite.AttributeHelper;
 using ConfigSuite.Internationalization;
 using Editors;
 using WPFHelpers.Compilers;
-using WPFHelpers.TypeConverter;
 
 namespace Graphics.Objects
 {

@@ -64,7 +64,7 @@ namespace Graphics.Objects
 
                 // The worker thread cannot touch the WPF wrapper directly, so each pass is
                 // marshalled onto the dispatcher thread.
-                DispatcherObject.Invoke(delegate
+                ((System.Windows.Threading.Dispatcher)DispatcherObject).Invoke(delegate
                 {
                     // Only subscribed configured properties that the control also has are applied;
                     // editor-only entries are skipped while the engine is in run mode.

@@ -1,5 +1,4 @@
 using Graphics.Dialogs.Controls;
-using Graphics.Dialogs.GraphConfigNetManage;
 using Graphics.Objects.Properties;
 using Kernel.Helpers;
 using Kernel.Messages;

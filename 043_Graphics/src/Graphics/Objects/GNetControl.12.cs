@@ -5,12 +5,9 @@ using System.Windows;
 using ConfigSuite.AttributeHelper;
 using ConfigSuite;
 using DynamicExpresso;
-using Graphics.Dialogs.Editors;
 using Graphics.Dialogs.Controls;
-using Kernel.DCommand;
 using Kernel;
 using Graphics.Objects.Properties;
-using Message = Kernel.Message;
 
 namespace Graphics.Objects
 {

@@ -161,7 +161,7 @@ namespace Graphics.Objects
             // dispatcher. If there is no dispatcher, the change is dropped.
             if (ConfigSuite.RuntimeConfiguration.Program.IsRuntime)
             {
-                var dispatcherObject = this.DispatcherObject;
+                var dispatcherObject = (System.Windows.Threading.Dispatcher)this.DispatcherObject;
                 if (dispatcherObject != null)
                 {
                     dispatcherObject.BeginInvoke(new Action(() =>

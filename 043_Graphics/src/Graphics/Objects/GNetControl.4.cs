@@ -6,7 +6,6 @@ using ConfigSuite.Internationalization;
 using Graphics.Dialogs.Controls;
 using Graphics.Objects.Properties;
 using Kernel.Tag;
-using NetControlReflector;
 using Newtonsoft.Json;
 using Environment = System.Environment;
 

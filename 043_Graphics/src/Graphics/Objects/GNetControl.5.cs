@@ -10,8 +10,6 @@ namespace Graphics.Objects
     /// <summary>
     /// Application controls
     /// </summary>
-    [AttributeDisplayName("DisplayName_GNetControl")]
-    [DataContract(Name = "GNetControl", Namespace = "Graphics.Objects")]
     public partial class GNetControl : AbstractGObjectNetControls, ICloneable, IEventHandler
     {
         /// <summary>

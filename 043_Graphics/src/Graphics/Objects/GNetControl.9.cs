@@ -3,7 +3,6 @@ using Graphics.Dialogs.Controls;
 using Graphics.Objects.Properties;
 using Kernel;
 using Kernel.Engine;
-using Kernel.EventHandler;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

@@ -3,12 +3,10 @@ using ConfigSuite.Internationalization;
 using Editors;
 using Graphics.Dialogs.Controls;
 using Graphics.Objects.Properties;
-using Graphics.Windows;
 using Kernel;
 using Kernel.Collections;
 using Kernel.Helpers;
 using Kernel.Logic;
-using Kernel.OWConnectionTypes;
 using Kernel.Tag;
 using System;
 using System.Collections.Generic;
@@ -27,7 +25,6 @@ using Kernel.AppClient;
 using Kernel.Clients;
 using ConfigSuite.RuntimeConfiguration;
 using System.Xml.Serialization;
-using Kernel.Enumerator;
 
 namespace Graphics.Objects
 {

@@ -1071,6 +1071,11 @@ namespace Graphics.Objects
         //*********************************************************
         //*********************************************************
         //*********************************************************
+        public override void CompiledObject_ScreenTagChangedDelegate(string screenTagName)
+        {
+            DynamicFill_ScreenTagChanged(screenTagName);
+        }
+
         public override void DynamicFill_ScreenTagChanged(string screenTagName)
         {
             // Resubscription needs the engine saved by Subscribe. Before that, nothing is done.

@@ -2,10 +2,8 @@ using System;
 using System.ComponentModel;
 using System.Windows;
 using ConfigSuite.AttributeHelper;
-using ConfigSuite.Helpers.Xml.Serialization;
 using Kernel;
 using Kernel.Helpers;
-using Kernel.Helpers.Parsing;
 using Kernel.Logic;
 using Kernel.Security;
 using Kernel.Tag;
@@ -212,7 +210,7 @@ namespace Graphics.Objects {
                // At runtime, property changes may come from other threads, so they are sent to the
                // UI dispatcher. In the designer they run at once.
                if (RuntimeConfiguration.Program.IsRuntime) {
-                    DispatcherObject?.BeginInvoke((Action)(() => this.PropertyChangedAction(obj, e)));
+                    ((System.Windows.Threading.Dispatcher)DispatcherObject)?.BeginInvoke((Action)(() => this.PropertyChangedAction(obj, e)));
                } else {
                     this.PropertyChangedAction(obj, e);
                }

@@ -1,13 +1,9 @@
-using GraphicsInterface;
 using Kernel.Tag;
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using Graphics.Objects.Definitions;
 using Editors;
-using YExpressionLanguage;
 using Graphics.Objects.Properties;
-using BaseObject = Memento.BaseObject;
 
 namespace Graphics.Objects
 {

@@ -1,9 +1,6 @@
 using ConfigSuite;
 using Graphics.Objects.Properties;
 using Kernel.Tag;
-using Kernel.Tag.Objects;
-using Kernel.TagCodeProcessor;
-using Kernel.Utilities;
 using System;
 using System.Linq.Expressions;
 

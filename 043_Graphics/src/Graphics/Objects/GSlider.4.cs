@@ -1,8 +1,6 @@
-using ConfigSuite.Files.Writer;
 using Editors;
 using Kernel;
 using Kernel.Helpers;
-using Kernel.Objects;
 using Kernel.Tag;
 using System;
 using System.Collections.Generic;

@@ -11,7 +11,6 @@ using ConfigSuite;
 using ConfigSuite.RuntimeConfiguration;
 using Kernel;
 using Kernel.Tag;
-using Graphics.Connections.Rules;
 using Graphics.Objects.Properties;
 using Graphics;
 
@@ -114,7 +113,7 @@ namespace Graphics.Objects
                 ApplyChangedProperty(obj, e);
                 return;
             }
-            var a = DispatcherObject;
+            var a = (System.Windows.Threading.Dispatcher)DispatcherObject;
             if (a == null)
                 return;
             a.BeginInvoke(new Action(() => this.ApplyChangedProperty(obj, e)));

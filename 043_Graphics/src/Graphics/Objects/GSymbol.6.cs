@@ -1,5 +1,4 @@
 using Editors;
-using Editors.Helpers;
 using Graphics.Objects.Properties;
 using System.Drawing;
 using System.IO;
@@ -11,20 +10,12 @@ using Point = System.Windows.Point;
 using SizeF = System.Drawing.SizeF;
 using Image = System.Drawing.Image;
 using ConfigSuite.AttributeHelper;
-using Editors.AddParams;
-using Kernel.Graphics;
 using Kernel.Helpers;
-using Kernel.Net;
-using ConfigSuite.Interfaces;
-using ReportC.PaperObjects;
 using PointF = System.Drawing.PointF;
 using System.Runtime.CompilerServices;
-using Microsoft.Web.WebView2.Core;
-using EditorExprTB;
 using System.CodeDom;
 using ConfigSuite;
 using ConfigSuite.ProjectSettings;
-using ConfigSuite.XMLHelper;
 using System.CodeDom.Compiler;
 using System.Runtime;
 

@@ -14,7 +14,7 @@ namespace Graphics.Objects
 {
     [AttributeDisplayName("DisplayName_GSymbol")]
     [DataContract(Name = "GSymbol", Namespace = "Graphics.Objects")]
-    public class GSymbol : AbstractGObjectWithActionRotatable
+    public partial class GSymbol : AbstractGObjectWithActionRotatable
     {
         [DataMember(Name = "FillColor")]
 		GPropBrush fillBrush;

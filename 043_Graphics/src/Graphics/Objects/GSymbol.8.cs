@@ -2,17 +2,11 @@ namespace Graphics.Objects
 {
     using ConfigSuite;
     using ConfigSuite.AttributeHelper;
-    using ConfigSuite.IsoHelpers;
     using Editors;
-    using Editors.Contracts;
-    using Graphics.Interfaces;
     using Graphics.Objects.Properties;
-    using Graphics.Properties;
     using Kernel.Exceptions;
     using Kernel.Helpers;
     using Kernel.Logic;
-    using Kernel.Logic.Extensions;
-    using Kernel.Logic.Undo;
     using Kernel.Messages;
     using System;
     using System.Collections.Generic;

@@ -26,7 +26,7 @@ namespace Graphics.Objects
 
             if (DispatcherObject != null)
             {
-                DispatcherObject.BeginInvoke(new Action(() => ApplyChangedProperty(obj, e)));
+                ((System.Windows.Threading.Dispatcher)DispatcherObject).BeginInvoke(new Action(() => ApplyChangedProperty(obj, e)));
             }
         }
 

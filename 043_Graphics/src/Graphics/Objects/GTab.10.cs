@@ -1,8 +1,3 @@
-using Kernel.Files;
-using Kernel.Graphics.Objects;
-using Kernel.HTML;
-using Kernel.DragDrop;
-using Kernel.DragDrop.Objects;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -10,7 +5,6 @@ using System.Windows.Controls;
 using System.Drawing;
 using System.Windows.Documents;
 using System.Web;
-using Kernel.Display.Trees;
 using ConfigSuite.AttributeHelper;
 
 namespace Graphics.Objects

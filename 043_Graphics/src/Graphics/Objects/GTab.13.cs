@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Controls;
 using ConfigSuite.AttributeHelper;
-using Graphics.Objects.Controllers;
 using Kernel.Helpers;
 using Kernel.Security;
 using System.Windows.Threading;

@@ -4,11 +4,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;
 using ConfigSuite;
-using Graphics.Constants;
-using Graphics.GraphObjects.Internal;
-using Graphics.GraphObjects.Internal.Controls.Runtime;
-using Graphics.GraphObjects.Internal.Editor;
-using WPFCore;
 using WPFHelpers;
 
 namespace Graphics.Objects

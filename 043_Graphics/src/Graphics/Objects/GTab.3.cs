@@ -1,18 +1,14 @@
 using ConfigSuite;
 using ConfigSuite.AttributeHelper;
 using ConfigSuite.Configuration;
-using ConfigSuite.EditorApi;
 using ConfigSuite.Internationalization;
 using ConfigSuite.RuntimeConfiguration;
-using ConfigSuite.RuntimeConfiguration.Action;
-using Graphics.UI;
 using System;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Xml.Serialization;
 
-using RelativeRectangle = ConfigSuite.RelativeRectangle;
 
 namespace Graphics.Objects
 {

@@ -7,11 +7,8 @@ using System.ComponentModel;
 using System.Windows.Markup;
 using System.Windows.Controls;
 using Kernel.Engine;
-using Kernel.Functions;
 using Graphics.Objects.ScriptObjects;
-using Graphics.Objects.Dictionaries;
 using Graphics.Objects.Properties;
-using ConfigSuite.Settings;
 using ConfigSuite.AttributeHelper;
 
 namespace Graphics.Objects

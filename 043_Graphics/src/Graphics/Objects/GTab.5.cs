@@ -199,7 +199,7 @@ namespace Graphics.Objects
                 return;
             }
 
-            DispatcherObject?.BeginInvoke(new Action(() => HandleSourcePropertyChanged(obj, e)));
+            ((System.Windows.Threading.Dispatcher)DispatcherObject)?.BeginInvoke(new Action(() => HandleSourcePropertyChanged(obj, e)));
         }
         #endregion
     }

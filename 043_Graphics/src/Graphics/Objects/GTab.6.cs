@@ -9,18 +9,13 @@ using System.Xml.Serialization;
 
 using ConfigSuite;
 using ConfigSuite.AttributeHelper;
-using Graphics.Interfaces;
 using Kernel;
-using Graphics.Classes.CObjects;
 
 
-using ConfigSuite.ViewClasses;
 using TagsGroupEditor;
 
 namespace Graphics.Objects
 {
-    [DataContract(Name = "GTab", Namespace = "Graphics.Objects")]
-    [AttributeDisplayName("DisplayName_GTab")]
     public partial class GTab : AbstractGObjectWithoutAction, ICloneable
     {
         #region | Methods |

@@ -4,7 +4,6 @@ using System.Windows;
 using Kernel.Logic;
 using Kernel.Helpers;
 using Graphics.Objects.Properties;
-using ConfigSuite.GExpression;
 using ConfigSuite.AttributeHelper;
 using Newtonsoft.Json.Linq;
 using System.Windows.Controls;

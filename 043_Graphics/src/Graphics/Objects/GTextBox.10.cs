@@ -3,7 +3,6 @@ using System.Threading;
 using System.Windows.Controls;
 using Graphics.Objects.Properties;
 using Kernel;
-using Kernel.Script;
 using Kernel.Security;
 using Kernel.Tag;
 

@@ -7,26 +7,10 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using System.Drawing;
-using Graphics.Objects.Externals.iTextSharp.text;
 using Graphics.Objects.Properties;
-using DynamicData.TagsGroupEditor;
-using DynamicData.TagsGroupEditor.Serialization;
-using DynamicData.Scripts;
-using DynamicData.Kernel.ScriptCode.Models;
-using Graphics.Objects.Externals.iTextSharp.text.pdf;
-using DynamicData.Kernel.Device;
 using System.Windows.Controls.DataVisualization.Charting;
-using Graphics.Properties;
-using Graphics.Serialization.Construction;
-using Graphics.Serialization;
-using Graphics.Objects.SE.NumberParse;
-using Graphics.Templates.Types;
 using ConfigSuite;
-using DynamicData.Kernel;
 using FontFamily = System.Windows.Media.FontFamily;
-using Graphics.Behaviors;
-using Graphics.Templates;
-using Graphics.EditorComponents;
 
 namespace Graphics.Objects
 {

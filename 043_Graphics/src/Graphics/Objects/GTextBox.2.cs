@@ -14,18 +14,12 @@ using ConfigSuite.Internationalization;
 using ConfigSuite.ProjectSettings;
 using ConfigSuite.Security;
 using DynamicExpresso;
-using Editors.Common.PropGrid;
-using Graphics.Events;
 using Graphics.Helpers;
 using Kernel;
 using Kernel.Helpers;
 using Kernel.Tag;
 using Graphics.Objects.ScriptObjects;
 using Graphics.Objects.Properties;
-using Graphics.UserAlert;
-using Kernel.Formulas;
-using Kernel.Formulas.Helpers;
-using Graphics.UIRules;
 using System.Printing;
 using TextBoxScripting;
 

@@ -161,7 +161,7 @@ namespace Graphics.Objects
                 // With no dispatcher attached the change is dropped at runtime, not handled on the
                 // calling thread, so UI state is only touched from the dispatcher's thread.
                 if (DispatcherObject != null)
-                    DispatcherObject.BeginInvoke(new Action(() => OnInnerPropertyChanged(obj, e)));
+                    ((System.Windows.Threading.Dispatcher)DispatcherObject).BeginInvoke(new Action(() => OnInnerPropertyChanged(obj, e)));
                 // Returning here keeps a runtime change from being handled twice, once queued and
                 // once inline.
                 return;

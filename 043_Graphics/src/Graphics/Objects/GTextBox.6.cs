@@ -5,13 +5,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 
-using Graphics.Docs;
-using Graphics.Filters;
-using Graphics.Misc;
-using Graphics.Misc.Forms;
-using Graphics.Misc.PlaceholderMenu;
 using Graphics.Objects.Properties;
-using Graphics.Panels;
 using ConfigSuite;
 using ConfigSuite.AttributeHelper;
 

@@ -3,21 +3,11 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using System.Runtime.Serialization;
 using ConfigSuite.AttributeHelper;
-using Graphics.PropertiesEditor;
-using Kernel.Script.ScriptExec;
-using Graphics.Scene;
 using ConfigSuite;
 using Graphics.Objects.Properties;
 using XamlAnimatedGif;
-using Graphics.Objects.VideoView;
-using ConfigSuite.ConfigObjects;
-using Graphics.Tags;
-using Graphics.Pages;
-using Graphics.Scene.DataGridHelper;
 using Kernel;
 using System.Windows.Interop;
-using Kernel.DataTypes;
-using Graphics.PropertiesEditor.Events;
 
 namespace Graphics.Objects
 {

@@ -5,18 +5,10 @@ using System.Xml.Serialization;
 using ConfigSuite.AttributeHelper;
 
 using Kernel;
-using Kernel.Data;
-using Kernel.Data.Groups;
-using Kernel.Document.Interfaces;
 using Kernel.Helpers;
-using Kernel.Messenger;
-using Kernel.Objects;
-using Kernel.Objects.Languages;
 using Kernel.Tag;
 
-using Editors.Objects;
 
-using Graphics.Html;
 using Graphics.Objects.Properties;
 
 namespace Graphics.Objects

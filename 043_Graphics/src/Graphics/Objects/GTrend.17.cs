@@ -2,13 +2,8 @@ using System;
 using System.Windows;
 using Kernel.Tag;
 using Graphics.Objects.Trend;
-using Graphics.Objects.Trend.TrendData;
 using SWTB.SymbolFactory.API;
-using FactoryBase.ServiceCommonTypes.Tags;
-using Graphics.Objects.Trend.Bars;
 using Graphics.Objects.Properties;
-using Graphics.Objects.FileSystemObjects;
-using Graphics.Objects.ScadaGObjects;
 
 namespace Graphics.Objects
 {

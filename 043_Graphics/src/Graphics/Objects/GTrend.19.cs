@@ -10,10 +10,8 @@ using WPFHelpers;
 using Microsoft.Research.DynamicDataDisplay.Internationalization;
 using System.Windows.Controls.DataVisualization;
 using System.Windows.Controls.DataVisualization.Charting;
-using Graphics.Objects.Others;
 using Graphics.Objects.Properties;
 using Kernel.Helpers;
-using ConfigSuite.ConfigDocument;
 
 namespace Graphics.Objects
 {

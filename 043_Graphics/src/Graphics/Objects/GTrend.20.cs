@@ -1,7 +1,4 @@
 using ConfigSuite;
-using Graphics.Objects.Events;
-using Graphics.Objects.Events.EventArguments;
-using Graphics.Objects.Interpreter;
 using Graphics.Objects.Properties;
 using Graphics.Objects.Trend;
 using Kernel;

@@ -10,8 +10,6 @@ using Graphics.Objects.Trend;
 using ConfigSuite.Internationalization;
 using DynamicExpresso;
 using Microsoft.Research.DynamicDataDisplay;
-using Graphics.Sqlite.DB;
-using static Kernel.Graphics.WindowsWatcher;
 
 namespace Graphics.Objects
 {

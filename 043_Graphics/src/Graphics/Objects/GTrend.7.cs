@@ -90,7 +90,7 @@
 					}
 					// At runtime the change is queued on the UI dispatcher; if there is no
 					// dispatcher, the change is dropped.
-					var dispatcher = DispatcherObject;
+					var dispatcher = (System.Windows.Threading.Dispatcher)DispatcherObject;
 					if ( dispatcher != null )
 						dispatcher.BeginInvoke( new System.Action( () => OnChildPropertyChanged( obj, e ) ) );
 				}

@@ -5,8 +5,6 @@ using System.Runtime.Serialization;
 using System.Windows;
 using System.Windows.Media;
 using ConfigSuite.AttributeHelper;
-using ConfigSuite.Attributes;
-using ConfigSuite.Objects.Properties;
 using Graphics.Objects.Properties;
 using Graphics.Objects.Trend;
 using Kernel;

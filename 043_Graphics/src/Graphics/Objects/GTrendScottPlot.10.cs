@@ -1,6 +1,5 @@
 using ConfigSuite.Internationalization;
 using ConfigSuite.ProjectSettings;
-using Graphics.Interfaces;
 using Graphics.Objects.Properties;
 using Graphics.Objects.Trend;
 using System.ComponentModel;
@@ -13,7 +12,6 @@ using System.Collections.Generic;
 using System.IO;
 using ConfigSuite.AttributeHelper;
 using Kernel.Tag;
-using Services.ISAService;
 
 namespace Graphics.Objects
 {

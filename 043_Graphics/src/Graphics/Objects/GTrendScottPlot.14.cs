@@ -3,9 +3,6 @@ using System.Globalization;
 using System.Windows;
 
 using Kernel;
-using Kernel.Carriers;
-using Kernel.Data;
-using Kernel.Polyline;
 using Kernel.Tag;
 using ConfigSuite;
 using ConfigSuite.AttributeHelper;
@@ -13,15 +10,10 @@ using Graphics.Objects;
 
 
 using Graphics.Objects.Trend;
-using Kernel.Proxies;
-using Kernel.TrendData;
-using Kernel.TrendData.Components;
 using Kernel.Utils;
-using ServiceCommonTypes.Trend;
 
 using ScottPlot;
 using Microsoft.Win32;
-using ConfigSuite.ByTag;
 using System.Windows.Controls;
 
 namespace Graphics.Objects;

@@ -2,10 +2,8 @@ using ConfigSuite.Internationalization;
 using Graphics.Helpers;
 using Graphics.Objects.Properties;
 using Graphics.Objects.Trend;
-using Graphics.TreeView.CommandsBase;
 using Kernel;
 using Kernel.Helpers;
-using Kernel.IO;
 using Kernel.Logic;
 using Kernel.Tag;
 

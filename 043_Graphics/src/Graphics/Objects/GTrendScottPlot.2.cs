@@ -12,13 +12,8 @@ using Graphics.Objects.Trend;
 using Kernel.AppClient;
 using WPFHelpers.Collections;
 using ConfigSuite.RuntimeConfiguration;
-using ConfigSuite.ObjectConversion;
-using ConfigSuite.ObjectDiagram;
-using ConfigSuite.UserDiagnostic;
 using ConfigSuite.ProjectSettings;
 using Kernel.History;
-using Kernel.Tag.Collections;
-using Graphics.Objects.Picture;
 using System.Threading;
 
 #endregion Using directives

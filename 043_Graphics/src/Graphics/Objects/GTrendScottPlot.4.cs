@@ -2,7 +2,6 @@ using ConfigSuite.AttributeHelper;
 using ConfigSuite.Internationalization;
 using ConfigSuite.ProjectSettings.LogLevel;
 using Graphics.Objects.Trend;
-using Kernel.Collections.SharedCollections;
 using Kernel.Engine;
 using Kernel.Helpers;
 using Kernel.Messages;

@@ -1,10 +1,8 @@
 using ConfigSuite;
 using ConfigSuite.AttributeHelper;
-using Editors.Common.Misc;
 using Graphics.Objects.Properties;
 using Kernel;
 using Kernel.Tag;
-using Kernel.Utilities;
 using Memento;
 using System;
 using System.ComponentModel;

@@ -1,15 +1,6 @@
 using ConfigSuite.AttributeHelper;
-using Graphics.Attributes;
-using Graphics.Common;
-using Graphics.Common.Font;
-using Graphics.Common.PenBrush;
-using Graphics.DataTransferObjects;
-using Graphics.Helper;
 using Graphics.Objects.Trend;
-using Graphics.ToolTips;
-using Graphics.TransferObjects.Tag;
 using Kernel;
-using Kernel.Extension;
 using Kernel.Messages;
 using Kernel.Tag;
 using System;

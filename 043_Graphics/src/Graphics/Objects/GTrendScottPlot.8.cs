@@ -1,5 +1,4 @@
 using ConfigSuite.AttributeHelper;
-using ConfigSuite.FactorySettings;
 using ConfigSuite.Internationalization;
 using MessageSeverity = ConfigSuite.ProjectSettings.LogLevel.MessageSeverity;
 using Kernel.Helpers;

@@ -3,17 +3,12 @@ using System.Collections.Generic;
 using System.Linq;
 using ConfigSuite;
 using ConfigSuite.AttributeHelper;
-using ConfigSuite.ObjectSettings;
 using ConfigSuite.ProjectSettings;
-using ConfigSuite.Settings;
 using Graphics.Objects.Trend;
 using Kernel;
-using Kernel.Enums;
 using Kernel.Helpers;
-using Kernel.LogicExecution;
 using Kernel.Messages;
 using Kernel.Tag;
-using Comunications = Kernel.Communication.Functions;
 
 namespace Graphics.Objects
 {

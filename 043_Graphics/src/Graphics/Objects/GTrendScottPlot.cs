@@ -12,7 +12,6 @@ using System.Collections.Generic;
 using ConfigSuite.Internationalization;
 using ConfigSuite.AttributeHelper;
 using Kernel.Tag;
-using Kernel.Commands;
 using Graphics.Objects.Properties;
 
 namespace Graphics.Objects

@@ -1,8 +1,6 @@
 using Graphics.Objects.Properties;
 using Kernel;
 using Kernel.Helpers;
-using Kernel.Interfaces;
-using Kernel.NamedValueManager;
 using Kernel.Tag;
 using System.Collections.Generic;
 using System.ComponentModel;

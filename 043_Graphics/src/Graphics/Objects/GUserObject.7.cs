@@ -21,7 +21,7 @@ namespace Graphics.Objects
                 return;
             }
 
-            var dispatcher = DispatcherObject;
+            var dispatcher = (System.Windows.Threading.Dispatcher)DispatcherObject;
 
             // With no dispatcher the change is dropped, not handled on the calling thread.
             if (dispatcher == null)

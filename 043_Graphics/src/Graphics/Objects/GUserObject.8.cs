@@ -1,12 +1,7 @@
 using Editors;
-using Editors.Helpers;
-using Editors.Tag.LocalizationHelper;
-using Editors.Tag.LocalizationHelper.TagLinkers;
 using Graphics.Objects.Properties;
-using Graphics.UI.Windows;
 using Kernel;
 using Kernel.Tag;
-using Kernel.WPF.MVVM;
 using ConfigSuite.AttributeHelper;
 using ConfigSuite.ProjectSettings;
 using ConfigSuite.RuntimeConfiguration;

@@ -1,10 +1,7 @@
 using ConfigSuite;
 using ConfigSuite.AttributeHelper;
-using ConfigSuite.GraphicSuite;
-using ConfigSuite.LanguageSuite;
 using ConfigSuite.ProjectSettings;
 using ConfigSuite.RuntimeConfiguration;
-using ConfigSuite.ServiceSuite;
 using System;
 using System.Linq;
 using DynamicExpresso;
@@ -17,18 +14,13 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using WPFHelpers;
 using Graphics.Objects.Adorners;
-using Structures;
 using Graphics.Objects.ChartObjects;
 using Kernel.Tag;
 using Graphics.Objects.Properties;
 
-using Microsoft.Web.WebView2.Core;
-using Graphics.Core;
 using Kernel;
-using Microsoft.Web.WebView2.Wpf;
 using Graphics.Objects.Trend;
 using System.Windows.Controls.DataVisualization.Charting;
-using Kernel.Core;
 
 
 namespace Graphics.Objects

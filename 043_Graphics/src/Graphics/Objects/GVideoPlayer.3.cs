@@ -2,6 +2,7 @@ using ConfigSuite.ProjectSettings;
 using Kernel.Helpers;
 using Kernel.Messages;
 using Kernel.Tag;
+using LibVLCSharp.WPF;
 using System;
 using System.IO;
 using System.Linq;
@@ -236,20 +237,12 @@ namespace Graphics.Objects
             return html;
         }
 
-        [AsyncStateMachine(typeof(SetMrlStateMachine))]
+        /// <summary>
+        /// Creates the player for the configured source and starts it (PlayVideo does the work).
+        /// </summary>
         public Task StartMediaPlayerAsync()
         {
-            // State -1 marks the machine as not yet started. Start runs it on the calling thread
-            // until its first incomplete await.
-            SetMrlStateMachine userStateMachine = default(SetMrlStateMachine);
-            userStateMachine.Player = this;
-            userStateMachine.Builder = AsyncTaskMethodBuilder.Create();
-            userStateMachine.State = -1;
-
-            // The struct is passed by reference so the builder works on this instance and not a
-            // copy.
-            userStateMachine.Builder.Start(ref userStateMachine);
-            return userStateMachine.Builder.Task;
+            return PlayVideo();
         }
 
         public void SetMrl()
@@ -258,16 +251,19 @@ namespace Graphics.Objects
             SetMrlAsync();
         }
 
-        [AsyncStateMachine(typeof(CachedInstanceHolder))]
-        public Task SetMrlAsync()
+        /// <summary>
+        /// Shows the configured source: at run time the current media is stopped and the source
+        /// of the configuration is played; in the designer there is no player.
+        /// </summary>
+        public async Task SetMrlAsync()
         {
-            CachedInstanceHolder userStateMachine = default(CachedInstanceHolder);
-            userStateMachine.Player = this;
-            userStateMachine.Builder = AsyncTaskMethodBuilder.Create();
-            userStateMachine.State = -1;
+            if (!(videoView is VideoView view) || disposed)
+                return;
 
-            userStateMachine.Builder.Start(ref userStateMachine);
-            return userStateMachine.Builder.Task;
+            if (view.MediaPlayer != null && view.MediaPlayer.IsPlaying)
+                view.MediaPlayer.Stop();
+
+            await PlayVideo();
         }
 
         public void Restart()
@@ -276,17 +272,6 @@ namespace Graphics.Objects
             PlayAsync();
         }
 
-        [AsyncStateMachine(typeof(PlayState))]
-        public Task PlayAsync()
-        {
-            PlayState userStateMachine = default(PlayState);
-            userStateMachine.Player = this;
-            userStateMachine.Builder = AsyncTaskMethodBuilder.Create();
-            userStateMachine.State = -1;
-
-            userStateMachine.Builder.Start(ref userStateMachine);
-            return userStateMachine.Builder.Task;
-        }
 
         #endregion
     }

@@ -1,10 +1,6 @@
 using System;
 using System.Windows.Controls;
 using System.Xml.Serialization;
-using ConfigSuite.Attributes;
-using ConfigSuite.ProjectSettings.Configs;
-using Editors.ElementsEditor;
-using Graphics.Scripting;
 using Kernel.Helpers;
 using Kernel.Tag;
 using LibVLCSharp.WPF;
@@ -23,7 +19,6 @@ using Application = System.Windows.Application;
 using ConfigSuite.ProjectSettings;
 using WPFHelpers.Dialogs;
 using ConfigSuite.RuntimeConfiguration;
-using ConfigSuite.ProjectSettings.Configs.CommunicationSettings;
 
 namespace Graphics.Objects
 {

@@ -1,11 +1,7 @@
 using System.Windows.Forms;
 using DynamicExpresso;
-using Graphics.Callbacks;
-using Graphics.Pipes;
-using Kernel.Camera;
 using Kernel.Tag;
 using Editors;
-using Editors.ManagedVLC;
 using System.Reflection;
 
 

@@ -5,9 +5,7 @@ using System.Windows;
 using System.Windows.Controls;
 using ConfigSuite.Internationalization;
 using ConfigSuite.RuntimeConfiguration;
-using ConfigSuite.Serialization;
 using Editors.PropertyObjects;
-using Graphics.Objects.Helper;
 using Graphics.Objects.Properties;
 using Kernel.Helpers;
 using LibVLCSharp.Shared;
@@ -259,7 +257,7 @@ namespace Graphics.Objects
         protected override void ProcessPropertyChanged(object obj, System.ComponentModel.PropertyChangedEventArgs e)
         {
             if (ConfigSuite.RuntimeConfiguration.Program.IsRuntime)
-                base.DispatcherObject?.BeginInvoke(new System.Action(() => OnSourcePropertyChanged(obj, e)));
+                ((System.Windows.Threading.Dispatcher)base.DispatcherObject)?.BeginInvoke(new System.Action(() => OnSourcePropertyChanged(obj, e)));
             else
                 OnSourcePropertyChanged(obj, e);
         }

@@ -156,7 +156,7 @@ namespace Graphics.Objects
             }
         }
 
-        public void Config(object sender, RoutedEventArgs e) { }
+        public void Config(object sender, EventArgs e) { }
 
         public void Subscribe(Kernel.Engine.IEngine e, bool activate) { }
 
@@ -314,7 +314,7 @@ namespace Graphics.Objects
 
 
         [System.ComponentModel.Browsable(false)]
-        public Dispatcher DispatcherObject
+        public object DispatcherObject
         {
             get { return null; }
         }

@@ -11,8 +11,6 @@ using Kernel.Helpers;
 using Memento;
 using WPFHelpers;
 using WPFHelpers.Collections;
-using WPFHelpers.PropertyGridHelpers;
-using AttributeHelper = ConfigSuite.AttributeHelper.AttributeHelper;
 
 namespace Graphics.Objects
 {
@@ -21,11 +19,6 @@ namespace Graphics.Objects
     {
         #region Definitions
 
-        /// <summary>
-        /// Raised with the properties about to change, so subscribers can capture state before the
-        /// edit.
-        /// </summary>
-        public delegate void BeginPropertiesChangedHandler(object sender, IEnumerable<PropertyBase> properties);
 
         private BeginPropertiesChangedHandler beginChangeHandler;
 
@@ -70,11 +63,6 @@ namespace Graphics.Objects
             }
         }
 
-        /// <summary>
-        /// Handlers receive canClean by reference and may change it. With several subscribers, each
-        /// sees the value left by the one before, so the last handler to run decides the result.
-        /// </summary>
-        public delegate void CanCleanTempMementoHandler(object sender, ref bool canClean);
 
         private CanCleanTempMementoHandler canCleanTempMementoHandler;
 
@@ -113,11 +101,6 @@ namespace Graphics.Objects
             }
         }
 
-        /// <summary>
-        /// Raised with the properties whose change has finished, paired with
-        /// BeginPropertiesChangedEvent.
-        /// </summary>
-        public delegate void EndPropertiesChangedHandler(object sender, IEnumerable<PropertyBase> properties);
 
         private EndPropertiesChangedHandler endChangeHandler;
 

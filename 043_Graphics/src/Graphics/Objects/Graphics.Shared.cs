@@ -1,6 +1,5 @@
 using ConfigSuite.AttributeHelper;
 using ConfigSuite.Internationalization;
-using Editors.ModelEngine;
 using Graphics.Objects.Properties;
 using System;
 using System.Collections.Generic;
@@ -58,8 +57,8 @@ namespace Graphics.Objects
 
             // These defaults apply only to new instances. Deserialization does not run
             // constructors, so the fields set here come from the serialized data instead.
-            Size.Width = 200;
-            Size.Height = 200;
+            Size._Width = 200;
+            Size._Height = 200;
 
             backgroundBrush.SelectedBrush = Brushes.White;
 

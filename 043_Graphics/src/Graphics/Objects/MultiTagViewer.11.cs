@@ -2,16 +2,12 @@ using Graphics.Objects.Properties;
 using System;
 using System.Windows.Controls;
 using System.ComponentModel;
-using Graphics.Symbols;
 using System.Windows;
 using System.Windows.Controls.Primitives;
 using Graphics.Helpers;
 using ConfigSuite;
 using ConfigSuite.Internationalization;
 using System.Windows.Media;
-using ConfigSuite.ConfigurablePropertyGrid.Extensions;
-using Kernel.Objects.Collections;
-using Graphics.Helpers.ElementObjectClasses.MultiTagViewer;
 using Kernel.Tag;
 using WPFHelpers.Controls;
 

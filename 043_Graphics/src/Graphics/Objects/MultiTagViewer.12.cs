@@ -7,7 +7,6 @@ using System.Linq;
 using System.Windows.Controls;
 using ConfigSuite;
 using ConfigSuite.AttributeHelper;
-using ConfigSuite.Common;
 using Graphics.Objects.Properties;
 using Kernel.Helpers;
 using Kernel.Tag;

@@ -1,8 +1,5 @@
 using ConfigSuite;
 using ConfigSuite.AttributeHelper;
-using ConfigSuite.TagFilterExp;
-using Editors.Properties.GraphicsLib.Font;
-using Graphics.Functional;
 using Graphics.Objects.ScriptObjects;
 using Kernel;
 using Kernel.Helpers;
@@ -15,7 +12,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
 using WPFHelpers;
-using ConfigSuite.ConfigEditor.GraphicsLib.TextElements;
 using ConfigSuite.ProjectSettings;
 using WPFHelpers.Controls;
 using MultiTagViewerScripts;

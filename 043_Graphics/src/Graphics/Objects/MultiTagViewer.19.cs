@@ -1,7 +1,5 @@
 using App.RowModels;
-using Graphics.Global;
 using Graphics.Objects.Properties;
-using Graphics.Pages;
 using System;
 using System.Collections.Generic;
 using System.Windows;

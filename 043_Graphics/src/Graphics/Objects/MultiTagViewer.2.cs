@@ -1,12 +1,6 @@
 using ConfigSuite;
-using Graphics.Objects.Items;
 using Graphics.Objects.ItemObjects;
 using Graphics.Objects.Properties;
-using Graphics.Service;
-using Graphics.View;
-using Graphics.View.Delegates;
-using Graphics.View.DialogWindow;
-using Graphics.ViewModels;
 using Kernel.Tag;
 using Microsoft.CodeAnalysis.Text;
 using ScottPlot.Plottables;

@@ -1,12 +1,6 @@
 using ConfigSuite;
 using ConfigSuite.ProjectSettings;
 using Editors;
-using Editors.Helpers;
-using Editors.Helpers.InteractionAdorterLayer;
-using Editors.Managers;
-using Editors.Panels;
-using Editors.Panels.SparklineAnalysis;
-using Editors.Panels.TagAnalysis;
 using global::WPFHelpers;
 using global::WPFHelpers.Controls;
 using Kernel;

@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Controls;
 using Graphics.Objects.ItemObjects;
-using Graphics.Objects.Structures.MultiTag;
 using Kernel.Tag;
 
 namespace Graphics.Objects

@@ -7,7 +7,6 @@ using ICSharpCode.AvalonEdit.CodeCompletion;
 using Kernel;
 using Kernel.Helpers;
 using Kernel.Tag;
-using Kernel.Tag.Enumerators;
 
 using Newtonsoft.Json.Linq;
 using Newtonsoft.Json.Serialization;
@@ -111,7 +110,7 @@ namespace Graphics.Objects
                 // At runtime the refresh is queued on the dispatcher because row property changes
                 // may arrive off the UI thread; if DispatcherObject is null the refresh is
                 // dropped.
-                DispatcherObject?.BeginInvoke
+                ((System.Windows.Threading.Dispatcher)DispatcherObject)?.BeginInvoke
                 (
                 new Action(() =>
                 {

@@ -10,17 +10,11 @@ using Graphics.Objects.ItemObjects;
 using System.Windows;
 using System.IO;
 using System.Windows.Media.Imaging;
-using WPFHelpers.MyWindow;
 using Graphics.Objects;
 using System.Data;
-using AttributeHelper = ConfigSuite.AttributeHelper;
-using Graphics.Data;
-using Graphics.SVGDocument;
 using Kernel;
 using Kernel.Helpers;
 using Kernel.Tag;
-using Graphics.Objects.ItemObjects.LineObjects;
-using Graphics.Objects.ItemObjects.Draw;
 
 namespace Graphics.Objects
 {

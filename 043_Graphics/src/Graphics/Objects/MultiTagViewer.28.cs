@@ -7,32 +7,15 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Data;
 using System.Windows.Input;
 using ConfigSuite.AttributeHelper;
-using ConfigSuite.Commands.CommandObject;
-using ConfigSuite.Configurations;
-using ConfigSuite.Configurations.ViewConfig;
-using ConfigSuite.FileManagement;
-using ConfigSuite.Metadata;
-using ConfigSuite.PropertyEditor.ConfigEdit;
-using ConfigSuite.PropertyEditor.ScriptEditors;
-using ConfigSuite.Resources;
 using ConfigSuite.Security;
-using ConfigSuite.Shapes;
-using Graphics.Graphic.ObjectHelpers;
 using Graphics.Objects.ItemObjects;
 using Graphics.Objects.Properties;
-using Kernel.Configurations;
-using Kernel.CustomEventArgs.DesignMode;
-using Kernel.Enums;
 using Kernel.Security;
 using Kernel.Tag;
-using Kernel.Tag.Simulation;
-using Kernel.Tag.TagConfig;
-using Kernel.Translation;
 using Kernel.Utils;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Newtonsoft.Json.Serialization;
-using Kernel.Tag.Arguments;
 
 namespace Graphics.Objects
 {

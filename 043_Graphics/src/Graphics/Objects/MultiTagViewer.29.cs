@@ -4,10 +4,7 @@ using ConfigSuite;
 using ConfigSuite.AttributeHelper;
 using ConfigSuite.Security;
 using Graphics.Helpers;
-using Graphics.Properties;
 using Kernel;
-using Kernel.Objects;
-using Kernel.Properties.Base;
 using Kernel.Security;
 using System;
 using System.Collections.Generic;
@@ -18,24 +15,15 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using ConfigSuite.ProjectSettings;
 using Graphics.Controls;
-using Graphics.Objects.Helpers;
 using Graphics.Objects.Properties;
 using Kernel.Helpers;
-using Kernel.Interfaces.Items;
 using Kernel.Messages;
-using Kernel.Objects.Dynamic;
-using Kernel.Objects.Items;
-using Kernel.Properties.Tags;
 using Kernel.Tag;
-using Kernel.Tag.Base;
-using Kernel.Tag.Types;
 using WPFHelpers.Controls;
-using WPFHelpers.Helpers;
 using ContextMenu = System.Windows.Controls.ContextMenu;
 using MenuItem = System.Windows.Controls.MenuItem;
 using Size = System.Windows.Size;
 using System.Windows.Input;
-using WPFHelpers.Behaviors;
 
 #endregion
 

@@ -174,7 +174,7 @@ namespace Graphics.Objects
             // it is dropped when no dispatcher is available.
             if (Program.IsRuntime)
             {
-                var d = DispatcherObject;
+                var d = (System.Windows.Threading.Dispatcher)DispatcherObject;
                 if (d == null)
                     return;
                 d.BeginInvoke(new Action(() => HandleViewerPropertyChanged(obj, e)));

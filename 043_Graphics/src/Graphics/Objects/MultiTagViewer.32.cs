@@ -6,22 +6,10 @@ using System.Windows;
 using System.Xml.Serialization;
 using ConfigSuite.AttributeHelper;
 using DynamicExpresso;
-using Graphics.Globals;
-using Graphics.Globals.Ce;
-using Graphics.Globals.VVF.Interface;
-using Graphics.Languages;
-using Graphics.Math.Parser;
 using Graphics.Objects.Properties;
-using Graphics.Tag;
-using Graphics.Utility;
 using Kernel;
-using Kernel.ConfigSuite;
-using Kernel.Esign;
-using Kernel.Ptr;
 using Kernel.Tag;
-using Kernel.Utility;
 using ServiceCommonTypes;
-using Language = Graphics.Languages.Language;
 
 namespace Graphics.Objects;
 

@@ -2,9 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
-using Common.Logic;
 using ConfigSuite;
-using ConfigSuite.Validation;
 using Graphics.Objects.ItemObjects;
 using Graphics.Objects.Properties;
 using Kernel;
@@ -12,7 +10,6 @@ using Kernel.Engine;
 using Kernel.Logic;
 using Kernel.Messages;
 using Kernel.Tag;
-using Styling;
 using WPFHelpers.Collections;
 using WPFHelpers.Controls;
 

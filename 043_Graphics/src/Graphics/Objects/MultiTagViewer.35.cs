@@ -5,19 +5,14 @@ using System.Runtime.CompilerServices;
 using System.Windows;
 using System.Windows.Controls;
 using ConfigSuite.AttributeHelper;
-using ConfigSuite.BaseControls.TagSearcher;
 using ConfigSuite.Internationalization;
-using Graphics.CommonCode.Helpers;
 using Graphics.Objects.ItemObjects;
-using Graphics.Objects.ItemObjects.Design;
-using Graphics.Objects.ItemObjects.PLCCommands;
 using Graphics.Objects.Properties;
 using global::Kernel.Engine;
 using global::Kernel.Helpers;
 using global::Kernel.Logic;
 using global::Kernel.Messages;
 using global::Kernel.Tag;
-using ServiceCommonTypes.TagSearcher;
 
 namespace Graphics.Objects
 {

@@ -4,11 +4,9 @@ using Kernel.Tag;
 using ConfigSuite;
 using Graphics.Objects.Properties;
 using Graphics.Objects.ItemObjects;
-using Editors.GraphicsEditors.MultiTagViewerEditor;
 using System.Windows.Controls;
 using WPFHelpers;
 using Microsoft.Win32;
-using Graphics.Objects.Script;
 using System.Windows;
 using System.Windows.Controls.Primitives;
 

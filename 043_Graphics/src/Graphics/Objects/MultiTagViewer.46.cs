@@ -1,6 +1,5 @@
 using ConfigSuite.Internationalization;
 using Editors;
-using Graphics.Help;
 using Graphics.Objects.Properties;
 using Kernel.Messages;
 using Kernel.Tag;

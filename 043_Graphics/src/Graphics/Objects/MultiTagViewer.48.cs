@@ -1,12 +1,9 @@
 using Kernel.Tag;
 using Memento;
-using Printing.DocV2;
 using System;
 using static Graphics.Objects.MultiTagViewer;
 using ConfigSuite.AttributeHelper;
-using Graphics.Serialization;
 using MultiTagViewerBinding;
-using Kernel.Tag.TypeValue;
 using App.RowModels;
 using SWTB.SymbolFactory.API;
 

@@ -4,9 +4,7 @@ using System.Linq;
 using System.Text.Json.Serialization;
 using System.Xml.Serialization;
 using Kernel.Tag;
-using Kernel.Utilities;
 using System.Windows;
-using WPFHelpers.Utilities;
 using System.Windows.Controls;
 using SWTB.SymbolFactory.API;
 

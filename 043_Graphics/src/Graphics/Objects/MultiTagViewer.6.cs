@@ -1,7 +1,5 @@
 using ConfigSuite;
-using Graphics.Callbacks;
 using Graphics.Objects.Properties;
-using Kernel.Tag.AlarmsConfig;
 using Newtonsoft.Json;
 using System;
 using System.Linq;

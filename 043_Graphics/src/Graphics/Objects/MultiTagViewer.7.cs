@@ -1,7 +1,6 @@
 #region Using Directives
 
 using ConfigSuite.AttributeHelper;
-using ExpressionType = Expression.ExpressionType;
 using Expression;
 using Graphics.Objects.Properties;
 using System;

@@ -1,16 +1,10 @@
 using ConfigSuite.AttributeHelper;
 using ConfigSuite.Internationalization;
-using ConfigSuite.LicenseSys;
 using ConfigSuite.Security;
-using Graphics.InOutData;
 using Graphics.Objects;
 using Graphics.Objects.Adorners;
-using Graphics.Objects.ConfigurationWindow;
-using Graphics.Objects.Container;
 using Graphics.Objects.ItemObjects;
 using Graphics.Objects.Properties;
-using Graphics.Objects.Viewer;
-using Graphics.UndoRedo;
 using Kernel;
 using Kernel.Tag;
 using App.RowModels;
@@ -38,7 +32,6 @@ namespace Graphics.Objects
 	[AttributeDisplayName("DisplayName_MultiTagViewer")]
 	public partial class MultiTagViewer : AbstractObjectWithItems, ICloneable, IEventHandler, Properties.INumberOfDecimals
 	{
-		public delegate void UpdateMVTDynamicHandler(ITypeString tag);
 
 		private UpdateMVTDynamicHandler updateMvtDynamicHandler;
 

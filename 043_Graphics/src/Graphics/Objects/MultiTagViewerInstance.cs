@@ -1,4 +1,3 @@
-using Graphics.ItemObjects;
 using Graphics.Objects.Properties;
 using Kernel;
 using System;

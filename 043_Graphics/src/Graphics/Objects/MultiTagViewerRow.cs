@@ -6,11 +6,9 @@ using System.Linq;
 using ConfigSuite.Internationalization;
 using ConfigSuite.ProjectSettings;
 using Kernel;
-using Kernel.Client.SerialCommunication.ServiceParameters;
 using Kernel.Engine;
 using Kernel.Helpers;
 using Kernel.Tag;
-using LogLevel = ConfigSuite.ProjectSettings.LogLevel;
 
 namespace Graphics.Objects
 {

@@ -10,8 +10,6 @@ using ConfigSuite.Security;
 using Editors;
 using Graphics.Objects.Properties;
 using Kernel;
-using Kernel.Desenho;
-using Kernel.Drawings;
 using Kernel.Helpers;
 using Kernel.Logic;
 using Kernel.Security;

@@ -10,32 +10,24 @@ namespace App.Configuration
         private bool isEnabled;
         private Dictionary<string, string> options;
 
-        public LoadModes.CacheTaskKind Target
-        {
-            get { return target; }
-            set { target = value; }
-        }
+        public LoadModes.CacheTaskKind Target() => target;
 
-        public bool IsEnabled
-        {
-            get { return isEnabled; }
-            set { isEnabled = value; }
-        }
+        public void Target(LoadModes.CacheTaskKind value) => target = value;
 
-        public string Label
-        {
-            get { return label; }
-            set { label = value; }
-        }
+        public bool IsEnabled() => isEnabled;
+
+        public void Enabled(bool value) => isEnabled = value;
+
+        public string Label() => label;
+
+        public void Label(string value) => label = value;
 
         /// <summary>
         /// Copies of this struct share one dictionary instance.
         /// </summary>
-        public Dictionary<string, string> Options
-        {
-            get { return options; }
-            set { options = value; }
-        }
+        public Dictionary<string, string> Options() => options;
+
+        public void Options(Dictionary<string, string> value) => options = value;
 
         /// <summary>Clears and releases the options.</summary>
         public void ResetOptions()

@@ -17,7 +17,6 @@ using Kernel.Messages;
 
 using Editors;
 using Graphics;
-using Graphics.Actions;
 using Graphics.Objects;
 using Graphics.Objects.Thumbs;
 using Graphics.Objects.Properties;

@@ -6,7 +6,7 @@ namespace App.Mementos.BackgroundBrush
     using Graphics.Mementos;
     using Graphics.Objects;
     using Graphics.Objects.Properties;
-    using Memento;
+    using global::Memento;
 
     /// <summary>
     /// Restores a background color.

@@ -5,7 +5,7 @@ namespace App.Mementos.Cache
     using Graphics.Mementos;
     using Graphics.Objects;
     using Graphics.Objects.Properties;
-    using Memento;
+    using global::Memento;
 
     /// <summary>
     /// Restores a tab's cache property.

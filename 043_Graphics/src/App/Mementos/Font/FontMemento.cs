@@ -6,7 +6,7 @@ namespace App.Mementos.Font
     using Graphics.Mementos;
     using Graphics.Objects;
     using Graphics.Objects.Properties;
-    using Memento;
+    using global::Memento;
 
     /// <summary>
     /// Restores a menu's font format.

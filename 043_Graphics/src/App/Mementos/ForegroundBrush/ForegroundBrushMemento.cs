@@ -6,7 +6,7 @@ namespace App.Mementos.ForegroundBrush
     using Graphics.Mementos;
     using Graphics.Objects;
     using Graphics.Objects.Properties;
-    using Memento;
+    using global::Memento;
 
     /// <summary>
     /// Restores a foreground color.

@@ -6,7 +6,7 @@ namespace App.Mementos.TreeView
     using Graphics.Mementos;
     using Graphics.Objects;
     using Graphics.Objects.Properties;
-    using Memento;
+    using global::Memento;
 
     /// <summary>
     /// Restores a menu's tree view items.

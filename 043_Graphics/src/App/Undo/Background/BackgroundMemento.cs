@@ -20,13 +20,13 @@ namespace App.Undo.Background {
 			childName = child;
 			savedBrush = brush;
 		}
-		public override Memento.IMemento<List<object>> Restore(List<object> objects) {
+		public override global::Memento.IMemento<List<object>> Restore(List<object> objects) {
 			IGraphicObject graphicObject = (IGraphicObject)objects[objectIndex];
 			if (graphicObject is GGrouping && !string.IsNullOrEmpty((string)childName))
 				graphicObject = ((GGrouping)graphicObject).FindChildByName((string)childName);
 			// currentBrush is the live brush object, which is changed in place below.
 			GPropBrush currentBrush = ((MultiTagViewer)graphicObject).Background;
-			Memento.IMemento<List<object>> memento;
+			global::Memento.IMemento<List<object>> memento;
 			// The reverse step stores a clone, so changing currentBrush afterwards does not alter
 			// the saved value.
 			if (string.IsNullOrEmpty((string)childName))

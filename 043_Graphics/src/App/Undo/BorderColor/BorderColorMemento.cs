@@ -20,13 +20,13 @@ namespace App.Undo.BorderColor {
 			childName = child;
 			savedBrush = brush;
 		}
-		public override Memento.IMemento<List<object>> Restore(List<object> objects) {
+		public override global::Memento.IMemento<List<object>> Restore(List<object> objects) {
 			IGraphicObject graphicObject = (IGraphicObject)objects[objectIndex];
 			if (graphicObject is GGrouping && !string.IsNullOrEmpty((string)childName))
 				graphicObject = ((GGrouping)graphicObject).FindChildByName((string)childName);
 			// cor is changed in place below, so the clone for the reverse step must come first.
 			GPropBrush cor = ((MultiTagViewer)graphicObject).BorderColor;
-			Memento.IMemento<List<object>> memento;
+			global::Memento.IMemento<List<object>> memento;
 			if (string.IsNullOrEmpty((string)childName))
 				memento = new BorderColorMemento(objectIndex, cor.Clone() as GPropBrush);
 			else

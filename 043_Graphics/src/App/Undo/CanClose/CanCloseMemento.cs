@@ -4,7 +4,6 @@ using Graphics.Objects;
 using Graphics.Objects.Properties;
 using Memento;
 using Newtonsoft.Json;
-using ServiceCommonTypes.CustomData;
 
 using System.Collections.Generic;
 using System.Linq;

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-using Memento;
+using global::Memento;
 
 using Graphics.Mementos;
 using Graphics.Objects;
@@ -30,7 +30,7 @@ namespace App.Undo.FillBrush
             _memberName = memberName;
         }
         
-        public override Memento.IMemento<List<object>> Restore(List<object> objects) {
+        public override global::Memento.IMemento<List<object>> Restore(List<object> objects) {
             var graphicObject = (IGraphicObject) objects[_objIndex];
             if (graphicObject is GGrouping && !string.IsNullOrEmpty((string) _memberName))
                 graphicObject = ((GGrouping) graphicObject).FindChildByName((string) _memberName);

@@ -20,14 +20,14 @@ namespace App.Undo.HeaderBackground {
 			childName = child;
 			savedBrush = brush;
 		}
-		public override Memento.IMemento<List<object>> Restore(List<object> objects) {
+		public override global::Memento.IMemento<List<object>> Restore(List<object> objects) {
 			IGraphicObject graphicObject = (IGraphicObject)objects[objectIndex];
 			if (graphicObject is GGrouping && !string.IsNullOrEmpty((string)childName))
 				graphicObject = ((GGrouping)graphicObject).FindChildByName((string)childName);
 			// The live header brush is changed in place, so the reverse step below must take a
 			// clone taken before SetValue.
 			GPropBrush currentBrush = ((MultiTagViewer)graphicObject).HeaderBackground;
-			Memento.IMemento<List<object>> memento;
+			global::Memento.IMemento<List<object>> memento;
 			if (string.IsNullOrEmpty((string)childName))
 				memento = new HeaderBackgroundMemento(objectIndex, currentBrush.Clone() as GPropBrush);
 			else

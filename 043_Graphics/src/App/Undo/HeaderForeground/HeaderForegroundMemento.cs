@@ -20,14 +20,14 @@ namespace App.Undo.HeaderForeground {
 			childName = child;
 			savedBrush = brush;
 		}
-		public override Memento.IMemento<List<object>> Restore(List<object> objects) {
+		public override global::Memento.IMemento<List<object>> Restore(List<object> objects) {
 			IGraphicObject graphicObject = (IGraphicObject)objects[objectIndex];
 			if (graphicObject is GGrouping && !string.IsNullOrEmpty((string)childName))
 				graphicObject = ((GGrouping)graphicObject).FindChildByName((string)childName);
 			// cor is the live brush; cloning it first keeps the replaced colour intact for the
 			// reverse step.
 			GPropBrush cor = ((MultiTagViewer)graphicObject).HeaderForeground;
-			Memento.IMemento<List<object>> memento;
+			global::Memento.IMemento<List<object>> memento;
 			if (string.IsNullOrEmpty((string)childName))
 				memento = new HeaderForegroundMemento(objectIndex, cor.Clone() as GPropBrush);
 			else

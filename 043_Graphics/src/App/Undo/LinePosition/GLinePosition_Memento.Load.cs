@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-using Memento;
+using global::Memento;
 
 using Graphics.Mementos;
 using Graphics.Objects;
@@ -31,7 +31,7 @@ internal sealed class LinePositionMemento : GraphicsMemento
             _memberName = memberName;
         }
         
-        public override Memento.IMemento<List<object>> Restore(List<object> objects) {
+        public override global::Memento.IMemento<List<object>> Restore(List<object> objects) {
             var graphicObject = (IGraphicObject)objects[_objIndex];
             // A member name is only followed inside a group; with no name the object at the index
             // itself is treated as the line.

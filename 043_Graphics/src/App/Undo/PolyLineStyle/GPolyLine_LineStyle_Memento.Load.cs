@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-using Memento;
+using global::Memento;
 
 using Graphics.Mementos;
 using Graphics.Objects;
@@ -30,7 +30,7 @@ namespace App.Undo.PolyLineStyle
             _memberName = memberName;
         }
         
-        public override Memento.IMemento<List<object>> Restore(
+        public override global::Memento.IMemento<List<object>> Restore(
           List<object> objects)
         {
           IGraphicObject graphicObject = (IGraphicObject) objects[this._objIndex];

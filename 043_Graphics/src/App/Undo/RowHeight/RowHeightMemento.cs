@@ -19,7 +19,7 @@ namespace App.Undo.RowHeight {
 			childName = child;
 			savedHeight = height;
 		}
-		public override Memento.IMemento<List<object>> Restore(List<object> objects) {
+		public override global::Memento.IMemento<List<object>> Restore(List<object> objects) {
 			// The index must still match this element's position in the list, and a child name is
 			// used only when the element is a group.
 			IGraphicObject graphicObject = (IGraphicObject)objects[objectIndex];
@@ -28,7 +28,7 @@ namespace App.Undo.RowHeight {
 			// Reading the height before assigning the saved one lets the returned step reverse it,
 			// e.g. a saved 20 over a current 24 returns a step holding 24.
 			double currentHeight = ((MultiTagViewer)graphicObject).RowHeight.Value;
-			Memento.IMemento<List<object>> memento;
+			global::Memento.IMemento<List<object>> memento;
 			if (string.IsNullOrEmpty((string)childName))
 				memento = new RowHeightMemento(objectIndex, currentHeight);
 			else

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-using Memento;
+using global::Memento;
 
 using Graphics.Mementos;
 using Graphics.Objects;
@@ -31,7 +31,7 @@ internal sealed class ThicknessMemento :
             _memberName = memberName;
         }
         
-        public override Memento.IMemento<List<object>> Restore(
+        public override global::Memento.IMemento<List<object>> Restore(
           List<object> objects)
         {
           IGraphicObject graphicObject = (IGraphicObject) objects[this._objIndex];

@@ -2,9 +2,6 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
-using Graphics.Enums;
-using Graphics.Objects.Adorners.Decorators;
-using Graphics.Objects.Adorners.Decorators.FillAdorner;
 using WPFHelpers;
 using Graphics.Objects.Thumbs;
 

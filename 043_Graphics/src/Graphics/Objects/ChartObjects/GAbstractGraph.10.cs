@@ -13,13 +13,8 @@ namespace Graphics.Objects.ChartObjects
     /// <summary>
     /// Chart element whose exported web view is initialised by the script built in HTMLLogics.
     /// </summary>
-    [DataContract(Name = "GAbstractGraph", Namespace = "Graphics.Objects.ChartObjects")]
-    public class GAbstractGraph : AbstractGObjectWithoutAction, IEventHandler, INumberOfDecimals
+    public partial class GAbstractGraph : AbstractGObjectWithoutAction, IEventHandler, INumberOfDecimals
     {
-        public GPropChartConfig Config { get; set; }
-        public GExpr Title { get; set; }
-        public GSizeLegend LegendSize { get; set; }
-        public GNumberOfDecimals NumberOfDecimals { get; set; }
 
         /// <summary>
         /// Builds the document-ready script that sets the title, hides the legend when it has no

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Xml.Serialization;
 using Kernel.Logic;
 using Editors.PropertyObjects;
-using Graphics.Objects.Actions;
 using Graphics.Objects.Properties;
 using Kernel.Tag;
 using Kernel.Helpers;

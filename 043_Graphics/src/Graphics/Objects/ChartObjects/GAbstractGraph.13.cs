@@ -1,15 +1,10 @@
 using Editors.PropertyObjects;
-using Graphics.Bindings;
-using Graphics.Objects.Interfaces;
 using Graphics.Objects.Properties;
 using Graphics.Objects.ScriptObjects;
-using Kernel.Expression.Messages;
-using Kernel.Graphics.FormatObjects;
 using Kernel.Messages;
 using Kernel.Tag;
 using ConfigSuite.Internationalization;
 using ServiceCommonTypes.Tags;
-using ServiceCommonTypes.Tags.Additives;
 using System;
 using System.Collections.Generic;
 using System.Linq;

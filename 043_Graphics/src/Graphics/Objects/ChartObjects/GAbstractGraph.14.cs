@@ -1,13 +1,8 @@
 using DynamicExpresso;
 using Editors;
 using Graphics.Objects.Properties;
-using Graphics.Pages;
-using Graphics.Tags;
-using HmiServer.ACDV;
-using IOManager;
 using Kernel;
 using Kernel.Tag;
-using Microsoft.Web.WebView2.Core;
 using Newtonsoft.Json;
 using ScottPlot.WPF;
 using System.Collections.Generic;

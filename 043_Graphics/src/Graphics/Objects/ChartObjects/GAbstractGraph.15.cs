@@ -19,7 +19,6 @@ namespace Graphics.Objects.ChartObjects
     /// <summary>
     /// A generic IG object with a graph
     /// </summary>
-    [DataContract(Name = "GAbstractGraph", Namespace = "Graphics.Objects.ChartObjects")]
     public partial class GAbstractGraph : AbstractGObjectWithoutAction, IEventHandler, INumberOfDecimals
     {
         #region Methods

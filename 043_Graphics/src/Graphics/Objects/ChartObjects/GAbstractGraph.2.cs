@@ -1,11 +1,5 @@
-using Graphics.Helpers.Fill;
-using Graphics.Objects.Clipboard;
-using Graphics.Objects.Constant;
 using Graphics.Objects.Properties;
-using Kernel.Attributes;
 using Kernel.Helpers;
-using Kernel.Repository;
-using Kernel.SyntaxHighlight;
 using Kernel.Tag;
 using System;
 using System.Collections;

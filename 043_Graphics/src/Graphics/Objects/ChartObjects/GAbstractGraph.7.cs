@@ -5,21 +5,16 @@ using System.ComponentModel;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.DataVisualization.Charting;
-using Kernel.Object;
 using Kernel.Tag;
 using Kernel.Engine;
 using Editors.PropertyObjects;
 using Graphics.Objects.ChartObjects;
 using Editors;
-using ConfigSuite.UndoRedoManager;
 using System.Windows.Threading;
 using System.Threading;
 using Graphics.Objects.Properties;
-using Kernel.Action;
-using Editors.Actions;
 using ConfigSuite.AttributeHelper;
 using Microsoft.Windows.Controls.PropertyGrid.Attributes;
-using Editors.PropertyEditor;
 
 namespace Graphics.Objects.ChartObjects
 {
@@ -194,7 +189,7 @@ namespace Graphics.Objects.ChartObjects
                     {
                         // The legend items belong to the UI thread, so the styling has to be
                         // marshalled through the dispatcher.
-                        DispatcherObject.BeginInvoke(new Action(ApplyLegendItemStyles));
+                        ((System.Windows.Threading.Dispatcher)DispatcherObject).BeginInvoke(new Action(ApplyLegendItemStyles));
                         return;
                     }
                 }

@@ -2,9 +2,6 @@ using System.Windows;
 using System.Windows.Controls.DataVisualization.Charting;
 using ConfigSuite.AttributeHelper;
 using Editors;
-using Editors.Base;
-using Editors.GraphicsEditors.Configs;
-using Editors.GraphicsEditors.Configs.SubConfigs;
 using Editors.PropertyObjects;
 using Kernel;
 using Kernel.Tag;
@@ -21,8 +18,6 @@ using ToolTip = System.Windows.Controls.ToolTip;
 
 namespace Graphics.Objects.ChartObjects
 {
-    [DataContract(Name = "GBarGraph", Namespace = "Graphics.Objects.ChartObjects")]
-    [AttributeDisplayName("DisplayName_GBarGraph")]
     public partial class GBarGraph : GAbstractGraph
     {
         public override void ProcessEvent(IEvent ev)

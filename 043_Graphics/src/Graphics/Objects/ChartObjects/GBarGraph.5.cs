@@ -11,13 +11,10 @@ using ChartSerie = System.Windows.Controls.DataVisualization.Charting.Series;
 
 namespace Graphics.Objects.ChartObjects
 {
-    [DataContract(Name = "GBarGraph", Namespace = "Graphics.Objects.ChartObjects")]
-    [AttributeDisplayName("DisplayName_GBarGraph")]
-    public class GBarGraph : GAbstractGraph
+    public partial class GBarGraph : GAbstractGraph
     {
         #region Fields
 
-        private List<DataPointSeries> seriesList;
 
         #endregion
 

@@ -19,7 +19,6 @@ using Xceed.Wpf.Toolkit;
 using System.Linq.Expressions;
 using System.Windows.Input;
 using Editors.Controls;
-using Editors.Charts;
 
 #endregion
 

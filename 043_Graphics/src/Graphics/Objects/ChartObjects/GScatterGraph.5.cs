@@ -1,9 +1,6 @@
-using Kernel.Data;
 using System.Collections.Generic;
 using ConfigSuite;
-using Kernel.Config;
 using System.Collections.ObjectModel;
-using Graphics.Colors;
 
 using wpf = System.Windows.Media;
 

@@ -1,6 +1,4 @@
-using CommonObjects;
 using ConfigSuite;
-using Graphics.WPFControls;
 using System;
 using System.Data.Common;
 using System.Linq;
@@ -8,9 +6,7 @@ using System.Runtime.Serialization;
 
 namespace Graphics.Objects.ChartObjects
 {
-	[ConfigSuite.AttributeHelper.AttributeDisplayName("DisplayName_GScatterGraph")]
-	[DataContract(Name = "GScatterGraph", Namespace = "Graphics.Objects.ChartObjects")]
-	public class GScatterGraph : GAbstractGraph
+	public partial class GScatterGraph : GAbstractGraph
 	{
 		private void adaptAxisValuesScatterGraph(ref double? minV, ref double? maxV, ref double incValue, int nIncValues)
 		{

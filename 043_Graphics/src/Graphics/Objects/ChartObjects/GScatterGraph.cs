@@ -10,7 +10,6 @@ using System.Windows.Media;
 using Graphics.Objects.ScriptObjects;
 using Editors.PropertyObjects;
 
-using XmlSerializer = WPFHelpers.Serializer.XmlSerializer;
 using System.Threading;
 using System.Windows.Threading;
 using WPFHelpers.Converters;

@@ -1,5 +1,4 @@
 using Newtonsoft.Json;
-using GraphicDevelopToolBox;
 using System.ComponentModel;
 using System.Runtime.Serialization;
 

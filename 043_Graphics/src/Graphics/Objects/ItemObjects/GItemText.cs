@@ -11,22 +11,15 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using Kernel.Tag;
 using Kernel.Engine;
-using Graphics.Gadgets.Maps;
 using Graphics;
 using Kernel.Logic;
 using WPFHelpers.Compilers;
-using WPFHelpers.Managers;
 using WPFHelpers.Controls;
 using Editors.Controls;
-using Graphics.Pages;
-using Graphics.Gadgets.MultiTagViewer;
 using ConfigSuite.RuntimeConfiguration;
-using Documents = Editors.Documents;
 using ConfigSuite.ProjectSettings;
 using Kernel.Helpers;
 using Kernel.Exceptions;
-using Kernel.Index;
-using Kernel.DynamicColor;
 using Graphics.Objects.Properties;
 
 namespace Graphics.Objects.ItemObjects
@@ -443,7 +436,7 @@ namespace Graphics.Objects.ItemObjects
             {
                 if (DispatcherObject != null)
                 {
-                    DispatcherObject.BeginInvoke(new Action(ph.InvokeHandleChangedProperty),new object[] {});
+                    ((System.Windows.Threading.Dispatcher)DispatcherObject).BeginInvoke(new Action(ph.InvokeHandleChangedProperty),new object[] {});
                 }
             }
             else

@@ -7,7 +7,6 @@ using System.Windows.Media.Animation;
 using System.Windows.Ink;
 using System.Windows.Controls;
 using System.Xaml;
-using ConfigSuite.Interfaces;
 using Kernel.Helpers;
 
 namespace Graphics.Objects.Properties

@@ -2,7 +2,6 @@ using ConfigSuite.Internationalization;
 using ConfigSuite.ProjectSettings;
 
 using Kernel.Alarm;
-using Kernel.CompositeAction.Compiler;
 using Kernel.Engine;
 using Kernel.Helpers;
 using Kernel.Logic;

@@ -1,5 +1,3 @@
-using Graphics.Tools.Extensions;
-using Kernel.Events;
 using Kernel.Exceptions;
 using Kernel.Helpers;
 using Kernel.Tag;
@@ -7,8 +5,6 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Diagnostics.CodeAnalysis;
-using WPFHelpers.Fonts;
-using WPFHelpers.Impls;
 
 namespace Graphics.Objects.Properties
 {

@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using Graphics.Objects.Controls;
-using Scada.Server;
 
 namespace Graphics.Objects.Properties;
 

@@ -10,7 +10,6 @@ namespace Graphics.Objects.Properties {
     using System.Windows.Controls;
     using ConfigSuite.Configuration;
     using Editors;
-    using Kernel.Binding;
     using Kernel.Helpers;
     using Kernel.Logic;
     using Kernel.Messages;

@@ -9,7 +9,6 @@ using ConfigSuite.Internationalization;
 using ConfigSuite.AttributeHelper;
 using ConfigSuite.ProjectSettings;
 using Kernel.Helpers;
-using Graphics.Objects.Properties.ExpressionProperties;
 using System.ComponentModel.DataAnnotations;
 
 namespace Graphics.Objects.Properties

@@ -1,8 +1,6 @@
 namespace Graphics.Objects.Properties;
 
 using ConfigSuite.AttributeHelper;
-using global::Graphics.Editors.PropertyGridControl.Editors;
-using global::Graphics.Logic;
 using Kernel;
 using Kernel.Helpers;
 using Kernel.Messages;

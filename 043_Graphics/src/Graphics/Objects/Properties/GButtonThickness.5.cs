@@ -1,12 +1,9 @@
-using Graphics.Objects.Time;
 using Kernel;
 using Kernel.Helpers;
-using Kernel.Localization;
 using Kernel.Logic;
 using System;
 using System.ComponentModel;
 using Graphics.Objects.Properties;
-using Kernel.Logging;
 using Editors;
 
 namespace Graphics.Objects.Properties

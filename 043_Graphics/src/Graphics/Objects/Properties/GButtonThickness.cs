@@ -1,7 +1,6 @@
 using ConfigSuite.AttributeHelper;
 using Editors;
 using Kernel.Helpers;
-using Kernel.Helpers.json;
 using System;
 using System.ComponentModel;
 using System.Runtime.Serialization;

@@ -7,7 +7,6 @@ using System.Runtime.Serialization;
 using ConfigSuite.AttributeHelper;
 using Kernel.Helpers;
 using Kernel.Logic;
-using Graphics.Manipulation;
 
 namespace Graphics.Objects.Properties
 {

@@ -86,7 +86,7 @@ namespace Graphics.Objects.Properties
 
         #region Methods
 
-        public override void Config(object sender, RoutedEventArgs e)
+        public override void Config(object sender, EventArgs e)
         {
             NetControlBrowser dialog = new NetControlBrowser(this.p_controlType, this);
             Window win_parent = Application.Current.MainWindow;

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Runtime.Serialization;
 using Kernel.Helpers;
-using Kernel.ReferencedLibraries.Events;
 using Kernel.Messages;
 using Kernel.Logic;
 using WPFHelpers.Collections;

@@ -662,7 +662,7 @@ namespace Graphics.Objects.Properties
         }
         #endregion --------------------------- End Class Methods -----------------------------
 
-        public override void Config(object sender, RoutedEventArgs e)
+        public override void Config(object sender, EventArgs e)
         {
             // Dispatches on the sender's element Name. Each case casts sender to the control type
             // that name implies, so a differently typed element with a matching name throws.

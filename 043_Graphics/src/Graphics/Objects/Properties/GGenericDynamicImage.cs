@@ -1,6 +1,5 @@
 using Editors;
 using Graphics.Objects.ItemObjects;
-using Kernel.Core;
 using Kernel.Helpers;
 using System;
 using System.Collections.Generic;
@@ -17,7 +16,6 @@ using System.Windows.Media.Imaging;
 using Kernel;
 using System.CodeDom;
 using WPFHelpers.Collections;
-using RuntimeConfiguration = ConfigSuite.RuntimeConfiguration;
 
 namespace Graphics.Objects.Properties
 {

@@ -3,14 +3,12 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Linq;
 using WPFHelpers.Controls;
-using WPFHelpers.Threading;
 using WPFHelpers.Collections;
 using WPFHelpers.Converters;
 using Kernel.Helpers;
 using Kernel.Tag;
 using Kernel;
 using System.Windows;
-using Kernel.Cache;
 using WPFHelpers.Validation;
 
 using System.Collections.Specialized;

@@ -1,7 +1,5 @@
-using Graphics.Utils;
 using Kernel;
 using Kernel.Helpers;
-using Kernel.Localization;
 using Kernel.Logic;
 using Kernel.Utils;
 using System;

@@ -1,9 +1,6 @@
 using ConfigSuite.Internationalization;
-using ConfigSuite.RuntimeConfiguration.Logger;
 using Kernel;
-using Kernel.CodePatterns;
 using Kernel.Helpers;
-using Kernel.Helpers.Enums;
 using Kernel.Messages;
 using Kernel.Tag;
 using System;
@@ -15,7 +12,6 @@ using System.Runtime.Serialization;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using Graphics.Objects.Controls;
 using TagsGroupEditor;
 using Point = System.Windows.Point;
 using Size = System.Windows.Size;

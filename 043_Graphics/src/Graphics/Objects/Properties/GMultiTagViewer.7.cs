@@ -9,14 +9,9 @@ using System.Threading;
 using System.Windows;
 using System.Windows.Controls;
 using Kernel;
-using Kernel.Symbols;
-using Graphics.Pipes;
-using Kernel.Symbols.TextElement;
 
-using SymbolEditors;
 
 using Kernel.Tag;
-using Kernel.XML.Xsd1.Structure;
 
 namespace Graphics.Objects.Properties
 {

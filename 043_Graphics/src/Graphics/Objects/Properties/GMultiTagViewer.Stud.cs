@@ -1,15 +1,10 @@
 using System;
-using Kernel.Maths;
 using Newtonsoft.Json;
 using WPFHelpers.Collections;
 using System.ComponentModel;
 using Kernel;
 using System.Windows;
 using System.Windows.Controls;
-using Graphics.Objects.Converters;
-using Editors.TypeConverters;
-using Editors.UiEditors;
-using Graphics.UiEditors;
 using Kernel.Helpers;
 using WPFHelpers;
 using System.Text;
@@ -18,7 +13,7 @@ using System.Linq;
 using Kernel.Tag;
 using System.Dynamic;
 using ConfigSuite.Internationalization;
-using static ConfigSuite.ProjectSettings.LogLevel;
+using ConfigSuite.ProjectSettings.LogLevel;
 
 namespace Graphics.Objects.Properties
 {

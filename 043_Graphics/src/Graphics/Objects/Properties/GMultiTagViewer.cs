@@ -1,7 +1,4 @@
-using ConfigSuite.Attributes;
-using ConfigSuite.Controls;
 using ConfigSuite.Internationalization;
-using Graphics.Objects.Types;
 using Kernel.Logic;
 using Kernel.Tag;
 using System;

@@ -7,7 +7,6 @@ using System.Linq.Expressions;
 using Editors;
 using ConfigSuite.ProjectSettings;
 using ConfigSuite;
-using Editors.Helpers;
 using Kernel.Helpers;
 
 namespace Graphics.Objects.Properties

@@ -26,6 +26,12 @@ namespace Graphics.Objects.Properties
 		/// Swaps a picture fill on a Control, Panel or Shape for an animated one when the picture
 		/// is a GIF. Runs only at runtime and only on those three element kinds.
 		/// </summary>
+		/// <summary>
+		/// Plays the animated GIF of the element's brush in the element (the name the objects
+		/// call InitBrush by).
+		/// </summary>
+		public void CreateGifBackground(FrameworkElement element) => InitBrush(element);
+
 		public async void InitBrush(FrameworkElement element)
 		{
 			if (isGifAnimated)

@@ -1,14 +1,8 @@
 using Editors;
-using Graphics.Docking.Properties;
 using Graphics.Objects.ItemObjects;
-using Graphics.Objects.ItemObjects.PropertiesContainer;
-using Graphics.Pages;
-using Graphics.Usercontrols.Properties;
-using Graphics.Usercontrols.Windows;
 using Kernel.Helpers;
 using Memento;
 using Newtonsoft.Json;
-using Settings;
 using System;
 using System.Linq;
 using System.Runtime.Serialization;
@@ -18,11 +12,9 @@ using System.Windows.Media.Imaging;
 using WPFHelpers.Collections;
 using WPFHelpers.Controls;
 using static System.Windows.Forms.VisualStyles.VisualStyleElement;
-using static Kernel.PathHelper;
 
 namespace Graphics.Objects.Properties
 {
-    [DataContract(Name = "GPropBrush", Namespace = "Graphics.Objects.Properties")]
     [KnownType(typeof(SolidColorBrush))]
     [KnownType(typeof(LinearGradientBrush))]
     [KnownType(typeof(RadialGradientBrush))]

@@ -16,8 +16,6 @@ using System.Windows.Media.Imaging;
 using WPFHelpers;
 using WPFHelpers.Collections;
 using WPFHelpers.Controls;
-using WPFHelpers.Converts;
-using WPFHelpers.dialogs;
 
 namespace Graphics.Objects.Properties
 {

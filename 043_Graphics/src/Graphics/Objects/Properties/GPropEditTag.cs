@@ -1,5 +1,3 @@
-using Counter.Application;
-using Graphics.Interfaces;
 using Graphics.Objects.Properties;
 using System;
 using System.ComponentModel;

@@ -8,10 +8,10 @@ public class GSizeLegend : Editors.AbstractPropertyContainer, System.ComponentMo
     /// already stored data.
     /// </summary>
     [System.Runtime.Serialization.DataMember(Name = "Weight")]
-    private Editors.GValidatedPropEditDouble _width;
+    private GValidatedPropEditDouble _width;
 
     [System.Runtime.Serialization.DataMember(Name = "Height")]
-    private Editors.GValidatedPropEditDouble _height;
+    private GValidatedPropEditDouble _height;
 
     #region properties
 
@@ -24,7 +24,7 @@ public class GSizeLegend : Editors.AbstractPropertyContainer, System.ComponentMo
     [ConfigSuite.AttributeHelper.AttributeCategory("Misc")]
     [ConfigSuite.AttributeHelper.AttributeTooltip("PropertyGrid_Config_LegendSize_Width")]
     [ConfigSuite.AttributeHelper.AttributeDescription("Description_Width")]
-    public virtual Editors.GValidatedPropEditDouble Width
+    public virtual GValidatedPropEditDouble Width
     {
         
         get 
@@ -48,7 +48,7 @@ public class GSizeLegend : Editors.AbstractPropertyContainer, System.ComponentMo
     [ConfigSuite.AttributeHelper.AttributeDisplayName("DisplayName_Height")]
     [ConfigSuite.AttributeHelper.AttributeCategory("Misc")]
     [ConfigSuite.AttributeHelper.OrderAttribute(1)]
-    public virtual Editors.GValidatedPropEditDouble Height
+    public virtual GValidatedPropEditDouble Height
     {
 
         get
@@ -71,8 +71,8 @@ public class GSizeLegend : Editors.AbstractPropertyContainer, System.ComponentMo
         // otherwise.
         m_bCommonEqual = true;
 
-        _height = new Editors.GValidatedPropEditDouble();
-        _width = new Editors.GValidatedPropEditDouble();
+        _height = new GValidatedPropEditDouble();
+        _width = new GValidatedPropEditDouble();
     }
 
     public override string ToString()
@@ -91,12 +91,12 @@ public class GSizeLegend : Editors.AbstractPropertyContainer, System.ComponentMo
     {
         if (_width == null)
         {
-            _width = new Editors.GValidatedPropEditDouble();
+            _width = new GValidatedPropEditDouble();
         }
 
         if (_height == null)
         {
-            _height = new Editors.GValidatedPropEditDouble();
+            _height = new GValidatedPropEditDouble();
         }
         // Each current value becomes the initial value, so a freshly loaded object starts out
         // unchanged.
@@ -110,8 +110,8 @@ public class GSizeLegend : Editors.AbstractPropertyContainer, System.ComponentMo
     {
         return new GSizeLegend
         {
-            _height = _height.Clone() as Editors.GValidatedPropEditDouble, // clone object instead copying reference to it
-            _width = _width.Clone() as Editors.GValidatedPropEditDouble
+            _height = _height.Clone() as GValidatedPropEditDouble, // clone object instead copying reference to it
+            _width = _width.Clone() as GValidatedPropEditDouble
         };
     }
 
@@ -126,8 +126,8 @@ public class GSizeLegend : Editors.AbstractPropertyContainer, System.ComponentMo
 
         return new GSizeLegend
         {
-            _height = ((GSizeLegend)obj)._height.Clone() as Editors.GValidatedPropEditDouble, // clone object instead copying reference to it
-            _width = ((GSizeLegend)obj)._width.Clone() as Editors.GValidatedPropEditDouble
+            _height = ((GSizeLegend)obj)._height.Clone() as GValidatedPropEditDouble, // clone object instead copying reference to it
+            _width = ((GSizeLegend)obj)._width.Clone() as GValidatedPropEditDouble
         };
     }
 

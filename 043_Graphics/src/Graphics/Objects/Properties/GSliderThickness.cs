@@ -14,16 +14,12 @@ namespace Graphics.Objects.Properties
 	using ConfigSuite.AttributeHelper;
 	using Kernel.Messages;
 	using Kernel.Logic;
-	using ConfigSuite.File;
 	using System.Runtime.Serialization;
-	using Editors.Helpers;
 	using System.Diagnostics.CodeAnalysis;
 	using System.Xml.Serialization;
-	using ConfigSuite.MultiLanguage;
 	using Graphics.Objects;
 	using Kernel.Helpers;
 	using System.ComponentModel.Design;
-	using ConfigSuite.Server;
 	using System.Printing;
 	using System.Windows.Threading;
 

@@ -7,9 +7,7 @@ using System.Windows.Controls;
 using System.ComponentModel;
 using System.Runtime.Serialization;
 using Kernel.Helpers;
-using Kernel.Logic.ImportExport.Import;
 using Kernel.Messages;
-using WpfHelpers.UI.Factory;
 using Kernel.Logic;
 
 namespace Graphics.Objects.Properties

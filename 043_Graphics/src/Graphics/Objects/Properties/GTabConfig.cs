@@ -10,7 +10,6 @@ using ConfigSuite.Internationalization;
 using ConfigSuite.ProjectSettings;
 using Kernel.Helpers;
 using Kernel.Messages;
-using Kernel.Objects;
 using Kernel.Logic;
 
 namespace Graphics.Objects.Properties

@@ -4,7 +4,6 @@ using Kernel;
 using Kernel.Engine;
 using Kernel.Helpers;
 using Kernel.Tag;
-using Kernel.Utility;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

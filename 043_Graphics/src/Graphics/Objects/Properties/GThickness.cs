@@ -5,11 +5,8 @@ using System.ComponentModel;
 
 using Editors;
 using Kernel;
-using Kernel.Double;
 using Kernel.Helpers;
 using Kernel.Messages;
-using Kernel.Type;
-using Kernel.Xml;
 
 using Memento;
 

@@ -3,7 +3,6 @@ using Editors;
 using Kernel;
 using Kernel.Helpers;
 using Kernel.Messages;
-using Kernel.Xml;
 
 namespace Graphics.Objects.Properties
 {

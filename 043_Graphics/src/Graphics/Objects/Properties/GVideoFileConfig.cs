@@ -1,14 +1,9 @@
 using ConfigSuite;
 using ConfigSuite.RuntimeConfiguration;
 using Editors;
-using Editors.RuntimeConfiguration;
 using Kernel;
 using Kernel.Helpers;
-using Kernel.Language;
 using Kernel.Logic;
-using Kernel.Memory.Kernel;
-using Kernel.Reports;
-using Reports;
 using System;
 using System.ComponentModel;
 using System.Runtime;

@@ -3,7 +3,6 @@ using ConfigSuite.AttributeHelper;
 using ConfigSuite.Security;
 using Editors;
 using Editors.PropertyObjects;
-using Graphics.Objects.Properties.Editor;
 using Kernel;
 using Kernel.Helpers;
 using Kernel.Logic;
@@ -301,7 +300,7 @@ namespace Graphics.Objects.Properties
 			}
 		}
 
-		private Editors.GBrushes m_oGBrushes;
+		private GBrushes m_oGBrushes;
 
 		[
 			AttributeCategory("Category_Brushes"),
@@ -309,7 +308,7 @@ namespace Graphics.Objects.Properties
 			AttributeDescription("Description_DocGBrushes"),
 			AttributeTooltip("PropertyGrid_Brushes"),
 			AttributeHelper.OrderCategory(CategoryIndex.Fourth)]
-		public Editors.GBrushes _Brushes
+		public GBrushes _Brushes
 		{
 			get
 			{
@@ -318,7 +317,7 @@ namespace Graphics.Objects.Properties
                 if (_disposed) return null;
                 if (m_oGBrushes == null)
 				{
-					m_oGBrushes = new Editors.GBrushes(this);
+					m_oGBrushes = new GBrushes(this);
 				}
 				return m_oGBrushes;
 			}

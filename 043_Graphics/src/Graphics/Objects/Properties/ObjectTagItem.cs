@@ -1,7 +1,6 @@
 using System;
 using System.Runtime.Serialization;
 using System.ComponentModel;
-using Editors.Helpers;
 using Editors.Controls.Validation;
 using ImagesEditor;
 using System.Collections.Generic;

@@ -1,6 +1,5 @@
 using Graphics;
 using System.Windows.Controls;
-using ConfigSuite.FieldsExpression;
 using System.Windows.Threading;
 using ConfigSuite.Security;
 using ConfigSuite;

@@ -1,6 +1,3 @@
-using Architecture;
-using Graphics.Properties;
-using Scripting;
 using System;
 using System.Windows;
 

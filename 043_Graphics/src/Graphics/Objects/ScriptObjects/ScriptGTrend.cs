@@ -2,7 +2,6 @@ using ConfigSuite.Internationalization;
 using MessageSeverity = ConfigSuite.ProjectSettings.LogLevel.MessageSeverity;
 using Kernel.Helpers;
 using Kernel.Messages;
-using Graphics.Objects.Helpers;
 
 namespace Graphics.Objects.ScriptObjects
 {

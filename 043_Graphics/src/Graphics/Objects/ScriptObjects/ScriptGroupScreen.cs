@@ -1,4 +1,3 @@
-using CommandExecuts;
 using System;
 using System.Windows;
 using System.Windows.Controls;

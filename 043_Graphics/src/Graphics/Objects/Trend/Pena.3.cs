@@ -9,15 +9,10 @@ using Microsoft.Research.DynamicDataDisplay.DataSources;
 using Microsoft.Research.DynamicDataDisplay.DataSources.OneDimensional;
 using Microsoft.Research.DynamicDataDisplay.PointMarkers;
 using Kernel;
+using Kernel.Tag;
 using ConfigSuite.AttributeHelper;
 using ConfigSuite.Internationalization;
 using System.Linq;
-using ConfigSuite.ConfigObjects;
-using Kernel.DataHandling;
-using Kernel.Controller.AccessPolicies;
-using Kernel.Log;
-using Kernel.MAM.Transactions.CommandPolicies;
-using MD;
 
 namespace Graphics.Objects.Trend
 {

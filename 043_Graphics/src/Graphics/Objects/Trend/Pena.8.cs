@@ -1,13 +1,10 @@
 using ConfigSuite.AttributeHelper;
 using ConfigSuite.Internationalization;
 using ConfigSuite.ProjectSettings;
-using Editors.Attributes;
-using Graphics.Objects.Trend.Events;
 using Kernel;
 using Kernel.Engine;
 using Kernel.Helpers;
 using Kernel.Tag;
-using Kernel.Tag.Events;
 using Microsoft.Research.DynamicDataDisplay;
 using Microsoft.Research.DynamicDataDisplay.DataSources.OneDimensional;
 using Microsoft.Research.DynamicDataDisplay.PointMarkers;

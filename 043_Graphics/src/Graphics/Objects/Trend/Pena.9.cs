@@ -5,7 +5,6 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
-using Graphics.Components.Graphics.Util;
 using Kernel.Messages;
 using Kernel.History;
 using System.Windows.Threading;

@@ -7,7 +7,6 @@ using System.Runtime.Serialization;
 using System.Threading;
 using System.Windows;
 using System.Windows.Media;
-using Graphics.Objects.Layers;
 using Graphics.Objects.Properties;
 using Microsoft.Research.DynamicDataDisplay;
 using Microsoft.Research.DynamicDataDisplay.DataSources;
@@ -18,11 +17,8 @@ using ServiceCommonTypes.Tags;
 using WPFHelpers.Converters;
 using Kernel;
 using Kernel.Engine;
-using Kernel.Log;
 using Kernel.Tag;
 using ConfigSuite.AttributeHelper;
-using ConfigSuite.Data;
-using ConfigSuite.Data.Interfaces;
 
 namespace Graphics.Objects.Trend
 {
@@ -610,7 +606,6 @@ namespace Graphics.Objects.Trend
 
         private IDocumentLogic compiledDocument;
 
-        private Dictionary<string, string> propertyValues;
 
         private bool inUndoRedoState = false;
 

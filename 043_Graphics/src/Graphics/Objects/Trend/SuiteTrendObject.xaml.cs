@@ -1,11 +1,9 @@
 using ConfigSuite;
 using ConfigSuite.Configuration.Environment;
-using ConfigSuite.EventList;
 using ConfigSuite.ProjectSettings;
 using ConfigSuite.RuntimeConfiguration;
 using Editors;
 using Graphics.Dialogs;
-using Graphics.Filtering;
 using Graphics.Objects.Properties;
 using Kernel.Engine;
 using Microsoft.Research.DynamicDataDisplay;

@@ -11,7 +11,6 @@ using System.Windows.Input;
 using System.Windows.Media;
 using ConfigSuite.ProjectSettings;
 using Graphics.Controls;
-using Graphics.Runtime;
 using Microsoft.Research.DynamicDataDisplay;
 using Microsoft.Research.DynamicDataDisplay.PointMarkers;
 using ScottPlot;

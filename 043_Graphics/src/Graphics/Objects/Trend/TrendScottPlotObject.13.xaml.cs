@@ -9,7 +9,6 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Input;
 using System.Windows.Threading;
-using WPFHelpers.Classes;
 
 namespace Graphics.Objects.Trend
 {

@@ -143,18 +143,5 @@ namespace Graphics.Objects.Trend
       disposed = true;
     }
 
-    /// <summary>
-    /// The isInitialized guard makes a second call a no-op, so the XAML is loaded into this
-    /// instance only once.
-    /// </summary>
-    public void InitializeComponent()
-    {
-      if (isInitialized) return;
-      isInitialized = true;
-
-      Uri resourceLocator = new Uri("/Graphics;V4.1.3.0;component/objects/trend/trendscottplotobject.xaml", UriKind.Relative);
-
-      Application.LoadComponent(this, resourceLocator);
-    }
   }
 }

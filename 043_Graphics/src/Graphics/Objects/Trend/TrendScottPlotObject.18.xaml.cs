@@ -14,10 +14,6 @@ public partial class TrendScottPlotObject : UserControl, INotifyPropertyChanged,
 {
     #region UI
 
-    /// <summary>
-    /// Поле ввода даты окончания.
-    /// </summary>
-    private TextBox EndDateTextBox;
 
     /// <summary>
     /// Установка курсора в поле для ввода данных.

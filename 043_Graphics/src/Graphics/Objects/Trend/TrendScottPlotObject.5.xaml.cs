@@ -1,22 +1,17 @@
 using ICSharpCode.AvalonEdit.Rendering;
-using ICSharpCode.AvalonEdit.Utils;
 using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using System.Windows.Media;
-using Utilities;
-using Utilities.Trends;
 using ScottPlot;
-using Interval = Utilities.Trends.Interval;
 using ScottPlot.Plottables;
-using Kernel.Types.ServiceMessage;
 
 namespace Graphics.Objects.Trend
 {
     /// <summary>
     /// Interaction logic for TrendScottPlotObject.xaml
     /// </summary>
-    public partial class TrendScottPlotObject : System.Windows.Controls.UserControl, System.ComponentModel.INotifyPropertyChanged, System.IDisposable, System.Windows.Markup.IComponentConnector, System.Windows.Markup.IStyleConnector
+    public partial class TrendScottPlotObject : System.Windows.Controls.UserControl, System.ComponentModel.INotifyPropertyChanged, System.IDisposable, System.Windows.Markup.IComponentConnector
     {
         public SignalXY CreateSignalXY(double[] xs, double[] ys, Pena p, bool first)
         {

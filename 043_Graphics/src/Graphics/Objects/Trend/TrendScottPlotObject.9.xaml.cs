@@ -1,7 +1,3 @@
-using Graphics.Objects.Trend.Boutons;
-using Graphics.Objects.Trend.Gestion;
-using Graphics.Objects.Trend.MouseActions;
-using Graphics.Objects.Trend.Spctrum;
 using ScottPlot;
 using ScottPlot.Plottables;
 using System;

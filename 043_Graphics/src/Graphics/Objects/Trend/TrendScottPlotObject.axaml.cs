@@ -1,4 +1,3 @@
-using Graphics.PopUps;
 using Newtonsoft.Json;
 using ScottPlot;
 using ScottPlot.AxisPanels;

@@ -1194,5 +1194,36 @@ namespace Graphics.Objects.ViewModel
         && EventTime == other.EventTime
         && Commentary == other.Commentary;
     }
+
+    /// <summary>
+    /// The fields of the alarm for one CSV line, in the order of the headers (the names of
+    /// Constants.CsvAlarmsHeaders plus MESSAGE, GROUP, DESCRIPTION, COMMENTARY); without headers,
+    /// the fields of Constants.CsvAlarmsHeaders. An unknown header gives an empty field.
+    /// </summary>
+    public object[] ConvertToCsvLineFields(List<string> lHeaders)
+    {
+      lHeaders ??= new List<string>(Constants.CsvAlarmsHeaders);
+      var fields = new object[lHeaders.Count];
+      for (int i = 0; i < lHeaders.Count; i++)
+      {
+        fields[i] = lHeaders[i] switch
+        {
+          "TAGNAME" => TagName,
+          "TYPE" => Type,
+          "STATE" => AlarmState?.ValueString,
+          "PRIORITY" => Priority?.ValueString,
+          "TAGVALUE" => TagValue,
+          "STARTTIME" => StartTime?.ValueString,
+          "RETURNTIME" => ReturnTime?.ValueString,
+          "ACKTIME" => AckTime?.ValueString,
+          "MESSAGE" => OriginalMessage?.ValueString,
+          "GROUP" => Group?.ValueString,
+          "DESCRIPTION" => TagDescription,
+          "COMMENTARY" => Commentary,
+          _ => ""
+        };
+      }
+      return fields;
+    }
   }
 }

@@ -1,11 +1,9 @@
-using Editors.Models;
 using System.ComponentModel;
 using System.Windows.Media;
 using WPFHelpers;
 using WPFHelpers.Converters;
 using System.Windows;
 using Kernel.Helpers;
-using Kernel.Models;
 using System;
 
 namespace Graphics.Objects.Properties.BrushControl

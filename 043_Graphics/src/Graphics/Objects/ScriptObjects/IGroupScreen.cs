@@ -1,0 +1,10 @@
+namespace Graphics.Objects.ScriptObjects
+{
+    /// <summary>
+    /// Script view of a group screen (a screen shown inside a screen).
+    /// </summary>
+    public interface IGroupScreen : IAbstractGObject
+    {
+        string GetCurrentScreen();
+    }
+}

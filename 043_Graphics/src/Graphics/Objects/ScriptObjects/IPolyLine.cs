@@ -1,0 +1,9 @@
+namespace Graphics.Objects.ScriptObjects
+{
+    /// <summary>
+    /// Script view of a polyline.
+    /// </summary>
+    public interface IPolyLine : IAbstractGObjectRotatable
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Graphics.Objects.ScriptObjects
+{
+    /// <summary>
+    /// Script view of a polygon.
+    /// </summary>
+    public interface IPolygon : IAbstractGObjectRotatable
+    {
+    }
+}
