@@ -10,7 +10,7 @@ namespace DorvaRex
     public class DriverItem
     {
         private string ioValue;
-        public string IoTag
+        public string Io
         { get { return ioValue; } set { ioValue = value; } }
 
         private string addressValue;

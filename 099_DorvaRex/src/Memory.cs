@@ -102,7 +102,7 @@ namespace DorvaRex
         {
             if (ItemsCount() > 0)
             {
-                return items[0].IoTag;
+                return items[0].Io;
             }
 
             return "";
@@ -176,7 +176,7 @@ namespace DorvaRex
 
                 // A register bit tag without a dot reads bit 0. Every other tag returns -1,
                 // meaning it is not a bit of a register.
-                if (item.IoTag.ToLower() == "inputregister" || item.IoTag.ToLower() == "holdingregister")
+                if (item.Io.ToLower() == "inputregister" || item.Io.ToLower() == "holdingregister")
                 {
                     return itemAIx;
                 }
@@ -382,12 +382,12 @@ namespace DorvaRex
 
         public int GetPacketSize(DriverItem item)
         {
-            if (item.IoTag.ToLower() == "holdingregister")
+            if (item.Io.ToLower() == "holdingregister")
             {
                 return blockSize;
             }
 
-            else if (item.IoTag.ToLower() == "inputregister")
+            else if (item.Io.ToLower() == "inputregister")
             {
                 return blockSize;
             }

@@ -26,14 +26,7 @@ namespace DriverEditor.Util
         /// </summary>
         static DriverUtil()
         {
-            driverEditor = new DriverEditor(); databaseEditor = new DBEditor(); opcUaEditor = new OPCUAEditor(); driverPathByServer = new string[] {null, Paths.PIPath,
-                                                                                                                                                                Paths.OPCHDAClientPath,
-                                                                                                                                                                Paths.OPCDAClientPath,
-                                                                                                                                                                Paths.OPCUAClientPath,
-                                                                                                                                                                Paths.DatabasePath,
-                                                                                                                                                                Paths.DriverPath,
-                                                                                                                                                                null,
-                                                                                                                                                            };
+            driverEditor = new DriverEditor(); databaseEditor = new DBEditor(); opcUaEditor = new OPCUAEditor();
 
             // Only the OPC UA, database and generic driver slots have editors. Types with a path
             // but no editor here still resolve to null in the path and document helpers.

@@ -38,7 +38,8 @@ namespace DriverEditor.Util
         private static readonly OPCUAEditor opcUaEditor;
         private static readonly Dictionary<string, ServerType> serverTypeByName;
         private static readonly AbstractEditor[] allEditors;
-        private static readonly string[] driverPathByServer;
+        // Read on each use: the folders follow the project open now (a runtime may load another).
+        private static string[] driverPathByServer => new string[] { null, Paths.PIPath, Paths.OPCHDAClientPath, Paths.OPCDAClientPath, Paths.OPCUAClientPath, Paths.DatabasePath, Paths.DriverPath, null };
 
         #endregion
 
