@@ -44,6 +44,7 @@ namespace Kernel.Engine
         Write = Simple,
         ENG_EVENT_UNDEFINED = Simple,
         TAG_CHANGE = Simple,
+        Gui = Simple,
     }
 
     /// <summary>

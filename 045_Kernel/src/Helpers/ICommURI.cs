@@ -33,7 +33,7 @@ namespace Kernel.Helpers
 	 {
 		 None,
 		 // A tag without communication.
-		 DAQ = None, SAME_AS_WEB = None,
+		 DAQ = None, SAME_AS_WEB = None, ES_Type_None = None,
 		 PI,
 		 OpcHDA,
 		 OPC_HDA = OpcHDA, OPCHDA = OpcHDA, HDA = OpcHDA, HistorianServer = OpcHDA, kDesktop = OpcHDA, OPCItemServer = OpcHDA,

@@ -5,7 +5,8 @@ namespace Kernel.Tag
 {
     public enum EnumTagType { None, Integer, INTEGER = Integer, Int32 = Integer, Lint = Integer, Word = Integer, MEMBER = Integer, String, STRING = String,
         Float, FLOAT = Float, EnumVariableAnalog = Float, DOUBLE = Float, TagType_Double = Float, REAL = Float, Numeric = Float, Boolean, BOOLEAN = Boolean, Bit = Boolean, TypeBool = Boolean,
-        DateTime, Date = DateTime, DATETIME = DateTime, TAG_DATETIME = DateTime, HPDT = DateTime, Double = Float }
+        DateTime, Date = DateTime, DATETIME = DateTime, TAG_DATETIME = DateTime, HPDT = DateTime, Double = Float,
+        UDT = None, TagIntegerType = Integer, ULONG = Integer, TagString = String, TagDouble = Float, Real = Float }
 
     /// <summary>
     /// Bit flags; Good sets the top two bits, and Low/HighLimited keep bit 6 with a low limit bit,
@@ -16,7 +17,7 @@ namespace Kernel.Tag
     /// The OPC UA client's names of the qualities it sets (a communication error is NotConnected).
     /// </summary>
     public enum TagQualities { Bad = EnumQuality.Bad, CommError = EnumQuality.NotConnected }
-    public enum EnumTagStringErrors { NoError, OkValid = NoError, Valid = NoError, EmptyError = NoError, Success = NoError, NoErrors = NoError, NOERROR = NoError, StringOk = NoError,
+    public enum EnumTagStringErrors { NoError, OkValid = NoError, Valid = NoError, EmptyError = NoError, Success = NoError, NoErrors = NoError, NOERROR = NoError, StringOk = NoError, NO_ERRORS = NoError, STRING_ERROR_NONE = NoError,
         InvalidTag, Tag = InvalidTag, InvalidPath, Path = InvalidPath, InvalidMember, Member = InvalidMember, InvalidIndex, Index = InvalidIndex,
         InvalidProperty, Property = InvalidProperty, MissingMember, InvalidDynamicVector, DynamicVector = InvalidDynamicVector }
 

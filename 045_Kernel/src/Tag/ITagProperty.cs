@@ -81,7 +81,7 @@ namespace Kernel.Tag
         /// activate and forceSendProperties control whether the subscription starts active and
         /// whether the current properties are sent right away.
         /// </summary>
-        void Subscribe(Kernel.Tag.IEvent ev, bool activate, bool forceSendProperties);
+        void Subscribe(Kernel.Tag.IEvent ev, bool activate, bool forceSendProperties = false);
         bool IsSubscribed(IEvent ev);
         
         bool NeedsSync { get; set; }

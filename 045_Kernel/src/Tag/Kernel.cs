@@ -160,7 +160,7 @@ namespace Kernel.Tag {
     public class VectorTagEnumerator : TagEnumerator {
         private bool _allowTagInIndex;
         private bool _validateDynamicTagIndex;
-        public VectorTagEnumerator(string code, System.Collections.Generic.Dictionary<string, string> screenTagsDic) : base(code, screenTagsDic) {
+        public VectorTagEnumerator(string code, System.Collections.Generic.Dictionary<string, string> screenTagsDic = null) : base(code, screenTagsDic) {
         }
 
         public VectorTagEnumerator(string code, TagManager tm, System.Collections.Generic.Dictionary<string, string> screenTagsDic) : base(code, tm, screenTagsDic) {

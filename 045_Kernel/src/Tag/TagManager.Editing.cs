@@ -178,7 +178,7 @@ namespace Kernel.Tag
                     return EnumTagStringErrors.InvalidMember + ": " + tagName;
                 if (!string.IsNullOrEmpty(type) && !string.Equals(type, "Generic", StringComparison.OrdinalIgnoreCase))
                 {
-                    string tagType = tag is ITag atomic ? atomic.Type.ToString() : tag.StringType;
+                    string tagType = tag.StringType;
                     if (!string.Equals(tagType, type, StringComparison.OrdinalIgnoreCase))
                         return EnumTagStringErrors.InvalidTag + ": " + tagName + " (" + tagType + ")";
                 }

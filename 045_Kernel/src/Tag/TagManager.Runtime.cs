@@ -293,7 +293,7 @@ namespace Kernel.Tag
             ITypeString tag = GetRuntimeTagFromTagName(tagName);
             if (tag == null)
                 return "";
-            string type = tag is ITag atomic ? atomic.Type.ToString() : tag.StringType ?? "";
+            string type = tag.StringType ?? "";
             if (!withDimensions)
                 return type;
             switch (tag)
@@ -788,7 +788,7 @@ namespace Kernel.Tag
                 {
                     if (!loadAll && wanted != null && !wanted.Contains(tag.AtomicName))
                         continue;
-                    items.Add(new DataWatcherItem(tag.AtomicName, RowType(tag), tag is ITag atomic ? atomic.Type.ToString() : tag.StringType));
+                    items.Add(new DataWatcherItem(tag.AtomicName, RowType(tag), tag.StringType));
                 }
             }
             return items;

@@ -90,6 +90,14 @@ namespace WPFHelpers.Collections
             }
         }
 
+        /// <summary>
+        /// Detaches every CollectionChanged handler; the items stay in the collection.
+        /// </summary>
+        public void ClearOnCollectionChanged()
+        {
+            _CollectionChanged = null;
+        }
+
         public bool IsOnCollectionChangedRegistered(NotifyCollectionChangedEventHandler prospectiveHandler)
         {
             if (_CollectionChanged != null)

@@ -671,12 +671,12 @@ namespace TagsEditor.PropertyObjects
         /// </summary>
         public List<string> GetPropertiesNamesToEnabled()
         {
-            // This lists the public properties whose type is IPropEdit or implements it. These are
+            // This lists the public properties whose type is IPropertyEnabled or implements it. These are
             // the properties the enabled state is applied to.
             return this.GetType().GetProperties().Cast<PropertyInfo>().Where<PropertyInfo>(
                 (Func<PropertyInfo, bool>) (oProperty =>
-                    oProperty.PropertyType.Equals(typeof(ConfigSuite.FieldWrappers.IPropEdit))
-                    || oProperty.PropertyType.GetInterfaces().Contains(typeof(ConfigSuite.FieldWrappers.IPropEdit)))).Select<PropertyInfo, string>((Func<PropertyInfo, string>) (oProperty => oProperty.Name)).ToList<string>();
+                    oProperty.PropertyType.Equals(typeof(IPropertyEnabled))
+                    || oProperty.PropertyType.GetInterfaces().Contains(typeof(IPropertyEnabled)))).Select<PropertyInfo, string>((Func<PropertyInfo, string>) (oProperty => oProperty.Name)).ToList<string>();
         }
 
         /// <summary>
