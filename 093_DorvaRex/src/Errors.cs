@@ -18,5 +18,13 @@ namespace DorvaRex
         public Errors()
         {
         }
+
+        /// <summary>
+        /// Return codes of the runtime's methods; the failures are the keys of TableOfErrors.
+        /// </summary>
+        public static class ErrorCode
+        {
+            public const int SUCCESS = 0;
+        }
     }
 }

@@ -8,8 +8,6 @@ using System.Resources;
 using ConfigSuite.Configuration;
 using DocumentTools;
 using Editors;
-using Editors.Utils;
-using TunnelingEditor.Common;
 using TunnelingEditor.FakeEditors;
 
 namespace TunnelingEditor

@@ -3,13 +3,9 @@ using System.Collections.Generic;
 using System.Text.RegularExpressions;
 using System.Runtime.Serialization;
 
-using Kernel.Comms;
-using Kernel.Instructions;
-using Kernel.Impl.Configuration;
 using Kernel.Tag;
 using Kernel.Messages;
 using Kernel.Helpers;
-using Kernel.Elements.Collections;
 using Kernel.Logic;
 
 using ConfigSuite.Internationalization;

@@ -135,7 +135,7 @@ namespace VXLEngine
             }
 
             // With no pending document action nothing is written, even if the logic is enabled.
-            if (_doc.Action == Actions.None)
+            if (_doc.Action == Actions.NONE)
             {
                 return;
             }

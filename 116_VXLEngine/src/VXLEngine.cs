@@ -69,6 +69,10 @@ namespace VXLEngine
         {
             get
             {
+                // The engine takes the tags linked to VXL documents (server "VXL", as the editor
+                // names it).
+                if (_listenerRule == null)
+                    _listenerRule = new CommListenerRule(EngineName, "VXL");
                 return _listenerRule;
             }
         }

@@ -109,7 +109,7 @@ namespace VXLEngine
 
             if (m_evDbrUpdate == null)
             {
-                m_evDbrUpdate = eng.CreateEvent(Kernel.Engine.EngEventType.ShowTagReadUpdate, Kernel.Tag.TagEventType.DbrUpdate);
+                m_evDbrUpdate = eng.CreateEvent(Kernel.Engine.EngEventType.Simple, Kernel.Tag.TagEventType.Asynchronous);
                 m_evDbrUpdate.Id = 0;
             }
             m_evDbrUpdate.Info = args;
@@ -140,7 +140,7 @@ namespace VXLEngine
             oValueTratado = oValue;
 
             switch (Tag.Value.Type) {
-                case Kernel.Tag.EnumTagType.Real:
+                case Kernel.Tag.EnumTagType.Float:
                     if (!float.TryParse(oValue.ToString(), out floatValue))
                         oValueTratado = floatValue;
 
@@ -206,7 +206,7 @@ namespace VXLEngine
             // Before any read, m_oOldValue is null and Convert turns it into 0, false or
             // DateTime.MinValue. A tag holding a value other than that counts as modified.
             switch (Tag.Value.Type) {
-                case Kernel.Tag.EnumTagType.Real:
+                case Kernel.Tag.EnumTagType.Float:
                     if (Tag.Value.ValueReal != System.Convert.ToDouble(m_oOldValue))
                         m_bModified = true;
 

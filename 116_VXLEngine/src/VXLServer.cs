@@ -118,7 +118,7 @@ namespace VXLEngine
             {
                 // The numbers given to m_nTipoValor must follow the codes used in PhiSetData: 2
                 // for int, 8 for double, 9 for bool and 10 for string.
-                case Kernel.Tag.EnumTagType.Int:
+                case Kernel.Tag.EnumTagType.Integer:
                     //* Inteiro
                     cValorDado.m_nTipoValor = 2;
                     cValorDado.m_nValor = item.ValueToWriteInt;
@@ -136,7 +136,7 @@ namespace VXLEngine
                     cValorDado.m_dValor = item.ValueToWriteReal;
                     break;
 
-                case Kernel.Tag.EnumTagType.Bool:
+                case Kernel.Tag.EnumTagType.Boolean:
                     //* Booleano
                     cValorDado.m_nTipoValor = 9;
                     cValorDado.m_bValor = item.ValueToWriteBool;
@@ -144,7 +144,7 @@ namespace VXLEngine
 
                 // Tags without a type, and DateTime tags, have no value code here, so they are
                 // rejected with the same code 3 used for arrays.
-                case Kernel.Tag.EnumTagType.Undefined:
+                case Kernel.Tag.EnumTagType.None:
                 case Kernel.Tag.EnumTagType.DateTime:
                     return 3;
             }
@@ -168,11 +168,11 @@ namespace VXLEngine
 
                 // Only a DateTime timestamp can be sent, so every other type ends the call with
                 // code 4 and the callback is never made.
-                case Kernel.Tag.EnumTagType.Undefined:
-                case Kernel.Tag.EnumTagType.Int:
+                case Kernel.Tag.EnumTagType.None:
+                case Kernel.Tag.EnumTagType.Integer:
                 case Kernel.Tag.EnumTagType.String:
                 case Kernel.Tag.EnumTagType.Double:
-                case Kernel.Tag.EnumTagType.Bool:
+                case Kernel.Tag.EnumTagType.Boolean:
                     return 4;
             }
 

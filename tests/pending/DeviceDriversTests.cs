@@ -36,13 +36,16 @@ namespace Tests
 
 		private static int Int(string tag) => Convert.ToInt32(Tag(tag).Value);
 
-		// One project for all: DriverUtil keeps the folders of the first project it saw (see the
-		// report), so each driver gets its own channels and tags in this one project.
+		// One project for all: DriverUtil keeps the folders of the first project it saw in the
+		// process, so each driver gets its own channels and tags in that one project.
 		private static readonly Lazy<string> project = new(() =>
 		{
 			string file = Path.Combine(Directory.CreateTempSubdirectory().FullName, "Test.prj");
 			ProjectSettingsHandler.newProjectSettings(file);
-			return file;
+			Paths.Project = file;
+			// <project>/Driver/<type>/<channel>/<device>.drv
+			string used = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(DriverUtil.GetDriverFilePath("Probe/Dev", "Omron")), "..", "..", ".."));
+			return Directory.GetFiles(used, "*.prj").FirstOrDefault() ?? file;
 		});
 
 		private static string[] names;
@@ -148,8 +151,36 @@ namespace Tests
 		[Fact]
 		public void SiemensS7Symbolic()
 		{
-			RunDriver("Siemens-TIA", Config("IP", "127.0.0.1", "Timeout", "1"), Config("IP", Unreachable, "Timeout", "1"),
+			RunDriver("Siemens-TIA", Config("Ip", "127.0.0.1", "Timeout", "1"), Config("Ip", Unreachable, "Timeout", "1"),
 				new() { ["Address"] = "Data.Speed" }, readWrite: false);
+		}
+
+		[Fact]
+		public void Bacnet()
+		{
+			RunDriver("Bacnet", Config("Ip", "127.0.0.1", "Port", "47808"), Config("Ip", Unreachable, "Port", "47808"),
+				new() { ["Object"] = "Analog_Value", ["Instance"] = "1", ["Property"] = "Present_Value" });
+		}
+
+		[Fact]
+		public void Melsec()
+		{
+			RunDriver("Mitsubishi", Config("Ip", "127.0.0.1", "Port", "5007"), Config("Ip", Unreachable, "Port", "5007"),
+				new() { ["Io"] = "D", ["Address"] = "100", ["Type"] = "Signed Word", ["Length"] = "1" });
+		}
+
+		/// <summary>The S5 over AS511: the PLC stand-in (stubs/S5Plc) answers on a local port; nothing listens on the other.</summary>
+		[Fact]
+		public void SiemensS5()
+		{
+			using var plc = new S5Plc.AS511Plc();
+			var free = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+			free.Start();
+			int closedPort = ((System.Net.IPEndPoint)free.LocalEndpoint).Port;
+			free.Stop();
+			RunDriver("Siemens-S5", Config("Ip", "127.0.0.1", "Type", "TCP/IP", "Port", plc.Port.ToString(), "Timeout", "1000"),
+				Config("Ip", "127.0.0.1", "Type", "TCP/IP", "Port", closedPort.ToString(), "Timeout", "1000"),
+				new() { ["Register"] = "DB(Data Block)", ["Number"] = "1", ["Address"] = "0", ["Type"] = "Signed Word", ["Length"] = "1" });
 		}
 	}
 }

@@ -23,6 +23,8 @@ namespace Kernel.Helpers
         DoNothing = NONE,
         READ_ALL,
         WriteAndConfirm,
-        Unsubscribe
+        Unsubscribe,
+        // A VXL group whose values are being restored: its items may change whatever its logic says.
+        Canceling
     }
 }

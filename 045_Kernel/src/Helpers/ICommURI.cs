@@ -50,7 +50,9 @@ namespace Kernel.Helpers
 		 ITtuning = Simulation,
 		 Virtual = Simulation,
 		 Csv,
-		 DriverClient
+		 DriverClient,
+		 // The VXL engine's links ("VXL\t<document>\t<item>").
+		 VXL
 	 }	
 	 #endregion
 

@@ -8,7 +8,6 @@ using System.Threading;
 using System.Windows;
 using System.Windows.Documents;
 using ConfigSuite;
-using WPFHelpers.Utilities;
 using System.ComponentModel;
 using System.Collections.ObjectModel;
 using System.Collections.Specialized;
@@ -17,8 +16,6 @@ using Kernel.Messages;
 using Kernel.Collections;
 using WPFHelpers.Collections;
 using System.Xml.Serialization;
-using TunnelingEditor.Utils.Compilation;
-using WPFHelpers.Threading.Tasks;
 using TunnelingEditor.FakeEditors;
 
 namespace TunnelingEditor
@@ -545,7 +542,7 @@ namespace TunnelingEditor
                     // Enumeration stops at the first tag with a parse error, so tags after it in
                     // the same text are not considered.
                     while (tagEnum.MoveNext()
-                        && tagEnum.Current.ErrorCode.Key == Kernel.Tag.EnumTagStringErrors.NONE)
+                        && tagEnum.Current.ErrorCode.Key == Kernel.Tag.EnumTagStringErrors.NoError)
                     {
                         Kernel.Tag.ITag tagParse = tagEnum.FindTag(tagEnum.Current) as Kernel.Tag.ITag;
                         if (tagParse != null)
@@ -911,7 +908,7 @@ namespace TunnelingEditor
                         continue;
 
                     KeyValuePair<Kernel.Tag.EnumTagStringErrors, string> errorCode = tagEnum.Current.ErrorCode;
-                    if (errorCode.Key != Kernel.Tag.EnumTagStringErrors.NONE)
+                    if (errorCode.Key != Kernel.Tag.EnumTagStringErrors.NoError)
                     {
                         errors.Add(new Kernel.Messages.MessageData(string.Format(ConfigSuite.Internationalization.StringTable.GeneralValidation_Error,
                             string.Format("{0} - {1}", errorCode.Key, errorCode.Value),

@@ -25,6 +25,10 @@ namespace TunnelingEditor
         /// </summary>
         public static IList<IEditor> SupportedEditors;
 
+        public TunEditor() : base(new TunDocumentFactory(), null)
+        {
+        }
+
         /// <summary>
         /// Initialize the supported editors.Use this method carefully. The ideal is to
         /// call it once within the TunDocumentFactory constructor.
@@ -190,7 +194,7 @@ namespace TunnelingEditor
             {
                 // Each upgrade step is tested on its own, so data older than 0.9 runs both blocks
                 // and every document is rebuilt twice.
-                if (Configuration.Version.CompareVersion("0.9") < 0)
+                if (ConfigSuite.Configuration.Version.CompareVersion("0.9") < 0)
                 {
                     // Null or empty results are skipped, so a project with no tunneling documents
                     // upgrades without error.
@@ -208,7 +212,7 @@ namespace TunnelingEditor
                 }
 
 
-                if (Configuration.Version.CompareVersion("0.11") < 0)
+                if (ConfigSuite.Configuration.Version.CompareVersion("0.11") < 0)
                 {
                     IList<IDocument> allTunDocs = LoadAllDocuments();
                     if (allTunDocs != null && allTunDocs.Count > 0)

@@ -13,13 +13,9 @@ using Kernel.Tag;
 using Kernel.Helpers;
 using Kernel.Messages;
 
-using ConfigSuite.Editors;
-using ConfigSuite.Editors.DragDrop;
 using ConfigSuite.Configuration;
 using ConfigSuite.Internationalization;
 
-using Editors.Controls.Tagging;
-using Editors.Controls.Expression;
 using Editors.Controls.Validation;
 
 #endregion

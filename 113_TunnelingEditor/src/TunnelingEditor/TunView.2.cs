@@ -15,7 +15,6 @@ using System.Windows.Controls;
 using System.Windows.Data;
 using System.Windows.Threading;
 using WPFHelpers.Controls;
-using WPFHelpers.Helpers;
 using Control = System.Windows.Controls.Control;
 using UserControl = System.Windows.Controls.UserControl;
 using TunnelingEditor;

@@ -1,13 +1,10 @@
-using ConfigSuite.CScriptCode;
 using Editors;
 using Editors.Controls;
 using Editors.Controls.Validation;
-using Editors.MVVMHelper;
 using Kernel.Helpers;
 using Kernel.Messages;
 using ConfigSuite;
 using ConfigSuite.Internationalization;
-using ConfigSuite.Code;
 using ConfigSuite.ProjectSettings;
 using System;
 using System.ComponentModel;

@@ -2,14 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.IO;
-using TunnelingEditor.Objects.Enums;
 using System.Windows;
 using System.Windows.Controls;
 
-using ConfigSuite.AccessManager;
 using ConfigSuite.Internationalization;
 using Editors;
-using Kernel.Utility;
 using Memento;
 
 using Microsoft.Win32;

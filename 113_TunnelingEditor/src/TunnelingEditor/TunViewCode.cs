@@ -23,6 +23,8 @@ namespace TunnelingEditor
 	{
 		#region Events
 
+		public delegate void SelectDocPropertiesHandler();
+
 		public event SelectDocPropertiesHandler SelectDocPropertiesEvent
 		{
 			add { selectDocProperties += value; }
@@ -55,8 +57,6 @@ namespace TunnelingEditor
 		#endregion
 
 		#region Properties
-
-		public bool CanModifyGroups { get; set; }
 
 		public TunDocument Settings
 		{

@@ -1,6 +1,5 @@
 using ConfigSuite.Internationalization;
 using Editors;
-using Kernel.TableManagement;
 using System;
 
 namespace TunnelingEditor.FakeEditors {

@@ -8,22 +8,16 @@ using System.Windows;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
 
-using ComponentBuilder;
-
 using ConfigSuite;
 using ConfigSuite.Internationalization;
 
 using Editors;
 
 using Kernel;
-using Kernel.Instructions;
-using Kernel.Internationalization;
 using Kernel.Helpers;
 using Kernel.Logic;
 using Kernel.Messages;
-using Kernel.OPC;
 using Kernel.Tag;
-using Kernel.Transactions;
 using WPFHelpers;
 
 namespace VXLEditor
@@ -37,10 +31,10 @@ namespace VXLEditor
         public VXLDocument()
             : base()
         {
-            // A new document starts with port 1, an enable condition of "TRUE" and black text.
+            // A new document starts with port 1, an enable condition of "TRUE" and black text
+            // (Foreground).
             serverPort = 1;
             enable = "TRUE";
-            foreground = Brushes.Black;
         }
 
         public VXLDocument(bool hasFile)
@@ -48,7 +42,6 @@ namespace VXLEditor
         {
             serverPort = 1;
             enable = "TRUE";
-            foreground = Brushes.Black;
             HasFile = hasFile;
         }
 
@@ -98,10 +91,12 @@ namespace VXLEditor
         string enable;
 
 
-        System.Windows.Media.Brush foreground;
-        public System.Windows.Media.Brush Foreground
+        // Typed object (a Brush) so that the document loads where WPF is missing (the Linux
+        // runtime); black until set.
+        object foreground;
+        public object Foreground
         {
-            get { return foreground; }
+            get { return foreground ?? (foreground = Brushes.Black); }
             set
             {
                 if (foreground != value)
@@ -230,7 +225,7 @@ namespace VXLEditor
             return WPFHelpers.Res.GetBmpPackedImageUri("/Icons/Comm.ico", "VXLEditor");
         }
 
-        public override string BrowseItem(Window parent, string item)
+        public override string BrowseItem(object parent, string item)
         {
             try
             {
@@ -239,14 +234,14 @@ namespace VXLEditor
                 System.Windows.Forms.Integration.WindowsFormsHost host = new System.Windows.Forms.Integration.WindowsFormsHost();
                 browserControl = new OPCBrowser.BrowserControl();
                 host.Child = browserControl;
-                (parent.Content as System.Windows.Controls.Panel).Children.Add(host);
+                (((Window)parent).Content as System.Windows.Controls.Panel).Children.Add(host);
                 host.Visibility = System.Windows.Visibility.Hidden;
 
                 double x = 0, y = 0;
 
                 OPCBrowser.BrowseData br = browserControl.BrowseTCP(ServerIP, ServerPort.ToString(), item, 0, x, y);
 
-                (parent.Content as System.Windows.Controls.Panel).Children.Remove(host);
+                (((Window)parent).Content as System.Windows.Controls.Panel).Children.Remove(host);
                 host.Dispose();
 
                 // An empty selection or any exception leaves the item as it was.
@@ -453,7 +448,7 @@ namespace VXLEditor
                         // Each tag token that fails to parse adds one error against the Enable
                         // property and makes the result false, while the remaining tokens are
                         // still checked.
-                        if (te.Current.ErrorCode.Key != EnumTagStringErrors.OK)
+                        if (te.Current.ErrorCode.Key != EnumTagStringErrors.NoError)
                         {
                             errors.Add(new MessageData(string.Format(ConfigSuite.Internationalization.StringTable.GeneralValidation_Error, string.Format("{0} - {1}", te.Current.ErrorCode.Key, te.Current.ErrorCode.Value), Name, "Enable"), FullNameDocument, GetEditorReference("Enable")));
                             result = false;
@@ -480,7 +475,7 @@ namespace VXLEditor
             compiler.Units.Add(enableLogic);
 
             // At runtime an existing library file is loaded instead of being compiled again.
-            if (isRuntime && File.Exists(Path.Combine(Folder, "ValroVo.CustomLogic." + Name) + ".dll"))
+            if (isRuntime && File.Exists(System.IO.Path.Combine(Folder, "ValroVo.CustomLogic." + Name) + ".dll"))
                 return compiler.Load();
 
             return compiler.Compile(true);

@@ -11,7 +11,7 @@ namespace VXLEditor
 {
     public class VXL_Editor : AbstractEditor, ICommunicationEditor
     {
-        private VXL_Editor ()
+        public VXL_Editor() : base(new DocumentEditor.DocumentFactory(), new VxlEditorFactory.VxlViewFactory())
         {
             
         }
@@ -39,7 +39,7 @@ namespace VXLEditor
 
         public override string Server
         {
-            get { return ""; }
+            get { return "VXL"; }
         }
 
         public override string DocDirectory

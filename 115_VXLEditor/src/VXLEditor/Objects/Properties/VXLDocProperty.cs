@@ -7,7 +7,7 @@ namespace VXLEditor.Objects.Properties
     /// <summary>
     /// The display name is given as a resource key rather than literal text.
     /// </summary>
-    [AttributeDisplayNameAttribute("DisplayName_VXLDocument")]
+    [AttributeDisplayName("DisplayName_VXLDocument")]
     public class VXLDocProperty : GenericDocProperty
     {
         /// <summary>

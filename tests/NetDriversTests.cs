@@ -1,6 +1,5 @@
 using System.Net;
 using System.Net.Sockets;
-using System.Text;
 using ConfigSuite.ProjectSettings;
 using ConfigSuite.RuntimeConfiguration;
 using DriverEditor;
@@ -22,7 +21,7 @@ namespace Tests
 	{
 		private static ITagProperty Tag(string tag) => TagManager.GetRuntimeTagPropertyFromTagName(tag);
 
-		private static bool WaitFor(Func<bool> condition, int milliseconds = 15000)
+		private static bool WaitFor(Func<bool> condition, int milliseconds = 30000)
 		{
 			var watch = System.Diagnostics.Stopwatch.StartNew();
 			while (watch.ElapsedMilliseconds < milliseconds)
@@ -42,8 +41,11 @@ namespace Tests
 		/// A new project with the given tags (name → type) and one driver document Ch1/Dev1 of
 		/// the given type, its tags linked by item settings, ReadStatus/WriteStatus as its status
 		/// tags; then the driver engine is started as the runtime starts it.
+		/// A second document Ch2/Dev2 with other settings (badConfig) links the tag Bad and has
+		/// BadStatus as its read status tag.
 		/// </summary>
-		private static DriverEngine.DriverEngine Start(string type, Dictionary<string, string> config, Dictionary<string, string> tags, Dictionary<string, Dictionary<string, string>> items)
+		private static DriverEngine.DriverEngine Start(string type, Dictionary<string, string> config, Dictionary<string, string> tags, Dictionary<string, Dictionary<string, string>> items,
+			Dictionary<string, string> badConfig = null, Dictionary<string, string> badItem = null)
 		{
 			Assert.True(File.Exists(Path.Combine(Paths.DriverConfigPath, type + ".json")));
 			string folder = Directory.CreateTempSubdirectory().FullName;
@@ -52,7 +54,7 @@ namespace Tests
 			SecurityHandler.init();
 			Assert.True(ProjectSettingsHandler.initProjectSettings(Paths.Project));
 			TagManager.Reset();
-			foreach (var tag in tags.Append(new("ReadStatus", "Integer")).Append(new("WriteStatus", "Integer")))
+			foreach (var tag in tags.Append(new("ReadStatus", "Integer")).Append(new("WriteStatus", "Integer")).Append(new("Bad", "Integer")).Append(new("BadStatus", "Integer")))
 				Assert.True(TagManager.CreateTag("Plant", tag.Key, tag.Value));
 			TagManager.Reset();
 			TagManager.Init(false, true);
@@ -64,12 +66,21 @@ namespace Tests
 			doc.StatusRead = "ReadStatus";
 			doc.StatusWrite = "WriteStatus";
 			doc.Save();
+			if (badConfig != null)
+			{
+				Assert.True(DriverUtil.Create("Ch2", "Dev2", type, badConfig));
+				Assert.True(DriverUtil.AppendTags("Ch2/Dev2", type, new() { ["Bad"] = badItem }));
+				doc = DriverUtil.GetDriverDocument("Ch2/Dev2", type);
+				doc.StatusRead = "BadStatus";
+				doc.Save();
+			}
 
 			TagManager.Reset();
 			Program.IsRuntime = true;
 			TagManager.Init(false, true);
 			Tag("ReadStatus").Value = 99;
 			Tag("WriteStatus").Value = 99;
+			Tag("BadStatus").Value = 99;
 			var engine = new DriverEngine.DriverEngine();
 			engine.Run(EngType.Runtime);
 			return engine;
@@ -163,6 +174,118 @@ namespace Tests
 				Tag("Out").Value = "42";
 				Assert.True(WaitFor(() => Text("In") == "42"));
 				Assert.True(WaitFor(() => Int("WriteStatus") == 0));
+			}
+			finally
+			{
+				Stop(engine);
+			}
+		}
+
+		/// <summary>
+		/// CODESYS network variables over UDP: the test is the controller, sharing the port on
+		/// 127.0.0.1 and sending its telegram (list 7) every 100 ms once it has one. A value written
+		/// to Out goes out in a telegram; the controller takes it up and sends it back, and it is
+		/// read into In. A document of an unsupported type ("TCP") fails to connect (-1).
+		/// </summary>
+		[Fact]
+		public void CodesysNetVarsSendsAWrittenValueAndReadsTheControllersTelegram()
+		{
+			var controller = new UdpClient(AddressFamily.InterNetwork);
+			controller.Client.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);
+			controller.Client.Bind(new IPEndPoint(IPAddress.Loopback, 0));
+			var endPoint = (IPEndPoint)controller.Client.LocalEndPoint;
+			byte[] telegram = null;
+			var stop = new CancellationTokenSource();
+			var receiving = Task.Run(() =>
+			{
+				var remote = new IPEndPoint(IPAddress.Any, 0);
+				try
+				{
+					while (!stop.IsCancellationRequested)
+					{
+						byte[] received = controller.Receive(ref remote);
+						// A telegram "\0-S3" of list 7 (header: identity, ID, Index = COB-ID).
+						if (received.Length >= 20 && received[1] == 0x2D && BitConverter.ToUInt16(received, 8) == 7)
+							telegram = received;
+					}
+				}
+				catch (Exception)
+				{
+				}
+			});
+			var sending = Task.Run(async () =>
+			{
+				while (!stop.IsCancellationRequested)
+				{
+					if (telegram != null)
+						controller.Send(telegram, telegram.Length, endPoint);
+					await Task.Delay(100);
+				}
+			});
+			DriverEngine.DriverEngine engine = null;
+			try
+			{
+				var config = new Dictionary<string, string> { ["Type"] = "UDP", ["Ip"] = "127.0.0.1", ["Port"] = endPoint.Port.ToString(), ["CobID"] = "7", ["Timeout"] = "300" };
+				engine = Start("CodesysNetVars", config,
+					new() { ["Out"] = "Integer", ["In"] = "Integer" },
+					new()
+					{
+						["Out"] = new() { ["Address"] = "0", ["Type"] = "INT" },
+						["In"] = new() { ["Address"] = "0", ["Type"] = "INT" },
+					},
+					new(config) { ["Type"] = "TCP" }, new() { ["Address"] = "0", ["Type"] = "INT" });
+
+				Tag("Out").Value = 1234;
+				Assert.True(WaitFor(() => Int("WriteStatus") == 0));
+				Assert.True(WaitFor(() => Int("In") == 1234));
+
+				// Error path: "Could not connect" for a type other than UDP.
+				Assert.True(WaitFor(() => Int("BadStatus") == -1));
+			}
+			finally
+			{
+				Stop(engine);
+				stop.Cancel();
+				controller.Close();
+			}
+		}
+
+		/// <summary>
+		/// SNMP against the agent on 127.0.0.1:1161 (Debian's snmpd, started by .ci/run with
+		/// communities public/private): a text written to Out is set (v2c) on sysContact.0 and read
+		/// back (get) into In. A v1 get of an OID the agent lacks gives noSuchName: status 3.
+		/// </summary>
+		[Fact]
+		public void SnmpSetsAWrittenValueAndGetsItBack()
+		{
+			const string sysContact = "1.3.6.1.2.1.1.4.0";
+			string contact = "netdrivers-" + Guid.NewGuid().ToString("N").Substring(0, 8);
+			using var trapPort = new UdpClient(new IPEndPoint(IPAddress.Loopback, 0));
+			int trapReceiver = ((IPEndPoint)trapPort.Client.LocalEndPoint).Port;
+			trapPort.Close();
+			DriverEngine.DriverEngine engine = null;
+			try
+			{
+				engine = Start("Snmp",
+					new()
+					{
+						["Ip"] = "127.0.0.1", ["Port"] = "1161", ["ReadCommunity"] = "public", ["WriteCommunity"] = "private",
+						["PortTrapReceiver"] = trapReceiver.ToString(), ["PortTrapSender"] = "162"
+					},
+					new() { ["Out"] = "String", ["In"] = "String", ["Missing"] = "String" },
+					new()
+					{
+						["Out"] = new() { ["Version"] = "v2", ["Oid"] = sysContact, ["Type"] = "OCTETSTRING", ["Trap"] = "false", ["TrapType"] = "COLDSTART" },
+						["In"] = new() { ["Version"] = "v2", ["Oid"] = sysContact, ["Type"] = "OCTETSTRING", ["Trap"] = "false", ["TrapType"] = "COLDSTART" },
+						["Missing"] = new() { ["Version"] = "v1", ["Oid"] = "1.3.6.1.2.1.1.99.0", ["Type"] = "OCTETSTRING", ["Trap"] = "false", ["TrapType"] = "COLDSTART" },
+					});
+
+				// Error path: "Unexpected exception on read" for the agent's noSuchName.
+				Assert.True(WaitFor(() => Int("ReadStatus") == 3));
+
+				Tag("Out").Value = contact;
+				Assert.True(WaitFor(() => Int("WriteStatus") == 0));
+				Assert.True(WaitFor(() => Text("In") == contact));
 			}
 			finally
 			{

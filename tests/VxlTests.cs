@@ -1,0 +1,117 @@
+using ConfigSuite.ProjectSettings;
+using ConfigSuite.RuntimeConfiguration;
+using Kernel.Engine;
+using Kernel.Helpers;
+using Kernel.Security;
+using Kernel.Tag;
+using VXLEditor;
+using VXLEngine;
+using Xunit;
+
+namespace Tests
+{
+	public class VxlTests
+	{
+		private static bool WaitFor(Func<bool> condition, int milliseconds = 5000)
+		{
+			var watch = System.Diagnostics.Stopwatch.StartNew();
+			while (watch.ElapsedMilliseconds < milliseconds)
+			{
+				if (condition())
+					return true;
+				Thread.Sleep(50);
+			}
+			return condition();
+		}
+
+		/// <summary>
+		/// A project with two tags linked to the VXL document "Peer" (items Speed and Level of the
+		/// VXL server at 127.0.0.1:port).
+		/// </summary>
+		private static VXLDocument CreateProject(ushort port)
+		{
+			string folder = Directory.CreateTempSubdirectory().FullName;
+			Paths.Project = Path.Combine(folder, "Test.prj");
+			ProjectSettingsHandler.newProjectSettings(Paths.Project);
+			SecurityHandler.init();
+			Assert.True(ProjectSettingsHandler.initProjectSettings(Paths.Project));
+			TagManager.Reset();
+			foreach (string name in new[] { "Speed", "Level" })
+				Assert.True(TagManager.CreateTag("Plant", name, "Integer"));
+			TagManager.Reset();
+			Program.IsRuntime = true;
+			TagManager.Init(false, true);
+			foreach (string name in new[] { "Speed", "Level" })
+				((ITag)TagManager.GetRuntimeTagFromTagName(name)).Comm.ValueString = "VXL\tVXL/Peer\t" + name;
+
+			var doc = new VXLDocument(true) { Editor = new VXL_Editor(), Path = Path.Combine(Paths.VXLPath, "Peer.VXL") };
+			doc.ServerIP = "127.0.0.1";
+			doc.ServerPort = port;
+			doc.Save();
+			return doc;
+		}
+
+		/// <summary>
+		/// The VXL engine, as the runtime starts it, reads the peer's item into its tag and writes a
+		/// changed tag to the peer's item.
+		/// </summary>
+		[Fact]
+		public void VxlEngineExchangesTagValuesWithItsPeer()
+		{
+			var engine = new VXLEngine.VXLEngine();
+			using var peer = new PhiTCPIPServer();
+			try
+			{
+				peer.SetValue("Speed", 12);
+				CreateProject(peer.Port);
+				ITag speed = (ITag)TagManager.GetRuntimeTagFromTagName("Speed");
+				ITag level = (ITag)TagManager.GetRuntimeTagFromTagName("Level");
+
+				engine.Run(EngType.Runtime);
+				Assert.True(WaitFor(() => speed.Value.ValueInt == 12));
+
+				level.Value.Value = 34;
+				Assert.True(WaitFor(() => peer.GetValue("Level") == "34"));
+			}
+			finally
+			{
+				engine.Stop();
+				Program.IsRuntime = false;
+				TagManager.Reset();
+				ProjectSettingsHandler.CloseProjectSettings(false);
+			}
+		}
+
+		/// <summary>
+		/// A peer that is not reachable: the server does not connect, the engine runs on and the
+		/// tags keep their values.
+		/// </summary>
+		[Fact]
+		public void VxlEngineRunsOnWhenItsPeerIsNotReachable()
+		{
+			var engine = new VXLEngine.VXLEngine();
+			ushort port;
+			using (var closed = new PhiTCPIPServer())
+				port = closed.Port;
+			try
+			{
+				VXLDocument doc = CreateProject(port);
+				ITag speed = (ITag)TagManager.GetRuntimeTagFromTagName("Speed");
+				speed.Value.Value = 5;
+
+				Assert.False(new VXLServer(doc).Connect());
+				engine.Run(EngType.Runtime);
+				Thread.Sleep(500);
+				Assert.True(engine.IsRunning);
+				Assert.Equal(5, speed.Value.ValueInt);
+			}
+			finally
+			{
+				engine.Stop();
+				Program.IsRuntime = false;
+				TagManager.Reset();
+				ProjectSettingsHandler.CloseProjectSettings(false);
+			}
+		}
+	}
+}
