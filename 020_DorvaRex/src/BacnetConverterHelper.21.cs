@@ -5,7 +5,7 @@ namespace DorvaRex
 {
     public partial class BacnetConverterHelper
     {
-        private static object ConvertPropertyValue(object propertyName, object value)
+        private static object ConvertAnalogValueProperty(object propertyName, object value)
         {
             if (value == null)
             {

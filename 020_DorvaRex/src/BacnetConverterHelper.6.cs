@@ -8,7 +8,7 @@ namespace DorvaRex
         /// Maps a property name to its identifier for the names listed below. Any name not listed,
         /// including null, yields PROP_OBJECT_IDENTIFIER rather than an error.
         /// </summary>
-        private static BacnetPropertyIds ParsePropertyId5(object i)
+        private static BacnetPropertyIds ConvertBinaryValueProperty(object i)
         {
             // A null argument casts to a null string, matches no case and takes the fallback. A
             // non-string argument throws InvalidCastException here. Matching is exact and
@@ -78,12 +78,12 @@ namespace DorvaRex
         }
 
         /// <summary>
-        /// Knows fewer names than ParsePropertyId5. For example, "Priority_Array" yields
+        /// Knows fewer names than ConvertBinaryValueProperty. For example, "Priority_Array" yields
         /// PROP_OBJECT_IDENTIFIER here, while "Date_List" is recognised only here.
         /// </summary>
-        private static BacnetPropertyIds ParseCommonPropertyId2(object i)
+        private static BacnetPropertyIds ConvertCalendarProperty(object i)
         {
-            // The same cast and match rules as in ParsePropertyId5 apply.
+            // The same cast and match rules as in ConvertBinaryValueProperty apply.
             switch ((string)i)
             {
                 case "Date_List":
@@ -101,7 +101,7 @@ namespace DorvaRex
                 case "Object_Identifier":
                     return BacnetPropertyIds.PROP_OBJECT_IDENTIFIER;
             }
-            // The same fallback as in ParsePropertyId5.
+            // The same fallback as in ConvertBinaryValueProperty.
             return BacnetPropertyIds.PROP_OBJECT_IDENTIFIER;
         }
     }

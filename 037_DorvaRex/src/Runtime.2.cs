@@ -99,20 +99,20 @@ namespace DorvaRex
             if (configuration == null || tagsByItem == null || items == null || allowInit)
                 return 0;
 
-            gPic49genJo?.Invoke(4, String.Format("Start reading Allen Bradley items from document '{0}'", configuration.Ip));
-            gPic49genJo?.Invoke(4, String.Format("Start reading Allen Bradley connNr: " + WAXc4CurTRG.ToString()));
-            gPic49genJo?.Invoke(4, String.Format("Start reading Allen Bradley tagCount: " + tagsByItem.Count.ToString()));
+            sendLogCallback?.Invoke(4, String.Format("Start reading Allen Bradley items from document '{0}'", configuration.Ip));
+            sendLogCallback?.Invoke(4, String.Format("Start reading Allen Bradley connNr: " + curTRIG.ToString()));
+            sendLogCallback?.Invoke(4, String.Format("Start reading Allen Bradley tagCount: " + tagsByItem.Count.ToString()));
 
             try{ReadStart(items);}
             catch(Exception ex){
-                gPic49genJo?.Invoke(4, String.Format("Exception ReadStart ex: {0}", ex.Message));
+                sendLogCallback?.Invoke(4, String.Format("Exception ReadStart ex: {0}", ex.Message));
                 // Per-item failures inside ReadStart are reported through NotifyFinished. Only an
                 // exception outside that per-item handling, such as locking a null lastReadTimes,
                 // reaches here and gives 10.
                 return 10;
                 }
 
-            gPic49genJo?.Invoke(4, String.Format("Finish reading Allen Bradley connNr: " + WAXc4CurTRG.ToString()));
+            sendLogCallback?.Invoke(4, String.Format("Finish reading Allen Bradley connNr: " + curTRIG.ToString()));
             return 0;
         }
 
@@ -175,7 +175,7 @@ namespace DorvaRex
                 catch (Exception ex)
                 {
                     NotifyFinished(item, 3, true);
-                    gPic49genJo?.Invoke(1, String.Format("Requesting tags - Exception on: {0} Ex:{1}", item.Address, ex.Message));
+                    sendLogCallback?.Invoke(1, String.Format("Requesting tags - Exception on: {0} Ex:{1}", item.Address, ex.Message));
                 }
             }
         }

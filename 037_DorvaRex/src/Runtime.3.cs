@@ -65,7 +65,7 @@ namespace DorvaRex
                                 // On failure status 4 is reported, and the decoded library error
                                 // text is logged with the item address.
                                 NotifyFinished(item, 4, false);
-                                gPic49genJo?.Invoke(1, string.Format("Error: '{0}'. It wasn't possible to write item {1} from document '{2}'", plctag.plc_tag_decode_error((int)t.Status), "'" + item.Address + "'", configuration.Ip));
+                                sendLogCallback?.Invoke(1, string.Format("Error: '{0}'. It wasn't possible to write item {1} from document '{2}'", plctag.plc_tag_decode_error((int)t.Status), "'" + item.Address + "'", configuration.Ip));
                             }
                         }
                     }
@@ -88,7 +88,7 @@ namespace DorvaRex
             // false. Otherwise 0 is returned and no item is touched or notified.
             if (configuration != null && pendingTags != null && !allowInit)
             {
-                gPic49genJo?.Invoke(4, string.Format("Start writing Allen Bradley items from document '{0}'", configuration.Ip));
+                sendLogCallback?.Invoke(4, string.Format("Start writing Allen Bradley items from document '{0}'", configuration.Ip));
                 Stopwatch stopwatch = new Stopwatch();
                 stopwatch.Start();
                 int num = 0;
@@ -185,7 +185,7 @@ namespace DorvaRex
                                                 }
                                                 else
                                                 {
-                                                    gPic49genJo?.Invoke(1, string.Format("Error on write Allen Bradley: The value '{0}' is invalid for type '{1}'", text, "SINT"));
+                                                    sendLogCallback?.Invoke(1, string.Format("Error on write Allen Bradley: The value '{0}' is invalid for type '{1}'", text, "SINT"));
                                                 }
                                                 continue;
                                             }
@@ -201,7 +201,7 @@ namespace DorvaRex
                                                 }
                                                 else
                                                 {
-                                                    gPic49genJo?.Invoke(1, string.Format("Error on write Allen Bradley: The value '{0}' is invalid for type '{1}'", text, "INT"));
+                                                    sendLogCallback?.Invoke(1, string.Format("Error on write Allen Bradley: The value '{0}' is invalid for type '{1}'", text, "INT"));
                                                 }
                                                 continue;
                                             }
@@ -214,7 +214,7 @@ namespace DorvaRex
                                                 }
                                                 else
                                                 {
-                                                    gPic49genJo?.Invoke(1, string.Format("Error on write Allen Bradley: The value '{0}' is invalid for type '{1}'", text, "DINT"));
+                                                    sendLogCallback?.Invoke(1, string.Format("Error on write Allen Bradley: The value '{0}' is invalid for type '{1}'", text, "DINT"));
                                                 }
                                                 continue;
                                             }
@@ -227,7 +227,7 @@ namespace DorvaRex
                                                 }
                                                 else
                                                 {
-                                                    gPic49genJo?.Invoke(1, string.Format("Error on write Allen Bradley: The value '{0}' is invalid for type '{1}'", text, "REAL"));
+                                                    sendLogCallback?.Invoke(1, string.Format("Error on write Allen Bradley: The value '{0}' is invalid for type '{1}'", text, "REAL"));
                                                 }
                                                 continue;
                                             }
@@ -278,7 +278,7 @@ namespace DorvaRex
                                                 }
                                                 else
                                                 {
-                                                    gPic49genJo?.Invoke(1, string.Format("Error on write Allen Bradley: The value '{0}' is invalid for type '{1}'", text, "LINT"));
+                                                    sendLogCallback?.Invoke(1, string.Format("Error on write Allen Bradley: The value '{0}' is invalid for type '{1}'", text, "LINT"));
                                                 }
                                                 continue;
                                             }
@@ -291,7 +291,7 @@ namespace DorvaRex
                                                 }
                                                 else
                                                 {
-                                                    gPic49genJo?.Invoke(1, string.Format("Error on write Allen Bradley: The value '{0}' is invalid for type '{1}'", text, "USINT"));
+                                                    sendLogCallback?.Invoke(1, string.Format("Error on write Allen Bradley: The value '{0}' is invalid for type '{1}'", text, "USINT"));
                                                 }
                                                 continue;
                                             }
@@ -304,7 +304,7 @@ namespace DorvaRex
                                                 }
                                                 else
                                                 {
-                                                    gPic49genJo?.Invoke(1, string.Format("Error on write Allen Bradley: The value '{0}' is invalid for type '{1}'", text, "UINT"));
+                                                    sendLogCallback?.Invoke(1, string.Format("Error on write Allen Bradley: The value '{0}' is invalid for type '{1}'", text, "UINT"));
                                                 }
                                                 continue;
                                             }
@@ -317,7 +317,7 @@ namespace DorvaRex
                                                 }
                                                 else
                                                 {
-                                                    gPic49genJo?.Invoke(1, string.Format("Error on write Allen Bradley: The value '{0}' is invalid for type '{1}'", text, "UDINT"));
+                                                    sendLogCallback?.Invoke(1, string.Format("Error on write Allen Bradley: The value '{0}' is invalid for type '{1}'", text, "UDINT"));
                                                 }
                                                 continue;
                                             }
@@ -330,7 +330,7 @@ namespace DorvaRex
                                                 }
                                                 else
                                                 {
-                                                    gPic49genJo?.Invoke(1, string.Format("Error on write Allen Bradley: The value '{0}' is invalid for type '{1}'", text, "ULINT"));
+                                                    sendLogCallback?.Invoke(1, string.Format("Error on write Allen Bradley: The value '{0}' is invalid for type '{1}'", text, "ULINT"));
                                                 }
                                                 continue;
                                             }
@@ -343,7 +343,7 @@ namespace DorvaRex
                                                 }
                                                 else
                                                 {
-                                                    gPic49genJo?.Invoke(1, string.Format("Error on write Allen Bradley: The value '{0}' is invalid for type '{1}'", text, "LREAL"));
+                                                    sendLogCallback?.Invoke(1, string.Format("Error on write Allen Bradley: The value '{0}' is invalid for type '{1}'", text, "LREAL"));
                                                 }
                                                 continue;
                                             }
@@ -360,7 +360,7 @@ namespace DorvaRex
                                     }
                                     else
                                     {
-                                        gPic49genJo?.Invoke(1, string.Format("Error on write Allen Bradley: The value '{0}' is invalid for type '{1}'", text, "DWORD"));
+                                        sendLogCallback?.Invoke(1, string.Format("Error on write Allen Bradley: The value '{0}' is invalid for type '{1}'", text, "DWORD"));
                                     }
                                 }
                                 // flag2 is set once at least one element was stored. Elements that
@@ -455,7 +455,7 @@ namespace DorvaRex
                                             // else gives Control.
                                             text2 = ((!(text2 == "T")) ? ((!(text2 == "C")) ? "Control" : "Counter") : "Timer");
                                             object arg2 = text2;
-                                            gPic49genJo?.Invoke(1, string.Format("Driver Allen Bradley - Invalid address to write a {0}: '{1}'", arg2, item.Address));
+                                            sendLogCallback?.Invoke(1, string.Format("Driver Allen Bradley - Invalid address to write a {0}: '{1}'", arg2, item.Address));
                                         }
                                     }
                                     else if (list.Count > arg)
@@ -503,7 +503,7 @@ namespace DorvaRex
                         // A failure on one item marks that item with status 4 and logs it. The
                         // loop moves on to the next item, and the method returns 5 instead of 0.
                         NotifyFinished(item, 4, false);
-                        gPic49genJo?.Invoke(1, string.Format("Error: '{0}'. It wasn't possible to write item {1} from document '{2}'", ex.Message, "'" + item.Address + "'", configuration.Ip));
+                        sendLogCallback?.Invoke(1, string.Format("Error: '{0}'. It wasn't possible to write item {1} from document '{2}'", ex.Message, "'" + item.Address + "'", configuration.Ip));
                         num = 5;
                     }
                 }
@@ -511,7 +511,7 @@ namespace DorvaRex
                 // The logged time covers parsing and starting every write in the batch, including
                 // any waits for earlier writes. It does not include completion of the asynchronous
                 // writes.
-                gPic49genJo?.Invoke(4, string.Format("Finish writing Allen Bradley items from document '{0}' in {1} ms", configuration.Ip, stopwatch.ElapsedMilliseconds));
+                sendLogCallback?.Invoke(4, string.Format("Finish writing Allen Bradley items from document '{0}' in {1} ms", configuration.Ip, stopwatch.ElapsedMilliseconds));
                 result = num;
             }
             else

@@ -1,5 +1,4 @@
 using libplctag;
-using SvCore;
 using System;
 using System.Collections.Generic;
 using System.Threading;
@@ -115,7 +114,7 @@ namespace DorvaRex
 
                     tag.Initialize();
 
-                    if (gPic49genJo != null) gPic49genJo(4, $"Tag '{tag.Name}' was initialized at Allen Bradley '{configuration.Ip}'");
+                    if (sendLogCallback != null) sendLogCallback(4, $"Tag '{tag.Name}' was initialized at Allen Bradley '{configuration.Ip}'");
 
                     // The tag is stored before its status is checked, so it stays in the map even
                     // when it never reaches Ok.
@@ -133,7 +132,7 @@ namespace DorvaRex
                     if (tag.GetStatus() != Status.Ok)
                     {
                         string action = read ? "read" : "write";
-                        if (gPic49genJo != null) gPic49genJo(4, $"It wasn't possible to {action} item {"'" + i.Address + "'"} from document '{configuration.Ip}' because it wasn't initialized correctly");
+                        if (sendLogCallback != null) sendLogCallback(4, $"It wasn't possible to {action} item {"'" + i.Address + "'"} from document '{configuration.Ip}' because it wasn't initialized correctly");
                         NotifyFinished(i, 3, true);
                     }
                 }
@@ -149,14 +148,14 @@ namespace DorvaRex
                         {
                             Thread.Sleep(100);
                             i.retryCount++;
-                            if (gPic49genJo != null) gPic49genJo(4, $"Retrying {i.retryCount} to write item '{i.Address}' from document '{configuration.Ip}'");
+                            if (sendLogCallback != null) sendLogCallback(4, $"Retrying {i.retryCount} to write item '{i.Address}' from document '{configuration.Ip}'");
                             RefreshItem(i, read);
                             i.retryCount = 0;
                         }
                     }
 
                     string action = read ? "read" : "write";
-                    if (gPic49genJo != null) gPic49genJo(1, $"Error: '{exc.Message}'. It wasn't possible to {action} item {"'" + i.Address + "'"} from document '{configuration.Ip}' because it wasn't initialized correctly.");
+                    if (sendLogCallback != null) sendLogCallback(1, $"Error: '{exc.Message}'. It wasn't possible to {action} item {"'" + i.Address + "'"} from document '{configuration.Ip}' because it wasn't initialized correctly.");
 
                     NotifyFinished(i, 3, true);
                 }

@@ -1,6 +1,5 @@
 using libplctag;
 using libplctag.DataTypes;
-using libplctag.DataTypes.Simple;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -74,7 +73,7 @@ namespace DorvaRex
             {
                 // Any failure is reported with code 1, and the items gathered before it are still
                 // returned, sorted.
-                gPic49genJo?.Invoke(1, string.Format("It wasn't possible to get PLC tags from document '{0}' because '{1}'", configuration.Ip, ex.Message));
+                sendLogCallback?.Invoke(1, string.Format("It wasn't possible to get PLC tags from document '{0}' because '{1}'", configuration.Ip, ex.Message));
             }
 
             // Sorting uses the default string comparer on Address.

@@ -173,14 +173,14 @@ namespace DorvaRex
         {
             // The handler is copied to a local first so the null check and the call use the same
             // delegate, even if it is unsubscribed in between.
-            SendLogHandler handler = gPic49genJo;
+            SendLogHandler handler = sendLogCallback;
             if (handler != null)
                 handler(1, string.Format("GetPLCTag - The type '{0}' is not treated by QUAMELIN ValroVo, so choose another type for it", type));
         }
 
         private void LogTypeSubstitution(string type, string newType)
         {
-            SendLogHandler handler = gPic49genJo;
+            SendLogHandler handler = sendLogCallback;
             if (handler != null)
                 handler(1, string.Format("GetPLCTag - The type '{0}' is not treated by QUAMELIN ValroVo, so it was changed by '{1}'", type, newType));
         }

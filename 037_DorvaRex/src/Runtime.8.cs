@@ -23,7 +23,7 @@ namespace DorvaRex
             await Task.Run(() =>
             {
                 // The lock is held for the whole pass, so overlapping scans run one after another.
-                lock (yiac4FDkie6)
+                lock (myTaglistLock)
                 {
                     if (items != null)
                     {

@@ -53,7 +53,7 @@ namespace DorvaRex
                                 letter = "Counter";
                             else
                                 letter = "Control";
-                            gPic49genJo?.Invoke(1, string.Format("Driver Allen Bradley - Invalid address to read a {2}: '{3}'", letter, item.Address));
+                            sendLogCallback?.Invoke(1, string.Format("Driver Allen Bradley - Invalid address to read a {2}: '{3}'", letter, item.Address));
                         }
                         continue;
                     }
@@ -145,7 +145,7 @@ namespace DorvaRex
         {
             // Shares the lock with FinalizeAutoRead, so the maps are not replaced while being torn
             // down.
-            lock (yiac4FDkie6)
+            lock (myTaglistLock)
             {
                 if (items != null)
                 {
@@ -166,7 +166,7 @@ namespace DorvaRex
         {
             if (config != null && config.AutoRead)
             {
-                lock (yiac4FDkie6)
+                lock (myTaglistLock)
                 {
                     if (items != null && tagsByItem != null)
                     {

@@ -6,7 +6,6 @@ namespace DorvaRex
 {
     public partial class Runtime
     {
-        public delegate void ReadFinishHandler(DriverItem item, int result);
         private ReadFinishHandler readFinishCallback;
         public event ReadFinishHandler ReadFinishEvent
         {
@@ -35,7 +34,6 @@ namespace DorvaRex
             }
         }
 
-        public delegate void WriteFinishHandler(DriverItem item, int result);
         private WriteFinishHandler writeFinishCallback;
         public event WriteFinishHandler WriteFinishEvent
         {
@@ -60,7 +58,6 @@ namespace DorvaRex
             }
         }
 
-        public delegate void SendLogHandler(int sdkd, string content);
         private SendLogHandler sendLogCallback;
         public event SendLogHandler SendLogEvent
         {
@@ -96,7 +93,7 @@ namespace DorvaRex
         private bool allowInit = false;
 
         private int autoReadIntervalMs = 0;
-        private object myTaglistLock = null;
+        private object myTaglistLock = new object();
         private List<DriverItem> driverItems = null;
         private static Runtime instance;
 
@@ -109,6 +106,7 @@ namespace DorvaRex
             tagsByItem = new Dictionary<DriverItem, libplctag.Tag>();
             pendingTags = new Dictionary<DriverItem, libplctag.Tag>();
             itemsByTagName = new Dictionary<string, List<DriverItem>>();
+            lastReadTimes = new Dictionary<string, DateTime>();
 
             this.configuration = config;
 

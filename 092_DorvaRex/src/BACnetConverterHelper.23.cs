@@ -9,7 +9,7 @@ namespace DorvaRex
         /// Returns null for null input or unknown names, so callers cannot tell those apart from
         /// each other.
         /// </summary>
-        private static object ConvertPropertyValue(object propertyName, object value)
+        private static object ConvertAnalogOutputProperty(object propertyName, object value)
         {
             if (value == null)
                 return null;

@@ -9,7 +9,7 @@ namespace DorvaRex
         /// Maps a multi-state object property name to the typed value written to the network; an
         /// unknown name or a null name or value gives null.
         /// </summary>
-        private static object ConvertMultiStateProperty(object property, object propertyValue)
+        private static object ConvertMultiStateValueProperty(object property, object propertyValue)
         {
             if (propertyValue == null)
             {

@@ -10,7 +10,7 @@ namespace DorvaRex
         /// property name. Returns null when the value is null, the key is null or the property name
         /// is not listed here.
         /// </summary>
-        static object BacnetConvertEventParameters(object key, object value)
+        static object ConvertEventEnrollmentProperty(object key, object value)
         {
             object ret = null;
 

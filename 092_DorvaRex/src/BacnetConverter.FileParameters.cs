@@ -8,7 +8,7 @@ namespace DorvaRex
         /// File-object counterpart of the event mapping, with the same null and unknown-property
         /// rules.
         /// </summary>
-        static object BacnetConvertFileParameters(object key, object value)
+        static object ConvertFileProperty(object key, object value)
         {
             object ret = null;
 

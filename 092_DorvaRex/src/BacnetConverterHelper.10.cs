@@ -7,7 +7,7 @@ namespace DorvaRex
         /// Maps an event-enrollment property name to its BACnet identifier. Only the listed names
         /// are recognised; any other property of the object needs a new case here.
         /// </summary>
-        private static BacnetPropertyIds GetEventEnrollmentPropertyId(object i)
+        private static BacnetPropertyIds ConvertEventEnrollmentProperty(object i)
         {
             // The cast throws InvalidCastException for a non-string argument, while a null
             // reference casts to a null string and falls through to the default case.
@@ -68,7 +68,7 @@ namespace DorvaRex
         /// Maps a file-object property name to its BACnet identifier, with the same exact-match and
         /// fallback rules as the event-enrollment mapping.
         /// </summary>
-        private static BacnetPropertyIds GetFilePropertyId(object i)
+        private static BacnetPropertyIds ConvertFileProperty(object i)
         {
             // A non-string argument throws here; null yields the object-identifier fallback.
             switch ((string)i)

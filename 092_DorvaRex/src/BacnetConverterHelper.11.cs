@@ -2,7 +2,7 @@ using System.IO.BACnet;
 namespace DorvaRex
 {
 public partial class BacnetConverterHelper
-{private static BacnetPropertyIds GetPropertyId(object i){switch(i as string){
+{private static BacnetPropertyIds ConvertLifeSafetyZoneProperty(object i){switch(i as string){
 // Maps a property name to its BACnet identifier. The input is cast with "as string", so null or a
 // non-string value matches no case and returns PROP_OBJECT_IDENTIFIER. Matching is ordinal and
 // case-sensitive: "present_value" also falls to the default.

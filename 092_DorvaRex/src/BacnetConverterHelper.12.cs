@@ -8,7 +8,7 @@ namespace DorvaRex
         /// Maps a property name, as text, to its BACnet property identifier. The argument must be a
         /// string or null; any other type makes the cast throw InvalidCastException.
         /// </summary>
-        private static BacnetPropertyIds XogXNIvCd(object i)
+        private static BacnetPropertyIds ConvertLoopProperty(object i)
 		{
 			// A null argument casts to a null string, which matches no case and so reaches the
 			// default branch. Matching is exact and case-sensitive, so "present_value" or a name

@@ -4,7 +4,7 @@ using System.IO.BACnet;
 
 public partial class BacnetConverterHelper
 {
-	private static BacnetPropertyIds GetPropertyId(object i)
+	private static BacnetPropertyIds ConvertMultiStateInputProperty(object i)
 	{
 		switch ((string)i)
 		{

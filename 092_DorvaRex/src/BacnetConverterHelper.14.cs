@@ -6,7 +6,7 @@ namespace DorvaRex
         /// Maps a property name given as text to its BACnet property identifier. It never throws
         /// and never returns a value outside the names listed here plus the fallback below.
         /// </summary>
-        private static System.IO.BACnet.BacnetPropertyIds GetPropertyId(object i)
+        private static System.IO.BACnet.BacnetPropertyIds ConvertMultiStateOutputProperty(object i)
         {
             // A non-string argument becomes null through "as", and a null switch value matches no
             // case, so both end up at the fallback below instead of raising an exception.

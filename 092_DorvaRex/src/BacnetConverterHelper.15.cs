@@ -10,7 +10,7 @@ namespace DorvaRex
         /// non-string value aside, and unknown names all yield PROP_OBJECT_IDENTIFIER, so callers
         /// cannot tell a miss from a real "Object_Identifier" request.
         /// </summary>
-        static System.IO.BACnet.BacnetPropertyIds GetBacnetPropertyIdNotificationChanges(Object p)
+        static System.IO.BACnet.BacnetPropertyIds ConvertNotificationClassProperty(Object p)
         {
             if (p != null)
             {
@@ -74,7 +74,7 @@ namespace DorvaRex
         /// rules as the method above: case-sensitive exact match, InvalidCastException for
         /// non-strings, and PROP_OBJECT_IDENTIFIER for null or unknown names.
         /// </summary>
-        static System.IO.BACnet.BacnetPropertyIds GetBacnetPropertyIdAnalogInput(Object p)
+        static System.IO.BACnet.BacnetPropertyIds ConvertMultiStateValueProperty(Object p)
         {
             if (p != null)
             {

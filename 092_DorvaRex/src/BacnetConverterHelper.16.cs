@@ -9,7 +9,7 @@ namespace DorvaRex
         /// Maps a property name to its BACnet property identifier; any name not listed, including
         /// an unknown one, yields PROP_OBJECT_IDENTIFIER rather than an error.
         /// </summary>
-        static BacnetPropertyIds FindPropertyIDs(object tag)
+        static BacnetPropertyIds ConvertProgramProperty(object tag)
         {
             // The cast throws InvalidCastException if tag is not a string; a null tag casts to
             // null, matches no case and takes the default.

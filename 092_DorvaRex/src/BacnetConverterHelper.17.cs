@@ -8,7 +8,7 @@ namespace DorvaRex
 		/// Maps a configured property name to its BACnet property identifier. Matching is exact and
 		/// case-sensitive, so "present_value" or "Present Value" falls to the default.
 		/// </summary>
-		private static BacnetPropertyIds PropertyIdFromName(object i)
+		private static BacnetPropertyIds ConvertPulseConverterProperty(object i)
 		{
 			// The cast throws InvalidCastException if i is not a string. A null reference casts to
 			// a null string and then takes the default branch, so a missing name yields

@@ -9,7 +9,7 @@ namespace DorvaRex
         /// one that differs only in case or spacing, yields PROP_OBJECT_IDENTIFIER rather than an
         /// error.
         /// </summary>
-        private static BacnetPropertyIds GetPropertyId(object propertyName)
+        private static BacnetPropertyIds ConvertScheduleProperty(object propertyName)
         {
             // The cast throws InvalidCastException for a non-string argument, while a null
             // reference casts to a null string and falls through to the default branch.

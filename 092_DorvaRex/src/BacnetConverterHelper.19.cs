@@ -9,7 +9,7 @@ namespace DorvaRex
       /// names map to the object identifier property, so the result never says whether the name was
       /// recognised.
       /// </summary>
-      private static BacnetPropertyIds GetPropertyId(object name)
+      private static BacnetPropertyIds ConvertTrendLogProperty(object name)
       {
          // The cast throws InvalidCastException when name is a non-string object. A null name
          // casts to null, matches no case and falls through to default. Matching is exact and

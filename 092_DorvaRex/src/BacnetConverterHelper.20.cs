@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Text.Json;
-using BACnet;
-using BACnet.Extensions;
 
 namespace DorvaRex
 {

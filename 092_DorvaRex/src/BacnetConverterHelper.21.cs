@@ -5,7 +5,7 @@ namespace DorvaRex
 {
     public partial class BacnetConverterHelper
     {
-        private static object ConvertPropertyValue(object propertyName, object value)
+        private static object ConvertAccumulatorProperty(object propertyName, object value)
         {
             // A null value returns null before the name is looked at.
             if (value == null)

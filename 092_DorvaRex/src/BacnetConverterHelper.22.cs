@@ -10,7 +10,7 @@ namespace DorvaRex
         /// Maps a property name to the value type it is written with; returns null when the value
         /// or name is null or the name is not listed, so callers must treat null as "do not write".
         /// </summary>
-        private static object ConvertPropertyValue(object propertyName, object value)
+        private static object ConvertAnalogInputProperty(object propertyName, object value)
         {
             if (value == null)
             {

@@ -7,7 +7,7 @@ namespace DorvaRex
     /// Maps a BACnet property name to the .NET type its value is returned as; the name, not the
     /// runtime type of the value, picks the conversion.
     /// </summary>
-    public class BacnetConverterHelper
+    public partial class BacnetConverterHelper
     {
         /// <summary>
         /// Returns null for a null value or for any property name not listed below, so callers

@@ -5,7 +5,7 @@ using System.IO.BACnet;
 
 namespace DorvaRex
 {
-    public class BacnetConverterHelper
+    public partial class BacnetConverterHelper
     {
 
 
@@ -14,7 +14,7 @@ namespace DorvaRex
         /// argument is null or the name is not listed, so callers must treat null as "no
         /// conversion".
         /// </summary>
-        private static object RequestPropertyValueConvert(object propertyIdentifier, object value)
+        private static object ConvertAveraginProperty(object propertyIdentifier, object value)
         {
 
             try

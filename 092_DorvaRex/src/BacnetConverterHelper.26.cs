@@ -10,7 +10,7 @@ namespace DorvaRex
         /// value sent for that property. Returns null when either input is null or the name is not
         /// listed.
         /// </summary>
-        static object ValueConverter(object i, object o)
+        static object ConvertBinaryInputProperty(object i, object o)
         {
             if (i != null && o != null)
             {

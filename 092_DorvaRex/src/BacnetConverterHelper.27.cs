@@ -12,7 +12,7 @@ public partial class BacnetConverterHelper
     /// Single, Boolean or BacnetBitString. Names not listed, including names differing only in
     /// case, fall through and return null.
     /// </summary>
-    private static object ConvertPropertyValue(object propertyName, object value)
+    private static object ConvertBinaryOutputProperty(object propertyName, object value)
     {
         // Stays null for a null value or an unlisted property, so callers must treat null as
         // "nothing to write", not as a converted value.

@@ -13,7 +13,7 @@ public partial class BacnetConverterHelper
     /// <param name="f">The f.</param>
     /// <param name="s">The s.</param>
     /// <returns>A Result.</returns>
-    private static object? Convert(object? f, object? s)
+    private static object? ConvertCommandProperty(object? f, object? s)
     {
         // A missing value returns null even when the name is known.
         if (s == null)

@@ -12,7 +12,7 @@ namespace DorvaRex
         /// case-sensitive: "present_value" or "Present_Value " with a trailing space is not
         /// recognised and falls through to the default.
         /// </summary>
-        private static BacnetPropertyIds ToPropertyId(object i)
+        private static BacnetPropertyIds ConvertAccumulatorProperty(object i)
         {
             // The argument must be a string or null. A null casts cleanly and, matching no case,
             // returns the object identifier; any other type throws InvalidCastException here

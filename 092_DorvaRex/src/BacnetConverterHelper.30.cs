@@ -6,7 +6,7 @@ namespace DorvaRex
         /// Maps a device property name to the CLR type stored for it; returns null for null input
         /// or a name not listed, so callers cannot tell those cases apart.
         /// </summary>
-        private static object ConvertDevicePropertyValue(object propertyName, object value)
+        private static object ConvertDeviceProperty(object propertyName, object value)
         {
             if (value == null)
             {

@@ -5,13 +5,13 @@ namespace DorvaRex
     /// <summary>
     /// Converts a BACnet value to a C# primitive value
     /// </summary>
-    public class BacnetConverterHelper
+    public partial class BacnetConverterHelper
     {
         /// <summary>
         /// Maps a property name to a primitive: Object_Type becomes a uint, the listed names become
         /// text, and any other name gives null.
         /// </summary>
-        private static object GetValueFromDataType(string key, object BacnetObject)
+        private static object ConvertGroupProperty(string key, object BacnetObject)
         {
             object Value = null;
 
@@ -46,10 +46,10 @@ namespace DorvaRex
         }
 
         /// <summary>
-        /// Same contract as GetValueFromDataType, with a wider key set: Present_Value converts to
+        /// Same contract as ConvertGroupProperty, with a wider key set: Present_Value converts to
         /// float here rather than to text.
         /// </summary>
-        private static object GetValueFromDataType_New(string key, object BacnetObject)
+        private static object ConvertLifeSafetyPointProperty(string key, object BacnetObject)
         {
 
             object Value = null;

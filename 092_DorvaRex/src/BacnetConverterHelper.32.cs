@@ -7,7 +7,7 @@ public partial class BacnetConverterHelper {
     /// Maps a property name to the CLR type its value is written as; any name not listed, or a null
     /// name or value, yields null so the caller writes nothing.
     /// </summary>
-    private static object ConvertPropertyValue(object propertyName, object value) {
+    private static object ConvertLifeSafetyZoneProperty(object propertyName, object value) {
         if (value == null) {
             return null;
         }

@@ -17,7 +17,7 @@ namespace DorvaRex
         /// <param name="obj">object value.</param>
         /// 
         /// <returns>Converted value or null.</returns>
-        private static object GetBacnetValue(object prop, object obj)
+        private static object ConvertLoopProperty(object prop, object obj)
         {
             // Conversion failures (FormatException, InvalidCastException, OverflowException) are
             // rethrown unchanged, so callers must handle them; only a null property, a null value

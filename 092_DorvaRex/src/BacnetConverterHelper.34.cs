@@ -3,7 +3,7 @@ using System;
 
 namespace DorvaRex
 {
-    public class BacnetConverterHelper
+    public partial class BacnetConverterHelper
     {
 
 
@@ -11,7 +11,7 @@ namespace DorvaRex
         /// Maps a BACnet property name (i) and raw value (o) to the typed value written for that
         /// property. Unknown names, an empty name, or a null name or value return null.
         /// </summary>
-        static object BacnetValueConvertSagoe(object i, object o)
+        static object ConvertMultiStateInputProperty(object i, object o)
         {
 
             if (i == null || o == null) return null;

@@ -6,7 +6,7 @@ namespace DorvaRex
     public partial class BacnetConverterHelper
     {
         //some properties need special conversions
-        private static object ConvertPropertyValue(object propertyName, object o)
+        private static object ConvertMultiStateOutputProperty(object propertyName, object o)
         {
             object result = null;
 

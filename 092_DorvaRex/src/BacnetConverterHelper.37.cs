@@ -9,7 +9,7 @@ namespace DorvaRex
         /// Maps a raw BACnet property value to the typed value for the named property; returns null
         /// when the value is null or the property name is not listed.
         /// </summary>
-        private static object BACnetPropertyToObject_Conv_Factor(object propertyID, object propertyValue)
+        private static object ConvertProgramProperty(object propertyID, object propertyValue)
         {
             if (propertyValue != null)
             {

@@ -10,7 +10,7 @@ namespace DorvaRex
         /// Returns the value in the CLR type used for the named property, or null when either
         /// argument is null or the name is not listed.
         /// </summary>
-        private static object ConvertPropertyValue(object propertyName, object value)
+        private static object ConvertPulseConverterProperty(object propertyName, object value)
         {
             if (value == null)
             {

@@ -11,7 +11,7 @@ namespace DorvaRex
         /// <param name="i">Property name</param>
         /// <param name="o">Value to convert</param>
         /// <returns></returns>
-        private static object ConvertPropertyValue(object i, object o)
+        private static object ConvertScheduleProperty(object i, object o)
         {
             if (o == null)
             {

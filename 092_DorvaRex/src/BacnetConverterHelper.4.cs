@@ -12,7 +12,7 @@ namespace DorvaRex
     {
 
         // Maps a property name to its BACnet property identifier
-        private static BacnetPropertyIds GetPropertyId(object propertyName)
+        private static BacnetPropertyIds ConvertAnalogOutputProperty(object propertyName)
         {
             // The cast throws InvalidCastException when the argument is a non-string object; a
             // null reference casts to a null string and falls to the default branch. Matching is

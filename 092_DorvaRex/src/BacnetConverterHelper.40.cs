@@ -3,13 +3,13 @@ using System.IO.BACnet;
 
 namespace DorvaRex
 {
-    public class BacnetConverterHelper
+    public partial class BacnetConverterHelper
     {
         /// <summary>
         /// Maps a property name to its typed value, or null when the value is null or the name is
         /// not listed; names match exactly and case-sensitively.
         /// </summary>
-        private static object LocalConvert(object propertyName, object value)
+        private static object ConvertTrendLogProperty(object propertyName, object value)
         {
             if (value == null) return null;
             try

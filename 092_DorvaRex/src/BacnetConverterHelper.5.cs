@@ -1,5 +1,4 @@
 using System.IO.BACnet;
-using SharedData.Global;
 using System.IO.BACnet.Serialize;
 
 namespace DorvaRex;
@@ -12,7 +11,7 @@ public partial class BacnetConverterHelper
     /// default. The caller cannot tell an unknown name from a genuine "Object_Identifier", because
     /// both return the same value.
     /// </summary>
-    private static BacnetPropertyIds GetPropertyIdByName(object name)
+    private static BacnetPropertyIds ConvertAnalogValueProperty(object name)
     {
         // A null name casts to a null string and reaches the default case. An argument that is not
         // a string throws InvalidCastException here instead of falling back.

@@ -14,7 +14,7 @@ public partial class BacnetConverterHelper
     /// Resolves value and statistics property names to BACnet property identifiers. Any input is
     /// accepted; its ToString() text is the lookup key.
     /// </summary>
-    private static BacnetPropertyIds GetEnumFromString(object i)
+    private static BacnetPropertyIds ConvertAveragingProperty(object i)
     {
         // Matching is exact and case-sensitive on the text of ToString(), so a null input, an
         // unlisted name or a differently cased name falls through to the default.
@@ -48,7 +48,7 @@ public partial class BacnetConverterHelper
     /// Resolves alarm, event and status property names to BACnet property identifiers, using the
     /// same exact-text matching and fallback as GetEnumFromString.
     /// </summary>
-    private static BacnetPropertyIds GetPropertyFromEnum(object i)
+    private static BacnetPropertyIds ConvertBinaryInputProperty(object i)
     {
         // Several names, such as "Object_Name" and "Profile_Name", appear in both lookups and map
         // to the same identifier in each, so the two tables must be kept in step when one changes.

@@ -12,7 +12,7 @@ public partial class BacnetConverterHelper
     /// </summary>
     /// <param name="str">String</param>
     /// <returns>PropertyIdentifier</returns>
-    private static BacnetPropertyIds ToPropertyIdentifier(Object str)
+    private static BacnetPropertyIds ConvertBinaryOutputProperty(Object str)
     {
         // A null argument passes the cast and reaches the default branch. A non-string argument,
         // such as a boxed number or enum, throws InvalidCastException here instead of falling

@@ -10,7 +10,7 @@ namespace DorvaRex
         /// case-sensitive, so "present_value" falls through to the default. Any name not listed,
         /// including null, yields PROP_OBJECT_IDENTIFIER.
         /// </summary>
-        private static BacnetPropertyIds GetPropertyId(object i)
+        private static BacnetPropertyIds ConvertCommandProperty(object i)
         {
             // The cast throws InvalidCastException if i is not a string; a null reference casts to
             // null and matches no case.

@@ -3,7 +3,7 @@ namespace DorvaRex
 {
     public partial class BacnetConverterHelper
     {
-        private static BacnetPropertyIds ToPropertyId(object propertyName)
+        private static BacnetPropertyIds ConvertDeviceProperty(object propertyName)
         {
             switch ((string)propertyName)
             {

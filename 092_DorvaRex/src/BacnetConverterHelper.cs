@@ -1,6 +1,6 @@
 namespace DorvaRex
 {
-    public class BacnetConverterHelper
+    public partial class BacnetConverterHelper
     {
         /// <summary>
         /// Maps a configured object-type name to its BACnet object type. The method never throws

@@ -8,7 +8,7 @@ namespace DorvaRex
         /// Maps only the seven names below, which are also in GetPropertyFromString with the same
         /// results. Anything else, including null, yields the object identifier.
         /// </summary>
-        static private BacnetPropertyIds GetBasicPropertyFromString(object i)
+        static private BacnetPropertyIds ConvertGroupProperty(object i)
         {
             if (i == null)
             {
@@ -44,7 +44,7 @@ namespace DorvaRex
         /// Maps the full set of names below to their property identifiers. Names missing from this
         /// list, and null, yield the object identifier.
         /// </summary>
-        static private BacnetPropertyIds GetPropertyFromString(object i)
+        static private BacnetPropertyIds ConvertLifeSafetyPointProperty(object i)
         {
             if (i == null)
             {

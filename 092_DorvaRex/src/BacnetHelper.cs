@@ -5,7 +5,6 @@ using System.IO.BACnet.Storage;
 using System.Linq;
 using System.Text.RegularExpressions;
 using System.Xml.Linq;
-using BACnet.Base;
 
 namespace DorvaRex
 {

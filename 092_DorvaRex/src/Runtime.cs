@@ -8,6 +8,10 @@ namespace DorvaRex
 {
     public partial class Runtime
     {
+        public delegate void ReadFinishHandler(DriverItem item);
+        public delegate void WriteFinishHandler(DriverItem item);
+        public delegate void SendLogHandler(int severity, string message);
+
         BacnetClient client { get; set; }
         Configuration _configuration { get; set; }
         private List<BacNode> m_bacnetNodes { get; set; } = null;

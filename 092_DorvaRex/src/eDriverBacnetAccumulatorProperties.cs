@@ -1,4 +1,3 @@
-using BACnetLnx;
 
 namespace DorvaRex
 {

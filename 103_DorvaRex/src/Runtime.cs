@@ -185,6 +185,7 @@ namespace DorvaRex
             try
             {
                 _config = config;
+                _as511 ??= new AS511();
                 sendLogEvent?.Invoke(4, "AS511 - Connecting... ");
 
                 switch (_config.Type)
@@ -329,8 +330,7 @@ namespace DorvaRex
 
             if (_as511 != null)
             {
-                // _as511 is cleared here and Connect does not create it again. After Disconnect,
-                // reads and writes on this instance throw, and they return 2 and 3 respectively.
+                // _as511 is cleared here; the next Connect creates a new one.
                 _as511 = null;
             }
         }

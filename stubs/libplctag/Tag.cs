@@ -1,0 +1,333 @@
+// Stand-in for libplctag (namespaces libplctag, libplctag.DataTypes, libplctag.NativeImport): the
+// members the Omron and Allen-Bradley drivers call. No native library and no network: the device
+// is the in-memory Device below (tag memory per gateway/path, what is written reads back); a
+// gateway other than this machine (127.x, localhost, ::1) answers ErrorTimeout after the timeout.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
+
+namespace libplctag
+{
+    public enum Status
+    {
+        Ok = 0,
+        Pending = 1,
+        ErrorBadParam = -7,
+        ErrorNotFound = -19,
+        ErrorOutOfBounds = -27,
+        ErrorTimeout = -32,
+    }
+
+    public enum PlcType { ControlLogix, Plc5, Slc500, LogixPccc, Micro800, MicroLogix, Omron }
+
+    public enum Protocol { ab_eip, modbus_tcp }
+
+    public class TagEventArgs : EventArgs
+    {
+        public Status Status { get; set; }
+    }
+
+    public class LibPlcTagException : Exception
+    {
+        public LibPlcTagException(Status status) : base(status.ToString()) { }
+    }
+
+    /// <summary>The in-memory PLCs: one tag table per gateway/path.</summary>
+    internal static class Device
+    {
+        private static readonly Dictionary<string, Dictionary<string, byte[]>> plcs = new();
+
+        public static bool IsReachable(string gateway)
+        {
+            if (string.IsNullOrEmpty(gateway)) return false;
+            string g = gateway.Trim();
+            return g.StartsWith("127.") || g == "localhost" || g == "::1";
+        }
+
+        public static Dictionary<string, byte[]> Plc(string gateway, string path)
+        {
+            lock (plcs)
+            {
+                string key = gateway.Trim() + "|" + (path ?? "");
+                if (!plcs.TryGetValue(key, out var tags))
+                    plcs[key] = tags = new Dictionary<string, byte[]>();
+                return tags;
+            }
+        }
+    }
+
+    public class Tag : IDisposable
+    {
+        private byte[] buffer = Array.Empty<byte>();
+        private Status status = Status.Pending;
+
+        public string Name { get; set; }
+        public string Gateway { get; set; }
+        public string Path { get; set; }
+        public PlcType? PlcType { get; set; }
+        public Protocol? Protocol { get; set; }
+        public int? ElementSize { get; set; }
+        public int? ElementCount { get; set; }
+        public TimeSpan Timeout { get; set; } = TimeSpan.FromSeconds(5);
+        public TimeSpan? AutoSyncReadInterval { get; set; }
+        public TimeSpan? AutoSyncWriteInterval { get; set; }
+        public bool? AllowPacking { get; set; }
+        public bool? AllowFieldResize { get; set; }
+        public bool? StringIsCounted { get; set; }
+        public bool? StringIsFixedLength { get; set; }
+        public bool? StringIsZeroTerminated { get; set; }
+        public int? StringCountWordBytes { get; set; }
+        public int? StringPadBytes { get; set; }
+        public bool IsInitialized { get; private set; }
+
+        public event EventHandler<TagEventArgs> ReadCompleted;
+        public event EventHandler<TagEventArgs> WriteCompleted;
+
+        public Status GetStatus() => status;
+        public int GetSize() => buffer.Length;
+
+        /// <summary>Connects to the device and reads the tag once; throws on a non-Ok status.</summary>
+        public void Initialize()
+        {
+            if (!Reach())
+                throw new LibPlcTagException(status);
+            IsInitialized = true;
+            Transfer(true);
+            if (status != Status.Ok)
+                throw new LibPlcTagException(status);
+        }
+
+        public Task InitializeAsync(CancellationToken token = default) { Initialize(); return Task.CompletedTask; }
+
+        public void Read()
+        {
+            if (!IsInitialized) Initialize();
+            else if (Reach()) Transfer(true);
+            ReadCompleted?.Invoke(this, new TagEventArgs { Status = status });
+            if (status != Status.Ok) throw new LibPlcTagException(status);
+        }
+
+        public Task ReadAsync(CancellationToken token = default)
+        {
+            try { Read(); } catch (LibPlcTagException) { }
+            return Task.CompletedTask;
+        }
+
+        public void Write()
+        {
+            if (!IsInitialized) Initialize();
+            if (Reach()) Transfer(false);
+            WriteCompleted?.Invoke(this, new TagEventArgs { Status = status });
+            if (status != Status.Ok) throw new LibPlcTagException(status);
+        }
+
+        public Task WriteAsync(CancellationToken token = default)
+        {
+            try { Write(); } catch (LibPlcTagException) { }
+            return Task.CompletedTask;
+        }
+
+        public void Abort() { }
+
+        public void Dispose() { IsInitialized = false; }
+
+        private bool Reach()
+        {
+            if (Device.IsReachable(Gateway))
+                return true;
+            Thread.Sleep(Timeout);
+            status = Status.ErrorTimeout;
+            return false;
+        }
+
+        private void Transfer(bool read)
+        {
+            if (string.IsNullOrEmpty(Name)) { status = Status.ErrorBadParam; return; }
+            var plc = Device.Plc(Gateway, Path);
+            lock (plc)
+            {
+                if (read)
+                {
+                    if (!plc.TryGetValue(Name, out byte[] stored))
+                        plc[Name] = stored = new byte[Math.Max(1, (ElementSize ?? 1) * (ElementCount ?? 1))];
+                    buffer = (byte[])stored.Clone();
+                }
+                else
+                    plc[Name] = (byte[])buffer.Clone();
+            }
+            status = Status.Ok;
+        }
+
+        private void Ensure(int size)
+        {
+            if (buffer.Length < size)
+                Array.Resize(ref buffer, size);
+        }
+
+        private byte[] Get(int offset, int size)
+        {
+            if (offset < 0 || offset + size > buffer.Length)
+                throw new LibPlcTagException(Status.ErrorOutOfBounds);
+            return buffer.Skip(offset).Take(size).ToArray();
+        }
+
+        private void Set(int offset, byte[] bytes)
+        {
+            Ensure(offset + bytes.Length);
+            Array.Copy(bytes, 0, buffer, offset, bytes.Length);
+        }
+
+        public bool GetBit(int offset) => (Get(offset / 8, 1)[0] & (1 << (offset % 8))) != 0;
+        public void SetBit(int offset, bool value)
+        {
+            Ensure(offset / 8 + 1);
+            if (value) buffer[offset / 8] |= (byte)(1 << (offset % 8));
+            else buffer[offset / 8] &= (byte)~(1 << (offset % 8));
+        }
+
+        public sbyte GetInt8(int offset) => (sbyte)Get(offset, 1)[0];
+        public byte GetUInt8(int offset) => Get(offset, 1)[0];
+        public short GetInt16(int offset) => BitConverter.ToInt16(Get(offset, 2), 0);
+        public ushort GetUInt16(int offset) => BitConverter.ToUInt16(Get(offset, 2), 0);
+        public int GetInt32(int offset) => BitConverter.ToInt32(Get(offset, 4), 0);
+        public uint GetUInt32(int offset) => BitConverter.ToUInt32(Get(offset, 4), 0);
+        public long GetInt64(int offset) => BitConverter.ToInt64(Get(offset, 8), 0);
+        public ulong GetUInt64(int offset) => BitConverter.ToUInt64(Get(offset, 8), 0);
+        public float GetFloat32(int offset) => BitConverter.ToSingle(Get(offset, 4), 0);
+        public double GetFloat64(int offset) => BitConverter.ToDouble(Get(offset, 8), 0);
+
+        public void SetInt8(int offset, sbyte value) => Set(offset, new[] { (byte)value });
+        public void SetUInt8(int offset, byte value) => Set(offset, new[] { value });
+        public void SetInt16(int offset, short value) => Set(offset, BitConverter.GetBytes(value));
+        public void SetUInt16(int offset, ushort value) => Set(offset, BitConverter.GetBytes(value));
+        public void SetInt32(int offset, int value) => Set(offset, BitConverter.GetBytes(value));
+        public void SetUInt32(int offset, uint value) => Set(offset, BitConverter.GetBytes(value));
+        public void SetInt64(int offset, long value) => Set(offset, BitConverter.GetBytes(value));
+        public void SetUInt64(int offset, ulong value) => Set(offset, BitConverter.GetBytes(value));
+        public void SetFloat32(int offset, float value) => Set(offset, BitConverter.GetBytes(value));
+        public void SetFloat64(int offset, double value) => Set(offset, BitConverter.GetBytes(value));
+
+        /// <summary>A counted string: a count word (StringCountWordBytes, 4 by default) then the characters.</summary>
+        public string GetString(int offset)
+        {
+            int countBytes = StringCountWordBytes ?? 4;
+            byte[] count = Get(offset, countBytes);
+            int length = countBytes >= 4 ? BitConverter.ToInt32(count, 0) : countBytes == 2 ? BitConverter.ToUInt16(count, 0) : count[0];
+            return Encoding.ASCII.GetString(Get(offset + countBytes, Math.Min(length, Math.Max(0, buffer.Length - offset - countBytes))));
+        }
+
+        public void SetString(int offset, string value)
+        {
+            int countBytes = StringCountWordBytes ?? 4;
+            byte[] count = BitConverter.GetBytes(value.Length);
+            Set(offset, count.Take(countBytes).ToArray());
+            Set(offset + countBytes, Encoding.ASCII.GetBytes(value));
+        }
+
+        internal static IEnumerable<string> TagNames(string gateway, string path)
+        {
+            var plc = Device.Plc(gateway, path);
+            lock (plc)
+                return plc.Keys.ToList();
+        }
+    }
+
+    public interface IPlcMapper<T>
+    {
+        int? ElementSize { get; }
+        T Decode(Tag tag);
+        void Encode(Tag tag, T value);
+    }
+
+    /// <summary>A tag whose value is decoded by a mapper.</summary>
+    public class Tag<M, T> : IDisposable where M : IPlcMapper<T>, new()
+    {
+        private readonly Tag tag = new Tag();
+        private readonly M mapper = new M();
+
+        public Tag() { tag.ElementSize = mapper.ElementSize; }
+
+        public string Name { get => tag.Name; set => tag.Name = value; }
+        public string Gateway { get => tag.Gateway; set => tag.Gateway = value; }
+        public string Path { get => tag.Path; set => tag.Path = value; }
+        public PlcType? PlcType { get => tag.PlcType; set => tag.PlcType = value; }
+        public Protocol? Protocol { get => tag.Protocol; set => tag.Protocol = value; }
+        public TimeSpan Timeout { get => tag.Timeout; set => tag.Timeout = value; }
+        public T Value { get; set; }
+
+        public void Initialize() => tag.Initialize();
+        public void Read() { tag.Read(); Value = mapper.Decode(tag); }
+        public void Write() { mapper.Encode(tag, Value); tag.Write(); }
+        public Status GetStatus() => tag.GetStatus();
+        public void Dispose() => tag.Dispose();
+    }
+}
+
+namespace libplctag.NativeImport
+{
+    public static class plctag
+    {
+        public static string plc_tag_decode_error(int err) => ((Status)err).ToString();
+    }
+}
+
+namespace libplctag.DataTypes
+{
+    public class StringPlcMapper : IPlcMapper<string>
+    {
+        public int? ElementSize => 88;
+        public string Decode(Tag tag) => tag.GetString(0);
+        public void Encode(Tag tag, string value) => tag.SetString(0, value);
+    }
+
+    public class TagInfo
+    {
+        public uint Id { get; set; }
+        public ushort Type { get; set; }
+        public string Name { get; set; }
+        public ushort Length { get; set; }
+        public uint[] Dimensions { get; set; }
+    }
+
+    /// <summary>"@tags": the device's tag list; each stand-in tag is listed as a DINT (0xC4) of its own length.</summary>
+    public class TagInfoPlcMapper : IPlcMapper<TagInfo[]>
+    {
+        public int? ElementSize => null;
+        public TagInfo[] Decode(Tag tag)
+        {
+            string prefix = tag.Name.EndsWith(".@tags") ? tag.Name.Substring(0, tag.Name.Length - "@tags".Length) : "";
+            return Tag.TagNames(tag.Gateway, tag.Path)
+                .Where(n => n != tag.Name && !n.StartsWith("@") && !n.Contains(".@") && (prefix == "" ? !n.StartsWith("Program:") : n.StartsWith(prefix)))
+                .Select(n => new TagInfo { Name = prefix == "" ? n : n.Substring(prefix.Length), Type = 0xC4, Length = 4, Dimensions = new uint[] { 0, 0, 0 } })
+                .ToArray();
+        }
+        public void Encode(Tag tag, TagInfo[] value) => throw new NotSupportedException();
+    }
+
+    public class UdtFieldInfo
+    {
+        public string Name { get; set; }
+        public ushort Type { get; set; }
+        public ushort Metadata { get; set; }
+        public uint Offset { get; set; }
+    }
+
+    public class UdtInfo
+    {
+        public ushort Id { get; set; }
+        public string Name { get; set; }
+        public uint Size { get; set; }
+        public UdtFieldInfo[] Fields { get; set; } = Array.Empty<UdtFieldInfo>();
+    }
+
+    /// <summary>"@udt/&lt;id&gt;": the stand-in device holds no structures, so every UDT has no fields.</summary>
+    public class UdtInfoPlcMapper : IPlcMapper<UdtInfo>
+    {
+        public int? ElementSize => null;
+        public UdtInfo Decode(Tag tag) => new UdtInfo { Name = tag.Name };
+        public void Encode(Tag tag, UdtInfo value) => throw new NotSupportedException();
+    }
+}

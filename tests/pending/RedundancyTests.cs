@@ -1,0 +1,131 @@
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Security.Cryptography;
+using System.Security.Cryptography.X509Certificates;
+using Avalonia;
+using Avalonia.Controls;
+using Avalonia.Controls.Primitives;
+using Ellipse = Avalonia.Controls.Shapes.Ellipse;
+using Avalonia.Headless;
+using Avalonia.Media;
+using ConfigSuite.Internationalization;
+using Grpc.Core;
+using GrpcProto.Protos;
+using Kernel.AppClient;
+using Kernel.Helpers;
+using Microsoft.AspNetCore.Builder;
+using Microsoft.AspNetCore.Hosting;
+using Microsoft.AspNetCore.Server.Kestrel.Core;
+using Microsoft.Extensions.DependencyInjection;
+using RedundancyLORVOTIX.Avalonia;
+using Xunit;
+
+namespace Tests
+{
+	public class RedundancyTests
+	{
+		// A master listener whose server status the test sets.
+		class MasterListenerStub : MasterListener.MasterListenerBase
+		{
+			public static RedundancyHelper.StatusOfServer Status;
+
+			public override Task<ServerStatusReply> ServerStatus(ServerStatusRequest request, ServerCallContext context)
+				=> Task.FromResult(new ServerStatusReply { ServerStatus = (int)Status });
+		}
+
+		public static AppBuilder BuildAvaloniaApp() => AppBuilder.Configure<Application>().UseHeadless(new AvaloniaHeadlessPlatformOptions());
+
+		// Self-signed, of the kind GrpcCertificateHelper accepts.
+		static X509Certificate2 MakeCertificate()
+		{
+			using var key = RSA.Create(2048);
+			var request = new CertificateRequest("CN=Quamelin, E=info@quamelin.example", key, HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1);
+			using var certificate = request.CreateSelfSigned(DateTimeOffset.Now.AddDays(-1), DateTimeOffset.Now.AddDays(1));
+			return X509CertificateLoader.LoadPkcs12(certificate.Export(X509ContentType.Pfx, "<certificate-password>"), "<certificate-password>");
+		}
+
+		static void Call(RedundancyServerWindow window, string name, params object[] args)
+			=> typeof(RedundancyServerWindow).GetMethod(name, BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.Instance).Invoke(window, args);
+
+		static void SetClient(MasterListenerClientHelper client)
+			=> typeof(RedundancyServerWindow).GetField("clientLocal", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, client);
+
+		[Fact]
+		public async Task WindowShowsTheStatusTheMasterListenerReports()
+		{
+			string oldInstallPath = Paths.InstallPath;
+			string install = Directory.CreateTempSubdirectory().FullName;
+			Directory.CreateDirectory(Path.Combine(install, "certs"));
+			File.Copy(Path.Combine(oldInstallPath, "Kernel.dll"), Path.Combine(install, "Kernel.dll"));
+			using var certificate = MakeCertificate();
+			File.WriteAllBytes(Path.Combine(install, "certs", "ValroVoGrpcClient.pfx"), certificate.Export(X509ContentType.Pfx, "<certificate-password>"));
+			Paths.InstallPath = install;
+
+			var free = new TcpListener(IPAddress.Loopback, 0);
+			free.Start();
+			int port = ((IPEndPoint)free.LocalEndpoint).Port;
+			free.Stop();
+
+			var builder = WebApplication.CreateBuilder();
+			builder.WebHost.ConfigureKestrel(o => o.Listen(IPAddress.Loopback, port, l => { l.Protocols = HttpProtocols.Http2; l.UseHttps(certificate); }));
+			builder.Services.AddGrpc();
+			await using var app = builder.Build();
+			app.MapGrpcService<MasterListenerStub>();
+			await app.StartAsync();
+
+			using var session = HeadlessUnitTestSession.StartNew(typeof(RedundancyTests));
+			try
+			{
+				await session.Dispatch(() =>
+				{
+					var window = new RedundancyServerWindow();
+					SetClient(new MasterListenerClientHelper("127.0.0.1", port));
+					window.Show();
+					var flag = window.FindControl<Ellipse>("EllipseFlag");
+					var label = window.FindControl<TextBlock>("StatusLabel");
+					var toggle = window.FindControl<ToggleButton>("RunStopToggle");
+
+					// The poll asks the listener, the refresh shows what it answered.
+					void Poll(RedundancyHelper.StatusOfServer status)
+					{
+						MasterListenerStub.Status = status;
+						Call(window, "GetRedundancyServerStatus", new object[] { null });
+						Call(window, "RefreshRedundancyState");
+					}
+
+					Poll(RedundancyHelper.StatusOfServer.Master);
+					Assert.Same(Brushes.LightGreen, flag.Fill);
+					Assert.Equal(StringTable.RedundancyServer_ActiveStatus, label.Text);
+					Assert.Equal(StringTable.RedundancyServer_btnStop, toggle.Content);
+					Assert.True(toggle.IsChecked);
+
+					Poll(RedundancyHelper.StatusOfServer.Enabled);
+					Assert.Equal(StringTable.RedundancyServer_WaitingStatus, label.Text);
+					Assert.Equal(StringTable.RedundancyServer_btnStop, toggle.Content);
+
+					Poll(RedundancyHelper.StatusOfServer.HasDisconnected);
+					Assert.Same(Brushes.Red, flag.Fill);
+					Assert.Equal(StringTable.RedundancyServer_StoppedStatus, label.Text);
+					Assert.Equal(StringTable.RedundancyServer_btnRun, toggle.Content);
+					Assert.False(toggle.IsChecked);
+					Assert.True(window.FindControl<TextBox>("ProjectPathBox").IsEnabled);
+
+					// No listener at all: "not available", shown as stopped.
+					Poll(RedundancyHelper.StatusOfServer.Master);
+					SetClient(new MasterListenerClientHelper("127.0.0.1", 1));
+					Call(window, "GetRedundancyServerStatus", new object[] { null });
+					Call(window, "RefreshRedundancyState");
+					Assert.Same(Brushes.Red, flag.Fill);
+					Assert.Equal(StringTable.RedundancyServer_StoppedStatus, label.Text);
+					window.Close();
+				}, CancellationToken.None);
+			}
+			finally
+			{
+				await app.StopAsync();
+				Paths.InstallPath = oldInstallPath;
+			}
+		}
+	}
+}
