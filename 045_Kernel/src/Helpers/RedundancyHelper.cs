@@ -30,6 +30,17 @@ namespace Kernel.Helpers
         private static bool needToSendRedundancyProject;
         private static readonly object writeLocker = new object();
 
+        /// <summary>
+        /// Starts the redundancy server again: hands it the folders and lets it load the last
+        /// project it received.
+        /// </summary>
+        public static void Run(Kernel.AppClient.MasterListenerClientHelper client)
+        {
+            client.SetProjectsPath(RedundancyProjectsPath);
+            client.SetLoggerPath(RedundancyLoggerPath);
+            client.LoadProject();
+        }
+
         public static string RedundancyLoggerPath
         {
             get

@@ -66,6 +66,8 @@ namespace App.MessageBoxes {
 
         #region constructors
 
+        public MessageBoxWindow() : this(string.Empty) { }
+
         public MessageBoxWindow(string message) {
             // Must come first: it loads the XAML and looks up the named controls, and the lines
             // below dereference them.
