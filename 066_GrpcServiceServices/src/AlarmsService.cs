@@ -837,9 +837,10 @@ namespace GrpcService.Services
 
         public AlarmsService()
         {
-            // This will start our service (to get it started in a Windows/Linux Headless Service)
-            MySettings.MySettings.Initialize();
-            Kernel.TagsDriver.TagsDriverService.Initialize();
+            // The start-up of a headless service made here (MySettings.MySettings.Initialize(),
+            // Kernel.TagsDriver.TagsDriverService.Initialize()) has no implementation in the product:
+            // the runtime (SharedRunTimeLibrary.RunTimeManager) loads the settings and starts the
+            // engines before it hosts this server in-process, as 065's AlarmsService expects.
         }
 
         static AlarmsService()

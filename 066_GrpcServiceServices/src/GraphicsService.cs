@@ -56,7 +56,7 @@ namespace GrpcService.Services
             {
                 // The label names JalsaTia rather than this class, so log and report text is
                 // keyed to that name; changing it changes what the helper receives.
-                LinuxHelper.HandleLinuxNotImplementedException($"{nameof(JalsaTia)}.{nameof(SaveGraphicAsHTML)}()");
+                LinuxHelper.HandleLinuxNotImplementedException($"JalsaTia.{nameof(SaveGraphicAsHTML)}()");
             }
             catch (Exception exception)
             {
@@ -88,7 +88,7 @@ namespace GrpcService.Services
             catch (NotImplementedException)
             {
                 LinuxHelper.HandleLinuxNotImplementedException(
-                    $"{nameof(JalsaTia)}.{nameof(SaveAllGraphicsAsHTML)}()");
+                    $"JalsaTia.{nameof(SaveAllGraphicsAsHTML)}()");
             }
             catch (Exception exception)
             {
@@ -117,7 +117,7 @@ namespace GrpcService.Services
             {
                 // The label passed to the helper must match the method name, which nameof keeps in
                 // step under renames.
-                LinuxHelper.HandleLinuxNotImplementedException($"{nameof(JalsaTia)}.{nameof(SaveTemplateAsHTML)}()");
+                LinuxHelper.HandleLinuxNotImplementedException($"JalsaTia.{nameof(SaveTemplateAsHTML)}()");
             }
             catch (Exception exception)
             {
@@ -147,7 +147,7 @@ namespace GrpcService.Services
             catch (NotImplementedException)
             {
                 LinuxHelper.HandleLinuxNotImplementedException(
-                    $"{nameof(JalsaTia)}.{nameof(SaveAllTemplatesAsHTML)}()");
+                    $"JalsaTia.{nameof(SaveAllTemplatesAsHTML)}()");
             }
             catch (Exception exception)
             {

@@ -4,7 +4,7 @@ using Grpc.Core;
 using Kernel;
 using Kernel.Collections;
 using Kernel.Tag;
-using ZentaDex;
+using Libs = ZentaDex.Libs;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 

@@ -11,6 +11,7 @@ using System.Text.Json.Serialization;
 using ConfigSuite.ProjectSettings.LogLevel;
 using ZentaDex.Libs;
 using ZentaDex;
+using RowStructType = Kernel.Tag.RowStructType;
 
 namespace GrpcService.Services
 {
@@ -469,7 +470,7 @@ namespace GrpcService.Services
                 // Clients are notified before the clearing thread starts. The reply returns at
                 // once, without waiting for the thread to finish.
                 DkQyQK0YMaL = true;
-                SendActionInfoToClients(new string[] { request.VectorName }, ActionType.CLEARDUN);
+                SendActionInfoToClients(new string[] { request.VectorName }, ActionType.TagMemberRemoved);
                 nIVyQCHOxdt = new Thread(ClearDynamicV);
                 // The thread argument is an object array in the order name, IsRemovingTun,
                 // CanPauseUnpause. ClearDynamicV must unpack it in the same order.

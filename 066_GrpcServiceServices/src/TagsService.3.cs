@@ -25,7 +25,7 @@ namespace GrpcService.Services {
 		/// Remains false until it is set elsewhere; IsClearDynamicVectorFinalized reports its
 		/// inverse.
 		/// </summary>
-		bool m_bPendingClearDynVector;
+		static bool m_bPendingClearDynVector;
 		/// <summary>
 		/// The filter result and its read buffer are static, so one
 		/// InitializeFilter/ReadFilter/FinalizeFilter sequence is shared by every instance and
@@ -150,7 +150,7 @@ namespace GrpcService.Services {
 		{
 			// Clients are notified before the reload is queued and the tag is removed, while the
 			// tag still exists.
-			SendActionInfoToClients(new string[] { request.TagName }, ActionType.Remove);
+			SendActionInfoToClients(new string[] { request.TagName }, ActionType.TagRemoved);
 			TagManager.AddPendingReloadChangedTags(request.TagName);
 			TagManager.RemoveTag(request.TagName, request.File);
 			return Task.FromResult(new RemoveTagReply());

@@ -109,11 +109,11 @@ namespace GrpcService.Services
 					ServiceCommonTypes.Tags.ChangedItemDownload valueDown;
 					if (itemTextValue is ITagNumeric)
 					{
-						valueDown = new ServiceCommonTypes.Tags.ChangedItemDownload(itemTextValue, 0, tagName);
+						valueDown = GetPropertyDownload(itemTextValue, 0, tagName);
 					}
 					else
 					{
-						valueDown = new ServiceCommonTypes.Tags.ChangedItemDownload(itemTextValue, 4, tagName);
+						valueDown = GetPropertyDownload(itemTextValue, 4, tagName);
 					}
 
 					listRetValue.Add(valueDown);
@@ -126,20 +126,20 @@ namespace GrpcService.Services
 			foreach (var itemVectorValue in TagManager.m_dDynVectors)
 			{
 				string tagName = itemVectorValue.Key.Remove(0, itemVectorValue.Key.LastIndexOf('/') + 1);
-				ServiceCommonTypes.Tags.ChangedItemDownload typeIdx = new ServiceCommonTypes.Tags.ChangedItemDownload(itemVectorValue.Value, 10, itemVectorValue.Key);
+				ServiceCommonTypes.Tags.ChangedItemDownload typeIdx = GetPropertyDownload(itemVectorValue.Value, 10, itemVectorValue.Key);
 
 
-				if (itemVectorValue.Value.TagCount > 0)
+				if (itemVectorValue.Value.Count > 0)
 				{
 					if (itemVectorValue.Value[0] is ITagNumeric)
 					{
-						ServiceCommonTypes.Tags.ChangedItemDownload typeValue = new ServiceCommonTypes.Tags.ChangedItemDownload(itemVectorValue.Value, 9, tagName);
+						ServiceCommonTypes.Tags.ChangedItemDownload typeValue = GetPropertyDownload(itemVectorValue.Value, 9, tagName);
 
 						listRetValue.Add(typeValue);
 					}
 					else
 					{
-						ServiceCommonTypes.Tags.ChangedItemDownload typeValue = new ServiceCommonTypes.Tags.ChangedItemDownload(itemVectorValue.Value, 3, tagName);
+						ServiceCommonTypes.Tags.ChangedItemDownload typeValue = GetPropertyDownload(itemVectorValue.Value, 3, tagName);
 
 						listRetValue.Add(typeValue);
 					}

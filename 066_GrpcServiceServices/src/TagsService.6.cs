@@ -285,7 +285,7 @@ namespace GrpcService.Services
                     var _aux = reqTags[i];
                     if (_aux != null && _aux.Key != null)
                     {
-                        var key = new TagKey(_aux);
+                        var key = new TagKey(_aux.Key, _aux.PropertyIndex);
                         if (dicTagSubscriptions != null && dicTagSubscriptions.Count > 0 && dicTagSubscriptions.ContainsKey(key))
                         {
                             var evento = dicTagSubscriptions[key];

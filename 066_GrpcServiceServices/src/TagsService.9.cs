@@ -107,10 +107,10 @@ namespace GrpcService.Services
                 stateInfo.TagsData = items;
                 // A single-item delete event keyed by tag name; Value is left at its default,
                 // unlike the bulk overload, which sets -999.
-                stateInfo.Action = (int)ActionType.Delete;
+                stateInfo.Action = (int)ActionType.TagRemoved;
                 stateInfo.TagsData[0] = new ChangedItemWithTypeServer();
                 stateInfo.TagsData[0].Key = tagName;
-                SendActionInfoToClients(stateInfo);
+                OnStateChanged(stateInfo);
             }
             return Task.FromResult(new DeleteTagReply
             {

@@ -87,8 +87,22 @@ namespace GrpcService.Services
         private static byte[] PW5yQ0vEGvH, ScUyQYkUsTl, UFJyQjEPvsg, c5JyQH6SWTU, tixyQbDujox, xDLyQm4lRjM;
         private static Dictionary<long, MemoryStream> VgyyQFNLNb3 = new Dictionary<long, MemoryStream>();
         private static long iyEyQg1XDvQ;
-        private static bool DkQyQK0YMaL;
+        private static bool DkQyQK0YMaL { get => m_bPendingClearDynVector; set => m_bPendingClearDynVector = value; }
         private static Thread nIVyQCHOxdt;
+        private static Dictionary<string, List<StateInfoWithTypeServer>> LoadStateInfo => dicCurrentValuesOfSubscriptions;
+        // The tag version the last SetTags saw; a newer one makes the clients reload.
+        private static int _savedVersion;
+        // Stream and read buffer of the Init/Read/FinalizeGetChartValuesNameVector rpcs, under the
+        // names the chart helpers (065's TagsService.11.cs) use.
+        private static MemoryStream fileTags;
+        private static byte[] dll;
+        private static MemoryStream fileStream { get => fileTags; set => fileTags = value; }
+        private static byte[] pendingBuffer { get => dll; set => dll = value; }
+        private void ClearDynamicV(object param) => AsyncClearDynamicVector(param);
+        private ChangedItem[] fHayQeyqhJh(Dictionary<string, List<byte>> dic, string viewerId) => GetChangeItemsFromDict(dic, viewerId);
+        private void jWJyQaDq5Hi(ref string name, string[] indexes) => ExpandTagReferences(ref name, indexes);
+        private string[] GetChartAxis(string tagName, string serieName) => ResolveTagNames(tagName, serieName);
+        private byte[] GetFile() => ReadFileChunk();
         #endregion Attributes
 
         #region Constructor

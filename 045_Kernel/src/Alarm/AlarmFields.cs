@@ -6,9 +6,11 @@ namespace Kernel.Alarm
     /// <summary>
     /// Values are distinct bits, so several alarm kinds combine in one value; None means no alarm.
     /// The other spellings the parts use stand before each value's own name, where a flags enum's
-    /// ToString finds it; documents are written with the [EnumMember] names only.
+    /// ToString finds it; documents are written with the [EnumMember] names only. The runtime's
+    /// discrepancy query (090 GetDiscrepantAlarm) names the nine kinds, in order, Value, Quality,
+    /// Timestamp, Priority, Bypassed, Comment, DelayTimestamp, LimitDeadband, EngineerUnits.
     /// </summary>
-    [Flags, DataContract] public enum AlarmFields { [EnumMember] None = 0, LimitLoLo = LoLo, [EnumMember] LoLo = 1, LO = Lo, LimitLo = Lo, [EnumMember] Lo = 2, HI = Hi, LimitHi = Hi, [EnumMember] Hi = 4, LimitHiHi = HiHi, [EnumMember] HiHi = 8,
-        Limit = Deviation, [EnumMember] Deviation = 16, Freezed = Freeze, [EnumMember] Freeze = 32, Watchdog = WatchDog, [EnumMember] WatchDog = 64,
-        AlarmBit = True, BooleanTrue = True, BooleanAlarmTrue = True, SegundoBool = True, [EnumMember] True = 128, AlarmBitFalse = False, BooleanFalse = False, BooleanAlarmFalse = False, PrimeiroBool = False, [EnumMember] False = 256, [EnumMember] Enumeration = 512 }
+    [Flags, DataContract] public enum AlarmFields { [EnumMember] None = 0, Value = LoLo, LimitLoLo = LoLo, [EnumMember] LoLo = 1, Quality = Lo, LO = Lo, LimitLo = Lo, [EnumMember] Lo = 2, Timestamp = Hi, HI = Hi, LimitHi = Hi, [EnumMember] Hi = 4, Priority = HiHi, LimitHiHi = HiHi, [EnumMember] HiHi = 8,
+        Bypassed = Deviation, Limit = Deviation, [EnumMember] Deviation = 16, Comment = Freeze, Freezed = Freeze, [EnumMember] Freeze = 32, DelayTimestamp = WatchDog, Watchdog = WatchDog, [EnumMember] WatchDog = 64,
+        LimitDeadband = True, AlarmBit = True, BooleanTrue = True, BooleanAlarmTrue = True, SegundoBool = True, [EnumMember] True = 128, EngineerUnits = False, AlarmBitFalse = False, BooleanFalse = False, BooleanAlarmFalse = False, PrimeiroBool = False, [EnumMember] False = 256, [EnumMember] Enumeration = 512 }
 }

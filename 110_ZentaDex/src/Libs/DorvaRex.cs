@@ -193,6 +193,34 @@ namespace ZentaDex.Libs
             // before this line.
             return 4;
         }
+
+        /// <summary>
+        /// Opens the driver document's item browser on item. Like OpenTagIntegration it works only
+        /// in the viewer (elsewhere it logs and returns 4); 3 when the document is not found, 0
+        /// once browsed, -1 on an exception.
+        /// </summary>
+        [PhiFunctionComments("int BrowseItem(string docName, string type, string item)", "ZentaDex_RENRIVANDrivers_BrowseItem")]
+        public static int BrowseItem(string docName, string type, string item)
+        {
+            if (!RuntimeConfiguration.Program.IsViewer)
+            {
+                RuntimeLogger.Log(LogLevel.MessageSeverity.CRITICAL_MSG, RuntimeSource.Drivers, StringTable.OpenTagIntegration_ViewerOnly);
+                return 4;
+            }
+            try
+            {
+                var doc = DriverUtil.GetDriverDocument(docName, type);
+                if (doc == null)
+                    return 3;
+                doc.BrowseItem(null, item);
+                return 0;
+            }
+            catch (System.Exception ex)
+            {
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Drivers, ex);
+                return -1;
+            }
+        }
 		
         #endregion
 

@@ -145,6 +145,26 @@ namespace ZentaDex.Libs
             return ProjectSettingsHandler.DataBaseConnections.Keys.ToList();
         }
 
+        public static DateTime ConvertTicksToDateTime(long ticks)
+        {
+            return ConvertTicksToDateTime(ticks, false);
+        }
+
+        /// <summary>
+        /// The ticks as the database stores them (UTC), given back in UTC or in local time;
+        /// ticks out of the DateTime range are logged and give DateTime.MinValue.
+        /// </summary>
+        public static DateTime ConvertTicksToDateTime(long ticks, bool isUTC)
+        {
+            if (ticks < DateTime.MinValue.Ticks || ticks > DateTime.MaxValue.Ticks)
+            {
+                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.PHIFunction, StringTable.RENRIVANFunctionLibrary_PHIDBConnection_ConvertTicksToDateTime);
+                return DateTime.MinValue;
+            }
+            DateTime utc = new DateTime(ticks, DateTimeKind.Utc);
+            return isUTC ? utc : utc.ToLocalTime();
+        }
+
         /// <summary>
         /// Retry interval and timeout as a new database document has them (10 and 10), action 0
         /// (get and store for all points).

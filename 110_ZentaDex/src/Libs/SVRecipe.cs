@@ -67,6 +67,38 @@ namespace ZentaDex.Libs
             RecipeUtil.Load(RecipeFile, Path);
         }
 
+        [PhiFunctionComments("bool SaveAndWait(string RecipeFile)", "PHIFunctionLibrary_PHIRecipe_SaveAndWait1")]
+        public static bool SaveAndWait(string RecipeFile)
+        {
+            if (Program.IsRemote)
+                return RecipeClientHelper.SaveSync(RecipeFile);
+            return RecipeUtil.SaveAndWait(RecipeFile);
+        }
+
+        [PhiFunctionComments("bool SaveAndWait(string RecipeFile, string Path)", "PHIFunctionLibrary_PHIRecipe_SaveAndWait2")]
+        public static bool SaveAndWait(string RecipeFile, string Path)
+        {
+            if (Program.IsRemote)
+                return RecipeClientHelper.SaveExSync(RecipeFile, Path);
+            return RecipeUtil.SaveAndWait(RecipeFile, Path);
+        }
+
+        [PhiFunctionComments("bool LoadAndWait(string RecipeFile)", "PHIFunctionLibrary_PHIRecipe_LoadAndWait1")]
+        public static bool LoadAndWait(string RecipeFile)
+        {
+            if (Program.IsRemote)
+                return RecipeClientHelper.LoadSync(RecipeFile);
+            return RecipeUtil.LoadSync(RecipeFile);
+        }
+
+        [PhiFunctionComments("bool LoadAndWait(string RecipeFile, string Path)", "PHIFunctionLibrary_PHIRecipe_LoadAndWait2")]
+        public static bool LoadAndWait(string RecipeFile, string Path)
+        {
+            if (Program.IsRemote)
+                return RecipeClientHelper.LoadExSync(RecipeFile, Path);
+            return RecipeUtil.LoadExSync(RecipeFile, Path);
+        }
+
         [PhiFunctionComments("bool CreateRecipe(string recipeName, string filePath)", "PHIFunctionLibrary_PHIRecipe_CreateRecipe")]
         public static bool CreateRecipe(string recipeName, string pathRpf)
         {

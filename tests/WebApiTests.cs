@@ -6,7 +6,6 @@ using ConfigSuite.RuntimeConfiguration;
 using Kernel.Helpers;
 using Kernel.Security;
 using Kernel.Tag;
-using Microsoft.Extensions.Hosting;
 using Xunit;
 
 namespace Tests
@@ -26,6 +25,26 @@ namespace Tests
 			return port;
 		}
 
+		/// <summary>
+		/// Waits until the in-process server answers on its port (Program.Main starts it without
+		/// waiting for the listener).
+		/// </summary>
+		static async Task WaitForServer(HttpClient client)
+		{
+			for (int i = 0; ; i++)
+			{
+				try
+				{
+					await client.PostAsJsonAsync("Tag/ReadTag", new { property = "" });
+					return;
+				}
+				catch (HttpRequestException) when (i < 100)
+				{
+					await Task.Delay(200);
+				}
+			}
+		}
+
 		[Fact]
 		public async Task PageWritesAndReadsATagCallsTheLibraryAndGetsNoValueForAnUnknownTag()
 		{
@@ -40,13 +59,14 @@ namespace Tests
 			Program.IsRuntime = true;
 			TagManager.Init(false, true);
 			ProjectSettingsHandler.WebPort = FreePort();
-			WebAppServerApi.WebApiServer.InitWebApiServer();
 
-			using var host = WebAppServerApi.Program.CreateHostBuilder(new string[0]).Build();
-			await host.StartAsync();
+			// As RunTimeManager does: the server started in-process, then the page checker.
+			WebAppServerApi.Program.Main(new string[0]);
+			WebAppServerApi.WebApiServer.InitWebApiServer();
 			try
 			{
 				using var client = new HttpClient { BaseAddress = new Uri($"http://127.0.0.1:{ProjectSettingsHandler.WebPort}/") };
+				await WaitForServer(client);
 
 				// The page subscribes to the tag's value (property 0), writes it and reads it back.
 				var subscribe = await client.PostAsJsonAsync("Tag/subscribeWithType", new { tags = "[\"Level\"]", properties = "[0]", pageGuid = "page1" });
@@ -70,7 +90,7 @@ namespace Tests
 			}
 			finally
 			{
-				await host.StopAsync();
+				WebAppServerApi.Program.StopServer();
 				WebAppServerApi.WebApiServer.FinalizeWebApiServer();
 				Program.IsRuntime = false;
 				TagManager.Reset();
