@@ -451,6 +451,9 @@ namespace GrpcService.Services
             });
         }
 
+        // The greeting Kernel's TagsClientEngine sends once it has made its client.
+        public override Task<HelloReply> SayHello(HelloRequest request, ServerCallContext context) => Task.FromResult(new HelloReply());
+
         public override Task<DynamicLengthReply> DynamicLength(DynamicLengthRequest request, ServerCallContext context)
         {
             // There is no exception handling here, so a failure in SVTags.DynamicLength fails the
