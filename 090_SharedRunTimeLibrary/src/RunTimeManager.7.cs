@@ -172,39 +172,39 @@ namespace SharedRunTimeLibrary
                             TagToFields.Add(item.Tag.ToUpper(), bitmasks);
                             // Only the nine fields tested here are carried; any other flag set in
                             // Fields is ignored.
-                            if (((AlarmFields)item.Fields).IsChecked(AlarmFields.Value))
+                            if (AlarmUtils.IsChecked((AlarmFields)item.Fields, AlarmFields.Value))
                             {
                                 bitmasks.Add(AlarmFields.Value);
                             }
-                            if (((AlarmFields)item.Fields).IsChecked(AlarmFields.Quality))
+                            if (AlarmUtils.IsChecked((AlarmFields)item.Fields, AlarmFields.Quality))
                             {
                                 bitmasks.Add(AlarmFields.Quality);
                             }
-                            if (((AlarmFields)item.Fields).IsChecked(AlarmFields.Timestamp))
+                            if (AlarmUtils.IsChecked((AlarmFields)item.Fields, AlarmFields.Timestamp))
                             {
                                 bitmasks.Add(AlarmFields.Timestamp);
                             }
-                            if (((AlarmFields)item.Fields).IsChecked(AlarmFields.Priority))
+                            if (AlarmUtils.IsChecked((AlarmFields)item.Fields, AlarmFields.Priority))
                             {
                                 bitmasks.Add(AlarmFields.Priority);
                             }
-                            if (((AlarmFields)item.Fields).IsChecked(AlarmFields.Bypassed))
+                            if (AlarmUtils.IsChecked((AlarmFields)item.Fields, AlarmFields.Bypassed))
                             {
                                 bitmasks.Add(AlarmFields.Bypassed);
                             }
-                            if (((AlarmFields)item.Fields).IsChecked(AlarmFields.Comment))
+                            if (AlarmUtils.IsChecked((AlarmFields)item.Fields, AlarmFields.Comment))
                             {
                                 bitmasks.Add(AlarmFields.Comment);
                             }
-                            if (((AlarmFields)item.Fields).IsChecked(AlarmFields.DelayTimestamp))
+                            if (AlarmUtils.IsChecked((AlarmFields)item.Fields, AlarmFields.DelayTimestamp))
                             {
                                 bitmasks.Add(AlarmFields.DelayTimestamp);
                             }
-                            if (((AlarmFields)item.Fields).IsChecked(AlarmFields.LimitDeadband))
+                            if (AlarmUtils.IsChecked((AlarmFields)item.Fields, AlarmFields.LimitDeadband))
                             {
                                 bitmasks.Add(AlarmFields.LimitDeadband);
                             }
-                            if (((AlarmFields)item.Fields).IsChecked(AlarmFields.EngineerUnits))
+                            if (AlarmUtils.IsChecked((AlarmFields)item.Fields, AlarmFields.EngineerUnits))
                             {
                                 bitmasks.Add(AlarmFields.EngineerUnits);
                             }

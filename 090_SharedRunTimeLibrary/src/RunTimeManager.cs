@@ -76,8 +76,10 @@ namespace SharedRunTimeLibrary
             try
             {
                 // Any exception while detecting PI-SDK, for example a missing
-                // PROCESSOR_ARCHITECTURE variable, leaves the flag false.
-                ConfigSuite.Configuration.ConfigHelper.HasPIInstalled = WPFHelpers.WPFHelper.IsProgramInstalled("PI-SDK", System.Environment.GetEnvironmentVariable("PROCESSOR_ARCHITECTURE").ToString().Equals("x86"));
+                // PROCESSOR_ARCHITECTURE variable, leaves the flag false. WPFHelper is a WPF
+                // class, so the detection runs on Windows only.
+                ConfigSuite.Configuration.ConfigHelper.HasPIInstalled = false;
+                OnWindows(() => ConfigSuite.Configuration.ConfigHelper.HasPIInstalled = WPFHelpers.WPFHelper.IsProgramInstalled("PI-SDK", System.Environment.GetEnvironmentVariable("PROCESSOR_ARCHITECTURE").ToString().Equals("x86")));
             }
             catch (Exception)
             {
@@ -290,11 +292,16 @@ namespace SharedRunTimeLibrary
 
             _engines.Add(new OPCUAClientEngine.OPCUAClientEngine());
 
+            _engines.Add(new OPCHDAClientEngine.OPCHDAEngine());
+
             UpdateSplash(5, string.Format(Internationalization.StringTable.RuntimeSplash_StartingEngines, "Driver"));
             _engines.Add(new DriverEngine.DriverEngine());
 
             UpdateSplash(5, string.Format(Internationalization.StringTable.RuntimeSplash_StartingEngines, "Database"));
             _engines.Add(new DatabaseEngine.DBEngine());
+
+            UpdateSplash(5, string.Format(Internationalization.StringTable.RuntimeSplash_StartingEngines, "VXL"));
+            _engines.Add(new VXLEngine.VXLEngine());
 
             UpdateSplash(5, string.Format(Internationalization.StringTable.RuntimeSplash_StartingEngines, "Trigger"));
             _engines.Add(new EventsEngine.EvEngine());

@@ -1,6 +1,5 @@
 using Editors.Controls;
 using GrpcService.Services;
-using HistoryEngineLnx;
 using Kernel;
 using Kernel.AppClient;
 using Kernel.Engine;

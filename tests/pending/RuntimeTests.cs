@@ -1,0 +1,138 @@
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using ConfigSuite.Internationalization;
+using ConfigSuite.ProjectSettings;
+using ConfigSuite.RuntimeConfiguration;
+using Kernel.AppClient;
+using Kernel.Clients;
+using Kernel.Helpers;
+using Kernel.Tag;
+using SharedRunTimeLibrary;
+using Xunit;
+
+namespace Tests
+{
+	public class RuntimeTests
+	{
+		private static int FreePort()
+		{
+			var listener = new TcpListener(IPAddress.Loopback, 0);
+			listener.Start();
+			int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+			listener.Stop();
+			return port;
+		}
+
+		private static bool WaitFor(Func<bool> condition, int milliseconds = 20000)
+		{
+			var watch = System.Diagnostics.Stopwatch.StartNew();
+			while (watch.ElapsedMilliseconds < milliseconds)
+			{
+				if (condition())
+					return true;
+				Thread.Sleep(100);
+			}
+			return condition();
+		}
+
+		/// <summary>
+		/// The first folder up from the tests that holds the file (in itself or in its bin/).
+		/// </summary>
+		private static string FindUp(params string[] relativePaths)
+		{
+			for (var dir = new DirectoryInfo(AppContext.BaseDirectory); dir != null; dir = dir.Parent)
+				foreach (string folder in new[] { dir.FullName, Path.Combine(dir.FullName, "bin") })
+					foreach (string relative in relativePaths)
+						if (File.Exists(Path.Combine(folder, relative)))
+							return Path.Combine(folder, relative);
+			throw new FileNotFoundException(string.Join(", ", relativePaths));
+		}
+
+		/// <summary>
+		/// The sample project shipped with the runtime (RunTimeLnx/Sample), started as RunTimeLnx
+		/// starts it. Without a licence the start stops at the licence check with its message,
+		/// the gRPC server already up; the start steps behind the check (MainServer_ApplicationStartup:
+		/// the engines run) are then taken in-process, and Kernel's tags client reads and writes
+		/// tags while the alarm and driver engines act on them.
+		/// </summary>
+		[Fact]
+		public void TheStartStopsAtTheLicenceCheckAndBehindItTheEnginesServeTheSampleProject()
+		{
+			string oldInstallPath = Paths.InstallPath;
+			var runtime = new RunTimeManager();
+			TextWriter console = Console.Out;
+			TagsClientEngine tags = null;
+			try
+			{
+				string certificate = FindUp(Path.Combine("certs", "ValroVoGrpcServer.pfx"));
+				Paths.InstallPath = Path.GetDirectoryName(Path.GetDirectoryName(certificate)) + Path.DirectorySeparatorChar;
+				Assert.True(File.Exists(Path.Combine(Paths.DriverConfigPath, "Example.json")));
+
+				string sample = Path.GetDirectoryName(FindUp(Path.Combine("Sample", "Sample.prj"), Path.Combine("RunTimeLnx", "Sample", "Sample.prj")));
+				string folder = Directory.CreateTempSubdirectory().FullName;
+				foreach (string file in Directory.GetFiles(sample, "*", SearchOption.AllDirectories))
+				{
+					string target = Path.Combine(folder, Path.GetRelativePath(sample, file));
+					Directory.CreateDirectory(Path.GetDirectoryName(target));
+					File.Copy(file, target);
+				}
+				string project = Path.Combine(folder, "Sample.prj");
+
+				// The web API listens on the project's port: a free one of this machine.
+				Assert.True(ProjectSettingsHandler.initProjectSettings(project));
+				ProjectSettingsHandler.WebPort = FreePort();
+				ProjectSettingsHandler.saveProjectSettings(false);
+				ProjectSettingsHandler.CloseProjectSettings(false);
+				TagManager.Reset();
+
+				int port = FreePort();
+				var output = new StringWriter();
+				Console.SetOut(output);
+				runtime.RunApplication(project, true, port, false, true, false, new[] { "ProjectPath='" + project + "'" });
+				Console.SetOut(console);
+
+				// No licence: the start stops at the check, with its message.
+				Assert.Contains(StringTable.Runtime_license_error, output.ToString());
+				Assert.Equal(RedundancyHelper.StatusOfServer.Initializing, RedundancyHelper.ServerStatus);
+
+				// The gRPC server is up already: Kernel's tags client writes and reads tags that no
+				// engine handles yet.
+				tags = new TagsClientEngine();
+				tags.RunServers();
+				tags.ChangeTagProperty(new Dictionary<string, object> { { "Counter", 99 }, { "DriverStatus", 99 } });
+				Assert.Equal(new[] { "99" }, tags.GetTagValues("Counter", ""));
+				Assert.Equal(new[] { "0" }, tags.GetTagValues("Level", ""));
+
+				// Behind the check: the rest of the start, the engines run.
+				typeof(RunTimeManager).GetMethod("MainServer_ApplicationStartup", BindingFlags.Instance | BindingFlags.NonPublic)
+					.Invoke(runtime, new object[] { false, true, false });
+
+				// Write and read through the gRPC server; above the Hi limit (10) the alarm is raised,
+				// and the history group Plant logs the change (read back through the history client).
+				DateTime start = DateTime.Now;
+				tags.ChangeTagProperty(new Dictionary<string, object> { { "Level", 15 } });
+				Assert.Equal(new[] { "15" }, tags.GetTagValues("Level", ""));
+				Assert.True(WaitFor(() => tags.GetTagAlarmStatus("Level", "Hi") == "ActiveUnack"));
+				Assert.Equal(new List<string> { "Plant/Level" }, tags.GetAllAlarmedTags(null, null, 0));
+				Assert.True(WaitFor(() => HistoryClientHelper.getTagHistory("Level", start, DateTime.Now.AddSeconds(1))?.Any(item => item.Value == "15") == true, 60000));
+
+				// The driver engine: the example plug-in reads 0 for Counter (Ch1/Dev1 address 1), and
+				// the read status tag tells a good read (0).
+				Assert.True(WaitFor(() => tags.GetTagValues("Counter", "").SequenceEqual(new[] { "0" })));
+				Assert.True(WaitFor(() => tags.GetTagValues("DriverStatus", "").SequenceEqual(new[] { "0" })));
+			}
+			finally
+			{
+				Console.SetOut(console);
+				tags?.StopServers();
+				runtime.Application_Exit();
+				GrpcCertificateHelper.CloseGrpcChannel();
+				Program.IsRuntime = false;
+				TagManager.Reset();
+				ProjectSettingsHandler.CloseProjectSettings(false);
+				Paths.InstallPath = oldInstallPath;
+			}
+		}
+	}
+}
