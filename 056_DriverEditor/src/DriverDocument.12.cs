@@ -166,7 +166,7 @@ namespace DriverEditor
             else if (arg.ToUpper().StartsWith("D"))
             {
                 dataType = "DWord";
-                if (tagType == EnumTagType.TagType_Double.ToString())
+                if (tagType == EnumTagType.Float.ToString())
                     dataType = "Real";
             }
             else if (arg.ToUpper().StartsWith("F"))

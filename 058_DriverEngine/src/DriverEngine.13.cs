@@ -74,7 +74,7 @@ namespace DriverEngine
                                 // Word tags are rounded to a whole number only after scaling, so 5
                                 // with factor -2 becomes 2.5, which rounds to 2 under banker's
                                 // rounding.
-                                if (value.Type == EnumTagType.Word && double.TryParse(tagValueObj.ToString(), out v))
+                                if (value.Type == EnumTagType.Integer && double.TryParse(tagValueObj.ToString(), out v))
                                     tagValueObj = (object)Math.Round(v, 0);
                             }
 

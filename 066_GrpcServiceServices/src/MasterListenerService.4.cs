@@ -130,7 +130,7 @@ namespace GrpcService.Services
                 ITagProperty property = tag.GetProperty(propIndex);
                 if (property != null)
                 {
-                    if (property.Type == EnumTagType.Double)
+                    if (property.Type == EnumTagType.Float)
                     {
                         if (CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator == ".")
                         {
@@ -399,7 +399,7 @@ namespace GrpcService.Services
                     {
                         var prop = tag.GetProperty(tag.GetPropertyIndex(value.Key));
                         string decimalConvertion = value.Value;
-                        if (prop.Type == EnumTagType.Double)
+                        if (prop.Type == EnumTagType.Float)
                         {
                             if (CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator == ".")
                             {

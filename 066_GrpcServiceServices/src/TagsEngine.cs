@@ -92,7 +92,7 @@ namespace GrpcService.Services
 
                 // Dates use the history format with invariant culture so clients parse the same
                 // text whatever the server locale; other types use Convert.ToString.
-                if (tag.Type == EnumTagType.TAG_DATETIME)
+                if (tag.Type == EnumTagType.DateTime)
                     tags[0].Value = tag.ValueDateTime.ToString(ProjectSettingsHandler.DateTimeHistoricsFormatWithSeparator, CultureInfo.InvariantCulture);
                 else
                     tags[0].Value = Convert.ToString(tag.Value);

@@ -259,7 +259,7 @@ namespace GrpcService.Services
 
                                     if (tp != null)
                                     {
-                                        if (tp.Type == EnumTagType.HPDT)
+                                        if (tp.Type == EnumTagType.DateTime)
                                         {
                                             // HPDT values are sent as text in the project's
                                             // historics date format with the invariant culture, so
@@ -359,7 +359,7 @@ namespace GrpcService.Services
 
                                     if (tp != null)
                                     {
-                                        if (tp.Type == EnumTagType.HPDT)
+                                        if (tp.Type == EnumTagType.DateTime)
                                         {
                                             itemsToChange[index].Value = tp.ValueDateTime.ToString(ProjectSettingsHandler.DateTimeHistoricsFormatWithSeparator, CultureInfo.InvariantCulture);
                                         }

@@ -218,7 +218,7 @@ namespace LibUA
             if (tag != null)
             {
                 value_kt        = tag.Value.ValueString;
-                if (tag.Type == EnumTagType.EnumVariableAnalog)
+                if (tag.Type == EnumTagType.Float)
                 {
                     value_kt    = NormalizeDecimalSeparator(value_kt);
                 }

@@ -130,7 +130,7 @@ namespace VXLEngine
                     cValorDado.m_szValor = item.ValueToWriteString;
                     break;
 
-                case Kernel.Tag.EnumTagType.Double:
+                case Kernel.Tag.EnumTagType.Float:
                     //* Double
                     cValorDado.m_nTipoValor = 8;
                     cValorDado.m_dValor = item.ValueToWriteReal;
@@ -171,7 +171,7 @@ namespace VXLEngine
                 case Kernel.Tag.EnumTagType.None:
                 case Kernel.Tag.EnumTagType.Integer:
                 case Kernel.Tag.EnumTagType.String:
-                case Kernel.Tag.EnumTagType.Double:
+                case Kernel.Tag.EnumTagType.Float:
                 case Kernel.Tag.EnumTagType.Boolean:
                     return 4;
             }

@@ -229,7 +229,7 @@ namespace RecipeEditor
 						else
 						{
 							String strValue = tag2.Value.ValueString;
-							if (tag2.Type == EnumTagType.REAL)
+							if (tag2.Type == EnumTagType.Float)
 							{
 								strValue = new ExponentialToDoubleConverter()
 									.Convert(tag2.Value.ValueReal, typeof(String), null,

@@ -390,7 +390,7 @@ namespace WebAppServerApi
 				{
 					stateInfo.TagsData[0].Value = "----";
 				}
-				else if (info.Type == EnumTagType.REAL)
+				else if (info.Type == EnumTagType.Float)
 				{
 					// Decimal comma becomes a dot, e.g. "3,5" is sent as "3.5", whatever the
 					// server culture.
@@ -403,7 +403,7 @@ namespace WebAppServerApi
 						stateInfo.TagsData[0].Value = info.ValueString;
 					}
 				}
-				else if (info.Type == EnumTagType.STRING)
+				else if (info.Type == EnumTagType.String)
 				{
 					stateInfo.TagsData[0].Value = Convert.ToString(info.Value)+ "#";
 				}

@@ -248,7 +248,7 @@ public class TagViewerDataTemplateSelector : DataTemplateSelector
 		// row gets TagPropertyBool.
 		if (tagViewerItem.Value is Kernel.Tag.TagProperty)
 		{
-			if (((Kernel.Tag.TagProperty)tagViewerItem.Value).Type == Kernel.Tag.EnumTagType.TypeBool)
+			if (((Kernel.Tag.TagProperty)tagViewerItem.Value).Type == Kernel.Tag.EnumTagType.Boolean)
 			{
 				return TagPropertyBool;
 			}

@@ -62,7 +62,7 @@ namespace Editors.PropertyObjects
                 if (!m_SubscribedChartValues[sTemp][index][subindex].Contains(COLUMN_CATEGORY_TYPE))
                     m_SubscribedChartValues[sTemp][index][subindex].Add(COLUMN_CATEGORY_TYPE);
 
-                if (tagProperty.Type == EnumTagType.REAL)
+                if (tagProperty.Type == EnumTagType.Float)
                 {
                     // Real values are shown through ExponentialToDoubleConverter using the current
                     // thread culture, with principalIndex passed as the converter parameter; if
@@ -99,7 +99,7 @@ namespace Editors.PropertyObjects
                 if (!m_SubscribedChartValues[sTemp][index][subindex].Contains(COLUMN_LEGEND_TYPE))
                     m_SubscribedChartValues[sTemp][index][subindex].Add(COLUMN_LEGEND_TYPE);
 
-                if (tagProperty.Type == EnumTagType.REAL)
+                if (tagProperty.Type == EnumTagType.Float)
                 {
                     var sConverted = new ExponentialToDoubleConverter().Convert(tagProperty.ValueReal, typeof(String), principalIndex, Thread.CurrentThread.CurrentCulture);
                     if (sConverted != null)

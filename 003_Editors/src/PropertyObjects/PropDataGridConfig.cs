@@ -1193,7 +1193,7 @@ namespace Editors.PropertyObjects
                                     long seconds = h.Timestamp.Ticks / TimeSpan.TicksPerSecond;
                                     DataRow r = dt.Rows.Find(seconds);
                                     var val = h.Value;
-                                    if (column.HistoryTagType == EnumTagType.DOUBLE.ToString())
+                                    if (column.HistoryTagType == EnumTagType.Float.ToString())
                                         val = expConv.Convert(val, typeof(double), null, Thread.CurrentThread.CurrentCulture).ToString();
                                     if (r == null)
                                     {

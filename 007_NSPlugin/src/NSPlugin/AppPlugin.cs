@@ -182,7 +182,7 @@ namespace NSPlugin
         {
             try
             {
-                byte access_index = (byte)((AbstractTag)ViewerTagManager.GetFakeTag(EnumTagType.MEMBER.ToString())).GetPropertyIndex("OPCACCESS");
+                byte access_index = (byte)((AbstractTag)ViewerTagManager.GetFakeTag(EnumTagType.Integer.ToString())).GetPropertyIndex("OPCACCESS");
                 // Property 0 gives the value and access_index the OPC access right; 3 and 4 are
                 // requested as well. A tag needs both the value entry and the access entry, or its
                 // index is marked invalid.
@@ -297,7 +297,7 @@ namespace NSPlugin
                 tagName = TagKey.FormatTagName(tagName);
 
                 List<byte> properties = new List<byte> { (byte)0, (byte)3, (byte)4 };
-                byte access_index = (byte)((AbstractTag)ViewerTagManager.GetFakeTag(EnumTagType.MEMBER.ToString())).GetPropertyIndex("OPCACCESS");
+                byte access_index = (byte)((AbstractTag)ViewerTagManager.GetFakeTag(EnumTagType.Integer.ToString())).GetPropertyIndex("OPCACCESS");
                 properties.Add(access_index);
                 Dictionary<int, ITagProperty> tagValues = ViewerTagManager.GetTagProperties(tagName, properties);
                 if (tagValues.Count == 0)
@@ -834,7 +834,7 @@ namespace NSPlugin
                 // The array is sized for all tags, but hidden tags are skipped, so NrItems can be
                 // smaller and the trailing entries stay null.
                 ItemIDs = new string[aux.Count];
-                byte access_index = (byte)((AbstractTag)ViewerTagManager.GetFakeTag(EnumTagType.MEMBER.ToString())).GetPropertyIndex("OPCACCESS");
+                byte access_index = (byte)((AbstractTag)ViewerTagManager.GetFakeTag(EnumTagType.Integer.ToString())).GetPropertyIndex("OPCACCESS");
                 List<byte> properties = new List<byte> { access_index };
                 List<string> tagNames = new List<string>();
                 List<string> formattedNames = new List<string>();

@@ -45,6 +45,8 @@ namespace Kernel.Engine
         ENG_EVENT_UNDEFINED = Simple,
         TAG_CHANGE = Simple,
         Gui = Simple,
+        // The names the screens (Graphics) create their events with.
+        ASYNC_EVENT = Simple, CHANGE_VALUE = Simple, Change = Simple, CymezaTags = Simple, ET_SINGLETAG = Simple, EngEventTagEvent = Simple, Event = Simple, INTERNAL = Simple, Main = Simple, None = Simple, Normal = Simple, OnOperation = Simple, OneTime = Simple, Publish = Simple, RepaintGraphics = Simple, Tag = Simple, Undefined = Simple, VIEW = Simple, Variable = Simple,
     }
 
     /// <summary>

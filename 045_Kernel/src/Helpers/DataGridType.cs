@@ -8,6 +8,8 @@ namespace Kernel.Helpers
         Audit,
         Table,
         History,
-        CSV
+        CSV,
+        // The grid object's (Graphics) names.
+        Filter = Audit, Query = Table, TagStatistics = History, File = CSV
     }
 }

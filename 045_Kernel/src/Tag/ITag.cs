@@ -3,10 +3,7 @@ using System;
 
 namespace Kernel.Tag
 {
-    public enum EnumTagType { None, Integer, INTEGER = Integer, Int32 = Integer, Lint = Integer, Word = Integer, MEMBER = Integer, String, STRING = String,
-        Float, FLOAT = Float, EnumVariableAnalog = Float, DOUBLE = Float, TagType_Double = Float, REAL = Float, Numeric = Float, Boolean, BOOLEAN = Boolean, Bit = Boolean, TypeBool = Boolean,
-        DateTime, Date = DateTime, DATETIME = DateTime, TAG_DATETIME = DateTime, HPDT = DateTime, Double = Float,
-        UDT = None, TagIntegerType = Integer, ULONG = Integer, TagString = String, TagDouble = Float, Real = Float }
+    public enum EnumTagType { None, Integer, String, Float, Boolean, DateTime }
 
     /// <summary>
     /// Bit flags; Good sets the top two bits, and Low/HighLimited keep bit 6 with a low limit bit,

@@ -32,6 +32,8 @@ namespace Kernel.Tag
         ValueChanged=Asynchronous,ModifyTagSent=Asynchronous,VALUE=Asynchronous,Value=Asynchronous,ChangeValue=Asynchronous,
         MESSAGE_BY_ENGINE=Asynchronous,Write=Asynchronous,TAG_DATA_CHANGE=Asynchronous,VALUE_CHANGED=Asynchronous,
         // A change of a tag collection, which an engine leaves to its event queue.
-        CollectionModified=2
+        CollectionModified=2,
+        // The names the screens (Graphics) create their events with.
+        AcceptsTagPropertyValue=Asynchronous,Change=Asynchronous,ConfigChanged=Asynchronous,EngValue=Asynchronous,GenericEvent=Asynchronous,OnUpdatedValue=Asynchronous,PROPERTY=Asynchronous,PropertyChanged=Asynchronous,PropertyEvent=Asynchronous,SET_START=Asynchronous,Simple=Asynchronous,State=Asynchronous,Subscribe=Asynchronous,TagProperty=Asynchronous,TagSizeChanged=Asynchronous,ValueChange=Asynchronous,WhenBrowsing=Asynchronous,DIRECT_TO_CALLBACK=Synchronous
     }
 }

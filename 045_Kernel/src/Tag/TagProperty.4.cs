@@ -174,7 +174,7 @@ namespace Kernel.Tag
                 valueRoundOff = Convert.ToBoolean(value);
               }
               break;
-            case EnumTagType.Date:
+            case EnumTagType.DateTime:
               try
               {
                 var result = default(DateTime);
@@ -236,7 +236,7 @@ namespace Kernel.Tag
             case EnumTagType.Boolean:
               valueRoundOff = Convert.ToBoolean(boolValue);
               break;
-            case EnumTagType.Date:
+            case EnumTagType.DateTime:
               valueRoundOff = dateValue;
               break;
           }

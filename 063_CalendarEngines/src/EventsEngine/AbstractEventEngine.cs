@@ -184,7 +184,7 @@ namespace EventsEngine
                 if (property == null)
                     return true;
 
-                if (property.Type != tag.EnumTagType.INT && property.Type != tag.EnumTagType.REAL)
+                if (property.Type != tag.EnumTagType.INT && property.Type != tag.EnumTagType.Float)
                     return true;
 
                 // Example: a stored value of 10.0 and a current value of 12.5 give a delta of 2.5;

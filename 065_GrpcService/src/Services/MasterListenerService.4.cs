@@ -105,7 +105,7 @@ namespace GrpcService.Services
                 ITagProperty tagProperty = runtimeTag.GetProperty(tagPropIndex);
                 if (tagProperty != null)
                 {
-                    if (tagProperty.Type == Kernel.Tag.EnumTagType.FLOAT)
+                    if (tagProperty.Type == Kernel.Tag.EnumTagType.Float)
                     {
                         string separatorToApply = CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator;
                         if (separatorToApply == ".")
@@ -411,7 +411,7 @@ namespace GrpcService.Services
                     {
                         ITagProperty tagProperty = runtimeTag.GetProperty(runtimeTag.GetPropertyIndex(propValues.Key));
                         string value = propValues.Value;
-                        if (tagProperty.Type == Kernel.Tag.EnumTagType.FLOAT)
+                        if (tagProperty.Type == Kernel.Tag.EnumTagType.Float)
                         {
                             string separatorToApply = CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator;
                             if (separatorToApply == ".")

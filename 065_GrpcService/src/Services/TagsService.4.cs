@@ -409,7 +409,7 @@ namespace GrpcService.Services
                                 // Dates are sent as text in the project's historics format using
                                 // the invariant culture, so the result does not depend on the
                                 // server's locale.
-                                if (tagProperty.Type == EnumTagType.Date)
+                                if (tagProperty.Type == EnumTagType.DateTime)
                                     changedItem[i].Value = tagProperty.ValueDateTime
                                         .ToString(ConfigSuite.ProjectSettings.ProjectSettingsHandler.DateTimeHistoricsFormatWithSeparator, CultureInfo.InvariantCulture);
                                 else

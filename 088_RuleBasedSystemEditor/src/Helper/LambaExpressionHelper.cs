@@ -586,7 +586,7 @@ namespace RuleBasedSystemEditor.Helper
 				if (property == EnumTagType.String.ToString())
 					expression = Expression.Constant(value);
 
-				else if (property == EnumTagType.Bit.ToString())
+				else if (property == EnumTagType.Boolean.ToString())
 				{
 					// Only for Bit are "0" and "1" accepted as false and true. bool.TryParse alone
 					// rejects digits.
@@ -610,7 +610,7 @@ namespace RuleBasedSystemEditor.Helper
 						expression = Expression.Constant(i);
 				}
 
-				else if (property == EnumTagType.Numeric.ToString())
+				else if (property == EnumTagType.Float.ToString())
 				{
 					if (double.TryParse((string)value, out double d))
 						expression = Expression.Constant(d);
@@ -682,7 +682,7 @@ namespace RuleBasedSystemEditor.Helper
 					res = Expression.Constant(value);
 				}
 
-                else if ((string)property == EnumTagType.Bit.ToString() || ((Expression)left).Type == typeof(System.Boolean))
+                else if ((string)property == EnumTagType.Boolean.ToString() || ((Expression)left).Type == typeof(System.Boolean))
                 {
                     // "0" and "false" (any casing) map to false and "1" maps to true. Any other
                     // unparseable text falls through to true below.
@@ -721,7 +721,7 @@ namespace RuleBasedSystemEditor.Helper
 					res = Expression.Constant(Convert.ToDecimal((string)value));
 				}
 
-                else if ((string)property == EnumTagType.Numeric.ToString() || ((Expression)left).Type == typeof(System.Single) || ((Expression)left).Type == typeof(System.Double))
+                else if ((string)property == EnumTagType.Float.ToString() || ((Expression)left).Type == typeof(System.Single) || ((Expression)left).Type == typeof(System.Double))
                 {
                     value = ConvertStringToNumberFormat((string)value);
 

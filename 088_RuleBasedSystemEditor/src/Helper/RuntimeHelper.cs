@@ -153,7 +153,7 @@ namespace RuleBasedSystemEditor.Helper
                         // A tag with no value keeps its name unchanged in the returned expression.
                         continue;
                     }
-                    if (tagvalue.Type == EnumTagType.Numeric)
+                    if (tagvalue.Type == EnumTagType.Float)
                     {
                         decimals = ProjectSettings.ProjectSettingsHandler.Decimals;
                         // This builds a format string from the project decimals. With 2 decimals

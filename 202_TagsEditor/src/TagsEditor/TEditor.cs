@@ -133,7 +133,7 @@ namespace TagsEditor
 				// so the file is deleted and regenerated once.
 				foreach (ITag tag in manager.Tags)
 				{
-					if (tag.AtomicName.Equals("Second") && tag.Type.Equals(EnumTagType.UDT))
+					if (tag.AtomicName.Equals("Second") && tag.Type.Equals(EnumTagType.None))
 					{
 						File.Delete(Paths.TagsPath + "SystemTags" + ".tg");
 						TagManager.CreateSystemTags();

@@ -327,7 +327,7 @@ public class TagHelper
             }
 
             result[index].Key = name_index;
-            if (property.Type == EnumTagType.DATETIME)
+            if (property.Type == EnumTagType.DateTime)
             {
                 // Formatted with the invariant culture so the AM/PM designator is predictable; if
                 // the format asks for "tt" but the text lacks it, it is appended. The value is
@@ -342,7 +342,7 @@ public class TagHelper
             }
             else if (property.Value == null)
                 result[index].Value = "";
-            else if (property.Type == EnumTagType.FLOAT)
+            else if (property.Type == EnumTagType.Float)
             {
                 // 192 is treated as the only quality that shows a value; any other quality shows
                 // "----" instead of the number.
@@ -353,7 +353,7 @@ public class TagHelper
                 else
                     result[index].Value = property.ValueString;
             }
-            else if (property.Type == EnumTagType.STRING)
+            else if (property.Type == EnumTagType.String)
                 result[index].Value = Convert.ToString(property.Value) + "#";
             else if (tag is Kernel.Tag.TagManager)
             {

@@ -65,11 +65,11 @@ namespace TagsEditor.PropertyObjects
             // later casts and subscriptions expect it to be set.
             if (_deviationVariance == null)
             {
-                if (((ITypeString)_tag).StringType == EnumTagType.REAL.ToString())
+                if (((ITypeString)_tag).StringType == EnumTagType.Float.ToString())
                 {
                     _deviationVariance = new PropEditDoubleEnabled();
                 }
-                else if (((ITypeString)_tag).StringType == EnumTagType.ULONG.ToString())
+                else if (((ITypeString)_tag).StringType == EnumTagType.Integer.ToString())
                 {
                     _deviationVariance = new PropEditIntEnabled();
                 }
@@ -77,11 +77,11 @@ namespace TagsEditor.PropertyObjects
                 // is first created. It is never written back to the alarm from here.
                 if (GetDeviationAlarm() != null)
                 {
-                    if (((ITypeString)_tag).StringType == EnumTagType.REAL.ToString())
+                    if (((ITypeString)_tag).StringType == EnumTagType.Float.ToString())
                     {
                         ((PropEditDouble)(PropEditDoubleEnabled)_deviationVariance).Value = GetDeviationAlarm().Variance.ValueReal;
                     }
-                    else if (((ITypeString)_tag).StringType == EnumTagType.ULONG.ToString())
+                    else if (((ITypeString)_tag).StringType == EnumTagType.Integer.ToString())
                     {
                         ((PropEditInt)(PropEditIntEnabled)_deviationVariance).Value = GetDeviationAlarm().Variance.ValueInt;
                     }
@@ -218,11 +218,11 @@ namespace TagsEditor.PropertyObjects
                     // The variance setter needs the runtime type that matches the tag: int for
                     // ULONG, double for REAL. A REAL value whose nullable Value is empty throws on
                     // .Value.
-                    if (((ITypeString)_tag).StringType == EnumTagType.ULONG.ToString())
+                    if (((ITypeString)_tag).StringType == EnumTagType.Integer.ToString())
                     {
                         this.GetDeviationAlarm().Variance.ValueInt = ((PropEditInt)(PropEditIntEnabled)value).Value;
                     }
-                    if (((ITypeString)_tag).StringType == EnumTagType.REAL.ToString())
+                    if (((ITypeString)_tag).StringType == EnumTagType.Float.ToString())
                     {
                         this.GetDeviationAlarm().Variance.ValueReal = ((PropEditDouble)(PropEditDoubleEnabled)value).Value.Value;
                     }
@@ -396,11 +396,11 @@ namespace TagsEditor.PropertyObjects
                 {
                     // As in the setter, the variance type is picked from the tag type. For any
                     // other tag type the alarm is left unchanged.
-                    if(((ITypeString)_tag).StringType == EnumTagType.ULONG.ToString())
+                    if(((ITypeString)_tag).StringType == EnumTagType.Integer.ToString())
                     {
                         GetDeviationAlarm().Variance.ValueInt = ((PropEditInt) (PropEditIntEnabled) this._deviationVariance).Value;
                     }
-                    if (((ITypeString)_tag).StringType == EnumTagType.REAL.ToString())
+                    if (((ITypeString)_tag).StringType == EnumTagType.Float.ToString())
                     {
                         GetDeviationAlarm().Variance.ValueReal = ((PropEditDouble) (PropEditDoubleEnabled) this._deviationVariance).Value.Value;
                     }
@@ -446,13 +446,13 @@ namespace TagsEditor.PropertyObjects
             {
                 // Variance is converted according to the tag type. For a tag that is neither REAL
                 // nor ULONG, the change is accepted without touching the editor.
-                if (((ITypeString)_tag).StringType == EnumTagType.REAL.ToString())
+                if (((ITypeString)_tag).StringType == EnumTagType.Float.ToString())
                 {
                     ((PropEditDouble)(PropEditDoubleEnabled)this._deviationVariance).Value = Convert.ToDouble(value);
                     return true;
                 }
 
-                if (((ITypeString)_tag).StringType == EnumTagType.ULONG.ToString())
+                if (((ITypeString)_tag).StringType == EnumTagType.Integer.ToString())
                 {
                     ((PropEditInt)(PropEditIntEnabled)this._deviationVariance).Value = Convert.ToInt32(value);
                 }
@@ -645,11 +645,11 @@ namespace TagsEditor.PropertyObjects
             else if (propertyName == "DeviationVariance")
             {
                 // Variance is copied through the editor type that matches this object's tag.
-                if (((ITypeString)_tag).StringType == EnumTagType.ULONG.ToString())
+                if (((ITypeString)_tag).StringType == EnumTagType.Integer.ToString())
                 {
                     ((PropEditInt) (PropEditIntEnabled) this._deviationVariance).SetValue((object) source._deviationVariance, "Value");
                 }
-                if (((ITypeString)_tag).StringType == EnumTagType.REAL.ToString())
+                if (((ITypeString)_tag).StringType == EnumTagType.Float.ToString())
                 {
                     ((PropEditDouble) (PropEditDoubleEnabled) this._deviationVariance).SetValue((object) source._deviationVariance, "Value");
                 }

@@ -61,7 +61,7 @@ namespace TagsEditor.PropertyObjects
         {
           // Only TagDouble and TagString tags write the dead band; for any other tag type the
           // value is stored here but not copied to the alarm.
-          if (this.tag.StringType == EnumTagType.TagDouble.ToString())
+          if (this.tag.StringType == EnumTagType.Float.ToString())
           {
             ITagProperty deadBand = this.FreezeAlarm.DeadBand;
             // Value is nullable; reading .Value on an empty editor throws
@@ -70,7 +70,7 @@ namespace TagsEditor.PropertyObjects
             double num = nullable.Value;
             deadBand.ValueReal = num;
           }
-          else if (this.tag.StringType == EnumTagType.TagString.ToString())
+          else if (this.tag.StringType == EnumTagType.String.ToString())
             this.FreezeAlarm.DeadBand.ValueInt = ((PropEditInt) (PropEditIntEnabled) value).Value;
         }
         this.SetChanged("FreezeDeadBand");
@@ -172,28 +172,28 @@ namespace TagsEditor.PropertyObjects
       // subscribing to it further down throws.
       if (this.freezeDeadBand == null)
       {
-        if (this.tag.StringType == EnumTagType.TagDouble.ToString())
+        if (this.tag.StringType == EnumTagType.Float.ToString())
           this.freezeDeadBand = (IPropertyEnabled) new PropEditDoubleEnabled();
-        else if (this.tag.StringType == EnumTagType.TagString.ToString())
+        else if (this.tag.StringType == EnumTagType.String.ToString())
           this.freezeDeadBand = (IPropertyEnabled) new PropEditIntEnabled();
         if (this.FreezeAlarm != null && this.FreezeAlarm.DeadBand != null)
         {
-          if (this.tag.StringType == EnumTagType.TagDouble.ToString())
+          if (this.tag.StringType == EnumTagType.Float.ToString())
             ((PropEditDouble) (PropEditDoubleEnabled) this.freezeDeadBand).Value = new double?(this.FreezeAlarm.DeadBand.ValueReal);
-          else if (this.tag.StringType == EnumTagType.TagString.ToString())
+          else if (this.tag.StringType == EnumTagType.String.ToString())
             ((PropEditInt) (PropEditIntEnabled) this.freezeDeadBand).Value = this.FreezeAlarm.DeadBand.ValueInt;
         }
       }
       else if (this.FreezeAlarm != null && this.FreezeAlarm.DeadBand != null)
       {
-        if (this.tag.StringType == EnumTagType.TagDouble.ToString())
+        if (this.tag.StringType == EnumTagType.Float.ToString())
         {
           ITagProperty deadBand = this.FreezeAlarm.DeadBand;
           double? nullable = ((PropEditDouble) (PropEditDoubleEnabled) this.freezeDeadBand).Value;
           double num = nullable.Value;
           deadBand.ValueReal = num;
         }
-        else if (this.tag.StringType == EnumTagType.TagString.ToString())
+        else if (this.tag.StringType == EnumTagType.String.ToString())
           this.FreezeAlarm.DeadBand.ValueInt = ((PropEditInt) (PropEditIntEnabled) this.freezeDeadBand).Value;
       }
       if (this.freezePriority == null)
@@ -332,14 +332,14 @@ namespace TagsEditor.PropertyObjects
         this.SetChanged("FreezeDeadBand");
         if (this.FreezeAlarm == null)
           return;
-        if (this.tag.StringType == EnumTagType.TagDouble.ToString())
+        if (this.tag.StringType == EnumTagType.Float.ToString())
         {
           ITagProperty deadBand = this.FreezeAlarm.DeadBand;
           double? nullable = ((PropEditDouble) ((PropEditDoubleEnabled) this.freezeDeadBand)).Value;
           double num = nullable.Value;
           deadBand.ValueReal = num;
         }
-        else if (this.tag.StringType == EnumTagType.TagString.ToString())
+        else if (this.tag.StringType == EnumTagType.String.ToString())
           this.FreezeAlarm.DeadBand.ValueInt = ((PropEditInt) ((PropEditIntEnabled) this.freezeDeadBand)).Value;
       }
       else if (sender == this.freezeTime)
@@ -393,9 +393,9 @@ namespace TagsEditor.PropertyObjects
       {
         // The dead band editor's type follows the tag type: a double editor for TagDouble and an
         // int editor for TagString. Any other tag type leaves the editor unchanged.
-        if (this.tag.StringType == EnumTagType.TagDouble.ToString())
+        if (this.tag.StringType == EnumTagType.Float.ToString())
           ((PropEditDouble) (PropEditDoubleEnabled) this.freezeDeadBand).Value = new double?(Convert.ToDouble(oldValue));
-        else if (this.tag.StringType == EnumTagType.TagString.ToString())
+        else if (this.tag.StringType == EnumTagType.String.ToString())
           ((PropEditInt) (PropEditIntEnabled) this.freezeDeadBand).Value = Convert.ToInt32(oldValue);
       }
       else if (oProperty == ((IWatchDogAlarm) this.FreezeAlarm).Time)
@@ -590,9 +590,9 @@ namespace TagsEditor.PropertyObjects
         ((PropBool) this.isFreezeEnabled).SetValue(freezeAlarm.isFreezeEnabled, "Value");
       if (propertyName == "FreezeTime")
         ((PropEditInt) this.freezeTime).SetValue(freezeAlarm.freezeTime, "Value");
-      if (propertyName == "FreezeDeadBand" && this.tag.StringType == EnumTagType.TagDouble.ToString())
+      if (propertyName == "FreezeDeadBand" && this.tag.StringType == EnumTagType.Float.ToString())
         ((PropEditDouble) (PropEditDoubleEnabled) this.freezeDeadBand).SetValue(freezeAlarm.freezeDeadBand, "Value");
-      else if (propertyName == "FreezeDeadBand" && this.tag.StringType == EnumTagType.TagString.ToString())
+      else if (propertyName == "FreezeDeadBand" && this.tag.StringType == EnumTagType.String.ToString())
         ((PropEditInt) (PropEditIntEnabled) this.freezeDeadBand).SetValue(freezeAlarm.freezeDeadBand, "Value");
       if (propertyName == "FreezeMessage")
         ((PropEdit) this.freezeMessage).SetValue(freezeAlarm.freezeMessage, "Text");

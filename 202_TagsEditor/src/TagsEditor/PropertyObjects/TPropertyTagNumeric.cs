@@ -748,7 +748,7 @@ namespace TagsEditor.PropertyObjects
             int convertido;
             // Integer tags accept only int.TryParse input under the current culture. A value such
             // as "1.5" is rejected, with no separator normalisation.
-            if (this.m_Tag.Type == EnumTagType.TagIntegerType)
+            if (this.m_Tag.Type == EnumTagType.Integer)
                 return int.TryParse(text, out convertido);
 
             // The separator is normalised to the current culture before parsing. For example, with

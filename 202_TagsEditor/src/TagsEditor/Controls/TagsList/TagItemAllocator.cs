@@ -435,7 +435,7 @@ namespace TagsEditor.Controls.TagsList
                     {
                         // Limits of a real tag are clamped when it becomes an integer tag
                         if ((oldTag is ITagNumeric) && (newTag is ITagNumeric)
-                            && ((ITag)oldTag).Type == EnumTagType.Real
+                            && ((ITag)oldTag).Type == EnumTagType.Float
                             && ((ITag)newTag).Type == EnumTagType.Integer)
                         {
                             // Only a Real-to-Int change of a numeric tag reaches here, so the old
