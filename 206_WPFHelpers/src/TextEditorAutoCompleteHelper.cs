@@ -499,19 +499,19 @@ namespace WPFHelpers
                             switch(type)
                             {
                                 case "STRING":
-                                    firstTagObj = TagFactory.CreateTag(EnumTagType.STRING) as ITypeString;
+                                    firstTagObj = TagFactory.CreateTag(EnumTagType.String) as ITypeString;
                                     break;
                                 case "INTEGER":
-                                    firstTagObj = TagFactory.CreateTag(EnumTagType.INTEGER) as ITypeString;
+                                    firstTagObj = TagFactory.CreateTag(EnumTagType.Integer) as ITypeString;
                                     break;
                                 case "BOOLEAN":
-                                    firstTagObj = TagFactory.CreateTag(EnumTagType.BOOLEAN) as ITypeString;
+                                    firstTagObj = TagFactory.CreateTag(EnumTagType.Boolean) as ITypeString;
                                     break;
                                 case "FLOAT":
-                                    firstTagObj = TagFactory.CreateTag(EnumTagType.FLOAT) as ITypeString;
+                                    firstTagObj = TagFactory.CreateTag(EnumTagType.Float) as ITypeString;
                                     break;
                                 case "DATETIME":
-                                    firstTagObj = TagFactory.CreateTag(EnumTagType.DATETIME) as ITypeString;
+                                    firstTagObj = TagFactory.CreateTag(EnumTagType.DateTime) as ITypeString;
                                     break;
                             }
                         }
