@@ -51,7 +51,7 @@ namespace DataTreeViewer
                     fullName = fullName.Substring(1);
                 var tagName = TagKey.FormatTagName(fullName);
 
-                if (row.rowType == RowStructType.tag)
+                if (row.rowType == RowStructType.ITag)
                 {
                     switch (property)
                     {
@@ -62,7 +62,7 @@ namespace DataTreeViewer
                                 var tagType = tagProperty.Type;
                                 // Real values go through the converter so exponent notation is
                                 // shown as a plain number in the current thread's culture.
-                                if (tagType.Equals(EnumTagType.real))
+                                if (tagType.Equals(EnumTagType.Float))
                                     row.value = new ExponentialToDoubleConverter().Convert(tagProperty.ValueReal, typeof(double), null, Thread.CurrentThread.CurrentCulture).ToString();
                                 else
                                     row.value = tagProperty.ValueString;
@@ -98,7 +98,7 @@ namespace DataTreeViewer
                             break;
                     }
                 }
-                else if (row.rowType == RowStructType.group)
+                else if (row.rowType == RowStructType.DynamicVector)
                 {
                     // Only vector tags return a size; for other groups the value is left as it
                     // was. For example, a size of 10 and type real gives "{ [10], real }".
@@ -114,7 +114,7 @@ namespace DataTreeViewer
                     if (refreshChildren)
                         RefreshChildRows(node);
                 }
-                else if (row.rowType == RowStructType.data)
+                else if (row.rowType == RowStructType.Property)
                 {
                     // A name with no ';' has no property part yet, so it is resolved into the
                     // "name;property" form first.
@@ -141,7 +141,7 @@ namespace DataTreeViewer
                         if (tagProperty != null)
                         {
                             var tagType = tagProperty.Type;
-                            if (tagType.Equals(EnumTagType.real))
+                            if (tagType.Equals(EnumTagType.Float))
                                 row.value = new ExponentialToDoubleConverter().Convert(tagProperty.ValueReal, typeof(double), null, Thread.CurrentThread.CurrentCulture).ToString();
                             else
                                 row.value = (string)tagProperty.ValueScript;
@@ -152,7 +152,7 @@ namespace DataTreeViewer
                         RuntimeLogger.Log(MessageSeverity.error, RuntimeSource.app, "Data Watcher (TextBox) Update Value Property-- ", exception);
                     }
                 }
-                else if (row.rowType == RowStructType.scriptTag)
+                else if (row.rowType == RowStructType.Expression)
                 {
                     try
                     {

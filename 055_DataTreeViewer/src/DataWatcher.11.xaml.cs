@@ -1,6 +1,5 @@
 using Kernel;
 using System;
-using DataTreeViewer.Internal;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;
@@ -9,34 +8,24 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Documents;
 using System.Windows.Input;
-using ConfigSuite.GrpcViewer;
 using ConfigSuite.Internationalization;
 using ConfigSuite.RuntimeConfiguration;
 using Aga.Controls.Tree;
 using WPFHelpers;
 using WPFHelpers.Controls;
-using ConfigSuite.Configuration.Program;
 using ServiceCommonTypes;
 using Kernel.Clients;
 using Kernel.Tag;
-using ConfigSuite.Configuration.Program.Configuration.Program.Configuration;
 using Kernel.Helpers;
 using System.Threading;
 using ListBox = System.Windows.Controls.ListBox;
 using ConfigSuite;
 using WPFHelpers.Dialogs;
-using Kernel.Resources;
 
 namespace DataTreeViewer
 {
     public partial class DataWatcher : UserControl , IEventHandler
     {
-        private sealed partial class ViewState
-        {
-            public DataWatcher watcher;
-            public bool Connected;
-        }
-
         /// <summary>
         /// List by manager tags
         /// </summary>

@@ -1,23 +1,14 @@
-using ConfigSuite.Client;
-using ConfigSuite.Common;
-using ConfigSuite.Common.Types.Schemes;
-using ConfigSuite.CommonTypes;
-using ConfigSuite.Core;
-using ConfigSuite.Licenser;
-using ConfigSuite.UserNotification;
-using DataWatcher.Properties;
 using System.Runtime.CompilerServices;
 using System.Windows;
 using System.Windows.Controls;
 using Aga.Controls.Tree;
-using Kernel.Common;
 using Kernel.Tag;
 
 namespace DataTreeViewer {
     public partial class DataWatcher : UserControl, IEventHandler {
         static DataWatcher() {
             connectionStateCodes = new byte[] { 0, 3, 4 };
-            themeLock = new object();
+            lockObject = new object();
             connectionProcess = null;
         }
 

@@ -6,12 +6,10 @@ using System.Windows;
 using System.Windows.Controls;
 
 using Kernel;
-using Kernel.Error;
 using Kernel.Helpers;
 using Aga.Controls.Tree;
 using Kernel.Tag;
 
-using ConfigSuite.Helpers;
 using Aga.Controls;
 
 namespace DataTreeViewer

@@ -1,11 +1,9 @@
 using Kernel.Tag;
 using Kernel.Security;
 using Kernel.Helpers;
-using Kernel.Translate;
 using System;
 using System.Windows;
 using ConfigSuite.ProjectSettings;
-using ConfigSuite.BaseClass;
 using Editors.Controls;
 using System.Windows.Controls;
 using Kernel.Messages;
@@ -50,7 +48,7 @@ namespace DataTreeViewer
 							// the previous one.
 							System.Threading.Thread.Sleep(250);
 							CloseConnections();
-							Kernel.Tag.ViewerTagManager.Init(TagEventType.OPCUADA);
+							Kernel.Tag.ViewerTagManager.Init(TagEventType.Asynchronous);
 							tag = Kernel.Tag.ViewerTagManager.GetTagProperty("second;0", false);
 						}
 						catch (Exception ex)
@@ -70,7 +68,7 @@ namespace DataTreeViewer
 				}
 				else
 				{
-					HandleLoginDenied();
+					ResetControlStates();
 					IsEnabled = false;
 				}
 

@@ -74,14 +74,14 @@ public partial class DataWatcher : UserControl, IEventHandler
 			{
 				TreeNode Node = (TreeNode)enumerator.Current;
 				RowStruct tagDetails = (RowStruct)Node.Tag;
-				if (tagDetails.rowType == RowStructType.TAG || tagDetails.rowType == RowStructType.VECTOR)
+				if (tagDetails.rowType == RowStructType.ITag || tagDetails.rowType == RowStructType.Vector1Dim)
 				{
 					// Tag and vector rows are refreshed in place by their row index, with no new
 					// subscription.
 					UpdateTag(tree.Rows.IndexOf(Node));
 					continue;
 				}
-				if (tagDetails.type != typeof(FieldArray))
+				if (tagDetails.type != typeof(string))
 				{
 					continue;
 				}
@@ -102,7 +102,7 @@ public partial class DataWatcher : UserControl, IEventHandler
 				}
 				//search the tag row above this row
 				RowStruct parentData = tagDetails.parent;
-				while (parentData != null && parentData.rowType != RowStructType.TAG)
+				while (parentData != null && parentData.rowType != RowStructType.ITag)
 				{
 					parentData = parentData.parent;
 				}
@@ -136,7 +136,7 @@ public partial class DataWatcher : UserControl, IEventHandler
 							ITagProperty oldProp = null;
 							try
 							{
-								if (tagDetails.rowType == RowStructType.VECTOR)
+								if (tagDetails.rowType == RowStructType.Vector1Dim)
 								{
 									oldProp = ViewerTagManager.GetDynamicVectorSize(tagEvent.Tag.ToString());
 								}
@@ -156,7 +156,7 @@ public partial class DataWatcher : UserControl, IEventHandler
 						tagDetails.tagEvent = null;
 					}
 					tagDetails.tagEvent = new List<ITagEvent>();
-					tagEvent = (ITagEvent)eventFactory.CreateEvent(EngEventType.CLIENT, TagEventType.SIMULATED);
+					tagEvent = (ITagEvent)eventFactory.CreateEvent(EngEventType.TagEvent, TagEventType.Asynchronous);
 					tagEvent.Info = tagDetails;
 					tagEvent.Handler = this;
 					tagEvent.Tag = prop.Tag;
@@ -206,7 +206,7 @@ public partial class DataWatcher : UserControl, IEventHandler
 				tree.CreateChildrenNodes(node);
 				foreach (TreeNode child in node.Children)
 				{
-					if (((RowStruct)child.Tag).rowType == RowStructType.TAG)
+					if (((RowStruct)child.Tag).rowType == RowStructType.ITag)
 					{
 						UpdateTag(tree.Rows.IndexOf(child));
 					}

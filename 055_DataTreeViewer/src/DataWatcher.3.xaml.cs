@@ -2,13 +2,10 @@ using System.Windows.Controls;
 using Aga.Controls.Tree;
 using ConfigSuite.ProjectSettings;
 using Editors;
-using Editors.Codecompletion;
 using Kernel;
 using Kernel.Engine;
-using Kernel.Associations;
 using Kernel.Helpers;
 using Kernel.Messages;
-using Kernel.General;
 using Kernel.Tag;
 using Microsoft.Win32;
 using System;
@@ -20,7 +17,6 @@ using System.Windows.Input;
 using System.Windows.Threading;
 using ServiceCommonTypes.Tags;
 using WPFHelpers.Converters;
-using Kernel.Data;
 
 namespace DataTreeViewer
 {
@@ -107,7 +103,7 @@ namespace DataTreeViewer
                             // The property is looked up the same way it was subscribed, through
                             // the vector size for expandable rows and the plain property for
                             // others, so the unsubscribe reaches the same source.
-                            if (rowStruct.rowType == RowStructType.ExpandableRow)
+                            if (rowStruct.rowType == RowStructType.DynamicVector)
                                 oldProperty = ViewerTagManager.GetDynamicVectorSize(tagEvent.Tag.ToString());
                             else
                                 oldProperty = ViewerTagManager.GetTagProperty(tagEvent.Tag.ToString(), false);
@@ -130,8 +126,8 @@ namespace DataTreeViewer
                 }
 
                 // Enum rows subscribe to each tag in their expression rather than to the row's own
-                // tag, and they return before the rowStruct.tag check.
-                if (rowStruct.rowType == RowStructType.EnumRow)
+                // tag, and they return before the rowStruct.Tag check.
+                if (rowStruct.rowType == RowStructType.Expression)
                 {
                     if (rowStruct.expressionTags == null)
                         return;
@@ -153,7 +149,7 @@ namespace DataTreeViewer
                         _ = expressionProperties[3];
                         _ = expressionProperties[4];
 
-                        tagEvent = (ITagEvent)eventFactory.CreateEvent(EngEventType.DisplayStatus, TagEventType.ValueChange);
+                        tagEvent = (ITagEvent)eventFactory.CreateEvent(EngEventType.TagEvent, TagEventType.ValueChanged);
                         tagEvent.Info = rowStruct;
                         tagEvent.Handler = this;
 
@@ -165,12 +161,12 @@ namespace DataTreeViewer
                     return;
                 }
 
-                if (rowStruct.tag == null)
+                if (rowStruct.Tag == null)
                     return;
 
                 // Title rows subscribe separately to the value (key 0), the media status (key 3)
                 // and the quality (key 4). A key that is absent simply gets no subscription.
-                if (rowStruct.rowType == RowStructType.Title)
+                if (rowStruct.rowType == RowStructType.ITag)
                 {
                     rowStruct.tagEvent = new List<ITagEvent>();
 
@@ -198,7 +194,7 @@ namespace DataTreeViewer
 
                     if (tagValueProperty != null)
                     {
-                        tagEvent = (ITagEvent)eventFactory.CreateEvent(EngEventType.DisplayStatus, TagEventType.ValueChange);
+                        tagEvent = (ITagEvent)eventFactory.CreateEvent(EngEventType.TagEvent, TagEventType.ValueChanged);
                         tagEvent.Info = rowStruct;
                         tagEvent.Handler = this;
                         tagEvent.Tag = tagValueProperty.Tag;
@@ -208,7 +204,7 @@ namespace DataTreeViewer
                         var type = tagValueProperty.Type;
                         // Analog values go through the exponential converter with the current
                         // thread's culture. Other types show the script value as it is.
-                        if (type.Equals(EnumTagType.Analog))
+                        if (type.Equals(EnumTagType.Float))
                         {
                             ExponentialToDoubleConverter converter = new ExponentialToDoubleConverter();
                             rowStruct.value = converter.Convert(tagValueProperty.ValueReal, typeof(string), null, Thread.CurrentThread.CurrentCulture).ToString();
@@ -221,7 +217,7 @@ namespace DataTreeViewer
 
                     if (mediaStatus != null)
                     {
-                        tagEvent = (ITagEvent)eventFactory.CreateEvent(EngEventType.DisplayStatus, TagEventType.ValueChange);
+                        tagEvent = (ITagEvent)eventFactory.CreateEvent(EngEventType.TagEvent, TagEventType.ValueChanged);
                         tagEvent.Info = rowStruct;
                         tagEvent.Handler = this;
 
@@ -232,7 +228,7 @@ namespace DataTreeViewer
 
                     if (tagQualityProperty != null)
                     {
-                        tagEvent = (ITagEvent)eventFactory.CreateEvent(EngEventType.DisplayStatus, TagEventType.ValueChange);
+                        tagEvent = (ITagEvent)eventFactory.CreateEvent(EngEventType.TagEvent, TagEventType.ValueChanged);
                         tagEvent.Info = rowStruct;
                         tagEvent.Handler = this;
 
@@ -241,7 +237,7 @@ namespace DataTreeViewer
                         rowStruct.tagEvent.Add(tagEvent);
                     }
                 }
-                else if (rowStruct.rowType == RowStructType.ExpandableRow)
+                else if (rowStruct.rowType == RowStructType.DynamicVector)
                 {
                     rowStruct.tagEvent = new List<ITagEvent>();
 
@@ -249,7 +245,7 @@ namespace DataTreeViewer
                     // when the number of elements changes.
                     ITagProperty vectorSizeProperty = ViewerTagManager.GetDynamicVectorSize(tmpTagFullName);
 
-                    tagEvent = (ITagEvent)eventFactory.CreateEvent(EngEventType.DisplayStatus, TagEventType.ValueChange);
+                    tagEvent = (ITagEvent)eventFactory.CreateEvent(EngEventType.TagEvent, TagEventType.ValueChanged);
                     tagEvent.Info = rowStruct;
                     tagEvent.Handler = this;
 
@@ -261,7 +257,7 @@ namespace DataTreeViewer
                         rowStruct.tagEvent.Add(tagEvent);
                     }
                 }
-                else if (rowStruct.rowType == RowStructType.Tag)
+                else if (rowStruct.rowType == RowStructType.Property)
                 {
                     // A name without ';' is first mapped to its property form, so the suffix cut
                     // below can find a ';'.
@@ -290,7 +286,7 @@ namespace DataTreeViewer
                         ITagProperty tagProperty = ViewerTagManager.GetTagProperty(tmpTagFullName, false);
                         if (tagProperty != null)
                         {
-                            tagEvent = (ITagEvent)eventFactory.CreateEvent(EngEventType.DisplayStatus, TagEventType.ValueChange);
+                            tagEvent = (ITagEvent)eventFactory.CreateEvent(EngEventType.TagEvent, TagEventType.ValueChanged);
                             tagEvent.Info = rowStruct;
                             tagEvent.Handler = this;
 

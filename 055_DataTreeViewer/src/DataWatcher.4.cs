@@ -50,6 +50,37 @@ namespace DataTreeViewer
             CloseConnections();
         }
 
+        /// <summary>
+        /// Releases the events of every row (unsubscribing them from their tags while the runtime
+        /// runs) and empties the tree down to its blank row.
+        /// </summary>
+        private void LimparEvents()
+        {
+            foreach (TreeNode node in tree.Rows.ToList())
+            {
+                RowStruct rowStruct = node.Tag as RowStruct;
+                if (rowStruct == null || rowStruct.tagEvent == null)
+                    continue;
+                foreach (ITagEvent tagEvent in rowStruct.tagEvent)
+                {
+                    try
+                    {
+                        ITagProperty tag = rowStruct.rowType == RowStructType.DynamicVector
+                            ? ViewerTagManager.GetDynamicVectorSize(tagEvent.Tag.ToString())
+                            : ViewerTagManager.GetTagProperty(tagEvent.Tag.ToString(), false);
+                        if (tag != null && IsRunTimeRunning())
+                            tag.Subscribe(tagEvent, false, false);
+                    }
+                    catch (Exception)
+                    {
+                    }
+                    tagEvent.Dispose();
+                }
+                rowStruct.tagEvent = null;
+            }
+            tree.CleanRows();
+        }
+
         private void ClearSelectedTagEvents(object o, RoutedEventArgs e)
         {
             selNode = ((TreeListItem)WPFHelper.GetVisualParent<TreeListItem>(o as Visual));
@@ -75,7 +106,7 @@ namespace DataTreeViewer
 
                     try
                     {
-                        if (rowStruct.rowType == RowStructType.Vector)
+                        if (rowStruct.rowType == RowStructType.DynamicVector)
                         {
                             tag = ViewerTagManager.GetDynamicVectorSize(tagEvent.Tag.ToString());
                         }
@@ -199,7 +230,7 @@ namespace DataTreeViewer
 
                                 try
                                 {
-                                    if (rowStruct1.rowType == RowStructType.Vector)
+                                    if (rowStruct1.rowType == RowStructType.DynamicVector)
                                     {
                                         tagProperty = Kernel.Tag.ViewerTagManager.GetDynamicVectorSize(tagEvent.Tag.ToString());
                                     }

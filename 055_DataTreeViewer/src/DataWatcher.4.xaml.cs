@@ -52,7 +52,7 @@ namespace DataTreeViewer
             try
             {
               ITagProperty dynamicVector = null;
-              if (rowData.rowType == RowStructType.DYNAMIC_ARRAY)
+              if (rowData.rowType == RowStructType.DynamicVector)
               {
                 // Dynamic array rows subscribed to the vector size property, so the unsubscribe
                 // must look up that same property or the old event stays attached.
@@ -164,7 +164,7 @@ namespace DataTreeViewer
                   try
                   {
                     ITagProperty prop;
-                    if (rowData.rowType == RowStructType.DYNAMIC_ARRAY)
+                    if (rowData.rowType == RowStructType.DynamicVector)
                       prop = ViewerTagManager.GetDynamicVectorSize(tagEvent.Tag.ToString());
                     else
                       prop = ViewerTagManager.GetTagProperty(tagEvent.Tag.ToString(), false);

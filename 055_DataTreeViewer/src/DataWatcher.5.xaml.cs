@@ -9,9 +9,6 @@ using Kernel.Helpers;
 using System.Xml.Serialization;
 using Kernel;
 using Aga.Controls.Tree;
-using Kernel.Configuration;
-using Kernel.DataModel;
-using Kernel.Network;
 using Editors;
 using WPFHelpers;
 using WPFHelpers.Controls;
@@ -34,7 +31,7 @@ namespace DataTreeViewer
             {
                 RowStruct row = selNode.Node.Tag as RowStruct;
                 // Only writable rows are handled: rows with no type, text rows and timer rows.
-                if ((row != null) && (!row.isReadOnlyValue) && ((row.type == null) || (row.type == typeof(string)) || (row.rowType == RowStructType.timer)))
+                if ((row != null) && (!row.isReadOnlyValue) && ((row.type == null) || (row.type == typeof(string)) || (row.rowType == RowStructType.ITag)))
                 {
                     // BuildTagFullName builds the name in the tagFullName field, so the field must
                     // be cleared before each build.
@@ -44,9 +41,9 @@ namespace DataTreeViewer
                     // manager lookup.
                     tagFullName = tagFullName.StartsWith(".") ? tagFullName.Substring(1, tagFullName.Length - 1) : tagFullName;
 
-                    if ((row.tag != null) && (row.tag.Tag != null))
+                    if ((row.Tag != null) && (row.Tag.Tag != null))
                     {
-                        var tagName = row.tag.Tag.ToString();
+                        var tagName = row.Tag.Tag.ToString();
 
                         // A leading '@' is removed from the point name before the point is looked
                         // up.
@@ -63,7 +60,7 @@ namespace DataTreeViewer
                             // the edit is dropped and the stored value is shown again.
                             if ((mgr != null) && (mgr.ToUpper() == "SystemTags".ToUpper()))
                             {
-                                row.value = row.tag.ValueString;
+                                row.value = row.Tag.ValueString;
                                 return;
                             }
 
@@ -93,7 +90,7 @@ namespace DataTreeViewer
                                 var valoresAux = WPFHelper.FindAllVisualChild<PhiTextBox>(selNode);
                                 EnumTagType tiposVarAux = taglink.Type;
 
-                                if (tiposVarAux.Equals(EnumTagType.digital))
+                                if (tiposVarAux.Equals(EnumTagType.Boolean))
                                 {
                                     var cnv = new ExponentialToDoubleConverter();
                                     valoresAux[1].Valor = (cnv.Convert(taglink.ValueReal, typeof(bool), null, Thread.CurrentThread.CurrentCulture)).ToString();
@@ -106,7 +103,7 @@ namespace DataTreeViewer
                                 return;
                             }
 
-                            if (Tag.Type == EnumTagType.timer)
+                            if (Tag.Type == EnumTagType.Boolean)
                             {
                                 // Timer points take on/off values. "true" or "false" is stored as
                                 // written. An integer or a number maps 0 to false and anything
@@ -135,7 +132,7 @@ namespace DataTreeViewer
                             {
                                 EnumTagType tiposVar = Tag.Type;
 
-                                if (tiposVar.Equals(EnumTagType.digital))
+                                if (tiposVar.Equals(EnumTagType.Boolean))
                                 {
                                     ExponentialToDoubleConverter dblToBoolConverter = new ExponentialToDoubleConverter();
                                     Tag.ValueScript = (ScriptVar)(dblToBoolConverter.ConvertBack(row.value, typeof(bool), null, Thread.CurrentThread.CurrentCulture)).ToString();
@@ -157,7 +154,7 @@ namespace DataTreeViewer
 
                             // The point is read back, so the row shows what was stored rather than
                             // what was typed. Digital points are shown as on/off.
-                            if (Tag.Type.Equals(EnumTagType.digital))
+                            if (Tag.Type.Equals(EnumTagType.Boolean))
                             {
                                 var cnv = new ExponentialToDoubleConverter();
                                 row.value = (cnv.Convert(Tag.ValueReal, typeof(bool), null, Thread.CurrentThread.CurrentCulture)).ToString();

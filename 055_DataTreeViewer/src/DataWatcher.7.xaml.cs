@@ -1,8 +1,5 @@
 using Aga.Controls.Tree;
 using ConfigSuite;
-using ConfigSuite.IO;
-using ConfigSuite.IO.Serializers;
-using ConfigSuite.IO.Util;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -11,16 +8,15 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading; 
 using Kernel;
-using Kernel.Com;
-using Kernel.Com.Modbus;
 using WPFHelpers.MockHelper;
+using Helpers = Kernel.Helpers;
+using Messages = Kernel.Messages;
 
 namespace DataTreeViewer
 {
     /// <summary>
     /// Interaction logic for DataWatcher.xaml
     /// </summary>
-    [Serializable]
     public partial class DataWatcher : System.Windows.Controls.UserControl, Kernel.Tag.IEventHandler
     {
         #region IEventHandler Members
@@ -76,7 +72,7 @@ namespace DataTreeViewer
                         {
                             // RootV rows look up their event source through the dynamic vector
                             // size, and all other rows through the tag property.
-                            if (row.rowType == Kernel.Tag.RowStructType.RootV)
+                            if (row.rowType == Kernel.Tag.RowStructType.DynamicVector)
                             {
                                 tagData = Kernel.Tag.ViewerTagManager.GetDynamicVectorSize(tagEvent.Tag.ToString());
                             }
@@ -163,7 +159,7 @@ namespace DataTreeViewer
                                         Kernel.Tag.ITagProperty tagData = null;
                                         try
                                         {
-                                            if (row.rowType == Kernel.Tag.RowStructType.RootV)
+                                            if (row.rowType == Kernel.Tag.RowStructType.DynamicVector)
                                             {
                                                 tagData = Kernel.Tag.ViewerTagManager.GetDynamicVectorSize(tagEvent.Tag.ToString());
                                             }

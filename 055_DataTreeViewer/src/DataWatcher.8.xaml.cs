@@ -1,12 +1,5 @@
 using ConfigSuite.Internationalization;
-using DBSuite.DataAccess;
-using DBSuite.DataAccess.TagNS;
-using DBSuite.DataAccess.TimeSeriesNS;
-using DBSuite.Types;
-using Galvilin.Licensing;
-using Kernel.Program;
 using Kernel.Tag;
-using Kernel.Utilities;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -22,7 +15,6 @@ using System.Diagnostics.Eventing.Reader;
 
 namespace DataTreeViewer
 {
-    [Serializable]
     public partial class DataWatcher : UserControl, IEventHandler
     {
         #region Private Methods
@@ -77,23 +69,23 @@ namespace DataTreeViewer
                 // follows the current UI language.
                 if (header.Content.ToString() == StringTable.DataWatcher_Tag.ToString())
                 {
-                    x = rows.Where(c => ((RowStruct) c.Tag).Type == ItemTypeEnum.DataRow)
-                        .OrderBy(c => ((RowStruct) c.Tag).Tag.Tagname);
+                    x = rows.Where(c => ((RowStruct) c.Tag).IsZeroLevel)
+                        .OrderBy(c => ((RowStruct) c.Tag).tagName);
                 }
                 else if (header.Content.ToString() == StringTable.DataWatcher_Value.ToString())
                 {
-                    x = rows.Where(c => ((RowStruct) c.Tag).Type == ItemTypeEnum.DataRow)
-                        .OrderBy(c => ((RowStruct) c.Tag).Value);
+                    x = rows.Where(c => ((RowStruct) c.Tag).IsZeroLevel)
+                        .OrderBy(c => ((RowStruct) c.Tag).value);
                 }
                 else if (header.Content.ToString() == StringTable.DataWatcher_Quality.ToString())
                 {
-                    x = rows.Where(c => ((RowStruct) c.Tag).Type == ItemTypeEnum.DataRow)
-                        .OrderBy(c => ((RowStruct) c.Tag).Quality);
+                    x = rows.Where(c => ((RowStruct) c.Tag).IsZeroLevel)
+                        .OrderBy(c => ((RowStruct) c.Tag).quality);
                 }
                 else if (header.Content.ToString() == StringTable.DataWatcher_TimeStamp.ToString())
                 {
-                    x = rows.Where(c => ((RowStruct) c.Tag).Type == ItemTypeEnum.DataRow)
-                        .OrderBy(c => ((RowStruct) c.Tag).TimeStamp);
+                    x = rows.Where(c => ((RowStruct) c.Tag).IsZeroLevel)
+                        .OrderBy(c => ((RowStruct) c.Tag).timeStamp);
                 }
             }
             else if (loginState == LoginState.Ascending)
@@ -102,23 +94,23 @@ namespace DataTreeViewer
 
                 if (header.Content.ToString() == StringTable.DataWatcher_Tag.ToString())
                 {
-                    x = rows.Where(c => ((RowStruct) c.Tag).Type == ItemTypeEnum.DataRow)
-                        .OrderByDescending(c => ((RowStruct) c.Tag).Tag.Tagname);
+                    x = rows.Where(c => ((RowStruct) c.Tag).IsZeroLevel)
+                        .OrderByDescending(c => ((RowStruct) c.Tag).tagName);
                 }
                 else if (header.Content.ToString() == StringTable.DataWatcher_Value.ToString())
                 {
-                    x = rows.Where(c => ((RowStruct) c.Tag).Type == ItemTypeEnum.DataRow)
-                        .OrderByDescending(c => ((RowStruct) c.Tag).Value);
+                    x = rows.Where(c => ((RowStruct) c.Tag).IsZeroLevel)
+                        .OrderByDescending(c => ((RowStruct) c.Tag).value);
                 }
                 else if (header.Content.ToString() == StringTable.DataWatcher_Quality.ToString())
                 {
-                    x = rows.Where(c => ((RowStruct) c.Tag).Type == ItemTypeEnum.DataRow)
-                        .OrderByDescending(c => ((RowStruct) c.Tag).Quality);
+                    x = rows.Where(c => ((RowStruct) c.Tag).IsZeroLevel)
+                        .OrderByDescending(c => ((RowStruct) c.Tag).quality);
                 }
                 else if (header.Content.ToString() == StringTable.DataWatcher_TimeStamp.ToString())
                 {
-                    x = rows.Where(c => ((RowStruct) c.Tag).Type == ItemTypeEnum.DataRow)
-                        .OrderByDescending(c => ((RowStruct) c.Tag).TimeStamp);
+                    x = rows.Where(c => ((RowStruct) c.Tag).IsZeroLevel)
+                        .OrderByDescending(c => ((RowStruct) c.Tag).timeStamp);
                 }
             }
             else
@@ -127,23 +119,23 @@ namespace DataTreeViewer
 
                 if (header.Content.ToString() == StringTable.DataWatcher_Tag.ToString())
                 {
-                    x = rows.Where(c => ((RowStruct) c.Tag).Type == ItemTypeEnum.DataRow)
-                        .OrderBy(c => ((RowStruct) c.Tag).Tag.Tagname);
+                    x = rows.Where(c => ((RowStruct) c.Tag).IsZeroLevel)
+                        .OrderBy(c => ((RowStruct) c.Tag).tagName);
                 }
                 else if (header.Content.ToString() == StringTable.DataWatcher_Value.ToString())
                 {
-                    x = rows.Where(c => ((RowStruct) c.Tag).Type == ItemTypeEnum.DataRow)
-                        .OrderBy(c => ((RowStruct) c.Tag).Value);
+                    x = rows.Where(c => ((RowStruct) c.Tag).IsZeroLevel)
+                        .OrderBy(c => ((RowStruct) c.Tag).value);
                 }
                 else if (header.Content.ToString() == StringTable.DataWatcher_Quality.ToString())
                 {
-                    x = rows.Where(c => ((RowStruct) c.Tag).Type == ItemTypeEnum.DataRow)
-                        .OrderBy(c => ((RowStruct) c.Tag).Quality);
+                    x = rows.Where(c => ((RowStruct) c.Tag).IsZeroLevel)
+                        .OrderBy(c => ((RowStruct) c.Tag).quality);
                 }
                 else if (header.Content.ToString() == StringTable.DataWatcher_TimeStamp.ToString())
                 {
-                    x = rows.Where(c => ((RowStruct) c.Tag).Type == ItemTypeEnum.DataRow)
-                        .OrderBy(c => ((RowStruct) c.Tag).TimeStamp);
+                    x = rows.Where(c => ((RowStruct) c.Tag).IsZeroLevel)
+                        .OrderBy(c => ((RowStruct) c.Tag).timeStamp);
                 }
             }
 

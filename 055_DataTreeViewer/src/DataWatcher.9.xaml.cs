@@ -77,11 +77,11 @@ namespace DataTreeViewer
 
                 // USPD, STALL and Segment events refresh every row of that type, while Group
                 // refreshes only the row holding this exact instance; other types refresh nothing.
-                if (row.rowType == RowStructType.USPD || row.rowType == RowStructType.STALL || row.rowType == RowStructType.Segment)
+                if (row.rowType == RowStructType.ITag || row.rowType == RowStructType.Property || row.rowType == RowStructType.Expression)
                 {
                     items = tree.Rows.Where(node => node.Tag is RowStruct && ((RowStruct)node.Tag).rowType == row.rowType).ToList();
                 }
-                else if (row.rowType == RowStructType.Group)
+                else if (row.rowType == RowStructType.DynamicVector)
                 {
                     items = tree.Rows.Where(node => node.Tag == row).ToList();
                 }
@@ -90,14 +90,14 @@ namespace DataTreeViewer
                 {
                     foreach (var item in items)
                     {
-                        if (row.rowType == RowStructType.USPD)
+                        if (row.rowType == RowStructType.ITag)
                         {
                             var key = tagEvent.Tag as TagKey;
                             // A tag that is not a TagKey refreshes property index 0.
-                            RefreshElement(item, key != null ? key.PropertyIndex : 0, true);
+                            UpdateRowValue(item, key != null ? key.PropertyIndex : 0, true);
                         }
                         else
-                            RefreshElement(item, 0, true);
+                            UpdateRowValue(item, 0, true);
                     }
                 }
 

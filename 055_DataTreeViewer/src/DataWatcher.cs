@@ -7,12 +7,12 @@ using Kernel.Helpers;
 using Kernel.Tag;
 using ServiceCommonTypes;
 using ServiceCommonTypes.Tags;
-using ServiceCommonTypes.Tags.Tree;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using WPFHelpers;
+using ProjectSettings = ConfigSuite.ProjectSettings;
 
 
 namespace DataTreeViewer
@@ -58,7 +58,7 @@ namespace DataTreeViewer
 
             // The existing rows are cleared before the reload, otherwise AddTagRows would append
             // duplicates under the last row.
-            fRtteNnU3i7();
+            LimparEvents();
             List<DataWatcherItem> items = Kernel.Tag.ViewerTagManager.LoadAllTagsDataWatcher(true, false, tagNames);
             AddTagRows(items);
             tree.RefreshItens();
@@ -109,7 +109,7 @@ namespace DataTreeViewer
                     }
                 }
             }
-            fRtteNnU3i7();
+            LimparEvents();
             // Written back so an indeterminate checkbox ends up unchecked, matching the state
             // actually loaded.
             cbShowHideSystemTags.IsChecked = showSystemTags;
@@ -137,17 +137,17 @@ namespace DataTreeViewer
             foreach (DataWatcherItem order in o)
             {
                 string tagName = order.TagName;
-                DataWatcherItemRT itemRT = new DataWatcherItemRT(order);
+                DataWatcherItemRT itemRT = new DataWatcherItemRT(order.TagName, order.RowType, order.Type, order.Index);
 
                 // Only root items request value, quality and timestamp; other rows show their
                 // index and type instead, e.g. index "2" and type "INT" give "{ 2, INT }", and an
                 // empty index gives "{ INT }".
-                if (order.RowType == RowStructType.root)
+                if (order.RowType == RowStructType.ITag)
                 {
                     // Property keys take the form "name;property", e.g. "Tank1;value".
-                    propertyKeys.Add(tagName + ";" + PropArrayNames.qualityExt.ToString());
-                    propertyKeys.Add(tagName + ";" + PropArrayNames.timeexact.ToString());
-                    propertyKeys.Add(tagName + ";" + PropArrayNames.value.ToString());
+                    propertyKeys.Add(tagName + ";" + PropArrayNames.Quality.ToString());
+                    propertyKeys.Add(tagName + ";" + PropArrayNames.Timestamp.ToString());
+                    propertyKeys.Add(tagName + ";" + PropArrayNames.Value.ToString());
                 }
                 else
                 {
@@ -182,15 +182,15 @@ namespace DataTreeViewer
 
                         switch ((PropArrayNames)property.Index)
                         {
-                            case PropArrayNames.timeexact:
+                            case PropArrayNames.Timestamp:
                                 item.TagTimestamp = property;
                                 break;
 
-                            case PropArrayNames.value:
+                            case PropArrayNames.Value:
                                 item.TagValue = property;
                                 break;
 
-                            case PropArrayNames.qualityExt:
+                            case PropArrayNames.Quality:
                                 item.TagQuality = property;
                                 break;
                             default:
@@ -285,7 +285,7 @@ namespace DataTreeViewer
 
             if (value != null)
             {
-                tagEvent = (ITagEvent)eventFactory.CreateEvent(EngEventType.tag, TagEventType.value);
+                tagEvent = (ITagEvent)eventFactory.CreateEvent(EngEventType.TagEvent, TagEventType.Value);
                 // Info points back to the row so the handler knows which row to update.
                 tagEvent.Info = o;
                 tagEvent.Handler = this;
@@ -296,7 +296,7 @@ namespace DataTreeViewer
 
             if (quality != null)
             {
-                tagEvent = (ITagEvent)eventFactory.CreateEvent(EngEventType.tag, TagEventType.value);
+                tagEvent = (ITagEvent)eventFactory.CreateEvent(EngEventType.TagEvent, TagEventType.Value);
                 tagEvent.Info = o;
                 tagEvent.Handler = this;
                 tagEvent.Tag = quality.Tag;
@@ -306,7 +306,7 @@ namespace DataTreeViewer
 
             if (timestamp != null)
             {
-                tagEvent = (ITagEvent)eventFactory.CreateEvent(EngEventType.tag, TagEventType.value);
+                tagEvent = (ITagEvent)eventFactory.CreateEvent(EngEventType.TagEvent, TagEventType.Value);
                 tagEvent.Info = o;
                 tagEvent.Handler = this;
                 tagEvent.Tag = timestamp.Tag;
@@ -332,7 +332,7 @@ namespace DataTreeViewer
             }
             o.tagEvent = new List<ITagEvent>();
 
-            tagEvent = (ITagEvent)eventFactory.CreateEvent(EngEventType.tag, TagEventType.value);
+            tagEvent = (ITagEvent)eventFactory.CreateEvent(EngEventType.TagEvent, TagEventType.Value);
             tagEvent.Info = o;
             tagEvent.Handler = this;
             if (dataWatcherItemRT.TagSize1 == null)

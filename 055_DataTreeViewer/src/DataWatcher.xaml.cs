@@ -48,6 +48,7 @@ namespace DataTreeViewer
         private EngineeringLogin engineeringLogin;
         private static readonly byte[] connectionStateCodes;
         private static object lockObject;
+        private static object cDWtmMOD2f3 => lockObject;
         private static Process connectionProcess;
         private bool pendingLoadTags;
         private string statusText;
@@ -55,21 +56,11 @@ namespace DataTreeViewer
         private LoginState loginState;
         private bool? dialogResult;
         private static DataWatcher currentInstance;
+        // Whether the hosting window is kept on top (toggled by OnAlwaysOnTopChanged).
+        private bool DiotmF0Z2hn;
 
         #region Controls
 
-        internal Grid gridStatus;
-        internal Ellipse elpStatus;
-        internal TextBlock tblStatus;
-        internal StackPanel spConnection;
-        internal PhiTextBox IpTextBox;
-        internal PhiTextBox ptbPort;
-        internal Button btnConnect;
-        internal Button bLoadAllTags;
-        internal Button bCleanDataWatcher;
-        internal CheckBox cbShowHideSystemTags;
-        internal CheckBox AlwaysOnTop;
-        internal TreeList tree;
         internal GridViewColumn TagColumn;
         internal GridViewColumn ValueColumn;
         internal GridViewColumn TimeStampColumn;
@@ -95,7 +86,7 @@ namespace DataTreeViewer
             tree.Model = new TagTreeModel();
             tree.AddHandler(Thumb.DragDeltaEvent, new DragDeltaEventHandler(ResizeColumnOnDrag), true);
             tree.AddHandler(ButtonBase.ClickEvent, new RoutedEventHandler(SortTreeByColumn));
-            tree.AddHandler(PreviewKeyDownEvent, new KeyEventHandler(tree_PreviewKeyDown));
+            tree.AddHandler(PreviewKeyDownEvent, new KeyEventHandler(key_down));
             RuntimeConfiguration.Program.IsDatawatcher = true;
             RuntimeConfiguration.Program.IsRuntime = true;
             RuntimeConfiguration.Program.IsRemote = true;
@@ -159,7 +150,7 @@ namespace DataTreeViewer
                 // The flag is raised only around Init so that permission checks treat this call as
                 // tag manager initialisation. If Init throws, the flag stays set.
                 Kernel.Security.PermissionHandler.IsInitializingTagManager = true;
-                Kernel.Tag.ViewerTagManager.Init(TagEventType.Viewer);
+                Kernel.Tag.ViewerTagManager.Init(TagEventType.Asynchronous);
                 Kernel.Security.PermissionHandler.IsInitializingTagManager = false;
                 // Each call creates new timers without disposing earlier ones, so repeated
                 // connects leave older timers running alongside them.
@@ -238,7 +229,7 @@ namespace DataTreeViewer
                 // on disconnect.
                 if (this.hasRuntimeConnection && !this.hasStarted && !this.isFaulted)
                 {
-                    base.Dispatcher.Invoke(new Action(InitializeConnection));
+                    base.Dispatcher.Invoke(new Action(ReinitializeWatcher));
                 }
                 else if (!this.hasRuntimeConnection && this.hasStarted)
                 {

@@ -293,7 +293,7 @@ namespace DataTreeViewer
                 }
                 // A raw rowType of -1 matches no named member here yet still marks the value
                 // read-only, so keep this check if the enum is renumbered.
-                return (int)this.rowType == -1 || this.rowType == RowStructType.EventsRoot;
+                return (int)this.rowType == -1 || this.rowType == RowStructType.Root;
             }
             set
             {

@@ -221,7 +221,7 @@ namespace Viewer
         }
         private bool OnDisconnectViewer()
         {
-            return m_mainWindow.Disconnect(connected: true);
+            return m_mainWindow.Disconnect(runtimeRunning: true);
         }
         private bool OnStopViewer()
         {
@@ -231,7 +231,7 @@ namespace Viewer
                 // Disconnect runs synchronously on the calling thread. Closing the window is
                 // queued on the dispatcher only when Disconnect succeeds, and its result is
                 // returned to the caller.
-                bool flag = m_mainWindow.Disconnect(connected: false);
+                bool flag = m_mainWindow.Disconnect(runtimeRunning: false);
                 if (flag)
                     base.Dispatcher.BeginInvoke(new Action(CloseAndShutdown));
                 result = flag;

@@ -174,8 +174,8 @@ namespace Viewer
 
                 UpdateCursor(true);
 
-                AbstractEngine.StartEngine -= MEngineOnStartEngine;
-                AbstractEngine.StopEngine -= MEngineOnStopEngine;
+                AbstractEngine.StartEngine -= OnEngineStarted;
+                AbstractEngine.StopEngine -= OnEngineStopped;
 
                 if (engineList != null)
                 {
@@ -198,11 +198,11 @@ namespace Viewer
                 ConfigSuite.RuntimeConfiguration.Program.IsRuntime = false;
                 ConfigSuite.RuntimeConfiguration.Program.IsRemote = false;
 
-                TagPicker.CanCreateNewTag -= OnCanCreateNewTag;
+                TagPicker.CanCreateNewTag -= TagsPickerFeeder_CanCreateNewTagWithDialog;
                 // These handlers were already detached above; removing a delegate that is not
                 // attached does nothing, so the repeat has no effect.
-                AbstractEngine.StartEngine -= MEngineOnStartEngine;
-                AbstractEngine.StopEngine -= MEngineOnStopEngine;
+                AbstractEngine.StartEngine -= OnEngineStarted;
+                AbstractEngine.StopEngine -= OnEngineStopped;
 
                 ConfigSuite.ProjectSettings.ProjectSettingsHandler.CloseProjectSettings(false);
 

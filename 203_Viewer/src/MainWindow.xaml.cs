@@ -110,6 +110,13 @@ namespace Viewer
 
         private bool isPending;
 
+        // Names other pieces of the class use for the fields above.
+        private bool JmQQOEMpvJC { get => isConnected; set => isConnected = value; }
+        private bool ky7QOqSQQKm { get => isChildOpen; set => isChildOpen = value; }
+        private bool xr4QOiiZADS { get => isBusy; set => isBusy = value; }
+        private ConnectionLostWindow C3gQOFRKt5Q { get => childWindow; set => childWindow = value; }
+        private List<Size> Tv6QOmunJ4v { get => windowSizeEntries; set => windowSizeEntries = value; }
+
         /// <summary>
         /// Flag to indicate that the application is shutting down
         /// </summary>
@@ -135,6 +142,20 @@ namespace Viewer
         /// </summary>
         private PropertyChangedEventHandler propertyChanged;
 
+        public event PropertyChangedEventHandler PropertyChanged
+        {
+            add { propertyChanged += value; }
+            remove { propertyChanged -= value; }
+        }
+
+        /// <summary>
+        /// Raises PropertyChanged for the named property (bound by the window's controls).
+        /// </summary>
+        public void SetChanged(string propertyName)
+        {
+            propertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+        }
+
         /// <summary>
         /// Context menu item of the selected resolution
         /// </summary>
@@ -145,7 +166,7 @@ namespace Viewer
         /// present or absent.
         /// </summary>
         [DllImport("user32.dll")]
-        public static extern bool EnumDisplaySettings(string deviceName, int modeNum, ref DEVMODE devMode);
+        public static extern bool EnumDisplaySettings(string deviceName, int modeNum, ref Graphics.DEVMODE devMode);
 
         /// <summary>
         /// List of the available window sizes

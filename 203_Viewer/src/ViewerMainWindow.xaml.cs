@@ -8,21 +8,15 @@ using System.Threading;
 using Kernel.Engine;
 using Kernel.Security;
 using Kernel.Tag;
-using Kernel.Tag.Base;
 using Kernel.Helpers;
 using Kernel.AppClient;
 using Kernel.Clients;
-using Kernel.Backup;
-using Kernel.Backup.Client;
 using Kernel.ProjectInfo;
-using Kernel.ProjectInfo.Entity;
-using Kernel.ProjectInfo.Client;
 
 using ConfigSuite.ProjectSettings;
 using ConfigSuite.Configuration;
 using ConfigSuite.RuntimeConfiguration;
 using ConfigSuite.Internationalization;
-using ConfigSuite.Security.Client;
 
 using WPFHelpers;
 using WPFHelpers.Dialogs;
@@ -31,11 +25,8 @@ using Editors.Controls;
 using GraphicsEngine;
 
 using Viewer.Splash;
-using Viewer.Dialogs;
 using ConfigSuite.Security;
-using SVFunctionLibrary;
 using Kernel.Messages;
-using Kernel.SvTask;
 
 namespace Viewer
 {
@@ -154,7 +145,7 @@ namespace Viewer
                 PermissionHandler.IsInitializingTagManager = true;
                 UpdateSplashDescription(StringTable.Viewer_Splash_InitTagManager);
                 if (!IsProcessAlive(rtProcess)) return;
-                ViewerTagManager.Init(TagEventType.None);
+                ViewerTagManager.Init(TagEventType.Asynchronous);
                 PermissionHandler.IsInitializingTagManager = false;
 
                 #region check license

@@ -6,7 +6,6 @@ using System.Reflection;
 using System.Text.RegularExpressions;
 using System.Threading;
 using Aga.Controls.Tree;
-using App.Runtime.Metadata;
 using ConfigSuite.AttributeHelper;
 using ConfigSuite.Internationalization;
 using ConfigSuite.ProjectSettings;
@@ -61,7 +60,7 @@ namespace TagViewerModels
             {
                 // Children of a Tag row are its visible properties. Every other row type lists
                 // members.
-                if (((RowStruct)o).rowType == RowStructType.Tag)
+                if (((RowStruct)o).rowType == RowStructType.ITag)
                 {
                     AddPropertyRows(o);
                 }
@@ -125,10 +124,10 @@ namespace TagViewerModels
                 {
                     value = (string)tagProperty.ValueScript;
                 }
-                if (parentRow.rowType == RowStructType.Tag && tagProperty != null && tagProperty.Type == EnumTagType.Real)
+                if (parentRow.rowType == RowStructType.ITag && tagProperty != null && tagProperty.Type == EnumTagType.Float)
                 {
                     ExponentialToDoubleConverter converter = new ExponentialToDoubleConverter();
-                    value = converter.Convert(value, Type.GetTypeFromHandle(MetadataHandleResolver.ResolveTypeHandle(16777308)), null, Thread.CurrentThread.CurrentCulture).ToString();
+                    value = converter.Convert(value, typeof(double), null, Thread.CurrentThread.CurrentCulture).ToString();
                 }
 
                 Rows.Add(new RowStruct
@@ -138,7 +137,7 @@ namespace TagViewerModels
                     tagName = "." + property.Name,
                     rowType = RowStructType.Property,
                     value = value,
-                    type = Type.GetTypeFromHandle(MetadataHandleResolver.ResolveTypeHandle(16777377)),
+                    type = typeof(string),
                     isEnabled = property.Name != "Type",
                     isITag = visibility.Hidden.ToString(),
                     isProp = true,
@@ -182,7 +181,7 @@ namespace TagViewerModels
                 foreach (string member in members)
                 {
                     int memberRowType;
-                    if (parentRow.rowType == RowStructType.Structure)
+                    if (parentRow.rowType == RowStructType.DataType)
                     {
                         memberRowType = ViewerTagManager.GetRowStructTypeFromTagName(member);
                     }
@@ -233,7 +232,7 @@ namespace TagViewerModels
             // Elements of a vector, matrix, cube or dynamic vector take the parent's stored type
             // name instead of looking each element up.
             if (parent != null && buildingChildRows
-                && (parent.rowType == RowStructType.DynamicVector || parent.rowType == RowStructType.Vector || parent.rowType == RowStructType.Matrix || parent.rowType == RowStructType.Cube)
+                && (parent.rowType == RowStructType.DynamicVector || parent.rowType == RowStructType.Vector1Dim || parent.rowType == RowStructType.Vector2Dim || parent.rowType == RowStructType.Vector3Dim)
                 && !string.IsNullOrEmpty(parent.rowStringType))
             {
                 typeName = parent.rowStringType;
@@ -261,12 +260,12 @@ namespace TagViewerModels
                 tagName = tagName.Substring(1);
             }
 
-            if (rowType == RowStructType.Structure)
+            if (rowType == RowStructType.DataType)
             {
                 string displayName = GetDisplayName(tagName, isMember, out _);
                 values = new string[] { displayName, "{ " + typeName + " }", "", "0", visibility.Hidden.ToString() };
             }
-            else if (rowType == RowStructType.Tag)
+            else if (rowType == RowStructType.ITag)
             {
                 string[] parts;
                 string displayName = GetDisplayName(tagName, isMember, out parts);
@@ -338,17 +337,17 @@ namespace TagViewerModels
                     values = new string[] { displayName, "Error", "", "", "" };
                 }
             }
-            else if (rowType == RowStructType.Vector || rowType == RowStructType.Matrix || rowType == RowStructType.Cube || rowType == RowStructType.DynamicVector)
+            else if (rowType == RowStructType.Vector1Dim || rowType == RowStructType.Vector2Dim || rowType == RowStructType.Vector3Dim || rowType == RowStructType.DynamicVector)
             {
                 string displayName = GetDisplayName(tagName, isMember, out _);
                 string size = "[";
-                if (rowType == RowStructType.DynamicVector || rowType == RowStructType.Vector)
+                if (rowType == RowStructType.DynamicVector || rowType == RowStructType.Vector1Dim)
                 {
                     // This builds a size text such as "[5], Real" for a vector or "[3, 4], Real"
                     // for a matrix.
                     size = size + ViewerTagManager.GetTagSize(tagName, 0).ToString() + "], " + typeName;
                 }
-                else if (rowType == RowStructType.Matrix)
+                else if (rowType == RowStructType.Vector2Dim)
                 {
                     size = size + ViewerTagManager.GetTagSize(tagName, 0).ToString() + ", "
                         + ViewerTagManager.GetTagSize(tagName, 1).ToString() + "], " + typeName;
@@ -435,32 +434,32 @@ namespace TagViewerModels
 
             // Real values are passed through the converter so exponential text is shown in the
             // current culture.
-            if (rowType == RowStructType.Tag && !string.IsNullOrEmpty(typeName) && typeName.Equals(EnumTagType.Real.ToString()))
+            if (rowType == RowStructType.ITag && !string.IsNullOrEmpty(typeName) && typeName.Equals(EnumTagType.Float.ToString()))
             {
                 ExponentialToDoubleConverter converter = new ExponentialToDoubleConverter();
-                values[1] = converter.Convert(values[1], Type.GetTypeFromHandle(MetadataHandleResolver.ResolveTypeHandle(16777308)), null, Thread.CurrentThread.CurrentCulture).ToString();
+                values[1] = converter.Convert(values[1], typeof(double), null, Thread.CurrentThread.CurrentCulture).ToString();
             }
 
             Type rowClrType = null;
             if (rowType == RowStructType.Property)
             {
-                rowClrType = Type.GetTypeFromHandle(MetadataHandleResolver.ResolveTypeHandle(16777377));
+                rowClrType = typeof(string);
             }
-            else if (!string.IsNullOrEmpty(typeName) && Enum.IsDefined(Type.GetTypeFromHandle(MetadataHandleResolver.ResolveTypeHandle(16777326)), typeName))
+            else if (!string.IsNullOrEmpty(typeName) && Enum.IsDefined(typeof(EnumTagType), typeName))
             {
                 rowClrType = ViewerTagManager.GetFakeTag(typeName).GetType();
             }
             else if (rowType == RowStructType.DynamicVector)
             {
-                rowClrType = Type.GetTypeFromHandle(MetadataHandleResolver.ResolveTypeHandle(16777441));
+                rowClrType = typeof(DynamicVector);
             }
-            else if (rowType == RowStructType.Vector || rowType == RowStructType.Matrix || rowType == RowStructType.Cube)
+            else if (rowType == RowStructType.Vector1Dim || rowType == RowStructType.Vector2Dim || rowType == RowStructType.Vector3Dim)
             {
-                rowClrType = Type.GetTypeFromHandle(MetadataHandleResolver.ResolveTypeHandle(16777440));
+                rowClrType = typeof(AbstractVector);
             }
-            else if (rowType == RowStructType.Structure)
+            else if (rowType == RowStructType.DataType)
             {
-                rowClrType = Type.GetTypeFromHandle(MetadataHandleResolver.ResolveTypeHandle(16777341));
+                rowClrType = typeof(TagManager);
             }
 
             RowStruct row = new RowStruct
@@ -494,7 +493,7 @@ namespace TagViewerModels
             }
             // Property rows are leaves. Any other row has children exactly when a type was
             // resolved for it.
-            if (((RowStruct)o).type == Type.GetTypeFromHandle(MetadataHandleResolver.ResolveTypeHandle(16777377)))
+            if (((RowStruct)o).type == typeof(string))
             {
                 return false;
             }

@@ -337,7 +337,7 @@ namespace WPFHelpers.Controls
                             tag = TagFactory.CreateTag(Kernel.Tag.EnumTagType.String) as ITypeString;
                             break;
                         case "INTEGER":
-                            tag = TagFactory.CreateTag(Kernel.Tag.EnumTagType.Int32) as ITypeString;
+                            tag = TagFactory.CreateTag(Kernel.Tag.EnumTagType.Integer) as ITypeString;
                             break;
                         case "BOOLEAN":
                             tag = TagFactory.CreateTag(Kernel.Tag.EnumTagType.Boolean) as ITypeString;

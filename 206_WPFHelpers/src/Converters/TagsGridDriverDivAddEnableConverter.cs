@@ -25,12 +25,12 @@ namespace WPFHelpers.Converters
 					// An unknown tag name disables adding.
 					return false;
 				}
-				else if (iTag.Type == Kernel.Tag.EnumTagType.Bit)
+				else if (iTag.Type == Kernel.Tag.EnumTagType.Boolean)
 				{
 					return true;
 				}
 
-				return iTag.Type == Kernel.Tag.EnumTagType.Lint;
+				return iTag.Type == Kernel.Tag.EnumTagType.Integer;
 			}
 
 			// A null value disables adding rather than throwing.

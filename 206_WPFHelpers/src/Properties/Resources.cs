@@ -5,11 +5,11 @@ namespace WPFHelpers.Properties
     /// <summary>
     /// Resources of the Windows Forms message box (PhiMessageBoxHelper).
     /// </summary>
-    internal static class Resources
+    public static class Resources
     {
         /// <summary>
         /// The product's window icon is not in the tree; the system application icon stands in.
         /// </summary>
-        internal static Icon Quamelin => SystemIcons.Application;
+        public static Icon Quamelin => SystemIcons.Application;
     }
 }
