@@ -1,10 +1,8 @@
 using System;
 using System.Linq;
 using System.Collections.Generic;
-using Graphics.UI;
 using Graphics;
 using Graphics.Objects;
-using Graphics.Shapes;
 using Graphics.Objects.ScriptObjects;
 using Kernel.Logic;
 using Kernel.Tag;

@@ -1,8 +1,5 @@
 namespace ValroVo.CustomLogic
 {
-	using Kernel.DataServer;
-	using Kernel.Logger;
-	using Kernel.ScriptExpression;
 	using Kernel.Tag;
 
 	public class RuleBasedSystem

@@ -7,15 +7,9 @@ using ZentaDex.Libs;
 using Graphics;
 using Graphics.Objects.ScriptObjects;
 using Kernel;
-using Kernel.Var;
-using Kernel.Var.Alarm;
 using Kernel.Tag;
-using Kernel.Event;
 using Kernel.AppClient;
-using Kernel.Template;
-using Kernel.Res;
 using Kernel.Alarm;
-using Kernel.Command;
 using Kernel.Logic;
 
 namespace ValroVo.CustomLogic

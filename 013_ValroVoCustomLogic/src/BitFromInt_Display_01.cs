@@ -1,14 +1,9 @@
 using System;
-using Kernel.Data;
 using Kernel.Tag;
 using Kernel.Logic;
 using Kernel.AppClient;
-using Kernel.Configuration.System;
-using Kernel.Expression.Api;
-using Kernel.Log;
 using Graphics;
 using Graphics.Objects.ScriptObjects;
-using Graphics.ChartComponents;
 using Kernel.Base;
 using System.Linq;
 namespace ValroVo.CustomLogic

@@ -1,6 +1,5 @@
 using Kernel.Tag;
 using Kernel.Alarm;
-using Kernel.Util;
 using System.Runtime.CompilerServices;
 
 namespace ValroVo.CustomLogic

@@ -10,11 +10,9 @@ using Kernel.Tag;
 using Kernel.Logic;
 using ZentaDex.Libs;
 
-using Kernel.Visual;
 using System.Windows.Forms;
 using Font = System.Drawing.Font;
 using ValroVo;
-using HMI.CustomLogic.UserFunctions;
 using LanguageEditor;
 
 namespace ValroVo.CustomLogic

@@ -5,18 +5,10 @@ using Graphics;
 using Graphics.Objects.ScriptObjects;
 using Kernel;
 using Kernel.AppClient;
-using Kernel.Helpers.ScreenTag;
 using Kernel.Logic;
 using Kernel.Security;
-using Kernel.Logic.Attributes.StartupScreenElement;
-using Kernel.Logic.Attributes.ScreenTag;
-using Kernel.Logic.Attributes.Tag;
 using Kernel.Tag;
-using Kernel.Tag.Attributes.Shortcut;
-using Kernel.Diagnostics;
 using Kernel.Helpers;
-using ValroVo.CustomLogic.Definitions;
-using ValroVo.CustomLogicObjects;
 namespace ValroVo.CustomLogic
 {
 	public class Display02 : IDocumentLogic, IDisposable

@@ -1,7 +1,4 @@
 using Kernel.Tag;
-using Kernel.Tag.ValueType;
-using Kernel.Common;
-using Logic;
 
 namespace ValroVo.CustomLogic
 {

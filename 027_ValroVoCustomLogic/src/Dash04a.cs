@@ -5,13 +5,9 @@ using Graphics.Objects;
 using Graphics.Objects.ScriptObjects;
 using ZentaDex;
 using ZentaDex.Libs;
-using ZentaDex.Libs.DateAndTime;
 using Kernel.Tag;
-using Kernel.Tag.Itf;
 using Kernel.Logic;
 using System.Runtime.InteropServices;
-using Kernel.Data;
-using ZentaDex.Libs.SVStandardFunctions;
 using Kernel.AppClient;
 
 namespace ValroVo.CustomLogic

@@ -1,19 +1,14 @@
 using Graphics;
 using Kernel;
 using Kernel.AppClient;
-using Kernel.Diagnostics;
-using Kernel.File;
 using Kernel.Logic;
-using Kernel.Plc;
 using Kernel.Security;
 using Kernel.Tag;
-using Kernel.Types;
 using System;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.Linq;
 using System.Windows.Forms;
-using System.Windows.Forms.DataVisualization.Charting;
 
 
 namespace ValroVo.CustomLogic

@@ -3,11 +3,9 @@ using System.Linq;
 using Kernel.Tag;
 using Kernel;
 using Kernel.Logic;
-using Kernel.Maintenance;
 using Graphics.Objects.ScriptObjects;
 using Graphics;
 using Kernel.AppClient;
-using Kernel.ProjectManagement;
 
 namespace ValroVo.CustomLogic
 {

@@ -4,7 +4,6 @@ using Graphics;
 using Graphics.Objects.ScriptObjects;
 using Kernel;
 using Kernel.Logic;
-using Kernel.Meta;
 using Kernel.Tag;
 using AppClient = Kernel.AppClient;
 using LanguageEditor;

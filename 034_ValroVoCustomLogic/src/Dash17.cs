@@ -1,11 +1,8 @@
 using System;
 using System.Linq;
 using Kernel;
-using Kernel.Services;
-using Kernel.ServiceData;
 using Kernel.Tag;
 using Kernel.Logic;
-using Kernel.UserInteraction;
 using Graphics;
 using Graphics.Objects.ScriptObjects;
 using Kernel.AppClient;

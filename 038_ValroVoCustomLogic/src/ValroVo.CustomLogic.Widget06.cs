@@ -2,37 +2,11 @@ using System;
 using System.Xml.XPath;
 using System.Linq;
 using Kernel.Tag;
-using Kernel.DAL;
 using Kernel.Alarm;
 
 
-using Kernel.Data;
-using Kernel.Expression;
-using Kernel.Logging;
 using Kernel.Logic;
-using Kernel.Report;
-using Kernel.Role;
-using Kernel.Script;
-using Kernel.Service;
-using Kernel.Trend;
 
-using Kernel.LogicConnectorUtility;
-using Kernel.AlarmAnalyze;
-using Kernel.AlarmAnalyze.AlarmAnalyzeJob;
-using Kernel.AlarmEvent;
-using Kernel.AlarmProcedure;
-using Kernel.AlarmHistoryDataSource;
-using Kernel.DALDataSource;
-using Kernel.HistoryReport;
-using Kernel.HistoryReport.AggregationOperators;
-using Kernel.Macros.ComplexMacroEvent.FieldsCalculator.InternalOperator;
-using Kernel.Macros.EmbeddedAlarmHistoryDataSource;
-using Kernel.TrendHistoryDataSource;
-using Kernel.CommonCounterHistoryDataSource;
-using Kernel.MultiCaseReport;
-using Kernel.Import.Mapping.ErrorReportMessage;
-using Kernel.Import.Mapping.CostumJsonMapping;
-using Kernel.Import.Mapping.DefaultJsonDBMapping;
 
 
 

@@ -1,16 +1,12 @@
 using System;
 using System.Linq;
 using Graphics;
-using Graphics.Logic;
 using Graphics.Objects.ScriptObjects;
 using Kernel;
-using Kernel.Authorization;
 using Kernel.Tag;
-using Kernel.Tag.Filter;
 using Kernel.AppClient;
 using System.Data;
 using Kernel.Logic;
-using Graphics.Animations;
 
 
 namespace ValroVo.CustomLogic

@@ -4,9 +4,7 @@ namespace ValroVo.CustomLogic
     using Graphics;
     using Graphics.Objects;
     using Graphics.Objects.ScriptObjects;
-    using Graphics.Trends;
     using Kernel.Tag;
-    using Kernel.Alarms;
     using Kernel.Logic;
     using Kernel.AppClient;
 

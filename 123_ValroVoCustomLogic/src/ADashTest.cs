@@ -7,10 +7,8 @@ using Kernel.AppClient;
 using Graphics;
 using Graphics.Objects;
 using Graphics.Objects.ScriptObjects;
-using Graphics.Trends;
 using System.Linq;
 using Kernel.Tag;
-using Kernel.Alarms;
 using LanguageEditor;
 
 #endregion

@@ -8,7 +8,6 @@ namespace ValroVo.CustomLogic
     using Kernel.AppClient;
 
     using Graphics;
-    using Graphics.Variables;
     using Graphics.Objects;
     using Graphics.Objects.ScriptObjects;
 

@@ -4,7 +4,6 @@ using Kernel.Tag;
 using Kernel.Logic;
 using Kernel.AppClient;
 using Graphics;
-using Graphics.Runtime;
 using Graphics.Objects.ScriptObjects;
 
 namespace ValroVo.CustomLogic

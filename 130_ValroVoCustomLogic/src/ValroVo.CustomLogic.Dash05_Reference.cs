@@ -2,14 +2,8 @@ using System;
 using Graphics;
 using Graphics.Objects.ScriptObjects;
 using Kernel.Logic;
-using Kernel.Eng.Variable;
 using Kernel.Tag;
-using Kernel.ContextInternal;
-using Kernel.AppManager;
-using Kernel.DataServerProvider;
-using Kernel.Eng;
 using System.Linq;
-using Kernel.Alarms;
 using Kernel.AppClient;
 
 #pragma warning disable

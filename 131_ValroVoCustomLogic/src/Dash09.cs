@@ -4,14 +4,11 @@ using System.Linq;
 using Kernel;
 using Kernel.Logic;
 using Kernel.Tag;
-using Kernel.Util;
 using Kernel.AppClient;
 
 using Graphics;
 using Graphics.Objects;
-using Graphics.Objects.Table;
 using Graphics.Objects.ScriptObjects;
-using Graphics.Objects.ScriptObjects.Table;
 
 
 

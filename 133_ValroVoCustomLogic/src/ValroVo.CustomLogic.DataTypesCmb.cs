@@ -1,30 +1,17 @@
 using System;
 using System.Linq;
+using System.ComponentModel;
 using Kernel;
 using Kernel.Logic;
-using Kernel.Tag.Script;
 using Graphics;
-using Graphics.Attributes;
 using Graphics.Objects.ScriptObjects;
 using ZentaDex;
 using System.Reflection;
-using ZentaDex.Libs.Graph;
-using ZentaDex.Libs.Svg;
-using Microsoft.JScript;
 using ZentaDex.Libs;
-using ZentaDex.Libs.Drawing;
-using ZentaDex.Libs.Gis;
-using ZentaDex.Libs.Shpx;
 using Kernel.Tag;
-using SVFunctionLibrary;
-using PHBase;
-using Kernel.Automation;
 using LanguageEditor;
-using Kernel.Operations;
 using Kernel.AppClient;
 using System.Reflection.Emit;
-using PHIFunctionLibrary.LogicUnits;
-using ZentaDex.Libs.OpcUa;
 
 namespace ValroVo.CustomLogic
 {

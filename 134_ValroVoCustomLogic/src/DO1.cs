@@ -2,28 +2,10 @@ using System;
 using System.Linq;
 using Graphics;
 using Graphics.Objects.ScriptObjects;
-using Widgets.ScriptObjects;
-using ScriptObject = Graphics.AbstractClasses.GraphicObjectAbstractClasses.Script.ScriptObject;
 using Kernel;
-using Kernel.UserManagement;
 using Kernel.Tag;
 using Kernel.Logic;
-using Kernel.Database;
-using Kernel.URL;
 using Kernel.AppClient;
-using Kernel.DBAccess.Client.DataAccess.Database.Data;
-using Kernel.DBAccess.Client.DataAccess.Database.ScriptAccess;
-using Kernel.DBAccess.Client.DataAccess.URL.CustomActions.ExpressionBasedActions;
-using Kernel.DBAccess.Client.DataAccess.URL.CustomActions.FileBasedActions;
-using Kernel.DBAccess.Client.Helpers.DataAccess.URL;
-using Kernel.DBAccess.Shared.Security;
-using Kernel.Reporting;
-using Kernel.Report.ScriptObjects;
-using Kernel.Workflow;
-using Kernel.Workflow.ScriptObjects;
-using Kernel.Scheduling;
-using Resolver.EnhancedTreeViewControl;
-using Resolver.EnhancedTreeViewControl.Enums;
 
 #pragma warning disable 0168
 #pragma warning disable 0219

@@ -1,15 +1,8 @@
 using System;
 using Graphics;
 using Graphics.Objects.ScriptObjects;
-using Graphics.Core;
-using Graphics.Core.Client;
 using Kernel.AppClient;
 using Kernel;
-using Kernel.DataBinding;
-using Kernel.Events;
-using Kernel.HistData;
-using Kernel.Resource.Manager;
-using Kernel.Runtime.ExternalApp;
 using Kernel.Tag;
 using Kernel.Logic;
 using System.Linq;

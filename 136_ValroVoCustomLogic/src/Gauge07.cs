@@ -1,12 +1,7 @@
 using System.Linq;
 using Graphics;
-using Graphics.Logic;
 using Graphics.Objects.ScriptObjects;
-using Kernel.Alarm.DCA;
-using Kernel.Logging;
 using Kernel.Tag;
-using Kernel.User;
-using Kernel.Utilities;
 using Kernel;
 using Kernel.Logic;
 

@@ -1,18 +1,8 @@
 #pragma warning disable CS8669
 
-using static Platform.Common.Platform;
 using Graphics;
 using Graphics.Objects.ScriptObjects;
-using Graphics.Rendering.FxRendering;
-using Graphics.SceneGraph.Util;
-using Graphics.Util;
-using Graphics.WPF;
-using Kernel.Language.TextResourceManager;
 using Kernel.Tag;
-using Kernel.Tag.Attributes;
-using Kernel.Tag.Composition;
-using Kernel.UserInterface;
-using Kernel.Util;
 using Kernel.Logic;
 using System;
 using System.Linq;

@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using Kernel.Attributes;
 using Kernel.Tag;
 using Kernel.Logic;
 using Kernel.AppClient;

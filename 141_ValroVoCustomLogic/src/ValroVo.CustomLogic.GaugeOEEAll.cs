@@ -3,17 +3,11 @@ using System.Linq;
 using System.Drawing;
 using System.Runtime.CompilerServices;
 using Graphics;
-using Graphics.Embedded;
-using Graphics.GraphicItems;
 using Graphics.Objects;
 using Graphics.Objects.ScriptObjects;
 using Kernel.Logic;
 using Kernel.Tag;
-using Kernel.Script;
-using Kernel.Script.FunctionBlock;
 using Kernel.AppClient;
-using Util;
-using static Graphics.Objects.ScriptObjects.GraphicScriptObjectBase;
 using static Kernel.AppClient.RunServiceClientHelper;
 
 namespace ValroVo.CustomLogic

@@ -6,12 +6,8 @@ namespace ValroVo.CustomLogic {
 
     using Graphics.Objects;
     using Graphics.Objects.ScriptObjects;
-    using PHITagComRuntime;
-    using PHITagCom;
-    using Scripting;
 
     using Kernel.Tag;
-    using Kernel.Client.Client;
     using ZentaDex.Libs;
     using Kernel.Logic;
 

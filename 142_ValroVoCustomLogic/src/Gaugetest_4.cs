@@ -4,13 +4,10 @@ using System;
 using ZentaDex.Libs;
 using Graphics;
 using Graphics.Objects;
-using PHITagCom;
-using PHITagComRuntime;
 
 using Kernel.Logic;
 using Kernel.Tag;
 
-using ZentaDex.Libs.Phoenix;
 
 namespace ValroVo.CustomLogic
 {

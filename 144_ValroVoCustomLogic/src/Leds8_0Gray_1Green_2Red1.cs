@@ -1,20 +1,12 @@
 using System;
 using System.Linq;
 using Graphics;
-using Graphics.Logic;
 using Graphics.Objects;
 using Graphics.Objects.ScriptObjects;
 using Kernel;
 using Kernel.AppClient;
 using Kernel.Base;
-using Kernel.Datastore;
-using Kernel.Device;
-using Kernel.Device.IO;
-using Kernel.Event;
-using Kernel.File;
 using Kernel.Logic;
-using Kernel.Misc;
-using Kernel.Misc.Data;
 using Kernel.Tag;
 using System.Linq.Expressions;
 

@@ -3,10 +3,8 @@ using Graphics.Objects.ScriptObjects;
 using Kernel;
 using Kernel.AppClient;
 using Kernel.Logic;
-using Kernel.Resource;
 using Kernel.Tag;
 using ZentaDex.Libs;
-using SVFunctionLibrary;
 using System;
 using System.Linq;
 

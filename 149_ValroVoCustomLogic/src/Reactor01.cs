@@ -9,7 +9,6 @@ using System.Collections.Concurrent;
 
 using Graphics;
 using Graphics.Objects.ScriptObjects;
-using Graphics.Objects.ScriptObjects.EventArgs;
 
 using Kernel;
 using Kernel.AppClient;

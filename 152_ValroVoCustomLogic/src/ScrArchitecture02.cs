@@ -3,8 +3,6 @@ namespace ValroVo.CustomLogic
     using System;
     using System.Linq;
 
-    using Kernel.Authentication;
-    using Kernel.Logger;
 
     using Graphics;
     using Graphics.Objects.ScriptObjects;

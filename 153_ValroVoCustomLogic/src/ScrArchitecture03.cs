@@ -3,23 +3,13 @@ using System.Linq;
 using System.Linq.Expressions;
 
 using Graphics;
-using Graphics.Logic;
-using Graphics.Security;
 using Graphics.Objects;
 using Graphics.Objects.ScriptObjects;
 using Kernel.AppClient;
-using Kernel.Common.Raccess;
-using Kernel.Diagnostics;
-using Kernel.Diagnostics.DynamicRuntimeErrorDialog;
-using Kernel.Event;
 using Kernel.History;
-using Kernel.Graphics;
-using Kernel.Graphics.ScriptObjects;
 using Kernel.Logic;
 using Kernel.Security;
 using Kernel.Tag;
-using Kernel.Task;
-using Kernel.Task.Runtime; 
 
 using LanguageEditor; 
 

@@ -1,10 +1,8 @@
 using System;
 using System.Linq;
 using Graphics;
-using Graphics.Objects.ModelObjects;
 using Graphics.Objects.ScriptObjects;
 using Kernel.Logic;
-using Kernel.Types;
 using Kernel.Tag;
 using Kernel.AppClient;
 

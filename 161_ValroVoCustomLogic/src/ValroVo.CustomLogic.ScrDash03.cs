@@ -4,7 +4,6 @@ namespace ValroVo.CustomLogic
 using System;
 using System.Linq;
 
-using Kernel.AppSupport;
 using Kernel;
 using Kernel.AppClient;
 using Kernel.Tag;

@@ -3,16 +3,10 @@ using System.Linq;
 
 using Kernel;
 using Kernel.Logic;
-using Kernel.Log;
-using Kernel.Messaging;
-using Kernel.Hda;
 using Kernel.Tag;
-using Kernel.Aspects;
-using Kernel.Alarms;
 using Kernel.AppClient;
 
 using Graphics;
-using Graphics.Layers;
 using Graphics.Objects;
 using Graphics.Objects.ScriptObjects;
 

@@ -4,16 +4,7 @@ using Kernel.Logic;
 using Graphics;
 using Graphics.Objects.ScriptObjects;
 using Kernel;
-using Kernel.ImportExport;
-using Kernel.Symbols;
-using Kernel.Drawings;
-using Kernel.Debug;
-using Kernel.Runtime;
-using Graphics.Logic.Generator;
-using Graphics.Logic.Base;
 using System.Linq;
-using Kernel.Reports;
-using Kernel.AppServer;
 using Kernel.AppClient;
 
 namespace ValroVo.CustomLogic

@@ -1,5 +1,6 @@
 using Graphics;
 using Graphics.Objects.ScriptObjects;
+using Kernel.Tag;
 using System;
 using System.Linq;
 

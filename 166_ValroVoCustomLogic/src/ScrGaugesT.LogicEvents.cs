@@ -1,10 +1,8 @@
 using Graphics;
 using Graphics.Objects.ScriptObjects;
-using Graphics.ValueLogic;
 using Kernel;
 using Kernel.AppClient;
 using Kernel.Logic;
-using Kernel.PluginSupport;
 using Kernel.Tag;
 using System;
 

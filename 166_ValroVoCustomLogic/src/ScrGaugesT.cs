@@ -1,9 +1,7 @@
 using Graphics;
 using Graphics.Objects.ScriptObjects;
-using Graphics.ValueLogic;
 using Kernel;
 using Kernel.Logic;
-using Kernel.PluginSupport;
 using Kernel.Tag;
 
 namespace ValroVo.CustomLogic

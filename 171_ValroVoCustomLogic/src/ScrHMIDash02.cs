@@ -5,9 +5,6 @@ using Graphics.Objects.ScriptObjects;
 using LanguageEditor;
 using Kernel.Tag;
 using Kernel.Logic;
-using Kernel.Database.OISTagService;
-using Kernel.Graph;
-using Kernel.Alarm.Addressing;
 using Kernel;
 using Kernel.AppClient;
 

@@ -3,7 +3,6 @@ namespace ValroVo.CustomLogic
     using Graphics;
     using Graphics.Objects.ScriptObjects;
     using Kernel.Logic;
-    using Kernel.Script;
     using Kernel.Tag;
     using System;
     using System.Linq;

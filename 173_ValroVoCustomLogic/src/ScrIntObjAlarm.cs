@@ -1,5 +1,4 @@
 using Graphics;
-using Graphics.Objects.Data;
 using Graphics.Objects.ScriptObjects;
 using Kernel;
 using Kernel.AppClient;

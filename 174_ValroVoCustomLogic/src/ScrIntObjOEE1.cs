@@ -6,7 +6,6 @@ namespace ValroVo.CustomLogic
     using Graphics.Objects;
     using Graphics.Objects.ScriptObjects;
     using Kernel.Tag;
-    using Kernel.Logic.EventArgs;
     using Kernel.Logic;
     using Kernel.AppClient;
     using static LanguageEditor.LanguageRuntime;

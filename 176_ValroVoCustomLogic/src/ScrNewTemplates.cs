@@ -1,17 +1,11 @@
 using System;
 using Graphics;
 using Graphics.Objects.ScriptObjects;
-using Graphics.Objects.ScriptObjects.Collection;
 using Kernel;
-using Kernel.Event;
 using Kernel.Security;
-using Kernel.User;
 using Kernel.Logic;
 using Kernel.AppClient;
 using Kernel.Alarm;
-using Kernel.Report;
-using Kernel.Config.Manager;
-using Kernel.Crypto;
 using Kernel.Tag;
 using System.Linq;
 namespace ValroVo.CustomLogic 

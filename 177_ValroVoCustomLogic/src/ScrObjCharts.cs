@@ -2,17 +2,9 @@ using Graphics.Objects.ScriptObjects;
 using System;
 using Graphics;
 using Kernel;
-using Kernel.Client;
-using Kernel.Client.Controls;
-using Kernel.Client.Forms;
-using Kernel.Client.Drawing;
-using Kernel.Client.ScriptUtils;
-using Kernel.Common;
 using Kernel.Logic;
 using Kernel.Tag;
 using Kernel.AppClient;
-using Kernel.Common.Platform;
-using Kernel.Platform.Interface;
 using System.Linq;
 
 

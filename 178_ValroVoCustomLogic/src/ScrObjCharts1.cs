@@ -2,14 +2,11 @@ using System;
 using System.Linq;
 using Kernel;
 using Kernel.Logic;
-using Kernel.Interfaces;
 using Kernel.Tag;
-using Kernel.LicenseInfo;
 using Kernel.License;
 using Graphics;
 using Graphics.Objects;
 using Graphics.Objects.ScriptObjects;
-using Graphics.Objects.GraphicObjects;
 
 
 

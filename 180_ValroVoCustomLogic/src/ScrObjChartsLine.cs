@@ -6,7 +6,6 @@ using System.Data;
 using LanguageEditor;
 using Graphics;
 using Kernel;
-using Graphics.WinCtrls;
 using Kernel.Tag;
 using Kernel.Logic;
 using Graphics.Objects.ScriptObjects;

@@ -2,8 +2,6 @@ using System;
 using System.Linq;
 
 using Graphics;
-using Graphics.Logic;
-using Graphics.Manager;
 using Graphics.Objects;
 using Graphics.Objects.ScriptObjects;
 using Kernel;

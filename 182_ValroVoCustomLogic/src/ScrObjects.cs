@@ -3,13 +3,9 @@ using System.Linq;
 using Graphics;
 using Graphics.Objects.ScriptObjects;
 using Kernel.AppClient;
-using Kernel.AppCore;
 using Kernel.Logic;
 using Kernel.Tag;
 using ZentaDex.Libs;
-using Kernel.EntitiesFramework.BasicEntities;
-using Kernel.EntitiesFramework;
-using Kernel.EntitiesFramework.ProviderMemberFilters;
 
 namespace ValroVo.CustomLogic
 {

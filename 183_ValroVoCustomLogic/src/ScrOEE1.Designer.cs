@@ -3,7 +3,6 @@ using Graphics;
 using System.Linq;
 using Graphics.Objects.ScriptObjects;
 using Kernel.Logic;
-using Kernel.Common;
 using Kernel.Tag;
 using LanguageEditor;
 

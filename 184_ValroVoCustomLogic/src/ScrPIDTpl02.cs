@@ -7,7 +7,6 @@ using ConfigSuite.ProjectSettings;
 using Graphics;
 using Graphics.Objects.ScriptObjects;
 using Kernel.AppClient;
-using SVFunctionLibrary;
 using ZentaDex.Libs;
 using System.Linq;
 

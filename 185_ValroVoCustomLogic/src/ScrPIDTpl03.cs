@@ -5,7 +5,6 @@ namespace ValroVo.CustomLogic
     using Graphics;
     using Graphics.Objects.ScriptObjects;
     using Kernel.AppClient;
-    using Kernel.DataObjects;
     using Kernel.Helpers;
     using Kernel.Logic;
     using Kernel.Messages;

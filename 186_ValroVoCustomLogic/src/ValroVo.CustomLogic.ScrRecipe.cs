@@ -9,7 +9,6 @@ using Graphics;
 using Graphics.Objects.ScriptObjects;
 using LanguageEditor;
 using ZentaDex.Libs;
-using SVFunctionLibrary;
 using System.Drawing.Printing;
 using System.Data;
 

@@ -2,14 +2,10 @@ using Graphics;
 using Graphics.Objects.ScriptObjects;
 using Kernel;
 using Kernel.Logic;
-using Kernel.Messaging;
-using Kernel.Messaging.Objects;
 using Kernel.Tag;
-using Kernel.Server;
 using System;
 using System.Linq;
 using System.Windows.Forms;
-using CommonData;
 using Kernel.AppClient;
 
 namespace ValroVo.CustomLogic

@@ -4,14 +4,8 @@ using Kernel.AppClient;
 using Graphics;
 using Graphics.Objects.ScriptObjects;
 using Kernel.Logic;
-using Kernel.UR;
 using Kernel.Tag;
-using Kernel.Database.Write;
-using Kernel.Database;
-using Kernel.StateLogger;
 using Kernel.Alarm;
-using Kernel.Alarm.Write;
-using Environment;
 using LanguageEditor;
 
 namespace ValroVo.CustomLogic

@@ -3,13 +3,8 @@ using System.Linq;
 
 using Kernel.AppClient;
 using Kernel.Logic;
-using Kernel.Util;
 using Kernel.Tag;
-using Kernel.Popup;
-using Kernel.Lang;
-using Kernel.CustomLogic;
 using Kernel.Alarm;
-using Kernel.Device;
 
 using Graphics;
 using Graphics.Objects.ScriptObjects;

@@ -5,23 +5,11 @@ using System.Linq;
 
 using Kernel;
 using Kernel.Logic;
-using Kernel.Report;
 using Kernel.Tag;
 using Kernel.AppClient;
-using Kernel.Interfaces;
 using Graphics;
 using Graphics.Objects;
-using Graphics.Objects.DrawObjects.DrawLines;
-using Graphics.Objects.DrawObjects;
-using Graphics.Objects.ControlObjects;
-using Graphics.Objects.Collections;
 using Graphics.Objects.ScriptObjects;
-using Graphics.Objects.LinkedObjects;
-using Graphics.Objects.EventArgObjects;
-using Graphics.Objects.BindingObjects;
-using Graphics.Property;
-using Symbols;
-using SVFunctionLibrary;
 using ZentaDex.Libs;
 
 namespace ValroVo.CustomLogic

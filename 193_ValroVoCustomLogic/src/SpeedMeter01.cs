@@ -2,15 +2,9 @@ using System;
 using Graphics;
 using Graphics.Objects.ScriptObjects;
 using Kernel.Tag;
-using Kernel.Local;
 using Kernel.Logic;
-using Kernel.Remote;
-using Kernel.Config;
 using Kernel.AppClient;
-using Kernel.RecipeUtils;
 using System.Linq;
-using Kernel.Devices.ScriptAPI;
-using Kernel.RecipeUtils.Recipe;
 
 namespace ValroVo.CustomLogic
 {

@@ -1,17 +1,12 @@
 using System;
 using System.Linq;
 using Graphics.Objects.ScriptObjects;
-using Graphics.RPNDOCCompiler;
-using Graphics.TAGLayer.RPN;
 using Graphics;
 using Kernel.Tag;
 using Kernel.Logic;
 using Kernel;
 using System.Linq.Expressions;
-using Kernel.Compiler.Predefined;
 using Kernel.AppClient;
-using Kernel.Compiler.RPN;
-using Kernel.Jobs.PropertyValues;
 
 namespace ValroVo.CustomLogic
 {

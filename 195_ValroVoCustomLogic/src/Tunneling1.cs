@@ -1,4 +1,3 @@
-using Kernel.DataBase;
 using Kernel.Tag;
 using Kernel.Utils;
 

@@ -1,26 +1,10 @@
 using Graphics;
-using Graphics.Messaging;
-using Graphics.OS;
-using Graphics.Undo;
 using Kernel;
 using Kernel.Base;
-using Kernel.Messaging;
-using Kernel.Metadata;
 using Kernel.AppClient;
-using Kernel.Audit;
-using Kernel.CustomerInterface;
-using Kernel.Expressions;
-using Kernel.Localization;
-using Kernel.Localization.Web;
 using Kernel.Logic;
 using Kernel.Security;
 using Kernel.Tag;
-using Kernel.Tag.Base;
-using Kernel.Tag.Expressions;
-using Kernel.Web;
-using Kernel.InputValidation;
-using Kernel.Workflow;
-using Kernel.Workflow.Messaging;
 using System;
 
 using System.Linq;

@@ -3,12 +3,10 @@ using System.Linq;
 using System.Windows.Forms;
 using Kernel.Tag;
 using Kernel.Logic;
-using Kernel.Arch;
 using Kernel;
 using Kernel.AppClient;
 using Graphics;
 using Graphics.Objects.ScriptObjects;
-using Kernel.Tracking;
 using ZentaDex.Libs;
 
 namespace ValroVo.CustomLogic

@@ -10,9 +10,6 @@ namespace ValroVo.CustomLogic
     using Kernel.Tag;
     using Kernel.Logic;
     using Kernel.AppClient;
-    using Kernel.Utilities;
-    using Kernel.Persistence.Objects;
-    using Kernel.UM;
     using System.Collections;
     
     /// <summary>

@@ -1,4 +1,3 @@
-using SVRuntime;
 using Graphics.Dialogs;
 
 namespace Graphics.Objects.ScriptObjects

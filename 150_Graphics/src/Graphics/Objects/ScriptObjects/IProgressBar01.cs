@@ -1,4 +1,3 @@
-using SVRuntime;
 
 namespace Graphics.Objects.ScriptObjects
 {

@@ -1,7 +1,6 @@
 using System.Windows.Forms;
 using Graphics.Dialogs;
 using Graphics.Objects;
-using SVRuntime;
 
 namespace Graphics.Objects.ScriptObjects
 {
