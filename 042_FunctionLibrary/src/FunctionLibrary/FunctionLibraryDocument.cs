@@ -186,7 +186,7 @@ namespace FunctionLibrary
 				LogicalLibraryCompiler compiler = new LogicalLibraryCompiler();
 				ILogicalUnit unit = logicalFactory.CreateUnit(Name, true);
 				docs = new List<string>();
-				string source = this.sourceCode == null ? "" : Editors.Controls.Validation.TagsValidationRules.TakeCommentsOut(this.sourceCode);
+				string source = this.sourceCode == null ? "" : Editors.Controls.Validation.SourceComments.TakeCommentsOut(this.sourceCode);
 				source = LogicalLibraryCompiler.FixToPublicStatic(source, ref docs);
 				unit.SourceCode = source;
 				compiler.Units.Add( unit );
@@ -439,11 +439,11 @@ namespace FunctionLibrary
 					StringTable.SaveFile_InvalidDirectory_Caption);
 			}
 		}
-		public Boolean ExistDocument( SaveFileDialog dlg )
+		public Boolean ExistDocument( object dlg )
 		{
 			Boolean exist = false;
 
-			string doc = Paths.GetNameFromPath( dlg.FileName );
+			string doc = Paths.GetNameFromPath( ( (SaveFileDialog)dlg ).FileName );
 
 			if( this.Editor.Extention == "flb" )
 			{

@@ -296,11 +296,11 @@ namespace FunctionLibrary
                         string input;
                         if (o.FullNameDocument.Equals(currentDocument.FullNameDocument))
                         {
-                            input = TagsValidationRules.TakeCommentsOut(currentDocument.SourceCode);
+                            input = SourceComments.TakeCommentsOut(currentDocument.SourceCode);
                         }
                         else
                         {
-                            input = TagsValidationRules.TakeCommentsOut(o.SourceCode);
+                            input = SourceComments.TakeCommentsOut(o.SourceCode);
                         }
 
                         int iStart = -1;
@@ -595,7 +595,7 @@ namespace FunctionLibrary
                                                         {
                                                             item = item.Replace("  ", " ");
                                                         }
-                                                        if (TagsValidationRules.TakeCommentsOut(item).Trim().Equals(searchedSource))
+                                                        if (SourceComments.TakeCommentsOut(item).Trim().Equals(searchedSource))
                                                         {
                                                             deltaLine = searchedLineNb;
                                                             break;
@@ -853,7 +853,7 @@ namespace FunctionLibrary
                             int searchedLineNb = 0;
                             foreach (var line in originalLines)
                             {
-                                if (TagsValidationRules.TakeCommentsOut(line).Trim().Equals(searchedSource))
+                                if (SourceComments.TakeCommentsOut(line).Trim().Equals(searchedSource))
                                 {
                                     // Stored one-based here, unlike Compile, which adds 1 when the
                                     // reference is built. With no match the reference line stays

@@ -202,7 +202,7 @@ namespace FunctionLibrary
         {
             //this library is for use internally in ValroVo
             ThisNamespace = "ValroVo";
-            _baseFilename = "ValroVo.FunctionLibrary";
+            _baseFilename = "ValroVo.CustomLogic.UserFunction";
             _startLines.Clear();
             StringBuilder sb = new StringBuilder();
 

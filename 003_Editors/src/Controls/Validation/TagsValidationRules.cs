@@ -421,6 +421,15 @@ namespace Editors.Controls.Validation
             return b;
         }
 
+        public static string TakeCommentsOut(string text) => SourceComments.TakeCommentsOut(text);
+    }
+
+    /// <summary>
+    /// Strips // and /* */ comments from source text; kept apart from the WPF validation rule so that
+    /// the runtime (no WPF) can call it.
+    /// </summary>
+    public static class SourceComments
+    {
         public static string TakeCommentsOut(string text)
         {
 
