@@ -24,6 +24,8 @@ namespace Kernel.Helpers
         /// <summary>
         /// The same separators without the braces, so a lone "{" stays a token.
         /// </summary>
+        // The characters that end a tag name in a screen's text.
+        public static readonly char[] TagTerminators = Operators;
         public static readonly char[] OperatorsWithoutOpenCloseBrace = { ' ', '\t', '\r', '(', ')', '[', ']', ';', ',', '+', '-', '*', '/', '%', '=', '<', '>', '!', '&', '|', '^', '~', '?', ':' };
 
         public static readonly char[] OperatorsBasicArithmetic = { '+', '-', '*', '/', '%' };

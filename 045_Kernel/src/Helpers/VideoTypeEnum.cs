@@ -8,6 +8,8 @@ namespace Kernel.Helpers
         None,
         LocalVideo,
         Youtube,
-        Camera
+        Camera,
+        // A video file on the runtime's machine, which a remote viewer downloads and caches.
+        Remote
     }
 }

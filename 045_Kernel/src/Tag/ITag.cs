@@ -3,7 +3,9 @@ using System;
 
 namespace Kernel.Tag
 {
-    public enum EnumTagType { None, Integer, String, Float, Boolean, DateTime }
+    public enum EnumTagType { None, Integer, String, Float, Boolean, DateTime,
+        // Kinds the screens test a tag against that no tag of this product has.
+        Screen, DWORD_32_BITS_UNSIGNED, Fixpoint, Operation }
 
     /// <summary>
     /// Bit flags; Good sets the top two bits, and Low/HighLimited keep bit 6 with a low limit bit,
@@ -16,7 +18,9 @@ namespace Kernel.Tag
     public enum TagQualities { Bad = EnumQuality.Bad, CommError = EnumQuality.NotConnected }
     public enum EnumTagStringErrors { NoError, OkValid = NoError, Valid = NoError, EmptyError = NoError, Success = NoError, NoErrors = NoError, NOERROR = NoError, StringOk = NoError, NO_ERRORS = NoError, STRING_ERROR_NONE = NoError,
         InvalidTag, Tag = InvalidTag, InvalidPath, Path = InvalidPath, InvalidMember, Member = InvalidMember, InvalidIndex, Index = InvalidIndex,
-        InvalidProperty, Property = InvalidProperty, MissingMember, InvalidDynamicVector, DynamicVector = InvalidDynamicVector }
+        InvalidProperty, Property = InvalidProperty, MissingMember, InvalidDynamicVector, DynamicVector = InvalidDynamicVector,
+        // An expression that does not parse (the screens' expression check).
+        SyntaxError = InvalidDynamicVector + 1 }
 
     /// <summary>
     /// Returns false to refuse a pending change.

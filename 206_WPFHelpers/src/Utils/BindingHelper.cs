@@ -27,5 +27,19 @@ namespace WPFHelpers.Utils
 
             return value is T result ? result : default(T);
         }
+
+        /// <summary>
+        /// Pushes the binding of the element's default property (a TextBox's Text, a Selector's
+        /// SelectedValue, a ToggleButton's IsChecked) to its source.
+        /// </summary>
+        public static void UpdateSourceDefaultProperty(System.Windows.FrameworkElement element)
+        {
+            System.Windows.DependencyProperty property =
+                element is System.Windows.Controls.TextBox ? System.Windows.Controls.TextBox.TextProperty :
+                element is System.Windows.Controls.Primitives.Selector ? System.Windows.Controls.Primitives.Selector.SelectedValueProperty :
+                element is System.Windows.Controls.Primitives.ToggleButton ? System.Windows.Controls.Primitives.ToggleButton.IsCheckedProperty : null;
+            if (property != null)
+                element.GetBindingExpression(property)?.UpdateSource();
+        }
     }
 }
