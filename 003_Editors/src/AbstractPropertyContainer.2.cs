@@ -174,6 +174,39 @@ namespace Editors
         }
 
         /// <summary>
+        /// Browser code has no overloads: each call of a function library function
+        /// ("PHIFunctionLibrary.Libs.Name$$Type(...") becomes a plain call "Name(...", cut at the
+        /// earliest overload suffix, as GDocument.GetJSCode does for a whole class.
+        /// </summary>
+        public string RemovePHIFunctionPolymorphism(string code)
+        {
+            const string prefix = "PHIFunctionLibrary.Libs.";
+            if (string.IsNullOrEmpty(code))
+                return code;
+
+            while (code.Contains(prefix))
+            {
+                string rest = code.Substring(code.IndexOf(prefix) + prefix.Length);
+                int open = rest.IndexOf('(');
+                if (open < 0)
+                    break;
+                string name = rest.Substring(0, open);
+                string plain = name;
+                int cut = -1;
+                foreach (string suffix in new List<string> { "$$String", "$$Int32", "$$IGroupScreen", "$$Dictionary" })
+                {
+                    int at = name.IndexOf(suffix);
+                    if (at != -1 && (cut == -1 || at < cut))
+                        cut = at;
+                }
+                if (cut != -1)
+                    plain = name.Substring(0, cut);
+                code = code.Replace(prefix + name + "(", plain + "(");
+            }
+            return code;
+        }
+
+        /// <summary>
         /// Rewrites calls in script text. Each block finds its matches on the text as it stood
         /// before that block started. After every rewrite the running offset adds (new length - old
         /// length), so the next match index still points at the same call.

@@ -126,10 +126,23 @@ namespace Microsoft.Research.DynamicDataDisplay
         public ChartPlotter()
         {
             DefaultContextMenu = new DefaultContextMenu();
-            Children.Add(DefaultContextMenu);
         }
 
-        public DefaultContextMenu DefaultContextMenu { get; }
+        private DefaultContextMenu defaultContextMenu;
+
+        /// <summary>The right-click menu; a new one takes the old one's place among the children.</summary>
+        public DefaultContextMenu DefaultContextMenu
+        {
+            get => defaultContextMenu;
+            set
+            {
+                if (defaultContextMenu != null)
+                    Children.Remove(defaultContextMenu);
+                defaultContextMenu = value;
+                if (value != null)
+                    Children.Add(value);
+            }
+        }
     }
 
     /// <summary>The time window and scales shown by a plotter.</summary>

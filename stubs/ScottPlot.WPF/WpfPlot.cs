@@ -12,7 +12,7 @@ using ScottPlot.Interactivity;
 
 namespace ScottPlot.WPF
 {
-    public abstract class WpfPlotBase : Control, IPlotControl
+    public abstract class WpfPlotBase : System.Windows.Controls.Control, IPlotControl
     {
         protected WpfPlotBase()
         {

@@ -34,7 +34,7 @@ namespace Editors.Controls
         /// of the tag when the Tag Picker is validated. Important for Trace/
         /// Trend control where we want to show last value on the screen.
         /// </summary>
-        public delegate void UpdateScreenTagsDicHandler();
+        public delegate void UpdateScreenTagsDicHandler(System.Collections.Generic.Dictionary<string, string> screenTags);
         #endregion
 
         /// <summary>
@@ -277,6 +277,11 @@ namespace Editors.Controls
                 } while ((object)eventHandler != (object)eventHandler2);
             }
         }
+
+        /// <summary>
+        /// Tells the subscribers the screen tags a screen or object now has.
+        /// </summary>
+        public static void RaiseEvent(System.Collections.Generic.Dictionary<string, string> screenTags) => updateScreenTagsDic?.Invoke(screenTags);
 
         /// <summary>
         /// Adds a subscriber to the Update Screen Tags event

@@ -218,7 +218,7 @@ string result = "";
 
 try
 {
-string colorText = new System.Windows.Media.BrushConverter().ConvertToString(((GCheckBox)this.gObject).Format.Control.Foreground);
+string colorText = new System.Windows.Media.BrushConverter().ConvertToString(((System.Windows.Controls.Control)((GCheckBox)this.gObject).Format.Control).Foreground);
 
 // The converter yields "#AARRGGBB"; dropping the first three characters removes the alpha, so
 // "#FF112233" becomes "#112233".

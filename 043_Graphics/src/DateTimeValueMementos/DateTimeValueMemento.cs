@@ -1,3 +1,4 @@
+using Graphics;
 using Graphics.Mementos;
 using Graphics.Objects;
 using Memento;

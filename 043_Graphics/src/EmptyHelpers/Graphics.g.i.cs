@@ -200,6 +200,13 @@ namespace Graphics {
             sourceFile = "";
             isCommonPropertyEqual = true;
         }
+        
+        /// <summary>
+        /// Containers switch their properties' notifications with this; a browser field has no
+        /// sub-properties to register, its own changes are always raised.
+        /// </summary>
+        public void SetNotificationChanges(bool subscribed) {
+        }
     }
 }
 

@@ -14,7 +14,7 @@ namespace Graphics
     {
         private FrameworkElement adornerContent;
         private bool isAdornerVisible;
-        private ContentAdorner adorner;
+        private FrameworkElementAdorner adorner;
         private bool disposed;
 
         public AdornedControl()
@@ -57,7 +57,7 @@ namespace Graphics
             AdornerLayer layer = AdornerLayer.GetAdornerLayer(this);
             if (layer == null)
                 return;
-            adorner = new ContentAdorner(this, adornerContent);
+            adorner = new FrameworkElementAdorner(this, adornerContent);
             layer.Add(adorner);
         }
 
@@ -79,41 +79,44 @@ namespace Graphics
             RemoveAdorner();
             adornerContent = null;
         }
+    }
 
-        /// <summary>
-        /// Shows one element over the adorned control, sized to it.
-        /// </summary>
-        private sealed class ContentAdorner : Adorner
+    /// <summary>
+    /// Shows one element over the adorned control, sized to it; the element's Parent is this
+    /// adorner (AdornedElement gives the control).
+    /// </summary>
+    public sealed class FrameworkElementAdorner : Adorner
+    {
+        private FrameworkElement child;
+
+        public FrameworkElementAdorner(UIElement adornedElement, FrameworkElement child) : base(adornedElement)
         {
-            private FrameworkElement child;
+            this.child = child;
+            AddLogicalChild(child);
+            AddVisualChild(child);
+        }
 
-            public ContentAdorner(UIElement adornedElement, FrameworkElement child) : base(adornedElement)
-            {
-                this.child = child;
-                AddVisualChild(child);
-            }
+        public void Disconnect()
+        {
+            RemoveVisualChild(child);
+            RemoveLogicalChild(child);
+            child = null;
+        }
 
-            public void Disconnect()
-            {
-                RemoveVisualChild(child);
-                child = null;
-            }
+        protected override int VisualChildrenCount => child == null ? 0 : 1;
 
-            protected override int VisualChildrenCount => child == null ? 0 : 1;
+        protected override Visual GetVisualChild(int index) => child;
 
-            protected override Visual GetVisualChild(int index) => child;
+        protected override Size MeasureOverride(Size constraint)
+        {
+            child?.Measure(constraint);
+            return AdornedElement.RenderSize;
+        }
 
-            protected override Size MeasureOverride(Size constraint)
-            {
-                child?.Measure(constraint);
-                return AdornedElement.RenderSize;
-            }
-
-            protected override Size ArrangeOverride(Size finalSize)
-            {
-                child?.Arrange(new Rect(finalSize));
-                return finalSize;
-            }
+        protected override Size ArrangeOverride(Size finalSize)
+        {
+            child?.Arrange(new Rect(finalSize));
+            return finalSize;
         }
     }
 

@@ -10,6 +10,7 @@ using Kernel.Engine;
 using Kernel.Helpers;
 using Kernel.Logic;
 using Kernel.Tag;
+using ScreenTagItem = Graphics.Objects.Properties.ScreenTagItem;
 using System;
 using System.ComponentModel;
 using System.IO;

@@ -123,7 +123,7 @@ namespace Graphics
                 // return null.
                 if (ScreenTags.Dic.Count > 0)
                 {
-                    foreach (KeyValuePair<string, KeyValuePair<System.Type, string>> kv in ScreenTags.Dic)
+                    foreach (KeyValuePair<string, string> kv in ScreenTags.Dic)
                     {
                         // The lookup is case-insensitive: both the key and the incoming name are
                         // upper-cased. Two screen tags whose names differ only in case would
@@ -175,7 +175,7 @@ namespace Graphics
             {
                 if (ScreenTags.Dic.Count > 0)
                 {
-                    foreach (KeyValuePair<string, KeyValuePair<System.Type, string>> kv in ScreenTags.Dic)
+                    foreach (KeyValuePair<string, string> kv in ScreenTags.Dic)
                     {
                         sb.AppendLine(string.Format("case \"{0}\":\n {1} = tag;\n break;\n", kv.Key.ToUpper(), kv.Key));
                     }
@@ -261,7 +261,7 @@ namespace Graphics
             if (ScreenTags != null && ScreenTags.Dic.Count > 0)
             {
                 sb.AppendLine("\tswitch(screenTag.ToUpper()) \n{");
-                foreach (KeyValuePair<string, KeyValuePair<System.Type, string>> kv in ScreenTags.Dic)
+                foreach (KeyValuePair<string, string> kv in ScreenTags.Dic)
                 {
                     // After the subscribers have run, the changed tag is re-set from its own name.
                     // This refreshes its value inside the script.
@@ -282,7 +282,7 @@ namespace Graphics
             {
                 if (ScreenTags.Dic.Count > 0)
                 {
-                    foreach (KeyValuePair<string, KeyValuePair<System.Type, string>> kv in ScreenTags.Dic)
+                    foreach (KeyValuePair<string, string> kv in ScreenTags.Dic)
                     {
                         {
                             // Every screen tag starts as ScriptTagWrapper.Default until it is

@@ -12,6 +12,7 @@ using Graphics.Objects.Properties;
 using Kernel.Logic;
 using Kernel.Messages;
 using Kernel.Tag;
+using ScreenTagItem = Graphics.Objects.Properties.ScreenTagItem;
 
 #nullable enable
 
@@ -30,7 +31,7 @@ public partial class GDocument : AbstractDocument, IGDocumentWrapper, IGraphicSe
     private void BuildLogic()
     {
         // Builds a fresh compiler each call, so units from an earlier build never carry over.
-        this.logicalCompiler = this.CreateDocumentCompiler();
+        this.logicalCompiler = CreateDocumentCompiler();
         this.logicalCompiler.ScreenTagsDic = this.ScreenTags.Dic;
         var netControlsFound = false;
         this.logicalCompiler.Units.Clear();

@@ -3,6 +3,7 @@ using Graphics.Objects.Properties;
 using Graphics.Objects.ScriptObjects;
 using Kernel.Helpers;
 using Kernel.Tag;
+using ScreenTagItem = Graphics.Objects.Properties.ScreenTagItem;
 using Editors;
 using System.Collections.Generic;
 using System.IO;

@@ -25,7 +25,7 @@ namespace Graphics
             // An empty structure skips the conversion, and the loop below then runs zero times.
             if (csToJsStructure.Count != 0)
             {
-                csToJsStructure = ConvertObjectCsToJs(csToJsStructure, "\t\t\t\t");
+                csToJsStructure = ConvertCsToJs(csToJsStructure, "\t\t\t\t");
             }
             for (int i = 0; i < csToJsStructure.Count; i++)
             {
@@ -198,7 +198,7 @@ namespace Graphics
         {
             if (csToJsStructure.Count != 0)
             {
-                csToJsStructure = ConvertObjectCsToJs(csToJsStructure, "\t\t\t\t");
+                csToJsStructure = ConvertCsToJs(csToJsStructure, "\t\t\t\t");
             }
             for (int i = 0; i < csToJsStructure.Count; i++)
             {

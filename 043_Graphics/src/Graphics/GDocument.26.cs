@@ -20,7 +20,7 @@ namespace Graphics
                 return csToJsStructure;
             }
 
-            csToJsStructure = ConvertObjectCsToJs(csToJsStructure, "\t\t\t\t");
+            csToJsStructure = ConvertCsToJs(csToJsStructure, "\t\t\t\t");
 
             csToJsStructure = ConvertAndReplaceInt(csToJsStructure);
 

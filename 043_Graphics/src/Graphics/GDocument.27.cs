@@ -279,15 +279,15 @@ namespace Graphics
                             else
                                 code = declaration + " = new object();\n" + code;
                         }
-                        else if (typeStringObj.StringType == EnumTagType.ttInt32.ToString())
+                        else if (typeStringObj.StringType == EnumTagType.Integer.ToString())
                         {
                             code = declaration + " = new int();\n" + code;
                         }
-                        else if (typeStringObj.StringType == EnumTagType.ttBoolean.ToString())
+                        else if (typeStringObj.StringType == EnumTagType.Boolean.ToString())
                         {
                             code = declaration + " = new bool();\n" + code;
                         }
-                        else if (typeStringObj.StringType == EnumTagType.ttDouble.ToString())
+                        else if (typeStringObj.StringType == EnumTagType.Float.ToString())
                         {
                             code = declaration + " = new double();\n" + code;
                         }
@@ -307,7 +307,7 @@ namespace Graphics
             }
 
             csToJsObjects = parseOperationsEqualCsToJs(csToJsObjects);
-            csToJsObjects = ConvertObjectCsToJs(csToJsObjects, "");
+            csToJsObjects = ConvertCsToJs(csToJsObjects, "");
             csToJsObjects = ConvertAndReplaceInt(csToJsObjects);
             csToJsObjects = ConvertAndReplaceObjectsProperties(csToJsObjects);
 

@@ -46,7 +46,7 @@ namespace Graphics
 
             foreach (FileInfo file in files)
             {
-                string tempPath = Path.Combine(targetDirectory, file.Name);
+                string tempPath = System.IO.Path.Combine(targetDirectory, file.Name);
                 file.CopyTo(tempPath, true);
                 var fileAttribute = File.GetAttributes(tempPath);
                 if ((fileAttribute & FileAttributes.ReadOnly) == FileAttributes.ReadOnly)
@@ -58,7 +58,7 @@ namespace Graphics
             }
             foreach (DirectoryInfo subdir in diSourceSubDirectory)
             {
-                string tempPath = Path.Combine(targetDirectory, subdir.Name);
+                string tempPath = System.IO.Path.Combine(targetDirectory, subdir.Name);
                 DirectoryCopy(subdir.FullName, tempPath);
             }
         }
@@ -111,7 +111,7 @@ namespace Graphics
                 {
                     if (tag is ITag)
                     {
-                        if (((ITag)tag).Type == EnumTagType.tagDateTime)
+                        if (((ITag)tag).Type == EnumTagType.DateTime)
                         {
                             expression = expression.Insert(startPos, "ReformatDate(");
                             // Plus 2 places the closing text after ")]", giving

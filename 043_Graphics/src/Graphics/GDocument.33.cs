@@ -25,7 +25,6 @@ using WPFHelpers;
 using WPFHelpers.Controls;
 using Kernel.Exceptions;
 using ScottPlot;
-using Font = System.Drawing.Font;
 using System.Windows.Forms;
 
 namespace Graphics
@@ -1018,7 +1017,7 @@ namespace Graphics
                 {
                     // Tab captions are measured with the tab's own font on a 1×1 bitmap. The
                     // largest caption plus 10 px wide and 6 px high sets the strip size.
-                    Font font = new Font(parentTab.Format.Family, (float)parentTab.Format.Size, System.Drawing.GraphicsUnit.Point);
+                    System.Drawing.Font font = new System.Drawing.Font(parentTab.Format.Family, (float)parentTab.Format.Size, System.Drawing.GraphicsUnit.Point);
                     System.Drawing.Graphics measureGraphics = System.Drawing.Graphics.FromImage(new System.Drawing.Bitmap(1, 1));
 
                     foreach (string tabName in tabNames)

@@ -11,6 +11,7 @@ using System.IO;
 using System.IO.Compression;
 using System.Xml.Serialization;
 using Kernel.Tag;
+using ScreenTagItem = Graphics.Objects.Properties.ScreenTagItem;
 using Graphics.Objects.Properties;
 using Kernel.Security;
 using ConfigSuite.Internationalization;
@@ -122,9 +123,9 @@ namespace Graphics
                     if (error.Unit == null)
                         continue;
 
-                     // Errors are matched back to units by function name and caller; an error with
+                     // Errors are matched back to units by function name and parent object; an error with
                      // no unit or no matching unit is skipped and its unit keeps its source.
-                     FindItem = logicalCompiler.Units.FirstOrDefault(x => x.FunctionName == error.Unit.FunctionName && x.Caller == error.Unit.Caller);
+                     FindItem = logicalCompiler.Units.FirstOrDefault(x => x.FunctionName == error.Unit.FunctionName && (x as GLogicalUnit)?.ParentObjectName == (error.Unit as GLogicalUnit)?.ParentObjectName);
 
                     if (FindItem == null)
                         continue;

@@ -23,7 +23,7 @@ namespace Graphics
             if (graphicObjects.Contains(graphicObject))
                 return;
 
-            graphicObject.RegisterAcceptGraphicObjectNameHandler(validateName);
+            graphicObject.RegisterAcceptGraphicObjectNameHandler(AcceptGraphicObjectName);
             // Register parentSecurity inside children when adding new object 
             graphicObject.ParentSecurity = this;
 
@@ -31,8 +31,8 @@ namespace Graphics
             // the name check below only runs for non-empty names with validateNames off.
             if (string.IsNullOrEmpty(graphicObject.Name.Text) || validateNames)
                 //if the name is empty the object is direct insert in the document and the object name is get automatically on method call
-                graphicObject.Name.Text = getNewNameForGraphicObject(graphicObject.NamePrefix, null);
-            else if (!validateName(graphicObject.Name, graphicObject))
+                graphicObject.Name.Text = getNewNameForGraphicObject(graphicObject.NamePrefix, (string)null);
+            else if (!AcceptGraphicObjectName(graphicObject.Name, graphicObject))
                 throw new InvalidGraphicObjectNameException();
 
             graphicObject.RegisterOnPropertyChanged(OnSubordinatePropertyChanged);

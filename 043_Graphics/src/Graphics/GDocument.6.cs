@@ -33,7 +33,7 @@ namespace Graphics
 			{
 				switch(((LocalSecurityConfig)sender).Type)
 				{
-					case EPermissionType.Theme:
+					case EPermissionType.OpenGraphics:
 						// The first call passes false and only reports whether anything would
 						// change, so SetChanging can fire before the values are applied by the
 						// second call with true.
@@ -44,7 +44,7 @@ namespace Graphics
 						if (l_bChanged)
 							SetChanged("CanOpenThisGraphic");
 						break;
-					case EPermissionType.Users:
+					case EPermissionType.CloseGraphics:
 						l_bChanged = m_oCanCloseThisGraphicPermissions.setPermissions(((LocalSecurityConfig)sender).NotDefaultPermissions, false);
 						if (l_bChanged)
 							SetChanging("DCanCloseThisGraphic");
@@ -52,7 +52,7 @@ namespace Graphics
 						if (l_bChanged)
 							SetChanged("CanCloseThisGraphic");
 						break;
-					case EPermissionType.Group:
+					case EPermissionType.CanEditDoAction:
 						l_bChanged = m_oCanEditDoActionPermissions.setPermissions(((LocalSecurityConfig)sender).NotDefaultPermissions, false);
 						if (l_bChanged)
 							SetChanging("DCanEditDoAction");
@@ -102,6 +102,7 @@ namespace Graphics
 						viewElement.Size._WidthTag.Expression = WindowSize._WidthTag.Expression;
 						viewElement.Size._Width = WindowSize._Width;
 					}
+					WindowResizeEvent?.Invoke();
 				}
 			}
 			else if(sender == WindowLocation)

@@ -43,7 +43,7 @@ namespace Graphics
                 }
                 if (serialNumber == null)
                 {
-                    serialNumber = ProjectInfo.LicenseInfo.LicenseSerialNumber;
+                    serialNumber = Kernel.ProjectInfo.LicenseInfo.LicenseSerialNumber;
                 }
                 if (templateSecurityItems == null)
                     templateSecurityItems = new List<GTemplateSecurityItem>();
@@ -57,7 +57,7 @@ namespace Graphics
                     graphic.RegisterOnPropertyChanged(OnSubordinatePropertyChanged);
                     if (graphic.Name != null)
                     {
-                        graphic.RegisterAcceptGraphicObjectNameHandler(OnAcceptGraphicObjectName);
+                        graphic.RegisterAcceptGraphicObjectNameHandler(AcceptGraphicObjectName);
                         // Names already in the map keep the first object, so a duplicate name
                         // never throws and the later object is left out of the lookup.
                         if (!objectsByName.ContainsKey(graphic.Name.Text))
@@ -111,7 +111,7 @@ namespace Graphics
                 {
                     if (graphic.Name != null)
                     {
-                        graphic.RegisterAcceptGraphicObjectNameHandler(OnAcceptGraphicObjectName);
+                        graphic.RegisterAcceptGraphicObjectNameHandler(AcceptGraphicObjectName);
 
                         if (!objectsByName.ContainsKey(graphic.Name.Text))
                         {

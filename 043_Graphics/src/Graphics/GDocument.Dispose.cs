@@ -63,7 +63,7 @@ namespace Graphics
             if (graphicObjects[i] != null)
             {
               graphicObjects[i].UnregisterOnPropertyChanged(new(OnSubordinatePropertyChanged));
-              graphicObjects[i].UnregisterAcceptGraphicObjectNameHandler(new(OnAcceptGraphicObjectName));
+              graphicObjects[i].UnregisterAcceptGraphicObjectNameHandler(new(AcceptGraphicObjectName));
               ((IDisposable)graphicObjects[i]).Dispose();
               graphicObjects[i] = null;
             }
@@ -127,7 +127,7 @@ namespace Graphics
 
         if (screenTags != null)
         {
-          screenTags.UnregisterOnPropertyChanged(new(OnScreenTagsPropertyChanged));
+          screenTags.UnregisterOnPropertyChanged(new(OnScreenTagChanged));
           screenTags.UnregisterOnPropertyChanging(new(OnScreenTagChanging2));
           screenTags.UnregisterOnPropertyChanged(new(OnSubordinatePropertyChanged));
           screenTags.Dispose();

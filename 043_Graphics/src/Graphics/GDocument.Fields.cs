@@ -82,13 +82,13 @@ namespace Graphics
         private IGWindow hostWindow;
         private bool isDisposed;
         private bool isDisposing;
-        private Dictionary<Type, List<string>> m_dTypeMembers;
+        internal static Dictionary<Type, List<string>> m_dTypeMembers;
         private List<string> serviceNames;
 
         // HTML export.
         private string bodyFormString;
         private string headObjectsToLoad;
-        private string headObjectsConstructors;
+        internal string headObjectsConstructors;
         private CsToJsStructure csToJsItems;
         private CsToJsStructure mtvItemStructure;
         private CsToJs csToJsCompiler;
@@ -120,8 +120,14 @@ namespace Graphics
         }
 
         /// <summary>True for a template (user object) document.</summary>
+        private bool isUserObject;
+
         [Browsable(false)]
-        public bool IsUserObject { get; set; }
+        public bool IsUserObject
+        {
+            get => isUserObject;
+            set => isUserObject = value;
+        }
 
         /// <summary>The compiled logic of the screen (null until compiled).</summary>
         [Browsable(false)]

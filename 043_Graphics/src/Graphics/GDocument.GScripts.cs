@@ -206,7 +206,7 @@ namespace Graphics
                         {
                             var errorCode = tagEnumerator.Current.ErrorCode;
 
-                            if (errorCode.Key == EnumTagStringErrors.None)
+                            if (errorCode.Key == EnumTagStringErrors.NoError)
                             {
                                 _ = TagManager.TagsMap[tagEnumerator.Current.MainTag.ToUpper()];
                                 var typeString = tagEnumerator.FindTag(tagEnumerator.Current);

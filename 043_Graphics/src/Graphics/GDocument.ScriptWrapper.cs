@@ -14,7 +14,11 @@ namespace Graphics
         /// The window (runtime view, or the tab that holds it) that shows the document; null
         /// while the document is not open at run time.
         /// </summary>
-        public IGWindow Window { get; set; }
+        public IGWindow Window
+        {
+            get => hostWindow;
+            set => hostWindow = value;
+        }
 
         /// <summary>
         /// The script view of the named object (grouping children included), or null when the

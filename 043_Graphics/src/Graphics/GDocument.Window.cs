@@ -19,17 +19,28 @@ namespace Graphics
         [DataMember(Name = "HorizontalScroll")] private bool horizontalScroll;
         [DataMember(Name = "VerticalScroll")] private bool verticalScroll;
         [DataMember(Name = "SingleWindow")] private bool singleWindow;
-        [DataMember(Name = "ShowInTaskBar")] private bool showInTaskBar = true;
+        [DataMember(Name = "ShowInTaskBar")] private bool showInTaskbar = true;
         [DataMember(Name = "FullScreen")] private bool fullScreen;
         [DataMember(Name = "IncludeBackground")] private bool includeBackground = true;
         [DataMember(Name = "BlockInDashboards")] private bool blockInDashboards;
-        [DataMember(Name = "ResizeMode")] private ResizeMode resizeMode = ResizeMode.CanResize;
-        [DataMember(Name = "WindowStyle")] private WindowStyle windowStyle = WindowStyle.SingleBorderWindow;
+        [DataMember(Name = "ResizeMode")] private GraphicsDocProperty.GraphicResizeMode resizeMode = GraphicsDocProperty.GraphicResizeMode.CanResize;
+        [DataMember(Name = "WindowStyle")] private GraphicsDocProperty.GraphicWindowStyle windowStyle = GraphicsDocProperty.GraphicWindowStyle.ThreeDBorderWindow;
         [DataMember(Name = "WindowType")] private WindowType windowType;
-        [DataMember(Name = "WindowLocationSetting")] private GraphicsDocProperty.GraphicWindowStartupLocation windowLocationSetting;
-        /// <summary>The background colour, saved as text (#AARRGGBB).</summary>
+        [DataMember(Name = "WindowLocationSetting")] private GraphicsDocProperty.GraphicWindowStartupLocation startupLocation;
+        [DataMember(Name = "IsModal")] private bool isModal;
+        [DataMember(Name = "IsTopmost")] private bool isTopmost;
+        [DataMember(Name = "IsPopup")] private bool isPopup;
+        [DataMember(Name = "IsStartupScreen")] private bool isStartupScreen;
+        [DataMember(Name = "HideTitleBar")] private bool hideTitleBar;
+        [DataMember(Name = "CanMinimize")] private bool canMinimize = true;
+        [DataMember(Name = "CanMaximize")] private bool canMaximize = true;
+        [DataMember(Name = "AllowsTransparency")] private bool allowsTransparency;
+        [DataMember(Name = "Description")] private string description;
+        /// <summary>The background colour, saved as text (#AARRGGBB) from backgroundBrush.</summary>
         [DataMember(Name = "BackgroundColor")] private string backgroundColor = "#FFFFFFFF";
         [DataMember(Name = "BackgroundPictureUri")] private string backgroundPictureUri;
+        /// <summary>The background: an ImageBrush (its picture is loaded by the view) or a colour.</summary>
+        private Brush backgroundBrush;
 
         private bool Set<T>(ref T field, T value, string name)
         {
@@ -49,49 +60,51 @@ namespace Graphics
         [Browsable(false)] public bool HorizontalScroll { get => horizontalScroll; set => Set(ref horizontalScroll, value, nameof(HorizontalScroll)); }
         [Browsable(false)] public bool VerticalScroll { get => verticalScroll; set => Set(ref verticalScroll, value, nameof(VerticalScroll)); }
         [Browsable(false)] public bool SingleWindow { get => singleWindow; set => Set(ref singleWindow, value, nameof(SingleWindow)); }
-        [Browsable(false)] public bool ShowInTaskBar { get => showInTaskBar; set => Set(ref showInTaskBar, value, nameof(ShowInTaskBar)); }
+        [Browsable(false)] public bool ShowInTaskBar { get => showInTaskbar; set => Set(ref showInTaskbar, value, nameof(ShowInTaskBar)); }
         [Browsable(false)] public bool FullScreen { get => fullScreen; set => Set(ref fullScreen, value, nameof(FullScreen)); }
         [Browsable(false)] public bool IncludeBackground { get => includeBackground; set => Set(ref includeBackground, value, nameof(IncludeBackground)); }
         [Browsable(false)] public bool BlockInDashboards { get => blockInDashboards; set => Set(ref blockInDashboards, value, nameof(BlockInDashboards)); }
-        [Browsable(false)] public ResizeMode ResizeMode { get => resizeMode; set => Set(ref resizeMode, value, nameof(ResizeMode)); }
-        [Browsable(false)] public WindowStyle WindowStyle { get => windowStyle; set => Set(ref windowStyle, value, nameof(WindowStyle)); }
+        [Browsable(false)] public GraphicsDocProperty.GraphicResizeMode ResizeMode { get => resizeMode; set => Set(ref resizeMode, value, nameof(ResizeMode)); }
+        [Browsable(false)] public GraphicsDocProperty.GraphicWindowStyle WindowStyle { get => windowStyle; set => Set(ref windowStyle, value, nameof(WindowStyle)); }
         [Browsable(false)] public WindowType WindowType { get => windowType; set => Set(ref windowType, value, nameof(WindowType)); }
-        [Browsable(false)] public GraphicsDocProperty.GraphicWindowStartupLocation WindowLocationSetting { get => windowLocationSetting; set => Set(ref windowLocationSetting, value, nameof(WindowLocationSetting)); }
+        [Browsable(false)] public GraphicsDocProperty.GraphicWindowStartupLocation WindowLocationSetting { get => startupLocation; set => Set(ref startupLocation, value, nameof(WindowLocationSetting)); }
 
         /// <summary>Set while the screen is being loaded into the cache (not shown).</summary>
         [Browsable(false)] public bool IsCaching { get; set; }
 
-        /// <summary>The background: the picture of BackgroundPictureUri when set, else the colour.</summary>
+        /// <summary>The background brush (an ImageBrush when BackgroundPictureUri is set).</summary>
         [Browsable(false)]
         public Brush Background
         {
-            get
-            {
-                if (!string.IsNullOrEmpty(backgroundPictureUri))
-                {
-                    try
-                    {
-                        return new ImageBrush(new System.Windows.Media.Imaging.BitmapImage(new System.Uri(backgroundPictureUri)));
-                    }
-                    catch (System.Exception)
-                    {
-                    }
-                }
-                try
-                {
-                    return (Brush)new BrushConverter().ConvertFromString(backgroundColor ?? "#FFFFFFFF");
-                }
-                catch (System.FormatException)
-                {
-                    return Brushes.White;
-                }
-            }
+            get => backgroundBrush ??= CreateBackgroundBrush();
             set
             {
-                if (value is ImageBrush)
+                if (backgroundBrush == value)
                     return;
-                Set(ref backgroundColor, value?.ToString(), nameof(Background));
+                backgroundBrush = value;
+                SetChanged(nameof(Background));
             }
+        }
+
+        private Brush CreateBackgroundBrush()
+        {
+            if (!string.IsNullOrEmpty(backgroundPictureUri))
+                return new ImageBrush();
+            try
+            {
+                return (Brush)new BrushConverter().ConvertFromString(backgroundColor ?? "#FFFFFFFF");
+            }
+            catch (System.FormatException)
+            {
+                return Brushes.White;
+            }
+        }
+
+        [OnSerializing]
+        private void OnSerializingBackground(StreamingContext context)
+        {
+            if (backgroundBrush is SolidColorBrush solid)
+                backgroundColor = solid.Color.ToString();
         }
 
         [Browsable(false)]

@@ -102,7 +102,7 @@ foreach (IGraphicObject graphicObject in Items)
 // inside groups, are not listed.
 if (!names.ContainsKey(graphicObject.Name.Text))
 {
-names.Add(graphicObject.Name.Text, graphicObject.getScriptWrapper().GetType());
+names.Add(graphicObject.Name.Text, graphicObject.getScriptWrapper());
 }
 // Group members are merged into the same flat map, so a script can reach nested objects by name.
 if (graphicObject is GGrouping grouping)
@@ -134,15 +134,15 @@ return;
 // than replaced.
 if (m_oCanCloseThisGraphicPermissions == null)
 {
-m_oCanCloseThisGraphicPermissions = new LocalSecurityConfig(EPermissionType.CanCloseThisGraphic);
+m_oCanCloseThisGraphicPermissions = new LocalSecurityConfig(EPermissionType.CloseGraphics);
 }
 if (m_oCanEditDoActionPermissions == null)
 {
-m_oCanEditDoActionPermissions = new LocalSecurityConfig(EPermissionType.EditDoAction);
+m_oCanEditDoActionPermissions = new LocalSecurityConfig(EPermissionType.CanEditDoAction);
 }
 if (m_oCanOpenThisGraphicPermissions == null)
 {
-m_oCanOpenThisGraphicPermissions = new LocalSecurityConfig(EPermissionType.OpenThisGraphic);
+m_oCanOpenThisGraphicPermissions = new LocalSecurityConfig(EPermissionType.OpenGraphics);
 }
 m_oCanCloseThisGraphicPermissions.RegisterOnConfigurePermissions(OnConfigurePermissions);
 m_oCanEditDoActionPermissions.RegisterOnConfigurePermissions(OnConfigurePermissions);
@@ -156,6 +156,8 @@ titleExpr.RegisterOnAcceptExpressionValueEvent(Title_AcceptExpressionValueEvent)
 titleExpr.RegisterOnPropertyChanged(OnSubordinatePropertyChanged);
 propCache.SetNotificationChanges(true);
 propCache.RegisterOnPropertyChanged(OnSubordinatePropertyChanged);
+WindowSize.RegisterOnPropertyChanged(OnSubordinatePropertyChanged);
+WindowLocation.RegisterOnPropertyChanged(OnSubordinatePropertyChanged);
 // This runs after every handler is registered, so changes it makes can still be reported.
 UpdateSecurity();
 }

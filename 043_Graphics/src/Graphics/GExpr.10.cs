@@ -6,6 +6,7 @@ using Graphics.Objects;
 using Graphics.Objects.ItemObjects;
 using Graphics.Objects.Properties;
 using Kernel.Helpers;
+using static Kernel.Helpers.RegularExpressions;
 using Kernel.Messages;
 using Kernel.Tag;
 using System;
@@ -362,23 +363,23 @@ namespace Graphics
                             }
                         }
                         else if (CanAddressVectors
-                            && tagChecker.Current.ErrorCode.Key != EnumTagStringErrors.IndexError
+                            && tagChecker.Current.ErrorCode.Key != EnumTagStringErrors.InvalidIndex
                             && tagChecker.Current.ErrorCode.Key != EnumTagStringErrors.NoErrors
                             && tagChecker.Current.ErrorCode.Key != EnumTagStringErrors.SyntaxError)
                         {
                             errorCode = tagChecker.Current.ErrorCode;
                             switch (errorCode.Key)
                             {
-                                case EnumTagStringErrors.PathError:
+                                case EnumTagStringErrors.InvalidPath:
                                     Error = Error + " / " + errorCode.Value + StringTable.tpErrorPath;
                                     break;
-                                case EnumTagStringErrors.MemberError:
+                                case EnumTagStringErrors.InvalidMember:
                                     Error = Error + " / " + errorCode.Value + StringTable.tpErrorMember;
                                     break;
-                                case EnumTagStringErrors.IndexError:
+                                case EnumTagStringErrors.InvalidIndex:
                                     Error = Error + " / " + errorCode.Value + StringTable.tpErrorIndex;
                                     break;
-                                case EnumTagStringErrors.PropertyError:
+                                case EnumTagStringErrors.InvalidProperty:
                                     Error = Error + " / " + errorCode.Value + StringTable.tpErrorProperty;
                                     break;
                             }
@@ -421,7 +422,7 @@ namespace Graphics
                                 Error = string.Format(StringTable.TagException_Exception, tagChecker.Current.ErrorCode.Value);
                             }
                         }
-                        else if (tagChecker.Current != null && tagChecker.Current.ErrorCode.Key == EnumTagStringErrors.IndexError)
+                        else if (tagChecker.Current != null && tagChecker.Current.ErrorCode.Key == EnumTagStringErrors.InvalidIndex)
                         {
                             Error = tagChecker.Current.ErrorCode.Value + StringTable.tpErrorIndex;
                         }
@@ -480,7 +481,7 @@ namespace Graphics
                     {
                         Error = string.Format(StringTable.TagException_Exception, tagChecker.Current.ErrorCode.Value);
                     }
-                    else if (tagChecker.Current != null && tagChecker.Current.ErrorCode.Key == EnumTagStringErrors.IndexError)
+                    else if (tagChecker.Current != null && tagChecker.Current.ErrorCode.Key == EnumTagStringErrors.InvalidIndex)
                     {
                         Error = tagChecker.Current.ErrorCode.Value + StringTable.tpErrorIndex;
                     }

@@ -56,7 +56,7 @@ namespace Graphics
                                     // property reads false.
                                     if (!tp.ValueBool)
                                     {
-                                        tk = new ServiceCommonTypes.Tags.TagKey(tag, (byte)Kernel.Tag.ITagProperty.TagGenericProperty.Value);
+                                        tk = new ServiceCommonTypes.Tags.TagKey(tag, (byte)Kernel.Tag.PropArrayNames.Value);
                                         tp = Kernel.Tag.ViewerTagManager.GetTagProperty(tk, false);
 
                                         if (tp != null)
@@ -200,7 +200,7 @@ namespace Graphics
                     {
                         // The lookup here is by name and the Value property, which matches the
                         // property that was subscribed when the member was added.
-                        var p = ViewerTagManager.GetTagProperty(((ServiceCommonTypes.Tags.TagKey)tagProperty.Tag).Name, (int)ITagProperty.TagGenericProperty.Value, true);
+                        var p = ViewerTagManager.GetTagProperty(((ServiceCommonTypes.Tags.TagKey)tagProperty.Tag).Name, (int)PropArrayNames.Value, true);
                         UnSubscribeTagProperty(p);
                     }
                 }

@@ -186,7 +186,7 @@ namespace Graphics
                     // Gli operatori devono stare solo dentro le parentesi
                     foreach (var op in Constants.Operators)
                     {
-                        if (op == " " || !text.Contains(op))
+                        if (op == ' ' || !text.Contains(op))
                             continue;
 
                         for (int pos = text.IndexOf(op); pos >= 0; pos = text.IndexOf(op, pos + 1))
@@ -211,7 +211,7 @@ namespace Graphics
 
                 #region Se ci sono operatori
                 foreach (var op in Constants.Operators)
-                    if (op != " " && text.Contains(op))
+                    if (op != ' ' && text.Contains(op))
                         return false;
                 #endregion
             }

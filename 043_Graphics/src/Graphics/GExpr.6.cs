@@ -92,7 +92,7 @@ namespace Graphics
             if (m_bIsExpression)
             {
                 var Error = ((TagEnumerator)Tags).Current.ErrorCode;
-                if (Error.Key != EnumTagStringErrors.ERROR_NoError)
+                if (Error.Key != EnumTagStringErrors.NoError)
                     m_bIsExpression = screenTags.MoveNext();
             }
             else

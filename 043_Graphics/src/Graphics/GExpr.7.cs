@@ -161,7 +161,7 @@ namespace Graphics
 
             // Sorted by name descending, so the returned order does not follow the order of the
             // matches in initial.
-            screenTags = screenTags.OrderByDescending(p=>p.Name).ToArray();
+            screenTags = screenTags.OrderByDescending(p=>p.Code).ToArray();
             return screenTags;
         }
 

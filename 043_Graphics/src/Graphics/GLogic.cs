@@ -387,11 +387,11 @@ namespace Graphics
                 }
                 else if (sFunction == "MouseRightDown")
                 {
-                    return X::GraphicFunction.MouseRightDown;
+                    return X::GraphicFunction.MouseRigthDown;
                 }
                 else if (sFunction == "MouseRightUp")
                 {
-                    return X::GraphicFunction.MouseRightUp;
+                    return X::GraphicFunction.MouseRigthUp;
                 }
                 else if (sFunction == "MouseUp")
                 {
@@ -402,25 +402,25 @@ namespace Graphics
                     return X::GraphicFunction.MouseWhile;
                 }
 
-                return X::GraphicFunction.Other;
+                return X::GraphicFunction.None;
             }
 
             sFunction = this.FunctionName;
 
             if (sFunction == "OnClose")
             {
-                return X::GraphicFunction.Close;
+                return X::GraphicFunction.OnClose;
             }
             else if (sFunction == "OnOpen")
             {
-                return X::GraphicFunction.Open;
+                return X::GraphicFunction.OnOpen;
             }
             else if (sFunction == "OnWhile")
             {
-                return X::GraphicFunction.While;
+                return X::GraphicFunction.OnWhile;
             }
 
-            return X::GraphicFunction.Other;
+            return X::GraphicFunction.None;
         }
 
         public void ResetFunctionName(string sFunctionName)

@@ -13,6 +13,8 @@ using PositionComparers;
 using WPFHelpers;
 using WPFHelpers.Dialogs;
 
+using GraphicsObjects = Graphics.GView.GraphicsObjects;
+
 namespace Graphics
 {
     public partial class GOCreateTool
@@ -726,7 +728,7 @@ namespace Graphics
                     {
                         try
                         {
-                            string doc = WPFHelpers.WPFHelper.GetVisualParent<GView.GView>(this.m_oCanvas).Document.Name;
+                            string doc = WPFHelpers.WPFHelper.GetVisualParent<GView>(this.m_oCanvas).Document.Name;
                             (go as GTab).TabConfig.Owner = doc;
                         }
                         catch (Exception) { }

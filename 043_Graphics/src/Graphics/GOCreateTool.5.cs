@@ -6,6 +6,8 @@ using System.Windows.Shapes;
 using System.Windows.Media;
 using System.Linq;
 
+using GraphicsObjects = Graphics.GView.GraphicsObjects;
+
 namespace Graphics
 {
 

@@ -7,6 +7,7 @@ using System.Windows.Interop;
 using SWR = System.Windows;
 using SD = System.Drawing;
 
+using System.Collections.Generic;
 using System.ComponentModel;
 
 namespace Graphics
@@ -79,7 +80,7 @@ namespace Graphics
                     }
             }
 
-            foreach (Objects.IGraphicObject graphicObject in obj.Children)
+            foreach (Objects.IGraphicObject graphicObject in obj is Objects.GGrouping group ? group.Children : new List<Objects.IGraphicObject>())
             {
                 UpdateSizeLocation(graphicObject, modWidth, modHeight);
                 UpdateFontsSize(graphicObject);

@@ -146,29 +146,9 @@ namespace Graphics
                     commandHook = new HwndSourceHook(HandleSystemCommand);
                     RityLmOQP4.AddHook(commandHook);
                 }
-
-                ProcessAsync();
             }
             catch
             {
-            }
-        }
-
-        private async Task ProcessAsync()
-        {
-            // The short delay lets the dock layout build before the first document is chosen.
-            await Task.Delay(100);
-            if (winHost.LayoutRoot != null)
-            {
-                var doc = winHost.LayoutRoot.Descendents().OfType<Xceed.Wpf.AvalonDock.Layout.LayoutDocument>().FirstOrDefault();
-                if (doc != null)
-                {
-                    // Setting IsSelected on an already selected document would change nothing, so
-                    // it is activated instead.
-                    if (doc.IsSelected)
-                        doc.IsActive = true;
-                    else doc.IsSelected = true;
-                }
             }
         }
 
@@ -183,7 +163,7 @@ namespace Graphics
         private void GControlLibrary_Closing(object sender, CancelEventArgs e)
         {
             // Closing is cancelled for dialogs and for frameless windows without header buttons.
-            if ((((GDocument)Document).WindowStyle != Objects.ScriptEnums.eGlobal_WindowStyle.WITH_WINDOW_FRAME && !((GDocument)Document).ShowHeaderButtons) || (Document as GDocument).Dialog)
+            if ((((GDocument)Document).WindowStyle == Objects.Properties.GraphicsDocProperty.GraphicWindowStyle.None && !((GDocument)Document).ShowHeaderButtons) || (Document as GDocument).Dialog)
             {
                 e.Cancel = true;
             }
@@ -192,7 +172,6 @@ namespace Graphics
         public void UpdateScreenTagReference()
         {
             UpdateScreenTags(ref document);
-            DispatchGraphicUpdates();
         }
 
         private void UpdateScreenTags(ref GDocument doc)

@@ -191,17 +191,17 @@ public partial class GRuntimeView : Window, IGWindow
         #region --    Layout    ----
 
         /// <summary>
-        /// Guarded by IsInitialized, so a second call leaves the existing layout alone. The nesting
+        /// Guarded by isInitialized, so a second call leaves the existing layout alone. The nesting
         /// is ScrollViewer, then AdornedControl, then the canvas with LoadingWait as its adorner.
         /// </summary>
         public void InitializeComponent()
         {
-            if (IsInitialized)
+            if (isInitialized)
             {
                 return;
             }
 
-            IsInitialized = true;
+            isInitialized = true;
 
             Closing += dxHaTifEJD;
 

@@ -52,11 +52,11 @@ namespace Graphics
         }
 
         /// <summary>
-        /// Prints the window's content on a printer the user picks; the title names the job.
+        /// Prints the screen (the panel container) on a printer the user picks; the title names the job.
         /// </summary>
         public void Print(string title)
         {
-            Visual content = Content as Visual;
+            Visual content = PanelContainer;
             if (content == null)
                 return;
             PrintDialog dialog = new PrintDialog();
@@ -65,11 +65,11 @@ namespace Graphics
         }
 
         /// <summary>
-        /// Prints the window's content on the named printer, without asking.
+        /// Prints the screen (the panel container) on the named printer, without asking.
         /// </summary>
         public void PrintTo(string printerName)
         {
-            Visual content = Content as Visual;
+            Visual content = PanelContainer;
             if (content == null || string.IsNullOrEmpty(printerName))
                 return;
             PrintDialog dialog = new PrintDialog();

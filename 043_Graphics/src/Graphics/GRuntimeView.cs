@@ -106,7 +106,7 @@ namespace Graphics
             this.UpdateWindowLayout();
             // The handler is detached while sizing, so these programmatic size changes do not run
             // the resize restrictions. It is attached again at the end.
-            this.SizeChanged -= ApplyResizeRestrictions;
+            this.SizeChanged -= GDRuntimeView_SizeChanged;
 
             // Window size is the canvas size plus the frame allowance, for example 800 + 16 = 816.
             double widthAfterContentSize = this.presentationCanvas.Width + this.WidthDifference;
@@ -120,7 +120,7 @@ namespace Graphics
             this.SizeToContent = SizeToContent.WidthAndHeight;
 
             this.ResizeMode = currentResizeMode;
-            this.SizeChanged += ApplyResizeRestrictions;
+            this.SizeChanged += GDRuntimeView_SizeChanged;
         }
 
         #endregion

@@ -35,9 +35,9 @@ namespace Graphics
         Dictionary<GHotKeys, List<IGraphicObject>> hotKeyBindings;
         List<Key> pressedKeys = new();
         /// <summary>
-        /// Undefined means that no hot key is currently active.
+        /// Null means that no hot key is currently active.
         /// </summary>
-        GHotKeys activeHotKey = GHotKeys.Undefined;
+        GHotKeys activeHotKey = null;
 
         public bool IsAdornerVisible
         {

@@ -86,6 +86,16 @@ namespace Graphics
             }
         }
         /// <summary>
+        /// The full path of the video file (the text of SourceFile, which Config fills from the
+        /// file dialog).
+        /// </summary>
+        public string CompleteFileName
+        {
+            get { return srcFile?.Expression; }
+            set { SourceFile.Expression = value; }
+        }
+
+        /// <summary>
         /// Indique si on utilise la variable source pour cette valeur
         /// </summary>
         [DataMember(Name = "SrcEnabled")]

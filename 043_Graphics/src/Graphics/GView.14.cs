@@ -83,7 +83,7 @@ namespace Graphics
                     }
                     else
                     {
-                        m_oUndoRedoHistory.Do(new UnEFSVLv6LWbHYot1bqP.GraphicElmMoveFigureMemento(index, hijo.Name.Text, (int)originalValues[1], (Point)originalValues[0], originalValues[2] as GLocation, originalValues[3] as TranslateTransform));
+                        m_oUndoRedoHistory.Do(new PointUndo.PointMemento(index, hijo.Name.Text, (int)originalValues[1], new GPosition(((Point)originalValues[0]).X, ((Point)originalValues[0]).Y), originalValues[2] as GLocation, originalValues[3] as TranslateTransform));
                     }
                 }
                 else
@@ -98,7 +98,7 @@ namespace Graphics
                     }
                     else
                     {
-                        m_oUndoRedoHistory.Do(new UnEFSVLv6LWbHYot1bqP.GraphicElmMoveFigureMemento(index, (int)originalValues[1], (Point)originalValues[0], originalValues[2] as GLocation, originalValues[3] as TranslateTransform));
+                        m_oUndoRedoHistory.Do(new PointUndo.PointMemento(index, (int)originalValues[1], new GPosition(((Point)originalValues[0]).X, ((Point)originalValues[0]).Y), originalValues[2] as GLocation, originalValues[3] as TranslateTransform));
                     }
                 }
             }

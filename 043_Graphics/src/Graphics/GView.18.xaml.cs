@@ -45,47 +45,47 @@ namespace Graphics
             string sType = m_sCodeName;
             if (sType == "OnOpen")
             {
-                m_oUndoRedoHistory.Do(new EditMementos.ViewScriptMemento(i, m_sCodeName, m_sPreviousText ?? ((GView)sender).m_oViewElement.OnOpen.Code, ScriptView.CaretPos, ScriptView.SelectionStart, ScriptView.SelectionLength));
+                m_oUndoRedoHistory.Do(new TextEditMementos.ViewScriptMemento(i, m_sCodeName, m_sPreviousText ?? ((GView)sender).m_oViewElement.OnOpen.Code, ScriptView.CaretPos, ScriptView.SelectionStart, ScriptView.SelectionLength));
             }
             else if (sType == "OnWhile")
             {
-                m_oUndoRedoHistory.Do(new EditMementos.ViewScriptMemento(i, m_sCodeName, m_sPreviousText ?? ((GView)sender).m_oViewElement.OnWhile.Code, ScriptView.CaretPos, ScriptView.SelectionStart, ScriptView.SelectionLength));
+                m_oUndoRedoHistory.Do(new TextEditMementos.ViewScriptMemento(i, m_sCodeName, m_sPreviousText ?? ((GView)sender).m_oViewElement.OnWhile.Code, ScriptView.CaretPos, ScriptView.SelectionStart, ScriptView.SelectionLength));
             }
             else if (sType == "OnClose")
             {
-                m_oUndoRedoHistory.Do(new EditMementos.ViewScriptMemento(i, m_sCodeName, m_sPreviousText ?? ((GView)sender).m_oViewElement.OnClose.Code, ScriptView.CaretPos, ScriptView.SelectionStart, ScriptView.SelectionLength));
+                m_oUndoRedoHistory.Do(new TextEditMementos.ViewScriptMemento(i, m_sCodeName, m_sPreviousText ?? ((GView)sender).m_oViewElement.OnClose.Code, ScriptView.CaretPos, ScriptView.SelectionStart, ScriptView.SelectionLength));
             }
             else if (sType == "MouseUp")
             {
                 // IndexOf returns -1 when sender is not in m_oGraphicsArray; no memento is
                 // recorded then, but the compound step is still opened and closed.
                 if (i >= 0)
-                    m_oUndoRedoHistory.Do(new EditMementos.ViewScriptMemento(i, m_sCodeName, m_sPreviousText ?? ((AbstractGObjectWithAction)sender).MouseUp.Code, ScriptView.CaretPos, ScriptView.SelectionStart, ScriptView.SelectionLength));
+                    m_oUndoRedoHistory.Do(new TextEditMementos.ViewScriptMemento(i, m_sCodeName, m_sPreviousText ?? ((AbstractGObjectWithAction)sender).MouseUp.Code, ScriptView.CaretPos, ScriptView.SelectionStart, ScriptView.SelectionLength));
             }
             else if (sType == "MouseDown")
             {
                 if (i >= 0)
-                    m_oUndoRedoHistory.Do(new EditMementos.ViewScriptMemento(i, m_sCodeName, m_sPreviousText ?? ((AbstractGObjectWithAction)sender).MouseDown.Code, ScriptView.CaretPos, ScriptView.SelectionStart, ScriptView.SelectionLength));
+                    m_oUndoRedoHistory.Do(new TextEditMementos.ViewScriptMemento(i, m_sCodeName, m_sPreviousText ?? ((AbstractGObjectWithAction)sender).MouseDown.Code, ScriptView.CaretPos, ScriptView.SelectionStart, ScriptView.SelectionLength));
             }
             else if (sType == "MouseRightUp")
             {
                 if (i >= 0)
-                    m_oUndoRedoHistory.Do(new EditMementos.ViewScriptMemento(i, m_sCodeName, m_sPreviousText ?? ((AbstractGObjectWithAction)sender).MouseRightUp.Code, ScriptView.CaretPos, ScriptView.SelectionStart, ScriptView.SelectionLength));
+                    m_oUndoRedoHistory.Do(new TextEditMementos.ViewScriptMemento(i, m_sCodeName, m_sPreviousText ?? ((AbstractGObjectWithAction)sender).MouseRightUp.Code, ScriptView.CaretPos, ScriptView.SelectionStart, ScriptView.SelectionLength));
             }
             else if (sType == "MouseRightDown")
             {
                 if (i >= 0)
-                    m_oUndoRedoHistory.Do(new EditMementos.ViewScriptMemento(i, m_sCodeName, m_sPreviousText ?? ((AbstractGObjectWithAction)sender).MouseRightDown.Code, ScriptView.CaretPos, ScriptView.SelectionStart, ScriptView.SelectionLength));
+                    m_oUndoRedoHistory.Do(new TextEditMementos.ViewScriptMemento(i, m_sCodeName, m_sPreviousText ?? ((AbstractGObjectWithAction)sender).MouseRightDown.Code, ScriptView.CaretPos, ScriptView.SelectionStart, ScriptView.SelectionLength));
             }
             else if (sType == "MouseDoubleClick")
             {
                 if (i >= 0)
-                    m_oUndoRedoHistory.Do(new EditMementos.ViewScriptMemento(i, m_sCodeName, m_sPreviousText ?? ((AbstractGObjectWithAction)sender).MouseDoubleClick.Code, ScriptView.CaretPos, ScriptView.SelectionStart, ScriptView.SelectionLength));
+                    m_oUndoRedoHistory.Do(new TextEditMementos.ViewScriptMemento(i, m_sCodeName, m_sPreviousText ?? ((AbstractGObjectWithAction)sender).MouseDoubleClick.Code, ScriptView.CaretPos, ScriptView.SelectionStart, ScriptView.SelectionLength));
             }
             else if (sType == "MouseWhile")
             {
                 if (i >= 0)
-                    m_oUndoRedoHistory.Do(new EditMementos.ViewScriptMemento(i, m_sCodeName, m_sPreviousText ?? ((AbstractGObjectWithAction)sender).MouseWhile.Code, ScriptView.CaretPos, ScriptView.SelectionStart, ScriptView.SelectionLength));
+                    m_oUndoRedoHistory.Do(new TextEditMementos.ViewScriptMemento(i, m_sCodeName, m_sPreviousText ?? ((AbstractGObjectWithAction)sender).MouseWhile.Code, ScriptView.CaretPos, ScriptView.SelectionStart, ScriptView.SelectionLength));
             }
             else if (sType == "SelectionChanged")
             {
@@ -94,9 +94,9 @@ namespace Graphics
                     // Only combo boxes and list boxes carry SelectionChanged; any other sender
                     // records nothing.
                     if (sender as GComboBox!= null)
-                        m_oUndoRedoHistory.Do(new EditMementos.ViewScriptMemento(i, m_sCodeName, m_sPreviousText ?? ((GComboBox)sender).SelectionChanged.Code, ScriptView.CaretPos, ScriptView.SelectionStart, ScriptView.SelectionLength));
+                        m_oUndoRedoHistory.Do(new TextEditMementos.ViewScriptMemento(i, m_sCodeName, m_sPreviousText ?? ((GComboBox)sender).SelectionChanged.Code, ScriptView.CaretPos, ScriptView.SelectionStart, ScriptView.SelectionLength));
                     else if (sender as GListBox != null)
-                        m_oUndoRedoHistory.Do(new EditMementos.ViewScriptMemento(i, m_sCodeName, m_sPreviousText ?? ((GListBox)sender).SelectionChanged.Code, ScriptView.CaretPos, ScriptView.SelectionStart, ScriptView.SelectionLength));
+                        m_oUndoRedoHistory.Do(new TextEditMementos.ViewScriptMemento(i, m_sCodeName, m_sPreviousText ?? ((GListBox)sender).SelectionChanged.Code, ScriptView.CaretPos, ScriptView.SelectionStart, ScriptView.SelectionLength));
                 }
             }
             // Cleared after every call, so a stale pre-edit text is never reused by the next

@@ -153,14 +153,14 @@ namespace Graphics
                         this.m_oOriginalPointPosition = null;
                     }
 
-                    if (this.tokenSource != null)
+                    if (tokenSource != null)
                     {
                         // Cancel runs before Dispose so any task still watching the token sees the
                         // cancellation. Calling Cancel after Dispose would throw
                         // ObjectDisposedException.
-                        this.tokenSource.Cancel();
-                        this.tokenSource.Dispose();
-                        this.tokenSource = null;
+                        tokenSource.Cancel();
+                        tokenSource.Dispose();
+                        tokenSource = null;
                     }
 
                     if (this._document != null)

@@ -106,7 +106,7 @@ namespace Graphics
                     CleanHelperOffsets();
 
                     // Returns null when nothing was created, and that case ends here.
-                    AbstractGObject igOCreated = m_oGOCreateTool.Finalize(true);
+                    AbstractGObject igOCreated = m_oGOCreateTool.Finalize(true, null);
 
                     ribbonCleanup?.Invoke();
 

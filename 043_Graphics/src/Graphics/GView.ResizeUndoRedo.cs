@@ -128,7 +128,7 @@ namespace Graphics
             {
                 if (_document.GraphicObjectMap.ContainsKey(((AbstractGObject)tempSelected).ItemName))
 				{
-                    GView_OnSelectedGraphicObject(tempSelected, isUndoOrRedo: true);
+                    GView_OnSelectedGraphicObject(tempSelected, true);
                 }
             }
 
@@ -196,7 +196,7 @@ namespace Graphics
 			{
                 if (_document.GraphicObjectMap.ContainsKey(((AbstractGObject)tempSelected).ItemName))
                 {
-                    GView_OnSelectedGraphicObject(tempSelected, isUndoOrRedo: true);
+                    GView_OnSelectedGraphicObject(tempSelected, true);
                 }
             }
 

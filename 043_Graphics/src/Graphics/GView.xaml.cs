@@ -243,7 +243,7 @@ namespace Graphics
                     obj.LinkGraphicToCodeError.RuleCompileGraphic.AddCompilationError(str);
                 }
 
-                ConfigHelper.AutoCompleteGraphicName.Add(obj.Name);
+                ConfigHelper.AutoCompleteGraphicName.Add(obj.Name.Text);
             }));
 
             // The lambda above is queued with BeginInvoke, so it has normally not run yet;

@@ -738,7 +738,7 @@ namespace Graphics
                 }
 
                 var errorCode = current.ErrorCode;
-                if (errorCode.Key == EnumTagStringErrors.TAG_OK)
+                if (errorCode.Key == EnumTagStringErrors.NoError)
                 {
                     return "";
                 }

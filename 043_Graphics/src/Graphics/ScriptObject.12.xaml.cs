@@ -172,13 +172,13 @@ namespace Graphics
                 TagEnumerator tEnum;
                 if (tagComposition.StartsWith("@"))
                 {
-                    tEnum = new VectorGeneralTagEnumerator(tagComposition);
+                    tEnum = new VectorGeneralTagEnumerator(tagComposition, null);
                 }
                 else
                 {
                     // Names without a leading "@" are normalised by FormatName before parsing.
                     tagComposition = TagManager.FormatName(tagComposition);
-                    tEnum = new VectorGeneralTagEnumerator(tagComposition);
+                    tEnum = new VectorGeneralTagEnumerator(tagComposition, null);
                 }
 
                 if (!tEnum.MoveNext())

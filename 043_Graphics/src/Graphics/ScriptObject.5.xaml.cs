@@ -61,11 +61,11 @@ namespace Graphics
             if (!editorInitialized)
             {
                 IHighlightingDefinition customHighlighting;
-                using (Stream s = typeof(ScriptBox).Assembly.
+                using (Stream s = typeof(Editors.Dialogs.LogicDlg).Assembly.
                 GetManifestResourceStream("Editors.CustomHighlighting.xshd"))
                 {
                     // The highlighting definition is embedded in the assembly that holds
-                    // ScriptBox. If the resource name changes, the lookup returns null and setup
+                    // LogicDlg (Editors). If the resource name changes, the lookup returns null and setup
                     // stops here.
                     if (s == null)
                         throw new InvalidOperationException("Could not find embedded resource");

@@ -91,7 +91,7 @@ namespace Graphics
 
             // The parent view is looked up before the early returns because the design check needs
             // it.
-            GView gView = this.GetVisualParent<GView>();
+            GView gView = WPFHelper.GetVisualParent<GView>(this);
             // No default focus when another tab already took it, when design mode is checked, or
             // while highlighting is active.
             if (!focusMouseUp) return;

@@ -18,9 +18,9 @@ namespace GraphicsViewBinding
       view.CreateView(document as Graphics.GDocument);
       return view;
     }
-    public IView JreyjtSA6U(ref IDocument document, bool dock)
+    public IView Create(ref IDocument document, bool isUserObject)
     {
-      var view = new Graphics.DockableWindows.GraphicsDock(dock);
+      var view = new Graphics.DockableWindows.GraphicsDock(isUserObject);
       view.CreateView(document as Graphics.GDocument);
       return view;
     }

@@ -85,7 +85,7 @@ namespace GroupboxScripts
                 {
                     // WPF renders a solid brush as "#AARRGGBB". Dropping the first three
                     // characters removes the alpha, so "#FF102030" becomes "#102030".
-                    string c = new BrushConverter().ConvertToString(groupbox.Format.Control.Foreground);
+                    string c = new BrushConverter().ConvertToString(((Control)groupbox.Format.Control).Foreground);
                     if (c.Length > 3)
                         c = "#" + c.Substring(3);
                     return c;

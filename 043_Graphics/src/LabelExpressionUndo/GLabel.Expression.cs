@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using Memento;
 using Graphics.Mementos;
+using Graphics;
 using Graphics.Objects;
 
 namespace LabelExpressionUndo

@@ -1,3 +1,4 @@
+using Graphics;
 using Graphics.Objects;
 using Graphics.Objects.Adorners;
 using Graphics.Objects.ScriptObjects;

@@ -202,7 +202,7 @@ namespace RadioButtonControls
                 try
                 {
                     var converter = new BrushConverter();
-                    color = converter.ConvertToString((component as GRadioButton).Format.Control.Foreground);
+                    color = converter.ConvertToString(((Control)(component as GRadioButton).Format.Control).Foreground);
 
                     // BrushConverter writes a solid colour as "#AARRGGBB", so dropping the first
                     // three characters removes the alpha and returns "#RRGGBB", e.g. "#FFFF0000"

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using Memento;
 using Graphics.Mementos;
 using Graphics.Objects;
+using Graphics;
 
 namespace RadioButtonTextUndo
 {

@@ -1,3 +1,4 @@
+using Graphics;
 using Graphics.Mementos;
 using Graphics.Objects;
 using Graphics.Objects.Properties;
@@ -45,7 +46,7 @@ namespace SourceFile
                 aux = ((GGrouping)aux).FindChildByName(propertyName);
             }
 
-            GImg actual = ((GButton)aux).ButtonContentStyle.SrcFile;
+            GBrowser actual = ((GButton)aux).ButtonContentStyle.SrcFile;
             // The current path is kept before assignment so the returned step can bring it back.
             string current = actual.SourceFile;
 

@@ -60,6 +60,20 @@ namespace ConfigSuite.Security
                 PropertyChanged(this, new PropertyChangedEventArgs(sProp));
         }
 
+        /// <summary>
+        /// True when the current profile may not edit or act on the object this config guards
+        /// (set at run time, not saved).
+        /// </summary>
+        public bool IsEditActionRestricted { get; set; }
+
+        /// <summary>
+        /// Tells the listeners that the named property has a new value.
+        /// </summary>
+        public void InvalidateProperty(string sProp)
+        {
+            SetChanged(sProp);
+        }
+
         public void RegisterOnPropertyChanged(PropertyChangedEventHandler handler)
         {
             if (PropertyChanged == null)

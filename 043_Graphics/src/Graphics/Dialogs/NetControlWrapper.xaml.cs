@@ -11,6 +11,18 @@ public partial class NetControlWrapper : UserControl, System.ComponentModel.INot
     public NetControlWrapper()
     {
         InitializeComponent();
+        SizeChanged += NetControlWrapper_SizeChanged;
+    }
+
+    /// <summary>
+    /// Hosts the Windows Forms control of the object named name (the control takes its name).
+    /// </summary>
+    public NetControlWrapper(System.Windows.Forms.Control control, string name) : this()
+    {
+        FormsControl = control;
+        if (control != null)
+            control.Name = name;
+        wfHost.Child = control;
     }
 
     /// <summary>

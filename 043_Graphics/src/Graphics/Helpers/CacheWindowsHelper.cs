@@ -42,8 +42,8 @@ namespace Graphics.Helpers
                 // Keys stored as "GRAPHICS/name" are cut down to "name", so they match names
                 // passed in without the module prefix. For "GRAPHICS/Main" the first 9 characters
                 // are dropped, leaving "Main".
-                if (key.StartsWith(GEnums.GModules.Graphics.ToString().ToUpper() + "/") == true)
-                    key = key.Substring(GEnums.GModules.Graphics.ToString().Length + 1);
+                if (key.StartsWith(Kernel.Helpers.Paths.DOC_DIRECTORY_GRAPHICS.ToUpper() + "/") == true)
+                    key = key.Substring(Kernel.Helpers.Paths.DOC_DIRECTORY_GRAPHICS.Length + 1);
 
                 // Add throws if two settings keys reduce to the same upper-cased key, for example
                 // "GRAPHICS/Main" and "Main".

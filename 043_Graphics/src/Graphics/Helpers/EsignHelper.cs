@@ -164,7 +164,7 @@ namespace Graphics.Helpers
             //parámetros inválidos
             if (obj == null) return false;
             //mostrar ventana de login
-            LoginDialog login = new LoginDialog(isESign: true, obj: obj, commentary: commentary);
+            LoginDialog login = new LoginDialog(esignObj: obj, commentary: commentary);
             bool? result = login.ShowDialog();
             // ShowDialog gives null or false when the dialog is closed without accepting, and both
             // clear the comment so an earlier signer's text is never kept.

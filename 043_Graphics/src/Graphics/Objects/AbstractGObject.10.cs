@@ -194,5 +194,13 @@ namespace Graphics.Objects
             }
             return false;
         }
+
+        /// <summary>
+        /// A character an integer constant may hold: a digit or its sign.
+        /// </summary>
+        private static bool IsNumericCharacter(char c)
+        {
+            return char.IsDigit(c) || c == '-' || c == '+';
+        }
     }
 }

@@ -85,9 +85,9 @@ namespace Graphics.Objects
                 if (ParentDocument != null)
                 {
                     // The live position in the parent document takes precedence; the cached value
-                    // is used only when there is no document or Index reports a negative result
+                    // is used only when there is no document or IndexOf reports a negative result
                     // for this object.
-                    int index = ParentDocument.Index(this);
+                    int index = ParentDocument.Items.IndexOf(this);
                     if (index >= 0)
                     {
                         return index;

@@ -221,11 +221,11 @@ namespace Graphics.Objects
                     // result.
                     continue;
                 }
-                else if (tagProperty.Type == EnumTagType.Double)
+                else if (tagProperty.Type == EnumTagType.Float)
                 {
                     valueReturn = valueReturn + ConvertDoubleText(tagProperty.ValueString);
                 }
-                else if (tagProperty.Type == EnumTagType.Int)
+                else if (tagProperty.Type == EnumTagType.Integer)
                 {
                     // Integer tag values are summed onto an integer running result in the same way
                     // as literal integers. Otherwise they are concatenated.

@@ -230,7 +230,7 @@ namespace Graphics.Objects
 			{
 				// Only a config of the matching permission type is applied, and the change is
 				// reported only when setPermissions returns true.
-				if (((GLocalSecurityConfig)sender).Type != EPermissionType.EditDoAction)
+				if (((GLocalSecurityConfig)sender).Type != EPermissionType.CanEditDoAction)
 					return;
 
 				if (m_oCanEditDoActionPermissions.setPermissions(((GLocalSecurityConfig)sender).NotDefaultPermissions, true))
@@ -238,7 +238,7 @@ namespace Graphics.Objects
 			}
 			else if (sender == m_oCanEsignPermissions)
 			{
-				if (((GLocalSecurityConfig)sender).Type != EPermissionType.Esign)
+				if (((GLocalSecurityConfig)sender).Type != EPermissionType.CanEsign)
 					return;
 
 				if (m_oCanEsignPermissions.setPermissions(((GLocalSecurityConfig)sender).NotDefaultPermissions, true))

@@ -9,5 +9,18 @@ namespace Graphics.Objects
         public virtual void DynamicFill_ScreenTagChanged(string screenTagName)
         {
         }
+
+        /// <summary>
+        /// Set when the object subscribes: true when its dynamic fill reads a screen tag
+        /// ("#name", also written "@#name"), the only case where a screen tag change must
+        /// subscribe and repaint the fill again.
+        /// </summary>
+        protected bool fillReadsScreenTag;
+
+        protected void CheckScreenTagFill(Properties.GPropBrush fill)
+        {
+            string tag = fill != null && fill.IsFillDynamic ? fill.DynamicFillTag : null;
+            fillReadsScreenTag = !string.IsNullOrEmpty(tag) && tag.TrimStart('@').StartsWith("#");
+        }
     }
 }

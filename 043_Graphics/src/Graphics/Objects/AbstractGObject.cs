@@ -170,7 +170,7 @@ namespace Graphics.Objects
             // exists.
             if (m_oCanEditDoActionPermissions == null)
             {
-                m_oCanEditDoActionPermissions = new GLocalSecurityConfig(EPermissionType.CanEditDoActionPermission);
+                m_oCanEditDoActionPermissions = new GLocalSecurityConfig(EPermissionType.CanEditDoAction);
             }
             m_oCanEditDoActionPermissions.canUpdateSource = true;
             // The handler is added each time this runs, so calling it twice on the same config
@@ -179,7 +179,7 @@ namespace Graphics.Objects
 
             if (m_oCanEsignPermissions == null)
             {
-                m_oCanEsignPermissions = new GLocalSecurityConfig(EPermissionType.CanEditDoActionESignPermission);
+                m_oCanEsignPermissions = new GLocalSecurityConfig(EPermissionType.CanEsign);
             }
             m_oCanEsignPermissions.canUpdateSource = true;
             m_oCanEsignPermissions.ConfigurePermissionsEvent += new ConfigurePermissionsHandler(OnConfigurePermissions);
@@ -219,7 +219,7 @@ namespace Graphics.Objects
             List<PermissionConfig> permissions = null;
             EPermissionType type = config.Type;
 
-            if (type == EPermissionType.CanEditDoActionPermission)
+            if (type == EPermissionType.CanEditDoAction)
             {
                 permissions = Kernel.Security.PermissionHandler.getCanEditDoActionPermissions(this);
                 // The source is replaced only when it is missing or its count differs. A list with
@@ -230,7 +230,7 @@ namespace Graphics.Objects
                     m_oCanEditDoActionPermissions.PermissionSource = permissions;
                 }
             }
-            else if (type == EPermissionType.CanEditDoActionESignPermission)
+            else if (type == EPermissionType.CanEsign)
             {
                 permissions = Kernel.Security.PermissionHandler.getCanEsignPermissions(this);
                 if (m_oCanEsignPermissions.PermissionSource == null

@@ -111,7 +111,7 @@ namespace Graphics.Objects
         [OnSerializing]
         private void SaveLogics(StreamingContext a)
         {
-            CheckSave(ref mouseDownLogic);
+            CheckSave(ref _mouseDown);
             CheckSave(ref mouseUpLogic);
             CheckSave(ref mouseWhileLogic);
             CheckSave(ref mouseRightUpLogic);

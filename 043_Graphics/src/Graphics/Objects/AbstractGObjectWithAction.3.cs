@@ -141,8 +141,8 @@ namespace Graphics.Objects {
                 return;
             // Each logic may be null, so only the ones that exist get linked back to this object
             // as their container.
-            if (UbfrQR6Jke != null) {
-                UbfrQR6Jke.Container = this;
+            if (_mouseDown != null) {
+                _mouseDown.Container = this;
             }
             if (mouseUpLogic != null) {
                 mouseUpLogic.Container = this;
@@ -166,8 +166,8 @@ namespace Graphics.Objects {
         public override void CleanContainer() {
             // CleanContainer mirrors LoadContainer, so every logic linked there is unlinked here
             // before the base cleanup.
-            if (UbfrQR6Jke != null) {
-                UbfrQR6Jke.Container = null;
+            if (_mouseDown != null) {
+                _mouseDown.Container = null;
             }
             if (mouseWhileLogic != null) {
                 mouseWhileLogic.Container = null;

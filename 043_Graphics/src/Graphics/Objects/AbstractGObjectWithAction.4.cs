@@ -155,7 +155,7 @@ namespace Graphics.Objects
                             // to the engine.
                             if (ConfigSuite.ProjectSettings.ProjectSettingsHandler.IsUnitTest)
                             {
-                                MouseDown.LogicalUnit.Execute(MouseDown.LogicalUnit);
+                                MouseDown.LogicalUnit.Execute(new object[] { MouseDown.LogicalUnit });
                             }
                             else
                             {
@@ -166,7 +166,7 @@ namespace Graphics.Objects
                                 {
                                     MouseDown.LogicalUnit.Subscribe(_engine, this, GetLogicID(MouseDown.LogicalUnit), true);
                                 }
-                                MouseDown.LogicalUnit.Execute(MouseDown.LogicalUnit);
+                                MouseDown.LogicalUnit.Execute(new object[] { MouseDown.LogicalUnit });
                             }
                         }
                         break;
@@ -180,7 +180,7 @@ namespace Graphics.Objects
                         {
                             if (ConfigSuite.ProjectSettings.ProjectSettingsHandler.IsUnitTest)
                             {
-                                MouseUp.LogicalUnit.Execute(MouseUp.LogicalUnit);
+                                MouseUp.LogicalUnit.Execute(new object[] { MouseUp.LogicalUnit });
                             }
                             else
                             {
@@ -188,7 +188,7 @@ namespace Graphics.Objects
                                 {
                                     MouseUp.LogicalUnit.Subscribe(_engine, this, GetLogicID(MouseUp.LogicalUnit), true);
                                 }
-                                MouseUp.LogicalUnit.Execute(MouseUp.LogicalUnit);
+                                MouseUp.LogicalUnit.Execute(new object[] { MouseUp.LogicalUnit });
                             }
                         }
                         break;
@@ -200,7 +200,7 @@ namespace Graphics.Objects
                         {
                             if (ConfigSuite.ProjectSettings.ProjectSettingsHandler.IsUnitTest)
                             {
-                                MouseWhile.LogicalUnit.Execute(MouseWhile.LogicalUnit);
+                                MouseWhile.LogicalUnit.Execute(new object[] { MouseWhile.LogicalUnit });
                             }
                             else
                             {
@@ -208,7 +208,7 @@ namespace Graphics.Objects
                                 {
                                     MouseWhile.LogicalUnit.Subscribe(_engine, this, GetLogicID(MouseWhile.LogicalUnit), true);
                                 }
-                                MouseWhile.LogicalUnit.Execute(MouseWhile.LogicalUnit);
+                                MouseWhile.LogicalUnit.Execute(new object[] { MouseWhile.LogicalUnit });
                             }
                         }
                         break;

@@ -148,6 +148,31 @@ namespace Graphics.Objects
         }
 
         /// <summary>
+        /// Hover at run time when objects do not pass events through (hooked by LoadComponent): an
+        /// object with mouse logic shows the hand cursor, as the runtime view's hit test does.
+        /// </summary>
+        public void MouseEnterHandler(object sender, MouseEventArgs e)
+        {
+            if (sender is FrameworkElement element && hasCode())
+                element.Cursor = Cursors.Hand;
+        }
+
+        public void MouseLeaveHandler(object sender, MouseEventArgs e)
+        {
+            if (sender is FrameworkElement element)
+                element.ClearValue(FrameworkElement.CursorProperty);
+        }
+
+        /// <summary>
+        /// The panel holding the object's element (the screen's canvas, or a group's canvas); an
+        /// element not placed in a panel gets an empty one, in which no other element is found.
+        /// </summary>
+        private System.Windows.Controls.Panel GetParentPanel()
+        {
+            return Component?.Parent as System.Windows.Controls.Panel ?? new System.Windows.Controls.Canvas();
+        }
+
+        /// <summary>
         /// Whether the pointer is over the object (MouseWhile runs only then).
         /// </summary>
         private bool P4crXjQx2G()

@@ -10,7 +10,7 @@ namespace Graphics.Objects
     /// relative to the object's size (0.5/0.5 is the middle).
     /// </summary>
     [DataContract(Name = "AbstractGObjectWithActionRotatable", Namespace = "Graphics.Objects")]
-    public abstract class AbstractGObjectWithActionRotatable : AbstractGObjectWithAction
+    public abstract partial class AbstractGObjectWithActionRotatable : AbstractGObjectWithAction
     {
         [DataMember(Name = "Angle")]
         private GAngle _gAngle = new GAngle();
@@ -52,6 +52,34 @@ namespace Graphics.Objects
                 return;
             rotate.CenterX = CenterMarker.CenterX * Size._Width;
             rotate.CenterY = CenterMarker.CenterY * Size._Height;
+        }
+
+        /// <summary>
+        /// The centre marker was moved (CenterThumb) while the object is turned: the turn about
+        /// the new centre would move the whole object, so the translate offset takes that shift
+        /// back and the object stays where it is drawn. originX/originY is the element's relative
+        /// render-transform origin, which both the old and the new centre share.
+        /// </summary>
+        public virtual void UpdateRotatedCenter(double originX, double originY)
+        {
+            var rotate = GAngle.AngleRotateTransform;
+            if (rotate == null || Size == null)
+                return;
+            double width = Size._Width;
+            double height = Size._Height;
+            double oldX = originX * width + rotate.CenterX;
+            double oldY = originY * height + rotate.CenterY;
+            double newX = originX * width + CenterMarker.CenterX * width;
+            double newY = originY * height + CenterMarker.CenterY * height;
+            double dx = newX - oldX;
+            double dy = newY - oldY;
+            double radians = rotate.Angle * System.Math.PI / 180d;
+            double cos = System.Math.Cos(radians);
+            double sin = System.Math.Sin(radians);
+            // A point p is drawn at R(p - c) + c + t: moving c by d moves it by (I - R)d.
+            GAngle.TranslateOffsetX -= dx - (cos * dx - sin * dy);
+            GAngle.TranslateOffsetY -= dy - (sin * dx + cos * dy);
+            UpdateObjectTranslateTransform();
         }
 
         /// <summary>

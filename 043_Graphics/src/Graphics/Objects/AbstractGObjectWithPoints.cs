@@ -815,6 +815,19 @@ namespace Graphics.Objects
         public override string HTMLToolTipCode =>
             this.GetHTMLToolTipGeometricCode();
 
+        /// <summary>
+        /// The tooltip function of a shape: the shape is an svg element, whose tooltip is its
+        /// &lt;title&gt; child (the static one is written with the element), so the value goes
+        /// there instead of the element's title attribute.
+        /// </summary>
+        protected string GetHTMLToolTipGeometricCode()
+        {
+            return base.HTMLToolTipCode.Replace("gObject.title = tooltip;",
+                "let title = gObject.querySelector('title');\r\n" +
+                "                    if (!title) { title = document.createElementNS('http://www.w3.org/2000/svg', 'title'); gObject.appendChild(title); }\r\n" +
+                "                    title.textContent = tooltip;");
+        }
+
         protected string GetHTMLPoints()
         {
             var tempString = "";

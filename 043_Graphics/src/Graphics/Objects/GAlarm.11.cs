@@ -195,19 +195,16 @@ public partial class GAlarm : AbstractGObjectWithoutAction, ICloneable, IEventHa
     /// <summary>
     /// True when the grid has a column whose header matches the localized group description text.
     /// </summary>
-    private bool HasDescriptionGroup => alarmConfiguration.GridConfig.ColumnsFields.Any(param => param.Header == StringTable.Description_IAlarm_Group);
+    private bool HasDescriptionGroup() => alarmConfiguration.GridConfig.ColumnsFields.Any(param => param.Header == StringTable.Description_IAlarm_Group);
 
-    private bool HasTagValueType
+    private bool HasTagValueType()
     {
-        get
-        {
-            // Without a configured TAGVALUE path there is nothing to match, so the column is
-            // treated as absent.
-            if (!GAlarmPropEdit.AlarmTypesPaths.ContainsKey("TAGVALUE"))
-                return false;
+        // Without a configured TAGVALUE path there is nothing to match, so the column is
+        // treated as absent.
+        if (!GAlarmPropEdit.AlarmTypesPaths.ContainsKey("TAGVALUE"))
+            return false;
 
-            var tagValuePath = GAlarmPropEdit.AlarmTypesPaths["TAGVALUE"];
-            return alarmConfiguration.GridConfig.ColumnsFields.FirstOrDefault(param => param.Path == tagValuePath) != null;
-        }
+        var tagValuePath = GAlarmPropEdit.AlarmTypesPaths["TAGVALUE"];
+        return alarmConfiguration.GridConfig.ColumnsFields.FirstOrDefault(param => param.Path == tagValuePath) != null;
     }
 }

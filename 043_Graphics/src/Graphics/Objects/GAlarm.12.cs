@@ -66,7 +66,7 @@ namespace Graphics.Objects
 
             // Index 0 refreshes the view immediately after the tags are registered.
             if (alarmConfiguration.AlarmType.SelectedIndex == 0)
-                RefreshAlarmView(true);
+                RestartPolling(true);
 
             //
             // Get opened alarm client

@@ -70,14 +70,14 @@ namespace Graphics.Objects
 				switch ((AlarmTypes)alarmConfiguration.AlarmType.SelectedIndex)
 				{
 					case AlarmTypes.History:
-						SubscribeHistoryAlarms(e, activate);
+						SubscribeAlarmItems(e, activate);
 						break;
 					case AlarmTypes.Event:
 						RestartMonitor(activate);
 						break;
 					case AlarmTypes.EventAndHistory:
 						RestartMonitor(activate);
-						SubscribeHistoryAlarms(e, activate);
+						SubscribeAlarmItems(e, activate);
 						break;
 				}
 			}
@@ -146,7 +146,7 @@ namespace Graphics.Objects
 			Dictionary<string, string> toreturn = new Dictionary<string, string>();
 			if (this.ParentDocument != null && this.ParentDocument.ScreenTags != null)
 			{
-				foreach (ScreenTagItem t in this.ParentDocument.ScreenTags.Items)
+				foreach (var t in this.ParentDocument.ScreenTags.Items)
 				{
 					// Empty names are skipped and the first occurrence of a duplicate name wins.
 					if (!string.IsNullOrEmpty(t.Name) && !toreturn.ContainsKey(t.Name))

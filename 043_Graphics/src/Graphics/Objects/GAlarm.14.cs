@@ -1,6 +1,7 @@
 using ConfigSuite;
 using Editors;
 using Graphics.Objects.Properties;
+using Graphics.Objects.ViewModel;
 using Kernel.Alarm;
 using Kernel.Tag;
 using System;
@@ -70,7 +71,7 @@ namespace Graphics.Objects
                 // Only the first tag from the expression is used, and only when it parsed with
                 // ResultOk.
                 if (tagEnumerator.MoveNext() &&
-                    tagEnumerator.Current.ErrorCode.Key == Kernel.Tag.EnumTagStringErrors.ResultOk)
+                    tagEnumerator.Current.ErrorCode.Key == Kernel.Tag.EnumTagStringErrors.NoError)
                 {
                     using (Kernel.Tag.GeneralTagEnumerator tagEnumeratorX =
                             new(expression, (System.Collections.Generic.Dictionary<string, string>)null))
@@ -80,10 +81,10 @@ namespace Graphics.Objects
                 }
             }
 
-            // Only Int64 and Discrete tags are returned; any other type yields null, as does a
+            // Only Integer tags are returned; any other type yields null, as does a
             // failed parse or lookup.
             if (tagResult != null &&
-                (tagResult.Type == EnumTagType.Int64 || tagResult.Type == EnumTagType.Discrete))
+                tagResult.Type == EnumTagType.Integer)
                 return tagResult;
 
             return null;
@@ -94,9 +95,9 @@ namespace Graphics.Objects
         {
             try
             {
-                // An event matches only by both alarm index and counter; with duplicates the first
-                // queued one wins.
-                return alarmEvents.FirstOrDefault(t => t.AlarmIndex() == alarm.Index && t.Counter == coutner);
+                // An event matches only by both its alarm item and its alarm type index; with
+                // duplicates the first queued one wins.
+                return alarmEvents.OfType<VMAlarm>().FirstOrDefault(t => t.AlarmItem == alarm && t.AlarmTypeIndex == coutner);
             }
             catch { }
             return null;

@@ -298,7 +298,7 @@ namespace Graphics.Objects
 						histItems.Add(eventHist, alarmEvent);
 				}
 
-				AlarmHistItem matchingHist = FindMatchingHistItem(histItems.Keys.ToList(), alarmHist);
+				AlarmHistItem matchingHist = SearchAlarmAnotherApproach(histItems.Keys.ToList(), alarmHist);
 
 				IOrderedAlarmEvent previousEvent;
 

@@ -48,7 +48,7 @@ namespace Graphics.Objects
             {
                 // For this alarm type the message tag value is refreshed before insertion, so it
                 // is already set when the event appears in the list.
-                if(AlarmConfiguration.AlarmType.SelectedIndex == (int)AlarmState.rtnUnack)//for alarms of type not returned and not ackwnowledged i update the MessageTagVale
+                if(AlarmConfiguration.AlarmType.SelectedIndex == (int)EnumAlarmState.ReturnedUnack)//for alarms of type not returned and not ackwnowledged i update the MessageTagVale
                 {//without this the message tag displays the time when the alarm went off, with this the tag displays the time and the date  
                     e.UpdateMessageTagValue(false);
                 }
@@ -90,8 +90,8 @@ namespace Graphics.Objects
                 var query = new ObservableCollection<IOrderedAlarmEvent>(
                     list
                     .Cast<IOrderedAlarmEvent>()
-                    .OrderBy(evt => evt.AlarmType)
-                    .ThenByDescending(evt => evt.ActiveDatetime));
+                    .OrderBy(DelegateCache.Instance.GetPriorityAlt)
+                    .ThenByDescending(DelegateCache.Instance.GetOrderTimeSecond));
                 index = query.IndexOf(a);
                 query.Clear();
             }
@@ -114,7 +114,7 @@ namespace Graphics.Objects
             }
             // Analog values are passed through the exponential converter in the current thread
             // culture, so the text shows a plain decimal instead of exponent notation.
-            if (a != null && a.Type == EnumTagType.Analog)
+            if (a != null && a.Type == EnumTagType.Float)
             {
                 ExponentialToDoubleConverter converter = new ExponentialToDoubleConverter();
                 val = converter.Convert(val, typeof(Double), null, Thread.CurrentThread.CurrentCulture).ToString();

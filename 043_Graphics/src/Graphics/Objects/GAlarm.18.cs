@@ -214,7 +214,7 @@ namespace Graphics.Objects
                         ConnectAlarmService();
                     }
 
-                    alarmHist = alarmService.getAlarmHistory(alarms, rangeStart, rangeEnd, this.GetHashCode());
+                    alarmHist = alarmService.getAlarmHistory(alarms, rangeStart, rangeEnd, this.GetHashCode(), null);
 
                     //Raggruppare gli eventi duplicati (se richiesto dall'utente)
                     if (alarmHist != null && AlarmConfiguration.GroupHistAlarms.Value)
@@ -234,9 +234,9 @@ namespace Graphics.Objects
             {
                 try
                 {
-                    // EventDate is treated as a tick count; a failure here is logged as a warning
-                    // and does not stop the dispatch below.
-                    rangeEnd = new DateTime(alarmHist.Min(ev => ev.EventDate));
+                    // The earliest activation time ends the next range; a failure here is logged as a
+                    // warning and does not stop the dispatch below.
+                    rangeEnd = new DateTime(alarmHist.Min(ev => ev.StartTimeDate.Ticks));
                 }
                 catch (Exception ex)
                 {
@@ -282,7 +282,7 @@ namespace Graphics.Objects
                         ConnectAlarmService();
                     }
 
-                    events = alarmService.getEvents(startDate, endDate);
+                    events = alarmService.getEvents(startDate, endDate, null);
 
                     ThrowIfStopRequested(eventToken);
                     // A null or empty result skips processing but still counts as a successful

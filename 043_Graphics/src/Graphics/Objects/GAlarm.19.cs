@@ -56,7 +56,7 @@ namespace Graphics.Objects
 
 				// Only alarms that are new to the collection and whose state type passes the
 				// filter become rows; the others are disposed here, since nothing else holds them.
-				if (!ExtensionObservableCollection.ContainsItem<IOrderedAlarmEvent, VMAlarm>(alarmEvents, alarm)
+				if (!ExtensionObservableCollection.ContainsItem(alarmEvents, alarm)
 					&& AlarmConfiguration.TypeFilter.ShowAlarmType((int)alarm.AlarmStateEnum))
 				{
 					alarm.OriginalName = item.OriginalName;
@@ -77,12 +77,7 @@ namespace Graphics.Objects
 		/// <param name="items">Eventos recebidos.</param>
 		async Task ProcessEventsAsync(EventItem[] items, CancellationToken cancellationToken)
         {
-			Task task = Task.Factory.StartNew(() =>
-			{
-				RebuildAlarmList(AlarmManager.CollectionFromEventItem(items));
-
-				RefreshAlarmCollection();
-			});
+			await RebuildAlarmsAsync(cancellationToken, items);
 		}
 
         /// <summary>
@@ -99,15 +94,15 @@ namespace Graphics.Objects
 
 				IEnumerable<IOrderedAlarmEvent> tempOrdered;
 
-				// Index 0 shows the newest alarms first; any other index sorts by Number
-				// ascending, newest first within the same Number.
+				// Index 0 shows the newest alarms first; any other index sorts by priority
+				// ascending, newest first within the same priority.
 				if (this.Order.SelectedIndex == 0)
 				{
-					tempOrdered = temp.Cast<IOrderedAlarmEvent>().OrderByDescending(x => x.ActiveTimeDate);
+					tempOrdered = temp.Cast<IOrderedAlarmEvent>().OrderByDescending(DelegateCache.Instance.GetOrderTime);
 				}
 				else
 				{
-					tempOrdered = temp.Cast<IOrderedAlarmEvent>().OrderBy(x => x.Number).ThenByDescending(x => x.ActiveTimeDate);
+					tempOrdered = temp.Cast<IOrderedAlarmEvent>().OrderBy(DelegateCache.Instance.GetPriority).ThenByDescending(DelegateCache.Instance.GetOrderTimeAlt);
 				}
 
 				// Builds a new collection and points the grid at it, so the grid picks up the new
@@ -147,10 +142,10 @@ namespace Graphics.Objects
 				if (itemB == null)
 					continue;
 
-				if (itemB.AlarmStateEnum == EnumAlarmState.ReturnedAcknowledged || itemB.AlarmStateEnum == EnumAlarmState.Returned)
+				if (itemB.AlarmStateEnum == EnumAlarmState.ReturnedAck || itemB.AlarmStateEnum == EnumAlarmState.ReturnedUnack)
 					itemA.ReturnTimeDate = itemB.ReturnTimeDate;
 
-				if (itemB.AlarmStateEnum == EnumAlarmState.Acknowledged || itemB.AlarmStateEnum == EnumAlarmState.ReturnedAcknowledged)
+				if (itemB.AlarmStateEnum == EnumAlarmState.ActiveAck || itemB.AlarmStateEnum == EnumAlarmState.ReturnedAck)
 					itemA.AckTimeDate = itemB.AckTimeDate;
 
 				if (!string.IsNullOrEmpty(itemB.Commentary))
@@ -169,13 +164,13 @@ namespace Graphics.Objects
                     continue;
 
                 // An Active entry starts a new occurrence, so it is not merged into this one.
-                if (itemC.AlarmStateEnum == EnumAlarmState.Active)
+                if (itemC.AlarmStateEnum == EnumAlarmState.ActiveUnack)
                     continue;
 
-                if (itemC.AlarmStateEnum == EnumAlarmState.ReturnedAcknowledged || itemC.AlarmStateEnum == EnumAlarmState.Returned)
+                if (itemC.AlarmStateEnum == EnumAlarmState.ReturnedAck || itemC.AlarmStateEnum == EnumAlarmState.ReturnedUnack)
                     itemA.ReturnTimeDate = itemC.ReturnTimeDate;
 
-                if (itemC.AlarmStateEnum == EnumAlarmState.Acknowledged || itemC.AlarmStateEnum == EnumAlarmState.ReturnedAcknowledged)
+                if (itemC.AlarmStateEnum == EnumAlarmState.ActiveAck || itemC.AlarmStateEnum == EnumAlarmState.ReturnedAck)
                     itemA.AckTimeDate = itemC.AckTimeDate;
 
                 if (!string.IsNullOrEmpty(itemC.Commentary))
@@ -197,7 +192,7 @@ namespace Graphics.Objects
 		/// </summary>
 		AlarmHistItem FindNextAlarm(List<AlarmHistItem> list, AlarmHistItem alarm)
 		{
-			var itemB = list.FirstOrDefault(x => x.ActiveTimeDate == alarm.ActiveTimeDate && x.TagName == alarm.TagName);
+			var itemB = list.FirstOrDefault(x => x.StartTimeDate == alarm.StartTimeDate && x.TagName == alarm.TagName);
 
 			if (itemB == null || alarm.AlarmStateEnum != itemB.LastAlarmStateEnum)
 				return null;
@@ -208,11 +203,11 @@ namespace Graphics.Objects
 		AlarmHistItem SearchAlarmAnotherApproach(List<AlarmHistItem> list, AlarmHistItem alarm)
 		{
 			AlarmHistItem result = null;
-			if (alarm != null && alarm.AlarmStateEnum != EnumAlarmState.Active) 
+			if (alarm != null && alarm.AlarmStateEnum != EnumAlarmState.ActiveUnack) 
 			{
 				// Here the match runs the other way: the found entry's current state must equal
 				// the given alarm's previous state.
-				var data = list.FirstOrDefault(x => x.ActiveTimeDate == alarm.ActiveTimeDate && x.TagName == alarm.TagName);
+				var data = list.FirstOrDefault(x => x.StartTimeDate == alarm.StartTimeDate && x.TagName == alarm.TagName);
 				if(null != data && alarm.LastAlarmStateEnum == data.AlarmStateEnum)
 				{
 					result = data;

@@ -125,7 +125,7 @@ namespace Graphics.Objects
          uiDispatcher.Invoke(new Action(() =>
          {
             DeselectLines();
-            a.SortIsSelected = true;
+            alarmGrid.SelectedItem = a;
          }));
       }
 
@@ -211,7 +211,7 @@ namespace Graphics.Objects
          // Only an alarm not yet acknowledged asks for a signature, and only when auditing is on
          // and this widget has e-signature enabled; a cancelled signature window aborts the whole
          // acknowledgement.
-         if (alarm.AlarmStateEnum != EnumAlarmState.Ack
+         if (alarm.AlarmStateEnum != EnumAlarmState.ActiveAck
              && ConfigSuite.ProjectSettings.ProjectSettingsHandler.AuditEnabled
              && HasEsign())
          {
@@ -229,8 +229,8 @@ namespace Graphics.Objects
          }
          else if (commentary == null
                   && AlarmConfiguration.EnableCommentary.Value
-                  && alarm.AlarmStateEnum != EnumAlarmState.Ack
-                  && alarm.AlarmStateEnum != EnumAlarmState.Fixed)
+                  && alarm.AlarmStateEnum != EnumAlarmState.ActiveAck
+                  && alarm.AlarmStateEnum != EnumAlarmState.ReturnedAck)
          {
             CommentaryAckDlg dlg = new CommentaryAckDlg();
 

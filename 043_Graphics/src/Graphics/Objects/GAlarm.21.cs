@@ -26,14 +26,14 @@ namespace Graphics.Objects
                 sb.AppendFormat("\t\t\tfont-size: {0}px;\n", Font.Size);
                 sb.AppendFormat("\t\t\tfont-family: {0}, sans;\n", Font.Family);
                 
-                bool bold = Font.Bold;
+                bool bold = Font.Bold == true;
 
                 if (bold)
                 {
                     sb.Append("\t\t\tfont-weight: bold;\n");
                 }
 
-                bool italic = Font.Italic;
+                bool italic = Font.Italic == true;
 
                 if(italic)
                 {
@@ -93,7 +93,7 @@ namespace Graphics.Objects
                 sb.AppendFormat("\t\t#{0} tr:nth-child(even) td {{\n", Name.Text);
                 sb.AppendFormat("\t\t\tbackground: {0};\n", AlternatedLineStyle.GetSelectedColorHexaWithOpacity());
 
-                bool italic2 = Font.Italic;
+                bool italic2 = Font.Italic == true;
                 if (italic2)
                 {
                     sb.Append("\t\t\tfont-style: italic;\n");
@@ -138,14 +138,14 @@ namespace Graphics.Objects
                 sb.AppendFormat("\t\t\tcolor: {0};\n", HeaderForeground.GetSelectedColorHexaWithOpacity());
                 sb.AppendFormat("\t\t\tfont-size: {0}px;\n", Font.Size);
                 sb.AppendFormat("\t\t\tfont-family: {0}, sans;\n", Font.Family);
-                bool bold2 = Font.Bold;
+                bool bold2 = Font.Bold == true;
 
                 if (bold2)
                 {
                     sb.Append("\t\t\tfont-weight: bold;\n");
                 }
 
-                bool italic3 = Font.Italic;
+                bool italic3 = Font.Italic == true;
 
                 if (italic3)
                 {

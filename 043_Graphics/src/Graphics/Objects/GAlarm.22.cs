@@ -88,16 +88,16 @@ namespace Graphics.Objects
                         addedFields.Add(fieldNameCandidate);
                     }
 
-                    foreach (var field in addedFields)
+                    foreach (var @field in addedFields)
                     {
-                        fieldName = $"Expr_{Name.Text}_{field}_ScreenTagChanged";
+                        fieldName = $"Expr_{Name.Text}_{@field}_ScreenTagChanged";
 
                         statement += $"\t\tfunction {fieldName}() {{\n";
-                        statement += $"\t\t\t{Name.Text}.UpdateScreenTag('{field}#');\n";
+                        statement += $"\t\t\t{Name.Text}.UpdateScreenTag('{@field}#');\n";
                         statement += "\t\t}\n";
                         // The key string has the form "<handler name>$<field>#" and the returned
                         // key is what registers the handler for changes of that screen tag.
-                        var listKey = ParentDocument.ParseAddExpressionTags(fieldName + "$" + field + "#");
+                        var listKey = ParentDocument.ParseAddExpressionTags(fieldName + "$" + @field + "#");
                         statement += $"\t\tAddExpressionToList('{listKey}');\n";
                     }
                 }

@@ -242,7 +242,7 @@ namespace Graphics.Objects
                         // A runtime tag is preferred. If none exists, the tag is taken from the
                         // enumerator's property or member property instead. Alarm properties are
                         // initialised only when the name resolves without error.
-                        if (enumerator.MoveNext() && enumerator.Current.ErrorCode.Key == EnumTagStringErrors.None)
+                        if (enumerator.MoveNext() && enumerator.Current.ErrorCode.Key == EnumTagStringErrors.NoError)
                         {
                             tag = Kernel.Tag.TagManager.GetRuntimeTagFromTagName(tagName) as ITag;
 

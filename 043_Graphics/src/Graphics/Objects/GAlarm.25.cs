@@ -252,10 +252,10 @@ $"\t\t\t\tdocument.getElementById('{tableName}').title = {Kernel.Helpers.Languag
                 // processed.
                 if (!string.IsNullOrEmpty(tagName))
                 {
-                    tagName = this.ResolveTagName(tagName);
+                    tagName = this.ResolveScreenTag(tagName, BuildScreenTagMap());
 
                     // Lookup uses the resolved name, so the match is against the stored TagName
-                    // after ResolveTagName.
+                    // after ResolveScreenTag.
                     var item = alarmConfiguration.TagConfig.Items.FirstOrDefault(t => t.TagName == tagName);
                     if (item == null)
                         item = new GAlarmItem(tagName);
@@ -266,13 +266,13 @@ $"\t\t\t\tdocument.getElementById('{tableName}').title = {Kernel.Helpers.Languag
                     // Each condition enabled in the tag's alarm configuration is subscribed
                     // separately; isSubscribed becomes true if any single TryAddField succeeds,
                     // and a failure for one condition does not stop the others.
-                    if (Kernel.Alarm.AlarmUtils.IsChecked(config2, Kernel.Alarm.AlarmFields.HighHigh) && this.TryAddField(item, Kernel.Alarm.AlarmFields.HighHigh, tagName))
+                    if (Kernel.Alarm.AlarmUtils.IsChecked(config2, Kernel.Alarm.AlarmFields.HiHi) && this.TryAddField(item, Kernel.Alarm.AlarmFields.HiHi, tagName))
                         isSubscribed = true;
-                    if (Kernel.Alarm.AlarmUtils.IsChecked(config2, Kernel.Alarm.AlarmFields.High) && this.TryAddField(item, Kernel.Alarm.AlarmFields.High, tagName))
+                    if (Kernel.Alarm.AlarmUtils.IsChecked(config2, Kernel.Alarm.AlarmFields.Hi) && this.TryAddField(item, Kernel.Alarm.AlarmFields.Hi, tagName))
                         isSubscribed = true;
-                    if (Kernel.Alarm.AlarmUtils.IsChecked(config2, Kernel.Alarm.AlarmFields.Low) && TryAddField(item, Kernel.Alarm.AlarmFields.Low, tagName))
+                    if (Kernel.Alarm.AlarmUtils.IsChecked(config2, Kernel.Alarm.AlarmFields.Lo) && TryAddField(item, Kernel.Alarm.AlarmFields.Lo, tagName))
                         isSubscribed = true;
-                    if (Kernel.Alarm.AlarmUtils.IsChecked(config2, Kernel.Alarm.AlarmFields.LowLow) && TryAddField(item, Kernel.Alarm.AlarmFields.LowLow, tagName))
+                    if (Kernel.Alarm.AlarmUtils.IsChecked(config2, Kernel.Alarm.AlarmFields.LoLo) && TryAddField(item, Kernel.Alarm.AlarmFields.LoLo, tagName))
                         isSubscribed = true;
                     if (Kernel.Alarm.AlarmUtils.IsChecked(config2, Kernel.Alarm.AlarmFields.QualityBad) && TryAddField(item, Kernel.Alarm.AlarmFields.QualityBad, tagName))
                         isSubscribed = true;

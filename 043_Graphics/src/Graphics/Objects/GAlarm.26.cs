@@ -56,7 +56,7 @@ namespace Graphics.Objects
             if (item.Fields.HasFlag(field)) return false;
 
             item.Fields |= field;
-            SetFieldText(item, text, field.ToString());
+            DetermineAlarm(item, text, field.ToString());
             return true;
         }
 

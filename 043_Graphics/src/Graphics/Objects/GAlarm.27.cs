@@ -266,16 +266,16 @@ namespace Graphics.Objects
         private void ApplyAlarmStates(Properties.GAlarmItem configuration, string screenTag)
         {
             // Each alarm kind's extension variable is refreshed by name for the new screen tag.
-            this.RefreshAlarmPropertyVariable(configuration, screenTag, "LoLo");
-            this.RefreshAlarmPropertyVariable(configuration, screenTag, "Lo");
-            this.RefreshAlarmPropertyVariable(configuration, screenTag, "HiHi");
-            this.RefreshAlarmPropertyVariable(configuration, screenTag, "Hi");
-            this.RefreshAlarmPropertyVariable(configuration, screenTag, "Deviation");
-            this.RefreshAlarmPropertyVariable(configuration, screenTag, "Freeze");
-            this.RefreshAlarmPropertyVariable(configuration, screenTag, "WatchDog");
-            this.RefreshAlarmPropertyVariable(configuration, screenTag, "True");
-            this.RefreshAlarmPropertyVariable(configuration, screenTag, "False");
-            this.RefreshAlarmPropertyVariable(configuration, screenTag, "Enumeration");
+            this.DetermineAlarm(configuration, screenTag, "LoLo");
+            this.DetermineAlarm(configuration, screenTag, "Lo");
+            this.DetermineAlarm(configuration, screenTag, "HiHi");
+            this.DetermineAlarm(configuration, screenTag, "Hi");
+            this.DetermineAlarm(configuration, screenTag, "Deviation");
+            this.DetermineAlarm(configuration, screenTag, "Freeze");
+            this.DetermineAlarm(configuration, screenTag, "WatchDog");
+            this.DetermineAlarm(configuration, screenTag, "True");
+            this.DetermineAlarm(configuration, screenTag, "False");
+            this.DetermineAlarm(configuration, screenTag, "Enumeration");
         }
     }
 }

@@ -34,7 +34,7 @@ namespace Graphics.Objects
                     {
                         return;
                     }
-                    HandleUIUpdate(items);
+                    RebuildAlarms(items, cancellationToken);
                 }, DispatcherPriority.Background);
             }
             catch

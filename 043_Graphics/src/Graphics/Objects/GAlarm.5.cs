@@ -124,16 +124,15 @@ namespace Graphics.Objects
                 return false;
             }
 
-            // For a list, each entry is first mapped through GetKeyTagFromDisplayName, and any
-            // single match is enough.
+            // For a list, each entry is trimmed the same way, and any single match is enough.
             IList<object> lst = b as IList<object>;
             if ( lst != null )
             {
                 string tagName = a.TagName.Trim().TrimStart( '@' );
                 return lst.Any( ( p ) =>
                 {
-                    object tmp = Utility.Tag.GetKeyTagFromDisplayName( p.ToString() );
-                    return tagName.Equals( tmp.ToString(), StringComparison.InvariantCultureIgnoreCase );
+                    string tmp = p.ToString().Trim().TrimStart( '@' );
+                    return tagName.Equals( tmp, StringComparison.InvariantCultureIgnoreCase );
                 } );
             }
 

@@ -47,27 +47,27 @@ namespace Graphics.Objects
                 // Matching ignores case, so "Active" and "ACTIVE" both select active alarms. Names
                 // other than acked, active or normalized match nothing.
                 String sstate = st.ToString().ToLower();
-                // ACKED_RTN counts as both acknowledged and active, and ACKED counts as both
+                // ActiveAck counts as both acknowledged and active, and ReturnedAck counts as both
                 // acknowledged and normalized, so one alarm can satisfy several requested states.
                 if (sstate == "acked")
                 {
-                    if (state == EnumAlarmState.ACKED)
+                    if (state == EnumAlarmState.ReturnedAck)
                         return true;
-                    if (state == EnumAlarmState.ACKED_RTN)
+                    if (state == EnumAlarmState.ActiveAck)
                         return true;
                 }
                 if (sstate == "active")
                 {
-                    if (state == EnumAlarmState.HIGH)
+                    if (state == EnumAlarmState.ActiveUnack)
                         return true;
-                    if (state == EnumAlarmState.ACKED_RTN)
+                    if (state == EnumAlarmState.ActiveAck)
                         return true;
                 }
                 if (sstate == "normalized")
                 {
-                    if (state == EnumAlarmState.ACKED)
+                    if (state == EnumAlarmState.ReturnedAck)
                         return true;
-                    if (state == EnumAlarmState.RTN)
+                    if (state == EnumAlarmState.ReturnedUnack)
                         return true;
                 }
             }

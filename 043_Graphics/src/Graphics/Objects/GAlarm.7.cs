@@ -247,7 +247,7 @@ namespace Graphics.Objects
             {
                 // Without filtering the current tag items are used; when filtering, the initial
                 // tag list is read instead so earlier filtering does not narrow the source.
-                var listItems = !IsFilter ? alarmConfiguration.TagConfig.Items : alarmConfiguration.TagConfig.InitialTags;
+                IEnumerable<GAlarmItem> listItems = !IsFilter ? alarmConfiguration.TagConfig.Items : alarmConfiguration.TagConfig.InitialTags;
 
                 foreach (var tag in listItems)
                 {

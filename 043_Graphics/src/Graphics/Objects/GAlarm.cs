@@ -46,8 +46,8 @@ namespace Graphics.Objects
         private DateTime? LastAlarmTime;
 
         /// <summary>
-        /// valueTable is created with the field initializer, so it is null on a deserialized
-        /// instance until it is assigned again.
+        /// valueTable is created with the field initializer; a deserialized instance gets it
+        /// from CompleteDeserialization.
         /// </summary>
         private Hashtable valueTable = new Hashtable();
         private Dictionary<ITagProperty, IEvent> tagEventMap;
@@ -89,7 +89,7 @@ namespace Graphics.Objects
         private GAlarmTagEdit alarmTagsEdit = new GAlarmTagEdit();
 
         [DataMember(Name = "EventsFilter")]
-        private GAlarmEventFilter _filter = new GAlarmEventFilter();
+        private GAlarmEventFilter eventsFilter = new GAlarmEventFilter();
 
         /// <summary>
         /// The name "AlarmConfigurarion" is the key stored in saved screens, so it must stay
@@ -100,7 +100,7 @@ namespace Graphics.Objects
         private GAlarmPropertiesConfiguration alarmConfiguration = new GAlarmPropertiesConfiguration();
 
         [DataMember(Name = "LineStyle")]
-        private GPropBrush _lineColor = new GPropBrush();
+        private GPropBrush lineStyleBrush = new GPropBrush();
 
         [DataMember(Name = "AlternatedLineStyle")]
         private GPropBrush alternatedLineStyleBrush = new GPropBrush();
@@ -159,7 +159,7 @@ namespace Graphics.Objects
 
         private GBrushes brushes;
 
-        private Dispatcher element_container;
+        private Dispatcher uiDispatcher;
         private CollectionView collectionView;
         private Dictionary<string, List<string>> _alert;
 
@@ -263,11 +263,11 @@ namespace Graphics.Objects
         {
             get
             {
-                return _lineColor;
+                return lineStyleBrush;
             }
             set
             {
-                _lineColor = value;
+                lineStyleBrush = value;
 
             }
         }

@@ -60,10 +60,10 @@ namespace Graphics.Objects
                 // content style 0. For example, a height of 40 and a font size of 16 give 40/2 -
                 // 12 = 8px.
                 return string.Format("style=\"display: flex; justify-content: center; overflow:hidden; text-overflow:ellipsis; white-space:" + (textWrapping.SelectedValue == StringTable.TextWrappingNoWrap ? "nowrap" : "normal") + "; position:absolute; outline:none; left:{0}px; top:{1}px; width:{2}px; height:{3}px; Color:{4}; {5}; font-size:{6}px; font-family:'{7}', sans; font-weight:{8}; font-style:{9}; vertical-align:{10}; z-index:{11};{12}{13} box-sizing: border-box; border-radius:{14}px; border-style:solid; border-width:{15}px {16}px {17}px {18}px; {19}\"",
-                    (int)Location.Left.Value, (int)Location.Top.Value, (int)Math.Round(Size.Width.Value), (int)Math.Round(Size.Height.Value), Foreground.GetSelectedColorHexaWithOpacity(),
+                    (int)Location.Left.Value, (int)Location.Top.Value, (int)Math.Round(Size._Width), (int)Math.Round(Size._Height), Foreground.GetSelectedColorHexaWithOpacity(),
                     Background.GetHTML("background", Size._Width, Size._Height, ParentDocument?.WebRelativePath, false), Format.Size, Format.Family, Format.Bold.GetValueOrDefault()?"bold":"normal", Format.Italic.GetValueOrDefault() ? "italic" : "normal",
                     verticalAlignment, ZIndex, "padding: 1px !important;", textAlignment,
-                    (int)CornerRadius.CornerRadius, (int)BorderThickness._Top, (int)BorderThickness._Right, (int)BorderThickness._Bottom, (int)BorderThickness._Left, BorderBrush.GetHTML("border-image", 0, 0, ParentDocument?.WebRelativePath, true),
+                    (int)CornerRadius.CornerRadius, (int)BorderThickness.Top2, (int)BorderThickness._Right, (int)BorderThickness._Bottom, (int)BorderThickness._Left, BorderBrush.GetHTML("border-image", 0, 0, ParentDocument?.WebRelativePath, true),
                     ButtonToggleButton.ToggleButton.Value && buttonContentStyle.ContentStyle.SelectedIndex == 0 ? " padding-top:" + (Size._Height / 2 - Format.Size * .75).ToString(CultureInfo.InvariantCulture) + "px;" : "");
             }
         }

@@ -78,7 +78,7 @@ namespace Graphics.Objects
 
                 // Execution happens on every press whether or not the unit was subscribed just
                 // now, so the first press both subscribes and executes.
-                el.Logic.LogicalUnit.Execute(el.Logic.LogicalUnit);
+                el.Logic.LogicalUnit.Execute(new object[] { el.Logic.LogicalUnit });
               }
             }
           }

@@ -226,7 +226,7 @@ namespace Graphics.Objects
                             // When the document's window is not itself a GRuntimeView, the nearest
                             // GRuntimeView up the visual tree is closed instead; if none is found,
                             // nothing closes.
-                            var closeView = WPFHelpers.MockHelper.Mock.GetVisualParent<Graphics.Objects.GRuntimeView>(ParentDocument.Window as Visual);
+                            var closeView = WPFHelpers.MockHelper.Mock.GetVisualParent<Graphics.GRuntimeView>(ParentDocument.Window as Visual);
                             if (closeView != null)
                                 closeView.Close();
                         }

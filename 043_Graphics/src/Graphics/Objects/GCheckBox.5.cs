@@ -81,7 +81,7 @@ namespace Graphics.Objects
                     // Every Register call in the branch above must have a matching Unregister
                     // here; a sub-property added to one list but not the other keeps this object
                     // alive through its handlers or loses notifications.
-                    this.Tag.UnregisterScreenTag();
+                    this.Tag.UnregisterScreenTag(new GPropEditTag.ScreenTags(this.GetScreenTags));
                     // A new delegate over the same target and method compares equal to the one
                     // registered, which is what lets these freshly built handlers remove the
                     // earlier ones.
@@ -125,7 +125,7 @@ namespace Graphics.Objects
                 }
                 else
                 {
-                    this.Tag.UnregisterScreenTag();
+                    this.Tag.UnregisterScreenTag(new GPropEditTag.ScreenTags(this.GetScreenTags));
                 }
             }
 
@@ -192,7 +192,7 @@ namespace Graphics.Objects
                 string angle = string.Empty;
 
                 //Rotation
-                ILogicalUnit unit = this.GAngle.Angle;
+                ILogicalUnit unit = (ILogicalUnit)this.GAngle.Angle.LogicalExpr;
                 // A rotation tag that parses to a non-empty expression makes the angle come from
                 // generated JavaScript; otherwise the dynamic part is 0.
                 if (this.ParentDocument.ParseExpression(this.GAngle.Angle.Tag) != "")
@@ -200,7 +200,7 @@ namespace Graphics.Objects
                     // Keeps only the right-hand side of the first '=' in the generated function
                     // code, with trailing semicolons removed, for example "a = f(x);" gives
                     // "f(x)".
-                    angle = ParentDocument.GetJsCodeByFunctionName(GObject.GenerateCsToJsFunctionName(unit.LogicalExpr.FunctionName), false).TrimEnd(';');
+                    angle = ParentDocument.GetJsCodeByFunctionName(GenerateCsToJsFunctionName(unit.FunctionName), false).TrimEnd(';');
                     angle = angle.Substring(angle.IndexOf('=') + 1).Trim().TrimEnd(';');
                 }
                 else

@@ -254,7 +254,7 @@ namespace Graphics.Objects
                 {
                     base.ExecuteHotKey(hotKey, action);
 
-                    if (action == HotKeyExecuteAction.Execute)
+                    if (action == HotKeyExecuteAction.KeyDown)
                     {
                         // On a three-state box with IsChecked null, negating null gives null, so
                         // the hotkey leaves an indeterminate box unchanged instead of cycling it.

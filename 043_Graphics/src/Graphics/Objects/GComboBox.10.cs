@@ -121,7 +121,7 @@ namespace Graphics.Objects
                 itemText = item.Text.Expression;
                 if (tag == null)
                 {
-                    if (StringConstantSintax.IsMatch(item.Text.Expression))
+                    if (RegularExpressions.StringConstantSintax.IsMatch(item.Text.Expression))
                     {
                         if (LanguageHelper.IsLanguageEnabled)
                         {

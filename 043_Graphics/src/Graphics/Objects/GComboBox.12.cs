@@ -100,7 +100,7 @@ namespace Graphics.Objects
                 return;
             // Subscribes once, on first use, before the first run.
             if (!selectionChanged.LogicalUnit.IsSubscribed)
-                selectionChanged.LogicalUnit.Subscribe(_engine, this, GetLogicID(selectionChanged.LogicalUnit), updateValue:true);
+                selectionChanged.LogicalUnit.Subscribe(_engine, this, GetLogicID(selectionChanged.LogicalUnit), true);
             selectionChanged.LogicalUnit.Execute(new object[] { selectionChanged.LogicalUnit });
         }
         private void UpdateIndexExpression(ComboBoxItem item)

@@ -236,7 +236,7 @@ namespace Graphics.Objects
 
             // Only the first token is used, and only when it parsed without error; in every other
             // case the method returns null.
-            if (tsEnum.MoveNext() && tsEnum.Current.ErrorCode.Key == EnumTagStringErrors.NONE)
+            if (tsEnum.MoveNext() && tsEnum.Current.ErrorCode.Key == EnumTagStringErrors.NoError)
             {
                 ret = tsEnum.FindTag(tsEnum.Current);
             }

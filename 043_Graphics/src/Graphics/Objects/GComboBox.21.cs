@@ -40,9 +40,9 @@ namespace Graphics.Objects {
                     // type exposes: the Register method is preferred, and the event is the
                     // fallback.
                     if (CompiledObject.GetType().GetMethod("RegisterOnScreenTagChanged") != null) {
-                        CompiledObject.RegisterOnScreenTagChanged(new ScreenTagChangedHandler(OnScreenTagChanged));
+                        CompiledObject.RegisterOnScreenTagChanged(new ScreenTagChangedHandler(CompiledObject_ScreenTagChanged));
                     } else if (CompiledObject.GetType().GetEvent("ScreenTagChanged") != null) {
-                        CompiledObject.ScreenTagChanged += new ScreenTagChangedHandler(OnScreenTagChanged);
+                        CompiledObject.ScreenTagChanged += new ScreenTagChangedHandler(CompiledObject_ScreenTagChanged);
                     }
                     if (CompiledObject.GetType().GetMethod("RegisterOnScreenTagChanging") != null) {
                         CompiledObject.RegisterOnScreenTagChanging(new ScreenTagChangingHandler(CompiledObject_ScreenTagChanging));
@@ -100,7 +100,7 @@ namespace Graphics.Objects {
                                         // Double tags are formatted with the configured decimal
                                         // count in the current culture rather than shown as the
                                         // raw, possibly exponential, string.
-                                        if (tagProperty.Type == EnumTagType.Double) {
+                                        if (tagProperty.Type == EnumTagType.Float) {
                                             str = (new ExponentialToDoubleConverter()).Convert(tagProperty.ValueString, typeof(double), this.NumberOfDecimals.Value, System.Globalization.CultureInfo.CurrentCulture);
                                         }
                                         comboBoxItem.Content = str;

@@ -98,7 +98,7 @@ namespace Graphics.Objects
                         i.SubscribeQualities(_engine, true);
                         SubscribeTag(_engine, true, i.LastValidText.Expr, index, this, "");
 
-                        TranslateItem(i.LastValidText.Expr, index, true, "");
+                        SubscribeTagSize(i.LastValidText.Expr, index, true, "");
                     }
                     else if (pendingItems == null || !ContainsItem(i))
                     {
@@ -124,7 +124,7 @@ namespace Graphics.Objects
                             string tagName = r.Key.TagName.Split(';')[0];
                             SubscribeTag(_engine, true, tagName, index, this, r.Key.TagName.Split(';')[1]);
 
-                            TranslateItem(r.Key.TagName.Split(';')[0], index, true, "");
+                            SubscribeTagSize(r.Key.TagName.Split(';')[0], index, true, "");
                         }
                         else if (runtimeItems == null || !runtimeItems.Contains(r.Key))
                         {

@@ -133,6 +133,9 @@ namespace Graphics.Objects
         public string[] Properties;
         public int   Index;
 
+        /// <summary>The tag's name without its member part (the text before ';').</summary>
+        public string Path => TagName?.Split(';')[0];
+
         /// <summary>
         /// Returns only 0 or 1, so this works as a match test, not an ordering; sorting by it gives
         /// no useful order. Properties are not compared.

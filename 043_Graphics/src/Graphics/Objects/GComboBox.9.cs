@@ -37,7 +37,7 @@ namespace Graphics.Objects
                         // advance for every item, including fixed-text ones, to keep slots aligned
                         // with the list.
                         SubscribeTag(Engine, true, info.LastValidText.Expr, i, this, "");
-                        TZnUVkZXZa(info.LastValidText.Expr, i, true, "");
+                        SubscribeTagSize(info.LastValidText.Expr, i, true, "");
                     }
                     else
                         InsertItem(null, info.Text.Expr, info, 0);
@@ -98,7 +98,7 @@ namespace Graphics.Objects
                 {
                     info.SubscribeQualities(eng, activate);
                     SubscribeTag(eng, activate, info.LastValidText.Expr, i, this, "");
-                    TZnUVkZXZa(info.LastValidText.Expr, i, activate, "");
+                    SubscribeTagSize(info.LastValidText.Expr, i, activate, "");
                 }
                 else if (activate)
                 {

@@ -17,9 +17,9 @@ public partial class GDashboard : AbstractGObjectWithoutAction
     {
         // Permission objects are recreated after deserialization, because field initializers and
         // constructors do not run on deserialized instances.
-        m_oCanEsignPermissions = new GLocalSecurityConfig(EPermissionType.DashboardESign);
-        m_oCanEditDoActionPermissions = new GLocalSecurityConfig(EPermissionType.DashboardDoAction);
-        TagsDocuments ??= new GDashboardTagsDocuments();
+        m_oCanEsignPermissions = new GLocalSecurityConfig(EPermissionType.CanEsign);
+        m_oCanEditDoActionPermissions = new GLocalSecurityConfig(EPermissionType.CanEditDoAction);
+        tagsDocuments ??= new GDashboardTagsDocuments();
     }
 
     protected override void Dispose(bool disposing)
@@ -42,31 +42,31 @@ public partial class GDashboard : AbstractGObjectWithoutAction
             userObjects.Clear();
         }
 
-        if (BackgroundBrush != null)
+        if (backgroundBrush != null)
         {
-            BackgroundBrush.UnregisterOnPropertyChanged(ProcessPropertyChanged);
-            BackgroundBrush.UnregisterOnPropertyChanging(ProcessPropertyChanging);
+            backgroundBrush.UnregisterOnPropertyChanged(ProcessPropertyChanged);
+            backgroundBrush.UnregisterOnPropertyChanging(ProcessPropertyChanging);
 
             // The expression's handlers are removed before it is disposed, so that disposal cannot
             // raise change notifications into this dashboard.
-            if (BackgroundBrush.Expression != null)
+            if (backgroundBrush.Expression != null)
             {
-                BackgroundBrush.Expression.UnregisterOnPropertyChanged(ProcessPropertyChanged);
-                BackgroundBrush.Expression.UnregisterOnPropertyChanging(ProcessPropertyChanging);
-                BackgroundBrush.Expression.Dispose();
-                BackgroundBrush.Expression = null;
+                backgroundBrush.Expression.UnregisterOnPropertyChanged(ProcessPropertyChanged);
+                backgroundBrush.Expression.UnregisterOnPropertyChanging(ProcessPropertyChanging);
+                backgroundBrush.Expression.Dispose();
+                backgroundBrush.Expression = null;
             }
 
-            BackgroundBrush.Dispose();
-            BackgroundBrush = null;
+            backgroundBrush.Dispose();
+            backgroundBrush = null;
         }
 
-        if (TagsDocuments != null)
+        if (tagsDocuments != null)
         {
-            TagsDocuments.UnregisterOnPropertyChanged(ProcessPropertyChanged);
-            TagsDocuments.UnregisterOnPropertyChanging(ProcessPropertyChanging);
-            TagsDocuments.Dispose();
-            TagsDocuments = null;
+            tagsDocuments.UnregisterOnPropertyChanged(ProcessPropertyChanged);
+            tagsDocuments.UnregisterOnPropertyChanging(ProcessPropertyChanging);
+            tagsDocuments.Dispose();
+            tagsDocuments = null;
         }
 
         // The canvas handlers are detached so the canvas no longer holds a reference to this

@@ -153,9 +153,9 @@ namespace Graphics.Objects
                 return;
             }
 
-            // Assumes the handle sits in a Canvas inside ResizeAdornerContent inside a
+            // Assumes the handle sits in a panel inside ResizeAdornerContent inside a
             // FrameworkElementAdorner; any other parent chain throws.
-            AdornedControl ctrl = (((handle.Parent as Canvas).Parent as ResizeAdornerContent).Parent as FrameworkElementAdorner).AdornedElement as AdornedControl;
+            AdornedControl ctrl = (((handle.Parent as Panel).Parent as ResizeAdornerContent).Parent as FrameworkElementAdorner).AdornedElement as AdornedControl;
 
             ymq7lstky5 = ctrl;
 

@@ -142,7 +142,7 @@ namespace Graphics.Objects
         {
             if (ConfigSuite.RuntimeConfiguration.Program.IsRuntime)
             {
-                System.Windows.Threading.Dispatcher disp = DispatcherObject;
+                System.Windows.Threading.Dispatcher disp = (System.Windows.Threading.Dispatcher)DispatcherObject;
 
                 if (disp != null)
                 {

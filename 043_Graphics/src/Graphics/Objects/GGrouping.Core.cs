@@ -32,7 +32,7 @@ namespace Graphics.Objects
         private IGraphicObject TertiaryObject;
         private IGraphicObject QuaternaryObject;
 
-        private EventHandler isLockedChanged;
+        private PropertyChangedEventHandler isLockedChanged;
 
         [OnDeserialized]
         private void OnGroupingDeserialized(StreamingContext context)
@@ -56,7 +56,7 @@ namespace Graphics.Objects
             set
             {
                 isLocked = value;
-                isLockedChanged?.Invoke(this, EventArgs.Empty);
+                isLockedChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(IsLocked)));
                 SetChanged(nameof(IsLocked));
             }
         }
@@ -78,13 +78,13 @@ namespace Graphics.Objects
         [Browsable(false)]
         public GPropBrush Background => backgroundBrush;
 
-        public void RegisterIsLockedChanged(EventHandler handler)
+        public void RegisterIsLockedChanged(PropertyChangedEventHandler handler)
         {
             isLockedChanged -= handler;
             isLockedChanged += handler;
         }
 
-        public void UnregisterIsLockedChanged(EventHandler handler)
+        public void UnregisterIsLockedChanged(PropertyChangedEventHandler handler)
         {
             isLockedChanged -= handler;
         }

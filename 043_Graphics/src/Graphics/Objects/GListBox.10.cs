@@ -37,8 +37,6 @@
               // unlike the signature settings.
               m_exprSelectedIndex.RegisterOnAcceptExpressionValueEvent(this.AcceptExpression);
               m_exprSelectedText.RegisterOnAcceptExpressionValueEvent(this.AcceptExpression);
-                if (_esign != null)
-                _esign.RegisterOnAcceptExpressionValueEvent(this.AcceptExpression);
                 // Corner radius, decimals, the item list and all three brushes are also assumed
                 // non-null, and the brushes are assumed to carry a non-null Expression.
                 _cornerRadius.RegisterOnPropertyChanging(this.ProcessPropertyChanging);

@@ -82,7 +82,7 @@ namespace Graphics.Objects
                     m_lSubscribedItems.Remove(property);
                 }
 
-                System.Collections.IEnumerator enumerator = m_oListBox.Items.GetEnumerator();
+                System.Collections.IEnumerator enumerator = ((System.Collections.IEnumerable)m_oListBox.Items).GetEnumerator();
                 while (enumerator.MoveNext())
                 {
                     System.Windows.Controls.ListBoxItem item = (System.Windows.Controls.ListBoxItem)enumerator.Current;

@@ -154,7 +154,7 @@ namespace Graphics.Objects
             if (tagEnumerator.MoveNext())
             {
                 KeyValuePair<EnumTagStringErrors, string> errorCode = tagEnumerator.Current.ErrorCode;
-                if (errorCode.Key == EnumTagStringErrors.None)
+                if (errorCode.Key == EnumTagStringErrors.NoError)
                 {
                     ITypeString iTag = ((GeneralTagEnumerator)tagEnumerator).FindTag(tagEnumerator.Current);
                     if (iTag != null)

@@ -27,6 +27,15 @@ internal partial class GListBox : AbstractGObjectWithActionRotatable, ICloneable
         public object? Properties;
         public int Index;
 
+        /// <summary>The tag name as the runtime items of a dynamic-size tag carry it.</summary>
+        public string TagDynamicSizeName => TagName as string;
+
+        /// <summary>The tag name with its member ("TAG;MEMBER"), the other form of a runtime item name.</summary>
+        public string TagDynamicSizeFullName => string.Format("{0};{1}", TagName, MemberName);
+
+        /// <summary>The tag (property) name the entry was subscribed for.</summary>
+        public string TagProperty => TagName as string;
+
         #region IComparable<GListBoxTagItem> Members
 
         public int CompareTo(GListBoxTagItem other)
@@ -83,6 +92,9 @@ internal partial class GListBox : AbstractGObjectWithActionRotatable, ICloneable
 
     public partial class GListBoxRuntimeItem : IEquatable<GListBoxRuntimeItem>, IDisposable
     {
+        /// <summary>The list item that shows this runtime entry.</summary>
+        public ListBoxItem ListBoxItem;
+
         #region IDisposable Members
 
         /// <summary>

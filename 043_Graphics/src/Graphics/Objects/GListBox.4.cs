@@ -85,7 +85,7 @@ namespace Graphics.Objects
                     {
                         // Runtime tag names hold two parts split by ';', the tag and a suffix; a
                         // name without ';' would throw here.
-                        SubscribeTag(_engine, false, item.Key.TagName.Split(';')[0], index, this, item.Key.TagName.Split(';')[1]);
+                        SubscribeTag(_engine, false, ((string)item.Key.TagName).Split(';')[0], index, this, ((string)item.Key.TagName).Split(';')[1]);
                     }
                     index++;
                 }

@@ -74,7 +74,7 @@ namespace Graphics.Objects
                                 if (tp != null)
                                 {
                                     object oValue = tp.ValueString;
-                                    if (tp.Type == EnumTagType.DOUBLE)
+                                    if (tp.Type == EnumTagType.Float)
                                     {
                                         // Double values are reformatted to the configured number
                                         // of decimals in the current culture; every other type is

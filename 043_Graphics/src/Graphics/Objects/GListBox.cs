@@ -281,7 +281,7 @@ namespace Graphics.Objects
         /// the inner listbox
         /// </summary>
         /// object as listbox element
-        private object? m_oListBox;
+        private ListBox? m_oListBox;
 
         /// <summary>
         /// label to bind related system expression

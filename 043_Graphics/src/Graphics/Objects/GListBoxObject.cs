@@ -54,7 +54,7 @@ namespace Graphics.Objects
             {
                 // Runtime keys are stored as "NAME;MEMBER", so only the part before ';' is
                 // compared, without regard to case.
-                if (i.Key.TagName.Split(';')[0].ToUpper().Equals(screenTagName.ToUpper()))
+                if (((string)i.Key.TagName).Split(';')[0].ToUpper().Equals(screenTagName.ToUpper()))
                 {
                     index.Add(count);
                 }

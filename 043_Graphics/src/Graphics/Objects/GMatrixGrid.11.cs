@@ -121,7 +121,7 @@ public override void SetObjectInitValues()
  if (DepthValue != 0)
  {
   DepthValue = 0;
-  xObdMjUqdO();
+  UpdateZIndex();
  }
 }
 #endregion

@@ -179,19 +179,19 @@ namespace Graphics.Objects
 
         public void First()
         {
-            SelectIndex(0, true);
+            ResetWithoutUpdateZIndex(0, true);
         }
 
         public void Before()
         {
-            // Steps are passed unclamped; at depth 0, Before asks for -1, so range handling is
-            // left to SelectIndex.
-            SelectIndex(DepthValue - 1, true);
+            // Steps are passed unclamped; at depth 0 Before asks for -1 (UpdateButtons disables
+            // the Before button there).
+            ResetWithoutUpdateZIndex(DepthValue - 1, true);
         }
 
         public void Next()
         {
-            SelectIndex(DepthValue + 1, true);
+            ResetWithoutUpdateZIndex(DepthValue + 1, true);
         }
     }
 }

@@ -211,7 +211,7 @@ namespace Graphics.Objects
 
 			// A depth beyond the table size is ignored.
 			if (depth < tableLength)
-				UpdateCells(depth, false);
+				ResetWithoutUpdateZIndex(depth, false);
 		}
 
 		private void ScheduleSelectionRefresh()

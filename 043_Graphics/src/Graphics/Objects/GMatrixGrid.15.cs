@@ -161,7 +161,7 @@ namespace Graphics.Objects {
         }
 
         private void OnScreenTagChanged(string tagName) {
-            RefreshGrid(DepthValue, true);
+            ResetWithoutUpdateZIndex(DepthValue, true);
         }
 
         /// <summary>

@@ -145,7 +145,6 @@ namespace Graphics.Objects
 				{
 					numberOfDecimals.UnregisterOnPropertyChanged(ProcessPropertyChanged);
 					numberOfDecimals.UnregisterOnPropertyChanging(ProcessPropertyChanging);
-					numberOfDecimals.UnregisterOnAcceptExpressionValueEvent(AcceptExpression);
 					numberOfDecimals.Dispose();
 					numberOfDecimals = null;
 				}

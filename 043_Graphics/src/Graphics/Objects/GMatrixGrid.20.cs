@@ -82,7 +82,7 @@ namespace Graphics.Objects
 
             // Double tags are redisplayed with NumberOfDecimals applied, replacing the raw
             // expression written above; other tag types, or no tag, keep the raw expression.
-            if (value.Tag != null && value.Tag.Type == EnumTagType.Double)
+            if (value.Tag != null && value.Tag.Type == EnumTagType.Float)
             {
                 ExponentialToDoubleConverter converter = new ExponentialToDoubleConverter();
                 textBlock.Text = converter.Convert(selectedValue.Expression, value.Tag.GetType(), NumberOfDecimals.Value, CultureInfo.CurrentCulture).ToString();

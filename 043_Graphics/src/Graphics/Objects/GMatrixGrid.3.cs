@@ -95,7 +95,7 @@ namespace Graphics.Objects {
 			try {
 				GeneralTagEnumerator tagEnumerator = new GeneralTagEnumerator("@" + unformatted, null);
 				if(tagEnumerator.MoveNext()) {
-					if(tagEnumerator.Current.ErrorCode.Key == EnumTagStringErrors.None)
+					if(tagEnumerator.Current.ErrorCode.Key == EnumTagStringErrors.NoError)
 						o = tagEnumerator.FindTag(tagEnumerator.Current);
 				}
 				tagEnumerator.Dispose();

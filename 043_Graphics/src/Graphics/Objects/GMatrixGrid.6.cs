@@ -99,7 +99,7 @@ namespace Graphics.Objects
 
 					if (this.boundTag != null)
 					{
-						@event = Kernel.Engine.CreateEvent(Kernel.Engine.EngEventType.Change, Kernel.Tag.TagEventType.TagSizeChanged);
+						@event = this.Engine.CreateEvent(Kernel.Engine.EngEventType.Change, Kernel.Tag.TagEventType.TagSizeChanged);
 						@event.Handler = this;
 						@event.Info = this.boundTag;
 						this.boundTag.Subscribe(@event, true, false);

@@ -58,7 +58,7 @@ namespace Graphics.Objects
 					if (!hideValue)
 					{
 						val = value.ValueString;
-						if (value.Type == Kernel.Tag.EnumTagType.Double)
+						if (value.Type == Kernel.Tag.EnumTagType.Float)
 						{
 							var converter = new ExponentialToDoubleConverter();
 							val = converter.Convert(val, value.GetType(), NumberOfDecimals.Value, CultureInfo.CurrentCulture).ToString();
@@ -109,7 +109,7 @@ namespace Graphics.Objects
 					// nothing.
 					if (!Helpers.EsignHelper.ShowEsignWindow(this))
 					{
-						if (cell.ValueParam != null && cell.ValueParam.Type == Kernel.Tag.EnumTagType.Double)
+						if (cell.ValueParam != null && cell.ValueParam.Type == Kernel.Tag.EnumTagType.Float)
 						{
 							var converter = new ExponentialToDoubleConverter();
 							tb.Text = converter.Convert(selectedValue.Expression, cell.ValueParam.GetType(), NumberOfDecimals.Value, CultureInfo.CurrentCulture).ToString();

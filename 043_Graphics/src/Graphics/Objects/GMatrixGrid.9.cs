@@ -96,27 +96,27 @@ namespace Graphics.Objects
                         }
                         // Clamps to the tag's size in dimension 2: with a size of 5, typing 7
                         // shows depth 4 and typing -3 shows depth 0. A size of 0 would pass -1 to
-                        // SetRows.
+                        // ResetWithoutUpdateZIndex.
                         int num = ViewerTagManager.GetTagSize(currentTagName, 2);
                         if (result < num)
                         {
-                            SetRows(result, true);
+                            ResetWithoutUpdateZIndex(result, true);
                         }
                         else
                         {
-                            SetRows(num - 1, true);
+                            ResetWithoutUpdateZIndex(num - 1, true);
                         }
                     }
                     else
                     {
-                        SetRows(0, true);
+                        ResetWithoutUpdateZIndex(0, true);
                     }
                 }
                 else
                 {
                     // Text that is not an integer is put back and logged, and the shown depth
                     // stays as it was.
-                    ResetDepthText();
+                    UpdateButtons();
                     RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, RuntimeSource.Graphics, string.Format(StringTable.MatrixGrid_DepthError, Name.Text));
                 }
             }
@@ -155,7 +155,7 @@ namespace Graphics.Objects
             // handled at once.
             if (Program.IsRuntime)
             {
-                Dispatcher dispatcherObject = DispatcherObject;
+                Dispatcher dispatcherObject = (Dispatcher)DispatcherObject;
                 if (dispatcherObject != null)
                 {
                     dispatcherObject.BeginInvoke((Action)delegate

@@ -171,8 +171,8 @@ namespace Graphics.Objects
                     if (result < cellsNumber)
                     {
                         // The getter reads DepthValue, which this setter never assigns directly,
-                        // so a new depth shows up only if SetEvents updates that field.
-                        SetEvents(value, true);
+                        // so a new depth shows up only through ResetWithoutUpdateZIndex.
+                        ResetWithoutUpdateZIndex(value, true);
                     }
                 }
             }

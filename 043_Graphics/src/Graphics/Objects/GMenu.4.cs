@@ -68,7 +68,7 @@ namespace Graphics.Objects
 				// change is still recorded when it does not.
 				if (backgroundBrush.IsDynamic)
 				{
-					Brush brush = backgroundBrush.ConvertToBrush(checkDefaultColor: true);
+					Brush brush = backgroundBrush.ConvertToBrush(true);
 					if (brush != null)
 					{
 						((Control)m_oMenu).Background = brush;
@@ -83,7 +83,7 @@ namespace Graphics.Objects
 			{
 				if (foregroundBrush.IsDynamic)
 				{
-					Brush foreground = foregroundBrush.ConvertToBrush(checkDefaultColor: true);
+					Brush foreground = foregroundBrush.ConvertToBrush(true);
 					if (foreground != null)
 					{
 						((Control)m_oMenu).Foreground = foreground;
@@ -99,7 +99,7 @@ namespace Graphics.Objects
 				{
 					// The pressed colour has no menu property to set here; PaintHeader picks it
 					// up.
-					Brush foreground2 = pressedBrush.ConvertToBrush(checkDefaultColor: true);
+					Brush foreground2 = pressedBrush.ConvertToBrush(true);
 					if (foreground2 != null)
 					{
 						PaintHeader();

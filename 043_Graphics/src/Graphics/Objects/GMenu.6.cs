@@ -21,7 +21,7 @@ namespace Graphics.Objects
                 // enabled and the key is going down. Key-up events do nothing.
                 if (PermissionHandler.CanEditDoAction(this)==true)
                 {
-                    if (IsEnabled.ExpressionBool == true && action == HotKeyExecuteAction.ON_KEYDOWN)
+                    if (IsEnabled.ExpressionBool == true && action == HotKeyExecuteAction.KeyDown)
                     {
                         foreach (GTreeItem i in hotKeyItems[hotKey])
                         {
@@ -47,7 +47,7 @@ namespace Graphics.Objects
                                         j.Logic.LogicalUnit.Subscribe(this._engine, this, this.GetLogicID(j.Logic.LogicalUnit), true);
                                     }
 
-                                    j.Logic.LogicalUnit.Execute(j.Logic.LogicalUnit);
+                                    j.Logic.LogicalUnit.Execute(new object[] { j.Logic.LogicalUnit });
                                 }
 
                                 k = j;
@@ -57,7 +57,7 @@ namespace Graphics.Objects
                             {
                                 i.Logic.LogicalUnit.Subscribe(this._engine, this, this.GetLogicID(i.Logic.LogicalUnit), true);
                             }
-                            i.Logic.LogicalUnit.Execute(i.Logic.LogicalUnit);
+                            i.Logic.LogicalUnit.Execute(new object[] { i.Logic.LogicalUnit });
                         }
                     }
                 }

@@ -66,21 +66,19 @@ namespace Graphics.Objects
                 // marshalled onto the dispatcher thread.
                 ((System.Windows.Threading.Dispatcher)DispatcherObject).Invoke(delegate
                 {
-                    // Only subscribed configured properties that the control also has are applied;
-                    // editor-only entries are skipped while the engine is in run mode.
+                    // Only configured properties bound to a tag (the tag events write them into
+                    // the hosted control) are applied, from the control's current value.
                     foreach (var GNetControl in from KNetControl in Config.ControlProperties
-                                                where KNetControl.IsSubscribed
-                                                from KNetControl2 in this.ControlProperties
-                                                where KNetControl2.Key == KNetControl.Name && !(KNetControl.IsEditorEvent && _engine.IsRunMode)
+                                                where !string.IsNullOrEmpty(KNetControl.PropertyTag) && KNetControl.PropertyInfo != null
                                                 select KNetControl)
                     {
-                        switch (GNetControl.Name)
+                        switch (GNetControl.PropertyName)
                         {
                             case "Height":
                             case "Width":
-                                // A missing or non-double value is applied as 0.0, so an unset
-                                // Width or Height collapses the wrapper to zero size.
-                                SetComponentSize(GNetControl.Name, base.ControlProperties[GNetControl.Name] as Double? ?? 0.0);
+                                // A missing value is applied as 0.0, so an unset Width or Height
+                                // collapses the wrapper to zero size.
+                                SetComponentSize(GNetControl.PropertyName, Convert.ToDouble(GNetControl.PropertyInfo.GetValue(targetObject, null) ?? 0.0));
                                 break;
                         }
                     }

@@ -217,7 +217,7 @@ namespace Graphics.Objects
                     // and the flag is cleared once it is rebuilt.
                     if (cachedType == null || hasChanged) //Verify is script wrapper was created
                     {
-                        cachedType = getCustomControlType2();
+                        cachedType = CompileInterfaceType();
                         hasChanged = false;
                     }
                     if (cachedType != null)

@@ -388,7 +388,7 @@ namespace Graphics.Objects
             {
                 // In runtime, property changes may come in off the UI thread, so the visual update
                 // is queued onto the dispatcher. With no dispatcher, the change is dropped.
-                System.Windows.Threading.Dispatcher dispatcher = DispatcherObject;
+                System.Windows.Threading.Dispatcher dispatcher = (System.Windows.Threading.Dispatcher)DispatcherObject;
                 if (dispatcher != null) dispatcher.BeginInvoke(new Action(() => ApplyPropertyChange(obj, e)));
             }
             else ApplyPropertyChange(obj, e);
@@ -1073,7 +1073,7 @@ namespace Graphics.Objects
         //*********************************************************
         public override void CompiledObject_ScreenTagChangedDelegate(string screenTagName)
         {
-            DynamicFill_ScreenTagChanged(screenTagName);
+            if (fillReadsScreenTag) DynamicFill_ScreenTagChanged(screenTagName);
         }
 
         public override void DynamicFill_ScreenTagChanged(string screenTagName)

@@ -201,7 +201,7 @@ namespace Graphics.Objects {
 
                base.ExecuteHotKey(hotKey, action);
 
-               if (action == HotKeyExecuteAction.execute) {
+               if (action == HotKeyExecuteAction.KeyDown) {
                     radioButton.IsChecked = true;
                }
           }

@@ -8,7 +8,7 @@ namespace Graphics.Objects
     public partial class GRadioButton
     {
         [DataMember(Name = "NumberOfDecimals")]
-        private GNumberOfDecimals numberOfDecimals;
+        private GNumberOfDecimals NumberOfDecimals2;
 
         [OrderCategory(9)]
         [AttributeTooltip("PropertyGrid_Config_NumberOfDecimals")]
@@ -17,8 +17,8 @@ namespace Graphics.Objects
         [AttributeCategory("Category_Configuration")]
         public GNumberOfDecimals NumberOfDecimals
         {
-            get { return numberOfDecimals ??= new GNumberOfDecimals(); }
-            set { numberOfDecimals = value; }
+            get { return NumberOfDecimals2 ??= new GNumberOfDecimals(); }
+            set { NumberOfDecimals2 = value; }
         }
 
         /// <summary>

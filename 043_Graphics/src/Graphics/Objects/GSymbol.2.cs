@@ -107,7 +107,7 @@ namespace Graphics.Objects
             Viewbox viewbox = new Viewbox();
             // The Viewbox applies the chosen stretch to the whole symbol, so the symbol scales
             // with the object's box.
-            viewbox.Stretch = this.ConvertToStretch(this.stretchSymbolCombo.SelectedIndex);
+            viewbox.Stretch = ConvertToStretch(this.stretchSymbolCombo.SelectedIndex);
             // The placeholder is shown only while editing, unsubscribed and outside runtime; at
             // runtime a missing symbol leaves the Viewbox empty.
             if (child == null && !this.IsSubscribed && !ConfigSuite.RuntimeConfiguration.Program.IsRuntime)
@@ -131,7 +131,7 @@ namespace Graphics.Objects
             bitmapImage.EndInit();
             // The placeholder uses the same stretch as the Viewbox so it fills the box the same
             // way a real symbol would.
-            image.Stretch = this.ConvertToStretch(this.stretchSymbolCombo.SelectedIndex);
+            image.Stretch = ConvertToStretch(this.stretchSymbolCombo.SelectedIndex);
             image.Source = (ImageSource) bitmapImage;
             return image;
         }
@@ -181,7 +181,7 @@ namespace Graphics.Objects
                 s = ((object) this.fillBrush.ConvertToBrush(true)).ToString();
             // The flip attribute is merged before recolouring, so the recoloured element keeps the
             // flip.
-            this.MergeAttribute(this.GetFlipAttribute(), xelement);
+            MergeAttribute(this.GetFlipAttribute(), xelement);
             // Colour mode 0 leaves the symbol's own colours; any higher index recolours it, and a
             // result of 0 from the call makes the placeholder appear instead.
             if (this.colorModeCombo.SelectedIndex > 0)

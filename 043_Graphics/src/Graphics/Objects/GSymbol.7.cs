@@ -27,13 +27,13 @@ namespace Graphics.Objects
         [DataMember(Name = "StretchSymbol")]
         GPropCombo stretchSymbolCombo;
 
-        public GSymbolConfig Config { get; set; }
+        public GSymbolConfig Config { get => symbolConfig; set { symbolConfig = value; SetChanged("Config"); } }
 
-        public GPropCombo Stretch { get; set; }
+        public GPropCombo Stretch { get => stretchSymbolCombo; set { stretchSymbolCombo = value; SetChanged("StretchSymbol"); } }
 
-        public GPropBrush FillColor { get; set; }
+        public GPropBrush FillColor { get => fillBrush; set { fillBrush = value; SetChanged("FillColor"); } }
 
-        public GPropBrush BackgroundColor { get; set; }
+        public GPropBrush BackgroundColor { get => backgroundBrush; set { backgroundBrush = value; SetChanged("BackgroundColor"); } }
         public override string HTMLExpressions
         {
             get

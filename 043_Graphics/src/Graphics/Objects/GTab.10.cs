@@ -50,7 +50,7 @@ namespace Graphics.Objects
 
         if (Format != null)
         {
-          Font font = new Font(Format.Family, (float)Format.Size, GraphicsUnit.Point);
+          System.Drawing.Font font = new System.Drawing.Font(Format.Family, (float)Format.Size, GraphicsUnit.Point);
           // A 1 by 1 bitmap only supplies a drawing surface for MeasureString.
           System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(new Bitmap(1, 1));
           foreach (string str in SpanIds)

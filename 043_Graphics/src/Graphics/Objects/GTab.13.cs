@@ -236,7 +236,7 @@ namespace Graphics.Objects
             {
                 if (PermissionHandler.CanEditDoAction(this) && IsEnabled.ExpressionBool)
                 {
-                    if (action == HotKeyExecuteAction.KEY_PRESSED)
+                    if (action == HotKeyExecuteAction.KeyDown)
                     {
                         //on selectionne le dernier onglet auxquel la touche est liée
                         m_oTab.SelectedIndex = HotKeyTabIndexes[hotKey].Last();

@@ -66,6 +66,9 @@ namespace Graphics.Objects
             }
         }
 
+        /// <summary>The screen shown in the tab, by the name the editor compares with a document's full name.</summary>
+        public string Name => Path;
+
         public GBool IsEnabled
         {
             get => isEnabled;

@@ -176,7 +176,8 @@ namespace Graphics.Objects
                         {
                             // The grid belongs to the UI thread, so it is released there
                             // asynchronously. This method does not wait for that to finish.
-                            layoutGrid.Dispatcher.BeginInvoke(new Action(ReleaseLayoutGrid));
+                            Grid grid = layoutGrid;
+                            layoutGrid.Dispatcher.BeginInvoke(new Action(() => ReleaseLayoutGrid(grid)));
                         }
 
                         // The field is cleared right away, even when nothing was queued. The

@@ -16,31 +16,31 @@ namespace Graphics.Objects
             // either the brush itself or its expression, so an edit to either reports the same
             // name.
             if (obj == Expression)
-                SetChanging(nameof(EBExpression));
+                SetChanging("EBExpression");
             else if (obj == Format)
-                SetChanging(nameof(EBFormat));
+                SetChanging("EBFormat");
             else if (obj == TextWrapping)
-                SetChanging(nameof(TBTextWrapping));
+                SetChanging("TBTextWrapping");
             else if (obj == Password)
-                SetChanging(nameof(EBPassword));
+                SetChanging("EBPassword");
             else if (obj == BorderBrush || obj == BorderBrush.Expression)
-                SetChanging(nameof(TBBorderBrush));
+                SetChanging("TBBorderBrush");
             else if (obj == Foreground || obj == Foreground.Expression)
-                SetChanging(nameof(TBForeground));
+                SetChanging("TBForeground");
             else if (obj == Background || obj == Background.Expression)
-                SetChanging(nameof(TBBackground));
+                SetChanging("TBBackground");
             else if(obj == NumberOfDecimals)
                 SetChanging(nameof(INumberOfDecimals));
             else if(obj == Esign)
-                SetChanging(nameof(TBEsign));
+                SetChanging("TBEsign");
             else if(obj == TextAlign)
                 SetChanging(nameof(TextAlign));
             else if(obj == TextVerticalAlign)
                 SetChanging(nameof(TextVerticalAlign));
             else if (obj == CornerRadius)
-                SetChanging(nameof(TBCornerRadius));
+                SetChanging("TBCornerRadius");
             else if (obj == SelectAllText)
-                SetChanging(nameof(TBSelectAllText));
+                SetChanging("TBSelectAllText");
             else
                 base.ProcessPropertyChanging(obj, e);
         }

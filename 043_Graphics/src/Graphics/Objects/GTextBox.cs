@@ -156,6 +156,9 @@ namespace Graphics.Objects
 			}
 			// A collapsed context menu replaces the default one, so right-click shows no
 			// Cut/Copy/Paste menu.
+			editor.PreviewMouseLeftButtonDown += OnEditorPreviewMouseLeftButtonDown;
+			editor.GotKeyboardFocus += OnEditorGotKeyboardFocus;
+			editor.PreviewKeyDown += PreviewKeyDown;
 			editor.ContextMenu = new ContextMenu
 			{
 				Visibility = Visibility.Collapsed
@@ -163,6 +166,7 @@ namespace Graphics.Objects
 			// Style is applied before the editor is added to the grid and before the brushes are
 			// set, so the brushes below override any colours the style sets.
 			UpdateTextBoxStyle();
+			UpdateTextAlignment();
 			// The label is added first, so the editor sits above it in the grid's z-order.
 			layoutGrid.Children.Add(label);
 			layoutGrid.Children.Add(editor);

@@ -22,7 +22,7 @@ namespace Graphics.Objects
             // Base subscription runs first, then the trend object is given the engine before any
             // pen or date tag is wired up.
             base.Subscribe(e, activate);
-            suiteTrend.nqIpAKHGje(e);
+            suiteTrend.SetEngine(e);
 
             if (activate)
             {

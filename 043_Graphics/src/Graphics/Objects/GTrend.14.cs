@@ -33,7 +33,7 @@ namespace Graphics.Objects
 			get
 			{
 				if (((brushes == null)
-						&&(((IEditable)this).Editing)) 
+						&&(!IsSubscribed)) // being edited, not running
 						&&(!disposed))
 				{
 

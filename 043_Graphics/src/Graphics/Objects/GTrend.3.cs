@@ -65,9 +65,9 @@ namespace Graphics.Objects
                             // Min and max are applied only when the stored property parses as a
                             // double; a blank or non-numeric limit leaves that bound as it was, on
                             // its own side.
-                            if (double.TryParse(ViewerTagManager.GetTagProperty(pena.OriginalTag, DBTagPropertyAccess.MinValue, false).Value.ToString(), out val))
+                            if (double.TryParse(ViewerTagManager.GetTagProperty(pena.OriginalTag, (int)PropArrayNames.MinValue, false).Value.ToString(), out val))
                                 suiteTrend.trendObject.Min(pena, val);
-                            if (double.TryParse(ViewerTagManager.GetTagProperty(pena.OriginalTag, DBTagPropertyAccess.MaxValue, false).Value.ToString(), out val))
+                            if (double.TryParse(ViewerTagManager.GetTagProperty(pena.OriginalTag, (int)PropArrayNames.MaxValue, false).Value.ToString(), out val))
                                 suiteTrend.trendObject.Max(pena, val);
                             break;
                         }
@@ -154,7 +154,7 @@ namespace Graphics.Objects
             // its old color.
             if (!suiteTrend.trendObject.PenColor(pena, penColor))
             {
-                RuntimeLogger.Log(ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.Graphics, String.Format(StringTable.Trend_InvalidParameter, StringTable.Trend_PenColorParameter, tagName));
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.Graphics, String.Format(StringTable.Trend_InvalidParameter, StringTable.Trend_PenColorParameter, tagName));
             }
         }
 

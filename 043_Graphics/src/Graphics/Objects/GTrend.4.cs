@@ -37,7 +37,7 @@ namespace Graphics.Objects
 			{
 				// Only the first pen with an exactly matching tag is updated; this lookup is
 				// case-sensitive, unlike SetPenSPC.
-				var pen = dB4WloUBUR.Keys.FirstOrDefault(p => p.TagName == tagName);
+				var pen = dB4WloUBUR.Keys.FirstOrDefault(p => p.Tag == tagName);
 				if (pen != null)
 				{
 					var penParameters = dB4WloUBUR[pen];

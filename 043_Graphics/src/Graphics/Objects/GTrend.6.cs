@@ -75,7 +75,7 @@ namespace Graphics.Objects
                 {
                     // Each pen gets only the history items whose tag equals its own, possibly an
                     // empty array.
-                    var data = buffer.Where(q => q.tag == v.Tag).ToArray();
+                    var data = buffer.Where(q => q.TagName == v.Tag).ToArray();
                     v.AddHistory(data, interval, this.suiteTrend.trendObject.Dispatcher);
                 }
             }

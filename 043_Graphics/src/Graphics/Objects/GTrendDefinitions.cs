@@ -550,6 +550,18 @@ namespace Graphics.Objects
         }
         #endregion
 
+        /// <summary>The page's trend loads its time picker with the timestamp area.</summary>
+        [System.ComponentModel.Browsable(false)]
+        public bool ShowTimePicker => ShowTimestampArea;
+
+        /// <summary>The page's trend loads its colour picker with the pen area (pen colours).</summary>
+        [System.ComponentModel.Browsable(false)]
+        public bool ShowColorPicker => ShowPenArea;
+
+        /// <summary>How many pens the operator may add while additional pens are limited: the listed ones.</summary>
+        [System.ComponentModel.Browsable(false)]
+        public int MaxNumberAdditionalPens => AdditionalPens?.Count ?? 0;
+
         #region LimitAdditionalPens
         ///<summary>
         /// LimitAdditionalPens get/set

@@ -173,7 +173,7 @@ namespace Graphics.Objects {
                 // becomes part of the value written into the input when the entry is picked. Each
                 // entry is followed by a comma, and JavaScript accepts that trailing comma, so an
                 // empty map yields "[];".
-                if (pair.Value is ITagAtomicTitle) {
+                if (pair.Value is Kernel.Tag.ITag) {
                     script += "\"@" + t + "\",\t";
                     continue;
                 }

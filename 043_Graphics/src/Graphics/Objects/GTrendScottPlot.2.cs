@@ -113,14 +113,14 @@ namespace Graphics.Objects
                         // The tag's default min and max are used only when their text parses as a
                         // double; otherwise the pen keeps whatever InitialMin and InitialMax it
                         // already had.
-                        if (double.TryParse(ViewerTagManager.GetTagProperty(pen.OriginalTag, (int)TagProperty.DEFAULT_MIN, false).Value.ToString(), out calculatedDefaultMin))
+                        if (double.TryParse(ViewerTagManager.GetTagProperty(pen.OriginalTag, (int)PropArrayNames.MinValue, false).Value.ToString(), out calculatedDefaultMin))
                         {
                             pen.InitialMin = calculatedDefaultMin;
                         }
 
                         double calculatedDefaultMax;
 
-                        if (double.TryParse(ViewerTagManager.GetTagProperty(pen.OriginalTag, (int)TagProperty.DEFAULT_MAX, false).Value.ToString(), out calculatedDefaultMax))
+                        if (double.TryParse(ViewerTagManager.GetTagProperty(pen.OriginalTag, (int)PropArrayNames.MaxValue, false).Value.ToString(), out calculatedDefaultMax))
                         {
                             pen.InitialMax = calculatedDefaultMax;
                         }

@@ -317,21 +317,10 @@ namespace Graphics.Objects
                 return;
             // Pens added from script take the element's current decimal setting. A later change to
             // that setting does not pass through here.
-            trendScottPlot.AddPen(tagName,
-                description,
-                lineStyle,
-                thickness,
-                penColor,
-                interpol,
-                marker,
-                showLegend,
-                showSpcMin,
-                showSpcMax,
-                showSpcAvg,
-                showSpcDev,
-                spcDevSigma,
-                NumberOfDecimals.Value,
-                CompiledObject);
+            // The pen is built from the script's arguments and added with no history of its own
+            // (the trend's history loads cover it from the next window on).
+            trendScottPlot.AddPen(CreateScriptPen(tagName, description, lineStyle, thickness, penColor, interpol, marker, showLegend,
+                showSpcMin, showSpcMax, showSpcAvg, showSpcDev, spcDevSigma), null);
         }
 
         /// <summary>

@@ -60,7 +60,7 @@ namespace Graphics.Objects
             if (string.IsNullOrWhiteSpace(tag))
             {
                 strInvalid = string.Format(StringTable.Trend_EmptyPenParameter, tag, ((FrameworkElement)trendObject).Name);
-                RuntimeLogger.Log(ProjectSettings.LogLevel.MessageSeverity.Warning, RuntimeSource.Graphics, strInvalid);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.Graphics, strInvalid);
                 return null;
             }
 
@@ -70,7 +70,7 @@ namespace Graphics.Objects
             if (penToReturn == null)
             {
                 strError = string.Format(StringTable.Trend_InvalidParameter, tag, ((FrameworkElement)trendObject).Name);
-                RuntimeLogger.Log(ProjectSettings.LogLevel.MessageSeverity.Warning, RuntimeSource.Graphics, strError);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.Graphics, strError);
             }
 
             return penToReturn;
@@ -133,7 +133,7 @@ namespace Graphics.Objects
             // lookup, so an out-of-range value is logged even when the tag does not exist.
             if (lineStyle < 0 || lineStyle > 4)
             {
-                RuntimeLogger.Log(ProjectSettings.LogLevel.MessageSeverity.Warning, RuntimeSource.Trend,
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.Trend,
                     string.Format(StringTable.Trend_InvalidParameter, StringTable.Trend_LineStyleParameter, tagName));
                 return;
             }
@@ -271,7 +271,7 @@ namespace Graphics.Objects
             }
             catch (Exception)
             {
-                RuntimeLogger.Log(ProjectSettings.LogLevel.MessageSeverity.Warning, RuntimeSource.Trend,
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.Trend,
             string.Format(StringTable.Trend_InvalidParameter, StringTable.Trend_PenColorParameter, tagName));
             }
         }

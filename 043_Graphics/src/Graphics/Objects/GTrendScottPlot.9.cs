@@ -1,4 +1,5 @@
 using System;
+using ConfigSuite.ProjectSettings.LogLevel;
 using System.Collections.Generic;
 using System.Linq;
 using ConfigSuite;

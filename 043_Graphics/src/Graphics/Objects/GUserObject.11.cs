@@ -119,6 +119,7 @@ namespace Graphics.Objects
             // Handlers are attached here because the constructor does not run when the object is
             // deserialized.
             objectTags.RegisterOnPropertyChanged(ProcessPropertyChanged);
+            objectTags.RegisterGetGviewEvent(GetParentView);
         }
         #endregion
 

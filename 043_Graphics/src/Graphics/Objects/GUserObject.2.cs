@@ -153,7 +153,7 @@ namespace Graphics.Objects
 				border.Fill.SelectedBrush = Brushes.Transparent;
 				border.Size._Width = TemplateDocument.WindowSize._Width;
 				border.Size._Height = TemplateDocument.WindowSize._Height;
-				CreateRenderedVisual(border, widthOffset, heightOffset, leftOffset, topOffset);
+				CollectUserObject(border, widthOffset, heightOffset, leftOffset, topOffset);
 			}
 
 			if (TemplateDocument != null)
@@ -167,7 +167,7 @@ namespace Graphics.Objects
 					}
 					if (item is GGrouping)
 					{
-						SetObjectValues(item);
+						SyncObjectLayout(item);
 					}
 					IGraphicObject result;
 					// In the editor each item is cloned so the template document's own objects
@@ -181,7 +181,7 @@ namespace Graphics.Objects
 						result = item;
 					}
 					IGraphicObject uIElement = result;
-					CreateRenderedVisual(uIElement, widthOffset, heightOffset, leftOffset, topOffset);
+					CollectUserObject(uIElement, widthOffset, heightOffset, leftOffset, topOffset);
 				}
 			}
 		}

@@ -137,6 +137,7 @@ namespace Graphics.Objects
                 if (objectTags == null)
                 {
                     objectTags = new GDictionaryOfObjectTags();
+                    objectTags.RegisterGetGviewEvent(GetParentView);
                 }
                 return objectTags;
             }
@@ -223,7 +224,9 @@ namespace Graphics.Objects
 
                 // Opened at most once per instance: the result is cached in templateDocument, so
                 // later reads skip the file system until the field is set again.
+                isTemplateOpening = true;
                 templateDocument = new GDocument(true).Open(file) as GDocument;
+                isTemplateOpening = false;
 
                 return templateDocument;
 

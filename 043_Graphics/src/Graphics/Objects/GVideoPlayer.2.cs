@@ -211,8 +211,8 @@ namespace Graphics.Objects
                 expr.PropertyName = propertyName;
                 expr.AcceptDoubleTagIdentifier = true;
             }
-            m_oCanEditDoActionPermissions = new GLocalSecurityConfig(ConfigSuite.Security.EPermissionType.Edit);
-            m_oCanEsignPermissions = new GLocalSecurityConfig(ConfigSuite.Security.EPermissionType.ESign);
+            m_oCanEditDoActionPermissions = new GLocalSecurityConfig(ConfigSuite.Security.EPermissionType.CanEditDoAction);
+            m_oCanEsignPermissions = new GLocalSecurityConfig(ConfigSuite.Security.EPermissionType.CanEsign);
         }
         [OnDeserialized]
         private void RestoreAfterDeserialize(StreamingContext context)
@@ -233,8 +233,8 @@ namespace Graphics.Objects
             // Expression settings and permission objects are rebuilt because they are not restored
             // from the stream.
             ConfigureSourceExpression(mrlConfig.SrcFile.SourceFile, "SourceFile");
-            m_oCanEditDoActionPermissions = new GLocalSecurityConfig(ConfigSuite.Security.EPermissionType.Edit);
-            m_oCanEsignPermissions = new GLocalSecurityConfig(ConfigSuite.Security.EPermissionType.ESign);
+            m_oCanEditDoActionPermissions = new GLocalSecurityConfig(ConfigSuite.Security.EPermissionType.CanEditDoAction);
+            m_oCanEsignPermissions = new GLocalSecurityConfig(ConfigSuite.Security.EPermissionType.CanEsign);
         }
 
         [System.ComponentModel.Browsable(false)]
@@ -252,19 +252,19 @@ namespace Graphics.Objects
                 }
                 if (videoSource.Contains("rtsp:"))
                 {
-                    return Kernel.Helpers.VideoTypeEnum.CameraRTSP;
+                    return Kernel.Helpers.VideoTypeEnum.Camera;
                 }
                 else
                 {
                     if (videoSource.Contains("http:"))
                     {
-                        return Kernel.Helpers.VideoTypeEnum.CameraRTSP;
+                        return Kernel.Helpers.VideoTypeEnum.Camera;
                     }
                     else
                     {
                         if (videoSource.Contains("https:"))
                         {
-                            return Kernel.Helpers.VideoTypeEnum.CameraRTSP;
+                            return Kernel.Helpers.VideoTypeEnum.Camera;
                         }
                         else
                         {
@@ -286,7 +286,7 @@ namespace Graphics.Objects
                                     }
                                     else
                                     {
-                                        return Kernel.Helpers.VideoTypeEnum.File;
+                                        return Kernel.Helpers.VideoTypeEnum.LocalVideo;
                                     }
                                 }
                             }

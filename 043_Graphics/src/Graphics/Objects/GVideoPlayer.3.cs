@@ -81,7 +81,7 @@ namespace Graphics.Objects
 
             switch (videoType)
             {
-                case Kernel.Helpers.VideoTypeEnum.Unknown:
+                case Kernel.Helpers.VideoTypeEnum.None:
                     html += indent + "\t<video id='video" + Name.Text + "' controls='controls' autoplay='autoplay' muted='muted' width='" + ((int)Size._Width).ToString() + "' height='" + ((int)Size._Height).ToString() + "'></video>\n";
 
                     html += "\t\t\t\t<script>\n";
@@ -97,7 +97,7 @@ namespace Graphics.Objects
                     html += "\t\t\t\t</script>\n";
                     #endregion
                     break;
-                case Kernel.Helpers.VideoTypeEnum.Local_Video:
+                case Kernel.Helpers.VideoTypeEnum.LocalVideo:
                     html += indent + "\t<video id='video" + Name.Text + "' controls='controls' autoplay='autoplay' muted='muted' width='" + ((int)Size._Width).ToString() + "' height='" + ((int)Size._Height).ToString() + "'>\n";
 
                     string videoFile = src.ToLower().Replace(@"file:\\", "").Replace(@"file://", "");
@@ -144,7 +144,7 @@ namespace Graphics.Objects
                     html += "\t\t\t\t</script>\n";
                     #endregion
                     break;
-                case Kernel.Helpers.VideoTypeEnum.YouTube_Video:
+                case Kernel.Helpers.VideoTypeEnum.Youtube:
 
                     var videoId = YouTubeVideoIdFromUrl(this.mrlConfig.SrcFile.SourceFile.Expression);
 
@@ -177,7 +177,7 @@ namespace Graphics.Objects
                             "                            </script>\r\n" +
                             "                        ";
                     break;
-                case Kernel.Helpers.VideoTypeEnum.Remote_Video:
+                case Kernel.Helpers.VideoTypeEnum.Remote:
                     html += "\t\t\t\t<video id='video" + Name.Text + "' name='video" + Name.Text + "' controls='controls' autoplay='autoplay' muted='muted' width='" + ((int)Size._Width).ToString() + "' height='" + ((int)Size._Height).ToString() + "' controls>\n";
 
                     html += "\t\t\t\t\tYour browser does not support the video tag.\n";

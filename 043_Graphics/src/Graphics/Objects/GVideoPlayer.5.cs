@@ -51,7 +51,7 @@ namespace Graphics.Objects
                     {
                         // Failures are logged and fall through to 0.0, so callers never see an
                         // exception from here.
-                        RuntimeLogger.Log(ProjectSettings.LogLevel.MessageSeverity.Severe, RuntimeSource.Designer, error);
+                        RuntimeLogger.Log(LogLevel.MessageSeverity.Severe, RuntimeSource.Designer, error);
                     }
                 }
             }
@@ -85,7 +85,7 @@ namespace Graphics.Objects
                     }
                     catch (Exception error)
                     {
-                        RuntimeLogger.Log(ProjectSettings.LogLevel.MessageSeverity.Severe, RuntimeSource.Designer, error);
+                        RuntimeLogger.Log(LogLevel.MessageSeverity.Severe, RuntimeSource.Designer, error);
                     }
                 }
             }
@@ -122,7 +122,7 @@ namespace Graphics.Objects
                 string res = base.HTMLHeadScript;
                 // The startup call func_<name>() is only emitted for a known video type. A script
                 // of that name has to exist for every other type.
-                if (this.VideoType != VideoTypeEnum.Unknown)
+                if (this.VideoType != VideoTypeEnum.None)
                 {
                     res += "\t\t\t\tfunc_" + Name.Text + "();\n";
                 }

@@ -21,7 +21,7 @@ namespace Graphics.Objects
 			await SetMrlAsync();
 		}
 
-		private async Task PlayAsync()
+		internal async Task PlayAsync()
 		{
 			if (videoView == null)
 			{
@@ -37,7 +37,7 @@ namespace Graphics.Objects
 			}
 			catch (Exception ex)
 			{
-				RuntimeLogger.Log(ProjectSettings.LogLevel.MessageSeverity.Warning, Kernel.Messages.RuntimeSource.Graphics, ex);
+				RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, Kernel.Messages.RuntimeSource.Graphics, ex);
 			}
 
 			// Starting the player can fail (the exception is only logged), so check again and stop

@@ -172,7 +172,7 @@ namespace Graphics.Objects
         private Dictionary<string, INotifyPropertyChanged> PropertyChangedSources;
         private Dictionary<string, INotifyPropertyChanged> InstanceChangeNotifiers;
         private Dictionary<string, Kernel.Helpers.ICommonProperty> commonProperties;
-        private GraphicsUndoRedoHistory<Dictionary<string, ICommonProperty>> undoRedoHistory = new GraphicsUndoRedoHistory<Dictionary<string, ICommonProperty>>();
+        private GraphicsUndoRedoHistory<Dictionary<string, ICommonProperty>> undoRedoHistory;
         private bool IsBusy = false;
         private string currentName = "";
         private bool allEqual = false;

@@ -133,7 +133,7 @@ namespace Graphics.Objects
 										// removal does.
 										x.Value.UnregisterOnPropertyChanged(new PropertyChangedEventHandler(HandlePropertyChanged));
 										x.Value.UnregisterOnGetGridCellEvent(new MultiTagViewerRowItemWrapper.GetGridCellHandler(FindCellForItem));
-										x.Value.UnregisterOnUpdateTextBoxEvent(new MultiTagViewerRowItemWrapper.UpdateTextBox(UpdateTxtBx));
+										x.Value.UnregisterOnUpdateTextBoxEvent(UpdateCurrentCellForRow);
 										x.Value.unhookOnPropertyChanged();
 									}
 								}
@@ -165,7 +165,7 @@ namespace Graphics.Objects
 								dataGrid.HeadersVisibility = DataGridHeadersVisibility.All;
 							else
 								dataGrid.HeadersVisibility = DataGridHeadersVisibility.None;
-							ApplyGridStyle();
+							ResetRowColor();
 							BuildColumns();
 						}
 

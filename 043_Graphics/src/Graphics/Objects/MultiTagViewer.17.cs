@@ -156,7 +156,7 @@ namespace Graphics.Objects
                             SubscribeTag(_engine, false, tagWrapper.MultiTagItem, this, index.ToString(), rowIndex + Config.StartIndex);
                             tagWrapper.UnregisterOnPropertyChanged(HandlePropertyChanged);
                             tagWrapper.UnregisterOnGetGridCellEvent(FindCellForItem);
-                            tagWrapper.UnregisterOnUpdateTextBoxEvent(updateTextBox);
+                            tagWrapper.UnregisterOnUpdateTextBoxEvent(UpdateCurrentCellForRow);
                             tagWrapper.unhookOnPropertyChanged();
                         }
                     }
@@ -247,7 +247,7 @@ namespace Graphics.Objects
                                 string key = index.ToString();
                                 SubscribeTag(_engine, true, tagWrapper.MultiTagItem, this, key, rowIndex);
                                 tagWrapper.RegisterOnPropertyChanged(HandlePropertyChanged);
-                                tagWrapper.RegisterOnUpdateTextBoxEvent(updateTextBox);
+                                tagWrapper.RegisterOnUpdateTextBoxEvent(UpdateCurrentCellForRow);
                                 tagWrapper.RegisterOnGetGridCellEvent(FindCellForItem);
                             }
                         }

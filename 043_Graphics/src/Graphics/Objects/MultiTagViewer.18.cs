@@ -103,7 +103,7 @@ public partial class MultiTagViewer : AbstractObjectWithItems, ICloneable, IEven
 
         bool isHooked = false;
 
-        HookTypeString(ts, ts, ref isHooked);
+        FindTag(ts, ts, ref isHooked);
 
         dynamicVector = ts as DynamicVector;
     }
@@ -184,7 +184,7 @@ public partial class MultiTagViewer : AbstractObjectWithItems, ICloneable, IEven
                             // so cleared items no longer call back into this viewer.
                             cell.Value.UnregisterOnPropertyChanged(HandlePropertyChanged);
                             cell.Value.UnregisterOnGetGridCellEvent(FindCellForItem);
-                            cell.Value.UnregisterOnUpdateTextBoxEvent(OnUpdateTextBox);
+                            cell.Value.UnregisterOnUpdateTextBoxEvent(UpdateCurrentCellForRow);
                             cell.Value.unhookOnPropertyChanged();
                         }
                     }

@@ -64,7 +64,7 @@ namespace Graphics.Objects {
                     if (enumerator.MoveNext())
                     {
                         KeyValuePair<Kernel.Tag.EnumTagStringErrors, string> ErrorParams = enumerator.Current.ErrorCode;
-                        if (ErrorParams.Key == Kernel.Tag.EnumTagStringErrors.ENUM_TAG_ERROR_OK)
+                        if (ErrorParams.Key == Kernel.Tag.EnumTagStringErrors.NoError)
                         {
                             tag = Kernel.Tag.TagManager.TagsMap[enumerator.Current.MainTag.ToUpper()];
                             vector = enumerator.FindTag(enumerator.Current);
@@ -134,20 +134,20 @@ namespace Graphics.Objects {
                         while (root.GetParent() != null)
                             root = root.GetParent();
                     }
-                    ConfigureGridRows(vector, root, ref newVector);
+                    FindTag(vector, root, ref newVector);
                 }
                 else if (vector is Kernel.Tag.AbstractVector)
                 {
                     // An empty dynamic vector has no elements to show, so its sample element
                     // defines the rows.
                     if (vector is Kernel.Tag.DynamicVector && ((Kernel.Tag.DynamicVector)vector).Count == 0)
-                        ConfigureGridRows(((Kernel.Tag.AbstractVector)vector).getSample(), vector, ref newVector);
+                        FindTag(((Kernel.Tag.AbstractVector)vector).getSample(), vector, ref newVector);
                     else
-                        ConfigureGridRows((Kernel.Tag.AbstractVector)vector, vector, ref newVector);
+                        FindTag((Kernel.Tag.AbstractVector)vector, vector, ref newVector);
                 }
                 else if (vector is Kernel.Tag.TagManager)
                 {
-                    ConfigureGridRows(vector, vector, ref newVector);
+                    FindTag(vector, vector, ref newVector);
                 }
 
                 // If configuring the rows queued nothing, the resolved tag itself is queued, keyed
@@ -180,14 +180,14 @@ namespace Graphics.Objects {
                     // configured from it. Each use overwrites the name from any earlier use.
                     Kernel.Tag.ITag dummy = Kernel.Tag.TagManager.ScreenTagDummy;
                     dummy.SetName(null, DataSource.Trim());
-                    ConfigureGridRows(dummy, dummy, ref newVector);
+                    FindTag(dummy, dummy, ref newVector);
                 }
             }
             else if (dataGrid.Columns.Count > 0)
             {
                 Kernel.Tag.ITag dummy = Kernel.Tag.TagManager.ScreenTagDummy;
                 dummy.SetName(null, DataSource.Trim());
-                ConfigureGridRows(dummy, dummy, ref newVector);
+                FindTag(dummy, dummy, ref newVector);
             }
 
             // Rows are locked while they are filled, since other code may also lock them while
@@ -206,7 +206,7 @@ namespace Graphics.Objects {
             // Values are pulled only when a real tag or vector was resolved, not for the
             // dummy-based layouts.
             if (updateItems)
-                UpdateItems();
+                RefreshItemsSource();
 
             dataGrid.EndInit();
         }

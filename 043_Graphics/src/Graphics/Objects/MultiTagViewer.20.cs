@@ -145,7 +145,7 @@ namespace Graphics.Objects
                             SubscribeTag(_engine, false, c.Value.MultiTagItem, this, index.ToString(), i + Config.StartIndex);
                             c.Value.UnregisterOnPropertyChanged(HandlePropertyChanged);
                             c.Value.UnregisterOnGetGridCellEvent(FindCellForItem);
-                            c.Value.UnregisterOnUpdateTextBoxEvent(OnRowUpdateTextBoxEvent);
+                            c.Value.UnregisterOnUpdateTextBoxEvent(UpdateCurrentCellForRow);
                             c.Value.unhookOnPropertyChanged();
                         }
                     }

@@ -153,7 +153,7 @@ namespace Graphics.Objects
                         // the present cell value.
                         cell = row.Current;
                         cell.Value.RegisterOnPropertyChanged(HandlePropertyChanged);
-                        cell.Value.RegisterOnUpdateTextBoxEvent(HandleUpdateTextBox);
+                        cell.Value.RegisterOnUpdateTextBoxEvent(UpdateCurrentCellForRow);
                         cell.Value.RegisterOnGetGridCellEvent(FindCellForItem);
                     }
                 }

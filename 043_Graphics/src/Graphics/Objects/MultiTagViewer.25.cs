@@ -210,7 +210,7 @@ namespace Graphics.Objects
 
             if (multiTagViewerItem.GraphicObject is GItemComboBox)
 
-                return ComboBoxColumn(multiTagViewerItem);
+                return GetDataGridColumnObjectObjects(multiTagViewerItem);
 
             // Cell types with no dedicated builder fall through to this call with IsCached left
             // false, so it calls this same method again.

@@ -160,7 +160,7 @@ namespace Graphics.Objects
             button.AddHandler(Control.MouseDoubleClickEvent, ButtonDoubleClickHandler);
 
             if (ButtonPreviewDownHandler == null)
-                ButtonPreviewDownHandler = new MouseButtonEventHandler(OnCellMouseDown);
+                ButtonPreviewDownHandler = new MouseButtonEventHandler(TextBoxView_MouseDown);
             // Preview events are used because Button marks the plain left-button events as
             // handled, so the row would not see them otherwise.
             button.AddHandler(UIElement.PreviewMouseLeftButtonDownEvent, ButtonPreviewDownHandler);
@@ -187,7 +187,7 @@ namespace Graphics.Objects
                 textbox.AddHandler(Control.MouseDoubleClickEvent, EditorDoubleClickHandler);
 
                 if (EditorPreviewDownHandler == null)
-                    EditorPreviewDownHandler = new MouseButtonEventHandler(OnCellMouseDown);
+                    EditorPreviewDownHandler = new MouseButtonEventHandler(TextBoxView_MouseDown);
                 textbox.AddHandler(UIElement.PreviewMouseLeftButtonDownEvent, EditorPreviewDownHandler);
 
                 if (EditorPreviewUpHandler == null)
@@ -205,7 +205,7 @@ namespace Graphics.Objects
                 checkbox.AddHandler(Control.MouseDoubleClickEvent, EditorDoubleClickHandler);
 
                 if (EditorPreviewDownHandler == null)
-                    EditorPreviewDownHandler = new MouseButtonEventHandler(OnCellMouseDown);
+                    EditorPreviewDownHandler = new MouseButtonEventHandler(TextBoxView_MouseDown);
                 checkbox.AddHandler(UIElement.PreviewMouseLeftButtonDownEvent, EditorPreviewDownHandler);
 
                 if (EditorPreviewUpHandler == null)

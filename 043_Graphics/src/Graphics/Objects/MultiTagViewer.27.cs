@@ -225,7 +225,7 @@ namespace Graphics.Objects
             // The delegates are created once and reused so DetachCellHandlers can remove the same
             // instances.
             if (cellMouseDownHandler == null)
-                cellMouseDownHandler = OnCellMouseDown;
+                cellMouseDownHandler = TextBoxView_MouseDown;
 
             if (cellMouseUpHandler == null)
                 cellMouseUpHandler = OnRowMouseUp;

@@ -48,7 +48,7 @@ namespace Graphics.Objects
 			}
 			else if (sender == lineStyleBrush)
 			{
-				ApplyRowStyles();
+				ResetRowColor();
 				SetChanged("LineStyle");
 			}
 			else if (sender == alternatedLineStyleBrush.Expression)
@@ -66,7 +66,7 @@ namespace Graphics.Objects
 			}
 			else if (sender == alternatedLineStyleBrush)
 			{
-				ApplyRowStyles();
+				ResetRowColor();
 				SetChanged("AlternatedLineStyle");
 			}
 			else if (sender == selectedLineStyleBrush.Expression)
@@ -91,7 +91,7 @@ namespace Graphics.Objects
 			}
 			else if (sender == selectedLineStyleBrush)
 			{
-				ApplyRowStyles();
+				ResetRowColor();
 				SetChanged("SelectedLineStyle");
 			}
 			else if (sender == esignConfig)

@@ -31,19 +31,17 @@ public partial class MultiTagViewer : AbstractObjectWithItems, ICloneable, Kerne
         if (obj == headerBackgroundBrush || obj == headerBackgroundBrush.Expression) SetChanging(nameof(HeaderBackground));
         if (obj == headerForegroundBrush || obj == headerForegroundBrush.Expression) SetChanging(nameof(HeaderForeground));
         if (obj == borderColorBrush || obj == borderColorBrush.Expression) SetChanging(nameof(BorderColor));
-        // Both index expressions feed one combined property, so a change to either one reports
-        // SelectedGridArrayIndex.
-        if (obj == selectedGridIndexExpr || obj == selectedArrayIndexExpr) SetChanging(nameof(SelectedGridArrayIndex));
+        // Each index expression reports its own property, as ProcessPropertyChanged does.
+        if (obj == selectedGridIndexExpr) SetChanging(nameof(SelectedGridIndex));
+        if (obj == selectedArrayIndexExpr) SetChanging(nameof(SelectedIndex));
         if (obj == config) SetChanging(nameof(Config));
-        if (obj == showGridLines || obj == showGridLines.Expression) SetChanging(nameof(ShowGridLines));
-        if (obj == showHeader || obj == showHeader.Expression) SetChanging(nameof(ShowHeader));
-        if (obj == font || obj == font.Expression) SetChanging(nameof(Font));
-        if (obj == rowHeight || obj == rowHeight.Expression) SetChanging(nameof(RowHeight));
-        if (obj == spaceBetweenCells || obj == spaceBetweenCells.Expression) SetChanging(nameof(SpaceBetweenCells));
-        if (obj == numberOfDecimals || obj == numberOfDecimals.Expression) SetChanging(nameof(NumberOfDecimals));
-        // Changing the signing id or the signing parameter counts as a change to the whole Esign
-        // setting.
-        if (obj == esignConfig || obj == esignConfig.EsignUuid || obj == esignConfig.ParameterWhenSigning)
+        if (obj == showGridLines) SetChanging(nameof(ShowGridLines));
+        if (obj == showHeader) SetChanging(nameof(ShowHeader));
+        if (obj == font) SetChanging(nameof(Font));
+        if (obj == rowHeight) SetChanging(nameof(RowHeight));
+        if (obj == spaceBetweenCells) SetChanging(nameof(SpaceBetweenCells));
+        if (obj == numberOfDecimals) SetChanging(nameof(NumberOfDecimals));
+        if (obj == esignConfig)
             SetChanging(nameof(Esign));
         // The base call comes last, after the specific properties have been marked.
         base.ProcessPropertyChanging(obj, e);

@@ -56,7 +56,7 @@ namespace Graphics.Objects
             {
                 if (RuntimeConfiguration.Program.IsRuntime)
                 {
-                    Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, RuntimeSource.Remote, ex);
+                    Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, RuntimeSource.Remote, ex);
                 }
                 return null;
             }
@@ -197,7 +197,7 @@ namespace Graphics.Objects
                             // so no handler is left registered twice.
                             row.Current.Value.UnregisterOnPropertyChanged(HandlePropertyChanged);
                             row.Current.Value.UnregisterOnGetGridCellEvent(FindCellForItem);
-                            row.Current.Value.UnregisterOnUpdateTextBoxEvent(OnUpdateTextBox);
+                            row.Current.Value.UnregisterOnUpdateTextBoxEvent(UpdateCurrentCellForRow);
                             row.Current.Value.unhookOnPropertyChanged();
                         }
                     }

@@ -179,7 +179,7 @@ namespace Graphics.Objects
 
 			string tagName = ((ILogicalUnit)expr).SourceCode;
 
-			ITagProperty[] properties = expr.GetTagProperties(line);
+			ITagProperty[] properties = expr.GetTagProperties(new object[] { line });
 			// If the expression yields no tag properties for this line, the viewer's tag manager
 			// resolves them from the expression's source text instead.
 			if (properties.Length == 0)

@@ -30,7 +30,7 @@ namespace Graphics.Objects
 
                 if (screenenumerator.MoveNext())
                 {
-                    if (screenenumerator.Current.ErrorCode.Key == EnumTagStringErrors.NODYNAMIC)
+                    if (screenenumerator.Current.ErrorCode.Key == EnumTagStringErrors.InvalidDynamicVector)
                     {
                         // When the string has no dynamic part, only the text before the first '.'
                         // or '[' is kept as the tag path.

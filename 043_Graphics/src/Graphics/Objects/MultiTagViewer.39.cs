@@ -30,7 +30,7 @@ namespace Graphics.Objects
                             // cell is touched.
                             if (resolvedPhoto.DynamicImages.DynamicExpression.LogicalExpr != null)
                             {
-                                if (ColumnToHandle == rowItm.Value.ColumnPosition)
+                                if (ColumnToHandle == Config.ColumnsFields.IndexOf(rowItm.Value.MultiTagItem))
                                 {
                                     // ContainerFromItem returns null for rows that are virtualized
                                     // or not yet generated; such rows are left unchanged and pick
@@ -94,7 +94,7 @@ namespace Graphics.Objects
                     {
                         foreach (var rowItm in row)
                         {
-                            if (ColumnToHandle == rowItm.Value.ColumnPosition)
+                            if (ColumnToHandle == Config.ColumnsFields.IndexOf(rowItm.Value.MultiTagItem))
                             {
                                 DataGridRow dataGridRow = (DataGridRow)dataGrid.ItemContainerGenerator.ContainerFromItem(row);
                                 if (dataGridRow != null)

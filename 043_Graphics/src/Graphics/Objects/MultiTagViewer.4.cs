@@ -33,7 +33,7 @@ namespace Graphics.Objects
 						                                            ParentDocument.ScreenTags.Dic);
 
 					if (generalTagEnumerator.MoveNext()
-						&& generalTagEnumerator.Current.ErrorCode.Key == EnumTagStringErrors.None) {
+						&& generalTagEnumerator.Current.ErrorCode.Key == EnumTagStringErrors.NoError) {
 						aTag = TagManager.TagsMap [generalTagEnumerator.Current.MainTag.ToUpper ()];
 						tGType = generalTagEnumerator.FindTag(generalTagEnumerator.Current);
 					}

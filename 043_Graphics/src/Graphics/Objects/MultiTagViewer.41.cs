@@ -121,7 +121,7 @@ namespace Graphics.Objects
                 tagEnum = new GeneralTagEnumerator("@" + tagName, null);
             // The vector is replaced only when the first enumerated tag parses without error;
             // otherwise both fields keep their previous values.
-            if (tagEnum.MoveNext() && tagEnum.Current.ErrorCode.Key == EnumTagStringErrors.none)
+            if (tagEnum.MoveNext() && tagEnum.Current.ErrorCode.Key == EnumTagStringErrors.NoError)
             {
                 dynamicVector = tagEnum.FindTag(tagEnum.Current) as DynamicVector;
                 vector = dynamicVector;

@@ -114,11 +114,11 @@ namespace Graphics.Objects
                 DataGridCellsPresenter = WPFHelper.FindVisualChild<DataGridCellsPresenter>(DataGridRow);
             }
 
-            // Every column whose Content equals the key is updated, not just the first. The cell
+            // Every column whose Path equals the key is updated, not just the first. The cell
             // index is the column's position in ColumnsFields, so it assumes the grid's columns
             // are in the same order.
             var _imageItem = from i
-                    in Config.ColumnsFields.Where(a => a.Content.Equals(key))
+                    in Config.ColumnsFields.Where(a => a.Path.Equals(key))
                 select i;
 
             foreach (MultiTagViewerItem item in _imageItem.ToList())
@@ -152,16 +152,16 @@ namespace Graphics.Objects
         }
 
         /// <summary>
-        /// Get the column item by its Content
+        /// Get the column item by its Path
         /// </summary>
-        /// <param name="key">Content of the column to look for</param> 
+        /// <param name="key">Path of the column to look for</param> 
         /// <returns> The first matching column item, or null </returns>
         private MultiTagViewerItem GetColumnsFieldsByKey(string key)
         {
-            // Only the first column whose Content matches the key is used. When none matches, null
+            // Only the first column whose Path matches the key is used. When none matches, null
             // is returned, IndexOf gives -1, and the caller gets no cell.
             var itemsSource = Config.ColumnsFields.Cast<MultiTagViewerItem>()
-                .Where(multiTagViewerItem => multiTagViewerItem.Content.Equals(key));
+                .Where(multiTagViewerItem => multiTagViewerItem.Path.Equals(key));
 
             if (itemsSource.Count() > 0)
             {

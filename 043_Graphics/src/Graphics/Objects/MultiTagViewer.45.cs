@@ -105,7 +105,7 @@ namespace Graphics.Objects
                                 // references before the rows are disposed.
                                 wrapper.UnregisterOnPropertyChanged(HandlePropertyChanged);
                                 wrapper.UnregisterOnGetGridCellEvent(FindCellForItem);
-                                wrapper.UnregisterOnUpdateTextBoxEvent(OnUpdateTextBox);
+                                wrapper.UnregisterOnUpdateTextBoxEvent(UpdateCurrentCellForRow);
                                 wrapper.unhookOnPropertyChanged();
                             }
                         }

@@ -116,7 +116,7 @@ namespace Graphics.Objects
 
                     // A type error is reported only when the named tag is missing from the screen
                     // tags; a known tag with a type error still passes with "".
-                    if (keyValuePair.Key == EnumTagStringErrors.ErrorTagType
+                    if (keyValuePair.Key == EnumTagStringErrors.InvalidTag
                         && !ParentDocument.ScreenTags.Dic.ContainsKey(keyValuePair.Value))
                     {
                         return string.Format("{0} - {1}", keyValuePair.Value, keyValuePair.Key);

@@ -87,7 +87,7 @@ namespace Graphics.Objects
 
             if (field.GraphicObject is GItemComboBox)
             {
-                AttachComboBoxHandlers(field, (ContentPresenter)((ContentControl)cell).Content);
+                SetHookObjects(field, (ContentPresenter)((ContentControl)cell).Content);
                 return;
             }
 
@@ -153,7 +153,7 @@ namespace Graphics.Objects
 
             if (field.GraphicObject is GItemComboBox)
             {
-                DetachComboBoxHandlers(field, (ContentPresenter)((ContentControl)cell).Content);
+                UnhookObjects(field, (ContentPresenter)((ContentControl)cell).Content);
                 return;
             }
 

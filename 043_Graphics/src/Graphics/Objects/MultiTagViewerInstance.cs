@@ -42,9 +42,9 @@ namespace Graphics.Objects
             {
                 // LostFocus means an edit is written back only when the cell loses focus, not on
                 // every keystroke.
-                factory.SetBinding(TextBox.TextProperty, new Binding($"[{item.ItemID}][{nameof(MultiTagViewerRow.Text_Text)}]") { Mode = BindingMode.TwoWay, UpdateSourceTrigger = UpdateSourceTrigger.LostFocus, NotifyOnSourceUpdated = true, NotifyOnTargetUpdated = true, StringFormat = ConfigSuite.ProjectSettings.ProjectSettingsHandler.DateFormat + " " + ConfigSuite.ProjectSettings.ProjectSettingsHandler.TimeFormat });
+                factory.SetBinding(TextBox.TextProperty, new Binding($"[{item.ItemID}][{ItemObjects.GItemText.TextText}]") { Mode = BindingMode.TwoWay, UpdateSourceTrigger = UpdateSourceTrigger.LostFocus, NotifyOnSourceUpdated = true, NotifyOnTargetUpdated = true, StringFormat = ConfigSuite.ProjectSettings.ProjectSettingsHandler.DateFormat + " " + ConfigSuite.ProjectSettings.ProjectSettingsHandler.TimeFormat });
             }
-            else factory.SetBinding(TextBox.TextProperty, new Binding($"[{item.ItemID}][{nameof(MultiTagViewerRow.Text_Text)}]") { Mode = BindingMode.TwoWay, UpdateSourceTrigger = UpdateSourceTrigger.LostFocus, NotifyOnSourceUpdated = true, NotifyOnTargetUpdated = true });
+            else factory.SetBinding(TextBox.TextProperty, new Binding($"[{item.ItemID}][{ItemObjects.GItemText.TextText}]") { Mode = BindingMode.TwoWay, UpdateSourceTrigger = UpdateSourceTrigger.LostFocus, NotifyOnSourceUpdated = true, NotifyOnTargetUpdated = true });
 
             // Tag holds the whole item entry of the row, so the cell handlers can reach it from
             // the TextBox.
@@ -54,8 +54,8 @@ namespace Graphics.Objects
             {
                 var multiBinding = new MultiBinding();
                 multiBinding.Converter = new ItemObjects.DynamicColorMultiConverter();
-                multiBinding.Bindings.Add(new Binding($"[{item.ItemID}][{nameof(MultiTagViewerRow.Text_Background)}]"));
-                multiBinding.Bindings.Add(new Binding($"[{item.ItemID}][{nameof(MultiTagViewerRow.Text_DynamicColors)}]"));
+                multiBinding.Bindings.Add(new Binding($"[{item.ItemID}][{ItemObjects.GItemText.TextBackground}]"));
+                multiBinding.Bindings.Add(new Binding($"[{item.ItemID}][{ItemObjects.GItemText.TextDynamicColors}]"));
                 factory.SetBinding(Control.BackgroundProperty, multiBinding);
             }
             else factory.SetValue(Control.BackgroundProperty, item.Background.SelectedBrush);
@@ -101,7 +101,7 @@ namespace Graphics.Objects
             if (textBox != null)
             {
                 if (gridMouseEnterHandler == null)
-                    gridMouseEnterHandler = new MouseButtonEventHandler(OnCellMouseDown);
+                    gridMouseEnterHandler = new MouseButtonEventHandler(TextBoxView_MouseDown);
                 textBox.AddHandler(UIElement.PreviewMouseLeftButtonDownEvent, gridMouseEnterHandler);
                 if (headerMouseUpHandler == null)
                     headerMouseUpHandler = new MouseButtonEventHandler(OnRowMouseUp);
@@ -110,7 +110,7 @@ namespace Graphics.Objects
                     doubleClickHandler = new MouseButtonEventHandler(OnRowMouseDoubleClick);
                 textBox.AddHandler(Control.MouseDoubleClickEvent, doubleClickHandler);
                 if (headerPreviewClickHandler == null)
-                    headerPreviewClickHandler = new MouseButtonEventHandler(OnCellPreviewMouseDown);
+                    headerPreviewClickHandler = new MouseButtonEventHandler(OnDataGridMouseDown);
                 textBox.AddHandler(UIElement.PreviewMouseDownEvent, headerPreviewClickHandler);
                 if (focusChangedHandler == null)
                     focusChangedHandler = new KeyboardFocusChangedEventHandler(OnKeyboardFocusChanged);

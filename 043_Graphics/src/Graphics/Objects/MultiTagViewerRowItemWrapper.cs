@@ -724,11 +724,11 @@ namespace Graphics.Objects
 
                         bool isChecked;
                         // For a digital tag any text other than "0" counts as checked.
-                        if (checkBox.Value.Expr == "val" && Prop.Type == Kernel.Tag.EnumTagType.Digital)
+                        if (checkBox.Value.Expr == "val" && Prop.Type == Kernel.Tag.EnumTagType.Boolean)
                         {
                             isChecked = result.ToString() != "0";
                         }
-                        else if (checkBox.Value.Expr == "val" && Prop.Type == Kernel.Tag.EnumTagType.Analog)
+                        else if (checkBox.Value.Expr == "val" && Prop.Type == Kernel.Tag.EnumTagType.Float)
                         {
                             // An analog value is compared as text with zero formatted using the
                             // same decimals and culture as the grid, so with 2 decimals the
@@ -755,7 +755,7 @@ namespace Graphics.Objects
                     {
                         // Digital and analog tags bound with "val" are written as 1 or 0 only; a
                         // value that does not parse as a boolean writes 0.
-                        if (checkBox.Value.Expr == "val" && (Prop.Type == Kernel.Tag.EnumTagType.Digital || Prop.Type == Kernel.Tag.EnumTagType.Analog))
+                        if (checkBox.Value.Expr == "val" && (Prop.Type == Kernel.Tag.EnumTagType.Boolean || Prop.Type == Kernel.Tag.EnumTagType.Float))
                         {
                             bool isChecked;
                             bool.TryParse(value.ToString(), out isChecked);

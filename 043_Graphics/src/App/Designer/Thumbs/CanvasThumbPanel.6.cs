@@ -61,7 +61,7 @@ namespace App.Designer.Thumbs
             ((AbstractGObjectWithPoints)GraphicObject).RecalculatePoints();
             // Thumbs are refreshed after the points are recalculated so they sit on the new
             // geometry.
-            RefreshThumbs();
+            CalculateThumb();
             ((AbstractGObjectWithActionRotatable)GraphicObject).UpdateTranslateOffset();
 
             // Location and size are rewritten only for ungrouped objects, or for grouped objects
@@ -91,7 +91,7 @@ namespace App.Designer.Thumbs
 
                 // The display tags and the undo step are applied inside the compound operation so
                 // they undo as one step.
-                UpdateDiplayTagsUndoRedoForPoints();
+                CreatePointUndoRedo();
                 ApplyUndoRedo();
 
                 ((GView)((FrameworkElement)OwnerElement).DataContext).EndCompoundDo();

@@ -32,19 +32,19 @@ namespace App.Designer.Thumbs
         public int PointIndex;
         object backgroundBrush;
         object adorner;
-        object OwnerElement;
-        object GraphicObject;
-        object canvas;
+        ContentControl OwnerElement;
+        IGraphicObject GraphicObject;
+        Canvas canvas;
         object dynamicCanvas;
-        object centerThumb;
+        CenterThumb centerThumb;
         object locationSnapshot;
         System.Windows.Point PivotPoint;
-        object dragTracker;
-        object SavedLocationValue;
-        object SavedSizeValue;
-        object boundPosition;
-        object SavedLocation;
-        object SavedSize;
+        GPosition dragTracker;
+        GLocation SavedLocationValue;
+        GSize SavedSizeValue;
+        GPosition boundPosition;
+        GLocation SavedLocation;
+        GSize SavedSize;
         List<GPosition> SavedPoints = new List<GPosition>();
         object ThumbElement;
         double OriginTop;
@@ -55,16 +55,17 @@ namespace App.Designer.Thumbs
         double WidthDelta;
         double CurrentLeft;
         double CurrentTop;
+        double LfR810Regf { get => CurrentTop; set => CurrentTop = value; }
         public object ExtraData;
         object PendingValue;
         object ShapeTranslate;
         bool isDragging;
         List<CanvasThumbPanel> StateStack = new List<CanvasThumbPanel>();
-        object contextBackup;
-        protected object layoutRoot;
+        System.Threading.Timer contextBackup;
+        protected ActionCallback layoutRoot;
         bool isPointMode;
-        object cursorInfo;
-        object view;
+        ScrollViewer cursorInfo;
+        GView view;
         bool isDisposed;
         #endregion
         #region Marker
@@ -187,9 +188,9 @@ namespace App.Designer.Thumbs
             // After the vertex is removed this handle no longer belongs to any point, and -1 makes
             // the range checks elsewhere skip it.
             PointIndex = -1;
-            UpdateMarkers();
+            GetOwnerObject().MoveMarkers();
             ((GView)((FrameworkElement)OwnerElement).DataContext).EndCompoundDo();
-            ResetTransform();
+            CalculateThumb();
             (GetOwnerObject() as AbstractGObjectWithActionRotatable).UpdateTranslateOffset();
             (GetOwnerObject() as AbstractGObjectWithPoints).UpdateLocationAndSize(this.CurrentLeft, this.CurrentTop, true);
             (GraphicObject as AbstractGObject).Location.Top.InUndoRedo = false;

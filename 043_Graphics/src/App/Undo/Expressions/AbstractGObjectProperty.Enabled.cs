@@ -95,13 +95,13 @@ namespace App.Undo.Expressions
         {
             // Undo record for the enable, visibility and tooltip expressions of one object; all
             // three are always restored together.
-            IGraphicObject graphicsElem = (IGraphicObject)saveDataList[_graphicsElemIndex];
+            AbstractGObject graphicsElem = (AbstractGObject)saveDataList[_graphicsElemIndex];
             // For a group, a non-empty stored name picks out the child with that name, so one
             // group index can serve records for any of its children.
             if (graphicsElem is GGrouping && !string.IsNullOrEmpty((string)_valueLabelMember))
             {
                 graphicsElem =
-                    ((GGrouping)graphicsElem).FindChildByName((string)_valueLabelMember);
+                    (AbstractGObject)((GGrouping)graphicsElem).FindChildByName((string)_valueLabelMember);
             }
 
             //сохранение текущих значений свойств

@@ -37,7 +37,7 @@ namespace Graphics.Objects.ChartObjects
             ((AbstractPropertyContainer) this.chartConfig).UnregisterOnPropertyChanged(new PropertyChangedEventHandler(this.ProcessPropertyChanged));
             ((AbstractPropertyContainer) this.chartConfig).UnregisterOnPropertyChanging(new PropertyChangingEventHandler(this.ProcessPropertyChanging));
             // Screen-tag callbacks are detached separately from the property-change handlers.
-            this.chartConfig.UnregisterGetScreenTag(new GPropChartConfig.ScreenTags(this.Config_GetAvalibleScreenTags));
+            this.chartConfig.UnregisterGetScreenTag(new GPropChartConfig.ScreenTags(this.GetScreenTags));
             this.chartConfig.UnregisterScreenTagChangedEvent(new GPropChartConfig.ScreenTagChanged(this.Config_ScreenTagChangedEvent));
             ((AbstractPropertyContainer) this.chartConfig).Dispose();
             this.chartConfig = null;

@@ -183,14 +183,13 @@ namespace Graphics.Objects.ChartObjects
         #endregion
 
         /// <summary>
-        /// Sets the plain background first. CreateGifBackground then receives the same brush along
-        /// with the picture and dynamic-color settings, so it can lay an animated image over the
-        /// background.
+        /// Sets the plain background first. The background brush's CreateGifBackground then plays
+        /// its picture over the chart when it is an animated GIF.
         /// </summary>
         public virtual void UpdatePreview()
         {
             _chart.Background = Config.BackgroundColor.SelectedBrush;
-            CreateGifBackground(_chart, Config.BackgroundColor.SelectedBrush, Config.BackgroundColor.PicturePath, Config.BackgroundColor.IsDynamic, Config.BackgroundColor.Expression, Config.BackgroundColor.DynamicColors, backgroundAnimator);
+            PropBrushToGPropBrush(Config.BackgroundColor).CreateGifBackground(_chart);
             createPlotAreaStyle(Config.PlotAreaColor.SelectedBrush);
             updateGridBorder(Config.ShowGridBorder.Value);
             updateLegend(null);

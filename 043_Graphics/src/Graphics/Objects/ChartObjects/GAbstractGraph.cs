@@ -125,15 +125,9 @@ namespace Graphics.Objects.ChartObjects
 
             #region --- background property GIF subscription
 
-            // Handles a background picture that may be an animated GIF, passing the dynamic color
-            // settings with it.
-            CreateGifBackground(_chart,
-                Config.BackgroundColor.SelectedBrush,
-                Config.BackgroundColor.PicturePath,
-                Config.BackgroundColor.IsDynamic,
-                Config.BackgroundColor.Expression,
-                Config.BackgroundColor.DynamicColors,
-                backgroundAnimator);
+            // Handles a background picture that may be an animated GIF (the brush's own picture
+            // and dynamic settings).
+            PropBrushToGPropBrush(Config.BackgroundColor).CreateGifBackground(_chart);
 
             #endregion
 
@@ -164,7 +158,7 @@ namespace Graphics.Objects.ChartObjects
             {
                 // At runtime the layout work is queued on the dispatcher so it runs after the
                 // current load pass instead of inside it.
-                Dispatcher.BeginInvoke(new Action(WaitForChartLayout));
+                _chart.Dispatcher.BeginInvoke(new Action(WaitForChartLayout));
                 Thread.Sleep(100);
                 return;
             }

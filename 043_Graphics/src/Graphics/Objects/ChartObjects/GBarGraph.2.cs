@@ -132,7 +132,7 @@ namespace Graphics.Objects.ChartObjects
                             }
                             else if (kind == "Legend")
                             {
-                                WriteBarLegend(targetTag, serieNumber, index);
+                                UpdateControlDescendantsLegendTagValue(targetTag, index, serieNumber);
                             }
                         }
                     }
@@ -220,7 +220,7 @@ namespace Graphics.Objects.ChartObjects
             // and before the axes are rescaled.
             if (obj.ToString() == "Vector_Index_Legend")
             {
-                WriteBarLegend(tagValue, serieNumber2, index2);
+                UpdateControlDescendantsLegendTagValue(tagValue, index2, serieNumber2);
                 return;
             }
 

@@ -43,7 +43,7 @@ namespace Graphics.Objects.ChartObjects
                 {
                     EnumTagType dataPointSeriesItemSource_x_Type = tag.Type;
 
-                    if (dataPointSeriesItemSource_x_Type.Equals(EnumTagType.Exponential))
+                    if (dataPointSeriesItemSource_x_Type.Equals(EnumTagType.Float))
                     {
                         // The converter is created on first use and then reused by all three
                         // writers.
@@ -77,7 +77,7 @@ namespace Graphics.Objects.ChartObjects
                 {
                     EnumTagType dataPointSeriesItemSource_x_Type = tag.Type;
 
-                    if (dataPointSeriesItemSource_x_Type.Equals(EnumTagType.Exponential))
+                    if (dataPointSeriesItemSource_x_Type.Equals(EnumTagType.Float))
                     {
                         if (exponentialConverter == null)
                         {
@@ -144,7 +144,7 @@ namespace Graphics.Objects.ChartObjects
             if (chart.Series[dataPointSeriesIndex].LegendItems.Count <= dataPointIndex)
                 return;
 
-            if (tag.Type.Equals(EnumTagType.Exponential))
+            if (tag.Type.Equals(EnumTagType.Float))
             {
                 if (exponentialConverter == null)
                 {

@@ -74,9 +74,8 @@ namespace Graphics.Objects.ChartObjects
                     if (strMembers.Count == 0)
                         nextValue = true;
 
-                    // If the header does not convert, value keeps whatever the earlier parse left,
-                    // which is 0 when no number was parsed.
-                    if (ParserHelper.TryToConvertStringToDouble(cv.Header, ref value))
+                    // If the header does not convert, value is 0 (the parse writes it either way).
+                    if (ParserHelper.TryToConvertStringToDouble(cv.Header, out value))
                         GAbstractGraph.RemoveErrorWhenDecimalSeparatorEqualsDot(cv.Header, s);
 
                     lkvp.Add(new KeyValuePair<object, object>(categories.Current.Header, value));

@@ -406,7 +406,7 @@ namespace Graphics.Objects.ChartObjects
 
                     // Only the first member of the first data value is used. If it does not parse
                     // as a double, the slice value stays 0.
-                    if (ParserHelper.TryToConvertStringToDouble(members.First().ToString(), ref value))
+                    if (ParserHelper.TryToConvertStringToDouble(members.First().ToString(), out value))
                         RemoveErrorWhenDecimalSeparatorEqualsDot(members.First().ToString(), serie);
                 }
 

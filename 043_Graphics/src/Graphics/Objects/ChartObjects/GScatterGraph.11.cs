@@ -14,6 +14,7 @@ namespace Graphics.Objects.ChartObjects
         private enum DateIndexKind
         {
             Tag = 1,
+            Now = 2,
         }
 
         public GScatterGraph()

@@ -81,7 +81,7 @@ namespace Graphics.Objects.ChartObjects
                                     }
                                     else if (itemsSourceValue.Count > valueIndex)
                                     {
-                                        UpdateCategoryTextPoint(tp, serieIndex, valueIndex, itemsSourceValue, itemsSourceValue[valueIndex].Key);
+                                        updateDataPointCateg(tp, serieIndex, valueIndex, itemsSourceValue, itemsSourceValue[valueIndex].Key);
                                     }
                                     break;
 
@@ -185,7 +185,7 @@ namespace Graphics.Objects.ChartObjects
             if (isCategoryInteger)
                 UpdateXyPoint(tpItem, serieNumber, pos, itemsSourceXy, itemsSourceXy[pos].Key);
             else
-                UpdateCategoryTextPoint(tpItem, serieNumber, pos, itemsSourceText, itemsSourceText[pos].Key);
+                updateDataPointCateg(tpItem, serieNumber, pos, itemsSourceText, itemsSourceText[pos].Key);
             UpdateSeriesMinMaxValues();
         }
     }

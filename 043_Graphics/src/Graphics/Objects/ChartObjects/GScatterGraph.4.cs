@@ -32,7 +32,7 @@ namespace Graphics.Objects.ChartObjects
             // and the supplied y.
             if (dataPoints.Count > dataPointIndex)
             {
-                if (tag.Type.Equals(EnumTagType.FLOAT))
+                if (tag.Type.Equals(EnumTagType.Float))
                 { dataPoints[dataPointIndex] = new KeyValuePair<double, double>(tag.ValueReal, y); }
                 else
                 { dataPoints[dataPointIndex] = new KeyValuePair<double, double>(tag.ValueInt, y); }
@@ -41,7 +41,7 @@ namespace Graphics.Objects.ChartObjects
             {
                 // For a new point the y is always 0, not the supplied y; only later updates of an
                 // existing slot use y.
-                if (tag.Type.Equals(EnumTagType.FLOAT))
+                if (tag.Type.Equals(EnumTagType.Float))
                 {
                     // A float point is appended at the end, with no padding, so with a gap its
                     // index does not match dataPointIndex.
@@ -85,13 +85,13 @@ namespace Graphics.Objects.ChartObjects
             // while new points start at y 0.
             if (dataPoints.Count > dataPointIndex)
             {
-                if (tag.Type.Equals(EnumTagType.FLOAT))
+                if (tag.Type.Equals(EnumTagType.Float))
                 { dataPoints[dataPointIndex] = new KeyValuePair<String, double>(tag.Value.ToString(), y); }
                 else
                 { dataPoints[dataPointIndex] = new KeyValuePair<String, double>(tag.ValueScript.ToString(), y); }
             }
             else { 
-                if (tag.Type.Equals(EnumTagType.FLOAT))
+                if (tag.Type.Equals(EnumTagType.Float))
                 {
                     // The converter is created once and reused on later calls.
                     if (exponentialConverter == null)
@@ -139,7 +139,7 @@ namespace Graphics.Objects.ChartObjects
             {
                 if (count > dataPointIndex)
                 {
-                    if (tag.Type == EnumTagType.FLOAT)
+                    if (tag.Type == EnumTagType.Float)
                         dataPoints[dataPointIndex] = new KeyValuePair<Double, Double>(x, tag.ValueReal);
                     else
                         dataPoints[dataPointIndex] = new KeyValuePair<double, Double>(x, tag.ValueInt);
@@ -159,7 +159,7 @@ namespace Graphics.Objects.ChartObjects
                     KeyValuePair<double, double> lastDataPoint;
                     // A newly added point gets x 0 rather than the supplied x; the x is applied
                     // only when the slot is later overwritten.
-                    if (tag.Type == EnumTagType.FLOAT)
+                    if (tag.Type == EnumTagType.Float)
                         lastDataPoint = new KeyValuePair<double, double>(0, tag.ValueReal);
                     else
                         lastDataPoint = new KeyValuePair<double, double>(0, tag.ValueInt);
@@ -170,7 +170,7 @@ namespace Graphics.Objects.ChartObjects
             {
                 if (count > dataPointIndex)
                 {
-                    if (tag.Type == EnumTagType.FLOAT)
+                    if (tag.Type == EnumTagType.Float)
                         dataPoints[dataPointIndex] = new KeyValuePair<Double, Double>(x, tag.ValueReal);
                     else
                         dataPoints[dataPointIndex] = new KeyValuePair<double, Double>(x, tag.ValueInt);
@@ -328,7 +328,7 @@ namespace Graphics.Objects.ChartObjects
             {
                 if (chart.Series[serieIndex].LegendItems.Count > dataPointIndex)
                 {
-                    if (tag.Type.Equals(EnumTagType.FLOAT))
+                    if (tag.Type.Equals(EnumTagType.Float))
                     {
                         if (exponentialConverter == null)
                         {

@@ -174,8 +174,8 @@ namespace Graphics.Objects.ChartObjects
                 }
 
                 // Both axes get the same pointSize, taken from the longest series.
-                ComputeTickInterval(ref minVal_X_Val, ref maxVal_X_Val, ref interval_X_Val, pointSize);
-                ComputeTickInterval(ref minVal_Y_Val, ref maxVal_Y_Val, ref interval_Y_Val, pointSize);
+                adaptAxisValuesScatterGraph(ref minVal_X_Val, ref maxVal_X_Val, ref interval_X_Val, pointSize);
+                adaptAxisValuesScatterGraph(ref minVal_Y_Val, ref maxVal_Y_Val, ref interval_Y_Val, pointSize);
             }
             #endregion
 

@@ -224,7 +224,7 @@ namespace Graphics.Objects.ChartObjects {
                             myDPS.DataPointStyle = myStyle;
                     }
 
-                    ConfigureSeries(myDPS);
+                    AddSeries(myDPS);
                     myDPS.Loaded += OnSeriesLoaded;
                 }
             }
@@ -234,7 +234,7 @@ namespace Graphics.Objects.ChartObjects {
             // With a non-black axis colour, the restyle is delayed by 100 ms so it runs after the
             // chart has laid out its axes.
             if (!Config.AxisColor.SelectedBrush.Equals(Brushes.Black))
-                Task.Delay(100).ContinueWith(new Action<Task>(OnStyleDelayElapsed));
+                Task.Delay(100).ContinueWith(new Action<Task>(OnAxisTaskContinued));
 
             updateSeriesStyle();
             SetLegendItemStyle();

@@ -85,7 +85,7 @@ namespace Graphics.Objects.ChartObjects
                     if (values2.Count == 0)
                         nextDataValue = true;
 
-                    if (Kernel.Helpers.ParserHelper.TryToConvertStringToDouble(cValue.Header, ref d))
+                    if (Kernel.Helpers.ParserHelper.TryToConvertStringToDouble(cValue.Header, out d))
                         GAbstractGraph.RemoveErrorWhenDecimalSeparatorEqualsDot(cValue.Header, s);
 
                     if (Config.ShowCategoriesAsInt.Value && removeCategory)

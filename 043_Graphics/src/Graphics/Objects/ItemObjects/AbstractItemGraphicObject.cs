@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Linq;
 using System.Runtime.Serialization;
 using System.Windows;
 using Editors;
@@ -20,7 +21,8 @@ namespace Graphics.Objects.ItemObjects
     /// builds its component and its HTML, and validates its expressions.
     /// </summary>
     [DataContract(Name = "AbstractItemGraphicObject", Namespace = "Graphics.Objects.ItemObjects")]
-    public abstract class AbstractItemGraphicObject : AbstractPropertyContainer, IItemGraphicObject
+    [KnownType(typeof(GItemText)), KnownType(typeof(GItemButton)), KnownType(typeof(GItemCheckBox)), KnownType(typeof(GItemImage)), KnownType(typeof(GItemComboBox))]
+    public abstract partial class AbstractItemGraphicObject : AbstractPropertyContainer, IItemGraphicObject
     {
         [DataMember(Name = "DataSourceType")]
         private EnumLogicalExprItemReferenceType dataSourceType = EnumLogicalExprItemReferenceType.Tag;
@@ -56,6 +58,7 @@ namespace Graphics.Objects.ItemObjects
                 if (dataSourceType == value)
                     return;
                 dataSourceType = value;
+                ApplyReferenceType();
                 SetChanged(nameof(DataSourceType));
             }
         }
@@ -64,12 +67,37 @@ namespace Graphics.Objects.ItemObjects
         [Browsable(false)]
         public virtual string ObjectType => GetType().Name;
 
+        /// <summary>
+        /// The item's expressions under the names its changes are reported by; the base attaches,
+        /// wires, compares, validates and disposes these (GItemText keeps its own).
+        /// </summary>
+        protected virtual IEnumerable<(string Name, GItemExpr Expr)> ItemExpressions => Array.Empty<(string, GItemExpr)>();
+
+        private IEnumerable<(string Name, GItemExpr Expr)> Exprs => ItemExpressions.Where(e => e.Expr != null);
+
+        /// <summary>Expressions that are exactly "val" read the item's data source directly.</summary>
+        private void ApplyReferenceType()
+        {
+            foreach ((string _, GItemExpr expr) in Exprs)
+                if (expr != null && expr.LogicalExpr != null && expr.Expression == GLogicalExprItem.DEFAULT_ITEM_EXPR_CODE)
+                    ((GLogicalExprItem)(object)expr.LogicalExpr).ReferenceType = DataSourceType;
+        }
+
         public virtual void LoadContainer()
         {
+            if (System.Threading.Thread.CurrentThread.Name == "SaveHTMLThread")
+                return;
+            foreach ((string _, GItemExpr expr) in Exprs)
+                if (expr != null)
+                    expr.Container = this;
+            ApplyReferenceType();
         }
 
         public virtual void CleanContainer()
         {
+            foreach ((string _, GItemExpr expr) in Exprs)
+                if (expr != null)
+                    expr.Container = null;
         }
 
         public virtual void InitializeFunctionCode()
@@ -100,21 +128,45 @@ namespace Graphics.Objects.ItemObjects
         /// <summary>Wires the change events of the item's parts; nothing by default.</summary>
         public virtual bool SetNotificationChange()
         {
+            if (LogicalCompiler.ValidatingApplication)
+                return true;
+            foreach ((string _, GItemExpr expr) in Exprs)
+            {
+                expr.RegisterOnPropertyChanged(ProcessPropertyChanged);
+                if (!IsSubscribed && !ConfigSuite.RuntimeConfiguration.Program.IsRuntime)
+                    expr.RegisterOnPropertyChanging(ProcessPropertyChanging);
+            }
             return true;
         }
 
         /// <summary>Lets the owner check the text typed in the item's expressions.</summary>
         public virtual void SetItemsExprNotificationChanges(AcceptExpressionValueHandler handler)
         {
+            foreach ((string _, GItemExpr expr) in Exprs)
+                expr.RegisterOnAcceptExpressionValueEvent(handler);
         }
 
+        /// <summary>A change of one of the item's expressions is reported under its name.</summary>
         protected virtual void ProcessPropertyChanged(object obj, PropertyChangedEventArgs e)
         {
+            foreach ((string name, GItemExpr expr) in Exprs)
+                if (obj == expr)
+                {
+                    if (e.PropertyName != "AcceptReservedWords")
+                        SetChanged(name);
+                    return;
+                }
             SetChanged(e.PropertyName);
         }
 
         protected virtual void ProcessPropertyChanging(object obj, PropertyChangingEventArgs e)
         {
+            foreach ((string name, GItemExpr expr) in Exprs)
+                if (obj == expr)
+                {
+                    SetChanging(name);
+                    return;
+                }
             SetChanging(e.PropertyName);
         }
 
@@ -130,13 +182,16 @@ namespace Graphics.Objects.ItemObjects
             clone.dataSourceType = dataSourceType;
             clone.ParentDocument = ParentDocument;
             clone.ParentObject = ParentObject;
+            CloneLogics(clone);
             return clone;
         }
 
         /// <summary>0 for an item of the same kind and data source.</summary>
         public virtual int CompareTo(object obj)
         {
-            return obj is AbstractItemGraphicObject other && other.GetType() == GetType() && other.dataSourceType == dataSourceType ? 0 : 1;
+            if (!(obj is AbstractItemGraphicObject other) || other.GetType() != GetType() || other.dataSourceType != dataSourceType)
+                return 1;
+            return ItemExpressions.Select(e => e.Expr).SequenceEqual(other.ItemExpressions.Select(e => e.Expr), ExprComparer.Instance) ? 0 : 1;
         }
 
         /// <summary>
@@ -154,11 +209,21 @@ namespace Graphics.Objects.ItemObjects
         }
 
         [Browsable(false)]
-        public virtual bool HasError => false;
+        public virtual bool HasError => ItemExpressions.Any(e => e.Expr != null && e.Expr.HasError);
 
         public virtual bool Validate(ref List<MessageData> errors, string propertyName = "", string objectName = "", string fileName = "")
         {
-            return true;
+            bool valid = true;
+            foreach ((string _, GItemExpr expr) in Exprs)
+                valid &= expr.Validate(expr.Expression, ref errors, propertyName, objectName, fileName, "");
+            return valid;
+        }
+
+        private sealed class ExprComparer : IEqualityComparer<GItemExpr>
+        {
+            public static readonly ExprComparer Instance = new ExprComparer();
+            public bool Equals(GItemExpr x, GItemExpr y) => x == null ? y == null : y != null && x.CompareTo(y) == 0;
+            public int GetHashCode(GItemExpr obj) => 0;
         }
 
         [Browsable(false)]
@@ -174,6 +239,13 @@ namespace Graphics.Objects.ItemObjects
             if (_disposed)
                 return;
             _disposed = true;
+            if (disposing)
+                foreach ((string _, GItemExpr expr) in Exprs)
+                {
+                    expr.UnregisterOnPropertyChanged(ProcessPropertyChanged);
+                    expr.UnregisterOnPropertyChanging(ProcessPropertyChanging);
+                    expr.Dispose();
+                }
             _component = null;
             _engine = null;
             base.Dispose(disposing);

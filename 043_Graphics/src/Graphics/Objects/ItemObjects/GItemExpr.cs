@@ -38,14 +38,41 @@ namespace Graphics.Objects.ItemObjects
         }
 
         /// <summary>
-        /// Evaluates the expression for one item; parameters are the item's type, value and
-        /// index. Without compiled logic the text of the expression is the result.
+        /// Whether a numeric result of ExecuteExpression is shown with the owner's decimals (off
+        /// for tag properties that are not measured values).
         /// </summary>
-        public object ExecuteExpression(object[] parameters)
+        public bool decimal_flag = true;
+
+        /// <summary>
+        /// The tag of the item's row: "val" in the expression stands for it when the qualities
+        /// of the expression's tags are followed.
+        /// </summary>
+        public string PropQualityName { get; set; }
+
+        protected override string GetExpressionForQuality()
         {
-            if (LogicalExpr is ILogicalUnit unit)
-                return unit.Execute(parameters);
-            return Expression;
+            string expression = base.GetExpressionForQuality();
+            if (string.IsNullOrEmpty(expression) || string.IsNullOrEmpty(PropQualityName))
+                return expression;
+            return Regex.Replace(expression, "\\b" + GLogicalExprItem.DEFAULT_ITEM_EXPR_CODE + "\\b", "@" + PropQualityName.Replace("$", "$$"));
+        }
+
+        /// <summary>
+        /// Evaluates the expression for one item; parameters are the item's type, value and
+        /// index. Without compiled logic the text of the expression is the result. With
+        /// decimal_flag a floating-point result is formatted to the owner's decimals.
+        /// </summary>
+        public object ExecuteExpression(params object[] parameters)
+        {
+            if (!(LogicalExpr is ILogicalUnit unit))
+                return Expression;
+            object result = unit.Execute(parameters);
+            if (!decimal_flag || !(result is double || result is float))
+                return result;
+            int decimals = ConfigSuite.ProjectSettings.ProjectSettingsHandler.Decimals;
+            if ((Container as AbstractItemGraphicObject)?.ParentObject is Graphics.Objects.Properties.INumberOfDecimals owner)
+                decimals = owner.NumberOfDecimals.Value;
+            return new WPFHelpers.Converters.ExponentialToDoubleConverter().Convert(result, typeof(double), decimals, System.Threading.Thread.CurrentThread.CurrentCulture);
         }
     }
 }

@@ -510,6 +510,12 @@ namespace Graphics.Objects.ItemObjects
             fTextBackground.RegisterOnAcceptExpressionValueEvent(handler);
         }
 
+        public override void UnsetItemsExprNotificationChanges(AcceptExpressionValueHandler handler)
+        {
+            fText.UnregisterOnAcceptExpressionValueEvent(handler);
+            fTextBackground.UnregisterOnAcceptExpressionValueEvent(handler);
+        }
+
         #endregion
 
         #region IComparable Members

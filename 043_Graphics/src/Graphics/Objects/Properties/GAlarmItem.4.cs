@@ -194,9 +194,9 @@ namespace Graphics.Objects.Properties
         /// </summary>
         public void Subscribe(IEventHandler handler, IEngine eng, bool activate, bool subscribeGroupProp)
         {
-            if (q8jxea0VGu == null)
+            if (_tagActiveEvents == null)
             {
-                q8jxea0VGu = new Dictionary<ITagProperty, IEvent>();
+                _tagActiveEvents = new Dictionary<ITagProperty, IEvent>();
             }
 
             if (activate)
@@ -209,7 +209,7 @@ namespace Graphics.Objects.Properties
                         continue;
                     }
 
-                    this.KjrxYnSTVr(handler, eng, activate, current, subscribeGroupProp);
+                    this.subscribeStandardProperties(handler, eng, activate, current, subscribeGroupProp);
                     // Fields 128 and 256 go through updateBool. Every other field goes through
                     // update.
                     if (current == 128 || current == 256)
@@ -224,7 +224,7 @@ namespace Graphics.Objects.Properties
             }
             else
             {
-                foreach (KeyValuePair<ITagProperty, IEvent> subscribed in q8jxea0VGu)
+                foreach (KeyValuePair<ITagProperty, IEvent> subscribed in _tagActiveEvents)
                 {
                     // Entries with a null property or a null event are skipped during
                     // unsubscription.
@@ -236,7 +236,7 @@ namespace Graphics.Objects.Properties
 
                 // Cleared only after all entries are unsubscribed, so a later activation starts
                 // from an empty store.
-                q8jxea0VGu.Clear();
+                _tagActiveEvents.Clear();
             }
 
             // Set on both paths, so after this call it equals activate.

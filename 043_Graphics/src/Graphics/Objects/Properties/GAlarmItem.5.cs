@@ -160,13 +160,13 @@ namespace Graphics.Objects.Properties
             // stored event so the same subscription is cancelled.
             if (prop == null) return;
 
-            if (q8jxea0VGu.ContainsKey(prop))
+            if (_tagActiveEvents.ContainsKey(prop))
             {
                 if (activate)
                     return;
 
-                prop.Subscribe(q8jxea0VGu[prop], activate, false);
-                q8jxea0VGu.Remove(prop);
+                prop.Subscribe(_tagActiveEvents[prop], activate, false);
+                _tagActiveEvents.Remove(prop);
                 return;
             }
 
@@ -198,7 +198,7 @@ namespace Graphics.Objects.Properties
             evt.Handler = handler;
             prop.Subscribe(evt, activate, false);
 
-            q8jxea0VGu.Add(prop, evt);
+            _tagActiveEvents.Add(prop, evt);
         }
 
         public void UpdateTagFullName()

@@ -99,7 +99,7 @@ namespace Graphics.Objects.Properties
             {
                 // An uninitialised tag is only asked to initialise itself. No alarm details are
                 // stored on this path.
-                oTagNumeric.InitOptional();
+                oTagNumeric.InitOptional(null);
                 return;
             }
 
@@ -178,7 +178,7 @@ namespace Graphics.Objects.Properties
             {
                 // An uninitialised tag is only asked to initialise itself. No alarm details are
                 // stored on this path.
-                oTagBool.InitOptional();
+                oTagBool.InitOptional(null);
                 return;
             }
 
@@ -193,7 +193,7 @@ namespace Graphics.Objects.Properties
             // Names match exactly and case matters. When several details share a name, the first
             // one wins.
             var oAlarmProp = alarmProperties[alarmType].FirstOrDefault(p => p.Name == propertyName);
-            if (oAlarmProp == null)
+            if (oAlarmProp.Name == null)
                 return null;
 
             // The index is resolved against tagFullName, so the result follows whichever tag this
@@ -231,7 +231,7 @@ namespace Graphics.Objects.Properties
 
                 KeyValuePair<EnumTagStringErrors, string> tagError = tEnum.Current.ErrorCode;
                 // The first entry without an error ends the check and counts as valid.
-                if (tagError.Key == EnumTagStringErrors.None)
+                if (tagError.Key == EnumTagStringErrors.NoError)
                     break;
 
                 errors.Add(new MessageData(

@@ -21,9 +21,9 @@ namespace Graphics.Objects.Properties
         
 
         /// <summary>
-        /// Subscribe defaults to true. Deserialization of a missing member leaves it false.
+        /// IsGroupProperty defaults to false, Subscribe to true. Deserialization of a missing member leaves it false.
         /// </summary>
-        public GAlarmTagProperty(int index, string name, bool isGroupProperty, bool subscribe = true)
+        public GAlarmTagProperty(int index, string name, bool isGroupProperty = false, bool subscribe = true)
         {
             this.Index = index;
             this.Name = name;

@@ -12,7 +12,7 @@ namespace Graphics.Objects.Properties
     {
         #region Constructor
 
-        public GButtonThickness(bool pressed)
+        public GButtonThickness(bool isPressed)
         {
             _LeftTag = new GExpr();
             _RightTag = new GExpr();
@@ -26,7 +26,7 @@ namespace Graphics.Objects.Properties
 
             IQ4cur3nd9 = true;
 
-            this.pressed = pressed;
+            this.pressed = isPressed;
 
             LeftValidator = new GValidatedPropSizeDouble();
             iAlcr15e5V = new GValidatedPropSizeDouble();

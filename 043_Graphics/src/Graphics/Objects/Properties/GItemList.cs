@@ -245,7 +245,7 @@ namespace Graphics.Objects.Properties {
                     KeyValuePair<EnumTagStringErrors, string> enumTagError;
                     while (gtglList.MoveNext()) {
                         enumTagError = gtglList.Current.ErrorCode;
-                        if (enumTagError.Key != EnumTagStringErrors.None)
+                        if (enumTagError.Key != EnumTagStringErrors.NoError)
                             break;
 
                         Items.Add(new GItem());

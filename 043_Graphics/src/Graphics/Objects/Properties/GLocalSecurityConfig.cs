@@ -25,7 +25,7 @@ namespace Graphics.Objects.Properties
 		/// <summary>
 		/// Constructor
 		/// </summary>
-		public GLocalSecurityConfig() : base(EPermissionType.AccessLevel)
+		public GLocalSecurityConfig() : base(EPermissionType.CanEditDoAction)
 		{
 			// Both flags start true in every constructor.
 			isCommonPropertyEqual = true;

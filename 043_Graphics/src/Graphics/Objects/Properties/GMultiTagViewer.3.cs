@@ -234,7 +234,7 @@ namespace Graphics.Objects.Properties
                 if (eVectorTags.MoveNext() && eVectorTags.Current.IsValid)
                 {
                     GeneralTagEnumerator e = new GeneralTagEnumerator(sTextTag, m_sScreenTagDic);
-                    if (e.MoveNext() && e.Current.ErrorCode.Key == EnumTagStringErrors.Ok)
+                    if (e.MoveNext() && e.Current.ErrorCode.Key == EnumTagStringErrors.NoError)
                     {
                         // The tag itself is looked up without the screen-tag dictionary, after the
                         // dictionary-aware enumerator has accepted the string.
@@ -264,7 +264,7 @@ namespace Graphics.Objects.Properties
         /// </summary>
         private void AddTagToTreeView(ref string sTag, ref object oTag)
         {
-            DataSourceType = EnumLogicalExprItemReferenceType.Text;
+            DataSourceType = EnumLogicalExprItemReferenceType.None;
 
             if (oTag != null)
             {

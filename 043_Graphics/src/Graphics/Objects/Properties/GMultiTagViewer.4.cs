@@ -27,7 +27,7 @@ namespace Graphics.Objects.Properties
                 // at index 0, so reversing keeps the order that reflection returns.
                 foreach (var property in 	tag.GetType().GetProperties(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public).Reverse())
                 {
-                    var showOnMultiTagViewerAttribute = WPFHelpers.Controls.AttibuteHelpers.GetCustomAttribute<ConfigSuite.AttributeHelper.ShowOnMultiTagViewer>(tag.GetType(), property, true);
+                    var showOnMultiTagViewerAttribute = WPFHelpers.Controls.AttibuteHelpers.GetCustomAttribute<ConfigSuite.AttributeHelper.ShowOnMultiTagViewerAttribute>(tag.GetType(), property, true);
                     if (showOnMultiTagViewerAttribute == null || showOnMultiTagViewerAttribute.Show == false)
                     {
                         continue;

@@ -219,9 +219,9 @@ namespace Graphics.Objects.Properties
         {
             // Deserialization does not run constructors, so helper state is rebuilt here. The tree
             // view exists only outside runtime.
-            if (_toLog == null)
+            if (ToLog == null)
             {
-                _toLog = new List<object>();
+                ToLog = new List<object>();
             }
 
             if(ConfigSuite.RuntimeConfiguration.Program.IsRuntime == false)

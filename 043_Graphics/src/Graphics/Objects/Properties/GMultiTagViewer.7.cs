@@ -73,7 +73,7 @@ namespace Graphics.Objects.Properties
                     if (te.MoveNext())
                     {
                         KeyValuePair<EnumTagStringErrors, String> ret = te.Current.ErrorCode;
-                        if (ret.Key == EnumTagStringErrors.ST_SUCCESS)
+                        if (ret.Key == EnumTagStringErrors.NoError)
                         {
                             ITypeString foundTag = te.FindTag(te.Current);
                             if (foundTag != null)

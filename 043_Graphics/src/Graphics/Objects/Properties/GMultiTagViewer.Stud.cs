@@ -82,7 +82,7 @@ namespace Graphics.Objects.Properties
                             {
                                 // NOTDIRECT still counts as a valid column, so members that cannot
                                 // be reached directly are kept.
-                                if (enumerator.MoveNext() && (enumerator.Current.IsValid || enumerator.Current.ErrorCode.Key == EnumTagStringErrors.NOTDIRECT))
+                                if (enumerator.MoveNext() && (enumerator.Current.IsValid || enumerator.Current.ErrorCode.Key == EnumTagStringErrors.MissingMember))
                                 {
                                     final.Add(v);
                                 }
@@ -118,7 +118,7 @@ namespace Graphics.Objects.Properties
                         var mtve = new ScreenTagEnumerator(sourceStringBuilder.ToString(), ScreenTagDic[sourceName], false);
                         try
                         {
-                            if (mtve.MoveNext() && (mtve.Current.IsMemberValid || mtve.Current.ErrorCode.Key == EnumTagStringErrors.NOTDIRECT))
+                            if (mtve.MoveNext() && (mtve.Current.IsMemberValid || mtve.Current.ErrorCode.Key == EnumTagStringErrors.MissingMember))
                             {
                                 final.Add(v);
                             }
@@ -149,7 +149,7 @@ namespace Graphics.Objects.Properties
                     {
                         // This branch is stricter than the screen-tag branches: only an OK result
                         // keeps the column, and NOTDIRECT is rejected.
-                        if (vec.MoveNext() && vec.Current.ErrorCode.Key == EnumTagStringErrors.OK)
+                        if (vec.MoveNext() && vec.Current.ErrorCode.Key == EnumTagStringErrors.NoError)
                         {
                             final.Add(v);
                         }

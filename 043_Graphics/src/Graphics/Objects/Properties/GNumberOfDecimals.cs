@@ -21,11 +21,8 @@ namespace Graphics.Objects.Properties
             {
                 if (_UseDefault == value) return;
 
-                // No undo step is recorded while an undo or redo is replaying, so the history does
-                // not grow from its own replay.
-                if (!InUndoRedo)
-                    SetUndoRedo(new Tuple<IMemento, IMemento>(new PropertyMemento("UseDefault", this), new PropertyMemento("UseDefault", this) { Data = value }));
-
+                // The undo step is recorded from SetChanging: the owner maps it to its
+                // "INumberOfDecimals" change (DecimalMementos).
                 SetChanging("UseDefault");
                 _UseDefault = value;
                 SetChanged("UseDefault");
@@ -41,7 +38,7 @@ namespace Graphics.Objects.Properties
             get {
                 // While UseDefault is set, the project-wide decimals are returned and the stored
                 // count is kept but ignored.
-                if (UseDefault) return ProjectSettingsHandler.Instance.ProjectSettings.Decimals;
+                if (UseDefault) return ProjectSettingsHandler.Decimals;
                 else return _Value; 
             }
             set
@@ -49,9 +46,6 @@ namespace Graphics.Objects.Properties
                 // Compares against the stored count, not the returned one, so with UseDefault on a
                 // write can still change the stored value silently.
                 if (_Value == value) return;
-
-                if (!InUndoRedo)
-                    SetUndoRedo(new Tuple<IMemento, IMemento>(new PropertyMemento("Value", this), new PropertyMemento("Value", this) { Data = value }));
 
                 SetChanging("Value");
                 _Value = value;

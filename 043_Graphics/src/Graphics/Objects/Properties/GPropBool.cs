@@ -7,7 +7,7 @@ namespace Graphics.Objects.Properties
     /// <summary>
     /// Boolean property of a graphic object (undo aware, no validation of its own).
     /// </summary>
-    public class GPropBool : Editors.PropertyObjects.PropBool, IGraphicProperty, Kernel.Helpers.ICommonProperty
+    public partial class GPropBool : Editors.PropertyObjects.PropBool, IGraphicProperty, Kernel.Helpers.ICommonProperty
     {
         public GPropBool()
         {

@@ -295,7 +295,7 @@ namespace Graphics.Objects.Properties
 
         public void UpdateTooltip()
         {
-            SetChanged(nameof(TooltipName));
+            SetChanged("TooltipName");
         }
         #endregion
 

@@ -76,20 +76,20 @@ namespace Graphics.Objects.Properties
 			if (path != null && path.Trim().ToLower().EndsWith(".gif"))
 			{
 				// The previous animator is disposed before a new one is created.
-				if (Brush != null)
+				if (_brushAnimator != null)
 				{
-					((Animator) Brush).Dispose();
-					Brush = null;
+					((Animator) _brushAnimator).Dispose();
+					_brushAnimator = null;
 				}
 				var anim = await BrushAnimator.CreateAsync(new Uri(path, UriKind.Absolute), RepeatBehavior.Forever);
-				Brush = anim;
+				_brushAnimator = anim;
 				if (element is Control)
-					((Control) element).Background = Brush.Brush;
+					((Control) element).Background = _brushAnimator.Brush;
 				else if (element is Panel)
-					((Panel) element).Background = Brush.Brush;
+					((Panel) element).Background = _brushAnimator.Brush;
 				else if (element is Shape)
-					((Shape) element).Fill = Brush.Brush;
-				((Animator) Brush).Play();
+					((Shape) element).Fill = _brushAnimator.Brush;
+				((Animator) _brushAnimator).Play();
 			}
 			// Reached only if CreateAsync does not throw. After an exception the flag stays set
 			// and later calls return early.

@@ -653,7 +653,7 @@ namespace Graphics.Objects.Properties
 				{
 					// Stops at the first tag string whose error code is not A_L_OK, so at most one
 					// message is added per call.
-					if (te.Current != null && te.Current.ErrorCode.Key != EnumTagStringErrors.A_L_OK)
+					if (te.Current != null && te.Current.ErrorCode.Key != EnumTagStringErrors.NoError)
 					{
 						errors.Add(new MessageData(
 							string.Format(StringTable.GeneralValidation_Error,
@@ -678,7 +678,7 @@ namespace Graphics.Objects.Properties
 				te = new TagEnumerator("@" + TagNameStartDate.Replace("@", ""));
 				while (te.MoveNext())
 				{
-					if (te.Current != null && te.Current.ErrorCode.Key != EnumTagStringErrors.A_L_OK)
+					if (te.Current != null && te.Current.ErrorCode.Key != EnumTagStringErrors.NoError)
 					{
 						errors.Add(new MessageData(
 							string.Format(StringTable.GeneralValidation_Error,

@@ -481,7 +481,7 @@ namespace Graphics.Objects.Properties
                         }
                         break;
                     }
-                case EnumTagType.Real:
+                case EnumTagType.Float:
                     {
                         // float.TryParse uses the current culture, so "1,5" and "1.5" can read
                         // differently on different machines. Equality is exact float equality.
@@ -495,7 +495,7 @@ namespace Graphics.Objects.Properties
                         }
                         break;
                     }
-                case EnumTagType.Digital:
+                case EnumTagType.Boolean:
                     {
                         if (KindaBoolean(value, out var valueBool))
                         {
@@ -507,7 +507,7 @@ namespace Graphics.Objects.Properties
                         }
                         break;
                     }
-                case EnumTagType.Time:
+                case EnumTagType.DateTime:
                     {
                         // A time is matched as a parsed DateTime in the current culture, so
                         // different text that gives the same instant still matches.
@@ -541,7 +541,7 @@ namespace Graphics.Objects.Properties
             var type = TagType;
             switch (type)
             {
-                case EnumTagType.Undefined:
+                case EnumTagType.None:
                 case EnumTagType.String:
                     {
                         var listValue = ConfigurationCollection
@@ -571,7 +571,7 @@ namespace Graphics.Objects.Properties
                         result = query.ToHashSet();
                         break;
                     }
-                case EnumTagType.Real:
+                case EnumTagType.Float:
                     {
                         // Reals use invariant text, so "1.50" and "1.5" group together as "1.5".
                         // Parsing still uses the current culture.
@@ -587,7 +587,7 @@ namespace Graphics.Objects.Properties
                         result = query.ToHashSet();
                         break;
                     }
-                case EnumTagType.Digital:
+                case EnumTagType.Boolean:
                     {
                         // A boolean becomes "True" or "False", so "1" and "true" are duplicates.
                         var listValue = ConfigurationCollection
@@ -602,7 +602,7 @@ namespace Graphics.Objects.Properties
                         result = query.ToHashSet();
                         break;
                     }
-                case EnumTagType.Time:
+                case EnumTagType.DateTime:
                     {
                         // Times are grouped on the invariant text of the parsed DateTime, so
                         // different spellings of the same moment collide.
@@ -641,7 +641,7 @@ namespace Graphics.Objects.Properties
                         }
                         break;
                     }
-                case EnumTagType.Real:
+                case EnumTagType.Float:
                     {
                         if (float.TryParse(value, out var valueFloat))
                         {
@@ -650,7 +650,7 @@ namespace Graphics.Objects.Properties
                         }
                         break;
                     }
-                case EnumTagType.Digital:
+                case EnumTagType.Boolean:
                     {
                         if (KindaBoolean(value, out var valueBool))
                         {
@@ -659,7 +659,7 @@ namespace Graphics.Objects.Properties
                         }
                         break;
                     }
-                case EnumTagType.Time:
+                case EnumTagType.DateTime:
                     {
                         if (DateTime.TryParse(value, out var valueDate))
                         {

@@ -134,7 +134,7 @@ namespace Graphics.Objects.Properties
                 if (etEnumerator.MoveNext())
                 {
                     var res = etEnumerator.Current.ErrorCode;
-                    if (res.Key == EnumTagStringErrors.EPC_NoError)
+                    if (res.Key == EnumTagStringErrors.NoError)
                     {
                         ITypeString tag = (ITypeString)etEnumerator.FindTag(etEnumerator.Current);
                         m_bAddressTag = tag != null && !(tag is TagManager);
@@ -243,7 +243,7 @@ namespace Graphics.Objects.Properties
                 if (etEnumerator.MoveNext())
                 {
                     var res = etEnumerator.Current.ErrorCode;
-                    if (res.Key == EnumTagStringErrors.EPC_NoError)
+                    if (res.Key == EnumTagStringErrors.NoError)
                     {
                         ITypeString tag = (ITypeString)etEnumerator.FindTag(etEnumerator.Current);
                         m_bAddressTag = tag != null && !(tag is TagManager);
@@ -590,7 +590,7 @@ namespace Graphics.Objects.Properties
                 if (etEnumerator.MoveNext())
                 {
                     var res = etEnumerator.Current.ErrorCode;
-                    if (res.Key == EnumTagStringErrors.EPC_NoError)
+                    if (res.Key == EnumTagStringErrors.NoError)
                     {
                         ITypeString tag = (ITypeString)etEnumerator.FindTag(etEnumerator.Current);
                         m_bAddressTag = tag != null && !(tag is TagManager);

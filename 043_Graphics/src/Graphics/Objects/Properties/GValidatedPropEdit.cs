@@ -262,6 +262,19 @@ public class GValidatedPropEdit : AbstractPropertyContainer, IDataErrorInfo, ICl
 		}
 
 	/// <summary>
+	/// The stored text as it is, read without the virtual Text (compares names, as GLocation._Left).
+	/// </summary>
+	[Browsable(false)]
+	[HidePropertyAttribute]
+	public string _Text
+		{
+		get
+			{
+			return text;
+			}
+		}
+
+	/// <summary>
 	/// Gets the lastly successfully applied value.
 	/// </summary>
 	[Browsable(false)]

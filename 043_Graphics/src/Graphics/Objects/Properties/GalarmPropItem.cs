@@ -169,6 +169,22 @@ namespace Graphics.Objects.Properties
 		}
 
 		/// <summary>
+		/// Whether the column shows the commentary typed when the alarm is acknowledged.
+		/// </summary>
+		public bool HasCommentary
+		{
+			get { return path_item == "COMMENTARY"; }
+		}
+
+		/// <summary>
+		/// Whether the column shows the time the alarm was acknowledged (the commentary's time).
+		/// </summary>
+		public bool HasTimestamp
+		{
+			get { return path_item == "ACKTIME"; }
+		}
+
+		/// <summary>
 		/// This property store the header of the clicked item in the property dialog.
 		/// </summary>
 		public string Header

@@ -124,12 +124,12 @@ namespace Graphics.Objects.ScriptObjects
 		/// </summary>
 		void IGWindow.Print(string title)
 		{
-			((GDocument)_window.Document).Print(_window.PanelContainer, title);
+			_window.Print(title);
 		}
 
 		void IGWindow.PrintTo(string printerName)
 		{
-			((GDocument)_window.Document).PrintTo(_window.PanelContainer, printerName);
+			_window.PrintTo(printerName);
 		}
 
 		double IGWindow.Height

@@ -309,7 +309,7 @@ namespace Graphics.Objects.Trend
             // carried over.
             DataSource = new ObservableTimeWindowedDatePointDataSource(initialDuration, initialDate);
 
-            new { plotter }.With(x =>
+            var x = new { plotter };
             {
                 // The Y mapping reads Value.Value, so a point whose value is empty throws when it
                 // is mapped. X is the timestamp as an OLE Automation date, counted in days, so one
@@ -318,7 +318,7 @@ namespace Graphics.Objects.Trend
                 H7qiT9decO = x.plotter.Viewport;
                 DataSource.SetXMapping(point => point.TimeStamp.ToOADate());
                 DataSource.SetYMapping(point => point.Value.Value);
-            });
+            }
         }
 
         /// <summary>

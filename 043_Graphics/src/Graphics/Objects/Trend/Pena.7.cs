@@ -109,7 +109,7 @@ namespace Graphics.Objects.Trend {
                             for (int i = 1; i < sb.Length; i++) {
                                 name = name + "." + sb[i];
                             }
-                            compiledTagName = (ScreenTagItem.NormalizeRuntimeCall(name) ?? "").ToString();
+                            compiledTagName = (Kernel.Tag.ScreenTagItem.NormalizeRuntimeCall(name) ?? "").ToString();
                         }
                     }
 
@@ -131,7 +131,7 @@ namespace Graphics.Objects.Trend {
                 // A lookup failure is treated like a missing tag, so the pen is flagged invalid
                 // instead of throwing.
                 tagProperty = ViewerTagManager.GetTagProperty(Tag + ";0", true);
-                isFocused = tagProperty != null && tagProperty.Type == EnumTagType.TT_ANALOG;
+                isFocused = tagProperty != null && tagProperty.Type == EnumTagType.Float;
             } catch (Exception) {
                 tagProperty = null;
                 isFocused = false;

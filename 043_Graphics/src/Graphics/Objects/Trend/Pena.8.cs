@@ -115,7 +115,7 @@ namespace Graphics.Objects.Trend
                                         Title = foundTag.Name.ValueString.Split('/')[1];
                                     }
                                 }
-                                else if (code.Key == Kernel.Tag.EnumTagStringErrors.TagNotFound)
+                                else if (code.Key == Kernel.Tag.EnumTagStringErrors.InvalidTag)
                                 {
                                     // Only TagNotFound is logged; other error codes leave foundTag
                                     // null without a message.
@@ -152,7 +152,7 @@ namespace Graphics.Objects.Trend
             if (activate)
             {
                 string text = tagProperty.ValueString;
-                if (tagProperty.Type == Kernel.Tag.EnumTagType.Real)
+                if (tagProperty.Type == Kernel.Tag.EnumTagType.Float)
                 {
                     ExponentialToDoubleConverter converter = new ExponentialToDoubleConverter();
                     // Real values are reformatted from exponential form to the configured number
@@ -269,7 +269,7 @@ namespace Graphics.Objects.Trend
                         InitialMin = -0.2;
                         InitialMax = 1.2;
                     }
-                    else if (penaTagProperty.Type == Kernel.Tag.EnumTagType.Integer || penaTagProperty.Type == Kernel.Tag.EnumTagType.Real)
+                    else if (penaTagProperty.Type == Kernel.Tag.EnumTagType.Integer || penaTagProperty.Type == Kernel.Tag.EnumTagType.Float)
                     {
                         // Integer and real tags take their limits from tag properties 9 and 10;
                         // values that fail to parse leave the previous limits.

@@ -111,7 +111,7 @@ namespace Graphics.Objects.Trend
             string valueString = info.ValueString;
             // Exponential tags are converted to a plain number with NumberOfDecimals before they
             // are shown as TagValue.
-            if (info.Type == Kernel.Tag.EnumTagType.EXPONENTIAL)
+            if (info.Type == Kernel.Tag.EnumTagType.Float)
             {
                 valueString = (new WPFHelpers.Converters.ExponentialToDoubleConverter()).Convert(valueString, info.GetType(), this.NumberOfDecimals, System.Globalization.CultureInfo.CurrentCulture).ToString(); ;
             }

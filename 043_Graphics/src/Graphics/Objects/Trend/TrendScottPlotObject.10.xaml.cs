@@ -100,7 +100,7 @@ public partial class TrendScottPlotObject : UserControl, INotifyPropertyChanged,
     {
         if (pens is not null)
         {
-            var tags = pens.Select(x => x.TagName).ToList();
+            var tags = pens.Select(x => x.Tag).ToList();
 
             // The same MinValue guard protects the history query's start time; an empty pen list
             // skips loading but still refreshes the chart.
@@ -128,7 +128,7 @@ public partial class TrendScottPlotObject : UserControl, INotifyPropertyChanged,
                                 // Only the first pen is flagged as first when its axis and signal
                                 // are rebuilt.
                                 var isFirst = pens.First() == pen;
-                                ConfigurePenAxis(pen, isFirst);
+                                MovePenToMainAxis(pen, isFirst);
                                 var newSignal = CreateSignalXY(pen.ScottPlotSource.xValues,
                                     pen.ScottPlotSource.yValues, pen, isFirst);
                                 pen.ScottPlotSource.SignalXY = newSignal;
@@ -137,7 +137,7 @@ public partial class TrendScottPlotObject : UserControl, INotifyPropertyChanged,
                             // History items hold every tag, so each pen keeps only its own rows
                             // before they are merged with its live points.
                             var historeyItems = historyItems is not null
-                                ? historyItems.Where(x => x.TagName == pen.TagName).ToArray()
+                                ? historyItems.Where(x => x.TagName == pen.Tag).ToArray()
                                 : new HistoryItem[0];
 
                             pen.CheckScottPlotValuesLength(historeyItems.Length);
@@ -193,7 +193,7 @@ public partial class TrendScottPlotObject : UserControl, INotifyPropertyChanged,
         Trend.Refresh();
 
         if (!string.IsNullOrEmpty(dataUnit))
-            _ = RefreshAsync();
+            _ = ActiveCheckTag_DelayThenProcessAsyncV2();
     }
 
     private TimeSpan GetVisibleDuration()

@@ -224,57 +224,16 @@ namespace Graphics.Objects.Trend
 		{
 			base.Dispatcher.BeginInvoke(new Action(delegate
 			{
-				SPCPen sPCPen;
-
 				if (isChecked)
 				{
-					// Positive and negative standard deviation lines share one SPCPen: turning one
-					// on reuses the existing opposite pen instead of creating a second.
-					if (type == "StandardDeviationPositive" && pen.SPCPens.Any(x => x.SPCPenAttribute.Type == "StandardDeviationNegative"))
+					// The SPC lines of a pen are the pens DicPenasSpc lists for it, tagged
+					// "<tag>_<type>": a line already shown is not added a second time.
+					if (GetSpcPen(pen, pen.Tag + "_" + type) == null)
 					{
-						sPCPen = pen.SPCPens.First(x => x.SPCPenAttribute.Type == "StandardDeviationNegative");
-					}
-					else if (type == "StandardDeviationNegative" && pen.SPCPens.Any(x => x.SPCPenAttribute.Type == "StandardDeviationPositive"))
-					{
-						sPCPen = pen.SPCPens.First(x => x.SPCPenAttribute.Type == "StandardDeviationPositive");
-					}
-					else
-					{
-						sPCPen = new SPCPen(new SPCPenAttribute
-						{
-							Type = type,
-							PenName = pen.Name
-						}, this);
-					}
-
-					// Copies the parent pen's Y axis list so the control line is drawn against the
-					// same scale.
-					sPCPen.Yaxis = pen.Yaxis.ToList();
-					double? value = sPCPen.SPCPenAttribute.Value;
-					// A null attribute Value means no statistic is available for this line, so an
-					// SPCPen of this type is removed instead of added. Single throws if the pen
-					// holds none or more than one SPCPen of the type.
-					if (value.HasValue)
-					{
-						if (type == "Average")
-						{
-							// The average line's scale starts at 0; the other types start at the
-							// attribute's BeginOfYScale, which must then have a value.
-							sPCPen.InitialMin = 0;
-							sPCPen.InitialMax = sPCPen.SPCPenAttribute.Value;
-						}
-						else
-						{
-							sPCPen.InitialMin = sPCPen.SPCPenAttribute.BeginOfYScale.Value;
-							sPCPen.InitialMax = sPCPen.SPCPenAttribute.Value;
-						}
-
-						AddPen(sPCPen);
-						UpdateScaleAddedPen(sPCPen);
-					}
-					else
-					{
-						RemovePen(pen.SPCPens.Single(x => x.SPCPenAttribute.Type == type));
+						// AddSpcPen draws the line on the parent pen's Y axis; ApplySpcValues puts
+						// it at the pen's current statistic (no value, no line).
+						AddSpcPen(pen, type, this.SpcThickness, this.SpcLineIndex);
+						ApplySpcValues(pen);
 					}
 
 					return;

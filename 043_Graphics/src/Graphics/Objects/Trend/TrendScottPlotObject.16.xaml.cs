@@ -133,7 +133,7 @@ namespace Graphics.Objects.Trend
           oEndDataTimePicker = null;
         }
 
-        axisLine = null;
+        axScottPlot = null;
         cursorLine = null;
         engine = null;
         propertyComparer = null;

@@ -57,21 +57,21 @@ namespace Graphics.Objects.Trend
 
             if (pena.SPC_Min)
             {
-                SetSpcTagValue(pena.Tag + "_Min", pena, min);
+                UpdateSpcLimitLine(pena.Tag + "_Min", pena, min);
                 if (min.HasValue)
                     pena.SpcMinValue = min.Value;
             }
 
             if (pena.SPC_Max)
             {
-                SetSpcTagValue(pena.Tag + "_Max", pena, max);
+                UpdateSpcLimitLine(pena.Tag + "_Max", pena, max);
                 if (max.HasValue)
                     pena.SpcMaxValue = max.Value;
             }
 
             if (pena.SPC_Average)
             {
-                SetSpcTagValue(pena.Tag + "_Average", pena, average);
+                UpdateSpcLimitLine(pena.Tag + "_Average", pena, average);
                 if (average.HasValue)
                     pena.SpcAvgValue = average.Value;
             }
@@ -80,8 +80,8 @@ namespace Graphics.Objects.Trend
             {
                 // Only the positive and negative deviations are written to tags; the plain
                 // deviation updates the pen alone.
-                SetSpcTagValue(pena.Tag + "_StandardDeviationPositive", pena, deviationPositive);
-                SetSpcTagValue(pena.Tag + "_StandardDeviationNegative", pena, deviationNegative);
+                UpdateSpcLimitLine(pena.Tag + "_StandardDeviationPositive", pena, deviationPositive);
+                UpdateSpcLimitLine(pena.Tag + "_StandardDeviationNegative", pena, deviationNegative);
 
                 if (deviation.HasValue)
                     pena.SpcDevValue = deviation.Value;

@@ -25,9 +25,9 @@ namespace Graphics.Objects.Trend
             {
                 if (IsOverlayMode)
                 {
-                    AddSignalProperies(si, p, first);
+                    AddScottPlotSignalXY(si, p, first);
                 }
-                Replace1PolySpcWithNearest2(!IsOverlayMode);
+                RefreshScaleButtonImage(!IsOverlayMode);
             }
             ApplySeriesStyle(si, p);
             return si;

@@ -47,7 +47,7 @@ namespace Graphics.Objects.Trend
                 // A null history is treated the same as an empty one.
                 if (vetAll == null) vetAll = new HistoryItem[0];
 
-                var initItems = vetAll.Where(e => e.Tag == p.Tag).ToArray();
+                var initItems = vetAll.Where(e => e.TagName == p.Tag).ToArray();
 
                 p.CheckScottPlotValuesLength(initItems.Length);
 
@@ -194,13 +194,13 @@ namespace Graphics.Objects.Trend
                                     System.Windows.Media.Color colorPen = firstPen.PenColor.Color;
                                     ScottPlot.Color scottPlotColor = new ScottPlot.Color(colorPen.R, colorPen.G, colorPen.B, colorPen.A);
 
-                                    TagAxisChanged(firstPen.Description == null || firstPen.Description == "" ? firstPen.Tag : firstPen.Description, scottPlotColor);
+                                    SetMainAxisStyle(firstPen.Description == null || firstPen.Description == "" ? firstPen.Tag : firstPen.Description, scottPlotColor);
                                 }
                             }
                         }
                         else
                         {
-                            TagAxisChanged("", ScottPlot.Colors.Black);
+                            SetMainAxisStyle("", ScottPlot.Colors.Black);
                         }
                     }
                 }

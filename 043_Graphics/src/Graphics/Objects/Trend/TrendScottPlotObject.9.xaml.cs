@@ -19,7 +19,7 @@ namespace Graphics.Objects.Trend
             {
                 VerticalLine line = null;
                 if (cursorLine != null)
-                    line = selectedLine as VerticalLine;
+                    line = axScottPlot as VerticalLine;
 
                 if (line != null)
                 {
@@ -51,7 +51,7 @@ namespace Graphics.Objects.Trend
                     return;
                 }
 
-                SyncPenLimits();
+                SyncPenLimitsFromAxes();
                 Trend.Refresh();
                 SyncCursorTimestamp(null);
             }
@@ -111,7 +111,7 @@ namespace Graphics.Objects.Trend
                     ScottPlot.Control.StandardActions.ZoomIn(Trend.Plot.PlotControl, pixel, new ScottPlot.Control.LockedAxes(lockHorizontal, lockVertical));
                 else
                     ScottPlot.Control.StandardActions.ZoomOut(Trend.Plot.PlotControl, pixel, new ScottPlot.Control.LockedAxes(lockHorizontal, lockVertical));
-                SyncPenLimits();
+                SyncPenLimitsFromAxes();
             }
             catch
             {

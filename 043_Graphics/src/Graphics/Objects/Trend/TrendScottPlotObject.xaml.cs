@@ -104,7 +104,7 @@ namespace Graphics.Objects.Trend
                 Trend.MouseDown += OnPlotMouseDown;
                 Trend.MouseUp += OnPlotMouseUp;
                 Trend.MouseMove += OnPlotMouseMove;
-                Trend.PreviewMouseWheel += Scroll;
+                Trend.PreviewMouseWheel += OnPlotMouseWheel;
 
                 playTimer = new DispatcherTimer();
                 playTimer.Tick += new EventHandler(OnTimerTick);

@@ -153,9 +153,9 @@ public partial class TrendScottPlotObject : UserControl, INotifyPropertyChanged,
 
             try
             {
-                SyncPenLimits();
+                SyncPenLimitsFromAxes();
 
-                // The visible span measured before SyncPenLimits is kept, ending at the bottom
+                // The visible span measured before SyncPenLimitsFromAxes is kept, ending at the bottom
                 // axis maximum.
                 UpdateDurationEnd(duration, DateTime.FromOADate(Trend.Plot.Axes.Bottom.Max), "", 2);
 

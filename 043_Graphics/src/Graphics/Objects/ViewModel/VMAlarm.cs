@@ -184,11 +184,11 @@ namespace Graphics.Objects.ViewModel
         _alarm.Group.ValueString = "Group";
       }
 
-      if (state == EnumAlarmState.Returned) {
+      if (state == EnumAlarmState.ReturnedUnack) {
         if (_alarm.ReturnTime != null) {
           _alarm.ReturnTime.ValueDateTime = DateTime.Now;
         }
-      } else if (state == EnumAlarmState.Acknowledged) {
+      } else if (state == EnumAlarmState.ActiveAck) {
         if (_alarm.AckTime != null) {
           _alarm.AckTime.ValueDateTime = DateTime.Now;
         }
@@ -625,7 +625,7 @@ namespace Graphics.Objects.ViewModel
       {
         if (AlarmItem != null) {
           EnumAlarmState state = AlarmStateEnum;
-          if (state == EnumAlarmState.Acknowledged || state == EnumAlarmState.ReturnedAcknowledged) {
+          if (state == EnumAlarmState.ActiveAck || state == EnumAlarmState.ReturnedAck) {
             return AlarmItem.AckCommentary;
           }
 
@@ -633,7 +633,7 @@ namespace Graphics.Objects.ViewModel
         }
 
         if (Alarm != null) {
-          if (Alarm.AlarmStateEnum == EnumAlarmState.Acknowledged || Alarm.AlarmStateEnum == EnumAlarmState.ReturnedAcknowledged) {
+          if (Alarm.AlarmStateEnum == EnumAlarmState.ActiveAck || Alarm.AlarmStateEnum == EnumAlarmState.ReturnedAck) {
             return Alarm.Commentary;
           }
         }
@@ -1040,7 +1040,7 @@ namespace Graphics.Objects.ViewModel
       AlarmItem.AckCommentary = commentary;
 
       EnumAlarmState enumAlarmState = (AlarmState != null) ? (EnumAlarmState)AlarmState.ValueInt : AlarmStateEnum;
-      if (enumAlarmState == EnumAlarmState.Active || enumAlarmState == EnumAlarmState.Returned) {
+      if (enumAlarmState == EnumAlarmState.ActiveUnack || enumAlarmState == EnumAlarmState.ReturnedUnack) {
         if (Ack != null) {
           Ack.ValueBool = !Ack.ValueBool;
         }

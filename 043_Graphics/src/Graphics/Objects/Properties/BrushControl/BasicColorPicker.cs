@@ -77,6 +77,23 @@ namespace Graphics.Objects.Properties.BrushControl
             }
         }
 
+        /// <summary>How the entries show (DisplayTemplateSelector picks the entry template by it).</summary>
+        public enum DisplayTypes
+        {
+            OnlyText,
+            ColorAndText,
+            OnlyColor
+        }
+
+        /// <summary>The swatches show their colour only, unless set otherwise.</summary>
+        public DisplayTypes DisplayType { get; set; } = DisplayTypes.OnlyColor;
+
+        /// <summary>Clears the picked colour (nothing selected).</summary>
+        public void CleanControl()
+        {
+            SelectedColorIndex = -1;
+        }
+
         public void SetChanged(string propertyName)
         {
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));

@@ -1,0 +1,15 @@
+using Kernel.Tag;
+
+namespace Graphics
+{
+    public partial class GExpr
+    {
+        // Raised by the constructor (wecMlfTiol) and by deserialization (isFormLoading); no piece
+        // reads them yet.
+        private bool wecMlfTiol;
+        private bool isFormLoading;
+
+        // Obfuscated name of the reference-counted tag subscription used by LoadTagProperty.
+        private void sYwM1gOXry(ITagProperty tagProperty) => SubscribeTagProperty(tagProperty);
+    }
+}

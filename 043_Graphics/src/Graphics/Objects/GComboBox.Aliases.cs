@@ -1,0 +1,29 @@
+using System.Windows.Controls;
+using Graphics.Objects.Properties;
+
+namespace Graphics.Objects
+{
+    /// <summary>
+    /// Other names the pieces of the combo box use for its fields: the WPF combo box is
+    /// "template", the e-signature "esign", the selected-index expression "selectedIndex_", the
+    /// font that of the item list.
+    /// </summary>
+    public partial class GComboBox
+    {
+        private ComboBox comboBox { get => template; set => template = value; }
+        private ComboBox UGHUTS5CVH => template;
+        private ComboBox comboBoxControl => template;
+        private ComboBox _combobox => template;
+        private ComboBox m_changingComponent => template;
+        private GEsignConfig esignConfig { get => esign; set => esign = value; }
+        private GEsignConfig d1SUdpacZT => esign;
+        private GExpr hG1UDoic8c => selectedIndex_;
+        private GExpr valueExpression { get => selectedIndex_; set => selectedIndex_ = value; }
+
+        private GFont font
+        {
+            get => itemsList?.Font;
+            set { if (itemsList != null) itemsList.Font = value; }
+        }
+    }
+}

@@ -1,0 +1,26 @@
+namespace Graphics.Objects
+{
+    /// <summary>
+    /// Other names the pieces of the viewer use for its state: whether the data source is a
+    /// screen tag (.15 sets it from the screen tag table, .42 from the document's screen tags;
+    /// .24 and the row refresh read it), whether the tag came from resolving the data source as
+    /// a reference (isDynamicReload, as .4 sets it) and whether it is a dynamic vector.
+    /// </summary>
+    public partial class MultiTagViewer
+    {
+        private bool IsScreenTag;
+        private bool i5q1OGgvor { get => IsScreenTag; set => IsScreenTag = value; }
+        private bool isOnSubscribe => IsScreenTag;
+        private bool tagResolved { get => isDynamicReload; set => isDynamicReload = value; }
+
+        /// <summary>The data source names a dynamic vector (its HTML reload unsubscribes first).</summary>
+        private bool isDynamicVectorSource;
+        private bool xex1dhefY0 { get => isDynamicVectorSource; set => isDynamicVectorSource = value; }
+
+        private sealed partial class PredicateCache
+        {
+            /// <summary>The shared instance, as ImageFilter.CachedFilter; nothing assigns it yet.</summary>
+            internal static PredicateCache CachedInstance;
+        }
+    }
+}

@@ -1,0 +1,91 @@
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Windows;
+using System.Windows.Media;
+using ScottPlot;
+using ScottPlot.Plottables;
+using Timer = System.Threading.Timer;
+
+namespace Graphics.Objects.Trend
+{
+    /// <summary>
+    /// Other names the pieces of the trend use for its fields, and the state Add_Click hands to
+    /// the dispatcher.
+    /// </summary>
+    public partial class TrendScottPlotObject
+    {
+        private bool ubkNwinJCa { get => IsOverlayMode; set => IsOverlayMode = value; }
+        private double FEaN8BFt04 { get => BottomLimit; set => BottomLimit = value; }
+        private double rfiNHTFoVw { get => TopLimit; set => TopLimit = value; }
+        private ObservableCollection<Pena> kEqNWhAO1j => Pens;
+        private IAxis QI7NcaRwtj { get => xAxis; set => xAxis = value; }
+        private Timer CVpNY5iPCh { get => refreshTimer; set => refreshTimer = value; }
+        private bool t6HN53Ki8V { get => IsLive; set => IsLive = value; }
+        private AxisLine Ab0NncMILY { get => axScottPlot; set => axScottPlot = value; }
+
+        /// <summary>
+        /// Backing field of ShowToolbar.
+        /// </summary>
+        private bool xmdNkCEcap;
+
+        /// <summary>
+        /// The toolbar's visibility as ShowToolbar sets it.
+        /// </summary>
+        public Visibility ToolbarVisibility => xmdNkCEcap ? Visibility.Visible : Visibility.Collapsed;
+
+        /// <summary>
+        /// What Add_Click hands to the dispatcher: the trend and the button pressed.
+        /// </summary>
+        private sealed class DispatchState
+        {
+            public TrendScottPlotObject Plot;
+            public object Parent;
+
+            /// <summary>
+            /// Lets the user define a new pen (tag, colour, limits) and adds it to the trend.
+            /// </summary>
+            internal void ShowPenDialog()
+            {
+                Graphics.Dialogs.TrendPenaDlg dialog = new Graphics.Dialogs.TrendPenaDlg(new Pena(null), new Dictionary<string, string>(), true, Plot.additionalPens, true);
+                try
+                {
+                    dialog.Owner = WPFHelpers.WPFHelper.GetVisualParent<Window>(Parent as Visual);
+                    if (dialog.Owner != null)
+                        dialog.WindowStartupLocation = WindowStartupLocation.CenterOwner;
+                    dialog.ShowDialog();
+                }
+                catch
+                {
+                }
+
+                if (dialog.DialogResult != true)
+                    return;
+
+                Pena pen = dialog.Edited;
+                pen.OriginalTag = pen.Tag;
+                Plot.AddPen(pen, null);
+            }
+        }
+
+        /// <summary>
+        /// Finds the pen of one tag (GetCursorValue).
+        /// </summary>
+        private sealed class TagNameComparer
+        {
+            public string TagName;
+
+            internal bool MatchesTag(Pena pen) => pen != null && pen.Tag == TagName;
+        }
+
+        /// <summary>
+        /// A pen whose cursor value text is to be refreshed on the control's thread.
+        /// </summary>
+        private sealed class CursorUpdateContext
+        {
+            public TrendScottPlotObject Owner;
+            public Pena Target;
+
+            internal void UpdateCursorValue() => Owner.UpdateCursorValue(Target);
+        }
+    }
+}
