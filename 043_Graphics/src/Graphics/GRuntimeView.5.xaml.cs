@@ -146,9 +146,29 @@ namespace Graphics
                     commandHook = new HwndSourceHook(HandleSystemCommand);
                     RityLmOQP4.AddHook(commandHook);
                 }
+
+                ProcessAsync();
             }
             catch
             {
+            }
+        }
+
+        private async Task ProcessAsync()
+        {
+            // The short delay lets the dock layout build before the first document is chosen.
+            await Task.Delay(100);
+            if (winHost.LayoutRoot != null)
+            {
+                var doc = winHost.LayoutRoot.Descendents().OfType<Xceed.Wpf.AvalonDock.Layout.LayoutDocument>().FirstOrDefault();
+                if (doc != null)
+                {
+                    // Setting IsSelected on an already selected document would change nothing, so
+                    // it is activated instead.
+                    if (doc.IsSelected)
+                        doc.IsActive = true;
+                    else doc.IsSelected = true;
+                }
             }
         }
 
@@ -172,6 +192,7 @@ namespace Graphics
         public void UpdateScreenTagReference()
         {
             UpdateScreenTags(ref document);
+            DispatchGraphicUpdates();
         }
 
         private void UpdateScreenTags(ref GDocument doc)

@@ -204,6 +204,29 @@ namespace Graphics {
         #endregion
         #endregion
 
+        #region Renderers
+
+        /// <summary>
+        /// Only remote IO and alarm summary elements are redrawn; each redraw is queued at
+        /// background priority so input and layout run first.
+        /// </summary>
+        void DispatchGraphicUpdates() {
+            foreach (var item in document.Items.Cast<IGraphicObject>().Where(r => r.IsRemoteIOElement || r.IsAlarmSummaryElement).ToList()) {
+                GRuntimeView g = this;
+                // Copies of the loop variables are captured by each queued action.
+                IGraphicObject i = item;
+
+                // Dispatcher.CurrentDispatcher is the dispatcher of the calling thread, so the
+                // redraws run on whichever thread calls this.
+                Dispatcher.CurrentDispatcher.BeginInvoke((Action)(() => i.RenderObjectContent(true, g)), DispatcherPriority.Background);
+            }
+        }
+
+        void QueueGraphicUpdate(IGraphicObject graphicObject) {
+            Dispatcher.CurrentDispatcher.BeginInvoke((Action)(() => graphicObject.RenderObjectContent(true, this)), DispatcherPriority.Background);
+        }
+
+        #endregion
 
         #endregion
 
