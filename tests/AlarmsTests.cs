@@ -8,27 +8,12 @@ using Kernel.Helpers;
 using Kernel.Security;
 using Kernel.Tag;
 using Xunit;
+using static Tests.Poll;
 
 namespace Tests
 {
 	public class AlarmsTests
 	{
-		/// <summary>
-		/// Polls until the condition holds; the engine handles tag events on its own thread and
-		/// writes the history on a pool thread, as in the runtime (slow on a loaded machine).
-		/// </summary>
-		private static bool WaitFor(Func<bool> condition, int milliseconds = 15000)
-		{
-			var watch = System.Diagnostics.Stopwatch.StartNew();
-			while (watch.ElapsedMilliseconds < milliseconds)
-			{
-				if (condition())
-					return true;
-				Thread.Sleep(50);
-			}
-			return condition();
-		}
-
 		private static List<EnumAlarmState> History(AEngine engine)
 		{
 			var items = new List<Tuple<string, AlarmFields>> { Tuple.Create("Level", AlarmFields.Hi) };

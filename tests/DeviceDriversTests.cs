@@ -7,6 +7,7 @@ using Kernel.Helpers;
 using Kernel.Security;
 using Kernel.Tag;
 using Xunit;
+using static Tests.Poll;
 
 namespace Tests
 {
@@ -21,18 +22,6 @@ namespace Tests
 		private const string Unreachable = "192.0.2.1"; // documentation range: never a device here
 
 		private static ITagProperty Tag(string tag) => TagManager.GetRuntimeTagPropertyFromTagName(tag);
-
-		private static bool WaitFor(Func<bool> condition, int milliseconds = 15000)
-		{
-			var watch = System.Diagnostics.Stopwatch.StartNew();
-			while (watch.ElapsedMilliseconds < milliseconds)
-			{
-				if (condition())
-					return true;
-				Thread.Sleep(50);
-			}
-			return condition();
-		}
 
 		private static int Int(string tag) => Convert.ToInt32(Tag(tag).Value);
 

@@ -7,24 +7,13 @@ using Kernel.Helpers;
 using Kernel.Security;
 using Kernel.Tag;
 using Xunit;
+using static Tests.Poll;
 
 namespace Tests
 {
 	public class DriverTests
 	{
 		private static ITagProperty Tag(string tag) => TagManager.GetRuntimeTagPropertyFromTagName(tag);
-
-		private static bool WaitFor(Func<bool> condition, int milliseconds = 10000)
-		{
-			var watch = System.Diagnostics.Stopwatch.StartNew();
-			while (watch.ElapsedMilliseconds < milliseconds)
-			{
-				if (condition())
-					return true;
-				Thread.Sleep(50);
-			}
-			return condition();
-		}
 
 		/// <summary>
 		/// A driver document with two tags on the example plug-in (TordaLinExample, manifest

@@ -7,6 +7,7 @@ using Kernel.Engine;
 using Kernel.Helpers;
 using Kernel.Tag;
 using Xunit;
+using static Tests.Poll;
 
 namespace Tests
 {
@@ -15,21 +16,6 @@ namespace Tests
 		private static int Value(string tag) => Convert.ToInt32(TagManager.GetRuntimeTagPropertyFromTagName(tag).Value);
 
 		private static void SetValue(string tag, int value) => TagManager.GetRuntimeTagPropertyFromTagName(tag).Value = value;
-
-		/// <summary>
-		/// Polls until the condition holds; the engine works on its own thread as in the runtime.
-		/// </summary>
-		private static bool WaitFor(Func<bool> condition, int milliseconds = 5000)
-		{
-			var watch = System.Diagnostics.Stopwatch.StartNew();
-			while (watch.ElapsedMilliseconds < milliseconds)
-			{
-				if (condition())
-					return true;
-				Thread.Sleep(50);
-			}
-			return condition();
-		}
 
 		[Fact]
 		public void TriggersOnATagAConditionAndAnIntervalRunTheirActionsAndABadOneIsRefused()

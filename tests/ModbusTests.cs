@@ -10,6 +10,7 @@ using Kernel.Helpers;
 using Kernel.Security;
 using Kernel.Tag;
 using Xunit;
+using static Tests.Poll;
 
 namespace Tests
 {
@@ -22,18 +23,6 @@ namespace Tests
 		private static ITagProperty Tag(string tag) => TagManager.GetRuntimeTagPropertyFromTagName(tag);
 
 		private static int Int(string tag) => Convert.ToInt32(Tag(tag).Value);
-
-		private static bool WaitFor(Func<bool> condition, int milliseconds = 15000)
-		{
-			var watch = System.Diagnostics.Stopwatch.StartNew();
-			while (watch.ElapsedMilliseconds < milliseconds)
-			{
-				if (condition())
-					return true;
-				Thread.Sleep(50);
-			}
-			return condition();
-		}
 
 		/// <summary>
 		/// A new project with Integer tags, one driver document Ch1/Dev1 of the given type on the

@@ -9,6 +9,7 @@ using Kernel.Helpers;
 using Kernel.Security;
 using Kernel.Tag;
 using Xunit;
+using static Tests.Poll;
 
 namespace Tests
 {
@@ -20,18 +21,6 @@ namespace Tests
 	public class NetDriversTests
 	{
 		private static ITagProperty Tag(string tag) => TagManager.GetRuntimeTagPropertyFromTagName(tag);
-
-		private static bool WaitFor(Func<bool> condition, int milliseconds = 30000)
-		{
-			var watch = System.Diagnostics.Stopwatch.StartNew();
-			while (watch.ElapsedMilliseconds < milliseconds)
-			{
-				if (condition())
-					return true;
-				Thread.Sleep(50);
-			}
-			return condition();
-		}
 
 		private static int Int(string tag) => Convert.ToInt32(Tag(tag).Value);
 

@@ -8,23 +8,12 @@ using TunnelingEditor;
 using TunnelingEditor.Utils;
 using TunnelingEngine;
 using Xunit;
+using static Tests.Poll;
 
 namespace Tests
 {
 	public class TunnelingTests
 	{
-		private static bool WaitFor(Func<bool> condition, int milliseconds = 5000)
-		{
-			var watch = System.Diagnostics.Stopwatch.StartNew();
-			while (watch.ElapsedMilliseconds < milliseconds)
-			{
-				if (condition())
-					return true;
-				Thread.Sleep(50);
-			}
-			return condition();
-		}
-
 		/// <summary>
 		/// A tunneling document (made as TunUtil makes it) links @Source to @Target: the engine the
 		/// runtime starts copies the source's value to the target at start and on each change.

@@ -7,23 +7,12 @@ using Kernel.Tag;
 using VXLEditor;
 using VXLEngine;
 using Xunit;
+using static Tests.Poll;
 
 namespace Tests
 {
 	public class VxlTests
 	{
-		private static bool WaitFor(Func<bool> condition, int milliseconds = 5000)
-		{
-			var watch = System.Diagnostics.Stopwatch.StartNew();
-			while (watch.ElapsedMilliseconds < milliseconds)
-			{
-				if (condition())
-					return true;
-				Thread.Sleep(50);
-			}
-			return condition();
-		}
-
 		/// <summary>
 		/// A project with two tags linked to the VXL document "Peer" (items Speed and Level of the
 		/// VXL server at 127.0.0.1:port).

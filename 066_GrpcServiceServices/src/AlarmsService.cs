@@ -837,10 +837,8 @@ namespace GrpcService.Services
 
         public AlarmsService()
         {
-            // The start-up of a headless service made here (MySettings.MySettings.Initialize(),
-            // Kernel.TagsDriver.TagsDriverService.Initialize()) has no implementation in the product:
-            // the runtime (SharedRunTimeLibrary.RunTimeManager) loads the settings and starts the
-            // engines before it hosts this server in-process, as 065's AlarmsService expects.
+            // The runtime (SharedRunTimeLibrary.RunTimeManager) loads the settings and starts the
+            // engines before it hosts this server in-process.
         }
 
         static AlarmsService()

@@ -34,8 +34,6 @@ namespace GrpcService.Services
 
         public FileService(ILogger<FileService> logger)
         {
-            // LogicHelper.Init(ApplicationType.GrpcServiceLnx) has no implementation in the product;
-            // 065's FileService, the other version of this class, does without it.
             _logger = logger;
         }
 
