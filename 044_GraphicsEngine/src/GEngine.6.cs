@@ -29,6 +29,7 @@ namespace GraphicsEngine
             if (IsRunning)
                 return true;
 
+            Graphics.SaveCommandGraphic.OpenGraphic = (graphic, isOpenedSystemTray) => openGraphic(graphic, isOpenedSystemTray);
             try
             {
                 switch (type)

@@ -86,3 +86,12 @@ namespace Xceed.Wpf.AvalonDock.Layout
 		}
 	}
 }
+
+namespace Xceed.Wpf.AvalonDock
+{
+	/// <summary>The dock host: holds the layout of its documents.</summary>
+	public class DockingManager
+	{
+		public Layout.LayoutRoot LayoutRoot { get; set; }
+	}
+}

@@ -9,6 +9,7 @@ using Editors;
 using Graphics.Objects.ScriptObjects;
 using Kernel.Tag;
 using WPFHelpers;
+using Xceed.Wpf.AvalonDock.Layout;
 
 namespace Graphics
 {

@@ -169,6 +169,9 @@ namespace Graphics
         /// <summary>The stored screen's parameters applied on the first load (OpenGraphic).</summary>
         private void ttDaOYafJv(Window window, Dictionary<string, object> parameters) => OpenGraphic(window, parameters);
 
+        /// <summary>The dock host of a docked runtime window; a window of this version has none.</summary>
+        private Xceed.Wpf.AvalonDock.DockingManager winHost;
+
         /// <summary>Unregisters an object of the document (Dispose).</summary>
         private void nefaf3gKE7(IGraphicObject item) => UnRegisterGraphicObject(item);
 

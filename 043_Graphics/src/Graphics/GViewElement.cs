@@ -100,6 +100,14 @@ namespace Graphics
 
         #endregion
 
+        private readonly Objects.LinkGraphicToCodeError linkGraphicToCodeError = new Objects.LinkGraphicToCodeError();
+
+        [Browsable(false)]
+        public Objects.LinkGraphicToCodeError LinkGraphicToCodeError
+        {
+            get { return linkGraphicToCodeError; }
+        }
+
         #region GValidatedPropEdit Name
 
         private GValidatedPropEdit m_Name;

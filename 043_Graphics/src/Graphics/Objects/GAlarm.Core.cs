@@ -204,5 +204,12 @@ namespace Graphics.Objects
         private ITagProperty GetVariableData(string tagName) => FindTag(tagName);
 
         private bool CheckTagName(string tagName) => FindTag(tagName) != null;
+
+        /// <summary>After a re-sort the user may sort the grid's columns, except in the event and
+        /// history view, whose rows are merged occurrences.</summary>
+        private void POOs0pHsov(bool canUserSort)
+        {
+            alarmGrid.CanUserSortColumns = canUserSort;
+        }
     }
 }

@@ -10,6 +10,10 @@ namespace Graphics.Objects
 {
     public partial class GCheckBox : AbstractGObjectWithActionRotatable, ICloneable, INumberOfDecimals, IEventHandler, IScriptSetText
     {
+        /// <summary>CSS that a template adds to the label's style in the web page.</summary>
+        [Browsable(false)]
+        public string TemplateHTMLModifier { get; set; } = string.Empty;
+
         [Browsable(false)]
         public bool NeedCheckDecimals
         {

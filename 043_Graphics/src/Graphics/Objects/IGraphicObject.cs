@@ -193,5 +193,15 @@ namespace Graphics.Objects
         void UpdateLanguageChanged();
         void SetObjectInitValues();
         void InitializeCacheFunctions();
+
+        /// <summary>The object's identity in the editor's messages: its name.</summary>
+        string Id => Name.Text;
+        /// <summary>The object's link to the screen's script view and the errors that link reports.</summary>
+        LinkGraphicToCodeError LinkGraphicToCodeError { get; }
+        /// <summary>Remote IO and alarm summary elements are redrawn when the screen tags change;
+        /// no object of this version is one.</summary>
+        bool IsRemoteIOElement => false;
+        bool IsAlarmSummaryElement => false;
+        void RenderObjectContent(bool force, GRuntimeView view) { }
     }
 }
