@@ -8,6 +8,8 @@ namespace Tests
 	/// <summary>
 	/// The project-settings step of the migrator (Migrator.CheckVersions: CheckVersionProjectSettings,
 	/// then UpgradeVersionProjectSettings), which runs before the editors' documents are upgraded.
+	/// CheckVersions itself is not called: its body names WPF types (MessageBoxButton, Visibility),
+	/// so on Linux it fails to load PresentationFramework before its first line runs.
 	/// </summary>
 	public class MigratorTests
 	{

@@ -504,7 +504,7 @@ namespace RuleBasedSystemEngine
 
                 if (activate)
                 {
-                    ITagEvent e = CreateEvent(Kernel.Engine.EngEventType.TagEventReceived, TagEventType.ChangeValue) as ITagEvent;
+                    ITagEvent e = CreateEvent(Kernel.Engine.EngEventType.Simple, TagEventType.Asynchronous) as ITagEvent;
 
                     e.Id = id;
 

@@ -414,7 +414,7 @@ namespace ValroVo.CustomLogic
             // the minimum to 113 at the maximum. For example, with min 0, max 200 and value 100:
             // the offset is 100, the scale is 0.5 per unit, that gives 50 percent, 50 × 2.31 =
             // 115.5, and the angle is -2.5.
-            double MinValue = (double)fValue.GetMember(".MinValue", new Kernel.Tag.ScriptTagMember[] { }).Value;
+            double MinValue = (double)fValue.GetMember(".MinValue").Value;
 
         
             double RelativeValue = (double)(fValue.Value - (Kernel.Tag.ScriptVar)MinValue);
@@ -423,7 +423,7 @@ namespace ValroVo.CustomLogic
         
             // This is percent per unit of value, so multiplying it by RelativeValue gives the
             // position as 0–100 within the range.
-            double RelativeMaxValue = (double)((Kernel.Tag.ScriptVar)100d / (fValue.GetMember(".MaxValue", new Kernel.Tag.ScriptTagMember[] { }).Value - fValue.GetMember(".MinValue", new Kernel.Tag.ScriptTagMember[] { }).Value));
+            double RelativeMaxValue = (double)((Kernel.Tag.ScriptVar)100d / (fValue.GetMember(".MaxValue").Value - fValue.GetMember(".MinValue").Value));
             ;
 
 
@@ -462,11 +462,11 @@ namespace ValroVo.CustomLogic
             // later ones stay null in the returned array of three.
             try
             {
-                Dynamic_Tag_Var_For_Script[0] = /*Tag=*/ fValue.GetMember(".MinValue", new Kernel.Tag.ScriptTagMember[] { })
+                Dynamic_Tag_Var_For_Script[0] = /*Tag=*/ fValue.GetMember(".MinValue")
                         .GetSubscribedProperty();
             			Dynamic_Tag_Var_For_Script[1] = /*Tag=*/ fValue
                     .GetSubscribedProperty();
-            			Dynamic_Tag_Var_For_Script[2] = /*Tag=*/ fValue.GetMember(".MaxValue", new Kernel.Tag.ScriptTagMember[] { })
+            			Dynamic_Tag_Var_For_Script[2] = /*Tag=*/ fValue.GetMember(".MaxValue")
                         .GetSubscribedProperty();
             			
 

@@ -160,7 +160,7 @@ namespace GraphicsEngine
                             oDoc.InitializeCacheFunctions();
                             // Tabs of a reused view are re-initialised with the tab that was
                             // selected when it was cached.
-                            var items = oDoc.Items.Where(f=>f.FullName.Contains("GTab") || f.FullName.Contains("VCT"));
+                            var items = oDoc.Items.Where(f=>f.GetType().FullName.Contains("GTab") || f.GetType().FullName.Contains("VCT"));
                             if (items != null)
                             {
                                 foreach (var aux in items)
@@ -173,7 +173,7 @@ namespace GraphicsEngine
 
                             GEngineHelper.AddOnOpenActionToExecute(oDoc.FullName, () => oDoc.InvokeOnOpenAction());
                             GEngineHelper.ExecutePendingActions();
-                            var gviewElement = oDoc.Items.FirstOrDefault(f=>f.FullName.Contains("TSVGView")||f.FullName.Contains("GTape")||f.FullName.Contains("TPena")||f.FullName.Contains("TPressure")) as GViewElement;
+                            var gviewElement = oDoc.Items.FirstOrDefault(f=>f.GetType().FullName.Contains("TSVGView")||f.GetType().FullName.Contains("GTape")||f.GetType().FullName.Contains("TPena")||f.GetType().FullName.Contains("TPressure")) as GViewElement;
                             if (gviewElement != null)
                             {
                                 // Only the first matching view element gets its timer restarted.
@@ -217,17 +217,17 @@ namespace GraphicsEngine
                 if (screen.IsCaching)
                     gdocument.IsCaching = true;
                 gdocument.Subscribe(this, true);
-                foreach (var mView in gdocument.Items.Where(f=>f.FullName.Contains("MultiTagViewer")).ToList())
+                foreach (var mView in gdocument.Items.Where(f=>f.GetType().FullName.Contains("MultiTagViewer")).ToList())
                     HookUpdateMTVDynamic(mView as MultiTagViewer);
                 gdocument.SubscribeObjects(this, true);
                 if (screen.IsCaching)
                     gdocument.IsCaching = false;
                 // Nested group screens are gathered from the top level and from the direct
-                // children of each GTab, but no deeper.
-                var allGGroupScreens = gdocument.Items.Where(f=>f.FullName.Contains("GGroupScreen")).ToList();
-                foreach (var mScreen in gdocument.Items.Where(f=>f.FullName.Contains("GTab")))
+                // children of each user object, but no deeper.
+                var allGGroupScreens = gdocument.Items.Where(f=>f.GetType().FullName.Contains("GGroupScreen")).ToList();
+                foreach (var mScreen in gdocument.Items.Where(f=>f.GetType().FullName.Contains("GUserObject")))
                 {
-                    var groups = ((GUserObject) mScreen).Children.Where(f=>f.FullName.Contains("GGroupScreen")).ToList();
+                    var groups = ((GUserObject) mScreen).Children.Where(f=>f.GetType().FullName.Contains("GGroupScreen")).ToList();
                     allGGroupScreens.AddRange(groups);
                 }
                 foreach (var mScreen in allGGroupScreens)
@@ -238,7 +238,7 @@ namespace GraphicsEngine
                     if (groupScreen.InitialScreenList.SelectedIndex != 0)
                         OpenScreen(groupScreen, groupScreen.InitialScreenList.Options[groupScreen.InitialScreenList.SelectedIndex]);
                 }
-                foreach (var mTab in gdocument.Items.Where(f=>f.FullName.Contains("GTab")))
+                foreach (var mTab in gdocument.Items.Where(f=>f.GetType().FullName.Contains("GTab")))
                     GraphicsManager.UpdateGTabItems((GTab) mTab, this, true, "", false);
                 // Pre-caching builds the view without applying initial tags or running the on-open
                 // action; those run when the cached view is later shown.
@@ -253,7 +253,7 @@ namespace GraphicsEngine
                     GEngineHelper.AddOnOpenActionToExecute(gdocument.FullName, () => gdocument.InvokeOnOpenAction());
                     GEngineHelper.ExecutePendingActions();
                 }
-                // The Pena objects are marked indexed after the current work on the window's
+                // The Pena objects are marked cached after the current work on the window's
                 // dispatcher, and only if the document is still cached when the callback runs.
                 if (gdocument.Window is DispatcherObject)
                     ((DispatcherObject) gdocument.Window).Dispatcher.BeginInvoke(new Action(() =>
@@ -264,7 +264,7 @@ namespace GraphicsEngine
                         if (list == null)
                             return;
                         foreach (var obj in list)
-                            ((Pena) obj).Indexed = true;
+                            ((Pena) obj).IsCached = true;
                     }), DispatcherPriority.Send);
                 else
                     Dispatcher.CurrentDispatcher.BeginInvoke(new Action(() =>
@@ -275,7 +275,7 @@ namespace GraphicsEngine
                         if (list == null)
                             return;
                         foreach (var pena in list)
-                            ((Pena) pena).Indexed = true;
+                            ((Pena) pena).IsCached = true;
                     }), DispatcherPriority.Send);
             }
         }

@@ -167,6 +167,101 @@ namespace GraphicsEngine
             UpdateReadOnlyObjects();
             UpdateTaskbarAccess(SecurityHandler.CanAccessTaskbar);
         }
+
+        /// <summary>
+        /// Recomputes, after a login or logoff, which objects of the open screens the user may
+        /// edit or act on.
+        /// </summary>
+        public static void UpdateEditDoActionComponents()
+        {
+            foreach (GDocument document in OpenDocuments())
+                foreach (IGraphicObject item in document.Items)
+                    item.UpdateEditDoActionComponents();
+        }
+
+        /// <summary>
+        /// Recomputes, after a login or logoff, which objects of the open screens are read-only.
+        /// </summary>
+        public static void UpdateReadOnlyObjects()
+        {
+            foreach (GDocument document in OpenDocuments())
+                foreach (IGraphicObject item in document.Items)
+                    item.UpdateReadOnlyComponents();
+        }
+
+        /// <summary>
+        /// A user who may not reach the taskbar gets the open screens kept above it.
+        /// </summary>
+        private static void UpdateTaskbarAccess(bool canAccessTaskbar)
+        {
+            if (graphicsManager == null)
+                return;
+            foreach (GRuntimeView view in graphicsManager.LoadedViews)
+                view.Topmost = !canAccessTaskbar;
+        }
+
+        /// <summary>The window of the screen the user works in (null before one is active).</summary>
+        public static Window ActualView()
+        {
+            return Instance?.actualView;
+        }
+
+        /// <summary>The mouse position relative to the actual view (a Point), or null without one.</summary>
+        public static object GetMousePosition()
+        {
+            Window view = ActualView();
+            if (view == null)
+                return null;
+            return view.Dispatcher.Invoke(() => (object)System.Windows.Input.Mouse.GetPosition(view));
+        }
+
+        private static IEnumerable<GDocument> OpenDocuments()
+        {
+            if (graphicsManager == null)
+                return Enumerable.Empty<GDocument>();
+            return graphicsManager.LoadedViews.Select(view => view.Document).OfType<GDocument>().ToList();
+        }
+        #endregion
+
+        #region MultiTagViewer
+        /// <summary>
+        /// A viewer reports the base name of its vector tag when its rows must be rebuilt;
+        /// ProcessTasks rebuilds them on the next cycle.
+        /// </summary>
+        public void HookUpdateMTVDynamic(MultiTagViewer viewer)
+        {
+            viewer?.RegisterOnUpdateMVTDynamic(QueueUpdateMTVDynamic);
+        }
+
+        public void UnhookUpdateMTVDynamic(MultiTagViewer viewer)
+        {
+            viewer?.UnregisterOnUpdateMVTDynamic(QueueUpdateMTVDynamic);
+        }
+
+        private static void QueueUpdateMTVDynamic(string tagName)
+        {
+            m_sTagToUpdate = tagName;
+            m_bUpdateMTVDynamic = true;
+        }
+
+        /// <summary>Rebuilds the rows of the open viewers whose data source names the tag.</summary>
+        private void UpdateMTVDynamic(string tagName)
+        {
+            foreach (GDocument document in OpenDocuments())
+                foreach (MultiTagViewer viewer in document.Items.OfType<MultiTagViewer>())
+                    if (viewer.Config.DataSource != null && viewer.Config.DataSource.Contains(tagName))
+                        viewer.RefreshPreview();
+        }
+
+        /// <summary>Rebuilds the rows of every open viewer (all) after the screen tags changed.</summary>
+        private void UpdateMTVDynamic(bool all)
+        {
+            if (!all)
+                return;
+            foreach (GDocument document in OpenDocuments())
+                foreach (MultiTagViewer viewer in document.Items.OfType<MultiTagViewer>())
+                    viewer.RefreshPreview();
+        }
         #endregion
     }
 }

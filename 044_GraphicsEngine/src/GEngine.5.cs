@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using App.Configuration;
 using System.Windows;
 using ConfigSuite.Internationalization;
 
@@ -35,7 +36,7 @@ namespace GraphicsEngine {
 
 			// Pausable engines listed as paused skip all queued work this cycle; the base
 			// processing above still runs.
-			if ((s_ePause != EnginePauseState.NonPausable) && (s_pausedEngines.Contains(EngineName)))
+			if ((s_ePause != EnginePauseState.Running) && (s_pausedEngines.Contains(EngineName)))
 				return;
 
 			if (isShuttingDown) {

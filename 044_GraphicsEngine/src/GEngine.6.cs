@@ -130,6 +130,19 @@ namespace GraphicsEngine
 		}
 		
 		
+		/// <summary>
+		/// The data thread of EngType.Thread: pumps events and tasks every 100 ms, the tick of
+		/// the threaded engines, while the engine runs.
+		/// </summary>
+		private void RefreshLoop()
+		{
+			while (m_bIsRunning)
+			{
+				PumpMessages();
+				Thread.Sleep(100);
+			}
+		}
+
 		private void PumpMessages()
 		{
 			// Events are handled before pending tasks on each pump.

@@ -2,6 +2,8 @@ using App.Configuration;
 
 using Editors;
 using ConfigSuite;
+using Graphics;
+using Graphics.Objects;
 
 using Kernel;
 using Kernel.Utils;
@@ -32,6 +34,31 @@ namespace GraphicsEngine
                 // Ordinal string equality; a null ExpectedTag matches only a null label.
                 return entry.Label() == ExpectedTag;
             }
+        }
+
+        /// <summary>The screen opened in a group screen, whose open action runs once it shows.</summary>
+        private sealed class ViewOpener
+        {
+            public GDocument View;
+
+            internal void OpenDocument()
+            {
+                View.OnOpenGraphic();
+            }
+        }
+
+        /// <summary>The filters OpenScreen picks a screen's group screens and tabs with.</summary>
+        private sealed class FilterCache
+        {
+            public static readonly FilterCache Instance = new FilterCache();
+
+            internal bool IsGroupScreenNode(IGraphicObject item) => item is GGroupScreen;
+
+            internal bool IsUserObjectNode(IGraphicObject item) => item is GUserObject;
+
+            internal bool IsGroupScreenEntry(IGraphicObject child) => child is GGroupScreen;
+
+            internal bool IsTabEntry(IGraphicObject item) => item is GTab;
         }
     }
 }

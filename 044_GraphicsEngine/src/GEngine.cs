@@ -49,6 +49,7 @@ namespace GraphicsEngine
         public GEngine()
            
         {
+            Instance = this;
             WPFHelpers.Controls.GraphicsHelper.RegisterGetScreen(GetScreenWindow);
 
         }
@@ -119,21 +120,20 @@ namespace GraphicsEngine
                 GDocument doc = view.Document as GDocument;
                 if (doc != null)
                 {
-                    // Maps the document's window style onto a WPF WindowStyle. Default becomes
-                    // ToolWindow, not the WPF default; any style not listed, or a view whose
-                    // Document is not a GDocument, gets None.
+                    // Maps the document's window style onto the WPF WindowStyle of the same name;
+                    // any style not listed, or a view whose Document is not a GDocument, gets None.
                     switch (doc.WindowStyle)
                     {
-                        case GraphicsDocProperty.GraphicWindowStyle.Default:
+                        case GraphicsDocProperty.GraphicWindowStyle.ToolWindow:
                             style = WindowStyle.ToolWindow;
                             break;
-                        case GraphicsDocProperty.GraphicWindowStyle.Normal:
+                        case GraphicsDocProperty.GraphicWindowStyle.SingleBorderWindow:
                             style = WindowStyle.SingleBorderWindow;
                             break;
-                        case GraphicsDocProperty.GraphicWindowStyle.FixWindowNoFrame:
+                        case GraphicsDocProperty.GraphicWindowStyle.None:
                             style = WindowStyle.None;
                             break;
-                        case GraphicsDocProperty.GraphicWindowStyle.FixedWindowWithFrame:
+                        case GraphicsDocProperty.GraphicWindowStyle.ThreeDBorderWindow:
                             style = WindowStyle.ThreeDBorderWindow;
                             break;
                         default:

@@ -72,7 +72,7 @@ namespace GraphicsEngine
                 if (oGroup == null)
                     continue;
 
-                GContentControl oContent = oGroup.ContentControl;
+                ContentControl oContent = oGroup.ContentControl;
                 if (oContent == null)
                     continue;
 

@@ -73,6 +73,45 @@ namespace GraphicsEngine
             SubscribeDocument(iDocument, false);
         }
 
+        /// <summary>
+        /// Prepares the tabs of a screen at run time (activate) or releases them: the tab control
+        /// carries its GTab, every page gets its screen, the selection handler is attached and
+        /// the selected page subscribed; releasing detaches the handler and closes the selected
+        /// page. DocName is the screen holding the tab.
+        /// </summary>
+        public static void UpdateGTabItems(GTab gTab, Kernel.Engine.IEngine engine, bool activate, string DocName, bool isCaching)
+        {
+            if (gTab == null || gTab.m_oTab == null)
+                return;
+            TabControl tabControl = gTab.m_oTab;
+            tabControl.SelectionChanged -= OnTabSelectionChanged;
+            if (!activate)
+            {
+                SubscribeTab(gTab, false);
+                return;
+            }
+            tabControl.Tag = gTab;
+            gTab.IsCaching = isCaching;
+            for (int index = 0; index < gTab.TabConfig.ColumnsFields.Count && index < tabControl.Items.Count; index++)
+            {
+                LoadGTabItems(gTab, engine, true, gTab.TabConfig.ColumnsFields[index].Path, index);
+            }
+            tabControl.SelectionChanged += OnTabSelectionChanged;
+            if ((tabControl.SelectedItem as TabItem)?.Content is ScrollViewer selectedPage)
+            {
+                selectedPage.Loaded += OnScrollViewerLoaded;
+            }
+            SubscribeTab(gTab, true);
+        }
+
+        /// <summary>Runs the open action of a tab page's screen and hides its adorner.</summary>
+        private static void PerformTabRuntimeViewRefresh(GDocument document)
+        {
+            TabState state = new TabState { Document = document, TabView = document.Window as GTabRuntimeView };
+            state.OpenDocument();
+            state.UpdateTemplates();
+        }
+
         private static void SubscribeDocument(object iDocument, bool enable)
         {
             // Tabs placed directly on the document and tabs one level down inside a GUserObject

@@ -115,10 +115,10 @@ namespace GraphicsEngine
 
         private void OnViewClosed(object sender, EventArgs e)
         {
-            // Queues an empty action at idle priority on the current thread's dispatcher; it runs
-            // once pending work at higher priority has finished.
-            System.Windows.Threading.Dispatcher.CurrentDispatcher.BeginInvoke(new Action(() => {
-            }), DispatcherPriority.ApplicationIdle);
+            // Queues the release of the closed view at idle priority on the current thread's
+            // dispatcher; it runs once pending work at higher priority has finished.
+            DispatchState state = new DispatchState { Sender = sender, Manager = this };
+            System.Windows.Threading.Dispatcher.CurrentDispatcher.BeginInvoke(new Action(state.CloseLoadedViews), DispatcherPriority.ApplicationIdle);
         }
 
         #region IDispose Members

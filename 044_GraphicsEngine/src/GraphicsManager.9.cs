@@ -1,5 +1,6 @@
 using System.Windows;
 using Graphics;
+using Graphics.Objects;
 
 namespace GraphicsEngine
 {
@@ -7,6 +8,10 @@ namespace GraphicsEngine
     {
         private sealed partial class LoadedHandlerState
         {
+            public System.Type OwnerType;
+            public GraphicsManager Owner;
+            public RoutedEventHandler LoadedHandler;
+
             internal void RegisterHandler()
             {
                 // The handler is created once and cached in LoadedHandler, so each call passes the
@@ -121,6 +126,16 @@ namespace GraphicsEngine
             {
                 Document.OnOpenGraphic();
             }
+        }
+
+        /// <summary>The filters that pick a screen's own view element (not a derived type).</summary>
+        private sealed class DelegateCache
+        {
+            public static readonly DelegateCache Default = new DelegateCache();
+
+            internal bool MatchesExactTypeTwo(IGraphicObject item) => item.GetType() == typeof(GViewElement);
+
+            internal bool MatchesExactTypeFour(IGraphicObject item) => item.GetType() == typeof(GViewElement);
         }
 
         private sealed partial class DispatchState

@@ -218,12 +218,12 @@ namespace GraphicsEngine
             // Set Gengine for Kiosk mode
             if (ProjectSettingsHandler.KioskMode)
             {
-                // Graphic
-                RegisterViewType(typeof(GraphicEngine3D));
+                // The input fields that call up the on-screen keyboard (see OnPreviewMouseDown)
+                RegisterViewType(typeof(System.Windows.Controls.TextBox));
                 // These registrations happen only in kiosk mode. Outside kiosk mode no view type
                 // is registered.
-                RegisterViewType(typeof(GraphicEngine3DEBPC3080));
-                RegisterViewType(typeof(GraphicEngine3DEBPC1060AIManual));
+                RegisterViewType(typeof(System.Windows.Controls.PasswordBox));
+                RegisterViewType(typeof(WPFHelpers.Controls.PhiTextBox));
             }
         }
     }

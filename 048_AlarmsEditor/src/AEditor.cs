@@ -433,9 +433,9 @@ namespace AlarmsEditor
                                     if (boolTag != null)
                                     {
                                         if (boolTag.IsBooleanAlarmTrueEnabled)
-                                            alarm.Fields |= AlarmFields.BooleanTrue;
+                                            alarm.Fields |= AlarmFields.True;
                                         if (boolTag.IsBooleanAlarmFalseEnabled)
-                                            alarm.Fields |= AlarmFields.BooleanFalse;
+                                            alarm.Fields |= AlarmFields.False;
                                     }
                                 }
 

@@ -392,7 +392,7 @@ namespace AlarmsEngine
                 create = false;
             }
             alarm.GroupString = m_AlarmManager.GetTagGroup(alarm.TagName, tagsMsgId);
-            var tagEvent = CreateEvent(EngEventType.Register, Kernel.Tag.TagEventType.Value) as Kernel.Tag.ITagEvent;
+            var tagEvent = CreateEvent(EngEventType.Register, Kernel.Tag.TagEventType.Asynchronous) as Kernel.Tag.ITagEvent;
             tagEvent.Tag = entity;
             tagEvent.Info = alarm;
             tagEvent.Id = id;

@@ -370,8 +370,8 @@ namespace AlarmsEngine
             if (tagNumeric != null)
             {
                 handleNumericAlarmTag(tagNumeric, AlarmFields.LoLo, groupsJoined);
-                handleNumericAlarmTag(tagNumeric, AlarmFields.LO, groupsJoined);
-                handleNumericAlarmTag(tagNumeric, AlarmFields.HI, groupsJoined);
+                handleNumericAlarmTag(tagNumeric, AlarmFields.Lo, groupsJoined);
+                handleNumericAlarmTag(tagNumeric, AlarmFields.Hi, groupsJoined);
                 handleNumericAlarmTag(tagNumeric, AlarmFields.HiHi, groupsJoined);
                 handleNumericAlarmTag(tagNumeric, AlarmFields.Deviation, groupsJoined);
                 handleNumericAlarmTag(tagNumeric, AlarmFields.Freeze, groupsJoined);
@@ -382,8 +382,8 @@ namespace AlarmsEngine
 
             if (tagBool != null)
             {
-                handleBooleanAlarmTag(tagBool, AlarmFields.BooleanTrue, groupsJoined);
-                handleBooleanAlarmTag(tagBool, AlarmFields.BooleanFalse, groupsJoined);
+                handleBooleanAlarmTag(tagBool, AlarmFields.True, groupsJoined);
+                handleBooleanAlarmTag(tagBool, AlarmFields.False, groupsJoined);
                 tagBool.UpdateAlarmActive();
             }
         }
@@ -413,14 +413,14 @@ namespace AlarmsEngine
                 namedTagNumeric.FreezeAlarm.Check();
             }
 
-            if (AlarmToAdd == AlarmFields.HI && namedTagNumeric.IsLimitAlarmHiEnabled)
+            if (AlarmToAdd == AlarmFields.Hi && namedTagNumeric.IsLimitAlarmHiEnabled)
             {
                 if (!namedTagNumeric.IsPropertiesInitialized)
                 {
                     namedTagNumeric.LimitAlarmHi.initProperties(namedTagNumeric);
                 }
 
-                subscribeAlarmEvent(namedTagNumeric, namedTagNumeric.LimitAlarmHi.AlarmState, namedTagNumeric.LimitAlarmHi, (int)AlarmFields.HI, groupsJoined, true);
+                subscribeAlarmEvent(namedTagNumeric, namedTagNumeric.LimitAlarmHi.AlarmState, namedTagNumeric.LimitAlarmHi, (int)AlarmFields.Hi, groupsJoined, true);
                 namedTagNumeric.LimitAlarmHi.Check();
             }
 
@@ -435,14 +435,14 @@ namespace AlarmsEngine
                 namedTagNumeric.LimitAlarmHiHi.Check();
             }
 
-            if (AlarmToAdd == AlarmFields.LO && namedTagNumeric.IsLimitAlarmLoEnabled)
+            if (AlarmToAdd == AlarmFields.Lo && namedTagNumeric.IsLimitAlarmLoEnabled)
             {
                 if (!namedTagNumeric.IsPropertiesInitialized)
                 {
                     namedTagNumeric.LimitAlarmLo.initProperties(namedTagNumeric);
                 }
 
-                subscribeAlarmEvent(namedTagNumeric, namedTagNumeric.LimitAlarmLo.AlarmState, namedTagNumeric.LimitAlarmLo, (int)AlarmFields.LO, groupsJoined, true);
+                subscribeAlarmEvent(namedTagNumeric, namedTagNumeric.LimitAlarmLo.AlarmState, namedTagNumeric.LimitAlarmLo, (int)AlarmFields.Lo, groupsJoined, true);
                 namedTagNumeric.LimitAlarmLo.Check();
             }
 
@@ -482,25 +482,25 @@ namespace AlarmsEngine
 
         void handleBooleanAlarmTag(ITagBool namedTagBoolean, AlarmFields AlarmToAdd, Dictionary<string, List<string>> groupsJoined)
         {
-            if (AlarmToAdd == AlarmFields.BooleanTrue && namedTagBoolean.IsBooleanAlarmTrueEnabled)
+            if (AlarmToAdd == AlarmFields.True && namedTagBoolean.IsBooleanAlarmTrueEnabled)
             {
                 if (!namedTagBoolean.IsPropertiesInitialized)
                 {
                     namedTagBoolean.BooleanAlarm.initProperties(namedTagBoolean);
                 }
 
-                subscribeAlarmEvent(namedTagBoolean, namedTagBoolean.BooleanAlarm.AlarmState, namedTagBoolean.BooleanAlarm, (int)AlarmFields.BooleanTrue, groupsJoined, true);
+                subscribeAlarmEvent(namedTagBoolean, namedTagBoolean.BooleanAlarm.AlarmState, namedTagBoolean.BooleanAlarm, (int)AlarmFields.True, groupsJoined, true);
                 namedTagBoolean.BooleanAlarm.Check();
             }
 
-            if (AlarmToAdd == AlarmFields.BooleanFalse && namedTagBoolean.IsBooleanAlarmFalseEnabled)
+            if (AlarmToAdd == AlarmFields.False && namedTagBoolean.IsBooleanAlarmFalseEnabled)
             {
                 if (!namedTagBoolean.IsPropertiesInitialized)
                 {
                     namedTagBoolean.BooleanAlarmFalse.initProperties(namedTagBoolean);
                 }
 
-                subscribeAlarmEvent(namedTagBoolean, namedTagBoolean.BooleanAlarmFalse.AlarmState, namedTagBoolean.BooleanAlarmFalse, (int)AlarmFields.BooleanFalse, groupsJoined, true);
+                subscribeAlarmEvent(namedTagBoolean, namedTagBoolean.BooleanAlarmFalse.AlarmState, namedTagBoolean.BooleanAlarmFalse, (int)AlarmFields.False, groupsJoined, true);
                 namedTagBoolean.BooleanAlarmFalse.Check();
             }
         }
@@ -662,7 +662,7 @@ namespace AlarmsEngine
 
             alarm.GroupString = m_pAlarmManager.GetTagGroup(alarm.TagName, groupsJoined);
 
-            ITagEvent tagEvent = (ITagEvent)CreateEvent(EngEventType.TagEvent, TagEventType.ValueChanged);
+            ITagEvent tagEvent = (ITagEvent)CreateEvent(EngEventType.Simple, TagEventType.Asynchronous);
             tagEvent.Tag = tag;
             tagEvent.Info = alarm;
             tagEvent.Id = alarmId;
@@ -849,12 +849,12 @@ namespace AlarmsEngine
 
                             if (alarmIds.Contains(1) && ((ITagNumeric)tag).IsLimitAlarmLoEnabled)
                             {
-                                UpdateTagAlarmStatus(((ITagNumeric)tag).LimitAlarmLo, AlarmFields.LO, groupsJoined);
+                                UpdateTagAlarmStatus(((ITagNumeric)tag).LimitAlarmLo, AlarmFields.Lo, groupsJoined);
                             }
 
                             if (alarmIds.Contains(2) && ((ITagNumeric)tag).IsLimitAlarmHiEnabled)
                             {
-                                UpdateTagAlarmStatus(((ITagNumeric)tag).LimitAlarmHi, AlarmFields.HI, groupsJoined);
+                                UpdateTagAlarmStatus(((ITagNumeric)tag).LimitAlarmHi, AlarmFields.Hi, groupsJoined);
                             }
 
                             if (alarmIds.Contains(3) && ((ITagNumeric)tag).IsLimitAlarmHiHiEnabled)
@@ -886,12 +886,12 @@ namespace AlarmsEngine
                         {
                             if (alarmIds.Contains(0) && ((ITagBool)tag).IsBooleanAlarmTrueEnabled)
                             {
-                                UpdateTagAlarmStatus(((ITagBool)tag).BooleanAlarm, AlarmFields.BooleanTrue, groupsJoined);
+                                UpdateTagAlarmStatus(((ITagBool)tag).BooleanAlarm, AlarmFields.True, groupsJoined);
                             }
 
                             if (alarmIds.Contains(1) && ((ITagBool)tag).IsBooleanAlarmFalseEnabled)
                             {
-                                UpdateTagAlarmStatus(((ITagBool)tag).BooleanAlarmFalse, AlarmFields.BooleanFalse, groupsJoined);
+                                UpdateTagAlarmStatus(((ITagBool)tag).BooleanAlarmFalse, AlarmFields.False, groupsJoined);
                             }
                         }
                     }

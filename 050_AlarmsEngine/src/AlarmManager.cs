@@ -410,7 +410,7 @@ namespace AlarmsEngine
             if (item == null)
                 return;
 
-            if (item.AlarmStateEnum == EnumAlarmState.ACTIVE_ACK)
+            if (item.AlarmStateEnum == EnumAlarmState.ActiveAck)
                 return;
 
             if (string.IsNullOrWhiteSpace(item.TagName))
@@ -426,7 +426,7 @@ namespace AlarmsEngine
         {
             await Task.Run(() =>
             {
-                if (item == null || item.AlarmStateEnum == EnumAlarmState.ACTIVE_ACK || string.IsNullOrWhiteSpace(item.TagName))
+                if (item == null || item.AlarmStateEnum == EnumAlarmState.ActiveAck || string.IsNullOrWhiteSpace(item.TagName))
                     return;
 
                 string tagName = item.TagName;
@@ -965,7 +965,7 @@ namespace AlarmsEngine
         /// </summary>
         private void SendNotification(string e, IAlarm o, AlarmFields p)
         {
-            if (o.AlarmStateEnum != EnumAlarmState.ACTIVE_UNACK)
+            if (o.AlarmStateEnum != EnumAlarmState.ActiveUnack)
                 return;
             if (dictionaryNofitication.TryGetValue(e.ToUpper(), out List<AlarmNotificationItem> itemList))
             {

@@ -156,7 +156,7 @@ public partial class DataWatcher : UserControl, IEventHandler
 						tagDetails.tagEvent = null;
 					}
 					tagDetails.tagEvent = new List<ITagEvent>();
-					tagEvent = (ITagEvent)eventFactory.CreateEvent(EngEventType.TagEvent, TagEventType.Asynchronous);
+					tagEvent = (ITagEvent)eventFactory.CreateEvent(EngEventType.Simple, TagEventType.Asynchronous);
 					tagEvent.Info = tagDetails;
 					tagEvent.Handler = this;
 					tagEvent.Tag = prop.Tag;

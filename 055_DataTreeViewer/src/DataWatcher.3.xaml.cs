@@ -149,7 +149,7 @@ namespace DataTreeViewer
                         _ = expressionProperties[3];
                         _ = expressionProperties[4];
 
-                        tagEvent = (ITagEvent)eventFactory.CreateEvent(EngEventType.TagEvent, TagEventType.ValueChanged);
+                        tagEvent = (ITagEvent)eventFactory.CreateEvent(EngEventType.Simple, TagEventType.Asynchronous);
                         tagEvent.Info = rowStruct;
                         tagEvent.Handler = this;
 
@@ -194,7 +194,7 @@ namespace DataTreeViewer
 
                     if (tagValueProperty != null)
                     {
-                        tagEvent = (ITagEvent)eventFactory.CreateEvent(EngEventType.TagEvent, TagEventType.ValueChanged);
+                        tagEvent = (ITagEvent)eventFactory.CreateEvent(EngEventType.Simple, TagEventType.Asynchronous);
                         tagEvent.Info = rowStruct;
                         tagEvent.Handler = this;
                         tagEvent.Tag = tagValueProperty.Tag;
@@ -217,7 +217,7 @@ namespace DataTreeViewer
 
                     if (mediaStatus != null)
                     {
-                        tagEvent = (ITagEvent)eventFactory.CreateEvent(EngEventType.TagEvent, TagEventType.ValueChanged);
+                        tagEvent = (ITagEvent)eventFactory.CreateEvent(EngEventType.Simple, TagEventType.Asynchronous);
                         tagEvent.Info = rowStruct;
                         tagEvent.Handler = this;
 
@@ -228,7 +228,7 @@ namespace DataTreeViewer
 
                     if (tagQualityProperty != null)
                     {
-                        tagEvent = (ITagEvent)eventFactory.CreateEvent(EngEventType.TagEvent, TagEventType.ValueChanged);
+                        tagEvent = (ITagEvent)eventFactory.CreateEvent(EngEventType.Simple, TagEventType.Asynchronous);
                         tagEvent.Info = rowStruct;
                         tagEvent.Handler = this;
 
@@ -245,7 +245,7 @@ namespace DataTreeViewer
                     // when the number of elements changes.
                     ITagProperty vectorSizeProperty = ViewerTagManager.GetDynamicVectorSize(tmpTagFullName);
 
-                    tagEvent = (ITagEvent)eventFactory.CreateEvent(EngEventType.TagEvent, TagEventType.ValueChanged);
+                    tagEvent = (ITagEvent)eventFactory.CreateEvent(EngEventType.Simple, TagEventType.Asynchronous);
                     tagEvent.Info = rowStruct;
                     tagEvent.Handler = this;
 
@@ -286,7 +286,7 @@ namespace DataTreeViewer
                         ITagProperty tagProperty = ViewerTagManager.GetTagProperty(tmpTagFullName, false);
                         if (tagProperty != null)
                         {
-                            tagEvent = (ITagEvent)eventFactory.CreateEvent(EngEventType.TagEvent, TagEventType.ValueChanged);
+                            tagEvent = (ITagEvent)eventFactory.CreateEvent(EngEventType.Simple, TagEventType.Asynchronous);
                             tagEvent.Info = rowStruct;
                             tagEvent.Handler = this;
 

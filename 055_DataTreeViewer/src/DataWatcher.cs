@@ -285,7 +285,7 @@ namespace DataTreeViewer
 
             if (value != null)
             {
-                tagEvent = (ITagEvent)eventFactory.CreateEvent(EngEventType.TagEvent, TagEventType.Value);
+                tagEvent = (ITagEvent)eventFactory.CreateEvent(EngEventType.Simple, TagEventType.Asynchronous);
                 // Info points back to the row so the handler knows which row to update.
                 tagEvent.Info = o;
                 tagEvent.Handler = this;
@@ -296,7 +296,7 @@ namespace DataTreeViewer
 
             if (quality != null)
             {
-                tagEvent = (ITagEvent)eventFactory.CreateEvent(EngEventType.TagEvent, TagEventType.Value);
+                tagEvent = (ITagEvent)eventFactory.CreateEvent(EngEventType.Simple, TagEventType.Asynchronous);
                 tagEvent.Info = o;
                 tagEvent.Handler = this;
                 tagEvent.Tag = quality.Tag;
@@ -306,7 +306,7 @@ namespace DataTreeViewer
 
             if (timestamp != null)
             {
-                tagEvent = (ITagEvent)eventFactory.CreateEvent(EngEventType.TagEvent, TagEventType.Value);
+                tagEvent = (ITagEvent)eventFactory.CreateEvent(EngEventType.Simple, TagEventType.Asynchronous);
                 tagEvent.Info = o;
                 tagEvent.Handler = this;
                 tagEvent.Tag = timestamp.Tag;
@@ -332,7 +332,7 @@ namespace DataTreeViewer
             }
             o.tagEvent = new List<ITagEvent>();
 
-            tagEvent = (ITagEvent)eventFactory.CreateEvent(EngEventType.TagEvent, TagEventType.Value);
+            tagEvent = (ITagEvent)eventFactory.CreateEvent(EngEventType.Simple, TagEventType.Asynchronous);
             tagEvent.Info = o;
             tagEvent.Handler = this;
             if (dataWatcherItemRT.TagSize1 == null)

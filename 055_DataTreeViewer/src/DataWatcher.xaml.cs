@@ -82,7 +82,7 @@ namespace DataTreeViewer
             this.connectionLabel = "";
             this.InitializeComponent();
             this.eventFactory = new DataWatcherEngine(this);
-            this.eventFactory.Run(EngType.Runtime);
+            this.eventFactory.Run(EngType.Threaded);
             tree.Model = new TagTreeModel();
             tree.AddHandler(Thumb.DragDeltaEvent, new DragDeltaEventHandler(ResizeColumnOnDrag), true);
             tree.AddHandler(ButtonBase.ClickEvent, new RoutedEventHandler(SortTreeByColumn));

@@ -310,7 +310,7 @@ namespace DriverEditor
                 {
                     string key = tag.Name.ValueString;
 
-                    if (eng.CreateEvent(EngEventType.ModifyTagMessage, TagEventType.ModifyTagSent) is ITagEvent _event)
+                    if (eng.CreateEvent(EngEventType.Simple, TagEventType.Asynchronous) is ITagEvent _event)
                     {
                         // Read and Write triggers get a key suffix, so one tag can hold a value
                         // event and both trigger events for the same document without overwriting

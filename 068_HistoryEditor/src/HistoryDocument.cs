@@ -862,7 +862,7 @@ namespace HistoryEditor
                 {
                     if (sourceEnum.Current == null)
                         continue;
-                    else if (sourceEnum.Current.ErrorCode.Key != EnumTagStringErrors.Valid)
+                    else if (sourceEnum.Current.ErrorCode.Key != EnumTagStringErrors.NoError)
                     {
                         errors.Add(new MessageData(string.Format(StringTable.GeneralValidation_Error,
                                                                  string.Format("{0} - {1}", sourceEnum.Current.ErrorCode.Key, sourceEnum.Current.ErrorCode.Value),
@@ -892,7 +892,7 @@ namespace HistoryEditor
                         {
                             error = sourceEnum.Current.ErrorCode;
 
-                            if (error.Key != EnumTagStringErrors.Valid)
+                            if (error.Key != EnumTagStringErrors.NoError)
                             {
                                 HistoryEditorReference reference = (HistoryEditorReference)GetEditorReference();
                                 reference.Line = this.Items.IndexOf(item);
@@ -983,7 +983,7 @@ namespace HistoryEditor
             ITypeString parentTag = null;
 
             if (sourceEnum.MoveNext())
-                if (sourceEnum.Current.ErrorCode.Key == EnumTagStringErrors.Valid)
+                if (sourceEnum.Current.ErrorCode.Key == EnumTagStringErrors.NoError)
                     parentTag = sourceEnum.FindTag(sourceEnum.Current);
 
             if (parentTag is ITag)

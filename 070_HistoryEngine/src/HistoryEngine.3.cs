@@ -68,7 +68,7 @@ namespace HistoryEngine
                 ITagEvent tagEvent = null;
                 if (isFromStart)
                 {
-                    tagEvent = CreateEvent(EngEventType.PERIODIC, TagEventType.VALUE) as ITagEvent;
+                    tagEvent = CreateEvent(EngEventType.Simple, TagEventType.Asynchronous) as ITagEvent;
                     tagEvent.Id = 3;
                     tagEvent.Tag = triggerTag;
                     tagEvent.Info = doc;
@@ -115,7 +115,7 @@ namespace HistoryEngine
                 ITagEvent tagEvent = null;
                 if (isFromStart)
                 {
-                    tagEvent = CreateEvent(EngEventType.PERIODIC, TagEventType.VALUE) as ITagEvent;
+                    tagEvent = CreateEvent(EngEventType.Simple, TagEventType.Asynchronous) as ITagEvent;
                     tagEvent.Id = 5;
                     tagEvent.Tag = triggerTag;
                     tagEvent.Info = doc;

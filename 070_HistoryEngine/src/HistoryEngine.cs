@@ -496,7 +496,7 @@ namespace HistoryEngine
                     isNewEvent = false;
                 }
 
-                ITagEvent evt2 = CreateEvent(EngEventType.Local, TagEventType.Value) as ITagEvent;
+                ITagEvent evt2 = CreateEvent(EngEventType.Simple, TagEventType.Asynchronous) as ITagEvent;
                 evt2.Tag = tag;
                 evt2.Id = index;
                 evt2.Info = tagItem;

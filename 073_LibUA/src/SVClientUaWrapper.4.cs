@@ -44,8 +44,8 @@ namespace LibUA
             {
                 foreach (var i in lTagsMonitored)
                 {
-                    i.Quality.Value = (int)EnumQuality.BadNotConnected;
-                    var t = string.Format(StringTable.OPCUaClient_LostConnection_Tag, e, i.CommUri.Item, EnumQuality.BadNotConnected);
+                    i.Quality.Value = (int)EnumQuality.NotConnected;
+                    var t = string.Format(StringTable.OPCUaClient_LostConnection_Tag, e, i.CommUri.Item, EnumQuality.NotConnected);
                     RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.OPCUaClient, t);
                 }
             }
@@ -58,7 +58,7 @@ namespace LibUA
                 {
                     // Only tags marked BadNotConnected by the lost-connection path are reset to
                     // Good; tags holding any other quality keep it.
-                    if (t.Quality.ValueInt == (int)EnumQuality.BadNotConnected)
+                    if (t.Quality.ValueInt == (int)EnumQuality.NotConnected)
                     {
                         t.Quality.Value = (int)EnumQuality.Good;
                     }

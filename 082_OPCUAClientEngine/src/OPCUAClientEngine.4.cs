@@ -129,7 +129,7 @@ namespace OPCUAClientEngine
 
             string channelName = driver.GetChannelName(false);
 
-            tagChanged = CreateEvent(EngEventType.TAG_CHANGED, TagEventType.MESSAGE_BY_ENGINE) as ITagEvent;
+            tagChanged = CreateEvent(EngEventType.Simple, TagEventType.Asynchronous) as ITagEvent;
             ((IEvent)tagChanged).Id = 3;
             ((IEvent)tagChanged).Info = new string[] { channelName, itemName };
 

@@ -81,7 +81,7 @@ namespace OPCUAClientEngine
 
                 // The first tag whose server is not OPC UA ends the whole scan, so tags after it
                 // in the list are never subscribed for this document.
-                if (tag.CommUri.Server != Kernel.Helpers.ServerType.OPCUA.ToString())
+                if (tag.CommUri.Server != Kernel.Helpers.ServerType.OpcUA.ToString())
                     return;
 
                 string str = Kernel.Helpers.Paths.ReturnCompiledGroupName(tag.CommUri.Group, WatchedDirectory);
@@ -190,7 +190,7 @@ namespace OPCUAClientEngine
                 if (this.listenerRule == null)
                 {
                     this.listenerRule = new CommListenerRule(this.EngineName,
-                                                        Kernel.Helpers.ServerType.OPCUA.ToString());
+                                                        Kernel.Helpers.ServerType.OpcUA.ToString());
                 }
                 return this.listenerRule;
             }

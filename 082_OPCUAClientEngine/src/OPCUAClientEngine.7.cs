@@ -20,7 +20,7 @@ namespace OPCUAClientEngine
 
         private bool SubscribeTag(ITag i, ICommURI o)
         {
-            if (o.Server != ServerType.OPCUA.ToString())
+            if (o.Server != ServerType.OpcUA.ToString())
                 return false;
 
             OPCUADocument doc = this.FindDocument(o);

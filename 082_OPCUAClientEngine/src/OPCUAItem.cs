@@ -51,7 +51,7 @@ namespace OPCUAClientEngine
 				{
 					// Sync-write "TRUE" in any letter case makes the engine event a read type; any
 					// other value gives a write type. A null SyncWrite throws here.
-					_tagEvent = eng.CreateEvent(EngEventType.Write, group.Doc.SyncWrite.ToUpper() == "TRUE" ? TagEventType.Read : TagEventType.Write) as ITagEvent;
+					_tagEvent = eng.CreateEvent(EngEventType.Simple, group.Doc.SyncWrite.ToUpper() == "TRUE" ? TagEventType.Synchronous : TagEventType.Asynchronous) as ITagEvent;
 					_tagEvent.Id = 1;
 				}
 				// Info order is group, this item's index in group.Items (-1 if absent), then the
@@ -85,7 +85,7 @@ namespace OPCUAClientEngine
 				// event and only refreshes Info and Aux.
 				if (!_childTagEvents.TryGetValue(tag, out y) && eng != null)
 				{
-					y = eng.CreateEvent(EngEventType.Write, doc.SyncWrite.ToUpper() == "TRUE" ? TagEventType.Read : TagEventType.Write) as ITagEvent;
+					y = eng.CreateEvent(EngEventType.Simple, doc.SyncWrite.ToUpper() == "TRUE" ? TagEventType.Synchronous : TagEventType.Asynchronous) as ITagEvent;
 					y.Id = 1;
 					_childTagEvents.Add(tag, y);
 				}
@@ -107,7 +107,7 @@ namespace OPCUAClientEngine
 			{
 				if (_tagEvent == null && eng != null)
 				{
-					_tagEvent = eng.CreateEvent(EngEventType.Write, doc.SyncWrite.ToUpper() == "TRUE" ? TagEventType.Read : TagEventType.Write) as ITagEvent;
+					_tagEvent = eng.CreateEvent(EngEventType.Simple, doc.SyncWrite.ToUpper() == "TRUE" ? TagEventType.Synchronous : TagEventType.Asynchronous) as ITagEvent;
 					_tagEvent.Id = 1;
 				}
 				// With a null engine and no earlier event, nothing is set, yet the null event

@@ -201,7 +201,7 @@ namespace OPCUAClientEngine
 
                 string CHN = opcuapd.GetChannelName(false);
 
-                tagEvent = CreateEvent(EngEventType.Tag, TagEventType.OnEmergencySend) as ITagEvent;
+                tagEvent = CreateEvent(EngEventType.Simple, TagEventType.OnEmergencySend) as ITagEvent;
                 tagEvent.Id = 3;
                 tagEvent.Info = new string[] { CHN, address };
 

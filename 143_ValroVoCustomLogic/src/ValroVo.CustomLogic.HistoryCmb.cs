@@ -330,7 +330,7 @@ namespace ValroVo.CustomLogic
             if (CheckBox1.IsChecked == false)
             {
                 ComboBox1.RemoveAllItems();
-                string[] files = ZentaDex.Libs.SVFile.FindFilesName(ZentaDex.Libs.SVApplications.ProjectPath() + @"\History");
+                string[] files = ZentaDex.Libs.SVFile.FindFilesName(ZentaDex.Libs.SVApplications.ProjectPath() + @"\History").ToArray();
 
                 foreach (string file in files)
                 {

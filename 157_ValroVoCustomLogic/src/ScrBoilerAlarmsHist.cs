@@ -427,7 +427,7 @@ namespace ValroVo.CustomLogic
 
 			// The first send to "Group Two" carries the current value of VT_STR[19], read as a
 			// string; it is null if the value is not a string.
-			SVEvent.Send("Group Two", ViewerTagManager.GetTagProperty("VT_STR[" + (19).ToString() + "];0", true).ValueScript as string);SVEvent.Send("Group One", "Event Test");SVEvent.Send("Group Two", 5,"Event Test");
+			SVEvent.Send("Group Two", ViewerTagManager.GetTagProperty("VT_STR[" + (19).ToString() + "];0", true).Value as string);SVEvent.Send("Group One", "Event Test");SVEvent.Send("Group Two", 5,"Event Test");
 			SVApplications.Output("Sending events");
 		
 		}

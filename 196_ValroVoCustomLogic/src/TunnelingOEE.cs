@@ -30,7 +30,7 @@ namespace ValroVo.CustomLogic
 			// getter must list its tag first and never return an empty array.
 			return new ITagProperty[] 
             {
-                ((ITag)((Vector1Dim)TagManager.GetFolder("Tags").Get("VT_OEE", 11, 1858))[0]).Get("OEE", 0, 3).GetProperty(0)
+                ((ITag)((TagManager)((Vector1Dim)TagManager.GetFolder("Tags").Get("VT_OEE", 11, 1858))[0]).Get("OEE", 0, 3)).GetProperty(0)
             };
 		}
         public System.Object Tunneling2_ItemLeft1(ITagProperty[] Dynamic_Tag_Var_For_Script)
@@ -41,7 +41,7 @@ namespace ValroVo.CustomLogic
         {
 			return new ITagProperty[] 
             {
-                ((ITag)((Vector1Dim)TagManager.GetFolder("Tags").Get("VT_OEE", 11, 1858))[0]).Get("Availability", 1, 3).GetProperty(0)
+                ((ITag)((TagManager)((Vector1Dim)TagManager.GetFolder("Tags").Get("VT_OEE", 11, 1858))[0]).Get("Availability", 1, 3)).GetProperty(0)
             };
 		}
         public System.Object Tunneling2_ItemLeft2(ITagProperty[] Dynamic_Tag_Var_For_Script)
@@ -52,7 +52,7 @@ namespace ValroVo.CustomLogic
         {
 			return new ITagProperty[] 
             {
-                ((ITag)((Vector1Dim)TagManager.GetFolder("Tags").Get("VT_OEE", 11, 1858))[0]).Get("Performance", 2, 3).GetProperty(0)
+                ((ITag)((TagManager)((Vector1Dim)TagManager.GetFolder("Tags").Get("VT_OEE", 11, 1858))[0]).Get("Performance", 2, 3)).GetProperty(0)
             };
 		}
         public System.Object Tunneling2_ItemLeft3(ITagProperty[] Dynamic_Tag_Var_For_Script)
@@ -63,7 +63,7 @@ namespace ValroVo.CustomLogic
         {
 			return new ITagProperty[] 
             {
-                ((ITag)((Vector1Dim)TagManager.GetFolder("Tags").Get("VT_OEE", 11, 1858))[0]).Get("Quality", 3, 3).GetProperty(0)
+                ((ITag)((TagManager)((Vector1Dim)TagManager.GetFolder("Tags").Get("VT_OEE", 11, 1858))[0]).Get("Quality", 3, 3)).GetProperty(0)
             };
 		}
         /// <summary>
@@ -78,7 +78,7 @@ namespace ValroVo.CustomLogic
         {
 			return new ITagProperty[] 
             {
-                ((ITag)((Vector1Dim)TagManager.GetFolder("Tags").Get("VT_OEE", 11, 1858))[0]).Get("OEE", 0, 3).GetProperty(0)
+                ((ITag)((TagManager)((Vector1Dim)TagManager.GetFolder("Tags").Get("VT_OEE", 11, 1858))[0]).Get("OEE", 0, 3)).GetProperty(0)
             };
 		}
         public System.Object TunnelingOEE_ItemLeft5(ITagProperty[] Dynamic_Tag_Var_For_Script)
@@ -89,7 +89,7 @@ namespace ValroVo.CustomLogic
         {
 			return new ITagProperty[] 
             {
-                ((ITag)((Vector1Dim)TagManager.GetFolder("Tags").Get("VT_OEE", 11, 1858))[0]).Get("Availability", 1, 3).GetProperty(0)
+                ((ITag)((TagManager)((Vector1Dim)TagManager.GetFolder("Tags").Get("VT_OEE", 11, 1858))[0]).Get("Availability", 1, 3)).GetProperty(0)
             };
 		}
         public System.Object TunnelingOEE_ItemLeft6(ITagProperty[] Dynamic_Tag_Var_For_Script)
@@ -100,7 +100,7 @@ namespace ValroVo.CustomLogic
         {
 			return new ITagProperty[] 
             {
-                ((ITag)((Vector1Dim)TagManager.GetFolder("Tags").Get("VT_OEE", 11, 1858))[0]).Get("Performance", 2, 3).GetProperty(0)
+                ((ITag)((TagManager)((Vector1Dim)TagManager.GetFolder("Tags").Get("VT_OEE", 11, 1858))[0]).Get("Performance", 2, 3)).GetProperty(0)
             };
 		}
         public System.Object TunnelingOEE_ItemLeft7(ITagProperty[] Dynamic_Tag_Var_For_Script)
@@ -111,7 +111,7 @@ namespace ValroVo.CustomLogic
         {
 			return new ITagProperty[] 
             {
-                ((ITag)((Vector1Dim)TagManager.GetFolder("Tags").Get("VT_OEE", 11, 1858))[0]).Get("Quality", 3, 3).GetProperty(0)
+                ((ITag)((TagManager)((Vector1Dim)TagManager.GetFolder("Tags").Get("VT_OEE", 11, 1858))[0]).Get("Quality", 3, 3)).GetProperty(0)
             };
 		}
         public System.Object TunnelingOEE_ItemLeft8(ITagProperty[] Dynamic_Tag_Var_For_Script)

@@ -30,16 +30,17 @@ namespace Suite
             Program.IsViewer = false;
             Program.IsRemote = false;
 
+            // The migration's message boxes close before the main window opens: they must not end the program.
+            ShutdownMode = ShutdownMode.OnExplicitShutdown;
             if (e.Args.Length > 0)
             {
                 Paths.Project = Path.GetFullPath(e.Args[0]);
                 ProjectSettingsHandler.initProjectSettings(Paths.Project);
-#if !NOGRAPHICS
                 new MigratorVersionHelper.Migrator(null).CheckVersions();
-#endif
             }
 
             MainWindow = new MainWindow();
+            ShutdownMode = ShutdownMode.OnMainWindowClose;
             MainWindow.Show();
         }
     }

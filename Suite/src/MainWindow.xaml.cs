@@ -10,6 +10,7 @@ using AvalonDock;
 using ConfigSuite.Internationalization;
 using ConfigSuite.ProjectSettings;
 using Editors;
+using Kernel.AppClient;
 using Kernel.Messages;
 using Kernel.Tag;
 using OutputTabs;
@@ -67,6 +68,14 @@ namespace Suite
             OutputWindow.HighLightErrorEvent += HighLightError;
             BuildWindow.HighLightErrorEvent += HighLightError;
             FindWindow.HighLightErrorEvent += HighLightError;
+            // The log pane lists the runtime's messages and sends its logger settings to the runtime.
+            logWindow.RegisterStaticEvents();
+            LogWindow.RegisterUpdateRuntimeLoggerEvent(LoggerServiceClientHelper.UpdateRuntimeLogger);
+            Closed += (s, e) =>
+            {
+                LogWindow.UnregisterUpdateRuntimeLoggerEvent(LoggerServiceClientHelper.UpdateRuntimeLogger);
+                logWindow.UnregisterStaticEvents();
+            };
             CreateEditors();
             CreateMenu();
             CreateProjectTree();
@@ -86,10 +95,8 @@ namespace Suite
                 new global::ZentaDex.PHIFunctionLibraryEditor(), new global::ImagesEditor.ImagesEditor(),
                 new global::LanguageEditor.LanguageEditor(), new global::SymbolLibraryEditor.SymbolLibraryEditor()
             });
-#if !NOGRAPHICS
             editors.Add(new global::Graphics.GEditor());
             editors.Add(new global::ReportEditor.RepEditor());
-#endif
             foreach (IEditor editor in editors)
             {
                 editor.Container = this;
@@ -127,7 +134,21 @@ namespace Suite
                     menu.Items.Add(CommandItem(cmd, () => ActiveView?.MenuCommand(cmd)));
                 if (menu != edit)
                     mainMenu.Items.Add(menu);
+                // The report's font commands carry their value after a space.
+                if (group.Key == "Reports")
+                {
+                    menu.Items.Add(ValueCommands("ChangeFontFamily", Fonts.SystemFontFamilies.Select(f => f.Source).OrderBy(f => f)));
+                    menu.Items.Add(ValueCommands("ChangeFontSize", new[] { "8", "9", "10", "11", "12", "14", "16", "18", "20", "24", "28", "36", "48", "72" }));
+                }
             }
+        }
+
+        private MenuItem ValueCommands(string cmd, IEnumerable<string> values)
+        {
+            MenuItem menu = new MenuItem { Header = cmd };
+            foreach (string value in values)
+                menu.Items.Add(CommandItem(value, () => ActiveView?.MenuCommand(cmd + " " + value)));
+            return menu;
         }
 
         private static MenuItem CommandItem(string header, Action action)

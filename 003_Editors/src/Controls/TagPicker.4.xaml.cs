@@ -183,27 +183,27 @@ namespace Editors.Controls
             bool result = false;
             switch (pair.Key)
             {
-                case Kernel.Tag.EnumTagStringErrors.Index:
+                case Kernel.Tag.EnumTagStringErrors.InvalidIndex:
                     {
                         _Error = pair.Value + StringTable.tpErrorIndex;
                         break;
                     }
-                case Kernel.Tag.EnumTagStringErrors.Member:
+                case Kernel.Tag.EnumTagStringErrors.InvalidMember:
                     {
                         _Error = pair.Value + StringTable.tpErrorMember;
                         break;
                     }
-                case Kernel.Tag.EnumTagStringErrors.Path:
+                case Kernel.Tag.EnumTagStringErrors.InvalidPath:
                     {
                         _Error = pair.Value + StringTable.tpErrorPath;
                         break;
                     }
-                case Kernel.Tag.EnumTagStringErrors.Property:
+                case Kernel.Tag.EnumTagStringErrors.InvalidProperty:
                     {
                         _Error = pair.Value + StringTable.tpErrorProperty;
                         break;
                     }
-                case Kernel.Tag.EnumTagStringErrors.Tag:
+                case Kernel.Tag.EnumTagStringErrors.InvalidTag:
                     {
                         // When the parser names a part other than the whole saved entry, the fault
                         // lies inside the path. The message then quotes the full entry, and
@@ -218,14 +218,14 @@ namespace Editors.Controls
                         break;
                     }
 
-                case Kernel.Tag.EnumTagStringErrors.DynamicVector:
+                case Kernel.Tag.EnumTagStringErrors.InvalidDynamicVector:
                     {
                         _Error = pair.Value + StringTable.tpErrorDynamicVector;
                         break;
                     }
                 // Clearing _Error here lets the indexer report no error on the next validation
                 // pass.
-                case Kernel.Tag.EnumTagStringErrors.Success:
+                case Kernel.Tag.EnumTagStringErrors.NoError:
                     {
                         _Error = "";
                         //não é uma variável dinâmica/indexada

@@ -112,7 +112,7 @@ namespace Editors.Controls
                 if (enumerator.MoveNext() == true)
                 {
                     resultTypeString = enumerator.Current.ErrorCode;
-                    if (resultTypeString.Key == EnumTagStringErrors.NoErrors)
+                    if (resultTypeString.Key == EnumTagStringErrors.NoError)
                     {
                         typeString = enumerator.FindTag(enumerator.Current);
                     }

@@ -331,12 +331,12 @@ namespace Editors.Controls
                 if (m_oTagAux is ITagNumeric)
                 {
                     if (m_oServerTypes.Count != Enum.GetValues(typeof(ServerType)).Length)
-                        m_oServerTypes.Add(ServerType.Virtual.ToString());
+                        m_oServerTypes.Add(ServerType.Simulation.ToString());
                 }
                 else if (m_oServerTypes.Count != Enum.GetValues(typeof(ServerType)).Length - 1)
                 {
-                    m_oServerTypes.RemoveAt(m_oServerTypes.IndexOf(ServerType.Virtual.ToString()));
-                    if (oCommURICopy.Server == ServerType.Virtual.ToString())
+                    m_oServerTypes.RemoveAt(m_oServerTypes.IndexOf(ServerType.Simulation.ToString()));
+                    if (oCommURICopy.Server == ServerType.Simulation.ToString())
                     {
                         ICommURI oCommuri = new CommURI("");
                         m_oTagAux.Comm.Value = oCommuri.Uri;

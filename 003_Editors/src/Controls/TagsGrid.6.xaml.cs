@@ -69,7 +69,7 @@ namespace Editors.Controls
                                     DynamicVector subscriberVector = subscriberEnum.FindTag(subscriberEnum.Current) as DynamicVector;
                                     if ((subscriberVector != null) &&
                                         (subscriberVector.CommUri.Server != null) &&
-                                        (subscriberVector.CommUri.Server != ServerType.DAQ.ToString()))
+                                        (subscriberVector.CommUri.Server != ServerType.None.ToString()))
                                     {
                                         theTagEnum.Dispose();
                                         return true;
@@ -81,7 +81,7 @@ namespace Editors.Controls
                             // server that differs from currentServer makes the tag remote.
                             if ((optTag.CommUri.Server != currentServer) &&
                                 (optTag.CommUri.Server != null) &&
-                                (optTag.CommUri.Server != ServerType.DAQ.ToString()))
+                                (optTag.CommUri.Server != ServerType.None.ToString()))
                             {
                                 theTagEnum.Dispose();
                                 return true;
@@ -112,7 +112,7 @@ namespace Editors.Controls
                                     ITag itemTag = avRef.Current as ITag;
                                     if ((itemTag != null) &&
                                         (itemTag.CommUri.Server != null) &&
-                                        (itemTag.CommUri.Server != ServerType.DAQ.ToString()))
+                                        (itemTag.CommUri.Server != ServerType.None.ToString()))
                                     {
                                         theTagEnum.Dispose();
                                         return true;
@@ -122,7 +122,7 @@ namespace Editors.Controls
 
                             if ((avRef.CommUri.Server != currentServer) &&
                                 (avRef.CommUri.Server != null) &&
-                                (avRef.CommUri.Server != ServerType.DAQ.ToString()))
+                                (avRef.CommUri.Server != ServerType.None.ToString()))
                             {
                                 theTagEnum.Dispose();
                                 return true;
@@ -146,7 +146,7 @@ namespace Editors.Controls
                                 {
                                     optTag = (addressable as ITag);
                                     if ((optTag.CommUri.Server != null) &&
-                                        (optTag.CommUri.Server != ServerType.DAQ.ToString()))
+                                        (optTag.CommUri.Server != ServerType.None.ToString()))
                                     {
                                         // These early returns inside the collection loops leave
                                         // theTagEnum undisposed, unlike the other return paths.
@@ -170,7 +170,7 @@ namespace Editors.Controls
                                             continue;
                                         }
                                         if ((itemTag.CommUri.Server != null) &&
-                                            (itemTag.CommUri.Server != ServerType.DAQ.ToString()))
+                                            (itemTag.CommUri.Server != ServerType.None.ToString()))
                                         {
                                             return true;
                                         }
@@ -193,7 +193,7 @@ namespace Editors.Controls
                                             continue;
                                         }
                                         if ((itemTag.CommUri.Server != null) &&
-                                            (itemTag.CommUri.Server != ServerType.DAQ.ToString()))
+                                            (itemTag.CommUri.Server != ServerType.None.ToString()))
                                         {
                                             return true;
                                         }

@@ -54,7 +54,7 @@ namespace Editors.Controls
                         dataTag.Comm.Value = "";
                         _FcancelChange = false;
                         dataTag.CommUri.Group = "";
-                        dataTag.CommUri.Server = ServerType.SAME_AS_WEB.ToString();
+                        dataTag.CommUri.Server = ServerType.None.ToString();
                         dataTag.CommUri.Uri = commUri.Uri;
                     }
 

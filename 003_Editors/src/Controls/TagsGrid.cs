@@ -98,7 +98,7 @@ namespace Editors.Controls
                         tmpItem.Tag = e.Current.TagName;
                         // For Local server tags, only the text before the first '¨' is kept as the
                         // item.
-                        if (item.CommUri.Server == ServerType.Local.ToString() && item.CommUri.Item.Contains('¨'))
+                        if (item.CommUri.Server == ServerType.Driver.ToString() && item.CommUri.Item.Contains('¨'))
                         {
                             tmpItem.Item = item.CommUri.Item.Split('¨')[0];
                         }

@@ -125,7 +125,7 @@ public class ChartValue : INotifyPropertyChanged, INotifyPropertyChanging, IComp
                 // Tag check on the new header: valid when the first token the enumerator yields
                 // has error key OkValid; an empty enumeration counts as invalid. The enumerator is
                 // disposed by hand, so an exception from MoveNext or Current skips the Dispose.
-                var isValidTag = nameEnumerator.MoveNext() && nameEnumerator.Current.ErrorCode.Key == EnumTagStringErrors.OkValid;
+                var isValidTag = nameEnumerator.MoveNext() && nameEnumerator.Current.ErrorCode.Key == EnumTagStringErrors.NoError;
                 nameEnumerator.Dispose();
 
                 // Only when the new header is not a valid tag is the current initial header
@@ -136,7 +136,7 @@ public class ChartValue : INotifyPropertyChanged, INotifyPropertyChanging, IComp
                 {
                     // Otherwise follow the new header only if the initial name was a valid tag
                     nameEnumerator = new GeneralTagEnumerator(initialHeader, null);
-                    isValidTag = nameEnumerator.MoveNext() && nameEnumerator.Current.ErrorCode.Key == EnumTagStringErrors.OkValid;
+                    isValidTag = nameEnumerator.MoveNext() && nameEnumerator.Current.ErrorCode.Key == EnumTagStringErrors.NoError;
                     nameEnumerator.Dispose();
                 }
 

@@ -105,7 +105,7 @@ namespace Editors.PropertyObjects
 
                     string tagName = ServiceCommonTypes.Tags.TagKey.FormatTagName(item.TagIndex);
 
-                    IEvent ev = eng.CreateEvent(EngEventType.Interval, TagEventType.Value);
+                    IEvent ev = eng.CreateEvent(EngEventType.Simple, TagEventType.Asynchronous);
                     // The handler reads the tag name, index type and item back from Info, so this
                     // order is part of the contract with the handler.
                     ev.Info = new object[] { tagName, item.IndexType, item };
@@ -161,7 +161,7 @@ namespace Editors.PropertyObjects
                 if (category == null)
                     continue;
 
-                IEvent ev = eng.CreateEvent(EngEventType.Interval, TagEventType.Value);
+                IEvent ev = eng.CreateEvent(EngEventType.Simple, TagEventType.Asynchronous);
                 ev.Info = new object[] { tagName, category, kvp.Value };
                 ev.Handler = evHandler;
 
@@ -192,7 +192,7 @@ namespace Editors.PropertyObjects
             ITagProperty tagProperty = ViewerTagManager.GetTagProperty(sTagNameForEngine, false);
             if (tagProperty != null)
             {
-                IEvent ev = eng.CreateEvent(EngEventType.Interval, TagEventType.Value);
+                IEvent ev = eng.CreateEvent(EngEventType.Simple, TagEventType.Asynchronous);
                 // Id 1 is set on these date-tag events, which carry no Info, unlike the category
                 // and pending-tag events.
                 ev.Id = 1;

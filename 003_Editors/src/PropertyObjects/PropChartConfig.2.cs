@@ -320,7 +320,7 @@ namespace Editors.PropertyObjects
             }
 
             VectorGeneralTagEnumerator tagE = new VectorGeneralTagEnumerator(name.StartsWith("@") ? name : "@" + name, null);
-            if (tagE.MoveNext() && tagE.Current.ErrorCode.Key == EnumTagStringErrors.NoErrors)
+            if (tagE.MoveNext() && tagE.Current.ErrorCode.Key == EnumTagStringErrors.NoError)
             {
                 ITypeString tag = tagE.FindTag(tagE.Current);
                 if (tag != null)

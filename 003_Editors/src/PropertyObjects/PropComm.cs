@@ -63,7 +63,7 @@ namespace Editors.PropertyObjects
             // None and ITtuning are always offered; the tag's own server is added only when it has
             // one, so the list never starts with None twice.
             this.m_validServers.Add(ServerType.None.ToString());
-            this.m_validServers.Add(ServerType.ITtuning.ToString());
+            this.m_validServers.Add(ServerType.Simulation.ToString());
             if (this.m_tag.CommUri.Server != ServerType.None.ToString())
             {
                 this.m_validServers.Add(this.m_tag.CommUri.Server);
@@ -157,12 +157,12 @@ namespace Editors.PropertyObjects
                     // at that point.
                     if (this.m_validServers.Count != Enum.GetValues(typeof(ServerType)).Length)
                     {
-                        this.m_validServers.Add(ServerType.ITtuning.ToString());
+                        this.m_validServers.Add(ServerType.Simulation.ToString());
                     }
                 }
                 else if (this.m_validServers.Count != Enum.GetValues(typeof(ServerType)).Length - 1) // not count None
                 {
-                    int index = this.m_validServers.IndexOf(ServerType.ITtuning.ToString());
+                    int index = this.m_validServers.IndexOf(ServerType.Simulation.ToString());
                     if (index != -1)
                     {
                         this.m_validServers.RemoveAt(index);
@@ -170,7 +170,7 @@ namespace Editors.PropertyObjects
 
                     // If the tag already points at ITtuning but is not numeric, its communication
                     // is reset to an empty URI so it no longer refers to a server it cannot use.
-                    if (comm.Server == ServerType.ITtuning.ToString())
+                    if (comm.Server == ServerType.Simulation.ToString())
                     {
                         if (Tag != null)
                         {

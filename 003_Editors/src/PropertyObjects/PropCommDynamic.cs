@@ -41,7 +41,7 @@ namespace Editors.PropertyObjects
                 this.m_validServers.Add(ServerType.PI.ToString());
             }
 
-            this.m_validServers.Add(ServerType.OPCDAClient.ToString());
+            this.m_validServers.Add(ServerType.OpcDA.ToString());
             this.m_validServers.Add(ServerType.Csv.ToString());
 
             this.m_tag = tag;

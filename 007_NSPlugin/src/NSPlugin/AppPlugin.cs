@@ -71,7 +71,7 @@ namespace NSPlugin
 				for (int index = 0; index < tags.Count; index++)
 				{
 					var tag = tags[index];
-					ITagEvent evnt = _simEngine.CreateEvent(EngEventType.TAG_CHANGE, TagEventType.VALUE_CHANGED) as ITagEvent;
+					ITagEvent evnt = _simEngine.CreateEvent(EngEventType.Simple, TagEventType.Asynchronous) as ITagEvent;
 					// This id routes the event to the vector-size branch of ProcessEvent instead
 					// of the value-change path.
 					evnt.Id = VectorSizeEventId;
@@ -382,7 +382,7 @@ namespace NSPlugin
                     _events[the_prop.Tag as TagKey].Add((int)m_state[3]);
                     return;
                 }
-                ITagEvent the_event = _simEngine.CreateEvent(EngEventType.TAG_CHANGE, TagEventType.VALUE_CHANGED) as ITagEvent;
+                ITagEvent the_event = _simEngine.CreateEvent(EngEventType.Simple, TagEventType.Asynchronous) as ITagEvent;
                 the_event.Id = ValueChangeEventId;
                 the_event.Tag = the_prop.Tag;
                 the_event.Handler = this;

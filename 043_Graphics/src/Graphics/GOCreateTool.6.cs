@@ -69,9 +69,21 @@ namespace Graphics
       switch (m_oGraphicsObject)
       {
         case GView.GraphicsObjects.PolyLine:
+        case GView.GraphicsObjects.DistanceMeasure:
         case GView.GraphicsObjects.Polygon:
         case GView.GraphicsObjects.Ellipse:
+        case GView.GraphicsObjects.EllipseCamera:
         case GView.GraphicsObjects.Line:
+        case GView.GraphicsObjects.LineCamera:
+        case GView.GraphicsObjects.LineWithProperties:
+        case GView.GraphicsObjects.Align:
+        case GView.GraphicsObjects.VectorAngle:
+        case GView.GraphicsObjects.TextArea:
+        case GView.GraphicsObjects.Cam3PointRef:
+        case GView.GraphicsObjects.Cam3PointRefBLike:
+        case GView.GraphicsObjects.FanCam:
+        case GView.GraphicsObjects.AirInspYawGauge:
+        case GView.GraphicsObjects.CamAllignHelper:
           return Cursors.Cross;
 
         default:

@@ -35,6 +35,8 @@ namespace Graphics
                 return;
 
             doc.Window = this;
+            // The screen functions reach the view through the window's DataContext.
+            DataContext = this;
             isDialogShown = doc.Dialog;
             ShowInTaskbar = doc.ShowInTaskBar;
             ResizeMode = (ResizeMode)(int)doc.ResizeMode;

@@ -53,6 +53,19 @@ namespace Graphics
             ListBox = 34,
             DateTimePicker = 35,
             SmartMessage = 36,
+            // Drawing tools the create tool shows a cross cursor for (GOCreateTool).
+            DistanceMeasure = 37,
+            EllipseCamera = 38,
+            LineCamera = 39,
+            LineWithProperties = 40,
+            Align = 41,
+            VectorAngle = 42,
+            TextArea = 43,
+            Cam3PointRef = 44,
+            Cam3PointRefBLike = 45,
+            FanCam = 46,
+            AirInspYawGauge = 47,
+            CamAllignHelper = 48,
         }
 
         public delegate void SelectDocPropertiesHandler();

@@ -10,6 +10,8 @@ namespace Kernel.Helpers
         Area,
         Bar,
         Scatter,
-        Line
+        Line,
+        ScatterArea,
+        Bubble
     }
 }

@@ -111,5 +111,8 @@ namespace Kernel.Tag
 
         bool HasEventsSubscribedByClients();
         void RemoveEvents(string viewerId);
+
+        /// <summary>The name of the tag the property belongs to (the generated logic sorts its tags by it).</summary>
+        string _N => (Tag as ITag)?.Name.ValueString;
     }
 }

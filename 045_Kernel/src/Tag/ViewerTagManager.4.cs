@@ -200,6 +200,13 @@ namespace Kernel.Tag
             => GetTagProperty(new TagKey(name, (byte)index), syncSubscription);
 
         /// <summary>
+        /// The form the screens' logic of another version calls: the three further flags change
+        /// nothing in this version's lookup.
+        /// </summary>
+        public static ITagProperty GetTagProperty(string name, bool syncSubscription, bool flag1, bool flag2, bool flag3)
+            => GetTagProperty(name, syncSubscription);
+
+        /// <summary>
         /// This function gets the tag property [overload without tag index]
         /// </summary>
         public static ITagProperty GetTagProperty(string name, bool syncSubscription = false)

@@ -842,7 +842,7 @@ namespace AlarmsEditor
                                 continue;
                             // Every entry other than EmptyError becomes an error. The item number
                             // is 1-based.
-                            if (tagsEnum.Current.ErrorCode.Key != EnumTagStringErrors.EmptyError)
+                            if (tagsEnum.Current.ErrorCode.Key != EnumTagStringErrors.NoError)
                             {
                                 errors.Add(new MessageData(String.Format(StringTable.GeneralValidation_Error, String.Format("{0} - {1}", tagsEnum.Current.ErrorCode.Key, tagsEnum.Current.ErrorCode.Value), String.Format("Item {0}", this.Alarms.IndexOf(alarm) + 1), "Tag"), FullNameDocument, new AlarmEditorReference(alarm.Id)));
                                 valid = false;

@@ -427,9 +427,9 @@ namespace AlarmsEditor
                                     if (boolean != null)
                                     {
                                         if (boolean.IsBooleanAlarmTrueEnabled)
-                                            item.Fields = item.Fields | AlarmFields.BooleanTrue;
+                                            item.Fields = item.Fields | AlarmFields.True;
                                         if (boolean.IsBooleanAlarmFalseEnabled)
-                                            item.Fields = item.Fields | AlarmFields.BooleanFalse;
+                                            item.Fields = item.Fields | AlarmFields.False;
                                     }
                                 }
 

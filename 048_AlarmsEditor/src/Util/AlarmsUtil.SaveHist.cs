@@ -171,19 +171,19 @@ namespace AlarmsEditor.Util
                     if (tgNumeric.IsDeviationAlarmEnabled)
                     {
                         alarmTypes.Add(0);
-                        fields |= AlarmFields.Limit;
+                        fields |= AlarmFields.Deviation;
                     }
 
                     if (tgNumeric.IsFreezeAlarmEnabled)
                     {
                         alarmTypes.Add(1);
-                        fields |= AlarmFields.Freezed;
+                        fields |= AlarmFields.Freeze;
                     }
 
                     if (tgNumeric.IsWatchDogAlarmEnabled)
                     {
                         alarmTypes.Add(0);
-                        fields |= AlarmFields.Watchdog;
+                        fields |= AlarmFields.WatchDog;
                     }
 
                     // Enumeration appears only here and is never read back by the history info
@@ -205,13 +205,13 @@ namespace AlarmsEditor.Util
                         if (((IAlarmEnabled)tgBool.BooleanAlarm).IsEnabled.ValueBool)
                         {
                             alarmTypes.Add(0);
-                            fields |= AlarmFields.AlarmBit;
+                            fields |= AlarmFields.True;
                         }
 
                         if (((IAlarmEnabled)tgBool.BooleanAlarmFalse).IsEnabled.ValueBool)
                         {
                             alarmTypes.Add(1);
-                            fields |= AlarmFields.AlarmBitFalse;
+                            fields |= AlarmFields.False;
                         }
                     }
                 }

@@ -388,13 +388,13 @@ namespace AlarmsEditor.Util
                                 if (isNumeric)
                                     field = AlarmFields.LoLo;
                                 else if (isBool)
-                                    field = AlarmFields.AlarmBit;
+                                    field = AlarmFields.True;
                                 break;
                             case 1:
                                 if (isNumeric)
                                     field = AlarmFields.Lo;
                                 else if (isBool)
-                                    field = AlarmFields.AlarmBitFalse;
+                                    field = AlarmFields.False;
                                 break;
                             case 2:
                                 if (isNumeric)
@@ -406,15 +406,15 @@ namespace AlarmsEditor.Util
                                 break;
                             case 4:
                                 if (isNumeric)
-                                    field = AlarmFields.Limit;
+                                    field = AlarmFields.Deviation;
                                 break;
                             case 5:
                                 if (isNumeric)
-                                    field = AlarmFields.Freezed;
+                                    field = AlarmFields.Freeze;
                                 break;
                             case 6:
                                 if (isNumeric)
-                                    field = AlarmFields.Watchdog;
+                                    field = AlarmFields.WatchDog;
                                 break;
                             // An unknown code is logged but not fatal; its field stays 0, so the
                             // OR below changes nothing.
@@ -585,11 +585,11 @@ namespace AlarmsEditor.Util
                             alarmHistInfo.Add(AlarmUtils.IsChecked(item.Fields, AlarmFields.Lo).ToString());
                             alarmHistInfo.Add(AlarmUtils.IsChecked(item.Fields, AlarmFields.Hi).ToString());
                             alarmHistInfo.Add(AlarmUtils.IsChecked(item.Fields, AlarmFields.HiHi).ToString());
-                            alarmHistInfo.Add(AlarmUtils.IsChecked(item.Fields, AlarmFields.Limit).ToString());
-                            alarmHistInfo.Add(AlarmUtils.IsChecked(item.Fields, AlarmFields.Freezed).ToString());
-                            alarmHistInfo.Add(AlarmUtils.IsChecked(item.Fields, AlarmFields.Watchdog).ToString());
-                            alarmHistInfo.Add(AlarmUtils.IsChecked(item.Fields, AlarmFields.AlarmBit).ToString());
-                            alarmHistInfo.Add(AlarmUtils.IsChecked(item.Fields, AlarmFields.AlarmBitFalse).ToString());
+                            alarmHistInfo.Add(AlarmUtils.IsChecked(item.Fields, AlarmFields.Deviation).ToString());
+                            alarmHistInfo.Add(AlarmUtils.IsChecked(item.Fields, AlarmFields.Freeze).ToString());
+                            alarmHistInfo.Add(AlarmUtils.IsChecked(item.Fields, AlarmFields.WatchDog).ToString());
+                            alarmHistInfo.Add(AlarmUtils.IsChecked(item.Fields, AlarmFields.True).ToString());
+                            alarmHistInfo.Add(AlarmUtils.IsChecked(item.Fields, AlarmFields.False).ToString());
                             break;
                         }
                     }
@@ -897,11 +897,11 @@ namespace AlarmsEditor.Util
                         tagListInfo.Add(AlarmUtils.IsChecked(item.Fields, AlarmFields.HiHi).ToString());
                         tagListInfo.Add(AlarmUtils.IsChecked(item.Fields, AlarmFields.Lo).ToString());
                         tagListInfo.Add(AlarmUtils.IsChecked(item.Fields, AlarmFields.LoLo).ToString());
-                        tagListInfo.Add(AlarmUtils.IsChecked(item.Fields, AlarmFields.Limit).ToString());
-                        tagListInfo.Add(AlarmUtils.IsChecked(item.Fields, AlarmFields.Freezed).ToString());
-                        tagListInfo.Add(AlarmUtils.IsChecked(item.Fields, AlarmFields.Watchdog).ToString());
-                        tagListInfo.Add(AlarmUtils.IsChecked(item.Fields, AlarmFields.AlarmBit).ToString());
-                        tagListInfo.Add(AlarmUtils.IsChecked(item.Fields, AlarmFields.AlarmBitFalse).ToString());
+                        tagListInfo.Add(AlarmUtils.IsChecked(item.Fields, AlarmFields.Deviation).ToString());
+                        tagListInfo.Add(AlarmUtils.IsChecked(item.Fields, AlarmFields.Freeze).ToString());
+                        tagListInfo.Add(AlarmUtils.IsChecked(item.Fields, AlarmFields.WatchDog).ToString());
+                        tagListInfo.Add(AlarmUtils.IsChecked(item.Fields, AlarmFields.True).ToString());
+                        tagListInfo.Add(AlarmUtils.IsChecked(item.Fields, AlarmFields.False).ToString());
                     }
                 }
 

@@ -60,7 +60,7 @@ namespace DriverEditor.Util
                         tipoDriver = "Database";
                         fileExtension = ".db";
                         break;
-                    case ServerType.OPENPROTOCOL:
+                    case ServerType.Driver:
                         string driverVendor = GetDriverVendor(type, out JObject jobject);
                         if (string.IsNullOrEmpty(driverVendor))
                         {
@@ -140,7 +140,7 @@ namespace DriverEditor.Util
                 }
 
                 // if it uses tags (SetValue and GetValue) we have to remove all references found
-                var isOpenProtocol = serverType == ServerType.OPENPROTOCOL;
+                var isOpenProtocol = serverType == ServerType.Driver;
                 var listTagManager = new List<TagManager>();
                 var allTags = TagManager.RetrieveEngineTags(tipoDriver);
 

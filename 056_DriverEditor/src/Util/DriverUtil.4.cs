@@ -71,9 +71,9 @@ namespace DriverEditor.Util
                         // Jumps into the shared lookup below. serverType is still UniversalDriver,
                         // so the UniversalDriver branch further down is the one that fills the
                         // list.
-                        goto case ServerType.OPCDAClient;
+                        goto case ServerType.OpcDA;
 
-                    case ServerType.OPCDAClient:
+                    case ServerType.OpcDA:
                     case ServerType.OpcUA:
                     case ServerType.Database:
 
@@ -228,7 +228,7 @@ namespace DriverEditor.Util
                                 dataList.Add(driverDocument.IsTagChanged.ToString().ToLower());
                             }
                         }
-                        else if (serverType == ServerType.OPCDAClient)
+                        else if (serverType == ServerType.OpcDA)
                         {
                             //Servidor OPC DA
                         }
@@ -326,7 +326,7 @@ namespace DriverEditor.Util
                         return 1;
 
                     // OPC DA clients share the default path and always return 1.
-                    case ServerType.OPCDAClient:
+                    case ServerType.OpcDA:
 
                     default:
                         msg = string.Format(StringTable.TordaLin_InvalidParameter, "DorvaRex.SetDriverHeaders");
@@ -422,7 +422,7 @@ namespace DriverEditor.Util
                         {
                             fileDir = Paths.OPCUAClientPath;
                         }
-                        else if (serverType == ServerType.OPCDAClient)
+                        else if (serverType == ServerType.OpcDA)
                         {
                             fileDir = Paths.OPCDAClientPath;
                         }

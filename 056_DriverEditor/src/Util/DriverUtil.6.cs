@@ -44,7 +44,7 @@ namespace DriverEditor.Util;
                     message = string.Format(StringTable.TordaLin_SetReadWrite_InvalidProperty, "DorvaRex.SetRefreshTimeOnRead", "RefreshTime", "OPC UA Client");
                     RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.System, message);
                     return false;
-                case ServerType.ClientMqtt:
+                case ServerType.Driver:
                     JObject? serializedObj;
                     var driverProtocol = GetDriverVendor(type, out serializedObj);
                     if (string.IsNullOrEmpty(driverProtocol))

@@ -60,7 +60,7 @@ namespace DriverEditor.Util
                         message = string.Format(StringTable.TordaLin_SetReadWrite_InvalidProperty, "DorvaRex.SetTagChangedOnWrite", "TagChanged", "Database");
                         RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Editor, message);
                         return false;
-                    case ServerType.Private:
+                    case ServerType.Driver:
                         // For Private drivers the vendor returned here replaces type, so the file
                         // path, document lookup and event below all use the vendor name rather
                         // than the caller's type string.

@@ -319,7 +319,7 @@ namespace DriverEditor.Util
                         RuntimeLogger.Log(LogLevel.MessageSeverity.ERROR, Kernel.Messages.RuntimeSource.SERVER, message);
                         return false;
 
-                    case ServerType.TCP_CUSTOMPROTOCOL:
+                    case ServerType.Driver:
                         string customProtocol = GetDriverVendor(type, out JObject nodeTcpClientProt);
                         if (string.IsNullOrEmpty(customProtocol))
                         {
@@ -521,7 +521,7 @@ namespace DriverEditor.Util
                         category = "Database";
                         break;
 
-                    case ServerType.TCP_CUSTOMPROTOCOL:
+                    case ServerType.Driver:
                         string customProtocol = GetDriverVendor(type, out JObject jsonToken);
                         if (string.IsNullOrEmpty(customProtocol))
                         {
@@ -568,7 +568,7 @@ namespace DriverEditor.Util
                     return emptyResult;
                 }
 
-                bool isCustomProtocol = typeDriver == ServerType.TCP_CUSTOMPROTOCOL;
+                bool isCustomProtocol = typeDriver == ServerType.Driver;
 
                 // Tags are matched by the document's relative path, the server type and the editor
                 // category chosen above.

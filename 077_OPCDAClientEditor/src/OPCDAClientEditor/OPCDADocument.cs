@@ -746,7 +746,7 @@ namespace OPCDAClientEditor
         private void SearchConfiguredTags(List<MessageData> references, string searchEntry, bool isCaseSensitive, bool isMatchWholeWord)
         {
             var fullNameDocument = FullNameDocument;
-            var serverType = ServerType.OPCDA.ToString();
+            var serverType = ServerType.OpcDA.ToString();
 
             var configuredTags = TagsGrid.SearchTagsGrid(serverType, fullNameDocument).ToList();
 
@@ -838,7 +838,7 @@ namespace OPCDAClientEditor
                     if (tags.Current == null)
                         continue;
 
-                    if (tags.Current.ErrorCode.Key != EnumTagStringErrors.NOERROR)
+                    if (tags.Current.ErrorCode.Key != EnumTagStringErrors.NoError)
                     {
                         errors.Add(new MessageData(string.Format(StringTable.GeneralValidation_Error, $"{tags.Current.ErrorCode.Key} - {tags.Current.ErrorCode.Value}", Name, "Enable"), FullNameDocument, GetEditorReference("Enable")));
                         result = false;
@@ -856,7 +856,7 @@ namespace OPCDAClientEditor
                     if (tags.Current == null)
                         continue;
 
-                    if (tags.Current.ErrorCode.Key != EnumTagStringErrors.NOERROR)
+                    if (tags.Current.ErrorCode.Key != EnumTagStringErrors.NoError)
                     {
                         errors.Add(new MessageData(string.Format(StringTable.GeneralValidation_Error, $"{tags.Current.ErrorCode.Key} - {tags.Current.ErrorCode.Value}", Name, "Status"), FullNameDocument, GetEditorReference("Status")));
                         result = false;
@@ -874,7 +874,7 @@ namespace OPCDAClientEditor
                     if (tags.Current == null)
                         continue;
 
-                    if (tags.Current.ErrorCode.Key != EnumTagStringErrors.NOERROR)
+                    if (tags.Current.ErrorCode.Key != EnumTagStringErrors.NoError)
                     {
                         errors.Add(new MessageData(string.Format(StringTable.GeneralValidation_Error, $"{tags.Current.ErrorCode.Key} - {tags.Current.ErrorCode.Value}", Name, "StatusRead"), FullNameDocument, GetEditorReference("StatusRead")));
                         result = false;
@@ -892,7 +892,7 @@ namespace OPCDAClientEditor
                     if (tags.Current == null)
                         continue;
 
-                    if (tags.Current.ErrorCode.Key != EnumTagStringErrors.NOERROR)
+                    if (tags.Current.ErrorCode.Key != EnumTagStringErrors.NoError)
                     {
                         errors.Add(new MessageData(string.Format(StringTable.GeneralValidation_Error, $"{tags.Current.ErrorCode.Key} - {tags.Current.ErrorCode.Value}", Name, "StatusWrite"), FullNameDocument, GetEditorReference("StatusWrite")));
                         result = false;

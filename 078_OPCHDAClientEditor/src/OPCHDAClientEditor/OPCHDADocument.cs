@@ -1003,7 +1003,7 @@ namespace OPCHDAClientEditor
                                 continue;
 
                             KeyValuePair<EnumTagStringErrors, string> ecode = tags.Current.ErrorCode;
-                            if (ecode.Key != EnumTagStringErrors.StringOk)
+                            if (ecode.Key != EnumTagStringErrors.NoError)
                             {
                                 errors.Add(new MessageData(string.Format(StringTable.GeneralValidation_Error, string.Format("{0} - {1}", ecode.Key, ecode.Value), this.Name, "Trigger"), FullNameDocument, GetEditorReference("Trigger")));
                                 vRes = false;
@@ -1036,7 +1036,7 @@ namespace OPCHDAClientEditor
                                 continue;
 
                             KeyValuePair<EnumTagStringErrors, string> ecode = tags.Current.ErrorCode;
-                            if (ecode.Key != EnumTagStringErrors.StringOk)
+                            if (ecode.Key != EnumTagStringErrors.NoError)
                             {
                                 errors.Add(new MessageData(string.Format(StringTable.GeneralValidation_Error, string.Format("{0} - {1}", ecode.Key, ecode.Value), this.Name, "Enable"), FullNameDocument, GetEditorReference("Enable")));
                                 vRes = false;

@@ -46,7 +46,7 @@ namespace OPCHDAClientEditor
 
         public override string Server
         {
-            get { return (ServerType.OPC_HDA).ToString(); }
+            get { return (ServerType.OpcHDA).ToString(); }
         }
 
         public override string DocDirectory
@@ -81,7 +81,7 @@ namespace OPCHDAClientEditor
 
         public override string ComboName 
         {
-            get { return ServerType.OPC_HDA.ToString(); }
+            get { return ServerType.OpcHDA.ToString(); }
         }
 
         /// <summary>

@@ -71,7 +71,7 @@ namespace OPCHDAClientEditor
 										{
 											Kernel.Tag.ITag dummyFindITag = dummyFindDynVect.Current as Kernel.Tag.ITag;
 
-											if (null != dummyFindITag && null != dummyFindITag.CommUri.Server && Kernel.Helpers.ServerType.OPCItemServer.ToString() != dummyFindITag.CommUri.Server)
+											if (null != dummyFindITag && null != dummyFindITag.CommUri.Server && Kernel.Helpers.ServerType.OpcHDA.ToString() != dummyFindITag.CommUri.Server)
 											{
 												return true;
 											}
@@ -92,7 +92,7 @@ namespace OPCHDAClientEditor
 
 									// Simulation, OPC item server and a null server are the only
 									// kinds allowed here; any other server means another source.
-									if (Kernel.Helpers.ServerType.Simulation.ToString() != dummyFindDynVect.CommUri.Server && null != dummyFindDynVect.CommUri.Server && Kernel.Helpers.ServerType.OPCItemServer.ToString() != dummyFindDynVect.CommUri.Server)
+									if (Kernel.Helpers.ServerType.Simulation.ToString() != dummyFindDynVect.CommUri.Server && null != dummyFindDynVect.CommUri.Server && Kernel.Helpers.ServerType.OpcHDA.ToString() != dummyFindDynVect.CommUri.Server)
 									{
 										return true;
 									}
@@ -118,7 +118,7 @@ namespace OPCHDAClientEditor
 									{
 										Kernel.Tag.DynamicVector dummyFindDynVect = GTEName.FindTag(GTEName.Current) as Kernel.Tag.DynamicVector;
 
-										if (null != dummyFindDynVect && null != dummyFindDynVect.CommUri.Server && Kernel.Helpers.ServerType.OPCItemServer.ToString() != dummyFindDynVect.CommUri.Server)
+										if (null != dummyFindDynVect && null != dummyFindDynVect.CommUri.Server && Kernel.Helpers.ServerType.OpcHDA.ToString() != dummyFindDynVect.CommUri.Server)
 										{
 											return true;
 										}
@@ -137,7 +137,7 @@ namespace OPCHDAClientEditor
 									DataText = SplittedTag[SplittedTag.Length - 1];
 								}
 
-								if (Kernel.Helpers.ServerType.Simulation.ToString() != FindTag.CommUri.Server && null != FindTag.CommUri.Server && Kernel.Helpers.ServerType.OPCItemServer.ToString() != FindTag.CommUri.Server)
+								if (Kernel.Helpers.ServerType.Simulation.ToString() != FindTag.CommUri.Server && null != FindTag.CommUri.Server && Kernel.Helpers.ServerType.OpcHDA.ToString() != FindTag.CommUri.Server)
 								{
 									return true;
 								}

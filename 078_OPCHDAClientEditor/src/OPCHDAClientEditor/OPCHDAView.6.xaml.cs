@@ -163,7 +163,7 @@ namespace OPCHDAClientEditor
             // with the part before the first "/" dropped and the rest using backslashes, e.g.
             // "Root/Area/Doc" becomes "Area\Doc". A name that starts with "/" is kept whole.
             ICommURI uri = new HdaURI("");
-            uri.Server = ServerType.HistorianServer.ToString();
+            uri.Server = ServerType.OpcHDA.ToString();
             string strTemp = m_OPCHDADocument.FullName;
             string item = "";
             int pos = m_OPCHDADocument.FullName.IndexOf("/");

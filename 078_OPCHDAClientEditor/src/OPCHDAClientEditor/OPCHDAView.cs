@@ -73,7 +73,7 @@ namespace OPCHDAClientEditor
                 //PROPERTIES
                 if (Document.FullNameDocument.ToUpper() == regularExpr)
                 {
-                    Kernel.Helpers.ServerType type = Kernel.Helpers.ServerType.kDesktop;
+                    Kernel.Helpers.ServerType type = Kernel.Helpers.ServerType.OpcHDA;
                     //Servidor local?
                     if (type.ToString() == tag.CommUri.Server)
                     {
@@ -111,7 +111,7 @@ namespace OPCHDAClientEditor
                     //PROPERTIES
                     if (Document.FullNameDocument.ToUpper() == regularExpr)
                     {
-                        Kernel.Helpers.ServerType type = Kernel.Helpers.ServerType.kDesktop;
+                        Kernel.Helpers.ServerType type = Kernel.Helpers.ServerType.OpcHDA;
                         //Servidor local?
                         if (type.ToString() == vect.CommUri.Server)
                         {
@@ -139,7 +139,7 @@ namespace OPCHDAClientEditor
                     }
                     if (Document.FullNameDocument.ToUpper() == regularExpr)
                     {
-                        Kernel.Helpers.ServerType type = Kernel.Helpers.ServerType.kDesktop;
+                        Kernel.Helpers.ServerType type = Kernel.Helpers.ServerType.OpcHDA;
                         //Servidor local?
                         if (type.ToString() == vect.CommUri.Server)
                         {

@@ -204,7 +204,7 @@ namespace OPCHDAClientEngine
                 }
                 if (_subscribe)
                 {
-                    ITagEvent evento = base.CreateEvent(EngEventType.ENG_EVENT_UNDEFINED, TagEventType.TAG_DATA_CHANGE) as ITagEvent;
+                    ITagEvent evento = base.CreateEvent(EngEventType.Simple, TagEventType.Asynchronous) as ITagEvent;
                     evento.Id = 1;
                     evento.Tag = tag;
                     object[] objArray1 = new object[] { this, _document };
@@ -836,7 +836,7 @@ namespace OPCHDAClientEngine
                                         string[] parts = group.Split(new char[] { '\\', '/' });
                                         group = parts[parts.Length - 1];
                                     }
-                                    if ((tag.CommUri.Server != ServerType.OPCHDA.ToString()) || (group != info.FullNameDocument))
+                                    if ((tag.CommUri.Server != ServerType.OpcHDA.ToString()) || (group != info.FullNameDocument))
                                     {
                                         continue;
                                     }
@@ -867,7 +867,7 @@ namespace OPCHDAClientEngine
                                         string[] parts = group.Split(new char[] { '\\', '/' });
                                         group = parts[parts.Length - 1];
                                     }
-                                    if ((vector.CommUri.Server != ServerType.OPCHDA.ToString()) || (group != info.FullNameDocument))
+                                    if ((vector.CommUri.Server != ServerType.OpcHDA.ToString()) || (group != info.FullNameDocument))
                                     {
                                         continue;
                                     }
@@ -1066,7 +1066,7 @@ namespace OPCHDAClientEngine
             {
                 if (this._listenerRule == null)
                 {
-                    this._listenerRule = new CommListenerRule(this.EngineName, ServerType.OPCHDA.ToString());
+                    this._listenerRule = new CommListenerRule(this.EngineName, ServerType.OpcHDA.ToString());
                 }
                 return this._listenerRule;
             }

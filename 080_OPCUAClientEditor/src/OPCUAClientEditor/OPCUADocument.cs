@@ -1376,7 +1376,7 @@ namespace OPCUAClientEditor
         {
             string docName = base.FullNameDocument;
 
-            ServerType serverType = ServerType.OPCUA;
+            ServerType serverType = ServerType.OpcUA;
 
             string[] tags = TagsGrid.SearchTagsGrid(serverType.ToString(), docName).ToArray();
 

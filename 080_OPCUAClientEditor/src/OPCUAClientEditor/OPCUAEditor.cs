@@ -36,13 +36,13 @@ namespace OPCUAClientEditor
         public override string Name => StringTable.OPCUA_Editor;
         public override string Extention => "opcuacl";
         
-        public override string Server => ServerType.OPCUA.ToString();
+        public override string Server => ServerType.OpcUA.ToString();
 
         public override string DocDirectory => RuntimeInformation.IsOSPlatform(OSPlatform.Linux) ? "Driver\\OPC UA Client".Replace("\\", "/") : "Driver\\OPC UA Client";
 
         public override Uri DocumentIconUri => Res.GetBmpPackedImageUri(@"\Icons\Server.ico", "OPCUAClientEditor");
         public override Uri EditorIconUri => Res.GetBmpPackedImageUri(@"\Icons\Comm.ico", "OPCUAClientEditor");
-        public override string ComboName => ServerType.OPCUA.ToString();
+        public override string ComboName => ServerType.OpcUA.ToString();
         public override bool IncludeInLogicalTree => true;
         public override bool IncludeDocsInLogicalTree => true;
         public override ELogicalTreeOrder getLogicalTreeOrder => ELogicalTreeOrder.AfterDocs;
@@ -183,7 +183,7 @@ namespace OPCUAClientEditor
                 foreach (var t in tags)
                 {
                     var drv_path = t.CommUri.Server;
-                    if (drv_path != ServerType.OPCUA.ToString())
+                    if (drv_path != ServerType.OpcUA.ToString())
                         continue;
                     var tagKeys = t.CommUri.Group.Split(System.IO.Path.DirectorySeparatorChar);
                     if (tagKeys == null || tagKeys.Length <= 1)

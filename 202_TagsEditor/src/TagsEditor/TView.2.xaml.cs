@@ -212,7 +212,7 @@ namespace TagsEditor
                         alarm.Fields |= Kernel.Alarm.AlarmFields.Deviation;
 
                     if (tagalarmconfig.WatchDogIsEnabled)
-                        alarm.Fields |= Kernel.Alarm.AlarmFields.Watchdog;
+                        alarm.Fields |= Kernel.Alarm.AlarmFields.WatchDog;
 
                     if (tagalarmconfig.FreezeIsEnabled)
                         alarm.Fields |= Kernel.Alarm.AlarmFields.Freeze;

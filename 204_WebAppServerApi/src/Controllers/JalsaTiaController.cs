@@ -2,9 +2,8 @@ using Microsoft.AspNetCore.Mvc;
 
 namespace WebAppServerApi.Controllers
 {
-    [ApiController]
-    [Route("[controller]")]
-    public class JalsaTiaController : ControllerBase
+    // The actions of 205's JalsaTiaController (its attributes and constructor stand there).
+    public partial class JalsaTiaController : ControllerBase
     {
         [HttpPost("SaveGraphicAsHTML")]
         public void SaveGraphicAsHTML([FromBody] HtmlModel model)

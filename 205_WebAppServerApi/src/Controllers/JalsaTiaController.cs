@@ -7,7 +7,7 @@ namespace WebAppServerApi.Controllers
 {
     [ApiController]
     [Route("[controller]")]
-    public class JalsaTiaController : ControllerBase
+    public partial class JalsaTiaController : ControllerBase
     {
         public JalsaTiaController()
         {

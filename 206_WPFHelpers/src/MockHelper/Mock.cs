@@ -141,6 +141,15 @@ namespace WPFHelpers.MockHelper
         public System.Windows.Forms.SaveFileDialog saveFileDlgWF;
         public System.Windows.Forms.ColorDialog colorDlgWF;
 
+        public string printerName;
+        public System.Printing.PrintTicket ValidatedPrintTicket;
+
+        /// <summary>
+        /// Merges the ticket into the queue's user ticket and keeps the validated result.
+        /// </summary>
+        public void MergeAndValidatePrintTicket(System.Printing.PrintQueue queue, System.Printing.PrintTicket ticket) =>
+            ValidatedPrintTicket = queue.MergeAndValidatePrintTicket(queue.UserPrintTicket, ticket).ValidatedPrintTicket;
+
         public DataSource dcdSelectedDataSource;
         public DataProvider dcdSelectedDataProvider;
 

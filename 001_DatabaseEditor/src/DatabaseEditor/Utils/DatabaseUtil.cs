@@ -368,7 +368,7 @@ namespace DatabaseEditor.Utils
                     var server = tag.CommUri.Server;
                     // Tags bound to another server are skipped; an empty server or OPCDA counts as
                     // free, compared case-insensitively.
-                    if (!string.IsNullOrEmpty(server) && server.ToUpper() != ServerType.OPCDA.ToString().ToUpper())
+                    if (!string.IsNullOrEmpty(server) && server.ToUpper() != ServerType.OpcDA.ToString().ToUpper())
                     {
                         message = string.Format(StringTable.SVDatabase_AppendTagsToDatabase_TagInUse, tagName, docName);
                         RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.Device, message);

@@ -47,13 +47,13 @@ namespace DriverEditor.Util
                 switch (serverType)
                 {
                     // OPC HDA channels are refused here, matching the refusal in Create.
-                    case ServerType.OPCHDA:
+                    case ServerType.OpcHDA:
                         msg = string.Format(StringTable.TordaLin_RemoveTags_InvalidFunctionality, "OPC HDA Client");
                         RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.TordaLin, msg);
                         return false;
                     case ServerType.Custom:
-                    case ServerType.OPCDA:
-                    case ServerType.OPCUA:
+                    case ServerType.OpcDA:
+                    case ServerType.OpcUA:
                     case ServerType.Database:
                     {
                         // Custom drivers are looked up by display name, so the raw type is
@@ -308,7 +308,7 @@ namespace DriverEditor.Util
                         }
                         break;
                     }
-                    case ServerType.OPCDA:
+                    case ServerType.OpcDA:
                         abstractDocument = new OPCDAClientEditor.OPCDADocument();
                         if (!bNewChannel)
                         {
@@ -321,11 +321,11 @@ namespace DriverEditor.Util
                             }
                         }
                         break;
-                    case ServerType.OPCHDA:
+                    case ServerType.OpcHDA:
                         msg = string.Format(StringTable.TordaLin_Create_InvalidFunctionality, "OPC HDA Client");
                         RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.TordaLin, msg);
                         return false;
-                    case ServerType.OPCUA:
+                    case ServerType.OpcUA:
                         abstractDocument = new OPCUAClientEditor.OPCUADocument();
                         if (!bNewChannel)
                         {
@@ -435,11 +435,11 @@ namespace DriverEditor.Util
                     channelEditor = new DatabaseEditor.DBEditor();
                     strChannelPath = IO.Path.Combine(Paths.DatabasePath, channelName);
                     break;
-                case ServerType.OPCDA:
+                case ServerType.OpcDA:
                     channelEditor = new OPCDAClientEditor.OPCDAEditor();
                     strChannelPath = IO.Path.Combine(Paths.OPCDAClientPath, channelName);
                     break;
-                case ServerType.OPCUA:
+                case ServerType.OpcUA:
                     channelEditor = new OPCUAClientEditor.OPCUAEditor();
                     strChannelPath = IO.Path.Combine(Paths.OPCUAClientPath, channelName);
                     break;

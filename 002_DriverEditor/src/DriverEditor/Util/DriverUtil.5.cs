@@ -83,7 +83,7 @@ namespace DriverEditor.Util
                             return result;
                         }
 
-                    case ServerType.OPCDAClient:
+                    case ServerType.OpcDA:
                         {
                             msg = string.Format(StringTable.TordaLin_SetReadWrite_InvalidProperty, "DorvaRex.SetTriggerOnRead", "Trigger", "OPC DA Client");
                             RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Drivers, msg);

@@ -61,7 +61,7 @@ namespace DriverEditor.Util
                             "DorvaRex.SetTagChangedOnWrite", "TagChanged", "OPC UA Client");
                         RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.DriversPlugin, strDebugInfo);
                         return false;
-                    case ServerType.OPCDAClient:
+                    case ServerType.OpcDA:
                         strDebugInfo = string.Format(StringTable.TordaLin_SetReadWrite_InvalidProperty,
                             "DorvaRex.SetTagChangedOnWrite", "TagChanged", "OPC DA Client");
                         RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.DriversPlugin, strDebugInfo);

@@ -417,7 +417,7 @@ namespace AlarmsEditor.Util
                                     break;
                                 case 1:
                                     if (isNumeric) alarmTypeAdd = AlarmFields.Lo;
-                                    else if (isBool) alarmTypeAdd = AlarmFields.BooleanAlarmFalse;
+                                    else if (isBool) alarmTypeAdd = AlarmFields.False;
                                     break;
                                 case 2:
                                     if (isNumeric) alarmTypeAdd = AlarmFields.Hi;
@@ -575,7 +575,7 @@ namespace AlarmsEditor.Util
                             info.Add(alarm.Fields.IsChecked(AlarmFields.Freeze).ToString());
                             info.Add(alarm.Fields.IsChecked(AlarmFields.WatchDog).ToString());
                             info.Add(alarm.Fields.IsChecked(AlarmFields.BooleanAlarm).ToString());
-                            info.Add(alarm.Fields.IsChecked(AlarmFields.BooleanAlarmFalse).ToString());
+                            info.Add(alarm.Fields.IsChecked(AlarmFields.False).ToString());
                             break;
                         }
                     }
@@ -818,7 +818,7 @@ namespace AlarmsEditor.Util
                         info.Add(alarm.Fields.IsChecked(AlarmFields.Freeze).ToString());
                         info.Add(alarm.Fields.IsChecked(AlarmFields.WatchDog).ToString());
                         info.Add(alarm.Fields.IsChecked(AlarmFields.BooleanAlarm).ToString());
-                        info.Add(alarm.Fields.IsChecked(AlarmFields.BooleanAlarmFalse).ToString());
+                        info.Add(alarm.Fields.IsChecked(AlarmFields.False).ToString());
                     }
                 return info;
             }
@@ -1246,7 +1246,7 @@ namespace AlarmsEditor.Util
                                 if (booleanTag.BooleanAlarmFalse.IsEnabled.ValueBool)
                                 {
                                     vls.Add(1);
-                                    f |= AlarmFields.BooleanAlarmFalse;
+                                    f |= AlarmFields.False;
                                 }
                             }
                         }

@@ -248,7 +248,7 @@ public class OPCHDAItemWrapper : INotifyPropertyChanged
                 Kernel.Tag.ITag tag = manager.GetTag(Tag, false);
                 Kernel.Helpers.ICommURI uri = new Kernel.Helpers.CommURI("");
                 uri.Group = hdaView.m_OPCHDADocument.Name;
-                uri.Server = Kernel.Helpers.ServerType.HDA.ToString();
+                uri.Server = Kernel.Helpers.ServerType.OpcHDA.ToString();
                 uri.Item = Item;
                 tag.Comm.Value = uri.Uri;
                 ((IDisposable)uri).Dispose();

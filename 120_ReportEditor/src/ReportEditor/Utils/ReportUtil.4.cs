@@ -8,7 +8,6 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Printing;
-using Font = System.Drawing.Font;
 using System.IO;
 using System.Text;
 using System.Threading;
@@ -36,7 +35,7 @@ namespace ReportEditor.Utils
                 //Print
                 try
                 {
-                    defaultFont = new Font("Arial", 10);
+                    defaultFont = new System.Drawing.Font("Arial", 10);
                     PrintDocument document = new PrintDocument
                     {
                         PrinterSettings =

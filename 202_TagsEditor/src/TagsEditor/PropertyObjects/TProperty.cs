@@ -294,7 +294,7 @@ namespace TagsEditor.PropertyObjects
             {
                 // When the name cannot be resolved, the children are rebuilt from the local tag
                 // object instead.
-                if (enumerator.Current.ErrorCode.Key != EnumTagStringErrors.STRING_ERROR_NONE)
+                if (enumerator.Current.ErrorCode.Key != EnumTagStringErrors.NoError)
                 {
                     this.FillFromTagObject(this.TagObject, item);
                 }

@@ -21,8 +21,8 @@ public class TPropertyBool : TPropertyTag
         var tagboo = m_Tag as Kernel.Tag.ITagBool;
         if (tagboo != null)
         {
-            _boolalarmFalse = new TPropertyBooleanAlarmFalse(tagboo, Kernel.Alarm.AlarmFields.PrimeiroBool);
-            _boolalarmTrue = new TPropertyBooleanAlarmTrue(tagboo, Kernel.Alarm.AlarmFields.SegundoBool);
+            _boolalarmFalse = new TPropertyBooleanAlarmFalse(tagboo, Kernel.Alarm.AlarmFields.False);
+            _boolalarmTrue = new TPropertyBooleanAlarmTrue(tagboo, Kernel.Alarm.AlarmFields.True);
         }
         // Called after the alarm objects exist, so the override can subscribe to both of them.
         SetNotificationChanges();

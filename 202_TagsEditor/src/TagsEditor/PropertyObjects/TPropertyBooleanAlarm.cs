@@ -95,7 +95,7 @@ namespace TagsEditor.PropertyObjects
                 throw new ArgumentException("tag");
 
             // Only the true and false boolean alarms are accepted. Any other kind is rejected.
-            if ((eAlarm != AlarmFields.BooleanAlarmTrue) && (eAlarm != AlarmFields.BooleanAlarmFalse))
+            if ((eAlarm != AlarmFields.True) && (eAlarm != AlarmFields.False))
                 throw new ArgumentException("eAlarm");
 
             m_oTag = tag;
@@ -104,8 +104,8 @@ namespace TagsEditor.PropertyObjects
             // The tag's flag for this alarm decides the start state. When the flag is off, the
             // Alarm getter returns null, so Alarm.IsEnabled is read only in the else branch. The
             // disabled case keeps the PropBool default.
-            if (((eAlarm == AlarmFields.BooleanAlarmFalse) && !tag.IsBooleanAlarmFalseEnabled) ||
-                 ((eAlarm == AlarmFields.BooleanAlarmTrue) && !tag.IsBooleanAlarmTrueEnabled))
+            if (((eAlarm == AlarmFields.False) && !tag.IsBooleanAlarmFalseEnabled) ||
+                 ((eAlarm == AlarmFields.True) && !tag.IsBooleanAlarmTrueEnabled))
             {
                 m_bIsEnabled = new PropBool();
             }
@@ -201,12 +201,12 @@ namespace TagsEditor.PropertyObjects
             // here.
             switch (m_eAlarm)
             {
-                case AlarmFields.BooleanAlarmTrue:
+                case AlarmFields.True:
                     SetChanged("AlarmTrueMessage");
                     SetChanged("AlarmTruePriority");
                     break;
 
-                case AlarmFields.BooleanAlarmFalse:
+                case AlarmFields.False:
                     SetChanged("AlarmFalseMessage");
                     SetChanged("AlarmFalsePriority");
                     break;
@@ -241,12 +241,12 @@ namespace TagsEditor.PropertyObjects
 
             switch (m_eAlarm)
             {
-                case AlarmFields.BooleanAlarmTrue:
+                case AlarmFields.True:
                     SetChanged("AlarmTrueMessage");
                     SetChanged("AlarmTruePriority");
                     break;
 
-                case AlarmFields.BooleanAlarmFalse:
+                case AlarmFields.False:
                     SetChanged("AlarmFalseMessage");
                     SetChanged("AlarmFalsePriority");
                     break;
@@ -327,13 +327,13 @@ namespace TagsEditor.PropertyObjects
 
                 switch (m_eAlarm)
                 {
-                    case AlarmFields.BooleanAlarmTrue:
+                    case AlarmFields.True:
                         if (m_oTag.IsBooleanAlarmTrueEnabled)
                             return m_oTag.BooleanAlarm;
                         else
                             return null;
 
-                    case AlarmFields.BooleanAlarmFalse:
+                    case AlarmFields.False:
                         if (m_oTag.IsBooleanAlarmFalseEnabled)
                             return m_oTag.BooleanAlarmFalse;
                         else
@@ -548,11 +548,11 @@ namespace TagsEditor.PropertyObjects
             {
                 switch (m_eAlarm)
                 {
-                    case AlarmFields.BooleanAlarmTrue:
+                    case AlarmFields.True:
                         SetChanged("IsAlarmTrueEnabled");
                         break;
 
-                    case AlarmFields.BooleanAlarmFalse:
+                    case AlarmFields.False:
                         SetChanged("IsAlarmFalseEnabled");
                         break;
 
@@ -564,7 +564,7 @@ namespace TagsEditor.PropertyObjects
                 if (m_bIsEnabled.Value)
                 {
                     //Alarmes de True
-                    if ((m_eAlarm == AlarmFields.BooleanAlarmTrue) && (m_oTag != null) &&
+                    if ((m_eAlarm == AlarmFields.True) && (m_oTag != null) &&
                         (!m_oTag.IsBooleanAlarmTrueEnabled || m_bIsEnabled.ForceChanged))
                     {
                         // When the alarm is already enabled and ForceChanged is set, the flag is
@@ -577,7 +577,7 @@ namespace TagsEditor.PropertyObjects
                         ((IAlarmEnabled)m_oTag.BooleanAlarm).IsEnabled.ValueBool = true;
                     }
                     //Alarmes de false
-                    else if ((m_eAlarm == AlarmFields.BooleanAlarmFalse) && (m_oTag != null) &&
+                    else if ((m_eAlarm == AlarmFields.False) && (m_oTag != null) &&
                              (!m_oTag.IsBooleanAlarmFalseEnabled || m_bIsEnabled.ForceChanged))
                     {
                         if (m_oTag.IsBooleanAlarmFalseEnabled)
@@ -596,10 +596,10 @@ namespace TagsEditor.PropertyObjects
                 {
                     // The tag is already disabled for this alarm, so there is nothing to release.
                     // Returning here keeps ReleaseProperty from running twice.
-                    if ((m_eAlarm == AlarmFields.BooleanAlarmTrue) && (m_oTag != null) && !m_oTag.IsBooleanAlarmTrueEnabled)
+                    if ((m_eAlarm == AlarmFields.True) && (m_oTag != null) && !m_oTag.IsBooleanAlarmTrueEnabled)
                         return;
 
-                    if ((m_eAlarm == AlarmFields.BooleanAlarmFalse) && (m_oTag != null) && !m_oTag.IsBooleanAlarmFalseEnabled)
+                    if ((m_eAlarm == AlarmFields.False) && (m_oTag != null) && !m_oTag.IsBooleanAlarmFalseEnabled)
                         return;
 
                     // Must run before the tag flag is cleared. Once the flag is off, Alarm returns
@@ -607,13 +607,13 @@ namespace TagsEditor.PropertyObjects
                     ReleaseProperty();
 
                     //Alarmes de True
-                    if ((m_eAlarm == AlarmFields.BooleanAlarmTrue) && (m_oTag != null) &&
+                    if ((m_eAlarm == AlarmFields.True) && (m_oTag != null) &&
                         ((IAlarmEnabled)m_oTag.BooleanAlarm).IsEnabled.ValueBool)
                     {
                         m_oTag.IsBooleanAlarmTrueEnabled = false;
                     }
                     //Alarmes de false
-                    else if ((m_eAlarm == AlarmFields.BooleanAlarmFalse) && (m_oTag != null) &&
+                    else if ((m_eAlarm == AlarmFields.False) && (m_oTag != null) &&
                              ((IAlarmEnabled)m_oTag.BooleanAlarmFalse).IsEnabled.ValueBool)
                     {
                         m_oTag.IsBooleanAlarmFalseEnabled = false;
@@ -625,11 +625,11 @@ namespace TagsEditor.PropertyObjects
             {
                 switch (m_eAlarm)
                 {
-                    case AlarmFields.BooleanAlarmTrue:
+                    case AlarmFields.True:
                         SetChanged("AlarmTruePriority");
                         break;
 
-                    case AlarmFields.BooleanAlarmFalse:
+                    case AlarmFields.False:
                         SetChanged("AlarmFalsePriority");
                         break;
 
@@ -648,11 +648,11 @@ namespace TagsEditor.PropertyObjects
             {
                 switch (m_eAlarm)
                 {
-                    case AlarmFields.BooleanAlarmTrue:
+                    case AlarmFields.True:
                         SetChanged("AlarmTrueMessage");
                         break;
 
-                    case AlarmFields.BooleanAlarmFalse:
+                    case AlarmFields.False:
                         SetChanged("AlarmFalseMessage");
                         break;
 
@@ -679,7 +679,7 @@ namespace TagsEditor.PropertyObjects
 
             //Alarmes de bool
             //Alarmes de True
-            if (m_eAlarm == AlarmFields.BooleanAlarmTrue)
+            if (m_eAlarm == AlarmFields.True)
             {
                 //Au tour du message
                 if (sender == m_sMessage)
@@ -701,7 +701,7 @@ namespace TagsEditor.PropertyObjects
                 }
             }
             //Alarmes de false
-            else if (m_eAlarm == AlarmFields.BooleanAlarmFalse)
+            else if (m_eAlarm == AlarmFields.False)
             {
                 //Au tour du message
                 if (sender == m_sMessage)

@@ -67,7 +67,7 @@ namespace TagsEditor.PropertyObjects
         {
             // Only the four limit kinds are accepted. Every switch in the class relies on g_eAlarm
             // being one of them when a tag is set.
-            if (((eAlarm != AlarmFields.LimitLo) && (eAlarm != AlarmFields.LimitLoLo) && (eAlarm != AlarmFields.LimitHi) && (eAlarm != AlarmFields.LimitHiHi)))
+            if (((eAlarm != AlarmFields.Lo) && (eAlarm != AlarmFields.LoLo) && (eAlarm != AlarmFields.Hi) && (eAlarm != AlarmFields.HiHi)))
                 throw new ArgumentException("eAlarm");
 
             // The check runs before g_oTag is assigned, so a null tag never reaches the field
@@ -86,22 +86,22 @@ namespace TagsEditor.PropertyObjects
             m_bIsEnabled = new PropBool();
 
             //Verifica o tipo
-            if ((eAlarm == AlarmFields.LimitHi) && g_oTag.IsLimitAlarmHiEnabled)
+            if ((eAlarm == AlarmFields.Hi) && g_oTag.IsLimitAlarmHiEnabled)
             {
                 //Atualiza o status
                 m_bIsEnabled.Value = Alarm.IsEnabled.ValueBool;
             }
-            else if ((eAlarm == AlarmFields.LimitHiHi) && g_oTag.IsLimitAlarmHiHiEnabled)
+            else if ((eAlarm == AlarmFields.HiHi) && g_oTag.IsLimitAlarmHiHiEnabled)
             {
                 //Atualiza o status
                 m_bIsEnabled.Value = Alarm.IsEnabled.ValueBool;
             }
-            else if ((eAlarm == AlarmFields.LimitLo) && g_oTag.IsLimitAlarmLoEnabled)
+            else if ((eAlarm == AlarmFields.Lo) && g_oTag.IsLimitAlarmLoEnabled)
             {
                 //Atualiza o status
                 m_bIsEnabled.Value = Alarm.IsEnabled.ValueBool;
             }
-            else if ((eAlarm == AlarmFields.LimitLoLo) && g_oTag.IsLimitAlarmLoLoEnabled)
+            else if ((eAlarm == AlarmFields.LoLo) && g_oTag.IsLimitAlarmLoLoEnabled)
             {
                 //Atualiza o status
                 m_bIsEnabled.Value = Alarm.IsEnabled.ValueBool;
@@ -238,25 +238,25 @@ namespace TagsEditor.PropertyObjects
                 // Each alarm type reports its own grid column names, for example "LimitLoLo",
                 // "LimitLoLoMessage" and "LimitLoLoPriority". The names must match the properties
                 // the grid binds to, or the cells will not refresh.
-                case AlarmFields.LimitLoLo:
+                case AlarmFields.LoLo:
                     SetChanged("LimitLoLo");
                     SetChanged("LimitLoLoMessage");
                     SetChanged("LimitLoLoPriority");
                     break;
 
-                case AlarmFields.LimitLo:
+                case AlarmFields.Lo:
                     SetChanged("LimitLo");
                     SetChanged("LimitLoMessage");
                     SetChanged("LimitLoPriority");
                     break;
 
-                case AlarmFields.LimitHi:
+                case AlarmFields.Hi:
                     SetChanged("LimitHi");
                     SetChanged("LimitHiMessage");
                     SetChanged("LimitHiPriority");
                     break;
 
-                case AlarmFields.LimitHiHi:
+                case AlarmFields.HiHi:
                     SetChanged("LimitHiHi");
                     SetChanged("LimitHiHiMessage");
                     SetChanged("LimitHiHiPriority");
@@ -308,25 +308,25 @@ namespace TagsEditor.PropertyObjects
             {
                 // These names must stay identical to the ones raised in InitializeObjects, so that
                 // the grid refreshes the same cells when the alarm is turned off.
-                case AlarmFields.LimitLoLo:
+                case AlarmFields.LoLo:
                     SetChanged("LimitLoLo");
                     SetChanged("LimitLoLoMessage");
                     SetChanged("LimitLoLoPriority");
                     break;
 
-                case AlarmFields.LimitLo:
+                case AlarmFields.Lo:
                     SetChanged("LimitLo");
                     SetChanged("LimitLoMessage");
                     SetChanged("LimitLoPriority");
                     break;
 
-                case AlarmFields.LimitHi:
+                case AlarmFields.Hi:
                     SetChanged("LimitHi");
                     SetChanged("LimitHiMessage");
                     SetChanged("LimitHiPriority");
                     break;
 
-                case AlarmFields.LimitHiHi:
+                case AlarmFields.HiHi:
                     SetChanged("LimitHiHi");
                     SetChanged("LimitHiHiMessage");
                     SetChanged("LimitHiHiPriority");
@@ -366,19 +366,19 @@ namespace TagsEditor.PropertyObjects
                     // The enabled flag uses its own column name per type, for example
                     // "IsLimitLoLoEnabled". The limit, message and priority columns are raised
                     // separately.
-                    case AlarmFields.LimitLoLo:
+                    case AlarmFields.LoLo:
                         SetChanged("IsLimitLoLoEnabled");
                         break;
 
-                    case AlarmFields.LimitLo:
+                    case AlarmFields.Lo:
                         SetChanged("IsLimitLoEnabled");
                         break;
 
-                    case AlarmFields.LimitHi:
+                    case AlarmFields.Hi:
                         SetChanged("IsLimitHiEnabled");
                         break;
 
-                    case AlarmFields.LimitHiHi:
+                    case AlarmFields.HiHi:
                         SetChanged("IsLimitHiHiEnabled");
                         break;
 
@@ -391,7 +391,7 @@ namespace TagsEditor.PropertyObjects
                 if (m_bIsEnabled.Value)
                 {
                     //Habilita o alarme na tag de acordo com o tipo
-                    if ((g_eAlarm == AlarmFields.LimitHi) && (g_oTag != null) && (!g_oTag.IsLimitAlarmHiEnabled || m_bIsEnabled.ForceChanged))
+                    if ((g_eAlarm == AlarmFields.Hi) && (g_oTag != null) && (!g_oTag.IsLimitAlarmHiEnabled || m_bIsEnabled.ForceChanged))
                     {
                         // Toggling the tag flag off and back on when ForceChanged is set makes the
                         // tag re-run its enable logic even though the flag was already true;
@@ -406,7 +406,7 @@ namespace TagsEditor.PropertyObjects
                         // the flag is false.
                         g_oTag.LimitAlarmHi.IsEnabled.ValueBool = true;
                     }
-                    else if ((g_eAlarm == AlarmFields.LimitLo) && (g_oTag != null) && (!g_oTag.IsLimitAlarmLoEnabled || m_bIsEnabled.ForceChanged))
+                    else if ((g_eAlarm == AlarmFields.Lo) && (g_oTag != null) && (!g_oTag.IsLimitAlarmLoEnabled || m_bIsEnabled.ForceChanged))
                     {
                         // Same off-then-on toggle as the high alarm: only a forced change on an
                         // already enabled alarm takes this branch, so the tag sees a real
@@ -417,7 +417,7 @@ namespace TagsEditor.PropertyObjects
                         g_oTag.IsLimitAlarmLoEnabled = true;
                         g_oTag.LimitAlarmLo.IsEnabled.ValueBool = true;
                     }
-                    else if ((g_eAlarm == AlarmFields.LimitHiHi) && (g_oTag != null) && (!g_oTag.IsLimitAlarmHiHiEnabled || m_bIsEnabled.ForceChanged))
+                    else if ((g_eAlarm == AlarmFields.HiHi) && (g_oTag != null) && (!g_oTag.IsLimitAlarmHiHiEnabled || m_bIsEnabled.ForceChanged))
                     {
                         // Same off-then-on toggle for the high-high alarm, taken only when the
                         // alarm is already enabled and ForceChanged is set.
@@ -427,7 +427,7 @@ namespace TagsEditor.PropertyObjects
                         g_oTag.IsLimitAlarmHiHiEnabled = true;
                         g_oTag.LimitAlarmHiHi.IsEnabled.ValueBool = true;
                     }
-                    else if ((g_eAlarm == AlarmFields.LimitLoLo) && (g_oTag != null) && (!g_oTag.IsLimitAlarmLoLoEnabled || m_bIsEnabled.ForceChanged))
+                    else if ((g_eAlarm == AlarmFields.LoLo) && (g_oTag != null) && (!g_oTag.IsLimitAlarmLoLoEnabled || m_bIsEnabled.ForceChanged))
                     {
                         // Same off-then-on toggle for the low-low alarm, taken only when the alarm
                         // is already enabled and ForceChanged is set.
@@ -451,16 +451,16 @@ namespace TagsEditor.PropertyObjects
                     // If the tag already reports this alarm as disabled, ReleaseObjects and the
                     // tag updates below are skipped. Disabling twice therefore raises no second
                     // round of grid notifications.
-                    if ((g_eAlarm == AlarmFields.LimitHi) && !g_oTag.IsLimitAlarmHiEnabled)
+                    if ((g_eAlarm == AlarmFields.Hi) && !g_oTag.IsLimitAlarmHiEnabled)
                         return;
 
-                    if ((g_eAlarm == AlarmFields.LimitLo) && !g_oTag.IsLimitAlarmLoEnabled)
+                    if ((g_eAlarm == AlarmFields.Lo) && !g_oTag.IsLimitAlarmLoEnabled)
                         return;
 
-                    if ((g_eAlarm == AlarmFields.LimitLoLo) && !g_oTag.IsLimitAlarmLoLoEnabled)
+                    if ((g_eAlarm == AlarmFields.LoLo) && !g_oTag.IsLimitAlarmLoLoEnabled)
                         return;
 
-                    if ((g_eAlarm == AlarmFields.LimitHiHi) && !g_oTag.IsLimitAlarmHiHiEnabled)
+                    if ((g_eAlarm == AlarmFields.HiHi) && !g_oTag.IsLimitAlarmHiHiEnabled)
                         return;
                 }
 
@@ -468,7 +468,7 @@ namespace TagsEditor.PropertyObjects
                 ReleaseObjects();
 
                 //Desabilita o alarme na tag de acordo com o tipo
-                if ((g_eAlarm == AlarmFields.LimitHi) && (g_oTag != null) && g_oTag.LimitAlarmHi.IsEnabled.ValueBool)
+                if ((g_eAlarm == AlarmFields.Hi) && (g_oTag != null) && g_oTag.LimitAlarmHi.IsEnabled.ValueBool)
                 {
                     // The tag flag is cleared before the alarm's own IsEnabled field. From this
                     // point the Alarm property returns null for this type, so anything after it
@@ -480,21 +480,21 @@ namespace TagsEditor.PropertyObjects
                     if (g_oTag.LimitAlarmHi != null)
                         g_oTag.LimitAlarmHi.IsEnabled.ValueBool = false;
                 }
-                else if ((g_eAlarm == AlarmFields.LimitLo) && (g_oTag != null) && g_oTag.LimitAlarmLo.IsEnabled.ValueBool)
+                else if ((g_eAlarm == AlarmFields.Lo) && (g_oTag != null) && g_oTag.LimitAlarmLo.IsEnabled.ValueBool)
                 {
                     g_oTag.IsLimitAlarmLoEnabled = false;
 
                     if (g_oTag.LimitAlarmLo != null)
                         g_oTag.LimitAlarmLo.IsEnabled.ValueBool = false;
                 }
-                else if ((g_eAlarm == AlarmFields.LimitHiHi) && (g_oTag != null) && g_oTag.LimitAlarmHiHi.IsEnabled.ValueBool)
+                else if ((g_eAlarm == AlarmFields.HiHi) && (g_oTag != null) && g_oTag.LimitAlarmHiHi.IsEnabled.ValueBool)
                 {
                     g_oTag.IsLimitAlarmHiHiEnabled = false;
 
                     if (g_oTag.LimitAlarmHiHi != null)
                         g_oTag.LimitAlarmHiHi.IsEnabled.ValueBool = false;
                 }
-                else if ((g_eAlarm == AlarmFields.LimitLoLo) && (g_oTag != null) && g_oTag.LimitAlarmLoLo.IsEnabled.ValueBool)
+                else if ((g_eAlarm == AlarmFields.LoLo) && (g_oTag != null) && g_oTag.LimitAlarmLoLo.IsEnabled.ValueBool)
                 {
                     g_oTag.IsLimitAlarmLoLoEnabled = false;
 
@@ -510,19 +510,19 @@ namespace TagsEditor.PropertyObjects
                 {
                     // This reports only the limit column. Reporting the message and priority
                     // columns as well would refresh cells that did not change.
-                    case AlarmFields.LimitLoLo:
+                    case AlarmFields.LoLo:
                         SetChanged("LimitLoLo");
                         break;
 
-                    case AlarmFields.LimitLo:
+                    case AlarmFields.Lo:
                         SetChanged("LimitLo");
                         break;
 
-                    case AlarmFields.LimitHi:
+                    case AlarmFields.Hi:
                         SetChanged("LimitHi");
                         break;
 
-                    case AlarmFields.LimitHiHi:
+                    case AlarmFields.HiHi:
                         SetChanged("LimitHiHi");
                         break;
 
@@ -542,19 +542,19 @@ namespace TagsEditor.PropertyObjects
                 switch (g_eAlarm)
                 {
                     // This reports only the priority column for the current alarm type.
-                    case AlarmFields.LimitLoLo:
+                    case AlarmFields.LoLo:
                         SetChanged("LimitLoLoPriority");
                         break;
 
-                    case AlarmFields.LimitLo:
+                    case AlarmFields.Lo:
                         SetChanged("LimitLoPriority");
                         break;
 
-                    case AlarmFields.LimitHi:
+                    case AlarmFields.Hi:
                         SetChanged("LimitHiPriority");
                         break;
 
-                    case AlarmFields.LimitHiHi:
+                    case AlarmFields.HiHi:
                         SetChanged("LimitHiHiPriority");
                         break;
 
@@ -574,19 +574,19 @@ namespace TagsEditor.PropertyObjects
                 switch (g_eAlarm)
                 {
                     // This reports only the message column for the current alarm type.
-                    case AlarmFields.LimitLoLo:
+                    case AlarmFields.LoLo:
                         SetChanged("LimitLoLoMessage");
                         break;
 
-                    case AlarmFields.LimitLo:
+                    case AlarmFields.Lo:
                         SetChanged("LimitLoMessage");
                         break;
 
-                    case AlarmFields.LimitHi:
+                    case AlarmFields.Hi:
                         SetChanged("LimitHiMessage");
                         break;
 
-                    case AlarmFields.LimitHiHi:
+                    case AlarmFields.HiHi:
                         SetChanged("LimitHiHiMessage");
                         break;
 
@@ -711,7 +711,7 @@ namespace TagsEditor.PropertyObjects
                 //Verifica o tipo de alarme
                 switch (g_eAlarm)
                 {
-                    case AlarmFields.LimitLo:
+                    case AlarmFields.Lo:
 
                         //Verifica se o alarme está habilitado
                         if (g_oTag.IsLimitAlarmLoEnabled)
@@ -721,7 +721,7 @@ namespace TagsEditor.PropertyObjects
                         //Termina a execução do método
                         return null;
 
-                    case AlarmFields.LimitLoLo:
+                    case AlarmFields.LoLo:
 
                         //Verifica se o alarme está habilitado
                         if (g_oTag.IsLimitAlarmLoLoEnabled)
@@ -731,7 +731,7 @@ namespace TagsEditor.PropertyObjects
                         //Termina a execução do método
                         return null;
 
-                    case AlarmFields.LimitHi:
+                    case AlarmFields.Hi:
 
                         //Verifica se o alarme está habilitado
                         if (g_oTag.IsLimitAlarmHiEnabled)
@@ -741,7 +741,7 @@ namespace TagsEditor.PropertyObjects
                         //Termina a execução do método
                         return null;
 
-                    case AlarmFields.LimitHiHi:
+                    case AlarmFields.HiHi:
 
                         //Verifica se o alarme está habilitado
                         if (g_oTag.IsLimitAlarmHiHiEnabled)

@@ -228,7 +228,7 @@ namespace TagsEditor.PropertyObjects
                 {
                     m_CommDynamic.IsVisible = System.Windows.Visibility.Collapsed;
                 }
-                else if (((DynamicVector)tagArray).CommUri != null && ((DynamicVector)tagArray).CommUri.Server != ServerType.ES_Type_None.ToString())
+                else if (((DynamicVector)tagArray).CommUri != null && ((DynamicVector)tagArray).CommUri.Server != ServerType.None.ToString())
                 {
                     m_CommDynamic.IsVisible = System.Windows.Visibility.Visible;
                 }

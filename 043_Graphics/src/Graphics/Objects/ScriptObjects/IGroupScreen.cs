@@ -6,5 +6,8 @@ namespace Graphics.Objects.ScriptObjects
     public interface IGroupScreen : IAbstractGObject
     {
         string GetCurrentScreen();
+
+        /// <summary>The group screen itself (the screen functions open and close screens in it).</summary>
+        GGroupScreen Screen { get; }
     }
 }

@@ -925,7 +925,7 @@ namespace TagsEditor.Controls.TagsList
                     }
                 }
             }
-            else if (oTagObject is ITag oTag && oTag.CommUri.Server == ServerType.OPCHDA.ToString())
+            else if (oTagObject is ITag oTag && oTag.CommUri.Server == ServerType.OpcHDA.ToString())
             {
                 mView.PushTagCommMemento(oTag, mView.TagList.SelectedIndex);
 

@@ -1,0 +1,109 @@
+using ConfigSuite.ProjectSettings;
+using ConfigSuite.RuntimeConfiguration;
+using Kernel.Helpers;
+using Kernel.Logic;
+using Kernel.Tag;
+using Xunit;
+
+namespace Tests
+{
+	public partial class KernelTests
+	{
+		/// <summary>
+		/// The generated logic of the *_ValroVoCustomLogic folders, compiled by Kernel's logic compiler
+		/// (the file as additional source, as the runtime adds net control sources) and called as the
+		/// runtime calls a unit: Func____&lt;guid&gt; on the tag properties of the matching GetTags.
+		/// </summary>
+		public class CustomLogicTests
+		{
+			private static ILogicalCompiler AddSource(ILogicalCompiler compiler, string file, string className)
+			{
+				string root = AppContext.BaseDirectory;
+				while (!Directory.Exists(Path.Combine(root, "CustomLogic")))
+					root = Path.GetDirectoryName(root);
+				compiler.AdditionalSourceCode.Add(File.ReadAllText(Path.Combine(root, file)));
+				// The compiler's own class (no units) gets another name than the file's class.
+				compiler.Name = className + "Units";
+				compiler.Path = Paths.ProjectPath;
+				return compiler;
+			}
+
+			private static object Compile(ILogicalCompiler compiler, string file, string className)
+			{
+				AddSource(compiler, file, className);
+				object units = null;
+				compiler.RegisterOnClassLoadEvent(o => units = o);
+				Assert.True(compiler.Compile(false), string.Join("\n", compiler.Errors.Select(e => e.Error)));
+				Assert.True(compiler.Load());
+				return Activator.CreateInstance(units.GetType().Assembly.GetType("ValroVo.CustomLogic." + className));
+			}
+
+			/// <summary>As GDocument.CreateDocumentCompiler: the script compiler plus Graphics.dll.</summary>
+			private static ILogicalCompiler ScreenCompiler()
+			{
+				ILogicalCompiler compiler = new LogicalFactory().CreateCompilerScript(true);
+				compiler.ImportList.Add(Paths.AppendInstallPath("Graphics.dll"));
+				return compiler;
+			}
+
+			private static object Call(object logic, string method, params ITagProperty[] tags)
+				=> logic.GetType().GetMethod(method).Invoke(logic, new object[] { tags });
+
+			[Fact]
+			public void RuleSetEnableIsCompiledAndCalledOnTheTags()
+			{
+				try
+				{
+					StartRuntimeWithLevelTag();
+					object rules = Compile(new LogicalFactory().CreateCompiler(true),
+						"005_ValroVoCustomLogic/src/RuleBasedSystem.cs.cs", "RuleBasedSystem");
+					Assert.Equal(true, Call(rules, "Func____39b20c0a_9b17_41cf_b27f_819c9f177cb0",
+						TagManager.GetRuntimeTagPropertyFromTagName("Level")));
+				}
+				finally
+				{
+					Program.IsRuntime = false;
+					TagManager.Reset();
+					ProjectSettingsHandler.CloseProjectSettings(false);
+				}
+			}
+
+			[Fact]
+			public void ScreenLogicIsCompiledAndFormatsTheTagValue()
+			{
+				try
+				{
+					StartRuntimeWithLevelTag();
+					object screen = Compile(ScreenCompiler(), "161_ValroVoCustomLogic/src/ValroVo.CustomLogic.ScrDash03.cs", "ScrDash03");
+					ITagProperty level = TagManager.GetRuntimeTagPropertyFromTagName("Level");
+					level.Value = 42;
+					Assert.Equal("42%", Call(screen, "Func____1acb9a2e_e307_4cc3_a55b_1a7e65cbe130", level).ToString());
+				}
+				finally
+				{
+					Program.IsRuntime = false;
+					TagManager.Reset();
+					ProjectSettingsHandler.CloseProjectSettings(false);
+				}
+			}
+
+			[Fact]
+			public void ScreenLogicCallingAMissingUserFunctionLibraryIsNotCompiled()
+			{
+				try
+				{
+					StartRuntimeWithLevelTag();
+					ILogicalCompiler compiler = AddSource(ScreenCompiler(), "004_ValroVoCustomLogic/src/AI2_Float.cs", "AI2_Float");
+					Assert.False(compiler.Compile(false));
+					Assert.Contains(compiler.Errors, e => e.Error.Contains("SVTagsUF"));
+				}
+				finally
+				{
+					Program.IsRuntime = false;
+					TagManager.Reset();
+					ProjectSettingsHandler.CloseProjectSettings(false);
+				}
+			}
+		}
+	}
+}
