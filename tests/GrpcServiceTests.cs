@@ -31,7 +31,7 @@ namespace Tests
 		/// <summary>
 		/// Starts the server in-process as the runtime does, on a free port of this machine, and runs the body.
 		/// </summary>
-		private static void WithServer(Action<int> body)
+		internal static void WithServer(Action<int> body)
 		{
 			string oldInstallPath = Paths.InstallPath;
 			int oldPort = ValroVoPorts.GrpcServerPort;

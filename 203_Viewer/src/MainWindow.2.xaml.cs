@@ -166,7 +166,7 @@ namespace Viewer
 
                 Paths.FinalizeCacheThread();
 
-                Dispatcher.Invoke(new Action(ShowDisconnectedState));
+                Dispatcher.Invoke(new Action(ResetConnectionControls));
 
                 isConnected = false;
                 SetChanged("IsConnectedEnable");

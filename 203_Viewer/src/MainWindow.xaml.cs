@@ -191,17 +191,6 @@ namespace Viewer
         /// </summary>
         private ToolStripMenuItem CheckedMenuItem;
 
-        internal Shapes.Ellipse eIsConnected;
-        internal WPFHelpers.Controls.PhiTextBox IpTextBox;
-        internal WPFHelpers.Controls.PhiTextBox PortTextBox;
-        internal System.Windows.Controls.CheckBox cbForceDownload;
-        internal System.Windows.Controls.RadioButton FirstRadioButton;
-        internal System.Windows.Controls.ComboBox cbResolutions;
-        internal System.Windows.Controls.RadioButton SecondRadioButton;
-        internal WPFHelpers.Controls.PhiTextBox txtResolutionWidth;
-        internal WPFHelpers.Controls.PhiTextBox txtResolutionHeight;
-        internal System.Windows.Controls.Button btConect;
-
         public bool IsConnected
         {
             get
