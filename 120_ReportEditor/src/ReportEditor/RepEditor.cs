@@ -7,10 +7,10 @@ namespace ReportEditor;
 public class RepEditor : Editors.AbstractEditor
 {
     /// <summary>
-    /// The WPF view (ReportView, ReportDock, ReportViewFactory) is not in the build yet, so the
-    /// editor opens no views; its factory is passed here once it builds.
+    /// Reports open in a ReportDock holding the WPF ReportView (ReportViewFactory); the factory
+    /// names no WPF type in its signatures, so the runtime creates the editor without WPF.
     /// </summary>
-    public RepEditor() : base(new ReportDocumentFactory(), null)
+    public RepEditor() : base(new ReportDocumentFactory(), new ViewFactories.ReportViewFactory())
     {
     }
 

@@ -134,7 +134,7 @@ namespace ReportEditor
         {
             get
             {
-                string text = Paths.ReturnCompiledGroupName(this.reportDocument.FullName, reportDocument.Editor.DocDirectory);
+                string text = Paths.ReturnCompiledGroupName(this.reportDocument.FullName, ((AbstractDocument)reportDocument).Editor.DocDirectory);
                 // An empty or null name gives just "_Enable", without the underscore prefix below.
                 if (string.IsNullOrEmpty(text))
                 {

@@ -200,7 +200,7 @@ namespace ReportEditor
       mouse_event(MOUSEEVENTF_LEFTUP, X, Y, 0, 0);
     }
 
-    private void __SelectControl(Image image, MouseButtonEventArgs e)
+    private void rtbReport_PreviewImageMouseLeftButtonDown(Image image, MouseButtonEventArgs e)
     {
       try
       {

@@ -165,5 +165,26 @@ namespace ReportEditor
 
             return 0;
         }
+
+        /// <summary>
+        /// The view builds its controls in code (InitializeComponent), so no markup connects
+        /// them; an element handed in by id is stored in its named field, in declaration order.
+        /// </summary>
+        void IComponentConnector.Connect(int connectionId, object target)
+        {
+            switch (connectionId)
+            {
+                case 1: Grid = (Grid)target; break;
+                case 2: m_oTagPickerTrigger = (Editors.Controls.TagPicker)target; break;
+                case 3: m_oComboBoxOutput = (ComboBox)target; break;
+                case 4: m_oPhiTextBoxFilePath = (WPFHelpers.Controls.PhiTextBox)target; break;
+                case 5: m_oButtonBrowser = (Button)target; break;
+                case 6: m_oRelative = (CheckBox)target; break;
+                case 7: m_oComboBoxPageSize = (ComboBox)target; break;
+                case 8: m_oComboBoxOrientation = (ComboBox)target; break;
+                case 9: BControl = (Editors.Controls.BoolControl)target; break;
+                case 10: rtbReport = (RichTextBox)target; break;
+            }
+        }
     }
 }

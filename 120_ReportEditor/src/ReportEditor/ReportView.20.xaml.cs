@@ -88,7 +88,7 @@ namespace ReportEditor
                     {
                         // An existing data grid is reused when its container name equals the table
                         // tag, so clicking the same grid again does not register it twice.
-                        _selectedDataGrid = reportDocument.DataGrids.FirstOrDefault(i => i._containerName == table.Tag.ToString());
+                        _selectedDataGrid = reportDocument.DataGrids.FirstOrDefault(i => i.Name == table.Tag.ToString());
                     }
 
                     // With no tag, an empty tag or no matching entry, a new RDataGrid is built

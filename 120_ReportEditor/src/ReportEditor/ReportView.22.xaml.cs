@@ -42,7 +42,7 @@ namespace ReportEditor
 			if (hasAdd > 0)
 				word = word.Substring (hasAdd);
 
-			string tag_text = tuc0sEcyMac (word);
+			string tag_text = NormalizeIndexers (word);
 			bool has_root = false;
 			isCollecting = false;
 

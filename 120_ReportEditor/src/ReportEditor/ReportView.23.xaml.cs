@@ -28,7 +28,7 @@ namespace ReportEditor
 				isPopulating = false;
 				
 				if(objectItems.Count == 0)
-					OnObjectItemsEmpty();
+					_kill();
 			}
 		}
 		
@@ -42,7 +42,7 @@ namespace ReportEditor
 			ClearResizingAdorners();
 			
 			// Clear the selected image.
-			_selectedPicture = null;
+			activeImage = null;
 			_selectedImage = null;
 			
 			// Clear the selected chart.
@@ -51,7 +51,7 @@ namespace ReportEditor
 		}
 		public void ReportView_Loaded(object sender, EventArgs e)
 		{
-			// A4 portrait is the default. Outputs other than Printer and Screen keep this default.
+			// A4 portrait is the default. Outputs other than Printer and File keep this default.
 			eReportPageSize pageSize = eReportPageSize.A4;
 			eReportOrientation orientation = eReportOrientation.Portrait;
 
@@ -65,7 +65,7 @@ namespace ReportEditor
 				if(reportDocument.RPrinterSettings.devMode.dmOrientation == 2)
 					orientation = eReportOrientation.Landscape;
 			}
-			else if(reportDocument.Output == eReportOutput.Screen)
+			else if(reportDocument.Output == eReportOutput.File)
 			{
 				if(reportDocument.PageSize == eReportPageSize.Letter)
 					pageSize = eReportPageSize.Letter;

@@ -193,7 +193,7 @@ namespace ReportEditor
 						continue;
 					}
 
-					s_prefix = NormalizeTagName(s_value.Substring(0, g.Index));
+					s_prefix = NormalizeIndexers(s_value.Substring(0, g.Index));
 
 					// A prefix that the registry knows as a whole tag keeps the scan going even
 					// though it is not a manager.

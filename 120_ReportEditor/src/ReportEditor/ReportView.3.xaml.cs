@@ -69,7 +69,7 @@ namespace ReportEditor
                             paragraph.Inlines.Remove(nextElement.NextInline);
                         }
                     }
-                    HideAutoComplete();
+                    _kill();
                 }
                 hasFailed = true;
                 return;
@@ -101,7 +101,7 @@ namespace ReportEditor
                 // goes back to the text. A null list keeps the box open.
                 if (objectItems != null && objectItems.Count == 0)
                 {
-                    HideAutoComplete();
+                    _kill();
                     rtbReport.Focus();
                 }
                 return;
@@ -146,7 +146,7 @@ namespace ReportEditor
                 }
                 if (objectItems != null && objectItems.Count == 0)
                 {
-                    HideAutoComplete();
+                    _kill();
                     rtbReport.Focus();
                 }
                 return;
@@ -269,11 +269,11 @@ namespace ReportEditor
             {
                 rtbReport.CaretPosition = savedCaretPosition;
             }
-            HideAutoComplete();
+            _kill();
             rtbReport.Focus();
             if (objectItems != null && objectItems.Count == 0)
             {
-                HideAutoComplete();
+                _kill();
                 rtbReport.Focus();
             }
         }

@@ -65,7 +65,7 @@ namespace ReportEditor
             PushReportMemento(null);
             firstKeyDown = true;
             _selectedImage = null;
-            imagePlaceHolder = null;
+            activeImage = null;
             try
             {
                 if (rtbReport.Selection.Start == null)
@@ -99,7 +99,7 @@ namespace ReportEditor
             PushReportMemento(null);
             firstKeyDown = true;
             _selectedImage = null;
-            imagePlaceHolder = null;
+            activeImage = null;
             try
             {
                 if (rtbReport.Selection.Start == null)

@@ -213,7 +213,7 @@ namespace ReportEditor
             return;
           // An open autocomplete popup is closed before undo changes the text underneath it.
           if (this.autoCompleteBox != null)
-            CloseAutoComplete();
+            _kill();
           Undo();
           ReSelectAfterMementoAction();
           return;

@@ -27,6 +27,14 @@ public partial class ReportView : ScrollViewer, INotifyPropertyChanged, IView, I
 	public ReportView(ReportDocument document)
 	{
 		InitializeComponent();
+		// Tags are typed as "@Name.Member[index]"; a tag starts after one of these delimiters.
+		originalPath = "@";
+		TagPattern = "@";
+		memberSeparator = ".";
+		DelimiterChars = new[] { ' ', '+', '-', '*', '/', '(', ')', ';', '\r', '\n', '\t', '!' };
+		// The undo steps reach the view through their control's DataContext.
+		DataContext = this;
+		chartList = new List<MyChart>();
 		reportDocument = document;
 		reportDocument.RegisterSaved(FocusReportEditor);
 		reportDocument.RegisterOnPropertyChanged(ProcessPropertyChanged);
@@ -84,7 +92,7 @@ public partial class ReportView : ScrollViewer, INotifyPropertyChanged, IView, I
 	}
 
 	/// <summary>
-	/// Page size in inches: Printer always uses 8.27 x 11.69; PDF uses that only for A4 and 8.5 x
+	/// Page size in inches: Printer always uses 8.27 x 11.69; File uses that only for A4 and 8.5 x
 	/// 11.0 otherwise; any other output uses 8.5 x 11.0.
 	/// </summary>
 	private void ApplyPageLayout()
@@ -94,7 +102,7 @@ public partial class ReportView : ScrollViewer, INotifyPropertyChanged, IView, I
 		{
 			pageSize = new Size(8.27, 11.69);
 		}
-		else if (((ReportDocument)Document).Output == eReportOutput.PDF)
+		else if (((ReportDocument)Document).Output == eReportOutput.File)
 		{
 			if (((ReportDocument)Document).PageSize == eReportPageSize.A4)
 			{

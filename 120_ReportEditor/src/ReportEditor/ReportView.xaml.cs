@@ -174,10 +174,10 @@ namespace ReportEditor
             }
         }
         /// <summary>
-        /// Handler type for SelectDocPropertiesEvent. It receives the doc property being selected
-        /// and returns nothing.
+        /// Handler type for SelectDocPropertiesEvent: the view asks its dock to select the
+        /// document's properties.
         /// </summary>
-        public delegate void SelectDocPropertiesHandler (ReportDocProperty docProp);
+        public delegate void SelectDocPropertiesHandler ();
         /// <summary>
         /// Same compare-and-swap pattern over selectDocPropertiesHandler. It uses its own delegate
         /// type because no MouseButtonEventArgs is involved.
@@ -252,8 +252,8 @@ namespace ReportEditor
         private MouseButtonEventHandler chartClickHandler2;
 
         /// <summary>
-        /// These internal fields match named elements of ReportView.xaml. They are null until the
-        /// XAML has been loaded.
+        /// The view's named elements, built in code by InitializeComponent (ReportView.24.xaml.cs).
+        /// They are null until it has run.
         /// </summary>
         internal Grid Grid;
 
@@ -290,6 +290,8 @@ namespace ReportEditor
         private MyChart activeChart;
 
         private Image activeImage;
+
+        private Image QCw0SarogqR { get { return activeImage; } set { activeImage = value; } }
 
         private AdornerLayer adornerLayer;
 
@@ -343,6 +345,8 @@ namespace ReportEditor
         private bool isCollecting;
 
         private TextPointer lastPointer;
+
+        private TextPointer xcm0S9Arugi { get { return lastPointer; } set { lastPointer = value; } }
 
         private string currentFilter;
 
