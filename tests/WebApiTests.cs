@@ -90,6 +90,7 @@ namespace Tests
 			}
 			finally
 			{
+				WebAppServerApi.WebApiServer.Unsubscribe("page1");
 				WebAppServerApi.Program.StopServer();
 				WebAppServerApi.WebApiServer.FinalizeWebApiServer();
 				Program.IsRuntime = false;

@@ -1,4 +1,5 @@
 using System.Net;
+using System.Net.Http.Json;
 using System.Net.Sockets;
 using System.Reflection;
 using ConfigSuite.Internationalization;
@@ -10,6 +11,7 @@ using Kernel.Helpers;
 using Kernel.Tag;
 using SharedRunTimeLibrary;
 using Xunit;
+using static Tests.Poll;
 
 namespace Tests
 {
@@ -22,18 +24,6 @@ namespace Tests
 			int port = ((IPEndPoint)listener.LocalEndpoint).Port;
 			listener.Stop();
 			return port;
-		}
-
-		private static bool WaitFor(Func<bool> condition, int milliseconds = 20000)
-		{
-			var watch = System.Diagnostics.Stopwatch.StartNew();
-			while (watch.ElapsedMilliseconds < milliseconds)
-			{
-				if (condition())
-					return true;
-				Thread.Sleep(100);
-			}
-			return condition();
 		}
 
 		/// <summary>
@@ -54,7 +44,7 @@ namespace Tests
 		/// starts it. Without a licence the start stops at the licence check with its message,
 		/// the gRPC server already up; the start steps behind the check (MainServer_ApplicationStartup:
 		/// the engines run) are then taken in-process, and Kernel's tags client reads and writes
-		/// tags while the alarm and driver engines act on them.
+		/// tags while the alarm and driver engines act on them, and a web client calls its web API.
 		/// </summary>
 		[Fact]
 		public void TheStartStopsAtTheLicenceCheckAndBehindItTheEnginesServeTheSampleProject()
@@ -117,6 +107,17 @@ namespace Tests
 				Assert.Equal(new List<string> { "Plant/Level" }, tags.GetAllAlarmedTags(null, null, 0));
 				Assert.True(WaitFor(() => HistoryClientHelper.getTagHistory("Level", start, DateTime.Now.AddSeconds(1))?.Any(item => item.Value == "15") == true, 60000));
 
+				// The web API the runtime serves on the project's web port, called as a page calls it: it
+				// subscribes to a tag, writes it and reads it back (through gRPC too), calls the system
+				// library, and gets no value (204) for a tag the project does not hold.
+				using var web = new HttpClient { BaseAddress = new Uri($"http://127.0.0.1:{ProjectSettingsHandler.WebPort}/") };
+				Assert.Equal(HttpStatusCode.OK, web.PostAsJsonAsync("Tag/subscribeWithType", new { tags = "[\"Level\"]", properties = "[0]", pageGuid = "page1" }).Result.StatusCode);
+				web.PostAsJsonAsync("Tag/writeTag", new { property = "Level;0", value = "7", pageGuid = "page1" }).Result.EnsureSuccessStatusCode();
+				Assert.Equal("7", web.PostAsJsonAsync("Tag/ReadTag", new { property = "Level;0" }).Result.Content.ReadAsStringAsync().Result);
+				Assert.Equal(new[] { "7" }, tags.GetTagValues("Level", ""));
+				Assert.Equal("1", web.PostAsJsonAsync("SVString/Compare1", new { StrA = "b", StrB = "a" }).Result.Content.ReadAsStringAsync().Result);
+				Assert.Equal(HttpStatusCode.NoContent, web.PostAsJsonAsync("Tag/ReadTag", new { property = "NoSuchTag;0" }).Result.StatusCode);
+
 				// The driver engine: the example plug-in reads 0 for Counter (Ch1/Dev1 address 1), and
 				// the read status tag tells a good read (0).
 				Assert.True(WaitFor(() => tags.GetTagValues("Counter", "").SequenceEqual(new[] { "0" })));
@@ -126,6 +127,7 @@ namespace Tests
 			{
 				Console.SetOut(console);
 				tags?.StopServers();
+				WebAppServerApi.WebApiServer.Unsubscribe("page1");
 				runtime.Application_Exit();
 				GrpcCertificateHelper.CloseGrpcChannel();
 				Program.IsRuntime = false;
