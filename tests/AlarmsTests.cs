@@ -49,7 +49,7 @@ namespace Tests
 
 				// The runtime creates the engine and runs it once the tags are loaded.
 				engine = new AEngine();
-				engine.Run(EngType.Runtime);
+				engine.Run(EngType.Threaded);
 
 				ITagProperty level = TagManager.GetRuntimeTagPropertyFromTagName("Level");
 				level.Value = 5;

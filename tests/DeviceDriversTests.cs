@@ -72,7 +72,7 @@ namespace Tests
 					Tag(tag).Value = 99;
 
 				engine = new DriverEngine.DriverEngine();
-				engine.Run(EngType.Runtime);
+				engine.Run(EngType.Threaded);
 
 				// Read: the device's fresh memory reads 0 (a driver without Read/Write: connected).
 				Assert.True(WaitFor(() => (!readWrite || Int(a) == 0 && Int(b) == 0) && Int(readStatus) == 0), "read " + State());

@@ -61,7 +61,7 @@ namespace Tests
 					Tag(tag).Value = 99;
 
 				engine = new DriverEngine.DriverEngine();
-				engine.Run(EngType.Runtime);
+				engine.Run(EngType.Threaded);
 
 				// Read: the example driver reads 0 for every item.
 				Assert.True(WaitFor(() => Convert.ToInt32(Tag("A").Value) == 0 && Convert.ToInt32(Tag("B").Value) == 0));

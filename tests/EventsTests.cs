@@ -51,7 +51,7 @@ namespace Tests
 				Program.IsRuntime = true;
 				TagManager.Init(false, true);
 				engine = new EvEngine();
-				engine.Run(EngType.Runtime);
+				engine.Run(EngType.Threaded);
 
 				// Tag trigger: a change of @Level runs OnLevel.
 				SetValue("Level", 3);

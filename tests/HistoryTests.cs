@@ -41,7 +41,7 @@ namespace Tests
 				Program.IsRuntime = true;
 				TagManager.Init(false, true);
 				engine = new HistoryEngine.HistoryEngine();
-				engine.Run(EngType.History);
+				engine.Run(EngType.Threaded);
 
 				DateTime start = DateTime.Now;
 				ITagProperty level = TagManager.GetRuntimeTagPropertyFromTagName("Level");

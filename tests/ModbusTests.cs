@@ -58,7 +58,7 @@ namespace Tests
 			Tag("ReadStatus").Value = 99;
 			Tag("WriteStatus").Value = 99;
 			var engine = new DriverEngine.DriverEngine();
-			engine.Run(EngType.Runtime);
+			engine.Run(EngType.Threaded);
 			return engine;
 		}
 

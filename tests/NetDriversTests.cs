@@ -71,7 +71,7 @@ namespace Tests
 			Tag("WriteStatus").Value = 99;
 			Tag("BadStatus").Value = 99;
 			var engine = new DriverEngine.DriverEngine();
-			engine.Run(EngType.Runtime);
+			engine.Run(EngType.Threaded);
 			return engine;
 		}
 

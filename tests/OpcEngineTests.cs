@@ -84,7 +84,7 @@ namespace Tests
 				};
 				doc.SaveForced();
 				var level = (ITag)TagManager.GetRuntimeTagFromTagName("Level");
-				level.Comm.ValueString = ServerType.OPCUA + "\tOPC UA Client/Ua1\tns=2;s=Level";
+				level.Comm.ValueString = ServerType.OpcUA + "\tOPC UA Client/Ua1\tns=2;s=Level";
 				var status = (ITag)TagManager.GetRuntimeTagFromTagName("UaStatus");
 
 				engine.Run(EngType.Passive);

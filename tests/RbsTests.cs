@@ -80,7 +80,7 @@ namespace Tests
 				Program.IsRuntime = true;
 				TagManager.Init(false, true);
 				engine = new global::RuleBasedSystemEngine.RuleBasedSystemEngine();
-				engine.Run(EngType.Runtime);
+				engine.Run(EngType.Threaded);
 
 				SetValue("Level", 3);
 				Thread.Sleep(1000);
@@ -133,7 +133,7 @@ namespace Tests
 
 				Program.IsRuntime = true;
 				engine = new RuleBasedSystemAdvancedEngine.RuleBasedSystemAdvancedEngine();
-				engine.Run(EngType.Runtime);
+				engine.Run(EngType.Threaded);
 				Assert.True(SpinWait.SpinUntil(() => RuleBasedSystemHelper.GetAssertionsEvent != null, 5000));
 
 				Assert.Equal(new List<string> { "Pump(On)" }, SVRuleBasedSystem.GetAssertions("Mixing"));

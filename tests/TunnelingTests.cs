@@ -43,7 +43,7 @@ namespace Tests
 				ITagProperty target = TagManager.GetRuntimeTagPropertyFromTagName("Target");
 				source.Value = 7;
 
-				engine.Run(EngType.Runtime);
+				engine.Run(EngType.Threaded);
 				Assert.True(WaitFor(() => Convert.ToInt32(target.Value) == 7));
 
 				source.Value = 42;

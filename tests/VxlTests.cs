@@ -56,7 +56,7 @@ namespace Tests
 				ITag speed = (ITag)TagManager.GetRuntimeTagFromTagName("Speed");
 				ITag level = (ITag)TagManager.GetRuntimeTagFromTagName("Level");
 
-				engine.Run(EngType.Runtime);
+				engine.Run(EngType.Threaded);
 				Assert.True(WaitFor(() => speed.Value.ValueInt == 12));
 
 				level.Value.Value = 34;
@@ -89,7 +89,7 @@ namespace Tests
 				speed.Value.Value = 5;
 
 				Assert.False(new VXLServer(doc).Connect());
-				engine.Run(EngType.Runtime);
+				engine.Run(EngType.Threaded);
 				Thread.Sleep(500);
 				Assert.True(engine.IsRunning);
 				Assert.Equal(5, speed.Value.ValueInt);

@@ -34,7 +34,7 @@ namespace GraphicsEngine
             {
                 switch (type)
                 {
-                    case EngType.Thread:
+                    case EngType.Timed:
                         // The running flag is set before the refresh thread starts, so its loop
                         // sees the engine as running from its first pass.
                         m_bIsRunning = true;
@@ -44,11 +44,11 @@ namespace GraphicsEngine
                         m_bIsStarting = true;
                         Starting();
                         break;
-                    case EngType.AsynInvoke:
+                    case EngType.Passive:
                         m_bIsStarting = true;
                         Starting();
                         break;
-                    case EngType.SyncInvoke:
+                    case EngType.Threaded:
                         m_bIsRunning = true;
                         _thread = new Thread(ThreadFunc);
                         _thread.Name = EngineName;
@@ -85,15 +85,15 @@ namespace GraphicsEngine
             EngType mode = _type;
             switch (mode)
             {
-                case EngType.Thread:
+                case EngType.Timed:
                     dataThreadRunning = true;
                     dataThread = null;
                     Stopping();
                     break;
-                case EngType.AsynInvoke:
+                case EngType.Passive:
                     Stopping();
                     break;
-                case EngType.SyncInvoke:
+                case EngType.Threaded:
                     if (_thread != null)
                     {
                         // Stops the STA thread's dispatcher; FromThread yields null when no
@@ -131,7 +131,7 @@ namespace GraphicsEngine
 		
 		
 		/// <summary>
-		/// The data thread of EngType.Thread: pumps events and tasks every 100 ms, the tick of
+		/// The data thread of EngType.Timed: pumps events and tasks every 100 ms, the tick of
 		/// the threaded engines, while the engine runs.
 		/// </summary>
 		private void RefreshLoop()

@@ -53,7 +53,7 @@ namespace GrpcService.Services
 						GeneralTagEnumerator tag_pr = new GeneralTagEnumerator(expr);
 						if (tag_pr.MoveNext())
 						{
-							if (tag_pr.Current.ErrorCode.Key == EnumTagStringErrors.NO_ERRORS)
+							if (tag_pr.Current.ErrorCode.Key == EnumTagStringErrors.NoError)
 							{
 								tag = tag_pr.FindTag(ptag_name.Current);
 							}

@@ -61,7 +61,7 @@ namespace GrpcService.Services
                         {
                             if (!dicTagSubscriptions.ContainsKey(key))
                             {
-                                evento = _tagsEngine.CreateEvent(EngEventType.Gui, TagEventType.ValueChanged);
+                                evento = _tagsEngine.CreateEvent(EngEventType.Simple, TagEventType.Asynchronous);
                                 evento.Id = Interlocked.Increment(ref subscribtionId);
                                 evento.Info = property;
                                 property.Subscribe(evento, true);
@@ -192,7 +192,7 @@ namespace GrpcService.Services
                         {
                             if (!dicTagSubscriptions.ContainsKey(compositeKey))
                             {
-                                evento = _tagsEngine.CreateEvent(EngEventType.Gui, TagEventType.ValueChanged);
+                                evento = _tagsEngine.CreateEvent(EngEventType.Simple, TagEventType.Asynchronous);
                                 evento.Id = Interlocked.Increment(ref subscribtionId);
                                 evento.Info = property;
                                 if (evento.ViewerIds == null)

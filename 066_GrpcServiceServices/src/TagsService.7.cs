@@ -48,7 +48,7 @@ namespace GrpcService.Services
                     if (tagsEnumerator.MoveNext())
                     {
                         KeyValuePair<EnumTagStringErrors, String> errorCode = tagsEnumerator.Current.ErrorCode;
-                        if (errorCode.Key == EnumTagStringErrors.Success)
+                        if (errorCode.Key == EnumTagStringErrors.NoError)
                         {
                             instance = tagsEnumerator.FindTag(enumerator.Current);
                         }

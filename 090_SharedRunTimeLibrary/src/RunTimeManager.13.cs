@@ -227,7 +227,7 @@ namespace SharedRunTimeLibrary
             {
                 if ((e.EngineName == engine || e.TrueEngineName == engine) && !e.IsRunning)
                 {
-                    e.Run(EngType.Runtime);
+                    e.Run(EngType.Threaded);
                     RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.SharedRuntimeLibrary, string.Format(StringTable.StartedEngine, engine));
                 }
             }

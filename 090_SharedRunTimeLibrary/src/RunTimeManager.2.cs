@@ -219,7 +219,7 @@ namespace SharedRunTimeLibrary
 
             foreach (IEngine eng in _engines)
             {
-                eng.Run(EngType.History);
+                eng.Run(EngType.Threaded);
             }
 
             CheckAllEnginesStartedAsync();

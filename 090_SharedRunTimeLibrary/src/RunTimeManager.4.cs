@@ -45,7 +45,7 @@ namespace SharedRunTimeLibrary
 
             // Only communication engines start here; the rest are started in ProjectSaved.
             foreach (IEngine e in _engines)
-                if (IsCommunicationEngine(e)) e.Run(EngType.Runtime);
+                if (IsCommunicationEngine(e)) e.Run(EngType.Threaded);
 
             Program.IsRuntime = true;
 
@@ -180,7 +180,7 @@ namespace SharedRunTimeLibrary
             foreach (IEngine o in _engines)
                 if (!IsCommunicationEngine(o))
                 {
-                    o.Run(EngType.Runtime);
+                    o.Run(EngType.Threaded);
                 }
 
             WebApiServer.FinalizeWebApiServer();

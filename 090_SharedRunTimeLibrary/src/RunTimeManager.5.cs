@@ -40,7 +40,7 @@ namespace SharedRunTimeLibrary
                     // Communication engines are left out here; only the other engines start while
                     // this server is on stand-by.
                     if (!IsCommunicationEngine(o))
-                        o.Run(EngType.Runtime);
+                        o.Run(EngType.Threaded);
                 }
                 TagsGroupUtil.PopulateTagsGroupDic();
                 CheckAllEnginesStartedAsync();

@@ -172,41 +172,41 @@ namespace SharedRunTimeLibrary
                             TagToFields.Add(item.Tag.ToUpper(), bitmasks);
                             // Only the nine fields tested here are carried; any other flag set in
                             // Fields is ignored.
-                            if (AlarmUtils.IsChecked((AlarmFields)item.Fields, AlarmFields.Value))
+                            if (AlarmUtils.IsChecked((AlarmFields)item.Fields, AlarmFields.LoLo))
                             {
-                                bitmasks.Add(AlarmFields.Value);
+                                bitmasks.Add(AlarmFields.LoLo);
                             }
-                            if (AlarmUtils.IsChecked((AlarmFields)item.Fields, AlarmFields.Quality))
+                            if (AlarmUtils.IsChecked((AlarmFields)item.Fields, AlarmFields.Lo))
                             {
-                                bitmasks.Add(AlarmFields.Quality);
+                                bitmasks.Add(AlarmFields.Lo);
                             }
-                            if (AlarmUtils.IsChecked((AlarmFields)item.Fields, AlarmFields.Timestamp))
+                            if (AlarmUtils.IsChecked((AlarmFields)item.Fields, AlarmFields.Hi))
                             {
-                                bitmasks.Add(AlarmFields.Timestamp);
+                                bitmasks.Add(AlarmFields.Hi);
                             }
-                            if (AlarmUtils.IsChecked((AlarmFields)item.Fields, AlarmFields.Priority))
+                            if (AlarmUtils.IsChecked((AlarmFields)item.Fields, AlarmFields.HiHi))
                             {
-                                bitmasks.Add(AlarmFields.Priority);
+                                bitmasks.Add(AlarmFields.HiHi);
                             }
-                            if (AlarmUtils.IsChecked((AlarmFields)item.Fields, AlarmFields.Bypassed))
+                            if (AlarmUtils.IsChecked((AlarmFields)item.Fields, AlarmFields.Deviation))
                             {
-                                bitmasks.Add(AlarmFields.Bypassed);
+                                bitmasks.Add(AlarmFields.Deviation);
                             }
-                            if (AlarmUtils.IsChecked((AlarmFields)item.Fields, AlarmFields.Comment))
+                            if (AlarmUtils.IsChecked((AlarmFields)item.Fields, AlarmFields.Freeze))
                             {
-                                bitmasks.Add(AlarmFields.Comment);
+                                bitmasks.Add(AlarmFields.Freeze);
                             }
-                            if (AlarmUtils.IsChecked((AlarmFields)item.Fields, AlarmFields.DelayTimestamp))
+                            if (AlarmUtils.IsChecked((AlarmFields)item.Fields, AlarmFields.WatchDog))
                             {
-                                bitmasks.Add(AlarmFields.DelayTimestamp);
+                                bitmasks.Add(AlarmFields.WatchDog);
                             }
-                            if (AlarmUtils.IsChecked((AlarmFields)item.Fields, AlarmFields.LimitDeadband))
+                            if (AlarmUtils.IsChecked((AlarmFields)item.Fields, AlarmFields.True))
                             {
-                                bitmasks.Add(AlarmFields.LimitDeadband);
+                                bitmasks.Add(AlarmFields.True);
                             }
-                            if (AlarmUtils.IsChecked((AlarmFields)item.Fields, AlarmFields.EngineerUnits))
+                            if (AlarmUtils.IsChecked((AlarmFields)item.Fields, AlarmFields.False))
                             {
-                                bitmasks.Add(AlarmFields.EngineerUnits);
+                                bitmasks.Add(AlarmFields.False);
                             }
                         }
 

@@ -106,7 +106,7 @@ namespace SharedRunTimeLibrary
                     // engine in the list is skipped.
                     if (IsCommunicationEngine(engine))
                     {
-                        engine.Run(EngType.Driver);
+                        engine.Run(EngType.Threaded);
                     }
                 }
             }

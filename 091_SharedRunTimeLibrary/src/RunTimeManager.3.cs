@@ -98,7 +98,7 @@ namespace SharedRunTimeLibrary
                     // Communication engines are skipped here and in OnStandBy, so only the
                     // remaining engines are rerun in simulator mode.
                     if (!IsCommunicationEngine(engine))
-                        engine.Run(EngType.EngType_Software_Simulator);
+                        engine.Run(EngType.Threaded);
                 }
 
             WebApiServer.FinalizeWebApiServer();
@@ -120,7 +120,7 @@ namespace SharedRunTimeLibrary
             using (var iterator = _engines.GetEnumerator())
                 while (iterator.MoveNext())
                     if (!IsCommunicationEngine(iterator.Current))
-                        iterator.Current.Run(EngType.EngType_Software_Simulator);
+                        iterator.Current.Run(EngType.Threaded);
 
             TagsGroupEditor.Util.TagsGroupUtil.PopulateTagsGroupDic();
             // Not awaited, so the flag below is set while the engines may still be starting.

@@ -101,7 +101,7 @@ namespace SharedRunTimeLibrary
 
             foreach (IEngine item in _engines)
             {
-                item.Run(EngType._PostRun);
+                item.Run(EngType.Threaded);
             }
 
             CheckAllEnginesStartedAsync();

@@ -609,7 +609,7 @@ namespace ReportEngine
                 if (subscribe)
                 {
                     tagEvent =
-                        CreateEvent(EngEventType.TagEvent, TagEventType.ValueChanged) as ITagEvent;
+                        CreateEvent(EngEventType.Simple, TagEventType.Asynchronous) as ITagEvent;
                     tagEvent.Id = 1;
                     tagEvent.Tag = tag;
                     var info = new object[]

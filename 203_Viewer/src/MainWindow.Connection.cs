@@ -118,7 +118,7 @@ namespace Viewer
         {
             foreach (IEngine e in engineList)
                 if ((e.EngineName == engine || e.TrueEngineName == engine) && !e.IsRunning)
-                    e.Run(EngType.Static);
+                    e.Run(EngType.Passive);
         }
 
         private void OnEngineStopped(string engine)

@@ -67,7 +67,7 @@ namespace Graphics {
 
                         // Id 3 and the screen tag name in Info identify this subscription when the
                         // event comes back to this document as handler.
-                        ev = new SimpleTagEvent(engine, TagEventType.PropertyChanged);
+                        ev = new SimpleTagEvent(engine, TagEventType.Asynchronous);
                         ev.Info = screenTagItem.Name;
                         ev.Id = 3;
                         ev.Handler = this;

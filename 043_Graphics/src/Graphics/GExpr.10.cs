@@ -364,7 +364,7 @@ namespace Graphics
                         }
                         else if (CanAddressVectors
                             && tagChecker.Current.ErrorCode.Key != EnumTagStringErrors.InvalidIndex
-                            && tagChecker.Current.ErrorCode.Key != EnumTagStringErrors.NoErrors
+                            && tagChecker.Current.ErrorCode.Key != EnumTagStringErrors.NoError
                             && tagChecker.Current.ErrorCode.Key != EnumTagStringErrors.SyntaxError)
                         {
                             errorCode = tagChecker.Current.ErrorCode;
@@ -388,7 +388,7 @@ namespace Graphics
                             && !AcceptStringConstants
                             && !NumericSintax.IsMatch(expression)
                             && (tagChecker.Current == null
-                                || (tagChecker.Current.ErrorCode.Key != EnumTagStringErrors.NoErrors
+                                || (tagChecker.Current.ErrorCode.Key != EnumTagStringErrors.NoError
                                     && this is GItemExpr
                                     && !checkParameters(text))))
                         {
@@ -451,7 +451,7 @@ namespace Graphics
                             else
                             {
                                 errorCode = fe.Current.ErrorCode;
-                                if (errorCode.Key != EnumTagStringErrors.NoErrors)
+                                if (errorCode.Key != EnumTagStringErrors.NoError)
                                 {
                                     // Any remaining screen-tag error is reported as its text
                                     // followed by the error kind.
@@ -469,7 +469,7 @@ namespace Graphics
                         && !string.IsNullOrEmpty(expression)
                         && !NumericSintax.IsMatch(expression)
                         && (tagChecker.Current == null
-                            || tagChecker.Current.ErrorCode.Key != EnumTagStringErrors.NoErrors
+                            || tagChecker.Current.ErrorCode.Key != EnumTagStringErrors.NoError
                             || (this is GItemExpr && !checkParameters(text) && !string.IsNullOrEmpty(text))))
                     {
                         if (text.Contains("@@") || string.IsNullOrEmpty(errorMessage))

@@ -101,7 +101,7 @@ namespace Graphics
                             {
                                 // Each activation replaces tagEvent. Deactivation cancels only the
                                 // most recently stored event.
-                                this.tagEvent = eng.CreateEvent(Kernel.Engine.EngEventType.RepaintGraphics, Kernel.Tag.TagEventType.ValueChange);
+                                this.tagEvent = eng.CreateEvent(Kernel.Engine.EngEventType.Simple, Kernel.Tag.TagEventType.Asynchronous);
                                 this.tagEvent.Info = p;
                                 this.tagEvent.Handler = handler;
                                 p.Subscribe(this.tagEvent, true, false);
@@ -136,7 +136,7 @@ namespace Graphics
                     this.tagEvents = new Dictionary<ITagProperty, IEvent>();
                 if (!this.tagEvents.ContainsKey(tp))
                 {
-                    newEV = this.engine.CreateEvent(Kernel.Engine.EngEventType.RepaintGraphics, Kernel.Tag.TagEventType.ValueChange);
+                    newEV = this.engine.CreateEvent(Kernel.Engine.EngEventType.Simple, Kernel.Tag.TagEventType.Asynchronous);
                     newEV.Id = 0;
                     newEV.Info = tp;
                     newEV.Handler = this;

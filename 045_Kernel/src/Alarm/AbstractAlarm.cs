@@ -467,15 +467,15 @@ namespace Kernel.Alarm
 
         #region Alarmas
         /// <summary>
-        /// Alarm state machine driven by the current condition. Unack states move to Active on
-        /// activation and to Returned on clearing. From ReturnedAck, clearing goes to NormalAck,
-        /// and reactivation happens only if the last recorded state was ActiveAck. Any state not
-        /// listed, including None, is left unchanged. AlarmState and LastAlarmState must exist
+        /// Alarm state machine driven by the current condition. None (normal) and ReturnedUnack move
+        /// to ActiveUnack on activation; the Active states move to Returned on clearing. From
+        /// ReturnedAck, clearing goes back to None, and reactivation happens only if the last
+        /// recorded state was ActiveAck. AlarmState and LastAlarmState must exist
         /// before this is called.
         /// </summary>
         protected virtual void setAlarm(bool active, string value = null)
         {
-            if (AlarmState.ValueInt == (int)EnumAlarmState.NormalUnack)
+            if (AlarmState.ValueInt == (int)EnumAlarmState.None)
             {
                 if (active)
                     SetAlarmPropsActive(value);
@@ -498,7 +498,7 @@ namespace Kernel.Alarm
             else if (AlarmState.ValueInt == (int)EnumAlarmState.ReturnedAck)
             {
                 if (!active)
-                    SetAlarmPropsReturned(EnumAlarmState.NormalAck, value);
+                    SetAlarmPropsReturned(EnumAlarmState.None, value);
                 else if (LastAlarmState.ValueInt == (int)EnumAlarmState.ActiveAck)
                     SetAlarmPropsActive(value);
             }

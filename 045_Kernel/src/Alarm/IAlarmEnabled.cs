@@ -20,14 +20,9 @@ namespace Kernel.Alarm
     {
         None,
         ActiveUnack,
-        ACTIVE_UNACK = ActiveUnack,
         ReturnedUnack,
         ActiveAck,
-        ACTIVE_ACK = ActiveAck,
-        ReturnedAck,
-        // The names the alarms give the state without an alarm.
-        NormalUnack = None,
-        NormalAck = None
+        ReturnedAck
     }
 
     /// <summary>

@@ -12,17 +12,6 @@ namespace Kernel.Engine
         Threaded,           // O motor será sincronizado por thread
         Passive,            // O motor dispara por eventos.
         LnxThreaded,        // O motor será sincronizado por thread no linux
-
-        // Names the runtime, the viewer and the graphics engine start engines with.
-        Runtime = Threaded,
-        History = Threaded,
-        _PostRun = Threaded,
-        Driver = Threaded,
-        EngType_Software_Simulator = Threaded,
-        SyncInvoke = Threaded,
-        Thread = Timed,
-        AsynInvoke = Passive,
-        Static = Passive,
     }
 
     /// <summary>
@@ -32,21 +21,6 @@ namespace Kernel.Engine
     {
         Simple,             // Um dispara sem passar o TagManager 
         Accumulated,        // Não dispara passa o TagManager
-
-        // Names the engines create their tag value events with.
-        TagEvent = Simple,
-        ModifyTagMessage = Simple,
-        PERIODIC = Simple,
-        Local = Simple,
-        Interval = Simple,
-        TagEventReceived = Simple,
-        TAG_CHANGED = Simple,
-        Write = Simple,
-        ENG_EVENT_UNDEFINED = Simple,
-        TAG_CHANGE = Simple,
-        Gui = Simple,
-        // The names the screens (Graphics) create their events with.
-        ASYNC_EVENT = Simple, CHANGE_VALUE = Simple, Change = Simple, CymezaTags = Simple, ET_SINGLETAG = Simple, EngEventTagEvent = Simple, Event = Simple, INTERNAL = Simple, Main = Simple, None = Simple, Normal = Simple, OnOperation = Simple, OneTime = Simple, Publish = Simple, RepaintGraphics = Simple, Tag = Simple, Undefined = Simple, VIEW = Simple, Variable = Simple,
     }
 
     /// <summary>

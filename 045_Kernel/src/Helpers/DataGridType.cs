@@ -8,8 +8,6 @@ namespace Kernel.Helpers
         Audit,
         Table,
         History,
-        CSV,
-        // The grid object's (Graphics) names.
-        Filter = Audit, Query = Table, TagStatistics = History, File = CSV
+        CSV
     }
 }

@@ -25,30 +25,19 @@ namespace Kernel.Helpers
 	 }
 
 	 /// <summary>
-	 /// PI is 1 here, so values cannot be cast directly to ServerTypeWithoutPI. The other spellings
-	 /// follow each value's own name; past 32 names ToString may return another spelling.
+	 /// PI is 1 here, so values cannot be cast directly to ServerTypeWithoutPI.
 	 /// </summary>
 	 [Browsable(false)]	
 	 public enum ServerType
 	 {
 		 None,
-		 // A tag without communication.
-		 DAQ = None, SAME_AS_WEB = None, ES_Type_None = None,
 		 PI,
 		 OpcHDA,
-		 OPC_HDA = OpcHDA, OPCHDA = OpcHDA, HDA = OpcHDA, HistorianServer = OpcHDA, kDesktop = OpcHDA, OPCItemServer = OpcHDA,
 		 OpcDA,
-		 OPCDAClient = OpcDA,
-		 OPCDA = OpcDA,
 		 OpcUA,
-		 OPCUA = OpcUA,
 		 Database,        
 		 Driver,
-		 // The driver utilities' names for the drivers described by a JSON manifest.
-		 TCP_CUSTOMPROTOCOL = Driver, OPENPROTOCOL = Driver, ClientMqtt = Driver, Private = Driver, Local = Driver,
 		 Simulation,
-		 ITtuning = Simulation,
-		 Virtual = Simulation,
 		 Csv,
 		 DriverClient,
 		 // The VXL engine's links ("VXL\t<document>\t<item>").

@@ -11,16 +11,14 @@ namespace Kernel.Tag
     /// Bit flags; Good sets the top two bits, and Low/HighLimited keep bit 6 with a low limit bit,
     /// so masking with 0b_11000000 groups them.
     /// </summary>
-    public enum EnumQuality { Bad = 00, ConfigurationError = 0b_0100, NotConnected = 0b_1000, BadNotConnected = NotConnected, LowLimited = 0b_01000001, HighLimited = 0b_01000010, Good = 0b_11000000 }
+    public enum EnumQuality { Bad = 00, ConfigurationError = 0b_0100, NotConnected = 0b_1000, LowLimited = 0b_01000001, HighLimited = 0b_01000010, Good = 0b_11000000 }
     /// <summary>
     /// The OPC UA client's names of the qualities it sets (a communication error is NotConnected).
     /// </summary>
     public enum TagQualities { Bad = EnumQuality.Bad, CommError = EnumQuality.NotConnected }
-    public enum EnumTagStringErrors { NoError, OkValid = NoError, Valid = NoError, EmptyError = NoError, Success = NoError, NoErrors = NoError, NOERROR = NoError, StringOk = NoError, NO_ERRORS = NoError, STRING_ERROR_NONE = NoError,
-        InvalidTag, Tag = InvalidTag, InvalidPath, Path = InvalidPath, InvalidMember, Member = InvalidMember, InvalidIndex, Index = InvalidIndex,
-        InvalidProperty, Property = InvalidProperty, MissingMember, InvalidDynamicVector, DynamicVector = InvalidDynamicVector,
+    public enum EnumTagStringErrors { NoError, InvalidTag, InvalidPath, InvalidMember, InvalidIndex, InvalidProperty, MissingMember, InvalidDynamicVector,
         // An expression that does not parse (the screens' expression check).
-        SyntaxError = InvalidDynamicVector + 1 }
+        SyntaxError }
 
     /// <summary>
     /// Returns false to refuse a pending change.

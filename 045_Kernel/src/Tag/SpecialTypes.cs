@@ -25,15 +25,8 @@ namespace Kernel.Tag
     }
     public enum TagEventType
     {
-        Synchronous=0,
-        // Names the engines create their events with.
-        Read=Synchronous,
-        Asynchronous=1,
-        ValueChanged=Asynchronous,ModifyTagSent=Asynchronous,VALUE=Asynchronous,Value=Asynchronous,ChangeValue=Asynchronous,
-        MESSAGE_BY_ENGINE=Asynchronous,Write=Asynchronous,TAG_DATA_CHANGE=Asynchronous,VALUE_CHANGED=Asynchronous,
+        Synchronous=0,Asynchronous=1,
         // A change of a tag collection, which an engine leaves to its event queue.
-        CollectionModified=2,
-        // The names the screens (Graphics) create their events with.
-        AcceptsTagPropertyValue=Asynchronous,Change=Asynchronous,ConfigChanged=Asynchronous,EngValue=Asynchronous,GenericEvent=Asynchronous,OnUpdatedValue=Asynchronous,PROPERTY=Asynchronous,PropertyChanged=Asynchronous,PropertyEvent=Asynchronous,SET_START=Asynchronous,Simple=Asynchronous,State=Asynchronous,Subscribe=Asynchronous,TagProperty=Asynchronous,TagSizeChanged=Asynchronous,ValueChange=Asynchronous,WhenBrowsing=Asynchronous,DIRECT_TO_CALLBACK=Synchronous
+        CollectionModified=2
     }
 }

@@ -503,7 +503,7 @@ namespace WebAppServerApi.Helpers
                 // reuse the event found under the same key.
                 if (!WebApiServer.IndexToEvent.ContainsKey(key))
                 {
-                    ev = engine.CreateEvent(Kernel.Engine.EngEventType.TagEvent, Kernel.Tag.TagEventType.ValueChanged);
+                    ev = engine.CreateEvent(Kernel.Engine.EngEventType.Simple, Kernel.Tag.TagEventType.Asynchronous);
                     ev.Info = prop;
 
                     prop.Subscribe(ev, true, false);
@@ -520,7 +520,7 @@ namespace WebAppServerApi.Helpers
 
                         if (!WebApiServer.IndexToEvent.ContainsKey(evId))
                         {
-                            evAlt = engine.CreateEvent(Kernel.Engine.EngEventType.TagEvent, Kernel.Tag.TagEventType.ValueChanged);
+                            evAlt = engine.CreateEvent(Kernel.Engine.EngEventType.Simple, Kernel.Tag.TagEventType.Asynchronous);
                             evAlt.Info = quality;
 
                             quality.Subscribe(evAlt, true, false);

@@ -163,7 +163,7 @@ public partial class GAlarm : AbstractGObjectWithoutAction, ICloneable, IEventHa
                     return false;
                 }
 
-                IEvent eventRequestor = engine.CreateEvent(EngEventType.Normal, TagEventType.ChangeValue);
+                IEvent eventRequestor = engine.CreateEvent(EngEventType.Simple, TagEventType.Asynchronous);
                 // Id 0 marks the start-date event and 1 the end-date event, so the handler can
                 // tell which date to update.
                 eventRequestor.Id = autoStartAlarm ? 0 : 1;

@@ -73,7 +73,7 @@ public partial class GAlarm : AbstractGObjectWithoutAction, ICloneable, IEventHa
 					break;
 				case 'W':
 					if (alarmType == "WatchDog")
-						alarmField = AlarmFields.Watchdog;
+						alarmField = AlarmFields.WatchDog;
 					break;
 			}
 		}

@@ -77,7 +77,7 @@ namespace Graphics.Objects
 				if (tag == null)
 					return;
 
-				IEvent eve = _engine.CreateEvent(EngEventType.INTERNAL, TagEventType.PROPERTY);
+				IEvent eve = _engine.CreateEvent(EngEventType.Simple, TagEventType.Asynchronous);
 				eve.Id = 1;
 				eve.Info = item;
 				eve.Handler = sender;

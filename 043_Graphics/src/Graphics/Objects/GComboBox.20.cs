@@ -107,7 +107,7 @@ namespace Graphics.Objects
                 itemTagProperties.Add(tmp, tagProperty);
 
                 // Create a new event
-                IEvent tagEvent = _engine.CreateEvent(EngEventType.ET_SINGLETAG, TagEventType.SET_START);
+                IEvent tagEvent = _engine.CreateEvent(EngEventType.Simple, TagEventType.Asynchronous);
                 // Every item event carries the same Id, so the handler tells items apart by the
                 // event's Info, which is the item's tag property.
                 tagEvent.Id = 2;

@@ -107,7 +107,7 @@ namespace Graphics.Objects
             if (size == null)
                 return;
 
-            IEvent ev = _engine.CreateEvent(EngEventType.Simple, TagEventType.ValueChanged);
+            IEvent ev = _engine.CreateEvent(EngEventType.Simple, TagEventType.Asynchronous);
             ev.Id = 2;
             ev.Info = size;
             ev.Handler = this;

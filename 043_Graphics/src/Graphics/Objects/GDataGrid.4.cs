@@ -104,10 +104,10 @@ namespace Graphics.Objects
             string lastOrSecondScreenTagLast3W = null;
             switch ((DataGridType)Config.Type)
             {
-                case DataGridType.Filter:
+                case DataGridType.Audit:
                     SubscribeExpression(Config.Filter, e, activate);
                     break;
-                case DataGridType.Query:
+                case DataGridType.Table:
                     if (Config.IsFreeQuery)
                     {
                         SubscribeExpression(Config.Query, e, activate);
@@ -115,7 +115,7 @@ namespace Graphics.Objects
                     SubscribeExpression(Config.Filter, e, activate);
                     SubscribeExpression(Config.OrderBy, e, activate);
                     break;
-                case DataGridType.TagStatistics:
+                case DataGridType.History:
                     // Only index 1 of each date selector takes its limit from a tag, so only then
                     // is a subscription needed.
                     if (Config.FilterDates.IndexCBStart == 1)
@@ -154,7 +154,7 @@ namespace Graphics.Objects
                         }
                     }
                     break;
-                case DataGridType.File:
+                case DataGridType.CSV:
                     dataGrid.IsReadOnly = Config.CsvConfig.IsReadOnly;
                     // Activation and deactivation must be paired: each activate adds a handler and
                     // starts a new one-second timer, and only the deactivate branch removes and
@@ -244,7 +244,7 @@ namespace Graphics.Objects
         private void OnCellEditEnding(object sender, DataGridCellEditEndingEventArgs e)
         {
             // Only file-mode grids with a writable CSV config write edits back to disk.
-            if (dataGridConfig == null || dataGridConfig.Type != (int)DataGridType.File)
+            if (dataGridConfig == null || dataGridConfig.Type != (int)DataGridType.CSV)
             {
                 return;
             }

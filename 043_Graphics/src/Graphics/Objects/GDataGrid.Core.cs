@@ -282,7 +282,7 @@ namespace Graphics.Objects
 			{
 				if (!activate)
 					return;
-				ev = eng.CreateEvent(EngEventType.Interval, TagEventType.Value);
+				ev = eng.CreateEvent(EngEventType.Simple, TagEventType.Asynchronous);
 				ev.Id = 1;
 				ev.Handler = handler;
 				subscribedTagEvents[key] = ev;

@@ -35,7 +35,7 @@ namespace Graphics.Objects
                 if (m_lSubscribedItems.Contains(property) || _engine == null || prop == null)
                     return;
 
-                IEvent e = _engine.CreateEvent(EngEventType.Normal, TagEventType.GenericEvent);
+                IEvent e = _engine.CreateEvent(EngEventType.Simple, TagEventType.Asynchronous);
                 e.Id = 1;
                 e.Info = property;
                 e.Handler = handler;

@@ -52,7 +52,7 @@ namespace Graphics.Objects
 
             m_dpDynamicSize.Add(rtItem, dp);
 
-            IEvent ev = _engine.CreateEvent(EngEventType.Publish, TagEventType.State);
+            IEvent ev = _engine.CreateEvent(EngEventType.Simple, TagEventType.Asynchronous);
             // Id 2 lets the handler tell size notifications apart from other events.
             ev.Id = 2;
             ev.Info = m_dpDynamicSize[rtItem];

@@ -97,7 +97,7 @@ namespace Graphics.Objects
                         {
                             if (b)
                             {
-                                IEvent engEvent = a.CreateEvent(Kernel.Engine.EngEventType.VIEW, TagEventType.EngValue);
+                                IEvent engEvent = a.CreateEvent(Kernel.Engine.EngEventType.Simple, TagEventType.Asynchronous);
                                 // The event Id is the hash of the row entry, so events from
                                 // different cells can be told apart by the handler.
                                 engEvent.Id = el.GetHashCode();
@@ -120,7 +120,7 @@ namespace Graphics.Objects
 
                     if (b)
                     {
-                        IEvent ev = a.CreateEvent(Kernel.Engine.EngEventType.VIEW, TagEventType.EngValue);
+                        IEvent ev = a.CreateEvent(Kernel.Engine.EngEventType.Simple, TagEventType.Asynchronous);
                         ev.Id = el.GetHashCode();
                         ev.Info = cell;
                         ev.Handler = this;
@@ -145,7 +145,7 @@ namespace Graphics.Objects
                 if (c)
                 {
                     //Привязать новый тег
-                    IEvent ev = a.CreateEvent(Kernel.Engine.EngEventType.VIEW, TagEventType.EngValue);
+                    IEvent ev = a.CreateEvent(Kernel.Engine.EngEventType.Simple, TagEventType.Asynchronous);
                     // All tags of one expression share the expression's hash as Id and the
                     // expression as Info.
                     ev.Id = b.GetHashCode();

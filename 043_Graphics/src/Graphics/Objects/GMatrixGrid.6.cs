@@ -99,7 +99,7 @@ namespace Graphics.Objects
 
 					if (this.boundTag != null)
 					{
-						@event = this.Engine.CreateEvent(Kernel.Engine.EngEventType.Change, Kernel.Tag.TagEventType.TagSizeChanged);
+						@event = this.Engine.CreateEvent(Kernel.Engine.EngEventType.Simple, Kernel.Tag.TagEventType.Asynchronous);
 						@event.Handler = this;
 						@event.Info = this.boundTag;
 						this.boundTag.Subscribe(@event, true, false);

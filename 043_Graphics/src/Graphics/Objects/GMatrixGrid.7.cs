@@ -26,7 +26,7 @@ namespace Graphics.Objects {
                 using (GeneralTagEnumerator a = new GeneralTagEnumerator(tagPath, this.ParentDocument.ScreenTags.Dic)) {
                     while (a.MoveNext()) {
                         var c = a.Current.ErrorCode;
-                        if (c.Key != EnumTagStringErrors.NOERROR)
+                        if (c.Key != EnumTagStringErrors.NoError)
                             break;
                         b = a.FindTag(a.Current);
                         // Stops after the first entry whatever it holds.

@@ -92,7 +92,7 @@ namespace Graphics.Objects
                     if (tagInitialDate.StartsWith("@"))
                     {
                         initialDateTag = ViewerTagManager.GetTagProperty(tagInitialDate.Replace("@", ""), 0, true);
-                        startEvent = e.CreateEvent(EngEventType.OneTime, TagEventType.ValueChanged);
+                        startEvent = e.CreateEvent(EngEventType.Simple, TagEventType.Asynchronous);
                         startEvent.Info = initialDateTag;
                         startEvent.Handler = this;
                         startEvent.Aux = "TagInitialDate";
@@ -132,7 +132,7 @@ namespace Graphics.Objects
                     if (d.StartsWith("@"))
                     {
                         endDateTag = ViewerTagManager.GetTagProperty(d.Replace("@", ""), 0, true);
-                        stopEvent = e.CreateEvent(EngEventType.OneTime, TagEventType.ValueChanged);
+                        stopEvent = e.CreateEvent(EngEventType.Simple, TagEventType.Asynchronous);
                         stopEvent.Info = endDateTag;
                         stopEvent.Handler = this;
                         stopEvent.Aux = "TagEndDate";

@@ -48,7 +48,7 @@ namespace Graphics.Objects
                     initialDateTag = ViewerTagManager.GetTagProperty(trendObject.TagInitialDate.Replace("@", ""), 0, true);
                     // The event is built even if the tag is not found; the tag is subscribed only
                     // when it exists, and the handler tells date tags apart by the Aux text.
-                    firstTagEvent = e.CreateEvent(Kernel.Engine.EngEventType.Undefined, Kernel.Tag.TagEventType.Simple);
+                    firstTagEvent = e.CreateEvent(Kernel.Engine.EngEventType.Simple, Kernel.Tag.TagEventType.Asynchronous);
                     firstTagEvent.Info = initialDateTag;
                     firstTagEvent.Handler = this;
                     firstTagEvent.Aux = "TagInitialDate";
@@ -90,7 +90,7 @@ namespace Graphics.Objects
                 if (trendObject.TagEndDate.StartsWith("@"))
                 {
                     endDateTag = ViewerTagManager.GetTagProperty(trendObject.TagEndDate.Replace("@", ""), 0, true);
-                    endDateEvent = e.CreateEvent(Kernel.Engine.EngEventType.Undefined, Kernel.Tag.TagEventType.Simple);
+                    endDateEvent = e.CreateEvent(Kernel.Engine.EngEventType.Simple, Kernel.Tag.TagEventType.Asynchronous);
                     endDateEvent.Info = endDateTag;
                     endDateEvent.Handler = this;
                     endDateEvent.Aux = "TagEndDate";

@@ -139,7 +139,7 @@ namespace Graphics.Objects {
                 if (l_tp != null) {
                     IEvent l_ev;
                     if (activate) {
-                        l_ev = e.CreateEvent(EngEventType.CHANGE_VALUE, TagEventType.Change);
+                        l_ev = e.CreateEvent(EngEventType.Simple, TagEventType.Asynchronous);
                         l_ev.Info = l_tag;
                         l_ev.Aux = v.ToString();
                         l_ev.Handler = this;

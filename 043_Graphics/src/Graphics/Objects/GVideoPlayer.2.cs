@@ -158,7 +158,7 @@ namespace Graphics.Objects
             }
             if ((activate == true))
             {
-                IEvent tagEvent = eng.CreateEvent(Kernel.Engine.EngEventType.Tag, TagEventType.AcceptsTagPropertyValue);
+                IEvent tagEvent = eng.CreateEvent(Kernel.Engine.EngEventType.Simple, TagEventType.Asynchronous);
                 tagEvent.Handler = evHandler;
                 tagEvent.Id = 1;
                 tagProperty.Subscribe(tagEvent, activate, false);

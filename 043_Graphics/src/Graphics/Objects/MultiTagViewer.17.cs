@@ -90,7 +90,7 @@ namespace Graphics.Objects
 
                     if (tagProperty != null)
                     {
-                        tagEvent = _engine.CreateEvent(EngEventType.OnOperation, TagEventType.OnUpdatedValue);
+                        tagEvent = _engine.CreateEvent(EngEventType.Simple, TagEventType.Asynchronous);
                         tagEvent.Id = 5;
                         tagEvent.Info = tagProperty;
                         tagEvent.Handler = this;

@@ -113,7 +113,7 @@ namespace Graphics.Objects
             // caller passed.
             format = ServiceCommonTypes.Tags.TagKey.FormatTagName(format);
 
-            IEvent tagEvent = _engine.CreateEvent(Kernel.Engine.EngEventType.Tag, TagEventType.ValueChanged);
+            IEvent tagEvent = _engine.CreateEvent(Kernel.Engine.EngEventType.Simple, TagEventType.Asynchronous);
 
             // ProcessEvent reads this list by position, so the order tag, format, item must stay
             // as it is.

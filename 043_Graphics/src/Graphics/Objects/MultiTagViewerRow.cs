@@ -267,7 +267,7 @@ namespace Graphics.Objects
                     // activate true does not subscribe the property twice.
                     if (!this.m_events.ContainsKey(i.Key))
                     {
-                        IEvent ev = eng.CreateEvent(EngEventType.Variable, TagEventType.TagProperty);
+                        IEvent ev = eng.CreateEvent(EngEventType.Simple, TagEventType.Asynchronous);
                         ev.Info = i.Value.MultiTagItem.InternalPath;
                         ev.Id = (int)i.Value.Prop.Index;
                         ev.Handler = (IEventHandler)i.Value;

@@ -271,7 +271,7 @@ namespace ReportEditor.Utils
                             if (geTe.MoveNext())
                             {
                                 KeyValuePair<EnumTagStringErrors, string> codeError = geTe.Current.ErrorCode;
-                                if (codeError.Key == EnumTagStringErrors.NoErrors)
+                                if (codeError.Key == EnumTagStringErrors.NoError)
                                 {
                                     // esiste un TAG corretto con nome expr.Substring(1)
                                     ITag iT = geTe.FindTag(geTe.Current) as ITag;

@@ -367,7 +367,7 @@ namespace Graphics.Dialogs.Controls
                     // Subscribe(false) for the same instance.
                     if (activate)
                     {
-                        TriggerEvent = eng.CreateEvent(EngEventType.CymezaTags, TagEventType.WhenBrowsing);
+                        TriggerEvent = eng.CreateEvent(EngEventType.Simple, TagEventType.Asynchronous);
 
                         // Id holds the method's index in its collection, so the shared handler can
                         // tell which method the event belongs to.
@@ -509,7 +509,7 @@ namespace Graphics.Dialogs.Controls
                         {
                             // Only the first invalid tag is reported; the loop stops after adding
                             // one message and setting hasError.
-                            if (e.Current.ErrorCode.Key != EnumTagStringErrors.Valid)
+                            if (e.Current.ErrorCode.Key != EnumTagStringErrors.NoError)
                             {
                                 errors.Add(new MessageData(string.Format(ConfigSuite.Internationalization.StringTable.GeneralValidation_Error, String.Format("{0} - {1}", e.Current.ErrorCode.Key, e.Current.ErrorCode.Value), objectName, propertyName), fileName, null, filePath));
                                 hasError = true;

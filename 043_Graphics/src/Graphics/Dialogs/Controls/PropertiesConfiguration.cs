@@ -291,7 +291,7 @@ namespace Graphics.Dialogs.Controls
 
 			if (activate)
 			{
-				this._event = eng.CreateEvent(EngEventType.Main, TagEventType.ConfigChanged);
+				this._event = eng.CreateEvent(EngEventType.Simple, TagEventType.Asynchronous);
 				this._event.Id = index;
 				this._event.Info = property;
 				this._event.Handler = handler;

@@ -39,7 +39,7 @@ namespace Graphics.Objects.ChartObjects
             }
 
             string key = ServiceCommonTypes.Tags.TagKey.FormatTagName(tagName);
-            IEvent tagEvent = engine.CreateEvent(EngEventType.None, TagEventType.Change);
+            IEvent tagEvent = engine.CreateEvent(EngEventType.Simple, TagEventType.Asynchronous);
             int serieNumber = item.SerieNumber;
             int valuesIndex = item.Index;
 

@@ -173,7 +173,7 @@ namespace Graphics.Objects.Properties
             if (!activate)
                 return;
 
-            IEvent evt = eng.CreateEvent(Kernel.Engine.EngEventType.EngEventTagEvent, TagEventType.PropertyEvent);
+            IEvent evt = eng.CreateEvent(Kernel.Engine.EngEventType.Simple, TagEventType.Asynchronous);
 
             // Any alarm type other than -2 gets an info array of alarm type, property name and
             // this item; only -2 passes the name string alone. The enable subscriptions pass -1,

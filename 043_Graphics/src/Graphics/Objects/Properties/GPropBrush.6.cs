@@ -88,7 +88,7 @@ namespace Graphics.Objects.Properties
 							// A new event is created only on activation; on deactivation the event
 							// stored by the earlier activation is reused, so a deactivate call
 							// before any activate dereferences an unset field.
-							changingEvent = e.CreateEvent(EngEventType.Event, TagEventType.Subscribe);
+							changingEvent = e.CreateEvent(EngEventType.Simple, TagEventType.Asynchronous);
 							changingEvent.Aux = fillTagName;
 						}
 
@@ -143,7 +143,7 @@ namespace Graphics.Objects.Properties
 
 					if (activate)
 					{
-						tqutBv5E2d = e.CreateEvent(EngEventType.Event, TagEventType.Subscribe);
+						tqutBv5E2d = e.CreateEvent(EngEventType.Simple, TagEventType.Asynchronous);
 						tqutBv5E2d.Aux = fillTagName;
 						tqutBv5E2d.Info = fillTag;
 						tqutBv5E2d.Handler = handler;

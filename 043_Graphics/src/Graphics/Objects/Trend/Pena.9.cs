@@ -28,7 +28,7 @@ namespace Graphics.Objects.Trend
             if (engine == null)
                 return;
 
-            tagEvent = engine.CreateEvent(Kernel.Engine.EngEventType.ASYNC_EVENT, Kernel.Tag.TagEventType.DIRECT_TO_CALLBACK);
+            tagEvent = engine.CreateEvent(Kernel.Engine.EngEventType.Simple, Kernel.Tag.TagEventType.Synchronous);
             tagEvent.Info = tagProperty;
             tagEvent.Id = 2;
             tagEvent.Handler = this;
