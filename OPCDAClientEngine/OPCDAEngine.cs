@@ -31,7 +31,7 @@ namespace OPCDAClientEngine
 
         protected override void Starting()
         {
-            RuntimeLogger.Log(LogLevel.MessageSeverity.Debug, RuntimeSource.Engine, string.Format(StringTable.StartingEngine, EngineName));
+            RuntimeLogger.Log(LogLevel.MessageSeverity.Debug, RuntimeSource.System, string.Format(StringTable.StartingEngine, EngineName));
             IsStartingOPCDA = true;
             try
             {
@@ -40,7 +40,7 @@ namespace OPCDAClientEngine
             }
             catch (Exception e)
             {
-                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Engine, EngineName, e);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, EngineName, e);
             }
             finally
             {
@@ -123,7 +123,7 @@ namespace OPCDAClientEngine
         private void Report(OPCDADocument doc, string error)
         {
             serverErrors[doc.FullNameDocument] = error;
-            RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Engine, StringTable.OPCDA_ServerNotRegister + " " + doc.Server + ": " + error);
+            RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, StringTable.OPCDA_ServerNotRegister + " " + doc.Server + ": " + error);
         }
     }
 }

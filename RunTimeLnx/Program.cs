@@ -40,7 +40,7 @@ namespace RunTimeLnx
 
             // A start refused on the way (project, port, permission, licence) returns without
             // leaving the initial status.
-            if (RedundancyHelper.ServerStatus == RedundancyHelper.StatusOfServer.Initializing)
+            if (RedundancyHelper.ServerStatus == RedundancyHelper.StatusOfServer.Starting)
                 Environment.Exit(1);
 
             using (ManualResetEventSlim stop = new ManualResetEventSlim())

@@ -87,11 +87,11 @@ namespace Tests
 				Assert.True(ProjectSettingsHandler.initProjectSettings(file));
 				Assert.Equal("Guest", SecurityHandler.CurrentUser.Name);
 
-				Assert.Equal(LoginError.InvalidPassword, SecurityHandler.Login("ann", "wrong", null, null));
-				Assert.Equal(LoginError.UserNotExist, SecurityHandler.Login("bob", "Secret#1", null, null));
+				Assert.Equal(LoginError.PasswordIncorrect, SecurityHandler.Login("ann", "wrong", null, null));
+				Assert.Equal(LoginError.UserNotFound, SecurityHandler.Login("bob", "Secret#1", null, null));
 				Assert.Equal("Guest", SecurityHandler.CurrentUser.Name);
 
-				Assert.Equal(LoginError.LoginSuccess, SecurityHandler.Login("ann", "Secret#1", null, null));
+				Assert.Equal(LoginError.LoginOK, SecurityHandler.Login("ann", "Secret#1", null, null));
 				Assert.Equal("Operators", SecurityHandler.CurrentProfile.Name);
 				Assert.True(PermissionHandler.CanStartApp());
 				Assert.False(PermissionHandler.CanShutdownApp());

@@ -14,7 +14,7 @@ namespace Tests
 			Assert.False(File.Exists(LicenseManager.licenseLicPath));
 			Assert.False(LicenseManager.CheckLicenseLicExists());
 			Assert.False(LicenseManager.CanRunValroVoRuntime());
-			Assert.NotEqual(LicenseApi.Status.Licensed, LicenseApi.LicenseStatus);
+			Assert.NotEqual(LicenseApi.Status.Activated, LicenseApi.LicenseStatus);
 
 			string notALicence = Path.GetTempFileName();
 			File.WriteAllText(notALicence, "not a licence");

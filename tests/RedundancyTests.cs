@@ -94,17 +94,17 @@ namespace Tests
 						Call(window, "RefreshRedundancyState");
 					}
 
-					Poll(RedundancyHelper.StatusOfServer.Master);
+					Poll(RedundancyHelper.StatusOfServer.Running);
 					Assert.Same(Brushes.LightGreen, flag.Fill);
 					Assert.Equal(StringTable.RedundancyServer_ActiveStatus, label.Text);
 					Assert.Equal(StringTable.RedundancyServer_btnStop, toggle.Content);
 					Assert.True(toggle.IsChecked);
 
-					Poll(RedundancyHelper.StatusOfServer.Enabled);
+					Poll(RedundancyHelper.StatusOfServer.Waiting);
 					Assert.Equal(StringTable.RedundancyServer_WaitingStatus, label.Text);
 					Assert.Equal(StringTable.RedundancyServer_btnStop, toggle.Content);
 
-					Poll(RedundancyHelper.StatusOfServer.HasDisconnected);
+					Poll(RedundancyHelper.StatusOfServer.NotAvailable);
 					Assert.Same(Brushes.Red, flag.Fill);
 					Assert.Equal(StringTable.RedundancyServer_StoppedStatus, label.Text);
 					Assert.Equal(StringTable.RedundancyServer_btnRun, toggle.Content);
@@ -112,7 +112,7 @@ namespace Tests
 					Assert.True(window.FindControl<TextBox>("ProjectPathBox").IsEnabled);
 
 					// No listener at all: "not available", shown as stopped.
-					Poll(RedundancyHelper.StatusOfServer.Master);
+					Poll(RedundancyHelper.StatusOfServer.Running);
 					SetClient(new MasterListenerClientHelper("127.0.0.1", 1));
 					Call(window, "GetRedundancyServerStatus", new object[] { null });
 					Call(window, "RefreshRedundancyState");

@@ -73,7 +73,7 @@ namespace Tests
 
 				// No licence on this machine: the product's own check reports it.
 				var license = new License.LicenseClient(channel);
-				Assert.Equal(LicenseApi.Status.NotLicensed, (LicenseApi.Status)license.GetLicenseStatus(new GetLicenseStatusRequest()).Status);
+				Assert.Equal(LicenseApi.Status.None, (LicenseApi.Status)license.GetLicenseStatus(new GetLicenseStatusRequest()).Status);
 				Assert.False(license.HasLicense(new HasLicenseRequest()).HasLicense);
 			}
 			finally

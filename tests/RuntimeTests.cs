@@ -84,7 +84,7 @@ namespace Tests
 
 				// No licence: the start stops at the check, with its message.
 				Assert.Contains(StringTable.Runtime_license_error, output.ToString());
-				Assert.Equal(RedundancyHelper.StatusOfServer.Initializing, RedundancyHelper.ServerStatus);
+				Assert.Equal(RedundancyHelper.StatusOfServer.Starting, RedundancyHelper.ServerStatus);
 
 				// The gRPC server is up already: Kernel's tags client writes and reads tags that no
 				// engine handles yet.

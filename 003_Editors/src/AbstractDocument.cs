@@ -131,7 +131,7 @@ namespace Editors
 
         protected AbstractDocument()
         {
-            _Action = Actions.Update;
+            _Action = Actions.ReadWrite;
             _GridSize = 10;
             _fileInUseStart = "The process cannot access the file";
             _fileInUseEnd = "because it is being used by another process.";
@@ -770,17 +770,17 @@ namespace Editors
 
                     if (!isValid || !isNumber)
                     {
-                        if (reservedWord.Error == ReservedWordsErrors.LogDiag)
+                        if (reservedWord.Error == ReservedWordsErrors.KeyWords)
                         {
                             CustomMessageBox.Show(Application.Current.MainWindow, String.Format(StringTable.SaveFile_InvalidKeyWord, path),
                                                   StringTable.Invalid_DocumentName, MessageBoxButton.OK, MessageBoxImage.Error);
                         }
-                        else if (reservedWord.Error == ReservedWordsErrors.Object)
+                        else if (reservedWord.Error == ReservedWordsErrors.ObjectsName)
                         {
                             CustomMessageBox.Show(Application.Current.MainWindow, String.Format(StringTable.SaveFile_InvalidKeyWord_Object, path),
                                                   StringTable.Invalid_DocumentName, MessageBoxButton.OK, MessageBoxImage.Error);
                         }
-                        else if (reservedWord.Error == ReservedWordsErrors.DataLogger)
+                        else if (reservedWord.Error == ReservedWordsErrors.ServiceName)
                         {
                             CustomMessageBox.Show(Application.Current.MainWindow, String.Format(StringTable.SaveFile_InvalidKeyWord_Service, path, StringTable.SaveFile_InvalidKeyWord_ServiceName),
                                                   StringTable.Invalid_DocumentName, MessageBoxButton.OK, MessageBoxImage.Error);
@@ -790,7 +790,7 @@ namespace Editors
                             CustomMessageBox.Show(Application.Current.MainWindow, String.Format(StringTable.SaveFile_InvalidKeyWord_Service, path, StringTable.SaveFile_InvalidKeyWord_GraphicName),
                                                   StringTable.Invalid_DocumentName, MessageBoxButton.OK, MessageBoxImage.Error);
                         }
-                        else if (reservedWord.Error == ReservedWordsErrors.Function)
+                        else if (reservedWord.Error == ReservedWordsErrors.TriggerName)
                         {
                             CustomMessageBox.Show(Application.Current.MainWindow, String.Format(StringTable.SaveFile_InvalidKeyWord_Service, path, StringTable.SaveFile_InvalidKeyWord_TriggerName),
                                                   StringTable.Invalid_DocumentName, MessageBoxButton.OK, MessageBoxImage.Error);

@@ -61,17 +61,17 @@ namespace RuleBasedSystemEngine
 
         protected override void Starting()
         {
-            RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.normal, RuntimeSource.engine, string.Format(StringTable.StartingEngine, "Rule Based System"));
+            RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Info, RuntimeSource.System, string.Format(StringTable.StartingEngine, "Rule Based System"));
 
             base.Starting();
             LoadConfig();
 
-            RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.normal, RuntimeSource.engine, string.Format(StringTable.StartedEngine, "Rule Based System"));
+            RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Info, RuntimeSource.System, string.Format(StringTable.StartedEngine, "Rule Based System"));
         }
 
         protected override void Stopping()
         {
-            RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.normal, RuntimeSource.engine, String.Format(StringTable.StoppingEngine, "Rule Based System"));
+            RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Info, RuntimeSource.System, String.Format(StringTable.StoppingEngine, "Rule Based System"));
 
             // Stopping can run before LoadConfig or twice, so a null map means there is nothing to
             // unsubscribe.
@@ -88,15 +88,15 @@ namespace RuleBasedSystemEngine
                 _rulesSet = null;
             }
 
-            RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.normal, RuntimeSource.engine, String.Format(StringTable.StoppedEngine, "Rule Based System"));
+            RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Info, RuntimeSource.System, String.Format(StringTable.StoppedEngine, "Rule Based System"));
         }
 
         protected override void Reloading()
         {
-            RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.normal, RuntimeSource.engine, string.Format(StringTable.ReloadingEngine, "Rule Based System"));
+            RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Info, RuntimeSource.System, string.Format(StringTable.ReloadingEngine, "Rule Based System"));
             base.Reloading();
 
-            RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.normal, RuntimeSource.engine, string.Format(StringTable.ReloadedEngine, "Rule Based System"));
+            RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Info, RuntimeSource.System, string.Format(StringTable.ReloadedEngine, "Rule Based System"));
         }
 
         public override void ProcessTasks()
@@ -253,12 +253,12 @@ namespace RuleBasedSystemEngine
                                     else if (doc.RulesConfig.RuleStatus == ARuleSetStatus.RuleStatus.Deactivated)
                                     {
                                         String errorMessage = String.Format(StringTable.Rbs_Rule_Error_Disabled, doc.FullNameDocument);
-                                        RuleBasedSystemEditor.Helper.RuntimeHelper.Log(doc.FullNameDocument, true, ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.error, errorMessage);
+                                        RuleBasedSystemEditor.Helper.RuntimeHelper.Log(doc.FullNameDocument, true, ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, errorMessage);
                                     }
                                     else
                                     {
                                         String errorMessage = String.Format(StringTable.Rbs_Rule_Error_NotConfigured, doc.FullNameDocument);
-                                        RuleBasedSystemEditor.Helper.RuntimeHelper.Log(doc.FullNameDocument, true, ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.error, errorMessage);
+                                        RuleBasedSystemEditor.Helper.RuntimeHelper.Log(doc.FullNameDocument, true, ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, errorMessage);
                                     }
                                 }
 

@@ -30,11 +30,11 @@ namespace GraphicsEngine
     {
         protected override void Stopping()
         {
-            RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.Program,
+            RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.System,
                 string.Format(StringTable.StoppingGraphicsEngine, NetworkHelper.LocalMachineName,
                     NetworkHelper.LocalIPAddress, Program.RemotePort));
             base.Stopping();
-            RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.Program,
+            RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.System,
                 string.Format(StringTable.StoppedGraphicsEngine, NetworkHelper.LocalMachineName,
                     NetworkHelper.LocalIPAddress, Program.RemotePort));
         }
@@ -135,7 +135,7 @@ namespace GraphicsEngine
 
             if (screen.IsCaching)
             {
-                RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.GraphicsManager,
+                RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.Graphics,
                     string.Format(StringTable.PreCaching_Screen_Starting, screen.Name.Text, screenName));
             }
             else if (screen.Cache.IsEnable.Value)
@@ -203,7 +203,7 @@ namespace GraphicsEngine
                 var contentControl = screen.ContentControl as ContentControl;
                 var textBlock = new TextBlock();
                 textBlock.Text = string.Format(StringTable.GTab_NotFoundTab, screenName);
-                RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.Program,
+                RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.System,
                     string.Format(StringTable.GTab_NotFoundTab, screenName));
                 contentControl.Content = textBlock;
                 contentControl.SetValue(Control.VerticalContentAlignmentProperty, VerticalAlignment.Center);
@@ -244,7 +244,7 @@ namespace GraphicsEngine
                 // action; those run when the cached view is later shown.
                 if (screen.IsCaching)
                 {
-                    RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.GraphicsManager,
+                    RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.Graphics,
                         string.Format(StringTable.PreCaching_Screen_Ending, screen.Name.Text, screenName));
                 }
                 else

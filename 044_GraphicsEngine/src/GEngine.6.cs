@@ -69,7 +69,7 @@ namespace GraphicsEngine
             }
 			catch(Exception ex)
 			{
-				RuntimeLogger.Log(MessageSeverity.ERROR, RuntimeSource.GEngine, ex);
+				RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Graphics, ex);
 			}
 
             // Returns true even when startup threw; the failure only shows in the runtime log.

@@ -63,7 +63,7 @@ namespace GraphicsEngine
 
         protected override void Starting()
         {
-            RuntimeLogger.Log(MessageSeverity.Information, RuntimeSource.Graphics, string.Format(StringTable.StartingGraphicsEngine, NetworkHelper.LocalMachineName, NetworkHelper.LocalIPAddress, Program.RemotePort));
+            RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.Graphics, string.Format(StringTable.StartingGraphicsEngine, NetworkHelper.LocalMachineName, NetworkHelper.LocalIPAddress, Program.RemotePort));
 
             // Handlers, manager and storage are created only on the first start. A later call to
             // Starting only writes the two log lines, so existing handlers and stored view
@@ -94,7 +94,7 @@ namespace GraphicsEngine
                 engineStarted = true;
             }
 
-            RuntimeLogger.Log(MessageSeverity.Information, RuntimeSource.Graphics, string.Format(StringTable.StartedGraphicsEngine, NetworkHelper.LocalMachineName, NetworkHelper.LocalIPAddress, Program.RemotePort));
+            RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.Graphics, string.Format(StringTable.StartedGraphicsEngine, NetworkHelper.LocalMachineName, NetworkHelper.LocalIPAddress, Program.RemotePort));
         }
 
         public void OpenInitialScreen()
@@ -152,7 +152,7 @@ namespace GraphicsEngine
             }
             catch (Exception ex)
             {
-                RuntimeLogger.Log(MessageSeverity.ExclamationMark, RuntimeSource.Graphics, ex);
+                RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.Graphics, ex);
             }
         }
 
@@ -171,11 +171,11 @@ namespace GraphicsEngine
 
         protected override void Reloading()
         {
-            RuntimeLogger.Log(MessageSeverity.Information, RuntimeSource.Graphics,
+            RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.Graphics,
                 string.Format(StringTable.ReloadingEngine, StringTable.Main_Graphics_Label)
             );
             base.Reloading();
-            RuntimeLogger.Log(MessageSeverity.Information, RuntimeSource.Graphics,
+            RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.Graphics,
                 string.Format(StringTable.ReloadedEngine, StringTable.Main_Graphics_Label)
             );
         }

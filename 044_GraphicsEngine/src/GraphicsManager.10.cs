@@ -94,7 +94,7 @@ namespace GraphicsEngine
                         viewElement.GRuntimeView_OnClose();
                     }
 
-                    RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.Engine, string.Format(StringTable.GraphicsManager_ScreenClosed, doc.Name, NetworkHelper.LocalMachineName, NetworkHelper.LocalIPAddress, Program.RemotePort));
+                    RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.System, string.Format(StringTable.GraphicsManager_ScreenClosed, doc.Name, NetworkHelper.LocalMachineName, NetworkHelper.LocalIPAddress, Program.RemotePort));
 
                     // Compared with Sender rather than runtimeView; both refer to the same object
                     // here. Because runtimeView was already removed, ElementAt(0) always picks

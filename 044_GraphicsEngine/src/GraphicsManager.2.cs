@@ -241,8 +241,8 @@ namespace GraphicsEngine
                      document.ExecuteTemplatesAllOnTagChanged();
                   }
       
-                  RuntimeLogger.Log(LogLevel.MessageSeverity.INFO,
-                     RuntimeSource.GRAPHIC_ENGINE,
+                  RuntimeLogger.Log(LogLevel.MessageSeverity.Info,
+                     RuntimeSource.Graphics,
                      string.Format(StringTable.GraphicsManager_ScreenOpened,
                         screenName, NetworkHelper.LocalMachineName, NetworkHelper.LocalIPAddress, Program.RemotePort));
       
@@ -261,8 +261,8 @@ namespace GraphicsEngine
          // created from the path without it.
          if (!Paths.Exists(graphicPath + ".gra"))
          {
-            RuntimeLogger.Log(LogLevel.MessageSeverity.ERROR,
-               RuntimeSource.GRAPHIC_ENGINE,
+            RuntimeLogger.Log(LogLevel.MessageSeverity.Error,
+               RuntimeSource.Graphics,
                string.Format(StringTable.MsgError_GraphicDoesntExist,
                   screenName, NetworkHelper.LocalMachineName, NetworkHelper.LocalIPAddress, Program.RemotePort));
             return null;
@@ -274,8 +274,8 @@ namespace GraphicsEngine
          Graphics.GDocument screenDocument = oDoc as Graphics.GDocument;
          if (screenDocument == null)
          {
-            RuntimeLogger.Log(LogLevel.MessageSeverity.ERROR,
-               RuntimeSource.GRAPHIC_ENGINE,
+            RuntimeLogger.Log(LogLevel.MessageSeverity.Error,
+               RuntimeSource.Graphics,
                string.Format(StringTable.MsgError_GraphicDoesntExist,
                   screenName, NetworkHelper.LocalMachineName, NetworkHelper.LocalIPAddress, Program.RemotePort));
             return null;
@@ -423,8 +423,8 @@ namespace GraphicsEngine
          // 9 - Notify screen loaded
          if (!forCaching)
          {
-            RuntimeLogger.Log(LogLevel.MessageSeverity.INFO,
-               RuntimeSource.GRAPHIC_ENGINE,
+            RuntimeLogger.Log(LogLevel.MessageSeverity.Info,
+               RuntimeSource.Graphics,
                string.Format(StringTable.GraphicsManager_ScreenOpened,
                   screenName, NetworkHelper.LocalMachineName, NetworkHelper.LocalIPAddress, Program.RemotePort));
          }

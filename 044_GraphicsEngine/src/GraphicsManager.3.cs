@@ -133,8 +133,8 @@ namespace GraphicsEngine
                             if (viewElement is not null) viewElement.GRuntimeView_OnClose();
 
                             RuntimeLogger.Log(
-                                MessageSeverity.Information,
-                                RuntimeSource.EngineRuntime,
+                                MessageSeverity.Info,
+                                RuntimeSource.System,
                                 string.Format(StringTable.GraphicsManager_ScreenClosed,
                                 activeDocument.Name, 
                                 NetworkHelper.LocalMachineName, 

@@ -35,7 +35,7 @@ namespace GraphicsEngine
                 gRuntimeView.Close();
 
                 // Logged only after Close returns, with machine name, address and remote port.
-                RuntimeLogger.Log(MessageSeverity.Event, RuntimeSource.Engine,
+                RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.System,
                     string.Format(StringTable.GraphicsManager_ScreenClosed, gRuntimeView.Document.Name, NetworkHelper.LocalMachineName, NetworkHelper.LocalIPAddress,
                         RuntimeConfiguration.Program.RemotePort));
             }
@@ -107,7 +107,7 @@ namespace GraphicsEngine
 
                 // The log names the requested path rather than each view's document, so one entry
                 // is written per closed view with the same name.
-                RuntimeLogger.Log(MessageSeverity.Event, RuntimeSource.Engine,
+                RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.System,
                     string.Format(StringTable.GraphicsManager_ScreenClosed, sGraphic, NetworkHelper.LocalMachineName, NetworkHelper.LocalIPAddress,
                         RuntimeConfiguration.Program.RemotePort));
             }

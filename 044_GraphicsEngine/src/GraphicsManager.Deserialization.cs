@@ -62,7 +62,7 @@ public partial class GraphicsManager{
             }
             TextBlock textBlock = new TextBlock { Text = strMessage };
             textBlock.TextWrapping = TextWrapping.Wrap;
-            Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Warning, Kernel.Messages.RuntimeSource.GraphEngine, textBlock.Text);
+            Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Warning, Kernel.Messages.RuntimeSource.Graphics, textBlock.Text);
             ScrollViewer scrollViewer = new ScrollViewer();
             scrollViewer.HorizontalScrollBarVisibility = ScrollBarVisibility.Hidden;
             scrollViewer.VerticalScrollBarVisibility = ScrollBarVisibility.Hidden;

@@ -352,8 +352,8 @@ namespace LicenseControl
                     if (LicenseManager.CheckValroVoVersion())
                     {
                         // Only the path where both the serial and the version match sets
-                        // LICENSE_INREAD and initialises the kernel licence info.
-                        LicenseApi.LicenseStatus = LicenseApi.Status.LICENSE_INREAD;
+                        // Dongle and initialises the kernel licence info.
+                        LicenseApi.LicenseStatus = LicenseApi.Status.Dongle;
 
                         LicenseManager.InitKernelLicenseInfo(); // initialize kernelLicense Info structure
 
@@ -361,20 +361,20 @@ namespace LicenseControl
                     }
                     else
                     {
-                        LicenseApi.LicenseStatus = LicenseApi.Status.LICENSE_LIC_ERROR;
+                        LicenseApi.LicenseStatus = LicenseApi.Status.DongleWithoutLicense;
                         return false;
                     }
                 }
                 else
                 {
-                    LicenseApi.LicenseStatus = LicenseApi.Status.LICENSE_LIC_ERROR;
+                    LicenseApi.LicenseStatus = LicenseApi.Status.DongleWithoutLicense;
                     return false;
 
                 }
             }
             else
             {
-                LicenseApi.LicenseStatus = LicenseApi.Status.LICENSE_LIC_ERROR;
+                LicenseApi.LicenseStatus = LicenseApi.Status.DongleWithoutLicense;
                 return false;
             }
 

@@ -34,12 +34,12 @@ public class LicenseManager
 
     public static bool CanRunValroVoLicenseLic(string version)
     {
-        LicenseApi.LicenseStatus = LicenseApi.Status.NotLicensed;
+        LicenseApi.LicenseStatus = LicenseApi.Status.None;
 
         if (!CheckLicenseLicExists())
         {
             Console.WriteLine("license: status code: 0x1A3B4C.");
-            LicenseApi.LicenseStatus = LicenseApi.Status.NotLicensed;
+            LicenseApi.LicenseStatus = LicenseApi.Status.None;
             return false;
         }
 
@@ -64,7 +64,7 @@ public class LicenseManager
         {
             Console.WriteLine("license: status code: 0x4F0C8A.");
             UpdateLastStartedRuntimeDate();
-            LicenseApi.LicenseStatus = LicenseApi.Status.NotLicensed;
+            LicenseApi.LicenseStatus = LicenseApi.Status.None;
             return false;
         }
 
@@ -91,7 +91,7 @@ public class LicenseManager
             return true;
         }
 
-        LicenseApi.LicenseStatus = LicenseApi.Status.Licensed;
+        LicenseApi.LicenseStatus = LicenseApi.Status.Activated;
         return true;
     }
 
@@ -287,12 +287,12 @@ public class LicenseManager
             LicenseVersion = "TRIAL"
         };
         InitKernelLicenseInfo();
-        LicenseApi.LicenseStatus = LicenseApi.Status.Evaluation;
+        LicenseApi.LicenseStatus = LicenseApi.Status.Trial;
 
         if (isBought || expirationDate <= DateTime.UtcNow)
         {
             SaveInfoToFile(date, lastStartedRuntimeDate, expirationDate, true, 4000, 0);
-            LicenseApi.LicenseStatus = LicenseApi.Status.NotLicensed;
+            LicenseApi.LicenseStatus = LicenseApi.Status.None;
             return false;
         }
 

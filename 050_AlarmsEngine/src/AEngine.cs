@@ -968,7 +968,7 @@ namespace AlarmsEngine
             m_pEventsManager.NeverDeleteHistory = ProjectSettingsHandler.NeverDeleteEventsHistory;
             m_pEventsManager.SaveToFile = ProjectSettingsHandler.SaveEventsToDisk;
 
-            RuntimeLogger.Log(LogLevel.MessageSeverity.Debug, RuntimeSource.BackgroundEngine, string.Format(StringTable.StartingEngine, StringTable.AEditor_Name));
+            RuntimeLogger.Log(LogLevel.MessageSeverity.Debug, RuntimeSource.System, string.Format(StringTable.StartingEngine, StringTable.AEditor_Name));
             // Documents are loaded before the base engine starts watching *.alm files and before
             // change callbacks are registered, so change callbacks do not run against a half-built
             // state.
@@ -984,20 +984,20 @@ namespace AlarmsEngine
             TagManager.RegisterUpdateTagsAlarmEvent(onChangeTagsAlarm);
             TagManager.RegisterUpdateTagsAlarmEnabled(handleUpdateTagsAlarmEnabled);
 
-            RuntimeLogger.Log(LogLevel.MessageSeverity.Debug, RuntimeSource.BackgroundEngine, string.Format(StringTable.StartedEngine, StringTable.AEditor_Name));
+            RuntimeLogger.Log(LogLevel.MessageSeverity.Debug, RuntimeSource.System, string.Format(StringTable.StartedEngine, StringTable.AEditor_Name));
         }
         protected override void Reloading()
         {
-            RuntimeLogger.Log(LogLevel.MessageSeverity.Debug, RuntimeSource.BackgroundEngine, string.Format(StringTable.ReloadingEngine, StringTable.AEditor_Name));
+            RuntimeLogger.Log(LogLevel.MessageSeverity.Debug, RuntimeSource.System, string.Format(StringTable.ReloadingEngine, StringTable.AEditor_Name));
 
             m_tHistoryRemover.Restart();
             base.Reloading();
 
-            RuntimeLogger.Log(LogLevel.MessageSeverity.Debug, RuntimeSource.BackgroundEngine, string.Format(StringTable.ReloadedEngine, StringTable.AEditor_Name));
+            RuntimeLogger.Log(LogLevel.MessageSeverity.Debug, RuntimeSource.System, string.Format(StringTable.ReloadedEngine, StringTable.AEditor_Name));
         }
         protected override void Stopping()
         {
-            RuntimeLogger.Log(LogLevel.MessageSeverity.Debug, RuntimeSource.BackgroundEngine, string.Format(StringTable.StoppingEngine, StringTable.AEditor_Name));
+            RuntimeLogger.Log(LogLevel.MessageSeverity.Debug, RuntimeSource.System, string.Format(StringTable.StoppingEngine, StringTable.AEditor_Name));
 
             // Every subscription recorded in subscribeAlarmEvent is unsubscribed here; the map
             // itself is not cleared.
@@ -1025,7 +1025,7 @@ namespace AlarmsEngine
             m_tHistoryRemover.Stop();
 
             base.Stopping();
-            RuntimeLogger.Log(LogLevel.MessageSeverity.Debug, RuntimeSource.BackgroundEngine, string.Format(StringTable.StoppedEngine, StringTable.AEditor_Name));
+            RuntimeLogger.Log(LogLevel.MessageSeverity.Debug, RuntimeSource.System, string.Format(StringTable.StoppedEngine, StringTable.AEditor_Name));
         }
 
         public override void ProcessTasks()

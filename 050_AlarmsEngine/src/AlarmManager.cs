@@ -80,7 +80,7 @@ namespace AlarmsEngine
             }
             catch (Exception e)
             {
-                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Engine, "alarmmanager AssembleFilename", e);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, "alarmmanager AssembleFilename", e);
                 fileName = "";
             }
             return fileName;
@@ -545,7 +545,7 @@ namespace AlarmsEngine
         /// </summary>
         public void WriteAlarmItemOnDisk(IAlarm alarm, AlarmSyviTixem confItem)
         {
-            if (ProjectSettingsHandler.IsAppRedundant && RedundancyHelper.ServerStatus == RedundancyHelper.StatusOfServer.Standby) //Secondary servers does not store alarm events
+            if (ProjectSettingsHandler.IsAppRedundant && RedundancyHelper.ServerStatus == RedundancyHelper.StatusOfServer.StandBy) //Secondary servers does not store alarm events
             {
                 return;
             }
@@ -571,12 +571,12 @@ namespace AlarmsEngine
                 fileStream = new FileStream(fileDir, FileMode.Append, FileAccess.Write);
                 sw = new StreamWriter(fileStream);
                 sw.WriteLine(item.Serialize());
-                RuntimeLogger.Log(LogLevel.MessageSeverity.Verbose, Kernel.Messages.RuntimeSource.Engine, 
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Debug, Kernel.Messages.RuntimeSource.System, 
                     string.Format(StringTable.AlarmManager_DebugLog_Disk, alarm.TagName, alarm.AlarmType));
             }
             catch (Exception e)
             {
-                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Engine, "WriteAlarmItemOnDisk -- ", e);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, "WriteAlarmItemOnDisk -- ", e);
             }
             finally
             {
@@ -663,9 +663,9 @@ namespace AlarmsEngine
         private void WriteEventItemOnDatabase(IAlarm e, AlarmSyviTixem o)
         {
             if (ProjectSettingsHandler.IsAppRedundant)
-                if (RedundancyHelper.ServerStatus == RedundancyHelper.StatusOfServer.Stopped
-                    || RedundancyHelper.ServerStatus == RedundancyHelper.StatusOfServer.Standby
-                    || RedundancyHelper.ServerStatus == RedundancyHelper.StatusOfServer.Synchronizing)
+                if (RedundancyHelper.ServerStatus == RedundancyHelper.StatusOfServer.NotAvailable
+                    || RedundancyHelper.ServerStatus == RedundancyHelper.StatusOfServer.StandBy
+                    || RedundancyHelper.ServerStatus == RedundancyHelper.StatusOfServer.Switching)
                     return;
 
             Mutex mutex = null;
@@ -682,7 +682,7 @@ namespace AlarmsEngine
 
                 if (string.IsNullOrEmpty(o.DatabaseConnection))
                 {
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Engine, string.Format(StringTable.Alarm_NoDatabaseItem, e.TagName));
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, string.Format(StringTable.Alarm_NoDatabaseItem, e.TagName));
                     return;
                 }
 
@@ -705,14 +705,14 @@ namespace AlarmsEngine
                 result = dbAlarmManager.SaveItem(nameConverted, itensModelList, aux + header, o.DatabaseConnection, false, true);
 
                 if (!result)
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Engine, 
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, 
                         string.Format(StringTable.AlarmManager_DebugLog_Database_Error, e.TagName, e.AlarmType, string.IsNullOrEmpty(dbAlarmManager.ConnectionError) ? StringTable.Database_Connection_Error : dbAlarmManager.ConnectionError));
-                else RuntimeLogger.Log(LogLevel.MessageSeverity.Verbose, Kernel.Messages.RuntimeSource.Engine, 
+                else RuntimeLogger.Log(LogLevel.MessageSeverity.Debug, Kernel.Messages.RuntimeSource.System, 
                     string.Format(StringTable.AlarmManager_DebugLog_Database, e.TagName, e.AlarmType));
             }
             catch (Exception ex)
             {
-                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Engine, "WriteEventItemOnDatabase -- ", ex);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, "WriteEventItemOnDatabase -- ", ex);
             }
             finally
             {
@@ -780,7 +780,7 @@ namespace AlarmsEngine
                     }
                     catch (Exception e)
                     {
-                        RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Engine, "getAlarmDataFromFile -- ", e);
+                        RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, "getAlarmDataFromFile -- ", e);
                     }
                     finally
                     {
@@ -898,7 +898,7 @@ namespace AlarmsEngine
                 {
                     RuntimeLogger.Log(
                         LogLevel.MessageSeverity.Error,
-                        RuntimeSource.Engine,
+                        RuntimeSource.System,
                         "Merging alarm history redundancy files -- ",
                         e);
                 }

@@ -96,7 +96,7 @@ namespace AlarmsEngine
                 result = string.Format("ev_{0:yyyyMMdd}.{1}", time, EVENT_FILE_EXTENSION);
             }
             catch (Exception e)
-            { RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.EventsManager, "EventsManager AssembleFilename", e); }
+            { RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Alarm, "EventsManager AssembleFilename", e); }
             return result;
         }
 
@@ -192,7 +192,7 @@ namespace AlarmsEngine
         {
             // On a redundant pair a non-operative server records nothing to disk, while backup and
             // aligning servers still write files.
-            if (ProjectSettingsHandler.IsAppRedundant && RedundancyHelper.ServerStatus == RedundancyHelper.StatusOfServer.NotOperative)
+            if (ProjectSettingsHandler.IsAppRedundant && RedundancyHelper.ServerStatus == RedundancyHelper.StatusOfServer.NotAvailable)
             {
                 return;
             }
@@ -214,11 +214,11 @@ namespace AlarmsEngine
                 fs = new FileStream(completeFilePath, FileMode.Append, FileAccess.Write);
                 sw = new StreamWriter(fs);
                 sw.WriteLine(eventEngItem.Serialize());
-                RuntimeLogger.Log(MessageSeverity.Debug, RuntimeSource.EventsManager, string.Format(StringTable.EventsManager_DebugLog_Disk, item.MessageString, item.GroupString, item.EventTime));
+                RuntimeLogger.Log(MessageSeverity.Debug, RuntimeSource.Alarm, string.Format(StringTable.EventsManager_DebugLog_Disk, item.MessageString, item.GroupString, item.EventTime));
             }
             catch (Exception ex)
             {
-                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.EventsManager, "WriteHistoryItemOnDisk -- ", ex);
+                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Alarm, "WriteHistoryItemOnDisk -- ", ex);
             }
             finally
             {
@@ -317,7 +317,7 @@ namespace AlarmsEngine
             // On a redundant pair only the active server inserts into the shared table; backup,
             // aligning and non-operative servers skip the insert so that each event is stored
             // once.
-            if (ProjectSettingsHandler.IsAppRedundant && (RedundancyHelper.ServerStatus == RedundancyHelper.StatusOfServer.Aligning || RedundancyHelper.ServerStatus == RedundancyHelper.StatusOfServer.NotOperative || RedundancyHelper.ServerStatus == RedundancyHelper.StatusOfServer.Backup))
+            if (ProjectSettingsHandler.IsAppRedundant && (RedundancyHelper.ServerStatus == RedundancyHelper.StatusOfServer.Switching || RedundancyHelper.ServerStatus == RedundancyHelper.StatusOfServer.NotAvailable || RedundancyHelper.ServerStatus == RedundancyHelper.StatusOfServer.StandBy))
             {
                 return;
             }
@@ -350,12 +350,12 @@ namespace AlarmsEngine
 
                     if (_databaseManager.SaveItem("", listParams, "ev", ProjectSettingsHandler.DatabaseConnection, false, true))
                     {
-                        RuntimeLogger.Log(MessageSeverity.Debug, RuntimeSource.EventsManager, string.Format(StringTable.EventsManager_DebugLog_Database, item.MessageString, item.GroupString, item.EventTime));
+                        RuntimeLogger.Log(MessageSeverity.Debug, RuntimeSource.Alarm, string.Format(StringTable.EventsManager_DebugLog_Database, item.MessageString, item.GroupString, item.EventTime));
                     }
                     else
                     {
                         MessageSeverity logLevel = MessageSeverity.Error;
-                        RuntimeSource source = RuntimeSource.EventsManager;
+                        RuntimeSource source = RuntimeSource.Alarm;
                         string logString = string.Format(StringTable.EventsManager_DebugLog_Database_Error,
                             item.MessageString, item.GroupString, item.EventTime, (string.IsNullOrEmpty(_databaseManager.ConnectionError) ? StringTable.Database_Connection_Error : _databaseManager.ConnectionError));
                         RuntimeLogger.Log(logLevel, source, logString);
@@ -363,12 +363,12 @@ namespace AlarmsEngine
                 }
                 else
                 {
-                    RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.EventsManager, string.Format(StringTable.Event_NoDatabaseItem, item.MessageString));
+                    RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Alarm, string.Format(StringTable.Event_NoDatabaseItem, item.MessageString));
                 }
             }
             catch (Exception e)
             {
-                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.EventsManager, "WriteEventItemOnDatabase -- ", e);
+                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Alarm, "WriteEventItemOnDatabase -- ", e);
             }
             finally
             {
@@ -450,7 +450,7 @@ namespace AlarmsEngine
                 }
                 catch (Exception e)
                 {
-                    RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.EventsManager, "getAlarmDataFromFile -- ", e);
+                    RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Alarm, "getAlarmDataFromFile -- ", e);
                 }
                 finally
                 {
@@ -542,7 +542,7 @@ namespace AlarmsEngine
                 }
                 catch (Exception e)
                 {
-                    RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.EventsManager, "Merging alarm history redundancy files -- ", e);
+                    RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Alarm, "Merging alarm history redundancy files -- ", e);
                 }
                 finally
                 {

@@ -153,7 +153,7 @@ namespace DatabaseEditor
                 var message = string.Format(StringTable.DatabaseError_Open, HidePassword(connectionString), ex.Message);
                 if (ConfigSuite.RuntimeConfiguration.Program.IsRuntime)
                 {
-                    RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.DatabasePluginUnableToConnect, message);
+                    RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Database, message);
                 }
                 else
                 {

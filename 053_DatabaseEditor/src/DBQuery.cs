@@ -744,7 +744,7 @@ namespace DatabaseEditor
                 reader = _doc.Execute(SQLQuery, null, false);
                 if (reader == null)
                 {
-                    RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Runtime, StringTable.Database_Connection_Error);
+                    RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.System, StringTable.Database_Connection_Error);
                     return;
                 }
                 try
@@ -771,7 +771,7 @@ namespace DatabaseEditor
                         dbItem.Tag.Quality.ValueInt = 0;
                         _doc.UpdateStatusTag(4, 1);
                     }
-                    RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Runtime, StringTable.DBQuery_Read_Exception, odEx);
+                    RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.System, StringTable.DBQuery_Read_Exception, odEx);
                     return;
                 }
             }
@@ -803,7 +803,7 @@ namespace DatabaseEditor
                 {
                     item.Tag.Quality.ValueInt = 0;
                     _doc.UpdateStatusTag(3, 1);
-                    RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Runtime, string.Format(StringTable.KeyNotFound_Error, item.Tag.AtomicName, item.Key));
+                    RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.System, string.Format(StringTable.KeyNotFound_Error, item.Tag.AtomicName, item.Key));
                     continue;
                 }
 
@@ -834,7 +834,7 @@ namespace DatabaseEditor
                     msg += string.Format(StringTable.DBQuery_Read_Quality, register.quality.ToString());
                 }
 
-                RuntimeLogger.Log(MessageSeverity.Debug, RuntimeSource.Runtime, msg);
+                RuntimeLogger.Log(MessageSeverity.Debug, RuntimeSource.System, msg);
             }
         }
 
@@ -993,13 +993,13 @@ namespace DatabaseEditor
                 cmd.CommandText = cmdText;
                 int lines = cmd.ExecuteNonQuery();
                 cmd.Dispose();
-                RuntimeLogger.Log(MessageSeverity.Debug, RuntimeSource.Runtime, string.Format(StringTable.DBQuery_UpdateItem, item.Tag.AtomicName, item.Tag.Value.ValueString, item.Tag.Timestamp.ValueString, item.Tag.Quality.ValueString));
+                RuntimeLogger.Log(MessageSeverity.Debug, RuntimeSource.System, string.Format(StringTable.DBQuery_UpdateItem, item.Tag.AtomicName, item.Tag.Value.ValueString, item.Tag.Timestamp.ValueString, item.Tag.Quality.ValueString));
                 // An update matching zero or several rows only logs a warning. The status is still
                 // set to 2 and the quality to 192 as if it succeeded.
                 if (lines < 1)
-                    RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.Runtime, StringTable.UpdateItem_NoLine_Error);
+                    RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.System, StringTable.UpdateItem_NoLine_Error);
                 else if (lines > 1)
-                    RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.Runtime, StringTable.UpdateItem_MoreThan1Line_Error);
+                    RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.System, StringTable.UpdateItem_MoreThan1Line_Error);
                 _doc.UpdateStatusTag(0, 2);
                 if (item.Tag != null)
                     item.Tag.Quality.Value = 192;
@@ -1011,7 +1011,7 @@ namespace DatabaseEditor
                 if (item.Tag != null)
                     item.Tag.Quality.Value = 0;
                 _doc.UpdateStatusTag(11, 2);
-                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Runtime, ex);
+                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.System, ex);
             }
         }
 

@@ -90,7 +90,7 @@ namespace DatabaseEngine
             DatabaseEditor.DBDocument DBDoc;
             DatabaseEditor.DBEditor Editor;
 
-            RuntimeLogger.Log(LogLevel.MessageSeverity.Information, RuntimeSource.Driver, string.Format(StringTable.StartingEngine, "Database"));
+            RuntimeLogger.Log(LogLevel.MessageSeverity.Info, RuntimeSource.Driver, string.Format(StringTable.StartingEngine, "Database"));
             // The change handler is registered before documents are loaded and tags retrieved.
             TagManager.RegisterCollectionChanged(ListenerRule, new NotifyCollectionChangedEventHandler(OnTagCollectionChanged));
 
@@ -122,14 +122,14 @@ namespace DatabaseEngine
 
             base.Starting();
 
-            RuntimeLogger.Log(LogLevel.MessageSeverity.Information, RuntimeSource.Driver, string.Format(StringTable.StartedEngine, "Database"));
+            RuntimeLogger.Log(LogLevel.MessageSeverity.Info, RuntimeSource.Driver, string.Format(StringTable.StartedEngine, "Database"));
         }
 
         protected override void Reloading()
         {
             int i;
             ITag pTag;
-            RuntimeLogger.Log(LogLevel.MessageSeverity.Information, RuntimeSource.Driver, string.Format(StringTable.ReloadingEngine, "Database"));
+            RuntimeLogger.Log(LogLevel.MessageSeverity.Info, RuntimeSource.Driver, string.Format(StringTable.ReloadingEngine, "Database"));
 
             // Tags removed since the last reload are unmapped before newly added ones are mapped,
             // so a tag that was removed and added again ends up mapped once.
@@ -162,7 +162,7 @@ namespace DatabaseEngine
             }
 
             base.Reloading();
-            RuntimeLogger.Log(LogLevel.MessageSeverity.Information, RuntimeSource.Driver, string.Format(StringTable.ReloadedEngine, "Database"));
+            RuntimeLogger.Log(LogLevel.MessageSeverity.Info, RuntimeSource.Driver, string.Format(StringTable.ReloadedEngine, "Database"));
         }
 
         private bool OpenDocument(DatabaseEditor.DBDocument pref)
@@ -398,7 +398,7 @@ namespace DatabaseEngine
         {
             int i;
             IEvent item;
-            RuntimeLogger.Log(LogLevel.MessageSeverity.Information, RuntimeSource.Driver, string.Format(StringTable.StoppingEngine, "Database"));
+            RuntimeLogger.Log(LogLevel.MessageSeverity.Info, RuntimeSource.Driver, string.Format(StringTable.StoppingEngine, "Database"));
 
             if (_Connections != null)
             {
@@ -441,7 +441,7 @@ namespace DatabaseEngine
 
             base.Stopping();
 
-            RuntimeLogger.Log(LogLevel.MessageSeverity.Information, RuntimeSource.Driver, string.Format(StringTable.StoppedEngine, "Database"));
+            RuntimeLogger.Log(LogLevel.MessageSeverity.Info, RuntimeSource.Driver, string.Format(StringTable.StoppedEngine, "Database"));
 
         }
 

@@ -131,7 +131,7 @@ public partial class App : Application
 		}
 		if (e.ExceptionObject is Exception exception)
 		{
-			RuntimeLogger.Log(LogLevel.MessageSeverity.Fatal, RuntimeSource.Valrovo, exception);
+			RuntimeLogger.Log(LogLevel.MessageSeverity.CriticalError, RuntimeSource.DataWatcher, exception);
 		}
 	}
 }

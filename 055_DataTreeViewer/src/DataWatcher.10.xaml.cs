@@ -69,7 +69,7 @@ namespace DataTreeViewer
                             }
                             catch (Exception exception)
                             {
-                                RuntimeLogger.Log(MessageSeverity.error, RuntimeSource.app, "Data Watcher (TextBox) Update Value (0)-- ", exception);
+                                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.System, "Data Watcher (TextBox) Update Value (0)-- ", exception);
                             }
                             break;
 
@@ -81,7 +81,7 @@ namespace DataTreeViewer
                             }
                             catch (Exception exception)
                             {
-                                RuntimeLogger.Log(MessageSeverity.error, RuntimeSource.app, "Data Watcher (TextBox) Update Value (3)-- ", exception);
+                                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.System, "Data Watcher (TextBox) Update Value (3)-- ", exception);
                             }
                             break;
 
@@ -93,7 +93,7 @@ namespace DataTreeViewer
                             }
                             catch (Exception exception)
                             {
-                                RuntimeLogger.Log(MessageSeverity.error, RuntimeSource.app, "Data Watcher (TextBox) Update Value (4)-- ", exception);
+                                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.System, "Data Watcher (TextBox) Update Value (4)-- ", exception);
                             }
                             break;
                     }
@@ -149,7 +149,7 @@ namespace DataTreeViewer
                     }
                     catch (Exception exception)
                     {
-                        RuntimeLogger.Log(MessageSeverity.error, RuntimeSource.app, "Data Watcher (TextBox) Update Value Property-- ", exception);
+                        RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.System, "Data Watcher (TextBox) Update Value Property-- ", exception);
                     }
                 }
                 else if (row.rowType == RowStructType.Expression)
@@ -173,7 +173,7 @@ namespace DataTreeViewer
                                 }
                                 catch (Exception exception)
                                 {
-                                    RuntimeLogger.Log(MessageSeverity.error, RuntimeSource.app, "Data Watcher (TextBox) Update Value Expression-- ", exception);
+                                    RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.System, "Data Watcher (TextBox) Update Value Expression-- ", exception);
                                 }
                             }
 
@@ -187,7 +187,7 @@ namespace DataTreeViewer
                     }
                     catch (Exception exception)
                     {
-                        RuntimeLogger.Log(MessageSeverity.error, RuntimeSource.app, "Data Watcher (TextBox) Update Value Expression Final-- ", exception);
+                        RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.System, "Data Watcher (TextBox) Update Value Expression Final-- ", exception);
                     }
                 }
             }

@@ -53,7 +53,7 @@ namespace DataTreeViewer
 						}
 						catch (Exception ex)
 						{
-							RuntimeLogger.Log(LogLevel.MessageSeverity.ERR, RuntimeSource.TAG_WATCHER, "Cannot initialize Data Watcher -- ", ex);
+							RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.DataWatcher, "Cannot initialize Data Watcher -- ", ex);
 						}
 					}
 
@@ -79,7 +79,7 @@ namespace DataTreeViewer
 			}
 			catch (Exception ex)
 			{
-				RuntimeLogger.Log(LogLevel.MessageSeverity.ERR, RuntimeSource.TAG_WATCHER, "Cannot initialize Data Watcher -- ", ex);
+				RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.DataWatcher, "Cannot initialize Data Watcher -- ", ex);
 			}
 			finally
 			{

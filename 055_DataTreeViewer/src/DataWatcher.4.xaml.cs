@@ -71,7 +71,7 @@ namespace DataTreeViewer
             }
             catch(Exception ex)
             {
-              RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Warning, RuntimeSource.TagRecordAccess, "Data Watcher Tag Property Update -- ", ex);
+              RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Warning, RuntimeSource.Database, "Data Watcher Tag Property Update -- ", ex);
             }
             ((IDisposable)o).Dispose();
             i++;

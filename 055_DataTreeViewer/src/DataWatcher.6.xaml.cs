@@ -87,7 +87,7 @@ namespace DataTreeViewer
                                     }
                                     catch (Exception ex)
                                     {
-                                        RuntimeLogger.Log(MessageSeverity.warning, RuntimeSource.App, "Data Watcher (TextBox) Value changed -- ", ex);
+                                        RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.System, "Data Watcher (TextBox) Value changed -- ", ex);
                                     }
 
                                     // Runs after the inner catch, so a failed lookup or subscribe
@@ -97,7 +97,7 @@ namespace DataTreeViewer
                             }
                             catch (Exception ex)
                             {
-                                RuntimeLogger.Log(MessageSeverity.warning, RuntimeSource.App, "Data Watcher (TextBox) Value changed -- ", ex);
+                                RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.System, "Data Watcher (TextBox) Value changed -- ", ex);
                             }
                         }
                     }
@@ -333,7 +333,7 @@ namespace DataTreeViewer
             }
             catch (Exception ex)
             {
-                RuntimeLogger.Log(MessageSeverity.warning, RuntimeSource.App, "Data Watcher (TextBox) Value changed -- ", ex);
+                RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.System, "Data Watcher (TextBox) Value changed -- ", ex);
             }
 
             // Refreshes the list and the tree even when the lookup above threw and was logged.

@@ -91,7 +91,7 @@ namespace DataTreeViewer
                         {
                             // A failed lookup is logged and the loop goes on, so the event below
                             // is still disposed.
-                            Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Messages.RuntimeSource.TreeViewer,
+                            Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Messages.RuntimeSource.DataWatcher,
                                 "Data Watcher Remove Item -- ", ex);
                         }
                         ((IDisposable)tagEvent).Dispose();

@@ -362,17 +362,17 @@ namespace DriverEditor
         {
             get
             {
-                if (Type == DriverTypes.SIEMENS && SiemensType != 1)
+                if (Type == DriverTypes.Siemens && SiemensType != 1)
                 {
                     return false;
                 }
 
-                if (Type == DriverTypes.GE)
+                if (Type == DriverTypes.GESRTP)
                 {
                     return false;
                 }
 
-                if (Type == DriverTypes.ABCIP && ABType != 1)
+                if (Type == DriverTypes.AB && ABType != 1)
                 {
                     return false;
                 }
@@ -386,7 +386,7 @@ namespace DriverEditor
             get
             {
                 // Siemens, ABCIP and GE hide the port field; all other driver types show it.
-                if (Type == DriverTypes.SIEMENS || Type == DriverTypes.ABCIP || Type == DriverTypes.GE)
+                if (Type == DriverTypes.Siemens || Type == DriverTypes.AB || Type == DriverTypes.GESRTP)
                 {
                     return false;
                 }

@@ -32,7 +32,7 @@ namespace DriverEditor
             this.CreateEnableLogic();
             compiler.Units.Add((ILogicalUnit)this.enableLogic);
 
-            if (this.Type == DriverTypes.CALCULUSDRIVER)
+            if (this.Type == DriverTypes.MultiPath)
             {
                 foreach (var oArguments in this.propsDocumentLogics)
                 {
@@ -188,10 +188,10 @@ namespace DriverEditor
 				this.siemensTypeConnection = "PG";
 			}
 			// Documents of these kinds are marked for recompilation on load, and the block below
-			// then rewrites their kind to CALCULUSDRIVER, so a reloaded document always takes the
+			// then rewrites their kind to MultiPath, so a reloaded document always takes the
 			// full compile path in BuildDll once.
-			if (this.driverKind == DriverTypes.MODBUS_ADVANCED || this.driverKind == DriverTypes.MODBUS || this.driverKind == DriverTypes.LOGICDRIVER
-				|| this.driverKind == DriverTypes.SNMP || this.driverKind == DriverTypes.SIEMENS || this.driverKind == DriverTypes.BACNET)
+			if (this.driverKind == DriverTypes.Mqtt || this.driverKind == DriverTypes.Modbus || this.driverKind == DriverTypes.LOGICDRIVER
+				|| this.driverKind == DriverTypes.Snmp || this.driverKind == DriverTypes.Siemens || this.driverKind == DriverTypes.Bacnet)
 			{
                 this.NeedRecompileDll = true;
 			}
@@ -203,11 +203,11 @@ namespace DriverEditor
 			if (this.NeedRecompileDll)
 			{
 				// After this block the original kind is lost, so any per-kind work has to happen here.
-				if (this.driverKind == DriverTypes.MODBUS_ADVANCED)
+				if (this.driverKind == DriverTypes.Mqtt)
 				{
 					this.BuildMqttProperties();
 				}
-				else if (this.driverKind == DriverTypes.MODBUS)
+				else if (this.driverKind == DriverTypes.Modbus)
 				{
 					this.BuildConnectionProperties();
 				}
@@ -215,21 +215,21 @@ namespace DriverEditor
 				{
 					this.LoadDeviceProperties();
 				}
-				else if (this.driverKind == DriverTypes.SNMP)
+				else if (this.driverKind == DriverTypes.Snmp)
 				{
 					this.LoadSnmpProperties();
 				}
-				else if (this.driverKind == DriverTypes.SIEMENS)
+				else if (this.driverKind == DriverTypes.Siemens)
 				{
 					this.BuildDefaultProperties();
 				}
-				else if (this.driverKind == DriverTypes.BACNET)
+				else if (this.driverKind == DriverTypes.Bacnet)
 				{
 					this.BuildBacnetProperties();
 				}
 				// This must stay after the builders above, since they run while driverKind still
 				// holds the saved kind.
-				this.driverKind = DriverTypes.CALCULUSDRIVER;
+				this.driverKind = DriverTypes.MultiPath;
 			}
 			if (this.subscribeItems == null)
 			{

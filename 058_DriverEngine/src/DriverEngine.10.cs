@@ -72,7 +72,7 @@ namespace DriverEngine
                     UpdateDriverStatus(driverFullName, -1, 0, null);
                     RuntimeLogger.Log(
                         ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error,
-                        RuntimeSource.DriverManager,
+                        RuntimeSource.Driver,
                         string.Format(StringTable.DriverExternDll_Connect_Error, Path.GetFileNameWithoutExtension(driverFullName), "TordaLin" + doc.DriverType + ".dll"));
                     return;
                 }
@@ -163,14 +163,14 @@ namespace DriverEngine
 
                     RuntimeLogger.Log(
                         ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error,
-                        RuntimeSource.DriverManager,
+                        RuntimeSource.Driver,
                         string.Format(StringTable.DriverExternDll_Connect_Error, documentFilenameWithoutExtension, GetDriverErrorInfo(dll, connectResult)));
                     return;
                 }
 
                 RuntimeLogger.Log(
                     ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Info,
-                    RuntimeSource.DriverManager,
+                    RuntimeSource.Driver,
                     string.Format(StringTable.DriverExternDll_Connected, documentFilenameWithoutExtension));
                 UpdateDriverStatus(doc.GetDriverKey(), 0, 0, null);
 

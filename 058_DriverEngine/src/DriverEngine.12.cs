@@ -265,7 +265,7 @@ namespace DriverEngine
                 {
                     // Every read failure is logged here and not rethrown, so the thread ends
                     // quietly.
-                    RuntimeLogger.Log(MessageSeverity.System, RuntimeSource.Driver, ap, ex);
+                    RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.Driver, ap, ex);
                 }
             }
         }

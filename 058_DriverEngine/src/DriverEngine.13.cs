@@ -84,7 +84,7 @@ namespace DriverEngine
                             {
                                 string ss = ((ITypeString)value).AtomicName;
                                 if (value.Name.ValueString.Contains("/")) ss = value.Name.ValueString.Split('/')[1];
-                                RuntimeLogger.Log(LogLevel.MessageSeverity.ERROR, Kernel.Messages.RuntimeSource.Driver, string.Format(StringTable.DriverExternDll_ReadWrite, workingDrawingDoc.Name, ss, value.Value.Value));
+                                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.Driver, string.Format(StringTable.DriverExternDll_ReadWrite, workingDrawingDoc.Name, ss, value.Value.Value));
                             }
                         }
 

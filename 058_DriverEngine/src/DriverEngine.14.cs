@@ -74,7 +74,7 @@ public partial class DriverEngine : AbstractEngine
                             // gets one line per tag, so the tag can be named.
                             if (items.Count > 1)
                             {
-                                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.SCADA_Disconnect,
+                                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Driver,
                                     $"Document: '{doc.Name}' write error - Not Connected");
                             }
                             else
@@ -86,7 +86,7 @@ public partial class DriverEngine : AbstractEngine
                                         // A name containing '/' keeps only its second segment. For
                                         // example, "Group/Pump1" becomes "Pump1".
                                         var name = tm.Name.ValueString.Contains("/") ? tm.Name.ValueString.Split('/')[1] : tm.AtomicName;
-                                        RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.SCADA_Disconnect,
+                                        RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Driver,
                                             $"Document: '{doc.Name}' | Item: '{name}' write error - Not Connected");
                                     }
                                 }
@@ -95,7 +95,7 @@ public partial class DriverEngine : AbstractEngine
                                     foreach (var tm in tags)
                                     {
                                         var name = Paths.GetParcialPath(tm.Name);
-                                        RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.SCADA_Disconnect,
+                                        RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Driver,
                                             $"Document: '{doc.Name}' | Item: '{name}' write error - Not Connected");
                                     }
                                 }
@@ -358,7 +358,7 @@ public partial class DriverEngine : AbstractEngine
                                                 else
                                                     desc = val.Value.ToString();
 
-                                                RuntimeLogger.Log(LogLevel.MessageSeverity.Information, RuntimeSource.SCADA_Disconnect, 
+                                                RuntimeLogger.Log(LogLevel.MessageSeverity.Info, RuntimeSource.Driver, 
                                                     string.Format(StringTable.DriverExternDll_Write, doc.Name, val.Key, desc));
                                             }
                                         }
@@ -420,7 +420,7 @@ public partial class DriverEngine : AbstractEngine
             // Exceptions are logged only for documents whose driver is loadable. Otherwise they
             // are swallowed.
             if (IsDocumentDriverLoadable(doc))
-                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.SCADA_Disconnect, ex);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Driver, ex);
         }
     }
     

@@ -173,11 +173,11 @@ namespace DriverEngine
                     if (result != null && result.ToString() == "0")
                     {
                         this.UpdateDriverStatus(driverKey, -1, 0, null);
-                        RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Normal, RuntimeSource.DriverEngine, string.Format(StringTable.DriverExternDll_Disconnected, driverKey));
+                        RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Info, RuntimeSource.Driver, string.Format(StringTable.DriverExternDll_Disconnected, driverKey));
                     }
                     else
                     {
-                        RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, RuntimeSource.DriverEngine, string.Format(StringTable.DriverExternDll_Disconnect_Error, driverKey, this.GetDriverErrorInfo(dll, result)));
+                        RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, RuntimeSource.Driver, string.Format(StringTable.DriverExternDll_Disconnect_Error, driverKey, this.GetDriverErrorInfo(dll, result)));
                     }
                 }
             }

@@ -117,7 +117,7 @@ namespace DriverEngine
                                 continue;
                             }
 
-                            RuntimeLogger.Log(LogLevel.MessageSeverity.Warn, RuntimeSource.Drivers, string.Format(StringTable.Driver_Read_Error_Writing, tagPath));
+                            RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.Driver, string.Format(StringTable.Driver_Read_Error_Writing, tagPath));
                         }
 
                         ITag writeTag = typeString as ITag;
@@ -301,7 +301,7 @@ namespace DriverEngine
                         groupName = ((ITypeString)runner.TargetTag).AtomicName;
                     }
 
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Warn, RuntimeSource.Drivers, string.Format(StringTable.DriverExternDll_ReadFinished, groupName, objectsValues[index]));
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.Driver, string.Format(StringTable.DriverExternDll_ReadFinished, groupName, objectsValues[index]));
                     continue;
                 }
 

@@ -85,7 +85,7 @@ namespace DriverEngine
             {
                 newValue = newTag.Value.Value;
             }
-            RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.DriverExternDll, string.Format(StringTable.DriverExternDll_WriteFinished, targetNode, newValue));
+            RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.Driver, string.Format(StringTable.DriverExternDll_WriteFinished, targetNode, newValue));
         }
         /// <summary>
         /// Recursive depth-first flattening that keeps order; only List&lt;object&gt; is descended
@@ -150,11 +150,11 @@ namespace DriverEngine
                     // here.
                     NotifyDriverTag(itm, (int)data, read);
                     string message = StringTable.DriverExternDll_WriteFinish_Error; ;
-                    RuntimeSource source = RuntimeSource.DriverExternDll;
+                    RuntimeSource source = RuntimeSource.Driver;
                     if (read)
                     {
                         message = StringTable.DriverExternDll_ReadFinish_Error;
-                        source = RuntimeSource.DriverExternDllRead;
+                        source = RuntimeSource.DriverRead;
                     }
                     //log error for configured driver tags
                     if (IsDriverGroupPath(itm.CommUri.Group))
@@ -175,7 +175,7 @@ namespace DriverEngine
                         // quality is not set to Bad either.
                         if (string.IsNullOrEmpty(tagName))
                             continue;
-                        RuntimeLogger.Log(MessageSeverity.Err, source, string.Format(message, tagName, ErrorInfo));
+                        RuntimeLogger.Log(MessageSeverity.Error, source, string.Format(message, tagName, ErrorInfo));
                     }
 
                     ITag tag = itm as ITag;
@@ -278,16 +278,16 @@ namespace DriverEngine
             switch (severity)
             {
                 case 0:
-                    sev = MessageSeverity.Ok;
+                    sev = MessageSeverity.Info;
                     break;
                 case 1:
-                    sev = MessageSeverity.Err;
+                    sev = MessageSeverity.Error;
                     break;
                 case 2:
                     sev = MessageSeverity.Warning;
                     break;
                 case 3:
-                    sev = MessageSeverity.Trac;
+                    sev = MessageSeverity.Debug;
                     break;
                 case 4:
                     sev = MessageSeverity.Info;
@@ -297,7 +297,7 @@ namespace DriverEngine
                     break;
             }
             if (base.IsRunning)
-                RuntimeLogger.Log(sev, RuntimeSource.OmacLayerDriver, message);
+                RuntimeLogger.Log(sev, RuntimeSource.Driver, message);
         }
         private string GetDriverErrorInfo(DriverExternDll driverExternDll, object errorCode)
         {

@@ -163,7 +163,7 @@ namespace DriverEngine
             catch (Exception ex)
             {
                 // Failures are logged, not thrown, so some caches may stay unset.
-                RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.Drivers, ex.Message, ex);
+                RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.Driver, ex.Message, ex);
             }
         }
 

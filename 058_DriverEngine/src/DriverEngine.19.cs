@@ -61,7 +61,7 @@ namespace DriverEngine
 
                 String msg = doc.Type.ToString() + " - " + driverPath + " - " + ex.Message;
 
-                RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, RuntimeSource.DRIVER_ENGINE, msg, ex);
+                RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, RuntimeSource.Driver, msg, ex);
 
                 // Every tag of the failed document gets quality value 8, so its failure shows on
                 // the tags themselves.

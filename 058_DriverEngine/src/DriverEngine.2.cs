@@ -31,8 +31,8 @@ namespace DriverEngine
                 try
                 {
                     RuntimeLogger.Log(
-                        MessageSeverity.WARNING,
-                        RuntimeSource.ENGINE,
+                        MessageSeverity.Warning,
+                        RuntimeSource.System,
                         string.Format(StringTable.StoppingEngine, StringTable.DriverEditor_Name));
 
                     // Handlers are detached first, so no new document init, tag reconfiguration or
@@ -104,8 +104,8 @@ namespace DriverEngine
                     isStopping = false;
 
                     RuntimeLogger.Log(
-                        MessageSeverity.WARNING,
-                        RuntimeSource.ENGINE,
+                        MessageSeverity.Warning,
+                        RuntimeSource.System,
                         string.Format(StringTable.StoppedEngine, StringTable.DriverEditor_Name));
                 }
                 catch

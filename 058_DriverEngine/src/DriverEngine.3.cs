@@ -37,7 +37,7 @@ namespace DriverEngine
 
             switch (mode)
             {
-                case EngineEventTypes.TagEvenStart:
+                case EngineEventTypes.ValueChanged:
 
                     if (!doc.IsEnable) return;
 
@@ -79,7 +79,7 @@ namespace DriverEngine
 
                     break;
 
-                case EngineEventTypes.DocumentEnabledDisabled:
+                case EngineEventTypes.EnableChanged:
 
                     // Auto-read is sampled before EnableChanged runs, so start and stop both use
                     // the setting in force when the event arrived.
@@ -186,7 +186,7 @@ namespace DriverEngine
 
                     break;
 
-                case EngineEventTypes.ComplexDocumentCompile:
+                case EngineEventTypes.TriggerChanged:
 
                     if (!doc.IsEnable) return;
 

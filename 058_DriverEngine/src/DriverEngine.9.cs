@@ -411,7 +411,7 @@ namespace DriverEngine
                                     resName = resName.Split((char)47).Last();
                                 }
                                 var msgErrorDiv = string.Format(StringTable.Driver_Div_InvalidParam_0, resName);
-                                RuntimeLogger.Log(LogLevel.MessageSeverity.Warn, RuntimeSource.SystemRuntime, msgErrorDiv);
+                                RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.System, msgErrorDiv);
                             }
                         }
                         else if (propertyNames.Count + 1 == paramIndex)
@@ -438,7 +438,7 @@ namespace DriverEngine
                             resName = resName.Split((char)47).Last();
                         }
                         var msgError = string.Format(StringTable.Driver_Div_InvalidParam, resName, resStr);
-                        RuntimeLogger.Log(LogLevel.MessageSeverity.Warn, RuntimeSource.SystemRuntime, msgError);
+                        RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.System, msgError);
                     }
                 }
             }

@@ -92,7 +92,7 @@ namespace DriverEngine
                     string groupName = TargetTag.Name.ValueString.Contains("/")
                         ? TargetTag.Name.ValueString.Split('/')[1]
                         : ((ITypeString)TargetTag).AtomicName;
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Warn, RuntimeSource.Drivers, string.Format(StringTable.DriverExternDll_ReadFinished, groupName, Value));
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.Driver, string.Format(StringTable.DriverExternDll_ReadFinished, groupName, Value));
                 }
                 return Task.CompletedTask;
             }

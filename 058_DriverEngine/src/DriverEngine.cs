@@ -44,7 +44,7 @@ namespace DriverEngine
 
         protected override void Starting()
         {
-            RuntimeLogger.Log(LogLevel.MessageSeverity.Info, RuntimeSource.Assistants, string.Format(StringTable.StartingEngine, StringTable.DriverEditor_Name));
+            RuntimeLogger.Log(LogLevel.MessageSeverity.Info, RuntimeSource.System, string.Format(StringTable.StartingEngine, StringTable.DriverEditor_Name));
             // A failure in any step logs two warnings and returns without rethrowing, and the
             // steps after the failing one are skipped. The handlers already registered before it
             // stay registered.
@@ -64,22 +64,22 @@ namespace DriverEngine
                 // The base start runs only after every driver and tag-collection handler is
                 // registered, so events raised during it find their handlers.
                 base.Starting();
-                RuntimeLogger.Log(LogLevel.MessageSeverity.Info, RuntimeSource.Assistants, string.Format(StringTable.StartedEngine, StringTable.DriverEditor_Name));
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Info, RuntimeSource.System, string.Format(StringTable.StartedEngine, StringTable.DriverEditor_Name));
             }
             catch (Exception ex)
             {
-                RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.Assistants, ex.Message);
-                RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.Assistants, string.Format(StringTable.StartedEngineError, StringTable.DriverEditor_Name));
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.System, ex.Message);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.System, string.Format(StringTable.StartedEngineError, StringTable.DriverEditor_Name));
             }
         }
 
         protected override void Reloading()
         {
-            RuntimeLogger.Log(LogLevel.MessageSeverity.Info, RuntimeSource.Assistants, string.Format(StringTable.ReloadingEngine, StringTable.DriverEditor_Name));
+            RuntimeLogger.Log(LogLevel.MessageSeverity.Info, RuntimeSource.System, string.Format(StringTable.ReloadingEngine, StringTable.DriverEditor_Name));
             // The reloaded message is logged only when the base reload returns normally, because
             // nothing here catches an exception from it.
             base.Reloading();
-            RuntimeLogger.Log(LogLevel.MessageSeverity.Info, RuntimeSource.Assistants, string.Format(StringTable.ReloadedEngine, StringTable.DriverEditor_Name));
+            RuntimeLogger.Log(LogLevel.MessageSeverity.Info, RuntimeSource.System, string.Format(StringTable.ReloadedEngine, StringTable.DriverEditor_Name));
         }
 
         private Dictionary<string, DriverDocument> documentsByName;

@@ -90,7 +90,7 @@ public partial class DriverEngine : AbstractEngine
 
 				if (IsDocumentDriverLoadable(doc))
 				{
-					RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Engine, $"Document '{doc.Name}' read error - Not Connected");
+					RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.System, $"Document '{doc.Name}' read error - Not Connected");
 				}
 				return;
 			}
@@ -179,7 +179,7 @@ public partial class DriverEngine : AbstractEngine
 
 								if (!string.IsNullOrEmpty(parcialPath))
 								{
-									RuntimeLogger.Log(MessageSeverity.Debug, RuntimeSource.Engine, string.Format(StringTable.Driver_Read_Error_Writing, parcialPath));
+									RuntimeLogger.Log(MessageSeverity.Debug, RuntimeSource.System, string.Format(StringTable.Driver_Read_Error_Writing, parcialPath));
 								}
 							}
 						}
@@ -211,7 +211,7 @@ public partial class DriverEngine : AbstractEngine
 
 									if (!string.IsNullOrEmpty(parcialPath))
 									{
-										RuntimeLogger.Log(MessageSeverity.Debug, RuntimeSource.Engine, string.Format("Read not executed for Tag='{0}' Doc='{1}'. Last attempt was not finished.", parcialPath, driverToCreate.Name));
+										RuntimeLogger.Log(MessageSeverity.Debug, RuntimeSource.System, string.Format("Read not executed for Tag='{0}' Doc='{1}'. Last attempt was not finished.", parcialPath, driverToCreate.Name));
 									}
 								}
 							}
@@ -232,7 +232,7 @@ public partial class DriverEngine : AbstractEngine
 
 						if (!string.IsNullOrEmpty(parcialPath))
 						{
-							RuntimeLogger.Log(MessageSeverity.Debug, RuntimeSource.Engine, string.Format(StringTable.DriverExternDll_Read, parcialPath, driverToCreate.Name));
+							RuntimeLogger.Log(MessageSeverity.Debug, RuntimeSource.System, string.Format(StringTable.DriverExternDll_Read, parcialPath, driverToCreate.Name));
 						}
 					}
 				}

@@ -92,20 +92,20 @@ namespace GrpcService.Services
                         {
                             // A second stream with the same id shares this slot, and whichever
                             // stream ends first removes it for both.
-                            _commands[clientId] = RuntimeCommandsEnum.DummyCommand;
+                            _commands[clientId] = RuntimeCommandsEnum.None;
                         }
                         else
                         {
-                            _commands.Add(clientId, RuntimeCommandsEnum.DummyCommand);
+                            _commands.Add(clientId, RuntimeCommandsEnum.None);
                         }
                     }
 
                     while (!context.CancellationToken.IsCancellationRequested)
                     {
-                        RuntimeCommandsEnum cmd = RuntimeCommandsEnum.DummyCommand;
+                        RuntimeCommandsEnum cmd = RuntimeCommandsEnum.None;
 
                         // TryEnter skips the read when the handler holds the lock; cmd stays
-                        // DummyCommand and the same slot is checked again after the next sleep.
+                        // None and the same slot is checked again after the next sleep.
                         if (Monitor.TryEnter(_commands))
                         {
                             try
@@ -124,15 +124,15 @@ namespace GrpcService.Services
                             }
                         }
 
-                        // DummyCommand means no pending command, so it is never written to the
-                        // stream; a DummyCommand raised by the event handler is therefore dropped.
-                        if (cmd != RuntimeCommandsEnum.DummyCommand)
+                        // None means no pending command, so it is never written to the
+                        // stream; a None raised by the event handler is therefore dropped.
+                        if (cmd != RuntimeCommandsEnum.None)
                         {
                             // The slot is cleared before the write so the command is not sent
                             // twice.
                             lock (_commands)
                             {
-                                _commands[clientId] = RuntimeCommandsEnum.DummyCommand;
+                                _commands[clientId] = RuntimeCommandsEnum.None;
                             }
 
                             var message = new CheckCommandsFromRuntimeStreamReply();

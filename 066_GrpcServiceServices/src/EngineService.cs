@@ -44,7 +44,7 @@ namespace GrpcService.Services
                 // error detail.
                 RuntimeLogger.Log(
                     MessageSeverity.Error,
-                    RuntimeSource.Engine,
+                    RuntimeSource.System,
                     e
                 );
             }
@@ -67,7 +67,7 @@ namespace GrpcService.Services
             {
                 RuntimeLogger.Log(
                     MessageSeverity.Error,
-                    RuntimeSource.Engine,
+                    RuntimeSource.System,
                     e
                 );
             }
@@ -91,7 +91,7 @@ namespace GrpcService.Services
             {
                 RuntimeLogger.Log(
                     MessageSeverity.Error,
-                    RuntimeSource.Engine,
+                    RuntimeSource.System,
                     e
                 );
             }
@@ -136,7 +136,7 @@ namespace GrpcService.Services
             {
                 RuntimeLogger.Log(
                     MessageSeverity.Error,
-                    RuntimeSource.Engine,
+                    RuntimeSource.System,
                     e
                 );
             }
@@ -154,8 +154,8 @@ namespace GrpcService.Services
                 // The informational entry is written only when Pause did not throw; if logging
                 // itself throws, the reply is false even though the pause took effect.
                 RuntimeLogger.Log(
-                    MessageSeverity.Informational,
-                    RuntimeSource.Engine,
+                    MessageSeverity.Info,
+                    RuntimeSource.System,
                     StringTable.EngineService_EnginesExecutionPaused
                 );
                 hasPaused = true;
@@ -164,7 +164,7 @@ namespace GrpcService.Services
             {
                 RuntimeLogger.Log(
                     MessageSeverity.Error,
-                    RuntimeSource.Engine,
+                    RuntimeSource.System,
                     e
                 );
             }
@@ -184,8 +184,8 @@ namespace GrpcService.Services
                 AbstractEngine.Unpause();
 
                 RuntimeLogger.Log(
-                    MessageSeverity.Informational,
-                    RuntimeSource.Engine,
+                    MessageSeverity.Info,
+                    RuntimeSource.System,
                     StringTable.EngineService_EnginesExecutionUnpaused
                 );
                 hasUnpaused = true;
@@ -194,7 +194,7 @@ namespace GrpcService.Services
             {
                 RuntimeLogger.Log(
                     MessageSeverity.Error,
-                    RuntimeSource.Engine,
+                    RuntimeSource.System,
                     e
                 );
             }

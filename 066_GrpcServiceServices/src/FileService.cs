@@ -169,7 +169,7 @@ namespace GrpcService.Services
                         _numberException++;
                         var dateNow = DateTime.Now;
                         while (DateTime.Now.Subtract(dateNow).Seconds < 1);
-                        RuntimeLogger.Log(LogLevel.MessageSeverity.warning, RuntimeSource.PreHMIEngine, "FileService.OpenFile", e);
+                        RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.System, "FileService.OpenFile", e);
                         if (_numberException <= 2)
                             ret = OpenFileAndWriteContent(fileName);
                         else
@@ -234,7 +234,7 @@ namespace GrpcService.Services
                     _numberException++;
                     var dateNow = DateTime.Now;
                     while (DateTime.Now.Subtract(dateNow).Seconds < 1) ;
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.warning, RuntimeSource.PreHMIEngine, "FileService.GetFileContents", e);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.System, "FileService.GetFileContents", e);
                     if (_numberException <= 2)
                         result = GetFileContents(fileName);
                     else
@@ -265,7 +265,7 @@ namespace GrpcService.Services
                 }
                 catch(Exception e)
                 {
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.warning, new MessageData(string.Format(StringTable.FileService_ErrorWrite,Paths.ProjectPath, e.Message), e.Source));
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, new MessageData(string.Format(StringTable.FileService_ErrorWrite,Paths.ProjectPath, e.Message), e.Source));
                     return;
                 }   
                 finally
@@ -278,7 +278,7 @@ namespace GrpcService.Services
             }
             catch (Exception e)
             {
-                RuntimeLogger.Log(LogLevel.MessageSeverity.warning, new MessageData(string.Format(StringTable.FileService_ErrorWrite, Paths.ProjectPath, e.Message), e.Source));
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, new MessageData(string.Format(StringTable.FileService_ErrorWrite, Paths.ProjectPath, e.Message), e.Source));
             }   
         }
 

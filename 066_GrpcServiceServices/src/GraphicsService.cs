@@ -62,7 +62,7 @@ namespace GrpcService.Services
             {
                 // Any other exception is logged and swallowed, so the client never sees a gRPC
                 // error status and cannot tell failure from success.
-                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.ServiceProcessor, exception);
+                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Service, exception);
             }
             // The reply is always empty and always returned, whether the platform is Linux,
             // another platform, or an error was logged.
@@ -92,7 +92,7 @@ namespace GrpcService.Services
             }
             catch (Exception exception)
             {
-                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.ServiceProcessor, exception);
+                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Service, exception);
             }
             return Task.FromResult(new SaveAllGraphicsAsHTMLReply());
         }
@@ -121,7 +121,7 @@ namespace GrpcService.Services
             }
             catch (Exception exception)
             {
-                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.ServiceProcessor, exception);
+                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Service, exception);
             }
             return Task.FromResult(new SaveTemplateAsHTMLReply());
         }
@@ -151,7 +151,7 @@ namespace GrpcService.Services
             }
             catch (Exception exception)
             {
-                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.ServiceProcessor, exception);
+                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Service, exception);
             }
             return Task.FromResult(new SaveAllTemplatesAsHTMLReply());
         }

@@ -64,7 +64,7 @@ namespace GrpcService.Services
             }
             catch (Exception ex)
             {
-                RuntimeLogger.Log(LogLevel.MessageSeverity.error, RuntimeSource.runtime, ex.Message);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, ex.Message);
             }
 
             return Task.FromResult(new GrpcProto.Protos.GetInstallPathReply
@@ -83,7 +83,7 @@ namespace GrpcService.Services
             }
             catch (Exception ex)
             {
-                RuntimeLogger.Log(LogLevel.MessageSeverity.error, RuntimeSource.runtime, ex.Message);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, ex.Message);
             }
 
             return Task.FromResult(new GrpcProto.Protos.GetAppPathReply
@@ -102,7 +102,7 @@ namespace GrpcService.Services
             }
             catch (Exception ex)
             {
-                RuntimeLogger.Log(LogLevel.MessageSeverity.error, RuntimeSource.runtime, ex.Message);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, ex.Message);
             }
 
             return Task.FromResult(new GrpcProto.Protos.GetProjectFileReply
@@ -121,7 +121,7 @@ namespace GrpcService.Services
             }
             catch (Exception ex)
             {
-                RuntimeLogger.Log(LogLevel.MessageSeverity.error, RuntimeSource.runtime, ex.Message);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, ex.Message);
             }
 
             return Task.FromResult(new GrpcProto.Protos.GetProjectPathReply
@@ -185,7 +185,7 @@ namespace GrpcService.Services
         {
             string retS = "";
 
-            RedundancyHelper.StatusOfServer status = RedundancyHelper.StatusOfServer.Unknown;
+            RedundancyHelper.StatusOfServer status = RedundancyHelper.StatusOfServer.NotAvailable;
             try
             {
                 List<string> localIpAddresses = NetworkHelper.GetLocalIpAddresses();
@@ -205,7 +205,7 @@ namespace GrpcService.Services
             }
             catch
             {
-                status = RedundancyHelper.StatusOfServer.Unknown;
+                status = RedundancyHelper.StatusOfServer.NotAvailable;
                 retS = status.ToString();
             }
 
@@ -289,7 +289,7 @@ namespace GrpcService.Services
             {
                 // Failures are only logged at verbose debug level, so a settings start never
                 // throws back into the handler that raised it.
-                RuntimeLogger.Log(LogLevel.MessageSeverity.verboseDebug, RuntimeSource.runtimeConsole, "[Error :141]->" + ex.Message); 
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Debug, RuntimeSource.System, "[Error :141]->" + ex.Message); 
             }
         }
 
@@ -382,7 +382,7 @@ namespace GrpcService.Services
             }
             catch (Exception ex)
             {
-                RuntimeLogger.Log(LogLevel.MessageSeverity.verboseDebug, RuntimeSource.runtimeConsole, "[Error :477]->" + ex.Message); 
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Debug, RuntimeSource.System, "[Error :477]->" + ex.Message); 
             }
             finally
             {

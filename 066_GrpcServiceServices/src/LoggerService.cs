@@ -86,7 +86,7 @@ namespace GrpcService.Services
 
         public override Task<outputMessageReply> outputMessage(outputMessageRequest request, ServerCallContext context)
         {
-            Logger.Log(MessageSeverity.information, request.Message);
+            Logger.Log(MessageSeverity.Info, request.Message);
             return Task.FromResult(new outputMessageReply());
         }
 
@@ -106,7 +106,7 @@ namespace GrpcService.Services
                 {
                     msg.m_Reference = new RuntimeReference
                     {
-                        Source = RuntimeSource.RuntimeServer
+                        Source = RuntimeSource.System
                     };
                 }
 
@@ -116,7 +116,7 @@ namespace GrpcService.Services
             }
             else
             {
-                Logger.Log(MessageSeverity.information, msg);
+                Logger.Log(MessageSeverity.Info, msg);
             }
 
             return Task.FromResult(new outputMessage1Reply());

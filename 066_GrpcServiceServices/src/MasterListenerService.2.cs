@@ -100,12 +100,12 @@ public partial class MasterListenerService : MasterListener.MasterListenerBase
         {
             // The role is set to Secondary before handlers run, so they already see this server as
             // the backup.
-            RedundancyHelper.ServerStatus = RedundancyHelper.StatusOfServer.Secondary;
+            RedundancyHelper.ServerStatus = RedundancyHelper.StatusOfServer.StandBy;
             BdyyQ6tPKPD();
             // This flag is cleared only after every handler returns; an exception from a handler
             // skips it and the success log.
             RedundancyHelper.IsRedundancyServer = false;
-            RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.INFORMATION, Kernel.Messages.RuntimeSource.Redundancy, "Runtime deactivated with success.");
+            RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Info, Kernel.Messages.RuntimeSource.RedundancyLORVOTIX, "Runtime deactivated with success.");
         }
     }
 

@@ -421,7 +421,7 @@ namespace GrpcService.Services
                 }
             }
 
-            RedundancyHelper.ServerStatus = RedundancyHelper.StatusOfServer.RunningAsPrimary;
+            RedundancyHelper.ServerStatus = RedundancyHelper.StatusOfServer.Running;
             ReloadMasterInfoRedundance();
             return Task.FromResult(new ProcessTagValuesReply());
         }

@@ -448,7 +448,7 @@ namespace GrpcService.Services
                 }
                 catch (Exception ex)
                 {
-                    RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.MAJOR, new Kernel.Messages.MessageData(string.Format(ConfigSuite.Internationalization.StringTable.RedundancyServer_ErrorExtractProject, Paths.ProjectPath, ex.Message), ex.Source));
+                    RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.CriticalError, new Kernel.Messages.MessageData(string.Format(ConfigSuite.Internationalization.StringTable.RedundancyServer_ErrorExtractProject, Paths.ProjectPath, ex.Message), ex.Source));
                     return;
                 }
                 finally
@@ -486,7 +486,7 @@ namespace GrpcService.Services
             }
             catch (Exception ex)
             {
-                RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.MAJOR, new Kernel.Messages.MessageData(string.Format(ConfigSuite.Internationalization.StringTable.RedundancyServer_ErrorSaveProject, Paths.ProjectPath, ex.Message), ex.Source));
+                RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.CriticalError, new Kernel.Messages.MessageData(string.Format(ConfigSuite.Internationalization.StringTable.RedundancyServer_ErrorSaveProject, Paths.ProjectPath, ex.Message), ex.Source));
             }
         }
 

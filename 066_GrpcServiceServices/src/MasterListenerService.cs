@@ -255,14 +255,14 @@ namespace GrpcService.Services
         }
 
         // Server status is set before the redundancy status is stored and logged.
-        RedundancyHelper.ServerStatus = StatusOfServer.ActiveServer;
-        SetRedundancyServerStatusAndLog(StatusOfRedundancy.Activated);
+        RedundancyHelper.ServerStatus = StatusOfServer.Running;
+        SetRedundancyServerStatusAndLog(StatusOfRedundancy.Active);
 
-        RuntimeLogger.Log(MessageSeverity.Information, RuntimeSource.HistoryLogger, "Runtime activated with success.");
+        RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.RedundancyLORVOTIX, "Runtime activated with success.");
       }
       else
       {
-        RuntimeLogger.Log(MessageSeverity.Information, RuntimeSource.HistoryLogger, "Runtime activation failed.");
+        RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.RedundancyLORVOTIX, "Runtime activation failed.");
       }
     }
 

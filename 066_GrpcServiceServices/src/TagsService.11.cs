@@ -90,7 +90,7 @@ namespace GrpcService.Services
             }
             catch (Exception ex)
             {
-                RuntimeLogger.Log(MessageSeverity.error, RuntimeSource.Lnx_Server, $"CheckTagsChangedStream exception: {ex.Message}.\n{ex.StackTrace}");
+                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.System, $"CheckTagsChangedStream exception: {ex.Message}.\n{ex.StackTrace}");
             }
             finally
             {

@@ -348,32 +348,32 @@ namespace GrpcService.Services
                     // succeeds. Otherwise a dotted name on an ITag is reported as a plain tag.
                     if (sTagName.Contains(".") && Kernel.Tag.TagManager.GetRuntimeTagPropertyFromTagName(sTagName, false) != null)
                     {
-                        iType = (int)RowStructType.ROW_ISTRUCTTAG;
+                        iType = (int)RowStructType.Property;
                     }
                     else
                     {
-                        iType = (int)RowStructType.ROW_ITAG;
+                        iType = (int)RowStructType.ITag;
                     }
                 }
                 else if (tag is Kernel.Tag.DynamicVector)
                 {
-                    iType = (int)RowStructType.ROW_IVECTORDYNAMIC;
+                    iType = (int)RowStructType.DynamicVector;
                 }
                 else if (tag is Kernel.Tag.Vector1Dim)
                 {
-                    iType = (int)RowStructType.ROW_IVECTOR;
+                    iType = (int)RowStructType.Vector1Dim;
                 }
                 else if (tag is Kernel.Tag.Vector2Dim)
                 {
-                    iType = (int)RowStructType.ROW_IVECTOR2;
+                    iType = (int)RowStructType.Vector2Dim;
                 }
                 else if (tag is Kernel.Tag.Vector3Dim)
                 {
-                    iType = (int)RowStructType.ROW_IVECTOR3;
+                    iType = (int)RowStructType.Vector3Dim;
                 }
                 else if (tag is Kernel.Tag.TagManager)
                 {
-                    iType = (int)RowStructType.ROW_MANAGER;
+                    iType = (int)RowStructType.DataType;
                 }
             }
 
@@ -441,7 +441,7 @@ namespace GrpcService.Services
             bool bCanConnect = true;
             // Only the Invalid redundancy status refuses connections. Every other status reports
             // that the client can connect.
-            if (Kernel.Helpers.RedundancyHelper.ServerStatus == Kernel.Helpers.RedundancyHelper.StatusOfServer.Invalid)
+            if (Kernel.Helpers.RedundancyHelper.ServerStatus == Kernel.Helpers.RedundancyHelper.StatusOfServer.NotConfigured)
             {
                 bCanConnect = false;
             }
@@ -485,7 +485,7 @@ namespace GrpcService.Services
                 // notified. The error goes only to the runtime log, and the caller still receives
                 // an empty reply.
                 string sMessageErr = string.Format(ConfigSuite.Internationalization.StringTable.TagsService_TagIsNotDynamicVector, request.VectorName);
-                Kernel.Helpers.RuntimeLogger.Log(MessageSeverity.Error, Kernel.Messages.RuntimeSource.IVTags, sMessageErr);
+                Kernel.Helpers.RuntimeLogger.Log(MessageSeverity.Error, Kernel.Messages.RuntimeSource.Tags, sMessageErr);
             }
             return Task.FromResult(new ClearDynamicVectorReply { });
         }

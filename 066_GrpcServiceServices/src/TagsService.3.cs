@@ -92,7 +92,7 @@ namespace GrpcService.Services {
 			if (!LicenseInfo.CanCreateNewTagRT(nCountTags))
 			{
 				string message = StringTable.RuntimeNumberOfTags_CantCreateMoreTags;
-				RuntimeLogger.Log(LogLevel.MessageSeverity.error, RuntimeSource.Cultures, message);
+				RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, message);
 				index = -2;
 			}
 			else
@@ -118,13 +118,13 @@ namespace GrpcService.Services {
 							else
 							{
 								string message = string.Format(StringTable.TagsService_TagIsNotDynamicVector, request.VectorName);
-								RuntimeLogger.Log(LogLevel.MessageSeverity.error, RuntimeSource.Channel, message);
+								RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Tags, message);
 							}
 						}
 						else
 						{
 							string message = string.Format(StringTable.TagsService_TagIsNotDynamicVector, request.VectorName);
-							RuntimeLogger.Log(LogLevel.MessageSeverity.error, RuntimeSource.Channel, message);
+							RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Tags, message);
 						}
 					}
 					index = indexTag;

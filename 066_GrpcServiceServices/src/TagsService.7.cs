@@ -74,7 +74,7 @@ namespace GrpcService.Services
             // returned.
             if (instance is DynamicVector)
             {
-                RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Report, RuntimeSource.EditorsLnx, ConfigSuite.Internationalization.StringTable.Chart_DynamicVector);
+                RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Info, RuntimeSource.System, ConfigSuite.Internationalization.StringTable.Chart_DynamicVector);
                 return null;
             }
             Int32 num = 0;

@@ -156,7 +156,7 @@ namespace HistoryEngine
         /// </summary>
         protected override void Starting()
         {
-            RuntimeLogger.Log(LogLevel.MessageSeverity.Info, RuntimeSource.Engine, string.Format(StringTable.StartingEngine, "History"));
+            RuntimeLogger.Log(LogLevel.MessageSeverity.Info, RuntimeSource.System, string.Format(StringTable.StartingEngine, "History"));
 
             // Handlers and the watched extension are set before base.Starting, so they are already
             // in place while the base start runs.
@@ -175,7 +175,7 @@ namespace HistoryEngine
 
             HaiyZF5DK2s.Start();
 
-            RuntimeLogger.Log(LogLevel.MessageSeverity.Info, RuntimeSource.Engine, string.Format(StringTable.StartedEngine, "History"));
+            RuntimeLogger.Log(LogLevel.MessageSeverity.Info, RuntimeSource.System, string.Format(StringTable.StartedEngine, "History"));
         }
 
         public void StartFrequencyTimer()

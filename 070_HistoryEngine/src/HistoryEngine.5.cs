@@ -23,11 +23,11 @@ namespace HistoryEngine
         {
             // The log name drops the last six characters of the type name, so "HistoryEngine" (13
             // characters) is logged as "History".
-            RuntimeLogger.Log(LogLevel.MessageSeverity.Information, RuntimeSource.Runtime,
+            RuntimeLogger.Log(LogLevel.MessageSeverity.Info, RuntimeSource.System,
                 string.Format(StringTable.ReloadingEngine, typeof(HistoryEngine).Name.Substring(0, typeof(HistoryEngine).Name.Length - 6)));
             base.Reloading();
             HaiyZF5DK2s.Restart();
-            RuntimeLogger.Log(LogLevel.MessageSeverity.Information, RuntimeSource.Runtime,
+            RuntimeLogger.Log(LogLevel.MessageSeverity.Info, RuntimeSource.System,
                 string.Format(StringTable.ReloadedEngine, typeof(HistoryEngine).Name.Substring(0, typeof(HistoryEngine).Name.Length - 6)));
         }
 

@@ -522,8 +522,8 @@ namespace HistoryEngine
                 // written.
                 if (ProjectSettingsHandler.IsAppRedundant)
                 {
-                    if (RedundancyHelper.ServerStatus == RedundancyHelper.StatusOfServer.PRIMARY_PASV
-                        || RedundancyHelper.ServerStatus == RedundancyHelper.StatusOfServer.SECONDARY_PASV)
+                    if (RedundancyHelper.ServerStatus == RedundancyHelper.StatusOfServer.StandBy
+                        || RedundancyHelper.ServerStatus == RedundancyHelper.StatusOfServer.StandBy)
                         return;
                 }
 

@@ -139,7 +139,7 @@ namespace HistoryEngine
                 if (skipped)
                 {
                     string text = string.Format(ConfigSuite.Internationalization.StringTable.HistoryManager_OverloadSkip, historyDocument.Name);
-                    RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Engine, text);
+                    RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.System, text);
                 }
                 savedTimestamps[i] = dateTime;
             }

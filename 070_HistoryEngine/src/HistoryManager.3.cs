@@ -59,7 +59,7 @@ namespace HistoryEngine
                 {
                     message = string.Format(StringTable.HistoryManager_ValueSkipped_SystemOverload, historyDocument.Name);
 
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.OutTag, message);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.History, message);
                 }
 
                 // A background reinitialization is started on each call until the counter reaches
@@ -89,7 +89,7 @@ namespace HistoryEngine
                 if (historyWriteQueue.Count >= 65536)
                 {
                     message = string.Format(StringTable.HistoryManager_ValueSkipped_SystemOverload, historyDocument.Name);
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.OutTag, message);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.History, message);
                     break;
                 }
 
@@ -149,7 +149,7 @@ namespace HistoryEngine
                         }
                         else
                         {
-                            RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.OutTag, StringTable.HistoryManager_DataType_Not_Allowed);
+                            RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.History, StringTable.HistoryManager_DataType_Not_Allowed);
                         }
                     }
                 }
@@ -183,9 +183,9 @@ namespace HistoryEngine
         private KeyValuePair<HistoryItem, Dictionary<string, List<HistoryEngItem>>> BuildHistoryEntry(ITag tag, HistoryItem item,
             DateTime timestamp, bool checkDeadBand, bool useAtomicName = false)
         {
-            if (ProjectSettingsHandler.IsAppRedundant && (RedundancyHelper.ServerStatus == RedundancyHelper.StatusOfServer.Offline
-                || RedundancyHelper.ServerStatus == RedundancyHelper.StatusOfServer.Standby || RedundancyHelper.ServerStatus ==
-                RedundancyHelper.StatusOfServer.Faulted))
+            if (ProjectSettingsHandler.IsAppRedundant && (RedundancyHelper.ServerStatus == RedundancyHelper.StatusOfServer.NotAvailable
+                || RedundancyHelper.ServerStatus == RedundancyHelper.StatusOfServer.StandBy || RedundancyHelper.ServerStatus ==
+                RedundancyHelper.StatusOfServer.NotAvailable))
             {
                 #region Redundancy state
 

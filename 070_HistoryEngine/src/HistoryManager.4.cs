@@ -94,7 +94,7 @@ namespace HistoryEngine
                     }
                     catch
                     {
-                        RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Debug, RuntimeSource.HistoryEngine, "Redundancy - Error merging received history file");
+                        RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Debug, RuntimeSource.History, "Redundancy - Error merging received history file");
                     }
                 }
                 finally
@@ -152,7 +152,7 @@ namespace HistoryEngine
                 }
                 catch (Exception ex)
                 {
-                    RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, RuntimeSource.HistoryEngine, "getHistoryDataFromFile -- ", ex);
+                    RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, RuntimeSource.History, "getHistoryDataFromFile -- ", ex);
                 }
                 finally
                 {

@@ -141,7 +141,7 @@ namespace HistoryEngine
                 }
                 catch (Exception ex)
                 {
-                    RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.HistoryEngine, ex);
+                    RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.History, ex);
                 }
             }
             finally

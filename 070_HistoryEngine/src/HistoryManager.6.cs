@@ -145,9 +145,9 @@ namespace HistoryEngine
             {
                 // Only the primary server writes to the database. INIT, SECONDARY and TERTIARY
                 // return before any mutex is taken.
-                if (RedundancyHelper.ServerStatus == RedundancyHelper.StatusOfServer.INIT ||
-                    RedundancyHelper.ServerStatus == RedundancyHelper.StatusOfServer.SECONDARY ||
-                    RedundancyHelper.ServerStatus == RedundancyHelper.StatusOfServer.TERTIARY)
+                if (RedundancyHelper.ServerStatus == RedundancyHelper.StatusOfServer.Starting ||
+                    RedundancyHelper.ServerStatus == RedundancyHelper.StatusOfServer.StandBy ||
+                    RedundancyHelper.ServerStatus == RedundancyHelper.StatusOfServer.StandBy)
                 {
                     return;
                 }
@@ -186,7 +186,7 @@ namespace HistoryEngine
                 {
                     if (string.IsNullOrEmpty(item.Key.DatabaseConnection))
                     {
-                        RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.HistoryManager, string.Format(StringTable.History_NoDatabaseItem, item.Key.TagName));
+                        RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.History, string.Format(StringTable.History_NoDatabaseItem, item.Key.TagName));
                         continue;
                     }
 
@@ -227,7 +227,7 @@ namespace HistoryEngine
 
                         rows.Add(columns);
 
-                        RuntimeLogger.Log(MessageSeverity.Debug, RuntimeSource.HistoryManager, string.Format(StringTable.HistoryManager_DebugLog, item.Key.TagName, kvp.Value[i].Value, kvp.Value[i].Quality, kvp.Value[i].TimeFormatted));
+                        RuntimeLogger.Log(MessageSeverity.Debug, RuntimeSource.History, string.Format(StringTable.HistoryManager_DebugLog, item.Key.TagName, kvp.Value[i].Value, kvp.Value[i].Quality, kvp.Value[i].TimeFormatted));
                     }
                     var tableName = item.Key.TagName;
                     // For vector tags the table name comes from the first file key instead of the
@@ -257,17 +257,17 @@ namespace HistoryEngine
 
                     if (tableExists)
                     {
-                        RuntimeLogger.Log(MessageSeverity.Debug, RuntimeSource.HistoryManager, string.Format(StringTable.HistoryManager_DebugHistorySave_Database, item.Key.TagName));
+                        RuntimeLogger.Log(MessageSeverity.Debug, RuntimeSource.History, string.Format(StringTable.HistoryManager_DebugHistorySave_Database, item.Key.TagName));
                     }
                     else
                     {
-                        RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.HistoryManager, string.Format(StringTable.HistoryManager_DebugHistorySave_Database_Error, item.Key.TagName, string.IsNullOrEmpty(databaseManager.ConnectionError) ? StringTable.Database_Connection_Error : databaseManager.ConnectionError));
+                        RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.History, string.Format(StringTable.HistoryManager_DebugHistorySave_Database_Error, item.Key.TagName, string.IsNullOrEmpty(databaseManager.ConnectionError) ? StringTable.Database_Connection_Error : databaseManager.ConnectionError));
                     }
                 }
             }
             catch (Exception ex)
             {
-                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.HistoryManager, "WriteHistoryItemOnDatabase -- ", ex);
+                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.History, "WriteHistoryItemOnDatabase -- ", ex);
             }
             finally
             {
@@ -286,8 +286,8 @@ namespace HistoryEngine
             {
                 // Unlike the database path, INIT is not excluded here. When called through
                 // DispatchItemSave, INIT has already returned.
-                if (RedundancyHelper.ServerStatus == RedundancyHelper.StatusOfServer.SECONDARY ||
-                    RedundancyHelper.ServerStatus == RedundancyHelper.StatusOfServer.TERTIARY)
+                if (RedundancyHelper.ServerStatus == RedundancyHelper.StatusOfServer.StandBy ||
+                    RedundancyHelper.ServerStatus == RedundancyHelper.StatusOfServer.StandBy)
                 {
                     return;
                 }
@@ -341,13 +341,13 @@ namespace HistoryEngine
                         // Each record is length-prefixed with a Base128 prefix, so many records
                         // can be appended to one file and read back in sequence.
                         Serializer.SerializeWithLengthPrefix(fileStream, historyEngItem, PrefixStyle.Base128);
-                        RuntimeLogger.Log(MessageSeverity.Debug, RuntimeSource.HistoryManager, string.Format(StringTable.HistoryManager_DebugLog, tagName, historyItem.Value, historyItem.Quality, historyItem.TimeFormatted));
+                        RuntimeLogger.Log(MessageSeverity.Debug, RuntimeSource.History, string.Format(StringTable.HistoryManager_DebugLog, tagName, historyItem.Value, historyItem.Quality, historyItem.TimeFormatted));
                     }
-                    RuntimeLogger.Log(MessageSeverity.Debug, RuntimeSource.HistoryManager, string.Format(StringTable.HistoryManager_DebugHistorySave_Disk, tagName));
+                    RuntimeLogger.Log(MessageSeverity.Debug, RuntimeSource.History, string.Format(StringTable.HistoryManager_DebugHistorySave_Disk, tagName));
                 }
                 catch (Exception ex)
                 {
-                    RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.HistoryManager, "WriteHistoryItemOnDisk -- ", ex);
+                    RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.History, "WriteHistoryItemOnDisk -- ", ex);
                 }
                 finally
                 {
@@ -375,9 +375,9 @@ namespace HistoryEngine
             // With redundancy if the historical server is inactive then do not put anything on disk
             if (ProjectSettingsHandler.IsAppRedundant)
             {
-                if (RedundancyHelper.ServerStatus == RedundancyHelper.StatusOfServer.INIT ||
-                    RedundancyHelper.ServerStatus == RedundancyHelper.StatusOfServer.SECONDARY ||
-                    RedundancyHelper.ServerStatus == RedundancyHelper.StatusOfServer.TERTIARY)
+                if (RedundancyHelper.ServerStatus == RedundancyHelper.StatusOfServer.Starting ||
+                    RedundancyHelper.ServerStatus == RedundancyHelper.StatusOfServer.StandBy ||
+                    RedundancyHelper.ServerStatus == RedundancyHelper.StatusOfServer.StandBy)
                 {
                     return;
                 }

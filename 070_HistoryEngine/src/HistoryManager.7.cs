@@ -110,7 +110,7 @@ namespace HistoryEngine
                             continue;
                         string message = string.Format(StringTable.HistoryManager_InvalidTag, item.TagName, doc.Name);
                         RuntimeLogger.Log(LogLevel.MessageSeverity.Error,
-                            RuntimeSource.HistoryEngine,
+                            RuntimeSource.History,
                             message);
                         continue;
                     }
@@ -121,7 +121,7 @@ namespace HistoryEngine
                     {
                         string message = string.Format(StringTable.HistoryManager_InvalidTag, item.Tag, doc.Name);
                         RuntimeLogger.Log(LogLevel.MessageSeverity.Error,
-                            RuntimeSource.HistoryEngine,
+                            RuntimeSource.History,
                             message);
                         continue;
                     }

@@ -669,7 +669,7 @@ namespace ImagesEditor
 				}
 				else
 				{
-					Logger.Log(LogLevel.MessageSeverity.error, String.Format(StringTable.ImageError, ((ImagesItem)lbxWindows.SelectedItem).Path));
+					Logger.Log(LogLevel.MessageSeverity.Error, String.Format(StringTable.ImageError, ((ImagesItem)lbxWindows.SelectedItem).Path));
 				}
 			}
 		}

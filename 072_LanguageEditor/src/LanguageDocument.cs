@@ -384,7 +384,7 @@ public partial class LanguageDocument : AbstractDocument
         {
             if (logError)
             {
-                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.RuntimeValues,
+                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.System,
                     StringTable.SVApplications_GetTranslation_TextInputEmpty);
             }
             return text;
@@ -394,7 +394,7 @@ public partial class LanguageDocument : AbstractDocument
         {
             if (logError)
             {
-                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.RuntimeValues,
+                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.System,
                     StringTable.SVApplications_GetTranslation_TargetLanguageEmpty);
             }
             return text;
@@ -409,7 +409,7 @@ public partial class LanguageDocument : AbstractDocument
             {
                 if (logError)
                 {
-                    RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.RuntimeValues,
+                    RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.System,
                         string.Format(StringTable.SVApplications_GetTranslation_LanguageNotFound, targetLanguageName));
                 }
                 return text;
@@ -419,7 +419,7 @@ public partial class LanguageDocument : AbstractDocument
             {
                 if (logError)
                 {
-                    RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.RuntimeValues,
+                    RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.System,
                         string.Format(StringTable.SVApplications_GetTranslation_EmptyDictionary, targetLanguageName));
                 }
                 return text;
@@ -434,7 +434,7 @@ public partial class LanguageDocument : AbstractDocument
             {
                 if (logError)
                 {
-                    RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.RuntimeValues, string.Format(
+                    RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.System, string.Format(
                         StringTable.SVApplications_GetTranslation_TranslationNotFound, text,
                         targetLanguageName, sourceLanguageName));
                 }
@@ -449,7 +449,7 @@ public partial class LanguageDocument : AbstractDocument
         {
             if (logError)
             {
-                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.RuntimeValues,
+                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.System,
                     StringTable.SVApplications_GetTranslation_SourceLanguageEmpty);
             }
 
@@ -462,7 +462,7 @@ public partial class LanguageDocument : AbstractDocument
         {
             if (logError)
             {
-                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.RuntimeValues,
+                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.System,
                     string.Format(StringTable.SVApplications_GetTranslation_LanguageNotFound, sourceLanguageName));
             }
 
@@ -473,7 +473,7 @@ public partial class LanguageDocument : AbstractDocument
         {
             if (logError)
             {
-                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.RuntimeValues,
+                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.System,
                     string.Format(StringTable.SVApplications_GetTranslation_EmptyDictionary, sourceLanguageName));
             }
 
@@ -486,7 +486,7 @@ public partial class LanguageDocument : AbstractDocument
         {
             if (logError)
             {
-                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.RuntimeValues,
+                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.System,
                     string.Format(StringTable.SVApplications_GetTranslation_LanguageNotFound, targetLanguageName));
             }
             return text;
@@ -496,7 +496,7 @@ public partial class LanguageDocument : AbstractDocument
         {
             if (logError)
             {
-                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.RuntimeValues,
+                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.System,
                     string.Format(StringTable.SVApplications_GetTranslation_EmptyDictionary, targetLanguageName));
             }
             return text;
@@ -509,7 +509,7 @@ public partial class LanguageDocument : AbstractDocument
         {
             if (logError)
             {
-                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.RuntimeValues, string.Format(
+                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.System, string.Format(
                     StringTable.SVApplications_GetTranslation_TranslationNotFound, text,
                     targetLanguageName, sourceLanguageName));
             }
@@ -522,7 +522,7 @@ public partial class LanguageDocument : AbstractDocument
         {
             if (logError)
             {
-                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.RuntimeValues, string.Format(
+                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.System, string.Format(
                     StringTable.SVApplications_GetTranslation_TranslationNotFound, text,
                     targetLanguageName, sourceLanguageName));
             }

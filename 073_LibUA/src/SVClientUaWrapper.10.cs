@@ -57,7 +57,7 @@ namespace LibUA
                                 continue;
 
                             NodeId nodeId1 = p.Targets[0].Target;
-                            result.AddRange(ReadMethodArguments(nodeId1, Kernel.Helpers.OpcUaMethodItemType.In));
+                            result.AddRange(ReadMethodArguments(nodeId1, Kernel.Helpers.OpcUaMethodItemType.Input));
 
                             continue;
                         case 1://outputarguments
@@ -66,7 +66,7 @@ namespace LibUA
 
                             NodeId nodeId2 = p.Targets[0].Target;
 
-                            result.AddRange(ReadMethodArguments(nodeId2, Kernel.Helpers.OpcUaMethodItemType.Out));
+                            result.AddRange(ReadMethodArguments(nodeId2, Kernel.Helpers.OpcUaMethodItemType.Output));
                             continue;
                         default:
                             continue;

@@ -67,7 +67,7 @@ namespace LibUA
                 if (selectedEndpoint == null)
                 {
                     message = string.Format(ConfigSuite.Internationalization.StringTable.OpcUaClient_Error_BadSecurityPolicy, watchdog.NodeText);
-                    Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.Communication, message);
+                    Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.OPCUA_Client, message);
                     LastStatus = Core.StatusCode.BadSecurityPolicyRejected;
                     return false;
                 }
@@ -97,7 +97,7 @@ namespace LibUA
                     return false;
                 }
                 message = string.Format(ConfigSuite.Internationalization.StringTable.OpcUaClient_SecureChannel, watchdog.NodeText);
-                LogMessage(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Verbose, message);
+                LogMessage(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Debug, message);
 
                 Core.StatusCode sessionStatus = uaClient.CreateSession(Application, "SV Client", 120);
                 if (sessionStatus != Core.StatusCode.Good)
@@ -109,7 +109,7 @@ namespace LibUA
                     return false;
                 }
                 message = string.Format(ConfigSuite.Internationalization.StringTable.OpcUaClient_CreateSession, watchdog.NodeText);
-                LogMessage(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Verbose, message);
+                LogMessage(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Debug, message);
 
                 Core.StatusCode activateStatus = Core.StatusCode.BadCommunicationError;
                 if (IsAnonymous)
@@ -152,7 +152,7 @@ namespace LibUA
                     return false;
                 }
                 message = string.Format(ConfigSuite.Internationalization.StringTable.OpcUaClient_ActiveSession, watchdog.NodeText);
-                LogMessage(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Verbose, message);
+                LogMessage(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Debug, message);
                 UpdateDriverStatusTag(0, 0, null);
 
                 if (ConfigSuite.RuntimeConfiguration.Program.IsRuntime)
@@ -168,7 +168,7 @@ namespace LibUA
             catch (Exception ex)
             {
                 UpdateDriverStatusTag(-1, 0, null);
-                Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.LibSystem, ex);
+                Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.OPCUA_Client, ex);
                 return false;
             }
         }

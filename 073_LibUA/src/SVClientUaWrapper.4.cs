@@ -46,7 +46,7 @@ namespace LibUA
                 {
                     i.Quality.Value = (int)EnumQuality.NotConnected;
                     var t = string.Format(StringTable.OPCUaClient_LostConnection_Tag, e, i.CommUri.Item, EnumQuality.NotConnected);
-                    RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.OPCUaClient, t);
+                    RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.OPCUA_Client, t);
                 }
             }
         }
@@ -77,7 +77,7 @@ namespace LibUA
             }
             catch
             {
-                RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.OPCUaClient, StringTable.OPCUaClient_FailedToUnsubscribe);
+                RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.OPCUA_Client, StringTable.OPCUaClient_FailedToUnsubscribe);
             }
             // Cleared and nulled even when the server call fails, so a later call returns at once
             // instead of retrying stale ids.

@@ -29,7 +29,7 @@ namespace LibUA
 
                 // Reads go ahead only when nothing is pending or the pending action is itself a
                 // read.
-                if (PendingAction != Actions.NONE && PendingAction != Actions.READ_VALUE && PendingAction != Actions.READ_ALL)
+                if (PendingAction != Actions.NONE && PendingAction != Actions.Read && PendingAction != Actions.READ_ALL)
                     return;
 
                 if (!uaClient.IsConnected)
@@ -42,7 +42,7 @@ namespace LibUA
                     // The address is Target alone when Path is empty, otherwise Target/Path.
                     OPCAddress = uaClient.Target + (string.IsNullOrEmpty(uaClient.Path) ? "" : "/" + uaClient.Path);
                     text = string.Format(StringTable.OPCUAClient_Read_Error, "Server is not connected", OPCAddress, tag.CommUri.Item);
-                    SLogger.Log(ProjectSettings.LogLevel.MessageSeverity.Debug, RuntimeSource.OPCUAClient, text);
+                    SLogger.Log(ProjectSettings.LogLevel.MessageSeverity.Debug, RuntimeSource.OPCUA_Client, text);
                 }
 
                 values = null;
@@ -53,7 +53,7 @@ namespace LibUA
                 if (nodeId == null)
                 {
                     text = string.Format(StringTable.OPCUAClient_Read_Error, item, StringTable.OPCUaClient_InvalidNodeId);
-                    SLogger.Log(ProjectSettings.LogLevel.MessageSeverity.Error, RuntimeSource.OPCUAClient, text);
+                    SLogger.Log(ProjectSettings.LogLevel.MessageSeverity.Error, RuntimeSource.OPCUA_Client, text);
                     tag.Quality.Value = 0;
 
                     if (Documents != null)
@@ -81,7 +81,7 @@ namespace LibUA
                     tag.SetValueWithEngineInfo(values[0].Value, uaClient.EngineInfo);
                     OPCAddress = uaClient.Target + (string.IsNullOrEmpty(uaClient.Path) ? "" : "/" + uaClient.Path);
                     text = string.Format(StringTable.OPCUAClient_Read, OPCAddress, tag.CommUri.Item, values[0].Value);
-                    SLogger.Log(ProjectSettings.LogLevel.MessageSeverity.Debug, RuntimeSource.OPCUAClient, text);
+                    SLogger.Log(ProjectSettings.LogLevel.MessageSeverity.Debug, RuntimeSource.OPCUA_Client, text);
                 }
             }
             catch (Exception ex)
@@ -96,7 +96,7 @@ namespace LibUA
 
                 OPCAddress = uaClient.Target + (string.IsNullOrEmpty(uaClient.Path) ? "" : "/" + uaClient.Path);
                 text = string.Format(StringTable.OPCUAClient_Read_Error, ex.Message, OPCAddress, tag.CommUri.Item);
-                SLogger.Log(ProjectSettings.LogLevel.MessageSeverity.Debug, RuntimeSource.OPCUAClient, text);
+                SLogger.Log(ProjectSettings.LogLevel.MessageSeverity.Debug, RuntimeSource.OPCUA_Client, text);
             }
         }
         /// <summary>

@@ -57,7 +57,7 @@ namespace LibUA
                 PendingAction = Action.Write;
 
                 // Only write-type pending actions may send a write.
-                if (PendingAction != Action.Write && PendingAction != Action.WriteAndRead && PendingAction != Action.WriteAndConfirm)
+                if (PendingAction != Action.Write && PendingAction != Action.WriteRead && PendingAction != Action.WriteAndConfirm)
                 {
                     return null;
                 }
@@ -101,7 +101,7 @@ namespace LibUA
                     serializedUrl       = uaClient.Target +
                                             (string.IsNullOrEmpty(uaClient.Path) ? "" : "/" + uaClient.Path);
                     message             = string.Format(StringTable.OPCUAClient_Write_Error, StringTable.OPCUaClient_InvalidNodeId, serializedUrl, tag.CommUri.Item);
-                    RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.OpcUaClient, message);
+                    RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.OPCUA_Client, message);
                     return null;
                 }
 
@@ -161,7 +161,7 @@ namespace LibUA
                     serializedUrl   = uaClient.Target +
                                         (string.IsNullOrEmpty(uaClient.Path) ? "" : "/" + uaClient.Path);
                     message         = string.Format(StringTable.OPCUAClient_Write, serializedUrl, tag.CommUri.Item, writeValue);
-                    RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.OpcUaClient, message);
+                    RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.OPCUA_Client, message);
                     return stCodes_Return;
                 }
 
@@ -184,7 +184,7 @@ namespace LibUA
                 }
 
                 message             = string.Format(StringTable.OPCUAClient_Write_Error, stCodeString, serializedUrl, tag.CommUri.Item);
-                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.OpcUaClient, message);
+                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.OPCUA_Client, message);
             }
             catch (System.Exception ex)
             {
@@ -194,11 +194,11 @@ namespace LibUA
                 serializedUrl       = uaClient.Target +
                                         (string.IsNullOrEmpty(uaClient.Path) ? "" : "/" + uaClient.Path);
                 message             = string.Format(StringTable.OPCUAClient_Write_Error, ex.Message, serializedUrl, tag.CommUri.Item);
-                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.OpcUaClient, message);
+                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.OPCUA_Client, message);
             }
             finally
             {
-                PendingAction = Action.DoNothing;
+                PendingAction = Action.NONE;
             }
             return stCodes_Return;
         }

@@ -164,12 +164,12 @@ namespace LibUA
                             monitor.SubscriptionId = subscriptionId;
                             createRequests.Add(mir);
                             var messageString = $"Subscription created at '{uaClient.Target}' for '{itemValue}'";
-                            RuntimeLogger.Log(LogLevel.MessageSeverity.Notice, RuntimeSource.RunTime, messageString);
+                            RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.System, messageString);
                         }
                         else
                         {
                             var message = string.Format(StringTable.OPCUaClient_Subscribe_Error, itemValue, StringTable.OPCUaClient_InvalidNodeId);
-                            RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.RunTime, message);
+                            RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, message);
                             item.Key.Quality.Value = (int)TagQualities.Bad;
                             UpdateDriverStatusByDocName(1, 1, documentName);
                         }
@@ -216,7 +216,7 @@ namespace LibUA
                                                 if (tagValueFailed.Key != null)
                                                 {
                                                     var message = string.Format(StringTable.OPCUaClient_Subscribe_Error, tagValueFailed.Value, result.StatusCode);
-                                                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.RunTime, message);
+                                                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, message);
                                                     UpdateDriverStatusByDocName(3, 1, documentName);
                                                     tagValueFailed.Key.Quality.Value = (int)TagQualities.Bad;
                                                 }
@@ -242,7 +242,7 @@ namespace LibUA
 
                     UpdateDriverStatusByDocName(4, 1, documentName);
                     var message = string.Format(StringTable.OpcUA_Subscription_Error, ServerAddress, ServerPort, nid);
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.RunTime, message);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, message);
                 }
             }
         }
@@ -357,7 +357,7 @@ namespace LibUA
             catch (Exception e)
             {
                 var errorMessage = string.Format(ConfigSuite.Internationalization.StringTable.OpcUa_Parse_Error, value, type, e.Message);
-                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.RunTime, errorMessage);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, errorMessage);
                 parsed = null;
             }
             return parsed;

@@ -44,7 +44,7 @@ namespace LibUA
         private int SamplingInterval = 500;
         private uint QueueSize = 1;
         private bool DiscardOldest;
-        private Actions PendingAction = Actions.DoNothing;
+        private Actions PendingAction = Actions.NONE;
         private Dictionary<ITag, string> TagToDocument;
         public List<ITag> lTagsMonitored=new();
         private Kernel.Helpers.Drivers.DriverStatus Status;

@@ -189,7 +189,7 @@ namespace MigratorVersionHelper
                                     Configuration.Version.UpgradeVersionProjectSettings(ListMessages);
                                     foreach (var w in ListMessages)
                                     {
-                                        Kernel.Helpers.Logger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.message, w);
+                                        Kernel.Helpers.Logger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Info, w);
                                     }
                                 }
 
@@ -233,7 +233,7 @@ namespace MigratorVersionHelper
                             successMessage += string.Format(StringTable.AlarmsMigration_CheckFile, alarmsCheckFileName);
 
                         MessageData successLogMessage = new MessageData(successMessage, "");
-                        Kernel.Helpers.Logger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.warning, successLogMessage);
+                        Kernel.Helpers.Logger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Warning, successLogMessage);
                     }
 
                     // This is set on every path that reaches here, including when nothing needed
@@ -245,14 +245,14 @@ namespace MigratorVersionHelper
             {
                 Configuration.Version.VersionError = true;
                 MessageData cancelLogMessage = new MessageData(StringTable.Migration_Cancel, "");
-                Kernel.Helpers.Logger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.warning, cancelLogMessage);
+                Kernel.Helpers.Logger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Warning, cancelLogMessage);
             }      
             catch (Exception e)
             {
-                Kernel.Helpers.Logger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.error,
+                Kernel.Helpers.Logger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error,
                     StringTable.Migration_Error);
                 MessageData LogMessage = new MessageData(e, "");
-                Kernel.Helpers.Logger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.error, LogMessage);
+                Kernel.Helpers.Logger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, LogMessage);
             }
         }
 

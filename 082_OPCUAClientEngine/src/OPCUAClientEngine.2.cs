@@ -32,7 +32,7 @@ namespace OPCUAClientEngine
                 if (IsStartingOPCUA)
                     return;
 
-                RuntimeLogger.Log(MessageSeverity.Debug, RuntimeSource.OPCUA,
+                RuntimeLogger.Log(MessageSeverity.Debug, RuntimeSource.OPCUA_Client,
                     string.Format(StringTable.ReloadingEngine, "OPC UA Client"));
 
                 // Servers are deregistered before their documents close, and are registered again
@@ -100,7 +100,7 @@ namespace OPCUAClientEngine
                     }
                     catch (Exception)
                     {
-                        RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.OPCUA,
+                        RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.OPCUA_Client,
                             string.Format(StringTable.OPCDA_ServerNotRegister, server.ServerName, "OPC Client"));
                     }
 
@@ -130,7 +130,7 @@ namespace OPCUAClientEngine
                 // server state.
                 StartConnections();
 
-                RuntimeLogger.Log(MessageSeverity.Debug, RuntimeSource.OPCUA,
+                RuntimeLogger.Log(MessageSeverity.Debug, RuntimeSource.OPCUA_Client,
                     string.Format(StringTable.ReloadedEngine, "OPC UA Client"));
             }
         }

@@ -62,7 +62,7 @@ namespace OPCUAClientEngine {
                 // Not reached on cancellation, so IsStartingOPCUA stays true after a cancelled
                 // startup.
                 this.IsStartingOPCUA = false;
-                RuntimeLogger.Log(LogLevel.MessageSeverity.Verbose, Kernel.Messages.RuntimeSource.Canonical, String.Format(StringTable.StartedEngine, "OPC UA Client"));
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Debug, Kernel.Messages.RuntimeSource.OPCUA_Client, String.Format(StringTable.StartedEngine, "OPC UA Client"));
             } catch (OperationCanceledException) {
                 // CancelationTokenSource activity say's OK
             }
@@ -140,13 +140,13 @@ namespace OPCUAClientEngine {
         #region Abstract Engine Methods
 
         protected override void Stopping() {
-            RuntimeLogger.Log(LogLevel.MessageSeverity.Verbose, Kernel.Messages.RuntimeSource.Canonical, String.Format(StringTable.StoppingEngine, "OPC UA Client"));
+            RuntimeLogger.Log(LogLevel.MessageSeverity.Debug, Kernel.Messages.RuntimeSource.OPCUA_Client, String.Format(StringTable.StoppingEngine, "OPC UA Client"));
             // Resources are released before base.Stopping runs, and the stopped message is logged
             // only after both.
             this.Dispose();
 
             base.Stopping();
-            RuntimeLogger.Log(LogLevel.MessageSeverity.Verbose, Kernel.Messages.RuntimeSource.Canonical, String.Format(StringTable.StoppedEngine, "OPC UA Client"));
+            RuntimeLogger.Log(LogLevel.MessageSeverity.Debug, Kernel.Messages.RuntimeSource.OPCUA_Client, String.Format(StringTable.StoppedEngine, "OPC UA Client"));
         }
 
         #endregion

@@ -75,12 +75,12 @@ namespace OPCUAClientEngine
 
             switch ((EngineEventTypes)ev.Id)
             {
-                case EngineEventTypes.EVENT_ENABLE_CHANGED:
+                case EngineEventTypes.EnableChanged:
 
                     EnableChangedAsync(ev.Info as OPCUAClientEditor.OPCUADocument);
                     break;
 
-                case EngineEventTypes.EVENT_WRITE:
+                case EngineEventTypes.TriggerChanged:
 
                     string[] strArray = ev.Info as string[];
 
@@ -192,7 +192,7 @@ namespace OPCUAClientEngine
 
                     break;
 
-                case EngineEventTypes.EVENT_ADDCONNECTION:
+                case EngineEventTypes.ValueChanged:
                     // Events raised by this engine are ignored, so it does not react to its own
                     // connection events.
                     if (ev.From != null && ev.From.Engine == this)
@@ -227,7 +227,7 @@ namespace OPCUAClientEngine
 
                     if (context.Item == null)
                     {
-                        RuntimeLogger.LogInvalidEvent(LogLevel.MessageSeverity.Warning, RuntimeSource.OPCUAClient, ev);
+                        RuntimeLogger.LogInvalidEvent(LogLevel.MessageSeverity.Warning, RuntimeSource.OPCUA_Client, ev);
                         return;
                     }
 

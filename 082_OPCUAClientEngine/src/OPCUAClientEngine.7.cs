@@ -89,9 +89,9 @@ namespace OPCUAClientEngine
             if (list.Contains(item))
                 return true;
 
-            // With Action D the item is still stored in the list but no subscription is made on
+            // With Action Read the item is still stored in the list but no subscription is made on
             // the server.
-            if (doc.Action != Actions.D)
+            if (doc.Action != Actions.Read)
                 item.Subscribe(this, doc, true);
 
             list.Add(item);

@@ -54,7 +54,7 @@ namespace OPCUAClientEngine
         }
         protected override void Starting()
         {
-            RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Debug, RuntimeSource.Engine, String.Format(StringTable.StartingEngine, "OPC UA Client"));
+            RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Debug, RuntimeSource.System, String.Format(StringTable.StartingEngine, "OPC UA Client"));
 
             // A fresh source per start, so a cancelled token from an earlier run does not stop the
             // new connection task.

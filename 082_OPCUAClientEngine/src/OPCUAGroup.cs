@@ -159,7 +159,7 @@ namespace OPCUAClientEngine
                     if (error == 1)
                     {
                         item.Tag.Quality.ValueInt = 0;
-                        RuntimeLogger.Log((MessageSeverity)MessageSeverity.Warning, RuntimeSource.ENGINE,
+                        RuntimeLogger.Log((MessageSeverity)MessageSeverity.Warning, RuntimeSource.System,
                             string.Format(StringTable.OPC_Erro_AdicionarItem, item.ItemName, this.opgroup.Name));
                     }
 
@@ -182,7 +182,7 @@ namespace OPCUAClientEngine
             }
             catch (Exception ex)
             {
-                RuntimeLogger.Log((MessageSeverity)MessageSeverity.Error, RuntimeSource.ENGINE, "Add Item Exception -- ", ex);
+                RuntimeLogger.Log((MessageSeverity)MessageSeverity.Error, RuntimeSource.System, "Add Item Exception -- ", ex);
             }
         }
 
@@ -210,8 +210,8 @@ namespace OPCUAClientEngine
         {
             // While the group is disabled, only the latest batch of changes is kept and earlier
             // unseen batches are dropped; EnableChanged replays it once the group turns on. In
-            // Create_From_Model mode with the group enabled, changes are ignored and not kept.
-            if (doc.Action != Actions.Create_From_Model && IsEnabled)
+            // Write mode with the group enabled, changes are ignored and not kept.
+            if (doc.Action != Actions.Write && IsEnabled)
                 ReadOPCCallBack(e.sts);
             else if (!IsEnabled)
                 tempStates = e.sts;
@@ -235,7 +235,7 @@ namespace OPCUAClientEngine
                 {
                     tag.Quality.Value = 0;
 
-                    RuntimeLogger.Log((MessageSeverity)MessageSeverity.Trace, RuntimeSource.OPC_READ, string.Format(StringTable.OPCGroup_ItemReadError, tag.AtomicName, state.Error));
+                    RuntimeLogger.Log((MessageSeverity)MessageSeverity.Debug, RuntimeSource.OPCRead, string.Format(StringTable.OPCGroup_ItemReadError, tag.AtomicName, state.Error));
                     continue;
                 }
 
@@ -262,14 +262,14 @@ namespace OPCUAClientEngine
 
                 item.FromItemChanged = false;
 
-                RuntimeLogger.Log((MessageSeverity)MessageSeverity.Trace, RuntimeSource.OPC_READ,
+                RuntimeLogger.Log((MessageSeverity)MessageSeverity.Debug, RuntimeSource.OPCRead,
                             string.Format(StringTable.OPCGroup_ItemRead, tag.AtomicName, item.ItemName, tag.Value.Value, tag.Timestamp.Value, tag.Quality.Value));
             }
         }
 
         public void WriteItems()
         {
-            if (doc.Action == Actions.Create)
+            if (doc.Action == Actions.Read)
                 return;
 
             if (this.items.Count == 0)
@@ -318,12 +318,12 @@ namespace OPCUAClientEngine
                 int errorNumber = opgroup.Write(serverhandles, values, 1, out cancelId, out errors);
 
                 if (OPC.HRESULTS.Failed(errorNumber))
-                    RuntimeLogger.Log((MessageSeverity)MessageSeverity.Error, RuntimeSource.ENGINE,
+                    RuntimeLogger.Log((MessageSeverity)MessageSeverity.Error, RuntimeSource.System,
                         string.Format(StringTable.OPCGroup_InitialWriteError, doc.FullName, opserver.GetErrorString(errorNumber, 0)));
             }
             catch (Exception ex)
             {
-                RuntimeLogger.Log((MessageSeverity)MessageSeverity.Error, RuntimeSource.ENGINE,
+                RuntimeLogger.Log((MessageSeverity)MessageSeverity.Error, RuntimeSource.System,
                     "Write Exception -- " + string.Format(StringTable.OPCGroup_InitialWriteError, doc.FullName, ex.Message));
             }
         }
@@ -332,7 +332,7 @@ namespace OPCUAClientEngine
         {
             OPCUAItem item;
 
-            if (doc.Action == Actions.Create)
+            if (doc.Action == Actions.Read)
                 return;
 
             if (this.items.Count <= iItem)
@@ -406,7 +406,7 @@ namespace OPCUAClientEngine
                     if (OPC.HRESULTS.Failed(errorNumber))
                     {
                         errorString = opserver.GetErrorString(errorNumber, 0);
-                        RuntimeLogger.Log((MessageSeverity)MessageSeverity.Error, RuntimeSource.OPC_WRITE,
+                        RuntimeLogger.Log((MessageSeverity)MessageSeverity.Error, RuntimeSource.OPCWrite,
                                     string.Format(StringTable.OPCGroup_WriteError, item.Tag.AtomicName, item.ItemName, errorString));
                     }
 
@@ -421,13 +421,13 @@ namespace OPCUAClientEngine
                 }
 
                 errorString = string.Format(StringTable.OPCDA_WriteError_ServerNotAvailable, Server.ServerName);
-                RuntimeLogger.Log((MessageSeverity)MessageSeverity.Error, RuntimeSource.OPC_WRITE,
+                RuntimeLogger.Log((MessageSeverity)MessageSeverity.Error, RuntimeSource.OPCWrite,
                             string.Format(StringTable.OPCGroup_WriteError, item.Tag.AtomicName, item.ItemName, errorString));
             }
             catch (Exception ex)
             {
                 RuntimeLogger.Log((MessageSeverity)MessageSeverity.Error,
-                    RuntimeSource.OPC_WRITE, "Write Exception -- " +
+                    RuntimeSource.OPCWrite, "Write Exception -- " +
                     string.Format(StringTable.OPCDAGroup_Exception,
                     item.Tag.AtomicName,
                     item.ItemName,
@@ -436,7 +436,7 @@ namespace OPCUAClientEngine
 
             // Also runs after a caught exception, so the trace is logged whether or not the write
             // was sent.
-            RuntimeLogger.Log((MessageSeverity)MessageSeverity.Trace, RuntimeSource.OPC_WRITE,
+            RuntimeLogger.Log((MessageSeverity)MessageSeverity.Debug, RuntimeSource.OPCWrite,
                 string.Format(StringTable.OPCGroup_ItemWritten, item.Tag.AtomicName, item.ItemName, item.Tag.Value.ValueString, item.Tag.Timestamp.ValueString, item.Tag.Quality.ValueString));
         }
 
@@ -472,13 +472,13 @@ namespace OPCUAClientEngine
                     OPCUAItem item;
                     item = items[itemHandlerClient];
 
-                    RuntimeLogger.Log((MessageSeverity)MessageSeverity.Trace, RuntimeSource.OPC_WRITE,
+                    RuntimeLogger.Log((MessageSeverity)MessageSeverity.Debug, RuntimeSource.OPCWrite,
                         string.Format(StringTable.OPCGroup_ItemWritten, item.Tag.AtomicName, item.ItemName, item.Tag.Value.ValueString, item.Tag.Timestamp.ValueString, item.Tag.Quality.ValueString));
 
                     int error = e.res[index].Error;
 
                     if (error != 0)
-                        RuntimeLogger.Log((MessageSeverity)MessageSeverity.Error, RuntimeSource.OPC_WRITE, string.Format(StringTable.OPCGroup_WriteError, item.Tag.AtomicName, item.ItemName, opserver.GetErrorString(error, 0)));
+                        RuntimeLogger.Log((MessageSeverity)MessageSeverity.Error, RuntimeSource.OPCWrite, string.Format(StringTable.OPCGroup_WriteError, item.Tag.AtomicName, item.ItemName, opserver.GetErrorString(error, 0)));
                 }
                 catch (System.ArgumentOutOfRangeException)
                 {
@@ -492,9 +492,9 @@ namespace OPCUAClientEngine
         {
             bool enabled = IsEnabled;
 
-            bool act = enabled && !(doc.Action == Actions.Create_From_Model);
+            bool act = enabled && !(doc.Action == Actions.Write);
 
-            // act differs from enabled only when enabled is true in Create_From_Model mode, so
+            // act differs from enabled only when enabled is true in Write mode, so
             // that case returns early. Disabling always goes ahead.
             if (enabled != act)
                 return;
@@ -540,7 +540,7 @@ namespace OPCUAClientEngine
                     Server.GetStatus(out serverState);
                     if (serverState.eServerState != OpcServerState.RUNNING)
                     {
-                        RuntimeLogger.Log((MessageSeverity)MessageSeverity.Warning, RuntimeSource.OPC_SERVER, string.Format(StringTable.Server_Unavailable, server));
+                        RuntimeLogger.Log((MessageSeverity)MessageSeverity.Warning, RuntimeSource.OPC, string.Format(StringTable.Server_Unavailable, server));
                         return;
                     }
 
@@ -549,7 +549,7 @@ namespace OPCUAClientEngine
                 }
                 catch (Exception)
                 {
-                    RuntimeLogger.Log((MessageSeverity)MessageSeverity.Warning, RuntimeSource.OPC_SERVER, string.Format(StringTable.Server_Unavailable, server));
+                    RuntimeLogger.Log((MessageSeverity)MessageSeverity.Warning, RuntimeSource.OPC, string.Format(StringTable.Server_Unavailable, server));
                 }
 
                 return;
@@ -574,7 +574,7 @@ namespace OPCUAClientEngine
             }
             catch (Exception)
             {
-                RuntimeLogger.Log((MessageSeverity)MessageSeverity.Warning, RuntimeSource.OPC_SERVER, string.Format(StringTable.Server_Unavailable, server));
+                RuntimeLogger.Log((MessageSeverity)MessageSeverity.Warning, RuntimeSource.OPC, string.Format(StringTable.Server_Unavailable, server));
             }
         }
 

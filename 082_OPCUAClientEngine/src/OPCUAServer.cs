@@ -151,7 +151,7 @@ namespace OPCUAClientEngine
             }
             catch (Exception exc)
             {
-                RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.None, exc);
+                RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.System, exc);
             }
         }
 
@@ -258,7 +258,7 @@ namespace OPCUAClientEngine
 
                 // Interruptions are not logged, but they still report failure.
                 if (!(exc is ThreadInterruptedException))
-                    RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.OpcDA20Server,
+                    RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.OPC,
                         string.Format(StringTable.OPCDA_ServerNotRegister, this._serverName, "OPC UA Client"), exc);
 
                 result = false;

@@ -140,33 +140,31 @@ public partial class LogWindow : DataGridFix, INotifyPropertyChanged
         // change with the UI language.
         switch (source)
         {
-            case RuntimeSource.ProjectBrowser:
+            case RuntimeSource.Service:
                 s = "Service";
                 break;
             case RuntimeSource.Driver:
                 s = "Driver";
                 break;
-            case RuntimeSource.Server:
-                // The Server source is labelled as a client, and OPCServerIEC104 as an OPC UA
-                // server; the labels come from this table, not from the enum names.
+            case RuntimeSource.OPCUA_Client:
                 s = "OPC UA Client";
                 break;
-            case RuntimeSource.OtherDrivers:
+            case RuntimeSource.PI:
                 s = "PI";
                 break;
-            case RuntimeSource.VXLService:
+            case RuntimeSource.VXL:
                 s = "VXL";
                 break;
-            case RuntimeSource.RuleBasedSystem:
+            case RuntimeSource.RuleBasedSystemBasic:
                 s = "Rule Based System";
                 break;
-            case RuntimeSource.RuleBasedAdvancedSystem:
+            case RuntimeSource.RuleBasedSystemAdvanced:
                 s = "Rule Based Advanced System";
                 break;
-            case RuntimeSource.PIReadCOM:
+            case RuntimeSource.PIRead:
                 s = "PIRead";
                 break;
-            case RuntimeSource.PIWriteCOM:
+            case RuntimeSource.PIWrite:
                 s = "PIWrite";
                 break;
             case RuntimeSource.Tunneling:
@@ -175,28 +173,28 @@ public partial class LogWindow : DataGridFix, INotifyPropertyChanged
             case RuntimeSource.Audit:
                 s = "Audit";
                 break;
-            case RuntimeSource.SecurityKernel:
+            case RuntimeSource.Security:
                 s = "Security";
                 break;
-            case RuntimeSource.User:
+            case RuntimeSource.UserMessage:
                 s = "User Message";
                 break;
             case RuntimeSource.Graphics:
                 s = "Graphics";
                 break;
-            case RuntimeSource.OPCDAWrite:
+            case RuntimeSource.OPCWrite:
                 s = "OPC DA Write";
                 break;
-            case RuntimeSource.OPCDARead:
+            case RuntimeSource.OPCRead:
                 s = "OPC DA Read";
                 break;
             case RuntimeSource.Viewer:
                 s = "Viewer";
                 break;
-            case RuntimeSource.AlarmsAlerts:
+            case RuntimeSource.Alarm:
                 s = "Alarms";
                 break;
-            case RuntimeSource.DatabaseService:
+            case RuntimeSource.Database:
                 s = "Database";
                 break;
             case RuntimeSource.DriverRead:
@@ -214,28 +212,28 @@ public partial class LogWindow : DataGridFix, INotifyPropertyChanged
             case RuntimeSource.Recipe:
                 s = "Recipe";
                 break;
-            case RuntimeSource.OpcHdaClient:
+            case RuntimeSource.OPCHDA:
                 s = "OPC HDA Client";
                 break;
-            case RuntimeSource.OPCClient:
+            case RuntimeSource.OPC:
                 s = "OPC Client";
                 break;
-            case RuntimeSource.DriverPAAnalyzer:
+            case RuntimeSource.DriverProtocolAnalyzer:
                 s = "DriverProtocolAnalyzer";
                 break;
             case RuntimeSource.FunctionLibrary:
                 s = "FunctionLibrary";
                 break;
-            case RuntimeSource.Report:
+            case RuntimeSource.Reports:
                 s = "Report";
                 break;
-            case RuntimeSource.RedundancyService:
+            case RuntimeSource.RedundancyLORVOTIX:
                 s = "Redundancy";
                 break;
-            case RuntimeSource.OPCServerIEC104:
+            case RuntimeSource.OPCUA_Server:
                 s = "OPC UA Server";
                 break;
-            case RuntimeSource.HistoryService:
+            case RuntimeSource.History:
                 s = "History";
                 break;
             case RuntimeSource.Tags:

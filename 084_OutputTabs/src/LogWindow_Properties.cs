@@ -190,11 +190,11 @@ namespace OutputTabs {
                     else if (MessageSeverity.Warning.ToString() == tag) {
                         LogLevel = MessageSeverity.Warning;
                     }
-                    else if (MessageSeverity.Message.ToString() == tag) {
-                        LogLevel = MessageSeverity.Message;
+                    else if (MessageSeverity.Info.ToString() == tag) {
+                        LogLevel = MessageSeverity.Info;
                     }
                     else {
-                        LogLevel = MessageSeverity.Alarm;
+                        LogLevel = MessageSeverity.Error;
                     }
                 }
             }

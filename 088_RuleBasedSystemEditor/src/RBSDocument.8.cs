@@ -18,7 +18,7 @@ namespace RuleBasedSystemEditor
 
     /// <summary>
     /// Checks are ordered, so an id found in several collections maps to the first match; an id
-    /// found in none falls back to rule selection, and a missing rules configuration gives no
+    /// found in none falls back to a condition, and a missing rules configuration gives no
     /// diagram.
     /// </summary>
     private DiagramTypesEnum GetCurrentDiagramType(Guid id)
@@ -26,15 +26,15 @@ namespace RuleBasedSystemEditor
 			if (RulesConfig == null)
 				return DiagramTypesEnum.None;
 			else if (RulesConfig.LogicalOperators.FirstOrDefault(lo => lo.Id == id) != null)
-				return DiagramTypesEnum.LogicalOperatorEditor;
+				return DiagramTypesEnum.LogicalOperators;
 			else if (RulesConfig.Actions.FirstOrDefault(action => action.Id == id) != null)
-				return DiagramTypesEnum.ActionListEditor;	
+				return DiagramTypesEnum.Actions;	
 			else if (RulesConfig.FlowchartRules.FirstOrDefault(action => action.Id == id) != null)
-				return DiagramTypesEnum.FlowChartRuleEditor;
+				return DiagramTypesEnum.Rules;
 			else if (RulesConfig.Goals.FirstOrDefault(i => i.Id == id) != null)
-				return DiagramTypesEnum.GoalEditor;
+				return DiagramTypesEnum.Goal;
     else
-      return DiagramTypesEnum.RulesSelection;
+      return DiagramTypesEnum.Conditional;
     }
 
     protected override void Dispose(bool disposing)

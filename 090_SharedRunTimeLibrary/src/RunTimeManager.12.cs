@@ -106,7 +106,7 @@ namespace SharedRunTimeLibrary
                 Clock = null;
             }
 
-            Kernel.Helpers.RuntimeLogger.Log(LogLevel.MessageSeverity.All, RuntimeSource.SoftPLC, StringTable.SystemResourceMsg);
+            Kernel.Helpers.RuntimeLogger.Log(LogLevel.MessageSeverity.Debug, RuntimeSource.System, StringTable.SystemResourceMsg);
         }
         #endregion
 

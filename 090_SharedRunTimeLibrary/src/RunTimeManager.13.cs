@@ -199,7 +199,7 @@ namespace SharedRunTimeLibrary
             string viewerPath = Paths.AppendInstallPath("Viewer.exe");
             if (!File.Exists(viewerPath))
             {
-                RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.SharedRuntimeLibrary, StringTable.Viewer_NotExist);
+                RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.FunctionLibrary, StringTable.Viewer_NotExist);
                 return;
             }
 
@@ -210,7 +210,7 @@ namespace SharedRunTimeLibrary
             }
             catch (Exception e)
             {
-                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.SharedRuntimeLibrary, StringTable.OpenViewer_Crash, e);
+                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.FunctionLibrary, StringTable.OpenViewer_Crash, e);
             }
         }
 
@@ -228,7 +228,7 @@ namespace SharedRunTimeLibrary
                 if ((e.EngineName == engine || e.TrueEngineName == engine) && !e.IsRunning)
                 {
                     e.Run(EngType.Threaded);
-                    RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.SharedRuntimeLibrary, string.Format(StringTable.StartedEngine, engine));
+                    RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.FunctionLibrary, string.Format(StringTable.StartedEngine, engine));
                 }
             }
         }
@@ -240,7 +240,7 @@ namespace SharedRunTimeLibrary
                 if ((e.EngineName == engine || e.TrueEngineName == engine) && e.IsRunning)
                 {
                     e.Stop();
-                    RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.SharedRuntimeLibrary, string.Format(StringTable.StoppedEngine, engine));
+                    RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.FunctionLibrary, string.Format(StringTable.StoppedEngine, engine));
                 }
             }
         }
@@ -259,7 +259,7 @@ namespace SharedRunTimeLibrary
         /// </summary>
         public void Application_Exit()
         {
-            RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.SharedRuntimeLibrary, StringTable.Runtime_Exiting);
+            RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.FunctionLibrary, StringTable.Runtime_Exiting);
 
             foreach (Timer timer in new[] { m_timerLicense, m_timerClientsAlive, m_timerStop, m_timerSystemTags, m_tGarbageCollector, Clock })
                 timer?.Dispose();
@@ -273,7 +273,7 @@ namespace SharedRunTimeLibrary
                 }
                 catch (Exception e)
                 {
-                    RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.SharedRuntimeLibrary, e);
+                    RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.FunctionLibrary, e);
                 }
             }
 
@@ -281,9 +281,9 @@ namespace SharedRunTimeLibrary
 
             OnWindows(() => m_oNotifyIcon?.Dispose());
 
-            RedundancyHelper.ServerStatus = RedundancyHelper.StatusOfServer.Stopped;
+            RedundancyHelper.ServerStatus = RedundancyHelper.StatusOfServer.NotAvailable;
 
-            RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.SharedRuntimeLibrary, StringTable.Runtime_Exited);
+            RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.FunctionLibrary, StringTable.Runtime_Exited);
         }
 
         #endregion
@@ -370,7 +370,7 @@ namespace SharedRunTimeLibrary
             if (error == null)
                 return true;
 
-            RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Redundancy, error);
+            RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.RedundancyLORVOTIX, error);
             return false;
         }
 
@@ -411,7 +411,7 @@ namespace SharedRunTimeLibrary
             }
             else
             {
-                RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.Redundancy, StringTable.Redundancy_not_Configurated);
+                RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.RedundancyLORVOTIX, StringTable.Redundancy_not_Configurated);
             }
 
             EnableVerifyRedundancyTime();

@@ -109,7 +109,7 @@ namespace SharedRunTimeLibrary
                 }
             }
 
-            RuntimeLogger.Log(LogLevel.MessageSeverity.Info, RuntimeSource.Runtime, StringTable.Runtime_Started);
+            RuntimeLogger.Log(LogLevel.MessageSeverity.Info, RuntimeSource.System, StringTable.Runtime_Started);
         }
 
         private bool IsCommunicationEngine(IEngine engine)

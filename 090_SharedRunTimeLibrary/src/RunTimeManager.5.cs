@@ -33,8 +33,8 @@ namespace SharedRunTimeLibrary
             // the next call.
             if (_alreadyCheckedRedundancyLicense || CheckRedundancyLicense())
             {
-                RedundancyHelper.ServerStatus = RedundancyHelper.StatusOfServer.Offline;
-                RedundancyHelper.SetRedundancyServerStatusAndLog(RedundancyHelper.StatusOfRedundancy.Running);
+                RedundancyHelper.ServerStatus = RedundancyHelper.StatusOfServer.NotAvailable;
+                RedundancyHelper.SetRedundancyServerStatusAndLog(RedundancyHelper.StatusOfRedundancy.StandBy);
                 foreach (var o in _engines)
                 {
                     // Communication engines are left out here; only the other engines start while
@@ -59,7 +59,7 @@ namespace SharedRunTimeLibrary
             if (!ProjectSettingsHandler.IsAppRedundant) return;
             // Only the primary forwards events; a secondary or offline server returns here, so
             // each event is sent to the partner at most once.
-            if (RedundancyHelper.ServerStatus != RedundancyHelper.StatusOfServer.Primary) return;
+            if (RedundancyHelper.ServerStatus != RedundancyHelper.StatusOfServer.Running) return;
             // A new client is opened and closed for every event, so no connection to the partner
             // is kept between events.
             var client = new AlarmServiceClients(GetOtherServerIP());
@@ -72,7 +72,7 @@ namespace SharedRunTimeLibrary
         /// </summary>
         public void StartRedundancyAlone()
         {
-            RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.PRIMARY_RUNTIME,
+            RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.RedundancyLORVOTIX,
                 Redundancy_ServerOffline);
 
             // Deactivated
@@ -122,16 +122,16 @@ namespace SharedRunTimeLibrary
                     tag.Value.Value = DateTime.Now;
                 }
 
-                RedundancyHelper.ServerStatus = RedundancyHelper.StatusOfServer.Primary;
-                RedundancyHelper.SetRedundancyServerStatusAndLog(RedundancyHelper.StatusOfRedundancy.Successful);
-                RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.PRIMARY_RUNTIME, "Runtime activated with success.");
+                RedundancyHelper.ServerStatus = RedundancyHelper.StatusOfServer.Running;
+                RedundancyHelper.SetRedundancyServerStatusAndLog(RedundancyHelper.StatusOfRedundancy.Active);
+                RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.RedundancyLORVOTIX, "Runtime activated with success.");
             }
 
             // Unregistered so the start-alone handler does not run again for the same takeover.
             MasterListenerService.UnRegisterStartSecondaryAloneHandler(StartRedundancyAlone);
             // Set even when the block above was skipped, so the server always ends up primary.
-            RedundancyHelper.ServerStatus = RedundancyHelper.StatusOfServer.Primary;
-            RedundancyHelper.SetRedundancyServerStatusAndLog(RedundancyHelper.StatusOfRedundancy.Successful);
+            RedundancyHelper.ServerStatus = RedundancyHelper.StatusOfServer.Running;
+            RedundancyHelper.SetRedundancyServerStatusAndLog(RedundancyHelper.StatusOfRedundancy.Active);
         }
 
         /// <summary>

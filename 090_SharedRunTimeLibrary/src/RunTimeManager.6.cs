@@ -45,8 +45,8 @@ namespace SharedRunTimeLibrary
                     // state.
                     RedundancyHelper.OtherServerStatus = Client.ServerStatus(TimeSpan.FromSeconds(10).TotalMilliseconds);
 
-                    if (RedundancyHelper.OtherServerStatus == RedundancyHelper.StatusOfServer.Active ||
-                        RedundancyHelper.OtherServerStatus == RedundancyHelper.StatusOfServer.Standby)
+                    if (RedundancyHelper.OtherServerStatus == RedundancyHelper.StatusOfServer.Running ||
+                        RedundancyHelper.OtherServerStatus == RedundancyHelper.StatusOfServer.StandBy)
                     {
                         // The flag is cleared before the request is made, so a request that throws
                         // is not retried on the next tick; the exception falls to the catch below.
@@ -202,8 +202,8 @@ namespace SharedRunTimeLibrary
                             }
                         }
                     }
-                    else if (RedundancyHelper.OtherServerStatus == RedundancyHelper.StatusOfServer.Offline &&
-                             RedundancyHelper.ServerStatus == RedundancyHelper.StatusOfServer.Standby)
+                    else if (RedundancyHelper.OtherServerStatus == RedundancyHelper.StatusOfServer.NotAvailable &&
+                             RedundancyHelper.ServerStatus == RedundancyHelper.StatusOfServer.StandBy)
                     {
                         // Offline is confirmed by two more polls 500 ms apart before the standby
                         // takes over, so one dropped reply does not cause a failover. The worst
@@ -211,14 +211,14 @@ namespace SharedRunTimeLibrary
                         Thread.Sleep(500);
                         RedundancyHelper.OtherServerStatus = Client.ServerStatus(TimeSpan.FromSeconds(10).TotalMilliseconds);
 
-                        if (RedundancyHelper.OtherServerStatus == RedundancyHelper.StatusOfServer.Offline)
+                        if (RedundancyHelper.OtherServerStatus == RedundancyHelper.StatusOfServer.NotAvailable)
                         {
                             Thread.Sleep(500);
                             RedundancyHelper.OtherServerStatus = Client.ServerStatus(TimeSpan.FromSeconds(10).TotalMilliseconds);
 
-                            if (RedundancyHelper.OtherServerStatus == RedundancyHelper.StatusOfServer.Offline)
+                            if (RedundancyHelper.OtherServerStatus == RedundancyHelper.StatusOfServer.NotAvailable)
                             {
-                                RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Warning, RuntimeSource.Redundancy, StringTable.Redundancy_ServerOffline);
+                                RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Warning, RuntimeSource.RedundancyLORVOTIX, StringTable.Redundancy_ServerOffline);
 
                                 tag = TagManager.GetSystemTag("RedundancyActivated");
                                 if (tag != null)
@@ -280,15 +280,15 @@ namespace SharedRunTimeLibrary
                                     // The status becomes Active only after the runtime and tags
                                     // are in place, so later ticks skip the standby-offline
                                     // branch.
-                                    RedundancyHelper.ServerStatus = RedundancyHelper.StatusOfServer.Active;
-                                    RedundancyHelper.SetRedundancyServerStatusAndLog(RedundancyHelper.StatusOfRedundancy.Activated);
-                                    RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Information, RuntimeSource.Redundancy, "Runtime activated with success.");
+                                    RedundancyHelper.ServerStatus = RedundancyHelper.StatusOfServer.Running;
+                                    RedundancyHelper.SetRedundancyServerStatusAndLog(RedundancyHelper.StatusOfRedundancy.Active);
+                                    RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Info, RuntimeSource.RedundancyLORVOTIX, "Runtime activated with success.");
                                 }
                             }
                         }
                     }
-                    else if (RedundancyHelper.OtherServerStatus == RedundancyHelper.StatusOfServer.Active &&
-                             RedundancyHelper.ServerStatus == RedundancyHelper.StatusOfServer.Active)
+                    else if (RedundancyHelper.OtherServerStatus == RedundancyHelper.StatusOfServer.Running &&
+                             RedundancyHelper.ServerStatus == RedundancyHelper.StatusOfServer.Running)
                     {
                         // Both nodes active: the node whose local IPs include the non-default
                         // server steps down. "None" is treated like "Server 1", so Server 2

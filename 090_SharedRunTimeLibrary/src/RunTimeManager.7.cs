@@ -47,8 +47,8 @@ namespace SharedRunTimeLibrary
             
             // The project loaded by the startup below is the one received from the master.
             projectInfo = RedundancyHelper.MasterInfo.ProjInfo;
-            RedundancyHelper.ServerStatus = RedundancyHelper.StatusOfServer.Active;
-            RedundancyHelper.SetRedundancyServerStatusAndLog(RedundancyHelper.StatusOfRedundancy.Activated);
+            RedundancyHelper.ServerStatus = RedundancyHelper.StatusOfServer.Running;
+            RedundancyHelper.SetRedundancyServerStatusAndLog(RedundancyHelper.StatusOfRedundancy.Active);
 
             // Startup runs last, after the status is Active and the handlers are in place.
             FailoverApplicationStartup();
@@ -84,8 +84,8 @@ namespace SharedRunTimeLibrary
             // The flag stays set after a later activation; that path changes ServerStatus but not
             // this flag.
             RedundancyHelper.IsRedundancyServer = true;
-            RedundancyHelper.ServerStatus = RedundancyHelper.StatusOfServer.Passive;
-            RedundancyHelper.SetRedundancyServerStatusAndLog(RedundancyHelper.StatusOfRedundancy.DeActivated);
+            RedundancyHelper.ServerStatus = RedundancyHelper.StatusOfServer.StandBy;
+            RedundancyHelper.SetRedundancyServerStatusAndLog(RedundancyHelper.StatusOfRedundancy.StandBy);
 
             // Either system tag may be absent from the project, in which case it is skipped.
             var tag = TagManager.GetSystemTag("RedundancyActivated");

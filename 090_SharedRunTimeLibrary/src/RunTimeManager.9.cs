@@ -161,7 +161,7 @@ namespace SharedRunTimeLibrary
         {
             // When the partner is not connected, the change is not sent. Nothing here queues it
             // for later.
-            if (RedundancyHelper.OtherServerStatus == RedundancyHelper.StatusOfServer.Connected)
+            if (RedundancyHelper.OtherServerStatus == RedundancyHelper.StatusOfServer.Running)
             {
                 Client.AddDynamicTag(tagName, properties);
             }
@@ -173,7 +173,7 @@ namespace SharedRunTimeLibrary
         /// </summary>
         private void ClearDynamicTagRedundant(string tagName)
         {
-            if (RedundancyHelper.OtherServerStatus == RedundancyHelper.StatusOfServer.Connected)
+            if (RedundancyHelper.OtherServerStatus == RedundancyHelper.StatusOfServer.Running)
             {
                 Client.ClearDynamicTag(tagName);
             }
@@ -187,7 +187,7 @@ namespace SharedRunTimeLibrary
         private void RemoveDynamicTagRedundant(string tagName, int index)
         {
             // The index is passed through unchanged. Its meaning is left to the client.
-            if (RedundancyHelper.OtherServerStatus == RedundancyHelper.StatusOfServer.Connected)
+            if (RedundancyHelper.OtherServerStatus == RedundancyHelper.StatusOfServer.Running)
             {
                 Client.RemoveDynamicTag(tagName, index);
             }
@@ -200,7 +200,7 @@ namespace SharedRunTimeLibrary
         private void ProjectSetting_SendToRedundant()
         {
             // we only can send project settings when the redundant server is connected
-            if (RedundancyHelper.OtherServerStatus != RedundancyHelper.StatusOfServer.Connected)
+            if (RedundancyHelper.OtherServerStatus != RedundancyHelper.StatusOfServer.Running)
                 return;
 
             // The settings are sent only while the partner is connected.
@@ -250,7 +250,7 @@ namespace SharedRunTimeLibrary
             // master to standby
             if (sendToRedundant)
             {
-                RuntimeLogger.Log(MessageSeverity.Information, RuntimeSource.Redundancy, StringTable.Redundancy_HistorySynchro_M_R);
+                RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.RedundancyLORVOTIX, StringTable.Redundancy_HistorySynchro_M_R);
 
                 if (Directory.Exists(Paths.AppendProjectPath("History"))) // send history from master to standby
                 {
@@ -366,7 +366,7 @@ namespace SharedRunTimeLibrary
             }
             else // standby to master
             {
-                RuntimeLogger.Log(MessageSeverity.Information, RuntimeSource.Redundancy, StringTable.Redundancy_HistorySynchro_R_M);
+                RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.RedundancyLORVOTIX, StringTable.Redundancy_HistorySynchro_R_M);
                 if (dic.Count > 0)
                 {
                     // The handler is registered before the download is requested, so items that
@@ -386,7 +386,7 @@ namespace SharedRunTimeLibrary
                 keymutex = null;
             }
 
-            RuntimeLogger.Log(MessageSeverity.Information, RuntimeSource.Redundancy, StringTable.Redundancy_HistorySynchronized);
+            RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.RedundancyLORVOTIX, StringTable.Redundancy_HistorySynchronized);
         }
 
         private void ProcessDownloadHistoryRedundancy(Dictionary<string, HistoryItem[]> historyItems)
@@ -421,7 +421,7 @@ namespace SharedRunTimeLibrary
             // master to standby
             if (sendToRedudant)
             {
-                RuntimeLogger.Log(MessageSeverity.Information, RuntimeSource.AlarmEngine, StringTable.Redundancy_AlarmHistorySynchro_M_R);
+                RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.Alarm, StringTable.Redundancy_AlarmHistorySynchro_M_R);
 
                 if (Directory.Exists(Paths.AlarmsPath)) // send alarm history from master to standby
                 {
@@ -523,7 +523,7 @@ namespace SharedRunTimeLibrary
             }
             else // standby to master
             {
-                RuntimeLogger.Log(MessageSeverity.Information, RuntimeSource.Redundancy, StringTable.Redundancy_AlarmHistorySynchro_R_M);
+                RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.RedundancyLORVOTIX, StringTable.Redundancy_AlarmHistorySynchro_R_M);
                 // Nothing is requested when the partner reported no alarm files.
                 if (dic.Count > 0)
                 {
@@ -534,7 +534,7 @@ namespace SharedRunTimeLibrary
                 }
             }
 
-            RuntimeLogger.Log(MessageSeverity.Information, RuntimeSource.Redundancy, StringTable.Redundancy_AlarmHistorySynchronized);
+            RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.RedundancyLORVOTIX, StringTable.Redundancy_AlarmHistorySynchronized);
         }
 
         private void ProcessDownloadAlarmRedundancy(Dictionary<string, AlarmEngItem[]> alarmsItems)
@@ -570,7 +570,7 @@ namespace SharedRunTimeLibrary
             // master to standby
             if (sendToRedudant)
             {
-                RuntimeLogger.Log(MessageSeverity.Information, RuntimeSource.AlarmEngine, StringTable.Redundancy_EventHistorySynchro_M_R);
+                RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.Alarm, StringTable.Redundancy_EventHistorySynchro_M_R);
 
                 bool keycreatedNew;
                 // Unlike the alarm sync, the mutex here is taken even when the alarms folder does
@@ -660,7 +660,7 @@ namespace SharedRunTimeLibrary
             }
             else // standby to master
             {
-                RuntimeLogger.Log(MessageSeverity.Information, RuntimeSource.Redundancy, StringTable.Redundancy_EventHistorySynchro_R_M);
+                RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.RedundancyLORVOTIX, StringTable.Redundancy_EventHistorySynchro_R_M);
                 if (dic.Count > 0)
                 {
                     // The handler is registered before the download is requested, so events that
@@ -676,7 +676,7 @@ namespace SharedRunTimeLibrary
                 keymutex = null;
             }
 
-            RuntimeLogger.Log(MessageSeverity.Information, RuntimeSource.Redundancy, StringTable.Redundancy_EventHistorySynchronized);
+            RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.RedundancyLORVOTIX, StringTable.Redundancy_EventHistorySynchronized);
         }
 
         private void ProcessDownloadEventRedundancy(List<EventEngItem> eventItems)
@@ -691,7 +691,7 @@ namespace SharedRunTimeLibrary
             if (paths == null || paths.Count == 0)
                 return;
 
-            RuntimeLogger.Log(MessageSeverity.Information, RuntimeSource.Redundancy, StringTable.Redundancy_HistorySynchro_M_R);
+            RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.RedundancyLORVOTIX, StringTable.Redundancy_HistorySynchro_M_R);
 
             // master to standby
             Mutex keymutex;
@@ -704,7 +704,7 @@ namespace SharedRunTimeLibrary
 
             if (sendToRedundant)
             {
-                RuntimeLogger.Log(MessageSeverity.Information, RuntimeSource.RecipeEngine, StringTable.Redundancy_RecipeSynchro_M_R);
+                RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.Recipe, StringTable.Redundancy_RecipeSynchro_M_R);
 
                 // Recipe files are sent whole, with no timestamp filtering, and paths that do not
                 // exist are skipped.
@@ -741,12 +741,12 @@ namespace SharedRunTimeLibrary
             }
             else // standby to master
             {
-                RuntimeLogger.Log(MessageSeverity.Information, RuntimeSource.RecipeEngine, StringTable.Redundancy_RecipeSynchro_R_M);
+                RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.Recipe, StringTable.Redundancy_RecipeSynchro_R_M);
                 // The partner is asked for exactly the paths in the list.
                 Client.DownloadRecipeFiles(paths);
             }
 
-            RuntimeLogger.Log(MessageSeverity.Information, RuntimeSource.Redundancy, StringTable.Redundancy_HistorySynchronized);
+            RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.RedundancyLORVOTIX, StringTable.Redundancy_HistorySynchronized);
 
             if (keymutex != null)
             {
@@ -754,7 +754,7 @@ namespace SharedRunTimeLibrary
                 keymutex = null;
             }
 
-            RuntimeLogger.Log(MessageSeverity.Information, RuntimeSource.RecipeEngine, StringTable.Redundancy_RecipeSynchronized);
+            RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.Recipe, StringTable.Redundancy_RecipeSynchronized);
         }
     }
 }

@@ -41,8 +41,8 @@ namespace SharedRunTimeLibrary
                     return;
             }
 
-            RedundancyHelper.ServerStatus = RedundancyHelper.StatusOfServer.Initializing;
-            RedundancyHelper.RedundancyStatus = RedundancyHelper.StatusOfRedundancy.None;
+            RedundancyHelper.ServerStatus = RedundancyHelper.StatusOfServer.Starting;
+            RedundancyHelper.RedundancyStatus = RedundancyHelper.StatusOfRedundancy.Stopped;
 
             AppDomain.CurrentDomain.UnhandledException += CurrentDomain_UnhandledException;
 
@@ -159,7 +159,7 @@ namespace SharedRunTimeLibrary
 
                 if (!ConfigSuite.ProjectSettings.ProjectSettingsHandler.initProjectSettings(Paths.Project))
                 {
-                    RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Redundancy, Internationalization.StringTable.Error_HashDoesntMatch_DlgMsg);
+                    RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.RedundancyLORVOTIX, Internationalization.StringTable.Error_HashDoesntMatch_DlgMsg);
                     HandleErrorByOS(Internationalization.StringTable.Error_HashDoesntMatch_DlgMsg, Internationalization.StringTable.Error_HashDoesntMatch_DlgTitle);
                 }
 
@@ -203,7 +203,7 @@ namespace SharedRunTimeLibrary
                     RedundancyHelper.StatusOfServer otherServerStatus = Client.ServerStatus(10000);
 
                     int wait_time = 0;
-                    while (wait_time < 5 && otherServerStatus == RedundancyHelper.StatusOfServer.ServerWithProjectSaved)
+                    while (wait_time < 5 && otherServerStatus == RedundancyHelper.StatusOfServer.Waiting)
                     {
                         System.Threading.Thread.Sleep(1000);
                         wait_time++;
@@ -251,7 +251,7 @@ namespace SharedRunTimeLibrary
 
                     HandleErrorByOS(Internationalization.StringTable.Runtime_Error_InsufficientPrivileges_Msg, Internationalization.StringTable.Runtime_Error_InsufficientPrivileges_Title);
 
-                    RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Runtime, Internationalization.StringTable.Runtime_Error_InsufficientPrivileges_Msg);
+                    RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.System, Internationalization.StringTable.Runtime_Error_InsufficientPrivileges_Msg);
 
                     return;
                 }
@@ -381,16 +381,16 @@ namespace SharedRunTimeLibrary
                 else
                     LicenseApi.FillLicenseInformations();
 
-                RuntimeLogger.Log(MessageSeverity.Information, RuntimeSource.Runtime, Internationalization.StringTable.Runtime_Started);
+                RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.System, Internationalization.StringTable.Runtime_Started);
 
-                RuntimeLogger.Log(MessageSeverity.Information, RuntimeSource.Redundancy, Internationalization.StringTable.RedundancyServer_Started);
+                RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.RedundancyLORVOTIX, Internationalization.StringTable.RedundancyServer_Started);
                 CloseSplash();
 
                 // Status is set to StandBy and logged as not ready to control until the master
                 // activates this server.
                 RedundancyHelper.ServerStatus = RedundancyHelper.StatusOfServer.StandBy;
 
-                RedundancyHelper.SetRedundancyServerStatusAndLog(RedundancyHelper.StatusOfRedundancy.ServerIsNotReadyToControl);
+                RedundancyHelper.SetRedundancyServerStatusAndLog(RedundancyHelper.StatusOfRedundancy.StandBy);
 
                 UpdateSplash(100, Internationalization.StringTable.RedundancyServer_Waiting);
 
@@ -463,7 +463,7 @@ namespace SharedRunTimeLibrary
                     }
                 }
 
-                KillRuntime(Internationalization.StringTable.License_NotValid_Anymore, true, MessageSeverity.Critical);
+                KillRuntime(Internationalization.StringTable.License_NotValid_Anymore, true, MessageSeverity.CriticalError);
                 return;
             }
 
@@ -480,7 +480,7 @@ namespace SharedRunTimeLibrary
             {
                 m_timerLicense = new System.Threading.Timer(CheckLicenseCallback, false, 300000, 300000); //a cada 5 min verificar licensa
             }
-            else if (Kernel.License.LicenseApi.LicenseStatus == Kernel.License.LicenseApi.Status.Valid || Kernel.License.LicenseApi.LicenseStatus == Kernel.License.LicenseApi.Status.Trial)
+            else if (Kernel.License.LicenseApi.LicenseStatus == Kernel.License.LicenseApi.Status.Activated || Kernel.License.LicenseApi.LicenseStatus == Kernel.License.LicenseApi.Status.Trial)
             {
                 if (Kernel.License.LicenseApi.ExpirationDate.HasValue)
                 {
@@ -527,11 +527,11 @@ namespace SharedRunTimeLibrary
 
                 // The partner is not responding, so this server runs alone and keeps probing for
                 // it.
-                if (RedundancyHelper.OtherServerStatus == RedundancyHelper.StatusOfServer.NotResponding)
+                if (RedundancyHelper.OtherServerStatus == RedundancyHelper.StatusOfServer.NotAvailable)
                 {
                     EnableVerifyRedundancyTime();
 
-                    RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.Runtime, Internationalization.StringTable.Redundancy_Failed);
+                    RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.System, Internationalization.StringTable.Redundancy_Failed);
 
                     List<string> currentIps = Kernel.Helpers.NetworkHelper.GetLocalIpAddresses();
 
@@ -541,7 +541,7 @@ namespace SharedRunTimeLibrary
                     {
                         ConfigSuite.ProjectSettings.ProjectSettingsHandler.RedundancyWrongIps = true;
 
-                        RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Runtime, Internationalization.StringTable.Redundancy_Error_NoLocalIp);
+                        RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.System, Internationalization.StringTable.Redundancy_Error_NoLocalIp);
                     }
                 }
                 else
@@ -597,7 +597,7 @@ namespace SharedRunTimeLibrary
                         // application.
                         if (machineIps.Contains(mainServer))
                         {
-                            RedundancyHelper.ServerStatus = RedundancyHelper.StatusOfServer.Active;
+                            RedundancyHelper.ServerStatus = RedundancyHelper.StatusOfServer.Running;
 
                             SwitchOver(projectInfo, true);
 
@@ -609,7 +609,7 @@ namespace SharedRunTimeLibrary
                         {
                             RedundancyHelper.ServerStatus = RedundancyHelper.StatusOfServer.StandBy;
 
-                            RedundancyHelper.SetRedundancyServerStatusAndLog(RedundancyHelper.StatusOfRedundancy.ServerIsNotReadyToControl);
+                            RedundancyHelper.SetRedundancyServerStatusAndLog(RedundancyHelper.StatusOfRedundancy.StandBy);
 
                             RedundancyHelper.IsRedundancyServer = true;
 
@@ -638,7 +638,7 @@ namespace SharedRunTimeLibrary
                                 createdNew = false;
                             }
 
-                            RuntimeLogger.Log(MessageSeverity.Information, RuntimeSource.Runtime, Internationalization.StringTable.Runtime_Started);
+                            RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.System, Internationalization.StringTable.Runtime_Started);
 
                             SetSystemTags(false, false, true, false);
 
@@ -656,7 +656,7 @@ namespace SharedRunTimeLibrary
 
             // A non-main server that ended up Running while the partner responds pushes its tag
             // values and project settings to the partner.
-            if (RedundancyHelper.OtherServerStatus != RedundancyHelper.StatusOfServer.NotResponding && !isMainServer && RedundancyHelper.ServerStatus == RedundancyHelper.StatusOfServer.Running)
+            if (RedundancyHelper.OtherServerStatus != RedundancyHelper.StatusOfServer.NotAvailable && !isMainServer && RedundancyHelper.ServerStatus == RedundancyHelper.StatusOfServer.Running)
             {
                 SendTagValues();
 
@@ -688,7 +688,7 @@ namespace SharedRunTimeLibrary
             // finish.
             RedundancyHelper.ServerStatus = RedundancyHelper.StatusOfServer.Running;
 
-            RedundancyHelper.SetRedundancyServerStatusAndLog(RedundancyHelper.StatusOfRedundancy.ServerIsInControl);
+            RedundancyHelper.SetRedundancyServerStatusAndLog(RedundancyHelper.StatusOfRedundancy.Active);
 
             CloseSplash();
         }

@@ -165,7 +165,7 @@ namespace SharedRunTimeLibrary
                 }
             }
 
-            RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.INFO, Kernel.Messages.RuntimeSource.GUI, ConfigSuite.Internationalization.StringTable.Runtime_Started);
+            RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Info, Kernel.Messages.RuntimeSource.Graphics, ConfigSuite.Internationalization.StringTable.Runtime_Started);
         }
 
         /// <summary>

@@ -115,8 +115,8 @@ namespace SharedRunTimeLibrary
 
             // The server is marked Offline before the engines run, so OnSetEvent forwards nothing
             // to the partner while this server is in standby.
-            RedundancyHelper.ServerStatus = RedundancyHelper.StatusOfServer.Offline;
-            RedundancyHelper.SetRedundancyServerStatusAndLog(RedundancyHelper.StatusOfRedundancy.In_Redundancy_Stand_by);
+            RedundancyHelper.ServerStatus = RedundancyHelper.StatusOfServer.NotAvailable;
+            RedundancyHelper.SetRedundancyServerStatusAndLog(RedundancyHelper.StatusOfRedundancy.StandBy);
             using (var iterator = _engines.GetEnumerator())
                 while (iterator.MoveNext())
                     if (!IsCommunicationEngine(iterator.Current))
@@ -135,7 +135,7 @@ namespace SharedRunTimeLibrary
         private void OnSetEvent(EventItem eventItem)
         {
             if (ConfigSuite.ProjectSettings.ProjectSettingsHandler.IsAppRedundant &&
-                RedundancyHelper.ServerStatus == RedundancyHelper.StatusOfServer.Online)
+                RedundancyHelper.ServerStatus == RedundancyHelper.StatusOfServer.Running)
             {
                 AlarmServiceClients client = new AlarmServiceClients(GetOtherServerIP());              
                 client.setEvent(eventItem);
@@ -148,7 +148,7 @@ namespace SharedRunTimeLibrary
         /// </summary>
         public void StartRedundancyAlone()
         {
-            RuntimeLogger.Log(LogLevel.MessageSeverity.error, RuntimeSource.Kernel, StringTable.Redundancy_ServerOffline);
+            RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, StringTable.Redundancy_ServerOffline);
 
             Kernel.Tag.ITag tag = TagManager.GetSystemTag("RedundancyActivated");
             if (tag != null)
@@ -184,10 +184,10 @@ namespace SharedRunTimeLibrary
                 if (tag != null)
                     tag.Value.Value = DateTime.Now;
 
-                RedundancyHelper.ServerStatus = RedundancyHelper.StatusOfServer.Online;
-                RedundancyHelper.SetRedundancyServerStatusAndLog(RedundancyHelper.StatusOfRedundancy.In_Redundancy_Stand_Alone);
+                RedundancyHelper.ServerStatus = RedundancyHelper.StatusOfServer.Running;
+                RedundancyHelper.SetRedundancyServerStatusAndLog(RedundancyHelper.StatusOfRedundancy.Active);
 
-                RuntimeLogger.Log(LogLevel.MessageSeverity.warning, RuntimeSource.Kernel, "Runtime activated with success.");
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.System, "Runtime activated with success.");
             }
 
             // Unregistered after the first run so a later start-alone request does not activate
@@ -196,8 +196,8 @@ namespace SharedRunTimeLibrary
 
             // Repeats the status set inside the branch so a server that was not the redundancy
             // server also ends up Online and stand-alone.
-            RedundancyHelper.ServerStatus = RedundancyHelper.StatusOfServer.Online;
-            RedundancyHelper.SetRedundancyServerStatusAndLog(RedundancyHelper.StatusOfRedundancy.In_Redundancy_Stand_Alone);
+            RedundancyHelper.ServerStatus = RedundancyHelper.StatusOfServer.Running;
+            RedundancyHelper.SetRedundancyServerStatusAndLog(RedundancyHelper.StatusOfRedundancy.Active);
 #pragma warning restore CS0612
         }
         /// <summary>

@@ -167,7 +167,7 @@ namespace SharedRunTimeLibrary
                 debugTxt = debugTxt + "\n" + ip;
             }
 
-            RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Debug, Kernel.Messages.RuntimeSource.GoldenSchemaValidator, debugTxt);
+            RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Debug, Kernel.Messages.RuntimeSource.System, debugTxt);
         }
 
         private void timerTagsTime(object param)

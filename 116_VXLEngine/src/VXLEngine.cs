@@ -178,14 +178,14 @@ namespace VXLEngine
             //Validar se pertence a um servidor.
             if (!m_groupMapping.ContainsKey(groupName.ToUpper()))
             {
-                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Engine, StringTable.VXLEngine_InvalidAddress + tag.Name.ValueString);
+                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.System, StringTable.VXLEngine_InvalidAddress + tag.Name.ValueString);
                 return;
             }
 
             VXLDocument doc = m_groupMapping[groupName.ToUpper()];
             if (doc == null)
             {
-                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Engine, StringTable.VXLEngine_InvalidAddress + tag.Name.ValueString);
+                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.System, StringTable.VXLEngine_InvalidAddress + tag.Name.ValueString);
                 return;
             }
 
@@ -194,14 +194,14 @@ namespace VXLEngine
             VXLServer server = m_servers[doc.ServerFullAddress];
             if (server == null)
             {
-                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Engine, StringTable.VXLEngine_InvalidAddress + tag.Name.ValueString);
+                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.System, StringTable.VXLEngine_InvalidAddress + tag.Name.ValueString);
                 return;
             }
                  
             ItemGroup group = server.GetGroup(Paths.ReturnCompiledGroupName(doc.FullName, WatchedDirectory));
             if (group == null)
             {
-                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Engine, StringTable.VXLEngine_InvalidAddress + tag.Name.ValueString);
+                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.System, StringTable.VXLEngine_InvalidAddress + tag.Name.ValueString);
                 return;
             }
 
@@ -228,28 +228,28 @@ namespace VXLEngine
             //Validar se pertence a um servidor.
             if (!m_groupMapping.ContainsKey(groupName.ToUpper()))
             {
-                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Engine, StringTable.VXLEngine_InvalidAddress + tag.Name.ValueString);
+                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.System, StringTable.VXLEngine_InvalidAddress + tag.Name.ValueString);
                 return;
             }
 
             VXLDocument doc = m_groupMapping[groupName.ToUpper()];
             if (doc == null)
             {
-                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Engine, StringTable.VXLEngine_InvalidAddress + tag.Name.ValueString);
+                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.System, StringTable.VXLEngine_InvalidAddress + tag.Name.ValueString);
                 return;
             }
 
             VXLServer server = m_servers[doc.ServerFullAddress];
             if (server == null)
             {
-                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Engine, StringTable.VXLEngine_InvalidAddress + tag.Name.ValueString);
+                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.System, StringTable.VXLEngine_InvalidAddress + tag.Name.ValueString);
                 return;
             }
                  
             ItemGroup group = server.GetGroup(Paths.ReturnCompiledGroupName(doc.FullName, WatchedDirectory));
             if (group == null)
             {
-                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Engine, StringTable.VXLEngine_InvalidAddress + tag.Name.ValueString);
+                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.System, StringTable.VXLEngine_InvalidAddress + tag.Name.ValueString);
                 return;
             }
 
@@ -270,7 +270,7 @@ namespace VXLEngine
 
             RuntimeLogger.Log(
                 MessageSeverity.Info,
-                RuntimeSource.Engine,
+                RuntimeSource.System,
                 string.Format(StringTable.StartingEngine, "VXL")
                 );
 
@@ -288,7 +288,7 @@ namespace VXLEngine
             {
                 RuntimeLogger.Log(
                     MessageSeverity.Error,
-                    RuntimeSource.Engine,
+                    RuntimeSource.System,
                     string.Format(StringTable.VXLEngine_InitializeError, iInitializeResult)
                 );
             }
@@ -299,7 +299,7 @@ namespace VXLEngine
 
             RuntimeLogger.Log(
                 MessageSeverity.Info,
-                RuntimeSource.Engine,
+                RuntimeSource.System,
                 string.Format(StringTable.StartedEngine, "VXL")
             );
         }
@@ -308,7 +308,7 @@ namespace VXLEngine
         {
             RuntimeLogger.Log(
                 MessageSeverity.Info,
-                RuntimeSource.Engine,
+                RuntimeSource.System,
                 string.Format(StringTable.ReloadingEngine, "VXL")
                 );
 
@@ -336,7 +336,7 @@ namespace VXLEngine
 
             RuntimeLogger.Log(
                 MessageSeverity.Info,
-                RuntimeSource.Engine,
+                RuntimeSource.System,
                 string.Format(StringTable.ReloadedEngine, "VXL")
             );
         }
@@ -380,7 +380,7 @@ namespace VXLEngine
         {
             RuntimeLogger.Log(
                 MessageSeverity.Info,
-                RuntimeSource.Engine,
+                RuntimeSource.System,
                 string.Format(StringTable.StoppingEngine, "VXL")
             );
 
@@ -400,7 +400,7 @@ namespace VXLEngine
             
             RuntimeLogger.Log(
                 MessageSeverity.Info,
-                RuntimeSource.Engine,
+                RuntimeSource.System,
                 string.Format(StringTable.StoppedEngine, "VXL")
             );
         }
@@ -445,14 +445,14 @@ namespace VXLEngine
                 object[] groupItem = ev.Info as object[];
                 if (groupItem == null)
                 {
-                    RuntimeLogger.LogInvalidEvent(MessageSeverity.Warning, RuntimeSource.Engine, ev);
+                    RuntimeLogger.LogInvalidEvent(MessageSeverity.Warning, RuntimeSource.System, ev);
                     return;
                 }
                 vxlGroup = groupItem[0] as ItemGroup;
                 vxlItem = groupItem[1] as VXLItem;
                 if (vxlGroup == null || vxlItem == null)
                 {
-                    RuntimeLogger.LogInvalidEvent(MessageSeverity.Warning, RuntimeSource.Engine, ev);
+                    RuntimeLogger.LogInvalidEvent(MessageSeverity.Warning, RuntimeSource.System, ev);
                     return;
                 }
                 //Notificar o VXL Editor que a tag(item) mudou.
@@ -495,7 +495,7 @@ namespace VXLEngine
         {
             RuntimeLogger.Log(
                 MessageSeverity.Info,
-                RuntimeSource.Engine,
+                RuntimeSource.System,
                 sLog
             );
         }

@@ -250,12 +250,12 @@ namespace VXLEngine
         /// </summary>
         public void logReadValue()
         {
-            RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Debug, RuntimeSource.Client, string.Format(StringTable.VXLItem_Read, Item.m_pszItem, m_oOldValue.ToString(), m_dtOldTimestamp.ToString(), Tag.Quality.ValueString));
+            RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Debug, RuntimeSource.System, string.Format(StringTable.VXLItem_Read, Item.m_pszItem, m_oOldValue.ToString(), m_dtOldTimestamp.ToString(), Tag.Quality.ValueString));
         }
 
         public void logWrittenValue()
         { 
-            RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Debug, RuntimeSource.Client, string.Format(StringTable.VXLItem_Write, Item.m_pszItem, ValueToWriteString, Tag.Timestamp.ValueString, Tag.Quality.ValueString));
+            RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Debug, RuntimeSource.System, string.Format(StringTable.VXLItem_Write, Item.m_pszItem, ValueToWriteString, Tag.Timestamp.ValueString, Tag.Quality.ValueString));
         }
     }
 }

@@ -262,7 +262,7 @@ namespace VXLEngine
                 // When the server flags an error, the item's quality is set to 0 and the value and
                 // timestamp are left as they were. The call still returns 0 because the item
                 // itself was handled.
-                Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.Config, String.Format(ConfigSuite.Internationalization.StringTable.VXLEngine_DataItemError, item.ItemName, valorDado.m_nCodigoErro));
+                Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.System, String.Format(ConfigSuite.Internationalization.StringTable.VXLEngine_DataItemError, item.ItemName, valorDado.m_nCodigoErro));
                 item.Tag.Quality.Value = 0;
                 return 0;
             }
@@ -429,7 +429,7 @@ namespace VXLEngine
             if (valorDado.m_bDadoComErro)
             {
                 // A reported error sets the quality to 0 and still returns 0, as PhiSetData does.
-                Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.Config, String.Format(ConfigSuite.Internationalization.StringTable.VXLEngine_DataItemError, item.ItemName, valorDado.m_nCodigoErro));
+                Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.System, String.Format(ConfigSuite.Internationalization.StringTable.VXLEngine_DataItemError, item.ItemName, valorDado.m_nCodigoErro));
                 item.Tag.Quality.Value = 0;
                 return 0;
             }
@@ -530,7 +530,7 @@ namespace VXLEngine
             {
                 // On failure the group is not stored here, so Process and GetGroup will not find
                 // it.
-                Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.Config, String.Format(ConfigSuite.Internationalization.StringTable.VXLEngine_AddGroupError, (int)nRetorno));
+                Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.System, String.Format(ConfigSuite.Internationalization.StringTable.VXLEngine_AddGroupError, (int)nRetorno));
                 return false;
             }
 
@@ -576,7 +576,7 @@ namespace VXLEngine
 
                 // The local entry has already been removed, so a failed native add leaves the
                 // local group as it was before.
-                Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.Config, String.Format(ConfigSuite.Internationalization.StringTable.VXLEngine_AddItemError, (int)nRetorno));
+                Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.System, String.Format(ConfigSuite.Internationalization.StringTable.VXLEngine_AddItemError, (int)nRetorno));
                 return false;
             }
 
@@ -606,7 +606,7 @@ namespace VXLEngine
             //* Checa se houve erro na remoção
             if (nRetorno != 0)
             {
-                Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.Config, String.Format(ConfigSuite.Internationalization.StringTable.VXLEngine_RemoveItemError, (int)nRetorno));
+                Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.System, String.Format(ConfigSuite.Internationalization.StringTable.VXLEngine_RemoveItemError, (int)nRetorno));
                 return false;
             }
 
@@ -675,7 +675,7 @@ namespace VXLEngine
             //* Checa o sucesso da conexao
             if (nRetorno != 0)
             {
-                Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.Config, String.Format(ConfigSuite.Internationalization.StringTable.VXLEngine_ConnectError, nRetorno));
+                Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.System, String.Format(ConfigSuite.Internationalization.StringTable.VXLEngine_ConnectError, nRetorno));
                 return false;
             }
 
@@ -705,7 +705,7 @@ namespace VXLEngine
             //* Checa o sucesso da desconexao
             if (nRetorno != 0)
             {
-                Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.Config, String.Format(ConfigSuite.Internationalization.StringTable.VXLEngine_DisconnectError, nRetorno));
+                Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.System, String.Format(ConfigSuite.Internationalization.StringTable.VXLEngine_DisconnectError, nRetorno));
                 return false;
             }
 
@@ -760,7 +760,7 @@ namespace VXLEngine
             nRetorno = PhiTCPIPClientHandler.ReadGroupValue(m_nServerIndex, group.Id);
             if (nRetorno != 0)
             {
-                Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.Config, String.Format(ConfigSuite.Internationalization.StringTable.VXLEngine_ReadGroupError, nRetorno));
+                Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.System, String.Format(ConfigSuite.Internationalization.StringTable.VXLEngine_ReadGroupError, nRetorno));
                 return false;
             }
 
@@ -779,7 +779,7 @@ namespace VXLEngine
             nRetorno = PhiTCPIPClientHandler.WriteGroupValue(m_nServerIndex, group.Id);
             if (nRetorno != 0)
             {
-                Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.Config, String.Format(ConfigSuite.Internationalization.StringTable.VXLEngine_WriteGroupError, nRetorno));
+                Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.System, String.Format(ConfigSuite.Internationalization.StringTable.VXLEngine_WriteGroupError, nRetorno));
                 return false;
             }
 

@@ -67,7 +67,7 @@ namespace RecipeEditor
                 if (!Paths.Exists(path))
                 {
                     string error = string.Format(StringTable.RecipeLoad_FileNotFound, path);
-                    RuntimeLogger.Log(MessageSeverity.Critical, RuntimeSource.File, error);
+                    RuntimeLogger.Log(MessageSeverity.CriticalError, RuntimeSource.System, error);
 
                     return null;
                 }
@@ -91,7 +91,7 @@ namespace RecipeEditor
             }
             catch (Exception ex)
             {
-                RuntimeLogger.Log(MessageSeverity.Critical, RuntimeSource.Document, String.Format(StringTable.RecipeDocument_ErrorProcessingDocument, Name), ex);
+                RuntimeLogger.Log(MessageSeverity.CriticalError, RuntimeSource.System, String.Format(StringTable.RecipeDocument_ErrorProcessingDocument, Name), ex);
                 return null;
             }
             finally
@@ -218,9 +218,9 @@ namespace RecipeEditor
                 }
                 else
                 {
-                    // Only the NumberNotValid error gets a message here; any other reserved-word
+                    // Only the InvalidDigitAsInitialChar error gets a message here; any other reserved-word
                     // failure cancels without one.
-                    if (reserved.Error == ReservedWordsErrors.NumberNotValid)
+                    if (reserved.Error == ReservedWordsErrors.InvalidDigitAsInitialChar)
                     {
                         CustomMessageBox.Show(WPFHelpers.MockHelper.Mock.MainWindow, string.Format(StringTable.SaveFile_InvalidKeyWord, fileName), StringTable.Invalid_DocumentName, MessageBoxButton.OK, MessageBoxImage.Error);
                     }

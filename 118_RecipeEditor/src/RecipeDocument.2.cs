@@ -164,7 +164,7 @@ namespace RecipeEditor
 					catch (IOException)
 					{
 						var sError = string.Format(ConfigSuite.Internationalization.StringTable.Recipe_Save_Error_Directory, sDir, Name);
-						Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.Edit, sError);
+						Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.System, sError);
 						XTT0Q38duV1 = false;
 						return;
 					}
@@ -179,11 +179,11 @@ namespace RecipeEditor
 				}
 
 				var sMessage = string.Format(ConfigSuite.Internationalization.StringTable.SVRecipe_SuccessfulSave, sFile);
-				Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Information, Kernel.Messages.RuntimeSource.Edit, sMessage);
+				Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Info, Kernel.Messages.RuntimeSource.System, sMessage);
 			}
 			catch (Exception ex)
 			{
-				Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.Edit, string.Format(ConfigSuite.Internationalization.StringTable.RecipeDocument_ErrorProcessingDocument, Name), ex);
+				Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.System, string.Format(ConfigSuite.Internationalization.StringTable.RecipeDocument_ErrorProcessingDocument, Name), ex);
 				XTT0Q38duV1 = false;
 			}
 			finally

@@ -67,13 +67,13 @@ namespace RecipeEditor
                 serializer.Serialize(fStream, recipe);
                 
                 var message = string.Format(StringTable.SVRecipe_SuccessfulSave, sPath);
-                RuntimeLogger.Log(LogLevel.MessageSeverity.Info, RuntimeSource.Events, message);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Info, RuntimeSource.Recipe, message);
             }
             catch (Exception ex)
             {
                 // Any failure while building the path, creating the folder or serializing is
                 // logged here and not rethrown, so callers see only the flag.
-                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.DBManager, string.Format(StringTable.RecipeDocument_ErrorProcessingDocument, Name), ex);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Database, string.Format(StringTable.RecipeDocument_ErrorProcessingDocument, Name), ex);
                 XTT0Q38duV1 = false;
             }
             finally
@@ -207,7 +207,7 @@ namespace RecipeEditor
                     {
                         // One failing tag is logged and clears the flag, but the remaining tags
                         // are still written.
-                        RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.DBManager, string.Format(StringTable.RecipeDocument_ErrorProcessingDocument, Name), ex);
+                        RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Database, string.Format(StringTable.RecipeDocument_ErrorProcessingDocument, Name), ex);
                         jCB0QZs18ZA = false;
                     }
                 }

@@ -243,7 +243,7 @@ namespace RecipeEditor
                 }
                 catch (Exception exc)
                 {
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.DocumentReferenced,
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System,
                         String.Format(StringTable.RecipeView_SaveDocException, sfile));
                 }
 

@@ -200,7 +200,7 @@ public partial class RecipeDocument : AbstractDocument, IReferencedObject
 
                 if (!anchorFound)
                 {
-                    RuntimeLogger.Log(MessageSeverity.Debug, RuntimeSource.SmartRecipe,
+                    RuntimeLogger.Log(MessageSeverity.Debug, RuntimeSource.Recipe,
                         string.Format(StringTable.SmartRecipe_AnchorNotFound,
                             write ? StringTable.SmartRecipe_Write : StringTable.SmartRecipe_Read, tag,
                             FullNameDocument));
@@ -210,7 +210,7 @@ public partial class RecipeDocument : AbstractDocument, IReferencedObject
             }
 
             // Logged with the '@' removed so the message shows the tag as the item names it.
-            RuntimeLogger.Log(MessageSeverity.Debug, RuntimeSource.SmartRecipe,
+            RuntimeLogger.Log(MessageSeverity.Debug, RuntimeSource.Recipe,
                 string.Format(StringTable.SmartRecipe_InvalidTag, tag.StartsWith('@') ? tag.Substring(1) : tag));
         }
     }

@@ -271,7 +271,7 @@ namespace RecipeEditor
 									{
 										if (String.IsNullOrEmpty(strValue))
 										{
-											RuntimeLogger.Log(MessageSeverity.WARNING, RuntimeSource.APPLICATION,
+											RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.System,
 												StringTable.SmartRecipe_InvalidValue);
 										}
 										else
@@ -313,7 +313,7 @@ namespace RecipeEditor
 
 											if (noMaxDigits)
 											{
-												RuntimeLogger.Log(MessageSeverity.WARNING, RuntimeSource.APPLICATION,
+												RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.System,
 													String.Format(StringTable.SmartRecipeError, strValue,
 														tag2.Name.ValueString,
 														FullNameDocument, StringTable.SmartRecipeError_ExceededDigits));

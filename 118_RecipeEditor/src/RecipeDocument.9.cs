@@ -279,7 +279,7 @@ namespace RecipeEditor
             {
                 // A failure to open or parse is logged and the method returns null, as it does for
                 // an empty file name.
-                RuntimeLogger.Log(LogLevel.MessageSeverity.ERROR, RuntimeSource.RECIPE, string.Format(StringTable.RecipeDocument_ErrorLoadingDocument, Name), e);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Recipe, string.Format(StringTable.RecipeDocument_ErrorLoadingDocument, Name), e);
             }
             finally
             {

@@ -203,7 +203,7 @@ namespace RecipeEditor
                 }
                 catch (Exception)
                 {
-                    Logger.Log(LogLevel.MessageSeverity.Critical, string.Format(StringTable.RecipeView_SaveDocException, strPath));
+                    Logger.Log(LogLevel.MessageSeverity.CriticalError, string.Format(StringTable.RecipeView_SaveDocException, strPath));
                 }
             }
             else

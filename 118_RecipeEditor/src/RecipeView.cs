@@ -174,7 +174,7 @@ namespace RecipeEditor
             // treated as a missing file; a missing file only logs an error and does not stop the
             // view.
             if (!System.IO.File.Exists(((RecipeDocument)Document).Path.ToString()))
-                RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.Core, StringTable.RecipeDocument_ErrorFileNotFound);
+                RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.System, StringTable.RecipeDocument_ErrorFileNotFound);
         }
 
         public void ValidateRows()

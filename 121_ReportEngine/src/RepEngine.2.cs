@@ -19,7 +19,7 @@ namespace ReportEngine
         /// </summary>
         protected override void Starting()
         {
-            RuntimeLogger.Log(LogLevel.MessageSeverity.Info, RuntimeSource.ReportEngine, string.Format(StringTable.StartingEngine, "Report"));
+            RuntimeLogger.Log(LogLevel.MessageSeverity.Info, RuntimeSource.Reports, string.Format(StringTable.StartingEngine, "Report"));
             base.Starting();
             LoadAllReports();
 
@@ -35,7 +35,7 @@ namespace ReportEngine
                     SubscribeReport(reportDocument);
             }
 
-            RuntimeLogger.Log(LogLevel.MessageSeverity.Info, RuntimeSource.ReportEngine, string.Format(StringTable.StartedEngine, "Report"));
+            RuntimeLogger.Log(LogLevel.MessageSeverity.Info, RuntimeSource.Reports, string.Format(StringTable.StartedEngine, "Report"));
         }
 
         // Kept apart from Starting: its calls name WPF types, which Linux lacks, and a project

@@ -661,14 +661,14 @@ namespace ReportEngine
 
         protected override void Reloading()
         {
-            RuntimeLogger.Log(LogLevel.MessageSeverity.Info, RuntimeSource.ReportEngine, string.Format(StringTable.ReloadingEngine, "Report"));
+            RuntimeLogger.Log(LogLevel.MessageSeverity.Info, RuntimeSource.Reports, string.Format(StringTable.ReloadingEngine, "Report"));
             base.Reloading();
-            RuntimeLogger.Log(LogLevel.MessageSeverity.Info, RuntimeSource.ReportEngine, string.Format(StringTable.ReloadedEngine, "Report"));
+            RuntimeLogger.Log(LogLevel.MessageSeverity.Info, RuntimeSource.Reports, string.Format(StringTable.ReloadedEngine, "Report"));
         }
 
         protected override void Stopping()
         {
-            RuntimeLogger.Log(LogLevel.MessageSeverity.Info, RuntimeSource.ReportEngine, string.Format(StringTable.StoppingEngine, "Report"));
+            RuntimeLogger.Log(LogLevel.MessageSeverity.Info, RuntimeSource.Reports, string.Format(StringTable.StoppingEngine, "Report"));
             // Every trigger is unsubscribed before the maps are cleared, since unsubscribing reads
             // tagEvents.
             using (var enumerator = reports.Values.GetEnumerator())
@@ -687,7 +687,7 @@ namespace ReportEngine
 
             tagEvents.Clear();
             base.Stopping();
-            RuntimeLogger.Log(LogLevel.MessageSeverity.Info, RuntimeSource.ReportEngine, string.Format(StringTable.StoppedEngine, "Report"));
+            RuntimeLogger.Log(LogLevel.MessageSeverity.Info, RuntimeSource.Reports, string.Format(StringTable.StoppedEngine, "Report"));
         }
 
         #endregion

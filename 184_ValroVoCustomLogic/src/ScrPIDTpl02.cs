@@ -678,7 +678,7 @@ namespace ValroVo.CustomLogic
 
 		public void OnWhile(ILogicalUnit sender)
 		{
-			RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Trace, RuntimeSource.AppEngine, "The function 'OnWhile' in 'ScrPIDTpl02' has compilation errors");
+			RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Debug, RuntimeSource.System, "The function 'OnWhile' in 'ScrPIDTpl02' has compilation errors");
 		}
 
 		/// <summary>

@@ -512,7 +512,7 @@ namespace ValroVo.CustomLogic
 
         public void OnWhile(ILogicalUnit sender)
         {
-            RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Warning, RuntimeSource.Logic,  "The function 'OnWhile' in 'ScrPIDTpl03' has compilation errors");
+            RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Warning, RuntimeSource.FunctionLibrary,  "The function 'OnWhile' in 'ScrPIDTpl03' has compilation errors");
         }
 
         /// <summary>

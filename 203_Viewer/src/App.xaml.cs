@@ -246,7 +246,7 @@ namespace Viewer
         {
             if (m_mainWindow != null && m_mainWindow.IsConnected)
             {
-                RuntimeLogger.Log(LogLevel.MessageSeverity.Alert, RuntimeSource.Calc, e.Exception);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Viewer, e.Exception);
             }
         }
         private void CloseAndShutdown()

@@ -192,7 +192,7 @@ namespace Viewer
 
                 if (runtimeRunning)
                 {
-                    RuntimeLogger.Log(MessageSeverity.Information, RuntimeSource.RemoteViewer, string.Format(Internationalization.StringTable.RemoteViewer_Disconnected, NetworkHelper.LocalMachineName, NetworkHelper.LocalIPAddress, Port));
+                    RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.Viewer, string.Format(Internationalization.StringTable.RemoteViewer_Disconnected, NetworkHelper.LocalMachineName, NetworkHelper.LocalIPAddress, Port));
                 }
 
                 ConfigSuite.RuntimeConfiguration.Program.IsRuntime = false;

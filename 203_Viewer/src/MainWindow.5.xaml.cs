@@ -79,7 +79,7 @@ namespace Viewer
                 if (!returnIfNoTranslationFound)
                 {
                     RuntimeLogger.Log(LogLevel.MessageSeverity.Warning,
-                                                    RuntimeSource.ContentManagement,
+                                                    RuntimeSource.System,
                                                     StringTable.SVApplications_GetTranslation_LanguageDocumentNotFound);
                 }
                 return stringInEnglish;
@@ -99,7 +99,7 @@ namespace Viewer
                 if (!languageDoc.IsLanguageEnabled)
                 {
                     RuntimeLogger.Log(LogLevel.MessageSeverity.Warning,
-                                                    RuntimeSource.ContentManagement,
+                                                    RuntimeSource.System,
                                                     StringTable.SVApplications_GetTranslation_TargetLanguageEmpty);
                     return stringInEnglish;
                 }

@@ -188,7 +188,7 @@ namespace Viewer
                 AbstractEngine.Unpause();
 
                 string info = string.Format(StringTable.RemoteViewer_Connected, NetworkHelper.LocalMachineName, NetworkHelper.LocalIPAddress, Port);
-                RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.info, RuntimeSource.ViewerSplashForm, info);
+                RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Info, RuntimeSource.Viewer, info);
 
                 #region update the project settings
                 HelpersServiceClients.CheckProjectSettingsChanged();
@@ -234,7 +234,7 @@ namespace Viewer
                 UpdateSplashDescription(e.Message);
                 Thread.Sleep(3000);
                 CloseSplash();
-                RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.info, RuntimeSource.ViewerSplashForm, string.Format(StringTable.Viewer_Connect_Exception, e.Message));
+                RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Info, RuntimeSource.Viewer, string.Format(StringTable.Viewer_Connect_Exception, e.Message));
             }
         }
         #endregion

@@ -34,7 +34,7 @@ namespace WebAppServerApi
             {
                 sMessage = "Failed to start the WebApi Server. Exception: " + ex.Message;
                 Console.WriteLine(sMessage);
-                Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.WebApi, sMessage);
+                Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.Web, sMessage);
             }
         }
 
@@ -93,7 +93,7 @@ namespace WebAppServerApi
                                         if (string.IsNullOrEmpty(ConfigSuite.ProjectSettings.ProjectSettingsHandler.PathCrt))
                                         {
                                             sMessage = "Failed to start the WebApi Server. Please make sure the certificate is selected.";
-                                            Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.WebApi, sMessage);
+                                            Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.Web, sMessage);
                                             Console.WriteLine(sMessage);
                                             // Returning here leaves this endpoint as plain HTTP
                                             // even though HTTPS was requested; startup is not
@@ -103,7 +103,7 @@ namespace WebAppServerApi
                                         if (string.IsNullOrEmpty(ConfigSuite.ProjectSettings.ProjectSettingsHandler.PathKey))
                                         {
                                             sMessage = "Failed to start the WebApi Server. Please make sure the certificate is selected.";
-                                            Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.WebApi, sMessage);
+                                            Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.Web, sMessage);
                                             Console.WriteLine(sMessage);
                                             return;
                                         }
@@ -114,7 +114,7 @@ namespace WebAppServerApi
                                         if (string.IsNullOrEmpty(ConfigSuite.ProjectSettings.ProjectSettingsHandler.PathPfx))
                                         {
                                             sMessage = "Failed to start the WebApi Server. Please make sure the certificate is selected.";
-                                            Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.WebApi, sMessage);
+                                            Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.Web, sMessage);
                                             Console.WriteLine(sMessage);
                                             return;
                                         }
@@ -123,7 +123,7 @@ namespace WebAppServerApi
                                     else
                                     {
                                         sMessage = "Failed to start the WebApi Server. Please check the configuration.";
-                                        Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.WebApi, sMessage);
+                                        Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.Web, sMessage);
                                         Console.WriteLine(sMessage);
                                         return;
                                     }

@@ -48,7 +48,7 @@ namespace RecipeEngine
 
         protected override void Starting()
         {
-            RuntimeLogger.Log(MessageSeverity.Information, RuntimeSource.Recipe, string.Format(StringTable.StartingEngine, EngineName));
+            RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.Recipe, string.Format(StringTable.StartingEngine, EngineName));
             RecipeUtil.RecipeEngine = this;
             try
             {
@@ -76,7 +76,7 @@ namespace RecipeEngine
                 RuntimeLogger.Log(MessageSeverity.Error, new MessageData(e, TrueEngineName));
             }
             base.Starting();
-            RuntimeLogger.Log(MessageSeverity.Information, RuntimeSource.Recipe, string.Format(StringTable.StartedEngine, EngineName));
+            RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.Recipe, string.Format(StringTable.StartedEngine, EngineName));
         }
 
         protected override void Stopping()

@@ -63,18 +63,18 @@ namespace RuleBasedSystemAdvancedEngine
 
         protected override void Starting()
         {
-            RuntimeLogger.Log(MessageSeverity.normal, RuntimeSource.engine, string.Format(StringTable.StartingEngine, "Rule Based Advanced System"));
+            RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.System, string.Format(StringTable.StartingEngine, "Rule Based Advanced System"));
 
             base.Starting();
             LoadConfig();
             Register(true);
 
-            RuntimeLogger.Log(MessageSeverity.normal, RuntimeSource.engine, string.Format(StringTable.StartedEngine, "Rule Based Advanced System"));
+            RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.System, string.Format(StringTable.StartedEngine, "Rule Based Advanced System"));
         }
 
         protected override void Stopping()
         {
-            RuntimeLogger.Log(MessageSeverity.normal, RuntimeSource.engine, string.Format(StringTable.StoppingEngine, "Rule Based Advanced System"));
+            RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.System, string.Format(StringTable.StoppingEngine, "Rule Based Advanced System"));
 
             Register(false);
             lock (_lock)
@@ -85,7 +85,7 @@ namespace RuleBasedSystemAdvancedEngine
                 }
             }
 
-            RuntimeLogger.Log(MessageSeverity.normal, RuntimeSource.engine, string.Format(StringTable.StoppedEngine, "Rule Based Advanced System"));
+            RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.System, string.Format(StringTable.StoppedEngine, "Rule Based Advanced System"));
         }
 
         /// <summary>

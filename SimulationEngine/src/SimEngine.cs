@@ -53,13 +53,13 @@ namespace SimulationEngine
 
         protected override void Starting()
         {
-            RuntimeLogger.Log(MessageSeverity.Information, RuntimeSource.Driver, string.Format(StringTable.StartingEngine, EngineName));
+            RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.Driver, string.Format(StringTable.StartingEngine, EngineName));
             TagManager.RegisterCollectionChanged(ListenerRule, OnTagCollectionChanged);
             foreach (ITypeString tag in TagManager.RetrieveEngineTags(ListenerRule))
                 AddTag(tag as ITag);
 
             base.Starting();
-            RuntimeLogger.Log(MessageSeverity.Information, RuntimeSource.Driver, string.Format(StringTable.StartedEngine, EngineName));
+            RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.Driver, string.Format(StringTable.StartedEngine, EngineName));
         }
 
         protected override void Stopping()

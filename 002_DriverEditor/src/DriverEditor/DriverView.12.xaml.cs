@@ -38,7 +38,7 @@ namespace DriverEditor
 
             switch (m_oDocument.Type)
             {
-                case Kernel.Helpers.DriverTypes.MODBUS_TAG_GRID:
+                case Kernel.Helpers.DriverTypes.Modbus:
                     {
                         item = new TagsGridDriverItem(driverItemName);
                         ((TagsGridDriverItem)item).DisabledValues = disabledColumnValues;
@@ -265,7 +265,7 @@ namespace DriverEditor
 
             switch (m_oDocument.Type)
             {
-                case Kernel.Helpers.DriverTypes.MODBUS_TAG_GRID:
+                case Kernel.Helpers.DriverTypes.Modbus:
                     // For other document types the item stays counted as empty, so no new row is
                     // added.
                     if (!((TagsGridDriverItem)item).IsEmpty())

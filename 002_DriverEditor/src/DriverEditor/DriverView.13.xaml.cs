@@ -272,7 +272,7 @@ namespace DriverEditor
             {
                 // Any lookup error is logged and the method falls through to return false, so a
                 // failure is reported as not configured.
-                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.DatabaseContentChange, "Driver Tag configuration -- ", ex);
+                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Driver, "Driver Tag configuration -- ", ex);
             }
             finally
             {

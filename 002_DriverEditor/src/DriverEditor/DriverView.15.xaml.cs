@@ -187,7 +187,7 @@ namespace DriverEditor
 				}
 				catch (Exception oE)
 				{
-					RuntimeLogger.Log(LogLevel.MessageSeverity.warning, RuntimeSource.DriverEditor, "Driver Update communication -- ", oE);
+					RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.Driver, "Driver Update communication -- ", oE);
 				}
 			}
 			foundtags.Dispose();

@@ -82,7 +82,7 @@ namespace DriverEditor
 
                         newItem = null;
 
-                        if (m_oDocument.Type == DriverTypes.S7)
+                        if (m_oDocument.Type == DriverTypes.Siemens)
                         {
                             if (m_oDocument.NeedRecompileDll)
                             {
@@ -129,7 +129,7 @@ namespace DriverEditor
 
                             newItem = null;
 
-                            if (m_oDocument.Type == DriverTypes.S7)
+                            if (m_oDocument.Type == DriverTypes.Siemens)
                             {
                                 newItem = new TagsGridDriverItem(dynamicVector.Comm, dynamicVector.AtomicName);
                             }
@@ -162,7 +162,7 @@ namespace DriverEditor
                         // GetVectorFullName, not under their own member name.
                         newItem = null;
 
-                        if (m_oDocument.Type == DriverTypes.S7)
+                        if (m_oDocument.Type == DriverTypes.Siemens)
                         {
                             newItem = new TagsGridDriverItem(tag.Comm, vectorName);
                         }

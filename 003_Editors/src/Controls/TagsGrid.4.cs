@@ -238,7 +238,7 @@ namespace Editors.Controls
                 // "pump1". A missing name is logged, not restored.
                 if ((oTagsList.ToList<TagsListItem>().Find(t => t.Tag.ToUpper() == upperTag)) == null)
                 {
-                    Logger.Log(MessageSeverity.Information, new MessageData(string.Format(StringTable.DriverView_TagHasBeenRemoved, "@" + repTag, currentGroup), currentGroup));
+                    Logger.Log(MessageSeverity.Info, new MessageData(string.Format(StringTable.DriverView_TagHasBeenRemoved, "@" + repTag, currentGroup), currentGroup));
                 }
             }
         }

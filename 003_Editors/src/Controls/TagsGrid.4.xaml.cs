@@ -224,7 +224,7 @@ namespace Editors.Controls
                 {
                     // Any failure while updating is logged and swallowed so one bad row does not
                     // stop the grid update.
-                    RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, RuntimeSource.Editors, "Driver Update communication -- ", ex);
+                    RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, RuntimeSource.System, "Driver Update communication -- ", ex);
                 }
             }
 

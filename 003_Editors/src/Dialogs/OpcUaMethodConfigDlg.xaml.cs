@@ -18,10 +18,10 @@ namespace Editors.Dialogs
             // With null info, no list is bound and both grids keep their default visibility.
             if (info != null)
             {
-                // Items whose MethodType is neither AttributeItem nor ReturnItem go into neither
+                // Items whose MethodType is neither Input nor Output go into neither
                 // list.
-                methodInputs = info.Where(mi => mi.MethodType == OpcUaMethodItemType.AttributeItem).ToList();
-                methodOutputs = info.Where(mi => mi.MethodType == OpcUaMethodItemType.ReturnItem).ToList();
+                methodInputs = info.Where(mi => mi.MethodType == OpcUaMethodItemType.Input).ToList();
+                methodOutputs = info.Where(mi => mi.MethodType == OpcUaMethodItemType.Output).ToList();
 
                 ConfigInputs();
                 ConfigOutputs();

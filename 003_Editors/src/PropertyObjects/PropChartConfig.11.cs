@@ -271,7 +271,7 @@ namespace Editors.PropertyObjects
                                         }
                                         catch (System.Exception ex)
                                         {
-                                            Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.ERROR, Kernel.Messages.RuntimeSource.PROJECT, ex);
+                                            Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.System, ex);
                                         }
                                     }
                                     else
@@ -430,7 +430,7 @@ namespace Editors.PropertyObjects
                                 }
                                 catch (System.Exception ex)
                                 {
-                                    Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.ERROR, Kernel.Messages.RuntimeSource.PROJECT, ex);
+                                    Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.System, ex);
                                 }
                             }
                             else
@@ -550,7 +550,7 @@ namespace Editors.PropertyObjects
                                             // int range, and only that point is skipped.
                                             String message = string.Format(ConfigSuite.Internationalization.StringTable.Chart_FloatToInt,
                                                                         int.MinValue, int.MaxValue);
-                                            Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.ERROR, Kernel.Messages.RuntimeSource.PROJECT, message, ex);
+                                            Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.System, message, ex);
                                         }
                                     }
                                 }
@@ -783,8 +783,8 @@ namespace Editors.PropertyObjects
                                     catch (System.Exception ex)
                                     {
                                         String message = string.Format(ConfigSuite.Internationalization.StringTable.Chart_FloatToInt, int.MinValue, int.MaxValue);
-                                        Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.ERROR,
-                                                                            Kernel.Messages.RuntimeSource.PROJECT, message, ex);
+                                        Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error,
+                                                                            Kernel.Messages.RuntimeSource.System, message, ex);
                                     }
                                 }
                                 else
@@ -797,7 +797,7 @@ namespace Editors.PropertyObjects
                                     data[0][1] = 0;
 
                                     String message = string.Format(ConfigSuite.Internationalization.StringTable.Graphics_Chart_AxisLengthDoesntMatch, s.NameSerie);
-                                    this.ToLog.Add(new object[] { ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.ERROR, message });
+                                    this.ToLog.Add(new object[] { ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, message });
                                 }
                             }
 

@@ -1059,7 +1059,7 @@ namespace Editors.PropertyObjects
                 }
                 catch
                 {
-                    RuntimeLogger.Log(MessageSeverity.WARN, RuntimeSource.Screen, ConfigSuite.Internationalization.StringTable.InvalidFilter_DateTime);
+                    RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.Graphics, ConfigSuite.Internationalization.StringTable.InvalidFilter_DateTime);
                     return formattedFilter;
                 }
             }
@@ -1347,7 +1347,7 @@ namespace Editors.PropertyObjects
         {
             if (!ConfigSuite.RuntimeConfiguration.Program.IsRuntime)
             {
-                Logger.Log(MessageSeverity.WARN, error);
+                Logger.Log(MessageSeverity.Warning, error);
                 return;
             }
 

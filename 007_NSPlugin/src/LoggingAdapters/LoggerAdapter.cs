@@ -8,7 +8,7 @@ namespace LoggingAdapters
     {
         public void Log(string message)
         {
-            RuntimeLogger.Log(LogLevel.MessageSeverity.Debug, RuntimeSource.OPCUAServer, message);
+            RuntimeLogger.Log(LogLevel.MessageSeverity.Debug, RuntimeSource.OPCUA_Server, message);
         }
     }
 }

@@ -673,7 +673,7 @@ namespace NSPlugin
                     }
                     catch (Exception ex)
                     {
-                        RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.ERROR, new MessageData(ex, "PHIOPCServer.ProcessEvent"));
+                        RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, new MessageData(ex, "PHIOPCServer.ProcessEvent"));
                     }
                     return;
                 }
@@ -695,7 +695,7 @@ namespace NSPlugin
                 if (value == null || write_time == null || quality == null)
                 {
                     string message = ConfigSuite.Internationalization.StringTable.OPCServer_ProcesseEventError;                        
-                    RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.ERROR, RuntimeSource.ENGINE, string.Format(message, key.Name));
+                    RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, RuntimeSource.System, string.Format(message, key.Name));
                     return;
                 }
 

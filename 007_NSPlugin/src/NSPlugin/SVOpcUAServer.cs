@@ -45,7 +45,7 @@ namespace NSPlugin
                     return;
                 }
 
-                RuntimeLogger.Log(LogLevel.MessageSeverity.INFO, Kernel.Messages.RuntimeSource.OPCUAServer, StringTable.OPCUAServer_Started);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Info, Kernel.Messages.RuntimeSource.OPCUA_Server, StringTable.OPCUAServer_Started);
 
                 playTimer = new System.Timers.Timer(1000);
                 // Elapsed is raised on a thread-pool thread every 1000 ms, replaying one row per
@@ -71,7 +71,7 @@ namespace NSPlugin
             {
                 string errDesc = string.Format(StringTable.OpcUaServer_FailureStopped, e.Message);
 
-                RuntimeLogger.Log(LogLevel.MessageSeverity.ERROR, Kernel.Messages.RuntimeSource.OPCUAServer, e.Message);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.OPCUA_Server, e.Message);
             }
         }
     }

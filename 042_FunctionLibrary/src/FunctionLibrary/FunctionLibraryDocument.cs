@@ -497,12 +497,12 @@ namespace FunctionLibrary
 
 				if( isValid == false || validNumber == false )
 				{
-					if( reserved.Error == ReservedWordsErrors.Reserved_Word )
+					if( reserved.Error == ReservedWordsErrors.KeyWords )
 					{
 						WPFHelpers.MockHelper.Mock.notification.Show(ProjectSettingsHandler.IsUnitTest ? null : System.Windows.Application.Current.MainWindow, string.Format(StringTable.SaveFile_InvalidKeyWord, name),
 							StringTable.Invalid_DocumentName, MessageBoxButton.OK, MessageBoxImage.Error );
 					}
-					else if( reserved.Error == ReservedWordsErrors.Object_Name )
+					else if( reserved.Error == ReservedWordsErrors.ObjectsName )
 					{
 						WPFHelpers.MockHelper.Mock.notification.Show(ProjectSettingsHandler.IsUnitTest ? null : System.Windows.Application.Current.MainWindow, string.Format(StringTable.SaveFile_InvalidKeyWord_Object, name),
 							StringTable.Invalid_DocumentName, MessageBoxButton.OK, MessageBoxImage.Error);
@@ -604,12 +604,12 @@ namespace FunctionLibrary
 		public override Dictionary<ReservedWordsErrors, List<string>> UpdateReservedWords( )
 		{
 			Dictionary<ReservedWordsErrors, List<string>> l = new Dictionary<ReservedWordsErrors, List<string>>( );
-			l.Add( ReservedWordsErrors.Object_Name, new List<string>( ) );
+			l.Add( ReservedWordsErrors.ObjectsName, new List<string>( ) );
 			foreach( FunctionLibraryElement s in functionLibElements )
 			{
-				if( !l[ReservedWordsErrors.Object_Name].Contains( s.FunctionName ) )
+				if( !l[ReservedWordsErrors.ObjectsName].Contains( s.FunctionName ) )
 				{
-					l[ReservedWordsErrors.Object_Name].Add( s.FunctionName );
+					l[ReservedWordsErrors.ObjectsName].Add( s.FunctionName );
 				}
 			}
 			return l;

@@ -214,7 +214,7 @@ namespace FunctionLibrary
                     FunctionLibraryManager.RaiseValidatingProgressBarUpdate();
                     foreach (MessageData messageData2 in FunctionLibraryManager.LogMessages)
                     {
-                        Logger.Log(MessageSeverity.LEVEL_2, messageData2);
+                        Logger.Log(MessageSeverity.Warning, messageData2);
                     }
                     // Cleared after forwarding so the same messages are not logged twice by a
                     // later run.
@@ -224,7 +224,7 @@ namespace FunctionLibrary
                     if (state.Document2 != null && !state.Document2.HasError)
                     {
                         messageData = new MessageData(StringTable.Verify_Complete, documentName);
-                        Logger.Log(MessageSeverity.LEVEL_3, messageData);
+                        Logger.Log(MessageSeverity.Info, messageData);
                         state.IsValid = true;
                     }
                 }
@@ -252,7 +252,7 @@ namespace FunctionLibrary
             }
             catch (Exception ex)
             {
-                Logger.Log(MessageSeverity.LEVEL_1, ex);
+                Logger.Log(MessageSeverity.Error, ex);
             }
             finally
             {

@@ -63,7 +63,7 @@ namespace FunctionLibrary
             if (ImportWindow.DialogResult)
             {
                 CustomMessageBox.Show(ConfigSuite.Internationalization.StringTable.ImportFunctionLibrary_Success_Message, ConfigSuite.Internationalization.StringTable.ImportFunctionLibrary_Success_Message, MessageBoxButton.OK, MessageBoxImage.Information);
-                Kernel.Helpers.Logger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Information, ConfigSuite.Internationalization.StringTable.ImportFunctionLibrary_Success_Message);
+                Kernel.Helpers.Logger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Info, ConfigSuite.Internationalization.StringTable.ImportFunctionLibrary_Success_Message);
                 // The library is reloaded so the imported functions appear.
                 ReloadFunctionLibrary();
             }
@@ -107,7 +107,7 @@ namespace FunctionLibrary
                 SW.Dispose();
 
                 CustomMessageBox.Show(ConfigSuite.Internationalization.StringTable.ExportFunctionLibrary_Success_Message, ConfigSuite.Internationalization.StringTable.ExportFunctionLibrary_Success_Title, MessageBoxButton.OK, MessageBoxImage.Information);
-                Kernel.Helpers.Logger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Information, ConfigSuite.Internationalization.StringTable.ExportFunctionLibrary_Success_Message);
+                Kernel.Helpers.Logger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Info, ConfigSuite.Internationalization.StringTable.ExportFunctionLibrary_Success_Message);
             }
         }
 

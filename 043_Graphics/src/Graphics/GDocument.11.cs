@@ -53,7 +53,7 @@ namespace Graphics
               }
               else
               {
-                RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.GraphLog, string.Format(StringTable.GraphicDoesNotHaveScreenTag, Name, kvp.Key));
+                RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.History, string.Format(StringTable.GraphicDoesNotHaveScreenTag, Name, kvp.Key));
               }
             }
             else
@@ -64,7 +64,7 @@ namespace Graphics
               }
               else
               {
-                RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.GraphLog, string.Format(StringTable.GraphicDoesNotHaveScreenTag, Name, kvp.Key));
+                RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.History, string.Format(StringTable.GraphicDoesNotHaveScreenTag, Name, kvp.Key));
               }
             }
           }
@@ -183,7 +183,7 @@ namespace Graphics
 
       string parentName = userObject.ParentSecurity is GDocument parentDocument ? parentDocument.Name : "";
       string message = string.Format(StringTable.Template_OnTagChangedDebugLog, userObject.Name.Text, parentName, item.Name);
-      RuntimeLogger.Log(MessageSeverity.Debug, RuntimeSource.GraphLog, message);
+      RuntimeLogger.Log(MessageSeverity.Debug, RuntimeSource.History, message);
     }
   }
 }

@@ -67,7 +67,7 @@ public partial class GDocument : AbstractDocument, IGDocumentWrapper, IGraphicSe
         catch (System.ApplicationException e)
         {
             Logger.Log(
-                ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.ERROR,
+                ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error,
                 new MessageData(e, FullNameDocument, GetEditorReference()));
         }
 

@@ -90,7 +90,7 @@ namespace Graphics
 						else
 						{
 							m_oGOCreateTool.Finalize(false, null);
-							Logger.Log(LogLevel.MessageSeverity.WARNING, new MessageData(StringTable.GView_SinglePointObjectError, _document.FullNameDocument, null, _document.Path, _document.GetEditorReference()));
+							Logger.Log(LogLevel.MessageSeverity.Warning, new MessageData(StringTable.GView_SinglePointObjectError, _document.FullNameDocument, null, _document.Path, _document.GetEditorReference()));
 						}
 
 						// Stops the automatic resizing timer that may still be running from the
@@ -183,7 +183,7 @@ namespace Graphics
 				else
 				{
 					m_oGOCreateTool.Finalize(false, null);
-					Logger.Log(LogLevel.MessageSeverity.WARNING, new MessageData(StringTable.GView_SinglePointObjectError, _document.FullNameDocument, null, _document.Path, _document.GetEditorReference()));
+					Logger.Log(LogLevel.MessageSeverity.Warning, new MessageData(StringTable.GView_SinglePointObjectError, _document.FullNameDocument, null, _document.Path, _document.GetEditorReference()));
 				}
 
 				// The ribbon cleanup runs after finalizing here, whereas the right-click path runs

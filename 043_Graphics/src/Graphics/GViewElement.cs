@@ -549,7 +549,7 @@ namespace Graphics
                         //If there is an error message show it
                         if (!string.IsNullOrEmpty(m_sError))
                         {
-                            var severity = ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.ERROR;
+                            var severity = ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error;
                             var message = new MessageData(m_sError, ParentDocument != null ? ParentDocument.Name : Name.Text);
                             Logger.Log(severity, message);
                         }
@@ -564,7 +564,7 @@ namespace Graphics
 
                 // Unlike the branch above, this call reads ParentDocument without a null check, so
                 // it needs a parent document.
-                Logger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.ERROR, new MessageData(m_sError, ParentDocument.FullNameDocument, null, ParentDocument.Path, ex, ParentDocument.GetEditorReference()));
+                Logger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, new MessageData(m_sError, ParentDocument.FullNameDocument, null, ParentDocument.Path, ex, ParentDocument.GetEditorReference()));
                 bOK = false;
                 return bOK;
             }

@@ -147,17 +147,17 @@ namespace MultiTagViewerScripts
         /// </summary>
         public void Remove()
         {
-            RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.WARNING, Kernel.Messages.RuntimeSource.ScirpSdkGrpahics, ConfigSuite.Internationalization.StringTable.MTV_Script_Remove_Deprecated);
+            RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Warning, Kernel.Messages.RuntimeSource.FunctionLibrary, ConfigSuite.Internationalization.StringTable.MTV_Script_Remove_Deprecated);
         }
 
         public void Add(string property, object value)
         {
-            RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.WARNING, Kernel.Messages.RuntimeSource.ScirpSdkGrpahics, ConfigSuite.Internationalization.StringTable.MTV_Script_Add_Deprecated);
+            RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Warning, Kernel.Messages.RuntimeSource.FunctionLibrary, ConfigSuite.Internationalization.StringTable.MTV_Script_Add_Deprecated);
         }
 
         public void Add(Dictionary<string, object> properties)
         {
-            RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.WARNING, Kernel.Messages.RuntimeSource.ScirpSdkGrpahics, ConfigSuite.Internationalization.StringTable.MTV_Script_Add_Deprecated);
+            RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Warning, Kernel.Messages.RuntimeSource.FunctionLibrary, ConfigSuite.Internationalization.StringTable.MTV_Script_Add_Deprecated);
         }
 
         public void Filter(string property, object value)

@@ -55,7 +55,7 @@ namespace UserObjectScripting
                     }
 
                     string runtimeMessage = string.Format(StringTable.InvalidGraphicObjectMinWidthException_Number, text, ((AbstractGObject)userObject).Name.Text, "1");
-                    RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, RuntimeSource.ENGINE, runtimeMessage);
+                    RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, RuntimeSource.System, runtimeMessage);
                     ((AbstractGObject)userObject).Component.Width = 0;
                 }
 
@@ -130,7 +130,7 @@ namespace UserObjectScripting
                     }
 
                     string runtimeMessage = string.Format(StringTable.InvalidGraphicObjectMinHeightException_Number, text, ((AbstractGObject)userObject).Name.Text, "1");
-                    RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, RuntimeSource.ENGINE, runtimeMessage);
+                    RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, RuntimeSource.System, runtimeMessage);
                     ((AbstractGObject)userObject).Component.Height = 0;
                 }
 

@@ -206,7 +206,7 @@ namespace Kernel.Alarm
                         }
                         catch (Exception e)
                         {
-                            RuntimeLogger.Log(MessageSeverity.Severe, RuntimeSource.Alarm, e);
+                            RuntimeLogger.Log(MessageSeverity.CriticalError, RuntimeSource.Alarm, e);
                         }
                     }
                     // If both parses fail, the logged entry is stored under the value the failed

@@ -50,7 +50,7 @@ namespace Kernel.AppClient
             catch (Exception ex)
             {
                 _auditClient = null;
-                RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.error, RuntimeSource.Audit, "AuditClient.Read exception:" + ex.Message);
+                RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, RuntimeSource.Audit, "AuditClient.Read exception:" + ex.Message);
                 return new List<List<object>>();
             }
         }

@@ -56,7 +56,7 @@ namespace Kernel.AppClient
                 // both a server refusal and a failed call, so callers cannot tell them apart.
                 client = null;
 
-                Kernel.Helpers.Logger.Log(LogLevel.MessageSeverity.CRITICAL, ex, "DriversClientHelper.Create");
+                Kernel.Helpers.Logger.Log(LogLevel.MessageSeverity.CriticalError, ex, "DriversClientHelper.Create");
                 return false;
             }
         }
@@ -82,7 +82,7 @@ namespace Kernel.AppClient
                 hasDeleted = false;
                 client = null;
 
-                Kernel.Helpers.Logger.Log(LogLevel.MessageSeverity.CRITICAL, ex, "DriversClientHelper.Delete");
+                Kernel.Helpers.Logger.Log(LogLevel.MessageSeverity.CriticalError, ex, "DriversClientHelper.Delete");
             }
 
             return hasDeleted;
@@ -143,7 +143,7 @@ namespace Kernel.AppClient
             {
                 client = null;
 
-                Kernel.Helpers.Logger.Log(LogLevel.MessageSeverity.CRITICAL, ex, "DriversClientHelper.AppendTags");
+                Kernel.Helpers.Logger.Log(LogLevel.MessageSeverity.CriticalError, ex, "DriversClientHelper.AppendTags");
                 return false;
             }
         }
@@ -164,7 +164,7 @@ namespace Kernel.AppClient
             {
                 client = null;
 
-                Kernel.Helpers.Logger.Log(LogLevel.MessageSeverity.CRITICAL, ex, "DriversClientHelper.RemoveTags");
+                Kernel.Helpers.Logger.Log(LogLevel.MessageSeverity.CriticalError, ex, "DriversClientHelper.RemoveTags");
                 return false;
             }
         }
@@ -190,7 +190,7 @@ namespace Kernel.AppClient
                 hasSetted = false;
                 client = null;
 
-                Kernel.Helpers.Logger.Log(LogLevel.MessageSeverity.CRITICAL, ex, "DriversClientHelper.SetTriggerOnRead");
+                Kernel.Helpers.Logger.Log(LogLevel.MessageSeverity.CriticalError, ex, "DriversClientHelper.SetTriggerOnRead");
             }
 
             return hasSetted;
@@ -217,7 +217,7 @@ namespace Kernel.AppClient
                 hasSetted = false;
                 client = null;
 
-                Kernel.Helpers.Logger.Log(LogLevel.MessageSeverity.CRITICAL, ex, "DriversClientHelper.SetRefreshTimeOnRead");
+                Kernel.Helpers.Logger.Log(LogLevel.MessageSeverity.CriticalError, ex, "DriversClientHelper.SetRefreshTimeOnRead");
             }
 
             return hasSetted;
@@ -244,7 +244,7 @@ namespace Kernel.AppClient
                 hasSetted = false;
                 client = null;
 
-                Kernel.Helpers.Logger.Log(LogLevel.MessageSeverity.CRITICAL, ex, "DriversClientHelper.SetTriggerOnWrite");
+                Kernel.Helpers.Logger.Log(LogLevel.MessageSeverity.CriticalError, ex, "DriversClientHelper.SetTriggerOnWrite");
             }
 
             return hasSetted;
@@ -270,7 +270,7 @@ namespace Kernel.AppClient
                 hasSetted = false;
                 client = null;
 
-                Kernel.Helpers.Logger.Log(LogLevel.MessageSeverity.CRITICAL, ex, "DriversClientHelper.SetTagChangedOnWrite");
+                Kernel.Helpers.Logger.Log(LogLevel.MessageSeverity.CriticalError, ex, "DriversClientHelper.SetTagChangedOnWrite");
             }
 
             return hasSetted;
@@ -292,7 +292,7 @@ namespace Kernel.AppClient
             {
                 client = null;
 
-                Kernel.Helpers.Logger.Log(LogLevel.MessageSeverity.CRITICAL, ex, "DriversClientHelper.GetDriverHeader");
+                Kernel.Helpers.Logger.Log(LogLevel.MessageSeverity.CriticalError, ex, "DriversClientHelper.GetDriverHeader");
                 // Null means the call failed, while an empty list is a valid answer from the
                 // service. Callers must check for null before using the result.
                 return null;
@@ -315,7 +315,7 @@ namespace Kernel.AppClient
             {
                 client = null;
 
-                Kernel.Helpers.Logger.Log(LogLevel.MessageSeverity.CRITICAL, ex, "DriversClientHelper.GetDriverTagsList");
+                Kernel.Helpers.Logger.Log(LogLevel.MessageSeverity.CriticalError, ex, "DriversClientHelper.GetDriverTagsList");
                 // Null signals failure here too, which sets it apart from a driver that has no
                 // tags.
                 return null;
@@ -344,7 +344,7 @@ namespace Kernel.AppClient
             {
                 client = null;
 
-                Kernel.Helpers.Logger.Log(LogLevel.MessageSeverity.CRITICAL, ex, "DriversClientHelper.SetDriverHeaders");
+                Kernel.Helpers.Logger.Log(LogLevel.MessageSeverity.CriticalError, ex, "DriversClientHelper.SetDriverHeaders");
                 // -1 is returned only when an exception is caught. Any other value is the status
                 // reported by the service.
                 return -1;
@@ -372,7 +372,7 @@ namespace Kernel.AppClient
             {
                 client = null;
 
-                Kernel.Helpers.Logger.Log(LogLevel.MessageSeverity.CRITICAL, ex, "DriversClientHelper.TagIntegration");
+                Kernel.Helpers.Logger.Log(LogLevel.MessageSeverity.CriticalError, ex, "DriversClientHelper.TagIntegration");
                 // -1 is returned only on an exception. Otherwise the service status is passed back
                 // as it came.
                 return -1;

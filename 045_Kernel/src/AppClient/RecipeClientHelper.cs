@@ -64,7 +64,7 @@ namespace Kernel.AppClient
                 // Any failure is only logged here and not rethrown, so the caller cannot tell
                 // whether the save went through.
                 _client = null;
-                Logger.Log(ProjectSettings.LogLevel.MessageSeverity.ERROR, ex, "RecipeClientHelper.Save");
+                Logger.Log(ProjectSettings.LogLevel.MessageSeverity.Error, ex, "RecipeClientHelper.Save");
             }
         }
 
@@ -83,7 +83,7 @@ namespace Kernel.AppClient
             catch (Exception ex)
             {
                 _client = null;
-                Logger.Log(ProjectSettings.LogLevel.MessageSeverity.ERROR, ex, "RecipeClientHelper.SaveEx");
+                Logger.Log(ProjectSettings.LogLevel.MessageSeverity.Error, ex, "RecipeClientHelper.SaveEx");
             }
 
         }
@@ -103,7 +103,7 @@ namespace Kernel.AppClient
             {
                 _client = null;
 
-                Logger.Log(ProjectSettings.LogLevel.MessageSeverity.ERROR, ex, "RecipeClientHelper.Load");
+                Logger.Log(ProjectSettings.LogLevel.MessageSeverity.Error, ex, "RecipeClientHelper.Load");
             }
         }
 
@@ -123,7 +123,7 @@ namespace Kernel.AppClient
             {
                 _client = null;
 
-                Logger.Log(ProjectSettings.LogLevel.MessageSeverity.ERROR, ex, "RecipeClientHelper.LoadEx");
+                Logger.Log(ProjectSettings.LogLevel.MessageSeverity.Error, ex, "RecipeClientHelper.LoadEx");
             }
         }
 
@@ -148,7 +148,7 @@ namespace Kernel.AppClient
 
                 // The log tag reads "Save" even though this is SaveSync. SaveExSync, LoadSync and
                 // LoadExSync use the same tag, so the log alone does not show which method failed.
-                Logger.Log(ProjectSettings.LogLevel.MessageSeverity.ERROR, ex, "RecipeClientHelper.Save");
+                Logger.Log(ProjectSettings.LogLevel.MessageSeverity.Error, ex, "RecipeClientHelper.Save");
 
                 return false;
             }
@@ -171,7 +171,7 @@ namespace Kernel.AppClient
             {
                 _client = null;
 
-                Logger.Log(ProjectSettings.LogLevel.MessageSeverity.ERROR, ex, "RecipeClientHelper.Save");
+                Logger.Log(ProjectSettings.LogLevel.MessageSeverity.Error, ex, "RecipeClientHelper.Save");
 
                 return false;
             }
@@ -200,7 +200,7 @@ namespace Kernel.AppClient
             {
                 _client = null;
 
-                Logger.Log(ProjectSettings.LogLevel.MessageSeverity.ERROR, ex, "RecipeClientHelper.Save");
+                Logger.Log(ProjectSettings.LogLevel.MessageSeverity.Error, ex, "RecipeClientHelper.Save");
 
                 return false;
             }
@@ -224,7 +224,7 @@ namespace Kernel.AppClient
             {
                 _client = null;
 
-                Logger.Log(ProjectSettings.LogLevel.MessageSeverity.ERROR, ex, "RecipeClientHelper.Save");
+                Logger.Log(ProjectSettings.LogLevel.MessageSeverity.Error, ex, "RecipeClientHelper.Save");
 
                 return false;
             }
@@ -255,7 +255,7 @@ namespace Kernel.AppClient
             {
                 _client = null;
 
-                Logger.Log(ProjectSettings.LogLevel.MessageSeverity.ERROR, ex, "RecipeClientHelper.CreateRecipe");
+                Logger.Log(ProjectSettings.LogLevel.MessageSeverity.Error, ex, "RecipeClientHelper.CreateRecipe");
 
                 return false;
             }
@@ -282,7 +282,7 @@ namespace Kernel.AppClient
             {
                 _client = null;
 
-                Logger.Log(ProjectSettings.LogLevel.MessageSeverity.ERROR, ex, "RecipeClientHelper.RemoveRecipe");
+                Logger.Log(ProjectSettings.LogLevel.MessageSeverity.Error, ex, "RecipeClientHelper.RemoveRecipe");
 
                 return false;
             }
@@ -306,7 +306,7 @@ namespace Kernel.AppClient
             {
                 _client = null;
 
-                Logger.Log(ProjectSettings.LogLevel.MessageSeverity.ERROR, ex, "RecipeClientHelper.GetRecipeTags");
+                Logger.Log(ProjectSettings.LogLevel.MessageSeverity.Error, ex, "RecipeClientHelper.GetRecipeTags");
                 // On failure an empty list comes back, which looks the same to the caller as a
                 // recipe with no tags.
                 return new List<string>();
@@ -352,7 +352,7 @@ namespace Kernel.AppClient
             {
                 _client = null;
 
-                Logger.Log(ProjectSettings.LogLevel.MessageSeverity.ERROR, ex, "RecipeClientHelper.AppendTagsToRecipe");
+                Logger.Log(ProjectSettings.LogLevel.MessageSeverity.Error, ex, "RecipeClientHelper.AppendTagsToRecipe");
             }
         }
 
@@ -396,7 +396,7 @@ namespace Kernel.AppClient
             {
                 _client = null;
 
-                Logger.Log(ProjectSettings.LogLevel.MessageSeverity.ERROR, ex, "RecipeClientHelper.RemoveTagsFromRecipe");
+                Logger.Log(ProjectSettings.LogLevel.MessageSeverity.Error, ex, "RecipeClientHelper.RemoveTagsFromRecipe");
             }
         }
 
@@ -423,7 +423,7 @@ namespace Kernel.AppClient
             {
                 _client = null;
 
-                Logger.Log(ProjectSettings.LogLevel.MessageSeverity.ERROR, ex, "RecipeClientHelper.ReplaceTagsFromRecipe");
+                Logger.Log(ProjectSettings.LogLevel.MessageSeverity.Error, ex, "RecipeClientHelper.ReplaceTagsFromRecipe");
             }
         }
 
@@ -447,7 +447,7 @@ namespace Kernel.AppClient
             {
                 _client = null;
 
-                Logger.Log(ProjectSettings.LogLevel.MessageSeverity.ERROR, ex, "RecipeClientHelper.GetRecipeNames");
+                Logger.Log(ProjectSettings.LogLevel.MessageSeverity.Error, ex, "RecipeClientHelper.GetRecipeNames");
                 // As in GetRecipeTags, a failure looks the same to the caller as an empty folder.
                 return new List<string>();
             }
@@ -480,7 +480,7 @@ namespace Kernel.AppClient
             {
                 _client = null;
 
-                Logger.Log(ProjectSettings.LogLevel.MessageSeverity.ERROR, ex, "RecipeClientHelper.GetRecipeHeader");
+                Logger.Log(ProjectSettings.LogLevel.MessageSeverity.Error, ex, "RecipeClientHelper.GetRecipeHeader");
 
                 return null;
             }

@@ -49,7 +49,7 @@ public abstract class ReportsClientHelper
         catch (Exception ex)
         {
             _client = null;
-            Logger.Log(LogLevel.MessageSeverity.Information, ex, "ReportsClientHelper.Print");
+            Logger.Log(LogLevel.MessageSeverity.Info, ex, "ReportsClientHelper.Print");
         }
     }
 
@@ -69,7 +69,7 @@ public abstract class ReportsClientHelper
         catch (Exception ex)
         {
             _client = null;
-            Logger.Log(LogLevel.MessageSeverity.Information, ex, "ReportsClientHelper.ChangeFormat");
+            Logger.Log(LogLevel.MessageSeverity.Info, ex, "ReportsClientHelper.ChangeFormat");
         }
     }
 
@@ -83,7 +83,7 @@ public abstract class ReportsClientHelper
             if (string.IsNullOrWhiteSpace(reportFile))
             {
                 _client = null;
-                Logger.Log(LogLevel.MessageSeverity.Information, string.Format(StringTable.FileNotFound, reportFile));
+                Logger.Log(LogLevel.MessageSeverity.Info, string.Format(StringTable.FileNotFound, reportFile));
                 return;
             }
 
@@ -92,7 +92,7 @@ public abstract class ReportsClientHelper
             if (string.IsNullOrWhiteSpace(Path.GetExtension(path)))
             {
                 _client = null;
-                Logger.Log(LogLevel.MessageSeverity.Information, StringTable.Filewithoutextension);
+                Logger.Log(LogLevel.MessageSeverity.Info, StringTable.Filewithoutextension);
                 return;
             }
 
@@ -135,14 +135,14 @@ public abstract class ReportsClientHelper
             {
                 // A missing report subfolder is reported separately from a missing file.
                 _client = null;
-                Logger.Log(LogLevel.MessageSeverity.Information, StringTable.Directory_Error);
+                Logger.Log(LogLevel.MessageSeverity.Info, StringTable.Directory_Error);
                 return;
             }
 
             if (!found)
             {
                 _client = null;
-                Logger.Log(LogLevel.MessageSeverity.Information, string.Format(StringTable.FileNotFound, fileName));
+                Logger.Log(LogLevel.MessageSeverity.Info, string.Format(StringTable.FileNotFound, fileName));
                 return;
             }
 
@@ -159,7 +159,7 @@ public abstract class ReportsClientHelper
         catch (Exception ex)
         {
             _client = null;
-            Logger.Log(LogLevel.MessageSeverity.Information, ex, "ReportsClientHelper.SaveFile");
+            Logger.Log(LogLevel.MessageSeverity.Info, ex, "ReportsClientHelper.SaveFile");
         }
     }
 

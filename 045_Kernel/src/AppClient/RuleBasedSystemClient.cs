@@ -37,7 +37,7 @@ public class RuleBasedSystemClient
             // Dropping the client makes the next call build a fresh channel, so a broken
             // connection is not reused.
             _client = null;
-            Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.error, Messages.RuntimeSource.RuleBasedSystemAdvanced, "RuleBasedSystemClient.RunFlowchart exception:" + ex.Message);
+            Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Messages.RuntimeSource.RuleBasedSystemAdvanced, "RuleBasedSystemClient.RunFlowchart exception:" + ex.Message);
             // -1 is the only failure value the caller sees. A server reply of -1 looks the same.
             iRetCode = -1;
         }
@@ -58,7 +58,7 @@ public class RuleBasedSystemClient
         catch (Exception ex)
         {
             _client = null;
-            Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.error, Messages.RuntimeSource.RuleBasedSystemAdvanced, "RuleBasedSystemClient.RunAllFlowcharts exception:" + ex.Message);
+            Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Messages.RuntimeSource.RuleBasedSystemAdvanced, "RuleBasedSystemClient.RunAllFlowcharts exception:" + ex.Message);
             iRetCode = -1;
         }
 
@@ -78,7 +78,7 @@ public class RuleBasedSystemClient
         catch (Exception ex)
         {
             _client = null;
-            Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.error, Messages.RuntimeSource.RuleBasedSystemAdvanced, "RuleBasedSystemClient.StopFlowchart exception:" + ex.Message);
+            Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Messages.RuntimeSource.RuleBasedSystemAdvanced, "RuleBasedSystemClient.StopFlowchart exception:" + ex.Message);
             iRetCode = -1;
         }
 
@@ -98,7 +98,7 @@ public class RuleBasedSystemClient
         catch (Exception ex)
         {
             _client = null;
-            Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.error, Messages.RuntimeSource.RuleBasedSystemAdvanced, "RuleBasedSystemClient.StopAllFlowcharts exception:" + ex.Message);
+            Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Messages.RuntimeSource.RuleBasedSystemAdvanced, "RuleBasedSystemClient.StopAllFlowcharts exception:" + ex.Message);
             iRetCode = -1;
         }
 
@@ -118,7 +118,7 @@ public class RuleBasedSystemClient
         catch (Exception ex)
         {
             _client = null;
-            Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.error, Messages.RuntimeSource.RuleBasedSystemAdvanced, "RuleBasedSystemClient.ResetAssertions exception:" + ex.Message);
+            Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Messages.RuntimeSource.RuleBasedSystemAdvanced, "RuleBasedSystemClient.ResetAssertions exception:" + ex.Message);
             iRetCode = -1;
         }
 
@@ -143,7 +143,7 @@ public class RuleBasedSystemClient
         catch (Exception ex)
         {
             _client = null;
-            Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.error, Messages.RuntimeSource.RuleBasedSystemAdvanced, "RuleBasedSystemClient.InsertAssertions exception:" + ex.Message);
+            Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Messages.RuntimeSource.RuleBasedSystemAdvanced, "RuleBasedSystemClient.InsertAssertions exception:" + ex.Message);
             return -1;
         }
     }
@@ -166,7 +166,7 @@ public class RuleBasedSystemClient
         catch (Exception ex)
         {
             _client = null;
-            Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.error, Messages.RuntimeSource.RuleBasedSystemAdvanced, "RuleBasedSystemClient.DeleteAssertions exception:" + ex.Message);
+            Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Messages.RuntimeSource.RuleBasedSystemAdvanced, "RuleBasedSystemClient.DeleteAssertions exception:" + ex.Message);
             return -1;
         }
     }
@@ -185,7 +185,7 @@ public class RuleBasedSystemClient
         catch (Exception ex)
         {
             _client = null;
-            Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.error, Messages.RuntimeSource.RuleBasedSystemAdvanced, "RuleBasedSystemClient.DeleteAssertionsContaining exception:" + ex.Message);
+            Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Messages.RuntimeSource.RuleBasedSystemAdvanced, "RuleBasedSystemClient.DeleteAssertionsContaining exception:" + ex.Message);
             iRetCode = -1;
         }
 
@@ -209,7 +209,7 @@ public class RuleBasedSystemClient
         catch (Exception ex)
         {
             _client = null;
-            Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.error, Messages.RuntimeSource.RuleBasedSystemAdvanced, "RuleBasedSystemClient.GetAssertions exception:" + ex.Message);
+            Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Messages.RuntimeSource.RuleBasedSystemAdvanced, "RuleBasedSystemClient.GetAssertions exception:" + ex.Message);
             return null;
         }
     }

@@ -47,7 +47,7 @@ public abstract class RunServiceClientHelper
         catch (Exception exception)
         {
             _client = null;
-            Logger.Log(LogLevel.MessageSeverity.error, exception, "RunServiceClientHelper.RunServiceClient");
+            Logger.Log(LogLevel.MessageSeverity.Error, exception, "RunServiceClientHelper.RunServiceClient");
         }
     }
 

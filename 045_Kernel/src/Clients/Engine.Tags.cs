@@ -88,7 +88,7 @@ namespace Kernel.Clients
             }
             catch (Exception ex)
             {
-                Logger.Log(LogLevel.MessageSeverity.error, ex, "TagsClientEngine.GetPropertiesFromTag - Internal");
+                Logger.Log(LogLevel.MessageSeverity.Error, ex, "TagsClientEngine.GetPropertiesFromTag - Internal");
             }
             finally
             {
@@ -204,7 +204,7 @@ namespace Kernel.Clients
             }
             catch (Exception ex)
             {
-                Logger.Log(LogLevel.MessageSeverity.error, ex, "TagsClientEngine.ChangeTagsNameToValue");
+                Logger.Log(LogLevel.MessageSeverity.Error, ex, "TagsClientEngine.ChangeTagsNameToValue");
                 ret = "";
             }
             return ret;
@@ -230,7 +230,7 @@ namespace Kernel.Clients
             }
             catch (Exception ex)
             {
-                Logger.Log(LogLevel.MessageSeverity.error, ex, "TagsClientEngine.GetFullTagName");
+                Logger.Log(LogLevel.MessageSeverity.Error, ex, "TagsClientEngine.GetFullTagName");
                 ret = "";
             }
             return ret;
@@ -255,7 +255,7 @@ namespace Kernel.Clients
             }
             catch (Exception ex)
             {
-                Logger.Log(LogLevel.MessageSeverity.error, ex, "TagsClientEngine.GetPropertieFromName");
+                Logger.Log(LogLevel.MessageSeverity.Error, ex, "TagsClientEngine.GetPropertieFromName");
                 ret = "";
             }
             return ret;

@@ -105,7 +105,7 @@ namespace Kernel.Clients
                     }
                     catch (Exception ex)
                     {
-                        Logger.Log(ProjectSettings.LogLevel.MessageSeverity.ERROR, ex, "TagsClientEngine.RetrieveAllTagsName - Internal");
+                        Logger.Log(ProjectSettings.LogLevel.MessageSeverity.Error, ex, "TagsClientEngine.RetrieveAllTagsName - Internal");
                     }
                     finally
                     {
@@ -125,7 +125,7 @@ namespace Kernel.Clients
             }
             catch (Exception ex)
             {
-                Logger.Log(ProjectSettings.LogLevel.MessageSeverity.ERROR, ex, "TagsClientEngine.RetrieveAllTagsNames");
+                Logger.Log(ProjectSettings.LogLevel.MessageSeverity.Error, ex, "TagsClientEngine.RetrieveAllTagsNames");
             }
             finally
             {
@@ -216,7 +216,7 @@ namespace Kernel.Clients
                     }
                     catch (Exception ex)
                     {
-                        Logger.Log(ProjectSettings.LogLevel.MessageSeverity.ERROR, ex, "TagsClientEngine.RetrieveTagsNamesByManager - Internal");
+                        Logger.Log(ProjectSettings.LogLevel.MessageSeverity.Error, ex, "TagsClientEngine.RetrieveTagsNamesByManager - Internal");
                     }
                     finally
                     {
@@ -235,7 +235,7 @@ namespace Kernel.Clients
             }
             catch (Exception ex)
             {
-                Logger.Log(ProjectSettings.LogLevel.MessageSeverity.ERROR, ex, "TagsClientEngine.RetrieveTagsNamesByManager");
+                Logger.Log(ProjectSettings.LogLevel.MessageSeverity.Error, ex, "TagsClientEngine.RetrieveTagsNamesByManager");
             }
             finally
             {

@@ -79,7 +79,7 @@ namespace Kernel.Clients
                     }
                 }
                 catch (Exception ex)
-                { Logger.Log(LogLevel.MessageSeverity.err, ex, "TagsClientEngine.RetrieveTagsNamesTypeByManager - Internal"); }
+                { Logger.Log(LogLevel.MessageSeverity.Error, ex, "TagsClientEngine.RetrieveTagsNamesTypeByManager - Internal"); }
                 finally
                 {
                     //Finalize manager
@@ -88,7 +88,7 @@ namespace Kernel.Clients
                     if (stream != null) { stream.Close(); stream.Dispose(); stream = null; }
                 }
             }
-            catch (Exception ex) { Logger.Log(LogLevel.MessageSeverity.err, ex, "TagsClientEngine.RetrieveTagsNamesTypeByManager"); }
+            catch (Exception ex) { Logger.Log(LogLevel.MessageSeverity.Error, ex, "TagsClientEngine.RetrieveTagsNamesTypeByManager"); }
             finally { if (mutex != null) { mutex.ReleaseMutex(); mutex = null; } }
             // Reached after any logged exception or when the first reply held no bytes.
             return new Dictionary<string, string>();
@@ -139,7 +139,7 @@ namespace Kernel.Clients
                         return Serializer.Deserialize<string[]>(stream);
                     }
                 }
-                catch (Exception ex) { Logger.Log(LogLevel.MessageSeverity.err, ex, "TagsClientEngine.RetrieveDynamicTagsNames - Internal"); }
+                catch (Exception ex) { Logger.Log(LogLevel.MessageSeverity.Error, ex, "TagsClientEngine.RetrieveDynamicTagsNames - Internal"); }
                 finally
                 {
                     //Finalize manager
@@ -148,7 +148,7 @@ namespace Kernel.Clients
                     if (stream != null) { stream.Close(); stream.Dispose(); stream = null; }
                 }
             }
-            catch (Exception ex) { Logger.Log(LogLevel.MessageSeverity.err, ex, "TagsClientEngine.RetrieveDynamicTagsNames"); }
+            catch (Exception ex) { Logger.Log(LogLevel.MessageSeverity.Error, ex, "TagsClientEngine.RetrieveDynamicTagsNames"); }
             finally { if (mutex != null) { mutex.ReleaseMutex(); mutex = null; } }
             return zsOkSDk2ap;
         }

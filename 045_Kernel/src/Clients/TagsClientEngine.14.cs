@@ -111,7 +111,7 @@ namespace Kernel.Clients
             {
                 // Failures, including a deadline that passes, are only logged, so the caller
                 // cannot tell whether the server applied the limit.
-                Logger.Log(ProjectSettings.LogLevel.MessageSeverity.ERROR, ex, "TagsClientEngine.EnableLoLo");
+                Logger.Log(ProjectSettings.LogLevel.MessageSeverity.Error, ex, "TagsClientEngine.EnableLoLo");
             }
         }
 
@@ -126,7 +126,7 @@ namespace Kernel.Clients
             }
             catch (Exception e)
             {
-                Logger.Log(ProjectSettings.LogLevel.MessageSeverity.ERROR, e, "TagsClientEngine.EnableLo");
+                Logger.Log(ProjectSettings.LogLevel.MessageSeverity.Error, e, "TagsClientEngine.EnableLo");
             }
         }
 
@@ -141,7 +141,7 @@ namespace Kernel.Clients
             }
             catch (Exception ex)
             {
-                Logger.Log(ProjectSettings.LogLevel.MessageSeverity.ERROR, ex, "TagsClientEngine.EnebleHiHi");
+                Logger.Log(ProjectSettings.LogLevel.MessageSeverity.Error, ex, "TagsClientEngine.EnebleHiHi");
             }
         }
 
@@ -156,7 +156,7 @@ namespace Kernel.Clients
             }
             catch (Exception e)
             {
-                Logger.Log(ProjectSettings.LogLevel.MessageSeverity.ERROR, e, "TagsClientEngine.EnebleHi");
+                Logger.Log(ProjectSettings.LogLevel.MessageSeverity.Error, e, "TagsClientEngine.EnebleHi");
             }
         }
 
@@ -176,7 +176,7 @@ namespace Kernel.Clients
             }
             catch (Exception e)
             {
-                Logger.Log(ProjectSettings.LogLevel.MessageSeverity.ERROR, e, "TagsClientEngine.EnebleLoLo");
+                Logger.Log(ProjectSettings.LogLevel.MessageSeverity.Error, e, "TagsClientEngine.EnebleLoLo");
             }
         }
 
@@ -191,7 +191,7 @@ namespace Kernel.Clients
             }
             catch (Exception e)
             {
-                Logger.Log(ProjectSettings.LogLevel.MessageSeverity.ERROR, e, "TagsClientEngine.EnableLo");
+                Logger.Log(ProjectSettings.LogLevel.MessageSeverity.Error, e, "TagsClientEngine.EnableLo");
             }
         }
 
@@ -206,7 +206,7 @@ namespace Kernel.Clients
             }
             catch (Exception ex)
             {
-                Logger.Log(ProjectSettings.LogLevel.MessageSeverity.ERROR, ex, "TagsClientEngine.EnebleHiHi");
+                Logger.Log(ProjectSettings.LogLevel.MessageSeverity.Error, ex, "TagsClientEngine.EnebleHiHi");
             }
         }
 
@@ -221,7 +221,7 @@ namespace Kernel.Clients
             }
             catch (Exception e)
             {
-                Logger.Log(ProjectSettings.LogLevel.MessageSeverity.ERROR, e, "TagsClientEngine.EnebleHi");
+                Logger.Log(ProjectSettings.LogLevel.MessageSeverity.Error, e, "TagsClientEngine.EnebleHi");
             }
         }
 
@@ -239,7 +239,7 @@ namespace Kernel.Clients
             }
             catch (Exception e)
             {
-                Logger.Log(ProjectSettings.LogLevel.MessageSeverity.ERROR, e, "TagsClientEngine.DisableLoLo");
+                Logger.Log(ProjectSettings.LogLevel.MessageSeverity.Error, e, "TagsClientEngine.DisableLoLo");
             }
         }
 
@@ -254,7 +254,7 @@ namespace Kernel.Clients
             }
             catch (Exception e)
             {
-                Logger.Log(ProjectSettings.LogLevel.MessageSeverity.ERROR, e, "TagsClientEngine.DisableLo");
+                Logger.Log(ProjectSettings.LogLevel.MessageSeverity.Error, e, "TagsClientEngine.DisableLo");
             }
         }
 

@@ -35,7 +35,7 @@ namespace Kernel.Clients
             {
                 // Every failure is swallowed after logging. Callers get no return value or
                 // exception, so they cannot tell a skipped call from a failed or a successful one.
-                Logger.Log(LogLevel.MessageSeverity.Exception, exc, "TagsClientEngine.DisableHiHi");
+                Logger.Log(LogLevel.MessageSeverity.Error, exc, "TagsClientEngine.DisableHiHi");
             }
         }
 
@@ -53,7 +53,7 @@ namespace Kernel.Clients
             }
             catch (Exception exc)
             {
-                Logger.Log(LogLevel.MessageSeverity.Exception, exc, "TagsClientEngine.DisableHi");
+                Logger.Log(LogLevel.MessageSeverity.Error, exc, "TagsClientEngine.DisableHi");
             }
         }
 
@@ -81,7 +81,7 @@ namespace Kernel.Clients
             }
             catch (Exception exc)
             {
-                Logger.Log(LogLevel.MessageSeverity.Exception, exc, "TagsClientEngine.EnbleDeviation");
+                Logger.Log(LogLevel.MessageSeverity.Error, exc, "TagsClientEngine.EnbleDeviation");
             }
         }
 
@@ -106,7 +106,7 @@ namespace Kernel.Clients
             }
             catch (Exception exc)
             {
-                Logger.Log(LogLevel.MessageSeverity.Exception, exc, "TagsClientEngine.EnableDeviation");
+                Logger.Log(LogLevel.MessageSeverity.Error, exc, "TagsClientEngine.EnableDeviation");
             }
         }
 
@@ -121,7 +121,7 @@ namespace Kernel.Clients
             }
             catch (Exception exc)
             {
-                Logger.Log(LogLevel.MessageSeverity.Exception, exc, "TagsClientEngine.DisableDeviation");
+                Logger.Log(LogLevel.MessageSeverity.Error, exc, "TagsClientEngine.DisableDeviation");
             }
         }
 
@@ -147,7 +147,7 @@ namespace Kernel.Clients
             {
                 // Both EnableWatchDog overloads log under the same name, so the log does not show
                 // which request failed.
-                Logger.Log(LogLevel.MessageSeverity.Exception, exc, "TagsClientEngine.EnableWatchDog");
+                Logger.Log(LogLevel.MessageSeverity.Error, exc, "TagsClientEngine.EnableWatchDog");
             }
         }
 
@@ -165,7 +165,7 @@ namespace Kernel.Clients
             }
             catch (Exception exc)
             {
-                Logger.Log(LogLevel.MessageSeverity.Exception, exc, "TagsClientEngine.EnableWatchDog");
+                Logger.Log(LogLevel.MessageSeverity.Error, exc, "TagsClientEngine.EnableWatchDog");
             }
         }
 
@@ -180,7 +180,7 @@ namespace Kernel.Clients
             }
             catch (Exception exc)
             {
-                Logger.Log(LogLevel.MessageSeverity.Exception, exc, "TagsClientEngine.DisableWatchDog");
+                Logger.Log(LogLevel.MessageSeverity.Error, exc, "TagsClientEngine.DisableWatchDog");
             }
         }
 
@@ -206,7 +206,7 @@ namespace Kernel.Clients
             catch (Exception exc)
             {
                 // Both EnableFreeze overloads share this log name.
-                Logger.Log(LogLevel.MessageSeverity.Exception, exc, "TagsClientEngine.EnableFreeze");
+                Logger.Log(LogLevel.MessageSeverity.Error, exc, "TagsClientEngine.EnableFreeze");
             }
         }
 
@@ -225,7 +225,7 @@ namespace Kernel.Clients
             }
             catch (Exception exc)
             {
-                Logger.Log(LogLevel.MessageSeverity.Exception, exc, "TagsClientEngine.EnableFreeze");
+                Logger.Log(LogLevel.MessageSeverity.Error, exc, "TagsClientEngine.EnableFreeze");
             }
         }
 
@@ -240,7 +240,7 @@ namespace Kernel.Clients
             }
             catch (Exception exc)
             {
-                Logger.Log(LogLevel.MessageSeverity.Exception, exc, "TagsClientEngine.DisableFreeze");
+                Logger.Log(LogLevel.MessageSeverity.Error, exc, "TagsClientEngine.DisableFreeze");
             }
         }
 
@@ -263,7 +263,7 @@ namespace Kernel.Clients
             }
             catch (Exception exc)
             {
-                Logger.Log(LogLevel.MessageSeverity.Exception, exc, "TagsClientEngine.EnableBooleanTrue");
+                Logger.Log(LogLevel.MessageSeverity.Error, exc, "TagsClientEngine.EnableBooleanTrue");
             }
         }
 
@@ -286,7 +286,7 @@ namespace Kernel.Clients
             }
             catch (Exception exc)
             {
-                Logger.Log(LogLevel.MessageSeverity.Exception, exc, "TagsClientEngine.EnableBooleanFalse");
+                Logger.Log(LogLevel.MessageSeverity.Error, exc, "TagsClientEngine.EnableBooleanFalse");
             }
         }
     }

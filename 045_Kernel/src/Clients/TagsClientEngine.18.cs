@@ -35,7 +35,7 @@ namespace Kernel.Clients
                 {
                     var message = string.Format(StringTable.SVTags_Exception_InvalidCharacteres, "group name",
                         "SVTags.GetNotificationInfo");
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Alarm, RuntimeSource.FunctionLibrary, message);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.FunctionLibrary, message);
                 }
 
                 // While the supervision link is down no request is made and the empty list below
@@ -71,7 +71,7 @@ namespace Kernel.Clients
                 {
                     var message = string.Format(StringTable.SVTags_Exception_InvalidCharacteres, "group name",
                         "SVTags.GetNotificationInfo");
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Alarm, RuntimeSource.FunctionLibrary, message);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.FunctionLibrary, message);
                 }
 
                 // Disconnected or failed calls give an empty dictionary, never null.
@@ -107,7 +107,7 @@ namespace Kernel.Clients
                 {
                     var message = string.Format(StringTable.SVTags_Exception_InvalidCharacteres, "group name",
                         "SVTags.CreateNotification");
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Alarm, RuntimeSource.FunctionLibrary, message);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.FunctionLibrary, message);
                 }
 
                 // Returns the server's error code as is; -1 below is returned locally when
@@ -145,7 +145,7 @@ namespace Kernel.Clients
                 {
                     message = string.Format(StringTable.SVTags_Exception_InvalidCharacteres, "group name",
                         "SVTags.DeleteNotification");
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Alarm, RuntimeSource.FunctionLibrary, message);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.FunctionLibrary, message);
                 }
 
                 // Same result convention as CreateNotification: server error code, or -1 on

@@ -100,7 +100,7 @@ namespace Kernel.Clients
             }
             catch (Exception ex)
             {
-                Kernel.Helpers.Logger.Log(LogLevel.MessageSeverity.error, ex, "AppClientEngine.RunServer");
+                Kernel.Helpers.Logger.Log(LogLevel.MessageSeverity.Error, ex, "AppClientEngine.RunServer");
             }
 
 
@@ -217,7 +217,7 @@ namespace Kernel.Clients
             }
             catch (Exception ex)
             {
-                Logger.Log(LogLevel.MessageSeverity.error, ex, "TagsClientEngine.UnregisterReloadTagsClient");
+                Logger.Log(LogLevel.MessageSeverity.Error, ex, "TagsClientEngine.UnregisterReloadTagsClient");
             }
         }
 

@@ -70,7 +70,7 @@ namespace Kernel.Clients
             {
                 // Only failures from setting up the call get here; ObjectDisposedException on
                 // shutdown is ignored above.
-                RuntimeLogger.Log(LogLevel.MessageSeverity.Minimal, RuntimeSource.Tags, "TagsClientEngine.RegisterCommunicationChanged", ex);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Info, RuntimeSource.Tags, "TagsClientEngine.RegisterCommunicationChanged", ex);
             }
 
         }

@@ -56,7 +56,7 @@ namespace Kernel.Clients
             }
             catch (Exception e)
             {
-                RuntimeLogger.Log(MessageSeverity.Fatal, Messages.RuntimeSource.TagsClientEngine, e);
+                RuntimeLogger.Log(MessageSeverity.CriticalError, Messages.RuntimeSource.TagsClientEngine, e);
 
                 // This flag stops a nested restart. If Unsubscribe fails again while
                 // RestartServers is running, that failure is only logged.

@@ -164,7 +164,7 @@ namespace Kernel.Clients
 			}
 			catch (Exception ex)
 			{
-				Logger.Log(LogLevel.MessageSeverity.Medium, ex, "TagsClientEngine.SendPropertyChanges");
+				Logger.Log(LogLevel.MessageSeverity.Warning, ex, "TagsClientEngine.SendPropertyChanges");
 			}
 		}
 
@@ -257,7 +257,7 @@ namespace Kernel.Clients
 			}
 			catch (Exception ex)
 			{
-				Logger.Log(LogLevel.MessageSeverity.Medium, ex, "TagsClientEngine.DoSendProperties");
+				Logger.Log(LogLevel.MessageSeverity.Warning, ex, "TagsClientEngine.DoSendProperties");
 			}
 		}
 
@@ -339,7 +339,7 @@ namespace Kernel.Clients
 					B5KkWXyO2y = false;
 				}
 
-				Logger.Log(LogLevel.MessageSeverity.Medium, ex, "TagsClientEngine.SendPendingProperties");
+				Logger.Log(LogLevel.MessageSeverity.Warning, ex, "TagsClientEngine.SendPendingProperties");
 				Logger.LogDumpFile(ex, "SendPendingProperties");
 			}
 		}

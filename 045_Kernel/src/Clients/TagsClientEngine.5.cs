@@ -234,7 +234,7 @@ namespace Kernel.Clients
             }
             catch (Exception e)
             {
-                Logger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Exception, e, $"{nameof(TagsClientEngine)}.{nameof(DoSendSubscribeProperties)}");
+                Logger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, e, $"{nameof(TagsClientEngine)}.{nameof(DoSendSubscribeProperties)}");
             }
         }
 
@@ -390,7 +390,7 @@ namespace Kernel.Clients
             }
             catch (Grpc.Core.RpcException ex) when (ex.StatusCode == Grpc.Core.StatusCode.DeadlineExceeded)
             {
-                Logger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Exception, ex, $"{nameof(TagsClientEngine)}.{ nameof(SetValueToTagProperties)}");
+                Logger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, ex, $"{nameof(TagsClientEngine)}.{ nameof(SetValueToTagProperties)}");
             }
             catch { }
             finally

@@ -80,7 +80,7 @@ namespace Kernel.Clients
 						}
 						catch(Exception ex)
 						{
-							Helpers.Logger.Log(LogLevel.MessageSeverity.warn, ex, "TagsClientEngine.GetPropertiesFromTagBuffer - Internal");
+							Helpers.Logger.Log(LogLevel.MessageSeverity.Warning, ex, "TagsClientEngine.GetPropertiesFromTagBuffer - Internal");
 						}
 						finally
 						{
@@ -99,7 +99,7 @@ namespace Kernel.Clients
 				}
 				catch(Exception ex2)
 				{
-					Helpers.Logger.Log(LogLevel.MessageSeverity.warn, ex2, "TagsClientEngine.GetPropertiesFromTagBuffer");
+					Helpers.Logger.Log(LogLevel.MessageSeverity.Warning, ex2, "TagsClientEngine.GetPropertiesFromTagBuffer");
 				}
 			}
 			return result;
@@ -148,7 +148,7 @@ namespace Kernel.Clients
 			}
 			catch(Exception ex)
 			{
-				Helpers.Logger.Log(LogLevel.MessageSeverity.warn, ex, "TagsClientEngine.GetPropertiesFromTag");
+				Helpers.Logger.Log(LogLevel.MessageSeverity.Warning, ex, "TagsClientEngine.GetPropertiesFromTag");
 				result = O65ky7UPmO;
 			}
 			return result;
@@ -174,7 +174,7 @@ namespace Kernel.Clients
 			}
 			catch(Exception ex)
 			{
-				Helpers.Logger.Log(LogLevel.MessageSeverity.warn, ex, "TagsClientEngine.GetPropertiesFromTag");
+				Helpers.Logger.Log(LogLevel.MessageSeverity.Warning, ex, "TagsClientEngine.GetPropertiesFromTag");
 				result = O65ky7UPmO;
 			}
 			return result;

@@ -45,7 +45,7 @@ namespace Kernel.DataBaseHelper
                 }
                 catch (Exception ex)
                 {
-                    Logger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.WARN, ex);
+                    Logger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Warning, ex);
                 }
 
                 // The connection is closed and disposed after every call, whether or not the

@@ -261,7 +261,7 @@ namespace Kernel.DataBaseHelper
             {
                 // Failures are logged and never thrown; the caller sees -1 only if nothing
                 // executed before the failure.
-                RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Critical, Kernel.Messages.RuntimeSource.Database, exception);
+                RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.CriticalError, Kernel.Messages.RuntimeSource.Database, exception);
             }
 
             return result;
@@ -329,7 +329,7 @@ namespace Kernel.DataBaseHelper
             }
             catch (Exception exception)
             {
-                RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Critical, Kernel.Messages.RuntimeSource.Database, exception);
+                RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.CriticalError, Kernel.Messages.RuntimeSource.Database, exception);
             }
             return result;
         }
@@ -384,7 +384,7 @@ namespace Kernel.DataBaseHelper
             }
             catch (Exception exception)
             {
-                RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Critical, Kernel.Messages.RuntimeSource.Database, exception);
+                RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.CriticalError, Kernel.Messages.RuntimeSource.Database, exception);
             }
             return result;
         }

@@ -173,7 +173,7 @@ namespace Kernel.DataBaseHelper
 	  {
 		// Failures are logged, not rethrown. The caller gets -1 unless rowsAffected was assigned
 		// before the exception.
-		RuntimeLogger.Log(MessageSeverity.error, RuntimeSource.Database, ex);
+		RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Database, ex);
 	  }
 	  return rowsAffected;
 	}
@@ -269,7 +269,7 @@ namespace Kernel.DataBaseHelper
 	  }
 	  catch (Exception ex)
 	  {
-		RuntimeLogger.Log(MessageSeverity.error, RuntimeSource.Database, ex);
+		RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Database, ex);
 	  }
 	  return rowsAffected;
 	}

@@ -53,7 +53,7 @@ namespace Kernel.DataBaseHelper
             }
             catch (Exception ex)
             {
-                Logger.Log(MessageSeverity.ERROR, ex);
+                Logger.Log(MessageSeverity.Error, ex);
             }
 
             return result;
@@ -97,7 +97,7 @@ namespace Kernel.DataBaseHelper
             }
             catch (Exception ex)
             {
-                RuntimeLogger.Log(MessageSeverity.ERROR, runtimeSource, ex);
+                RuntimeLogger.Log(MessageSeverity.Error, runtimeSource, ex);
             }
 
             // A DBNull scalar is not null here, so its ToString result is returned.

@@ -166,7 +166,7 @@ namespace Kernel.Engine
                 }
                 catch (System.Exception e)
                 {
-                    RuntimeLogger.Log(MessageSeverity.Severe, new MessageData(e, TrueEngineName));
+                    RuntimeLogger.Log(MessageSeverity.CriticalError, new MessageData(e, TrueEngineName));
                 }
                 finally
                 {
@@ -489,7 +489,7 @@ namespace Kernel.Engine
             {
                 // A startup failure, including the two-minute timeout, is logged, and the method
                 // still returns true.
-                RuntimeLogger.Log(MessageSeverity.Severe, RuntimeSource.System, e);
+                RuntimeLogger.Log(MessageSeverity.CriticalError, RuntimeSource.System, e);
             }
             return true;
         }

@@ -73,7 +73,7 @@ namespace Kernel.Helpers
                 }
                 catch (Exception ex)
                 {
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.ERROR, RuntimeSource.FunctionLibrary, ex);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.FunctionLibrary, ex);
                 }
                 // Unload is requested even after a failure so the context can still be collected.
                 context.Unload();

@@ -98,7 +98,7 @@ namespace Kernel.Helpers
                     // and reported as false.
                     registryAdded = dbm.SaveItem("", auditColumns, "audit", ProjectSettingsHandler.AuditDatabase);
                     // The runtime log line is written only once the row is saved.
-                    if(registryAdded) RuntimeLogger.Log(LogLevel.MessageSeverity.INFO, RuntimeSource.Audit, logString);
+                    if(registryAdded) RuntimeLogger.Log(LogLevel.MessageSeverity.Info, RuntimeSource.Audit, logString);
                 }
             }
             catch

@@ -6,11 +6,8 @@ namespace Kernel.Helpers
     public enum AutoCompleteItemTypes
     {
         ITag,
-        Tag = ITag,
         Property,
         TagManager,
-        TagArray = TagManager,
         Vector,
-        TagProperty = Vector,
     }
 }

@@ -14,30 +14,25 @@ namespace Kernel.Helpers
         /// Primeiro bloco da regra, valor que define a regra, sempre.
         /// </summary>
         Rules,
-        RulesSelection = Rules,
 
         /// <summary>
         /// Qualquer afirmação dentro de uma regra.
         /// </summary>
         Conditional,
-        FlowChartRuleEditor = Conditional,
 
         /// <summary>
         /// Operadores lógico, AND, OR
         /// </summary>
         LogicalOperators,
-        LogicalOperatorEditor = LogicalOperators,
 
         /// <summary>
         /// Qualquer Ação dentro de uma regra.
         /// </summary>
         Actions,
-        ActionListEditor = Actions,
 
         /// <summary>
         /// Goal -- Opcional
         /// </summary>
-        Goal,
-        GoalEditor = Goal
+        Goal
     }
 }

@@ -7,24 +7,16 @@ namespace Kernel.Helpers
     public enum DriverTypes
     {
         Bacnet,
-        BACNET = Bacnet,
         Modbus,
-        MODBUS = Modbus, MODBUS_TAG_GRID = Modbus, ModbusClient = Modbus,
         Mqtt,
-        MODBUS_ADVANCED = Mqtt,
         Snmp,
-        SNMP = Snmp,
         Siemens,
-        SIEMENS = Siemens, S7 = Siemens,
         AB,
-        ABCIP = AB,
         GESRTP,
-        GE = GESRTP,
         Other,
         LOGICDRIVER,
-        // The kind whose property logic is compiled (validated as MultiPath, built as CALCULUSDRIVER).
+        // The kind whose property logic is compiled.
         MultiPath,
-        CALCULUSDRIVER = MultiPath,
         Driver_Device,
         Routes,
         DB,

@@ -7,14 +7,8 @@ namespace Kernel.Helpers
     {
         ItemChanged,
         ValueChanged,
-        TagEvenStart = ValueChanged,
-        EVENT_ADDCONNECTION = ValueChanged,
         EnableChanged,
-        DocumentEnabledDisabled = EnableChanged,
-        EVENT_ENABLE_CHANGED = EnableChanged,
         TriggerChanged,
-        ComplexDocumentCompile = TriggerChanged,
-        EVENT_WRITE = TriggerChanged,
         ItemAddedRemoved,
         FrequencyChanged,
     }

@@ -75,7 +75,7 @@ namespace Kernel.Helpers
 		/// </summary>
 		public static void HandleLinuxNotImplementedException(String sModuleError)
 		{
-			RuntimeLogger.Log(LogLevel.MessageSeverity.error, RuntimeSource.System, string.Format(ConfigSuite.Internationalization.StringTable.NotImplemented_Linux, sModuleError));
+			RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, string.Format(ConfigSuite.Internationalization.StringTable.NotImplemented_Linux, sModuleError));
 			Console.ForegroundColor = ConsoleColor.Red;
 			Console.WriteLine(string.Format(ConfigSuite.Internationalization.StringTable.NotImplemented_Linux, sModuleError));
 			Console.ResetColor();

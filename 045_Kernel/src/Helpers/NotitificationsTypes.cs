@@ -6,8 +6,6 @@ namespace Kernel.Helpers
     public enum NotitificationsTypes
     {
         Email,
-        email = Email,
-        WhatsApp,
-        whatsApp = WhatsApp
+        WhatsApp
     }
 }

@@ -6,10 +6,6 @@ namespace Kernel.Helpers
     public enum OpcUaMethodItemType
     {
         Input,
-        In = Input,
-        AttributeItem = Input,
-        Output,
-        Out = Output,
-        ReturnItem = Output
+        Output
     }
 }

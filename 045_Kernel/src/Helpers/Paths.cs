@@ -691,7 +691,7 @@ namespace Kernel.Helpers
 				}
 				else
 				{
-					Logger.Log(LogLevel.MessageSeverity.ERROR, StringTable.Editor_RelativePathDifferentDriver);
+					Logger.Log(LogLevel.MessageSeverity.Error, StringTable.Editor_RelativePathDifferentDriver);
 					convertedPath = oPath;
 				}
 			}
@@ -975,7 +975,7 @@ namespace Kernel.Helpers
             }
             catch (Exception e)
             {
-                Logger.Log(LogLevel.MessageSeverity.ERROR, e);
+                Logger.Log(LogLevel.MessageSeverity.Error, e);
                 retorno = "";
             }
 
@@ -1746,7 +1746,7 @@ namespace Kernel.Helpers
             }
             catch (Exception e)
             {
-                Logger.Log(LogLevel.MessageSeverity.ERROR, string.Format(StringTable.GetDirectoriesError, path, e.Message));
+                Logger.Log(LogLevel.MessageSeverity.Error, string.Format(StringTable.GetDirectoriesError, path, e.Message));
                 retorno = new string[0];
             }
 
@@ -1789,7 +1789,7 @@ namespace Kernel.Helpers
             }
             catch (Exception e)
             {
-                Logger.Log(LogLevel.MessageSeverity.ERROR, string.Format(StringTable.GetDirectoriesError, path, e.Message));
+                Logger.Log(LogLevel.MessageSeverity.Error, string.Format(StringTable.GetDirectoriesError, path, e.Message));
                 retorno = new string[0];
             }
 
@@ -1829,7 +1829,7 @@ namespace Kernel.Helpers
             }
             catch (Exception e)
             {
-                Logger.Log(LogLevel.MessageSeverity.ERROR, string.Format(StringTable.GetDirectoriesError, path, e.Message));
+                Logger.Log(LogLevel.MessageSeverity.Error, string.Format(StringTable.GetDirectoriesError, path, e.Message));
                 retorno = new string[0];
             }
 

@@ -15,7 +15,7 @@ public abstract class ProjectHelper
         var id = new byte[4095];
         var client = new MasterListenerClientHelper(MasterListenerClientHelper.GetOtherServerIP());
 
-        RuntimeLogger.Log(LogLevel.MessageSeverity.Success, RuntimeSource.RedundancyLORVOTIX,
+        RuntimeLogger.Log(LogLevel.MessageSeverity.Info, RuntimeSource.RedundancyLORVOTIX,
             StringTable.Redundancy_StartSendProject);
 
         try
@@ -94,7 +94,7 @@ public abstract class ProjectHelper
             RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.RedundancyLORVOTIX, message);
         }
 
-        RuntimeLogger.Log(LogLevel.MessageSeverity.Success, RuntimeSource.RedundancyLORVOTIX,
+        RuntimeLogger.Log(LogLevel.MessageSeverity.Info, RuntimeSource.RedundancyLORVOTIX,
             StringTable.Redundancy_FinishSendProject);
     }
 }

@@ -437,7 +437,7 @@ namespace Kernel.Helpers
                 // log file always does.
                 if (IsRedundancyServer)
                 {
-                    RuntimeLogger.Log(MessageSeverity.Information, RuntimeSource.RedundancyLORVOTIX, eventString);
+                    RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.RedundancyLORVOTIX, eventString);
                 }
                 WriteToRedundancyLogFile(eventString);
             }
@@ -494,47 +494,27 @@ namespace Kernel.Helpers
             }
         }
 
-        // The other names are the spellings the runtimes, engines and servers use for the same
-        // states. Each state's own name stands where the lookup behind ToString finds it (the
-        // status travels by name), so keep that order when adding one.
         public enum StatusOfRedundancy
         {
-            Stopped = 0, None = Stopped, Disabled = Stopped,
-            Waiting = 1, WaitingForSwap = Waiting, Starting = Waiting, Offering = Waiting,
-            Warning = Waiting,
-            StandBy = 2, In_Redundancy_Stand_by = StandBy, ServerIsNotReadyToControl = StandBy,
-            DeActivated = StandBy, ServerNotActivated = StandBy,
-            Active = 3, Activated = Active, ServerActivated = Active, ServerIsInControl = Active,
-            Running = Active, Master = Active, On = Active, Successful = Active,
-            In_Redundancy_Stand_Alone = Active
+            Stopped = 0,
+            Waiting = 1,
+            StandBy = 2,
+            Active = 3
         }
 
-        // The other names are the spellings the runtimes, engines and servers use for the same
-        // states. Each state's own name stands where the lookup behind ToString finds it (the
-        // status travels by name), so keep that order when adding one.
         public enum StatusOfServer
         {
-            None = NotConfigured, notRedundant = NotConfigured, SingleStation = NotConfigured,
-            Disabled = NotConfigured, Undefined = NotConfigured, Invalid = NotConfigured,
-            NotConfigured = 0, InvalidActivLicense = NotConfigured,
-            IncorrectConfigurationReference = NotConfigured,
+            NotConfigured = 0,
             VersionConflit = 1,
-            Offline = NotAvailable, NotResponding = NotAvailable, EthernetFailure = NotAvailable,
-            NotConnected = NotAvailable, NotAvailable = 2, Unknown = NotAvailable,
-            HasDisconnected = NotAvailable, Faulted = NotAvailable, Canceled = NotAvailable,
-            Stopped = NotAvailable, stopped = NotAvailable, NotOperative = NotAvailable,
-            Initializing = Starting, INIT = Starting, InitRedundancy = Starting, Starting = 3,
-            Loading = Starting,
-            ServerWithProjectSaved = Waiting, Enabled = Waiting, Waiting = 4,
-            BackupNotSyncing = Waiting, MainNotSyncing = Waiting,
-            Switching = 5, Synchronizing = Switching, Aligning = Switching,
-            Standby = StandBy, Passive = StandBy, Backup = StandBy, Backup1 = StandBy, Slave = StandBy,
-            SLAVE_IN_REDUNDANCY = StandBy, Secondary = StandBy, secondary = StandBy,
-            SECONDARY = StandBy, StandBy = 6, SECONDARY_PASV = StandBy, PRIMARY_PASV = StandBy,
-            TERTIARY = StandBy, NotActivated = StandBy,
-            Online = Running, Active = Running, Activated = Running, Running = 7,
-            ActiveServer = Running, Primary = Running, RunningAsPrimary = Running, Master = Running,
-            RUNNING = Running, Connected = Running, MainAndBackup = Running
+            NotAvailable = 2,
+            Starting = 3,
+            Waiting = 4,
+            Switching = 5,
+            StandBy = 6,
+            Running = 7,
+            // A partner that reports its master role cancelled (RunTimeManager's redundancy check
+            // then claims the master role); an unreachable partner is NotAvailable.
+            Canceled = 8
         }
     }
 }

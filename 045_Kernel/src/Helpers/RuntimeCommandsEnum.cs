@@ -7,7 +7,5 @@ namespace Kernel.Helpers
     {
         None,
         Disconnect,
-        // The name the runtime's client service gives "no command".
-        DummyCommand = None,
     }
 }

@@ -221,15 +221,15 @@ namespace Kernel.Helpers
             // background to black.
             Console.BackgroundColor = msg.m_Severity switch
             {
-                LogLevel.MessageSeverity.Critical => ConsoleColor.DarkRed,
+                LogLevel.MessageSeverity.CriticalError => ConsoleColor.DarkRed,
                 _ => ConsoleColor.Black,
             };
             Console.ForegroundColor = msg.m_Severity switch
             {
-                LogLevel.MessageSeverity.Critical => ConsoleColor.Black,
+                LogLevel.MessageSeverity.CriticalError => ConsoleColor.Black,
                 LogLevel.MessageSeverity.Error => ConsoleColor.Red,
                 LogLevel.MessageSeverity.Warning => ConsoleColor.Yellow,
-                LogLevel.MessageSeverity.Success => ConsoleColor.Blue,
+                LogLevel.MessageSeverity.Info => ConsoleColor.Blue,
                 LogLevel.MessageSeverity.Debug => ConsoleColor.DarkYellow,
                 _ => ConsoleColor.Green,
             };
@@ -238,10 +238,10 @@ namespace Kernel.Helpers
             // timestamp and indented message lines.
             Console.Write(msg.m_Severity switch
             {
-                LogLevel.MessageSeverity.Critical => "fail",
+                LogLevel.MessageSeverity.CriticalError => "fail",
                 LogLevel.MessageSeverity.Error => "fail",
                 LogLevel.MessageSeverity.Warning => "warn",
-                LogLevel.MessageSeverity.Success => "info",
+                LogLevel.MessageSeverity.Info => "info",
                 LogLevel.MessageSeverity.Debug => "dbug",
                 _ => "info"
             });

@@ -347,7 +347,7 @@ namespace Kernel.Helpers
                     // One warning is logged per kind of character found, not per occurrence;
                     // Replace then removes every occurrence of that character.
                     var msg = string.Format(StringTable.Script_InvalidCharacter, functionName, InvalidLeftToRightMarkCharacter[i]);
-                    Logger.Log(LogLevel.MessageSeverity.Warn, msg);
+                    Logger.Log(LogLevel.MessageSeverity.Warning, msg);
                     line = line.Replace(i, "");
                 }
             }

@@ -222,7 +222,7 @@ namespace Kernel.History
             }
             catch (System.Exception e)
             {
-                Logger.Log(Severity.error, e);
+                Logger.Log(Severity.Error, e);
                 tableNames = new string[0];
             }
 
@@ -257,7 +257,7 @@ namespace Kernel.History
             }
             catch (System.Exception e)
             {
-                Logger.Log(Severity.error, e);
+                Logger.Log(Severity.Error, e);
             }
 
             // The connection is closed and disposed even when the DROP failed, so the next call
@@ -285,7 +285,7 @@ namespace Kernel.History
             }
             catch (System.Exception ex)
             {
-                Logger.Log(Severity.error, ex);
+                Logger.Log(Severity.Error, ex);
             }
             return result;
         }
@@ -344,7 +344,7 @@ namespace Kernel.History
             }
             catch (System.Exception ex)
             {
-                Logger.Log(Severity.error, ex);
+                Logger.Log(Severity.Error, ex);
             }
             finally
             {
@@ -534,7 +534,7 @@ namespace Kernel.History
             }
             catch (Exception ex)
             {
-                Logger.Log(Severity.error, ex);
+                Logger.Log(Severity.Error, ex);
             }
             finally
             {
@@ -598,7 +598,7 @@ namespace Kernel.History
             }
             catch (Exception ex)
             {
-                Logger.Log(Severity.error, ex);
+                Logger.Log(Severity.Error, ex);
             }
             finally
             {
@@ -662,7 +662,7 @@ namespace Kernel.History
             }
             catch (Exception e)
             {
-                Logger.Log(Severity.error, e);
+                Logger.Log(Severity.Error, e);
             }
             return result;
         }
@@ -725,7 +725,7 @@ namespace Kernel.History
             }
             catch (Exception e)
             {
-                Logger.Log(Severity.error, e);
+                Logger.Log(Severity.Error, e);
             }
 
             return count;

@@ -47,25 +47,16 @@ namespace Kernel.License
 
 		public delegate void CheckLicenseFinalize();
 
-		// The names after "=" are those the Linux licence check (LicenseControl) and the runtime
-		// use for the same states; each follows its state, so ToString keeps the state's own name.
 		public enum Status
 		{
 			None,
-			Undefined = None,
-			NotLicensed = None,
 			Trial,
-			Evaluation = Trial,
 			TrialExpired,
 			FirstTrial,
 			Activated,
-			Licensed = Activated,
-			Valid = Activated,
 			Blocked,
 			Dongle,
-			LICENSE_INREAD = Dongle,
 			DongleWithoutLicense,
-			LICENSE_LIC_ERROR = DongleWithoutLicense,
 			Invalid,
 			Ok,
 			Timeout,
@@ -402,7 +393,7 @@ namespace Kernel.License
 
 					if (!responded)
 					{
-						RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.ERROR, RuntimeSource.System, StringTable.LicenseApi_NoResponse_Error);
+						RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, RuntimeSource.System, StringTable.LicenseApi_NoResponse_Error);
 						SendToDump("SendMessage(Exception): " + StringTable.LicenseApi_NoResponse_Error);
 						return null;
 					}
@@ -451,7 +442,7 @@ namespace Kernel.License
 
 						if (!File.Exists(quickLicensePath))
 						{
-							RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.ERROR, RuntimeSource.System, StringTable.LicenseApi_NoResponse_Error);
+							RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, RuntimeSource.System, StringTable.LicenseApi_NoResponse_Error);
 							SendToDump("SendMessage(Exception): " + StringTable.LicenseApi_NoResponse_Error);
 							return null;
 						}
@@ -489,7 +480,7 @@ namespace Kernel.License
 
 							if (!process.WaitForExit(10000))
 							{
-								RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.ERROR, RuntimeSource.System, StringTable.LicenseApi_NoResponse_Error);
+								RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, RuntimeSource.System, StringTable.LicenseApi_NoResponse_Error);
 								SendToDump("SendMessage(Exception): " + StringTable.LicenseApi_NoResponse_Error);
 								return null;
 							}
@@ -505,7 +496,7 @@ namespace Kernel.License
 							// times in all before null is returned.
 							if (++attempts == 5)
 							{
-								RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.ERROR, RuntimeSource.System, StringTable.LicenseApi_NoResponse_Error);
+								RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, RuntimeSource.System, StringTable.LicenseApi_NoResponse_Error);
 								SendToDump("SendMessage(Exception): " + StringTable.LicenseApi_NoResponse_Error);
 								process.WaitForExit();
 								return null;

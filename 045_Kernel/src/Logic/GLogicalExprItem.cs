@@ -353,7 +353,7 @@ namespace Kernel.Logic
             catch (Exception e)
             {
                 RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error,
-                    Kernel.Messages.RuntimeSource.KernelRuntime,
+                    Kernel.Messages.RuntimeSource.System,
                     string.Format(StringTable.LogicalUnit_ErrorTagScubscription, e.InnerException == null ? string.Empty : " { " + e.InnerException.Message + " }"), e);
             }
         }

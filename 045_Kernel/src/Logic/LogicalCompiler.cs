@@ -255,7 +255,7 @@ namespace Kernel.Logic
                         // a compilation error at line -1.
                         if (errorUnits != null)
                         {
-                            Logger.Log(LogLevel.MessageSeverity.All, new MessageData(StringTable.BuildCode_Exception, ex, name));
+                            Logger.Log(LogLevel.MessageSeverity.Debug, new MessageData(StringTable.BuildCode_Exception, ex, name));
                             errorUnits.Add(this._units[j]);
                         }
                         else
@@ -322,7 +322,7 @@ namespace Kernel.Logic
             }
             catch (Exception ex)
             {
-                RuntimeLogger.Log(LogLevel.MessageSeverity.All, RuntimeSource.System, string.Format(StringTable.AssemblyLoadError, this.CompilerFile, ex.Message));
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Debug, RuntimeSource.System, string.Format(StringTable.AssemblyLoadError, this.CompilerFile, ex.Message));
                 result = "";
             }
             return result;
@@ -557,7 +557,7 @@ namespace Kernel.Logic
                 return;
             }
             MessageData messageData = new MessageData(error, (this.Name != null) ? this.Name : "");
-            Logger.Log(LogLevel.MessageSeverity.All, messageData);
+            Logger.Log(LogLevel.MessageSeverity.Debug, messageData);
             this.AddErrorUnit(null, -1, error, compiler);
         }
 
@@ -627,7 +627,7 @@ namespace Kernel.Logic
                 row = error.Line;
                 if (error.Unit == null)
                 {
-                    Logger.Log(LogLevel.MessageSeverity.All, new MessageData(error.Error, _name, new ScriptEditorReference(row)));
+                    Logger.Log(LogLevel.MessageSeverity.Debug, new MessageData(error.Error, _name, new ScriptEditorReference(row)));
                     error.ErrorLogged = true;
                     continue;
                 }
@@ -699,7 +699,7 @@ namespace Kernel.Logic
                         messageData = new MessageData(logmsg, title, null, Path, new ScriptEditorReference(row));
                     }
                 }
-                Logger.Log(LogLevel.MessageSeverity.All, messageData);
+                Logger.Log(LogLevel.MessageSeverity.Debug, messageData);
                 error.ErrorLogged = true;
             }
         }
@@ -1173,7 +1173,7 @@ namespace Kernel.Logic
             }
             catch (Exception ex)
             {
-                Logger.Log(LogLevel.MessageSeverity.All, ex);
+                Logger.Log(LogLevel.MessageSeverity.Debug, ex);
                 return false;
             }
         }
@@ -1367,12 +1367,12 @@ namespace Kernel.Logic
                 if (ex is BadImageFormatException && ex.Message == "The module was expected to contain an assembly manifest. (Exception from HRESULT: 0x80131018)")
                 {
                     MessageData messageData = new MessageData(string.Format(StringTable.Graphics_CouldnotFoundDll, this._name), this.CompilerFile, ex, new RuntimeReference { Source = RuntimeSource.Graphics });
-                    messageData.m_Severity = LogLevel.MessageSeverity.All;
-                    Logger.Log(LogLevel.MessageSeverity.All, messageData);
+                    messageData.m_Severity = LogLevel.MessageSeverity.Debug;
+                    Logger.Log(LogLevel.MessageSeverity.Debug, messageData);
                 }
                 else
                 {
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.All, RuntimeSource.System, string.Format(StringTable.AssemblyLoadError, this.CompilerFile, ex.Message));
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Debug, RuntimeSource.System, string.Format(StringTable.AssemblyLoadError, this.CompilerFile, ex.Message));
                 }
                 return false;
             }

@@ -60,7 +60,7 @@ namespace Kernel.Logic
                 return;
             }
             MessageData data = new MessageData(error, Name != null ? Name : "");
-            Logger.Log(ProjectSettings.LogLevel.MessageSeverity.ERROR, data);
+            Logger.Log(ProjectSettings.LogLevel.MessageSeverity.Error, data);
             this.AddErrorUnit(null, -1, error, compiler);
         }
 
@@ -86,7 +86,7 @@ namespace Kernel.Logic
 
                 if (error.Unit == null)
                 {
-                    Logger.Log(ProjectSettings.LogLevel.MessageSeverity.ERROR, new MessageData(error.Error, _name, new ScriptGraphicEditorReference(_name, lineOffSet, "", null)));
+                    Logger.Log(ProjectSettings.LogLevel.MessageSeverity.Error, new MessageData(error.Error, _name, new ScriptGraphicEditorReference(_name, lineOffSet, "", null)));
                     continue;
                 }
 
@@ -131,7 +131,7 @@ namespace Kernel.Logic
                         messageData = new MessageData(key, nameObject, null, Path, new ScriptGraphicEditorReference(gameObjectName, lineOffSet, error.Unit.FunctionName, null));
                 }
 
-                Logger.Log(ProjectSettings.LogLevel.MessageSeverity.ERROR, messageData);
+                Logger.Log(ProjectSettings.LogLevel.MessageSeverity.Error, messageData);
             }
         }
 
@@ -168,7 +168,7 @@ namespace Kernel.Logic
                 {
                     foreach (ILogicalUnit unit in parsedUnits)
                     {
-                        Logger.Log(ProjectSettings.LogLevel.MessageSeverity.ERROR, new MessageData(unit.ErrorMessage, unit.FunctionName));
+                        Logger.Log(ProjectSettings.LogLevel.MessageSeverity.Error, new MessageData(unit.ErrorMessage, unit.FunctionName));
                     }
 
                     return false;
@@ -347,7 +347,7 @@ namespace Kernel.Logic
             }
             catch (Exception ex)
             {
-                Logger.Log(ProjectSettings.LogLevel.MessageSeverity.ERROR, ex);
+                Logger.Log(ProjectSettings.LogLevel.MessageSeverity.Error, ex);
                 result = false;
             }
 
@@ -452,7 +452,7 @@ namespace Kernel.Logic
                     else
                     {
                         string key = String.Format(StringTable.Compile_Template_Error, Name);
-                        RuntimeLogger.Log(ProjectSettings.LogLevel.MessageSeverity.ERROR, RuntimeSource.Graphics, key);
+                        RuntimeLogger.Log(ProjectSettings.LogLevel.MessageSeverity.Error, RuntimeSource.Graphics, key);
                     }
                 }
             }

@@ -155,7 +155,7 @@ namespace Kernel.Logic
       {
         // Any failure while retrieving or subscribing tags is logged at debug level and swallowed,
         // leaving _subscribedProperties as it was at the point of failure.
-        Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Debug, Messages.RuntimeSource.Resources, 
+        Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Debug, Messages.RuntimeSource.System, 
                                          string.Format(ConfigSuite.Internationalization.StringTable.LogicalUnit_ErrorTagScubscription, ex.InnerException != null ? " { " + ex.InnerException.Message + " }" : string.Empty), ex);
       }
     }

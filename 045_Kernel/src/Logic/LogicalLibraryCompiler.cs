@@ -122,17 +122,17 @@ namespace Kernel.Logic
 				catch (ExprException exEx)
 				{
 					AddErrorUnit(_units[i], exEx.Line, exEx.Message, this);
-					Logger.Log(LogLevel.MessageSeverity.Warn, new MessageData(exEx, name, new ScriptEditorReference(exEx.Line)));
+					Logger.Log(LogLevel.MessageSeverity.Warning, new MessageData(exEx, name, new ScriptEditorReference(exEx.Line)));
 				}
 				catch (EvalhangeException eventHangedEx)
 				{
 					AddErrorUnit(_units[i], eventHangedEx.ErrorLine, eventHangedEx.Message, this);
-					Logger.Log(LogLevel.MessageSeverity.Warn, new MessageData(eventHangedEx, name, new ScriptEditorReference(eventHangedEx.ErrorLine)));
+					Logger.Log(LogLevel.MessageSeverity.Warning, new MessageData(eventHangedEx, name, new ScriptEditorReference(eventHangedEx.ErrorLine)));
 				}
 				catch (Exception excEx)
 				{
 					AddErrorUnit(_units[i], -1, excEx.Message, this);
-					Logger.Log(LogLevel.MessageSeverity.Warn, new MessageData(StringTable.BuildCode_Exception, excEx, name));
+					Logger.Log(LogLevel.MessageSeverity.Warning, new MessageData(StringTable.BuildCode_Exception, excEx, name));
 
 					// When the caller passes a list, units failing with a general exception join
 					// it, so later builds emit their default code.

@@ -190,7 +190,7 @@ namespace Kernel.Logic {
                 }
             }
             catch (Exception ex) {
-                RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Messages.RuntimeSource.Kernel, string.Format(StringTable.LogicalUnit_ErrorTagScubscription, ex.InnerException == null ? string.Empty : $" {{ {ex.InnerException.Message} }}"), ex);
+                RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Messages.RuntimeSource.System, string.Format(StringTable.LogicalUnit_ErrorTagScubscription, ex.InnerException == null ? string.Empty : $" {{ {ex.InnerException.Message} }}"), ex);
             }
         }
     }

@@ -173,14 +173,14 @@ namespace Kernel.ProjectInfo
                                 lWebUrls.Add(id);
                             }
                             string texto = String.Format(StringTable.WebStarting, id);
-                            RuntimeLogger.Log(MessageSeverity.info, RuntimeSource.Web, texto);
+                            RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.Web, texto);
                         }
                         else
                         {
                             // The format string gets ". {1}" appended so that the ip, as the
                             // second argument, is printed after the localized connect text.
                             msg = String.Format(StringTable.Runtime_ViewerConnected + ". {1}", id, ip);
-                            RuntimeLogger.Log(MessageSeverity.debug, RuntimeSource.Viewer, msg);
+                            RuntimeLogger.Log(MessageSeverity.Debug, RuntimeSource.Viewer, msg);
                         }
 
                         MapIdsConnected.Add(id, isWeb, ip);
@@ -238,12 +238,12 @@ namespace Kernel.ProjectInfo
                     {
                         lWebUrls.Remove(id);
                         msg = String.Format(StringTable.WebStopping, id);
-                        RuntimeLogger.Log(MessageSeverity.info, RuntimeSource.Web, msg);
+                        RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.Web, msg);
                     }
                     else
                     {
                         msg = String.Format(StringTable.Runtime_ViewerDisconnected, id);
-                        RuntimeLogger.Log(MessageSeverity.debug, RuntimeSource.Viewer, msg);
+                        RuntimeLogger.Log(MessageSeverity.Debug, RuntimeSource.Viewer, msg);
                     }
 
                     MapIdsConnected.Remove(id);

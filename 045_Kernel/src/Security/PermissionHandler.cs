@@ -622,7 +622,7 @@ namespace Kernel.Security
 
             if (oGraphicObject is not null)
             {
-                oGraphicObject.ParentSecurity?.CanEditDoAction?.getPermissions(ref oReturned, true, EPermissionLocation.Profile);
+                oGraphicObject.ParentSecurity?.CanEditDoAction?.getPermissions(ref oReturned, true, EPermissionLocation.Screen);
                 oGraphicObject.CanEditDoAction?.getPermissions(ref oReturned, false, EPermissionLocation.Object);
             }
             
@@ -660,7 +660,7 @@ namespace Kernel.Security
 
             if (oGraphicDocument is not null)
             {
-                oGraphicDocument.CanEditDoAction?.getPermissions(ref oReturned, false, EPermissionLocation.Profile);
+                oGraphicDocument.CanEditDoAction?.getPermissions(ref oReturned, false, EPermissionLocation.Screen);
             }
 
             return oReturned;
@@ -678,7 +678,7 @@ namespace Kernel.Security
 
             if (oGraphicDocument is not null)
             {
-                oGraphicDocument.CanOpenThisGraphic?.getPermissions(ref oReturned, false, EPermissionLocation.Profile);
+                oGraphicDocument.CanOpenThisGraphic?.getPermissions(ref oReturned, false, EPermissionLocation.Screen);
             }
 
             return oReturned;
@@ -695,7 +695,7 @@ namespace Kernel.Security
 
             if (oGraphicDocument is not null)
             {
-                oGraphicDocument.CanCloseThisGraphic?.getPermissions(ref oReturned, false, EPermissionLocation.Profile);
+                oGraphicDocument.CanCloseThisGraphic?.getPermissions(ref oReturned, false, EPermissionLocation.Screen);
             }
 
             return oReturned;

@@ -343,7 +343,7 @@ namespace Kernel.Security
                     AuditHelper.AuditLog(sLogin, "Login failed", "login failed", string.Empty);
 
                 // The lockout starts on the failure that makes CheckBlockLoginTries return false.
-                // This attempt still returns UserNotExist, and only later calls get
+                // This attempt still returns UserNotFound, and only later calls get
                 // FailedAttempts.
                 if (!SecurityHelper.CheckBlockLoginTries(m_iFailedLoginAttempts))
                 {
@@ -351,7 +351,7 @@ namespace Kernel.Security
                     RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.Security, string.Format(StringTable.SecurityHandler_LoginBlocked_Msg, ProjectSettingsHandler.SecuritySettings.LoginBlockedTime));
                 }
 
-                return LoginError.UserNotExist;
+                return LoginError.UserNotFound;
             }
 
             string passwordError = string.Empty;
@@ -371,16 +371,16 @@ namespace Kernel.Security
                 }
 
                 if (string.IsNullOrEmpty(passwordError))
-                    return LoginError.InvalidPassword;
+                    return LoginError.PasswordIncorrect;
 
                 // A numeric passwordError is taken as a LoginError value, which lets
                 // IsPasswordCorrect report more specific reasons. Any other non-empty text falls
-                // back to InvalidPassword.
+                // back to PasswordIncorrect.
                 int errorCode;
                 if (int.TryParse(passwordError, out errorCode))
                     return (LoginError)errorCode;
 
-                return LoginError.InvalidPassword;
+                return LoginError.PasswordIncorrect;
             }
 
             // The first-login and expiry checks run only in the viewer or runtime. A correct
@@ -395,7 +395,7 @@ namespace Kernel.Security
                     return LoginError.PasswordExpired;
             }
 
-            RuntimeLogger.Log(MessageSeverity.Information, RuntimeSource.Security, string.Format(StringTable.SecurityHandler_Loginlog, user.Name));
+            RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.Security, string.Format(StringTable.SecurityHandler_Loginlog, user.Name));
 
             // With update false, the credentials are checked and audited, but the current user,
             // the stored login and the registry policies stay unchanged.
@@ -417,7 +417,7 @@ namespace Kernel.Security
 
             // The counter is reset on every success, including checks made with update false.
             ResetFailedAttempts();
-            return LoginError.LoginSuccess;
+            return LoginError.LoginOK;
         }
 
         public static string GetInitialUser()
@@ -448,7 +448,7 @@ namespace Kernel.Security
 
             sError = string.Format(StringTable.ChangeInitialUserProfile_User, userName);
 
-            RuntimeLogger.Log(MessageSeverity.Information, RuntimeSource.Security, sError);
+            RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.Security, sError);
 
             return 0;
         }
@@ -504,7 +504,7 @@ namespace Kernel.Security
                 AuditUserName = CurrentUser.Name;
             }
 
-            RuntimeLogger.Log(MessageSeverity.Information, RuntimeSource.Security, string.Format(StringTable.SecurityHandler_LogoffLog, AuditUserName));
+            RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.Security, string.Format(StringTable.SecurityHandler_LogoffLog, AuditUserName));
 
             // Logoff always falls back to the default user rather than leaving no user.
             CurrentUser = DefaultUser;
@@ -577,7 +577,7 @@ namespace Kernel.Security
                 ProjectSettingsHandler.saveProjectSettings();
                 if ((bool)paramReturn[1] == true)
                 {
-                    RuntimeLogger.Log(MessageSeverity.Information, RuntimeSource.Security, String.Format(StringTable.SecurityHandler_Repeated, paramReturn[0].ToString()));
+                    RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.Security, String.Format(StringTable.SecurityHandler_Repeated, paramReturn[0].ToString()));
                     return false;
                 }
             }
@@ -608,7 +608,7 @@ namespace Kernel.Security
 
             ProjectSettingsHandler.saveProjectSettings();
 
-            RuntimeLogger.Log(MessageSeverity.Information, RuntimeSource.Security, String.Format(StringTable.SecurityHandler_UserRemoved, sName));
+            RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.Security, String.Format(StringTable.SecurityHandler_UserRemoved, sName));
 
             return true;
         }
@@ -669,7 +669,7 @@ namespace Kernel.Security
 
                 sError = string.Format(StringTable.ChangeUserProfile_Successfully, userName, profileName);
 
-                RuntimeLogger.Log(MessageSeverity.Information, RuntimeSource.Security, sError);
+                RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.Security, sError);
             }
 
             changingProjectSettingsFile = false;
@@ -725,7 +725,7 @@ namespace Kernel.Security
 
                 sError = string.Format(StringTable.ChangeUserPassword_Successfully, userName);
 
-                RuntimeLogger.Log(MessageSeverity.Information, RuntimeSource.Security, sError);
+                RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.Security, sError);
             }
 
             changingProjectSettingsFile = false;
@@ -783,7 +783,7 @@ namespace Kernel.Security
 
                                 sError = string.Format(StringTable.ChangeUserPassword_Successfully, userName);
 
-                                RuntimeLogger.Log(MessageSeverity.Information, RuntimeSource.Security, sError);
+                                RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.Security, sError);
                             }
 
                             changingProjectSettingsFile = false;

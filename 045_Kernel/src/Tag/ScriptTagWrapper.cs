@@ -197,7 +197,7 @@ namespace Kernel.Tag
             }
             if (string.IsNullOrEmpty(this.ConfiguredTag))
             {
-                RuntimeLogger.Log(LogLevel.MessageSeverity.Critical, RuntimeSource.Graphics, StringTable.ScriptTagWrapper_OldDllVersion);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.CriticalError, RuntimeSource.Graphics, StringTable.ScriptTagWrapper_OldDllVersion);
                 return (string) null;
             }
             return this.GetSubscribedProperty((int) this._prop).ValueScript;

@@ -18,10 +18,7 @@ namespace Kernel.Tag
         /// Row kinds. None is -1 and is kept below every valid kind.
         /// </summary>
         None = -1, ITag = 0, Vector1Dim = 1, Vector2Dim = 2, Vector3Dim = 3, DynamicVector = 4, DataType = 5, Root = 6,
-        Property = 7, Expression = 8,
-        // The names the gRPC server reports the row kinds by.
-        ROW_ITAG = ITag, ROW_IVECTOR = Vector1Dim, ROW_IVECTOR2 = Vector2Dim, ROW_IVECTOR3 = Vector3Dim, ROW_IVECTORDYNAMIC = DynamicVector,
-        ROW_MANAGER = DataType, ROW_ISTRUCTTAG = Property
+        Property = 7, Expression = 8 
     }
     public enum TagEventType
     {

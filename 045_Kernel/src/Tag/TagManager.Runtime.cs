@@ -845,7 +845,7 @@ namespace Kernel.Tag
             ICommURI comm = CommOf(tag);
             if (!HasCommunication(comm))
             {
-                Kernel.Helpers.Logger.Log(MessageSeverity.Information, string.Format(StringTable.SVTag_RemoveTagCommunication_TagNoComm, tagName));
+                Kernel.Helpers.Logger.Log(MessageSeverity.Info, string.Format(StringTable.SVTag_RemoveTagCommunication_TagNoComm, tagName));
                 return;
             }
             NotifyListeners(new List<ITypeString> { tag }, NotifyCollectionChangedAction.Remove);

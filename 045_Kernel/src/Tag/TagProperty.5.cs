@@ -170,7 +170,7 @@ namespace Kernel.Tag
             // The format string takes the tag name, the new value, the engine name and the
             // optional quoted info, in that order.
             string s = string.Format(ConfigSuite.Internationalization.StringTable.RuntimeLogger_TagChanged, TagName(), J8Bv7AlwVb, enginePart, infoPart);
-            RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.ALL, RuntimeSource.Tags, s);
+            RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Debug, RuntimeSource.Tags, s);
         }
         private void SaveControlTag()
         {

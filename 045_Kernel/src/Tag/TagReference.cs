@@ -57,7 +57,7 @@ namespace Kernel.Tag
                 }
                 catch (Exception e)
                 {
-                    Kernel.Helpers.Logger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.WARNING, e);
+                    Kernel.Helpers.Logger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Warning, e);
                     return "";
                 }
             }

@@ -92,7 +92,7 @@ namespace Kernel.Tag
       {
         Kernel.Helpers.Logger
             .Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity
-            .Exception, ex);
+            .Error, ex);
         return false;
       }
       tagsClient = new Kernel.Clients.TagsClientEngine(eventType);

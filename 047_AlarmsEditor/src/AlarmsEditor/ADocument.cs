@@ -257,7 +257,7 @@ namespace AlarmsEditor
                 if (string.IsNullOrEmpty(DatabaseConnection))
                 {
                     MessageData message = new MessageData(StringTable.History_Migrate_NoConnection, Name);
-                    Logger.Log(LogLevel.MessageSeverity.ERROR, message);
+                    Logger.Log(LogLevel.MessageSeverity.Error, message);
                     return;
                 }
 
@@ -380,7 +380,7 @@ namespace AlarmsEditor
                             {
                                 // A failure on one day is logged, and the remaining days still
                                 // run.
-                                RuntimeLogger.Log(LogLevel.MessageSeverity.ALARM, RuntimeSource.HISTORY, "Alarms creating file -- ", ex);
+                                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Alarm, "Alarms creating file -- ", ex);
                             }
                             finally
                             {
@@ -568,7 +568,7 @@ namespace AlarmsEditor
                     }
                     catch (Exception ex)
                     {
-                        RuntimeLogger.Log(LogLevel.MessageSeverity.ALARM, RuntimeSource.HISTORY, "Alarms creating file -- ", ex);
+                        RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Alarm, "Alarms creating file -- ", ex);
                     }
                     finally
                     {

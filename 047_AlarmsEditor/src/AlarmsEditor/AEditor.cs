@@ -189,7 +189,7 @@ namespace AlarmsEditor
                 }
                 catch (Exception ex)
                 {
-                    RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.Alarms, "WriteAlarmItemOnDisk -- ", ex);
+                    RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.Alarm, "WriteAlarmItemOnDisk -- ", ex);
                 }
             }
 

@@ -55,7 +55,7 @@ namespace AlarmsEditor.Util
                 if (daysToKeepEvents < 0)
                 {
                     eventMessage = string.Format(StringTable.SVEvent_SaveEvent_InvalidParameter);
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.ERROR, RuntimeSource.CONTROLS_EDITOR, eventMessage);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Alarm, eventMessage);
 
                     return false;
                 }

@@ -29,7 +29,7 @@ namespace AlarmsEditor.Util
                 if (showLog)
                 {
                     string errorMessage = string.Format(StringTable.SVTags_SaveHist_Error_Param, "SVTags.GetSaveHist");
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.ERROR, RuntimeSource.TAGS_EDITOR, errorMessage);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Alarm, errorMessage);
                 }
                 return null;
             }
@@ -80,7 +80,7 @@ namespace AlarmsEditor.Util
                 if (showLog)
                 {
                     string errorMessage = string.Format(StringTable.SVTags_SaveHist_Error_NoTag, "SVTags.GetSaveHist", tagName);
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.ERROR, RuntimeSource.TAGS_EDITOR, errorMessage);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Alarm, errorMessage);
                 }
                 return null;
             }
@@ -100,7 +100,7 @@ namespace AlarmsEditor.Util
             if (string.IsNullOrEmpty(tagName))
             {
                 string errorMessage = string.Format(StringTable.SVTags_SaveHist_Error_Param, "SVTags.SetSaveHist");
-                RuntimeLogger.Log(LogLevel.MessageSeverity.ERROR, RuntimeSource.TAGS_EDITOR, errorMessage);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Alarm, errorMessage);
 
                 return false;
             }
@@ -110,7 +110,7 @@ namespace AlarmsEditor.Util
             if (tag == null)
             {
                 string errorMessage = string.Format(StringTable.SVTags_SaveHist_Error_NoTag, "SVTags.SetSaveHist", tagName);
-                RuntimeLogger.Log(LogLevel.MessageSeverity.ERROR, RuntimeSource.TAGS_EDITOR, errorMessage);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Alarm, errorMessage);
                 return false;
             }
 

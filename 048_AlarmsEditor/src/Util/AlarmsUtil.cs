@@ -147,7 +147,7 @@ namespace AlarmsEditor.Util
                 if (string.IsNullOrEmpty(alarmName))
                 {
                     string errorMessage = string.Format(StringTable.SVAlarms_InvalidParameter, "SVAlarm.Create");
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.ERROR, RuntimeSource.ENGINE_EDITOR, errorMessage);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, errorMessage);
                     return false;
                 }
 
@@ -158,7 +158,7 @@ namespace AlarmsEditor.Util
                 if (alarmDocument != null)
                 {
                     string errorMessage = string.Format(StringTable.SVAlarms_Create_DocumentExits, alarmName);
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.ERROR, RuntimeSource.ENGINE_EDITOR, errorMessage);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, errorMessage);
                     return false;
                 }
 
@@ -194,7 +194,7 @@ namespace AlarmsEditor.Util
                 // Any exception, including one raised by SaveAs, is logged and turned into a false
                 // result instead of being thrown.
                 string errorMessage = string.Format(StringTable.SVAlarms_Exception, "SVAlarms.Create", ex.Message);
-                RuntimeLogger.Log(LogLevel.MessageSeverity.ERROR, RuntimeSource.ENGINE_EDITOR, errorMessage);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, errorMessage);
             }
 
             return false;
@@ -212,7 +212,7 @@ namespace AlarmsEditor.Util
                 if (string.IsNullOrEmpty(alarmName))
                 {
                     string errorMessage = string.Format(StringTable.SVAlarms_InvalidParameter, "SVAlarm.Delete");
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.ERROR, RuntimeSource.ENGINE_EDITOR, errorMessage);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, errorMessage);
                     return false;
                 }
 
@@ -221,7 +221,7 @@ namespace AlarmsEditor.Util
                 if (alarmDocument == null)
                 {
                     string errorMessage = string.Format(StringTable.SVAlarms_DocumentNotFound, "SVAlarm.Delete", alarmName);
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.ERROR, RuntimeSource.ENGINE_EDITOR, errorMessage);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, errorMessage);
                     return false;
                 }
 
@@ -250,14 +250,14 @@ namespace AlarmsEditor.Util
                     File.Delete(alarmDocument.Path);
 
                 string debugMessage = string.Format(StringTable.SVAlarms_Delete_Debug, alarmName);
-                RuntimeLogger.Log(LogLevel.MessageSeverity.DEBUG, RuntimeSource.ENGINE_EDITOR, debugMessage);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Debug, RuntimeSource.System, debugMessage);
 
                 return true;
             }
             catch (Exception ex)
             {
                 string errorMessage = string.Format(StringTable.SVAlarms_Exception, "SVAlarms.Delete", ex.Message);
-                RuntimeLogger.Log(LogLevel.MessageSeverity.ERROR, RuntimeSource.ENGINE_EDITOR, errorMessage);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, errorMessage);
             }
 
             return false;
@@ -278,7 +278,7 @@ namespace AlarmsEditor.Util
                 if (string.IsNullOrEmpty(alarmName))
                 {
                     string errorMessage = string.Format(StringTable.SVAlarms_InvalidParameter, "SVAlarms.AppendTag");
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.ERROR, RuntimeSource.ENGINE_EDITOR, errorMessage);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, errorMessage);
                     return false;
                 }
 
@@ -287,7 +287,7 @@ namespace AlarmsEditor.Util
                 if (alarmDocument == null)
                 {
                     string errorMessage = string.Format(StringTable.SVAlarms_DocumentNotFound, "SVAlarms.AppendTag", alarmName);
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.ERROR, RuntimeSource.ENGINE_EDITOR, errorMessage);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, errorMessage);
                     return false;
                 }
 
@@ -308,7 +308,7 @@ namespace AlarmsEditor.Util
                     if (tag == null)
                     {
                         string errorMessage = string.Format(StringTable.SVAlarm_UpdateTags_InvalidTag, tagName);
-                        RuntimeLogger.Log(LogLevel.MessageSeverity.ERROR, RuntimeSource.ENGINE_EDITOR, errorMessage);
+                        RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, errorMessage);
                         return false;
                     }
 
@@ -330,7 +330,7 @@ namespace AlarmsEditor.Util
                             if (otherDocument != null && otherDocument.Alarms.FirstOrDefault(a => a.Tag.ToUpper() == tagName.ToUpper()) != null)
                             {
                                 string errorMessage = string.Format(StringTable.SVAlarm_AppendTags_AlreadyConfiguredAnotherDoc, tagName, alarmName, docName);
-                                RuntimeLogger.Log(LogLevel.MessageSeverity.ERROR, RuntimeSource.ENGINE_EDITOR, errorMessage);
+                                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, errorMessage);
                                 configuredInAnotherDocument = true;
                                 break;
                             }
@@ -365,7 +365,7 @@ namespace AlarmsEditor.Util
                         if (!isBool)
                         {
                             string errorMessage = string.Format(StringTable.SVAlarm_UpdateTags_InvalidTagType, tagName, typeString.StringType);
-                            RuntimeLogger.Log(LogLevel.MessageSeverity.ERROR, RuntimeSource.ENGINE_EDITOR, errorMessage);
+                            RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, errorMessage);
                             return false;
                         }
                     }
@@ -420,7 +420,7 @@ namespace AlarmsEditor.Util
                             // OR below changes nothing.
                             default:
                                 string errorMessage = string.Format(StringTable.SVAlarm_UpdateTags_InvalidType, alarmType);
-                                RuntimeLogger.Log(LogLevel.MessageSeverity.ERROR, RuntimeSource.ENGINE_EDITOR, errorMessage);
+                                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, errorMessage);
                                 break;
                         }
 
@@ -447,7 +447,7 @@ namespace AlarmsEditor.Util
             catch (Exception ex)
             {
                 string errorMessage = string.Format(StringTable.SVAlarms_Exception, "SVAlarms.AppendTag", ex.Message);
-                RuntimeLogger.Log(LogLevel.MessageSeverity.ERROR, RuntimeSource.ENGINE_EDITOR, errorMessage);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, errorMessage);
             }
 
             return false;
@@ -468,7 +468,7 @@ namespace AlarmsEditor.Util
                 if (tags == null || tags.Count == 0 || string.IsNullOrEmpty(alarmName))
                 {
                     string errorMessage = string.Format(StringTable.SVAlarms_InvalidParameter, "SVAlarms.RemoveTags");
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.ERROR, RuntimeSource.ENGINE_EDITOR, errorMessage);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, errorMessage);
                     return false;
                 }
 
@@ -477,7 +477,7 @@ namespace AlarmsEditor.Util
                 if (alarmDocument == null)
                 {
                     string errorMessage = string.Format(StringTable.SVAlarms_DocumentNotFound, "SVAlarms.RemoveTags", alarmName);
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.ERROR, RuntimeSource.ENGINE_EDITOR, errorMessage);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, errorMessage);
                     return false;
                 }
 
@@ -516,7 +516,7 @@ namespace AlarmsEditor.Util
             catch (Exception ex)
             {
                 string errorMessage = string.Format(StringTable.SVAlarms_Exception, "SVAlarms.RemoveTags", ex.Message);
-                RuntimeLogger.Log(LogLevel.MessageSeverity.ERROR, RuntimeSource.ENGINE_EDITOR, errorMessage);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, errorMessage);
             }
 
             return false;
@@ -757,7 +757,7 @@ namespace AlarmsEditor.Util
                 if (string.IsNullOrEmpty(alarmName))
                 {
                     string errorMessage = string.Format(StringTable.SVAlarms_InvalidParameter, "SVAlarms.GetAlarmHistoryTagsList");
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.ERROR, RuntimeSource.ENGINE_EDITOR, errorMessage);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, errorMessage);
                     return new List<string>();
                 }
 
@@ -766,7 +766,7 @@ namespace AlarmsEditor.Util
                 if (alarmDocument == null)
                 {
                     string errorMessage = string.Format(StringTable.SVAlarms_DocumentNotFound, "SVAlarms.GetAlarmHistoryTagsList", alarmName);
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.ERROR, RuntimeSource.ENGINE_EDITOR, errorMessage);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, errorMessage);
                     return new List<string>();
                 }
 
@@ -783,7 +783,7 @@ namespace AlarmsEditor.Util
             catch (Exception ex)
             {
                 string errorMessage = string.Format(StringTable.SVAlarms_Exception, "SVAlarms.GetAlarmHistoryTagsList", ex.Message);
-                RuntimeLogger.Log(LogLevel.MessageSeverity.ERROR, RuntimeSource.ENGINE_EDITOR, errorMessage);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, errorMessage);
             }
 
             return new List<string>();
@@ -804,7 +804,7 @@ namespace AlarmsEditor.Util
                 if (string.IsNullOrEmpty(alarmName))
                 {
                     string errorMessage = string.Format(StringTable.SVAlarms_InvalidParameter, "SVAlarms.GetAlarmHistoryHeader");
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.ERROR, RuntimeSource.ENGINE_EDITOR, errorMessage);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, errorMessage);
                     return new List<string>();
                 }
 
@@ -813,7 +813,7 @@ namespace AlarmsEditor.Util
                 if (alarmDocument == null)
                 {
                     string errorMessage = string.Format(StringTable.SVAlarms_DocumentNotFound, "SVAlarms.GetAlarmHistoryHeader", alarmName);
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.ERROR, RuntimeSource.ENGINE_EDITOR, errorMessage);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, errorMessage);
                     return new List<string>();
                 }
 
@@ -836,7 +836,7 @@ namespace AlarmsEditor.Util
             catch (Exception ex)
             {
                 string errorMessage = string.Format(StringTable.SVAlarms_Exception, "SVAlarms.GetAlarmHistoryHeader", ex.Message);
-                RuntimeLogger.Log(LogLevel.MessageSeverity.ERROR, RuntimeSource.ENGINE_EDITOR, errorMessage);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, errorMessage);
             }
 
             return new List<string>();
@@ -867,7 +867,7 @@ namespace AlarmsEditor.Util
                 if (string.IsNullOrEmpty(alarmName))
                 {
                     string errorMessage = string.Format(StringTable.SVAlarms_InvalidParameter, "SVAlarms.GetAlarmHistoryTagProperties");
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.ERROR, RuntimeSource.ENGINE_EDITOR, errorMessage);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, errorMessage);
                     return new List<string>();
                 }
 
@@ -876,7 +876,7 @@ namespace AlarmsEditor.Util
                 if (alarmDocument == null)
                 {
                     string errorMessage = string.Format(StringTable.SVAlarms_DocumentNotFound, "SVAlarms.GetAlarmHistoryTagProperties", alarmName);
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.ERROR, RuntimeSource.ENGINE_EDITOR, errorMessage);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, errorMessage);
                     return new List<string>();
                 }
 
@@ -910,7 +910,7 @@ namespace AlarmsEditor.Util
             catch (Exception ex)
             {
                 string errorMessage = string.Format(StringTable.SVAlarms_Exception, "SVAlarms.GetAlarmHistoryTagProperties", ex.Message);
-                RuntimeLogger.Log(LogLevel.MessageSeverity.ERROR, RuntimeSource.ENGINE_EDITOR, errorMessage);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, errorMessage);
             }
 
             return new List<string>();
@@ -928,7 +928,7 @@ namespace AlarmsEditor.Util
                 if (string.IsNullOrEmpty(alarmName))
                 {
                     string errorMessage = string.Format(StringTable.SVAlarms_InvalidParameter, "SVAlarms.SetAlarmHistoryHeader");
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.ERROR, RuntimeSource.ENGINE_EDITOR, errorMessage);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, errorMessage);
                     return;
                 }
 
@@ -937,7 +937,7 @@ namespace AlarmsEditor.Util
                 if (alarmDocument == null)
                 {
                     string errorMessage = string.Format(StringTable.SVAlarms_DocumentNotFound, "SVAlarms.SetAlarmHistoryHeader", alarmName);
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.ERROR, RuntimeSource.ENGINE_EDITOR, errorMessage);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, errorMessage);
                     return;
                 }
 
@@ -960,7 +960,7 @@ namespace AlarmsEditor.Util
             catch (Exception ex)
             {
                 string errorMessage = string.Format(StringTable.SVAlarms_Exception, "SVAlarms.SetAlarmHistoryHeader", ex.Message);
-                RuntimeLogger.Log(LogLevel.MessageSeverity.ERROR, RuntimeSource.ENGINE_EDITOR, errorMessage);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, errorMessage);
             }
         }
 
@@ -1017,7 +1017,7 @@ namespace AlarmsEditor.Util
                             }
                             catch (Exception ex)
                             {
-                                RuntimeLogger.Log(LogLevel.MessageSeverity.ERROR, RuntimeSource.ENGINE_EDITOR, "getAlarmDataFromFile -- ", ex);
+                                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, "getAlarmDataFromFile -- ", ex);
                             }
                             finally
                             {
@@ -1175,7 +1175,7 @@ namespace AlarmsEditor.Util
             else
             {
                 string errorMessage = string.Format(StringTable.SVAlarms_DocumentNotFound, "SVTags.GetAlarmConfig", docName);
-                RuntimeLogger.Log(LogLevel.MessageSeverity.ERROR, RuntimeSource.TAGS_EDITOR, errorMessage);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Alarm, errorMessage);
             }
 
             return result;
@@ -1195,7 +1195,7 @@ namespace AlarmsEditor.Util
             if (doc == null)
             {
                 string errorMessage = string.Format(StringTable.SVAlarms_DocumentNotFound, "SVTags.SetAlarmConfig", docName);
-                RuntimeLogger.Log(LogLevel.MessageSeverity.ERROR, RuntimeSource.TAGS_EDITOR, errorMessage);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Alarm, errorMessage);
                 return false;
             }
 

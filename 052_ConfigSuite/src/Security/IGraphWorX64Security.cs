@@ -7,8 +7,7 @@ namespace ConfigSuite.Security
     {
         Global = 0,
         Screen,
-        Object,
-        Profile = Screen
+        Object
     }
 
     /// <summary>

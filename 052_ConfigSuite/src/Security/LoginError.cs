@@ -4,23 +4,16 @@ namespace ConfigSuite.Security
     {
         /// <summary>
         /// LoginOK is 0 and every failure is positive; Cancel, the only negative value, stands last.
-        /// The other spellings the parts use follow each value's own name, so ToString keeps the
-        /// own name.
         /// </summary>
         LoginOK = 0,
-        None = LoginOK, LoginSuccess = LoginOK, NO_ERROR = LoginOK,
 
         UserNotFound = 1,
-        UserNotExist = UserNotFound,
 
         PasswordIncorrect = 2,
-        InvalidPassword = PasswordIncorrect,
 
         PasswordExpired = 3,
-        ExpiredPassword = PasswordExpired, PASSWORD_EXPIRED = PasswordExpired,
 
         UserMustChangePassword = 4,
-        MustChangePassword = UserMustChangePassword,
 
         UserDisabled = 5,
 
@@ -29,7 +22,6 @@ namespace ConfigSuite.Security
         /// </summary>
         FailedAttempts = 6,
 
-        Cancel = -1,
-        Cancelled = Cancel
+        Cancel = -1
     }
 }

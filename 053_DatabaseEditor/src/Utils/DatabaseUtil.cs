@@ -152,7 +152,7 @@ public class DatabaseUtil
                 {
                     var message = string.Format(ConfigSuite.Internationalization.StringTable.SVDatabase_CreateDatabase_WrongAction, action, docName);
                     RuntimeLogger.Log(LogLevel.MessageSeverity.Warning,
-                                            RuntimeSource.Editor,
+                                            RuntimeSource.System,
                                             message);
                     action = 2;// Only get
                 }
@@ -197,7 +197,7 @@ public class DatabaseUtil
 
                 var debugMessage = string.Format(ConfigSuite.Internationalization.StringTable.SVDatabase_CreateDatabase_Debug, docName);
                 RuntimeLogger.Log(LogLevel.MessageSeverity.Debug,
-                                        RuntimeSource.Editor,
+                                        RuntimeSource.System,
                                         debugMessage);
 
                 result = true;
@@ -206,7 +206,7 @@ public class DatabaseUtil
             {
                 var message = ConfigSuite.Internationalization.StringTable.SVDatabase_CreateDatabase_NameNullOrEmpty;
                 RuntimeLogger.Log(LogLevel.MessageSeverity.Error,
-                                        RuntimeSource.Editor,
+                                        RuntimeSource.System,
                                         message);
                 result = false;
             }
@@ -215,7 +215,7 @@ public class DatabaseUtil
         {
             var message = string.Format(ConfigSuite.Internationalization.StringTable.SVDatabase_Exception, "SVDatabase.CreateDatabase", e.Message);
             RuntimeLogger.Log(LogLevel.MessageSeverity.Error,
-                                    RuntimeSource.Editor,
+                                    RuntimeSource.System,
                                     message);
             result = false;
         }
@@ -251,7 +251,7 @@ public class DatabaseUtil
                 {
                     var message = string.Format(ConfigSuite.Internationalization.StringTable.SVDatabase_CreateTableQuery_EmptyParam, "queryName");
                     RuntimeLogger.Log(LogLevel.MessageSeverity.Error,
-                                            RuntimeSource.Editor,
+                                            RuntimeSource.System,
                                             message);
                     result = false;
                 }
@@ -259,7 +259,7 @@ public class DatabaseUtil
                 {
                     var message = string.Format(ConfigSuite.Internationalization.StringTable.SVDatabase_CreateTableQuery_EmptyParam, "tableName");
                     RuntimeLogger.Log(LogLevel.MessageSeverity.Error,
-                                            RuntimeSource.Editor,
+                                            RuntimeSource.System,
                                             message);
                     result = false;
                 }
@@ -267,7 +267,7 @@ public class DatabaseUtil
                 {
                     var message = string.Format(ConfigSuite.Internationalization.StringTable.SVDatabase_CreateTableQuery_EmptyParam, "key");
                     RuntimeLogger.Log(LogLevel.MessageSeverity.Error,
-                                            RuntimeSource.Editor,
+                                            RuntimeSource.System,
                                             message);
                     result = false;
                 }
@@ -277,7 +277,7 @@ public class DatabaseUtil
                     {
                         var message = string.Format(ConfigSuite.Internationalization.StringTable.SVDatabase_CreateTableQuery_EmptyParam, "value");
                         RuntimeLogger.Log(LogLevel.MessageSeverity.Error,
-                                                RuntimeSource.Editor,
+                                                RuntimeSource.System,
                                                 message);
                         result = false;
                     }
@@ -285,7 +285,7 @@ public class DatabaseUtil
                     {
                         var message = string.Format(ConfigSuite.Internationalization.StringTable.SVDatabase_CreateTableQuery_NoDocument, docName);
                         RuntimeLogger.Log(LogLevel.MessageSeverity.Error,
-                                                RuntimeSource.Editor,
+                                                RuntimeSource.System,
                                                 message);
                         result = false;
                     }
@@ -346,7 +346,7 @@ public class DatabaseUtil
 
                             var debugMessage = string.Format(ConfigSuite.Internationalization.StringTable.SVDatabase_CreateTableQuery_Debug, queryName, channelName);
                             RuntimeLogger.Log(LogLevel.MessageSeverity.Debug,
-                                                    RuntimeSource.Editor,
+                                                    RuntimeSource.System,
                                                     debugMessage);
                             result = true;
                         }
@@ -354,7 +354,7 @@ public class DatabaseUtil
                         {
                             var message = string.Format(ConfigSuite.Internationalization.StringTable.SVDatabase_CreateTableQuery_NoChannel, channelName);
                             RuntimeLogger.Log(LogLevel.MessageSeverity.Error,
-                                                    RuntimeSource.Editor,
+                                                    RuntimeSource.System,
                                                     message);
                             result = false;
                         }
@@ -365,7 +365,7 @@ public class DatabaseUtil
             {
                 var message = string.Format(ConfigSuite.Internationalization.StringTable.SVDatabase_EmptyDocName, "SVDatabase.CreateTableQuery");
                 RuntimeLogger.Log(LogLevel.MessageSeverity.Error,
-                                        RuntimeSource.Editor,
+                                        RuntimeSource.System,
                                         message);
                 result = false;
             }
@@ -374,7 +374,7 @@ public class DatabaseUtil
         {
             var message = string.Format(ConfigSuite.Internationalization.StringTable.SVDatabase_Exception, "SVDatabase.CreateTableQuery", e.Message);
             RuntimeLogger.Log(LogLevel.MessageSeverity.Error,
-                                    RuntimeSource.Editor,
+                                    RuntimeSource.System,
                                     message);
             result = false;
         }
@@ -400,7 +400,7 @@ public class DatabaseUtil
                 var message = string.Format(ConfigSuite.Internationalization.StringTable.SVDatabase_InvalidParameter,
                     "SVDatabase.AppendTagsToDatabase");
                 RuntimeLogger.Log(LogLevel.MessageSeverity.Error,
-                    RuntimeSource.Editor,
+                    RuntimeSource.System,
                     message);
                 return false;
             }
@@ -412,7 +412,7 @@ public class DatabaseUtil
                 var message = string.Format(ConfigSuite.Internationalization.StringTable.SVDatabase_AppendTagsToDatabase_NoDocument,
                     docName);
                 RuntimeLogger.Log(LogLevel.MessageSeverity.Error,
-                                        RuntimeSource.Editor,
+                                        RuntimeSource.System,
                                         message);
                 return false;
             }
@@ -436,7 +436,7 @@ public class DatabaseUtil
                     var message = string.Format(ConfigSuite.Internationalization.StringTable.SVDatabase_AppendTagsToDatabase_NoTag,
                         tagName, docName);
                     RuntimeLogger.Log(LogLevel.MessageSeverity.Warning,
-                            RuntimeSource.Editor,
+                            RuntimeSource.System,
                             message);
                     continue;
                 }
@@ -453,7 +453,7 @@ public class DatabaseUtil
                         var message = string.Format(ConfigSuite.Internationalization.StringTable.SVDatabase_AppendTagsToDatabase_TagInUse,
                             tagName, docName);
                         RuntimeLogger.Log(LogLevel.MessageSeverity.Warning,
-                                                RuntimeSource.Editor,
+                                                RuntimeSource.System,
                                                 message);
                         continue;
                     }
@@ -489,7 +489,7 @@ public class DatabaseUtil
 
                 var msg = string.Format(ConfigSuite.Internationalization.StringTable.SVDatabase_AppendTagsToDatabase_Debug, tagName, docName);
                 RuntimeLogger.Log(LogLevel.MessageSeverity.Debug,
-                        RuntimeSource.Editor,
+                        RuntimeSource.System,
                         msg);
             }
 
@@ -508,7 +508,7 @@ public class DatabaseUtil
             var noTagsAddedMsg = string.Format(ConfigSuite.Internationalization.StringTable.SVDatabase_AppendTagsToDatabase_NoTagsAdded,
                         docName);
             RuntimeLogger.Log(LogLevel.MessageSeverity.Error,
-                    RuntimeSource.Editor,
+                    RuntimeSource.System,
                     noTagsAddedMsg);
             return false;
         }
@@ -517,7 +517,7 @@ public class DatabaseUtil
             var message = string.Format(ConfigSuite.Internationalization.StringTable.SVDatabase_Exception,
                 "SVDatabase.AppendTagsToDatabase", e.Message);
             RuntimeLogger.Log(LogLevel.MessageSeverity.Error,
-                                    RuntimeSource.Editor,
+                                    RuntimeSource.System,
                                     message);
             return false;
         }
@@ -539,7 +539,7 @@ public class DatabaseUtil
                 var message = string.Format(ConfigSuite.Internationalization.StringTable.SVDatabase_InvalidParameter,
                     "SVDatabase.RemoveTagsFromDatabase");
                 RuntimeLogger.Log(LogLevel.MessageSeverity.Error,
-                    RuntimeSource.Editor,
+                    RuntimeSource.System,
                     message);
                 return false;
             }
@@ -551,7 +551,7 @@ public class DatabaseUtil
                 var message = string.Format(ConfigSuite.Internationalization.StringTable.SVDatabase_RemoveTagsFromDatabase_NoDocument,
                     docName);
                 RuntimeLogger.Log(LogLevel.MessageSeverity.Error,
-                                        RuntimeSource.Editor,
+                                        RuntimeSource.System,
                                         message);
                 return false;
             }
@@ -573,7 +573,7 @@ public class DatabaseUtil
                     var message = string.Format(ConfigSuite.Internationalization.StringTable.SVDatabase_RemoveTagsFromDatabase_NoTag,
                         tag, docName);
                     RuntimeLogger.Log(LogLevel.MessageSeverity.Warning,
-                            RuntimeSource.Editor,
+                            RuntimeSource.System,
                             message);
                     continue;
                 }
@@ -587,7 +587,7 @@ public class DatabaseUtil
                     var message = string.Format(ConfigSuite.Internationalization.StringTable.SVDatabase_RemoveTagsFromDatabase_TagNotConfig,
                         tag, docName);
                     RuntimeLogger.Log(LogLevel.MessageSeverity.Warning,
-                                            RuntimeSource.Editor,
+                                            RuntimeSource.System,
                                             message);
                     continue;
                 }
@@ -617,7 +617,7 @@ public class DatabaseUtil
 
                 var msg = string.Format(ConfigSuite.Internationalization.StringTable.SVDatabase_RemoveTagsFromDatabase_Debug, tag, docName);
                 RuntimeLogger.Log(LogLevel.MessageSeverity.Debug,
-                        RuntimeSource.Editor,
+                        RuntimeSource.System,
                         msg);
             }
 
@@ -634,7 +634,7 @@ public class DatabaseUtil
             var noTagsRemovedMsg = string.Format(ConfigSuite.Internationalization.StringTable.SVDatabase_RemoveTagsFromDatabase_NoTagsRemoved,
                         docName);
             RuntimeLogger.Log(LogLevel.MessageSeverity.Error,
-                    RuntimeSource.Editor,
+                    RuntimeSource.System,
                     noTagsRemovedMsg);
             return false;
         }
@@ -643,7 +643,7 @@ public class DatabaseUtil
             var message = string.Format(ConfigSuite.Internationalization.StringTable.SVDatabase_Exception,
                 "SVDatabase.RemoveTagsFromDatabase", e.Message);
             RuntimeLogger.Log(LogLevel.MessageSeverity.Error,
-                                    RuntimeSource.Editor,
+                                    RuntimeSource.System,
                                     message);
             return false;
         }
@@ -721,7 +721,7 @@ public class DatabaseUtil
         if (!Kernel.Helpers.RegularExpressions.ValidPathSintax.IsMatch((string)name))
         {
             RuntimeLogger.Log(LogLevel.MessageSeverity.Error,
-                                    RuntimeSource.Editor,
+                                    RuntimeSource.System,
                                     ConfigSuite.Internationalization.StringTable.SVDatabase_CreateDatabase_InvalidName);
             return false;
         }
@@ -729,7 +729,7 @@ public class DatabaseUtil
         if (!new ReservedWords().IsValid((string)name, false))
         {
             RuntimeLogger.Log(LogLevel.MessageSeverity.Error,
-                                    RuntimeSource.Editor,
+                                    RuntimeSource.System,
                                     ConfigSuite.Internationalization.StringTable.SVDatabase_CreateDatabase_CantCreateWithReservedWord);
             return false;
         }
@@ -739,7 +739,7 @@ public class DatabaseUtil
         if (int.TryParse(((string)name).AsSpan(0, 1), out _))
         {
             RuntimeLogger.Log(LogLevel.MessageSeverity.Error,
-                                    RuntimeSource.Editor,
+                                    RuntimeSource.System,
                                     ConfigSuite.Internationalization.StringTable.SVDatabase_CreateDatabase_CantCreateWithInteger);
             return false;
         }

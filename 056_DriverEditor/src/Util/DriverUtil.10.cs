@@ -322,7 +322,7 @@ namespace DriverEditor.Util
             {
                 // Exceptions are logged rather than rethrown, and the caller only sees -1.
                 string errorMsg = string.Format(StringTable.OpenTagIntegration_Exception, exc.Message);
-                RuntimeLogger.Log(LogLevel.MessageSeverity.ERROR, RuntimeSource.IO, errorMsg);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Driver, errorMsg);
                 result = -1;
             }
 
@@ -414,7 +414,7 @@ namespace DriverEditor.Util
             {
                 var strDebugInfo = string.Format(StringTable.OpenTagIntegration_Exception, ex.Message);
                 nRet = -1;
-                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.DriversPlugin, strDebugInfo);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Driver, strDebugInfo);
             }
             return nRet;
         }

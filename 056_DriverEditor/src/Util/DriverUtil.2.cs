@@ -37,7 +37,7 @@ namespace DriverEditor.Util
                 if (string.IsNullOrEmpty(driverName) || tags == null || tags.Count == 0)
                 {
                     message = string.Format(StringTable.TordaLin_InvalidParameter, "DorvaRex.RemoveTags");
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.DriverEditor, message);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Driver, message);
                     return false;
                 }
                 NormalizePathSeparators(ref driverName);
@@ -50,7 +50,7 @@ namespace DriverEditor.Util
                         if (string.IsNullOrEmpty(typeFromProtocol))
                         {
                             message = string.Format(StringTable.TordaLin_No_Type, "DorvaRex.RemoveTags", type);
-                            RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.DriverEditor, message);
+                            RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Driver, message);
                             return false;
                         }
                         type = typeFromProtocol;
@@ -62,12 +62,12 @@ namespace DriverEditor.Util
                     // Removing tags is not supported for OPC HDA clients.
                     case ServerType.OpcHDA:
                         message = string.Format(StringTable.TordaLin_RemoveTags_InvalidFunctionality, "OPC HDA Client");
-                        RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.DriverEditor, message);
+                        RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Driver, message);
                         return false;
 
                     default:
                         message = string.Format(StringTable.TordaLin_InvalidParameter, "DorvaRex.RemoveTags");
-                        RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.DriverEditor, message);
+                        RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Driver, message);
                         return false;
 
                     case ServerType.Driver:
@@ -78,7 +78,7 @@ namespace DriverEditor.Util
                         if (document == null)
                         {
                             message = string.Format(StringTable.TordaLin_DocumentNotFound, "DorvaRex.RemoveTags", driverPath);
-                            RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.DriverEditor, message);
+                            RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Driver, message);
                             return false;
                         }
                         var channelLine = GetRelativeDocPath(document);
@@ -90,7 +90,7 @@ namespace DriverEditor.Util
                             if (tag is null || TagManager.IsDummyTag(tag))
                             {
                                 message = string.Format(StringTable.TordaLin_RemoveTags_NoTag, tagName, driverName);
-                                RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.DriverEditor, message);
+                                RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.Driver, message);
                                 continue;
                             }
                             var serverTag = tag.CommUri.Server;
@@ -106,7 +106,7 @@ namespace DriverEditor.Util
                                     message = string.Format(StringTable.TordaLin_RemoveTags_TagCommNotConfig, tagName, driverName);
                                 else
                                     message = string.Format(StringTable.TordaLin_RemoveTags_TagCommAlreadyConfig, tagName, driverName);
-                                RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.DriverEditor, message);
+                                RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.Driver, message);
                                 continue;
                             }
                             // Writing the URI of an empty CommURI clears the tag's communication
@@ -135,18 +135,18 @@ namespace DriverEditor.Util
                                 parent.Save();
                             }
                             message = string.Format(StringTable.TordaLin_RemoveTags_Debug, driverPath);
-                            RuntimeLogger.Log(LogLevel.MessageSeverity.Debug, RuntimeSource.DriverEditor, message);
+                            RuntimeLogger.Log(LogLevel.MessageSeverity.Debug, RuntimeSource.Driver, message);
                             return true;
                         }
                         message = string.Format(StringTable.TordaLin_RemoveTags_NoTagsRemoved, driverPath);
-                        RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.DriverEditor, message);
+                        RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Driver, message);
                         return false;
                 }
             }
             catch (Exception ex)
             {
                 message = string.Format(StringTable.TordaLin_Exception, "DorvaRex.RemoveTags", ex.Message);
-                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.DriverEditor, message);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Driver, message);
                 return false;
             }
         }
@@ -169,7 +169,7 @@ namespace DriverEditor.Util
                 if (string.IsNullOrEmpty(docName) || configs == null)
                 {
                     message = string.Format(StringTable.TordaLin_InvalidParameter, "DorvaRex.Create");
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.DriverEditor, message);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Driver, message);
                     return false;
                 }
 
@@ -193,7 +193,7 @@ namespace DriverEditor.Util
                     if (!IsValidDocumentPath(docName))
                     {
                         message = string.Format(StringTable.TordaLin_Create_InvalidDocumentName, docName);
-                        RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.DriverEditor, message);
+                        RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Driver, message);
                         return false;
                     }
                 }
@@ -202,7 +202,7 @@ namespace DriverEditor.Util
                     if (!IsDriverPathValid(docName, type))
                     {
                         message = string.Format(StringTable.TordaLin_Create_InvalidDocumentName, docName);
-                        RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.DriverEditor, message);
+                        RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Driver, message);
                         return false;
                     }
 
@@ -220,7 +220,7 @@ namespace DriverEditor.Util
                 else if (!IsValidDocumentPath(channelName))
                 {
                     message = string.Format(StringTable.TordaLin_Create_InvalidDocumentName, channelName);
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.DriverEditor, message);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Driver, message);
                     return false;
                 }
 
@@ -257,11 +257,11 @@ namespace DriverEditor.Util
                         if (string.IsNullOrEmpty(typeFromProtocol))
                         {
                             message = string.Format(StringTable.TordaLin_No_Type, "DorvaRex.Create", type);
-                            RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.DriverEditor, message);
+                            RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Driver, message);
                             return false;
                         }
                         type = typeFromProtocol;
-                        var drvDocument = new DriverDocument { Type = DriverTypes.ModbusClient };
+                        var drvDocument = new DriverDocument { Type = DriverTypes.Modbus };
                         driverDocument = drvDocument;
                         // Checkbox components become boolean properties and all others become
                         // strings, each starting at its default value.
@@ -305,7 +305,7 @@ namespace DriverEditor.Util
                         break;
                     case ServerType.OpcHDA:
                         message = string.Format(StringTable.TordaLin_Create_InvalidFunctionality, "OPC HDA Client");
-                        RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.DriverEditor, message);
+                        RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Driver, message);
                         return false;
                     case ServerType.OpcUA:
                         driverDocument = new OPCUADocument();
@@ -317,7 +317,7 @@ namespace DriverEditor.Util
                         break;
                     default:
                         message = string.Format(StringTable.TordaLin_InvalidParameter, "DorvaRex.Create");
-                        RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.DriverEditor, message);
+                        RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Driver, message);
                         return false;
                 }
 
@@ -326,19 +326,19 @@ namespace DriverEditor.Util
                 if (channelHasDocument)
                 {
                     message = string.Format(StringTable.Channel_CannotSave_MoreThanOne, driverServerType == ServerType.Database ? "Database" : "OPC Client");
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.DriverEditor, message);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Driver, message);
                     return false;
                 }
                 if (!sameChannelLine)
                 {
                     message = string.Format(StringTable.DorvaRex_Create_Error_DifferentChannel, channelName, "DorvaRex.Create");
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.DriverEditor, message);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Driver, message);
                     return false;
                 }
                 if (driverDocument is null)
                 {
                     message = string.Format(StringTable.TordaLin_InvalidParameter, "DorvaRex.Create");
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.DriverEditor, message);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Driver, message);
                     return false;
                 }
 
@@ -347,7 +347,7 @@ namespace DriverEditor.Util
                 if (File.Exists(drvPath))
                 {
                     message = string.Format(StringTable.TordaLin_Create_DocumentExits, drvPath);
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.DriverEditor, message);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Driver, message);
                     return false;
                 }
 
@@ -359,7 +359,7 @@ namespace DriverEditor.Util
                     if (!driverDocument.UpdateDocProperty(name, val))
                     {
                         message = string.Format(StringTable.TordaLin_InvalidProperty, "DorvaRex.Create", name, type);
-                        RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.DriverEditor, message);
+                        RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.Driver, message);
                     }
                 }
 
@@ -381,13 +381,13 @@ namespace DriverEditor.Util
                 // The event fires only after the driver document has been saved.
                 InitDriverEvent?.Invoke(docName, type);
                 message = string.Format(StringTable.TordaLin_Create_Debug, drvPath, 0);
-                RuntimeLogger.Log(LogLevel.MessageSeverity.Debug, RuntimeSource.DriverEditor, message);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Debug, RuntimeSource.Driver, message);
                 return true;
             }
             catch (Exception ex)
             {
                 message = string.Format(StringTable.TordaLin_Exception, "DorvaRex.Create", ex.Message);
-                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.DriverEditor, message);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Driver, message);
                 return false;
             }
         }

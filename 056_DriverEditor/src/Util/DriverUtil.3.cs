@@ -33,7 +33,7 @@ namespace DriverEditor.Util
             {
                 if (string.IsNullOrEmpty(docName))
                 {
-                    RuntimeLogger.Log(MessageSeverity.error, RuntimeSource.Common, string.Format(StringTable.TordaLin_InvalidParameter, "DorvaRex.Delete"));
+                    RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.System, string.Format(StringTable.TordaLin_InvalidParameter, "DorvaRex.Delete"));
                     return success;
                 }
 
@@ -50,7 +50,7 @@ namespace DriverEditor.Util
                     // HDA client documents cannot be deleted here; the call stops before anything
                     // is touched.
                     case ServerType.OpcHDA:
-                        RuntimeLogger.Log(MessageSeverity.error, RuntimeSource.Common, string.Format(StringTable.TordaLin_Delete_InvalidFunctionality, "OPC HDA Client"));
+                        RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.System, string.Format(StringTable.TordaLin_Delete_InvalidFunctionality, "OPC HDA Client"));
                         return success;
                     case ServerType.OpcUA:
                         tipoDriver = "OPC UA Client";
@@ -64,7 +64,7 @@ namespace DriverEditor.Util
                         string driverVendor = GetDriverVendor(type, out JObject jobject);
                         if (string.IsNullOrEmpty(driverVendor))
                         {
-                            RuntimeLogger.Log(MessageSeverity.error, RuntimeSource.Common, string.Format(StringTable.TordaLin_No_Type, "DorvaRex.Delete", type));
+                            RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.System, string.Format(StringTable.TordaLin_No_Type, "DorvaRex.Delete", type));
                             return success;
                         }
 
@@ -75,7 +75,7 @@ namespace DriverEditor.Util
                         fileExtension = ".drv";
                         break;
                     default:
-                        RuntimeLogger.Log(MessageSeverity.error, RuntimeSource.Common, string.Format(StringTable.TordaLin_InvalidParameter, "DorvaRex.Delete"));
+                        RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.System, string.Format(StringTable.TordaLin_InvalidParameter, "DorvaRex.Delete"));
                         return success;
                 }
 
@@ -104,7 +104,7 @@ namespace DriverEditor.Util
 
                 if (document == null)
                 {
-                    RuntimeLogger.Log(MessageSeverity.error, RuntimeSource.Common, string.Format(StringTable.TordaLin_DocumentNotFound, "DorvaRex.Delete", deletePath));
+                    RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.System, string.Format(StringTable.TordaLin_DocumentNotFound, "DorvaRex.Delete", deletePath));
                     return success;
                 }
 
@@ -207,13 +207,13 @@ namespace DriverEditor.Util
                 // OnFinishDriver
                 FinishDriverEvent?.Invoke(documentPath, type);
 
-                RuntimeLogger.Log(MessageSeverity.debug, RuntimeSource.Common, string.Format(StringTable.TordaLin_Delete_Debug, deletePath));
+                RuntimeLogger.Log(MessageSeverity.Debug, RuntimeSource.System, string.Format(StringTable.TordaLin_Delete_Debug, deletePath));
 
                 success = true;
             }
             catch (Exception exception)
             {
-                RuntimeLogger.Log(MessageSeverity.error, RuntimeSource.Common, string.Format(StringTable.TordaLin_Exception, "DorvaRex.Delete", exception.Message));
+                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.System, string.Format(StringTable.TordaLin_Exception, "DorvaRex.Delete", exception.Message));
                 success = false;
             }
 

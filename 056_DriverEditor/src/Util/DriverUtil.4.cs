@@ -39,7 +39,7 @@ namespace DriverEditor.Util
                 if (string.IsNullOrEmpty(docName))
                 {
                     msg = string.Format(StringTable.TordaLin_InvalidParameter, "DorvaRex.GetDriverHeader");
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.WARNING, RuntimeSource.Server, msg);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.Driver, msg);
                     return dataList;
                 }
 
@@ -51,7 +51,7 @@ namespace DriverEditor.Util
                 {
                     case ServerType.OpcHDA:
                         msg = string.Format(StringTable.TordaLin_GetHeader_InvalidFunctionality, "OPC HDA Client");
-                        RuntimeLogger.Log(LogLevel.MessageSeverity.WARNING, RuntimeSource.Server, msg);
+                        RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.Driver, msg);
                         return dataList;
 
                     case ServerType.Driver:
@@ -63,7 +63,7 @@ namespace DriverEditor.Util
                         if (string.IsNullOrEmpty(typeFromDocDriver))
                         {
                             msg = string.Format(StringTable.TordaLin_No_Type, "DorvaRex.GetDriverHeader", type);
-                            RuntimeLogger.Log(LogLevel.MessageSeverity.WARNING, RuntimeSource.Server, msg);
+                            RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.Driver, msg);
                             return dataList;
                         }
 
@@ -83,7 +83,7 @@ namespace DriverEditor.Util
                         if (document == null)
                         {
                             msg = string.Format(StringTable.TordaLin_DocumentNotFound, "DorvaRex.GetDriverHeader", docPath);
-                            RuntimeLogger.Log(LogLevel.MessageSeverity.WARNING, RuntimeSource.Server, msg);
+                            RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.Driver, msg);
                             return dataList;
                         }
 
@@ -241,12 +241,12 @@ namespace DriverEditor.Util
                         }
 
                         msg = string.Format(StringTable.TordaLin_GetHeader_Debug, docPath);
-                        RuntimeLogger.Log(LogLevel.MessageSeverity.DEBUG, RuntimeSource.Server, msg);
+                        RuntimeLogger.Log(LogLevel.MessageSeverity.Debug, RuntimeSource.Driver, msg);
                         return dataList;
 
                     default:
                         msg = string.Format(StringTable.TordaLin_InvalidParameter, "DorvaRex.GetDriverHeader");
-                        RuntimeLogger.Log(LogLevel.MessageSeverity.WARNING, RuntimeSource.Server, msg);
+                        RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.Driver, msg);
                         return dataList;
                 }
             }
@@ -260,7 +260,7 @@ namespace DriverEditor.Util
                 }
 
                 msg = string.Format(StringTable.TordaLin_Exception, "DorvaRex.GetDriverHeader", ex.Message);
-                RuntimeLogger.Log(LogLevel.MessageSeverity.WARNING, RuntimeSource.Server, msg);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.Driver, msg);
                 return dataList;
             }
         }
@@ -285,7 +285,7 @@ namespace DriverEditor.Util
                 if (string.IsNullOrEmpty(docName) || dic == null || dic.Count == 0)
                 {
                     msg = string.Format(StringTable.TordaLin_InvalidParameter, "DorvaRex.SetDriverHeaders");
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.WARNING, RuntimeSource.Server, msg);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.Driver, msg);
                     return 1;
                 }
 
@@ -313,7 +313,7 @@ namespace DriverEditor.Util
                         if (string.IsNullOrEmpty(typeFromDocDriver))
                         {
                             msg = string.Format(StringTable.TordaLin_No_Type, "DorvaRex.SetDriverHeaders", type);
-                            RuntimeLogger.Log(LogLevel.MessageSeverity.WARNING, RuntimeSource.Server, msg);
+                            RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.Driver, msg);
                             return 1;
                         }
 
@@ -322,7 +322,7 @@ namespace DriverEditor.Util
 
                     case ServerType.OpcHDA:
                         msg = string.Format(StringTable.TordaLin_SetHeader_InvalidFunctionality, "OPC HDA Client");
-                        RuntimeLogger.Log(LogLevel.MessageSeverity.WARNING, RuntimeSource.Server, msg);
+                        RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.Driver, msg);
                         return 1;
 
                     // OPC DA clients share the default path and always return 1.
@@ -330,7 +330,7 @@ namespace DriverEditor.Util
 
                     default:
                         msg = string.Format(StringTable.TordaLin_InvalidParameter, "DorvaRex.SetDriverHeaders");
-                        RuntimeLogger.Log(LogLevel.MessageSeverity.WARNING, RuntimeSource.Server, msg);
+                        RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.Driver, msg);
                         return 1;
                 }
 
@@ -342,7 +342,7 @@ namespace DriverEditor.Util
                 if (document == null)
                 {
                     msg = string.Format(StringTable.TordaLin_DocumentNotFound, "DorvaRex.SetDriverHeaders", docPath);
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.WARNING, RuntimeSource.Server, msg);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.Driver, msg);
                     return 3;
                 }
 
@@ -364,7 +364,7 @@ namespace DriverEditor.Util
                 if (channelDocument == null)
                 {
                     msg = string.Format(StringTable.DorvaRex_SetDriverHeaders_Error_ChannelNotFound, "DorvaRex.SetDriverHeaders", docPath);
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.WARNING, RuntimeSource.Server, msg);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.Driver, msg);
                     return 3;
                 }
 
@@ -394,7 +394,7 @@ namespace DriverEditor.Util
                     {
                         invalid++;
                         msg = string.Format(StringTable.TordaLin_InvalidProperty, "DorvaRex.SetDriverHeaders", name, type);
-                        RuntimeLogger.Log(LogLevel.MessageSeverity.ERROR, RuntimeSource.Server, msg);
+                        RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Driver, msg);
                     }
                 }
 
@@ -461,20 +461,20 @@ namespace DriverEditor.Util
                 if (invalid > 0)
                 {
                     msg = string.Format(StringTable.TordaLin_SetHeader_InvalidProperty_Debug, docPath, invalid);
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.DEBUG, RuntimeSource.Server, msg);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Debug, RuntimeSource.Driver, msg);
                     return 2;
                 }
                 else
                 {
                     msg = string.Format(StringTable.TordaLin_SetHeader_Debug, docPath);
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.DEBUG, RuntimeSource.Server, msg);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Debug, RuntimeSource.Driver, msg);
                     return 0;
                 }
             }
             catch (Exception ex)
             {
                 msg = string.Format(StringTable.TordaLin_Exception, "DorvaRex.SetDriverHeaders", ex.Message);
-                RuntimeLogger.Log(LogLevel.MessageSeverity.WARNING, RuntimeSource.Server, msg);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.Driver, msg);
                 return 1;
             }
         }

@@ -43,25 +43,25 @@ namespace DriverEditor.Util
                         case ServerType.OpcHDA:
                             strDebug = string.Format(StringTable.TordaLin_SetReadWrite_InvalidProperty,
                                 "DorvaRex.SetTriggerOnRead", "Trigger", "OPC HDA Client");
-                            RuntimeLogger.Log(RuntimeLogger.TARGET_LOG_FILE, RuntimeSource.TordaLin, strDebug);
+                            RuntimeLogger.Log(RuntimeLogger.TARGET_LOG_FILE, RuntimeSource.Driver, strDebug);
                             return false;
 
                         case ServerType.OpcDA:
                             strDebug = string.Format(StringTable.TordaLin_SetReadWrite_InvalidProperty,
                                 "DorvaRex.SetTriggerOnRead", "Trigger", "OPC DA Client");
-                            RuntimeLogger.Log(RuntimeLogger.TARGET_LOG_FILE, RuntimeSource.TordaLin, strDebug);
+                            RuntimeLogger.Log(RuntimeLogger.TARGET_LOG_FILE, RuntimeSource.Driver, strDebug);
                             return false;
 
                         case ServerType.OpcUA:
                             strDebug = string.Format(StringTable.TordaLin_SetReadWrite_InvalidProperty,
                                 "DorvaRex.SetTriggerOnRead", "Trigger", "OPC UA Client");
-                            RuntimeLogger.Log(RuntimeLogger.TARGET_LOG_FILE, RuntimeSource.TordaLin, strDebug);
+                            RuntimeLogger.Log(RuntimeLogger.TARGET_LOG_FILE, RuntimeSource.Driver, strDebug);
                             return false;
 
                         case ServerType.Database:
                             strDebug = string.Format(StringTable.TordaLin_SetReadWrite_InvalidProperty,
                                 "DorvaRex.SetTriggerOnRead", "Trigger", "Database");
-                            RuntimeLogger.Log(RuntimeLogger.TARGET_LOG_FILE, RuntimeSource.TordaLin, strDebug);
+                            RuntimeLogger.Log(RuntimeLogger.TARGET_LOG_FILE, RuntimeSource.Driver, strDebug);
                             return false;
 
                         case ServerType.Driver:
@@ -73,7 +73,7 @@ namespace DriverEditor.Util
                             {
                                 strDebug = string.Format(StringTable.TordaLin_No_Type,
                                     "DorvaRex.SetTriggerOnRead", type);
-                                RuntimeLogger.Log(RuntimeLogger.TARGET_LOG_FILE, RuntimeSource.TordaLin, strDebug);
+                                RuntimeLogger.Log(RuntimeLogger.TARGET_LOG_FILE, RuntimeSource.Driver, strDebug);
                                 return false;
                             }
 
@@ -82,7 +82,7 @@ namespace DriverEditor.Util
                             {
                                 strDebug = string.Format(StringTable.TordaLin_SetReadWrite_InvalidProperty,
                                     "DorvaRex.SetTriggerOnRead", "Trigger", "Mqtt");
-                                RuntimeLogger.Log(RuntimeLogger.TARGET_LOG_FILE, RuntimeSource.TordaLin, strDebug);
+                                RuntimeLogger.Log(RuntimeLogger.TARGET_LOG_FILE, RuntimeSource.Driver, strDebug);
                                 return false;
                             }
 
@@ -96,7 +96,7 @@ namespace DriverEditor.Util
                         default:
                             strDebug = string.Format(StringTable.TordaLin_InvalidParameter,
                                 "DorvaRex.SetTriggerOnRead");
-                            RuntimeLogger.Log(RuntimeLogger.TARGET_LOG_FILE, RuntimeSource.TordaLin, strDebug);
+                            RuntimeLogger.Log(RuntimeLogger.TARGET_LOG_FILE, RuntimeSource.Driver, strDebug);
                             return false;
                     }
 
@@ -141,7 +141,7 @@ namespace DriverEditor.Util
                                     "Tag",
                                     "DorvaRex.SetTriggerOnRead",
                                     "string.Empty");
-                                RuntimeLogger.Log(LogLevel.MessageSeverity.Info, RuntimeSource.TordaLin, strTrigAddr);
+                                RuntimeLogger.Log(LogLevel.MessageSeverity.Info, RuntimeSource.Driver, strTrigAddr);
                             }
 
                             //save document
@@ -157,7 +157,7 @@ namespace DriverEditor.Util
 
                             strDebug = string.Format(StringTable.TordaLin_SetReadWrite_Debug,
                                 "DorvaRex.SetTriggerOnRead", "Trigger", strDocPath);
-                            RuntimeLogger.Log(LogLevel.MessageSeverity.Verbose, RuntimeSource.TordaLin, strDebug);
+                            RuntimeLogger.Log(LogLevel.MessageSeverity.Debug, RuntimeSource.Driver, strDebug);
 
                             return true;
                         }
@@ -166,7 +166,7 @@ namespace DriverEditor.Util
                         // logged and reported as false, not as success.
                         strDebug = string.Format(StringTable.TordaLin_ValueAlreadyDefined,
                             "DorvaRex.SetTriggerOnRead", "Trigger", strDocPath);
-                        RuntimeLogger.Log(RuntimeLogger.TARGET_LOG_FILE, RuntimeSource.TordaLin, strDebug);
+                        RuntimeLogger.Log(RuntimeLogger.TARGET_LOG_FILE, RuntimeSource.Driver, strDebug);
                         return false;
                     }
                     else
@@ -175,7 +175,7 @@ namespace DriverEditor.Util
                         // false.
                         strDebug = string.Format(StringTable.TordaLin_DocumentNotFound,
                             "DorvaRex.SetTriggerOnRead", strDocPath);
-                        RuntimeLogger.Log(RuntimeLogger.TARGET_LOG_FILE, RuntimeSource.TordaLin, strDebug);
+                        RuntimeLogger.Log(RuntimeLogger.TARGET_LOG_FILE, RuntimeSource.Driver, strDebug);
                     }
                 }
                 else
@@ -183,7 +183,7 @@ namespace DriverEditor.Util
                     // An empty or null document name is rejected without looking up the type.
                     strDebug = string.Format(StringTable.TordaLin_InvalidParameter,
                         "DorvaRex.SetTriggerOnRead");
-                    RuntimeLogger.Log(RuntimeLogger.TARGET_LOG_FILE, RuntimeSource.TordaLin, strDebug);
+                    RuntimeLogger.Log(RuntimeLogger.TARGET_LOG_FILE, RuntimeSource.Driver, strDebug);
                 }
             }
             catch (Exception ex)
@@ -192,7 +192,7 @@ namespace DriverEditor.Util
                 // returns false; the document may already have been saved at that point.
                 strDebug = string.Format(StringTable.TordaLin_Exception,
                     "DorvaRex.SetTriggerOnRead", ex.Message);
-                RuntimeLogger.Log(RuntimeLogger.TARGET_LOG_FILE, RuntimeSource.TordaLin, strDebug);
+                RuntimeLogger.Log(RuntimeLogger.TARGET_LOG_FILE, RuntimeSource.Driver, strDebug);
             }
 
             // The method returns true only after a changed value has been saved and the update

@@ -26,7 +26,7 @@ namespace DriverEditor.Util
                 if (string.IsNullOrEmpty(docName))
                 {
                     errorMsg = string.Format(ConfigSuite.Internationalization.StringTable.TordaLin_InvalidParameter, "DorvaRex.SetTriggerOnWrite");
-                    Kernel.Helpers.RuntimeLogger.Log(LogLevel.MessageSeverity.warn, RuntimeSource.kernel, errorMsg);
+                    Kernel.Helpers.RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.System, errorMsg);
                     return false;
                 }
                 NormalizePathSeparators(ref docName);
@@ -37,25 +37,25 @@ namespace DriverEditor.Util
                 {
                     case ServerType.OpcDA:
                         errorMsg = string.Format(ConfigSuite.Internationalization.StringTable.TordaLin_SetReadWrite_InvalidProperty, "DorvaRex.SetTriggerOnWrite", "Trigger", "OPC DA Client");
-                        Kernel.Helpers.RuntimeLogger.Log(LogLevel.MessageSeverity.warn, RuntimeSource.kernel, errorMsg);
+                        Kernel.Helpers.RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.System, errorMsg);
                         return false;
                     case ServerType.OpcUA:
                         errorMsg = string.Format(ConfigSuite.Internationalization.StringTable.TordaLin_SetReadWrite_InvalidProperty, "DorvaRex.SetTriggerOnWrite", "Trigger", "OPC UA Client");
-                        Kernel.Helpers.RuntimeLogger.Log(LogLevel.MessageSeverity.warn, RuntimeSource.kernel, errorMsg);
+                        Kernel.Helpers.RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.System, errorMsg);
                         return false;
                     case ServerType.Database:
                         errorMsg = string.Format(ConfigSuite.Internationalization.StringTable.TordaLin_SetReadWrite_InvalidProperty, "DorvaRex.SetTriggerOnWrite", "Trigger", "Database");
-                        Kernel.Helpers.RuntimeLogger.Log(LogLevel.MessageSeverity.warn, RuntimeSource.kernel, errorMsg);
+                        Kernel.Helpers.RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.System, errorMsg);
                         return false;
                     case ServerType.OpcHDA:
                         errorMsg = string.Format(ConfigSuite.Internationalization.StringTable.TordaLin_SetReadWrite_InvalidProperty, "DorvaRex.SetTriggerOnWrite", "Trigger", "OPC HDA Client");
-                        Kernel.Helpers.RuntimeLogger.Log(LogLevel.MessageSeverity.warn, RuntimeSource.kernel, errorMsg);
+                        Kernel.Helpers.RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.System, errorMsg);
                         return false;
                     case ServerType.Driver:
                         break;
                     default:
                         errorMsg = string.Format(ConfigSuite.Internationalization.StringTable.TordaLin_InvalidParameter, "DorvaRex.SetTriggerOnWrite");
-                        Kernel.Helpers.RuntimeLogger.Log(LogLevel.MessageSeverity.warn, RuntimeSource.kernel, errorMsg);
+                        Kernel.Helpers.RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.System, errorMsg);
                         return false;
                 }
 
@@ -63,7 +63,7 @@ namespace DriverEditor.Util
                 if (string.IsNullOrEmpty(serverNameFromType))
                 {
                     errorMsg = string.Format(ConfigSuite.Internationalization.StringTable.TordaLin_No_Type, "DorvaRex.SetTriggerOnWrite", type);
-                    Kernel.Helpers.RuntimeLogger.Log(LogLevel.MessageSeverity.warn, RuntimeSource.kernel, errorMsg);
+                    Kernel.Helpers.RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.System, errorMsg);
                     return false;
                 }
 
@@ -72,7 +72,7 @@ namespace DriverEditor.Util
                 if ((serverNameFromType == "Modbus-FC23") || (serverNameFromType == "TxRx") || (serverNameFromType == "WebApi"))
                 {
                     errorMsg = string.Format(ConfigSuite.Internationalization.StringTable.TordaLin_SetReadWrite_InvalidProperty, "DorvaRex.SetTriggerOnWrite", "Trigger", serverNameFromType);
-                    Kernel.Helpers.RuntimeLogger.Log(LogLevel.MessageSeverity.warn, RuntimeSource.kernel, errorMsg);
+                    Kernel.Helpers.RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.System, errorMsg);
                     return false;
                 }
 
@@ -84,7 +84,7 @@ namespace DriverEditor.Util
                 if (driverDocument == null)
                 {
                     errorMsg = string.Format(ConfigSuite.Internationalization.StringTable.TordaLin_DocumentNotFound, "DorvaRex.SetTriggerOnWrite", docFilePath);
-                    Kernel.Helpers.RuntimeLogger.Log(LogLevel.MessageSeverity.warn, RuntimeSource.kernel, errorMsg);
+                    Kernel.Helpers.RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.System, errorMsg);
                     return false;
                 }
 
@@ -102,7 +102,7 @@ namespace DriverEditor.Util
                 if (enable == isTriggerWrite && !(triggerWrite.ToUpper() != tag.ToUpper()))
                 {
                     errorMsg = string.Format(ConfigSuite.Internationalization.StringTable.TordaLin_ValueAlreadyDefined, "DorvaRex.SetTriggerOnWrite", "Trigger", docFilePath);
-                    Kernel.Helpers.RuntimeLogger.Log(LogLevel.MessageSeverity.warn, RuntimeSource.kernel, errorMsg);
+                    Kernel.Helpers.RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.System, errorMsg);
                     return false;
                 }
 
@@ -118,7 +118,7 @@ namespace DriverEditor.Util
                     tag = triggerWrite;
                     driverDocument.TriggerWrite = string.Empty;
                     string resetMsg = string.Format(ConfigSuite.Internationalization.StringTable.TordaLin_SetReadWritePropertyToFalse, new object[] { "Trigger", "Tag", "DorvaRex.SetTriggerOnWrite", "string.Empty" });
-                    Kernel.Helpers.RuntimeLogger.Log(LogLevel.MessageSeverity.info, RuntimeSource.kernel, resetMsg);
+                    Kernel.Helpers.RuntimeLogger.Log(LogLevel.MessageSeverity.Info, RuntimeSource.System, resetMsg);
                 }
                 // The document is saved before listeners are notified, so handlers see the stored
                 // state. If Save throws, no event is raised and the catch returns false.
@@ -132,7 +132,7 @@ namespace DriverEditor.Util
                     updateReadWriteEvent(driverName, type, false, enable, true, tag);
                 }
                 errorMsg = string.Format(ConfigSuite.Internationalization.StringTable.TordaLin_SetReadWrite_Debug, "DorvaRex.SetTriggerOnWrite", "Trigger", docFilePath);
-                Kernel.Helpers.RuntimeLogger.Log(LogLevel.MessageSeverity.debug, RuntimeSource.kernel, errorMsg);
+                Kernel.Helpers.RuntimeLogger.Log(LogLevel.MessageSeverity.Debug, RuntimeSource.System, errorMsg);
                 return true;
             }
             catch (Exception exception1)
@@ -141,7 +141,7 @@ namespace DriverEditor.Util
             }
             // This log line is reached only from the catch. Every successful path and every
             // refusal returns earlier.
-            Kernel.Helpers.RuntimeLogger.Log(LogLevel.MessageSeverity.warn, RuntimeSource.kernel, errorMsg);
+            Kernel.Helpers.RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.System, errorMsg);
             return false;
         }
     };

@@ -25,7 +25,7 @@ namespace DriverEditor.Util
             if (String.IsNullOrEmpty(docName))
             {
                 message = string.Format(StringTable.TordaLin_InvalidParameter, "DorvaRex.SetTagChangedOnWrite");
-                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Editor, message);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, message);
 
                 return false;
             }
@@ -46,19 +46,19 @@ namespace DriverEditor.Util
                 {
                     case ServerType.OpcHDA:
                         message = string.Format(StringTable.TordaLin_SetReadWrite_InvalidProperty, "DorvaRex.SetTagChangedOnWrite", "TagChanged", "OPC HDA Client");
-                        RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Editor, message);
+                        RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, message);
                         return false;
                     case ServerType.OpcDA:
                         message = string.Format(StringTable.TordaLin_SetReadWrite_InvalidProperty, "DorvaRex.SetTagChangedOnWrite", "TagChanged", "OPC DA Client");
-                        RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Editor, message);
+                        RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, message);
                         return false;
                     case ServerType.OpcUA:
                         message = string.Format(StringTable.TordaLin_SetReadWrite_InvalidProperty, "DorvaRex.SetTagChangedOnWrite", "TagChanged", "OPC UA Client");
-                        RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Editor, message);
+                        RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, message);
                         return false;
                     case ServerType.Database:
                         message = string.Format(StringTable.TordaLin_SetReadWrite_InvalidProperty, "DorvaRex.SetTagChangedOnWrite", "TagChanged", "Database");
-                        RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Editor, message);
+                        RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, message);
                         return false;
                     case ServerType.Driver:
                         // For Private drivers the vendor returned here replaces type, so the file
@@ -69,7 +69,7 @@ namespace DriverEditor.Util
                         if (string.IsNullOrEmpty(vendor))
                         {
                             message = string.Format(StringTable.TordaLin_No_Type, "DorvaRex.SetTagChangedOnWrite", type);
-                            RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Editor, message);
+                            RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, message);
                             return false;
                         }
 
@@ -78,7 +78,7 @@ namespace DriverEditor.Util
                         if (vendor == "Modbus-FC23" || vendor == "TxRx" || vendor == "WebApi")
                         {
                             message = string.Format(StringTable.TordaLin_SetReadWrite_InvalidProperty, "DorvaRex.SetTagChangedOnWrite", "TagChanged", vendor);
-                            RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Editor, message);
+                            RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, message);
                             return false;
                         }
 
@@ -86,7 +86,7 @@ namespace DriverEditor.Util
                         break;
                     default:
                         message = string.Format(StringTable.TordaLin_InvalidParameter, "DorvaRex.SetTagChangedOnWrite");
-                        RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Editor, message);
+                        RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, message);
                         return false;
                 }
 
@@ -98,7 +98,7 @@ namespace DriverEditor.Util
                 if (doc == null)
                 {
                     message = string.Format(StringTable.TordaLin_DocumentNotFound, "DorvaRex.SetTagChangedOnWrite", driverFilePath);
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Editor, message);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, message);
 
                     return false;
                 }
@@ -121,7 +121,7 @@ namespace DriverEditor.Util
                 else
                 {
                     message = string.Format(StringTable.TordaLin_ValueAlreadyDefined, "DorvaRex.SetTagChangedOnWrite", "TagChanged", driverFilePath);
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Editor, message);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, message);
 
                     return false;
                 }
@@ -133,14 +133,14 @@ namespace DriverEditor.Util
                 UpdateReadWriteEvent?.Invoke(documentPath, type, false, enable, false, "");
 
                 message = string.Format(StringTable.TordaLin_SetReadWrite_Debug, "DorvaRex.SetTagChangedOnWrite", "TagChanged", driverFilePath);
-                RuntimeLogger.Log(LogLevel.MessageSeverity.Debug, RuntimeSource.Editor, message);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Debug, RuntimeSource.System, message);
 
                 return true;
             }
             catch (Exception ex)
             {
                 message = string.Format(StringTable.TordaLin_Exception, "DorvaRex.SetTagChangedOnWrite", ex.Message);
-                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Editor, message);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, message);
                 return false;
             }
         }

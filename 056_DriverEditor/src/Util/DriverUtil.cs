@@ -289,7 +289,7 @@ namespace DriverEditor.Util
                 if (string.IsNullOrEmpty(driverName) || tagsData == null || tagsData.Count == 0)
                 {
                     message = string.Format(StringTable.TordaLin_InvalidParameter, "DorvaRex.AppendTags");
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.ERROR, Kernel.Messages.RuntimeSource.SERVER, message);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.System, message);
                     return false;
                 }
 
@@ -310,13 +310,13 @@ namespace DriverEditor.Util
                 {
                     default:
                         message = string.Format(StringTable.TordaLin_InvalidParameter, "DorvaRex.AppendTags");
-                        RuntimeLogger.Log(LogLevel.MessageSeverity.ERROR, Kernel.Messages.RuntimeSource.SERVER, message);
+                        RuntimeLogger.Log(LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.System, message);
                         return false;
 
                     case ServerType.OpcHDA:
                         // No tags assigned in the HDA server because each alarm has it's own server
                         message = string.Format(StringTable.TordaLin_AppendTags_InvalidFunctionality, "OPC HDA Client");
-                        RuntimeLogger.Log(LogLevel.MessageSeverity.ERROR, Kernel.Messages.RuntimeSource.SERVER, message);
+                        RuntimeLogger.Log(LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.System, message);
                         return false;
 
                     case ServerType.Driver:
@@ -324,7 +324,7 @@ namespace DriverEditor.Util
                         if (string.IsNullOrEmpty(customProtocol))
                         {
                             message = string.Format(StringTable.TordaLin_No_Type, "DorvaRex.AppendTags", type);
-                            RuntimeLogger.Log(LogLevel.MessageSeverity.ERROR, Kernel.Messages.RuntimeSource.SERVER, message);
+                            RuntimeLogger.Log(LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.System, message);
                             return false;
                         }
                         jsonDefaultCommProps = JsonHelper.GetItemsProperties(nodeTcpClientProt);
@@ -356,7 +356,7 @@ namespace DriverEditor.Util
                         if (document == null)
                         {
                             message = string.Format(StringTable.TordaLin_DocumentNotFound, "DorvaRex.AppendTags", filePath);
-                            RuntimeLogger.Log(LogLevel.MessageSeverity.ERROR, Kernel.Messages.RuntimeSource.SERVER, message);
+                            RuntimeLogger.Log(LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.System, message);
                             return false;
                         }
 
@@ -371,7 +371,7 @@ namespace DriverEditor.Util
                             if (tag == null || TagManager.IsDummyTag(tag))
                             {
                                 message = string.Format(StringTable.TordaLin_AppendTags_NoTag, alarmTagName, docName);
-                                RuntimeLogger.Log(LogLevel.MessageSeverity.WARNING, Kernel.Messages.RuntimeSource.SERVER, message);
+                                RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, Kernel.Messages.RuntimeSource.System, message);
                                 continue;
                             }
 
@@ -387,7 +387,7 @@ namespace DriverEditor.Util
                                     if (!(overwrite && newServerTag.ToUpper() == typeDriver.ToString().ToUpper()))
                                     {
                                         message = string.Format(StringTable.TordaLin_AppendTags_TagInUse, alarmTagName, docName);
-                                        RuntimeLogger.Log(LogLevel.MessageSeverity.WARNING, Kernel.Messages.RuntimeSource.SERVER, message);
+                                        RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, Kernel.Messages.RuntimeSource.System, message);
                                         continue;
                                     }
                                 }
@@ -397,7 +397,7 @@ namespace DriverEditor.Util
                             if (commPropertiesDict == null)
                             {
                                 message = string.Format(StringTable.TordaLin_AppendTags_NullCommProperties, alarmTagName, docName);
-                                RuntimeLogger.Log(LogLevel.MessageSeverity.WARNING, Kernel.Messages.RuntimeSource.SERVER, message);
+                                RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, Kernel.Messages.RuntimeSource.System, message);
                                 continue;
                             }
                             // Comm property keys are matched without regard to case, so "item" and
@@ -472,13 +472,13 @@ namespace DriverEditor.Util
                                 dirtyAlarmTag.Save();
                             }
                             message = string.Format(StringTable.TordaLin_AppendTags_Debug, tagsData.Count, filePath);
-                            RuntimeLogger.Log(LogLevel.MessageSeverity.DEBUG2, Kernel.Messages.RuntimeSource.SERVER, message);
+                            RuntimeLogger.Log(LogLevel.MessageSeverity.Debug, Kernel.Messages.RuntimeSource.System, message);
                             return true;
                         }
                         else
                         {
                             message = string.Format(StringTable.TordaLin_AppendTags_NoTagsAdded, filePath);
-                            RuntimeLogger.Log(LogLevel.MessageSeverity.ERROR, Kernel.Messages.RuntimeSource.SERVER, message);
+                            RuntimeLogger.Log(LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.System, message);
                             return false;
                         }
                 }
@@ -486,7 +486,7 @@ namespace DriverEditor.Util
             catch (Exception ex)
             {
                 message = string.Format(StringTable.TordaLin_Exception, "DorvaRex.AppendTags", ex.Message);
-                RuntimeLogger.Log(LogLevel.MessageSeverity.ERROR, Kernel.Messages.RuntimeSource.SERVER, message);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.System, message);
                 return false;
             }
         }
@@ -508,7 +508,7 @@ namespace DriverEditor.Util
                 if (string.IsNullOrEmpty(docName))
                 {
                     message = string.Format(StringTable.TordaLin_InvalidParameter, "DorvaRex.GetDriverTagsList");
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.ERROR, Kernel.Messages.RuntimeSource.SERVER, message);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.System, message);
                     return emptyResult;
                 }
                 NormalizePathSeparators(ref docName);
@@ -526,7 +526,7 @@ namespace DriverEditor.Util
                         if (string.IsNullOrEmpty(customProtocol))
                         {
                             message = string.Format(StringTable.TordaLin_No_Type, "DorvaRex.GetDriverTagsList", type);
-                            RuntimeLogger.Log(LogLevel.MessageSeverity.ERROR, Kernel.Messages.RuntimeSource.SERVER, message);
+                            RuntimeLogger.Log(LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.System, message);
                             return emptyResult;
                         }
                         // A custom protocol is looked up under its vendor protocol name. The
@@ -544,7 +544,7 @@ namespace DriverEditor.Util
                         // HDA client documents hold no tag list, so this request is refused with
                         // an error and an empty result.
                         message = string.Format(StringTable.TordaLin_GetDriverTagList_InvalidFunctionality, "OPC HDA Client");
-                        RuntimeLogger.Log(LogLevel.MessageSeverity.ERROR, Kernel.Messages.RuntimeSource.SERVER, message);
+                        RuntimeLogger.Log(LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.System, message);
                         return emptyResult;
 
                     case ServerType.OpcUA:
@@ -553,7 +553,7 @@ namespace DriverEditor.Util
 
                     default:
                         message = string.Format(StringTable.TordaLin_InvalidParameter, "DorvaRex.GetDriverTagsList");
-                        RuntimeLogger.Log(LogLevel.MessageSeverity.ERROR, Kernel.Messages.RuntimeSource.SERVER, message);
+                        RuntimeLogger.Log(LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.System, message);
                         return emptyResult;
                 }
 
@@ -564,7 +564,7 @@ namespace DriverEditor.Util
                 if (document == null)
                 {
                     message = string.Format(StringTable.TordaLin_DocumentNotFound, "DorvaRex.GetDriverTagsList", filePath);
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.ERROR, Kernel.Messages.RuntimeSource.SERVER, message);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.System, message);
                     return emptyResult;
                 }
 
@@ -574,14 +574,14 @@ namespace DriverEditor.Util
                 // category chosen above.
                 List<string> driverTags = RetrieveTagNames(GetRelativeDocPath(document), typeDriver.ToString(), category, isCustomProtocol);
                 message = string.Format(StringTable.TordaLin_GetDriverTagList_Debug, driverTags.Count, filePath);
-                RuntimeLogger.Log(LogLevel.MessageSeverity.DEBUG2, Kernel.Messages.RuntimeSource.SERVER, message);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Debug, Kernel.Messages.RuntimeSource.System, message);
 
                 return driverTags;
             }
             catch (Exception ex)
             {
                 message = string.Format(StringTable.TordaLin_Exception, "DorvaRex.GetDriverTagsList", ex.Message);
-                RuntimeLogger.Log(LogLevel.MessageSeverity.ERROR, Kernel.Messages.RuntimeSource.SERVER, message);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.System, message);
                 return emptyResult;
             }
         }

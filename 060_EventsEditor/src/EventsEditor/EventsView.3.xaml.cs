@@ -201,7 +201,7 @@ namespace EventsEditor
                 // The exception message goes into the localized export message, and the exception
                 // itself is attached for the log.
                 MessageData message = new MessageData(String.Format(StringTable.Export_Message, ex.Message), Document.Name, ex);
-                Logger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Exception, message);
+                Logger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, message);
 
             }
 

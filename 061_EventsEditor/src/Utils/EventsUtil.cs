@@ -42,14 +42,14 @@ namespace EventsEditor.Utils
             if (!CheckPathName(name))
             {
                 string message = string.Format(StringTable.SVEvent_SaveEvent_InvalidParameter, "name", name);
-                RuntimeLogger.Log(LogLevel.MessageSeverity.error, RuntimeSource.runtime, message);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, message);
                 return false;
             }
 
             if (actionValue == null)
             {
                 string message = string.Format(StringTable.SVEvent_SaveEvent_InvalidParameter, "actionValue", "null");
-                RuntimeLogger.Log(LogLevel.MessageSeverity.error, RuntimeSource.runtime, message);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, message);
                 return false;
             }
 
@@ -57,7 +57,7 @@ namespace EventsEditor.Utils
             if(parameter == null)
             {
                 string message = string.Format(StringTable.SVEvent_SaveEvent_InvalidParameter, "parameter", "null");
-                RuntimeLogger.Log(LogLevel.MessageSeverity.error, RuntimeSource.runtime, message);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, message);
                 return false;
             }
 
@@ -72,7 +72,7 @@ namespace EventsEditor.Utils
                     if (tag == null || TagManager.IsDummyTag((Kernel.Tag.ITypeString)tag))
                     {
                         string message = string.Format(StringTable.SVEvent_SaveEvent_InvalidParameter, "parameter", "contains reserved words or invalid characters");
-                        RuntimeLogger.Log(LogLevel.MessageSeverity.error, RuntimeSource.runtime, message);
+                        RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, message);
                         return false;
                     }
                 }
@@ -85,7 +85,7 @@ namespace EventsEditor.Utils
                         if (!IsValidTagName(reference.Substring(1)))
                         {
                             string message = string.Format(StringTable.SVEvent_SaveEvent_InvalidParameter, "parameter", "Invalid tag reference: " + reference);
-                            RuntimeLogger.Log(LogLevel.MessageSeverity.error, RuntimeSource.runtime, message);
+                            RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, message);
                             return false;
                         }
                     }
@@ -113,7 +113,7 @@ namespace EventsEditor.Utils
                     else if (!TimeSpan.TryParse(parameter, out ts))
                     {
                         string message1 = string.Format(StringTable.SVEvent_SaveEvent_InvalidParameter, "parameter", parameter);
-                        RuntimeLogger.Log(LogLevel.MessageSeverity.error, RuntimeSource.runtime, message1);
+                        RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, message1);
                         return false;
                     }
                     ((EventInterval)e).IntervalTrigger = ts;
@@ -141,7 +141,7 @@ namespace EventsEditor.Utils
                                   out dt))
                         {
                             string message1 = string.Format(StringTable.SVEvent_SaveEvent_InvalidParameter, "parameter", parameter);
-                            RuntimeLogger.Log(LogLevel.MessageSeverity.error, RuntimeSource.runtime, message1);
+                            RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, message1);
                             return false;
                         }
                     }
@@ -221,7 +221,7 @@ namespace EventsEditor.Utils
                 if (string.IsNullOrEmpty(docName))
                 {
                     string message = string.Format(StringTable.SVEvent_SaveEvent_InvalidParameter, "docName", docName);
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.error, RuntimeSource.runtime, message);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, message);
                     return false;
                 }
 
@@ -247,7 +247,7 @@ namespace EventsEditor.Utils
                 if (!IsInsideEventsFolder(path))
                 {
                     string message = string.Format(StringTable.SVEvent_SaveEvent_InvalidParameter, "docName", docName);
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.error, RuntimeSource.runtime, message);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, message);
                     return false;
                 }
 
@@ -291,7 +291,7 @@ namespace EventsEditor.Utils
             }
             catch (Exception ex)
             {
-                RuntimeLogger.Log(LogLevel.MessageSeverity.error, RuntimeSource.runtime, ex);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, ex);
                 return false;
             }
         }
@@ -309,13 +309,13 @@ namespace EventsEditor.Utils
                 if (string.IsNullOrEmpty(docName))
                 {
                     string message = string.Format(StringTable.SVEvent_RemoveEvent_InvalidParameter, "docName", docName);
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.error, RuntimeSource.runtime, message);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, message);
                     return false;
                 }
                 if (string.IsNullOrEmpty(alias))
                 {
                     string message = string.Format(StringTable.SVEvent_RemoveEvent_InvalidParameter, "alias", alias);
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.error, RuntimeSource.runtime, message);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, message);
                     return false;
                 }
 
@@ -331,7 +331,7 @@ namespace EventsEditor.Utils
                 if (!IsInsideEventsFolder(path))
                 {
                     string message = string.Format(StringTable.SVEvent_RemoveEvent_InvalidParameter, "docName", docName);
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.error, RuntimeSource.runtime, message);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, message);
                     return false;
                 }
 
@@ -340,7 +340,7 @@ namespace EventsEditor.Utils
                 else
                 {
                     string message = string.Format(StringTable.SVEvent_RemoveEvent_FileNotExist, docName);
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.error, RuntimeSource.runtime, message);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, message);
                     return false;
                 }
 
@@ -355,7 +355,7 @@ namespace EventsEditor.Utils
                     if (index < 0)
                     {
                         string message = string.Format(StringTable.SVEvent_RemoveEvent_InvalidParameter, "alias", alias);
-                        RuntimeLogger.Log(LogLevel.MessageSeverity.error, RuntimeSource.runtime, message);
+                        RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, message);
                         return false;
                     }
 
@@ -373,7 +373,7 @@ namespace EventsEditor.Utils
             }
             catch (Exception e)
             {
-                RuntimeLogger.Log(LogLevel.MessageSeverity.error, RuntimeSource.runtime, e);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, e);
                 return false;
             }
         }
@@ -392,7 +392,7 @@ namespace EventsEditor.Utils
                 if (string.IsNullOrEmpty(docName))
                 {
                     string message = string.Format(StringTable.SVEvent_GetTriggerHeader_InvalidParameter, "docName", docName);
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.error, RuntimeSource.runtime, message);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, message);
                     return new List<string>();
                 }
 
@@ -407,7 +407,7 @@ namespace EventsEditor.Utils
                 if (!IsInsideEventsFolder(path))
                 {
                     string message = string.Format(StringTable.SVEvent_GetTriggerHeader_InvalidParameter, "docName", docName);
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.error, RuntimeSource.runtime, message);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, message);
                     return new List<string>();
                 }
 
@@ -422,12 +422,12 @@ namespace EventsEditor.Utils
                 else
                 {
                     string message = string.Format(StringTable.SVEvent_GetTriggerHeader_FileNotExist, docName);
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.error, RuntimeSource.runtime, message);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, message);
                 }
             }
             catch (Exception e)
             {
-                RuntimeLogger.Log(LogLevel.MessageSeverity.error, RuntimeSource.runtime, e);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, e);
                 return new List<string>();
             }
             return new List<string>();
@@ -446,13 +446,13 @@ namespace EventsEditor.Utils
                 if (string.IsNullOrEmpty(docName))
                 {
                     string message = string.Format(StringTable.SVEvent_GetTriggerInfo_InvalidParameter, "docName", docName);
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.error, RuntimeSource.runtime, message);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, message);
                     return new List<string>();
                 }
                 if (string.IsNullOrEmpty(alias))
                 {
                     string message = string.Format(StringTable.SVEvent_GetTriggerInfo_InvalidParameter, "alias", alias);
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.error, RuntimeSource.runtime, message);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, message);
                     return new List<string>();
                 }
 
@@ -467,7 +467,7 @@ namespace EventsEditor.Utils
                 if (!IsInsideEventsFolder(path))
                 {
                     string message = string.Format(StringTable.SVEvent_GetTriggerInfo_InvalidParameter, "docName", docName);
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.error, RuntimeSource.runtime, message);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, message);
                     return new List<string>();
                 }
 
@@ -644,7 +644,7 @@ namespace EventsEditor.Utils
                         else
                         {
                             string message = string.Format(StringTable.SVEvent_GetTriggerInfo_InvalidParameter, "alias", alias);
-                            RuntimeLogger.Log(LogLevel.MessageSeverity.error, RuntimeSource.runtime, message);
+                            RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, message);
                             return new List<string>();                                                            
                         }
                     }
@@ -652,12 +652,12 @@ namespace EventsEditor.Utils
                 else
                 {
                     string message = string.Format(StringTable.SVEvent_GetTriggerInfo_FileNotExist, docName);
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.error, RuntimeSource.runtime, message);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, message);
                 }
             }
             catch (Exception e)
             {
-                RuntimeLogger.Log(LogLevel.MessageSeverity.error, RuntimeSource.runtime, e);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, e);
                 return new List<string>();
             }
             return new List<string>();
@@ -676,13 +676,13 @@ namespace EventsEditor.Utils
                 if (string.IsNullOrEmpty(docName))
                 {
                     string message = string.Format(StringTable.SVEvent_GetTriggerStatus_InvalidParameter, "docName", docName);
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.error, RuntimeSource.runtime, message);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, message);
                     return false;
                 }
                 if (string.IsNullOrEmpty(alias))
                 {
                     string message = string.Format(StringTable.SVEvent_GetTriggerStatus_InvalidParameter, "alias", alias);
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.error, RuntimeSource.runtime, message);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, message);
                     return false;
                 }
 
@@ -697,7 +697,7 @@ namespace EventsEditor.Utils
                 if (!IsInsideEventsFolder(path))
                 {
                     string message = string.Format(StringTable.SVEvent_GetTriggerStatus_InvalidParameter, "docName", docName);
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.error, RuntimeSource.runtime, message);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, message);
                     return false;
                 }
 
@@ -726,7 +726,7 @@ namespace EventsEditor.Utils
                         else
                         {
                             string message = string.Format(StringTable.SVEvent_GetTriggerStatus_InvalidParameter, "alias", alias);
-                            RuntimeLogger.Log(LogLevel.MessageSeverity.error, RuntimeSource.runtime, message);
+                            RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, message);
                             return false;                            
                         }
                     }
@@ -734,13 +734,13 @@ namespace EventsEditor.Utils
                 else
                 {
                     string message = string.Format(StringTable.SVEvent_GetTriggerStatus_FileNotExist, docName);
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.error, RuntimeSource.runtime, message);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, message);
                 }
 
             }
             catch (Exception e)
             {
-                RuntimeLogger.Log(LogLevel.MessageSeverity.error, RuntimeSource.runtime, e);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, e);
                 return false;
             }
             return false;
@@ -834,7 +834,7 @@ namespace EventsEditor.Utils
                 if (!CheckPathName(docName))
                 {
                     string message = string.Format(StringTable.SVEvent_CreateTrigger_InvalidParameter, "docName", docName);
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.error, RuntimeSource.runtime, message);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, message);
                     return false;
                 }
 
@@ -850,7 +850,7 @@ namespace EventsEditor.Utils
                 else
                 {
                     string message = string.Format(StringTable.SVEvent_CreateTrigger_FileExist, docName);
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.error, RuntimeSource.runtime, message);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, message);
                     return false;
                 }
 
@@ -861,7 +861,7 @@ namespace EventsEditor.Utils
                     doc.SaveAs(Path.GetFileName(docName));
 
                     string message = string.Format(StringTable.SVEvent_CreateTrigger_FileCreated, docName);
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.info, RuntimeSource.runtime, message);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Info, RuntimeSource.System, message);
                     return true;
                 }
                 else
@@ -871,7 +871,7 @@ namespace EventsEditor.Utils
             }
             catch (Exception e)
             {
-                RuntimeLogger.Log(LogLevel.MessageSeverity.error, RuntimeSource.runtime, e);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, e);
                 return false;
             }
         }

@@ -228,7 +228,7 @@ public abstract class AbstractEventEngine : IEventEngine
 			text = ReasonExecuted;
 		}
 		string aditionalMessage = string.Format(StringTable.Trigger_Engine_Debug, ((AbstractDocument)eventsDocument).Name, num, text);
-		RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Debug, RuntimeSource.Events, aditionalMessage);
+		RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Debug, RuntimeSource.Trigger, aditionalMessage);
 	}
 
 	public static void RaiseExecuteService(string serviceName)

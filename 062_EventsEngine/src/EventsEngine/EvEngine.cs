@@ -98,7 +98,7 @@ public class EvEngine : AbstractEngine
             if (events == null || events.eventsList == null)
                 continue;
             if (!events.BuildDll(true))
-                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Events, string.Format(StringTable.AssemblyLoadError, Logics.CompilerFile, events.Name));
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Trigger, string.Format(StringTable.AssemblyLoadError, Logics.CompilerFile, events.Name));
             _documents.Add(events);
             Logics.Units.Add((ILogicalUnit)events.EnableLogic);
 
@@ -114,7 +114,7 @@ public class EvEngine : AbstractEngine
         }
 
         if (_documents.Count > 0 && !Logics.Load())
-            RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Events, string.Format(StringTable.AssemblyLoadError, Logics.CompilerFile, ""));
+            RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Trigger, string.Format(StringTable.AssemblyLoadError, Logics.CompilerFile, ""));
 
         foreach (EventsDocument events in _documents)
         {
@@ -194,9 +194,9 @@ public class EvEngine : AbstractEngine
 
     protected override void Reloading()
     {
-        RuntimeLogger.Log(LogLevel.MessageSeverity.Info, RuntimeSource.Events, string.Format(StringTable.ReloadingEngine, EngineName));
+        RuntimeLogger.Log(LogLevel.MessageSeverity.Info, RuntimeSource.Trigger, string.Format(StringTable.ReloadingEngine, EngineName));
         base.Reloading();
-        RuntimeLogger.Log(LogLevel.MessageSeverity.Info, RuntimeSource.Events, string.Format(StringTable.ReloadedEngine, EngineName));
+        RuntimeLogger.Log(LogLevel.MessageSeverity.Info, RuntimeSource.Trigger, string.Format(StringTable.ReloadedEngine, EngineName));
     }
 
     public override void OnEvent(Kernel.Tag.IEvent ev)

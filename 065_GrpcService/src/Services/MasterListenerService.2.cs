@@ -253,9 +253,9 @@ public partial class MasterListenerService : MasterListener.MasterListenerBase
         // still visible.
         RedundancyHelper.IsRedundancyServer = true;
 
-        RedundancyHelper.ServerStatus = RedundancyHelper.StatusOfServer.Active;
+        RedundancyHelper.ServerStatus = RedundancyHelper.StatusOfServer.Running;
 
-        RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.PhysicalCommunication,
+        RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.RedundancyLORVOTIX,
             "Runtime deactivated with success.");
     }
 

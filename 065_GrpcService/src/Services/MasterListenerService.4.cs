@@ -435,7 +435,7 @@ namespace GrpcService.Services
                 }
             }
 
-            RedundancyHelper.ServerStatus = RedundancyHelper.StatusOfServer.SLAVE_IN_REDUNDANCY;
+            RedundancyHelper.ServerStatus = RedundancyHelper.StatusOfServer.StandBy;
             NotifyStandByListeners();
             return Task.FromResult(new ProcessTagValuesReply() { });
         }

@@ -93,7 +93,7 @@ public class RecipeService : Recipes.RecipesBase
         }
         catch (Exception e)
         {
-            RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Communication, e);
+            RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Recipe, e);
             hasSaved = false;
         }
 
@@ -117,7 +117,7 @@ public class RecipeService : Recipes.RecipesBase
         }
         catch (Exception e)
         {
-            RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Communication, e);
+            RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Recipe, e);
             hasLoaded = false;
         }
 
@@ -141,7 +141,7 @@ public class RecipeService : Recipes.RecipesBase
         }
         catch (Exception e)
         {
-            RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Communication, e);
+            RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Recipe, e);
             hasLoaded = false;
         }
 
@@ -160,7 +160,7 @@ public class RecipeService : Recipes.RecipesBase
         }
         catch (Exception e)
         {
-            RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Communication, e);
+            RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Recipe, e);
             hasCreated = false;
         }
 
@@ -177,7 +177,7 @@ public class RecipeService : Recipes.RecipesBase
         }
         catch (Exception e)
         {
-            RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Communication, e);
+            RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Recipe, e);
             hasRemoved = false;
         }
 
@@ -194,7 +194,7 @@ public class RecipeService : Recipes.RecipesBase
         }
         catch (Exception e)
         {
-            RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Communication, e);
+            RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Recipe, e);
         }
 
         return Task.FromResult(new GetRecipeTagsReply { Tags = { tags } });
@@ -209,7 +209,7 @@ public class RecipeService : Recipes.RecipesBase
         }
         catch (Exception e)
         {
-            RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Communication, e);
+            RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Recipe, e);
         }
 
         return Task.FromResult(new AppendTagsToRecipeReply());
@@ -224,7 +224,7 @@ public class RecipeService : Recipes.RecipesBase
         }
         catch (Exception e)
         {
-            RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Communication, e);
+            RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Recipe, e);
         }
 
         return Task.FromResult(new RemoveTagsFromRecipeReply());
@@ -239,7 +239,7 @@ public class RecipeService : Recipes.RecipesBase
         }
         catch (Exception e)
         {
-            RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Communication, e);
+            RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Recipe, e);
         }
 
         return Task.FromResult(new ReplaceTagsFromRecipeReply());
@@ -255,7 +255,7 @@ public class RecipeService : Recipes.RecipesBase
         }
         catch (Exception e)
         {
-            RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Communication, e);
+            RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Recipe, e);
         }
 
         return Task.FromResult(new GetRecipeNamesReply { Names = { names } });

@@ -38,7 +38,7 @@ namespace GrpcService.Services
 
                 if (doc == null)
                 {
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.ERROR, RT.GrpcService, 
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RT.Service, 
                         string.Format(StringTable.PHIReport_Error_Print_NotFound, request.ReportFileName));
                     return Task.FromResult(new PrintReply());
                 }
@@ -51,7 +51,7 @@ namespace GrpcService.Services
             }
             catch (Exception ex)
             {
-                RuntimeLogger.Log(LogLevel.MessageSeverity.ERROR, RT.GrpcService,
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RT.Service,
                         string.Format(StringTable.PHIReport_Error_Print_Exception, ex.Message));
 
             }
@@ -94,14 +94,14 @@ namespace GrpcService.Services
 
                 if (string.IsNullOrEmpty(newFormat))
                 {
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.ERROR, RT.GrpcService, 
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RT.Service, 
                         StringTable.PHIReport_Error_ChangeFormat_EmptyFormat);
                     return Task.FromResult(new ChangeFormatReply());
                 }
 
                 if (string.IsNullOrEmpty(path))
                 {
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.ERROR, RT.GrpcService, 
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RT.Service, 
                         StringTable.PHIReport_Error_ChangeFormat_EmptyPath);
                     return Task.FromResult(new ChangeFormatReply());
                 }
@@ -111,7 +111,7 @@ namespace GrpcService.Services
 
                 if (string.IsNullOrEmpty(directory))
                 {
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.ERROR, RT.GrpcService, 
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RT.Service, 
                         string.Format(StringTable.PHIReport_Error_ChangeFormat_NotFound, path));
                     return Task.FromResult(new ChangeFormatReply());
                 }
@@ -134,7 +134,7 @@ namespace GrpcService.Services
             }
             catch (Exception ex)
             {
-                RuntimeLogger.Log(LogLevel.MessageSeverity.ERROR, RT.GrpcService, string.Format(
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RT.Service, string.Format(
                     StringTable.PHIReport_Error_ChangeFormat_Exception, ex.Message));
             }
             return Task.FromResult(new ChangeFormatReply());

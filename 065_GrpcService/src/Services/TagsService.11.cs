@@ -70,7 +70,7 @@ namespace GrpcService.Services
             // Dynamic vectors are rejected and logged, as they have no fixed size to allocate for.
             if (VectorTags is DynamicVector)
             {
-                RuntimeLogger.Log(LogLevel.MessageSeverity.ERROR, Messages.RuntimeSource.UNKNOWN,
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, Messages.RuntimeSource.System,
                     StringTable.Chart_DynamicVector);
                 return null;
             }

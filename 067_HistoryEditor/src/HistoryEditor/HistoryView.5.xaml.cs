@@ -188,7 +188,7 @@ namespace HistoryEditor {
                       exception);
 
                 Logger.Log((LogLevel.MessageSeverity)
-                    LogLevel.MessageSeverity.INFORMATION, message);
+                    LogLevel.MessageSeverity.Info, message);
             }
         }
 
@@ -235,7 +235,7 @@ namespace HistoryEditor {
 
                 Logger
                     .Log((LogLevel.MessageSeverity)
-                    LogLevel.MessageSeverity.INFORMATION,
+                    LogLevel.MessageSeverity.Info,
                     new MessageData(
                     StringTable.HistoryView_DuplicatedTags,
                     this.Document.FullNameDocument,
@@ -250,7 +250,7 @@ namespace HistoryEditor {
 
                 Logger
                     .Log((LogLevel.MessageSeverity)
-                    LogLevel.MessageSeverity.INFORMATION,
+                    LogLevel.MessageSeverity.Info,
                     new MessageData(
                     StringTable.HistoryView_DuplicatedTags,
                     this.Document.FullNameDocument,
@@ -265,7 +265,7 @@ namespace HistoryEditor {
 
                 Logger
                     .Log((LogLevel.MessageSeverity)
-                    LogLevel.MessageSeverity.INFORMATION,
+                    LogLevel.MessageSeverity.Info,
                     new MessageData(
                     StringTable.Hist_Error_SameName,
                     this.Document.FullNameDocument,
@@ -294,7 +294,7 @@ namespace HistoryEditor {
 
                 Logger
                     .Log((LogLevel.MessageSeverity)
-                    LogLevel.MessageSeverity.INFORMATION,
+                    LogLevel.MessageSeverity.Info,
                     new MessageData(
                     StringTable.HistoryView_SaveAs_Error,
                     this.Document.FullNameDocument,

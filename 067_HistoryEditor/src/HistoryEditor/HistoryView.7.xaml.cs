@@ -218,7 +218,7 @@ namespace HistoryEditor
 
                     Document.IsDirty = true;
 
-                    Kernel.Helpers.Logger.Log(MessageSeverity.Information, new Kernel.Messages.MessageData(ConfigSuite.Internationalization.StringTable.Import_FinishMessage, Document.Name));
+                    Kernel.Helpers.Logger.Log(MessageSeverity.Info, new Kernel.Messages.MessageData(ConfigSuite.Internationalization.StringTable.Import_FinishMessage, Document.Name));
                 }
                 else
                 {

@@ -343,7 +343,7 @@ namespace HistoryEditor.Utils
                 if (!IsValidHistoryName(historyName))
                 {
                     string msg = string.Format(StringTable.ValleTor_Create_Error, "history name");
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.History_Editor, msg);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.History, msg);
                     return false;
                 }
 
@@ -352,7 +352,7 @@ namespace HistoryEditor.Utils
                 if (!string.IsNullOrEmpty(connectionItem) && connectionItem.Any(IsInvalidFolderChar))
                 {
                     string msg = string.Format(StringTable.ValleTor_Create_Error, "connection item");
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.History_Editor, msg);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.History, msg);
                     return false;
                 }
 
@@ -361,7 +361,7 @@ namespace HistoryEditor.Utils
                 if (tags.Any(HasInvalidTagName))
                 {
                     string msg = string.Format(StringTable.ValleTor_Create_Error, "tag name");
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.History_Editor, msg);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.History, msg);
                     return false;
                 }
 
@@ -370,7 +370,7 @@ namespace HistoryEditor.Utils
                 if (histDocument != null)
                 {
                     string msg = string.Format(StringTable.ValleTor_Create_DocumentExits, historyName);
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.History_Editor, msg);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.History, msg);
                     return false;
                 }
 
@@ -414,14 +414,14 @@ namespace HistoryEditor.Utils
                 UpdateHistoryRuntimeEvent?.Invoke(historyName);
 
                 string msgDbg = string.Format(StringTable.ValleTor_Create_Debug, historyName);
-                RuntimeLogger.Log(LogLevel.MessageSeverity.Debug, RuntimeSource.History_Editor, msgDbg);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Debug, RuntimeSource.History, msgDbg);
 
                 return true;
             }
             catch (Exception e)
             {
                 string msg = string.Format(StringTable.ValleTor_Exception, "ValleTor.Create", e.Message);
-                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.History_Editor, msg);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.History, msg);
             }
 
             return false;
@@ -493,20 +493,20 @@ namespace HistoryEditor.Utils
                         }
 
                         string msgDbg = string.Format(StringTable.ValleTor_Delete_Debug, historyName);
-                        RuntimeLogger.Log(LogLevel.MessageSeverity.Debug, RuntimeSource.History_Editor, msgDbg);
+                        RuntimeLogger.Log(LogLevel.MessageSeverity.Debug, RuntimeSource.History, msgDbg);
 
                         return true;
                     }
                     else
                     {
                         string msg = string.Format(StringTable.ValleTor_DocumentNotFound, "ValleTor.Delete", historyName);
-                        RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.History_Editor, msg);
+                        RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.History, msg);
                     }
                 }
                 catch (Exception e)
                 {
                     string msg = string.Format(StringTable.ValleTor_Exception, "ValleTor.Delete", e.Message);
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.History_Editor, msg);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.History, msg);
 
                     return false;
                 }
@@ -514,7 +514,7 @@ namespace HistoryEditor.Utils
             else
             {
                 string msg = string.Format(StringTable.ValleTor_InvalidParameter, "ValleTor.Delete");
-                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.History_Editor, msg);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.History, msg);
             }
 
             return false;
@@ -535,7 +535,7 @@ namespace HistoryEditor.Utils
                 if (tags == null || tags.Count == 0 || string.IsNullOrEmpty(historyName))
                 {
                     string msg = string.Format(StringTable.ValleTor_InvalidParameter, "ValleTor.AppendTags");
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.History_Editor, msg);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.History, msg);
                     return false;
                 }
 
@@ -544,7 +544,7 @@ namespace HistoryEditor.Utils
                 if (tags.Count == 1 && tags.First() == "")
                 {
                     string msg = string.Format(StringTable.ValleTor_InvalidParameter, "ValleTor.AppendTags");
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.History_Editor, msg);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.History, msg);
                     return false;
                 }
 
@@ -552,7 +552,7 @@ namespace HistoryEditor.Utils
                 if (histDoc == null)
                 {
                     string msg = string.Format(StringTable.ValleTor_DocumentNotFound, "ValleTor.AppendTags", historyName);
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.History_Editor, msg);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.History, msg);
                     return false;
                 }
 
@@ -573,7 +573,7 @@ namespace HistoryEditor.Utils
                             if (!string.IsNullOrEmpty(tag) && histDocument.Items.FirstOrDefault(h => h.TagName.ToUpper() == tag.ToUpper()) != null)
                             {
                                 string msg = string.Format(StringTable.ValleTor_AppendTags_AlreadyConfiguredAnotherDoc, tag, historyName, doc);
-                                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.History_Editor, msg);
+                                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.History, msg);
                                 skippedTags.Add(tag);
                             }
                         }
@@ -594,7 +594,7 @@ namespace HistoryEditor.Utils
                         if (histItem != null)
                         {
                             string msg = string.Format(StringTable.ValleTor_AppendTags_AlreadyConfigured, tag, historyName);
-                            RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.History_Editor, msg);
+                            RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.History, msg);
                         }
                         else
                         {
@@ -603,7 +603,7 @@ namespace HistoryEditor.Utils
                             if (t == null || TagManager.IsDummyTag(t))
                             {
                                 string msg = string.Format(StringTable.ValleTor_AppendTags_TagNotExist, tag, historyName);
-                                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.History_Editor, msg);
+                                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.History, msg);
                                 continue;
                             }
 
@@ -617,7 +617,7 @@ namespace HistoryEditor.Utils
                             added = true;
 
                             string msgDbg = string.Format(StringTable.ValleTor_AppendTags_Debug, tag, historyName);
-                            RuntimeLogger.Log(LogLevel.MessageSeverity.Debug, RuntimeSource.History_Editor, msgDbg);
+                            RuntimeLogger.Log(LogLevel.MessageSeverity.Debug, RuntimeSource.History, msgDbg);
                         }
                     }
                 }
@@ -640,7 +640,7 @@ namespace HistoryEditor.Utils
             catch (Exception e)
             {
                 string msg = string.Format(StringTable.ValleTor_Exception, "ValleTor.AppendTags", e.Message);
-                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.History_Editor, msg);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.History, msg);
             }
 
             return false;
@@ -659,7 +659,7 @@ namespace HistoryEditor.Utils
                 if (tags == null || tags.Count == 0 || string.IsNullOrEmpty(historyName))
                 {
                     string msg = string.Format(StringTable.ValleTor_InvalidParameter, "ValleTor.RemoveTags");
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.History_Editor, msg);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.History, msg);
                     return false;
                 }
 
@@ -668,7 +668,7 @@ namespace HistoryEditor.Utils
                 if (histDoc == null)
                 {
                     string msg = string.Format(StringTable.ValleTor_DocumentNotFound, "ValleTor.RemoveTags", historyName);
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.History_Editor, msg);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.History, msg);
                     return false;
                 }
 
@@ -684,12 +684,12 @@ namespace HistoryEditor.Utils
                             removedTags.Add(tag);
 
                             string msgDbg = string.Format(StringTable.ValleTor_RemoveTags_Debug, tag, historyName);
-                            RuntimeLogger.Log(LogLevel.MessageSeverity.Debug, RuntimeSource.History_Editor, msgDbg);
+                            RuntimeLogger.Log(LogLevel.MessageSeverity.Debug, RuntimeSource.History, msgDbg);
                         }
                         else
                         {
                             string msg = string.Format(StringTable.ValleTor_RemoveTags_NotConfigured, tag, historyName);
-                            RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.History_Editor, msg);
+                            RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.History, msg);
                         }
                     }
                 }
@@ -708,7 +708,7 @@ namespace HistoryEditor.Utils
             catch (Exception e)
             {
                 string msg = string.Format(StringTable.ValleTor_Exception, "ValleTor.RemoveTags", e.Message);
-                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.History_Editor, msg);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.History, msg);
             }
 
             return false;
@@ -756,7 +756,7 @@ namespace HistoryEditor.Utils
             catch (Exception e)
             {
                 string msg = string.Format(StringTable.ValleTor_Exception, "ValleTor.UpdateTagsDeadband", e.Message);
-                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.History_Editor, msg);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.History, msg);
             }
 
             return false;
@@ -780,7 +780,7 @@ namespace HistoryEditor.Utils
                 if (string.IsNullOrEmpty(historyName))
                 {
                     string msg = string.Format(StringTable.ValleTor_InvalidParameter, "ValleTor.ChangeType");
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.History_Editor, msg);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.History, msg);
                     return false;
                 }
 
@@ -788,7 +788,7 @@ namespace HistoryEditor.Utils
                 if (histDoc == null)
                 {
                     string msg = string.Format(StringTable.ValleTor_DocumentNotFound, "ValleTor.CjangeType", historyName);
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.History_Editor, msg);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.History, msg);
                     return false;
                 }
 
@@ -853,7 +853,7 @@ namespace HistoryEditor.Utils
             catch (Exception e)
             {
                 string msg = string.Format(StringTable.ValleTor_Exception, "ValleTor.ChangeType", e.Message);
-                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.History_Editor, msg);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.History, msg);
             }
 
             return false;
@@ -876,7 +876,7 @@ namespace HistoryEditor.Utils
                 if (string.IsNullOrEmpty(historyName))
                 {
                     string msg = string.Format(StringTable.ValleTor_InvalidParameter, "ValleTor.ChangeSettings");
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.History_Editor, msg);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.History, msg);
                     return false;
                 }
 
@@ -884,7 +884,7 @@ namespace HistoryEditor.Utils
                 if (histDoc == null)
                 {
                     string msg = string.Format(StringTable.ValleTor_DocumentNotFound, "ValleTor.ChangeSettings", historyName);
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.History_Editor, msg);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.History, msg);
                     return false;
                 }
 
@@ -947,7 +947,7 @@ namespace HistoryEditor.Utils
             catch (Exception e)
             {
                 string msg = string.Format(StringTable.ValleTor_Exception, "ValleTor.ChangeSettings", e.Message);
-                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.History_Editor, msg);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.History, msg);
             }
 
             return false;
@@ -968,14 +968,14 @@ namespace HistoryEditor.Utils
             {
                 string msg = string.Format(StringTable.ValleTor_Error_TagNotFound, tagName);
                 string msgParam = string.Format(StringTable.ValleTor_InvalidParameter, "ValleTor.AddSaveMode");
-                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.History_Editor, msgParam + ". " + msg);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.History, msgParam + ". " + msg);
                 return false;
             }
             else if (!(tag is ITag))
             {
                 string msg = string.Format(StringTable.ValleTor_Error_ITagNotFound, tagName);
                 string msgParam = string.Format(StringTable.ValleTor_InvalidParameter, "ValleTor.AddSaveMode");
-                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.History_Editor, msgParam + ". " + msg);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.History, msgParam + ". " + msg);
                 return false;
             }
 
@@ -996,7 +996,7 @@ namespace HistoryEditor.Utils
                 if (string.IsNullOrEmpty(historyName))
                 {
                     string msg = string.Format(StringTable.ValleTor_InvalidParameter, "ValleTor.AddSaveMode");
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.History_Editor, msg);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.History, msg);
                     return false;
                 }
 
@@ -1004,7 +1004,7 @@ namespace HistoryEditor.Utils
                 if (histDoc == null)
                 {
                     string msg = string.Format(StringTable.ValleTor_DocumentNotFound, "ValleTor.AddSaveMode", historyName);
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.History_Editor, msg);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.History, msg);
                     return false;
                 }
 
@@ -1104,7 +1104,7 @@ namespace HistoryEditor.Utils
             catch (Exception e)
             {
                 string msg = string.Format(StringTable.ValleTor_Exception, "ValleTor.AddSaveMode", e.Message);
-                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.History_Editor, msg);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.History, msg);
             }
 
             return false;
@@ -1123,7 +1123,7 @@ namespace HistoryEditor.Utils
                 if (string.IsNullOrEmpty(historyName))
                 {
                     string msg = string.Format(StringTable.ValleTor_InvalidParameter, "ValleTor.RemoveSaveMode");
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.History_Editor, msg);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.History, msg);
                     return false;
                 }
 
@@ -1131,7 +1131,7 @@ namespace HistoryEditor.Utils
                 if (histDoc == null)
                 {
                     string msg = string.Format(StringTable.ValleTor_DocumentNotFound, "ValleTor.RemoveSaveMode", historyName);
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.History_Editor, msg);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.History, msg);
                     return false;
                 }
 
@@ -1200,7 +1200,7 @@ namespace HistoryEditor.Utils
             catch (Exception e)
             {
                 string msg = string.Format(StringTable.ValleTor_Exception, "ValleTor.RemoveSaveMode", e.Message);
-                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.History_Editor, msg);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.History, msg);
             }
 
             return false;
@@ -1285,7 +1285,7 @@ namespace HistoryEditor.Utils
                 if (string.IsNullOrEmpty(historyName))
                 {
                     string msg = string.Format(StringTable.ValleTor_InvalidParameter, "ValleTor.GetHistoryTagsList");
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.History_Editor, msg);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.History, msg);
                     return new List<string>();
                 }
 
@@ -1293,7 +1293,7 @@ namespace HistoryEditor.Utils
                 if (doc == null)
                 {
                     string msg = string.Format(StringTable.ValleTor_DocumentNotFound, "ValleTor.GetHistoryTagsList", historyName);
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.History_Editor, msg);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.History, msg);
                     return new List<string>();
                 }
 
@@ -1308,7 +1308,7 @@ namespace HistoryEditor.Utils
             catch (Exception e)
             {
                 string msg = string.Format(StringTable.ValleTor_Exception, "ValleTor.GetHistoryTagsList", e.Message);
-                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.History_Editor, msg);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.History, msg);
             }
 
             return new List<string>();
@@ -1328,7 +1328,7 @@ namespace HistoryEditor.Utils
                 if (string.IsNullOrEmpty(historyName))
                 {
                     string msg = string.Format(StringTable.ValleTor_InvalidParameter, "ValleTor.GetHistoryHeader");
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.History_Editor, msg);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.History, msg);
                     return new List<string>();
                 }
 
@@ -1336,7 +1336,7 @@ namespace HistoryEditor.Utils
                 if (doc == null)
                 {
                     string msg = string.Format(StringTable.ValleTor_DocumentNotFound, "ValleTor.GetHistoryHeader", historyName);
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.History_Editor, msg);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.History, msg);
                     return new List<string>();
                 }
 
@@ -1385,7 +1385,7 @@ namespace HistoryEditor.Utils
             catch (Exception e)
             {
                 string msg = string.Format(StringTable.ValleTor_Exception, "ValleTor.GetHistoryHeader", e.Message);
-                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.History_Editor, msg);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.History, msg);
             }
 
             return new List<string>();
@@ -1406,7 +1406,7 @@ namespace HistoryEditor.Utils
                 if (string.IsNullOrEmpty(docName))
                 {
                     string msg = string.Format(StringTable.ValleTor_InvalidParameter1, "docName", "ValleTor.ChangeTableType");
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.History_Editor, msg);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.History, msg);
                     return false;
                 }
 
@@ -1414,14 +1414,14 @@ namespace HistoryEditor.Utils
                 if (histDoc == null)
                 {
                     string msg = string.Format(StringTable.ValleTor_DocumentNotFound, "ValleTor.ChangeTableType", docName);
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.History_Editor, msg);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.History, msg);
                     return false;
                 }
 
                 if (type != (int)HistoryTableType.OneTablePerTag && type != (int)HistoryTableType.SingleTable)
                 {
                     string msg = string.Format(StringTable.ValleTor_InvalidParameter1, "tableType", "ValleTor.ChangeTableType");
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.History_Editor, msg);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.History, msg);
                     return false;
                 }
 
@@ -1481,13 +1481,13 @@ namespace HistoryEditor.Utils
                     return true;
                 }
                 string msgProp = string.Format(StringTable.ChangeTableType_Proprietary_Error, docName);
-                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.History_Editor, msgProp);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.History, msgProp);
                 return false;
             }
             catch (Exception e)
             {
                 string msg = string.Format(StringTable.ValleTor_Exception, "ValleTor.ChangeTableType", e.Message);
-                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.History_Editor, msg);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.History, msg);
             }
             return false;
         }

@@ -132,13 +132,13 @@ namespace OPCDAClientEditor
                 string result;
                 switch (Action)
                 {
-                    case Actions.READ_ONLY:
+                    case Actions.Read:
                         result = ConfigSuite.Internationalization.StringTable.VXL_OPCDA_DB_ReadOption;
                         break;
-                    case Actions.WRITE_ONLY:
+                    case Actions.Write:
                         result = ConfigSuite.Internationalization.StringTable.VXL_OPCDA_DB_WriteOption;
                         break;
-                    case Actions.READ_WRITE:
+                    case Actions.ReadWrite:
                         result = ConfigSuite.Internationalization.StringTable.VXL_OPCDA_DB_ReadWriteOption;
                         break;
                     // Any other value is shown as read/write.
@@ -155,17 +155,17 @@ namespace OPCDAClientEditor
                 value = value.ToLower();
                 if (value == StringTable.VXL_OPCDA_DB_ReadOption.ToLower())
                 {
-                    Action = Actions.READ_ONLY;
+                    Action = Actions.Read;
                     return;
                 }
                 if (value == StringTable.VXL_OPCDA_DB_WriteOption.ToLower())
                 {
-                    Action = Actions.WRITE_ONLY;
+                    Action = Actions.Write;
                     return;
                 }
                 if (value == StringTable.VXL_OPCDA_DB_ReadWriteOption.ToLower())
                 {
-                    Action = Actions.READ_WRITE;
+                    Action = Actions.ReadWrite;
                     return;
                 }
             }

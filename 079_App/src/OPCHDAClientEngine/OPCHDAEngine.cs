@@ -368,7 +368,7 @@ namespace OPCHDAClientEngine
                 TimeSpan step = TimeSpan.FromTicks(range.Ticks / _comm.NumberOfValues);
                 double seconds = step.TotalSeconds;
                 resampleInterval = new TimeSpan(0, 0, 0, Convert.ToInt32(seconds));
-                RuntimeLogger.Log(MessageSeverity.WARNING, RuntimeSource.ENGINE, string.Format(StringTable.HDA_ResampleMessage, seconds.ToString()));
+                RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.System, string.Format(StringTable.HDA_ResampleMessage, seconds.ToString()));
             }
             bool bounds = _comm.Bounds;
             bool isSync = _comm.Sync.ToUpper() == eSync.Synchronous.ToString().ToUpper();
@@ -406,7 +406,7 @@ namespace OPCHDAClientEngine
                     result = spas.GetItemHandles2(itemHandles, clientHandles, out serverHandles, out errors);
                     if (result != 0)
                     {
-                        RuntimeLogger.Log(MessageSeverity.ERROR, RuntimeSource.ENGINE, StringTable.OPCHDAEngine_GetItemHandles_Error + result.ToString());
+                        RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.System, StringTable.OPCHDAEngine_GetItemHandles_Error + result.ToString());
                         return;
                     }
                 }
@@ -428,11 +428,11 @@ namespace OPCHDAClientEngine
                         }
                         if (result != 0)
                         {
-                            RuntimeLogger.Log(MessageSeverity.ERROR, RuntimeSource.ENGINE, StringTable.OPCHDAEngine_Read_Error + result.ToString());
+                            RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.System, StringTable.OPCHDAEngine_Read_Error + result.ToString());
                         }
                         else if ((errors != null) && (errors.Length != 0) && (errors[0] != 0))
                         {
-                            RuntimeLogger.Log(MessageSeverity.ERROR, RuntimeSource.ENGINE, StringTable.OPCHDAEngine_Read_Error + result.ToString());
+                            RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.System, StringTable.OPCHDAEngine_Read_Error + result.ToString());
                         }
                     }
                     this.WriteValuesToTag(initialTag, connected, hdaValues, itemType, valores, indexToTag);
@@ -451,12 +451,12 @@ namespace OPCHDAClientEngine
                     }
                     if (result != 0)
                     {
-                        RuntimeLogger.Log(MessageSeverity.ERROR, RuntimeSource.ENGINE, StringTable.OPCHDAEngine_Read_Error + result.ToString());
+                        RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.System, StringTable.OPCHDAEngine_Read_Error + result.ToString());
                         return;
                     }
                     if ((errors != null) && (errors.Length != 0) && (errors[0] != 0))
                     {
-                        RuntimeLogger.Log(MessageSeverity.ERROR, RuntimeSource.ENGINE, StringTable.OPCHDAEngine_Read_Error + result.ToString());
+                        RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.System, StringTable.OPCHDAEngine_Read_Error + result.ToString());
                         // A per-item error on the asynchronous path is answered at once with null
                         // values. This removes the item from the pending map, which otherwise
                         // would never empty.
@@ -466,7 +466,7 @@ namespace OPCHDAClientEngine
             }
             catch (Exception exception)
             {
-                RuntimeLogger.Log(MessageSeverity.WARNING, RuntimeSource.ENGINE, StringTable.OpcHDA_Error_Read + exception.Message);
+                RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.System, StringTable.OpcHDA_Error_Read + exception.Message);
             }
         }
 
@@ -567,7 +567,7 @@ namespace OPCHDAClientEngine
                     return;
                 }
                 self.Quality.Value = 0;
-                RuntimeLogger.Log(MessageSeverity.WARNING, RuntimeSource.ENGINE, StringTable.OPCHDAEngine_ReadValueNull);
+                RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.System, StringTable.OPCHDAEngine_ReadValueNull);
                 return;
             }
             AbstractVector _tag = tagObject as AbstractVector;
@@ -621,7 +621,7 @@ namespace OPCHDAClientEngine
                         else
                         {
                             node.Quality.Value = 0;
-                            RuntimeLogger.Log(MessageSeverity.WARNING, RuntimeSource.ENGINE, StringTable.OPCHDAEngine_ReadValueNull);
+                            RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.System, StringTable.OPCHDAEngine_ReadValueNull);
                         }
                     }
                 }
@@ -735,7 +735,7 @@ namespace OPCHDAClientEngine
                 // next call reconnects through RegisterDataChangedHandler.
                 if (!flag || (num5 != 0))
                 {
-                    RuntimeLogger.Log(MessageSeverity.ERROR, RuntimeSource.ENGINE, StringTable.OPCHDAEngine_GetItemHandles_Error + num5.ToString());
+                    RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.System, StringTable.OPCHDAEngine_GetItemHandles_Error + num5.ToString());
                     spas.Disconnect2();
                     return;
                 }
@@ -744,7 +744,7 @@ namespace OPCHDAClientEngine
                     int num6 = spas.InsertOrReplaceValues(serverHandles, times, values, qualities, out errors);
                     if (num6 != 0)
                     {
-                        RuntimeLogger.Log(MessageSeverity.ERROR, RuntimeSource.ENGINE, StringTable.OPCHDAEngine_Read_Error + num6.ToString());
+                        RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.System, StringTable.OPCHDAEngine_Read_Error + num6.ToString());
                     }
                 }
                 else
@@ -752,19 +752,19 @@ namespace OPCHDAClientEngine
                     int num7 = spas.InsertOrReplaceItems(clientHandles[0], serverHandles, times, values, qualities, out int cancelID, out errors);
                     if (num7 != 0)
                     {
-                        RuntimeLogger.Log(MessageSeverity.ERROR, RuntimeSource.ENGINE, StringTable.OPCHDAEngine_Read_Error + num7.ToString());
+                        RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.System, StringTable.OPCHDAEngine_Read_Error + num7.ToString());
                         return;
                     }
                     if ((errors != null) && (errors.Length != 0) && (errors[0] != 0))
                     {
-                        RuntimeLogger.Log(MessageSeverity.ERROR, RuntimeSource.ENGINE, StringTable.OPCHDAEngine_Read_Error + errors[0].ToString());
+                        RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.System, StringTable.OPCHDAEngine_Read_Error + errors[0].ToString());
                     }
                     return;
                 }
             }
             catch (Exception)
             {
-                RuntimeLogger.Log(MessageSeverity.WARNING, RuntimeSource.ENGINE, StringTable.OpcHDA_Error_InsertReplace);
+                RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.System, StringTable.OpcHDA_Error_InsertReplace);
             }
             enumerator.Dispose();
         }
@@ -919,7 +919,7 @@ namespace OPCHDAClientEngine
                         }
                         else
                         {
-                            RuntimeLogger.LogInvalidEvent(MessageSeverity.WARNING, RuntimeSource.ENGINE, ev);
+                            RuntimeLogger.LogInvalidEvent(MessageSeverity.Warning, RuntimeSource.System, ev);
                         }
                         return;
                     }
@@ -944,7 +944,7 @@ namespace OPCHDAClientEngine
 
         protected override void Reloading()
         {
-            RuntimeLogger.Log(MessageSeverity.INFO, RuntimeSource.ENGINE, string.Format(StringTable.ReloadingEngine, "OPC HDA Client"));
+            RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.System, string.Format(StringTable.ReloadingEngine, "OPC HDA Client"));
             lock (this._serverDocument)
             {
                 IList<IDocument> list = new OPCHDAEditor().LoadAllDocuments();
@@ -1005,22 +1005,22 @@ namespace OPCHDAClientEngine
                 }
             }
             base.Reloading();
-            RuntimeLogger.Log(MessageSeverity.INFO, RuntimeSource.ENGINE, string.Format(StringTable.ReloadedEngine, "OPC HDA Client"));
+            RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.System, string.Format(StringTable.ReloadedEngine, "OPC HDA Client"));
         }
 
         protected override void Starting()
         {
-            RuntimeLogger.Log(MessageSeverity.INFO, RuntimeSource.ENGINE, string.Format(StringTable.StartingEngine, "OPC HDA Client"));
+            RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.System, string.Format(StringTable.StartingEngine, "OPC HDA Client"));
             TagManager.RegisterCollectionChanged(this.ListenerRule, new NotifyCollectionChangedEventHandler(this.OnTagCollectionChanged));
             this.CreateServersFromDoc();
             this.SubscribeAllEvents(true);
             base.Starting();
-            RuntimeLogger.Log(MessageSeverity.INFO, RuntimeSource.ENGINE, string.Format(StringTable.StartedEngine, "OPC HDA Client"));
+            RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.System, string.Format(StringTable.StartedEngine, "OPC HDA Client"));
         }
 
         protected override void Stopping()
         {
-            RuntimeLogger.Log(MessageSeverity.INFO, RuntimeSource.ENGINE, string.Format(StringTable.StoppingEngine, "OPC HDA Client"));
+            RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.System, string.Format(StringTable.StoppingEngine, "OPC HDA Client"));
             TagManager.UnregisterCollectionChanged(this.ListenerRule, new NotifyCollectionChangedEventHandler(this.OnTagCollectionChanged));
             lock (this._serverObjects)
             {
@@ -1048,7 +1048,7 @@ namespace OPCHDAClientEngine
                 this._serverDocument.Clear();
             }
             base.Stopping();
-            RuntimeLogger.Log(MessageSeverity.INFO, RuntimeSource.ENGINE, string.Format(StringTable.StoppedEngine, "OPC HDA Client"));
+            RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.System, string.Format(StringTable.StoppedEngine, "OPC HDA Client"));
         }
 
         protected override string WatchedDirectory =>

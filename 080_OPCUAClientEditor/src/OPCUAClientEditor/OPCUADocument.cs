@@ -840,7 +840,7 @@ namespace OPCUAClientEditor
                 }
                 catch (Exception e)
                 {
-                    Logger.Log(LogLevel.MessageSeverity.Information, new MessageData(StringTable.History_EnableExpr_Error, base.FullNameDocument, e, this.GetEditorReference()));
+                    Logger.Log(LogLevel.MessageSeverity.Info, new MessageData(StringTable.History_EnableExpr_Error, base.FullNameDocument, e, this.GetEditorReference()));
 
                     result = false;
                 }

@@ -360,7 +360,7 @@ namespace RuleBasedSystemEditor.Helper
 
 			// isBasicRule only selects which runtime source the value conversion and any parse
 			// errors are logged under.
-			string value = RuntimeHelper.ConvertExpressionValue((RuleExpression)expression, aggregateFunctions, oParam, isBasicRule ? RuntimeSource.Rule : RuntimeSource.DataManagement);
+			string value = RuntimeHelper.ConvertExpressionValue((RuleExpression)expression, aggregateFunctions, oParam, isBasicRule ? RuntimeSource.RuleBasedSystemBasic : RuntimeSource.System);
 
 			// Create the Rigth expression
 			Expression rigthExpression = LambdaRigth(value, lambaLeftExpression, typeToBeParsed, isBasicRule);
@@ -757,7 +757,7 @@ namespace RuleBasedSystemEditor.Helper
 				// Execution continues with a null result.
 				string msg = string.Format(StringTable.Rbs_Parse_Error, value, ((Expression)left).Type, exc.Message);
 
-				RuntimeLogger.Log(LogLevel.MessageSeverity.Error, isBasicRule ? RuntimeSource.Rule : RuntimeSource.DataManagement, msg);
+				RuntimeLogger.Log(LogLevel.MessageSeverity.Error, isBasicRule ? RuntimeSource.RuleBasedSystemBasic : RuntimeSource.System, msg);
 			}
 
 			return res;
@@ -891,7 +891,7 @@ namespace RuleBasedSystemEditor.Helper
 			{
 				string msg = string.Format("Error creating comparison of property '{0}': '{1}'", left, exc.Message);
 
-				RuntimeLogger.Log(LogLevel.MessageSeverity.Error, isBasicRule ? RuntimeSource.Rule : RuntimeSource.DataManagement, msg);
+				RuntimeLogger.Log(LogLevel.MessageSeverity.Error, isBasicRule ? RuntimeSource.RuleBasedSystemBasic : RuntimeSource.System, msg);
 			}
 
 			return queryResult;

@@ -441,12 +441,12 @@ namespace RuleBasedSystemEditor.Helper
             RuntimeSource runtimeSource;
             if (isBasicRule)
             {
-                runtimeSource = RuntimeSource.BasicRule;
+                runtimeSource = RuntimeSource.RuleBasedSystemBasic;
             }
             else
             {
                 // Advanced RBS as runtime source
-                runtimeSource = RuntimeSource.AdvancedRule;
+                runtimeSource = RuntimeSource.RuleBasedSystemAdvanced;
             }
 
             Kernel.Helpers.RuntimeLogger.Log(severity, runtimeSource, message);

@@ -696,7 +696,7 @@ namespace RuleBasedSystemEditor.Helpers
                                 sw.WriteLine(assertion);
 
                                 string logEntry = string.Format(StringTable.Rbs_InsertAssertion_Debug, assertion, path);
-                                RuntimeLogger.Log(LogLevel.MessageSeverity.Debug, RuntimeSource.RuleBasedSystem, logEntry);
+                                RuntimeLogger.Log(LogLevel.MessageSeverity.Debug, RuntimeSource.RuleBasedSystemBasic, logEntry);
                             }
                         }
                     }
@@ -824,7 +824,7 @@ namespace RuleBasedSystemEditor.Helpers
                                 else
                                 {
                                     string logEntry = string.Format(StringTable.Rbs_DeleteAssertion_Debug, line, filePath);
-                                    RuntimeLogger.Log(LogLevel.MessageSeverity.Debug, RuntimeSource.RuleBasedSystem, logEntry);
+                                    RuntimeLogger.Log(LogLevel.MessageSeverity.Debug, RuntimeSource.RuleBasedSystemBasic, logEntry);
                                 }
                             }
                         }

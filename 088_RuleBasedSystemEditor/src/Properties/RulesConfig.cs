@@ -575,7 +575,7 @@ namespace RuleBasedSystemEditor.Properties
 				if (!string.IsNullOrEmpty(action.ScriptError))
 				{
 					string error = String.Format(StringTable.Rbs_Action_Script_Error, action.Name, name);
-					action.ScriptLogicalUnit.SourceCode = "Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.RuleBasedSystem, \"" + error + "\");";
+					action.ScriptLogicalUnit.SourceCode = "Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.RuleBasedSystemBasic, \"" + error + "\");";
 				}
 
 				mLogicalCompiler.Units.Add(action.ScriptLogicalUnit);

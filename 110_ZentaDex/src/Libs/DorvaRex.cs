@@ -57,7 +57,7 @@ namespace ZentaDex.Libs
             {
                 // The format argument names the failing function in the logged message.
                 string msg = string.Format(StringTable.TordaLin_InvalidParameter, "DorvaRex.AppendTags");
-                RuntimeLogger.Log(LogLevel.MessageSeverity.CRITICAL_MSG, RuntimeSource.Drivers, msg);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.CriticalError, RuntimeSource.Driver, msg);
                 return false;
             }
 
@@ -85,7 +85,7 @@ namespace ZentaDex.Libs
             if (string.IsNullOrEmpty(tagName))
             {
                 string msg = string.Format(StringTable.TordaLin_InvalidParameter, "DorvaRex.RemoveTags");
-                RuntimeLogger.Log(LogLevel.MessageSeverity.CRITICAL_MSG, RuntimeSource.Drivers, msg);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.CriticalError, RuntimeSource.Driver, msg);
                 return false;
             }
 
@@ -186,7 +186,7 @@ namespace ZentaDex.Libs
             }
             else
             {
-                RuntimeLogger.Log(LogLevel.MessageSeverity.CRITICAL_MSG, RuntimeSource.Drivers, StringTable.OpenTagIntegration_ViewerOnly);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.CriticalError, RuntimeSource.Driver, StringTable.OpenTagIntegration_ViewerOnly);
             }
 
             // Reached only when not running in the viewer, because the viewer branch returns
@@ -204,7 +204,7 @@ namespace ZentaDex.Libs
         {
             if (!RuntimeConfiguration.Program.IsViewer)
             {
-                RuntimeLogger.Log(LogLevel.MessageSeverity.CRITICAL_MSG, RuntimeSource.Drivers, StringTable.OpenTagIntegration_ViewerOnly);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.CriticalError, RuntimeSource.Driver, StringTable.OpenTagIntegration_ViewerOnly);
                 return 4;
             }
             try
@@ -217,7 +217,7 @@ namespace ZentaDex.Libs
             }
             catch (System.Exception ex)
             {
-                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Drivers, ex);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Driver, ex);
                 return -1;
             }
         }

@@ -448,9 +448,9 @@ namespace ZentaDex.Libs
                 // duplicate checks instead.
                 if (_saveThread == null || !_saveThread.IsAlive)
                 {
-                    Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Message, Kernel.Messages.RuntimeSource.Graphics, StringTable.JalsaTia_SaveAsHTML_StartingSavingImages);
+                    Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Info, Kernel.Messages.RuntimeSource.Graphics, StringTable.JalsaTia_SaveAsHTML_StartingSavingImages);
                     Graphics.GDocument.CopyAllImages();
-                    Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Message, Kernel.Messages.RuntimeSource.Graphics, StringTable.JalsaTia_SaveAsHTML_FinishedSavingImages);
+                    Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Info, Kernel.Messages.RuntimeSource.Graphics, StringTable.JalsaTia_SaveAsHTML_FinishedSavingImages);
                 }
                 else
                 {
@@ -481,7 +481,7 @@ namespace ZentaDex.Libs
                     }
 
                     var strText = string.Format(StringTable.JalsaTia_SaveGraphicAsHTML_Queueing, pathGraphic);
-                    Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Message, Kernel.Messages.RuntimeSource.Graphics, strText);
+                    Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Info, Kernel.Messages.RuntimeSource.Graphics, strText);
                 }
 
                 _saveQueue.Enqueue((pathGraphic, tag, false));
@@ -541,9 +541,9 @@ namespace ZentaDex.Libs
 
                 if (_saveThread == null || !_saveThread.IsAlive)
                 {
-                    Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Message, Kernel.Messages.RuntimeSource.Graphics, StringTable.JalsaTia_SaveAsHTML_StartingSavingImages);
+                    Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Info, Kernel.Messages.RuntimeSource.Graphics, StringTable.JalsaTia_SaveAsHTML_StartingSavingImages);
                     Graphics.GDocument.CopyAllImages();
-                    Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Message, Kernel.Messages.RuntimeSource.Graphics, StringTable.JalsaTia_SaveAsHTML_FinishedSavingImages);
+                    Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Info, Kernel.Messages.RuntimeSource.Graphics, StringTable.JalsaTia_SaveAsHTML_FinishedSavingImages);
                 }
                 else
                 {
@@ -567,7 +567,7 @@ namespace ZentaDex.Libs
                     }
 
                     var strText = string.Format(StringTable.JalsaTia_SaveTemplateAsHTML_Queueing, path);
-                    Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Message, Kernel.Messages.RuntimeSource.Graphics, strText);
+                    Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Info, Kernel.Messages.RuntimeSource.Graphics, strText);
                 }
 
                 _saveQueue.Enqueue((path, tag, true));
@@ -640,13 +640,13 @@ namespace ZentaDex.Libs
                         _saveQueue = newQueue;
                     }
 
-                    Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Message, Kernel.Messages.RuntimeSource.Graphics, StringTable.JalsaTia_SaveAllGraphicsAsHTML_Queueing);
+                    Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Info, Kernel.Messages.RuntimeSource.Graphics, StringTable.JalsaTia_SaveAllGraphicsAsHTML_Queueing);
                 }
                 else
                 {
-                    Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Message, Kernel.Messages.RuntimeSource.Graphics, StringTable.JalsaTia_SaveAsHTML_StartingSavingImages);
+                    Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Info, Kernel.Messages.RuntimeSource.Graphics, StringTable.JalsaTia_SaveAsHTML_StartingSavingImages);
                     Graphics.GDocument.CopyAllImages();
-                    Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Message, Kernel.Messages.RuntimeSource.Graphics, StringTable.JalsaTia_SaveAsHTML_FinishedSavingImages);
+                    Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Info, Kernel.Messages.RuntimeSource.Graphics, StringTable.JalsaTia_SaveAsHTML_FinishedSavingImages);
                 }
 
                 // A null path tells SaveWorker to run SaveAllAsHTML for graphics (isTemplate
@@ -714,13 +714,13 @@ namespace ZentaDex.Libs
                         _saveQueue = newQueue;
                     }
 
-                    Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Message, Kernel.Messages.RuntimeSource.Graphics, StringTable.JalsaTia_SaveAllTemplatesAsHTML_Queueing);
+                    Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Info, Kernel.Messages.RuntimeSource.Graphics, StringTable.JalsaTia_SaveAllTemplatesAsHTML_Queueing);
                 }
                 else
                 {
-                    Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Message, Kernel.Messages.RuntimeSource.Graphics, StringTable.JalsaTia_SaveAsHTML_StartingSavingImages);
+                    Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Info, Kernel.Messages.RuntimeSource.Graphics, StringTable.JalsaTia_SaveAsHTML_StartingSavingImages);
                     Graphics.GDocument.CopyAllImages();
-                    Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Message, Kernel.Messages.RuntimeSource.Graphics, StringTable.JalsaTia_SaveAsHTML_FinishedSavingImages);
+                    Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Info, Kernel.Messages.RuntimeSource.Graphics, StringTable.JalsaTia_SaveAsHTML_FinishedSavingImages);
                 }
 
                 // A null path with isTemplate true tells SaveWorker to run SaveAllAsHTML for
@@ -778,7 +778,7 @@ namespace ZentaDex.Libs
             else
                 strText = StringTable.JalsaTia_SaveAllTemplatesAsHTML_Saving;
 
-            Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Message, Kernel.Messages.RuntimeSource.Graphics, strText);
+            Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Info, Kernel.Messages.RuntimeSource.Graphics, strText);
 
             bool bFlag = true;
 
@@ -913,10 +913,10 @@ namespace ZentaDex.Libs
             {
                 // The object must be a GDocument. The cast failing is caught below and reported as
                 // an error with a false result.
-                Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Message, Kernel.Messages.RuntimeSource.Graphics, string.Format(StringTable.SaveHtml_Starting, ((Editors.AbstractDocument)a).FullNameDocument));
+                Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Info, Kernel.Messages.RuntimeSource.Graphics, string.Format(StringTable.SaveHtml_Starting, ((Editors.AbstractDocument)a).FullNameDocument));
                 ((Graphics.GDocument)a).SaveHTML(null, null, null, null, b);
                 status = true;
-                Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Message, Kernel.Messages.RuntimeSource.Graphics, string.Format(StringTable.SaveHtml_FinishedOk, ((Editors.AbstractDocument)a).FullNameDocument));
+                Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Info, Kernel.Messages.RuntimeSource.Graphics, string.Format(StringTable.SaveHtml_FinishedOk, ((Editors.AbstractDocument)a).FullNameDocument));
             }
             catch (System.Exception ex)
             {

@@ -837,7 +837,7 @@ namespace ZentaDex.Libs
             if (string.IsNullOrEmpty(filePath))
             {
                 string msg = String.Format(StringTable.SVAlarm_ExportAlarmsToCsv_InvalidParam_Empty, "filePath", "SVAlarms.ExportAlarmsToCsv");
-                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.SVFunctionLibrary, msg);
+                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.FunctionLibrary, msg);
                 return false;
             }
             // The extension check is case-insensitive because the path is upper-cased first, so
@@ -846,7 +846,7 @@ namespace ZentaDex.Libs
             if (!filePath.ToUpper().EndsWith(".CSV"))
             {
                 string msg = String.Format(StringTable.SVAlarm_ExportAlarmsToCsv_InvalidParam_WrongExtension, "filePath", "SVAlarms.ExportAlarmsToCsv");
-                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.RumtimeApplication, msg);
+                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.System, msg);
                 return false;
             }
 
@@ -912,7 +912,7 @@ namespace ZentaDex.Libs
             catch (Exception e)
             {
                 string msg = String.Format(StringTable.SVAlarm_ExportAlarmsToCsv_Exception, e.Message);
-                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.SVFunctionLibrary, msg);
+                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.FunctionLibrary, msg);
                 return false;
             }
         }

@@ -88,7 +88,7 @@ namespace ZentaDex.Libs
 			{
 				// A failure to pause is logged and turned into false, so scripts never see the
 				// exception.
-				RuntimeLogger.Log(LogLevel.MessageSeverity.ERROR, RuntimeSource.Core, exception);
+				RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, exception);
 				return false;
 			}
 		}
@@ -114,7 +114,7 @@ namespace ZentaDex.Libs
 			catch (Exception exception)
 			{
 				// A failure to resume is logged and turned into false.
-				RuntimeLogger.Log(LogLevel.MessageSeverity.ERROR, RuntimeSource.Core, exception);
+				RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, exception);
 				return false;
 			}
 		}
@@ -143,7 +143,7 @@ namespace ZentaDex.Libs
 		public static void Output(string Msg)
 		{
 			// Script output is logged at DEBUG level under the Language source.
-			RuntimeLogger.Log(LogLevel.MessageSeverity.DEBUG, RuntimeSource.Language, Msg);
+			RuntimeLogger.Log(LogLevel.MessageSeverity.Debug, RuntimeSource.System, Msg);
 		}
 
 		[PhiFunctionComments("void ShutdownWindows(bool shutdown, int timeToWait, bool force)", "ZentaDex_ShutdownWindows")]
@@ -246,7 +246,7 @@ namespace ZentaDex.Libs
 			{
 				if (!LanguageHelper.IsLanguageEnabled)
 				{
-					RuntimeLogger.Log(LogLevel.MessageSeverity.WARN, RuntimeSource.Language, StringTable.Language_LanguageDisabled);
+					RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.System, StringTable.Language_LanguageDisabled);
 					return false;
 				}
 				// Picking the language that is already selected returns false without logging, so
@@ -261,14 +261,14 @@ namespace ZentaDex.Libs
 				if (found != null)
 				{
 					LanguageHelper.SetSelectedLanguage(found.Name);
-					RuntimeLogger.Log(LogLevel.MessageSeverity.INFO, RuntimeSource.Language, string.Format(StringTable.Language_LanguageChanged, found.Name));
+					RuntimeLogger.Log(LogLevel.MessageSeverity.Info, RuntimeSource.System, string.Format(StringTable.Language_LanguageChanged, found.Name));
 					return true;
 				}
-				RuntimeLogger.Log(LogLevel.MessageSeverity.ERROR, RuntimeSource.Language, string.Format(StringTable.Language_LanguageNotFound, language));
+				RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, string.Format(StringTable.Language_LanguageNotFound, language));
 				return false;
 			}
 			
-			RuntimeLogger.Log(LogLevel.MessageSeverity.INFO, RuntimeSource.Core, StringTable.SVApplications_SetLanguage_RuntimeError);
+			RuntimeLogger.Log(LogLevel.MessageSeverity.Info, RuntimeSource.System, StringTable.SVApplications_SetLanguage_RuntimeError);
 			return false;
 		}
 

@@ -43,7 +43,7 @@ namespace ZentaDex.Libs
                         else
                         {
                             var logError = $"SVApplications.SendEmail: {string.Format(StringTable.RENRIVANFunctionLibrary_RENRIVANApplication_SendEmail_RecipientError, email)}";
-                            RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.PhiFunctionLibrary, logError);
+                            RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.FunctionLibrary, logError);
                         }
                     }
 
@@ -75,7 +75,7 @@ namespace ZentaDex.Libs
                             else
                             {
                                 var logError = $"SVApplications.SendEmail: {string.Format(StringTable.SVApplications_SendEmail_AttachmentNotFound, filePath)}";
-                                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.PhiFunctionLibrary, logError);
+                                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.FunctionLibrary, logError);
                                 return false;
                             }
 
@@ -83,7 +83,7 @@ namespace ZentaDex.Libs
                             if ((attachmentsSize / 1024 / 1024) > 10)
                             {
                                 var sizeLimitError = $"SVApplications.SendEmail: {StringTable.SVApplications_SendEmail_AttachmentsSizeLimit}";
-                                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.PhiFunctionLibrary, sizeLimitError);
+                                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.FunctionLibrary, sizeLimitError);
                                 return false;
                             }
 
@@ -133,7 +133,7 @@ namespace ZentaDex.Libs
                 catch (Exception e)
                 {
                     var logError = $"SVApplications.SendEmail: {string.Format(StringTable.SVApplications_SendEmail_UnexpectedException, e.Message)}";
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.PhiControlLibrary, logError);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.FunctionLibrary, logError);
                 }
                 return result;
             }
@@ -141,7 +141,7 @@ namespace ZentaDex.Libs
             {
                 log = $"SVApplications.SendEmail: {string.Format(StringTable.RENRIVANFunctionLibrary_RENRIVANApplication_SendEmail_SenderError, senderEmail)}";
             }
-            RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.PhiControlLibrary, log);
+            RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.FunctionLibrary, log);
             return false;
         }
 
@@ -161,7 +161,7 @@ namespace ZentaDex.Libs
                 if (resultTag != null)
                     resultTag.Value = (EmailSendState)(-1);
                 var logError = $"SVApplications.SendEmailAsync: {string.Format(StringTable.SVApplications_SendEmail_UnexpectedException, eventArgs.Error.Message)}";
-                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.PhiControlLibrary, logError);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.FunctionLibrary, logError);
             }
             else
             {

@@ -53,7 +53,7 @@ namespace ZentaDex.Libs
                 if (tag == null)
                 {
                     logMessage = "SVApplications.SendEmailAsync: " + string.Format(StringTable.SVApplications_SendEmailAsync_InvalidTag, statusTagName);
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.Machine, logMessage);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.System, logMessage);
                 }
             }
 
@@ -93,7 +93,7 @@ namespace ZentaDex.Libs
             if (string.IsNullOrEmpty(recipientEmails))
             {
                 logMessage = "SVApplications.SendEmailAsync: " + StringTable.SVApplications_SendEmail_InvalidParam;
-                RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.Machine, logMessage);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.System, logMessage);
                 if (tag != null)
                 {
                     tag.Value = EmailSendState.INVALIDRECIPIENTS;
@@ -113,7 +113,7 @@ namespace ZentaDex.Libs
                 if (string.IsNullOrWhiteSpace(s))
                 {
                     logMessage = "SVApplications.SendEmailAsync: " + string.Format(StringTable.RENRIVANFunctionLibrary_RENRIVANApplication_SendEmail_RecipientError, s);
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.Machine, logMessage);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.System, logMessage);
                     continue;
                 }
 
@@ -124,14 +124,14 @@ namespace ZentaDex.Libs
                 catch
                 {
                     var errorMsg = "SVApplications.SendEmailAsync: " + string.Format(StringTable.RENRIVANFunctionLibrary_RENRIVANApplication_SendEmail_RecipientError, s);
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.Machine, errorMsg);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.System, errorMsg);
                 }
             }
 
             if (mailMessage.To.Count == 0)
             {
                 logMessage = "SVApplications.SendEmailAsync: " + StringTable.RENRIVANFunctionLibrary_RENRIVANApplication_SendEmail_EmptyRecipientsWarning;
-                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Machine, logMessage);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, logMessage);
                 if (tag != null)
                 {
                     tag.Value = EmailSendState.INVALIDRECIPIENTS;
@@ -179,7 +179,7 @@ namespace ZentaDex.Libs
                     if (!File.Exists(s))
                     {
                         logMessage = "SVApplications.SendEmailAsync: " + string.Format(StringTable.SVApplications_SendEmail_AttachmentNotFound, s);
-                        RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.Machine, logMessage);
+                        RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.System, logMessage);
                         if (tag != null)
                         {
                             tag.Value = EmailSendState.ATTACHMENTNOTFOUND;
@@ -191,7 +191,7 @@ namespace ZentaDex.Libs
                     if (fileSize > 10485760)
                     {
                         logMessage = "SVApplications.SendEmailAsync: " + StringTable.SVApplications_SendEmail_AttachmentsSizeLimit;
-                        RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.Machine, logMessage);
+                        RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.System, logMessage);
                         if (tag != null)
                         {
                             tag.Value = EmailSendState.ATTACHMENTSIZELIMIT;

@@ -41,7 +41,7 @@ namespace ZentaDex.Libs
                 string invalidParamMessage = "SVApplications.SendEmail: " + StringTable.SVApplications_SendEmail_InvalidParam;
 
                 //Registrar evento.
-                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.VisualApplication, invalidParamMessage);
+                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Graphics, invalidParamMessage);
                 return false;
             }
                 
@@ -64,7 +64,7 @@ namespace ZentaDex.Libs
                         string noEmailDataMessage = "SVApplications.SendEmail: " + string.Format(StringTable.SVApplications_SendEmail_NoEmail, alias);
 
                         //Registrar evento.
-                        RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.VisualApplication, noEmailDataMessage);
+                        RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Graphics, noEmailDataMessage);
 
                         return false;
                     }
@@ -75,7 +75,7 @@ namespace ZentaDex.Libs
                         string invalidEmailMessage = "SVApplications.SendEmail: " + StringTable.SVApplications_SendEmail_InvalidFromEmail;
 
                         //Registrar evento.
-                        RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.VisualApplication, invalidEmailMessage);
+                        RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Graphics, invalidEmailMessage);
 
                         return false;
                     }
@@ -93,7 +93,7 @@ namespace ZentaDex.Libs
                         string invalidPasswordMessage = "SVApplications.SendEmail: " + string.Format(StringTable.SVApplications_SendEmail_NoPassword, emailFrom);
 
                         //Registrar evento.
-                        RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.VisualApplication, invalidPasswordMessage);
+                        RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Graphics, invalidPasswordMessage);
 
                         return false;
                     }
@@ -108,7 +108,7 @@ namespace ZentaDex.Libs
                         string invalidHostMessage = "SVApplications.SendEmail: " + string.Format(StringTable.SVApplications_SendEmail_InvalidHost, emailFrom);
 
                         //Registrar evento.
-                        RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.VisualApplication, invalidHostMessage);
+                        RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Graphics, invalidHostMessage);
 
                         return false;
                     }
@@ -120,7 +120,7 @@ namespace ZentaDex.Libs
                         string invalidPortMessage = "SVApplications.SendEmail: " + string.Format(StringTable.SVApplications_SendEmail_InvalidPort, emailFrom);
 
                         //Registrar evento.
-                        RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.VisualApplication, invalidPortMessage);
+                        RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Graphics, invalidPortMessage);
 
                         return false;
                     }
@@ -138,7 +138,7 @@ namespace ZentaDex.Libs
             string errorConfigMessage = "SVApplications.SendEmail: " + StringTable.SVApplications_SendEmail_InvalidParam;
 
             //Registrar evento.
-            RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.VisualApplication, errorConfigMessage);
+            RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Graphics, errorConfigMessage);
 
             return false;
         }
@@ -163,7 +163,7 @@ namespace ZentaDex.Libs
                 string invalidParamMessage = "SVApplications.SendEmailAsync: " + StringTable.SVApplications_SendEmail_InvalidParam;
 
                 //Registrar evento.
-                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.VisualApplication, invalidParamMessage);
+                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Graphics, invalidParamMessage);
 
                 // No status tag is written on this early return; only the final configuration
                 // failure below writes one.
@@ -188,7 +188,7 @@ namespace ZentaDex.Libs
                         string noEmailDataMessage = "SVApplications.SendEmailAsync: " + string.Format(StringTable.SVApplications_SendEmail_NoEmail, alias);
 
                         //Registrar evento.
-                        RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.VisualApplication, noEmailDataMessage);
+                        RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Graphics, noEmailDataMessage);
 
                         return;
                     }
@@ -207,7 +207,7 @@ namespace ZentaDex.Libs
                             string invalidEmailMessage = "SVApplications.SendEmailAsync: " + StringTable.SVApplications_SendEmail_InvalidFromEmail;
 
                             //Registrar evento.
-                            RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.VisualApplication, invalidEmailMessage);
+                            RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Graphics, invalidEmailMessage);
 
                             return;
                         }
@@ -222,7 +222,7 @@ namespace ZentaDex.Libs
                         string invalidPasswordMessage = "SVApplications.SendEmailAsync: " + string.Format(StringTable.SVApplications_SendEmail_NoPassword, emailFrom);
 
                         //Registrar evento.
-                        RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.VisualApplication, invalidPasswordMessage);
+                        RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Graphics, invalidPasswordMessage);
 
                         return;
                     }
@@ -237,7 +237,7 @@ namespace ZentaDex.Libs
                         string invalidHostMessage = "SVApplications.SendEmailAsync: " + string.Format(StringTable.SVApplications_SendEmail_InvalidHost, emailFrom);
 
                         //Registrar evento.
-                        RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.VisualApplication, invalidHostMessage);
+                        RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Graphics, invalidHostMessage);
 
                         return;
                     }
@@ -248,7 +248,7 @@ namespace ZentaDex.Libs
                         string invalidPortMessage = "SVApplications.SendEmailAsync: " + string.Format(StringTable.SVApplications_SendEmail_InvalidPort, emailFrom);
 
                         //Registrar evento.
-                        RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.VisualApplication, invalidPortMessage);
+                        RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Graphics, invalidPortMessage);
 
                         return;
                     }
@@ -267,7 +267,7 @@ namespace ZentaDex.Libs
             string errorConfigMessage = "SVApplications.SendEmailAsync: " + StringTable.SVApplications_SendEmail_InvalidParam;
 
             //Registrar evento.
-            RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.VisualApplication, errorConfigMessage);
+            RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Graphics, errorConfigMessage);
 
             //Buscar el tag a actualizar el co
             if (!string.IsNullOrEmpty(statusTagName))
@@ -318,7 +318,7 @@ namespace ZentaDex.Libs
                 if (string.IsNullOrEmpty(alias) || string.IsNullOrEmpty(recipientPhoneNumber))
                 {
                     //Registrar evento.
-                    RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.VisualApplication, StringTable.SVApplications_SendWhatsApp_InvalidParam);
+                    RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Graphics, StringTable.SVApplications_SendWhatsApp_InvalidParam);
 
                     return false;
                 }
@@ -332,7 +332,7 @@ namespace ZentaDex.Libs
                     message = string.Format(StringTable.SVApplications_SendWhatsApp_Alias, alias);
 
                     //Registrar evento.
-                    RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.VisualApplication, message);
+                    RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Graphics, message);
 
                     return false;
                 }
@@ -344,7 +344,7 @@ namespace ZentaDex.Libs
                     message = string.Format(StringTable.SVApplications_SendWhatsApp_InvalidPhoneNumber, whatsapp.Phone);
 
                     //Registrar evento.
-                    RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.VisualApplication, message);
+                    RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Graphics, message);
 
                     return false;
                 }
@@ -354,7 +354,7 @@ namespace ZentaDex.Libs
                     message = string.Format(StringTable.SVApplications_SendWhatsApp_InvalidPhoneNumber, recipientPhoneNumber);
 
                     //Registrar evento.
-                    RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.VisualApplication, message);
+                    RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Graphics, message);
 
                     return false;
                 }
@@ -390,7 +390,7 @@ namespace ZentaDex.Libs
                 message = string.Format(StringTable.SVApplications_SendWhatsApp_Exception, ex.Message);
 
                 //Registrar evento.
-                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.VisualApplication, message);
+                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Graphics, message);
             }
 
             return false;
@@ -412,7 +412,7 @@ namespace ZentaDex.Libs
             {
                 message = string.Format(StringTable.FileNotFound, "LicenseRegister.exe");
                 //Registrar evento.
-                RuntimeLogger.Log(MessageSeverity.Warn, new MessageData(message, ""));
+                RuntimeLogger.Log(MessageSeverity.Warning, new MessageData(message, ""));
             }
 
         }

@@ -123,7 +123,7 @@ namespace ZentaDex.Libs
 
             if (string.IsNullOrEmpty(path))
             {
-                RuntimeLogger.Log(MessageSeverity.Debug, RuntimeSource.App, "The path cannot be empty");
+                RuntimeLogger.Log(MessageSeverity.Debug, RuntimeSource.System, "The path cannot be empty");
                 return 1;
             }
 
@@ -131,7 +131,7 @@ namespace ZentaDex.Libs
             // cannot form any URI.
             if (!Uri.TryCreate(path, UriKind.RelativeOrAbsolute, out _))
             {
-                RuntimeLogger.Log(MessageSeverity.Debug, RuntimeSource.App, "The path is invalid");
+                RuntimeLogger.Log(MessageSeverity.Debug, RuntimeSource.System, "The path is invalid");
                 return 2;
             }
 
@@ -140,25 +140,25 @@ namespace ZentaDex.Libs
 
             if (left < 0)
             {
-                RuntimeLogger.Log(MessageSeverity.Debug, RuntimeSource.App, "The left position is outside the screen bounds");
+                RuntimeLogger.Log(MessageSeverity.Debug, RuntimeSource.System, "The left position is outside the screen bounds");
                 return 3;
             }
 
             if (left > screenWidth)
             {
-                RuntimeLogger.Log(MessageSeverity.Debug, RuntimeSource.App, "The left position is outside the screen bounds");
+                RuntimeLogger.Log(MessageSeverity.Debug, RuntimeSource.System, "The left position is outside the screen bounds");
                 return 3;
             }
 
             if (top < 0)
             {
-                RuntimeLogger.Log(MessageSeverity.Debug, RuntimeSource.App, "The top position is outside the screen bounds");
+                RuntimeLogger.Log(MessageSeverity.Debug, RuntimeSource.System, "The top position is outside the screen bounds");
                 return 4;
             }
 
             if (top > screenHeight)
             {
-                RuntimeLogger.Log(MessageSeverity.Debug, RuntimeSource.App, "The top position is outside the screen bounds");
+                RuntimeLogger.Log(MessageSeverity.Debug, RuntimeSource.System, "The top position is outside the screen bounds");
                 return 4;
             }
 
@@ -166,7 +166,7 @@ namespace ZentaDex.Libs
             // below -1 return 5.
             if (width < -1 || width == 0)
             {
-                RuntimeLogger.Log(MessageSeverity.Debug, RuntimeSource.App, "The width cannot be negative or exceed the screen size");
+                RuntimeLogger.Log(MessageSeverity.Debug, RuntimeSource.System, "The width cannot be negative or exceed the screen size");
                 return 5;
             }
 
@@ -174,7 +174,7 @@ namespace ZentaDex.Libs
             // are limited here.
             if (width > 16384)
             {
-                RuntimeLogger.Log(MessageSeverity.Debug, RuntimeSource.App, "The width cannot be negative or exceed the screen size");
+                RuntimeLogger.Log(MessageSeverity.Debug, RuntimeSource.System, "The width cannot be negative or exceed the screen size");
                 return 5;
             }
 
@@ -187,7 +187,7 @@ namespace ZentaDex.Libs
             // width, so this sum cannot overflow.
             if (left + width > screenWidth)
             {
-                RuntimeLogger.Log(MessageSeverity.Debug, RuntimeSource.App, "The right position is outside the screen bounds");
+                RuntimeLogger.Log(MessageSeverity.Debug, RuntimeSource.System, "The right position is outside the screen bounds");
                 return 7;
             }
 
@@ -195,13 +195,13 @@ namespace ZentaDex.Libs
             // return 6.
             if (height < -1 || height == 0)
             {
-                RuntimeLogger.Log(MessageSeverity.Debug, RuntimeSource.App, "The height cannot be negative or exceed the screen size");
+                RuntimeLogger.Log(MessageSeverity.Debug, RuntimeSource.System, "The height cannot be negative or exceed the screen size");
                 return 6;
             }
 
             if (height > 16384)
             {
-                RuntimeLogger.Log(MessageSeverity.Debug, RuntimeSource.App, "The height cannot be negative or exceed the screen size");
+                RuntimeLogger.Log(MessageSeverity.Debug, RuntimeSource.System, "The height cannot be negative or exceed the screen size");
                 return 6;
             }
 
@@ -211,7 +211,7 @@ namespace ZentaDex.Libs
 
             if (top + height > screenHeight)
             {
-                RuntimeLogger.Log(MessageSeverity.Debug, RuntimeSource.App, "The bottom position is outside the screen bounds");
+                RuntimeLogger.Log(MessageSeverity.Debug, RuntimeSource.System, "The bottom position is outside the screen bounds");
                 return 8;
             }
 
@@ -226,7 +226,7 @@ namespace ZentaDex.Libs
             // ".jpeg" is looked up as "jpeg".
             if (!imageFormats.TryGetValue(extension.Substring(1), out System.Drawing.Imaging.ImageFormat format))
             {
-                RuntimeLogger.Log(MessageSeverity.Debug, RuntimeSource.App, "The image format is invalid");
+                RuntimeLogger.Log(MessageSeverity.Debug, RuntimeSource.System, "The image format is invalid");
                 return 9;
             }
 
@@ -234,7 +234,7 @@ namespace ZentaDex.Libs
             // rather than 9.
             if (Directory.Exists(path))
             {
-                RuntimeLogger.Log(MessageSeverity.Debug, RuntimeSource.App, "The given path points to a folder");
+                RuntimeLogger.Log(MessageSeverity.Debug, RuntimeSource.System, "The given path points to a folder");
                 return 10;
             }
 
@@ -250,7 +250,7 @@ namespace ZentaDex.Libs
                 }
                 catch
                 {
-                    RuntimeLogger.Log(MessageSeverity.Debug, RuntimeSource.App, "File already exists and can't be deleted");
+                    RuntimeLogger.Log(MessageSeverity.Debug, RuntimeSource.System, "File already exists and can't be deleted");
                     return 11;
                 }
             }
@@ -271,7 +271,7 @@ namespace ZentaDex.Libs
                 // Every failure during capture or save, including errors from the bitmap
                 // constructor, is reported as -1. Only the exception message is kept, in the debug
                 // log.
-                RuntimeLogger.Log(MessageSeverity.Debug, RuntimeSource.App, $"Unexpected error occured when trying to saving screen capture: {ex.Message}");
+                RuntimeLogger.Log(MessageSeverity.Debug, RuntimeSource.System, $"Unexpected error occured when trying to saving screen capture: {ex.Message}");
                 return -1;
             }
 

@@ -44,7 +44,7 @@ namespace ZentaDex.Libs
                 if (emailAddress == null)
                 {
                     string message = string.Format(StringTable.Notification_Email_NotFound, alias);
-                    KernelHelpers.RuntimeLogger.Log(LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.PHI_FunctionLibrary, message);
+                    KernelHelpers.RuntimeLogger.Log(LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.FunctionLibrary, message);
                     return null;
                 }
                 // The comparer lets scripts read keys in any case. The password is returned as
@@ -71,7 +71,7 @@ namespace ZentaDex.Libs
             {
                 if (string.IsNullOrEmpty(alias))
                 {
-                    KernelHelpers.RuntimeLogger.Log(LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.PHI_FunctionLibrary, StringTable.Notification_Email_EmptyAlias);
+                    KernelHelpers.RuntimeLogger.Log(LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.FunctionLibrary, StringTable.Notification_Email_EmptyAlias);
                     return 1;
                 }
                 EmailSetting emailSetting = ProjectSettingsHandler.Emails.FirstOrDefault(x => x.Alias.Equals(alias, StringComparison.OrdinalIgnoreCase));
@@ -107,18 +107,18 @@ namespace ZentaDex.Libs
                         if (newEmail != null)
                             newEmail = newEmail.Trim();
                         if (string.IsNullOrEmpty(newEmail))
-                        { KernelHelpers.RuntimeLogger.Log(LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.PHI_FunctionLibrary, StringTable.Notification_Email_EmptyEmail);  return 2; }
+                        { KernelHelpers.RuntimeLogger.Log(LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.FunctionLibrary, StringTable.Notification_Email_EmptyEmail);  return 2; }
                         else if (newEmail.Length > 254)
-                        { var message = string.Format(StringTable.Notification_Email_MaxEmailLength, 254); KernelHelpers.RuntimeLogger.Log(LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.PHI_FunctionLibrary, message); return 4; }
+                        { var message = string.Format(StringTable.Notification_Email_MaxEmailLength, 254); KernelHelpers.RuntimeLogger.Log(LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.FunctionLibrary, message); return 4; }
                         else if (!emailValidator.IsValid(newEmail))
-                        { KernelHelpers.RuntimeLogger.Log(LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.PHI_FunctionLibrary, StringTable.Notification_Email_InvalidFormat); return 5; }
+                        { KernelHelpers.RuntimeLogger.Log(LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.FunctionLibrary, StringTable.Notification_Email_InvalidFormat); return 5; }
                         emailSetting.Email = newEmail;
                         // Email is removed once applied so the reflection loop does not assign the
                         // untrimmed value again.
                         properties.Remove(nameof(EmailSetting.Email));
                     }
                     else if (index == -1)
-                    { KernelHelpers.RuntimeLogger.Log(LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.PHI_FunctionLibrary, StringTable.Notification_Email_UndefinedEmail); return 3; }
+                    { KernelHelpers.RuntimeLogger.Log(LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.FunctionLibrary, StringTable.Notification_Email_UndefinedEmail); return 3; }
 
                     // A renamed alias must be non-empty and not used by another entry; renaming to
                     // the same alias with a different case is allowed and skips both checks. The
@@ -127,9 +127,9 @@ namespace ZentaDex.Libs
                         !newAlias.Equals(alias, StringComparison.OrdinalIgnoreCase))
                     {
                         if (string.IsNullOrEmpty(newAlias))
-                        { KernelHelpers.RuntimeLogger.Log(LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.PHI_FunctionLibrary, StringTable.Notification_Email_EmptyAlias); return 1; }
+                        { KernelHelpers.RuntimeLogger.Log(LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.FunctionLibrary, StringTable.Notification_Email_EmptyAlias); return 1; }
                         else if (ProjectSettingsHandler.Emails.FirstOrDefault(x => x.Alias.Equals(newAlias, StringComparison.OrdinalIgnoreCase)) != null)
-                        { var message = string.Format(StringTable.Notification_Email_DuplicatedAlias, newAlias); KernelHelpers.RuntimeLogger.Log(LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.PHI_FunctionLibrary, message); return 8; }
+                        { var message = string.Format(StringTable.Notification_Email_DuplicatedAlias, newAlias); KernelHelpers.RuntimeLogger.Log(LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.FunctionLibrary, message); return 8; }
                     }
 
                     // The dictionary returned by GetEmailSettingsAsDictionary uses SmtpHost and
@@ -168,7 +168,7 @@ namespace ZentaDex.Libs
                     {
                         var pBinder = emailSetting.GetType().GetProperty(property.Key, bFlags);
                         if (pBinder == null)
-                        { var message = string.Format(StringTable.Notification_Email_InvalidProperty, property.Key); KernelHelpers.RuntimeLogger.Log(LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.PHI_FunctionLibrary, message); return 6; }
+                        { var message = string.Format(StringTable.Notification_Email_InvalidProperty, property.Key); KernelHelpers.RuntimeLogger.Log(LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.FunctionLibrary, message); return 6; }
                         else if (pBinder.PropertyType == typeof(string))
                             pBinder.SetValue(emailSetting, property.Value);
                         else if (pBinder.PropertyType == typeof(int))
@@ -176,15 +176,15 @@ namespace ZentaDex.Libs
                             // A non-numeric port such as "abc" returns 7. No range check is made,
                             // so values like 0 or 70000 are stored as given.
                             if (!int.TryParse(property.Value, out int intValue))
-                            { var message = string.Format(StringTable.Notification_Email_InvalidPropertyValue, property.Key); KernelHelpers.RuntimeLogger.Log(LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.PHI_FunctionLibrary, message); return 7; }
+                            { var message = string.Format(StringTable.Notification_Email_InvalidPropertyValue, property.Key); KernelHelpers.RuntimeLogger.Log(LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.FunctionLibrary, message); return 7; }
                             pBinder.SetValue(emailSetting, intValue);
                         }
                         else
-                        { var message = string.Format(StringTable.Notification_Email_InvalidProperty, property.Key); KernelHelpers.RuntimeLogger.Log(LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.PHI_FunctionLibrary, message); return 6; }
+                        { var message = string.Format(StringTable.Notification_Email_InvalidProperty, property.Key); KernelHelpers.RuntimeLogger.Log(LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.FunctionLibrary, message); return 6; }
                     }
                 }
                 else if (index == -1)
-                { KernelHelpers.RuntimeLogger.Log(LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.PHI_FunctionLibrary, StringTable.Notification_Email_UndefinedEmail); return 3; }
+                { KernelHelpers.RuntimeLogger.Log(LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.FunctionLibrary, StringTable.Notification_Email_UndefinedEmail); return 3; }
 
                 // index is -1 only for a new alias; otherwise the clone replaces the original at
                 // its own position so list order is kept.
@@ -204,7 +204,7 @@ namespace ZentaDex.Libs
             public static int DeleteEmail(string alias)
             {
                 if (string.IsNullOrEmpty(alias))
-                { KernelHelpers.RuntimeLogger.Log(LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.PHI_FunctionLibrary, StringTable.Notification_Email_EmptyAlias); return 1; }
+                { KernelHelpers.RuntimeLogger.Log(LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.FunctionLibrary, StringTable.Notification_Email_EmptyAlias); return 1; }
                 EmailSetting email = ProjectSettingsHandler.Emails.FirstOrDefault(a => a.Alias.Equals(alias, StringComparison.OrdinalIgnoreCase));
                 if (email != null)
                 {
@@ -213,7 +213,7 @@ namespace ZentaDex.Libs
                     return 0;
                 }
                 var message = string.Format(ConfigSuite.Internationalization.StringTable.Notification_Email_NotFound, alias);
-                KernelHelpers.RuntimeLogger.Log(LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.PHI_FunctionLibrary, message);
+                KernelHelpers.RuntimeLogger.Log(LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.FunctionLibrary, message);
                 return 2;
             }
             #endregion
@@ -240,7 +240,7 @@ namespace ZentaDex.Libs
                 {
                     // The not-found text used here is the e-mail message.
                     var message = string.Format(ConfigSuite.Internationalization.StringTable.Notification_Email_NotFound, alias);
-                    KernelHelpers.RuntimeLogger.Log(LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.PHI_FunctionLibrary, message);
+                    KernelHelpers.RuntimeLogger.Log(LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.FunctionLibrary, message);
                     return null;
                 }
                 return new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase)
@@ -261,7 +261,7 @@ namespace ZentaDex.Libs
             public static int CreateWhatsApp(string alias, Dictionary<string, string> properties)
             {
                 if (string.IsNullOrEmpty(alias))
-                { KernelHelpers.RuntimeLogger.Log(LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.PHI_FunctionLibrary, StringTable.Notification_WhatsApp_EmptyAlias); return 1; }
+                { KernelHelpers.RuntimeLogger.Log(LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.FunctionLibrary, StringTable.Notification_WhatsApp_EmptyAlias); return 1; }
                 WhatsAppSetting whatsAppSetting = ProjectSettingsHandler.WhatsApps.FirstOrDefault(x => x.Alias.Equals(alias, StringComparison.OrdinalIgnoreCase));
                 int index;
                 if (whatsAppSetting == null)
@@ -293,16 +293,16 @@ namespace ZentaDex.Libs
                         if (number != null)
                             number = number.Trim();
                         if (string.IsNullOrEmpty(number))
-                        { KernelHelpers.RuntimeLogger.Log(LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.PHI_FunctionLibrary, StringTable.Notification_WhatsApp_EmptyNumber); return 2; }
+                        { KernelHelpers.RuntimeLogger.Log(LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.FunctionLibrary, StringTable.Notification_WhatsApp_EmptyNumber); return 2; }
                         else if (!phoneValidator.IsMatch(number))
-                        { KernelHelpers.RuntimeLogger.Log(LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.PHI_FunctionLibrary, StringTable.Notification_WhatsApp_InvalidNumber); return 4; }
+                        { KernelHelpers.RuntimeLogger.Log(LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.FunctionLibrary, StringTable.Notification_WhatsApp_InvalidNumber); return 4; }
                         whatsAppSetting.Phone = number;
                         // "PhoneNumber" is not the property name (the property is Phone), so it
                         // must be removed here or the reflection loop would reject it with code 5.
                         properties.Remove("PhoneNumber");
                     }
                     else if (index == -1)
-                    { KernelHelpers.RuntimeLogger.Log(LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.PHI_FunctionLibrary, StringTable.Notification_WhatsApp_UndefinedNumber); return 3; }
+                    { KernelHelpers.RuntimeLogger.Log(LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.FunctionLibrary, StringTable.Notification_WhatsApp_UndefinedNumber); return 3; }
 
                     // Unlike the e-mail path, an empty new alias is not rejected here, so it
                     // passes through to the reflection loop and is stored.
@@ -310,7 +310,7 @@ namespace ZentaDex.Libs
                         !string.Equals(newAlias, alias, StringComparison.OrdinalIgnoreCase) &&
                         ProjectSettingsHandler.WhatsApps.FirstOrDefault(x => x.Alias.Equals(newAlias, StringComparison.OrdinalIgnoreCase)) != null)
                     {
-                        var message = string.Format(StringTable.Notification_WhatsApp_DuplicatedAlias, newAlias); KernelHelpers.RuntimeLogger.Log(LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.PHI_FunctionLibrary, message); return 6;
+                        var message = string.Format(StringTable.Notification_WhatsApp_DuplicatedAlias, newAlias); KernelHelpers.RuntimeLogger.Log(LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.FunctionLibrary, message); return 6;
                     }
                     // Only string properties can be set by name here; any other key returns 5.
                     BindingFlags bFlags = BindingFlags.IgnoreCase | BindingFlags.Instance | BindingFlags.Public;
@@ -318,15 +318,15 @@ namespace ZentaDex.Libs
                     {
                         var pBinder = whatsAppSetting.GetType().GetProperty(property.Key, bFlags);
                         if (pBinder == null)
-                        { var message = string.Format(StringTable.Notification_WhatsApp_InvalidProperty, property.Key); KernelHelpers.RuntimeLogger.Log(LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.PHI_FunctionLibrary, message); return 5; }
+                        { var message = string.Format(StringTable.Notification_WhatsApp_InvalidProperty, property.Key); KernelHelpers.RuntimeLogger.Log(LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.FunctionLibrary, message); return 5; }
                         else if (pBinder.PropertyType == typeof(string))
                             pBinder.SetValue(whatsAppSetting, property.Value);
                         else
-                        { var message = string.Format(StringTable.Notification_WhatsApp_InvalidProperty, property.Key); KernelHelpers.RuntimeLogger.Log(LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.PHI_FunctionLibrary, message); return 5; }
+                        { var message = string.Format(StringTable.Notification_WhatsApp_InvalidProperty, property.Key); KernelHelpers.RuntimeLogger.Log(LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.FunctionLibrary, message); return 5; }
                     }
                 }
                 else if (index == -1)
-                { KernelHelpers.RuntimeLogger.Log(LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.PHI_FunctionLibrary, StringTable.Notification_WhatsApp_UndefinedNumber); return 3; }
+                { KernelHelpers.RuntimeLogger.Log(LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.FunctionLibrary, StringTable.Notification_WhatsApp_UndefinedNumber); return 3; }
 
                 if (index == -1)
                     ProjectSettingsHandler.WhatsApps.Add(whatsAppSetting);
@@ -344,7 +344,7 @@ namespace ZentaDex.Libs
             public static int DeleteWhatsApp(string alias)
             {
                 if (string.IsNullOrEmpty(alias))
-                { KernelHelpers.RuntimeLogger.Log(LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.PHI_FunctionLibrary, "WhatsApp alias can't be empty"); return 1; }
+                { KernelHelpers.RuntimeLogger.Log(LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.FunctionLibrary, "WhatsApp alias can't be empty"); return 1; }
                 WhatsAppSetting whatsAppSetting = ProjectSettingsHandler.WhatsApps.FirstOrDefault(a => a.Alias.Equals(alias, StringComparison.OrdinalIgnoreCase));
                 if (whatsAppSetting != null)
                 {
@@ -353,7 +353,7 @@ namespace ZentaDex.Libs
                     return 0;
                 }
                 var message = string.Format("WhatsApp with alias '{0}' doesn't exist", alias);
-                KernelHelpers.RuntimeLogger.Log(LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.PHI_FunctionLibrary, message);
+                KernelHelpers.RuntimeLogger.Log(LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.FunctionLibrary, message);
                 return 2;
             }
             #endregion

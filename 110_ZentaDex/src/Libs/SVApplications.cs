@@ -153,7 +153,7 @@ namespace ZentaDex.Libs
                 }
                 catch (Exception exception)
                 {
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.MESG_ERROR, RuntimeSource.System, exception);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, exception);
                     return false;
                 }
                 
@@ -172,7 +172,7 @@ namespace ZentaDex.Libs
                     else
                         Process.Start(Paths.AppendInstallPath("Viewer.exe"));
 
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.MESG_NOTIFY, RuntimeSource.Misc, string.Format(StringTable.StartedEngine, "Graphics"));
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Info, RuntimeSource.System, string.Format(StringTable.StartedEngine, "Graphics"));
                     return true;
                 }
             }   
@@ -200,7 +200,7 @@ namespace ZentaDex.Libs
                 }
                 catch(Exception exception)
                 {
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.MESG_ERROR, RuntimeSource.System, exception);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, exception);
                     return false;
                 }
             }
@@ -208,7 +208,7 @@ namespace ZentaDex.Libs
             {
                 if (File.Exists(Paths.AppendInstallPath("Viewer.exe")))
                 {
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.MESG_NOTIFY, RuntimeSource.Misc, string.Format(StringTable.StoppedEngine, "Graphics"));
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Info, RuntimeSource.System, string.Format(StringTable.StoppedEngine, "Graphics"));
                     // Stopping the viewer only sets a flag; no process is killed here, so the stop
                     // takes effect only where that flag is read. The method returns true before
                     // the viewer has actually stopped.
@@ -226,7 +226,7 @@ namespace ZentaDex.Libs
             // missing, the method logs a notification and returns without throwing.
             if (!File.Exists(Paths.AppendInstallPath("DataWatcher.exe")))
             {
-                RuntimeLogger.Log(LogLevel.MessageSeverity.MESG_NOTIFY, new MessageData(string.Format(StringTable.FileNotFound, "DataWatcher.exe"), ""));
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Info, new MessageData(string.Format(StringTable.FileNotFound, "DataWatcher.exe"), ""));
                 return;
             }
             
@@ -250,7 +250,7 @@ namespace ZentaDex.Libs
             if (iValue >= 0 && iValue <= 8)
                 ProjectSettingsHandler.Decimals = iValue;
             else
-                RuntimeLogger.Log(LogLevel.MessageSeverity.MESG_ERROR, new MessageData(StringTable.DecimalValidation_Error, ""));
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, new MessageData(StringTable.DecimalValidation_Error, ""));
 
         }
 
@@ -274,7 +274,7 @@ namespace ZentaDex.Libs
                 }
                 catch(Exception exception)
                 {
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.MESG_ERROR, RuntimeSource.System, exception);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, exception);
                     return false;
                 }
             }
@@ -286,7 +286,7 @@ namespace ZentaDex.Libs
                         Process.Start(Paths.AppendInstallPath("Viewer.exe"), ConfigSuite.RuntimeConfiguration.Program.RemoteIP + " " + ProjectSettingsHandler.Port + " true");
                     else
                         Process.Start(Paths.AppendInstallPath("Viewer.exe"));
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.MESG_NOTIFY, RuntimeSource.Misc, string.Format(StringTable.RestartedEngine, "Graphics"));
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Info, RuntimeSource.System, string.Format(StringTable.RestartedEngine, "Graphics"));
                     ConfigSuite.RuntimeConfiguration.Program.StopViewer = true;
                     return true;
                 }

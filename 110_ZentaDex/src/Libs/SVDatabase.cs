@@ -33,7 +33,7 @@ namespace ZentaDex.Libs
             }
             catch (Exception ex)
             {
-                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.PHIFunction, ex);
+                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.FunctionLibrary, ex);
                 return false;
             }
         }
@@ -79,7 +79,7 @@ namespace ZentaDex.Libs
             }
             catch (Exception ex)
             {
-                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.PHIFunction, string.Format(StringTable.RENRIVANFunctionLibrary_PHIDBConnection_QueryConnectionError, ex.Message));
+                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.FunctionLibrary, string.Format(StringTable.RENRIVANFunctionLibrary_PHIDBConnection_QueryConnectionError, ex.Message));
             }
             finally
             {
@@ -116,7 +116,7 @@ namespace ZentaDex.Libs
             }
             catch (Exception ex)
             {
-                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.PHIFunction, string.Format(StringTable.RENRIVANFunctionLibrary_PHIDBConnection_QueryConnectionError, ex.Message));
+                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.FunctionLibrary, string.Format(StringTable.RENRIVANFunctionLibrary_PHIDBConnection_QueryConnectionError, ex.Message));
                 return -1;
             }
             finally
@@ -135,7 +135,7 @@ namespace ZentaDex.Libs
             {
                 IDbConnection conn = null;
                 if (item.Value.Count == 0 || !Connect(DefaultProvider, item.Value[0], ref conn))
-                    RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.PHIFunction, string.Format(StringTable.RENRIVANFunctionLibrary_PHIDBConnection_OpenDBConnections, item.Key));
+                    RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.FunctionLibrary, string.Format(StringTable.RENRIVANFunctionLibrary_PHIDBConnection_OpenDBConnections, item.Key));
                 Disconnect(ref conn);
             }
         }
@@ -158,7 +158,7 @@ namespace ZentaDex.Libs
         {
             if (ticks < DateTime.MinValue.Ticks || ticks > DateTime.MaxValue.Ticks)
             {
-                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.PHIFunction, StringTable.RENRIVANFunctionLibrary_PHIDBConnection_ConvertTicksToDateTime);
+                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.FunctionLibrary, StringTable.RENRIVANFunctionLibrary_PHIDBConnection_ConvertTicksToDateTime);
                 return DateTime.MinValue;
             }
             DateTime utc = new DateTime(ticks, DateTimeKind.Utc);

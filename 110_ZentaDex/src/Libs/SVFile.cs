@@ -77,7 +77,7 @@ namespace ZentaDex.Libs
                     StringTable.SVFunction_Exception,
                     "SVFile.Open",
                     e.Message);
-                RuntimeLogger.Log(LogLevel.MessageSeverity.ERROR, RuntimeSource.PHI_Function, errMsg);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.FunctionLibrary, errMsg);
             }
 
             return ret;
@@ -96,12 +96,12 @@ namespace ZentaDex.Libs
             {
                 if (string.IsNullOrEmpty(_filePath))
                 {
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.WARNING, RuntimeSource.PHI_Function, StringTable.SVFile_NoFileLoaded_Msg);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.FunctionLibrary, StringTable.SVFile_NoFileLoaded_Msg);
                     return;
                 }
                 else if (File.Exists(_filePath) == false)
                 {
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.WARNING, RuntimeSource.PHI_Function, StringTable.SVFile_NoFileLoaded_Msg);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.FunctionLibrary, StringTable.SVFile_NoFileLoaded_Msg);
                     return;
                 }
 
@@ -120,7 +120,7 @@ namespace ZentaDex.Libs
                     StringTable.SVFunction_Exception,
                     "SVFile.WriteLine",
                     e.Message);
-                RuntimeLogger.Log(LogLevel.MessageSeverity.ERROR, RuntimeSource.PHI_Function, errMsg);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.FunctionLibrary, errMsg);
             }
         }
 
@@ -153,7 +153,7 @@ namespace ZentaDex.Libs
                     StringTable.SVFunction_Exception,
                     "SVFile.WriteLine",
                     e.Message);
-                RuntimeLogger.Log(LogLevel.MessageSeverity.ERROR, RuntimeSource.PHI_Function, errMsg);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.FunctionLibrary, errMsg);
             }
         }
 
@@ -170,13 +170,13 @@ namespace ZentaDex.Libs
             {
                 if (string.IsNullOrEmpty(_filePath))
                 {
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.WARNING, RuntimeSource.PHI_Function, StringTable.SVFile_NoFileLoaded_Msg);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.FunctionLibrary, StringTable.SVFile_NoFileLoaded_Msg);
                     return;
                 }
 
                 if (File.Exists(_filePath) == false)
                 {
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.WARNING, RuntimeSource.PHI_Function, StringTable.SVFile_NoFileLoaded_Msg);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.FunctionLibrary, StringTable.SVFile_NoFileLoaded_Msg);
                     return;
                 }
 
@@ -198,7 +198,7 @@ namespace ZentaDex.Libs
                     StringTable.SVFunction_Exception,
                     "SVFile.Write",
                     e.Message);
-                RuntimeLogger.Log(LogLevel.MessageSeverity.ERROR, RuntimeSource.PHI_Function, errMsg);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.FunctionLibrary, errMsg);
             }
         }
 
@@ -229,7 +229,7 @@ namespace ZentaDex.Libs
                     StringTable.SVFunction_Exception,
                     "SVFile.Write",
                     e.Message);
-                RuntimeLogger.Log(LogLevel.MessageSeverity.ERROR, RuntimeSource.PHI_Function, errMsg);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.FunctionLibrary, errMsg);
             }
         }
 
@@ -246,7 +246,7 @@ namespace ZentaDex.Libs
             {
                 if (string.IsNullOrEmpty(_filePath))
                 {
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.WARNING, RuntimeSource.PHI_Function, StringTable.SVFile_NoFileLoaded_Msg);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.FunctionLibrary, StringTable.SVFile_NoFileLoaded_Msg);
                     return 0;
                 }
 
@@ -258,7 +258,7 @@ namespace ZentaDex.Libs
                 }
                 else
                 {
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.WARNING, RuntimeSource.PHI_Function, StringTable.SVFile_NoFileLoaded_Msg);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.FunctionLibrary, StringTable.SVFile_NoFileLoaded_Msg);
                     return 0;
                 }
                 // The count includes a final line without a newline, but a trailing newline does
@@ -276,7 +276,7 @@ namespace ZentaDex.Libs
                     StringTable.SVFunction_Exception,
                     "SVFile.LineCount",
                     e.Message);
-                RuntimeLogger.Log(LogLevel.MessageSeverity.ERROR, RuntimeSource.PHI_Function, errMsg);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.FunctionLibrary, errMsg);
                 return 0;
             }
             return count;
@@ -309,7 +309,7 @@ namespace ZentaDex.Libs
                     StringTable.SVFunction_Exception,
                     "SVFile.LineCount",
                     e.Message);
-                RuntimeLogger.Log(LogLevel.MessageSeverity.ERROR, RuntimeSource.PHI_Function, errMsg);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.FunctionLibrary, errMsg);
                 count = 0;
             }
             return count;
@@ -331,7 +331,7 @@ namespace ZentaDex.Libs
             {
                 if (string.IsNullOrEmpty(_filePath))
                 {
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.WARNING, RuntimeSource.PHI_Function, StringTable.SVFile_NoFileLoaded_Msg);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.FunctionLibrary, StringTable.SVFile_NoFileLoaded_Msg);
                     return "";
                 }
 
@@ -341,7 +341,7 @@ namespace ZentaDex.Libs
                 }
                 else
                 {
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.WARNING, RuntimeSource.PHI_Function, StringTable.SVFile_NoFileLoaded_Msg);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.FunctionLibrary, StringTable.SVFile_NoFileLoaded_Msg);
                     return "";
                 }
 
@@ -371,7 +371,7 @@ namespace ZentaDex.Libs
                     StringTable.SVFunction_Exception,
                     "SVFile.ReadLine",
                     e.Message);
-                RuntimeLogger.Log(LogLevel.MessageSeverity.ERROR, RuntimeSource.PHI_Function, errMsg); return "";
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.FunctionLibrary, errMsg); return "";
             }
 
             return line_buffer;
@@ -405,7 +405,7 @@ namespace ZentaDex.Libs
                     StringTable.SVFunction_Exception,
                     "SVFile.ReadLine",
                     e.Message);
-                RuntimeLogger.Log(LogLevel.MessageSeverity.ERROR, RuntimeSource.PHI_Function, errMsg);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.FunctionLibrary, errMsg);
                 line_buffer = "";
             }
 
@@ -426,7 +426,7 @@ namespace ZentaDex.Libs
             {
                 if (string.IsNullOrEmpty(_filePath))
                 {
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.WARNING, RuntimeSource.PHI_Function, StringTable.SVFile_NoFileLoaded_Msg);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.FunctionLibrary, StringTable.SVFile_NoFileLoaded_Msg);
                     return "";
                 }
 
@@ -436,7 +436,7 @@ namespace ZentaDex.Libs
                 }
                 else
                 {
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.WARNING, RuntimeSource.PHI_Function, StringTable.SVFile_NoFileLoaded_Msg);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.FunctionLibrary, StringTable.SVFile_NoFileLoaded_Msg);
                     return "";
                 }
 
@@ -460,7 +460,7 @@ namespace ZentaDex.Libs
                     StringTable.SVFunction_Exception,
                     "SVFile.ReadBuffer",
                     e.Message);
-                RuntimeLogger.Log(LogLevel.MessageSeverity.ERROR, RuntimeSource.PHI_Function, errMsg);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.FunctionLibrary, errMsg);
                 buffer = "";
             }
 
@@ -491,7 +491,7 @@ namespace ZentaDex.Libs
                     StringTable.SVFunction_Exception,
                     "SVFile.ReadBuffer",
                     e.Message);
-                RuntimeLogger.Log(LogLevel.MessageSeverity.ERROR, RuntimeSource.PHI_Function, errMsg);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.FunctionLibrary, errMsg);
                 buffer = "";
             }
             return buffer;
@@ -539,7 +539,7 @@ namespace ZentaDex.Libs
                     StringTable.SVFunction_Exception,
                     "SVFile.FileExists",
                     e.Message);
-                RuntimeLogger.Log(LogLevel.MessageSeverity.ERROR, RuntimeSource.PHI_Function, errMsg);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.FunctionLibrary, errMsg);
                 ret = false;
             }
 
@@ -586,7 +586,7 @@ namespace ZentaDex.Libs
                     StringTable.SVFunction_Exception,
                     "SVFile.FindFilesName",
                     e.Message);
-                RuntimeLogger.Log(LogLevel.MessageSeverity.ERROR, RuntimeSource.PHI_Function, errMsg);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.FunctionLibrary, errMsg);
                 return files;
             }
         }
@@ -653,7 +653,7 @@ namespace ZentaDex.Libs
                     StringTable.SVFunction_Exception,
                     "SVFile.Create",
                     e.Message);
-                RuntimeLogger.Log(LogLevel.MessageSeverity.ERROR, RuntimeSource.PHI_Function, errMsg);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.FunctionLibrary, errMsg);
                 ret = false;
             }
 
@@ -701,7 +701,7 @@ namespace ZentaDex.Libs
                 // logs a warning instead of ending up as the project folder path.
                 if (string.IsNullOrEmpty(filePath))
                 {
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.WARNING, RuntimeSource.PHI_Function, StringTable.SVFile_NoFileLoaded_Msg);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.FunctionLibrary, StringTable.SVFile_NoFileLoaded_Msg);
                     return ret;
                 }
 
@@ -724,7 +724,7 @@ namespace ZentaDex.Libs
                 else
                 {
                     errMsg = string.Format(StringTable.SVFile_Delete_NotFound, method);
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.ERROR, RuntimeSource.PHI_Function, errMsg);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.FunctionLibrary, errMsg);
                     return ret;
                 }
             }
@@ -734,7 +734,7 @@ namespace ZentaDex.Libs
                     StringTable.SVFunction_Exception,
                     "SVFile.Delete",
                     e.Message);
-                RuntimeLogger.Log(LogLevel.MessageSeverity.ERROR, RuntimeSource.PHI_Function, errMsg);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.FunctionLibrary, errMsg);
                 ret = false;
             }
 
@@ -755,13 +755,13 @@ namespace ZentaDex.Libs
             {
                 if (string.IsNullOrEmpty(_filePath))
                 {
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.WARNING, RuntimeSource.PHI_Function, StringTable.SVFile_NoFileLoaded_Msg);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.FunctionLibrary, StringTable.SVFile_NoFileLoaded_Msg);
                     return;
                 }
 
                 if (File.Exists(_filePath) == false)
                 {
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.WARNING, RuntimeSource.PHI_Function, StringTable.SVFile_NoFileLoaded_Msg);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.FunctionLibrary, StringTable.SVFile_NoFileLoaded_Msg);
                     return;
                 }
 
@@ -782,7 +782,7 @@ namespace ZentaDex.Libs
                     StringTable.SVFunction_Exception,
                     "SVFile.Copy",
                     e.Message);
-                RuntimeLogger.Log(LogLevel.MessageSeverity.ERROR, RuntimeSource.PHI_Function, errMsg);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.FunctionLibrary, errMsg);
             }
         }
 
@@ -847,7 +847,7 @@ namespace ZentaDex.Libs
                 //Target file exists and overwrite is not set.
                 if (!(overwrite) && (ret == true))
                 {
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.WARNING, RuntimeSource.PHI_Function, "The copy operation failed because the target file already exists and the 'overwrite' parameter is set to false.");
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.FunctionLibrary, "The copy operation failed because the target file already exists and the 'overwrite' parameter is set to false.");
                     ret = false;
                     return ret;
                 }
@@ -863,7 +863,7 @@ namespace ZentaDex.Libs
                     StringTable.SVFunction_Exception,
                     "SVFile.Copy",
                     e.Message);
-                RuntimeLogger.Log(LogLevel.MessageSeverity.ERROR, RuntimeSource.PHI_Function, errMsg);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.FunctionLibrary, errMsg);
                 ret = false;
             }
             return ret;
@@ -882,7 +882,7 @@ namespace ZentaDex.Libs
             {
                 if (string.IsNullOrEmpty(_filePath))
                 {
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.WARNING, RuntimeSource.PHI_Function, StringTable.SVFile_NoFileLoaded_Msg);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.FunctionLibrary, StringTable.SVFile_NoFileLoaded_Msg);
                     return;
                 }
 
@@ -902,7 +902,7 @@ namespace ZentaDex.Libs
                 }
                 else
                 {
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.WARNING, RuntimeSource.PHI_Function, StringTable.SVFile_NoFileLoaded_Msg);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.FunctionLibrary, StringTable.SVFile_NoFileLoaded_Msg);
                     return;
                 }
             }
@@ -912,7 +912,7 @@ namespace ZentaDex.Libs
                     StringTable.SVFunction_Exception,
                     "SVFile.Move",
                     e.Message);
-                RuntimeLogger.Log(LogLevel.MessageSeverity.ERROR, RuntimeSource.PHI_Function, errMsg);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.FunctionLibrary, errMsg);
             }
         }
 
@@ -980,7 +980,7 @@ namespace ZentaDex.Libs
                     StringTable.SVFunction_Exception,
                     "SVFile.Move",
                     e.Message);
-                RuntimeLogger.Log(LogLevel.MessageSeverity.ERROR, RuntimeSource.PHI_Function, errMsg);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.FunctionLibrary, errMsg);
                 ret = false;
             }
             return ret;
@@ -1044,7 +1044,7 @@ namespace ZentaDex.Libs
                     StringTable.SVFunction_Exception,
                     "SVFile.CreateDirectory",
                     e.Message);
-                RuntimeLogger.Log(LogLevel.MessageSeverity.ERROR, RuntimeSource.PHI_Function, errMsg);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.FunctionLibrary, errMsg);
                 ret = false;
             }
             return ret;
@@ -1132,7 +1132,7 @@ namespace ZentaDex.Libs
                 else
                 {
                     errMsg = string.Format(StringTable.SVFile_DeleteDirectory_NotFound, method);
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.ERROR, RuntimeSource.PHI_Function, errMsg);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.FunctionLibrary, errMsg);
                     ret = false;
                     return ret;
                 }
@@ -1143,7 +1143,7 @@ namespace ZentaDex.Libs
                     StringTable.SVFunction_Exception,
                     "SVFile.DeleteDirectory",
                     e.Message);
-                RuntimeLogger.Log(LogLevel.MessageSeverity.ERROR, RuntimeSource.PHI_Function, errMsg);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.FunctionLibrary, errMsg);
                 ret = false;
             }
             return ret;
@@ -1173,7 +1173,7 @@ namespace ZentaDex.Libs
                 string errMsg = string.Format(StringTable.SVFunction_Exception
                     , "SVFile.EnumerateDirectories"
                     , e.Message);
-                RuntimeLogger.Log(LogLevel.MessageSeverity.ERROR, RuntimeSource.PHI_Function, errMsg);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.FunctionLibrary, errMsg);
             }
             return new List<string>();
         }
@@ -1203,7 +1203,7 @@ namespace ZentaDex.Libs
                 string errMsg = string.Format(StringTable.SVFunction_Exception
                     , "SVFile.EnumerateFiles"
                     , e.Message);
-                RuntimeLogger.Log(LogLevel.MessageSeverity.ERROR, RuntimeSource.PHI_Function, errMsg);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.FunctionLibrary, errMsg);
             }
             return new List<string>();
         }
@@ -1239,7 +1239,7 @@ namespace ZentaDex.Libs
                     StringTable.SVFunction_Exception,
                     "SVFile.DirectoryExists",
                     e.Message);
-                RuntimeLogger.Log(LogLevel.MessageSeverity.ERROR, RuntimeSource.PHI_Function, errMsg);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.FunctionLibrary, errMsg);
                 ret = false;
             }
             return ret;
@@ -1273,7 +1273,7 @@ namespace ZentaDex.Libs
                     StringTable.SVFunction_Exception,
                     "SVFile.GetDirectories",
                     e.Message);
-                RuntimeLogger.Log(LogLevel.MessageSeverity.ERROR, RuntimeSource.PHI_Function, errMsg);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.FunctionLibrary, errMsg);
                 return new List<string>().ToArray();
             }
         }
@@ -1303,7 +1303,7 @@ namespace ZentaDex.Libs
                     StringTable.SVFunction_Exception,
                     "SVFile.GetFiles",
                     e.Message);
-                RuntimeLogger.Log(LogLevel.MessageSeverity.ERROR, RuntimeSource.PHI_Function, errMsg);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.FunctionLibrary, errMsg);
                 return new List<string>().ToArray();
             }
         }
@@ -1336,7 +1336,7 @@ namespace ZentaDex.Libs
                     StringTable.SVFunction_Exception,
                     "SVFile.GetDirectoryRoot",
                     e.Message);
-                RuntimeLogger.Log(LogLevel.MessageSeverity.ERROR, RuntimeSource.PHI_Function, errMsg);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.FunctionLibrary, errMsg);
                 return "";
             }
         }
@@ -1381,7 +1381,7 @@ namespace ZentaDex.Libs
                     StringTable.SVFunction_Exception,
                     "SVFile.MoveDirectory",
                     e.Message);
-                RuntimeLogger.Log(LogLevel.MessageSeverity.ERROR, RuntimeSource.PHI_Function, errMsg);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.FunctionLibrary, errMsg);
                 ret = false;
             }
             return ret;
@@ -1415,7 +1415,7 @@ namespace ZentaDex.Libs
                     StringTable.SVFunction_Exception,
                     "SVFile.GetFileName",
                     e.Message);
-                RuntimeLogger.Log(LogLevel.MessageSeverity.ERROR, RuntimeSource.PHI_Function, errMsg);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.FunctionLibrary, errMsg);
                 return "";
             }
         }
@@ -1447,7 +1447,7 @@ namespace ZentaDex.Libs
                     StringTable.SVFunction_Exception,
                     "SVFile.GetFileNameWithoutExtension",
                     e.Message);
-                RuntimeLogger.Log(LogLevel.MessageSeverity.ERROR, RuntimeSource.PHI_Function, errMsg);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.FunctionLibrary, errMsg);
                 return "";
             }
         }

@@ -39,13 +39,13 @@ namespace ZentaDex.Libs
                         else
                         {
                             string _Error = string.Format(ConfigSuite.Internationalization.StringTable.SVIntegration_Error_InvalidExtension, "SVIntegration.XmlReadString", ".xml", ".XML");
-                            Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.Project, _Error);
+                            Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.System, _Error);
                         }
                     }
                     else
                     {
                         string _Error = string.Format(ConfigSuite.Internationalization.StringTable.SVIntegration_Error_FileNotExist, "SVIntegration.XmlReadString", path);
-                        Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.Project, _Error);
+                        Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.System, _Error);
                     }
                 }
                 catch (System.Exception ex)
@@ -54,7 +54,7 @@ namespace ZentaDex.Libs
                     // caller.
                     result = "";
                     string _Error = string.Format(ConfigSuite.Internationalization.StringTable.SVIntegration_Error_Exception, "SVIntegration.XmlReadString", ex.Message);
-                    Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.Project, _Error);
+                    Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.System, _Error);
                 }
             }
 
@@ -94,13 +94,13 @@ namespace ZentaDex.Libs
                         else
                         {
                             _Error = string.Format(ConfigSuite.Internationalization.StringTable.SVIntegration_Error_InvalidExtension, "SVIntegration.XmlReadDictionary", ".xml", ".XML");
-                            Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.Project, _Error);
+                            Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.System, _Error);
                         }
                     }
                     else
                     {
                         _Error = string.Format(ConfigSuite.Internationalization.StringTable.SVIntegration_Error_FileNotExist, "SVIntegration.XmlReadDictionary", path);
-                        Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.Project, _Error);
+                        Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.System, _Error);
                     }
                 }
                 catch (System.Exception ex)
@@ -110,7 +110,7 @@ namespace ZentaDex.Libs
                     if (xmls.Count > 0)
                         xmls.Clear();
                     _Error = string.Format(ConfigSuite.Internationalization.StringTable.SVIntegration_Error_Exception, "SVIntegration.XmlReadDictionary", ex.Message);
-                    Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.Project, _Error);
+                    Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.System, _Error);
                 }
             }
 
@@ -172,19 +172,19 @@ namespace ZentaDex.Libs
                             else
                             {
                                 _Error = string.Format(ConfigSuite.Internationalization.StringTable.SVIntegration_Error_NodeNotExist, "SVIntegration.XmlReadNodes", node);
-                                Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.Project, _Error);
+                                Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.System, _Error);
                             }
                         }
                         else
                         {
                             _Error = string.Format(ConfigSuite.Internationalization.StringTable.SVIntegration_Error_InvalidExtension, "SVIntegration.XmlReadNodes", ".xml", ".XML");
-                            Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.Project, _Error);
+                            Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.System, _Error);
                         }
                     }
                     else
                     {
                         _Error = string.Format(ConfigSuite.Internationalization.StringTable.SVIntegration_Error_FileNotExist, "SVIntegration.XmlReadNodes", path);
-                        Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.Project, _Error);
+                        Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.System, _Error);
                     }
                 }
                 catch (System.Exception ex)
@@ -192,7 +192,7 @@ namespace ZentaDex.Libs
                     if (nodes.Count > 0)
                         nodes.Clear();
                     _Error = string.Format(ConfigSuite.Internationalization.StringTable.SVIntegration_Error_Exception, "SVIntegration.XmlReadNodes", ex.Message);
-                    Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.Project, _Error);
+                    Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.System, _Error);
                 }
             }
 
@@ -231,7 +231,7 @@ namespace ZentaDex.Libs
                         if (filename.StartsWith(" ") || filename.EndsWith(" "))
                         {
                             string _Error1 = string.Format(ConfigSuite.Internationalization.StringTable.SVIntegration_Error_StartsOrEndsWithWhitespace, "SVIntegration.XmlWriteString", "XML");
-                            Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.Project, _Error1);
+                            Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.System, _Error1);
 
                             return false;
                         }
@@ -243,21 +243,21 @@ namespace ZentaDex.Libs
                     if (!fileexist)
                     {
                         string _Error1 = string.Format(ConfigSuite.Internationalization.StringTable.SVIntegration_Info_NewFileCreated, "SVIntegration.XmlWriteString", "XML", path);
-                        Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Info, Kernel.Messages.RuntimeSource.Project, _Error1);
+                        Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Info, Kernel.Messages.RuntimeSource.System, _Error1);
                     }
                 }
                 else
                 {
                     flag = false;
                     string _Error = string.Format(ConfigSuite.Internationalization.StringTable.SVIntegration_Error_InvalidExtension, "SVIntegration.XmlWriteString", ".xml", ".XML");
-                    Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.Project, _Error);
+                    Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.System, _Error);
                 }
             }
             catch (System.Exception ex)
             {
                 flag = false;
                 string _Error = string.Format(ConfigSuite.Internationalization.StringTable.SVIntegration_Error_Exception, "SVIntegration.XmlWriteString", ex.Message);
-                Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.Project, _Error);
+                Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.System, _Error);
             }
 
             return flag;
@@ -290,7 +290,7 @@ namespace ZentaDex.Libs
                             if (filename.StartsWith(" ") || filename.EndsWith(" "))
                             {
                                 _Error = string.Format(ConfigSuite.Internationalization.StringTable.SVIntegration_Error_StartsOrEndsWithWhitespace, "SVIntegration.XmlWriteDictionary", "XML");
-                                Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.Project, _Error);
+                                Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.System, _Error);
 
                                 return false;
                             }
@@ -378,21 +378,21 @@ namespace ZentaDex.Libs
                         if (!fileexist)
                         {
                             _Error = string.Format(ConfigSuite.Internationalization.StringTable.SVIntegration_Info_NewFileCreated, "SVIntegration.XmlWriteDictionary", "XML", path);
-                            Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Info, Kernel.Messages.RuntimeSource.Project, _Error);
+                            Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Info, Kernel.Messages.RuntimeSource.System, _Error);
                         }
                     }
                     else
                     {
                         flag = false;
                         _Error = string.Format(ConfigSuite.Internationalization.StringTable.SVIntegration_Error_InvalidExtension, "SVIntegration.XmlWriteDictionary", ".xml", ".XML");
-                        Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.Project, _Error);
+                        Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.System, _Error);
                     }
                 }
                 catch (System.Exception ex)
                 {
                     flag = false;
                     _Error = string.Format(ConfigSuite.Internationalization.StringTable.SVIntegration_Error_Exception, "SVIntegration.XmlWriteDictionary", ex.Message);
-                    Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.Project, _Error);
+                    Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.System, _Error);
                 }
             }
 
@@ -559,20 +559,20 @@ namespace ZentaDex.Libs
                         else
                         {
                             string _Error = string.Format(ConfigSuite.Internationalization.StringTable.SVIntegration_Error_InvalidExtension, "SVIntegration.JsonReadString", ".json", ".JSON");
-                            Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.Project, _Error);
+                            Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.System, _Error);
                         }
                     }
                     else
                     {
                         string _Error = string.Format(ConfigSuite.Internationalization.StringTable.SVIntegration_Error_FileNotExist, "SVIntegration.JsonReadString", path);
-                        Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.Project, _Error);
+                        Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.System, _Error);
                     }
                 }
                 catch (System.Exception ex)
                 {
                     result = "";
                     string _Error = string.Format(ConfigSuite.Internationalization.StringTable.SVIntegration_Error_Exception, "SVIntegration.JsonReadString", ex.Message);
-                    Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.Project, _Error);
+                    Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.System, _Error);
                 }
             }
 
@@ -612,13 +612,13 @@ namespace ZentaDex.Libs
                         else
                         {
                             _Error = string.Format(ConfigSuite.Internationalization.StringTable.SVIntegration_Error_InvalidExtension, "SVIntegration.JsonReadDictionary", ".json", ".JSON");
-                            Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.Project, _Error);
+                            Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.System, _Error);
                         }
                     }
                     else
                     {
                         _Error = string.Format(ConfigSuite.Internationalization.StringTable.SVIntegration_Error_FileNotExist, "SVIntegration.JsonReadDictionary", path);
-                        Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.Project, _Error);
+                        Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.System, _Error);
                     }
                 }
                 catch (System.Exception ex)
@@ -626,7 +626,7 @@ namespace ZentaDex.Libs
                     if (xmls.Count > 0)
                         xmls.Clear();
                     _Error = string.Format(ConfigSuite.Internationalization.StringTable.SVIntegration_Error_Exception, "SVIntegration.JsonReadDictionary", ex.Message);
-                    Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.Project, _Error);
+                    Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.System, _Error);
                 }
             }
 
@@ -703,19 +703,19 @@ namespace ZentaDex.Libs
                             else
                             {
                                 _Error = string.Format(ConfigSuite.Internationalization.StringTable.SVIntegration_Error_NodeNotExist, "SVIntegration.JsonReadNodes", node);
-                                Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.Project, _Error);
+                                Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.System, _Error);
                             }
                         }
                         else
                         {
                             _Error = string.Format(ConfigSuite.Internationalization.StringTable.SVIntegration_Error_InvalidExtension, "SVIntegration.JsonReadNodes", ".json", ".JSON");
-                            Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.Project, _Error);
+                            Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.System, _Error);
                         }
                     }
                     else
                     {
                         _Error = string.Format(ConfigSuite.Internationalization.StringTable.SVIntegration_Error_FileNotExist, "SVIntegration.JsonReadNodes", path);
-                        Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.Project, _Error);
+                        Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.System, _Error);
                     }
                 }
                 catch (System.Exception ex)
@@ -723,7 +723,7 @@ namespace ZentaDex.Libs
                     if (nodes.Count > 0)
                         nodes.Clear();
                     _Error = string.Format(ConfigSuite.Internationalization.StringTable.SVIntegration_Error_Exception, "SVIntegration.JsonReadNodes", ex.Message);
-                    Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.Project, _Error);
+                    Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.System, _Error);
                 }
             }
 
@@ -756,7 +756,7 @@ namespace ZentaDex.Libs
                         if (filename.StartsWith(" ") || filename.EndsWith(" "))
                         {
                             string _Error1 = string.Format(ConfigSuite.Internationalization.StringTable.SVIntegration_Error_StartsOrEndsWithWhitespace, "SVIntegration.JsonWriteString", "JSON");
-                            Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.Project, _Error1);
+                            Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.System, _Error1);
 
                             return false;
                         }
@@ -767,21 +767,21 @@ namespace ZentaDex.Libs
                     if (!fileexist)
                     {
                         string _Error1 = string.Format(ConfigSuite.Internationalization.StringTable.SVIntegration_Info_NewFileCreated, "SVIntegration.JsonWriteString", "JSON", path);
-                        Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Info, Kernel.Messages.RuntimeSource.Project, _Error1);
+                        Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Info, Kernel.Messages.RuntimeSource.System, _Error1);
                     }
                 }
                 else
                 {
                     flag = false;
                     string _Error = string.Format(ConfigSuite.Internationalization.StringTable.SVIntegration_Error_InvalidExtension, "SVIntegration.JsonWriteString", ".json", ".JSON");
-                    Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.Project, _Error);
+                    Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.System, _Error);
                 }
             }
             catch (System.Exception ex)
             {
                 flag = false;
                 string _Error = string.Format(ConfigSuite.Internationalization.StringTable.SVIntegration_Error_Exception, "SVIntegration.JsonWriteString", ex.Message);
-                Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.Project, _Error);
+                Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.System, _Error);
             }
 
             return flag;
@@ -814,7 +814,7 @@ namespace ZentaDex.Libs
                             if (filename.StartsWith(" ") || filename.EndsWith(" "))
                             {
                                 _Error = string.Format(ConfigSuite.Internationalization.StringTable.SVIntegration_Error_StartsOrEndsWithWhitespace, "SVIntegration.JsonWriteDictionary", "JSON");
-                                Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.Project, _Error);
+                                Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.System, _Error);
 
                                 return false;
                             }
@@ -832,21 +832,21 @@ namespace ZentaDex.Libs
                         if (!fileexist)
                         {
                             _Error = string.Format(ConfigSuite.Internationalization.StringTable.SVIntegration_Info_NewFileCreated, "SVIntegration.JsonWriteDictionary", "JSON", path);
-                            Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Info, Kernel.Messages.RuntimeSource.Project, _Error);
+                            Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Info, Kernel.Messages.RuntimeSource.System, _Error);
                         }
                     }
                     else
                     {
                         flag = false;
                         _Error = string.Format(ConfigSuite.Internationalization.StringTable.SVIntegration_Error_InvalidExtension, "SVIntegration.JsonWriteDictionary", ".json", ".JSON");
-                        Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.Project, _Error);
+                        Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.System, _Error);
                     }
                 }
                 catch (System.Exception ex)
                 {
                     flag = false;
                     _Error = string.Format(ConfigSuite.Internationalization.StringTable.SVIntegration_Error_Exception, "SVIntegration.JsonWriteDictionary", ex.Message);
-                    Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.Project, _Error);
+                    Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.System, _Error);
                 }
             }
 
@@ -876,7 +876,7 @@ namespace ZentaDex.Libs
             {
                 //如果解析报错，则记录一条报警！
                 string _Error = string.Format(ConfigSuite.Internationalization.StringTable.SVIntegration_Error_Exception, "SVIntegration.JsonParseToDictionary", ex.Message);
-                Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.Project, _Error);
+                Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.System, _Error);
             }
 
             return result;
@@ -919,14 +919,14 @@ namespace ZentaDex.Libs
                 if (!UbOrKey)
                 {
                     string _Error = string.Format(ConfigSuite.Internationalization.StringTable.SVIntegration_GetJsonValue_NoKey, key);
-                    Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.Project, _Error);
+                    Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.System, _Error);
                 }
             }
             catch (System.Exception ex)
             {
                 //如果解析报错，则记录一条报警！
                 string _Error = string.Format(ConfigSuite.Internationalization.StringTable.SVIntegration_Error_Exception, "SVIntegration.GetJsonValue", ex.Message);
-                Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.Project, _Error);
+                Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.System, _Error);
             }
 
             return uValues;

@@ -872,7 +872,7 @@ namespace ZentaDex.Libs {
             {
             	// The warning goes to the runtime log and the caller gets -1 back. Callers must
             	// test for -1, since no exception is raised.
-            	RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.AlgorithmsEditorLibrary, StringTable.SVMath_SquareArea_RuntimeLogger_Msg01);
+            	RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.FunctionLibrary, StringTable.SVMath_SquareArea_RuntimeLogger_Msg01);
             	area = -1;
             }
             return area;
@@ -892,7 +892,7 @@ namespace ZentaDex.Libs {
                 area = diagonal * diagonal / 2;
             else
             {
-            	RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.AlgorithmsEditorLibrary, StringTable.SVMath_SquareAreaDiagonal_RuntimeLogger_Msg01);
+            	RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.FunctionLibrary, StringTable.SVMath_SquareAreaDiagonal_RuntimeLogger_Msg01);
             	area = -1;
             }
             return area;
@@ -912,7 +912,7 @@ namespace ZentaDex.Libs {
                 if ((baseValue == 0 && height == double.PositiveInfinity) || (baseValue == double.PositiveInfinity && height == 0))
                 {
                     area = -1;
-                    RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.AlgorithmsEditorLibrary, string.Format(StringTable.SVMath_TriangleArea_RuntimeLogger_Msg01, baseValue, height));
+                    RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.FunctionLibrary, string.Format(StringTable.SVMath_TriangleArea_RuntimeLogger_Msg01, baseValue, height));
                 }
                 else
                 {
@@ -923,7 +923,7 @@ namespace ZentaDex.Libs {
             else
             {
                 area = -1;
-                RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.AlgorithmsEditorLibrary, StringTable.SVMath_TriangleArea_RuntimeLogger_Msg02);
+                RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.FunctionLibrary, StringTable.SVMath_TriangleArea_RuntimeLogger_Msg02);
             }
             return area;
         }
@@ -941,7 +941,7 @@ namespace ZentaDex.Libs {
                 if ((baseValue == 0 && height == double.PositiveInfinity) || (baseValue == double.PositiveInfinity && height == 0))
                 {
                     area = -1;
-                    RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.AlgorithmsEditorLibrary, string.Format(StringTable.SVMath_RectangleArea_RuntimeLogger_Msg01, baseValue, height));
+                    RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.FunctionLibrary, string.Format(StringTable.SVMath_RectangleArea_RuntimeLogger_Msg01, baseValue, height));
                 }
                 else
                 {
@@ -951,7 +951,7 @@ namespace ZentaDex.Libs {
             else
             {
                 area = -1;
-                RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.AlgorithmsEditorLibrary, StringTable.SVMath_RectangleArea_RuntimeLogger_Msg02);
+                RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.FunctionLibrary, StringTable.SVMath_RectangleArea_RuntimeLogger_Msg02);
             }
             return area;
         }
@@ -967,7 +967,7 @@ namespace ZentaDex.Libs {
                 area = Math.PI * Math.Pow(radius, 2);
             else
             {
-            	RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.AlgorithmsEditorLibrary, StringTable.SVMath_CircleArea_RuntimeLogger_Msg01);
+            	RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.FunctionLibrary, StringTable.SVMath_CircleArea_RuntimeLogger_Msg01);
             	area = -1;
             }
             return area;
@@ -988,7 +988,7 @@ namespace ZentaDex.Libs {
                         || ((base1 == double.PositiveInfinity || base2 == double.PositiveInfinity) && height == 0))
                 {
                     area = -1;
-                    RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.AlgorithmsEditorLibrary, string.Format(StringTable.SVMath_TrapezoidArea_RuntimeLogger_Msg01, base1, base2, height));
+                    RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.FunctionLibrary, string.Format(StringTable.SVMath_TrapezoidArea_RuntimeLogger_Msg01, base1, base2, height));
                 }
                 else
                 {
@@ -999,7 +999,7 @@ namespace ZentaDex.Libs {
             else
             {
                 area = -1;
-                RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.AlgorithmsEditorLibrary, StringTable.SVMath_TrapezoidArea_RuntimeLogger_Msg02);
+                RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.FunctionLibrary, StringTable.SVMath_TrapezoidArea_RuntimeLogger_Msg02);
             }
             return area;
         }
@@ -1019,7 +1019,7 @@ namespace ZentaDex.Libs {
                 if (outerRadius == double.PositiveInfinity && innerRadius == double.PositiveInfinity)
                 {
                     area = -1;
-                    RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.AlgorithmsEditorLibrary, string.Format(StringTable.SVMath_CircleSectorArea_RuntimeLogger_Msg01, outerRadius, innerRadius));
+                    RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.FunctionLibrary, string.Format(StringTable.SVMath_CircleSectorArea_RuntimeLogger_Msg01, outerRadius, innerRadius));
                 }
                 else
                 {
@@ -1031,7 +1031,7 @@ namespace ZentaDex.Libs {
             else
             {
                 area = -1;
-                RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.AlgorithmsEditorLibrary, StringTable.SVMath_CircleSectorArea_RuntimeLogger_Msg02);
+                RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.FunctionLibrary, StringTable.SVMath_CircleSectorArea_RuntimeLogger_Msg02);
             }
             return area;
         }
@@ -1048,7 +1048,7 @@ namespace ZentaDex.Libs {
                 if ((radius == 0 && height == double.PositiveInfinity) || (radius == double.PositiveInfinity && height == 0))
                 {
                     area = -1;
-                    RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.AlgorithmsEditorLibrary, string.Format(StringTable.SVMath_CylinderVolume_RuntimeLogger_Msg01, radius, height));
+                    RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.FunctionLibrary, string.Format(StringTable.SVMath_CylinderVolume_RuntimeLogger_Msg01, radius, height));
                 }
                 else
                 {
@@ -1059,7 +1059,7 @@ namespace ZentaDex.Libs {
             else
             {
                 area = -1;
-                RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.AlgorithmsEditorLibrary, StringTable.SVMath_CylinderVolume_RuntimeLogger_Msg02);
+                RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.FunctionLibrary, StringTable.SVMath_CylinderVolume_RuntimeLogger_Msg02);
             }
             return area;
         }
@@ -1093,14 +1093,14 @@ namespace ZentaDex.Libs {
                     area = -1;
                     if (doneNaN)
                     {
-                        RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.AlgorithmsEditorLibrary, string.Format(StringTable.SVMath_TubeCylinderVolume_RuntimeLogger_Msg01, aCylinderVolume1, aCylinderVolume2));
+                        RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.FunctionLibrary, string.Format(StringTable.SVMath_TubeCylinderVolume_RuntimeLogger_Msg01, aCylinderVolume1, aCylinderVolume2));
                     }
                 }
             }
             else
             {
                 area = -1;
-                RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.AlgorithmsEditorLibrary, StringTable.SVMath_TubeCylinderVolume_RuntimeLogger_Msg02);
+                RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.FunctionLibrary, StringTable.SVMath_TubeCylinderVolume_RuntimeLogger_Msg02);
             }
             return area;
         }
@@ -1116,7 +1116,7 @@ namespace ZentaDex.Libs {
                 area = 4 * Math.PI * Math.Pow(radius, 3) / 3;
             else
             {
-            	RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.AlgorithmsEditorLibrary, StringTable.SVMath_SphereVolume_RuntimeLogger_Msg01);
+            	RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.FunctionLibrary, StringTable.SVMath_SphereVolume_RuntimeLogger_Msg01);
             	area = -1;
             }
             return area;
@@ -1133,7 +1133,7 @@ namespace ZentaDex.Libs {
                 area = 4 * Math.PI * Math.Pow(radius, 2);
             else
             {
-            	RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.AlgorithmsEditorLibrary, StringTable.SVMath_SphereArea_RuntimeLogger_Msg01);
+            	RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.FunctionLibrary, StringTable.SVMath_SphereArea_RuntimeLogger_Msg01);
             	area = -1;
             }
             return area;
@@ -1151,7 +1151,7 @@ namespace ZentaDex.Libs {
                 if ((baseArea == 0 && height == double.PositiveInfinity) || (baseArea == double.PositiveInfinity && height == 0))
                 {
                     area = -1;
-                    RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.AlgorithmsEditorLibrary, string.Format(StringTable.SVMath_PyramidVolume_RuntimeLogger_Msg01, baseArea, height));
+                    RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.FunctionLibrary, string.Format(StringTable.SVMath_PyramidVolume_RuntimeLogger_Msg01, baseArea, height));
                 }
                 else
                 {
@@ -1162,7 +1162,7 @@ namespace ZentaDex.Libs {
             else
             {
                 area = -1;
-                RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.AlgorithmsEditorLibrary, StringTable.SVMath_PyramidVolume_RuntimeLogger_Msg02);
+                RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.FunctionLibrary, StringTable.SVMath_PyramidVolume_RuntimeLogger_Msg02);
             }
             return area;
         }

@@ -54,7 +54,7 @@ namespace ZentaDex.Libs
                     // The script sees just -1 and cannot tell a thrown exception from a handler
                     // that returned -1 itself.
                     warningMessage = string.Format(StringTable.SVRuleBasedSystem_Run_UnexpectedException, "RunFlowchart", ex.Message);
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.SVSystemLibrary, warningMessage);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.FunctionLibrary, warningMessage);
                     return -1;
                 }
             }
@@ -94,7 +94,7 @@ namespace ZentaDex.Libs
                 catch (Exception ex)
                 {
                     warningMessage = string.Format(StringTable.SVRuleBasedSystem_Run_UnexpectedException, "RunAllFlowcharts", ex.Message);
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.SVSystemLibrary, warningMessage);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.FunctionLibrary, warningMessage);
                     return -1;
                 }
             }
@@ -132,7 +132,7 @@ namespace ZentaDex.Libs
                 catch (Exception ex)
                 {
                     warningMessage = string.Format(StringTable.SVRuleBasedSystem_Run_UnexpectedException, "StopFlowchart", ex.Message);
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.SVSystemLibrary, warningMessage);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.FunctionLibrary, warningMessage);
                     return -1;
                 }
             }
@@ -167,7 +167,7 @@ namespace ZentaDex.Libs
                 catch (Exception ex)
                 {
                     warningMessage = string.Format(StringTable.SVRuleBasedSystem_Run_UnexpectedException, "StopAllFlowcharts", ex.Message);
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.SVSystemLibrary, warningMessage);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.FunctionLibrary, warningMessage);
                     return -1;
                 }
             }
@@ -201,7 +201,7 @@ namespace ZentaDex.Libs
                 catch (Exception ex)
                 {
                     warningMessage = string.Format(StringTable.SVRuleBasedSystem_Run_UnexpectedException, "ResetAssertionList", ex.Message);
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.SVSystemLibrary, warningMessage);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.FunctionLibrary, warningMessage);
                     return -1;
                 }
             }
@@ -240,7 +240,7 @@ namespace ZentaDex.Libs
                 catch (Exception ex)
                 {
                     warningMessage = string.Format(StringTable.SVRuleBasedSystem_Run_UnexpectedException, "InsertNewAssertion", ex.Message);
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.SVSystemLibrary, warningMessage);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.FunctionLibrary, warningMessage);
                     return -1;
                 }
             }
@@ -275,7 +275,7 @@ namespace ZentaDex.Libs
                 catch (Exception ex)
                 {
                     string warningMessage = string.Format(StringTable.SVRuleBasedSystem_Run_UnexpectedException, "InsertNewAssertions", ex.Message);
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.SVSystemLibrary, warningMessage);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.FunctionLibrary, warningMessage);
                     return -1;
                 }
             }
@@ -313,7 +313,7 @@ namespace ZentaDex.Libs
                 catch (Exception ex)
                 {
                     warningMessage = string.Format(StringTable.SVRuleBasedSystem_Run_UnexpectedException, "DeleteAssertion", ex.Message);
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.SVSystemLibrary, warningMessage);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.FunctionLibrary, warningMessage);
                     return -1;
                 }
             }
@@ -357,7 +357,7 @@ namespace ZentaDex.Libs
                 catch (Exception ex)
                 {
                     warningMessage = string.Format(StringTable.SVRuleBasedSystem_Run_UnexpectedException, "DeleteAssertions", ex.Message);
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.SVSystemLibrary, warningMessage);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.FunctionLibrary, warningMessage);
                     return -1;
                 }
             }
@@ -396,7 +396,7 @@ namespace ZentaDex.Libs
                 catch (Exception ex)
                 {
                     warningMessage = string.Format(StringTable.SVRuleBasedSystem_Run_UnexpectedException, "DeleteAssertions", ex.Message);
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.SVSystemLibrary, warningMessage);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.FunctionLibrary, warningMessage);
                     return -1;
                 }
             }
@@ -432,7 +432,7 @@ namespace ZentaDex.Libs
                 catch (Exception ex)
                 {
                     string warningMessage = string.Format(StringTable.SVRuleBasedSystem_Run_UnexpectedException, "GetAssertions", ex.Message);
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.SVSystemLibrary, warningMessage);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.FunctionLibrary, warningMessage);
                     // On an exception the warning is logged and null is returned. An empty list
                     // therefore comes only from the handler and is a valid result.
                     return null;

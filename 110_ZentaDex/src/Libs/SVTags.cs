@@ -73,7 +73,7 @@ namespace ZentaDex.Libs
             }
             catch (Exception ex)
             {
-                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.PHIFunction, ex);
+                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.FunctionLibrary, ex);
             }
             finally
             {
@@ -218,7 +218,7 @@ namespace ZentaDex.Libs
             }
             catch (Exception ex)
             {
-                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.PHIFunction, ex);
+                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.FunctionLibrary, ex);
             }
         }
 
@@ -264,13 +264,13 @@ namespace ZentaDex.Libs
             }
             if (result == 1)
             {
-                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.PHILibrary,
+                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.FunctionLibrary,
                         string.Format(StringTable.SVTags_CopyTypeError2,
                         tagToCopy, tagToPaste));
             }
             else if (result == 2)
             {
-                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.PHILibrary,
+                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.FunctionLibrary,
                         string.Format(StringTable.SVTags_CopyTypeError,
                         tagToCopy, tagToPaste));
             }
@@ -299,13 +299,13 @@ namespace ZentaDex.Libs
             // SVTags_CopyTypeError2, and the one for 2 is SVTags_CopyTypeError.
             if (result == 1)
             {
-                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.PHILibrary,
+                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.FunctionLibrary,
                         String.Format(StringTable.SVTags_CopyTypeError2,
                         tagToCopy, tagToPaste));
             }
             else if (result == 2)
             {
-                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.PHILibrary,
+                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.FunctionLibrary,
                         String.Format(StringTable.SVTags_CopyTypeError,
                         tagToCopy, tagToPaste));
             }
@@ -496,7 +496,7 @@ namespace ZentaDex.Libs
                 if (!validFilters.Contains(filterKey))
                 {
                     var message = string.Format(StringTable.SVTagsFilter_InvalidParam, filter.Key, validFiltersText);
-                    RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.PHILibrary, message);
+                    RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.FunctionLibrary, message);
                 }
             }
         }

@@ -263,7 +263,7 @@ namespace ZentaDex.Libs
                 runtimeTag = TagManager.GetRuntimeTagFromTagName("@" + targetTagName.Replace("@", ""));
                 if (runtimeTag == null)
                 {
-                    RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, RuntimeSource.PHI, StringTable.PHIFunctionLibrary_PHIHistory_LoadHistoryToTag1_TagError);
+                    RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, RuntimeSource.FunctionLibrary, StringTable.PHIFunctionLibrary_PHIHistory_LoadHistoryToTag1_TagError);
                     return;
                 }
 
@@ -271,7 +271,7 @@ namespace ZentaDex.Libs
                 // rejected before any history is read.
                 if (!(runtimeTag is ITag || runtimeTag is Vector1Dim))
                 {
-                    RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, RuntimeSource.PHI, StringTable.PHIFunctionLibrary_PHIHistory_LoadHistoryToTag1_TagTypeError);
+                    RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, RuntimeSource.FunctionLibrary, StringTable.PHIFunctionLibrary_PHIHistory_LoadHistoryToTag1_TagTypeError);
                     return;
                 }
             }
@@ -282,14 +282,14 @@ namespace ZentaDex.Libs
             if (citDate == null)
             {
                 message = String.Format(StringTable.PHIFunctionLibrary_PHIHistory_LoadHistoryToTag1_ParamError, "startDate");
-                RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, RuntimeSource.PHI, message);
+                RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, RuntimeSource.FunctionLibrary, message);
                 return;
             }
 
             if (daysCount <= 0)
             {
                 message2 = String.Format(StringTable.PHIFunctionLibrary_PHIHistory_LoadHistoryToTag1_ParamError, "daysCount");
-                RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, RuntimeSource.PHI, message2);
+                RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, RuntimeSource.FunctionLibrary, message2);
                 return;
             }
 
@@ -298,7 +298,7 @@ namespace ZentaDex.Libs
             if (numberOfValues < 1)
             {
                 message3 = String.Format(StringTable.PHIFunctionLibrary_PHIHistory_LoadHistoryToTag1_ParamError, "numberOfValues");
-                RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, RuntimeSource.PHI, message3);
+                RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, RuntimeSource.FunctionLibrary, message3);
                 return;
             }
 
@@ -397,7 +397,7 @@ namespace ZentaDex.Libs
             catch (Exception e)
             {
                 string message = String.Format(StringTable.ExportTagsByTimestamp_Exception, e.Message);
-                RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, RuntimeSource.PHI, message);
+                RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, RuntimeSource.FunctionLibrary, message);
             }
         }
 
@@ -570,7 +570,7 @@ namespace ZentaDex.Libs
             catch (Exception e)
             {
                 string message = String.Format(StringTable.ExportTagsByTimestamp_Exception, e.Message);
-                RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, RuntimeSource.PHI, message);
+                RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, RuntimeSource.FunctionLibrary, message);
             }
 
             return ret;
@@ -598,7 +598,7 @@ namespace ZentaDex.Libs
             else
             {
                 string message = String.Format(StringTable.ExportTagsByTimestamp_WrongParameter, "tags");
-                RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, RuntimeSource.PHI, message);
+                RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, RuntimeSource.FunctionLibrary, message);
                 return null;
             }
 

@@ -192,13 +192,13 @@ namespace TagsGroupEditor
                     // The log entry includes the extra detail, while the message box shows only
                     // the main failure text.
                     MessageData messageData = new MessageData(string.Format(StringTable.Import_Failed, filenameShort, importFailed) + importFailedDetail, Document.Name, null, Document.Path);
-                    Kernel.Helpers.Logger.Log(LogLevel.MessageSeverity.Critical, messageData);
+                    Kernel.Helpers.Logger.Log(LogLevel.MessageSeverity.CriticalError, messageData);
                 }
             }
             catch (Exception ex)
             {
                 CustomMessageBox.Show(StringTable.Import_ErrorMessage + " " + ex.Message, StringTable.Import_ErrorCaption, MessageBoxButton.OK, MessageBoxImage.Hand);
-                Kernel.Helpers.Logger.Log(LogLevel.MessageSeverity.Critical, new MessageData(StringTable.Import_ErrorMessage + " " + ex.Message, Document.Name, ex));
+                Kernel.Helpers.Logger.Log(LogLevel.MessageSeverity.CriticalError, new MessageData(StringTable.Import_ErrorMessage + " " + ex.Message, Document.Name, ex));
             }
         }
 

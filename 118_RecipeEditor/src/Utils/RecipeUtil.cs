@@ -261,7 +261,7 @@ namespace RecipeEditor.Utils
             }
             catch (Exception ex)
             {
-                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Editor, ex);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, ex);
                 retVal = false;
             }
 
@@ -282,7 +282,7 @@ namespace RecipeEditor.Utils
 
                 if (doc == null)
                 {
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Editor,
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System,
                         StringTable.RecipeUtil_EmptyRpfPathError);
                     return retVal;
                 }
@@ -290,7 +290,7 @@ namespace RecipeEditor.Utils
                 string rcpPath = Path.Combine(doc.Folder + doc.Name + ".rcp");
                 if (!File.Exists(rcpPath))
                 {
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Editor,
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System,
                         StringTable.RecipeUtil_EmptyRpfPathError);
                     return retVal;
                 }
@@ -310,7 +310,7 @@ namespace RecipeEditor.Utils
             }
             catch (Exception ex)
             {
-                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Editor, ex);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, ex);
                 retVal = false;
             }
 
@@ -355,7 +355,7 @@ namespace RecipeEditor.Utils
             }
             catch (Exception ex)
             {
-                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Editor, ex);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, ex);
                 retVal = false;
             }
 
@@ -399,7 +399,7 @@ namespace RecipeEditor.Utils
             }
             catch (Exception ex)
             {
-                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Editor, ex);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, ex);
                 retVal = false;
             }
 
@@ -556,7 +556,7 @@ namespace RecipeEditor.Utils
             {
                 if (string.IsNullOrEmpty(recipeName))
                 {
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Editor,
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System,
                         StringTable.CreateRecipe_Error_EmptyDocName);
                     return bRet;
                 }
@@ -564,7 +564,7 @@ namespace RecipeEditor.Utils
                 if (!CheckPathName(recipeName))
                 {
                     var msg = string.Format(StringTable.CreateRecipe_Error_InvalidDocName, recipeName);
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Editor, msg);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, msg);
                     return bRet;
                 }
 
@@ -626,7 +626,7 @@ namespace RecipeEditor.Utils
                         {
                             var msg = string.Format(StringTable.SVRecipe_AppendTags_InvalidTag,
                                 "SVRecipe.CreateRecipe", tagName, recipeName);
-                            RuntimeLogger.Log(LogLevel.MessageSeverity.Warn, RuntimeSource.Editor, msg);
+                            RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.System, msg);
                             continue;
                         }
 
@@ -638,7 +638,7 @@ namespace RecipeEditor.Utils
                 // An existing file only triggers a warning. The save below overwrites it.
                 if (File.Exists(Path.Combine(Paths.RecipePath, recipeName) + ".rcp"))
                 {
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Warn, RuntimeSource.Editor,
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.System,
                         StringTable.CreateRecipe_Warning_OverwritingFile);
                 }
 
@@ -651,7 +651,7 @@ namespace RecipeEditor.Utils
             catch (Exception ex)
             {
                 var msg = string.Format(StringTable.SVRecipe_Exception, "SVRecipe.CreateRecipe", ex.Message);
-                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Editor,
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System,
                     msg);
                 bRet = false;
             }
@@ -670,7 +670,7 @@ namespace RecipeEditor.Utils
             {
                 if (string.IsNullOrEmpty(recipeName))
                 {
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Editor,
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System,
                         StringTable.RemoveRecipe_Error_EmptyDocName);
                     bRet = false;
                     return bRet;
@@ -699,14 +699,14 @@ namespace RecipeEditor.Utils
                 else
                 {
                     var msg = string.Format(StringTable.RemoveRecipe_Error_DocNotFound, recipeName);
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Editor, msg);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, msg);
                     bRet = false;
                     return bRet;
                 }
             }
             catch (Exception ex)
             {
-                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Editor, ex);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, ex);
                 bRet = false;
                 return bRet;
             }
@@ -725,7 +725,7 @@ namespace RecipeEditor.Utils
             if (string.IsNullOrEmpty(recipeName))
             {
                 var msg = string.Format(StringTable.SVRecipe_Error_EmptyDocName, "SVRecipe.GetRecipeTags");
-                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Editor,
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System,
                     msg);
                 return tags;
             }
@@ -745,7 +745,7 @@ namespace RecipeEditor.Utils
             else
             {
                 var msg = string.Format(StringTable.SVRecipe_Error_DocNotFound, "SVRecipe.GetRecipeTags", recipeName);
-                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Editor,
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System,
                     msg);
                 return tags;
             }
@@ -767,7 +767,7 @@ namespace RecipeEditor.Utils
             if (string.IsNullOrEmpty(recipeName))
             {
                 var msg = string.Format(StringTable.SVRecipe_Error_EmptyDocName, "SVRecipe.AppendTagsToRecipe");
-                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Editor,
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System,
                     msg);
                 return;
             }
@@ -777,7 +777,7 @@ namespace RecipeEditor.Utils
             {
                 var msg = string.Format(StringTable.SVRecipe_Error_DocNotFound, "SVRecipe.AppendTagsToRecipe",
                     recipeName);
-                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Editor,
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System,
                     msg);
                 return;
             }
@@ -793,7 +793,7 @@ namespace RecipeEditor.Utils
                     {
                         var msg = string.Format(StringTable.SVRecipe_AppendTags_InvalidTag,
                             "SVRecipe.AppendTagsToRecipe", tagName, recipeName);
-                        RuntimeLogger.Log(LogLevel.MessageSeverity.Warn, RuntimeSource.Editor,
+                        RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.System,
                             msg);
                     }
 
@@ -810,14 +810,14 @@ namespace RecipeEditor.Utils
                             doc.RecipeItems.Insert(count - 1, rcpItem);
                         else doc.RecipeItems.Add(rcpItem);
                         var msg = string.Format(StringTable.AppendTagsFromRecipe_DebugLog, tagName, recipeName);
-                        RuntimeLogger.Log(LogLevel.MessageSeverity.Debug, RuntimeSource.Editor, msg);
+                        RuntimeLogger.Log(LogLevel.MessageSeverity.Debug, RuntimeSource.System, msg);
                     }
 
                     else if (doc.RecipeItems.Any(r => r.TagName.ToUpper() == tagName.ToUpper()))
                     {
                         var msg = string.Format(StringTable.AppendTagsFromRecipe_AddAlreadyIncludedTag, tagName,
                             recipeName);
-                        RuntimeLogger.Log(LogLevel.MessageSeverity.Debug, RuntimeSource.Editor, msg);
+                        RuntimeLogger.Log(LogLevel.MessageSeverity.Debug, RuntimeSource.System, msg);
                     }
                 }
 
@@ -839,7 +839,7 @@ namespace RecipeEditor.Utils
             if (string.IsNullOrEmpty(recipeName))
             {
                 var msg = string.Format(StringTable.SVRecipe_Error_EmptyDocName, "SVRecipe.RemoveTagsFromRecipe");
-                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Editor,
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System,
                     msg);
                 return;
             }
@@ -849,7 +849,7 @@ namespace RecipeEditor.Utils
             {
                 var msg = string.Format(StringTable.SVRecipe_Error_DocNotFound, "SVRecipe.RemoveTagsFromRecipe",
                     recipeName);
-                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Editor,
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System,
                     msg);
                 return;
             }
@@ -863,12 +863,12 @@ namespace RecipeEditor.Utils
                     {
                         doc.RecipeItems.Remove(recipeItem);
                         var msg = string.Format(StringTable.RemoveTagsFromRecipe_DebugLog, tagName, recipeName);
-                        RuntimeLogger.Log(LogLevel.MessageSeverity.Debug, RuntimeSource.Editor, msg);
+                        RuntimeLogger.Log(LogLevel.MessageSeverity.Debug, RuntimeSource.System, msg);
                     }
                     else
                     {
                         var msg = string.Format(StringTable.RemoveTagsFromRecipe_Error_TagNotFound, tagName, recipeName);
-                        RuntimeLogger.Log(LogLevel.MessageSeverity.Warn, RuntimeSource.Editor,
+                        RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.System,
                             msg);
                     }
                 }
@@ -887,7 +887,7 @@ namespace RecipeEditor.Utils
             if (string.IsNullOrEmpty(recipeName))
             {
                 var msg = string.Format(StringTable.SVRecipe_Error_EmptyDocName, "SVRecipe.ReplaceTagsFromRecipe");
-                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Editor,
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System,
                     msg);
                 return;
             }
@@ -897,7 +897,7 @@ namespace RecipeEditor.Utils
             {
                 var msg = string.Format(StringTable.SVRecipe_Error_DocNotFound, "SVRecipe.ReplaceTagsFromRecipe",
                     recipeName);
-                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Editor,
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System,
                     msg);
                 return;
             }
@@ -905,7 +905,7 @@ namespace RecipeEditor.Utils
             // Remove all tags
             doc.RecipeItems.Clear();
             string lm = string.Format(StringTable.ReplaceTagsFromRecipe_DebugLog, recipeName);
-            RuntimeLogger.Log(LogLevel.MessageSeverity.Debug, RuntimeSource.Editor, lm);
+            RuntimeLogger.Log(LogLevel.MessageSeverity.Debug, RuntimeSource.System, lm);
 
             foreach (string tagName in tagNames)
             {
@@ -919,7 +919,7 @@ namespace RecipeEditor.Utils
                         doc.RecipeItems.Add(rcpItem);
                         
                         lm = string.Format(StringTable.ReplaceTagsFromRecipe_DebugLog1, tagName, recipeName);
-                        RuntimeLogger.Log(LogLevel.MessageSeverity.Debug, RuntimeSource.Editor, lm);
+                        RuntimeLogger.Log(LogLevel.MessageSeverity.Debug, RuntimeSource.System, lm);
                     }
                 }
             }
@@ -991,7 +991,7 @@ namespace RecipeEditor.Utils
             {
                 if (string.IsNullOrEmpty(recipeName))
                 {
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Editor,
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System,
                         string.Format(StringTable.SVRecipe_Error_EmptyDocName, "SVRecipe.GetRecipeHeader"));
                     return new List<string>();
                 }
@@ -999,7 +999,7 @@ namespace RecipeEditor.Utils
                 RecipeDocument doc = GetRecipeDocument(recipeName);
                 if (doc == null)
                 {
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Editor,
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System,
                         string.Format(StringTable.SVRecipe_Error_DocNotFound, "SVRecipe.GetRecipeHeader", recipeName));
                     return new List<string>();
                 }

@@ -98,7 +98,7 @@ namespace GridSnapshots
             {
                 // Any failure is logged and null is returned, so callers must handle a missing
                 // redo step.
-                Logger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.ERROR, e);
+                Logger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, e);
             }
             return memento;
         }

@@ -45,7 +45,7 @@ namespace ReportEditor
          }
          catch (Exception exc)
          {
-            Logger.Log(MessageSeverity.error, exc);
+            Logger.Log(MessageSeverity.Error, exc);
             return imageTextPointers;
          }
          // This is checked only once, so the walk stops at the end of the sibling block chain, not
@@ -438,7 +438,7 @@ namespace ReportEditor
                // warning and does not stop the save.
                if (!isReplacing && !TagsValidationRules.ValScript(tr.Text, false, true, true))
                {
-                  Logger.Log(MessageSeverity.warning, new MessageData(string.Format(Internationalization.StringTable.ReportInvalidTag, Name), this.FullNameDocument, GetEditorReference()));
+                  Logger.Log(MessageSeverity.Warning, new MessageData(string.Format(Internationalization.StringTable.ReportInvalidTag, Name), this.FullNameDocument, GetEditorReference()));
                }
 
                MemoryStream ms = new MemoryStream();

@@ -135,7 +135,7 @@ namespace ReportEditor
             {
                 // Any failure is logged and swallowed, so a partly completed insertion can remain
                 // in the chart list.
-                Kernel.Helpers.Logger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.ERROR, exp);
+                Kernel.Helpers.Logger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, exp);
             }
             return;
         }

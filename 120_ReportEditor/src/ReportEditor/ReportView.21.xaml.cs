@@ -492,7 +492,7 @@ namespace ReportEditor
                         catch (Exception ex)
                         {
                             // Errors here are logged and the key falls through to autocomplete.
-                            Logger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.ERROR, ex);
+                            Logger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, ex);
                         }
                     }
                 }

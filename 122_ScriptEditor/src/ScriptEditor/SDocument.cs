@@ -601,25 +601,25 @@ namespace ScriptEditor
                         e.Cancel = true;
                     }
                 }
-                else if (_myReservedWords.Error == ReservedWordsErrors.ReservedKeywords)
+                else if (_myReservedWords.Error == ReservedWordsErrors.KeyWords)
                 {
                     WPFHelpers.Dialogs.CustomMessageBox.Show(string.Format(ConfigSuite.Internationalization.StringTable.SaveFile_InvalidKeyWord, name),
                                 ConfigSuite.Internationalization.StringTable.Invalid_DocumentName, MessageBoxButton.OK, MessageBoxImage.Error);
                     e.Cancel = true;
                 }
-                else if (_myReservedWords.Error == ReservedWordsErrors.ReservedObjects)
+                else if (_myReservedWords.Error == ReservedWordsErrors.ObjectsName)
                 {
                     WPFHelpers.MockHelper.Mock.notification.Show(string.Format(ConfigSuite.Internationalization.StringTable.SaveFile_InvalidKeyWord_Object, name),
                                 ConfigSuite.Internationalization.StringTable.Invalid_DocumentName, MessageBoxButton.OK, MessageBoxImage.Error);
                     e.Cancel = true;
                 }
-                else if (_myReservedWords.Error == ReservedWordsErrors.ReservedGraphics)
+                else if (_myReservedWords.Error == ReservedWordsErrors.GraphicName)
                 {
                     WPFHelpers.Dialogs.CustomMessageBox.Show(System.Windows.Application.Current.MainWindow, string.Format(ConfigSuite.Internationalization.StringTable.SaveFile_InvalidKeyWord_Service, name, ConfigSuite.Internationalization.StringTable.SaveFile_InvalidKeyWord_GraphicName),
                                 ConfigSuite.Internationalization.StringTable.Invalid_DocumentName, MessageBoxButton.OK, MessageBoxImage.Error);
                     e.Cancel = true;
                 }
-                else if (_myReservedWords.Error == ReservedWordsErrors.ReservedServices)
+                else if (_myReservedWords.Error == ReservedWordsErrors.TriggerName)
                 {
                     WPFHelpers.Dialogs.CustomMessageBox.Show(System.Windows.Application.Current.MainWindow, string.Format(ConfigSuite.Internationalization.StringTable.SaveFile_InvalidKeyWord_Service, name, ConfigSuite.Internationalization.StringTable.SaveFile_InvalidKeyWord_TriggerName),
                                 ConfigSuite.Internationalization.StringTable.Invalid_DocumentName, MessageBoxButton.OK, MessageBoxImage.Error);

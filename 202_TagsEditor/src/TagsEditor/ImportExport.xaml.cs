@@ -124,7 +124,7 @@ namespace TagsEditor
             // The comparison is case-sensitive, so ".CSV" is rejected.
             if (ext != ".csv")
             {
-                Logger.Log(LogLevel.MessageSeverity.ERROR, StringTable.Import_Error_InvalidFormat);
+                Logger.Log(LogLevel.MessageSeverity.Error, StringTable.Import_Error_InvalidFormat);
                 DialogResult = true;
                 base.Close();
                 return;
@@ -145,7 +145,7 @@ namespace TagsEditor
                     string strError = string.Format(StringTable.Import_Error_InvalidType, tiMain.getInvalidTypesNames());
                         CustomMessageBox.Show(strError, StringTable.Error, MessageBoxButton.OK, MessageBoxImage.Error);
                         MessageData message = new MessageData(strError,_tm.Name);
-                        Logger.Log(LogLevel.MessageSeverity.ERROR, message);
+                        Logger.Log(LogLevel.MessageSeverity.Error, message);
                     DialogResult = true;
                     base.Close();
                     return;

@@ -585,12 +585,12 @@ namespace TagsEditor
 
                 if (!isValid || !isValidNumber)
                 {
-                    if (words.Error == ReservedWordsErrors.KeyWord)
+                    if (words.Error == ReservedWordsErrors.KeyWords)
                     {
                         CustomMessageBox.Show(System.Windows.Application.Current.MainWindow, string.Format(ConfigSuite.Internationalization.StringTable.SaveFile_InvalidKeyWord, name),
                             ConfigSuite.Internationalization.StringTable.Invalid_DocumentName, MessageBoxButton.OK, MessageBoxImage.Error);
                     }
-                    else if (words.Error == ReservedWordsErrors.GenericTypeError)
+                    else if (words.Error == ReservedWordsErrors.ObjectsName)
                     {
                         CustomMessageBox.Show(System.Windows.Application.Current.MainWindow, string.Format(ConfigSuite.Internationalization.StringTable.SaveFile_InvalidKeyWord_Object, name),
                             ConfigSuite.Internationalization.StringTable.Invalid_DocumentName, MessageBoxButton.OK, MessageBoxImage.Error);

@@ -71,7 +71,7 @@ namespace TagsEditor
                 if (ex is IOException)
                     CustomMessageBox.Show(ex.Message, StringTable.Import_ErrorMessage);
 
-                Kernel.Helpers.Logger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.ERROR, StringTable.Import_ErrorMessage + " " +
+                Kernel.Helpers.Logger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, StringTable.Import_ErrorMessage + " " +
                                                                             ex.Message);
             }
         }

@@ -46,7 +46,7 @@ namespace TagsEditor
                 if ((null != Owner.Document) && Owner.Document.Path != null)
                     if (Owner.Document.Path.Equals(Key) && File.Exists(Key))
                     {
-                        Logger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.INFO, new MessageData(string.Format(StringTable.TView_Reload_External, Owner.Document.Name), Owner.Document.Name));
+                        Logger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Info, new MessageData(string.Format(StringTable.TView_Reload_External, Owner.Document.Name), Owner.Document.Name));
                         // The manager is reloaded first so FillView gets the fresh data rather
                         // than the old tags.
                         Owner.document.ReloadManager();

@@ -105,7 +105,7 @@ namespace TagsEditor
 
             if (!ret)
             {
-                Log(LogLevel.MessageSeverity.WARNING, StringTable.ImportTag_WrongVerion);
+                Log(LogLevel.MessageSeverity.Warning, StringTable.ImportTag_WrongVerion);
             }
 
             return ret;
@@ -286,7 +286,7 @@ namespace TagsEditor
 
         private void LogError(string text)
         {
-            Log(LogLevel.MessageSeverity.WARNING, String.Format(StringTable.LogError_Message, LineNumber, text));
+            Log(LogLevel.MessageSeverity.Warning, String.Format(StringTable.LogError_Message, LineNumber, text));
         }
 
         private void ImportTags(ref IList<string> tagsImported)

@@ -88,8 +88,8 @@ namespace WebAppServerApi.Controllers
             {
                 string message = string.Format(ConfigSuite.Internationalization.StringTable.Trend_SaveConfig_Exception,
                     e.Message);
-                Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.MedSev,
-                    Kernel.Messages.RuntimeSource.CoreExts, message);
+                Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Warning,
+                    Kernel.Messages.RuntimeSource.System, message);
                 result = false;
             }
             return result;
@@ -115,8 +115,8 @@ namespace WebAppServerApi.Controllers
                 }
                 else
                 {
-                    Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.MedSev,
-                        Kernel.Messages.RuntimeSource.CoreExts, ConfigSuite.Internationalization.StringTable.Trend_LoadConfig_NoFile);
+                    Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Warning,
+                        Kernel.Messages.RuntimeSource.System, ConfigSuite.Internationalization.StringTable.Trend_LoadConfig_NoFile);
                 }
             }
             catch (Exception e)
@@ -124,8 +124,8 @@ namespace WebAppServerApi.Controllers
                 message = string.Format(ConfigSuite.Internationalization.StringTable.Trend_LoadConfig_Exception,
                     e.Message);
 
-                Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.MedSev,
-                    Kernel.Messages.RuntimeSource.CoreExts, message);
+                Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Warning,
+                    Kernel.Messages.RuntimeSource.System, message);
             }
             return "";
         }

@@ -58,7 +58,7 @@ namespace WebAppServerApi.Controllers {
             
             remainder = model.Result;
             if (model.B == 0) {
-                Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.General, ConfigSuite.Internationalization.StringTable.DivRem_InvalidValues);
+                Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.System, ConfigSuite.Internationalization.StringTable.DivRem_InvalidValues);
                 return "null";
             }
             else {

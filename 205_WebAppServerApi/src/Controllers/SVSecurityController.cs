@@ -87,7 +87,7 @@ namespace WebAppServerApi.Controllers
             }                
             
             err = Kernel.Security.SecurityHandler.Login(model.sUser, model.sPassword, model.DomainUser, model.DomainPassword, false);
-            if (err == ConfigSuite.Security.LoginError.NO_ERROR)
+            if (err == ConfigSuite.Security.LoginError.LoginOK)
             {
                 user = Kernel.Security.SecurityHandler.TryGetUser(model.sUser, null, null, true);
                 if (user == null)
@@ -100,7 +100,7 @@ namespace WebAppServerApi.Controllers
                 return (int)err;
             }
 
-            if (err == ConfigSuite.Security.LoginError.PASSWORD_EXPIRED)
+            if (err == ConfigSuite.Security.LoginError.PasswordExpired)
             {
                 return (int)err;
             }
@@ -391,7 +391,7 @@ namespace WebAppServerApi.Controllers
                 }
                 viewer.CurrentUser = Kernel.Security.SecurityHandler.DefaultUser;
                 viewer.ActivatedTime = System.DateTime.MinValue;
-                Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Information, Kernel.Messages.RuntimeSource.Security, string.Format(ConfigSuite.Internationalization.StringTable.SecurityHandler_LogoffLog, currentUser));
+                Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Info, Kernel.Messages.RuntimeSource.Security, string.Format(ConfigSuite.Internationalization.StringTable.SecurityHandler_LogoffLog, currentUser));
                 if (ConfigSuite.ProjectSettings.ProjectSettingsHandler.AuditEnabled)
                     Kernel.Helpers.AuditHelper.AuditLog(currentUser, "Logoff", "logoff", string.Empty);
             }

@@ -127,7 +127,7 @@ namespace WebAppServerApi.Controllers
                         if (!ret)
                         {
                             string msg = string.Format(StringTable.Security_CantCloseGraphic, viewer.CurrentUser?.Name, model.graphicName);
-                            Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Warning, RuntimeSource.WinService, msg);
+                            Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Warning, RuntimeSource.Service, msg);
                         }
                         return ret;
                     }
@@ -136,7 +136,7 @@ namespace WebAppServerApi.Controllers
             }
             catch (Exception exc)
             {
-                Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, RuntimeSource.WebServer, exc.Message);
+                Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, RuntimeSource.Web, exc.Message);
                 return false;
             }
         }
@@ -169,7 +169,7 @@ namespace WebAppServerApi.Controllers
                 if (!ret)
                 {
                     string msg = string.Format(StringTable.Security_CantOpenGraphic, viewer.CurrentUser.Name, graphicName);
-                    Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Warning, RuntimeSource.WinService, msg);
+                    Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Warning, RuntimeSource.Service, msg);
                     return (int)CanOpenGraphicResponse.False;
                 }
 

@@ -29,7 +29,7 @@ namespace WPFHelpers.Controls
                     case "TagString":
                     case "TagInteger":
                     case "TagDateTime":
-                        this.tagtype = AutoCompleteItemTypes.Tag.ToString();
+                        this.tagtype = AutoCompleteItemTypes.ITag.ToString();
                         break;
 
                     case "TagProperty":
@@ -38,13 +38,13 @@ namespace WPFHelpers.Controls
                         break;
 
                     case "TagManager":
-                        this.tagtype = AutoCompleteItemTypes.TagArray.ToString();
+                        this.tagtype = AutoCompleteItemTypes.TagManager.ToString();
                         break;
 
                     case "Vector1Dim":
                     case "Vector2Dim":
                     case "Vector3Dim":
-                        this.tagtype = AutoCompleteItemTypes.TagProperty.ToString();
+                        this.tagtype = AutoCompleteItemTypes.Vector.ToString();
                         break;
                 }
             }
@@ -79,16 +79,16 @@ namespace WPFHelpers.Controls
         }
 
         /// <summary>
-        /// A TagArray kind gets "." so member completion can follow, and a TagProperty kind gets
+        /// A TagManager kind gets "." so member completion can follow, and a Vector kind gets
         /// "[" for indexing; any other kind inserts the bare name.
         /// </summary>
         public string FullName { get
             {
                 if (tagtype != null)
                 {
-                    if (tagtype.Equals(AutoCompleteItemTypes.TagArray.ToString()))
+                    if (tagtype.Equals(AutoCompleteItemTypes.TagManager.ToString()))
                         return name + ".";
-                    else if (tagtype.Equals(AutoCompleteItemTypes.TagProperty.ToString()))
+                    else if (tagtype.Equals(AutoCompleteItemTypes.Vector.ToString()))
                         return name + "[";
                 }
 
@@ -102,9 +102,9 @@ namespace WPFHelpers.Controls
             {
                 // Unlike FullName, the bracket is only added when the caller asks for it, and the
                 // InsertBracketInVectors property is not consulted.
-                if (tagtype.Equals(AutoCompleteItemTypes.TagProperty.ToString()) & InsertBracketInVectors)
+                if (tagtype.Equals(AutoCompleteItemTypes.Vector.ToString()) & InsertBracketInVectors)
                     return name + "[";
-                else if (tagtype.Equals(AutoCompleteItemTypes.TagArray.ToString()))
+                else if (tagtype.Equals(AutoCompleteItemTypes.TagManager.ToString()))
                     return name + ".";
                 else
                     return name;

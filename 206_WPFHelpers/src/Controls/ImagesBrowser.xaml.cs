@@ -481,7 +481,7 @@ namespace WPFHelpers.Controls
                     }
                     catch
                     {
-                        Kernel.Helpers.Logger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.critical, e.ToString());
+                        Kernel.Helpers.Logger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.CriticalError, e.ToString());
                         return;
                     }
                 }

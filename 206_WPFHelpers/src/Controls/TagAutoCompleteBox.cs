@@ -226,7 +226,7 @@ namespace WPFHelpers.Controls
                 // The control named "pacGExpr" is coloured red but does not log a warning.
                 if (this.Name != "pacGExpr")
                 {
-                    Logger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.WARN, string.Format(ConfigSuite.Internationalization.StringTable.TagAutoCompleteBoxInvalidTag, extra));
+                    Logger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Warning, string.Format(ConfigSuite.Internationalization.StringTable.TagAutoCompleteBoxInvalidTag, extra));
                 }
                 TextBox.Focus();
             }

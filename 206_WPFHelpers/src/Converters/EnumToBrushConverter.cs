@@ -23,9 +23,9 @@ namespace WPFHelpers.Converters
             // itself; a null value throws.
             if (RedundancyHelper.StatusOfRedundancy.Stopped.ToString() == value.ToString())
                 return Brushes.Red;
-            if (RedundancyHelper.StatusOfRedundancy.Starting.ToString() == value.ToString())
+            if (RedundancyHelper.StatusOfRedundancy.Waiting.ToString() == value.ToString())
                 return Brushes.Yellow;
-            if (RedundancyHelper.StatusOfRedundancy.Warning.ToString() == value.ToString())
+            if (RedundancyHelper.StatusOfRedundancy.Waiting.ToString() == value.ToString())
                 return Brushes.Orange;
             // Any status not listed above, including unknown strings, falls through to green.
             return Brushes.Green;

@@ -228,7 +228,7 @@ namespace WPFHelpers.Dialogs
 				{
 					base.DialogResult = false;
 					string message = string.Format(StringTable.Security_Logout_EsignTires, SecurityHandler.CurrentUser.Name);
-					RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Information, RuntimeSource.ESign, message);
+					RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Info, RuntimeSource.Security, message);
 					SecurityHandler.logoff(StringTable.Audit_Logout_ESignTries, true);
 				}
 				return;
@@ -238,14 +238,14 @@ namespace WPFHelpers.Dialogs
 				domainUser = comboDomain.SelectedValue.ToString();
 			}
 			LoginResult = SecurityHandler.Login(login, pbPassword.Password, domainUser, domainPassword, true);
-			if (LoginResult == LoginError.None)
+			if (LoginResult == LoginError.LoginOK)
 			{
 				base.DialogResult = true;
 				return;
 			}
 			// Any failure other than an expired or must-change password ends here; only those two
 			// go on to the password change below.
-			if (LoginResult != LoginError.ExpiredPassword && LoginResult != LoginError.MustChangePassword)
+			if (LoginResult != LoginError.PasswordExpired && LoginResult != LoginError.UserMustChangePassword)
 			{
 				CustomMessageBox.Show(this, StringTable.Login_Failed, StringTable.Warning);
 				if (!SecurityHelper.CheckBlockLoginTries(SecurityHandler.FailedLoginAttempts))
@@ -289,7 +289,7 @@ namespace WPFHelpers.Dialogs
 				return;
 			}
 			LoginResult = SecurityHandler.Login(login, password, domainUser, domainPassword, true);
-			if (LoginResult == LoginError.None)
+			if (LoginResult == LoginError.LoginOK)
 			{
 				base.DialogResult = true;
 			}
@@ -298,7 +298,7 @@ namespace WPFHelpers.Dialogs
 		private void CancelButton_Click(object sender, RoutedEventArgs e)
 		{
 			// Marks the result as cancelled so callers can tell it from a failed sign-in.
-			LoginResult = LoginError.Cancelled;
+			LoginResult = LoginError.Cancel;
 			base.DialogResult = false;
 			base.Close();
 		}

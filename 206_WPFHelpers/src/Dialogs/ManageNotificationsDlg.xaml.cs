@@ -40,7 +40,7 @@ namespace WPFHelpers.Dialogs
             // Check the type of notification list to be displayed.
             switch (notificationType)
             {
-                case Kernel.Helpers.NotitificationsTypes.email:
+                case Kernel.Helpers.NotitificationsTypes.Email:
                     // Add a title to the email setting window.
                     Title = Internationalization.StringTable.AppCommands_ManageEmails_Title;
                     // E-mail notifications configuration list.
@@ -61,7 +61,7 @@ namespace WPFHelpers.Dialogs
                     gWhatsApp.Visibility = Visibility.Hidden;
 
                     break;
-                case Kernel.Helpers.NotitificationsTypes.whatsApp:
+                case Kernel.Helpers.NotitificationsTypes.WhatsApp:
                     // Add a title to the Whatsapp setting window.
                     Title = Internationalization.StringTable.AppCommands_ManageWhatsapp_Title;
                     // Whatsapp configuration notifications list.
@@ -119,10 +119,10 @@ namespace WPFHelpers.Dialogs
             // Check the type of notification list to be displayed.
             switch (notificationType)
             {
-                case Kernel.Helpers.NotitificationsTypes.email:
+                case Kernel.Helpers.NotitificationsTypes.Email:
                     ManageEmail(email);
                     break;
-                case Kernel.Helpers.NotitificationsTypes.whatsApp:
+                case Kernel.Helpers.NotitificationsTypes.WhatsApp:
                     ManageWhastApp(wtsApp);
                     break;
                 default:
@@ -140,10 +140,10 @@ namespace WPFHelpers.Dialogs
             string strMessage = "";
             switch (notificationType)
             {
-                case Kernel.Helpers.NotitificationsTypes.email:
+                case Kernel.Helpers.NotitificationsTypes.Email:
                     strMessage = Internationalization.StringTable.Email_ConfirmDelete;
                     break;
-                case Kernel.Helpers.NotitificationsTypes.whatsApp:
+                case Kernel.Helpers.NotitificationsTypes.WhatsApp:
                     strMessage = Internationalization.StringTable.WhatsApp_ConfirmDelete;
                     break;
                 default:
@@ -163,7 +163,7 @@ namespace WPFHelpers.Dialogs
             // Check the type of notification list to be displayed.
             switch (notificationType)
             {
-                case Kernel.Helpers.NotitificationsTypes.email:
+                case Kernel.Helpers.NotitificationsTypes.Email:
                     if (email is not null)
                     {
                         emails.Remove(email);
@@ -176,7 +176,7 @@ namespace WPFHelpers.Dialogs
                         }
                     }
                     break;
-                case Kernel.Helpers.NotitificationsTypes.whatsApp:
+                case Kernel.Helpers.NotitificationsTypes.WhatsApp:
                     if (whatsApp is not null)
                     {
                         whatsApps.Remove(whatsApp);
@@ -218,13 +218,13 @@ namespace WPFHelpers.Dialogs
             // Check the type of notification list to be displayed.
             switch (notificationType)
             {
-                case Kernel.Helpers.NotitificationsTypes.email:
+                case Kernel.Helpers.NotitificationsTypes.Email:
                     if (email is null) return;
 
                     ManageEmail(email);
 
                     break;
-                case Kernel.Helpers.NotitificationsTypes.whatsApp:
+                case Kernel.Helpers.NotitificationsTypes.WhatsApp:
                     if (whatsApp is null) return;
                     ManageWhastApp(whatsApp);
                     break;
@@ -341,7 +341,7 @@ namespace WPFHelpers.Dialogs
             // Check the type of notification list to be displayed.
             switch (notificationType)
             {
-                case Kernel.Helpers.NotitificationsTypes.email:
+                case Kernel.Helpers.NotitificationsTypes.Email:
                      // Nothing selected, or a removed entry, gives null here, and that leads to
                      // the clearing block.
                      email = lbItens.SelectedItem as EmailSetting;       
@@ -373,7 +373,7 @@ namespace WPFHelpers.Dialogs
                     // Return skips the clearing block below. A null selection breaks out of the
                     // switch and ends in that block.
                     return;
-                case Kernel.Helpers.NotitificationsTypes.whatsApp:
+                case Kernel.Helpers.NotitificationsTypes.WhatsApp:
                     whatsApp = lbItens.SelectedItem as WhatsAppSetting;
 
                     if (whatsApp is null)
@@ -446,12 +446,12 @@ namespace WPFHelpers.Dialogs
             // Check the type of notification list to be displayed.
             switch (notificationType)
             {
-                case Kernel.Helpers.NotitificationsTypes.email:
+                case Kernel.Helpers.NotitificationsTypes.Email:
                     // Saved as a new List, so clearing the collection in Dispose does not empty
                     // the saved settings.
                     ProjectSettingsHandler.Emails = new List<EmailSetting>(emails);
                     break;
-                case Kernel.Helpers.NotitificationsTypes.whatsApp:
+                case Kernel.Helpers.NotitificationsTypes.WhatsApp:
                     ProjectSettingsHandler.WhatsApps = new List<WhatsAppSetting>(whatsApps);
                     break;
                 default:
@@ -493,12 +493,12 @@ namespace WPFHelpers.Dialogs
                 
                     switch (notificationType)
                     {
-                        case Kernel.Helpers.NotitificationsTypes.email:
+                        case Kernel.Helpers.NotitificationsTypes.Email:
                             // The list is saved as a copy, as in btOk_Click, so Dispose cannot
                             // clear it.
                             ProjectSettingsHandler.Emails = new List<EmailSetting>(emails);
                             break;
-                        case Kernel.Helpers.NotitificationsTypes.whatsApp:
+                        case Kernel.Helpers.NotitificationsTypes.WhatsApp:
                             ProjectSettingsHandler.WhatsApps = new List<WhatsAppSetting>(whatsApps);
                             break;
                         default:

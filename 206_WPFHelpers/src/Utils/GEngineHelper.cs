@@ -78,7 +78,7 @@ namespace WPFHelpers.Utils
                     {
                         DicOpenActionsToExecute.Clear();
                         listActionsToIgnore.Clear();
-                        RuntimeLogger.Log(LogLevel.MessageSeverity.INTERNAL, new MessageData(String.Format(StringTable.MsgError_GraphicDllDoesntExist, listNoGraphicDLLs[i], NetworkHelper.LocalMachineName, NetworkHelper.LocalIPAddress, RuntimeConfiguration.Program.RemotePort), listNoGraphicDLLs[i]));
+                        RuntimeLogger.Log(LogLevel.MessageSeverity.Debug, new MessageData(String.Format(StringTable.MsgError_GraphicDllDoesntExist, listNoGraphicDLLs[i], NetworkHelper.LocalMachineName, NetworkHelper.LocalIPAddress, RuntimeConfiguration.Program.RemotePort), listNoGraphicDLLs[i]));
                     }
                 }
                 else
@@ -115,7 +115,7 @@ namespace WPFHelpers.Utils
                             DicOpenActionsToExecute.Clear();
                             listActionsToIgnore.Clear();
 
-                            RuntimeLogger.Log(LogLevel.MessageSeverity.INTERNAL, new MessageData(String.Format(StringTable.MsgError_GraphicDllDoesntExist, sActionwithError, NetworkHelper.LocalMachineName, NetworkHelper.LocalIPAddress, RuntimeConfiguration.Program.RemotePort), sActionwithError, ex));
+                            RuntimeLogger.Log(LogLevel.MessageSeverity.Debug, new MessageData(String.Format(StringTable.MsgError_GraphicDllDoesntExist, sActionwithError, NetworkHelper.LocalMachineName, NetworkHelper.LocalIPAddress, RuntimeConfiguration.Program.RemotePort), sActionwithError, ex));
                         }
                     }
                 }

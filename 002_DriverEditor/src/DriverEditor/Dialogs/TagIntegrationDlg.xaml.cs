@@ -526,7 +526,7 @@ namespace DriverEditor.Dialogs
             }
             catch (Exception e)
             {
-                Kernel.Helpers.Logger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Critical, e);
+                Kernel.Helpers.Logger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.CriticalError, e);
             }
 
             // Disconnect

@@ -42,7 +42,7 @@ namespace App.GroupingWrappers
             // group unchanged.
             set
             {
-                RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.Script, ConfigSuite.Internationalization.StringTable.Description_Set_Grouping);
+                RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.FunctionLibrary, ConfigSuite.Internationalization.StringTable.Description_Set_Grouping);
             }
         }
 
@@ -61,7 +61,7 @@ namespace App.GroupingWrappers
             }
             set
             {
-                RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.Script, ConfigSuite.Internationalization.StringTable.Description_Set_Grouping);
+                RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.FunctionLibrary, ConfigSuite.Internationalization.StringTable.Description_Set_Grouping);
             }
         }
 

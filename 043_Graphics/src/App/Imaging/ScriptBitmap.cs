@@ -48,7 +48,7 @@ namespace App.Imaging
                     if (bitmap_.Source.IsDynamic.Value)
                     {
                         string s = string.Format(StringTable.GBitmap_Error_ImageIsDynamic, itemName, "Source");
-                        RuntimeLogger.Log(LogLevel.MessageSeverity.error, RuntimeSource.Application, s);
+                        RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, s);
                         return;
                     }
                     string imgLibraryPath = Paths.ImagesPath;
@@ -61,7 +61,7 @@ namespace App.Imaging
                         if (!srcFilePath.Contains(imgLibraryPath))
                         {
                             string s = string.Format(StringTable.GBitmap_Error_ImageLibraryNotFound, srcFilePath);
-                            RuntimeLogger.Log(LogLevel.MessageSeverity.error, RuntimeSource.Application, s);
+                            RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, s);
                             return;
                         }
                         source = srcFilePath;
@@ -86,7 +86,7 @@ namespace App.Imaging
                     if (srcFilePath.ToUpper() == currentSource.ToUpper())
                     {
                         string s = string.Format(StringTable.GBitmap_Error_ImageAlreadyDefined, itemName, currentSource);
-                        RuntimeLogger.Log(LogLevel.MessageSeverity.error, RuntimeSource.Application, s);
+                        RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, s);
                         return;
                     }
                     var extensions = new List<string>() { ".BMP", ".GIF", ".ICO", ".JPG", ".JPEG", ".JPE", ".JFIF", ".PNG", ".TIF", ".TIFF" };
@@ -95,13 +95,13 @@ namespace App.Imaging
                     if (!extensions.Contains(Path.GetExtension(source).ToUpper()))
                     {
                         string s = string.Format(StringTable.GBitmap_Error_InvalidExtension, source);
-                        RuntimeLogger.Log(LogLevel.MessageSeverity.error, RuntimeSource.Application, s);
+                        RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, s);
                         return;
                     }
                     if (!File.Exists(source))
                     {
                         string s = string.Format(StringTable.GBitmap_Error_ImageNotExist, source);
-                        RuntimeLogger.Log(LogLevel.MessageSeverity.error, RuntimeSource.Application, s);
+                        RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, s);
                         return;
                     }
                     // Stored only after every check passes; any failed check logs an error and
@@ -113,7 +113,7 @@ namespace App.Imaging
                     // Errors are logged, not thrown, so a failing script assignment never stops
                     // the script.
                     string s = string.Format(StringTable.GBitmap_Error_ExceptionInSetAccessor, "Source", ex);
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.error, RuntimeSource.Application, s);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, s);
                 }
             }
         }

@@ -118,7 +118,7 @@ public partial class GAlarm : AbstractGObjectWithoutAction, ICloneable, IEventHa
                         TagDateAlarm = "EndDate";
                     }
 
-                    RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Info, RuntimeSource.Alarms, string.Format(StringTable.InfoAlarm, Name.Text, TagDateAlarm));
+                    RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Info, RuntimeSource.Alarm, string.Format(StringTable.InfoAlarm, Name.Text, TagDateAlarm));
 
                     return true;
                 }

@@ -140,7 +140,7 @@ namespace Graphics.Objects
             // A row with no entry in valueTable is only logged; the view is refreshed only for
             // known rows.
             if (valueTable[dataRow] == null)
-               RuntimeLogger.Log(MessageSeverity.Warn, RuntimeSource.GraphicsRuntime, "Hash table key not found for the selected Row");
+               RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.Graphics, "Hash table key not found for the selected Row");
 
             else
             {
@@ -149,7 +149,7 @@ namespace Graphics.Objects
          }
          catch (Exception ex)
          {
-            RuntimeLogger.Log(MessageSeverity.Job, RuntimeSource.GraphicsRuntime, ex.Message, ex);
+            RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.Graphics, ex.Message, ex);
          }
       }
 

@@ -227,7 +227,7 @@ $"\t\t\t\tdocument.getElementById('{tableName}').title = {Kernel.Helpers.Languag
             }
             else
             {
-                Kernel.Helpers.RuntimeLogger.Log(LogLevel.MessageSeverity.Information, Kernel.Messages.RuntimeSource.AlarmSystem, StringTable.ClearEvents_TypeError);
+                Kernel.Helpers.RuntimeLogger.Log(LogLevel.MessageSeverity.Info, Kernel.Messages.RuntimeSource.Alarm, StringTable.ClearEvents_TypeError);
             }
         }
 

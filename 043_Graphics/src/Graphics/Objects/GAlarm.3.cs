@@ -362,7 +362,7 @@ namespace Graphics.Objects
                     if (isForward)
                     {
                         RuntimeLogger.Log(
-                            LogLevel.MessageSeverity.Information,
+                            LogLevel.MessageSeverity.Info,
                             RuntimeSource.Alarm,
                             string.Format(ConfigSuite.Internationalization.StringTable.Alarm_IsForwardDisabled, this.Name.Text));
                     }

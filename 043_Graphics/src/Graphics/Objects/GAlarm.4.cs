@@ -44,7 +44,7 @@ namespace Graphics.Objects
         {
             if (TimeSpan.TryParse(period, out TimeSpan periodTimeSpan) == false)
             {
-                RuntimeLogger.Log(LogLevel.MessageSeverity.High, RuntimeSource.ScriptingEngine, StringTable.AlarmDateError);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.CriticalError, RuntimeSource.Graphics, StringTable.AlarmDateError);
                 return;
             }
 
@@ -95,7 +95,7 @@ namespace Graphics.Objects
             // The date is valid but the period text is not, so the window is left unchanged.
             if (periodTimeSpan == null)
             {
-                RuntimeLogger.Log(LogLevel.MessageSeverity.High, RuntimeSource.ScriptingEngine, StringTable.AlarmDateError);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.CriticalError, RuntimeSource.Graphics, StringTable.AlarmDateError);
                 return;
             }
 
@@ -145,7 +145,7 @@ namespace Graphics.Objects
             else
             {
                 alarmConfiguration.AlarmDates.IsForward = false;
-                RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.ScriptingEngine, StringTable.Alarm_IsForwardDisabled);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.Graphics, StringTable.Alarm_IsForwardDisabled);
             }
 
             // The reset runs after both direction flags are settled, including a forced IsForward
@@ -157,7 +157,7 @@ namespace Graphics.Objects
         {
             if (TimeSpan.TryParse(period, out TimeSpan periodTimeSpan) == false)
             {
-                RuntimeLogger.Log(LogLevel.MessageSeverity.High, RuntimeSource.ScriptingEngine, StringTable.AlarmDateError);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.CriticalError, RuntimeSource.Graphics, StringTable.AlarmDateError);
                 return;
             }
 
@@ -204,7 +204,7 @@ namespace Graphics.Objects
 
             if (periodTimeSpan == null)
             {
-                RuntimeLogger.Log(LogLevel.MessageSeverity.High, RuntimeSource.ScriptingEngine, StringTable.AlarmDateError);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.CriticalError, RuntimeSource.Graphics, StringTable.AlarmDateError);
                 return;
             }
 

@@ -189,7 +189,7 @@ namespace Graphics.Objects
             {
                 // Any failure during loading is logged at debug level only; the date correction
                 // below still runs.
-                RuntimeLogger.Log(LogLevel.MessageSeverity.Debug, RuntimeSource.General, ex.Message, ex);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Debug, RuntimeSource.System, ex.Message, ex);
             }
 
             if (ConfigSuite.RuntimeConfiguration.Program.IsRuntime && alarmDates != null)

@@ -179,7 +179,7 @@ namespace Graphics.Objects
                                 else
                                 {
                                     _DescriptionLog = string.Format(StringTable.GButton_TargetNotFound, ButtonAction.ActionTarget.SelectedValue, Name.Text);
-                                    Logger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.WARNING, _DescriptionLog);
+                                    Logger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Warning, _DescriptionLog);
                                 }
                             }
                         }

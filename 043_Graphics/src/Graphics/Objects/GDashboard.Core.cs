@@ -393,7 +393,7 @@ namespace Graphics.Objects
             }
             catch (Exception ex)
             {
-                Logger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.error, ex);
+                Logger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, ex);
             }
         }
 

@@ -292,7 +292,7 @@ namespace Graphics.Objects
             if (contentControl == null)
                 return;
             string message = string.Format(StringTable.GroupScreen_Error_Display, screenName, path);
-            RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Warning, RuntimeSource.GraphEngine, message);
+            RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Warning, RuntimeSource.Graphics, message);
             contentControl.Content = new TextBlock
             {
                 Text = message,
@@ -362,7 +362,7 @@ namespace Graphics.Objects
             }
             catch (Exception ex)
             {
-                Logger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.error, ex);
+                Logger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, ex);
             }
             lock (initialScreensByScreen)
                 initialScreensByScreen[key] = screens;

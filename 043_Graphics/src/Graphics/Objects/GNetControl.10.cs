@@ -112,7 +112,7 @@ namespace Graphics.Objects
                 }
                 catch (Exception ex)
                 {
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.Engine, ex);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.System, ex);
                 }
             }
         }

@@ -142,7 +142,7 @@ namespace Graphics.Objects
                     // Reflection wraps setter failures, so the inner message is logged when
                     // present.
                     string message = e.InnerException != null ? e.InnerException.Message : e.Message;
-                    RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, RuntimeSource.EQUIPMENT, message);
+                    RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, RuntimeSource.Graphics, message);
                 }
 
                 return;

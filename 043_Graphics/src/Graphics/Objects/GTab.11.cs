@@ -45,7 +45,7 @@ namespace Graphics.Objects
                 // logged as a fatal error and the loop moves on.
                 if (doc == null)
                 {
-                    Logger.Log(LogLevel.MessageSeverity.FATAL_ERROR, new MessageData(string.Format(StringTable.GTab_ChildSaveHTMLError, childName), ParentDocument.FullNameDocument, GetEditorReference()));
+                    Logger.Log(LogLevel.MessageSeverity.CriticalError, new MessageData(string.Format(StringTable.GTab_ChildSaveHTMLError, childName), ParentDocument.FullNameDocument, GetEditorReference()));
                     continue;
                 }
 

@@ -118,7 +118,7 @@ namespace Graphics.Objects
                             string messageStr1 = string.Format(StringTable.Trend_Error_Parse_InitialDate, Name.Text, initialDate.ToLongDateString());
                             MessageData message1 = new MessageData(messageStr1, ParentDocument != null ? ParentDocument.Name : "",
                                 new GraphicEditorReference());
-                            RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.warning, message1);
+                            RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Warning, message1);
                         }
                     }
                 }
@@ -165,7 +165,7 @@ namespace Graphics.Objects
                             string messageStr1 = string.Format(StringTable.Trend_Error_Parse_EndDate, Name.Text, initialDate.ToLongDateString());
                             MessageData message1 = new MessageData(messageStr1, ParentDocument != null ? ParentDocument.Name : "",
                                 new GraphicEditorReference());
-                            RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.warning, message1);
+                            RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Warning, message1);
                         }
                     }
                 }

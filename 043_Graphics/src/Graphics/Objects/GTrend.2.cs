@@ -155,14 +155,14 @@ public partial class GTrend
         // back to 0 so the pen is still created.
         if (lineStyle < 0 || lineStyle > 4)
         {
-            RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Plotter, string.Format(StringTable.Trend_InvalidParameterCreate, StringTable.Trend_LineStyleParameter, tagName));
+            RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.History, string.Format(StringTable.Trend_InvalidParameterCreate, StringTable.Trend_LineStyleParameter, tagName));
             lineStyle = 0;
         }
 
         // Valid marker indexes are 0 to 2; out-of-range values are logged and reset to 0.
         if (marker < 0 || marker > 2)
         {
-            RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Plotter, string.Format(StringTable.Trend_InvalidParameterCreate, StringTable.Trend_MarkerParameter, tagName));
+            RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.History, string.Format(StringTable.Trend_InvalidParameterCreate, StringTable.Trend_MarkerParameter, tagName));
             marker = 0;
         }
 
@@ -171,7 +171,7 @@ public partial class GTrend
         if (spcDevSigma < 1 || spcDevSigma > 3)
         {
             if (showSpcDev)
-                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Plotter, string.Format(StringTable.Trend_InvalidParameterCreate, StringTable.Trend_SpcSigmaDeviationParameter, tagName));
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.History, string.Format(StringTable.Trend_InvalidParameterCreate, StringTable.Trend_SpcSigmaDeviationParameter, tagName));
             spcDevSigma = 2;
         }
 
@@ -209,7 +209,7 @@ public partial class GTrend
 
         // An unparsable color string throws from ConvertFromString; the pen is logged and drawn in
         // black instead of aborting the call.
-        try { p.PenColor = new BrushConverter().ConvertFromString(penColor) as SolidColorBrush; } catch (Exception) { RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Plotter, string.Format(StringTable.Trend_InvalidParameterCreate, StringTable.Trend_PenColorParameter, tagName)); p.PenColor = new BrushConverter().ConvertFromString("Black") as SolidColorBrush; }
+        try { p.PenColor = new BrushConverter().ConvertFromString(penColor) as SolidColorBrush; } catch (Exception) { RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.History, string.Format(StringTable.Trend_InvalidParameterCreate, StringTable.Trend_PenColorParameter, tagName)); p.PenColor = new BrushConverter().ConvertFromString("Black") as SolidColorBrush; }
 
         // Once the control is loaded the pen is handed over at once and marked initialized. Before
         // that it is only queued in the dictionary below, keyed by the pen, with an empty inner

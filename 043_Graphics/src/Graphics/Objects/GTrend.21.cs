@@ -100,7 +100,7 @@ namespace Graphics.Objects
 									case 'p':
 										if (key == "penColor" && !suiteTrend.trendObject.PenColor(penKey, prop.Value))
 										{
-											RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.GTrend, string.Format(StringTable.Trend_InvalidParameter, StringTable.Trend_PenColorParameter, penKey.Tag));
+											RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.History, string.Format(StringTable.Trend_InvalidParameter, StringTable.Trend_PenColorParameter, penKey.Tag));
 										}
 										continue;
 									default:

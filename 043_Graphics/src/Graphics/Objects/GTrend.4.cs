@@ -251,14 +251,14 @@ namespace Graphics.Objects
 				// and return 0, so callers cannot tell a real value of 0 from an unconfigured
 				// line.
 				log = string.Format(StringTable.Pen_SPC_NotConfigured, tagName, StringTable.SPC_Min);
-				RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.Trend, log);
+				RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.History, log);
 				return 0;
 			}
 
 			if (pen.SPC_Min == false)
 			{
 				log = string.Format(StringTable.Pen_SPC_NotConfigured, tagName, StringTable.SPC_Min);
-				RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.Trend, log);
+				RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.History, log);
 				return 0;
 			}
 
@@ -277,14 +277,14 @@ namespace Graphics.Objects
 			if (pen == null)
 			{
 				log = string.Format(StringTable.Pen_SPC_NotConfigured, tagName, StringTable.SPC_Max);
-				RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.Trend, log);
+				RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.History, log);
 				return 0;
 			}
 
 			if (pen.SPC_Max == false)
 			{
 				log = string.Format(StringTable.Pen_SPC_NotConfigured, tagName, StringTable.SPC_Max);
-				RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.Trend, log);
+				RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.History, log);
 				return 0;
 			}
 
@@ -303,14 +303,14 @@ namespace Graphics.Objects
 			if (pen == null)
 			{
 				log = string.Format(StringTable.Pen_SPC_NotConfigured, tagName, StringTable.SPC_Average);
-				RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.Trend, log);
+				RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.History, log);
 				return 0;
 			}
 
 			if (pen.SPC_Average == false)
 			{
 				log = string.Format(StringTable.Pen_SPC_NotConfigured, tagName, StringTable.SPC_Average);
-				RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.Trend, log);
+				RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.History, log);
 				return 0;
 			}
 
@@ -329,14 +329,14 @@ namespace Graphics.Objects
 			if (pen == null)
 			{
 				log = string.Format(StringTable.Pen_SPC_NotConfigured, tagName, StringTable.SPC_StandardDeviation);
-				RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.Trend, log);
+				RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.History, log);
 				return 0;
 			}
 
 			if (pen.SPC_StandardDeviation == false)
 			{
 				log = string.Format(StringTable.Pen_SPC_NotConfigured, tagName, StringTable.SPC_StandardDeviation);
-				RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.Trend, log);
+				RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.History, log);
 				return 0;
 			}
 
@@ -357,14 +357,14 @@ namespace Graphics.Objects
 				// The positive band is gated by the shared standard deviation flag, as both bands
 				// are enabled together.
 				log = string.Format(StringTable.Pen_SPC_NotConfigured, tagName, StringTable.SPC_StandardDeviation);
-				RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.Trend, log);
+				RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.History, log);
 				return 0;
 			}
 
 			if (pen.SPC_StandardDeviation == false)
 			{
 				log = string.Format(StringTable.Pen_SPC_NotConfigured, tagName, StringTable.SPC_StandardDeviation);
-				RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.Trend, log);
+				RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.History, log);
 				return 0;
 			}
 
@@ -385,14 +385,14 @@ namespace Graphics.Objects
 				// The negative band is gated by the same standard deviation flag as the positive
 				// band.
 				log = string.Format(StringTable.Pen_SPC_NotConfigured, tagName, StringTable.SPC_StandardDeviation);
-				RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.Trend, log);
+				RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.History, log);
 				return 0;
 			}
 
 			if (pen.SPC_StandardDeviation == false)
 			{
 				log = string.Format(StringTable.Pen_SPC_NotConfigured, tagName, StringTable.SPC_StandardDeviation);
-				RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.Trend, log);
+				RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.History, log);
 				return 0;
 			}
 

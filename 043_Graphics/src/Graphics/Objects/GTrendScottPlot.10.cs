@@ -25,7 +25,7 @@ namespace Graphics.Objects
             {
                 // A missing pen and a missing trend object both log the same "no pen" error and
                 // return 0, so callers can't tell a zero statistic from a failed lookup.
-                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Configuration, string.Format(StringTable.Trend_Function_Error_NoPen, tagName)); 
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, string.Format(StringTable.Trend_Function_Error_NoPen, tagName)); 
                 return 0;
             }
             var values = trendObject.GetSPCValues(pena, onlyDisplayedData);

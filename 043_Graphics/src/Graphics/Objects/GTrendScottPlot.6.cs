@@ -133,7 +133,7 @@ namespace Graphics.Objects
             // lookup, so an out-of-range value is logged even when the tag does not exist.
             if (lineStyle < 0 || lineStyle > 4)
             {
-                RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.Trend,
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.History,
                     string.Format(StringTable.Trend_InvalidParameter, StringTable.Trend_LineStyleParameter, tagName));
                 return;
             }
@@ -271,7 +271,7 @@ namespace Graphics.Objects
             }
             catch (Exception)
             {
-                RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.Trend,
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.History,
             string.Format(StringTable.Trend_InvalidParameter, StringTable.Trend_PenColorParameter, tagName));
             }
         }

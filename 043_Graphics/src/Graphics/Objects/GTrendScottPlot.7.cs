@@ -89,7 +89,7 @@ namespace Graphics.Objects
             // name.
             if (marker > 2 || marker < 0)
             {
-                RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.ERROR, RuntimeSource.GRAPHICS, string.Format(StringTable.Trend_InvalidParameter, StringTable.Trend_MarkerParameter, tagName));
+                RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, RuntimeSource.Graphics, string.Format(StringTable.Trend_InvalidParameter, StringTable.Trend_MarkerParameter, tagName));
                 return;
             }
             if (trendObject != null && !string.IsNullOrEmpty(tagName))

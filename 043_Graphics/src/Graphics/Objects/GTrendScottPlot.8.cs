@@ -166,7 +166,7 @@ namespace Graphics.Objects
             // The sigma count returns -1 instead of 0 to mark "not configured". The warning is
             // logged both when no pen matches and when standard deviation is off for it.
             string msg = string.Format(StringTable.Pen_SPC_NotConfigured, tagName, StringTable.SPC_StandardDeviation);
-            RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.GDynamic_StackTrend, msg);
+            RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.History, msg);
             return -1;
         }
         /// <summary>
@@ -185,7 +185,7 @@ namespace Graphics.Objects
             // A return of 0 cannot be told apart from a configured limit of 0. Callers should
             // check HasPenSPCMin first. A warning is logged on every call that falls through here.
             string msg = string.Format(StringTable.Pen_SPC_NotConfigured, tagName, StringTable.SPC_Min);
-            RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.GDynamic_StackTrend, msg);
+            RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.History, msg);
             return 0;
         }
         /// <summary>
@@ -204,7 +204,7 @@ namespace Graphics.Objects
             // As with the minimum, 0 here also means "not configured". Use HasPenSPCMax to tell
             // the cases apart.
             string msg = string.Format(StringTable.Pen_SPC_NotConfigured, tagName, StringTable.SPC_Max);
-            RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.GDynamic_StackTrend, msg);
+            RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.History, msg);
             return 0;
         }
         /// <summary>
@@ -223,7 +223,7 @@ namespace Graphics.Objects
             // As with the minimum, 0 here also means "not configured". Use HasPenSPCAvg to tell
             // the cases apart.
             string msg = string.Format(StringTable.Pen_SPC_NotConfigured, tagName, StringTable.SPC_Average);
-            RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.GDynamic_StackTrend, msg);
+            RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.History, msg);
             return 0;
         }
         /// <summary>
@@ -240,7 +240,7 @@ namespace Graphics.Objects
                 }
             }
             string msg = string.Format(StringTable.Pen_SPC_NotConfigured, tagName, StringTable.SPC_StandardDeviation);
-            RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.GDynamic_StackTrend, msg);
+            RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.History, msg);
             return 0;
         }
         /// <summary>
@@ -259,7 +259,7 @@ namespace Graphics.Objects
                 }
             }
             string msg = string.Format(StringTable.Pen_SPC_NotConfigured, tagName, StringTable.SPC_StandardDeviation);
-            RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.GDynamic_StackTrend, msg);
+            RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.History, msg);
             return 0;
         }
         /// <summary>
@@ -279,7 +279,7 @@ namespace Graphics.Objects
                 }
             }
             msg = string.Format(StringTable.Pen_SPC_NotConfigured, tagName, StringTable.SPC_StandardDeviation);
-            RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.GDynamic_StackTrend, msg);
+            RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.History, msg);
             return 0;
         }
     }

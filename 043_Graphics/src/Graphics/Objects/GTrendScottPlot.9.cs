@@ -510,7 +510,7 @@ namespace Graphics.Objects
             {
                 // A missing pen is logged and gives 0, which callers cannot tell apart from a real
                 // minimum of 0.
-                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Worker, string.Format(ConfigSuite.Internationalization.StringTable.Trend_Function_Error_NoPen, tagName));
+                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Service, string.Format(ConfigSuite.Internationalization.StringTable.Trend_Function_Error_NoPen, tagName));
                 return 0;
             }
 
@@ -541,7 +541,7 @@ namespace Graphics.Objects
             if (pen == null)
             {
                 // A missing pen is logged and gives 0, the same as a real maximum of 0.
-                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Worker, string.Format(ConfigSuite.Internationalization.StringTable.Trend_Function_Error_NoPen, tagName));
+                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Service, string.Format(ConfigSuite.Internationalization.StringTable.Trend_Function_Error_NoPen, tagName));
                 return 0;
             }
 
@@ -570,7 +570,7 @@ namespace Graphics.Objects
             if (pen == null)
             {
                 // A missing pen is logged and gives 0, the same as a real average of 0.
-                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Worker, string.Format(ConfigSuite.Internationalization.StringTable.Trend_Function_Error_NoPen, tagName));
+                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Service, string.Format(ConfigSuite.Internationalization.StringTable.Trend_Function_Error_NoPen, tagName));
                 return 0;
             }
 

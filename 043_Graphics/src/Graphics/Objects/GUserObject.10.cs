@@ -100,7 +100,7 @@ namespace Graphics.Objects {
             } catch (Exception ex) {
                 string l_message = string.Format(ConfigSuite.Internationalization.StringTable.Template_Subscribe_Error, Name.Text);
 
-                RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.ERROR, Kernel.Messages.RuntimeSource.REPLAY, l_message, ex);
+                RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.History, l_message, ex);
 
             }
             isSubscribed = false;

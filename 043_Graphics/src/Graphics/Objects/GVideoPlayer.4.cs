@@ -42,7 +42,7 @@ namespace Graphics.Objects
                             // Player failures are logged as warnings and not rethrown, so a
                             // display action cannot stop the caller.
                             RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Warning,
-                                RuntimeSource.Build, e);
+                                RuntimeSource.System, e);
                         }
                     }
                     finally
@@ -77,7 +77,7 @@ namespace Graphics.Objects
                         catch (Exception e)
                         {
                             RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Warning,
-                                RuntimeSource.Build, e);
+                                RuntimeSource.System, e);
                         }
                     }
                     finally
@@ -110,7 +110,7 @@ namespace Graphics.Objects
                         catch (Exception e)
                         {
                             RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Warning,
-                                RuntimeSource.Build, e);
+                                RuntimeSource.System, e);
                         }
                     }
                     finally
@@ -154,7 +154,7 @@ namespace Graphics.Objects
                         catch (Exception e)
                         {
                             RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Warning,
-                                RuntimeSource.Build, e);
+                                RuntimeSource.System, e);
                         }
                     }
                     finally
@@ -197,7 +197,7 @@ namespace Graphics.Objects
                         catch (Exception e)
                         {
                             RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Warning,
-                                RuntimeSource.Build, e);
+                                RuntimeSource.System, e);
                         }
                     }
                     finally

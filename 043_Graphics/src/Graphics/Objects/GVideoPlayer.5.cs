@@ -51,7 +51,7 @@ namespace Graphics.Objects
                     {
                         // Failures are logged and fall through to 0.0, so callers never see an
                         // exception from here.
-                        RuntimeLogger.Log(LogLevel.MessageSeverity.Severe, RuntimeSource.Designer, error);
+                        RuntimeLogger.Log(LogLevel.MessageSeverity.CriticalError, RuntimeSource.Graphics, error);
                     }
                 }
             }
@@ -85,7 +85,7 @@ namespace Graphics.Objects
                     }
                     catch (Exception error)
                     {
-                        RuntimeLogger.Log(LogLevel.MessageSeverity.Severe, RuntimeSource.Designer, error);
+                        RuntimeLogger.Log(LogLevel.MessageSeverity.CriticalError, RuntimeSource.Graphics, error);
                     }
                 }
             }

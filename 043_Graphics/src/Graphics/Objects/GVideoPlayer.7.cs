@@ -155,7 +155,7 @@ namespace Graphics.Objects
                                 {
                                     string excopy = string.Format(ConfigSuite.Internationalization.StringTable.Video_RemoteDownload_Error, ex.Message);
 
-                                    RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, RuntimeSource.CoreRuntime, excopy);
+                                    RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, RuntimeSource.System, excopy);
                                 }
 
                                 // Runs after both success and a logged failure, so the popup is
@@ -181,7 +181,7 @@ namespace Graphics.Objects
             }
             catch (Exception ex)
             {
-                RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, RuntimeSource.CoreRuntime, ex);
+                RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, RuntimeSource.System, ex);
 
                 this.disposed = false;
             }

@@ -111,7 +111,7 @@ namespace Graphics.Objects
                     }
                     catch (Exception ex)
                     {
-                        RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.error, Kernel.Messages.RuntimeSource.Graphic, ex);
+                        RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.Graphics, ex);
                     }
                 }
             }

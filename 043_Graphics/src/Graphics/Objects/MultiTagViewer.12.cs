@@ -162,7 +162,7 @@ namespace Graphics.Objects
                 if (RuntimeConfiguration.Program.IsRuntime)
                 {
                     RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error,
-                        Kernel.Messages.RuntimeSource.ViewerDialog, e);
+                        Kernel.Messages.RuntimeSource.Viewer, e);
                 }
             }
         }

@@ -45,7 +45,7 @@ namespace Graphics.Objects
                 // stay attached. Failures are logged only while running live and are otherwise
                 // swallowed silently.
                 if(ConfigSuite.RuntimeConfiguration.Program.IsRuntime)
-              Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, RuntimeSource.GraphicsObject, ex);
+              Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, RuntimeSource.Graphics, ex);
             }
 
             

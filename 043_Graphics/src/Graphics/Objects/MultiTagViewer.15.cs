@@ -324,7 +324,7 @@ namespace Graphics.Objects
 			catch (Exception ex)
 			{
 				if (ConfigSuite.RuntimeConfiguration.Program.IsRuntime)
-					RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.ToLog, ex);
+					RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.Logger, ex);
 			}
 		}
 		#endregion

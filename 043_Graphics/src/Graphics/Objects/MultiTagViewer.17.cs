@@ -217,7 +217,7 @@ namespace Graphics.Objects
                     {
                         if (Config.StartIndex > tvrc.Length)
                         {
-                            RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Information, RuntimeSource.Graphics, string.Format(StringTable.MTV_Info_StartIndexBiggerThanLength, Name.Text, tvrc.Length));
+                            RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Info, RuntimeSource.Graphics, string.Format(StringTable.MTV_Info_StartIndexBiggerThanLength, Name.Text, tvrc.Length));
                         }
                         else if (Config.UseCount && Config.Count <= 0)
                         {

@@ -45,7 +45,7 @@ public partial class MultiTagViewer : AbstractObjectWithItems, ICloneable, IEven
         {
             if (ConfigSuite.RuntimeConfiguration.Program.IsRuntime)
             {
-                Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.UnHandledException, Kernel.Messages.RuntimeSource.Graphics, ex);
+                Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.CriticalError, Kernel.Messages.RuntimeSource.Graphics, ex);
             }
         }
     }

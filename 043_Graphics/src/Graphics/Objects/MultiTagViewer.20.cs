@@ -100,7 +100,7 @@ namespace Graphics.Objects
             catch (Exception e)
             {
                 if (ConfigSuite.RuntimeConfiguration.Program.IsRuntime)
-                    RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, RuntimeSource.SDKBeingUsed, e);
+                    RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, RuntimeSource.FunctionLibrary, e);
             }
         }
 

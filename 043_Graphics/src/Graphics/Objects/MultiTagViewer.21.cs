@@ -74,7 +74,7 @@ public partial class MultiTagViewer : AbstractObjectWithItems, ICloneable, IEven
             // Failures are swallowed outside live runtime and logged only while running live.
             if (RuntimeConfiguration.Program.IsRuntime)
             {
-                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.RuntimeOperations, ex);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, ex);
             }
         }
     }

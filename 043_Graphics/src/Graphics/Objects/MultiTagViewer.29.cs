@@ -216,7 +216,7 @@ namespace Graphics.Objects
                 // Exceptions are always swallowed, and they are logged only at runtime.
                 if (RuntimeConfiguration.Program.IsRuntime)
                 {
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Warn,
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Warning,
                         RuntimeSource.System, ex);
                 }
             }

@@ -85,9 +85,9 @@ namespace Graphics.Objects
             if (row == null)
             {
                 if (rows.Count == 0)
-                    RuntimeLogger.Log(MessageSeverity.Information, RuntimeSource.MultiTagViewer, StringTable.RemoveDynamicTagWithoutElements);
+                    RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.Viewer, StringTable.RemoveDynamicTagWithoutElements);
                 else
-                    RuntimeLogger.Log(MessageSeverity.Information, RuntimeSource.MultiTagViewer, string.Format(StringTable.RemoveUnselectedTagError, Name.Text));
+                    RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.Viewer, string.Format(StringTable.RemoveUnselectedTagError, Name.Text));
                 return;
             }
 
@@ -163,7 +163,7 @@ namespace Graphics.Objects
                 // Construction errors are logged only at runtime; in every mode the method returns
                 // null instead of throwing.
                 if (Program.IsRuntime)
-                    RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.MultiTagViewer, e);
+                    RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Viewer, e);
                 return null;
             }
         }

@@ -166,7 +166,7 @@ namespace Graphics.Objects
                 // trace.
                 if (RuntimeConfiguration.Program.IsRuntime)
                 {
-                    RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Debug, RuntimeSource.ProductRuntime, x);
+                    RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Debug, RuntimeSource.System, x);
                 }
             }
 

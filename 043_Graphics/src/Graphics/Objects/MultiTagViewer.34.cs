@@ -56,7 +56,7 @@ namespace Graphics.Objects
             {
                 if (RuntimeConfiguration.Program.IsRuntime)
                 {
-                    Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, RuntimeSource.Remote, ex);
+                    Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, RuntimeSource.Viewer, ex);
                 }
                 return null;
             }

@@ -41,7 +41,7 @@ namespace Graphics.Objects
 
             if (line < 0 || line > dataGrid.Items.Count - 1)
             {
-                RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.Script,
+                RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.FunctionLibrary,
                     StringTable.MTVItemInvalidIndex);
 
                 return;
@@ -62,7 +62,7 @@ namespace Graphics.Objects
             else
             {
                 var content = string.Format(StringTable.GBitmap_Error_ImageLibraryNotFound, newSource);
-                RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.Script, content);
+                RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.FunctionLibrary, content);
                 return;
             }
 
@@ -82,7 +82,7 @@ namespace Graphics.Objects
                 rMessage =
                     string.Format(StringTable.GBitmap_Error_InvalidExtension,
                         newPathSource); //Exception for invalid format sources
-                RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.Script, rMessage);
+                RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.FunctionLibrary, rMessage);
                 return;
             }
 
@@ -91,7 +91,7 @@ namespace Graphics.Objects
             if (!File.Exists(newPathSource)) //new source is check if exists and if have the proper extension
             {
                 iMessage = string.Format(StringTable.GBitmap_Error_ImageNotExist, newPathSource);
-                RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.Script, iMessage);
+                RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.FunctionLibrary, iMessage);
                 return;
             }
 
@@ -182,7 +182,7 @@ namespace Graphics.Objects
         {
             if (line < 0 || line > dataGrid.Items.Count - 1)
             {
-                RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.Script, StringTable.MTVItemInvalidIndex);
+                RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.FunctionLibrary, StringTable.MTVItemInvalidIndex);
 
                 return;
             }
@@ -227,7 +227,7 @@ namespace Graphics.Objects
                 }
                 catch (Exception ex)
                 {
-                    RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.Script, ex.Message, ex);
+                    RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.FunctionLibrary, ex.Message, ex);
                     return;
                 }
             }

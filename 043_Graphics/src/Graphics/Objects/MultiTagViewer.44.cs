@@ -173,7 +173,7 @@ public partial class MultiTagViewer : AbstractObjectWithItems, ICloneable, Kerne
             // Exceptions are swallowed so teardown never propagates. They are logged only at
             // runtime; otherwise they are dropped silently.
             if (Program.IsRuntime)
-                RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, RuntimeSource.Configuration, ex);
+                RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, RuntimeSource.System, ex);
         }
     }
 }

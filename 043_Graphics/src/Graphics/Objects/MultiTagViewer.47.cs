@@ -52,7 +52,7 @@ namespace Graphics.Objects
                 {
                     Config.ColumnsFields.Remove(column);
 
-                    RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.ALERT, Kernel.Messages.RuntimeSource.TAGEXCEPTION,
+                    RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.Tags,
                                            string.Format(StringTable.MTV_TagException_InvalidMember, Config.DataSource, column.InternalPath));
                 }
 

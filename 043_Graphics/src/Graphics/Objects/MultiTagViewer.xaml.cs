@@ -108,7 +108,7 @@ namespace Graphics.Objects
                 }
             } catch (Exception ex)
             {
-                Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Info, Kernel.Messages.RuntimeSource.Drawing, ex);
+                Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Info, Kernel.Messages.RuntimeSource.Graphics, ex);
             }
         }
 

@@ -190,7 +190,7 @@ namespace Graphics.Objects
             {
                 if (Program.IsRuntime)
                 {
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Editor, ex);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, ex);
                 }
             }
         }
@@ -234,7 +234,7 @@ namespace Graphics.Objects
             {
                 if (Program.IsRuntime)
                 {
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Editor, ex);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, ex);
                 }
             }
         }

@@ -129,7 +129,7 @@ namespace Graphics.Objects
                         this[it.ItemID] = item;
                     }
                     else if (it.IsSubscribed)
-                        RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, Kernel.Messages.RuntimeSource.Engine, StringTable.MultiTagViewer_ConfiguredItemNotFound);
+                        RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, Kernel.Messages.RuntimeSource.System, StringTable.MultiTagViewer_ConfiguredItemNotFound);
                 }
                 catch (Exception ex)
                 {

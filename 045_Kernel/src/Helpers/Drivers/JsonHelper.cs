@@ -291,7 +291,7 @@ namespace Kernel.Helpers.Drivers
             }
             catch (Exception ex)
             {
-                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Kernel, "JsonDoc Error: ", ex);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, "JsonDoc Error: ", ex);
                 return null;
             }
         }

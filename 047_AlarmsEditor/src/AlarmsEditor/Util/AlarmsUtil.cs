@@ -287,7 +287,7 @@ namespace AlarmsEditor.Util
                         File.Delete(docPath);
 
                     es = string.Format(StringTable.SVAlarms_Delete_Debug, alarmName);
-                    RuntimeLogger.Log(LogLevel.Information, RuntimeSource.Tags, es);
+                    RuntimeLogger.Log(LogLevel.Info, RuntimeSource.Tags, es);
                     res = true;
                 }
                 else

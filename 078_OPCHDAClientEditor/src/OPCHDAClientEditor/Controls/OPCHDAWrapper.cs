@@ -545,7 +545,7 @@ namespace OPCHDAClientEditor.Controls
             }
             catch (Exception e)
             {
-                Logger.Log(ProjectSettings.LogLevel.MessageSeverity.Information, new MessageData("OPCHDAWrapper - GetServers -- ",
+                Logger.Log(ProjectSettings.LogLevel.MessageSeverity.Info, new MessageData("OPCHDAWrapper - GetServers -- ",
                                                                                                  e, view.Document.FullNameDocument, ((OPCHDADocument)view.Document).GetEditorReference()));
             }
         }

@@ -54,7 +54,7 @@ namespace App.OpcHdaClient
 					if (string.IsNullOrEmpty(error))
 						(helper as OpcHdaDllHelper).RegisterDataChanged(callback, target);
 					else
-						RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.OPCHDAClient,
+						RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.OPCHDA,
 							string.Format(ConfigSuite.Internationalization.StringTable.OPCHDAEditor_BrowseItemError, error));
 				}
 				finally
@@ -65,7 +65,7 @@ namespace App.OpcHdaClient
 			}
 			catch (Exception ex)
 			{
-				RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.OPCHDAClient, ex);
+				RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.OPCHDA, ex);
 			}
 		}
 

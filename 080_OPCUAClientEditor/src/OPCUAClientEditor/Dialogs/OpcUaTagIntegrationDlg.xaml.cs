@@ -312,7 +312,7 @@ namespace OPCUAClientEditor.Dialogs
             }
             catch (Exception ex)
             {
-                Logger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.msgErrorEx, ex);
+                Logger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, ex);
             }
         }
 
@@ -357,7 +357,7 @@ namespace OPCUAClientEditor.Dialogs
                     par = tvItem.Text;
 
                 Kernel.Messages.MessageData msg = new Kernel.Messages.MessageData(string.Format(ConfigSuite.Internationalization.StringTable.OpcUaClient_Error_Browse, path, par, this.tbServerName.Text, ex.Message), "Opc Ua Client");
-                Logger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.msgError, msg);
+                Logger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, msg);
             }
         }
 

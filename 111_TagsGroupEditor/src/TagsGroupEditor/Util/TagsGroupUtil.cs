@@ -38,7 +38,7 @@ namespace TagsGroupEditor.Util
                 if (!Kernel.Tag.TagManager.CheckPathName(groupName))
                 {
                     string msg = string.Format(StringTable.SVTags_Exception_InvalidCharacteres, "group name", "SVTags.CreateTagsGroup");
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.CreateTagsGroup, msg);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Tags, msg);
                     return ret;
                 }
 
@@ -48,7 +48,7 @@ namespace TagsGroupEditor.Util
                 if (tagsGroup != null)
                 {
                     string msg = string.Format(StringTable.SVTags_CreateTagsGroup_DocumentExits, groupName);
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Tag, msg);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Tags, msg);
                     return ret;
                 }
                 else
@@ -73,12 +73,12 @@ namespace TagsGroupEditor.Util
 
                 ret = true;
                 string debugMsg = String.Format(StringTable.CreateTagsGroup_Debug, groupName);
-                RuntimeLogger.Log(LogLevel.MessageSeverity.Debug, RuntimeSource.Tag, debugMsg);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Debug, RuntimeSource.Tags, debugMsg);
             }
             catch (Exception ex)
             {
                 string msg = string.Format(StringTable.SVTags_Exception, "SVTags.CreateTagsGroup", ex.Message);
-                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Tag, msg);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Tags, msg);
                 ret = false;
             }
 
@@ -110,25 +110,25 @@ namespace TagsGroupEditor.Util
                             System.IO.File.Delete(tagsGroup.Path);
                         }
                         string msg = string.Format(StringTable.DeleteTagsGroup_Debug, groupName);
-                        RuntimeLogger.Log(LogLevel.MessageSeverity.Debug, RuntimeSource.Tag, msg);
+                        RuntimeLogger.Log(LogLevel.MessageSeverity.Debug, RuntimeSource.Tags, msg);
                         ret = true;
                     }
                     else
                     {
                         string msg = string.Format(StringTable.SVTags_DocumentNotFound, "SVTags.DeleteTagsGroup", groupName);
-                        RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Tag, msg);
+                        RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Tags, msg);
                     }
                 }
                 else
                 {
                     string msg = string.Format(StringTable.SVTags_InvalidParam, "SVTags.DeleteTagsGroup");
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Tag, msg);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Tags, msg);
                 }
             }
             catch (Exception ex)
             {
                 string msg = string.Format(StringTable.SVTags_Exception, "SVTags.DeleteTagsGroup", ex.Message);
-                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Tag, msg);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Tags, msg);
                 ret = false;
             }
 
@@ -148,7 +148,7 @@ namespace TagsGroupEditor.Util
                 if (string.IsNullOrEmpty(groupName))
                 {
                     string msg = string.Format(StringTable.SVTags_InvalidParam, "SVTags.AddTagsToGroup");
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Tag, msg);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Tags, msg);
                     return false;
                 }
 
@@ -157,7 +157,7 @@ namespace TagsGroupEditor.Util
                 if (document == null)
                 {
                     string msg = string.Format(StringTable.SVTags_DocumentNotFound, "SVTags.AddTagsToGroup", groupName);
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Tag, msg);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Tags, msg);
                     return false;
                 }
 
@@ -175,7 +175,7 @@ namespace TagsGroupEditor.Util
                         {
                             if (item.TagName.Equals(tagName))
                             {
-                                RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.Tag, string.Format(StringTable.SVTags_Exception_AlreadyUsedTag, tagName, groupName));
+                                RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.Tags, string.Format(StringTable.SVTags_Exception_AlreadyUsedTag, tagName, groupName));
                             }
                         }
 
@@ -207,7 +207,7 @@ namespace TagsGroupEditor.Util
                             else
                             {
                                 string msgError = string.Format(StringTable.AddTagsToGroup_InvalidTag, tagName, groupName);
-                                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Tag, msgError);
+                                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Tags, msgError);
                             }
                         }
                     }
@@ -226,7 +226,7 @@ namespace TagsGroupEditor.Util
             catch (Exception ex)
             {
                 string msg = string.Format(StringTable.SVTags_Exception, "SVTags.AddTagsToGroup", ex.Message);
-                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Tag, msg);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Tags, msg);
                 return false;
             }
         }
@@ -244,7 +244,7 @@ namespace TagsGroupEditor.Util
                 if (String.IsNullOrEmpty(groupName))
                 {
                     string msg = String.Format(StringTable.SVTags_InvalidParam, "SVTags.RemoveTagsFromGroup");
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Tag, msg);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Tags, msg);
                     return false;
                 }
 
@@ -253,7 +253,7 @@ namespace TagsGroupEditor.Util
                 if (document == null)
                 {
                     string msg = String.Format(StringTable.SVTags_DocumentNotFound, "SVTags.RemoveTagsFromGroup", groupName);
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Tag, msg);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Tags, msg);
                     return false;
                 }
 
@@ -287,7 +287,7 @@ namespace TagsGroupEditor.Util
             catch (Exception ex)
             {
                 string msg = String.Format(StringTable.SVTags_Exception, "SVTags.RemoveTagsFromGroup", ex.Message);
-                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Tag, msg);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Tags, msg);
                 return false;
             }
         }
@@ -307,7 +307,7 @@ namespace TagsGroupEditor.Util
                 if (showError)
                 {
                     string msg = String.Format(StringTable.SVTags_DocumentNotFound, "SVTags.GetTagsFromGroup", docName);
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Tag, msg);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Tags, msg);
                 }
                 return lTags;
             }
@@ -433,7 +433,7 @@ namespace TagsGroupEditor.Util
                 // Both invalid input and a missing group return null rather than an empty list.
                 // Callers must therefore check for null.
                 string errorMessage = String.Format(StringTable.SVTags_EmptyTagsGroup, "SVTags.GetNotificationInfo");
-                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Tag, errorMessage);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Tags, errorMessage);
                 return null;
             }
 
@@ -442,7 +442,7 @@ namespace TagsGroupEditor.Util
             if (document == null)
             {
                 string errorMessage = string.Format(StringTable.SVTags_InvalidTagsGroup, "SVTags.GetNotificationInfo", groupName);
-                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Tag, errorMessage);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Tags, errorMessage);
                 return null;
             }
 
@@ -470,14 +470,14 @@ namespace TagsGroupEditor.Util
             if (string.IsNullOrEmpty(groupName))
             {
                 errorMessage = String.Format(StringTable.SVTags_EmptyTagsGroup, "SVTags.GetNotificationInfo");
-                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Tag, errorMessage);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Tags, errorMessage);
                 return null;
             }
 
             if (string.IsNullOrEmpty(notificationAlias))
             {
                 errorMessage = string.Format(StringTable.SVTags_EmptyNotification, "SVTags.GetNotificationInfo");
-                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Tag, errorMessage);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Tags, errorMessage);
                 return null;
             }
 
@@ -488,7 +488,7 @@ namespace TagsGroupEditor.Util
             if (document == null)
             {
                 errorMessage = string.Format(StringTable.SVTags_InvalidTagsGroup, "SVTags.GetNotificationInfo", groupName);
-                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Tag, errorMessage);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Tags, errorMessage);
                 return null;
             }
 
@@ -499,7 +499,7 @@ namespace TagsGroupEditor.Util
             if (notification == null)
             {
                 errorMessage = string.Format(StringTable.SVTags_InvalidNotification, "SVTags.GetNotificationInfo", groupName);
-                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Tag, errorMessage);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Tags, errorMessage);
                 return null;
             }
 
@@ -581,14 +581,14 @@ namespace TagsGroupEditor.Util
             if (string.IsNullOrEmpty(groupName))
             {
                 errorMessage = String.Format(StringTable.SVTags_EmptyTagsGroup, "SVTags.CreateNotification");
-                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Tag, errorMessage);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Tags, errorMessage);
                 return 1;
             }
 
             if (string.IsNullOrEmpty(alias))
             {
                 errorMessage = string.Format(StringTable.SVTags_EmptyNotification, "SVTags.CreateNotification");
-                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Tag, errorMessage);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Tags, errorMessage);
                 return 2;
             }
 
@@ -597,7 +597,7 @@ namespace TagsGroupEditor.Util
             if (document == null)
             {
                 errorMessage = string.Format(StringTable.SVTags_InvalidTagsGroup, "SVTags.CreateNotification", groupName);
-                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Tag, errorMessage);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Tags, errorMessage);
                 return 3;
             }
 
@@ -633,7 +633,7 @@ namespace TagsGroupEditor.Util
                     if (string.IsNullOrEmpty(setAlias))
                     {
                         errorMessage = string.Format(StringTable.SVTags_EmptyNotification, "SVTags.CreateNotification");
-                        RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Tag, errorMessage);
+                        RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Tags, errorMessage);
                         return 2;
                     }
 
@@ -644,7 +644,7 @@ namespace TagsGroupEditor.Util
                     if (duplicatedNotification != null && document.AlarmNotification.AlarmNotificationItems.IndexOf(duplicatedNotification) != notificationIndex)
                     {
                         errorMessage = string.Format(StringTable.SVTags_DuplicatedNotification, "SVTags.CreateNotification", setAlias);
-                        RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Tag, errorMessage);
+                        RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Tags, errorMessage);
                         return 10;
                     }
 
@@ -673,13 +673,13 @@ namespace TagsGroupEditor.Util
                             if (ProjectSettingsHandler.WhatsApps.FirstOrDefault(whatsAppSetting => string.Equals(whatsAppSetting.Alias, whatsAppAlias, StringComparison.OrdinalIgnoreCase)) == null)
                             {
                                 errorMessage = string.Format(StringTable.SVTags_InvalidWhatsApp, "SVTags.CreateNotification", whatsAppAlias);
-                                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Tag, errorMessage);
+                                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Tags, errorMessage);
                                 return 7;
                             }
                             else if (notification.NotificationItems.FirstOrDefault(item => item.Alias == whatsAppAlias) != null)
                             {
                                 errorMessage = string.Format(StringTable.SVTags_DuplicatedWhatsApp, "SVTags.CreateNotification", whatsAppAlias);
-                                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Tag, errorMessage);
+                                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Tags, errorMessage);
                                 return 9;
                             }
 
@@ -708,13 +708,13 @@ namespace TagsGroupEditor.Util
                             if (ProjectSettingsHandler.Emails.FirstOrDefault(emailSetting => string.Equals(emailSetting.Alias, emailAlias, StringComparison.OrdinalIgnoreCase)) == null)
                             {
                                 errorMessage = string.Format(StringTable.SVTags_InvalidEmail, "SVTags.CreateNotification", emailAlias);
-                                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Tag, errorMessage);
+                                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Tags, errorMessage);
                                 return 6;
                             }
                             else if (notification.NotificationItems.FirstOrDefault(item => item.Alias == emailAlias) != null)
                             {
                                 errorMessage = string.Format(StringTable.SVTags_DuplicatedEmail, "SVTags.CreateNotification", emailAlias);
-                                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Tag, errorMessage);
+                                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Tags, errorMessage);
                                 return 8;
                             }
 
@@ -756,7 +756,7 @@ namespace TagsGroupEditor.Util
                     if (property == null)
                     {
                         errorMessage = string.Format(StringTable.SVTags_InvalidProperty, "SVTags.CreateNotification", key);
-                        RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Tag, errorMessage);
+                        RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Tags, errorMessage);
                         return 4;
                     }
 
@@ -773,7 +773,7 @@ namespace TagsGroupEditor.Util
                         if (!bool.TryParse(keyValueProperty.Value, out var value))
                         {
                             errorMessage = string.Format(StringTable.SVTags_InvalidPropertyValue, "SVTags.CreateNotification", key);
-                            RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Tag, errorMessage);
+                            RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Tags, errorMessage);
                             return 5;
                         }
 
@@ -782,7 +782,7 @@ namespace TagsGroupEditor.Util
                     else
                     {
                         errorMessage = string.Format(StringTable.SVTags_InvalidProperty, "SVTags.CreateNotification", key);
-                        RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Tag, errorMessage);
+                        RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Tags, errorMessage);
                         return 4;
                     }
                 }
@@ -811,14 +811,14 @@ namespace TagsGroupEditor.Util
             if (string.IsNullOrEmpty(groupName))
             {
                 errorMessage = String.Format(StringTable.SVTags_EmptyTagsGroup, "SVTags.DeleteNotification");
-                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Tag, errorMessage);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Tags, errorMessage);
                 return 1;
             }
 
             if (string.IsNullOrEmpty(alias))
             {
                 errorMessage = string.Format(StringTable.SVTags_EmptyNotification, "SVTags.DeleteNotification");
-                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Tag, errorMessage);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Tags, errorMessage);
                 return 2;
             }
 
@@ -827,7 +827,7 @@ namespace TagsGroupEditor.Util
             if (document == null)
             {
                 errorMessage = string.Format(StringTable.SVTags_InvalidTagsGroup, "SVTags.DeleteNotification", groupName);
-                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Tag, errorMessage);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Tags, errorMessage);
                 return 3;
             }
 
@@ -838,7 +838,7 @@ namespace TagsGroupEditor.Util
             if (notification == null)
             {
                 errorMessage = string.Format(StringTable.SVTags_InvalidNotification, "SVTags.DeleteNotification", groupName);
-                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Tag, errorMessage);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Tags, errorMessage);
                 return 4;
             }
 

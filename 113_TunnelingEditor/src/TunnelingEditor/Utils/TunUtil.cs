@@ -73,7 +73,7 @@ namespace TunnelingEditor.Utils
             }
             catch (Exception ex)
             {
-                RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.Editor, ex);
+                RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.System, ex);
                 return false;
             }
         }
@@ -121,7 +121,7 @@ namespace TunnelingEditor.Utils
             }
             catch (Exception ex)
             {
-                RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.Editor, ex);
+                RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.System, ex);
                 return false;
             }
         }

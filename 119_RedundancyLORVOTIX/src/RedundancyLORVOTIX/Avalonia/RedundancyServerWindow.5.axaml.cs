@@ -85,7 +85,7 @@ namespace RedundancyLORVOTIX.Avalonia
                         // When neither indicator is green, server 1 is the default, or server 2
                         // when this machine is Master.
                         path = Server1Label.Text;
-                        if (LocalRedundancyStatus == Kernel.Helpers.RedundancyHelper.StatusOfRedundancy.Master)
+                        if (LocalRedundancyStatus == Kernel.Helpers.RedundancyHelper.StatusOfRedundancy.Active)
                         {
                             path = Server2Label.Text;
                         }

@@ -89,7 +89,7 @@ namespace RedundancyLORVOTIX.Avalonia
             string ip1 = info[2] as string;
             string ip2 = info[3] as string;
             var other = (RedundancyHelper.StatusOfServer)Convert.ToInt32(info[5]);
-            IBrush local = status == RedundancyHelper.StatusOfRedundancy.Running ? Brushes.LightGreen : Brushes.Blue;
+            IBrush local = status == RedundancyHelper.StatusOfRedundancy.Active ? Brushes.LightGreen : Brushes.Blue;
             IBrush partner = other == RedundancyHelper.StatusOfServer.Running ? Brushes.LightGreen : Brushes.Red;
             bool firstIsLocal = NetworkHelper.GetLocalIpAddresses().Contains(ip1);
 

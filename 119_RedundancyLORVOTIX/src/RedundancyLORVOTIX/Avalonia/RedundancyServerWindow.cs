@@ -26,7 +26,7 @@ namespace RedundancyLORVOTIX.Avalonia
             {
                 // A lost connection and the Slave role are both treated as stopped, so the
                 // settings are unlocked and the button offers Run.
-                if (serverStatus == RedundancyHelper.StatusOfServer.HasDisconnected || serverStatus == RedundancyHelper.StatusOfServer.Slave)
+                if (serverStatus == RedundancyHelper.StatusOfServer.NotAvailable || serverStatus == RedundancyHelper.StatusOfServer.StandBy)
                 {
                     // Drops the reference to a runtime process that has already exited, so it is
                     // not taken as still running.
@@ -46,7 +46,7 @@ namespace RedundancyLORVOTIX.Avalonia
                     // first pass after start-up.
                     if (LocalRedundancyStatus != RedundancyHelper.StatusOfRedundancy.Stopped)
                     {
-                        if (serverStatus == RedundancyHelper.StatusOfServer.Slave)
+                        if (serverStatus == RedundancyHelper.StatusOfServer.StandBy)
                         {
                             // In the Slave role, the version-conflict message goes before the
                             // status change.
@@ -73,7 +73,7 @@ namespace RedundancyLORVOTIX.Avalonia
                 ClientLocal.HasMasterConfigured();
                 switch (serverStatus)
                 {
-                    case RedundancyHelper.StatusOfServer.Enabled:
+                    case RedundancyHelper.StatusOfServer.Waiting:
                         if (EllipseFlag.Fill == Brushes.Blue)
                         {
                             return;
@@ -81,13 +81,13 @@ namespace RedundancyLORVOTIX.Avalonia
                         // WaitingForSwap is reported to the master only on the transition into
                         // this state.
                         EllipseFlag.Fill = Brushes.Blue;
-                        if (LocalRedundancyStatus != RedundancyHelper.StatusOfRedundancy.WaitingForSwap)
+                        if (LocalRedundancyStatus != RedundancyHelper.StatusOfRedundancy.Waiting)
                         {
                             SendLog(string.Format(StringTable.RedundancyServer_StatusChange,
                                     RedundancyHelper.Localize(LocalRedundancyStatus.ToString()),
-                                    RedundancyHelper.Localize(RedundancyHelper.StatusOfRedundancy.WaitingForSwap.ToString())));
+                                    RedundancyHelper.Localize(RedundancyHelper.StatusOfRedundancy.Waiting.ToString())));
                         }
-                        LocalRedundancyStatus = RedundancyHelper.StatusOfRedundancy.WaitingForSwap;
+                        LocalRedundancyStatus = RedundancyHelper.StatusOfRedundancy.Waiting;
                         var status = ClientLocal.GetRunningProjectInfo();
                         UpdateOnMaster(LocalRedundancyStatus, status);
                         // While the server is active, the project, log and port settings are
@@ -100,23 +100,23 @@ namespace RedundancyLORVOTIX.Avalonia
                         RedundancyPortBox.IsEnabled = false;
                         RunStopToggle.Content = StringTable.RedundancyServer_btnStop;
                         break;
-                    case RedundancyHelper.StatusOfServer.Master:
+                    case RedundancyHelper.StatusOfServer.Running:
                         // Unlike the other roles, the Master state is sent to the master on every
                         // tick, before the colour check. It is sent even when nothing changed.
                         var info = ClientLocal.GetRunningProjectInfo();
-                        UpdateOnMaster(RedundancyHelper.StatusOfRedundancy.Running, info);
+                        UpdateOnMaster(RedundancyHelper.StatusOfRedundancy.Active, info);
                         if (EllipseFlag.Fill == Brushes.LightGreen)
                         {
                             return;
                         }
                         EllipseFlag.Fill = Brushes.LightGreen;
-                        if (LocalRedundancyStatus != RedundancyHelper.StatusOfRedundancy.Running)
+                        if (LocalRedundancyStatus != RedundancyHelper.StatusOfRedundancy.Active)
                         {
                             SendLog(string.Format(StringTable.RedundancyServer_StatusChange,
                                     RedundancyHelper.Localize(LocalRedundancyStatus.ToString()),
-                                    RedundancyHelper.Localize(RedundancyHelper.StatusOfRedundancy.Running.ToString())));
+                                    RedundancyHelper.Localize(RedundancyHelper.StatusOfRedundancy.Active.ToString())));
                         }
-                        LocalRedundancyStatus = RedundancyHelper.StatusOfRedundancy.Running;
+                        LocalRedundancyStatus = RedundancyHelper.StatusOfRedundancy.Active;
                         SetProjectLocked(true);
                         ProjectPathBox.IsEnabled = false;
                         ChangeProjectFolderButton.IsEnabled = false;
@@ -125,19 +125,19 @@ namespace RedundancyLORVOTIX.Avalonia
                         RedundancyPortBox.IsEnabled = false;
                         RunStopToggle.Content = StringTable.RedundancyServer_btnStop;
                         break;
-                    case RedundancyHelper.StatusOfServer.Disabled:
+                    case RedundancyHelper.StatusOfServer.NotConfigured:
                         if (EllipseFlag.Fill == Brushes.Yellow)
                         {
                             return;
                         }
                         EllipseFlag.Fill = Brushes.Yellow;
-                        if (LocalRedundancyStatus != RedundancyHelper.StatusOfRedundancy.Disabled)
+                        if (LocalRedundancyStatus != RedundancyHelper.StatusOfRedundancy.Stopped)
                         {
                             SendLog(string.Format(StringTable.RedundancyServer_StatusChange,
                                     RedundancyHelper.Localize(LocalRedundancyStatus.ToString()),
-                                    RedundancyHelper.Localize(RedundancyHelper.StatusOfRedundancy.Disabled.ToString())));
+                                    RedundancyHelper.Localize(RedundancyHelper.StatusOfRedundancy.Stopped.ToString())));
                         }
-                        LocalRedundancyStatus = RedundancyHelper.StatusOfRedundancy.Disabled;
+                        LocalRedundancyStatus = RedundancyHelper.StatusOfRedundancy.Stopped;
                         SetProjectLocked(false);
                         ProjectPathBox.IsEnabled = true;
                         ChangeProjectFolderButton.IsEnabled = true;

@@ -152,7 +152,7 @@ namespace ReportEditor.Objects
                 {
                     string sourceFileName = Path.GetFileName(_Source.Path);
                     string message = string.Format(StringTable.Report_Image_Error_Runtime, sourceFileName);
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Engine, message);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, message);
                 }
                 else
                 {

@@ -411,14 +411,14 @@ namespace ReportEditor.Utils
                     pPDF.WaitForExit();
                     pPDF.Dispose();
 
-                    RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.Reporter, $"File: {filePath} has been sent to the printer: {printerName} and will be deleted.");
+                    RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.Reports, $"File: {filePath} has been sent to the printer: {printerName} and will be deleted.");
 
                     // The temporary PDF is removed once the viewer exits, whatever the print
                     // result.
                     File.Delete(filePath);
                 }
 
-                RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.Reporter, filePSPath);
+                RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.Reports, filePSPath);
 
             }
             catch (Exception ex)

@@ -154,7 +154,7 @@ namespace ReportEditor.Utils
             if (string.IsNullOrEmpty(filePath) || (fileInfo.Exists && IsFileInUse(filePath)))
             {
                 message = string.Format(StringTable.Report_OpenFile, filePath);
-                Kernel.Helpers.RuntimeLogger.Log(LogLevel.MessageSeverity.Information, RuntimeSource.Report, message);
+                Kernel.Helpers.RuntimeLogger.Log(LogLevel.MessageSeverity.Info, RuntimeSource.Reports, message);
 
                 return;
             }
@@ -279,7 +279,7 @@ namespace ReportEditor.Utils
             }
             catch (Exception err)
             {
-                Kernel.Helpers.RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Report, string.Format(StringTable.Report_Error_OnGenerate, fileName, err.Message));
+                Kernel.Helpers.RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Reports, string.Format(StringTable.Report_Error_OnGenerate, fileName, err.Message));
             }
             finally
             {

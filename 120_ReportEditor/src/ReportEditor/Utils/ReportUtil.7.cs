@@ -642,7 +642,7 @@ namespace ReportEditor.Utils
             // The localized message is a format string that takes the invalid path as its first
             // argument.
             string msg = string.Format(ConfigSuite.Internationalization.StringTable.SVReport_SaveFile_InvalidPath, wrongPath);
-            RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Warning, RuntimeSource.ReportEditor, msg);
+            RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Warning, RuntimeSource.Reports, msg);
         }
 
     }

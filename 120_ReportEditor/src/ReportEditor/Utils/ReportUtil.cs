@@ -79,7 +79,7 @@ namespace ReportEditor.Utils
             if (string.IsNullOrEmpty(reportFile))
             {
                 msg = string.Format(StringTable.ReportDocNotFound, reportFile);
-                RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Warning, RuntimeSource.ReportCore, msg);
+                RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Warning, RuntimeSource.Reports, msg);
                 return null;
             }
             else
@@ -110,7 +110,7 @@ namespace ReportEditor.Utils
             }
 
             msg = string.Format(StringTable.ReportDocNotFound, requestedFile);
-            RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Warning, RuntimeSource.ReportCore, msg);
+            RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Warning, RuntimeSource.Reports, msg);
             return null;
         }
 

@@ -690,7 +690,7 @@ namespace Suite.Dialogs
             catch (Exception ex)
             {
                 MessageData msg = new MessageData(string.Format(StringTable.Export_Message, ex.Message), StringTable.Main_ManageDBConnCommand_Label, ex);
-                Kernel.Helpers.Logger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Exception, msg);
+                Kernel.Helpers.Logger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, msg);
             }
         }
         private void btImport_Click(object sender, RoutedEventArgs e)
@@ -726,7 +726,7 @@ namespace Suite.Dialogs
                             string errorImport = ". " + StringTable.ImportFailed_Version;
                             string fileName = fileDlgWF.FileName.Split('\\').Last();
                             MessageData versionMsg = new MessageData(string.Format(StringTable.Alarm_ImportFail, fileName) + errorImport, "", (string)null, "");
-                            Kernel.Helpers.Logger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Exception, versionMsg);
+                            Kernel.Helpers.Logger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, versionMsg);
                             break;
                         }
                         line = file.ReadLine();
@@ -818,7 +818,7 @@ namespace Suite.Dialogs
                             catch (Exception lineEx)
                             {
                                 MessageData lineMsg = new MessageData(string.Format(StringTable.Import_LineErrorMessage, lineNumber, lineEx.Message), StringTable.Main_ManageDBConnCommand_Label, lineEx);
-                                Kernel.Helpers.Logger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Exception, lineMsg);
+                                Kernel.Helpers.Logger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, lineMsg);
                             }
                         }
                         line = file.ReadLine();
@@ -829,7 +829,7 @@ namespace Suite.Dialogs
             catch (Exception ex)
             {
                 MessageData msg = new MessageData(string.Format(StringTable.Import_ErrorMessage, ex.Message), StringTable.Main_ManageDBConnCommand_Label, ex);
-                Kernel.Helpers.Logger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Exception, msg);
+                Kernel.Helpers.Logger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, msg);
             }
             finally
             {

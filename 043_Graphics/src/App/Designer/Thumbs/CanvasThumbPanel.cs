@@ -155,7 +155,7 @@ namespace App.Designer.Thumbs
             // refused with a logged error and nothing is changed or recorded.
             if (GraphicObject is GLine || GetPointCount() <= 2)
             {
-                Logger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.ERROR, new MessageData(StringTable.Graphics_Line_CantRemovePoint, (GraphicObject as AbstractGObject).ParentDocument.FullNameDocument, (GraphicObject as AbstractGObject).GetEditorReference()));
+                Logger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, new MessageData(StringTable.Graphics_Line_CantRemovePoint, (GraphicObject as AbstractGObject).ParentDocument.FullNameDocument, (GraphicObject as AbstractGObject).GetEditorReference()));
                 return;
             }
             OwnerElement = this.DataContext as ContentControl;

@@ -53,7 +53,7 @@ namespace Graphics.Objects.ChartObjects
             }
             catch (Exception exc)
             {
-                Logger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.ERROR, exc);
+                Logger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, exc);
             }
             return stringValue;
         }

@@ -120,7 +120,7 @@ namespace Graphics.Objects.ChartObjects
             {
                 foreach (object[] array in (List<object>)Config.ToLog)
                 {
-                    RuntimeLogger.Log((ConfigSuite.ProjectSettings.LogLevel.MessageSeverity)array[0], RuntimeSource.Configuration, (string)array[1]);
+                    RuntimeLogger.Log((ConfigSuite.ProjectSettings.LogLevel.MessageSeverity)array[0], RuntimeSource.System, (string)array[1]);
                 }
                 ((List<object>)Config.ToLog).Clear();
             }

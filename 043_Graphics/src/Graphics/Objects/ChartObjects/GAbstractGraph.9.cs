@@ -178,7 +178,7 @@ namespace Graphics.Objects.ChartObjects
 					graphicRef.GraphicObjectName = Name.Text;
 				}
 
-				Logger.Log(LogLevel.MessageSeverity.KERNEL_CRITICAL, new MessageData(string.Format(StringTable.Chart_PlotArea_Image_web, Name.Text), this.ParentSecurity as GDocument == null ? "" : (this.ParentSecurity as GDocument).Name, reference));
+				Logger.Log(LogLevel.MessageSeverity.CriticalError, new MessageData(string.Format(StringTable.Chart_PlotArea_Image_web, Name.Text), this.ParentSecurity as GDocument == null ? "" : (this.ParentSecurity as GDocument).Name, reference));
 			}
 			else
 			{

@@ -296,7 +296,7 @@ namespace Graphics.Objects.Properties
                     {
                         string sErrorMsg = string.Format(StringTable.MTV_WrongStructure, sTag);
                         MessageData msgData = new MessageData(sErrorMsg, FileName);
-                        Logger.Log(LogLevel.MessageSeverity.warning, msgData);
+                        Logger.Log(LogLevel.MessageSeverity.Warning, msgData);
                     }
                     else
                         AddTagToTreeView(ref sTag, ref oTag);

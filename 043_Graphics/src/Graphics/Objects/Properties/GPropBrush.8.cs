@@ -48,7 +48,7 @@ namespace Graphics.Objects.Properties
             }
             catch (Exception ex)
             {
-                Logger.Log(MessageSeverity.error, ex);
+                Logger.Log(MessageSeverity.Error, ex);
             }
         }
 
@@ -96,7 +96,7 @@ namespace Graphics.Objects.Properties
                 // the fallback is then expected.
                 if (!PathPicture.Contains("/Objects/Properties/BrushControl/DefaultImages/NoImageSelected-en_US.png"))
                 {
-                    Logger.Log(MessageSeverity.error, string.Format(ConfigSuite.Internationalization.StringTable.ImageError, m_sUriToPicture));
+                    Logger.Log(MessageSeverity.Error, string.Format(ConfigSuite.Internationalization.StringTable.ImageError, m_sUriToPicture));
                 }
             }
             // UriSource or StreamSource must be set between BeginInit and EndInit; EndInit is

@@ -171,7 +171,7 @@ namespace Graphics.Objects.Properties
                     {
                         // A rejected value is logged only at runtime. Elsewhere it is dropped
                         // silently, and the message stays in Error.
-                        if (ConfigSuite.RuntimeConfiguration.Program.IsRuntime) RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, RuntimeSource.Graphic, this.error);
+                        if (ConfigSuite.RuntimeConfiguration.Program.IsRuntime) RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, RuntimeSource.Graphics, this.error);
                     }
                 }
             }

@@ -223,7 +223,7 @@ namespace Graphics.Objects.ScriptObjects
             // and the pen is left unchanged, so the script keeps running.
             if (lineStyle < 0 || lineStyle > 4)
             {
-                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Runtime, 
+                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.System, 
                     string.Format(StringTable.Trend_InvalidParameter, StringTable.Trend_LineStyleParameter, tagName));
                 return;
             }
@@ -296,7 +296,7 @@ namespace Graphics.Objects.ScriptObjects
             // leaving the pen's current marker in place.
             if (marker < 0 || marker > 2)
             {
-                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Runtime,
+                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.System,
                     string.Format(StringTable.Trend_InvalidParameter, StringTable.Trend_MarkerParameter, tagName));
                 return;
             }
@@ -457,7 +457,7 @@ namespace Graphics.Objects.ScriptObjects
 				// silently.
 				if (showSpcDev)
 				{
-					RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Runtime,
+					RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.System,
 						string.Format(StringTable.Trend_InvalidParameter, StringTable.Trend_SpcSigmaDeviationParameter, tagName));
 				}
 				// Valid sigma values are 1, 2 and 3. Anything outside that range becomes 2, the

@@ -344,7 +344,7 @@ namespace Graphics.Objects.ScriptObjects
                 if (showSpcDev)
                 {
                     Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error,
-                        Kernel.Messages.RuntimeSource.ScriptVariablesManager,
+                        Kernel.Messages.RuntimeSource.FunctionLibrary,
                         string.Format(ConfigSuite.Internationalization.StringTable.Trend_InvalidParameter,
                         ConfigSuite.Internationalization.StringTable.Trend_SpcSigmaDeviationParameter, tagName));
                 }

@@ -36,7 +36,7 @@ namespace Graphics.Objects.Trend
                         return;
 
                     var connError = string.Format(StringTable.Trend_Pen_DoesNotExist, p.Tag);
-                    RuntimeLogger.Log(MessageSeverity.error, RuntimeSource.trendObject, connError);
+                    RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.History, connError);
                     return;
                 }
 
