@@ -1,13 +1,11 @@
 using AlarmsEditor.Util;
 using AlarmsEngine;
-using ConfigSuite.ProjectSettings;
-using ConfigSuite.RuntimeConfiguration;
 using Kernel.Alarm;
 using Kernel.Engine;
 using Kernel.Helpers;
-using Kernel.Security;
 using Kernel.Tag;
 using Xunit;
+using static Tests.TestProject;
 using static Tests.Poll;
 
 namespace Tests
@@ -27,16 +25,7 @@ namespace Tests
 			AEngine engine = null;
 			try
 			{
-				string folder = Directory.CreateTempSubdirectory().FullName;
-				Paths.Project = Path.Combine(folder, "Test.prj");
-				ProjectSettingsHandler.newProjectSettings(Paths.Project);
-				SecurityHandler.init();
-				Assert.True(ProjectSettingsHandler.initProjectSettings(Paths.Project));
-				TagManager.Reset();
-				Assert.True(TagManager.CreateTag("Plant", "Level", "Integer"));
-				TagManager.Reset();
-				Program.IsRuntime = true;
-				TagManager.Init(false, true);
+				StartRuntime("Level");
 
 				// The alarm document as the gRPC AlarmsService makes it: "Plant.alm" watching the
 				// Hi alarm (code 2) of Level, history kept in the project's files.
@@ -73,9 +62,7 @@ namespace Tests
 			finally
 			{
 				engine?.Stop();
-				Program.IsRuntime = false;
-				TagManager.Reset();
-				ProjectSettingsHandler.CloseProjectSettings(false);
+				CloseRuntime();
 			}
 		}
 	}

@@ -1,9 +1,8 @@
-using ConfigSuite.ProjectSettings;
-using ConfigSuite.RuntimeConfiguration;
 using Kernel.Helpers;
 using Kernel.Logic;
 using Kernel.Tag;
 using Xunit;
+using static Tests.TestProject;
 
 namespace Tests
 {
@@ -54,7 +53,7 @@ namespace Tests
 			{
 				try
 				{
-					StartRuntimeWithLevelTag();
+					StartRuntime("Level");
 					object rules = Compile(new LogicalFactory().CreateCompiler(true),
 						"005_ValroVoCustomLogic/src/RuleBasedSystem.cs.cs", "RuleBasedSystem");
 					Assert.Equal(true, Call(rules, "Func____39b20c0a_9b17_41cf_b27f_819c9f177cb0",
@@ -62,9 +61,7 @@ namespace Tests
 				}
 				finally
 				{
-					Program.IsRuntime = false;
-					TagManager.Reset();
-					ProjectSettingsHandler.CloseProjectSettings(false);
+					CloseRuntime();
 				}
 			}
 
@@ -73,7 +70,7 @@ namespace Tests
 			{
 				try
 				{
-					StartRuntimeWithLevelTag();
+					StartRuntime("Level");
 					object screen = Compile(ScreenCompiler(), "161_ValroVoCustomLogic/src/ValroVo.CustomLogic.ScrDash03.cs", "ScrDash03");
 					ITagProperty level = TagManager.GetRuntimeTagPropertyFromTagName("Level");
 					level.Value = 42;
@@ -81,9 +78,7 @@ namespace Tests
 				}
 				finally
 				{
-					Program.IsRuntime = false;
-					TagManager.Reset();
-					ProjectSettingsHandler.CloseProjectSettings(false);
+					CloseRuntime();
 				}
 			}
 
@@ -92,16 +87,14 @@ namespace Tests
 			{
 				try
 				{
-					StartRuntimeWithLevelTag();
+					StartRuntime("Level");
 					ILogicalCompiler compiler = AddSource(ScreenCompiler(), "004_ValroVoCustomLogic/src/AI2_Float.cs", "AI2_Float");
 					Assert.False(compiler.Compile(false));
 					Assert.Contains(compiler.Errors, e => e.Error.Contains("SVTagsUF"));
 				}
 				finally
 				{
-					Program.IsRuntime = false;
-					TagManager.Reset();
-					ProjectSettingsHandler.CloseProjectSettings(false);
+					CloseRuntime();
 				}
 			}
 		}

@@ -1,13 +1,11 @@
-using ConfigSuite.ProjectSettings;
-using ConfigSuite.RuntimeConfiguration;
 using DatabaseEditor;
 using DatabaseEngine;
 using Kernel.Engine;
 using Kernel.Helpers;
-using Kernel.Security;
 using Kernel.Tag;
 using Npgsql;
 using Xunit;
+using static Tests.TestProject;
 
 namespace Tests
 {
@@ -21,17 +19,7 @@ namespace Tests
 	{
 		private static readonly string Server = "Host=127.0.0.1;Port=" + (Environment.GetEnvironmentVariable("PGPORT") ?? "5432") + ";Username=postgres;Database=postgres";
 
-		private static void Sql(string text, params (string Name, object Value)[] args)
-		{
-			using var connection = new NpgsqlConnection(Server);
-			connection.Open();
-			using var command = new NpgsqlCommand(text, connection);
-			foreach (var a in args)
-				command.Parameters.AddWithValue(a.Name, a.Value);
-			command.ExecuteNonQuery();
-		}
-
-		private static object SqlValue(string text, params (string Name, object Value)[] args)
+		private static object Sql(string text, params (string Name, object Value)[] args)
 		{
 			using var connection = new NpgsqlConnection(Server);
 			connection.Open();
@@ -88,17 +76,7 @@ namespace Tests
 				Sql("CREATE TABLE \"" + table + "\" (\"TagKey\" text PRIMARY KEY, \"TagValue\" integer)");
 				Sql("INSERT INTO \"" + table + "\" VALUES (@k1, @v1), (@k2, @v2)", ("k1", "K1"), ("v1", 0), ("k2", "K2"), ("v2", 99));
 
-				string folder = Directory.CreateTempSubdirectory().FullName;
-				Paths.Project = Path.Combine(folder, "Test.prj");
-				ProjectSettingsHandler.newProjectSettings(Paths.Project);
-				SecurityHandler.init();
-				Assert.True(ProjectSettingsHandler.initProjectSettings(Paths.Project));
-				TagManager.Reset();
-				foreach (var name in new[] { "Out", "In", "Lost", "Status" })
-					Assert.True(TagManager.CreateTag("Plant", name, "Integer"));
-				TagManager.Reset();
-				Program.IsRuntime = true;
-				TagManager.Init(false, true);
+				StartRuntime("Out", "In", "Lost", "Status");
 
 				SaveDocument("W", Actions.Write, Server, table);
 				SaveDocument("R", Actions.Read, Server, table);
@@ -113,7 +91,7 @@ namespace Tests
 				output.Value.Value = 42;
 				engine.ProcessEvents();
 
-				Assert.Equal(42, Convert.ToInt32(SqlValue("SELECT \"TagValue\" FROM \"" + table + "\" WHERE \"TagKey\" = @k", ("k", "K1"))));
+				Assert.Equal(42, Convert.ToInt32(Sql("SELECT \"TagValue\" FROM \"" + table + "\" WHERE \"TagKey\" = @k", ("k", "K1"))));
 				Assert.Equal(99, input.Value.ValueInt);
 				Assert.Equal(192, input.Quality.ValueInt);
 				Assert.Equal(8, lost.Quality.ValueInt);
@@ -122,9 +100,7 @@ namespace Tests
 			finally
 			{
 				engine.Stop();
-				Program.IsRuntime = false;
-				TagManager.Reset();
-				ProjectSettingsHandler.CloseProjectSettings(false);
+				CloseRuntime();
 				try { Sql("DROP TABLE IF EXISTS \"" + table + "\""); } catch (NpgsqlException) { }
 			}
 		}

@@ -1,12 +1,12 @@
 using ConfigSuite.ProjectSettings;
-using ConfigSuite.RuntimeConfiguration;
-using DriverEditor;
 using DriverEditor.Util;
 using Kernel.Engine;
 using Kernel.Helpers;
 using Kernel.Security;
 using Kernel.Tag;
 using Xunit;
+using static Tests.NetDriversTests;
+using static Tests.TestProject;
 using static Tests.Poll;
 
 namespace Tests
@@ -20,10 +20,6 @@ namespace Tests
 	public class DeviceDriversTests
 	{
 		private const string Unreachable = "192.0.2.1"; // documentation range: never a device here
-
-		private static ITagProperty Tag(string tag) => TagManager.GetRuntimeTagPropertyFromTagName(tag);
-
-		private static int Int(string tag) => Convert.ToInt32(Tag(tag).Value);
 
 		// One project for all: DriverUtil keeps the folders of the first project it saw in the
 		// process, so each driver gets its own channels and tags in that one project.
@@ -51,9 +47,7 @@ namespace Tests
 				Paths.Project = project.Value;
 				SecurityHandler.init();
 				Assert.True(ProjectSettingsHandler.initProjectSettings(Paths.Project));
-				TagManager.Reset();
-				foreach (string tag in names)
-					Assert.True(TagManager.CreateTag("Plant", tag, "Integer"));
+				CreateTags(names);
 				TagManager.Reset();
 				TagManager.Init(false, true);
 
@@ -62,12 +56,10 @@ namespace Tests
 				Assert.True(DriverUtil.Create(bad, "Dev2", type, badConfig));
 				Assert.True(DriverUtil.AppendTags(good + "/Dev1", type, new Dictionary<string, Dictionary<string, string>> { [a] = item, [b] = item }));
 				Assert.True(DriverUtil.AppendTags(bad + "/Dev2", type, new Dictionary<string, Dictionary<string, string>> { [c] = item }));
-				SetStatusTags(good + "/Dev1", type, readStatus, writeStatus);
-				SetStatusTags(bad + "/Dev2", type, badStatus, null);
+				DriverTests.SetStatusTags(good + "/Dev1", type, readStatus, writeStatus);
+				DriverTests.SetStatusTags(bad + "/Dev2", type, badStatus, null);
 
-				TagManager.Reset();
-				Program.IsRuntime = true;
-				TagManager.Init(false, true);
+				LoadRuntime();
 				foreach (string tag in names)
 					Tag(tag).Value = 99;
 
@@ -90,22 +82,11 @@ namespace Tests
 			finally
 			{
 				engine?.Stop();
-				Program.IsRuntime = false;
-				TagManager.Reset();
-				ProjectSettingsHandler.CloseProjectSettings(false);
+				CloseRuntime();
 			}
 		}
 
 		private static string State() => string.Join(", ", names.Select(t => t + "=" + Tag(t).Value));
-
-		private static void SetStatusTags(string docName, string type, string read, string write)
-		{
-			DriverDocument doc = DriverUtil.GetDriverDocument(docName, type);
-			Assert.NotNull(doc);
-			doc.StatusRead = read;
-			doc.StatusWrite = write;
-			doc.Save();
-		}
 
 		private static Dictionary<string, string> Config(string ipKey, string ip, params string[] pairs)
 		{
@@ -163,12 +144,8 @@ namespace Tests
 		public void SiemensS5()
 		{
 			using var plc = new S5Plc.AS511Plc();
-			var free = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
-			free.Start();
-			int closedPort = ((System.Net.IPEndPoint)free.LocalEndpoint).Port;
-			free.Stop();
 			RunDriver("Siemens-S5", Config("Ip", "127.0.0.1", "Type", "TCP/IP", "Port", plc.Port.ToString(), "Timeout", "1000"),
-				Config("Ip", "127.0.0.1", "Type", "TCP/IP", "Port", closedPort.ToString(), "Timeout", "1000"),
+				Config("Ip", "127.0.0.1", "Type", "TCP/IP", "Port", FreePort().ToString(), "Timeout", "1000"),
 				new() { ["Register"] = "DB(Data Block)", ["Number"] = "1", ["Address"] = "0", ["Type"] = "Signed Word", ["Length"] = "1" });
 		}
 	}

@@ -1,20 +1,17 @@
-using ConfigSuite.ProjectSettings;
-using ConfigSuite.RuntimeConfiguration;
 using DriverEditor;
 using DriverEditor.Util;
 using Kernel.Engine;
 using Kernel.Helpers;
-using Kernel.Security;
 using Kernel.Tag;
 using Xunit;
+using static Tests.NetDriversTests;
+using static Tests.TestProject;
 using static Tests.Poll;
 
 namespace Tests
 {
 	public class DriverTests
 	{
-		private static ITagProperty Tag(string tag) => TagManager.GetRuntimeTagPropertyFromTagName(tag);
-
 		/// <summary>
 		/// A driver document with two tags on the example plug-in (TordaLinExample, manifest
 		/// DriversConfiguration/Example.json in the install folder), run by the driver engine as the
@@ -30,14 +27,8 @@ namespace Tests
 				Assert.True(File.Exists(Path.Combine(Paths.DriverConfigPath, "Example.json")));
 				File.WriteAllText(missingManifest, File.ReadAllText(Path.Combine(Paths.DriverConfigPath, "Example.json")).Replace("\"Example\"", "\"Missing\""));
 
-				string folder = Directory.CreateTempSubdirectory().FullName;
-				Paths.Project = Path.Combine(folder, "Test.prj");
-				ProjectSettingsHandler.newProjectSettings(Paths.Project);
-				SecurityHandler.init();
-				Assert.True(ProjectSettingsHandler.initProjectSettings(Paths.Project));
-				TagManager.Reset();
-				foreach (string tag in new[] { "A", "B", "C", "ReadStatus", "WriteStatus", "MissingStatus" })
-					Assert.True(TagManager.CreateTag("Plant", tag, "Integer"));
+				NewProject();
+				CreateTags("A", "B", "C", "ReadStatus", "WriteStatus", "MissingStatus");
 				TagManager.Reset();
 				TagManager.Init(false, true);
 
@@ -54,9 +45,7 @@ namespace Tests
 				SetStatusTags("Ch1/Dev1", "Example", "ReadStatus", "WriteStatus");
 				SetStatusTags("Ch2/Dev2", "Missing", "MissingStatus", null);
 
-				TagManager.Reset();
-				Program.IsRuntime = true;
-				TagManager.Init(false, true);
+				LoadRuntime();
 				foreach (string tag in new[] { "A", "B", "ReadStatus", "WriteStatus", "MissingStatus" })
 					Tag(tag).Value = 99;
 
@@ -64,28 +53,26 @@ namespace Tests
 				engine.Run(EngType.Threaded);
 
 				// Read: the example driver reads 0 for every item.
-				Assert.True(WaitFor(() => Convert.ToInt32(Tag("A").Value) == 0 && Convert.ToInt32(Tag("B").Value) == 0));
-				Assert.True(WaitFor(() => Convert.ToInt32(Tag("ReadStatus").Value) == 0));
+				Assert.True(WaitFor(() => Int("A") == 0 && Int("B") == 0));
+				Assert.True(WaitFor(() => Int("ReadStatus") == 0));
 
 				// Write: a new value goes through the plug-in's Write and is acknowledged.
 				Tag("WriteStatus").Value = 99;
 				Tag("B").Value = 7;
-				Assert.True(WaitFor(() => Convert.ToInt32(Tag("WriteStatus").Value) == 0));
+				Assert.True(WaitFor(() => Int("WriteStatus") == 0));
 
 				// Missing plug-in: a connection error on its status tag.
-				Assert.True(WaitFor(() => Convert.ToInt32(Tag("MissingStatus").Value) == -1));
+				Assert.True(WaitFor(() => Int("MissingStatus") == -1));
 			}
 			finally
 			{
 				engine?.Stop();
-				Program.IsRuntime = false;
-				TagManager.Reset();
-				ProjectSettingsHandler.CloseProjectSettings(false);
+				CloseRuntime();
 				File.Delete(missingManifest);
 			}
 		}
 
-		private static void SetStatusTags(string docName, string type, string read, string write)
+		internal static void SetStatusTags(string docName, string type, string read, string write)
 		{
 			DriverDocument doc = DriverUtil.GetDriverDocument(docName, type);
 			Assert.NotNull(doc);

@@ -1,12 +1,10 @@
-using ConfigSuite.ProjectSettings;
-using ConfigSuite.RuntimeConfiguration;
-using Kernel.Security;
 using EventsEditor.Utils;
 using EventsEngine;
 using Kernel.Engine;
 using Kernel.Helpers;
 using Kernel.Tag;
 using Xunit;
+using static Tests.TestProject;
 using static Tests.Poll;
 
 namespace Tests
@@ -23,14 +21,8 @@ namespace Tests
 			EvEngine engine = null;
 			try
 			{
-				string folder = Directory.CreateTempSubdirectory().FullName;
-				Paths.Project = Path.Combine(folder, "Test.prj");
-				ProjectSettingsHandler.newProjectSettings(Paths.Project);
-				SecurityHandler.init();
-				Assert.True(ProjectSettingsHandler.initProjectSettings(Paths.Project));
-				TagManager.Reset();
-				foreach (string tag in new[] { "Level", "Out", "High", "Ticks" })
-					Assert.True(TagManager.CreateTag("Plant", tag, "Integer"));
+				NewProject();
+				CreateTags("Level", "Out", "High", "Ticks");
 				TagManager.Reset();
 				TagManager.Init(false, true);
 
@@ -47,9 +39,7 @@ namespace Tests
 				Assert.NotEmpty(EventsUtil.GetTriggerInfo("Plant", "OnLevel"));
 				Assert.False(EventsUtil.CreateTrigger("Plant"));
 
-				TagManager.Reset();
-				Program.IsRuntime = true;
-				TagManager.Init(false, true);
+				LoadRuntime();
 				engine = new EvEngine();
 				engine.Run(EngType.Threaded);
 
@@ -69,9 +59,7 @@ namespace Tests
 			finally
 			{
 				engine?.Stop();
-				Program.IsRuntime = false;
-				TagManager.Reset();
-				ProjectSettingsHandler.CloseProjectSettings(false);
+				CloseRuntime();
 			}
 		}
 	}

@@ -1,33 +1,20 @@
 using System.Net;
 using System.Net.Sockets;
 using ConfigSuite.Configuration;
-using ConfigSuite.ProjectSettings;
 using ConfigSuite.RuntimeConfiguration;
 using Grpc.Core;
 using Grpc.Net.Client;
 using GrpcProto.Protos;
 using Kernel.Clients;
 using Kernel.Helpers;
-using Kernel.Security;
 using Kernel.Tag;
 using Xunit;
+using static Tests.TestProject;
 
 namespace Tests
 {
 	public class GrpcServiceTests
 	{
-		/// <summary>
-		/// The install folder holding the certificates the build makes (bin/certs at the root of the tree).
-		/// </summary>
-		private static string CertificatesInstallPath()
-		{
-			for (var dir = new DirectoryInfo(AppContext.BaseDirectory); dir != null; dir = dir.Parent)
-				foreach (string install in new[] { dir.FullName, Path.Combine(dir.FullName, "bin") })
-					if (File.Exists(Path.Combine(install, "certs", "ValroVoGrpcServer.pfx")))
-						return install;
-			throw new FileNotFoundException("certs/ValroVoGrpcServer.pfx: build 066_GrpcServiceServices first");
-		}
-
 		/// <summary>
 		/// Starts the server in-process as the runtime does, on a free port of this machine, and runs the body.
 		/// </summary>
@@ -35,13 +22,11 @@ namespace Tests
 		{
 			string oldInstallPath = Paths.InstallPath;
 			int oldPort = ValroVoPorts.GrpcServerPort;
-			var listener = new TcpListener(IPAddress.Loopback, 0);
-			listener.Start();
-			int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-			listener.Stop();
+			int port = FreePort();
 			try
 			{
-				Paths.InstallPath = CertificatesInstallPath();
+				// The install folder holding the certificates the build makes (bin/certs at the root of the tree).
+				Paths.InstallPath = Path.GetDirectoryName(Path.GetDirectoryName(FindUp(Path.Combine("certs", "ValroVoGrpcServer.pfx"))));
 				ValroVoPorts.GrpcServerPort = port;
 				GrpcService.Program.Main(new string[0]);
 				var watch = System.Diagnostics.Stopwatch.StartNew();
@@ -73,16 +58,7 @@ namespace Tests
 		{
 			try
 			{
-				string folder = Directory.CreateTempSubdirectory().FullName;
-				Paths.Project = Path.Combine(folder, "Test.prj");
-				ProjectSettingsHandler.newProjectSettings(Paths.Project);
-				SecurityHandler.init();
-				Assert.True(ProjectSettingsHandler.initProjectSettings(Paths.Project));
-				TagManager.Reset();
-				Assert.True(TagManager.CreateTag("Plant", "Level", "Integer"));
-				TagManager.Reset();
-				Program.IsRuntime = true;
-				TagManager.Init(false, true);
+				StartRuntime("Level");
 				TagManager.EnableHi("Level", 10);
 
 				WithServer(port =>
@@ -105,9 +81,7 @@ namespace Tests
 			}
 			finally
 			{
-				Program.IsRuntime = false;
-				TagManager.Reset();
-				ProjectSettingsHandler.CloseProjectSettings(false);
+				CloseRuntime();
 			}
 		}
 

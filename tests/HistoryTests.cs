@@ -1,13 +1,11 @@
-using ConfigSuite.ProjectSettings;
-using ConfigSuite.RuntimeConfiguration;
 using HistoryEditor;
 using HistoryEditor.Utils;
 using Kernel.Engine;
 using Kernel.Helpers;
-using Kernel.Security;
 using Kernel.Tag;
 using ZentaDex.Libs;
 using Xunit;
+using static Tests.TestProject;
 
 namespace Tests
 {
@@ -26,20 +24,13 @@ namespace Tests
 			HistoryEngine.HistoryEngine engine = null;
 			try
 			{
-				string folder = Directory.CreateTempSubdirectory().FullName;
-				Paths.Project = Path.Combine(folder, "Test.prj");
-				ProjectSettingsHandler.newProjectSettings(Paths.Project);
-				SecurityHandler.init();
-				Assert.True(ProjectSettingsHandler.initProjectSettings(Paths.Project));
-				TagManager.Reset();
-				Assert.True(TagManager.CreateTag("Plant", "Level", "Integer"));
+				NewProject();
+				CreateTags("Level");
 				Assert.True(HistoryUtil.Create("Plant", "", new List<string> { "Level" }));
 				Assert.True(HistoryUtil.AddSaveMode("Plant", (int)HistorySaveMode.OnTagChange, ""));
 				Assert.True(HistoryUtil.RemoveSaveMode("Plant", (int)HistorySaveMode.TimeFrequency));
 
-				TagManager.Reset();
-				Program.IsRuntime = true;
-				TagManager.Init(false, true);
+				LoadRuntime();
 				engine = new HistoryEngine.HistoryEngine();
 				engine.Run(EngType.Threaded);
 
@@ -72,9 +63,7 @@ namespace Tests
 			finally
 			{
 				engine?.Stop();
-				Program.IsRuntime = false;
-				TagManager.Reset();
-				ProjectSettingsHandler.CloseProjectSettings(false);
+				CloseRuntime();
 			}
 		}
 	}

@@ -1,5 +1,4 @@
 using ConfigSuite.ProjectSettings;
-using ConfigSuite.RuntimeConfiguration;
 using ConfigSuite.Security;
 using Kernel.Engine;
 using Kernel.Helpers;
@@ -7,6 +6,7 @@ using Kernel.Logic;
 using Kernel.Security;
 using Kernel.Tag;
 using Xunit;
+using static Tests.TestProject;
 
 namespace Tests
 {
@@ -23,32 +23,13 @@ namespace Tests
 			public void ProcessEvent(IEvent ev) => Seen.Add(((ITagProperty)ev.Info).Value);
 		}
 
-		/// <summary>
-		/// New project (settings with its default user) whose tags document, made as the editor
-		/// makes it, holds an Integer tag "Level"; then loaded the way the runtime loads it
-		/// (TagManager.Init reading the saved file).
-		/// </summary>
-		private static void StartRuntimeWithLevelTag()
-		{
-			string folder = Directory.CreateTempSubdirectory().FullName;
-			Paths.Project = Path.Combine(folder, "Test.prj");
-			ProjectSettingsHandler.newProjectSettings(Paths.Project);
-			SecurityHandler.init();
-			Assert.True(ProjectSettingsHandler.initProjectSettings(Paths.Project));
-			TagManager.Reset();
-			Assert.True(TagManager.CreateTag("Plant", "Level", "Integer"));
-			Assert.True(File.Exists(Path.Combine(folder, "Tags", "Plant.tg")));
-			TagManager.Reset();
-			Program.IsRuntime = true;
-			TagManager.Init(false, true);
-		}
-
 		[Fact]
 		public void TagCreatedSavedAndLoadedNotifiesTheEngineOfANewValue()
 		{
 			try
 			{
-				StartRuntimeWithLevelTag();
+				string folder = StartRuntime("Level");
+				Assert.True(File.Exists(Path.Combine(folder, "Tags", "Plant.tg")));
 				ITagProperty level = TagManager.GetRuntimeTagPropertyFromTagName("Level");
 				Assert.NotNull(level);
 
@@ -65,9 +46,7 @@ namespace Tests
 			}
 			finally
 			{
-				Program.IsRuntime = false;
-				TagManager.Reset();
-				ProjectSettingsHandler.CloseProjectSettings(false);
+				CloseRuntime();
 			}
 		}
 

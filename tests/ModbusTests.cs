@@ -1,15 +1,9 @@
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
-using ConfigSuite.ProjectSettings;
-using ConfigSuite.RuntimeConfiguration;
-using DriverEditor;
-using DriverEditor.Util;
-using Kernel.Engine;
 using Kernel.Helpers;
-using Kernel.Security;
-using Kernel.Tag;
 using Xunit;
+using static Tests.NetDriversTests;
 using static Tests.Poll;
 
 namespace Tests
@@ -20,55 +14,12 @@ namespace Tests
 	/// </summary>
 	public class ModbusTests
 	{
-		private static ITagProperty Tag(string tag) => TagManager.GetRuntimeTagPropertyFromTagName(tag);
-
-		private static int Int(string tag) => Convert.ToInt32(Tag(tag).Value);
-
 		/// <summary>
-		/// A new project with Integer tags, one driver document Ch1/Dev1 of the given type on the
-		/// peer's port, its tags linked by item settings, ReadStatus/WriteStatus as its status tags;
-		/// then the driver engine is started as the runtime starts it.
+		/// A new project whose Integer tags are linked by item settings to one driver document of the
+		/// given type on the peer's port, the driver engine started (see NetDriversTests.Start).
 		/// </summary>
 		private static DriverEngine.DriverEngine Start(string type, int port, Dictionary<string, Dictionary<string, string>> items)
-		{
-			Assert.True(File.Exists(Path.Combine(Paths.DriverConfigPath, type + ".json")));
-			string folder = Directory.CreateTempSubdirectory().FullName;
-			Paths.Project = Path.Combine(folder, "Test.prj");
-			ProjectSettingsHandler.newProjectSettings(Paths.Project);
-			SecurityHandler.init();
-			Assert.True(ProjectSettingsHandler.initProjectSettings(Paths.Project));
-			TagManager.Reset();
-			foreach (string tag in items.Keys.Append("ReadStatus").Append("WriteStatus"))
-				Assert.True(TagManager.CreateTag("Plant", tag, "Integer"));
-			TagManager.Reset();
-			TagManager.Init(false, true);
-
-			var config = new Dictionary<string, string> { ["Ip"] = "127.0.0.1", ["Port"] = port.ToString(), ["Timeout"] = "500" };
-			Assert.True(DriverUtil.Create("Ch1", "Dev1", type, config));
-			Assert.True(DriverUtil.AppendTags("Ch1/Dev1", type, items));
-			DriverDocument doc = DriverUtil.GetDriverDocument("Ch1/Dev1", type);
-			Assert.NotNull(doc);
-			doc.StatusRead = "ReadStatus";
-			doc.StatusWrite = "WriteStatus";
-			doc.Save();
-
-			TagManager.Reset();
-			Program.IsRuntime = true;
-			TagManager.Init(false, true);
-			Tag("ReadStatus").Value = 99;
-			Tag("WriteStatus").Value = 99;
-			var engine = new DriverEngine.DriverEngine();
-			engine.Run(EngType.Threaded);
-			return engine;
-		}
-
-		private static void Stop(DriverEngine.DriverEngine engine)
-		{
-			engine?.Stop();
-			Program.IsRuntime = false;
-			TagManager.Reset();
-			ProjectSettingsHandler.CloseProjectSettings(false);
-		}
+			=> NetDriversTests.Start(type, new() { ["Ip"] = "127.0.0.1", ["Port"] = port.ToString(), ["Timeout"] = "500" }, items.Keys.ToDictionary(k => k, _ => "Integer"), items);
 
 		/// <summary>
 		/// Modbus: holding register 1 is read into A; a value written to B goes to holding

@@ -1,14 +1,12 @@
 using System.Net;
 using System.Net.Sockets;
-using ConfigSuite.ProjectSettings;
-using ConfigSuite.RuntimeConfiguration;
 using DriverEditor;
 using DriverEditor.Util;
 using Kernel.Engine;
 using Kernel.Helpers;
-using Kernel.Security;
 using Kernel.Tag;
 using Xunit;
+using static Tests.TestProject;
 using static Tests.Poll;
 
 namespace Tests
@@ -20,9 +18,9 @@ namespace Tests
 	/// </summary>
 	public class NetDriversTests
 	{
-		private static ITagProperty Tag(string tag) => TagManager.GetRuntimeTagPropertyFromTagName(tag);
+		internal static ITagProperty Tag(string tag) => TagManager.GetRuntimeTagPropertyFromTagName(tag);
 
-		private static int Int(string tag) => Convert.ToInt32(Tag(tag).Value);
+		internal static int Int(string tag) => Convert.ToInt32(Tag(tag).Value);
 
 		private static string Text(string tag) => Convert.ToString(Tag(tag).Value);
 
@@ -33,15 +31,11 @@ namespace Tests
 		/// A second document Ch2/Dev2 with other settings (badConfig) links the tag Bad and has
 		/// BadStatus as its read status tag.
 		/// </summary>
-		private static DriverEngine.DriverEngine Start(string type, Dictionary<string, string> config, Dictionary<string, string> tags, Dictionary<string, Dictionary<string, string>> items,
+		internal static DriverEngine.DriverEngine Start(string type, Dictionary<string, string> config, Dictionary<string, string> tags, Dictionary<string, Dictionary<string, string>> items,
 			Dictionary<string, string> badConfig = null, Dictionary<string, string> badItem = null)
 		{
 			Assert.True(File.Exists(Path.Combine(Paths.DriverConfigPath, type + ".json")));
-			string folder = Directory.CreateTempSubdirectory().FullName;
-			Paths.Project = Path.Combine(folder, "Test.prj");
-			ProjectSettingsHandler.newProjectSettings(Paths.Project);
-			SecurityHandler.init();
-			Assert.True(ProjectSettingsHandler.initProjectSettings(Paths.Project));
+			NewProject();
 			TagManager.Reset();
 			foreach (var tag in tags.Append(new("ReadStatus", "Integer")).Append(new("WriteStatus", "Integer")).Append(new("Bad", "Integer")).Append(new("BadStatus", "Integer")))
 				Assert.True(TagManager.CreateTag("Plant", tag.Key, tag.Value));
@@ -50,23 +44,15 @@ namespace Tests
 
 			Assert.True(DriverUtil.Create("Ch1", "Dev1", type, config));
 			Assert.True(DriverUtil.AppendTags("Ch1/Dev1", type, items));
-			DriverDocument doc = DriverUtil.GetDriverDocument("Ch1/Dev1", type);
-			Assert.NotNull(doc);
-			doc.StatusRead = "ReadStatus";
-			doc.StatusWrite = "WriteStatus";
-			doc.Save();
+			DriverTests.SetStatusTags("Ch1/Dev1", type, "ReadStatus", "WriteStatus");
 			if (badConfig != null)
 			{
 				Assert.True(DriverUtil.Create("Ch2", "Dev2", type, badConfig));
 				Assert.True(DriverUtil.AppendTags("Ch2/Dev2", type, new() { ["Bad"] = badItem }));
-				doc = DriverUtil.GetDriverDocument("Ch2/Dev2", type);
-				doc.StatusRead = "BadStatus";
-				doc.Save();
+				DriverTests.SetStatusTags("Ch2/Dev2", type, "BadStatus", null);
 			}
 
-			TagManager.Reset();
-			Program.IsRuntime = true;
-			TagManager.Init(false, true);
+			LoadRuntime();
 			Tag("ReadStatus").Value = 99;
 			Tag("WriteStatus").Value = 99;
 			Tag("BadStatus").Value = 99;
@@ -75,12 +61,10 @@ namespace Tests
 			return engine;
 		}
 
-		private static void Stop(DriverEngine.DriverEngine engine)
+		internal static void Stop(DriverEngine.DriverEngine engine)
 		{
 			engine?.Stop();
-			Program.IsRuntime = false;
-			TagManager.Reset();
-			ProjectSettingsHandler.CloseProjectSettings(false);
+			CloseRuntime();
 		}
 
 		/// <summary>

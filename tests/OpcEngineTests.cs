@@ -1,13 +1,12 @@
 using ConfigSuite.ProjectSettings;
-using ConfigSuite.RuntimeConfiguration;
 using Kernel.Engine;
 using Kernel.Helpers;
-using Kernel.Security;
 using Kernel.Tag;
 using OPCDAClientEditor;
 using OPCDAClientEngine;
 using OPCUAClientEditor;
 using Xunit;
+using static Tests.TestProject;
 
 namespace Tests
 {
@@ -23,11 +22,7 @@ namespace Tests
 			var engine = new OPCDAEngine();
 			try
 			{
-				string folder = Directory.CreateTempSubdirectory().FullName;
-				Paths.Project = Path.Combine(folder, "Test.prj");
-				ProjectSettingsHandler.newProjectSettings(Paths.Project);
-				SecurityHandler.init();
-				Assert.True(ProjectSettingsHandler.initProjectSettings(Paths.Project));
+				NewProject();
 
 				var doc = new OPCDADocument
 				{
@@ -61,17 +56,7 @@ namespace Tests
 			var engine = new OPCUAClientEngine.OPCUAClientEngine();
 			try
 			{
-				string folder = Directory.CreateTempSubdirectory().FullName;
-				Paths.Project = Path.Combine(folder, "Test.prj");
-				ProjectSettingsHandler.newProjectSettings(Paths.Project);
-				SecurityHandler.init();
-				Assert.True(ProjectSettingsHandler.initProjectSettings(Paths.Project));
-				TagManager.Reset();
-				foreach (var name in new[] { "Level", "UaStatus" })
-					Assert.True(TagManager.CreateTag("Plant", name, "Integer"));
-				TagManager.Reset();
-				Program.IsRuntime = true;
-				TagManager.Init(false, true);
+				StartRuntime("Level", "UaStatus");
 
 				var doc = new OPCUADocument
 				{
@@ -99,9 +84,7 @@ namespace Tests
 			finally
 			{
 				engine.Stop();
-				Program.IsRuntime = false;
-				TagManager.Reset();
-				ProjectSettingsHandler.CloseProjectSettings(false);
+				CloseRuntime();
 			}
 		}
 	}

@@ -1,10 +1,8 @@
-using ConfigSuite.ProjectSettings;
-using ConfigSuite.RuntimeConfiguration;
 using Kernel.Helpers;
-using Kernel.Security;
 using Kernel.Tag;
 using NSPlugin;
 using Xunit;
+using static Tests.TestProject;
 
 namespace Tests
 {
@@ -19,16 +17,7 @@ namespace Tests
 		{
 			try
 			{
-				string folder = Directory.CreateTempSubdirectory().FullName;
-				Paths.Project = Path.Combine(folder, "Test.prj");
-				ProjectSettingsHandler.newProjectSettings(Paths.Project);
-				SecurityHandler.init();
-				Assert.True(ProjectSettingsHandler.initProjectSettings(Paths.Project));
-				TagManager.Reset();
-				Assert.True(TagManager.CreateTag("Plant", "Level", "Integer"));
-				TagManager.Reset();
-				Program.IsRuntime = true;
-				TagManager.Init(false, true);
+				StartRuntime("Level");
 
 				var level = (ITag)TagManager.GetRuntimeTagFromTagName("Level");
 				var server = new SVServerUa();
@@ -46,9 +35,7 @@ namespace Tests
 			}
 			finally
 			{
-				Program.IsRuntime = false;
-				TagManager.Reset();
-				ProjectSettingsHandler.CloseProjectSettings(false);
+				CloseRuntime();
 			}
 		}
 

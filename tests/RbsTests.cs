@@ -1,12 +1,11 @@
-using ConfigSuite.ProjectSettings;
 using ConfigSuite.RuntimeConfiguration;
 using Kernel.Engine;
 using Kernel.Helpers;
-using Kernel.Security;
 using Kernel.Tag;
 using RuleBasedSystemEditor;
 using RuleBasedSystemEditor.Properties;
 using Xunit;
+using static Tests.TestProject;
 using ZentaDex.Libs;
 
 namespace Tests
@@ -19,14 +18,8 @@ namespace Tests
 
 		private static void OpenProject(params string[] tags)
 		{
-			string folder = Directory.CreateTempSubdirectory().FullName;
-			Paths.Project = Path.Combine(folder, "Test.prj");
-			ProjectSettingsHandler.newProjectSettings(Paths.Project);
-			SecurityHandler.init();
-			Assert.True(ProjectSettingsHandler.initProjectSettings(Paths.Project));
-			TagManager.Reset();
-			foreach (string tag in tags)
-				Assert.True(TagManager.CreateTag("Plant", tag, "Integer"));
+			NewProject();
+			CreateTags(tags);
 			TagManager.Reset();
 			TagManager.Init(false, true);
 		}
@@ -76,9 +69,7 @@ namespace Tests
 				Assert.Equal(RuleBasedSystemEditor.Helpers.ARuleSetStatus.RuleStatus.Ok, ruleDoc.RulesConfig.RuleStatus);
 				ruleDoc.Save();
 
-				TagManager.Reset();
-				Program.IsRuntime = true;
-				TagManager.Init(false, true);
+				LoadRuntime();
 				engine = new global::RuleBasedSystemEngine.RuleBasedSystemEngine();
 				engine.Run(EngType.Threaded);
 
@@ -91,9 +82,7 @@ namespace Tests
 			finally
 			{
 				engine?.Stop();
-				Program.IsRuntime = false;
-				TagManager.Reset();
-				ProjectSettingsHandler.CloseProjectSettings(false);
+				CloseRuntime();
 			}
 		}
 
@@ -156,9 +145,7 @@ namespace Tests
 			finally
 			{
 				engine?.Stop();
-				Program.IsRuntime = false;
-				TagManager.Reset();
-				ProjectSettingsHandler.CloseProjectSettings(false);
+				CloseRuntime();
 			}
 		}
 	}

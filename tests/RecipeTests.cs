@@ -1,12 +1,10 @@
-using ConfigSuite.ProjectSettings;
-using ConfigSuite.RuntimeConfiguration;
 using Kernel.Engine;
 using Kernel.Helpers;
-using Kernel.Security;
 using Kernel.Tag;
 using RecipeEditor;
 using RecipeEditor.Utils;
 using Xunit;
+using static Tests.TestProject;
 
 namespace Tests
 {
@@ -23,17 +21,7 @@ namespace Tests
 			var engine = new RecipeEngine.RecipeEngine();
 			try
 			{
-				string folder = Directory.CreateTempSubdirectory().FullName;
-				Paths.Project = Path.Combine(folder, "Test.prj");
-				ProjectSettingsHandler.newProjectSettings(Paths.Project);
-				SecurityHandler.init();
-				Assert.True(ProjectSettingsHandler.initProjectSettings(Paths.Project));
-				TagManager.Reset();
-				foreach (string name in new[] { "Speed", "Level", "SaveTrg", "LoadTrg" })
-					Assert.True(TagManager.CreateTag("Plant", name, "Integer"));
-				TagManager.Reset();
-				Program.IsRuntime = true;
-				TagManager.Init(false, true);
+				StartRuntime("Speed", "Level", "SaveTrg", "LoadTrg");
 
 				Assert.True(RecipeUtil.CreateRecipe("Batch", "Batch", RecipeSaveMode.File, new[] { "Speed", "Level" }, true));
 				RecipeDocument document = RecipeUtil.GetRecipeDocument("Batch");
@@ -69,9 +57,7 @@ namespace Tests
 			finally
 			{
 				engine.Stop();
-				Program.IsRuntime = false;
-				TagManager.Reset();
-				ProjectSettingsHandler.CloseProjectSettings(false);
+				CloseRuntime();
 			}
 		}
 	}

@@ -1,7 +1,5 @@
 using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
-using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
 using Avalonia;
 using Avalonia.Controls;
@@ -36,15 +34,6 @@ namespace Tests
 
 		public static AppBuilder BuildAvaloniaApp() => AppBuilder.Configure<Application>().UseHeadless(new AvaloniaHeadlessPlatformOptions());
 
-		// Self-signed, of the kind GrpcCertificateHelper accepts.
-		static X509Certificate2 MakeCertificate()
-		{
-			using var key = RSA.Create(2048);
-			var request = new CertificateRequest("CN=Quamelin, E=info@quamelin.example", key, HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1);
-			using var certificate = request.CreateSelfSigned(DateTimeOffset.Now.AddDays(-1), DateTimeOffset.Now.AddDays(1));
-			return X509CertificateLoader.LoadPkcs12(certificate.Export(X509ContentType.Pfx, "<certificate-password>"), "<certificate-password>");
-		}
-
 		static void Call(RedundancyServerWindow window, string name, params object[] args)
 			=> typeof(RedundancyServerWindow).GetMethod(name, BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.Instance).Invoke(window, args);
 
@@ -58,14 +47,12 @@ namespace Tests
 			string install = Directory.CreateTempSubdirectory().FullName;
 			Directory.CreateDirectory(Path.Combine(install, "certs"));
 			File.Copy(Path.Combine(oldInstallPath, "Kernel.dll"), Path.Combine(install, "Kernel.dll"));
-			using var certificate = MakeCertificate();
-			File.WriteAllBytes(Path.Combine(install, "certs", "ValroVoGrpcClient.pfx"), certificate.Export(X509ContentType.Pfx, "<certificate-password>"));
+			string pfx = Path.Combine(install, "certs", "ValroVoGrpcClient.pfx");
+			RemoteToolsTests.WriteCertificate(pfx);
+			using var certificate = X509CertificateLoader.LoadPkcs12FromFile(pfx, "<certificate-password>");
 			Paths.InstallPath = install;
 
-			var free = new TcpListener(IPAddress.Loopback, 0);
-			free.Start();
-			int port = ((IPEndPoint)free.LocalEndpoint).Port;
-			free.Stop();
+			int port = TestProject.FreePort();
 
 			var builder = WebApplication.CreateBuilder();
 			builder.WebHost.ConfigureKestrel(o => o.Listen(IPAddress.Loopback, port, l => { l.Protocols = HttpProtocols.Http2; l.UseHttps(certificate); }));

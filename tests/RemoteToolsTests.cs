@@ -14,7 +14,7 @@ namespace Tests
 	public class RemoteToolsTests
 	{
 		// Self-signed certificates of the kind GrpcCertificateHelper accepts, in a throwaway install folder.
-		static void WriteCertificate(string path)
+		internal static void WriteCertificate(string path)
 		{
 			using var key = RSA.Create(2048);
 			var request = new CertificateRequest("CN=Quamelin, E=info@quamelin.example", key, HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1);

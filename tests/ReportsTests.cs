@@ -1,12 +1,10 @@
-using ConfigSuite.ProjectSettings;
-using ConfigSuite.RuntimeConfiguration;
 using Kernel.Engine;
 using Kernel.Helpers;
-using Kernel.Security;
 using Kernel.Tag;
 using ReportEditor;
 using ReportEditor.Utils;
 using Xunit;
+using static Tests.TestProject;
 
 namespace Tests
 {
@@ -24,16 +22,7 @@ namespace Tests
 			var engine = new ReportEngine.RepEngine();
 			try
 			{
-				string folder = Directory.CreateTempSubdirectory().FullName;
-				Paths.Project = Path.Combine(folder, "Test.prj");
-				ProjectSettingsHandler.newProjectSettings(Paths.Project);
-				SecurityHandler.init();
-				Assert.True(ProjectSettingsHandler.initProjectSettings(Paths.Project));
-				TagManager.Reset();
-				Assert.True(TagManager.CreateTag("Plant", "Trg", "Integer"));
-				TagManager.Reset();
-				Program.IsRuntime = true;
-				TagManager.Init(false, true);
+				string folder = StartRuntime("Trg");
 
 				Assert.True(engine.Run(EngType.Passive));
 				Assert.Equal("Report", engine.EngineName);
@@ -49,9 +38,7 @@ namespace Tests
 			finally
 			{
 				engine.Stop();
-				Program.IsRuntime = false;
-				TagManager.Reset();
-				ProjectSettingsHandler.CloseProjectSettings(false);
+				CloseRuntime();
 			}
 		}
 	}

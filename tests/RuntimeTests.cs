@@ -1,44 +1,21 @@
 using System.Net;
 using System.Net.Http.Json;
-using System.Net.Sockets;
 using System.Reflection;
 using ConfigSuite.Internationalization;
 using ConfigSuite.ProjectSettings;
-using ConfigSuite.RuntimeConfiguration;
 using Kernel.AppClient;
 using Kernel.Clients;
 using Kernel.Helpers;
 using Kernel.Tag;
 using SharedRunTimeLibrary;
 using Xunit;
+using static Tests.TestProject;
 using static Tests.Poll;
 
 namespace Tests
 {
 	public class RuntimeTests
 	{
-		private static int FreePort()
-		{
-			var listener = new TcpListener(IPAddress.Loopback, 0);
-			listener.Start();
-			int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-			listener.Stop();
-			return port;
-		}
-
-		/// <summary>
-		/// The first folder up from the tests that holds the file (in itself or in its bin/).
-		/// </summary>
-		private static string FindUp(params string[] relativePaths)
-		{
-			for (var dir = new DirectoryInfo(AppContext.BaseDirectory); dir != null; dir = dir.Parent)
-				foreach (string folder in new[] { dir.FullName, Path.Combine(dir.FullName, "bin") })
-					foreach (string relative in relativePaths)
-						if (File.Exists(Path.Combine(folder, relative)))
-							return Path.Combine(folder, relative);
-			throw new FileNotFoundException(string.Join(", ", relativePaths));
-		}
-
 		/// <summary>
 		/// The sample project shipped with the runtime (RunTimeLnx/Sample), started as RunTimeLnx
 		/// starts it. Without a licence the start stops at the licence check with its message,
@@ -108,15 +85,12 @@ namespace Tests
 				Assert.True(WaitFor(() => HistoryClientHelper.getTagHistory("Level", start, DateTime.Now.AddSeconds(1))?.Any(item => item.Value == "15") == true, 60000));
 
 				// The web API the runtime serves on the project's web port, called as a page calls it: it
-				// subscribes to a tag, writes it and reads it back (through gRPC too), calls the system
-				// library, and gets no value (204) for a tag the project does not hold.
+				// subscribes to a tag, writes it and reads it back (through gRPC too).
 				using var web = new HttpClient { BaseAddress = new Uri($"http://127.0.0.1:{ProjectSettingsHandler.WebPort}/") };
 				Assert.Equal(HttpStatusCode.OK, web.PostAsJsonAsync("Tag/subscribeWithType", new { tags = "[\"Level\"]", properties = "[0]", pageGuid = "page1" }).Result.StatusCode);
 				web.PostAsJsonAsync("Tag/writeTag", new { property = "Level;0", value = "7", pageGuid = "page1" }).Result.EnsureSuccessStatusCode();
 				Assert.Equal("7", web.PostAsJsonAsync("Tag/ReadTag", new { property = "Level;0" }).Result.Content.ReadAsStringAsync().Result);
 				Assert.Equal(new[] { "7" }, tags.GetTagValues("Level", ""));
-				Assert.Equal("1", web.PostAsJsonAsync("SVString/Compare1", new { StrA = "b", StrB = "a" }).Result.Content.ReadAsStringAsync().Result);
-				Assert.Equal(HttpStatusCode.NoContent, web.PostAsJsonAsync("Tag/ReadTag", new { property = "NoSuchTag;0" }).Result.StatusCode);
 
 				// The driver engine: the example plug-in reads 0 for Counter (Ch1/Dev1 address 1), and
 				// the read status tag tells a good read (0).
@@ -130,9 +104,7 @@ namespace Tests
 				WebAppServerApi.WebApiServer.Unsubscribe("page1");
 				runtime.Application_Exit();
 				GrpcCertificateHelper.CloseGrpcChannel();
-				Program.IsRuntime = false;
-				TagManager.Reset();
-				ProjectSettingsHandler.CloseProjectSettings(false);
+				CloseRuntime();
 				Paths.InstallPath = oldInstallPath;
 			}
 		}

@@ -1,6 +1,3 @@
-using ConfigSuite.ProjectSettings;
-using ConfigSuite.RuntimeConfiguration;
-using Kernel.Security;
 using GrpcProto.Protos;
 using GrpcService.Services;
 using Kernel.Engine;
@@ -9,6 +6,7 @@ using Kernel.Tag;
 using ScriptEditor;
 using ScriptEngine;
 using Xunit;
+using static Tests.TestProject;
 
 namespace Tests
 {
@@ -39,14 +37,8 @@ namespace Tests
 			SEngine engine = null;
 			try
 			{
-				string folder = Directory.CreateTempSubdirectory().FullName;
-				Paths.Project = Path.Combine(folder, "Test.prj");
-				ProjectSettingsHandler.newProjectSettings(Paths.Project);
-				SecurityHandler.init();
-				Assert.True(ProjectSettingsHandler.initProjectSettings(Paths.Project));
-				TagManager.Reset();
-				foreach (string tag in new[] { "Trig", "Out", "Level", "Named", "Bad" })
-					Assert.True(TagManager.CreateTag("Plant", tag, "Integer"));
+				NewProject();
+				CreateTags("Trig", "Out", "Level", "Named", "Bad");
 
 				SaveService("OnTrig", SDocument.ExprType.Trigger, "@Out = @Trig * 2;", tag: "Trig");
 				SaveService("Every", SDocument.ExprType.Condition, "@Level = @Level + 1;", interval: 300);
@@ -57,9 +49,7 @@ namespace Tests
 				Assert.False(broken.Validate(ref errors, false));
 				Assert.NotEmpty(errors);
 
-				TagManager.Reset();
-				Program.IsRuntime = true;
-				TagManager.Init(false, true);
+				LoadRuntime();
 				engine = new SEngine();
 				engine.Run(EngType.Passive);
 
@@ -89,9 +79,7 @@ namespace Tests
 			finally
 			{
 				engine?.Stop();
-				Program.IsRuntime = false;
-				TagManager.Reset();
-				ProjectSettingsHandler.CloseProjectSettings(false);
+				CloseRuntime();
 			}
 		}
 	}

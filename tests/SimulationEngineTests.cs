@@ -1,11 +1,9 @@
-using ConfigSuite.ProjectSettings;
-using ConfigSuite.RuntimeConfiguration;
-using Kernel.Security;
 using Kernel.Engine;
 using Kernel.Helpers;
 using Kernel.Tag;
 using SimulationEngine;
 using Xunit;
+using static Tests.TestProject;
 
 namespace Tests
 {
@@ -22,16 +20,7 @@ namespace Tests
 			var engine = new SimEngine();
 			try
 			{
-				string folder = Directory.CreateTempSubdirectory().FullName;
-				Paths.Project = Path.Combine(folder, "Test.prj");
-				ProjectSettingsHandler.newProjectSettings(Paths.Project);
-				SecurityHandler.init();
-				Assert.True(ProjectSettingsHandler.initProjectSettings(Paths.Project));
-				TagManager.Reset();
-				Assert.True(TagManager.CreateTag("Plant", "Level", "Integer"));
-				TagManager.Reset();
-				Program.IsRuntime = true;
-				TagManager.Init(false, true);
+				StartRuntime("Level");
 
 				var level = (ITagNumeric)TagManager.GetRuntimeTagFromTagName("Level");
 				level.MinValue.Value = 0;
@@ -56,9 +45,7 @@ namespace Tests
 			finally
 			{
 				engine.Stop();
-				Program.IsRuntime = false;
-				TagManager.Reset();
-				ProjectSettingsHandler.CloseProjectSettings(false);
+				CloseRuntime();
 			}
 		}
 	}

@@ -1,13 +1,11 @@
-using ConfigSuite.ProjectSettings;
-using ConfigSuite.RuntimeConfiguration;
 using Kernel.Engine;
 using Kernel.Helpers;
-using Kernel.Security;
 using Kernel.Tag;
 using TunnelingEditor;
 using TunnelingEditor.Utils;
 using TunnelingEngine;
 using Xunit;
+using static Tests.TestProject;
 using static Tests.Poll;
 
 namespace Tests
@@ -24,17 +22,7 @@ namespace Tests
 			var engine = new TunEngine();
 			try
 			{
-				string folder = Directory.CreateTempSubdirectory().FullName;
-				Paths.Project = Path.Combine(folder, "Test.prj");
-				ProjectSettingsHandler.newProjectSettings(Paths.Project);
-				SecurityHandler.init();
-				Assert.True(ProjectSettingsHandler.initProjectSettings(Paths.Project));
-				TagManager.Reset();
-				foreach (string name in new[] { "Source", "Target" })
-					Assert.True(TagManager.CreateTag("Plant", name, "Integer"));
-				TagManager.Reset();
-				Program.IsRuntime = true;
-				TagManager.Init(false, true);
+				StartRuntime("Source", "Target");
 
 				var item = new TunItem { TagLeft = "@Source", TagRight = "@Target", Direction = TunDirection.FromTo };
 				Assert.True(TunUtil.CreateTunneling("Link", "TRUE", new[] { item }));
@@ -52,9 +40,7 @@ namespace Tests
 			finally
 			{
 				engine.Stop();
-				Program.IsRuntime = false;
-				TagManager.Reset();
-				ProjectSettingsHandler.CloseProjectSettings(false);
+				CloseRuntime();
 			}
 		}
 	}

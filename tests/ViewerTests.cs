@@ -1,11 +1,10 @@
 using ConfigSuite.Configuration;
-using ConfigSuite.ProjectSettings;
 using ConfigSuite.RuntimeConfiguration;
 using Kernel.Clients;
 using Kernel.Helpers;
-using Kernel.Security;
 using Kernel.Tag;
 using Xunit;
+using static Tests.TestProject;
 using static Tests.Poll;
 
 namespace Tests
@@ -19,16 +18,7 @@ namespace Tests
 			try
 			{
 				// The runtime: a project with one tag, its tag manager running.
-				string folder = Directory.CreateTempSubdirectory().FullName;
-				Paths.Project = Path.Combine(folder, "Test.prj");
-				ProjectSettingsHandler.newProjectSettings(Paths.Project);
-				SecurityHandler.init();
-				Assert.True(ProjectSettingsHandler.initProjectSettings(Paths.Project));
-				TagManager.Reset();
-				Assert.True(TagManager.CreateTag("Plant", "Level", "Integer"));
-				TagManager.Reset();
-				Program.IsRuntime = true;
-				TagManager.Init(false, true);
+				StartRuntime("Level");
 				TagManager.GetRuntimeTagPropertyFromTagName("Level").Value = 42;
 
 				GrpcServiceTests.WithServer(port =>
@@ -60,9 +50,7 @@ namespace Tests
 			{
 				GrpcCertificateHelper.CloseGrpcChannel();
 				ValroVoPorts.GrpcServerPort = oldPort;
-				Program.IsRuntime = false;
-				TagManager.Reset();
-				ProjectSettingsHandler.CloseProjectSettings(false);
+				CloseRuntime();
 			}
 		}
 	}

@@ -1,12 +1,10 @@
-using ConfigSuite.ProjectSettings;
-using ConfigSuite.RuntimeConfiguration;
 using Kernel.Engine;
 using Kernel.Helpers;
-using Kernel.Security;
 using Kernel.Tag;
 using VXLEditor;
 using VXLEngine;
 using Xunit;
+using static Tests.TestProject;
 using static Tests.Poll;
 
 namespace Tests
@@ -19,17 +17,7 @@ namespace Tests
 		/// </summary>
 		private static VXLDocument CreateProject(ushort port)
 		{
-			string folder = Directory.CreateTempSubdirectory().FullName;
-			Paths.Project = Path.Combine(folder, "Test.prj");
-			ProjectSettingsHandler.newProjectSettings(Paths.Project);
-			SecurityHandler.init();
-			Assert.True(ProjectSettingsHandler.initProjectSettings(Paths.Project));
-			TagManager.Reset();
-			foreach (string name in new[] { "Speed", "Level" })
-				Assert.True(TagManager.CreateTag("Plant", name, "Integer"));
-			TagManager.Reset();
-			Program.IsRuntime = true;
-			TagManager.Init(false, true);
+			StartRuntime("Speed", "Level");
 			foreach (string name in new[] { "Speed", "Level" })
 				((ITag)TagManager.GetRuntimeTagFromTagName(name)).Comm.ValueString = "VXL\tVXL/Peer\t" + name;
 
@@ -65,9 +53,7 @@ namespace Tests
 			finally
 			{
 				engine.Stop();
-				Program.IsRuntime = false;
-				TagManager.Reset();
-				ProjectSettingsHandler.CloseProjectSettings(false);
+				CloseRuntime();
 			}
 		}
 
@@ -97,9 +83,7 @@ namespace Tests
 			finally
 			{
 				engine.Stop();
-				Program.IsRuntime = false;
-				TagManager.Reset();
-				ProjectSettingsHandler.CloseProjectSettings(false);
+				CloseRuntime();
 			}
 		}
 	}

@@ -1,12 +1,11 @@
 using System.Net;
 using System.Net.Http.Json;
-using System.Net.Sockets;
 using ConfigSuite.ProjectSettings;
 using ConfigSuite.RuntimeConfiguration;
 using Kernel.Helpers;
-using Kernel.Security;
 using Kernel.Tag;
 using Xunit;
+using static Tests.TestProject;
 
 namespace Tests
 {
@@ -16,15 +15,6 @@ namespace Tests
 	/// </summary>
 	public class WebApiTests
 	{
-		static int FreePort()
-		{
-			var listener = new TcpListener(IPAddress.Loopback, 0);
-			listener.Start();
-			int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-			listener.Stop();
-			return port;
-		}
-
 		/// <summary>
 		/// Waits until the in-process server answers on its port (Program.Main starts it without
 		/// waiting for the listener).
@@ -48,16 +38,7 @@ namespace Tests
 		[Fact]
 		public async Task PageWritesAndReadsATagCallsTheLibraryAndGetsNoValueForAnUnknownTag()
 		{
-			string folder = Directory.CreateTempSubdirectory().FullName;
-			Paths.Project = Path.Combine(folder, "Web.prj");
-			ProjectSettingsHandler.newProjectSettings(Paths.Project);
-			SecurityHandler.init();
-			Assert.True(ProjectSettingsHandler.initProjectSettings(Paths.Project));
-			TagManager.Reset();
-			Assert.True(TagManager.CreateTag("Plant", "Level", "Integer"));
-			TagManager.Reset();
-			Program.IsRuntime = true;
-			TagManager.Init(false, true);
+			StartRuntime("Level");
 			ProjectSettingsHandler.WebPort = FreePort();
 
 			// As RunTimeManager does: the server started in-process, then the page checker.
@@ -93,9 +74,7 @@ namespace Tests
 				WebAppServerApi.WebApiServer.Unsubscribe("page1");
 				WebAppServerApi.Program.StopServer();
 				WebAppServerApi.WebApiServer.FinalizeWebApiServer();
-				Program.IsRuntime = false;
-				TagManager.Reset();
-				ProjectSettingsHandler.CloseProjectSettings(false);
+				CloseRuntime();
 			}
 		}
 	}

@@ -93,7 +93,7 @@ namespace GraphicsEngine
             if (Entries != null)
             {
                 var entry = default(ConfigEntry);
-                entry.Target(LoadModes.CacheTaskKind.OpenScreen);
+                entry.Target(LoadModes.CacheTaskKind.ClearCache);
                 entry.Label(screenName);
                 entry.Options(tags);
                 entry.Enabled(enabled);

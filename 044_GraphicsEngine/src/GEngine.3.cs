@@ -31,7 +31,7 @@ namespace GraphicsEngine
             List<IGraphicObject> groupScreens = opener.View.Items.Where(FilterCache.Instance.IsGroupScreenNode).ToList();
             foreach (GUserObject userObject in opener.View.Items.Where(FilterCache.Instance.IsUserObjectNode))
             {
-                List<IGraphicObject> nestedScreens = userObject.Children.Where(FilterCache.Instance.IsGroupScreenEntry).ToList();
+                List<IGraphicObject> nestedScreens = userObject.Children.Where(FilterCache.Instance.IsGroupScreenNode).ToList();
                 groupScreens.AddRange(nestedScreens);
             }
 
@@ -77,7 +77,7 @@ namespace GraphicsEngine
             // Starts from a default entry, so only the target and label are set before it is
             // added.
             ConfigEntry entry = default(ConfigEntry);
-            entry.Target(LoadModes.CacheTaskKind.Secondary);
+            entry.Target(LoadModes.CacheTaskKind.Cache);
             entry.Label(label);
             entries.Add(entry);
         }
@@ -86,7 +86,7 @@ namespace GraphicsEngine
         {
             List<ConfigEntry> entries = Entries;
             ConfigEntry entry = default(ConfigEntry);
-            entry.Target(LoadModes.CacheTaskKind.Primary);
+            entry.Target(LoadModes.CacheTaskKind.UnCache);
             entry.Label(label);
             entries.Add(entry);
         }

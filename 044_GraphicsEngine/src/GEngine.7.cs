@@ -16,7 +16,7 @@ namespace GraphicsEngine
     public partial class GEngine : AbstractEngine, IGraphicsEngine
     {
         /// <summary>
-        /// Matcher that accepts a config entry only when its target kind is ByLabel and its label
+        /// Matcher that accepts a config entry only when its target kind is Cache and its label
         /// equals ExpectedTag; entries of any other kind are rejected regardless of label.
         /// </summary>
         private sealed class InstanceHolder
@@ -25,8 +25,8 @@ namespace GraphicsEngine
 
             internal bool Matches(ConfigEntry entry)
             {
-                // Kind is checked first so a label match on a non-ByLabel entry never counts.
-                if (entry.Target() != LoadModes.CacheTaskKind.ByLabel)
+                // Kind is checked first so a label match on an entry of another kind never counts.
+                if (entry.Target() != LoadModes.CacheTaskKind.Cache)
                 {
                     return false;
                 }
@@ -55,8 +55,6 @@ namespace GraphicsEngine
             internal bool IsGroupScreenNode(IGraphicObject item) => item is GGroupScreen;
 
             internal bool IsUserObjectNode(IGraphicObject item) => item is GUserObject;
-
-            internal bool IsGroupScreenEntry(IGraphicObject child) => child is GGroupScreen;
 
             internal bool IsTabEntry(IGraphicObject item) => item is GTab;
         }

@@ -100,7 +100,7 @@ namespace GraphicsEngine
             // a GViewElement.
             GViewElement oCurrentGraphicObject =
                 oHolder.Document.Items.FirstOrDefault(
-                    DelegateCache.Default.MatchesExactTypeFour) as GViewElement;
+                    DelegateCache.Default.MatchesExactTypeTwo) as GViewElement;
 
             if (oCurrentGraphicObject != null)
             {

@@ -81,7 +81,7 @@ namespace GraphicsEngine
         /// </summary>
         public static void UpdateGTabItems(GTab gTab, Kernel.Engine.IEngine engine, bool activate, string DocName, bool isCaching)
         {
-            if (gTab == null || gTab.m_oTab == null)
+            if (gTab.m_oTab == null)
                 return;
             TabControl tabControl = gTab.m_oTab;
             tabControl.SelectionChanged -= OnTabSelectionChanged;

@@ -128,14 +128,12 @@ namespace GraphicsEngine
             }
         }
 
-        /// <summary>The filters that pick a screen's own view element (not a derived type).</summary>
+        /// <summary>The filter that picks a screen's own view element (not a derived type).</summary>
         private sealed class DelegateCache
         {
             public static readonly DelegateCache Default = new DelegateCache();
 
             internal bool MatchesExactTypeTwo(IGraphicObject item) => item.GetType() == typeof(GViewElement);
-
-            internal bool MatchesExactTypeFour(IGraphicObject item) => item.GetType() == typeof(GViewElement);
         }
 
         private sealed partial class DispatchState

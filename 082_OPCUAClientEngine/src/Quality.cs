@@ -5,7 +5,7 @@ namespace OPCUAClientEngine
     /// </summary>
     public static class Quality
     {
-        /// <summary>Bad: communication failure (OPC quality 0x18).</summary>
-        public const int Bad_Communication_Error = 0x18;
+        /// <summary>Communication failure: Kernel's TagQualities.CommError (NotConnected), as 083 and LibUA set it.</summary>
+        public const int Bad_Communication_Error = (int)Kernel.Tag.TagQualities.CommError;
     }
 }

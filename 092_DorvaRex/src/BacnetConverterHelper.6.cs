@@ -46,7 +46,7 @@ public partial class BacnetConverterHelper
 
     /// <summary>
     /// Resolves alarm, event and status property names to BACnet property identifiers, using the
-    /// same exact-text matching and fallback as GetEnumFromString.
+    /// same exact-text matching and fallback as ConvertAveragingProperty.
     /// </summary>
     private static BacnetPropertyIds ConvertBinaryInputProperty(object i)
     {

@@ -5,7 +5,7 @@ namespace DorvaRex
     public partial class BacnetConverterHelper
     {
         /// <summary>
-        /// Maps only the seven names below, which are also in GetPropertyFromString with the same
+        /// Maps only the seven names below, which are also in ConvertLifeSafetyPointProperty with the same
         /// results. Anything else, including null, yields the object identifier.
         /// </summary>
         static private BacnetPropertyIds ConvertGroupProperty(object i)

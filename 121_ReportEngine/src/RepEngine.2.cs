@@ -43,7 +43,7 @@ namespace ReportEngine
         private void SubscribeReport(ReportDocument reportDocument)
         {
             var logicalFactory = new LogicalFactory();
-            var text = reportDocument.FDocument == null ? "" : Encoding.UTF8.GetString(reportDocument.FDocument);
+            var text = Encoding.UTF8.GetString(reportDocument.FDocument);
             SubscribeTrigger(reportDocument,
                 ReportUtil.GetExpressionDictionary(reportDocument, text, logicalFactory),
                 ReportUtil.GetTagList(text).ToArray(),

@@ -55,15 +55,7 @@ namespace Viewer
         /// </summary>
         private string RetrieveIPsAndPort()
         {
-            try
-            {
-                return File.Exists(ViewerIPsPath) ? File.ReadAllText(ViewerIPsPath).Trim() : "";
-            }
-            catch (Exception ex)
-            {
-                Kernel.Helpers.Logger.LogDumpFile(ex.Message, "RetrieveIPsAndPort");
-                return "";
-            }
+            return File.Exists(ViewerIPsPath) ? File.ReadAllText(ViewerIPsPath).Trim() : "";
         }
 
         /// <summary>
@@ -71,15 +63,8 @@ namespace Viewer
         /// </summary>
         private void UpdateViewerConfiguration()
         {
-            try
-            {
-                Directory.CreateDirectory(Path.GetDirectoryName(ViewerIPsPath));
-                File.WriteAllText(ViewerIPsPath, string.Join(",", IP, serverAddress ?? "", Port.ToString()));
-            }
-            catch (Exception ex)
-            {
-                Kernel.Helpers.Logger.LogDumpFile(ex.Message, "UpdateViewerConfiguration");
-            }
+            Directory.CreateDirectory(Path.GetDirectoryName(ViewerIPsPath));
+            File.WriteAllText(ViewerIPsPath, string.Join(",", IP, serverAddress, Port.ToString()));
         }
 
         /// <summary>

@@ -10,8 +10,6 @@ namespace ValroVo
 		/// </summary>
 		public static string GetSingleName(string tagName)
 		{
-			if (string.IsNullOrEmpty(tagName))
-				return tagName;
 			return tagName.Substring(tagName.LastIndexOf('/') + 1);
 		}
 	}

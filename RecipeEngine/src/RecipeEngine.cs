@@ -56,18 +56,17 @@ namespace RecipeEngine
                 lock (_recipes)
                 {
                     _recipes.Clear();
-                    if (documents != null)
-                        foreach (IDocument document in documents)
-                        {
-                            RecipeDocument recipe = document as RecipeDocument;
-                            if (recipe != null && (!string.IsNullOrEmpty(recipe.TriggerSave) || !string.IsNullOrEmpty(recipe.TriggerLoad)))
-                                _recipes.Add(new TriggeredRecipe
-                                {
-                                    Document = recipe,
-                                    LastSave = ReadTrigger(recipe.TriggerSave),
-                                    LastLoad = ReadTrigger(recipe.TriggerLoad)
-                                });
-                        }
+                    foreach (IDocument document in documents)
+                    {
+                        RecipeDocument recipe = document as RecipeDocument;
+                        if (recipe != null && (!string.IsNullOrEmpty(recipe.TriggerSave) || !string.IsNullOrEmpty(recipe.TriggerLoad)))
+                            _recipes.Add(new TriggeredRecipe
+                            {
+                                Document = recipe,
+                                LastSave = ReadTrigger(recipe.TriggerSave),
+                                LastLoad = ReadTrigger(recipe.TriggerLoad)
+                            });
+                    }
                 }
                 RecipeUtil.LoadRecipeApplications();
             }
@@ -90,7 +89,7 @@ namespace RecipeEngine
         {
             base.ProcessTasks();
 
-            if (s_ePause != EnginePauseState.Running && s_pausedEngines != null && s_pausedEngines.Contains(EngineName))
+            if (s_ePause != EnginePauseState.Running && s_pausedEngines.Contains(EngineName))
                 return;
 
             List<TriggeredRecipe> recipes;

@@ -1,7 +1,8 @@
 // Stand-in for AGLink (Accon.AGLink.AGL4): the members the symbolic S7 driver (104) calls. No
 // network: a device whose parameters name this machine (127.x, localhost, ::1) connects, any other
 // address does not answer (PLCConnect fails after its timeout). A connected PLC has an empty symbol
-// tree (one root structure without children), saved to and loaded from the symbol file as text.
+// tree (one root structure without children), saved to and loaded from the symbol file as text;
+// the symbols of a TIA project cannot be read.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -14,16 +15,17 @@ namespace Accon.AGLink
         public const int ErrTimeout = -1048572;
         public const int ErrNoDevice = -1048573;
         public const int ErrNoSymbols = -1048574;
+        public const int ErrNoTiaProjectReader = -1048575;
 
         public enum ConnTypeEx { HMI, ES, Other, DL }
-        public enum PLC_ClassEx { SIMATIC_S7_300_400_PLCsEx, SIMATIC_S7_1200_1500_PLCsEx }
+        public enum PLC_ClassEx { SIMATIC_S7_1200_1500_PLCsEx }
         public enum HierarchyType { STRUCTURE, ARRAY, ITEM }
         public enum SegmentType { NAME, INDEX }
-        public enum SystemType { ST_UNKNOWN, ST_TAG_TABLE, ST_DB, ST_BOOL, ST_INT, ST_DINT, ST_REAL, ST_STRING }
-        public enum SystemTypeState { UNKNOWN, VALID }
-        public enum TypeState { UNKNOWN, VALID }
-        public enum ValueType { UNKNOWN, BOOL, INT, DINT, REAL, STRING }
-        public enum PermissionType { READ, READWRITE }
+        public enum SystemType { ST_UNKNOWN, ST_TAG_TABLE }
+        public enum SystemTypeState { }
+        public enum TypeState { }
+        public enum ValueType { UNKNOWN }
+        public enum PermissionType { READ }
 
         public class S7tcpipTia1
         {
@@ -49,6 +51,7 @@ namespace Accon.AGLink
         private static readonly Dictionary<int, string> messages = new Dictionary<int, string>
         {
             { 0, "" }, { ErrTimeout, "Timeout: the PLC does not answer" }, { ErrNoDevice, "Device not opened or not set up" }, { ErrNoSymbols, "No symbols" },
+            { ErrNoTiaProjectReader, "Reading the symbols of a TIA project is not available" },
         };
 
         /// <summary>The stand-in has no licence of its own to check.</summary>
@@ -134,12 +137,8 @@ namespace Accon.AGLink
             return 0;
         }
 
-        public static int Symbolic_LoadTIAProjectSymbols(string path, ref IntPtr handle)
-        {
-            if (!Directory.Exists(path) && !File.Exists(path)) return ErrNoSymbols;
-            handle = Root;
-            return 0;
-        }
+        /// <summary>The stand-in has no reader of TIA project files.</summary>
+        public static int Symbolic_LoadTIAProjectSymbols(string path, ref IntPtr handle) => ErrNoTiaProjectReader;
 
         public static int Symbolic_LoadAGLinkSymbolsFromPLC(int connNr, ref IntPtr handle)
         {

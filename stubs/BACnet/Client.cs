@@ -23,10 +23,8 @@ namespace System.IO.BACnet
     {
         public BacnetIpUdpProtocolTransport(int port, bool useExclusivePort = false, bool dontFragment = false, int maxPayload = 1472, string localEndpointIp = "")
         {
-            SharedPort = port;
         }
 
-        public int SharedPort { get; }
         public void Start() { }
         public void Dispose() { }
     }
@@ -47,25 +45,19 @@ namespace System.IO.BACnet
 
     public class BacnetAddress
     {
-        public BacnetAddressTypes type;
-        public ushort net;
-        public byte[] adr;
+        private readonly BacnetAddressTypes type;
         private readonly string text;
 
         public BacnetAddress(BacnetAddressTypes addressType, string address, ushort network = 0)
         {
             type = addressType;
-            net = network;
             text = address ?? "";
-            adr = Text.Encoding.ASCII.GetBytes(text);
         }
 
         public BacnetAddress(BacnetAddressTypes addressType, ushort network, byte[] address)
         {
             type = addressType;
-            net = network;
-            adr = address ?? new byte[0];
-            text = string.Join(".", adr);
+            text = string.Join(".", address ?? new byte[0]);
         }
 
         /// <summary>The host part of an IP address ("127.0.0.1:47808" gives "127.0.0.1").</summary>
@@ -144,7 +136,7 @@ namespace System.IO.BACnet
             values = device == null ? null : properties.Select(p => new BacnetReadAccessResult
             {
                 objectIdentifier = p.objectIdentifier,
-                values = p.propertyReferences.Select(r => new BacnetPropertyValue { property = r, value = Get(device, p.objectIdentifier, (BacnetPropertyIds)r.propertyIdentifier) }).ToList(),
+                values = p.propertyReferences.Select(r => new BacnetPropertyValue { value = Get(device, p.objectIdentifier, (BacnetPropertyIds)r.propertyIdentifier) }).ToList(),
             }).ToList();
             return device != null;
         }

@@ -9,10 +9,8 @@ namespace System.IO.BACnet
         PROP_ACTION = 2,
         PROP_ACTION_TEXT = 3,
         PROP_ACTIVE_TEXT = 4,
-        PROP_ACTIVE_VT_SESSIONS = 5,
         PROP_ALARM_VALUE = 6,
         PROP_ALARM_VALUES = 7,
-        PROP_ALL = 8,
         PROP_ALL_WRITES_SUCCESSFUL = 9,
         PROP_APDU_SEGMENT_TIMEOUT = 10,
         PROP_APDU_TIMEOUT = 11,
@@ -64,8 +62,6 @@ namespace System.IO.BACnet
         PROP_MANIPULATED_VARIABLE_REFERENCE = 60,
         PROP_MAXIMUM_OUTPUT = 61,
         PROP_MAX_APDU_LENGTH_ACCEPTED = 62,
-        PROP_MAX_INFO_FRAMES = 63,
-        PROP_MAX_MASTER = 64,
         PROP_MAX_PRES_VALUE = 65,
         PROP_MINIMUM_OFF_TIME = 66,
         PROP_MINIMUM_ON_TIME = 67,
@@ -81,7 +77,6 @@ namespace System.IO.BACnet
         PROP_OBJECT_NAME = 77,
         PROP_OBJECT_PROPERTY_REFERENCE = 78,
         PROP_OBJECT_TYPE = 79,
-        PROP_OPTIONAL = 80,
         PROP_OUT_OF_SERVICE = 81,
         PROP_OUTPUT_UNITS = 82,
         PROP_EVENT_PARAMETERS = 83,
@@ -90,7 +85,6 @@ namespace System.IO.BACnet
         PROP_PRIORITY = 86,
         PROP_PRIORITY_ARRAY = 87,
         PROP_PRIORITY_FOR_WRITING = 88,
-        PROP_PROCESS_IDENTIFIER = 89,
         PROP_PROGRAM_CHANGE = 90,
         PROP_PROGRAM_LOCATION = 91,
         PROP_PROGRAM_STATE = 92,
@@ -104,7 +98,6 @@ namespace System.IO.BACnet
         PROP_RECIPIENT_LIST = 102,
         PROP_RELIABILITY = 103,
         PROP_RELINQUISH_DEFAULT = 104,
-        PROP_REQUIRED = 105,
         PROP_RESOLUTION = 106,
         PROP_SEGMENTATION_SUPPORTED = 107,
         PROP_SETPOINT = 108,
@@ -121,7 +114,6 @@ namespace System.IO.BACnet
         PROP_UTC_OFFSET = 119,
         PROP_VENDOR_IDENTIFIER = 120,
         PROP_VENDOR_NAME = 121,
-        PROP_VT_CLASSES_SUPPORTED = 122,
         PROP_WEEKLY_SCHEDULE = 123,
         PROP_ATTEMPTED_SAMPLES = 124,
         PROP_AVERAGE_VALUE = 125,
@@ -130,14 +122,12 @@ namespace System.IO.BACnet
         PROP_COV_RESUBSCRIPTION_INTERVAL = 128,
         PROP_CURRENT_NOTIFY_TIME = 129,
         PROP_EVENT_TIME_STAMPS = 130,
-        PROP_LOG_BUFFER = 131,
         PROP_LOG_DEVICE_OBJECT_PROPERTY = 132,
         PROP_ENABLE = 133,
         PROP_LOG_INTERVAL = 134,
         PROP_MAXIMUM_VALUE = 135,
         PROP_MINIMUM_VALUE = 136,
         PROP_NOTIFICATION_THRESHOLD = 137,
-        PROP_PREVIOUS_NOTIFY_TIME = 138,
         PROP_PROTOCOL_REVISION = 139,
         PROP_RECORDS_SINCE_NOTIFICATION = 140,
         PROP_RECORD_COUNT = 141,
@@ -175,11 +165,8 @@ namespace System.IO.BACnet
         PROP_COUNT = 177,
         PROP_COUNT_BEFORE_CHANGE = 178,
         PROP_COUNT_CHANGE_TIME = 179,
-        PROP_COV_PERIOD = 180,
         PROP_INPUT_REFERENCE = 181,
         PROP_LIMIT_MONITORING_INTERVAL = 182,
-        PROP_LOGGING_OBJECT = 183,
-        PROP_LOGGING_RECORD = 184,
         PROP_PRESCALE = 185,
         PROP_PULSE_RATE = 186,
         PROP_SCALE = 187,
@@ -204,7 +191,6 @@ namespace System.IO.BACnet
         PROP_TIME_DELAY_NORMAL = 356,
         PROP_FAULT_PARAMETERS = 358,
         PROP_FAULT_TYPE = 359,
-        MAX_BACNET_PROPERTY_ID = 4194303,
     }
 
     public enum BacnetObjectTypes : uint
@@ -234,7 +220,6 @@ namespace System.IO.BACnet
         OBJECT_LIFE_SAFETY_ZONE = 22,
         OBJECT_ACCUMULATOR = 23,
         OBJECT_PULSE_CONVERTER = 24,
-        MAX_BACNET_OBJECT_TYPE = 1023,
     }
 
     public enum BacnetApplicationTags
@@ -278,9 +263,9 @@ namespace System.IO.BACnet
         BACNET_APPLICATION_TAG_LOG_RECORD = 36,
     }
 
-    public enum BacnetAddressTypes { None, IP, MSTP, Ethernet, ArcNet, LonTalk, PTP, IPV6 }
+    public enum BacnetAddressTypes { IP = 1, MSTP = 2 }
 
-    public enum BacnetTimestampTags { TIME_STAMP_NONE = -1, TIME_STAMP_TIME = 0, TIME_STAMP_SEQUENCE = 1, TIME_STAMP_DATETIME = 2 }
+    public enum BacnetTimestampTags { TIME_STAMP_TIME = 0 }
 
-    public enum BacnetSegmentations { SEGMENTATION_BOTH = 0, SEGMENTATION_TRANSMIT = 1, SEGMENTATION_RECEIVE = 2, SEGMENTATION_NONE = 3 }
+    public enum BacnetSegmentations { }
 }

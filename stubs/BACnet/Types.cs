@@ -123,20 +123,16 @@ namespace System.IO.BACnet
     public struct BacnetPropertyReference
     {
         public uint propertyIdentifier;
-        public uint propertyArrayIndex;
 
         public BacnetPropertyReference(uint id, uint arrayIndex)
         {
             propertyIdentifier = id;
-            propertyArrayIndex = arrayIndex;
         }
     }
 
     public struct BacnetPropertyValue
     {
-        public BacnetPropertyReference property;
         public IList<BacnetValue> value;
-        public byte priority;
     }
 
     public struct BacnetReadAccessSpecification
@@ -161,13 +157,11 @@ namespace System.IO.BACnet
     {
         public BacnetTimestampTags Tag;
         public DateTime Time;
-        public ushort Sequence;
 
         public BacnetGenericTime(DateTime time, BacnetTimestampTags tag, ushort sequence = 0)
         {
             Time = time;
             Tag = tag;
-            Sequence = sequence;
         }
     }
 

@@ -1,6 +1,6 @@
 // Stand-in for Itenso RtfConverter (Itenso.Rtf.*): reading an RTF stream into a document and
 // converting it to HTML. The conversion is done by the served RtfPipe; images are not extracted
-// (RtfPipe embeds them in the HTML), so the image converter only keeps its settings.
+// (RtfPipe embeds them in the HTML), so the image adapter and converter take their settings unused.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -19,22 +19,7 @@ namespace Itenso.Rtf
 
     public enum RtfVisualSpecialCharKind
     {
-        Tab,
-        ParagraphNumberBegin,
-        ParagraphNumberEnd,
-        NonBreakingSpace,
-        EmDash,
-        EnDash,
-        EmSpace,
-        EnSpace,
-        QmSpace,
-        Bullet,
-        LeftSingleQuote,
-        RightSingleQuote,
-        LeftDoubleQuote,
-        RightDoubleQuote,
-        OptionalHyphen,
-        NonBreakingHyphen
+        Tab
     }
 }
 
@@ -65,21 +50,18 @@ namespace Itenso.Rtf.Converter.Image
 
     public class RtfVisualImageAdapter
     {
-        public RtfVisualImageAdapter(string imageFileNamePattern) => ImageFileNamePattern = imageFileNamePattern;
-        public string ImageFileNamePattern { get; }
+        public RtfVisualImageAdapter(string imageFileNamePattern) { }
     }
 
     public class RtfImageConvertSettings
     {
-        public RtfImageConvertSettings(RtfVisualImageAdapter imageAdapter) => ImageAdapter = imageAdapter;
-        public RtfVisualImageAdapter ImageAdapter { get; }
+        public RtfImageConvertSettings(RtfVisualImageAdapter imageAdapter) { }
         public string ImagesPath { get; set; }
     }
 
     public class RtfImageConverter : IRtfInterpreterListener
     {
-        public RtfImageConverter(RtfImageConvertSettings settings) => Settings = settings;
-        public RtfImageConvertSettings Settings { get; }
+        public RtfImageConverter(RtfImageConvertSettings settings) { }
     }
 }
 
@@ -90,8 +72,7 @@ namespace Itenso.Rtf.Converter.Html
 
     public class RtfHtmlConvertSettings
     {
-        public RtfHtmlConvertSettings(RtfVisualImageAdapter imageAdapter) => ImageAdapter = imageAdapter;
-        public RtfVisualImageAdapter ImageAdapter { get; }
+        public RtfHtmlConvertSettings(RtfVisualImageAdapter imageAdapter) { }
         public bool UseNonBreakingSpaces { get; set; }
         /// <summary>"Kind=html" pairs, comma separated: how a special character is written.</summary>
         public string SpecialCharsRepresentation { get; set; }

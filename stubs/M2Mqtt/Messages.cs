@@ -12,37 +12,28 @@ namespace uPLibrary.Networking.M2Mqtt.Messages
 
         /// <summary>The MQTT control packet type (1 connect ... 14 disconnect).</summary>
         public byte Type { get; protected set; }
-        public ushort MessageId { get; set; }
     }
 
     public class MqttMsgPublish : MqttMsgBase
     {
-        public MqttMsgPublish(string topic, byte[] message, byte qosLevel, bool retain)
+        public MqttMsgPublish(string topic)
         {
             Type = MQTT_MSG_PUBLISH_TYPE;
             Topic = topic;
-            Message = message;
-            QosLevel = qosLevel;
-            Retain = retain;
         }
 
         public string Topic { get; set; }
-        public byte[] Message { get; set; }
-        public byte QosLevel { get; set; }
-        public bool Retain { get; set; }
     }
 
     public class MqttMsgSubscribe : MqttMsgBase
     {
-        public MqttMsgSubscribe(string[] topics, byte[] qosLevels)
+        public MqttMsgSubscribe(string[] topics)
         {
             Type = MQTT_MSG_SUBSCRIBE_TYPE;
             Topics = topics;
-            QoSLevels = qosLevels;
         }
 
         public string[] Topics { get; set; }
-        public byte[] QoSLevels { get; set; }
     }
 
     public class MqttMsgUnsubscribe : MqttMsgBase
@@ -58,32 +49,24 @@ namespace uPLibrary.Networking.M2Mqtt.Messages
 
     public class MqttMsgPublishEventArgs : EventArgs
     {
-        public MqttMsgPublishEventArgs(string topic, byte[] message, bool dupFlag, byte qosLevel, bool retain)
+        public MqttMsgPublishEventArgs(string topic, byte[] message)
         {
             Topic = topic;
             Message = message;
-            DupFlag = dupFlag;
-            QosLevel = qosLevel;
-            Retain = retain;
         }
 
         public string Topic { get; }
         public byte[] Message { get; }
-        public bool DupFlag { get; }
-        public byte QosLevel { get; }
-        public bool Retain { get; }
     }
 
     public class MqttMsgPublishedEventArgs : EventArgs
     {
-        public MqttMsgPublishedEventArgs(ushort messageId, bool isPublished)
+        public MqttMsgPublishedEventArgs(ushort messageId)
         {
             MessageId = messageId;
-            IsPublished = isPublished;
         }
 
         public ushort MessageId { get; }
-        public bool IsPublished { get; }
     }
 }
 
@@ -91,9 +74,7 @@ namespace uPLibrary.Networking.M2Mqtt.Exceptions
 {
     public enum MqttClientErrorCode
     {
-        ConnectionClosed = 1,
-        WrongBrokerMessage,
-        Timeout
+        ConnectionClosed = 1
     }
 
     public class MqttClientException : Exception

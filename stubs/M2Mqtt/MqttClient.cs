@@ -20,9 +20,6 @@ namespace uPLibrary.Networking.M2Mqtt
     public enum MqttSslProtocols
     {
         None,
-        SSLv3,
-        TLSv1_0,
-        TLSv1_1,
         TLSv1_2
     }
 
@@ -70,8 +67,6 @@ namespace uPLibrary.Networking.M2Mqtt
 
         public bool IsConnected => client.IsConnected;
 
-        public string ClientId { get; private set; }
-
         public byte Connect(string clientId) => Connect(clientId, null, null, false, 0, false, null, null, true, 60);
 
         public byte Connect(string clientId, string username, string password) => Connect(clientId, username, password, false, 0, false, null, null, true, 60);
@@ -82,7 +77,6 @@ namespace uPLibrary.Networking.M2Mqtt
         /// </summary>
         public byte Connect(string clientId, string username, string password, bool willRetain, byte willQosLevel, bool willFlag, string willTopic, string willMessage, bool cleanSession, ushort keepAlivePeriod)
         {
-            ClientId = clientId;
             var builder = new MqttClientOptionsBuilder()
                 .WithTcpServer(host, port)
                 .WithClientId(clientId)
@@ -113,13 +107,6 @@ namespace uPLibrary.Networking.M2Mqtt
 
         public void Disconnect() => client.DisconnectAsync().GetAwaiter().GetResult();
 
-        public void Close()
-        {
-            if (client.IsConnected)
-                Disconnect();
-            client.Dispose();
-        }
-
         /// <summary>
         /// Sends the message and returns its id at once; MqttMsgPublished follows when the broker
         /// has it (QoS 0: when sent).
@@ -127,7 +114,7 @@ namespace uPLibrary.Networking.M2Mqtt
         public ushort Publish(string topic, byte[] message, byte qosLevel, bool retain)
         {
             ushort id = NextId();
-            var publish = new MqttMsgPublish(topic, message, qosLevel, retain) { MessageId = id };
+            var publish = new MqttMsgPublish(topic);
             var applicationMessage = new MqttApplicationMessageBuilder()
                 .WithTopic(topic)
                 .WithPayload(message)
@@ -137,22 +124,16 @@ namespace uPLibrary.Networking.M2Mqtt
             Run(publish, async () =>
             {
                 var result = await client.PublishAsync(applicationMessage);
-                MqttMsgPublished?.Invoke(this, new MqttMsgPublishedEventArgs(id, result.IsSuccess));
+                MqttMsgPublished?.Invoke(this, new MqttMsgPublishedEventArgs(id));
             });
             return id;
         }
 
-        public ushort Subscribe(string topic, byte qosLevel) => Subscribe(new[] { topic }, new[] { qosLevel });
-
-        public ushort Subscribe(string[] topics, byte[] qosLevels)
+        public ushort Subscribe(string topic, byte qosLevel)
         {
-            ushort id = NextId();
-            var builder = new MqttClientSubscribeOptionsBuilder();
-            for (int i = 0; i < topics.Length; i++)
-                builder.WithTopicFilter(topics[i], (MqttQualityOfServiceLevel)qosLevels[i]);
-            var options = builder.Build();
-            Run(new MqttMsgSubscribe(topics, qosLevels) { MessageId = id }, () => client.SubscribeAsync(options));
-            return id;
+            var options = new MqttClientSubscribeOptionsBuilder().WithTopicFilter(topic, (MqttQualityOfServiceLevel)qosLevel).Build();
+            Run(new MqttMsgSubscribe(new[] { topic }), () => client.SubscribeAsync(options));
+            return NextId();
         }
 
         public ushort Unsubscribe(string[] topics)
@@ -162,7 +143,7 @@ namespace uPLibrary.Networking.M2Mqtt
             foreach (string topic in topics)
                 builder.WithTopicFilter(topic);
             var options = builder.Build();
-            Run(new MqttMsgUnsubscribe(topics) { MessageId = id }, () => client.UnsubscribeAsync(options));
+            Run(new MqttMsgUnsubscribe(topics), () => client.UnsubscribeAsync(options));
             return id;
         }
 
@@ -199,21 +180,10 @@ namespace uPLibrary.Networking.M2Mqtt
         private Task OnReceived(MqttApplicationMessageReceivedEventArgs e)
         {
             var message = e.ApplicationMessage;
-            MqttMsgPublishReceived?.Invoke(this, new MqttMsgPublishEventArgs(message.Topic, message.Payload.ToArray(), message.Dup,
-                (byte)message.QualityOfServiceLevel, message.Retain));
+            MqttMsgPublishReceived?.Invoke(this, new MqttMsgPublishEventArgs(message.Topic, message.Payload.ToArray()));
             return Task.CompletedTask;
         }
 
-        private static SslProtocols ToSslProtocols(MqttSslProtocols protocol)
-        {
-            switch (protocol)
-            {
-                case MqttSslProtocols.TLSv1_2:
-                    return SslProtocols.Tls12;
-                default:
-                    // Older protocols are refused by the platform; let it choose.
-                    return SslProtocols.None;
-            }
-        }
+        private static SslProtocols ToSslProtocols(MqttSslProtocols protocol) => protocol == MqttSslProtocols.TLSv1_2 ? SslProtocols.Tls12 : SslProtocols.None;
     }
 }

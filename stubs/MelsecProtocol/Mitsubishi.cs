@@ -22,37 +22,35 @@ namespace MelsecProtocol.Mitsubishi
 
     public enum McFrame { MC3E, MC4E }
 
-    public class McProtocolTcp : IDisposable
+    public class McProtocolTcp
     {
         private static readonly Dictionary<string, Dictionary<(PlcDeviceType, int), ushort>> plcs = new();
+        private const int Timeout = 3000; // milliseconds
+        private readonly string ip;
+        private readonly int port;
         private Dictionary<(PlcDeviceType, int), ushort> memory;
 
-        public McProtocolTcp(string ip, int port, McFrame frame = McFrame.MC3E)
+        /// <summary>The frame (3E or 4E) only shapes the wire messages, which the in-memory device has none of.</summary>
+        public McProtocolTcp(string ip, int port, McFrame frame)
         {
-            Ip = ip;
-            Port = port;
-            Frame = frame;
+            this.ip = ip;
+            this.port = port;
         }
 
-        public string Ip { get; }
-        public int Port { get; }
-        public McFrame Frame { get; }
-        /// <summary>Milliseconds.</summary>
-        public int Timeout { get; set; } = 3000;
         public bool Connected => memory != null;
 
         /// <summary>0 when the PLC answers; -1 (no answer) after the timeout.</summary>
         public int Open()
         {
-            string host = (Ip ?? "").Trim();
+            string host = (ip ?? "").Trim();
             if (!(host.StartsWith("127.") || host == "localhost" || host == "::1"))
             {
-                Thread.Sleep(Math.Max(0, Timeout));
+                Thread.Sleep(Timeout);
                 return -1;
             }
             lock (plcs)
             {
-                string key = host + ":" + Port;
+                string key = host + ":" + port;
                 if (!plcs.TryGetValue(key, out memory))
                     plcs[key] = memory = new();
             }
@@ -60,8 +58,6 @@ namespace MelsecProtocol.Mitsubishi
         }
 
         public void Close() => memory = null;
-
-        public void Dispose() => Close();
 
         private static int Words(VarType type) => type == VarType.Dword || type == VarType.UDword || type == VarType.Real ? 2 : 1;
 

@@ -31,12 +31,7 @@ namespace NModbus
         public SlaveException(byte functionCode, byte slaveExceptionCode)
             : base($"Modbus exception response: function {functionCode}, exception code {slaveExceptionCode}")
         {
-            FunctionCode = functionCode;
-            SlaveExceptionCode = slaveExceptionCode;
         }
-
-        public byte FunctionCode { get; }
-        public byte SlaveExceptionCode { get; }
     }
 
     public class ModbusFactory

@@ -13,11 +13,8 @@ namespace NotesFor.HtmlToOpenXml
 {
     public class HtmlConverter
     {
-        private readonly MainDocumentPart mainPart;
-
         public HtmlConverter(MainDocumentPart mainPart)
         {
-            this.mainPart = mainPart;
         }
 
         public IList<OpenXmlCompositeElement> Parse(string html)

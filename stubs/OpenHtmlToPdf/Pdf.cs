@@ -21,7 +21,7 @@ namespace OpenHtmlToPdf
         public double Width { get; }
         public double Height { get; }
 
-        public PaperSize(double width, double height)
+        private PaperSize(double width, double height)
         {
             Width = width;
             Height = height;
@@ -36,13 +36,13 @@ namespace OpenHtmlToPdf
     public sealed class PdfDocument
     {
         private readonly string html;
-        private PaperSize size = PaperSize.A4;
+        private PaperSize size;
 
-        internal PdfDocument(string html) => this.html = html ?? "";
+        internal PdfDocument(string html) => this.html = html;
 
         public PdfDocument OfSize(PaperSize paperSize)
         {
-            size = paperSize ?? PaperSize.A4;
+            size = paperSize;
             return this;
         }
 

@@ -1,9 +1,10 @@
 // Stand-in for the PhiTCPIP client suite: the native TCP/IP client of VXL servers and its interop
 // declarations (data structures, callbacks, PhiTCPIPClientHandler), as VXLEngine (116) calls them.
 // The native library is not in the tree; this managed client keeps the same contract: servers are
-// addressed by index, groups by id, each group holds item bodies and the four callbacks through
-// which the caller supplies (GetData) and receives (SetData, SetStatus) values, and chooses the
-// items of each read or write (IncluiNaLista). Every call returns 0 on success.
+// addressed by index, groups by id, each group holds item bodies and the callbacks through which
+// the caller supplies (GetData) and receives (SetData) values, and chooses the items of each read
+// or write (IncluiNaLista). A value the server cannot give comes through SetData flagged with its
+// error, so the status-only callback (SetStatus) is not called. Every call returns 0 on success.
 //
 // Line protocol (UTF-8, one request and one answer per line, fields split by tabs):
 //   R <item>                                   -> V <type> <quality> <tsType> <timestamp> <value>
@@ -64,7 +65,6 @@ public static class PhiTCPIPClientHandler
 	{
 		public PhiTCPIPGetData GetData;
 		public PhiTCPIPSetData SetData;
-		public PhiTCPIPSetStatus SetStatus;
 		public PhiTCPIPIncluiNaLista IncluiNaLista;
 		public List<CBodyTCPIP> Items = new List<CBodyTCPIP>();
 	}
@@ -168,7 +168,7 @@ public static class PhiTCPIPClientHandler
 			if (!s_servers.TryGetValue(serverIndex, out Server server))
 				return 1;
 			groupId = server.NextGroup++;
-			server.Groups.Add(groupId, new Group { GetData = getData, SetData = setData, SetStatus = setStatus, IncluiNaLista = incluiNaLista });
+			server.Groups.Add(groupId, new Group { GetData = getData, SetData = setData, IncluiNaLista = incluiNaLista });
 			return 0;
 		}
 	}

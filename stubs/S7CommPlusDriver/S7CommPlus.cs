@@ -16,14 +16,11 @@ namespace S7CommPlusDriver
     public class VarInfo
     {
         public string Name { get; set; }
-        public string AccessSequence { get; set; }
         public uint Softdatatype { get; set; }
     }
 
     public class S7CommPlusConnection
     {
-        public const uint DataBlockRelId = 0x8A0E0001;
-
         /// <summary>The variables of the stand-in PLC's data block "Data": name and softdatatype.</summary>
         internal static readonly Dictionary<string, uint> Variables = new Dictionary<string, uint>
         {
@@ -49,8 +46,6 @@ namespace S7CommPlusDriver
         public class DatablockInfo
         {
             public string db_name;
-            public uint db_number;
-            public uint db_block_relid;
             public uint db_block_ti_relid;
         }
 
@@ -83,21 +78,22 @@ namespace S7CommPlusDriver
             return 0;
         }
 
+        /// <summary>The in-memory device has no CPU identity: every field is left empty.</summary>
         public int GetCpuInfos(ref CpuInfo cpuInfo)
         {
-            cpuInfo = new CpuInfo { CpuMlfb = "6ES7 000-0AA00-0AA0", CpuFirmware = "V0.0", PlcName = "PLC", VersionTia = "", ProjectName = "" };
+            cpuInfo = default;
             return Memory == null ? 1 : 0;
         }
 
         public int GetListOfDatablocks(out List<DatablockInfo> dbInfoList)
         {
-            dbInfoList = new List<DatablockInfo> { new DatablockInfo { db_name = "Data", db_number = 1, db_block_relid = DataBlockRelId, db_block_ti_relid = 0x92000001 } };
+            dbInfoList = new List<DatablockInfo> { new DatablockInfo { db_name = "Data", db_block_ti_relid = 0x92000001 } };
             return Memory == null ? 1 : 0;
         }
 
         public int Browse(out List<VarInfo> varInfoList)
         {
-            varInfoList = Variables.Select(v => new VarInfo { Name = "Data." + v.Key, AccessSequence = "8A0E0001." + v.Value.ToString("X"), Softdatatype = v.Value }).ToList();
+            varInfoList = Variables.Select(v => new VarInfo { Name = "Data." + v.Key, Softdatatype = v.Value }).ToList();
             return Memory == null ? 1 : 0;
         }
 
@@ -128,13 +124,10 @@ namespace S7CommPlusDriver.ClientApi
         {
             Name = name;
             Address = address;
-            Softdatatype = softdatatype;
         }
 
         public string Name { get; set; }
         public ItemAddress Address { get; set; }
-        public uint Softdatatype { get; set; }
-        public int LastReadError { get; set; }
 
         internal abstract object Raw { get; set; }
 
@@ -187,10 +180,8 @@ namespace S7CommPlusDriver.ClientApi
     {
         public PlcTagString(string name, ItemAddress address, uint softdatatype, byte stringLength) : base(name, address, softdatatype)
         {
-            StringLength = stringLength;
             Value = "";
         }
-        public byte StringLength { get; }
     }
 
     public static class PlcTags
@@ -205,7 +196,7 @@ namespace S7CommPlusDriver.ClientApi
                 foreach (var tag in tags)
                 {
                     if (!memory.TryGetValue(tag.Name.Replace("\"", ""), out object value))
-                        return tag.LastReadError = 2;
+                        return 2;
                     tag.Raw = value;
                 }
             return 0;

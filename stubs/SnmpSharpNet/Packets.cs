@@ -12,28 +12,21 @@ namespace SnmpSharpNet
     public enum PduType : byte
     {
         Get = 0xA0,
-        GetNext = 0xA1,
         Response = 0xA2,
         Set = 0xA3,
         Trap = 0xA4,
-        GetBulk = 0xA5,
-        Inform = 0xA6,
         V2Trap = 0xA7,
         Report = 0xA8
     }
 
     public enum AuthenticationDigests
     {
-        None,
-        MD5,
-        SHA1
+        None
     }
 
     public enum PrivacyProtocols
     {
-        None,
-        DES,
-        AES128
+        None
     }
 
     public static class SnmpError
@@ -283,15 +276,11 @@ namespace SnmpSharpNet
 
     /// <summary>
     /// v3 user and engine; the engine's id, boots and time are learnt by discovery on the first
-    /// request. Only the "None" digest and privacy protocol are carried out.
+    /// request. Without authentication or privacy (the "None" digest and protocol), the secrets go unused.
     /// </summary>
     public class SecureAgentParameters : IAgentParameters
     {
         public string SecurityName { get; set; } = "";
-        public AuthenticationDigests Authentication { get; set; }
-        public PrivacyProtocols Privacy { get; set; }
-        public string AuthenticationSecret { get; set; }
-        public string PrivacySecret { get; set; }
         public byte[] EngineId { get; set; } = Array.Empty<byte>();
         public int EngineBoots { get; set; }
         public int EngineTime { get; set; }
@@ -299,10 +288,6 @@ namespace SnmpSharpNet
         public void authPriv(string securityName, AuthenticationDigests authDigest, string authSecret, PrivacyProtocols privProtocol, string privSecret)
         {
             SecurityName = securityName;
-            Authentication = authDigest;
-            AuthenticationSecret = authSecret;
-            Privacy = privProtocol;
-            PrivacySecret = privSecret;
         }
     }
 
@@ -344,8 +329,6 @@ namespace SnmpSharpNet
 
         private SnmpPacket RequestV3(Pdu pdu, SecureAgentParameters parameters)
         {
-            if (parameters.Authentication != AuthenticationDigests.None || parameters.Privacy != PrivacyProtocols.None)
-                throw new SnmpException("SNMPv3 authentication and privacy are not supported");
             if (parameters.EngineId.Length == 0)
             {
                 var discovery = new SnmpV3Packet { MessageId = new Random().Next(1, int.MaxValue), Pdu = new Pdu(PduType.Get) };

@@ -520,18 +520,12 @@ namespace SnmpSharpNet
     {
         private readonly List<Vb> list = new List<Vb>();
 
-        public int Count => list.Count;
-
-        public Vb this[int index] => list[index];
-
         /// <summary>Adds the OID with a Null value, as a get request carries it.</summary>
         public void Add(string oid) => list.Add(new Vb(new Oid(oid), new Null()));
 
         public void Add(Oid oid, AsnType value) => list.Add(new Vb(oid, value));
 
         internal void Add(Vb vb) => list.Add(vb);
-
-        internal void RemoveAt(int index) => list.RemoveAt(index);
 
         internal byte[] Encode() => Ber.Sequence(SnmpConstants.SMI_SEQUENCE, list.Select(v => v.Encode()).ToArray());
 

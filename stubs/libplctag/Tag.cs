@@ -16,14 +16,13 @@ namespace libplctag
         Ok = 0,
         Pending = 1,
         ErrorBadParam = -7,
-        ErrorNotFound = -19,
         ErrorOutOfBounds = -27,
         ErrorTimeout = -32,
     }
 
-    public enum PlcType { ControlLogix, Plc5, Slc500, LogixPccc, Micro800, MicroLogix, Omron }
+    public enum PlcType { ControlLogix, Plc5, Slc500, Micro800, MicroLogix, Omron }
 
-    public enum Protocol { ab_eip, modbus_tcp }
+    public enum Protocol { ab_eip }
 
     public class TagEventArgs : EventArgs
     {
@@ -99,8 +98,6 @@ namespace libplctag
             if (status != Status.Ok)
                 throw new LibPlcTagException(status);
         }
-
-        public Task InitializeAsync(CancellationToken token = default) { Initialize(); return Task.CompletedTask; }
 
         public void Read()
         {
@@ -285,7 +282,6 @@ namespace libplctag.DataTypes
 
     public class TagInfo
     {
-        public uint Id { get; set; }
         public ushort Type { get; set; }
         public string Name { get; set; }
         public ushort Length { get; set; }
@@ -311,15 +307,11 @@ namespace libplctag.DataTypes
     {
         public string Name { get; set; }
         public ushort Type { get; set; }
-        public ushort Metadata { get; set; }
-        public uint Offset { get; set; }
     }
 
     public class UdtInfo
     {
-        public ushort Id { get; set; }
         public string Name { get; set; }
-        public uint Size { get; set; }
         public UdtFieldInfo[] Fields { get; set; } = Array.Empty<UdtFieldInfo>();
     }
 

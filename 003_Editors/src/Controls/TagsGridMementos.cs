@@ -14,15 +14,12 @@ namespace Memento.Controls
         protected int listIndex;
         protected int updatedIndex;
         protected int rowIndex;
-        // True for a step made by an undo or a redo rather than by an edit in the grid.
-        protected bool restored;
 
-        protected TagsGridMemento(int listIndex, int updatedIndex, int rowIndex, bool restored)
+        protected TagsGridMemento(int listIndex, int updatedIndex, int rowIndex)
         {
             this.listIndex = listIndex;
             this.updatedIndex = updatedIndex;
             this.rowIndex = rowIndex;
-            this.restored = restored;
         }
 
         protected IList<TagsListItem> Rows(ArrayList target)
@@ -88,7 +85,7 @@ namespace Memento.Controls
     public class TagsGridInsertMemento : TagsGridMemento
     {
         public TagsGridInsertMemento(int listIndex, int updatedIndex, int rowIndex, bool restored)
-            : base(listIndex, updatedIndex, rowIndex, restored)
+            : base(listIndex, updatedIndex, rowIndex)
         {
         }
 
@@ -111,7 +108,7 @@ namespace Memento.Controls
         private TagsListItem item;
 
         public TagsGridRemoveMemento(int listIndex, int updatedIndex, int rowIndex, TagsListItem item, bool restored)
-            : base(listIndex, updatedIndex, rowIndex, restored)
+            : base(listIndex, updatedIndex, rowIndex)
         {
             this.item = (TagsListItem)item.Clone();
         }
@@ -136,7 +133,7 @@ namespace Memento.Controls
         private string item;
 
         public TagsGridReplaceMemento(int listIndex, int updatedIndex, int rowIndex, string tag, string item)
-            : base(listIndex, updatedIndex, rowIndex, false)
+            : base(listIndex, updatedIndex, rowIndex)
         {
             this.tag = tag;
             this.item = item;

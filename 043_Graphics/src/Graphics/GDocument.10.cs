@@ -123,7 +123,7 @@ namespace Graphics
                     DocLogic.RegisterOnScreenTagChanged(new ScreenTagChangedHandler(CompiledObject_ScreenTagChangedDelegate));
                     DocLogic.RegisterOnScreenTagChanging(new ScreenTagChangingHandler(CompiledObject_ScreenTagChangingDelegate));
                 }
-                Kernel.Helpers.LanguageHelper.SetSelectedLanguageEvent += new LanguageHelper.SetSelectedLanguageHandler(OnSelectedLanguageChanged);
+                Kernel.Helpers.LanguageHelper.SetSelectedLanguageEvent += new LanguageHelper.SetSelectedLanguageHandler(PerformSafely);
             }
             else
             {
@@ -149,7 +149,7 @@ namespace Graphics
                     DocLogic.UnregisterOnScreenTagChanging(new ScreenTagChangingHandler(CompiledObject_ScreenTagChangingDelegate));
                     RemoveScreenTagsItemsEvents();
                 }
-                Kernel.Helpers.LanguageHelper.SetSelectedLanguageEvent -= new LanguageHelper.SetSelectedLanguageHandler(OnSelectedLanguageChanged);
+                Kernel.Helpers.LanguageHelper.SetSelectedLanguageEvent -= new LanguageHelper.SetSelectedLanguageHandler(PerformSafely);
             }
 
             if (viewElement?.Disposed == false)

@@ -95,7 +95,7 @@ namespace Graphics
                 if (pos > -1)
                 {
                     string declaration = declarations[0].ToString();
-                    if (declaration.Count(DelegateCache.DelegateCache2.DeclarationCharFilterA) == declaration.Count(DelegateCache.DelegateCache2.DeclarationCharFilterB))
+                    if (declaration.Count(DelegateCache.DelegateCache2.StatementCharFilterA) == declaration.Count(DelegateCache.DelegateCache2.StatementCharFilterB))
                     {
                         char c = declaration[pos];
                         // Walks back over trailing "=", spaces and ";" to reach the last character

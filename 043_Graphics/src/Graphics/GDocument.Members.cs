@@ -176,11 +176,6 @@ namespace Graphics
             }
         }
 
-        private void OnSelectedLanguageChanged(string language)
-        {
-            PerformSafely(language);
-        }
-
         /// <summary>Shows the texts of every object in the language now selected.</summary>
         private void UpdateOutdatedDocument()
         {
@@ -242,11 +237,6 @@ namespace Graphics
             return objectsByName.TryGetValue(name, out IGraphicObject graphicObject) ? graphicObject : null;
         }
 
-        public void RemoveObjectNameFromMap(IGraphicObject obj)
-        {
-            RemoveNameUngrouping(obj);
-        }
-
         /// <summary>Moves the object by offset places in the document's (stacking) order.</summary>
         public void ChangeItemParent(IGraphicObject item, int offset)
         {
@@ -256,11 +246,6 @@ namespace Graphics
             int target = Math.Max(0, Math.Min(graphicObjects.Count - 1, index + offset));
             graphicObjects.RemoveAt(index);
             graphicObjects.Insert(target, item);
-        }
-
-        public void MoveObject(IGraphicObject graphicObject, int displacement)
-        {
-            ChangeItemParent(graphicObject, displacement);
         }
 
         /// <summary>Puts the object at position in the document's (stacking) order.</summary>
@@ -534,8 +519,6 @@ namespace Graphics
             {
                 internal static readonly Func<char, bool> StatementCharFilterA = c => c == '<';
                 internal static readonly Func<char, bool> StatementCharFilterB = c => c == '>';
-                internal static readonly Func<char, bool> DeclarationCharFilterA = c => c == '<';
-                internal static readonly Func<char, bool> DeclarationCharFilterB = c => c == '>';
             }
         }
 

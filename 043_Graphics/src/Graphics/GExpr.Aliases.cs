@@ -4,8 +4,8 @@ namespace Graphics
 {
     public partial class GExpr
     {
-        // Raised by the constructor (wecMlfTiol) and by deserialization (isFormLoading); no piece
-        // reads them yet.
+        // Set by the constructor (wecMlfTiol) and by deserialization (isFormLoading); nothing
+        // reads them.
         private bool wecMlfTiol;
         private bool isFormLoading;
 

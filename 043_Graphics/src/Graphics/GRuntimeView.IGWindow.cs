@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Printing;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Media;
 using Graphics.Objects.ScriptObjects;
 
 namespace Graphics
@@ -56,12 +55,9 @@ namespace Graphics
         /// </summary>
         public void Print(string title)
         {
-            Visual content = PanelContainer;
-            if (content == null)
-                return;
             PrintDialog dialog = new PrintDialog();
             if (dialog.ShowDialog() == true)
-                dialog.PrintVisual(content, title);
+                dialog.PrintVisual(PanelContainer, title);
         }
 
         /// <summary>
@@ -69,12 +65,11 @@ namespace Graphics
         /// </summary>
         public void PrintTo(string printerName)
         {
-            Visual content = PanelContainer;
-            if (content == null || string.IsNullOrEmpty(printerName))
+            if (string.IsNullOrEmpty(printerName))
                 return;
             PrintDialog dialog = new PrintDialog();
             dialog.PrintQueue = new LocalPrintServer().GetPrintQueue(printerName);
-            dialog.PrintVisual(content, Title);
+            dialog.PrintVisual(PanelContainer, Title);
         }
     }
 }

@@ -67,7 +67,7 @@ public partial class GView : Grid, IView, INotifyPropertyChanged
 
                 topCanvas.Children.Insert(iUINewPos, oGraphicObject.Component);
 
-                _document.MoveObject(oGraphicObject, iZIndexDisplacement);
+                _document.ChangeItemParent(oGraphicObject, iZIndexDisplacement);
 
                 (oGraphicObject as AbstractGObject)!.RefreshZIndex();
             }

@@ -33,7 +33,7 @@ namespace RemoveObjectMementos
 			// Groups also unregister their children's names, then the object's own name is dropped
 			// from the map.
 			if (target[_IndexObject] is Graphics.Objects.GGrouping) Document.RemoveChildName(target[_IndexObject] as Graphics.Objects.IGraphicObject);
-			Document.RemoveObjectNameFromMap(target[_IndexObject] as Graphics.Objects.IGraphicObject);
+			Document.RemoveNameUngrouping(target[_IndexObject] as Graphics.Objects.IGraphicObject);
 			target.Remove(target[_IndexObject]);
 			return m;
 		}

@@ -16,14 +16,7 @@ namespace Kernel.AppClient
         protected override bool SetNewInstance()
         {
             _client = null;
-            try
-            {
-                return Client != null;
-            }
-            catch
-            {
-                return false;
-            }
+            return Connected;
         }
 
         /// <summary>

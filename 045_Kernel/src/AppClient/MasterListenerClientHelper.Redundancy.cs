@@ -4,12 +4,12 @@ using Kernel.ProjectInfo;
 namespace Kernel.AppClient
 {
     /// <summary>
-    /// What the redundancy server window asks of the listener: whether it answers, stop, switch master.
+    /// What the redundancy server window asks of the listener: whether it answers, switch master.
     /// </summary>
     public partial class MasterListenerClientHelper
     {
         /// <summary>
-        /// True when a stub to the listener can be built (as BaseClient.SetNewInstance checks).
+        /// True when a stub to the listener can be built (the cached one, or a new one).
         /// </summary>
         public bool Connected
         {
@@ -24,14 +24,6 @@ namespace Kernel.AppClient
                     return false;
                 }
             }
-        }
-
-        /// <summary>
-        /// Stops the redundancy server that the listener serves.
-        /// </summary>
-        public void Stop()
-        {
-            StopRedundancyServer();
         }
 
         /// <summary>

@@ -20,7 +20,6 @@ namespace DorvaRex.MM
         public const byte ETX = 0x03;
         public const byte ACK = 0x06;
         public const byte DLE = 0x10;
-        public const byte NAK = 0x15;
 
         /// <summary>Function codes: write RAM, read RAM, block (module) address.</summary>
         public const byte WriteRam = 0x03;

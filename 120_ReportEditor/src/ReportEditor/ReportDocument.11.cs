@@ -19,7 +19,7 @@ namespace ReportEditor
         // Set once Dispose has run (see Dispose below).
         private bool pQd0Xave0oc;
 
-        // Released with the document on Dispose; nothing else in the tree names it.
+        // Released with the document on Dispose.
         private object j2T0rThUava;
 
         /// <summary>

@@ -26,9 +26,7 @@ namespace ReportEditor
 
         private void OnDragDelta(object sender, DragDeltaEventArgs e)
         {
-            FrameworkElement element = AdornedElement as FrameworkElement;
-            if (element == null)
-                return;
+            FrameworkElement element = (FrameworkElement)AdornedElement;
             element.Width = Math.Max(element.ActualWidth + e.HorizontalChange, corner.Width);
             element.Height = Math.Max(element.ActualHeight + e.VerticalChange, corner.Height);
         }

@@ -136,10 +136,10 @@ namespace Editors.Controls.Validation
             if (sText.Contains('\"'))
             {
                 //Get strings and store localy
-                str = LogicalHelper.CleanQuotes(TakeCommentsOut(sText), ref matchList);
+                str = LogicalHelper.CleanQuotes(SourceComments.TakeCommentsOut(sText), ref matchList);
             }
             else
-                str = TakeCommentsOut(sText);
+                str = SourceComments.TakeCommentsOut(sText);
 
             try
             {
@@ -420,8 +420,6 @@ namespace Editors.Controls.Validation
 
             return b;
         }
-
-        public static string TakeCommentsOut(string text) => SourceComments.TakeCommentsOut(text);
     }
 
     /// <summary>

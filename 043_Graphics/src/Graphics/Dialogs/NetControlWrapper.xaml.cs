@@ -20,8 +20,7 @@ public partial class NetControlWrapper : UserControl, System.ComponentModel.INot
     public NetControlWrapper(System.Windows.Forms.Control control, string name) : this()
     {
         FormsControl = control;
-        if (control != null)
-            control.Name = name;
+        control.Name = name;
         wfHost.Child = control;
     }
 

@@ -23,8 +23,6 @@ namespace Graphics.Objects
     [DataContract(Name = "AbstractGFilledShape", Namespace = "Graphics.Objects")]
     public abstract class AbstractGFilledShape : AbstractGObjectWithActionRotatable, ICloneable, IEventHandler
     {
-        public enum ShapeLineStyle { Solid, Dashed, Dotted };
-
         private Shape _shape;
         private GBrushes _brushes;
 
@@ -55,8 +53,8 @@ namespace Graphics.Objects
             Fill.SelectedBrush = Brushes.LightGray;
             Fill.ShowDynamicFill = Visibility.Visible;
 
-            LineStyle.Options = new List<string>(Enum.GetNames(typeof(ShapeLineStyle)));
-            LineStyle.SelectedIndex = (int)ShapeLineStyle.Solid;
+            LineStyle.Options = new List<string>(Enum.GetNames(typeof(GPolygon.GPolygonStyle)));
+            LineStyle.SelectedIndex = (int)GPolygon.GPolygonStyle.Solid;
         }
 
         /// <summary>The WPF shape the object draws (a new one each call).</summary>
@@ -185,13 +183,13 @@ namespace Graphics.Objects
         private void ApplyLineStyle()
         {
             DoubleCollection dasharray = new DoubleCollection();
-            switch ((ShapeLineStyle)LineStyle.SelectedIndex)
+            switch ((GPolygon.GPolygonStyle)LineStyle.SelectedIndex)
             {
-                case ShapeLineStyle.Dashed:
+                case GPolygon.GPolygonStyle.Dashed:
                     _shape.StrokeDashCap = PenLineCap.Square;
                     dasharray.Add(5);
                     break;
-                case ShapeLineStyle.Dotted:
+                case GPolygon.GPolygonStyle.Dotted:
                     _shape.StrokeDashCap = PenLineCap.Round;
                     dasharray.Add(0);
                     dasharray.Add(3);

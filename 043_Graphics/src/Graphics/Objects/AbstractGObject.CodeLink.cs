@@ -61,11 +61,6 @@ namespace Graphics.Objects
     {
         private readonly System.Collections.Generic.List<string> compilationErrors = new System.Collections.Generic.List<string>();
 
-        public System.Collections.Generic.IList<string> CompilationErrors
-        {
-            get { return compilationErrors; }
-        }
-
         public void ClearCompilationError()
         {
             compilationErrors.Clear();

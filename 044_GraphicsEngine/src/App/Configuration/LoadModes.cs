@@ -4,9 +4,8 @@ namespace App.Configuration
     internal static class LoadModes
     {
         /// <summary>
-        /// What a queued entry asks for. The engine queues under one name and runs under another
-        /// (OpenScreen is run as ClearCache, Primary as UnCache, Secondary as Cache); ByLabel finds
-        /// the pending cache task of a screen.
+        /// What a queued entry asks for; the pending cache task of a screen is found by its label
+        /// among the Cache entries.
         /// </summary>
         internal enum CacheTaskKind
         {
@@ -15,11 +14,7 @@ namespace App.Configuration
             /// <summary>Close the screen and drop its stored view settings.</summary>
             UnCache,
             /// <summary>Load the screen into the cache without showing it.</summary>
-            Cache,
-            OpenScreen = ClearCache,
-            Primary = UnCache,
-            Secondary = Cache,
-            ByLabel = Cache
+            Cache
         }
     }
 }

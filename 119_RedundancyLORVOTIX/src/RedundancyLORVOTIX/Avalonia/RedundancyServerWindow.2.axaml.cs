@@ -183,7 +183,7 @@ namespace RedundancyLORVOTIX.Avalonia
             {
                 if (IsRunning)
                 {
-                    ClientLocal.Stop();
+                    ClientLocal.StopRedundancyServer();
                 }
                 else
                 {

@@ -81,7 +81,7 @@ namespace RedundancyLORVOTIX.Avalonia
         {
             RedundancyHelper.RedundancyStatus = status;
             // An empty array is a failed call: the rows keep what they show.
-            if (info == null || info.Length < 6)
+            if (info.Length < 6)
             {
                 return;
             }

@@ -61,7 +61,7 @@ namespace ReportEditor.Utils
 
             public static MemoryStream FromStringToMemoryStream(string text)
             {
-                return new MemoryStream(Encoding.UTF8.GetBytes(text ?? ""));
+                return new MemoryStream(Encoding.UTF8.GetBytes(text));
             }
         }
     }

@@ -18,9 +18,6 @@ namespace ReportEditor.Utils
 
         public StaTaskScheduler(int numberOfThreads)
         {
-            if (numberOfThreads < 1)
-                throw new ArgumentOutOfRangeException(nameof(numberOfThreads));
-
             threads = Enumerable.Range(0, numberOfThreads).Select(i =>
             {
                 var thread = new Thread(() =>

@@ -11,8 +11,8 @@ namespace ReportEditor.Utils
     {
         public TablesInfo(List<string> aligns, List<int> gridLinesVisibility)
         {
-            Aligns = aligns ?? new List<string>();
-            GridLinesVisibility = gridLinesVisibility ?? new List<int>();
+            Aligns = aligns;
+            GridLinesVisibility = gridLinesVisibility;
         }
 
         public List<string> Aligns { get; }

@@ -19,8 +19,6 @@ namespace Graphics.Objects.ItemObjects
         [DataMember(Name = "Expression")]
         private GItemExpr text = new GItemExpr(true);
 
-        public const string ButtonText = "Button_Text";
-
         public GFont Format => format;
 
         public GItemExpr Text

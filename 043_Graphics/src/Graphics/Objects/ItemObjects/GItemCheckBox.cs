@@ -24,9 +24,6 @@ namespace Graphics.Objects.ItemObjects
 
         private const string GLogicalExprItemCode = Kernel.Logic.GLogicalExprItem.DEFAULT_ITEM_EXPR_CODE;
 
-        public const string CheckBoxText = "CheckBox_Text";
-        public const string CheckBoxIsChecked = "CheckBox_IsChecked";
-
         public GFont Format => format;
 
         public GItemExpr Text

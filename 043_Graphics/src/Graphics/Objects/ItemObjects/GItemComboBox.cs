@@ -38,10 +38,6 @@ namespace Graphics.Objects.ItemObjects
         [DataMember(Name = "SelectionChanged", IsRequired = false)]
         private GItemLogic selectionChangedLogic;
 
-        public const string ComboSource = "Combo_Source";
-        public const string ComboIndex = "Combo_Index";
-        public const string ComboItem = "Combo_Item";
-
         public GFont Format => format;
 
         public GItemExpr SelectedItem

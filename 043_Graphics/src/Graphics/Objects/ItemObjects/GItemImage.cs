@@ -20,10 +20,6 @@ namespace Graphics.Objects.ItemObjects
         [DataMember(Name = "DynamicImages")]
         private GDynamicItemImage dynamicImages = new GDynamicItemImage();
 
-        public const string ImageSrcFile = "Image_SrcFile";
-        public const string ImageDynSrc = "Image_DynSrc";
-        public const string ImageDynImages = "Image_DynImages";
-
         public GBrowser SrcFile => srcFile;
 
         public GDynamicItemImage DynamicImages => dynamicImages;
