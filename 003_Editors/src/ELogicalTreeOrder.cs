@@ -20,14 +20,6 @@ namespace Editors
         Documents,
         Tree,
         List,
-        udts,
-        // Other names the editors give the same orders.
-        Asc = NameAsc,
-        ANY = None,
-        IN_END = Last,
-        AfterDocs = After,
-        After_CustomDocs = After,
-        AfterInterfaceMap = After,
-        DocByEditors = Type
+        udts
     }
 }

@@ -16,16 +16,7 @@ namespace Editors
             None,
             // A conflicting row whose binding is only renamed, and one whose binding stays as is.
             OnlyModify,
-            Write,
-            // The names the views give a row inserted or edited in place.
-            Add = New,
-            Insert = New,
-            Edit = Replaced,
-            Change = Replaced,
-            Update = Replaced,
-            Replace = Replaced,
-            Delete = Deleted,
-            Paste = New
+            Write
         }
     }
 

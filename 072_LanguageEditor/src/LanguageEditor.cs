@@ -221,7 +221,7 @@ namespace LanguageEditor
 
         public override ELogicalTreeOrder getLogicalTreeOrder
         {
-            get { return ELogicalTreeOrder.After_CustomDocs; }
+            get { return ELogicalTreeOrder.After; }
         }
 
     }//EOC

@@ -334,7 +334,7 @@ namespace RecipeEditor
             RecipeSaveMode fsm = SaveMode;
 
             // Any save mode other than RPF or XML writes nothing, and SaveResult stays true.
-            if (fsm == RecipeSaveMode.RPF)
+            if (fsm == RecipeSaveMode.File)
                 Srpm2Rpf(sPath, recipe);
             else if (fsm == RecipeSaveMode.XML)
                 Srpm2Xml(sPath, recipe);
@@ -486,7 +486,7 @@ namespace RecipeEditor
                 Recipe recipe = null;
                 RecipeSaveMode fsm = SaveMode;
 
-                if (fsm == RecipeSaveMode.RPF)
+                if (fsm == RecipeSaveMode.File)
                     recipe = RPF2Srpm(sPath);
                 else if (fsm == RecipeSaveMode.XML)
                     recipe = Xml2Srpm(sPath);

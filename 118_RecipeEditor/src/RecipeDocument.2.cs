@@ -93,7 +93,7 @@ namespace RecipeEditor
 			// Any other save mode writes no file.
 			switch (SaveMode)
 			{
-				case RecipeSaveMode.BIN:
+				case RecipeSaveMode.File:
 					SavePlainFile(sPath, rRecipe);
 					break;
 				case RecipeSaveMode.XML:

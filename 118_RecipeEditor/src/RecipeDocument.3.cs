@@ -149,12 +149,12 @@ namespace RecipeEditor
                 // load from file
                 Recipe recipe = null;
                 var saveMode = SaveMode;
-                if (saveMode == RecipeSaveMode.DB)
+                if (saveMode == RecipeSaveMode.File)
                     recipe = LoadPlainFile(sPath);
                 else if (saveMode == RecipeSaveMode.XML)
                     recipe = LoadDefinitions(sPath);
 
-                // If the save mode is neither DB nor XML, or loading fails, the recipe stays null
+                // If the save mode is neither File nor XML, or loading fails, the recipe stays null
                 // and no tag is touched.
                 if (recipe == null)
                 {

@@ -7,16 +7,7 @@ namespace RecipeEditor
     public enum RecipeSaveMode
     {
         File,
-        XML,
-        // Other names the callers use for the two modes: the plain data file (.rpf) and XML.
-        RPF = File,
-        BIN = File,
-        DB = File,
-        UseDefault = File,
-        TwinCAT = File,
-        Absolute = File,
-        Assign = XML,
-        Excel = XML
+        XML
     }
 
     /// <summary>

@@ -165,7 +165,7 @@ namespace RecipeEditor
             // A path is treated as absolute only when it does not end in ".rpf".
             bool isAbsolute = !Settings.RecipePath.EndsWith(".rpf");
             PushRecipeMemento(new RecipePathMemento(i, Settings.RecipePath, i2,
-                isAbsolute ? RecipeSaveMode.Assign : RecipeSaveMode.Absolute));
+                isAbsolute ? RecipeSaveMode.XML : RecipeSaveMode.File));
         }
 
         private void SetEditingTagMemento(int a)

@@ -65,14 +65,14 @@ namespace DatabaseEditor
             // the document dirty below.
             if (!item.IsEditingCell)
             {
-                if (args.Action == TGAction.Add)
+                if (args.Action == TGAction.New)
                 {
                     TagsGridInsertMemento item1 = new TagsGridInsertMemento(oldIndex,
                         newIndex, TGrid.EditingIndex, false);
                     ApplyMemento(item1);
 
                 }
-                else if (args.Action == TGAction.Edit)
+                else if (args.Action == TGAction.Replaced)
                 {
                     TagsGridReplaceMemento item1 = new TagsGridReplaceMemento(oldIndex,
                         newIndex, TGrid.EditingIndex, TGrid.ItemOldValue.Tag, TGrid.ItemOldValue.Item);

@@ -53,12 +53,12 @@ namespace DriverEditor
                     }
                 }
                 // A removed item that is not being renamed reaches this branch. A conflict here is
-                // offered as Edit rather than OnlyModify.
+                // offered as Replaced rather than OnlyModify.
                 if (RemovedItems.Contains(i))
                 {
                     if (IsTagConfigured(i))
                     {
-                        tagsListError = new TagsListErrorItem() { Tag = new TagsListItem() { Tag = i.Tag, Action = TGAction.Edit } };
+                        tagsListError = new TagsListErrorItem() { Tag = new TagsListItem() { Tag = i.Tag, Action = TGAction.Replaced } };
                         tagsListError.Message = string.Format(StringTable.TagsGrid_CommConfiguredAnotherServer, i.Tag);
                         errors.Add(i, tagsListError);
                         continue;
@@ -123,7 +123,7 @@ namespace DriverEditor
                         // When nothing matches, errorEntry is the default pair and its Key is
                         // null.
                         KeyValuePair<IDriverItem, TagsListErrorItem> errorEntry = errors.FirstOrDefault(x => x.Value == errorItem);
-                        if (tagsListItem.Action == TGAction.OnlyModify || tagsListItem.Action == TGAction.Edit)
+                        if (tagsListItem.Action == TGAction.OnlyModify || tagsListItem.Action == TGAction.Replaced)
                         {
                             UpdateComm(errorEntry.Key);
                             continue;

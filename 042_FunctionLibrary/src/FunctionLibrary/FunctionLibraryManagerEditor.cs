@@ -96,7 +96,7 @@ namespace FunctionLibrary
 
         public override ELogicalTreeOrder getLogicalTreeOrder
         {
-            get { return ELogicalTreeOrder.AfterInterfaceMap; }
+            get { return ELogicalTreeOrder.After; }
         }
 
         public override bool IncludeDocsInLogicalTree

@@ -158,7 +158,7 @@ namespace Graphics
         /// </summary>
         public override bool IncludeInLogicalTree => true;
 
-        public override ELogicalTreeOrder getLogicalTreeOrder => ELogicalTreeOrder.DocByEditors;
+        public override ELogicalTreeOrder getLogicalTreeOrder => ELogicalTreeOrder.Type;
 
         public override bool IncludeDocsInLogicalTree => true;
         

@@ -70,11 +70,11 @@ namespace GrpcService.Services
                 if (info == null)
                     return;
 
-                if (doc.Output == eReportOutput.FILE)
+                if (doc.Output == eReportOutput.File)
                 {
                     ReportUtil.ProcessFileOutput(info.Value, false);
                 }
-                else if (doc.Output == eReportOutput.PRINTER)
+                else if (doc.Output == eReportOutput.Printer)
                 {
                     ReportUtil.PrintReport(info.Value);
                 }
@@ -145,7 +145,7 @@ namespace GrpcService.Services
             var scheduler = new StaTaskScheduler(4);
             await Task.Factory.StartNew(() =>
             {
-                ReportUtil.ReportInfo? info = ReportUtil.GetReportInfo(reportFileName, fileName, eReportOutput.FILE);
+                ReportUtil.ReportInfo? info = ReportUtil.GetReportInfo(reportFileName, fileName, eReportOutput.File);
                 if (info != null)
                     ReportUtil.ProcessFileOutput(info.Value, false);
             }, CancellationToken.None, TaskCreationOptions.None, scheduler);

@@ -39,7 +39,7 @@ namespace OPCDAClientEditor
         public override string ComboName => ServerType.OpcDA.ToString();
         public override bool IncludeInLogicalTree => true;
         public override bool IncludeDocsInLogicalTree => true;
-        public override ELogicalTreeOrder getLogicalTreeOrder => ELogicalTreeOrder.AfterDocs;
+        public override ELogicalTreeOrder getLogicalTreeOrder => ELogicalTreeOrder.After;
 
         public override IList<string> Groups
         {

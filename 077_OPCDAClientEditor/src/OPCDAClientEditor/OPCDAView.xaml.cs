@@ -308,17 +308,17 @@ namespace OPCDAClientEditor
 			// Edits inside a cell record no memento; the document is still marked dirty.
 			if (!grid.IsEditingCell)
 			{
-				if (e.Action == TGAction.Insert)
+				if (e.Action == TGAction.New)
 				{
 					Do(new TagsGridInsertMemento (index, indexOpened, TGrid.EditingIndex, false));
 				}
-				else if (e.Action == TGAction.Replace)
+				else if (e.Action == TGAction.Replaced)
 				{
 					Do(new TagsGridReplaceMemento (index, indexOpened, TGrid.EditingIndex, TGrid.ItemOldValue.Tag, TGrid.ItemOldValue.Item));
 				}
 				else
 				{
-					// Any action other than Insert or Replace is recorded as a removal.
+					// Any action other than New or Replaced is recorded as a removal.
 					Do(new TagsGridRemoveMemento (index, indexOpened, TGrid.SelectedIndex, TGrid.ItemOldValue, false));
 				}
 			}

@@ -281,11 +281,11 @@ namespace OPCHDAClientEditor
                     }
                     else if (!string.IsNullOrEmpty(prop.OldTag))
                     {
-                        tagsToUpdate.Add(prop, TGAction.Change);
+                        tagsToUpdate.Add(prop, TGAction.Replaced);
                     }
                     else if (changedItems[i].Index > -1 && string.IsNullOrEmpty(prop.OldTag) && !string.IsNullOrEmpty(prop.Tag))
                     {
-                        tagsToUpdate.Add(prop, TGAction.Change);
+                        tagsToUpdate.Add(prop, TGAction.Replaced);
                     }
                 }
             }
@@ -301,7 +301,7 @@ namespace OPCHDAClientEditor
             // Delete actions.
             foreach (OPCHDAItemWrapper removed in removedItems)
             {
-                tagsToUpdate.Add(removed.ItemAllocator.Selected as OPCHDAItemProperties, TGAction.Delete);
+                tagsToUpdate.Add(removed.ItemAllocator.Selected as OPCHDAItemProperties, TGAction.Deleted);
             }
 
             contract.OPCHDASerialization.Server = headerProperties.Server;

@@ -66,7 +66,7 @@ namespace OPCHDAClientEditor
 
         public override ELogicalTreeOrder getLogicalTreeOrder
         {
-            get { return ELogicalTreeOrder.IN_END; }
+            get { return ELogicalTreeOrder.Last; }
         }
 
         public override Uri DocumentIconUri

@@ -83,12 +83,12 @@ namespace OPCHDAClientEditor
             {
                 // Deletes are applied before the null-key check, so they reach RemoveComm
                 // regardless.
-                if (change.Value == TGAction.Delete)
+                if (change.Value == TGAction.Deleted)
                 {
                     RemoveComm(change.Key);
                     continue;
                 }
-                if (change.Value != TGAction.Update && change.Value != TGAction.Add)
+                if (change.Value != TGAction.Replaced && change.Value != TGAction.New)
                 {
                     continue;
                 }
@@ -130,12 +130,12 @@ namespace OPCHDAClientEditor
                     errorLookup.TargetValue = tagsErrors.Values.FirstOrDefault(rowChange.MatchesTagItem);
                     errorLookup.TargetEntry = tagsErrors.FirstOrDefault(errorLookup.MatchesEntryValue);
 
-                    if (rowChange.Item.Action == TGAction.Update || rowChange.Item.Action == TGAction.Add)
+                    if (rowChange.Item.Action == TGAction.Replaced || rowChange.Item.Action == TGAction.New)
                     {
                         UpdateComm(errorLookup.TargetEntry.Key);
                         continue;
                     }
-                    if (rowChange.Item.Action != TGAction.Delete)
+                    if (rowChange.Item.Action != TGAction.Deleted)
                     {
                         continue;
                     }

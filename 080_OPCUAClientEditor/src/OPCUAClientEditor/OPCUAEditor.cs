@@ -45,7 +45,7 @@ namespace OPCUAClientEditor
         public override string ComboName => ServerType.OpcUA.ToString();
         public override bool IncludeInLogicalTree => true;
         public override bool IncludeDocsInLogicalTree => true;
-        public override ELogicalTreeOrder getLogicalTreeOrder => ELogicalTreeOrder.AfterDocs;
+        public override ELogicalTreeOrder getLogicalTreeOrder => ELogicalTreeOrder.After;
 
         public override IList<string> Groups //this list is used to existing driver document and new driver document 
         {

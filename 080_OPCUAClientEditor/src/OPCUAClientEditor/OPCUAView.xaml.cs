@@ -217,12 +217,12 @@ namespace OPCUAClientEditor
             // marked dirty below.
             if (!tg.IsEditingCell)
             {
-                if (tgArgs.Action == TGAction.Insert)
+                if (tgArgs.Action == TGAction.New)
                 {
                     TagsGridInsertMemento uh = new TagsGridInsertMemento(curIndex, uptIndex, TGrid.EditingIndex, false);
                     SafeDo(uh);
                 }
-                else if (tgArgs.Action == TGAction.Edit)
+                else if (tgArgs.Action == TGAction.Replaced)
                 {
                     TagsGridReplaceMemento uh = new TagsGridReplaceMemento(curIndex, uptIndex, TGrid.EditingIndex, TGrid.ItemOldValue.Tag, TGrid.ItemOldValue.Item);
                     SafeDo(uh);
@@ -788,7 +788,7 @@ namespace OPCUAClientEditor
                 TGrid.ItemOldValue = item;
                 TGrid.OldSelectedIndex = TGrid.oTagsList.IndexOf(item);
                 TGrid.AddItemToRemove(item);
-                TGrid.RaiseOnChangeEvent(TGAction.Delete);
+                TGrid.RaiseOnChangeEvent(TGAction.Deleted);
             }
 
             // The document is marked modified only when at least one row with a real tag was
@@ -863,7 +863,7 @@ namespace OPCUAClientEditor
                     // A clone is taken before Item is reassigned, so the edit memento holds the
                     // previous mapping.
                     TGrid.ItemOldValue = cloneItem.Clone() as TagsListItem;
-                    TGrid.RaiseOnChangeEvent(TGAction.Edit);
+                    TGrid.RaiseOnChangeEvent(TGAction.Replaced);
                     cloneItem.Item = element.Item;
                     m_OPCUADocument.IsDirty = true;
 
@@ -873,7 +873,7 @@ namespace OPCUAClientEditor
                 TagsListItem newItem = new TagsListItem() { Tag = tag, Item = element.Item };
                 TGrid.AddItemToUpdate(newItem);
                 TGrid.oTagsList.Add(newItem);
-                TGrid.RaiseOnChangeEvent(TGAction.Insert);
+                TGrid.RaiseOnChangeEvent(TGAction.New);
                 m_OPCUADocument.IsDirty = true;
             }
 

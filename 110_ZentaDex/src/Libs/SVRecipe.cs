@@ -104,14 +104,14 @@ namespace ZentaDex.Libs
         {
             if (!Program.IsRemote)
             {
-                // Overload defaults: no initial tags, TwinCAT save mode and a relative path
+                // Overload defaults: no initial tags, File save mode and a relative path
                 // (true), matching the remote branch below.
-                return RecipeUtil.CreateRecipe(recipeName, pathRpf, RecipeEditor.RecipeSaveMode.TwinCAT, System.Array.Empty<string>(), true);
+                return RecipeUtil.CreateRecipe(recipeName, pathRpf, RecipeEditor.RecipeSaveMode.File, System.Array.Empty<string>(), true);
             }
             // The remote helper expects the save mode as an int, hence the cast; the other
             // arguments must stay identical to the local call so both backends create the same
             // recipe.
-            return RecipeClientHelper.CreateRecipe(recipeName, pathRpf, (int)RecipeEditor.RecipeSaveMode.TwinCAT, System.Array.Empty<string>(), true);
+            return RecipeClientHelper.CreateRecipe(recipeName, pathRpf, (int)RecipeEditor.RecipeSaveMode.File, System.Array.Empty<string>(), true);
         }
 
         [PhiFunctionComments("bool CreateRecipe(string recipeName, string filePath, List<string> tags)", "PHIFunctionLibrary_PHIRecipe_CreateRecipe1")]
@@ -121,9 +121,9 @@ namespace ZentaDex.Libs
             {
                 // tags is dereferenced by ToArray, so a null list throws here before either
                 // backend is reached; an empty list behaves like the tagless overload.
-                return RecipeUtil.CreateRecipe(recipeName, pathRpf, RecipeEditor.RecipeSaveMode.TwinCAT, tags.ToArray(), true);
+                return RecipeUtil.CreateRecipe(recipeName, pathRpf, RecipeEditor.RecipeSaveMode.File, tags.ToArray(), true);
             }
-            return RecipeClientHelper.CreateRecipe(recipeName, pathRpf, (int)RecipeEditor.RecipeSaveMode.TwinCAT, tags.ToArray(), true);
+            return RecipeClientHelper.CreateRecipe(recipeName, pathRpf, (int)RecipeEditor.RecipeSaveMode.File, tags.ToArray(), true);
         }
 
         [PhiFunctionComments("bool CreateRecipe(string recipeName, string filePath, bool isRelative)", "PHIFunctionLibrary_PHIRecipe_CreateRecipe2")]
@@ -133,9 +133,9 @@ namespace ZentaDex.Libs
             {
                 // Same defaults as the two-argument overload except that the caller controls
                 // isRelative.
-                return RecipeUtil.CreateRecipe(recipeName, pathRpf, RecipeEditor.RecipeSaveMode.TwinCAT, System.Array.Empty<string>(), isRelative);
+                return RecipeUtil.CreateRecipe(recipeName, pathRpf, RecipeEditor.RecipeSaveMode.File, System.Array.Empty<string>(), isRelative);
             }
-            return RecipeClientHelper.CreateRecipe(recipeName, pathRpf, (int)RecipeEditor.RecipeSaveMode.TwinCAT, System.Array.Empty<string>(), isRelative);
+            return RecipeClientHelper.CreateRecipe(recipeName, pathRpf, (int)RecipeEditor.RecipeSaveMode.File, System.Array.Empty<string>(), isRelative);
         }
 
         [PhiFunctionComments("bool CreateRecipe(string recipeName, string filePath, List<string> tags, bool isRelative)", "PHIFunctionLibrary_PHIRecipe_CreateRecipe3")]
@@ -143,23 +143,23 @@ namespace ZentaDex.Libs
         {
             if (!Program.IsRemote)
             {
-                return RecipeUtil.CreateRecipe(recipeName, pathRpf, RecipeEditor.RecipeSaveMode.TwinCAT, tags.ToArray(), isRelative);
+                return RecipeUtil.CreateRecipe(recipeName, pathRpf, RecipeEditor.RecipeSaveMode.File, tags.ToArray(), isRelative);
             }
-            return RecipeClientHelper.CreateRecipe(recipeName, pathRpf, (int)RecipeEditor.RecipeSaveMode.TwinCAT, tags.ToArray(), isRelative);
+            return RecipeClientHelper.CreateRecipe(recipeName, pathRpf, (int)RecipeEditor.RecipeSaveMode.File, tags.ToArray(), isRelative);
         }
         [PhiFunctionComments("bool CreateRecipe(string recipeName, string filePath, List<string> tags, bool isRelative, int saveMode)", "PHIFunctionLibrary_PHIRecipe_CreateRecipe4")]
         public static bool CreateRecipe(string recipeName, string pathRpf, List<string> tags, bool isRelative, int saveMode)
         {
-            // Any saveMode other than Excel, including out-of-range integers, is coerced to
-            // TwinCAT, so only these two modes ever reach either backend.
-            if (saveMode != (int)RecipeEditor.RecipeSaveMode.Excel)
+            // Any saveMode other than XML, including out-of-range integers, is coerced to
+            // File, so only these two modes ever reach either backend.
+            if (saveMode != (int)RecipeEditor.RecipeSaveMode.XML)
             {
-                saveMode = (int)RecipeEditor.RecipeSaveMode.TwinCAT;
+                saveMode = (int)RecipeEditor.RecipeSaveMode.File;
             }
             if (!Program.IsRemote)
             {
                 // The local path needs the enum; the cast is only valid because saveMode was
-                // restricted to Excel or TwinCAT above.
+                // restricted to XML or File above.
                 return RecipeUtil.CreateRecipe(recipeName, pathRpf, (RecipeEditor.RecipeSaveMode)saveMode, tags.ToArray(), isRelative);
             }
             // The remote path takes the mode as an int, so the already-normalized value is passed

@@ -485,15 +485,15 @@ namespace VXLEditor
             // marked dirty below.
             if (!oTG.IsEditingCell)
             {
-                // Any action other than Insert or Paste is treated as a removal at the selected
+                // Any action other than New or Replaced is treated as a removal at the selected
                 // index.
-                if (oTGEvent.Action == TGAction.Insert)
+                if (oTGEvent.Action == TGAction.New)
                 {
                     TagsGridInsertMemento oInsert = new TagsGridInsertMemento(iListIndex, iUpdatedIndex, TGrid.EditingIndex, false);
                     FixHistory(oInsert);
                 }
                 // Handle the paste and clear change
-                else if (oTGEvent.Action == TGAction.Paste)
+                else if (oTGEvent.Action == TGAction.Replaced)
                 {
                     TagsGridReplaceMemento oReplace = new TagsGridReplaceMemento(iListIndex, iUpdatedIndex, TGrid.EditingIndex, TGrid.ItemOldValue.Tag, TGrid.ItemOldValue.Item);
                     FixHistory(oReplace);

@@ -583,9 +583,9 @@ namespace RecipeEditor.Utils
                 doc.Path = Path.Combine(Paths.RecipePath, recipeName) + ".rcp";
 
                 // The data-file extension follows the save mode, compared case-insensitively. For
-                // example, "batch" becomes "batch.rpf" under UseDefault and "batch.xml" otherwise.
+                // example, "batch" becomes "batch.rpf" under File and "batch.xml" otherwise.
                 // "batch.RPF" is left unchanged.
-                if (saveMode == RecipeSaveMode.UseDefault)
+                if (saveMode == RecipeSaveMode.File)
                 {
                     if (!rpfPath.EndsWith(".rpf", StringComparison.CurrentCultureIgnoreCase))
                         rpfPath += ".rpf";

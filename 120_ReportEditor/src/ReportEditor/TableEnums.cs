@@ -22,10 +22,7 @@ namespace ReportEditor
     {
         File,
         Printer,
-        MAPI,
-        // Names the gRPC reports service (065 ReportsService) uses.
-        FILE = File,
-        PRINTER = Printer
+        MAPI
     }
 
     public enum eReportPageSize

@@ -31,16 +31,13 @@ namespace Graphics.Objects
     public partial class GDashboard
     {
         /// <summary>
-        /// What a press on a placed object started: Move/Resize are set on the press and the
-        /// move handler follows them as ShouldMove/ShouldResize.
+        /// What a press on a placed object started; the move handler follows it.
         /// </summary>
         public enum DragMode
         {
             None,
             ShouldMove,
-            ShouldResize,
-            Move = ShouldMove,
-            Resize = ShouldResize
+            ShouldResize
         }
 
         /// <summary>

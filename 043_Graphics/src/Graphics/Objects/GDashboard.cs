@@ -84,7 +84,7 @@ namespace Graphics.Objects
             ymq7lstky5 = ctrl;
             // Pressing on the adorner body starts a move, not a resize, so it shares the setup of
             // the move handle.
-            InteractionMode = DragMode.Move;
+            InteractionMode = DragMode.ShouldMove;
             DragOrigin = mousePos;
             ElementOrigin.X = Canvas.GetLeft(ctrl);
             ElementOrigin.Y = Canvas.GetTop(ctrl);
@@ -136,7 +136,7 @@ namespace Graphics.Objects
 
             SelectedObject = o;
             ymq7lstky5 = ctrl;
-            InteractionMode = DragMode.Move;
+            InteractionMode = DragMode.ShouldMove;
 
             DragOrigin = mousePos;
             ElementOrigin.X = Canvas.GetLeft(ctrl);
@@ -164,7 +164,7 @@ namespace Graphics.Objects
             // The handle's Name selects both the active handle and, by its numeric value, the
             // entry in ResizeCursors.
             ActiveHandle = PanelsByName[handle.Name];
-            InteractionMode = DragMode.Resize;
+            InteractionMode = DragMode.ShouldResize;
 
             Mouse.OverrideCursor = ResizeCursors[(int)PanelsByName[handle.Name]];
             // Keeps the resize cursor so it can be restored for the rest of the drag.
