@@ -69,9 +69,9 @@ namespace Tests
 					var window = new RedundancyServerWindow();
 					SetClient(new MasterListenerClientHelper("127.0.0.1", port));
 					window.Show();
-					var flag = window.FindControl<Ellipse>("EllipseFlag");
-					var label = window.FindControl<TextBlock>("StatusLabel");
-					var toggle = window.FindControl<ToggleButton>("RunStopToggle");
+					var flag = window.FindControl<Ellipse>("eFlag");
+					var label = window.FindControl<TextBlock>("lblStatus");
+					var toggle = window.FindControl<ToggleButton>("btnRunStop");
 
 					// The poll asks the listener, the refresh shows what it answered.
 					void Poll(RedundancyHelper.StatusOfServer status)
@@ -96,7 +96,7 @@ namespace Tests
 					Assert.Equal(StringTable.RedundancyServer_StoppedStatus, label.Text);
 					Assert.Equal(StringTable.RedundancyServer_btnRun, toggle.Content);
 					Assert.False(toggle.IsChecked);
-					Assert.True(window.FindControl<TextBox>("ProjectPathBox").IsEnabled);
+					Assert.True(window.FindControl<TextBox>("txtProjectPath").IsEnabled);
 
 					// No listener at all: "not available", shown as stopped.
 					Poll(RedundancyHelper.StatusOfServer.Running);

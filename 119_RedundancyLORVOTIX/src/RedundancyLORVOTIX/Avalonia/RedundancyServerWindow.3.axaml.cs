@@ -184,14 +184,14 @@ namespace RedundancyLORVOTIX.Avalonia
                                                 Height = 25,
                                                 VerticalAlignment = VerticalAlignment.Center,
                                                 Stroke = new ImmutableSolidColorBrush(0xFF000000),
-                                                [!Ellipse.FillProperty] = new Binding() { Path = "LocalStatus" },
+                                                [!Ellipse.FillProperty] = new Binding() { Path = "Status" },
                                                 StrokeThickness = 0.5,
                                                 Margin = new Thickness(5,5,5,5)
                                             },
                                             new TextBlock()
                                             {
                                                 Name = "lblStatus",
-                                                [!TextBlock.TextProperty] = new Binding() { Path = "LocalStatus" },
+                                                [!TextBlock.TextProperty] = new Binding() { Path = "Status" },
                                                 VerticalAlignment = VerticalAlignment.Center,
                                             }
                                         }
@@ -205,8 +205,8 @@ namespace RedundancyLORVOTIX.Avalonia
                                 [Grid.ColumnProperty]        = 1,
                                 HorizontalContentAlignment   = HorizontalAlignment.Center,
                                 VerticalContentAlignment     = VerticalAlignment.Center,
-                                [!ToggleButton.ContentProperty] = new Binding() { Path = "CheckContent" },
-                                [!ToggleButton.IsCheckedProperty] = new Binding() { Path = "IsRunning", Mode = BindingMode.OneWay },
+                                [!ToggleButton.ContentProperty] = new Binding() { Path = "ButtonContent" },
+                                [!ToggleButton.IsCheckedProperty] = new Binding() { Path = "Toggle", Mode = BindingMode.OneWay },
                                 HorizontalAlignment          = HorizontalAlignment.Left,
                                 VerticalAlignment            = VerticalAlignment.Center,
                                 Width                        = 100,
@@ -292,7 +292,7 @@ namespace RedundancyLORVOTIX.Avalonia
                         Margin                = new Thickness(2,2,2,2),
                         Height                = 25,
                         VerticalContentAlignment = VerticalAlignment.Center,
-                        [!TextBox.TextProperty] = new Binding("RedundantPort"),
+                        [!TextBox.TextProperty] = new Binding("RedundancyPort"),
                     },
                     new TextBlock()
                     {
@@ -308,7 +308,7 @@ namespace RedundancyLORVOTIX.Avalonia
                         [Grid.RowProperty]    = 3,
                         [Grid.ColumnProperty] = 1,
                         Height                = 25,
-                        [!TextBox.TextProperty] = new Binding("ProjectPath") { Mode = BindingMode.TwoWay },
+                        [!TextBox.TextProperty] = new Binding("RedundancyProjectsPath") { Mode = BindingMode.TwoWay },
                         Margin                = new Thickness(2,2,2,2),
                         VerticalContentAlignment = VerticalAlignment.Center
                     },
@@ -337,7 +337,7 @@ namespace RedundancyLORVOTIX.Avalonia
                         [Grid.RowProperty]    = 4,
                         [Grid.ColumnProperty] = 1,
                         Height                = 25,
-                        [!TextBox.TextProperty] = new Binding("LoggerPath") { Mode = BindingMode.TwoWay },
+                        [!TextBox.TextProperty] = new Binding("RedundancyLoggerPath") { Mode = BindingMode.TwoWay },
                         Margin                = new Thickness(2,2,2,2),
                         VerticalContentAlignment = VerticalAlignment.Center
                     },
@@ -415,7 +415,7 @@ namespace RedundancyLORVOTIX.Avalonia
                                     new DataGridTextColumn()
                                     {
                                         Header = $"{StringTable.Redundancy_DateTime}",
-                                        Binding = new Binding("DateTime"),
+                                        Binding = new Binding("Timestamp"),
                                     },
                                 },
                                 ContextMenu = new ContextMenu()
@@ -443,8 +443,8 @@ namespace RedundancyLORVOTIX.Avalonia
             runStopBtn.Click += window.OnRunStopClick;
             // Both folder buttons share one handler. Their Tag values, "0" for the project folder
             // and "1" for the logger folder, are all that tells them apart.
-            changeRedundancyButton.Click += window.OnRunClickAsync;
-            changeLoggerButton.Click += window.OnRunClickAsync;
+            changeRedundancyButton.Click += window.btnChange_ClickAsync;
+            changeLoggerButton.Click += window.btnChange_ClickAsync;
             downloadBtn.Click += window.OnDownloadClick;
             // The viewer button has no Name, so this event subscription is the only way to reach
             // it. It is not registered in the name scope.

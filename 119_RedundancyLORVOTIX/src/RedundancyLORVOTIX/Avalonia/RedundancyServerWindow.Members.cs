@@ -1,4 +1,6 @@
 using Avalonia.Controls;
+using Avalonia.Controls.Primitives;
+using Avalonia.Controls.Shapes;
 using Avalonia.Interactivity;
 using Avalonia.Media;
 using ConfigSuite.Configuration;
@@ -28,12 +30,24 @@ namespace RedundancyLORVOTIX.Avalonia
         private Timer pollTimer;
         private Timer statusTimer;
 
+        internal Ellipse EllipseFlag, Server1Indicator, Server2Indicator;
+        internal TextBlock Server1Label, Server2Label;
+        internal ToggleButton RunStopToggle;
+        internal TextBox RedundancyPortBox, ProjectPathBox, LogPathTextBox;
+        internal Button ChangeProjectFolderButton, ChangeLoggerFolderButton, DownloadButton;
+
         public RedundancyServerWindow()
         {
             InitializeComponent();
+            Loaded += OnWindowOpened;
             DataContext = this;
             UpdateStatusColors();
         }
+
+        /// <summary>
+        /// Builds the window (PopulateLayout) and looks up the named controls the code uses.
+        /// </summary>
+        public void InitializeComponent(bool loadXaml = true) { if (loadXaml) { PopulateLayout(null, this); } INameScope nameScope = this.FindNameScope(); EllipseFlag = nameScope?.Find<Ellipse>("eFlag"); RunStopToggle = nameScope?.Find<ToggleButton>("btnRunStop"); Server1Indicator = nameScope?.Find<Ellipse>("elServer1"); Server1Label = nameScope?.Find<TextBlock>("tbServer1"); Server2Indicator = nameScope?.Find<Ellipse>("elServer2"); Server2Label = nameScope?.Find<TextBlock>("tbServer2"); RedundancyPortBox = nameScope?.Find<TextBox>("txtRedundancyPort"); ProjectPathBox = nameScope?.Find<TextBox>("txtProjectPath"); ChangeProjectFolderButton = nameScope?.Find<Button>("btnChangeProjectFolder"); LogPathTextBox = nameScope?.Find<TextBox>("txtLoggerPath"); ChangeLoggerFolderButton = nameScope?.Find<Button>("btnChangeLoggerFolder"); DownloadButton = nameScope?.Find<Button>("btnDownload"); }
 
         /// <summary>
         /// Client of the local runtime's master listener; made again (on the current gRPC port)
