@@ -11,6 +11,7 @@ using ConfigSuite.Internationalization;
 using ConfigSuite.ProjectSettings;
 using Editors;
 using Kernel.AppClient;
+using Kernel.Helpers;
 using Kernel.Messages;
 using Kernel.Tag;
 using OutputTabs;
@@ -86,7 +87,7 @@ namespace Suite
         {
             editors.AddRange(new IEditor[]
             {
-                new global::TagsEditor.TEditor(), new global::TagsGroupEditor.TGroupEditor(), new global::AlarmsEditor.AEditor(),
+                new global::TagsEditor.TEditor(), new global::TagsEditor.TEditor(true), new global::TagsGroupEditor.TGroupEditor(), new global::AlarmsEditor.AEditor(),
                 new global::HistoryEditor.HistEditor(), new global::EventsEditor.Events_Editor(), new global::DriverEditor.DriverEditor(),
                 new global::DatabaseEditor.DBEditor(), new global::RecipeEditor.RecipeEditor(), new global::ScriptEditor.SEditor(),
                 new global::RuleBasedSystemEditor.RBSEditor(), new global::TunnelingEditor.TunEditor(), new global::VXLEditor.VXL_Editor(),
@@ -111,12 +112,14 @@ namespace Suite
         private void CreateMenu()
         {
             MenuItem file = new MenuItem { Header = StringTable.Main_Menu_Title };
-            file.Items.Add(CommandItem(StringTable.Main_Menu_Save_Title, () => ActiveView?.MenuCommand("Save")));
-            file.Items.Add(CommandItem(StringTable.Main_Menu_SaveAs_Title, () => ActiveView?.MenuCommand("SaveAs")));
+            // A save may write a new document or one under a new name: the tree lists them again.
+            file.Items.Add(CommandItem(StringTable.Main_Menu_Save_Title, () => { ActiveView?.MenuCommand("Save"); RefreshProjectTree(); }));
+            file.Items.Add(CommandItem(StringTable.Main_Menu_SaveAs_Title, () => { ActiveView?.MenuCommand("SaveAs"); RefreshProjectTree(); }));
             file.Items.Add(CommandItem(StringTable.Main_Menu_SaveAll_Title, () =>
             {
                 foreach (IView view in dockManager.DockableContents.OfType<IView>().ToList())
                     view.MenuCommand("SaveAll");
+                RefreshProjectTree();
             }));
             file.Items.Add(new Separator());
             file.Items.Add(CommandItem(StringTable.Main_Menu_Exit_Title, Close));
@@ -160,7 +163,9 @@ namespace Suite
 
         /// <summary>
         /// One node per editor that asks for it, in the editors' order (First and Before ahead,
-        /// After and Last behind), with the editor's documents under it.
+        /// After and Last behind), with the editor's documents under it. A double click on the
+        /// node opens the view the editor gives for its folder: a new document with its default
+        /// name.
         /// </summary>
         private void CreateProjectTree()
         {
@@ -168,17 +173,48 @@ namespace Suite
             foreach (IEditor editor in editors.Where(e => e.IncludeInLogicalTree).OrderBy(e => TreeRank(e.getLogicalTreeOrder)))
             {
                 TreeViewItem node = new TreeViewItem { Header = TreeHeader(editor.EditorIcon, editor.Name), Tag = editor };
-                if (editor.IncludeDocsInLogicalTree && Directory.Exists(editor.Path))
-                {
-                    foreach (string file in Directory.GetFiles(editor.Path, "*." + editor.Extention, SearchOption.AllDirectories).OrderBy(f => f))
-                    {
-                        TreeViewItem doc = new TreeViewItem { Header = TreeHeader(editor.DocumentIcon, Path.GetFileNameWithoutExtension(file)), Tag = file };
-                        doc.MouseDoubleClick += (s, e) => { e.Handled = true; OpenView(file, editor); };
-                        node.Items.Add(doc);
-                    }
-                }
+                // Each item up the tree raises its own double click: the node acts only when it is the one selected.
+                node.MouseDoubleClick += (s, e) => { if (node.IsSelected) OpenView(Paths.FormPath(editor.Path, string.Empty), editor); };
+                FillProjectTreeNode(node);
                 projectTree.Items.Add(node);
             }
+        }
+
+        /// <summary>
+        /// Lists the documents of the node's editor under it, when the editor asks for them.
+        /// </summary>
+        private void FillProjectTreeNode(TreeViewItem node)
+        {
+            IEditor editor = (IEditor)node.Tag;
+            node.Items.Clear();
+            if (!editor.IncludeDocsInLogicalTree || !Directory.Exists(editor.Path))
+                return;
+            foreach (string file in Directory.GetFiles(editor.Path, "*." + editor.Extention, SearchOption.AllDirectories).OrderBy(f => f))
+            {
+                TreeViewItem doc = new TreeViewItem { Header = TreeHeader(editor.DocumentIcon, Path.GetFileNameWithoutExtension(file)), Tag = file };
+                doc.MouseDoubleClick += (s, e) => { e.Handled = true; OpenView(file, editor); };
+                node.Items.Add(doc);
+            }
+        }
+
+        /// <summary>
+        /// Lists the editors' documents again: a document saved or created since the tree was
+        /// filled (by the File menu or by a view that says it saved) shows under its editor.
+        /// </summary>
+        private void RefreshProjectTree()
+        {
+            foreach (TreeViewItem node in projectTree.Items)
+                FillProjectTreeNode(node);
+        }
+
+        /// <summary>
+        /// The editors that keep documents without a view: the language editor (its
+        /// LanguageViewFactory creates no views) and the rule based system's (its RBSViewFactory
+        /// creates none). Their documents are written by their own code, and nothing opens them.
+        /// </summary>
+        private static bool HasViews(IEditor editor)
+        {
+            return !editor.IsLanguage && !(editor is global::RuleBasedSystemEditor.RBSEditor);
         }
 
         private static int TreeRank(ELogicalTreeOrder order)
@@ -216,6 +252,7 @@ namespace Suite
 
         public void Add(IView view)
         {
+            view.Saved += (s, e) => RefreshProjectTree();
             ManagedContent content = (ManagedContent)view;
             dockManager.DockableContents.Add((DockableContent)content);
             documentPane.Items.Add(content);
@@ -242,6 +279,8 @@ namespace Suite
                 Activate(view);
                 return view;
             }
+            if (!HasViews(editor))
+                return null;
             view = editor.CreateView(sPath);
             if (view != null)
                 Add(view);
