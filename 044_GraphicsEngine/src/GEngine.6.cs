@@ -131,14 +131,15 @@ namespace GraphicsEngine
 		
 		
 		/// <summary>
-		/// The data thread of EngType.Timed: pumps events and tasks every 100 ms, the tick of
-		/// the threaded engines, while the engine runs.
+		/// The data thread of EngType.Timed: every 100 ms, the tick of the threaded engines, while
+		/// the engine runs, pumps events and tasks on the application's dispatcher, the thread
+		/// the screens' windows and objects belong to.
 		/// </summary>
 		private void RefreshLoop()
 		{
 			while (m_bIsRunning)
 			{
-				PumpMessages();
+				WPFHelpers.Utils.UIHelper.AuxDispatcher.Invoke(new Action(PumpMessages));
 				Thread.Sleep(100);
 			}
 		}

@@ -118,7 +118,7 @@ namespace Viewer
         {
             foreach (IEngine e in engineList)
                 if ((e.EngineName == engine || e.TrueEngineName == engine) && !e.IsRunning)
-                    e.Run(EngType.Passive);
+                    e.Run(EngType.Timed);
         }
 
         private void OnEngineStopped(string engine)

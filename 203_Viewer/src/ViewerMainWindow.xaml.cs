@@ -181,7 +181,7 @@ namespace Viewer
                     engineList = new List<IEngine>();
                 engineList.Add(m_graphicsEngine);
                 foreach (var engine in engineList)
-                    engine.Run(EngType.Passive);
+                    engine.Run(EngType.Timed);
 
                 // Resumes engines after the pause taken before graphics setup. The engines are
                 // started while paused.
