@@ -214,9 +214,10 @@ namespace LanguageEditor
 
         public static void ResetLanguageDocument()
         {
-            // The next call to the getter reads the file again; the runtime dictionary already
-            // cached elsewhere is not cleared.
+            // The next call to the getter reads the file again, and the runtime takes its language
+            // from it again.
             languageDocument = null;
+            LanguageRuntime.ResetLanguage();
         }//CON
 
         public override ELogicalTreeOrder getLogicalTreeOrder

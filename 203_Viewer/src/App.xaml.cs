@@ -56,6 +56,9 @@ namespace Viewer
             m_mainWindow = new MainWindow(p2p, operatorDesktop);
             SVApplications.StopViewerEvent += new SVApplications.StopViewerHandler(OnStopViewer);
             SVApplications.DisconnectViewerEvent += new SVApplications.DisconnectViewerHandler(OnDisconnectViewer);
+            // The screens' texts and SVApplications' language calls are answered by the project's
+            // language document; registered before any screen subscribes to a language change.
+            LanguageEditor.LanguageRuntime.RegisterHandlers();
             ConfigurationHelper.SetWindowImage(m_mainWindow, "Viewer");
             Program.IsViewer = true;
             m_mainWindow.InitializeIPsAndPort(e);
