@@ -9,28 +9,30 @@ namespace Tests
 	public class OpcTests
 	{
 		/// <summary>
-		/// The runtime's OPC UA server publishes a tag as a node; each PlayRow takes the tag's
-		/// current runtime value into the node.
+		/// The runtime's OPC UA server, made as SVOpcUAServer makes it, publishes the project's
+		/// tags as nodes; each PlayRow takes a tag's current runtime value into its node.
 		/// </summary>
 		[Fact]
-		public void OpcUaServerNodeFollowsItsRuntimeTag()
+		public void OpcUaServerNodesFollowTheRuntimeTags()
 		{
 			try
 			{
-				StartRuntime("Level");
+				StartRuntime("Level", "Speed");
 
 				var level = (ITag)TagManager.GetRuntimeTagFromTagName("Level");
+				var speed = (ITag)TagManager.GetRuntimeTagFromTagName("Speed");
 				var server = new SVServerUa();
-				server.AddNode("Level");
-				Assert.Null(server.GetNodeValue("Level"));
+				Assert.Null(server.GetNodeValue(level.AtomicName));
 
 				level.Value.Value = 42;
+				speed.Value.Value = 3;
 				server.PlayRow();
-				Assert.Equal("42", server.GetNodeValue("Level"));
+				Assert.Equal("42", server.GetNodeValue(level.AtomicName));
+				Assert.Equal("3", server.GetNodeValue(speed.AtomicName));
 
 				level.Value.Value = 7;
 				server.PlayRow();
-				Assert.Equal("7", server.GetNodeValue("Level"));
+				Assert.Equal("7", server.GetNodeValue(level.AtomicName));
 				Assert.Null(server.GetNodeValue("Other"));
 			}
 			finally

@@ -15,12 +15,15 @@ namespace NSPlugin
         private readonly object sync = new object();
         private readonly Dictionary<string, string> values = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
 
+        /// <summary>Publishes the runtime's tags, each as a node named by its atomic name.</summary>
         public SVServerUa()
         {
+            foreach (ITag tag in TagManager.RetrieveAllTags())
+                AddNode(tag.AtomicName);
         }
 
         /// <summary>Publishes a tag as a node (its value is refreshed by PlayRow).</summary>
-        public void AddNode(string tagName)
+        private void AddNode(string tagName)
         {
             lock (sync)
             {
