@@ -177,9 +177,9 @@ namespace OPCHDAClientEditor
             {
                 bool createdNew;
                 // A named mutex keyed on the path serializes opens of the same file across
-                // processes. Backslashes become '/' because '\' has a special meaning in kernel
-                // object names.
-                Mutex = new Mutex(true, path.Replace("\\", "/"), out createdNew);
+                // processes. Both separators become '_': '\' has a special meaning in Windows kernel
+                // object names and a name holding '/' is refused on Linux.
+                Mutex = new Mutex(true, path.Replace('\\', '_').Replace('/', '_'), out createdNew);
                 if (!createdNew)
                 {
                     // Creating the mutex with initial ownership gives ownership only when it is

@@ -15,6 +15,7 @@ namespace OPCHDAClientEngine
     using System.Collections.Specialized;
     using System.Linq;
     using System.Reflection;
+    using System.Runtime.InteropServices;
     using System.Threading;
     using MessageSeverity = ConfigSuite.ProjectSettings.LogLevel.MessageSeverity;
 
@@ -1052,7 +1053,7 @@ namespace OPCHDAClientEngine
         }
 
         protected override string WatchedDirectory =>
-            @"Driver\OPC HDA Client";
+            RuntimeInformation.IsOSPlatform(OSPlatform.Linux) ? @"Driver\OPC HDA Client".Replace("\\", "/") : @"Driver\OPC HDA Client";
 
         public override string EngineName =>
             "OPC HDA Client";
