@@ -1,47 +1,92 @@
-using ConfigSuite.ProjectSettings;
 using Kernel.Engine;
 using Kernel.Helpers;
 using Kernel.Tag;
 using OPCDAClientEditor;
 using OPCDAClientEngine;
+using OPCHDAClientEditor;
+using OPCHDAClientEngine;
 using OPCUAClientEditor;
 using Xunit;
 using static Tests.TestProject;
+using static Tests.Poll;
 
 namespace Tests
 {
 	public class OpcEngineTests
 	{
 		/// <summary>
-		/// An enabled OPC DA client document names a server; no COM OPC DA server can be reached
-		/// here, so the engine's start reports "no server" for the document.
+		/// The OPC DA client engine as the runtime starts it, with a tag linked to an item of an
+		/// enabled document and one linked to a disabled document: no OPC DA server can be reached
+		/// here, so the linked tag of the enabled document gets the quality "not connected" (8)
+		/// and the other tag keeps its own.
 		/// </summary>
 		[Fact]
-		public void OpcDaEngineReportsNoServer()
+		public void OpcDaEngineGivesItsTagsBadQualityWhenTheServerRefuses()
 		{
 			var engine = new OPCDAEngine();
 			try
 			{
-				NewProject();
+				StartRuntime("Level", "Speed");
+				foreach (var (name, enable) in new[] { ("Plc1", "true"), ("Plc2", "false") })
+					new OPCDADocument
+					{
+						Editor = new OPCDAEditor(),
+						Path = Path.Combine(Paths.OPCDAClientPath, name + ".opcdacl"),
+						Server = "Test.OpcServer.1",
+						Enable = enable
+					}.SaveForced();
+				var level = (ITag)TagManager.GetRuntimeTagFromTagName("Level");
+				var speed = (ITag)TagManager.GetRuntimeTagFromTagName("Speed");
+				level.Comm.ValueString = ServerType.OpcDA + "\tOPC DA Client/Plc1\tRandom.Int1";
+				speed.Comm.ValueString = ServerType.OpcDA + "\tOPC DA Client/Plc2\tRandom.Int2";
 
-				var doc = new OPCDADocument
-				{
-					Editor = new OPCDAEditor(),
-					Path = Path.Combine(Paths.OPCDAClientPath, "Plc1.opcdacl"),
-					Server = "Test.OpcServer.1",
-					Enable = "true"
-				};
-				doc.SaveForced();
+				engine.Run(EngType.Threaded);
 
-				engine.Run(EngType.Passive);
-
-				var error = Assert.Single(engine.ServerErrors);
-				Assert.Contains("No OPC server", error.Value);
+				Assert.Equal(8, level.Quality.ValueInt);
+				Assert.Equal(192, speed.Quality.ValueInt);
+				Assert.True(engine.IsRunning);
 			}
 			finally
 			{
 				engine.Stop();
-				ProjectSettingsHandler.CloseProjectSettings(false);
+				CloseRuntime();
+			}
+		}
+
+		/// <summary>
+		/// The OPC HDA client engine as the runtime starts it loads its document and reads on the
+		/// document's trigger: no OPC HDA server can be reached here, so the read gives the linked
+		/// tag the quality "not connected" (8).
+		/// </summary>
+		[Fact]
+		public void OpcHdaEngineReadsOnItsTrigger()
+		{
+			var engine = new OPCHDAEngine();
+			try
+			{
+				string folder = StartRuntime("Trigger", "Level");
+				var doc = new OPCHDADocument { Editor = new OPCHDAEditor(), Path = Path.Combine(Paths.OPCHDAClientPath, "Hda1.opchda") };
+				doc.contract.OPCHDASerialization.Server = "Test.HdaServer.1";
+				doc.contract.OPCHDASerialization.Trigger = "Trigger";
+				doc.contract.OPCHDASerialization.Action = "Read";
+				doc.HasFile = true;
+				doc.Save();
+				var level = (ITag)TagManager.GetRuntimeTagFromTagName("Level");
+				var trigger = (ITag)TagManager.GetRuntimeTagFromTagName("Trigger");
+				// Item, start and end, number of values, bounds, sync, type and the tag read into.
+				level.Comm.ValueString = ServerType.OpcHDA + "\tOPC HDA Client\\Hda1\tRandom.Int1-0--0--1-False-Synchronous-Raw-" + level.AtomicName;
+
+				engine.Run(EngType.Threaded);
+				trigger.Value.Value = 1;
+
+				Assert.True(WaitFor(() => level.Quality.ValueInt == 8));
+				// The engine watches its documents' folder, not one named with a backslash.
+				Assert.DoesNotContain(Directory.GetFileSystemEntries(folder, "*", SearchOption.AllDirectories), entry => entry.Contains('\\'));
+			}
+			finally
+			{
+				engine.Stop();
+				CloseRuntime();
 			}
 		}
 

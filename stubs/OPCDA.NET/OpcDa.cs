@@ -1,9 +1,10 @@
 // Stand-in for OPCDA.NET (namespaces OPC, OPCDA, OPCDA.NET): the outside .NET wrapper of the COM
 // OPC DA interfaces. There is no COM here: every connect fails with OPC_E_NOSERVER ("no server"),
-// so groups, items and browsing are never reached with a live server.
+// so groups, items and browsing are never reached with a live server. The data bind's form is taken
+// as an object: no Windows Forms type in a signature, so its callers also run where Windows Forms
+// is missing (the Linux runtime).
 using System;
 using System.Runtime.InteropServices;
-using System.Windows.Forms;
 
 namespace OPC
 {
@@ -251,7 +252,7 @@ namespace OPCDA.NET
         public OpcServer OpcSrv { get; private set; }
         public DataBindCallbackErrorEventHandler UserCallbackErrorHandler { get; set; }
 
-        public OpcDataBind(Form form, string serverName)
+        public OpcDataBind(object form, string serverName)
         {
             OpcSrv = new OpcServer();
         }
