@@ -15,11 +15,7 @@ namespace RecipeEditor
 {
     public class RecipeEditor : AbstractEditor
     {
-        /// <summary>
-        /// The WPF view (RecipeView, RecipeDock, RecipeViewFactory) is not in the build yet, so the
-        /// editor opens no views; it is passed here once it builds.
-        /// </summary>
-        public RecipeEditor() : base(new RecipeDocumentFactory(), null)
+        public RecipeEditor() : base(new RecipeDocumentFactory(), new RecipeViewFactory())
         {
         }
 

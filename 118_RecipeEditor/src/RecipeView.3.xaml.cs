@@ -52,7 +52,7 @@ namespace RecipeEditor
                 // Only the first smart item of column type ADS_BOOL_TAG decides this, and its
                 // Anchors list must hold at least two entries, since index 1 is read without a
                 // check.
-                SmartItem sarg = Settings.SmartConfig.SmartItems.FirstOrDefault(x => x.ColumnType == "ADS_BOOL_TAG");
+                SmartItem sarg = Settings.SmartConfig.SmartItems.FirstOrDefault(x => x.Type == "ADS_BOOL_TAG");
                 if (sarg != null)
                     if (!string.IsNullOrEmpty(sarg.Anchors[1].Anchor))
                         return true;
@@ -69,7 +69,7 @@ namespace RecipeEditor
             {
                 // Enabled as soon as any smart item has column type BOOL_ARRAY; the item's
                 // contents are not looked at.
-                if (Settings.SmartConfig.SmartItems.FirstOrDefault(x => x.ColumnType == "BOOL_ARRAY") != null)
+                if (Settings.SmartConfig.SmartItems.FirstOrDefault(x => x.Type == "BOOL_ARRAY") != null)
                     return true;
                 return false;
             }
@@ -95,7 +95,7 @@ namespace RecipeEditor
             set
             {
                 QYM0j7K8I0c = value;
-                OnPropertyChanged("SelectedTag");
+                NotifyPropertyChanged("SelectedTag");
             }
         }
 
@@ -108,7 +108,7 @@ namespace RecipeEditor
             set
             {                
                 P6F0jL5Ubjm = value;
-                OnPropertyChanged("SelectedTagCopy");
+                NotifyPropertyChanged("SelectedTagCopy");
             }
         }
         #endregion
@@ -164,7 +164,7 @@ namespace RecipeEditor
             {
                 // The recipe is saved only when CheckRecipe passes; otherwise the command does
                 // nothing.
-                if (this.CheckRecipe())
+                if (this.recipeErrors())
                 {
                     // UpdateData has to run before Save, because Save writes whatever the document
                     // holds at that moment.
@@ -180,7 +180,7 @@ namespace RecipeEditor
             // SaveAll does the same steps as Save for this view.
             if(cmd == "SaveAll")
             {
-                if (this.CheckRecipe())
+                if (this.recipeErrors())
                 {
                     this.UpdateData();
                     this.Document.Save();
@@ -207,7 +207,7 @@ namespace RecipeEditor
             }
             if(cmd == "SaveAs")
             {
-                if (this.CheckRecipe())
+                if (this.recipeErrors())
                 {
                     this.UpdateData();
                     this.Document.SaveAs();
@@ -219,7 +219,7 @@ namespace RecipeEditor
             // A command string that matches none of these branches is ignored.
             if(cmd == "ImportRecipe")
             {
-                this.ImportRowsFromCsv();
+                this.ImportRecipe();
                 return;
             }
         }
@@ -249,7 +249,7 @@ namespace RecipeEditor
                 streamWriter = new StreamWriter(new FileStream(sfd.FileName, FileMode.Create, FileAccess.Write));
 
                 #region SAACE10
-                streamWriter.WriteLine("Quamelin Valrovo version" + parsFile + Configuration.Version.PhiSuiteVersion);
+                streamWriter.WriteLine("Quamelin Valrovo version" + parsFile + ConfigSuite.Configuration.Version.PhiSuiteVersion);
 
                 streamWriter.WriteLine("Recipe Path" + parsFile
                                                      + "Type" + parsFile

@@ -8,8 +8,6 @@ using Kernel.Messages;
 using Memento;
 using RecipeEditor.Mementos;
 using RecipeEditor.Objects.Properties;
-using Styles.Editors.Controls;
-using Styles.Objects;
 using System;
 using System.Collections;
 using System.ComponentModel;
@@ -115,7 +113,7 @@ namespace RecipeEditor
                         // new. A file whose tags all exist already leaves the recipe untouched.
                         if (!modified)
                         {
-                            PrepareForImport();
+                            PushRecipeMemento();
                         }
 
                         // A row with no TagName is filled before a new row is appended, so the
@@ -138,11 +136,11 @@ namespace RecipeEditor
 
                         if (RecipeItems[recIndex].hasError)
                         {
-                            DataGridCell dgCellErr = dgTags.GetCell(recIndex, 0);
+                            DataGridCell dgCellErr = Mock.GetCell(dgTags, recIndex, 0);
 
                             if (dgCellErr != null)
                             {
-                                SetCurrentCell(dgCellErr, recIndex);
+                                HandleTagPickerCellGotFocus(dgCellErr, recIndex);
                             }
 
                             fileName = filestream.ReadLine();
@@ -198,9 +196,9 @@ namespace RecipeEditor
             {
                 foreach (var item in bPO0jDU1QBW.SmartConfig.SmartItems)
                 {
-                    if (bPO0jDU1QBW.SmartConfig.SmartItems.Count(i => i.Name == item.Name) > 1)
+                    if (bPO0jDU1QBW.SmartConfig.SmartItems.Count(i => i.Tag == item.Tag) > 1)
                     {
-                        foreach (var item1 in bPO0jDU1QBW.SmartConfig.SmartItems.Where(i => i.Name == item.Name).ToList())
+                        foreach (var item1 in bPO0jDU1QBW.SmartConfig.SmartItems.Where(i => i.Tag == item.Tag).ToList())
                         {
                             item1.IsUnique = false;
                         }
@@ -247,7 +245,7 @@ namespace RecipeEditor
                 // The dirty flag is cleared after the undo, then the memento is applied to the
                 // view.
                 cpl0jrQXWdL.ClearIsDirty(bPO0jDU1QBW);
-                ApplyMemento(memento as RecipeMemento);
+                SelectMementoItem(memento as RecipeMemento);
             }
             else
             {

@@ -63,7 +63,7 @@ namespace RecipeEditor
 				{
 					OnHighlightSmartItem(new RecipeEditorReference("UndoRedo", ((RecipeSmartItemMemento)a).ItemIndex));
 					OnSelectSmartItem(((RecipeSmartItemMemento)a).ItemIndex);
-					this.OnUpdateRecipeDatagrid(((RecipeSmartItemMemento)a).ItemIndex);
+					OnUpdateRecipeDatagrid(((RecipeSmartItemMemento)a).ItemIndex);
 				}
 			}
 		}

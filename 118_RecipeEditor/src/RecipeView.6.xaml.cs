@@ -9,7 +9,7 @@ namespace RecipeEditor
     using System.Windows.Controls;
     using System.Windows.Controls.Primitives;
     using System.Collections.Specialized;
-    using RecipeEditor.Objects.Properties;
+    using global::RecipeEditor.Objects.Properties;
     using Windows = System.Windows;
 
     public partial class RecipeView : IView

@@ -127,7 +127,7 @@ namespace RecipeEditor
         private void RichTextBox_Loaded(object sender, RoutedEventArgs e)
         {
             LoadSmartContent(true);
-            bPO0jDU1QBW.ColorAnchors(init: false, rtbSmartEditor, null, "");
+            bPO0jDU1QBW.ColorAnchors(false, rtbSmartEditor, null, "");
         }
 
         /// <summary>

@@ -139,7 +139,7 @@ namespace RecipeEditor
         {
             // When no item is named "CScriptExtension", item is null and IndexOf returns -1, so
             // OnSelectSmartItem receives -1.
-            var item = Settings.SmartConfig.SmartItems.FirstOrDefault(x => x.Name == "CScriptExtension");
+            var item = Settings.SmartConfig.SmartItems.FirstOrDefault(x => x.Tag == "CScriptExtension");
             // Pending UI work is flushed before the index is read, so changes queued by the click
             // are applied first.
             WPFHelper.DoEvents();

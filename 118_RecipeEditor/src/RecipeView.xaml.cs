@@ -31,7 +31,7 @@ namespace RecipeEditor
 
         private void UpdateSelectedSmartLine(object sender, RoutedEventArgs e)
         {
-            object smartToSet = Settings.SmartConfig.SmartItems.FirstOrDefault(smart => smart.IsSelected == true);
+            object smartToSet = Settings.SmartConfig.SmartItems.FirstOrDefault(smart => smart.IsSel == true);
             if (smartToSet == null) return;
             // Anchor colouring is switched off around the change and back on afterwards so the
             // highlights match the updated positions.
@@ -54,7 +54,7 @@ namespace RecipeEditor
         private void RightClickSmartEditorAnchorlessAnchorInsertion(object sender, RoutedEventArgs e)
         {
             int idx = -1;
-            object smartToSet = Settings.SmartConfig.SmartItems.FirstOrDefault(smart => smart.IsSelected == true);
+            object smartToSet = Settings.SmartConfig.SmartItems.FirstOrDefault(smart => smart.IsSel == true);
             if (smartToSet == null) return;
             // Only proceeds when the smart still has at least one empty anchor slot.
             if (((SmartItem)smartToSet).Anchors.FirstOrDefault(anchor => string.IsNullOrEmpty(anchor.Anchor)) == null) return;
@@ -117,9 +117,9 @@ namespace RecipeEditor
             if (anchorIndex < 0)
                 anchorIndex = 0;
 
-            string anchorText = chkLocalToGlobal();
-            int anchorLine = GetSelectionLine();
-            int[] equalSubStr = FindLongestCommonSubstring(anchorLine, anchorText);
+            string anchorText = GetCurrentRecipeVariableName();
+            int anchorLine = GetCurrentLine();
+            int[] equalSubStr = getParagraphLocation(anchorLine, anchorText);
             // Converts the absolute selection line to a line relative to the smart, the form in
             // which anchors are stored and compared below.
             anchorLine = anchorLine - smartItem.Line;
@@ -175,13 +175,13 @@ namespace RecipeEditor
             cpl0jrQXWdL.BeginCompoundDo();
             smartToSet.ValueAnchored = "";
             int refLn = smartToSet.Line;
-            smartToSet.Line = GetSelectionLine();
+            smartToSet.Line = GetCurrentLine();
 
             if (smartToSet.Line >= 0)
             {
                 // ValueAnchored was cleared just above, so the token is matched against an empty
                 // string on the new line.
-                var equalSubStr = FindLongestCommonSubstring(smartToSet.Line, smartToSet.ValueAnchored);
+                var equalSubStr = getParagraphLocation(smartToSet.Line, smartToSet.ValueAnchored);
                 if (equalSubStr.Length == 2)
                 {
                     smartToSet.Token = equalSubStr[0];
@@ -200,7 +200,7 @@ namespace RecipeEditor
                     anchorletItem.Line = anchorletItem.Line + (refLn - smartToSet.Line);
                 }
             }
-            smartToSet.ValueAnchored = chkLocalToGlobal();
+            smartToSet.ValueAnchored = GetCurrentRecipeVariableName();
             cpl0jrQXWdL.EndCompoundDo();
         }
     }
