@@ -9,9 +9,7 @@ namespace ScriptEditor
 {
     public class SEditor : AbstractEditor
     {
-        // The editor's view (SView) is not in the tree, so the editor is made without a view
-        // factory.
-        public SEditor() : base(new SDocumentFactory(), null)
+        public SEditor() : base(new SDocumentFactory(), new DocumentViews.DocumentViewFactory())
         {
         }
 
