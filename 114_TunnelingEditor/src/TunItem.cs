@@ -478,6 +478,22 @@ namespace TunnelingEditor
 			}
 		}
 
+		private object warningVisibility;
+
+		/// <summary>
+		/// Whether the editor's grid shows the item's warning mark: a System.Windows.Visibility,
+		/// typed object so that the item loads where WPF is missing.
+		/// </summary>
+		public object WarningVisibility
+		{
+			get { return warningVisibility; }
+			set
+			{
+				warningVisibility = value;
+				OnPropertyChanged("WarningVisibility");
+			}
+		}
+
 		[DataMember(Name = "ErrorLeft")]
 		private string originalErrorMessageLeft;
 

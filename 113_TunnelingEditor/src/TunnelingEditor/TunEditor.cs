@@ -25,7 +25,7 @@ namespace TunnelingEditor
         /// </summary>
         public static IList<IEditor> SupportedEditors;
 
-        public TunEditor() : base(new TunDocumentFactory(), null)
+        public TunEditor() : base(new TunDocumentFactory(), new global::ViewFactories.TunnelingViewFactory())
         {
         }
 

@@ -121,7 +121,7 @@ namespace TunnelingEditor
                 // can return to the saved state.
                 undoHistory.ClearIsDirty(Settings);
                 // switch to last worked group
-                document.Filter(From, GroupFrom, ToEditor, GroupTo);
+                document.Filter(From, GroupFrom, To, GroupTo);
                 RefreshItemRows(false);
             }
         }
@@ -138,7 +138,7 @@ namespace TunnelingEditor
             // indicate that there was some change
             document.IsDirty = true;
             // switch to last worked group
-            document.Filter(From, GroupFrom, ToEditor, GroupTo);
+            document.Filter(From, GroupFrom, To, GroupTo);
             RefreshItemRows(false);
         }
 
@@ -178,10 +178,10 @@ namespace TunnelingEditor
         {
             get
             {
-                if (ToEditor == null)
+                if (To == null)
                     return new List<string>();
                 List<string> result = new List<string>() { StringTable.AllEditor_Name };
-                result.AddRange(ToEditor.Groups);
+                result.AddRange(To.Groups);
                 return result;
             }
         }
@@ -209,7 +209,7 @@ namespace TunnelingEditor
                 {
                     // The filter is applied before the notification here, while GroupTo notifies
                     // first; code reacting to both must not rely on the order.
-                    Settings.Filter(From, GroupFrom, ToEditor, GroupTo);
+                    Settings.Filter(From, GroupFrom, To, GroupTo);
                     this.RaisePropertyChanged("GroupFrom");
                 }
             }
@@ -235,7 +235,7 @@ namespace TunnelingEditor
                 if (changed)
                 {
                     this.RaisePropertyChanged("GroupTo");
-                    Settings.Filter(From, GroupFrom, ToEditor, GroupTo);
+                    Settings.Filter(From, GroupFrom, To, GroupTo);
                 }
             }
         }

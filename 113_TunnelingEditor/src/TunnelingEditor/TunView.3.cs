@@ -35,7 +35,7 @@ namespace TunnelingEditor
 
             // The duplicate check runs before the empty-field check, so a duplicate is always
             // logged as an error even when it would otherwise be skipped.
-            bool exists = Settings.InternalItems.Exists(w.MatchesItem);
+            bool exists = Settings.InternalItems.Exists(w.j40x6n92Old);
             if (exists)
             {
                 var message = new StringBuilder();

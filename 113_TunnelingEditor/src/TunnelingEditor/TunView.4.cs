@@ -103,7 +103,7 @@ namespace TunnelingEditor
 			dgTunItem = new DataGridFix();
 			dgTunItem.PreviewKeyDown += new KeyEventHandler(OnGridKeyDown);
 			dgTunItem.CurrentCellChanged += new EventHandler<EventArgs>(OnCurrentCellChanged);
-			dgTunItem.AddHandler(ScrollViewer.ScrollChangedEvent, new ScrollChangedEventHandler(OnGridScrollChanged));
+			dgTunItem.AddHandler(ScrollViewer.ScrollChangedEvent, new ScrollChangedEventHandler(OnScrollChanged));
 
 			StackPanel filters = new StackPanel();
 			filters.Orientation = Orientation.Horizontal;
@@ -118,6 +118,7 @@ namespace TunnelingEditor
 			root.Children.Add(filters);
 			root.Children.Add(dgTunItem);
 			Content = root;
+			BindLayout();
 		}
 		#endregion
 

@@ -76,7 +76,7 @@ namespace TunnelingEditor
 
             // "G" writes the enum member name, or the number when the value matches no named
             // member.
-            stringLine.Add(Enum.Format(typeof(TunItemDirection), item.Direction, "G"));
+            stringLine.Add(Enum.Format(typeof(TunDirection), item.Direction, "G"));
 
             if (item.TagRight.ToString().Contains(";"))
             {

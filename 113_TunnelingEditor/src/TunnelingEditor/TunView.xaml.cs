@@ -186,7 +186,7 @@ namespace TunnelingEditor {
                     break;
                 case "Insert":
                     // Undoing an insert removes the item at the same index.
-                    undoHistory.Do(new ItemRemoveAtMementos.ItemRemoveAtMemento(1, ((RENRIVANNotifyCollectionChangingEventArgs)e).ItemIndex, ((RENRIVANNotifyCollectionChangingEventArgs)e).ItemIndex));
+                    undoHistory.Do(new ItemRemoveAtMementos.ItemRemoveAtMemento(1, ((PHINotifyCollectionChangingEventArgs)e).ItemIndex, ((PHINotifyCollectionChangingEventArgs)e).ItemIndex));
                     break;
                 case "Add":
                     // The count before the add is the index the new item will take, so undo
@@ -196,7 +196,7 @@ namespace TunnelingEditor {
                 case "RemoveAt":
                     // The item at this index is still present here, so it can be captured before
                     // it is removed.
-                    RecordRemoveAt(((RENRIVANNotifyCollectionChangingEventArgs)e).ItemIndex);
+                    RecordRemoveAt(((PHINotifyCollectionChangingEventArgs)e).ItemIndex);
                     break;
                 case "RemoveAll":
                     // The whole list is captured before it is cleared, so undo can restore every

@@ -198,8 +198,8 @@ namespace TunnelingEditor
 					// An entry counts as already configured when its left tag name, right tag name
 					// and direction all match an item in the list.
 					if (Settings.Items.ToList().Exists(currentItem => currentItem != null && 
-						currentItem.TagLeft.Name == item.TagLeft.Name && 
-						currentItem.TagRight.Name == item.TagRight.Name && 
+						currentItem.TagLeft == item.TagLeft && 
+						currentItem.TagRight == item.TagRight && 
 						currentItem.Direction == item.Direction))
 					{
 						// The separator goes only between messages, never before the first one.
