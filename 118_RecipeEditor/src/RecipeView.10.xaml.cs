@@ -51,6 +51,7 @@ namespace RecipeEditor
                 WPFHelpers.Utils.Events.UnregisterAnchorItemEvent(bb60QnWuOqV, Document.FullName, true);
                 WPFHelpers.Utils.Events.UnregisterGViewEndCompoundDoHandlerEvent(EndUndo, Document.FullName, true);
                 WPFHelpers.Utils.Events.UnregisterGViewBeginCompoundDoHandlerEvent(BeginUndo, Document.FullName, true);
+                RcpItem.UnregisterGetItemIndex(GetItemIndex);
                 if (cpl0jrQXWdL != null)
                 {
                     cpl0jrQXWdL.Clear();
