@@ -22,17 +22,6 @@ namespace Editors.Controls
     public partial class TagsGrid : WPFHelpers.Controls.DataGridFix, IDisposable
     {
         /// <summary>
-        /// Registers the routed events of the grid.
-        /// </summary>
-        static TagsGrid()
-        {
-            // An event called when the user clicks to browse a tag.
-            BrowseItemEvent = EventManager.RegisterRoutedEvent("BrowseItem", RoutingStrategy.Direct, typeof(RoutedEventHandler), typeof(TagsGrid));
-            // An event called when a value change is triggered by the user.
-            OnChangeEvent = EventManager.RegisterRoutedEvent("OnChange", RoutingStrategy.Direct, typeof(RoutedEventHandler), typeof(TagsGrid));
-        }
-
-        /// <summary>
         /// Generic dispose function.
         /// </summary>
         /// <param name="disposing">Determines if the fields used on managed code have to be disposed.</param>
