@@ -120,17 +120,21 @@ namespace Tests
 		}
 
 		/// <summary>
-		/// MQTT against the broker on 127.0.0.1:1883 (mosquitto, started by .ci/run): a value
-		/// written to Out is published on its topic and comes back, through the driver's
-		/// subscription, into In on the same topic. A wildcard topic is refused with status 22.
+		/// MQTT against the broker on 127.0.0.1:1883 (mosquitto, started by .ci/run), the plug-in
+		/// and its client library loaded from the install folder (bin/, which the tests do not
+		/// reference) as the runtime loads them: a value written to Out is published on its topic
+		/// and comes back, through the driver's subscription, into In on the same topic. A wildcard
+		/// topic is refused with status 22.
 		/// </summary>
 		[Fact]
 		public void MqttPublishesAWrittenValueAndReceivesItBack()
 		{
 			string topic = "netdrivers/" + Guid.NewGuid().ToString("N");
+			string oldInstallPath = Paths.InstallPath;
 			DriverEngine.DriverEngine engine = null;
 			try
 			{
+				Paths.InstallPath = Path.GetDirectoryName(FindUp("RunTimeLnx.dll")) + Path.DirectorySeparatorChar;
 				engine = Start("Mqtt",
 					new() { ["Ip"] = "127.0.0.1", ["Port"] = "1883" },
 					new() { ["Out"] = "String", ["In"] = "String", ["Wild"] = "String" },
@@ -147,10 +151,12 @@ namespace Tests
 				Tag("Out").Value = "42";
 				Assert.True(WaitFor(() => Text("In") == "42"));
 				Assert.True(WaitFor(() => Int("WriteStatus") == 0));
+				Assert.Equal(Paths.AppendInstallPath("MQTTnet.dll"), AppDomain.CurrentDomain.GetAssemblies().Single(a => a.GetName().Name == "MQTTnet").Location);
 			}
 			finally
 			{
 				Stop(engine);
+				Paths.InstallPath = oldInstallPath;
 			}
 		}
 
