@@ -82,8 +82,8 @@ namespace Tests
 
 		/// <summary>
 		/// Modbus-Schneider: the %M variables of an exported .xsy file become driver items (as the
-		/// editor's offline tag import calls GetPLCTagsOffline); a %MW item is read through the
-		/// plain Modbus plug-in it wraps.
+		/// editor's offline tag import calls GetPLCTagsOffline); %MW100 is holding register 100,
+		/// read through the plain Modbus plug-in it wraps.
 		/// </summary>
 		[Fact]
 		public void ModbusSchneiderImportsXsyVariablesAndReadsMemoryWords()
@@ -109,7 +109,7 @@ namespace Tests
 			Assert.Equal(new[] { "%MW100 INT Integer 1", "%MW200 INT Integer 10", "%M5 EBOOL Boolean 1" }, items);
 
 			using var peer = new ModbusPeer();
-			peer.Registers[99] = 321;
+			peer.Registers[100] = 321;
 			DriverEngine.DriverEngine engine = null;
 			try
 			{

@@ -689,8 +689,7 @@ namespace DorvaRex
                     if (property_name == "ADDRESS")
                     {
                         // Only the %M area is supported. %MW maps to holding registers and drops 3
-                        // characters, so "%MW100" becomes "100". Any other %M address maps to
-                        // coils and drops 2 characters, so "%M5" becomes "5".
+                        // characters, any other %M address maps to coils and drops 2 characters.
                         if (!s.ToString().StartsWith("%M"))
                         {
                             status = 102; //地址不支持
@@ -714,6 +713,16 @@ namespace DorvaRex
                         {
                             status = 102;
                             return false;
+                        }
+
+                        // %MWn is holding register n and %Mn coil n, counted from 0, and the Modbus
+                        // driver counts its addresses from 1: "%MW100" becomes "101", "%MW100.3"
+                        // becomes "101.3" and "%M5" becomes "6".
+                        string[] parts = s.ToString().Split(new[] { '.' }, 2);
+                        if (int.TryParse(parts[0], out int number))
+                        {
+                            parts[0] = (number + 1).ToString();
+                            s = string.Join(".", parts);
                         }
                     }
                     else if (property_name == "TYPE")
