@@ -470,6 +470,109 @@ namespace DorvaRex
         }
 
         /// <summary>
+        /// Reads the items by their symbol paths ("Blocks.Data.Speed") in one request; each item is
+        /// reported through ReadFinishEvent, a failed one through HandlerCallback.
+        /// </summary>
+        [System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions] // allow to catch AccessViolationException
+        [System.Security.SecurityCritical] // needed for HandleProcessCorruptedStateExceptions
+        public int Read(Configuration config, List<DriverItem> items)
+        {
+            return Transfer(items, true);
+        }
+
+        /// <summary>
+        /// Writes each item's first value to its symbol path in one request; each item is reported
+        /// through WriteFinishEvent, a failed one through HandlerCallback.
+        /// </summary>
+        [System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions] // allow to catch AccessViolationException
+        [System.Security.SecurityCritical] // needed for HandleProcessCorruptedStateExceptions
+        public int Write(Configuration config, List<DriverItem> items)
+        {
+            return Transfer(items, false);
+        }
+
+        private int Transfer(List<DriverItem> items, bool isRead)
+        {
+            try
+            {
+                lock (_syncLockHelperCallback)
+                {
+                    List<DriverItem> requested = new List<DriverItem>();
+                    List<AGL4.SymbolicRW_t> accesses = new List<AGL4.SymbolicRW_t>();
+
+                    // An item whose path is not in the loaded symbols fails alone.
+                    foreach (DriverItem item in items)
+                    {
+                        IntPtr access = IntPtr.Zero;
+                        int result = AGL4.Symbolic_CreateAccessByPath(context.symbolHandle, item.Address, ref access);
+                        if (result != 0)
+                        {
+                            HandlerCallback(item, result, isRead);
+                            continue;
+                        }
+
+                        requested.Add(item);
+                        accesses.Add(new AGL4.SymbolicRW_t { AccessHandle = access, Value = isRead || item.Values == null || item.Values.Count == 0 ? null : item.Values[0] });
+                    }
+
+                    if (requested.Count == 0)
+                    {
+                        return 0;
+                    }
+
+                    AGL4.SymbolicRW_t[] list = accesses.ToArray();
+                    int res = isRead
+                        ? AGL4.Symbolic_ReadMixEx(context.plcConnectionNumber, list, list.Length, context.timeoutMs)
+                        : AGL4.Symbolic_WriteMixEx(context.plcConnectionNumber, list, list.Length, context.timeoutMs);
+
+                    for (int i = 0; i < requested.Count; i++)
+                    {
+                        int status = res != 0 ? res : list[i].Result;
+                        if (status != 0)
+                        {
+                            HandlerCallback(requested[i], status, isRead);
+                            continue;
+                        }
+
+                        requested[i].Status = 0;
+                        if (isRead)
+                        {
+                            requested[i].Values = new List<object> { list[i].Value };
+                            ReadFinishEvent?.Invoke(requested[i]);
+                        }
+                        else
+                        {
+                            WriteFinishEvent?.Invoke(requested[i]);
+                        }
+                    }
+
+                    // A failed request drops the connection, so that the engine connects again.
+                    if (res != 0)
+                    {
+                        Disconnect();
+                        return isRead ? 7 : 9;
+                    }
+
+                    return 0;
+                }
+            }
+            catch (Exception ex)
+            {
+                SendLogEvent?.Invoke(1, "Error - Driver Siemens-TIA - Unexpected exception on " + (isRead ? "read: " : "write: ") + ex.Message);
+                foreach (DriverItem item in items)
+                {
+                    item.Status = isRead ? 2 : 3;
+                    if (isRead)
+                        ReadFinishEvent?.Invoke(item);
+                    else
+                        WriteFinishEvent?.Invoke(item);
+                }
+
+                return isRead ? 2 : 3;
+            }
+        }
+
+        /// <summary>
         /// Callback function for result of read and write to protocol
         /// </summary>
         /// <param name="data"></param>
