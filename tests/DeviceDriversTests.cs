@@ -14,8 +14,9 @@ namespace Tests
 	/// <summary>
 	/// The device driver plug-ins (TordaLin&lt;Type&gt;, each with its manifest in the install folder) run
 	/// by the driver engine as the runtime starts it, on their stand-in devices (stubs/): tags A and
-	/// B on one device address, A written and B read back; a device at an unreachable address
-	/// reports its error on the read status tag.
+	/// B on one device address, first read as the device holds it (its memory, or its refusal of an
+	/// address nothing was written to, on the read status tag), then A written and B read back; a
+	/// device at an unreachable address reports its error on the read status tag.
 	/// </summary>
 	public class DeviceDriversTests
 	{
@@ -35,7 +36,8 @@ namespace Tests
 
 		private static string[] names;
 
-		private static void RunDriver(string type, Dictionary<string, string> config, Dictionary<string, string> badConfig, Dictionary<string, string> item, bool readWrite = true)
+		/// <param name="refused">The driver's read status for an address the device holds nothing at; null for a device whose memory reads 0.</param>
+		private static void RunDriver(string type, Dictionary<string, string> config, Dictionary<string, string> badConfig, Dictionary<string, string> item, int? refused = null)
 		{
 			DriverEngine.DriverEngine engine = null;
 			string key = type.Replace("-", "");
@@ -66,15 +68,12 @@ namespace Tests
 				engine = new DriverEngine.DriverEngine();
 				engine.Run(EngType.Threaded);
 
-				// Read: the device's fresh memory reads 0 (a driver without Read/Write: connected).
-				Assert.True(WaitFor(() => (!readWrite || Int(a) == 0 && Int(b) == 0) && Int(readStatus) == 0), "read " + State());
+				// Read before anything is written: the device's fresh memory, or its refusal.
+				Assert.True(WaitFor(() => refused == null ? Int(a) == 0 && Int(b) == 0 && Int(readStatus) == 0 : Int(readStatus) == refused), "read " + State());
 
 				// Write A; B, on the same device address, reads the value back.
-				if (readWrite)
-				{
-					Tag(a).Value = 7;
-					Assert.True(WaitFor(() => Int(writeStatus) == 0 && Int(b) == 7), "write/read back " + State());
-				}
+				Tag(a).Value = 7;
+				Assert.True(WaitFor(() => Int(writeStatus) == 0 && Int(b) == 7 && Int(readStatus) == 0), "write/read back " + State());
 
 				// The unreachable device: an error code on its status tag.
 				Assert.True(WaitFor(() => Int(badStatus) != 0 && Int(badStatus) != 99), "error path " + State());
@@ -100,14 +99,14 @@ namespace Tests
 		public void Omron()
 		{
 			RunDriver("Omron", Config("Ip", "127.0.0.1", "Model", "NJ"), Config("Ip", Unreachable, "Model", "NJ"),
-				new() { ["Name"] = "Counter", ["TagType"] = "DINT", ["Quantity"] = "1" });
+				new() { ["Name"] = "Counter", ["TagType"] = "DINT", ["Quantity"] = "1" }, refused: 34);
 		}
 
 		[Fact]
 		public void AllenBradley()
 		{
 			RunDriver("Allen-Bradley", Config("Ip", "127.0.0.1", "Model", "ControlLogix", "AutoRead", "False"), Config("Ip", Unreachable, "Model", "ControlLogix", "AutoRead", "False"),
-				new() { ["Address"] = "Counter", ["TagType"] = "DINT", ["Quantity"] = "1" });
+				new() { ["Address"] = "Counter", ["TagType"] = "DINT", ["Quantity"] = "1" }, refused: 3);
 		}
 
 		[Fact]
@@ -117,19 +116,23 @@ namespace Tests
 				new() { ["Address"] = "Blocks.Data.DInt" });
 		}
 
-		/// <summary>The symbolic S7 driver over AGLink has no Read/Write (built as it stands): it connects, or reports the error.</summary>
+		/// <summary>The symbolic S7 driver over AGLink, its symbols loaded from the PLC's project (the stand-in reads it as a symbol file).</summary>
 		[Fact]
 		public void SiemensS7Symbolic()
 		{
-			RunDriver("Siemens-TIA", Config("Ip", "127.0.0.1", "Timeout", "1"), Config("Ip", Unreachable, "Timeout", "1"),
-				new() { ["Address"] = "Data.Speed" }, readWrite: false);
+			string symbols = Path.Combine(Directory.CreateTempSubdirectory().FullName, "Plc.agl");
+			File.WriteAllText(symbols, "AGLink symbols\nBlocks.Data.Speed S7_DInt\n");
+			string[] project = { "Timeout", "1", "GetSymbols", "TIA Project", "TiaProjectPath", symbols, "ForceDonwloadPoints", "True" };
+			RunDriver("Siemens-TIA", Config("Ip", "127.0.0.1", project), Config("Ip", Unreachable, project),
+				new() { ["Address"] = "Blocks.Data.Speed" }, refused: Accon.AGLink.AGL4.ErrNoValue);
 		}
 
+		/// <summary>No device instance: the device's SYSTEM_STATUS, never written to the stand-in, is not read on connecting.</summary>
 		[Fact]
 		public void Bacnet()
 		{
-			RunDriver("Bacnet", Config("Ip", "127.0.0.1", "Port", "47808"), Config("Ip", Unreachable, "Port", "47808"),
-				new() { ["Object"] = "Analog_Value", ["Instance"] = "1", ["Property"] = "Present_Value" });
+			RunDriver("Bacnet", Config("Ip", "127.0.0.1", "Port", "47808", "DeviceInstance", "-1"), Config("Ip", Unreachable, "Port", "47808", "DeviceInstance", "-1"),
+				new() { ["Object"] = "Analog_Value", ["Instance"] = "1", ["Property"] = "Present_Value" }, refused: 3);
 		}
 
 		[Fact]

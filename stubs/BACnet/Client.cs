@@ -1,8 +1,8 @@
 // Stand-in for the BACnet library's client and transports (System.IO.BACnet): no network. The
 // devices are plain in-memory ones: one per address (BACnet/IP: the host of the address, this
-// machine only: 127.x, localhost, ::1), each holding its objects' properties, so a written value
-// reads back and a property never written reads as REAL 0 (SYSTEM_STATUS of the device: 0,
-// operational). A request to any other address gets no answer: it fails after the timeout.
+// machine only: 127.x, localhost, ::1), each holding the properties written to its objects, so a
+// written value reads back and a read of a property never written (the device's SYSTEM_STATUS
+// too) is refused. A request to any other address gets no answer: it fails after the timeout.
 // MS/TP and Who-Is find no device.
 using System.Collections.Generic;
 using System.Linq;
@@ -111,23 +111,18 @@ namespace System.IO.BACnet
             }
         }
 
+        /// <summary>The values written to the property; null when it was never written.</summary>
         private static IList<BacnetValue> Get(Dictionary<(BacnetObjectTypes, uint, BacnetPropertyIds), IList<BacnetValue>> device, BacnetObjectId id, BacnetPropertyIds property)
         {
             lock (device)
-            {
-                if (device.TryGetValue((id.type, id.instance, property), out var values))
-                    return values.ToList();
-            }
-            if (property == BacnetPropertyIds.PROP_SYSTEM_STATUS)
-                return new List<BacnetValue> { new BacnetValue(BacnetApplicationTags.BACNET_APPLICATION_TAG_ENUMERATED, 0u) };
-            return new List<BacnetValue> { new BacnetValue(BacnetApplicationTags.BACNET_APPLICATION_TAG_REAL, 0f) };
+                return device.TryGetValue((id.type, id.instance, property), out var values) ? values.ToList() : null;
         }
 
         public bool ReadPropertyRequest(BacnetAddress adr, BacnetObjectId objectId, BacnetPropertyIds propertyId, out IList<BacnetValue> valueList, byte invokeId = 0, uint arrayIndex = Serialize.ASN1.BACNET_ARRAY_ALL)
         {
             var device = Device(adr);
             valueList = device == null ? null : Get(device, objectId, propertyId);
-            return device != null;
+            return valueList != null;
         }
 
         public bool ReadPropertyMultipleRequest(BacnetAddress adr, IList<BacnetReadAccessSpecification> properties, out IList<BacnetReadAccessResult> values, byte invokeId = 0)
@@ -136,7 +131,8 @@ namespace System.IO.BACnet
             values = device == null ? null : properties.Select(p => new BacnetReadAccessResult
             {
                 objectIdentifier = p.objectIdentifier,
-                values = p.propertyReferences.Select(r => new BacnetPropertyValue { value = Get(device, p.objectIdentifier, (BacnetPropertyIds)r.propertyIdentifier) }).ToList(),
+                // A property never written answers no value.
+                values = p.propertyReferences.Select(r => new BacnetPropertyValue { value = Get(device, p.objectIdentifier, (BacnetPropertyIds)r.propertyIdentifier) ?? new List<BacnetValue>() }).ToList(),
             }).ToList();
             return device != null;
         }

@@ -1,7 +1,9 @@
 // Stand-in for libplctag (namespaces libplctag, libplctag.DataTypes, libplctag.NativeImport): the
 // members the Omron and Allen-Bradley drivers call. No native library and no network: the device
-// is the in-memory Device below (tag memory per gateway/path, what is written reads back); a
-// gateway other than this machine (127.x, localhost, ::1) answers ErrorTimeout after the timeout.
+// is the in-memory Device below (tag memory per gateway/path): a tag exists once it was written and
+// reads back what was written; a read of any other tag (the "@tags" and "@udt/<id>" lists too) is
+// refused with ErrorNotFound. A gateway other than this machine (127.x, localhost, ::1) answers
+// ErrorTimeout after the timeout.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -16,6 +18,7 @@ namespace libplctag
         Ok = 0,
         Pending = 1,
         ErrorBadParam = -7,
+        ErrorNotFound = -19,
         ErrorOutOfBounds = -27,
         ErrorTimeout = -32,
     }
@@ -88,21 +91,19 @@ namespace libplctag
         public Status GetStatus() => status;
         public int GetSize() => buffer.Length;
 
-        /// <summary>Connects to the device and reads the tag once; throws on a non-Ok status.</summary>
+        /// <summary>Connects to the device; throws when it does not answer.</summary>
         public void Initialize()
         {
             if (!Reach())
                 throw new LibPlcTagException(status);
             IsInitialized = true;
-            Transfer(true);
-            if (status != Status.Ok)
-                throw new LibPlcTagException(status);
+            status = Status.Ok;
         }
 
         public void Read()
         {
             if (!IsInitialized) Initialize();
-            else if (Reach()) Transfer(true);
+            if (Reach()) Transfer(true);
             ReadCompleted?.Invoke(this, new TagEventArgs { Status = status });
             if (status != Status.Ok) throw new LibPlcTagException(status);
         }
@@ -149,7 +150,10 @@ namespace libplctag
                 if (read)
                 {
                     if (!plc.TryGetValue(Name, out byte[] stored))
-                        plc[Name] = stored = new byte[Math.Max(1, (ElementSize ?? 1) * (ElementCount ?? 1))];
+                    {
+                        status = Status.ErrorNotFound;
+                        return;
+                    }
                     buffer = (byte[])stored.Clone();
                 }
                 else
@@ -223,13 +227,6 @@ namespace libplctag
             Set(offset, count.Take(countBytes).ToArray());
             Set(offset + countBytes, Encoding.ASCII.GetBytes(value));
         }
-
-        internal static IEnumerable<string> TagNames(string gateway, string path)
-        {
-            var plc = Device.Plc(gateway, path);
-            lock (plc)
-                return plc.Keys.ToList();
-        }
     }
 
     public interface IPlcMapper<T>
@@ -288,17 +285,29 @@ namespace libplctag.DataTypes
         public uint[] Dimensions { get; set; }
     }
 
-    /// <summary>"@tags": the device's tag list; each stand-in tag is listed as a DINT (0xC4) of its own length.</summary>
+    /// <summary>
+    /// "@tags": the tag list as the device sends it, one entry after another: instance id (4 bytes),
+    /// type (2), element length (2), three array dimensions (4 each), name length (2), name.
+    /// </summary>
     public class TagInfoPlcMapper : IPlcMapper<TagInfo[]>
     {
         public int? ElementSize => null;
         public TagInfo[] Decode(Tag tag)
         {
-            string prefix = tag.Name.EndsWith(".@tags") ? tag.Name.Substring(0, tag.Name.Length - "@tags".Length) : "";
-            return Tag.TagNames(tag.Gateway, tag.Path)
-                .Where(n => n != tag.Name && !n.StartsWith("@") && !n.Contains(".@") && (prefix == "" ? !n.StartsWith("Program:") : n.StartsWith(prefix)))
-                .Select(n => new TagInfo { Name = prefix == "" ? n : n.Substring(prefix.Length), Type = 0xC4, Length = 4, Dimensions = new uint[] { 0, 0, 0 } })
-                .ToArray();
+            var list = new List<TagInfo>();
+            for (int offset = 0; offset < tag.GetSize();)
+            {
+                int nameLength = tag.GetUInt16(offset + 20);
+                list.Add(new TagInfo
+                {
+                    Type = tag.GetUInt16(offset + 4),
+                    Length = tag.GetUInt16(offset + 6),
+                    Dimensions = new[] { tag.GetUInt32(offset + 8), tag.GetUInt32(offset + 12), tag.GetUInt32(offset + 16) },
+                    Name = new string(Enumerable.Range(0, nameLength).Select(i => (char)tag.GetUInt8(offset + 22 + i)).ToArray()),
+                });
+                offset += 22 + nameLength;
+            }
+            return list.ToArray();
         }
         public void Encode(Tag tag, TagInfo[] value) => throw new NotSupportedException();
     }
@@ -315,11 +324,31 @@ namespace libplctag.DataTypes
         public UdtFieldInfo[] Fields { get; set; } = Array.Empty<UdtFieldInfo>();
     }
 
-    /// <summary>"@udt/&lt;id&gt;": the stand-in device holds no structures, so every UDT has no fields.</summary>
+    /// <summary>
+    /// "@udt/&lt;id&gt;": a structure's definition as the device sends it: id (2 bytes), definition
+    /// size (4), instance size (4), field count (2), handle (2), per field its metadata (2), type (2)
+    /// and offset (4), then the zero-terminated names: the structure's ("Name;..."), then the fields'.
+    /// </summary>
     public class UdtInfoPlcMapper : IPlcMapper<UdtInfo>
     {
         public int? ElementSize => null;
-        public UdtInfo Decode(Tag tag) => new UdtInfo { Name = tag.Name };
+        public UdtInfo Decode(Tag tag)
+        {
+            int count = tag.GetUInt16(10);
+            int offset = 14 + count * 8;
+            string NextName()
+            {
+                var name = new StringBuilder();
+                for (byte c; offset < tag.GetSize() && (c = tag.GetUInt8(offset++)) != 0;)
+                    name.Append((char)c);
+                return name.ToString();
+            }
+            string udtName = NextName().Split(';')[0];
+            var fields = Enumerable.Range(0, count).Select(i => new UdtFieldInfo { Type = tag.GetUInt16(14 + i * 8 + 2) }).ToArray();
+            foreach (UdtFieldInfo field in fields)
+                field.Name = NextName();
+            return new UdtInfo { Name = udtName, Fields = fields };
+        }
         public void Encode(Tag tag, UdtInfo value) => throw new NotSupportedException();
     }
 }
