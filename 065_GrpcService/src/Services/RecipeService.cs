@@ -12,6 +12,7 @@ using Microsoft.Extensions.Logging;
 using RecipeEditor;
 using RecipeEditor.Utils;
 using ServiceCommonTypes;
+using ZentaDex.Libs;
 using MessageSeverity = ConfigSuite.ProjectSettings.LogLevel.MessageSeverity;
 
 namespace GrpcService.Services;
