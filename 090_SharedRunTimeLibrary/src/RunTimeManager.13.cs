@@ -163,6 +163,7 @@ namespace SharedRunTimeLibrary
 
         private void StartGrpcServer()
         {
+            GrpcService.Services.LoggerService.Register();
             AppsManager.Singleton().Start("gRPC", () => GrpcService.Program.Main(new string[0]), GrpcService.Program.StopServer);
         }
 
