@@ -60,7 +60,7 @@ namespace Kernel.DataBaseHelper
         private string DbTokenCharacter() => GetParamPlaceHolderByProvider();
         private string GetNameForTableColumn(string name) => FormatColumnName(name);
         private string DataTypeStringForCreation(string type) => ResolveColumnType(type);
-        private static string gQBpsguXtm(object column) => ConvertColumnBrackets(column);
+        private string gQBpsguXtm(DataBaseItems column) => GetColumnNameAndFormat(column);
         private void yrMp6YyZg6(Task task) => DefaultTaskContinuationAction(task);
 
         private void I4BEh0r3uF(Exception ex) => Logger_HandleError(ex);
