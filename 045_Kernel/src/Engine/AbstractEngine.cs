@@ -513,8 +513,10 @@ namespace Kernel.Engine
                     if (_thread != null)
                     {
                         // For threaded engines the teardown (timer removal and Stopping()) happens
-                        // on the engine thread after it wakes from WaitOne.
+                        // on the engine thread after it wakes from WaitOne; Stop returns once it
+                        // has ended, so a start that follows does not run beside it.
                         _signal.Set();
+                        _thread.Join();
                         _thread = null;
                         _started = false;
                     }
