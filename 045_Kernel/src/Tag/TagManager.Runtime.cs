@@ -828,9 +828,10 @@ namespace Kernel.Tag
                 Kernel.Helpers.Logger.Log(MessageSeverity.Warning, string.Format(StringTable.StartStopTagSimulation_InvalidTag, tagName));
                 return;
             }
-            if (CommOf(tag)?.Server != ServerType.Simulation.ToString())
+            string server = CommOf(tag)?.Server;
+            if (server != ServerType.Simulation.ToString())
             {
-                Kernel.Helpers.Logger.Log(MessageSeverity.Warning, string.Format(StringTable.StartStopTagSimulation_TagNotSimulation, tagName));
+                Kernel.Helpers.Logger.Log(MessageSeverity.Warning, string.Format(StringTable.StartStopTagSimulation_TagNotSimulation, tagName, server));
                 return;
             }
             NotifyListeners(new List<ITypeString> { tag }, startSimulation ? NotifyCollectionChangedAction.Add : NotifyCollectionChangedAction.Remove);
