@@ -135,6 +135,11 @@ namespace ScriptEngine
                 service.EnableChanged();
                 if (service.SType == SDocument.ExprType.Trigger)
                     SubscribeTrigger(service);
+                // A subscribed condition reads its tags (as the events engine's conditions do);
+                // its tag changes are not events of this engine: it is tested on its interval.
+                ILogicalUnit condition;
+                if (_conditions.TryGetValue(service.Name, out condition))
+                    condition.Subscribe(this, service, (int)EngineEventTypes.ValueChanged, true);
             }
         }
 
@@ -166,6 +171,8 @@ namespace ScriptEngine
                     if (!service.isStartupService)
                         service.Subscribe(this, false);
                 }
+                foreach (ILogicalUnit condition in _conditions.Values)
+                    condition.Subscribe(this, null, (int)EngineEventTypes.ValueChanged, false);
                 _services.Clear();
                 _logics.Clear();
                 _conditions.Clear();
