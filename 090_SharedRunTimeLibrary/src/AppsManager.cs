@@ -51,7 +51,7 @@ namespace SharedRunTimeLibrary
                     }
                     catch (Exception e)
                     {
-                        RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.FunctionLibrary, app.Key, e);
+                        RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.SharedRuntimeLibrary, app.Key, e);
                     }
                 }
 

@@ -200,7 +200,7 @@ namespace SharedRunTimeLibrary
             string viewerPath = Paths.AppendInstallPath("Viewer.exe");
             if (!File.Exists(viewerPath))
             {
-                RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.FunctionLibrary, StringTable.Viewer_NotExist);
+                RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.SharedRuntimeLibrary, StringTable.Viewer_NotExist);
                 return;
             }
 
@@ -211,7 +211,7 @@ namespace SharedRunTimeLibrary
             }
             catch (Exception e)
             {
-                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.FunctionLibrary, StringTable.OpenViewer_Crash, e);
+                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.SharedRuntimeLibrary, StringTable.OpenViewer_Crash, e);
             }
         }
 
@@ -229,7 +229,7 @@ namespace SharedRunTimeLibrary
                 if ((e.EngineName == engine || e.TrueEngineName == engine) && !e.IsRunning)
                 {
                     e.Run(EngType.Threaded);
-                    RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.FunctionLibrary, string.Format(StringTable.StartedEngine, engine));
+                    RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.SharedRuntimeLibrary, string.Format(StringTable.StartedEngine, engine));
                 }
             }
         }
@@ -241,7 +241,7 @@ namespace SharedRunTimeLibrary
                 if ((e.EngineName == engine || e.TrueEngineName == engine) && e.IsRunning)
                 {
                     e.Stop();
-                    RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.FunctionLibrary, string.Format(StringTable.StoppedEngine, engine));
+                    RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.SharedRuntimeLibrary, string.Format(StringTable.StoppedEngine, engine));
                 }
             }
         }
@@ -260,7 +260,7 @@ namespace SharedRunTimeLibrary
         /// </summary>
         public void Application_Exit()
         {
-            RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.FunctionLibrary, StringTable.Runtime_Exiting);
+            RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.SharedRuntimeLibrary, StringTable.Runtime_Exiting);
 
             foreach (Timer timer in new[] { m_timerLicense, m_timerClientsAlive, m_timerStop, m_timerSystemTags, m_tGarbageCollector, Clock })
                 timer?.Dispose();
@@ -274,7 +274,7 @@ namespace SharedRunTimeLibrary
                 }
                 catch (Exception e)
                 {
-                    RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.FunctionLibrary, e);
+                    RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.SharedRuntimeLibrary, e);
                 }
             }
 
@@ -284,7 +284,7 @@ namespace SharedRunTimeLibrary
 
             RedundancyHelper.ServerStatus = RedundancyHelper.StatusOfServer.NotAvailable;
 
-            RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.FunctionLibrary, StringTable.Runtime_Exited);
+            RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.SharedRuntimeLibrary, StringTable.Runtime_Exited);
         }
 
         #endregion

@@ -116,11 +116,11 @@ namespace SharedRunTimeLibrary
             // Minutes of runtime allowed: one warning at start, a sleep of 119 minutes, a
             // one-minute warning, then 60 more seconds before exit, which totals 120 minutes.
             int i = 120;
-            RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.FunctionLibrary, string.Format(StringTable.LicenseEngineeringOrFirstTrial_Runtime_Warning, i));
+            RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.SharedRuntimeLibrary, string.Format(StringTable.LicenseEngineeringOrFirstTrial_Runtime_Warning, i));
 
             Thread.Sleep((i - 1) * 60 * 1000);
 
-            RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.FunctionLibrary, StringTable.LicenseEngineeringOrFirstTrial_Runtime_OneMinute);
+            RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.SharedRuntimeLibrary, StringTable.LicenseEngineeringOrFirstTrial_Runtime_OneMinute);
 
             Thread.Sleep(60 * 1000);
             KillRuntime(string.Format(StringTable.LicenseEngineeringOrFirstTrial_Runtime_Shutdown, i), false, MessageSeverity.Error);
@@ -139,7 +139,7 @@ namespace SharedRunTimeLibrary
 
             if (!string.IsNullOrEmpty(message))
             {
-                RuntimeLogger.Log(severity, RuntimeSource.FunctionLibrary, message);
+                RuntimeLogger.Log(severity, RuntimeSource.SharedRuntimeLibrary, message);
             }
 
             Application_Exit();
@@ -174,7 +174,7 @@ namespace SharedRunTimeLibrary
                 return;
             }
 
-            RuntimeLogger.Log(MessageSeverity.CriticalError, RuntimeSource.FunctionLibrary, (Exception)e.ExceptionObject);
+            RuntimeLogger.Log(MessageSeverity.CriticalError, RuntimeSource.SharedRuntimeLibrary, (Exception)e.ExceptionObject);
         }
         #endregion
 
@@ -290,7 +290,7 @@ namespace SharedRunTimeLibrary
             // numeric.
             RedundancyHelper.MasterInfo = new MasterInfo(projectInfo, NetworkHelper.GetRedundancyLocalIp(), Convert.ToInt32(RedundancyHelper.RedundancyPort));
 
-            RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.FunctionLibrary, StringTable.Runtime_Started);
+            RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.SharedRuntimeLibrary, StringTable.Runtime_Started);
 
             // The viewer is opened only on Windows, outside tests, and when requested.
             if (!isTestContext && openViewer && RuntimeInformation.IsOSPlatform(OSPlatform.Windows))

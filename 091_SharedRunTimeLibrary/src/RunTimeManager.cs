@@ -37,7 +37,7 @@ namespace SharedRunTimeLibrary
 
             if (!string.IsNullOrEmpty(message))
             {
-                RuntimeLogger.Log(severity, RuntimeSource.FunctionLibrary, message);
+                RuntimeLogger.Log(severity, RuntimeSource.SharedRuntimeLibrary, message);
             }
 
             Application_Exit();
@@ -60,7 +60,7 @@ namespace SharedRunTimeLibrary
             // Non-Exception objects thrown from other languages are not logged.
             if (e.ExceptionObject is Exception)
             {
-                RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.CriticalError, RuntimeSource.FunctionLibrary, (Exception)e.ExceptionObject);
+                RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.CriticalError, RuntimeSource.SharedRuntimeLibrary, (Exception)e.ExceptionObject);
                 return;
             }
         }
@@ -158,7 +158,7 @@ namespace SharedRunTimeLibrary
 
             RedundancyHelper.MasterInfo = new MasterInfo(projectInfo, Kernel.Helpers.NetworkHelper.GetRedundancyLocalIp(), Convert.ToInt32(RedundancyHelper.RedundancyPort));
 
-            RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Info, RuntimeSource.FunctionLibrary, StringTable.Runtime_Started);
+            RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Info, RuntimeSource.SharedRuntimeLibrary, StringTable.Runtime_Started);
 
             if (!isTestContext && openViewer)
             {

@@ -61,7 +61,8 @@ namespace Kernel.License
 			Ok,
 			Timeout,
 			BlockedByDongle,
-			LICENSE_USB_ERROR
+			LICENSE_USB_ERROR,
+			Undefined
 		}
 
 		public static event CheckLicenseFinalize CheckLicenseFinalizeEvent;

@@ -50,7 +50,8 @@ namespace Kernel.Messages
         Audit = 33,
         Tags = 34,
         RuleBasedSystemBasic= 35,
-        RuleBasedSystemAdvanced = 36
+        RuleBasedSystemAdvanced = 36,
+        SharedRuntimeLibrary = 37
     }
 
     /// <summary>

@@ -21,14 +21,14 @@ namespace RemoteToolsService.Helpers
 
             bool isWin = RuntimeInformation.IsOSPlatform(OSPlatform.Windows);
 
-            Kernel.License.LicenseApi.Status status = Kernel.License.LicenseApi.Status.None;
+            Kernel.License.LicenseApi.Status status = Kernel.License.LicenseApi.Status.Undefined;
 
 
             if (isWin)
             {
                 // The status is reset to Undefined before the check, so a status left from an
                 // earlier call cannot be reported if the check does not set one.
-                Kernel.License.LicenseApi.LicenseStatus = Kernel.License.LicenseApi.Status.None;
+                Kernel.License.LicenseApi.LicenseStatus = Kernel.License.LicenseApi.Status.Undefined;
                 LicenseApi.CheckLicense();
 
                 var fields = LicenseApi.ReadFields();
@@ -57,7 +57,7 @@ namespace RemoteToolsService.Helpers
             {
                 // Same reset as on Windows, so the value read after CanRunValroVoRuntime
                 // reflects this run.
-                Kernel.License.LicenseApi.LicenseStatus = Kernel.License.LicenseApi.Status.None;
+                Kernel.License.LicenseApi.LicenseStatus = Kernel.License.LicenseApi.Status.Undefined;
                 LicenseManager.CanRunValroVoRuntime();
 
                 status = LicenseApi.LicenseStatus;
@@ -240,7 +240,7 @@ namespace RemoteToolsService.Helpers
 
             // Returns -1 when no branch left a defined status, 1 when no dongle was found, and 0
             // otherwise.
-            if (LicenseApi.LicenseStatus == Kernel.License.LicenseApi.Status.None)
+            if (LicenseApi.LicenseStatus == Kernel.License.LicenseApi.Status.Undefined)
             {
                 return -1;
             }
