@@ -118,6 +118,9 @@ namespace ScriptEngine
                     ILogicalExpr condition = factory.CreateExpr(service.Name + "_Condition", false);
                     condition.IsServiceLogic = true;
                     condition.SourceCode = service.Expression;
+                    // Parsing gives the condition its tags, as compiling does (the library is only
+                    // loaded here); subscribed below, it reads them.
+                    string parsedCode = condition.ParsedCode;
                     _compiler.Units.Add(condition);
                     _conditions[service.Name] = condition;
                     _nextRun[service.Name] = DateTime.Now;
@@ -135,8 +138,8 @@ namespace ScriptEngine
                 service.EnableChanged();
                 if (service.SType == SDocument.ExprType.Trigger)
                     SubscribeTrigger(service);
-                // A subscribed condition reads its tags (as the events engine's conditions do);
-                // its tag changes are not events of this engine: it is tested on its interval.
+                // Subscribed as the events engine subscribes its conditions, so that the condition
+                // reads its tags; their changes are no event here: it is tested on its interval.
                 ILogicalUnit condition;
                 if (_conditions.TryGetValue(service.Name, out condition))
                     condition.Subscribe(this, service, (int)EngineEventTypes.ValueChanged, true);
