@@ -17,6 +17,16 @@ namespace Tests
 	public class RuntimeTests
 	{
 		/// <summary>
+		/// Ends the runtime's work as on its exit, and lets go of its single-instance mutex (the
+		/// exiting process would), so that a later test of this process can start a runtime again.
+		/// </summary>
+		internal static void Exit(RunTimeManager runtime)
+		{
+			runtime.Application_Exit();
+			((Mutex)typeof(RunTimeManager).GetField("_singleInstance", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(runtime))?.Dispose();
+		}
+
+		/// <summary>
 		/// The sample project shipped with the runtime (RunTimeLnx/Sample), started as RunTimeLnx
 		/// starts it. Without a licence the start stops at the licence check with its message,
 		/// the gRPC server already up; the start steps behind the check (MainServer_ApplicationStartup:
@@ -75,6 +85,14 @@ namespace Tests
 				typeof(RunTimeManager).GetMethod("MainServer_ApplicationStartup", BindingFlags.Instance | BindingFlags.NonPublic)
 					.Invoke(runtime, new object[] { false, true, false });
 
+				// The engines client stops the alarm engine and starts it again at once, a few times
+				// over: each start waits for the stop, and the engine raises the alarm below.
+				for (int i = 0; i < 5; i++)
+				{
+					Assert.True(EngineClientHelper.StopEngine("Alarms"));
+					Assert.True(EngineClientHelper.StartEngine("Alarms"));
+				}
+
 				// Write and read through the gRPC server; above the Hi limit (10) the alarm is raised,
 				// and the history group Plant logs the change (read back through the history client).
 				DateTime start = DateTime.Now;
@@ -102,7 +120,7 @@ namespace Tests
 				Console.SetOut(console);
 				tags?.StopServers();
 				WebAppServerApi.WebApiServer.Unsubscribe("page1");
-				runtime.Application_Exit();
+				Exit(runtime);
 				GrpcCertificateHelper.CloseGrpcChannel();
 				CloseRuntime();
 				Paths.InstallPath = oldInstallPath;
