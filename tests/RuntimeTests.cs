@@ -5,6 +5,7 @@ using ConfigSuite.Internationalization;
 using ConfigSuite.ProjectSettings;
 using Kernel.AppClient;
 using Kernel.Clients;
+using Kernel.Engine;
 using Kernel.Helpers;
 using Kernel.Tag;
 using SharedRunTimeLibrary;
@@ -17,13 +18,18 @@ namespace Tests
 	public class RuntimeTests
 	{
 		/// <summary>
-		/// Ends the runtime's work as on its exit, and lets go of its single-instance mutex (the
-		/// exiting process would), so that a later test of this process can start a runtime again.
+		/// Ends the runtime's work as on its exit, and drops what the exiting process would: the
+		/// engine requests its start took (else a later runtime's start request also starts this
+		/// one's engines) and its two instance mutexes, so that a later test can start a runtime.
 		/// </summary>
 		internal static void Exit(RunTimeManager runtime)
 		{
 			runtime.Application_Exit();
-			((Mutex)typeof(RunTimeManager).GetField("_singleInstance", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(runtime))?.Dispose();
+			AbstractEngine.StartEngine = null;
+			AbstractEngine.StopEngine = null;
+			AbstractEngine.StopApp = null;
+			foreach (string mutex in new[] { "_singleInstance", "_runningSignal" })
+				((Mutex)typeof(RunTimeManager).GetField(mutex, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(runtime))?.Dispose();
 		}
 
 		/// <summary>
