@@ -29,6 +29,7 @@ namespace Kernel.Engine
 
         protected LinkedList<IEvent> _receivedEvents = new LinkedList<IEvent>();
         protected System.Threading.Thread _thread;
+        private System.Threading.Thread _stoppingThread;
         protected EngType _type;
         private System.Timers.Timer _timer;
         protected bool _started;
@@ -446,6 +447,9 @@ namespace Kernel.Engine
                         Starting();
                         break;
                     case EngType.Threaded:
+                        // The thread of a stop just before ends (its Stopping() run) before a new
+                        // one runs Starting().
+                        _stoppingThread?.Join();
                         m_bIsRunning = true;
                         _thread = new System.Threading.Thread(new ParameterizedThreadStart(ThreadFunc));
                         _thread.Name = EngineName;
@@ -513,10 +517,9 @@ namespace Kernel.Engine
                     if (_thread != null)
                     {
                         // For threaded engines the teardown (timer removal and Stopping()) happens
-                        // on the engine thread after it wakes from WaitOne; Stop returns once it
-                        // has ended, so a start that follows does not run beside it.
+                        // on the engine thread after it wakes from WaitOne.
                         _signal.Set();
-                        _thread.Join();
+                        _stoppingThread = _thread;
                         _thread = null;
                         _started = false;
                     }
