@@ -52,6 +52,8 @@ namespace SharedRunTimeLibrary
 
             Paths.Project = projectPath;
 
+            LanguageEditor.LanguageRuntime.RegisterHandlers();
+
             ConfigSuite.Configuration.ValroVoPorts.GrpcServerPort = grpcPort;
 
             RedundancyHelper.IsRedundancyServer = IsRedundancyServer;
