@@ -448,8 +448,10 @@ namespace Kernel.Engine
                         break;
                     case EngType.Threaded:
                         // The thread of a stop just before ends (its Stopping() run) before a new
-                        // one runs Starting().
-                        _stoppingThread?.Join();
+                        // one runs Starting(), unless that thread is the one restarting its own
+                        // engine (a script's RestartEngine), which would wait on itself.
+                        if (_stoppingThread != System.Threading.Thread.CurrentThread)
+                            _stoppingThread?.Join();
                         m_bIsRunning = true;
                         _thread = new System.Threading.Thread(new ParameterizedThreadStart(ThreadFunc));
                         _thread.Name = EngineName;
