@@ -44,13 +44,9 @@ namespace HistoryEngine
             worker.Start();
 
             _signal.WaitOne();
-            // The worker is cancelled and joined only when _thread is set; Stopping then runs
-            // after the worker has finished.
-            if (_thread != null)
-            {
-                cts.Cancel();
-                worker.Join();
-            }
+            // The worker is cancelled and joined: Stopping then runs after the worker has finished.
+            cts.Cancel();
+            worker.Join();
             Stopping();
 
             void RunLoop()
