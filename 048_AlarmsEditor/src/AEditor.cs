@@ -433,9 +433,9 @@ namespace AlarmsEditor
                                     if (boolTag != null)
                                     {
                                         if (boolTag.IsBooleanAlarmTrueEnabled)
-                                            alarm.Fields |= AlarmFields.True;
+                                            alarm.Fields |= AlarmFields.BooleanTrue;
                                         if (boolTag.IsBooleanAlarmFalseEnabled)
-                                            alarm.Fields |= AlarmFields.False;
+                                            alarm.Fields |= AlarmFields.BooleanFalse;
                                     }
                                 }
 

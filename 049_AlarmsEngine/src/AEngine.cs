@@ -392,7 +392,7 @@ namespace AlarmsEngine
                 create = false;
             }
             alarm.GroupString = m_AlarmManager.GetTagGroup(alarm.TagName, tagsMsgId);
-            var tagEvent = CreateEvent(EngEventType.Register, Kernel.Tag.TagEventType.Asynchronous) as Kernel.Tag.ITagEvent;
+            var tagEvent = CreateEvent(EngEventType.Register, Kernel.Tag.TagEventType.Value) as Kernel.Tag.ITagEvent;
             tagEvent.Tag = entity;
             tagEvent.Info = alarm;
             tagEvent.Id = id;
@@ -791,7 +791,7 @@ namespace AlarmsEngine
 
             m_EventsManager.SaveToFile = ProjectSettingsHandler.SaveEventsToDisk;
 
-            Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Info, Kernel.Messages.RuntimeSource.System, string.Format(StringTable.StartingEngine, StringTable.AEditor_Name));
+            Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Info, Kernel.Messages.RuntimeSource.Engine, string.Format(StringTable.StartingEngine, StringTable.AEditor_Name));
 
             // The alarm setup and subscriptions are built before the tag remover and the base
             // engine start.
@@ -813,23 +813,23 @@ namespace AlarmsEngine
 
             Kernel.Tag.TagManager.RegisterUpdateTagsAlarmEnabled(MonitorEnableChanged);
 
-            Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Info, Kernel.Messages.RuntimeSource.System, string.Format(StringTable.StartedEngine, StringTable.AEditor_Name));
+            Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Info, Kernel.Messages.RuntimeSource.Engine, string.Format(StringTable.StartedEngine, StringTable.AEditor_Name));
 
         }
         protected override void Reloading()
         {
-            Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Info, Kernel.Messages.RuntimeSource.System, string.Format(StringTable.ReloadingEngine, StringTable.AEditor_Name));
+            Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Info, Kernel.Messages.RuntimeSource.Engine, string.Format(StringTable.ReloadingEngine, StringTable.AEditor_Name));
 
             m_tagRemover.Restart();
 
             base.Reloading();
 
-            Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Info, Kernel.Messages.RuntimeSource.System, string.Format(StringTable.ReloadedEngine, StringTable.AEditor_Name));
+            Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Info, Kernel.Messages.RuntimeSource.Engine, string.Format(StringTable.ReloadedEngine, StringTable.AEditor_Name));
         }
 
         protected override void Stopping()
         {
-            Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Info, Kernel.Messages.RuntimeSource.System, string.Format(StringTable.StoppingEngine, StringTable.AEditor_Name));
+            Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Info, Kernel.Messages.RuntimeSource.Engine, string.Format(StringTable.StoppingEngine, StringTable.AEditor_Name));
 
             // Every alarm-state subscription made by AddEvent is dropped here. m_dicTagEvents
             // itself is not cleared.
@@ -859,7 +859,7 @@ namespace AlarmsEngine
 
             base.Stopping();
 
-            Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Info, Kernel.Messages.RuntimeSource.System, string.Format(StringTable.StoppedEngine, StringTable.AEditor_Name));
+            Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Info, Kernel.Messages.RuntimeSource.Engine, string.Format(StringTable.StoppedEngine, StringTable.AEditor_Name));
         }
 
         public override void ProcessTasks()

@@ -92,7 +92,7 @@ namespace AlarmsEngine
             }
             catch (Exception e)
             {
-                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Alarm, "alarmmanager AssembleFilename", e);;
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.AlarmsEngine, "alarmmanager AssembleFilename", e);;
                 // An empty name is returned on failure. Callers then build a path to the Alarms
                 // folder itself.
                 fileName = "";
@@ -607,7 +607,7 @@ namespace AlarmsEngine
             // On a redundant pair the secondary server writes no disk history. The primary's
             // files, plus the merge of redundancy files, cover it.
             if (ConfigSuite.ProjectSettings.ProjectSettingsHandler.IsAppRedundant
-                  && RedundancyHelper.ServerStatus == RedundancyHelper.StatusOfServer.StandBy)
+                  && RedundancyHelper.ServerStatus == RedundancyHelper.StatusOfServer.Secondary)
             {
                 return;
             }
@@ -639,11 +639,11 @@ namespace AlarmsEngine
                 fileTextWriter = new StreamWriter(alrFilestream);
                 fileTextWriter.WriteLine(item.Serialize());
 
-                RuntimeLogger.Log(LogLevel.MessageSeverity.Debug, RuntimeSource.Alarm, string.Format(StringTable.AlarmManager_DebugLog_Disk, alarm.TagName, alarm.AlarmType));
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Debug, RuntimeSource.AlarmsEngine, string.Format(StringTable.AlarmManager_DebugLog_Disk, alarm.TagName, alarm.AlarmType));
             }
             catch (Exception e)
             {
-                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Alarm, "WriteAlarmItemOnDisk -- ", e);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.AlarmsEngine, "WriteAlarmItemOnDisk -- ", e);
             }
             finally
             {
@@ -741,10 +741,10 @@ namespace AlarmsEngine
                 // InvalidActivLicense or IncorrectConfigurationReference. Every other status skips
                 // it.
                 if (ConfigSuite.ProjectSettings.ProjectSettingsHandler.IsAppRedundant
-                      && RedundancyHelper.ServerStatus != RedundancyHelper.StatusOfServer.Running
-                      && RedundancyHelper.ServerStatus != RedundancyHelper.StatusOfServer.NotConfigured
-                      && RedundancyHelper.ServerStatus != RedundancyHelper.StatusOfServer.NotConfigured
-                      && RedundancyHelper.ServerStatus != RedundancyHelper.StatusOfServer.NotConfigured
+                      && RedundancyHelper.ServerStatus != RedundancyHelper.StatusOfServer.Primary
+                      && RedundancyHelper.ServerStatus != RedundancyHelper.StatusOfServer.None
+                      && RedundancyHelper.ServerStatus != RedundancyHelper.StatusOfServer.InvalidActivLicense
+                      && RedundancyHelper.ServerStatus != RedundancyHelper.StatusOfServer.IncorrectConfigurationReference
                     )
                 {
                     return;
@@ -781,22 +781,22 @@ namespace AlarmsEngine
                     string tableName = o.Group[(o.Group.LastIndexOf(Path.DirectorySeparatorChar) + 1)..];
 
                     if (_dbManager.SaveItem(tableName, values, alarmDetails, o.DatabaseConnection, false, true))
-                        RuntimeLogger.Log(LogLevel.MessageSeverity.Debug, RuntimeSource.Alarm, string.Format(StringTable.AlarmManager_DebugLog_Database, e.TagName, e.AlarmType));
+                        RuntimeLogger.Log(LogLevel.MessageSeverity.Debug, RuntimeSource.AlarmsEngine, string.Format(StringTable.AlarmManager_DebugLog_Database, e.TagName, e.AlarmType));
                     else
                     {
-                        RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Alarm,
+                        RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.AlarmsEngine,
                             string.Format(StringTable.AlarmManager_DebugLog_Database_Error, e.TagName, e.AlarmType,
                                 string.IsNullOrEmpty(_dbManager.ConnectionError) ? StringTable.Database_Connection_Error : _dbManager.ConnectionError));
                     }
                 }
                 else
                 {
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Alarm, string.Format(StringTable.Alarm_NoDatabaseItem, e.TagName));
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.AlarmsEngine, string.Format(StringTable.Alarm_NoDatabaseItem, e.TagName));
                 }
             }
             catch (Exception ex)
             {
-                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Alarm, "WriteEventItemOnDatabase -- ", ex);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.AlarmsEngine, "WriteEventItemOnDatabase -- ", ex);
             }
             finally
             {
@@ -858,7 +858,7 @@ namespace AlarmsEngine
                     }
                     catch (Exception ex)
                     {
-                        RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Alarm, "getAlarmDataFromFile -- ", ex);
+                        RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.AlarmsEngine, "getAlarmDataFromFile -- ", ex);
                     }
                     finally
                     {
@@ -1001,7 +1001,7 @@ namespace AlarmsEngine
                 }
                 catch (Exception e)
                 {
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Alarm, "Merging alarm history redundancy files -- ", e);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.AlarmsEngine, "Merging alarm history redundancy files -- ", e);
                 }
                 finally
                 {

@@ -128,7 +128,7 @@ namespace AlarmsEngine
             }
             catch (Exception e)
             {
-                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Alarm, "EventsManager AssembleFilename", e);
+                RuntimeLogger.Log(MessageSeverity.error, RuntimeSource.alarms, "EventsManager AssembleFilename", e);
                 return "";
             }
         }
@@ -249,7 +249,7 @@ namespace AlarmsEngine
             Mutex mutex;
             // A secondary server of a redundant pair writes nothing to disk; the primary owns the
             // daily file.
-            if (ProjectSettingsHandler.IsAppRedundant && RedundancyHelper.ServerStatus == RedundancyHelper.StatusOfServer.StandBy)
+            if (ProjectSettingsHandler.IsAppRedundant && RedundancyHelper.ServerStatus == RedundancyHelper.StatusOfServer.secondary)
                 return;
             try
             {
@@ -267,11 +267,11 @@ namespace AlarmsEngine
                 fs = new FileStream(fullFilename, FileMode.Append, FileAccess.Write);
                 sw = new StreamWriter(fs);
                 sw.WriteLine(engItem.Serialize());
-                RuntimeLogger.Log(MessageSeverity.Debug, RuntimeSource.Alarm, string.Format(StringTable.EventsManager_DebugLog_Disk, item.MessageString, item.GroupString, item.EventTime));
+                RuntimeLogger.Log(MessageSeverity.debug, RuntimeSource.alarms, string.Format(StringTable.EventsManager_DebugLog_Disk, item.MessageString, item.GroupString, item.EventTime));
             }
             catch (Exception e)
             {
-                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Alarm, "WriteHistoryItemOnDisk -- ", e);
+                RuntimeLogger.Log(MessageSeverity.error, RuntimeSource.alarms, "WriteHistoryItemOnDisk -- ", e);
             }
             finally
             {
@@ -414,9 +414,9 @@ namespace AlarmsEngine
             // stopped writes to the database, so one event is stored once rather than once per
             // server.
             if (ProjectSettingsHandler.IsAppRedundant &&
-                (RedundancyHelper.ServerStatus == RedundancyHelper.StatusOfServer.NotConfigured ||
-                 RedundancyHelper.ServerStatus == RedundancyHelper.StatusOfServer.StandBy ||
-                 RedundancyHelper.ServerStatus == RedundancyHelper.StatusOfServer.NotAvailable))
+                (RedundancyHelper.ServerStatus == RedundancyHelper.StatusOfServer.notRedundant ||
+                 RedundancyHelper.ServerStatus == RedundancyHelper.StatusOfServer.secondary ||
+                 RedundancyHelper.ServerStatus == RedundancyHelper.StatusOfServer.stopped))
                 return;
 
             try
@@ -440,16 +440,16 @@ namespace AlarmsEngine
                     // logged with the manager's own connection error, or a generic text when that
                     // is empty.
                     if (!_databaseManager.SaveItem("", itemList, "ev", ProjectSettingsHandler.DatabaseConnection, false, true))
-                        RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Alarm, string.Format(StringTable.EventsManager_DebugLog_Database_Error, item.MessageString, item.GroupString, item.EventTime, string.IsNullOrEmpty(_databaseManager.ConnectionError) ? StringTable.Database_Connection_Error : _databaseManager.ConnectionError));
+                        RuntimeLogger.Log(MessageSeverity.error, RuntimeSource.alarms, string.Format(StringTable.EventsManager_DebugLog_Database_Error, item.MessageString, item.GroupString, item.EventTime, string.IsNullOrEmpty(_databaseManager.ConnectionError) ? StringTable.Database_Connection_Error : _databaseManager.ConnectionError));
                     else
-                        RuntimeLogger.Log(MessageSeverity.Debug, RuntimeSource.Alarm, string.Format(StringTable.EventsManager_DebugLog_Database, item.MessageString, item.GroupString, item.EventTime ));
+                        RuntimeLogger.Log(MessageSeverity.debug, RuntimeSource.alarms, string.Format(StringTable.EventsManager_DebugLog_Database, item.MessageString, item.GroupString, item.EventTime ));
                 }
                 else
-                    RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Alarm, string.Format(StringTable.Event_NoDatabaseItem, item.MessageString));
+                    RuntimeLogger.Log(MessageSeverity.error, RuntimeSource.alarms, string.Format(StringTable.Event_NoDatabaseItem, item.MessageString));
             }
             catch (Exception e)
             {
-                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Alarm, "WriteEventItemOnDatabase -- ", e);
+                RuntimeLogger.Log(MessageSeverity.error, RuntimeSource.alarms, "WriteEventItemOnDatabase -- ", e);
             }
             finally
             {
@@ -548,7 +548,7 @@ namespace AlarmsEngine
                 }
                 catch (Exception e)
                 {
-                    RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Alarm, "getAlarmDataFromFile -- ", e);
+                    RuntimeLogger.Log(MessageSeverity.error, RuntimeSource.alarms, "getAlarmDataFromFile -- ", e);
                 }
                 finally
                 {
@@ -650,7 +650,7 @@ namespace AlarmsEngine
                 }
                 catch (Exception e)
                 {
-                    RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Alarm, "Merging alarm history redundancy files -- ", e);
+                    RuntimeLogger.Log(MessageSeverity.error, RuntimeSource.alarms, "Merging alarm history redundancy files -- ", e);
                 }
                 finally
                 {

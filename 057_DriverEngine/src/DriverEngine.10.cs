@@ -263,7 +263,7 @@ namespace DriverEngine
                 }
                 else
                 {
-                    RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.Driver,
+                    RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.DriverEngine,
                         $"{doc.Name} - Doc reading aborted. Last read attempt try is still running.");
                 }
             }
@@ -299,7 +299,7 @@ namespace DriverEngine
 
                 msg = doc.Type.ToString() + " - " + token + " - " + lastToken + " - " + ex.Message;
 
-                RuntimeLogger.Log(MessageSeverity.CriticalError, RuntimeSource.Driver, msg, ex);
+                RuntimeLogger.Log(MessageSeverity.Critical, RuntimeSource.DriverEngine, msg, ex);
             }
         }
     }

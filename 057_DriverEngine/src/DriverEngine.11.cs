@@ -60,7 +60,7 @@ namespace DriverEngine
 
                     if (IsDocumentDriverConfigured(doc))
                     {
-                        RuntimeLogger.Log(LogLevel.MessageSeverity.Debug, RuntimeSource.Driver,
+                        RuntimeLogger.Log(LogLevel.MessageSeverity.debug, RuntimeSource.DriverEngine,
                             string.Format("Document '{0}' read error - Not Connected", doc.Name));
                     }
 
@@ -120,7 +120,7 @@ namespace DriverEngine
                         {
                             foreach (var tag in tags)
                             {
-                                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Driver,
+                                RuntimeLogger.Log(LogLevel.MessageSeverity.error, RuntimeSource.DriverEngine,
                                     string.Format(StringTable.Driver_Read_Error_Writing, GetTagAtomicName(tag)));
                             }
                         }
@@ -143,7 +143,7 @@ namespace DriverEngine
                             {
                                 foreach (var tag in tags)
                                 {
-                                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Driver,
+                                    RuntimeLogger.Log(LogLevel.MessageSeverity.error, RuntimeSource.DriverEngine,
                                         string.Format("Read not executed for Tag='{0}' Doc='{1}'. Last attempt was not finished.", GetTagAtomicName(tag), doc.Name));
                                 }
                             }
@@ -169,7 +169,7 @@ namespace DriverEngine
                 {
                     foreach (var tag in tags)
                     {
-                        RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Driver,
+                        RuntimeLogger.Log(LogLevel.MessageSeverity.error, RuntimeSource.DriverEngine,
                             string.Format(StringTable.DriverExternDll_Read, GetTagAtomicName(tag), doc.Name));
                     }
                 }

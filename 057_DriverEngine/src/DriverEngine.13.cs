@@ -38,12 +38,12 @@ namespace DriverEngine
                 // value is logged as an error.
                 if (result == null || result.ToString() != "0")
                 {
-                    Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.Service, string.Format(ConfigSuite.Internationalization.StringTable.DriverExternDll_Disconnect_Error, driverName, GetDriverErrorText(externDll, result)));
+                    Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.Backend, string.Format(ConfigSuite.Internationalization.StringTable.DriverExternDll_Disconnect_Error, driverName, GetDriverErrorText(externDll, result)));
                 }
                 else
                 {
                     UpdateDriverStatusTag(driverName, -1, 0, null);
-                    Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Info, Kernel.Messages.RuntimeSource.Service, string.Format(ConfigSuite.Internationalization.StringTable.DriverExternDll_Disconnected, driverName));
+                    Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Information, Kernel.Messages.RuntimeSource.Backend, string.Format(ConfigSuite.Internationalization.StringTable.DriverExternDll_Disconnected, driverName));
                 }
             }
             catch

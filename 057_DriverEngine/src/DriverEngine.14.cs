@@ -101,7 +101,7 @@ namespace DriverEngine
                             values = iTags[i].Value.Value;
                         }
 
-                        RuntimeLogger.Log(LogLevel.MessageSeverity.Debug, RuntimeSource.Driver,
+                        RuntimeLogger.Log(LogLevel.MessageSeverity.Trace, RuntimeSource.EXTERNDLL,
                             string.Format(StringTable.DriverExternDll_WriteFinished, varname1, values));
                     }
                 }
@@ -178,18 +178,18 @@ namespace DriverEngine
                     PushTagQualityToDriver(iTag, (int)status, isWirte);
 
                     format = StringTable.DriverExternDll_WriteFinish_Error;
-                    runtimeSource = RuntimeSource.Driver;
+                    runtimeSource = RuntimeSource.EXTERNDLL;
                     if (isWirte)
                     {
                         format = StringTable.DriverExternDll_ReadFinish_Error;
-                        runtimeSource = RuntimeSource.Driver;
+                        runtimeSource = RuntimeSource.EXTERNRCVDLL;
                     }
 
                     if (IsDriverGroup(iTag.CommUri.Group))
                     {
                         string atomicName = iTag.Name.ValueString.Contains("/") ? iTag.Name.ValueString.Split('/')[1]
                             : ((ITypeString)iTag).AtomicName;
-                        RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, runtimeSource,
+                        RuntimeLogger.Log(LogLevel.MessageSeverity.Warn, runtimeSource,
                             string.Format(format, atomicName, info));
                     }
                     // Quality is reset to 0 for every tag, whether or not its group is logged.
@@ -313,11 +313,11 @@ namespace DriverEngine
             }
 
             // Unknown severity codes fall back to Trace rather than being dropped.
-            LogLevel.MessageSeverity messageSeverity = LogLevel.MessageSeverity.Debug;
+            LogLevel.MessageSeverity messageSeverity = LogLevel.MessageSeverity.Trace;
             switch (severity)
             {
-                case (int)LogLevel.MessageSeverity.Debug:
-                    messageSeverity = LogLevel.MessageSeverity.Debug;
+                case (int)LogLevel.MessageSeverity.Trace:
+                    messageSeverity = LogLevel.MessageSeverity.Trace;
                     break;
                 case (int)LogLevel.MessageSeverity.Debug:
                     messageSeverity = LogLevel.MessageSeverity.Debug;
@@ -326,14 +326,14 @@ namespace DriverEngine
                     messageSeverity = LogLevel.MessageSeverity.Info;
                     break;
 
-                case (int)LogLevel.MessageSeverity.Warning:
-                    messageSeverity = LogLevel.MessageSeverity.Warning;
+                case (int)LogLevel.MessageSeverity.Warn:
+                    messageSeverity = LogLevel.MessageSeverity.Warn;
                     break;
                 case (int)LogLevel.MessageSeverity.Error:
                     messageSeverity = LogLevel.MessageSeverity.Error;
                     break;
             }
-            RuntimeLogger.Log(messageSeverity, RuntimeSource.Driver, message);
+            RuntimeLogger.Log(messageSeverity, RuntimeSource.DRIVER, message);
         }
         #endregion
         #region ErrorInfo

@@ -24,7 +24,7 @@ namespace DriverEngine
             {
                 try
                 {
-                    RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Info, Kernel.Messages.RuntimeSource.System, string.Format(StringTable.StoppingEngine, StringTable.DriverEditor_Name));
+                    RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.MESSAGE, Kernel.Messages.RuntimeSource.ENGINE, string.Format(StringTable.StoppingEngine, StringTable.DriverEditor_Name));
 
                     // Handlers are detached before the documents are closed, so no driver, tag or
                     // document event can reopen or reload a document while it is being torn down.
@@ -97,7 +97,7 @@ namespace DriverEngine
 
                     this.filteringEnabled = false;
 
-                    RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Info, Kernel.Messages.RuntimeSource.System, string.Format(StringTable.StoppedEngine, StringTable.DriverEditor_Name));
+                    RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.MESSAGE, Kernel.Messages.RuntimeSource.ENGINE, string.Format(StringTable.StoppedEngine, StringTable.DriverEditor_Name));
                 }
                 catch
                 {

@@ -79,7 +79,7 @@ namespace DriverEngine
                             || driverDoc.Type == DriverTypes.DTEthernet)
                         {
                             sMsg = string.Format(StringTable.Driver_OldVersion, driverDoc.FullNameDocument);
-                            RuntimeLogger.Log(ProjectSettings.LogLevel.MessageSeverity.Warning, RuntimeSource.Driver, sMsg);
+                            RuntimeLogger.Log(ProjectSettings.LogLevel.MessageSeverity.Warning, RuntimeSource.DriverEngine, sMsg);
                             continue;	// Driver is not valid
                         }
 

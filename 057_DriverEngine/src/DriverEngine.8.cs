@@ -149,7 +149,7 @@ namespace DriverEngine
                     return;
                 }
 
-                RuntimeLogger.Log(LogLevel.MessageSeverity.Info, RuntimeSource.Driver, String.Format(DriverExternDll_Connected, filename));
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Information, RuntimeSource.Driver, String.Format(DriverExternDll_Connected, filename));
                 UpdateDriverStatusTag(key, 0, 0, null);
 
                 JObject json = JsonHelper.GetJsonDoc(doc.FullName);

@@ -83,7 +83,7 @@ namespace DriverEngine
 
         protected override void Starting()
         {
-            RuntimeLogger.Log(LogLevel.MessageSeverity.Info, RuntimeSource.System, 
+            RuntimeLogger.Log(LogLevel.MessageSeverity.Info, RuntimeSource.Editor, 
                 String.Format(StringTable.StartingEngine, StringTable.DriverEditor_Name));
 
             try
@@ -111,14 +111,14 @@ namespace DriverEngine
                 // reads share one instance.
                 TagManager.RegisterCollectionChanged(ListenerRule, HandleCollectionChanged);
 
-                RuntimeLogger.Log(LogLevel.MessageSeverity.Info, RuntimeSource.System, 
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Info, RuntimeSource.Editor, 
                     String.Format(StringTable.StartedEngine, StringTable.DriverEditor_Name));
             }
             catch (Exception ex)
             {
-                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, 
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Editor, 
                     String.Format(StringTable.StartedEngineError, StringTable.DriverEditor_Name));
-                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, ex.Message);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Editor, ex.Message);
             }
         }
 
@@ -127,9 +127,9 @@ namespace DriverEngine
             // The base reload runs first; both messages are logged after it, so they mark
             // completion rather than the start of the reload.
             base.Reloading();
-            RuntimeLogger.Log(LogLevel.MessageSeverity.Info, RuntimeSource.System,
+            RuntimeLogger.Log(LogLevel.MessageSeverity.Info, RuntimeSource.Editor,
                 String.Format(StringTable.ReloadingEngine, StringTable.DriverEditor_Name));
-            RuntimeLogger.Log(LogLevel.MessageSeverity.Info, RuntimeSource.System,
+            RuntimeLogger.Log(LogLevel.MessageSeverity.Info, RuntimeSource.Editor,
                 String.Format(StringTable.ReloadedEngine, StringTable.DriverEditor_Name));
         }
         #endregion

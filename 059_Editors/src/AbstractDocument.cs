@@ -868,7 +868,7 @@ namespace Editors
                 catch (Exception ex)
                 {
                     string errorMsg = string.Format(StringTable.Backup_Error, ex.Message);
-                    Logger.Log(LogLevel.MessageSeverity.Error, new MessageData(errorMsg, Name));
+                    Logger.Log(LogLevel.MessageSeverity.ERROR, new MessageData(errorMsg, Name));
                 }
             }
 
@@ -878,7 +878,7 @@ namespace Editors
                 return null;
             }
 
-            Logger.Log(LogLevel.MessageSeverity.Error, new MessageData(openErrorMsg, Name));
+            Logger.Log(LogLevel.MessageSeverity.ERROR, new MessageData(openErrorMsg, Name));
             return null;
         }
 

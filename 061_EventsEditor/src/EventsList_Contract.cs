@@ -167,7 +167,7 @@ namespace EventsEditor
             }
             catch (Exception x)
             {
-                Logger.Log(MessageSeverity.CriticalError, new MessageData(x, ((EventsList_Contract)oSerializable).Document.FullNameDocument, ((EventsList_Contract)oSerializable).Document.GetEditorReference()));
+                Logger.Log(MessageSeverity.Critical, new MessageData(x, ((EventsList_Contract)oSerializable).Document.FullNameDocument, ((EventsList_Contract)oSerializable).Document.GetEditorReference()));
                //finish the try --> no exception outside
             }
         }

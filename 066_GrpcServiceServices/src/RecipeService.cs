@@ -77,7 +77,7 @@ public class RecipeService : Recipes.RecipesBase
         }
         catch (Exception ex)
         {
-            RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.FunctionLibrary, ex);
+            RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.ClientScript, ex);
             hasSaved = false;
         }
 
@@ -102,7 +102,7 @@ public class RecipeService : Recipes.RecipesBase
         }
         catch (Exception ex)
         {
-            RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.FunctionLibrary, ex);
+            RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.ClientScript, ex);
             hasLoaded = false;
         }
         
@@ -127,7 +127,7 @@ public class RecipeService : Recipes.RecipesBase
         }
         catch (Exception ex)
         {
-            RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.FunctionLibrary, ex);
+            RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.ClientScript, ex);
             hasLoaded = false;
         }
         
@@ -147,7 +147,7 @@ public class RecipeService : Recipes.RecipesBase
         }
         catch (Exception ex)
         {
-            RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.FunctionLibrary, ex);
+            RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.ClientScript, ex);
             hasCreated = false;
         }
 
@@ -166,7 +166,7 @@ public class RecipeService : Recipes.RecipesBase
         }
         catch (Exception ex)
         {
-            RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.FunctionLibrary, ex);
+            RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.ClientScript, ex);
             hasRemoved = false;
         }
 
@@ -185,7 +185,7 @@ public class RecipeService : Recipes.RecipesBase
         }
         catch (Exception ex)
         {
-            RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.FunctionLibrary, ex);
+            RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.ClientScript, ex);
         }
 
         return Task.FromResult(new GetRecipeTagsReply
@@ -202,7 +202,7 @@ public class RecipeService : Recipes.RecipesBase
         }
         catch (Exception ex)
         {
-            RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.FunctionLibrary, ex);
+            RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.ClientScript, ex);
         }
 
         return Task.FromResult(new AppendTagsToRecipeReply());
@@ -216,7 +216,7 @@ public class RecipeService : Recipes.RecipesBase
         }
         catch (Exception ex)
         {
-            RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.FunctionLibrary, ex);
+            RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.ClientScript, ex);
         }
 
         return Task.FromResult(new RemoveTagsFromRecipeReply());
@@ -230,7 +230,7 @@ public class RecipeService : Recipes.RecipesBase
         }
         catch (Exception ex)
         {
-            RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.FunctionLibrary, ex);
+            RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.ClientScript, ex);
         }
 
         return Task.FromResult(new ReplaceTagsFromRecipeReply());
@@ -245,7 +245,7 @@ public class RecipeService : Recipes.RecipesBase
         }
         catch (Exception ex)
         {
-            RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.FunctionLibrary, ex);
+            RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.ClientScript, ex);
         }
 
         return Task.FromResult(new GetRecipeNamesReply

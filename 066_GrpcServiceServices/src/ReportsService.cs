@@ -30,7 +30,7 @@ public class ReportsService : Reports.ReportsBase
         }
         catch (Exception ex)
         {
-            RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Reports,
+            RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Report,
                               string.Format(StringTable.PHIReport_Error_Print_Exception, ex.Message));
         }
         return Task.FromResult(new PrintReply());
@@ -49,7 +49,7 @@ public class ReportsService : Reports.ReportsBase
         }
         catch (Exception ex)
         {
-            RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Reports,
+            RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Report,
                               string.Format(StringTable.PHIReport_Error_ChangeFormat_Exception, ex.Message));
         }
         return Task.FromResult(new ChangeFormatReply());

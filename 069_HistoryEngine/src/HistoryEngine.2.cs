@@ -66,7 +66,7 @@ namespace HistoryEngine
 
                 if (activate)
                 {
-                    evt = CreateEvent(EngEventType.DisconnectChange, TagEventType.Asynchronous) as ITagEvent;
+                    evt = CreateEvent(EngEventType.DisconnectChange, TagEventType.ValueChanged) as ITagEvent;
                     evt.Id = 3;
                     evt.Tag = tag;
                     evt.Info = divTrends;
@@ -129,7 +129,7 @@ namespace HistoryEngine
 
                     if (activate)
                     {
-                        evt = CreateEvent(EngEventType.DisconnectChange, TagEventType.Asynchronous) as ITagEvent;
+                        evt = CreateEvent(EngEventType.DisconnectChange, TagEventType.ValueChanged) as ITagEvent;
                         evt.Id = 5;
                         evt.Tag = tag;
                         evt.Info = hist;

@@ -30,7 +30,7 @@ namespace HistoryEngine
         /// </summary>
         protected override void Starting()
 		{
-            Log(MessageSeverity.Info, RuntimeSource.System, string.Format(StringTable.StartingEngine, "History"));
+            Log(MessageSeverity.Info, RuntimeSource.Engine, string.Format(StringTable.StartingEngine, "History"));
 
             // Handlers and setup are loaded before base.Starting so the base start sees them.
             RegisterHandlersAndLoad();
@@ -52,7 +52,7 @@ namespace HistoryEngine
             // place.
             timedTagRemover.Start();
 
-            Log(MessageSeverity.Info, RuntimeSource.System, string.Format(StringTable.StartedEngine, "History"));
+            Log(MessageSeverity.Info, RuntimeSource.Engine, string.Format(StringTable.StartedEngine, "History"));
         }
 
         /// <summary>

@@ -28,7 +28,7 @@ namespace HistoryEngine
 
         protected override void Stopping()
         {
-            RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.History, string.Format(StringTable.StoppingEngine, "History"));
+            RuntimeLogger.Log(MessageSeverity.Information, RuntimeSource.Server, string.Format(StringTable.StoppingEngine, "History"));
 
             // Every history callback registered with the function library, the web controller and
             // the gRPC service is detached first, so no request reaches the engine while it is
@@ -88,7 +88,7 @@ namespace HistoryEngine
             timedTagRemover.Stop();
 
             base.Stopping();
-            RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.History, string.Format(StringTable.StoppedEngine, "History"));
+            RuntimeLogger.Log(MessageSeverity.Information, RuntimeSource.Server, string.Format(StringTable.StoppedEngine, "History"));
         }
 
         protected override string WatchedDirectory
@@ -149,7 +149,7 @@ namespace HistoryEngine
                         {
                             // A non-numeric frequency leaves the items and the timer unchanged and
                             // only raises an alarm naming the tag and document.
-                            RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.History, string.Format(StringTable.HistoryFrequencyInvalidTagValue, iTagEv.Tag.NameInternal, iDoc.FullNameDocument));
+                            RuntimeLogger.Log(MessageSeverity.Alarm, RuntimeSource.Server, string.Format(StringTable.HistoryFrequencyInvalidTagValue, iTagEv.Tag.NameInternal, iDoc.FullNameDocument));
                             return;
                         }
                     }

@@ -47,7 +47,7 @@ public partial class HistoryManager
             if (DocumentItemQueue.Count >= 1024)
             {
                 string exceptionMessage = string.Format(StringTable.HistoryManager_ValueSkipped_SystemOverload, historyDocument.Name);
-                RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.History, exceptionMessage);
+                RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.HistoryManager, exceptionMessage);
             }
             else
             {
@@ -72,7 +72,7 @@ public partial class HistoryManager
             if (TimedItemQueue.Count >= 65536)
             {
                 string exceptionMessage = string.Format(StringTable.HistoryManager_ValueSkipped_SystemOverload, historyDocument.Name);
-                RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.History, exceptionMessage);
+                RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.HistoryManager, exceptionMessage);
                 break;
             }
 
@@ -107,7 +107,7 @@ public partial class HistoryManager
                 }
                 else if (runtimeTag != null)
                 {
-                    RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.History, StringTable.HistoryManager_DataType_Not_Allowed);
+                    RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.HistoryManager, StringTable.HistoryManager_DataType_Not_Allowed);
                 }
             }
 
@@ -140,8 +140,8 @@ public partial class HistoryManager
         // without an entry.
         if (ProjectSettingsHandler.IsAppRedundant)
         {
-            if (RedundancyHelper.ServerStatus == RedundancyHelper.StatusOfServer.StandBy || RedundancyHelper.ServerStatus == RedundancyHelper.StatusOfServer.Running
-                || RedundancyHelper.ServerStatus == RedundancyHelper.StatusOfServer.NotConfigured)
+            if (RedundancyHelper.ServerStatus == RedundancyHelper.StatusOfServer.Backup1 || RedundancyHelper.ServerStatus == RedundancyHelper.StatusOfServer.Master
+                || RedundancyHelper.ServerStatus == RedundancyHelper.StatusOfServer.SingleStation)
             {
                 return new KeyValuePair<HistoryItem, Dictionary<string, List<HistoryEngItem>>>(item, null);
             }

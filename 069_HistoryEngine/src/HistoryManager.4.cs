@@ -94,7 +94,7 @@ namespace HistoryEngine
                     }
                     catch
                     {
-                        RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.History, "Redundancy - Error merging received history file");
+                        RuntimeLogger.Log(LogLevel.MessageSeverity.ERROR, RuntimeSource.NTHISTORY, "Redundancy - Error merging received history file");
                     }
 
                     finally
@@ -177,7 +177,7 @@ namespace HistoryEngine
                 }
                 catch (Exception ex)
                 {
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Debug, RuntimeSource.History, "getHistoryDataFromFile -- ", ex);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.DEBUG, RuntimeSource.NTHISTORY, "getHistoryDataFromFile -- ", ex);
                 }
                 finally
                 {

@@ -278,7 +278,7 @@ namespace HistoryEngine
 			}
 			catch (Exception runtimeException)
 			{
-				RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.System, runtimeException);
+				RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.RunTime, runtimeException);
 			}
 			finally
 			{

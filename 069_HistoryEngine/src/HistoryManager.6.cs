@@ -122,9 +122,9 @@ namespace HistoryEngine
             // so it is not kept for later.
             if (ProjectSettingsHandler.IsAppRedundant)
             {
-                if (ServerHelper.ServerStatus == ServerHelper.StatusOfServer.StandBy ||
-                    ServerHelper.ServerStatus == ServerHelper.StatusOfServer.Starting ||
-                    ServerHelper.ServerStatus == ServerHelper.StatusOfServer.NotConfigured)
+                if (ServerHelper.ServerStatus == ServerHelper.StatusOfServer.Secondary ||
+                    ServerHelper.ServerStatus == ServerHelper.StatusOfServer.Loading ||
+                    ServerHelper.ServerStatus == ServerHelper.StatusOfServer.Undefined)
                 {
                     return; //Don't write if Redundant App is in Backup mode
                 }
@@ -154,8 +154,8 @@ namespace HistoryEngine
         {
             if (ProjectSettingsHandler.IsAppRedundant)
             {
-                if (ServerHelper.ServerStatus == ServerHelper.StatusOfServer.Starting ||
-                    ServerHelper.ServerStatus == ServerHelper.StatusOfServer.NotConfigured)
+                if (ServerHelper.ServerStatus == ServerHelper.StatusOfServer.Loading ||
+                    ServerHelper.ServerStatus == ServerHelper.StatusOfServer.Undefined)
                 {
                     return;
                 }
@@ -200,14 +200,14 @@ namespace HistoryEngine
                         // Each record carries a base-128 length prefix, so appended records can be
                         // read back one by one from the same file.
                         Serializer.SerializeWithLengthPrefix(fs, obj, PrefixStyle.Base128);
-                        RuntimeLogger.Log(LogLevel.MessageSeverity.Debug, RuntimeSource.History, string.Format(StringTable.HistoryManager_DebugLog, nombre, i.Value, i.Quality, i.TimeFormatted));
+                        RuntimeLogger.Log(LogLevel.MessageSeverity.Debug, RuntimeSource.HistoryEngine, string.Format(StringTable.HistoryManager_DebugLog, nombre, i.Value, i.Quality, i.TimeFormatted));
                     }
 
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Debug, RuntimeSource.History, string.Format(StringTable.HistoryManager_DebugHistorySave_Disk, nombre));
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Debug, RuntimeSource.HistoryEngine, string.Format(StringTable.HistoryManager_DebugHistorySave_Disk, nombre));
                 }
                 catch (Exception ex)
                 {
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Debug, RuntimeSource.History, "WriteHistoryItemOnDisk -- ", ex);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Trace, RuntimeSource.HistoryEngine, "WriteHistoryItemOnDisk -- ", ex);
                 }
                 finally
                 {

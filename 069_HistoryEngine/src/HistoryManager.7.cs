@@ -39,8 +39,8 @@ namespace HistoryEngine
             {
                 // On a redundant application, nothing is written while the server is in any of
                 // these three states.
-                if (RedundancyHelper.ServerStatus == RedundancyHelper.StatusOfServer.Waiting
-                       || RedundancyHelper.ServerStatus == RedundancyHelper.StatusOfServer.Running || RedundancyHelper.ServerStatus == RedundancyHelper.StatusOfServer.Waiting)
+                if (RedundancyHelper.ServerStatus == RedundancyHelper.StatusOfServer.BackupNotSyncing
+                       || RedundancyHelper.ServerStatus == RedundancyHelper.StatusOfServer.MainAndBackup || RedundancyHelper.ServerStatus == RedundancyHelper.StatusOfServer.MainNotSyncing)
                      
                     return;
             }
@@ -68,7 +68,7 @@ namespace HistoryEngine
                 {
                     if (string.IsNullOrEmpty(fileInfosToWrite.Key.DatabaseConnection))
                     {
-                        RuntimeLogger.Log(MessageSeverity.CriticalError, RuntimeSource.History, string.Format(StringTable.History_NoDatabaseItem, fileInfosToWrite.Key.TagName));
+                        RuntimeLogger.Log(MessageSeverity.Severe, RuntimeSource.History, string.Format(StringTable.History_NoDatabaseItem, fileInfosToWrite.Key.TagName));
                     }
                     else
                     {
@@ -142,7 +142,7 @@ namespace HistoryEngine
                         }
                         else
                         {
-                            RuntimeLogger.Log(MessageSeverity.CriticalError, RuntimeSource.History, string.Format(ConfigSuite.Internationalization.StringTable.HistoryManager_DebugHistorySave_Database_Error, fileInfosToWrite.Key.TagName, string.IsNullOrEmpty(macJWI11VeQ.ConnectionError) ? StringTable.Database_Connection_Error : macJWI11VeQ.ConnectionError));
+                            RuntimeLogger.Log(MessageSeverity.Severe, RuntimeSource.History, string.Format(ConfigSuite.Internationalization.StringTable.HistoryManager_DebugHistorySave_Database_Error, fileInfosToWrite.Key.TagName, string.IsNullOrEmpty(macJWI11VeQ.ConnectionError) ? StringTable.Database_Connection_Error : macJWI11VeQ.ConnectionError));
                         }
                     }
                 }
@@ -152,7 +152,7 @@ namespace HistoryEngine
             }
             catch (Exception ex)
             {
-                RuntimeLogger.Log(MessageSeverity.CriticalError, RuntimeSource.History, "WriteHistoryItemOnDatabase -- ", ex);
+                RuntimeLogger.Log(MessageSeverity.Severe, RuntimeSource.History, "WriteHistoryItemOnDatabase -- ", ex);
             }
             finally
             {

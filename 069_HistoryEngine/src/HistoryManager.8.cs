@@ -41,14 +41,14 @@ namespace HistoryEngine
                             continue;
                         }
                         string msg = string.Format(StringTable.HistoryManager_InvalidTag, item.TagName, doc.Name);
-                        RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.History, msg);
+                        RuntimeLogger.Log(MessageSeverity.Exception, RuntimeSource.HistoryManager, msg);
                         continue;
                     }
                     ITypeString it = TagManager.GetRuntimeTagFromTagName(item.Tag);
                     if (TagManager.IsDummyTag(it))
                     {
                         string msg = string.Format(StringTable.HistoryManager_InvalidTag, item.Tag, doc.Name);
-                        RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.History, msg);
+                        RuntimeLogger.Log(MessageSeverity.Exception, RuntimeSource.HistoryManager, msg);
                         continue;
                     }
                     if (it is ITag t)

@@ -78,7 +78,7 @@ namespace HistoryEngine
                     else
                     {
                         exceptionMessage = string.Format(StringTable.History_SingleTable_CreateTable, doc.Name, doc.TableName);
-                        RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.History, exceptionMessage);
+                        RuntimeLogger.Log(MessageSeverity.INFORMATION, RuntimeSource.HISTORY_ENGINE, exceptionMessage);
                     }
                 }
             }
@@ -216,7 +216,7 @@ namespace HistoryEngine
             if (!Monitor.TryEnter(doc))
             {
                 string skipMsg = $"The single table write of the document '{doc.Name}' was skipped because its last write did not finished yet";
-                RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.History, skipMsg);
+                RuntimeLogger.Log(MessageSeverity.INFORMATION, RuntimeSource.HISTORY_MANAGER, skipMsg);
 
                 return;
             }
@@ -229,13 +229,13 @@ namespace HistoryEngine
 
             if (dbSaveManager.SaveItem(doc.TableName, columnsList, "", "", true, false))
             {
-                RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.History, string.Format(StringTable.HistoryManager_DebugHistorySave_Database, doc.Name));
+                RuntimeLogger.Log(MessageSeverity.INFORMATION, RuntimeSource.HISTORY_ENGINE, string.Format(StringTable.HistoryManager_DebugHistorySave_Database, doc.Name));
             }
             else
             {
                 // The error text comes from the cached manager, which can be a different instance
                 // from dbSaveManager.
-                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.History, string.Format(StringTable.HistoryManager_DebugHistorySave_Database_Error, doc.Name, string.IsNullOrEmpty(macJWI11VeQ.ConnectionError) ? StringTable.Database_Connection_Error : macJWI11VeQ.ConnectionError));
+                RuntimeLogger.Log(MessageSeverity.ERROR, RuntimeSource.HISTORY_ENGINE, string.Format(StringTable.HistoryManager_DebugHistorySave_Database_Error, doc.Name, string.IsNullOrEmpty(macJWI11VeQ.ConnectionError) ? StringTable.Database_Connection_Error : macJWI11VeQ.ConnectionError));
             }
 
             // The lock is released only on this path. An exception from SaveItem would leave the
@@ -245,7 +245,7 @@ namespace HistoryEngine
             var historyManagerSbstbSaveMsg =
                 $"The single table write of the document '{doc.Name}' was concluded in {wt.ElapsedMilliseconds}ms";
 
-            RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.History, historyManagerSbstbSaveMsg);
+            RuntimeLogger.Log(MessageSeverity.INFORMATION, RuntimeSource.HISTORY_MANAGER, historyManagerSbstbSaveMsg);
         }
 
         private List<DataBaseItems> BuildSingleTableItems(HistoryDocument doc)

@@ -20,7 +20,7 @@ public class OPCUAEditor : AbstractEditor, ICommunicationEditor
 
     public override string Extention => "opcuacl";
 
-    public override string Server => ServerType.OpcUA.ToString();
+    public override string Server => ServerType.OPCUA.ToString();
 
     public override string DocDirectory
     {
@@ -37,7 +37,7 @@ public class OPCUAEditor : AbstractEditor, ICommunicationEditor
 
     public override Uri EditorIconUri => throw new NotImplementedException();
 
-    public override string ComboName => ServerType.OpcUA.ToString();
+    public override string ComboName => ServerType.OPCUA.ToString();
 
     public override bool IncludeInLogicalTree => true;
 
@@ -206,7 +206,7 @@ public class OPCUAEditor : AbstractEditor, ICommunicationEditor
 
             foreach (ITag tag in tags)
             {
-                if (tag.CommUri.Server != ServerType.OpcUA.ToString()) continue;
+                if (tag.CommUri.Server != ServerType.OPCUA.ToString()) continue;
                 string[] pathSplitter = tag.CommUri.Group.Split(Path.DirectorySeparatorChar);
 
                 // A Group with no separator names no document below the first segment, so there is

@@ -29,7 +29,7 @@ namespace OPCUAClientEngine
 			{
 				if(!IsStartingOPCUA)
 				{
-					RuntimeLogger.Log(MessageSeverity.Debug, RuntimeSource.OPCUA_Client, string.Format(StringTable.ReloadingEngine, "OPC UA Client"));
+					RuntimeLogger.Log(MessageSeverity.Debug, RuntimeSource.OPCUAClientEngine, string.Format(StringTable.ReloadingEngine, "OPC UA Client"));
 				}
 
 				lock(servers)
@@ -120,7 +120,7 @@ namespace OPCUAClientEngine
 					}
 					catch (Exception)
 					{
-						RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.OPCUA_Client, string.Format(StringTable.OPCDA_ServerNotRegister, server.ServerName, "OPC Client"));
+						RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.OPCUAClientEngine, string.Format(StringTable.OPCDA_ServerNotRegister, server.ServerName, "OPC Client"));
 					}
 				}
 
@@ -158,7 +158,7 @@ namespace OPCUAClientEngine
 				this.clients = null;
 				this.RebuildChannels();
 
-				RuntimeLogger.Log(MessageSeverity.Debug, RuntimeSource.OPCUA_Client, string.Format(StringTable.ReloadedEngine, "OPC UA Client"));
+				RuntimeLogger.Log(MessageSeverity.Debug, RuntimeSource.OPCUAClientEngine, string.Format(StringTable.ReloadedEngine, "OPC UA Client"));
 			}
         }
     }

@@ -82,7 +82,7 @@ namespace OPCUAClientEngine
 						Monitor.Exit(clients);
 				}
 				IsStartingOPCUA = false;
-				RuntimeLogger.Log(ProjectSettings.LogLevel.MessageSeverity.Info, RuntimeSource.System, string.Format(ConfigSuite.Internationalization.StringTable.StartedEngine, "OPC UA Client"));
+				RuntimeLogger.Log(ProjectSettings.LogLevel.MessageSeverity.Info, RuntimeSource.ENG_RUNTIME, string.Format(ConfigSuite.Internationalization.StringTable.StartedEngine, "OPC UA Client"));
 			}
 			catch (OperationCanceledException)
 			{

@@ -20,13 +20,13 @@ namespace OPCUAClientEngine
     {
         protected override void Stopping()
         {
-            RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.UserMessage, string.Format(StringTable.StoppingEngine, "OPC UA Client"));
+            RuntimeLogger.Log(MessageSeverity.Information, RuntimeSource.User, string.Format(StringTable.StoppingEngine, "OPC UA Client"));
 
             Dispose();
 
             base.Stopping();
 
-            RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.UserMessage, string.Format(StringTable.StoppedEngine, "OPC UA Client"));
+            RuntimeLogger.Log(MessageSeverity.Information, RuntimeSource.User, string.Format(StringTable.StoppedEngine, "OPC UA Client"));
         }
 
         private void RebuildChannels()
@@ -201,7 +201,7 @@ namespace OPCUAClientEngine
 
                 string CHN = opcuapd.GetChannelName(false);
 
-                tagEvent = CreateEvent(EngEventType.Simple, TagEventType.OnEmergencySend) as ITagEvent;
+                tagEvent = CreateEvent(EngEventType.Tag, TagEventType.OnEmergencySend) as ITagEvent;
                 tagEvent.Id = 3;
                 tagEvent.Info = new string[] { CHN, address };
 

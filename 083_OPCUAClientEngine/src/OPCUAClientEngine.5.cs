@@ -76,7 +76,7 @@ namespace OPCUAClientEngine
                             return;
                         if (info1 == null)
                         {
-                            RuntimeLogger.LogInvalidEvent(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Warning, RuntimeSource.OPCUA_Client, ev);
+                            RuntimeLogger.LogInvalidEvent(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Warning, RuntimeSource.OPCUAClient, ev);
                             return;
                         }
                         // When Aux is missing or not a number, the index falls back to the first

@@ -132,7 +132,7 @@ namespace OPCUAClientEngine
 
         protected override void Starting()
         {
-            RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Info, RuntimeSource.Driver, string.Format(StringTable.StartingEngine, "OPC UA Client"));
+            RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Information, RuntimeSource.Driver, string.Format(StringTable.StartingEngine, "OPC UA Client"));
 
             // Every start replaces all working collections, so tags, documents and clients from an
             // earlier run are discarded.

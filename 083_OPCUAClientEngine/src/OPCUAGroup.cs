@@ -180,7 +180,7 @@ namespace OPCUAClientEngine
                     {
                         item.Tag.Quality.ValueInt = 0;
                         RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Warning,
-                                            RuntimeSource.OPC,
+                                            RuntimeSource.OPCConnection,
                                             string.Format(StringTable.OPC_Erro_AdicionarItem,
                                             item.ItemName, 
                                             mGroup.Name));
@@ -204,7 +204,7 @@ namespace OPCUAClientEngine
             catch (Exception ex)
             {
                 RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error,
-                                    RuntimeSource.OPC,
+                                    RuntimeSource.OPCConnection,
                                     "Add Item Exception -- ",
                                     ex);
             }
@@ -285,7 +285,7 @@ namespace OPCUAClientEngine
                 {
                     Tag.Quality.Value = 0;
                     RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Info,
-                                        RuntimeSource.OPC,
+                                        RuntimeSource.OPCItem,
                                         string.Format(StringTable.OPCGroup_ItemReadError,
                                         Tag.AtomicName,
                                         state.Error));
@@ -317,7 +317,7 @@ namespace OPCUAClientEngine
                 item.FromItemChanged = false;
 
                 RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Info,
-                                    RuntimeSource.OPC,
+                                    RuntimeSource.OPCItem,
                                     string.Format(StringTable.OPCGroup_ItemRead,
                                     Tag.AtomicName,
                                     item.ItemName,
@@ -382,7 +382,7 @@ namespace OPCUAClientEngine
                 {
                     errorDescription = mServer.GetErrorString(nRetVal, 0);
                     RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error,
-                                        RuntimeSource.OPC,
+                                        RuntimeSource.OPCConnection,
                                         string.Format(StringTable.OPCGroup_InitialWriteError,
                                         mDoc.FullName,
                                         errorDescription));
@@ -391,7 +391,7 @@ namespace OPCUAClientEngine
             catch(Exception ex)
             {
                 RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error,
-                                    RuntimeSource.OPC,
+                                    RuntimeSource.OPCConnection,
                                     "Write Exception -- " +
                                     string.Format(StringTable.OPCGroup_InitialWriteError, 
                                     mDoc.FullName, 
@@ -475,7 +475,7 @@ namespace OPCUAClientEngine
                     {
                         errorDescription = mServer.GetErrorString(nRetVal, 0);
                         RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error,
-                                            RuntimeSource.OPC,
+                                            RuntimeSource.OPCGroup,
                                             string.Format(StringTable.OPCGroup_WriteError, 
                                             item.Tag.AtomicName,
                                             item.ItemName,
@@ -490,7 +490,7 @@ namespace OPCUAClientEngine
 
                 errorDescription = string.Format(StringTable.OPCDA_WriteError_ServerNotAvailable, Server.ServerName);
                 RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error,
-                                    RuntimeSource.OPC,
+                                    RuntimeSource.OPCGroup,
                                     string.Format(StringTable.OPCGroup_WriteError,
                                     item.Tag.AtomicName,
                                     item.ItemName,
@@ -499,7 +499,7 @@ namespace OPCUAClientEngine
             catch(Exception ex)
             {
                 ConfigSuite.ProjectSettings.LogLevel.MessageSeverity m = ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error;
-                RuntimeSource r = RuntimeSource.OPC;
+                RuntimeSource r = RuntimeSource.OPCGroup;
                 String s = "Write Exception -- ";
                 String st = StringTable.OPCDAGroup_Exception;
                 String st2 = item.Tag.AtomicName;
@@ -518,7 +518,7 @@ namespace OPCUAClientEngine
             }
 
             RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Info,
-                                RuntimeSource.OPC,
+                                RuntimeSource.OPCGroup,
                                 string.Format(StringTable.OPCGroup_ItemWritten, //"Conversation: {0} Item: {1} Value: {2} TimeStamp: {3} Quality: {4}",
                                 item.Tag.AtomicName,
                                 item.ItemName,
@@ -566,7 +566,7 @@ namespace OPCUAClientEngine
                     item = this.mItems[HandleClient];
 
                     RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Info,
-                                        RuntimeSource.OPC,
+                                        RuntimeSource.OPCGroup,
                                         string.Format(StringTable.OPCGroup_ItemWritten, //"Conversation: {0} Item: {1} Value: {2} TimeStamp: {3} Quality: {4}",
                                         item.Tag.AtomicName,
                                         item.ItemName,
@@ -580,7 +580,7 @@ namespace OPCUAClientEngine
                     {
                         errorDescription = mServer.GetErrorString(error, 0);
                         RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error,
-                                            RuntimeSource.OPC,
+                                            RuntimeSource.OPCGroup,
                             string.Format(StringTable.OPCGroup_WriteError, //"Conversation: {0} Item: {1}, e:{2}",
                                             item.Tag.AtomicName,
                                             item.ItemName,
@@ -659,7 +659,7 @@ namespace OPCUAClientEngine
                 catch (Exception)
                 {
                     RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Warning,
-                                        RuntimeSource.OPC,
+                                        RuntimeSource.OpcConversation,
                                         string.Format(StringTable.Server_Unavailable,
                                         server));
                 }
@@ -673,7 +673,7 @@ namespace OPCUAClientEngine
                 if (serverStatus.eServerState != OPCDA.OpcServerState.Running)
                 {
                     RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Warning,
-                                        RuntimeSource.OPC,
+                                        RuntimeSource.OpcConversation,
                                         string.Format(StringTable.Server_Unavailable,
                                         server));
                     return;
@@ -685,7 +685,7 @@ namespace OPCUAClientEngine
             catch (Exception)
             {
                 RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Warning,
-                                    RuntimeSource.OPC,
+                                    RuntimeSource.OpcConversation,
                                     string.Format(StringTable.Server_Unavailable,
                                     server));
             }

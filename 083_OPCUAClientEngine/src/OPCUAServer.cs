@@ -111,7 +111,7 @@ namespace OPCUAClientEngine
 			}
 			catch (Exception e)
 			{
-                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.System, e);
+                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.GENERAL, e);
 			}
 		}
 
@@ -202,7 +202,7 @@ namespace OPCUAClientEngine
 			}
 			catch (Exception ex)
 			{
-				RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.System, String.Format(StringTable.OPCDA_ServerNotRegister, _serverName, "OPC UA Client"), ex);
+				RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.ENGINE, String.Format(StringTable.OPCDA_ServerNotRegister, _serverName, "OPC UA Client"), ex);
 				result = false;
 				return result;
 			}

@@ -323,7 +323,7 @@ namespace RecipeEditor
                 }
                 catch (Exception e)
                 {
-                    RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.System, StringTable.RecipeDocument_ErrorFileNotFound, e);
+                    RuntimeLogger.Log(MessageSeverity.error, RuntimeSource.Editors, StringTable.RecipeDocument_ErrorFileNotFound, e);
                     // One tag that cannot be read marks the save as failed, but the file is still
                     // written with the tags that were collected.
                     _saveResult = false;
@@ -334,7 +334,7 @@ namespace RecipeEditor
             RecipeSaveMode fsm = SaveMode;
 
             // Any save mode other than RPF or XML writes nothing, and SaveResult stays true.
-            if (fsm == RecipeSaveMode.File)
+            if (fsm == RecipeSaveMode.RPF)
                 Srpm2Rpf(sPath, recipe);
             else if (fsm == RecipeSaveMode.XML)
                 Srpm2Xml(sPath, recipe);
@@ -370,7 +370,7 @@ namespace RecipeEditor
                     // Only an IOException is caught here; other exceptions reach the outer
                     // handler, and either path sets SaveResult to false.
                     try { Directory.CreateDirectory(directory); }
-                    catch (IOException) { RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Recipe, string.Format(StringTable.Recipe_Save_Error_Directory, directory, Name)); _saveResult = false; return; }
+                    catch (IOException) { RuntimeLogger.Log(MessageSeverity.error, RuntimeSource.Recipe, string.Format(StringTable.Recipe_Save_Error_Directory, directory, Name)); _saveResult = false; return; }
                 }
                 // FileMode.Create truncates an existing file, so an earlier recipe at the same
                 // path is overwritten.
@@ -379,11 +379,11 @@ namespace RecipeEditor
                 foreach (var tmp in recipe.Items)
                     writer.WriteLine(tmp.WriteToFile());
                 string info = string.Format(StringTable.SVRecipe_SuccessfulSave, path);
-                RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.Recipe, info);
+                RuntimeLogger.Log(MessageSeverity.info, RuntimeSource.Recipe, info);
             }
             catch (Exception e)
             {
-                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Recipe, string.Format(StringTable.RecipeDocument_ErrorProcessingDocument, Name), e);
+                RuntimeLogger.Log(MessageSeverity.error, RuntimeSource.Recipe, string.Format(StringTable.RecipeDocument_ErrorProcessingDocument, Name), e);
                 _saveResult = false;
             }
             finally
@@ -434,11 +434,11 @@ namespace RecipeEditor
                 xsr.Serialize(rcpStream, recipe);
 
                 string info = string.Format(StringTable.SVRecipe_SuccessfulSave, path);
-                RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.Recipe, info);
+                RuntimeLogger.Log(MessageSeverity.info, RuntimeSource.Recipe, info);
             }
             catch (Exception e)
             {
-                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.System, string.Format(StringTable.RecipeDocument_ErrorProcessingDocument, Name), e);
+                RuntimeLogger.Log(MessageSeverity.error, RuntimeSource.Editors, string.Format(StringTable.RecipeDocument_ErrorProcessingDocument, Name), e);
                 _saveResult = false;
             }
             finally
@@ -486,7 +486,7 @@ namespace RecipeEditor
                 Recipe recipe = null;
                 RecipeSaveMode fsm = SaveMode;
 
-                if (fsm == RecipeSaveMode.File)
+                if (fsm == RecipeSaveMode.RPF)
                     recipe = RPF2Srpm(sPath);
                 else if (fsm == RecipeSaveMode.XML)
                     recipe = Xml2Srpm(sPath);
@@ -539,7 +539,7 @@ namespace RecipeEditor
                     }
                     catch (Exception e)
                     {
-                        RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.System, string.Format(StringTable.RecipeDocument_ErrorProcessingDocument, Name), e);
+                        RuntimeLogger.Log(MessageSeverity.error, RuntimeSource.Editors, string.Format(StringTable.RecipeDocument_ErrorProcessingDocument, Name), e);
                         _loadResult = false;
                     }
                 }
@@ -688,7 +688,7 @@ namespace RecipeEditor
             }
             catch (Exception e)
             {
-                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.System, string.Format(StringTable.RecipeDocument_ErrorLoadingDocument, Name), e);
+                RuntimeLogger.Log(MessageSeverity.error, RuntimeSource.Editors, string.Format(StringTable.RecipeDocument_ErrorLoadingDocument, Name), e);
             }
             finally
             {
@@ -728,7 +728,7 @@ namespace RecipeEditor
 
                 if (!Paths.Exists(path))
                 {
-                    RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Recipe, string.Format(StringTable.RecipeLoad_FileNotFound, path));
+                    RuntimeLogger.Log(MessageSeverity.error, RuntimeSource.Recipe, string.Format(StringTable.RecipeLoad_FileNotFound, path));
                     return recipe;
                 }
                 stream = Paths.GetStream(path, FileMode.Open);
@@ -749,7 +749,7 @@ namespace RecipeEditor
             }
             catch (Exception e)
             {
-                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.System, string.Format(StringTable.RecipeDocument_ErrorProcessingDocument, Name), e);
+                RuntimeLogger.Log(MessageSeverity.error, RuntimeSource.Editors, string.Format(StringTable.RecipeDocument_ErrorProcessingDocument, Name), e);
                 // Any read error discards the partly read recipe, so the caller gets null rather
                 // than an incomplete list.
                 recipe = null;

@@ -57,7 +57,7 @@ namespace RecipeEditor
 
         public override bool IncludeInLogicalTree => true;
 
-        public override ELogicalTreeOrder getLogicalTreeOrder => ELogicalTreeOrder.NameAsc;
+        public override ELogicalTreeOrder getLogicalTreeOrder => ELogicalTreeOrder.Asc;
 
         public override bool IncludeDocsInLogicalTree => true;
 

@@ -106,7 +106,7 @@ namespace SharedRunTimeLibrary
                     // engine in the list is skipped.
                     if (IsCommunicationEngine(engine))
                     {
-                        engine.Run(EngType.Threaded);
+                        engine.Run(EngType.Driver);
                     }
                 }
             }
@@ -165,7 +165,7 @@ namespace SharedRunTimeLibrary
                 }
             }
 
-            RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Info, Kernel.Messages.RuntimeSource.Graphics, ConfigSuite.Internationalization.StringTable.Runtime_Started);
+            RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.INFO, Kernel.Messages.RuntimeSource.GUI, ConfigSuite.Internationalization.StringTable.Runtime_Started);
         }
 
         /// <summary>

@@ -98,7 +98,7 @@ namespace SharedRunTimeLibrary
                     // Communication engines are skipped here and in OnStandBy, so only the
                     // remaining engines are rerun in simulator mode.
                     if (!IsCommunicationEngine(engine))
-                        engine.Run(EngType.Threaded);
+                        engine.Run(EngType.EngType_Software_Simulator);
                 }
 
             WebApiServer.FinalizeWebApiServer();
@@ -115,12 +115,12 @@ namespace SharedRunTimeLibrary
 
             // The server is marked Offline before the engines run, so OnSetEvent forwards nothing
             // to the partner while this server is in standby.
-            RedundancyHelper.ServerStatus = RedundancyHelper.StatusOfServer.NotAvailable;
-            RedundancyHelper.SetRedundancyServerStatusAndLog(RedundancyHelper.StatusOfRedundancy.StandBy);
+            RedundancyHelper.ServerStatus = RedundancyHelper.StatusOfServer.Offline;
+            RedundancyHelper.SetRedundancyServerStatusAndLog(RedundancyHelper.StatusOfRedundancy.In_Redundancy_Stand_by);
             using (var iterator = _engines.GetEnumerator())
                 while (iterator.MoveNext())
                     if (!IsCommunicationEngine(iterator.Current))
-                        iterator.Current.Run(EngType.Threaded);
+                        iterator.Current.Run(EngType.EngType_Software_Simulator);
 
             TagsGroupEditor.Util.TagsGroupUtil.PopulateTagsGroupDic();
             // Not awaited, so the flag below is set while the engines may still be starting.
@@ -135,7 +135,7 @@ namespace SharedRunTimeLibrary
         private void OnSetEvent(EventItem eventItem)
         {
             if (ConfigSuite.ProjectSettings.ProjectSettingsHandler.IsAppRedundant &&
-                RedundancyHelper.ServerStatus == RedundancyHelper.StatusOfServer.Running)
+                RedundancyHelper.ServerStatus == RedundancyHelper.StatusOfServer.Online)
             {
                 AlarmServiceClients client = new AlarmServiceClients(GetOtherServerIP());              
                 client.setEvent(eventItem);
@@ -148,7 +148,7 @@ namespace SharedRunTimeLibrary
         /// </summary>
         public void StartRedundancyAlone()
         {
-            RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, StringTable.Redundancy_ServerOffline);
+            RuntimeLogger.Log(LogLevel.MessageSeverity.error, RuntimeSource.Kernel, StringTable.Redundancy_ServerOffline);
 
             Kernel.Tag.ITag tag = TagManager.GetSystemTag("RedundancyActivated");
             if (tag != null)
@@ -184,10 +184,10 @@ namespace SharedRunTimeLibrary
                 if (tag != null)
                     tag.Value.Value = DateTime.Now;
 
-                RedundancyHelper.ServerStatus = RedundancyHelper.StatusOfServer.Running;
-                RedundancyHelper.SetRedundancyServerStatusAndLog(RedundancyHelper.StatusOfRedundancy.Active);
+                RedundancyHelper.ServerStatus = RedundancyHelper.StatusOfServer.Online;
+                RedundancyHelper.SetRedundancyServerStatusAndLog(RedundancyHelper.StatusOfRedundancy.In_Redundancy_Stand_Alone);
 
-                RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.System, "Runtime activated with success.");
+                RuntimeLogger.Log(LogLevel.MessageSeverity.warning, RuntimeSource.Kernel, "Runtime activated with success.");
             }
 
             // Unregistered after the first run so a later start-alone request does not activate
@@ -196,8 +196,8 @@ namespace SharedRunTimeLibrary
 
             // Repeats the status set inside the branch so a server that was not the redundancy
             // server also ends up Online and stand-alone.
-            RedundancyHelper.ServerStatus = RedundancyHelper.StatusOfServer.Running;
-            RedundancyHelper.SetRedundancyServerStatusAndLog(RedundancyHelper.StatusOfRedundancy.Active);
+            RedundancyHelper.ServerStatus = RedundancyHelper.StatusOfServer.Online;
+            RedundancyHelper.SetRedundancyServerStatusAndLog(RedundancyHelper.StatusOfRedundancy.In_Redundancy_Stand_Alone);
 #pragma warning restore CS0612
         }
         /// <summary>

@@ -40,13 +40,13 @@ namespace SharedRunTimeLibrary
 
                 // Inside this branch OtherServerStatus is Online. The checks below for any other
                 // partner status therefore never match here.
-                if (RedundancyHelper.OtherServerStatus == RedundancyHelper.StatusOfServer.Running)
+                if (RedundancyHelper.OtherServerStatus == RedundancyHelper.StatusOfServer.Online)
                 {
                     // This is the non-default server while Server 1 is the configured main server.
                     // It steps down only while it sees itself as Online.
                     if (ConfigSuite.ProjectSettings.ProjectSettingsHandler.CurrentProjectSetting.DefaultMainServer == "Server 1" && localIps.Contains(ConfigSuite.ProjectSettings.ProjectSettingsHandler.CurrentProjectSetting.Server2))
                     {
-                        if (RedundancyHelper.ServerStatus == RedundancyHelper.StatusOfServer.Running)
+                        if (RedundancyHelper.ServerStatus == RedundancyHelper.StatusOfServer.Online)
                         {
                             // Stops the runtime before the flags are reset, so the restart below
                             // begins from a stopped runtime and not from one that is already
@@ -54,23 +54,23 @@ namespace SharedRunTimeLibrary
                             DeactivateRedundancyRuntime();
 
                             RedundancyHelper.IsRedundancyServer = false;
-                            RedundancyHelper.ServerStatus = RedundancyHelper.StatusOfServer.Running;
-                            RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.RedundancyLORVOTIX, StringTable.Runtime_ActivatedWithSuccess);
+                            RedundancyHelper.ServerStatus = RedundancyHelper.StatusOfServer.Online;
+                            RuntimeLogger.Log(MessageSeverity.Information, RuntimeSource.RedundancyEngine, StringTable.Runtime_ActivatedWithSuccess);
                             // The redundancy status is set to Offering before the runtime is
                             // activated again, so the logged status change comes before any
                             // activity from the restarted runtime.
-                            RedundancyHelper.SetRedundancyServerStatusAndLog(RedundancyHelper.StatusOfRedundancy.Waiting);
+                            RedundancyHelper.SetRedundancyServerStatusAndLog(RedundancyHelper.StatusOfRedundancy.Offering);
                             ActivateRedundancyRuntime();
 
                         }
                     }
-                    else if (RedundancyHelper.OtherServerStatus == RedundancyHelper.StatusOfServer.Running)
+                    else if (RedundancyHelper.OtherServerStatus == RedundancyHelper.StatusOfServer.Online)
                     {
 
                         // The local server is not yet Online. The activation tags are cleared,
                         // with the time reset to DateTime.MinValue, because this machine is no
                         // longer the one that took over.
-                        if (RedundancyHelper.ServerStatus != RedundancyHelper.StatusOfServer.Running)
+                        if (RedundancyHelper.ServerStatus != RedundancyHelper.StatusOfServer.Online)
                         {
                             RedundancyHelper.IsRedundancyServer = false;
                             t = TagManager.GetSystemTag(eValueSystemTag.RedundancyActivated.ToString());
@@ -88,9 +88,9 @@ namespace SharedRunTimeLibrary
 
                             // Marked Online only after the restart, so a tick that fails partway
                             // through leaves the status unchanged and the next tick tries again.
-                            RedundancyHelper.ServerStatus = RedundancyHelper.StatusOfServer.Running;
+                            RedundancyHelper.ServerStatus = RedundancyHelper.StatusOfServer.Online;
 
-                            RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.RedundancyLORVOTIX, StringTable.Runtime_ActivatedWithSuccess);
+                            RuntimeLogger.Log(MessageSeverity.Information, RuntimeSource.RedundancyEngine, StringTable.Runtime_ActivatedWithSuccess);
                         }
                         else if (RedundancyHelper.IsRedundancyServer)
                         {
@@ -114,7 +114,7 @@ namespace SharedRunTimeLibrary
                             // The partner is not Online here, so in every branch below this one
                             // the test for Online can never match. The InitRedundancy and
                             // EthernetFailure branches are not reached from this path either.
-                            if (RedundancyHelper.OtherServerStatus != RedundancyHelper.StatusOfServer.Running)
+                            if (RedundancyHelper.OtherServerStatus != RedundancyHelper.StatusOfServer.Online)
                             {
                                 t = TagManager.GetSystemTag(eValueSystemTag.RedundancyActivated.ToString());
                                 if (t != null)
@@ -145,10 +145,10 @@ namespace SharedRunTimeLibrary
                                     Client.RequestRedundancyProject();
                                 }
                             }
-                            else if (RedundancyHelper.OtherServerStatus == RedundancyHelper.StatusOfServer.Starting)
+                            else if (RedundancyHelper.OtherServerStatus == RedundancyHelper.StatusOfServer.InitRedundancy)
                             {
 
-                                if (RedundancyHelper.ServerStatus != RedundancyHelper.StatusOfServer.Running)
+                                if (RedundancyHelper.ServerStatus != RedundancyHelper.StatusOfServer.Online)
                                 {
                                     RedundancyHelper.IsRedundancyServer = false;
                                     DeactivateRedundancyRuntime();
@@ -156,24 +156,24 @@ namespace SharedRunTimeLibrary
                                     ActivateRedundancyRuntime();
 
 
-                                    RedundancyHelper.ServerStatus = RedundancyHelper.StatusOfServer.Running;
+                                    RedundancyHelper.ServerStatus = RedundancyHelper.StatusOfServer.Online;
 
-                                    RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.RedundancyLORVOTIX, StringTable.Runtime_ActivatedWithSuccess);
+                                    RuntimeLogger.Log(MessageSeverity.Information, RuntimeSource.RedundancyEngine, StringTable.Runtime_ActivatedWithSuccess);
                                 }
                                 else if (RedundancyHelper.IsRedundancyServer)
                                 {
                                     RedundancyHelper.IsRedundancyServer = false;
                                     DeactivateRedundancyRuntime();
-                                    RedundancyHelper.SetRedundancyServerStatusAndLog(RedundancyHelper.StatusOfRedundancy.Waiting);
+                                    RedundancyHelper.SetRedundancyServerStatusAndLog(RedundancyHelper.StatusOfRedundancy.Offering);
                             }
 
                             }
-                            else if (RedundancyHelper.OtherServerStatus == RedundancyHelper.StatusOfServer.Running)
+                            else if (RedundancyHelper.OtherServerStatus == RedundancyHelper.StatusOfServer.Online)
                             {
                                 RedundancyHelper.IsRedundancyServer = false;
 
                             }
-                            else if (RedundancyHelper.OtherServerStatus == RedundancyHelper.StatusOfServer.NotAvailable)
+                            else if (RedundancyHelper.OtherServerStatus == RedundancyHelper.StatusOfServer.EthernetFailure)
                             {
                                 RedundancyHelper.IsRedundancyServer = true;
                                 t = TagManager.GetSystemTag(eValueSystemTag.ActiveMachine.ToString());
@@ -213,7 +213,7 @@ namespace SharedRunTimeLibrary
                         if (NetworkHelper.GetLocalIpAddresses().Contains(ConfigSuite.ProjectSettings.ProjectSettingsHandler.CurrentProjectSetting.Server2))
                         {
 
-                            if (RedundancyHelper.OtherServerStatus != RedundancyHelper.StatusOfServer.Running)
+                            if (RedundancyHelper.OtherServerStatus != RedundancyHelper.StatusOfServer.Online)
                             {
                                 t = TagManager.GetSystemTag(eValueSystemTag.RedundancyActivated.ToString());
                                 if (t != null)
@@ -228,14 +228,14 @@ namespace SharedRunTimeLibrary
                                         RuntimeAccess.RunTimeService.SetProject();
                                 }
                             }
-                            else if (RedundancyHelper.OtherServerStatus == RedundancyHelper.StatusOfServer.Starting)
+                            else if (RedundancyHelper.OtherServerStatus == RedundancyHelper.StatusOfServer.InitRedundancy)
                             {
                                 // The partner is initialising while this default main server is
                                 // Online. The restart is logged as the switch-over to Server 2.
                                 // Unlike the Server 1 path, ServerStatus is left unchanged.
-                                if (RedundancyHelper.ServerStatus == RedundancyHelper.StatusOfServer.Running)
+                                if (RedundancyHelper.ServerStatus == RedundancyHelper.StatusOfServer.Online)
                                 {
-                                    RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.RedundancyLORVOTIX, StringTable.Redundancy_SwitchingOverServer2);
+                                    RuntimeLogger.Log(MessageSeverity.Information, RuntimeSource.RedundancyEngine, StringTable.Redundancy_SwitchingOverServer2);
                                     DeactivateRedundancyRuntime();
 
                                     ActivateRedundancyRuntime();
@@ -245,15 +245,15 @@ namespace SharedRunTimeLibrary
                                 {
                                     RedundancyHelper.IsRedundancyServer = false;
                                     DeactivateRedundancyRuntime();
-                                    RedundancyHelper.SetRedundancyServerStatusAndLog(RedundancyHelper.StatusOfRedundancy.Waiting);
+                                    RedundancyHelper.SetRedundancyServerStatusAndLog(RedundancyHelper.StatusOfRedundancy.Offering);
                                 }
                             }
-                            else if (RedundancyHelper.OtherServerStatus == RedundancyHelper.StatusOfServer.Running)
+                            else if (RedundancyHelper.OtherServerStatus == RedundancyHelper.StatusOfServer.Online)
                             {
                                 RedundancyHelper.IsRedundancyServer = false;
 
                             }
-                            else if (RedundancyHelper.OtherServerStatus == RedundancyHelper.StatusOfServer.NotAvailable)
+                            else if (RedundancyHelper.OtherServerStatus == RedundancyHelper.StatusOfServer.EthernetFailure)
                             {
                                 RedundancyHelper.IsRedundancyServer = true;
                                 t = TagManager.GetSystemTag(eValueSystemTag.ActiveMachine.ToString());
@@ -288,7 +288,7 @@ namespace SharedRunTimeLibrary
                     {
                         if (localIps.Contains(ConfigSuite.ProjectSettings.ProjectSettingsHandler.CurrentProjectSetting.Server1))
                         {
-                            if (RedundancyHelper.OtherServerStatus != RedundancyHelper.StatusOfServer.Running)
+                            if (RedundancyHelper.OtherServerStatus != RedundancyHelper.StatusOfServer.Online)
                             {
                                 t = TagManager.GetSystemTag(eValueSystemTag.RedundancyActivated.ToString());
                                 if (t != null)
@@ -299,35 +299,35 @@ namespace SharedRunTimeLibrary
                                     ActivateRedundancyRuntime();
                                 }
                             }
-                            else if (RedundancyHelper.OtherServerStatus == RedundancyHelper.StatusOfServer.Starting)
+                            else if (RedundancyHelper.OtherServerStatus == RedundancyHelper.StatusOfServer.InitRedundancy)
                             {
                                 // Same recovery sequence as for the default main server. The
                                 // status becomes Online only after the runtime has been restarted.
-                                if (RedundancyHelper.ServerStatus != RedundancyHelper.StatusOfServer.Running)
+                                if (RedundancyHelper.ServerStatus != RedundancyHelper.StatusOfServer.Online)
                                 {
                                     RedundancyHelper.IsRedundancyServer = false;
                                     DeactivateRedundancyRuntime();
           
                                     ActivateRedundancyRuntime();
      
-                                    RedundancyHelper.ServerStatus = RedundancyHelper.StatusOfServer.Running;
+                                    RedundancyHelper.ServerStatus = RedundancyHelper.StatusOfServer.Online;
 
-                                    RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.RedundancyLORVOTIX, StringTable.Runtime_ActivatedWithSuccess);
+                                    RuntimeLogger.Log(MessageSeverity.Information, RuntimeSource.RedundancyEngine, StringTable.Runtime_ActivatedWithSuccess);
                                 }
                                 else if (RedundancyHelper.IsRedundancyServer)
                                 {
 
                                     RedundancyHelper.IsRedundancyServer = false;
                                     DeactivateRedundancyRuntime();
-                                    RedundancyHelper.SetRedundancyServerStatusAndLog(RedundancyHelper.StatusOfRedundancy.Waiting);
+                                    RedundancyHelper.SetRedundancyServerStatusAndLog(RedundancyHelper.StatusOfRedundancy.Offering);
                                 }
                             }
-                            else if (RedundancyHelper.OtherServerStatus == RedundancyHelper.StatusOfServer.Running)
+                            else if (RedundancyHelper.OtherServerStatus == RedundancyHelper.StatusOfServer.Online)
                             {
                                 RedundancyHelper.IsRedundancyServer = false;
 
                             }
-                            else if (RedundancyHelper.OtherServerStatus == RedundancyHelper.StatusOfServer.NotAvailable)
+                            else if (RedundancyHelper.OtherServerStatus == RedundancyHelper.StatusOfServer.EthernetFailure)
                             {
                                 RedundancyHelper.IsRedundancyServer = true;
                                 t = TagManager.GetSystemTag(eValueSystemTag.ActiveMachine.ToString());
@@ -352,7 +352,7 @@ namespace SharedRunTimeLibrary
                         else if (localIps.Contains(ConfigSuite.ProjectSettings.ProjectSettingsHandler.CurrentProjectSetting.Server2))
                         {
 
-                            if (RedundancyHelper.OtherServerStatus != RedundancyHelper.StatusOfServer.Running)
+                            if (RedundancyHelper.OtherServerStatus != RedundancyHelper.StatusOfServer.Online)
                             {
                                 t = TagManager.GetSystemTag(eValueSystemTag.RedundancyActivated.ToString());
                                 if (t != null)
@@ -363,14 +363,14 @@ namespace SharedRunTimeLibrary
                                     ActivateRedundancyRuntime();
                                 }
                             }
-                            else if (RedundancyHelper.OtherServerStatus == RedundancyHelper.StatusOfServer.Starting)
+                            else if (RedundancyHelper.OtherServerStatus == RedundancyHelper.StatusOfServer.InitRedundancy)
                             {
                                 // Server 2's side of the "None" configuration. It uses the same
                                 // switch-over restart as the Server 2 main configuration and
                                 // likewise leaves ServerStatus unchanged.
-                                if (RedundancyHelper.ServerStatus == RedundancyHelper.StatusOfServer.Running)
+                                if (RedundancyHelper.ServerStatus == RedundancyHelper.StatusOfServer.Online)
                                 {
-                                    RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.RedundancyLORVOTIX, StringTable.Redundancy_SwitchingOverServer2);
+                                    RuntimeLogger.Log(MessageSeverity.Information, RuntimeSource.RedundancyEngine, StringTable.Redundancy_SwitchingOverServer2);
                                     DeactivateRedundancyRuntime();
               
                                     ActivateRedundancyRuntime();
@@ -380,15 +380,15 @@ namespace SharedRunTimeLibrary
                                 {
                                     RedundancyHelper.IsRedundancyServer = false;
                                     DeactivateRedundancyRuntime();
-                                    RedundancyHelper.SetRedundancyServerStatusAndLog(RedundancyHelper.StatusOfRedundancy.Waiting);
+                                    RedundancyHelper.SetRedundancyServerStatusAndLog(RedundancyHelper.StatusOfRedundancy.Offering);
                                 }
                             }
-                            else if (RedundancyHelper.OtherServerStatus == RedundancyHelper.StatusOfServer.Running)
+                            else if (RedundancyHelper.OtherServerStatus == RedundancyHelper.StatusOfServer.Online)
                             {
                                 RedundancyHelper.IsRedundancyServer = false;
 
                             }
-                            else if (RedundancyHelper.OtherServerStatus == RedundancyHelper.StatusOfServer.NotAvailable)
+                            else if (RedundancyHelper.OtherServerStatus == RedundancyHelper.StatusOfServer.EthernetFailure)
                             {
                                 RedundancyHelper.IsRedundancyServer = true;
                                 t = TagManager.GetSystemTag(eValueSystemTag.ActiveMachine.ToString());

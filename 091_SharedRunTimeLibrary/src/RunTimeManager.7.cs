@@ -167,7 +167,7 @@ namespace SharedRunTimeLibrary
                 debugTxt = debugTxt + "\n" + ip;
             }
 
-            RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Debug, Kernel.Messages.RuntimeSource.System, debugTxt);
+            RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Debug, Kernel.Messages.RuntimeSource.GoldenSchemaValidator, debugTxt);
         }
 
         private void timerTagsTime(object param)

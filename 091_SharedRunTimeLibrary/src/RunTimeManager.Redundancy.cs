@@ -122,7 +122,7 @@ namespace SharedRunTimeLibrary
         
         private void AddDynamicTagRedundant(string tagName, Dictionary<string, object> properties)
         {
-            if (RedundancyHelper.OtherServerStatus == RedundancyHelper.StatusOfServer.Running)
+            if (RedundancyHelper.OtherServerStatus == RedundancyHelper.StatusOfServer.Active)
             {
                 Client.AddDynamicTag(tagName, properties);
             }
@@ -130,7 +130,7 @@ namespace SharedRunTimeLibrary
 
         private void ClearDynamicTagRedundant(string tagName)
         {
-            if (RedundancyHelper.OtherServerStatus == RedundancyHelper.StatusOfServer.Running)
+            if (RedundancyHelper.OtherServerStatus == RedundancyHelper.StatusOfServer.Active)
             {
                 Client.ClearDynamicTag(tagName);
             }
@@ -138,7 +138,7 @@ namespace SharedRunTimeLibrary
 
         private void RemoveDynamicTagRedundant(string tagName, int index)
         {
-            if (RedundancyHelper.OtherServerStatus == RedundancyHelper.StatusOfServer.Running)
+            if (RedundancyHelper.OtherServerStatus == RedundancyHelper.StatusOfServer.Active)
             {
                 Client.RemoveDynamicTag(tagName, index);
             }
@@ -146,7 +146,7 @@ namespace SharedRunTimeLibrary
 
         private void ProjectSetting_SendToRedundant()
         {
-            if (RedundancyHelper.OtherServerStatus == RedundancyHelper.StatusOfServer.Running)
+            if (RedundancyHelper.OtherServerStatus == RedundancyHelper.StatusOfServer.Active)
             {
                 Client.SendProjectSettings();
             }
@@ -189,7 +189,7 @@ namespace SharedRunTimeLibrary
             #region LocalToRedundant
             if (sendToRedundant)
             {
-                RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.Service, StringTable.Redundancy_HistorySynchro_M_R);
+                RuntimeLogger.Log(MessageSeverity.normal, RuntimeSource.ServicesIntegration, StringTable.Redundancy_HistorySynchro_M_R);
                
                 if (Directory.Exists(Paths.AppendProjectPath("History")))
                 {
@@ -302,7 +302,7 @@ namespace SharedRunTimeLibrary
             #region RedundantToLocal
             else
             {
-                RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.Service, StringTable.Redundancy_HistorySynchro_R_M);
+                RuntimeLogger.Log(MessageSeverity.normal, RuntimeSource.ServicesIntegration, StringTable.Redundancy_HistorySynchro_R_M);
 
                 //carico da redundant i dati che hanno piu date successive alla data ultimo ordinamento dei file locali
                 if (dic.Count > 0)
@@ -322,7 +322,7 @@ namespace SharedRunTimeLibrary
                 mtx.ReleaseMutex();
                 mtx = null;
             }
-            RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.Service, StringTable.Redundancy_HistorySynchronized);
+            RuntimeLogger.Log(MessageSeverity.normal, RuntimeSource.ServicesIntegration, StringTable.Redundancy_HistorySynchronized);
         }
         /// <summary>
         /// Items received from the other server are merged first and then flushed to disk; the null
@@ -354,7 +354,7 @@ namespace SharedRunTimeLibrary
             #region LocalToRedundant
             if (sendToRedudant)
             {
-                RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.Alarm, StringTable.Redundancy_EventHistorySynchro_M_R);
+                RuntimeLogger.Log(MessageSeverity.normal, RuntimeSource.AlarmsEngine, StringTable.Redundancy_EventHistorySynchro_M_R);
 
                 //Creo il mutex
                 bool isNewMtx;
@@ -466,7 +466,7 @@ namespace SharedRunTimeLibrary
             #region RedundantToLocal
             else
             {
-                RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.Service, StringTable.Redundancy_EventHistorySynchro_R_M);
+                RuntimeLogger.Log(MessageSeverity.normal, RuntimeSource.ServicesIntegration, StringTable.Redundancy_EventHistorySynchro_R_M);
 
                 //carico da redundant i dati che hanno piu date successive alla data ultimo ordinamento dei file locali
                 if (dic.Count > 0)
@@ -483,7 +483,7 @@ namespace SharedRunTimeLibrary
             }
             #endregion
 
-            RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.Service, StringTable.Redundancy_EventHistorySynchronized);
+            RuntimeLogger.Log(MessageSeverity.normal, RuntimeSource.ServicesIntegration, StringTable.Redundancy_EventHistorySynchronized);
         }
         /// <summary>
         /// Downloaded events are only merged into the events manager; no separate write call
@@ -521,7 +521,7 @@ namespace SharedRunTimeLibrary
             #region LocalToRedundant
             if (sendToRedudant)
             {
-                RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.Alarm, StringTable.Redundancy_AlarmHistorySynchro_M_R);
+                RuntimeLogger.Log(MessageSeverity.normal, RuntimeSource.AlarmsEngine, StringTable.Redundancy_AlarmHistorySynchro_M_R);
 
                 if (Directory.Exists(Paths.AlarmsPath))
                 {
@@ -634,7 +634,7 @@ namespace SharedRunTimeLibrary
             #region RedundantToLocal
             else
             {
-                RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.Service, StringTable.Redundancy_AlarmHistorySynchro_R_M);
+                RuntimeLogger.Log(MessageSeverity.normal, RuntimeSource.ServicesIntegration, StringTable.Redundancy_AlarmHistorySynchro_R_M);
 
                 //carico da redundant i dati che hanno piu date successive alla data ultimo ordinamento dei file locali
                 if (dic.Count > 0)
@@ -645,7 +645,7 @@ namespace SharedRunTimeLibrary
             }
             #endregion
 
-            RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.Service, StringTable.Redundancy_AlarmHistorySynchronized);
+            RuntimeLogger.Log(MessageSeverity.normal, RuntimeSource.ServicesIntegration, StringTable.Redundancy_AlarmHistorySynchronized);
         }
         private void ProcessDownloadAlarmRedundancy(Dictionary<string, AlarmEngItem[]> alarmsItems)
         {
@@ -660,7 +660,7 @@ namespace SharedRunTimeLibrary
             // releasing.
             if (paths == null || paths.Count == 0)
                 return;
-            RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.Service, StringTable.Redundancy_HistorySynchro_M_R);
+            RuntimeLogger.Log(MessageSeverity.normal, RuntimeSource.ServicesIntegration, StringTable.Redundancy_HistorySynchro_M_R);
 
             //Creo il mutex
             Mutex mtx;
@@ -676,7 +676,7 @@ namespace SharedRunTimeLibrary
             #region LocalToRedundant
             if (sendToRedundant)
             {
-                RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.Recipe, StringTable.Redundancy_RecipeSynchro_M_R);
+                RuntimeLogger.Log(MessageSeverity.normal, RuntimeSource.RecipeEngine, StringTable.Redundancy_RecipeSynchro_M_R);
 
                 foreach (string path in paths)
                 {
@@ -711,13 +711,13 @@ namespace SharedRunTimeLibrary
             #region RedundantToLocal
             else
             {
-                RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.Recipe, StringTable.Redundancy_RecipeSynchro_R_M);
+                RuntimeLogger.Log(MessageSeverity.normal, RuntimeSource.RecipeEngine, StringTable.Redundancy_RecipeSynchro_R_M);
                 // The same path list tells the other server which recipe files to return.
                 Client.DownloadRecipeFiles(paths);
             }
             #endregion
             
-            RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.Service, StringTable.Redundancy_HistorySynchronized);
+            RuntimeLogger.Log(MessageSeverity.normal, RuntimeSource.ServicesIntegration, StringTable.Redundancy_HistorySynchronized);
 
             // Released after both directions.
             if (mtx != null)
@@ -726,7 +726,7 @@ namespace SharedRunTimeLibrary
                 mtx = null;
             }
 
-            RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.Recipe, StringTable.Redundancy_RecipeSynchronized);
+            RuntimeLogger.Log(MessageSeverity.normal, RuntimeSource.RecipeEngine, StringTable.Redundancy_RecipeSynchronized);
         }
         #endregion
     }

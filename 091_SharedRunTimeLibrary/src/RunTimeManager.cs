@@ -60,7 +60,7 @@ namespace SharedRunTimeLibrary
             // Non-Exception objects thrown from other languages are not logged.
             if (e.ExceptionObject is Exception)
             {
-                RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.CriticalError, RuntimeSource.SharedRuntimeLibrary, (Exception)e.ExceptionObject);
+                RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Critical, RuntimeSource.SharedRuntimeLibrary, (Exception)e.ExceptionObject);
                 return;
             }
         }
@@ -101,7 +101,7 @@ namespace SharedRunTimeLibrary
 
             foreach (IEngine item in _engines)
             {
-                item.Run(EngType.Threaded);
+                item.Run(EngType._PostRun);
             }
 
             CheckAllEnginesStartedAsync();
@@ -158,7 +158,7 @@ namespace SharedRunTimeLibrary
 
             RedundancyHelper.MasterInfo = new MasterInfo(projectInfo, Kernel.Helpers.NetworkHelper.GetRedundancyLocalIp(), Convert.ToInt32(RedundancyHelper.RedundancyPort));
 
-            RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Info, RuntimeSource.SharedRuntimeLibrary, StringTable.Runtime_Started);
+            RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Normal, RuntimeSource.SharedRuntimeLibrary, StringTable.Runtime_Started);
 
             if (!isTestContext && openViewer)
             {

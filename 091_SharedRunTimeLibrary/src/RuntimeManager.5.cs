@@ -41,9 +41,9 @@ namespace SharedRunTimeLibrary
             projectInfo = RedundancyHelper.MasterInfo.ProjInfo;
 
             //Set Master Redundancy state
-            RedundancyHelper.ServerStatus = RedundancyHelper.StatusOfServer.Running;
+            RedundancyHelper.ServerStatus = RedundancyHelper.StatusOfServer.Activated;
             // Failover startup runs last, after every handler is swapped and the status is set.
-            RedundancyHelper.SetRedundancyServerStatusAndLog(RedundancyHelper.StatusOfRedundancy.Active);
+            RedundancyHelper.SetRedundancyServerStatusAndLog(RedundancyHelper.StatusOfRedundancy.ServerActivated);
             FailoverApplicationStartup();
         }
         private void DeactivateRedundancyRuntime() {
@@ -79,8 +79,8 @@ namespace SharedRunTimeLibrary
             RedundancyHelper.IsRedundancyServer = true;
 
             //Set Redundancy state on Server
-            RedundancyHelper.ServerStatus = RedundancyHelper.StatusOfServer.StandBy;
-            RedundancyHelper.SetRedundancyServerStatusAndLog(RedundancyHelper.StatusOfRedundancy.StandBy);
+            RedundancyHelper.ServerStatus = RedundancyHelper.StatusOfServer.NotActivated;
+            RedundancyHelper.SetRedundancyServerStatusAndLog(RedundancyHelper.StatusOfRedundancy.ServerNotActivated);
 
             // The system tags may be absent, so each lookup is checked for null before it is
             // written.

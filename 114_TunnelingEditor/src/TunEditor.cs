@@ -72,7 +72,7 @@ namespace TunnelingEditor
 
         public override bool IncludeInLogicalTree => true;
 
-        public override ELogicalTreeOrder getLogicalTreeOrder => ELogicalTreeOrder.None;
+        public override ELogicalTreeOrder getLogicalTreeOrder => ELogicalTreeOrder.ANY;
 
         public override bool IncludeDocsInLogicalTree => true;
 

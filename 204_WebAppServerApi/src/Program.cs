@@ -34,7 +34,7 @@ namespace WebAppServerApi
             {
                 var message = $"Failed to start the WebApi Server. Exception: {ex.Message}";
                 System.Windows.MessageBox.Show(message);
-                RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.Web, message);
+                RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.Native, message);
             }
         }
 
@@ -106,7 +106,7 @@ namespace WebAppServerApi
                                             else
                                             {
                                                 var errorMsg = "Failed to start the WebApi Server. Please make sure the certificate is selected.";
-                                                RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.Web, errorMsg);
+                                                RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.Native, errorMsg);
                                                 System.Windows.MessageBox.Show(errorMsg);
                                                 // Returning leaves this listener without HTTPS, so
                                                 // it serves plain HTTP even though HTTPS was chosen.
@@ -116,7 +116,7 @@ namespace WebAppServerApi
                                         else
                                         {
                                             var errorMsg = "Failed to start the WebApi Server. Please make sure the certificate is selected.";
-                                            RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.Web, errorMsg);
+                                            RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.Native, errorMsg);
                                             System.Windows.MessageBox.Show(errorMsg);
                                             return;
                                         }
@@ -130,7 +130,7 @@ namespace WebAppServerApi
                                         else
                                         {
                                             var errorMsg = "Failed to start the WebApi Server. Please make sure the certificate is selected.";
-                                            RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.Web, errorMsg);
+                                            RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.Native, errorMsg);
                                             System.Windows.MessageBox.Show(errorMsg);
                                             return;
                                         }
@@ -140,7 +140,7 @@ namespace WebAppServerApi
                                         // Any CertType other than 1 or 2 is treated as a
                                         // configuration error.
                                         var errorMsg = "Failed to start the WebApi Server. Please check the configuration.";
-                                        RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.Web, errorMsg);
+                                        RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.Native, errorMsg);
                                         System.Windows.MessageBox.Show(errorMsg);
                                         return;
                                     }

@@ -197,7 +197,7 @@ namespace DatabaseEditor
 				message = string.Format(StringTable.DatabaseError_Open, connectionString, ex.Message);
 				if (ConfigSuite.RuntimeConfiguration.Program.IsRuntime)
 				{
-					RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.System, message);
+					RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.AppRuntime, message);
 				}
 				else
 				{

@@ -63,7 +63,7 @@ namespace DatabaseEditor
           // Any schema failure closes the connection and yields an empty array rather than
           // throwing.
           CloseConnection(false);
-          Logger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, new Kernel.Messages.MessageData(e, Name));
+          Logger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.err, new Kernel.Messages.MessageData(e, Name));
         }
         return new string[] { };
       }
@@ -81,7 +81,7 @@ namespace DatabaseEditor
       catch (Exception e)
       {
         CloseConnection(false);
-        Logger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, new Kernel.Messages.MessageData(e, Name));
+        Logger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.err, new Kernel.Messages.MessageData(e, Name));
         command = null;
       }
       return command;
@@ -133,7 +133,7 @@ namespace DatabaseEditor
         // A failure is logged only when its catalog or message differs from the last one recorded,
         // so repeating the same failing query for the same catalog logs once.
         if (cat != Catalog || Erro != e.Message)
-          Logger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, new Kernel.Messages.MessageData(e, Name));
+          Logger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.err, new Kernel.Messages.MessageData(e, Name));
         Catalog = cat;
         Erro = e.Message;
         reader = null;
@@ -170,7 +170,7 @@ namespace DatabaseEditor
       }
       catch (Exception e)
       {
-        Logger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, new Kernel.Messages.MessageData(e, Name));
+        Logger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.err, new Kernel.Messages.MessageData(e, Name));
       }
     }
   }

@@ -680,7 +680,7 @@ namespace DatabaseEditor
 			}
 			catch(Exception ex)
 			{
-				Logger.Log(MessageSeverity.Error, new MessageData(
+				Logger.Log(MessageSeverity.ERROR, new MessageData(
 					StringTable.GetKeys_Exception, ex, this.parent.FullNameDocument, parent.GetEditorReference(Name)));
 				strKeys = new string[0];
 			}
@@ -716,7 +716,7 @@ namespace DatabaseEditor
 				reader = this.parent.Execute(this.SQLQuery, null);
 				if(reader == null)
 				{
-					RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Database, StringTable.Database_Connection_Error);
+					RuntimeLogger.Log(MessageSeverity.ERROR, RuntimeSource.Database, StringTable.Database_Connection_Error);
 					return;
 				}
 				try
@@ -743,7 +743,7 @@ namespace DatabaseEditor
 						badItem.Tag.Quality.ValueInt = 0;
 						this.parent.UpdateStatusTag(4, 1);
 					}
-					RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Database, StringTable.DBQuery_Read_Exception, ex);
+					RuntimeLogger.Log(MessageSeverity.ERROR, RuntimeSource.Database, StringTable.DBQuery_Read_Exception, ex);
 					return;
 				}
 			}
@@ -773,7 +773,7 @@ namespace DatabaseEditor
 				{
 					item.Tag.Quality.ValueInt = 0;
 					this.parent.UpdateStatusTag(3, 1);
-					RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Database, string.Format(StringTable.KeyNotFound_Error,
+					RuntimeLogger.Log(MessageSeverity.ERROR, RuntimeSource.Database, string.Format(StringTable.KeyNotFound_Error,
 						((ITypeString)item.Tag).AtomicName, item.Key));
 					continue;
 				}
@@ -799,7 +799,7 @@ namespace DatabaseEditor
 					tag.Quality.Value = register.quality;
 					message += string.Format(StringTable.DBQuery_Read_Quality, register.quality.ToString());
 				}
-				RuntimeLogger.Log(MessageSeverity.Debug, RuntimeSource.Database, message);
+				RuntimeLogger.Log(MessageSeverity.DEBUG, RuntimeSource.Database, message);
 			}
 		}
 
@@ -985,13 +985,13 @@ namespace DatabaseEditor
 				// The command is disposed only on success. If an exception is thrown, it is left
 				// for the connection owner.
 				cmd.Dispose();
-				RuntimeLogger.Log(MessageSeverity.Debug, RuntimeSource.Database, string.Format(StringTable.DBQuery_UpdateItem,
+				RuntimeLogger.Log(MessageSeverity.DEBUG, RuntimeSource.Database, string.Format(StringTable.DBQuery_UpdateItem,
 					((ITypeString)item.Tag).AtomicName, item.Tag.Value.ValueString,
 					item.Tag.Timestamp.ValueString, item.Tag.Quality.ValueString));
 				if(rows_affected > 1)
-					RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.Database, StringTable.UpdateItem_MoreThan1Line_Error);
+					RuntimeLogger.Log(MessageSeverity.WARNING, RuntimeSource.Database, StringTable.UpdateItem_MoreThan1Line_Error);
 				else if(rows_affected < 1)
-					RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.Database, StringTable.UpdateItem_NoLine_Error);
+					RuntimeLogger.Log(MessageSeverity.WARNING, RuntimeSource.Database, StringTable.UpdateItem_NoLine_Error);
 				this.parent.UpdateStatusTag(0, 2);
 				if(item.Tag != null)
 					item.Tag.Quality.Value = 192;
@@ -1003,7 +1003,7 @@ namespace DatabaseEditor
 				if(item.Tag != null)
 					item.Tag.Quality.Value = 0;
 				parent.UpdateStatusTag(11, 2);
-				RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Database, ex);
+				RuntimeLogger.Log(MessageSeverity.ERROR, RuntimeSource.Database, ex);
 			}
 		}
 		#endregion

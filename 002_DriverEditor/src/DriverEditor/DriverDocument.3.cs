@@ -243,7 +243,7 @@ public partial class DriverDocument : AbstractDocument, IDriverDocument, IDriver
 		{
 			switch (Type)
 			{
-			case DriverTypes.GESRTP:
+			case DriverTypes.GE:
 				return SiemensType == 1;
 			case DriverTypes.ControlLogix:
 				return ABType == 1;
@@ -260,7 +260,7 @@ public partial class DriverDocument : AbstractDocument, IDriverDocument, IDriver
 	{
 		get
 		{
-			if (Type != DriverTypes.GESRTP)
+			if (Type != DriverTypes.GE)
 			{
 				if (Type != DriverTypes.ControlLogix)
 				{

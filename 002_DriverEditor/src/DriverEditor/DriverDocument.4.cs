@@ -140,7 +140,7 @@ namespace DriverEditor
                     // tag can hold a read, a write and a change event at once without replacing
                     // the others.
                     string tagKey = tag.Name.ValueString;
-                    ITagEvent tagEvent = eng.CreateEvent(EngEventType.Simple, TagEventType.Asynchronous) as ITagEvent;
+                    ITagEvent tagEvent = eng.CreateEvent(EngEventType.Tag, TagEventType.Value) as ITagEvent;
                     // The event Id depends on aux: 3 for Read and Write, 1 for TagChanged. Any
                     // other aux leaves the Id the engine assigned.
                     if (aux.Equals("Read") || aux.Equals("Write"))

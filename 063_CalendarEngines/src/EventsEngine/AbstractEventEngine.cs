@@ -284,8 +284,8 @@ namespace EventsEngine
                 // reason text from ReasonExecuted.
                 message = string.Format(_default.Trigger_Engine_Debug,
                     document.Name, param, reason);
-                Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Debug,
-                    Kernel.Messages.RuntimeSource.Trigger, message);
+                Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.DEBUG,
+                    Kernel.Messages.RuntimeSource.EVENTS, message);
             }
         }
         #endregion

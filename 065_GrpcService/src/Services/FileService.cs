@@ -158,7 +158,7 @@ namespace GrpcService.Services
 
                     if (_i > 2)
                     {
-                        RuntimeLogger.Log(new MessageData(e.Message, e.Source), messageSourceOverride: Kernel.Messages.RuntimeSource.UserMessage);
+                        RuntimeLogger.Log(new MessageData(e.Message, e.Source), messageSourceOverride: Kernel.Messages.RuntimeSource.USER);
                         return false;
                     }
                     

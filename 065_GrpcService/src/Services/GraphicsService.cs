@@ -46,7 +46,7 @@ namespace GrpcService.Services
             }
             catch (Exception ex)
             {
-                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Service, ex);
+                RuntimeLogger.Log(MessageSeverity.ERROR, RuntimeSource.SERVICE, ex);
             }
 
             // This is reached on success, on Linux and after any logged exception alike.
@@ -69,7 +69,7 @@ namespace GrpcService.Services
             }
             catch (Exception ex)
             {
-                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Service, ex);
+                RuntimeLogger.Log(MessageSeverity.ERROR, RuntimeSource.SERVICE, ex);
             }
 
             return Task.FromResult(new SaveAllGraphicsAsHTMLReply());
@@ -90,7 +90,7 @@ namespace GrpcService.Services
             }
             catch (Exception ex)
             {
-                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Service, ex);
+                RuntimeLogger.Log(MessageSeverity.ERROR, RuntimeSource.SERVICE, ex);
             }
 
             return Task.FromResult(new SaveTemplateAsHTMLReply());
@@ -113,7 +113,7 @@ namespace GrpcService.Services
             }
             catch (Exception ex)
             {
-                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Service, ex);
+                RuntimeLogger.Log(MessageSeverity.ERROR, RuntimeSource.SERVICE, ex);
             }
 
             return Task.FromResult(new SaveAllTemplatesAsHTMLReply());

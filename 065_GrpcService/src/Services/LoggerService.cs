@@ -86,7 +86,7 @@ namespace GrpcService.Services
 
         public override Task<outputMessageReply> outputMessage(outputMessageRequest request, ServerCallContext context)
         {
-            Logger.Log(LogLevel.MessageSeverity.Info, request.Message);
+            Logger.Log(LogLevel.MessageSeverity.NORMAL, request.Message);
 
             return Task.FromResult(new outputMessageReply { });
         }
@@ -102,14 +102,14 @@ namespace GrpcService.Services
                     // or other reference is replaced with one of unknown source.
                     if (message.m_Reference == null || !(message.m_Reference is RuntimeReference))
                     {
-                        message.m_Reference = new RuntimeReference { Source = RuntimeSource.System };
+                        message.m_Reference = new RuntimeReference { Source = RuntimeSource.UNKNOWN };
                     }
 
                     RuntimeLogger.Log(message.m_Severity, message);
                 }
                 else
                 {
-                    Logger.Log(LogLevel.MessageSeverity.Info, message);
+                    Logger.Log(LogLevel.MessageSeverity.NORMAL, message);
 
                 }
             }

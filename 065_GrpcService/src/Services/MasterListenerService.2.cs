@@ -253,9 +253,9 @@ public partial class MasterListenerService : MasterListener.MasterListenerBase
         // still visible.
         RedundancyHelper.IsRedundancyServer = true;
 
-        RedundancyHelper.ServerStatus = RedundancyHelper.StatusOfServer.Running;
+        RedundancyHelper.ServerStatus = RedundancyHelper.StatusOfServer.Active;
 
-        RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.RedundancyLORVOTIX,
+        RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.PhysicalCommunication,
             "Runtime deactivated with success.");
     }
 

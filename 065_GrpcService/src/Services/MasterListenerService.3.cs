@@ -349,7 +349,7 @@ namespace GrpcService.Services
             // CASO OCORRA ERROS REGISTRA-LOS NO SISTEMA PARA ANALISE POSTERIOR
             catch (Exception ex)
             {
-                RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.System, "MasterListenerService.Stop", ex);
+                RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.Runtime, "MasterListenerService.Stop", ex);
             }
         }
 

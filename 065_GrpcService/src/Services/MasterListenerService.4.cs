@@ -435,7 +435,7 @@ namespace GrpcService.Services
                 }
             }
 
-            RedundancyHelper.ServerStatus = RedundancyHelper.StatusOfServer.StandBy;
+            RedundancyHelper.ServerStatus = RedundancyHelper.StatusOfServer.SLAVE_IN_REDUNDANCY;
             NotifyStandByListeners();
             return Task.FromResult(new ProcessTagValuesReply() { });
         }

@@ -220,15 +220,15 @@ namespace GrpcService.Services
 
                 // Marks this machine as the running, non-redundancy server and records its own
                 // address as the master.
-                RedundancyHelper.ServerStatus = RedundancyHelper.StatusOfServer.Running;
+                RedundancyHelper.ServerStatus = RedundancyHelper.StatusOfServer.RUNNING;
                 RedundancyHelper.IsRedundancyServer = false;
                 RedundancyHelper.MasterInfo.MasterIP = NetworkHelper.LocalIPAddress;
-                RedundancyHelper.SetRedundancyServerStatusAndLog(RedundancyHelper.StatusOfRedundancy.Active);
-                RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.Service, "Runtime activated with success.");
+                RedundancyHelper.SetRedundancyServerStatusAndLog(RedundancyHelper.StatusOfRedundancy.On);
+                RuntimeLogger.Log(MessageSeverity.INFO, RuntimeSource.SERVICE, "Runtime activated with success.");
 
             }
             else
-                RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.Service, "Runtime activation failed.");
+                RuntimeLogger.Log(MessageSeverity.INFO, RuntimeSource.SERVICE, "Runtime activation failed.");
 
         }
     }

@@ -168,7 +168,7 @@ namespace GrpcService.Services
                 }
                 if (!string.IsNullOrEmpty(message))
                 {
-                    RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Warning, RuntimeSource.System, message);
+                    RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.warning, RuntimeSource.Kernel, message);
                 }
             }
             return Task.FromResult(new ChangeUserPasswordReply

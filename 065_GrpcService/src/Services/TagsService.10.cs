@@ -96,7 +96,7 @@ namespace GrpcService.Services
                 {
                     // Exceptions are logged and swallowed, so the call ends normally for the
                     // client instead of with an error status.
-                    RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, RuntimeSource.System, $"CheckTagsChangedStream exception: {ex.Message}.\n{ex.StackTrace}");
+                    RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.error, RuntimeSource.APP, $"CheckTagsChangedStream exception: {ex.Message}.\n{ex.StackTrace}");
                 }
             }
             finally

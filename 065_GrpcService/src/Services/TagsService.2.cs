@@ -64,8 +64,8 @@ namespace GrpcService.Services
             // one new entry would add.
             if (Kernel.ProjectInfo.LicenseInfo.CanCreateNewTagRT(size) == false)
             {
-                RuntimeLogger.Log(ProjectSettings.LogLevel.MessageSeverity.Error,
-                    RuntimeSource.Database, StringTable.RuntimeNumberOfTags_CantCreateMoreTags);
+                RuntimeLogger.Log(ProjectSettings.LogLevel.MessageSeverity.ALARM,
+                    RuntimeSource.RUNTIME_SUBPROCESS_DB, StringTable.RuntimeNumberOfTags_CantCreateMoreTags);
                 index = -2;
             }
             else
@@ -88,14 +88,14 @@ namespace GrpcService.Services
                         else
                         {
                             string message = string.Format(StringTable.TagsService_TagIsNotDynamicVector, request.VectorName);
-                            RuntimeLogger.Log(ProjectSettings.LogLevel.MessageSeverity.Error, RuntimeSource.Alarm, message);
+                            RuntimeLogger.Log(ProjectSettings.LogLevel.MessageSeverity.ALARM, RuntimeSource.RUNTIME_SUBPROCESS_ALARMS, message);
                         }
                     }
                     else
                     {
                         string message =
                             string.Format(StringTable.TagsService_TagIsNotDynamicVector, request.VectorName);
-                        RuntimeLogger.Log(ProjectSettings.LogLevel.MessageSeverity.Error, RuntimeSource.Alarm, message);
+                        RuntimeLogger.Log(ProjectSettings.LogLevel.MessageSeverity.ALARM, RuntimeSource.RUNTIME_SUBPROCESS_ALARMS, message);
                     }
                 }
                 finally

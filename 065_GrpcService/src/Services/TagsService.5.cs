@@ -180,7 +180,7 @@ public partial class TagsService : GrpcProto.Protos.Tags.TagsBase
             {
               if (!eventsByTagKey.ContainsKey(itemKey))
               {
-                ev = engine.CreateEvent(Kernel.Engine.EngEventType.Simple, Kernel.Tag.TagEventType.Data);
+                ev = engine.CreateEvent(Kernel.Engine.EngEventType.None, Kernel.Tag.TagEventType.Data);
                 ev.Id = System.Threading.Interlocked.Increment(ref nextEventId);
                 ev.Info = tagProperty;
 

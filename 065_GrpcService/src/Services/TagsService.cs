@@ -463,7 +463,7 @@ public partial class TagsService : GrpcProto.Protos.Tags.TagsBase {
         var canConnect = true;
 
         // Only a standby server refuses. Every other redundancy status allows connections.
-        if (RedundancyHelper.ServerStatus == RedundancyHelper.StatusOfServer.StandBy) {
+        if (RedundancyHelper.ServerStatus == RedundancyHelper.StatusOfServer.Standby) {
             canConnect = false;
         }
 

@@ -47,7 +47,7 @@ namespace RecipeEditor.Utils
             // returns without throwing, while a non-default TypeIndex does throw.
             if (document == null || !File.Exists(Path.Combine(document.Folder + document.Name + ".rcp")))
             {
-                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.System,
+                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Documents,
                     StringTable.RecipeDocument_ErrorFileNotFound);
                 return;
             }
@@ -67,7 +67,7 @@ namespace RecipeEditor.Utils
             RecipeDocument document = GetRecipeDocument(recipe);
             if (document == null || !File.Exists(Path.Combine(document.Folder + document.Name + ".rcp")))
             {
-                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.System,
+                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Documents,
                     StringTable.RecipeDocument_ErrorFileNotFound);
                 return;
             }
@@ -88,7 +88,7 @@ namespace RecipeEditor.Utils
             // directly, so Folder is expected to end with a separator.
             if (document == null || !File.Exists(document.Folder + document.Name + ".rcp"))
             {
-                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.System,
+                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Documents,
                     StringTable.RecipeDocument_ErrorFileNotFound);
                 return;
             }
@@ -108,7 +108,7 @@ namespace RecipeEditor.Utils
             RecipeDocument document = GetRecipeDocument(recipe);
             if (document == null || !File.Exists(document.Folder + document.Name + ".rcp"))
             {
-                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.System,
+                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Documents,
                     StringTable.RecipeDocument_ErrorFileNotFound);
                 return;
             }
@@ -197,14 +197,14 @@ namespace RecipeEditor.Utils
             {
                 if (string.IsNullOrEmpty(recipeName))
                 {
-                    RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Recipe,
+                    RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Recipes,
                         StringTable.CreateRecipe_Error_EmptyDocName);
                     return false;
                 }
                 if (!CheckPathName(recipeName))
                 {
                     string error = string.Format(StringTable.CreateRecipe_Error_InvalidDocName, recipeName);
-                    RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Recipe, error);
+                    RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Recipes, error);
                     return false;
                 }
                 RecipeEditor editor = new RecipeEditor();
@@ -258,7 +258,7 @@ namespace RecipeEditor.Utils
                         {
                             string warning = string.Format(StringTable.SVRecipe_AppendTags_InvalidTag,
                                 "SVRecipe.CreateRecipe", tagName, recipeName);
-                            RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Recipe, warning);
+                            RuntimeLogger.Log(MessageSeverity.Alert, RuntimeSource.Recipes, warning);
                             continue;
                         }
                         RcpItem item = new RcpItem(tagName);
@@ -268,7 +268,7 @@ namespace RecipeEditor.Utils
                 // Overwriting an existing .rcp file is allowed and is only logged as an alert.
                 if (File.Exists(Path.Combine(Paths.RecipePath, recipeName) + ".rcp"))
                 {
-                    RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Recipe,
+                    RuntimeLogger.Log(MessageSeverity.Alert, RuntimeSource.Recipes,
                         StringTable.CreateRecipe_Warning_OverwritingFile);
                 }
                 // Only the file name part is passed to SaveAs, while document.Path above keeps the
@@ -280,7 +280,7 @@ namespace RecipeEditor.Utils
             catch (Exception ex)
             {
                 string message = string.Format(StringTable.SVRecipe_Exception, "SVRecipe.CreateRecipe", ex.Message);
-                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Recipe, message);
+                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Recipes, message);
                 return false;
             }
         }
@@ -293,7 +293,7 @@ namespace RecipeEditor.Utils
             {
                 if (string.IsNullOrEmpty(recipeName))
                 {
-                    RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Recipe,
+                    RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Recipes,
                         StringTable.RemoveRecipe_Error_EmptyDocName);
                     return false;
                 }
@@ -301,7 +301,7 @@ namespace RecipeEditor.Utils
                 if (document == null)
                 {
                     string error = string.Format(StringTable.RemoveRecipe_Error_DocNotFound, recipeName);
-                    RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Recipe, error);
+                    RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Recipes, error);
                     return false;
                 }
                 // The .rcp file is deleted first. When there is no data file path, the call counts
@@ -335,7 +335,7 @@ namespace RecipeEditor.Utils
             {
                 // Any IO error, for example a locked file, is logged and reported as false. The
                 // .rcp file may already be gone by then.
-                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Recipe, ex);
+                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Recipes, ex);
                 return false;
             }
         }
@@ -350,7 +350,7 @@ namespace RecipeEditor.Utils
             {
                 string error = string.Format(StringTable.SVRecipe_Error_EmptyDocName,
                     "SVRecipe.GetRecipeTags");
-                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Recipe, error);
+                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Recipes, error);
                 return tagNames;
             }
             document = GetRecipeDocument(recipeName);
@@ -358,7 +358,7 @@ namespace RecipeEditor.Utils
             {
                 string error = string.Format(StringTable.SVRecipe_Error_DocNotFound,
                     "SVRecipe.GetRecipeTags", recipeName);
-                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Recipe, error);
+                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Recipes, error);
                 return tagNames;
             }
             foreach (RcpItem item in document.RecipeItems)
@@ -387,7 +387,7 @@ namespace RecipeEditor.Utils
             {
                 string error = string.Format(StringTable.SVRecipe_Error_EmptyDocName,
                     "SVRecipe.AppendTagsToRecipe");
-                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Recipe, error);
+                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Recipes, error);
                 return;
             }
             document = GetRecipeDocument(recipeName);
@@ -395,7 +395,7 @@ namespace RecipeEditor.Utils
             {
                 string error = string.Format(StringTable.SVRecipe_Error_DocNotFound,
                     "SVRecipe.AppendTagsToRecipe", recipeName);
-                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Recipe, error);
+                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Recipes, error);
                 return;
             }
             if (tagNames != null && tagNames.Count > 0)
@@ -407,7 +407,7 @@ namespace RecipeEditor.Utils
                     {
                         string warning = string.Format(StringTable.SVRecipe_AppendTags_InvalidTag,
                             "SVRecipe.AppendTagsToRecipe", tagName, recipeName);
-                        RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Recipe, warning);
+                        RuntimeLogger.Log(MessageSeverity.Alert, RuntimeSource.Recipes, warning);
                         continue;
                     }
                     // A tag is added only if no item already has that name, compared in upper
@@ -431,7 +431,7 @@ namespace RecipeEditor.Utils
                             document.RecipeItems.Add(item);
                         }
                         string debugMessage = string.Format(StringTable.AppendTagsFromRecipe_DebugLog, tagName, recipeName);
-                        RuntimeLogger.Log(MessageSeverity.Debug, RuntimeSource.Recipe, debugMessage);
+                        RuntimeLogger.Log(MessageSeverity.Trace, RuntimeSource.Recipes, debugMessage);
                         continue;
                     }
                     // This is reached only when the tag is already present, since the add branch
@@ -440,7 +440,7 @@ namespace RecipeEditor.Utils
                     {
                         string message = string.Format(StringTable.AppendTagsFromRecipe_AddAlreadyIncludedTag, tagName,
                             recipeName);
-                        RuntimeLogger.Log(MessageSeverity.Debug, RuntimeSource.Recipe, message);
+                        RuntimeLogger.Log(MessageSeverity.Trace, RuntimeSource.Recipes, message);
                     }
                 }
                 // The document is saved only when at least one tag name was given, even if every
@@ -465,7 +465,7 @@ namespace RecipeEditor.Utils
             {
                 string error = string.Format(StringTable.SVRecipe_Error_EmptyDocName,
                     "SVRecipe.RemoveTagsFromRecipe");
-                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Recipe, error);
+                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Recipes, error);
                 return;
             }
             document = GetRecipeDocument(recipeName);
@@ -473,7 +473,7 @@ namespace RecipeEditor.Utils
             {
                 string error = string.Format(StringTable.SVRecipe_Error_DocNotFound,
                     "SVRecipe.RemoveTagsFromRecipe", recipeName);
-                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Recipe, error);
+                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Recipes, error);
                 return;
             }
             // A null tagNames list throws here, because only recipeName and the document lookup
@@ -490,11 +490,11 @@ namespace RecipeEditor.Utils
                 {
                     document.RecipeItems.Remove(item);
                     string debugMessage = string.Format(StringTable.RemoveTagsFromRecipe_DebugLog, tagName, recipeName);
-                    RuntimeLogger.Log(MessageSeverity.Debug, RuntimeSource.Recipe, debugMessage);
+                    RuntimeLogger.Log(MessageSeverity.Trace, RuntimeSource.Recipes, debugMessage);
                     continue;
                 }
                 string warning = string.Format(StringTable.RemoveTagsFromRecipe_Error_TagNotFound, tagName, recipeName);
-                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Recipe, warning);
+                RuntimeLogger.Log(MessageSeverity.Alert, RuntimeSource.Recipes, warning);
             }
             // The document is saved even when no tag was found, so the file is rewritten on every
             // call that finds the document.
@@ -511,7 +511,7 @@ namespace RecipeEditor.Utils
             {
                 string error = string.Format(StringTable.SVRecipe_Error_EmptyDocName,
                     "SVRecipe.ReplaceTagsFromRecipe");
-                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Recipe, error);
+                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Recipes, error);
                 return;
             }
             document = GetRecipeDocument(recipeName);
@@ -519,14 +519,14 @@ namespace RecipeEditor.Utils
             {
                 string error = string.Format(StringTable.SVRecipe_Error_DocNotFound,
                     "SVRecipe.ReplaceTagsFromRecipe", recipeName);
-                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Recipe, error);
+                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Recipes, error);
                 return;
             }
             // The old items are cleared before the new names are checked, so a null list throws
             // after the clear and before the save. The change stays only in this document object.
             document.RecipeItems.Clear();
             message = string.Format(StringTable.ReplaceTagsFromRecipe_DebugLog, recipeName);
-            RuntimeLogger.Log(MessageSeverity.Debug, RuntimeSource.Recipe, message);
+            RuntimeLogger.Log(MessageSeverity.Trace, RuntimeSource.Recipes, message);
             foreach (string tagName in tagNames)
             {
                 if (!string.IsNullOrEmpty(tagName))
@@ -538,7 +538,7 @@ namespace RecipeEditor.Utils
                         RcpItem item = new RcpItem(tagName);
                         document.RecipeItems.Add(item);
                         message = string.Format(StringTable.ReplaceTagsFromRecipe_DebugLog1, tagName, recipeName);
-                        RuntimeLogger.Log(MessageSeverity.Debug, RuntimeSource.Recipe, message);
+                        RuntimeLogger.Log(MessageSeverity.Trace, RuntimeSource.Recipes, message);
                     }
                 }
             }
@@ -611,7 +611,7 @@ namespace RecipeEditor.Utils
                 {
                     string error = string.Format(StringTable.SVRecipe_Error_EmptyDocName,
                         "SVRecipe.GetRecipeHeader");
-                    RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Recipe, error);
+                    RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Recipes, error);
                     return new List<string>();
                 }
 
@@ -620,7 +620,7 @@ namespace RecipeEditor.Utils
                 {
                     string error = string.Format(StringTable.SVRecipe_Error_DocNotFound,
                         "SVRecipe.GetRecipeHeader", recipeName);
-                    RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Recipe, error);
+                    RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Recipes, error);
                     return new List<string>();
                 }
                 // Header order is fixed: data path, relative flag, type ("Default" or "Smart"),
@@ -648,7 +648,7 @@ namespace RecipeEditor.Utils
             {
                 string message = string.Format(StringTable.SVRecipe_Exception,
                     "SVRecipe.GetRecipeHeader", ex.Message);
-                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Recipe, message);
+                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Archiving, message);
                 return new List<string>();
             }
         }

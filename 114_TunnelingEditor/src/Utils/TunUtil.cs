@@ -67,7 +67,7 @@ namespace TunnelingEditor.Utils {
 				return true;
 			}
 			catch( Exception ex ) {
-				RuntimeLogger.Log( ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.CriticalError, RuntimeSource.System, ex );
+				RuntimeLogger.Log( ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.CRITIC, RuntimeSource.PLUGIN_EDITING, ex );
 			}
 			return false;
 		}
@@ -108,7 +108,7 @@ namespace TunnelingEditor.Utils {
 				return true;
 			}
 			catch( Exception ex ) {
-				RuntimeLogger.Log( ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.CriticalError, RuntimeSource.System, ex );
+				RuntimeLogger.Log( ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.CRITIC, RuntimeSource.PLUGIN_EDITING, ex );
 			}
 			return false;
 		}

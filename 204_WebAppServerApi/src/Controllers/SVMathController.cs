@@ -73,7 +73,7 @@ namespace WebAppServerApi.Controllers
 
             if (model.B == 0L)
             {
-                RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, RuntimeSource.Web, StringTable.DivRem_InvalidValues);
+                RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, RuntimeSource.WebAPI, StringTable.DivRem_InvalidValues);
                 return "null";
             }
 

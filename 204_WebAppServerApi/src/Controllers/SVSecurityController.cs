@@ -60,7 +60,7 @@ namespace WebAppServerApi.Controllers
                 else
                 {
                     var result = Kernel.Security.SecurityHandler.Login(model.sUser, model.sPassword, model.DomainUser, model.DomainPassword, false);
-                    if (result == LoginError.LoginOK)
+                    if (result == LoginError.NO_ERROR)
                     {
                         var user = Kernel.Security.SecurityHandler.TryGetUser(model.sUser, null, null, true);
                         if (user != null)
@@ -259,7 +259,7 @@ namespace WebAppServerApi.Controllers
             {
                 viewer.CurrentUser = Kernel.Security.SecurityHandler.DefaultUser;
                 viewer.ActivatedTime = new DateTime();
-                RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Info, RuntimeSource.Security, string.Format(StringTable.SecurityHandler_LogoffLog, logLogin));
+                RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.INFO, RuntimeSource.SECURITY_HANDLER, string.Format(StringTable.SecurityHandler_LogoffLog, logLogin));
             }
 
             if (ProjectSettingsHandler.AuditEnabled)

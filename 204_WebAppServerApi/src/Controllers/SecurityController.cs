@@ -126,7 +126,7 @@ namespace WebAppServerApi.Controllers
                             {
                                 string msg = string.Format(ConfigSuite.Internationalization.StringTable.Security_CantCloseGraphic,
                                     webViewer.CurrentUser.Name, model.graphicName);
-                                RuntimeLogger.Log(LogLevel.MessageSeverity.CriticalError, RuntimeSource.Web, msg);
+                                RuntimeLogger.Log(LogLevel.MessageSeverity.MAJOR, RuntimeSource.GRAPHICS_SERVER, msg);
                             }
                         }
                         else
@@ -142,7 +142,7 @@ namespace WebAppServerApi.Controllers
             catch (Exception ex)
             {
                 bool canClose = false;
-                RuntimeLogger.Log(LogLevel.MessageSeverity.CriticalError, RuntimeSource.Web, ex.Message);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.CRITICAL, RuntimeSource.GRAPHICS_SERVER, ex.Message);
                 return canClose;
             };
         }
@@ -186,8 +186,8 @@ namespace WebAppServerApi.Controllers
                     {
                         var msg = string.Format(ConfigSuite.Internationalization.StringTable.Security_CantOpenGraphic,
                             viewer.CurrentUser.Name, g);
-                        RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.CriticalError,
-                            RuntimeSource.Web, msg);
+                        RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.MAJOR,
+                            RuntimeSource.GRAPHICS_SERVER, msg);
                         return (int)CanOpenGraphicResponse.False;
                     }
 
@@ -197,7 +197,7 @@ namespace WebAppServerApi.Controllers
             }
             catch (Exception ex)
             {
-                RuntimeLogger.Log(RuntimeSource.Web, ex.Message);
+                RuntimeLogger.Log(RuntimeSource.GRAPHICS_SERVER, ex.Message);
             }
             return (int)CanOpenGraphicResponse.Invalid;
         }

@@ -305,7 +305,7 @@ public class TagHelper
             // subscribe the events 
             if (!WebApiServer.IndexToEvent.ContainsKey(name_index))
             {
-                var event_value = engine.CreateEvent(Kernel.Engine.EngEventType.VALUE_CHANGED, Kernel.Tag.TagEventType.Asynchronous);
+                var event_value = engine.CreateEvent(Kernel.Engine.EngEventType.VALUE_CHANGED, Kernel.Tag.TagEventType.VALUE_CHANGED);
                 event_value.Info = property;
                 property.Subscribe(event_value, true, false);
                 WebApiServer.IndexToEvent.Add(name_index, event_value);
@@ -318,7 +318,7 @@ public class TagHelper
                     if (!WebApiServer.IndexToEvent.ContainsKey(quality_index))
                     {
                         var event_quality = engine.CreateEvent(Kernel.Engine.EngEventType.VALUE_CHANGED,
-                            Kernel.Tag.TagEventType.Asynchronous);
+                            Kernel.Tag.TagEventType.VALUE_CHANGED);
                         event_quality.Info = quality;
                         quality.Subscribe(event_value, true, false);
                         WebApiServer.IndexToEvent.Add(quality_index, event_quality);

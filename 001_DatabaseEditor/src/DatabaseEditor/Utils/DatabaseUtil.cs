@@ -48,7 +48,7 @@ namespace DatabaseEditor.Utils
                 // Check document
                 if (string.IsNullOrEmpty(docName))
                 {
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Database, StringTable.SVDatabase_CreateDatabase_NameNullOrEmpty);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Device, StringTable.SVDatabase_CreateDatabase_NameNullOrEmpty);
                     return false;
                 }
 
@@ -83,7 +83,7 @@ namespace DatabaseEditor.Utils
                         if (chnlFiles != null && chnlFiles.Length is not 0)
                         {
                             message = string.Format(StringTable.Channel_CannotSave_MoreThanOne, ServerType.DATABASE);
-                            RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Database, message);
+                            RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Channel, message);
                             return false;
                         }
                     }
@@ -115,7 +115,7 @@ namespace DatabaseEditor.Utils
                 if (action < 0 || action > 2)
                 {
                     message = string.Format(StringTable.SVDatabase_CreateDatabase_WrongAction, action, docName);
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.Database, message);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.Device, message);
                     action = 2;
                 }
 
@@ -156,14 +156,14 @@ namespace DatabaseEditor.Utils
                 }
 
                 var debug = string.Format(StringTable.SVDatabase_CreateDatabase_Debug, docName);
-                RuntimeLogger.Log(LogLevel.MessageSeverity.Info, RuntimeSource.Database, debug);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Low, RuntimeSource.Device, debug);
 
                 return true;
             }
             catch (Exception e)
             {
                 message = string.Format(StringTable.SVDatabase_Exception, "SVDatabase.CreateDatabase", e.Message);
-                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Database, message);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Device, message);
                 return false;
             }
         }
@@ -190,7 +190,7 @@ namespace DatabaseEditor.Utils
                 if (string.IsNullOrEmpty(docName))
                 {
                     message = string.Format(StringTable.SVDatabase_EmptyDocName, "SVDatabase.CreateTableQuery");
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Database, message);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Device, message);
                     return false;
                 }
 
@@ -201,7 +201,7 @@ namespace DatabaseEditor.Utils
                 if (string.IsNullOrEmpty(queryName))
                 {
                     message = string.Format(StringTable.SVDatabase_CreateTableQuery_EmptyParam, "queryName");
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Database, message);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Device, message);
                     return false;
                 }
 
@@ -209,7 +209,7 @@ namespace DatabaseEditor.Utils
                 if (string.IsNullOrEmpty(tableName))
                 {
                     message = string.Format(StringTable.SVDatabase_CreateTableQuery_EmptyParam, "tableName");
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Database, message);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Device, message);
                     return false;
                 }
 
@@ -217,7 +217,7 @@ namespace DatabaseEditor.Utils
                 if (string.IsNullOrEmpty(key))
                 {
                     message = string.Format(StringTable.SVDatabase_CreateTableQuery_EmptyParam, "key");
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Database, message);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Device, message);
                     return false;
                 }
 
@@ -225,7 +225,7 @@ namespace DatabaseEditor.Utils
                 if (string.IsNullOrEmpty(value))
                 {
                     message = string.Format(StringTable.SVDatabase_CreateTableQuery_EmptyParam, "value");
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Database, message);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Device, message);
                     return false;
                 }
 
@@ -233,7 +233,7 @@ namespace DatabaseEditor.Utils
                 if (OpenDatabase(docName) is null)
                 {
                     message = string.Format(StringTable.SVDatabase_CreateTableQuery_NoDocument, docName);
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Database, message);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Device, message);
                     return false;
                 }
 
@@ -245,7 +245,7 @@ namespace DatabaseEditor.Utils
                 if (database is null)
                 {
                     message = string.Format(StringTable.SVDatabase_CreateTableQuery_NoChannel, channelName);
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Database, message);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Device, message);
                     return false;
                 }
 
@@ -299,14 +299,14 @@ namespace DatabaseEditor.Utils
                 database.Save();
 
                 var debug = string.Format(StringTable.SVDatabase_CreateTableQuery_Debug, queryName, channelName);
-                RuntimeLogger.Log(LogLevel.MessageSeverity.Info, RuntimeSource.Database, debug);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Low, RuntimeSource.Device, debug);
 
                 return ret;
             }
             catch (Exception e)
             {
                 message = string.Format(StringTable.SVDatabase_Exception, "SVDatabase.CreateTableQuery", e.Message);
-                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Database, message);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Device, message);
                 return false;
             }
         }
@@ -327,7 +327,7 @@ namespace DatabaseEditor.Utils
                 if (string.IsNullOrEmpty(docName) || tags == null || tags.Count == 0)
                 {
                     message = string.Format(StringTable.SVDatabase_InvalidParameter, "SVDatabase.AppendTagsToDatabase");
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Database, message);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Device, message);
                     return false;
                 }
 
@@ -339,7 +339,7 @@ namespace DatabaseEditor.Utils
                 if (dbDoc is null)
                 {
                     message = string.Format(StringTable.SVDatabase_AppendTagsToDatabase_NoDocument, docName);
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Database, message);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Device, message);
                     return false;
                 }
 
@@ -360,7 +360,7 @@ namespace DatabaseEditor.Utils
                     if (tag is null || TagManager.IsDummyTag(tag))
                     {
                         message = string.Format(StringTable.SVDatabase_AppendTagsToDatabase_NoTag, tagName, docName);
-                        RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.Database, message);
+                        RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.Device, message);
                         continue;
                     }
 
@@ -368,10 +368,10 @@ namespace DatabaseEditor.Utils
                     var server = tag.CommUri.Server;
                     // Tags bound to another server are skipped; an empty server or OPCDA counts as
                     // free, compared case-insensitively.
-                    if (!string.IsNullOrEmpty(server) && server.ToUpper() != ServerType.OpcDA.ToString().ToUpper())
+                    if (!string.IsNullOrEmpty(server) && server.ToUpper() != ServerType.OPCDA.ToString().ToUpper())
                     {
                         message = string.Format(StringTable.SVDatabase_AppendTagsToDatabase_TagInUse, tagName, docName);
-                        RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.Database, message);
+                        RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.Device, message);
                         continue;
                     }
 
@@ -401,7 +401,7 @@ namespace DatabaseEditor.Utils
 
                     // Log success
                     var debug = string.Format(StringTable.SVDatabase_AppendTagsToDatabase_Debug, tagName, docName);
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Info, RuntimeSource.Database, debug);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Low, RuntimeSource.Device, debug);
                 }
 
                 // Save all modified tags
@@ -415,13 +415,13 @@ namespace DatabaseEditor.Utils
                 }
 
                 message = string.Format(StringTable.SVDatabase_AppendTagsToDatabase_NoTagsAdded, docName);
-                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Database, message);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Device, message);
                 return false;
             }
             catch (Exception e)
             {
                 message = string.Format(StringTable.SVDatabase_Exception, "SVDatabase.AppendTagsToDatabase", e.Message);
-                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Database, message);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Device, message);
                 return false;
             }
         }
@@ -442,7 +442,7 @@ namespace DatabaseEditor.Utils
                 if (string.IsNullOrEmpty(docName) || tags == null || tags.Count == 0)
                 {
                     message = string.Format(StringTable.SVDatabase_InvalidParameter, "SVDatabase.RemoveTagsFromDatabase");
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Database, message);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Device, message);
                     return false;
                 }
 
@@ -454,7 +454,7 @@ namespace DatabaseEditor.Utils
                 if (dbDoc is null)
                 {
                     message = string.Format(StringTable.SVDatabase_RemoveTagsFromDatabase_NoDocument, docName);
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Database, message);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Device, message);
                     return false;
                 }
 
@@ -472,7 +472,7 @@ namespace DatabaseEditor.Utils
                     if (tag is null || TagManager.IsDummyTag(tag))
                     {
                         message = string.Format(StringTable.SVDatabase_RemoveTagsFromDatabase_NoTag, tagName, docName);
-                        RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.Database, message);
+                        RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.Device, message);
                         continue;
                     }
 
@@ -485,7 +485,7 @@ namespace DatabaseEditor.Utils
                     if (tagServer.ToUpper() != ServerType.DATABASE.ToString().ToUpper() || !isInDatabase)
                     {
                         message = string.Format(StringTable.SVDatabase_RemoveTagsFromDatabase_TagNotConfig, tagName, docName);
-                        RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.Database, message);
+                        RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.Device, message);
                         continue;
                     }
 
@@ -505,7 +505,7 @@ namespace DatabaseEditor.Utils
 
                     // Log success
                     var debug = string.Format(StringTable.SVDatabase_RemoveTagsFromDatabase_Debug, tagName, docName);
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Info, RuntimeSource.Database, debug);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Low, RuntimeSource.Device, debug);
                 }
 
                 // Save all modified tags
@@ -519,13 +519,13 @@ namespace DatabaseEditor.Utils
                 }
 
                 message = string.Format(StringTable.SVDatabase_RemoveTagsFromDatabase_NoTagsRemoved, docName);
-                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Database, message);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Device, message);
                 return false;
             }
             catch (Exception e)
             {
                 message = string.Format(StringTable.SVDatabase_Exception, "SVDatabase.RemoveTagsFromDatabase", e.Message);
-                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Database, message);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Device, message);
                 return false;
             }
         }
@@ -580,14 +580,14 @@ namespace DatabaseEditor.Utils
             var regex = RegularExpressions.ValidPathSintax;
             if (!regex.IsMatch((string)e))
             {
-                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Database, StringTable.SVDatabase_CreateDatabase_InvalidName);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Device, StringTable.SVDatabase_CreateDatabase_InvalidName);
                 return false;
             }
 
             var reserved = new ReservedWords();
             if (!reserved.IsValid((string)e, false))
             {
-                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Database, StringTable.SVDatabase_CreateDatabase_CantCreateWithReservedWord);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Device, StringTable.SVDatabase_CreateDatabase_CantCreateWithReservedWord);
                 return false;
             }
 
@@ -595,7 +595,7 @@ namespace DatabaseEditor.Utils
             if (!int.TryParse(((string)e).AsSpan(0, 1), out _))
                 return true;
 
-            RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Database, StringTable.SVDatabase_CreateDatabase_CantCreateWithInteger);
+            RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Device, StringTable.SVDatabase_CreateDatabase_CantCreateWithInteger);
             return false;
         }
 

@@ -36,7 +36,7 @@ namespace DriverEditor.Util
                 if (string.IsNullOrEmpty(driverName) || tags == null || tags.Count == 0)
                 {
                     msg = string.Format(StringTable.TordaLin_InvalidParameter, "DorvaRex.RemoveTags");
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.Driver, msg);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.TordaLin, msg);
                     return false;
                 }
 
@@ -47,13 +47,13 @@ namespace DriverEditor.Util
                 switch (serverType)
                 {
                     // OPC HDA channels are refused here, matching the refusal in Create.
-                    case ServerType.OpcHDA:
+                    case ServerType.OPCHDA:
                         msg = string.Format(StringTable.TordaLin_RemoveTags_InvalidFunctionality, "OPC HDA Client");
-                        RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.Driver, msg);
+                        RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.TordaLin, msg);
                         return false;
                     case ServerType.Custom:
-                    case ServerType.OpcDA:
-                    case ServerType.OpcUA:
+                    case ServerType.OPCDA:
+                    case ServerType.OPCUA:
                     case ServerType.Database:
                     {
                         // Custom drivers are looked up by display name, so the raw type is
@@ -64,7 +64,7 @@ namespace DriverEditor.Util
                             if (string.IsNullOrEmpty(typeNew))
                             {
                                 msg = string.Format(StringTable.TordaLin_No_Type, "DorvaRex.RemoveTags", type);
-                                RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.Driver, msg);
+                                RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.TordaLin, msg);
                                 return false;
                             }
                             type = typeNew;
@@ -77,7 +77,7 @@ namespace DriverEditor.Util
                         if (doc == null)
                         {
                             msg = string.Format(StringTable.TordaLin_DocumentNotFound, "DorvaRex.RemoveTags", filePath);
-                            RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.Driver, msg);
+                            RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.TordaLin, msg);
                             return false;
                         }
 
@@ -92,7 +92,7 @@ namespace DriverEditor.Util
                             if (auxTag == null || TagManager.IsDummyTag(auxTag))
                             {
                                 msg = string.Format(StringTable.TordaLin_RemoveTags_NoTag, tag, driverName);
-                                RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.Driver, msg);
+                                RuntimeLogger.Log(LogLevel.MessageSeverity.Important, RuntimeSource.TordaLin, msg);
                                 continue;
                             }
 
@@ -112,7 +112,7 @@ namespace DriverEditor.Util
                                 else
                                     msg = string.Format(StringTable.TordaLin_RemoveTags_TagCommAlreadyConfig, tag, driverName);
 
-                                RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.Driver, msg);
+                                RuntimeLogger.Log(LogLevel.MessageSeverity.Important, RuntimeSource.TordaLin, msg);
                             }
                             else
                             {
@@ -147,19 +147,19 @@ namespace DriverEditor.Util
                                 tm.Save();
                             }
                             msg = string.Format(StringTable.TordaLin_RemoveTags_Debug, filePath);
-                            RuntimeLogger.Log(LogLevel.MessageSeverity.Debug, RuntimeSource.Driver, msg);
+                            RuntimeLogger.Log(LogLevel.MessageSeverity.Debug, RuntimeSource.TordaLin, msg);
                             return true;
                         }
                         else
                         {
                             msg = string.Format(StringTable.TordaLin_RemoveTags_NoTagsRemoved, filePath);
-                            RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.Driver, msg);
+                            RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.TordaLin, msg);
                             return false;
                         }
                     }
                     default:
                         msg = string.Format(StringTable.TordaLin_InvalidParameter, "DorvaRex.RemoveTags");
-                        RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.Driver, msg);
+                        RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.TordaLin, msg);
                         return false;
                 }
             }
@@ -168,7 +168,7 @@ namespace DriverEditor.Util
                 // Any exception is logged with its message and the method returns false, so
                 // callers never see a throw.
                 msg = string.Format(StringTable.TordaLin_Exception, "DorvaRex.RemoveTags", ex.Message);
-                RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.Driver, msg);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.TordaLin, msg);
             }
             return false;
         }
@@ -189,7 +189,7 @@ namespace DriverEditor.Util
                 if (string.IsNullOrEmpty(docName) || configs == null)
                 {
                     msg = string.Format(StringTable.TordaLin_InvalidParameter, "DorvaRex.Create");
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.Driver, msg);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.TordaLin, msg);
                     return false;
                 }
 
@@ -208,7 +208,7 @@ namespace DriverEditor.Util
                 if (!IsValidChannelName(docName))
                 {
                     msg = string.Format(StringTable.TordaLin_Create_InvalidDocumentName, docName);
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.Driver, msg);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.TordaLin, msg);
                     return false;
                 }
 
@@ -221,7 +221,7 @@ namespace DriverEditor.Util
                 else if (!IsValidChannelName(channelName))
                 {
                     msg = string.Format(StringTable.TordaLin_Create_InvalidDocumentName, channelName);
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.Driver, msg);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.TordaLin, msg);
                     return false;
                 }
 
@@ -259,7 +259,7 @@ namespace DriverEditor.Util
                         if (string.IsNullOrEmpty(typeNew))
                         {
                             msg = string.Format(StringTable.TordaLin_No_Type, "DorvaRex.Create", type);
-                            RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.Driver, msg);
+                            RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.TordaLin, msg);
                             return false;
                         }
                         type = typeNew;
@@ -308,7 +308,7 @@ namespace DriverEditor.Util
                         }
                         break;
                     }
-                    case ServerType.OpcDA:
+                    case ServerType.OPCDA:
                         abstractDocument = new OPCDAClientEditor.OPCDADocument();
                         if (!bNewChannel)
                         {
@@ -321,11 +321,11 @@ namespace DriverEditor.Util
                             }
                         }
                         break;
-                    case ServerType.OpcHDA:
+                    case ServerType.OPCHDA:
                         msg = string.Format(StringTable.TordaLin_Create_InvalidFunctionality, "OPC HDA Client");
-                        RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.Driver, msg);
+                        RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.TordaLin, msg);
                         return false;
-                    case ServerType.OpcUA:
+                    case ServerType.OPCUA:
                         abstractDocument = new OPCUAClientEditor.OPCUADocument();
                         if (!bNewChannel)
                         {
@@ -337,7 +337,7 @@ namespace DriverEditor.Util
                         break;
                     default:
                         msg = string.Format(StringTable.TordaLin_InvalidParameter, "DorvaRex.Create");
-                        RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.Driver, msg);
+                        RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.TordaLin, msg);
                         return false;
                 }
 
@@ -346,21 +346,21 @@ namespace DriverEditor.Util
                 if (bMoreThanOneSave)
                 {
                     msg = string.Format(StringTable.Channel_CannotSave_MoreThanOne, (serverType == ServerType.Database ? "Database" : "OPC Client"));
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.Driver, msg);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.TordaLin, msg);
                     return false;
                 }
 
                 if (!bSameConfigrurations)
                 {
                     msg = string.Format(StringTable.DorvaRex_Create_Error_DifferentChannel, channelName, "DorvaRex.Create");
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.Driver, msg);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.TordaLin, msg);
                     return false;
                 }
 
                 if (abstractDocument == null)
                 {
                     msg = string.Format(StringTable.TordaLin_InvalidParameter, "DorvaRex.Create");
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.Driver, msg);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.TordaLin, msg);
                     return false;
                 }
 
@@ -368,7 +368,7 @@ namespace DriverEditor.Util
                 if (IO.File.Exists(fullDocPath))
                 {
                     msg = string.Format(StringTable.TordaLin_Create_DocumentExits, fullDocPath);
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.Driver, msg);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.TordaLin, msg);
                     return false;
                 }
 
@@ -382,7 +382,7 @@ namespace DriverEditor.Util
                     if (!abstractDocument.UpdateDocProperty(key, value))
                     {
                         msg = string.Format(StringTable.TordaLin_InvalidProperty, "DorvaRex.Create", key, type);
-                        RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.Driver, msg);
+                        RuntimeLogger.Log(LogLevel.MessageSeverity.Important, RuntimeSource.TordaLin, msg);
                     }
                 }
 
@@ -406,14 +406,14 @@ namespace DriverEditor.Util
                 InitDriverEvent?.Invoke(docName, type);
 
                 msg = string.Format(StringTable.TordaLin_Create_Debug, fullDocPath);
-                RuntimeLogger.Log(LogLevel.MessageSeverity.Debug, RuntimeSource.Driver, msg);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Debug, RuntimeSource.TordaLin, msg);
 
                 return true;
             }
             catch (Exception ex)
             {
                 msg = string.Format(StringTable.TordaLin_Exception, "DorvaRex.Create", ex.Message);
-                RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.Driver, msg);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.TordaLin, msg);
             }
 
             return false;
@@ -435,11 +435,11 @@ namespace DriverEditor.Util
                     channelEditor = new DatabaseEditor.DBEditor();
                     strChannelPath = IO.Path.Combine(Paths.DatabasePath, channelName);
                     break;
-                case ServerType.OpcDA:
+                case ServerType.OPCDA:
                     channelEditor = new OPCDAClientEditor.OPCDAEditor();
                     strChannelPath = IO.Path.Combine(Paths.OPCDAClientPath, channelName);
                     break;
-                case ServerType.OpcUA:
+                case ServerType.OPCUA:
                     channelEditor = new OPCUAClientEditor.OPCUAEditor();
                     strChannelPath = IO.Path.Combine(Paths.OPCUAClientPath, channelName);
                     break;

@@ -29,7 +29,7 @@ namespace DriverEditor.Util
 				if ( string.IsNullOrEmpty( docName ) )
 				{
 					logInfo = string.Format( StringTable.TordaLin_InvalidParameter, "DorvaRex.Delete" );
-					RuntimeLogger.Log( LogLevel.MessageSeverity.Error, RuntimeSource.System, logInfo );
+					RuntimeLogger.Log( LogLevel.MessageSeverity.Error, RuntimeSource.ConfigSuite, logInfo );
 					return successfulResult;
 				}
 
@@ -52,7 +52,7 @@ namespace DriverEditor.Util
 
 					case ServerType.OPCHDAClient:
 						logInfo = string.Format( StringTable.TordaLin_Delete_InvalidFunctionality, "OPC HDA Client" );
-						RuntimeLogger.Log( LogLevel.MessageSeverity.Error, RuntimeSource.System, logInfo );
+						RuntimeLogger.Log( LogLevel.MessageSeverity.Error, RuntimeSource.ConfigSuite, logInfo );
 						return successfulResult;
 
 					case ServerType.Database:
@@ -66,7 +66,7 @@ namespace DriverEditor.Util
 						if ( string.IsNullOrEmpty( driverTypeString ) )
 						{
 							logInfo = string.Format( StringTable.TordaLin_No_Type, "DorvaRex.Delete", type );
-							RuntimeLogger.Log( LogLevel.MessageSeverity.Error, RuntimeSource.System, logInfo );
+							RuntimeLogger.Log( LogLevel.MessageSeverity.Error, RuntimeSource.ConfigSuite, logInfo );
 							return successfulResult;
 						}
 
@@ -78,7 +78,7 @@ namespace DriverEditor.Util
 
 					default:
 						logInfo = string.Format( StringTable.TordaLin_InvalidParameter, "DorvaRex.Delete" );
-						RuntimeLogger.Log( LogLevel.MessageSeverity.Error, RuntimeSource.System, logInfo );
+						RuntimeLogger.Log( LogLevel.MessageSeverity.Error, RuntimeSource.ConfigSuite, logInfo );
 						return successfulResult;
 				}
 
@@ -89,7 +89,7 @@ namespace DriverEditor.Util
 				if ( doc == null )
 				{
 					logInfo = string.Format( StringTable.TordaLin_DocumentNotFound, "DorvaRex.Delete", driverFile);
-					RuntimeLogger.Log( LogLevel.MessageSeverity.Error, RuntimeSource.System, logInfo );
+					RuntimeLogger.Log( LogLevel.MessageSeverity.Error, RuntimeSource.ConfigSuite, logInfo );
 					return successfulResult;
 				}
 
@@ -194,7 +194,7 @@ namespace DriverEditor.Util
 				}
 
 				logInfo = string.Format( StringTable.TordaLin_Delete_Debug, driverFile);
-				RuntimeLogger.Log( LogLevel.MessageSeverity.Debug, RuntimeSource.System, logInfo );
+				RuntimeLogger.Log( LogLevel.MessageSeverity.Debug, RuntimeSource.ConfigSuite, logInfo );
 
 				successfulResult = true;
 			}
@@ -203,7 +203,7 @@ namespace DriverEditor.Util
 				successfulResult = false;
 				logInfo = string.Format( StringTable.TordaLin_Exception, "DorvaRex.Delete", ex.Message );
 
-				RuntimeLogger.Log( LogLevel.MessageSeverity.Error, RuntimeSource.System, logInfo );
+				RuntimeLogger.Log( LogLevel.MessageSeverity.Error, RuntimeSource.ConfigSuite, logInfo );
 			}
 
 			return successfulResult;

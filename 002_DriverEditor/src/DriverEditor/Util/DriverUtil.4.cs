@@ -35,7 +35,7 @@ namespace DriverEditor.Util
                 if (String.IsNullOrEmpty(docName))
                 {
                     String error = String.Format(StringTable.TordaLin_InvalidParameter, "DorvaRex.GetDriverHeader");
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Driver, error);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.LIBRARY, error);
                     return headers;
                 }
 
@@ -50,7 +50,7 @@ namespace DriverEditor.Util
                 {
                     case ServerType.OPCHDA_CLIENT:
                         String error = String.Format(StringTable.TordaLin_GetHeader_InvalidFunctionality, "OPC HDA Client");
-                        RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Driver, error);
+                        RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.LIBRARY, error);
                         return headers;
                     case ServerType.DRIVER:
                         String newType = GetDriverDisplayName(type, out JObject jcatalog);
@@ -58,7 +58,7 @@ namespace DriverEditor.Util
                         if (String.IsNullOrEmpty(newType))
                         {
                             error = String.Format(StringTable.TordaLin_No_Type, "DorvaRex.GetDriverHeader", type);
-                            RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Driver, error);
+                            RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.LIBRARY, error);
                             return headers;
                         }
                         type = newType;
@@ -74,7 +74,7 @@ namespace DriverEditor.Util
                         if (document == null)
                         {
                             error = String.Format(StringTable.TordaLin_DocumentNotFound, "DorvaRex.GetDriverHeader", path);
-                            RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Driver, error);
+                            RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.LIBRARY, error);
                             return headers;
                         }
 
@@ -256,12 +256,12 @@ namespace DriverEditor.Util
                         }
 
                         String message = String.Format(StringTable.TordaLin_GetHeader_Debug, path);
-                        RuntimeLogger.Log(LogLevel.MessageSeverity.Debug, RuntimeSource.Driver, message);
+                        RuntimeLogger.Log(LogLevel.MessageSeverity.Debug, RuntimeSource.LIBRARY, message);
                         return headers;
 
                     default:
                         error = String.Format(StringTable.TordaLin_InvalidParameter, "DorvaRex.GetDriverHeader");
-                        RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Driver, error);
+                        RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.LIBRARY, error);
                         return headers;
                 }
             }
@@ -276,7 +276,7 @@ namespace DriverEditor.Util
                 }
 
                 String error = String.Format(StringTable.TordaLin_Exception, "DorvaRex.GetDriverHeader", ex.Message);
-                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Driver, error);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.LIBRARY, error);
                 return headers;
             }
         }
@@ -302,7 +302,7 @@ namespace DriverEditor.Util
                 if (String.IsNullOrEmpty(docName) || (dic == null) || (dic.Count == 0))
                 {
                     err = String.Format(StringTable.TordaLin_InvalidParameter, "DorvaRex.SetDriverHeaders");
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Driver, err);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.LIBRARY, err);
                     return 1;
                 }
 
@@ -330,7 +330,7 @@ namespace DriverEditor.Util
                         if (String.IsNullOrEmpty(newType))
                         {
                             err = String.Format(StringTable.TordaLin_No_Type, "DorvaRex.SetDriverHeaders", type);
-                            RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Driver, err);
+                            RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.LIBRARY, err);
                             return 1;
                         }
 
@@ -338,11 +338,11 @@ namespace DriverEditor.Util
                         break;
                     case ServerType.OPCHDA_CLIENT:
                         err = String.Format(StringTable.TordaLin_SetHeader_InvalidFunctionality, "OPC HDA Client");
-                        RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Driver, err);
+                        RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.LIBRARY, err);
                         return 1;
                     default:
                         err = String.Format(StringTable.TordaLin_InvalidParameter, "DorvaRex.SetDriverHeaders");
-                        RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Driver, err);
+                        RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.LIBRARY, err);
                         return 1;
                 }
 
@@ -353,7 +353,7 @@ namespace DriverEditor.Util
                 if (document == null)
                 {
                     err = String.Format(StringTable.TordaLin_DocumentNotFound, "DorvaRex.SetDriverHeaders", path);
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Driver, err);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.LIBRARY, err);
                     return 3;
                 }
                 IDocument channelDocument = null;
@@ -370,7 +370,7 @@ namespace DriverEditor.Util
                 if (channelDocument == null)
                 {
                     err = String.Format(StringTable.DorvaRex_SetDriverHeaders_Error_ChannelNotFound, "DorvaRex.SetDriverHeaders", path);
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Driver, err);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.LIBRARY, err);
                     return 3;
                 }
 
@@ -397,7 +397,7 @@ namespace DriverEditor.Util
                     {
                         countInvalidProps++;
                         err = String.Format(StringTable.TordaLin_InvalidProperty, "DorvaRex.SetDriverHeaders", key, type);
-                        RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.Driver, err);
+                        RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.LIBRARY, err);
                     }
                 }
 
@@ -458,7 +458,7 @@ namespace DriverEditor.Util
                 if (countInvalidProps > 0)
                 {
                     err = String.Format(StringTable.TordaLin_SetHeader_InvalidProperty_Debug, path);
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Debug, RuntimeSource.Driver, err);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Debug, RuntimeSource.LIBRARY, err);
                     // Returns 2 as soon as any key was rejected, even if other keys were applied
                     // and saved.
                     return 2;
@@ -467,14 +467,14 @@ namespace DriverEditor.Util
                 else
                 {
                     err = String.Format(StringTable.TordaLin_SetHeader_Debug, path);
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Debug, RuntimeSource.Driver, err);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Debug, RuntimeSource.LIBRARY, err);
                     return 0;
                 }
             }
             catch (Exception ex)
             {
                 err = String.Format(StringTable.TordaLin_Exception, "DorvaRex.SetDriverHeaders", ex.Message);
-                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Driver, err);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.LIBRARY, err);
                 // Exceptions are reported as invalid parameters (1), so callers cannot tell them
                 // apart from bad input.
                 return 1;

@@ -39,7 +39,7 @@ namespace DriverEditor.Util
                 {
                     msg = string.Format(StringTable.TordaLin_InvalidParameter, "DorvaRex.SetTriggerOnRead");
 
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Driver, msg);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Drivers, msg);
                     return result;
                 }
 
@@ -58,7 +58,7 @@ namespace DriverEditor.Util
                             if (string.IsNullOrEmpty(tempType))
                             {
                                 msg = string.Format(StringTable.TordaLin_No_Type, "DorvaRex.SetTriggerOnRead", type);
-                                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Driver, msg);
+                                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Drivers, msg);
                                 return result;
                             }
 
@@ -67,7 +67,7 @@ namespace DriverEditor.Util
                             if (tempType == "Mqtt")
                             {
                                 msg = string.Format(StringTable.TordaLin_SetReadWrite_InvalidProperty, "DorvaRex.SetTriggerOnRead", "Trigger", "Mqtt");
-                                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Driver, msg);
+                                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Drivers, msg);
                                 return result;
                             }
 
@@ -79,28 +79,28 @@ namespace DriverEditor.Util
                     case ServerType.OPCUAClient:
                         {
                             msg = string.Format(StringTable.TordaLin_SetReadWrite_InvalidProperty, "DorvaRex.SetTriggerOnRead", "Trigger", "OPC UA Client");
-                            RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Driver, msg);
+                            RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Drivers, msg);
                             return result;
                         }
 
-                    case ServerType.OpcDA:
+                    case ServerType.OPCDAClient:
                         {
                             msg = string.Format(StringTable.TordaLin_SetReadWrite_InvalidProperty, "DorvaRex.SetTriggerOnRead", "Trigger", "OPC DA Client");
-                            RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Driver, msg);
+                            RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Drivers, msg);
                             return result;
                         }
 
                     case ServerType.OPCHDAClient:
                         {
                             msg = string.Format(StringTable.TordaLin_SetReadWrite_InvalidProperty, "DorvaRex.SetTriggerOnRead", "Trigger", "OPC HDA Client");
-                            RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Driver, msg);
+                            RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Drivers, msg);
                             return result;
                         }
 
                     case ServerType.DatabaseClient:
                         {
                             msg = string.Format(StringTable.TordaLin_SetReadWrite_InvalidProperty, "DorvaRex.SetTriggerOnRead", "Trigger", "Database");
-                            RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Driver, msg);
+                            RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Drivers, msg);
                             return result;
                         }
 
@@ -109,7 +109,7 @@ namespace DriverEditor.Util
                     default:
                         {
                             msg = string.Format(StringTable.TordaLin_InvalidParameter, "DorvaRex.SetTriggerOnRead");
-                            RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Driver, msg);
+                            RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Drivers, msg);
                             return result;
                         }
                 }
@@ -121,7 +121,7 @@ namespace DriverEditor.Util
                 if (driverDocument is null)
                 {
                     msg = string.Format(StringTable.TordaLin_DocumentNotFound, "DorvaRex.SetTriggerOnRead", path);
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Driver, msg);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Drivers, msg);
                     return result;
                 }
 
@@ -142,7 +142,7 @@ namespace DriverEditor.Util
                 if (enable == isTriggerRead && temp.ToUpper() == tag.ToUpper())
                 {
                     msg = string.Format(StringTable.TordaLin_ValueAlreadyDefined, "DorvaRex.SetTriggerOnRead", "Trigger", path);
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Driver, msg);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Drivers, msg);
                     return result;
                 }
 
@@ -160,7 +160,7 @@ namespace DriverEditor.Util
                     driverDocument.TriggerRead = string.Empty;
 
                     msg = string.Format(StringTable.TordaLin_SetReadWritePropertyToFalse, "Trigger", "Tag", "DorvaRex.SetTriggerOnRead", "string.Empty");
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.Driver, msg);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.Drivers, msg);
                 }
 
                 // Saving comes before the event, so listeners only hear about a change that has
@@ -173,7 +173,7 @@ namespace DriverEditor.Util
                 UpdateReadWriteEvent?.Invoke(deviceName, type, true, enable, true, tag);
 
                 msg = string.Format(StringTable.TordaLin_SetReadWrite_Debug, "DorvaRex.SetTriggerOnRead", "Trigger", path);
-                RuntimeLogger.Log(LogLevel.MessageSeverity.Info, RuntimeSource.Driver, msg);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Info, RuntimeSource.Drivers, msg);
 
                 // Success is set only after the save and the event. An exception from either
                 // leaves the result false.
@@ -182,7 +182,7 @@ namespace DriverEditor.Util
             catch (Exception ex)
             {
                 msg = string.Format(StringTable.TordaLin_Exception, "DorvaRex.SetTriggerOnRead", ex.Message);
-                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Driver, msg);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Drivers, msg);
             }
 
             return result;

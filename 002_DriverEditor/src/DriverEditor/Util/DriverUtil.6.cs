@@ -35,7 +35,7 @@ namespace DriverEditor.Util
                 if (string.IsNullOrEmpty(docName))
                 {
                     log = String.Format(StringTable.TordaLin_InvalidParameter, "DorvaRex.SetRefreshTimeOnRead");
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, log);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.EditorGeneral, log);
                     return ErrorState;
                 }
 
@@ -48,19 +48,19 @@ namespace DriverEditor.Util
                 {
                     case Kernel.Helpers.ServerType.OpcHdaClient:
                         log = String.Format(StringTable.TordaLin_SetReadWrite_InvalidProperty, "DorvaRex.SetRefreshTimeOnRead", "RefreshTime", "OPC HDA Client");
-                        RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, log);
+                        RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.EditorGeneral, log);
                         return ErrorState;
 
                     case Kernel.Helpers.ServerType.OpcDaClient:
                         log = String.Format(StringTable.TordaLin_SetReadWrite_InvalidProperty, "DorvaRex.SetRefreshTimeOnRead", "RefreshTime", "OPC DA Client");
-                        RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, log);
+                        RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.EditorGeneral, log);
                         return ErrorState;
 
                     // Refresh-on-read is rejected for OPC HDA, DA and UA clients, for the database
                     // client, and for any unrecognised server type; only MQTT can go further.
                     case Kernel.Helpers.ServerType.OpcUaClient:
                         log = String.Format(StringTable.TordaLin_SetReadWrite_InvalidProperty, "DorvaRex.SetRefreshTimeOnRead", "RefreshTime", "OPC UA Client");
-                        RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, log);
+                        RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.EditorGeneral, log);
                         return ErrorState;
 
                     case Kernel.Helpers.ServerType.MQTT:
@@ -71,7 +71,7 @@ namespace DriverEditor.Util
                         if (string.IsNullOrEmpty(driverType))
                         {
                             log = String.Format(StringTable.TordaLin_No_Type, "DorvaRex.SetRefreshTimeOnRead", type);
-                            RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, log);
+                            RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.EditorGeneral, log);
                             return ErrorState;
                         }
 
@@ -80,7 +80,7 @@ namespace DriverEditor.Util
                         if (driverType == "Mqtt")
                         {
                             log = String.Format(StringTable.TordaLin_SetReadWrite_InvalidProperty, "DorvaRex.SetRefreshTimeOnRead", "RefreshTime", "Mqtt");
-                            RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, log);
+                            RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.EditorGeneral, log);
                             return ErrorState;
                         }
 
@@ -89,12 +89,12 @@ namespace DriverEditor.Util
 
                     case Kernel.Helpers.ServerType.OpcDatabaseClient:
                         log = String.Format(StringTable.TordaLin_SetReadWrite_InvalidProperty, "DorvaRex.SetRefreshTimeOnRead", "RefreshTime", "Database");
-                        RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, log);
+                        RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.EditorGeneral, log);
                         return ErrorState;
 
                     default:
                         log = String.Format(StringTable.TordaLin_InvalidParameter, "DorvaRex.SetRefreshTimeOnRead");
-                        RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, log);
+                        RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.EditorGeneral, log);
                         return ErrorState;
                 }
 
@@ -116,7 +116,7 @@ namespace DriverEditor.Util
                     if (refrTmvalue == time && isValueRead == enable)
                     {
                         log = String.Format(StringTable.TordaLin_ValueAlreadyDefined, "DorvaRex.SetRefreshTimeOnRead", "RefreshTime", driverPath);
-                        RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, log);
+                        RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.EditorGeneral, log);
                         return ErrorState;
                     }
 
@@ -130,7 +130,7 @@ namespace DriverEditor.Util
                         // 500) still saves.
                         driver.RefreshTime = 1000;
                         log = String.Format(StringTable.TordaLin_SetReadWritePropertyToFalse, "RefreshTime", "Time", "DorvaRex.SetRefreshTimeOnRead", "1000");
-                        RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.System, log);
+                        RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.EditorGeneral, log);
                     }
                     else
                     {
@@ -143,7 +143,7 @@ namespace DriverEditor.Util
                     UpdateReadWriteEvent?.Invoke(nameDriver, type, true, enable, true, time.ToString());
 
                     log = String.Format(StringTable.TordaLin_SetReadWrite_Debug, "DorvaRex.SetRefreshTimeOnRead", "RefreshTime", driverPath);
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Debug, RuntimeSource.System, log);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Debug, RuntimeSource.EditorGeneral, log);
 
                     ErrorState = true;
                     return ErrorState;
@@ -151,14 +151,14 @@ namespace DriverEditor.Util
                 else
                 {
                     log = string.Format(StringTable.TordaLin_DocumentNotFound, "DorvaRex.SetRefreshTimeOnRead", driverPath);
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, log);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.EditorGeneral, log);
                     return ErrorState;
                 }
             }
             catch (Exception ex)
             {
                 log = String.Format(StringTable.TordaLin_Exception, "DorvaRex.SetRefreshTimeOnRead", ex.Message);
-                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, log);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.EditorGeneral, log);
             }
 
             return ErrorState;

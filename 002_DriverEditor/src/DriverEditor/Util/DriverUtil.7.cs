@@ -31,7 +31,7 @@ namespace DriverEditor.Util
                 if (string.IsNullOrEmpty(docName))
                 {
                     strDebugInfo = string.Format(StringTable.TordaLin_InvalidParameter, "DorvaRex.SetTagChangedOnWrite");
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Driver, strDebugInfo);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.DriversPlugin, strDebugInfo);
                     return bRet;
                 }
 
@@ -49,28 +49,28 @@ namespace DriverEditor.Util
                     case ServerType.Database:
                         strDebugInfo = string.Format(StringTable.TordaLin_SetReadWrite_InvalidProperty,
                             "DorvaRex.SetTagChangedOnWrite", "TagChanged", "Database");
-                        RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Driver, strDebugInfo);
+                        RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.DriversPlugin, strDebugInfo);
                         return false;
                     case ServerType.OPCHDAClient:
                         strDebugInfo = string.Format(StringTable.TordaLin_SetReadWrite_InvalidProperty,
                             "DorvaRex.SetTagChangedOnWrite", "TagChanged", "OPC HDA Client");
-                        RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Driver, strDebugInfo);
+                        RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.DriversPlugin, strDebugInfo);
                         return false;
                     case ServerType.OPCUAClient:
                         strDebugInfo = string.Format(StringTable.TordaLin_SetReadWrite_InvalidProperty,
                             "DorvaRex.SetTagChangedOnWrite", "TagChanged", "OPC UA Client");
-                        RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Driver, strDebugInfo);
+                        RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.DriversPlugin, strDebugInfo);
                         return false;
-                    case ServerType.OpcDA:
+                    case ServerType.OPCDAClient:
                         strDebugInfo = string.Format(StringTable.TordaLin_SetReadWrite_InvalidProperty,
                             "DorvaRex.SetTagChangedOnWrite", "TagChanged", "OPC DA Client");
-                        RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Driver, strDebugInfo);
+                        RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.DriversPlugin, strDebugInfo);
                         return false;
                     case ServerType.Driver:
                         break;
                     default:
                         strDebugInfo = string.Format(StringTable.TordaLin_InvalidParameter, "DorvaRex.SetTagChangedOnWrite");
-                        RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Driver, strDebugInfo);
+                        RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.DriversPlugin, strDebugInfo);
                         return false;
                 }
 
@@ -79,7 +79,7 @@ namespace DriverEditor.Util
                 if (string.IsNullOrEmpty(strClient))
                 {
                     strDebugInfo = string.Format(StringTable.TordaLin_No_Type, "DorvaRex.SetTagChangedOnWrite", type);
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Driver, strDebugInfo);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.DriversPlugin, strDebugInfo);
                     return bRet;
                 }
 
@@ -89,7 +89,7 @@ namespace DriverEditor.Util
                 {
                     strDebugInfo = string.Format(StringTable.TordaLin_SetReadWrite_InvalidProperty,
                         "DorvaRex.SetTagChangedOnWrite", "TagChanged", strClient);
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Driver, strDebugInfo);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.DriversPlugin, strDebugInfo);
                     return bRet;
                 }
 
@@ -103,7 +103,7 @@ namespace DriverEditor.Util
                 if (doc == null)
                 {
                     strDebugInfo = string.Format(StringTable.TordaLin_DocumentNotFound, "DorvaRex.SetTagChangedOnWrite", strUpdateReadWrite);
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Driver, strDebugInfo);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.DriversPlugin, strDebugInfo);
                     return bRet;
                 }
 
@@ -115,7 +115,7 @@ namespace DriverEditor.Util
                 {
                     strDebugInfo = string.Format(StringTable.TordaLin_ValueAlreadyDefined, "DorvaRex.SetTagChangedOnWrite",
                         "TagChanged", strUpdateReadWrite);
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Driver, strDebugInfo);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.DriversPlugin, strDebugInfo);
                     return bRet;
                 }
 
@@ -137,14 +137,14 @@ namespace DriverEditor.Util
 
                 strDebugInfo = string.Format(StringTable.TordaLin_SetReadWrite_Debug, "DorvaRex.SetTagChangedOnWrite",
                     "TagChanged", strUpdateReadWrite);
-                RuntimeLogger.Log(LogLevel.MessageSeverity.Debug, RuntimeSource.Driver, strDebugInfo);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Debug, RuntimeSource.DriversPlugin, strDebugInfo);
 
                 bRet = true;
             }
             catch (Exception ex)
             {
                 strDebugInfo = string.Format(StringTable.TordaLin_Exception, "DorvaRex.SetTagChangedOnWrite", ex.Message);
-                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Driver, strDebugInfo);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.DriversPlugin, strDebugInfo);
             }
 
             return bRet;

@@ -501,7 +501,7 @@ namespace DriverEditor.Util
 			catch (Exception exception)
 			{
 				string arg = string.Format(StringTable.OpenTagIntegration_Exception, exception.Message);
-				RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.OPCUA_Client, arg);
+				RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.OpcUA, arg);
 				result = -1;
 			}
 

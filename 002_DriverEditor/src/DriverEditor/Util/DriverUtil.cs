@@ -315,7 +315,7 @@ namespace DriverEditor.Util
                 if (string.IsNullOrEmpty(driverName) || tagsData == null || tagsData.Count == 0)
                 {
                     strMsg = string.Format(StringTable.TordaLin_InvalidParameter, "DorvaRex.AppendTags");
-                    RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Driver, strMsg);
+                    RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.SystemVariable, strMsg);
                     return false;
                 }
                 // Separators are normalised before the path and document lookups, so either
@@ -334,7 +334,7 @@ namespace DriverEditor.Util
                         if(string.IsNullOrEmpty(newType))
                         {
                             strMsg = string.Format(StringTable.TordaLin_No_Type, "DorvaRex.AppendTags", type);
-                            RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Driver, strMsg);
+                            RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.SystemVariable, strMsg);
                             return false;
                         }
 
@@ -352,7 +352,7 @@ namespace DriverEditor.Util
                         if (document == null)
                         {
                             strMsg = string.Format(StringTable.TordaLin_DocumentNotFound, "DorvaRex.AppendTags", driverPath);
-                            RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Driver, strMsg);
+                            RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.SystemVariable, strMsg);
                             return false;
                         }
                         string group = ResolveDocumentPath(document);
@@ -366,7 +366,7 @@ namespace DriverEditor.Util
                             if (tag == null || TagManager.IsDummyTag((ITypeString)tag))
                             {
                                 strMsg = string.Format(StringTable.TordaLin_AppendTags_NoTag, TagPath, driverName);
-                                RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.Driver, strMsg);
+                                RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.SystemVariable, strMsg);
                                 
                                 continue;
                             }
@@ -382,7 +382,7 @@ namespace DriverEditor.Util
                                 if(!(overwrite && server.ToUpper() == stype.ToString().ToUpper()))
                                 {
                                     strMsg = string.Format(StringTable.TordaLin_AppendTags_TagInUse, TagPath, driverName);
-                                    RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.Driver, strMsg);
+                                    RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.SystemVariable, strMsg);
                                     continue;
                                 }
                             }
@@ -391,7 +391,7 @@ namespace DriverEditor.Util
                             if(commProperties == null)
                             {
                                 strMsg = string.Format(StringTable.TordaLin_AppendTags_NullCommProperties, TagPath, driverName);
-                                RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.Driver, strMsg);
+                                RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.SystemVariable, strMsg);
                                 continue;
                             }
                             // Copies the caller's dictionary with a case-insensitive comparer so
@@ -452,32 +452,32 @@ namespace DriverEditor.Util
                                 parent.Save();
                             }
                             strMsg = string.Format(StringTable.TordaLin_AppendTags_Debug, driverPath);
-                            RuntimeLogger.Log(MessageSeverity.Debug, RuntimeSource.Driver, strMsg);
+                            RuntimeLogger.Log(MessageSeverity.Debug, RuntimeSource.SystemVariable, strMsg);
 
                             return true;
                         }
                         else
                         {
                             strMsg = string.Format(StringTable.TordaLin_AppendTags_NoTagsAdded, driverPath);
-                            RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Driver, strMsg);
+                            RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.SystemVariable, strMsg);
                             return false;
                         }
                     // OPC HDA Client does not support appending tags. This is reported as an error
                     // rather than as an invalid parameter.
                     case ServerType.OPCHDAClient:
                         strMsg = string.Format(StringTable.TordaLin_AppendTags_InvalidFunctionality, "OPC HDA Client");
-                        RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Driver, strMsg);
+                        RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.SystemVariable, strMsg);
                         return false;
                     default:
                         strMsg = string.Format(StringTable.TordaLin_InvalidParameter, "DorvaRex.AppendTags");
-                        RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Driver, strMsg);
+                        RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.SystemVariable, strMsg);
                         return false;
                 }
             }
             catch (Exception ex)
             {
                 strMsg = string.Format(StringTable.TordaLin_Exception, "DorvaRex.AppendTags", ex.Message);
-                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Driver, strMsg);
+                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.SystemVariable, strMsg);
                 return false;
             }
         }
@@ -499,7 +499,7 @@ namespace DriverEditor.Util
                 if (string.IsNullOrEmpty(docName))
                 {
                     strMsg = string.Format(StringTable.TordaLin_InvalidParameter, "DorvaRex.GetDriverTagsList");
-                    RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Driver, strMsg);
+                    RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.SystemVariable, strMsg);
                     return tagNames;
                 }
 
@@ -518,7 +518,7 @@ namespace DriverEditor.Util
                         if (string.IsNullOrEmpty(newType))
                         {
                             string message = string.Format(StringTable.TordaLin_No_Type, "DorvaRex.GetDriverTagsList", type);
-                            RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Driver, message);
+                            RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.SystemVariable, message);
                             return tagNames;
                         }
                         type = newType;
@@ -529,14 +529,14 @@ namespace DriverEditor.Util
                         break;
                     case ServerType.OPCHDAClient:
                         strMsg = string.Format(StringTable.TordaLin_GetDriverTagList_InvalidFunctionality, "OPC HDA Client");
-                        RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Driver, strMsg);
+                        RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.SystemVariable, strMsg);
                         return tagNames;
                     case ServerType.OPCUAClient:
                         groupName = "OPC UA Client";
                         break;
                     default:
                         strMsg = string.Format(StringTable.TordaLin_InvalidParameter, "DorvaRex.GetDriverTagsList");
-                        RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Driver, strMsg);
+                        RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.SystemVariable, strMsg);
                         return tagNames;
                 }
 
@@ -545,7 +545,7 @@ namespace DriverEditor.Util
                 if (document == null)
                 {
                     strMsg = string.Format(StringTable.TordaLin_DocumentNotFound, "DorvaRex.GetDriverTagsList", driverPath);
-                    RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Driver, strMsg);
+                    RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.SystemVariable, strMsg);
                     return tagNames;
                 }
 
@@ -553,13 +553,13 @@ namespace DriverEditor.Util
                 bool useComparer = stype == ServerType.JSONDriver;
                 var list = GetEngineTagNames(GetRelativeDocumentPath(document), stype.ToString(), groupName, useComparer);
                 strMsg = string.Format(StringTable.TordaLin_GetDriverTagList_Debug, driverPath);
-                RuntimeLogger.Log(MessageSeverity.Debug, RuntimeSource.Driver, strMsg);
+                RuntimeLogger.Log(MessageSeverity.Debug, RuntimeSource.SystemVariable, strMsg);
                 return list;
             }
             catch (Exception ex)
             {
                 strMsg = string.Format(StringTable.TordaLin_Exception, "DorvaRex.GetDriverTagsList", ex.Message);
-                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.Driver, strMsg);
+                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.SystemVariable, strMsg);
                 return tagNames;
             }
         }

@@ -35,7 +35,7 @@ namespace DriverEditor.Util
                 if (string.IsNullOrEmpty(docName))
                 {
                     message = string.Format(StringTable.TordaLin_InvalidParameter, "DorvaRex.SetTriggerOnWrite");
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Info, Kernel.Messages.RuntimeSource.Driver, message);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Normal, Kernel.Messages.RuntimeSource.DriverUtilities, message);
                     return false;
                 }
 
@@ -51,19 +51,19 @@ namespace DriverEditor.Util
                 {
                     case ServerType.OpcHdaClient:
                         message = string.Format(StringTable.TordaLin_SetReadWrite_InvalidProperty, "DorvaRex.SetTriggerOnWrite", "Trigger", "OPC HDA Client");
-                        RuntimeLogger.Log(LogLevel.MessageSeverity.Info, Kernel.Messages.RuntimeSource.Driver, message);
+                        RuntimeLogger.Log(LogLevel.MessageSeverity.Normal, Kernel.Messages.RuntimeSource.DriverUtilities, message);
                         return false;
                     case ServerType.OpcDaClient:
                         message = string.Format(StringTable.TordaLin_SetReadWrite_InvalidProperty, "DorvaRex.SetTriggerOnWrite", "Trigger", "OPC DA Client");
-                        RuntimeLogger.Log(LogLevel.MessageSeverity.Info, Kernel.Messages.RuntimeSource.Driver, message);
+                        RuntimeLogger.Log(LogLevel.MessageSeverity.Normal, Kernel.Messages.RuntimeSource.DriverUtilities, message);
                         return false;
                     case ServerType.OpcUaClient:
                         message = string.Format(StringTable.TordaLin_SetReadWrite_InvalidProperty, "DorvaRex.SetTriggerOnWrite", "Trigger", "OPC UA Client");
-                        RuntimeLogger.Log(LogLevel.MessageSeverity.Info, Kernel.Messages.RuntimeSource.Driver, message);
+                        RuntimeLogger.Log(LogLevel.MessageSeverity.Normal, Kernel.Messages.RuntimeSource.DriverUtilities, message);
                         return false;
                     case ServerType.Database:
                         message = string.Format(StringTable.TordaLin_SetReadWrite_InvalidProperty, "DorvaRex.SetTriggerOnWrite", "Trigger", "Database");
-                        RuntimeLogger.Log(LogLevel.MessageSeverity.Info, Kernel.Messages.RuntimeSource.Driver, message);
+                        RuntimeLogger.Log(LogLevel.MessageSeverity.Normal, Kernel.Messages.RuntimeSource.DriverUtilities, message);
                         return false;
                     case ServerType.Driver:
                         // The display name decides both whether the driver may use a write trigger
@@ -73,7 +73,7 @@ namespace DriverEditor.Util
                         if (string.IsNullOrEmpty(objType))
                         {
                             message = string.Format(StringTable.TordaLin_No_Type, "DorvaRex.SetTriggerOnWrite", type);
-                            RuntimeLogger.Log(LogLevel.MessageSeverity.Info, Kernel.Messages.RuntimeSource.Driver, message);
+                            RuntimeLogger.Log(LogLevel.MessageSeverity.Normal, Kernel.Messages.RuntimeSource.DriverUtilities, message);
                             return false;
                         }
 
@@ -89,7 +89,7 @@ namespace DriverEditor.Util
                         if (isWrite)
                         {
                             message = string.Format(StringTable.TordaLin_SetReadWrite_InvalidProperty, "DorvaRex.SetTriggerOnWrite", "Trigger", objType);
-                            RuntimeLogger.Log(LogLevel.MessageSeverity.Info, Kernel.Messages.RuntimeSource.Driver, message);
+                            RuntimeLogger.Log(LogLevel.MessageSeverity.Normal, Kernel.Messages.RuntimeSource.DriverUtilities, message);
                             return false;
                         }
 
@@ -99,7 +99,7 @@ namespace DriverEditor.Util
                         break;
                     default:
                         message = string.Format(StringTable.TordaLin_InvalidParameter, "DorvaRex.SetTriggerOnWrite");
-                        RuntimeLogger.Log(LogLevel.MessageSeverity.Info, Kernel.Messages.RuntimeSource.Driver, message);
+                        RuntimeLogger.Log(LogLevel.MessageSeverity.Normal, Kernel.Messages.RuntimeSource.DriverUtilities, message);
                         return false;
                 }
 
@@ -111,7 +111,7 @@ namespace DriverEditor.Util
                 if (document == null)
                 {
                     message = string.Format(StringTable.TordaLin_DocumentNotFound, "DorvaRex.SetTriggerOnWrite", path);
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Info, Kernel.Messages.RuntimeSource.Driver, message);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Normal, Kernel.Messages.RuntimeSource.DriverUtilities, message);
                     return false;
                 }
 
@@ -129,7 +129,7 @@ namespace DriverEditor.Util
                 if (enable == isTriggerWrite && triggerWrite.ToUpper() == tag.ToUpper())
                 {
                     message = string.Format(StringTable.TordaLin_ValueAlreadyDefined, "DorvaRex.SetTriggerOnWrite", "Trigger", path);
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Info, Kernel.Messages.RuntimeSource.Driver, message);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Normal, Kernel.Messages.RuntimeSource.DriverUtilities, message);
                     return false;
                 }
 
@@ -147,7 +147,7 @@ namespace DriverEditor.Util
                     tag = triggerWrite;
                     document.TriggerWrite = string.Empty;
                     message = string.Format(StringTable.TordaLin_SetReadWritePropertyToFalse, "Trigger", "Tag", "DorvaRex.SetTriggerOnWrite", "string.Empty");
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.CriticalError, Kernel.Messages.RuntimeSource.Driver, message);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.MemoryError, Kernel.Messages.RuntimeSource.DriverUtilities, message);
                 }
 
                 // The document is saved before listeners are notified, so handlers of the event
@@ -161,7 +161,7 @@ namespace DriverEditor.Util
                 UpdateReadWriteEvent?.Invoke(fileName, type, false, enable, true, tag);
 
                 message = string.Format(StringTable.TordaLin_SetReadWrite_Debug, "DorvaRex.SetTriggerOnWrite", "Trigger", path);
-                RuntimeLogger.Log(LogLevel.MessageSeverity.Info, Kernel.Messages.RuntimeSource.Driver, message);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.SystemMessages, Kernel.Messages.RuntimeSource.DriverUtilities, message);
 
                 return true;
             }
@@ -170,7 +170,7 @@ namespace DriverEditor.Util
                 // Any exception is logged with its message and reported as false; the caller gets
                 // no exception.
                 message = string.Format(StringTable.TordaLin_Exception, "DorvaRex.SetTriggerOnWrite", error.Message);
-                RuntimeLogger.Log(LogLevel.MessageSeverity.Info, Kernel.Messages.RuntimeSource.Driver, message);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Normal, Kernel.Messages.RuntimeSource.DriverUtilities, message);
                 return false;
             }
         }

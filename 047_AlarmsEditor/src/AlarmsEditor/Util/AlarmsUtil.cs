@@ -287,7 +287,7 @@ namespace AlarmsEditor.Util
                         File.Delete(docPath);
 
                     es = string.Format(StringTable.SVAlarms_Delete_Debug, alarmName);
-                    RuntimeLogger.Log(LogLevel.Info, RuntimeSource.Tags, es);
+                    RuntimeLogger.Log(LogLevel.Information, RuntimeSource.Tags, es);
                     res = true;
                 }
                 else
@@ -417,7 +417,7 @@ namespace AlarmsEditor.Util
                                     break;
                                 case 1:
                                     if (isNumeric) alarmTypeAdd = AlarmFields.Lo;
-                                    else if (isBool) alarmTypeAdd = AlarmFields.False;
+                                    else if (isBool) alarmTypeAdd = AlarmFields.BooleanAlarmFalse;
                                     break;
                                 case 2:
                                     if (isNumeric) alarmTypeAdd = AlarmFields.Hi;
@@ -575,7 +575,7 @@ namespace AlarmsEditor.Util
                             info.Add(alarm.Fields.IsChecked(AlarmFields.Freeze).ToString());
                             info.Add(alarm.Fields.IsChecked(AlarmFields.WatchDog).ToString());
                             info.Add(alarm.Fields.IsChecked(AlarmFields.BooleanAlarm).ToString());
-                            info.Add(alarm.Fields.IsChecked(AlarmFields.False).ToString());
+                            info.Add(alarm.Fields.IsChecked(AlarmFields.BooleanAlarmFalse).ToString());
                             break;
                         }
                     }
@@ -818,7 +818,7 @@ namespace AlarmsEditor.Util
                         info.Add(alarm.Fields.IsChecked(AlarmFields.Freeze).ToString());
                         info.Add(alarm.Fields.IsChecked(AlarmFields.WatchDog).ToString());
                         info.Add(alarm.Fields.IsChecked(AlarmFields.BooleanAlarm).ToString());
-                        info.Add(alarm.Fields.IsChecked(AlarmFields.False).ToString());
+                        info.Add(alarm.Fields.IsChecked(AlarmFields.BooleanAlarmFalse).ToString());
                     }
                 return info;
             }
@@ -1246,7 +1246,7 @@ namespace AlarmsEditor.Util
                                 if (booleanTag.BooleanAlarmFalse.IsEnabled.ValueBool)
                                 {
                                     vls.Add(1);
-                                    f |= AlarmFields.False;
+                                    f |= AlarmFields.BooleanAlarmFalse;
                                 }
                             }
                         }

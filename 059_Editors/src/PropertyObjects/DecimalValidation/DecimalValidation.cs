@@ -62,12 +62,12 @@ namespace Editors.PropertyObjects.DecimalValidation
                     if (number < 0)
                     {
                         errorString = ConfigSuite.Internationalization.StringTable.DecimalValidation_Error;
-                        Kernel.Helpers.Logger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Info, errorString);
+                        Kernel.Helpers.Logger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.INFORMATION, errorString);
                     }
                     else if (number > 8)
                     {
                         errorString = ConfigSuite.Internationalization.StringTable.DecimalValidation_Error;
-                        Kernel.Helpers.Logger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Info, errorString);
+                        Kernel.Helpers.Logger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.INFORMATION, errorString);
                     }
                     else
                     {
@@ -79,7 +79,7 @@ namespace Editors.PropertyObjects.DecimalValidation
                 else
                 {
                     errorString = ConfigSuite.Internationalization.StringTable.DecimalValidation_ErrorString;
-                    Kernel.Helpers.Logger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Info, errorString);
+                    Kernel.Helpers.Logger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.INFORMATION, errorString);
                 }
 
                 // Only valid input reaches the project settings. On invalid input the saved

@@ -396,7 +396,7 @@ namespace HistoryEditor.Utils
                 if (string.IsNullOrEmpty(historyName))
                 {
                     string logerrorArgs = string.Format(StringTable.ValleTor_InvalidParameter, "ValleTor.GetHistoryTagsList");
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, logerrorArgs);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Editor, logerrorArgs);
                     return tagNames;
                 }
 
@@ -404,7 +404,7 @@ namespace HistoryEditor.Utils
                 if (historyDoc == null)
                 {
                     string logerrorArgs = string.Format(StringTable.ValleTor_DocumentNotFound, "ValleTor.GetHistoryTagsList", historyName);
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, logerrorArgs);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Editor, logerrorArgs);
                     return tagNames;
                 }
 
@@ -419,7 +419,7 @@ namespace HistoryEditor.Utils
             catch (Exception e)
             {
                 string logArgs = string.Format(StringTable.ValleTor_Exception, "ValleTor.GetHistoryTagsList", e.Message);
-                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, logArgs);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Editor, logArgs);
                 return new List<string>();
             }
         }
@@ -437,7 +437,7 @@ namespace HistoryEditor.Utils
                 if (string.IsNullOrEmpty(historyName))
                 {
                     string logerrorArgs = string.Format(StringTable.ValleTor_InvalidParameter, "ValleTor.GetHistoryHeader");
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, logerrorArgs);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Editor, logerrorArgs);
                     return new List<string>();
                 }
 
@@ -445,7 +445,7 @@ namespace HistoryEditor.Utils
                 if (historyDoc == null)
                 {
                     string logerrorArgs = string.Format(StringTable.ValleTor_DocumentNotFound, "ValleTor.GetHistoryHeader", historyName);
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, logerrorArgs);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Editor, logerrorArgs);
                     return new List<string>();
                 }
 
@@ -495,7 +495,7 @@ namespace HistoryEditor.Utils
             catch (Exception e)
             {
                 string logArgs = string.Format(StringTable.ValleTor_Exception, "ValleTor.GetHistoryHeader", e.Message);
-                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, logArgs);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Editor, logArgs);
                 return new List<string>();
             }
         }
@@ -513,7 +513,7 @@ namespace HistoryEditor.Utils
                 if (!IsValidHistoryName(historyName))
                 {
                     string logerrorArgs = string.Format(StringTable.ValleTor_Create_Error, "history name");
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, logerrorArgs);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Editor, logerrorArgs);
                     return false;
                 }
 
@@ -522,7 +522,7 @@ namespace HistoryEditor.Utils
                 if (connectionItem.Any(c => Constants.InvalidFolderChars.Contains(c)))
                 {
                     string logerrorArgs = string.Format(StringTable.ValleTor_Create_Error, "connection item");
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, logerrorArgs);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Editor, logerrorArgs);
                     return false;
                 }
 
@@ -532,7 +532,7 @@ namespace HistoryEditor.Utils
                 if (tags.Any(t => t.Replace("[", "").Replace("]", "").Replace(".", "").Any(d => !TagManager.IsValidTagChar(d))))
                 {
                     string logerrorArgs = string.Format(StringTable.ValleTor_Create_Error, "tag name");
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, logerrorArgs);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Editor, logerrorArgs);
                     return false;
                 }
 
@@ -541,7 +541,7 @@ namespace HistoryEditor.Utils
                 if (historyDocument != null)
                 {
                     string logerrorArgs = string.Format(StringTable.ValleTor_Create_DocumentExits, historyName);
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, logerrorArgs);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Editor, logerrorArgs);
                     return false;
                 }
 
@@ -589,14 +589,14 @@ namespace HistoryEditor.Utils
                 UpdateHistoryRuntimeEvent?.Invoke(historyName);
 
                 string logMsg = string.Format(StringTable.ValleTor_Create_Debug, historyName);
-                RuntimeLogger.Log(LogLevel.MessageSeverity.Debug, RuntimeSource.System, logMsg);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Debug, RuntimeSource.Editor, logMsg);
 
                 return true;
             }
             catch (Exception e)
             {
                 string logArgs = string.Format(StringTable.ValleTor_Exception, "ValleTor.Create", e.Message);
-                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, logArgs);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Editor, logArgs);
                 return false;
             }
         }
@@ -646,7 +646,7 @@ namespace HistoryEditor.Utils
                 if (string.IsNullOrEmpty(historyName))
                 {
                     string logerrorArgs = string.Format(StringTable.ValleTor_InvalidParameter, "ValleTor.Delete");
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, logerrorArgs);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Editor, logerrorArgs);
                     return false;
                 }
 
@@ -654,7 +654,7 @@ namespace HistoryEditor.Utils
                 if (historyDoc == null)
                 {
                     string logerrorArgs = string.Format(StringTable.ValleTor_DocumentNotFound, "ValleTor.Delete", historyName);
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, logerrorArgs);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Editor, logerrorArgs);
                     return false;
                 }
                 List<string> tags = new List<string>();
@@ -670,13 +670,13 @@ namespace HistoryEditor.Utils
                     File.Delete(historyDoc.Path);
 
                 string logArgs = string.Format(StringTable.ValleTor_Delete_Debug, historyName);
-                RuntimeLogger.Log(LogLevel.MessageSeverity.Debug, RuntimeSource.System, logArgs);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Debug, RuntimeSource.Editor, logArgs);
                 return true;
             }
             catch (Exception e)
             {
                 string logArgs = string.Format(StringTable.ValleTor_Exception, "ValleTor.Delete", e.Message);
-                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, logArgs);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Editor, logArgs);
                 success = false;
             }
 
@@ -698,7 +698,7 @@ namespace HistoryEditor.Utils
                 if (tags == null || tags.Count == 0 || string.IsNullOrEmpty(historyName))
                 {
                     string logerrorArgs = string.Format(StringTable.ValleTor_InvalidParameter, "ValleTor.AppendTags");
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, logerrorArgs);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Editor, logerrorArgs);
                     return false;
                 }
 
@@ -707,7 +707,7 @@ namespace HistoryEditor.Utils
                 if (tags.Count == 1 && tags.First() == "")
                 {
                     string logerrorArgs = string.Format(StringTable.ValleTor_InvalidParameter, "ValleTor.AppendTags");
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, logerrorArgs);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Editor, logerrorArgs);
                     return false;
                 }
 
@@ -715,7 +715,7 @@ namespace HistoryEditor.Utils
                 if (hisDoc == null)
                 {
                     string logerrorArgs = string.Format(StringTable.ValleTor_DocumentNotFound, "ValleTor.AppendTags", historyName);
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, logerrorArgs);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Editor, logerrorArgs);
                     return false;
                 }
 
@@ -736,7 +736,7 @@ namespace HistoryEditor.Utils
                                 if (! String.IsNullOrEmpty(tag) && docToCompare.Items.FirstOrDefault(h => h.TagName.ToUpper() == tag.ToUpper()) != null)
                                 {
                                     string logMessage = string.Format(StringTable.ValleTor_AppendTags_AlreadyConfiguredAnotherDoc, tag, historyName, histDocName);
-                                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, logMessage);
+                                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Editor, logMessage);
                                     alreadyConfiguredTags.Add(tag);
                                 }
                         }
@@ -754,7 +754,7 @@ namespace HistoryEditor.Utils
                         if (hisDoc.Items.FirstOrDefault(h => h.TagName.ToUpper() == item.ToUpper()) != null)
                         {
                             string logMessage = string.Format(StringTable.ValleTor_AppendTags_AlreadyConfigured, item, historyName);
-                            RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, logMessage);
+                            RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Editor, logMessage);
                             continue;
                         }
 
@@ -764,7 +764,7 @@ namespace HistoryEditor.Utils
                         if (runtimeItem is null || TagManager.IsDummyTag(runtimeItem))
                         {
                             string logMessage = string.Format(StringTable.ValleTor_AppendTags_TagNotExist, item, historyName);
-                            RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, logMessage);
+                            RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Editor, logMessage);
                             continue;
                         }
 
@@ -779,7 +779,7 @@ namespace HistoryEditor.Utils
                         isDocModified = true;
 
                         string logMsg = string.Format(StringTable.ValleTor_AppendTags_Debug, item, historyName);
-                        RuntimeLogger.Log(LogLevel.MessageSeverity.Debug, RuntimeSource.System, logMsg);
+                        RuntimeLogger.Log(LogLevel.MessageSeverity.Debug, RuntimeSource.Editor, logMsg);
                     }
                 }
 
@@ -801,7 +801,7 @@ namespace HistoryEditor.Utils
             catch (Exception e)
             {
                 string logArgs = string.Format(StringTable.ValleTor_Exception, "ValleTor.AppendTags", e.Message);
-                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, logArgs);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Editor, logArgs);
                 return false;
             }
         }
@@ -817,7 +817,7 @@ namespace HistoryEditor.Utils
                 if (tags == null || tags.Count == 0 || string.IsNullOrEmpty(historyName))
                 {
                     string logerrorArgs = string.Format(StringTable.ValleTor_InvalidParameter, "ValleTor.RemoveTags");
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, logerrorArgs);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Editor, logerrorArgs);
                     return false;
                 }
 
@@ -825,7 +825,7 @@ namespace HistoryEditor.Utils
                 if (hisDoc == null)
                 {
                     string logerrorArgs = string.Format(StringTable.ValleTor_DocumentNotFound, "ValleTor.RemoveTags", historyName);
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, logerrorArgs);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Editor, logerrorArgs);
                     return false;
                 }
 
@@ -841,12 +841,12 @@ namespace HistoryEditor.Utils
                             removedTags.Add(tag);
 
                             string logMsg = string.Format(StringTable.ValleTor_RemoveTags_Debug, tag, historyName);
-                            RuntimeLogger.Log(LogLevel.MessageSeverity.Debug, RuntimeSource.System, logMsg);
+                            RuntimeLogger.Log(LogLevel.MessageSeverity.Debug, RuntimeSource.Editor, logMsg);
                         }
                         else
                         {
                             string logMessage = string.Format(StringTable.ValleTor_RemoveTags_NotConfigured, tag, historyName);
-                            RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, logMessage);
+                            RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Editor, logMessage);
                         }
                     }
                 }
@@ -865,7 +865,7 @@ namespace HistoryEditor.Utils
             catch (Exception e)
             {
                 string logArgs = string.Format(StringTable.ValleTor_Exception, "ValleTor.RemoveTags", e.Message);
-                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, logArgs);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Editor, logArgs);
                 return false;
             }
         }
@@ -915,7 +915,7 @@ namespace HistoryEditor.Utils
             catch (Exception e)
             {
                 string logArgs = string.Format(StringTable.ValleTor_Exception, "ValleTor.UpdateTagsDeadband", e.Message);
-                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, logArgs);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Editor, logArgs);
                 return false;
             }
         }
@@ -932,7 +932,7 @@ namespace HistoryEditor.Utils
                 if (string.IsNullOrEmpty(historyName))
                 {
                     string logerrorArgs = string.Format(StringTable.ValleTor_InvalidParameter, "ValleTor.ChangeType");
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, logerrorArgs);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Editor, logerrorArgs);
                     return false;
                 }
 
@@ -941,7 +941,7 @@ namespace HistoryEditor.Utils
                 if (hisDoc == null)
                 {
                     string logerrorArgs = string.Format(StringTable.ValleTor_DocumentNotFound, "ValleTor.CjangeType", historyName);
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, logerrorArgs);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Editor, logerrorArgs);
                     return false;
                 }
 
@@ -996,7 +996,7 @@ namespace HistoryEditor.Utils
             catch (Exception e)
             {
                 string logArgs = string.Format(StringTable.ValleTor_Exception, "ValleTor.ChangeType", e.Message);
-                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, logArgs);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Editor, logArgs);
                 return false;
             }
         }
@@ -1013,7 +1013,7 @@ namespace HistoryEditor.Utils
                 if (string.IsNullOrEmpty(historyName))
                 {
                     string logerrorArgs = string.Format(StringTable.ValleTor_InvalidParameter, "ValleTor.ChangeSettings");
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, logerrorArgs);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Editor, logerrorArgs);
                     return false;
                 }
 
@@ -1021,7 +1021,7 @@ namespace HistoryEditor.Utils
                 if (hisDoc == null)
                 {
                     string logerrorArgs = string.Format(StringTable.ValleTor_DocumentNotFound, "ValleTor.ChangeSettings", historyName);
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, logerrorArgs);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Editor, logerrorArgs);
                     return false;
                 }
 
@@ -1071,7 +1071,7 @@ namespace HistoryEditor.Utils
             catch (Exception e)
             {
                 string logArgs = string.Format(StringTable.ValleTor_Exception, "ValleTor.ChangeSettings", e.Message);
-                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, logArgs);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Editor, logArgs);
                 return false;
             }
         }
@@ -1095,7 +1095,7 @@ namespace HistoryEditor.Utils
                 if (string.IsNullOrEmpty(historyName))
                 {
                     msg1 = string.Format(StringTable.ValleTor_InvalidParameter, "ValleTor.AddSaveMode");
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, msg1);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Editor, msg1);
                     return false;
                 }
 
@@ -1103,7 +1103,7 @@ namespace HistoryEditor.Utils
                 if (hisDoc == null)
                 {
                     msg1 = string.Format(StringTable.ValleTor_DocumentNotFound, "ValleTor.AddSaveMode", historyName);
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, msg1);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Editor, msg1);
                     return false;
                 }
 
@@ -1142,7 +1142,7 @@ namespace HistoryEditor.Utils
                                 {
                                     msg1 = string.Format(StringTable.ValleTor_InvalidParameter, "ValleTor.AddSaveMode");
                                     msg2 = string.Format(StringTable.ValleTor_Error_TagNotFound, param);
-                                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, msg1 + ". " + msg2);
+                                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Editor, msg1 + ". " + msg2);
                                     return false;
                                 }
 
@@ -1150,7 +1150,7 @@ namespace HistoryEditor.Utils
                                 {
                                     msg1 = string.Format(StringTable.ValleTor_InvalidParameter, "ValleTor.AddSaveMode");
                                     msg2 = string.Format(StringTable.ValleTor_Error_ITagNotFound, param);
-                                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, msg1 + ". " + msg2);
+                                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Editor, msg1 + ". " + msg2);
                                     return false;
                                 }
                             }
@@ -1173,7 +1173,7 @@ namespace HistoryEditor.Utils
                         {
                             msg1 = string.Format(StringTable.ValleTor_InvalidParameter, "ValleTor.AddSaveMode");
                             msg2 = string.Format(StringTable.ValleTor_Error_TagNotFound, param);
-                            RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, msg1 + ". " + msg2);
+                            RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Editor, msg1 + ". " + msg2);
                             return false;
                         }
 
@@ -1181,7 +1181,7 @@ namespace HistoryEditor.Utils
                         {
                             msg1 = string.Format(StringTable.ValleTor_InvalidParameter, "ValleTor.AddSaveMode");
                             msg2 = string.Format(StringTable.ValleTor_Error_ITagNotFound, param);
-                            RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, msg1 + ". " + msg2);
+                            RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Editor, msg1 + ". " + msg2);
                             return false;
                         }
 
@@ -1220,7 +1220,7 @@ namespace HistoryEditor.Utils
             catch (Exception e)
             {
                 string msg = string.Format(StringTable.ValleTor_Exception, "ValleTor.AddSaveMode", e.Message);
-                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, msg);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Editor, msg);
                 return false;
             }
         }
@@ -1240,7 +1240,7 @@ namespace HistoryEditor.Utils
                 if (string.IsNullOrEmpty(historyName))
                 {
                     err = string.Format(StringTable.ValleTor_InvalidParameter, "ValleTor.RemoveSaveMode");
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, err);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Editor, err);
                     return false;
                 }
 
@@ -1248,7 +1248,7 @@ namespace HistoryEditor.Utils
                 if (hisDoc == null)
                 {
                     logMsg = string.Format(StringTable.ValleTor_DocumentNotFound, "ValleTor.RemoveSaveMode", historyName);
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, logMsg);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Editor, logMsg);
                     return false;
                 }
 
@@ -1312,7 +1312,7 @@ namespace HistoryEditor.Utils
             catch (Exception e)
             {
                 logMsg = string.Format(StringTable.ValleTor_Exception, "ValleTor.RemoveSaveMode", e.Message);
-                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, logMsg);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Editor, logMsg);
                 return false;
             }
 
@@ -1332,7 +1332,7 @@ namespace HistoryEditor.Utils
                 if (string.IsNullOrEmpty(docName))
                 {
                     logArgs = string.Format(StringTable.ValleTor_InvalidParameter1, "docName", "ValleTor.ChangeTableType");
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, logArgs);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Editor, logArgs);
                     return false;
                 }
 
@@ -1340,14 +1340,14 @@ namespace HistoryEditor.Utils
                 if (doc == null)
                 {
                     logArgs = string.Format(StringTable.ValleTor_DocumentNotFound, "ValleTor.ChangeTableType", docName);
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, logArgs);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Editor, logArgs);
                     return false;
                 }
 
                 if (type != 0 && type != 1)
                 {
                     logArgs = string.Format(StringTable.ValleTor_InvalidParameter1, "tableType", "ValleTor.ChangeTableType");
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, logArgs);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Editor, logArgs);
                     return false;
                 }
 
@@ -1400,14 +1400,14 @@ namespace HistoryEditor.Utils
                 else
                 {
                     string msg = string.Format(StringTable.ChangeTableType_Proprietary_Error, docName);
-                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, msg);
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Editor, msg);
                     return false;
                 }
             }
             catch (Exception e)
             {
                 logArgs = string.Format(StringTable.ValleTor_Exception, "ValleTor.ChangeTableType", e.Message);
-                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, logArgs);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Editor, logArgs);
                 return false;
             }
         }

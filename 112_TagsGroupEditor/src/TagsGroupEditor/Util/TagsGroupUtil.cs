@@ -32,7 +32,7 @@ namespace TagsGroupEditor.Util
                 if (!TagManager.CheckPathName(groupName))
                 {
                     string error = String.Format(StringTable.SVTags_Exception_InvalidCharacteres, "group name", "SVTags.CreateTagsGroup");
-                    RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.Tags, error);
+                    RuntimeLogger.Log(MessageSeverity.Information, RuntimeSource.SmartToolTags, error);
                 }
                 else
                 {
@@ -43,7 +43,7 @@ namespace TagsGroupEditor.Util
                     if (doc != null)
                     {
                         string str = string.Format(StringTable.SVTags_CreateTagsGroup_DocumentExits, groupName);
-                        RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.Tags, str);
+                        RuntimeLogger.Log(MessageSeverity.Information, RuntimeSource.SmartToolTagsDatabase, str);
                     }
                     else
                     {
@@ -64,7 +64,7 @@ namespace TagsGroupEditor.Util
 
                         doc.SaveAs(groupName);
                         string str = string.Format(StringTable.CreateTagsGroup_Debug, groupName);
-                        RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.Tags, str);
+                        RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.SmartToolTagsDatabase, str);
                         result = true;
                     }
                 }
@@ -72,7 +72,7 @@ namespace TagsGroupEditor.Util
             catch (Exception e)
             {
                 string str = string.Format(StringTable.SVTags_Exception, "SVTags.CreateTagsGroup", e.Message);
-                RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.Tags, str);
+                RuntimeLogger.Log(MessageSeverity.Information, RuntimeSource.SmartToolTagsDatabase, str);
                 result = false;
             }
 
@@ -94,7 +94,7 @@ namespace TagsGroupEditor.Util
                 if (string.IsNullOrEmpty(groupName))
                 {
                     string error = string.Format(StringTable.SVTags_InvalidParam, "SVTags.DeleteTagsGroup");
-                    RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.Tags, error);
+                    RuntimeLogger.Log(MessageSeverity.Information, RuntimeSource.SmartToolTagsDatabase, error);
                 }
                 else
                 {
@@ -102,7 +102,7 @@ namespace TagsGroupEditor.Util
                     if (doc == null)
                     {
                         string error = string.Format(StringTable.SVTags_DocumentNotFound, "SVTags.DeleteTagsGroup", groupName);
-                        RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.Tags, error);
+                        RuntimeLogger.Log(MessageSeverity.Information, RuntimeSource.SmartToolTagsDatabase, error);
                     }
                     else
                     {
@@ -113,7 +113,7 @@ namespace TagsGroupEditor.Util
                             File.Delete(doc.Path);
                         }
                         string info = string.Format(StringTable.DeleteTagsGroup_Debug, groupName);
-                        RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.Tags, info);
+                        RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.SmartToolTagsDatabase, info);
                         result = true;
                     }
                 }
@@ -121,7 +121,7 @@ namespace TagsGroupEditor.Util
             catch (Exception e)
             {
                 string str = string.Format(StringTable.SVTags_Exception, "SVTags.DeleteTagsGroup", e.Message);
-                RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.Tags, str);
+                RuntimeLogger.Log(MessageSeverity.Information, RuntimeSource.SmartToolTagsDatabase, str);
                 result = false;
             }
 
@@ -141,7 +141,7 @@ namespace TagsGroupEditor.Util
                 if (string.IsNullOrEmpty(groupName))
                 {
                     string error = string.Format(StringTable.SVTags_InvalidParam, "SVTags.AddTagsToGroup");
-                    RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.Tags, error);
+                    RuntimeLogger.Log(MessageSeverity.Information, RuntimeSource.SmartToolTagsDatabase, error);
                     return false;
                 }
 
@@ -149,7 +149,7 @@ namespace TagsGroupEditor.Util
                 if (doc == null)
                 {
                     string error = string.Format(StringTable.SVTags_DocumentNotFound, "SVTags.AddTagsToGroup", groupName);
-                    RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.Tags, error);
+                    RuntimeLogger.Log(MessageSeverity.Information, RuntimeSource.SmartToolTagsDatabase, error);
                     return false;
                 }
                 
@@ -163,7 +163,7 @@ namespace TagsGroupEditor.Util
                     {
                         if (item.TagName.Equals(tagName))
                         {
-                            RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.Tags, string.Format(StringTable.SVTags_Exception_AlreadyUsedTag, tagName, groupName));
+                            RuntimeLogger.Log(MessageSeverity.Notice, RuntimeSource.SmartToolTagsDatabase, string.Format(StringTable.SVTags_Exception_AlreadyUsedTag, tagName, groupName));
                         }
                     }
                     // The duplicate check ignores case, so "Tank1" is not added when "TANK1" is
@@ -195,7 +195,7 @@ namespace TagsGroupEditor.Util
                             else
                             {
                                 string error = String.Format(StringTable.AddTagsToGroup_InvalidTag, tagName, groupName);
-                                RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.Tags, error);
+                                RuntimeLogger.Log(MessageSeverity.Information, RuntimeSource.SmartToolTagsDatabase, error);
                             }
                         }
                     }
@@ -211,7 +211,7 @@ namespace TagsGroupEditor.Util
             catch (Exception e)
             {
                 string str = string.Format(StringTable.SVTags_Exception, "SVTags.AddTagsToGroup", e.Message);
-                RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.Tags, str);
+                RuntimeLogger.Log(MessageSeverity.Information, RuntimeSource.SmartToolTagsDatabase, str);
                 return false;
             }
         }
@@ -229,7 +229,7 @@ namespace TagsGroupEditor.Util
                 if (string.IsNullOrEmpty(groupName))
                 {
                     string error = string.Format(StringTable.SVTags_InvalidParam, "SVTags.RemoveTagsFromGroup");
-                    RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.Tags, error);
+                    RuntimeLogger.Log(MessageSeverity.Information, RuntimeSource.SmartToolTagsDatabase, error);
                     return false;
                 }
 
@@ -237,7 +237,7 @@ namespace TagsGroupEditor.Util
                 if (doc == null)
                 {
                     string error = string.Format(StringTable.SVTags_DocumentNotFound, "SVTags.RemoveTagsFromGroup", groupName);
-                    RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.Tags, error);
+                    RuntimeLogger.Log(MessageSeverity.Information, RuntimeSource.SmartToolTagsDatabase, error);
                     return false;
                 }
 
@@ -264,7 +264,7 @@ namespace TagsGroupEditor.Util
             catch (Exception e)
             {
                 string str = string.Format(StringTable.SVTags_Exception, "SVTags.RemoveTagsFromGroup", e.Message);
-                RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.Tags, str);
+                RuntimeLogger.Log(MessageSeverity.Information, RuntimeSource.SmartToolTagsDatabase, str);
                 return false;
             }
         }
@@ -285,7 +285,7 @@ namespace TagsGroupEditor.Util
                 if (showError)
                 {
                     string error = string.Format(StringTable.SVTags_DocumentNotFound, "SVTags.GetTagsFromGroup", docName);
-                    RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.Tags, error);
+                    RuntimeLogger.Log(MessageSeverity.Information, RuntimeSource.SmartToolTagsDatabase, error);
                 }
                 return tagsName;
             }
@@ -398,7 +398,7 @@ namespace TagsGroupEditor.Util
             {
 
                 string info = string.Format(StringTable.SVTags_EmptyTagsGroup, "SVTags.GetNotificationInfo");
-                RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.Tags, info);
+                RuntimeLogger.Log(MessageSeverity.Information, RuntimeSource.SmartToolTagsDatabase, info);
                 return null;
             }
 
@@ -406,7 +406,7 @@ namespace TagsGroupEditor.Util
             if (doc == null)
             {
                 string info = string.Format(StringTable.SVTags_InvalidTagsGroup, "SVTags.GetNotificationInfo", groupName);
-                RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.Tags, info);
+                RuntimeLogger.Log(MessageSeverity.Information, RuntimeSource.SmartToolTagsDatabase, info);
                 return null;
             }
 
@@ -432,14 +432,14 @@ namespace TagsGroupEditor.Util
             if (string.IsNullOrEmpty(groupName))
             {
                 string info = string.Format(StringTable.SVTags_EmptyTagsGroup, "SVTags.GetNotificationInfo");
-                RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.Tags, info);
+                RuntimeLogger.Log(MessageSeverity.Information, RuntimeSource.SmartToolTagsDatabase, info);
                 return null;
             }
 
             if (string.IsNullOrEmpty(notificationAlias))
             {
                 string info = string.Format(StringTable.SVTags_EmptyNotification, "SVTags.GetNotificationInfo");
-                RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.Tags, info);
+                RuntimeLogger.Log(MessageSeverity.Information, RuntimeSource.SmartToolTagsDatabase, info);
                 return null;
             }
 
@@ -447,7 +447,7 @@ namespace TagsGroupEditor.Util
             if (doc == null)
             {
                 string info = string.Format(StringTable.SVTags_InvalidTagsGroup, "SVTags.GetNotificationInfo", groupName);
-                RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.Tags, info);
+                RuntimeLogger.Log(MessageSeverity.Information, RuntimeSource.SmartToolTagsDatabase, info);
                 return null;
             }
             
@@ -458,7 +458,7 @@ namespace TagsGroupEditor.Util
                 return notification;
 
             string info2 = string.Format(StringTable.SVTags_InvalidNotification, "SVTags.GetNotificationInfo", groupName);
-            RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.Tags, info2);
+            RuntimeLogger.Log(MessageSeverity.Information, RuntimeSource.SmartToolTagsDatabase, info2);
             return null;
         }
 
@@ -548,14 +548,14 @@ namespace TagsGroupEditor.Util
             if (string.IsNullOrEmpty(groupName))
             {
                 string info = String.Format(StringTable.SVTags_EmptyTagsGroup, "SVTags.CreateNotification");
-                RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.Tags, info);
+                RuntimeLogger.Log(MessageSeverity.Information, RuntimeSource.SmartToolTagsDatabase, info);
                 return 1;
             }
 
             if (string.IsNullOrEmpty(alias))
             {
                 string info = String.Format(StringTable.SVTags_EmptyNotification, "SVTags.CreateNotification");
-                RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.Tags, info);
+                RuntimeLogger.Log(MessageSeverity.Information, RuntimeSource.SmartToolTagsDatabase, info);
                 return 2;
             }
 
@@ -563,7 +563,7 @@ namespace TagsGroupEditor.Util
             if (doc == null)
             {
                 string info = String.Format(StringTable.SVTags_InvalidTagsGroup, "SVTags.CreateNotification", groupName);
-                RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.Tags, info);
+                RuntimeLogger.Log(MessageSeverity.Information, RuntimeSource.SmartToolTagsDatabase, info);
                 return 3;
             }
 
@@ -602,7 +602,7 @@ namespace TagsGroupEditor.Util
                     if (String.IsNullOrEmpty(property))
                     {
                         string info = String.Format(StringTable.SVTags_EmptyNotification, "SVTags.CreateNotification");
-                        RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.Tags, info);
+                        RuntimeLogger.Log(MessageSeverity.Information, RuntimeSource.SmartToolTagsDatabase, info);
                         return 2;
                     }
 
@@ -613,7 +613,7 @@ namespace TagsGroupEditor.Util
                     if (duplicateNotification != null && duplicateNotification != newNotification)
                     {
                         string info = String.Format(StringTable.SVTags_DuplicatedNotification, "SVTags.CreateNotification", property);
-                        RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.Tags, info);
+                        RuntimeLogger.Log(MessageSeverity.Information, RuntimeSource.SmartToolTagsDatabase, info);
                         return 10;
                     }
                     properties.Remove("Alias");
@@ -641,7 +641,7 @@ namespace TagsGroupEditor.Util
                             if (ProjectSettingsHandler.WhatsApps.FirstOrDefault(whatsAppSetting => String.Equals(whatsAppSetting.Alias, whatsappAlias, StringComparison.OrdinalIgnoreCase)) == null)
                             {
                                 string info = String.Format(StringTable.SVTags_InvalidWhatsApp, "SVTags.CreateNotification", whatsappAlias);
-                                RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.Tags, info);
+                                RuntimeLogger.Log(MessageSeverity.Information, RuntimeSource.SmartToolTagsDatabase, info);
                                 // The codes returned in this branch are 7 for an unknown alias and
                                 // 9 for a duplicate, which differ from the documented meanings.
                                 return 7;
@@ -649,7 +649,7 @@ namespace TagsGroupEditor.Util
                             if (newNotification.NotificationItems.FirstOrDefault(item => item.Alias == whatsappAlias) != null)
                             {
                                 string info = String.Format(StringTable.SVTags_DuplicatedWhatsApp, "SVTags.CreateNotification", whatsappAlias);
-                                RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.Tags, info);
+                                RuntimeLogger.Log(MessageSeverity.Information, RuntimeSource.SmartToolTagsDatabase, info);
                                 return 9;
                             }
                             newNotification.AddItem(whatsappAlias, false);
@@ -679,7 +679,7 @@ namespace TagsGroupEditor.Util
                                 if (ProjectSettingsHandler.Emails.FirstOrDefault(emailSetting => String.Equals(emailSetting.Alias, mailAlias, StringComparison.OrdinalIgnoreCase)) == null)
                                 {
                                     string info = String.Format(StringTable.SVTags_InvalidEmail, "SVTags.CreateNotification", mailAlias);
-                                    RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.Tags, info);
+                                    RuntimeLogger.Log(MessageSeverity.Information, RuntimeSource.SmartToolTagsDatabase, info);
                                     // The codes returned in this branch are 6 for an unknown alias
                                     // and 8 for a duplicate.
                                     return 6;
@@ -687,7 +687,7 @@ namespace TagsGroupEditor.Util
                                 if (newNotification.NotificationItems.FirstOrDefault(item => item.Alias == mailAlias) != null)
                                 {
                                     string info = String.Format(StringTable.SVTags_DuplicatedEmail, "SVTags.CreateNotification", mailAlias);
-                                    RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.Tags, info);
+                                    RuntimeLogger.Log(MessageSeverity.Information, RuntimeSource.SmartToolTagsDatabase, info);
                                     return 8;
                                 }
                                 // The second argument is true for e-mail here and false for
@@ -724,7 +724,7 @@ namespace TagsGroupEditor.Util
                     if (propertyInfo == null)
                     {
                         string info = String.Format(StringTable.SVTags_InvalidProperty, "SVTags.CreateNotification", n);
-                        RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.Tags, info);
+                        RuntimeLogger.Log(MessageSeverity.Information, RuntimeSource.SmartToolTagsDatabase, info);
                         return 4;
                     }
                     // Only string and bool properties can be set; a bool must parse with
@@ -739,7 +739,7 @@ namespace TagsGroupEditor.Util
                         if (!bool.TryParse(prop.Value, out result))
                         {
                             string info = String.Format(StringTable.SVTags_InvalidPropertyValue, "SVTags.CreateNotification", n);
-                            RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.Tags, info);
+                            RuntimeLogger.Log(MessageSeverity.Information, RuntimeSource.SmartToolTagsDatabase, info);
                             return 5;
                         }
                         propertyInfo.SetValue((object)newNotification, (object)result);
@@ -747,7 +747,7 @@ namespace TagsGroupEditor.Util
                     else
                     {
                         string info = String.Format(StringTable.SVTags_InvalidProperty, "SVTags.CreateNotification", n);
-                        RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.Tags, info);
+                        RuntimeLogger.Log(MessageSeverity.Information, RuntimeSource.SmartToolTagsDatabase, info);
                         return 4;
                     }
                 }
@@ -782,14 +782,14 @@ namespace TagsGroupEditor.Util
             if (string.IsNullOrEmpty(groupName))
             {
                 string info = String.Format(StringTable.SVTags_EmptyTagsGroup, "SVTags.DeleteNotification");
-                RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.Tags, info);
+                RuntimeLogger.Log(MessageSeverity.Information, RuntimeSource.SmartToolTagsDatabase, info);
                 return 1;
             }
 
             if (string.IsNullOrEmpty(alias))
             {
                 string info = String.Format(StringTable.SVTags_EmptyNotification, "SVTags.DeleteNotification");
-                RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.Tags, info);
+                RuntimeLogger.Log(MessageSeverity.Information, RuntimeSource.SmartToolTagsDatabase, info);
                 return 2;
             }
 
@@ -797,7 +797,7 @@ namespace TagsGroupEditor.Util
             if (doc == null)
             {
                 string info = String.Format(StringTable.SVTags_InvalidTagsGroup, "SVTags.DeleteNotification", groupName);
-                RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.Tags, info);
+                RuntimeLogger.Log(MessageSeverity.Information, RuntimeSource.SmartToolTagsDatabase, info);
                 return 3;
             }
 
@@ -813,7 +813,7 @@ namespace TagsGroupEditor.Util
             }
 
             string info2 = String.Format(StringTable.SVTags_InvalidNotification, "SVTags.DeleteNotification", groupName);
-            RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.Tags, info2);
+            RuntimeLogger.Log(MessageSeverity.Information, RuntimeSource.SmartToolTagsDatabase, info2);
             return 4;
         }
 
