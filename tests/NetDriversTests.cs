@@ -1,6 +1,5 @@
 using System.Net;
 using System.Net.Sockets;
-using DriverEditor;
 using DriverEditor.Util;
 using Kernel.Engine;
 using Kernel.Helpers;

@@ -162,7 +162,7 @@ namespace RecipeEditor
         {
             if(cmd == "Save")
             {
-                // The recipe is saved only when CheckRecipe passes; otherwise the command does
+                // The recipe is saved only when recipeErrors passes; otherwise the command does
                 // nothing.
                 if (this.recipeErrors())
                 {

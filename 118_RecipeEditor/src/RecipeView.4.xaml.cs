@@ -109,7 +109,7 @@ namespace RecipeEditor
                             continue;
                         }
 
-                        // PrepareForImport runs once, just before the first tag that is actually
+                        // PushRecipeMemento runs once, just before the first tag that is actually
                         // new. A file whose tags all exist already leaves the recipe untouched.
                         if (!modified)
                         {

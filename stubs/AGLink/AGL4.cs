@@ -41,8 +41,8 @@ namespace Accon.AGLink
         }
         public enum SystemTypeState { }
         public enum TypeState { }
-        public enum ValueType { UNKNOWN }
-        public enum PermissionType { READ }
+        public enum ValueType { }
+        public enum PermissionType { }
 
         public class S7tcpipTia1
         {

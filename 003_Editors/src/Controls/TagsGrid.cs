@@ -96,7 +96,7 @@ namespace Editors.Controls
                     if (e.MoveNext())
                     {
                         tmpItem.Tag = e.Current.TagName;
-                        // For Local server tags, only the text before the first '¨' is kept as the
+                        // For Driver server tags, only the text before the first '¨' is kept as the
                         // item.
                         if (item.CommUri.Server == ServerType.Driver.ToString() && item.CommUri.Item.Contains('¨'))
                         {

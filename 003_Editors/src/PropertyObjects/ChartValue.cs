@@ -123,7 +123,7 @@ public class ChartValue : INotifyPropertyChanged, INotifyPropertyChanging, IComp
                 // A header starting with a valid tag becomes the initial name
                 TagEnumerator nameEnumerator = new GeneralTagEnumerator(header, null);
                 // Tag check on the new header: valid when the first token the enumerator yields
-                // has error key OkValid; an empty enumeration counts as invalid. The enumerator is
+                // has error key NoError; an empty enumeration counts as invalid. The enumerator is
                 // disposed by hand, so an exception from MoveNext or Current skips the Dispose.
                 var isValidTag = nameEnumerator.MoveNext() && nameEnumerator.Current.ErrorCode.Key == EnumTagStringErrors.NoError;
                 nameEnumerator.Dispose();

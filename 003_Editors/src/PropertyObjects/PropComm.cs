@@ -60,7 +60,7 @@ namespace Editors.PropertyObjects
             // property compares equal to the tag.
             this.m_value = this.m_tag.Comm.ValueString;
 
-            // None and ITtuning are always offered; the tag's own server is added only when it has
+            // None and Simulation are always offered; the tag's own server is added only when it has
             // one, so the list never starts with None twice.
             this.m_validServers.Add(ServerType.None.ToString());
             this.m_validServers.Add(ServerType.Simulation.ToString());
@@ -152,8 +152,8 @@ namespace Editors.PropertyObjects
                 // Filter out IT Tuning if tag is not numeric
                 if (this.Tag is ITagNumeric)
                 {
-                    // For a numeric tag ITtuning is re-added whenever the list is shorter than the
-                    // full ServerType count, which relies on ITtuning being the only entry missing
+                    // For a numeric tag Simulation is re-added whenever the list is shorter than the
+                    // full ServerType count, which relies on Simulation being the only entry missing
                     // at that point.
                     if (this.m_validServers.Count != Enum.GetValues(typeof(ServerType)).Length)
                     {
@@ -168,7 +168,7 @@ namespace Editors.PropertyObjects
                         this.m_validServers.RemoveAt(index);
                     }
 
-                    // If the tag already points at ITtuning but is not numeric, its communication
+                    // If the tag already points at Simulation but is not numeric, its communication
                     // is reset to an empty URI so it no longer refers to a server it cannot use.
                     if (comm.Server == ServerType.Simulation.ToString())
                     {

@@ -53,11 +53,11 @@ namespace ReportEditor
                 }
             }
 
-            // QCw0SarogqR gets the same treatment as activeChart. Both may be set at once, so each
+            // activeImage gets the same treatment as activeChart. Both may be set at once, so each
             // is checked independently.
-            if (QCw0SarogqR != null)
+            if (activeImage != null)
             {
-                Adorner[] adorners = adornerLayer.GetAdorners(QCw0SarogqR);
+                Adorner[] adorners = adornerLayer.GetAdorners(activeImage);
                 if (adorners != null)
                 {
                     var ad = adorners.FirstOrDefault(x => x is ResizingAdorner);

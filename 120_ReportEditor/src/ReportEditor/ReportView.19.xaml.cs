@@ -163,7 +163,7 @@ namespace ReportEditor
             }
           }
 
-          this.QCw0SarogqR = image;
+          this.activeImage = image;
 
           resize = new ResizingAdorner(image);
           // The adorner layer can be null when the image has no adorner layer above it in the

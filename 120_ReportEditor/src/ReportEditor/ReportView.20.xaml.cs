@@ -202,7 +202,7 @@ namespace ReportEditor
             // no child. Handles and the active chart are cleared.
             this.ClearResizingAdorners();
             this.activeChart = null;
-            this.QCw0SarogqR = null;
+            this.activeImage = null;
         }
         #endregion
 

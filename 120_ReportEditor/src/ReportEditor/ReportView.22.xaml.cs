@@ -29,7 +29,7 @@ namespace ReportEditor
 		/// </summary>
 		private void CollectTagsInRange (System.Windows.Documents.TextPointer start, System.Windows.Documents.TextPointer end)
 		{
-			xcm0S9Arugi = end;
+			lastPointer = end;
 			objectItems = new ObjectsList ();
 
 			string word = new System.Windows.Documents.TextRange (start, end).Text;

@@ -291,7 +291,6 @@ namespace ReportEditor
 
         private Image activeImage;
 
-        private Image QCw0SarogqR { get { return activeImage; } set { activeImage = value; } }
 
         private AdornerLayer adornerLayer;
 
@@ -346,7 +345,6 @@ namespace ReportEditor
 
         private TextPointer lastPointer;
 
-        private TextPointer xcm0S9Arugi { get { return lastPointer; } set { lastPointer = value; } }
 
         private string currentFilter;
 

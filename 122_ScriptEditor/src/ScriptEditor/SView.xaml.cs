@@ -28,19 +28,10 @@ namespace ScriptEditor
     /// The view of a service: its settings (description, enable expression, condition or trigger,
     /// interval) and its script, each change undoable.
     /// </summary>
-    public partial class SView : UserControl, IView, IDisposable
+    public partial class SView : UserControl, IDisposable
     {
         public delegate void SelectDocPropertiesHandler();
         public event SelectDocPropertiesHandler SelectDocPropertiesEvent;
-
-        public event MouseButtonEventHandler Selected;
-
-        /// <summary>The dock raises Saved for the view.</summary>
-        public event EventHandler Saved
-        {
-            add { }
-            remove { }
-        }
 
         private SDocument document;
 
@@ -162,17 +153,6 @@ namespace ScriptEditor
             custScriptBox.Focus();
             custScriptBox.ScrollToLine(line.LineNumber);
             custScriptBox.Select(line.Offset, line.Length);
-        }
-
-        public void OnSelected()
-        {
-            if (Selected != null)
-                Selected(getPropertyForDoc(), null);
-        }
-
-        public void OnSelected(BoolEventArgs e)
-        {
-            OnSelected();
         }
 
         public IPropertyContainer getPropertyForDoc()
