@@ -32,12 +32,7 @@ namespace Tests
 			Paths.InstallPath = Path.GetDirectoryName(Path.GetDirectoryName(FindUp(Path.Combine("certs", "ValroVoGrpcServer.pfx")))) + Path.DirectorySeparatorChar;
 			NewProject();
 			CreateTags("PumpIn", "PumpOut");
-			var service = new SDocument { Editor = new SEditor(), Path = Path.Combine(Paths.ServicePath, "Pump.script") };
-			service.Expression = "@PumpIn > 0";
-			service.Interval = 100;
-			service.Logic = "@PumpOut = @PumpOut + 1;";
-			service.HasFile = true;
-			service.Save();
+			ScriptTests.SaveService("Pump", SDocument.ExprType.Condition, "@PumpOut = @PumpOut + 1;", condition: "@PumpIn > 0", interval: 100);
 			// The connection as the project's database dialog stores it: string, source, provider,
 			// relative path, suffix, default suffix, relative path value.
 			ProjectSettingsHandler.DataBaseConnections = new Dictionary<string, List<string>> { { "Audit", new List<string> { Server, "PostgresSQL", "PostgresSQL", "false", AuditTable.Substring(6), "false", "" } } };
@@ -69,13 +64,6 @@ namespace Tests
 
 	public class RuntimeFaultsTests : IClassFixture<RuntimeFaultsFixture>
 	{
-		private readonly RuntimeFaultsFixture _runtime;
-
-		public RuntimeFaultsTests(RuntimeFaultsFixture runtime)
-		{
-			_runtime = runtime;
-		}
-
 		/// <summary>A message logged through the logger client is served back to the clients that read the log.</summary>
 		[Fact]
 		public void TheLoggerServesTheMessagesLoggedToIt()

@@ -16,7 +16,7 @@ namespace Tests
 		/// Service document made and saved as the editor does (saving compiles every service into
 		/// the project's service library). HasFile as after the editor's Save As dialog.
 		/// </summary>
-		private static SDocument SaveService(string name, SDocument.ExprType type, string logic, string tag = "", string condition = "true", int interval = 1000)
+		internal static SDocument SaveService(string name, SDocument.ExprType type, string logic, string tag = "", string condition = "true", int interval = 1000)
 		{
 			var document = new SDocument { Editor = new SEditor(), Path = Path.Combine(Paths.ServicePath, name + ".script") };
 			document.STypeIndex = type == SDocument.ExprType.Trigger ? 1 : 0;

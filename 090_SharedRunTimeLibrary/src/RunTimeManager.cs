@@ -686,7 +686,7 @@ namespace SharedRunTimeLibrary
 
             UpdateSplash(100, Internationalization.StringTable.RuntimeSplash_Finishing);
 
-            // Running and ServerIsInControl are set last, after startup and synchronisation
+            // Running and Active are set last, after startup and synchronisation
             // finish.
             RedundancyHelper.ServerStatus = RedundancyHelper.StatusOfServer.Running;
 

@@ -142,7 +142,7 @@ namespace ZentaDex.Libs
 		[PhiFunctionComments("void Output(string Msg)", "ZentaDex_RENRIVANApplication_Output")]
 		public static void Output(string Msg)
 		{
-			// Script output is logged at DEBUG level under the Language source.
+			// Script output is logged at DEBUG level under the System source.
 			RuntimeLogger.Log(LogLevel.MessageSeverity.Debug, RuntimeSource.System, Msg);
 		}
 
