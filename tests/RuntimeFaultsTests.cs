@@ -64,7 +64,7 @@ namespace Tests
 
 	public class RuntimeFaultsTests : IClassFixture<RuntimeFaultsFixture>
 	{
-		/// <summary>A message logged through the logger client is served back to the clients that read the log.</summary>
+		/// <summary>A message logged through the logger client is served back, once, to the clients that read the log.</summary>
 		[Fact]
 		public void TheLoggerServesTheMessagesLoggedToIt()
 		{
@@ -74,7 +74,7 @@ namespace Tests
 			MessageData[] batch;
 			while ((batch = LoggerServiceClientHelper.getMessages()) is { Length: > 0 })
 				messages.AddRange(batch);
-			Assert.Contains(messages, message => message.m_sMessage == "Pump checked");
+			Assert.Single(messages, message => message.m_sMessage == "Pump checked");
 		}
 
 		/// <summary>An entry the audit client logs is written to the project's audit table and read back.</summary>

@@ -36,11 +36,6 @@ namespace GrpcService.Services
         public LoggerService(ILogger<LoggerService> logger)
         {
             _logger = logger;
-
-            // Runs each time the service is constructed, so the same static handler can be
-            // registered more than once.
-            MessageData.RegisterOnOutputMessage((f) => OutputMessageStatic(f));
-            MessageData.RegisterOnRuntimeMessage((f) => OutputMessageStatic(f));
         }
 
         public static void Register()
