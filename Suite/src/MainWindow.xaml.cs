@@ -78,6 +78,14 @@ namespace Suite
                 logWindow.UnregisterStaticEvents();
             };
             CreateEditors();
+            // A project given: each editor sets up its folder (the tags editor its system tags and
+            // a first tags document), then the project's tags and data types are loaded.
+            if (!string.IsNullOrEmpty(Paths.Project))
+            {
+                foreach (IEditor editor in editors)
+                    editor.InitializeFolder(editor.Path);
+                TagManager.Init(false, true);
+            }
             CreateMenu();
             CreateProjectTree();
             UpdateNumberOfTags();
