@@ -127,11 +127,11 @@ namespace Tests
 				new() { ["Address"] = "Blocks.Data.Speed" }, refused: Accon.AGLink.AGL4.ErrNoValue);
 		}
 
-		/// <summary>No device instance: the device's SYSTEM_STATUS, never written to the stand-in, is not read on connecting.</summary>
+		/// <summary>The manifest's device instance (0): the driver connects once the device's SYSTEM_STATUS answers.</summary>
 		[Fact]
 		public void Bacnet()
 		{
-			RunDriver("Bacnet", Config("Ip", "127.0.0.1", "Port", "47808", "DeviceInstance", "-1"), Config("Ip", Unreachable, "Port", "47808", "DeviceInstance", "-1"),
+			RunDriver("Bacnet", Config("Ip", "127.0.0.1", "Port", "47808", "DeviceInstance", "0"), Config("Ip", Unreachable, "Port", "47808", "DeviceInstance", "0"),
 				new() { ["Object"] = "Analog_Value", ["Instance"] = "1", ["Property"] = "Present_Value" }, refused: 3);
 		}
 

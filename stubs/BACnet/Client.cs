@@ -1,8 +1,9 @@
 // Stand-in for the BACnet library's client and transports (System.IO.BACnet): no network. The
 // devices are plain in-memory ones: one per address (BACnet/IP: the host of the address, this
-// machine only: 127.x, localhost, ::1), each holding the properties written to its objects, so a
-// written value reads back and a read of a property never written (the device's SYSTEM_STATUS
-// too) is refused. A request to any other address gets no answer: it fails after the timeout.
+// machine only: 127.x, localhost, ::1). Each holds its Device object (the instance asked), whose
+// SYSTEM_STATUS reads operational, and the properties written to its objects, so a written value
+// reads back and a read of a property never written is refused. A request to any other address
+// gets no answer: it fails after the timeout.
 // MS/TP and Who-Is find no device.
 using System.Collections.Generic;
 using System.Linq;
@@ -111,9 +112,11 @@ namespace System.IO.BACnet
             }
         }
 
-        /// <summary>The values written to the property; null when it was never written.</summary>
+        /// <summary>The values written to the property; null when it was never written. The device's own Device object answers its SYSTEM_STATUS: operational.</summary>
         private static IList<BacnetValue> Get(Dictionary<(BacnetObjectTypes, uint, BacnetPropertyIds), IList<BacnetValue>> device, BacnetObjectId id, BacnetPropertyIds property)
         {
+            if (id.type == BacnetObjectTypes.OBJECT_DEVICE && property == BacnetPropertyIds.PROP_SYSTEM_STATUS)
+                return new List<BacnetValue> { new BacnetValue(BacnetApplicationTags.BACNET_APPLICATION_TAG_ENUMERATED, 0u) }; // operational
             lock (device)
                 return device.TryGetValue((id.type, id.instance, property), out var values) ? values.ToList() : null;
         }
