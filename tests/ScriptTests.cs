@@ -16,7 +16,7 @@ namespace Tests
 		/// Service document made and saved as the editor does (saving compiles every service into
 		/// the project's service library). HasFile as after the editor's Save As dialog.
 		/// </summary>
-		internal static SDocument SaveService(string name, SDocument.ExprType type, string logic, string tag = "", string condition = "true", int interval = 1000)
+		internal static SDocument SaveService(string name, SDocument.ExprType type, string logic, string tag = "", string condition = "true", int interval = 1000, string enable = "TRUE")
 		{
 			var document = new SDocument { Editor = new SEditor(), Path = Path.Combine(Paths.ServicePath, name + ".script") };
 			document.STypeIndex = type == SDocument.ExprType.Trigger ? 1 : 0;
@@ -24,6 +24,7 @@ namespace Tests
 			document.Expression = condition;
 			document.Interval = interval;
 			document.Logic = logic;
+			document.Enable = enable;
 			document.HasFile = true;
 			document.Save();
 			return document;
@@ -75,6 +76,47 @@ namespace Tests
 
 				// The service that does not compile never sets its tag.
 				Assert.Equal(0, Convert.ToInt32(Value("Bad")));
+			}
+			finally
+			{
+				engine?.Stop();
+				CloseRuntime();
+			}
+		}
+
+		[Fact]
+		public void TwoTriggerServicesOnOneTagBothRunAndAnEnableExpressionOnATagGatesItsService()
+		{
+			SEngine engine = null;
+			try
+			{
+				NewProject();
+				CreateTags("PumpIn", "PumpOut", "Gate", "GateOut");
+				SaveService("Pump", SDocument.ExprType.Trigger, "@PumpOut = @PumpIn + 1000;", tag: "PumpIn");
+				SaveService("Gated", SDocument.ExprType.Trigger, "@GateOut = @PumpIn;", tag: "PumpIn", enable: "@Gate > 0");
+
+				LoadRuntime();
+				engine = new SEngine();
+				engine.Run(EngType.Passive);
+
+				void Write(int gate, int pumpIn)
+				{
+					TagManager.GetRuntimeTagPropertyFromTagName("Gate").Value = gate;
+					engine.ProcessEvents();
+					TagManager.GetRuntimeTagPropertyFromTagName("PumpIn").Value = pumpIn;
+					engine.ProcessEvents();
+				}
+
+				// Both services run on a change of @PumpIn; Gated only while @Gate > 0 holds.
+				Write(0, 23);
+				Assert.Equal(1023, Convert.ToInt32(Value("PumpOut")));
+				Assert.Equal(0, Convert.ToInt32(Value("GateOut")));
+				Write(1, 40);
+				Assert.Equal(1040, Convert.ToInt32(Value("PumpOut")));
+				Assert.Equal(40, Convert.ToInt32(Value("GateOut")));
+				Write(0, 42);
+				Assert.Equal(1042, Convert.ToInt32(Value("PumpOut")));
+				Assert.Equal(40, Convert.ToInt32(Value("GateOut")));
 			}
 			finally
 			{

@@ -28,7 +28,7 @@ namespace ScriptEngine
         private readonly Dictionary<string, ILogicalUnit> _logics = new Dictionary<string, ILogicalUnit>(StringComparer.OrdinalIgnoreCase);
         private readonly Dictionary<string, ILogicalUnit> _conditions = new Dictionary<string, ILogicalUnit>(StringComparer.OrdinalIgnoreCase);
         private readonly Dictionary<string, DateTime> _nextRun = new Dictionary<string, DateTime>(StringComparer.OrdinalIgnoreCase);
-        private readonly Dictionary<ITagProperty, IEvent> _triggers = new Dictionary<ITagProperty, IEvent>();
+        private readonly List<KeyValuePair<ITagProperty, IEvent>> _triggers = new List<KeyValuePair<ITagProperty, IEvent>>();
         private readonly ConcurrentQueue<string> _requested = new ConcurrentQueue<string>();
         private ILogicalCompiler _compiler;
         private bool _startupRun;
@@ -151,12 +151,12 @@ namespace ScriptEngine
             if (string.IsNullOrEmpty(service.Tag))
                 return;
             ITagProperty tag = TagManager.GetRuntimeTagPropertyFromTagName(service.Tag.TrimStart('@'));
-            if (tag == null || _triggers.ContainsKey(tag))
+            if (tag == null)
                 return;
             IEvent ev = CreateEvent(EngEventType.Simple, TagEventType.Asynchronous);
             ev.Id = (int)EngineEventTypes.TriggerChanged;
             ev.Info = service;
-            _triggers.Add(tag, ev);
+            _triggers.Add(new KeyValuePair<ITagProperty, IEvent>(tag, ev));
             tag.Subscribe(ev, true, false);
         }
 

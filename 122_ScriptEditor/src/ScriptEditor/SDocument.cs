@@ -123,15 +123,15 @@ namespace ScriptEditor
             try
             {
                 bool d;
-                // Reads ParsedCode before setting the source, so a failure there lands in the
-                // catch and the expression becomes "false".
-                var parsedCode = enableLogic.ParsedCode;
                 // A literal boolean is lowercased ("TRUE" becomes "true"), since the script
                 // language takes only lowercase literals; any other text is passed as written.
                 if (bool.TryParse(Enable, out d))
                     enableLogic.SourceCode = Enable.ToLower();
                 else
                     enableLogic.SourceCode = Enable;
+                // Parsing the source gives the expression its tags (saved with it, read by its
+                // subscription); a failure there lands in the catch and the expression becomes "false".
+                var parsedCode = enableLogic.ParsedCode;
             }
             catch
             {
