@@ -95,8 +95,6 @@ namespace OPCDAClientEngine
         private void ConnectDocuments()
         {
             IList<IDocument> docs = new OPCDAEditor().LoadAllDocuments();
-            if (docs == null)
-                return;
             IList<ITypeString> engineTags = TagManager.RetrieveEngineTags(ListenerRule);
             foreach (IDocument d in docs)
                 if (d is OPCDADocument doc && !doc.IsDriverDevice && IsEnabled(doc))
@@ -213,7 +211,7 @@ namespace OPCDAClientEngine
         private void WriteFinished(Dictionary<int, OPCDAItem> serverItems, int handleClient, int error, string errorText)
         {
             if (error != 0 && serverItems.TryGetValue(handleClient, out OPCDAItem item))
-                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.OPCWrite, string.Format(StringTable.OPCGroup_WriteError, item.Tag.AtomicName, item.ItemName, errorText));
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.OPCWrite, string.Format(StringTable.OPCGroup_WriteError, item.Tag.AtomicName, item.Tag.CommUri.Item, errorText));
         }
 
         /// <summary>A linked tag changed: its value is written to its item (not for a read-only document).</summary>

@@ -26,7 +26,6 @@ namespace OPCDAClientEngine
         public string GroupName { get; }
         public int HandleServer { get; }
         public int HandleClient { get; }
-        public string ItemName => Tag.CommUri.Item;
         public ITagEvent TagEvent { get; set; }
     }
 }
