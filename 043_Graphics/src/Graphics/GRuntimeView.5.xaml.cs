@@ -157,10 +157,9 @@ namespace Graphics
 
         private async Task ProcessAsync()
         {
-            // The short delay lets the dock layout build before the first document is chosen; a
-            // window without a dock host has none to choose.
+            // The short delay lets the dock layout build before the first document is chosen.
             await Task.Delay(100);
-            if (winHost?.LayoutRoot != null)
+            if (winHost.LayoutRoot != null)
             {
                 var doc = winHost.LayoutRoot.Descendents().OfType<Xceed.Wpf.AvalonDock.Layout.LayoutDocument>().FirstOrDefault();
                 if (doc != null)
