@@ -258,7 +258,7 @@ namespace RuleBasedSystemEditor
                 SvConnectorsTo lTo = retCollection.FirstOrDefault(cG => cG.Id == connector.Id);
                 if (lTo == null)
                 {
-                    lTo = new SvConnectorsTo(connector.Id, u59TsuYcInF(connector.Id));
+                    lTo = new SvConnectorsTo(connector.Id, GetCurrentDiagramType(connector.Id));
                     // A target that is a logical operator takes that operator
                     // as NextOperator.
                     if (lTo.Type == DiagramTypesEnum.LogicalOperators)

@@ -68,24 +68,5 @@ namespace RuleBasedSystemEditor
             SETS = RbsStatus.RuleSets,
             RULES = RbsStatus.RuleNotConfigured,
         }
-
-        /// <summary>
-        /// The kind of the diagram block with the given id: a logical operator, an action, a
-        /// flowchart rule, a goal or else a condition (rule expression).
-        /// </summary>
-        private DiagramTypesEnum u59TsuYcInF(Guid id)
-        {
-            if (RulesConfig == null)
-                return DiagramTypesEnum.None;
-            if (RulesConfig.LogicalOperators.Any(lo => lo.Id == id))
-                return DiagramTypesEnum.LogicalOperators;
-            if (RulesConfig.Actions.Any(a => a.Id == id))
-                return DiagramTypesEnum.Actions;
-            if (RulesConfig.FlowchartRules.Any(f => f.Id == id))
-                return DiagramTypesEnum.Rules;
-            if (RulesConfig.Goals.Any(g => g.Id == id))
-                return DiagramTypesEnum.Goal;
-            return DiagramTypesEnum.Conditional;
-        }
     }
 }
