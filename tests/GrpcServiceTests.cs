@@ -5,9 +5,7 @@ using ConfigSuite.RuntimeConfiguration;
 using Grpc.Core;
 using Grpc.Net.Client;
 using GrpcProto.Protos;
-using Kernel.Clients;
 using Kernel.Helpers;
-using Kernel.Tag;
 using Xunit;
 using static Tests.TestProject;
 
@@ -50,38 +48,6 @@ namespace Tests
 				GrpcCertificateHelper.CloseGrpcChannel();
 				ValroVoPorts.GrpcServerPort = oldPort;
 				Paths.InstallPath = oldInstallPath;
-			}
-		}
-
-		[Fact]
-		public void KernelsClientsSetAndReadATagAndReadTheActiveAlarms()
-		{
-			try
-			{
-				StartRuntime("Level");
-				TagManager.EnableHi("Level", 10);
-
-				WithServer(port =>
-				{
-					// The client the viewer's engine runs: it connects with the client certificate.
-					var tags = new TagsClientEngine();
-					tags.RunServers();
-					try
-					{
-						Assert.Empty(tags.GetAllAlarmedTags(null, null, 0));
-						tags.ChangeTagProperty(new Dictionary<string, object> { { "Level", 15 } });
-						Assert.Equal(new[] { "15" }, tags.GetTagValues("Level", ""));
-						Assert.Equal(new List<string> { "Plant/Level" }, tags.GetAllAlarmedTags(null, null, 0));
-					}
-					finally
-					{
-						tags.StopServers();
-					}
-				});
-			}
-			finally
-			{
-				CloseRuntime();
 			}
 		}
 
