@@ -115,14 +115,14 @@ namespace DatabaseEditor
                 return false;
             }
 
-            // The first failed attempt starts a retry window of retryInterval. Once that window
-            // has timed out, calls return false without opening. The counter is cleared only on
-            // success.
+            // The first failed attempt starts the counter. Later calls return false without
+            // opening until it times out, which restarts it, so another attempt is made once every
+            // retryInterval. The counter is cleared only on success.
             if (timeoutCounter == null)
             {
                 timeoutCounter = new TimeoutCounter(retryInterval, false);
             }
-            else if (timeoutCounter.IsTimedOut)
+            else if (!timeoutCounter.IsTimedOut)
             {
                 return false;
             }

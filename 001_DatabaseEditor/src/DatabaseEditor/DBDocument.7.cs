@@ -158,15 +158,15 @@ namespace DatabaseEditor
 			{
 				return false;
 			}
-			// The counter is created on the first try; until it times out, further attempts are
-			// still made, after which they return false.
+			// The counter is created on the first try; further calls return false until it times
+			// out, which restarts it, so another attempt is made once every retry interval.
 			if (timeoutCounter == null)
 			{
 				timeoutCounter = new TimeoutCounter(retryInterval, false);
 			}
 			else
 			{
-				if (timeoutCounter.IsTimedOut)
+				if (!timeoutCounter.IsTimedOut)
 				{
 					return false;
 				}
