@@ -96,6 +96,11 @@ namespace Tests
 				Assert.Equal(192, input.Quality.ValueInt);
 				Assert.Equal(8, lost.Quality.ValueInt);
 				Assert.Equal(1, status.Value.ValueInt);
+
+				// A tag renamed in a document's Enable is rewritten on the line that holds it.
+				var renamed = new DBDocument { Editor = new DBEditor(), Enable = "1 == 1 &&\n@In > 0" };
+				renamed.GetTagReferences("In", false, true, true, "Depth");
+				Assert.Equal("1 == 1 &&\n@Depth > 0", renamed.Enable);
 			}
 			finally
 			{

@@ -221,13 +221,30 @@ namespace DatabaseEditor
                 if (replace && messageDatas.Count > count)
                 {
                     // Uses the last reference found, which is the one added by this SearchTags
-                    // call since the count grew; the text after "@" is replaced by newName.
+                    // call since the count grew; the text after "@" is replaced by newName. Its
+                    // column is relative to its line, so the start of that line is added.
                     DataBaseEditorReference dataBaseEditorReference = (DataBaseEditorReference)messageDatas[messageDatas.Count - 1].m_Reference;
-                    Enable = Enable.Remove(dataBaseEditorReference.Column + 1, dataBaseEditorReference.Length - 1);
-                    Enable = Enable.Insert(dataBaseEditorReference.Column + 1, newName);
+                    int lineStart = GetLastMatchLineStart(Enable, searchEntry, isCaseSensitive, isMatchWholeWord);
+                    Enable = Enable.Remove(lineStart + dataBaseEditorReference.Column + 1, dataBaseEditorReference.Length - 1);
+                    Enable = Enable.Insert(lineStart + dataBaseEditorReference.Column + 1, newName);
                 }
             }
             return messageDatas;
+        }
+
+        private int GetLastMatchLineStart(string text, string searchEntry, bool isCaseSensitive, bool isMatchWholeWord)
+        {
+            int offset = 0;
+            int lineStart = 0;
+            foreach (string line in text.Split('\n'))
+            {
+                List<MessageData> found = new List<MessageData>();
+                SearchTags(searchEntry, line, found, GetEditorReference("Enable"), isCaseSensitive, isMatchWholeWord, -1, -1, -1, -1, -1, -1, -1);
+                if (found.Count > 0)
+                    lineStart = offset;
+                offset += line.Length + 1;
+            }
+            return lineStart;
         }
     }
 }

@@ -101,8 +101,9 @@ namespace DatabaseEditor
 				{
 					wasChange = true;
 					DataBaseEditorReference reference = (DataBaseEditorReference)list[list.Count - 1].m_Reference;
-					Enable = Enable.Remove(reference.Column + 1, reference.Length - 1);
-					Enable = Enable.Insert(reference.Column + 1, newName);
+					int lineStart = GetLastMatchLineStart(Enable, searchEntry, isCaseSensitive, isMatchWholeWord);
+					Enable = Enable.Remove(lineStart + reference.Column + 1, reference.Length - 1);
+					Enable = Enable.Insert(lineStart + reference.Column + 1, newName);
 				}
 			}
 
@@ -202,6 +203,21 @@ namespace DatabaseEditor
 				te.Dispose();
 				te = null;
 			}
+		}
+
+		private int GetLastMatchLineStart(string text, string searchEntry, bool isCaseSensitive, bool isMatchWholeWord)
+		{
+			int offset = 0;
+			int lineStart = 0;
+			foreach (string ln in text.Split('\n'))
+			{
+				List<MessageData> found = new List<MessageData>();
+				SearchTags(searchEntry, ln, found, GetEditorReference("Enable"), isCaseSensitive, isMatchWholeWord);
+				if (found.Count > 0)
+					lineStart = offset;
+				offset += ln.Length + 1;
+			}
+			return lineStart;
 		}
 
 		void SearchGridTags(List<MessageData> list, string searchEntry, bool isCaseSensitive, bool isMatchWholeWord, int indexInLine = -1)
