@@ -191,8 +191,8 @@ namespace DatabaseEditor
         }
 
         /// <summary>
-        /// Removes from the tag grid every item whose first '/'-separated segment of Item differs
-        /// from queryName, so only that query's tags remain. Items are collected first and removed
+        /// Removes from the tag grid every item whose first '/'-separated segment of Item equals
+        /// queryName, so that query's tags are dropped. Items are collected first and removed
         /// afterwards, since TGrid.Items is being enumerated.
         /// </summary>
         public void UpdateTagsGridItems(string queryName)
@@ -202,7 +202,7 @@ namespace DatabaseEditor
             foreach (var currTag in TGrid.Items)
             {
                 TagsListItem tt = (TagsListItem)currTag;
-                if (!queryName.Equals(StringLine.GetElement(tt.Item, 0, '/')))
+                if (queryName.Equals(StringLine.GetElement(tt.Item, 0, '/')))
                 {
                     toRemove.Add(tt);
                 }
