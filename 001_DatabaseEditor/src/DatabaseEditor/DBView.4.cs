@@ -163,10 +163,11 @@ namespace DatabaseEditor
             }
             if (reference.GetReferenceInfo() == "Tags List")
             {
-                // Unlike the tag-reference branch above, this branch indexes Items directly with
-                // SelectedIndex.
+                // Like the tag-reference branch above, a tag that is not found leaves no selection
+                // and nothing is scrolled.
                 this.TGrid.TagsGrid_Highlight(((DataBaseEditorReference)reference).TagName);
-                this.TGrid.ScrollIntoView(this.TGrid.Items[this.TGrid.SelectedIndex]);
+                if (this.TGrid.SelectedIndex >= 0)
+                    this.TGrid.ScrollIntoView(this.TGrid.Items[this.TGrid.SelectedIndex]);
             }
         }
         #endregion
