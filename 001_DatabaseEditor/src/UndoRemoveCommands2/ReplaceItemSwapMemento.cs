@@ -22,7 +22,7 @@ namespace UndoRemoveCommands2
         {
             // Labels are reversed again, so applying both records in turn restores the original
             // before and after.
-            UndoReplaceCommands.ReplaceItemMemento antecedent = new UndoReplaceCommands.ReplaceItemMemento(index, obj, valueAfter, valueBefore);
+            UndoReplaceCommands.ReplaceItemMemento antecedent = new UndoReplaceCommands.ReplaceItemMemento(index, e[index], valueAfter, valueBefore);
 
             // Index must be below Count, or RemoveAt throws before anything changes.
             e.RemoveAt(index);
