@@ -22,7 +22,7 @@ namespace UndoReplaceCommands
         {
             // Labels are passed in reversed order, so the returned record's before is this
             // record's after.
-            UndoRemoveCommands2.ReplaceItemSwapMemento antecedent = new UndoRemoveCommands2.ReplaceItemSwapMemento(index, obj, valueAfter, valueBefore);
+            UndoRemoveCommands2.ReplaceItemSwapMemento antecedent = new UndoRemoveCommands2.ReplaceItemSwapMemento(index, e[index], valueAfter, valueBefore);
 
             // Removing before inserting keeps Count unchanged and the item at the same position;
             // index must be below Count.
