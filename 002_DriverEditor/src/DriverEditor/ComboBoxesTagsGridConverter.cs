@@ -24,10 +24,9 @@ namespace DriverEditor
             if ((values?[0] is IDictionary<IDriverItem, Dictionary<string, List<string>>> dict) &&
                 (values[1] is IDriverItem driverItem) && (values[2] is string listName))
             {
-                // A known item with an unknown listName still throws KeyNotFoundException from the
-                // inner dictionary.
-                if (dict.ContainsKey(driverItem))
-                    return dict[driverItem][listName] as object;
+                // A known item with an unknown listName also falls through to DoNothing.
+                if (dict.ContainsKey(driverItem) && dict[driverItem].TryGetValue(listName, out var list))
+                    return list as object;
             }
             // DoNothing leaves the combo box's current ItemsSource unchanged.
             return Binding.DoNothing;
