@@ -198,9 +198,8 @@ namespace DriverEditor.DockableWindows
         /// </summary>
         public void OnSelected(BoolEventArgs e)
         {
-            // Unlike the other overloads, Selected is invoked without a null check, so it throws
-            // when it has no subscribers.
-            Selected(getPropertyForDoc(), null);
+            // Like the other overloads, Selected is raised only when it has subscribers.
+            Selected?.Invoke(getPropertyForDoc(), null);
             oDriverView.OnSelected(e);
         }
         /// <summary>
