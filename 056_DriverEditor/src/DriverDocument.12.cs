@@ -50,7 +50,7 @@ namespace DriverEditor
 
         /// <summary>
         /// Each pending value is added once and then cleared, so calling this again does not add
-        /// the IP or Model entry twice.
+        /// the IP, Model or TypeConnection entry twice.
         /// </summary>
         private void BuildDefaultProperties()
         {
@@ -105,7 +105,7 @@ namespace DriverEditor
                     Value = siemensTypeConnection
                 };
                 propsDocument.Add(ddp);
-                modelIndex = -1;
+                siemensTypeConnection = null;
             }
         }
 

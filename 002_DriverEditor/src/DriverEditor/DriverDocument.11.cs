@@ -258,7 +258,7 @@ namespace DriverEditor
                 dp2.Type = "string";
                 dp2.Value = siemensTypeConnection;
                 documentProperties.Add(dp2);
-                modelIndex = -1;
+                siemensTypeConnection = null;
             }
         }
     }
