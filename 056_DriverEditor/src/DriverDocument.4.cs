@@ -459,12 +459,15 @@ namespace DriverEditor
                 if (replace && list.Count > indexSearch)
                 {
                     hasToReload = true;
-                    DriverEditorReference r = (DriverEditorReference)list[list.Count - 1].m_Reference;
-                    // Only the last reference added is spliced, using its column and length; the
-                    // offset of one keeps the '@' marker in place, and both are taken as positions
-                    // in the stored text.
-                    Enable = Enable.Remove(r.Column + 1, r.Length - 1);
-                    Enable = Enable.Insert(r.Column + 1, newName);
+                    // Every reference added is spliced, last first so earlier columns stay valid,
+                    // using its column and length; the offset of one keeps the '@' marker in
+                    // place, and both are taken as positions in the stored text.
+                    for (int i = list.Count - 1; i >= indexSearch; i--)
+                    {
+                        DriverEditorReference r = (DriverEditorReference)list[i].m_Reference;
+                        Enable = Enable.Remove(r.Column + 1, r.Length - 1);
+                        Enable = Enable.Insert(r.Column + 1, newName);
+                    }
                 }
             }
 
@@ -503,12 +506,13 @@ namespace DriverEditor
                 {
 
                     DriverDocumentProperty m_document = propsDocument[m_valueLogic.Key];
+                    indexSearch = list.Count;
                     SearchTags(searchEntry, v.StartsWith(complete.ToString()) ? v : complete.ToString() + v, list, GetEditorReference(m_document.Name), isCaseSensitive, isMatchWholeWord);
                     if (replace && list.Count > indexSearch)
                     {
                         DriverEditorReference r = (DriverEditorReference)list[list.Count - 1].m_Reference;
-                        // As with the enable expression, the splice keeps the '@' and rewrites
-                        // only the last match found in this property.
+                        // The splice keeps the '@' and rewrites only the last match found in
+                        // this property; indexSearch is taken again for each property.
                         m_document.Value = m_document.Value.Remove(r.Column + 1, r.Length - 1);
                         m_document.Value = m_document.Value.Insert(r.Column + 1, newName);
                     }

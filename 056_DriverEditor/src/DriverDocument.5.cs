@@ -190,7 +190,7 @@ namespace DriverEditor
                         {
                             if (ed.GetReferenceInfo().Contains("Enable"))
                             {
-                                list.Add(CreateTagReference(enumerator.Current.TagFull, new DriverEditorReference(((DriverEditorReference)ed).GetReferenceInfo(), enumerator.Current.Position, searchEntry.Length + 1)));
+                                list.Add(CreateTagReference(enumerator.Current.TagFull, new DriverEditorReference(((DriverEditorReference)ed).GetReferenceInfo(), enumerator.Current.Position, enumerator.Current.TagFull.Length)));
                             }
                             else if (ed.GetReferenceInfo().Contains("EnableRead"))
                             {

@@ -287,7 +287,7 @@ namespace DriverEditor
 
             //Enable
             size = result.Count;
-            // Enable can hold an expression, so a replace splices the new name in at the last
+            // Enable can hold an expression, so a replace splices the new name in at each
             // match's column and keeps the text around it.
             if (Enable != null && Enable.Contains('@'))
             {
@@ -296,12 +296,16 @@ namespace DriverEditor
                 if (replace && result.Count > size)
                 {
                     save = true;
-                    DriverEditorReference reference = (DriverEditorReference)result[result.Count - 1].m_Reference;
-                    // The splice keeps the character at Column, which is the '@', and removes the
-                    // rest of the match. For example, with Column 0 and Length 5 in "@Tag1 > 0",
-                    // "Tag1" is replaced and both the '@' and " > 0" stay.
-                    Enable = Enable.Remove(reference.Column + 1, reference.Length - 1);
-                    Enable = Enable.Insert(reference.Column + 1, newName);
+                    // Matches are spliced from last to first, so earlier columns stay valid.
+                    for (int i = result.Count - 1; i >= size; i--)
+                    {
+                        DriverEditorReference reference = (DriverEditorReference)result[i].m_Reference;
+                        // The splice keeps the character at Column, which is the '@', and removes the
+                        // rest of the match. For example, with Column 0 and Length 5 in "@Tag1 > 0",
+                        // "Tag1" is replaced and both the '@' and " > 0" stay.
+                        Enable = Enable.Remove(reference.Column + 1, reference.Length - 1);
+                        Enable = Enable.Insert(reference.Column + 1, newName);
+                    }
                 }
             }
 
@@ -326,15 +330,15 @@ namespace DriverEditor
             foreach (var prop in propsDocumentLogics)
             {
                 string tag = GetPropsDocumentValue(prop.Key);
-                // Whether property values are searched depends on Enable containing '@', not on
-                // the property value itself. If Enable is null, this check throws.
-                if (tag != null && Enable.Contains('@'))
+                // A property value is searched when it holds an '@' tag marker.
+                if (tag != null && tag.Contains('@'))
                 {
                     var documentProperty = documentProperties[prop.Key];
+                    size = result.Count;
                     SearchTags(searchEntry, tag.StartsWith(aux.ToString()) ? tag : aux + tag, result, GetEditorReference(documentProperty.Name),
                         isCaseSensitive, isMatchWholeWord);
-                    // size is not reset inside this loop, so once one property matches, later
-                    // properties are also spliced using the last match in the list.
+                    // size is taken again for each property, so only a match from this property
+                    // is spliced into its value.
                     if (replace && result.Count > size)
                     {
                         DriverEditorReference reference = (DriverEditorReference)result[result.Count - 1].m_Reference;
@@ -592,7 +596,7 @@ namespace DriverEditor
                             if (ed.GetReferenceInfo().Contains("Enable"))
                             {
                                 list.Add(CreateTagReference(enumerator.Current.TagFull, new DriverEditorReference(((DriverEditorReference)ed).GetReferenceInfo(),
-                                    enumerator.Current.Position, searchEntry.Length + 1)));
+                                    enumerator.Current.Position, enumerator.Current.TagFull.Length)));
                             }
                             else if (ed.GetReferenceInfo().Contains("EnableRead"))
                             {
