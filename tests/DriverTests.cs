@@ -2,6 +2,7 @@ using DriverEditor;
 using DriverEditor.Util;
 using Kernel.Engine;
 using Kernel.Helpers;
+using Kernel.Messages;
 using Kernel.Tag;
 using Xunit;
 using static Tests.NetDriversTests;
@@ -42,6 +43,9 @@ namespace Tests
 					["B"] = new() { ["Address"] = "2" },
 				}));
 				Assert.True(DriverUtil.AppendTags("Ch2/Dev2", "Missing", new Dictionary<string, Dictionary<string, string>> { ["C"] = new() { ["Address"] = "1" } }));
+				// A new document passes the quick validation, which compiles its logic.
+				var errors = new List<MessageData>();
+				Assert.True(DriverUtil.GetDriverDocument("Ch1/Dev1", "Example").Validate(ref errors, false));
 				SetStatusTags("Ch1/Dev1", "Example", "ReadStatus", "WriteStatus");
 				SetStatusTags("Ch2/Dev2", "Missing", "MissingStatus", null);
 

@@ -20,7 +20,7 @@ namespace DriverEditor
         /// </summary>
         public override bool Validate(ref List<MessageData> errors, bool detailedValition)
         {
-            bool validate = false;
+            bool validate = true;
 
             TagEnumerator enumTagStringErrors = null;
 

@@ -29,7 +29,7 @@ namespace DriverEditor
         /// </summary>
         public override bool Validate(ref List<MessageData> errors, bool detailedValition)
         {
-            bool Result = false;
+            bool Result = true;
 
             if (detailedValition)
             {
