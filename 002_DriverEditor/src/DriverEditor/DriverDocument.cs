@@ -286,18 +286,18 @@ namespace DriverEditor
 
 		/// <summary>
 		/// Literal "true"/"false" in any case decide directly; any other text falls back to
-		/// enableState. Unlike the Enable getter, this reads the field without a null guard.
+		/// enableState. Like the Enable getter, an unset value is read as empty text.
 		/// </summary>
 		public bool IsEnable
 		{
 			get
 			{
-				if (enable.ToUpper().Equals("TRUE"))
+				if (Enable.ToUpper().Equals("TRUE"))
 				{
 					return true;
 				}
 
-				if (enable.ToUpper().Equals("FALSE"))
+				if (Enable.ToUpper().Equals("FALSE"))
 				{
 					return false;
 				}
