@@ -153,11 +153,11 @@ namespace DriverEditor {
 								worksheetsProperties.Add(syDocument.DriverType, propsToIgnore);
 							}
 							var props = syDocument.PropsDocument.Where(item => !propsToIgnore.Contains(item.Name)).ToList();
-							// Documents share one device only when their properties, minus the
-							// worksheet ones, match in the same order; SequenceEqual is
-							// order-sensitive, so reordered but equal lists become separate
-							// devices.
-							DriverDeviceMigrator migratedSyins = migratedSyinsDocuments.FirstOrDefault(item => item.PropsDocument != null && item.PropsDocument.SequenceEqual(props));
+							// Documents share one device only when they are of one driver type and
+							// their properties, minus the worksheet ones, match in the same order;
+							// SequenceEqual is order-sensitive, so reordered but equal lists become
+							// separate devices.
+							DriverDeviceMigrator migratedSyins = migratedSyinsDocuments.FirstOrDefault(item => item.Type == syDocument.DriverType && item.PropsDocument != null && item.PropsDocument.SequenceEqual(props));
 							if (migratedSyins == null) {
 								migratedSyins = new DriverDeviceMigrator() {
 									Type = syDocument.DriverType,

@@ -207,9 +207,9 @@ namespace DriverEditor
 					List<DriverDocumentProperty> props = (from prop in driverDoc.PropsDocument
 						where !value.Contains(prop.Name)
 						select prop).ToList();
-					// Worksheets whose device-level properties are equal in value and order share
-					// one device; a different order yields a separate device.
-					DriverDeviceMigrator driverDeviceMigrator = list2.FirstOrDefault((DriverDeviceMigrator migrator) => migrator.PropsDocument != null && migrator.PropsDocument.SequenceEqual(props));
+					// Worksheets of one driver type whose device-level properties are equal in value
+					// and order share one device; a different order yields a separate device.
+					DriverDeviceMigrator driverDeviceMigrator = list2.FirstOrDefault((DriverDeviceMigrator migrator) => migrator.Type == driverDoc.DriverType && migrator.PropsDocument != null && migrator.PropsDocument.SequenceEqual(props));
 					if (driverDeviceMigrator == null)
 					{
 						// Device keys are numbered per driver type, so the first device of each
