@@ -90,7 +90,7 @@ namespace DriverEditor
                     if (tag is ITag itag)
                         exported = itag.Name.ValueString;
                     else if (tag is DynamicVector vector)
-                        TagManager.GetVectorFullName(vector);
+                        exported = TagManager.GetVectorFullName(vector);
 
                     // Keep only the segment after the first '/'. For example, "A/B/C" becomes "B".
                     if (exported.Contains('/'))
