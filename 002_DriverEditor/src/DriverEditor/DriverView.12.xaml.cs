@@ -180,9 +180,9 @@ namespace DriverEditor
 
                     if (dataGridRow.Item is IDriverItem driverItem)
                     {
-                        // The first cell of a row adds its item; later cells of the same row add
-                        // it again only when the item is empty.
-                        if (!itemsToRemove.Contains(driverItem) || PrepareNewItem(driverItem))
+                        // The first cell of a row adds its item; later cells of the same row are
+                        // skipped.
+                        if (!itemsToRemove.Contains(driverItem))
                         {
                             itemsToRemove.Add(driverItem);
                         }
