@@ -228,20 +228,27 @@ namespace DriverEditor
                         {
                             string sArrayTag = oItem.Tag.Substring(0, oItem.Tag.LastIndexOf("["));
 
-                            // This second enumerator is never disposed here.
+                            // This second enumerator is disposed in its own finally block.
                             GeneralTagEnumerator oVectors = new GeneralTagEnumerator("@" + sArrayTag, null);
 
-                            if (oVectors.MoveNext())
+                            try
                             {
-                                DynamicVector oVector = oVectors.FindTag(oVectors.Current) as DynamicVector;
-
-                                if (oVector != null && oVector.CommUri.Server != null)
+                                if (oVectors.MoveNext())
                                 {
-                                    if (oVector.CommUri.Server != ServerType.None.ToString())
+                                    DynamicVector oVector = oVectors.FindTag(oVectors.Current) as DynamicVector;
+
+                                    if (oVector != null && oVector.CommUri.Server != null)
                                     {
-                                        return true;
+                                        if (oVector.CommUri.Server != ServerType.None.ToString())
+                                        {
+                                            return true;
+                                        }
                                     }
                                 }
+                            }
+                            finally
+                            {
+                                oVectors.Dispose();
                             }
                         }
 
