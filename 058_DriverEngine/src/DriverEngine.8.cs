@@ -35,7 +35,7 @@ public partial class DriverEngine : Kernel.Engine.AbstractEngine
                 assemblyPath = Path.Combine(Paths.InstallPath, $"{assemblyName.Name}.dll");
             }
 
-            if (assemblyPath != null)
+            if (File.Exists(assemblyPath))
             {
                 var assembly = loadContext.LoadFromAssemblyPath(assemblyPath);
                 return assembly;

@@ -226,7 +226,7 @@ namespace DriverEditor
             // The assembly is always looked for in the install folder under its simple name plus
             // ".dll"; the version in the request is not used to pick the file.
             var assemblyPath = Path.Combine(Kernel.Helpers.Paths.InstallPath, assemblyName.Name + ".dll");
-            if (assemblyPath != null)
+            if (File.Exists(assemblyPath))
             {
                 return context.LoadFromAssemblyPath(assemblyPath);
             }
