@@ -198,7 +198,7 @@ namespace DriverEditor
             {
                 for (int j = 0; j < Items.Count; j++)
                 {
-                    if (Items[j].Tag.ToUpper() == Items[i].OldTag.ToUpper())
+                    if (Items[j].Tag != null && Items[j].Tag.ToUpper() == Items[i].OldTag.ToUpper())
                     {
                         Items[i].OldTag = null;
                         break;
