@@ -97,7 +97,7 @@ namespace DriverEditor
                         // change notification reaches the view during or after its release.
                         if (m_oDocument != null)
                         {
-                            m_oDocument.RegisterOnPropertyChanging(OnDocumentPropertyChanging);
+                            m_oDocument.UnregisterOnPropertyChanging(OnDocumentPropertyChanging);
                             m_oDocument.UnregisterFillViewEvent(LoadDocumentGrid);
                             m_oDocument.Dispose();
                             m_oDocument = null;
