@@ -94,6 +94,8 @@ namespace DriverEditor
 
             foreach (IDriverItem item in removedItems)
             {
+                // A clone is stored, as RemoveItems does, so undo adds the row back.
+                undoRedoHistory.Do(new DriverAddition.AddDriverAction(gridItems.IndexOf(gridTags), ((ICloneable)item).Clone() as IDriverItem));
                 driverItems.Remove(item);
             }
 
