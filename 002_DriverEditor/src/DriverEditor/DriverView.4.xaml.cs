@@ -55,10 +55,11 @@ namespace DriverEditor
                 ((ItemsControl)control).ItemsSource = item.Items;
                 if (!string.IsNullOrEmpty(prop.Value))
                 {
-                    // A stored value that parses as an integer is treated as a list position,
-                    // otherwise as the item text itself; an empty value selects the first entry.
-                    if (int.TryParse(prop.Value, out int index)) ((ComboBox)control).SelectedIndex = index;
-                    else ((ComboBox)control).SelectedItem = prop.Value;
+                    // A stored value is matched as the item text itself; one that matches no entry but
+                    // parses as an integer is treated as a list position; an empty value selects the first entry.
+                    string strValue = prop.Value;
+                    ((ComboBox)control).SelectedItem = strValue;
+                    if (((ComboBox)control).SelectedItem is null && int.TryParse(strValue, out int index)) ((ComboBox)control).SelectedIndex = index;
                 }
                 else ((ComboBox)control).SelectedIndex = 0;
             }
@@ -107,10 +108,8 @@ namespace DriverEditor
             control.VerticalContentAlignment = VerticalAlignment.Center;
 
             double width;
-            // A failed parse sets width to 0, not 100, so a missing or non-numeric width gives a
-            // zero-width control; only a parsed negative value falls back to 100.
-            double.TryParse(item.Width, out width);
-            if (width < 0) width = 100;
+            // A missing, non-numeric or negative width falls back to 100.
+            if (!double.TryParse(item.Width, out width) || width < 0) width = 100;
             control.Width = width;
             control.Height = 25;
 
