@@ -221,9 +221,13 @@ namespace DriverEditor
                     Kernel.Helpers.Logger.Log(LogLevel.MessageSeverity.Warning, new MessageData(string.Format(StringTable.DriverView_TagHasBeenRemoved, "@" + previousTag, Document.Name), Document.Name));
                 }
             }
-            catch
+            catch (Exception ex)
             {
-                // ignored
+                // Keep collection-change handling active even when the rebuild did not complete.
+                Items.UnregisterOnCollectionChanged(OnItemsCollectionChanged);
+                Items.RegisterOnCollectionChanged(OnItemsCollectionChanged);
+
+                Kernel.Helpers.Logger.Log(LogLevel.MessageSeverity.Warning, new MessageData(ex.Message, Document.Name));
             }
         }
     }
