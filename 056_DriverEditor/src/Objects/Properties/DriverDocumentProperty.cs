@@ -182,9 +182,8 @@ namespace DriverEditor.Objects.Properties
         ///<seealso cref="UnregisterOnPropertyChanged"/>
         public virtual void RegisterOnPropertyChanged(PropertyChangedEventHandler handler)
         {
-            // In validation mode, every handler with the same method is removed first. The check
-            // below then finds no match, and the new delegate, with its own target, takes the old
-            // one's place.
+            // In validation mode, the handler with the same method and target is removed first.
+            // The check below then finds no match, and the new delegate takes the old one's place.
             if (Kernel.Logic.LogicalCompiler.ValidatingApplication)
             {
                 UnregisterOnPropertyChanged(handler);
@@ -196,10 +195,9 @@ namespace DriverEditor.Objects.Properties
             {
                 foreach (Delegate d in _propertyChanged.GetInvocationList())
                 {
-                    // Duplicates are detected by method only, not by target. The same handler
-                    // method bound to a different object counts as already registered and is not
-                    // added.
-                    if (d.Method == handler.Method)
+                    // Duplicates are detected by method and target. The same handler method bound
+                    // to a different object is added as a listener of its own.
+                    if (d.Method == handler.Method && ReferenceEquals(d.Target, handler.Target))
                     {
                         return;
                     }
@@ -225,12 +223,12 @@ namespace DriverEditor.Objects.Properties
             {
                 Delegate[] ds = _propertyChanged.GetInvocationList();
                 // The loop walks a snapshot of the invocation list, so removing entries during the
-                // loop does not disturb it. Every entry whose method matches is removed, whatever
-                // its target.
+                // loop does not disturb it. Every entry whose method and target match is removed;
+                // handlers on other objects stay.
                 for (int i = 0; i < ds.Length; i++)
                 {
                     Delegate d = ds[i];
-                    if (d.Method == handler.Method)
+                    if (d.Method == handler.Method && ReferenceEquals(d.Target, handler.Target))
                     {
                         PropertyChanged -= (PropertyChangedEventHandler)d;
                     }
@@ -302,8 +300,8 @@ namespace DriverEditor.Objects.Properties
         ///<seealso cref="UnregisterOnPropertyChanging"/>
         public void RegisterOnPropertyChanging(PropertyChangingEventHandler handler)
         {
-            // Same scheme as RegisterOnPropertyChanged. In validation mode, existing registrations
-            // of this method are replaced by the new delegate.
+            // Same scheme as RegisterOnPropertyChanged. In validation mode, an existing registration
+            // of this method and target is replaced by the new delegate.
             if (Kernel.Logic.LogicalCompiler.ValidatingApplication)
             {
                 UnregisterOnPropertyChanging(handler);
@@ -312,9 +310,9 @@ namespace DriverEditor.Objects.Properties
             {
                 foreach (Delegate d in _propertyChanging.GetInvocationList())
                 {
-                    // As above, the match is on method alone. A handler bound to another target
-                    // with the same method is treated as a duplicate.
-                    if (d.Method == handler.Method)
+                    // As above, the match is on method and target. A handler bound to another
+                    // target with the same method is added too.
+                    if (d.Method == handler.Method && ReferenceEquals(d.Target, handler.Target))
                     {
                         return;
                     }
@@ -339,12 +337,12 @@ namespace DriverEditor.Objects.Properties
             if (_propertyChanging != null)
             {
                 // The snapshot array lets matches be removed inside the loop, and all entries with
-                // this method are removed.
+                // this method and target are removed.
                 Delegate[] ds = _propertyChanging.GetInvocationList();
                 for (int i = 0; i < ds.Length; i++)
                 {
                     Delegate d = ds[i];
-                    if (d.Method == handler.Method)
+                    if (d.Method == handler.Method && ReferenceEquals(d.Target, handler.Target))
                     {
                         PropertyChanging -= (PropertyChangingEventHandler)d;
                     }

@@ -138,11 +138,9 @@ namespace DriverEditor.Objects.Properties {
             for (int i = 0; i < count; i++)
             {
                 Delegate target = subscribers[i];
-                // Matches on the method alone, not the target object, so every subscriber whose
-                // handler is the same method is removed, even one that belongs to another instance
-                // of the same class. Lambdas that share a compiled method would also be matched
-                // together.
-                if (target.Method == handler.Method)
+                // Matches on both the method and the target object, so only subscribers with the
+                // same method on the same instance are removed; handlers on other instances stay.
+                if (target.Method == handler.Method && ReferenceEquals(target.Target, handler.Target))
                     PropertyChanged -= (PropertyChangedEventHandler)target;
             }
         }
@@ -192,9 +190,9 @@ namespace DriverEditor.Objects.Properties {
             for (int i = 0; i < count; i++)
             {
                 Delegate target = subscribers[i];
-                // Same rule as the changed list: compares methods only, so handlers on other
-                // instances that share the method are dropped too.
-                if (target.Method == handler.Method)
+                // Same rule as the changed list: compares methods and targets, so handlers on other
+                // instances that share the method are kept.
+                if (target.Method == handler.Method && ReferenceEquals(target.Target, handler.Target))
                     PropertyChanging -= (PropertyChangingEventHandler)target;
             }
         }
