@@ -45,7 +45,9 @@ namespace DriverEditor.Util
 
             Regex regex = new Regex("^[^<>:\"/\\\\|?*\\x00-\\x1F]+$");
 
-            string[] drivePath = path.Split(separator);
+            // A leading separator, as in a Unix absolute path, would yield an empty first
+            // segment; empty segments are dropped so only real names are checked.
+            string[] drivePath = path.Split(separator, StringSplitOptions.RemoveEmptyEntries);
 
             int length = drivePath.Length;
             // The driver folder must be followed by at least two more segments. For example
@@ -70,8 +72,7 @@ namespace DriverEditor.Util
                         continue;
 
                     // A segment that fails the rules is still allowed only when it is the first
-                    // one and looks like a drive letter such as "C:". An empty first segment from
-                    // a leading separator fails here.
+                    // one and looks like a drive letter such as "C:".
                     if (index != 1 || !element.EndsWith(":") || element.Length != 2)
                         return false;
                 }

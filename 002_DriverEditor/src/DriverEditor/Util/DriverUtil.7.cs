@@ -195,9 +195,9 @@ namespace DriverEditor.Util
             if (((string)s).EndsWith(separator))
                 return false;
 
-            // A leading separator, as in a Unix absolute path, yields an empty first entry that
-            // must still pass ValidPathSintax; a doubled separator yields an empty entry mid-path.
-            string[] entries = ((string)s).Split(separator);
+            // A leading separator, as in a Unix absolute path, or a doubled separator would yield
+            // empty entries; these are dropped so only real names are checked.
+            string[] entries = ((string)s).Split(new[] { separator }, StringSplitOptions.RemoveEmptyEntries);
 
             int nEntries = entries.Length;
             int nCount = 0;
