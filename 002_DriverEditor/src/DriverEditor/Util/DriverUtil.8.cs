@@ -96,7 +96,7 @@ namespace DriverEditor.Util
 					// An empty value shows the first item when the list has any.
 					defaultValue = ((items != null && items.Count > 0) ? items[0] : defaultValue);
 				}
-				else if (!items.Contains(defaultValue) && int.TryParse(defaultValue, out var result))
+				else if ((items == null || !items.Contains(defaultValue)) && int.TryParse(defaultValue, out var result))
 				{
 					defaultValue = ((items != null && items.Count > result) ? items[result] : defaultValue);
 				}
