@@ -29,7 +29,7 @@ namespace DriverRemoval
             var source = (((DataGrid)driveItem[_idx]).ItemsSource as ObservableCollection<IDriverItem>);
             Memento.IMemento<ArrayList> memento = new DriverAddition.AddDriverAction(_idx, _oldValue as IDriverItem);
             // Tags match ignoring case; entries with a null tag are skipped.
-            var item = source.FirstOrDefault(a => a.Tag != null && a.Tag.ToUpper() == (_oldValue as IDriverItem).Tag.ToUpper());
+            var item = source.FirstOrDefault(a => a.Tag != null && (_oldValue as IDriverItem).Tag != null && a.Tag.ToUpper() == (_oldValue as IDriverItem).Tag.ToUpper());
 
             // No entry with that tag means nothing is removed, but the returned step still adds it
             // back.
