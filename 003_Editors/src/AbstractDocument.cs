@@ -1472,7 +1472,7 @@ namespace Editors
                 for (int i = 0; i < eventDelegates.Length; i++)
                 {
                     var d = eventDelegates[i];
-                    if (d.Method == handler.Method)
+                    if (d.Target == handler.Target && d.Method == handler.Method)
                         PropertyChanged -= (PropertyChangedEventHandler)d;
                 }
             }
@@ -1523,7 +1523,7 @@ namespace Editors
                 for (int i = 0; i < eventDelegates.Length; i++)
                 {
                     Delegate d = eventDelegates[i];
-                    if (d.Method == handler.Method)
+                    if (d.Target == handler.Target && d.Method == handler.Method)
                         PropertyChanging -= (PropertyChangingEventHandler)d;
                 }
             }

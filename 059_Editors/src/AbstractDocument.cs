@@ -1255,7 +1255,7 @@ namespace Editors
                 for (int i = 0; i < delegates.Length; i++)
                 {
                     Delegate s = delegates[i];
-                    if (s.Method == handler.Method)
+                    if (s.Method == handler.Method && s.Target == handler.Target)
                     {
                         PropertyChanged -= (PropertyChangedEventHandler)s;
                         break;
@@ -1311,7 +1311,7 @@ namespace Editors
                 for (int i = 0; i < delegates.Length; i++)
                 {
                     Delegate s = delegates[i];
-                    if (s.Method == handler.Method)
+                    if (s.Method == handler.Method && s.Target == handler.Target)
                     {
                         PropertyChanging -= (PropertyChangingEventHandler)s;
                     }
