@@ -138,6 +138,7 @@ namespace Editors
                 }
                 catch
                 {
+                    res = null;
                 }
                 finally
                 {
@@ -460,9 +461,9 @@ namespace Editors
             
             List <String> files = Directory.EnumerateFiles(path, "*.*", SearchOption.AllDirectories).Where(s => s.EndsWith(".gra")).ToList();
 
-            // Only files ending in ".gra" are searched, at any depth. A missing folder gives an
-            // empty string.
-            return files.Where(t => System.IO.Path.GetFileName(t).Equals(filename + ".gra")).First();
+            // Only files ending in ".gra" are searched, at any depth. A missing folder or no match
+            // gives an empty string.
+            return files.Where(t => System.IO.Path.GetFileName(t).Equals(filename + ".gra")).FirstOrDefault() ?? "";
         }
 
         /// <summary>Gets all project documents.</summary>

@@ -113,6 +113,7 @@ namespace Editors
                 }
                 catch
                 {
+                    doc = null;
                 }
                 finally
                 {
@@ -371,11 +372,10 @@ namespace Editors
         {
             string result = "";
             // Searches every subfolder for "<filename>.gra" and returns the first match. It
-            // returns "" when the folder does not exist, and First throws when the folder exists
-            // but holds no match.
+            // returns "" when the folder does not exist or holds no match.
             if (Directory.Exists(path))
                 result = Directory.EnumerateFiles(path, "*.*", SearchOption.AllDirectories)
-                .Where(t => t.EndsWith(".gra")).Where(t => System.IO.Path.GetFileName(t).Equals(filename + ".gra")).ToList().First();
+                .Where(t => t.EndsWith(".gra")).Where(t => System.IO.Path.GetFileName(t).Equals(filename + ".gra")).ToList().FirstOrDefault() ?? "";
             return result;
         }
 
