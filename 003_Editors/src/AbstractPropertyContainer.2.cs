@@ -364,7 +364,7 @@ namespace Editors
                             text = str10 + match5.Value + graphicName + ", " + parameters + ")";
                             int num17 = text.Length;
                             text += text7;
-                            num13 += num17 - num16;
+                            num13 += num17 - num16 - 1;
                         }
                     }
                 }
