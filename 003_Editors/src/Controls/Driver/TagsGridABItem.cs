@@ -396,9 +396,8 @@ namespace Editors.Controls.Driver
             {
                 if (_item != value)
                 {
-                    // The changing notice here is raised under the name "Address", while the
-                    // changed notice uses "Item".
-                    if (!_inUndoRedo) SetChanging("Address");
+                    // Both the changing and the changed notices use the name "Item".
+                    if (!_inUndoRedo) SetChanging("Item");
                     _item = value;
                     SetChanged("Item");
                 }

@@ -180,9 +180,7 @@ namespace Editors.Controls.Driver
                 {
                     if (!_inUndoRedo)
                     {
-                        // The changing event is raised as "Address" while the changed event is
-                        // raised as "Item"; undo listeners key on the changing name.
-                        SetChanging("Address");
+                        SetChanging("Item");
                     }
 
                     _item = value;
