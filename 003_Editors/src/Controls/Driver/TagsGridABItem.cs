@@ -431,8 +431,8 @@ namespace Editors.Controls.Driver
         public object Clone()
         {
             // Assigning through the setters raises notifications on the new object. Since it has
-            // no listeners yet, none are delivered. Item is not copied.
-            return new TagsGridABItem() { Tag = Tag, Address = Address, TagTypeIndex = TagTypeIndex, SimulationTypeIndex = SimulationTypeIndex, IsABLegacy = IsABLegacy, Quantity = Quantity, OldTag = OldTag };
+            // no listeners yet, none are delivered.
+            return new TagsGridABItem() { Tag = Tag, Address = Address, TagTypeIndex = TagTypeIndex, SimulationTypeIndex = SimulationTypeIndex, IsABLegacy = IsABLegacy, Quantity = Quantity, Item = Item, OldTag = OldTag };
         }
 
         public bool hasChangeConfig(ITag tag)

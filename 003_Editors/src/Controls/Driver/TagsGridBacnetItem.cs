@@ -232,8 +232,8 @@ namespace Editors.Controls.Driver
 
         public object Clone()
         {
-            // Item is not copied and ObjectIndex is assigned before PropertyIndex, because setting
-            // ObjectIndex resets PropertyIndex to 0 and reloads PropertySource.
+            // ObjectIndex is assigned before PropertyIndex, because setting ObjectIndex resets
+            // PropertyIndex to 0 and reloads PropertySource.
             TagsGridBacnetItem newItem = new()
             {
                 Tag = Tag,
@@ -241,6 +241,7 @@ namespace Editors.Controls.Driver
                 Instance = Instance,
                 PropertyIndex = PropertyIndex,
                 PropertySource = PropertySource,
+                Item = Item,
                 OldTag = OldTag
             };
 

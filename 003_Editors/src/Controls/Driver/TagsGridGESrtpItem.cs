@@ -147,7 +147,7 @@ namespace Editors.Controls.Driver
                 if (_item != value)
                 {
                     if (!_inUndoRedo)
-                        SetChanging("Address");
+                        SetChanging("Item");
                     _item = value;
                     SetChanged("Item");
                 }
@@ -262,6 +262,8 @@ namespace Editors.Controls.Driver
                 Tag = Tag,
                 TagName = TagName,
                 DataFormatIndex = DataFormatIndex,
+                SimulationTypeIndex = SimulationTypeIndex,
+                Item = Item,
                 OldTag = OldTag
             };
         }

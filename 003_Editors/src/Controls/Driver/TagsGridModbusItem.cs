@@ -365,6 +365,7 @@ namespace Editors.Controls.Driver
                 IOIndex = this.IOIndex,
                 TypeIndex = this.TypeIndex,
                 Length = this.Length,
+                Item = this.Item,
                 OldTag = this.OldTag,
             };
 

@@ -266,6 +266,7 @@ namespace Editors.Controls.Driver
                 Topic = Topic,
                 QoS = QoS,
                 Retain = Retain,
+                Item = Item,
                 OldTag = OldTag
             };
         }
