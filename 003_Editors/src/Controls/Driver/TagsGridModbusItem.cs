@@ -139,11 +139,12 @@ namespace Editors.Controls.Driver
                         {
                             Address = value;
                         }
+                        _errDisplayAddress = "";
                     }
                     else
                     {
                         // This message is what the grid shows for DisplayAddress through
-                        // IDataErrorInfo. It stays set until Address is assigned again.
+                        // IDataErrorInfo. It stays set until a valid address is entered.
                         _errDisplayAddress = valres.ErrorContent.ToString();
                     }
                     SetChanged("DisplayAddress");
@@ -207,6 +208,7 @@ namespace Editors.Controls.Driver
                             // change.
                             _TypeIndex = 0;
                             _length = 1;
+                            _displayLength = 1;
                             SetChanged("TypeIndex");
                             SetChanged("DisplayLength");
                         }
@@ -301,8 +303,8 @@ namespace Editors.Controls.Driver
                         if (Length != value)
                         {
                             Length = value;
-                            _errDisplayLength = "";
                         }
+                        _errDisplayLength = "";
                     }
                     else
                     {
