@@ -76,7 +76,7 @@ namespace Editors.Controls.Driver
                 if (_item == value)
                     return;
                 if (!_inUndoRedo)
-                    SetChanging("Address");
+                    SetChanging("Item");
                 _item = value;
                 SetChanged("Item");
             }
