@@ -63,13 +63,12 @@ public class TagsGridSiemensItem : IDriverItem, INotifyPropertyChanged, INotifyP
 		get { return _address ?? ""; }
 		set
 		{
-			// Address raises PropertyChanging under "TagName" but PropertyChanged under "TagName"
-			// too, so listeners keyed on "Address" never see this property change.
+			// Address raises PropertyChanging and PropertyChanged under "Address".
 			if (value != _address) {
                 if (_inUndoRedo == false)
-                    SetChanging("TagName");
+                    SetChanging("Address");
                 _address = value;
-                SetChanged("TagName");
+                SetChanged("Address");
 			}
 		}
 	}
@@ -110,11 +109,10 @@ public class TagsGridSiemensItem : IDriverItem, INotifyPropertyChanged, INotifyP
 		get { return _item; }
 		set
 		{
-			// Item raises PropertyChanging as "Address" and PropertyChanged as "Item", so the two
-			// events name different properties.
+			// Item raises PropertyChanging and PropertyChanged as "Item".
 			if (_item!=value) {
 				if (_inUndoRedo == false)
-					SetChanging("Address");
+					SetChanging("Item");
                 _item = value;
                 SetChanged("Item");
 			}
@@ -274,9 +272,9 @@ public class TagsGridSiemensItem : IDriverItem, INotifyPropertyChanged, INotifyP
 
 		public object Clone()
 		{
-			// The copy carries Tag, Address, DataTypeIndex and OldTag only; SimulationTypeIndex,
-			// Item and InUndoRedo keep their defaults, and no event handlers are copied.
-			return new TagsGridSiemensItem() { Tag = Tag, Address = Address, DataTypeIndex = DataTypeIndex, OldTag = OldTag };
+			// The copy carries Tag, Address, DataTypeIndex, SimulationTypeIndex, Item and OldTag;
+			// InUndoRedo keeps its default, and no event handlers are copied.
+			return new TagsGridSiemensItem() { Tag = Tag, Address = Address, DataTypeIndex = DataTypeIndex, SimulationTypeIndex = SimulationTypeIndex, Item = Item, OldTag = OldTag };
 		}
 
 		#endregion
