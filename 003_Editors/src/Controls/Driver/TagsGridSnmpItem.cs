@@ -222,7 +222,7 @@ namespace Editors.Controls.Driver
                 {
                     if ((_inUndoRedo == false))
                     {
-                        SetChanging("Address");
+                        SetChanging("Item");
                     }
                     _item = value;
                     SetChanged("Item");
@@ -425,6 +425,7 @@ namespace Editors.Controls.Driver
                 Type= this.Type,
                 TypeTrap = this.TypeTrap,
                 Oid = this.Oid,
+                Item = this.Item,
                 OldTag = this.OldTag
             };
         }
