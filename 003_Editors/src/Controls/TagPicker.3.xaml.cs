@@ -150,15 +150,19 @@ namespace Editors.Controls
                 case "Single":
                     return double.TryParse(value, System.Globalization.NumberStyles.AllowLeadingWhite | System.Globalization.NumberStyles.AllowTrailingWhite | System.Globalization.NumberStyles.AllowLeadingSign | System.Globalization.NumberStyles.AllowDecimalPoint | System.Globalization.NumberStyles.AllowThousands | System.Globalization.NumberStyles.AllowExponent, Constants.CurrentFloatFormat, out var _);
 
+                // Each integer width is parsed with its own type, so the value must fit that type.
                 case "Int16":
+                    return short.TryParse(value, out short _);
                 case "Int32":
-                case "Int64":
-                case "UInt16":
-                case "UInt32":
-                case "UInt64":
-                    // Every integer width is parsed as int, so e.g. "3000000000" fails even for
-                    // UInt32 or Int64.
                     return int.TryParse(value, out int _);
+                case "Int64":
+                    return long.TryParse(value, out long _);
+                case "UInt16":
+                    return ushort.TryParse(value, out ushort _);
+                case "UInt32":
+                    return uint.TryParse(value, out uint _);
+                case "UInt64":
+                    return ulong.TryParse(value, out ulong _);
 
                 case "DateTime":
                     return DateTime.TryParse(value, out var _);
