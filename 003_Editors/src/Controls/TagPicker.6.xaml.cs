@@ -153,10 +153,10 @@ namespace Editors.Controls
         {
             StringBuilder sb = new StringBuilder();
             sb.Append(((PhiTextBox)ptbTagName).TextBox.SelectedText);
-            // The selection goes to the clipboard as text; cutting then clears the whole text box,
-            // not just the selected part.
+            // The selection goes to the clipboard as text; cutting then removes only the selected
+            // part from the text box.
             Clipboard.SetData(DataFormats.Text, (object)sb);
-            ((PhiTextBox)ptbTagName).TextBox.Clear();
+            ((PhiTextBox)ptbTagName).TextBox.SelectedText = string.Empty;
         }
 
         private void CopyCmdExecuted(object a, ExecutedRoutedEventArgs b)
