@@ -21,8 +21,8 @@ namespace Editors.Controls
 
         
         /// <summary>
-        /// Called by TagManager when the viewer reports a tag; the tag is appended without a
-        /// duplicate check.
+        /// Called by TagManager when the viewer reports a tag; the tag is added to its document's
+        /// entries without a duplicate check.
         /// </summary>
         private void OnViewerTagChangeUpdateTagPickerFeeder(string name, string type, string doc)
         {            
@@ -185,7 +185,15 @@ namespace Editors.Controls
                     var itemToAdd = tmpCollection[index] as ITypeString;
 
                     if (itemToAdd != null)
-                        this._tagPickerFeeder.Add(new TagPickerFeederItem(itemToAdd.AtomicName, itemToAdd.StringType, manager.Name));
+                    {
+                        // Insert right after the document block so that its entries stay contiguous.
+                        int insertAt = indexBeginningTags;
+                        while (insertAt < _tagPickerFeeder.Count && _tagPickerFeeder[insertAt].Document == manager.Name)
+                            insertAt++;
+                        if (insertAt == indexBeginningTags)
+                            insertAt = _tagPickerFeeder.Count;
+                        this._tagPickerFeeder.Insert(insertAt, new TagPickerFeederItem(itemToAdd.AtomicName, itemToAdd.StringType, manager.Name));
+                    }
                 }
 
                 // Reset per tag so that one match does not suppress the append of the following
@@ -193,26 +201,21 @@ namespace Editors.Controls
                 tagFound = false;
             }
 
-            // This second pass runs once per tag in the manager, and each pass removes at most one
-            // stale entry: the last entry of the document block.
-            int indexEndTags = 0;
+            // This second pass walks the document block and removes every entry that no longer
+            // matches a tag of the manager.
+            int indexEndTags = indexBeginningTags;
             bool found = false;
-            for (int j = 0; j < tmpCollection.Count; j++)
+            while (indexEndTags < _tagPickerFeeder.Count)
             {
-                //search end of doc tags
-                for (int i = indexBeginningTags; i < _tagPickerFeeder.Count; i++)
+                // Once the block has been entered, the first entry of another document ends it.
+                if (_tagPickerFeeder[indexEndTags].Document != manager.Name)
                 {
-                    // Once the block has been entered, the first entry of another document ends
-                    // it, so indexEndTags is the last index of the block.
-                    if (_tagPickerFeeder[i].Document == manager.Name)
-                    {
-                        found = true;
-                        indexEndTags = i;
-                    }
-                    else if (found)
+                    if (found)
                         break;
-
+                    indexEndTags++;
+                    continue;
                 }
+                found = true;
                 int flag = 0;
                 bool remove = true;
                 while (true)
@@ -237,9 +240,10 @@ namespace Editors.Controls
                         break;
                 }
 
-                // The document check stops removal when the block is empty and indexEndTags still
-                // points at an entry of another document.
-                if (remove && _tagPickerFeeder[indexEndTags].Document == manager.Name)
+                // A kept entry moves the walk on; a removed one brings the next entry to this index.
+                if (!remove)
+                    indexEndTags++;
+                else
                     this._tagPickerFeeder.RemoveAt(indexEndTags);                
             }
         }
@@ -300,7 +304,9 @@ namespace Editors.Controls
 
         public void UpdateTagsPickerAddTag(string name, string type, string document)
         {                     
-            this._tagPickerFeeder.Add(new TagPickerFeederItem(name, type, document));
+            // Insert right after the document block so that its entries stay contiguous.
+            int insertAt = this._tagPickerFeeder.FindLastIndex(t => t.Document == document) + 1;
+            this._tagPickerFeeder.Insert(insertAt == 0 ? this._tagPickerFeeder.Count : insertAt, new TagPickerFeederItem(name, type, document));
         }
 
         public void UpdateTagsPickerRemoveTag(string name)
