@@ -97,6 +97,7 @@ namespace Editors.Controls
             }
             catch (Exception e)
             {
+                throw;
             }
             ConfigurationHelper.SetWindowImage(this, "Suite");
         }
