@@ -179,8 +179,8 @@ namespace Editors.Controls
 		public void AddItemToUpdate(TagsListItem updatedItem)
 		{
 			int idx;
-			// Matching is by reference, so a clone of a row is never found here.
-			idx = UpdatedItems.FindIndex(u => u == updatedItem);
+			// Matching is by tag, as the list holds clones of the rows.
+			idx = UpdatedItems.FindIndex(u => u.Tag == updatedItem.Tag);
 			if (idx == -1)
 			{
 				updatedItem.Action = TGAction.New;
