@@ -207,7 +207,6 @@ namespace Editors.Controls.Validation
                     // change the result.
                     if (addedTags.Contains(m.Value))
                     {
-                        valid = true;
                         continue;
                     }
 
@@ -231,6 +230,7 @@ namespace Editors.Controls.Validation
                     // TagsMap is keyed by upper-case names, so lookups are case-insensitive.
                     if (!TagManager.TagsMap.ContainsKey(tagName.ToUpper()))
                     {
+                        bool validBefore = valid;
                         valid = false;
 
                         if (!LogicalCompiler.ValidatingApplication && showMessageBox)
@@ -250,12 +250,11 @@ namespace Editors.Controls.Validation
                                 res = nt.ShowDialog();
 
                                 // Closing the new-tag dialog without confirming leaves the script
-                                // invalid; any other result marks it valid, even though later tags
-                                // can still set it back to false.
+                                // invalid; any other result keeps the result of the earlier tags.
                                 if (res == false)
                                     valid = false;
                                 else
-                                    valid = true;
+                                    valid = validBefore;
                             }
                             else if (mr == MessageBoxResult.No)
                             {
@@ -295,6 +294,7 @@ namespace Editors.Controls.Validation
                     {
                         // Each array reference is invalid until every index is shown in range;
                         // leaving by "continue" after a log entry keeps it false.
+                        bool validBefore = valid;
                         valid = false;
 
                         int index = -1;
@@ -365,7 +365,7 @@ namespace Editors.Controls.Validation
                             }
                         }
 
-                        valid = true;
+                        valid = validBefore;
                     }
                     catch
                     {
