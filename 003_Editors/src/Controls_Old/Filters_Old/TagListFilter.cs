@@ -121,9 +121,23 @@ namespace Editors.Controls_Old.Filters_Old
             }
             internal void OnSearchTextChanged(object v, TextChangedEventArgs e)
             {
-                // Wildcard flags are computed only once in the constructor, so asterisks typed
-                // later stay in SearchText and are matched literally.
+                // Wildcard flags are recomputed from the new text, as in the constructor.
                 SearchText = SearchBox.Text;
+                LeadingWildcard = false;
+                TrailingWildcard = false;
+                if (SearchText.Equals("*"))
+                {
+                    SearchText = "";
+                }
+                if (SearchText.Contains("*"))
+                {
+                    LeadingWildcard = SearchText.IndexOf("*") == 0;
+                    TrailingWildcard = SearchText.LastIndexOf("*") == SearchText.Length - 1;
+                    if (TrailingWildcard || LeadingWildcard)
+                    {
+                        SearchText = SearchText.Replace("*", "");
+                    }
+                }
                 View.Refresh();
             }
         }
