@@ -693,8 +693,8 @@ namespace Editors.Dialogs
             // When the caret is at the end of the text, or the boundary checks below hold, oldText
             // is reset to the current text.
             if (caretOffset == currentText.Length ||
-                currentText.Substring(caretOffset).IndexOfAny(separators) == caretOffset ||
-                currentText.Substring(caretOffset).IndexOf(']') == caretOffset)
+                currentText.Substring(caretOffset).IndexOfAny(separators) == 0 ||
+                currentText.Substring(caretOffset).IndexOf(']') == 0)
             {
                 oldText = currentText;
             }

@@ -80,13 +80,11 @@ namespace Graphics
                     SelectedTextEditor.Select(0, 0);
                 }
                 textArea.Caret.Offset = caretOffset;
-                // The caret offset is taken from the whole document, but IndexOfAny and IndexOf
-                // search the suffix starting at the caret and return positions relative to it, so
-                // these two comparisons only match where the suffix-relative index happens to
-                // equal the document offset.
+                // IndexOfAny and IndexOf search the suffix starting at the caret, so a delimiter or
+                // ']' right at the caret is found at 0.
                 if (caretOffset == currentText.Length
-                    || currentText.Substring(caretOffset).IndexOfAny(delimiters) == caretOffset
-                    || currentText.Substring(caretOffset).IndexOf(']') == caretOffset
+                    || currentText.Substring(caretOffset).IndexOfAny(delimiters) == 0
+                    || currentText.Substring(caretOffset).IndexOf(']') == 0
                     || oldTextValue.Length != currentText.Length)
                 {
                     oldTextValue = currentText;
