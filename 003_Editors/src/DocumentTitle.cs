@@ -21,7 +21,7 @@ public class DocumentTitle : INotifyPropertyChanged, IDisposable
     {
         // Only these two properties affect Title; other changes are ignored to avoid needless
         // rebinding.
-        if (e.PropertyName.Equals("IsDirty") || e.PropertyName.Equals("Path"))
+        if (string.IsNullOrEmpty(e.PropertyName) || e.PropertyName == "IsDirty" || e.PropertyName == "Path")
         {
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs("Title"));
         }

@@ -21,8 +21,8 @@ namespace Editors
 
         private void DocPropertyChanged(Object sender, PropertyChangedEventArgs e)
         {
-            // A null PropertyName, which means all properties changed, would throw here.
-            if (e.PropertyName.Equals("Path"))
+            // A null or empty PropertyName means all properties changed, Title among them.
+            if (string.IsNullOrEmpty(e.PropertyName) || e.PropertyName.Equals("Path"))
             {
                 if (_propertyChanged != null)
                 {
