@@ -40,9 +40,9 @@ namespace Editors
                         ((PropChartConfig)retObj).SeriesIndex = SeriesIndex;
                     if (IsCategoriesEquals(source.Categories))
                         ((PropChartConfig)retObj).Categories = Categories.Clone() as PHIObservableCollectionWpf<ChartValue>;
-                    // This test compares references, not values, so InitialPointsCount is copied
-                    // only when both configurations hold the same PropEditInt object.
-                    if (ReferenceEquals(InitialPointsCount, source.InitialPointsCount))
+                    // This test compares values, so InitialPointsCount is copied
+                    // when both configurations hold equal PropEditInt values.
+                    if (InitialPointsCount.CompareTo(source.InitialPointsCount) == 0)
                         ((PropChartConfig)retObj).InitialPointsCount = InitialPointsCount.Clone() as PropEditInt;
                     if (ShowGridBorder.CompareTo(source.ShowGridBorder) == 0)
                         ((PropChartConfig)retObj).ShowGridBorder = ShowGridBorder.Clone() as PropBool;
