@@ -25,7 +25,7 @@ namespace Editors
 		public partial class PropEdit : AbstractPropertyContainer, ICloneable, IComparable, ICommonTagProperty, IDataErrorInfo
 		{
 			/// <summary>
-			/// Stays null until Text is first assigned. The indexer reads its Value only when a
+			/// Stays null until Text is first assigned. The indexer checks it only when a
 			/// handler is registered.
 			/// </summary>
 			bool ?_isAccepted;
@@ -218,7 +218,7 @@ namespace Editors
 					{
 						try
 						{
-							if(_isAccepted.Value==false)
+							if(_isAccepted == false)
 							{
 								if(!string.IsNullOrEmpty(_error))
 								{
