@@ -351,7 +351,7 @@ public class ChartValue : INotifyPropertyChanged, INotifyPropertyChanging, IComp
             return;
         }
 
-        // Remove earlier registrations of the same method
+        // Remove earlier registrations of the same method on the same target
         if (propertyChanged != null)
         {
             var l = propertyChanged.GetInvocationList();
@@ -360,10 +360,10 @@ public class ChartValue : INotifyPropertyChanged, INotifyPropertyChanging, IComp
             {
                 var d = l[i];
 
-                // Matching is on the method only, not the target. A handler of the same method on
-                // another instance is also removed, so only one handler per method can be attached
-                // across all targets. A null handler throws here once the list is non-empty.
-                if (d.Method == handler.Method)
+                // Matching is on both the method and the target, so only an earlier registration
+                // of the same handler on the same instance is removed. A null handler throws here
+                // once the list is non-empty.
+                if (d.Method == handler.Method && Equals(d.Target, handler.Target))
                 {
                     // Removal goes through the event accessor, while the loop walks the snapshot
                     // taken above, so changes made to the list during the loop are not seen.
@@ -389,9 +389,9 @@ public class ChartValue : INotifyPropertyChanged, INotifyPropertyChanging, IComp
             {
                 var d = l[i];
 
-                // Like registration, this removes every handler that shares the method, whatever
-                // its target.
-                if (d.Method == handler.Method)
+                // Like registration, this removes only the handlers of the same method on the
+                // same target.
+                if (d.Method == handler.Method && Equals(d.Target, handler.Target))
                 {
                     PropertyChanged -= (PropertyChangedEventHandler)d;
                 }
@@ -463,7 +463,7 @@ public class ChartValue : INotifyPropertyChanged, INotifyPropertyChanging, IComp
             return;
         }
 
-        // Remove earlier registrations of the same method
+        // Remove earlier registrations of the same method on the same target
         if (propertyChanging != null)
         {
             var l = propertyChanging.
@@ -473,7 +473,7 @@ public class ChartValue : INotifyPropertyChanged, INotifyPropertyChanging, IComp
             {
                 var d = l[i];
 
-                if (d.Method == handler.Method)
+                if (d.Method == handler.Method && Equals(d.Target, handler.Target))
                 {
                     PropertyChanging -= (PropertyChangingEventHandler)d;
                 }
@@ -497,7 +497,7 @@ public class ChartValue : INotifyPropertyChanged, INotifyPropertyChanging, IComp
             {
                 var d = l[i];
 
-                if (d.Method == handler.Method)
+                if (d.Method == handler.Method && Equals(d.Target, handler.Target))
                 {
                     PropertyChanging -= (PropertyChangingEventHandler)d;
                 }
