@@ -155,6 +155,7 @@ namespace Editors.PropertyObjects
                 if (!InUndoRedo)
                     SetChanging("Tag");
                 _tag = value;
+                _historyTagType = null;
                 SetChanged("Tag");
             }
         }
@@ -218,8 +219,8 @@ namespace Editors.PropertyObjects
                 if (_isDateTime)
 
                     return null;
-                // The tag type is looked up in TagManager once and then cached in _historyTagType.
-                // Date/time columns always yield null, whatever the tag. An empty tag yields null
+                // The tag type is looked up in TagManager once per tag and then cached in
+                // _historyTagType; setting Tag clears the cache. Date/time columns always yield null, whatever the tag. An empty tag yields null
                 // without a lookup, so a later lookup can still happen once a tag is set.
                 if ((!string.IsNullOrEmpty(Tag)) && (_historyTagType == null))
 
@@ -272,8 +273,8 @@ namespace Editors.PropertyObjects
             get
             {
                 // The stored column type is exposed only at runtime or when the host reports table
-                // type 4. In every other case the getter returns -1. Clone reads this getter, so a
-                // copy made in the designer for a table of another type holds -1.
+                // type 4. In every other case the getter returns -1. Clone reads the stored field,
+                // so a copy keeps the real column type.
                 if (RuntimeConfiguration.Program.IsRuntime || Type == 4)
                     return _typeColumn;
                 return -1;
@@ -619,10 +620,10 @@ namespace Editors.PropertyObjects
         /// </summary>
         public object Clone()
         {
-            // The constructor takes the values through the public getters, so the copy gets
-            // whatever TypeColumn returns in the current mode. Handlers and OriginalHeader are not
+            // The constructor takes the values through the public getters, except the column type,
+            // which is read from the stored field. Handlers and OriginalHeader are not
             // carried over.
-            return new DataGridColumn(Name, Header, Tag, Width, IsDateTime, HideColumn, TypeColumn, DateColumn, HeaderAlign, CellAlign);
+            return new DataGridColumn(Name, Header, Tag, Width, IsDateTime, HideColumn, _typeColumn, DateColumn, HeaderAlign, CellAlign);
         }
 
         #endregion
