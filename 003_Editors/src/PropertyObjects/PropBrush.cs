@@ -94,9 +94,9 @@ namespace Editors.PropertyObjects
         public bool BrushesEquals(Brush value)
         {
             bool r = true;
-            // Two null brushes count as equal. With a null stored brush and a non-null value, the
-            // result is false.
-            if (m_Brush == null && value != null) return false;
+            // Two null brushes count as equal. With only one of the two brushes null, the result
+            // is false.
+            if ((m_Brush == null) != (value == null)) return false;
 
             // Brushes of different concrete types never compare equal. This lets the casts below
             // assume m_Brush has the same type as value.
@@ -158,12 +158,12 @@ namespace Editors.PropertyObjects
                 r &= ((GradientBrush) m_Brush).GradientStops[0].Color.Equals(((GradientBrush) value).GradientStops[0].Color);
                 r &= ((GradientBrush) m_Brush).GradientStops[1].Color.Equals(((GradientBrush) value).GradientStops[1].Color);
 
-                // Stops 2 and 3 are compared only when both brushes have more than three stops. A
-                // count of exactly three, or differing counts, leaves them out.
-                if (((GradientBrush) m_Brush).GradientStops.Count > 3 && ((GradientBrush) value).GradientStops.Count > 3)
+                // The stop counts must match, and the remaining stops are compared by colour.
+                if (((GradientBrush) m_Brush).GradientStops.Count != ((GradientBrush) value).GradientStops.Count)
+                    return false;
+                for (int i = 2; i < ((GradientBrush) value).GradientStops.Count; i++)
                 {
-                    r &= ((GradientBrush) m_Brush).GradientStops[2].Color.Equals(((GradientBrush) value).GradientStops[2].Color);
-                    r &= ((GradientBrush) m_Brush).GradientStops[3].Color.Equals(((GradientBrush) value).GradientStops[3].Color);
+                    r &= ((GradientBrush) m_Brush).GradientStops[i].Color.Equals(((GradientBrush) value).GradientStops[i].Color);
                 }
             }
 
@@ -275,7 +275,7 @@ namespace Editors.PropertyObjects
             ImageBrush img;
             if (SelectedBrush == null)
             {
-                return GetSelectedColorHexaWithoutOpacity();
+                return string.Empty;
             }
             if (SelectedBrush is GradientBrush)
             {
@@ -454,9 +454,9 @@ namespace Editors.PropertyObjects
         [OnDeserialized()]
         private void DeserializationFixup(StreamingContext sc)
         {
-            // The loaded brush is kept as the initial value. A document without a brush makes
-            // m_Brush null, and Clone then throws.
-            m_InitialBrush = m_Brush.Clone();
+            // The loaded brush is kept as the initial value. A document without a brush leaves
+            // the initial value null.
+            m_InitialBrush = m_Brush?.Clone();
         }
 
         public void UpdateImageSource()
@@ -564,7 +564,7 @@ namespace Editors.PropertyObjects
             }
             else
             {
-                ((PropBrush) newGeneral).SelectedBrush = SelectedBrush.Clone();
+                ((PropBrush) newGeneral).SelectedBrush = SelectedBrush?.Clone();
             }
 
             ((PropBrush) newGeneral).PicturePath = PicturePath;
