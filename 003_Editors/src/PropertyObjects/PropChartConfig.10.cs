@@ -131,23 +131,23 @@ namespace Editors.PropertyObjects
             {
                 // for each tag to subscribe:
 
+                string tagName = ServiceCommonTypes.Tags.TagKey.FormatTagName(kvp.Key);
+
                 // release a previous subscription of the same tag
-                if (this.m_dSubscribedTags.ContainsKey(kvp.Key))
+                if (this.m_dSubscribedTags.ContainsKey(tagName))
                 {
-                    if (this.m_dSubscribedEvents.ContainsKey(kvp.Key))
+                    if (this.m_dSubscribedEvents.ContainsKey(tagName))
                     {
-                        this.m_dSubscribedTags[kvp.Key].Subscribe(this.m_dSubscribedEvents[kvp.Key], false, false);
-                        this.m_dSubscribedEvents.Remove(kvp.Key);
+                        this.m_dSubscribedTags[tagName].Subscribe(this.m_dSubscribedEvents[tagName], false, false);
+                        this.m_dSubscribedEvents.Remove(tagName);
                     }
 
-                    this.m_dSubscribedTags.Remove(kvp.Key);
+                    this.m_dSubscribedTags.Remove(tagName);
                 }
 
                 // A null property only removes the tag; nothing new is subscribed.
                 if (kvp.Value == null)
                     continue;
-
-                string tagName = ServiceCommonTypes.Tags.TagKey.FormatTagName(kvp.Key);
 
                 object category = null;
                 // Dynamic-category membership is checked before the per-tag category map, so it
