@@ -252,7 +252,7 @@ namespace Editors.PropertyObjects
                     return;
                 }
 
-				SetChanging("m_bHistoricalData");
+				SetChanging("HistoricalData");
                 m_bHistoricalData = value;
                 SetChanged("HistoricalData");
 			}
