@@ -144,8 +144,9 @@ namespace Editors.PropertyObjects
 
                             // Maps the resolved name back to the header as written, so later
                             // lookups can recover the original reference; a second category
-                            // resolving to the same name makes Add throw.
-                            dCorrectTags.Add(lastName, cs);
+                            // resolving to the same name keeps the first header.
+                            if (!dCorrectTags.ContainsKey(lastName))
+                                dCorrectTags.Add(lastName, cs);
                             cs = lastName;
                         }
 
