@@ -42,7 +42,11 @@ namespace Editors.PropertyObjects
             categoriesUpdated = false;
 
             ChartValue cv = sender as ChartValue;
+            GeneralTagEnumerator tagEnum = null;
+            GeneralTagEnumerator tagEnum2 = null;
 
+            try
+            {
             if (cv != null && this.Series.Count > 0)
             {
                 ChartValue found = null;
@@ -53,7 +57,7 @@ namespace Editors.PropertyObjects
 
                 // InitialHeader is the label before the edit, so it is parsed to find which
                 // entries to remove.
-                GeneralTagEnumerator tagEnum = new GeneralTagEnumerator(cv.InitialHeader, null);
+                tagEnum = new GeneralTagEnumerator(cv.InitialHeader, null);
 
                 // Remove the entries of the previous header
                 if (tagEnum.MoveNext()
@@ -141,10 +145,12 @@ namespace Editors.PropertyObjects
 
                     while (found != null)
                     {
+                        int foundIdx = this.Series[0].CategoryValues.IndexOf(found);
+
                         foreach (Serie serie in this.Series)
                         {
-                            serie.CategoryValues.RemoveAt(idx);
-                            serie.DataValues.RemoveAt(idx);
+                            serie.CategoryValues.RemoveAt(foundIdx);
+                            serie.DataValues.RemoveAt(foundIdx);
                         }
 
                         found = this.Series[0].CategoryValues
@@ -153,7 +159,7 @@ namespace Editors.PropertyObjects
                 }
 
                 // Add the entries of the new header
-                GeneralTagEnumerator tagEnum2 = new GeneralTagEnumerator(cv.Header, null);
+                tagEnum2 = new GeneralTagEnumerator(cv.Header, null);
 
                 // When the new header is not a tag reference, one plain category with a data value
                 // of "0" is inserted.
@@ -243,7 +249,7 @@ namespace Editors.PropertyObjects
                     }
                 }
 
-                // Both enumerators are disposed only on this path; they are created only when a
+                // Both enumerators are disposed here on the normal path; they are created only when a
                 // ChartValue sender and at least one Serie exist.
                 tagEnum.Dispose();
                 tagEnum = null;
@@ -251,12 +257,18 @@ namespace Editors.PropertyObjects
                 tagEnum2.Dispose();
                 tagEnum2 = null;
             }
+            }
+            finally
+            {
+            tagEnum?.Dispose();
+            tagEnum2?.Dispose();
 
-            // Flags are reset and a single Categories change is raised once every series has been
-            // updated.
+            // Flags are reset and a single Categories change is raised once the update of the
+            // series ends.
             categoriesUpdated = true;
             RemovingChangingCategory = false;
             SetChanged("Categories");
+            }
         }
     }
 }
