@@ -50,6 +50,7 @@ namespace Editors.PropertyObjects
 			// These getters have no notifying setters, so bindings only refresh when these methods
 			// raise the change by name.
 			SetChanged("PieVisibility");
+			SetChanged("NotPieGraphicsVisibility");
 		}
 
 		/// <summary>
