@@ -354,7 +354,7 @@ namespace Editors.PropertyObjects
             set
             {
                 if (!m_bInUndoRedo)
-                    SetChanging("ShowGriShowVerticalLinesdBorder");
+                    SetChanging("ShowVerticalLines");
                 m_bShowVerticalLines = value;
                 SetChanged("ShowVerticalLines");
             }
