@@ -115,7 +115,7 @@ public class PropCombo : AbstractPropertyContainer, ICloneable, IComparable, ICo
             }
             else
             {
-                newCombo.SelectedIndex = -1;
+                newCombo._index = -1;
             }
 
             // Options are copied entry by entry into a new list, so later edits to the new combo's
