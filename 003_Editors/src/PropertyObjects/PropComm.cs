@@ -104,11 +104,12 @@ namespace Editors.PropertyObjects
                 // produced for a no-op.
                 if (this.m_value != value)
                 {
-                    // During undo or redo the value is restored silently; raising SetChanging here
+                    // During undo or redo the value is restored without SetChanging; raising it here
                     // would record the restore as a new edit.
                     if (this.InUndoRedo)
                     {
                         this.m_value = value;
+                        this.SetChanged("CommUri");
                     }
                     else
                     {
@@ -241,12 +242,12 @@ namespace Editors.PropertyObjects
         /// <returns>The <see cref="object"/>.</returns>
         public object Clone()
         {
-            // The clone is created through the parameterless constructor, so it carries no tag and
-            // no value; only visibility and the server list are copied.
+            // The clone is created through the parameterless constructor, so it carries no value;
+            // the tag, visibility and the server list are copied.
             object clone = Activator.CreateInstance(this.GetType());
+            ((PropComm)clone).m_tag = this.m_tag;
             ((PropComm)clone).IsVisible = this.IsVisible;
-            // Reading ValidServerTypes on the clone runs its getter with no tag, so this relies on
-            // that getter tolerating a missing Tag.
+            // Reading ValidServerTypes on the clone runs its getter with the copied tag.
             foreach (var item in this.ValidServerTypes)
             {
                 ((PropComm)clone).ValidServerTypes.Add(item);
