@@ -743,7 +743,7 @@ namespace Editors.PropertyObjects
             if (Type == (int)EnumDataGridType.AUDIT)
             {
                 // Updates audit table name
-                Table = "audit_" + dbManager.GetSuffix(ProjectSettingsHandler.AuditDatabase);
+                Table = "audit_" + GetDbManager().GetSuffix(ProjectSettingsHandler.AuditDatabase);
             }
             // Free query
             else if (IsFreeQuery)
@@ -1055,7 +1055,10 @@ namespace Editors.PropertyObjects
                             (dt.Value.ToUniversalTime().Ticks + sub).ToString() + ")");
                     }
                     else
-                        formattedFilter = filter.Replace(match.ToString(), dt.Value.ToUniversalTime().Ticks.ToString());
+                    {
+                        filter = filter.Replace(match.ToString(), dt.Value.ToUniversalTime().Ticks.ToString());
+                        formattedFilter = formattedFilter.Contains("(" + fieldName + " >= ") ? formattedFilter.Replace(match.Value.ToLower().Replace(" ", ""), dt.Value.ToUniversalTime().Ticks.ToString()) : filter;
+                    }
                 }
                 catch
                 {
@@ -1102,6 +1105,8 @@ namespace Editors.PropertyObjects
         /// </summary>
         public List<List<object>> GetHistoryValuesScreenTag(DateTime histStartDate, DateTime histEndDate, long offset, List<DataGridColumn> columns)
         {
+            // The screen tags are resolved on copies, so the configured columns keep their names.
+            columns = columns.Select(c => (DataGridColumn)c.Clone()).ToList();
             foreach (DataGridColumn column in columns)
             {
                 if (column.Tag.StartsWith('#'))
