@@ -442,7 +442,7 @@ namespace Editors.PropertyObjects
             // configuration. Fixed and current-time sources never do.
             if (IndexCBStart == 1)
             {
-                if (TagNameStartDate.StartsWith("#"))
+                if (TagNameStartDate != null && TagNameStartDate.StartsWith("#"))
                 {
                     return true;
                 }
@@ -450,7 +450,7 @@ namespace Editors.PropertyObjects
 
             if (IndexCBEnd == 1)
             {
-                if (TagNameEndDate.StartsWith("#"))
+                if (TagNameEndDate != null && TagNameEndDate.StartsWith("#"))
                 {
                     return true;
                 }
@@ -464,8 +464,8 @@ namespace Editors.PropertyObjects
         public object Clone()
         {
             // The copy is filled through the public setters, so its properties go through the same
-            // change handling. The start and end are read through the getters, which apply the
-            // relative and running rules at the time of cloning. isRunning, IsVisible and
+            // change handling. The start is copied from the stored value, and the end is read
+            // through its getter, which applies the relative rules at the time of cloning. isRunning, IsVisible and
             // ForwardEnabled are not copied; ForwardEnabled is recomputed by the IndexCBStart
             // setter only when the copied index differs from the new object's default.
             return new PropEditDateTime
@@ -474,7 +474,7 @@ namespace Editors.PropertyObjects
                 IsBackward = this.IsBackward,
                 IsForward = this.IsForward,
                 IsEnabled = this.IsEnabled,
-                StartDate = this.StartDate,
+                StartDate = this._StartDate,
                 EndDate = this.EndDate,
                 DateRelative = this.DateRelative,
                 IndexCBStart = this.IndexCBStart,
