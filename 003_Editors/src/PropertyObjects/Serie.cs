@@ -6,6 +6,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.ComponentModel;
+using System.Globalization;
 using System.Linq;
 using System.Runtime.Serialization;
 using System.Text;
@@ -68,6 +69,10 @@ namespace Editors.PropertyObjects
             _color = Brushes.Black;
             _categories = new PHIObservableCollectionWpf<ChartValue>();
             _values = new PHIObservableCollectionWpf<ChartValue>();
+            _categories.RegisterOnCollectionChanged(CategoryValues_CollectionChanged);
+            _categories.RegisterOnPropertyChanging(CategoryItem_PropertyChanging);
+            _values.RegisterOnCollectionChanged(DataValues_CollectionChanged);
+            _values.RegisterOnPropertyChanging(DataItem_PropertyChanging);
             _RawValues = "";
             error = string.Empty;
             _err = "";
@@ -199,8 +204,13 @@ namespace Editors.PropertyObjects
                     }
 
                     // Only names that contain '@' are checked as tag expressions, so a plain text
-                    // name never sets ErrorSerie. A valid name also does not clear an earlier
-                    // ErrorSerie unless it contains '@'.
+                    // name never sets ErrorSerie. A plain text name clears an earlier
+                    // ErrorSerie.
+                    if (!InUndoRedo && !value.Contains('@'.ToString()))
+                    {
+                        ErrorSerie = "";
+                    }
+
                     if (!InUndoRedo && value.Contains('@'.ToString()))
                     {
                         // A name can hold several tags separated by ';'. The first invalid one
@@ -541,13 +551,12 @@ namespace Editors.PropertyObjects
             {
                 LinearGradientBrush linear = Color as LinearGradientBrush;
 
-                // Point.ToString uses the current culture. The replacements turn a decimal comma
-                // into '.' and the list separator ';' into ',', so the XAML reads the same under a
-                // comma-decimal culture; for example "0,5;1" becomes "0.5,1".
+                // The point coordinates are written with the invariant culture and joined by ',',
+                // so the XAML reads the same under any culture; for example "0.5,1".
                 return "<Rectangle><Rectangle.Fill><LinearGradientBrush StartPoint='"
-                    + linear.StartPoint.ToString().Replace(",", ".").Replace(";", ",")
+                    + linear.StartPoint.X.ToString(CultureInfo.InvariantCulture) + "," + linear.StartPoint.Y.ToString(CultureInfo.InvariantCulture)
                     + "' EndPoint='"
-                    + linear.EndPoint.ToString().Replace(",", ".").Replace(";", ",")
+                    + linear.EndPoint.X.ToString(CultureInfo.InvariantCulture) + "," + linear.EndPoint.Y.ToString(CultureInfo.InvariantCulture)
                     + "'><GradientStop Color='"
                     + linear.GradientStops[0].Color.ToString()
                     + "' Offset='"
