@@ -55,6 +55,7 @@ namespace Editors.PropertyObjects
 			{
 				// The validator is asked only when switching to true, and with several subscribers
 				// the last handler's result decides. The result is kept in m_bAcceptedValue.
+				m_bAcceptedValue = true;
 				if (value == true && m_AcceptValueBoolEvent != null)
 				{
 					m_bAcceptedValue = m_AcceptValueBoolEvent(this, value);
