@@ -67,8 +67,7 @@ namespace Editors.PropertyObjects
                 }
                 else if (m_bValidValue == null)
                 {
-                    // Marks the first unchanged assignment as valid, so the indexer can later read
-                    // m_bValidValue.Value without it being null.
+                    // Marks the first unchanged assignment as valid.
                     m_bValidValue = true;
                     m_sError = "";
                 }
@@ -173,10 +172,9 @@ namespace Editors.PropertyObjects
                     {
                         try
                         {
-                            // m_bValidValue stays null until Value is first assigned; reading
-                            // .Value then throws, and the catch reports that exception message as
-                            // the error.
-                            if (m_bValidValue.Value == false)
+                            // m_bValidValue stays null until Value is first assigned; null
+                            // reports no error.
+                            if (m_bValidValue == false)
                             {
                                 // An empty validator message falls back to the generic number
                                 // error text.
@@ -193,8 +191,6 @@ namespace Editors.PropertyObjects
                     }
                     else if (Error != null)
                         result = Error;
-                    else
-                        result = StringTable.InvalidTagRagerException_Number;
                 }
                 return result;
             }

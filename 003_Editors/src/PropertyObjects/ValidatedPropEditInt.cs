@@ -43,7 +43,7 @@ namespace Editors.PropertyObjects
                          // error text shown to the view.
                          try
                          {
-                             if (!m_bValid.Value)
+                             if (m_bValid == false)
                              {
 
                                  if (string.IsNullOrEmpty(m_strValidationError))
@@ -64,15 +64,15 @@ namespace Editors.PropertyObjects
                      }
                      else
                      {
-                         // Error always returns null, so without a callback this branch always
-                         // gives the generic number message.
+                         // Error always returns null, so without a callback this branch reports
+                         // no error, matching the setter that accepts every value.
                          if (Error != null)
                          {
                              result = Error;
                          }
                          else
                          {
-                             result = StringTable.InvalidTagRagerException_Number;
+                             result = null;
                          }
                      }
                  }
