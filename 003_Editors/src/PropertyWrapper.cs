@@ -78,6 +78,7 @@ namespace Editors {
 			s = _property.GetValue(_target) as INotifyPropertyChanged;
 			if(s != null) {
 				s.PropertyChanged += OnValuePropertyChanged;
+				_valueSource = s;
 			}
 		}
 
@@ -95,6 +96,7 @@ namespace Editors {
 			s = _property.GetValue(_target) as INotifyPropertyChanged;
 			if(s != null) {
 				s.PropertyChanged += OnValuePropertyChanged;
+				_valueSource = s;
 				return;
 			}
 		}
@@ -113,11 +115,14 @@ namespace Editors {
 				_settingValue = true;
 
 				// The editor may hand back a value of another type, for example a string for an
-				// int. Convert.ChangeType throws if it cannot convert, and the flag above then
-				// stays set.
-				_property.SetValue(_target, Convert.ChangeType(value, _property.PropertyType));
-
-				_settingValue = false;
+				// int. Convert.ChangeType throws if it cannot convert, and the flag above is then
+				// cleared by the finally block.
+				try {
+					var underlying = Nullable.GetUnderlyingType(_property.PropertyType);
+					_property.SetValue(_target, (value == null && underlying != null) ? null : Convert.ChangeType(value, underlying ?? _property.PropertyType));
+				} finally {
+					_settingValue = false;
+				}
 			}
 		}
 
@@ -197,6 +202,12 @@ namespace Editors {
 			// A second Dispose call does nothing.
 			if(!this._disposed) {
 				if(disposing) {
+					INotifyPropertyChanged s = this._target as INotifyPropertyChanged;
+					if(s != null)
+						s.PropertyChanged -= OnTargetPropertyChanged;
+					if(this._valueSource != null)
+						this._valueSource.PropertyChanged -= OnValuePropertyChanged;
+					this._valueSource = null;
 					this._target = null;
 
 					this._category = null;
@@ -211,6 +222,7 @@ namespace Editors {
 		private string _category;
 		private PropertyInfo _property;
 		private bool _settingValue = false;
+		private INotifyPropertyChanged _valueSource;
 
 		private static List<object> _emptyItems = new List<object>();
 		private int _order;

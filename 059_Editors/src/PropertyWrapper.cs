@@ -18,6 +18,7 @@ namespace Editors
         private string category;
         private PropertyInfo prop;
         private bool changesFromListView;
+        private INotifyPropertyChanged valueSource;
         /// <summary>
         /// Default sort key for properties that declare no order.
         /// </summary>
@@ -108,6 +109,7 @@ namespace Editors
             current = prop.GetValue(genericObject, null) as INotifyPropertyChanged;
             if (current != null)
                 current.PropertyChanged += HandlePropertyChanged;
+            valueSource = current;
         }
 
         public PropertyWrapper(object obj, string category, PropertyInfo prop, int nOrder)
@@ -126,6 +128,7 @@ namespace Editors
             current = prop.GetValue(genericObject, null) as INotifyPropertyChanged;
             if (current != null)
                 current.PropertyChanged += HandlePropertyChanged;
+            valueSource = current;
         }
 
         /// <summary>
@@ -173,10 +176,18 @@ namespace Editors
                 // view is not echoed back to it as ContentValue.
                 changesFromListView = true;
                 // Convert.ChangeType turns an editor value such as the string "42" into the
-                // property's type, for example int 42. It throws if the value cannot be converted
-                // or the type is not IConvertible.
-                prop.SetValue(genericObject, Convert.ChangeType(value, prop.PropertyType), null);
-                changesFromListView = false;
+                // property's type (for a nullable type, its underlying type), for example int 42.
+                // It throws if the value cannot be converted or the type is not IConvertible; the
+                // flag is cleared either way.
+                try
+                {
+                    Type underlying = Nullable.GetUnderlyingType(prop.PropertyType);
+                    prop.SetValue(genericObject, (value == null && underlying != null) ? null : Convert.ChangeType(value, underlying ?? prop.PropertyType), null);
+                }
+                finally
+                {
+                    changesFromListView = false;
+                }
             }
         }
 
@@ -268,12 +279,17 @@ namespace Editors
         {
             if (!_disposed)
             {
-                // Dispose only clears references. It does not unsubscribe the handlers attached in
-                // the constructor, so the source objects still hold this wrapper. Calling any
-                // member after disposal throws because prop is null.
+                // Dispose unsubscribes the handlers attached in the constructor and clears the
+                // references. Calling any member after disposal throws because prop is null.
                 if (disposing)
                 {
                     // Release managed resources.
+                    INotifyPropertyChanged current = genericObject as INotifyPropertyChanged;
+                    if (current != null)
+                        current.PropertyChanged -= SomePropertyChanged;
+                    if (valueSource != null)
+                        valueSource.PropertyChanged -= HandlePropertyChanged;
+                    valueSource = null;
                     genericObject = null;
                     category = null;
                     prop = null;
