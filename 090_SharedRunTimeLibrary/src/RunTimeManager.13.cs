@@ -279,6 +279,7 @@ namespace SharedRunTimeLibrary
             }
 
             AppsManager.Singleton().StopAll();
+            NSPlugin.SVOpcUAServer.Stop();
 
             OnWindows(() => m_oNotifyIcon?.Dispose());
 

@@ -14,12 +14,21 @@ namespace NSPlugin
     {
         public static void Init()
         {
-            // RunServer blocks in its loop, so it runs on its own thread and Init returns at once.
+            // RunServer blocks in its loop until Stop, so it runs on its own thread and Init returns
+            // at once.
+            stopping = false;
             new System.Threading.Thread(new System.Threading.ThreadStart(RunServer)).Start();
         }
 
+        private static volatile bool stopping;
+
         public SVOpcUAServer()
         {
+        }
+
+        public static void Stop()
+        {
+            stopping = true;
         }
 
         //
@@ -29,7 +38,6 @@ namespace NSPlugin
         {
             Master server = null;
             System.Timers.Timer playTimer = null;
-            bool stopping = false;
 
             try
             {
@@ -55,7 +63,6 @@ namespace NSPlugin
                     sa.PlayRow();
                 };
                 playTimer.Start();
-                stopping = false;
 
                 // Keeps this thread alive while the server runs; the stop calls below follow this
                 // loop.
