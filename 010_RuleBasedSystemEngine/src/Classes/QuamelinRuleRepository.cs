@@ -64,22 +64,32 @@ namespace RuleBasedSystemEngine.Classes
 
             if (leftConditions != null)
             {
+                var patterns = new Dictionary<String, PatternBuilder>();
+
                 foreach (var condition in leftConditions)
                 {
                     PatternBuilder patternBuilder = null;
 
-                    // Each type gets its own pattern, but only the last builder created is kept to
-                    // receive the condition.
+                    // Each type gets one pattern shared by all conditions, but only the last builder
+                    // looked up is kept to receive the condition.
                     foreach (var type in condition.Types)
                     {
-                        patternBuilder = builder.LeftHandSide().Pattern(type, type.Name);
+                        if (!patterns.TryGetValue(type.Name, out patternBuilder))
+                        {
+                            patternBuilder = builder.LeftHandSide().Pattern(type, type.Name);
+                            patterns.Add(type.Name, patternBuilder);
+                        }
                     }
 
                     if (actionType != null)
                     {
-                        // When an action type is given, its pattern is added for every condition
+                        // When an action type is given, its single pattern is shared by every condition
                         // and takes the condition in place of the fact types.
-                        patternBuilder = builder.LeftHandSide().Pattern(actionType, actionType.Name);
+                        if (!patterns.TryGetValue(actionType.Name, out patternBuilder))
+                        {
+                            patternBuilder = builder.LeftHandSide().Pattern(actionType, actionType.Name);
+                            patterns.Add(actionType.Name, patternBuilder);
+                        }
                     }
 
                     if (patternBuilder != null)
