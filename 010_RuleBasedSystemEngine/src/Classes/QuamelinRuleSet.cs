@@ -120,6 +120,10 @@ namespace RuleBasedSystemEngine.Classes
             {
                 foreach (RBSDocument doc in rulesDoc)
                 {
+                    if (doc.RulesConfig == null)
+                    {
+                        continue;
+                    }
                     // Each rules document becomes one QuamelinDocumentRule whose name matches the
                     // per-rule DocName set in GetRules.
                     string name = doc.FullNameDocument.Replace(Path.DirectorySeparatorChar.ToString(), "_");
