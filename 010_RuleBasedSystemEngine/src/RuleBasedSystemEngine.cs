@@ -406,9 +406,14 @@ namespace RuleBasedSystemEngine
 
                         if (doc.RuleSetsConfig != null && doc.RuleSetsConfig.IsEnable)
                         {
-                            // This new timer is never stored in _timers, so finalizeRuleSetTimers
-                            // cannot reach it.
+                            // The existing timer is replaced, so finalizeRuleSetTimers reaches the
+                            // new one.
+                            if (timer != null)
+                            {
+                                timer.Dispose();
+                            }
                             timer = new Timer(new TimerCallback(RefreshItems), rs, 0, rs.Interval);
+                            _timers[rs.DocName] = timer;
                         }
                         else
                         {
