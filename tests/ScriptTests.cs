@@ -49,6 +49,14 @@ namespace Tests
 				var errors = new List<Kernel.Messages.MessageData>();
 				Assert.False(broken.Validate(ref errors, false));
 				Assert.NotEmpty(errors);
+				// A loop of calls that does not pass through the service checked ends its check;
+				// a loop through it is reported.
+				SaveService("LoopA", SDocument.ExprType.Condition, "LoopB();", condition: "false");
+				SDocument loopB = SaveService("LoopB", SDocument.ExprType.Condition, "LoopA();", condition: "false");
+				SDocument caller = SaveService("Caller", SDocument.ExprType.Condition, "LoopA();", condition: "false");
+				Kernel.Messages.MessageData crossError = null;
+				Assert.True(caller.ValidateCrossReference(ref crossError));
+				Assert.False(loopB.ValidateCrossReference(ref crossError));
 
 				LoadRuntime();
 				engine = new SEngine();

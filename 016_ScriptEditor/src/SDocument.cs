@@ -474,8 +474,10 @@ namespace ScriptEditor
                 return;
 
             List<string> lines = property.Split('\n').ToList();
+            int lineNumber = 0;
             foreach (string lineText in lines)
             {
+                lineNumber++;
                 TagEnumerator tagEnumerator = new TagEnumerator(lineText, (Dictionary<string, string>)null);
                 while (tagEnumerator.MoveNext())
                 {
@@ -503,35 +505,35 @@ namespace ScriptEditor
                     if (isMatchWholeWord)
                     {
                         if (tagName.Equals(searchName) || searchEntry == "*")
-                            list.Add(CreateTagReference(tagEnumerator.Current.TagFull, new ScriptEditorReference(Name, lines.IndexOf(lineText) + 1, tagEnumerator.Current.Position, tagEnumerator.Current.TagFull.Length, ed.GetReferenceInfo())));
+                            list.Add(CreateTagReference(tagEnumerator.Current.TagFull, new ScriptEditorReference(Name, lineNumber, tagEnumerator.Current.Position, tagEnumerator.Current.TagFull.Length, ed.GetReferenceInfo())));
                     }
                     else if (searchName.StartsWith("@"))
                     {
                         searchName = searchName.Substring(1);
                         if (tagName.StartsWith(searchName) || searchEntry == "@*")
-                            list.Add(CreateTagReference(tagEnumerator.Current.TagFull, new ScriptEditorReference(Name, lines.IndexOf(lineText) + 1, tagEnumerator.Current.Position, tagName.Length + 1, ed.GetReferenceInfo())));
+                            list.Add(CreateTagReference(tagEnumerator.Current.TagFull, new ScriptEditorReference(Name, lineNumber, tagEnumerator.Current.Position, tagName.Length + 1, ed.GetReferenceInfo())));
                     }
                     else if (searchName.StartsWith("*") && searchName.EndsWith("*"))
                     {
                         searchName = searchName.Replace("*", "");
                         if (tagName.Contains(searchName))
-                            list.Add(CreateTagReference(tagEnumerator.Current.TagFull, new ScriptEditorReference(Name, lines.IndexOf(lineText) + 1, tagEnumerator.Current.Position, tagName.Length + 1, ed.GetReferenceInfo())));
+                            list.Add(CreateTagReference(tagEnumerator.Current.TagFull, new ScriptEditorReference(Name, lineNumber, tagEnumerator.Current.Position, tagName.Length + 1, ed.GetReferenceInfo())));
                     }
                     else if (searchName.StartsWith("*"))
                     {
                         searchName = searchName.Substring(1);
                         if (tagName.EndsWith(searchName))
-                            list.Add(CreateTagReference(tagEnumerator.Current.TagFull, new ScriptEditorReference(Name, lines.IndexOf(lineText) + 1, tagEnumerator.Current.Position, tagName.Length + 1, ed.GetReferenceInfo())));
+                            list.Add(CreateTagReference(tagEnumerator.Current.TagFull, new ScriptEditorReference(Name, lineNumber, tagEnumerator.Current.Position, tagName.Length + 1, ed.GetReferenceInfo())));
                     }
                     else if (searchName.EndsWith("*"))
                     {
                         searchName = searchName.Replace("*", "");
                         if (tagName.StartsWith(searchName))
-                            list.Add(CreateTagReference(tagEnumerator.Current.TagFull, new ScriptEditorReference(Name, lines.IndexOf(lineText) + 1, tagEnumerator.Current.Position, tagName.Length + 1, ed.GetReferenceInfo())));
+                            list.Add(CreateTagReference(tagEnumerator.Current.TagFull, new ScriptEditorReference(Name, lineNumber, tagEnumerator.Current.Position, tagName.Length + 1, ed.GetReferenceInfo())));
                     }
                     else if (tagName.Contains(searchName) || searchEntry == "*")
                     {
-                        list.Add(CreateTagReference(tagEnumerator.Current.TagFull, new ScriptEditorReference(Name, lines.IndexOf(lineText) + 1, tagEnumerator.Current.Position, tagName.Length + 1, ed.GetReferenceInfo())));
+                        list.Add(CreateTagReference(tagEnumerator.Current.TagFull, new ScriptEditorReference(Name, lineNumber, tagEnumerator.Current.Position, tagName.Length + 1, ed.GetReferenceInfo())));
                     }
                 }
                 tagEnumerator.Dispose();
@@ -555,9 +557,9 @@ namespace ScriptEditor
                     {
                         foreach (string functionName in PHIFunctionLibraryHelper.PHIFunctionLibraryDictionary.Keys)
                         {
-                            if ((isCaseSensitive ? functionName.ToLower() : functionName) == (isCaseSensitive ? searchText.ToLower() : searchText))
+                            if ((isCaseSensitive ? functionName : functionName.ToLower()) == (isCaseSensitive ? searchText : searchText.ToLower()))
                             {
-                                list.Add(CreateTagReference(functionName, new ScriptEditorReference(Name, lines.IndexOf(lineText) + 1, position, searchText.Length, ed.GetReferenceInfo())));
+                                list.Add(CreateTagReference(functionName, new ScriptEditorReference(Name, lineNumber, position, searchText.Length, ed.GetReferenceInfo())));
                                 found = true;
                                 break;
                             }
@@ -566,9 +568,9 @@ namespace ScriptEditor
                         {
                             foreach (string settingName in ConfigSuite.ProjectSettings.ProjectSettingsHandler.SearchHelper.Keys)
                             {
-                                if ((isCaseSensitive ? settingName.ToLower() : settingName) == (isCaseSensitive ? searchText.ToLower() : searchText))
+                                if ((isCaseSensitive ? settingName : settingName.ToLower()) == (isCaseSensitive ? searchText : searchText.ToLower()))
                                 {
-                                    list.Add(CreateTagReference(settingName, new ScriptEditorReference(Name, lines.IndexOf(lineText) + 1, position, searchText.Length, ed.GetReferenceInfo())));
+                                    list.Add(CreateTagReference(settingName, new ScriptEditorReference(Name, lineNumber, position, searchText.Length, ed.GetReferenceInfo())));
                                     break;
                                 }
                             }
@@ -586,7 +588,7 @@ namespace ScriptEditor
                                 {
                                     if ((libraryName + "." + functionName).Equals(searchText))
                                     {
-                                        list.Add(CreateTagReference(libraryName + "." + functionName, new ScriptEditorReference(Name, lines.IndexOf(lineText) + 1, position, searchText.Length, ed.GetReferenceInfo())));
+                                        list.Add(CreateTagReference(libraryName + "." + functionName, new ScriptEditorReference(Name, lineNumber, position, searchText.Length, ed.GetReferenceInfo())));
                                         found = true;
                                         break;
                                     }
@@ -606,7 +608,7 @@ namespace ScriptEditor
                                     {
                                         if ((settingGroup + "." + settingName).Equals(searchText))
                                         {
-                                            list.Add(CreateTagReference(settingGroup + "." + settingName, new ScriptEditorReference(Name, lines.IndexOf(lineText) + 1, position, searchText.Length, ed.GetReferenceInfo())));
+                                            list.Add(CreateTagReference(settingGroup + "." + settingName, new ScriptEditorReference(Name, lineNumber, position, searchText.Length, ed.GetReferenceInfo())));
                                             break;
                                         }
                                     }
@@ -679,6 +681,9 @@ namespace ScriptEditor
 
             // Depth-first walk. Only calls whose names appear in serviceNames are followed, and
             // each called service is loaded from disk once and then reused from loadedServices.
+            // A service counts as clear while its own walk runs, so a call back to it is not
+            // followed again.
+            referenceResults[document.Name] = true;
             foreach (Match call in calls)
             {
                 if (serviceNames.Contains(call.ToString().Replace("()", "")))
@@ -694,7 +699,8 @@ namespace ScriptEditor
                         referenceResults.Add(call.ToString().Replace("()", ""), null);
                     }
 
-                    referenceResults[document.Name] = CheckCircularReference(loadedServices[call.ToString().Replace("()", "")], origin);
+                    bool? cachedResult = referenceResults[call.ToString().Replace("()", "")];
+                    referenceResults[document.Name] = cachedResult.HasValue ? cachedResult : CheckCircularReference(loadedServices[call.ToString().Replace("()", "")], origin);
                     if (referenceResults[document.Name] == false)
                         return referenceResults[document.Name];
                 }

@@ -923,8 +923,10 @@ namespace ScriptEditor
                 return;
 
             var splitted = property.Split('\n').ToList();
+            int lineNumber = 0;
             foreach (var splittedItem in splitted)
             {
+                lineNumber++;
                 TagEnumerator tagEnum = new TagEnumerator(splittedItem);
                 while (tagEnum.MoveNext())
                 {
@@ -954,7 +956,7 @@ namespace ScriptEditor
                         // Whole-word match uses the full tag length. The other branches use the
                         // tag length plus 1, which counts the stripped "@".
                         if (tagCurrentCase.Equals(searchCurrentCase) || searchEntry == "*")
-                            list.Add(CreateTagReference(tagEnum.Current.TagFull, new ScriptEditorReference(Name, splitted.IndexOf(splittedItem) + 1, tagEnum.Current.Position,
+                            list.Add(CreateTagReference(tagEnum.Current.TagFull, new ScriptEditorReference(Name, lineNumber, tagEnum.Current.Position,
                                                              tagEnum.Current.TagFull.Length, ed.GetReferenceInfo())));
                     }
                     else if (searchCurrentCase.StartsWith('@'.ToString()))
@@ -962,7 +964,7 @@ namespace ScriptEditor
                         searchCurrentCase = searchCurrentCase.Substring(1);
 
                         if (tagCurrentCase.StartsWith(searchCurrentCase) || searchEntry == "@*")
-                            list.Add(CreateTagReference(tagEnum.Current.TagFull, new ScriptEditorReference(Name, splitted.IndexOf(splittedItem) + 1, tagEnum.Current.Position,
+                            list.Add(CreateTagReference(tagEnum.Current.TagFull, new ScriptEditorReference(Name, lineNumber, tagEnum.Current.Position,
                                                              tagCurrentCase.Length + 1, ed.GetReferenceInfo())));
                     }
                     else if (searchCurrentCase.StartsWith("*") && searchCurrentCase.EndsWith("*"))
@@ -970,7 +972,7 @@ namespace ScriptEditor
                         searchCurrentCase = searchCurrentCase.Replace("*", "");
 
                         if (tagCurrentCase.Contains(searchCurrentCase))
-                            list.Add(CreateTagReference(tagEnum.Current.TagFull, new ScriptEditorReference(Name, splitted.IndexOf(splittedItem) + 1, tagEnum.Current.Position,
+                            list.Add(CreateTagReference(tagEnum.Current.TagFull, new ScriptEditorReference(Name, lineNumber, tagEnum.Current.Position,
                                                          tagCurrentCase.Length + 1, ed.GetReferenceInfo())));
                     }
                     else if (searchCurrentCase.StartsWith("*"))
@@ -978,7 +980,7 @@ namespace ScriptEditor
                         searchCurrentCase = searchCurrentCase.Substring(1);
 
                         if (tagCurrentCase.EndsWith(searchCurrentCase))
-                            list.Add(CreateTagReference(tagEnum.Current.TagFull, new ScriptEditorReference(Name, splitted.IndexOf(splittedItem) + 1, tagEnum.Current.Position,
+                            list.Add(CreateTagReference(tagEnum.Current.TagFull, new ScriptEditorReference(Name, lineNumber, tagEnum.Current.Position,
                                                          tagCurrentCase.Length + 1, ed.GetReferenceInfo())));
                     }
                     else if (searchCurrentCase.EndsWith("*"))
@@ -986,11 +988,11 @@ namespace ScriptEditor
                         searchCurrentCase = searchCurrentCase.Replace("*", "");
 
                         if (tagCurrentCase.StartsWith(searchCurrentCase))
-                            list.Add(CreateTagReference(tagEnum.Current.TagFull, new ScriptEditorReference(Name, splitted.IndexOf(splittedItem) + 1, tagEnum.Current.Position,
+                            list.Add(CreateTagReference(tagEnum.Current.TagFull, new ScriptEditorReference(Name, lineNumber, tagEnum.Current.Position,
                                                          tagCurrentCase.Length + 1, ed.GetReferenceInfo())));
                     }
                     else if (tagCurrentCase.Contains(searchCurrentCase) || searchEntry == "*")
-                        list.Add(CreateTagReference(tagEnum.Current.TagFull, new ScriptEditorReference(Name, splitted.IndexOf(splittedItem) + 1, tagEnum.Current.Position,
+                        list.Add(CreateTagReference(tagEnum.Current.TagFull, new ScriptEditorReference(Name, lineNumber, tagEnum.Current.Position,
                                                      tagCurrentCase.Length + 1, ed.GetReferenceInfo())));
                 }
                 tagEnum.Dispose();
@@ -1038,14 +1040,12 @@ namespace ScriptEditor
                     {
                         foreach (string louFunKey in Kernel.Helpers.PHIFunctionLibraryHelper.PHIFunctionLibraryDictionary.Keys)
                         {
-                            // Lowercasing happens when isCaseSensitive is true, so the
-                            // case-sensitive flag actually produces a case-insensitive key
-                            // comparison here.
-                            string currentLouFunKey = isCaseSensitive ? louFunKey.ToLower() : louFunKey;
-                            string needToMatch = isCaseSensitive ? (isMatchWholeWord ? toFindExpression : exprCurrentCase).ToLower() : (isMatchWholeWord ? toFindExpression : exprCurrentCase);
+                            // Both sides are lowercased unless the search is case-sensitive.
+                            string currentLouFunKey = isCaseSensitive ? louFunKey : louFunKey.ToLower();
+                            string needToMatch = isCaseSensitive ? (isMatchWholeWord ? toFindExpression : exprCurrentCase) : (isMatchWholeWord ? toFindExpression : exprCurrentCase).ToLower();
                             if (currentLouFunKey == needToMatch)
                             {
-                                list.Add(CreateTagReference(louFunKey, new ScriptEditorReference(Name, splitted.IndexOf(splittedItem) + 1, expressionPos,
+                                list.Add(CreateTagReference(louFunKey, new ScriptEditorReference(Name, lineNumber, expressionPos,
                                                 toFindExpression.Length, ed.GetReferenceInfo())));
                                 isFoundInLib = true;
                                 break;
@@ -1056,11 +1056,11 @@ namespace ScriptEditor
                         {
                             foreach (string louStandardKey in ConfigSuite.ProjectSettings.ProjectSettingsHandler.SearchHelper.Keys)
                             {
-                                string currentLouStandardKey = isCaseSensitive ? louStandardKey.ToLower() : louStandardKey;
-                                string needToMatch = isCaseSensitive ? (isMatchWholeWord ? toFindExpression : exprCurrentCase).ToLower() : (isMatchWholeWord ? toFindExpression : exprCurrentCase);
+                                string currentLouStandardKey = isCaseSensitive ? louStandardKey : louStandardKey.ToLower();
+                                string needToMatch = isCaseSensitive ? (isMatchWholeWord ? toFindExpression : exprCurrentCase) : (isMatchWholeWord ? toFindExpression : exprCurrentCase).ToLower();
                                 if (currentLouStandardKey == needToMatch)
                                 {
-                                    list.Add(CreateTagReference(louStandardKey, new ScriptEditorReference(Name, splitted.IndexOf(splittedItem) + 1, expressionPos,
+                                    list.Add(CreateTagReference(louStandardKey, new ScriptEditorReference(Name, lineNumber, expressionPos,
                                                     toFindExpression.Length, ed.GetReferenceInfo())));
                                     break;
                                 }
@@ -1082,7 +1082,7 @@ namespace ScriptEditor
                                 {
                                     if ((louFunKey + "." + item).Equals(isMatchWholeWord ? toFindExpression : exprCurrentCase))
                                     {
-                                        list.Add(CreateTagReference(louFunKey + "." + item, new ScriptEditorReference(Name, splitted.IndexOf(splittedItem) + 1, expressionPos,
+                                        list.Add(CreateTagReference(louFunKey + "." + item, new ScriptEditorReference(Name, lineNumber, expressionPos,
                                                         toFindExpression.Length, ed.GetReferenceInfo())));
                                         isFoundInLib = true;
                                         break;
@@ -1104,7 +1104,7 @@ namespace ScriptEditor
                                     {
                                         if ((louStandardKey + "." + item).Equals(isMatchWholeWord ? toFindExpression : exprCurrentCase))
                                         {
-                                            list.Add(CreateTagReference(louStandardKey + "." + item, new ScriptEditorReference(Name, splitted.IndexOf(splittedItem) + 1, expressionPos,
+                                            list.Add(CreateTagReference(louStandardKey + "." + item, new ScriptEditorReference(Name, lineNumber, expressionPos,
                                                             toFindExpression.Length, ed.GetReferenceInfo())));
                                             break;
                                         }
@@ -1149,6 +1149,9 @@ namespace ScriptEditor
                     return crossReferences[docA.Name];
                 }
 
+            // A service counts as clear while its own walk runs, so a call back to it is not
+            // followed again.
+            crossReferences[docA.Name] = true;
             foreach (System.Text.RegularExpressions.Match match in matches)
                 if (serviceNames.Contains(match.ToString().Replace("()", "")))
                 {
@@ -1164,9 +1167,10 @@ namespace ScriptEditor
                         crossReferences.Add(match.ToString().Replace("()", ""), null);
                     }
 
-                    // Recursion has no visited check of its own. A loop that does not pass through
-                    // docB, such as A calls B and B calls A while validating C, keeps recursing.
-                    crossReferences[docA.Name] = CheckCrossReference(loadedServices[match.ToString().Replace("()", "")], docB);
+                    // A result cached for the callee, or a walk already under way, is reused, so a
+                    // loop that does not pass through docB ends.
+                    bool? cachedResult = crossReferences[match.ToString().Replace("()", "")];
+                    crossReferences[docA.Name] = cachedResult.HasValue ? cachedResult : CheckCrossReference(loadedServices[match.ToString().Replace("()", "")], docB);
                     if (crossReferences[docA.Name] == false)
                         return crossReferences[docA.Name];
                 }
