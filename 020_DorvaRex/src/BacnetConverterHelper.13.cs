@@ -2,7 +2,7 @@ using System.IO.BACnet;
 
 namespace DorvaRex;
 
-public class BacnetConverterHelper
+public partial class BacnetConverterHelper
 {
     /// <summary>
     /// Maps a property name from driver configuration to its BACnet property identifier. Names are
@@ -92,7 +92,7 @@ public class BacnetConverterHelper
                 return BacnetPropertyIds.PROP_FEEDBACK_VALUE;
 
             case "Current_Command_Priority":
-                return BacnetPropertyIds.PROP_CURRENT_NOTIFY_TIME;
+                return BacnetPropertyIds.PROP_CURRENT_COMMAND_PRIORITY;
 
             case "Priority_Array":
                 return BacnetPropertyIds.PROP_PRIORITY_ARRAY;

@@ -109,7 +109,7 @@ namespace DorvaRex
                 }
                 case "Current_Command_Priority" :
                 {
-                    return System.IO.BACnet.BacnetPropertyIds.PROP_CURRENT_NOTIFY_TIME;
+                    return System.IO.BACnet.BacnetPropertyIds.PROP_CURRENT_COMMAND_PRIORITY;
                 }
                 case "Relinquish_Default" :
                 {

@@ -191,6 +191,7 @@ namespace System.IO.BACnet
         PROP_TIME_DELAY_NORMAL = 356,
         PROP_FAULT_PARAMETERS = 358,
         PROP_FAULT_TYPE = 359,
+        PROP_CURRENT_COMMAND_PRIORITY = 431,
     }
 
     public enum BacnetObjectTypes : uint
