@@ -5,7 +5,7 @@ namespace DorvaRex
     /// <summary>
     /// Maps property names written as text to BACnet property identifiers.
     /// </summary>
-    public class BacnetConverterHelper
+    public partial class BacnetConverterHelper
     {
         /// <summary>
         /// Unknown names return the same identifier as "Object_Identifier", so a caller cannot tell
