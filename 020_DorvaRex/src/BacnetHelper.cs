@@ -251,6 +251,7 @@ namespace DorvaRex
                 // array, such as the NULL-tag array GetTypedValue builds for "NULL", is sent as-is
                 // instead of being wrapped as an enumerated value.
                 if ((propertyType == BacnetPropertyIds.PROP_PRESENT_VALUE) ||
+                    (propertyType == BacnetPropertyIds.PROP_OBJECT_PROPERTY_REFERENCE) ||
                     (propertyType == BacnetPropertyIds.PROP_EFFECTIVE_PERIOD) ||
                     (propertyType == BacnetPropertyIds.PROP_EXCEPTION_SCHEDULE)) {
                     arrayValue = typedValue as BacnetValue[];
@@ -568,7 +569,7 @@ namespace DorvaRex
                             if (!int.TryParse(parts[2], out int year)) {
                                 continue;
                             }
-                            // This reverses the 1900 offset: "5-3-2024" becomes {124, 3, 5, 4}.
+                            // This reverses the 1900 offset: "5-3-2024" becomes {124, 3, 5, 0xff}.
                             // Years before 1900 or after 2155 don't fit a byte, so that date is
                             // skipped rather than thrown.
                             int bacnetYear = year - 1900;
@@ -576,7 +577,7 @@ namespace DorvaRex
                                 continue;
                             }
 
-                            byte[] date = new byte[] { yearByte, month, day, 4 };
+                            byte[] date = new byte[] { yearByte, month, day, 0xff };
                             BacnetValue dateValue = new BacnetValue(BacnetApplicationTags.BACNET_APPLICATION_TAG_CONTEXT_SPECIFIC_ENCODED, date);
                             BacnetValue[] dateValues = new BacnetValue[] { dateValue };
                             values.Add(new BacnetValue(BacnetApplicationTags.BACNET_APPLICATION_TAG_CONTEXT_SPECIFIC_DECODED, dateValues));

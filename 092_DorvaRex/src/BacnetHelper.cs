@@ -288,6 +288,7 @@ namespace DorvaRex
                     // written for a present value. Otherwise they fall through to the scalar rules
                     // below.
                     if (propertyType == BacnetPropertyIds.PROP_PRESENT_VALUE
+                        || propertyType == BacnetPropertyIds.PROP_OBJECT_PROPERTY_REFERENCE
                         || propertyType == BacnetPropertyIds.PROP_EFFECTIVE_PERIOD
                         || propertyType == BacnetPropertyIds.PROP_EXCEPTION_SCHEDULE)
                     {
@@ -705,9 +706,9 @@ namespace DorvaRex
                             {
                                 continue;
                             }
-                            // Byte order is year, month, day, then a fixed fourth byte. "5-3-2024"
-                            // gives {124, 3, 5, 4}.
-                            byte[] val_date = new byte[] { val_year, val_month, val_day, 4 };
+                            // Byte order is year, month, day, then an unspecified weekday (0xff).
+                            // "5-3-2024" gives {124, 3, 5, 0xff}.
+                            byte[] val_date = new byte[] { val_year, val_month, val_day, 0xff };
                             BacnetValue val_start = new BacnetValue(BacnetApplicationTags.BACNET_APPLICATION_TAG_CONTEXT_SPECIFIC_ENCODED, val_date);
                             BacnetValue[] val_ldate = new BacnetValue[] { val_start };
                             Tvalues.Add(new BacnetValue(BacnetApplicationTags.BACNET_APPLICATION_TAG_CONTEXT_SPECIFIC_DECODED, val_ldate));
