@@ -104,11 +104,11 @@ namespace DorvaRex
             }
             catch (Exception e)
             {
-                bacnetClient = null;
                 connected = false;
                 if (SendLogEvent != null)
                     SendLogEvent(1, $"Bacnet - Unexpected exception on connect: {e.Message}");
                 BacnetDispose();
+                bacnetClient = null;
                 return 1;
             }
 
@@ -168,6 +168,8 @@ namespace DorvaRex
             }
 
             if (this.device_id != null) this.device_id = null;
+
+            this.device = null;
 
             if (Node_List != null)
             { 

@@ -244,8 +244,6 @@ namespace DorvaRex
             }
             catch (Exception ex)
             {
-                // The client is set to null before Clean runs, so Clean does not dispose it.
-                client = null;
                 _isConnected = false;
                 _sendLogHandler?.Invoke(1, "Bacnet - Unexpected exception on connect: " + ex.Message);
                 Clean();
@@ -305,8 +303,8 @@ namespace DorvaRex
         }
 
         /// <summary>
-        /// Clean resets all per-connection state: the client, the discovered nodes, the
-        /// configuration, the polling timer, the I-Am device list and the cached device id.
+        /// Clean resets all per-connection state: the client, the device address, the discovered
+        /// nodes, the configuration, the polling timer, the I-Am device list and the cached device id.
         /// </summary>
         private void Clean()
         {
@@ -317,6 +315,7 @@ namespace DorvaRex
                 client.Dispose();
                 client = null;
             }
+            server = null;
 
             if (m_bacnetNodes != null)
                 m_bacnetNodes.Clear();
