@@ -89,6 +89,7 @@ namespace DorvaRex
                 case "REAL":
                 case "DINT":
                 case "UDINT":
+                case "DWORD":
                     return 4;
                 case "BOOL":
                 case "USINT":

@@ -68,7 +68,7 @@ namespace DorvaRex
             // through unchanged and are upper-cased.
             string model = GetTagType(tagType)?.ToUpper();
 
-            // Unknown types, DWORD and null fall back to 2 bytes.
+            // Unknown types and null fall back to 2 bytes.
             if (model == null) return 2;
 
             return model switch
@@ -80,6 +80,7 @@ namespace DorvaRex
                 "UINT" => 2,
                 "DINT" => 4,
                 "UDINT" => 4,
+                "DWORD" => 4,
                 "REAL" => 4,
                 "LINT" => 8,
                 "ULINT" => 8,
