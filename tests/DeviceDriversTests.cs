@@ -37,10 +37,11 @@ namespace Tests
 		private static string[] names;
 
 		/// <param name="refused">The driver's read status for an address the device holds nothing at; null for a device whose memory reads 0.</param>
-		private static void RunDriver(string type, Dictionary<string, string> config, Dictionary<string, string> badConfig, Dictionary<string, string> item, int? refused = null)
+		/// <param name="key">The prefix of the channels and tags; the type without hyphens by default.</param>
+		private static void RunDriver(string type, Dictionary<string, string> config, Dictionary<string, string> badConfig, Dictionary<string, string> item, int? refused = null, string key = null)
 		{
 			DriverEngine.DriverEngine engine = null;
-			string key = type.Replace("-", "");
+			key ??= type.Replace("-", "");
 			names = new[] { "A", "B", "C", "ReadStatus", "WriteStatus", "BadStatus" }.Select(n => key + n).ToArray();
 			string a = names[0], b = names[1], c = names[2], readStatus = names[3], writeStatus = names[4], badStatus = names[5];
 			try
@@ -100,6 +101,9 @@ namespace Tests
 		{
 			RunDriver("Omron", Config("Ip", "127.0.0.1", "Model", "NJ"), Config("Ip", Unreachable, "Model", "NJ"),
 				new() { ["Name"] = "Counter", ["TagType"] = "DINT", ["Quantity"] = "1" }, refused: 34);
+			// A DWORD is written and read back as 4 bytes.
+			RunDriver("Omron", Config("Ip", "127.0.0.1", "Model", "NJ"), Config("Ip", Unreachable, "Model", "NJ"),
+				new() { ["Name"] = "Mask", ["TagType"] = "DWORD", ["Quantity"] = "1" }, refused: 34, key: "OmronDword");
 		}
 
 		[Fact]

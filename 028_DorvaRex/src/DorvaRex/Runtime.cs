@@ -55,6 +55,8 @@ namespace DorvaRex
             m_TagList = new Dictionary<DriverItem, libplctag.Tag>();
             m_StringTagList = new Dictionary<DriverItem, libplctag.Tag<libplctag.DataTypes.StringPlcMapper, string>>();
             m_Configuration = config;
+            if (m_ConnectionSync == null)
+                m_ConnectionSync = new object();
             return 0;
         }
         /// <summary>
@@ -378,6 +380,12 @@ namespace DorvaRex
                             case "STRING":
                                 m_TagList[item].SetString(i * m_TagList[item].ElementSize.Value, value);
                                 break;
+                            case "DWORD":
+                                int dwordValue;
+                                isValueValid = int.TryParse(value, out dwordValue);
+                                if (isValueValid)
+                                    carrierTag.SetInt32(i * elementSize, dwordValue);
+                                break;
                             default:
                                 short intValue;
                                 isValueValid = short.TryParse(value, out intValue);
@@ -385,6 +393,8 @@ namespace DorvaRex
                                     carrierTag.SetInt16(i * elementSize, intValue);
                                 break;
                         }
+                        if (!isValueValid)
+                            break;
                     }
 
                     // When parsing fails, no WriteAsync is issued and the PLC is left unchanged

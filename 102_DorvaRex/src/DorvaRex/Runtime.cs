@@ -496,10 +496,23 @@ namespace DorvaRex
                             case "STRING":
                                 tags[item].SetString(i * tags[item].ElementSize.Value, value2);
                                 break;
+                            case "DWORD":
+                                {
+                                    flag = int.TryParse(value2, out var result13);
+                                    if (flag)
+                                    {
+                                        tag.SetInt32(i * value, result13);
+                                    }
+                                    break;
+                                }
+                        }
+                        if (!flag)
+                        {
+                            break;
                         }
                     }
-                    // flag holds only the result of the last parse, since every case overwrites
-                    // it. Status 45 is raised and the write skipped when that parse failed.
+                    // The first value that does not parse stops the loop. Status 45 is raised and
+                    // the write skipped.
                     if (!flag)
                     {
                         SetItemError(item, 45);
