@@ -137,7 +137,7 @@ namespace DorvaRex
                     if (lastReadTimes.TryGetValue((item.Address), out DateTime start))
                     {
                         if(
-                            start.AddMilliseconds(configuration.Timeout) < DateTime.Now
+                            start.AddMilliseconds(configuration.Timeout) > DateTime.Now
                            ) 
                             continue;
                         lastReadTimes.Remove(item.Address);
