@@ -141,12 +141,12 @@ namespace DorvaRex
                                 // Only one write per address may be in flight. A newer write waits
                                 // here until the completion handler removes the address's entry.
                                 // With Timeout 1000 the budget is 1010 and drops by 10 per pass,
-                                // while each pass sleeps 20 ms. After 101 passes (about 2020 ms)
+                                // while each pass waits 20 ms with the lock released, so the
+                                // handler can take it. After 101 passes (about 2020 ms)
                                 // the old entry is dropped and this write goes ahead anyway.
                                 while (lastReadTimes.ContainsKey(item.Address))
                                 {
-                                    Thread.Sleep(10);
-                                    Thread.Sleep(num2);
+                                    Monitor.Wait(dictionary, 10 + num2);
                                     num3 -= num2;
                                     if (num3 <= 0)
                                     {
@@ -443,7 +443,7 @@ namespace DorvaRex
                                         int num6 = ParseTagAddress(item.Address) + arg;
                                         if (num6 >= 0)
                                         {
-                                            bool.TryParse(list[0].ToString(), out var result15);
+                                            bool.TryParse(list[arg].ToString(), out var result15);
                                             pendingTags[item].SetBit(num6, result15);
                                             flag5 = true;
                                         }
