@@ -151,6 +151,7 @@ namespace DorvaRex
                             if (sendLogCallback != null) sendLogCallback(4, $"Retrying {i.retryCount} to write item '{i.Address}' from document '{configuration.Ip}'");
                             RefreshItem(i, read);
                             i.retryCount = 0;
+                            return;
                         }
                     }
 
