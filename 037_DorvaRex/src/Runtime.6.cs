@@ -201,7 +201,14 @@ namespace DorvaRex
             {
                 return false;
             }
-            else if ((tag.ToUpper().IndexOf("PROGRAM:") >= 0) || (tag.IndexOf(":") > 0))
+
+            // A program-scoped address keeps its "Program:<name>." prefix; only the part after it is checked.
+            if (tag.StartsWith("Program:") && tag.IndexOf('.') > 0)
+            {
+                tag = tag.Substring(tag.IndexOf('.') + 1);
+            }
+
+            if ((tag.ToUpper().IndexOf("PROGRAM:") >= 0) || (tag.IndexOf(":") > 0))
             {
                 return false;
             }
