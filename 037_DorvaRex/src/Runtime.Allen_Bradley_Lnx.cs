@@ -116,7 +116,7 @@ namespace DorvaRex
                                     offset += characters + 1;
                             }
                             else
-                                value = (object)tag.GetString(offset);
+                                value = (object)tag.GetString((int)(index * tag.ElementSize));
                             break;
                         default:
                             // Any type not listed above is read as a signed 16-bit value.
