@@ -366,13 +366,13 @@ namespace FunctionLibrary.Dialogs
                 end = code.IndexOf(";", end);
 
                 // The old text ends just before the semicolon. The semicolon is added back so the
-                // replace also removes it. The new declaration is written with a CRLF and no
-                // semicolon, unless function.Name already ends with one.
+                // replace also removes it. The new declaration is written with a CRLF and gets a
+                // semicolon when function.Name lacks one.
                 string oldDeclaration = code.Substring(start, end - start);
                 if (!oldDeclaration.EndsWith(";"))
                     oldDeclaration += ";";
 
-                code = code.Replace(oldDeclaration, function.ImportDiretive + "\r\n" + function.Name);
+                code = code.Replace(oldDeclaration, function.ImportDiretive + "\r\n" + (function.Name.EndsWith(";") ? function.Name : function.Name + ";"));
                 return code;
             }
 
@@ -427,8 +427,8 @@ namespace FunctionLibrary.Dialogs
 
         private int FindFunction(string name, string parameters, string sourceCode)
         {
-            // Plain substring search, so "Add" also hits "AddItem". A match is accepted only when
-            // the parameter types also match.
+            // Substring search; a hit whose name runs on past the searched text, such as "AddItem"
+            // for "Add", is skipped. A match is accepted only when the parameter types also match.
             int index = sourceCode.IndexOf(name);
 
             while (index >= 0)
@@ -436,7 +436,7 @@ namespace FunctionLibrary.Dialogs
                 int bracket = sourceCode.IndexOf('(', index);
                 string functionParameters = sourceCode.Substring(bracket + 1, sourceCode.IndexOf(')', bracket) - bracket - 1);
 
-                if (MatchClassConflicts(functionParameters, parameters))
+                if (string.IsNullOrWhiteSpace(sourceCode.Substring(index + name.Length, bracket - index - name.Length)) && MatchClassConflicts(functionParameters, parameters))
                     return index;
 
                 // Searches again after the bracket of the rejected match. The loop ends with -1
