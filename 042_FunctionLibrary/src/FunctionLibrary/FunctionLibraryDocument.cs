@@ -430,6 +430,10 @@ namespace FunctionLibrary
 						this.saveCancel = true;
 					}
 				}
+				catch( PathTooLongException )
+				{
+					throw;
+				}
 				catch { }
 
 			}
@@ -627,6 +631,7 @@ namespace FunctionLibrary
 				{
 					functionLibElements = new List<FunctionLibraryElement>();
 				}
+				functionLibElements.Clear();
 
 				logicalCompiler = logicalFactory.CreateLogicalLibraryCompiler();
 
@@ -676,8 +681,8 @@ namespace FunctionLibrary
 					}
 				}
 
-				// The list is not cleared beforehand, so each call appends the parsed functions to
-				// whatever elements were already loaded.
+				// The list is cleared beforehand, so each call returns only the functions parsed
+				// from the current source.
 				if (functionLibElements != null)
 				{
 					foreach (FunctionLibraryElement item in functionLibElements)
