@@ -192,9 +192,9 @@ namespace FunctionLibrary
 
             IList<IDocument> documents = editor.LoadAllDocuments();
             IList<IGrouping<string, IDocument>> documentGroup = documents.GroupBy(oItem => oItem.Name, oItem => oItem).ToList();
-            // A second, independent grouping. One entry is removed per loop pass, so Validate
-            // receives only the groups after the current one. For groups A, B, C, A is checked
-            // with B and C, B with C, and C with none.
+            // A second, independent grouping. One entry is removed per loop pass after Validate,
+            // so Validate receives the current group and the groups after it; it skips the current
+            // one by name. For groups A, B, C, A is checked with B and C, B with C, and C with none.
             IList<IGrouping<string, IDocument>> allDocs = documents.GroupBy(oItem => oItem.Name, oItem => oItem).ToList();
 
             if (logMessages == null)
@@ -204,14 +204,14 @@ namespace FunctionLibrary
 
             foreach (IGrouping<string, IDocument> group in documentGroup)
             {
-                if (allDocs.Count > 0)
-                {
-                    allDocs.RemoveAt(0);
-                }
                 // Reset on every pass, because the Validate and Compile calls below must only
                 // check code and never write the DLL.
                 logicalLibraryCompiler.GenerateDll = false;
                 Validate(ref currentDocument, group.Key, logicalLibraryCompiler, Compile(ref currentDocument, group, true, logicalLibraryCompiler), true, group.ElementAt(0).Name, allDocs);
+                if (allDocs.Count > 0)
+                {
+                    allDocs.RemoveAt(0);
+                }
             }
 
             if (!Kernel.Logic.LogicalCompiler.ValidatingApplication)
@@ -399,7 +399,7 @@ namespace FunctionLibrary
                                         int num3 = 1;
                                         num2 = input2.IndexOf("{", num1);
                                         ++num2;
-                                        while (num3 > 0)
+                                        while (num3 > 0 && num2 < input2.Length)
                                         {
                                             if (input2[num2] == '{')
                                             {
@@ -1112,9 +1112,9 @@ namespace FunctionLibrary
                         });
 
                         int callStart = tmpSources.IndexOf(unit.FunctionName + ".");
-                        // Replaces every occurrence of the call text on this line, up to but not
-                        // including the closing parenthesis.
-                        tmpSources = tmpSources.Replace(tmpSources.Substring(callStart, lastParenthesis - callStart), formatMethodText);
+                        // Replaces this call on the line, up to but not including the closing
+                        // parenthesis.
+                        tmpSources = tmpSources.Substring(0, callStart) + formatMethodText + tmpSources.Substring(lastParenthesis);
 
                         // The same call is rewritten in the full code string, always at the first
                         // occurrence of "Name.", which is the call just rewritten on the line
