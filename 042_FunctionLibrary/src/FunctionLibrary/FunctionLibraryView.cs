@@ -179,6 +179,11 @@ namespace FunctionLibrary
         public void Redo()
         {
             this.textEditor.Redo();
+            if (document.SourceCode != textEditor.Text)
+            {
+                editState = true;
+                document.IsDirty = true;
+            }
             document.SourceCode = textEditor.Text;
             if (!this.textEditor.CanRedo)
             {
