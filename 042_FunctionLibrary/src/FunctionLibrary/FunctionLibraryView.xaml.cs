@@ -74,8 +74,8 @@ namespace FunctionLibrary
 
                 if (command == "Save" || command == "SaveAll")
                 {
-                    // Stays true while saving; an exception inside the inner try is swallowed so
-                    // this flag is always reset below.
+                    // Stays true while saving; an exception inside the inner try resets this flag
+                    // before it propagates, otherwise it is reset below.
                     IsSavingUserFunction = true;
                     try
                     {
@@ -115,6 +115,8 @@ namespace FunctionLibrary
                     }
                     catch (Exception)
                     {
+                        IsSavingUserFunction = false;
+                        throw;
                     }
                     IsSavingUserFunction = false;
                 }
@@ -127,11 +129,12 @@ namespace FunctionLibrary
                         base.Dispatcher.Invoke(SaveDocumentAs);
                         CheckCancellation(cancellationTokenSource);
                         WPFHelpers.Utils.UIHelper.AuxDispatcher.Invoke(new Action(LoadDocumentState));
-                        // If the user cancelled the Save As dialog the method returns at once; the
-                        // finally block still runs but RunValidation and the flag reset below are
+                        // If the user cancelled the Save As dialog the flag is reset and the method
+                        // returns at once; the finally block still runs but RunValidation below is
                         // skipped.
                         if (((FunctionLibraryDocument)Document).SaveCancel)
                         {
+                            IsSavingUserFunction = false;
                             return;
                         }
                         FunctionLibraryManager.docHashCode = state.Document2.GetHashCode();
@@ -157,6 +160,8 @@ namespace FunctionLibrary
                     }
                     catch (Exception)
                     {
+                        IsSavingUserFunction = false;
+                        throw;
                     }
                     IsSavingUserFunction = false;
                 }
