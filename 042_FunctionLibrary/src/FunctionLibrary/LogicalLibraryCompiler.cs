@@ -224,9 +224,9 @@ namespace FunctionLibrary
                         try
                         {
                             string s = _units[i].ParsedCode;
-                            // The +1 counts the "public static class" line, so the next unit's
-                            // start lands after this unit's text.
-                            lineNumber += base.GetLineCount(s) + 1;
+                            // The +2 counts the "public static class" line and the closing brace
+                            // line, so the next unit's start lands after this unit's text.
+                            lineNumber += base.GetLineCount(s) + 2;
                             sb.AppendLine(s);
                         }
                         catch (Exception)
@@ -714,7 +714,10 @@ namespace FunctionLibrary
                     int str_pos = sCode.IndexOf("//");
                     int finalCharacter = sCode.Substring(str_pos).IndexOf("\r\n");
                     // The comment is removed together with its line break.
-                    sCode = sCode.Remove(str_pos, finalCharacter + "\r\n".Length);
+                    if (finalCharacter <= -1)
+                        sCode = sCode.Remove(str_pos);
+                    else
+                        sCode = sCode.Remove(str_pos, finalCharacter + "\r\n".Length);
                 }
 
                 while (sCode.Contains("/*"))
