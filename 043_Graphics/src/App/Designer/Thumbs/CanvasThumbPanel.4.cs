@@ -153,7 +153,7 @@ namespace App.Designer.Thumbs
                 // 10, mouse = (60, 50) and slope 1, the snapped point is (50, 50).
                 Point snapped = new Point(previewLine.X1 + (mouse.Y - previewLine.Y1) / slope, mouse.Y);
                 // The allowed area runs from minus one canvas extent to twice the extent on each
-                // axis. A diagonal point outside it yields (0, 0) rather than a clamped point.
+                // axis. A diagonal point outside it is clamped to that area.
                 if (snapped.Y >= -targetCanvas.ActualHeight
                     && snapped.Y <= targetCanvas.ActualHeight * 2d
                     && snapped.X >= -targetCanvas.ActualWidth
@@ -161,7 +161,7 @@ namespace App.Designer.Thumbs
                 {
                     return new Point(snapped.X, snapped.Y);
                 }
-                return new Point();
+                return ClampToCanvas(targetCanvas, snapped);
             }
 
             // Distances are truncated to whole units before the comparison. A tie snaps

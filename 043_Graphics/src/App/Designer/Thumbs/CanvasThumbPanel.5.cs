@@ -94,11 +94,15 @@ namespace App.Designer.Thumbs
                 arrow = new System.Windows.Point(firstX + (pos.Y - firstY) / tanTheta, pos.Y);
 
                 // The diagonal point is built from the raw cursor, not the clamped one. It is only
-                // taken if it lies inside the margin; otherwise retPoint stays (0,0).
+                // taken as is if it lies inside the margin; otherwise it is clamped to the margin.
                 if (arrow.Y >= ((FrameworkElement)canvas).ActualHeight * -1 && arrow.Y <= ((FrameworkElement)canvas).ActualHeight * 2 && arrow.X >= ((FrameworkElement)canvas).ActualWidth * -1 && arrow.X <= ((FrameworkElement)canvas).ActualWidth * 2)
                 {
                     retPoint.Y = arrow.Y;
                     retPoint.X = arrow.X;
+                }
+                else
+                {
+                    retPoint = ClampToCanvas(canvas, arrow);
                 }
 
                 return retPoint;
