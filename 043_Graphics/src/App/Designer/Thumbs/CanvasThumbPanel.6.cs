@@ -122,9 +122,9 @@ namespace App.Designer.Thumbs
                 adorner = null;
             }
 
-            // For lines, the sizing and moving flags on the view are cleared. This cast assumes
-            // the data context is a GView.
-            if (GraphicObject is GLine)
+            // For lines, the sizing and moving flags on the view are cleared when the data
+            // context is a GView.
+            if (GraphicObject is GLine && ((FrameworkElement)OwnerElement).DataContext is GView)
             {
                 ((GView)((FrameworkElement)OwnerElement).DataContext).Sizing = false;
                 ((GView)((FrameworkElement)OwnerElement).DataContext).Moving = false;
