@@ -31,7 +31,7 @@ namespace App.GroupingWrappers
                 // instead of passing the error to the script.
                 try
                 {
-                    return myGObject.Component.Width;
+                    return myGObject.Component.Dispatcher.Invoke(() => myGObject.Component.Width);
                 }
                 catch (System.Exception)
                 {
@@ -52,7 +52,7 @@ namespace App.GroupingWrappers
             {
                 try
                 {
-                    return myGObject.Component.Height;
+                    return myGObject.Component.Dispatcher.Invoke(() => myGObject.Component.Height);
                 }
                 catch (System.Exception)
                 {
@@ -108,7 +108,7 @@ namespace App.GroupingWrappers
         {
             get
             {
-                return myGObject.Component.Visibility == System.Windows.Visibility.Visible;
+                return myGObject.Component.Dispatcher.Invoke(() => myGObject.Component.Visibility == System.Windows.Visibility.Visible);
             }
             set
             {
