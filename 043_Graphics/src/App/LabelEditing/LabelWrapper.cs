@@ -22,8 +22,9 @@ internal class LabelWrapper : ScriptRotatableObject, ILabel, IAbstractGObjectRot
       string text = "";
       glabel.Component.Dispatcher.Invoke(() => {
         try {
-          // Returns null when the label has no expression; any exception leaves the empty string.
-          text = glabel.Expression == null ? null : glabel.Expression.Expression;
+          // Without an expression the text box text is returned, or null when there is none; any exception leaves the empty string.
+          text = glabel.Expression != null ? glabel.Expression.Expression
+            : glabel.Component is Grid grid && grid.Children.Count > 0 && grid.Children[0] is TextBox textBox ? textBox.Text : null;
         }
         catch (Exception) { }
       });
@@ -55,18 +56,21 @@ internal class LabelWrapper : ScriptRotatableObject, ILabel, IAbstractGObjectRot
   /// <summary>Gets string representation of the Object frontcolor in hexadecimal format</summary>
   public string FontColor {
     get {
-      try {
-        if (glabel.Format.Control is System.Windows.Controls.Control control) {
-          string text = new BrushConverter().ConvertToString(control.Foreground);
-          // BrushConverter gives "#AARRGGBB" for a solid colour; dropping the first three
-          // characters removes the alpha byte, so "#FF102030" becomes "#102030".
-          if (text.Length > 3) text = '#' + text[3..];
-          return text;
+      string result = "";
+      glabel.Component.Dispatcher.Invoke(() => {
+        try {
+          if (glabel.Format.Control is System.Windows.Controls.Control control) {
+            string text = new BrushConverter().ConvertToString(control.Foreground);
+            // BrushConverter gives "#AARRGGBB" for a solid colour; dropping the first three
+            // characters removes the alpha byte, so "#FF102030" becomes "#102030".
+            if (text.Length > 3) text = '#' + text[3..];
+            result = text;
+          }
         }
-      }
-      catch (Exception) { }
+        catch (Exception) { }
+      });
 
-      return "";
+      return result;
     }
     set {
       glabel.Component.Dispatcher.Invoke(() => {
