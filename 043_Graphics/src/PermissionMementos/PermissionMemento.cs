@@ -85,8 +85,8 @@ namespace PermissionMementos
                     graphicComp.CanEditDoAction.Permissions.Add(key, value);
                     i++;
                 }
-                for (; i < graphicComp.CanEditDoAction.Permissions.Count; i++)
-                    graphicComp.CanEditDoAction.Permissions.Remove(9);
+                foreach (long staleKey in graphicComp.CanEditDoAction.Permissions.Keys.Where(k => !this.CanEditPermissionsOldKeys.Contains(k)).ToList())
+                    graphicComp.CanEditDoAction.Permissions.Remove(staleKey);
             }
 
             // Refreshes the shown permission items after the list has changed.

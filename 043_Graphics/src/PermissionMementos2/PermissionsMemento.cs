@@ -88,11 +88,10 @@ namespace PermissionMementos2
                     }
                     value.CanEsign.Permissions.Add(num, value2);
                 }
-                // Keys present now but absent from the snapshot are not removed by id here; only
-                // key 9 is ever removed.
-                for (; j < value.CanEsign.Permissions.Count; j++)
+                // Keys present now but absent from the snapshot are removed.
+                foreach (long staleKey in value.CanEsign.Permissions.Keys.Where(k => !userIds.Contains(k)).ToList())
                 {
-                    value.CanEsign.Permissions.Remove(9L);
+                    value.CanEsign.Permissions.Remove(staleKey);
                 }
             }
             // Refresh whatever is bound to the permissions after the dictionary was changed

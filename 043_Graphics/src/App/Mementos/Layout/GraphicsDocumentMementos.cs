@@ -137,9 +137,9 @@ namespace App.Mementos.Permissions
           }
           doc.CanEditDoAction.Permissions.Add(curKey, curValue);
         }
-        for(; i < doc.CanEditDoAction.Permissions.Count; i++)
+        foreach (var staleKey in doc.CanEditDoAction.Permissions.Keys.Where(k => !lastAccount.Contains(k)).ToList())
         {
-          doc.CanEditDoAction.Permissions.Remove(9);
+          doc.CanEditDoAction.Permissions.Remove(staleKey);
         }
       }
       // Runs after every path, including the clear.
