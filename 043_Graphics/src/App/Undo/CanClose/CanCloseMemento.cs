@@ -79,9 +79,9 @@ namespace App.Undo.CanClose
                     invisItems++;
                 }
 
-                for (; invisItems < graphic.CanCloseThisGraphic.Permissions.Count; invisItems++)
+                foreach (long staleKey in graphic.CanCloseThisGraphic.Permissions.Keys.Where(k => !_permLevelKeys.Contains(k)).ToList())
                 {
-                    graphic.CanCloseThisGraphic.Permissions.Remove(9L);
+                    graphic.CanCloseThisGraphic.Permissions.Remove(staleKey);
                 }
             }
 
