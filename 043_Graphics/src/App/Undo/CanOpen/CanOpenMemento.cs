@@ -79,9 +79,10 @@ namespace App.Undo.CanOpen
                     invisItems++;
                 }
 
-                for (; invisItems < graphic.CanOpenThisGraphic.Permissions.Count; invisItems++)
+                foreach (long extraKey in graphic.CanOpenThisGraphic.Permissions.Keys
+                    .Where(k => !_permLevelKeys.Contains(k)).ToList())
                 {
-                    graphic.CanOpenThisGraphic.Permissions.Remove(9L);
+                    graphic.CanOpenThisGraphic.Permissions.Remove(extraKey);
                 }
             }
 
