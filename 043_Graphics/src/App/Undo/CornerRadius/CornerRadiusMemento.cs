@@ -38,11 +38,12 @@ namespace App.Undo.CornerRadius
             if (fi != null &&
                 (corner = fi.GetValue((object)go) as GCornerRadius) != null)
             {
-                // The flag is set here and is never lowered in this method, so the next change to
-                // this corner runs with it still set.
+                // The flag is set here while the value is restored, and lowered again afterwards,
+                // so the next change to this corner runs with it cleared.
                 corner.InUndoRedo = true;
                 CornerRadiusMemento r = new CornerRadiusMemento(Index, corner.CornerRadius, (string)this.nameOfItem);
                 corner.CornerRadius = OldCornerRadius;
+                corner.InUndoRedo = false;
                 return r;
             }
 
