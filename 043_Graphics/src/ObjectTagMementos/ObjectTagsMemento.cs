@@ -42,9 +42,8 @@ namespace ObjectTagMementos
 
             // Cloned before the reset below so that the returned step keeps the old tags.
             var currentItems = ((GUserObject)graphicObject).ObjectTags.Items.Clone() as PHIObservableCollectionWpf<ObjectTagItem>;
-            // The opposite step does not get the child name, so redoing a child change will act on
-            // the top-level object.
-            var mem = new ObjectTagsMemento(objectIndex, currentItems);
+            // The opposite step keeps the child name, so redoing a child change acts on the child.
+            var mem = new ObjectTagsMemento(objectIndex, (string)childName, currentItems);
 
             ((GUserObject)graphicObject).InUndoRedo = true;
             ((GUserObject)graphicObject).ObjectTags.InUndoRedo = true;

@@ -42,6 +42,7 @@ namespace App.Undo.Size
 
             SizeMemento r = new SizeMemento(
                 Index,
+                (string)name,
                 go.Size._Height,
                 go.Size._Width);
 
