@@ -57,7 +57,7 @@ namespace App.Undo.ZOrder
 			int originalIndex = _document.Items.IndexOf(item);
 
 			//Creao nuevo memento
-			IMemento<List<object>> restore = new ZOrderMemento(this.indexItem, this.indexSource, originalIndex);
+			IMemento<List<object>> restore = new ZOrderMemento(this.indexItem, this.indexSource, originalIndex, (string)this.nameOfItem);
 
 			//Intercambio items
 			state.RemoveAt(this.indexItem);
