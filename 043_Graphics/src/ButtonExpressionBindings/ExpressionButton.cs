@@ -98,9 +98,11 @@ namespace ButtonExpressionBindings
                 string Text = "";
                 try
                 {
-                    // This getter reads the child control without going through the dispatcher,
-                    // unlike the setter, so it has to be called on the UI thread to avoid a
-                    // cross-thread access exception.
+                    // This getter reads the child control on the dispatcher thread, like the
+                    // setter, to avoid a cross-thread access exception.
+                    var dispatcher = ((DispatcherObject)button.Component).Dispatcher;
+                    if (!dispatcher.CheckAccess())
+                        return dispatcher.Invoke(() => FontColor);
                     if (button.Component is UniformGrid && (button.Component as UniformGrid).Children.Count > 0)
                     {
                         if ((button.Component as UniformGrid).Children[0] is Control c)
@@ -145,6 +147,9 @@ namespace ButtonExpressionBindings
             get
             {
                 bool? Checked = false;
+                var dispatcher = ((DispatcherObject)button.Component).Dispatcher;
+                if (!dispatcher.CheckAccess())
+                    return dispatcher.Invoke(() => IsChecked);
                 if (button.Component is UniformGrid && (button.Component as UniformGrid).Children.Count > 0)
                 {
                     if ((button.Component as UniformGrid).Children[0] is ToggleButton)
