@@ -10,9 +10,8 @@ using SystemColors = System.Windows.SystemColors;
 namespace ComboBoxAdapters;
 
 /// <summary>
-/// Script-facing wrapper over a GComboBox. Setters and most getters marshal onto the control's
-/// Dispatcher; the Items, SelectedText and FontColor getters read directly, so they only succeed
-/// when called on the UI thread, and otherwise fall into the catch and return an empty result.
+/// Script-facing wrapper over a GComboBox. Setters and getters marshal onto the control's
+/// Dispatcher.
 /// </summary>
 internal class ComboBoxAdapter : RotatableScripts.ScriptRotatableObject, IComboBox
 {
@@ -66,6 +65,8 @@ internal class ComboBoxAdapter : RotatableScripts.ScriptRotatableObject, IComboB
         get
         {
             var list = new System.Collections.Generic.List<string>();
+            gComboBox.Component.Dispatcher.Invoke(() =>
+            {
             try
             {
                 // Items, SelectedIndex and SelectedText act only when the component is a bare
@@ -80,6 +81,7 @@ internal class ComboBoxAdapter : RotatableScripts.ScriptRotatableObject, IComboB
                 }
             }
             catch { }
+            });
             return list;
         }
         set
@@ -160,6 +162,8 @@ internal class ComboBoxAdapter : RotatableScripts.ScriptRotatableObject, IComboB
     {
         get
         {
+            return gComboBox.Component.Dispatcher.Invoke(() =>
+            {
             try
             {
                 if (gComboBox.Component is System.Windows.Controls.Grid grid && grid.Children.Count > 0)
@@ -175,6 +179,7 @@ internal class ComboBoxAdapter : RotatableScripts.ScriptRotatableObject, IComboB
             }
 
             return "";
+            });
         }
         set
         {
@@ -275,6 +280,8 @@ internal class ComboBoxAdapter : RotatableScripts.ScriptRotatableObject, IComboB
     {
         get
         {
+            return gComboBox.Component.Dispatcher.Invoke(() =>
+            {
             try
             {
                 var brushConverter = new System.Windows.Media.BrushConverter();
@@ -292,6 +299,7 @@ internal class ComboBoxAdapter : RotatableScripts.ScriptRotatableObject, IComboB
             }
 
             return "";
+            });
         }
         set
         {
