@@ -233,10 +233,10 @@ namespace Graphics.Dialogs.Controls
 		#region ICloneable Members
 		public object Clone()
 		{
-			var newLogic = new EventsConfiguration(Type, EventInfo, IsBrowseable, AssemblyPath)
-			{
-				EventsScript = EventsScript != null ? EventsScript.Clone() as GLogic : null
-			};
+			var newLogic = Type != null && EventInfo != null
+				? new EventsConfiguration(Type, EventInfo, IsBrowseable, AssemblyPath)
+				: new EventsConfiguration { TypeName = TypeName, AssemblyName = AssemblyName, EventName = EventName, IsBrowseable = IsBrowseable, AssemblyPath = AssemblyPath };
+			newLogic.EventsScript = EventsScript != null ? EventsScript.Clone() as GLogic : null;
 			return newLogic;
 		}
 		#endregion

@@ -480,9 +480,10 @@ namespace Graphics.Dialogs.Controls
 
         public object Clone()
         {
-            // Clone rebuilds the object from the resolved Type and MethodInfo, so it needs a
-            // resolved configuration; when either is null, the constructor fails. HasError and
-            // IsSelected are not copied.
+            // Clone rebuilds the object from the resolved Type and MethodInfo; when either is null,
+            // the saved names are copied instead. HasError and IsSelected are not copied.
+            if (TypeObj == null || MethodInfo == null)
+                return new MethodsConfiguration { TypeName = TypeName, AssemblyName = AssemblyName, AssemblyPath = AssemblyPath, MethodName = MethodName, IsBrowseable = IsBrowseable, ParamTypes = ParamTypes?.ToList(), TriggerTag = TriggerTag, ReturnTag = ReturnTag };
             return new MethodsConfiguration(TypeObj, MethodInfo, IsBrowseable, AssemblyPath) { TriggerTag = TriggerTag, ReturnTag = ReturnTag };
         }
 
