@@ -325,12 +325,12 @@ namespace Graphics.Dialogs.Controls
                 var types = new List<Type>();
                 foreach (KeyValuePair<string, string> par in this.ParamTypes)
                 {
-                    types.Add(Assembly.Load(par.Key).GetType(par.Value));
+                    types.Add((par.Key == ass.FullName ? ass : Assembly.Load(par.Key)).GetType(par.Value));
                 }
                 // Looks up the exact overload by the parameter types saved at construction, so a
                 // same-named method with a different signature is not picked. Each parameter type
-                // is loaded from its own assembly name first, so a type defined outside the
-                // method's assembly still resolves.
+                // comes from the method's assembly when defined there, otherwise from its own
+                // assembly name, so a type defined outside the method's assembly still resolves.
                 MethodInfo = tipo.GetMethod(MethodName, types.ToArray());
             }
             else
