@@ -260,8 +260,21 @@ namespace Graphics.Dialogs.Controls
 
 		public object Clone()
 		{
-			var copy = new PropertiesConfiguration(this.Type, this.PropertyInfo,
-				this.IsBrowseable, this.AssemblyPath);
+			PropertiesConfiguration copy;
+			if (this.Type == null || this.PropertyInfo == null)
+			{
+				copy = new PropertiesConfiguration();
+				copy.TypeName = this.TypeName;
+				copy.AssemblyName = this.AssemblyName;
+				copy.PropertyName = this.PropertyName;
+				copy.IsBrowseable = this.IsBrowseable;
+				copy.AssemblyPath = this.AssemblyPath;
+			}
+			else
+			{
+				copy = new PropertiesConfiguration(this.Type, this.PropertyInfo,
+					this.IsBrowseable, this.AssemblyPath);
+			}
 			copy.PropertyTag = this.PropertyTag;
 			copy.PropertyType = this.PropertyType;
 
@@ -288,6 +301,9 @@ namespace Graphics.Dialogs.Controls
 			pname = ServiceCommonTypes.Tags.TagKey.FormatTagName(pname);
 
 			ITagProperty property = Kernel.Tag.ViewerTagManager.GetTagProperty(pname, 0, true);
+
+			if (property == null)
+				return;
 
 			if (activate)
 			{
