@@ -279,7 +279,7 @@ namespace Graphics.Dialogs
             // system templates are read from the install folder.
             if (isAdmin || parentPath == Path.Combine(Paths.ProjectPath, "System Templates"))
                 parentPath = parentPath.Replace(Paths.ProjectPath, Paths.InstallPath + "\\");
-            else if (parentPath.EndsWith(Path.Combine(Paths.ProjectPath, "User Templates")))
+            else if (parentPath.EndsWith(Path.Combine(path, "User Templates")))
                 parentPath = parentPath.Substring(0, parentPath.LastIndexOf("\\User Templates")) + "\\Templates";
 
             if (Directory.Exists(parentPath))
