@@ -42,7 +42,7 @@ namespace Graphics
                 sb.AppendLine("\t}");
             }
 
-            sb.AppendLine("}\n}");
+            sb.AppendLine("}");
 
             sb.AppendLine("public GDocumentWrapper Document\n{");
 
@@ -81,7 +81,7 @@ namespace Graphics
                     }
                 }
             }
-            sb.AppendLine("}");
+            sb.AppendLine("}\n}");
 
 
             // These window helpers are static and read m_oWindow. They only work after the
@@ -330,7 +330,7 @@ namespace Graphics
                     // child under a control's name. Every control listed here must exist in
                     // value.Children.
                     sb.AppendLine(string.Format("\tif ( !(value.Children.ContainsKey(\"{0}\"))) throw new Exception(\"Errore nella creazione di \\\"{0}\\\"\");", oObj.Name.Text ));
-                    sb.Append(string.Format("private {1} m_{0};", oObj.Name.Text, oObj.getScriptWrapper().FullName));
+                    sb.AppendLine(string.Format("\t// m_{0} : {1}", oObj.Name.Text, oObj.getScriptWrapper().FullName));
 
                 }
             }
