@@ -60,9 +60,8 @@ namespace Graphics
             // turn it into "DialogResult.Cancele".
             ReplaceResultText(ref code, "DialogResult.No", text);
             ReplaceResultText(ref code, "System.Windows.Forms.DialogResult.No", text);
-            text = "DialogResult.Cancel";
-            // WPF None and No also map to the Windows Forms name DialogResult.Cancel, not to a
-            // MessageBoxResult value.
+            text = "MessageBoxResult.Cancel";
+            // WPF None and No map to the WPF value MessageBoxResult.Cancel.
             ReplaceResultText(ref code, "MessageBoxResult.None", text);
             ReplaceResultText(ref code, "System.Windows.MessageBoxResult.None", text);
             ReplaceResultText(ref code, "MessageBoxResult.No", text);
@@ -116,8 +115,17 @@ namespace Graphics
                     }
                     else if (text.Contains("/*"))
                     {
-                        stringBuilder.Append(text.Substring(0, text.IndexOf("/*")) + "\n");
-                        flag = true;
+                        int open = text.IndexOf("/*");
+                        int close = text.IndexOf("*/", open + 2);
+                        if (close != -1)
+                        {
+                            stringBuilder.Append(text.Substring(0, open) + text.Substring(close + 2) + "\n");
+                        }
+                        else
+                        {
+                            stringBuilder.Append(text.Substring(0, open) + "\n");
+                            flag = true;
+                        }
                     }
                     else
                     {
