@@ -97,6 +97,17 @@ namespace Tests
 					CloseRuntime();
 				}
 			}
+
+			[Fact]
+			public void UserFunctionCallsAreRewrittenForTheWebWithTheWholeLine()
+			{
+				// GDocument.ParseUserFunctionLibraryScript, as the web export calls it; it touches no WPF.
+				Type document = System.Reflection.Assembly.LoadFrom(Paths.AppendInstallPath("Graphics.dll")).GetType("Graphics.GDocument");
+				object screen = System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(document);
+				string Parse(string script) => (string)document.GetMethod("ParseUserFunctionLibraryScript").Invoke(screen, new object[] { script });
+				Assert.Equal("x = ExecuteUserFunction(\"Lib\", \"Sum\", [1, Max(2,3).toString()]);", Parse("x = ValroVo.Lib.Sum(1, Max(2, 3));"));
+				Assert.Equal("y = ValroVo.Sum(1);", Parse("y = ValroVo.Sum(1);"));
+			}
 		}
 	}
 }

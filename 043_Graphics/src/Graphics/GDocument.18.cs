@@ -55,8 +55,9 @@ namespace Graphics
                 }
 
                 string lineReconstructed = line;
+                string skippedText = "";
 
-                // Each pass either drops the text up to and including the first "ValroVo." or
+                // Each pass either sets aside the text up to and including the first "ValroVo." or
                 // swaps that call for ExecuteUserFunction, which removes one occurrence, so the
                 // loop ends once none is left.
                 while (lineReconstructed.Contains("ValroVo."))
@@ -67,7 +68,8 @@ namespace Graphics
                     if (!lineReconstructed.Contains(")"))
                     {
                         // Without a closing bracket there is no call to rewrite, so the text
-                        // before this prefix is dropped and the search goes on after it.
+                        // up to and including this prefix is kept aside and the search goes on after it.
+                        skippedText += lineReconstructed.Substring(0, startIndex + "ValroVo.".Length);
                         lineReconstructed = lineReconstructed.Substring(startIndex + "ValroVo.".Length);
                         continue;
                     }
@@ -107,7 +109,7 @@ namespace Graphics
                             }
                             else
                             {
-                                searchIndex = tagEnd;
+                                searchIndex = tagStart + 1;
                             }
 
                             if (endIndex >= 0)
@@ -138,6 +140,7 @@ namespace Graphics
                     // only handle user functions which are provided by a library
                     if (valroVoTagParts.Length < 3)
                     {
+                        skippedText += lineReconstructed.Substring(0, startIndex + "ValroVo.".Length);
                         lineReconstructed = lineReconstructed.Substring(startIndex + "ValroVo.".Length);
                         continue;
                     }
@@ -155,6 +158,7 @@ namespace Graphics
 
                     if (valroVoTagParts[2].IndexOf('(') == -1)
                     {
+                        skippedText += lineReconstructed.Substring(0, startIndex + "ValroVo.".Length);
                         lineReconstructed = lineReconstructed.Substring(startIndex + "ValroVo.".Length);
                         continue;
                     }
@@ -195,7 +199,7 @@ namespace Graphics
                             {
                                 if (openingCount > closingCount)
                                 {
-                                    arguments += parameters[j].Trim();
+                                    arguments += (j == 0 ? "" : ", ") + parameters[j].Trim();
                                     insideCall = true;
                                 }
                                 else
@@ -269,7 +273,7 @@ namespace Graphics
                 }
 
                 // Replace changes every identical line in the script, not only this one.
-                script = script.Replace(line, lineReconstructed);
+                script = script.Replace(line, skippedText + lineReconstructed);
             }
 
             return script;
