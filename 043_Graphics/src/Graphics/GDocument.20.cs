@@ -96,16 +96,22 @@ namespace Graphics
                     functionName = string.Format("{0}({1})", functionName.Split('(')[0], string.Join(", ", conParser));
                 }
 
+                string header;
                 if (functionName.EndsWith(")"))
                 {
-                    // IndexOf returning -1 still yields a positive start equal to the header
-                    // length, so a missing header is not detected here.
-                    start = jsClass.IndexOf(string.Format("function {0}\r\n{{\r\n", functionName)) + string.Format("function {0}\r\n{{\r\n", functionName).Length;
+                    // A header that does not occur in the class gives an empty result.
+                    header = string.Format("function {0}\r\n{{\r\n", functionName);
                 }
                 else
                 {
-                    start = jsClass.IndexOf(string.Format("function {0}()\r\n{{\r\n", functionName)) + string.Format("function {0}()\r\n{{\r\n", functionName).Length;
+                    header = string.Format("function {0}()\r\n{{\r\n", functionName);
                 }
+                start = jsClass.IndexOf(header);
+                if (start < 0)
+                {
+                    return "";
+                }
+                start += header.Length;
 
                 // A "};" only ends the function when what follows it is nothing or another
                 // "function"; earlier matches close nested blocks and are skipped.
