@@ -37,7 +37,7 @@ namespace Graphics
 
                     if (arrayMatch.ToString().Contains("(") && arrayMatch.ToString().Contains(")"))
                     {
-                        Regex arrayBracketRegex = new Regex(@"(new)\s+\w*(Array\[)");
+                        Regex arrayBracketRegex = new Regex(@"(new)\s+\w*(Array\s*\[)");
                         // Every occurrence of the matched text is replaced, not just this one, so
                         // identical constructions elsewhere change in the same pass.
                         js = js.Replace(arrayMatch.ToString(), arrayMatch.ToString().Replace("(", "[").Replace(")", "]"));
