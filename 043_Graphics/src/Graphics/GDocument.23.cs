@@ -149,7 +149,7 @@ namespace Graphics
             var selectMatches = new Regex(@".set_SelectedArrayIndex\(.*\)").Matches(variableJS);
             Match selectM;
 
-            for (int d = 0; d < selectMatches.Count; d++)
+            for (int d = selectMatches.Count - 1; d >= 0; d--)
             {
                 selectM = selectMatches[d];
                 if (!string.IsNullOrEmpty(selectM.ToString()))
@@ -163,14 +163,15 @@ namespace Graphics
                     bool isSplit = true;
                     while (isSplit)
                     {
+                        isSplit = false;
                         for (int i = 0; i < c.Length; i++)
                         {
                             if (objectName.Contains(c[i]))
                             {
                                 objectName = objectName.Substring(objectName.LastIndexOf(c[i]) + 1);
+                                isSplit = true;
                                 break;
                             }
-                            isSplit = false;
                         }
                     }
 
