@@ -42,7 +42,7 @@ namespace Graphics
                 {
                     // Uses the row index of the parent node when one is defined, and otherwise
                     // falls back to rowIndex.
-                    csToJsStructure[i].JsCode = csToJsStructure[i].JsCode.Replace("\"{=INDEX=}\"", "this.parentNode != undefined && this.parentNode.rowIndex != undefined ? this.parentNode.rowIndex : rowIndex");
+                    csToJsStructure[i].JsCode = csToJsStructure[i].JsCode.Replace("\"{=INDEX=}\"", "(this.parentNode != undefined && this.parentNode.rowIndex != undefined ? this.parentNode.rowIndex : rowIndex)");
                 }
 
                 // Every entry gets this prefix, whether or not any replacement matched.
