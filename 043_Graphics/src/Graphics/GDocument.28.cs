@@ -136,11 +136,15 @@ public partial class GDocument : AbstractDocument, IGDocumentWrapper, IGraphicSe
                     {
                         var tagName = csToJsStr.CsCode.Substring(start, end + 1 - start);
 
-                        // For example, `ScriptTagValues[GetKey("T")] += 5;` becomes
-                        // `ScriptTagValues[GetKey("T")] = ScriptTagValues[GetKey("T")] + 5;`. The
-                        // span removed runs from the tag to "=" inclusive.
+                        // For example, `ScriptTagValues[GetKey("T")] *= 2 + 3;` becomes
+                        // `ScriptTagValues[GetKey("T")] = ScriptTagValues[GetKey("T")] * ( 2 + 3);`.
+                        // The right side is closed at the next ";", and the span from the tag to "="
+                        // inclusive is replaced.
+                        var exprEnd = csToJsStr.CsCode.IndexOf(';', equalIndex + 1);
+                        if (exprEnd < 0) exprEnd = csToJsStr.CsCode.Length;
+                        csToJsStr.CsCode = csToJsStr.CsCode.Insert(exprEnd, ")");
                         csToJsStr.CsCode = csToJsStr.CsCode.Remove(start, equalIndex + 1 - start);
-                        csToJsStr.CsCode = csToJsStr.CsCode.Insert(start, tagName + " = " + tagName + " " + act);
+                        csToJsStr.CsCode = csToJsStr.CsCode.Insert(start, tagName + " = " + tagName + " " + act + " (");
                     }
 
                     start = csToJsStr.CsCode.LastIndexOf("ScriptTagValues[GetKey(", start);
