@@ -48,19 +48,16 @@ namespace Graphics {
                 int startIndex = s.IndexOf("(", ctorIndex);
                 if (startIndex < 0)
                     break;
-                // Searched from the call start, not from "(", so a ")" found before "(" makes the
-                // length negative and Substring throws.
-                int endIndex = s.IndexOf(")", ctorIndex);
+                // The ")" that closes the "(" opened after the call name, counting nested pairs.
+                int endIndex = s.GetClosingCharIndex(startIndex, '(', ')');
                 if (endIndex < 0)
                     break;
-                // Keeps only the text between the first "(" and the first ")" after the match,
-                // dropping the call prefix and both parentheses; a nested call inside the
-                // arguments ends the cut at its own ")".
+                // Keeps only the text between the call's "(" and its matching ")",
+                // dropping the call prefix and both parentheses.
                 s = s.Substring(0, ctorIndex) + s.Substring(startIndex + 1, endIndex - startIndex - 1) + s.Substring(endIndex + 1);
             }
 
-            // Conversion calls are stripped after constructors, and with the same first-"(" to
-            // first-")" rule.
+            // Conversion calls are stripped after constructors, in the same way.
             while (s.Contains("Kernel.Tag.ScriptTagWrapper.op_Implicit")) {
                 var opIndex = s.IndexOf("Kernel.Tag.ScriptTagWrapper.op_Implicit");
                 if (opIndex < 0)
@@ -68,7 +65,7 @@ namespace Graphics {
                 int startIndex = s.IndexOf("(", opIndex);
                 if (startIndex < 0)
                     break;
-                int endIndex = s.IndexOf(")", opIndex);
+                int endIndex = s.GetClosingCharIndex(startIndex, '(', ')');
                 if (endIndex < 0)
                     break;
                 s = s.Substring(0, opIndex) + s.Substring(startIndex + 1, endIndex - startIndex - 1) + s.Substring(endIndex + 1);
