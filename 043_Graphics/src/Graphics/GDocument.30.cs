@@ -100,7 +100,7 @@ namespace Graphics
                 string gridHeight = ((double)obj.Size.Height.Value - 59d).ToString(CultureInfo.InvariantCulture);
                 string bold = matrixGrid.Font.Bold == true ? "bold" : "normal";
                 string italic = matrixGrid.Font.Italic == true ? "italic" : "normal";
-                scriptAux += $", {matrixGrid.ColumnWidth.Value}, {matrixGrid.RowHeight.Value}, {gridHeight}, {matrixGrid.InputEnable.Value.ToString().ToLower()}" +
+                scriptAux += $", {matrixGrid.ColumnWidth.Value.ToString(CultureInfo.InvariantCulture)}, {matrixGrid.RowHeight.Value.ToString(CultureInfo.InvariantCulture)}, {gridHeight}, {matrixGrid.InputEnable.Value.ToString().ToLower()}" +
                     $", [\"{matrixGrid.Font.Size}px\", \"{matrixGrid.Font.Family}\", \"{bold}\", \"{italic}\"]" +
                     $", {matrixGrid.CellAutoSize.Value.ToString().ToLower()}, {decimals}, {matrixGrid.Esign.HasEsign.ToString().ToLower()}";
             }
@@ -134,7 +134,7 @@ namespace Graphics
                     markers = ", " + (scatter.Config.SubType.SelectedIndex == 0 ? "true" : showMarkers.ToString().ToLower());
                     historical = ", " + (scatter.Config.HistoricalData.Value ? "true" : "false");
                 }
-                script += tabs + $"var {obj.Name.Text} = new {obj.GetType().Name}({scriptAux}, {graph.Config.SubType.SelectedIndex}, {(double)graph.LegendSize.Width.Value}, {(double)graph.LegendSize.Height.Value}{markers}{historical});\n";
+                script += tabs + $"var {obj.Name.Text} = new {obj.GetType().Name}({scriptAux}, {graph.Config.SubType.SelectedIndex}, {((double)graph.LegendSize.Width.Value).ToString(CultureInfo.InvariantCulture)}, {((double)graph.LegendSize.Height.Value).ToString(CultureInfo.InvariantCulture)}{markers}{historical});\n";
             }
             else if (obj is GTrend || obj is GTrendScottPlot)
             {
