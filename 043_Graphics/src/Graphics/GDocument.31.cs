@@ -89,11 +89,11 @@ namespace Graphics
             int offset = 27;
             while (startPos + offset < expression.Length)
             {
-                // Characters are collected until the next one is a semicolon, so the tag string
-                // keeps the closing quote and brackets that follow the name in the expression.
+                // Characters are collected until the next one is the closing quote, so the tag
+                // string holds only the tag name.
                 tagString = tagString.Insert(tagString.Length, expression[startPos + offset].ToString());
                 char ch = expression[startPos + offset + 1];
-                if (ch.ToString() == ";")
+                if (ch.ToString() == "\"")
                 {
                     // Moves the insert point past "= (" so ReformatDate( lands right before
                     // ScriptTagValues.
