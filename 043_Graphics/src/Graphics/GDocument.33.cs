@@ -929,6 +929,8 @@ namespace Graphics
 
             var txt_popupBackground = "\n\t\t<div id=\"divBackgroundPopupOpened\" style=\"position: fixed; z-index: 999; height: 100%; width: 100%; top: 0; left:0; background-color: Black; filter: alpha(opacity=60); opacity: 0.6; -moz-opacity: 0.8;display:none\" />";
 
+            int scriptsStart = (txt_html + headString + txttitle + bodyString + txt_popupBackground).Length;
+
             // The parts are joined in a fixed order. Library includes come before head code, and
             // the load and logic scripts come last, so the functions they call are defined first.
             txt_html = txt_html + headString + txttitle + bodyString + txt_popupBackground + scriptIncludes + headCode + dynamicHeadCode + loadScript + logicsScript + expressionsScript;
@@ -937,10 +939,10 @@ namespace Graphics
             // Replace the jQuery "$" alias outside of string literals.
             if (tabHeadIncluded)
             {
-                // With a tab present, every "$" that begins a jQuery call outside a double-quoted
+                // With a tab present, every "$" that begins a jQuery call outside a quoted
                 // string is rewritten to "J", the alias declared when containsTabs is set. The
-                // search starts from the first "$" in the whole page.
-                int dollarIndex = txt_html.IndexOf("$");
+                // search starts from the first "$" after the page markup, where the scripts begin.
+                int dollarIndex = txt_html.IndexOf("$", scriptsStart);
 
                 while (dollarIndex > 0 && dollarIndex < txt_html.Length)
                 {
@@ -959,19 +961,22 @@ namespace Graphics
                         {
                             bool outsideQuotes = false;
                             // Only the text up to and including the first "$" of the statement is
-                            // scanned. An even count of double quotes before it means that "$" is
-                            // outside a string. For example, `$("#a")` has zero quotes before "$",
+                            // scanned. An even count of double and of single quotes before it means
+                            // that "$" is outside a string. For example, `$("#a")` has zero quotes before "$",
                             // so it is rewritten to `J("#a")`.
                             char[] prefix = statement.ToCharArray(0, statement.IndexOf("$") + 1);
                             int quotes = 0;
+                            int singleQuotes = 0;
 
                             for (int index = 0; index < prefix.Length; index++)
                             {
                                 char current = prefix[index];
 
-                                if (current == '"')
+                                if (current == '"' && singleQuotes % 2 == 0)
                                     quotes++;
-                                else if (current == '$' && quotes % 2 == 0)
+                                else if (current == '\'' && quotes % 2 == 0)
+                                    singleQuotes++;
+                                else if (current == '$' && quotes % 2 == 0 && singleQuotes % 2 == 0)
                                     outsideQuotes = true;
                             }
 
