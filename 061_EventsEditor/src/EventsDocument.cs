@@ -592,7 +592,7 @@ namespace EventsEditor
                         // helpers are only checked when the library gives no match.
                         foreach (string u in PHIFunctionLibraryHelper.PHIFunctionLibraryDictionary.Keys)
                         {
-                            if ((isCaseSensitive ? u.ToLower() : u) == (isCaseSensitive ? (isMatchWholeWord ? lastItemCopy : searchCopy).ToLower() : (isMatchWholeWord ? lastItemCopy : searchCopy)))
+                            if ((!isCaseSensitive ? u.ToLower() : u) == (!isCaseSensitive ? (isMatchWholeWord ? lastItemCopy : searchCopy).ToLower() : (isMatchWholeWord ? lastItemCopy : searchCopy)))
                             {
                                 list.Add(CreateTagReference(u, new EventsEditorReference(((EventsEditorReference)ed).Id, ((EventsEditorReference)ed).Type, lines.IndexOf(l) + 1, indexSearchFunc, (isMatchWholeWord ? lastItemCopy : searchCopy).Length)));
                                 validationFound = true;
@@ -604,7 +604,7 @@ namespace EventsEditor
                         {
                             foreach (string u in ProjectSettingsHandler.SearchHelper.Keys)
                             {
-                                if ((isCaseSensitive ? (u == null ? null : u.ToLower()) : u) == (isCaseSensitive ? (isMatchWholeWord ? lastItemCopy : searchCopy).ToLower() : (isMatchWholeWord ? lastItemCopy : searchCopy)))
+                                if ((!isCaseSensitive ? (u == null ? null : u.ToLower()) : u) == (!isCaseSensitive ? (isMatchWholeWord ? lastItemCopy : searchCopy).ToLower() : (isMatchWholeWord ? lastItemCopy : searchCopy)))
                                 {
                                     list.Add(CreateTagReference(u, new EventsEditorReference(((EventsEditorReference)ed).Id, ((EventsEditorReference)ed).Type, lines.IndexOf(l) + 1, indexSearchFunc, (isMatchWholeWord ? lastItemCopy : searchCopy).Length)));
                                     break;

@@ -128,7 +128,7 @@ namespace Graphics
                         // Each later step runs only if no earlier one added a reference.
                         foreach (string library in PHIFunctionLibraryHelper.PHIFunctionLibraryDictionary.Keys)
                         {
-                            if ((isCaseSensitive ? library.ToLower() : library).Contains(isCaseSensitive ? functionName.ToLower() : functionName))
+                            if ((!isCaseSensitive ? library.ToLower() : library).Contains(!isCaseSensitive ? functionName.ToLower() : functionName))
                             {
                                 list.Add(CreateScriptReference(library, ed, lineIndex + 1, functionIndex, library.Length, library));
                                 found = true;
@@ -150,7 +150,10 @@ namespace Graphics
                                         break;
                                     }
                                 }
-                                break;
+                                if (found)
+                                {
+                                    break;
+                                }
                             }
                         }
 
@@ -164,10 +167,14 @@ namespace Graphics
                                     if (member.Contains(functionName))
                                     {
                                         list.Add(CreateScriptReference(setting + "." + member, ed, lineIndex + 1, functionIndex, functionName.Length, setting));
+                                        found = true;
                                         break;
                                     }
                                 }
-                                break;
+                                if (found)
+                                {
+                                    break;
+                                }
                             }
                         }
                     }
@@ -263,12 +270,9 @@ namespace Graphics
                         pattern = entry.ToUpper();
                     }
 
-                    // Brackets are escaped so an indexed tag is matched literally as a regex. For
-                    // example, "TAG[1]" becomes "TAG\[1\]".
-                    if (pattern.Contains('['))
-                    {
-                        pattern = pattern.Replace("[", "\\[");
-                    }
+                    // Regex metacharacters are escaped so an indexed tag is matched literally as a
+                    // regex. For example, "TAG[1]" becomes "TAG\[1\]".
+                    pattern = Regex.Escape(pattern);
                     if (pattern.Contains(']'))
                     {
                         pattern = pattern.Replace("]", "\\]");
@@ -417,7 +421,7 @@ namespace Graphics
                         {
                             // Unlike SearchFunctions, a simple name here must equal a library or
                             // setting key, not just be contained in one.
-                            if ((isCaseSensitive ? library.ToLower() : library) == (isCaseSensitive ? functionName.ToLower() : functionName))
+                            if ((!isCaseSensitive ? library.ToLower() : library) == (!isCaseSensitive ? functionName.ToLower() : functionName))
                             {
                                 list.Add(CreateScriptReference(library, ed, lineIndex + 1, functionIndex + 1, library.Length, library));
                                 found = true;
@@ -429,7 +433,7 @@ namespace Graphics
                         {
                             foreach (string setting in ProjectSettingsHandler.SearchHelper.Keys)
                             {
-                                if ((isCaseSensitive ? setting.ToLower() : setting) == (isCaseSensitive ? functionName.ToLower() : functionName))
+                                if ((!isCaseSensitive ? setting.ToLower() : setting) == (!isCaseSensitive ? functionName.ToLower() : functionName))
                                 {
                                     list.Add(CreateScriptReference(setting, ed, lineIndex + 1, functionIndex + 1, setting.Length, setting));
                                     break;

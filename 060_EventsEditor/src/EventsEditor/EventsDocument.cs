@@ -631,7 +631,7 @@ namespace EventsEditor
                         // The built-in function libraries are checked first. The project's search
                         // helper is tried only when none of them matched.
                         foreach (string library in PHIFunctionLibraryHelper.PHIFunctionLibraryDictionary.Keys)
-                            if ((isCaseSensitive ? library.ToLower() : library) == (isCaseSensitive ? (isMatchWholeWord ? searchString : insw).ToLower() : (isMatchWholeWord ? searchString : insw)))
+                            if ((!isCaseSensitive ? library.ToLower() : library) == (!isCaseSensitive ? (isMatchWholeWord ? searchString : insw).ToLower() : (isMatchWholeWord ? searchString : insw)))
                             {
                                 list.Add(CreateTagReference(library, new EventsEditorReference(((EventsEditorReference)ed).Id, ((EventsEditorReference)ed).Type, expressionLines.IndexOf(line1) + 1, k, (isMatchWholeWord ? searchString : insw).Length)));
                                 found = true;
@@ -640,7 +640,7 @@ namespace EventsEditor
 
                         if (!found)
                             foreach (string library in ProjectSettingsHandler.SearchHelper.Keys)
-                                if ((isCaseSensitive ? library.ToLower() : library) == (isCaseSensitive ? (isMatchWholeWord ? searchString : insw).ToLower() : (isMatchWholeWord ? searchString : insw)))
+                                if ((!isCaseSensitive ? library.ToLower() : library) == (!isCaseSensitive ? (isMatchWholeWord ? searchString : insw).ToLower() : (isMatchWholeWord ? searchString : insw)))
                                 {
                                     list.Add(CreateTagReference(library, new EventsEditorReference(((EventsEditorReference)ed).Id, ((EventsEditorReference)ed).Type, expressionLines.IndexOf(line1) + 1, k, (isMatchWholeWord ? searchString : insw).Length)));
                                     break;
