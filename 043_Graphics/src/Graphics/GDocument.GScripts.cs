@@ -183,10 +183,9 @@ namespace Graphics
             {
                 foreach (Match match in matchScreenTags)
                 {
-                    // The screen tag name is taken up to the first space, so this assumes a space
-                    // before '='; a match written as Level="X" has no space and IndexOf returns
-                    // -1.
-                    var screenTagName = match.Value.Substring(0, match.Value.IndexOf(" "));
+                    // The screen tag name is taken from the first capture group, so a space
+                    // before '=' is not needed.
+                    var screenTagName = match.Groups[1].Value;
                     var tagText = match.Groups[2].Value;
                     var tagName = "";
 
@@ -239,7 +238,7 @@ namespace Graphics
                 {
                     foreach (Match match in matchScreenTags)
                     {
-                        var screenTagName = match.Value.Substring(0, match.Value.IndexOf(" "));
+                        var screenTagName = match.Groups[1].Value;
                         var value = match.Groups[2].Value;
 
                         expr = expr.Replace(match.Value, "SetScreenTag(" + escape + "\"" + screenTagName + escape + "\", " + escape
