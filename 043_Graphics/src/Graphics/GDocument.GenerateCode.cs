@@ -116,7 +116,7 @@ namespace Graphics
 					{
 						// A control header followed by a line without "{" gets an opening brace
 						// before that line, and the block stays open until the next line.
-						result.Append(current.Insert(0, "{\n"));
+						result.Append(current.Insert(0, "{\n") + "\n");
 						isControlFound = matches.Count > 0;
 						isBraceClosed = false;
 						bracers++;
@@ -179,10 +179,9 @@ namespace Graphics
 
 				if (isLastLine)
 				{
-					// Replace affects every occurrence of the last line's text in the output, not
-					// only the final one.
-					current = result.ToString().Replace(current, current.Insert(current.Length, "\n}\n"));
-					result = new StringBuilder(current);
+					// The last line's text is already at the end of the output, so the pending
+					// brace is closed after it.
+					result.Append("\n}\n");
 					isBraceClosed = true;
 					bracers--;
 					continue;
