@@ -419,8 +419,8 @@ namespace Graphics
             if (ConfigSuite.Configuration.Version.CompareVersion("4.0.2.100") < 0)
             {
                 // IsMigrating is static, so other code can see a migration is underway. Exceptions
-                // in this block are swallowed and the flag is still cleared afterwards, while
-                // TagManager.Reset is skipped on failure.
+                // in this block are logged and TagManager is reset; the flag is still cleared
+                // afterwards and the upgrade goes on.
                 IsMigrating = true;
                 try
                 {
@@ -472,8 +472,10 @@ namespace Graphics
 
                     TagManager.Reset();
                 }
-                catch
+                catch (Exception ex)
                 {
+                    Logger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, ex);
+                    TagManager.Reset();
                 }
                 IsMigrating = false;
             }
