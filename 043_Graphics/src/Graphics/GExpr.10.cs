@@ -347,19 +347,22 @@ namespace Graphics
                         if (expression.Contains("#"))
                         {
                             fe = new ScreenTagEnumerator(expression, screenTagValue, false);
-                            if (fe.MoveNext())
+                            if (fe.MoveNext() && containerDocument != null)
                             {
-                                Error = "";
-                            }
-                            else if (!fe.Current.IsValid(containerDocument.ScreenTags.Dic))
-                            {
-                                Error = expression + StringTable.tpErrorTagScrenTag;
-                            }
-                            else if (AcceptNumericConstants
-                                && !NumericSintax.IsMatch(expression)
-                                && !fe.Current.IsValid(containerDocument.ScreenTags.Dic))
-                            {
-                                Error = StringTable.ExpressionSyntaxError;
+                                if (!fe.Current.IsValid(containerDocument.ScreenTags.Dic))
+                                {
+                                    Error = expression + StringTable.tpErrorTagScrenTag;
+                                }
+                                else if (AcceptNumericConstants
+                                    && !NumericSintax.IsMatch(expression)
+                                    && !fe.Current.IsValid(containerDocument.ScreenTags.Dic))
+                                {
+                                    Error = StringTable.ExpressionSyntaxError;
+                                }
+                                else
+                                {
+                                    Error = "";
+                                }
                             }
                         }
                         else if (CanAddressVectors
