@@ -25,7 +25,8 @@ namespace Graphics
                 // The keys are copied first because UnSubscribeTagProperty removes entries from
                 // tagIndexes, and that would break a live enumeration.
                 foreach (Kernel.Tag.ITagProperty tgp in new List<Kernel.Tag.ITagProperty>(this.tagIndexes.Keys))
-                    UnSubscribeTagProperty(tgp);
+                    while (this.tagIndexes.ContainsKey(tgp))
+                        UnSubscribeTagProperty(tgp);
                 return;
             }
 
