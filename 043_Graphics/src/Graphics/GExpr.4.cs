@@ -92,7 +92,7 @@ namespace Graphics
                         break;
                     default:
                         if (Container is GViewElement gpart)
-                            ldict = gpart.ParentDocument.ScreenTags.Dic;
+                            ldict = gpart.ParentDocument?.ScreenTags.Dic;
                         break;
                 }
 
