@@ -32,9 +32,9 @@ namespace Graphics
             string val ="";
 
             // When the match contains a space, the tag name is taken as the second space-separated
-            // word of the whole input, not of the match.
+            // word of the match.
             if (tag.Contains(' '))
-                tag = s.Split(' ')[1];
+                tag = tag.Split(' ')[1];
 
             if (tag.StartsWith("#"))
                 tag = tag.Remove(0, 1);
@@ -118,10 +118,10 @@ namespace Graphics
                     mt = mct[i];
                     string tag = mt.Value;
 
-                    // As in MatchesScreenTag, the split uses the whole initial text, so every
-                    // match containing a space resolves to the same second word.
+                    // As in MatchesScreenTag, a match containing a space resolves to the second
+                    // word of that match.
                     if (tag.Contains(' '))
-                        tag = initial.Split(' ')[1];
+                        tag = tag.Split(' ')[1];
 
                     if (tag.StartsWith("#"))
                         tag = tag.Remove(0, 1);
@@ -132,8 +132,9 @@ namespace Graphics
                     while (tag.EndsWith(";"))
                         tag = tag.Remove(tag.Length - 1, 1);
 
-                    // val is declared outside the loop, so a tag missing from the dictionary
-                    // reuses the value found for the previous tag.
+                    // val is reset for each match, so a tag missing from the dictionary gets an
+                    // empty value.
+                    val = "";
                     if (doc != null)
                         if (doc.ScreenTags.Dic.ContainsKey(tag))
                             val = doc.ScreenTags.Dic[tag];
