@@ -47,7 +47,8 @@ namespace Graphics
 #else
                         if (!string.IsNullOrEmpty(expr))
 #endif
-                            code += "\t\t\t\t$('#opt" + num++ + name + "').text(" + LanguageHelper.GetHtmlLanguegeValue(expr, false) + ");\n";
+                            code += "\t\t\t\t$('#opt" + num + name + "').text(" + LanguageHelper.GetHtmlLanguegeValue(expr, false) + ");\n";
+                        num++;
                     }
 
                     return code;

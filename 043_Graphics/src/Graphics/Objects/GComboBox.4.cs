@@ -148,8 +148,9 @@ namespace Graphics.Objects
                         string text = comboItems[opt].Text.Expression;
                         if (LanguageHelper.IsLanguageEnabled && !string.IsNullOrEmpty(text))
                         {
-                            document += $"\t\t\t\t$('#opt{opt++}{Name}').text({LanguageHelper.GetHtmlLanguegeValue(text, false)});\n";
+                            document += $"\t\t\t\t$('#opt{opt}{Name}').text({LanguageHelper.GetHtmlLanguegeValue(text, false)});\n";
                         }
+                        opt++;
                     }
                 }
                 return document;
