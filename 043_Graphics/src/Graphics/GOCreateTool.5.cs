@@ -233,9 +233,9 @@ namespace Graphics
                             int yd = (int)Math.Abs(pt.Y - line.Y1);
                             // Angle between the segment and the horizontal, in degrees. A vertical
                             // drag divides by zero and gives infinity, which falls through to the
-                            // vertical branch. Note that the slope ratio is converted with the
-                            // radian factor, not with atan.
-                            double angle = Math.Abs((pt.Y - line.Y1) / (pt.X - line.X1) * (180 / Math.PI));
+                            // vertical branch. The slope ratio is passed through atan and then
+                            // converted with the radian factor.
+                            double angle = Math.Abs(Math.Atan((pt.Y - line.Y1) / (pt.X - line.X1)) * (180 / Math.PI));
 
                             // A drag between 30 and 60 degrees snaps to 45 degrees. The four
                             // angles are 45, 135, 225 and 315 degrees in radians, one per
@@ -314,7 +314,7 @@ namespace Graphics
                         var point = points[points.Count - 2];
                         int xd = (int)Math.Abs(pt.X - point.X);
                         int yd = (int)Math.Abs(pt.Y - point.Y);
-                        double angle = Math.Abs((pt.Y - point.Y) / (pt.X - point.X) * (180 / Math.PI));
+                        double angle = Math.Abs(Math.Atan((pt.Y - point.Y) / (pt.X - point.X)) * (180 / Math.PI));
                         // ggg stays (0,0) if the diagonal falls outside the limits, and that value
                         // is still written as the last point.
                         Point ggg = new Point();
