@@ -58,7 +58,7 @@ namespace Graphics
                         ((Objects.GGrouping)obj).UpdateSize();
                         obj.Size._Width *= modWidth;
                         obj.Size._Height *= modHeight;
-                        if (modWidth == 1) return;
+                        if (modWidth == 1 && modHeight == 1) return;
                     }
                     break;
                 case true when obj is Objects.GUserObject:
@@ -73,9 +73,9 @@ namespace Graphics
                     {
                         obj.Size._Width *= modWidth;
                         obj.Size._Height *= modHeight;
-                        // Returns when either factor is 1, which skips the children even when the
-                        // other axis changed.
-                        if (modWidth == 1 || modHeight == 1) return;
+                        // Returns only when both factors are 1, since the children then need no
+                        // change.
+                        if (modWidth == 1 && modHeight == 1) return;
                         break;
                     }
             }
