@@ -201,14 +201,14 @@ namespace Graphics
                             var dataGrid = (content as AdornedControl).Content as DataGrid;
                             dataGrid.FontSize = tamaño;
                             ScaleScrollBars(dataGrid, ModifiedscaleX, ModifiedscaleY);
-                            dataGrid.RowHeight = (obj as MultiTagViewer).RowHeight.Value * ModifiedscaleY;
+                            dataGrid.RowHeight = (obj as MultiTagViewer).RowHeight.Value;
                         }
                         else if (content is Control)
                         {
                             (content as Control).FontSize = tamaño;
                             ScaleScrollBars(content as Control, ModifiedscaleX, ModifiedscaleY);
                             if (content is DataGrid)
-                                (content as DataGrid).RowHeight = (obj as MultiTagViewer).RowHeight.Value * ModifiedscaleY;
+                                (content as DataGrid).RowHeight = (obj as MultiTagViewer).RowHeight.Value;
                         }
                     }
                 }
@@ -224,9 +224,9 @@ namespace Graphics
                     (obj as GAbstractGraph).LegendSize.Width.Value *= ModifiedscaleX;
                     (obj as GAbstractGraph).LegendSize.Height.Value *= ModifiedscaleY;
 
-                    // The chart font adds the step on top of the legend size just updated above,
-                    // so the chart receives the design legend size plus twice the step.
-                    double tamaño = ((obj as GAbstractGraph).LegendFormat.Size + auxf) < 6 ? 6 : ((obj as GAbstractGraph).LegendFormat.Size + auxf);
+                    // The chart font uses the legend size just updated above, which already
+                    // includes the step.
+                    double tamaño = (obj as GAbstractGraph).LegendFormat.Size;
                     component.FontSize = tamaño;
                 }
 
