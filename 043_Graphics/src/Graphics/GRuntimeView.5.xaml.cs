@@ -18,7 +18,8 @@ namespace Graphics
         public async void ShowDialogAsync(Window window)
         {
             window.Focus();
-            while (!window.IsVisible) ;
+            while (!window.IsVisible)
+                await System.Windows.Threading.Dispatcher.Yield(System.Windows.Threading.DispatcherPriority.ApplicationIdle);
             // ShowDialog is queued at ApplicationIdle, so it runs only after pending layout and
             // input work.
             await window.Dispatcher.InvokeAsync(() => ShowDialog(), System.Windows.Threading.DispatcherPriority.ApplicationIdle);
