@@ -118,6 +118,11 @@ namespace Graphics
             if (!pressedKeys.Contains(e.Key))
                 return;
 
+            // A modifier released before the main key changes the shortcut built from this
+            // event, so the bindings of the last matched shortcut are used instead.
+            if (!hotKeyBindings.ContainsKey(hk))
+                hk = activeHotKey;
+
             if (hotKeyBindings.ContainsKey(hk))
             {
                 foreach (IGraphicObject tag in hotKeyBindings[hk])
