@@ -160,9 +160,10 @@ namespace Graphics
         {
             // The constructor gives the copy its own GExpr with the default settings.
             GVideoBrowser gvVal = new GVideoBrowser();
-            // Only the expression text is copied. SrcEnabled and IsCommonPropertyEqual keep their
-            // defaults in the copy.
+            // Only the expression text and SrcEnabled are copied. IsCommonPropertyEqual keeps its
+            // default in the copy.
             gvVal.SourceFile.Expression = this.SourceFile.Expression.Clone() as string;
+            gvVal.srcSourceEnabled = this.srcSourceEnabled;
             return gvVal;
         }
 
