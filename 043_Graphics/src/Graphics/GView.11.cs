@@ -237,8 +237,8 @@ namespace Graphics
 
 		private void MoveTopmost( List<IGraphicObject> listObj )
 		{
-			// Highest layer first, so the shapes keep their order among themselves at the front.
-			listObj.Sort( ( a, b ) => b.ZIndex.CompareTo(a.ZIndex) );
+			// Lowest layer first, so the shapes keep their order among themselves at the front.
+			listObj.Sort( ( a, b ) => a.ZIndex.CompareTo(b.ZIndex) );
 
 			m_oUndoRedoHistory.BeginCompoundDo();
 
@@ -258,8 +258,8 @@ namespace Graphics
 
 		private void MoveBackmost( List<IGraphicObject> listObj )
 		{
-			// Lowest layer first, so each shape is sent to layer 0 in turn.
-			listObj.Sort((a, b) => a.ZIndex.CompareTo(b.ZIndex));
+			// Highest layer first, so the shapes keep their order among themselves at the back.
+			listObj.Sort((a, b) => b.ZIndex.CompareTo(a.ZIndex));
 
 			m_oUndoRedoHistory.BeginCompoundDo();
 
