@@ -57,6 +57,7 @@ namespace Graphics
             // that axis unchanged.
             if (currentPoint.X > startmovepoint.X)
             {
+                Canvas.SetLeft(m_oRectangleSelection, startmovepoint.X);
                 m_oRectangleSelection.Width = Math.Abs(currentPoint.X - startmovepoint.X);
             }
             else if (currentPoint.X < startmovepoint.X)
@@ -67,6 +68,7 @@ namespace Graphics
 
             if (currentPoint.Y > startmovepoint.Y)
             {
+                Canvas.SetTop(m_oRectangleSelection, startmovepoint.Y);
                 m_oRectangleSelection.Height = Math.Abs(currentPoint.Y - startmovepoint.Y);
             }
             else if (currentPoint.Y < startmovepoint.Y)
