@@ -242,7 +242,7 @@ namespace Graphics
                     if (o is GGrouping)
                     {
                         ((GGrouping)o).IsLocked.Value = false;
-                        _alreadySelectedGraphicObjects = ((GGrouping)o).GetAllChildren();
+                        _alreadySelectedGraphicObjects.AddRange(((GGrouping)o).GetAllChildren());
                     }
                 }
                 if (!_alreadySelectedGraphicObjects.Contains(graphicObject))
