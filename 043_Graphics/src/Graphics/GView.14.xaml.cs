@@ -67,9 +67,9 @@ namespace Graphics
 						Document.Save();
 						if (savedHandler != null)
 							savedHandler(this, new EventArgs());
-						// Unlike Save and Save As, this branch clears undo history without
-						// checking SaveCancel.
-						m_oUndoRedoHistory.Clear();
+						// As in Save and Save As, a cancelled save keeps the undo history.
+						if (!((GDocument)Document).SaveCancel)
+							m_oUndoRedoHistory.Clear();
 						UpdateTabsOwners();
 						// BeforeUpdateData runs after the save, once the undo history and tab
 						// owners are settled.
