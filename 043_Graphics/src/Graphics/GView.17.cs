@@ -119,10 +119,10 @@ namespace Graphics
             List<GraphicItem> sortedList = Children.OrderBy(order_function).ToList();
             order_function = null;
 
-            // Children was reassigned to a new list by the first OrderBy, so this disposes the
-            // items sortedList also holds and returns. The caller's collection is left as passed
+            // Children was reassigned to a new list by the first OrderBy, so only items that
+            // sortedList does not hold are disposed here. The caller's collection is left as passed
             // in.
-            foreach (GraphicItem childGI in (Children))
+            foreach (GraphicItem childGI in (Children.Where(c => !sortedList.Contains(c)).ToList()))
             {
                 childGI.Dispose();
             };
