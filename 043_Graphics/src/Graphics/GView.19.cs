@@ -123,10 +123,10 @@ public partial class GView : IView
                 if (CustomMessageBox.Show(StringTable.Save_before_HTML_question, 
                         StringTable.SaveHTMLDoc, MessageBoxButton.YesNo) == MessageBoxResult.Yes)
                 {
-                    document.Save();
+                    Document.Save();
 
-                    // Saving the clone writes to the same path, so the open document is marked
-                    // clean as well.
+                    // Saving the open document writes its edits to the path, so it is marked
+                    // clean.
                     Document.IsDirty = false;
                 }
             }
