@@ -213,14 +213,15 @@ namespace Graphics
             Point p = new Point(0, 0);
             GGrouping parent = FindParentByChildName(childName);
 
-            p.X += parent.Location._Left;
+            if (parent == null)
+                return p;
 
             do
             {
                 p.X += parent.Location._Left;
                 p.Y += parent.Location._Top;
                 parent = FindParentByChildName(parent.Name.Text);
-            } while (!m_oGraphicsArray.Contains(parent));
+            } while (parent != null && !m_oGraphicsArray.Contains(parent));
 
 
             return p;
