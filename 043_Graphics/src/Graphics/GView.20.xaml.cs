@@ -188,21 +188,21 @@ namespace Graphics
                 return;
 
             topBoundary = scroll.ContentVerticalOffset;
-            // Below zoom 1 the viewport offsets are scaled back into canvas units; at zoom 0.5 an
-            // offset of 100 becomes 200. At zoom 1 or above no scaling is applied.
-            if (ZoomControler.ZoomLevel < 1)
+            // The viewport offsets are scaled back into canvas units; at zoom 0.5 an
+            // offset of 100 becomes 200. At zoom 1 no scaling is applied.
+            if (ZoomControler.ZoomLevel != 1)
                 topBoundary *= 1 / ZoomControler.ZoomLevel;
 
             rightBoundary = scroll.ContentHorizontalOffset + scroll.ViewportWidth;
-            if (ZoomControler.ZoomLevel < 1)
+            if (ZoomControler.ZoomLevel != 1)
                 rightBoundary *= 1 / ZoomControler.ZoomLevel;
 
             bottomBoundary = scroll.ContentVerticalOffset + scroll.ViewportHeight;
-            if (ZoomControler.ZoomLevel < 1)
+            if (ZoomControler.ZoomLevel != 1)
                 bottomBoundary *= 1 / ZoomControler.ZoomLevel;
 
             leftBoundary = scroll.ContentHorizontalOffset;
-            if (ZoomControler.ZoomLevel < 1)
+            if (ZoomControler.ZoomLevel != 1)
                 leftBoundary *= 1 / ZoomControler.ZoomLevel;
 
             // A missing position or size counts as 0.
