@@ -132,12 +132,12 @@ namespace Graphics
             {
                 var m_oGroup = obj as GGrouping;
 
-                // если объект - вложенная группа, запоминаем ее для восстановления в родителе
-                if (m_oGroup != null && m_oGroup.ParentGroup != null)
+                // если объект вложен в группу, запоминаем его для восстановления в родителе
+                if (obj.ParentGroup != null)
                 {
                     // Here index is always -1, because this branch runs only when IndexOf failed.
                     // A non-nested object that is not in the array records no undo step at all.
-                    m_oUndoRedoHistory.Do(new AddChildMemento(index, m_oGroup.ParentGroup, m_oGroup.Clone() as IGraphicObject));
+                    m_oUndoRedoHistory.Do(new AddChildMemento(index, obj.ParentGroup, (m_oGroup != null ? m_oGroup.Clone() : clone) as IGraphicObject));
                 }
             }
 
