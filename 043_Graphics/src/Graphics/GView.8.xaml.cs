@@ -259,13 +259,13 @@ namespace Graphics
                         previousSelection.AddRange(m_oSelectedObjects);
 
                         // Movement is checked against the original locations only when there is
-                        // one saved location per selected object. An object counts as moved only
-                        // when both its left and its top changed.
+                        // one saved location per selected object. An object counts as moved
+                        // when its left or its top changed.
                         if (m_oOriginalLocation.Count == m_oSelectedObjects.Count)
                         {
                             for (int index = 0; index < m_oSelectedObjects.Count; index++)
                             {
-                                if (m_oSelectedObjects[index].Location._Left - m_oOriginalLocation[index]._Left != 0d &&
+                                if (m_oSelectedObjects[index].Location._Left - m_oOriginalLocation[index]._Left != 0d ||
                                     m_oSelectedObjects[index].Location._Top - m_oOriginalLocation[index]._Top != 0d)
                                 {
                                     objectsMoved = true;
