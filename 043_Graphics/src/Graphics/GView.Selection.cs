@@ -181,6 +181,8 @@ namespace Graphics
                 topCanvas.Children.Remove((UIElement) toBeRemoved[i]);
                 // The object is matched by reference to its component, not by equality.
                 var removed = _document.Items.FirstOrDefault(item => ReferenceEquals(item.Component, toBeRemoved[i]));
+                if (removed == null)
+                    continue;
 
                 if (removed is AbstractGObjectWithPoints)
                 {
@@ -211,7 +213,7 @@ namespace Graphics
                     ((GGrouping) removed).UnregisterIsLockedChanged(GGrouping_IsLockedChanged);
                     ((GGrouping) removed).UnregisterChildWithPointsCanChanging(SizeLocation_CanChanging);
                 }
-                else
+                else if (removed is AbstractGObject)
                 {
                     ((AbstractGObject) removed).Location.Left.UnregisterCanChanging(Location_CanChanging);
                     ((AbstractGObject) removed).Size.Width.UnregisterCanChanging(Size_CanChanging);
@@ -219,7 +221,7 @@ namespace Graphics
                     ((AbstractGObject) removed).Location.Top.UnregisterCanChanging(Location_CanChanging);
                 }
 
-                ((AbstractGObject) removed).UnregisterOnPropertyChanging(GView_PropertyChanging);
+                (removed as AbstractGObject)?.UnregisterOnPropertyChanging(GView_PropertyChanging);
                 // The object is taken out of the document list first, then out of the graphic
                 // objects.
                 _document.removeObjectFromList(removed, true);
