@@ -445,6 +445,10 @@ namespace Graphics
             {
                 Location = new GLocation();
             }
+            if (Caption != null)
+            {
+                Caption.RegisterOnPropertyChanged(new PropertyChangedEventHandler(this.ProcessPropertyChanged));
+            }
         }
         #endregion
 
