@@ -34,12 +34,12 @@ namespace Graphics
 
                 foreach (ScreenTagItem tagName in screenTagsItems)
                 {
-                    // Blank names are skipped. Dictionary.Add throws on duplicate keys, so "#A"
-                    // and "A" together would fail here.
+                    // Blank names are skipped. When "#A" and "A" are both present, the later
+                    // one replaces the earlier entry.
                     if (!string.IsNullOrWhiteSpace(tagName.Name))
                     {
                         //key is the screen tag name without the '#'
-                        screenTagWithType.Add(tagName.Name.StartsWith("#") == true ? tagName.Name.Substring(1) : tagName.Name, tagName.Type);
+                        screenTagWithType[tagName.Name.StartsWith("#") == true ? tagName.Name.Substring(1) : tagName.Name] = tagName.Type;
                     }
                 }
 
