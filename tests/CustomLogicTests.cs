@@ -99,7 +99,7 @@ namespace Tests
 			}
 
 			[Fact]
-			public void UserFunctionCallsAreRewrittenForTheWebWithTheWholeLine()
+			public void ScreenScriptsAreRewrittenForTheWeb()
 			{
 				// GDocument.ParseUserFunctionLibraryScript, as the web export calls it; it touches no WPF.
 				Type document = System.Reflection.Assembly.LoadFrom(Paths.AppendInstallPath("Graphics.dll")).GetType("Graphics.GDocument");
@@ -107,6 +107,14 @@ namespace Tests
 				string Parse(string script) => (string)document.GetMethod("ParseUserFunctionLibraryScript").Invoke(screen, new object[] { script });
 				Assert.Equal("x = ExecuteUserFunction(\"Lib\", \"Sum\", [1, Max(2,3).toString()]);", Parse("x = ValroVo.Lib.Sum(1, Max(2, 3));"));
 				Assert.Equal("y = ValroVo.Sum(1);", Parse("y = ValroVo.Sum(1);"));
+				// GDocument.InjectBracesCode, as the web export calls it on the screen's scripts.
+				string Braces(string js) => (string)document.GetMethod("InjectBracesCode").Invoke(screen, new object[] { js });
+				Assert.DoesNotContain("// c}", Braces("if (a)\n  x = 1; // c\n}"));
+				string braced = Braces("if (a)\nx;\nif (b)\nx;") + Braces("if (a)\n");
+				Assert.Equal(braced.Count(c => c == '{'), braced.Count(c => c == '}'));
+				// AbstractPropertyContainer.FixObjectCalls: a second OpenGraphic call after a rewritten one.
+				string js = new Editors.AbstractPropertyContainer().FixObjectCalls("var d = new JSDictionary();\nWindow.OpenGraphic(\"A\", d);\nWindow.OpenGraphic(\"B\", d);\n", new Dictionary<string, string>());
+				Assert.StartsWith("Window.OpenGraphic(\"B\",  d.dicKeys,", js.Split('\n')[2]);
 			}
 		}
 	}
