@@ -99,13 +99,13 @@ namespace Graphics
                 string header;
                 if (functionName.EndsWith(")"))
                 {
-                    // A header that does not occur in the class gives an empty result.
                     header = string.Format("function {0}\r\n{{\r\n", functionName);
                 }
                 else
                 {
                     header = string.Format("function {0}()\r\n{{\r\n", functionName);
                 }
+                // A header that does not occur in the class gives an empty result.
                 start = jsClass.IndexOf(header);
                 if (start < 0)
                 {
