@@ -45,9 +45,9 @@ namespace Graphics.Helpers
                 if (key.StartsWith(Kernel.Helpers.Paths.DOC_DIRECTORY_GRAPHICS.ToUpper() + "/") == true)
                     key = key.Substring(Kernel.Helpers.Paths.DOC_DIRECTORY_GRAPHICS.Length + 1);
 
-                // Add throws if two settings keys reduce to the same upper-cased key, for example
-                // "GRAPHICS/Main" and "Main".
-                _dicCacheOptions.Add(key.ToUpper(), cache);
+                // If two settings keys reduce to the same upper-cased key, for example
+                // "GRAPHICS/Main" and "Main", the later one is kept.
+                _dicCacheOptions[key.ToUpper()] = cache;
             }
         }
 
