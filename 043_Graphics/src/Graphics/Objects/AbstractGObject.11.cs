@@ -207,19 +207,18 @@ namespace Graphics.Objects
         }
 
         /// <summary>
-        /// Any handler with the same method as this one is removed first, so registering twice does
+        /// Any handler with the same method and target as this one is removed first, so registering twice does
         /// not fire it twice.
         /// </summary>
         public void RegisterOnPropertyChanged(PropertyChangedEventHandler handler)
         {
             if (!Kernel.Logic.LogicalCompiler.ValidatingApplication)
             {
-                base.RegisterOnPropertyChanged(handler);
-
                 if (propertyChanged != null)
                 {
                     UnregisterOnPropertyChanged(handler);
                 }
+                base.RegisterOnPropertyChanged(handler);
                 PropertyChanged += handler;
             }
         }
@@ -233,9 +232,9 @@ namespace Graphics.Objects
                 for (int i = 0; i < delegates.Length; i++)
                 {
                     Delegate delegado = delegates[i];
-                    // Matching is by method only, ignoring the target, so handlers of the same
-                    // method on other instances are removed too.
-                    if (delegado.Method == handler.Method)
+                    // Matching is by method and target, so handlers of the same method on other
+                    // instances are kept.
+                    if (delegado.Method == handler.Method && delegado.Target == handler.Target)
                         PropertyChanged -= (PropertyChangedEventHandler)delegado;
                 }
             }
