@@ -200,13 +200,13 @@ namespace Graphics.Objects
                 isGValid = false;
 
                 // The bad-quality dashes are shown only when the companion property with id 116 is
-                // missing or false, and the state property with id 4 is below 192. That state
-                // lookup uses the unformatted expression, not tagName.
+                // missing or false, and the state property with id 4 is below 192. Both lookups
+                // use the resolved viewer tag name.
                 ITagProperty validatedProp =
                     ViewerTagManager.GetTagProperty(new TagKey(tagKey.Name, (byte)116), false);
                 if (validatedProp == null || !validatedProp.ValueBool)
                 {
-                    ITagProperty stateProp = ViewerTagManager.GetTagProperty(new TagKey(expression, (byte)4), false);
+                    ITagProperty stateProp = ViewerTagManager.GetTagProperty(new TagKey(tagKey.Name, (byte)4), false);
                     if (stateProp != null && stateProp.ValueInt < 192)
                         isGValid = true;
                 }
