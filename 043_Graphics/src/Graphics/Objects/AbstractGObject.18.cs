@@ -14,6 +14,7 @@ namespace Graphics.Objects
         private string WrapTagFloatCalls(string newValue, int numberOfDecimals)
         {
             var results = new List<Tuple<int, int>>();
+            var wrapped = new HashSet<string>();
             int startIndex = newValue.IndexOf("parseFloat(ScriptTagValues");
             int currentIndex = startIndex;
             while (currentIndex >= 0)
@@ -92,6 +93,10 @@ namespace Graphics.Objects
                 // occurrence in result, so two identical expressions are both wrapped on the first
                 // pass.
                 var sourceStr = newValue.Substring(i1, i2 - i1);
+                if (!wrapped.Add(sourceStr))
+                {
+                    continue;
+                }
                 var readyStr = "ParseTagFloat(GetTagNumber(" + sourceStr + "), " + numberOfDecimals.ToString() + ") ";
                 result = result.Replace(sourceStr, readyStr);
             }
@@ -105,6 +110,7 @@ namespace Graphics.Objects
         private string WrapTagNumberCalls(string newValue)
         {
             var results = new List<Tuple<int, int>>();
+            var wrapped = new HashSet<string>();
             int startIndex = newValue.IndexOf("ScriptTagValues");
             int currentIndex = startIndex;
             while (currentIndex >= 0)
@@ -171,6 +177,10 @@ namespace Graphics.Objects
                     continue;
                 }
                 string sourceStr = newValue.Substring(i1, i2 - i1);
+                if (!wrapped.Add(sourceStr))
+                {
+                    continue;
+                }
                 result = result.Replace(sourceStr, "GetTagNumber(" + sourceStr + ")");
             }
             return result;
