@@ -29,10 +29,12 @@ namespace Graphics.Objects
                 if (heightHasTag)
                 {
                     double height = gObjectDefaultSize.Height;
-                    // TryParse sets height to 0 on failure, so an unparsable expression yields 0
-                    // rather than the default size, and is then raised to the container minimum if
-                    // there is one.
-                    double.TryParse(this.size._HeightTag.Expression, out height);
+                    // An unparsable expression falls back to the default size, which is then
+                    // raised to the container minimum if there is one.
+                    if (!double.TryParse(this.size._HeightTag.Expression, out height))
+                    {
+                        height = gObjectDefaultSize.Height;
+                    }
                     // The previous height is kept in OldHeight before it is overwritten.
                     this.size.OldHeight = this.size._Height;
                     AbstractGObject heightContainer = this.size._HeightTag.Container as AbstractGObject;
@@ -54,8 +56,11 @@ namespace Graphics.Objects
                 if (widthHasTag)
                 {
                     double width = gObjectDefaultSize.Width;
-                    // As with height, a failed parse leaves width at 0, not the default width.
-                    double.TryParse(this.size._WidthTag.Expression, out width);
+                    // As with height, a failed parse falls back to the default width.
+                    if (!double.TryParse(this.size._WidthTag.Expression, out width))
+                    {
+                        width = gObjectDefaultSize.Width;
+                    }
                     this.size.OldWidth = this.size._Width;
                     AbstractGObject widthContainer = this.size._WidthTag.Container as AbstractGObject;
                     System.Windows.Size minimumWidthSize = widthContainer != null ? widthContainer.getMinimumSize() : default(System.Windows.Size);
