@@ -534,6 +534,7 @@ namespace Graphics
                     }
                     else
                     {
+                        m_sError = "";
                         //if the value is pure text
                         if (!sExpression.Contains('#') && !sExpression.Contains('@'))
                         {
@@ -558,7 +559,7 @@ namespace Graphics
                             Logger.Log(severity, message);
                         }
 
-                        return bOK;
+                        return string.IsNullOrEmpty(m_sError);
                     }
                 }
             }

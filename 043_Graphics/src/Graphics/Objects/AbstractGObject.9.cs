@@ -117,6 +117,7 @@ namespace Graphics.Objects
                     // thousands separators allowed, "1,000" becomes "1.000" and parses as 1.
                     if (!double.TryParse(sMacroTouse.Replace(",", "."), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dValue))
                     {
+                        m_sError = "";
                         if (sMacroTouse.Contains("#") || sMacroTouse.Contains("@"))
                         {
                             if (sMacroTouse.StartsWith("#"))
@@ -132,7 +133,7 @@ namespace Graphics.Objects
                         // Errors are logged only outside application validation.
                         if (!string.IsNullOrEmpty(m_sError) && !LogicalCompiler.ValidatingApplication)
                             Kernel.Helpers.Logger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, new MessageData(m_sError, ParentDocument != null ? ParentDocument.Name : "", null, ParentDocument?.Path, oEditorRef));
-                        return false;
+                        return string.IsNullOrEmpty(m_sError);
                     }
 
                     // A parsed number that matches none of the four properties falls through to
