@@ -229,7 +229,7 @@ namespace Graphics.Objects
                         if (!string.IsNullOrEmpty(b.ButtonAction.ToogleTag.Expr))
                         {
                             GPropEditTag toggleTag = b.ButtonAction.ToogleTag;
-                            string dataType = ViewerTagManager.GetTagType(toggleTag.Expression);
+                            string dataType = ViewerTagManager.GetTagType(toggleTag.Expr);
                             ViewerTagManager.GetTagProperty(b.ButtonAction.ToogleTag.Expr, 0, true);
                             // The toggle flips the expression text, not a typed value. null
                             // becomes "0"; "false" or "0" (any case, trimmed) become "1"; anything

@@ -176,7 +176,7 @@ namespace Graphics.Objects
                         if (!string.IsNullOrEmpty(myself.ButtonAction.ToogleTag.Expr))
                         {
                             var tagProp = myself.ButtonAction.ToogleTag;
-                            string tType = ViewerTagManager.GetTagType(tagProp.Expression);
+                            string tType = ViewerTagManager.GetTagType(tagProp.Expr);
                             ViewerTagManager.GetTagProperty(myself.ButtonAction.ToogleTag.Expr, 0, true);
                             // DateTime tags and tags whose type cannot be resolved are never
                             // toggled.
