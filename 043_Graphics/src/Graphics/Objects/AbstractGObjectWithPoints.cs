@@ -399,10 +399,9 @@ namespace Graphics.Objects
                 // Both are treated as on the line below, so only the range checks decide those
                 // segments.
                 var slope = (following._Y - current._Y) / (following._X - current._X);
-                // The intercept is taken through the clicked point itself, so the plain line test
-                // below always matches for a finite slope; the range checks are what actually
-                // limit the hit.
-                var intercept = clickedPoint.Y - slope * clickedPoint.X;
+                // The intercept is taken through the segment's first point, so the line test
+                // below checks whether the clicked point lies on the segment's line.
+                var intercept = current._Y - slope * current._X;
 
                 var onLine = double.IsInfinity(slope) || slope == 0d
                     || Math.Round(clickedPoint.Y) == Math.Round(slope * clickedPoint.X + intercept)
