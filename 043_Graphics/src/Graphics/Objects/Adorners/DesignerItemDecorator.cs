@@ -158,7 +158,7 @@ namespace Graphics.Objects.Adorners
 
             // An existing adorner is reused. It is recoloured and made visible instead of being
             // created again, so the layer does not get a second one.
-            if (this.adorner is not null && layer.GetAdorners(((IGraphicObject)cc.Tag).Component) is not null)
+            if (this.adorner is not null && layer is not null && layer.GetAdorners(((IGraphicObject)cc.Tag).Component) is not null)
             {
                 (this.adorner as ResizeRotateAdorner).changeChromeColor((Int32)this.State);
                 this.adorner.Visibility = Visibility.Visible;
