@@ -108,10 +108,11 @@ namespace Graphics.Objects.ChartObjects
 
                     color = serie.Color;
                     // For scatter subtype 2 the brush alpha is cut to a fifth, e.g. 255 becomes
-                    // 51. The change is made on the serie's own brush, so each new build lowers it
-                    // again.
+                    // 51. The change is made on a copy, so the serie's own brush keeps its
+                    // colour.
                     if ((this is GScatterGraph) && (Config.SubType.SelectedIndex == 2))
                     {
+                        color = color?.Clone();
                         if (color is SolidColorBrush solid_brush)
                         {
                             var c = solid_brush.Color;
