@@ -101,17 +101,24 @@ namespace Graphics.Objects.ChartObjects
             }
 
             // Only .gif paths are animated, and the extension check ignores case.
-            if (imagePath != null && imagePath.Trim().ToLower().EndsWith(".gif"))
+            try
             {
-                BrushAnimator gifAnimator = await BrushAnimator.CreateAsync(new Uri(imagePath, UriKind.Absolute), RepeatBehavior.Forever);
+                if (imagePath != null && imagePath.Trim().ToLower().EndsWith(".gif"))
+                {
+                    BrushAnimator gifAnimator = await BrushAnimator.CreateAsync(new Uri(imagePath, UriKind.Absolute), RepeatBehavior.Forever);
 
-                if ((element as Panel) != null)
-                    (element as Panel).Background = gifAnimator.Brush;
+                    if ((element as Panel) != null)
+                        (element as Panel).Background = gifAnimator.Brush;
 
-                if ((element as Control) != null)
-                    (element as Control).Background = gifAnimator.Brush;
+                    if ((element as Control) != null)
+                        (element as Control).Background = gifAnimator.Brush;
 
-                gifAnimator.Play();
+                    gifAnimator.Play();
+                }
+            }
+            catch (Exception)
+            {
+                // A gif that cannot be read is left unanimated.
             }
 
             // Also reached when nothing was animated, so the next call is not blocked.

@@ -73,26 +73,32 @@ namespace Graphics.Objects.Properties
 				}
 			}
 
-			if (path != null && path.Trim().ToLower().EndsWith(".gif"))
+			try
 			{
-				// The previous animator is disposed before a new one is created.
-				if (_brushAnimator != null)
+				if (path != null && path.Trim().ToLower().EndsWith(".gif"))
 				{
-					((Animator) _brushAnimator).Dispose();
-					_brushAnimator = null;
+					// The previous animator is disposed before a new one is created.
+					if (_brushAnimator != null)
+					{
+						((Animator) _brushAnimator).Dispose();
+						_brushAnimator = null;
+					}
+					var anim = await BrushAnimator.CreateAsync(new Uri(path, UriKind.Absolute), RepeatBehavior.Forever);
+					_brushAnimator = anim;
+					if (element is Control)
+						((Control) element).Background = _brushAnimator.Brush;
+					else if (element is Panel)
+						((Panel) element).Background = _brushAnimator.Brush;
+					else if (element is Shape)
+						((Shape) element).Fill = _brushAnimator.Brush;
+					((Animator) _brushAnimator).Play();
 				}
-				var anim = await BrushAnimator.CreateAsync(new Uri(path, UriKind.Absolute), RepeatBehavior.Forever);
-				_brushAnimator = anim;
-				if (element is Control)
-					((Control) element).Background = _brushAnimator.Brush;
-				else if (element is Panel)
-					((Panel) element).Background = _brushAnimator.Brush;
-				else if (element is Shape)
-					((Shape) element).Fill = _brushAnimator.Brush;
-				((Animator) _brushAnimator).Play();
 			}
-			// Reached only if CreateAsync does not throw. After an exception the flag stays set
-			// and later calls return early.
+			catch (Exception)
+			{
+				// A gif that cannot be read is left unanimated.
+			}
+			// Also reached after a gif that cannot be read, so the next call is not blocked.
 			isGifAnimated = false;
 		}
 	}
