@@ -24,13 +24,14 @@ namespace Graphics.Objects.ChartObjects
 
             if (Config.PlotAreaColor is not null)
             {
+                // A brush whose colour is no longer dynamic drops the flag before the copy, since
+                // dropping it resets the brush to light gray.
+                dropDynamic(Config.PlotAreaBrush, Config.PlotAreaColor);
                 // The selected brush is copied before the dynamic check, so the dynamic and static
                 // branches both start from it.
                 Config.PlotAreaBrush.SelectedBrush = Config.PlotAreaColor.SelectedBrush;
                 if (Config.PlotAreaColor.IsDynamic)
                 {
-                    // IsDynamic is only ever set to true here. A brush that was dynamic before
-                    // keeps the flag even if its colour is no longer dynamic.
                     Config.PlotAreaBrush.IsDynamic = true;
                     // An expression holder is created on first use, so a brush loaded without one
                     // can still receive the rule text.
@@ -78,6 +79,7 @@ namespace Graphics.Objects.ChartObjects
                 }
             if (Config.BackgroundColor is not null)
             {
+                dropDynamic(Config.BackgroundBrush, Config.BackgroundColor);
                 Config.BackgroundBrush.SelectedBrush = Config.BackgroundColor.SelectedBrush;
                 if (Config.BackgroundColor.IsDynamic)
                 {
@@ -119,6 +121,7 @@ namespace Graphics.Objects.ChartObjects
             // area and background.
             if (Config.AxisColor is not null)
             {
+                dropDynamic(Config.AxisBrush, Config.AxisColor);
                 Config.AxisBrush.SelectedBrush = Config.AxisColor.SelectedBrush;
                 if (Config.AxisColor.IsDynamic)
                 {
@@ -154,6 +157,19 @@ namespace Graphics.Objects.ChartObjects
                 Config.LegendBrush.SelectedBrush = Config.LegendColor.SelectedBrush;
             }
         } 
+
+        /// <summary>
+        /// Drops the dynamic flag of a brush whose colour is no longer dynamic. The brush first gets
+        /// its own rule list, since dropping the flag empties the list it shares with the colour.
+        /// </summary>
+        private static void dropDynamic(GPropBrush brush, Editors.PropertyObjects.PropBrush color)
+        {
+            if (brush.IsDynamic && !color.IsDynamic)
+            {
+                brush.DynamicColors = new WPFHelpers.Collections.PHIObservableCollectionWpf<DynamicColorColumns>();
+                brush.IsDynamic = false;
+            }
+        }
 
         /// <summary>
         /// Reloads the picture of each image-based dynamic colour entry from its stored path.
