@@ -134,7 +134,7 @@ namespace Graphics
                     markers = ", " + (scatter.Config.SubType.SelectedIndex == 0 ? "true" : showMarkers.ToString().ToLower());
                     historical = ", " + (scatter.Config.HistoricalData.Value ? "true" : "false");
                 }
-                script += tabs + $"var {obj.Name.Text} = new {obj.GetType().Name}({scriptAux}, {graph.Config.SubType.SelectedIndex}, {((double)graph.LegendSize.Width.Value).ToString(CultureInfo.InvariantCulture)}, {((double)graph.LegendSize.Height.Value).ToString(CultureInfo.InvariantCulture)}{markers}{historical});\n";
+                script += tabs + $"var {obj.Name.Text} = new {obj.GetType().Name}({scriptAux}, {graph.Config.SubType.SelectedIndex}, {graph.LegendSize.Width.Value.GetValueOrDefault().ToString(CultureInfo.InvariantCulture)}, {graph.LegendSize.Height.Value.GetValueOrDefault().ToString(CultureInfo.InvariantCulture)}{markers}{historical});\n";
             }
             else if (obj is GTrend || obj is GTrendScottPlot)
             {

@@ -71,15 +71,16 @@ namespace Graphics.Objects.ChartObjects
                 init_chart += String.Format("\n\t\t\t\t{0}.options.title.text = {1};", name, chart_instance);
 
                 legend_width = LegendSize.Width.Value;
-                // A zero legend width hides the legend without reading its height.
-                if (legend_width.Value == 0)
+                // A zero legend width hides the legend without reading its height; a width or
+                // height with no value counts as zero.
+                if (legend_width.GetValueOrDefault() == 0)
                 {
                     init_chart += "\n\t\t\t\t" + name + ".options.legend = { show:false };";
                 }
                 else
                 {
                     legend_height = LegendSize.Height.Value;
-                    if ((legend_height.Value == 0) || (Config.Series.Count == 0))
+                    if ((legend_height.GetValueOrDefault() == 0) || (Config.Series.Count == 0))
                         init_chart += "\n\t\t\t\t" + name + ".options.legend = { show:false };";
                 }
                 // The data refresh runs before the series and colour options are appended to the

@@ -194,9 +194,8 @@ namespace Graphics.Objects.ChartObjects
 		protected string getPlotAreaGridPaddingHtml()
 		{
 			// Worked example: title size 12 and legend width 100 give top 20 and right 119; legend
-			// width 0 gives right 9. Value.Value throws when the width has no value, even though
-			// the offset test next to it tolerates null.
-			return "\t\t\t\t" + Name.Text + ".options.gridPadding = {top:" + (8 + (int)TitleFormat.Size).ToString() + ", bottom:9, left:9, right:" + (LegendSize.Width.Value.Value + (LegendSize.Width.Value.GetValueOrDefault() > 0 ? 19 : 9)).ToString() + "};\n";
+			// width 0 gives right 9. A width with no value is treated as 0.
+			return "\t\t\t\t" + Name.Text + ".options.gridPadding = {top:" + (8 + (int)TitleFormat.Size).ToString() + ", bottom:9, left:9, right:" + (LegendSize.Width.Value.GetValueOrDefault() + (LegendSize.Width.Value.GetValueOrDefault() > 0 ? 19 : 9)).ToString() + "};\n";
 		}
 
 		protected string getTitleHorizontalAlignmentHtml()
