@@ -224,7 +224,12 @@ namespace Graphics.Objects.ChartObjects
                 return;
             }
 
-            // Unlike the vector map path, this series number is not range-checked before indexing.
+            // As in the vector map path, a series number outside the chart's current series is skipped.
+            if (serieNumber2 < 0 || serieNumber2 >= chart2.Series.Count)
+            {
+                return;
+            }
+
             ObservableCollection<KeyValuePair<string, double>> observableCollection2 = ((DataPointSeries)(DataPointSingleSeriesWithAxes)chart2.Series[serieNumber2]).ItemsSource as ObservableCollection<KeyValuePair<string, double>>;
             List<KeyValuePair<object, object>> rawPoints2 = ((DataPointSeries)chart2.Series[serieNumber2]).ItemsSource as List<KeyValuePair<object, object>>;
 
