@@ -71,7 +71,7 @@ namespace Graphics.Objects.ChartObjects
             }
             foreach (var serie in chart.Series)
             {
-                var barSeries = (ColumnSeries)serie;
+                var barSeries = (DataPointSingleSeriesWithAxes)serie;
                 // The axes are shared by the series, so the same brush is set again for each
                 // series.
                 if (barSeries.ActualIndependentAxis is Axis independentAxis) independentAxis.Foreground = Config.AxisColor.SelectedBrush;
