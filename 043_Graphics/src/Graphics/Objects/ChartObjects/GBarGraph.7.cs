@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using Editors.PropertyObjects;
 using Kernel.Tag;
 
@@ -79,7 +80,7 @@ public partial class GBarGraph : GAbstractGraph
 								// appended after it. This keeps the format string open for the
 								// next category. Example: "[{0}]" becomes "[\"A\",{0} ]" and then
 								// "[\"A\",\"B\",{0} ]".
-								ticks = string.Format(ticks, "(" + string.Format(template, element) + ").toString(),{0} ");
+								ticks = ticks.Replace("{0}", "(" + string.Format(template, element) + ").toString(),{0} ");
 							}
 						}
 						else if (curren is ITag tagObject)
@@ -95,7 +96,7 @@ public partial class GBarGraph : GAbstractGraph
 
 							// A scalar tag becomes one tick, while a vector tag above becomes one
 							// tick per element, from name[0] to name[Size1-1].
-							ticks = string.Format(ticks, "(" + string.Format(template, tagName) + ").toString(),{0} ");
+							ticks = ticks.Replace("{0}", "(" + string.Format(template, tagName) + ").toString(),{0} ");
 						}
 					}
 
@@ -107,14 +108,14 @@ public partial class GBarGraph : GAbstractGraph
 				{
 					string label = ParentDocument.Parse(chartCategory.Header, out subscribe, false, false)
 						.TrimEnd('\n');
-					ticks = string.Format(ticks, label + ",{0} ");
+					ticks = ticks.Replace("{0}", label + ",{0} ");
 				}
 				else
-					ticks = string.Format(ticks, "\"" + chartCategory.Header + "\",{0} ");
+					ticks = ticks.Replace("{0}", "\"" + chartCategory.Header + "\",{0} ");
 			}
 
 			// Closes the open slot. With no categories this leaves an empty ticks array.
-			ticks = string.Format(ticks, "");
+			ticks = ticks.Replace("{0}", "");
 
 			#endregion
 
@@ -172,9 +173,9 @@ public partial class GBarGraph : GAbstractGraph
 						else
 						{
 							// A constant that cannot be parsed becomes 0 instead of breaking the
-							// array. Note that ToString uses the current culture.
+							// array. The value is written with the invariant culture.
 							double.TryParse(tag, out double value);
-							tempString += value.ToString() + ",";
+							tempString += value.ToString(CultureInfo.InvariantCulture) + ",";
 						}
 					}
 				}

@@ -96,10 +96,10 @@ namespace Graphics.Objects.ChartObjects
                 // points.
                 script += "\n\t\t\t\tif (firstRefresh != undefined && firstRefresh == true) {";
 
-                // The ticks string is filled by chained string.Format calls. Each category puts in
-                // its value followed by ",{0} ", which keeps one placeholder for the next
-                // category. The final Format at line 166 fills it with "" to close the list. For
-                // example, categories A and B give [ "A",  "B",  ].
+                // The ticks string is filled by chained replacements of its "{0}" slot. Each
+                // category puts in its value followed by ",{0} ", which keeps one slot for the next
+                // category. The final replacement fills it with "" to close the list. For example,
+                // categories A and B give [ "A",  "B",  ].
                 string ticks = "\n\t\t\t\t\t" + varName + ".options.axes.xaxis.ticks = [{0}];";
 
                 // A single category with an empty header counts as no categories, so the tick list
@@ -138,7 +138,7 @@ namespace Graphics.Objects.ChartObjects
                                         else if (item is ITag itemIntTag && itemIntTag.Type == EnumTagType.Integer)
                                             template = ParseTagIntHtml(template);
 
-                                        ticks = string.Format(ticks, "(" + string.Format(template, tagName + "[" + index.ToString() + "]") + ").toString(),{0} ");
+                                        ticks = ticks.Replace("{0}", "(" + string.Format(template, tagName + "[" + index.ToString() + "]") + ").toString(),{0} ");
                                     }
                                 }
                                 else if (found is ITag tag)
@@ -159,7 +159,7 @@ namespace Graphics.Objects.ChartObjects
                                     if (Config.ShowCategoriesAsInt.Value && Config.RoundValues.Value)
                                         tagValue = "roundValue(" + tagValue + ", " + Config.DecimalCount.Value.ToString() + ")";
 
-                                    ticks = string.Format(ticks, tagValue + ".toString(),{0} ");
+                                    ticks = ticks.Replace("{0}", tagValue + ".toString(),{0} ");
                                 }
                             }
                             // The enumerator is disposed after the lookup whether or not a tag was
@@ -172,7 +172,7 @@ namespace Graphics.Objects.ChartObjects
                             if (Config.ShowCategoriesAsInt.Value && Config.RoundValues.Value)
                                 screenValue = "roundValue(" + screenValue + ", " + Config.DecimalCount.Value.ToString() + ")";
 
-                            ticks = string.Format(ticks, screenValue + ",{0} ");
+                            ticks = ticks.Replace("{0}", screenValue + ",{0} ");
                         }
                         else
                         {
@@ -183,12 +183,12 @@ namespace Graphics.Objects.ChartObjects
                             if (Config.ShowCategoriesAsInt.Value && Config.RoundValues.Value && double.TryParse(category.Header, out double number))
                                 label = "roundValue(" + number.ToString().Replace(",", ".") + ", " + Config.DecimalCount.Value.ToString() + ")";
 
-                            ticks = string.Format(ticks, label + ",{0} ");
+                            ticks = ticks.Replace("{0}", label + ",{0} ");
                         }
                     }
                 }
 
-                ticks = string.Format(ticks, "");
+                ticks = ticks.Replace("{0}", "");
 
                 // This maps series index to member position to the script expression for that
                 // point. The refresh branch uses it to update only the live points and leaves the
