@@ -320,7 +320,7 @@ namespace Graphics.Objects.ChartObjects
                 }
                 else
                 {
-                    (((ColumnSeries)sender).ActualDependentRangeAxis as NumericAxis).ExtendRangeToOrigin = true;
+                    (((sender as BarSeries).ActualDependentRangeAxis) as NumericAxis).ExtendRangeToOrigin = true;
 
                     ScaleChartAxes();
                 }
