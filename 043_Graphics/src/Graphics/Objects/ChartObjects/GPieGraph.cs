@@ -351,16 +351,16 @@ namespace Graphics.Objects.ChartObjects
             else if (((DataPointSeries)xChart.Series[indexSerie]).ItemsSource is ObservableCollection<KeyValuePair<string, double>>)
                 ((ObservableCollection<KeyValuePair<string, double>>)((DataPointSeries)xChart.Series[indexSerie]).ItemsSource)[indexItem] = new KeyValuePair<string, double>(data, value2);
 
-            // Both bounds are checked before the legend entry is read: indexItem selects the
-            // series and indexSerie selects the entry within its LegendItems.
-            if (xChart.Series.Count <= indexItem)
+            // Both bounds are checked before the legend entry is read: indexSerie selects the
+            // series and indexItem selects the entry within its LegendItems.
+            if (xChart.Series.Count <= indexSerie)
                 return;
 
             // LegendItems must be an ObservableCollection<object>, or this cast throws.
-            if (((ObservableCollection<object>)xChart.Series[indexItem].LegendItems).Count <= indexSerie)
+            if (((ObservableCollection<object>)xChart.Series[indexSerie].LegendItems).Count <= indexItem)
                 return;
 
-            LegendItem legendItem = ((ObservableCollection<object>)xChart.Series[indexItem].LegendItems)[indexSerie] as LegendItem;
+            LegendItem legendItem = ((ObservableCollection<object>)xChart.Series[indexSerie].LegendItems)[indexItem] as LegendItem;
 
             if (tag.Type.Equals(EnumTagType.Float))
             {
@@ -531,6 +531,7 @@ namespace Graphics.Objects.ChartObjects
                         if (string.IsNullOrEmpty(tagType))
                         {
                             ret += "\n\t\t\t\t[\"" + serie.NameSerie;
+                            expression = string.Empty;
                         }
                         else
                         {
@@ -594,7 +595,7 @@ namespace Graphics.Objects.ChartObjects
                         else
                         {
                             double.TryParse(members.First().ToString(), out value);
-                            ret += separator + value.ToString() + "]";
+                            ret += separator + value.ToString(System.Globalization.CultureInfo.InvariantCulture) + "]";
                         }
 
                         // A comma follows each entry with data except the last series.
