@@ -108,6 +108,7 @@ public partial class GBarGraph : GAbstractGraph
 				{
 					string label = ParentDocument.Parse(chartCategory.Header, out subscribe, false, false)
 						.TrimEnd('\n');
+					subscribes += subscribe;
 					ticks = ticks.Replace("{0}", label + ",{0} ");
 				}
 				else

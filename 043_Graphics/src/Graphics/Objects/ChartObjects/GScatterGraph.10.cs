@@ -8,6 +8,7 @@ using Kernel.Tag;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Globalization;
 using System.Windows;
 using System.Windows.Controls;
 
@@ -169,6 +170,7 @@ namespace Graphics.Objects.ChartObjects
                         else if (category.Header.StartsWith('#'))
                         {
                             string screenValue = ParentDocument.Parse(category.Header, out tagsList, false, false).TrimEnd('\n');
+                            subscribeTag += tagsList;
                             if (Config.ShowCategoriesAsInt.Value && Config.RoundValues.Value)
                                 screenValue = "roundValue(" + screenValue + ", " + Config.DecimalCount.Value.ToString() + ")";
 
@@ -246,6 +248,8 @@ namespace Graphics.Objects.ChartObjects
 
                                     serieValues += tagValue + ",";
                                 }
+                                else
+                                    continue;
                             }
                             else if (memberName.StartsWith('#'))
                             {
@@ -264,7 +268,7 @@ namespace Graphics.Objects.ChartObjects
                                 // A literal that does not parse is plotted as 0, because TryParse
                                 // leaves the number at zero on failure.
                                 double.TryParse(memberName, out number);
-                                serieValues += number.ToString() + ",";
+                                serieValues += number.ToString(CultureInfo.InvariantCulture) + ",";
                             }
 
                             memberIndex++;
@@ -333,14 +337,14 @@ namespace Graphics.Objects.ChartObjects
                     // A zero or negative interval falls back to a fifth of the range, which gives
                     // five ticks. For example, 0..100 gives a tick interval of 20.
                     double intervalY = Config.IntervalAxisY.Value <= 0d ? (maxY - minY) * 0.2 : Config.IntervalAxisY.Value;
-                    script += "\n\t\t\t\t\t" + varName + ".options.axes.yaxis = {min:" + minY.ToString() + ", max:" + maxY.ToString() + ", tickInterval:" + intervalY.ToString() + "};\n";
+                    script += "\n\t\t\t\t\t" + varName + ".options.axes.yaxis = {min:" + minY.ToString(CultureInfo.InvariantCulture) + ", max:" + maxY.ToString(CultureInfo.InvariantCulture) + ", tickInterval:" + intervalY.ToString(CultureInfo.InvariantCulture) + "};\n";
                 }
 
                 // The X range is written only when the axis is shown and the range is not empty.
                 if (Config.AxisXVisibility == Visibility.Visible && minX != maxX)
                 {
                     double intervalX = Config.IntervalAxisX.Value <= 0d ? (maxX - minX) * 0.2 : Config.IntervalAxisX.Value;
-                    script += "\n\t\t\t\t\t" + varName + ".options.axes.xaxis = {min:" + minX.ToString() + ", max:" + maxX.ToString() + ", tickInterval:" + intervalX.ToString() + "};\n";
+                    script += "\n\t\t\t\t\t" + varName + ".options.axes.xaxis = {min:" + minX.ToString(CultureInfo.InvariantCulture) + ", max:" + maxX.ToString(CultureInfo.InvariantCulture) + ", tickInterval:" + intervalX.ToString(CultureInfo.InvariantCulture) + "};\n";
                 }
 
                 script += ticks + seriesData + dataLine + seriesOptions + "\n";
@@ -374,9 +378,9 @@ namespace Graphics.Objects.ChartObjects
                     script += "\t\t\t\tvar valueCount = 0, minValue, maxValue;\n";
                     script += "\t\t\t\tfor (var i = 0; i < " + varName + ".data.length; i++) {\n";
                     script += "\t\t\t\t\tfor (var j = 0; j < " + varName + ".data[i].length; j++) {\n";
-                    script += "\t\t\t\t\t\tif (j == 0 || " + varName + ".data[i][j] < minValue)\n";
+                    script += "\t\t\t\t\t\tif (minValue === undefined || " + varName + ".data[i][j] < minValue)\n";
                     script += "\t\t\t\t\t\t\tminValue = " + varName + ".data[i][j];\n";
-                    script += "\t\t\t\t\t\tif (j == 0 || " + varName + ".data[i][j] > maxValue)\n";
+                    script += "\t\t\t\t\t\tif (maxValue === undefined || " + varName + ".data[i][j] > maxValue)\n";
                     script += "\t\t\t\t\t\t\tmaxValue = " + varName + ".data[i][j];\n";
                     script += "\t\t\t\t\t}\n";
                     script += "\t\t\t\t\tif (" + varName + ".data[i].length > valueCount)\n";
@@ -435,7 +439,8 @@ namespace Graphics.Objects.ChartObjects
                 script += "\t\t\t\tif (" + varName + ".plot != null) {\n";
                 script += "\t\t\t\t\trefreshData_" + varName + "();\n";
                 script += "\t\t\t\t\t" + varName + ".plot.data = " + varName + ".data;\n";
-                script += "\t\t\t\t\tUpdateAxis_" + varName + "();\n";
+                if (Config.AutoValueAxis.Value)
+                    script += "\t\t\t\t\tUpdateAxis_" + varName + "();\n";
                 script += "\t\t\t\t\tChart_Replot(" + varName + ", " + varName + ".options);\n";
                 script += "\t\t\t\t}\n\t\t\t}";
 
