@@ -43,8 +43,12 @@ namespace Graphics.Objects.ChartObjects
                 // existing slot use y.
                 if (tag.Type.Equals(EnumTagType.Float))
                 {
-                    // A float point is appended at the end, with no padding, so with a gap its
-                    // index does not match dataPointIndex.
+                    // A float point is appended after padding the list with (0,0) points up to
+                    // dataPointIndex, so it lands at dataPointIndex.
+                    while (dataPoints.Count < dataPointIndex)
+                    {
+                        dataPoints.Add(new KeyValuePair<double, double>(0, 0));
+                    }
                     KeyValuePair<double, double> dataPoint = new KeyValuePair<double, double>(tag.ValueReal, 0);
                     dataPoints.Add(dataPoint);
 
@@ -423,9 +427,10 @@ namespace Graphics.Objects.ChartObjects
                         if (Config.Series[x].Color != null)
                         {
                             bool isFloat = HasFloatTag(Config.Series[x].Values);
-                            // This reads _chart.Series[x] even when only chartSeries passed the
-                            // check above, so _chart must hold this series too.
-                            Style style = Editors.PropertyObjects.PropChartConfig.GetDataPointStyleWithMarker((DataPointSeries)_chart.Series[x], Config.Series[x].Color, isFloat, NumberOfDecimals.Value);
+                            // This reads _chart.Series[x] when _chart holds this series, and the
+                            // chartSeries entry otherwise.
+                            DataPointSeries styleSeries = (_chart != null && _chart.Series != null && _chart.Series.Count > x) ? (DataPointSeries)_chart.Series[x] : (DataPointSeries)chartSeries[x];
+                            Style style = Editors.PropertyObjects.PropChartConfig.GetDataPointStyleWithMarker(styleSeries, Config.Series[x].Color, isFloat, NumberOfDecimals.Value);
 
                             // The same style object is assigned to both the chartSeries entry and
                             // the chart series so both show the same look.
