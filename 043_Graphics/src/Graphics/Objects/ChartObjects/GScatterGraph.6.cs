@@ -165,6 +165,15 @@ namespace Graphics.Objects.ChartObjects
                         continue;
                     }
 
+                    linearAxis.ShowGridLines = true;
+
+                    // An axis whose configured range is empty (min equals max) keeps the chart's
+                    // own range, since such a range cannot be plotted.
+                    if (linearAxis.Orientation != AxisOrientation.Y ? minAxesValueX == maxAxesValueX : minAxesValueY == maxAxesValueY)
+                    {
+                        continue;
+                    }
+
                     // Every linear axis that is not vertical is treated as the horizontal axis.
                     if (linearAxis.Orientation != AxisOrientation.Y)
                     {
@@ -204,8 +213,6 @@ namespace Graphics.Objects.ChartObjects
                             ? (maxAxesValueY - minAxesValueY) * 0.2
                             : Config.IntervalAxisY.Value;
                     }
-
-                    linearAxis.ShowGridLines = true;
                 }
             }
             finally
