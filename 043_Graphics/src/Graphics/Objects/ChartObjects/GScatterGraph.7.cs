@@ -180,16 +180,16 @@ namespace Graphics.Objects.ChartObjects
             #endregion
 
             #region GET_AXIS_RANGES
-            double? axisMinVal_X_Val = Config.AutoValueAxis.Value ? minVal_X_Val : new Nullable<double>(Config.MinAxisX.Value);
-            double? axisMaxVal_X_Val = Config.AutoValueAxis.Value ? maxVal_X_Val : new Nullable<double>(Config.MaxAxisX.Value);
+            double? axisMinVal_X_Val = (Config.AutoValueAxis.Value || Config.MinAxisX.Value == Config.MaxAxisX.Value) ? minVal_X_Val : new Nullable<double>(Config.MinAxisX.Value);
+            double? axisMaxVal_X_Val = (Config.AutoValueAxis.Value || Config.MinAxisX.Value == Config.MaxAxisX.Value) ? maxVal_X_Val : new Nullable<double>(Config.MaxAxisX.Value);
             // Swapping guarantees low <= high even if the configured limits are reversed. For
             // example, Min 50 and Max 10 give low 10 and high 50. A comparison with null is false,
             // so a null limit passes through unswapped.
             double? lowVal_X_Val = axisMinVal_X_Val > axisMaxVal_X_Val ? axisMaxVal_X_Val : axisMinVal_X_Val;
             double? highVal_X_Val = axisMinVal_X_Val > axisMaxVal_X_Val ? axisMinVal_X_Val : axisMaxVal_X_Val;
 
-            double? axisMinVal_Y_Val = Config.AutoValueAxis.Value ? minVal_Y_Val : new Nullable<double>(Config.MinAxisY.Value);
-            double? axisMaxVal_Y_Val = Config.AutoValueAxis.Value ? maxVal_Y_Val : new Nullable<double>(Config.MaxAxisY.Value);
+            double? axisMinVal_Y_Val = (Config.AutoValueAxis.Value || Config.MinAxisY.Value == Config.MaxAxisY.Value) ? minVal_Y_Val : new Nullable<double>(Config.MinAxisY.Value);
+            double? axisMaxVal_Y_Val = (Config.AutoValueAxis.Value || Config.MinAxisY.Value == Config.MaxAxisY.Value) ? maxVal_Y_Val : new Nullable<double>(Config.MaxAxisY.Value);
             double? lowVal_Y_Val = axisMinVal_Y_Val > axisMaxVal_Y_Val ? axisMaxVal_Y_Val : axisMinVal_Y_Val;
             double? highVal_Y_Val = axisMinVal_Y_Val > axisMaxVal_Y_Val ? axisMinVal_Y_Val : axisMaxVal_Y_Val;
             #endregion
@@ -221,11 +221,10 @@ namespace Graphics.Objects.ChartObjects
                         // sit below it and be rejected.
                         axis.Minimum = null;
                         axis.Maximum = null;
-                        // Unlike the X axis, Y reads .Value here. This needs both Y limits to be
-                        // non-null, for example at least one numeric value when the axes are
-                        // automatic.
-                        axis.Minimum = new Nullable<double>(lowVal_Y_Val.Value);
-                        axis.Maximum = new Nullable<double>(highVal_Y_Val.Value);
+                        // Like the X axis, nullable limits are assigned directly. A null leaves
+                        // that end of the axis to the chart's own range.
+                        axis.Minimum = lowVal_Y_Val;
+                        axis.Maximum = highVal_Y_Val;
                     }
 
                     if (Config.AutoValueAxis.Value)
