@@ -118,9 +118,11 @@ namespace Graphics.Objects
 			lock (alarmEvents)
 			{
 				IList<IOrderedAlarmEvent> events = alarmEvents;
-				// Replaces the collection with one sorted newest first, then rebinds the grid and
-				// reapplies the filter so they point at the new instance.
-				alarmEvents = new ObservableCollection<IOrderedAlarmEvent>(events.Cast<IOrderedAlarmEvent>().OrderByDescending(DelegateCache.Instance.GetOnlineOrderTime));
+				// Reorders the collection in place newest first, then rebinds the grid and
+				// reapplies the filter.
+				List<IOrderedAlarmEvent> sorted = events.Cast<IOrderedAlarmEvent>().OrderByDescending(DelegateCache.Instance.GetOnlineOrderTime).ToList();
+				for (int i = 0; i < sorted.Count; i++)
+					events[i] = sorted[i];
 				alarmGrid.ItemsSource = alarmEvents;
 				ApplyFilter();
 			}

@@ -105,13 +105,15 @@ namespace Graphics.Objects
 					tempOrdered = temp.Cast<IOrderedAlarmEvent>().OrderBy(DelegateCache.Instance.GetPriority).ThenByDescending(DelegateCache.Instance.GetOrderTimeAlt);
 				}
 
-				// Builds a new collection and points the grid at it, so the grid picks up the new
-				// order.
-				alarmEvents = new ObservableCollection<IOrderedAlarmEvent>(tempOrdered);
+				// Reorders the collection in place, so every thread keeps locking the same
+				// instance, and points the grid at it.
+				List<IOrderedAlarmEvent> sorted = tempOrdered.ToList();
+				for (int i = 0; i < sorted.Count; i++)
+					temp[i] = sorted[i];
 
 				alarmGrid.ItemsSource = alarmEvents;
 
-				// The filter runs after the rebind so it acts on the new collection.
+				// The filter is reapplied after the rebind.
 				ApplyFilter();
 
 				POOs0pHsov(!(alarmConfiguration.AlarmType.SelectedIndex == 3));
