@@ -285,6 +285,7 @@ namespace Graphics.Objects
 			{
 				Dictionary<AlarmHistItem, IOrderedAlarmEvent> histItems = new Dictionary<AlarmHistItem, IOrderedAlarmEvent>();
 
+				lock (alarmEvents)
 				foreach (IOrderedAlarmEvent alarmEvent in alarmEvents)
 				{
 					VMAlarm eventAlarm = alarmEvent as VMAlarm;

@@ -137,6 +137,7 @@ namespace Graphics.Objects
 
                 // Matches are gathered first and removed afterwards, because removing while
                 // enumerating the collection would throw.
+                lock (this.alarmEvents)
                 foreach (VMAlarm vmAlarm in this.alarmEvents)
                 {
                     // Tag names are compared without regard to case; a null name on either side
