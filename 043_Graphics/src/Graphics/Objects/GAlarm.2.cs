@@ -241,9 +241,9 @@ namespace Graphics.Objects
             if (!result.Value)
                return;
 
-            // The selected item is read again after the modal dialog. The typed commentary is used
-            // only if that alarm is still not acknowledged.
-            if (!((VMAlarm)alarmGrid.SelectedItem).Ack.ValueBool)
+            // The typed commentary is used only if the alarm is still not acknowledged once the
+            // modal dialog has closed.
+            if (!alarm.Ack.ValueBool)
             {
                commentary = dlg.Commentary;
             }
