@@ -288,10 +288,9 @@ namespace Graphics
             }
 
             string txt_body = "";
-            // The parent tab's tooltip becomes the body title. It is inserted without HTML
-            // escaping.
+            // The parent tab's tooltip becomes the body title, HTML-encoded.
             if (parentTab != null && !string.IsNullOrEmpty(parentTab.GetTooltipValue()))
-                txt_body = "title='" + parentTab.GetTooltipValue() + "' ";
+                txt_body = "title='" + System.Net.WebUtility.HtmlEncode(parentTab.GetTooltipValue()) + "' ";
 
             string bodyString = "\t</head>\n\t<body " + txt_body + "style=\"" + bodyStyleString + (HorizontalScroll ? "" : " overflow-x:hidden;") + (VerticalScroll ? "" : " overflow-y:hidden;") + "\" oncontextmenu=\"return false;\">";
 

@@ -203,12 +203,12 @@ namespace Graphics.Objects
                 int width = (int)Math.Round(Size._Width, 0) - 12;
                 int height = (int)Math.Round(Size._Height, 0) - 12;
                 string bgColor = backgroundBrush.GetSelectedColorHexaWithOpacity();
-                string _sToolTip = GetTooltipValue();
+                string _sToolTip = System.Net.WebUtility.HtmlEncode(GetTooltipValue());
 
                 string sRender = "";
                 // Top and left are truncated by the cast while the size is rounded, so a
-                // fractional position drops its fraction. The tooltip is inserted as is inside
-                // single quotes, so a quote in it ends the title attribute early.
+                // fractional position drops its fraction. The tooltip is HTML-encoded before it
+                // is inserted inside single quotes.
                 sRender = $"\t\t\t<regular-table id=\"{Name.Text}\" name=\"div{Name.Text}\" " +
                         $"style=\"position:absolute; background-color: {bgColor}; " +
                         $"top:{(Int32)Location._Top}px; left:{(Int32)Location._Left}px; z-index: {ZIndex};" +

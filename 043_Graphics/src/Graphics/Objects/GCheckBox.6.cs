@@ -23,7 +23,7 @@ namespace Graphics.Objects
         {
             get
             {
-                var s = GetTooltipValue();
+                var s = System.Net.WebUtility.HtmlEncode(GetTooltipValue());
                 var ctrlAct = HTMLActionClass();
                 // The class attribute is added only when an action class exists; an empty string
                 // leaves both label and input without one.

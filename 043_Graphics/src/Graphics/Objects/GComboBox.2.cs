@@ -31,7 +31,7 @@ namespace Graphics.Objects
 
                 string comboboxId = Name.Text;
 
-                string titleValue = GetTooltipValue();
+                string titleValue = System.Net.WebUtility.HtmlEncode(GetTooltipValue());
 
                 html = "\n\t\t\t";
                 html += $"<select id=\"{comboboxId}\" name=\"{comboboxId}\" {idText} title=\"{titleValue}\" value=\"-1\" {oninput} {disabled} {GetStyle}\">";

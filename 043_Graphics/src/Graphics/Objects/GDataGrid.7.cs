@@ -113,7 +113,7 @@ namespace Graphics.Objects
         }
         /// <summary>
         /// Builds the grid markup; the numeric bounds and z-index come from the element's stored
-        /// geometry, and the tooltip and name are inserted without escaping.
+        /// geometry; the tooltip is HTML-encoded and the name is inserted without escaping.
         /// </summary>
         public override string HTMLBodyCode
         {
@@ -133,7 +133,7 @@ namespace Graphics.Objects
                 {
                     height = 0;
                 }
-                var tooltip = GetTooltipValue();
+                var tooltip = System.Net.WebUtility.HtmlEncode(GetTooltipValue());
                 var name = Name.Text;
                 return "\r\n                <div id=\"div" + name + "\" name=\"div" + name + "\">" +
                        "\r\n                    <regular-table " +

@@ -59,7 +59,7 @@ namespace Graphics.Objects
         {
             get
             {
-                string tooltipExpression = GetTooltipValue();
+                string tooltipExpression = System.Net.WebUtility.HtmlEncode(GetTooltipValue());
                 // Without an action class, no class attribute is written at all.
                 string cssClass = !string.IsNullOrEmpty(HTMLActionClass()) ? " class=\"" + HTMLActionClass() + "\" " : "";
                 string htmlExpr = "\n\t\t<div " + cssClass + "id=\"" + Name.Text + "\" style=\"" + GetStyle + "\" title =\"" + tooltipExpression + "\">\n";

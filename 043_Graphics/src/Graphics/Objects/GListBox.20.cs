@@ -133,7 +133,7 @@ namespace Graphics.Objects
                     strIsEnabled = "disabled ";
 
                 strInputId = Name.Text;
-                strTooltip = GetTooltipValue();
+                strTooltip = WebUtility.HtmlEncode(GetTooltipValue());
 
                 // size='2' makes the browser draw a list box rather than a drop-down.
                 strHTML += "\n\t\t\t<select size='2'";

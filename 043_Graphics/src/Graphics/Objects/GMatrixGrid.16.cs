@@ -134,9 +134,8 @@ namespace Graphics.Objects
 
             // Stype with tag.
             string tTooltip = "";
-            // The tooltip is inserted as the div's title attribute without escaping, so a quote in
-            // the value ends the attribute.
-            tTooltip = GetTooltipValue();
+            // The tooltip is HTML-encoded and inserted as the div's title attribute.
+            tTooltip = System.Net.WebUtility.HtmlEncode(GetTooltipValue());
 
             // Position.
             rHTML = "\t\t\t<div id=\"mainDiv" + Name.Text + "\" name=\"mainDiv" + Name.Text + "\"" + " style=\"position:absolute; background-color:transparent; top:" + ((int)Location._Top).ToString() + "px; left:" + ((int)Location._Left).ToString() + "px; z-index:" + ZIndex.ToString() + ";\">\n";

@@ -136,7 +136,7 @@ namespace Graphics.Objects
         {
             get
             {
-                string sTooltip = GetTooltipValue();
+                string sTooltip = System.Net.WebUtility.HtmlEncode(GetTooltipValue());
 
                 string sReturn = "";
                 // Top and left are truncated by the int cast, while height and width are rounded.

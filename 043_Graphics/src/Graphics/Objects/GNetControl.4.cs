@@ -20,7 +20,7 @@ namespace Graphics.Objects
             get
             {
                 var sb = new StringBuilder();
-                var tooltip = GetTooltipValue();
+                var tooltip = System.Net.WebUtility.HtmlEncode(GetTooltipValue());
                 if (!IsSupported)
                 {
                     // Unsupported controls render only the localized notice inside a div, with no

@@ -186,7 +186,7 @@ namespace Graphics.Objects
             {
                 string html = "";
                 string id = Name.Text;
-                string tooltip = GetTooltipValue();
+                string tooltip = System.Net.WebUtility.HtmlEncode(GetTooltipValue());
                 string disabled = IsEnabled.ExpressionBool ? "" : "disabled";
                 string display = IsVisible.ExpressionBool ? "" : " display:none; ";
                 // The input style's opening quote, from GetStyleForInput, is closed here after

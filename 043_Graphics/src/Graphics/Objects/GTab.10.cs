@@ -18,7 +18,7 @@ namespace Graphics.Objects
       get
       {
         string tabId = Name.Text; 
-        string tooltip = GetTooltipValue();
+        string tooltip = System.Net.WebUtility.HtmlEncode(GetTooltipValue());
         string html = "\t\t\t<div title='"+tooltip+"' id=\"" + tabId + "\" class=\"ui-tabs\" name=\"" + tabId + "\" style=\"position:absolute; overflow:hidden; top:" + Math.Round(Location._Top) + "px; width:" + Math.Round(Size._Width) + "px; height:" + Math.Round(Size._Height) + "px; left:" + Math.Round(Location._Left) + "px; z-index:" + ZIndex + "; background:transparent; border:1px !important; border-color:red; font-size:" + Format.Size + "px; font-family:'" + Format.Family + "', sans; font-weight:" + (Format.Bold == true ? "bold" : "normal") + "; font-style:" + (Format.Italic == true ? "italic" : "normal") + "; padding:0px;\">\n";
         html += "\t\t\t\t<ul class=\"ui-tabs-nav\" style=\"background:transparent; border:0px !important;\">";
 

@@ -28,7 +28,7 @@ namespace Graphics.Objects
                 // The outer width is 15px narrower than the object. The chart div's margin-right
                 // of -15px lets the chart extend back across that gap.
                 html += $@"
-			<div id=""{name}"" title=""{GetTooltipValue()}"" style=""position:absolute; top:{(int)Location._Top}px; left:{(int)Location._Left}px; width:{(int)Size._Width - 15}px; height:{(int)Math.Round((decimal)Size._Height, 0)}px; border:none; border-color:black; margin:0px; z-index:{ZIndex}; background:{Background.GetSelectedColorHexaWithOpacity()};"">";
+			<div id=""{name}"" title=""{System.Net.WebUtility.HtmlEncode(GetTooltipValue())}"" style=""position:absolute; top:{(int)Location._Top}px; left:{(int)Location._Left}px; width:{(int)Size._Width - 15}px; height:{(int)Math.Round((decimal)Size._Height, 0)}px; border:none; border-color:black; margin:0px; z-index:{ZIndex}; background:{Background.GetSelectedColorHexaWithOpacity()};"">";
 
                 // The toolbar counts as shown only when both the definition and the shown settings
                 // allow it. Otherwise it takes no height, unless the clamp below applies.

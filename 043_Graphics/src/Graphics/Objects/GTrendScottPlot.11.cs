@@ -44,7 +44,7 @@ namespace Graphics.Objects
           timestampAreaHeight = 0;
 
         int penAreaHeight = 0;
-        string lastPenTt = GetTooltipValue();
+        string lastPenTt = System.Net.WebUtility.HtmlEncode(GetTooltipValue());
         // The outer div is drawn 15px narrower than the configured width. The chart div later
         // takes back 15px with margin-right:-15px.
         int labelWidth = (int)Size._Width - 15;

@@ -68,7 +68,7 @@ namespace Graphics.Objects
 
             indent = "\t\t\t";
             //Obtengo el tooltip correcto sin variables
-            string info = this.GetTooltipValue();
+            string info = System.Net.WebUtility.HtmlEncode(this.GetTooltipValue());
 
             // Coordinates and sizes are cut to whole pixels by the int cast. For example, a left
             // of 12.7 becomes "12px".

@@ -95,7 +95,7 @@ namespace Graphics.Objects
 
 				String back = Background.GetHTML("background", Size._Width, Size._Height, ParentDocument != null ? ParentDocument.WebRelativePath : null);
 
-				String tips = GetTooltipValue();
+				String tips = System.Net.WebUtility.HtmlEncode(GetTooltipValue());
 
 				double cWidth = Size._Width;
 				int width = Convert.ToInt32(cWidth);

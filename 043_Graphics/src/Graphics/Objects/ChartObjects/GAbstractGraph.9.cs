@@ -55,7 +55,7 @@ namespace Graphics.Objects.ChartObjects
 				string styleColor = " color:" + Config.AxisColor.GetSelectedColorHexaWithOpacity() + ";";
 
 				string styleBackground = "";
-				string h = GetTooltipValue();
+				string h = System.Net.WebUtility.HtmlEncode(GetTooltipValue());
 
 				styleBackground = Config.BackgroundColor.GetSelectedColorHexaWithOpacity(Config.BackgroundColor.PicturePath);
 
