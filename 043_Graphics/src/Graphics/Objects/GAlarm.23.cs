@@ -85,7 +85,7 @@ namespace Graphics.Objects
                 GAlarmPropItem column = alarmConfiguration.GridConfig.ColumnsFields[fieldIndex];
                 // Without language support the header is emitted as a quoted literal. With it
                 // enabled, the helper's output replaces the literal.
-                string text = "'" + column.Header + "'";
+                string text = "'" + HttpUtility.JavaScriptStringEncode(column.Header) + "'";
                 string languegeValue = text;
 
                 if (LanguageHelper.IsLanguageEnabled)
