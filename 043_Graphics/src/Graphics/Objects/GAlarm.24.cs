@@ -272,7 +272,7 @@ namespace Graphics.Objects
                             // 'Area/Line1/Temp' becomes 'Temp'. Without a '/', LastIndexOf returns
                             // -1 and the whole name is kept.
                             string tagNorm = tag.Name.ValueString.Substring(tag.Name.ValueString.LastIndexOf('/') + 1);
-                            desc = tag.Description.ValueString;
+                            desc = tag.Description.ValueString.Replace("\\", "\\\\").Replace("'", "\\'");
 
                             // A numeric tag gets one alarm object for each of its eight limit
                             // kinds, and a boolean tag gets two. Any other tag type pushes
@@ -338,11 +338,12 @@ namespace Graphics.Objects
 
                     if (hasScreenTags)
                     {
-                        // This iterates over all devices, not just '#' ones. Substring(1) drops
-                        // the first character of every name, which is the '#' for screen tags.
+                        // This iterates over all devices but registers only '#' ones. Substring(1)
+                        // drops the first character of the name, which is the '#' for screen tags.
                         foreach (GAlarmItem dev in listDevs)
                         {
-                            initCode += $"\t\t\t\t{Name.Text}.AddScreenTag('{FormatScreenTag(dev.TagName.Substring(1))}');\n";
+                            if (!string.IsNullOrEmpty(dev.TagName) && dev.TagName.StartsWith("#"))
+                                initCode += $"\t\t\t\t{Name.Text}.AddScreenTag('{FormatScreenTag(dev.TagName.Substring(1))}');\n";
                         }
                     }
 
