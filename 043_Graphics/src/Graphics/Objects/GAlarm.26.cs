@@ -90,8 +90,9 @@ namespace Graphics.Objects
             // alone.
             if (isDisposed) return;
 
-            // Matching alarms are gathered first and only then dispatched under the lock.
+            // Matching alarms are gathered first and only then dispatched, both under the lock.
             List<VMAlarm> list = new List<VMAlarm>();
+            lock (alarmEvents)
             foreach (VMAlarm alarm in alarmEvents)
             {
                 if (alarm.TagName != null && alarm.TagName.ToUpper() == tagName.ToUpper())

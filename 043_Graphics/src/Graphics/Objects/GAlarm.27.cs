@@ -113,14 +113,6 @@ namespace Graphics.Objects
                     var localCachedAlarms = new List<ViewModel.VMAlarm>();
                     if (this.alarmEvents != null)
                     {
-                        foreach (ViewModel.VMAlarm alarm in alarmEvents)
-                        {
-                            if (ResolveScreenTag(alarm.OriginalName, replacements) == "#" + (screenTagName))
-                            {
-                                localCachedAlarms.Add(alarm);
-                            }
-                        }
-
                         var events = this.alarmEvents;
                         // With lockTaken, the finally block releases the monitor only if Enter
                         // actually acquired it.
@@ -128,6 +120,14 @@ namespace Graphics.Objects
                         try
                         {
                             Monitor.Enter(events, ref lockTaken);
+                            foreach (ViewModel.VMAlarm alarm in events)
+                            {
+                                if (ResolveScreenTag(alarm.OriginalName, replacements) == "#" + (screenTagName))
+                                {
+                                    localCachedAlarms.Add(alarm);
+                                }
+                            }
+
                             foreach (ViewModel.VMAlarm alarm in localCachedAlarms)
                             {
                                 this.DispatchAlarm(alarm);
