@@ -154,9 +154,8 @@ namespace Graphics.Objects
                 DataTemplate d = new DataTemplate(typeof(IUserEvent));
                 FrameworkElementFactory e = new FrameworkElementFactory(typeof(TextBlock));
 
-                // This branch reads props.Prop without a null check, unlike the index-0 and index
-                // 1/3 branches.
-                var prop = props.Prop.Name;
+                // With no property the cell still gets the event colour and alignment but no text.
+                var prop = props.Prop?.Name;
                 if (prop == "Message")
                 {
                     c.SortMemberPath = "MessageString";
@@ -172,7 +171,7 @@ namespace Graphics.Objects
                     c.SortMemberPath = "GroupString";
                     e.SetBinding(TextBlock.TextProperty, new Binding("GroupString") { Mode = BindingMode.OneWay });
                 }
-                else
+                else if (props.Prop != null)
                 {
                     c.SortMemberPath = props.Prop.Name;
                     if (props.Prop.Name == "EventTime")
