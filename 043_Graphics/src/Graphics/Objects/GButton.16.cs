@@ -55,11 +55,11 @@ namespace Graphics.Objects
                 }
 
                 // The wrap setting is concatenated into the format string, so only placeholders
-                // {0} to {19} are filled from the argument list. Borders follow the CSS order top,
+                // {0} to {20} are filled from the argument list. Borders follow the CSS order top,
                 // right, bottom, left. The extra top padding applies only to a toggle button with
                 // content style 0. For example, a height of 40 and a font size of 16 give 40/2 -
                 // 12 = 8px.
-                return string.Format("style=\"display: flex; justify-content: center; overflow:hidden; text-overflow:ellipsis; white-space:" + (textWrapping.SelectedValue == StringTable.TextWrappingNoWrap ? "nowrap" : "normal") + "; position:absolute; outline:none; left:{0}px; top:{1}px; width:{2}px; height:{3}px; Color:{4}; {5}; font-size:{6}px; font-family:'{7}', sans; font-weight:{8}; font-style:{9}; vertical-align:{10}; z-index:{11};{12}{13} box-sizing: border-box; border-radius:{14}px; border-style:solid; border-width:{15}px {16}px {17}px {18}px; {19}\"",
+                return string.Format("style=\"display: flex; justify-content: center; overflow:hidden; text-overflow:ellipsis; white-space:" + (textWrapping.SelectedValue == StringTable.TextWrappingNoWrap ? "nowrap" : "normal") + "; position:absolute; outline:none; left:{0}px; top:{1}px; width:{2}px; height:{3}px; Color:{4}; {5}; font-size:{6}px; font-family:'{7}', sans; font-weight:{8}; font-style:{9}; vertical-align:{10}; z-index:{11};{12}{13} box-sizing: border-box; border-radius:{14}px; border-style:solid; border-width:{15}px {16}px {17}px {18}px; {19}{20}\"",
                     (int)Location.Left.Value, (int)Location.Top.Value, (int)Math.Round(Size._Width), (int)Math.Round(Size._Height), Foreground.GetSelectedColorHexaWithOpacity(),
                     Background.GetHTML("background", Size._Width, Size._Height, ParentDocument?.WebRelativePath, false), Format.Size, Format.Family, Format.Bold.GetValueOrDefault()?"bold":"normal", Format.Italic.GetValueOrDefault() ? "italic" : "normal",
                     verticalAlignment, ZIndex, "padding: 1px !important;", textAlignment,
