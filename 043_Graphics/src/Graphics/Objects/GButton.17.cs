@@ -81,11 +81,10 @@ namespace Graphics.Objects
 				string style  = "";
 
 				double fontSize = Format.Size;
-				// int.Parse of the double's string form throws when Format.Size has a fractional
-				// part or when the current culture writes the number differently. For example, 12
-				// parses but 12.5 does not.
-				int textHeight = int.Parse(fontSize.ToString());
-				// Sizes of zero or below keep the parsed value. Only positive sizes are measured
+				// The size is truncated to a whole number. For example, 12 gives 12 and 12.5
+				// gives 12.
+				int textHeight = (int)fontSize;
+				// Sizes of zero or below keep that value. Only positive sizes are measured
 				// through a pixel-unit font, whose Height includes line spacing.
 				if (fontSize > 0)
 				{
@@ -117,7 +116,7 @@ namespace Graphics.Objects
 						// Image.FromFile opens the file at the full path, which the check above
 						// has already confirmed exists. The image is read only for its pixel
 						// ratio.
-						System.Drawing.Image img = System.Drawing.Image.FromFile(path);
+						using System.Drawing.Image img = System.Drawing.Image.FromFile(path);
 						if (Size._Width > Size._Height)
 						{
 							// In a wide button the image width is half the button height. For
@@ -135,9 +134,9 @@ namespace Graphics.Objects
 							// 16 give 65px.
 							string imgSize = System.Math.Round(Size._Width - textHeight).ToString();
 							if (img.Width <= img.Height)
-								style += $"\n\t\t<tr style=\"text-align: center; vertical-align: middle;\">\n\t\t\t<td accessKey=\"innerChild\" style=\"display: inline-block;\"><img src='{imgsrc}' align='left' style=\" width: auto; height:{int.Parse(imgSize) - int.Parse(fontFormat.Size.ToString())}px;object-fit: contain;\" decoding='async'/></td>\n\t\t</tr>";
+								style += $"\n\t\t<tr style=\"text-align: center; vertical-align: middle;\">\n\t\t\t<td accessKey=\"innerChild\" style=\"display: inline-block;\"><img src='{imgsrc}' align='left' style=\" width: auto; height:{int.Parse(imgSize) - (int)fontFormat.Size}px;object-fit: contain;\" decoding='async'/></td>\n\t\t</tr>";
 							else
-								style += $"\n\t\t<tr style=\"text-align: center; vertical-align: middle;\">\n\t\t\t<td accessKey=\"innerChild\" style=\"display: inline-block;\"><img src='{imgsrc}' align='left' style=\" width:{(int)(Size._Width * ((double)img.Height / img.Width))}px; height:{int.Parse(imgSize) - int.Parse(fontFormat.Size.ToString())}px;object-fit: contain;\" decoding='async'/></td>\n\t\t</tr>";
+								style += $"\n\t\t<tr style=\"text-align: center; vertical-align: middle;\">\n\t\t\t<td accessKey=\"innerChild\" style=\"display: inline-block;\"><img src='{imgsrc}' align='left' style=\" width:{(int)(Size._Width * ((double)img.Height / img.Width))}px; height:{int.Parse(imgSize) - (int)fontFormat.Size}px;object-fit: contain;\" decoding='async'/></td>\n\t\t</tr>";
 						}
 					}
 
@@ -178,7 +177,7 @@ namespace Graphics.Objects
 						else
 						{
 							string imgSize = System.Math.Round(Size._Width - textHeight).ToString();
-							style += $"\n\t\t<tr style=\"text-align: center; vertical-align: middle;\">\n\t\t\t<td accessKey=\"innerChild\" style=\"display: inline-block;\"><img src='{imgsrc}' align='left' style=\" width:{Size._Width.ToString()}px; height:{int.Parse(imgSize) - int.Parse(fontFormat.Size.ToString())}px;object-fit: contain;\" decoding='async'/></td>\n\t\t</tr>";
+							style += $"\n\t\t<tr style=\"text-align: center; vertical-align: middle;\">\n\t\t\t<td accessKey=\"innerChild\" style=\"display: inline-block;\"><img src='{imgsrc}' align='left' style=\" width:{Size._Width.ToString()}px; height:{int.Parse(imgSize) - (int)fontFormat.Size}px;object-fit: contain;\" decoding='async'/></td>\n\t\t</tr>";
 						}
 					}
 
@@ -212,14 +211,13 @@ namespace Graphics.Objects
 				// label toggles the box.
 				if (ButtonToggleButton.ToggleButton.Value == false)
 				{
-					// The tooltip is placed inside single quotes without escaping, so a quote in
-					// the tooltip ends the attribute early.
-					response.AppendLine(string.Format("<button {0} id=\"{1}\"  title='" + GetTooltipValue() + "'  type=\"button\" {2} data-vertical-align=\"{4}\">{3}</button>", strClassCss, Name.Text, GetStyle, style, TextVerticalAlign.SelectedValue));
+					// The tooltip is HTML-encoded and placed inside single quotes.
+					response.AppendLine(string.Format("<button {0} id=\"{1}\"  title='{5}'  type=\"button\" {6} {2} data-vertical-align=\"{4}\">{3}</button>", strClassCss, Name.Text, GetStyle, style, TextVerticalAlign.SelectedValue, System.Net.WebUtility.HtmlEncode(GetTooltipValue()), enabled));
 					return response.ToString(); 
 				}
 				else
 				{
-					response.AppendLine(string.Format("\n\t<input{0} id=\"{1}\"  title='" + GetTooltipValue() + "' type=\"checkbox\" data-vertical-align=\"{4}\" /><label for=\"{1}\" id=\"lbl{1}\" {2}>{3}</label>", strClassCss, Name.Text, GetStyle, style, TextVerticalAlign.SelectedValue));
+					response.AppendLine(string.Format("\n\t<input{0} id=\"{1}\"  title='{5}' type=\"checkbox\" {6} data-vertical-align=\"{4}\" /><label for=\"{1}\" id=\"lbl{1}\" {2}>{3}</label>", strClassCss, Name.Text, GetStyle, style, TextVerticalAlign.SelectedValue, System.Net.WebUtility.HtmlEncode(GetTooltipValue()), enabled));
 					return response.ToString();
 				}
 			}
