@@ -87,11 +87,11 @@ namespace Graphics.Objects
                     // Toggle buttons are styled through their label element "lbl<name>", not the
                     // input itself.
                     string mouseOverFunction = "\n\t\t\tvar " + Name.Text + "InMouseOver = false;";
-                    mouseOverFunction += "\n\t\t\tfunction " + Name.Text + "MouseOver() {\n";
+                    mouseOverFunction += "\n\t\t\tfunction " + Name.Text + "MouseOver(e) {\n";
                     if (hasMouseOverColor)
                     {
-                        // The emitted MouseOver takes no parameter, so "e" here resolves to
-                        // whatever "e" is in scope on the page.
+                        // The emitted MouseOver takes the event as "e", so only a call with an
+                        // event sets InMouseOver.
                         mouseOverFunction += "\t\t\t\tif(e != undefined) \n\t\t\t\t\t" + Name.Text + "InMouseOver = true; " + saveBackgroundLayout + "\n";
                         mouseOverFunction += indent + "document.getElementById(\"lbl" + Name.Text + "\").style.background = " + mouseOverColor + ";\n" + restoreBackgroundLayout;
                     }
@@ -157,11 +157,11 @@ namespace Graphics.Objects
                             else if (decimalSeparator == ",")
                                 notPressedValue = notPressedValue.Replace(decimalSeparator, ".");
 
-                            // A write happens only for the primary mouse button, or for a
-                            // synthetic call without an event. A right-click therefore never
+                            // A write happens only for the primary mouse button of a real
+                            // event. A right-click or a call without an event therefore never
                             // presses the momentary tag.
                             if (!string.IsNullOrEmpty(pressedValue))
-                                mouseDownWrite = "\n\t\t\t\tif(e == undefined || e.button == 0) WriteScriptTag(" + momentaryTag + " + ';0'," + pressedValue + ");";
+                                mouseDownWrite = "\n\t\t\t\tif(e != undefined && e.button == 0) WriteScriptTag(" + momentaryTag + " + ';0'," + pressedValue + ");";
 
                             if (!string.IsNullOrEmpty(notPressedValue))
                             {
@@ -171,10 +171,14 @@ namespace Graphics.Objects
                                 // the tag rather than the mouse.
                                 momentaryCheck = "\n\t\t\t\tif(" + Name.Text + "InMouseDown &&  (e == undefined || e.button == 0)) { \n";
                                 momentaryCheck += "\t\t\t\t\tWriteScriptTag(" + momentaryTag + " + ';0'," + notPressedValue + ");" + Name.Text + "InMouseDown = false;\n\t\t\t\t}\n";
-                                // This line uses pressedValue even if that is empty. In that case
-                                // the emitted JS has "var tagPressed = ;".
-                                momentaryCheck += "\t\t\t\tvar tagPressed = " + pressedValue + ";\n";
-                                momentaryCheck += "\t\t\t\tvar isMomentaryPressed = ScriptTagValues[GetKey(" + momentaryTag + ")].toString() == tagPressed.toString();\n\t\t\t\t";
+                                // With an empty pressedValue the button never counts as pressed.
+                                if (!string.IsNullOrEmpty(pressedValue))
+                                {
+                                    momentaryCheck += "\t\t\t\tvar tagPressed = " + pressedValue + ";\n";
+                                    momentaryCheck += "\t\t\t\tvar isMomentaryPressed = ScriptTagValues[GetKey(" + momentaryTag + ")].toString() == tagPressed.toString();\n\t\t\t\t";
+                                }
+                                else
+                                    momentaryCheck += "\t\t\t\tvar isMomentaryPressed = false;\n\t\t\t\t";
                             }
 
                             // Expr_ wrapper: this is the zero-argument entry that the expression
@@ -321,7 +325,7 @@ namespace Graphics.Objects
                         var tagKey = pt.Tag.Replace(" ", "").Replace("@", "").ToUpper();
                         // The local cache is updated first and then pushed to the server. Other
                         // expressions reading the cache therefore see the new value right away.
-                        mouseDownCode += "\n\t\t\t\t\t\t\t\t\t\t\tScriptTagValues[GetKey(\"" + tagKey + ";0\")] = " + value + "; UpdateTagsInServer(GetKey(\"" + tagKey + ";0\"));";
+                        mouseDownCode += "\n\t\t\t\t\t\t\t\t\t\t\tif(e != undefined) { ScriptTagValues[GetKey(\"" + tagKey + ";0\")] = " + value + "; UpdateTagsInServer(GetKey(\"" + tagKey + ";0\")); }";
                     }
 
                     // The momentary pressed-value write comes after the set-tag writes.
@@ -467,13 +471,13 @@ namespace Graphics.Objects
                     else
                     {
                         // A runtime tag is written by its name without the folder part. Only the
-                        // segment after the first '/' is kept, so "Folder/Tag" becomes "Tag".
+                        // segment after the last '/' is kept, so "Folder/Tag" becomes "Tag".
                         ITag runtimeTag = TagManager.GetRuntimeTagFromTagName(toggleTag) as ITag;
                         if (runtimeTag != null)
                         {
                             toggleTag = runtimeTag.Name.ValueString;
                             if (toggleTag.Contains('/'))
-                                toggleTag = toggleTag.Split('/')[1];
+                                toggleTag = toggleTag.Substring(toggleTag.LastIndexOf('/') + 1);
                         }
 
                         exprScript += "\t\t\t$(document).ready(function()\n\t\t\t{\n";

@@ -41,9 +41,9 @@ namespace Graphics.Objects
                         tagName = itag.Name.ValueString;
                         if (tagName.Contains('/'))
                         {
-                            // A tag name like "a/b" is reduced to "b", the part after the first
-                            // slash. Anything after a second slash is dropped.
-                            tagName = tagName.Split('/')[1];
+                            // A tag name like "a/b/c" is reduced to "c", the part after the last
+                            // slash.
+                            tagName = tagName.Substring(tagName.LastIndexOf('/') + 1);
                         }
                     }
                     // Appends the toggle branch after the shortcut header emitted by the base

@@ -45,10 +45,9 @@ namespace Graphics.Objects
                 if (tag != null && !TagManager.IsDummyTag(tag))
                 {
                     tagName = tag.Name.ValueString;
-                    // Only the part after the first '/' is kept, so a name like a/b becomes b;
-                    // anything after a second '/' is dropped.
+                    // Only the part after the last '/' is kept, so a name like a/b/c becomes c.
                     if (tagName.Contains('/'))
-                        tagName = tagName.Split('/')[1];
+                        tagName = tagName.Substring(tagName.LastIndexOf('/') + 1);
                 }
 
                 // These flags are shared per object between the click handler and the signature
