@@ -127,7 +127,7 @@ namespace Graphics.Objects
                 if (MouseOverBrush.SelectedBrush.ToString().Contains("#00") == false && MouseOverBrush.SelectedBrush.ToString().EndsWith(", 0)") == false)
                 {
                     if (changedToFalse)
-                        button.Background = PressedBrush.SelectedBrush;
+                        button.Background = PressedBrush != null ? PressedBrush.SelectedBrush : Background.SelectedBrush;
                     else
                         button.Background = e != null ? MouseOverBrush.SelectedBrush : Background.SelectedBrush;
                     MouseOverBrush.CreateGifBackground(button);
