@@ -32,7 +32,7 @@ namespace Graphics.Objects {
             bool val;
 
             // An initial value that is not "true" or "false" starts the button unchecked.
-            if (!bool.TryParse(tag.InitialValue, out val))
+            if (!bool.TryParse(ButtonToggleButton.Tag.InitialValue, out val))
               val = false;
 
             control.IsChecked = val;
