@@ -118,10 +118,9 @@ namespace Graphics.Objects
             }
         }
         /// <summary>
-        /// Runs on both KeyDown and KeyUp. The permission and IsEnabled checks guard only the base
-        /// call, checkbox toggle, tag writes and appearance refresh; the toggle-tag, open-screen
-        /// and self-close steps below run even when the user lacks permission or the button is
-        /// disabled, and on every key action.
+        /// Runs on both KeyDown and KeyUp. The permission and IsEnabled checks guard every step,
+        /// including the toggle-tag, open-screen and self-close steps below; the self-close step
+        /// runs on every key action.
         /// </summary>
         public override void ExecuteHotKey(GHotKeys hotKey, HotKeyExecuteAction action)
         {
@@ -164,7 +163,7 @@ namespace Graphics.Objects
                         RefreshAppearance(false);
                 }
             }
-            var myself = this;
+            var myself = PermissionHandler.CanEditDoAction(this) && IsEnabled.ExpressionBool ? this : null;
             if (myself != null)
             {
                 // Everything below is skipped when the configured action is a script; the
@@ -200,9 +199,8 @@ namespace Graphics.Objects
                             }
                         }
                     }
-                    // Unlike the toggle, the open-screen action is not limited to KeyDown, so it
-                    // can fire on KeyUp as well.
-                    if (myself.ButtonAction.ActionTarget.IsEnabledChecked)
+                    // Like the toggle, the open-screen action runs on KeyDown only.
+                    if (myself.ButtonAction.ActionTarget.IsEnabledChecked && action == HotKeyExecuteAction.KeyDown)
                     {
                         if (myself.ButtonAction.ActionTarget.SelectedValue != null)
                         {
@@ -251,9 +249,9 @@ namespace Graphics.Objects
                     target.KeepOwnerNull = ButtonAction.SelfClose.Value;
                     if (ButtonAction.ScreenTagsPicker != null)
                     {
-                        // With exactly one screen-tag entry, no parameters are passed; only counts
-                        // other than one, including zero, build the dictionary.
-                        if (ButtonAction.ScreenTagsPicker.ScreenTagsDictionary.Count == 1)
+                        // With no screen-tag entries, no parameters are passed; any other count
+                        // builds the dictionary.
+                        if (ButtonAction.ScreenTagsPicker.ScreenTagsDictionary.Count == 0)
                             ParentDocument.Window.OpenGraphic(ButtonAction.ActionTarget.SelectedValue);
                         else
                         {
