@@ -653,7 +653,7 @@ namespace Graphics.Objects
             if (_buttonType.SelectedIndex > 1)
             {
                 _selfClose.Value = _buttonType.SelectedIndex == 2 || _buttonType.SelectedIndex == 3;
-                _toogleTag.IsEnabledChecked = string.IsNullOrEmpty(_toogleTag.Expr);
+                _toogleTag.IsEnabledChecked = !string.IsNullOrEmpty(_toogleTag.Expr);
                 _actionsTarget.IsEnabledChecked = _buttonType.SelectedIndex == 3;
                 // This must run after the three flags above, because they read the old index.
                 _buttonType.SelectedIndex = 1;
