@@ -142,16 +142,21 @@ namespace Graphics.Objects
         /// <param name="e">The event parameters.</param>
         protected void ProcessPropertyChanged(object obj, PropertyChangedEventArgs e)
         {
-            // Events from the children are checked by sender before by property name. So any
-            // change raised by mSrcFile or mContentStyle is passed on under this object's property
-            // name, even when the name is "IsCommonPropertyEqual", "SrcEnabled" or "Error". The
-            // later branches only run for other senders.
-            if (obj == mSrcFile)
+            // "Error" is forwarded as "Error" from any sender. Other changes raised by mSrcFile or
+            // mContentStyle are passed on under this object's property name, and a content style
+            // change also updates whether the source file is enabled. The later branches only run
+            // for other senders.
+            if (e.PropertyName == "Error")
+            {
+                this.SetChanged("Error");
+            }
+            else if (obj == mSrcFile)
             {
                 SetChanged("SrcFile");
             }
             else if (obj == mContentStyle)
             {
+                mSrcFile.SrcEnabled = mContentStyle.SelectedIndex != 0;
                 SetChanged("ContentStyle");
             }
             else if (e.PropertyName == "IsCommonPropertyEqual")
@@ -165,10 +170,6 @@ namespace Graphics.Objects
                 // The source file can only be picked when the style shows an image. Index 0 is the
                 // text-only entry in the options list.
                 mSrcFile.SrcEnabled = mContentStyle.SelectedIndex != 0;
-            }
-            else if (e.PropertyName == "Error")
-            {
-                this.SetChanged("Error");
             }
         }
 
