@@ -137,20 +137,20 @@ namespace Graphics.Objects
             }
 
             // ValueParam names the state the box will move to, not the current one: null goes to
-            // "false", false to "true", and true to the indeterminate text. This follows the
-            // three-state cycle, so for a two-state box a checked value is still reported as
-            // "indeteminate". The misspelt string is passed on as it stands.
+            // "false", false to "true", and true to the indeterminate text for a three-state box
+            // or to "false" for a two-state box. The misspelt string is passed on as it stands.
             this.Esign.ValueParam = checkBox.IsChecked switch
             {
                 null => "false",
                 false => "true",
-                true => "indeteminate",
+                true => IsThreeState.Value ? "indeteminate" : "false",
             };
 
-            // If the signature window returns false, the handler returns without marking the event
-            // handled, so WPF's own click handling still runs.
+            // If the signature window returns false, the event is marked handled so WPF's own
+            // click handling does not toggle the box.
             if (!EsignHelper.ShowEsignWindow(this, ""))
             {
+                e.Handled = true;
                 return;
             }
 
@@ -177,6 +177,8 @@ namespace Graphics.Objects
                 // box stays indeterminate.
                 checkBox.IsChecked = !tempvalue;
             }
+
+            e.Handled = true;
         }
         #region Properties
 
