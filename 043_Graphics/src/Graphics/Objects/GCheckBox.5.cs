@@ -212,7 +212,7 @@ namespace Graphics.Objects
 
                 // The static angle from DoubleAngle is always added to the dynamic part, for
                 // example "f(x) + 30" or "0 + 30".
-                str += "\n				Grp" + Name.Text + ".set_Angle(" + angle  + " + " +this.GAngle.DoubleAngle + ");";
+                str += "\n				Grp" + Name.Text + ".set_Angle(" + angle  + " + " + Convert.ToString(this.GAngle.DoubleAngle, System.Globalization.CultureInfo.InvariantCulture) + ");";
 
                 //Set Rotation center
 

@@ -128,7 +128,7 @@ namespace Graphics.Objects
                 // The rotation is applied to the "Grp" wrapper div, not the element itself, as the
                 // tag value plus the configured fixed angle; the element's own angle is reset to
                 // zero just before so the turn is never applied twice.
-                html += "\n\t\t\t\tGrp" + Name.Text + ".set_Angle(" + getTag + " + " + GAngle.DoubleAngle.ToString() + ");";
+                html += "\n\t\t\t\tGrp" + Name.Text + ".set_Angle(" + getTag + " + " + GAngle.DoubleAngle.ToString(System.Globalization.CultureInfo.InvariantCulture) + ");";
 
                 return html;
             }
