@@ -78,6 +78,10 @@ namespace Graphics.Objects
                 // Both force flags are cleared before the write so a later signed click does not
                 // replay an old mouseup.
                 retVal += $"\t\t{Name.Text}_ForceMouseUp = {Name.Text}_ForceMouseRightUp = false;\n";
+                // The signed click was cancelled, so the two-state box is toggled here before the
+                // write reads its checked state.
+                if (!IsThreeState.Value && Esign.HasEsign)
+                    retVal += $"\t\t$('#{currentObjectName}').prop('checked', !$('#{currentObjectName}').is(':checked'));\n";
                 // The write is called with no argument, so it follows the click cycle rather than
                 // a given state.
                 retVal += $"\t\t{currentObjectName}.writeCheckedTag();\n";
