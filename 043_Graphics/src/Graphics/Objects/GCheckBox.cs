@@ -176,7 +176,7 @@ namespace Graphics.Objects
                         backgroundBrush.CreateGifBackground((Grid)Component);
                     }
 
-                    if (!selectionBorderBrush.DynamicChanged)
+                    if ((selectionBorderBrush != null) && (!selectionBorderBrush.DynamicChanged))
                         ((CheckBox)((Grid)Component).Children[0]).Background = selectionBorderBrush.SelectedBrush;
 
                     // These handlers are attached on every subscribed load, so repeated loads of
