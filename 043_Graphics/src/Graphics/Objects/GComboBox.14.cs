@@ -207,6 +207,7 @@ namespace Graphics.Objects
             }
             catch (FormatException)
             {
+                ignoreSelectionChange = true;
             }
 
             // The change is reported whether or not the index could be applied.
