@@ -61,8 +61,9 @@ namespace Graphics.Objects {
             if (comboBox == null) {
                 return;
             }
-            // The selection is captured before the switch and written back after it, so a list
-            // rebuild or content change does not leave the user's choice moved or cleared.
+            // The selection is captured before the switch and written back after it for every id
+            // except 0, so a list rebuild or content change does not leave the user's choice
+            // moved or cleared, while event 0 keeps the configured selection it applies.
             int previousIndex = this.comboBox.SelectedIndex;
             int state = ev.Id;
             switch (state) {
@@ -116,7 +117,9 @@ namespace Graphics.Objects {
                     break;
             }
 
-            this.comboBox.SelectedIndex = previousIndex;
+            if (state != 0) {
+                this.comboBox.SelectedIndex = previousIndex;
+            }
         }
 
         /// <summary>
