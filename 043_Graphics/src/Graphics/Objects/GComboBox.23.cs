@@ -38,8 +38,8 @@ namespace Graphics.Objects
                 }
 
                 var lText = new GText();
-                // The new entry's container is this source object, not the copy.
-                lText.LoadContainer(this);
+                // The new entry's container is the copy, not this source object.
+                lText.LoadContainer(comboBox);
                 // The entry text is the trimmed last valid value, so " On " becomes "On"; it stays
                 // null when no valid value was ever recorded.
                 lText.Text.Expression = item.LastValidItem?.Trim();
