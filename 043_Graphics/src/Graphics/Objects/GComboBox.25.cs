@@ -35,10 +35,9 @@ namespace Graphics.Objects
 
         public override int GetHashCode ()
 		{
-            // Hash is the tag name's hash plus the index, so it is consistent with Equals only
-            // when the names match by ordinal hash; names equal ignoring case can hash
-            // differently.
-            return TagName.GetHashCode () + Index;
+            // Hash is the tag name's case-insensitive hash plus the index, matching the
+            // comparison used by Equals.
+            return StringComparer.CurrentCultureIgnoreCase.GetHashCode (TagName) + Index;
         }
 
         public bool Equals (GComboBoxRuntimeItem other)
@@ -83,7 +82,7 @@ namespace Graphics.Objects
         {
             // Any null among TagName, MemberName or Property throws here, and after Dispose all
             // three are null.
-            return TagName.GetHashCode () + MemberName.GetHashCode () + Property.GetHashCode () + Index + TagIndex;
+            return StringComparer.CurrentCultureIgnoreCase.GetHashCode (TagName) + StringComparer.CurrentCultureIgnoreCase.GetHashCode (MemberName) + StringComparer.CurrentCultureIgnoreCase.GetHashCode (Property) + Index + TagIndex;
         }
 
         /// <summary>

@@ -24,9 +24,9 @@ namespace Graphics.Objects
 
             public override int GetHashCode()
             {
-                // Sums the hashes of the three names plus both indexes. Throws
-                // NullReferenceException when any name is null, which includes after Dispose.
-                return TagName.GetHashCode() + MemberName.GetHashCode() + Property.GetHashCode() + Index + TagIndex;
+                // Sums the case-insensitive hashes of the three names plus both indexes, matching
+                // Equals. Throws when any name is null, which includes after Dispose.
+                return StringComparer.CurrentCultureIgnoreCase.GetHashCode((string)TagName) + StringComparer.CurrentCultureIgnoreCase.GetHashCode((string)MemberName) + StringComparer.CurrentCultureIgnoreCase.GetHashCode((string)Property) + Index + TagIndex;
             }
 
             public bool Equals(GListBoxTagItem other)
@@ -69,7 +69,7 @@ namespace Graphics.Objects
 
             public override int GetHashCode()
             {
-                return TagName.GetHashCode() + Index;
+                return StringComparer.CurrentCultureIgnoreCase.GetHashCode((string)TagName) + Index;
             }
         }
 
