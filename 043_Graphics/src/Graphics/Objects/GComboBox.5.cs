@@ -30,11 +30,6 @@ namespace Graphics.Objects
 
                 string ret = base.HTMLExpressions;
 
-                // These check only for an empty string, unlike the trimmed checks below, so they
-                // decide whether the companion write function is called, not whether a tag is
-                // bound.
-                bool hasSelectedText = selectedText.Expression != "";
-                bool hasSelectedIndex = selectedIndex.Expression != "";
                 string tb = string.Empty;
 
                 state.Value = selectedText.Expression != null ? selectedText.Expression.Trim() : string.Empty;
@@ -89,7 +84,7 @@ namespace Graphics.Objects
 
                     // Sync the text tag too, so a tag-driven index change also writes the matching
                     // text.
-                    if (hasSelectedText)
+                    if (isTagText)
                         ret += "\n\t\t\t\t\t" + changeTextFunc + "();\n";
 
                     ret += "\t\t\t\t\t" + id + "_SelectionChanged();\n\t\t\t\t}\n\t\t\t}\n\t\t\tAddExpressionToList('" + indexFunc + "$" + indexTag.TrimEnd('$') + "'); \n\n\t\t\tfunction " + changeIndexFunc + "() {\n\t\t\t\tlet combo = document.getElementById('" + id + "');\n\t\t\t\tif (combo != undefined)\n\t\t\t\t\tDirectWriteTag('" + writeTag + "', " + writeIndex + " , combo.selectedIndex);\n\t\t\t}\n";
@@ -124,11 +119,10 @@ namespace Graphics.Objects
                     if (InputEnabled.ExpressionBool)
                         ret += "\t\t\tlet comboEdit = document.getElementById('" + id + "Edit');";
 
-                    // For a '#' screen tag the value is looked up through the screen tag, but no
-                    // matching entry is searched for, so the list selection is not updated from
-                    // it.
+                    // For a '#' screen tag the value is looked up through the screen tag, and the
+                    // matching entry is then selected as for other tags.
                     if (tag_name.StartsWith("#"))
-                        ret += "\t\t\t\tlet text = GetTagFromScreenTag('" + FormatScreenTag(tag_name.Substring(1)) + "');\n\t\t\t\ttext = ScriptTagValues[GetKey(text)];\n";
+                        ret += "\t\t\t\tlet text = GetTagFromScreenTag('" + FormatScreenTag(tag_name.Substring(1)) + "');\n\t\t\t\ttext = ScriptTagValues[GetKey(text)];\n\t\t\t\tlet found = false;\n\t\t\t\tfor (let i = 0; i < combo.length; i++) {\n\t\t\t\t\tif (text == combo[i].text) {\n\t\t\t\t\t\tfound = true;\n\t\t\t\t\t\tcombo[i].selected=true;\n\t\t\t\t\t\tbreak;\n\t\t\t\t}\n\t\t\t\t}\n\t\t\t\tif (!found) combo.selectedIndex = -1;\n";
                     else
                         ret += "\t\t\t\tlet text = ScriptTagValues[GetKey('" + textTag.TrimEnd('$') + "')].toString();\n\t\t\t\tlet found = false;\n\t\t\t\tfor (let i = 0; i < combo.length; i++) {\n\t\t\t\t\tif (text == combo[i].text) {\n\t\t\t\t\t\tfound = true;\n\t\t\t\t\t\tcombo[i].selected=true;\n\t\t\t\t\t\tbreak;\n\t\t\t\t}\n\t\t\t\t}\n\t\t\t\tif (!found) combo.selectedIndex = -1;";
 
@@ -136,7 +130,7 @@ namespace Graphics.Objects
                         ret += "\n\n\t\t\t\tcomboEdit.value = text;\n";
 
                     // Keeps a bound index tag in step after the text tag has moved the selection.
-                    if (hasSelectedIndex)
+                    if (isTagIndex && TagManager.GetITag(selectedIndex.Expression) != null)
                         ret += "\n\t\t\t\t" + changeIndexFunc + "()";
 
                     ret += "\n\t\t\t\t" + id + "_SelectionChanged();\n\n\t\t\t}\n\t\t\tAddExpressionToList('" + gp + "$" + textTag.TrimEnd('$') + "');\n\t\t\tfunction " + changeTextFunc + "()\n\t\t\t{\n\t\t\t\tlet combo = document.getElementById('" + id + "');\n\t\t\t\tlet text = '';\n";

@@ -159,7 +159,7 @@ namespace Graphics.Objects
 					"\n\t\t\t\tif(!found)" +
 					"\n\t\t\t\t\tcombo.selectedIndex = -1;";
 
-					if (selectedIndexIsTag)
+					if (selectedIndexIsTag && TagManager.GetITag(m_exprSelectedIndex.Expression) != null)
 						html += "\n\t\t\t\t" + changeSelectedIndexFunc + "()";
 					html += "\n\t\t" + name + "_SelectionChanged(true);\n";
 					html +=
