@@ -257,9 +257,9 @@ namespace Graphics.Objects
                 return;
             }
 
-            // DisplayIndex is the column's on-screen position, so the CSV column written follows
-            // the current display order.
-            var columnIndex = e.Column.DisplayIndex;
+            // The column's index in the grid's column collection is unaffected by on-screen
+            // reordering, so the CSV column written follows the original column order.
+            var columnIndex = dataGrid.Columns.IndexOf(e.Column);
             // The row index is the position in the grid's item list, which is what is written to
             // the CSV as the row number.
             var rowIndex = dataGrid.Items.IndexOf(e.Row.Item);
