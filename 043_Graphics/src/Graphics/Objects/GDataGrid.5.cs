@@ -110,9 +110,10 @@ namespace Graphics.Objects
                             // example, columns Value and TimeStamp give "value, \"timestamp\"".
                             columnNames = columnNames + gridColumn.Name.ToString().ToLower().Replace(("timestamp"),("\"timestamp\"")) + (", ");
                         }
-                        // Strips the trailing ", " that the loop appends. This assumes at least
-                        // one column; with none, Remove gets -2 and throws.
-                        columnNames = columnNames.Remove(columnNames.Length - 2);
+                        // Strips the trailing ", " that the loop appends. With no columns the
+                        // string stays empty.
+                        if (columnNames.Length >= 2)
+                            columnNames = columnNames.Remove(columnNames.Length - 2);
                     }
                     Dictionary<string, DatabaseManager> managers;
                     managers = new Dictionary<string, DatabaseManager>();

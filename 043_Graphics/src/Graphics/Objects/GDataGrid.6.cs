@@ -77,9 +77,9 @@ namespace Graphics.Objects
                             sqlColumns += column.Name.ToString().ToLower().Replace("timestamp", "\"timestamp\"") + ", ";
                         }
 
-                        // Drops the trailing ", ". With no columns the string is empty and
-                        // Remove(-2) throws ArgumentOutOfRangeException.
-                        sqlColumns = sqlColumns.Remove(sqlColumns.Length - 2);
+                        // Drops the trailing ", ". With no columns the string stays empty.
+                        if (sqlColumns.Length >= 2)
+                            sqlColumns = sqlColumns.Remove(sqlColumns.Length - 2);
                     }
 
                     Dictionary<string, DatabaseManager> dict = new Dictionary<string, DatabaseManager>();
