@@ -70,7 +70,7 @@ namespace Graphics.Objects
 
         /// <summary>
         /// Emits a script array literal of column objects; header, tag and date column are placed
-        /// inside single quotes unescaped.
+        /// inside single quotes, with header and tag escaped.
         /// </summary>
         public string GetColumnsInfo()
         {
@@ -87,7 +87,7 @@ namespace Graphics.Objects
                     // set and emits the quoted string 'null'.
                     item.DateColumn = "null";
                 }
-                columns += $"{{ header: '{item.Header}', tag: '{item.Tag}', width: {item.Width}, isDatetime: {item.IsDateTime.ToString().ToLower()}, TypeColumn: {item.TypeColumn}, DateColumn: '{item.DateColumn}'}}";
+                columns += $"{{ header: '{System.Web.HttpUtility.JavaScriptStringEncode(item.Header)}', tag: '{System.Web.HttpUtility.JavaScriptStringEncode(item.Tag)}', width: {item.Width}, isDatetime: {item.IsDateTime.ToString().ToLower()}, TypeColumn: {item.TypeColumn}, DateColumn: '{item.DateColumn}'}}";
 
             }
             return columns + "]";
@@ -169,7 +169,7 @@ namespace Graphics.Objects
                 {
                     // Each header is wrapped in its own one-element array, so headers A and B give
                     // [['A'], ['B']].
-                    headerNames.Add($"['{item.Header}']");
+                    headerNames.Add($"['{System.Web.HttpUtility.JavaScriptStringEncode(item.Header)}']");
                     headerWidths.Add($"{item.Width}");
                     valuesAlign.Add($"'{GetCellAlignment(item.CellAlign)}'");
                     headerAlign.Add($"'{GetCellAlignment(item.HeaderAlign)}'");
