@@ -85,29 +85,34 @@ namespace Graphics.Objects
                     if (_object_subscription.MouseDown == null && _object_subscription.MouseWhile == null
                         && (MouseDown != null || MouseWhile != null))
                     {
-                        // Each matching child replaces the stored handler field, so only the last
-                        // one created is kept for later removal.
+                        // The handler added for an earlier matching child is removed first, so
+                        // the group's handler is attached once however many children match.
+                        if (_downHandler != null) _component.RemoveHandler(UIElement.PreviewMouseLeftButtonDownEvent, _downHandler);
                         _downHandler = new MouseButtonEventHandler(MouseDownHandler);
                         _component.AddHandler(UIElement.PreviewMouseLeftButtonDownEvent, _downHandler, true);
                     }
                     if (_object_subscription.MouseUp == null && _object_subscription.MouseWhile == null
                         && (MouseUp != null || MouseWhile != null))
                     {
+                        if (_upHandler != null) _component.RemoveHandler(UIElement.PreviewMouseLeftButtonUpEvent, _upHandler);
                         _upHandler = new MouseButtonEventHandler(MouseUpHandler);
                         _component.AddHandler(UIElement.PreviewMouseLeftButtonUpEvent, _upHandler, true);
                     }
                     if (_object_subscription.MouseRightDown == null && MouseRightDown != null)
                     {
+                        if (_rightDownHandler != null) _component.RemoveHandler(UIElement.PreviewMouseRightButtonDownEvent, _rightDownHandler);
                         _rightDownHandler = new MouseButtonEventHandler(MouseRightDownHandler);
                         _component.AddHandler(UIElement.PreviewMouseRightButtonDownEvent, _rightDownHandler, true);
                     }
                     if (_object_subscription.MouseRightUp == null && MouseRightUp != null)
                     {
+                        if (_rightUpHandler != null) _component.RemoveHandler(UIElement.PreviewMouseRightButtonUpEvent, _rightUpHandler);
                         _rightUpHandler = new MouseButtonEventHandler(MouseRightUpHandler);
                         _component.AddHandler(UIElement.PreviewMouseRightButtonUpEvent, _rightUpHandler, true);
                     }
                     if (_object_subscription.MouseDoubleClick == null && MouseDoubleClick != null)
                     {
+                        if (_doubleClickHandler != null) _component.RemoveHandler(Control.PreviewMouseDoubleClickEvent, _doubleClickHandler);
                         _doubleClickHandler = new MouseButtonEventHandler(MouseDoubleClickHandler);
                         _component.AddHandler(Control.PreviewMouseDoubleClickEvent, _doubleClickHandler, true);
                     }
