@@ -67,10 +67,14 @@ namespace Graphics.Objects
                 foreach (IGraphicObject obj in Children)
                 {
                     // A disabled group replaces each action child's IsEnabled with a new FALSE
-                    // value. The change stays on the child after this getter returns, so reading
-                    // the body code alters the children.
+                    // value while the child's body code is generated. The original value is put
+                    // back afterwards, so reading the body code does not alter the children.
+                    AbstractGObjectWithAction disabledChild = null;
+                    Properties.GBool savedIsEnabled = null;
                     if (!IsEnabled.ExpressionBool && obj is AbstractGObjectWithAction)
                     {
+                        disabledChild = obj as AbstractGObjectWithAction;
+                        savedIsEnabled = disabledChild.IsEnabled;
                         Properties.GBool isEnabled = new Properties.GBool();
                         isEnabled.Text = "FALSE";
                         isEnabled.Expression = "false";
@@ -78,9 +82,17 @@ namespace Graphics.Objects
                     }
                     // A user object without a component is left out of the body only. Its head
                     // script, logic and expressions are still emitted by the other properties.
-                    if (obj is GUserObject && obj.Component == null)
-                        continue;
-                    htmlExpr = htmlExpr + "\t\t\t" + obj.HTMLBodyCode;
+                    try
+                    {
+                        if (obj is GUserObject && obj.Component == null)
+                            continue;
+                        htmlExpr = htmlExpr + "\t\t\t" + obj.HTMLBodyCode;
+                    }
+                    finally
+                    {
+                        if (disabledChild != null)
+                            disabledChild.IsEnabled = savedIsEnabled;
+                    }
                 }
 
                 htmlExpr = htmlExpr + "\t\t</div>\n";
