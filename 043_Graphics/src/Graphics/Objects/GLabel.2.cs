@@ -94,7 +94,7 @@ namespace Graphics.Objects
 
             url.SubscribeQualities(eng, activate);
 
-            // The font is optional here, but UpdateText calls format.Load without a null check.
+            // The font is optional here and in UpdateText.
             if (format != null)
             {
                 format.Subscribe(eng, activate);
@@ -210,7 +210,10 @@ namespace Graphics.Objects
                 : StringTable.DisplayName_GLabel;
 
             textBox.Foreground = Foreground.SelectedBrush;
-            format.Load(textBox);
+            if (format != null)
+            {
+                format.Load(textBox);
+            }
         }
 
 
