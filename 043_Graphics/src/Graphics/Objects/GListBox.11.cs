@@ -89,7 +89,7 @@ namespace Graphics.Objects
 
                 // Compares against the text captured as the open value; if the selected item's
                 // text differs, the raw string is assigned as SelectedItem.
-                if (listBox.SelectedItem == null || listBox.SelectedItem.ToString() != openValue)
+                if (listBox.SelectedItem == null || (listBox.SelectedItem is ListBoxItem ? Convert.ToString(((ListBoxItem)listBox.SelectedItem).Content) : listBox.SelectedItem.ToString()) != openValue)
                 {
                     listBox.SelectedItem = openValue;
                 }
