@@ -128,8 +128,8 @@ namespace Graphics.Objects
                 }
 
                 // Suppresses the e-signature prompt while the index is pushed from the linked
-                // value; the flag is set back to true only when the assignment succeeds, and a
-                // FormatException leaves it false.
+                // value; the flag is set back to true after the assignment, and also when a
+                // FormatException is raised.
                 checkEsignOnChanged = false;
 
                 ((System.Windows.Controls.Primitives.Selector)m_oListBox).SelectedIndex = Convert.ToInt32(m_exprSelectedIndex.Expression) < 0 ? -1 : Convert.ToInt32(m_exprSelectedIndex.Expression);
@@ -138,6 +138,7 @@ namespace Graphics.Objects
             }
             catch (FormatException)
             {
+                checkEsignOnChanged = true;
             }
 
             SetChanged("SelectedIndex");
