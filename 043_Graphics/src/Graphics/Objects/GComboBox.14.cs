@@ -140,7 +140,7 @@ namespace Graphics.Objects
                 background = new GPropBrush();
                 if (comboBox != null)
                 {
-                    background.SelectedBrush = comboBox.Foreground;
+                    background.SelectedBrush = comboBox.Background;
                 }
                 else
                 {

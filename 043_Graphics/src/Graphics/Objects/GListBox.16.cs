@@ -224,7 +224,7 @@ namespace Graphics.Objects
                 _background = new Properties.GPropBrush();
 
                 if (m_oListBox != null)
-                    _background.SelectedBrush = ((System.Windows.Controls.Control)m_oListBox).Foreground;
+                    _background.SelectedBrush = ((System.Windows.Controls.Control)m_oListBox).Background;
                 else
                     _background.SelectedBrush = Brushes.White;
             }
