@@ -188,10 +188,10 @@ namespace Graphics.Objects
 
                 GText text = new GText();
 
-                // The new text is loaded with this original box as its container, not the copy.
-                text.LoadContainer(this);
+                // The new text is loaded with the copy as its container.
+                text.LoadContainer(result);
 
-                text.Text.Expression = item.LastValidItem.Trim();
+                if (item.LastValidItem != null) { text.Text.Expression = item.LastValidItem.Trim(); }
                 if (item.LastValidItem != null) { text.LastValidText.Expression = item.LastValidItem.Trim(); }
 
                 result.LBItems.Add(text);
