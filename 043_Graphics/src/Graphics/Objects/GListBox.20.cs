@@ -91,7 +91,7 @@ namespace Graphics.Objects
                 if (blIsItalic.HasValue)
                 {
                     if (blIsItalic.Value)
-                        strStyle += " font-style: italic ";
+                        strStyle += "; font-style: italic ";
                 }
 
                 strStyle += "; font-family: " + ItemsList.Font.Family + ", sans";
