@@ -160,15 +160,16 @@ namespace Graphics.Objects
                 sListBoxScreenTagChangedCode += $"\t\t\tif (!listBox) return;\n";
                 sListBoxScreenTagChangedCode += $"\t\t\t\n";
                 sListBoxScreenTagChangedCode += $"\t\t\tlet optionId = 'opt' + optionIndex + '{Name.Text}';\n";
-                // Matches by id prefix so that both the single id (opt2LB1) and the suffixed ids
-                // of multi-tag entries (opt2LB1_0, opt2LB1_1) are removed together.
-                sListBoxScreenTagChangedCode += $"\t\t\tlet options = document.querySelectorAll('[id^=\"' + optionId + '\"]');\n";
+                // Matches the single id (opt2LB1) exactly and the suffixed ids of multi-tag entries
+                // (opt2LB1_0, opt2LB1_1) by prefix, so both are removed together and options of
+                // another list box such as LB10 are left alone.
+                sListBoxScreenTagChangedCode += $"\t\t\tlet options = document.querySelectorAll('[id=\"' + optionId + '\"], [id^=\"' + optionId + '_\"]');\n";
                 sListBoxScreenTagChangedCode += $"\t\t\tlet previousSibling = null;\n";
                 sListBoxScreenTagChangedCode += $"\t\t\tif (options.length !== 0) {{\n";
                 // Remembers the option just before the old entry so the rebuilt entry can keep its
                 // place in the list. A non-option neighbour is discarded.
                 sListBoxScreenTagChangedCode += $"\t\t\t\tpreviousSibling = options[0].previousSibling;\n";
-                sListBoxScreenTagChangedCode += $"\t\t\t\tif (previousSibling.nodeName !== 'OPTION') previousSibling = null;\n";
+                sListBoxScreenTagChangedCode += $"\t\t\t\tif (previousSibling && previousSibling.nodeName !== 'OPTION') previousSibling = null;\n";
                 sListBoxScreenTagChangedCode += $"\t\t\t\toptions.forEach(option => {{option.parentElement.removeChild(option);}});\n";
                 sListBoxScreenTagChangedCode += $"\t\t\t}}\n";
                 // Drops the old expression registration before new options are registered, so
@@ -182,7 +183,7 @@ namespace Graphics.Objects
                 // A constant with two or more characters loses its first and last character, so
                 // "'abc'" shows abc. A one-character value is shown as is.
                 sListBoxScreenTagChangedCode += $"\t\t\t\toption.text = tag.length > 1 ? tag.substring(1, tag.length - 1) : tag;\n";
-                sListBoxScreenTagChangedCode += $"\t\t\t\tif (previousSibling) listBox.insertBefore(previousSibling, option);\n";
+                sListBoxScreenTagChangedCode += $"\t\t\t\tif (previousSibling) listBox.insertBefore(option, previousSibling.nextSibling);\n";
                 sListBoxScreenTagChangedCode += $"\t\t\t\telse listBox.appendChild(option);\n";
                 sListBoxScreenTagChangedCode += $"\t\t\t\treturn;\n";
                 sListBoxScreenTagChangedCode += $"\t\t\t}}\n";
@@ -196,8 +197,8 @@ namespace Graphics.Objects
                 // an '_' + index suffix.
                 sListBoxScreenTagChangedCode += $"\t\t\t\toption.id = itags.length == 1 ? optionId : optionId + '_' + i;\n";
                 sListBoxScreenTagChangedCode += $"\t\t\t\toption.text = tagValue;\n";
-                sListBoxScreenTagChangedCode += $"\t\t\t\toption.tag = tag;\n";
-                sListBoxScreenTagChangedCode += $"\t\t\t\tif (previousSibling) listBox.insertBefore(previousSibling, option);\n";
+                sListBoxScreenTagChangedCode += $"\t\t\t\toption.tag = itag;\n";
+                sListBoxScreenTagChangedCode += $"\t\t\t\tif (previousSibling) {{ listBox.insertBefore(option, previousSibling.nextSibling); previousSibling = option; }}\n";
                 sListBoxScreenTagChangedCode += $"\t\t\t\telse listBox.appendChild(option);\n";
                 // Registers the expression together with the option id and the tag name, joined by
                 // tagValueSeparator and '$', so later value changes reach this option.
