@@ -23,8 +23,8 @@ namespace Graphics.Objects
         {
             if (m_oListBox == null) { return; }
 
-            // Captured before any branch so the selection can be put back at the end; this also
-            // overrides whatever the id 0 branch just selected.
+            // Captured before any branch so the selection can be put back at the end for every id
+            // except 0, whose branch applies the configured selection.
             int iSelectedIndex = ((ListBox)m_oListBox).SelectedIndex;
 
             if (ev.Id == 0)
@@ -99,7 +99,7 @@ namespace Graphics.Objects
                 UpdateGListBox();
             }
 
-            ((ListBox)m_oListBox).SelectedIndex = iSelectedIndex;
+            if (ev.Id != 0) ((ListBox)m_oListBox).SelectedIndex = iSelectedIndex;
         }
 
         #endregion
