@@ -129,7 +129,7 @@ namespace Graphics.Objects
 				// The change notifications fire only when the new brush compares unequal, so
 				// setting an equal brush raises no events. Foreground and Background raise them on
 				// every set.
-				if (highlightItem.CompareTo(value) != 0)
+				if (highlightItem == null || highlightItem.CompareTo(value) != 0)
 				{
 					SetChanging("ComboHighlightItem");
 					highlightItem = value;

@@ -239,7 +239,7 @@ namespace Graphics.Objects
             {
                 // Only a highlight brush that compares different raises the change notifications;
                 // setting an equal brush is ignored.
-                if (_highlightItem.CompareTo(value) != 0)
+                if (_highlightItem == null || _highlightItem.CompareTo(value) != 0)
                 {
                     base.SetChanging("ListHighlightItem");
                     _highlightItem = value;
