@@ -13,6 +13,8 @@ namespace Graphics.Objects
 {
     public partial class GMatrixGrid : AbstractObjectWithItems, ICloneable, IEventHandler, INumberOfDecimals
     {
+        private readonly List<KeyValuePair<ITagProperty, IEvent>> extraCellEvents = new List<KeyValuePair<ITagProperty, IEvent>>();
+
         /// <summary>
         /// Подписаться на изменения тегов
         /// </summary>
@@ -105,10 +107,12 @@ namespace Graphics.Objects
                                 engEvent.Handler = this;
                                 engProperty.Subscribe(engEvent, b, false);
                                 // If the property is already in eventMap, the first stored event
-                                // is kept; later unsubscribes pass that stored event, not the one
-                                // just created.
+                                // is kept there and the one just created goes to extraCellEvents,
+                                // so both are released on unsubscribe.
                                 if (!eventMap.ContainsKey(engProperty))
                                     eventMap.Add(engProperty, engEvent);
+                                else
+                                    extraCellEvents.Add(new KeyValuePair<ITagProperty, IEvent>(engProperty, engEvent));
                             }
                             else if (eventMap.ContainsKey(engProperty))
                             {
@@ -127,6 +131,8 @@ namespace Graphics.Objects
                         gp.Subscribe(ev, b, false);
                         if (!eventMap.ContainsKey(gp))
                             eventMap.Add(gp, ev);
+                        else
+                            extraCellEvents.Add(new KeyValuePair<ITagProperty, IEvent>(gp, ev));
                     }
                     else if (eventMap.ContainsKey(gp))
                     {
@@ -134,6 +140,14 @@ namespace Graphics.Objects
                         eventMap.Remove(gp);
                     }
                 }
+
+            // Events of further cells bound to an already stored property are released too.
+            if (!b)
+            {
+                foreach (var pair in extraCellEvents)
+                    pair.Key.Subscribe(pair.Value, false, false);
+                extraCellEvents.Clear();
+            }
         }
 
         private void SubscribeExpr(IEngine a, GExpr b, bool c)
