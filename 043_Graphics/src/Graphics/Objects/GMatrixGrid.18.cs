@@ -105,7 +105,7 @@ namespace Graphics.Objects
                 // so a grid without a bound selected value writes only the cell's tag.
                 str += "\t\t\t\t\tif(" + this.Name.Text + ".SelectedValueTag != '' && " + this.Name.Text + ".SelectedValueTag != undefined) {\n";
                 str += "\t\t\t\t\t\tvar selValueTagAttr = " + this.Name.Text + ".SelectedValueTag.split(';');\n";
-                str += "\t\t\t\t\t\tDirectWriteTag(selValueTagAttr[0], selValueTagAttr[1], this.value);\n";
+                str += "\t\t\t\t\t\tDirectWriteTag(selValueTagAttr[0], selValueTagAttr[1], cell.value);\n";
                 str += "\t\t\t\t\t}\n";
                 str += "\t\t\t\t}\n";
                 str += "\t\t\t\telse {\n";
