@@ -84,7 +84,9 @@ namespace Graphics.Objects
 		{
 			bool enterDown = Keyboard.IsKeyDown(Key.Enter);
 			CellKey pos = default(CellKey);
-			pos.Column = e.Column.DisplayIndex;
+			// The column's index in the grid's collection, unlike its DisplayIndex, stays the
+			// cell's list index when the user reorders the columns.
+			pos.Column = dataGrid.Columns.IndexOf(e.Column);
 			pos.Row = dataGrid.Items.IndexOf(e.Row.DataContext);
 			if (cellFormats.Count <= 0)
 			{
@@ -94,8 +96,9 @@ namespace Graphics.Objects
 			System.Windows.Controls.TextBox tb = e.EditingElement as System.Windows.Controls.TextBox;
 			if (tb == null)
 				return;
-			// The indexer throws when the edited position has no entry in the map.
-			var cell = cellFormats[pos];
+			// An edited position with no entry in the map is left as typed and nothing is written.
+			if (!cellFormats.TryGetValue(pos, out var cell))
+				return;
 
 			if (cell.ValueParam.ValueString == tb.Text)
 				return;
