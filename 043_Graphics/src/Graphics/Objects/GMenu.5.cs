@@ -260,10 +260,13 @@ namespace Graphics.Objects
                     {
                         if (registeredHotKeys.ContainsKey(oTreeItem.HotKey))
                         {
-                            // With one owner the entry is removed without checking that the owner
-                            // is this menu.
+                            // With one owner the entry is removed only when that owner is this
+                            // menu.
                             if (registeredHotKeys[oTreeItem.HotKey].Count == 1)
-                                registeredHotKeys.Remove(oTreeItem.HotKey);
+                            {
+                                if (registeredHotKeys[oTreeItem.HotKey].Contains(this))
+                                    registeredHotKeys.Remove(oTreeItem.HotKey);
+                            }
                             else if (registeredHotKeys[oTreeItem.HotKey].Count > 1)
                                 registeredHotKeys[oTreeItem.HotKey].Remove(this);
                         }
