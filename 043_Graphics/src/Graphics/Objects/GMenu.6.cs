@@ -113,18 +113,18 @@ namespace Graphics.Objects
                         FromGTree(menuConfig.TreeViewItems);
                     }
 
-                    sReturn += "\t\t\t#" + Name.Text + ".sub-menu { display: none; position: absolute; width: " + maxItemWidth + "px; " + Background.GetHTML("background", maxItemWidth, maxItemHeight, ParentDocument?.WebRelativePath) + "; }\n";
+                    sReturn += "\t\t\t#" + Name.Text + " .sub-menu { display: none; position: absolute; width: " + maxItemWidth + "px; " + Background.GetHTML("background", maxItemWidth, maxItemHeight, ParentDocument?.WebRelativePath) + "; }\n";
                 }
                 else
                 {
                     // In vertical layout, submenus open to the right at 99%. The 1% overlap keeps
                     // the pointer over the parent li so hover is not lost.
-                    sReturn += "\t\t\t#" + Name.Text + ".sub-menu { display: none; position: absolute; top:0; left:99%; " + Background.GetHTML("background", maxItemWidth, maxItemHeight, ParentDocument?.WebRelativePath) + "; }\n";
+                    sReturn += "\t\t\t#" + Name.Text + " .sub-menu { display: none; position: absolute; top:0; left:99%; " + Background.GetHTML("background", maxItemWidth, maxItemHeight, ParentDocument?.WebRelativePath) + "; }\n";
                 }
 
-                sReturn += "\t\t\t#" + Name.Text + ".sub-menu li:hover { " + PressedBrush.GetHTML("background", Size._Width, Size._Height, ParentDocument?.WebRelativePath).Replace("background-color", "background") + "; }\n";
+                sReturn += "\t\t\t#" + Name.Text + " .sub-menu li:hover { " + PressedBrush.GetHTML("background", Size._Width, Size._Height, ParentDocument?.WebRelativePath).Replace("background-color", "background") + "; }\n";
                 // Nested submenus open to the right whatever the orientation.
-                sReturn += "\t\t\t#" + Name.Text + ".sub-menu .sub-menu { top:0; left:99%; }\n";
+                sReturn += "\t\t\t#" + Name.Text + " .sub-menu .sub-menu { top:0; left:99%; }\n";
 
                 sReturn += "\t\t</style>\n\n";
 

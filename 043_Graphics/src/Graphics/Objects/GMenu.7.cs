@@ -26,7 +26,7 @@ namespace Graphics.Objects
 
         List<string> functions = new List<string>();
         code += Background.GetHTMLDynamicExpressions(ParentDocument, Name.Text, "background",
-                   ref functions, new List<string>{Name.Text + ".sub-menu"});
+                   ref functions, new List<string>{Name.Text + " .sub-menu"});
         code += Foreground.GetHTMLDynamicExpressions(ParentDocument, Name.Text + ".menu a",
                    "color", ref functions);
         code += PressedBrush.GetHTMLDynamicExpressions(ParentDocument, Name.Text + ".menu > li:hover",

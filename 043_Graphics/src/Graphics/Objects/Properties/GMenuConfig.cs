@@ -174,7 +174,7 @@ namespace Graphics.Objects.Properties
                 .Append(WebUtility.HtmlEncode(item.Value?.ToString() ?? string.Empty)).Append("</a>");
             if (item.Items.Count > 0)
             {
-                html.Append('\n').Append(indent).Append("\t<ul>\n");
+                html.Append('\n').Append(indent).Append("\t<ul class=\"sub-menu\">\n");
                 foreach (GTreeItem child in item.Items)
                     AppendItem(html, child, indent + "\t\t");
                 html.Append(indent).Append("\t</ul>\n").Append(indent);
