@@ -168,9 +168,9 @@ namespace Graphics.Objects
 
             // 获取参数
             ParameterInfo[] parameterInfos = method.MethodInfo.GetParameters();
-            // The parameter descriptors themselves are passed as the argument array, one entry per
-            // declared parameter.
-            Object[] parameters = parameterInfos;
+            // One argument slot per declared parameter; unset slots take the parameter type's
+            // default value on invocation.
+            Object[] parameters = new Object[parameterInfos.Length];
             obj2 = method.MethodInfo.Invoke(targetObject, parameters);
             if (string.IsNullOrEmpty(method.ReturnTag))
             {
