@@ -114,11 +114,11 @@ public partial class GNetControl : AbstractGObjectNetControls, ICloneable, IEven
 		{
 			PropertyInfo propertyInfo = propertyConfig.PropertyInfo;
 			string accessText = null;
-			// With no resolved ControlType, the cast falls back to ControlTypeName and goes
-			// straight from Component, whatever Config.IsWPF says.
+			// With no resolved ControlType, the cast falls back to ControlTypeName, unwrapping
+			// FormsControl for Windows Forms as below.
 			if (ControlType == null)
 			{
-				accessText = $"(({ControlTypeName})m_oControl.Component).{propertyInfo.Name}";
+				accessText = Config.IsWPF ? $"(({ControlTypeName})m_oControl.Component).{propertyInfo.Name}" : $"(({ControlTypeName})((NetControlWrapper)m_oControl.Component).FormsControl).{propertyInfo.Name}";
 			}
 			else if (Config.IsWPF)
 			{
