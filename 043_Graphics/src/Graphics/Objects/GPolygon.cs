@@ -648,7 +648,7 @@ namespace Graphics.Objects
                     // formats as "0.5". This only applies to solid, non-dynamic fills, because
                     // other brushes never print in that form.
                     float opacity = (float)Int32.Parse(Fill.SelectedBrush.ToString().Substring(1, 2), System.Globalization.NumberStyles.HexNumber) / 255;
-                    fillOpacity = opacity.ToString("0.#");
+                    fillOpacity = opacity.ToString("0.#", System.Globalization.CultureInfo.InvariantCulture);
                 }
 
                 // Stroking
