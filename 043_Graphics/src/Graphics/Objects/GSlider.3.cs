@@ -50,7 +50,7 @@ namespace Graphics.Objects
                 else if (stepFrequency.Expression.Contains("@@"))
                 {
                     step = stepFrequency.Expression.Contains("\"") ?
-                                stepFrequency.Expression.Replace("@@", "@") : stepFrequency.Expression;
+                                stepFrequency.Expression.Replace("@@", "@").Replace("\"", "'") : stepFrequency.Expression.Replace("@@", "@");
                 }
                 else
                 {
@@ -88,7 +88,7 @@ namespace Graphics.Objects
                 else if (minimum.Expression.Contains("@@"))
                 {
                     min = minimum.Expression.Contains("\"") ?
-                               minimum.Expression.Replace("@@", "@") : minimum.Expression;
+                               minimum.Expression.Replace("@@", "@").Replace("\"", "'") : minimum.Expression.Replace("@@", "@");
                 }
                 else
                 {
@@ -105,7 +105,7 @@ namespace Graphics.Objects
                 else if (maximum.Expression.Contains("@@"))
                 {
                     max = maximum.Expression.Contains("\"") ?
-                               maximum.Expression.Replace("@@", "@") : maximum.Expression;
+                               maximum.Expression.Replace("@@", "@").Replace("\"", "'") : maximum.Expression.Replace("@@", "@");
                 }
                 else
                 {
@@ -122,7 +122,7 @@ namespace Graphics.Objects
                 else if (valueExpression.Expression.Contains("@@"))
                 {
                     hidden = valueExpression.Expression.Contains("\"") ?
-                                valueExpression.Expression.Replace("@@", "@") : valueExpression.Expression;
+                                valueExpression.Expression.Replace("@@", "@").Replace("\"", "'") : valueExpression.Expression.Replace("@@", "@");
                 }
                 else
                 {
