@@ -572,9 +572,10 @@ namespace Graphics.Objects
 							step = ParseTagIntHtml(step);
 						}
 
-						// Writes the DOM step property. The input handler reads the 'data-step'
-						// attribute, so this assignment does not change the long-press step size.
+						// Writes the DOM step property and the 'data-step' attribute, which the
+						// input handler reads for the click and long-press step size.
 						stepExpressionCode += indent + "\t\t\t\tdocument.getElementById('" + Name.Text + "').step = " + step + ";\n";
+						stepExpressionCode += indent + "\t\t\t\tdocument.getElementById('" + Name.Text + "').setAttribute('data-step', " + step + ");\n";
 						stepExpressionCode += "\t\t\t}\n\t\t\tAddExpressionToList('" + ParentDocument.ParseAddExpressionTags(functionName + "$" + stepTag) + "');\n";
 						result += stepExpressionCode;
 					}
