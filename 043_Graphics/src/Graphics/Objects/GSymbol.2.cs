@@ -141,6 +141,8 @@ namespace Graphics.Objects
             if (string.IsNullOrEmpty(this.symbolConfig.SelectedSymbolPath))
                 return this.CreatePlaceholderImage();
             string path = Paths.SymbolLibraryPath + this.symbolConfig.SelectedSymbolCategory + "\\" + Path.GetFileName(this.symbolConfig.SelectedSymbolPath);
+            if (!File.Exists(path))
+                path = Paths.FormPath(Paths.FormPath(Paths.SymbolLibraryPath, this.symbolConfig.SelectedSymbolCategory), Path.GetFileName(path));
             XmlReader xmlReader;
             try
             {
@@ -173,6 +175,7 @@ namespace Graphics.Objects
                     }
                 }
             }
+            xmlReader.Dispose();
             SymbolExtraction api = new SymbolExtraction();
             // While subscribed, a dynamic fill brush is evaluated to its current value so the
             // recolour uses live data rather than the configured brush.
