@@ -134,10 +134,17 @@ namespace Graphics.Objects
         {
             // Dynamic image and gradient dialogs are switched off for both brushes. Any such
             // dynamic colours are therefore reduced to solid brushes further down.
-            this.fillBrush.HasDynDlgImage = false;
-            this.fillBrush.HasDynDlgGrad = false;
-            this.backgroundBrush.HasDynDlgImage = false;
-            this.backgroundBrush.HasDynDlgGrad = false;
+            if (this.fillBrush != null)
+            {
+                this.fillBrush.HasDynDlgImage = false;
+                this.fillBrush.HasDynDlgGrad = false;
+            }
+
+            if (this.backgroundBrush != null)
+            {
+                this.backgroundBrush.HasDynDlgImage = false;
+                this.backgroundBrush.HasDynDlgGrad = false;
+            }
 
             // An existing combo only gets its option list refilled. A missing one is created from
             // scratch.
