@@ -16,13 +16,13 @@ namespace Graphics.Objects
 	public partial class GSymbol : AbstractGObjectWithActionRotatable
 	{
 		/// <summary>
-		/// Returns HTMLHeadDyn unchanged when neither colour is dynamic; otherwise that value is
-		/// replaced, not extended, by a script block holding the colour tables and update
-		/// functions.
+		/// Returns the inherited HTMLHeadDyn unchanged when neither colour is dynamic; otherwise
+		/// that value is replaced, not extended, by a script block holding the colour tables and
+		/// update functions.
 		/// </summary>
 		public string GetHTMLDyn(string webPath)
 		{
-			string html = this.HTMLHeadDyn;
+			string html = base.HTMLHeadDyn;
 			string tab1 = "\t\t";
 			if (FillColor.IsDynamic || BackgroundColor.IsDynamic)
 			{
