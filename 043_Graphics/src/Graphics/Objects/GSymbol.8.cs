@@ -280,19 +280,12 @@ namespace Graphics.Objects
                     MergeAttribute(flipAttribute, xElement);
                 }
 
-                bool bRecolored = false;
-                // Recoloring runs only for a positive mode. A result of 0 counts as success.
+                // Recoloring runs only for a positive mode; the symbol is rendered and saved
+                // whatever the call returns.
                 if (mode > 0)
                 {
-                    bRecolored = new SWTB.SymbolFactory.API.SymbolExtraction().
-                                            GetRecoloredXamlElement(fillcolor, mode, ref xElement) == 0;
-                }
-
-                // After a successful recolor the method returns true without rendering or saving
-                // anything here, so this path writes no PNG.
-                if (bRecolored)
-                {
-                    return true;
+                    new SWTB.SymbolFactory.API.SymbolExtraction().
+                                            GetRecoloredXamlElement(fillcolor, mode, ref xElement);
                 }
 
                 StringBuilder builder = new StringBuilder();
@@ -308,8 +301,9 @@ namespace Graphics.Objects
                         strippedXml = strippedXml.Replace("Tag=\"{x:Null}\"", "Tag=\"\"");
                     }
 
-                    // The first reader is replaced here without being closed. The finally block
+                    // The first reader is closed and replaced here. The finally block
                     // only closes the reader that reads the rewritten text.
+                    reader.Close();
                     reader = XmlReader.Create(new StringReader(strippedXml));
 
                     element = XamlReader.Load(reader) as FrameworkElement;
