@@ -87,7 +87,7 @@ namespace Graphics.Objects
                 // With stretch index 1 the box height or width is recomputed from the child's
                 // rendered ratio, keeping the longer side. Example: child 300x150 with box width
                 // 120 gives height 120*0.5 = 60. A child that has not been laid out yet has zero
-                // ActualWidth and ActualHeight, which makes the ratio NaN.
+                // ActualWidth and ActualHeight, and then the size is left as it is.
                 if (stretchSymbolCombo.SelectedIndex == 1 && ((Viewbox)symbolViewbox).Child is FrameworkElement stretchedChild)
                 {
                     // The flag is raised around the size writes and cleared after them, so the
@@ -99,7 +99,7 @@ namespace Graphics.Objects
                         var newHeight = Size._Width * (stretchedChild.ActualHeight / stretchedChild.ActualWidth);
                         Size.Height.Value = Math.Round(newHeight, 0);
                     }
-                    else
+                    else if (stretchedChild.ActualHeight > 0)
                     {
                         var newWidth = Size._Height * (stretchedChild.ActualWidth / stretchedChild.ActualHeight);
                         Size.Width.Value = Math.Round(newWidth, 0);
