@@ -158,7 +158,7 @@ namespace Graphics.Objects
 
         // In the row layout the content area starts below all tab rows, 7 pixels higher to overlap
         // the tab bottoms; in the vertical layout it starts just right of the tab column.
-        html += "\t\t\t\t<div style=\"position:absolute; top:" + ((Orientation == null || Orientation.SelectedIndex == 0) ? cellHeight * (current + 1) - 7 : 0d) + "px; left:" + ((Orientation != null && Orientation.SelectedIndex != 0) ? cellWidth + 1 : 0d) + "px; bottom:5px; right:5px; z-index:-5; border:0.5px solid #808080; border-radius:0px " + buttonCornerRadius.CornerRadius + "px " + buttonCornerRadius.CornerRadius + "px " + buttonCornerRadius.CornerRadius + "px; overflow-x:" + overflowX + "; overflow-y:" + overflowY + ";" + Background.GetHTML("background", Size._Width, Size._Height, ParentDocument?.WebRelativePath) + ";\">\n";
+        html += "\t\t\t\t<div style=\"position:absolute; top:" + ((Orientation == null || Orientation.SelectedIndex == 0) ? cellHeight * (row + 1) - 7 : 0d) + "px; left:" + ((Orientation != null && Orientation.SelectedIndex != 0) ? cellWidth + 1 : 0d) + "px; bottom:5px; right:5px; z-index:-5; border:0.5px solid #808080; border-radius:0px " + buttonCornerRadius.CornerRadius + "px " + buttonCornerRadius.CornerRadius + "px " + buttonCornerRadius.CornerRadius + "px; overflow-x:" + overflowX + "; overflow-y:" + overflowY + ";" + Background.GetHTML("background", Size._Width, Size._Height, ParentDocument?.WebRelativePath) + ";\">\n";
 
         // One empty panel per tab, with ids matching the anchor targets of the tab links.
         for (int i = 0; i < TabConfig.ColumnsFields.Count; i++)
