@@ -36,7 +36,8 @@ namespace Graphics.Objects
                     // A screen opened from disk has no editor of its own, so one is attached here;
                     // a created screen already comes from the parent's editor.
                     doc = new GDocument(false).Open(Paths.GraphicsPath + childName + ".gra") as GDocument;
-                    doc.Editor = new GEditor();
+                    if (doc != null)
+                        doc.Editor = new GEditor();
                 }
                 else
                     doc = gdoc.Editor.CreateDocument(childName) as GDocument;
