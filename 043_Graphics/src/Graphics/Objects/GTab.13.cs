@@ -208,10 +208,9 @@ namespace Graphics.Objects
                             //tester si cette hotkey est deja enregistrée
                             if (item.HotKey != null && !string.IsNullOrEmpty(item.HotKey.HKKey) && registeredHotKeys.ContainsKey(item.HotKey))
                             {
-                                // The entry is dropped only when a single owner remains, on the
-                                // assumption that owner is this tab; otherwise only this tab is
-                                // removed from the list.
-                                if (registeredHotKeys[item.HotKey].Count == 1) //Si il n y a qu un seul controleur, on l enleve
+                                // The entry is dropped only when this tab is the single owner
+                                // left; otherwise only this tab is removed from the list.
+                                if (registeredHotKeys[item.HotKey].Count == 1 && ReferenceEquals(registeredHotKeys[item.HotKey][0], this)) //Si il n y a qu un seul controleur, on l enleve
                                     registeredHotKeys.Remove(item.HotKey);
                                 else if (registeredHotKeys[item.HotKey].Count > 1) //Si >1 on le retire la remove le pointeur sur celui ci
                                     registeredHotKeys[item.HotKey].Remove(this);
