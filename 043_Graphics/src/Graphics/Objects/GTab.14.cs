@@ -191,10 +191,11 @@ namespace Graphics.Objects
               // run.
               if (m_oTab.Dispatcher.Thread.IsAlive && m_oTab.Dispatcher.Thread.ThreadState == ThreadState.Running)
               {
-                m_oTab.Dispatcher.BeginInvoke(new Action(UnhookSelectionChanged));
+                var tab = m_oTab;
+                tab.Dispatcher.BeginInvoke(new Action(() => { tab.SelectionChanged -= OnSelectionChanged; }));
               }
               // The fields are cleared whether or not the unhook was queued; the queued
-              // UnhookSelectionChanged therefore cannot reach the control through m_oTab.
+              // unhook keeps its own reference to the control rather than reading m_oTab.
               tabItems = null;
               m_oTab = null;
             }
