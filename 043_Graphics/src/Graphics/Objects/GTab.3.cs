@@ -56,9 +56,6 @@ namespace Graphics.Objects
                 m_oTab.Loaded += OnTabLoaded;
             }
 
-            m_oTab.Background = backgroundBrush.SelectedBrush;
-            backgroundBrush.CreateGifBackground(m_oTab);
-
             bool isSelected = false;
             foreach (TabItem item in m_oTab.Items)
             {
