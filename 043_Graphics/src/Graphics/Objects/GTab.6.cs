@@ -180,7 +180,7 @@ namespace Graphics.Objects
                         // tabItems.
                         foreach (TabItem item in m_oTab.Items)
                         {
-                            item.Background = Background.SelectedBrush;
+                            item.Background = tmpbackground;
                             backgroundBrush.CreateGifBackground(item);
                         }
 
@@ -200,11 +200,13 @@ namespace Graphics.Objects
                 // Only TabItemSV headers get the new background; other tab items are skipped.
                 if (backgroundHeaderBrush.IsDynamic)
                 {
+                    tmpbackground = backgroundHeaderBrush.ConvertToBrush(true);
+
                     foreach (TabItem item in tabItems)
                     {
                         if (item is TabItemSV tabItemSV)
                         {
-                            tabItemSV.TabItemHeaderBackground = backgroundHeaderBrush.SelectedBrush;
+                            tabItemSV.TabItemHeaderBackground = tmpbackground;
                         }
                     }
 
