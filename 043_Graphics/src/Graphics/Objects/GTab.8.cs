@@ -131,8 +131,9 @@ namespace Graphics.Objects
                 }
             }
 
-            //Assign event handler to self
+            //Assign event handler to self and to the tab control
             SelectionChanged += handler;
+            m_oTab.SelectionChanged += handler;
         }
 
 
