@@ -289,7 +289,7 @@ namespace Graphics.Objects
                     return;
                 }
 
-                SetChanged("GTabBackground");
+                base.SetChanging("GTabBackground");
 
                 backgroundBrush = value;
                 SetChanged("Background");
