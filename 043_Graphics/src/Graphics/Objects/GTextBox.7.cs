@@ -183,7 +183,7 @@ namespace Graphics.Objects
                         // Boolean tags accept numbers and the words true and false in any case.
                         // Any other text leaves the tag unchanged and shows the expression value
                         // again.
-                        htmlCode += $"\t\tif ((isNaN(tb.value) == false || tb.value.toLowerCase() == 'false' || tb.value.toLowerCase() == 'true') && {name}.AssignValueToFirstTag){{ \t\t\n";
+                        htmlCode += $"\t\tif (canWrite && (isNaN(tb.value) == false || tb.value.toLowerCase() == 'false' || tb.value.toLowerCase() == 'true') && {name}.AssignValueToFirstTag){{ \t\t\n";
                         htmlCode += $"\t\t\tWriteTag(\"{tagName}\", {tagType}, '{name}', 'Value');\n";
                         htmlCode += "\t\t} else {  \n";
                         htmlCode += $"\t\t\tdocument.getElementById('{name}').value = ({expr}); \n\t\t}} \n";
