@@ -693,7 +693,7 @@ namespace Graphics.Objects
 
                 // When the tooltip has a compiled expression, the title is left out here. Scripts
                 // from HTMLExpressions or HTMLLanguageCode insert it later.
-                string tooltip = (Tooltip.LogicalExpr != null) ? "" : ("<title>" + GetTooltipValue() + "</title>");
+                string tooltip = (Tooltip.LogicalExpr != null) ? "" : ("<title>" + GetTooltipValue().Replace("{", "{{").Replace("}", "}}") + "</title>");
 
                 defs.AppendLine(string.Format("\t\t\t<svg id=\"{0}\" style=\"position:absolute; top:{1}px; left:{2}px; width:{3}px; height:{4}px; z-index: {5}; {6}\">",
                                 Name.Text,

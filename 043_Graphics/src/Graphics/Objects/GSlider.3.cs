@@ -21,9 +21,9 @@ namespace Graphics.Objects
         {
             get
             {
-                // The tooltip text is inserted into a single-quoted title attribute exactly as
-                // returned.
-                var value = GetTooltipValue();
+                // The tooltip text is HTML-encoded and inserted into a single-quoted title attribute;
+                // its braces are doubled because it becomes part of the string.Format pattern.
+                var value = System.Net.WebUtility.HtmlEncode(GetTooltipValue()).Replace("{", "{{").Replace("}", "}}");
                 var prefix = "";
                 var divStart = "<div " + GetStyle + "><input ";
                 var divEnd = "</div>";

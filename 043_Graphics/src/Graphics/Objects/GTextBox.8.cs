@@ -31,7 +31,7 @@ namespace Graphics.Objects
 
                 var setAction = "";
 
-                var tooltipValue = GetTooltipValue();
+                var tooltipValue = System.Net.WebUtility.HtmlEncode(GetTooltipValue()).Replace("{", "{{").Replace("}", "}}");
 
                 setAction += HTMLActionClass();
                 if (!string.IsNullOrEmpty(setAction))
@@ -100,7 +100,7 @@ namespace Graphics.Objects
                 if (TextWrapping.SelectedIndex == 1)
                 {
                     // The tooltip and classes are joined into the format string before
-                    // string.Format runs, so any "{" or "}" in them is read as format syntax.
+                    // string.Format runs, so the tooltip's braces are doubled beforehand.
                     HTML = HTML + HTMLTag + cssClasses + HTMLType + " title='" + tooltipValue + "' id=\"{0}\" type=\"{1}\" {2} value=\"{3}\" data-vertical-align=\"{4}\"[KIOSKCODE]>{5}" + eHTMLTag;
                 }
                 else if (Password.Value == true)
@@ -120,9 +120,9 @@ namespace Graphics.Objects
                     Body.AppendLine(string.Format(HTML, Name.Text, HTMLType, GetStyle, ExpressionBinding, vAlign, ExpressionValue));
                 } else if (Password.Value == false)
                 {
-                    // The plain single-line field fills value from the flattened script, so
-                    // ExpressionBinding is not used here.
-                    Body.AppendLine(string.Format(HTML, Name.Text, HTMLType, GetStyle, script, vAlign, ""));
+                    // The plain single-line field fills value from the binding or the flattened
+                    // script, whichever is set.
+                    Body.AppendLine(string.Format(HTML, Name.Text, HTMLType, GetStyle, ExpressionBinding + script, vAlign, ""));
                 }
 
                 return Body.ToString();
