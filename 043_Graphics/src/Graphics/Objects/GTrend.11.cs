@@ -116,7 +116,7 @@ namespace Graphics.Objects
                     suiteTrend.trendObject.ShowMultipleScales = true;
             }
             else if (((Plotter2D)suiteTrend.trendObject.Plotter).Viewport.ShowMultipleScales)
-                suiteTrend.trendObject.ShowMultipleScales = true;
+                suiteTrend.trendObject.ShowMultipleScales = false;
 
             if (TrendDefinitions.InitialDuration != ((Plotter2D)suiteTrend.trendObject.Plotter).Viewport.Duration)
                 ((Plotter2D)suiteTrend.trendObject.Plotter).Viewport.Duration = TrendDefinitions.InitialDuration;
