@@ -132,7 +132,7 @@ namespace Graphics.Objects
             cancellationSource = new CancellationTokenSource();
             cancellationToken = cancellationSource.Token;
 
-            Task.Run(() => { ReleaseResources(); }, cancellationToken);
+            Task.Run(() => { SynchronizeTagDates(); }, cancellationToken);
         }
 
         private void StopUpdateThread()
