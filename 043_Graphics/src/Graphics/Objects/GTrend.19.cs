@@ -107,13 +107,13 @@ namespace Graphics.Objects
                     endDateScript = "\n\t\t\tfunction " + endDateTagExpression + "()\n\t\t\t{\n";
                     endDateScript += "\t\t\t\tvar startDate = " + endDate + "\n";
                     endDateScript += "\t\t\t\tvar startDateString = startDate.toLocaleString();\n";
-                    endDateScript += "\t\t\t\tvar currentDate = func('#" + Name.Text + "_StartDate').data('date');\n";
+                    endDateScript += "\t\t\t\tvar currentDate = func('#" + Name.Text + "_EndDate').data('date');\n";
                     endDateScript += "\t\t\t\tif(startDateString !== currentDate){\n";
                     endDateScript += "\t\t\t\t\t" + Name.Text + ".isUpdatingTag = true;\n";
-                    endDateScript += "\t\t\t\t\t" + Name.Text + ".UpdateStartDate(startDate);\n";
+                    endDateScript += "\t\t\t\t\t" + Name.Text + ".UpdateEndDate(startDate);\n";
                     endDateScript += "\t\t\t\t\t" + Name.Text + ".isUpdatingTag = false;\n";
                     endDateScript += "\t\t\t\t}\n";
-                    endDateScript += "\t\t\t\t" + Name.Text + ".UpdateStartDate(startDate)\n";
+                    endDateScript += "\t\t\t\t" + Name.Text + ".UpdateEndDate(startDate)\n";
                     endDateScript += "\t\t\t}\n\t\t\tAddExpressionToList('" + ParentDocument.ParseAddExpressionTags(endDateCallScript) + "');\n";
 
                     inputScript += endDateScript;
