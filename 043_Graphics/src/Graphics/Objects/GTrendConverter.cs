@@ -72,9 +72,9 @@ namespace Graphics.Objects
             if (_trend.ParentSecurity != null)
                 newTrend.ParentSecurity = _trend.ParentSecurity as GDocument;
 
-            // This cast throws if ParentSecurity is set but is not a GDocument, even though the
-            // line above tolerates that case.
-            if (_trend.ParentSecurity != null)
+            // The full name is taken only when ParentSecurity is a GDocument, matching the
+            // line above.
+            if (_trend.ParentSecurity is GDocument)
                 newTrend.GraphicFullName = ((GDocument)_trend.ParentSecurity).FullName.ToString();
 
             newTrend.TrendDefinitions = _trend.TrendDefinitions.Clone() as GTrendDefinitions;
