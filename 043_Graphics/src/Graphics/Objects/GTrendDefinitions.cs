@@ -414,9 +414,9 @@ namespace Graphics.Objects
                     if (!InUndoRedo)
                         SetChanging("TagInitialDate");
 
-                    // Only values starting with '@' are checked as tags. A null value throws on
-                    // StartsWith, so clearing these tags requires an empty string.
-                    if (value.StartsWith('@'.ToString()))
+                    // Only values starting with '@' are checked as tags. A null value is stored
+                    // without the check.
+                    if (value != null && value.StartsWith('@'.ToString()))
                         ValidationHelper.ValidateTag(value);
 
                     _tagInitialDate = value;
@@ -440,7 +440,7 @@ namespace Graphics.Objects
                     if (!InUndoRedo)
                         SetChanging("TagEndDate");
 
-                    if (value.StartsWith('@'.ToString()))
+                    if (value != null && value.StartsWith('@'.ToString()))
                         ValidationHelper.ValidateTag(value);
 
                     _tagEndDate = value;
@@ -793,9 +793,8 @@ namespace Graphics.Objects
 
         /// <summary>
         /// Returns true on the first difference found. Pens are compared by position, so the same
-        /// pens in another order count as changed. Additional pens are checked one way only: pens
-        /// removed from this chart and missing in def are not detected. SpcThickness and
-        /// SpcIndexLineStyle are not compared.
+        /// pens in another order count as changed. Additional pens are checked both ways, ignoring
+        /// order. SpcThickness and SpcIndexLineStyle are not compared.
         /// </summary>
         public bool HasChanged(GTrendDefinitions def)
         {
@@ -827,6 +826,14 @@ namespace Graphics.Objects
             foreach (string newPen in AdditionalPens )
             {
                 if (!def.AdditionalPens.Contains(newPen))
+                {
+                    return true;
+                }
+            }
+
+            foreach (string oldPen in def.AdditionalPens)
+            {
+                if (!AdditionalPens.Contains(oldPen))
                 {
                     return true;
                 }
@@ -1148,6 +1155,12 @@ namespace Graphics.Objects
                     return;
                 case "LimitAdditionalPens":
                     LimitAdditionalPens = def.LimitAdditionalPens;
+                    return;
+                case "SpcThickness":
+                    SpcThickness = def.SpcThickness;
+                    return;
+                case "SpcIndexLineStyle":
+                    SpcIndexLineStyle = def.SpcIndexLineStyle;
                     return;
                 default:
                     break;
