@@ -192,10 +192,15 @@ namespace Graphics.Objects
                     // The window ends at the end signal's time and starts InitialDuration earlier.
                     startDate = endDateTag.ValueDateTime - TrendDefinitions.InitialDuration;
                 }
-                else if (!trendObject.TagEndDate.StartsWith('#'))
+                else if (!string.IsNullOrEmpty(trendObject.TagEndDate) && !trendObject.TagEndDate.StartsWith('#'))
                 {
                     string dateFormat = ProjectSettingsHandler.DateTimeFormatWithSeparator;
                     startDate = DateTime.ParseExact(trendObject.TagEndDate, dateFormat, System.Threading.Thread.CurrentThread.CurrentCulture) - TrendDefinitions.InitialDuration;
+                }
+                else if (!string.IsNullOrEmpty(trendObject.TagInitialDate) && !trendObject.TagInitialDate.StartsWith('#'))
+                {
+                    string dateFormat = ProjectSettingsHandler.DateTimeFormatWithSeparator;
+                    startDate = DateTime.ParseExact(trendObject.TagInitialDate, dateFormat, System.Threading.Thread.CurrentThread.CurrentCulture);
                 }
 
                 if (startDate.HasValue)
