@@ -32,7 +32,11 @@ namespace Graphics.Objects
             trendObject?.Subscribe(e, activate);
 
             if (!activate)
+            {
+                initialDateTag?.Subscribe(firstTagEvent, false, false);
+                endDateTag?.Subscribe(endDateEvent, false, false);
                 return;
+            }
 
             TimeSpan duration = trendDefinitions.InitialDuration;
             DateTime initialTime = DateTime.Now - duration;
@@ -132,9 +136,9 @@ namespace Graphics.Objects
 
             bool initialWithoutDate = string.IsNullOrEmpty(trendObject.TagInitialDate) || trendObject.TagInitialDate.StartsWith('#');
             // Operator precedence: the range is applied when both dates are empty or the initial
-            // date starts with '#', or whenever the end date starts with '#'. An empty initial
-            // date paired with a null end date reaches StartsWith on null.
-            if ((initialWithoutDate && string.IsNullOrEmpty(trendObject.TagEndDate)) || trendObject.TagEndDate.StartsWith('#'))
+            // date starts with '#', or whenever the end date starts with '#'. A null end date
+            // counts as not starting with '#'.
+            if ((initialWithoutDate && string.IsNullOrEmpty(trendObject.TagEndDate)) || trendObject.TagEndDate?.StartsWith('#') == true)
             {
                 // Shows the window from initialTime to initialTime + duration on the X axis, as
                 // OLE Automation dates.
