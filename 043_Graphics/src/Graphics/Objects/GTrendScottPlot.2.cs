@@ -49,8 +49,8 @@ namespace Graphics.Objects
             if (!ConfigSuite.RuntimeConfiguration.Program.IsRuntime)
                 UpdatePlot(initialDuration);
 
-            Background.UpdateImageSource();
-            PlotAreaBrush.UpdateImageSource();
+            Background?.UpdateImageSource();
+            PlotAreaBrush?.UpdateImageSource();
 
             // Without a subscription only the brushes are applied and no history is loaded; a
             // missing brush falls back to transparent.

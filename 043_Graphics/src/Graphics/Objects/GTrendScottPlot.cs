@@ -251,8 +251,8 @@ namespace Graphics.Objects
             base.LoadContainer();
             // The brush expressions are pointed at this element once the base container is loaded,
             // and cleared again in CleanContainer so they stop referring to it.
-            plotAreaBrush.Expression.Container = this;
-            backgroundBrush.Expression.Container = this;
+            if (plotAreaBrush != null) plotAreaBrush.Expression.Container = this;
+            if (backgroundBrush != null) backgroundBrush.Expression.Container = this;
         }
 
         public override void CleanContainer()
@@ -260,8 +260,8 @@ namespace Graphics.Objects
             // Mirrors LoadContainer: the base cleanup runs first, then both brush expressions lose
             // their container.
             base.CleanContainer();
-            plotAreaBrush.Expression.Container = null;
-            backgroundBrush.Expression.Container = null;
+            if (plotAreaBrush != null) plotAreaBrush.Expression.Container = null;
+            if (backgroundBrush != null) backgroundBrush.Expression.Container = null;
         }
     }
 }
