@@ -179,6 +179,8 @@ namespace Graphics.Objects {
             } else {
                 List<string> l_tagsInValue = TagManager.GetTagsFromString(l_value);
                 l_value = EvaluateTagExpression(l_value, l_tagsInValue);
+                if (l_value == null)
+                    return;
             }
 
             TemplateDocument.DocLogic.setScreenTag(l_tag.Name, l_value);
