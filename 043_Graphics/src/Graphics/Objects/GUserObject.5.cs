@@ -44,15 +44,7 @@ namespace Graphics.Objects
                     foreach (GPosition p in une.Points)
                     {
                         p._X *= scale;
-                        if (stretchCombo.SelectedIndex == 1)
-                        {
-                            p._Y *= scale;
-                        }
                         p._Y *= scale;
-                        if (stretchCombo.SelectedIndex == 1)
-                        {
-                            p._X *= scale;
-                        }
                         p._X = System.Math.Round(p._X, 2);
                         p._Y = System.Math.Round(p._Y, 2);
                     }
