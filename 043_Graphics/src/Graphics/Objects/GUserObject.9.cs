@@ -241,8 +241,7 @@ namespace Graphics.Objects
                         if (child is ContentControl)
                         {
                             // The model row height is updated first because the grid row height
-                            // below is computed from the updated value, which applies ratioHeight
-                            // once more.
+                            // below is taken from the updated value.
                             viewer.RowHeight.Value = viewer.RowHeight.Value * ratioHeight;
 
                             AdornedControl adorned = ((ContentControl)child).Content as AdornedControl;
@@ -251,7 +250,7 @@ namespace Graphics.Objects
                                 DataGrid viewerGrid = (DataGrid)adorned.Content;
                                 viewerGrid.FontSize = viewerValue;
                                 ApplyScrollBarScale(viewerGrid, ratioWidth, ratioHeight);
-                                viewerGrid.RowHeight = viewer.RowHeight.Value * ratioHeight;
+                                viewerGrid.RowHeight = viewer.RowHeight.Value;
                             }
                             else
                             {
@@ -261,7 +260,7 @@ namespace Graphics.Objects
                                     viewerControl.FontSize = viewerValue;
                                     ApplyScrollBarScale(viewerControl, ratioWidth, ratioHeight);
                                     if (((ContentControl)child).Content is DataGrid)
-                                        ((DataGrid)((ContentControl)child).Content).RowHeight = viewer.RowHeight.Value * ratioHeight;
+                                        ((DataGrid)((ContentControl)child).Content).RowHeight = viewer.RowHeight.Value;
                                 }
                             }
                         }
@@ -277,9 +276,9 @@ namespace Graphics.Objects
                         graph.LegendSize.Width.Value = graph.LegendSize.Width.Value * ratioWidth;
                         graph.LegendSize.Height.Value = graph.LegendSize.Height.Value * ratioHeight;
 
-                        // The offset is applied to the legend size that was already offset just
-                        // above, so the chart font ends up two offsets from the original size.
-                        double legendValue = graph.LegendFormat.Size + fontOffset < 6 ? 6 : graph.LegendFormat.Size + fontOffset;
+                        // The chart font follows the legend size that was already offset just
+                        // above, so it matches the stored legend font size.
+                        double legendValue = graph.LegendFormat.Size;
                         if (Children[i].Component is ContentControl && ((ContentControl)Children[i].Component).Content is Chart)
                             ((Chart)((ContentControl)Children[i].Component).Content).FontSize = legendValue;
                         else if (Children[i].Component is Chart)
