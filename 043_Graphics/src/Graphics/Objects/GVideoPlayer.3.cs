@@ -149,7 +149,7 @@ namespace Graphics.Objects
                     var videoId = YouTubeVideoIdFromUrl(this.mrlConfig.SrcFile.SourceFile.Expression);
 
                     // The player API replaces this element by its id with its iframe.
-                    html += indent + "<div id='" + Name.Text + "'/>";
+                    html += indent + "<div id='" + Name.Text + "'></div>";
 
                     // The API script loads asynchronously and calls the global
                     // onYouTubeIframeAPIReady once ready. The player is muted before playVideo so
