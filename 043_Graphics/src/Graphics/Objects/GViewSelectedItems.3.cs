@@ -37,7 +37,8 @@ namespace Graphics.Objects
             var r = changedValues.SingleOrDefault(x => x.Value == sender);
             // Brush changes raise no change-start or change-end notice; the same test guards the
             // end notice below.
-            if (beginChangeHandler != null && !(r.Value is GBrushes))
+            var isBrush = r.Value is GBrushes;
+            if (beginChangeHandler != null && !isBrush)
                 beginChangeHandler();
 
             if (r.Key != null)
@@ -84,7 +85,7 @@ namespace Graphics.Objects
                 }
             }
 
-            if (endChangeHandler != null && !(r.Value is GBrushes))
+            if (endChangeHandler != null && !isBrush)
                 endChangeHandler();
         }
 
