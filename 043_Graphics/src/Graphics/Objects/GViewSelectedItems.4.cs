@@ -45,9 +45,9 @@ namespace Graphics.Objects
             }
             #endregion.
 
-            // With an empty selection newPD is still null here, so ToArray throws rather than
-            // returning an empty collection.
-            return new PropertyDescriptorCollection(newPD.ToArray());
+            // With an empty selection newPD is still null here, so an empty collection is
+            // returned.
+            return new PropertyDescriptorCollection(newPD?.ToArray() ?? new PropertyDescriptor[0]);
         }
 
         /// <summary>
@@ -105,9 +105,9 @@ namespace Graphics.Objects
                                 IComparable lastValue = last.Value.GetValue(last.Key) as IComparable;
 
                                 // An earlier true flag is checked again by comparing the first and
-                                // last registered values. A null first value, or one that is not
-                                // IComparable, throws here.
-                                commonValueFlags[property.Name] = firstValue.CompareTo(lastValue) == 0;
+                                // last registered values. A null or non-comparable first value
+                                // keeps the earlier true flag.
+                                commonValueFlags[property.Name] = firstValue == null || firstValue.CompareTo(lastValue) == 0;
                             }
                         }
                     }
