@@ -125,6 +125,13 @@ namespace Graphics.Objects
 
             stackPanel.Margin = new Thickness(0);
 
+            Panel previousPanel = dataGrid.Parent as Panel;
+
+            if (previousPanel != null)
+            {
+                previousPanel.Children.Remove(dataGrid);
+            }
+
             stackPanel.Children.Add(dataGrid);
 
             Button btnFirst = new Button()
