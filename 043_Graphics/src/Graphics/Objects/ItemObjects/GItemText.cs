@@ -275,10 +275,12 @@ namespace Graphics.Objects.ItemObjects
         {
             GItemText n = (GItemText)base.Clone();
 
-            // Format and text are deep copied, while the background is not copied here.
+            // Format, text and background are deep copied.
             n.Format = this.Format.Clone() as GFont;
 
             n.Text = this.Text.Clone() as GItemExpr;
+
+            n.Background = this.Background.Clone() as GItemExpr;
 
             // Colour entries are added by reference, so the clone shares the same
             // DynamicColumnColumns instances with this object; the lists themselves are separate.
@@ -367,6 +369,11 @@ namespace Graphics.Objects.ItemObjects
             if (fTextBackground == null)
             {
                 fTextBackground = new GItemExpr();
+            }
+
+            if (fDynamicColor == null)
+            {
+                fDynamicColor = new List<DynamicColorColumns>();
             }
 
             if (IsDynamic)
@@ -845,7 +852,7 @@ namespace Graphics.Objects.ItemObjects
             else if (textBackground.Expression.Expression == "index")
             {
                 o = "\t\t$(document).ready(function() {\n";
-                o += "\t\t\tvar keys = new Array();\n\t\t\tvar images = new Array();\n";
+                o += "\t\t\tvar keys = new Array();\n\t\t\tvar colors = new Array();\n";
 
                 bool hasDefault = false;
                 for (int t = 0; t < textBackground.DynamicColors.Count; t++)
@@ -876,9 +883,9 @@ namespace Graphics.Objects.ItemObjects
                 }
 
                 o = o + l + m;
-                // Here columnIndex is a string, so the "+ 1" is appended as text: column "2"
-                // produces "21".
-                o += "\t\t\t" + mtvName + ".UpdateAllColumnRequest(" + columnIndex + 1 + ",2,keys,images);\n";
+                // Here columnIndex is a string, so it is parsed before adding one: column "2"
+                // produces 3.
+                o += "\t\t\t" + mtvName + ".UpdateAllColumnRequest(" + (int.Parse(columnIndex) + 1) + ",2,keys,colors);\n";
                 o += "\t\t});\n";
             }
 
