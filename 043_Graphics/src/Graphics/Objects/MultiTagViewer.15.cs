@@ -148,6 +148,9 @@ namespace Graphics.Objects
 							rows = new MultiTagViewerBindingList(config.ColumnsFields);
 						}
 
+						dataGrid.PreviewMouseRightButtonDown -= OnDataGridMouseDown;
+						dataGrid.LayoutUpdated -= InitializeColumnsWhenLoaded;
+						dataGrid.PreviewKeyDown -= HandleKeyDown;
 						dataGrid.PreviewMouseRightButtonDown += OnDataGridMouseDown;
 						dataGrid.LayoutUpdated += InitializeColumnsWhenLoaded;
 						dataGrid.PreviewKeyDown += HandleKeyDown;
@@ -179,6 +182,12 @@ namespace Graphics.Objects
 							dispatcher = Dispatcher.CurrentDispatcher;
 							// Refreshes every 250 ms with AutoReset. Elapsed fires off the UI
 							// thread, which is why the dispatcher is captured first.
+							if (refreshTimer != null)
+							{
+								refreshTimer.Elapsed -= OnRefreshTimerElapsed;
+								refreshTimer.Stop();
+								refreshTimer.Dispose();
+							}
 							refreshTimer = new System.Timers.Timer(250d);
 							refreshTimer.Elapsed += OnRefreshTimerElapsed;
 							refreshTimer.Enabled = true;
@@ -236,6 +245,8 @@ namespace Graphics.Objects
 								dataGrid.ContextMenu = contextMenu;
 							}
 
+							dataGrid.SelectionChanged -= OnSelectionChanged;
+							dataGrid.SizeChanged -= OnSizeChanged;
 							dataGrid.SelectionChanged += OnSelectionChanged;
 							dataGrid.SizeChanged += new SizeChangedEventHandler(OnSizeChanged);
 						}
@@ -281,11 +292,11 @@ namespace Graphics.Objects
 					{
 						foreach (KeyValuePair<int, bool> visibility in columnVisibility)
 						{
-							// The whole method returns here, not just the loop. Any later
-							// visibility entries, the log flush and the image source updates are
-							// skipped.
+							// Entries for columns that no longer exist are skipped. Later
+							// visibility entries, the log flush and the image source updates
+							// still run.
 							if (visibility.Key >= Config.ColumnsFields.Count)
-								return;
+								continue;
 
 							if (visibility.Value)
 							{
