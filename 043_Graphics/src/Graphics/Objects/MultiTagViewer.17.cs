@@ -25,6 +25,7 @@ namespace Graphics.Objects
             // Declared outside the try so the finally block can close the mutex when the method
             // leaves early after acquiring it.
             Mutex? clearMutex = null;
+            bool ownsClearMutex = false;
             try
             {
                 if (rows == null)
@@ -130,6 +131,7 @@ namespace Graphics.Objects
                     {
                         return false;
                     }
+                    ownsClearMutex = true;
 
                     // The row list is checked again after the wait.
                     if (rows == null)
@@ -161,6 +163,7 @@ namespace Graphics.Objects
                         }
                     }
 
+                    clearMutex.ReleaseMutex();
                     clearMutex.Close();
                     clearMutex = null;
 
@@ -256,6 +259,10 @@ namespace Graphics.Objects
 
                 if (clearMutex != null)
                 {
+                    if (ownsClearMutex)
+                    {
+                        clearMutex.ReleaseMutex();
+                    }
                     clearMutex.Close();
                 }
             }
