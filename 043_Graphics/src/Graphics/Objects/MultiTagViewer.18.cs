@@ -148,6 +148,7 @@ public partial class MultiTagViewer : AbstractObjectWithItems, ICloneable, IEven
 
     public void ClearPreview()
     {
+        bool initPending = false;
         try
         {
             // No grid work while the application is being validated or compiled.
@@ -163,6 +164,7 @@ public partial class MultiTagViewer : AbstractObjectWithItems, ICloneable, IEven
 
             // Batches the column, resource and row removal into one layout update.
             dataGrid.BeginInit();
+            initPending = true;
             dataGrid.Columns.Clear();
             dataGrid.Resources.Clear();
 
@@ -193,6 +195,7 @@ public partial class MultiTagViewer : AbstractObjectWithItems, ICloneable, IEven
                 }
             }
 
+            initPending = false;
             dataGrid.EndInit();
         }
         catch (Exception ex)
@@ -201,6 +204,13 @@ public partial class MultiTagViewer : AbstractObjectWithItems, ICloneable, IEven
             if (!ConfigSuite.RuntimeConfiguration.Program.IsRuntime)
             {
                 Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, RuntimeSource.System, ex);
+            }
+        }
+        finally
+        {
+            if (initPending)
+            {
+                dataGrid.EndInit();
             }
         }
     }
