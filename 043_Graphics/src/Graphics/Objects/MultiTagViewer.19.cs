@@ -196,7 +196,7 @@ namespace Graphics.Objects {
             {
                 foreach (var item in pendingTagIndices.Values)
                 {
-                    if (item.Value == null)
+                    if (item.Value != null)
                         rows.Add(item.Key, item.Value, Config.StartIndex);
                     else
                         rows.Add(item.Key, Config.StartIndex);
