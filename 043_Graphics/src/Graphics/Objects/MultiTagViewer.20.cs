@@ -185,8 +185,9 @@ namespace Graphics.Objects
             if (!buildContext.Equals(data.Replace("#", "").ToUpper()))
                 return;
 
-            // Send priority runs the rebuild synchronously ahead of pending dispatcher work.
-            Dispatcher.CurrentDispatcher.Invoke(new Action(RebuildViewer), DispatcherPriority.Send);
+            // The rebuild runs synchronously on the viewer's dispatcher at Send priority, ahead of
+            // pending dispatcher work.
+            dispatcher.Invoke(new Action(RebuildViewer), DispatcherPriority.Send);
         }
 
         private ITypeString ResolveTypeString(ITypeString root, string[] path)
