@@ -103,6 +103,8 @@ public partial class MultiTagViewer : AbstractObjectWithItems, ICloneable, IEven
 
         bool isHooked = false;
 
+        // A new walk starts at depth zero even if an earlier one threw.
+        findTagDepth = 0;
         FindTag(ts, ts, ref isHooked);
 
         dynamicVector = ts as DynamicVector;

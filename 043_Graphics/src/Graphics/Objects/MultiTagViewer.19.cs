@@ -23,8 +23,9 @@ namespace Graphics.Objects {
                 return;
 
             // Entries from an earlier refresh are discarded, so rows are rebuilt only from what
-            // this pass resolves.
+            // this pass resolves; the walk starts at depth zero even if an earlier one threw.
             pendingTagIndices.Clear();
+            findTagDepth = 0;
             dataGrid.BeginInit();
             dataGrid.AutoGenerateColumns = false;
             dataGrid.SelectionMode = DataGridSelectionMode.Single;

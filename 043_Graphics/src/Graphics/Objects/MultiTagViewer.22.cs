@@ -9,6 +9,11 @@ namespace Graphics.Objects
 {
     public partial class MultiTagViewer : AbstractObjectWithItems, ICloneable, Kernel.Tag.IEventHandler, INumberOfDecimals
     {
+        /// <summary>
+        /// Nesting level of FindTag calls; rows are subscribed only by the outermost call
+        /// </summary>
+        private int findTagDepth;
+
         #region Private functions
         /// <summary>
         /// The recursive function that subscribes a tag and all its childs corresponding
@@ -21,6 +26,7 @@ namespace Graphics.Objects
             // The grid is unbound while the walk runs and rows are resubscribed, and is bound
             // again to rows at the end.
             dataGrid.ItemsSource = null;
+            findTagDepth++;
 
             #region DynamicVector
             if (args is AbstractVector)
@@ -135,6 +141,10 @@ namespace Graphics.Objects
                 }
             }
             #endregion
+
+            findTagDepth--;
+            if (findTagDepth > 0)
+                return;
 
             // Rows are locked so the subscription pass sees a stable list.
             lock (rows)
