@@ -19,7 +19,9 @@ namespace Graphics.Objects
                 return;
 
             DataGridCellInfo currentCell = dataGrid.CurrentCell;
-            UpdateRowCell(row.MultiTagItem.GraphicObject as GItemText, currentCell.Column.DisplayIndex, row.Index);
+            if (currentCell.Column == null)
+                return;
+            UpdateRowCell(row.MultiTagItem.GraphicObject as GItemText, dataGrid.Columns.IndexOf(currentCell.Column), row.Index);
         }
     }
 }
