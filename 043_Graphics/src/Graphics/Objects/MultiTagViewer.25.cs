@@ -212,8 +212,8 @@ namespace Graphics.Objects
 
                 return GetDataGridColumnObjectObjects(multiTagViewerItem);
 
-            // Cell types with no dedicated builder fall through to this call with IsCached left
-            // false, so it calls this same method again.
+            // Cell types with no dedicated builder get the TextBox column of the one-argument
+            // CreateColumn overload (MultiTagViewerInstance.cs), not this method again.
             return CreateColumn(multiTagViewerItem);
 
         }
