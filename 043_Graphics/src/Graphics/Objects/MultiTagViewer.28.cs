@@ -226,11 +226,11 @@ namespace Graphics.Objects
             if (element == null)
                 return;
 
-            if (((TextBox)element).Tag == null)
+            if (element.Tag == null)
                 return;
 
             if
-            (((MultiTagViewerRowItemWrapper)((TextBox)element).Tag).MultiTagItem.SelectTextOnFocus)
+            (((MultiTagViewerRowItemWrapper)element.Tag).MultiTagItem.SelectTextOnFocus)
             {
 
                 Control target = new Control();
