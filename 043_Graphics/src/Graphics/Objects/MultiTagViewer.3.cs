@@ -178,7 +178,7 @@ namespace Graphics.Objects
 					replacerResult = hotgrab.FindTag(((TagEnumerator)hotgrab).Current);
 					if (replacerResult is ITag)
 					{
-						result0 = $"@{config.DataSource}";
+						result0 = $"@{config.DataSource.Replace("@", "")}";
 						index[0] = result0;
 					}
 					else
@@ -188,9 +188,9 @@ namespace Graphics.Objects
 						result1 = $"";
 						int i = 0;
 						vector.Reset();
-						// Each element fills the next slot; a vector longer than Number overruns
-						// the array.
-						while (vector.MoveNext())
+						// Each element fills the next slot; elements beyond Number are not
+						// stored.
+						while (i < index.Length && vector.MoveNext())
 						{
 							result1 = ((ITypeString)vector.Current).AtomicName;
 							index[i] = $"@{result1}";
