@@ -102,7 +102,7 @@ namespace Graphics.Objects
 				if (comboBox.SelectedItem.LogicalExpr != null && comboBox.SelectedIndex.LogicalExpr != null)
 				{
 					string selectedItemSource = ((ILogicalUnit)comboBox.SelectedItem.LogicalExpr).SourceCode.Trim();
-					concurrentFields = string.IsNullOrEmpty(selectedItemSource)
+					concurrentFields = !string.IsNullOrEmpty(selectedItemSource)
 						&& selectedItemSource == ((ILogicalUnit)comboBox.SelectedIndex.LogicalExpr).SourceCode.Trim();
 				}
 
