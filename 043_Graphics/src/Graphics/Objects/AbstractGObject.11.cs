@@ -103,9 +103,8 @@ namespace Graphics.Objects
                 // An empty string means the expression passed both checks; otherwise it holds the
                 // message to show.
                 result = "";
-                // ParentDocument is dereferenced here without the null check used above, so a null
-                // document throws instead of leaving the value empty.
-                if (!varEnum.Current.IsValid(ParentDocument.ScreenTags.Dic))
+                // Without a ParentDocument the tag cannot be checked and is reported as invalid.
+                if (ParentDocument == null || !varEnum.Current.IsValid(ParentDocument.ScreenTags.Dic))
                     result = screenTag + StringTable.tpErrorTagScrenTag;
                 else if (varEnum.Current.ErrorCode.Key != Kernel.Tag.EnumTagStringErrors.NoError)
                     result = varEnum.Current.ErrorCode.Value + " - " + varEnum.Current.ErrorCode.Key;

@@ -106,7 +106,7 @@ namespace Graphics.Objects
             {
                 // Only the first tag in the text is checked. If it cannot be read or IsValid is
                 // false, the method falls through to the error text below.
-                if (screenTagEnumerator.MoveNext() && screenTagEnumerator.Current.IsValid(ParentDocument.ScreenTags.Dic))
+                if ((object)ParentDocument != null && screenTagEnumerator.MoveNext() && screenTagEnumerator.Current.IsValid(ParentDocument.ScreenTags.Dic))
                 {
                     KeyValuePair<EnumTagStringErrors, string> keyValuePair = screenTagEnumerator.Current.ErrorCode;
                     if (keyValuePair.Key == default(EnumTagStringErrors))
