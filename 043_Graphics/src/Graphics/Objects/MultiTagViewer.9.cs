@@ -69,11 +69,11 @@ namespace Graphics.Objects
                     {
                         // Single quotes in the image value are escaped to keep the CSS declaration
                         // intact; the image is sized to the column width by 90% of the row height.
-                        l = " background:" + e.Replace("'", @"\'") + " no-repeat center;" + "background-size: " + item.Width.ToString().Replace(',', '.') + "px " + by + "px; ";
+                        l += " background:" + e.Replace("'", @"\'") + " no-repeat center;" + "background-size: " + item.Width.ToString().Replace(',', '.') + "px " + by + "px; ";
                     }
                     else
                     {
-                        l = " background-color:" + e + "; ";
+                        l += " background-color:" + e + "; ";
                     }
                 }
 
