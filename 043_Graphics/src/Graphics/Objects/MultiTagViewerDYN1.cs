@@ -113,9 +113,30 @@ namespace Graphics.Objects
                 return;
             }
 
-            for (var i = 0; i < Config.ColumnsFields.Count; i++)
+            // Handlers are detached only in the viewer, and nothing is done in other modes.
+            if (!Program.IsViewer || rows == null)
             {
-                RefreshColumnCells(i);
+                return;
+            }
+
+            // Every column of a registered row is detached before its flag is left cleared, so
+            // no column is skipped.
+            lock (rows)
+            {
+                foreach (var row in rows)
+                {
+                    if (row.IsHandlerRegistered)
+                    {
+                        row.IsHandlerRegistered = false;
+                        DataGridHelper.CanScrollToItem = false;
+                        for (var i = 0; i < Config.ColumnsFields.Count; i++)
+                        {
+                            ClearCellItem(row, i);
+                        }
+
+                        DataGridHelper.CanScrollToItem = true;
+                    }
+                }
             }
         }
 
