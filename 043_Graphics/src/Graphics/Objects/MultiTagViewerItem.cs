@@ -572,10 +572,17 @@ namespace Graphics.Objects
                 }
             }
 
-            // Unlike the background, the foreground brush is changed in place without the frozen
-            // check, so a frozen brush would throw here.
+            // As with the background, a frozen foreground ImageBrush is cloned before its image is
+            // reloaded.
             if (foreground.SelectedBrush is System.Windows.Media.ImageBrush)
-                ((ImageBrush)foreground.SelectedBrush).ImageSource = new System.Windows.Media.Imaging.BitmapImage(new Uri(foreground.PathPicture));
+            {
+                var foreImage = (ImageBrush)foreground.SelectedBrush;
+                if (foreImage.IsFrozen)
+                    foreImage = foreImage.Clone();
+
+                foreImage.ImageSource = new System.Windows.Media.Imaging.BitmapImage(new Uri(foreground.PathPicture));
+                foreground.SelectedBrush = foreImage;
+            }
 
             if (foreground.IsDynamic && foreground.DynamicColors != null)
             {
