@@ -24,6 +24,7 @@ namespace Graphics.Objects
         private object m_oTag;
         private bool m_bIsHandlerRegistered;
         private bool m_bHasItemChangedByScript;
+        private bool m_bEventsSubscribed;
 
         private Dictionary<Guid, MultiTagViewerRowItemWrapper> m_mProps = new Dictionary<Guid, MultiTagViewerRowItemWrapper>();
         private Dictionary<Guid, KeyValuePair<ITagProperty, IEvent>> m_events = new Dictionary<Guid, KeyValuePair<ITagProperty, IEvent>>();
@@ -275,10 +276,13 @@ namespace Graphics.Objects
 
                         this.m_events.Add(i.Key, new KeyValuePair<ITagProperty, IEvent>(i.Value.Prop, ev));
                     }
+                    else if (!this.m_bEventsSubscribed)
+                        this.m_events[i.Key].Key.Subscribe(this.m_events[i.Key].Value, true, false);
 
                     i.Value.Subscribe(eng, activate);
                 }
 
+                this.m_bEventsSubscribed = true;
                 return;
             }
 
@@ -286,6 +290,7 @@ namespace Graphics.Objects
             // activation does not create new ones and reuses the stored events.
             foreach (var pair in this.m_events)
                 pair.Value.Key.Subscribe(pair.Value.Value, false, false);
+            this.m_bEventsSubscribed = false;
 
             if (!bPropsAlso)
                 return;
@@ -370,11 +375,12 @@ namespace Graphics.Objects
         }
 
         /// <summary>
-        /// Unlike the generic overload this does not reset the cursor, so a non-generic enumeration
-        /// continues from wherever the last one stopped.
+        /// Like the generic overload this resets the cursor, so a non-generic enumeration
+        /// starts from the first entry.
         /// </summary>
         System.Collections.IEnumerator IEnumerable.GetEnumerator()
         {
+            this.Reset();
             return this;
         }
 
