@@ -544,7 +544,7 @@ namespace Graphics.Objects
         /// <param name="timerTimeout">timeout del timer</param>
         private void TimerThreadingTimerCreateImages(int timerTimeout, object sender, System.Windows.Input.MouseEventArgs e)
         {
-            object[] parameters = new object[] { sender, e };
+            object[] parameters = new object[] { sender, e, System.Windows.Threading.Dispatcher.CurrentDispatcher };
 
             // A due time of 0 fires the first tick at once; each later tick follows after
             // timerTimeout milliseconds.
@@ -562,12 +562,12 @@ namespace Graphics.Objects
             if (logics == null)
                 return;
 
-            // Expects exactly the sender and arguments packed by TimerThreadingTimerCreateImages;
+            // Expects the sender, arguments and dispatcher packed by TimerThreadingTimerCreateImages;
             // anything shorter is ignored.
-            if (logics.Length <= 1)
+            if (logics.Length <= 2)
                 return;
 
-            System.Windows.Threading.Dispatcher.CurrentDispatcher.Invoke(new System.Windows.Input.MouseButtonEventHandler(this.MouseWhile), logics[0], logics[1]);
+            ((System.Windows.Threading.Dispatcher)logics[2]).Invoke(new System.Windows.Input.MouseButtonEventHandler(this.MouseWhile), logics[0], logics[1]);
         }
 
         #endregion
