@@ -14,7 +14,7 @@ namespace Graphics.Objects
          if (CollectionChanged == null)
             return;
 
-         // Any handler exception also stops the listeners after it.
+         // A handler exception is logged and does not stop the listeners after it.
          try
          {
             // Blocks changes made from inside a handler while more than one listener is attached.
@@ -24,20 +24,27 @@ namespace Graphics.Objects
             for (int i = 0; i < invocationList.Length; i++)
             {
                var handler = (NotifyCollectionChangedEventHandler)invocationList[i];
-               // Only listeners whose target is a DispatcherObject are marshalled; static or
-               // plain-object handlers run on the calling thread.
-               if (handler.Target is DispatcherObject dispatcherObject)
+               try
                {
-                  if (!dispatcherObject.CheckAccess())
+                  // Only listeners whose target is a DispatcherObject are marshalled; static or
+                  // plain-object handlers run on the calling thread.
+                  if (handler.Target is DispatcherObject dispatcherObject)
                   {
-                     // Invoke is synchronous, so each cross-thread listener finishes on its own
-                     // dispatcher before the next listener runs, and the collection is blocked
-                     // from changing until then.
-                     dispatcherObject.Dispatcher.Invoke(DispatcherPriority.DataBind, handler, this, e);
-                     continue;
+                     if (!dispatcherObject.CheckAccess())
+                     {
+                        // Invoke is synchronous, so each cross-thread listener finishes on its own
+                        // dispatcher before the next listener runs, and the collection is blocked
+                        // from changing until then.
+                        dispatcherObject.Dispatcher.Invoke(DispatcherPriority.DataBind, handler, this, e);
+                        continue;
+                     }
                   }
+                  handler(this, e);
                }
-               handler(this, e);
+               catch (Exception ex)
+               {
+                  Kernel.Helpers.Logger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, ex);
+               }
             }
          }
          catch (Exception)
