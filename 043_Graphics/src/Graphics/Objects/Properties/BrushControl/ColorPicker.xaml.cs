@@ -104,7 +104,7 @@ namespace Graphics.Objects.Properties.BrushControl
                 if (SelectedColor == null)
                     isChanged = false;
                 else if (SelectedColor.SelectedBrush is SolidColorBrush)
-                    isChanged = !((SolidColorBrush)SelectedColor.SelectedBrush).Color.Equals(GetHueValue().ToString());
+                    isChanged = !((SolidColorBrush)SelectedColor.SelectedBrush).Color.Equals(GetHueValue());
                 else
                     isChanged = true;
                 SetValue(SelectedColorProperty, value);
@@ -112,9 +112,10 @@ namespace Graphics.Objects.Properties.BrushControl
                 // clears the property through SetValue to avoid this setter.
                 if (isChanged || !(SelectedColor.SelectedBrush is SolidColorBrush))
                 {
-                    // The incoming brush is cloned and its brush replaced with the picker's
-                    // current ARGB channels, so the bound value takes the slider state, not the
-                    // incoming color.
+                    // When the bound color differed from the picker's color, or the incoming
+                    // brush is not solid, the incoming brush is cloned and its brush replaced
+                    // with the picker's current ARGB channels, so the bound value takes the
+                    // slider state.
                     GPropBrush a = value.Clone() as GPropBrush;
                     a.IsDynamic = false;
                     a.IsFillDynamic = false;
