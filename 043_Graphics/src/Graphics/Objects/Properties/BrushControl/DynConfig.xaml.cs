@@ -100,7 +100,8 @@ namespace Graphics.Objects.Properties.BrushControl
         #region SelectedColor
 
         public static readonly DependencyProperty SelectedColorProperty =
-                            DependencyProperty.Register("SelectedColor", typeof(GPropBrush), typeof(DynConfig));
+                            DependencyProperty.Register("SelectedColor", typeof(GPropBrush), typeof(DynConfig),
+                                new PropertyMetadata(null, ptySelectedColorChanged, coerceSelectedColor));
 
         private static object coerceSelectedColor(DependencyObject d, object baseValue)
         {
@@ -131,6 +132,8 @@ namespace Graphics.Objects.Properties.BrushControl
                 {
                     defaultColor = SelectedColor.DynamicColors[0].Color;
                     expression = SelectedColor.Expression.Expression;
+
+                    OnPropertyChanged("Expression");
                 }
                 else
                 {
