@@ -14,7 +14,18 @@ namespace Graphics.Objects.Properties.BrushControl
     public partial class DynamicFillConfig : INotifyPropertyChanged
     {
         public static readonly DependencyProperty SelectedColorProperty =
-            DependencyProperty.Register("SelectedColor", typeof(GPropBrush), typeof(DynamicFillConfig));
+            DependencyProperty.Register("SelectedColor", typeof(GPropBrush), typeof(DynamicFillConfig),
+                new PropertyMetadata(null, OnSelectedColorChanged));
+
+        private static void OnSelectedColorChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            var control = d as DynamicFillConfig;
+            var value = e.NewValue as GPropBrush;
+            if (control != null && value != null && control._canUpdate)
+            {
+                control.ApplySelectedColor(value);
+            }
+        }
 
         #region Public Variables
 
@@ -24,18 +35,22 @@ namespace Graphics.Objects.Properties.BrushControl
             set
             {
                 SetValue(SelectedColorProperty, value);
-                // The clone gets IsDynamic off and IsFillDynamic on, then is pushed into
-                // SelectedColor via SetValue; value must be non-null or Clone throws.
-                var nc = value.Clone() as GPropBrush;
-                nc.IsDynamic = false;
-                nc.IsFillDynamic = true;
-                // SelectedColor now reads back the value just stored, so both brushes are
-                // generated from the newly assigned brush's settings.
-                nc.SelectedBrush = SelectedColor.GenerateDynamicFill();
-                SelectedColor.SelectedBrush = SelectedColor.GenerateDynamicFill();
-                SelectedColor.SetValue(nc, "");
-                SetChanged("SelectedColor");
             }
+        }
+
+        private void ApplySelectedColor(GPropBrush value)
+        {
+            // The clone gets IsDynamic off and IsFillDynamic on, then is pushed into
+            // SelectedColor via SetValue.
+            var nc = value.Clone() as GPropBrush;
+            nc.IsDynamic = false;
+            nc.IsFillDynamic = true;
+            // SelectedColor now reads back the value just stored, so both brushes are
+            // generated from the newly assigned brush's settings.
+            nc.SelectedBrush = SelectedColor.GenerateDynamicFill();
+            SelectedColor.SelectedBrush = SelectedColor.GenerateDynamicFill();
+            SelectedColor.SetValue(nc, "");
+            SetChanged("SelectedColor");
         }
 
         private string _dynamicFillTag = "";
@@ -265,8 +280,7 @@ namespace Graphics.Objects.Properties.BrushControl
             // CanUpdate reads false only for the duration of clearing the dependency property; it
             // is restored to true straight after.
             _canUpdate = false;
-            // SetValue is called directly so the CLR setter, which would call Clone on null, is
-            // bypassed.
+            // While CanUpdate is false, the change callback does not prepare the cleared value.
             SetValue(SelectedColorProperty, null);
             _canUpdate = true;
 
