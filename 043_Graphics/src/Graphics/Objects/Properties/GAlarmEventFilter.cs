@@ -339,7 +339,7 @@ namespace Graphics.Objects.Properties
         /// <summary>
         /// Builds script lines, each prefixed with ident, that refill a JSDictionary named
         /// dicFilter with one array per Type. Backslashes in headers become forward slashes; quotes
-        /// are inserted unchanged.
+        /// and other special characters are escaped.
         /// </summary>
         public string GetHTMLDicFilter(string ident)
         {
@@ -365,10 +365,10 @@ namespace Graphics.Objects.Properties
                         while (enumerator2.MoveNext())
                         {
                             var elem = enumerator2.Current;
-                            strHTML = strHTML + ident + "array.push('" + elem.ToString().Replace("\\", "/") + "');\n";
+                            strHTML = strHTML + ident + "array.push('" + System.Web.HttpUtility.JavaScriptStringEncode(elem.ToString().Replace("\\", "/")) + "');\n";
                         }
                     }
-                    strHTML = strHTML + ident + "dicFilter.Add('" + kp.Key + "', array);\n";
+                    strHTML = strHTML + ident + "dicFilter.Add('" + System.Web.HttpUtility.JavaScriptStringEncode(kp.Key) + "', array);\n";
                 }
                 return strHTML;
             }
