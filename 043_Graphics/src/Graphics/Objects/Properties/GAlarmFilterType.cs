@@ -181,7 +181,7 @@ namespace Graphics.Objects.Properties
         {
             // Removing any earlier subscription of the same method first keeps repeated
             // registration from adding the same handler twice, so one change raises one
-            // notification per method.
+            // notification per handler.
             if (this.PropertyChanged != null)
             {
                 UnregisterOnPropertyChanged(handler);
@@ -202,12 +202,11 @@ namespace Graphics.Objects.Properties
             if (this.PropertyChanged == null)
                 return;
 
-            // Handlers are matched by method only, not by target, so this removes every
-            // subscription whose method matches, including ones from other instances of the same
-            // class.
+            // Handlers are matched by method and target, so this removes every subscription of
+            // the same method on the same instance, and leaves other instances subscribed.
             foreach (Delegate d in this.PropertyChanged.GetInvocationList())
             {
-                if (d.Method == handler.Method)
+                if (d.Method == handler.Method && d.Target == handler.Target)
                 {
                     PropertyChanged -= (PropertyChangedEventHandler)d;
                 }
@@ -311,11 +310,10 @@ namespace Graphics.Objects.Properties
             if (this.PropertyChanging == null)
                 return;
 
-            // Matching by method alone also removes subscriptions of the same method from other
-            // instances.
+            // Handlers are matched by method and target, so other instances stay subscribed.
             foreach (Delegate d in this.PropertyChanging.GetInvocationList())
             {
-                if (d.Method == handler.Method)
+                if (d.Method == handler.Method && d.Target == handler.Target)
                 {
                     this.PropertyChanging -= (PropertyChangingEventHandler)d;
                 }
