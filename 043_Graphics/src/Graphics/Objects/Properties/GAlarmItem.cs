@@ -61,6 +61,7 @@ namespace Graphics.Objects.Properties
 
         public GAlarmItem()
         {
+            alarmProperties = new Dictionary<int, List<GAlarmTagProperty>>();
         }
 
         public GAlarmItem(string tagName)
@@ -148,6 +149,8 @@ namespace Graphics.Objects.Properties
                 if (!InUndoRedo) OnPropertyChanging("TagName");
                 rawTag = value;
                 cachedTag = null;
+                tagTypeName = "";
+                tagDescription = "";
                 // Alarm fields belong to the previous tag and are reset when the tag changes.
                 alarmFields = AlarmFields.None;
                 if (IsGroup)
