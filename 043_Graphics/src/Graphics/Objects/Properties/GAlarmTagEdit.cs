@@ -169,6 +169,10 @@ namespace Graphics.Objects.Properties
 
                 items = value;
 
+                items.RegisterOnCollectionChanged(Items_CollDataSource_Changed);
+                if (!subscribed)
+                    items.RegisterOnPropertyChanging(Items_Changing);
+
                 SetChanged("Items");
             }
         }
