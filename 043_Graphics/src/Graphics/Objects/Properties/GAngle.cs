@@ -316,7 +316,7 @@ namespace Graphics.Objects.Properties {
                     // The result is used only when the tag parses as a number and is not empty.
                     // Otherwise the display angle is left unchanged. Example: tag "30" with a
                     // runtime angle of 15 displays 45.
-                    if (System.Double.TryParse(((GPropEditTag)sender).Tag.ToString(), out tagAngle) && !System.String.IsNullOrEmpty(this._angle.Tag)) {
+                    if (!System.String.IsNullOrEmpty(this._angle.Tag) && System.Double.TryParse(((GPropEditTag)sender).Tag.ToString(), out tagAngle)) {
                         this.DisplayAngle.Value = (tagAngle + this.RuntimeAngle.Value.Value);
                     }
                 }
@@ -428,9 +428,9 @@ namespace Graphics.Objects.Properties {
                     this.SetChanged("DisplayAngle");
                     break;
                 case "RelativeTo":
-                    // Assigns the source's combo instance itself rather than its selection, so
-                    // both objects then refer to the same combo.
-                    this.RelativeTo = source.RelativeTo;
+                    // Copies the source's selection into this object's own combo, so the two
+                    // objects keep separate combo instances.
+                    this.RelativeTo.SelectedIndex = source.RelativeTo.SelectedIndex;
                     this.SetChanged("RelativeTo");
                     break;
                 case null:
@@ -653,10 +653,10 @@ namespace Graphics.Objects.Properties {
             {
                 return;
             }
-            // Checks the changing handler field, not the changed one, when deciding whether to
+            // Checks the changed handler field when deciding whether to
             // unregister first. A repeat register then removes any earlier handler bound to the
             // same method before adding it again.
-            if ((this._propertyChanging == null))
+            if ((this._propertyChanged == null))
             {
                 this.PropertyChanged += handler;
                 return;
