@@ -438,7 +438,7 @@ public class GButtonMomentaryButton : INotifyPropertyChanged, INotifyPropertyCha
     {
         get
         {
-            return isCommonPropertyEqual;
+            return inUndoRedo;
         }
         set
         {
