@@ -151,7 +151,7 @@ namespace Graphics.Objects.Properties
             // as a whole number, so "4.6" becomes "5".
             if (string.IsNullOrEmpty(_LeftTag.Expression) || _LeftTag.Expression.Contains("."))
             {
-                if (!_LeftTag.Expression.StartsWith("@") && !_LeftTag.Expression.StartsWith("#"))
+                if (string.IsNullOrEmpty(_LeftTag.Expression) || (!_LeftTag.Expression.StartsWith("@") && !_LeftTag.Expression.StartsWith("#")))
                 {
                     _LeftTag.Expression = Left.Value.Value.ToString("F0");
                 }
@@ -159,7 +159,7 @@ namespace Graphics.Objects.Properties
 
             if (string.IsNullOrEmpty(_RightTag.Expression) || _RightTag.Expression.Contains("."))
             {
-                if (!_RightTag.Expression.StartsWith("@") && !_RightTag.Expression.StartsWith("#"))
+                if (string.IsNullOrEmpty(_RightTag.Expression) || (!_RightTag.Expression.StartsWith("@") && !_RightTag.Expression.StartsWith("#")))
                 {
                     _RightTag.Expression = Right.Value.Value.ToString("F0");
                 }
@@ -167,7 +167,7 @@ namespace Graphics.Objects.Properties
 
             if (string.IsNullOrEmpty(_TopTag.Expression) || _TopTag.Expression.Contains("."))
             {
-                if (!_TopTag.Expression.StartsWith("@") && !_TopTag.Expression.StartsWith("#"))
+                if (string.IsNullOrEmpty(_TopTag.Expression) || (!_TopTag.Expression.StartsWith("@") && !_TopTag.Expression.StartsWith("#")))
                 {
                     _TopTag.Expression = Top.Value.Value.ToString("F0");
                 }
@@ -175,7 +175,7 @@ namespace Graphics.Objects.Properties
 
             if (string.IsNullOrEmpty(_BottomTag.Expression) || _BottomTag.Expression.Contains("."))
             {
-                if (!_BottomTag.Expression.StartsWith("@") && !_BottomTag.Expression.StartsWith("#"))
+                if (string.IsNullOrEmpty(_BottomTag.Expression) || (!_BottomTag.Expression.StartsWith("@") && !_BottomTag.Expression.StartsWith("#")))
                 {
                     _BottomTag.Expression = Bottom.Value.Value.ToString("F0");
                 }
