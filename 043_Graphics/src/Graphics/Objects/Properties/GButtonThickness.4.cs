@@ -203,13 +203,13 @@ namespace Graphics.Objects.Properties
             if(Kernel.Logic.LogicalCompiler.ValidatingApplication)
                 return bResult;
 
-            bResult &= LeftValidator.Validate(LeftValidator.Value.Value.ToString(), ref errors, STR_LEFT_NAME, objectName, fileName);
+            bResult &= LeftValidator.Validate(LeftValidator.Value.ToString(), ref errors, STR_LEFT_NAME, objectName, fileName);
 
-            bResult &= iAlcr15e5V.Validate(iAlcr15e5V.Value.Value.ToString(), ref errors, STR_RIGHT_NAME, objectName, fileName);
+            bResult &= iAlcr15e5V.Validate(iAlcr15e5V.Value.ToString(), ref errors, STR_RIGHT_NAME, objectName, fileName);
 
-            bResult &= TopValidator.Validate(TopValidator.Value.Value.ToString(), ref errors, STR_TOP_NAME, objectName, fileName);
+            bResult &= TopValidator.Validate(TopValidator.Value.ToString(), ref errors, STR_TOP_NAME, objectName, fileName);
 
-            bResult &= BottomValidator.Validate(BottomValidator.Value.Value.ToString(), ref errors, STR_BOTTOM_NAME, objectName, fileName);
+            bResult &= BottomValidator.Validate(BottomValidator.Value.ToString(), ref errors, STR_BOTTOM_NAME, objectName, fileName);
 
             return bResult;
         }
