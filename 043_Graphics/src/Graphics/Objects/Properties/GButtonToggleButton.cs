@@ -175,7 +175,7 @@ namespace Graphics.Objects.Properties
             if (obj == this._ToggleButton)
                 SetChanging("ToggleButton");
             else if (obj == this._Tag)
-                SetChanging("BTag");
+                SetChanging("Tag");
             else
                 return;
         }
