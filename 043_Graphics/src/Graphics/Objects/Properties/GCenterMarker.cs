@@ -60,6 +60,7 @@ namespace Graphics.Objects.Properties
       }
       set
       {
+        m_bInUndoRedo = value;
         Left.InUndoRedo = value;
         Top.InUndoRedo = value;
       }
