@@ -166,18 +166,19 @@ namespace Graphics.Objects.Properties
             }
         }
         /// <summary>
-        /// Returns 0 for "same" and 1 for any difference; it is not an ordering. Lists of different
-        /// length, or null on either side, skip that group's check, so for example 2 methods
-        /// against 3 methods still count as equal if the other groups match.
+        /// Returns 0 for "same" and 1 for any difference; it is not an ordering. A list that is
+        /// null on either side skips that group's check; lists of different length count as
+        /// different.
         /// </summary>
         public int CompareTo(object obj)
         {
             GControlGAC objCompare = obj as GControlGAC;
             if (objCompare == null) return 1;
 
-            if (ControlMethods != null && objCompare.ControlMethods != null
-                && ControlMethods.Count == objCompare.ControlMethods.Count)
+            if (ControlMethods != null && objCompare.ControlMethods != null)
             {
+                if (ControlMethods.Count != objCompare.ControlMethods.Count)
+                    return 1;
                 for (int i = 0; i < ControlMethods.Count; i++)
                 {
                     // Items are compared by position, so the same entries in another order count
@@ -187,9 +188,10 @@ namespace Graphics.Objects.Properties
                 }
             }
 
-            if (ControlProperties != null && objCompare.ControlProperties != null
-                && ControlProperties.Count == objCompare.ControlProperties.Count)
+            if (ControlProperties != null && objCompare.ControlProperties != null)
             {
+                if (ControlProperties.Count != objCompare.ControlProperties.Count)
+                    return 1;
                 for (int i = 0; i < ControlProperties.Count; i++)
                 {
                     if (ControlProperties[i].CompareTo(objCompare.ControlProperties[i]) != 0)
@@ -197,9 +199,10 @@ namespace Graphics.Objects.Properties
                 }
             }
 
-            if (ControlEvents != null && objCompare.ControlEvents != null
-                && ControlEvents.Count == objCompare.ControlEvents.Count)
+            if (ControlEvents != null && objCompare.ControlEvents != null)
             {
+                if (ControlEvents.Count != objCompare.ControlEvents.Count)
+                    return 1;
                 for (int i = 0; i < ControlEvents.Count; i++)
                 {
                     if (ControlEvents[i].CompareTo(objCompare.ControlEvents[i]) != 0)
