@@ -68,13 +68,13 @@ public class GDictionaryOfObjectTags : INotifyPropertyChanged, INotifyPropertyCh
     {
         get
         {
-            // Entries with a null or empty name are skipped. Dictionary.Add throws if two items
-            // share a name.
+            // Entries with a null or empty name are skipped. If two items share a name, the first
+            // one is kept.
             var ret = new Dictionary<string, string>();
             foreach (var item in Items)
             {
                 if (!String.IsNullOrEmpty(item.Name))
-                    ret.Add(item.Name, item.Value);
+                    ret.TryAdd(item.Name, item.Value);
             }
 
             return ret;
@@ -215,13 +215,13 @@ public class GDictionaryOfObjectTags : INotifyPropertyChanged, INotifyPropertyCh
         SetChanged("Items");
 
         // Sends the current tags to the tag picker. Items with a null or empty name are left out,
-        // and duplicate names throw.
+        // and for a duplicate name the first item is kept, as in Dic.
         var tagsDic = new Dictionary<string, string>();
 
         foreach (var item in Items)
         {
             if (!String.IsNullOrEmpty(item.Name))
-                tagsDic.Add(item.Name, item.Value);
+                tagsDic.TryAdd(item.Name, item.Value);
         }
 
         Editors.Controls.TagPicker.RaiseEvent(tagsDic);
@@ -343,6 +343,13 @@ public class GDictionaryOfObjectTags : INotifyPropertyChanged, INotifyPropertyCh
         // ordering. For example, {a=1} against {a=2} gives 1.
         foreach (var item in Items)
         {
+            if (String.IsNullOrEmpty(item.Name))
+            {
+                if (!other.Items.Any(o => String.IsNullOrEmpty(o.Name) && Equals(o.Value, item.Value)))
+                    return 1;
+                continue;
+            }
+
             if (!other.Dic.ContainsKey(item.Name))
                 return 1;
 
@@ -359,7 +366,7 @@ public class GDictionaryOfObjectTags : INotifyPropertyChanged, INotifyPropertyCh
     {
         // When the data contract left Items unset, this restores the single empty entry the
         // constructor starts with.
-        if (Items is not null) return;
+        if (_items is not null) return;
 
         Items = new PHIObservableCollectionWpf<ObjectTagItem>
         {
