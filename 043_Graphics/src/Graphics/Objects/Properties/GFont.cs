@@ -241,11 +241,11 @@ namespace Graphics.Objects.Properties
             }
             set
             {
-                if (value > 0)
+                if (value >= 0)
                 {
                     this.Family = FontFamilyCollection.ElementAt(value).ToString();
                 }
-                else
+                else if (fontFamilyIndex >= 0)
                 {
                     this.Family = FontFamilyCollection.ElementAt(fontFamilyIndex).ToString();
                 }
