@@ -274,11 +274,12 @@ namespace Graphics.Objects.Properties
             // Setting IsDynamic before copying gives the list a default entry, or empties it, to
             // match the source.
             IsDynamic = dynamic.IsDynamic;
+            SrcFile.SetValue(dynamic.SrcFile, "");
 
             // The old handlers are removed before SetNotificationChanges hooks them again, so each
             // handler is attached only once.
             DynamicImage.UnregisterOnCollectionChanged(DynamicImageCollectionValueChanged);
-            DynamicImage.UnregisterOnPropertyChanging(PropertyChangingValue);
+            DynamicImage.UnregisterOnPropertyChanging(DynamicImagePropertyChanging);
             SetNotificationChanges(false);
 
             // A non-dynamic source leaves the expression as it is. Only the flag and the emptied
