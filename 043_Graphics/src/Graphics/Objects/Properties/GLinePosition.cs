@@ -444,10 +444,10 @@ public class GLinePosition : AbstractPropertyContainer, ICloneable, IComparable,
     /// </summary>
     public virtual bool Validate(string text, ref List<MessageData> errors, string propertyName = "", string objectName = "", string fileName = "", string filePath = "")
     {
-        return this.m_pLineX1.Validate(this.m_pLineX1.Value.Value.ToString(), ref errors, propertyName, objectName, fileName)
-            &  this.m_pLineY1.Validate(this.m_pLineY1.Value.Value.ToString(), ref errors, propertyName, objectName, fileName)
-            &  this.m_pLineX2.Validate(this.m_pLineX2.Value.Value.ToString(), ref errors, propertyName, objectName, fileName)
-            &  this.m_pLineY2.Validate(this.m_pLineY2.Value.Value.ToString(), ref errors, propertyName, objectName, fileName);
+        return this.m_pLineX1.Validate(this.m_pLineX1.Value.GetValueOrDefault().ToString(), ref errors, propertyName, objectName, fileName)
+            &  this.m_pLineY1.Validate(this.m_pLineY1.Value.GetValueOrDefault().ToString(), ref errors, propertyName, objectName, fileName)
+            &  this.m_pLineX2.Validate(this.m_pLineX2.Value.GetValueOrDefault().ToString(), ref errors, propertyName, objectName, fileName)
+            &  this.m_pLineY2.Validate(this.m_pLineY2.Value.GetValueOrDefault().ToString(), ref errors, propertyName, objectName, fileName);
     }
 
     #endregion ICommonProperty
