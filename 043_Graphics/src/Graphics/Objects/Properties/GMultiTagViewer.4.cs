@@ -192,9 +192,9 @@ namespace Graphics.Objects.Properties
                 for (int i = 0; i < invokes.Length; i++)
                 {
                     Delegate currHandler = invokes[i];
-                    // Matching is by Method alone, so handlers on different instances that share a
-                    // method are all removed.
-                    if(currHandler.Method == handler.Method)
+                    // Matching is by Method and Target, so only the handler on the same instance
+                    // is removed.
+                    if(currHandler.Method == handler.Method && currHandler.Target == handler.Target)
                        PropertyChanged -= (PropertyChangedEventHandler)currHandler;                     
                 }
             }
@@ -228,7 +228,7 @@ namespace Graphics.Objects.Properties
                 for (int i = 0; i < invokes.Length; i++)
                 {
                     Delegate currHandler = invokes[i];
-                    if(currHandler.Method == handler.Method)
+                    if(currHandler.Method == handler.Method && currHandler.Target == handler.Target)
                         PropertyChanging -= (PropertyChangingEventHandler)currHandler;                    
                 }
             }
