@@ -54,7 +54,7 @@ namespace Graphics.Objects.Properties
                     sourceName = sourceName.Replace("#", "");
                 }
 
-                bool isScreenTag = ScreenTagDic.ContainsKey(sourceName);
+                bool isScreenTag = ScreenTagDic != null && ScreenTagDic.ContainsKey(sourceName);
                 StringBuilder sourceStringBuilder = new StringBuilder();
 
                 if (isScreenTag)
