@@ -180,9 +180,10 @@ namespace Graphics.Objects.Properties
                     return;
                 }
 
-                // The fill settings are copied while the old fill mode is still in force, before
-                // IsFillDynamic is taken from the source further down.
-                if (IsFillDynamic)
+                // When either brush has a dynamic fill, the fill settings are copied while the old
+                // fill mode is still in force, before IsFillDynamic is taken from the source
+                // further down.
+                if (IsFillDynamic || objSource.IsFillDynamic)
                 {
                     DynamicFillBackground = objSource.DynamicFillBackground;
                     DynamicFill = objSource.DynamicFill;
