@@ -23,7 +23,7 @@ namespace Graphics.Objects.Properties
         {
             bool res = true;
 
-            if (m_Brush == null && value != null)
+            if ((m_Brush == null) != (value == null))
                 return false;
             // A different concrete brush type is never equal, so the casts below can assume both
             // brushes share one type.
@@ -100,7 +100,14 @@ namespace Graphics.Objects.Properties
 
                 Color cl;
                 // Only the first two stop colours are compared, plus the third and fourth when
-                // both brushes have more than three stops. Stop offsets are not compared.
+                // both brushes have more than three stops. When either brush has fewer than two
+                // stops, the counts and any single stop colour are compared. Stop offsets are not compared.
+                if (((GradientBrush)m_Brush).GradientStops.Count < 2 || ((GradientBrush)value).GradientStops.Count < 2)
+                {
+                    if (((GradientBrush)m_Brush).GradientStops.Count != ((GradientBrush)value).GradientStops.Count)
+                        return false;
+                    return ((GradientBrush)m_Brush).GradientStops.Count == 0 || ((GradientBrush)m_Brush).GradientStops[0].Color.Equals(((GradientBrush)value).GradientStops[0].Color);
+                }
                 cl = ((GradientBrush)m_Brush).GradientStops[0].Color;
                 res = cl.Equals(((GradientBrush)value).GradientStops[0].Color);
                 cl = ((GradientBrush)m_Brush).GradientStops[1].Color;
