@@ -129,12 +129,12 @@ namespace Graphics.Objects.Properties
                     // A later background-size overrides the percentage size written above, because
                     // the last declaration wins in CSS.
                     if ((brush as ImageBrush).Stretch == Stretch.Fill)
-                        FinalIMg += "; background-size: cover";
+                        FinalIMg += "; background-size: 100% 100%";
                     else
                     if ((brush as ImageBrush).Stretch == Stretch.Uniform)
                         FinalIMg += "; background-size: auto";
                     else if ((brush as ImageBrush).Stretch == Stretch.UniformToFill)
-                        FinalIMg += "; background-size: contain";
+                        FinalIMg += "; background-size: cover";
                     else if ((brush as ImageBrush).Stretch == Stretch.None)
                     {
                         // Stretch.None with Center/Center, or any pairing not listed, ends as
