@@ -15,10 +15,11 @@ namespace Graphics.Objects
         #region DYN1 methods
 
         /// <summary>
-        /// Removes the handlers of the given column from every row that still has its handlers registered.
+        /// Removes the handlers of the given columns from every row that still has its handlers registered.
         /// </summary>
         /// <param name="column"></param>
-        private void RefreshColumnCells(int column)
+        /// <param name="count">The number of columns from <paramref name="column"/> on.</param>
+        private void RefreshColumnCells(int column, int count = 1)
         {
             // Handlers are detached only in the viewer, and nothing is done in other modes.
             if (!Program.IsViewer)
@@ -45,7 +46,11 @@ namespace Graphics.Objects
                         // Scrolling to an item is turned off while the cell is looked up and
                         // restored afterwards, for each row in turn.
                         DataGridHelper.CanScrollToItem = false;
-                        ClearCellItem(row, column);
+                        for (var i = column; i < column + count; i++)
+                        {
+                            ClearCellItem(row, i);
+                        }
+
                         DataGridHelper.CanScrollToItem = true;
                     }
                 }
@@ -113,31 +118,9 @@ namespace Graphics.Objects
                 return;
             }
 
-            // Handlers are detached only in the viewer, and nothing is done in other modes.
-            if (!Program.IsViewer || rows == null)
-            {
-                return;
-            }
-
-            // Every column of a registered row is detached before its flag is left cleared, so
-            // no column is skipped.
-            lock (rows)
-            {
-                foreach (var row in rows)
-                {
-                    if (row.IsHandlerRegistered)
-                    {
-                        row.IsHandlerRegistered = false;
-                        DataGridHelper.CanScrollToItem = false;
-                        for (var i = 0; i < Config.ColumnsFields.Count; i++)
-                        {
-                            ClearCellItem(row, i);
-                        }
-
-                        DataGridHelper.CanScrollToItem = true;
-                    }
-                }
-            }
+            // All columns are detached in one pass over the rows, so the first column's cleared
+            // flags do not make the later columns skip their rows.
+            RefreshColumnCells(0, Config.ColumnsFields.Count);
         }
 
         /// <summary>
