@@ -253,8 +253,8 @@ namespace Graphics.Objects.Properties
 				string maxTagName = GetTagName(dynamicFillMaxValue, gDocument, compiledObject);
 
 				fillValueTag = GetTagPropertyByArray(fillTagName, PropArrayNames.Value);
-				fillMinTag = GetTagPropertyByArray(minTagName, PropArrayNames.MinValue);
-				fillMaxTag = GetTagPropertyByArray(maxTagName, PropArrayNames.MaxValue);
+				fillMinTag = GetTagPropertyByArray(minTagName, PropArrayNames.Value);
+				fillMaxTag = GetTagPropertyByArray(maxTagName, PropArrayNames.Value);
 				// The returned dictionary is empty in this branch; callers must rely on the out
 				// parameters, not on the return value.
 				return new Dictionary<int, ITagProperty>();
