@@ -39,12 +39,16 @@ namespace Graphics.Objects.Properties
                 }
                 bmi = LoadBitmapImage();
                 // A frozen brush cannot be modified, so a clone gets the new source. The clone is
-                // not stored back into SelectedBrush here.
+                // then stored back into SelectedBrush.
                 if (imageBrush.IsFrozen)
                 {
                     imageBrush = imageBrush.Clone() as ImageBrush;
                 }
                 imageBrush.ImageSource = bmi;
+                if (!ReferenceEquals(imageBrush, SelectedBrush))
+                {
+                    SelectedBrush = imageBrush;
+                }
             }
             catch (Exception ex)
             {
