@@ -46,7 +46,10 @@ namespace Graphics.Objects.Properties
                     text = sTemp.Substring(num4 + 1, num3 - num4 - 1);
                     // If the text between brackets is not an integer, num stays -1 and no index is
                     // added to the result.
-                    int.TryParse(text, out num);
+                    if (!int.TryParse(text, out num))
+                    {
+                        num = -1;
+                    }
                     sTemp = sTemp.Substring(0, num4) + sTemp.Substring(num3 + 1, sTemp.Length - num3 - 1);
                 }
 
