@@ -896,19 +896,19 @@ namespace Graphics.Objects.Properties
                 // Because of ||, this.m_AxisColorDepreciated is only read when obj's brush is
                 // non-null. After deserialization both are null, so the short-circuit takes the
                 // first branch.
-                if ((obj as GPropChartConfig).m_AxisColorDepreciated == null || this.m_AxisColorDepreciated.CompareTo((obj as GPropChartConfig).m_AxisColorDepreciated) == 0)
+                if ((obj as GPropChartConfig).m_AxisColorDepreciated == null || this.m_AxisColorDepreciated == null || this.m_AxisColorDepreciated.CompareTo((obj as GPropChartConfig).m_AxisColorDepreciated) == 0)
                     (objRet as GPropChartConfig).AxisBrush = new GPropBrush() { SelectedBrush = AxisColor.SelectedBrush };
 
-                if ((obj as GPropChartConfig).m_BackgroundColorDepreciated == null || this.m_BackgroundColorDepreciated.CompareTo((obj as GPropChartConfig).m_BackgroundColorDepreciated) == 0)
+                if ((obj as GPropChartConfig).m_BackgroundColorDepreciated == null || this.m_BackgroundColorDepreciated == null || this.m_BackgroundColorDepreciated.CompareTo((obj as GPropChartConfig).m_BackgroundColorDepreciated) == 0)
                     (objRet as GPropChartConfig).BackgroundBrush = new GPropBrush() { SelectedBrush = BackgroundColor.SelectedBrush };
 
-                if ((obj as GPropChartConfig).m_PlotAreaColorDepreciated == null || this.m_PlotAreaColorDepreciated.CompareTo((obj as GPropChartConfig).m_PlotAreaColorDepreciated) == 0)
+                if ((obj as GPropChartConfig).m_PlotAreaColorDepreciated == null || this.m_PlotAreaColorDepreciated == null || this.m_PlotAreaColorDepreciated.CompareTo((obj as GPropChartConfig).m_PlotAreaColorDepreciated) == 0)
                     (objRet as GPropChartConfig).PlotAreaBrush = new GPropBrush() { SelectedBrush = PlotAreaColor.SelectedBrush };
 
-                if ((obj as GPropChartConfig).m_TitleColorDepreciated == null || this.m_TitleColorDepreciated.CompareTo((obj as GPropChartConfig).m_TitleColorDepreciated) == 0)
+                if ((obj as GPropChartConfig).m_TitleColorDepreciated == null || this.m_TitleColorDepreciated == null || this.m_TitleColorDepreciated.CompareTo((obj as GPropChartConfig).m_TitleColorDepreciated) == 0)
                     (objRet as GPropChartConfig).TitleBrush = new GPropBrush() { SelectedBrush = TitleColor.SelectedBrush };
 
-                if ((obj as GPropChartConfig).m_LegendColorDepreciated == null || this.m_LegendColorDepreciated.CompareTo((obj as GPropChartConfig).m_LegendColorDepreciated) == 0)
+                if ((obj as GPropChartConfig).m_LegendColorDepreciated == null || this.m_LegendColorDepreciated == null || this.m_LegendColorDepreciated.CompareTo((obj as GPropChartConfig).m_LegendColorDepreciated) == 0)
                     (objRet as GPropChartConfig).LegendBrush = new GPropBrush() { SelectedBrush = LegendColor.SelectedBrush };
             }
             return objRet;
@@ -1325,7 +1325,7 @@ namespace Graphics.Objects.Properties
             {
                 if (base.AxisColor == null)
                 {
-                    base.AxisColor.SelectedBrush = m_AxisColorDepreciated.SelectedBrush;
+                    base.AxisColor = new PropBrush() { SelectedBrush = m_AxisColorDepreciated.SelectedBrush };
                 }
                 m_AxisColorDepreciated = null;
             }
@@ -1334,7 +1334,7 @@ namespace Graphics.Objects.Properties
             {
                 if (base.BackgroundColor == null)
                 {
-                    base.BackgroundColor.SelectedBrush = m_BackgroundColorDepreciated.SelectedBrush;
+                    base.BackgroundColor = new PropBrush() { SelectedBrush = m_BackgroundColorDepreciated.SelectedBrush };
                 }
                 m_BackgroundColorDepreciated = null;
             }
@@ -1343,7 +1343,7 @@ namespace Graphics.Objects.Properties
             {
                 if (base.PlotAreaColor == null)
                 {
-                    base.PlotAreaColor.SelectedBrush = m_PlotAreaColorDepreciated.SelectedBrush;
+                    base.PlotAreaColor = new PropBrush() { SelectedBrush = m_PlotAreaColorDepreciated.SelectedBrush };
                 }
                 m_PlotAreaColorDepreciated = null;
             }
@@ -1352,7 +1352,7 @@ namespace Graphics.Objects.Properties
             {
                 if (base.TitleColor == null)
                 {
-                    base.TitleColor.SelectedBrush = m_TitleColorDepreciated.SelectedBrush;
+                    base.TitleColor = new PropBrush() { SelectedBrush = m_TitleColorDepreciated.SelectedBrush };
                 }
                 m_TitleColorDepreciated = null;
             }
@@ -1361,7 +1361,7 @@ namespace Graphics.Objects.Properties
             {
                 if (base.LegendColor == null)
                 {
-                    base.LegendColor.SelectedBrush = m_LegendColorDepreciated.SelectedBrush;
+                    base.LegendColor = new PropBrush() { SelectedBrush = m_LegendColorDepreciated.SelectedBrush };
                 }
                 m_LegendColorDepreciated = null;
             }
