@@ -327,6 +327,8 @@ namespace Graphics.Objects.Properties
                     SetChanged("SelectedIndex");
                     MinWidth = objectToDuplicate.MinWidth;
                     SetChanged("MinWidth");
+                    MinHeight = objectToDuplicate.MinHeight;
+                    SetChanged("MinHeight");
                     GroupBoxVisibility = objectToDuplicate.GroupBoxVisibility;
                     SetChanged("GroupBoxVisibility");
                     IsEnabledChecked = objectToDuplicate.IsEnabledChecked;
