@@ -3,6 +3,7 @@ using System.Runtime.Serialization;
 using Kernel;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Kernel.Helpers;
 using Kernel.Messages;
 using System.ComponentModel;
@@ -126,15 +127,15 @@ namespace Graphics.Objects.Properties
 
             if (collection == null) return query;
 
-            foreach (KeyValuePair<string, string> s in collection)
+            foreach (KeyValuePair<string, string> s in collection.OrderByDescending(k => k.Key.Length))
             {
                 string search = s.Key;
                 // Each key is resolved through GetScreenTag, so a key that has no value in the
                 // compiled object is left in the query unchanged.
                 string result = GetScreenTag(search, false);
-                // A "#Key" becomes "@" plus the resolved value. Keys are replaced one after
-                // another, so a key that is a prefix of a longer key also rewrites part of that
-                // longer reference.
+                // A "#Key" becomes "@" plus the resolved value. Longer keys are replaced first,
+                // so a key that is a prefix of a longer key does not rewrite that longer
+                // reference.
                 if (!string.IsNullOrEmpty(result)) query = query.Replace("#" + s.Key, "@" + result);
             }
 
