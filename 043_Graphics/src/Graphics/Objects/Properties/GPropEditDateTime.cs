@@ -522,6 +522,7 @@ namespace Graphics.Objects.Properties
 					IsEnabled = prop.IsEnabled;
 					StartDate = prop.StartDate;
 					EndDate = prop.EndDate;
+					DateRelative = prop.DateRelative;
 					IndexCBStart = prop.IndexCBStart;
 					IndexCBEnd = prop.IndexCBEnd;
 					TagNameStartDate = prop.TagNameStartDate;
@@ -530,6 +531,10 @@ namespace Graphics.Objects.Properties
 
 				case "EndDate":
 					EndDate = prop.EndDate;
+					break;
+
+				case "DateRelative":
+					DateRelative = prop.DateRelative;
 					break;
 
 				case "StartDate":
@@ -642,8 +647,9 @@ namespace Graphics.Objects.Properties
 			string filePath = "")
 		{
 			TagEnumerator te = null;
+			hasError = false;
 
-			if (IndexCBEnd == 1)
+			if (IndexCBEnd == 1 && !string.IsNullOrEmpty(TagNameEndDate))
 			{
 				// All '@' characters are stripped and a single one is prefixed, so "@@A" and "A"
 				// are both checked as "@A".
@@ -660,8 +666,7 @@ namespace Graphics.Objects.Properties
 								string.Format("{0} - {1}", te.Current.ErrorCode.Key, te.Current.ErrorCode.Value),
 								objectName, propertyName),
 							fileName));
-						// hasError is only ever set to true here, so once set it stays set across
-						// later Validate calls.
+						// hasError is set here and cleared at the start of the next Validate call.
 						hasError = true;
 						te.Dispose();
 						return !hasError;
@@ -695,7 +700,7 @@ namespace Graphics.Objects.Properties
 				te = null;
 			}
 
-			// Returns false if any earlier call flagged an error, even if both tags are valid now.
+			// Returns true when both tags are valid in this call.
 			return !hasError;
 		}
 
