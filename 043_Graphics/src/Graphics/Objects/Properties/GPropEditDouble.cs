@@ -59,7 +59,8 @@ public class GPropEditDouble : AbstractPropertyContainer, ICloneable, IComparabl
             // Validation runs before the angle handler. The validators therefore see the raw
             // input, not the adjusted value.
             m_acceptValue = Validate(value.ToString(), ref errors);
-            // The result is stored but does not gate the assignment below.
+            // The result decides whether the change is announced through SetChanging; the value
+            // is stored either way.
             m_canChange = OnCanChanging();
             if (m_acceptValue)
             {
@@ -70,7 +71,7 @@ public class GPropEditDouble : AbstractPropertyContainer, ICloneable, IComparabl
 
                 // The before-change notice is skipped while undo or redo replays, so the replay is
                 // not recorded again. The after-change notice is always raised.
-                if (!InUndoRedo)
+                if (m_canChange && !InUndoRedo)
                     SetChanging("Value");
 
                 m_value = value;
@@ -146,7 +147,7 @@ public class GPropEditDouble : AbstractPropertyContainer, ICloneable, IComparabl
         }
         if (!string.IsNullOrEmpty(m_error))
         {
-            errors.Add(new MessageData(string.Format(StringTable.GeneralValidation_Error, Error, objectName, propertyName), fileName));
+            errors.Add(new MessageData(string.Format(StringTable.GeneralValidation_Error, m_error, objectName, propertyName), fileName));
             m_hasError = true;
         }
         else
@@ -306,9 +307,8 @@ public class GPropEditDouble : AbstractPropertyContainer, ICloneable, IComparabl
                 Delegate inst = array[i];
                 if (inst.Method == handler.Method)
                 {
-                    // Removes the passed handler, not the matched entry. A matched entry bound to
-                    // another instance may therefore stay.
-                    AcceptValueDoubleEvent2 -= handler;
+                    // Removes the matched entry, including one bound to another instance.
+                    AcceptValueDoubleEvent2 -= (AcceptValueDoubleHandler)inst;
                 }
             }
         }
