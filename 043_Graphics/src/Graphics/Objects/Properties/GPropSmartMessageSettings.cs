@@ -236,11 +236,10 @@ namespace Graphics.Objects.Properties
                 return;
 
             var rowIndex = e.Row.Table.Rows.IndexOf(e.Row);
-            // GetChanges() returns only rows that have changes. Indexing it with the row's
-            // position in the full table assumes the two orders line up, and GetChanges() can
-            // return null.
-            var rowChange = rowIndex == -1 ? e.Row : e.Row.Table.GetChanges().Rows[rowIndex];
-            _rowChanging = rowChange.ItemArray;
+            // While the edit is pending, the Current version still holds the values from before
+            // the edit.
+            var rowChange = rowIndex == -1 ? e.Row.ItemArray : e.Row.Table.Columns.Cast<DataColumn>().Select(c => e.Row[c, DataRowVersion.Current]).ToArray();
+            _rowChanging = rowChange;
         }
         /// <summary>
         /// Listeners get the old and new item arrays only when Value changes. Edits to colour,
@@ -274,11 +273,14 @@ namespace Graphics.Objects.Properties
         {
             var temp = InUndoRedo;
             InUndoRedo = true;
+            var state = 1;
             for (int i = 1; i < ConfigurationTable.Rows.Count; i++)
             {
+                if (ConfigurationTable.Rows[i].RowState == DataRowState.Deleted)
+                    continue;
                 // Each write raises RowChanging and RowChanged, but Value is unchanged, so no
                 // RowChanged notification goes out to listeners.
-                ConfigurationTable.Rows[i][ColumnIndex.State.ToString()] = i;
+                ConfigurationTable.Rows[i][ColumnIndex.State.ToString()] = state++;
             }
             InUndoRedo = temp;
         }
