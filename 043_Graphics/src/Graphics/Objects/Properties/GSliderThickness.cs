@@ -574,7 +574,7 @@ namespace Graphics.Objects.Properties
 						if( _RightTag.Container != null && _RightTag.Container.IsSubscribed )
 						{
 							GViewElement element = _RightTag.Container as GViewElement;
-							if( (object)element.Component is ButtonBase )
+							if( element != null && (object)element.Component is ButtonBase )
 							{
 								ButtonBase button = (object)element.Component as ButtonBase;
 								Thickness border = button.BorderThickness;
