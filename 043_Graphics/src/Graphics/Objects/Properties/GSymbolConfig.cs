@@ -34,6 +34,7 @@ namespace Graphics.Objects.Properties
         private IGraphicObject _parent; 
         private string _SelectedSymbolXamlName; // Not going to be serialized
         private string _SelectedSymbolPathOld; // Not going to be serialized
+        private string _SelectedSymbolCategoryOld; // Not going to be serialized
 
         /// <summary>
         /// While true, the setters suppress PropertyChanging. The undo/redo machinery sets and
@@ -74,9 +75,9 @@ namespace Graphics.Objects.Properties
         {
             get
             {
-                // The cached location is reused only while the path matches the one it was built
-                // from. Changing the path alone forces a rebuild on the next read.
-                if (!string.IsNullOrEmpty(_SelectedSymbolXamlName) && _SelectedSymbolPathOld == _selectedSymbolPath)
+                // The cached location is reused only while the path and category match the ones it
+                // was built from. Changing either forces a rebuild on the next read.
+                if (!string.IsNullOrEmpty(_SelectedSymbolXamlName) && _SelectedSymbolPathOld == _selectedSymbolPath && _SelectedSymbolCategoryOld == _selectedSymbolCategory)
                     return _SelectedSymbolXamlName;
 
                 // An empty or null path yields "" and leaves the cache as it was, so a later
@@ -85,6 +86,7 @@ namespace Graphics.Objects.Properties
                     return "";
 
                 _SelectedSymbolPathOld = _selectedSymbolPath;
+                _SelectedSymbolCategoryOld = _selectedSymbolCategory;
 
                 // Only the file name of the stored path is kept. The folder comes from the library
                 // root plus the category, so a symbol moved to another category resolves under the
