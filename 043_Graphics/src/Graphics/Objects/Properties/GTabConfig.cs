@@ -144,7 +144,7 @@ namespace Graphics.Objects.Properties
                     // During undo/redo no PropertyChanging is raised, so restoring a value does
                     // not record a new undo step.
                     if (!InUndoRedo) {
-                        SetChanging("ColumnsField");
+                        SetChanging("ColumnsFields");
                     }
                     // The new collection is not wired by this setter; its change events only reach
                     // this object after SetNotificationChanges is called again.
