@@ -121,8 +121,9 @@ namespace Graphics.Objects.Properties
             set
             {
                 if (m_bIsEnabled == value) return;
-                // Unlike ParentName and ParentVersion, no SetChanging is raised here, so a change
-                // of IsEnabled alone records no prior value for undo.
+                // Same rule as ParentName: no undo step is recorded while an undo or redo is being
+                // applied.
+                if (!InUndoRedo) SetChanging("IsEnabled");
                 m_bIsEnabled = value;
 
                 SetChanged("IsEnabled");
