@@ -75,8 +75,8 @@ namespace Graphics.Objects.Properties
             if (Kernel.Logic.LogicalCompiler.ValidatingApplication)
                 return;
 
-            // Drops any earlier handler with the same method first, so registering twice leaves
-            // one subscription.
+            // Drops any earlier handler with the same method and target first, so registering twice
+            // leaves one subscription.
             if (_propertyChanged != null)
             {
                 UnregisterOnPropertyChanged(handler);
@@ -97,9 +97,9 @@ namespace Graphics.Objects.Properties
                 {
                     Delegate del = proList[i];
 
-                    // Matches on method only, ignoring the target, so handlers of other instances
-                    // sharing that method are removed too.
-                    if (del.Method == handler.Method)
+                    // Matches on method and target, so handlers of other instances sharing that
+                    // method stay subscribed.
+                    if (del.Method == handler.Method && del.Target == handler.Target)
                     {
                         this.PropertyChanged -= (PropertyChangedEventHandler) del;
                     }
