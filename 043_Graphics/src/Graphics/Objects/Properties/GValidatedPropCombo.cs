@@ -217,8 +217,10 @@ namespace Graphics.Objects.Properties
         public override bool Validate(string text, ref List<MessageData> errors, string propertyName = "", string objectName = "", string fileName = "", string filePath = "")
         {
             // This checks the current selection again through the handlers.
-            if (!m_oOnAcceptOptionValue(Options[SelectedIndex]))
+            if (!OnAcceptOptionValue(Options[SelectedIndex]))
                 _sError = string.Format(StringTable.GGroupScreen_InitialScreenCrossReference, m_lsOptions[SelectedIndex]);
+            else
+                _sError = "";
 
             if (string.IsNullOrEmpty(_sError))
                 m_bHasError = false;
