@@ -327,9 +327,9 @@ public class GValidatedPropEdit : AbstractPropertyContainer, IDataErrorInfo, ICl
 					}
 				else
 					{
-					// With no validator registered the text is always reported as invalid, so a
-					// property without a validator never updates LastValue here.
-					result = StringTable.InvalidGraphicObjectNameException_Text;
+					// With no validator registered the text is accepted, as OnAcceptValue and
+					// Validate do, so LastValue is updated here.
+					result = null;
 					}
 
 				if(result == null)
