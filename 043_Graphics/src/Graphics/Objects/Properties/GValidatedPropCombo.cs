@@ -57,11 +57,11 @@ namespace Graphics.Objects.Properties
             Delegate[] invocationList = m_oOnAcceptOptionValue.GetInvocationList();
             for (int i = 0; i < invocationList.Length; i++)
             {
-                // Matching is by method only, so a handler built on the same method for a
-                // different target also counts as a match, and the passed handler is then removed.
+                // Matching is by method only, so the matched entry is removed even when it is
+                // bound to a different target.
                 if (invocationList[i].Method == handler.Method)
                 {
-                    m_oOnAcceptOptionValue -= handler;
+                    m_oOnAcceptOptionValue -= (AcceptOptionValueHandler)invocationList[i];
                 }
             }
         }

@@ -134,7 +134,7 @@ namespace Graphics.Objects.Properties
                 var oldExponentialPrecision = ExponentialToDoubleConverter.getDecimalCount(this.currentValue, CultureInfo.CurrentCulture);
 
                 //Realy only check when the value has changed
-                if ((this.currentValue != null && value != null &&
+                if (((this.currentValue == null) != (value == null)) || (this.currentValue != null && value != null &&
                      (!this.currentValue.Equals(value) || (this.currentValue != null && value != null &&
                           !this.currentValue.Value.ToString("e" + oldExponentialPrecision,
                               CultureInfo.InvariantCulture).Equals(
@@ -376,9 +376,8 @@ namespace Graphics.Objects.Properties
                 {
                     if (@delegate.Method == handler.Method)
                     {
-                        // This removes the passed handler, not the matched entry. An entry with
-                        // the same method but another target may stay subscribed.
-                        this.AcceptValueDouble -= handler;
+                        // Removes the matched entry, including one bound to another target.
+                        this.AcceptValueDouble -= (AcceptValueDoubleHandler)@delegate;
                     }
                 }
             }
