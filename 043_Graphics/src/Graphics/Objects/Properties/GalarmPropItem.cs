@@ -527,10 +527,9 @@ namespace Graphics.Objects.Properties
 				{
 					System.Delegate v = array[i];
 
-					// Matches on Method only, so a handler for the same method bound to another
-					// object is removed too. Re-registering therefore leaves exactly one entry for
-					// that method.
-					if (v.Method == handler.Method)
+					// Matches on Method and Target, so re-registering leaves exactly one entry for
+					// that method on that object.
+					if (v.Method == handler.Method && ReferenceEquals(v.Target, handler.Target))
 					{
 						this.propertyChanged -= (PropertyChangedEventHandler)v;
 					}
@@ -557,8 +556,8 @@ namespace Graphics.Objects.Properties
 			{
 				System.Delegate v = array[i];
 
-				// Removes every entry whose method matches, whatever target the entry is bound to.
-				if (v.Method == handler.Method)
+				// Removes every entry whose method and target match.
+				if (v.Method == handler.Method && ReferenceEquals(v.Target, handler.Target))
 				{
 					this.propertyChanged -= (PropertyChangedEventHandler)v;
 				}
@@ -627,9 +626,8 @@ namespace Graphics.Objects.Properties
 				{
 					System.Delegate v = array[i];
 
-					// Removes entries by method, including ones bound to other objects, before the
-					// handler is added again.
-					if (v.Method == handler.Method)
+					// Removes entries by method and target before the handler is added again.
+					if (v.Method == handler.Method && ReferenceEquals(v.Target, handler.Target))
 					{
 						this.propertyChanging -= (PropertyChangingEventHandler)v;
 					}
@@ -654,8 +652,8 @@ namespace Graphics.Objects.Properties
 			{
 				System.Delegate v = array[i];
 
-				// Removes every entry whose method matches, whatever target it is bound to.
-				if (v.Method == handler.Method)
+				// Removes every entry whose method and target match.
+				if (v.Method == handler.Method && ReferenceEquals(v.Target, handler.Target))
 				{
 					this.propertyChanging -= (PropertyChangingEventHandler)v;
 				}
