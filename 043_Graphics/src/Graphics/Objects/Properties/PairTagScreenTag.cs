@@ -44,13 +44,12 @@ namespace Graphics.Objects.Properties;
             {
                 if (_tag == value)
                     return;
-                // While InUndoRedo is set, the new value is dropped entirely: no change, no
-                // events.
-                if (InUndoRedo)
-                    return;
+                // While InUndoRedo is set, the new value is still written; only the changing
+                // notification is skipped.
                 // Changing fires before the write so a listener can record the old value for undo;
                 // changed fires after it.
-                SetChanging("Tag");
+                if (!InUndoRedo)
+                    SetChanging("Tag");
                 _tag = value;
                 SetChanged("Tag");
                 if (UpdateItemsEvent != null)
@@ -65,7 +64,7 @@ namespace Graphics.Objects.Properties;
             {
                 if (_screenTag == value)
                     return;
-                // Unlike Tag, the value is still written during undo/redo; only the changing
+                // As with Tag, the value is still written during undo/redo; only the changing
                 // notification is skipped, while changed and UpdateItemsEvent still fire.
                 if (!InUndoRedo)
                     SetChanging("ScreenTag");
