@@ -1,6 +1,7 @@
 using Kernel.Logic;
 using System;
 using System.ComponentModel;
+using System.Globalization;
 using System.Runtime.Serialization;
 using System.Windows;
 
@@ -103,7 +104,7 @@ namespace Graphics.Objects.Properties
             // Spaces are dropped before parsing, so "1 000" is written as 1000; a value with
             // spaces that starts with @ or # fails the earlier check and ends up here or is
             // quoted.
-            if (double.TryParse(Value.Replace(" ", ""), out double _))
+            if (double.TryParse(Value.Replace(" ", ""), NumberStyles.Float, CultureInfo.InvariantCulture, out double _))
             {
                 value = Value.Replace(" ", "");
                 return value;
