@@ -227,7 +227,10 @@ namespace Graphics.Objects.Properties
                                 item.Location._Left = -((item.Size._Width - this.Size._Width) / 2);
                             }
                             else if(item is GViewElement)
+                            {
+                                item.Location.InUndoRedo = false;
                                 continue;
+                            }
                             else if (item.Location._Left + item.Size._Width > 2 * this.Size._Width)
                                 item.Location._Left = -((item.Size._Width - this.Size._Width) / 2);
 
@@ -263,7 +266,10 @@ namespace Graphics.Objects.Properties
                             item.Location._Left = -((item.Size._Width - this.Size._Width) / 2);
                         }
                         else if (item is GViewElement)
+                        {
+                            item.Location.InUndoRedo = false;
                             continue;
+                        }
                         else if (item.Location._Left + item.Size._Width > 2 * this.Size._Width)
                             item.Location._Left = -((item.Size._Width - this.Size._Width) / 2);
 
