@@ -124,16 +124,23 @@ public class ScriptChart : ScriptAbstracGObject, IChart
         {
             try
             {
-                // Any conversion failure is swallowed, and since the flag reset sits inside the
-                // try, UpdatingProperties stays true after an invalid colour string.
+                // Any conversion failure is logged, and UpdatingProperties is always cleared in
+                // the finally block.
                 _gObject.UpdatingProperties = true;
                 var bc = new BrushConverter();
-                ((SolidColorBrush)_gObject.Config.BackgroundColor.SelectedBrush).Color =
-                    (((TypeConverter)bc).ConvertFromString(value) as SolidColorBrush).Color;
-                _gObject.UpdatingProperties = false;
+                var d = (((TypeConverter)bc).ConvertFromString(value) as SolidColorBrush);
+                if (_gObject.Config.BackgroundColor.SelectedBrush.IsFrozen)
+                    _gObject.Config.BackgroundColor.SelectedBrush = new SolidColorBrush(d.Color);
+                else
+                    ((SolidColorBrush)_gObject.Config.BackgroundColor.SelectedBrush).Color = d.Color;
             }
             catch (Exception e)
             {
+                Logger.Log(MessageSeverity.Error, new MessageData(e.Message, _gObject.ParentDocument.Name));
+            }
+            finally
+            {
+                _gObject.UpdatingProperties = false;
             }
         }
     }
@@ -159,8 +166,8 @@ public class ScriptChart : ScriptAbstracGObject, IChart
         {
             try
             {
-                // As with the background colour, an exception here skips the reset below and
-                // leaves UpdatingProperties true.
+                // As with the background colour, an exception here is logged and
+                // UpdatingProperties is cleared in the finally block.
                 _gObject.UpdatingProperties = true;
                 var bc = new BrushConverter();
                 var d = (SolidColorBrush)bc.ConvertFromString(value);
@@ -179,10 +186,14 @@ public class ScriptChart : ScriptAbstracGObject, IChart
                 // The plot-area style is rebuilt from whichever brush is now selected, which may
                 // be the new one created for the frozen case.
                 _gObject.createPlotAreaStyle(_gObject.Config.PlotAreaColor.SelectedBrush);
-                _gObject.UpdatingProperties = false;
             }
             catch (Exception e)
             {
+                Logger.Log(MessageSeverity.Error, new MessageData(e.Message, _gObject.ParentDocument.Name));
+            }
+            finally
+            {
+                _gObject.UpdatingProperties = false;
             }
         }
     }
