@@ -37,9 +37,9 @@ namespace Graphics.Objects.ChartObjects
             if (value == null)
                 return value;
 
-            // Dots become commas before parsing with the current culture, so "3.14159" parses
-            // under a comma-decimal culture; with DecimalCount 2 it yields 3,14 there.
-            string stringValue = value.ToString().Replace(".", ",");
+            // Under a comma-decimal culture dots become commas before parsing, so "3.14159" parses
+            // there; with DecimalCount 2 it yields 3,14. Other cultures parse the text as it is.
+            string stringValue = CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator == "," ? value.ToString().Replace(".", ",") : value.ToString();
             try
             {
                 double parsedValue = 0;

@@ -124,9 +124,9 @@ namespace Graphics.Objects.ScriptObjects
                         for(int i = 0;i< cnt; ++i)
                         {
                             double X, Y;
-                            // Both separators are mapped to a comma before parsing with the
-                            // current culture. A pair is added only when both x and y parse.
-                            if (double.TryParse(listX[i].ToString().Replace('.', ','), out X) && double.TryParse(listY[i].ToString().Replace('.', ','), out Y))
+                            // Both separators are mapped to a dot before parsing with the
+                            // invariant culture. A pair is added only when both x and y parse.
+                            if (double.TryParse(listX[i].ToString().Replace(',', '.'), NumberStyles.Float, CultureInfo.InvariantCulture, out X) && double.TryParse(listY[i].ToString().Replace(',', '.'), NumberStyles.Float, CultureInfo.InvariantCulture, out Y))
                                 _gObject.Config.InsertNumericValue(values, X, Y);
                         }
                     }
