@@ -123,9 +123,11 @@ namespace Graphics.Objects.Thumbs {
 
             // The rotation is expected as the first child of a TransformGroup on the designer
             // item.
-            this.rotateTransform = (((TransformGroup)this.designerItem.RenderTransform).Children[0] as RotateTransform);
+            TransformGroup transformGroup = this.designerItem.RenderTransform as TransformGroup;
+            this.rotateTransform = (transformGroup != null && transformGroup.Children.Count > 0) ? (transformGroup.Children[0] as RotateTransform) : null;
             if (this.rotateTransform == null) {
-                this.designerItem.RenderTransform = new RotateTransform(0d);
+                this.rotateTransform = new RotateTransform(0d);
+                this.designerItem.RenderTransform = new TransformGroup() { Children = { this.rotateTransform, this.designerItem.RenderTransform ?? Transform.Identity } };
                 this.initialAngle = 0d;
             }
             else {
@@ -145,7 +147,7 @@ namespace Graphics.Objects.Thumbs {
                 // 12.6 give 43.
                 this.rotatableObject.GAngle.DoubleAngle = initialAngle + Math.Round(angle, 0);
 
-                (((TransformGroup)this.designerItem.RenderTransform).Children[0] as RotateTransform).Angle = ((AbstractGObjectWithActionRotatable)((FrameworkElement)this.designerItem).Tag).GAngle.DoubleAngle;
+                this.rotateTransform.Angle = ((AbstractGObjectWithActionRotatable)((FrameworkElement)this.designerItem).Tag).GAngle.DoubleAngle;
                 ((AbstractGObjectWithActionRotatable)((FrameworkElement)this.designerItem).Tag).GAngle.DisplayAngle.InUndoRedo = false;
                 ((AbstractGObjectWithActionRotatable)((FrameworkElement)this.designerItem).Tag).SetChanged("DoubleAngle");
                 ((FrameworkElement)this.designerItem).InvalidateMeasure();
