@@ -83,12 +83,12 @@ namespace Graphics.Objects.Trend
 
                         if ((object)screenTagWrapper != null)
                         {
-                            text = this.CompiledObject.getScreenTagValue(screenTagName).ToString();
+                            text = Convert.ToString(this.CompiledObject.getScreenTagValue(screenTagName));
                         }
 
                         // With keepTag false, Tag is overwritten by the resolved name, so a later
                         // call no longer goes through the screen-tag fallback.
-                        if (!keepTag)
+                        if (!keepTag && text != "")
                         {
                             Tag = text;
                         }
@@ -206,8 +206,8 @@ namespace Graphics.Objects.Trend
         /// </summary>
         private void OnScreenTagChanging(string screenTagName)
         {
-            // Ignores changes to screen tags other than the one this pen's label names.
-            if (Label.Replace("#", "") != screenTagName)
+            // Ignores changes to screen tags other than the one this pen's label names or is a member of.
+            if (Label.Replace("#", "") != screenTagName && !Label.Replace("#", "").StartsWith(string.Concat(screenTagName, ".")))
             {
                 return;
             }
