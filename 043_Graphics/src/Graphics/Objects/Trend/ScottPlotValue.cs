@@ -72,6 +72,7 @@ namespace Graphics.Objects.Trend
             // filler.
             if (renderIndex > 0)
             {
+                CheckValuesLength();
                 // The filler repeats the last y at the current time as an OLE date.
                 xValues[renderIndex] = DateTime.Now.ToOADate();
                 yValues[renderIndex] = yValues[renderIndex - 1];
@@ -122,8 +123,8 @@ namespace Graphics.Objects.Trend
                 renderIndex++;
             }
             // After the loop this points one past the last written point.
-            if (SignalXY != null)
-                SignalXY.MaxRenderIndex = renderIndex;
+            if (SignalXY != null && renderIndex > 0)
+                SignalXY.MaxRenderIndex = renderIndex - 1;
         }
 
         #region IDisposable Support
