@@ -356,15 +356,15 @@ namespace Graphics.Objects.Trend
 
                 Pena listValue = penas.FirstOrDefault(p => (p.Tag != null && p.Tag.ToUpper() == upperTag));
 
-                // This toggles: an unknown tag is added, but a tag that is already listed is
-                // removed, so calling this twice for the same tag stops tracking it.
+                // An unknown tag is added; a tag that is already listed has its pen replaced by
+                // this one, so tracking for that tag continues.
                 if (listValue == null)
                 {
                     penas.Add(pen);
                 }
                 else
                 {
-                    penas.Remove(listValue);
+                    penas[penas.IndexOf(listValue)] = pen;
                 }
             }
         }
@@ -880,7 +880,7 @@ namespace Graphics.Objects.Trend
                     {
                         // Otherwise only the first point is moved to InitialDate, so the line's
                         // start follows the scrolling window.
-                        DatePoint nPoint = source.Collection[0] as DatePoint;
+                        DatePoint nPoint = source.Collection.Count > 0 ? source.Collection[0] as DatePoint : null;
 
                         if (nPoint != null)
                         {
