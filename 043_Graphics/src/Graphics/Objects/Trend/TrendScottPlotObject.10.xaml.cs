@@ -157,18 +157,20 @@ public partial class TrendScottPlotObject : UserControl, INotifyPropertyChanged,
 
                             var xvalues = new double[itemsToAdd.Length];
                             var yvalues = new double[itemsToAdd.Length];
+                            var count = 0;
 
                             for (var j = 0; j < itemsToAdd.Length; j++)
                             {
                                 var historyItem = itemsToAdd[j];
-                                // Values that do not parse leave zero at that index in both
-                                // arrays, so the point is plotted at OADate 0 with value 0.
+                                // Values that do not parse are skipped, so only valid points
+                                // are kept in both arrays.
                                 if (double.TryParse(historyItem.Value, out var yValue))
                                 {
                                     try
                                     {
-                                        xvalues[j] = historyItem.Timestamp.ToOADate();
-                                        yvalues[j] = yValue;
+                                        xvalues[count] = historyItem.Timestamp.ToOADate();
+                                        yvalues[count] = yValue;
+                                        count++;
                                     }
                                     catch
                                     {
@@ -176,6 +178,15 @@ public partial class TrendScottPlotObject : UserControl, INotifyPropertyChanged,
                                     }
                                 }
                             }
+
+                            if (count == 0)
+                            {
+                                pen.AddFakePoint();
+                                continue;
+                            }
+
+                            Array.Resize(ref xvalues, count);
+                            Array.Resize(ref yvalues, count);
 
                             pen.AddRealPoints(xvalues, yvalues);
                         }
