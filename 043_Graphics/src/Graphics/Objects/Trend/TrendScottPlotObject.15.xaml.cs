@@ -63,10 +63,9 @@ namespace Graphics.Objects.Trend {
                 Delegate[] delegates = propertyChangedHandler.GetInvocationList();
                 for (int i = 0; i < delegates.Length; i++) {
                     Delegate d = delegates[i];
-                    // Matching is by method only, not by target, so removing one instance's
-                    // handler also removes handlers of every other instance that use the same
-                    // method.
-                    if (d.Method == handler.Method) {
+                    // Matching is by method and target, so only this instance's handler is
+                    // removed and handlers of other instances that use the same method remain.
+                    if (d.Method == handler.Method && ReferenceEquals(d.Target, handler.Target)) {
                         PropertyChanged -= (PropertyChangedEventHandler)d;
                     }
                 }
