@@ -61,23 +61,26 @@ namespace Graphics.Objects.Trend
 
                 double[] fullYAxis = new double[initItems.Length];
                 double[] fullXAxis = new double[initItems.Length];
+                int validCount = 0;
 
                 for (int i = 0; i < initItems.Length; i++)
                 {
                     var h = initItems[i];
-                    // Values that fail to parse, and timestamps whose conversion throws, leave 0
-                    // at that index in both arrays. Those points are still passed to
-                    // AddRealPoints.
+                    // Values that fail to parse, and timestamps whose conversion throws, are
+                    // skipped and not passed to AddRealPoints.
                     if (double.TryParse(h.Value, out double hValue))
                     {
                         try
                         {
-                            fullXAxis[i] = h.Timestamp.ToOADate();
-                            fullYAxis[i] = hValue;
+                            fullXAxis[validCount] = h.Timestamp.ToOADate();
+                            fullYAxis[validCount] = hValue;
+                            validCount++;
                         }
                         catch { }
                     }
                 }
+                Array.Resize(ref fullXAxis, validCount);
+                Array.Resize(ref fullYAxis, validCount);
                 p.AddRealPoints(fullXAxis, fullYAxis);
 
                 // SPC pens get a signal and their points but stay out of the pens list. They get
