@@ -68,9 +68,9 @@ namespace Graphics.Objects.Trend
                 {
                     avg = sumX / countY;
                     // Population variance as E[y²] − mean². Example: values 2 and 4 give 20/2 − 3²
-                    // = 1, so sd = 1. Rounding can push the difference slightly below zero, giving
-                    // NaN.
-                    sd = Math.Sqrt(sumY / countY - avg.Value * avg.Value);
+                    // = 1, so sd = 1. Rounding can push the difference slightly below zero, so it
+                    // is clamped at zero.
+                    sd = Math.Sqrt(Math.Max(0, sumY / countY - avg.Value * avg.Value));
                     // Limits are mean ± sigma·sd; with sigma 3, mean 10 and sd 2 they are 16 and
                     // 4.
                     ucl = avg + pena.Spc_StandardDeviationSigma * sd;
