@@ -81,9 +81,9 @@ namespace Graphics.Objects.Trend
                     // An empty or null description falls back to the tag.
                     a.LegendText = string.IsNullOrEmpty(b.Description) ? b.Tag : b.Description;
                 }
-                // Without interpolation values are held until the next sample, drawn as vertical
-                // steps.
-                a.ConnectStyle = b.IsInterpol ? ConnectStyle.Straight : ConnectStyle.StepVertical;
+                // Without interpolation values are held until the next sample, drawn as
+                // horizontal-first steps.
+                a.ConnectStyle = b.IsInterpol ? ConnectStyle.Straight : ConnectStyle.StepHorizontal;
             }
         }
 

@@ -112,7 +112,7 @@ namespace Graphics.Objects.Trend
             }
             else
             {
-                line.ConnectStyle = ConnectStyle.StepVertical;
+                line.ConnectStyle = ConnectStyle.StepHorizontal;
             }
 
             line.Color = new ScottPlot.Color(pen.PenColor.Color.R, pen.PenColor.Color.G, pen.PenColor.Color.B, pen.PenColor.Color.A);
