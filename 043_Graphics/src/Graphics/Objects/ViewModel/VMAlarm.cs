@@ -88,13 +88,13 @@ namespace Graphics.Objects.ViewModel
     {
       get
       {
-        if (AlarmType != AlarmFields.Enumeration) {
+        if (AlarmType != AlarmFields.Enumeration || _alarmItem == null) {
           return Type;
         }
 
         if (_enumeration == null) {
-          // _alarmItem is dereferenced here. Enumeration type is only derived from the alarm item
-          // index, so this branch is reached only for alarm-item rows.
+          // _alarmItem is dereferenced here. The check above returns early for rows without an
+          // alarm item, so this branch is reached only for alarm-item rows.
           ITagProperty? tagProperty = ViewerTagManager.GetTagProperty(_alarmItem.TagFullName, 117, false);
           if (tagProperty != null) {
             string enumeration = tagProperty.ValueString;
