@@ -13,9 +13,8 @@ namespace Graphics
         #region normal Script
         /// <summary>
         /// Shows the open, run and close scripts of the picked view, stores each script object in
-        /// its tab's Tag and subscribes to that script's changes. oView is dereferenced below
-        /// without a check, so a null view only works if currentObject is already null and the
-        /// method returns early.
+        /// its tab's Tag and subscribes to that script's changes. A null view clears currentObject
+        /// and returns before any script is shown.
         /// </summary>
         public void DisplayViewObject(GView oView)
         {
@@ -42,6 +41,11 @@ namespace Graphics
             else
             {
                 UpdateScriptTabs();
+            }
+
+            if (oView == null)
+            {
+                return;
             }
 
             textBoxtabItemSCR_OnClose.Text = oView.m_oViewElement.OnClose.Code;
@@ -107,8 +111,10 @@ namespace Graphics
                 UpdateEventLabel(SelectedTextEditor, true);
             }
 
-            // Each call adds the handler once more, so calls without a HideScriptTabs in between
-            // make it fire several times per focus loss.
+            // The handler is removed before it is added, so it stays attached only once.
+            textBoxtabItemSCR_OnClose.PreviewLostKeyboardFocus -= OnEditorFocusChanged;
+            textBoxtabItemSCR_OnWhile.PreviewLostKeyboardFocus -= OnEditorFocusChanged;
+            textBoxtabItemSCR_OnOpen.PreviewLostKeyboardFocus -= OnEditorFocusChanged;
             textBoxtabItemSCR_OnClose.PreviewLostKeyboardFocus += OnEditorFocusChanged;
             textBoxtabItemSCR_OnWhile.PreviewLostKeyboardFocus += OnEditorFocusChanged;
             textBoxtabItemSCR_OnOpen.PreviewLostKeyboardFocus += OnEditorFocusChanged;
