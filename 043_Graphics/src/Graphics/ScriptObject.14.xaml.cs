@@ -192,7 +192,7 @@ namespace Graphics
                     textBoxtabItemOBJ_MouseRightDown.PreviewKeyUp -= HandleEditorPreviewKeyUp;
                     textBoxtabItemOBJ_MouseRightDown.Loaded -= textBoxtabItemOBJ_MouseRightDown_Loaded;
 
-                    if (textBoxtabItemOBJ_MouseRightDown != null)
+                    if (textBoxtabItemOBJ_MouseRightDown.TextArea != null)
                     {
                         textBoxtabItemOBJ_MouseRightDown.TextArea.TextEntering -= OnPreviewTextInput;
                         textBoxtabItemOBJ_MouseRightDown.TextArea.TextEntered -= OnTextEntered;
