@@ -277,6 +277,11 @@ namespace Graphics
             // Despite their names, lastCaretPos holds the saved SelectionStart and
             // lastSelectionStart the saved SelectionLength, so this pair puts back exactly the
             // selection captured in SaveSelectionOnContextMenu.
+            if (this.SelectedTextEditor == null)
+            {
+                return;
+            }
+
             this.SelectedTextEditor.SelectionStart = this.lastCaretPos;
             this.SelectedTextEditor.SelectionLength = this.lastSelectionStart;
         }
@@ -295,6 +300,11 @@ namespace Graphics
             // Runs on ContextMenuOpening, before the menu opens, so the selection is recorded
             // before the right-click caret move can collapse it; RestoreSelectionOnMenuOpened
             // reapplies it once the menu is shown.
+            if (this.SelectedTextEditor == null)
+            {
+                return;
+            }
+
             this.lastCaretPos = this.SelectedTextEditor.SelectionStart;
             this.lastSelectionStart = this.SelectedTextEditor.SelectionLength;
         }
@@ -338,7 +348,10 @@ namespace Graphics
         {
             // Acts on whichever editor is loaded when the menu item is clicked, not necessarily
             // the one that was right-clicked.
-            this.SelectedTextEditor.Copy();
+            if (this.SelectedTextEditor != null)
+            {
+                this.SelectedTextEditor.Copy();
+            }
         }
 
         #endregion
@@ -352,7 +365,10 @@ namespace Graphics
         /// <param name="e">Event arguments.</param>
         private void OnCutClick(object sender, RoutedEventArgs e)
         {
-            this.SelectedTextEditor.Cut();
+            if (this.SelectedTextEditor != null)
+            {
+                this.SelectedTextEditor.Cut();
+            }
         }
 
         #endregion
@@ -366,7 +382,10 @@ namespace Graphics
         /// <param name="e">Event arguments.</param>
         private void OnPasteClick(object sender, RoutedEventArgs e)
         {
-            this.SelectedTextEditor.Paste();
+            if (this.SelectedTextEditor != null)
+            {
+                this.SelectedTextEditor.Paste();
+            }
         }
 
         #endregion
