@@ -212,6 +212,8 @@ namespace Graphics
             {
                 if (image is not null)
                 {
+                    border = GetBorderForEvent(item.Name);
+
                     // Empty text always hides the marker and clears the frame, whatever error
                     // says.
                     if(string.IsNullOrEmpty(editor.Text))
@@ -226,8 +228,7 @@ namespace Graphics
                     if (error.GetValueOrDefault())
                     {
                         image.Source = new BitmapImage(new Uri("Icons/ScriptErrorMarker.png", UriKind.Relative));
-                        // Uses the border from the last marker update, not one looked up for this
-                        // tab.
+                        // Uses the border looked up for this tab.
                         Editors.Controls.Validation.TagsValidationRules.ValidateBorderScript(border, false);
 
                     }
