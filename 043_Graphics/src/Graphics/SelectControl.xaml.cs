@@ -174,7 +174,7 @@ namespace Graphics
         /// Gets the relevant values of a single type in an assembly
         /// </summary>
         /// <param name="t">search type</param>
-        /// <returns>array with the type name plus the path of the PresentationFramework dll</returns>
+        /// <returns>array with the type name plus the path of the dll that defines the type</returns>
         private object[] GetValuesFromAssembly(Type t)
         {
             if (t == null || !t.IsClass || t.IsAbstract)
@@ -203,18 +203,18 @@ namespace Graphics
                 defaultPath = System.IO.Path.GetDirectoryName(t.GetTypeInfo().Assembly.Location);
 
             string fullname = t.FullName;
-            // Types named in supportedControlNames are left out of the result. The list is stored
+            // Only types named in supportedControlNames are kept in the result. The list is stored
             // lowercased and compared against the lowercased full name, so the casing of entries
             // like SPLITCONTAINER does not matter.
-            if (supportedControlNames.Contains(fullname.ToLower()))
+            if (!supportedControlNames.Contains(fullname.ToLower()))
                 return null;
 
             object[] result = new object[] { fullname, null };
             // defaultControlNames records every built-in type shown. listBox1_SelectionChanged
             // treats any name not in it as an imported library.
             defaultControlNames.Add(fullname);
-            // Every built-in entry points at PresentationFramework.dll in that directory.
-            result[1] = string.Format(@"{0}\PresentationFramework.dll", defaultPath);
+            // Every built-in entry points at the dll that defines its type.
+            result[1] = t.GetTypeInfo().Assembly.Location;
             return result;
         }
         /// <summary>
@@ -669,10 +669,11 @@ namespace Graphics
 
                         try
                         {
-                            SelectedType = SelectedAssembly.GetType(type.FullName);
+                            Type candidate = SelectedAssembly.GetType(type.FullName);
                             // The instance is created only to prove the type can be constructed
                             // and is discarded; a throw here moves on to the next type.
-                            SelectedAssembly.CreateInstance(SelectedType.FullName);
+                            SelectedAssembly.CreateInstance(candidate.FullName);
+                            SelectedType = candidate;
                             break;
                         }
                         catch (System.Exception)
