@@ -29,6 +29,8 @@ namespace GridMatrixScripts
         {
             get
             {
+                return (int)((DispatcherObject)((AbstractGObject)gridObject).Component).Dispatcher.Invoke(new Func<int>(() =>
+                {
                 // -1 means no DataGrid was found or no cell is selected.
                 int col = -1;
                 DataGrid _helper = WPFHelper.FindVisualChild<DataGrid>((Visual)((AbstractGObject)gridObject).Component);
@@ -42,6 +44,7 @@ namespace GridMatrixScripts
                 }
                     
                 return col;
+                }));
             }
             set
             {
@@ -76,6 +79,8 @@ namespace GridMatrixScripts
         {
             get
             {
+                return (int)((DispatcherObject)((AbstractGObject)gridObject).Component).Dispatcher.Invoke(new Func<int>(() =>
+                {
                 int res=-1;
                 DataGrid _helper = WPFHelper.FindVisualChild<DataGrid>((Visual)((AbstractGObject)gridObject).Component);
                 // A row expression on the grid takes precedence over the selection; a non-numeric
@@ -105,6 +110,7 @@ namespace GridMatrixScripts
                     Int32.TryParse(((GMatrixGrid)gridObject).RowIndex.Expression, out res); 
                 }
                 return res;
+                }));
             }
             set
             {
