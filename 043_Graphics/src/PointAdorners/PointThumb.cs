@@ -55,11 +55,14 @@ namespace PointAdorners
                 return;
             }
 
-            ((AbstractGObjectWithPoints)_gObject).Points.CollectionChanged += OnPointsCollectionChanged;
-            _gObject.Location.RegisterOnPropertyChanged(OnModelPropertyChanged);
-            _gObject.Size.RegisterOnPropertyChanged(OnModelPropertyChanged);
+            if (!_isInitialized)
+            {
+                ((AbstractGObjectWithPoints)_gObject).Points.CollectionChanged += OnPointsCollectionChanged;
+                _gObject.Location.RegisterOnPropertyChanged(OnModelPropertyChanged);
+                _gObject.Size.RegisterOnPropertyChanged(OnModelPropertyChanged);
 
-            ((Graphics.Objects.Adorners.ResizeRotateChrome)TemplatedParent).RegisterOnStyleChangeEvent(OnMarkerStyleChanged);
+                ((Graphics.Objects.Adorners.ResizeRotateChrome)TemplatedParent).RegisterOnStyleChangeEvent(OnMarkerStyleChanged);
+            }
 
             // Loaded can fire again when the element is re-added to the tree, so the thumbs are
             // created only on the first load.
