@@ -185,6 +185,8 @@ namespace ResizeThumbs
             // to true in DragCompleted.
             Graphics.Controls.DynamicCanvas.CanShrink = false;
 
+            ControlThumbList.Clear();
+
             GGrouping grp;
             grp = thisObject.ParentGroup;
 
