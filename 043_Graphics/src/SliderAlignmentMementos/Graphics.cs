@@ -41,7 +41,13 @@ namespace SliderAlignmentMementos
             {
                 target = ((GGrouping)target).FindChildByName((string?)childName);
             }
-            var current = ((GSlider)target).Value;
+            var current = ((GSlider)target).VerticalAlignment.SelectedIndex switch
+            {
+                0 => "Top",
+                1 => "Center",
+                2 => "Botton",
+                _ => string.Empty
+            };
 
             Memento.IMemento<List<object>> undo;
 
@@ -52,11 +58,11 @@ namespace SliderAlignmentMementos
             {
                 // The reverse record is built before any setter runs, so it captures the value
                 // still on the object, not the one about to be applied.
-                undo = new SliderAlignmentMemento(index, current.Expression);
+                undo = new SliderAlignmentMemento(index, current);
             }
             else
             {
-                undo = new SliderAlignmentMemento(index, (string)childName, current.Expression);
+                undo = new SliderAlignmentMemento(index, (string)childName, current);
             }
 
             ((GSlider)target).VerticalAlignment.InUndoRedo = true;
