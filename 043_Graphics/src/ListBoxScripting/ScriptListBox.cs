@@ -112,8 +112,11 @@ namespace ListBoxScripting
         {
             get
             {
+                return gListBox.Component.Dispatcher.Invoke(() =>
+                {
                 string text = new BrushConverter().ConvertToString(gListBox.Foreground.SelectedBrush) ?? "";
                 return text.Length > 3 ? "#" + text.Substring(3) : text;
+                });
             }
             set => OnDispatcher(() =>
             {

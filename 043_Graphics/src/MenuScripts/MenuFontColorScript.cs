@@ -19,6 +19,8 @@ namespace MenuScripts
         {
             get
             {
+                return ((DispatcherObject)((AbstractGObject)menuObject).Component).Dispatcher.Invoke(() =>
+                {
                 try
                 {
                     // BrushConverter writes a solid colour as #AARRGGBB; dropping the first three
@@ -35,6 +37,7 @@ namespace MenuScripts
                 // Any failure while reading the colour, including a missing brush, yields an empty
                 // string.
                 return "";
+                });
             }
             set
             {

@@ -20,6 +20,8 @@ namespace TabScripting
         {
             get
             {
+                return m_oTab.Component.Dispatcher.Invoke(() =>
+                {
                 try
                 {
                     BrushConverter bc = new BrushConverter();
@@ -35,6 +37,7 @@ namespace TabScripting
                 {
                 }
                 return "";
+                });
             }
             set
             {
