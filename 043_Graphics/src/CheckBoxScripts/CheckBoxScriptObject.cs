@@ -146,11 +146,12 @@ catch(Exception e)
 				{
 get
 {
+return ((DispatcherObject)((GCheckBox)gObject).Component).Dispatcher.Invoke(() =>
+{
 int result = 0;
 
 try{
-// Unlike the other accessors, this getter does not marshal to the UI thread, so it must be called
-// from the screen's dispatcher thread; any exception, including cross-thread access, yields 0.
+// Like the other accessors, this getter marshals to the UI thread; any exception yields 0.
 if (((GCheckBox)gObject).Component is System.Windows.Controls.Grid && ((System.Windows.Controls.Grid)((GCheckBox)gObject).Component).Children.Count > 0)
 {
 bool? isChecked = ((System.Windows.Controls.CheckBox)((System.Windows.Controls.Grid)((GCheckBox)gObject).Component).Children[0]).IsChecked;
@@ -180,6 +181,7 @@ catch(Exception e)
 return 0;
 }
 return result;
+});
 }set
 {
 CheckBoxScriptObject self = this;
@@ -214,6 +216,8 @@ else
 				{
 get
 {
+return ((DispatcherObject)((GCheckBox)gObject).Component).Dispatcher.Invoke(() =>
+{
 string result = "";
 
 try
@@ -232,6 +236,7 @@ catch (Exception e)
 
 }
 return result;
+});
 }set
 {
 CheckBoxScriptObject self = this;

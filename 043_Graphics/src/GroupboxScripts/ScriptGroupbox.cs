@@ -81,6 +81,8 @@ namespace GroupboxScripts
         {
             get
             {
+                return groupbox.Component.Dispatcher.Invoke(() =>
+                {
                 try
                 {
                     // WPF renders a solid brush as "#AARRGGBB". Dropping the first three
@@ -94,6 +96,7 @@ namespace GroupboxScripts
                 {
                     return "";
                 }
+                });
             }
             set
             {

@@ -193,10 +193,12 @@ namespace RadioButtonControls
 
         public string FontColor
         {
-            // This getter reads the format brush without going through the dispatcher and returns
-            // "" if the brush cannot be read or converted.
+            // This getter reads the format brush on the dispatcher thread and returns "" if the
+            // brush cannot be read or converted.
             get
             {
+                return ((component as AbstractGObject).Component as DispatcherObject).Dispatcher.Invoke(() =>
+                {
                 string color;
 
                 try
@@ -219,6 +221,7 @@ namespace RadioButtonControls
                 }
 
                 return "";
+                });
             }
 
             set

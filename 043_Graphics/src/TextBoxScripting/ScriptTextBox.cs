@@ -21,7 +21,7 @@ using ConfigSuite;
 using Editors;
 
 /// <summary>
-/// Script-facing wrapper over a GTextBox. Every member except LimitStatus and the FontColor getter
+/// Script-facing wrapper over a GTextBox. Every member except LimitStatus
 /// marshals onto the control's dispatcher thread, because WPF controls may only be touched from the
 /// thread that owns them.
 /// </summary>
@@ -158,6 +158,8 @@ internal class ScriptTextBox : ScriptRotatableObject, ITextBox, IAbstractGObject
     {
         get
         {
+            return gObject.Component.Dispatcher.Invoke(() =>
+            {
             try
             {
                 string c;
@@ -183,6 +185,7 @@ internal class ScriptTextBox : ScriptRotatableObject, ITextBox, IAbstractGObject
             {
             }
             return "";
+            });
         }
         set
         {
