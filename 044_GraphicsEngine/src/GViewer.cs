@@ -46,7 +46,7 @@ namespace GraphicsEngine
         {
             // Closes every non-modal view this viewer opened, so none stays bound to the engine
             // after the viewer is gone.
-            foreach (var openView in this.openViews)
+            foreach (var openView in this.openViews.ToList())
             {
                 openView.Close();
             }
@@ -126,6 +126,7 @@ namespace GraphicsEngine
                     }
                     else
                     {
+                        gRunView.Closed += (s, args) => this.openViews.Remove(gRunView);
                         gRunView.Show();
                         this.openViews.Add(gRunView);
                     }
