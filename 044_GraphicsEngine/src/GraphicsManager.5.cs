@@ -24,7 +24,7 @@ namespace GraphicsEngine
             if (e == null)
                 return false;
 
-            if (!((GTab)c).Cache.IsEnable.Value)
+            if (((GTab)c).Cache == null || !((GTab)c).Cache.IsEnable.Value)
                 return false;
 
             ScrollViewer oObj = ((ContentControl)e).Content as ScrollViewer;
