@@ -32,11 +32,13 @@ namespace GraphicsEngine{
 			}
 			if (tabItem.Content is ScrollViewer)
 			{
-				((ScrollViewer)tabItem.Content).Loaded += delegate
+				RoutedEventHandler onLoaded = null;
+				onLoaded = delegate
 				{
+					((ScrollViewer)tabItem.Content).Loaded -= onLoaded;
 					// Queued at Loaded priority so the runtime view inside the ScrollViewer has
-					// finished loading before its document is read; the handler runs on every
-					// Loaded, so subscription repeats if the page is shown again.
+					// finished loading before its document is read; the handler removes itself
+					// after its first run, so each InitTabItem call subscribes once.
 					Dispatcher.CurrentDispatcher.BeginInvoke(DispatcherPriority.Loaded, (Action)delegate
 					{
 						GTabRuntimeView tabView = ((ScrollViewer)tabItem.Content).Content as GTabRuntimeView;
@@ -70,6 +72,7 @@ namespace GraphicsEngine{
 						}
 					});
 				};
+				((ScrollViewer)tabItem.Content).Loaded += onLoaded;
 			}
 		}
 		private static void AssignScreen(GGroupScreen group, GDocument doc)
