@@ -68,8 +68,8 @@ namespace GraphicsEngine
                 ((GEngine) engine).UnhookUpdateMTVDynamic(_iItem as MultiTagViewer);
             }
             ((AbstractDocument) iDocument).Subscribe(engine, false);
-            // Recurse into nested tabs so their pages stop updating too; passing false only closes
-            // their view elements.
+            // Recurse into nested tabs so their pages stop updating too; passing false closes
+            // their view elements and drops their subscriptions.
             SubscribeDocument(iDocument, false);
         }
 
@@ -198,6 +198,13 @@ namespace GraphicsEngine
                         break;
                     }
                 }
+                document.SubscribeObjects(engine, false);
+                var list = document.Items.Where(_iObject => _iObject is MultiTagViewer).ToList();
+                foreach (var _iItem in list)
+                {
+                    ((GEngine) engine).UnhookUpdateMTVDynamic(_iItem as MultiTagViewer);
+                }
+                ((AbstractDocument) document).Subscribe(engine, false);
             }
             SubscribeDocument(document, bEnable);
         }
