@@ -94,8 +94,8 @@ namespace GraphicsEngine
                 {
                     sViewDocument = sViewDocument.Replace("\\", "/");
                 }
-                // A null partial path reaches Equals here and throws.
-                if (sViewDocument.Equals(sGraphic.Replace("\\", "/"), StringComparison.CurrentCultureIgnoreCase))
+                // A null partial path matches nothing.
+                if (string.Equals(sViewDocument, sGraphic.Replace("\\", "/"), StringComparison.CurrentCultureIgnoreCase))
                 {
                     viewsToClose.Add(runtimeView);
                 }
