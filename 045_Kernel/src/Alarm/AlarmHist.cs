@@ -151,14 +151,14 @@ namespace Kernel.Alarm
             if (Line.Length > 8)
             {
                 item.AckTimeDate = new DateTime(Int64.Parse(Line[8])).ToLocalTime();
-                if (item.AckTimeDate == DateTime.MinValue)
+                if (Int64.Parse(Line[8]) == 0)
                     item.AckTimeDate = null;
             }
 
             if (Line.Length > 9)
             {
                 item.ReturnTimeDate = new DateTime(Int64.Parse(Line[9])).ToLocalTime();
-                if (item.ReturnTimeDate == DateTime.MinValue)
+                if (Int64.Parse(Line[9]) == 0)
                     item.ReturnTimeDate = null;
             }
 
