@@ -374,8 +374,8 @@ namespace Kernel.Alarm
       // Column order here is IsEnabled, TimeToLevelUp, Variance, which differs from the slot
       // order. SetParams and GetHeader must keep this same order.
       sl.Add(this.propIsEnabled.ValueString);
-      sl.Add(this.propTimeToLevelUp.ValueString) ;
-      sl.Add(this.propVariance.ValueString);
+      sl.Add(this.propTimeToLevelUp != null ? this.propTimeToLevelUp.ValueString : string.Empty) ;
+      sl.Add(this.propVariance != null ? this.propVariance.ValueString : string.Empty);
     }
 
     internal override void SetParams(StringLine sl, int offSet)
@@ -384,8 +384,12 @@ namespace Kernel.Alarm
       // Reads the columns written by GetParams, starting just after the base columns at the given
       // offset.
       this.propIsEnabled.ValueString = sl.GetElement(offSet + base.NumParams);
-      this.propTimeToLevelUp.ValueString = sl.GetElement(offSet + base.NumParams + 1);
-      this.propVariance.ValueString = sl.GetElement(offSet + base.NumParams + 2);
+      if (this.propIsEnabled.ValueBool && (this.propVariance == null || this.propTimeToLevelUp == null))
+        this.updateDeviation();
+      if (this.propTimeToLevelUp != null)
+        this.propTimeToLevelUp.ValueString = sl.GetElement(offSet + base.NumParams + 1);
+      if (this.propVariance != null)
+        this.propVariance.ValueString = sl.GetElement(offSet + base.NumParams + 2);
     }
 
     internal override void GetHeader(StringLine sl)
