@@ -78,7 +78,7 @@ namespace Kernel.Alarm
         public string NameString
         {
             get { return m_Name != null ? m_Name.ValueString : ""; }
-            set { m_Name.ValueString = value; }
+            set { if (m_Name != null) m_Name.ValueString = value; }
         }
 
         public string EnumerationType
@@ -103,7 +103,7 @@ namespace Kernel.Alarm
                 if (m_Name == null)
                 {
                     m_Name = new TagProperty(m_Tag);
-                    m_Name.Init(EnumTagType.String, (byte)(NumParams + 1));
+                    m_Name.Init(EnumTagType.String, NumParams);
                 }
                 updateAlarm(m_Tag, true);
             }
