@@ -150,8 +150,23 @@ namespace Kernel.Alarm
                 // value was deserialized.
                 if (tag is TagNumeric numeric)
                     this.isEnabled.ValueBool = numeric.IsFreezeAlarmEnabled;
+                if (this.isEnabled.ValueBool)
+                    CreateMissingParams(tag);
             }
             AlarmType = AlarmFields.Freeze;
+        }
+        private void CreateMissingParams(ITag tag)
+        {
+            if (this.deadBand == null)
+            {
+                this.deadBand = new TagProperty(tag);
+                this.deadBand.Init(EnumTagType.Float, base.NumParams);
+            }
+            if (this.time == null)
+            {
+                this.time = new TagProperty(tag);
+                this.time.Init(EnumTagType.Integer, (byte)(base.NumParams + 1));
+            }
         }
         /// <summary>
         /// This method updates the alarm parameters
@@ -244,12 +259,13 @@ namespace Kernel.Alarm
                             // still counts as frozen. A dead band of 0 treats any change at all as
                             // movement.
                             if (Math.Abs(lastValue - LastValue) > this.DeadBand.ValueReal)
+                            {
                                 setAlarm(false, lastValue.ToString());
-                            // LastValue is updated on every check, not only on a change, so slow
-                            // drift below the dead band per check never clears the alarm and also
-                            // resets the timer. The tag value is read a second time here, so it
-                            // may differ from the one just compared.
-                            LastValue = this.parentTag.Value.ValueReal;
+                                // LastValue is updated only on a change beyond the dead band, which
+                                // also resets the timer. The tag value is read a second time here, so
+                                // it may differ from the one just compared.
+                                LastValue = this.parentTag.Value.ValueReal;
+                            }
                         }
                     }
                     else if (parentTag != null)
@@ -357,8 +373,12 @@ namespace Kernel.Alarm
             // Columns are read relative to offSet, directly after the base columns, in the same
             // order GetParams writes them.
             this.isEnabled.ValueString = sl.GetElement(offSet + base.NumParams);
-            this.deadBand.ValueString = sl.GetElement(offSet + base.NumParams + 1);
-            this.time.ValueString = sl.GetElement(offSet + base.NumParams + 2);
+            if (this.isEnabled.ValueBool)
+                CreateMissingParams(this.parentTag);
+            if (this.deadBand != null)
+                this.deadBand.ValueString = sl.GetElement(offSet + base.NumParams + 1);
+            if (this.time != null)
+                this.time.ValueString = sl.GetElement(offSet + base.NumParams + 2);
         }
 
         internal override void GetHeader(StringLine sl)
