@@ -206,7 +206,7 @@ namespace Kernel.Alarm
         {
             base.GetParams(sl);
             sl.Add(IsEnabled.ValueString);
-            sl.Add(Limit.ValueString);
+            sl.Add(limit != null ? limit.ValueString : string.Empty);
         }
 
         internal override void SetParams(StringLine sl, int offSet)
@@ -215,7 +215,13 @@ namespace Kernel.Alarm
             // Values are read at the offset plus the base parameter count, so the base class must
             // consume exactly its own NumParams columns first.
             IsEnabled.ValueString = sl.GetElement(offSet + base.NumParams);
-            Limit.ValueString = sl.GetElement(offSet + base.NumParams + 1);
+            if (limit == null && isEnabled.ValueBool)
+            {
+                limit = new TagProperty(tag);
+                limit.Init(EnumTagType.String, base.NumParams);
+            }
+            if (limit != null)
+                limit.ValueString = sl.GetElement(offSet + base.NumParams + 1);
         }
         
         internal override void GetHeader(StringLine sl)
