@@ -124,6 +124,17 @@ namespace Kernel.Alarm
                 if (c is TagNumeric tagNumeric)
                 {
                     this.isEnabled.ValueBool = tagNumeric.IsWatchDogAlarmEnabled;
+                    if (this.isEnabled.ValueBool && this.time == null)
+                    {
+                        this.time = new TagProperty(c);
+                        this.time.Init(EnumTagType.Integer, base.NumParams);
+                    }
+
+                    if (this.isEnabled.ValueBool && this.propLastValidValue == null)
+                    {
+                        this.propLastValidValue = new TagProperty(c);
+                        this.propLastValidValue.Init(EnumTagType.Float, (byte)(base.NumParams + 1));
+                    }
                 }
             }
 
@@ -145,7 +156,7 @@ namespace Kernel.Alarm
                 if (this.propLastValidValue == null)
                 {
                     this.propLastValidValue = new TagProperty(this.ParentTag);
-                    this.propLastValidValue.Init(EnumTagType.Float, (byte)(base.NumParams + 2));
+                    this.propLastValidValue.Init(EnumTagType.Float, (byte)(base.NumParams + 1));
                 }
                 this.updateAlarm(this.ParentTag, true);
             }
@@ -274,14 +285,17 @@ namespace Kernel.Alarm
         {
             base.GetParams(sl);
             sl.Add(this.isEnabled.ValueString);
-            sl.Add(this.time.ValueString);
+            sl.Add(this.time != null ? this.time.ValueString : string.Empty);
         }
 
         internal override void SetParams(StringLine sl, int offSet)
         {
             base.SetParams(sl, offSet);
             this.isEnabled.ValueString = sl.GetElement(offSet + base.NumParams);
-            this.time.ValueString = sl.GetElement(offSet + base.NumParams + 1);
+            if (this.time != null)
+            {
+                this.time.ValueString = sl.GetElement(offSet + base.NumParams + 1);
+            }
         }
 
         internal override void GetHeader(StringLine sl)
