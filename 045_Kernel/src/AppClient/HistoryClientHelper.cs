@@ -43,10 +43,9 @@ namespace Kernel.AppClient
                 mutex = new Mutex(true, MutexName, out var createdNew);
                 if (!createdNew)
                 {
-                    // The wait is capped at two seconds and its result is ignored, so the call
-                    // goes ahead even when the mutex was not acquired. ReleaseMutex in the finally
-                    // block then throws if this thread does not own it.
-                    mutex.WaitOne(2000);
+                    // The wait has no time limit, so the call goes ahead only once this thread
+                    // owns the mutex, which the finally block then releases.
+                    mutex.WaitOne();
                 }
 
                 var initializeGetTagHistoryRequest = new InitializeGetTagHistoryRequest
@@ -159,7 +158,7 @@ namespace Kernel.AppClient
                 mutex = new Mutex(true, MutexName, out var createdNew);
                 if (!createdNew)
                 {
-                    mutex.WaitOne(2000);
+                    mutex.WaitOne();
                 }
 
                 var initializeGetTagsHistoryRequest = new InitializeGetTagsHistoryRequest();
