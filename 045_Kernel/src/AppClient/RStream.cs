@@ -139,7 +139,7 @@ namespace Kernel.AppClient
                     Position = 0;
                     // Only the first load of a name is cached, and cache keys ignore case and
                     // culture.
-                    if (isImageStream && !imagesCache.ContainsKey(file))
+                    if (isImageStream && imagesCache != null && !imagesCache.ContainsKey(file))
                     {
                         imagesCache.Add(file, ToArray());
                     }
@@ -151,6 +151,7 @@ namespace Kernel.AppClient
             }
             catch (System.Exception)
             {
+                throw;
             }
             finally
             {
