@@ -16,7 +16,7 @@ namespace Kernel.AppClient;
 
 /// <summary>
 /// Static facade over the security service; every call builds a fresh request, waits up to 60
-/// seconds (except the four-argument AuditLog) and on any exception drops the cached client so the
+/// seconds and on any exception drops the cached client so the
 /// next call builds a new channel.
 /// </summary>
 public abstract class ServiceClientHelper
@@ -361,7 +361,7 @@ public abstract class ServiceClientHelper
         return result;
     }
     /// <summary>
-    /// This overload passes no deadline, so unlike the others it can wait with no time limit.
+    /// This overload also sends a comment and, like the others, waits up to 60 seconds.
     /// </summary>
     public static bool AuditLog(string user, string message, string action, string comment)
     {
@@ -370,7 +370,7 @@ public abstract class ServiceClientHelper
         {
             // Message, action, comment and user must be non-null; a null throws while building the
             // request and ends in the catch, returning false.
-            var reply = Client.AuditLog(new AuditLogRequest { Message = message, Action = action, Comment = comment, UserName = user });
+            var reply = Client.AuditLog(new AuditLogRequest { Message = message, Action = action, Comment = comment, UserName = user }, deadline: DateTime.UtcNow.AddMilliseconds(60000));
 
             result = reply.HasLogged;
         }
