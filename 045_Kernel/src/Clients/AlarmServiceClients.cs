@@ -23,8 +23,10 @@ namespace Kernel.Clients
         public delegate void OnReceiveEventItemHandler(EventItem eventItem);
 
         private Alarms.AlarmsClient _client;
+        private readonly string _ip;
         /// <summary>
-        /// The client is created lazily from the default channel. Error handlers set _client to
+        /// The client is created lazily from the default channel, or from the host given to the
+        /// constructor when there is one. Error handlers set _client to
         /// null so the next call builds a fresh channel and client.
         /// </summary>
         public Alarms.AlarmsClient Client => _client ??= CreateClientSingleThread();
@@ -319,8 +321,8 @@ namespace Kernel.Clients
             mutexGetAlarmsItemsGuid = $"AlarmsClientEngine_GetAlarms{ConfigSuite.RuntimeConfiguration.Program.ProcessGuid}";
             mutexGetEventItemsGuid = $"AlarmsClientEngine_GetEvents{ConfigSuite.RuntimeConfiguration.Program.ProcessGuid}";
             // This constructor targets a specific host on the gRPC server port. Once an error
-            // handler resets _client, though, the lazy getter rebuilds the client from the default
-            // channel, not this host.
+            // handler resets _client, the lazy getter rebuilds the client for this same host.
+            _ip = ip;
             var channel = GrpcCertificateHelper.CreateGrpcChannel(
                 $"https://{ip}:{ValroVoPorts.GrpcServerPort}", false);
             _client = new Alarms.AlarmsClient(channel);
@@ -418,7 +420,9 @@ namespace Kernel.Clients
 
         private Alarms.AlarmsClient CreateClientSingleThread()
         {
-            var channel = GrpcCertificateHelper.CreateGrpcChannel(false);
+            var channel = _ip != null
+                ? GrpcCertificateHelper.CreateGrpcChannel($"https://{_ip}:{ValroVoPorts.GrpcServerPort}", false)
+                : GrpcCertificateHelper.CreateGrpcChannel(false);
             return new Alarms.AlarmsClient(channel);
         }
 
