@@ -114,7 +114,14 @@ namespace Kernel.Clients
             HelloRequest req = new HelloRequest();
             req.Visible = true;
             req.Name = "Test User";
-            var response = b9jkkvkf5n.SayHello(req);
+            try
+            {
+                var response = b9jkkvkf5n.SayHello(req);
+            }
+            catch (Exception ex)
+            {
+                Kernel.Helpers.Logger.Log(LogLevel.MessageSeverity.Error, ex, "TagsClientEngine.CheckTagsChanged");
+            }
 
         }
 
