@@ -61,9 +61,9 @@ namespace Kernel.Clients
 							if (tp.Tag is ITag)
 							{
 								// Takes the second '/'-separated segment of the tag name; a name
-								// without a '/' throws here, and the catch below then drops the
-								// whole batch.
-								key = ((ITag)tp.Tag).Name.ValueString.Split('/')[1].ToUpper();
+								// without a '/' is used whole.
+								var nameParts = ((ITag)tp.Tag).Name.ValueString.Split('/');
+								key = (nameParts.Length > 1 ? nameParts[1] : nameParts[0]).ToUpper();
 							}
 							else if (tp.Tag is DynamicVector)
 							{
