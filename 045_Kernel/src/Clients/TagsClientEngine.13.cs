@@ -75,9 +75,9 @@ namespace Kernel.Clients
                     if (tagProp.Tag is ITag)
                     {
                         // Keeps only the segment after the first '/', in upper case, so "A/B/C"
-                        // becomes "B". A name without '/' throws here, which is caught and logged
-                        // below, and the method returns false.
-                        tagName = ((ITag)tagProp.Tag).Name.ValueString.Split('/')[1].ToUpper();
+                        // becomes "B". A name without '/' is used whole.
+                        var nameParts = ((ITag)tagProp.Tag).Name.ValueString.Split('/');
+                        tagName = (nameParts.Length > 1 ? nameParts[1] : nameParts[0]).ToUpper();
                     }
                     else if (tagProp.Tag is DynamicVector vector)
                     {

@@ -252,8 +252,9 @@ namespace Kernel.Clients
                 {
                     // The key is the segment after the first '/' plus the index, in upper case.
                     // For example, a name of "a/b" with index 2 gives "B;2". A name with no '/'
-                    // throws here.
-                    key = string.Format("{0};{1}", ((ITag)prop.Tag).Name.ValueString.Split('/')[1], prop.Index).ToUpper();
+                    // is used whole.
+                    var nameParts = ((ITag)prop.Tag).Name.ValueString.Split('/');
+                    key = string.Format("{0};{1}", nameParts.Length > 1 ? nameParts[1] : nameParts[0], prop.Index).ToUpper();
                 }
                 else if (prop.Tag is DynamicVector)
                 {

@@ -48,8 +48,8 @@ namespace Kernel.Clients
                         continue;
                     }
                     tagSize = tag.Length * 2 + 4;
-                    // A tag that would reach the limit is left for the next batch, and i is not
-                    // advanced, so the outer loop starts the new batch with it.
+                    // A tag that would reach the limit closes the current batch and becomes the
+                    // first tag of the next one.
                     if (size + tagSize < 1500000)
                     {
                         size = size + tagSize;
@@ -59,8 +59,13 @@ namespace Kernel.Clients
                     }
                     else
                     {
-                        tag = null;
-                        break;
+                        request.Add(new KeyValuePair<string[], byte[]>(tags.ToArray(), prop.ToArray()));
+                        tags = new List<string>();
+                        prop = new List<byte>();
+                        size = tagSize;
+                        tags.Add(tag);
+                        prop.Add(prp);
+                        i++;
                     }
 
                     tag = null;
@@ -102,8 +107,9 @@ namespace Kernel.Clients
                 else if ((obj as ITagProperty).Tag is ITag)
                 {
                     // Takes the part after the first '/' in the name and upper-cases it. A name
-                    // without '/' throws here.
-                    tag = ((obj as ITagProperty).Tag as ITag).Name.ValueString.Split('/')[1].ToUpper();
+                    // without '/' is used whole.
+                    var nameParts = ((obj as ITagProperty).Tag as ITag).Name.ValueString.Split('/');
+                    tag = (nameParts.Length > 1 ? nameParts[1] : nameParts[0]).ToUpper();
                 }
                 index = (obj as ITagProperty).Index;
                 if (key == null)
@@ -351,7 +357,11 @@ namespace Kernel.Clients
                     OnAppClientEngineReloaded();
                 }
             }
-            catch {}
+            catch (Exception e)
+            {
+                Logger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, e, $"{nameof(TagsClientEngine)}.{nameof(Reload)}");
+                B5KkWXyO2y = false;
+            }
             finally
             {
                 mut.ReleaseMutex();
