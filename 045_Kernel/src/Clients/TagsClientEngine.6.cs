@@ -230,9 +230,9 @@ namespace Kernel.Clients
                         msg.ColumnsPaths.Add(columnsPaths);
                         msg.LastIndex = config.LastIndex;
                         newConfig = ProtobufConverter.ConvertMultiTagViewerConfig(client.GetMTVRowConfiguration(msg, deadline: DateTime.UtcNow.AddMilliseconds(60000)).Config);
-                        if (newConfig == null)
+                        if (newConfig == null || newConfig.RowsConfig.Length == 0)
                         {
-                            // A null page stops the loop early and returns the rows gathered so
+                            // A null or empty page stops the loop early and returns the rows gathered so
                             // far, so the result may be shorter than TotalRows.
                             break;
                         }
