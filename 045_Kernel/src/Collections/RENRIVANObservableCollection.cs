@@ -101,7 +101,7 @@ namespace Kernel.Collections
             foreach (T obj in (IEnumerable<T>)collection)
                 base.Add(obj);
             _suppressNotification = false;
-            OnCollectionChangedMultiItem(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Add, (object)collection));
+            OnCollectionChangedMultiItem(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Add, collection.ToList()));
         }
 
         public void AddRemoveRange(IList<T> removeCollection, IList<T> addCollection)
@@ -115,21 +115,21 @@ namespace Kernel.Collections
 
         public new bool Remove(T item)
         {
+            bool removed;
             try
             {
                 // When the item is not present, IndexOf gives -1 and the notice carries that
                 // index.
                 NotifyChanging(nameof(Remove), base.IndexOf(item));
-                base.Remove(item);
+                removed = base.Remove(item);
                 CommitListCollctionViewEditing();
             }
             catch (Exception)
             {
-                // The method returns false only when an exception is thrown. The bool from
-                // base.Remove is not passed on, so an absent item still returns true.
+                // The method returns false when an exception is thrown or the item is absent.
                 return false;
             }
-            return true;
+            return removed;
         }
 
         public new void RemoveAt(int index)
@@ -150,7 +150,9 @@ namespace Kernel.Collections
             // reaches listeners.
             foreach (T obj in (IEnumerable<T>)collection)
                 Items.Remove(obj);
-            OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Remove, (object)collection));
+            OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Remove, collection.ToList()));
+            OnPropertyChanged(new PropertyChangedEventArgs("Count"));
+            OnPropertyChanged(new PropertyChangedEventArgs("Item[]"));
             CommitListCollctionViewEditing();
         }
 
@@ -192,17 +194,20 @@ namespace Kernel.Collections
             _suppressNotification = true;
             foreach (T obj in collection)
             {
-                // Only ICloneable elements are copied, as clones. Other elements are left out of
-                // the result.
+                // ICloneable elements are copied as clones. Other elements are added as they
+                // are.
                 switch (obj)
                 {
                     case ICloneable cloneable:
                         base.Add((T)cloneable.Clone());
                         break;
+                    default:
+                        base.Add(obj);
+                        break;
                 }
             }
             _suppressNotification = false;
-            OnCollectionChangedMultiItem(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Add, (IList)collection));
+            OnCollectionChangedMultiItem(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Add, Items.ToList()));
         }
 
         public override int GetHashCode()
@@ -237,8 +242,7 @@ namespace Kernel.Collections
         }
 
         /// <summary>
-        /// Matches on the method name alone. A same-named method on another type or target counts
-        /// as registered.
+        /// Matches on the method and its target.
         /// </summary>
         public bool IsOnCollectionChangedRegistered(NotifyCollectionChangedEventHandler prospectiveHandler)
         {
@@ -247,7 +251,7 @@ namespace Kernel.Collections
                 Delegate[] invocationList = this._collectionChanged.GetInvocationList();
                 for (int index = 0; index < invocationList.Length; ++index)
                 {
-                    if (((NotifyCollectionChangedEventHandler)invocationList[index]).Method.Name == prospectiveHandler.Method.Name)
+                    if (invocationList[index].Method == prospectiveHandler.Method && invocationList[index].Target == prospectiveHandler.Target)
                         return true;
                 }
             }
@@ -255,7 +259,7 @@ namespace Kernel.Collections
         }
 
         /// <summary>
-        /// As RegisterOnPropertyChanging: the handler's method is removed before it is added.
+        /// As RegisterOnPropertyChanging: the handler is removed before it is added.
         /// </summary>
         public void RegisterOnCollectionChanged(NotifyCollectionChangedEventHandler handler)
         {
@@ -269,8 +273,8 @@ namespace Kernel.Collections
                 return;
             foreach (Delegate @delegate in _collectionChanged.GetInvocationList())
             {
-                // Every handler with the same method goes, whatever its target.
-                if (((NotifyCollectionChangedEventHandler)@delegate).Method == handler.Method)
+                // Only the handler with the same method and target goes.
+                if (((NotifyCollectionChangedEventHandler)@delegate).Method == handler.Method && @delegate.Target == handler.Target)
                     CollectionChanged -= (NotifyCollectionChangedEventHandler)@delegate;
             }
         }
@@ -316,7 +320,7 @@ namespace Kernel.Collections
         }
 
         /// <summary>
-        /// The handler's method is removed before it is added, so that method appears at most once
+        /// The handler is removed before it is added, so that handler appears at most once
         /// in the list.
         /// </summary>
         public void RegisterOnPropertyChanging(PropertyChangingEventHandler handler)
@@ -338,9 +342,9 @@ namespace Kernel.Collections
             for (int index = 0; index < invocationList.Length; ++index)
             {
                 Delegate @delegate = invocationList[index];
-                // Compares the MethodInfo and ignores the target, so this removes the handler for
-                // every instance whose method matches.
-                if (((PropertyChangingEventHandler)@delegate).Method == handler.Method)
+                // Compares the MethodInfo and the target, so this removes only the handler of the
+                // same instance.
+                if (((PropertyChangingEventHandler)@delegate).Method == handler.Method && @delegate.Target == handler.Target)
                     PropertyChanging -= (PropertyChangingEventHandler)@delegate;
             }
         }
@@ -352,7 +356,7 @@ namespace Kernel.Collections
                 Delegate[] invocationList = _propertyChanging.GetInvocationList();
                 for (int index = 0; index < invocationList.Length; ++index)
                 {
-                    if (((PropertyChangingEventHandler)invocationList[index]).Method.Name == prospectiveHandler.Method.Name)
+                    if (invocationList[index].Method == prospectiveHandler.Method && invocationList[index].Target == prospectiveHandler.Target)
                         return true;
                 }
             }
@@ -361,7 +365,7 @@ namespace Kernel.Collections
 
         /// <summary>
         /// The runtime type needs a public parameterless constructor. The copy holds clones of the
-        /// ICloneable elements only, and no listeners are carried over.
+        /// ICloneable elements and the other elements as they are, and no listeners are carried over.
         /// </summary>
         public object Clone()
         {
