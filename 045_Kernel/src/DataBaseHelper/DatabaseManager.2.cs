@@ -17,6 +17,9 @@ namespace Kernel.DataBaseHelper
             if (string.IsNullOrEmpty(this.qiHp8tQkwa) && string.IsNullOrEmpty(this.pbmp3eVhnZ))
                 return;
 
+            if (string.IsNullOrEmpty(this.qiHp8tQkwa))
+                return;
+
             lock (this.qiHp8tQkwa)
             {
                 try
