@@ -160,7 +160,11 @@ namespace Kernel.DataBaseHelper
 				cmd.Dispose();
 				cmd = this.connection.CreateCommand();
 				cmd.CommandText = "SELECT LAST_INSERT_ROWID()";
-				rowsAffected = cmd.ExecuteNonQuery();
+				object lastId = cmd.ExecuteScalar();
+				if (lastId == null || !int.TryParse(lastId.ToString(), out rowsAffected))
+				{
+				  rowsAffected = -1;
+				}
 			  }
 
 			  cmd.Dispose();
