@@ -180,8 +180,10 @@ namespace Kernel.DataBaseHelper
 
                         if (isOdbc)
                         {
-                            // The reader is never closed here, only the command is disposed.
-                            DataTable table = command.ExecuteReader().GetSchemaTable();
+                            // The reader is closed before the command is disposed.
+                            DataTable table;
+                            using (IDataReader reader = command.ExecuteReader())
+                                table = reader.GetSchemaTable();
                             command.Dispose();
                             if (table != null)
                             {
