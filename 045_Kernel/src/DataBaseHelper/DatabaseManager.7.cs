@@ -24,6 +24,8 @@ namespace Kernel.DataBaseHelper
         /// </summary>
         private static readonly Regex TableNamePattern = new Regex(@"^[\w$#.\[\]""`]+$");
 
+        private readonly object historyConnectionLock = new object();
+
         #region Methods
         /// <summary>
         /// Returns the largest id in the table, or -1 when no connection settings are set, the name
@@ -33,7 +35,7 @@ namespace Kernel.DataBaseHelper
         {
             long value = -1;
 
-            if (string.IsNullOrEmpty(qiHp8tQkwa) && string.IsNullOrEmpty(pbmp3eVhnZ))
+            if (string.IsNullOrEmpty(qiHp8tQkwa) || string.IsNullOrEmpty(pbmp3eVhnZ))
             {
                 return value;
             }
@@ -43,9 +45,9 @@ namespace Kernel.DataBaseHelper
                 return value;
             }
 
-            // Serialises callers that share this connection string; the connect, wait and query
+            // Serialises callers that share this manager's connection; the connect, wait and query
             // run as one unit.
-            lock (qiHp8tQkwa)
+            lock (historyConnectionLock)
             {
                 ConnectToDataBase(qiHp8tQkwa, pbmp3eVhnZ);
 
@@ -125,32 +127,35 @@ namespace Kernel.DataBaseHelper
         {
             var items = new List<HistoryItem>();
 
-            ConnectToDataBase(qiHp8tQkwa, pbmp3eVhnZ);
-
-            // The wait happens only when no error has been reported yet, so a connection that has
-            // already failed returns at once.
-            if (!ConnectionStatus() && string.IsNullOrEmpty(ConnectionError))
+            lock (historyConnectionLock)
             {
-                Thread.Sleep(1000);
-            }
+                ConnectToDataBase(qiHp8tQkwa, pbmp3eVhnZ);
 
-            if (ConnectionStatus())
-            {
-                // When the connection is not up the list comes back empty rather than null.
-                foreach (var tmp in ReadHistory(tableName, start, end, true, false))
+                // The wait happens only when no error has been reported yet, so a connection that has
+                // already failed returns at once.
+                if (!ConnectionStatus() && string.IsNullOrEmpty(ConnectionError))
                 {
-                    HistoryItem h = new HistoryItem();
-                    h.TagName = tagName;
-                    h.Value = tmp[1].ToString();
-                    h.Quality = (int)tmp[2];
-                    h.Timestamp = (DateTime)tmp[3];
-                    items.Add(h);
+                    Thread.Sleep(1000);
                 }
 
-                // Closes and disposes the shared connection after every read, so later calls must
-                // reconnect.
-                HlQpfutouF.Close();
-                HlQpfutouF.Dispose();
+                if (ConnectionStatus())
+                {
+                    // When the connection is not up the list comes back empty rather than null.
+                    foreach (var tmp in ReadHistory(tableName, start, end, true, false))
+                    {
+                        HistoryItem h = new HistoryItem();
+                        h.TagName = tagName;
+                        h.Value = tmp[1].ToString();
+                        h.Quality = (int)tmp[2];
+                        h.Timestamp = (DateTime)tmp[3];
+                        items.Add(h);
+                    }
+
+                    // Closes and disposes the shared connection after every read, so later calls must
+                    // reconnect.
+                    HlQpfutouF.Close();
+                    HlQpfutouF.Dispose();
+                }
             }
 
             return items;
@@ -168,9 +173,9 @@ namespace Kernel.DataBaseHelper
 
             if (HlQpfutouF != null)
             {
-                // The lock object is the connection string, so calls sharing one string are
+                // The lock object belongs to this manager, so calls sharing its connection are
                 // serialised.
-                lock (HlQpfutouF.ConnectionString)
+                lock (historyConnectionLock)
                 {
                     ConnectToDataBase(qiHp8tQkwa, pbmp3eVhnZ);
 
@@ -208,7 +213,7 @@ namespace Kernel.DataBaseHelper
 
             if (HlQpfutouF != null)
             {
-                lock (HlQpfutouF.ConnectionString)
+                lock (historyConnectionLock)
                 {
                     ConnectToDataBase(qiHp8tQkwa, pbmp3eVhnZ);
 
@@ -267,7 +272,7 @@ namespace Kernel.DataBaseHelper
             {
                 if (HlQpfutouF != null)
                 {
-                    lock (HlQpfutouF.ConnectionString)
+                    lock (historyConnectionLock)
                     {
                         command = HlQpfutouF.CreateCommand();
 
