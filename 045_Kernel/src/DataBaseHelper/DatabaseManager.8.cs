@@ -470,15 +470,14 @@ namespace Kernel.DataBaseHelper
                                     // ids of the first Offset rows. The subquery reuses the whole
                                     // statement with "SELECT TOP Limit *" swapped for "SELECT TOP
                                     // Offset id". For Limit 50 and Offset 100, the outer query
-                                    // returns the top 50 rows whose id is not among the 100 newest
-                                    // ids that match the same filters. The swap only matches when
+                                    // returns the top 50 rows whose id is not among the first 100
+                                    // ids, in the same order, that match the same filters. The swap only matches when
                                     // the TOP prefix was added above, which requires Limit > 0 and
                                     // Access.
                                     var subquery = sql.Replace("SELECT TOP " + eventHistFilter.Limit.ToString() + " *", "SELECT TOP " + eventHistFilter.Offset.ToString() + " id");
-                                    // The subquery is ordered by id DESC, the same as the outer
-                                    // tie-breaker, so the excluded rows are the ones earlier pages
-                                    // showed when no sort property is given.
-                                    sql += $" and (id NOT IN (SELECT id FROM ({subquery} ORDER BY id DESC)))";
+                                    // The subquery uses the same ordering as the outer query, so
+                                    // the excluded rows are the ones earlier pages showed.
+                                    sql += $" and (id NOT IN (SELECT id FROM ({subquery} ORDER BY {orderBy} id DESC)))";
                                 }
                                 // Ordering always ends on id DESC, so rows with equal sort values
                                 // keep a stable order across pages.
