@@ -24,9 +24,9 @@ namespace Kernel.DataBaseHelper
             try
             {
                 
-                // Locks on the connection string object, so every method here that locks the same
-                // string runs one at a time on this connection.
-                lock (this.HlQpfutouF.ConnectionString)
+                // Locks on the manager's connection lock, so every method that takes it runs one
+                // at a time on this connection.
+                lock (this.connectionLock)
                 {
                     if (!IsConnected())
                     {
@@ -166,7 +166,7 @@ namespace Kernel.DataBaseHelper
             try
             {
 
-                lock (this.HlQpfutouF.ConnectionString)
+                lock (this.connectionLock)
                 {
                     // Oracle column names get a T4_ prefix here, and the placeholders on the next
                     // lines use the same prefix.
@@ -253,7 +253,7 @@ namespace Kernel.DataBaseHelper
             try
             {
 
-                lock (this.HlQpfutouF.ConnectionString)
+                lock (this.connectionLock)
                 {
 
                     using (var command = this.HlQpfutouF.CreateCommand())

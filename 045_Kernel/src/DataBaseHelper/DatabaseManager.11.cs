@@ -39,7 +39,7 @@ namespace Kernel.DataBaseHelper
                 if (HlQpfutouF == null)
                     return ret;
 
-                object obj = HlQpfutouF.ConnectionString;
+                object obj = connectionLock;
                 bool lockTaken = false;
                 try
                 {
@@ -140,11 +140,11 @@ namespace Kernel.DataBaseHelper
                 if (HlQpfutouF == null)
                     return result;
 
-                var connectionString = HlQpfutouF.ConnectionString;
+                var lockObject = connectionLock;
                 var lockTaken = false;
                 try
                 {
-                    System.Threading.Monitor.Enter(connectionString, ref lockTaken);
+                    System.Threading.Monitor.Enter(lockObject, ref lockTaken);
 
                     using IDbCommand cmd = HlQpfutouF.CreateCommand();
                     cmd.CommandText =
@@ -183,7 +183,7 @@ namespace Kernel.DataBaseHelper
                 finally
                 {
                     if (lockTaken)
-                        System.Threading.Monitor.Exit(connectionString);
+                        System.Threading.Monitor.Exit(lockObject);
                 }
             }
             catch (System.Exception excep)
@@ -201,7 +201,7 @@ namespace Kernel.DataBaseHelper
             {
                 if (HlQpfutouF != null)
                 {
-                    lock (HlQpfutouF.ConnectionString)
+                    lock (connectionLock)
                     {
                         if (HlQpfutouF is OleDbConnection oleDbCon)
                         {

@@ -59,7 +59,7 @@ namespace Kernel.DataBaseHelper
                 {
                     if (HlQpfutouF != null)
                     {
-                        lock (HlQpfutouF.ConnectionString)
+                        lock (connectionLock)
                         {
                             command = HlQpfutouF.CreateCommand();
                             bool isAccess = dataSource == "MicrosoftAccess";
@@ -145,7 +145,7 @@ namespace Kernel.DataBaseHelper
                 {
                     if (HlQpfutouF != null)
                     {
-                        lock (HlQpfutouF.ConnectionString)
+                        lock (connectionLock)
                         {
                             command = HlQpfutouF.CreateCommand();
                             bool isAccess = dataSource == "MicrosoftAccess";
@@ -265,7 +265,7 @@ namespace Kernel.DataBaseHelper
 
                 if (HlQpfutouF != null)
                 {
-                    lock (HlQpfutouF.ConnectionString)
+                    lock (connectionLock)
                     {
                         try
                         {

@@ -20,7 +20,7 @@ namespace Kernel.DataBaseHelper
             if (string.IsNullOrEmpty(this.qiHp8tQkwa))
                 return;
 
-            lock (this.qiHp8tQkwa)
+            lock (this.connectionLock)
             {
                 try
                 {

@@ -42,10 +42,9 @@ namespace Kernel.DataBaseHelper
 
             try
             {
-                string connectionString = HlQpfutouF.ConnectionString;
-                // Locks on the connection string instance, so callers serialize only when they
-                // hold the same string object.
-                lock (connectionString)
+                // Locks on the manager's connection lock, so every call on the shared connection
+                // is serialized.
+                lock (connectionLock)
                 {
                     string[] restrictions;
                     switch (provider)
@@ -127,8 +126,7 @@ namespace Kernel.DataBaseHelper
                 }
             }
 
-            string lockObject = qiHp8tQkwa;
-            lock (lockObject)
+            lock (connectionLock)
             {
                 try
                 {
@@ -182,8 +180,7 @@ namespace Kernel.DataBaseHelper
                 // since no query runs and no exception is raised.
                 if (LNgpOnk0hY() && HlQpfutouF != null)
                 {
-                    string connectionString = HlQpfutouF.ConnectionString;
-                    lock (connectionString)
+                    lock (connectionLock)
                     {
                         if (!IsValidTableName(tableName))
                         {

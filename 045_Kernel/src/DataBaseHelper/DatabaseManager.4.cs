@@ -80,7 +80,7 @@ namespace Kernel.DataBaseHelper
 
             try
             {
-                lock (HlQpfutouF.ConnectionString)
+                lock (connectionLock)
                 {
                     IDbCommand dbCommand = HlQpfutouF.CreateCommand();
                     // With an empty list the join is "", so the table gets only the id column.
@@ -118,7 +118,7 @@ namespace Kernel.DataBaseHelper
             {
                 if (HlQpfutouF != null)
                 {
-                    lock (HlQpfutouF.ConnectionString)
+                    lock (connectionLock)
                     {
                         IDbCommand dbCommand = null;
                         string text = "";
@@ -287,11 +287,11 @@ namespace Kernel.DataBaseHelper
                 if (LNgpOnk0hY() && HlQpfutouF != null)
                 {
                     bool lockTaken = false;
-                    string @lock = HlQpfutouF.ConnectionString;
+                    object @lock = connectionLock;
                     try
                     {
-                        // The lock is taken on the connection string instance, the same object
-                        // CreateTable locks, so writes through this connection are serialized.
+                        // The lock is the manager's connection lock, the same object CreateTable
+                        // locks, so writes through this connection are serialized.
                         Monitor.Enter(@lock, ref lockTaken);
                         IDbCommand dbCommand = HlQpfutouF.CreateCommand();
                         // Kw7Eu6RCHt produces the placeholder text and zKBEmkcvFk the
@@ -347,7 +347,7 @@ namespace Kernel.DataBaseHelper
                 if (HlQpfutouF != null)
                 {
                     bool lockTaken = default;
-                    string @lock = HlQpfutouF.ConnectionString;
+                    object @lock = connectionLock;
                     try
                     {
                         Monitor.Enter(@lock, ref lockTaken);

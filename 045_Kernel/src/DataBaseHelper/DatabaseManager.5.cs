@@ -52,8 +52,7 @@ namespace Kernel.DataBaseHelper
 		}
 		if (IsConnected() && this.connection != null)
 		{
-		  string cs = this.connection.ConnectionString;
-		  lock (cs)
+		  lock (connectionLock)
 		  {
 			while (true)
 			{
@@ -211,8 +210,7 @@ namespace Kernel.DataBaseHelper
 		}
 		if (IsConnected() && this.connection != null)
 		{
-		  string cs = this.connection.ConnectionString;
-		  lock (cs)
+		  lock (connectionLock)
 		  {
 			while (true)
 			{

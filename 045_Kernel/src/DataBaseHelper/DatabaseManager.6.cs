@@ -29,9 +29,9 @@ namespace Kernel.DataBaseHelper
                 if (IsConnected() && _connection != null)
                 {
                     bool lockTaken = false;
-                    // The lock is taken on the connection string, so every call that uses the same
-                    // string is serialized, even from different manager instances.
-                    var lockObject = _connection.ConnectionString;
+                    // The lock is the manager's connection lock, so every call on its connection is
+                    // serialized.
+                    var lockObject = connectionLock;
                     try
                     {
                         System.Threading.Monitor.Enter(lockObject, ref lockTaken);
@@ -78,7 +78,7 @@ namespace Kernel.DataBaseHelper
                 if (IsConnected() && _connection != null)
                 {
                     bool lockTaken = false;
-                    var lockObject = _connection.ConnectionString;
+                    var lockObject = connectionLock;
                     try
                     {
                         System.Threading.Monitor.Enter(lockObject, ref lockTaken);
@@ -123,7 +123,7 @@ namespace Kernel.DataBaseHelper
                     return true;
                 bool found = false;
                 bool lockTaken = false;
-                var lockObject = _connection.ConnectionString;
+                var lockObject = connectionLock;
                 try
                 {
                     System.Threading.Monitor.Enter(lockObject, ref lockTaken);

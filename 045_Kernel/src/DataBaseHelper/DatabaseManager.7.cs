@@ -24,7 +24,7 @@ namespace Kernel.DataBaseHelper
         /// </summary>
         private static readonly Regex TableNamePattern = new Regex(@"^[\w$#.\[\]""`]+$");
 
-        private readonly object historyConnectionLock = new object();
+        private readonly object connectionLock = new object();
 
         #region Methods
         /// <summary>
@@ -47,7 +47,7 @@ namespace Kernel.DataBaseHelper
 
             // Serialises callers that share this manager's connection; the connect, wait and query
             // run as one unit.
-            lock (historyConnectionLock)
+            lock (connectionLock)
             {
                 ConnectToDataBase(qiHp8tQkwa, pbmp3eVhnZ);
 
@@ -127,7 +127,7 @@ namespace Kernel.DataBaseHelper
         {
             var items = new List<HistoryItem>();
 
-            lock (historyConnectionLock)
+            lock (connectionLock)
             {
                 ConnectToDataBase(qiHp8tQkwa, pbmp3eVhnZ);
 
@@ -175,7 +175,7 @@ namespace Kernel.DataBaseHelper
             {
                 // The lock object belongs to this manager, so calls sharing its connection are
                 // serialised.
-                lock (historyConnectionLock)
+                lock (connectionLock)
                 {
                     ConnectToDataBase(qiHp8tQkwa, pbmp3eVhnZ);
 
@@ -213,7 +213,7 @@ namespace Kernel.DataBaseHelper
 
             if (HlQpfutouF != null)
             {
-                lock (historyConnectionLock)
+                lock (connectionLock)
                 {
                     ConnectToDataBase(qiHp8tQkwa, pbmp3eVhnZ);
 
@@ -272,7 +272,7 @@ namespace Kernel.DataBaseHelper
             {
                 if (HlQpfutouF != null)
                 {
-                    lock (historyConnectionLock)
+                    lock (connectionLock)
                     {
                         command = HlQpfutouF.CreateCommand();
 

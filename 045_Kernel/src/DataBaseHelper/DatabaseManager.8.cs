@@ -30,9 +30,9 @@ namespace Kernel.DataBaseHelper
             List<object[]> history = new List<object[]>();
             if (_dbConn != null)
             {
-                // Every query on this connection locks the same connection-string object, so
+                // Every query on this connection takes the manager's connection lock, so
                 // commands on the shared _dbConn run one at a time.
-                lock (_dbConn.ConnectionString)
+                lock (connectionLock)
                 {
                     IDbCommand dbcmd = null;
                     IDataReader reader = null;
@@ -261,7 +261,7 @@ namespace Kernel.DataBaseHelper
             {
                 if (_dbConn != null)
                 {
-                    lock (_dbConn.ConnectionString)
+                    lock (connectionLock)
                     {
                         dbcmd = _dbConn.CreateCommand();
 
@@ -348,7 +348,7 @@ namespace Kernel.DataBaseHelper
             {
                 if (_dbConn != null)
                 {
-                    lock (_dbConn.ConnectionString)
+                    lock (connectionLock)
                     {
                         dbcmd = _dbConn.CreateCommand();
                         string top = "";
@@ -421,9 +421,8 @@ namespace Kernel.DataBaseHelper
                                             if (values.Any())
                                             {
                                                 // Each accepted filter becomes an OR list inside its
-                                                // own parentheses, joined with AND. The query must
-                                                // already have a WHERE, which holds only when a
-                                                // start or end date was given.
+                                                // own parentheses, joined with AND; the first one
+                                                // opens the WHERE when no start or end date was given.
                                                 whereFilter += $" AND (";
 
                                                 if(key == "group")
@@ -448,6 +447,10 @@ namespace Kernel.DataBaseHelper
                                         }
                                     }
                                 }
+                                if (whereFilter.Length > 0 && !sql.Contains("WHERE"))
+                                {
+                                    whereFilter = " WHERE" + whereFilter.Substring(4);
+                                }
                                 sql += whereFilter;
                             }
                             if (eventHistFilter.Limit > 0)
@@ -462,9 +465,10 @@ namespace Kernel.DataBaseHelper
                                                 $"{(eventHistFilter.SortDirection == System.ComponentModel.ListSortDirection.Descending.ToString() ? "DESC" : "ASC")}, ";
                                 if (IsMicrosoftAccess && eventHistFilter.Offset > 0 )
                                 {
+                                    string connector = " and";
                                     if(!sql.Contains("WHERE"))
                                     {
-                                        sql += " WHERE";
+                                        connector = " WHERE";
                                     }
                                     // Access has no OFFSET, so paging is emulated by excluding the
                                     // ids of the first Offset rows. The subquery reuses the whole
@@ -477,7 +481,7 @@ namespace Kernel.DataBaseHelper
                                     var subquery = sql.Replace("SELECT TOP " + eventHistFilter.Limit.ToString() + " *", "SELECT TOP " + eventHistFilter.Offset.ToString() + " id");
                                     // The subquery uses the same ordering as the outer query, so
                                     // the excluded rows are the ones earlier pages showed.
-                                    sql += $" and (id NOT IN (SELECT id FROM ({subquery} ORDER BY {orderBy} id DESC)))";
+                                    sql += $"{connector} (id NOT IN (SELECT id FROM ({subquery} ORDER BY {orderBy} id DESC)))";
                                 }
                                 // Ordering always ends on id DESC, so rows with equal sort values
                                 // keep a stable order across pages.
@@ -598,9 +602,9 @@ namespace Kernel.DataBaseHelper
         public List<AlarmHistItem> GetAlarmItems(string tableName, List<Tuple<string,AlarmFields>> itemsName, DateTime start, DateTime end, AlarmHistFilter alarmHistFilter)
         {
             List<AlarmHistItem> alarmList = new List<AlarmHistItem>();
-            // Locking on the log path keeps concurrent alarm reads from opening and disposing the
+            // The connection lock keeps concurrent alarm reads from opening and disposing the
             // shared connection at the same time.
-            lock (_serverLogPath)
+            lock (connectionLock)
             {
                 OpenConnection(_serverLogPath, _providerName);
                 // While the connection is still in the Connecting state, it is polled every 100

@@ -102,8 +102,7 @@ namespace Kernel.DataBaseHelper
             {
                 if (HlQpfutouF != null)
                 {
-                    string text = HlQpfutouF.ConnectionString;
-                    lock (text)
+                    lock (connectionLock)
                     {
                         dbCommand = HlQpfutouF.CreateCommand();
                         string commandText;
@@ -198,7 +197,7 @@ namespace Kernel.DataBaseHelper
             var list = new List<object[]>();
             if (HlQpfutouF != null)
             {
-                lock (HlQpfutouF.ConnectionString)
+                lock (connectionLock)
                 {
                     IDbCommand dbCommand = null;
                     IDataReader dataReader = null;
@@ -271,8 +270,8 @@ namespace Kernel.DataBaseHelper
                                 message.Trim(),
                                 group.Trim(),
                                 new DateTime((long)startTicks).ToLocalTime().Ticks,
-                                new DateTime((long)ackTicks).ToLocalTime().Ticks,
-                                new DateTime((long)returnTicks).ToLocalTime().Ticks,
+                                ((long)ackTicks == DateTime.MinValue.Ticks ? DateTime.MinValue.Ticks : new DateTime((long)ackTicks).ToLocalTime().Ticks),
+                                ((long)returnTicks == DateTime.MinValue.Ticks ? DateTime.MinValue.Ticks : new DateTime((long)returnTicks).ToLocalTime().Ticks),
                                 description?.ToString().Trim() ?? "",
                                 tagValue?.ToString().Trim() ?? "",
                                 commentary?.ToString().Trim() ?? ""
@@ -323,7 +322,7 @@ namespace Kernel.DataBaseHelper
             var list = new List<object[]>();
             if (HlQpfutouF != null)
             {
-                lock (HlQpfutouF.ConnectionString)
+                lock (connectionLock)
                 {
                     IDbCommand dbCommand = null;
                     IDataReader dataReader = null;
@@ -547,6 +546,11 @@ namespace Kernel.DataBaseHelper
                                     filterClause += ") ";
                                 }
 
+                                if (filterClause.Length > 0 && !query.Contains("WHERE"))
+                                {
+                                    filterClause = " WHERE" + filterClause.Substring(4);
+                                }
+
                                 query += filterClause;
                             }
 
@@ -572,11 +576,12 @@ namespace Kernel.DataBaseHelper
                                            : "ASC") + ", "));
                                 if (IsMicrosoftAccess && alarmHistFilter.Offset > 0)
                                 {
-                                    // The exclusion below is added with "and", so a WHERE is made
-                                    // sure to exist first.
+                                    // The exclusion below is added with "and", or with WHERE when
+                                    // the query has no WHERE yet.
+                                    string connector = " and";
                                     if (!query.Contains("WHERE"))
                                     {
-                                        query += " WHERE";
+                                        connector = " WHERE";
                                     }
 
                                     // Offset paging for Access: the current query is copied and
@@ -588,8 +593,8 @@ namespace Kernel.DataBaseHelper
                                     // the query.
                                     string offsetQuery = query.Replace("SELECT TOP " + alarmHistFilter.Limit + " *",
                                         "SELECT TOP " + alarmHistFilter.Offset + " id");
-                                    query += string.Format(" and (id NOT IN (SELECT id FROM ({0} ORDER BY id DESC)))",
-                                        offsetQuery);
+                                    query += string.Format("{1} (id NOT IN (SELECT id FROM ({0} ORDER BY {2} id DESC)))",
+                                        offsetQuery, connector, sortClause);
                                 }
 
                                 // id DESC always ends the ORDER BY, so rows with equal sort values
@@ -632,7 +637,7 @@ namespace Kernel.DataBaseHelper
                             decimal ackTicks = dataReader.GetDecimal(9);
                             decimal returnTicks = dataReader.GetDecimal(10);
                             string description = (dataReader.IsDBNull(11) ? "" : dataReader.GetString(11));
-                            string tagValue = dataReader.GetString(12);
+                            string tagValue = (dataReader.IsDBNull(12) ? "" : dataReader.GetString(12));
                             // The commentary column is read only if the table has more than 13
                             // columns, so tables without it still load with an empty commentary. A
                             // null description also becomes empty.
@@ -650,8 +655,8 @@ namespace Kernel.DataBaseHelper
                                 message.Trim(),
                                 group.Trim(),
                                 new DateTime((long)startTicks).ToLocalTime().Ticks,
-                                new DateTime((long)ackTicks).ToLocalTime().Ticks,
-                                new DateTime((long)returnTicks).ToLocalTime().Ticks,
+                                ((long)ackTicks == DateTime.MinValue.Ticks ? DateTime.MinValue.Ticks : new DateTime((long)ackTicks).ToLocalTime().Ticks),
+                                ((long)returnTicks == DateTime.MinValue.Ticks ? DateTime.MinValue.Ticks : new DateTime((long)returnTicks).ToLocalTime().Ticks),
                                 description.Trim(),
                                 tagValue.Trim(),
                                 commentary.Trim()
@@ -663,8 +668,9 @@ namespace Kernel.DataBaseHelper
                         dataReader.Dispose();
                         dbCommand.Dispose();
                     }
-                    catch (Exception)
+                    catch (Exception exception)
                     {
+                        I4BEh0r3uF(exception);
                     }
                     finally
                     {

@@ -160,10 +160,8 @@ namespace Kernel.DataBaseHelper
             {
                 return false;
             }
-            // Locks on the connection string instance, so all calls on one manager that use this
-            // string are serialized around the shared connection. The string being null would make
-            // lock throw.
-            lock (_connectionString)
+            // All calls on one manager are serialized around the shared connection.
+            lock (connectionLock)
             {
                 if (!CheckConnectionStatus())
                 {
@@ -191,7 +189,7 @@ namespace Kernel.DataBaseHelper
             {
                 return false;
             }
-            lock (_connectionString)
+            lock (connectionLock)
             {
                 if (!CheckConnectionStatus())
                 {
@@ -244,7 +242,7 @@ namespace Kernel.DataBaseHelper
             {
                 return exists;
             }
-            lock (_connectionString)
+            lock (connectionLock)
             {
                 string tableName = string.Empty;
                 try
@@ -293,7 +291,7 @@ namespace Kernel.DataBaseHelper
             {
                 return;
             }
-            lock (_connectionString)
+            lock (connectionLock)
             {
                 try
                 {
