@@ -32,6 +32,7 @@ namespace Kernel.Engine
         private System.Threading.Thread _stoppingThread;
         protected EngType _type;
         private System.Timers.Timer _timer;
+        private readonly object _tickLock = new object();
         protected bool _started;
         private FileSystemWatcher _configurationWatcher = new FileSystemWatcher();
 
@@ -241,8 +242,17 @@ namespace Kernel.Engine
 
         private void ThreadTimerElapsed(object c, ElapsedEventArgs d)
         {
-            ProcessEvents();
-            ProcessTasks();
+            if (!Monitor.TryEnter(_tickLock))
+                return;
+            try
+            {
+                ProcessEvents();
+                ProcessTasks();
+            }
+            finally
+            {
+                Monitor.Exit(_tickLock);
+            }
         }
 
         /// <summary>
