@@ -40,8 +40,8 @@ namespace Kernel.Engine
 
         private void RunTheTask(object c, System.Timers.ElapsedEventArgs d)
         {
-            // The flag is skipped only on exceptions that escape, so a throwing database purge
-            // leaves it set and blocks all later passes.
+            // The flag is skipped only on exceptions that escape; each database purge catches its
+            // own exceptions so the flag is still cleared.
             if (isChecking) { return; }
             isChecking = true;
             /*数据库*/
@@ -52,7 +52,7 @@ namespace Kernel.Engine
                 // Cutoff in ticks, e.g. daysToKeep 7 removes rows stamped more than seven days
                 // before now.
                 long tooOld = DateTime.Now.AddDays(-daysToKeep).Ticks;
-                dbManager.RemoveItemByTimestamp(tableAndtags.Key, tooOld, tag);
+                try { dbManager.RemoveItemByTimestamp(tableAndtags.Key, tooOld, tag); } catch { }
             }
             //同一天内只清理一次文件
             if (DateTime.Now.Date <= LastDate)
@@ -96,7 +96,7 @@ namespace Kernel.Engine
                         {
                             var name = Path.GetFileNameWithoutExtension(fullpathname);
                             var separator = name.LastIndexOf('_');
-                            if (separator < 0) { continue; }
+                            if (separator < 0 || name.Substring(0, separator) != Path.GetFileNameWithoutExtension(filename)) { continue; }
                             // Expects exactly eight digits yyyyMMdd after the last underscore; a
                             // shorter tail or a non-date throws and the file is skipped by the
                             // catch.
