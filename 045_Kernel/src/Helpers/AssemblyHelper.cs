@@ -123,28 +123,34 @@ namespace Kernel.Helpers
                 var context = new CollectibleAssemblyLoadContext();
                 loadContext = new WeakReference(context);
 
-                // This load and GetTypes are not guarded here, so any exception reaches the caller
-                // and Unload below is not requested.
-                var asb = context.LoadFromAssemblyPath((string)dllPath);
-                foreach (Type t in asb.GetTypes())
+                // This load and GetTypes are not guarded here, so any exception reaches the caller;
+                // Unload below is still requested.
+                try
                 {
-                    TypeInfo ti = t as TypeInfo;
-                    if (ti != null && ti.DeclaredMembers != null)
+                    var asb = context.LoadFromAssemblyPath((string)dllPath);
+                    foreach (Type t in asb.GetTypes())
                     {
-                        List<MemberInfo> members = ti.DeclaredMembers.ToList();
-                        foreach (MemberInfo m in members)
+                        TypeInfo ti = t as TypeInfo;
+                        if (ti != null && ti.DeclaredMembers != null)
                         {
-                            // Overloads and members sharing a name across types are listed once.
-                            if (!tempNames.Contains(m.Name))
-                                tempNames.Add(m.Name);
+                            List<MemberInfo> members = ti.DeclaredMembers.ToList();
+                            foreach (MemberInfo m in members)
+                            {
+                                // Overloads and members sharing a name across types are listed once.
+                                if (!tempNames.Contains(m.Name))
+                                    tempNames.Add(m.Name);
+                            }
+                            members.Clear();
+                            // Dropping the member list removes another reference into the loaded
+                            // assembly before unloading.
+                            members = null;
                         }
-                        members.Clear();
-                        // Dropping the member list removes another reference into the loaded
-                        // assembly before unloading.
-                        members = null;
                     }
                 }
-                context.Unload();
+                finally
+                {
+                    context.Unload();
+                }
             }
             else
             {
