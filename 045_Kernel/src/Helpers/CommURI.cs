@@ -231,9 +231,9 @@ namespace Kernel.Helpers
 
 		public object Clone()
 		{
-			// Creates the runtime type, which needs a public parameterless constructor; listeners
-			// are not copied.
-			CommURI res = Activator.CreateInstance(GetType()) as CommURI;
+			// Creates the runtime type through its public parameterless constructor, or else its
+			// string constructor; listeners are not copied.
+			CommURI res = (GetType().GetConstructor(Type.EmptyTypes) != null ? Activator.CreateInstance(GetType()) : Activator.CreateInstance(GetType(), this.Uri)) as CommURI;
 			res._Server = this._Server;
 			res._Group = this._Group;
 			res._Item = this._Item;
