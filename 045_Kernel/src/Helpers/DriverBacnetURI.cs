@@ -11,9 +11,9 @@ namespace Kernel.Helpers
             get
             {
                 // Field 1 holds the object type by enum name, so the getter maps that name to its
-                // position in eDriverBacnetTypes.
+                // position in eDriverBacnetTypes (the list without the grid's alias names).
                 string ObjType = StringLine.GetElement(Item, 1, '\xA8');
-                int value = Enum.GetNames(typeof(eDriverBacnetTypes)).ToList().IndexOf(ObjType);
+                int value = Enum.GetNames(typeof(Kernel.eDriverBacnetTypes)).ToList().IndexOf(ObjType);
                 // An unknown or empty name falls back to the first enum entry instead of failing.
                 if (value < 0)
                     return 0;
@@ -23,10 +23,9 @@ namespace Kernel.Helpers
             {
                 if (ObjectIndex != value)
                 {
-                    // The setter writes the number itself, which the name lookup above does not
-                    // match, so the getter then returns 0 unless the stored text is read
-                    // elsewhere.
-                    Item = StringLine.SetElementInt(Item, 1, value, '\xA8');
+                    // The enum name at that position is written back, so reading it again goes
+                    // through the name lookup and yields the same index.
+                    Item = StringLine.SetElement(Item, 1, Enum.GetNames(typeof(Kernel.eDriverBacnetTypes)).ElementAtOrDefault(value) ?? value.ToString(), '\xA8');
                     SetChanged("ObjectIndex");
                 }
             }
@@ -55,7 +54,7 @@ namespace Kernel.Helpers
                 // Field 3 may hold either a number or a property name; a name is parsed against
                 // the enum type of the first property listed for the current object type, so
                 // changing ObjectIndex changes how this field reads.
-                if (!int.TryParse(StringLine.GetElement(Item, 3, '\xA8'), out index))
+                if (!int.TryParse(StringLine.GetElement(Item, 3, '\xA8'), out index) && !string.IsNullOrEmpty(StringLine.GetElement(Item, 3, '\xA8')))
                     index = (int)Enum.Parse((BacnetHelper.getObjectProperties(ObjectIndex) as Array).GetValue(0).GetType(), StringLine.GetElement(Item, 3, '\xA8'));
                 return index;
             }
