@@ -41,9 +41,9 @@ namespace Kernel.Helpers
             {
                 if (IOIndex != value)
                 {
-                    // The number, not the enum name, is written back, so reading it again goes
-                    // through the name lookup and yields 0.
-                    Item = StringLine.SetElementInt(Item, 1, value, '\xA8');
+                    // The enum name at that position is written back, so reading it again goes
+                    // through the name lookup and yields the same index.
+                    Item = StringLine.SetElement(Item, 1, Enum.GetNames(typeof(eDriverIO)).ElementAtOrDefault(value) ?? value.ToString(), '\xA8');
                     SetChanged("IOIndex");
                 }
             }
@@ -63,7 +63,7 @@ namespace Kernel.Helpers
             {
                 if (TypeIndex != value)
                 {
-                    Item = StringLine.SetElementInt(Item, 3, value, '\xA8');
+                    Item = StringLine.SetElement(Item, 3, Enum.GetNames(typeof(eDriverType)).ElementAtOrDefault(value) ?? value.ToString(), '\xA8');
                     SetChanged("TypeIndex");
                 }
             }
