@@ -200,9 +200,9 @@ namespace Kernel.Helpers.Drivers
             for (int i = 0; i < delegates.Length; ++i)
             {
                 var existingDelegate = delegates[i];
-                // Matches on the target method only, ignoring the target object, so every handler
-                // from any instance whose method is the same as the given one's is removed.
-                if (existingDelegate.Method == handler.Method)
+                // Matches on both the target method and the target object, so only handlers
+                // bound to the same instance and method as the given one are removed.
+                if (existingDelegate.Method == handler.Method && ReferenceEquals(existingDelegate.Target, handler.Target))
                     PropertyChanged -= (PropertyChangedEventHandler)existingDelegate;
             }
         }
