@@ -52,8 +52,8 @@ namespace Kernel.Helpers.Drivers
             else
             {
                 // Rows that reach this line are either both tagged or both blank; with two blank
-                // tags, a null tag throws here.
-                int result = this.templateAscending ? item1.Tag.CompareTo(item2.Tag) : -item1.Tag.CompareTo(item2.Tag);
+                // tags, a null tag is compared without throwing.
+                int result = this.templateAscending ? String.Compare(item1.Tag, item2.Tag) : -String.Compare(item1.Tag, item2.Tag);
                 return result;
             }
             
