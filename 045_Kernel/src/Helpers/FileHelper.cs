@@ -163,7 +163,7 @@ namespace Kernel.Helpers
                                     while ((line = tr.ReadLine()) != null)
                                     {
                                         List<object> lineVals = SplitCsvLine(line, sep, '"');
-                                        if (FilterCSV(lineVals.ConvertAll(obj => obj.ToString()).ToArray(), filter.Trim(), headers, typeAndDate))
+                                        if (FilterCSV(lineVals.ConvertAll(obj => obj.ToString().Replace("\"", "")).ToArray(), filter.Trim(), headers, typeAndDate))
                                         {
                                             result.Add(lineVals);
                                         }
@@ -279,6 +279,24 @@ namespace Kernel.Helpers
                             return true;
                         }
                     }
+                }
+
+                //Check NOT IN
+                if (filter.Replace(filterTags[0].Trim(), "").StartsWith("NOT IN ", StringComparison.Ordinal))
+                {
+                    // Dropping 7 characters removes the leading "NOT IN " marker. The row passes
+                    // only when none of the listed values is equal.
+                    filter = filter.Replace(filterTags[0].Trim(), "").Remove(0, 7).Replace("(", "").Replace(")", "");
+                    string[] notInFilter = filter.Split(new string[] { "," }, StringSplitOptions.RemoveEmptyEntries);
+
+                    foreach (string f in notInFilter)
+                    {
+                        if (FilterPartCSV(csvConfig, filterTags[0].Trim() + "==" + f, csvEntries, typeColumns))
+                        {
+                            return false;
+                        }
+                    }
+                    return true;
                 }
 
                 //Check IN
