@@ -30,8 +30,12 @@ namespace Kernel.Helpers
             {
                 lock (locker)
                 {
-                    grpcChannel?.Dispose();
-                    grpcChannel = CreateGrpcChannel(target, retry);
+                    if (grpcChannel is null
+                        || grpcChannel.Target != address)
+                    {
+                        grpcChannel?.Dispose();
+                        grpcChannel = CreateGrpcChannel(target, retry);
+                    }
                 }
             }
 
