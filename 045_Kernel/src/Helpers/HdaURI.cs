@@ -178,7 +178,7 @@ namespace Kernel.Helpers
                 Item = StringLine.SetElementBool(Item, 11, value, '-');
 
                 if (changed)
-                    SetChanged("IsEnable");
+                    SetChanged("IsEnabled");
             }
         }
 
