@@ -200,14 +200,13 @@ namespace Kernel.Helpers
                 return StringLine.GetElementBool(_Item, 9);
             }
 
-            // Field 9. The change notice raised here carries the name "Interval", not "IsSync", so
-            // listeners keyed on "IsSync" are not told of a change.
+            // Field 9. The change notice raised here carries the name "IsSync".
             set
             {
                 if (IsSync != value)
                 {
                     _Item = StringLine.SetElementBool(_Item, 9, value);
-                    SetChanged("Interval");
+                    SetChanged("IsSync");
                 }
             }
         }
