@@ -683,11 +683,10 @@ namespace Kernel.Helpers
 					// Uri.MakeRelativeUri treats the last segment of a base without a trailing
 					// separator as a file, so relativeTo should end with a separator. The Uri
 					// result uses '/' and escapes spaces, which are converted back here.
-					convertedPath = new Uri(relativeTo)
+					convertedPath = Uri.UnescapeDataString(new Uri(relativeTo)
 						.MakeRelativeUri(uri)
-						.OriginalString
-						.Replace("/", "\\")
-						.Replace("%20", " ");
+						.OriginalString)
+						.Replace("/", "\\");
 				}
 				else
 				{
@@ -724,7 +723,7 @@ namespace Kernel.Helpers
 			{
 				if (relative)
 				{
-					return System.IO.Path.GetRelativePath(relativeTo, path);
+					return System.IO.Path.GetRelativePath(relativeTo, GetPathAbsolutFromProjectPath(path, relativeTo));
 				}
 				else
 				{
@@ -1536,9 +1535,8 @@ namespace Kernel.Helpers
         }
 
         /// <summary>
-        /// Depth-first search by exact, case-sensitive name. A match in the current folder is
-        /// overwritten if a later entry matches too, and the search stops early only on a subfolder
-        /// hit.
+        /// Depth-first search by exact, case-sensitive name. The search stops at the first match,
+        /// in the current folder or in a subfolder.
         /// </summary>
         public static string FindFileInSubFolder(string pathFolder, string fileName)
         {
@@ -1555,6 +1553,7 @@ namespace Kernel.Helpers
                     if (fileName == file.Name)
                     {
                         fullFileName = file.FullName;
+                        break;
                     }
                     else if (file.Attributes == FileAttributes.Directory)
                     {
@@ -1648,8 +1647,11 @@ namespace Kernel.Helpers
 						try
 						{
 							Thread.Sleep(100);
-							Paths.FinalizeClient();
-							InitializeClient();
+							if (ConfigSuite.RuntimeConfiguration.Program.IsRemote || ConfigSuite.RuntimeConfiguration.Program.IsRemoteViewer)
+							{
+								Paths.FinalizeClient();
+								InitializeClient();
+							}
 
 							// The retry opens RStream only when not remote and a client exists.
 							// This mirrors the non-remote branch above.
@@ -2169,19 +2171,19 @@ namespace Kernel.Helpers
 							// Keys are copied under the lock so the removal loop does not
 							// enumerate the live dictionary.
 							keys = new List<string>(_directoryFileCache.Keys);
+
+							for (int i = keys.Count - 1; i > -1; i--)
+							{
+								string key = keys[i];
+								if (_directoryFileCache[key].Expiration < DateTime.Now)
+								{
+									_directoryFileCache.Remove(key);
+								}
+							}
 						}
 						finally
 						{
 							Monitor.Exit(_directoryFileCache);
-						}
-
-						for (int i = keys.Count - 1; i > -1; i--)
-						{
-							string key = keys[i];
-							if (_directoryFileCache[key].Expiration < DateTime.Now)
-							{
-								_directoryFileCache.Remove(key);
-							}
 						}
 					}
 
