@@ -49,8 +49,9 @@ public class ProcessHelper
 
                     foreach (var item in runtimes)
                     {
-                        // An exited process is skipped before MainModule is read. Any exception
-                        // here, including one from MainModule, is swallowed by the inner catch.
+                        // An exited process is skipped before MainModule is read. An exception
+                        // from MainModule skips only that process; any other exception here is
+                        // swallowed by the inner catch.
                         if (item.HasExited)
                         {
                             continue;
@@ -58,9 +59,16 @@ public class ProcessHelper
                         // Only a process whose executable path equals RunTime.exe under the
                         // install path is chosen, so same-named processes elsewhere are left
                         // running. When several match, the last one found wins.
-                        if (item.MainModule.FileName.Equals(Paths.AppendInstallPath("RunTime.exe")))
+                        try
                         {
-                            first = item;
+                            if (item.MainModule.FileName.Equals(Paths.AppendInstallPath("RunTime.exe")))
+                            {
+                                first = item;
+                            }
+                        }
+                        catch
+                        {
+                            continue;
                         }
                     }
 
