@@ -659,7 +659,7 @@ namespace Kernel.Helpers
                 {
                     CanCloseThisGraphic = ConvertToLocalSecurityConfig(proto.CanCloseThisGraphic),
                     CanEditDoAction = ConvertToLocalSecurityConfig(proto.CanEditDoAction),
-                    CanOpenThisGraphic = ConvertToLocalSecurityConfig(proto.CanEditDoAction),
+                    CanOpenThisGraphic = ConvertToLocalSecurityConfig(proto.CanOpenThisGraphic),
                 };
             }
             return null;
