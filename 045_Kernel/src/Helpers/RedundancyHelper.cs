@@ -372,8 +372,9 @@ namespace Kernel.Helpers
                     ConfigurationManager.RefreshSection("appSettings");
                 }
             }
-            catch (Exception)
+            catch (Exception exception)
             {
+                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.RedundancyLORVOTIX, exception);
             }
         }
 
