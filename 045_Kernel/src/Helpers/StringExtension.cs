@@ -58,9 +58,9 @@ namespace Kernel.Helpers
         public static string[] SplitIndexes(this string value)
         {
             string[] Words = null;
-            // A string with no '[', or one starting with '[', is split on every comma after all
+            // A string with no '[' is split on every comma after all
             // spaces are removed; the bracket-aware path below keeps spaces.
-            if (value.IndexOf('[') <= 0)
+            if (value.IndexOf('[') < 0)
             {
                 return value.Replace(" ", "").Split(',');
             }
@@ -112,10 +112,10 @@ namespace Kernel.Helpers
                 return new string[0];
             }
             var Parameters = new System.Collections.Generic.List<string>();
-            // This fallback splits on ',' and ignores the separator argument.
-            if (value.IndexOfAny(openingChars) <= 0)
+            // This fallback splits on the separator argument.
+            if (value.IndexOfAny(openingChars) < 0)
             {
-                return value.Split(',');
+                return value.Split(separator);
             }
 
             int openedChars = 0;
