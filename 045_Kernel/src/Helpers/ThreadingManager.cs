@@ -66,6 +66,8 @@ namespace Kernel.Helpers
 					_runningCount--;
 				}
 			}
+			// Every started thread has finished, so none are running now.
+			_runningCount = 0;
 		}
 
 		/// <summary>
