@@ -32,8 +32,8 @@ namespace Kernel.Helpers
                     CurrentRemoteTimeZone = TimeZoneInfo.Local;
             }
 
-            // With ShowLocalTime on, non-local dates are taken as runtime time and shifted to this
-            // machine's zone; otherwise local dates are shifted to the runtime zone. Dates already
+            // With ShowLocalTime on, unspecified dates are taken as runtime time and UTC dates as
+            // UTC, and both are shifted to this machine's zone; otherwise local dates are shifted to the runtime zone. Dates already
             // in the target sense pass through.
             if (ProjectSettingsHandler.CurrentProjectSetting.ShowLocalTime)
             {
@@ -46,7 +46,7 @@ namespace Kernel.Helpers
                     if (date == DateTime.MinValue)
                         return date;
                     else
-                        return TimeZoneInfo.ConvertTime(date, CurrentRemoteTimeZone, CurrentTimeZone);
+                        return TimeZoneInfo.ConvertTime(date, date.Kind == DateTimeKind.Utc ? TimeZoneInfo.Utc : CurrentRemoteTimeZone, CurrentTimeZone);
                 }
             }
             else
