@@ -228,7 +228,7 @@ namespace HistoryEngine
                     if (double.TryParse(ValueString, out value))
                         hItem.Value = value.ToString();
                     else
-                        hItem.Value = ValueString;
+                        hItem.Value = item.Value;
                     result.Add(hItem);
                 }
             }

@@ -32,9 +32,11 @@ public class HistoryEngItem : IEquatable<HistoryEngItem>
             // as "1,5" under a "." culture becomes "1.5" and parses as a number later.
             _strValue = value;
             // A null assignment throws here, since Contains is called on the stored value.
-            if (CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator == "." && _strValue.Contains(","))
+            if (CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator == "." && _strValue.Contains(",")
+                && double.TryParse(_strValue.Replace(",", "."), NumberStyles.Float, CultureInfo.CurrentCulture, out _))
                 _strValue = _strValue.Replace(",", ".");
-            if (CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator == "," && _strValue.Contains("."))
+            if (CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator == "," && _strValue.Contains(".")
+                && double.TryParse(_strValue.Replace(".", ","), NumberStyles.Float, CultureInfo.CurrentCulture, out _))
                 _strValue = _strValue.Replace(".", ",");
         }
     }
@@ -134,14 +136,16 @@ public class HistoryEngItem : IEquatable<HistoryEngItem>
                                 iSave = true;
                             }
                         }
-                        // The last value moves on only after a successful comparison; a parse
-                        // failure leaves it as it was and returns false.
+                        // The last value moves on after each comparison; a parse failure saves
+                        // the reading and moves it on as well.
                         confItem.LastValue = Value;
                         confItem.LastQuality = Quality;
                     }
                     catch
                     {
-                        return iSave;
+                        confItem.LastValue = Value;
+                        confItem.LastQuality = Quality;
+                        return true;
                     }
                 }
                 else
