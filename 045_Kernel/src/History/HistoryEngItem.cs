@@ -31,11 +31,10 @@ public class HistoryEngItem : IEquatable<HistoryEngItem>
             // Only the separator the current culture does not use is swapped, so a reading stored
             // as "1,5" under a "." culture becomes "1.5" and parses as a number later.
             _strValue = value;
-            // A null assignment throws here, since Contains is called on the stored value.
-            if (CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator == "." && _strValue.Contains(",")
+            if (CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator == "." && _strValue != null && _strValue.Contains(",")
                 && double.TryParse(_strValue.Replace(",", "."), NumberStyles.Float, CultureInfo.CurrentCulture, out _))
                 _strValue = _strValue.Replace(",", ".");
-            if (CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator == "," && _strValue.Contains(".")
+            if (CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator == "," && _strValue != null && _strValue.Contains(".")
                 && double.TryParse(_strValue.Replace(".", ","), NumberStyles.Float, CultureInfo.CurrentCulture, out _))
                 _strValue = _strValue.Replace(".", ",");
         }

@@ -30,11 +30,13 @@ public class HistoryItem
         {
             /** Se o separador de decimais for ",", deve-se usar também em banco e buscas **/
             _value = value;
-            // Keeps the stored text in the culture's decimal separator so database writes and
-            // searches use the same form.
-            if (CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator == "." && _value.Contains(","))
+            // Keeps a number's text in the culture's decimal separator so database writes and
+            // searches use the same form; other text is kept as it is.
+            if (CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator == "." && _value != null && _value.Contains(",")
+                && double.TryParse(_value.Replace(",", "."), NumberStyles.Float, CultureInfo.CurrentCulture, out _))
                 _value = _value.Replace(",", ".");
-            if (CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator == "," && _value.Contains("."))
+            if (CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator == "," && _value != null && _value.Contains(".")
+                && double.TryParse(_value.Replace(".", ","), NumberStyles.Float, CultureInfo.CurrentCulture, out _))
                 _value = _value.Replace(".", ",");
         }
     }
