@@ -383,8 +383,8 @@ namespace Kernel.Logic
             if (ei != null)
             {
                 Type delType = ei.EventHandlerType;
-                // The handler is looked up on LogicalExpr here while the hook uses GLogicalExpr.
-                MethodInfo miHandler = typeof(LogicalExpr).GetMethod("ScreenTagsChangedHandler");
+                // The handler is looked up on GLogicalExpr, as in the hook.
+                MethodInfo miHandler = typeof(GLogicalExpr).GetMethod("ScreenTagsChangedHandler");
                 try
                 {
                     Delegate d = Delegate.CreateDelegate(delType, this, miHandler);
@@ -1075,12 +1075,13 @@ namespace Kernel.Logic
                 if (Methods != null)
                 {
                     // Event tags come first, then screen tags; any failure yields whatever was
-                    // gathered, or an empty array.
+                    // gathered, or an empty array. The arguments go only to methods that take
+                    // parameters (item expressions).
                     if (Methods.ContainsKey(RetrieveTagsName) && Methods[RetrieveTagsName] != null)
-                        temp = (ITagProperty[])Methods[RetrieveTagsName].Invoke(CompiledObject, lst);
+                        temp = (ITagProperty[])Methods[RetrieveTagsName].Invoke(CompiledObject, Methods[RetrieveTagsName].GetParameters().Length == 0 ? null : lst);
 
                     if (Methods.ContainsKey(RetrieveScreenTagsName) && Methods[RetrieveScreenTagsName] != null)
-                        temp2 = (ITagProperty[])Methods[RetrieveScreenTagsName].Invoke(CompiledObject, lst);
+                        temp2 = (ITagProperty[])Methods[RetrieveScreenTagsName].Invoke(CompiledObject, Methods[RetrieveScreenTagsName].GetParameters().Length == 0 ? null : lst);
                 }
 
                 if (temp != null)
@@ -1150,6 +1151,9 @@ namespace Kernel.Logic
             // Event tags only: the value is converted by the first tag's type; unparseable input
             // is ignored but still reported as handled.
             ITagProperty prop = _subscribedProperties[0];
+
+            if (prop == null)
+                return true;
 
             if (prop.Type == EnumTagType.Integer)
             {
