@@ -488,9 +488,8 @@ namespace Kernel.Logic
         /// <param name="activate">wether to activate or desactivate the subscription.</param>
         public override void Subscribe(IEngine eng,object obj, int id, bool activate)
         {
-            // Once subscribed, further calls are ignored, including calls with activate set to
-            // false.
-            if (IsSubscribed)
+            // Once subscribed, further calls with activate set to true are ignored.
+            if (IsSubscribed && activate)
                 return;
 
             base.Subscribe(eng, obj, id, activate);
