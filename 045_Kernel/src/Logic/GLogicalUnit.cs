@@ -210,6 +210,7 @@ namespace Kernel.Logic
                 tagStrEnumerator = new VectorGeneralTagEnumerator(expr, ScreenTagsDic) { AllowTagInIndex = true };
 
             var sb = new StringBuilder();
+            var searchFrom = 0;
             // The capacity is a presized guess, because each tag call is longer than the tag text
             // it replaces.
             sb.EnsureCapacity(expr.Length * 2);
@@ -400,11 +401,12 @@ namespace Kernel.Logic
                 }
 
                 var replaceCall = sb.ToString();
-                var position = expr.IndexOf(tagFull);
-                // Only the first occurrence of the tag text is replaced; later occurrences of the
-                // same text are handled on later enumerator steps, once the earlier copy is
-                // already rewritten into a call.
+                var position = expr.IndexOf(tagFull, searchFrom);
+                // Only the first occurrence of the tag text after the previously inserted call is
+                // replaced; later occurrences of the same text are handled on later enumerator
+                // steps.
                 expr = expr.Remove(position, tagFull.Length).Insert(position, replaceCall);
+                searchFrom = position + replaceCall.Length;
 
                 sb.Remove(0, sb.Length);
             }
