@@ -916,11 +916,11 @@ namespace Kernel.Logic
                     string str = text.Substring(num2 + 1, num + string.Format("{0}();", list[i]).Length - 1 - num2);
                     if (!str.Trim().StartsWith("PHI"))
                     {
-                        text = text.Remove(num2 + 1, str.Length);
-                        text = text.Insert(num2 + 1, string.Format("{0}(sender);", list[i]));
+                        text = text.Remove(num, string.Format("{0}();", list[i]).Length);
+                        text = text.Insert(num, string.Format("{0}(sender);", list[i]));
                         // The search resumes after the inserted text, which keeps the loop from
                         // matching the same call again.
-                        num = text.IndexOf(string.Format("{0}();", list[i]), num2 + 1 + string.Format("{0}(sender);", list[i]).Length - 1);
+                        num = text.IndexOf(string.Format("{0}();", list[i]), num + string.Format("{0}(sender);", list[i]).Length - 1);
                     }
                     else
                     {
@@ -1096,9 +1096,9 @@ namespace Kernel.Logic
                         emitResult = this.GenerateCode(sourceCodes).Emit(memoryStream);
                         if (this.GenerateDll && Directory.Exists(this.Path))
                         {
-                            // OpenWrite does not truncate, so the emitted bytes overwrite the file
-                            // from its start.
-                            FileStream fileStream = File.OpenWrite(this.CompilerFile);
+                            // Create truncates any existing file, so only the emitted bytes
+                            // remain in it.
+                            FileStream fileStream = File.Create(this.CompilerFile);
                             memoryStream.WriteTo(fileStream);
                             fileStream.Flush();
                             fileStream.Close();
