@@ -1094,10 +1094,10 @@ namespace Kernel.Logic
                     using (MemoryStream memoryStream = new MemoryStream())
                     {
                         emitResult = this.GenerateCode(sourceCodes).Emit(memoryStream);
-                        if (this.GenerateDll && Directory.Exists(this.Path))
+                        if (this.GenerateDll && Directory.Exists(this.Path) && emitResult.Success)
                         {
                             // Create truncates any existing file, so only the emitted bytes
-                            // remain in it.
+                            // remain in it; a failed emit keeps the existing file.
                             FileStream fileStream = File.Create(this.CompilerFile);
                             memoryStream.WriteTo(fileStream);
                             fileStream.Flush();

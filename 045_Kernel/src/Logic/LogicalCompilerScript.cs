@@ -235,12 +235,11 @@ namespace Kernel.Logic
 
                     using (MemoryStream memStream = new MemoryStream())
                     {
-                        // The emit result is kept even when GenerateDll writes the stream to disk,
-                        // so a failed emit still overwrites CompilerFile with whatever the stream
-                        // holds.
+                        // The stream is written to CompilerFile only when GenerateDll is set and
+                        // the emit succeeded, so a failed emit keeps the existing file.
                         eResult = ((Compilation)GenerateCode(sourceCodeList)).Emit(memStream);
 
-                        if (GenerateDll)
+                        if (GenerateDll && eResult != null && eResult.Success)
                         {
                             FileStream dllStream = File.Create(CompilerFile);
                             memStream.WriteTo(dllStream);
@@ -389,9 +388,8 @@ namespace Kernel.Logic
 
             for (int i = 0; i < services.Count(); i++)
             {
-                // Unlike Compile, this does not check Units.Count, so an empty Units list makes
-                // this throw.
-                if (((LogicalUnit)Units[0]).FunctionName.ToUpper().CompareTo(services[i].ToUpper()) != 0)
+                // As in Compile, with no units no stubs are added.
+                if (Units.Count > 0 && ((LogicalUnit)Units[0]).FunctionName.ToUpper().CompareTo(services[i].ToUpper()) != 0)
                 {
                     serviceCodes += "public void " + services[i] + "(ILogicalUnit sender) {Kernel.AppClient.RunServiceClientHelper.RunServiceClient(\"" + services[i] + "\");}" + "\n\n";
                 }
