@@ -853,8 +853,17 @@ namespace Kernel.Logic
                     hasChanged = true;
                 else if (_lastResult.ToString() != InvalidResult)
                 {
-                    if (result.CompareTo(converter.ConvertFromString(_lastResult.ToString())) != 0)
+                    try
+                    {
+                        if (result.CompareTo(converter.ConvertFromString(_lastResult.ToString())) != 0)
+                            hasChanged = true;
+                    }
+                    catch (Exception)
+                    {
+                        // A cached result that cannot be converted to the new result's type counts
+                        // as a change.
                         hasChanged = true;
+                    }
                 }
             }
 

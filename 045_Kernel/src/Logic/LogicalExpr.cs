@@ -434,9 +434,17 @@ namespace Kernel.Logic
         // The fallback converts the previous result through its string form into the new result's
         // type, e.g. a stored "5" becomes int 5 before comparing with an int result; a null
         // previous result counts as a change.
-        bChanged = (oReturn.ToString() == InvalidResult) ||
-                   (_lastResultLg == null) ||
-                   (oCompare.CompareTo(oConverter.ConvertFromString(_lastResultLg.ToString())) != 0);
+        try
+        {
+          bChanged = (oReturn.ToString() == InvalidResult) ||
+                     (_lastResultLg == null) ||
+                     (oCompare.CompareTo(oConverter.ConvertFromString(_lastResultLg.ToString())) != 0);
+        }
+        catch (Exception)
+        {
+          // A previous result that cannot be converted to the new result's type counts as a change.
+          bChanged = true;
+        }
       }
 
       if (bChanged)
