@@ -133,7 +133,7 @@ namespace Kernel.Logic
                         types[i] = methodParameter.GetType();
                 }
 
-                methodToInvoke = classType.GetMethod(methodName, types);
+                methodToInvoke = GetMethodForArguments(classType, methodName, types);
 
                 //if method is not found, try again using conversion of Double to Single
                 if (methodToInvoke == null)
@@ -142,13 +142,13 @@ namespace Kernel.Logic
                     // float and the lookup is retried once. Other types are left as they are.
                     for (i = 0; i < types.Length; i++)
                     {
-                        if (types[i].Name == TypeCode.Double.ToString())
+                        if (types[i] != null && types[i].Name == TypeCode.Double.ToString())
                         {
                             types[i] = typeof(float);
                             parameterForTheMethod[i] = Convert.ToSingle(parameterForTheMethod[i]);
                         }
                     }
-                    methodToInvoke = classType.GetMethod(methodName, types);
+                    methodToInvoke = GetMethodForArguments(classType, methodName, types);
                 }
 
                 // A public parameterless constructor gives an instance. Without one, instance
@@ -188,6 +188,34 @@ namespace Kernel.Logic
             result.ScriptVarValue = resultValue;
             result.SetVarType(resultValue.GetType());
             return result;
+        }
+
+        private static MethodInfo GetMethodForArguments(Type classType, string methodName, Type[] types)
+        {
+            if (!types.Contains(null))
+                return classType.GetMethod(methodName, types);
+
+            // A null argument has no runtime type, so it matches any parameter that accepts null.
+            foreach (MethodInfo candidate in classType.GetMethods())
+            {
+                if (candidate.Name != methodName)
+                    continue;
+                ParameterInfo[] parameters = candidate.GetParameters();
+                if (parameters.Length != types.Length)
+                    continue;
+                bool matches = true;
+                for (int k = 0; k < parameters.Length && matches; k++)
+                {
+                    Type parameterType = parameters[k].ParameterType;
+                    if (types[k] == null)
+                        matches = !parameterType.IsValueType || Nullable.GetUnderlyingType(parameterType) != null;
+                    else
+                        matches = parameterType.IsAssignableFrom(types[k]);
+                }
+                if (matches)
+                    return candidate;
+            }
+            return null;
         }
 
         /// <summary>
