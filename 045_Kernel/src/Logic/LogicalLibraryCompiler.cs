@@ -179,7 +179,7 @@ namespace Kernel.Logic
 			oParameters.GenerateInMemory = false;
 			oParameters.OutputAssembly = CompilerFile;
 
-			if (oResults.Errors.Count == 0)
+			if (!oResults.Errors.HasErrors)
 			{
 				if (_name != null)
 					oCodeProvider.CompileAssemblyFromSource(oParameters, id);
@@ -215,14 +215,16 @@ namespace Kernel.Logic
 						if (((LogicalUnit)Units[0]).FunctionName.ToUpper().CompareTo(oLibImports[ind].ToUpper()) == 0)
 							continue;
 
-						strServiceCode += "public void " + oLibImports[ind] + "() {return;}\n\n";
+						strServiceCode += "public static void " + oLibImports[ind] + "() {return;}\n\n";
 					}
 
 					id = source.Substring(0, pos1) + strServiceCode + "}\r\n}\n";
 					oResults = oCodeProvider.CompileAssemblyFromSource(oParameters, id);
 
-					if (oResults.Errors.Count == 0)
+					if (!oResults.Errors.HasErrors)
 						return true;
+
+					break;
 				}
 			}
 
