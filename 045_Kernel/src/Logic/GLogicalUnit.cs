@@ -115,8 +115,8 @@ namespace Kernel.Logic
         /// <param name="handler"></param>
         public override void RegisterScreenTagExprCall(ScreenTagExprCallHandler handler)
         {
-            // A handler whose method is already subscribed is removed first, so registering the
-            // same method again does not make it fire twice.
+            // A handler that is already subscribed is removed first, so registering the same
+            // handler again does not make it fire twice.
             if (m_GScreenTagExprCallEvent != null)
                 UnregisterScreenTagExprCall(handler);
 
@@ -138,9 +138,9 @@ namespace Kernel.Logic
             {
                 var invocationMember = delegates[idx];
 
-                // Matching is done on Method alone, so every subscriber that uses the same method
-                // is removed, whatever its target instance.
-                if (invocationMember.Method == handler.Method)
+                // Matching is done on Method and target, so subscribers of other instances that
+                // use the same method are kept.
+                if (invocationMember.Method == handler.Method && Equals(invocationMember.Target, handler.Target))
                 {
                     GScreenTagExprCallEvent -= (ScreenTagExprCallHandler)invocationMember;
                 }

@@ -1490,8 +1490,8 @@ namespace Kernel.Logic
             }
             else
             {
-                // Handlers with the same method are removed first, so re-registering does not
-                // stack duplicate calls.
+                // The same handler is removed first, so re-registering does not stack duplicate
+                // calls.
                 UnregisterOnClassLoadEvent(handler);
                 ClassLoadEvent += handler;
             }
@@ -1505,9 +1505,9 @@ namespace Kernel.Logic
                 for (int i = 0; i < invocationList.Length; i++)
                 {
                     Delegate @delegate = invocationList[i];
-                    // Matching is by method only, so delegates with the same method on another
-                    // target are also removed.
-                    if (@delegate.Method == handler.Method)
+                    // Matching is by method and target, so delegates with the same method on
+                    // another target are kept.
+                    if (@delegate.Method == handler.Method && @delegate.Target == handler.Target)
                     {
                         this.ClassLoadEvent -= (ClassLoadDelegate)@delegate;
                     }

@@ -275,9 +275,9 @@ namespace Kernel.Logic
 				for (int i = 0; i < invokeList.Length; i++)
 				{
 					Delegate item = invokeList[i];
-					// Matches by method only, so delegates for the same method on other targets
-					// are removed too.
-					if (item.Method == handler.Method)
+					// Matches by method and target, so delegates for the same method on other
+					// targets are kept.
+					if (item.Method == handler.Method && Equals(item.Target, handler.Target))
 					{
 						ParseLineEvent -= (ParseLineHandler) item;
 					}

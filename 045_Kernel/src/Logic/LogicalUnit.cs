@@ -35,8 +35,8 @@ namespace Kernel.Logic
             }
             else
             {
-                // Removes an earlier subscription of the same method before adding, so repeated
-                // registration leaves at most one entry for that method instead of stacking
+                // Removes an earlier subscription of the same handler before adding, so repeated
+                // registration leaves at most one entry for that handler instead of stacking
                 // duplicates.
                 UnregisterScreenTagExprCall(handler);
 
@@ -58,10 +58,9 @@ namespace Kernel.Logic
                 {
                     Delegate d = inv[i];
 
-                    // Handlers are matched by target method only, not by target object, so two
-                    // instances subscribing the same method count as one and removing for one of
-                    // them may remove the other's entry.
-                    if (d.Method == handler.Method)
+                    // Handlers are matched by method and target object, so another instance's
+                    // entry for the same method is kept.
+                    if (d.Method == handler.Method && Equals(d.Target, handler.Target))
                     {
                         ScreenTagExprCallEvent -= (LogicalUnit.ScreenTagExprCallHandler)d;
                         break;
@@ -86,8 +85,8 @@ namespace Kernel.Logic
             }
             else
             {
-                // Removes an earlier subscription of the same method before adding, so a checker
-                // never runs twice for the same method.
+                // Removes an earlier subscription of the same handler before adding, so a checker
+                // never runs twice for the same handler.
                 UnregisterIsScreenTagExprCall(handler);
 
                 IsScreenTagExprCallEvent += handler;
@@ -106,9 +105,9 @@ namespace Kernel.Logic
                 {
                     Delegate d = inv[i];
 
-                    // Matches by method only, not by target instance, and stops after the first
-                    // match, so only one entry is removed per call.
-                    if (d.Method == handler.Method)
+                    // Matches by method and target instance, and stops after the first match, so
+                    // only one entry is removed per call.
+                    if (d.Method == handler.Method && Equals(d.Target, handler.Target))
                     {
                         IsScreenTagExprCallEvent -= (LogicalUnit.IsScreenTagExprCallHandler)d;
                         break;
