@@ -264,7 +264,7 @@ namespace Kernel.Logic
                         currentTag = GetTagMember(currentTag);
                     }
 
-                    if (!IsTagValid(currentTag, validTypes))
+                    if (currentTag != null && !IsTagValid(currentTag, validTypes))
                     {
                         errorMessage = string.Format(StringTable.Script_AssociatingDifferentTypes, currentTag.Prop.Type, dependencyTag.Prop.Type, nonModifiedExpression);
                     }
@@ -284,7 +284,7 @@ namespace Kernel.Logic
             // into the pattern unescaped.
             var dFormatRegex = new Regex($@"({type})[^;]+;");
 
-            var sFormatRegex = new Regex($@"[\s,]+{name}[\s,=;]?");
+            var sFormatRegex = new Regex($@"[\s,]+{name}(?!\w)");
 
             var regex = new Regex($@"({type})");
 
