@@ -254,12 +254,13 @@ namespace Kernel.Logic
                     }
                     // Empty lines after the insertion point are stepped over, so the closing brace
                     // goes after them.
-                    while (lines.Count > insertCounter + kvp.Key && String.IsNullOrEmpty(lines[insertCounter + kvp.Key]))
+                    int iCloseIndex = insertCounter + kvp.Key;
+                    while (lines.Count > iCloseIndex && String.IsNullOrEmpty(lines[iCloseIndex]))
                     {
-                        ++insertCounter;
+                        ++iCloseIndex;
                     }
                     ++insertCounter;
-                    lines.Insert(kvp.Key + insertCounter, "}");
+                    lines.Insert(iCloseIndex + 1, "}");
                 }
             }
             #endregion insert update code
@@ -267,7 +268,7 @@ namespace Kernel.Logic
             // If the code already holds the prototype, it is treated as a whole function and gets
             // neither a header nor a footer. The same test at the end keeps the header and footer
             // paired.
-            if (code.Contains(FunctionPrototype))
+            if (!String.IsNullOrEmpty(code) && code.Contains(FunctionPrototype))
             {
                 sbReturner = new StringBuilder();
             }
@@ -280,7 +281,7 @@ namespace Kernel.Logic
             {
                 sbReturner.AppendLine(s);
             }
-            if (!code.Contains(FunctionPrototype))
+            if (String.IsNullOrEmpty(code) || !code.Contains(FunctionPrototype))
             {
                 sbReturner.AppendLine(FunctionFooter);
             }
