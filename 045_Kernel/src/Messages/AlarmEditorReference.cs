@@ -26,7 +26,7 @@ namespace Kernel.Messages
         }
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return m_sAlarmId.GetHashCode();
         }
         public override string GetReferenceInfo()
         {
