@@ -214,7 +214,7 @@ namespace Kernel.Messages {
         public override string GetReferenceInfo() {
             // Empty info falls back to the formatted line text. The literal "Line: -1" is also
             // replaced by that formatted text, so the current line value is shown instead.
-            if (this.info != "") {
+            if (!string.IsNullOrEmpty(this.info)) {
                 if (info == "Line: -1") {
                     return String.Format(StringTable.ScriptEditorReference_Line, this.line.ToString());
                 }
@@ -224,7 +224,9 @@ namespace Kernel.Messages {
         }
 
         public override int GetHashCode() {
-            return base.GetHashCode();
+            unchecked {
+                return ((this.line * 397) ^ this.column) * 397 ^ this.length;
+            }
         }
     }
 }
