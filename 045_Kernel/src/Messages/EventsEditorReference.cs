@@ -121,7 +121,7 @@ namespace Kernel.Messages
 
         public override bool Equals(Object obj)
         {
-            if (obj == null)
+            if (!(obj is EventsEditorReference))
                 return false;
 
             // Equality rests on the event id alone, so two references to one event at different

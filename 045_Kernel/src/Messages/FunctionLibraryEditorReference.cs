@@ -45,7 +45,7 @@ namespace Kernel.Messages
         /// </summary>
         public override bool Equals(Object obj)
         {
-            if (obj == null)
+            if (!(obj is FunctionLibraryEditorReference))
                 return false;
 
             // string.CompareTo compares by the current culture, not ordinally.
