@@ -103,11 +103,11 @@ namespace Kernel.Messages
 		/// <param name="obj">The object to compare</param>
 		public override bool Equals(Object obj)
         {
-            if ((obj != null))
+            if (obj is GraphicEditorReference)
             {
-                // Equality depends only on the graphic object name. The cast throws for a non-null
-                // object of another type, and a null name on this side throws as well.
-                if (m_sGraphicObjectName.CompareTo(((GraphicEditorReference)obj).m_sGraphicObjectName) == 0)
+                // Equality depends only on the graphic object name. Objects of another type are
+                // not equal, and null names are compared without throwing.
+                if (String.Compare(m_sGraphicObjectName, ((GraphicEditorReference)obj).m_sGraphicObjectName) == 0)
                     return true;
                 else
                     return false;
@@ -124,9 +124,8 @@ namespace Kernel.Messages
                 // "Init" the text reads "Obj - Item 3 - Init".
                 if (m_iItemIndex>0)
                 {
-                    // Property is read here without a null check, so a function name with a
-                    // positive index needs Property set.
-                    if (this.m_Property.ComponentType.Name == "MultiTagViewer")
+                    // Without a Property the generic item text is used.
+                    if (this.m_Property != null && this.m_Property.ComponentType.Name == "MultiTagViewer")
                         sInfo += string.Format(" - {0} {1} - {2}", StringTable.MTV_Description_Column, m_iItemIndex, m_sFunctionName);
                     else
                         sInfo += string.Format(" - Item {0} - {1}", m_iItemIndex, m_sFunctionName);
