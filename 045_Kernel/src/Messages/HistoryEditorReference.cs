@@ -64,15 +64,15 @@ namespace Kernel.Messages
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return m_sHistoryId.GetHashCode();
         }
 
         public override bool Equals(Object obj)
         {
-            if (obj != null)
+            if (obj is HistoryEditorReference)
             {
                 // Equality depends only on the id, so references built from a document name alone
-                // all share the empty Guid and compare equal. Another type throws on the cast.
+                // all share the empty Guid and compare equal. Another type compares unequal.
                 if (this.m_sHistoryId.CompareTo(((HistoryEditorReference)obj).m_sHistoryId) == 0)
                     return true;
                 else
