@@ -145,11 +145,11 @@ public class OPCHDAEditorReference : EditorReference
     }
 
     /// <summary>
-    /// The hash comes from the base class and is not derived from OPCHDAId, so entries that are
-    /// equal by id may get different hashes in dictionaries or sets.
+    /// The hash is derived from OPCHDAId, so entries that are equal by id get the same hash in
+    /// dictionaries or sets.
     /// </summary>
     public override int GetHashCode()
     {
-        return base.GetHashCode();
+        return m_OPCHDAId.GetHashCode();
     }
 }
