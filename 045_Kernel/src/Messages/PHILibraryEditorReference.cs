@@ -34,10 +34,12 @@ public class PHILibraryEditorReference : EditorReference
     }
 
     /// <summary>
-    /// The base hash ignores signature and code, so equal entries may hash differently.
+    /// The hash combines signature and code with the same culture-sensitive comparison used by Equals.
     /// </summary>
     public override int GetHashCode()
     {
-        return base.GetHashCode();
+        int signatureHash = m_sSignature == null ? 0 : StringComparer.CurrentCulture.GetHashCode(m_sSignature);
+        int codeHash = m_sCode == null ? 0 : StringComparer.CurrentCulture.GetHashCode(m_sCode);
+        return unchecked(signatureHash * 31 + codeHash);
     }
 }
