@@ -101,7 +101,7 @@ namespace Kernel.Messages
 
 		public override int GetHashCode()
 		{
-			return base.GetHashCode();
+			return (_docName == null ? 0 : global::System.StringComparer.CurrentCulture.GetHashCode(_docName)) ^ _line ^ (_info == null ? 0 : _info.GetHashCode());
 		}
 	}
 }
