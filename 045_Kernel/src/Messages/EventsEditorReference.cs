@@ -165,7 +165,7 @@ namespace Kernel.Messages
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return m_oEventId.GetHashCode();
         }
     }
 }

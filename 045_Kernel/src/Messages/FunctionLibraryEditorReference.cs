@@ -67,7 +67,7 @@ namespace Kernel.Messages
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return (m_sSignature == null ? 0 : StringComparer.CurrentCulture.GetHashCode(m_sSignature)) ^ m_iLine;
         }
     }
 }

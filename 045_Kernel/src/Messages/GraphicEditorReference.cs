@@ -161,12 +161,11 @@ namespace Kernel.Messages
         }
 
         /// <summary>
-        /// Uses the base hash while Equals compares names, so two equal references can hash
-        /// differently in dictionaries and sets.
+        /// The hash comes from the graphic object name, as Equals compares it.
         /// </summary>
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return m_sGraphicObjectName == null ? 0 : StringComparer.CurrentCulture.GetHashCode(m_sGraphicObjectName);
         }
     }
 }

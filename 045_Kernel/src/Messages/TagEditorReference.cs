@@ -44,13 +44,13 @@ namespace Kernel.Messages
         public override bool Equals(object obj)
         {
             // Only the tag manager and the name are compared; m_isUDT is ignored. A reference
-            // built with the default constructor has a null m_sTagManager, so calling Equals on it
-            // throws.
+            // built with the default constructor has a null m_sTagManager, which matches only
+            // another null.
             TagEditorReference g = obj as TagEditorReference;
             if (g != null)
             {
-                if (m_sTagManager.CompareTo(g.m_sTagManager) == 0)
-                    if (m_sName.CompareTo(g.m_sName) == 0)
+                if (string.Compare(m_sTagManager, g.m_sTagManager) == 0)
+                    if (string.Compare(m_sName, g.m_sName) == 0)
                         return true;
             }
             return false;
@@ -65,12 +65,11 @@ namespace Kernel.Messages
         }
 
         /// <summary>
-        /// Equals is overridden but the hash stays the base one, so equal references can hash
-        /// differently in dictionaries or sets.
+        /// The hash combines the tag manager and the name, as Equals compares them.
         /// </summary>
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return (m_sTagManager == null ? 0 : StringComparer.CurrentCulture.GetHashCode(m_sTagManager)) ^ (m_sName == null ? 0 : StringComparer.CurrentCulture.GetHashCode(m_sName));
         }
     }
     #endregion
