@@ -78,13 +78,13 @@ namespace Kernel.Messages
             TagsGroupEditorReference g = obj as TagsGroupEditorReference;
             if (g != null)
             {
-                // Line, tag name and group name must all match. CompareTo throws when this
-                // instance's name is null, and is culture-sensitive, not ordinal.
+                // Line, tag name and group name must all match. A null name matches only another
+                // null; the comparison is culture-sensitive, not ordinal.
                 if (m_iLine == g.Line)
                 {
-                    if (m_tagName.CompareTo(g.m_tagName) == 0)
+                    if (string.Compare(m_tagName, g.m_tagName) == 0)
                     {
-                        if (m_groupName.CompareTo(g.m_groupName) == 0)
+                        if (string.Compare(m_groupName, g.m_groupName) == 0)
                         {
                             return true;
                         }
@@ -96,12 +96,17 @@ namespace Kernel.Messages
         }
 
         /// <summary>
-        /// Equals is overridden but the hash stays the base one, so equal references can hash
-        /// differently.
+        /// The hash combines line, tag name and group name, matching Equals.
         /// </summary>
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            unchecked
+            {
+                int hash = m_iLine;
+                hash = hash * 31 + (m_tagName == null ? 0 : StringComparer.CurrentCulture.GetHashCode(m_tagName));
+                hash = hash * 31 + (m_groupName == null ? 0 : StringComparer.CurrentCulture.GetHashCode(m_groupName));
+                return hash;
+            }
         }
 
     }
