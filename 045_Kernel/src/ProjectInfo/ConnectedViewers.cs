@@ -161,9 +161,11 @@ namespace Kernel.ProjectInfo
                 return 0;
 
             countResult += RemoveConnectedWebViewer(ip);
-            countResult += RemoveConnectedWebViewer("localhost");
             if (Helpers.NetworkHelper.LocalIPAddress == ip)
+            {
+                countResult += RemoveConnectedWebViewer("localhost");
                 countResult += RemoveConnectedWebViewer("127.0.0.1");
+            }
             return countResult;
         }
 
