@@ -91,7 +91,7 @@ namespace Kernel.RuleBasedSystem
             {
                 // An out-of-range index leaves Type unchanged but is still stored and announced,
                 // so Type and TypeIndex can disagree.
-                if (value >= 0 && this.types.Count > value)
+                if (value >= 0 && this.Types.Count > value)
                 {
                     this.Type = this.types[value];
                 }
