@@ -145,9 +145,9 @@ namespace Kernel.Security
                 }
                 else
                 {
-                    return oGraphicObject is null || (oGraphicObject.ParentSecurity is not null && oGraphicObject.ParentSecurity.CanEditDoAction is not null) ? 
+                    return oGraphicObject is null ? 
                         currentProfile.CanEditDoAction 
-                        :  (bCanEditDoAction ?? oGraphicObject.CanEditDoAction?.getLocalPermission(currentProfile.Id) ?? currentProfile.CanEditDoAction);
+                        :  (bCanEditDoAction ?? oGraphicObject.CanEditDoAction?.getLocalPermission(currentProfile.Id) ?? oGraphicObject.ParentSecurity?.CanEditDoAction?.getLocalPermission(currentProfile.Id) ?? currentProfile.CanEditDoAction);
                 }
             }
             else
@@ -525,7 +525,7 @@ namespace Kernel.Security
                 return true;
             }
 
-            return SecurityHandler.CurrentProfile.GetDependentCanStartApp();
+            return SecurityHandler.CurrentProfile is not null ? SecurityHandler.CurrentProfile.GetDependentCanStartApp() : true;
         }
 
         /// <summary>
@@ -597,7 +597,7 @@ namespace Kernel.Security
             {
                 return false;
             }
-            else if (!SecurityHandler.CurrentProfile.GetDependentIsReadOnly())
+            else if (!(SecurityHandler.CurrentProfile?.GetDependentIsReadOnly() ?? false))
             {
                 return false;
             }
