@@ -712,7 +712,7 @@ namespace Kernel.Security
             user.LastPasswordChanged = System.DateTime.Now;
             user.FirstLogin = false;
 
-            if (CurrentUser != null && CurrentUser.Name == userName)
+            if (CurrentUser != null && CurrentUser.Login == user.Login)
             {
                 CurrentUser.copyData(user);
             }
@@ -772,7 +772,7 @@ namespace Kernel.Security
                             user.LastPasswordChanged = System.DateTime.Now;
                             user.FirstLogin = false;
 
-                            if (CurrentUser != null && CurrentUser.Name == userName)
+                            if (CurrentUser != null && CurrentUser.Login == user.Login)
                             {
                                 CurrentUser.copyData(user);
                             }
