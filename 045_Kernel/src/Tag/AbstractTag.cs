@@ -414,20 +414,23 @@ namespace Kernel.Tag
         {
             get
             {
-                // On first access, the cached URI is built from Comm. Outside the runtime, the
-                // cache is then never refreshed. In the runtime, it is resynchronised whenever the
-                // Comm string differs.
+                // On first access, the cached URI is built from Comm. In the runtime, it is
+                // resynchronised whenever the Comm string differs. Outside the runtime, it is
+                // resynchronised only once the Comm string has changed since it was last read, so
+                // edits made on the cached URI itself are kept until Comm is written.
                 if (_commUri == null)
                 {
                     _commUri = new CommURI(_comm.ValueString);
+                    _commUriSource = _comm.ValueString;
                     return _commUri;
                 }
 
-                if (!ConfigSuite.RuntimeConfiguration.Program.IsRuntime)
+                if (!ConfigSuite.RuntimeConfiguration.Program.IsRuntime && (_comm == null || _commUriSource == _comm.ValueString))
                     return _commUri;
 
                 if (_comm != null && _commUri.Uri != _comm.ValueString)
                     _commUri.Uri = _comm.ValueString;
+                _commUriSource = _comm?.ValueString;
 
                 return _commUri;
             }
@@ -612,7 +615,7 @@ namespace Kernel.Tag
             sl.Add(this.StringType);//0
             sl.Add(Description.ValueString);//1
             sl.Add(RetentiveValue.ValueString);//2
-            // Reading CommUri can refresh the cache from Comm in the runtime, so the exported
+            // Reading CommUri refreshes the cache from Comm once Comm has changed, so the exported
             // server, group and item come from the current Comm string.
             ICommURI c = CommUri;
             sl.Add(c.Server ?? "");//3
@@ -1105,6 +1108,10 @@ namespace Kernel.Tag
         /// Contains the pieces of the cached CommURI.
         /// </summary>
         private CommURI _commUri;
+        /// <summary>
+        /// The Comm string the cached CommURI was last synchronised with.
+        /// </summary>
+        private string _commUriSource;
         #endregion //Internal Section
     }
 }
