@@ -87,13 +87,13 @@ namespace Kernel.Tag
                 return null;  // If the tag does not exist in the manager, then it does not exist on the code!
 
             // An index equal to the current size, e.g. [5] on a 5-element dynamic vector, appends
-            // one element from the recipe and resolves to it. int.Parse throws if the index is not
-            // a plain number, such as a tag-based index.
+            // one element from the recipe and resolves to it. The index is evaluated as
+            // GetIndexValue does, so a tag-based index is resolved first.
             if (createIfDynamic)
             {
                 if (pretVal is DynamicVector && tagItem.Indexes.Length == 1)
                 {
-                    if (int.Parse(tagItem.Indexes[0]) == ((DynamicVector)pretVal).Size1.ValueInt)
+                    if (GetIndexValue(tagItem, 0) == ((DynamicVector)pretVal).Size1.ValueInt)
                     {
                         pretVal = ((DynamicVector)pretVal).AddFromRecipe();
                         createned = true;
@@ -220,7 +220,7 @@ namespace Kernel.Tag
                     {
                         if (value is DynamicVector)
                         {
-                            if (int.Parse(member.Indexes[0]) == ((DynamicVector)value).Size1.ValueInt)
+                            if (GetIndexValue(member, 0) == ((DynamicVector)value).Size1.ValueInt)
                             {
                                 value = ((DynamicVector)value).AddFromRecipe();
                                 createned = true;
