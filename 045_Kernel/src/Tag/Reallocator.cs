@@ -14,8 +14,8 @@ namespace Kernel.Tag
         /// <summary>
         /// Builds an empty tag of type sType shaped like oOldTag, then copies the old tag's data
         /// into it. DynamicVector is tested before Vector1Dim because it is handled as a Vector1Dim
-        /// and must keep its dynamic form. If oOldTag matches none of these kinds, oNewTag stays
-        /// null when it is passed on.
+        /// and must keep its dynamic form. If oOldTag matches none of these kinds, oNewTag is
+        /// created as a plain tag of type sType.
         /// </summary>
         public static Object reallocDataTypeObject(Object oOldTag, String sType, Dictionary<String, String> membersToReplace = null)
         {
@@ -30,6 +30,8 @@ namespace Kernel.Tag
                 oNewTag = (tagFactory.Create(sType, (oOldTag as Vector2Dim).Size1.ValueInt, (oOldTag as Vector2Dim).Size2.ValueInt));
             else if (oOldTag is Vector3Dim)
                 oNewTag = (tagFactory.Create(sType, (oOldTag as Vector3Dim).Size1.ValueInt, (oOldTag as Vector3Dim).Size2.ValueInt, (oOldTag as Vector3Dim).Size3.ValueInt));
+            else
+                oNewTag = (tagFactory.Create(sType));
 
             // The rename table is used only at this top level. The recursive calls in Reallocate
             // pass no table, so renames never reach nested records.
@@ -60,9 +62,9 @@ namespace Kernel.Tag
                 }
                 for (int i = 0; i < ((TagManager)oNewTag).Tags.Count; i++)
                 {
-                    // Members are paired by position only to bound the loop. When the new record
-                    // has more members than the old one, the extra members keep their defaults.
-                    if (i >= ((TagManager)oOldTag).Tags.Count) break;
+                    // Members are matched by name below, so the loop stops early only when the
+                    // old record has no members. New members without a match keep their defaults.
+                    if (((TagManager)oOldTag).Tags.Count == 0) break;
                     Object oOldSubTag = null;
                     Object oNewSubTag = ((TagManager)oNewTag).Tags[i];
                     if (oMembersToReplace != null)
