@@ -136,6 +136,7 @@ namespace Kernel.Tag
             this.index = position;
             this.current = new ScreenTagItem(member, this.type, this.isRbsFact);
             this.state = TagScanState.scanStart;
+            this.brackets = 0;
             // The state machine eats member, index and call characters until ScanChar rejects one.
             // For "#Pump.Speed[2]", '.' starts member "Speed", '[' opens index "2" and ']' closes
             // it.
@@ -287,7 +288,7 @@ namespace Kernel.Tag
                         case '[':
                             this.brackets++;
                             this.current.AppendIndex(c);
-                            this.state = TagScanState.scanStart;
+                            this.state = TagScanState.singleQuota;
                             return true;
 
                         case ']':
