@@ -633,7 +633,7 @@ namespace Kernel.Tag
                         // "FT.GetMember(\".A\").GetSubscribedProperty(2)".
                         if (_prop != null && _propIndex > -1)
                         {
-                            if (isOpen)
+                            if (isOpen || _isRbsFact)
                             {
                                 builder.Append("\")");
                                 isOpen = false;
@@ -660,6 +660,10 @@ namespace Kernel.Tag
                         {
                             isValueCall = false;
                             propertyName = upperName;
+                            if (_isRbsFact)
+                            {
+                                builder.Append("\")");
+                            }
                         }
                         else if (_isRbsFact)
                         {
