@@ -200,7 +200,12 @@ namespace Kernel.Tag
                 RuntimeLogger.Log(LogLevel.MessageSeverity.CriticalError, RuntimeSource.Graphics, StringTable.ScriptTagWrapper_OldDllVersion);
                 return (string) null;
             }
-            return this.GetSubscribedProperty((int) this._prop).ValueScript;
+            ITagProperty subscribedProperty = this.GetSubscribedProperty((int) this._prop);
+            if (subscribedProperty == null)
+            {
+                return "?????";
+            }
+            return subscribedProperty.ValueScript;
         }
 
         public void UpdateInternalTagReference()
@@ -348,11 +353,19 @@ namespace Kernel.Tag
                 }
                 if (this.Property != null)
                 {
-                    this.GetSubscribedProperty((int) this.Property.Index).ValueScript = value;
+                    ITagProperty subscribedProperty = this.GetSubscribedProperty((int) this.Property.Index);
+                    if (subscribedProperty != null)
+                    {
+                        subscribedProperty.ValueScript = value;
+                    }
                 }
                 else
                 {
-                    this.GetSubscribedProperty((int) this._prop).ValueScript = value;
+                    ITagProperty subscribedProperty = this.GetSubscribedProperty((int) this._prop);
+                    if (subscribedProperty != null)
+                    {
+                        subscribedProperty.ValueScript = value;
+                    }
                 }
             }
         }
