@@ -128,7 +128,7 @@ namespace Kernel.Tag
             get
             {
                 // The sum is cast to byte, so a total above 255 wraps around.
-                return (byte)(base.NumParams + 3 + (IsLimitAlarmLoLoEnabled ? BFUvO3LWWU.NumParams : 0) +
+                return (byte)(base.NumParams + 4 + (IsLimitAlarmLoLoEnabled ? BFUvO3LWWU.NumParams : 0) +
                               (IsLimitAlarmLoEnabled ? l3ZvvRCEne.NumParams : 0) +
                               (IsLimitAlarmHiEnabled ? X8PvLWcjkf.NumParams : 0) +
                               (IsLimitAlarmHiHiEnabled ? RKmv8BelSk.NumParams : 0) +
