@@ -98,7 +98,7 @@ namespace Kernel.Tag
                 return;
             }
 
-            // Removes every handler already registered with the same method before adding, so
+            // Removes every handler already registered with the same method and target before adding, so
             // re-registering never doubles notifications.
             UnregisterOnChanging(handler);
 
@@ -119,9 +119,9 @@ namespace Kernel.Tag
             // allowed.
             foreach (PropertyChangingHandler r in CGDvmuYAso.GetInvocationList())
             {
-                // Matches on Method only, ignoring the target instance. A handler with the same
-                // method on a different object is removed too.
-                if (r.Method == handler.Method)
+                // Matches on Method and target instance. A handler with the same
+                // method on a different object is kept.
+                if (r.Method == handler.Method && ReferenceEquals(r.Target, handler.Target))
                 {
                     Changing -= r;
                 }
@@ -156,11 +156,11 @@ namespace Kernel.Tag
                 return;
             }
 
-            // Like the Changing case, any handler sharing the method is removed regardless of its
-            // target.
+            // Like the Changing case, only a handler sharing both the method and its
+            // target is removed.
             foreach (CanChangingHandler r in rYCvuIQ1M5.GetInvocationList())
             {
-                if (r.Method == handler.Method)
+                if (r.Method == handler.Method && ReferenceEquals(r.Target, handler.Target))
                 {
                     CanChanging -= r;
                 }
