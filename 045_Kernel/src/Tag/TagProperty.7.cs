@@ -94,11 +94,15 @@ public partial class TagProperty : ITagProperty, IComparable, IDisposable, IClon
                                     dateNums[i + strArray.Length] = int.Parse(dtValue[i]);
                                 }
 
-                                // A PM hour below 13 is moved to the 24-hour clock, so 3 PM
-                                // becomes 15.
-                                if (strDateTime.Contains("PM") && dateNums[3] < 13)
+                                // A PM hour below 12 is moved to the 24-hour clock, so 3 PM
+                                // becomes 15, and 12 AM becomes 0.
+                                if (strDateTime.Contains("PM") && dateNums[3] < 12)
                                 {
                                     dateNums[3] += 12;
+                                }
+                                else if (strDateTime.Contains("AM") && dateNums[3] == 12)
+                                {
+                                    dateNums[3] = 0;
                                 }
                                 // DateTime takes hours 0 to 23 only, so an hour of 24 is wrapped
                                 // to 0.
@@ -131,7 +135,7 @@ public partial class TagProperty : ITagProperty, IComparable, IDisposable, IClon
                         else if (strDateTime.Contains(ProjectSettingsHandler.DateSeparator))
                         {
                             // 未指定时间，使用短格式 C#要求必须有所有的分割符，这里先补齐各项位数再确定格式
-                            char splitChar = ProjectSettingsHandler.DateSeparator == "/" ? '/' : '-';
+                            char splitChar = ProjectSettingsHandler.DateSeparator[0];
                             // ParseExact needs every part at full width, so single-digit parts get
                             // a leading zero, as in "5/3" becoming "05/03".
                             string[] strArray = strDateTime.Split(splitChar);
