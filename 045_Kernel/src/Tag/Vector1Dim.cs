@@ -78,6 +78,11 @@ namespace Kernel.Tag
         {
             if (_Size1 > 0)
             {
+                if (size1 == null)
+                {
+                    size1 = new TagProperty();
+                    size1.Init(EnumTagType.Integer, 0);
+                }
                 size1.ValueInt = _Size1;
                 _Size1 = -1;
             }
@@ -171,7 +176,7 @@ namespace Kernel.Tag
             oRet.buildVector();
             for (int i = 0; i < oRet.Size1.ValueInt; i++)
             {
-                oRet[i] = (AbstractTypeString)((ICloneable)this[i]).Clone();
+                oRet[i] = this[i] == null ? null : (AbstractTypeString)((ICloneable)this[i]).Clone();
             }
             oRet.SetName(_parent, AtomicName);
 
