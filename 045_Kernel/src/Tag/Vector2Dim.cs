@@ -91,12 +91,22 @@ namespace Kernel.Tag
 			// it again. Zero or negative leaves the property value as read.
 			if (_nSize1 > 0)
 			{
+				if (_oSize1 == null)
+				{
+					_oSize1 = new TagProperty();
+					_oSize1.Init(EnumTagType.Integer, 0);
+				}
 				_oSize1.ValueInt = _nSize1;
 				_nSize1 = -1;
 			}
 
 			if (_nSize2 > 0)
 			{
+				if (_oSize2 == null)
+				{
+					_oSize2 = new TagProperty();
+					_oSize2.Init(EnumTagType.Integer, 1);
+				}
 				_oSize2.ValueInt = _nSize2;
 				_nSize2 = -1;
 			}
@@ -173,7 +183,8 @@ namespace Kernel.Tag
 			{
 				for (int nIndex2 = 0; nIndex2 < Size2.ValueInt; nIndex2++)
 				{
-					oNew[nIndex1, nIndex2] = (AbstractTypeString)((ICloneable)this[nIndex1, nIndex2]).Clone();
+					var oTag = this[nIndex1, nIndex2];
+					oNew[nIndex1, nIndex2] = oTag == null ? null : (AbstractTypeString)((ICloneable)oTag).Clone();
 				}
 			}
 
