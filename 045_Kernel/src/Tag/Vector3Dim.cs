@@ -70,9 +70,9 @@ namespace Kernel.Tag
         protected override void Deserialized(StreamingContext context)
         {
             //反序列化直接读回Size1、Size2跟Size3，避免直接读初始化导致foreach崩溃
-            if (m_nSize1 > 0) { Size1.ValueInt = m_nSize1; m_nSize1 = -1; }
-            if (m_nSize2 > 0) { Size2.ValueInt = m_nSize2; m_nSize2 = -1; }
-            if (m_nSize3 > 0) { Size3.ValueInt = m_nSize3; m_nSize3 = -1; }
+            if (m_nSize1 > 0) { if (Size1 == null) { Size1 = new TagProperty(); Size1.Init(EnumTagType.Integer, 0); } Size1.ValueInt = m_nSize1; m_nSize1 = -1; }
+            if (m_nSize2 > 0) { if (Size2 == null) { Size2 = new TagProperty(); Size2.Init(EnumTagType.Integer, 1); } Size2.ValueInt = m_nSize2; m_nSize2 = -1; }
+            if (m_nSize3 > 0) { if (Size3 == null) { Size3 = new TagProperty(); Size3.Init(EnumTagType.Integer, 2); } Size3.ValueInt = m_nSize3; m_nSize3 = -1; }
             base.Deserialized(context);
         }
         /// <summary> 构造函数 </summary>
@@ -163,8 +163,8 @@ namespace Kernel.Tag
             o3dim.Size2 = Size2.Clone() as TagProperty;
             o3dim.Size3 = Size3.Clone() as TagProperty;
             // Init replaces the element list, so the clone never shares the list with the
-            // original. Every element is then deep-copied by index, and a null element would fail
-            // the cast to ICloneable.
+            // original. Every non-null element is then deep-copied by index, and null slots stay
+            // null.
             o3dim.Init();
             for (int n1 = 0; n1 < o3dim.Size1.ValueInt; n1++)
             {
@@ -172,7 +172,7 @@ namespace Kernel.Tag
                 {
                     for (int n3 = 0; n3 < o3dim.Size3.ValueInt; n3++)
                     {
-                        o3dim[n1, n2,n3] = (AbstractTypeString)((ICloneable)this[n1, n2,n3]).Clone();
+                        o3dim[n1, n2,n3] = this[n1, n2,n3] == null ? null : (AbstractTypeString)((ICloneable)this[n1, n2,n3]).Clone();
                     }
                 }
             }
