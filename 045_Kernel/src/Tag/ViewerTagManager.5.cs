@@ -242,10 +242,10 @@ namespace Kernel.Tag
                 // Lock engine access
                 Monitor.Enter(Nmqy6NhQYe);
 
-                // This matches the vector's own entry and any cached key whose name contains the
+                // This matches the vector's own entry and any cached key whose name starts with the
                 // vector name followed by "[", ignoring case. For "Vec", keys "Vec", "Vec[0]" and
                 // "vec[2].Field" all match.
-                lstToRet = Nmqy6NhQYe.Where(entry => entry.Key.Name == dynamicVectorName || (entry.Key.Name != null && entry.Key.Name.Contains(dynamicVectorName + "[", StringComparison.OrdinalIgnoreCase))).Select(entry => entry.Value).ToList();
+                lstToRet = Nmqy6NhQYe.Where(entry => entry.Key.Name == dynamicVectorName || (entry.Key.Name != null && entry.Key.Name.StartsWith(dynamicVectorName + "[", StringComparison.OrdinalIgnoreCase))).Select(entry => entry.Value).ToList();
             }
             finally
             {
