@@ -116,9 +116,8 @@ namespace Kernel.Tag
         }
 
         /// <summary>
-        /// Here the overload without message and priority is the one that clears the False
-        /// subscriptions, and the overload taking message and priority does not. This is the
-        /// opposite of the other alarm types.
+        /// Here both overloads clear the False subscriptions, whereas for the other alarm types
+        /// only the overload taking message and priority does.
         /// </summary>
         public static void EnableBooleanFalse(string tag)
         {
@@ -128,6 +127,7 @@ namespace Kernel.Tag
 
         public static void EnableBooleanFalse(string tag, string message, int priority)
         {
+            RemoveSubscription(tag, "False");
             Iu5fzUe1uV.EnableBooleanFalse(tag, message, priority);
         }
 
