@@ -131,10 +131,9 @@ namespace AlarmsEditor
                     foreach (string f in fileListAlr)
                     {
                         // The tag name is the part of the file name before the first underscore.
-                        // The documents list was upper-cased above while this name is not, so the
-                        // match is case-sensitive against upper-case paths.
+                        // It is upper-cased to match the upper-cased document names.
                         string tagName = System.Linq.Enumerable.Last(f.Replace(@"\", @"/").Split('/')).Split('_')[0];
-                        if (!documents.Contains(tagName))
+                        if (!documents.Contains(tagName.ToUpper()))
                             TagsAlarms.Add(f);
                     }
 
@@ -281,13 +280,14 @@ namespace AlarmsEditor
                                 {
                                     if (item.Days > conversion.AlarmItem.Days)
                                         conversion.AlarmItem.Days = item.Days;
+                                    else
+                                        item.Days = conversion.AlarmItem.Days;
                                 }
                                 else
                                 {
                                     conversion = new AlarmItemConvertion();
-                                    // The connection is recorded only when a tag is first seen,
-                                    // but the type is overwritten on every occurrence, so the two
-                                    // can come from different documents.
+                                    // The connection and the type are set on every occurrence,
+                                    // so both always come from the same document.
                                     conversion.DatabaseConnection = ad.DatabaseConnection;
                                     conversions.Add(item.Tag.ToUpper(), conversion);
                                 }
@@ -313,6 +313,7 @@ namespace AlarmsEditor
 
                                 conversion.AlarmItem = item;
                                 conversion.AlarmType = ad.AlarmType;
+                                conversion.DatabaseConnection = ad.DatabaseConnection;
                             }
 
                             oldDocuments.Add(ad.Path);
@@ -506,8 +507,9 @@ namespace AlarmsEditor
                     }
                 }
             }
-            catch
+            catch (Exception ex)
             {
+                RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.Alarm, "UpgradeVersion -- ", ex);
             }
         }
 
