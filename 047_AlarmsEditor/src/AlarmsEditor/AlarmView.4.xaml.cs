@@ -42,6 +42,7 @@ namespace AlarmsEditor
         {
             // Any failure outside the per-line handler, such as opening the file or reading the
             // header, is logged below and closes an open compound undo group.
+            StreamReader Reader = null;
             try
             {
                 string Separator = ProjectSettingsHandler.ExportSeparator;
@@ -63,7 +64,7 @@ namespace AlarmsEditor
                 // import.
                 undoHistory.BeginCompoundDo();
 
-                StreamReader Reader = new StreamReader(new FileStream(File.FileName, FileMode.Open, FileAccess.Read));
+                Reader = new StreamReader(new FileStream(File.FileName, FileMode.Open, FileAccess.Read));
 
                 string Line = Reader.ReadLine();
                 bool Imported = false;
@@ -309,6 +310,8 @@ namespace AlarmsEditor
                 }
                 else
                 {
+                    undoHistory.EndCompoundDo();
+
                     // Only the part after the last backslash is shown in the message.
                     string FileName = File.FileName.Split('\\').Last();
 
@@ -326,6 +329,10 @@ namespace AlarmsEditor
                 // This closes the compound group if the exception came after it was opened.
                 if (undoHistory.IsCompoundindDo)
                     undoHistory.EndCompoundDo();
+            }
+            finally
+            {
+                Reader?.Dispose();
             }
         }
 
