@@ -44,7 +44,7 @@ namespace AlarmsEditor
             {
                 // The cast assumes every reference passed here is an AlarmEditorReference; any
                 // other kind throws InvalidCastException.
-                if (!item.Data.Id.Equals(((AlarmEditorReference)reference).m_sAlarmId)) continue;
+                if (item.Data == null || !item.Data.Id.Equals(((AlarmEditorReference)reference).m_sAlarmId)) continue;
                 AlarmsListBox.SelectedItem = item;
                 AlarmsListBox.ScrollIntoView(item);
                 return;
