@@ -80,7 +80,7 @@ namespace AlarmsEditor
                 for (int i = selectedItems.Count - 1; i >= 0; --i)
                 {
                     var itemWrapper = selectedItems[i] as DataWrapper<AlarmsEditor.Controls.AlarmItemWrapper>;
-                    itemWrapper.Index = items.IndexOf(itemWrapper);
+                    itemWrapper.Index = items.IndexOf(itemWrapper.Data);
 
                     if (items.Count > itemWrapper.Index)
                         items.RemoveAt(itemWrapper.Index);
