@@ -73,6 +73,8 @@ public partial class AlarmsDock : DockableContent, IView, ISelectable, IDisposab
 	{
 		alarmView = new AlarmView(oDocument);
 		alarmView.SelectDocPropertiesEvent += AlarmView_SelectDocProperties;
+		((FrameworkElement)alarmView).Loaded += AlarmView_Loaded;
+		alarmView.Selected += AlarmView_Selected;
 		// Hooked so later document refreshes repopulate the view, and FillView is then called once
 		// directly so the first content appears without waiting for a refresh.
 		oDocument.FillViewEvent += alarmView.FillView;
@@ -271,12 +273,12 @@ public partial class AlarmsDock : DockableContent, IView, ISelectable, IDisposab
 	}
 
 	/// <summary>
-	/// Unlike the parameterless overload, this always notifies Selected and then forwards the args
-	/// to the view.
+	/// Unlike the parameterless overload, this notifies any Selected subscribers and then always
+	/// forwards the args to the view.
 	/// </summary>
 	public void OnSelected(BoolEventArgs e)
 	{
-		selectedSubscribers(getPropertyForDoc(), null);
+		selectedSubscribers?.Invoke(getPropertyForDoc(), null);
 		alarmView.OnSelected(e);
 	}
 
