@@ -391,8 +391,8 @@ namespace AlarmsEditor
 
         /// <summary>
         /// Deletes every file in the folder that ends in ".ALR" (case-sensitive) and whose name
-        /// begins with the document name (case-insensitive). A longer name that shares the same
-        /// start also matches.
+        /// is the document name (case-insensitive), "_" and the eight-digit day. A longer name
+        /// that shares the same start does not match.
         /// </summary>
         private void ClearOldFiles()
         {
@@ -403,7 +403,7 @@ namespace AlarmsEditor
                 // The extension check is case-sensitive, so a file ending in ".alr" is kept.
                 if (!fileName.EndsWith(".ALR"))
                     continue;
-                if (!fileName.ToUpper().StartsWith(Name.ToUpper()))
+                if (!fileName.ToUpper().StartsWith(Name.ToUpper() + "_") || fileName.Length != Name.Length + 13)
                     continue;
 
                 File.Delete(files[i]);
@@ -698,7 +698,7 @@ namespace AlarmsEditor
             }
             if (AlarmTypeSaved != AlarmType)
             {
-                ExistsOldFile();
+                m_OldAlarmsExist = ExistsOldFile();
             }
             DoMigrate();
             // This must follow DoMigrate, because DoMigrate decides what to do by comparing the

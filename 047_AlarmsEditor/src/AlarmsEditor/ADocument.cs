@@ -500,8 +500,8 @@ namespace AlarmsEditor
         }
 
         /// <summary>
-        /// Deletes every .ALR file in Folder whose name starts with the document name, ignoring
-        /// case, with the same matching as ExistsOldFile.
+        /// Deletes every .ALR file in Folder whose name is the document name, ignoring case, "_"
+        /// and the eight-digit day, so another document's files are kept.
         /// </summary>
         private void DeleteTemporaryFiles()
         {
@@ -510,7 +510,7 @@ namespace AlarmsEditor
             {
                 string tocheckname = System.IO.Path.GetFileName(FilesEntries[i]);
                 if (tocheckname.EndsWith(".ALR"))
-                    if (tocheckname.ToUpper().StartsWith(Name.ToUpper()))
+                    if (tocheckname.ToUpper().StartsWith(Name.ToUpper() + "_") && tocheckname.Length == Name.Length + 13)
                     {
                         File.Delete(FilesEntries[i]);
                     }
