@@ -109,7 +109,7 @@ namespace AlarmsEditor
                         // The name before the first underscore is the owning alarm document; files
                         // whose prefix matches no document (compared upper-cased) are the ones to
                         // regroup. A name with no underscore yields the whole file name.
-                        string nameFileAlarmSavedInFile = Enumerable.Last(fileAlarmSavedInFile[i].Replace("\\", "/").Split('/')).Split('_')[0];
+                        string nameFileAlarmSavedInFile = Enumerable.Last(fileAlarmSavedInFile[i].Replace("\\", "/").Split('/')).Split('_')[0].ToUpper();
                         if (!alarmDocuments.Contains(nameFileAlarmSavedInFile))
                             listAlarmSavedInFile.Add(fileAlarmSavedInFile[i]);
                     }
