@@ -229,10 +229,10 @@ namespace AlarmsEditor.Util
                 // history as permanent.
                 if (saveAlarmHist)
                 {
-                    // Existing Fields are left unchanged here; only a new item takes the flags
-                    // collected above.
+                    // Existing Fields are replaced with the flags collected above.
                     alarm.NeverDeleteHistory = daysToKeep == 0;
                     alarm.Days = daysToKeep;
+                    alarm.Fields = fields;
                 }
                 else
                 {
