@@ -611,7 +611,7 @@ namespace AlarmsEditor
 
             foreach (string file in Directory.GetFiles(historyPath, "*.ALR"))
             {
-                if (!System.IO.Path.GetFileName(file).ToUpper().StartsWith(FullNameDocument.ToUpper() + "_"))
+                if (!System.IO.Path.GetFileName(file).ToUpper().StartsWith(FullNameDocument.ToUpper() + "_") || System.IO.Path.GetFileName(file).Length != FullNameDocument.Length + 13)
                     continue;
                 foreach (string line in File.ReadAllLines(file))
                 {

@@ -978,8 +978,8 @@ namespace AlarmsEditor.Util
                 if (doc.AlarmType == (int)AlarmTypes.File)
                 {
                     // Every .ALR file under the alarms folder is listed and then filtered by
-                    // prefix; a document whose path is a prefix of another document's, such as "A"
-                    // and "AB", also picks up the other's files.
+                    // name: the document path, "_" and the eight-digit day, so the files of a
+                    // document whose path extends this one, such as "AB" for "A", are left out.
                     string[] files = Paths.GetFiles(Paths.AlarmsPath, "*.ALR", SearchOption.AllDirectories);
                     // Forward slashes are turned into backslashes so the prefix test matches the
                     // backslash paths returned for the files.
@@ -987,7 +987,7 @@ namespace AlarmsEditor.Util
                     foreach (string file in files)
                     {
                         // The data files of the current alarm document are stored in paths started with the document path.
-                        if (file.StartsWith(relatedDocPath, StringComparison.OrdinalIgnoreCase) && File.Exists(file))
+                        if (file.StartsWith(relatedDocPath + "_", StringComparison.OrdinalIgnoreCase) && file.Length == relatedDocPath.Length + 13 && File.Exists(file))
                         {
                             Mutex fileMutex = null;
                             FileStream alrStream = null;
