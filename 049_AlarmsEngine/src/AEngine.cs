@@ -701,7 +701,7 @@ namespace AlarmsEngine
                 {
                     // On add, alarms that are already active when the monitoring is switched on
                     // are reported at once instead of waiting for the next state change.
-                    CheckActiveAlarms(alarmItem.Tag, tagsMonitor[tagKey], tagsMsgId);
+                    CheckActiveAlarms(alarmItem.Tag, tagsMonitor[tagKey], tagsMsgId, updateFields);
                 }
             }
 
@@ -714,7 +714,7 @@ namespace AlarmsEngine
             }
         }
 
-        private void CheckActiveAlarms(string tagName, List<int> alarmIds, Dictionary<string, List<string>> tagsMsgId)
+        private void CheckActiveAlarms(string tagName, List<int> alarmIds, Dictionary<string, List<string>> tagsMsgId, bool idsAreFields)
         {
             if (string.IsNullOrEmpty(tagName))
                 return;
@@ -728,26 +728,35 @@ namespace AlarmsEngine
                 return;
 
             ITagNumeric numericItem = tag as ITagNumeric;
+            // AlarmsUtil's calls send type codes: 0-7 for LoLo, Lo, Hi, HiHi, Deviation, Freeze,
+            // WatchDog, State and 0-1 for boolean True and False. They are turned into AlarmFields
+            // values here.
+            if (!idsAreFields)
+            {
+                AlarmFields[] codes = numericItem != null
+                    ? new[] { AlarmFields.AlarmLoLo, AlarmFields.AlarmLo, AlarmFields.AlarmHi, AlarmFields.AlarmHiHi, AlarmFields.AlarmDeviation, AlarmFields.AlarmFreeze, AlarmFields.AlarmWatchDog, AlarmFields.AlarmState }
+                    : new[] { AlarmFields.AlarmBoolenaTrue, AlarmFields.AlarmBooleanFalse };
+                alarmIds = alarmIds.Where(id => id >= 0 && id < codes.Length).Select(id => (int)codes[id]).ToList();
+            }
             if (numericItem != null)
             {
-                // The ids checked here are ordinal positions: 0–7 for numeric alarms in LoLo, Lo,
-                // Hi, HiHi, Deviation, Freeze, WatchDog, State order, and 0–1 for boolean True and
-                // False. The same numbers therefore mean different alarms for the two tag kinds.
-                if (alarmIds.Contains(0) && numericItem.IsLimitAlarmLoLoEnabled)
+                // The ids checked here are AlarmFields values, for numeric and boolean tags
+                // alike.
+                if (alarmIds.Contains((int)AlarmFields.AlarmLoLo) && numericItem.IsLimitAlarmLoLoEnabled)
                     CheckActiveAlarm(numericItem.LimitAlarmLoLo, AlarmFields.AlarmLoLo, tagsMsgId);
-                if (alarmIds.Contains(1) && numericItem.IsLimitAlarmLoEnabled)
+                if (alarmIds.Contains((int)AlarmFields.AlarmLo) && numericItem.IsLimitAlarmLoEnabled)
                     CheckActiveAlarm(numericItem.LimitAlarmLo, AlarmFields.AlarmLo, tagsMsgId);
-                if (alarmIds.Contains(2) && numericItem.IsLimitAlarmHiEnabled)
+                if (alarmIds.Contains((int)AlarmFields.AlarmHi) && numericItem.IsLimitAlarmHiEnabled)
                     CheckActiveAlarm(numericItem.LimitAlarmHi, AlarmFields.AlarmHi, tagsMsgId);
-                if (alarmIds.Contains(3) && numericItem.IsLimitAlarmHiHiEnabled)
+                if (alarmIds.Contains((int)AlarmFields.AlarmHiHi) && numericItem.IsLimitAlarmHiHiEnabled)
                     CheckActiveAlarm(numericItem.LimitAlarmHiHi, AlarmFields.AlarmHiHi, tagsMsgId);
-                if (alarmIds.Contains(4) && numericItem.IsDeviationAlarmEnabled)
+                if (alarmIds.Contains((int)AlarmFields.AlarmDeviation) && numericItem.IsDeviationAlarmEnabled)
                     CheckActiveAlarm(numericItem.DeviationAlarm, AlarmFields.AlarmDeviation, tagsMsgId);
-                if (alarmIds.Contains(5) && numericItem.IsFreezeAlarmEnabled)
+                if (alarmIds.Contains((int)AlarmFields.AlarmFreeze) && numericItem.IsFreezeAlarmEnabled)
                     CheckActiveAlarm(numericItem.FreezeAlarm, AlarmFields.AlarmFreeze, tagsMsgId);
-                if (alarmIds.Contains(6) && numericItem.IsWatchDogAlarmEnabled)
+                if (alarmIds.Contains((int)AlarmFields.AlarmWatchDog) && numericItem.IsWatchDogAlarmEnabled)
                     CheckActiveAlarm(numericItem.WatchDogAlarm, AlarmFields.AlarmWatchDog, tagsMsgId);
-                if (alarmIds.Contains(7) && numericItem.IsEnumerationAlarmEnabled)
+                if (alarmIds.Contains((int)AlarmFields.AlarmState) && numericItem.IsEnumerationAlarmEnabled)
                     CheckActiveAlarm(numericItem.EnumerationAlarm, AlarmFields.AlarmState, tagsMsgId);
             }
             else
@@ -755,9 +764,9 @@ namespace AlarmsEngine
                 ITagBool booleanItem = tag as ITagBool;
                 if (booleanItem != null)
                 {
-                    if (alarmIds.Contains(0) && booleanItem.IsBooleanAlarmTrueEnabled)
+                    if (alarmIds.Contains((int)AlarmFields.AlarmBoolenaTrue) && booleanItem.IsBooleanAlarmTrueEnabled)
                         CheckActiveAlarm(booleanItem.BooleanAlarm, AlarmFields.AlarmBoolenaTrue, tagsMsgId);
-                    if (alarmIds.Contains(1) && booleanItem.IsBooleanAlarmFalseEnabled)
+                    if (alarmIds.Contains((int)AlarmFields.AlarmBooleanFalse) && booleanItem.IsBooleanAlarmFalseEnabled)
                         CheckActiveAlarm(booleanItem.BooleanAlarmFalse, AlarmFields.AlarmBooleanFalse, tagsMsgId);
                 }
             }
@@ -806,6 +815,11 @@ namespace AlarmsEngine
             base.Starting();
 
             AlarmsUtil.RegisterUpdateTagsAlarmEvent(AlarmsUtil_UpdateTagsAlarmEvent);
+
+            WebAppServerApi.Controllers.TagController.UnregisterOnGetOldestEvent(GetEventOldestEventDay);
+            WebAppServerApi.Controllers.TagController.UnregisterOnGetEvents(GetEvents);
+            WebAppServerApi.Controllers.TagController.RegisterOnGetOldestEvent(GetEventOldestEventDay);
+            TagController.RegisterOnGetEvents(GetEvents);
 
             AlarmsUtil.RegisterUpdateAlarmConfigEvent(AlarmsUtil_UpdateAlarmConfigEvent);
 
@@ -868,17 +882,17 @@ namespace AlarmsEngine
             if (RedundancyHelper.HasALRFileToProcess)
             {
                 // This one task is shared by both merges. A new merge starts only when no task has
-                // run yet or the last one ran to completion. After a faulted or cancelled task no
-                // further merge is ever started, and when both flags are set in one pass the event
+                // run yet or the last one has finished, whether completed, faulted or cancelled,
+                // and when both flags are set in one pass the event
                 // merge sees the alarm task just started and waits for a later call.
-                if (judgeTask == null || judgeTask.Status == TaskStatus.RanToCompletion)
+                if (judgeTask == null || judgeTask.IsCompleted)
                     judgeTask = Task.Run(new Action(MergeAlarmFile));
             }
             // Because the alarm merge may have just replaced judgeTask, the event merge usually
             // has to wait for a later ProcessTasks call.
             if (RedundancyHelper.HasEVFileToProcess)
             {
-                if (judgeTask == null || judgeTask.Status == TaskStatus.RanToCompletion)
+                if (judgeTask == null || judgeTask.IsCompleted)
                     judgeTask = Task.Run(new Action(MergeEventFile));
             }
         }
@@ -1011,6 +1025,28 @@ namespace AlarmsEngine
                             {
                                 iSaveType = alarmDocument.AlarmType;
                                 documentName = alarmDocument.Name;
+                                if (iSaveType == (int)Kernel.SCTypes.AlarmSaveType.Once)
+                                {
+                                    if (!dbCache.ContainsKey(documentName))
+                                        dbCache.Add(documentName, new List<Tuple<string, Kernel.Alarm.AlarmFields>>());
+                                    dbCache[documentName].Add(new Tuple<string, Kernel.Alarm.AlarmFields>(item.Item1, item.Item2));
+                                }
+                                else if (iSaveType == (int)Kernel.SCTypes.AlarmSaveType.Permanent)
+                                {
+                                    Dictionary<string, List<Kernel.Alarm.AlarmFields>> docsCache;
+                                    if (!proprietaryCache.TryGetValue(documentName, out docsCache))
+                                    {
+                                        docsCache = new Dictionary<string, List<Kernel.Alarm.AlarmFields>>();
+                                        proprietaryCache.Add(documentName, docsCache);
+                                    }
+                                    List<Kernel.Alarm.AlarmFields> itemsCache;
+                                    if (!docsCache.TryGetValue(item.Item1.ToUpper(), out itemsCache))
+                                    {
+                                        itemsCache = new List<Kernel.Alarm.AlarmFields>();
+                                        docsCache.Add(item.Item1.ToUpper(), itemsCache);
+                                    }
+                                    itemsCache.Add(item.Item2);
+                                }
                             }
 
                         }
