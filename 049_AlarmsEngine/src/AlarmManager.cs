@@ -146,7 +146,7 @@ namespace AlarmsEngine
             // and the connection suffix when a connection is set.
             suffix += group.Contains(Path.DirectorySeparatorChar) ? group.Substring(0, group.LastIndexOf(Path.DirectorySeparatorChar)).Replace("\\", "_") + "_" : "";
             string dbSuffix = !string.IsNullOrEmpty(_dbManager.DatabaseConnection) ? "_" + DatabaseManager.GetSuffixDatabaseConnection(_dbManager.DatabaseConnection) : "";
-            var temp = item.Group[(item.Group.LastIndexOf(Path.DirectorySeparatorChar) + 1)..];
+            var temp = group[(group.LastIndexOf(Path.DirectorySeparatorChar) + 1)..];
             return $"{suffix}{temp}{dbSuffix}";
         }
 
@@ -180,26 +180,29 @@ namespace AlarmsEngine
         
         private void AddInAllAlarmsDictionary(AlarmItem item, string tag, AlarmFields type)
         {
-            Dictionary<AlarmFields, AlarmSyviTixem> tempDictionary;
-            // There are three cases: a new tag gets a new field map; an existing tag and field
-            // merge the item into the config; otherwise the field is added.
-            if (!_monitoredTags.TryGetValue(tag, out tempDictionary))
+            lock (_monitoredTags)
             {
-                Dictionary<AlarmFields, AlarmSyviTixem> list = new()
+                Dictionary<AlarmFields, AlarmSyviTixem> tempDictionary;
+                // There are three cases: a new tag gets a new field map; an existing tag and field
+                // merge the item into the config; otherwise the field is added.
+                if (!_monitoredTags.TryGetValue(tag, out tempDictionary))
                 {
-                    { type, new AlarmSyviTixem(item, type) },
-                };
-                _monitoredTags.Add(tag, list);
-                return;
-            }
+                    Dictionary<AlarmFields, AlarmSyviTixem> list = new()
+                    {
+                        { type, new AlarmSyviTixem(item, type) },
+                    };
+                    _monitoredTags.Add(tag, list);
+                    return;
+                }
 
-            if (tempDictionary.TryGetValue(type, out AlarmSyviTixem? item1))
-            {
-                item1.addItemConfig(item);
-                return;
-            }
+                if (tempDictionary.TryGetValue(type, out AlarmSyviTixem? item1))
+                {
+                    item1.addItemConfig(item);
+                    return;
+                }
 
-            tempDictionary.Add(type, new AlarmSyviTixem(item, type));
+                tempDictionary.Add(type, new AlarmSyviTixem(item, type));
+            }
         }
 
         #endregion   <============ **Private Functions** ============>
@@ -228,7 +231,8 @@ namespace AlarmsEngine
             // All fields of the tag are removed at once. Lookup ignores case, so any spelling of
             // the tag removes it.
             if (_monitoredTags != null && !string.IsNullOrEmpty(tagName) && _monitoredTags.ContainsKey(tagName))
-                _monitoredTags.Remove(tagName);
+                lock (_monitoredTags)
+                    _monitoredTags.Remove(tagName);
         }
 
         /// <summary>
@@ -416,16 +420,17 @@ namespace AlarmsEngine
                 return;
 
             // Remove alarm item
-            fields.Remove(alarmField);
+            lock (_monitoredTags)
+                fields.Remove(alarmField);
 
             if (fields.Count != 0)
                 return;
 
             // When the last field is removed, the tag is added back with Fields set to zero under
-            // the same field key. The tag therefore stays in _monitoredTags and IsTagMonitored
-            // keeps returning true.
+            // the zero field key, which no event matches. The tag therefore stays in _monitoredTags
+            // and IsTagMonitored keeps returning true.
             value.Fields = (AlarmFields)0;
-            AddInAllAlarmsDictionary(value, tagName, alarmField);
+            AddInAllAlarmsDictionary(value, tagName, (AlarmFields)0);
         }
 
         /// <summary>
@@ -486,7 +491,14 @@ namespace AlarmsEngine
                 // instance when several events arrive on pool threads.
                 lock (item)
                 {
-                    if (_monitoredTags.TryGetValue(tagName.ToUpper(), out var fields))
+                    KeyValuePair<AlarmFields, AlarmSyviTixem>[] fields = null;
+                    lock (_monitoredTags)
+                    {
+                        if (_monitoredTags.TryGetValue(tagName.ToUpper(), out var tagFields))
+                            fields = tagFields.ToArray();
+                    }
+
+                    if (fields != null)
                     {
                         foreach (KeyValuePair<AlarmFields, AlarmSyviTixem> kp in fields)
                         {
@@ -496,7 +508,7 @@ namespace AlarmsEngine
 
                             // Only the config entries whose field is checked against the event
                             // type are written to history.
-                            if (!AlarmUtils.IsChecked(kp.Key, type))
+                            if (kp.Key == 0 || !AlarmUtils.IsChecked(kp.Key, type))
                                 continue;
 
                             // AlarmType 0 means disk history files. Any other value writes to the
@@ -537,26 +549,6 @@ namespace AlarmsEngine
                     var newFileName = AssembleFilename(fileItems.Key, serializedTime);
                     string alarmFile = Path.Combine(Paths.AlarmsPath, newFileName);
 
-                    // The stream is reopened only when the file name changes. Consecutive items of
-                    // the same tag and day share one open file.
-                    if (oldFilename == null || oldFilename != newFileName)
-                    {
-                        fileTextWriter?.Close();
-
-                        if (alrFilestream != null)
-                        {
-                            alrFilestream.Close();
-                            alrFilestream.Dispose();
-                        }
-
-                        alrFilestream = new FileStream(alarmFile, FileMode.Append, FileAccess.Write);
-                        fileTextWriter = new StreamWriter(alrFilestream);
-                    }
-
-                    // A failed open leaves no writer, and the item is skipped.
-                    if (fileTextWriter is null)
-                        continue;
-
                     // Mutex(true, ...) already owns the mutex when createdNew is true, so WaitOne
                     // is only needed when another holder created it. Separators are replaced so
                     // the whole path makes one mutex name. This name is shared with the other
@@ -569,10 +561,35 @@ namespace AlarmsEngine
 
                     try
                     {
+                        // The stream is opened under the mutex for each item and closed before
+                        // the mutex is released.
+                        if (oldFilename == null || oldFilename != newFileName)
+                        {
+                            fileTextWriter?.Close();
+
+                            if (alrFilestream != null)
+                            {
+                                alrFilestream.Close();
+                                alrFilestream.Dispose();
+                            }
+
+                            alrFilestream = new FileStream(alarmFile, FileMode.Append, FileAccess.Write);
+                            fileTextWriter = new StreamWriter(alrFilestream);
+                        }
+
+                        // A failed open leaves no writer, and the item is skipped.
+                        if (fileTextWriter is null)
+                            continue;
+
                         fileTextWriter.WriteLine(serializedItem.Serialize());
                     }
                     finally
                     {
+                        fileTextWriter?.Close();
+                        fileTextWriter = null;
+                        alrFilestream?.Dispose();
+                        alrFilestream = null;
+
                         if (mutex != null)
                         {
                             mutex.ReleaseMutex();
@@ -582,7 +599,7 @@ namespace AlarmsEngine
                 }
             }
 
-            // The last file opened in the loop is closed here.
+            // Any file still open after the loop is closed here.
             if (fileTextWriter is not null)
             {
                 fileTextWriter.Close();
@@ -778,7 +795,7 @@ namespace AlarmsEngine
                     // them with the connection, so they must follow the same rule as
                     // GetItemTableName.
                     alarmDetails += groupPath.Contains(Path.DirectorySeparatorChar) ? groupPath.Substring(0, groupPath.LastIndexOf(Path.DirectorySeparatorChar)).Replace("\\", "_") + "_" : "";
-                    string tableName = o.Group[(o.Group.LastIndexOf(Path.DirectorySeparatorChar) + 1)..];
+                    string tableName = groupPath[(groupPath.LastIndexOf(Path.DirectorySeparatorChar) + 1)..];
 
                     if (_dbManager.SaveItem(tableName, values, alarmDetails, o.DatabaseConnection, false, true))
                         RuntimeLogger.Log(LogLevel.MessageSeverity.Debug, RuntimeSource.AlarmsEngine, string.Format(StringTable.AlarmManager_DebugLog_Database, e.TagName, e.AlarmType));
