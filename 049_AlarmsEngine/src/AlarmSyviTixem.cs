@@ -26,7 +26,7 @@ namespace AlarmsEngine
             {
                 // Substring test: a connection already contained in a longer name is not appended
                 // again, so "Db1" is skipped once "Db10" is present.
-                if (!DatabaseConnection.Contains(item.DatabaseConnection))
+                if (!string.IsNullOrEmpty(item.DatabaseConnection) && !DatabaseConnection.Contains(item.DatabaseConnection))
                     DatabaseConnection = $"{DatabaseConnection}, {item.DatabaseConnection}";
             }
             else
@@ -34,7 +34,7 @@ namespace AlarmsEngine
             
             if (string.IsNullOrEmpty(Group))
                 Group = item.Group;
-            else if (!Group.Contains(item.Group))
+            else if (!string.IsNullOrEmpty(item.Group) && !Group.Split(new[] { ", " }, StringSplitOptions.None).Contains(item.Group))
                 Group = $"{Group}, {item.Group}";
             
             // Retention keeps the maximum, e.g. 30 then 90 gives 90; a shorter later value never

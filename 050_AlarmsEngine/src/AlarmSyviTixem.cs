@@ -1,6 +1,7 @@
 using AlarmsEditor;
 using Kernel.Alarm;
 using System;
+using System.Linq;
 
 
 namespace AlarmsEngine
@@ -23,12 +24,12 @@ namespace AlarmsEngine
             if (item.Days > this.Days)
                 this.Days = item.Days;
             this.NeverDeleteHistory = this.NeverDeleteHistory || item.NeverDeleteHistory;
-            // Groups build into a ", "-separated list; a group is appended only when its text does
-            // not already appear in the list, and an empty incoming group leaves the list
+            // Groups build into a ", "-separated list; a group is appended only when it is not
+            // already one of the list's entries, and an empty incoming group leaves the list
             // unchanged.
             if (string.IsNullOrEmpty(this.Group))
                 this.Group = item.Group;
-            else if (!string.IsNullOrEmpty(item.Group) && !this.Group.Contains(item.Group))
+            else if (!string.IsNullOrEmpty(item.Group) && !this.Group.Split(new[] { ", " }, StringSplitOptions.None).Contains(item.Group))
                 this.Group = string.Concat(this.Group, ", ", item.Group);
             this.AlarmType = item.AlarmType;
             if (string.IsNullOrEmpty(this.DatabaseConnection))
