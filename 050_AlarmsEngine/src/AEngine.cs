@@ -805,10 +805,11 @@ namespace AlarmsEngine
                         }
 
                         // Status is re-evaluated only on the set path, so already active alarms
-                        // raise their events again.
+                        // raise their events again. Config notifications carry AlarmFields values,
+                        // AlarmsUtil's calls its type codes.
                         if (setDelete)
                         {
-                            UpdateAlarmsStatus(item.Tag, alarms[tagName], groupsJoined);
+                            UpdateAlarmsStatus(item.Tag, alarms[tagName], groupsJoined, notifyConfig);
                         }
 
                     }
@@ -826,7 +827,7 @@ namespace AlarmsEngine
 
             }
         }
-        void UpdateAlarmsStatus(string tagName, List<int> alarmIds, Dictionary<string, List<string>> groupsJoined)
+        void UpdateAlarmsStatus(string tagName, List<int> alarmIds, Dictionary<string, List<string>> groupsJoined, bool idsAreFields)
         {
             if (!string.IsNullOrEmpty(tagName))
             {
@@ -837,59 +838,69 @@ namespace AlarmsEngine
 
                     if (tag != null)
                     {
+                        // AlarmsUtil's UpdateTags and SetSaveHist send type codes: 0-7 for LoLo, Lo,
+                        // Hi, HiHi, Deviation, Freeze, WatchDog, Enumeration and 0-1 for a boolean's
+                        // True and False. They are turned into AlarmFields values here.
+                        if (!idsAreFields)
+                        {
+                            AlarmFields[] codes = tag is ITagNumeric
+                                ? new[] { AlarmFields.LoLo, AlarmFields.Lo, AlarmFields.Hi, AlarmFields.HiHi, AlarmFields.Deviation, AlarmFields.Freeze, AlarmFields.WatchDog, AlarmFields.Enumeration }
+                                : new[] { AlarmFields.True, AlarmFields.False };
+                            alarmIds = alarmIds.Where(id => id >= 0 && id < codes.Length).Select(id => (int)codes[id]).ToList();
+                        }
+
                         if (tag is ITagNumeric)
                         {
-                            // The ids here are positions 0-7 (LoLo, Lo, Hi, HiHi, Deviation,
-                            // Freeze, WatchDog, Enumeration) and 0-1 for booleans, not AlarmFields
-                            // flag values.
-                            if (alarmIds.Contains(0) && ((ITagNumeric)tag).IsLimitAlarmLoLoEnabled)
+                            // The ids here are AlarmFields flag values; 0 is the placeholder
+                            // for no specific field.
+                            if (alarmIds.Contains((int)AlarmFields.LoLo) && ((ITagNumeric)tag).IsLimitAlarmLoLoEnabled)
                             {
                                 UpdateTagAlarmStatus(((ITagNumeric)tag).LimitAlarmLoLo, AlarmFields.LoLo, groupsJoined);
                             }
 
-                            if (alarmIds.Contains(1) && ((ITagNumeric)tag).IsLimitAlarmLoEnabled)
+                            if (alarmIds.Contains((int)AlarmFields.Lo) && ((ITagNumeric)tag).IsLimitAlarmLoEnabled)
                             {
                                 UpdateTagAlarmStatus(((ITagNumeric)tag).LimitAlarmLo, AlarmFields.Lo, groupsJoined);
                             }
 
-                            if (alarmIds.Contains(2) && ((ITagNumeric)tag).IsLimitAlarmHiEnabled)
+                            if (alarmIds.Contains((int)AlarmFields.Hi) && ((ITagNumeric)tag).IsLimitAlarmHiEnabled)
                             {
                                 UpdateTagAlarmStatus(((ITagNumeric)tag).LimitAlarmHi, AlarmFields.Hi, groupsJoined);
                             }
 
-                            if (alarmIds.Contains(3) && ((ITagNumeric)tag).IsLimitAlarmHiHiEnabled)
+                            if (alarmIds.Contains((int)AlarmFields.HiHi) && ((ITagNumeric)tag).IsLimitAlarmHiHiEnabled)
                             {
                                 UpdateTagAlarmStatus(((ITagNumeric)tag).LimitAlarmHiHi, AlarmFields.HiHi, groupsJoined);
                             }
 
-                            if (alarmIds.Contains(4) && ((ITagNumeric)tag).IsDeviationAlarmEnabled)
+                            if (alarmIds.Contains((int)AlarmFields.Deviation) && ((ITagNumeric)tag).IsDeviationAlarmEnabled)
                             {
                                 UpdateTagAlarmStatus(((ITagNumeric)tag).DeviationAlarm, AlarmFields.Deviation, groupsJoined);
                             }
 
-                            if (alarmIds.Contains(5) && ((ITagNumeric)tag).IsFreezeAlarmEnabled)
+                            if (alarmIds.Contains((int)AlarmFields.Freeze) && ((ITagNumeric)tag).IsFreezeAlarmEnabled)
                             {
                                 UpdateTagAlarmStatus(((ITagNumeric)tag).FreezeAlarm, AlarmFields.Freeze, groupsJoined);
                             }
 
-                            if (alarmIds.Contains(6) && ((ITagNumeric)tag).IsWatchDogAlarmEnabled)
+                            if (alarmIds.Contains((int)AlarmFields.WatchDog) && ((ITagNumeric)tag).IsWatchDogAlarmEnabled)
                             {
                                 UpdateTagAlarmStatus(((ITagNumeric)tag).WatchDogAlarm, AlarmFields.WatchDog, groupsJoined);
                             }
 
-                            if (alarmIds.Contains(7) && ((ITagNumeric)tag).IsEnumerationAlarmEnabled)
+                            if (alarmIds.Contains((int)AlarmFields.Enumeration) && ((ITagNumeric)tag).IsEnumerationAlarmEnabled)
                             {
                                 UpdateTagAlarmStatus(((ITagNumeric)tag).EnumerationAlarm, AlarmFields.Enumeration, groupsJoined);
                             }
                         }
                         else if (tag is ITagBool)
                         {
-                            if (alarmIds.Contains(0) && ((ITagBool)tag).IsBooleanAlarmTrueEnabled)
+                            if (alarmIds.Contains((int)AlarmFields.True) && ((ITagBool)tag).IsBooleanAlarmTrueEnabled)
                             {
                                 UpdateTagAlarmStatus(((ITagBool)tag).BooleanAlarm, AlarmFields.True, groupsJoined);
                             }
 
-                            if (alarmIds.Contains(1) && ((ITagBool)tag).IsBooleanAlarmFalseEnabled)
+                            if (alarmIds.Contains((int)AlarmFields.False) && ((ITagBool)tag).IsBooleanAlarmFalseEnabled)
                             {
                                 UpdateTagAlarmStatus(((ITagBool)tag).BooleanAlarmFalse, AlarmFields.False, groupsJoined);
                             }
@@ -983,6 +994,10 @@ namespace AlarmsEngine
             AlarmsUtil.RegisterUpdateAlarmConfigEvent(opAlarmConfig);
             TagManager.RegisterUpdateTagsAlarmEvent(onChangeTagsAlarm);
             TagManager.RegisterUpdateTagsAlarmEnabled(handleUpdateTagsAlarmEnabled);
+            TagController.UnregisterOnGetOldestEvent(GetOldestEvent);
+            TagController.UnregisterOnGetEvents(GetEvents);
+            TagController.RegisterOnGetOldestEvent(GetOldestEvent);
+            TagController.RegisterOnGetEvents(GetEvents);
 
             RuntimeLogger.Log(LogLevel.MessageSeverity.Debug, RuntimeSource.System, string.Format(StringTable.StartedEngine, StringTable.AEditor_Name));
         }
@@ -1035,9 +1050,8 @@ namespace AlarmsEngine
             if (RedundancyHelper.HasALRFileToProcess)
             {
                 // Both merges share one task slot, so a new merge starts only when no task has run
-                // yet or the previous one ran to completion; a faulted or canceled task keeps
-                // blocking further merges.
-                if (m_HistoryMoveTask == null || m_HistoryMoveTask.Status == TaskStatus.RanToCompletion)
+                // yet or the previous one has finished, whether completed, faulted or canceled.
+                if (m_HistoryMoveTask == null || m_HistoryMoveTask.IsCompleted)
                 {
                     m_HistoryMoveTask = Task.Run(processAlarmHistoryFileMerging);
                 }
@@ -1047,7 +1061,7 @@ namespace AlarmsEngine
             // event merge waits for a later ProcessTasks call.
             if (RedundancyHelper.HasEVFileToProcess)
             {
-                if (m_HistoryMoveTask == null || m_HistoryMoveTask.Status == TaskStatus.RanToCompletion)
+                if (m_HistoryMoveTask == null || m_HistoryMoveTask.IsCompleted)
                 {
                     m_HistoryMoveTask = Task.Run(processEventHistoryFileMerging);
                 }
@@ -1128,8 +1142,8 @@ namespace AlarmsEngine
 
                             break;
                         case 1: //Database
-                            // Here alarm is always null, since it is only assigned in the default
-                            // branch, so the key is always the document name returned by
+                            // Here alarm is set only when the default branch resolved the
+                            // document; otherwise the key is the document name returned by
                             // GetTagAlarmDocument.
                             string documentName = alarm == null ? alarmDoc : alarm.Name;
 
@@ -1142,8 +1156,8 @@ namespace AlarmsEngine
                             documentTagsTsdb.Add(new Tuple<string, Kernel.Alarm.AlarmFields>(tagName.Item1, tagName.Item2));
                             break;
                         // A tag whose save type is neither 0 nor 1 is resolved through its alarm
-                        // document, but the resolved type and name are only stored in locals and
-                        // the tag is not added to either query set.
+                        // document, and the resolved type and name select the query set it is
+                        // added to.
                         default:
                             string alarmDocument = AlarmsUtil.GetAlarmDocumentNameByTagName(tagName.Item1);
                             if (alarmDocument != null)
@@ -1161,6 +1175,8 @@ namespace AlarmsEngine
                                 {
                                     alarmType = alarm.AlarmType;
                                     alarmDoc = alarm.Name;
+                                    if (alarmType == 0) goto case 0;
+                                    if (alarmType == 1) goto case 1;
                                 }
                             }
                             break;
@@ -1175,7 +1191,7 @@ namespace AlarmsEngine
                 // When more than one database document is queried, the caller's row limit is
                 // lifted by setting it to -1, because one limit per document would not bound the
                 // merged result; note that this mutates the caller's filter object.
-                if (tsdbItems.Count > 1)
+                if (tsdbItems.Count > 1 && alarmHistFilter != null)
                 {
                     alarmHistFilter.Limit = -1;
                 }
@@ -1251,9 +1267,10 @@ namespace AlarmsEngine
             }
 
             List<object> groups;
+            bool tagsGroupCleared = false;
 
-            // The group filter is expanded into tag lists for the database query. The list is
-            // cleared for each group, so only the last non-null group remains.
+            // The group filter is expanded into tag lists for the database query. The map is
+            // cleared once before the first group, so every non-null group remains.
             if (alarmHistFilter != null && alarmHistFilter.Filters != null && alarmHistFilter.Filters.TryGetValue("Group", out groups))
             {
                 foreach (object group in groups)
@@ -1264,11 +1281,12 @@ namespace AlarmsEngine
                         {
                             alarmHistFilter.TagsGroup = new Dictionary<string, List<string>>();
                         }
-                        else
+                        else if (!tagsGroupCleared)
                         {
-                            //can't confirm group changed, so we need to clear filter every time
+                            //can't confirm group changed, so we need to clear filter once per query
                             alarmHistFilter.TagsGroup.Clear();
                         }
+                        tagsGroupCleared = true;
                         if (!alarmHistFilter.TagsGroup.ContainsKey(group.ToString()))
                         {
                             List<string> tagsFromGroup = TagsGroupUtil.GetTagsFromGroup(group.ToString(), false);

@@ -141,9 +141,8 @@ namespace AlarmsEditor.Util
                 // Check the enabled alarms of the tag.
                 if (tgNumeric != null)
                 {
-                    // These codes do not match the numbering used by UpdateTags: HiHi is 2 here
-                    // but Hi there, and later checks reuse 0 and 1. The flags, not the codes, are
-                    // what this method saves.
+                    // The codes are those of UpdateTags (LoLo 0 to Enumeration 7), which the
+                    // engine reads; the flags are what this method saves.
                     if (tgNumeric.IsLimitAlarmLoLoEnabled)
                     {
                         alarmTypes.Add(0);
@@ -158,31 +157,31 @@ namespace AlarmsEditor.Util
 
                     if (tgNumeric.IsLimitAlarmHiHiEnabled)
                     {
-                        alarmTypes.Add(2);
+                        alarmTypes.Add(3);
                         fields |= AlarmFields.HiHi;
                     }
 
                     if (tgNumeric.IsLimitAlarmHiEnabled)
                     {
-                        alarmTypes.Add(3);
+                        alarmTypes.Add(2);
                         fields |= AlarmFields.Hi;
                     }
 
                     if (tgNumeric.IsDeviationAlarmEnabled)
                     {
-                        alarmTypes.Add(0);
+                        alarmTypes.Add(4);
                         fields |= AlarmFields.Deviation;
                     }
 
                     if (tgNumeric.IsFreezeAlarmEnabled)
                     {
-                        alarmTypes.Add(1);
+                        alarmTypes.Add(5);
                         fields |= AlarmFields.Freeze;
                     }
 
                     if (tgNumeric.IsWatchDogAlarmEnabled)
                     {
-                        alarmTypes.Add(0);
+                        alarmTypes.Add(6);
                         fields |= AlarmFields.WatchDog;
                     }
 
@@ -190,7 +189,7 @@ namespace AlarmsEditor.Util
                     // methods.
                     if (tgNumeric.IsEnumerationAlarmEnabled)
                     {
-                        alarmTypes.Add(0);
+                        alarmTypes.Add(7);
                         fields |= AlarmFields.Enumeration;
                     }
                 }
