@@ -126,7 +126,7 @@ namespace AlarmsEngine
             
             var aux = "alr_";
             var header = itemGroup.Contains(Path.DirectorySeparatorChar)
-                ? $"{itemGroup.Substring(0, itemGroup.LastIndexOf(Path.DirectorySeparatorChar)).Replace("\\", "_")}_"
+                ? $"{itemGroup.Substring(0, itemGroup.LastIndexOf(Path.DirectorySeparatorChar)).Replace(Path.DirectorySeparatorChar, '_')}_"
                 : "";
             var auxSuffix =
                 string.IsNullOrEmpty(dbAlarmManager.DatabaseConnection)
@@ -134,9 +134,9 @@ namespace AlarmsEngine
                     : $"_{DatabaseManager.GetSuffixDatabaseConnection(dbAlarmManager.DatabaseConnection)}";
             string suffixDatabaseConnection = auxSuffix;
 
-            // This reads item.Group, not itemGroup. With '/' separators on Windows, the whole
-            // group string is kept here.
-            var nameConverted = item.Group.Substring(item.Group.LastIndexOf(Path.DirectorySeparatorChar) + 1);
+            // This reads itemGroup, so '/' separators are already turned into the platform
+            // separator here.
+            var nameConverted = itemGroup.Substring(itemGroup.LastIndexOf(Path.DirectorySeparatorChar) + 1);
 
             return aux + header + nameConverted + suffixDatabaseConnection;
         }
@@ -155,19 +155,20 @@ namespace AlarmsEngine
 
             // The manager is cached and rebuilt only when the connection string changes; it is
             // shared with the write and read paths.
-            if (dbAlarmManager == null || dbAlarmManager.DatabaseConnection != item.DatabaseConnection)
-                dbAlarmManager = new DatabaseManager(item.DatabaseConnection);
+            var manager = dbAlarmManager;
+            if (manager == null || manager.DatabaseConnection != item.DatabaseConnection)
+                dbAlarmManager = manager = new DatabaseManager(item.DatabaseConnection);
 
-            if (!dbAlarmManager.TryConnect(10))
+            if (!manager.TryConnect(10))
                 return false;
 
             string name = GetItemTableName(item);
 
-            if (dbAlarmManager.CheckTableExists(name))
+            if (manager.CheckTableExists(name))
                 return true;
 
             var dataBaseItems = EventDataBaseItemsModelList();
-            return dbAlarmManager.CreateTable(name, dataBaseItems);
+            return manager.CreateTable(name, dataBaseItems);
         }
 
 
@@ -180,14 +181,17 @@ namespace AlarmsEngine
             Dictionary<AlarmFields, AlarmSyviTixem> dic;
             AlarmSyviTixem alarm;
 
-            if (!receivingMatrixAlarm.TryGetValue(tagName, out dic))
+            lock (receivingMatrixAlarm)
             {
-                dic = new Dictionary<AlarmFields, AlarmSyviTixem>() { [type] = new AlarmSyviTixem(e, type) };
-                receivingMatrixAlarm.Add(tagName, dic);
+                if (!receivingMatrixAlarm.TryGetValue(tagName, out dic))
+                {
+                    dic = new Dictionary<AlarmFields, AlarmSyviTixem>() { [type] = new AlarmSyviTixem(e, type) };
+                    receivingMatrixAlarm.Add(tagName, dic);
+                }
+                else if (!dic.TryGetValue(type, out alarm))
+                    dic.Add(type, new AlarmSyviTixem(e, type));
+                else alarm.addItemConfig(e);
             }
-            else if (!dic.TryGetValue(type, out alarm))
-                dic.Add(type, new AlarmSyviTixem(e, type));
-            else alarm.addItemConfig(e);
         }
 
         public void RemoveAlarmItem(AlarmItem item)
@@ -210,7 +214,8 @@ namespace AlarmsEngine
             if (receivingMatrixAlarm == null || string.IsNullOrEmpty(tagName))
                 return;
             if (receivingMatrixAlarm.ContainsKey(tagName))
-                receivingMatrixAlarm.Remove(tagName);
+                lock (receivingMatrixAlarm)
+                    receivingMatrixAlarm.Remove(tagName);
         }
 
         public bool IsTagMonitored(string sTag)
@@ -357,14 +362,16 @@ namespace AlarmsEngine
                     {
                         if (dic.ContainsKey(alarmField))
                         {
-                            dic.Remove(alarmField);
+                            lock (receivingMatrixAlarm)
+                                dic.Remove(alarmField);
 
                             // When the last field is removed, an entry with Fields = 0 is added
-                            // back under the same field, so the tag stays monitored.
+                            // back under the zero field, which no event matches, so the tag stays
+                            // monitored.
                             if (dic.Count == 0)
                             {
                                 alarmItem.Fields = 0;
-                                MonitoringItemAlarm(alarmItem, tagName, alarmField);
+                                MonitoringItemAlarm(alarmItem, tagName, 0);
                             }
                         }
 
@@ -433,11 +440,18 @@ namespace AlarmsEngine
                 if (tagName.Contains(", ")) tagName = tagName.Replace(", ", ",");
 
                 // Locking on the alarm serialises concurrent events for the same alarm object
-                // only. Different alarms may still run against the shared dictionaries at the same
-                // time.
+                // only. The tag's configs are copied under the map's lock, which every change of
+                // the map takes too.
                 lock (item)
                 {
-                    if (receivingMatrixAlarm.TryGetValue(tagName.ToUpper(), out Dictionary<AlarmFields, AlarmSyviTixem> dic))
+                    KeyValuePair<AlarmFields, AlarmSyviTixem>[] dic = null;
+                    lock (receivingMatrixAlarm)
+                    {
+                        if (receivingMatrixAlarm.TryGetValue(tagName.ToUpper(), out Dictionary<AlarmFields, AlarmSyviTixem> fields))
+                            dic = fields.ToArray();
+                    }
+
+                    if (dic != null)
                     {
                         foreach (var entry in dic)
                         {
@@ -466,17 +480,13 @@ namespace AlarmsEngine
 
         /// <summary>
         /// Appends each item to the daily file named from its own OrderTime, under the dictionary
-        /// key as group. The stream is reopened only when the file name changes from the previous
-        /// item.
+        /// key as group.
         /// </summary>
         public void WriteDiscrepantItems(Dictionary<string, AlarmEngItem[]> items)
         {
             if (items != null && items.Count > 0)
             {
                 Mutex mutex;
-                FileStream fileStream = null;
-                StreamWriter sw = null; ;
-                string lastFileName = null;
 
                 foreach (KeyValuePair<string, AlarmEngItem[]> entry in items)
                 {
@@ -486,55 +496,29 @@ namespace AlarmsEngine
                         string fileName = AssembleFilename(entry.Key, today);
                         var fileDir = Path.Combine(Paths.AlarmsPath, fileName);
 
-                        if (lastFileName == null || lastFileName != fileName)
+                        bool createdNew;
+                        // The named mutex, keyed by path with separators replaced, serialises
+                        // access to the file across processes. Mutex(true, …) already owns it
+                        // when createdNew is true; otherwise WaitOne takes it.
+                        mutex = new Mutex(true, fileDir.Replace(Path.DirectorySeparatorChar.ToString(), "_"), out createdNew);
+                        if (!createdNew)
+                            mutex.WaitOne();
+                        try
                         {
-                            if (sw != null)
-                                sw.Close();
-                            if (fileStream != null)
-                            {
-                                fileStream.Close();
-                                fileStream.Dispose();
-                            }
-
-                            fileStream = new FileStream(fileDir, FileMode.Append, FileAccess.Write);
-                            sw = new StreamWriter(fileStream);
-                        }
-
-                        if (sw != null)
-                        {
-                            bool createdNew;
-                            // The named mutex, keyed by path with separators replaced, serialises
-                            // access to the file across processes. Mutex(true, …) already owns it
-                            // when createdNew is true; otherwise WaitOne takes it.
-                            mutex = new Mutex(true, fileDir.Replace(Path.DirectorySeparatorChar.ToString(), "_"), out createdNew);
-                            if (!createdNew)
-                                mutex.WaitOne();
-                            try
-                            {
+                            // The file is opened under the mutex for each item and closed before
+                            // the mutex is released.
+                            using (StreamWriter sw = new StreamWriter(new FileStream(fileDir, FileMode.Append, FileAccess.Write)))
                                 sw.WriteLine(item.Serialize());
-                            }
-                            finally
+                        }
+                        finally
+                        {
+                            if (mutex != null)
                             {
-                                if (mutex != null)
-                                {
-                                    mutex.ReleaseMutex();
-                                    mutex = null;
-                                }
+                                mutex.ReleaseMutex();
+                                mutex = null;
                             }
                         }
                     }
-                }
-
-                if (sw != null)
-                {
-                    sw.Close();
-                    sw = null;
-                }
-                if (fileStream != null)
-                {
-                    fileStream.Dispose();
-                    fileStream.Close();
-                    fileStream = null;
                 }
             }
         }
@@ -686,8 +670,11 @@ namespace AlarmsEngine
                     return;
                 }
 
-                if (dbAlarmManager == null || dbAlarmManager.DatabaseConnection != o.DatabaseConnection)
-                    dbAlarmManager = new DatabaseManager(o.DatabaseConnection);
+                // The shared manager is read once, so another thread replacing it cannot redirect
+                // this write; it is replaced only when the connection differs.
+                var manager = dbAlarmManager;
+                if (manager == null || manager.DatabaseConnection != o.DatabaseConnection)
+                    dbAlarmManager = manager = new DatabaseManager(o.DatabaseConnection);
 
                 var dataBaseItems = EventDataBaseItems(e);
                 List<List<DataBaseItems>> itensModelList = new List<List<DataBaseItems>>() { dataBaseItems };
@@ -697,16 +684,16 @@ namespace AlarmsEngine
                 string itemGroup = o.Group.Replace("/", Path.DirectorySeparatorChar.ToString());
                 var aux = "alr_";
                 var header = itemGroup.Contains(Path.DirectorySeparatorChar)
-                ? $"{itemGroup.Substring(0, itemGroup.LastIndexOf(Path.DirectorySeparatorChar)).Replace("\\", "_")}_"
+                ? $"{itemGroup.Substring(0, itemGroup.LastIndexOf(Path.DirectorySeparatorChar)).Replace(Path.DirectorySeparatorChar, '_')}_"
                 : "";
 
-                var nameConverted = o.Group.Substring(o.Group.LastIndexOf(Path.DirectorySeparatorChar) + 1);
+                var nameConverted = itemGroup.Substring(itemGroup.LastIndexOf(Path.DirectorySeparatorChar) + 1);
 
-                result = dbAlarmManager.SaveItem(nameConverted, itensModelList, aux + header, o.DatabaseConnection, false, true);
+                result = manager.SaveItem(nameConverted, itensModelList, aux + header, o.DatabaseConnection, false, true);
 
                 if (!result)
                     RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, 
-                        string.Format(StringTable.AlarmManager_DebugLog_Database_Error, e.TagName, e.AlarmType, string.IsNullOrEmpty(dbAlarmManager.ConnectionError) ? StringTable.Database_Connection_Error : dbAlarmManager.ConnectionError));
+                        string.Format(StringTable.AlarmManager_DebugLog_Database_Error, e.TagName, e.AlarmType, string.IsNullOrEmpty(manager.ConnectionError) ? StringTable.Database_Connection_Error : manager.ConnectionError));
                 else RuntimeLogger.Log(LogLevel.MessageSeverity.Debug, Kernel.Messages.RuntimeSource.System, 
                     string.Format(StringTable.AlarmManager_DebugLog_Database, e.TagName, e.AlarmType));
             }
@@ -935,11 +922,12 @@ namespace AlarmsEngine
                 tagName = tagName.Substring(1);
             var itemDatabaseConnection = GetTagDatabaseConnection(tagName, typeField);
 
-            if (dbAlarmManager == null || dbAlarmManager.DatabaseConnection != itemDatabaseConnection)
-                dbAlarmManager = new DatabaseManager(itemDatabaseConnection);
+            var manager = dbAlarmManager;
+            if (manager == null || manager.DatabaseConnection != itemDatabaseConnection)
+                dbAlarmManager = manager = new DatabaseManager(itemDatabaseConnection);
 
-            string tableName = ("alr_" + group.Replace("/", "\\").Replace("\\", "_") + "_" + dbAlarmManager.GetSuffix(itemDatabaseConnection));
-            return dbAlarmManager.GetAlarmItems(tableName, itemsName, start, end, alarmHistFilter);
+            string tableName = ("alr_" + group.Replace("/", "\\").Replace("\\", "_") + "_" + manager.GetSuffix(itemDatabaseConnection));
+            return manager.GetAlarmItems(tableName, itemsName, start, end, alarmHistFilter);
         }
         
         /// <summary>

@@ -202,10 +202,10 @@ namespace AlarmsEditor
             else if (sAlarmTypeSaved == 1 && !string.IsNullOrEmpty(DatabaseConnection))
             {
                 DatabaseManager datamge = new DatabaseManager(DatabaseConnection);
-                // The table name is "alr_", the full document path with "\" turned into "_", "_",
+                // The table name is "alr_", the full document path with "\" and "/" turned into "_", "_",
                 // then the connection suffix. For example, "Area\Pump" gives "alr_Area_Pump_" plus
                 // the suffix.
-                string tableName = "alr_" + FullNameDocument.Replace("\\", "_") + "_" + datamge.GetSuffix(DatabaseConnection);
+                string tableName = "alr_" + FullNameDocument.Replace("/", @"\").Replace("\\", "_") + "_" + datamge.GetSuffix(DatabaseConnection);
                 // A non-negative maximum id is treated as meaning the table holds rows.
                 oldfile = datamge.GetMaxId(tableName) >= 0;
                 datamge.Close();
