@@ -55,5 +55,85 @@ namespace Tests
 				CloseRuntime();
 			}
 		}
+
+		/// <summary>An expression whose result changes type (text, then a number) reports the change.</summary>
+		[Fact]
+		public void LogicalExpressionResultChangingTypeIsReported()
+		{
+			try
+			{
+				StartRuntime("Level");
+				ILogicalExpr expr = CompileExpression("ResultType", "@Level > 5 ? (object)\"high\" : 3");
+				TagManager.GetRuntimeTagPropertyFromTagName("Level").Value = 7;
+				expr.Execute(null);
+				Assert.Equal("high", expr.LastResult);
+				TagManager.GetRuntimeTagPropertyFromTagName("Level").Value = 1;
+				expr.Execute(null);
+				Assert.Equal(3, expr.LastResult);
+			}
+			finally
+			{
+				CloseRuntime();
+			}
+		}
+
+		/// <summary>A failed compile keeps the library of the last good one, for both compilers.</summary>
+		[Fact]
+		public void FailedCompileKeepsTheLastLibrary()
+		{
+			try
+			{
+				StartRuntime("Level");
+				foreach (bool script in new[] { false, true })
+				{
+					ILogicalCompiler Compiler(string source)
+					{
+						ILogicalCompiler compiler = script ? new LogicalFactory().CreateCompilerScript(true) : new LogicalFactory().CreateCompiler(true);
+						ILogicalExpr expr = new LogicalFactory().CreateExpr();
+						expr.SourceCode = source;
+						compiler.Units.Add(expr);
+						compiler.Name = "Kept" + script;
+						compiler.Path = Paths.ProjectPath;
+						return compiler;
+					}
+					ILogicalCompiler good = Compiler("@Level > 5");
+					Assert.True(good.Compile(false));
+					byte[] library = File.ReadAllBytes(good.CompilerFile);
+					Assert.NotEmpty(library);
+					Assert.False(Compiler("@Level > ").Compile(false));
+					Assert.Equal(library, File.ReadAllBytes(good.CompilerFile));
+				}
+			}
+			finally
+			{
+				CloseRuntime();
+			}
+		}
+
+		/// <summary>A call of a service script after other code on its line keeps that code.</summary>
+		[Fact]
+		public void ServiceCallKeepsTheCodeBeforeItOnItsLine()
+		{
+			try
+			{
+				StartRuntime("Level");
+				File.WriteAllText(Path.Combine(Paths.ServicePath, "Pump.script"), "");
+				ILogicalCompiler compiler = new LogicalFactory().CreateCompiler(true);
+				ILogicalUnit unit = new LogicalFactory().CreateUnit();
+				unit.SourceCode = "@Level = 4; Pump();";
+				compiler.Units.Add(unit);
+				compiler.Name = "ServiceCall";
+				compiler.Path = Paths.ProjectPath;
+				Assert.True(compiler.Compile(), string.Join("\n", compiler.Errors.Select(e => e.Error)));
+				Assert.True(compiler.Load());
+				unit.Subscribe(new ProbeEngine(), null, 1, true);
+				unit.Execute(null);
+				Assert.Equal(4, Convert.ToInt32(TagManager.GetRuntimeTagPropertyFromTagName("Level").Value));
+			}
+			finally
+			{
+				CloseRuntime();
+			}
+		}
 	}
 }
