@@ -65,5 +65,61 @@ namespace Tests
 				CloseRuntime();
 			}
 		}
+
+		[Fact]
+		public void SavingTheHistoryOfATagAlreadyInTheDocumentTakesTheAlarmsNowEnabledOnIt()
+		{
+			try
+			{
+				StartRuntime("Level");
+				Assert.True(AlarmsUtil.Create("Plant", null));
+				TagManager.EnableHi("Level", 10);
+				Assert.True(AlarmsUtil.UpdateTags("Plant", new Dictionary<string, List<int>> { { "Level", new List<int> { 2 } } }, false, 1));
+
+				// The Lo alarm is enabled later and the history is saved again (SVTags.SetSaveHist):
+				// the record in the document now holds Lo too, so the engine records it.
+				TagManager.EnableLo("Level", 1);
+				Assert.True(AlarmsUtil.SetSaveHist("Level", true, 7, null));
+				AlarmsEditor.AlarmItem item = AlarmsUtil.GetAlarmDocument("Plant").Alarms.Single(a => a.Tag == "Level");
+				Assert.Equal(AlarmFields.Lo | AlarmFields.Hi, item.Fields);
+				Assert.Equal(7, item.Days);
+			}
+			finally
+			{
+				CloseRuntime();
+			}
+		}
+
+		[Fact]
+		public void MigratingAnOlderProjectKeepsTheLongestHistoryOfATagKeptInTwoDocuments()
+		{
+			string version = ConfigSuite.Configuration.Version.PhiSuiteOldVersion;
+			try
+			{
+				NewProject();
+				CreateTags("Level");
+				// Before 4.0.4 alarm documents stood apart from the tag groups: Level is kept 30 days
+				// in Old/A (a folder, read first) and 5 days in B.
+				foreach (var (name, days) in new[] { ("Old/A", 30), ("B", 5) })
+				{
+					Assert.True(AlarmsUtil.Create(name, null));
+					AlarmsEditor.ADocument document = AlarmsUtil.GetAlarmDocument(name);
+					document.Alarms.Add(new AlarmsEditor.AlarmItem { Tag = "Level", Days = days });
+					document.Save();
+				}
+
+				// The migrator's step for the alarm editor: one document per tag group.
+				ConfigSuite.Configuration.Version.PhiSuiteOldVersion = "4.0.3.0";
+				ConfigSuite.Configuration.Version.MigratingProject = true;
+				new AlarmsEditor.AEditor().UpgradeVersion();
+				Assert.Equal(30, AlarmsUtil.GetAlarmDocument("Plant").Alarms.Single(a => a.Tag == "Level").Days);
+			}
+			finally
+			{
+				ConfigSuite.Configuration.Version.MigratingProject = false;
+				ConfigSuite.Configuration.Version.PhiSuiteOldVersion = version;
+				CloseRuntime();
+			}
+		}
 	}
 }
