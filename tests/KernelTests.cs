@@ -80,5 +80,58 @@ namespace Tests
 				ProjectSettingsHandler.CloseProjectSettings(false);
 			}
 		}
+
+		/// <summary>
+		/// A screen's security as a remote client receives it: the right to open the screen is the
+		/// one the server sent for opening, not the one for editing actions.
+		/// </summary>
+		[Fact]
+		public void ScreenSecurityFromTheServerKeepsItsOpenRight()
+		{
+			var proto = new GrpcProto.Protos.ObjectSecurityProto
+			{
+				ParentSecurity = new GrpcProto.Protos.GraphicSecurityProto
+				{
+					CanEditDoAction = new GrpcProto.Protos.LocalSecurityConfigProto { Permissions = { { 5, true } } },
+					CanOpenThisGraphic = new GrpcProto.Protos.LocalSecurityConfigProto { Permissions = { { 5, false } } },
+				}
+			};
+			var security = ProtobufConverter.ConvertObjectSecurity(proto).ParentSecurity;
+			Assert.False(security.CanOpenThisGraphic.getLocalPermission(5));
+			Assert.True(security.CanEditDoAction.getLocalPermission(5));
+		}
+
+		/// <summary>
+		/// Paths kept relative to the project: a name with an accent and a space comes back as
+		/// written, and a path that is already relative stays relative to the project, not to the
+		/// working folder.
+		/// </summary>
+		[Fact]
+		public void PathsRelativeToTheProjectKeepNamesAndFolder()
+		{
+			string project = Directory.CreateTempSubdirectory().FullName + "/";
+			Assert.Equal("Gráficos\\Tela 1.gph", Paths.GetPathRelativeFromProjectPath(project + "Gráficos/Tela 1.gph", true, project));
+			Assert.Equal(Path.Combine("Reports", "r.csv"), Paths.ChangePathMode("Reports/r.csv", project, true));
+		}
+
+		/// <summary>
+		/// A CSV file read with a filter: NOT IN keeps the rows whose value is not listed, and a
+		/// quoted value matches the same text in the filter.
+		/// </summary>
+		[Fact]
+		public void CsvFilterTakesNotInAndQuotedValues()
+		{
+			string file = Path.Combine(Directory.CreateTempSubdirectory().FullName, "cities.csv");
+			File.WriteAllLines(file, new[] { "City;Country", "\"Paris\";France", "Rome;Italy", "Oslo;\"Norway\"" });
+			var types = new List<string[]> { new[] { "1", "" }, new[] { "1", "" } };
+			var headers = new[] { "City", "Country" };
+			string errors = "";
+
+			var rows = FileHelper.GetCsvValues(file, ";", false, ref errors, "City NOT IN (Rome)", types, headers);
+			Assert.Equal(new[] { "\"Paris\"", "Oslo" }, rows.Select(r => r[0]));
+			rows = FileHelper.GetCsvValues(file, ";", false, ref errors, "Country == Norway", types, headers);
+			Assert.Equal(new[] { "Oslo" }, rows.Select(r => r[0]));
+			Assert.Equal("", errors);
+		}
 	}
 }
