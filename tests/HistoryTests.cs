@@ -66,5 +66,47 @@ namespace Tests
 				CloseRuntime();
 			}
 		}
+
+		/// <summary>
+		/// A text tag's history gives back the text as written: its commas and dots are not taken
+		/// for decimal separators.
+		/// </summary>
+		[Fact]
+		public void EngineLogsTheTextOfAStringTagAsWritten()
+		{
+			HistoryEngine.HistoryEngine engine = null;
+			try
+			{
+				NewProject();
+				CreateTags();
+				Assert.True(TagManager.CreateTag("Plant", "Note", "String"));
+				Assert.True(HistoryUtil.Create("Plant", "", new List<string> { "Note" }));
+				Assert.True(HistoryUtil.AddSaveMode("Plant", (int)HistorySaveMode.OnTagChange, ""));
+				Assert.True(HistoryUtil.RemoveSaveMode("Plant", (int)HistorySaveMode.TimeFrequency));
+
+				LoadRuntime();
+				engine = new HistoryEngine.HistoryEngine();
+				engine.Run(EngType.Threaded);
+
+				DateTime start = DateTime.Now;
+				Thread.Sleep(300);
+				TagManager.GetRuntimeTagPropertyFromTagName("Note").Value = "Valve open, flow 2.5";
+
+				Kernel.History.HistoryItem[] history = null;
+				var watch = System.Diagnostics.Stopwatch.StartNew();
+				while (watch.ElapsedMilliseconds < 5000 && history?.Length != 1)
+				{
+					Thread.Sleep(200);
+					engine.Manager.WriteFiles(null);
+					history = ValleTor.getTagHistory("Note", start, DateTime.Now.AddSeconds(1), 0);
+				}
+				Assert.Equal(new[] { "Valve open, flow 2.5" }, history.Select(h => h.Value));
+			}
+			finally
+			{
+				engine?.Stop();
+				CloseRuntime();
+			}
+		}
 	}
 }
