@@ -1,5 +1,6 @@
 using AlarmsEditor.Util;
 using AlarmsEngine;
+using ConfigSuite.ProjectSettings;
 using Kernel.Alarm;
 using Kernel.Engine;
 using Kernel.Helpers;
@@ -12,9 +13,9 @@ namespace Tests
 {
 	public class AlarmsTests
 	{
-		private static List<EnumAlarmState> History(AEngine engine)
+		private static List<EnumAlarmState> History(AEngine engine, AlarmFields field = AlarmFields.Hi)
 		{
-			var items = new List<Tuple<string, AlarmFields>> { Tuple.Create("Level", AlarmFields.Hi) };
+			var items = new List<Tuple<string, AlarmFields>> { Tuple.Create("Level", field) };
 			return engine.getAlarmHistoryItems(items, DateTime.Now.AddHours(-1), DateTime.Now.AddHours(1), null)
 				.OrderBy(item => item.OrderTime).Select(item => item.AlarmStateEnum).ToList();
 		}
@@ -118,6 +119,65 @@ namespace Tests
 			{
 				ConfigSuite.Configuration.Version.MigratingProject = false;
 				ConfigSuite.Configuration.Version.PhiSuiteOldVersion = version;
+				CloseRuntime();
+			}
+		}
+
+		[Fact]
+		public void AlarmsAlreadyActiveWhenTheirHistoryIsSwitchedOnLandInTheHistory()
+		{
+			AEngine engine = null;
+			try
+			{
+				StartRuntime("Level");
+				// "Plant.alm" keeps no history of Level yet; its Hi and HiHi alarms are active.
+				Assert.True(AlarmsUtil.Create("Plant", null));
+				TagManager.EnableHi("Level", 10);
+				TagManager.EnableHiHi("Level", 12);
+				TagManager.GetRuntimeTagPropertyFromTagName("Level").Value = 15;
+				Assert.Equal(nameof(EnumAlarmState.ActiveUnack), TagManager.GetTagAlarmStatus("Level", "HiHi"));
+				engine = new AEngine();
+				engine.Run(EngType.Threaded);
+
+				// The gRPC/web UpdateTags keeps HiHi (code 3): the active HiHi alarm is written at once.
+				Assert.True(AlarmsUtil.UpdateTags("Plant", new Dictionary<string, List<int>> { { "Level", new List<int> { 3 } } }, false, 1));
+				Assert.True(WaitFor(() => History(engine, AlarmFields.HiHi).Contains(EnumAlarmState.ActiveUnack)));
+
+				// A script switches Hi on again (TagManager.EnableHi), which adds it to the history:
+				// the active Hi alarm is written too.
+				Assert.Empty(History(engine));
+				TagManager.EnableHi("Level", 10);
+				Assert.True(WaitFor(() => History(engine).Contains(EnumAlarmState.ActiveUnack)));
+			}
+			finally
+			{
+				engine?.Stop();
+				CloseRuntime();
+			}
+		}
+
+		[Fact]
+		public void AfterARestartTheWebStillGetsTheEventHistory()
+		{
+			AEngine engine = null;
+			try
+			{
+				StartRuntime("Level");
+				// Events kept in the project's files.
+				ProjectSettingsHandler.SaveEventsToDisk = true;
+				engine = new AEngine();
+				engine.Run(EngType.Threaded);
+				// The engine stops and starts again, as a reload of its documents does.
+				engine.Stop();
+				engine.Run(EngType.Threaded);
+
+				// An event, then the web client's request for the event history.
+				engine.EventsManager.OnEvent(new EventItem { EventTime = DateTime.Now, MessageString = "Pump started" });
+				Assert.Contains("Pump started", new WebAppServerApi.Controllers.TagController().GetEventHistoryItems());
+			}
+			finally
+			{
+				engine?.Stop();
 				CloseRuntime();
 			}
 		}
