@@ -258,7 +258,8 @@ namespace Kernel.Tag
             set { _Tag = value; }
         }
 
-        public event PropertyChangingHandler Changing;
-        public event CanChangingHandler CanChanging;
+        // The handlers are kept in the fields that SetValue calls.
+        public event PropertyChangingHandler Changing { add => propertyChanted += value; remove => propertyChanted -= value; }
+        public event CanChangingHandler CanChanging { add => canChangeHandler += value; remove => canChangeHandler -= value; }
     }
 }
