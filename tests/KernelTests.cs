@@ -1,5 +1,8 @@
+using System.ComponentModel;
+using ConfigSuite.Internationalization;
 using ConfigSuite.ProjectSettings;
 using ConfigSuite.Security;
+using Kernel.Collections;
 using Kernel.Engine;
 using Kernel.Helpers;
 using Kernel.Logic;
@@ -48,6 +51,86 @@ namespace Tests
 			{
 				CloseRuntime();
 			}
+		}
+
+		/// <summary>Engine whose tasks take longer than the 100 ms tick of its thread.</summary>
+		private sealed class SlowEngine : AbstractEngine
+		{
+			private int _inside;
+			public int MostInside;
+			public override string EngineName => "Slow";
+			public override void ProcessTasks()
+			{
+				MostInside = Math.Max(MostInside, Interlocked.Increment(ref _inside));
+				Thread.Sleep(300);
+				Interlocked.Decrement(ref _inside);
+			}
+		}
+
+		/// <summary>A tick that comes while the engine still handles the last one is skipped, not run beside it.</summary>
+		[Fact]
+		public void AThreadedEngineRunsOnePassAtATime()
+		{
+			var engine = new SlowEngine();
+			engine.Run(EngType.Threaded);
+			Thread.Sleep(1000);
+			engine.Stop();
+			Assert.Equal(1, engine.MostInside);
+		}
+
+		/// <summary>
+		/// A row imported into a numeric tag (its CSVParams line) that switches its Hi, deviation,
+		/// freeze and watchdog alarms off, with new settings for them, loads: the alarms are off.
+		/// </summary>
+		[Fact]
+		public void AnImportedRowSwitchesTheAlarmsOfATagOff()
+		{
+			try
+			{
+				StartRuntime("Level");
+				var tag = (TagNumeric)TagManager.GetRuntimeTagFromTagName("Level");
+				tag.IsLimitAlarmHiEnabled = true;
+				tag.IsDeviationAlarmEnabled = true;
+				tag.IsFreezeAlarmEnabled = true;
+				tag.IsWatchDogAlarmEnabled = true;
+				string[] header = tag.CSVHeader.Split('\u0013');
+				string[] row = tag.CSVParams.Split('\u0013');
+				var enables = new[] { StringTable.LimitAlarm_Header_Enable, StringTable.DeviationAlarm_Header_Enable, StringTable.FreezeWatchDogAlarm_Header_Enable };
+				var settings = new[] { StringTable.LimitAlarm_Header_Limit, StringTable.DeviationAlarm_Header_Time, StringTable.DeviationAlarm_Header_Variance, StringTable.FreezeAlarm_Header_DeadBand, StringTable.FreezeWatchDogAlarm_Header_Time };
+				for (int i = 0; i < header.Length; i++)
+					row[i] = enables.Contains(header[i]) ? "False" : settings.Contains(header[i]) ? "5" : row[i];
+
+				tag.CSVParams = string.Join("\u0013", row);
+				Assert.False(tag.IsLimitAlarmHiEnabled || tag.IsDeviationAlarmEnabled || tag.IsFreezeAlarmEnabled || tag.IsWatchDogAlarmEnabled);
+			}
+			finally
+			{
+				CloseRuntime();
+			}
+		}
+
+		private sealed class Owner
+		{
+			public int Changes;
+			public void OnChanging(object sender, PropertyChangingEventArgs e) => Changes++;
+		}
+
+		/// <summary>
+		/// A copy of a collection holds all its items, cloneable or not, and a second owner that
+		/// registers its handler leaves the first owner's handler in place.
+		/// </summary>
+		[Fact]
+		public void ACollectionCopiesEveryItemAndNotifiesEachOwner()
+		{
+			var items = new PHIObservableCollection<object> { 1, "two" };
+			Assert.Equal(new object[] { 1, "two" }, (PHIObservableCollection<object>)items.Clone());
+
+			Owner first = new Owner(), second = new Owner();
+			items.RegisterOnPropertyChanging(first.OnChanging);
+			items.RegisterOnPropertyChanging(second.OnChanging);
+			items.Add(3);
+			Assert.Equal(1, first.Changes);
+			Assert.Equal(1, second.Changes);
 		}
 
 		[Fact]
