@@ -45,6 +45,8 @@ namespace Tests
 			finally
 			{
 				GrpcService.Program.StopServer();
+				// As the Viewer's disconnect: the cached helpers client goes with the channel.
+				Kernel.Clients.HelpersServiceClients.Close();
 				GrpcCertificateHelper.CloseGrpcChannel();
 				ValroVoPorts.GrpcServerPort = oldPort;
 				Paths.InstallPath = oldInstallPath;
