@@ -53,6 +53,28 @@ namespace Tests
 			}
 		}
 
+		/// <summary>The tag's own change check (TagNumeric.ValueChanging) refuses a value outside its limits.</summary>
+		[Fact]
+		public void AValueOutsideTheTagsLimitsIsRefused()
+		{
+			try
+			{
+				StartRuntime("Level");
+				var level = (ITagNumeric)TagManager.GetRuntimeTagFromTagName("Level");
+				level.MinValue.Value = 0;
+				level.MaxValue.Value = 100;
+				level.Value.Value = 50;
+				level.Value.Value = 150;
+				Assert.Equal(50, level.Value.ValueInt);
+				level.Value.Value = -1;
+				Assert.Equal(50, level.Value.ValueInt);
+			}
+			finally
+			{
+				CloseRuntime();
+			}
+		}
+
 		/// <summary>Engine whose tasks take longer than the 100 ms tick of its thread.</summary>
 		private sealed class SlowEngine : AbstractEngine
 		{
