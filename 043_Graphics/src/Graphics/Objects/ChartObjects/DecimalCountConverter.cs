@@ -43,8 +43,8 @@ namespace Graphics.Objects.ChartObjects
             try
             {
                 double parsedValue = 0;
-                // Text that does not parse is returned unchanged, with only the dot-to-comma swap
-                // applied.
+                // Text that does not parse is returned as prepared above, dots swapped for commas
+                // only under a comma-decimal culture.
                 if (double.TryParse(stringValue, out parsedValue))
                 {
                     double roundedValue = Math.Round(parsedValue, DecimalCount);
