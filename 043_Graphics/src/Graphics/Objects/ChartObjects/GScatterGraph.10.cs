@@ -434,7 +434,8 @@ namespace Graphics.Objects.ChartObjects
                 }
 
                 // Tag change events do nothing until the plot exists. After that they refresh only
-                // the live points, copy the data into the plot, rescale and redraw.
+                // the live points, copy the data into the plot, rescale when the value axis is
+                // automatic, and redraw.
                 script += "\t\t\tfunction tagChanged_" + varName + "() {\n";
                 script += "\t\t\t\tif (" + varName + ".plot != null) {\n";
                 script += "\t\t\t\t\trefreshData_" + varName + "();\n";
