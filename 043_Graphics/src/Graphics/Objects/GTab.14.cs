@@ -192,7 +192,7 @@ namespace Graphics.Objects
               if (m_oTab.Dispatcher.Thread.IsAlive && m_oTab.Dispatcher.Thread.ThreadState == ThreadState.Running)
               {
                 var tab = m_oTab;
-                tab.Dispatcher.BeginInvoke(new Action(() => { tab.SelectionChanged -= OnSelectionChanged; }));
+                tab.Dispatcher.BeginInvoke(new Action(() => UnhookSelectionChanged(tab)));
               }
               // The fields are cleared whether or not the unhook was queued; the queued
               // unhook keeps its own reference to the control rather than reading m_oTab.

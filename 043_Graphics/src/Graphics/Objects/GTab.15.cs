@@ -26,14 +26,13 @@ namespace Graphics.Objects
       #region private methods
 
       /// <summary>
-      /// Clears the tab items and stops listening to selection changes of the tab control.
+      /// Stops listening to selection changes of the given tab control.
       /// </summary>
-      private void UnhookSelectionChanged()
+      private void UnhookSelectionChanged(TabControlSV tab)
 		{
-			tabItems.Clear();
 			// Removing a handler that is not attached does nothing, so calling this twice is
 			// harmless.
-			m_oTab.SelectionChanged -= OnSelectionChanged;
+			tab.SelectionChanged -= OnSelectionChanged;
 		}
 
       #endregion
