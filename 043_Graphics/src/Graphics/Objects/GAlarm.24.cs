@@ -272,7 +272,7 @@ namespace Graphics.Objects
                             // 'Area/Line1/Temp' becomes 'Temp'. Without a '/', LastIndexOf returns
                             // -1 and the whole name is kept.
                             string tagNorm = tag.Name.ValueString.Substring(tag.Name.ValueString.LastIndexOf('/') + 1);
-                            desc = tag.Description.ValueString.Replace("\\", "\\\\").Replace("'", "\\'");
+                            desc = System.Web.HttpUtility.JavaScriptStringEncode(tag.Description.ValueString);
 
                             // A numeric tag gets one alarm object for each of its eight limit
                             // kinds, and a boolean tag gets two. Any other tag type pushes
