@@ -119,12 +119,13 @@ namespace Graphics.Objects
                     if (InputEnabled.ExpressionBool)
                         ret += "\t\t\tlet comboEdit = document.getElementById('" + id + "Edit');";
 
-                    // For a '#' screen tag the value is looked up through the screen tag, and the
-                    // matching entry is then selected as for other tags.
+                    // A '#' screen tag is read through the screen tag, any other tag directly; the
+                    // matching entry is then selected the same way for both.
                     if (tag_name.StartsWith("#"))
-                        ret += "\t\t\t\tlet text = GetTagFromScreenTag('" + FormatScreenTag(tag_name.Substring(1)) + "');\n\t\t\t\ttext = ScriptTagValues[GetKey(text)];\n\t\t\t\tlet found = false;\n\t\t\t\tfor (let i = 0; i < combo.length; i++) {\n\t\t\t\t\tif (text == combo[i].text) {\n\t\t\t\t\t\tfound = true;\n\t\t\t\t\t\tcombo[i].selected=true;\n\t\t\t\t\t\tbreak;\n\t\t\t\t}\n\t\t\t\t}\n\t\t\t\tif (!found) combo.selectedIndex = -1;\n";
+                        ret += "\t\t\t\tlet text = GetTagFromScreenTag('" + FormatScreenTag(tag_name.Substring(1)) + "');\n\t\t\t\ttext = ScriptTagValues[GetKey(text)];\n";
                     else
-                        ret += "\t\t\t\tlet text = ScriptTagValues[GetKey('" + textTag.TrimEnd('$') + "')].toString();\n\t\t\t\tlet found = false;\n\t\t\t\tfor (let i = 0; i < combo.length; i++) {\n\t\t\t\t\tif (text == combo[i].text) {\n\t\t\t\t\t\tfound = true;\n\t\t\t\t\t\tcombo[i].selected=true;\n\t\t\t\t\t\tbreak;\n\t\t\t\t}\n\t\t\t\t}\n\t\t\t\tif (!found) combo.selectedIndex = -1;";
+                        ret += "\t\t\t\tlet text = ScriptTagValues[GetKey('" + textTag.TrimEnd('$') + "')].toString();\n";
+                    ret += "\t\t\t\tlet found = false;\n\t\t\t\tfor (let i = 0; i < combo.length; i++) {\n\t\t\t\t\tif (text == combo[i].text) {\n\t\t\t\t\t\tfound = true;\n\t\t\t\t\t\tcombo[i].selected=true;\n\t\t\t\t\t\tbreak;\n\t\t\t\t}\n\t\t\t\t}\n\t\t\t\tif (!found) combo.selectedIndex = -1;";
 
                     if (InputEnabled.ExpressionBool)
                         ret += "\n\n\t\t\t\tcomboEdit.value = text;\n";
