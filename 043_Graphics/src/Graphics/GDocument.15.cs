@@ -330,7 +330,6 @@ namespace Graphics
                     // child under a control's name. Every control listed here must exist in
                     // value.Children.
                     sb.AppendLine(string.Format("\tif ( !(value.Children.ContainsKey(\"{0}\"))) throw new Exception(\"Errore nella creazione di \\\"{0}\\\"\");", oObj.Name.Text ));
-                    sb.AppendLine(string.Format("\t// m_{0} : {1}", oObj.Name.Text, oObj.getScriptWrapper().FullName));
 
                 }
             }
