@@ -119,13 +119,8 @@ namespace Graphics
             List<GraphicItem> sortedList = Children.OrderBy(order_function).ToList();
             order_function = null;
 
-            // Children was reassigned to a new list by the first OrderBy, so only items that
-            // sortedList does not hold are disposed here. The caller's collection is left as passed
-            // in.
-            foreach (GraphicItem childGI in (Children.Where(c => !sortedList.Contains(c)).ToList()))
-            {
-                childGI.Dispose();
-            };
+            // Children was reassigned to a new list by the first OrderBy, so the caller's
+            // collection is left as passed in.
             Children.Clear();
 
             foreach (GraphicItem childGI in sortedList)
