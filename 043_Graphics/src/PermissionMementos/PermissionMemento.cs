@@ -73,7 +73,6 @@ namespace PermissionMementos
                 graphicComp.CanEditDoAction.Permissions.Clear();
             else
             {
-                int i = 0;
                 for (int j = 0; j < this.CanEditPermissionsOldKeys.Count; j++)
                 {
                     long key = (long)this.CanEditPermissionsOldKeys[j];
@@ -83,7 +82,6 @@ namespace PermissionMementos
                     if (graphicComp.CanEditDoAction.Permissions.ContainsKey((long)this.CanEditPermissionsOldKeys[j]))
                         graphicComp.CanEditDoAction.Permissions.Remove(key);
                     graphicComp.CanEditDoAction.Permissions.Add(key, value);
-                    i++;
                 }
                 foreach (long staleKey in graphicComp.CanEditDoAction.Permissions.Keys.Where(k => !this.CanEditPermissionsOldKeys.Contains(k)).ToList())
                     graphicComp.CanEditDoAction.Permissions.Remove(staleKey);

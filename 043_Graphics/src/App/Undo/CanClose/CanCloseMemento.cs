@@ -64,7 +64,6 @@ namespace App.Undo.CanClose
             }
             else
             {
-                int invisItems = 0;
                 for (int i = 0; i < _permLevelKeys.Count; i++)
                 {
                     long key = _permLevelKeys[i];
@@ -76,7 +75,6 @@ namespace App.Undo.CanClose
                         graphic.CanCloseThisGraphic.Permissions.Remove(key);
 
                     graphic.CanCloseThisGraphic.Permissions.Add(key, value);
-                    invisItems++;
                 }
 
                 foreach (long staleKey in graphic.CanCloseThisGraphic.Permissions.Keys.Where(k => !_permLevelKeys.Contains(k)).ToList())

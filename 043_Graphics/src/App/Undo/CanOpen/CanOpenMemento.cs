@@ -64,7 +64,6 @@ namespace App.Undo.CanOpen
             }
             else
             {
-                int invisItems = 0;
                 for (int i = 0; i < _permLevelKeys.Count; i++)
                 {
                     long key = _permLevelKeys[i];
@@ -76,7 +75,6 @@ namespace App.Undo.CanOpen
                         graphic.CanOpenThisGraphic.Permissions.Remove(key);
 
                     graphic.CanOpenThisGraphic.Permissions.Add(key, value);
-                    invisItems++;
                 }
 
                 foreach (long extraKey in graphic.CanOpenThisGraphic.Permissions.Keys
