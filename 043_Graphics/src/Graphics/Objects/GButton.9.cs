@@ -211,7 +211,7 @@ namespace Graphics.Objects
                             RefreshVisualState(myself, null);
                         }
                     }
-                    // Self-close is not limited to KeyDown either.
+                    // Self-close is not limited to KeyDown.
                     if (myself.ButtonAction.SelfClose.Value)
                     {
                         // Pending dispatcher work is flushed before the window closes, so the
