@@ -149,10 +149,6 @@ namespace Kernel.AppClient
                 if (isX) CloseClient(client);
                 throw new System.IO.IOException("Fail to open file");
             }
-            catch (System.Exception)
-            {
-                throw;
-            }
             finally
             {
                 if (isX) CloseClient(client);
