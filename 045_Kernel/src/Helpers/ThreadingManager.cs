@@ -58,12 +58,10 @@ namespace Kernel.Helpers
 		{
 			foreach (KeyValuePair<Thread, object> item in _threads)
 			{
-				// Waits on every thread that has ever started, including finished ones, and lowers
-				// the count for each.
+				// Waits on every thread that has ever started, including finished ones.
 				if (item.Key.ThreadState != ThreadState.Unstarted)
 				{
 					item.Key.Join();
-					_runningCount--;
 				}
 			}
 			// Every started thread has finished, so none are running now.
