@@ -14,9 +14,6 @@ namespace Kernel.DataBaseHelper
         /// </summary>
         public void TruncateTable(string tableName)
         {
-            if (string.IsNullOrEmpty(this.qiHp8tQkwa) && string.IsNullOrEmpty(this.pbmp3eVhnZ))
-                return;
-
             if (string.IsNullOrEmpty(this.qiHp8tQkwa))
                 return;
 
