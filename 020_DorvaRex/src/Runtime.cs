@@ -108,7 +108,6 @@ namespace DorvaRex
                 if (SendLogEvent != null)
                     SendLogEvent(1, $"Bacnet - Unexpected exception on connect: {e.Message}");
                 BacnetDispose();
-                bacnetClient = null;
                 return 1;
             }
 
