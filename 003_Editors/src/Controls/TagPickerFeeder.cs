@@ -185,15 +185,7 @@ namespace Editors.Controls
                     var itemToAdd = tmpCollection[index] as ITypeString;
 
                     if (itemToAdd != null)
-                    {
-                        // Insert right after the document block so that its entries stay contiguous.
-                        int insertAt = indexBeginningTags;
-                        while (insertAt < _tagPickerFeeder.Count && _tagPickerFeeder[insertAt].Document == manager.Name)
-                            insertAt++;
-                        if (insertAt == indexBeginningTags)
-                            insertAt = _tagPickerFeeder.Count;
-                        this._tagPickerFeeder.Insert(insertAt, new TagPickerFeederItem(itemToAdd.AtomicName, itemToAdd.StringType, manager.Name));
-                    }
+                        UpdateTagsPickerAddTag(itemToAdd.AtomicName, itemToAdd.StringType, manager.Name);
                 }
 
                 // Reset per tag so that one match does not suppress the append of the following
