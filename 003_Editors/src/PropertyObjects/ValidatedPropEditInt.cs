@@ -70,10 +70,6 @@ namespace Editors.PropertyObjects
                          {
                              result = Error;
                          }
-                         else
-                         {
-                             result = null;
-                         }
                      }
                  }
                 return result;
