@@ -816,8 +816,6 @@ namespace AlarmsEngine
 
             AlarmsUtil.RegisterUpdateTagsAlarmEvent(AlarmsUtil_UpdateTagsAlarmEvent);
 
-            WebAppServerApi.Controllers.TagController.UnregisterOnGetOldestEvent(GetEventOldestEventDay);
-            WebAppServerApi.Controllers.TagController.UnregisterOnGetEvents(GetEvents);
             WebAppServerApi.Controllers.TagController.RegisterOnGetOldestEvent(GetEventOldestEventDay);
             TagController.RegisterOnGetEvents(GetEvents);
 

@@ -994,8 +994,6 @@ namespace AlarmsEngine
             AlarmsUtil.RegisterUpdateAlarmConfigEvent(opAlarmConfig);
             TagManager.RegisterUpdateTagsAlarmEvent(onChangeTagsAlarm);
             TagManager.RegisterUpdateTagsAlarmEnabled(handleUpdateTagsAlarmEnabled);
-            TagController.UnregisterOnGetOldestEvent(GetOldestEvent);
-            TagController.UnregisterOnGetEvents(GetEvents);
             TagController.RegisterOnGetOldestEvent(GetOldestEvent);
             TagController.RegisterOnGetEvents(GetEvents);
 
