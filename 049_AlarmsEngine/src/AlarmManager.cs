@@ -508,7 +508,7 @@ namespace AlarmsEngine
 
                             // Only the config entries whose field is checked against the event
                             // type are written to history.
-                            if (kp.Key == 0 || !AlarmUtils.IsChecked(kp.Key, type))
+                            if (!AlarmUtils.IsChecked(kp.Key, type))
                                 continue;
 
                             // AlarmType 0 means disk history files. Any other value writes to the
@@ -536,9 +536,6 @@ namespace AlarmsEngine
             if (items == null || items.Count <= 0)
                 return;
 
-            FileStream alrFilestream = null;
-            StreamWriter fileTextWriter = null;
-            string oldFilename = null;
             Mutex mutex;
             foreach (KeyValuePair<string, AlarmEngItem[]> fileItems in items)
             {
@@ -563,33 +560,11 @@ namespace AlarmsEngine
                     {
                         // The stream is opened under the mutex for each item and closed before
                         // the mutex is released.
-                        if (oldFilename == null || oldFilename != newFileName)
-                        {
-                            fileTextWriter?.Close();
-
-                            if (alrFilestream != null)
-                            {
-                                alrFilestream.Close();
-                                alrFilestream.Dispose();
-                            }
-
-                            alrFilestream = new FileStream(alarmFile, FileMode.Append, FileAccess.Write);
-                            fileTextWriter = new StreamWriter(alrFilestream);
-                        }
-
-                        // A failed open leaves no writer, and the item is skipped.
-                        if (fileTextWriter is null)
-                            continue;
-
-                        fileTextWriter.WriteLine(serializedItem.Serialize());
+                        using (StreamWriter fileTextWriter = new StreamWriter(new FileStream(alarmFile, FileMode.Append, FileAccess.Write)))
+                            fileTextWriter.WriteLine(serializedItem.Serialize());
                     }
                     finally
                     {
-                        fileTextWriter?.Close();
-                        fileTextWriter = null;
-                        alrFilestream?.Dispose();
-                        alrFilestream = null;
-
                         if (mutex != null)
                         {
                             mutex.ReleaseMutex();
@@ -597,20 +572,6 @@ namespace AlarmsEngine
                         }
                     }
                 }
-            }
-
-            // Any file still open after the loop is closed here.
-            if (fileTextWriter is not null)
-            {
-                fileTextWriter.Close();
-                fileTextWriter = null;
-            }
-
-            if (alrFilestream is not null)
-            {
-                alrFilestream.Dispose();
-                alrFilestream.Close();
-                alrFilestream = null;
             }
         }
 
