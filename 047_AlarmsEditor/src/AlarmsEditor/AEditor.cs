@@ -286,9 +286,6 @@ namespace AlarmsEditor
                                 else
                                 {
                                     conversion = new AlarmItemConvertion();
-                                    // The connection and the type are set on every occurrence,
-                                    // so both always come from the same document.
-                                    conversion.DatabaseConnection = ad.DatabaseConnection;
                                     conversions.Add(item.Tag.ToUpper(), conversion);
                                 }
 
