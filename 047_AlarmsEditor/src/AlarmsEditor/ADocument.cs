@@ -630,7 +630,7 @@ namespace AlarmsEditor
         private void DropOldTableDatabase()
         {
             DatabaseManager datamge = new DatabaseManager(DatabaseConnection);
-            string tableName = "alr_" + FullNameDocument.Replace("\\", "_") + "_" + datamge.GetSuffix(DatabaseConnection);
+            string tableName = "alr_" + FullNameDocument.Replace("/", @"\").Replace("\\", "_") + "_" + datamge.GetSuffix(DatabaseConnection);
 
             datamge.DropTable(tableName);
             datamge.Close();
