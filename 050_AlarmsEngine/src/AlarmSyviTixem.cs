@@ -56,6 +56,7 @@ namespace AlarmsEngine
             Group = item.Group;
             AlarmType = item.AlarmType;
             DatabaseConnection = item.DatabaseConnection;
+            instance = this;
         }
 
         internal static bool IsInstanceNull()
