@@ -167,8 +167,8 @@ namespace AlarmsEngine
         #region Write On Disk
 
         /// <summary>
-        /// Write a list of items into alarm history file, discarding
-        /// lock mechanism and opening a unique file descriptor.
+        /// Write a list of items into the daily event files, opening the file
+        /// for each item under that file's mutex.
         /// It is expected that the caller ensures the control the file through its 
         /// control mutex
         /// </summary>
@@ -177,64 +177,32 @@ namespace AlarmsEngine
         {
             if (items == null || items.Count <= 0)
                 return;
-            FileStream fileStream = null;
-            StreamWriter streamWriter = null;
-            string filename = null;
             Mutex mutex;
             foreach (EventEngItem item in items)
             {
                 DateTime dt = item.OrderTime;
                 string newFileName = AssembleFilename(dt);
                 string fullFileName = System.IO.Path.Combine(Paths.AlarmsPath, newFileName);
-                // Items are grouped by day only when they arrive in order; a day that comes back
-                // after another day reopens its file in append mode.
-                if (filename == null || filename != newFileName)
+                // A new named mutex is taken for every item; the file is opened under it and
+                // closed before it is released.
+                mutex = new Mutex(true, fullFileName.Replace(System.IO.Path.DirectorySeparatorChar, '_'), out bool createdNew);
+                if (!createdNew)
+                    mutex.WaitOne();
+                try
                 {
-                    // file is new
-                    if (streamWriter != null)
-                        streamWriter.Close();
-                    if (fileStream != null)
-                    {
-                        fileStream.Close();
-                        fileStream.Dispose();
-                    }
                     // Append mode creates the daily file if it is missing and never truncates what
                     // is already there.
-                    fileStream = new FileStream(fullFileName, FileMode.Append, FileAccess.Write);
-                    streamWriter = new StreamWriter(fileStream);
-                }
-                if (streamWriter != null)
-                {
-                    // A new named mutex is taken for every item, not once per file; the stream
-                    // stays open across items of the same day while other processes may hold the
-                    // mutex between lines.
-                    mutex = new Mutex(true, fullFileName.Replace(System.IO.Path.DirectorySeparatorChar, '_'), out bool createdNew);
-                    if (!createdNew)
-                        mutex.WaitOne();
-                    try
-                    {
+                    using (StreamWriter streamWriter = new StreamWriter(new FileStream(fullFileName, FileMode.Append, FileAccess.Write)))
                         streamWriter.WriteLine(item.Serialize());
-                    }
-                    finally
+                }
+                finally
+                {
+                    if (mutex != null)
                     {
-                        if (mutex != null)
-                        {
-                            mutex.ReleaseMutex();
-                            mutex = null;
-                        }
+                        mutex.ReleaseMutex();
+                        mutex = null;
                     }
                 }
-            }
-            if (streamWriter != null)
-            {
-                streamWriter.Close();
-                streamWriter = null;
-            }
-            if (fileStream != null)
-            {
-                fileStream.Dispose();
-                fileStream.Close();
-                fileStream = null;
             }
         }
 

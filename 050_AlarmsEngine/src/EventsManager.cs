@@ -129,9 +129,8 @@ namespace AlarmsEngine
                         DateTime realTime = item.OrderTime;
                         string fname = AssembleFilenamet(realTime);
                         string completePath = Path.Combine(Paths.AlarmsPath, fname);
-                        // One stream is kept open while consecutive items fall on the same day,
-                        // and the file is reopened only when the date changes. Items in date order
-                        // therefore cost one open per day.
+                        // The file is opened for each item only while the per-day mutex is held,
+                        // and it is closed again before the mutex is released.
                         if (prevFName == null || prevFName != fname)
                         {
                             if (sw != null)
@@ -141,10 +140,8 @@ namespace AlarmsEngine
                                 fs.Close();
                                 fs.Dispose();
                             }
-                            fs = new FileStream(completePath, FileMode.Append, FileAccess.Write);
-                            sw = new StreamWriter(fs);
                         }
-                        if (sw != null)
+                        if (!string.IsNullOrEmpty(fname))
                         {
                             bool createdNew;
                             // The mutex name is the full file path with separators replaced by
@@ -161,10 +158,22 @@ namespace AlarmsEngine
                             }
                             try
                             {
+                                fs = new FileStream(completePath, FileMode.Append, FileAccess.Write);
+                                sw = new StreamWriter(fs);
                                 sw.WriteLine(item.Serialize());
                             }
                             finally
                             {
+                                if (sw != null)
+                                {
+                                    sw.Close();
+                                    sw = null;
+                                }
+                                if (fs != null)
+                                {
+                                    fs.Dispose();
+                                    fs = null;
+                                }
                                 if (mutex != null)
                                 {
                                     mutex.ReleaseMutex();
