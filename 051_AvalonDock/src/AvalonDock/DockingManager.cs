@@ -113,7 +113,8 @@ namespace AvalonDock
 
         /// <summary>
         /// Documents are searched before DockableContents, and the first match wins. File-backed
-        /// views match on an exact, case-sensitive path comparison. "img" views are always skipped.
+        /// views match on an exact, case-sensitive path comparison. "img" views and views without a
+        /// document or editor are always skipped.
         /// Returns null if nothing matches.
         /// </summary>
         public IView isOpened(string path)
@@ -126,7 +127,7 @@ namespace AvalonDock
                         return d as IView;
                     else { continue; }
                 }
-                else if (d is IView && (d as IView).Document.Editor.Extention == "img")
+                else if (d is IView && ((d as IView).Document == null || (d as IView).Document.Editor == null || (d as IView).Document.Editor.Extention == "img"))
                 { continue; }
                 else if (d is IView && (d as IView).Document.Editor.Extention == "flb")
                 {
@@ -145,7 +146,7 @@ namespace AvalonDock
                         return d as IView;
                     else { continue; }
                 }
-                else if (d is IView && (d as IView).Document.Editor.Extention == "img")
+                else if (d is IView && ((d as IView).Document == null || (d as IView).Document.Editor == null || (d as IView).Document.Editor.Extention == "img"))
                 { continue; }
                 else if (d is IView && (d as IView).Document.Editor.Extention == "plb")
                 { IView iview = (IView)d; return iview; }
@@ -192,6 +193,7 @@ namespace AvalonDock
             // with its folder.
             if (string.IsNullOrEmpty(channel)) return docs;
             string dir = Path.GetDirectoryName(channel);
+            if (!string.IsNullOrEmpty(dir) && !dir.EndsWith(Path.DirectorySeparatorChar.ToString())) dir += Path.DirectorySeparatorChar;
             if (Documents != null)
             {
                 foreach (DocumentContent content in Documents)
