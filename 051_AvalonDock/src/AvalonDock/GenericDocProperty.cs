@@ -125,9 +125,9 @@ namespace AvalonDock
         public override string getIndex()
         {
             // Type is null when the document had no editor or the constructor got a null document,
-            // so TrimEnd would throw here. Trailing spaces are trimmed so a padded editor name
+            // and is then treated as empty. Trailing spaces are trimmed so a padded editor name
             // still matches its case.
-            switch (Type.TrimEnd(' '))
+            switch ((Type ?? "").TrimEnd(' '))
             {
                 case "Triggers":
                     return "TriggerDocument";
@@ -235,7 +235,7 @@ namespace AvalonDock
                     return "OPCHDAClientDocument";
                 default:
                     // An empty key is returned for any editor name without a case, including a
-                    // null-safe path never reached when Type is null.
+                    // null Type.
                     return "";
             }
         }
