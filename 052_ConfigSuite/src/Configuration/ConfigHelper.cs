@@ -128,9 +128,9 @@ namespace ConfigSuite.Configuration
             {
                 var item = handlers[i];
 
-                // Handlers are matched by method only, not by target, so every instance subscribed
-                // with the same method is removed, not just the one passed in.
-                if (item.Method == handler.Method)
+                // Handlers are matched by method and target, so only the instance passed in is
+                // removed.
+                if (item.Method == handler.Method && item.Target == handler.Target)
                 {
                     UpdateTimeFormatEvent -= (UpdateTimeFormatHandler)item;
                 }
