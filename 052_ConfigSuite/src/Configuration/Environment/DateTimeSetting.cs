@@ -135,7 +135,7 @@ public class DateTimeSetting
             ci.DateTimeFormat.DateSeparator = separator;
         }
 
-        ci.DateTimeFormat.ShortTimePattern = string.Empty;
-        ci.DateTimeFormat.LongDatePattern  = string.Empty;
+        ci.DateTimeFormat.ShortTimePattern = ci.DateTimeFormat.LongTimePattern;
+        ci.DateTimeFormat.LongDatePattern  = ci.DateTimeFormat.ShortDatePattern;
     }
 }
