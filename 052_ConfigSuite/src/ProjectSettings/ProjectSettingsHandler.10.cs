@@ -226,10 +226,10 @@ namespace ConfigSuite.ProjectSettings
             }
             set
             {
-                // The comparison is by reference, not by content. When a list is stored, the
-                // getter returns that same instance, so handing back an edited copy from
-                // IntRGBList is treated as unchanged and is not saved.
-                if (CurrentProjectSetting != null && !ReferenceEquals(value, IntRGBList))
+                // Every assignment is stored and saved. When a list is stored, the getter
+                // returns that same instance, so edits made to it in place cannot be detected
+                // by comparison.
+                if (CurrentProjectSetting != null)
                 {
                     CurrentProjectSetting.setIntRGBList(value);
                     saveProjectSettings();
