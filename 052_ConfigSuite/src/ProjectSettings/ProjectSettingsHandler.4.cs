@@ -142,7 +142,7 @@ namespace ConfigSuite.ProjectSettings {
                                 case '3':
                                     return 3L;
                                 case '4':
-                                    return 1L;
+                                    return 4L;
                                 case '5':
                                     return 5L;
                             }
