@@ -285,6 +285,11 @@ namespace ConfigSuite.ProjectSettings
                     return;
                 }
                 CurrentProjectSetting.SetRuntimeLoggerSourceDriver(value);
+                // Turning this source on also turns off the "all sources" switch.
+                if (value)
+                {
+                    RuntimeLoggerSourceAll = false;
+                }
                 saveProjectSettings();
             }
         }
