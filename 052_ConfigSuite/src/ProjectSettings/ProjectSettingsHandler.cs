@@ -147,9 +147,6 @@ namespace ConfigSuite.ProjectSettings
                         // file exists, e. a modified phisuite exe in release test, no logic error, no exception
                         s = System.IO.File.ReadAllText(sProjectFile, Encoding.UTF8);
                         bool isXml = false;
-                        // Every double quote becomes a single quote before parsing, and this
-                        // altered text is what gets written back when the file is rewritten.
-                        s = s.Replace("\"", "\'");
                         try
                         {
                             // Normalising runs before the XML check, so a plain file is rewritten
