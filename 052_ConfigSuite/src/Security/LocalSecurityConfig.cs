@@ -80,8 +80,8 @@ namespace ConfigSuite.Security
                 PropertyChanged += handler;
             else
             {
-                // Removing before adding keeps one subscription per handler method, so repeated
-                // registration does not raise the event more than once.
+                // Removing before adding keeps one subscription per handler method and target, so
+                // repeated registration does not raise the event more than once.
                 UnregisterOnPropertyChanged(handler);
                 PropertyChanged += handler;
             }
@@ -95,9 +95,9 @@ namespace ConfigSuite.Security
                 for (int i = 0; i < delegates.Length; i++)
                 {
                     var currentDelegate = delegates[i];
-                    // Matches by method only, not by target, so a handler with the same method on
-                    // any other instance is removed too.
-                    if (currentDelegate.Method == handler.Method)
+                    // Matches by method and target, so the same method on another instance stays
+                    // subscribed.
+                    if (currentDelegate.Method == handler.Method && currentDelegate.Target == handler.Target)
                         PropertyChanged -= currentDelegate as PropertyChangedEventHandler;
                 }
             }
@@ -139,7 +139,7 @@ namespace ConfigSuite.Security
                 ConfigurePermissionsEvent += handler;
             else
             {
-                // Same one-per-method rule as RegisterOnPropertyChanged.
+                // Same one-per-method-and-target rule as RegisterOnPropertyChanged.
                 UnregisterOnConfigurePermissions( handler );
                 ConfigurePermissionsEvent += handler;
             }
@@ -157,9 +157,9 @@ namespace ConfigSuite.Security
                 for ( int i = 0; i < delegates.Length; i++ )
                 {
                     Delegate currentDelegate = delegates[ i ];
-                    // Removes every subscription whose method equals the handler's, whatever
-                    // object it is bound to.
-                    if ( ( (ConfigurePermissionsHandler)currentDelegate ).Method == handler.Method )
+                    // Removes every subscription whose method and bound object equal the
+                    // handler's.
+                    if ( ( (ConfigurePermissionsHandler)currentDelegate ).Method == handler.Method && currentDelegate.Target == handler.Target )
                         ConfigurePermissionsEvent -= (ConfigurePermissionsHandler)currentDelegate;
                 }
             }
