@@ -87,7 +87,7 @@ namespace ConfigSuite.Security
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return Id.GetHashCode();
         }
 
         /// <summary>
