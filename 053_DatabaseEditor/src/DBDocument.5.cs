@@ -208,10 +208,11 @@ namespace DatabaseEditor
 
         public void RenameQuery( DBQuery q, string nome )
         {
-            // The check uses the old name while the entry is stored under the new one; the old
-            // entry is not removed.
-            if( !queries.ContainsKey( q.Name! ) )
+            // The new name must be free; the entry under the old name is replaced by one under
+            // the new name.
+            if( !queries.ContainsKey( nome ) )
             {
+                queries.Remove( q.Name! );
                 queries.Add( nome, q );
                 q.RegisterOnPropertyChanged( OnQueryPropertyChanged );
                 q.Name = nome;

@@ -213,14 +213,13 @@ namespace DatabaseEditor
         }
         public void RenameQuery(DBQuery q, string nome)
         {
-            // This returns early when the query's current name is already a key, and it never
-            // removes an old key, so the entry added below sits alongside any other entry for the
-            // same query.
-            if (queries.ContainsKey(q.Name))
+            // The new name must be free; the entry under the old name is replaced by one under
+            // the new name.
+            if (queries.ContainsKey(nome))
             {
                 return;
             }
-            // Dictionary.Add throws if the new name is already a key.
+            queries.Remove(q.Name);
             queries.Add(nome, q);
             q.RegisterOnPropertyChanged(new PropertyChangedEventHandler(OnQueryPropertyChanged));
             q.Name = nome;
