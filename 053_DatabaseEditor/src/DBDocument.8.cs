@@ -360,13 +360,13 @@ namespace DatabaseEditor
                 ApplyEnableLogic();
 
                 // Add the logic enable expression as dependency
-                compiler.Units.Add(enableLogic);
+                comp.Units.Add(enableLogic);
 
                 // Add the dependencies of the queries
                 foreach (var query in queries.Values)
                 {
                     // Each query contributes the unit returned by CompileEnableQuery(false).
-                    compiler.Units.Add(query.CompileEnableQuery(false));
+                    comp.Units.Add(query.CompileEnableQuery(false));
                 }
 
                 comp.Name = Name;
