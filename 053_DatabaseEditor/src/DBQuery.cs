@@ -255,7 +255,7 @@ namespace DatabaseEditor
                     if (_sqlQuery == "Select * from ")
                         return _sqlQuery + Table;
                     if (_sqlQuery == "Select * from \"\"")
-                        return _sqlQuery + "\"" + Table + "\"";
+                        return "Select * from \"" + Table + "\"";
                     return _sqlQuery;
                 }
                 return cmdQ;
@@ -811,9 +811,14 @@ namespace DatabaseEditor
                 register = registers[item.Key];
                 ITag info = item.Tag;
 
+                // A tag marked bad earlier (a missing key, a lost connection) gets its quality back
+                // once its row is read again, even when the value has not changed.
+                if (info.Quality.ValueInt != 192)
+                    info.Quality.Value = HasQualityCol() ? register.quality : 192;
+
                 // Values are compared through their string forms, so 1 and 1.0 of different types
                 // can count as different and be written again. When the strings match, the
-                // timestamp and quality columns are not applied either.
+                // timestamp column is not applied, nor the quality column while the tag is good.
                 if (info.Value.Value.ToString() == register.value.ToString())
                     continue;
 
@@ -826,8 +831,8 @@ namespace DatabaseEditor
                     msg += string.Format(StringTable.DBQuery_Read_Timestamp, register.timestamp.ToString());
                 }
 
-                // The quality column is copied only while the tag quality is 192. Once a row sets
-                // a non-192 quality, later reads stop overwriting it from the database.
+                // The quality column is copied here while the tag quality is 192 (writing the
+                // value sets it so); a tag that is not good takes it above.
                 if (HasQualityCol() && info.Quality.ValueInt == 192)
                 {
                     info.Quality.Value = register.quality;

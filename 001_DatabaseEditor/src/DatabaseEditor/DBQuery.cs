@@ -186,7 +186,7 @@ namespace DatabaseEditor
 				if("Select * from " == strSQLQuery)
 					return strSQLQuery + Table;
 				if("Select * from \"\"" == strSQLQuery)
-					return strSQLQuery + "\"" + Table + "\"";
+					return "Select * from \"" + Table + "\"";
 				return strSQLQuery;
 			}
 			set
@@ -780,8 +780,12 @@ namespace DatabaseEditor
 				this.parent.UpdateStatusTag(0, 1);
 				DBRegister register = registers[item.Key];
 				ITag tag = item.Tag;
-				// A value that is equal as text is skipped, so the timestamp and quality of that
-				// row are not copied either, even if they differ in the database.
+				// A tag marked bad earlier (a missing key, a lost connection) gets its quality back
+				// once its row is read again, even when the value has not changed.
+				if(tag.Quality.ValueInt != 192)
+					tag.Quality.Value = this.HasQualityCol() ? register.quality : 192;
+				// A value that is equal as text is skipped, so the timestamp of that row is not
+				// copied either, nor the quality of a good tag, even if they differ in the database.
 				if(tag.Value.Value.ToString() == register.value.ToString())
 					continue;
 				tag.SetValueWithEngineInfo(register.value, this.engineInfo);
@@ -792,8 +796,8 @@ namespace DatabaseEditor
 					tag.Timestamp.ValueDateTime = register.timestamp;
 					message += string.Format(StringTable.DBQuery_Read_Timestamp, register.timestamp.ToString());
 				}
-				// The database quality is applied only while the tag quality is 192, so a tag
-				// already marked bad stays bad.
+				// The database quality is applied here while the tag quality is 192 (writing the
+				// value sets it so); a tag that is not good takes it above.
 				if(this.HasQualityCol() && tag.Quality.ValueInt == 192)
 				{
 					tag.Quality.Value = register.quality;
