@@ -115,6 +115,7 @@ namespace DataTreeViewer
             List<PhiTextBox> textBoxes = WPFHelper.FindAllVisualChild<PhiTextBox>(selNode);
 
             if (selNode.Node == null
+                || !(selNode.Node.Tag is RowStruct)
                 || ((RowStruct)selNode.Node.Tag).tagName == null
                 || ((RowStruct)selNode.Node.Tag).tagName.StartsWith("[")
                 || ((RowStruct)selNode.Node.Tag).tagName.StartsWith(".")
