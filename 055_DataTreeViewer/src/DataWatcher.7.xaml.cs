@@ -122,7 +122,7 @@ namespace DataTreeViewer
                         // Selected rows are only collected in this first pass. Their own removal
                         // waits until after enumeration, so the loop does not remove them itself
                         // while walking SelectedItems.
-                        IEnumerator enumerator = tree.SelectedItems.GetEnumerator();
+                        IEnumerator enumerator = new ArrayList(tree.SelectedItems).GetEnumerator();
                         while (enumerator.MoveNext())
                         {
                             //loop through tree list, search for tags
