@@ -19,8 +19,8 @@ namespace DataTreeViewer
     public partial class DataWatcher: UserControl, IEventHandler
     {
         /// <summary>
-        /// Counts rows a collapsed-aware walk would show: an expanded child contributes only its
-        /// own descendants' count, not itself, while a collapsed child counts as one. A node with
+        /// Counts rows a collapsed-aware walk would show: an expanded child contributes itself
+        /// plus its own descendants' count, while a collapsed child counts as one. A node with
         /// no children gives zero.
         /// </summary>
         private int CountVisibleNodes(TreeNode node)
@@ -31,7 +31,7 @@ namespace DataTreeViewer
             {
                 if (child.IsExpanded)
                 {
-                    count += CountVisibleNodes(child);
+                    count += 1 + CountVisibleNodes(child);
                 }
                 else
                     count++;
