@@ -88,7 +88,7 @@ namespace DataTreeViewer
             {
                 // Rows whose Tag is not a RowStruct are skipped, and the name comparison ignores
                 // case.
-                if (oNode.Tag != null && oNode.Tag is RowStruct)
+                if (oNode.Tag != null && oNode.Tag is RowStruct && ((RowStruct)oNode.Tag).tagName != null)
                     return ((RowStruct)oNode.Tag).tagName.ToUpper().Equals(tagName.ToUpper());
 
                 return false;
