@@ -55,6 +55,7 @@ namespace DataTreeViewer
         private string connectionLabel;
         private LoginState loginState;
         private bool? dialogResult;
+        private bool settingsErrorShown;
         private static DataWatcher currentInstance;
         // Whether the hosting window is kept on top (toggled by OnAlwaysOnTopChanged).
         private bool DiotmF0Z2hn;
@@ -108,7 +109,7 @@ namespace DataTreeViewer
             {
                 // Assigning the current address does nothing, so the periodic redundancy check
                 // does not restart the connection every tick.
-                if (value == this.remoteIp)
+                if (value == this.remoteIp || (string.IsNullOrEmpty(value) && this.remoteIp == "localhost"))
                     return;
                 // Captured before remoteIp is overwritten: true only when no address had been set
                 // before this change.
@@ -117,8 +118,8 @@ namespace DataTreeViewer
                 this.remoteIp = value;
                 base.Dispatcher.Invoke(delegate ()
                 {
-                    // An empty address is stored as "localhost" once on the UI thread, so the next
-                    // assignment of an empty value no longer matches and runs the update again.
+                    // An empty address is stored as "localhost" once on the UI thread; the check
+                    // above treats a later empty value as the same address.
                     remoteIp = (string.IsNullOrEmpty(this.remoteIp) ? "localhost" : this.remoteIp);
                     // First assignment (no previous address): the panel is shown only for a
                     // non-empty address and the runtime connection is not started. Later
@@ -206,7 +207,15 @@ namespace DataTreeViewer
                     // A failed settings load shows a message but still counts as connected.
                     if (!ProjectSettingsHandler.initProjectSettings(Paths.Project))
                     {
-                        CustomMessageBox.Show(StringTable.Error_HashDoesntMatch_DlgMsg, StringTable.Error_HashDoesntMatch_DlgTitle, MessageBoxButton.OK);
+                        if (!this.settingsErrorShown)
+                        {
+                            this.settingsErrorShown = true;
+                            base.Dispatcher.Invoke(new Action(() => CustomMessageBox.Show(StringTable.Error_HashDoesntMatch_DlgMsg, StringTable.Error_HashDoesntMatch_DlgTitle, MessageBoxButton.OK)));
+                        }
+                    }
+                    else
+                    {
+                        this.settingsErrorShown = false;
                     }
                     this.hasRuntimeConnection = true;
                 }
