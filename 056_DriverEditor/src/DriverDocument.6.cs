@@ -231,13 +231,14 @@ namespace DriverEditor
             CreateEnableLogic();
 
             // Per-property logic is compiled only for MultiPath drivers. EnsurePropsLogic runs
-            // first so that item.Value is populated before it is added.
+            // first so that the entry is populated before it is added; it is read again because
+            // item holds the value from before.
             if (Type == DriverTypes.MultiPath)
             {
                 foreach (var item in propsDocumentLogics)
                 {
                     EnsurePropsLogic(item.Key);
-                    compiler.Units.Add((ILogicalUnit)item.Value);
+                    compiler.Units.Add((ILogicalUnit)propsDocumentLogics[item.Key]);
                 }
             }
 

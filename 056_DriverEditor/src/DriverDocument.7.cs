@@ -36,10 +36,10 @@ namespace DriverEditor
             {
                 foreach (var oArguments in this.propsDocumentLogics)
                 {
-                    // Each logic unit is made sure to exist before its value is added to the
-                    // compiler.
+                    // Each logic unit is made sure to exist before its value, read again from
+                    // the dictionary, is added to the compiler.
                     this.EnsurePropsLogic(oArguments.Key);
-                    compiler.Units.Add((ILogicalUnit)oArguments.Value);
+                    compiler.Units.Add((ILogicalUnit)this.propsDocumentLogics[oArguments.Key]);
                 }
             }
 

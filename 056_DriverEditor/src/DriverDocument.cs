@@ -332,10 +332,13 @@ namespace DriverEditor
 			if (this.propsDocumentLogics.ContainsKey(id))
 			{
 				expr = this.propsDocumentLogics[id];
-				// A stored null entry gets a new expression, but that new object is not written
-				// back into the dictionary.
+				// A stored null entry gets a new expression, which is written back into the
+				// dictionary.
 				if (expr == null)
+				{
 					expr = logicalFactory.CreateExpr();
+					this.propsDocumentLogics[id] = expr;
+				}
 			}
 			else
 			{

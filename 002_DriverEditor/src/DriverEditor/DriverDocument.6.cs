@@ -218,7 +218,7 @@ namespace DriverEditor
                         // Each logic is synced from the document value before its stored unit is
                         // added, so the compiler sees current text.
                         SyncPropsDocumentLogic(item.Key);
-                        logicalCompiler.Units.Add((ILogicalUnit)item.Value);
+                        logicalCompiler.Units.Add((ILogicalUnit)propsDocumentLogics[item.Key]);
                     }
                 }
 

@@ -35,7 +35,7 @@ namespace DriverEditor
                     // Each property logic is synced before being added so its unit matches the
                     // current property value.
                     SyncPropsDocumentLogic(entry.Key);
-                    logicalCompiler.Units.Add((ILogicalUnit)entry.Value);
+                    logicalCompiler.Units.Add((ILogicalUnit)propsDocumentLogics[entry.Key]);
                 }
             }
 

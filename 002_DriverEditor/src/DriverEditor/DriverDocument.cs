@@ -316,11 +316,12 @@ namespace DriverEditor
 			if (propsDocumentLogics.ContainsKey(position))
 			{
 				logicalExpr = propsDocumentLogics[position];
-				// A null stored under an existing key is replaced only locally; the new expression
-				// is not written back into the dictionary.
+				// A null stored under an existing key is replaced, and the new expression is
+				// written back into the dictionary.
 				if (logicalExpr == null)
 				{
 					logicalExpr = logicalFactory.CreateExpr();
+					propsDocumentLogics[position] = logicalExpr;
 				}
 			}
 			else
