@@ -312,6 +312,7 @@ namespace DriverEditor.Util
                         cuDriver.Item = tagItem;
 
                         tag.Comm.Value = cuDriver.Uri;
+                        changed = true;
                     }
                 }
 
