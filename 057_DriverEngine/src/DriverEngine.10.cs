@@ -140,9 +140,9 @@ namespace DriverEngine
 
         private bool BlockThreads(DriverDocument d)
         {
-            // With filtering enabled every document may read, whatever its driver key.
+            // While the engine is stopping no document may read.
             if (this.filteringEnabled)
-                return true;
+                return false;
 
             if (d == null)
             {
