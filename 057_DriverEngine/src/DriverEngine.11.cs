@@ -52,10 +52,16 @@ namespace DriverEngine
                 {
                     // Every tag of the document is set to quality 0 while the driver is
                     // disconnected, and no read is attempted.
-                    foreach (var item in driver.DriverItemsDic[doc])
+                    if (driver.DriverItemsDic.ContainsKey(doc))
                     {
-                        foreach (var tag in tagsByItem[item])
-                            SetTagQuality(tag, 0);
+                        foreach (var item in driver.DriverItemsDic[doc])
+                        {
+                            if (!tagsByItem.ContainsKey(item))
+                                continue;
+
+                            foreach (var tag in tagsByItem[item])
+                                SetTagQuality(tag, 0);
+                        }
                     }
 
                     if (IsDocumentDriverConfigured(doc))
