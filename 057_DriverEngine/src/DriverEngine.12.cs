@@ -208,16 +208,17 @@ namespace DriverEngine
 		{
 			// With filtering enabled, writes are dropped before anything is queued.
 			if ((object)doc == null || doc.IsFinishing || filteringEnabled) return;
+			List<object> queued = new List<object>();
 			try
 			{
 				int cId = Environment.CurrentManagedThreadId;
 				List<object>.Enumerator enumerator;
-				// Items are enqueued under this thread's id before any early return. An early
-				// return leaves them queued, so later writers of the same item wait until their
-				// timeout runs out.
+				// Items are enqueued under this thread's id before any early return. Items still
+				// queued on an early return or failure are dequeued when the write ends.
 				foreach (object obj in items)
 				{
 					EnqueueForKey(cId, obj);
+					queued.Add(obj);
 				}
 				string key = doc.GetDriverKey();
 				if (externDlls == null || !externDlls.ContainsKey(key)) return;
@@ -382,6 +383,7 @@ namespace DriverEngine
 								// time, so a waiting writer never sees it free before the time is
 								// recorded.
 								DequeueForKey(cId, driverItem);
+								queued.Remove(driverItem);
 							}
 							if (driverValuesProp == null)
 							{
@@ -429,6 +431,17 @@ namespace DriverEngine
 				// Failures are logged only for configured documents and never reach the calling
 				// thread.
 				if (IsDocumentDriverConfigured(doc)) RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.Driver, ex);
+			}
+			finally
+			{
+				int queuedId = Environment.CurrentManagedThreadId;
+				lock (lastWriteTimes)
+				{
+					foreach (object obj in queued)
+					{
+						DequeueForKey(queuedId, obj);
+					}
+				}
 			}
 		}
 	}
