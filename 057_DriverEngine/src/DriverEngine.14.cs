@@ -173,9 +173,8 @@ namespace DriverEngine
                 RuntimeSource runtimeSource;
                 foreach (var iTag in iTags)
                 {
-                    // The raw status is cast to int, so a status that is not boxed as int throws
-                    // here.
-                    PushTagQualityToDriver(iTag, (int)status, isWirte);
+                    // The raw status is converted to int; a null status becomes 0.
+                    PushTagQualityToDriver(iTag, Convert.ToInt32(status), isWirte);
 
                     format = StringTable.DriverExternDll_WriteFinish_Error;
                     runtimeSource = RuntimeSource.EXTERNDLL;
@@ -252,10 +251,9 @@ namespace DriverEngine
             // group.
             while (url.IndexOfAny(new char[] { '/', '\\' }) > 0)
             {
-                // Each pass drops text up to the first platform separator only, while the loop
-                // test accepts either slash at index above zero; the loop ends once no separator
-                // remains past the first character.
-                url = url.Substring(url.IndexOf(Path.DirectorySeparatorChar.ToString()) + 1);
+                // Each pass drops text up to the first slash of either kind; the loop ends once no
+                // separator remains past the first character.
+                url = url.Substring(url.IndexOfAny(new char[] { '/', '\\' }) + 1);
             }
 
             documentConfigured = IsDriverAvailable(document.DriverType, url);
