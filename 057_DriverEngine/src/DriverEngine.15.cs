@@ -73,13 +73,16 @@ namespace DriverEngine
         return;
       if (d.RefreshTime <= 0)
         return;
-      // An existing timer is disposed when the document becomes disabled, but its entry stays in
-      // pollTimers. A later enable therefore never creates a new timer for that name.
+      // An existing timer is disposed and its entry removed from pollTimers when the document
+      // becomes disabled, so a later enable creates a new timer for that name.
       if (this.pollTimers.ContainsKey(d.FullName))
       {
         Timer timer = this.pollTimers[d.FullName];
         if (!d.IsEnable && timer != null)
+        {
           timer.Dispose();
+          this.pollTimers.Remove(d.FullName);
+        }
       }
       else if (d.IsEnable)
       {
