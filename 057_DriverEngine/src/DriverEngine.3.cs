@@ -15,6 +15,8 @@ namespace DriverEngine
             EngineEventTypes eventType = (EngineEventTypes)ev.Id;
             object[] info = ev.Info as object[];
             DriverDocument driverDocument = info.Length == 0 ? null : info[0] as DriverDocument;
+            if (driverDocument == null)
+                return;
             // Swap in the registered document with the same full name, so that the lookups keyed
             // by document below find the stored instance and not the copy carried by the event.
             if (documentsByName.ContainsKey(((AbstractDocument)driverDocument).FullName))
