@@ -26,8 +26,8 @@ namespace DriverEngine
                 {
                     foreach (ITypeString item in itemList)
                     {
-                        // Removal only looks at tags whose server is Driver, while the add branch
-                        // below only looks at Model tags.
+                        // Removal only looks at tags whose server is Driver, matching the add branch
+                        // below.
                         if (item is ITag tag && tag.CommUri.Server == ServerType.Driver.ToString())
                         {
                             DriverDocument? doc = FindDocumentByTypeString(tag);
@@ -86,7 +86,7 @@ namespace DriverEngine
                 {
                     foreach (ITypeString item in itemList)
                     {
-                        if (item is ITag tag && tag.CommUri.Server == ServerType.Model.ToString())
+                        if (item is ITag tag && tag.CommUri.Server == ServerType.Driver.ToString())
                         {
                             DriverEditor.DriverEditor editor = new DriverEditor.DriverEditor();
                             string fullGroupName = Paths.ReturnCompiledGroupName(tag.CommUri.Group, WatchedDirectory, isCompiledPath: false);
