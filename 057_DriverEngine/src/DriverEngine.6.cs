@@ -441,8 +441,9 @@ namespace DriverEngine
                             var tagList = tagCol.GetTags();
                             // No more tags than the vector holds are linked, even if the increment
                             // is larger.
-                            int stepLength = Math.Min(tagList.Count, increment);
-                            for (int k = 0; k < stepLength; k++)
+                            int startIndex = Math.Max(i, 0);
+                            int stepLength = Math.Min(tagList.Count, startIndex + increment);
+                            for (int k = startIndex; k < stepLength; k++)
                             {
                                 var tagChild = tagList[k] as ITag;
                                 if (tagChild != null)
