@@ -30,11 +30,13 @@ namespace DriverEngine
  
                 if (driverKeys != null)
                 {
-                    lock (driverKeys)
+                    while (true)
                     {
-                        while (driverKeys.Contains(driverKey))
+                        lock (driverKeys)
                         {
+                            if (!driverKeys.Contains(driverKey)) break;
                         }
+                        System.Threading.Thread.Yield();
                     }
                 }
                 #endregion
