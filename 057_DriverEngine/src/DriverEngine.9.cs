@@ -80,12 +80,13 @@ namespace DriverEngine
                     // Only the second parameter's type is taken; if InitializeAutoRead has fewer
                     // than two parameters this indexing throws.
                     var parameterType = method.GetParameters()[1].ParameterType;
-                    object l = Activator.CreateInstance(parameterType);
-                    // If the parameter type cannot be created or is not a list, a List of that
-                    // type is built instead, so the items are always added through IList.
+                    object l = !parameterType.IsAbstract && parameterType.GetConstructor(Type.EmptyTypes) != null ? Activator.CreateInstance(parameterType) : null;
+                    // If the parameter type cannot be created or is not a list, a List of its
+                    // element type is built instead, so the items are always added through IList.
                     if (!(l is IList))
                     {
-                        l = (IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(parameterType));
+                        var elementType = parameterType.IsGenericType && parameterType.GetGenericArguments().Length == 1 ? parameterType.GetGenericArguments()[0] : typeof(object);
+                        l = (IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(elementType));
                     }
 
                     foreach (var tvalue in tvalues)

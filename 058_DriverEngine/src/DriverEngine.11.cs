@@ -81,14 +81,16 @@ namespace DriverEngine
                     if (i.DriverItemsDic.TryGetValue(d, out var list))
                     {
                         // The second parameter of the library's InitializeAutoRead fixes the
-                        // collection type; if that type is not itself a list, a List of it is
-                        // built instead, so items are always added through IList.
+                        // collection type; if that type cannot be created or is not a list, a List
+                        // of its element type is built instead, so items are always added through
+                        // IList.
                         var parType = methodInit.GetParameters()[1].ParameterType;
 
-                        object driverItems = Activator.CreateInstance(parType);
+                        object driverItems = !parType.IsAbstract && parType.GetConstructor(Type.EmptyTypes) != null ? Activator.CreateInstance(parType) : null;
                         if (!(driverItems is System.Collections.IList))
                         {
-                            driverItems = (System.Collections.IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(parType));
+                            var elementType = parType.IsGenericType && parType.GetGenericArguments().Length == 1 ? parType.GetGenericArguments()[0] : typeof(object);
+                            driverItems = (System.Collections.IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(elementType));
                         }
 
                         foreach (var item in list)
