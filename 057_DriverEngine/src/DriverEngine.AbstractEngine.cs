@@ -21,11 +21,14 @@ namespace DriverEngine
             }
             // A value already waiting is not added again, so each value holds at most one place in
             // the queue.
-            if (queue.Contains(value))
+            lock (queue)
             {
-                return;
+                if (queue.Contains(value))
+                {
+                    return;
+                }
+                queue.Enqueue(value);
             }
-            queue.Enqueue(value);
         }
 
         private void DequeueForKey(int value, object key)
@@ -41,11 +44,14 @@ namespace DriverEngine
             }
             // Nothing is removed unless value is somewhere in the queue. The item removed is
             // always the one at the head.
-            if (!queue.Contains(value))
+            lock (queue)
             {
-                return;
+                if (!queue.Contains(value))
+                {
+                    return;
+                }
+                queue.Dequeue();
             }
-            queue.Dequeue();
         }
 
         private bool IsQueuedAt(int value, object key)
