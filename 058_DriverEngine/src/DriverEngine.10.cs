@@ -1,3 +1,4 @@
+using System;
 using Kernel;
 using ConfigSuite.Internationalization;
 using DriverEditor;
@@ -205,8 +206,12 @@ namespace DriverEngine
                     ApplyDriverValues(doc);
                 }
             }
-            catch
+            catch (Exception ex)
             {
+                RuntimeLogger.Log(
+                    ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error,
+                    RuntimeSource.Driver,
+                    string.Format(StringTable.DriverExternDll_Connect_Error, Path.GetFileNameWithoutExtension(driverFullName), ex.Message));
             }
             finally
             {
