@@ -25,8 +25,8 @@ namespace DriverEngine
             if (workingDrawingDoc == null || assemblyItem == null || writeMeth == null)
                 return;
 
-            // Any failure, including one thrown by the driver inside Invoke, is swallowed, so a
-            // write cycle silently produces nothing.
+            // Any failure, including one thrown by the driver inside Invoke, is logged and the
+            // write cycle produces nothing.
             try
             {
                 //Prepare message object
@@ -105,8 +105,9 @@ namespace DriverEngine
                     writeMeth.Invoke(assemblyItem.RuntimeInstance, writeParams);
                 }
             }
-            catch
+            catch (Exception ex)
             {
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.Driver, (ex.InnerException ?? ex).Message);
             }
         }
 
@@ -143,11 +144,11 @@ namespace DriverEngine
                     if (doc.ReadOnlyOnScreen)
                     {
                         // A tag manager is added once as soon as any one of its flat tags has a
-                        // subscriber; found stops the scan after the first match.
+                        // subscriber; the scan of that manager's tags stops after the first match.
                         bool found = false;
                         foreach (var ts in tagsMng)
                         {
-                            if (found) break;
+                            found = false;
                             foreach (ITag t in ts.FlatTags)
                             {
                                 if (t != null)
