@@ -32,7 +32,7 @@ public partial class DriverEngine : AbstractEngine
             var thread = Thread.CurrentThread;
             // Each item gets this thread's id at its queue before any driver work. The wait loop
             // further down uses these entries to make concurrent writers to the same item take
-            // turns.
+            // turns; entries still queued on an early return or failure are taken out at the end.
             foreach (var io in items)
                 EnqueueThread(thread.ManagedThreadId, io);
             var driver_key = doc.GetDriverKey();
@@ -373,11 +373,16 @@ public partial class DriverEngine : AbstractEngine
                         // added and the driver holds a configuration under this document's name.
                         if (((IList)values).Count > 0)
                         {
-                            if (driver.ConfigurationInstance.ContainsKey(doc.Name))
+                            try
                             {
-                                var args = new object[] { driver.ConfigurationInstance[doc.Name], values };
-                                write.Invoke(driver.RuntimeInstance, args);
-
+                                if (driver.ConfigurationInstance.ContainsKey(doc.Name))
+                                {
+                                    var args = new object[] { driver.ConfigurationInstance[doc.Name], values };
+                                    write.Invoke(driver.RuntimeInstance, args);
+                                }
+                            }
+                            finally
+                            {
                                 if (friendlyNames != null)
                                 {
                                     // The rewritten properties are restored after the write. An
@@ -422,6 +427,12 @@ public partial class DriverEngine : AbstractEngine
             if (IsDocumentDriverLoadable(doc))
                 RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Driver, ex);
         }
+        finally
+        {
+            if (items != null)
+                foreach (var io in items)
+                    DequeueThread(Thread.CurrentThread.ManagedThreadId, io);
+        }
     }
     
     /// <summary>
@@ -455,7 +466,7 @@ public partial class DriverEngine : AbstractEngine
                         lastIndex2 = match.Groups[1].Value;                    
                     if (!string.IsNullOrEmpty(lastIndex2))
                     {
-                        var replaceLastIndex = @"\[(.*?)\]$";
+                        var replaceLastIndex = @"\[([^\[\]]*)\]$";
                         // An index already at the end of the address is replaced. Otherwise the
                         // index is appended.
                         if (Regex.IsMatch(address, replaceLastIndex))                        
