@@ -146,9 +146,8 @@ namespace DriverEngine
 
                 foreach (ITagComm itm in driverItems)
                 {
-                    // The cast expects data to be a boxed int error code; any other type throws
-                    // here.
-                    NotifyDriverTag(itm, (int)data, read);
+                    // The raw error code is converted to int; a null code becomes 0.
+                    NotifyDriverTag(itm, Convert.ToInt32(data), read);
                     string message = StringTable.DriverExternDll_WriteFinish_Error; ;
                     RuntimeSource source = RuntimeSource.Driver;
                     if (read)
@@ -213,13 +212,12 @@ namespace DriverEngine
             if (d != null)
             {
                 string fullDrvDocName = d.FullNameDocument;
-                // IndexOfAny > 0 needs a separator after the first character, but the cut uses the
-                // platform separator only; if that character is absent, IndexOf gives -1 and the
-                // whole name is kept.
+                // IndexOfAny > 0 needs a separator after the first character, and the cut is made
+                // at the first separator of either kind.
                 if (fullDrvDocName.IndexOfAny(new char[] { '/', '\\' }) > 0)
                 {
                     //remove the first path segment
-                    fullDrvDocName = fullDrvDocName.Substring(fullDrvDocName.IndexOf(Path.DirectorySeparatorChar.ToString()) + 1);
+                    fullDrvDocName = fullDrvDocName.Substring(fullDrvDocName.IndexOfAny(new char[] { '/', '\\' }) + 1);
                 }
                 toReturn = IsDriverConfigured(d.DriverType, fullDrvDocName);
             }
