@@ -110,7 +110,12 @@ namespace DriverEngine
                 timer = DriverTimers[d.FullName];
                 if (d.IsEnable)
                 {
+                    if (timer != null)
+                    {
+                        timer.Dispose();
+                    }
                     timer = new System.Threading.Timer(new System.Threading.TimerCallback(OnRefreshTimer), d, delay, d.RefreshTime);
+                    DriverTimers[d.FullName] = timer;
                 }
                 else if (timer != null)
                 {
