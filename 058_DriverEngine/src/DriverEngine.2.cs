@@ -26,7 +26,7 @@ namespace DriverEngine
         {
             lock (this)
             {
-                // Any exception ends the stop silently, and the remaining steps, including the
+                // Any exception is logged and ends the stop, and the remaining steps, including the
                 // final log, are skipped.
                 try
                 {
@@ -43,8 +43,8 @@ namespace DriverEngine
                     TagManager.UnregisterCollectionChanged(
                         ListenerRule,
                         HandleItemsChanged);
-                    // The flag stays set for the whole teardown and is reset only after
-                    // base.Stopping returns.
+                    // The flag stays set for the whole teardown and is reset after
+                    // base.Stopping returns, or when the teardown fails.
                     isStopping = true;
                     // This gives one second for work already in flight to notice the flag before
                     // documents are torn down.
@@ -108,8 +108,13 @@ namespace DriverEngine
                         RuntimeSource.System,
                         string.Format(StringTable.StoppedEngine, StringTable.DriverEditor_Name));
                 }
-                catch
+                catch (Exception ex)
                 {
+                    isStopping = false;
+                    RuntimeLogger.Log(
+                        MessageSeverity.Warning,
+                        RuntimeSource.Driver,
+                        ex.ToString());
                 }
             }
         }
