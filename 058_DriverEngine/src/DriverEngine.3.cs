@@ -22,6 +22,8 @@ namespace DriverEngine
             // engine tracks.
             var doc = param!.Length == 0 ? null : param[0] as DriverDocument;
 
+            if (doc == null) return;
+
             if (documentsByName.ContainsKey(doc.FullName))
             {
                 doc = documentsByName[doc.FullName];
