@@ -172,7 +172,7 @@ namespace DriverEngine
 
                         if (!typeStrings.Contains(ss))
                         {
-                            typeStrings.Remove(ss);
+                            typeStrings.Add(ss);
                         }
                     }
                 }
