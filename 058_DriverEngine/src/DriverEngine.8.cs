@@ -26,9 +26,9 @@ public partial class DriverEngine : Kernel.Engine.AbstractEngine
             string assemblyPath = null;
             // The user function library lives outside the install folder; every other dependency
             // is looked for there by its assembly name.
-            if (assemblyName.Name.Equals("ValroVo.CustomLogic.UserFunction.dll"))
+            if (assemblyName.Name.Equals("ValroVo.CustomLogic.UserFunction"))
             {
-                assemblyPath = Paths.FunctionLibraryPath + assemblyName.Name;
+                assemblyPath = Paths.FunctionLibraryPath + assemblyName.Name + ".dll";
             }
             else
             {
