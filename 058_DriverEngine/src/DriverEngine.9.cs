@@ -253,7 +253,7 @@ namespace DriverEngine
                                 var tgsInVec = avec.GetTags();
                                 // The bound range is capped at the vector's real element count, so
                                 // a larger resIndex cannot index past the end.
-                                var realSizeToCheck = Math.Min(tgsInVec.Count, resIndex);
+                                var realSizeToCheck = Math.Min(tgsInVec.Count, Math.Max(index, 0) + resIndex);
 
                                 if (tgsInVec.Count > 0)
                                 {
@@ -292,7 +292,7 @@ namespace DriverEngine
                                         {
                                             tagOffsets.Add(itg, offSet);
                                         }
-                                        if (offSet != 0 && !TagDivisors.ContainsKey(itg))
+                                        if (multFactor != 0 && !TagDivisors.ContainsKey(itg))
                                         {
                                             TagDivisors.Add(itg, multFactor);
                                         }
