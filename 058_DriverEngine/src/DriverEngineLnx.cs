@@ -67,7 +67,7 @@ public partial class DriverEngine : AbstractEngine
 			// 0 before returning.
 			if (isConnected != null && isConnected.ToString().ToUpper() == "FALSE")
 			{
-				foreach (object item in driverInterface.DriverItemsDic[doc])
+				foreach (object item in driverInterface.DriverItemsDic.ContainsKey(doc) ? driverInterface.DriverItemsDic[doc] : Enumerable.Empty<object>())
 				{
 					if (tagsByItem.TryGetValue(item, out List<ITag> itemCollectionList))
 					{
