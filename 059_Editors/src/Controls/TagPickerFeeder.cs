@@ -187,15 +187,15 @@ namespace Editors.Controls
         {
             int index = 0;
             bool bFound = false;
-            // Stops at the first item of another document after a match, so only the first
-            // contiguous run of this document's items is removed.
+            // Every item of this document is removed, whether or not its items sit next to each
+            // other.
             for (index = 0; index < m_Feeder.Count; index++)
             {
                 TagPickerFeederItem oItem = Feeder[index];
                 if (oItem.Document != document)
                 {
                     if (bFound)
-                        break;
+                        continue;
                     continue;
                 }
                 else
