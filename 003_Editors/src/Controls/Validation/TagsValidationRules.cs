@@ -277,9 +277,8 @@ namespace Editors.Controls.Validation
                     if (t is DynamicVector)
                         continue;
 
-                    // Unless acceptsOnlyITag is false, the name may end the string and the '['
-                    // check below throws; the outer catch then makes the whole script invalid.
-                    if (!acceptsOnlyITag && str.Length <= m.Index + tagName.Length + 1)
+                    // A name that ends the string has no index after it.
+                    if (str.Length <= m.Index + tagName.Length + 1)
                         continue;
 
                     if (str[m.Index + tagName.Length + 1] != '[')

@@ -196,12 +196,10 @@ namespace Editors.Controls.Validation
                     // Última posición despues del nombre del tag + 1 por el @
                     var currentTagEnd = match.Index + fieldName.Length + 1;
 
-                    if (!acceptsOnlyITag && str.Length <= currentTagEnd)
+                    if (str.Length <= currentTagEnd)
                         continue;
 
-                    // Reading str[currentTagEnd] throws when the tag ends the text and
-                    // acceptsOnlyITag is true; the catch below then turns that into a false
-                    // result.
+                    // The tag does not end the text here, so str[currentTagEnd] is in range.
                     if (str[currentTagEnd] != '[' || str.IndexOf("]", match.Index) <= 0)
                         continue;
 
