@@ -539,9 +539,9 @@ namespace EventsEditor.Controls
         {
             get
             {
-                // This compares against the literal "Trigger", not a string-table entry. Only that
+                // This compares against the string-table entry for the trigger type. Only that
                 // event type shows the dead-band field.
-                if (_itemAllocator.EventType.Equals("Trigger"))
+                if (_itemAllocator.EventType.Equals(StringTable.ListEvent_ComboTrigger))
                     return Visibility.Visible;
 
                 return Visibility.Collapsed;
