@@ -273,8 +273,8 @@ namespace EventsEditor
           }
           streamReader.Close();
 
-          // The dirty flag, undo memento and end of the compound step happen only when at least
-          // one trigger was added.
+          // The dirty flag and undo memento happen only when at least one trigger was added; the
+          // compound step is ended either way.
           if (imported)
           {
             Document.IsDirty = true;
@@ -286,6 +286,7 @@ namespace EventsEditor
           }
           else
           {
+            undoHistory.EndCompoundDo();
             // Only the part after the last backslash is shown as the file name in the failure
             // message.
             fileName = importFile.FileName.Split('\\').Last();
