@@ -182,7 +182,7 @@ namespace EventsEditor
                 while (it.MoveNext())
                 {
                     DataWrapper<EventsWrapper> wrap = it.Current;
-                    if (wrap.Data.ActionWrapper is EventServiceWrapper)
+                    if (wrap.Data != null && wrap.Data.ActionWrapper is EventServiceWrapper)
                     {
                         ((EventServiceWrapper)wrap.Data.ActionWrapper).UpdateServices(newName, oldName);
                     }
@@ -245,21 +245,25 @@ namespace EventsEditor
 
         /// <summary>
         /// Unhooks a page that scrolled out of view. Wrappers that were cloned are written back to
-        /// their entry, so their edits survive paging. The write-back is skipped where startIndex +
-        /// i is past the end of the list, which can happen if the list shrank.
+        /// their entry, so their edits survive paging. The write-back is skipped where the entry
+        /// position is past the end of the list, which can happen if the list shrank.
         /// </summary>
         private void ReleaseWrappers(int startIndex, IList<EventsWrapper> wrappers)
         {
+            int eventIndex = startIndex;
             for (int i = 0; i < wrappers.Count; i++)
             {
+                while (eventIndex < m_listChangedEvents.Count && (m_listChangedEvents[eventIndex] == null || (m_listChangedEvents[eventIndex].Wrapper == null && (m_listChangedEvents[eventIndex].Index < 0 || m_listChangedEvents[eventIndex].Index >= m_lsItems.Count))))
+                    eventIndex++;
                 if (wrappers[i] != null)
                 {
                     wrappers[i].UnregisterOnPropertyChanged(OnEventPropertyChanged);
-                    if (wrappers[i].IsCloned && startIndex + i < m_listChangedEvents.Count)
+                    if (wrappers[i].IsCloned && eventIndex < m_listChangedEvents.Count)
                     {
-                        m_listChangedEvents[startIndex + i].Wrapper = wrappers[i];
+                        m_listChangedEvents[eventIndex].Wrapper = wrappers[i];
                     }
                 }
+                eventIndex++;
             }
         }
 
