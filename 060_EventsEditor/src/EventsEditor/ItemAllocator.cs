@@ -52,7 +52,7 @@ namespace EventsEditor
             {
                 // Setting the same type name keeps the current instance instead of creating a new
                 // one from the factory.
-                if (string.Compare(EventType, value) == 0)
+                if (this.value is ITypeString && string.Compare(EventType, value) == 0)
                     return;
 
                 // The factory result is cast to T, so a type name that creates some other type
