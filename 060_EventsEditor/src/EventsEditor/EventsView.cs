@@ -44,12 +44,12 @@ namespace EventsEditor
 			int eventIndex = oEventWrapper.Index;
 			string eventType = oEventWrapper.EventType;
 			string eventActionType = oEventWrapper.EventActionType;
-			// Only expression and service actions carry a trigger string; any other action kind
-			// records "".
+			// Expression and service actions carry their trigger string; any other action kind
+			// records the action text block, which is where Restore writes it back.
 			string eventActionTrigger = (oEventWrapper.ActionWrapper is EventExpressionWrapper) ?
 						    ((EventExpressionWrapper)oEventWrapper.ActionWrapper).EventExpressionTrigger :
 						    ((oEventWrapper.ActionWrapper is EventServiceWrapper) ?
-						    ((EventServiceWrapper)oEventWrapper.ActionWrapper).EventServiceTrigger : "");
+						    ((EventServiceWrapper)oEventWrapper.ActionWrapper).EventServiceTrigger : oEventWrapper.EventActionTxtBlck);
 			string tagTrigger = (oEventWrapper.Wrapper is EventTagWrapper) ?
 					    ((EventTagWrapper)oEventWrapper.Wrapper).TagTrigger : "";
 			string conditionTrigger = (oEventWrapper.Wrapper is EventConditionWrapper) ?

@@ -41,7 +41,8 @@ namespace TriggerMementos
 
 		/// <summary>
 		/// Settings that do not apply to the entry's current wrapper arrive as "", 0, a zero
-		/// TimeSpan or a default DateTime, and Restore skips them by wrapper type.
+		/// TimeSpan or a default DateTime, and Restore skips them by wrapper type. Without an
+		/// expression or service action, eventActionTrigger holds the action text block.
 		/// </summary>
 		public EventWrapperMemento(
 			int page, int index,
@@ -83,7 +84,7 @@ namespace TriggerMementos
 				ew.EventType, ew.EventActionType,
 				ew.ActionWrapper is EventExpressionWrapper ? (ew.ActionWrapper as EventExpressionWrapper).EventExpressionTrigger :
 					ew.ActionWrapper is EventServiceWrapper ? (ew.ActionWrapper as EventServiceWrapper).EventServiceTrigger :
-					"",
+					ew.EventActionTxtBlck,
 				ew.Wrapper is EventTagWrapper ? (ew.Wrapper as EventTagWrapper).TagTrigger : "",
 				ew.Wrapper is EventConditionWrapper ? (ew.Wrapper as EventConditionWrapper).ConditionTrigger : "",
 				ew.Wrapper is EventIntervalWrapper ? (ew.Wrapper as EventIntervalWrapper).IntervalTimeTrigger : new TimeSpan(),
