@@ -37,9 +37,9 @@ namespace Undo.ReinsertItem
             // The new wrapper carries _index as its position, so the entry is expected to land at
             // the end of the source.
             dataSource.Add(new DataWrapper<EventsWrapper>(_index, (EventsWrapper)_source));
-            // The item list gets the element now at _index in the source, keeping both collections
-            // in step.
-            list.Add(dataSource.ElementAt(_index));
+            // The item list gets the restored events wrapper itself, as it holds events wrappers,
+            // keeping both collections in step.
+            list.Add(_source);
 
             return m;
         }
