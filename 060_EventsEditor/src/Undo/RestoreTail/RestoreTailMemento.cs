@@ -41,7 +41,7 @@ namespace Undo.RestoreTail
 
             // The last stored key is the lowest position, which is where the inverse tail removal
             // must start.
-            return new RemoveTailMemento(_refNumber, _dataGroup.Last().Key);
+            return new RemoveTailMemento(_refNumber, _dataGroup.Count > 0 ? _dataGroup.Last().Key : dataSource.Count);
         }
     }
 }
