@@ -120,9 +120,10 @@ namespace EventsEditor
                 {
                     bException = true;
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
                     bException = true;
+                    Logger.Log(MessageSeverity.Critical, new MessageData(ex, ((EventsList_Contract)oSerializable).Document.FullNameDocument, ((EventsList_Contract)oSerializable).Document.GetEditorReference()));
                 }
                 finally
                 {
@@ -219,7 +220,7 @@ namespace EventsEditor
             // Create a new instance of the MD5 object.
             MD5 md5Hash = MD5.Create();
 
-            string checksum = Md5Sum(md5Hash, compare ?? EngineeringPassword);
+            string checksum = Md5Sum(md5Hash, compare ?? EngineeringPassword ?? string.Empty);
 
             // Verify the hashes
             if (!EPHC.Equals(checksum))
