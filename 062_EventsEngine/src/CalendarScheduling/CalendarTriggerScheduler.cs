@@ -171,7 +171,7 @@ namespace CalendarScheduling
             if (_startWeekday > _todayWeekday)
                 _totalWeeks++;
 
-            if (_totalWeeks < 0)
+            if (_timeBetweenWeeks.TotalDays < 0)
                 return false;
             // Due every e weeks counting from the start week; a start in the future gives false.
             return _totalWeeks % e == 0;

@@ -199,7 +199,7 @@ namespace CalendarScheduling
             // When today's weekday comes before the start's, a partly finished week counts as a
             // full one: start Friday, today the Monday 10 days later gives 1 + 1 = 2.
             if (day1 > day2) ++num;
-            if (num < 0) return false;
+            if (ts.TotalDays < 0) return false;
             // With cycleWeek 2, week counts 0, 2, 4 are due.
             return num % cycleWeek == 0;
         }
