@@ -13,6 +13,7 @@ internal class IntervalEngine : AbstractEventEngine
     private object Timer;
     private object tokenSource;
     private CancellationToken token;
+    private readonly object timerLock = new object();
 
     public IntervalEngine(EventInterval e, EventsDocument o, int s, bool t)
         : base(e, o, s)
@@ -55,7 +56,11 @@ internal class IntervalEngine : AbstractEventEngine
                 dateRealTime = DateTime.Now;
             }
 
-            Timer = new Timer(OnTimerElapsed, this, new TimeSpan(0, 0, 0, 0, 100), ((EventInterval)_ev).IntervalTrigger);
+            lock (timerLock)
+            {
+                token.ThrowIfCancellationRequested();
+                Timer = new Timer(OnTimerElapsed, this, new TimeSpan(0, 0, 0, 0, 100), ((EventInterval)_ev).IntervalTrigger);
+            }
         }
         catch (OperationCanceledException)
         {
@@ -79,15 +84,18 @@ internal class IntervalEngine : AbstractEventEngine
 
     public void Stop()
     {
-        if (Timer != null)
+        lock (timerLock)
         {
-            ((Timer)Timer).Dispose();
-            Timer = null;
-        }
+            if (Timer != null)
+            {
+                ((Timer)Timer).Dispose();
+                Timer = null;
+            }
 
-        // Cancelling stops a catch-up still in progress so it never creates a timer after the
-        // engine is stopped.
-        if (tokenSource != null) ((CancellationTokenSource)tokenSource).Cancel();
+            // Cancelling stops a catch-up still in progress so it never creates a timer after the
+            // engine is stopped.
+            if (tokenSource != null) ((CancellationTokenSource)tokenSource).Cancel();
+        }
     }
 
     public override void StopEngine()
