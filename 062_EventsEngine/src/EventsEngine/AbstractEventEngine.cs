@@ -92,8 +92,8 @@ public abstract class AbstractEventEngine : IEventEngine
 	{
 		if (!Enabled())
 		{
-			// A disabled tag trigger still updates its stored value, so re-enabling compares
-			// against the latest reading instead of a stale one.
+			// A disabled tag trigger still updates its stored value on changes past the dead band,
+			// so re-enabling compares against a recent reading instead of a stale one.
 			if (_ev is EventTagTrigger)
 			{
 				TagTriggerActive();
@@ -175,16 +175,15 @@ public abstract class AbstractEventEngine : IEventEngine
 		{
 			return true;
 		}
-		// The difference is taken against the value stored by the previous call, then that stored
-		// value is replaced, so every check moves the baseline even when the change stays inside
-		// the dead band. Example: old 10.0, new 10.4, dead band 0.5 gives 0.4, so no fire, and the
-		// next baseline is 10.4.
+		// The difference is taken against the value stored when the trigger last passed, and
+		// only a pass replaces it, so small changes add up. Example: old 10.0, new 10.4, dead band
+		// 0.5 gives 0.4, so no fire, and the baseline stays 10.0; a next 10.6 fires.
 		double num = double.Parse(tagProperty.Value.ToString()) - ((AbstractEvent)(object)_ev).OldTriggerValue;
-		((AbstractEvent)(object)_ev).OldTriggerValue = double.Parse(tagProperty.Value.ToString());
 		if (Math.Abs(num) < ((AbstractEvent)(object)_ev).DeadBand)
 		{
 			return false;
 		}
+		((AbstractEvent)(object)_ev).OldTriggerValue = double.Parse(tagProperty.Value.ToString());
 		return true;
 	}
 

@@ -139,8 +139,8 @@ namespace EventsEngine
         }
 
         /// <summary>
-        /// Returns true when the trigger tag has moved by at least the dead band since the last
-        /// call, and stores the current value as the new reference. Only the first item of the
+        /// Returns true when the trigger tag has moved by at least the dead band since the value
+        /// stored when it last did, and then stores the current value as the new reference. Only the first item of the
         /// enumerator is looked at, because every path inside the loop returns.
         /// </summary>
         private bool TriggerValueChanged()
@@ -189,13 +189,14 @@ namespace EventsEngine
 
                 // Example: a stored value of 10.0 and a current value of 12.5 give a delta of 2.5;
                 // with a dead band of 2.0 the event fires, with 3.0 it does not. The stored value
-                // is updated before this test, so small changes are never added up across calls.
+                // is updated only when the test passes, so small changes add up across calls.
                 double delta = double.Parse(property.Value.ToString()) - (_ev as EventsEditor.AbstractEvent).OldTriggerValue;
 
-                (_ev as EventsEditor.AbstractEvent).OldTriggerValue = double.Parse(property.Value.ToString());
-
                 if ((System.Math.Abs(delta) >= (_ev as EventsEditor.AbstractEvent).DeadBand))
+                {
+                    (_ev as EventsEditor.AbstractEvent).OldTriggerValue = double.Parse(property.Value.ToString());
                     return true;
+                }
                 else
                     return false;
             }
