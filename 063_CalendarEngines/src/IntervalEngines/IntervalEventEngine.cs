@@ -12,6 +12,7 @@ namespace IntervalEngines
         Timer timer;
         CancellationTokenSource StubToken;
         CancellationToken StopToken;
+        private readonly object timerLock = new object();
 
         /// <summary>
         /// With isInterval, catch-up and scheduling run on a background task that can be cancelled.
@@ -63,8 +64,12 @@ namespace IntervalEngines
                     now = DateTime.Now;
                 }
 
-                timer = new Timer(OnCatchDate, this, TimeSpan.FromMilliseconds(100),
-                                    (_ev as EventInterval).IntervalTrigger);
+                lock (timerLock)
+                {
+                    StopToken.ThrowIfCancellationRequested();
+                    timer = new Timer(OnCatchDate, this, TimeSpan.FromMilliseconds(100),
+                                        (_ev as EventInterval).IntervalTrigger);
+                }
             }
             catch (OperationCanceledException)
             {
@@ -101,15 +106,18 @@ namespace IntervalEngines
         /// </summary>
         public void StopTimer()
         {
-            if (timer != null)
+            lock (timerLock)
             {
-                timer.Dispose();
-                timer = null;
-            }
+                if (timer != null)
+                {
+                    timer.Dispose();
+                    timer = null;
+                }
 
-            if (StubToken != null)
-            {
-                StubToken.Cancel();
+                if (StubToken != null)
+                {
+                    StubToken.Cancel();
+                }
             }
         }
 
