@@ -18,7 +18,7 @@ namespace App.Lexing.Digits
         /// </summary>
         public override bool CanMatchEmpty { get { return false; } }
 
-        public override bool MatchesDigit(char c)
+        public override bool Matches(char c)
         {
             // This is an ASCII range check, so Unicode digits outside '0'–'9' are rejected.
             return ('0' <= c && c <= '9');

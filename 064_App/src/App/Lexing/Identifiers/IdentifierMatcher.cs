@@ -15,7 +15,7 @@ namespace App.Lexing.Identifiers
 
         public override bool CanMatchEmpty { get { return false; } }
 
-        public override bool MatchesIdentifierChar(char c)
+        public override bool Matches(char c)
         {
             // These are ASCII ranges only, so letters such as 'é' are rejected. A digit is
             // accepted here in any position.

@@ -19,7 +19,7 @@ namespace App.Lexing.Whitespace
         /// </summary>
         public override bool CanMatchEmpty { get { return false; } }
 
-        public override bool MatchesNonWhitespace(char c)
+        public override bool Matches(char c)
         {
             // Char.IsWhiteSpace also covers Unicode spaces such as U+00A0, plus tabs and line
             // breaks, so none of these match.
