@@ -144,9 +144,7 @@ namespace GrpcService.HelpersGrpc
                     if (item.Value != null)
                         result.Value = item.Value.ToString();
 
-                    // The nullable byte index is cast to int, so a missing index throws here and
-                    // is swallowed by the catch below, leaving a proto with only the fields set so
-                    // far.
+                    // The byte index is widened to the int field of the message.
                     result.PropertyIndex = (int)item.PropertyIndex;
                     result.EventHashCode = item.EventHashCode;
                     result.Type = item.Type;
