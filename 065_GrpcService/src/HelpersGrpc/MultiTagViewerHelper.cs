@@ -50,19 +50,15 @@ namespace GrpcService.HelpersGrpc
             {
                 try
                 {
-                    // The first page always rebuilds the rows. The cached list is replaced only
-                    // when the row count differs, so later pages of the same request read the
-                    // cached list.
+                    // The first page always rebuilds the rows. The cached list is replaced with
+                    // the rebuilt one, so later pages of the same request read the cached list.
                     if (lastIndex == 0)
                     {
                         list = LoadRowsConfig(dataSource, items);
 
                         if (MTVConfigCache.ContainsKey(index))
                         {
-                            if (list.Count != MTVConfigCache[index].Count)
-                            {
-                                MTVConfigCache[index] = list;
-                            }
+                            MTVConfigCache[index] = list;
                         }
                         else
                         {
@@ -215,7 +211,7 @@ namespace GrpcService.HelpersGrpc
 
                 // Columns that yield no cells are dropped. cellIndex below therefore counts the
                 // kept columns, not positions in columnPaths.
-                if (cellsCurrent.Count > 0)
+                if (cellsCurrent != null && cellsCurrent.Count > 0)
                 {
                     cellsConcrete.Add(new List<ITagProperty>(cellsCurrent));
                 }
@@ -325,7 +321,11 @@ namespace GrpcService.HelpersGrpc
                 TagManager tm = (TagManager)dataTag;
                 ITypeString tag = tm.Get(current) as ITypeString;
 
-                result.AddRange(ProcessPath(dataSource, next, tag));
+                var cells = ProcessPath(dataSource, next, tag);
+                if (cells != null)
+                {
+                    result.AddRange(cells);
+                }
             }
             else if (dataTag is AbstractVector)
             {

@@ -37,7 +37,7 @@ namespace WebAppServerApi.Helpers
                         listRowConfig = GenerateRows(dataSource, listPaths, configUseCount, configStartIndex, configCount);
                         if (!DICTIONARY_Rows_CACHING.ContainsKey(index))
                             DICTIONARY_Rows_CACHING.Add(index, listRowConfig);
-                        else if ((listRowConfig.Count != DICTIONARY_Rows_CACHING[index].Count))
+                        else
                         {
                             DICTIONARY_Rows_CACHING[index] = listRowConfig;
                         }
@@ -107,7 +107,7 @@ namespace WebAppServerApi.Helpers
             foreach (MultiTagViewerItem item in arrayHeader)
             {
                 List<Kernel.Tag.ITagProperty> tags = GetTagProperties(oSubPath, item.Path, runtimeTagFinal);
-                if (tags.Count > 0)
+                if (tags != null && tags.Count > 0)
                     tagPropertiesClone.Add(new List<Kernel.Tag.ITagProperty>(tags));
             }
 
@@ -187,7 +187,9 @@ namespace WebAppServerApi.Helpers
             {
                 Kernel.Tag.TagManager subManager = (Kernel.Tag.TagManager)myTag;
                 Kernel.Tag.ITypeString runtimeTag = subManager.Get(tagName) as Kernel.Tag.ITypeString;
-                result.AddRange(GetTagProperties(subPath, path, runtimeTag));
+                var tags = GetTagProperties(subPath, path, runtimeTag);
+                if (tags != null)
+                    result.AddRange(tags);
             }
             else if (myTag is Kernel.Tag.AbstractVector)
             {
