@@ -107,7 +107,7 @@ namespace GrpcService.Services
                 Serializer.Serialize(memoryStream, csvRows);
                 memoryStream.Seek(0, SeekOrigin.Begin);
 
-                _dbSelectDicProto.Add(rowId, memoryStream);
+                lock (_dbSelectDicProto) _dbSelectDicProto.Add(rowId, memoryStream);
             }
             catch (Exception e)
             {
@@ -134,6 +134,7 @@ namespace GrpcService.Services
 
         public override Task<FinalizeDbSelectReply> FinalizeDbSelect(FinalizeDbSelectRequest request, ServerCallContext context)
         {
+            lock (_dbSelectDicProto)
             if (_dbSelectDicProto.ContainsKey(request.Id))
             {
                 MemoryStream memoryStream = _dbSelectDicProto[request.Id];
@@ -181,9 +182,11 @@ namespace GrpcService.Services
         private byte[] ReadDatabaseCsvItem(long id)
         {
             MemoryStream oMemoryStream;
+            byte[] binaryBuffer = null;
 
             try
             {
+                lock (_dbSelectDicProto)
                 if (_dbSelectDicProto.ContainsKey(id))
                 {
                     oMemoryStream = _dbSelectDicProto[id];
@@ -323,6 +326,7 @@ namespace GrpcService.Services
             var csv = FileHelper.ConvertToCsvItem(res);
             var rowId = nextId();
 
+            lock (_readTableDicProto)
             if (_readTableDicProto.ContainsKey(rowId))
             {
                 _readTableDicProto.Remove(rowId);
@@ -333,7 +337,7 @@ namespace GrpcService.Services
             Serializer.Serialize(memoryStream, csv);
             memoryStream.Seek(0, SeekOrigin.Begin);
 
-            _readTableDicProto.Add(rowId, memoryStream);
+            lock (_readTableDicProto) _readTableDicProto.Add(rowId, memoryStream);
 
             return Task.FromResult(
                 new InitReadTableReply
@@ -347,6 +351,7 @@ namespace GrpcService.Services
         {
             byte[] buffer = null;
 
+            lock (_readTableDicProto)
             if (_readTableDicProto.ContainsKey(request.Id))
             {
                 MemoryStream memoryStream = _readTableDicProto[request.Id];
@@ -378,6 +383,7 @@ namespace GrpcService.Services
 
         public override Task<FinalizeReadTableReply> FinalizeReadTable(FinalizeReadTableRequest request, ServerCallContext context)
         {
+            lock (_readTableDicProto)
             if (_readTableDicProto.ContainsKey(request.Id))
             {
                 MemoryStream memoryStream = _readTableDicProto[request.Id];
