@@ -22,6 +22,8 @@ namespace GrpcService.Services
         static Dictionary<string, byte[]> WritedContent = null;
         //****************************************************
         static MemoryStream UploadFileStream = null;
+        static readonly object FileSync = new object();
+        static readonly object UploadFileStreamSync = new object();
         //*********************download*****************************
         static Dictionary<long, MemoryStream> DownloadStreams = new Dictionary<long, MemoryStream>();
         static long CurrentDownloadId = 0;
@@ -59,10 +61,12 @@ namespace GrpcService.Services
 
         public override Task<WriteReply> Write(WriteRequest request, ServerCallContext context)
         {
-            WriteFile(request.FileName, request.Contents.ToByteArray());
+            bool hasWritten;
+            lock (UploadFileStreamSync)
+                hasWritten = WriteFile(request.FileName, request.Contents.ToByteArray());
             return Task.FromResult(new WriteReply
             {
-                HasWritten = true
+                HasWritten = hasWritten
             });
         }
 
@@ -74,7 +78,7 @@ namespace GrpcService.Services
 
         private void KillProcessAndCloseFile(string fileName)
         {
-            lock (fileName)
+            lock (FileSync)
             {
                 if (UploadFileStreams != null)
                     if (UploadFileStreams.ContainsKey(fileName))
@@ -95,7 +99,7 @@ namespace GrpcService.Services
             if (!string.IsNullOrEmpty(fileName))
             {
                 bool ret = true;
-                lock (fileName)
+                lock (FileSync)
                 {
                     FileStream streamFile = null;
                     GZipStream gZipStream = null;
@@ -194,7 +198,7 @@ namespace GrpcService.Services
 
         private byte[] GetFileContents(string fileName)
         {
-            lock (fileName)
+            lock (FileSync)
             {
                 MemoryStream file = null;
                 byte[] result = null;
@@ -244,7 +248,7 @@ namespace GrpcService.Services
             }
         }
 
-        private void WriteFile(string fileName, Byte[] contents)
+        private bool WriteFile(string fileName, Byte[] contents)
         {
             try
             {
@@ -266,7 +270,7 @@ namespace GrpcService.Services
                 catch(Exception e)
                 {
                     RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, new MessageData(string.Format(StringTable.FileService_ErrorWrite,Paths.ProjectPath, e.Message), e.Source));
-                    return;
+                    return false;
                 }   
                 finally
                 {
@@ -279,7 +283,9 @@ namespace GrpcService.Services
             catch (Exception e)
             {
                 RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, new MessageData(string.Format(StringTable.FileService_ErrorWrite, Paths.ProjectPath, e.Message), e.Source));
+                return false;
             }   
+            return true;
         }
 
         #region exists
@@ -393,7 +399,8 @@ namespace GrpcService.Services
                 }
                 output.Seek(0, System.IO.SeekOrigin.Begin);
 
-                DownloadStreams.Add(ret, output);
+                lock (DownloadStreams)
+                    DownloadStreams.Add(ret, output);
             }
             catch
             {
@@ -405,6 +412,7 @@ namespace GrpcService.Services
         public override Task<DownloadProjectReply> DownloadProject(DownloadProjectRequest request, ServerCallContext context)
         {
             byte[] content = null;
+            lock (DownloadStreams)
             if (DownloadStreams.ContainsKey(request.Id))
             {
                 MemoryStream stream = DownloadStreams[request.Id];
@@ -432,6 +440,7 @@ namespace GrpcService.Services
 
         public override Task<FinalizeDownloadProjectReply> FinalizeDownloadProject(FinalizeDownloadProjectRequest request, ServerCallContext context)
         {
+            lock (DownloadStreams)
             if (DownloadStreams.ContainsKey(request.Id))
             {
                 MemoryStream stream = DownloadStreams[request.Id];
@@ -477,7 +486,8 @@ namespace GrpcService.Services
                     }
                     output.Seek(0, System.IO.SeekOrigin.Begin);
 
-                    DownloadVideoStreams.Add(ret, output);
+                    lock (DownloadVideoStreams)
+                        DownloadVideoStreams.Add(ret, output);
                 }
                 catch
                 {
@@ -491,6 +501,7 @@ namespace GrpcService.Services
         public override Task<DownloadVideoReply> DownloadVideo(DownloadVideoRequest request, ServerCallContext context)
         {
             byte[] content = null;
+            lock (DownloadVideoStreams)
             if (DownloadVideoStreams.ContainsKey(request.Id))
             {
                 MemoryStream stream = DownloadVideoStreams[request.Id];
@@ -518,6 +529,7 @@ namespace GrpcService.Services
 
         public override Task<FinalizeDownloadVideoReply> FinalizeDownloadVideo(FinalizeDownloadVideoRequest request, ServerCallContext context)
         {
+            lock (DownloadVideoStreams)
             if (DownloadVideoStreams.ContainsKey(request.Id))
             {
                 MemoryStream stream = DownloadVideoStreams[request.Id];
@@ -564,7 +576,8 @@ namespace GrpcService.Services
                     ProtoBuf.Serializer.Serialize(output, newValues);
                     output.Seek(0, System.IO.SeekOrigin.Begin);
 
-                    ReadCsvStreams.Add(ret, output);
+                    lock (ReadCsvStreams)
+                        ReadCsvStreams.Add(ret, output);
                 }
                 catch (Exception e)
                 {
@@ -579,6 +592,7 @@ namespace GrpcService.Services
         public override Task<ReadCsvReply> ReadCsv(ReadCsvRequest request, ServerCallContext context)
         {
             byte[] content = null;
+            lock (ReadCsvStreams)
             if (ReadCsvStreams.ContainsKey(request.Id))
             {
                 MemoryStream stream = ReadCsvStreams[request.Id];
@@ -606,6 +620,7 @@ namespace GrpcService.Services
 
         public override Task<FinalizeReadCsvReply> FinalizeReadCsv(FinalizeReadCsvRequest request, ServerCallContext context)
         {
+            lock (ReadCsvStreams)
             if (ReadCsvStreams.ContainsKey(request.Id))
             {
                 MemoryStream stream = ReadCsvStreams[request.Id];

@@ -141,15 +141,13 @@ public class FileServiceClients
             if ( byteContent != null )
             {
                 // This call sets no deadline, unlike the read and exists calls.
-                Client.Write(
+                status = Client.Write(
                     new Protos.WriteRequest()
                     {
                         FileName = file,
                         Contents = Google.Protobuf.ByteString.CopyFrom( byteContent )
                     }
-                );
-
-                status = true;
+                ).HasWritten;
             }
         }
         catch

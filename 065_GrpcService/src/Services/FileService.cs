@@ -26,6 +26,8 @@ namespace GrpcService.Services
         private static Dictionary<string, byte[]> _bytesDictonary;
         
         private static MemoryStream _writeStream;
+        private static readonly object _fileSync = new object();
+        private static readonly object _writeSync = new object();
 
         private static Dictionary<long, MemoryStream> _downloadProject;
         private static long _downloadProjectCounter;
@@ -77,7 +79,7 @@ namespace GrpcService.Services
         /// </summary>
         private void CloseFileStream(string sFile)
         {
-            string currentSync = sFile;
+            object currentSync = _fileSync;
             lock (currentSync)
             {
                 if (_fileDictionary != null && _fileDictionary.ContainsKey(sFile))
@@ -106,7 +108,7 @@ namespace GrpcService.Services
             if (string.IsNullOrEmpty(sFile))
                 return false;
 
-            string currentSync = sFile;
+            object currentSync = _fileSync;
             lock (currentSync)
             {
                 FileStream fs = null;
@@ -221,7 +223,7 @@ namespace GrpcService.Services
         /// <returns>Byte array with length.</returns>
         private byte[] GetNext(string sFile)
         {
-            string currentSync = sFile;
+            object currentSync = _fileSync;
             lock (currentSync)
             {
                 byte[] bytes = null;
@@ -255,11 +257,22 @@ namespace GrpcService.Services
         /// </summary>
         public override Task<WriteReply> Write(WriteRequest request, ServerCallContext context)
         {
-            WriteNext(request.FileName, request.Contents.ToByteArray());
+            bool hasWritten = true;
+            lock (_writeSync)
+            {
+                try
+                {
+                    WriteNext(request.FileName, request.Contents.ToByteArray());
+                }
+                catch (Exception)
+                {
+                    hasWritten = false;
+                }
+            }
 
             WriteReply reply = new WriteReply()
             {
-                HasWritten = true
+                HasWritten = hasWritten
             };
             
             return Task.FromResult(reply);
@@ -292,6 +305,7 @@ namespace GrpcService.Services
             catch (Exception e)
             {
                 RuntimeLogger.Log(new MessageData(string.Format(StringTable.FileService_ErrorWrite, Paths.ProjectPath, e.Message), e.Source));
+                throw;
             }
             finally
             {
@@ -411,7 +425,8 @@ namespace GrpcService.Services
                     }
                 }
                 memoryStream.Seek(0, SeekOrigin.Begin);
-                _downloadProject.Add(key, memoryStream);
+                lock (_downloadProject)
+                    _downloadProject.Add(key, memoryStream);
             }
             catch
             {
@@ -426,6 +441,7 @@ namespace GrpcService.Services
         public override Task<DownloadProjectReply> DownloadProject(DownloadProjectRequest request, ServerCallContext context)
         {
             byte[] bytes = null;
+            lock (_downloadProject)
             if (_downloadProject.ContainsKey(request.Id))
             {
                 MemoryStream fs = _downloadProject[request.Id];
@@ -451,6 +467,7 @@ namespace GrpcService.Services
 
         public override Task<FinalizeDownloadProjectReply> FinalizeDownloadProject(FinalizeDownloadProjectRequest request, ServerCallContext context)
         {
+            lock (_downloadProject)
             if (_downloadProject.ContainsKey(request.Id))
             {
                 MemoryStream fs = _downloadProject[request.Id];
@@ -497,7 +514,8 @@ namespace GrpcService.Services
                 }
 
                 memoryStream.Seek(0, SeekOrigin.Begin);
-                _downloadVideo.Add(key, memoryStream);
+                lock (_downloadVideo)
+                    _downloadVideo.Add(key, memoryStream);
             }
             catch
             {
@@ -512,6 +530,7 @@ namespace GrpcService.Services
         public override Task<DownloadVideoReply> DownloadVideo(DownloadVideoRequest request, ServerCallContext context)
         {
             byte[] bytes = null;
+            lock (_downloadVideo)
             if (_downloadVideo.ContainsKey(request.Id))
             {
                 MemoryStream fs = _downloadVideo[request.Id];
@@ -537,6 +556,7 @@ namespace GrpcService.Services
 
         public override Task<FinalizeDownloadVideoReply> FinalizeDownloadVideo(FinalizeDownloadVideoRequest request, ServerCallContext context)
         {
+            lock (_downloadVideo)
             if (_downloadVideo.ContainsKey(request.Id))
             {
                 MemoryStream fs = _downloadVideo[request.Id];
@@ -587,7 +607,8 @@ namespace GrpcService.Services
                 ProtoBuf.Serializer.Serialize(memoryStream, items);
 
                 memoryStream.Seek(0, SeekOrigin.Begin);
-                _readCsv.Add(key, memoryStream);
+                lock (_readCsv)
+                    _readCsv.Add(key, memoryStream);
             }
             catch (Exception e)
             {
@@ -603,6 +624,7 @@ namespace GrpcService.Services
         public override Task<ReadCsvReply> ReadCsv(ReadCsvRequest request, ServerCallContext context)
         {
             byte[] bytes = null;
+            lock (_readCsv)
             if (_readCsv.ContainsKey(request.Id))
             {
                 MemoryStream fs = _readCsv[request.Id];
@@ -628,6 +650,7 @@ namespace GrpcService.Services
 
         public override Task<FinalizeReadCsvReply> FinalizeReadCsv(FinalizeReadCsvRequest request, ServerCallContext context)
         {
+            lock (_readCsv)
             if (_readCsv.ContainsKey(request.Id))
             {
                 MemoryStream fs = _readCsv[request.Id];
