@@ -498,6 +498,10 @@ namespace GrpcService.Services
                 {
 
                     filePath = Path.Combine(dirHistory, request.FileName + "_redundancy");
+                    if (!IsPathUnder(filePath, dirHistory))
+                    {
+                        return Task.FromResult(new UploadHistoryFileReply { HasUploaded = false });
+                    }
 
                     if (!Directory.Exists(Path.GetDirectoryName(filePath)))
                     {
@@ -560,6 +564,10 @@ namespace GrpcService.Services
         public override async Task DownloadParcialHistoryFilesStream(DownloadParcialHistoryFilesRequest request, Grpc.Core.IServerStreamWriter<DownloadParcialHistoryFilesReply> responseStream, Grpc.Core.ServerCallContext context)
         {
 
+            if (!IsPathUnder(request.Path, RedundancyHelper.RedundancyProjectsPath))
+            {
+                throw new Grpc.Core.RpcException(new Grpc.Core.Status(Grpc.Core.StatusCode.PermissionDenied, "Requested path is not allowed."));
+            }
             using (var fileStream = File.Open(request.Path, FileMode.Open, FileAccess.Read))
             {
 
@@ -574,6 +582,10 @@ namespace GrpcService.Services
         }
         public override async Task DownloadHistoryFilesStream(DownloadHistoryFilesRequest request, Grpc.Core.IServerStreamWriter<DownloadHistoryFilesReply> responseStream, Grpc.Core.ServerCallContext context)
         {
+            if (!IsPathUnder(request.Path, RedundancyHelper.RedundancyProjectsPath))
+            {
+                throw new Grpc.Core.RpcException(new Grpc.Core.Status(Grpc.Core.StatusCode.PermissionDenied, "Requested path is not allowed."));
+            }
             using FileStream fileStream = new FileStream(request.Path, FileMode.Open, FileAccess.Read);
             int bytesRead;
             byte[] buffer = new byte[1024000]; //bufferSize
@@ -586,6 +598,13 @@ namespace GrpcService.Services
             }
         }
 
+
+        private static bool IsPathUnder(string path, string root)
+        {
+            string fullRoot = Path.GetFullPath(root).TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar) + Path.DirectorySeparatorChar;
+            StringComparison comparison = CrossPlataformHelper.IsRuntimeLinux(false) ? StringComparison.Ordinal : StringComparison.OrdinalIgnoreCase;
+            return Path.GetFullPath(path).StartsWith(fullRoot, comparison);
+        }
 
         public override Task<GetProprietaryFilesInfoReply> GetProprietaryFilesInfo(GetProprietaryFilesInfoRequest request, Grpc.Core.ServerCallContext context)
         {
