@@ -16,7 +16,7 @@ namespace GrpcService.Services
         /// one reply holding all tags.
         /// </summary>
         public override async Task DownloadHistoryFiles(DownloadHistoryFilesRequest request,
-            IServerStreamWriter<DownloadHistoryFilesReply> responseStream)
+            IServerStreamWriter<DownloadHistoryFilesReply> responseStream, ServerCallContext context)
         {
             List<string> names = new List<string>();
             DateTime? end = null;
@@ -48,7 +48,7 @@ namespace GrpcService.Services
         }
 
         public override async Task DownloadParcialHistoryFiles(DownloadParcialHistoryFilesRequest request,
-            IServerStreamWriter<DownloadParcialHistoryFilesReply> responseStream)
+            IServerStreamWriter<DownloadParcialHistoryFilesReply> responseStream, ServerCallContext context)
         {
             var tagsName = request.TagNames.ToList();
 
