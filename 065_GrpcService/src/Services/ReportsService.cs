@@ -166,8 +166,10 @@ namespace GrpcService.Services
             {
                 LinuxHelper.HandleLinuxNotImplementedException("SVReport.SaveFile()");
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RT.Service, ex.Message);
+                throw new RpcException(new Status(StatusCode.Internal, ex.Message));
             }
             return Task.FromResult(new SaveFileReply());
         }
