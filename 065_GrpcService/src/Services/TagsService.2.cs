@@ -26,7 +26,7 @@ namespace GrpcService.Services
             // The argument is an object array holding the vector name followed by boolean flags.
             sVectorName = (string)((object[])f)[0];
             bClearSizes = (bool)((object[])f)[1];
-            OnlySizes = (bool)((object[])f)[1];
+            OnlySizes = (bool)((object[])f)[2];
 
             TagManager.ClearDynamicVector(sVectorName, bClearSizes, OnlySizes, true);
             TagManager.AddPendingReloadChangedTags(sVectorName);
