@@ -22,11 +22,11 @@ namespace GrpcService.Services
         {
             try
             {
-                // Exceptions are swallowed, so the client receives the same empty reply whether
-                // the change succeeded or failed.
+                // Exceptions reach the client as a gRPC error; an empty reply means the change
+                // was applied.
                 TagManager.ChangeTagProperty(request.PropertyName, request.Value);
             }
-            catch { }
+            catch { throw; }
 
             return Task.FromResult(new ChangeTagPropertyReply());
         }
@@ -37,11 +37,12 @@ namespace GrpcService.Services
             {
                 var converted = ConvertProtobuf.ConvertToDicStringObject(request.Properties);
                 // The cast assumes the converter returns a Dictionary<string, object>. Any failure
-                // is swallowed in the same way.
+                // reaches the client in the same way.
                 TagManager.ChangeTagProperty((Dictionary<string, object>)converted);
             }
             catch
             {
+                throw;
             }
 
             return Task.FromResult(new ChangeTagPropertyExReply());

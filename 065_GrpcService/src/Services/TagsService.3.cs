@@ -34,6 +34,7 @@ namespace GrpcService.Services
             }
             catch
             {               
+                throw;
             }
 
             // Retornamos la respuesta
@@ -58,6 +59,7 @@ namespace GrpcService.Services
             }
             catch 
             {
+                throw;
             }
 
             // Retornamos la respuesta
