@@ -286,9 +286,17 @@ namespace GrpcService.Services
                     if (_aux != null && _aux.Key != null)
                     {
                         var key = new TagKey(_aux.Key, _aux.PropertyIndex);
-                        if (dicTagSubscriptions != null && dicTagSubscriptions.Count > 0 && dicTagSubscriptions.ContainsKey(key))
+                        IEvent? evento = null;
+                        if (dicTagSubscriptions != null)
                         {
-                            var evento = dicTagSubscriptions[key];
+                            lock (dicTagSubscriptions)
+                            {
+                                if (dicTagSubscriptions.Count > 0 && dicTagSubscriptions.ContainsKey(key))
+                                    evento = dicTagSubscriptions[key];
+                            }
+                        }
+                        if (evento != null)
+                        {
                             if (evento.Info is ITagProperty)
                             {
                                 var prop = evento.Info as ITagProperty;
@@ -312,13 +320,15 @@ namespace GrpcService.Services
                                     {
                                         needsSave = true;
 
-                                        PermissionHandler.IsServerUpdate = true;
                                         if (PermissionHandler.ServerUpdateLocker == null)
                                         {
                                             PermissionHandler.ServerUpdateLocker = new object();
                                         }
                                         lock (PermissionHandler.ServerUpdateLocker)
                                         {
+                                            PermissionHandler.IsServerUpdate = true;
+                                            try
+                                            {
                                             object? newValue = null;
                                             if (prop.Type == EnumTagType.DateTime)
                                             {
@@ -340,8 +350,12 @@ namespace GrpcService.Services
                                             {
                                                 prop.SetValueFromClient(newValue, _aux.ViewerId.ToString());
                                             }
+                                            }
+                                            finally
+                                            {
+                                                PermissionHandler.IsServerUpdate = false;
+                                            }
                                         }
-                                        PermissionHandler.IsServerUpdate = false;
 
                                         var Tag = (prop.Tag as ITag);
                                         var TagName = Tag.Name.Value.ToString();

@@ -168,15 +168,18 @@ namespace Kernel.Clients
                                 continue;
                             }
 
-                            // IsServerUpdate is true only while SetValueFromClient runs, so the
-                            // property can tell that the value came from the server.
-                            PermissionHandler.IsServerUpdate = true;
-
                             if (PermissionHandler.ServerUpdateLocker == null)
                             {
                                 PermissionHandler.ServerUpdateLocker = new object();
                             }
 
+                            // IsServerUpdate is true only while SetValueFromClient runs, so the
+                            // property can tell that the value came from the server.
+                            lock (PermissionHandler.ServerUpdateLocker)
+                            {
+                            PermissionHandler.IsServerUpdate = true;
+                            try
+                            {
                             updateObj = null;
 
                             // A Boolean is handed on as its title-cased string rather than as a
@@ -195,8 +198,12 @@ namespace Kernel.Clients
                             property.EngineInfo = new Engine.EngineInfo(this);
                             property.SetValueFromClient(updateObj, item.ViewerId.ToString());
                             property.EngineInfo = null;
-
-                            PermissionHandler.IsServerUpdate = false;
+                            }
+                            finally
+                            {
+                                PermissionHandler.IsServerUpdate = false;
+                            }
+                            }
                         }
 
                         // The reload runs once, after the whole batch has been applied, and only

@@ -37,9 +37,17 @@ public partial class TagsService : GrpcProto.Protos.Tags.TagsBase
 
           var key = new ServiceCommonTypes.Tags.TagKey(changedItem);
 
-          if (eventsByTagKey != null && eventsByTagKey.Count > 0 && eventsByTagKey.ContainsKey(key))
+          Kernel.Tag.IEvent ev = null;
+          if (eventsByTagKey != null)
           {
-            var ev = eventsByTagKey[key];
+            lock (eventsByTagKey)
+            {
+              if (eventsByTagKey.Count > 0 && eventsByTagKey.ContainsKey(key))
+                ev = eventsByTagKey[key];
+            }
+          }
+          if (ev != null)
+          {
             if (ev.Info is Kernel.Tag.ITagProperty)
             {
               var tagProperty = ev.Info as Kernel.Tag.ITagProperty;
@@ -66,8 +74,6 @@ public partial class TagsService : GrpcProto.Protos.Tags.TagsBase
                 {
                   valueChanged = true;
 
-                  Kernel.Security.PermissionHandler.IsServerUpdate = true;
-
                   if (Kernel.Security.PermissionHandler.ServerUpdateLocker == null)
                   {
                     Kernel.Security.PermissionHandler.ServerUpdateLocker = new object();
@@ -75,6 +81,9 @@ public partial class TagsService : GrpcProto.Protos.Tags.TagsBase
 
                   lock (Kernel.Security.PermissionHandler.ServerUpdateLocker)
                   {
+                    Kernel.Security.PermissionHandler.IsServerUpdate = true;
+                    try
+                    {
                     object newValue = null;
                     if (tagProperty.Type == Kernel.Tag.EnumTagType.DateTime)
                     {
@@ -93,9 +102,12 @@ public partial class TagsService : GrpcProto.Protos.Tags.TagsBase
                     {
                       tagProperty.SetValueFromClient(newValue, changedItem.ViewerId.ToString());
                     }
+                    }
+                    finally
+                    {
+                      Kernel.Security.PermissionHandler.IsServerUpdate = false;
+                    }
                   }
-
-                  Kernel.Security.PermissionHandler.IsServerUpdate = false;
 
                   if (tagProperty.CompareTo(changedItem.Value) != 0)
                   {

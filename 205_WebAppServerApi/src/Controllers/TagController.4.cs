@@ -77,10 +77,11 @@ namespace WebAppServerApi.Controllers
                 return;
             }
 
-            PermissionHandler.IsServerUpdate = true;
-
             lock (PermissionHandler.ServerUpdateLocker ?? (PermissionHandler.ServerUpdateLocker = new object()))
             {
+                PermissionHandler.IsServerUpdate = true;
+                try
+                {
                 switch (prop.Type)
                 {
                     case EnumTagType.Integer:
@@ -184,9 +185,12 @@ namespace WebAppServerApi.Controllers
                 {
                     prop.Value = value;
                 }
+                }
+                finally
+                {
+                    PermissionHandler.IsServerUpdate = false;
+                }
             }
-
-            PermissionHandler.IsServerUpdate = false;
 
             string preValueOfTag = "";
             if (prop.Tag is ITag)
