@@ -260,11 +260,11 @@ public partial class TagsService : Tags.TagsBase
                         continue;
                 }
                 var s = TagManager.GetVectorFullName(v);
-                // Only the segment after the first '/' is kept. For example, "M/V" becomes "V" and
-                // "M/V/X" also becomes "V".
+                // Only the last segment is kept. For example, "M/V" becomes "V" and "M/V/X"
+                // becomes "X".
                 if (s.Contains('/'))
                 {
-                    s = s.Split('/')[1];
+                    s = s.Substring(s.LastIndexOf('/') + 1);
                 }
                 tagsNames.Add(s);
             }

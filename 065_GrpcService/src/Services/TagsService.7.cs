@@ -255,9 +255,9 @@ namespace GrpcService.Services
 
                     string? path = TagManager.GetVectorFullName(dynamicVector);
 
-                    // Only the second path segment is kept. "Doc/Vec" becomes "Vec", and
-                    // "Doc/Sub/Vec" also becomes "Sub", not the last segment.
-                    if (path.Contains('/')) path = path.Split('/')[1];
+                    // Only the last path segment is kept. "Doc/Vec" becomes "Vec", and
+                    // "Doc/Sub/Vec" also becomes "Vec".
+                    if (path.Contains('/')) path = path.Substring(path.LastIndexOf('/') + 1);
 
                     names.Add(path);
                 }
