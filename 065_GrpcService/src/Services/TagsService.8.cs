@@ -88,8 +88,8 @@ namespace GrpcService.Services
 
         public override Task<RegisterClientCallbackReply> RegisterClientCallback(RegisterClientCallbackRequest request, ServerCallContext context)
         {
-            // clientCallbacks is the lock object, but SendActionInfoToClients locks
-            // observedCallbacks, so registration and broadcast do not exclude each other.
+            // clientCallbacks is the outer lock object; observedCallbacks is also locked around
+            // its update so that registration and broadcast exclude each other.
             lock (clientCallbacks)
             {
                 // Without an OperationContext there is no callback channel, so the call does
@@ -100,7 +100,10 @@ namespace GrpcService.Services
                     // from both to stop notices.
                     clientCallbacks.Add(
                         OperationContext.Current.GetCallbackChannel<ITagChangedCallback>());
-                    observedCallbacks.Add(OperationContext.Current.GetCallbackChannel<ITagChangedCallback>());
+                    lock (observedCallbacks)
+                    {
+                        observedCallbacks.Add(OperationContext.Current.GetCallbackChannel<ITagChangedCallback>());
+                    }
                 }
             }
 
@@ -117,7 +120,10 @@ namespace GrpcService.Services
                 {
                     clientCallbacks.Remove(
                         OperationContext.Current.GetCallbackChannel<ITagChangedCallback>());
-                    observedCallbacks.Remove(OperationContext.Current.GetCallbackChannel<ITagChangedCallback>());
+                    lock (observedCallbacks)
+                    {
+                        observedCallbacks.Remove(OperationContext.Current.GetCallbackChannel<ITagChangedCallback>());
+                    }
                 }
             }
             return Task.FromResult(new UnregisterClientCallbackReply());
