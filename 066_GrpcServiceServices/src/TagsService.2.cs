@@ -303,11 +303,14 @@ namespace GrpcService.Services
         {
             try
             {
-                // AlarmTypes is read without a null check. Any exception here is swallowed, so the
-                // reply is empty whether or not the acknowledgement took effect.
+                // AlarmTypes is read without a null check. Errors are reported to the client as a
+                // gRPC error; an empty reply means the acknowledgement took effect.
                 Kernel.Tag.TagManager.Ack(request.TagName, request.AlarmTypes.ToList());
             }
-            catch { }
+            catch (Exception ex)
+            {
+                throw new RpcException(new Status(StatusCode.Internal, ex.Message));
+            }
             return Task.FromResult(new AckReply { });
         }
 

@@ -337,11 +337,11 @@ public partial class TagsService : GrpcProto.Protos.Tags.TagsBase {
     public override Task<AckReply> Ack(AckRequest request, ServerCallContext context) {
 
         try {
-            // Errors are swallowed and the reply carries no result, so the client cannot tell
-            // whether the acknowledgement took effect.
+            // Errors are reported to the client as a gRPC error. An empty reply means the
+            // acknowledgement took effect.
             TagManager.Ack(request.TagName, request.AlarmTypes.ToList());
-        } catch {
-            // ignored
+        } catch (Exception ex) {
+            throw new RpcException(new Status(StatusCode.Internal, ex.Message));
         }
 
         return Task.FromResult(new AckReply());
