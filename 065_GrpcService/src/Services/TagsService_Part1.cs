@@ -121,11 +121,14 @@ namespace GrpcService.Services
                         // Reads only the list stored under the request descriptor name, and throws
                         // if that key is missing even while other keys exist; the catch below then
                         // ends the stream silently.
-                        enu.Items.AddRange(ConvertProtobuf.ConvertToListStateInfoWithTypeProto(stateInfoByTag[CheckTagsChangedStreamRequest.Descriptor.Name]));
+                        lock (stateInfoByTag)
+                        {
+                            enu.Items.AddRange(ConvertProtobuf.ConvertToListStateInfoWithTypeProto(stateInfoByTag[CheckTagsChangedStreamRequest.Descriptor.Name]));
+                            // Removes the key by the C# type name, which must equal the descriptor
+                            // name used above or the same items are sent again on every loop.
+                            RemoveTagStates(typeof(CheckTagsChangedStreamRequest).Name);
+                        }
                         await responseStream.WriteAsync(enu);
-                        // Removes the key by the C# type name, which must equal the descriptor
-                        // name used above or the same items are sent again on every loop.
-                        RemoveTagStates(typeof(CheckTagsChangedStreamRequest).Name);
                     }
 
                     // Polls every 500 ms; cancellation is checked only after the delay, so a
@@ -224,15 +227,17 @@ namespace GrpcService.Services
 
             while (true)
             {
-                // The list is read, copied and cleared here without taking the lock that
-                // RecordChangedTag takes.
+                // The list is copied and cleared here under the lock that RecordChangedTag takes.
                 if (changedTagNames.Count > 0)
                 {
                     CheckCommunicationChangedStreamReply enu = new CheckCommunicationChangedStreamReply();
-                    //for each changed tag string add to Items
-                    enu.TagNames.AddRange(changedTagNames);
-                    //initialize collection
-                    changedTagNames.Clear();
+                    lock (changedTagNames)
+                    {
+                        //for each changed tag string add to Items
+                        enu.TagNames.AddRange(changedTagNames);
+                        //initialize collection
+                        changedTagNames.Clear();
+                    }
                     //it is sent to the client
                     await responseStream.WriteAsync(enu);
                 }
