@@ -34,7 +34,7 @@ namespace Vlc.DotNet.Core
         public string[] Options { get; }
     }
 
-    public sealed class VlcMediaPlayer
+    public sealed class VlcMediaPlayer : System.IDisposable
     {
         private VlcMedia media;
 
@@ -72,6 +72,12 @@ namespace Vlc.DotNet.Core
         {
             if (media != null)
                 State = MediaStates.Stopped;
+        }
+
+        public void Dispose()
+        {
+            Stop();
+            media = null;
         }
     }
 }

@@ -120,6 +120,8 @@ namespace GrpcService.Services
                 return;
             }
 
+            mediaPlayer?.Stop();
+            mediaPlayer?.Dispose();
             mediaPlayer = new VlcMediaPlayer(libDirectory);
 
             // Configuration
