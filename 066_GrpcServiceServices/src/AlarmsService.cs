@@ -634,36 +634,44 @@ namespace GrpcService.Services
         {
             string clientId = request.ClientId;
 
-            while (!context.CancellationToken.IsCancellationRequested)
+            try
             {
-                EventItem eventItem = null;
-
-                lock (connectionCheckEventStream)
+                while (!context.CancellationToken.IsCancellationRequested)
                 {
-                    if (!connectionCheckEventStream.ContainsKey(clientId))
-                        connectionCheckEventStream.Add(clientId, new List<EventItem>());
-                    else
-                    {
-                        List<EventItem> events = connectionCheckEventStream[clientId];
+                    EventItem eventItem = null;
 
-                        if (events.Count > 0)
+                    lock (connectionCheckEventStream)
+                    {
+                        if (!connectionCheckEventStream.ContainsKey(clientId))
+                            connectionCheckEventStream.Add(clientId, new List<EventItem>());
+                        else
                         {
-                            eventItem = events[0];
-                            events.Remove(eventItem);
+                            List<EventItem> events = connectionCheckEventStream[clientId];
+
+                            if (events.Count > 0)
+                            {
+                                eventItem = events[0];
+                                events.Remove(eventItem);
+                            }
                         }
                     }
-                }
 
-                if (eventItem != null)
-                {
-                    // Send our new event
-                    await responseStream.WriteAsync(new CheckEventsStreamReply()
+                    if (eventItem != null)
                     {
-                        Event = ConvertProtobuf.ConvetToEventItemProto(eventItem)
-                    });
-                }
+                        // Send our new event
+                        await responseStream.WriteAsync(new CheckEventsStreamReply()
+                        {
+                            Event = ConvertProtobuf.ConvetToEventItemProto(eventItem)
+                        });
+                    }
 
-                Thread.Sleep(10);
+                    Thread.Sleep(10);
+                }
+            }
+            finally
+            {
+                lock (connectionCheckEventStream)
+                    connectionCheckEventStream.Remove(clientId);
             }
 
             clientId = null;
