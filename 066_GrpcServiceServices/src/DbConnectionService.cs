@@ -18,7 +18,6 @@ namespace GrpcService.Services
     public class DbConnectionService : Dbconnection.DbconnectionBase
     {
         private static Dictionary<long, MemoryStream> _dictionaryDbSelecString;
-        private static byte[] buffer;
         private static long counter;
         private static Dictionary<long, MemoryStream> _dbCsvRead;
         private static long counterDb;
@@ -26,7 +25,6 @@ namespace GrpcService.Services
         static DbConnectionService()
         {
             counter = 0;
-            buffer = null;
             _dictionaryDbSelecString = new Dictionary<long, MemoryStream>();
             _dbCsvRead = new Dictionary<long, MemoryStream>();
             counterDb = 0;
@@ -72,7 +70,7 @@ namespace GrpcService.Services
                 var ms = new MemoryStream();
                 Serializer.Serialize(ms, items);
                 ms.Seek(0, SeekOrigin.Begin);
-                _dictionaryDbSelecString.Add(id, ms);
+                lock (_dictionaryDbSelecString) _dictionaryDbSelecString.Add(id, ms);
             }
             catch(Exception ex)
             {
@@ -92,6 +90,7 @@ namespace GrpcService.Services
 
         public override Task<FinalizeDbSelectReply> FinalizeDbSelect(FinalizeDbSelectRequest request, ServerCallContext context)
         {
+            lock (_dictionaryDbSelecString)
             if (_dictionaryDbSelecString.ContainsKey(request.Id))
             {
                 var ms = _dictionaryDbSelecString[request.Id];
@@ -100,7 +99,6 @@ namespace GrpcService.Services
                     ms.Flush();
                     ms.Close();
                     ms.Dispose();
-                    buffer = null;
 
                     _dictionaryDbSelecString.Remove(request.Id);
                 }
@@ -134,13 +132,14 @@ namespace GrpcService.Services
         private byte[] ReadTableDataStream(long id)
         {
             byte[] bytesToRead = null;
+            lock (_dictionaryDbSelecString)
             if (_dictionaryDbSelecString.ContainsKey(id))
             {
                 var ms = _dictionaryDbSelecString[id];
 
                 if (ms != null)
                 {
-                    if (buffer == null) buffer = new byte[16384];
+                    var buffer = new byte[16384];
 
 
                     var bytesRead = ms.Read(buffer, 2, buffer.Length -2);
@@ -202,13 +201,14 @@ namespace GrpcService.Services
            
             var id = NextId();
 
+            lock (_dbCsvRead)
             if (_dbCsvRead.ContainsKey(id))
                 _dbCsvRead.Remove(id);
           
             var ms = new MemoryStream();
             Serializer.Serialize(ms, items);
             ms.Seek(0, SeekOrigin.Begin);
-            _dbCsvRead.Add(id, ms);
+            lock (_dbCsvRead) _dbCsvRead.Add(id, ms);
 
             return Task.FromResult(new InitReadTableReply() { Id= id });
         }
@@ -216,6 +216,7 @@ namespace GrpcService.Services
         public override Task<ReadTableReply> ReadTable(ReadTableRequest request, ServerCallContext context)
         {
             byte[] bytesToRead=null;
+            lock (_dbCsvRead)
             if(_dbCsvRead.ContainsKey(request.Id))
             {
                 var ms=_dbCsvRead[request.Id];
@@ -243,6 +244,7 @@ namespace GrpcService.Services
 
         public override Task<FinalizeReadTableReply> FinalizeReadTable(FinalizeReadTableRequest request, ServerCallContext context)
         {
+            lock (_dbCsvRead)
             if(_dbCsvRead.ContainsKey(request.Id))
             {
                 var bytes=_dbCsvRead[request.Id];
