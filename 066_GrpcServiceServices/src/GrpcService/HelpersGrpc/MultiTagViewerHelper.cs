@@ -16,7 +16,7 @@ namespace GrpcService.HelpersGrpc
     public class MultiTagViewerHelper
     {
         /// <summary>
-        /// Keyed by GetVectorViewerHashCode, so two different column sets with the same summed hash
+        /// Keyed by GetVectorViewerHashCode, so two different column sets with the same combined hash
         /// share one entry. All access goes through lock(buffer).
         /// </summary>
         private static Dictionary<int, List<MultiTagViewerRowConfig>> buffer = new Dictionary<int, List<MultiTagViewerRowConfig>>();
@@ -50,9 +50,8 @@ namespace GrpcService.HelpersGrpc
                 {
                     try
                     {
-                        // A request starting at index 0 always rebuilds the rows; the cached list
-                        // is only replaced when the row count differs, so changed values with an
-                        // unchanged count keep the old cached rows.
+                        // A request starting at index 0 always rebuilds the rows and replaces the
+                        // cached list with them.
                         if (lastIndex == 0)
                         {
                             seiGrpcVVIData = ExtractEntireColumnRows(dataSource, items);
@@ -62,11 +61,7 @@ namespace GrpcService.HelpersGrpc
                             }
                             else
                             {
-                                if (seiGrpcVVIData.Count != buffer[hashCode].Count)
-                                {
-                                    buffer[hashCode] = seiGrpcVVIData;
-                                }
-
+                                buffer[hashCode] = seiGrpcVVIData;
                             }
                         }
 
@@ -170,8 +165,8 @@ namespace GrpcService.HelpersGrpc
             int ret = default;
             string[] cols = (string[])columns;
 
-            // Column hashes are added, so the result ignores column order and may overflow
-            // silently; string hash codes also differ between process runs, so the key only holds
+            // Column hashes are combined in order, so the result depends on column order and may
+            // overflow silently; string hash codes also differ between process runs, so the key only holds
             // within one process.
             ret = dataSource.GetHashCode();
 
@@ -182,7 +177,7 @@ namespace GrpcService.HelpersGrpc
                 string itCol = cols[z];
                 
                 
-                ret += itCol.GetHashCode();
+                ret = unchecked(ret * 31 + itCol.GetHashCode());
                 z++;
             }
 
@@ -224,7 +219,7 @@ namespace GrpcService.HelpersGrpc
             foreach (var it in items)
             {
                 List<ITagProperty> aux = ExtractItemTagProperty(dataSource, it.Path, source);
-                if (aux.Count > 0)
+                if (aux != null && aux.Count > 0)
                     itemsTagProperties.Add(new List<ITagProperty>(aux));
             }
 
@@ -321,7 +316,9 @@ namespace GrpcService.HelpersGrpc
             {
                 TagManager tm = (TagManager)source;
                 ITypeString sourceValue = tm.Get(recipeParam) as ITypeString;
-                ret.AddRange(ExtractItemTagProperty(dataSource, nextParam, sourceValue));
+                var cells = ExtractItemTagProperty(dataSource, nextParam, sourceValue);
+                if (cells != null)
+                    ret.AddRange(cells);
             }
 
             else if (source is AbstractVector)
