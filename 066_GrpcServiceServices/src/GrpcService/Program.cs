@@ -22,9 +22,9 @@ public class Program
         // this switch is set. It must be set before the host is built.
         AppContext.SetSwitch("Microsoft.AspNetCore.Server.Kestrel.EnableWindows81Http2", true);
         host = CreateHostBuilder(args).Build();
-        // RunAsync is not awaited, so Main returns once the host starts and does not block. Later
+        // Start returns once the host starts, so Main does not block. Later
         // shutdown goes through StopServer.
-        host.RunAsync();
+        host.Start();
     }
 
     public static void StopServer()
@@ -42,6 +42,8 @@ public class Program
             {
                 webBuilder.UseStartup<Startup>();
 
+                // The Listen call below overrides these URLs: the web port is served by WebAppServerApi,
+                // which the runtime starts in the same process.
                 webBuilder.UseUrls(ConfigSuite.ProjectSettings.ProjectSettingsHandler.IsHttps ? "https://localhost:" + ConfigSuite.ProjectSettings.ProjectSettingsHandler.WebPort.ToString() : "http://localhost:" + ConfigSuite.ProjectSettings.ProjectSettingsHandler.WebPort.ToString());
 
                 webBuilder.UseKestrel(opts =>
