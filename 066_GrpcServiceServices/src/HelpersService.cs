@@ -363,14 +363,18 @@ namespace GrpcService.Services
                         // sentinel from another thread.
                         lock (hasChangedDictionary)
                         {
-                            // An id that is missing here counts the same as a false sentinel, so
-                            // polling continues.
+                            // An id that is missing here was removed by another stream with the same
+                            // id, so the file is resent and the entry is added again.
                             if (hasChangedDictionary.TryGetValue(id, out var sentinel))
                             {
                                 if (sentinel)
                                 {
                                     break;
                                 }
+                            }
+                            else
+                            {
+                                break;
                             }
                         }
 
@@ -387,8 +391,8 @@ namespace GrpcService.Services
             finally
             {
                 // The entry is removed when the stream ends, so the handler stops flagging it. Two
-                // streams with the same id share one entry, and whichever ends first removes it
-                // for both.
+                // streams with the same id share one entry, and whichever ends first removes it;
+                // the other then resends the file and adds it again.
                 if (id != null)
                 {
                     lock (hasChangedDictionary)
