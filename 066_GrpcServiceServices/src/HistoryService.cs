@@ -28,6 +28,9 @@ namespace GrpcService.Services
         public static event GetTagsHistoryHandler GetTagsHistory;
         public static event GetFirstHistoricDateHandler GetFirstHistoricDateEvent;
 
+        private static readonly object _lockHist = new object();
+        private static readonly object _lockTagsHist = new object();
+
         private static MemoryStream? _ms;
         private static byte[]? _bufferHist;
 
@@ -38,6 +41,7 @@ namespace GrpcService.Services
             GrpcProto.Protos.InitializeGetTagHistoryRequest request, ServerCallContext context)
         {
             var hasInitialized = false;
+            lock (_lockHist)
             try
             {
                 // Drops any earlier transfer first, so its leftover data can never be mixed into
@@ -82,13 +86,17 @@ namespace GrpcService.Services
         public override Task<GrpcProto.Protos.ReadGetTagHistoryReply> ReadGetTagHistory(
             GrpcProto.Protos.ReadGetTagHistoryRequest request, ServerCallContext context)
         {
-            var stream = ReadGetTagHistory();
-            var reply = stream == null
-                ? new GrpcProto.Protos.ReadGetTagHistoryReply()
-                : new GrpcProto.Protos.ReadGetTagHistoryReply()
-                {
-                    FileBytes = Google.Protobuf.ByteString.CopyFrom(stream)
-                };
+            GrpcProto.Protos.ReadGetTagHistoryReply reply;
+            lock (_lockHist)
+            {
+                var stream = ReadGetTagHistory();
+                reply = stream == null
+                    ? new GrpcProto.Protos.ReadGetTagHistoryReply()
+                    : new GrpcProto.Protos.ReadGetTagHistoryReply()
+                    {
+                        FileBytes = Google.Protobuf.ByteString.CopyFrom(stream)
+                    };
+            }
             return Task.FromResult(reply);
         }
 
@@ -97,6 +105,7 @@ namespace GrpcService.Services
         {
             // Releases the stream and buffer. The next Read then returns null until a new
             // Initialize.
+            lock (_lockHist)
             if (_ms != null)
             {
                 _ms.Flush();
@@ -112,6 +121,7 @@ namespace GrpcService.Services
             GrpcProto.Protos.InitializeGetTagsHistoryRequest request, ServerCallContext context)
         {
             var hasInitialized = false;
+            lock (_lockTagsHist)
             try
             {
                 if (_msTags != null)
@@ -148,13 +158,17 @@ namespace GrpcService.Services
         public override Task<GrpcProto.Protos.ReadGetTagsHistoryReply> ReadGetTagsHistory(
             GrpcProto.Protos.ReadGetTagsHistoryRequest request, ServerCallContext context)
         {
-            var stream = ReadGetTagsHistory();
-            var reply = stream == null
-                ? new GrpcProto.Protos.ReadGetTagsHistoryReply()
-                : new GrpcProto.Protos.ReadGetTagsHistoryReply()
-                {
-                    FileBytes = Google.Protobuf.ByteString.CopyFrom(stream)
-                };
+            GrpcProto.Protos.ReadGetTagsHistoryReply reply;
+            lock (_lockTagsHist)
+            {
+                var stream = ReadGetTagsHistory();
+                reply = stream == null
+                    ? new GrpcProto.Protos.ReadGetTagsHistoryReply()
+                    : new GrpcProto.Protos.ReadGetTagsHistoryReply()
+                    {
+                        FileBytes = Google.Protobuf.ByteString.CopyFrom(stream)
+                    };
+            }
 
             return Task.FromResult(reply);
         }
@@ -162,6 +176,7 @@ namespace GrpcService.Services
         public override Task<GrpcProto.Protos.FinalizeGetTagsHistoryReply> FinalizeGetTagsHistory(
             GrpcProto.Protos.FinalizeGetTagsHistoryRequest request, ServerCallContext context)
         {
+            lock (_lockTagsHist)
             if (_msTags != null)
             {
                 _msTags.Flush();
@@ -175,6 +190,8 @@ namespace GrpcService.Services
 
         public byte[]? ReadGetTagsHistory()
         {
+            lock (_lockTagsHist)
+            {
             if (_msTags == null)
                 return null;
             // The buffer is created lazily on the first read and kept for the rest of the
@@ -195,6 +212,7 @@ namespace GrpcService.Services
             _bufferTagsHist[0] = (byte)((lidos & 0xFF00) >> 8);
             _bufferTagsHist[1] = (byte)(lidos & 0xFF);
             return _bufferTagsHist;
+            }
         }
 
         public override Task<GrpcProto.Protos.LoadHistoryToTagReply> LoadHistoryToTag(
@@ -232,6 +250,8 @@ namespace GrpcService.Services
 
         public byte[]? ReadGetTagHistory()
         {
+            lock (_lockHist)
+            {
             if (_ms == null)
                 return null;
             if (_bufferHist == null)
@@ -244,6 +264,7 @@ namespace GrpcService.Services
             _bufferHist[0] = (byte)((lidos & 0xFF00) >> 8);
             _bufferHist[1] = (byte)(lidos & 0xFF);
             return _bufferHist;
+            }
         }
 
         public Kernel.History.HistoryItem[]? getTagHistory(string tagName, DateTime start, DateTime end, long interval)
