@@ -32,6 +32,11 @@ namespace GrpcService.Services
         /// flags to true, and each stream clears its own flag once it has sent the new settings.
         /// </summary>
         static System.Collections.Generic.Dictionary<string, bool> Watcher = new ();
+        /// <summary>
+        /// Maps each streaming client id to the stream that currently owns its Watcher entry.
+        /// Guarded by the Watcher lock.
+        /// </summary>
+        static System.Collections.Generic.Dictionary<string, object> s_WatcherOwners = new ();
         
         public LoggerService(ILogger<LoggerService> logger)
         {
@@ -151,12 +156,14 @@ namespace GrpcService.Services
         public override async Task CheckLogInformationChangedStream(CheckLogInformationChangedStreamRequest request, IServerStreamWriter<UpdateRuntimeLoggerRequest> responseStream, ServerCallContext context)
         {
             var id = request.Id;
+            var owner = new object();
             try
             {
                 if (Watcher == null)
                     Watcher = new ();
                 lock (Watcher)
                 {
+                    s_WatcherOwners[id] = owner;
                     if (!Watcher.ContainsKey(id))
                     {
                         // Reusing an id resets its flag, so the new stream only reports changes
@@ -170,10 +177,15 @@ namespace GrpcService.Services
                 }
                 while (!context.CancellationToken.IsCancellationRequested)
                 {
-                    // Reads the flag without the lock, then clears it under the lock before
+                    // Reads the flag under the lock, then clears it under the lock before
                     // writing. An update that lands between the read and the clear is merged into
                     // this send.
-                    if (Watcher.TryGetValue(id, out bool haschanged) && haschanged)
+                    bool haschanged = false;
+                    lock (Watcher)
+                    {
+                        Watcher.TryGetValue(id, out haschanged);
+                    }
+                    if (haschanged)
                     {
                         lock (Watcher)
                         {
@@ -194,13 +206,14 @@ namespace GrpcService.Services
             }
             finally
             {
-                // Removes the id when the stream ends for any reason. A later stream reusing the
-                // same id loses its entry too.
+                // Removes the id when the stream ends for any reason, unless a later stream
+                // reusing the same id now owns the entry.
                 lock (Watcher)
                 {
-                    if (Watcher.ContainsKey(id))
+                    if (s_WatcherOwners.TryGetValue(id, out object current) && current == owner)
                     {
                         Watcher.Remove(id);
+                        s_WatcherOwners.Remove(id);
                     }
                 }
             }
