@@ -515,6 +515,7 @@ namespace GrpcService.Services
                         newFile.Close();
                         newFile.Dispose();
                         newFile = null;
+                        ret = true;
                     }
                 }
                 else
