@@ -24,6 +24,14 @@ namespace GrpcService.Services
                     filePath = Path.Combine(Paths.ProjectPath, request.FilePath);
                 else
                     filePath = request.FilePath;
+                filePath = Path.GetFullPath(filePath);
+                string rootPath = Path.GetFullPath(Paths.ProjectPath).TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar) + Path.DirectorySeparatorChar;
+                // A recipe stored outside the project comes with its absolute path; outside the
+                // project only a recipe data file (.rpf or .xml) is written.
+                string extension = Path.GetExtension(filePath);
+                bool isRecipeData = extension.Equals(".rpf", StringComparison.OrdinalIgnoreCase) || extension.Equals(".xml", StringComparison.OrdinalIgnoreCase);
+                if (!filePath.StartsWith(rootPath, StringComparison.OrdinalIgnoreCase) && (request.IsRelativePath || !isRecipeData))
+                    return Task.FromResult(new UploadRecipeFileReply { HasUploaded = false });
                 var dirPath = Path.GetDirectoryName(filePath);
 
                 if (!Directory.Exists(dirPath))
