@@ -37,7 +37,7 @@ namespace GrpcService.Services
         public event OnReceiveSetEventHandler OnReceiveSetEventEvent;
 
         /// <summary>
-        /// Any handler with the same method is removed first, so registering again does not add a
+        /// Any handler with the same method and target is removed first, so registering again does not add a
         /// second subscription.
         /// </summary>
         public void RegisterOnReceiveSetEventEvent(OnReceiveSetEventHandler handler)
@@ -58,10 +58,10 @@ namespace GrpcService.Services
 
             var invlist = o.GetInvocationList();
 
-            // Handlers are matched by method only, so delegates to the same method on different
-            // targets are all removed.
+            // Handlers are matched by method and target, so delegates to the same method on different
+            // targets are kept.
             foreach (var d in invlist)
-                if (d.Method == handler.Method)
+                if (d.Method == handler.Method && Equals(d.Target, handler.Target))
                     OnReceiveSetEventEvent -= (OnReceiveSetEventHandler)d;
         }
 
@@ -78,9 +78,10 @@ namespace GrpcService.Services
             if (ev != null)
             {
 
-                // The event info is cast with "as" and then used directly, so a non-ITagProperty
-                // payload throws here instead of being skipped.
+                // The event info is cast with "as", and a non-ITagProperty payload is skipped.
                 var tag = ev.Info as ITagProperty;
+                if (tag == null)
+                    return false;
 
                 var ttag = tag.Tag as ITag;
 
