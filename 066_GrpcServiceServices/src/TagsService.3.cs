@@ -33,15 +33,16 @@ namespace GrpcService.Services {
 		/// </summary>
 		static MemoryStream sm_msFilterSerialized;
 		static byte[] sm_byBuffer;
+		static readonly object sm_oFilterLock = new object();
 
 		/// <summary>
-		/// Expects param to be an object[] holding the tag name at index 0 and a bool at index 1.
+		/// Expects param to be an object[] holding the tag name at index 0 and bools at indexes 1 and 2.
 		/// </summary>
 		void AsyncClearDynamicVector(object param)
 		{
 			string sTagName = (string)((object[])param)[0];
 			bool bIsTun = (bool)((object[])param)[1];
-			bool bIncluded = (bool)((object[])param)[1];
+			bool bIncluded = (bool)((object[])param)[2];
 
 			TagManager.ClearDynamicVector(sTagName, bIsTun, bIncluded, true);
 			TagManager.AddPendingReloadChangedTags(sTagName);
@@ -181,6 +182,7 @@ namespace GrpcService.Services {
 		public override Task<InitializeFilterReply> InitializeFilter(InitializeFilterRequest request, ServerCallContext context)
 		{
 			bool result = false;
+			lock (sm_oFilterLock)
 			try
 			{
 				TagsFilter filters = HelpersGrpc.ConvertProtobuf.ConvertToTagFilterProto(request.Filters);
@@ -211,8 +213,12 @@ namespace GrpcService.Services {
 		/// <returns></returns>
 		public override Task<ReadFilterReply> ReadFilter(ReadFilterRequest request, ServerCallContext context)
 		{
-			var bResult = ReadFilter();
-			var result = bResult == null ? new ReadFilterReply() : new ReadFilterReply() { FileBytes = Google.Protobuf.ByteString.CopyFrom(bResult) };
+			ReadFilterReply result;
+			lock (sm_oFilterLock)
+			{
+				var bResult = ReadFilter();
+				result = bResult == null ? new ReadFilterReply() : new ReadFilterReply() { FileBytes = Google.Protobuf.ByteString.CopyFrom(bResult) };
+			}
 			return Task.FromResult(result);
 		}
 
@@ -224,6 +230,7 @@ namespace GrpcService.Services {
 		/// <returns></returns>
 		public override Task<FinalizeFilterReply> FinalizeFilter(FinalizeFilterRequest request, ServerCallContext context)
 		{
+			lock (sm_oFilterLock)
 			if (sm_msFilterSerialized != null)
 			{
 				sm_msFilterSerialized.Flush();
@@ -241,6 +248,14 @@ namespace GrpcService.Services {
 		/// </summary>
 		/// <returns></returns>
 		public byte[] ReadFilter()
+		{
+			lock (sm_oFilterLock)
+			{
+				return ReadFilterLocked();
+			}
+		}
+
+		private byte[] ReadFilterLocked()
 		{
 			// Returns null both before InitializeFilter and after FinalizeFilter, and once the
 			// stream is exhausted, so the client sees an empty reply as the end of the data.
