@@ -167,7 +167,10 @@ namespace GrpcService.Services
 				Serializer.Serialize<ServiceCommonTypes.Tags.ChangedItemDownload[]>(mem, items);
 				// The stream is rewound so that the first Consume call reads from the start.
 				mem.Seek(0, System.IO.SeekOrigin.Begin);
-				VU9yQP6Q0sj.Add(idStream, mem);
+				lock (VU9yQP6Q0sj)
+				{
+					VU9yQP6Q0sj.Add(idStream, mem);
+				}
 
 				if (items != null)
 				{
@@ -210,14 +213,12 @@ namespace GrpcService.Services
 
 		private byte[] ReturnByteOfDownloadStream(long id)
         {
-			if (!VU9yQP6Q0sj.ContainsKey(id)) {
-				return null;
-			}
-
 			System.IO.MemoryStream stream;
 			lock (VU9yQP6Q0sj)
 			{
-				stream = VU9yQP6Q0sj[id];
+				if (!VU9yQP6Q0sj.TryGetValue(id, out stream)) {
+					return null;
+				}
 			}
 
 			// Each chunk is at most 1,500,000 bytes: a 4-byte length header plus up to 1,499,996
@@ -247,6 +248,7 @@ namespace GrpcService.Services
 		public override Task<FinalizeDownloadAllTagsReply> FinalizeDownloadAllTags(FinalizeDownloadAllTagsRequest request, ServerCallContext context)
 		{
 			var id = request.Id;
+			lock (VU9yQP6Q0sj)
 			if (VU9yQP6Q0sj.ContainsKey(id))
 			{
 				var stream = VU9yQP6Q0sj[id];
