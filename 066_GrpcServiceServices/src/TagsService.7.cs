@@ -40,11 +40,11 @@ namespace GrpcService.Services
                 {
                     ReplaceIndexes(ref val, enumerator.Current.Member.Indexes);
                 }
-                enumerator = new VectorTagEnumerator(mComplete);
+                enumerator = new VectorTagEnumerator(val);
                 enumerator.AllowTagInIndex = true;
                 if (enumerator.MoveNext())
                 {
-                    GeneralTagEnumerator tagsEnumerator = new GeneralTagEnumerator(mComplete);
+                    GeneralTagEnumerator tagsEnumerator = new GeneralTagEnumerator(val);
                     if (tagsEnumerator.MoveNext())
                     {
                         KeyValuePair<EnumTagStringErrors, String> errorCode = tagsEnumerator.Current.ErrorCode;
@@ -164,6 +164,11 @@ namespace GrpcService.Services
                 }
                 enumerator2 = new GeneralTagEnumerator(idxValue);
                 o = enumerator2.FindTag(enumerator.Current);
+                if (o == null)
+                {
+                    enumerator2.Dispose();
+                    continue;
+                }
                 tagmanager = ((ITypeString)o).GetParent();
                 if (enumerator.Current.IsValid)
                 {

@@ -39,13 +39,13 @@ namespace GrpcService.Services
                 // Member indices, as in a.b[@i], are expanded like the outer indices.
                 if (NameTags.Current.Member != null && NameTags.Current.Member.Indexes.Length != 0) { ExpandTagReferences(ref TagName, NameTags.Current.Member.Indexes); }
 
-                // A second enumerator is built over the name for the lookup, since the first one
-                // has already been advanced.
-                NameTags = new VectorTagEnumerator(UnrolledName, null);
+                // A second enumerator is built over the expanded name for the lookup, since the
+                // first one has already been advanced.
+                NameTags = new VectorTagEnumerator(TagName, null);
                 NameTags.AllowTagInIndex = true;
                 if (NameTags.MoveNext())
                 {
-                    GeneralTagEnumerator GeneralTags = new GeneralTagEnumerator(UnrolledName, null);
+                    GeneralTagEnumerator GeneralTags = new GeneralTagEnumerator(TagName, null);
                     if (GeneralTags.MoveNext())
                     {
                         KeyValuePair<EnumTagStringErrors, string> ErrorCode = GeneralTags.Current.ErrorCode;
@@ -153,7 +153,9 @@ namespace GrpcService.Services
                 GeneralTags = new GeneralTagEnumerator(index, null);
 
                 //with the parent's path
-                Parent = ((ITypeString)GeneralTags.FindTag(IndicesTags.Current)).GetParent();
+                object IndexSource = GeneralTags.FindTag(IndicesTags.Current);
+                if (IndexSource == null) { GeneralTags.Dispose(); continue; }
+                Parent = ((ITypeString)IndexSource).GetParent();
 
                 if (IndicesTags.Current.IsValid)
                 {
