@@ -169,15 +169,19 @@ namespace GrpcService.Services
         public override Task<RegisterClientCallbackReply> RegisterClientCallback(RegisterClientCallbackRequest request, ServerCallContext context)
         {
             // Both callback lists change under the lock on Ld7yQzKKCM6, so a register and an
-            // unregister cannot interleave halfway between the two lists.
+            // unregister cannot interleave halfway between the two lists. The rchyX6MRILS lock is
+            // also held so a broadcast does not iterate the list while it changes.
             lock (Ld7yQzKKCM6)
             {
                 // Outside a WCF operation OperationContext.Current is null; the call then does
                 // nothing and still replies with success.
                 if (OperationContext.Current != null)
                 {
-                    Ld7yQzKKCM6.Add(OperationContext.Current.GetCallbackChannel<ITagChangedCallback>());
-                    rchyX6MRILS.Add(OperationContext.Current.GetCallbackChannel<ITagChangedCallback>());
+                    lock (rchyX6MRILS)
+                    {
+                        Ld7yQzKKCM6.Add(OperationContext.Current.GetCallbackChannel<ITagChangedCallback>());
+                        rchyX6MRILS.Add(OperationContext.Current.GetCallbackChannel<ITagChangedCallback>());
+                    }
                 }
             }
             return Task.FromResult(new RegisterClientCallbackReply());
@@ -190,8 +194,11 @@ namespace GrpcService.Services
                 {
                     // Remove matches by callback channel, so a client not registered, or
                     // registered under a different channel, is left as it is without error.
-                    Ld7yQzKKCM6.Remove(OperationContext.Current.GetCallbackChannel<ITagChangedCallback>());
-                    rchyX6MRILS.Remove(OperationContext.Current.GetCallbackChannel<ITagChangedCallback>());
+                    lock (rchyX6MRILS)
+                    {
+                        Ld7yQzKKCM6.Remove(OperationContext.Current.GetCallbackChannel<ITagChangedCallback>());
+                        rchyX6MRILS.Remove(OperationContext.Current.GetCallbackChannel<ITagChangedCallback>());
+                    }
                 }
             }
             return Task.FromResult(new UnregisterClientCallbackReply());
@@ -212,8 +219,8 @@ namespace GrpcService.Services
             PHIObservableCollection<ITagChangedCallback> copy_ClientsCallback = rchyX6MRILS;
             try
             {
-                // This lock is on the rchyX6MRILS collection, not on Ld7yQzKKCM6 as in register
-                // and unregister, so the two paths do not exclude each other.
+                // This lock is on the rchyX6MRILS collection, which register and unregister also
+                // take, so the two paths exclude each other.
                 Monitor.Enter(copy_ClientsCallback, ref locked);
                 int index = 0;
                 while (index < copy_ClientsCallback.Count)
