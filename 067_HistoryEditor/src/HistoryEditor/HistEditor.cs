@@ -139,7 +139,7 @@ namespace HistoryEditor
                             if (key.NeverDeleteHistory == item.NeverDeleteHistory && key.DaysToKeep == item.DaysToKeep && key.SaveMode == item.SaveMode
                                 && key.IsOnTagChanged == (item.SaveMode == HistorySaveMode.OnTagChange) && key.IsTimeFrequency == (item.SaveMode == HistorySaveMode.TimeFrequency)
                                 && key.IsTrigger == !String.IsNullOrEmpty(h.Trigger) && key.SaveTrigger == item.SaveTrigger
-                                && (!item.IsTimeFrequency || key.TimeFrequency == item.TimeFrequency)
+                                && (!item.IsTimeFrequency || key.TimeFrequency == NormalizeFrequency(item.TimeFrequency))
                                 && key.HistoryType == item.HistoryType && key.DatabaseConnection == item.DatabaseConnection)
                             {
                                 List<HistoryItem> groupItems;
@@ -242,8 +242,8 @@ namespace HistoryEditor
         /// <summary>
         /// Only an item whose connection equals oldItemName exactly (ordinal, case-sensitive) is
         /// renamed. The rename happens only if newItemName already exists in the project settings,
-        /// so the new connection must be added before this is called. The default item is not
-        /// renamed.
+        /// so the new connection must be added before this is called. The default item is
+        /// renamed the same way.
         /// </summary>
         public void RenameConnectionItem(string oldItemName, string newItemName)
         {
@@ -253,6 +253,12 @@ namespace HistoryEditor
             foreach (HistoryDocument h in LoadAllDocuments())
             {
                 bool isChanged = false;
+                if (h.DefaultItem != null && !string.IsNullOrEmpty(h.DefaultItem.DatabaseConnection)
+                    && h.DefaultItem.DatabaseConnection.Equals(oldItemName))
+                {
+                    h.DefaultItem.DatabaseConnection = newItemName;
+                    isChanged = true;
+                }
                 foreach (HistoryItem hItem in h.Items)
                 {
                     if (string.IsNullOrEmpty(hItem.DatabaseConnection))
@@ -266,6 +272,13 @@ namespace HistoryEditor
                 if (isChanged)
                     h.Save();
             }
+        }
+
+        private static string NormalizeFrequency(string timeFrequency)
+        {
+            int frequency;
+            int.TryParse(timeFrequency, out frequency);
+            return timeFrequency.StartsWith("@") ? timeFrequency : frequency > 0 ? timeFrequency : "60";
         }
     }
 }
