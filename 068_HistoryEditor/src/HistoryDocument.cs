@@ -624,13 +624,8 @@ namespace HistoryEditor
                     MessageData msg = list[list.Count - 1];
                     HistoryEditorReference saveRef = msg.m_Reference as HistoryEditorReference;
 
-                    // When replacing, the whole Enable text becomes the new tag name, with a
-                    // leading '@' kept only if Enable had one; any other text of the expression is
-                    // not kept.
-                    if (!Enable.StartsWith("@"))
-                        Enable = newName;
-                    else
-                        Enable = '@' + newName;
+                    // Only the tags found in Enable are renamed; the rest of the expression stays.
+                    Enable = ReplaceFoundTags(Enable, list, previousCount, newName);
                 }
             }
 
@@ -679,6 +674,34 @@ namespace HistoryEditor
             }
 
             return list;
+        }
+
+        /// <summary>
+        /// Gives the expression with each tag that the search listed from index first on renamed
+        /// to newName, keeping its '@'.
+        /// </summary>
+        private static string ReplaceFoundTags(string expression, List<MessageData> found, int first, string newName)
+        {
+            var names = new HashSet<string>();
+            for (int i = first; i < found.Count; i++)
+                names.Add(found[i].m_sMessage);
+
+            var tags = new List<KeyValuePair<int, int>>();
+            using (TagEnumerator tagEnumerator = new TagEnumerator(expression))
+            {
+                while (tagEnumerator.MoveNext())
+                {
+                    string tagFull = tagEnumerator.Current?.TagFull;
+                    if (tagFull != null && names.Contains(tagFull.Replace(" ", "").Substring(1)))
+                        tags.Add(new KeyValuePair<int, int>(tagEnumerator.Current.Position, tagFull.Length));
+                }
+            }
+
+            // From the last tag to the first, so the positions of the earlier ones stay valid.
+            for (int i = tags.Count - 1; i >= 0; i--)
+                expression = expression.Remove(tags[i].Key + 1, tags[i].Value - 1).Insert(tags[i].Key + 1, newName);
+
+            return expression;
         }
 
         [OnDeserialized]

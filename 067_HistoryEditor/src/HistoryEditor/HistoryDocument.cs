@@ -377,8 +377,16 @@ namespace HistoryEditor
                     {
                         // The copy runs before the drop, so the table is removed only after its
                         // rows have been written to files.
-                        moveTableToFiles(item);
-                        dropHistoryTable(item);
+                        try
+                        {
+                            moveTableToFiles(item);
+                            dropHistoryTable(item);
+                        }
+                        catch (Exception e)
+                        {
+                            MessageData md = new MessageData(e.Message, this.Name);
+                            Logger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, md);
+                        }
                     }
                     else
                     {
@@ -408,14 +416,14 @@ namespace HistoryEditor
 
         private void deleteHistoryFiles(HistoryItem item)
         {
-            // Deletes every .HF file whose name starts with the tag, ignoring case. A tag "PUMP"
-            // therefore also matches files of a tag "PUMP2".
+            // Deletes every .HF file named like the tag followed by '_' and the date, ignoring
+            // case, so files of a tag "PUMP2" or "PUMP_A" are not matched by a tag "PUMP".
             foreach (string file in Directory.GetFiles(Paths.AppendProjectPath("History")))
             {
                 string filename = Path.GetFileName(file);
                 if (filename.EndsWith(".HF"))
                 {
-                    if (filename.ToUpper().StartsWith(item.Tag.ToUpper()))
+                    if (filename.ToUpper().StartsWith(item.Tag.ToUpper() + "_") && filename.IndexOf('_', item.Tag.Length + 1) < 0)
                     {
                         File.Delete(file);
                     }
@@ -498,6 +506,8 @@ namespace HistoryEditor
                         }
                         catch (Exception)
                         {
+                            databaseManager.Close();
+                            throw;
                         }
                         finally
                         {
@@ -575,8 +585,8 @@ namespace HistoryEditor
 
         /// <summary>
         /// Copies the shared settings of DefaultItem onto every item, and decides how the document
-        /// treats history kept in the previous storage. DefaultItem must not be null here, because
-        /// the first loop reads it without a check.
+        /// treats history kept in the previous storage. With no DefaultItem nothing is copied or
+        /// asked.
         /// </summary>
         public void UpdateItems(bool updateIsNew)
         {
@@ -587,7 +597,7 @@ namespace HistoryEditor
             {
                 // An item counts only if it was saved before, its saved type differs from the new
                 // default type, and old history files exist for it.
-                if (item.HistoryTypeSaved != this.DefaultItem.HistoryType && !item.IsNew && item.existsOldFile())
+                if (this.DefaultItem != null && item.HistoryTypeSaved != this.DefaultItem.HistoryType && !item.IsNew && item.existsOldFile())
                 {
                     hasOldFiles = true;
                 }
@@ -595,7 +605,7 @@ namespace HistoryEditor
 
             // Moving to type 1 with a different table layout changes the storage structure, so the
             // user is warned and no migration is done.
-            if (this.DefaultItem.HistoryType == 1 && this.TableType != this.oldTableType)
+            if (this.DefaultItem != null && this.DefaultItem.HistoryType == 1 && this.TableType != this.oldTableType)
             {
                 if (!ConfigSuite.RuntimeConfiguration.Program.IsRuntime)
                 {
@@ -707,6 +717,34 @@ namespace HistoryEditor
             base.Save();
         }
 
+        /// <summary>
+        /// Gives the expression with each tag that the search listed from index first on renamed
+        /// to newName, keeping its '@'.
+        /// </summary>
+        private static string ReplaceFoundTags(string expression, List<MessageData> found, int first, string newName)
+        {
+            HashSet<string> names = new HashSet<string>();
+            for (int i = first; i < found.Count; i++)
+                names.Add(found[i].m_sMessage);
+
+            List<KeyValuePair<int, int>> tags = new List<KeyValuePair<int, int>>();
+            using (TagEnumerator tagEnumerator = new TagEnumerator(expression))
+            {
+                while (tagEnumerator.MoveNext())
+                {
+                    string tagFull = tagEnumerator.Current?.TagFull;
+                    if (tagFull != null && names.Contains(tagFull.Replace(" ", "").Substring(1)))
+                        tags.Add(new KeyValuePair<int, int>(tagEnumerator.Current.Position, tagFull.Length));
+                }
+            }
+
+            // From the last tag to the first, so the positions of the earlier ones stay valid.
+            for (int i = tags.Count - 1; i >= 0; i--)
+                expression = expression.Remove(tags[i].Key + 1, tags[i].Value - 1).Insert(tags[i].Key + 1, newName);
+
+            return expression;
+        }
+
         public override List<MessageData> GetTagReferences(string searchEntry, bool isCaseSensitive, bool isMatchWholeWord, bool replace, string newName)
         {
             List<MessageData> list = new List<MessageData>();
@@ -725,9 +763,8 @@ namespace HistoryEditor
                     replaced = true;
                     HistoryEditorReference reference = (HistoryEditorReference)list[list.Count - 1].m_Reference;
 
-                    // A replace sets the whole expression to the new name, keeping a leading '@'
-                    // if it had one.
-                    Enable = Enable.StartsWith('@'.ToString()) ? '@' + newName : newName;
+                    // A replace renames only the tags found in the expression; the rest stays.
+                    Enable = ReplaceFoundTags(Enable, list, oldCount, newName);
                 }
             }
 
