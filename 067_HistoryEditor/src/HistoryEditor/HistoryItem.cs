@@ -1071,8 +1071,8 @@ namespace HistoryEditor
 		/// <returns></returns>
 		public object Clone()
 		{
-			// HistoryType, DatabaseConnection and CheckTablesOnStart are not copied, so the clone
-			// keeps constructor defaults for them.
+			// HistoryType, DatabaseConnection and CheckTablesOnStart are copied along with the
+			// other settings.
 			HistoryItem item = new HistoryItem
 							   {
 								   DaysToKeep = DaysToKeep,
@@ -1086,6 +1086,9 @@ namespace HistoryEditor
 								   TagChangeDeadBand = TagChangeDeadBand,
 								   TagName = TagName,
 								   TimeFrequency = TimeFrequency,
+								   HistoryType = this.HistoryType,
+								   DatabaseConnection = this.DatabaseConnection,
+								   CheckTablesOnStart = this.CheckTablesOnStart,
 								   HistoryID = this.HistoryID,
 								   DefaultConfig = this.DefaultConfig,
 								   SaveTsFormatted = this.SaveTsFormatted,
