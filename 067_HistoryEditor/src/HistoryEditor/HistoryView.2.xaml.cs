@@ -71,7 +71,7 @@ namespace HistoryEditor
                 if (Keyboard.Modifiers != ModifierKeys.Alt &&
                     ((e.Key >= Key.D0 && e.Key <= Key.Z) || (e.Key >= Key.NumPad0 && e.Key <= Key.Divide) || (e.Key >= Key.Oem1 && e.Key <= Key.Oem102)))
                 {
-                    if (!isCellEditing)
+                    if (!isCellEditing && dgHistoryItems.CurrentColumn != null)
                     {
                         DataGridCell dataGridCell = DataGridHelper.GetCell(dgHistoryItems, dgHistoryItems.Items.IndexOf(dgHistoryItems.CurrentItem as HistoryItem), dgHistoryItems.CurrentColumn.DisplayIndex);
 
@@ -96,7 +96,7 @@ namespace HistoryEditor
                 }
                 Clipboard.SetText(s);
 
-                if (e.Key == Key.X)
+                if (e.Key == Key.X && !isCellEditing)
                 {
                     RemoveHistory();
                 }
@@ -164,9 +164,8 @@ namespace HistoryEditor
                         // Pasting starts at the selected row and overwrites rows in order; once
                         // past the last row, new records are appended. With three rows, row 1
                         // selected and three pasted lines, rows 1 and 2 are overwritten and one
-                        // record is added. With no selection (-1) nothing is pasted, though
-                        // IsDirty is still set below.
-                        int selectedIndex = dgHistoryItems.SelectedIndex;
+                        // record is added. With no selection (-1) every record is appended.
+                        int selectedIndex = dgHistoryItems.SelectedIndex < 0 ? dgHistoryItems.Items.Count : dgHistoryItems.SelectedIndex;
 
                         foreach (HistoryItem record in newRecords)
                         {
@@ -186,8 +185,8 @@ namespace HistoryEditor
                                     historyItems[selectedIndex].Tag = record.Tag;
                                     historyItems[selectedIndex].TagChangeDeadBand = record.TagChangeDeadBand;
                                 }
+                                selectedIndex++;
                             }
-                            selectedIndex++;
                         }
 
                         try
