@@ -183,7 +183,7 @@ namespace HistoryEditor
                     if (document == null || document.FullName == Document.FullName)
                         continue;
                     if (document is HistoryDocument historyDocument && historyDocument.IsSingleTable &&
-                        historyDocument.TableName.Trim().Equals(tableName, StringComparison.InvariantCultureIgnoreCase))
+                        historyDocument.TableName?.Trim().Equals(tableName, StringComparison.InvariantCultureIgnoreCase) == true)
                         return true;
                 }
                 return false;
