@@ -32,6 +32,8 @@ namespace HistoryEditor
         /// </summary>
         private void ImportHistory()
         {
+            StreamReader input = null;
+
             try
             {
                 string separator = ProjectSettingsHandler.ExportSeparator;
@@ -54,7 +56,7 @@ namespace HistoryEditor
                 // Everything from here until EndCompoundDo is grouped into one undo step.
                 undoHistory.BeginCompoundDo();
 
-                StreamReader input = new StreamReader(new FileStream(openFile.FileName, FileMode.Open, FileAccess.Read));
+                input = new StreamReader(new FileStream(openFile.FileName, FileMode.Open, FileAccess.Read));
 
                 string versionMessage = "";
 
@@ -247,7 +249,7 @@ namespace HistoryEditor
                         Document.DefaultItem.TimeFrequency = lastItem.TimeFrequency;
                         Document.DefaultItem.HistoryType = lastItem.HistoryType;
                         Document.DefaultItem.DatabaseConnection = lastItem.DatabaseConnection;
-                        Document.DefaultItem.TsFormatTypeIndex = lastItem.TsFormatIndex;
+                        Document.DefaultItem.TsFormatTypeIndex = lastItem.TsFormatTypeIndex;
                         Document.DefaultItem.TsFormatIndex = lastItem.TsFormatIndex;
                     }
                 }
@@ -268,6 +270,10 @@ namespace HistoryEditor
                 {
                     undoHistory.EndCompoundDo();
                 }
+            }
+            finally
+            {
+                input?.Close();
             }
 
             // Items are validated whether the import succeeded or failed.
