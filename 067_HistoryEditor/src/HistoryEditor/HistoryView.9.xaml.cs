@@ -101,7 +101,10 @@ namespace HistoryEditor {
 
                     for(int i = 0; i < lstSelectedItems.Count; i++) {
                         HistoryItem oItem = lstSelectedItems[i] as HistoryItem;
-                        lstIndices.Add(HistoryItems.IndexOf(oItem));
+                        int iSelIndex = HistoryItems.IndexOf(oItem);
+                        if(iSelIndex >= 0) {
+                            lstIndices.Add(iSelIndex);
+                        }
                     }
                 } else {
                     // With no selection, the view count minus two is used. With 5 rows in the view
