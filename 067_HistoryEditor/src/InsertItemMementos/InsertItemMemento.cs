@@ -38,7 +38,7 @@ internal class InsertItemMemento : HistoryMemento
     public override IMemento<ArrayList> Restore(ArrayList target)
     {
         var items = ((target[this.tabIndex] as DataGrid)!.ItemsSource) as IList<HistoryEditor.HistoryItem>;
-        // Since this step inserts at itemIndex, the inverse removes at that same index.
+        // When this step inserts at itemIndex, the inverse removes at that same index.
         var memento = new RemoveAtMementos.RemoveAtIndexMemento(this.tabIndex, this.itemIndex);
 
         // A negative index, such as -1 from IndexOf, or one past the end falls back to appending.
@@ -46,7 +46,7 @@ internal class InsertItemMemento : HistoryMemento
         if (this.itemIndex < 0 || this.itemIndex > items!.Count)
         {
             items.Add((HistoryItem)this.item);
-            return memento;
+            return new RemoveAtMementos.RemoveAtIndexMemento(this.tabIndex, items.Count - 1);
         }
 
         items.Insert(this.itemIndex, (HistoryItem)this.item);
