@@ -42,7 +42,8 @@ internal class RemoveAtIndexMemento : HistoryMemento
         }
         else
         {
-            item = items[items.Count - 1];
+            this.itemIndex = items.Count - 1;
+            item = items[this.itemIndex];
         }
 
         // The inverse is built before removal, so undoing this step inserts the same item back at
