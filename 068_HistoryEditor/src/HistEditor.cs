@@ -147,7 +147,8 @@ namespace HistoryEditor
 
                         // TimeFrequency only counts when the item saves by time frequency; items
                         // with any other save mode group together whatever frequency they carry.
-                        if (item.IsTimeFrequency && groupedItem.TimeFrequency != item.TimeFrequency)
+                        // The key holds the frequency as normalized below, so the item's is too.
+                        if (item.SaveMode == HistorySaveMode.TimeFrequency && groupedItem.TimeFrequency != NormalizeFrequency(item.TimeFrequency))
                             continue;
 
                         if (groupedItem.HistoryType != item.HistoryType
@@ -168,10 +169,6 @@ namespace HistoryEditor
                     if (grouped)
                         continue;
 
-                    // The parse result is ignored, so text that is not a number leaves frequency
-                    // at 0 and falls through to the default below.
-                    int.TryParse(item.TimeFrequency, out int frequency);
-
                     var newGroupItem = new HistoryItem
                     {
                         NeverDeleteHistory = item.NeverDeleteHistory,
@@ -181,7 +178,7 @@ namespace HistoryEditor
                         IsTimeFrequency = item.SaveMode == HistorySaveMode.TimeFrequency,
                         IsTrigger = !string.IsNullOrEmpty(doc.Trigger),
                         SaveTrigger = item.SaveTrigger,
-                        TimeFrequency = item.TimeFrequency.StartsWith("@") || frequency > 0 ? item.TimeFrequency : "60",
+                        TimeFrequency = NormalizeFrequency(item.TimeFrequency),
                         HistoryType = item.HistoryType,
                         DatabaseConnection = item.DatabaseConnection
                     };
@@ -228,9 +225,9 @@ namespace HistoryEditor
             {
                 bool changedDoc = false;
 
-                // DefaultItem is read here without a null check, so a document without one stops
-                // the loop.
-                if (!string.IsNullOrEmpty(doc.DefaultItem.DatabaseConnection)
+                // A document without a DefaultItem only has its items checked.
+                if (doc.DefaultItem != null
+                    && !string.IsNullOrEmpty(doc.DefaultItem.DatabaseConnection)
                     && !ProjectSettingsHandler.DataBaseConnections.Keys.Contains(doc.DefaultItem.DatabaseConnection))
                 {
                     // A connection name that is no longer in the project settings is cleared, not
@@ -273,7 +270,12 @@ namespace HistoryEditor
             foreach (HistoryDocument doc in LoadAllDocuments())
             {
                 bool changedDoc = false;
-                // Only the items are renamed; the DefaultItem's connection is left unchanged.
+                // The DefaultItem's connection is renamed along with the items.
+                if (doc.DefaultItem != null && oldItemName.Equals(doc.DefaultItem.DatabaseConnection))
+                {
+                    doc.DefaultItem.DatabaseConnection = newItemName;
+                    changedDoc = true;
+                }
                 foreach (HistoryItem item in doc.Items)
                 {
                     if (string.IsNullOrEmpty(item.DatabaseConnection))
@@ -289,6 +291,16 @@ namespace HistoryEditor
                 if (changedDoc)
                     doc.Save();
             }
+        }
+
+        /// <summary>
+        /// A frequency starting with "@" or parsing as a positive number is kept; any other text
+        /// becomes "60".
+        /// </summary>
+        private static string NormalizeFrequency(string timeFrequency)
+        {
+            int.TryParse(timeFrequency, out int frequency);
+            return timeFrequency.StartsWith("@") || frequency > 0 ? timeFrequency : "60";
         }
 
         /// <summary>

@@ -139,7 +139,7 @@ namespace HistoryEditor
                             if (key.NeverDeleteHistory == item.NeverDeleteHistory && key.DaysToKeep == item.DaysToKeep && key.SaveMode == item.SaveMode
                                 && key.IsOnTagChanged == (item.SaveMode == HistorySaveMode.OnTagChange) && key.IsTimeFrequency == (item.SaveMode == HistorySaveMode.TimeFrequency)
                                 && key.IsTrigger == !String.IsNullOrEmpty(h.Trigger) && key.SaveTrigger == item.SaveTrigger
-                                && (!item.IsTimeFrequency || key.TimeFrequency == NormalizeFrequency(item.TimeFrequency))
+                                && (item.SaveMode != HistorySaveMode.TimeFrequency || key.TimeFrequency == NormalizeFrequency(item.TimeFrequency))
                                 && key.HistoryType == item.HistoryType && key.DatabaseConnection == item.DatabaseConnection)
                             {
                                 List<HistoryItem> groupItems;
@@ -209,14 +209,14 @@ namespace HistoryEditor
         /// <summary>
         /// Clears any connection name, on the default item or on any item, that the project
         /// settings no longer define. A document is saved only when something changed. A document
-        /// with no default item throws here.
+        /// with no default item only has its items checked.
         /// </summary>
         public void UpdateConnectionItems()
         {
             foreach (HistoryDocument h in LoadAllDocuments())
             {
                 bool isChanged = false;
-                if (!string.IsNullOrEmpty(h.DefaultItem.DatabaseConnection))
+                if (h.DefaultItem != null && !string.IsNullOrEmpty(h.DefaultItem.DatabaseConnection))
                 {
                     if (!ProjectSettingsHandler.DataBaseConnections.Keys.Contains(h.DefaultItem.DatabaseConnection))
                     {
