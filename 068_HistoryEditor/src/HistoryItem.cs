@@ -664,9 +664,11 @@ namespace HistoryEditor
             switch (HistoryType)
             {
                     case 0:
-                        // Directory.GetFiles throws if the History folder under the project path
-                        // does not exist.
-                        string[] files = Directory.GetFiles(Paths.AppendProjectPath("History"));
+                        // Without a History folder under the project path there are no files.
+                        string historyPath = Paths.AppendProjectPath("History");
+                        if (!Directory.Exists(historyPath))
+                            return false;
+                        string[] files = Directory.GetFiles(historyPath);
                         for (int i = 0; i < files.Length; i++)
                         {
                             string fileName = Path.GetFileName(files[i]);
@@ -846,9 +848,9 @@ namespace HistoryEditor
         }
 
         /// <summary>
-        /// Copies the configuration only. The database connection, history type, check-tables flag,
-        /// dead band handlers and runtime values are not copied, and the new item gets no event
-        /// subscribers.
+        /// Copies the configuration only, with the database connection, history type and
+        /// check-tables flag. Dead band handlers and runtime values are not copied, and the new
+        /// item gets no event subscribers.
         /// </summary>
         public object Clone()
         {
@@ -872,6 +874,10 @@ namespace HistoryEditor
             newItem.TagName = TagName;
 
             newItem.TimeFrequency = TimeFrequency;
+
+            newItem.HistoryType = HistoryType;
+            newItem.DatabaseConnection = DatabaseConnection;
+            newItem.CheckTablesOnStart = CheckTablesOnStart;
 
             // The clone keeps the same HistoryID, so both refer to the same editor entry.
             newItem.HistoryID = HistoryID;

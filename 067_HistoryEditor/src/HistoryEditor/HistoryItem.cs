@@ -615,7 +615,8 @@ namespace HistoryEditor
 			// uses the configured database connection.
 			if (HistoryType == 0)
 			{
-				string[] files = Directory.GetFiles(Paths.AppendProjectPath("History"));
+				// Without a History folder there are no files.
+				string[] files = Directory.Exists(Paths.AppendProjectPath("History")) ? Directory.GetFiles(Paths.AppendProjectPath("History")) : new string[0];
 				for (int j = 0; j < files.Length; j++)
 				{
 					string file = Path.GetFileName(files[j]);
