@@ -1246,9 +1246,12 @@ namespace HistoryEditor.Utils
         {
             if (!string.IsNullOrEmpty(historyFile))
             {
-                // Everything from the first dot on is cut off, so "Plant.hst" matches "Plant". A
-                // name that has a dot of its own also loses the text after it.
-                historyFile = historyFile.Split('.')[0];
+                // Only the history file extension is cut off, so "Plant.hist" matches "Plant". A
+                // name that has a dot of its own keeps the text after it.
+                if (historyFile.EndsWith("." + HistEditor.Extention, StringComparison.OrdinalIgnoreCase))
+                {
+                    historyFile = historyFile.Substring(0, historyFile.Length - HistEditor.Extention.Length - 1);
+                }
 
                 foreach (string doc in HistoryDocs)
                 {
