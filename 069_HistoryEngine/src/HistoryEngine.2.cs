@@ -76,10 +76,9 @@ namespace HistoryEngine
                 }
                 else
                 {
-                    // Matching is by prefix on the default item's TimeFrequency, not by identity,
-                    // so the first key whose frequency starts with this one is taken, which can be
-                    // another document.
-                    HistoryDocument hdFound = documentTagEvents.Keys.FirstOrDefault(d => d.DefaultItem.TimeFrequency.StartsWith(divTrends.DefaultItem.TimeFrequency));
+                    // Matching is by FullName, so only this document's own entry is taken, also
+                    // when another instance of the same document is passed in.
+                    HistoryDocument hdFound = documentTagEvents.Keys.FirstOrDefault(d => d.FullName == divTrends.FullName);
                     if (hdFound != null)
                     {
                         evt = documentTagEvents[hdFound];
@@ -103,7 +102,7 @@ namespace HistoryEngine
             if (activate && hist.DefaultItem != null && !hist.DefaultItem.IsTimeFrequency)
                 return;
 
-            if (string.IsNullOrEmpty(hist.DefaultItem.TimeFrequency))
+            if (hist.DefaultItem == null || string.IsNullOrEmpty(hist.DefaultItem.TimeFrequency))
                 return;
 
             ITagEvent evt = null;
@@ -136,13 +135,12 @@ namespace HistoryEngine
                         documentTagEvents.Add(hist, evt);
 
                         // Overwrites the "@tag" reference with the tag's current value. After
-                        // this, prefix matches on deactivation compare against that value rather
-                        // than the reference.
+                        // this, the default item holds that value rather than the reference.
                         hist.DefaultItem.TimeFrequency = ((TagProperty)((AbstractTag)evt.Tag).Value).Value.ToString();
                     }
                     else
                     {
-                        HistoryDocument hdFound = documentTagEvents.Keys.FirstOrDefault(d => d.DefaultItem.TimeFrequency.StartsWith(hist.DefaultItem.TimeFrequency));
+                        HistoryDocument hdFound = documentTagEvents.Keys.FirstOrDefault(d => d.FullName == hist.FullName);
                         if (hdFound != null)
                         {
                             evt = documentTagEvents[hdFound];
