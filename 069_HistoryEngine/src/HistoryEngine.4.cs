@@ -209,7 +209,7 @@ namespace HistoryEngine
                 historyManager.UnloadSingleTable(current);
             }
 
-            foreach (HistoryItem item in m_Doc.Items)
+            foreach (HistoryItem item in current.Items)
             {
                 if (string.IsNullOrEmpty(item.TagName))
                 {
@@ -218,14 +218,14 @@ namespace HistoryEngine
 
                 // Unregister before the tag lookup so the status hook is removed even when the tag
                 // no longer resolves.
-                item.UnregisterOnCheckDocumentStatus(m_Doc.EvaluateSaveTrigger);
+                item.UnregisterOnCheckDocumentStatus(current.EvaluateSaveTrigger);
 
                 ITypeString tag = TagManager.GetRuntimeTagFromTagName(item.TagName);
                 if (tag == null)
                 {
                     continue;
                 }
-                ApplyTagChange(m_Doc, item, tag, false);
+                ApplyTagChange(current, item, tag, false);
             }
 
             // Unsubscribe the trigger and drop the listener from the current instance, not from
@@ -243,7 +243,10 @@ namespace HistoryEngine
             {
                 historyManager.LoadSingleTable(m_Doc);
             }
-            historyManager.LoadSaveIsEnabled(m_Doc, this);
+            if (historyManager != null)
+            {
+                historyManager.LoadSaveIsEnabled(m_Doc, this);
+            }
             SubscribeTrigger(m_Doc, true);
 
             foreach (HistoryItem item in m_Doc.Items)
