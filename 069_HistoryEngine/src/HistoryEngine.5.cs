@@ -271,10 +271,9 @@ namespace HistoryEngine
             if (backgroundTask != null)
             {
 
-                // A merge is restarted only after the previous one ran to completion; a faulted or
-                // cancelled task keeps this branch returning, so no further merge starts while HF
-                // files remain.
-                if (backgroundTask.Status == TaskStatus.RanToCompletion)
+                // A merge is restarted only after the previous one has finished, whether it ran to
+                // completion, faulted or was cancelled.
+                if (backgroundTask.IsCompleted)
                 {
                     backgroundTask = Task.Run(() => { RunRedundancyMerge(); });
                 }
