@@ -303,14 +303,15 @@ namespace HistoryEngine
             {
                 // This also stores the manager it finds or creates in the shared field, so the
                 // DatabaseManager property returns the last one used.
-                if (!databaseManagers.TryGetValue(databaseConnection, out macJWI11VeQ))
+                DatabaseManager manager;
+                if (!databaseManagers.TryGetValue(databaseConnection, out manager))
                 {
-                    macJWI11VeQ = new DatabaseManager(databaseConnection);
-                    databaseManagers.Add(databaseConnection, macJWI11VeQ);
+                    manager = new DatabaseManager(databaseConnection);
+                    databaseManagers.Add(databaseConnection, manager);
                 }
+                macJWI11VeQ = manager;
+                return manager;
             }
-
-            return macJWI11VeQ;
         }
 
 
@@ -334,9 +335,10 @@ namespace HistoryEngine
                     {
                         // The manager is swapped only when the cached one points at a different
                         // connection.
-                        if (macJWI11VeQ == null || macJWI11VeQ.DatabaseConnection != historyItem.DatabaseConnection)
+                        var manager = macJWI11VeQ;
+                        if (manager == null || manager.DatabaseConnection != historyItem.DatabaseConnection)
                         {
-                            macJWI11VeQ = GetOrCreateDatabaseManager(historyItem.DatabaseConnection);
+                            manager = GetOrCreateDatabaseManager(historyItem.DatabaseConnection);
                         }
 
                         string TagName = historyItem.Tag;
@@ -348,9 +350,9 @@ namespace HistoryEngine
                             TagName = DatabaseManager.TagNameToTableName(TagName);
                         }
 
-                        string tableName = "hist_" + TagName + "_" + macJWI11VeQ.GetSuffix(historyItem.DatabaseConnection);
+                        string tableName = "hist_" + TagName + "_" + manager.GetSuffix(historyItem.DatabaseConnection);
 
-                        return macJWI11VeQ.GetFirstHistoricDate(tableName);
+                        return manager.GetFirstHistoricDate(tableName);
                     }
             }
         }

@@ -21,10 +21,7 @@ namespace HistoryEngine
 	{
 		public List<HistoryItem> GetHistoryItemFromDatabase(string tagName, List<string> allTags, string databaseConnection, DateTime start, DateTime end)
 		{
-			if (macJWI11VeQ == null || macJWI11VeQ.DatabaseConnection != databaseConnection)
-			{
-				macJWI11VeQ = GetOrCreateDatabaseManager(databaseConnection);
-			}
+			DatabaseManager manager = GetOrCreateDatabaseManager(databaseConnection);
 			List<HistoryItem> list = new List<HistoryItem>();
 			// A tag present in DocumentsByName is read from the shared table. A tag that is absent
 			// is read from its own table.
@@ -45,7 +42,7 @@ namespace HistoryEngine
 				{
 					return list;
 				}
-				list2 = macJWI11VeQ.GetHistSingleTableItems(hd.TableName, start, end);
+				list2 = manager.GetHistSingleTableItems(hd.TableName, start, end);
 			}
 			if (list2 == null)
 			{
@@ -56,7 +53,7 @@ namespace HistoryEngine
 				{
 					tagName = DatabaseManager.TagNameToTableName(tagName);
 				}
-				var tableName = "hist_" + tagName + "_" + macJWI11VeQ.GetSuffix(databaseConnection);
+				var tableName = "hist_" + tagName + "_" + manager.GetSuffix(databaseConnection);
 				// Unsaved values are merged only when the range ends within two minutes of now,
 				// and they are placed ahead of the stored rows.
 				if (end.AddMinutes(2.0) > DateTime.Now)
@@ -64,7 +61,7 @@ namespace HistoryEngine
 					List<HistoryEngItem> unsavedHistories = GetUnsavedHistories(tagName);
 					list.AddRange(ConvertItems(tagName, unsavedHistories, 0L));
 				}
-				list.AddRange(macJWI11VeQ.GetHistItems(tableName, text, start, end));
+				list.AddRange(manager.GetHistItems(tableName, text, start, end));
 				return list;
 			}
 			if (list2.Count == 0)
@@ -150,12 +147,9 @@ namespace HistoryEngine
 		}
 		public List<HistoryEngItem> GetHistoryEngItemFromDatabase(HistoryEditor.HistoryItem item, DateTime start, DateTime end)
 		{
-			if (macJWI11VeQ == null || macJWI11VeQ.DatabaseConnection != item.DatabaseConnection)
-			{
-				macJWI11VeQ = GetOrCreateDatabaseManager(item.DatabaseConnection);
-			}
+			DatabaseManager manager = GetOrCreateDatabaseManager(item.DatabaseConnection);
 			var table = DatabaseManager.TagNameToTableName(item.Tag);
-			return macJWI11VeQ.GetHistoryEngItem(table, start, end, true, true);
+			return manager.GetHistoryEngItem(table, start, end, true, true);
 		}
 		public IList<HistoryEngItem> GetHistoryDataFromFile(string tagName, DateTime day)
 		{
