@@ -235,7 +235,7 @@ namespace HistoryEngine
         /// <param name="e">The <see cref="RunWorkerCompletedEventArgs"/> instance containing the event data.</param>
         private void OnWriteWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            pendingWorkers--;
+            Interlocked.Decrement(ref pendingWorkers);
             writeWorker.DoWork -= CollectWriteableItems;
         }
 
@@ -251,7 +251,7 @@ namespace HistoryEngine
 
             // The count goes up on the worker thread, so the dispatcher may already be running
             // again before it is raised.
-            pendingWorkers++;
+            Interlocked.Increment(ref pendingWorkers);
 
             var records = e.Argument as Dictionary<HistoryItem, Dictionary<String, List<HistoryEngItem>>>;
 
@@ -263,9 +263,8 @@ namespace HistoryEngine
 
                 if (historyEntry.Value.Count <= 0) continue;
 
-                // Unlike the save step, the tag is not checked for null here, so a null tag throws
-                // and ends this worker's batch.
-                if (String.IsNullOrEmpty(historyEntry.Key.Tag.ToString().Trim())) continue;
+                // As in the save step, an entry whose tag is null or blank is skipped.
+                if (historyEntry.Key.Tag == null || String.IsNullOrEmpty(historyEntry.Key.Tag.ToString().Trim())) continue;
 
                 foreach (var fileEntry in historyEntry.Value)
                 {
