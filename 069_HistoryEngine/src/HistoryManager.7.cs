@@ -23,6 +23,7 @@ namespace HistoryEngine
     {
         #region Server
 
+        private readonly object pendingWriteCountLock = new object();
 
         public void TryConnect(string databaseConnection, int tries = 1)
         {
@@ -128,9 +129,9 @@ namespace HistoryEngine
                         var tagName = fileInfosToWrite.Key.TagName;
                         if (TagManager.GetRuntimeTagFromTagName(tagName) is AbstractVector)
                         {
-                            // A vector tag is stored under the key of the first inner group, not
+                            // A vector tag is stored under the key of each inner group, not
                             // under the tag's own name.
-                            tagName = NormalizePath(fileInfosToWrite.Value.First().Key);
+                            tagName = NormalizePath(item.Key);
                         }
                         // Names that the database would reject are converted to a valid table name
                         // before saving with the "hist_" prefix.
@@ -252,7 +253,10 @@ namespace HistoryEngine
 
         private void OnWriteCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            pendingWriteCount -= 1;
+            lock (pendingWriteCountLock)
+            {
+                pendingWriteCount -= 1;
+            }
             
         }
 
@@ -265,7 +269,10 @@ namespace HistoryEngine
 
         private void OnWriteDoWork(object sender, DoWorkEventArgs e)
         {
-            pendingWriteCount++;
+            lock (pendingWriteCountLock)
+            {
+                pendingWriteCount++;
+            }
             var data = e.Argument as Dictionary<string, List<Kernel.History.HistoryItem>>;
             var histories = new Dictionary<string, List<Kernel.History.HistoryItem>>();
             foreach (var item in data)
