@@ -221,6 +221,8 @@ namespace HistoryEngine
                 return;
             }
 
+            try
+            {
             DatabaseManager dbSaveManager = GetOrCreateDatabaseManager(historyItem.DatabaseConnection);
             var columnsList = new List<List<DataBaseItems>>
                 {
@@ -238,9 +240,12 @@ namespace HistoryEngine
                 RuntimeLogger.Log(MessageSeverity.ERROR, RuntimeSource.HISTORY_ENGINE, string.Format(StringTable.HistoryManager_DebugHistorySave_Database_Error, doc.Name, string.IsNullOrEmpty(macJWI11VeQ.ConnectionError) ? StringTable.Database_Connection_Error : macJWI11VeQ.ConnectionError));
             }
 
-            // The lock is released only on this path. An exception from SaveItem would leave the
-            // document locked for later saves.
-            Monitor.Exit(doc);
+            }
+            finally
+            {
+                // The lock is released on every path, including an exception from SaveItem.
+                Monitor.Exit(doc);
+            }
 
             var historyManagerSbstbSaveMsg =
                 $"The single table write of the document '{doc.Name}' was concluded in {wt.ElapsedMilliseconds}ms";
