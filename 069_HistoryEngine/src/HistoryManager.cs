@@ -114,9 +114,9 @@ namespace HistoryEngine
         return;
       if (ItemsByName.ContainsKey(sTagName.ToUpper()))
         ItemsByName.Remove(sTagName.ToUpper());
-      // Removal from the timed dictionary runs only when the item passed in is not timed; a timed
-      // item keeps its timed entry.
-      if (!item.IsTimeFrequency) {
+      // Any entry for the name is also removed from the timed dictionary, whatever the flag of the
+      // item passed in.
+      {
         Dictionary<string, HistoryEditor.HistoryItem> timedHistoryItems = m_timedHistoryItems;
         bool lockTaken = false;
         try

@@ -108,15 +108,12 @@ namespace HistoryEngine
             if (string.IsNullOrEmpty(sTagName) || item == null) return;
             if (historyItemsByTag.ContainsKey(sTagName.ToUpper()))
                 historyItemsByTag.Remove(sTagName.ToUpper());
-            // Removal from the timed list depends on the flag of the item passed in, not on the
-            // stored entry. If the flag differs, the timed entry stays behind.
-            if (item.IsTimeFrequency)
+            // Any entry for the name is also removed from the timed list, whatever the flag of
+            // the item passed in.
+            lock (m_timedHistoryItems)
             {
-                lock (m_timedHistoryItems)
-                {
-                    if (m_timedHistoryItems.ContainsKey(sTagName.ToUpper()))
-                    m_timedHistoryItems.Remove(sTagName.ToUpper());
-                }
+                if (m_timedHistoryItems.ContainsKey(sTagName.ToUpper()))
+                m_timedHistoryItems.Remove(sTagName.ToUpper());
             }
         }
 
