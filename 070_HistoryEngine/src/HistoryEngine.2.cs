@@ -163,13 +163,23 @@ namespace HistoryEngine
 
 					PurgeExpiredHistory(document);
 				}
+			}
+			catch (System.Exception ex)
+			{
+				Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.History, "LoadDocument -- ", ex);
+			}
 
+			try
+			{
 				foreach (HistoryEditor.HistoryItem item in document.Items)
 				{
 					ApplyTagHistory(document, item, true);
 				}
 			}
-			catch { }
+			catch (System.Exception ex)
+			{
+				Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.History, "LoadDocument -- ", ex);
+			}
 		}
 
 		private void PurgeExpiredHistory(HistoryEditor.HistoryDocument document)
