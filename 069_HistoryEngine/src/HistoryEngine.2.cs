@@ -12,6 +12,8 @@ namespace HistoryEngine
 {
     public partial class HistoryEngine : Kernel.Engine.AbstractEngine
     {
+        private readonly Dictionary<HistoryDocument, ITagEvent> timeFrequencyEvents = new Dictionary<HistoryDocument, ITagEvent>();
+
         /// <summary>
         /// Swaps an "@"-prefixed tag reference in realItem for the live value of that tag. When
         /// activate is true and the default item is not time-frequency driven, nothing changes.
@@ -31,7 +33,8 @@ namespace HistoryEngine
             // Runs after SubscribeTimeFrequency, which on activation writes the tag's current
             // value into the default item, so realItem gets that resolved value instead of the "@"
             // reference.
-            realItem.TimeFrequency = hist.DefaultItem.TimeFrequency;
+            if (hist.DefaultItem != null)
+                realItem.TimeFrequency = hist.DefaultItem.TimeFrequency;
         }
 
         void SubscribeTrigger(HistoryDocument divTrends, bool activate)
@@ -132,7 +135,7 @@ namespace HistoryEngine
                         evt.Id = 5;
                         evt.Tag = tag;
                         evt.Info = hist;
-                        documentTagEvents.Add(hist, evt);
+                        timeFrequencyEvents.Add(hist, evt);
 
                         // Overwrites the "@tag" reference with the tag's current value. After
                         // this, the default item holds that value rather than the reference.
@@ -140,11 +143,11 @@ namespace HistoryEngine
                     }
                     else
                     {
-                        HistoryDocument hdFound = documentTagEvents.Keys.FirstOrDefault(d => d.FullName == hist.FullName);
+                        HistoryDocument hdFound = timeFrequencyEvents.Keys.FirstOrDefault(d => d.FullName == hist.FullName);
                         if (hdFound != null)
                         {
-                            evt = documentTagEvents[hdFound];
-                            documentTagEvents.Remove(hdFound);
+                            evt = timeFrequencyEvents[hdFound];
+                            timeFrequencyEvents.Remove(hdFound);
                         }
                     }
 

@@ -72,6 +72,7 @@ namespace HistoryEngine
             propertyEvents = null;
             documentTagEvents.Clear();
             documentTagEvents = null;
+            timeFrequencyEvents.Clear();
             tagDates.Clear();
             tagDates = null;
             historyItemsByTag.Clear();

@@ -11,6 +11,8 @@ namespace HistoryEngine
 {
     public partial class HistoryEngine : AbstractEngine
     {
+        private readonly Dictionary<HistoryDocument, ITagEvent> timeFrequencyEvents = new Dictionary<HistoryDocument, ITagEvent>();
+
         private void ApplyTagChange(HistoryDocument doc, HistoryItem item, ITypeString tag, bool isFromStart)
         {
             if (doc == null)
@@ -38,7 +40,8 @@ namespace HistoryEngine
                 UpdateTimeFrequencySubscription(doc, isFromStart);
                 // Copies the document's frequency to the item after subscribing, so at start the
                 // item gets the tag's value set during subscription.
-                item.TimeFrequency = doc.DefaultItem.TimeFrequency;
+                if (doc.DefaultItem != null)
+                    item.TimeFrequency = doc.DefaultItem.TimeFrequency;
             }
         }
 
@@ -97,7 +100,7 @@ namespace HistoryEngine
         {
             if (isFromStart && doc.DefaultItem != null && !doc.DefaultItem.IsTimeFrequency)
                 return;
-            if (string.IsNullOrEmpty(doc.DefaultItem.TimeFrequency))
+            if (doc.DefaultItem == null || string.IsNullOrEmpty(doc.DefaultItem.TimeFrequency))
                 return;
 
             string tagName = doc.DefaultItem.TimeFrequency;
@@ -119,7 +122,7 @@ namespace HistoryEngine
                     tagEvent.Id = 5;
                     tagEvent.Tag = triggerTag;
                     tagEvent.Info = doc;
-                    documentEvents.Add(doc, tagEvent);
+                    timeFrequencyEvents.Add(doc, tagEvent);
                     // From here on, DefaultItem.TimeFrequency holds the tag's current value
                     // instead of the tag name.
                     doc.DefaultItem.TimeFrequency = ((TagProperty)((AbstractTag)tagEvent.Tag).Value).Value.ToString();
@@ -128,11 +131,11 @@ namespace HistoryEngine
                 {
                     // On stop, the entry is matched by DefaultItem reference, so only a document
                     // sharing that exact item object is removed.
-                    HistoryDocument foo = documentEvents.Keys.FirstOrDefault(v => doc.DefaultItem == v.DefaultItem);
+                    HistoryDocument foo = timeFrequencyEvents.Keys.FirstOrDefault(v => doc.DefaultItem == v.DefaultItem);
                     if (foo != null)
                     {
-                        tagEvent = documentEvents[foo];
-                        documentEvents.Remove(foo);
+                        tagEvent = timeFrequencyEvents[foo];
+                        timeFrequencyEvents.Remove(foo);
                     }
                 }
 
