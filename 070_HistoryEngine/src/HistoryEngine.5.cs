@@ -148,18 +148,18 @@ namespace HistoryEngine
             if (historyManager != null && docAux.TableType == (int)HistoryTableType.SingleTable)
                 historyManager.UnloadSingleTable(docAux);
 
-            foreach (HistoryItem item in doc.Items)
+            foreach (HistoryItem item in docAux.Items)
             {
                 if (string.IsNullOrEmpty(item.TagName))
                     continue;
 
-                // The save-trigger callback is removed from each item of the new document so it is
-                // not registered twice by the attach step.
-                item.UnregisterOnCheckDocumentStatus(doc.EvaluateSaveTrigger);
+                // The save-trigger callback is removed from each item of the previous instance so it
+                // does not keep saving alongside the one registered by the attach step.
+                item.UnregisterOnCheckDocumentStatus(docAux.EvaluateSaveTrigger);
 
                 ITypeString tag = TagManager.GetRuntimeTagFromTagName(item.TagName);
                 if (tag != null)
-                    ApplyTagChange(doc, item, tag, false);
+                    ApplyTagChange(docAux, item, tag, false);
             }
 
             UpdateTriggerSubscription(docAux, false);
@@ -179,7 +179,7 @@ namespace HistoryEngine
             if (historyManager != null && historyDocument.TableType == (int)HistoryTableType.SingleTable)
                 historyManager.LoadSingleTable(historyDocument);
 
-            historyManager.LoadSaveIsEnabled(historyDocument, this);
+            historyManager?.LoadSaveIsEnabled(historyDocument, this);
             UpdateTriggerSubscription(historyDocument, true);
 
             foreach (HistoryItem item in historyDocument.Items)
