@@ -102,6 +102,8 @@ namespace HistoryEngine
                     documentEvents = null;
                 }
 
+                timeFrequencyEvents.Clear();
+
                 if (fileTimestamps != null)
                 {
                     fileTimestamps.Clear();
@@ -214,7 +216,7 @@ namespace HistoryEngine
 
         /// <summary>
         /// At most one redundancy merge runs at a time. A new merge starts only when none has
-        /// started yet or the last one ran to completion.
+        /// started yet or the last one has ended.
         /// </summary>
         public override void ProcessTasks()
         {
@@ -225,7 +227,7 @@ namespace HistoryEngine
                 {
                     backgroundTask = Task.Run(() => RunRedundancyMerge());
                 }
-                else if (backgroundTask.Status == TaskStatus.RanToCompletion)
+                else if (backgroundTask.IsCompleted)
                 {
                     backgroundTask = Task.Run(() => RunRedundancyMerge());
                 }
