@@ -64,7 +64,6 @@ namespace HistoryEngine
 
         // re-entrant mutex
         public const string MUTEX_KEY_READWRITE_FILE = "MUTEX_KEYFILE";
-        private Mutex fileMutex;
 
         #endregion
 
@@ -322,10 +321,10 @@ namespace HistoryEngine
 
         private IEnumerable<DateTime> EnumerateDays(DateTime fromDate, DateTime toDate)
         {
-            // Whole days between the two dates plus one, each keeping the time of day of fromDate.
-            // From 10:00 day 1 to 09:00 day 3 spans 1 whole day, so only days 1 and 2 are listed
-            // and day 3 is not read.
-            return Enumerable.Range(0, toDate.Subtract(fromDate).Days + 1)
+            // Calendar days between the two dates plus one, each keeping the time of day of fromDate.
+            // From 10:00 day 1 to 09:00 day 3 spans 2 calendar days, so days 1, 2 and 3 are
+            // listed.
+            return Enumerable.Range(0, toDate.Date.Subtract(fromDate.Date).Days + 1)
                              .Select(d => fromDate.AddDays(d));
         }
 
@@ -347,13 +346,15 @@ namespace HistoryEngine
 
             bool createdNewMutex;
             // A named mutex is created with initial ownership; if it already existed, ownership
-            // was not granted and the call blocks until it is acquired. A new Mutex object
-            // replaces the field on every call.
-            this.fileMutex = new Mutex(true, MUTEX_KEY_READWRITE_FILE, out createdNewMutex);
+            // was not granted and the call blocks until it is acquired. Each call uses its own
+            // Mutex object, released and disposed below.
+            Mutex fileMutex = new Mutex(true, MUTEX_KEY_READWRITE_FILE, out createdNewMutex);
             if (!createdNewMutex)
             {
-                this.fileMutex.WaitOne();
+                fileMutex.WaitOne();
             }
+            try
+            {
 
             foreach (string tag in tagNames)
             {
@@ -379,7 +380,12 @@ namespace HistoryEngine
                     dict.Add(tag, items);
                 }
             }
-            this.fileMutex.ReleaseMutex();
+            }
+            finally
+            {
+                fileMutex.ReleaseMutex();
+                fileMutex.Dispose();
+            }
             return dict;
         }
 
