@@ -131,7 +131,7 @@ namespace HistoryEngine
                 // and :15, and logs the overload.
                 dateTime += System.TimeSpan.FromSeconds(result);
                 bool skipped = false;
-                while (dateTime < CutoffTime)
+                while (result > 0 && dateTime < CutoffTime)
                 {
                     dateTime += System.TimeSpan.FromSeconds(result);
                     skipped = true;
