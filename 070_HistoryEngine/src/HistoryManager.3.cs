@@ -267,7 +267,12 @@ namespace HistoryEngine
 
             foreach (AbstractTypeString element in vector.GetTags())
             {
-                entry = BuildHistoryEntry(element as ITag, item, timestamp, checkDeadBand, true);
+                ITag elementTag = element as ITag;
+
+                if (elementTag == null)
+                    continue;
+
+                entry = BuildHistoryEntry(elementTag, item, timestamp, checkDeadBand, true);
 
                 if (entry.Value == null)
                     continue;
