@@ -49,9 +49,8 @@ namespace HistoryEngine
                         bool createdNew;
                         // The mutex name is the file path with separators replaced by underscores,
                         // so every process working on the same file waits on the same named mutex.
-                        // LoadHistoryFromFile upper-cases its name and this one does not, so both
-                        // share a lock only when the paths already match in case.
-                        mutex = new Mutex(true, HFile.Replace(Path.DirectorySeparatorChar.ToString(), "_"), out createdNew);
+                        // It is upper-cased as in LoadHistoryFromFile, so both share one lock.
+                        mutex = new Mutex(true, HFile.Replace(Path.DirectorySeparatorChar.ToString(), "_").ToUpper(), out createdNew);
 
                         // If the mutex already existed, the constructor did not take ownership, so
                         // this call blocks until the holder releases it.
@@ -159,7 +158,7 @@ namespace HistoryEngine
                 {
                     //get exclusive access to the file
                     bool createdNew;
-                    // This name is upper-cased, unlike the one used in
+                    // This name is upper-cased, as is the one used in
                     // ProcessHistoryRedundancyFileMerge.
                     mutex = new Mutex(true, HistoryFile.Replace(Path.DirectorySeparatorChar.ToString(), "_").ToUpper(), out createdNew);
 

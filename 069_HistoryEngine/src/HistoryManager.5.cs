@@ -58,8 +58,8 @@ namespace HistoryEngine
 				// and they are placed ahead of the stored rows.
 				if (end.AddMinutes(2.0) > DateTime.Now)
 				{
-					List<HistoryEngItem> unsavedHistories = GetUnsavedHistories(tagName);
-					list.AddRange(ConvertItems(tagName, unsavedHistories, 0L));
+					List<HistoryEngItem> unsavedHistories = GetUnsavedHistories(text);
+					list.AddRange(ConvertItems(text, unsavedHistories, 0L));
 				}
 				list.AddRange(manager.GetHistItems(tableName, text, start, end));
 				return list;

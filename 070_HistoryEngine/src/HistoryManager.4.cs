@@ -48,13 +48,13 @@ namespace HistoryEngine
                         file.Dispose();
 
                         // The local file name is everything before the last underscore, so
-                        // "X_HIST_redundancy" maps to "X_HIST".
+                        // "X.HF_redundancy" maps to "X.HF".
                         string LocalFileName = currentHistoryFile.Substring(0, currentHistoryFile.LastIndexOf("_"));
 
                         // The mutex name is the local file path with separators replaced, because
                         // a named mutex may not contain path separators. Readers of the same file
                         // must build the same name for the lock to be shared.
-                        mtx = new Mutex(true, LocalFileName.Replace(Path.DirectorySeparatorChar.ToString(), "_"), out bool isNew);
+                        mtx = new Mutex(true, LocalFileName.Replace(Path.DirectorySeparatorChar.ToString(), "_").ToUpper(), out bool isNew);
                         // When the mutex already existed, the constructor did not grant ownership,
                         // so the thread must wait for it before touching the file.
                         if (!isNew)
@@ -106,9 +106,9 @@ namespace HistoryEngine
                 }
             }
 
-            // The pending-work flag is cleared only when no file ending in "_HIST" is left in the
-            // history folder.
-            string fileName = Array.Find(Directory.GetFiles(Paths.HistoryPath), x => x.EndsWith("_HIST"));
+            // The pending-work flag is cleared only when no received file ending in
+            // ".HF_redundancy" is left in the history folder.
+            string fileName = Array.Find(Directory.GetFiles(Paths.HistoryPath), x => x.EndsWith(".HF_redundancy"));
             if (fileName == null || fileName.Equals(""))
                 RedundancyHelper.HasHFFileToProcess = false;
         }
@@ -135,8 +135,8 @@ namespace HistoryEngine
                 FileStream file = null;
                 try
                 {
-                    // The name is upper-cased here but not in the merge, so both sides share one
-                    // lock only when the path already has the same case.
+                    // The name is upper-cased here and in the merge, so both sides share one
+                    // lock whatever the case of the path.
                     mtx = new Mutex(true, FilePath.Replace(Path.DirectorySeparatorChar.ToString(), "_").ToUpper(), out bool isNew);
                     if (!isNew)
                         mtx.WaitOne();
@@ -322,8 +322,8 @@ namespace HistoryEngine
                 // now, because only recent data can still be unsaved.
                 if (end.AddMinutes(2) > DateTime.Now)
                 {
-                    List<HistoryEngItem> unsavedItems = GetUnsavedHistories(tagName);
-                    result.AddRange(ConvertItems(tagName, unsavedItems, 0));
+                    List<HistoryEngItem> unsavedItems = GetUnsavedHistories(_tagName);
+                    result.AddRange(ConvertItems(_tagName, unsavedItems, 0));
                 }
                 result.AddRange(databaseManager.GetHistItems(histTableName, _tagName, start, end));
                 return result;
