@@ -89,10 +89,10 @@ namespace HistoryEngine
             bool createdNew = false;
             // A named system-wide mutex serializes writers. With createdNew false this thread does
             // not own it yet, so it waits before touching the buffers.
-            fileMutex = new Mutex(true, "MUTEX_KEYFILE", out createdNew);
+            Mutex localMutex = new Mutex(true, "MUTEX_KEYFILE", out createdNew);
             if (!createdNew)
             {
-                fileMutex.WaitOne();
+                localMutex.WaitOne();
             }
             // The target file comes from the item's own timestamp, so values are grouped per
             // history file under each HistoryItem.
@@ -146,7 +146,8 @@ namespace HistoryEngine
             }
             finally
             {
-                fileMutex.ReleaseMutex();
+                localMutex.ReleaseMutex();
+                localMutex.Dispose();
             }
         }
 

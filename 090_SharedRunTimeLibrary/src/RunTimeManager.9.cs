@@ -383,6 +383,7 @@ namespace SharedRunTimeLibrary
             if (keymutex != null)
             {
                 keymutex.ReleaseMutex();
+                keymutex.Dispose();
                 keymutex = null;
             }
 
@@ -517,6 +518,7 @@ namespace SharedRunTimeLibrary
                     finally
                     {
                         keymutex.ReleaseMutex();
+                        keymutex.Dispose();
                         keymutex = null;
                     }
                 }
@@ -673,6 +675,7 @@ namespace SharedRunTimeLibrary
             if (keymutex != null)
             {
                 keymutex.ReleaseMutex();
+                keymutex.Dispose();
                 keymutex = null;
             }
 
@@ -751,6 +754,7 @@ namespace SharedRunTimeLibrary
             if (keymutex != null)
             {
                 keymutex.ReleaseMutex();
+                keymutex.Dispose();
                 keymutex = null;
             }
 
