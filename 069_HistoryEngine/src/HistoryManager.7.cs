@@ -175,6 +175,7 @@ namespace HistoryEngine
 
         private List<HistoryEngItem> CollectHistoriesForTag(Dictionary<HistoryEditor.HistoryItem, Dictionary<string, List<HistoryEngItem>>> histories, string tagName)
         {
+            lock (histories)
             if (histories.Count > 0)
             {
                 foreach (var item in histories)
@@ -186,7 +187,7 @@ namespace HistoryEngine
                         {
                             // Only the first inner list of the first tag that matches is returned.
                             // Other groups for that tag are not included.
-                            return diainfo.Value;
+                            return new List<HistoryEngItem>(diainfo.Value);
                         }
 
                     }

@@ -425,6 +425,7 @@ namespace HistoryEngine
         /// <returns>Returns the first list of buffered values of the tag</returns>
         private List<HistoryEngItem> Get(Dictionary<HistoryItem, Dictionary<string, List<HistoryEngItem>>> container, string tagName)
         {
+            lock (container)
             if (container.Count > 0)
             {
                 foreach (var kvp in container)
@@ -436,7 +437,7 @@ namespace HistoryEngine
                         {
                             // Only the first file list of the first matching entry is returned.
                             // Other file keys for the same tag are not included.
-                            return values.Value;
+                            return new List<HistoryEngItem>(values.Value);
                         }
                     }
                 }
@@ -453,7 +454,7 @@ namespace HistoryEngine
         {
             // This counter is paired with OnSaveWorkerCompleted and goes up once for each
             // background save.
-            activeWriteCount++;
+            Interlocked.Increment(ref activeWriteCount);
 
             foreach (var kvp in (Dictionary<HistoryItem, Dictionary<string, List<HistoryEngItem>>>)e.Argument)
             {
@@ -510,7 +511,7 @@ namespace HistoryEngine
         {
             // This runs once for each completed background save and balances the increment at the
             // start of SaveHistoriesInBackground.
-            activeWriteCount--;
+            Interlocked.Decrement(ref activeWriteCount);
         }
     }
 }
