@@ -228,10 +228,10 @@ namespace HistoryEngine
 			var createdNew = false;
 			// The mutex is created already owned when it is new; otherwise this call blocks until
 			// the other holder releases it. The finally block below releases it in both cases.
-			s1dJWPiefmX = new Mutex(initiallyOwned: true, "MUTEX_KEYFILE", out createdNew);
+			var fileMutex = new Mutex(initiallyOwned: true, "MUTEX_KEYFILE", out createdNew);
 			if (!createdNew)
 			{
-				s1dJWPiefmX.WaitOne();
+				fileMutex.WaitOne();
 			}
 			var fileName = BuildDiscrepancyFileName(TagName, new DateTime(item.Timestamp));
 			var text = Paths.AppendProjectPath(HistoryFilesFolder) + Path.DirectorySeparatorChar + fileName;
@@ -276,7 +276,8 @@ namespace HistoryEngine
 			}
 			finally
 			{
-				s1dJWPiefmX.ReleaseMutex();
+				fileMutex.ReleaseMutex();
+				fileMutex.Dispose();
 			}
 		}
 		public void StartWriteFilesTimer()

@@ -322,8 +322,9 @@ namespace HistoryEngine
                         WriteHistoryItemOnDisk(hi, hItem, newTagName);
                     }
                 }
-                catch
+                catch (Exception ex)
                 {
+                    RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.History, newTagName + " -- ", ex);
                 }
             }
          

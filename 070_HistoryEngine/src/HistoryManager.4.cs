@@ -102,7 +102,10 @@ namespace HistoryEngine
                     // Release runs for every acquired mutex, including when the merge failed, so
                     // other readers are not blocked.
                     if(mtx != null)
+                    {
                         mtx.ReleaseMutex();
+                        mtx.Dispose();
+                    }
                 }
             }
 
@@ -163,6 +166,7 @@ namespace HistoryEngine
                         file = null;
                     }
                     mtx.ReleaseMutex();
+                    mtx.Dispose();
                     mtx = null;
                 }
             }

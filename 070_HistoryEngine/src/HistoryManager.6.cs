@@ -104,7 +104,7 @@ namespace HistoryEngine
         {
             // This is paired with the count of discrepancy workers. It runs once for each worker
             // that completes.
-            activeSaveCount--;
+            Interlocked.Decrement(ref activeSaveCount);
         }
 
         private string BuildHistoryFileName(string tagName, DateTime date)
@@ -230,11 +230,11 @@ namespace HistoryEngine
                         RuntimeLogger.Log(MessageSeverity.Debug, RuntimeSource.History, string.Format(StringTable.HistoryManager_DebugLog, item.Key.TagName, kvp.Value[i].Value, kvp.Value[i].Quality, kvp.Value[i].TimeFormatted));
                     }
                     var tableName = item.Key.TagName;
-                    // For vector tags the table name comes from the first file key instead of the
-                    // tag name.
+                    // For vector tags the table name comes from the file key of each group instead
+                    // of the tag name.
                     if (TagManager.GetRuntimeTagFromTagName(tableName) is AbstractVector)
                     {
-                        tableName = ExtractTagFromPath(item.Value.First().Key);
+                        tableName = ExtractTagFromPath(kvp.Key);
                     }
                     // A name that fails validation is converted, so the table may not be named
                     // exactly after the tag.
@@ -272,6 +272,7 @@ namespace HistoryEngine
             finally
             {
                 writeHistoryItemOnDatabaseMutex.ReleaseMutex();
+                writeHistoryItemOnDatabaseMutex.Dispose();
                 writeHistoryItemOnDatabaseMutex = null;
             }
         }
@@ -360,6 +361,7 @@ namespace HistoryEngine
                         fileStream = null;
                     }
                     fileMutex.ReleaseMutex();
+                    fileMutex.Dispose();
                     fileMutex = null;
                 }
             }

@@ -29,7 +29,7 @@ namespace HistoryEngine
         /// </summary>
         private void OnWriteHistoryDoWork(object _, DoWorkEventArgs eventArgs)
         {
-            ++activeSaveCount;
+            System.Threading.Interlocked.Increment(ref activeSaveCount);
 
             var argumentHistoryItems = eventArgs.Argument as Dictionary<string, List<Kernel.History.HistoryItem>>;
 
@@ -59,7 +59,7 @@ namespace HistoryEngine
 
                 if (tag != null)
                 {
-                    // A failure on one sample abandons the rest of that file's group silently;
+                    // A failure on one sample abandons the rest of that file's group and is logged;
                     // other groups still get written.
                     try {
                         foreach (Kernel.History.HistoryItem item in bucket.Value)
@@ -77,8 +77,11 @@ namespace HistoryEngine
                             WriteHistoryItemOnDisk(oldItem, newItem, fileName);
                         }
                     }
-                    catch
+                    catch (Exception ex)
                     {
+                        RuntimeLogger.Log(LogLevel.MessageSeverity.Error,
+                            RuntimeSource.History,
+                            $"{fileName}: {ex.Message}");
                     }
                 }
             }
