@@ -231,6 +231,8 @@ namespace HistoryEngine
                     return;
                 }
 
+                try
+                {
                 List<List<DataBaseItems>> dataToSave = new List<List<DataBaseItems>>() { data };
                 // The single row is wrapped in a list because SaveItem takes a batch of rows.
                 bool saved = dbm.SaveItem(doc.TableName, dataToSave, "", "", true, false);
@@ -244,7 +246,11 @@ namespace HistoryEngine
                     RuntimeLogger.Log((MessageSeverity)Convert.ToInt32(LogSeverity.Error), (RuntimeSource)Convert.ToInt32(SourceExceptionOrigin.HistoryManager), string.Format(StringTable.HistoryManager_DebugHistorySave_Database_Error, doc.Name, string.IsNullOrEmpty(dbm.ConnectionError) ? StringTable.Database_Connection_Error : dbm.ConnectionError));
                 }
 
-                Monitor.Exit(doc);
+                }
+                finally
+                {
+                    Monitor.Exit(doc);
+                }
 
                 string concludedMessage = string.Format("The single table write of the document '{0}' was concluded in {1}ms", doc.Name, stopWatch.ElapsedMilliseconds);
                 Kernel.Helpers.RuntimeLogger.Log((ConfigSuite.ProjectSettings.LogLevel.MessageSeverity)Convert.ToInt32(ConfigSuite.ProjectSettings.LogLevel.LogSeverity.Debug), (Kernel.Messages.RuntimeSource)Convert.ToInt32(Kernel.Messages.SourceExceptionOrigin.TimeConversion), concludedMessage);
