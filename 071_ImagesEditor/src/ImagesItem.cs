@@ -93,8 +93,8 @@ namespace ImagesEditor
         public string Text
         {
             // The caption is built as height, then width, then the size line, for example "480 x
-            // 640\n20480B". Height and Width raise only their own notices, not "Text", so a
-            // caption bound to Text does not refresh when the dimensions change.
+            // 640\n20480B". Height and Width also raise "Text" and "Details", so a caption
+            // bound to either refreshes when the dimensions change.
             get { return Height.ToString()+" x "+Width.ToString()+"\n"+Length; }
         }
         //----------------------------------------------------------------------------------------------
@@ -111,8 +111,8 @@ namespace ImagesEditor
         public string Title
         {
             get { return title; }
-            // The setter signals "Text", but Text does not include the title; Details does, and it
-            // is never signalled itself.
+            // The setter signals "Text", but Text does not include the title; Details does, and
+            // this setter does not signal it.
             set {
                 title=value;
                 SetChanged("Text");
@@ -126,12 +126,12 @@ namespace ImagesEditor
         public int Height
         {
             get { return height; }
-            set { height = value; SetChanged("Height"); }
+            set { height = value; SetChanged("Height"); SetChanged("Text"); SetChanged("Details"); }
         }
         public int Width
         {
             get { return width; }
-            set { width = value; SetChanged("Width"); }
+            set { width = value; SetChanged("Width"); SetChanged("Text"); SetChanged("Details"); }
         }
     }
     //--------------------------------------------------------------------------------------------------
