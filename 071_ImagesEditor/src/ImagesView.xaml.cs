@@ -141,7 +141,7 @@ namespace ImagesEditor
 				{
 					foreach (var file in fileDropList)
 					{
-						if (File.Exists(file))
+						if (File.Exists(file) && IsValidExtension(file))
 						{
 							InsertImage(file);
 						}
@@ -542,10 +542,10 @@ namespace ImagesEditor
 			this.imgWindows.Height = newItem.Height;
 			this.imgWindows.Width = newItem.Width;
 
-			// The new item was appended at the end, so selecting the last index selects it in both
-			// lists.
-			lbxWindows.SelectedIndex = lbxWindows.Items.Count - 1;
-			lbxThumbnail.SelectedIndex = lbxThumbnail.Items.Count - 1;
+			// The new item is selected by reference, so it is found in both lists whether or not
+			// they are sorted.
+			lbxWindows.SelectedItem = newItem;
+			lbxThumbnail.SelectedItem = newItem;
 		}
 
 		private void DeleteImage()
