@@ -86,7 +86,7 @@ namespace LibUA
                 DataValue[] oValue = null;
                 if (argumentsId != null)
                     uaClient.Read(new ReadValueId[] { new ReadValueId(argumentsId, NodeAttribute.Value, null, new QualifiedName()) }, out oValue);
-                foreach (var inValue in oValue)
+                foreach (var inValue in oValue ?? new DataValue[0])
                 {
                     // Arguments are read as an array of extension objects; any other value shape
                     // yields no items.
@@ -118,7 +118,7 @@ namespace LibUA
         public StatusCode Call(string methodName, object[] args, List<ITag> itagsResult)
         {
             if (uaClient == null || uaClient == null || !uaClient.IsConnected)
-                return StatusCode.Good;
+                return StatusCode.BadNotConnected;
 
             StatusCode statusCode;
 
