@@ -73,6 +73,15 @@ namespace LibUA
                         foreach (string document in Documents)
                             UpdateDriverStatusByDocName(0, 1, document);
 
+                    if (values[0].StatusCode.HasValue && ((uint)values[0].StatusCode.Value & 0x80000000) != 0)
+                    {
+                        tag.Quality.Value = 0;
+                        OPCAddress = uaClient.Target + (string.IsNullOrEmpty(uaClient.Path) ? "" : "/" + uaClient.Path);
+                        text = string.Format(StringTable.OPCUAClient_Read_Error, "Bad status code 0x" + ((uint)values[0].StatusCode.Value).ToString("X8"), OPCAddress, tag.CommUri.Item);
+                        SLogger.Log(ProjectSettings.LogLevel.MessageSeverity.Debug, RuntimeSource.OPCUA_Client, text);
+                        return;
+                    }
+
                     // 192 marks a good read. Every failure path sets 0 instead.
                     tag.Quality.Value = 192;
                     // EngineInfo carries server and group joined by an underscore, e.g. server
