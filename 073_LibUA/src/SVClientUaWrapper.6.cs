@@ -66,7 +66,7 @@ namespace LibUA
                         // The element type comes from the first element, so a null first element
                         // throws and the catch turns it into null.
                         var tType = dataArray.GetValue(0).GetType();
-                        data = TypeDescriptor.GetConverter(tType).ConvertFromInvariantString(GetValueAsString(listTags[currentIndex]));
+                        data = TypeDescriptor.GetConverter(tType).ConvertFromString(GetValueAsString(listTags[currentIndex]));
 
                         // Copies into a fresh array so the array just read is left unchanged and
                         // only the element at currentIndex differs.

@@ -134,7 +134,7 @@ namespace LibUA
                             // The element type comes from element 0. An empty array fails the
                             // length check above, so it falls through to the raw tag value.
                             valueForArray = TypeDescriptor.GetConverter( 
-                                arrayValue.GetValue(0).GetType()).ConvertFromInvariantString(
+                                arrayValue.GetValue(0).GetType()).ConvertFromString(
                                         GetValueAsString(tag));
                             arrayValue.SetValue(valueForArray, posicionArray);
                             writeValue = arrayValue;
