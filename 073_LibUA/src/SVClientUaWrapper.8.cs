@@ -22,8 +22,8 @@ namespace LibUA
         /// <param name="documentName">Document the items belong to</param>
         public void Subscribe(Dictionary<ITag, string> items, string documentName = null)
         {
-            // Any exception raised while subscribing is caught and dropped, so callers never see a
-            // failure from this method.
+            // Any exception raised while subscribing is caught and logged, so callers never see a
+            // failure thrown from this method.
             try
             {
                 // While an unsubscribe is pending, new subscription requests are ignored.
@@ -76,8 +76,8 @@ namespace LibUA
                 var len1 = (uint)TagToDocument.Count();
 
                 // ToDictionary throws on a duplicate key, so subscribing a tag already in
-                // TagToDocument ends in the empty catch. Any batches not yet created are then
-                // skipped.
+                // TagToDocument ends in the catch below, which logs the error. Any batches not yet
+                // created are then skipped.
                 TagToDocument = TagToDocument.Concat(items).ToDictionary(x => x.Key, x => x.Value);
                 var i1 = items.Count;
 
@@ -106,7 +106,7 @@ namespace LibUA
             }
             catch (Exception ex)
             {
-
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.OPCUA_Client, $"Subscription of items failed: {ex.Message}");
             }
         }
 
