@@ -279,7 +279,7 @@ namespace LibUA
                 HeartbeatTimer = new PeriodicTimer(TimeSpan.FromSeconds(5));
                 // Not awaited: the heartbeat loop runs in the background and the constructor
                 // returns at once. Only the first registering client starts it, so every later
-                // client is served by the loop bound to that first instance and token.
+                // client is served by that same loop.
                 RegisterClientAsync(state);
             }
         }
@@ -310,16 +310,31 @@ namespace LibUA
                         // constructor; any other type would throw an InvalidCastException here.
                         CancellationTokenSource source = (CancellationTokenSource)state;
 
-                        if (source.Token.IsCancellationRequested)
+                        List<SVClientUaWrapper> clients = null;
+                        List<SVClientUaWrapper> registered = RegisteredClients;
+                        if (registered != null)
                         {
-                            // Disposing the shared static timer here stops the retries for every
-                            // registered client, not only this one.
-                            HeartbeatTimer.Dispose();
+                            lock (registered)
+                            {
+                                // Cancelled clients leave the list (a disconnected client's
+                                // source is also disposed, so its Token is not read).
+                                registered.RemoveAll(c => c.ShutdownSource.IsCancellationRequested);
+                                clients = new List<SVClientUaWrapper>(registered);
+                            }
+                        }
+                        // The shared timer is disposed and cleared only when no client is left
+                        // (or the registry was dropped), so a later registration restarts it.
+                        if (clients == null || clients.Count == 0)
+                        {
+                            HeartbeatTimer?.Dispose();
+                            HeartbeatTimer = null;
                             return;
                         }
-                        // Calls Connect on the instance that started the loop, not on each entry
-                        // of RegisteredClients.
-                        this.Connect();
+                        // Calls Connect on each entry of RegisteredClients.
+                        foreach (SVClientUaWrapper client in clients)
+                        {
+                            client.Connect();
+                        }
 
                     }
 
