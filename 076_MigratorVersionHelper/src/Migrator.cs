@@ -139,8 +139,8 @@ namespace MigratorVersionHelper
                             File.Delete(alarmsMigrationFileName);
                         }
 
-                        // This is set before the upgrades, so the success branch below runs even
-                        // if an upgrade fails.
+                        // This is set before the upgrades. A failed upgrade skips the success
+                        // branch below, because its exception reaches the outer handler.
                         Configuration.Version.MigrationConfirmed = true;
 
                         if (CustomMessageBox.Show(StringTable.Project_Migration_SimpleBackup,
@@ -160,6 +160,7 @@ namespace MigratorVersionHelper
                             });
                             threadBackup.SetApartmentState(ApartmentState.STA);
                             threadBackup.Start();
+                            threadBackup.Join();
                         }
 
                         Configuration.Version.MigratingProject = true;
@@ -209,6 +210,7 @@ namespace MigratorVersionHelper
                             }
                             catch (Exception)
                             {
+                                throw;
                             }
                         }
                         finally
