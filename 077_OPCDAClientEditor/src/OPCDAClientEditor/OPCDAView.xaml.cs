@@ -664,14 +664,14 @@ namespace OPCDAClientEditor
 		private void StatusReadCMD ()
 		{
 			var localName = m_oDoc.StatusRead;
-			var prop = m_alAttributes.IndexOf( tpStatus );
+			var prop = m_alAttributes.IndexOf( tpStatusRead );
 			Do (new TagFocusMemento (prop, localName));
 		}
 
 		private void StatusWCMD ()
 		{
 			string remoteName = m_oDoc.StatusWrite;
-			var prop = m_alAttributes.IndexOf( tpStatus );
+			var prop = m_alAttributes.IndexOf( tpStatusWrite );
 			Do (new TagRestoreMemento (prop, remoteName));
 		}
 
