@@ -52,5 +52,75 @@ namespace Tests
 				StringTable.Culture = null;
 			}
 		}
+
+		private sealed class Listener
+		{
+			public int Calls;
+			public void OnTimeFormat() => Calls++;
+			public void OnProperty(object sender, System.ComponentModel.PropertyChangedEventArgs e) => Calls++;
+		}
+
+		/// <summary>Two views listen to the time format with the same method; one unregistering leaves the other notified.</summary>
+		[Fact]
+		public void UnregisteringOneTimeFormatListenerKeepsTheOther()
+		{
+			var closed = new Listener();
+			var open = new Listener();
+			ConfigHelper.RegisterUpdateTimeFormatEvent(closed.OnTimeFormat);
+			ConfigHelper.RegisterUpdateTimeFormatEvent(open.OnTimeFormat);
+			try
+			{
+				ConfigHelper.UnregisterUpdateTimeFormatEvent(closed.OnTimeFormat);
+				ConfigHelper.RaiseUpdateTimeFormatEvent();
+				Assert.Equal(0, closed.Calls);
+				Assert.Equal(1, open.Calls);
+			}
+			finally
+			{
+				ConfigHelper.UnregisterUpdateTimeFormatEvent(closed.OnTimeFormat);
+				ConfigHelper.UnregisterUpdateTimeFormatEvent(open.OnTimeFormat);
+			}
+		}
+
+		/// <summary>Two objects register the same method on one security config; both are notified.</summary>
+		[Fact]
+		public void ASecondListenerOfASecurityConfigKeepsTheFirst()
+		{
+			var config = new LocalSecurityConfig();
+			var first = new Listener();
+			var second = new Listener();
+			config.RegisterOnPropertyChanged(first.OnProperty);
+			config.RegisterOnPropertyChanged(second.OnProperty);
+			config.InvalidateProperty("PermissionSource");
+			Assert.Equal(1, first.Calls);
+			Assert.Equal(1, second.Calls);
+		}
+
+		/// <summary>A copy of a profile (same Id) is equal to it and found in a set holding it.</summary>
+		[Fact]
+		public void AProfileCopyIsFoundInASetOfProfiles()
+		{
+			var profile = new Profile("Operator");
+			var copy = new Profile(profile);
+			Assert.Equal(profile, copy);
+			Assert.Contains(copy, new HashSet<Profile> { profile });
+		}
+
+		/// <summary>The trend points multiplier "4" is taken as 4.</summary>
+		[Fact]
+		public void TrendPointsMultiplierFourIsFour()
+		{
+			string file = Path.Combine(Directory.CreateTempSubdirectory().FullName, "Test.prjs");
+			ProjectSettingsHandler.newProjectSettings(file);
+			try
+			{
+				ProjectSettingsHandler.TrendPointsMultipliers = "4";
+				Assert.Equal(4.0, ProjectSettingsHandler.TrendPointsMultipliersDouble);
+			}
+			finally
+			{
+				ProjectSettingsHandler.CloseProjectSettings(false);
+			}
+		}
 	}
 }
