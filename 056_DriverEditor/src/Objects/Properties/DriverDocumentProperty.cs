@@ -368,7 +368,7 @@ namespace DriverEditor.Objects.Properties
             #region UI Members
             // Type and Name are compared through string.Equals, which is ordinal and
             // case-sensitive. Value goes through its getter, so a null value and "" compare equal.
-            if (!ddp.Type.Equals(Type))
+            if (!string.Equals(ddp.Type, Type))
                 return false;
             // ConnectionEnabled and IsConnection must match exactly; the order of checks only
             // affects which field fails first.
@@ -382,7 +382,7 @@ namespace DriverEditor.Objects.Properties
                 return false;
             #endregion
             // Name is checked last, so all other fields must already match before it is compared.
-            return ddp.Name.Equals(Name);
+            return string.Equals(ddp.Name, Name);
         }
 
         ///<summary>
