@@ -584,6 +584,9 @@ namespace Editors
                 }
                 catch
                 {
+                    // A failed write leaves the document dirty and raises no Saved; the backup is
+                    // restored below.
+                    throw;
                 }
 
                 IsDirty = false;
