@@ -277,9 +277,9 @@ namespace Editors
 
             if (doc.Contains(" Client"))
             {
-                // The " Client" marker is removed starting at index 3, so the tag comparison below
+                // The " Client" marker is removed where it stands, so the tag comparison below
                 // matches the document name without that marker.
-                doc = doc.Remove(3, " Client".Length);
+                doc = doc.Remove(doc.IndexOf(" Client"), " Client".Length);
             }
 
             IList<ITag> variables = TagManager.RetrieveAllTags(true);

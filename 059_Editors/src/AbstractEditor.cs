@@ -248,7 +248,7 @@ namespace Editors
             // Names containing " Client" are shortened so that they compare equal to the form used
             // in the tag comm strings.
             if (fullDocumentName.Contains(" Client"))
-                fullDocumentName = fullDocumentName.Remove(3,(" Client").Length);
+                fullDocumentName = fullDocumentName.Remove(fullDocumentName.IndexOf(" Client"),(" Client").Length);
             using (IEnumerator<Kernel.Tag.ITag> tagsEnumerator = Kernel.Tag.TagManager.RetrieveAllTags(true).GetEnumerator())
             {
                 while (tagsEnumerator.MoveNext())
