@@ -115,11 +115,14 @@ namespace Editors {
 				_settingValue = true;
 
 				// The editor may hand back a value of another type, for example a string for an
-				// int. Convert.ChangeType throws if it cannot convert, and the flag above is then
-				// cleared by the finally block.
+				// int; an enum takes its name or number. Convert.ChangeType throws if it cannot
+				// convert, and the flag above is then cleared by the finally block.
 				try {
 					var underlying = Nullable.GetUnderlyingType(_property.PropertyType);
-					_property.SetValue(_target, (value == null && underlying != null) ? null : Convert.ChangeType(value, underlying ?? _property.PropertyType));
+					var target = underlying ?? _property.PropertyType;
+					_property.SetValue(_target, (value == null && underlying != null) ? null
+						: target.IsEnum ? (value is string text ? Enum.Parse(target, text) : Enum.ToObject(target, value))
+						: Convert.ChangeType(value, target));
 				} finally {
 					_settingValue = false;
 				}

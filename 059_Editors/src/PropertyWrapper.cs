@@ -176,13 +176,16 @@ namespace Editors
                 // view is not echoed back to it as ContentValue.
                 changesFromListView = true;
                 // Convert.ChangeType turns an editor value such as the string "42" into the
-                // property's type (for a nullable type, its underlying type), for example int 42.
-                // It throws if the value cannot be converted or the type is not IConvertible; the
-                // flag is cleared either way.
+                // property's type (for a nullable type, its underlying type), for example int 42;
+                // an enum takes its name or number. It throws if the value cannot be converted or
+                // the type is not IConvertible; the flag is cleared either way.
                 try
                 {
                     Type underlying = Nullable.GetUnderlyingType(prop.PropertyType);
-                    prop.SetValue(genericObject, (value == null && underlying != null) ? null : Convert.ChangeType(value, underlying ?? prop.PropertyType), null);
+                    Type target = underlying ?? prop.PropertyType;
+                    prop.SetValue(genericObject, (value == null && underlying != null) ? null
+                        : target.IsEnum ? (value is string text ? Enum.Parse(target, text) : Enum.ToObject(target, value))
+                        : Convert.ChangeType(value, target), null);
                 }
                 finally
                 {
