@@ -109,5 +109,44 @@ namespace Tests
 				try { Sql("DROP TABLE IF EXISTS \"" + table + "\""); } catch (NpgsqlException) { }
 			}
 		}
+
+		/// <summary>
+		/// A read tag whose row goes missing gets quality 0; when the row comes back with the
+		/// same value, the tag gets its good quality (192) back.
+		/// </summary>
+		[Fact]
+		public void ReadTagGetsItsQualityBackWhenItsRowReturnsWithTheSameValue()
+		{
+			string table = "DbTest" + Guid.NewGuid().ToString("N").Substring(0, 8);
+			var engine = new DBEngine();
+			try
+			{
+				Sql("CREATE TABLE \"" + table + "\" (\"TagKey\" text PRIMARY KEY, \"TagValue\" integer)");
+				Sql("INSERT INTO \"" + table + "\" VALUES (@k, @v)", ("k", "K2"), ("v", 99));
+
+				StartRuntime("In");
+				SaveDocument("R", Actions.Read, Server, table);
+				ITag input = Tag("In", "Database\tDatabase/R\tq1/K2");
+
+				engine.Run(EngType.Passive);
+				engine.ProcessTasks();
+				Assert.Equal(99, input.Value.ValueInt);
+				Assert.Equal(192, input.Quality.ValueInt);
+
+				// The query reads once per poll period (1 s), so each step polls.
+				Sql("DELETE FROM \"" + table + "\" WHERE \"TagKey\" = @k", ("k", "K2"));
+				Assert.True(Poll.WaitFor(() => { engine.ProcessTasks(); return input.Quality.ValueInt == 0; }, 10000));
+
+				Sql("INSERT INTO \"" + table + "\" VALUES (@k, @v)", ("k", "K2"), ("v", 99));
+				Assert.True(Poll.WaitFor(() => { engine.ProcessTasks(); return input.Quality.ValueInt == 192; }, 5000));
+				Assert.Equal(99, input.Value.ValueInt);
+			}
+			finally
+			{
+				engine.Stop();
+				CloseRuntime();
+				try { Sql("DROP TABLE IF EXISTS \"" + table + "\""); } catch (NpgsqlException) { }
+			}
+		}
 	}
 }
