@@ -84,5 +84,17 @@ namespace Tests
 			doc.StatusWrite = write;
 			doc.Save();
 		}
+
+		/// <summary>
+		/// A write to one member of an array of structures: only the index at the end of the item's
+		/// address is replaced by the tag's index, earlier indexes of the address stay.
+		/// </summary>
+		[Fact]
+		public void AStructureMemberWriteReplacesOnlyTheLastIndexOfTheAddress()
+		{
+			var engine = new DriverEngine.DriverEngine();
+			Assert.Equal("Line[2].Motors[3].Speed", engine.CombineWriteStructuresName("Line[2].Motors[0]", "Motors[3].Speed", 4));
+			Assert.Equal("Motors[3].Speed", engine.CombineWriteStructuresName("Motors[0]", "Motors[3].Speed", 4));
+		}
 	}
 }
