@@ -186,6 +186,7 @@ namespace EventsEditor
             object item = null;
             for (int i = 0; i < changedItems.Count; i++)
             {
+                item = null;
                 if (changedItems[i] != null)
                 {
                     // A live wrapper takes precedence. Otherwise the stored index is used, but
@@ -213,6 +214,7 @@ namespace EventsEditor
             object item = null;
             for (int i = 0; i < changedItems.Count; i++)
             {
+                item = null;
                 if (changedItems[i] != null)
                 {
                     if (changedItems[i].Wrapper != null)
@@ -358,13 +360,17 @@ namespace EventsEditor
                     {
                         found = true;
 
-                        EventsEditorReference reference = (EventsEditorReference)searchList[searchList.Count - 1].m_Reference;
                         // Column + 1 skips the leading '@', and Length - 1 drops it from the
                         // count, so only the name is replaced. For "@Pump1 AND x" with Column 0
                         // and Length 6, five characters are removed at index 1 and newName is
-                        // inserted there. Only the last match found in Enable is rewritten.
-                        eventsList.EventsHeader.Enable = eventsList.EventsHeader.Enable.Remove(reference.Column + 1, reference.Length - 1);
-                        eventsList.EventsHeader.Enable = eventsList.EventsHeader.Enable.Insert(reference.Column + 1, newName);
+                        // inserted there. Every match is rewritten, from the last to the first so
+                        // the columns of the earlier ones stay valid.
+                        for (int k = searchList.Count - 1; k >= count; k--)
+                        {
+                            EventsEditorReference reference = (EventsEditorReference)searchList[k].m_Reference;
+                            eventsList.EventsHeader.Enable = eventsList.EventsHeader.Enable.Remove(reference.Column + 1, reference.Length - 1);
+                            eventsList.EventsHeader.Enable = eventsList.EventsHeader.Enable.Insert(reference.Column + 1, newName);
+                        }
                     }
                 }
             }
@@ -409,10 +415,11 @@ namespace EventsEditor
                                     found = true;
 
                                     // Reference.Line is 1-based, which is why the index is Line -
-                                    // 1.
+                                    // 1. The references are rewritten from the last to the first,
+                                    // so the columns of earlier ones on a line stay valid.
                                     List<string> expressionLines = evt.Expression.Split('\n').ToList();
 
-                                    for (int k = count; k < searchList.Count; k++)
+                                    for (int k = searchList.Count - 1; k >= count; k--)
                                     {
                                         EventsEditorReference reference = (EventsEditorReference)searchList[k].m_Reference;
                                         expressionLines[reference.Line - 1] = expressionLines[reference.Line - 1].Remove(reference.Column + 1, reference.Length - 1);
@@ -475,7 +482,7 @@ namespace EventsEditor
                         {
                             found = true;
 
-                            // As with Enable, only the last match in the condition is rewritten.
+                            // Only the last match in the condition is rewritten.
                             EventsEditorReference reference = (EventsEditorReference)searchList[searchList.Count - 1].m_Reference;
                             ((IEventConditionTrigger)evt).ConditionTrigger = ((IEventConditionTrigger)evt).ConditionTrigger.Remove(reference.Column + 1, reference.Length - 1);
                             ((IEventConditionTrigger)evt).ConditionTrigger = ((IEventConditionTrigger)evt).ConditionTrigger.Insert(reference.Column + 1, newName);
@@ -523,9 +530,11 @@ namespace EventsEditor
 
             // References are built per line, and their line numbers are 1-based.
             List<string> expressionLines = property.Split('\n').ToList();
+            int lineNumber = 0;
 
             foreach (string line1 in expressionLines)
             {
+                lineNumber++;
 
                 //Gestion des tag
                 TagEnumerator enumerator = new TagEnumerator(line1, null);
@@ -557,7 +566,7 @@ namespace EventsEditor
                         // A whole-word match needs exact equality, and the entry "*" matches every
                         // tag.
                         if (tag.Equals(searchstring) || searchEntry == "*")
-                            list.Add(CreateTagReference(enumerator.Current.TagFull, new EventsEditorReference(((EventsEditorReference)ed).Id, ((EventsEditorReference)ed).Type, expressionLines.IndexOf(line1) + 1, enumerator.Current.Position, enumerator.Current.TagFull.Length)));
+                            list.Add(CreateTagReference(enumerator.Current.TagFull, new EventsEditorReference(((EventsEditorReference)ed).Id, ((EventsEditorReference)ed).Type, lineNumber, enumerator.Current.Position, enumerator.Current.TagFull.Length)));
                     }
                     else if (searchstring.StartsWith('@'.ToString()))
                     {
@@ -565,31 +574,31 @@ namespace EventsEditor
                         // "@@". What follows is matched as a prefix, and "@*" matches every tag.
                         searchstring = searchstring.Substring(1);
                         if (tag.StartsWith(searchstring) || searchEntry == "@*")
-                            list.Add(CreateTagReference(enumerator.Current.TagFull, new EventsEditorReference(((EventsEditorReference)ed).Id, ((EventsEditorReference)ed).Type, expressionLines.IndexOf(line1) + 1, enumerator.Current.Position, searchEntry.Length + 1)));
+                            list.Add(CreateTagReference(enumerator.Current.TagFull, new EventsEditorReference(((EventsEditorReference)ed).Id, ((EventsEditorReference)ed).Type, lineNumber, enumerator.Current.Position, searchEntry.Length + 1)));
                     }
                     else if (searchstring.StartsWith("*") && searchstring.EndsWith("*"))
                     {
                         // With "*x*" every '*' is removed and the tag must contain x.
                         searchstring = searchstring.Replace("*", "");
                         if (tag.Contains(searchstring))
-                            list.Add(CreateTagReference(enumerator.Current.TagFull, new EventsEditorReference(((EventsEditorReference)ed).Id, ((EventsEditorReference)ed).Type, expressionLines.IndexOf(line1) + 1, enumerator.Current.Position, searchEntry.Length + 1)));
+                            list.Add(CreateTagReference(enumerator.Current.TagFull, new EventsEditorReference(((EventsEditorReference)ed).Id, ((EventsEditorReference)ed).Type, lineNumber, enumerator.Current.Position, enumerator.Current.TagFull.Length)));
                     }
                     else if (searchstring.StartsWith("*"))
                     {
                         // With "*x" the tag must end with x.
                         searchstring = searchstring.Substring(1);
                         if (tag.EndsWith(searchstring))
-                            list.Add(CreateTagReference(enumerator.Current.TagFull, new EventsEditorReference(((EventsEditorReference)ed).Id, ((EventsEditorReference)ed).Type, expressionLines.IndexOf(line1) + 1, enumerator.Current.Position, searchEntry.Length + 1)));
+                            list.Add(CreateTagReference(enumerator.Current.TagFull, new EventsEditorReference(((EventsEditorReference)ed).Id, ((EventsEditorReference)ed).Type, lineNumber, enumerator.Current.Position, enumerator.Current.TagFull.Length)));
                     }
                     else if (searchstring.EndsWith("*"))
                     {
                         // With "x*" every '*' is removed and the tag must start with x.
                         searchstring = searchstring.Replace("*", "");
                         if (tag.StartsWith(searchstring))
-                            list.Add(CreateTagReference(enumerator.Current.TagFull, new EventsEditorReference(((EventsEditorReference)ed).Id, ((EventsEditorReference)ed).Type, expressionLines.IndexOf(line1) + 1, enumerator.Current.Position, searchEntry.Length + 1)));
+                            list.Add(CreateTagReference(enumerator.Current.TagFull, new EventsEditorReference(((EventsEditorReference)ed).Id, ((EventsEditorReference)ed).Type, lineNumber, enumerator.Current.Position, enumerator.Current.TagFull.Length)));
                     }
                     else if (tag.Contains(searchstring) || searchEntry == "*")
-                        list.Add(CreateTagReference(enumerator.Current.TagFull, new EventsEditorReference(((EventsEditorReference)ed).Id, ((EventsEditorReference)ed).Type, expressionLines.IndexOf(line1) + 1, enumerator.Current.Position, searchEntry.Length + 1)));
+                        list.Add(CreateTagReference(enumerator.Current.TagFull, new EventsEditorReference(((EventsEditorReference)ed).Id, ((EventsEditorReference)ed).Type, lineNumber, enumerator.Current.Position, searchstring.Length + 1)));
                 }
                 enumerator.Dispose();
                 enumerator = null;
@@ -633,7 +642,7 @@ namespace EventsEditor
                         foreach (string library in PHIFunctionLibraryHelper.PHIFunctionLibraryDictionary.Keys)
                             if ((!isCaseSensitive ? library.ToLower() : library) == (!isCaseSensitive ? (isMatchWholeWord ? searchString : insw).ToLower() : (isMatchWholeWord ? searchString : insw)))
                             {
-                                list.Add(CreateTagReference(library, new EventsEditorReference(((EventsEditorReference)ed).Id, ((EventsEditorReference)ed).Type, expressionLines.IndexOf(line1) + 1, k, (isMatchWholeWord ? searchString : insw).Length)));
+                                list.Add(CreateTagReference(library, new EventsEditorReference(((EventsEditorReference)ed).Id, ((EventsEditorReference)ed).Type, lineNumber, k, (isMatchWholeWord ? searchString : insw).Length)));
                                 found = true;
                                 break;
                             }
@@ -642,7 +651,7 @@ namespace EventsEditor
                             foreach (string library in ProjectSettingsHandler.SearchHelper.Keys)
                                 if ((!isCaseSensitive ? library.ToLower() : library) == (!isCaseSensitive ? (isMatchWholeWord ? searchString : insw).ToLower() : (isMatchWholeWord ? searchString : insw)))
                                 {
-                                    list.Add(CreateTagReference(library, new EventsEditorReference(((EventsEditorReference)ed).Id, ((EventsEditorReference)ed).Type, expressionLines.IndexOf(line1) + 1, k, (isMatchWholeWord ? searchString : insw).Length)));
+                                    list.Add(CreateTagReference(library, new EventsEditorReference(((EventsEditorReference)ed).Id, ((EventsEditorReference)ed).Type, lineNumber, k, (isMatchWholeWord ? searchString : insw).Length)));
                                     break;
                                 }
                     }
@@ -656,7 +665,7 @@ namespace EventsEditor
                                     foreach (string function in functionlist)
                                         if ((library + "." + function).Equals(isMatchWholeWord ? searchString : insw))
                                         {
-                                            list.Add(CreateTagReference(library + "." + function, new EventsEditorReference(((EventsEditorReference)ed).Id, ((EventsEditorReference)ed).Type, expressionLines.IndexOf(line1) + 1, k, (isMatchWholeWord ? searchString : insw).Length)));
+                                            list.Add(CreateTagReference(library + "." + function, new EventsEditorReference(((EventsEditorReference)ed).Id, ((EventsEditorReference)ed).Type, lineNumber, k, (isMatchWholeWord ? searchString : insw).Length)));
                                             found = true;
                                             break;
                                         }
@@ -674,7 +683,7 @@ namespace EventsEditor
                                         foreach (string function in functionlist)
                                             if ((library + "." + function).Equals(isMatchWholeWord ? searchString : insw))
                                             {
-                                                list.Add(CreateTagReference(library + "." + function, new EventsEditorReference(((EventsEditorReference)ed).Id, ((EventsEditorReference)ed).Type, expressionLines.IndexOf(line1) + 1, k, (isMatchWholeWord ? searchString : insw).Length)));
+                                                list.Add(CreateTagReference(library + "." + function, new EventsEditorReference(((EventsEditorReference)ed).Id, ((EventsEditorReference)ed).Type, lineNumber, k, (isMatchWholeWord ? searchString : insw).Length)));
                                                 found = true;
                                                 break;
                                             }
