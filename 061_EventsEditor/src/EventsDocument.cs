@@ -271,16 +271,19 @@ namespace EventsEditor
             {
                 lastCount = tagsList.Count;
                 SearchTags(searchEntry, eventsList.EventsHeader.Enable, tagsList, new EventsEditorReference("Enable"), isCaseSensitive, isMatchWholeWord);
-                // Only the last reference found in Enable is rewritten, even if there were several
-                // matches.
+                // Every reference found in Enable is rewritten, from the last to the first so the
+                // columns of the earlier ones stay valid.
                 if (replace && tagsList.Count > lastCount)
                 {
                     changed = true;
-                    EventsEditorReference editor = (EventsEditorReference)tagsList[tagsList.Count - 1].m_Reference;
-                    // The rewrite starts at Column + 1 and spans Length - 1 characters, using the
-                    // offsets stored by SearchTags.
-                    eventsList.EventsHeader.Enable = eventsList.EventsHeader.Enable.Remove(editor.Column + 1, editor.Length - 1);
-                    eventsList.EventsHeader.Enable = eventsList.EventsHeader.Enable.Insert(editor.Column + 1, newName);
+                    for (int tag = tagsList.Count - 1; tag >= lastCount; tag--)
+                    {
+                        EventsEditorReference editor = (EventsEditorReference)tagsList[tag].m_Reference;
+                        // The rewrite starts at Column + 1 and spans Length - 1 characters, using the
+                        // offsets stored by SearchTags.
+                        eventsList.EventsHeader.Enable = eventsList.EventsHeader.Enable.Remove(editor.Column + 1, editor.Length - 1);
+                        eventsList.EventsHeader.Enable = eventsList.EventsHeader.Enable.Insert(editor.Column + 1, newName);
+                    }
                 }               
 
             }
@@ -349,10 +352,9 @@ namespace EventsEditor
                                 {
                                     expressionTxt[lineNumb] = expressionTxt[lineNumb].Remove(colStartIndex, itemLenght);
                                     expressionTxt[lineNumb] = expressionTxt[lineNumb].Insert(colStartIndex, newName);
-                                    // The shift uses searchEntry's length, not the matched tag's
-                                    // length, so a wildcard match whose tag length differs throws
-                                    // off later columns on that line.
-                                    LineCummulativeCharPosDiferences[editor.Line] += newName.Length - searchEntry.Length;
+                                    // The shift uses the length of the removed span, so later
+                                    // columns on that line stay aligned.
+                                    LineCummulativeCharPosDiferences[editor.Line] += newName.Length - itemLenght;
                                 }
                             }
                             StringBuilder sb = new StringBuilder();
@@ -456,8 +458,10 @@ namespace EventsEditor
             // Line numbers reported are one-based. Columns come from the enumerator position on
             // that line.
             List<string> lines = property.Split('\n').ToList();
+            int lineNumber = 0;
             foreach (string l in lines)
             {
+                lineNumber++;
                 TagEnumerator tenum = new TagEnumerator(l, null);
                 while (tenum.MoveNext())
                 {
@@ -485,9 +489,9 @@ namespace EventsEditor
                     {
                         if (firstItem.Equals(lastItem) || searchEntry == "*")
                         {
-                            // In whole-word mode the reported length is the tag's own length. In
-                            // the other modes it is searchEntry.Length + 1.
-                            list.Add(CreateTagReference(tenum.Current.TagFull, new EventsEditorReference(((EventsEditorReference)ed).Id, ((EventsEditorReference)ed).Type, lines.IndexOf(l) + 1, tenum.Current.Position, tenum.Current.TagFull.Length)));
+                            // In whole-word and '*' wildcard modes the reported length is the tag's
+                            // own length. In the other modes it is the search text's length + 1.
+                            list.Add(CreateTagReference(tenum.Current.TagFull, new EventsEditorReference(((EventsEditorReference)ed).Id, ((EventsEditorReference)ed).Type, lineNumber, tenum.Current.Position, tenum.Current.TagFull.Length)));
                             continue;
                         }
                     }
@@ -496,7 +500,7 @@ namespace EventsEditor
                         lastItem = lastItem.Substring(1);
                         if (firstItem.StartsWith(lastItem) || searchEntry == ("@" + "*"))
                         {
-                            list.Add(CreateTagReference(tenum.Current.TagFull, new EventsEditorReference(((EventsEditorReference)ed).Id, ((EventsEditorReference)ed).Type, lines.IndexOf(l) + 1, tenum.Current.Position, searchEntry.Length + 1)));
+                            list.Add(CreateTagReference(tenum.Current.TagFull, new EventsEditorReference(((EventsEditorReference)ed).Id, ((EventsEditorReference)ed).Type, lineNumber, tenum.Current.Position, searchEntry.Length + 1)));
                             continue;
                         }
                     }
@@ -505,7 +509,7 @@ namespace EventsEditor
                         lastItem = lastItem.Replace("*", "");
                         if (firstItem.Contains(lastItem))
                         {
-                            list.Add(CreateTagReference(tenum.Current.TagFull, new EventsEditorReference(((EventsEditorReference)ed).Id, ((EventsEditorReference)ed).Type, lines.IndexOf(l) + 1, tenum.Current.Position, searchEntry.Length + 1)));
+                            list.Add(CreateTagReference(tenum.Current.TagFull, new EventsEditorReference(((EventsEditorReference)ed).Id, ((EventsEditorReference)ed).Type, lineNumber, tenum.Current.Position, tenum.Current.TagFull.Length)));
                             continue;
                         }
                     }
@@ -514,7 +518,7 @@ namespace EventsEditor
                         lastItem = lastItem.Substring(1);
                         if (firstItem.EndsWith(lastItem))
                         {
-                            list.Add(CreateTagReference(tenum.Current.TagFull, new EventsEditorReference(((EventsEditorReference)ed).Id, ((EventsEditorReference)ed).Type, lines.IndexOf(l) + 1, tenum.Current.Position, searchEntry.Length + 1)));
+                            list.Add(CreateTagReference(tenum.Current.TagFull, new EventsEditorReference(((EventsEditorReference)ed).Id, ((EventsEditorReference)ed).Type, lineNumber, tenum.Current.Position, tenum.Current.TagFull.Length)));
                             continue;
                         }
                     }
@@ -523,13 +527,13 @@ namespace EventsEditor
                         lastItem = lastItem.Replace("*", "");
                         if (firstItem.StartsWith(lastItem))
                         {
-                            list.Add(CreateTagReference(tenum.Current.TagFull, new EventsEditorReference(((EventsEditorReference)ed).Id, ((EventsEditorReference)ed).Type, lines.IndexOf(l) + 1, tenum.Current.Position, searchEntry.Length + 1)));
+                            list.Add(CreateTagReference(tenum.Current.TagFull, new EventsEditorReference(((EventsEditorReference)ed).Id, ((EventsEditorReference)ed).Type, lineNumber, tenum.Current.Position, tenum.Current.TagFull.Length)));
                             continue;
                         }
                     }
                     else if (firstItem.Contains(lastItem) || searchEntry == "*")
                     {
-                        list.Add(CreateTagReference(tenum.Current.TagFull, new EventsEditorReference(((EventsEditorReference)ed).Id, ((EventsEditorReference)ed).Type, lines.IndexOf(l) + 1, tenum.Current.Position, searchEntry.Length + 1)));
+                        list.Add(CreateTagReference(tenum.Current.TagFull, new EventsEditorReference(((EventsEditorReference)ed).Id, ((EventsEditorReference)ed).Type, lineNumber, tenum.Current.Position, lastItem.Length + 1)));
                         continue;
                     }
                 }
@@ -594,7 +598,7 @@ namespace EventsEditor
                         {
                             if ((!isCaseSensitive ? u.ToLower() : u) == (!isCaseSensitive ? (isMatchWholeWord ? lastItemCopy : searchCopy).ToLower() : (isMatchWholeWord ? lastItemCopy : searchCopy)))
                             {
-                                list.Add(CreateTagReference(u, new EventsEditorReference(((EventsEditorReference)ed).Id, ((EventsEditorReference)ed).Type, lines.IndexOf(l) + 1, indexSearchFunc, (isMatchWholeWord ? lastItemCopy : searchCopy).Length)));
+                                list.Add(CreateTagReference(u, new EventsEditorReference(((EventsEditorReference)ed).Id, ((EventsEditorReference)ed).Type, lineNumber, indexSearchFunc, (isMatchWholeWord ? lastItemCopy : searchCopy).Length)));
                                 validationFound = true;
                                 break;
                             }
@@ -606,7 +610,7 @@ namespace EventsEditor
                             {
                                 if ((!isCaseSensitive ? (u == null ? null : u.ToLower()) : u) == (!isCaseSensitive ? (isMatchWholeWord ? lastItemCopy : searchCopy).ToLower() : (isMatchWholeWord ? lastItemCopy : searchCopy)))
                                 {
-                                    list.Add(CreateTagReference(u, new EventsEditorReference(((EventsEditorReference)ed).Id, ((EventsEditorReference)ed).Type, lines.IndexOf(l) + 1, indexSearchFunc, (isMatchWholeWord ? lastItemCopy : searchCopy).Length)));
+                                    list.Add(CreateTagReference(u, new EventsEditorReference(((EventsEditorReference)ed).Id, ((EventsEditorReference)ed).Type, lineNumber, indexSearchFunc, (isMatchWholeWord ? lastItemCopy : searchCopy).Length)));
                                     break;
                                 }
                             }
@@ -629,7 +633,7 @@ namespace EventsEditor
                                 {
                                     if ((firstFix + "." + secFix).Equals(isMatchWholeWord ? lastItemCopy : searchCopy))
                                     {
-                                        list.Add(CreateTagReference(firstFix + "." + secFix, new EventsEditorReference(((EventsEditorReference)ed).Id, ((EventsEditorReference)ed).Type, lines.IndexOf(l) + 1, indexSearchFunc, (isMatchWholeWord ? lastItemCopy : searchCopy).Length)));
+                                        list.Add(CreateTagReference(firstFix + "." + secFix, new EventsEditorReference(((EventsEditorReference)ed).Id, ((EventsEditorReference)ed).Type, lineNumber, indexSearchFunc, (isMatchWholeWord ? lastItemCopy : searchCopy).Length)));
                                         validationFound = true;
                                         break;
                                     }
@@ -650,7 +654,7 @@ namespace EventsEditor
                                     {
                                         if ((firstFix + "." + secFix).Equals(isMatchWholeWord ? lastItemCopy : searchCopy))
                                         {
-                                            list.Add(CreateTagReference(firstFix + "." + secFix, new EventsEditorReference(((EventsEditorReference)ed).Id, ((EventsEditorReference)ed).Type, lines.IndexOf(l) + 1, indexSearchFunc, (isMatchWholeWord ? lastItemCopy : searchCopy).Length)));
+                                            list.Add(CreateTagReference(firstFix + "." + secFix, new EventsEditorReference(((EventsEditorReference)ed).Id, ((EventsEditorReference)ed).Type, lineNumber, indexSearchFunc, (isMatchWholeWord ? lastItemCopy : searchCopy).Length)));
                                             break;
                                         }
                                     }
