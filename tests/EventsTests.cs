@@ -62,5 +62,55 @@ namespace Tests
 				CloseRuntime();
 			}
 		}
+
+		[Fact]
+		public void ATagTriggerFiresOnceItsTagHasMovedPastTheDeadBandInSmallSteps()
+		{
+			EvEngine engine = null;
+			try
+			{
+				NewProject();
+				CreateTags("Level", "Out", "Seen");
+				TagManager.Reset();
+				TagManager.Init(false, true);
+
+				// Steps of 3 against a dead band of 5: the second step has moved the tag 6 from where
+				// the trigger last passed (0), so the action runs once. "Seen" counts every change.
+				var banded = new EventsEditor.EventKernel.EventTagTrigger { TagTrigger = "Level" };
+				banded.Alias = "Banded";
+				banded.ActionType = EventActionTypes.Expressions.ToString();
+				banded.ActionTypeIndex = 0;
+				banded.Expression = "@Out = @Out + 1;";
+				banded.DeadBand = 5;
+				Assert.True(EventsUtil.CreateTrigger("Plant"));
+				Assert.True(EventsUtil.SaveEvent("Plant", banded));
+				Assert.True(EventsUtil.SaveEvent("Plant", "Every", 0, 0, "@Seen = @Seen + 1;", "Level"));
+
+				LoadRuntime();
+				engine = new EvEngine();
+				engine.Run(EngType.Threaded);
+
+				for (int step = 1; step <= 3; step++)
+				{
+					SetValue("Level", 3 * step);
+					Assert.True(WaitFor(() => Value("Seen") == step));
+				}
+				Assert.True(WaitFor(() => Value("Out") == 1, 5000));
+			}
+			finally
+			{
+				engine?.Stop();
+				CloseRuntime();
+			}
+		}
+
+		[Fact]
+		public void AWeeklyCalendarIsNotDueBeforeItsStartDate()
+		{
+			var due = typeof(EvEngine).Assembly.GetType("CalendarScheduling.CalendarTriggerScheduler")
+				.GetMethod("IsWeeklyRecurrenceDue");
+			for (int days = 1; days <= 13; days++)
+				Assert.False((bool)due.Invoke(null, new object[] { 1, DateTime.Today.AddDays(days) }), "start in " + days + " days");
+		}
 	}
 }
