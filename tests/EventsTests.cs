@@ -112,5 +112,21 @@ namespace Tests
 			for (int days = 1; days <= 13; days++)
 				Assert.False((bool)due.Invoke(null, new object[] { 1, DateTime.Today.AddDays(days) }), "start in " + days + " days");
 		}
+
+		[Fact]
+		public void TagReferencesOnTwoIdenticalExpressionLinesPointAtEachLine()
+		{
+			try
+			{
+				NewProject();
+				var found = new List<Kernel.Messages.MessageData>();
+				new EventsEditor.EventsDocument().SearchTags("Pump", "@Pump = 1;\n@Pump = 1;", found, new Kernel.Messages.EventsEditorReference(), false, true);
+				Assert.Equal(new[] { 1, 2 }, found.Select(m => ((Kernel.Messages.EventsEditorReference)m.m_Reference).Line));
+			}
+			finally
+			{
+				CloseRuntime();
+			}
+		}
 	}
 }
