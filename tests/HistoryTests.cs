@@ -108,5 +108,48 @@ namespace Tests
 				CloseRuntime();
 			}
 		}
+
+		/// <summary>
+		/// Renaming a tag rewrites that tag in a history document's enable expression and keeps the
+		/// rest of the expression.
+		/// </summary>
+		[Fact]
+		public void RenamingATagKeepsTheRestOfTheEnableExpression()
+		{
+			var document = new HistoryDocument { Enable = "@Level > 5 && @Pump == 1" };
+			document.GetTagReferences("Level", false, true, true, "Depth");
+			Assert.Equal("@Depth > 5 && @Pump == 1", document.Enable);
+		}
+
+		/// <summary>
+		/// The migration of an old history document (its items saving by time frequency as old
+		/// files stored it, in SaveMode alone) gives one document per frequency: items of one
+		/// frequency share a document, and each document keeps its frequency.
+		/// </summary>
+		[Fact]
+		public void MigrationSplitsOldTimeFrequencyItemsByTheirFrequency()
+		{
+			try
+			{
+				NewProject();
+				var editor = new HistEditor();
+				var old = new HistoryDocument { Editor = editor, Path = Path.Combine(Paths.HistoryPath, "Plant.hist") };
+				foreach (var (tag, frequency) in new[] { ("A", "30"), ("B", "45"), ("C", "30") })
+					old.Items.Add(new HistoryItem { TagName = tag, SaveMode = HistorySaveMode.TimeFrequency, IsTimeFrequency = false, TimeFrequency = frequency });
+				old.CreateAndSave();
+
+				editor.UpdateOldDocuments();
+
+				var split = editor.LoadAllDocuments().Cast<HistoryDocument>()
+					.ToDictionary(d => d.DefaultItem.TimeFrequency, d => string.Join(",", d.Items.Select(i => i.TagName + "/" + i.TimeFrequency)));
+				Assert.Equal(2, split.Count);
+				Assert.Equal("A/30,C/30", split["30"]);
+				Assert.Equal("B/45", split["45"]);
+			}
+			finally
+			{
+				ConfigSuite.ProjectSettings.ProjectSettingsHandler.CloseProjectSettings(false);
+			}
+		}
 	}
 }
