@@ -151,5 +151,78 @@ namespace Tests
 				ConfigSuite.ProjectSettings.ProjectSettingsHandler.CloseProjectSettings(false);
 			}
 		}
+
+		/// <summary>
+		/// The history data (getHistoryData) of a range that ends on the next calendar day, less
+		/// than a whole day after its start, holds the values logged on the end day.
+		/// </summary>
+		[Fact]
+		public void HistoryDataOfARangeShorterThanADayHoldsTheValuesOfItsEndDay()
+		{
+			HistoryEngine.HistoryEngine engine = null;
+			try
+			{
+				NewProject();
+				CreateTags("Level");
+				Assert.True(HistoryUtil.Create("Plant", "", new List<string> { "Level" }));
+				Assert.True(HistoryUtil.AddSaveMode("Plant", (int)HistorySaveMode.OnTagChange, ""));
+				Assert.True(HistoryUtil.RemoveSaveMode("Plant", (int)HistorySaveMode.TimeFrequency));
+
+				LoadRuntime();
+				engine = new HistoryEngine.HistoryEngine();
+				engine.Run(EngType.Threaded);
+
+				Thread.Sleep(300);
+				TagManager.GetRuntimeTagPropertyFromTagName("Level").Value = 5;
+
+				// From yesterday one minute after the end's time of day up to now: 23 h 59 min.
+				Dictionary<string, IEnumerable<Kernel.History.HistoryEngItem>> data = null;
+				var watch = System.Diagnostics.Stopwatch.StartNew();
+				while (watch.ElapsedMilliseconds < 5000 && data?.GetValueOrDefault("Level")?.LastOrDefault()?.Value != "5")
+				{
+					Thread.Sleep(200);
+					engine.Manager.WriteFiles(null);
+					DateTime end = DateTime.Now.AddSeconds(1);
+					data = engine.getHistoryData(new List<string> { "Level" }, end.AddDays(-1).AddMinutes(1), end);
+				}
+				// The engine's first entry is the value the tag had when it started (0).
+				Assert.True(data.ContainsKey("Level"));
+				Assert.Equal(new[] { "0", "5" }, data["Level"].Select(i => i.Value));
+			}
+			finally
+			{
+				engine?.Stop();
+				CloseRuntime();
+			}
+		}
+
+		/// <summary>
+		/// A day file received from the redundant partner (stored as "NAME_yyyyMMdd.HF_redundancy")
+		/// is merged into the local day file, in time order, and then removed.
+		/// </summary>
+		[Fact]
+		public void ReceivedRedundancyHistoryFileIsMergedIntoTheLocalDayFile()
+		{
+			try
+			{
+				NewProject();
+				string local = Path.Combine(Paths.HistoryPath, "LEVEL_20240105.HF");
+				var day = new DateTime(2024, 1, 5, 10, 0, 0);
+				using (var stream = File.Create(local))
+					ProtoBuf.Serializer.SerializeWithLengthPrefix(stream, new Kernel.History.HistoryEngItem { Value = "7", Quality = 192, Timestamp = day.AddMinutes(2).Ticks }, ProtoBuf.PrefixStyle.Base128);
+				using (var stream = File.Create(local + "_redundancy"))
+					ProtoBuf.Serializer.SerializeWithLengthPrefix(stream, new Kernel.History.HistoryEngItem { Value = "5", Quality = 192, Timestamp = day.Ticks }, ProtoBuf.PrefixStyle.Base128);
+
+				new HistoryEngine.HistoryManager().ProcessHistoryRedundancyFileMerge();
+
+				Assert.False(File.Exists(local + "_redundancy"));
+				using (var stream = File.OpenRead(local))
+					Assert.Equal(new[] { "5", "7" }, ProtoBuf.Serializer.DeserializeItems<Kernel.History.HistoryEngItem>(stream, ProtoBuf.PrefixStyle.Base128, 0).Select(i => i.Value));
+			}
+			finally
+			{
+				CloseRuntime();
+			}
+		}
 	}
 }
