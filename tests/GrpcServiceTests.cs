@@ -65,5 +65,28 @@ namespace Tests
 				Assert.Throws<RpcException>(() => new Tags.TagsClient(channel).GetTagValues(new GetTagValuesRequest { TagName = "Level" }));
 			});
 		}
+
+		[Fact]
+		public void MainFailsWhenTheGrpcPortIsTaken()
+		{
+			string oldInstallPath = Paths.InstallPath;
+			int oldPort = ValroVoPorts.GrpcServerPort;
+			var taken = new TcpListener(IPAddress.Any, 0);
+			taken.Start();
+			try
+			{
+				Paths.InstallPath = Path.GetDirectoryName(Path.GetDirectoryName(FindUp(Path.Combine("certs", "ValroVoGrpcServer.pfx"))));
+				ValroVoPorts.GrpcServerPort = ((IPEndPoint)taken.LocalEndpoint).Port;
+				// The runtime must learn that its server did not start, not go on without it.
+				Assert.ThrowsAny<Exception>(() => GrpcService.Program.Main(new string[0]));
+			}
+			finally
+			{
+				GrpcService.Program.StopServer();
+				taken.Stop();
+				ValroVoPorts.GrpcServerPort = oldPort;
+				Paths.InstallPath = oldInstallPath;
+			}
+		}
 	}
 }
