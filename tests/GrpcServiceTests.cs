@@ -88,5 +88,18 @@ namespace Tests
 				Paths.InstallPath = oldInstallPath;
 			}
 		}
+
+		[Fact]
+		public void AWriteThatFailsIsNotReportedAsWritten()
+		{
+			WithServer(port =>
+			{
+				// A file in a folder that does not exist cannot be written.
+				string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"), "data.txt");
+				var reply = new Files.FilesClient(GrpcCertificateHelper.CreateGrpcChannel()).Write(
+					new WriteRequest { FileName = file, Contents = Google.Protobuf.ByteString.CopyFromUtf8("x") });
+				Assert.False(reply.HasWritten);
+			});
+		}
 	}
 }
