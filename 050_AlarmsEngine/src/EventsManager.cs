@@ -123,7 +123,6 @@ namespace AlarmsEngine
                     Mutex mutex;
                     FileStream fs = null;
                     StreamWriter sw = null;
-                    string prevFName = null;
                     foreach (Kernel.Alarm.EventEngItem item in items)
                     {
                         DateTime realTime = item.OrderTime;
@@ -131,16 +130,6 @@ namespace AlarmsEngine
                         string completePath = Path.Combine(Paths.AlarmsPath, fname);
                         // The file is opened for each item only while the per-day mutex is held,
                         // and it is closed again before the mutex is released.
-                        if (prevFName == null || prevFName != fname)
-                        {
-                            if (sw != null)
-                                sw.Close();
-                            if (fs != null)
-                            {
-                                fs.Close();
-                                fs.Dispose();
-                            }
-                        }
                         if (!string.IsNullOrEmpty(fname))
                         {
                             bool createdNew;
@@ -181,17 +170,6 @@ namespace AlarmsEngine
                                 }
                             }
                         }
-                    }
-                    if (sw != null)
-                    {
-                        sw.Close();
-                        sw = null;
-                    }
-                    if (fs != null)
-                    {
-                        fs.Dispose();
-                        fs.Close();
-                        fs = null;
                     }
                 }
             }
