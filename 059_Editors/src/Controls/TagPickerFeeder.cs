@@ -186,7 +186,6 @@ namespace Editors.Controls
         public void UpdateTagsPickerFeederOnDeleteDocument(string document)
         {
             int index = 0;
-            bool bFound = false;
             // Every item of this document is removed, whether or not its items sit next to each
             // other.
             for (index = 0; index < m_Feeder.Count; index++)
@@ -194,14 +193,11 @@ namespace Editors.Controls
                 TagPickerFeederItem oItem = Feeder[index];
                 if (oItem.Document != document)
                 {
-                    if (bFound)
-                        continue;
                     continue;
                 }
                 else
                 {
                     m_Feeder.Remove(oItem);
-                    bFound = true;
                     // A removal steps the index back so the item that shifts into this slot is
                     // still checked.
                     index--;
