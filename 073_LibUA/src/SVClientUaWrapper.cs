@@ -287,7 +287,8 @@ namespace LibUA
         /// <summary>
         /// Method that checks the connection and reconnects if there is no connection
         /// </summary>
-        /// <param name="state">Token used to stop the timer</param>
+        /// <param name="state">Token of the first registering client (not read; each client's own
+        /// ShutdownSource takes it out of the retries)</param>
         /// <returns>Task</returns>
         private async Task RegisterClientAsync(object state)
         {
@@ -305,10 +306,6 @@ namespace LibUA
                     // an ObjectDisposedException ends the loop instead.
                     while (await HeartbeatTimer.WaitForNextTickAsync())
                     {
-
-                        // The state is always the CancellationTokenSource passed from the
-                        // constructor; any other type would throw an InvalidCastException here.
-                        CancellationTokenSource source = (CancellationTokenSource)state;
 
                         List<SVClientUaWrapper> clients = null;
                         List<SVClientUaWrapper> registered = RegisteredClients;
