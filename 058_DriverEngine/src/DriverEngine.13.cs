@@ -145,10 +145,8 @@ namespace DriverEngine
                     {
                         // A tag manager is added once as soon as any one of its flat tags has a
                         // subscriber; the scan of that manager's tags stops after the first match.
-                        bool found = false;
                         foreach (var ts in tagsMng)
                         {
-                            found = false;
                             foreach (ITag t in ts.FlatTags)
                             {
                                 if (t != null)
@@ -156,7 +154,6 @@ namespace DriverEngine
                                     if (t.Value.HasEventsSubscribedByClients())
                                     {
                                         lTagReadFromDriver.Add((ITagComm)ts);
-                                        found = true;
                                         break;
                                     }
                                 }
