@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using System.Linq;
 using System.Windows.Controls;
 using EventsEditor.Controls;
 using EventsEditor.Mementos;
