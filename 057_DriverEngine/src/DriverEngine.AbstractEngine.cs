@@ -71,13 +71,17 @@ namespace DriverEngine
             {
                 return true;
             }
-            // An empty queue also reports true, so a caller must enqueue before it can get its
-            // turn.
-            if (queue.Count <= 0)
+            object head;
+            lock (queue)
             {
-                return true;
+                // An empty queue also reports true, so a caller must enqueue before it can get its
+                // turn.
+                if (queue.Count <= 0)
+                {
+                    return true;
+                }
+                head = queue.Peek();
             }
-            object head = queue.Peek();
             if (!(head is int))
             {
                 return true;
