@@ -148,11 +148,8 @@ namespace Kernel.Clients
                                 Tag.ViewerTagManager.ClearTagMembersSubscription(item.Key);
                             }
 
-                            // Untracked keys still reset IsServerUpdate, so the flag is false
-                            // whenever an item is skipped at this point.
                             if (HK6kcRlwO7 == null || HK6kcRlwO7.Count <= 0 || !HK6kcRlwO7.ContainsKey(key))
                             {
-                                PermissionHandler.IsServerUpdate = false;
                                 continue;
                             }
 
