@@ -18,7 +18,6 @@ namespace GrpcService.Services
     {
         private static readonly Dictionary<long, MemoryStream> _dbSelectDicProto = new();
 
-        private static byte[] binaryBuffer = null;
         private static long nextBinaryBufferRowId = 0;
 
         private static readonly Dictionary<long, MemoryStream> _readTableDicProto = new();
@@ -144,7 +143,6 @@ namespace GrpcService.Services
                     memoryStream.Flush();
                     memoryStream.Close();
                     memoryStream.Dispose();
-                    binaryBuffer = null;
                     _dbSelectDicProto.Remove(request.Id);
                 }
             }
@@ -182,7 +180,6 @@ namespace GrpcService.Services
         private byte[] ReadDatabaseCsvItem(long id)
         {
             MemoryStream oMemoryStream;
-            byte[] binaryBuffer = null;
 
             try
             {
@@ -196,10 +193,7 @@ namespace GrpcService.Services
                         return null;
                     }
 
-                    if (binaryBuffer == null)
-                    {
-                        binaryBuffer = new byte[16384];
-                    }
+                    byte[] binaryBuffer = new byte[16384];
 
                     //First 2 bytes are buffer length (no more than 16k)
                     int bytesRead = oMemoryStream.Read(binaryBuffer, 2, binaryBuffer.Length - 2);
