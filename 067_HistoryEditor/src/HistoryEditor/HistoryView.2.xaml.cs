@@ -169,24 +169,21 @@ namespace HistoryEditor
 
                         foreach (HistoryItem record in newRecords)
                         {
-                            if (selectedIndex >= 0)
+                            if (selectedIndex >= dgHistoryItems.Items.Count)
                             {
-                                if (selectedIndex >= dgHistoryItems.Items.Count)
-                                {
-                                    // Appended records get the same change handlers as loaded ones
-                                    // so later edits are tracked.
-                                    record.RegisterOnPropertyChanged(OnDocumentPropertyChanged);
-                                    record.RegisterOnPropertyChanging(OnItemPropertyChanging);
+                                // Appended records get the same change handlers as loaded ones
+                                // so later edits are tracked.
+                                record.RegisterOnPropertyChanged(OnDocumentPropertyChanged);
+                                record.RegisterOnPropertyChanging(OnItemPropertyChanging);
 
-                                    historyItems.Add(record);
-                                }
-                                else
-                                {
-                                    historyItems[selectedIndex].Tag = record.Tag;
-                                    historyItems[selectedIndex].TagChangeDeadBand = record.TagChangeDeadBand;
-                                }
-                                selectedIndex++;
+                                historyItems.Add(record);
                             }
+                            else
+                            {
+                                historyItems[selectedIndex].Tag = record.Tag;
+                                historyItems[selectedIndex].TagChangeDeadBand = record.TagChangeDeadBand;
+                            }
+                            selectedIndex++;
                         }
 
                         try
