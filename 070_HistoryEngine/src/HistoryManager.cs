@@ -42,7 +42,6 @@ namespace HistoryEngine
 
 
         private static Thread timerThread;
-        private Mutex fileMutex = new Mutex();
 
         private static CancellationToken cancellationToken;
         private static CancellationTokenSource cancellationSource;
