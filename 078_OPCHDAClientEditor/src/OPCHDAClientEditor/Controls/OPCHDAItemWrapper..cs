@@ -459,11 +459,10 @@ public class OPCHDAItemWrapper : INotifyPropertyChanged
         {
             // Text that starts with a digit is read as a date and shown in the project date
             // format. Other text, such as a relative time or the "now" label, is shown as it is.
-            if (startTimeValue != "")
+            if (!string.IsNullOrEmpty(startTimeValue))
             {
-                if (char.IsNumber(startTimeValue[0]))
+                if (char.IsNumber(startTimeValue[0]) && DateTime.TryParse(startTimeValue, out DateTime date))
                 {
-                    DateTime date = Convert.ToDateTime(startTimeValue);
                     return date.ToString(ConfigSuite.ProjectSettings.ProjectSettingsHandler.DateTimeFormatWithSeparator);
                 }
                 return startTimeValue;
@@ -483,11 +482,10 @@ public class OPCHDAItemWrapper : INotifyPropertyChanged
         {
             // Same rule as StartTimeValue: text starting with a digit is reformatted as a date,
             // other text is shown unchanged.
-            if (endTimeValue != "")
+            if (!string.IsNullOrEmpty(endTimeValue))
             {
-                if (char.IsNumber(endTimeValue[0]))
+                if (char.IsNumber(endTimeValue[0]) && DateTime.TryParse(endTimeValue, out DateTime date))
                 {
-                    DateTime date = Convert.ToDateTime(endTimeValue);
                     return date.ToString(ConfigSuite.ProjectSettings.ProjectSettingsHandler.DateTimeFormatWithSeparator);
                 }
                 return endTimeValue;
@@ -508,10 +506,10 @@ public class OPCHDAItemWrapper : INotifyPropertyChanged
     private void UpdateStartTimeValue(int timeIndex)
     {
         DateTime date = StartTimeDate;
-        // A start date still at the DateTime default text is first replaced with a new
+        // A start date still at the DateTime default value is first replaced with a new
         // DateTimeConfig value, so mode 0 never shows the empty date. That call runs the
         // StartTimeDate setter and can switch the mode to 0.
-        if (date.ToString() == "1/1/0001 12:00:00 AM")
+        if (date == DateTime.MinValue)
         {
             StartTimeDate = new Editors.Controls.DateTimeConfig().DateTime;
         }
@@ -533,10 +531,10 @@ public class OPCHDAItemWrapper : INotifyPropertyChanged
     private void UpdateEndTimeValue(int timeIndex)
     {
         DateTime date = EndTimeDate;
-        // An end date still at the DateTime default text is first replaced with a new
+        // An end date still at the DateTime default value is first replaced with a new
         // DateTimeConfig value. That call runs the EndTimeDate setter and can switch the mode to
         // 0.
-        if (date.ToString() == "1/1/0001 12:00:00 AM")
+        if (date == DateTime.MinValue)
         {
             EndTimeDate = new Editors.Controls.DateTimeConfig().DateTime;
         }
