@@ -331,9 +331,8 @@ namespace OPCHDAClientEditor.Controls
             get
             {
                 // The getter writes back: an empty Action is stored as "Read" on first read, so
-                // reading can change the persisted value. The Length test runs before the null
-                // test, so a null Action throws here rather than being replaced.
-                if (headerProperties.Action.Length == 0 || headerProperties.Action == null)
+                // reading can change the persisted value. A null Action is replaced the same way.
+                if (headerProperties.Action == null || headerProperties.Action.Length == 0)
                     headerProperties.Action = "Read";
 
                 return headerProperties.Action;
