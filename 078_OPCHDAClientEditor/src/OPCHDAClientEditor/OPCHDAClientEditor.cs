@@ -136,6 +136,7 @@ namespace OPCHDAClientEditor
             imported.EndTime = EndTime;
             imported.ItemType = ItemType;
             imported.NumValues = NumValues;
+            ((AbstractOPCHDAItem)clone).ResampleInterval = ResampleInterval;
             imported.Bounds = Bounds;
             imported.Sync = Sync;
             // The clone keeps the source's Id, which replaces the fresh Guid from the constructor.
