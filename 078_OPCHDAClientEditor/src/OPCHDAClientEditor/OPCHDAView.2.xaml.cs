@@ -28,6 +28,8 @@ namespace OPCHDAClientEditor
             // Dependencies are looked up only by simple name in the install folder, so version and
             // culture are ignored.
             string path = Path.Combine(Paths.InstallPath, assemblyName.Name + ".dll");
+            if (!File.Exists(path))
+                return null;
             return context.LoadFromAssemblyPath(path);
         }
 
@@ -98,7 +100,7 @@ namespace OPCHDAClientEditor
                 bool found = false;
                 foreach (DataWrapper<OPCHDAItemWrapper> item in Items)
                 {
-                    if (tag.ToUpper() == item.Data.Tag.Replace("@", "").Trim().ToUpper())
+                    if (item.Data.Tag != null && tag.ToUpper() == item.Data.Tag.Replace("@", "").Trim().ToUpper())
                         found = true;
                 }
 
