@@ -89,10 +89,9 @@ namespace OPCHDAClientEditor
                                     if (!managersToSave.ContainsKey(manager.Name))
                                         managersToSave.Add(manager.Name, manager);
 
-                                    // Add throws on a key that is already present, unlike the
-                                    // checked add in RemoveComm. The catch below would swallow
-                                    // that and skip the unbind of the old tag.
-                                    tagsToUpdateView.Add(dv, null);
+                                    // Queued only once, as in RemoveComm.
+                                    if (!tagsToUpdateView.ContainsKey(dv))
+                                        tagsToUpdateView.Add(dv, null);
                                 }
                             }
                             else
@@ -122,7 +121,8 @@ namespace OPCHDAClientEditor
                                 tag.CommUri.Item = tagUri.Item;
                                 tag.Comm.Value = tagUri.Uri;
 
-                                tagsToUpdateView.Add(tag, null);
+                                if (!tagsToUpdateView.ContainsKey(tag))
+                                    tagsToUpdateView.Add(tag, null);
 
                                 if (!managersToSave.ContainsKey(manager.Name))
                                     managersToSave.Add(manager.Name, manager);
@@ -265,17 +265,19 @@ namespace OPCHDAClientEditor
 
                 if (TagManager.IsDummyTag(tag))
                 {
-                    // Assumes an unresolved name is a dynamic vector. Any other kind yields null
-                    // here.
+                    // An unresolved name is expected to be a dynamic vector. Any other kind yields
+                    // null here and is skipped.
                     DynamicVector dv = lstTags.FindTag(lstTags.Current) as DynamicVector;
                     uri = new CommURI("");
-                    dv.Comm = uri.Uri;
+                    if (dv != null)
+                        dv.Comm = uri.Uri;
 
                     if (!managersToSave.ContainsKey(manager.Name))
                         managersToSave.Add(manager.Name, manager);
 
-                    // This add is unchecked, unlike the one for a plain tag below.
-                    tagsToUpdateView.Add(dv, null);
+                    // This add is checked, like the one for a plain tag below.
+                    if (dv != null && !tagsToUpdateView.ContainsKey(dv))
+                        tagsToUpdateView.Add(dv, null);
 
                     uri.Dispose();
                     uri = null;
