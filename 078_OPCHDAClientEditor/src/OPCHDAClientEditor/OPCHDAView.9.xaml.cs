@@ -217,6 +217,10 @@ namespace OPCHDAClientEditor
             tenum.Dispose();
             tenum = null;
 
+            // With no manager there is no tag size to check the count against, so it is accepted.
+            if (manager == null)
+                return true;
+
             object t = manager.GetTagByFullName(tag);
 
             int size = 0;
