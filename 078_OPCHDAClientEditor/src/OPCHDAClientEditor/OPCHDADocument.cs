@@ -561,8 +561,8 @@ namespace OPCHDAClientEditor
                 ITag tag = (ITag)tags[count];
                 string group_name = tag.CommUri.Group;
                 // The group may carry a path; only its last segment is compared with the document
-                // name. Note that the test is for "//", while the split is on single '\' or '/'.
-                if (group_name.Contains("\\") || group_name.Contains("//"))
+                // name.
+                if (group_name.Contains("\\") || group_name.Contains("/"))
                 {
                     string[] spliter = group_name.Split(new char[] { '\\', '/' });
                     group_name = spliter[spliter.Length - 1];
@@ -579,7 +579,7 @@ namespace OPCHDAClientEditor
             {
                 DynamicVector tag = (DynamicVector)dynamicVec[count];
                 string group_name = tag.CommUri.Group;
-                if (group_name.Contains("\\") || group_name.Contains("//"))
+                if (group_name.Contains("\\") || group_name.Contains("/"))
                 {
                     string[] spliter = group_name.Split(new char[] { '\\', '/' });
                     group_name = spliter[spliter.Length - 1];
@@ -685,7 +685,7 @@ namespace OPCHDAClientEditor
             foreach (DynamicVector tag in dynamicVec)
             {
                 string group_name = tag.CommUri.Group;
-                if (group_name.Contains("\\") || group_name.Contains("//"))
+                if (group_name.Contains("\\") || group_name.Contains("/"))
                 {
                     string[] spliter = group_name.Split(new char[] { '\\', '/' });
                     group_name = spliter[spliter.Length - 1];
@@ -755,7 +755,7 @@ namespace OPCHDAClientEditor
             foreach (ITag tag in tags)
             {
                 string group_name = tag.CommUri.Group;
-                if (group_name.Contains("\\") || group_name.Contains("//"))
+                if (group_name.Contains("\\") || group_name.Contains("/"))
                 {
                     string[] spliter = group_name.Split(new char[] { '\\', '/' });
                     group_name = spliter[spliter.Length - 1];

@@ -83,7 +83,7 @@ namespace OPCHDAClientEditor
 									// Only the last path segment is kept. For example
 									// "C:\\Data\\Plant.hda" gives "Plant.hda", which is compared
 									// with the document name.
-									if (DataText.Contains("\\") || DataText.Contains("//"))
+									if (DataText.Contains("\\") || DataText.Contains("/"))
 									{
 										string[] SplittedTag = DataText.Split('\\', '/');
 
@@ -130,7 +130,7 @@ namespace OPCHDAClientEditor
 
 								/// Extract the file name
 								DataText = FindTag.CommUri.Group;
-								if (DataText.Contains("\\") || DataText.Contains("//"))
+								if (DataText.Contains("\\") || DataText.Contains("/"))
 								{
 									string[] SplittedTag = DataText.Split('\\', '/');
 

@@ -65,7 +65,7 @@ namespace OPCHDAClientEditor
                     string[] groupExpr = regularExpr.Split('\\', '/');
                     regularExpr = groupExpr[groupExpr.Length - 1];
                 }
-                else if (regularExpr.Contains("//"))
+                else if (regularExpr.Contains("/"))
                 {
                     string[] groupExpr = regularExpr.Split('\\', '/');
                     regularExpr = groupExpr[groupExpr.Length - 1];
@@ -103,7 +103,7 @@ namespace OPCHDAClientEditor
                         string[] groupExpr = regularExpr.Split('\\', '/');
                         regularExpr = groupExpr[groupExpr.Length - 1];
                     }
-                    else if (regularExpr.Contains("//"))
+                    else if (regularExpr.Contains("/"))
                     {
                         string[] groupExpr = regularExpr.Split('\\', '/');
                         regularExpr = groupExpr[groupExpr.Length - 1];
@@ -132,7 +132,7 @@ namespace OPCHDAClientEditor
                         string[] groupExpr = regularExpr.Split('\\', '/');
                         regularExpr = groupExpr[groupExpr.Length - 1];
                     }
-                    else if (regularExpr.Contains("//"))
+                    else if (regularExpr.Contains("/"))
                     {
                         string[] groupExpr = regularExpr.Split('\\', '/');
                         regularExpr = groupExpr[groupExpr.Length - 1];
