@@ -76,7 +76,9 @@ namespace OPCHDAClientEditor {
            }
 
            // CREATE AN INSTANCE OF DalbeTix.Runtime CLASS
-           obj = asm.CreateInstance("DalbeTix.Runtime");
+           if (obj == null) {
+              obj = asm.CreateInstance("DalbeTix.Runtime");
+           }
 
            if (obj == null) {
               return; // END METHOD
