@@ -832,7 +832,7 @@ namespace OPCHDAClientEngine
                                     string group = tag.CommUri.Group;
                                     // Only the last path segment of the group is compared with the
                                     // document name, so a full path and a bare name both match.
-                                    if (group.Contains("\\") || group.Contains("//"))
+                                    if (group.Contains("\\") || group.Contains("/"))
                                     {
                                         string[] parts = group.Split(new char[] { '\\', '/' });
                                         group = parts[parts.Length - 1];
@@ -863,7 +863,7 @@ namespace OPCHDAClientEngine
                                 {
                                     DynamicVector vector = current as DynamicVector;
                                     string group = vector.CommUri.Group;
-                                    if (group.Contains("\\") || group.Contains("//"))
+                                    if (group.Contains("\\") || group.Contains("/"))
                                     {
                                         string[] parts = group.Split(new char[] { '\\', '/' });
                                         group = parts[parts.Length - 1];
@@ -902,9 +902,9 @@ namespace OPCHDAClientEngine
                             while (toWrite.Count > 0)
                             {
                                 KeyValuePair<int, ITypeString> pair = toWrite.ElementAt<KeyValuePair<int, ITypeString>>(0);
-                                // InsertReplace looks up its document by name, while the queue
-                                // itself is keyed by the compiled group name.
-                                this.InsertReplace(info.Name, pair.Key, pair.Value);
+                                // InsertReplace looks up its document by the compiled group
+                                // name, the key of the document map, as Read does.
+                                this.InsertReplace(_a, pair.Key, pair.Value);
                                 toWrite.Remove(pair.Key);
                             }
                             this._unitItems.Remove(number);
@@ -956,6 +956,7 @@ namespace OPCHDAClientEngine
                     {
                         string item = Kernel.Helpers.Paths.ReturnCompiledGroupName(i.FullName, i.Editor.DocDirectory);
                         i.Subscribe(this, false);
+                        this.SubscribeEvent(i, false);
                         list2.Add(item);
                     }
                 }
