@@ -44,6 +44,7 @@ namespace OPCUAClientEditor.Dialogs
         private string? _securityPolicy;
 
         List<TagsListItem> _items;
+        private List<TagIntegrationOpcUaItem> _pending = new List<TagIntegrationOpcUaItem>();
         /// <summary>
         /// Lazily creates the collection if it is still null, so callers always get a usable list,
         /// even an empty one.
@@ -103,6 +104,7 @@ namespace OPCUAClientEditor.Dialogs
             if (this.uaClient != null && this.uaClient.IsConnected())
             {
                 var nodes = new List<NodeId>();
+                var readItems = new List<Editors.Controls.TagsListItem>();
                 if (_items == null)
                 {
                     return;
@@ -125,9 +127,10 @@ namespace OPCUAClientEditor.Dialogs
                         path = path.Substring(0, index);
                     }
 
-                    // Only non-empty paths add a node. The loop below reads _items[j] and
-                    // dataValues[j] using the same j.
+                    // Only non-empty paths add a node, and readItems keeps the matching item. The
+                    // loop below reads readItems[j] and dataValues[j] using the same j.
                     nodes.Add(NodeId.TryParse(path));
+                    readItems.Add(item);
                 }
 
                 dataValues = this.uaClient.Read(nodes);
@@ -138,12 +141,12 @@ namespace OPCUAClientEditor.Dialogs
 
                 for (j = 0; j < nodes.Count; j++)
                 {
-                    if (_items.Count < j || dataValues.Length < j)
+                    if (readItems.Count < j || dataValues.Length < j)
                     {
                         continue;
                     }
 
-                    tag = _items[j];
+                    tag = readItems[j];
                     value = dataValues[j];
                     value_type = "";
                     if (value.Value != null)
@@ -563,6 +566,7 @@ namespace OPCUAClientEditor.Dialogs
                 }
             }
 
+            this._pending.Clear();
             this.uncheck_all();
         }
 
@@ -649,13 +653,17 @@ namespace OPCUAClientEditor.Dialogs
 
                         if (w2 != null)
                         {
-                            t.Add(new TagIntegrationOpcUaItem(w2, GetTypeNameByItem(type), q2, type, text));
+                            TagIntegrationOpcUaItem r2 = new TagIntegrationOpcUaItem(w2, GetTypeNameByItem(type), q2, type, text);
+                            t.Add(r2);
+                            this._pending.Add(r2);
                         }
                     }
                 }
                 else
                 {
-                    t.Add(new TagIntegrationOpcUaItem(w, GetTypeNameByItem(type), q, type, text));
+                    TagIntegrationOpcUaItem r = new TagIntegrationOpcUaItem(w, GetTypeNameByItem(type), q, type, text);
+                    t.Add(r);
+                    this._pending.Add(r);
                 }
             }
 
@@ -664,7 +672,7 @@ namespace OPCUAClientEditor.Dialogs
 
         /// <summary>
         /// Returns null for an empty name, and when the name is taken case-insensitively and item q
-        /// is already in the grid, so the same item is not added twice. A taken name with a new
+        /// is already in the grid or the rows being built, so the same item is not added twice. A taken name with a new
         /// item gets a numbered suffix.
         /// </summary>
         private string NameToValidTag(string w, string q)
@@ -679,14 +687,14 @@ namespace OPCUAClientEditor.Dialogs
                 return w;
             }
 
-            TagIntegrationOpcUaItem TR = this._tags.FirstOrDefault(p => p.TagName.ToUpper() == w.ToUpper());
+            TagIntegrationOpcUaItem TR = this.AllTags().FirstOrDefault(p => p.TagName.ToUpper() == w.ToUpper());
 
             if (TR == null)
             {
                 return w;
             }
 
-            TR = this._tags.FirstOrDefault(p => p.Item == q);
+            TR = this.AllTags().FirstOrDefault(p => p.Item == q);
 
             if (TR != null)
             {
@@ -705,12 +713,17 @@ namespace OPCUAClientEditor.Dialogs
             int i = 1;
             string candidate = w;
 
-            while (this._tags.Any(p => p.TagName == candidate))
+            while (this.AllTags().Any(p => p.TagName == candidate))
             {
                 candidate = w + "_" + i.ToString();
                 i++;
             }
             return candidate;
+        }
+
+        private IEnumerable<TagIntegrationOpcUaItem> AllTags()
+        {
+            return this._tags.Concat(this._pending);
         }
 
         private string ConvertStringIntoValidTagName(string itemname)
@@ -900,6 +913,7 @@ namespace OPCUAClientEditor.Dialogs
                 {
                     this._tags.Add(y);
                 }
+                this._pending.Clear();
                 return;
             }
 
@@ -930,6 +944,7 @@ namespace OPCUAClientEditor.Dialogs
             {
                 this._tags.Add(item);
             }
+            this._pending.Clear();
         }
 
         /// <summary>
