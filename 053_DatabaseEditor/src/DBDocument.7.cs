@@ -221,12 +221,12 @@ namespace DatabaseEditor
                 if (replace && messageDatas.Count > count)
                 {
                     // Uses the last reference found, which is the one added by this SearchTags
-                    // call since the count grew; the text after "@" is replaced by newName. Its
-                    // column is relative to its line, so the start of that line is added.
+                    // call since the count grew; outside whole-word mode only the matched text
+                    // after "@" is replaced by newName. Its column is relative to its line, so the
+                    // start of that line is added.
                     DataBaseEditorReference dataBaseEditorReference = (DataBaseEditorReference)messageDatas[messageDatas.Count - 1].m_Reference;
                     int lineStart = GetLastMatchLineStart(Enable, searchEntry, isCaseSensitive, isMatchWholeWord);
-                    Enable = Enable.Remove(lineStart + dataBaseEditorReference.Column + 1, dataBaseEditorReference.Length - 1);
-                    Enable = Enable.Insert(lineStart + dataBaseEditorReference.Column + 1, newName);
+                    Enable = ReplaceTagMatch(Enable, lineStart + dataBaseEditorReference.Column, dataBaseEditorReference.Length, searchEntry, isCaseSensitive, isMatchWholeWord, newName);
                 }
             }
             return messageDatas;

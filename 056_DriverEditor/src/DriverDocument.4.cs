@@ -415,6 +415,9 @@ namespace DriverEditor
             List<ITag> l = new List<ITag>();
 
             bool hasToReload = false;
+            // A whole-word or plain match in an expression spans the whole tag, which is replaced
+            // whole; a wildcard match replaces only the matched text inside the tag.
+            bool wholeTag = isMatchWholeWord || !searchEntry.Contains('*');
 
             // Each section records the list count before it searches, so a growth in count shows
             // that this section found a match.
@@ -460,13 +463,12 @@ namespace DriverEditor
                 {
                     hasToReload = true;
                     // Every reference added is spliced, last first so earlier columns stay valid,
-                    // using its column and length; the offset of one keeps the '@' marker in
-                    // place, and both are taken as positions in the stored text.
+                    // using its column and length; the '@' marker at the column stays in place,
+                    // and both are taken as positions in the stored text.
                     for (int i = list.Count - 1; i >= indexSearch; i--)
                     {
                         DriverEditorReference r = (DriverEditorReference)list[i].m_Reference;
-                        Enable = Enable.Remove(r.Column + 1, r.Length - 1);
-                        Enable = Enable.Insert(r.Column + 1, newName);
+                        Enable = ReplaceTagMatch(Enable, r.Column, r.Length, searchEntry, isCaseSensitive, wholeTag, newName);
                     }
                 }
             }
@@ -513,8 +515,7 @@ namespace DriverEditor
                         DriverEditorReference r = (DriverEditorReference)list[list.Count - 1].m_Reference;
                         // The splice keeps the '@' and rewrites only the last match found in
                         // this property; indexSearch is taken again for each property.
-                        m_document.Value = m_document.Value.Remove(r.Column + 1, r.Length - 1);
-                        m_document.Value = m_document.Value.Insert(r.Column + 1, newName);
+                        m_document.Value = ReplaceTagMatch(m_document.Value, r.Column, r.Length, searchEntry, isCaseSensitive, wholeTag, newName);
                     }
                 }
             }

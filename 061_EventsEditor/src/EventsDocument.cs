@@ -263,6 +263,9 @@ namespace EventsEditor
             }
 
             bool changed = false;
+            // A wildcard or whole-word match spans the whole tag, which is replaced whole; the
+            // other matches replace only the matched text inside the tag.
+            bool wholeTag = isMatchWholeWord || searchEntry.Contains('*');
             ///////////////---------Check enable-------------//////////////////////
             int lastCount = 0;
             // Enable is only searched when it contains '@', so function names are never looked for
@@ -279,10 +282,9 @@ namespace EventsEditor
                     for (int tag = tagsList.Count - 1; tag >= lastCount; tag--)
                     {
                         EventsEditorReference editor = (EventsEditorReference)tagsList[tag].m_Reference;
-                        // The rewrite starts at Column + 1 and spans Length - 1 characters, using the
-                        // offsets stored by SearchTags.
-                        eventsList.EventsHeader.Enable = eventsList.EventsHeader.Enable.Remove(editor.Column + 1, editor.Length - 1);
-                        eventsList.EventsHeader.Enable = eventsList.EventsHeader.Enable.Insert(editor.Column + 1, newName);
+                        // The rewrite keeps the '@' at Column, using the offsets stored by
+                        // SearchTags.
+                        eventsList.EventsHeader.Enable = ReplaceTagMatch(eventsList.EventsHeader.Enable, editor.Column, editor.Length, searchEntry, isCaseSensitive, wholeTag, newName);
                     }
                 }               
 
@@ -350,11 +352,11 @@ namespace EventsEditor
                                 // the call does not throw.
                                 if (colStartIndex >= 0 && expressionTxt[lineNumb].Length >= (colStartIndex + itemLenght))
                                 {
-                                    expressionTxt[lineNumb] = expressionTxt[lineNumb].Remove(colStartIndex, itemLenght);
-                                    expressionTxt[lineNumb] = expressionTxt[lineNumb].Insert(colStartIndex, newName);
-                                    // The shift uses the length of the removed span, so later
+                                    int lineLength = expressionTxt[lineNumb].Length;
+                                    expressionTxt[lineNumb] = ReplaceTagMatch(expressionTxt[lineNumb], colStartIndex - 1, editor.Length, searchEntry, isCaseSensitive, wholeTag, newName);
+                                    // The shift is the change of the line's length, so later
                                     // columns on that line stay aligned.
-                                    LineCummulativeCharPosDiferences[editor.Line] += newName.Length - itemLenght;
+                                    LineCummulativeCharPosDiferences[editor.Line] += expressionTxt[lineNumb].Length - lineLength;
                                 }
                             }
                             StringBuilder sb = new StringBuilder();
@@ -424,8 +426,7 @@ namespace EventsEditor
 
                             ///////////////---------Replace-------------//////////////////////
                             EventsEditorReference editor = (EventsEditorReference)tagsList[tagsList.Count - 1].m_Reference;
-                            ((IEventConditionTrigger)eventItem).ConditionTrigger = ((IEventConditionTrigger)eventItem).ConditionTrigger.Remove(editor.Column + 1, editor.Length - 1);
-                            ((IEventConditionTrigger)eventItem).ConditionTrigger = ((IEventConditionTrigger)eventItem).ConditionTrigger.Insert(editor.Column + 1, newName);
+                            ((IEventConditionTrigger)eventItem).ConditionTrigger = ReplaceTagMatch(((IEventConditionTrigger)eventItem).ConditionTrigger, editor.Column, editor.Length, searchEntry, isCaseSensitive, wholeTag, newName);
                         }
 
                         //Event obtaining the index so that, while the user clicks on the item of the combo box,

@@ -94,16 +94,14 @@ namespace DatabaseEditor
 				i = list.Count;
 				SearchTags(searchEntry, Enable, list, GetEditorReference("Enable"), isCaseSensitive, isMatchWholeWord);
 
-				// Only the last match found in Enable is replaced. The replacement starts one
-				// column after the match start so the leading '@' stays, and it removes Length - 1
-				// characters, the tag name without the '@'.
+				// Only the last match found in Enable is replaced. The leading '@' stays and,
+				// outside whole-word mode, only the matched text inside the tag is replaced.
 				if (replace && list.Count > i)
 				{
 					wasChange = true;
 					DataBaseEditorReference reference = (DataBaseEditorReference)list[list.Count - 1].m_Reference;
 					int lineStart = GetLastMatchLineStart(Enable, searchEntry, isCaseSensitive, isMatchWholeWord);
-					Enable = Enable.Remove(lineStart + reference.Column + 1, reference.Length - 1);
-					Enable = Enable.Insert(lineStart + reference.Column + 1, newName);
+					Enable = ReplaceTagMatch(Enable, lineStart + reference.Column, reference.Length, searchEntry, isCaseSensitive, isMatchWholeWord, newName);
 				}
 			}
 

@@ -246,6 +246,9 @@ namespace DriverEditor
             int size = 0;
             List<ITag> tags = new List<ITag>();
             bool save = false;
+            // A whole-word or plain match in an expression spans the whole tag, which is replaced
+            // whole; a wildcard match replaces only the matched text inside the tag.
+            bool wholeTag = isMatchWholeWord || !searchEntry.Contains('*');
 
             //TriggerRead
             size = result.Count;
@@ -300,11 +303,10 @@ namespace DriverEditor
                     for (int i = result.Count - 1; i >= size; i--)
                     {
                         DriverEditorReference reference = (DriverEditorReference)result[i].m_Reference;
-                        // The splice keeps the character at Column, which is the '@', and removes the
-                        // rest of the match. For example, with Column 0 and Length 5 in "@Tag1 > 0",
+                        // The splice keeps the character at Column, which is the '@', and replaces
+                        // the match. For example, with Column 0 and Length 5 in "@Tag1 > 0",
                         // "Tag1" is replaced and both the '@' and " > 0" stay.
-                        Enable = Enable.Remove(reference.Column + 1, reference.Length - 1);
-                        Enable = Enable.Insert(reference.Column + 1, newName);
+                        Enable = ReplaceTagMatch(Enable, reference.Column, reference.Length, searchEntry, isCaseSensitive, wholeTag, newName);
                     }
                 }
             }
@@ -342,8 +344,7 @@ namespace DriverEditor
                     if (replace && result.Count > size)
                     {
                         DriverEditorReference reference = (DriverEditorReference)result[result.Count - 1].m_Reference;
-                        documentProperty.Value = documentProperty.Value.Remove(reference.Column + 1, reference.Length - 1);
-                        documentProperty.Value = documentProperty.Value.Insert(reference.Column + 1, newName);
+                        documentProperty.Value = ReplaceTagMatch(documentProperty.Value, reference.Column, reference.Length, searchEntry, isCaseSensitive, wholeTag, newName);
                     }
                 }
             }

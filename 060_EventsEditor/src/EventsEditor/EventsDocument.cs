@@ -346,6 +346,9 @@ namespace EventsEditor
 
             bool found = false;
             int count = 0;
+            // A wildcard or whole-word match spans the whole tag, which is replaced whole; the
+            // other matches replace only the matched text inside the tag.
+            bool wholeTag = isMatchWholeWord || searchEntry.Contains('*');
 
             // The Enable expression is searched only when it contains '@', which marks a tag
             // reference.
@@ -360,16 +363,14 @@ namespace EventsEditor
                     {
                         found = true;
 
-                        // Column + 1 skips the leading '@', and Length - 1 drops it from the
-                        // count, so only the name is replaced. For "@Pump1 AND x" with Column 0
-                        // and Length 6, five characters are removed at index 1 and newName is
-                        // inserted there. Every match is rewritten, from the last to the first so
-                        // the columns of the earlier ones stay valid.
+                        // The leading '@' at Column is kept. For "@Pump1 AND x" with Column 0
+                        // and Length 6, a whole-tag match removes five characters at index 1 and
+                        // inserts newName there. Every match is rewritten, from the last to the
+                        // first so the columns of the earlier ones stay valid.
                         for (int k = searchList.Count - 1; k >= count; k--)
                         {
                             EventsEditorReference reference = (EventsEditorReference)searchList[k].m_Reference;
-                            eventsList.EventsHeader.Enable = eventsList.EventsHeader.Enable.Remove(reference.Column + 1, reference.Length - 1);
-                            eventsList.EventsHeader.Enable = eventsList.EventsHeader.Enable.Insert(reference.Column + 1, newName);
+                            eventsList.EventsHeader.Enable = ReplaceTagMatch(eventsList.EventsHeader.Enable, reference.Column, reference.Length, searchEntry, isCaseSensitive, wholeTag, newName);
                         }
                     }
                 }
@@ -422,8 +423,7 @@ namespace EventsEditor
                                     for (int k = searchList.Count - 1; k >= count; k--)
                                     {
                                         EventsEditorReference reference = (EventsEditorReference)searchList[k].m_Reference;
-                                        expressionLines[reference.Line - 1] = expressionLines[reference.Line - 1].Remove(reference.Column + 1, reference.Length - 1);
-                                        expressionLines[reference.Line - 1] = expressionLines[reference.Line - 1].Insert(reference.Column + 1, newName);
+                                        expressionLines[reference.Line - 1] = ReplaceTagMatch(expressionLines[reference.Line - 1], reference.Column, reference.Length, searchEntry, isCaseSensitive, wholeTag, newName);
                                     }
 
                                     // Lines are joined again with CRLF after any stray CR or LF is
@@ -484,8 +484,7 @@ namespace EventsEditor
 
                             // Only the last match in the condition is rewritten.
                             EventsEditorReference reference = (EventsEditorReference)searchList[searchList.Count - 1].m_Reference;
-                            ((IEventConditionTrigger)evt).ConditionTrigger = ((IEventConditionTrigger)evt).ConditionTrigger.Remove(reference.Column + 1, reference.Length - 1);
-                            ((IEventConditionTrigger)evt).ConditionTrigger = ((IEventConditionTrigger)evt).ConditionTrigger.Insert(reference.Column + 1, newName);
+                            ((IEventConditionTrigger)evt).ConditionTrigger = ReplaceTagMatch(((IEventConditionTrigger)evt).ConditionTrigger, reference.Column, reference.Length, searchEntry, isCaseSensitive, wholeTag, newName);
                         }
 
                         for (int k = count; k < searchList.Count; k++)

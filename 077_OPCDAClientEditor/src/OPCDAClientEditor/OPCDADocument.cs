@@ -418,12 +418,11 @@ namespace OPCDAClientEditor
                 {
                     modified = true;
                     var reference = (OPCDAEditorReference)references[references.Count - 1].m_Reference;
-                    // The hit just added is the one replaced; Column + 1 keeps the leading '@' and
-                    // Length - 1 drops the rest of the old tag text. Only the last match of the
-                    // property is replaced per call, so a property with several matching tags
-                    // needs repeated calls.
-                    Enable = Enable.Remove(reference.Column + 1, reference.Length - 1);
-                    Enable = Enable.Insert(reference.Column + 1, newName);
+                    // The hit just added is the one replaced; the leading '@' at Column is kept
+                    // and, outside whole-word mode, only the matched text inside the tag is
+                    // replaced. Only the last match of the property is replaced per call, so a
+                    // property with several matching tags needs repeated calls.
+                    Enable = ReplaceTagMatch(Enable, reference.Column, reference.Length, searchEntry, isCaseSensitive, isMatchWholeWord, newName);
                 }
  
             }
@@ -439,10 +438,9 @@ namespace OPCDAClientEditor
                 {
                     modified = true;
                     var reference = (OPCDAEditorReference)references[references.Count - 1].m_Reference;
-                    // Same splice as for Enable: the '@' at Column stays, the old name after it is
-                    // removed and newName inserted in its place.
-                    SyncWrite = SyncWrite.Remove(reference.Column + 1, reference.Length - 1);
-                    SyncWrite = SyncWrite.Insert(reference.Column + 1, newName);
+                    // Same splice as for Enable: the '@' at Column stays and the matched text is
+                    // replaced by newName.
+                    SyncWrite = ReplaceTagMatch(SyncWrite, reference.Column, reference.Length, searchEntry, isCaseSensitive, isMatchWholeWord, newName);
                 }
 
             }

@@ -824,10 +824,9 @@ namespace OPCHDAClientEditor
                     {
                         hasFound = true;
                         OPCHDAEditorReference reference = (OPCHDAEditorReference)result[result.Count - 1].m_Reference;
-                        // Drops the old name after the '@' at the found column, and newName is
-                        // inserted in the same place.
-                        this.contract.OPCHDASerialization.Enable = this.contract.OPCHDASerialization.Enable.Remove(reference.Column + 1, reference.Length - 1);
-                        this.contract.OPCHDASerialization.Enable = this.contract.OPCHDASerialization.Enable.Insert(reference.Column + 1, newName);
+                        // Keeps the '@' at the found column and, outside whole-word mode, replaces
+                        // only the matched text inside the tag by newName.
+                        this.contract.OPCHDASerialization.Enable = ReplaceTagMatch(this.contract.OPCHDASerialization.Enable, reference.Column, reference.Length, searchEntry, isCaseSensitive, isMatchWholeWord, newName);
                     }
 
                 }

@@ -1424,9 +1424,26 @@ namespace OPCUAClientEditor
 
                     // The reference's Column is the tag position. The +1 and -1 keep the leading
                     // character, presumably '@', and replace the rest of the matched length.
-                    this.Enable = this.Enable.Remove(temp.Column + 1, temp.Length - 1);
+                    // Outside whole-word mode the matched text is located inside the tag and only
+                    // that text is replaced.
+                    int start = temp.Column + 1;
+                    int length = temp.Length - 1;
+                    string core = searchEntry.TrimStart('@').Replace("*", "");
 
-                    this.Enable = this.Enable.Insert(temp.Column + 1, newName);
+                    if (!isMatchWholeWord && core.Length > 0)
+                    {
+                        int found = this.Enable.IndexOf(core, start, isCaseSensitive ? StringComparison.Ordinal : StringComparison.CurrentCultureIgnoreCase);
+
+                        if (found >= 0)
+                        {
+                            start = found;
+                            length = core.Length;
+                        }
+                    }
+
+                    this.Enable = this.Enable.Remove(start, length);
+
+                    this.Enable = this.Enable.Insert(start, newName);
                 }
             }
 
