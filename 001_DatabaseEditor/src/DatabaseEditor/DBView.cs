@@ -211,10 +211,9 @@ namespace DatabaseEditor
 
         private void OnSaveDocument()
         {
-            // The "Save" command runs before Document.Save, and the dock is told afterwards, so it
-            // only sees the saved state.
+            // The "Save" command saves the document, and the dock is told afterwards, so it only
+            // sees the saved state.
             MenuCommand("Save");
-            Document.Save();
             if (Parent is Grid && ((Grid)Parent).Parent is DatabaseDock)
             {
                 ((DatabaseDock) ((Grid) Parent).Parent).OnSaved();

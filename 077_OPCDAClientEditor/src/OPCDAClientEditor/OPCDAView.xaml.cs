@@ -168,7 +168,6 @@ namespace OPCDAClientEditor
 		private void SaveTGDocuments ()
 		{
 			MenuCommand ("Save");
-			Document.Save ();
 			if (Parent is Grid && ((Grid) Parent).Parent is OPCDock) ((OPCDock) ((Grid) Parent).Parent).OnSaved ();
 		}
 

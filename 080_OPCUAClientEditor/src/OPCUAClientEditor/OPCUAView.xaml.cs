@@ -178,7 +178,6 @@ namespace OPCUAClientEditor
         private void saveGrid()
         {
             MenuCommand("Save");
-            Document.Save();
 
             if (this.Parent is Grid && (this.Parent as Grid).Parent is OPCUADock)
                 ((this.Parent as Grid).Parent as OPCUADock).OnSaved();

@@ -176,10 +176,9 @@ namespace VXLEditor
 
         private void FinishSave()
         {
-            // Runs the grid save and history reset first, then saves the document again and
-            // notifies the hosting dock when the view sits inside a Grid in a VXLDock.
+            // Runs the document and grid save and the history reset, then notifies the hosting
+            // dock when the view sits inside a Grid in a VXLDock.
             MenuCommand("Save");
-            Document.Save();
 
             if (!(this.Parent is Grid))
                 return;
