@@ -1625,6 +1625,26 @@ namespace Editors
             return new MessageData(name, Path, ed);
         }
 
+        /// <summary>
+        /// Replaces one tag match of a search in text by newName and returns the new text. The
+        /// reference's column is the tag's '@'. Outside whole-word mode the search entry without
+        /// '@' and '*' is found from the tag's start and only that text is replaced; in whole-word
+        /// mode, or when it is not found, Length - 1 characters one past the column are (less the
+        /// search entry's leading '@', which a partial-match length counts).
+        /// </summary>
+        protected static string ReplaceTagMatch(string text, int column, int length, string searchEntry, bool isCaseSensitive, bool isMatchWholeWord, string newName)
+        {
+            if (!isMatchWholeWord)
+            {
+                string core = searchEntry.TrimStart('@').Replace("*", "");
+                int found = core.Length == 0 ? -1 : text.IndexOf(core, column + 1, isCaseSensitive ? StringComparison.Ordinal : StringComparison.CurrentCultureIgnoreCase);
+                if (found >= 0)
+                    return text.Remove(found, core.Length).Insert(found, newName);
+                length -= searchEntry.Length - searchEntry.TrimStart('@').Length;
+            }
+            return text.Remove(column + 1, length - 1).Insert(column + 1, newName);
+        }
+
         #endregion
 
         #region Dispose

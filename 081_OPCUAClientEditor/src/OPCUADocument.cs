@@ -882,7 +882,7 @@ namespace OPCUAClientEditor
         public string GetDeviceInfo()
         {
             // The password is left out of this JSON, while SetDeviceInfo still reads "Password". A
-            // round trip through these two methods therefore sets the password to null.
+            // round trip through these two methods therefore keeps the current password.
             // Subscription properties are nested as a JSON string produced by Newtonsoft.Json.
             var info = new JsonObject
             {
@@ -924,7 +924,8 @@ namespace OPCUAClientEditor
                 this.SecurityPolicy = json["SecurityPolicy"]?.ToString();
                 if (Boolean.TryParse(json["IsAnonymous"]?.ToString(), out bool isanonymous)) this.IsAnonymous = isanonymous;
                 this.Username = json["Username"]?.ToString();
-                this.Password = json["Password"]?.ToString();
+                if (json["Password"] != null)
+                    this.Password = json["Password"].ToString();
                 this.ServerName = json["ServerName"]?.ToString();
                 if (Int32.TryParse(json["ReadType"]?.ToString(), out int readType)) this.ReadType = readType;
                 // This writes the field directly, so no change notification is raised for
@@ -1260,8 +1261,8 @@ namespace OPCUAClientEditor
                     {
                         searchEntryStr = searchEntryStr.Substring(1);
                         // The match length is the search length plus one, presumably to cover the
-                        // '@' prefix in the source text. GetTagReferences relies on this length
-                        // when replacing.
+                        // '@' prefix in the source text. GetTagReferences replaces the matched text
+                        // itself, found inside the tag, rather than this length.
                         if (tagFullStr.StartsWith(searchEntryStr) || searchEntry == "@*")
                             list.Add(base.CreateTagReference(tenum.Current.TagFull, new OPCUAEditorReference(ed.GetReferenceInfo(), tenum.Current.Position, searchEntry.Length + 1, tagFullStr, !(ed.GetReferenceInfo() != HeaderEnum.Enable.ToString() && ed.GetReferenceInfo() != "Sync Write"))));
                     }
@@ -1314,13 +1315,16 @@ namespace OPCUAClientEditor
                 this.SearchTags(searchEntry, Enable, list, this.GetEditorReference(HeaderEnum.Enable.ToString()), isCaseSensitive, isMatchWholeWord);
                 if (replace && list.Count > originalCount)
                 {
-                    // Only the last match found is replaced, so a second occurrence of the same
-                    // tag in Enable stays unchanged. The Column+1 offset skips the '@'.
-                    OPCUAEditorReference cRef = (OPCUAEditorReference)list[list.Count - 1].m_Reference;
-                    // Assigning Enable triggers change notification and rebuilds the expression
-                    // source on each of these two steps.
-                    Enable = Enable.Remove(cRef.Column + 1, cRef.Length - 1);
-                    Enable = Enable.Insert(cRef.Column + 1, newName);
+                    // Matches are replaced from the last to the first, so earlier positions stay
+                    // valid. The Column+1 offset skips the '@'. Outside whole-word mode only the
+                    // matched text inside the tag is replaced.
+                    for (int i = list.Count - 1; i >= originalCount; i--)
+                    {
+                        OPCUAEditorReference cRef = (OPCUAEditorReference)list[i].m_Reference;
+                        // Assigning Enable triggers change notification and rebuilds the expression
+                        // source.
+                        Enable = ReplaceTagMatch(Enable, cRef.Column, cRef.Length, searchEntry, isCaseSensitive, isMatchWholeWord, newName);
+                    }
                 }
             }
 

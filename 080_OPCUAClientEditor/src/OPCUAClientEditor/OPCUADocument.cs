@@ -942,9 +942,10 @@ namespace OPCUAClientEditor
                 this.m_SecurityPolicy = json[nameof(SecurityPolicy)]?.ToString();
                 bool.TryParse(json[nameof(IsAnonymous)]?.ToString(), out this.m_IsAnonymous);
                 this.m_Username = json[nameof(Username)]?.ToString();
-                // GetDeviceInfo does not write Password, so this reads null unless the JSON came
-                // from another source.
-                this.m_Password = json[nameof(Password)]?.ToString();
+                // GetDeviceInfo does not write Password, so the current password is kept unless
+                // the JSON came from another source.
+                if (json[nameof(Password)] != null)
+                    this.m_Password = json[nameof(Password)].ToString();
                 this.m_ServerName = json[nameof(ServerName)]?.ToString();
                 int.TryParse(json[nameof(ReadType)]?.ToString(), out this.m_ReadType);
                 var intervalStr = json[nameof(ReadInterval)]?.ToString();
@@ -1400,8 +1401,8 @@ namespace OPCUAClientEditor
 
         /// <summary>
         /// Only the Enable text takes part in replacement. Tag-list matches are only reported.
-        /// Replacement uses the last match found, so when Enable holds several matches only one of
-        /// them is replaced. It saves through the dispatcher when something changed.
+        /// Every match in Enable is replaced, from the last to the first. It saves through the
+        /// dispatcher when something changed.
         /// </summary>
         public override List<MessageData> GetTagReferences(string searchEntry, bool isCaseSensitive, bool isMatchWholeWord, bool replace, string newName)
         {
@@ -1420,30 +1421,16 @@ namespace OPCUAClientEditor
                 {
                     changedByName = true;
 
-                    OPCUAEditorReference temp = (OPCUAEditorReference)list[list.Count - 1].m_Reference;
-
-                    // The reference's Column is the tag position. The +1 and -1 keep the leading
-                    // character, presumably '@', and replace the rest of the matched length.
-                    // Outside whole-word mode the matched text is located inside the tag and only
-                    // that text is replaced.
-                    int start = temp.Column + 1;
-                    int length = temp.Length - 1;
-                    string core = searchEntry.TrimStart('@').Replace("*", "");
-
-                    if (!isMatchWholeWord && core.Length > 0)
+                    // Matches are replaced from the last to the first, so earlier positions stay
+                    // valid.
+                    for (int i = list.Count - 1; i >= count; i--)
                     {
-                        int found = this.Enable.IndexOf(core, start, isCaseSensitive ? StringComparison.Ordinal : StringComparison.CurrentCultureIgnoreCase);
+                        OPCUAEditorReference temp = (OPCUAEditorReference)list[i].m_Reference;
 
-                        if (found >= 0)
-                        {
-                            start = found;
-                            length = core.Length;
-                        }
+                        // The reference's Column is the tag position. Outside whole-word mode the
+                        // matched text is located inside the tag and only that text is replaced.
+                        this.Enable = ReplaceTagMatch(this.Enable, temp.Column, temp.Length, searchEntry, isCaseSensitive, isMatchWholeWord, newName);
                     }
-
-                    this.Enable = this.Enable.Remove(start, length);
-
-                    this.Enable = this.Enable.Insert(start, newName);
                 }
             }
 
