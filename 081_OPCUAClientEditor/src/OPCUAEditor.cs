@@ -207,7 +207,7 @@ public class OPCUAEditor : AbstractEditor, ICommunicationEditor
             foreach (ITag tag in tags)
             {
                 if (tag.CommUri.Server != ServerType.OPCUA.ToString()) continue;
-                string[] pathSplitter = tag.CommUri.Group.Split(Path.DirectorySeparatorChar);
+                string[] pathSplitter = tag.CommUri.Group.Split('\\', '/');
 
                 // A Group with no separator names no document below the first segment, so there is
                 // nothing to repoint.

@@ -185,7 +185,7 @@ namespace OPCUAClientEditor
                     var drv_path = t.CommUri.Server;
                     if (drv_path != ServerType.OpcUA.ToString())
                         continue;
-                    var tagKeys = t.CommUri.Group.Split(System.IO.Path.DirectorySeparatorChar);
+                    var tagKeys = t.CommUri.Group.Split('\\', '/');
                     if (tagKeys == null || tagKeys.Length <= 1)
                         continue;
                     var drvKey = tagKeys[0];
