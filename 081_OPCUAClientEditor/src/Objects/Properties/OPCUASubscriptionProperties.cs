@@ -217,7 +217,7 @@ namespace OPCUAClientEditor.Objects.Properties {
 			var list = PropertyChanged.GetInvocationList();
 			for (var i = 0; i < list.Length; i++) {
 				var del = list[i];
-				if (del.Method == handler.Method) {
+				if (del.Method == handler.Method && ReferenceEquals(del.Target, handler.Target)) {
 					PropertyChanged -= (PropertyChangedEventHandler)del;
 				}
 			}
@@ -268,7 +268,7 @@ namespace OPCUAClientEditor.Objects.Properties {
 			var list = PropertyChanging.GetInvocationList();
 			for (var i = 0; i < list.Length; i++) {
 				var del = list[i];
-				if (del.Method == handler.Method) {
+				if (del.Method == handler.Method && ReferenceEquals(del.Target, handler.Target)) {
 					PropertyChanging -= (PropertyChangingEventHandler)del;
 				}
 			}

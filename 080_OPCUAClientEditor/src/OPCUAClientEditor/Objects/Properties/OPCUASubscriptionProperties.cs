@@ -227,9 +227,9 @@ namespace OPCUAClientEditor.Objects.Properties
             {
                 if (PropertyChanged != null)
                 {
-                    // Removing every handler with the same method before adding it keeps one
-                    // handler from being registered twice. Registering the same handler three
-                    // times still leaves a single call per change.
+                    // Removing every handler with the same method and target before adding it
+                    // keeps one handler from being registered twice. Registering the same
+                    // handler three times still leaves a single call per change.
                     UnregisterOnPropertyChanged(handler);
                     PropertyChanged += handler;
                 }
@@ -257,10 +257,9 @@ namespace OPCUAClientEditor.Objects.Properties
                 {
                     var invocation = invocations[i];
 
-                    // Handlers are matched by their method alone, not by their target, so this
-                    // also removes handlers that use the same method on other objects. Only a
-                    // handler that is already registered is matched this way.
-                    if (invocation.Method == handler.Method)
+                    // Handlers are matched by their method and their target, so handlers that
+                    // use the same method on other objects stay registered.
+                    if (invocation.Method == handler.Method && ReferenceEquals(invocation.Target, handler.Target))
                         PropertyChanged -= (PropertyChangedEventHandler)invocation;
                 }
             }
@@ -296,7 +295,7 @@ namespace OPCUAClientEditor.Objects.Properties
                     {
                         var invocation = invocations[i];
 
-                        if (invocation.Method == handler.Method)
+                        if (invocation.Method == handler.Method && ReferenceEquals(invocation.Target, handler.Target))
                             PropertyChanging -= (PropertyChangingEventHandler)invocation;
                     }
                     PropertyChanging += handler;
@@ -321,7 +320,7 @@ namespace OPCUAClientEditor.Objects.Properties
                 {
                     var invocation = invocations[i];
 
-                    if (invocation.Method == handler.Method)
+                    if (invocation.Method == handler.Method && ReferenceEquals(invocation.Target, handler.Target))
                         PropertyChanging -= (PropertyChangingEventHandler)invocation;
                 }
             }
