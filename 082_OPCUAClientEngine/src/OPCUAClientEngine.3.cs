@@ -59,12 +59,12 @@ namespace OPCUAClientEngine {
                     }
                 }
 
-                // Not reached on cancellation, so IsStartingOPCUA stays true after a cancelled
-                // startup.
-                this.IsStartingOPCUA = false;
                 RuntimeLogger.Log(LogLevel.MessageSeverity.Debug, Kernel.Messages.RuntimeSource.OPCUA_Client, String.Format(StringTable.StartedEngine, "OPC UA Client"));
             } catch (OperationCanceledException) {
                 // CancelationTokenSource activity say's OK
+            } finally {
+                // Cleared after a finished, cancelled or failed startup alike.
+                this.IsStartingOPCUA = false;
             }
             // Cleared on both normal completion and cancellation, so later EnsureNotCancelled
             // calls become no-ops.
@@ -120,12 +120,10 @@ namespace OPCUAClientEngine {
                                 }
                             }
                         }
+                        // Runs only for documents that have grouped reads.
+                        client.ForceRead(dicSameInterval);
+                        processed = true;
                     }
-                    // Runs on every non-read-only document, even when no grouped reads exist for
-                    // it; in that case dicSameInterval is still null, or still holds the previous
-                    // document's groups.
-                    client.ForceRead(dicSameInterval);
-                    processed = true;
                 }
             }
 

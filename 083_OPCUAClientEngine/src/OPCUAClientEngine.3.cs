@@ -20,7 +20,7 @@ namespace OPCUAClientEngine
     {
 		/// <summary>
 		/// Startup pass: registers every engine tag, then subscribes each client's documents. A
-		/// cancellation request aborts it quietly, leaving IsStartingOPCUA set to true.
+		/// cancellation request aborts it quietly; IsStartingOPCUA is cleared either way.
 		/// </summary>
 		private void RunLoop()
 		{
@@ -81,11 +81,14 @@ namespace OPCUAClientEngine
 					if (waitRelease)
 						Monitor.Exit(clients);
 				}
-				IsStartingOPCUA = false;
 				RuntimeLogger.Log(ProjectSettings.LogLevel.MessageSeverity.Info, RuntimeSource.ENG_RUNTIME, string.Format(ConfigSuite.Internationalization.StringTable.StartedEngine, "OPC UA Client"));
 			}
 			catch (OperationCanceledException)
 			{
+			}
+			finally
+			{
+				IsStartingOPCUA = false;
 			}
 			// Cleared on both normal and cancelled exit, so later RefreshCancellationToken calls
 			// do nothing.
