@@ -178,10 +178,10 @@ namespace OPCUAClientEngine
 
                             if (tagToken != null && tagToken.StartsWith('@'))
                             {
-                                // The '@' is kept in the name passed here, unlike the input
-                                // lookup, which strips it; a token without '@' adds a null entry
+                                // The '@' is stripped from the name passed here, as in the input
+                                // lookup; a token without '@' adds a null entry
                                 // so positions still line up.
-                                tagWrite = TagManager.GetRuntimeTagFromTagName(tagToken) as ITag;
+                                tagWrite = TagManager.GetRuntimeTagFromTagName(tagToken.Substring(1)) as ITag;
                             }
 
                             tagsTypes.Add(tagWrite);
@@ -205,6 +205,12 @@ namespace OPCUAClientEngine
 
                     context.Item = args[0] as OPCUAItem;
 
+                    if (context.Item == null)
+                    {
+                        RuntimeLogger.LogInvalidEvent(LogLevel.MessageSeverity.Warning, RuntimeSource.OPCUA_Client, ev);
+                        return;
+                    }
+
                     OPCUAClientEditor.OPCUADocument docOpc = args[1] as OPCUAClientEditor.OPCUADocument;
 
                     // A disabled document registers and writes nothing.
@@ -224,12 +230,6 @@ namespace OPCUAClientEngine
                     // when registration is skipped.
                     if ((bool)args[2])
                         return;
-
-                    if (context.Item == null)
-                    {
-                        RuntimeLogger.LogInvalidEvent(LogLevel.MessageSeverity.Warning, RuntimeSource.OPCUA_Client, ev);
-                        return;
-                    }
 
                     var channelName = docOpc.GetChannelName(false);
 
