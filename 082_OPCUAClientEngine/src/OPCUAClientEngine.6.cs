@@ -44,15 +44,14 @@ namespace OPCUAClientEngine
                     else
                         o.RemoveStatusTag(tagR, 1, doc);
                 }
-            // The write status tag is passed with index 2 when added, while removal passes index
-            // 1.
+            // The write status tag is passed with index 2 both when added and when removed.
             if (driverStatus.StatusWriteDic != null)
                 if (driverStatus.StatusWriteDic.TryGetValue(doc, out ITag tagWF))
                 {
                     if (value)
                         o.AddStatusTag(tagWF, 2, doc);
                     else
-                        o.RemoveStatusTag(tagWF, 1, doc);
+                        o.RemoveStatusTag(tagWF, 2, doc);
                 }
         }
 
