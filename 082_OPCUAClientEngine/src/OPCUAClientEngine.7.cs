@@ -104,9 +104,11 @@ namespace OPCUAClientEngine
 
             // Result is true only when at least one entry was removed and the channel client was
             // found.
-            foreach (KeyValuePair<string, List<OPCUAItem>> kv in this.itemsByGroup)
+            foreach (KeyValuePair<string, List<OPCUAItem>> kv in this.itemsByGroup.Concat(this.groupedItemsByDocName.SelectMany(g => g.Value.Values.Select(l => new KeyValuePair<string, List<OPCUAItem>>(g.Key, l)))).ToList())
             {
-                string channelName = kv.Key.ToUpper();
+                // The key is the document's full name; the documents are keyed by the compiled
+                // group name, so it is brought to that form as HasEnabledDocument does.
+                string channelName = kv.Key.Replace(" ", "_").Replace("\\", "_").Replace("/", "_").Replace("-", "_").ToUpper();
                 List<OPCUAItem> list = kv.Value;
 
                 OPCUAItem opcuaItem = list.FirstOrDefault(p =>
@@ -121,9 +123,8 @@ namespace OPCUAClientEngine
                 while (opcuaItem != null)
                 {
                     OPCUADocument doc;
-                    // Group keys are matched upper-cased against documents; if no document is
-                    // found, nothing is removed from that list and the next search finds the same
-                    // item again.
+                    // If no document is found, nothing is removed from that list and the search
+                    // of that list stops.
                     if (documents.TryGetValue(channelName, out doc))
                     {
                         opcuaItem.Subscribe(this, doc, false);
@@ -140,6 +141,8 @@ namespace OPCUAClientEngine
                         }
                         #endregion
                     }
+                    else
+                        break;
 
                     // The list is searched again after each removal instead of being walked with
                     // an enumerator, because Remove would invalidate that enumerator.
