@@ -70,10 +70,13 @@ namespace OPCUAClientEngine
                     opcclient.UpdateSubscriptionSettings(first.SubscriptionProperties.PublishingInterval, first.SubscriptionProperties.MaxNotificationPerPublish,
                         first.SubscriptionProperties.Priority, first.SubscriptionProperties.SamplingInterval, first.SubscriptionProperties.QueueSize,
                         first.SubscriptionProperties.DiscardOldest);
-                    // Only the first document's Action is checked to mark it read-only.
-                    if (first.Action == Actions.Read)
+                    // Each document's Action is checked to mark it read-only.
+                    foreach (var doc in documents)
                     {
-                        opcclient.DocsReadOnly.Add(first.FullNameDocument);
+                        if (doc.Action == Actions.Read)
+                        {
+                            opcclient.DocsReadOnly.Add(doc.FullNameDocument);
+                        }
                     }
                     if (Engine.clientWrappers != null)
                     {
