@@ -138,10 +138,11 @@ namespace OPCUAClientEngine
             try
             {
                 OPCDA.NET.OPCItemDef[] definitions = new OPCDA.NET.OPCItemDef[1];
-                // The client handle is the current item count, so with updateItems true the first
-                // item gets 0, the second 1 and so on, matching its index in items. TagChanged and
+                // The client handle is the item's index in items: with updateItems true it is the
+                // current item count, so the first item gets 0, the second 1 and so on; with
+                // updateItems false it is the item's existing position. TagChanged and
                 // OPC_WriteCompleted rely on that handle doubling as a list index.
-                definitions[0] = new OPCDA.NET.OPCItemDef(item.ItemName, true, this.items.Count, System.Runtime.InteropServices.VarEnum.VT_EMPTY);
+                definitions[0] = new OPCDA.NET.OPCItemDef(item.ItemName, true, updateItems ? this.items.Count : this.items.IndexOf(item), System.Runtime.InteropServices.VarEnum.VT_EMPTY);
 
                 int error = 0;
 
@@ -257,8 +258,7 @@ namespace OPCUAClientEngine
 
                 tag.Value.ValueComm = state.DataValue;
 
-                if (tag.Quality.ValueInt == 192)
-                    tag.Quality.Value = state.Quality;
+                tag.Quality.Value = state.Quality;
 
                 item.FromItemChanged = false;
 
@@ -367,8 +367,8 @@ namespace OPCUAClientEngine
                 if (state.eServerState == OpcServerState.RUNNING)
                 {
                     // syncWrite counts writes still awaiting completion; callers are held here in
-                    // 100 ms sleeps while 10 or more are pending, and OPC_WriteCompleted lowers
-                    // the count.
+                    // 100 ms sleeps while 10 or more are pending, and the count is lowered once
+                    // the write below returns.
                     while (syncWrite >= 10)
                     {
                         System.Threading.Thread.Sleep(100);
@@ -410,12 +410,9 @@ namespace OPCUAClientEngine
                                     string.Format(StringTable.OPCGroup_WriteError, item.Tag.AtomicName, item.ItemName, errorString));
                     }
 
-                    // Only result code 1 lowers the counter here; other results leave it to be
-                    // lowered in OPC_WriteCompleted.
-                    if (errorNumber == 1)
-                    {
-                        syncWrite--;
-                    }
+                    // The synchronous write raises no completion event, so the counter is
+                    // lowered here whatever the result.
+                    syncWrite--;
 
                     return;
                 }
