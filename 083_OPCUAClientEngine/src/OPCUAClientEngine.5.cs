@@ -188,14 +188,13 @@ namespace OPCUAClientEngine
 
         public async Task EnableChangedAsync(OPCUADocument docOpcUa)
         {
-            // The client is looked up by the document name here. Elsewhere it is looked up by the
-            // channel name.
+            // The client is looked up by the channel name, as elsewhere.
             if (docOpcUa.SyncWrite == "TRUE")
             {
-                SubscribeDocumentItems(clients[docOpcUa.FullNameDocument], docOpcUa);
+                SubscribeDocumentItems(clients[docOpcUa.GetChannelName(false)], docOpcUa);
                 return;
             }
-            Task.Run(() => SubscribeDocumentItems(clients[docOpcUa.FullNameDocument], docOpcUa));
+            Task.Run(() => SubscribeDocumentItems(clients[docOpcUa.GetChannelName(false)], docOpcUa));
         }
     }
 }
