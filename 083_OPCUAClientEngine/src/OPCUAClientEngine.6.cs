@@ -78,7 +78,7 @@ namespace OPCUAClientEngine
             if (drvStatus.StatusWriteDic != null && drvStatus.StatusWriteDic.TryGetValue(doc, out ITag writeTag))
             {
                 if (enable) wrap.AddStatusTag(writeTag, 2, doc);
-                else wrap.RemoveStatusTag(writeTag, 1, doc);
+                else wrap.RemoveStatusTag(writeTag, 2, doc);
             }
         }
 
