@@ -90,9 +90,8 @@ namespace OPCUAClientEngine
         {
             bool removed = false;
 
-            // Only the ReadType 0 map is searched, so tags grouped by read interval are not
-            // detached here.
-            foreach (var subV in itemsByNode)
+            // Both the ReadType 0 map and the lists grouped by read interval are searched.
+            foreach (var subV in itemsByNode.Concat(itemsByNodeAndIndex.SelectMany(kv => kv.Value.Values.Select(l => new KeyValuePair<string, List<OPCUAItem>>(kv.Key, l)))))
             {
                 // Buscar en cada lista de suscriptor, si el tag que nos viene está en la lista
                 // Caso de que así sea, desubscribirlo y borrarlo de la lista
@@ -104,8 +103,8 @@ namespace OPCUAClientEngine
                 // Loops because the same tag may have been added more than once to one list.
                 while (item != null)
                 {
-                    // The document must still be registered: if it is not, the item stays in the
-                    // list, FirstOrDefault finds it again and the loop never ends.
+                    // The document must still be registered: if it is not, the item is only
+                    // dropped from the list.
                     if (documents.TryGetValue(guid, out OPCUADocument document))
                     {
                         item.Subscribe(this, document, false);
@@ -119,6 +118,7 @@ namespace OPCUAClientEngine
 
                         removed = true;
                     }
+                    else items.Remove(item);
 
                     item = items.FirstOrDefault(x => x.Tag == i);
                 }
