@@ -105,8 +105,9 @@ namespace OPCUAClientEngine
                         Engine.SubscribeDocumentItems(opcclient, doc);
                     }
                 }
-                catch
+                catch (Exception ex)
                 {
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.OPCUA_Client, ex);
                 }
             }
         }

@@ -19,7 +19,7 @@ namespace OPCUAClientEngine
         {
             internal void SyncDocuments()
             {
-                // Any exception ends the sync silently, which can leave the group partly set up.
+                // Any exception ends the sync and is logged, which can leave the group partly set up.
                 try
                 {
                     string serverName = DocumentGroup.Key;
@@ -65,10 +65,11 @@ namespace OPCUAClientEngine
                         selected.SubscriptionProperties.MaxNotificationPerPublish, selected.SubscriptionProperties.Priority,
                         selected.SubscriptionProperties.SamplingInterval, selected.SubscriptionProperties.QueueSize,
                         selected.SubscriptionProperties.DiscardOldest);
-                    // Only the first document's action is checked here, so other documents in the
-                    // group are never added to DocsReadOnly.
-                    if (selected.Action == Kernel.Helpers.Actions.Read)
-                        client.DocsReadOnly.Add(selected.FullNameDocument);
+                    // Each document's action is checked, so every read-only document of the
+                    // group is added to DocsReadOnly.
+                    foreach (var doc in itemsGroupList)
+                        if (doc.Action == Kernel.Helpers.Actions.Read)
+                            client.DocsReadOnly.Add(doc.FullNameDocument);
                     if (Engine.clients != null)
                     {
                         lock (Engine.clients)
@@ -97,9 +98,9 @@ namespace OPCUAClientEngine
                         Engine.SubscribeDocumentItems(client, doc);
                     }
                 }
-                catch
+                catch (Exception ex)
                 {
-                    // DO NOTING
+                    RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.OPCUA_Client, ex);
                 }
             }
         }
