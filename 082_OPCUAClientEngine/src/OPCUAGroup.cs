@@ -346,6 +346,7 @@ namespace OPCUAClientEngine
             int[] itemHandlesServer;
             object[] values;
             SERVERSTATUS state;
+            bool counted = false;
 
             try
             {
@@ -369,14 +370,15 @@ namespace OPCUAClientEngine
                     // syncWrite counts writes still awaiting completion; callers are held here in
                     // 100 ms sleeps while 10 or more are pending, and the count is lowered once
                     // the write below returns.
-                    while (syncWrite >= 10)
+                    while (System.Threading.Volatile.Read(ref syncWrite) >= 10)
                     {
                         System.Threading.Thread.Sleep(100);
                     }
 
                     opgroup.AdviseIOPCDataCallback();
                     opgroup.WriteCompleted += new WriteCompleteEventHandler(OPC_WriteCompleted);
-                    syncWrite++;
+                    System.Threading.Interlocked.Increment(ref syncWrite);
+                    counted = true;
 
                     if (Doc.SyncWrite.ToUpper() == "TRUE")
                     {
@@ -411,8 +413,8 @@ namespace OPCUAClientEngine
                     }
 
                     // The synchronous write raises no completion event, so the counter is
-                    // lowered here whatever the result.
-                    syncWrite--;
+                    // lowered here whatever the result, and in the catch when the write throws.
+                    System.Threading.Interlocked.Decrement(ref syncWrite);
 
                     return;
                 }
@@ -423,6 +425,8 @@ namespace OPCUAClientEngine
             }
             catch (Exception ex)
             {
+                if (counted)
+                    System.Threading.Interlocked.Decrement(ref syncWrite);
                 RuntimeLogger.Log((MessageSeverity)MessageSeverity.Error,
                     RuntimeSource.OPCWrite, "Write Exception -- " +
                     string.Format(StringTable.OPCDAGroup_Exception,
@@ -453,16 +457,16 @@ namespace OPCUAClientEngine
             opgroup.WriteCompleted -= new WriteCompleteEventHandler(OPC_WriteCompleted);
 
             // The client handle is used directly as an index into items. An out-of-range handle
-            // returns at once, skipping later results and the syncWrite decrement below.
+            // stops the loop, skipping later results but not the syncWrite decrement below.
             for (int index = 0; index < e.res.Count(); index++)
             {
                 int itemHandlerClient = e.res[index].HandleClient;
 
                 if (items.Count <= itemHandlerClient)
-                    return;
+                    break;
 
                 if (itemHandlerClient < 0)
-                    return;
+                    break;
 
                 try
                 {
@@ -482,7 +486,7 @@ namespace OPCUAClientEngine
                 }
             }
 
-            syncWrite--;
+            System.Threading.Interlocked.Decrement(ref syncWrite);
         }
 
         public void EnableChanged()

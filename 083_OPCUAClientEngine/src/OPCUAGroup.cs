@@ -164,8 +164,10 @@ namespace OPCUAClientEngine
             
             try
             {
+                // The client handle is the item's index in mItems: the count for a new item, its
+                // position for an item re-added with updateItems false.
                 itemdef = new OPCDA.NET.OPCItemDef[1]
-                {new OPCDA.NET.OPCItemDef(item.ItemName, true, mItems.Count, System.Runtime.InteropServices.VarEnum.VT_EMPTY)};
+                {new OPCDA.NET.OPCItemDef(item.ItemName, true, updateItems ? mItems.Count : mItems.IndexOf(item), System.Runtime.InteropServices.VarEnum.VT_EMPTY)};
 
                 if(mGroup != null)
                 {
@@ -308,11 +310,9 @@ namespace OPCUAClientEngine
                 // after.
                 item.FromItemChanged = true;
                 Tag.Value.ValueComm = state.DataValue;
-                // Quality is copied from the server only while the tag's quality is 192; once it
-                // has been set to anything else, here it stays until something outside this loop
-                // resets it.
-                if (Tag.Quality.ValueInt == 192)
-                    Tag.Quality.Value = state.Quality;
+                // Quality is copied from the server on every good read, so a quality set to 0
+                // by an earlier error is restored once good data arrives.
+                Tag.Quality.Value = state.Quality;
 
                 item.FromItemChanged = false;
 
@@ -409,6 +409,7 @@ namespace OPCUAClientEngine
 
             int[] HandlesToSend = null;
             object[] values = null;
+            bool counted = false;
 
             if(mDoc.Action == Actions.Load)
                 return;
@@ -440,7 +441,7 @@ namespace OPCUAClientEngine
                 if (serverStatus.eServerState == OPCDA.OpcServerState.Running)
                 {
                     //wait until all other writes are completed
-                    while(pendingWrites >= 10)
+                    while(Volatile.Read(ref pendingWrites) >= 10)
                     {
                         System.Threading.Thread.Sleep(100);
                     }
@@ -450,10 +451,10 @@ namespace OPCUAClientEngine
                     // completion, so the subscriptions stay balanced only if every write
                     // completes.
                     mGroup.WriteCompleted += new WriteCompleteEventHandler(this.CallBackFunc);
-                    // The counter is raised before the write and lowered in CallBackFunc; a
-                    // synchronous return of 1 lowers it here, since no completion is counted for
-                    // it.
-                    pendingWrites++;
+                    // The counter is raised before the write; the synchronous write raises no
+                    // completion event, so it is lowered here once the write returns or throws.
+                    Interlocked.Increment(ref pendingWrites);
+                    counted = true;
 
                     if(mDoc.SyncWrite.ToUpper() == "TRUE")
                     {
@@ -482,8 +483,7 @@ namespace OPCUAClientEngine
                                             errorDescription));
                     }
 
-                    if(nRetVal == 1)
-                        pendingWrites--;
+                    Interlocked.Decrement(ref pendingWrites);
 
                     return;
                 }
@@ -498,6 +498,8 @@ namespace OPCUAClientEngine
             }
             catch(Exception ex)
             {
+                if (counted)
+                    Interlocked.Decrement(ref pendingWrites);
                 ConfigSuite.ProjectSettings.LogLevel.MessageSeverity m = ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error;
                 RuntimeSource r = RuntimeSource.OPCGroup;
                 String s = "Write Exception -- ";
@@ -551,12 +553,12 @@ namespace OPCUAClientEngine
             {
                 HandleClient = o.res[index].HandleClient;
                 // The client handle is used as an index into mItems; an out-of-range handle stops
-                // processing of the remaining results and also skips the pendingWrites decrement.
+                // processing of the remaining results.
                 if (mItems.Count <= HandleClient)
-                    return;
+                    break;
 
                 if (HandleClient < 0)
-                    return;
+                    break;
 
                 try
                 {
@@ -592,7 +594,7 @@ namespace OPCUAClientEngine
             }
 
             // One completion lowers the pending count by one however many results it carried.
-            pendingWrites--;
+            Interlocked.Decrement(ref pendingWrites);
         }
         
         public void EnableChanged()
