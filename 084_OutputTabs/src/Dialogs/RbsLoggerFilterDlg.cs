@@ -95,7 +95,7 @@ namespace OutputTabs.Dialogs
 			// Documents are ordered by Status so META entries create their driver lists before the
 			// other documents look them up by folder name. This relies on META sorting lowest.
 			// Non-RBS documents become null through the cast and are skipped.
-			foreach (RBSDocument doc in all_docs.Select(d => d as RBSDocument).OrderBy(d => d.Status).ToList())
+			foreach (RBSDocument doc in all_docs.Select(d => d as RBSDocument).Where(d => d != null).OrderBy(d => d.Status).ToList())
 			{
 				if (doc == null)
 				{
