@@ -23,7 +23,7 @@ namespace OutputTabs
             ContextMenu.IsOpen = false;
             menuItemFilter.IsSubmenuOpen = false;
 
-            CollectionViewSource.GetDefaultView(logQueue);
+            CollectionViewSource.GetDefaultView(logQueue).Refresh();
         }
 
         /// <summary>
