@@ -392,6 +392,10 @@ namespace OutputTabs
                     SetChanged("SourceAll");
                 }
                 SetChanged("SourceDriver");
+                if (pendingRuntimeUpdate != null)
+                {
+                    pendingRuntimeUpdate();
+                }
             }
         }
         public bool SourceDriverRead
@@ -408,6 +412,10 @@ namespace OutputTabs
                     SetChanged("SourceAll");
                 }
                 SetChanged("SourceDriverRead");
+                if (pendingRuntimeUpdate != null)
+                {
+                    pendingRuntimeUpdate();
+                }
             }
         }
         public bool SourceDriverWrite
@@ -424,6 +432,10 @@ namespace OutputTabs
                     SetChanged("SourceAll");
                 }
                 SetChanged("SourceDriverWrite");
+                if (pendingRuntimeUpdate != null)
+                {
+                    pendingRuntimeUpdate();
+                }
             }
         }
         public bool SourceDriverProtocolAnalyzer
