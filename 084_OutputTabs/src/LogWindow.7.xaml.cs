@@ -109,7 +109,7 @@ namespace OutputTabs
           if (driver.Value == null)
             continue;
 
-          driversChanged = !driver.Value.SequenceEqual(configured);
+          driversChanged = configured == null || !driver.Value.SequenceEqual(configured);
           if (driversChanged)
             break;
         }
