@@ -475,9 +475,8 @@ namespace RecipeEditor
                 }
                 #endregion
                 _loadResult = true;
-                // _loadResult is set to true before the file is read; a missing file, read error
-                // or failing tag turns it false, but an exception escaping the outer try leaves it
-                // true.
+                // _loadResult is set to true before the file is read; a missing file, read error,
+                // failing tag or any other exception caught by the outer try turns it false.
                 if (IsRelativePath)
                     sPath = new Uri(new Uri(Folder), sPath).LocalPath;
                 else
@@ -546,8 +545,10 @@ namespace RecipeEditor
                 TagManager.SaveLateManagersList(); //serve per SVRecipe
                 #endregion
             }
-            catch (Exception)
+            catch (Exception e)
             {
+                RuntimeLogger.Log(MessageSeverity.error, RuntimeSource.Editors, string.Format(StringTable.RecipeDocument_ErrorLoadingDocument, Name), e);
+                _loadResult = false;
             }
         }
 
