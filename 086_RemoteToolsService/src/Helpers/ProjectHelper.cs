@@ -461,7 +461,7 @@ namespace RemoteToolsService.Helpers
                 catch (Exception ex)
                 {
                     Console.ForegroundColor = ConsoleColor.Red;
-                    Console.WriteLine(string.Format("\n" + StringTable.RMT_Started_Failed + "\n"), ex.Message);
+                    Console.WriteLine(string.Format("\n" + StringTable.RMT_Started_Failed + "\n", ex.Message));
                     Console.ResetColor();
                     return -1;
                 }
@@ -548,7 +548,7 @@ namespace RemoteToolsService.Helpers
 
             }
 
-            if (IsRunningRemoteProject() == false)
+            if (IsRunningRemoteProject() == true)
             {
                 return -1;
             }
