@@ -110,7 +110,7 @@ namespace RemoteToolsService.Helpers
                 catch (Exception ex)
                 {
                     Console.ForegroundColor = ConsoleColor.Red;
-                    Console.WriteLine(string.Format("\n" + StringTable.RMT_Started_Failed + "\n"), ex.Message);
+                    Console.WriteLine(string.Format("\n" + StringTable.RMT_Started_Failed + "\n", ex.Message));
                     Console.ResetColor();
                     // Any failure on Linux, including the permission change, is reported on the
                     // console and returned as -1.
