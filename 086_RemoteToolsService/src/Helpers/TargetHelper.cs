@@ -72,8 +72,7 @@ namespace RemoteToolsService.Helpers
                 ExecuteExeSilent(dicInstalls);
             }
 
-            // The 10-second pause runs even when prerequisites are skipped. It gives the
-            // prerequisite installers, which were only queued, time to progress before the package
+            // The 10-second pause runs even when prerequisites are skipped, before the package
             // install starts.
             Thread.Sleep(10000);
             ExecuteQuamelinValroVoInstaller();
@@ -113,13 +112,15 @@ namespace RemoteToolsService.Helpers
                 // working directory, which the shell inherits from this process.
                 var logFileName = "InstallLogs" + Path.DirectorySeparatorChar + item.Key + ".log";
                 var other_stuff = " /quiet /norestart /log " + logFileName;
-                var cmd = item.Value + other_stuff;
+                var cmd = "start \"\" /wait " + item.Value + other_stuff;
                 // All commands go to one shell, which runs each installer in turn. The 5-second
-                // pause only spaces the writes, and the method returns without waiting for the
-                // installers to finish.
+                // pause only spaces the writes, and the method waits for the shell to finish the
+                // installers before returning.
                 proc.StandardInput.WriteLine(cmd);
                 Thread.Sleep(5000);
             }
+            proc.StandardInput.Close();
+            proc.WaitForExit();
         }
 
         /// <summary>
@@ -181,11 +182,12 @@ namespace RemoteToolsService.Helpers
                 File.Delete(logFilePath);
             }
 
-            var logFile = "InstallLogs" + Path.DirectorySeparatorChar + logName;
-            var cmd = "\"" + current_location + Path.DirectorySeparatorChar + ("RemoteInstaller" +
+            var logFile = "\"" + logFilePath + "\"";
+            var cmd = "start \"\" /wait msiexec /i \"" + current_location + Path.DirectorySeparatorChar + ("RemoteInstaller" +
                                       Path.DirectorySeparatorChar + "package.msi\" /quiet /norestart /l " + logFile);
 
             proc.StandardInput.WriteLine(cmd);
+            proc.StandardInput.Close();
 
             var installing = true;
             var retry = 0;
@@ -203,17 +205,22 @@ namespace RemoteToolsService.Helpers
 
             while (installing)
             {
+                var exited = proc.HasExited;
                 // The installer keeps its log open for writing while it runs, so the file has to
                 // be opened with FileShare.ReadWrite for reading to succeed mid-install.
                 using (var fs = new FileStream(logFilePath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
                 using (var sr = new StreamReader(fs))
                 {
                     var logsContent = sr.ReadToEnd();
-                    // Only this exact line ends the loop; any other log content keeps it polling
-                    // once a second.
+                    // This exact line ends the loop; otherwise it keeps polling once a second
+                    // until the installer has exited.
                     if (logsContent.Contains("Product: QUAMELIN ValroVo -- Installation completed successfully."))
                     {
                         installing = false;
+                    }
+                    else if (exited)
+                    {
+                        return;
                     }
                     else
                     {
