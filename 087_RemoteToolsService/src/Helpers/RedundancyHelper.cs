@@ -161,7 +161,7 @@ namespace RemoteToolsService.Helpers
                 Console.ForegroundColor = ConsoleColor.Red;
                 // The message is formatted with the exception text in case the localized string
                 // has a placeholder for it.
-                Console.WriteLine(string.Format($"\n{StringTable.RMT_Started_Failed}\n"), e.Message);
+                Console.WriteLine(string.Format($"\n{StringTable.RMT_Started_Failed}\n", e.Message));
                 Console.ResetColor();
 
                 return -1;
