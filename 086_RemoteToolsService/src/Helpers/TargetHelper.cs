@@ -108,9 +108,9 @@ namespace RemoteToolsService.Helpers
             }
             foreach (var item in commands)
             {
-                // This log path is relative, so the installer resolves it against the shell's
-                // working directory, which the shell inherits from this process.
-                var logFileName = "InstallLogs" + Path.DirectorySeparatorChar + item.Key + ".log";
+                // This log path is absolute, in the log folder created above, whatever the
+                // shell's working directory.
+                var logFileName = "\"" + Path.Combine(logDirectory, item.Key + ".log") + "\"";
                 var other_stuff = " /quiet /norestart /log " + logFileName;
                 var cmd = "start \"\" /wait " + item.Value + other_stuff;
                 // All commands go to one shell, which runs each installer in turn. The 5-second

@@ -97,9 +97,8 @@ namespace RemoteToolsService.Helpers
                 }
             }
 
-            // The fixed 10 second pause runs even when no prerequisites were requested. It is the
-            // only gap between the last prerequisite command being written and the main installer
-            // starting.
+            // The fixed 10 second pause runs even when no prerequisites were requested, before the
+            // main installer starts.
             System.Threading.Thread.Sleep(10000);
 
             ExecuteQuamelinValroVoInstaller();
@@ -134,18 +133,18 @@ namespace RemoteToolsService.Helpers
 
             foreach (var command in commands)
             {
-                // The log path is relative, so it resolves against the cmd.exe working directory
-                // rather than the assembly directory. The InstallLogs folder created above only
-                // receives these logs when both directories are the same.
-                var logObj = "InstallLogs" + Path.DirectorySeparatorChar + command.Key + ".log";
+                // The log path is absolute, so the logs land in the InstallLogs folder created
+                // above whatever the cmd.exe working directory.
+                var logObj = "\"" + Path.Combine(dicLogsPath, command.Key + ".log") + "\"";
                 var redirect = " /quiet /norestart /log " + logObj;
-                var commandToExecute = command.Value + redirect;
+                var commandToExecute = "start \"\" /wait " + command.Value + redirect;
                 process.StandardInput.WriteLine(commandToExecute);
-                // Nothing waits for an installer to finish. Each command gets a fixed 5 second gap
-                // and then the next line is typed into the same shell, so installers that take
-                // longer still run while later ones start.
+                // The shell runs each installer to its end before it reads the next line. The 5
+                // second gap only spaces the writes, and the method waits for the shell to finish.
                 System.Threading.Thread.Sleep(5000);
             }
+            process.StandardInput.Close();
+            process.WaitForExit();
         }
 
         public static void ExecuteQuamelinValroVoInstaller()
@@ -181,8 +180,7 @@ namespace RemoteToolsService.Helpers
             {
                 File.Delete(logFilePath);
             }
-            var logRelativePath = "InstallLogs" + Path.DirectorySeparatorChar + logPackageName;
-            var quamelinCommand = "\"" + installPath + Path.DirectorySeparatorChar + "RemoteInstaller" + Path.DirectorySeparatorChar + "package.msi\" /quiet /norestart /l " + logRelativePath;
+            var quamelinCommand = "\"" + installPath + Path.DirectorySeparatorChar + "RemoteInstaller" + Path.DirectorySeparatorChar + "package.msi\" /quiet /norestart /l \"" + logFilePath + "\"";
 
             process.StandardInput.WriteLine(quamelinCommand);
 
@@ -202,9 +200,9 @@ namespace RemoteToolsService.Helpers
                 counter += 1;
             }
 
-            // The log is reread from the start on every pass. The only exit is the exact success
-            // line from the installer, so a failed or cancelled install keeps this loop polling
-            // once per second.
+            // The log is reread from the start on every pass. The loop exits on the exact success
+            // line from the installer or on the line the installer writes when logging stops, so a
+            // failed or cancelled install also ends the wait.
             while (isInstalling)
             {
                 FileStream fileStream = null;
@@ -219,10 +217,10 @@ namespace RemoteToolsService.Helpers
                     while(true)
                     {
                         // After the first read the reader sits at the end of the file, so later
-                        // ReadToEnd calls return only text appended since then. The success line
-                        // must therefore appear within a single read's chunk to be matched.
-                        streamText = streamReader.ReadToEnd();
-                        if(!streamText.Contains("Product: QUAMELIN ValroVo -- Installation completed successfully."))
+                        // ReadToEnd calls return only text appended since then. Each chunk is
+                        // added to the text read so far before it is searched.
+                        streamText += streamReader.ReadToEnd();
+                        if(!streamText.Contains("Product: QUAMELIN ValroVo -- Installation completed successfully.") && !streamText.Contains("=== Logging stopped"))
                         {
                             System.Threading.Thread.Sleep(1000);
                             continue;
