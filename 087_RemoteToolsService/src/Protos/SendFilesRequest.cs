@@ -199,7 +199,10 @@ namespace RemoteToolsService.Protos
 
             // Entries from other are added into this map, so a key present in both is expected to
             // take other's value rather than be kept twice.
-            files_.Add(other.files_);
+            foreach (var entry in other.files_)
+            {
+                files_[entry.Key] = entry.Value;
+            }
             _unknownFields = UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
         }
 
