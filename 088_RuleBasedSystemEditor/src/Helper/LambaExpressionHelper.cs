@@ -201,6 +201,7 @@ namespace RuleBasedSystemEditor.Helper
 			bool expressionWithParenthesis = false;
 
 			string parenthesisOp = "";
+			Stack<string> parenthesisOps = new Stack<string>();
 
 			foreach (RuleExpression expression in expressions)
 			{
@@ -212,6 +213,7 @@ namespace RuleBasedSystemEditor.Helper
 					if (expression.NextOperator.ToUpper() == "And (".ToUpper())
 					{
 						parenthesisOp = "And";
+						parenthesisOps.Push(parenthesisOp);
 
 						if (expressionWithParenthesis)
 						{
@@ -223,12 +225,12 @@ namespace RuleBasedSystemEditor.Helper
 						continue;
 					}
 
-					// "Or (" behaves like "And (". Only the last opening operator is kept in
-					// parenthesisOp, so an inner group's operator is the one applied at every
-					// later close.
+					// "Or (" behaves like "And (". Each opening operator is kept until its
+					// matching close, so every close applies the operator of its own group.
 					if (expression.NextOperator.ToUpper() == "Or (".ToUpper())
 					{
 						parenthesisOp = "Or";
+						parenthesisOps.Push(parenthesisOp);
 
 						if (expressionWithParenthesis)
 						{
@@ -249,6 +251,8 @@ namespace RuleBasedSystemEditor.Helper
 						// A dequeued group is the outer group that this inner group joins. With no
 						// queued group, the closed group is joined onto the top-level accumulator.
 						Expression parExp = expressionWithParenthesis ? queueExpression.Dequeue() : parentExpression;
+
+						parenthesisOp = parenthesisOps.Count > 0 ? parenthesisOps.Pop() : "";
 
 						if (parExp != null)
 						{
@@ -271,7 +275,10 @@ namespace RuleBasedSystemEditor.Helper
 							}
 						}
 						else
+						{
 							parentExpression = subExpression;
+							subExpression = null;
+						}
 						continue;
 					}
 				}
@@ -322,7 +329,7 @@ namespace RuleBasedSystemEditor.Helper
 				if (parentExpression == null)
 					parentExpression = newExpression;
 
-				else if (((RuleExpression)expression).NextOperator.ToUpper() == "And".ToUpper())
+				else if (((RuleExpression)expression).NextOperator != null && ((RuleExpression)expression).NextOperator.ToUpper() == "And".ToUpper())
 				{
 					if (((Expression)parentExpression).NodeType == ExpressionType.And || ((Expression)parentExpression).NodeType == ExpressionType.AndAlso)
 						parentExpression = Expression.AndAlso((Expression)parentExpression, newExpression);
@@ -396,8 +403,11 @@ namespace RuleBasedSystemEditor.Helper
 
 				Expression subQuery = LambdaQuery(op, lambaLeftExpression, lambaLeftExpressionBetween, isBasicRule);
 
-				// If subQuery is null because the before-value failed to parse, Expression.And
-				// throws here. There is no catch inside this method.
+				// If subQuery is null because the before-value failed to parse, the condition is
+				// dropped.
+				if (subQuery == null)
+					return null;
+
 				query = Expression.And(subQuery, query);
 			}
 
