@@ -77,7 +77,7 @@ namespace RuleBasedSystemEditor.Helper
                 sb.AppendLine("			var facts = new List<object>() { fact, fact1, fact2, fact3, fact4, fact5, fact6 };");
                 sb.AppendLine("			" + assemblyName + ".Helper.RuntimeHelper.ExecuteAction(Name, facts);");
                 sb.AppendLine("		}");
-                sb.AppendLine("		public void ExecuteAction7(object fact, object fact1, object fact2, object fact3, object fact4, object fact5, object fact6, object fact7) {");
+                sb.AppendLine("		public void ExecuteAction8(object fact, object fact1, object fact2, object fact3, object fact4, object fact5, object fact6, object fact7) {");
                 sb.AppendLine("			var facts = new List<object>() { fact, fact1, fact2, fact3, fact4, fact5, fact6, fact7 };");
                 sb.AppendLine("			" + assemblyName + ".Helper.RuntimeHelper.ExecuteAction(Name, facts);");
                 sb.AppendLine("		}");
