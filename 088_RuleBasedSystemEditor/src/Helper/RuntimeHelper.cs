@@ -579,7 +579,7 @@ namespace RuleBasedSystemEditor.Helper
                         foreach (var result in item.AssertionsResult.Where(a => a.Name != item5.Name).ToList())
                         {
                             var assertionExp = item5.Clone();
-                            item5.Guid = result.Guid;
+                            assertionExp.Guid = result.Guid;
                             item.AssertionsResult.Add(assertionExp);
                         }
                     }
