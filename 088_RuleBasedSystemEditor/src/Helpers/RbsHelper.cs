@@ -204,14 +204,15 @@ namespace RuleBasedSystemEditor.Helpers
                         for (int m = 0; m < managers.Count; m++)
                         {
                             string managerType = managers[m];
+                            string managerClass = managerType.Replace("\\", "_");
                             TagManager managerTm = TagManager.GetManager(managerType, true);
 
                             // dicDataType is dereferenced here without a null check, so a null
                             // dictionary reaching this point would throw.
-                            if (managerTm != null && !dicDataType.ContainsKey(managerType))
+                            if (managerTm != null && !dicDataType.ContainsKey(managerClass))
                             {
                                 StringBuilder strResult2 = new StringBuilder();
-                                strResult2.AppendLine(indent + "public class " + managerType);
+                                strResult2.AppendLine(indent + "public class " + managerClass);
                                 strResult2.AppendLine(indent + "{");
 
                                 foreach (ITypeString vechild in managerTm.Tags)
@@ -221,12 +222,12 @@ namespace RuleBasedSystemEditor.Helpers
                                     CreateConnetor(strResult2, null, vechild, indent, dicDataType, managers);
                                 }
 
-                                strResult2.AppendLine(indent + "	public " + managerType + "()");
+                                strResult2.AppendLine(indent + "	public " + managerClass + "()");
                                 strResult2.AppendLine(indent + "	{");
                                 strResult2.AppendLine(indent + "	}");
                                 strResult2.AppendLine(indent + "}");
 
-                                dicDataType.Add(managerType, strResult2.ToString());
+                                dicDataType.Add(managerClass, strResult2.ToString());
                             }
                         }
                     }
@@ -675,13 +676,13 @@ namespace RuleBasedSystemEditor.Helpers
             // It doesnt matter if we have more than one instance of RBS open
             lock (_locker)
             {
-                // Any failure here, such as a missing file or an access error, is swallowed, so
-                // the insert is silently skipped and nothing is retried, unlike the delete
-                // methods.
+                // A missing file is created by the append. Any other failure, such as an access
+                // error, is logged and the insert is skipped; nothing is retried, unlike the
+                // delete methods.
                 try
                 {
                     // Read the existing lines to check for duplicates.
-                    HashSet<string> existingLines = new HashSet<string>(File.ReadLines(path).Select(line => line.Trim()));
+                    HashSet<string> existingLines = new HashSet<string>(File.Exists(path) ? File.ReadLines(path).Select(line => line.Trim()) : Enumerable.Empty<string>());
 
                     // The file is opened in append mode only after ReadLines has been fully
                     // enumerated into the set, so the read handle is already closed when the
@@ -701,8 +702,9 @@ namespace RuleBasedSystemEditor.Helpers
                         }
                     }
                 }
-                catch
+                catch (Exception ex)
                 {
+                    RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.RuleBasedSystemBasic, ex.Message);
                     return;
                 }
             }
