@@ -169,7 +169,7 @@
                 foreach (RuleBasedSystemAdvancedEngine.Classes.AssertionParam assertion in assertions)
                 {
                     RuleBasedSystemAdvancedEngine.Classes.AssertionParam passertion = assertion.Clone();
-                    assertion.Result = true;
+                    passertion.Result = true;
                     AssertionsResult.Add(passertion);
                 }
             }
@@ -966,7 +966,7 @@
             }
             else if (sType == "Tag")
             {
-                if (_tagsToSet.Count == 0)
+                if (_tagsToSet == null || _tagsToSet.Count == 0)
                 {
                     color = 4;
                 }
