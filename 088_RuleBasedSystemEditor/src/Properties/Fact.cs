@@ -541,7 +541,7 @@ namespace RuleBasedSystemEditor.Properties
                         // column index is removed from every row, header included, before the loop
                         // stops. With headers "A", "", "B", column 1 is removed and "B" moves to
                         // index 1. Rows shorter than the header would throw here.
-                        for(int a = 0; a< values[0].Count; a++)
+                        for(int a = 0; values.Count > 0 && a< values[0].Count; a++)
                         {
                             if(values[0]  != null && values[0][a] as string != null && string.IsNullOrEmpty(values[0][a] as string))
                             {
