@@ -223,14 +223,17 @@ namespace RuleBasedSystemEditor.Properties
                                 AssertionParam nameandValue;
                                 Guid id;
 
-                                // newids grows by one each time a key has more values than any
-                                // earlier key, so iValue is at most newids.Count here.
+                                // newids grows whenever a key has more values than any earlier
+                                // key, with new ids filling positions up to iValue.
                                 if (newids.Count > iValue)
                                 {
                                     id = newids[iValue];
                                 }
                                 else
                                 {
+                                    while (newids.Count < iValue)
+                                        newids.Add(Guid.NewGuid());
+
                                     id = Guid.NewGuid();
 
                                     newids.Add(id);
