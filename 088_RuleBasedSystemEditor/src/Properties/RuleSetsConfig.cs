@@ -184,9 +184,9 @@ namespace RuleBasedSystemEditor.Properties
             get
             {
                 // When the enable expression is just a boolean, return it directly.
-                if (enable.ToUpper().Equals("TRUE"))
+                if (Enable.ToUpper().Equals("TRUE"))
                     return true;
-                if (enable.ToUpper().Equals("FALSE"))
+                if (Enable.ToUpper().Equals("FALSE"))
                     return false;
 
                 // Otherwise use the logic.
