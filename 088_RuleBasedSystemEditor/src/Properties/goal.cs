@@ -493,7 +493,7 @@ public event PropertyChangingEventHandler PropertyChanging;
    return;
   if(PropertyChanged != null)
 	{
-   // Drops any handler with the same method before adding, so registering the same method twice
+   // Drops any handler with the same method and target before adding, so registering the same method twice
    // leaves one subscription instead of two.
    this.UnregisterOnPropertyChanged(handler);
 	}
@@ -510,9 +510,9 @@ public event PropertyChangingEventHandler PropertyChanging;
     for (int counter = 0; counter < itemsValue.Length; counter++)
     {
      Delegate functionToApply = itemsValue[counter];
-     // Matches on the target method only, not on the instance, so handlers for the same method on
-     // other objects are removed as well.
-     if (functionToApply.Method == handler.Method)
+     // Matches on both the target method and the instance, so handlers for the same method on
+     // other objects are kept.
+     if (functionToApply.Method == handler.Method && functionToApply.Target == handler.Target)
      {
       PropertyChanged -= (PropertyChangedEventHandler) functionToApply;
      }
@@ -550,7 +550,7 @@ public event PropertyChangingEventHandler PropertyChanging;
    return;
   if(PropertyChanging != null)
   {
-   // Drops any handler with the same method before adding, so repeated registration yields one
+   // Drops any handler with the same method and target before adding, so repeated registration yields one
    // subscription.
    this.UnregisterOnPropertyChanging(handler);
   }
@@ -565,9 +565,9 @@ public event PropertyChangingEventHandler PropertyChanging;
     for (int counter = 0; counter < itemsValue.Length; counter++)
     {
      Delegate functionToApply = itemsValue[counter];
-     // Matches on the target method only, not on the instance, so handlers for the same method on
-     // other objects are removed as well.
-     if (functionToApply.Method == handler.Method)
+     // Matches on both the target method and the instance, so handlers for the same method on
+     // other objects are kept.
+     if (functionToApply.Method == handler.Method && functionToApply.Target == handler.Target)
      {
       PropertyChanging-= (PropertyChangingEventHandler)functionToApply;
      }
