@@ -43,20 +43,20 @@ namespace RuleBasedSystemEditor
             void RulesExpressions_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
             {
 
-                // Only Add and Remove adjust subscriptions. Replace, Move and Reset do no
-                // subscription work but still reach SetChanged below, so items swapped in by a
-                // Replace are left without handlers.
-                if ((e.Action == NotifyCollectionChangedAction.Add) || (e.Action == NotifyCollectionChangedAction.Remove))
+                // Add, Remove and Replace adjust subscriptions; a Replace wires the new items and
+                // unwires the old ones that it does not put back. Move and Reset do no subscription
+                // work but still reach SetChanged below.
+                if ((e.Action == NotifyCollectionChangedAction.Add) || (e.Action == NotifyCollectionChangedAction.Remove) || (e.Action == NotifyCollectionChangedAction.Replace))
                 {
                     IEnumerator En;
                     // NewItems holds the added items and OldItems the removed ones; the other list
                     // is not the one to read for that action.
-                    if (e.Action == NotifyCollectionChangedAction.Add)
+                    if (e.Action != NotifyCollectionChangedAction.Remove)
                         En = e.NewItems.GetEnumerator();
                     else
                         En = e.OldItems.GetEnumerator();
 
-                    if (e.Action == NotifyCollectionChangedAction.Add)
+                    if (e.Action != NotifyCollectionChangedAction.Remove)
                     {
                         try
                         {
@@ -87,16 +87,16 @@ namespace RuleBasedSystemEditor
                         }
                     }
 
-                    if (e.Action == NotifyCollectionChangedAction.Remove)
+                    if (e.Action != NotifyCollectionChangedAction.Add)
                     {
-
+                        En = e.OldItems.GetEnumerator();
                         try
                         {
                             while (En.MoveNext())
                             {
                                 Properties.RuleExpression Exp = En.Current as RuleExpression;
 
-                                if (Exp != null)
+                                if (Exp != null && (e.NewItems == null || !e.NewItems.Contains(Exp)))
                                 {
                                     Exp.ConnectorsTo.UnregisterOnPropertyChanging(Connector_PropertyChanging);
                                     Exp.ConnectorsTo.UnregisterOnCollectionChanged(HandleOnCollectionChangedConnectors);
