@@ -166,15 +166,14 @@ namespace RuleBasedSystemEditor
                     if (replace && list.Count > next)
                     {
                         update = true;
-                        // Only the last reference found is rewritten. Column points at the '@', so
-                        // Remove(Column + 1, Length - 1) keeps the '@' and drops the name after
-                        // it. Example: "@Tank1" at column 4 with length 6 removes 5 chars from
-                        // index 5, then newName is inserted at index 5.
+                        // Only the last reference found is rewritten. Column points at the '@',
+                        // which is kept; outside whole-word mode only the matched text inside the
+                        // tag is replaced by newName.
                         if (list[list.Count - 1].m_Reference is RuleBasedSystemEditorReference reference)
                         {
-                            I2tTMMEgKSM.Enable = I2tTMMEgKSM.Enable.Remove(reference.Column + 1, reference.Length - 1);
-                            I2tTMMEgKSM.Enable = I2tTMMEgKSM.Enable.Insert(reference.Column + 1, newName);
+                            I2tTMMEgKSM.Enable = ReplaceTagMatch(I2tTMMEgKSM.Enable, reference.Column, reference.Length, searchEntry, isCaseSensitive, isMatchWholeWord, newName);
                         }
+                        list.Clear();
                     }
 
                     if (!String.IsNullOrEmpty(I2tTMMEgKSM.Trigger))
@@ -186,8 +185,7 @@ namespace RuleBasedSystemEditor
                             update = true;
                             if (list[list.Count - 1].m_Reference is RuleBasedSystemEditorReference reference)
                             {
-                                I2tTMMEgKSM.Trigger = I2tTMMEgKSM.Trigger.Remove(reference.Column + 1, reference.Length - 1);
-                                I2tTMMEgKSM.Trigger = I2tTMMEgKSM.Trigger.Insert(reference.Column + 1, newName);
+                                I2tTMMEgKSM.Trigger = ReplaceTagMatch(I2tTMMEgKSM.Trigger, reference.Column, reference.Length, searchEntry, isCaseSensitive, isMatchWholeWord, newName);
                             }
                         }
                     }
@@ -217,6 +215,7 @@ namespace RuleBasedSystemEditor
                             {
                                 update = true;
                                 fact.Tag = newName;
+                                list.Clear();
                             }
                         }
                     }
@@ -235,9 +234,9 @@ namespace RuleBasedSystemEditor
                             update = true;
                             if (list[list.Count - 1].m_Reference is RuleBasedSystemEditorReference reference)
                             {
-                                pHcTMO4MYTq.Trigger = pHcTMO4MYTq.Trigger.Remove(reference.Column + 1, reference.Length - 1);
-                                pHcTMO4MYTq.Trigger = pHcTMO4MYTq.Trigger.Insert(reference.Column + 1, newName);
+                                pHcTMO4MYTq.Trigger = ReplaceTagMatch(pHcTMO4MYTq.Trigger, reference.Column, reference.Length, searchEntry, isCaseSensitive, isMatchWholeWord, newName);
                             }
+                            list.Clear();
                         }
                     }
 
@@ -343,16 +342,15 @@ namespace RuleBasedSystemEditor
                                     var rows = action.Script.Split('\n').ToList();
 
                                     // Every reference from this search is applied, not only the
-                                    // last one. Several hits on one row shift the columns of the
-                                    // later hits once newName differs in length.
-                                    for (int i = next; i < list.Count; i++)
+                                    // last one. They are applied from last to first, so an edit
+                                    // does not shift the columns of hits still to be applied.
+                                    for (int i = list.Count - 1; i >= next; i--)
                                     {
                                         RuleBasedSystemEditorReference r = list[i].m_Reference as RuleBasedSystemEditorReference;
 
                                         if (r != null)
                                         {
-                                            rows[r.Line] = rows[r.Line].Remove(r.Column + 1, r.Length - 1);
-                                            rows[r.Line] = rows[r.Line].Insert(r.Column + 1, newName);
+                                            rows[r.Line] = ReplaceTagMatch(rows[r.Line], r.Column, r.Length, searchEntry, isCaseSensitive, isMatchWholeWord, newName);
                                         }
                                     }
 
@@ -366,9 +364,11 @@ namespace RuleBasedSystemEditor
                                         script.AppendLine(row.Replace("\n", "").Replace("\r", ""));
                                     }
 
-                                    // The Script list is not cleared here, unlike for Subject and
-                                    // Body, so its references stay in the returned list.
+                                    // The Script list is cleared here, as for Subject and Body,
+                                    // so later checks see only their own matches.
                                     action.Script = script.ToString().Remove(script.ToString().LastIndexOf(Environment.NewLine));
+
+                                    list.Clear();
                                 }
                                 break;
                             case "Email":
@@ -380,14 +380,13 @@ namespace RuleBasedSystemEditor
 
                                     var rows = action.Subject.Split('\n').ToList();
 
-                                    for (int i = next; i < list.Count; i++)
+                                    for (int i = list.Count - 1; i >= next; i--)
                                     {
                                         RuleBasedSystemEditorReference r = list[i].m_Reference as RuleBasedSystemEditorReference;
 
                                         if (r != null)
                                         {
-                                            rows[r.Line] = rows[r.Line].Remove(r.Column + 1, r.Length - 1);
-                                            rows[r.Line] = rows[r.Line].Insert(r.Column + 1, newName);
+                                            rows[r.Line] = ReplaceTagMatch(rows[r.Line], r.Column, r.Length, searchEntry, isCaseSensitive, isMatchWholeWord, newName);
                                         }
                                     }
 
@@ -413,14 +412,13 @@ namespace RuleBasedSystemEditor
 
                                     var rows = action.Body.Split('\n').ToList();
 
-                                    for (int i = next; i < list.Count; i++)
+                                    for (int i = list.Count - 1; i >= next; i--)
                                     {
                                         RuleBasedSystemEditorReference r = list[i].m_Reference as RuleBasedSystemEditorReference;
 
                                         if (r != null)
                                         {
-                                            rows[r.Line] = rows[r.Line].Remove(r.Column + 1, r.Length - 1);
-                                            rows[r.Line] = rows[r.Line].Insert(r.Column + 1, newName);
+                                            rows[r.Line] = ReplaceTagMatch(rows[r.Line], r.Column, r.Length, searchEntry, isCaseSensitive, isMatchWholeWord, newName);
                                         }
                                     }
 
