@@ -20,9 +20,10 @@ namespace ServiceCommonTypes.Helpers
             {
                 if (be is MessageEncodingBindingElement)
                 {
-                    // Added just before the original encoder, which is still added below, so gzip
+                    // Added instead of the original encoder, which is not added below, so gzip
                     // takes the encoder's place in the stack.
                     bec.Add(new Encoders.GZipMessageEncodingBindingElement());
+                    continue;
                 }
                 bec.Add(be);
             }
