@@ -103,7 +103,7 @@ namespace SharedRunTimeLibrary
                                     // The registered master is this project, so it re-announces
                                     // its endpoint and pushes its tags, settings and history files
                                     // to the partner. The port is parsed from a string; a
-                                    // non-numeric value throws and ends the pass silently.
+                                    // non-numeric value throws and ends the pass.
                                     Client.SetMasterServer(projectInfo, NetworkHelper.GetRedundancyLocalIp(), int.Parse(RedundancyHelper.RedundancyPort));
 
                                     tag = TagManager.GetSystemTag("RedundancyActivated");
@@ -320,8 +320,9 @@ namespace SharedRunTimeLibrary
                     // exception earlier skips it.
                     UpdateRedundancyStatus();
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
+                    RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Warning, RuntimeSource.RedundancyLORVOTIX, "Redundancy check failed: " + ex.Message);
                 }
                 finally
                 {
