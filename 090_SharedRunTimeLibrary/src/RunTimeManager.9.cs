@@ -433,14 +433,17 @@ namespace SharedRunTimeLibrary
                     // direction, and only when the alarms folder exists.
                     if (!keycreatedNew)
                         keymutex.WaitOne();
-                    // This try wraps the whole loop, so an exception on one file ends the upload
-                    // of all the files that follow it. The finally block still releases the mutex.
+                    // An exception on one file skips only that file, and the upload goes on with
+                    // the files that follow it. The finally block still releases the mutex.
                     try
                     {
                         DirectoryInfo info = new DirectoryInfo(Paths.AlarmsPath);
                         foreach (FileInfo file in info.GetFiles("*.ALR", SearchOption.AllDirectories).ToList())
                         {
-                            FileStream fs = file.Open(FileMode.Open, FileAccess.Read);
+                            FileStream fs = null;
+                            try
+                            {
+                            fs = file.Open(FileMode.Open, FileAccess.Read);
 
                             //verify if file is a TAG or a namebook file
                             string fileName = file.Name;
@@ -510,6 +513,15 @@ namespace SharedRunTimeLibrary
                             fs = null;
                             if (File.Exists(sref))
                                 File.Delete(sref);
+                            }
+                            catch (Exception)
+                            {
+                            }
+                            finally
+                            {
+                                if (fs != null)
+                                    fs.Dispose();
+                            }
                         }
                     }
                     catch (Exception)
@@ -583,14 +595,17 @@ namespace SharedRunTimeLibrary
 
                 if (Directory.Exists(Paths.AlarmsPath)) // send history events from master to standby
                 {
-                    // An exception on any file ends the upload of the remaining files. The mutex
-                    // is still released below, because the catch swallows the exception.
+                    // An exception on one file skips only that file, and the upload goes on with
+                    // the remaining files. The mutex is still released below.
                     try
                     {
                         DirectoryInfo info = new DirectoryInfo(Paths.AlarmsPath);
                         foreach (FileInfo file in info.GetFiles("*.EV", SearchOption.AllDirectories).ToList())
                         {
-                            FileStream fs = file.Open(FileMode.Open, FileAccess.Read);
+                            FileStream fs = null;
+                            try
+                            {
+                            fs = file.Open(FileMode.Open, FileAccess.Read);
 
                             //verify if file is a TAG or a namebook file
                             string fileName = file.Name;
@@ -653,6 +668,15 @@ namespace SharedRunTimeLibrary
                             fs = null;
                             if (File.Exists(sref))
                                 File.Delete(sref);
+                            }
+                            catch (Exception)
+                            {
+                            }
+                            finally
+                            {
+                                if (fs != null)
+                                    fs.Dispose();
+                            }
                         }
                     }
                     catch (Exception)
