@@ -427,9 +427,9 @@ namespace SharedRunTimeLibrary
                     }
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-
+                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.RedundancyEngine, ex.ToString());
             }
             finally
             {
