@@ -81,9 +81,9 @@ namespace SharedRunTimeLibrary
                 }                
             }
 
-            // Written on every call, not just at activation, so it tracks the latest refresh time.
+            // Written only when redundancy is activated, so it keeps the activation time.
             t = TagManager.GetSystemTag(SystemTags.RedundancyActivatedTime.ToString());
-            if (t != null) t.Value.Value = now.ToString(ConfigSuite.ProjectSettings.ProjectSettingsHandler.DateTimeFormatWithSeparator);
+            if (t != null && projectSaved && ConfigSuite.ProjectSettings.ProjectSettingsHandler.RedundancyEnabled) t.Value.Value = now.ToString(ConfigSuite.ProjectSettings.ProjectSettingsHandler.DateTimeFormatWithSeparator);
 
             t = TagManager.GetSystemTag(SystemTags.DateTime.ToString());
             if (t != null) t.Value.Value = now.ToString(ConfigSuite.ProjectSettings.ProjectSettingsHandler.DateTimeFormatWithSeparator);
