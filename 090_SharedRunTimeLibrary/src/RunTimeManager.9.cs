@@ -109,9 +109,9 @@ namespace SharedRunTimeLibrary
                 }
                 else if (itag is ITagBool itBool)
                 {
-                    // Unlike the numeric switch, this compares the type as given, so only
-                    // upper-case "TRUE" and "FALSE" match.
-                    switch (type)
+                    // As in the numeric switch, the type is upper-cased, so "TRUE" and "FALSE"
+                    // match in any letter case.
+                    switch (type.ToUpper())
                     {
                         case "TRUE":
                             state = itBool.BooleanAlarm.AlarmState;
@@ -247,6 +247,8 @@ namespace SharedRunTimeLibrary
             if (!keycreatedNew)
                 keymutex.WaitOne();
 
+            try
+            {
             // master to standby
             if (sendToRedundant)
             {
@@ -377,14 +379,17 @@ namespace SharedRunTimeLibrary
                 }
 
             }
-
+            }
+            finally
+            {
             // The mutex is held for both directions and is released only after the whole upload or
-            // download request has finished.
+            // download request has finished, or has thrown.
             if (keymutex != null)
             {
                 keymutex.ReleaseMutex();
                 keymutex.Dispose();
                 keymutex = null;
+            }
             }
 
             RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.RedundancyLORVOTIX, StringTable.Redundancy_HistorySynchronized);
@@ -729,6 +734,8 @@ namespace SharedRunTimeLibrary
             if (!keycreatedNew)
                 keymutex.WaitOne();
 
+            try
+            {
             if (sendToRedundant)
             {
                 RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.Recipe, StringTable.Redundancy_RecipeSynchro_M_R);
@@ -774,12 +781,15 @@ namespace SharedRunTimeLibrary
             }
 
             RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.RedundancyLORVOTIX, StringTable.Redundancy_HistorySynchronized);
-
+            }
+            finally
+            {
             if (keymutex != null)
             {
                 keymutex.ReleaseMutex();
                 keymutex.Dispose();
                 keymutex = null;
+            }
             }
 
             RuntimeLogger.Log(MessageSeverity.Info, RuntimeSource.Recipe, StringTable.Redundancy_RecipeSynchronized);

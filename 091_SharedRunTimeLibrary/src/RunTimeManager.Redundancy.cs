@@ -86,7 +86,7 @@ namespace SharedRunTimeLibrary
 			    {
 				    var itagBool = itag as ITagBool;
 
-				    switch (type)
+				    switch (type.ToUpper())
 				    {
 					    case "TRUE":
 						    state = itagBool.BooleanAlarm.AlarmState;
@@ -186,6 +186,8 @@ namespace SharedRunTimeLibrary
                 // ownership.
                 mtx.WaitOne();
             }
+            try
+            {
             #region LocalToRedundant
             if (sendToRedundant)
             {
@@ -315,12 +317,16 @@ namespace SharedRunTimeLibrary
             }
             #endregion
 
+            }
+            finally
+            {
             // The mutex was acquired at the top for both directions, so it is released here on
-            // every path that returns normally.
+            // every path, including one that throws.
             if (mtx != null)
             {
                 mtx.ReleaseMutex();
                 mtx = null;
+            }
             }
             RuntimeLogger.Log(MessageSeverity.normal, RuntimeSource.ServicesIntegration, StringTable.Redundancy_HistorySynchronized);
         }
@@ -386,7 +392,8 @@ namespace SharedRunTimeLibrary
                             }
 
                             string localPathRed = file.FullName + "_red";
-
+                            try
+                            {
                             long lastOrderDate;
                             if (dic != null && dic.TryGetValue(tagName, out lastOrderDate))
                             {
@@ -412,8 +419,8 @@ namespace SharedRunTimeLibrary
                                     }
                                 }
                                 
-                                // Skipping here bypasses the close below, because this loop has no
-                                // finally block.
+                                // Skipping here still closes the stream in the finally block
+                                // below.
                                 if (itemsToAdd.Count == 0)
                                     continue;
                                 else
@@ -456,6 +463,17 @@ namespace SharedRunTimeLibrary
                             if (File.Exists(localPathRed))
                             {
                                 File.Delete(localPathRed);
+                            }
+                            }
+                            catch { }
+                            finally
+                            {
+                                if (fs != null)
+                                {
+                                    fs.Close();
+                                    fs.Dispose();
+                                    fs = null;
+                                }
                             }
                         }
                     }
@@ -551,7 +569,8 @@ namespace SharedRunTimeLibrary
                             }
 
                             string localPathRed = file.FullName + "_red";
-
+                            try
+                            {
                             long lastOrderDate;
                             if (dic != null && dic.TryGetValue(tagName, out lastOrderDate))
                             {
@@ -618,6 +637,17 @@ namespace SharedRunTimeLibrary
                             {
                                 File.Delete(localPathRed);
                             }
+                            }
+                            catch { }
+                            finally
+                            {
+                                if (fs != null)
+                                {
+                                    fs.Close();
+                                    fs.Dispose();
+                                    fs = null;
+                                }
+                            }
                         }
                     }
                     catch { }
@@ -672,6 +702,8 @@ namespace SharedRunTimeLibrary
             {
                 mtx.WaitOne();
             }
+            try
+            {
 
             #region LocalToRedundant
             if (sendToRedundant)
@@ -719,11 +751,15 @@ namespace SharedRunTimeLibrary
             
             RuntimeLogger.Log(MessageSeverity.normal, RuntimeSource.ServicesIntegration, StringTable.Redundancy_HistorySynchronized);
 
+            }
+            finally
+            {
             // Released after both directions.
             if (mtx != null)
             {
                 mtx.ReleaseMutex();
                 mtx = null;
+            }
             }
 
             RuntimeLogger.Log(MessageSeverity.normal, RuntimeSource.RecipeEngine, StringTable.Redundancy_RecipeSynchronized);
