@@ -161,15 +161,18 @@ namespace SharedRunTimeLibrary
                 if (doc != null)
                 {
                     // get tags for config item
-                    List<AlarmFields> bitmasks = new List<AlarmFields>();
                     foreach (var item in doc.Alarms)
                     {
                         if (item.Tag != null)
                         {
                             // Keys are upper-cased, so two items whose tags differ only in case
-                            // collide. A tag that repeats within a document makes Dictionary.Add
-                            // throw.
-                            TagToFields.Add(item.Tag.ToUpper(), bitmasks);
+                            // share one entry, as do items of a tag that repeats within a
+                            // document: each tag has its own list of fields.
+                            if (!TagToFields.TryGetValue(item.Tag.ToUpper(), out List<AlarmFields> bitmasks))
+                            {
+                                bitmasks = new List<AlarmFields>();
+                                TagToFields.Add(item.Tag.ToUpper(), bitmasks);
+                            }
                             // Only the nine fields tested here are carried; any other flag set in
                             // Fields is ignored.
                             if (AlarmUtils.IsChecked((AlarmFields)item.Fields, AlarmFields.LoLo))

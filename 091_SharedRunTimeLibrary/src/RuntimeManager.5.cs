@@ -140,16 +140,19 @@ namespace SharedRunTimeLibrary
                 // engine, and the document still gets an entry in the result.
                 if (document != null)
                 {
-                    var fieldList = new List<Kernel.Alarm.AlarmFields>();
                     foreach (var alarm in document.Alarms)
                     {
                         // Alarms without a tag cannot be keyed and are skipped.
                         if (alarm.Tag == null) continue;
 
-                        // Every tag in a document maps to the same field list, and a tag that
-                        // appears twice in one document makes Dictionary.Add throw, which aborts
-                        // the whole request.
-                        tagNames.Add(alarm.Tag.ToUpper(), fieldList);
+                        // Each tag in a document has its own field list; a tag that appears
+                        // twice in one document shares the list created for its first alarm.
+                        List<Kernel.Alarm.AlarmFields> fieldList;
+                        if (!tagNames.TryGetValue(alarm.Tag.ToUpper(), out fieldList))
+                        {
+                            fieldList = new List<Kernel.Alarm.AlarmFields>();
+                            tagNames.Add(alarm.Tag.ToUpper(), fieldList);
+                        }
 
                         // Only the checked fields are collected; the order of these checks sets
                         // the order of the list.
