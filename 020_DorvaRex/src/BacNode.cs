@@ -27,8 +27,8 @@ namespace DorvaRex
             // A null or empty ip returns the stored address whenever the device number matches.
             if (string.IsNullOrEmpty(ip)) return Address;
             
-            // The ip only has to appear somewhere in FullName, not equal the whole address.
-            if (!FullName.Contains(ip)) return null;
+            // The ip has to appear in FullName bounded by non-digits, so x.x.x.1 does not match x.x.x.12.
+            if (!System.Text.RegularExpressions.Regex.IsMatch(FullName, @"(?<!\d)" + System.Text.RegularExpressions.Regex.Escape(ip) + @"(?!\d)")) return null;
             return Address;
         }
 

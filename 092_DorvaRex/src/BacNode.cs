@@ -16,8 +16,8 @@ namespace DorvaRex
         {
             address = adr;
             this.device_id = device_id;
-            // The key joins the address text and device number, so a later IP check is a substring
-            // match on this text.
+            // The key joins the address text and device number, so a later IP check is a bounded
+            // substring match on this text.
             ipDeviceId = adr + "-" + device_id;
         }
 
@@ -35,8 +35,8 @@ namespace DorvaRex
                 }
                 else
                 {
-                    // Substring match: an IP that is a prefix of another also matches.
-                    if (ipDeviceId.Contains(ip))
+                    // Substring match bounded by non-digits, so an IP that is a prefix of another does not match.
+                    if (ContainsWhole(ipDeviceId, ip))
                     {
                         return address;
                     }
@@ -51,6 +51,21 @@ namespace DorvaRex
             }
 
         } 
+
+        private static bool ContainsWhole(string text, string part)
+        {
+            int idx = text.IndexOf(part, StringComparison.Ordinal);
+            while (idx >= 0)
+            {
+                int end = idx + part.Length;
+                if ((idx == 0 || !char.IsDigit(text[idx - 1])) && (end == text.Length || !char.IsDigit(text[end])))
+                {
+                    return true;
+                }
+                idx = text.IndexOf(part, idx + 1, StringComparison.Ordinal);
+            }
+            return false;
+        }
 
     }
     
