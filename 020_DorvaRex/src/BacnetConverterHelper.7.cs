@@ -98,6 +98,7 @@ namespace DorvaRex
                 case "Time_Of_Device_Restart":
                     return BacnetPropertyIds.PROP_TIME_OF_DEVICE_RESTART;
                 case "Restart_Notification_Supported":
+                case "Restart_Notification_Recipients":
                     return BacnetPropertyIds.PROP_RESTART_NOTIFICATION_RECIPIENTS;
                 case "Profile_Name":
                     return BacnetPropertyIds.PROP_PROFILE_NAME;
