@@ -131,6 +131,7 @@ namespace DorvaRex
                         Value = Convert.ToUInt32(BacnetObject);
                         break;
 
+                    case "Out_Of_Service":
                     case "Out_Of_Services":
                         // Convert.ToBoolean on a string accepts only "True" or "False", ignoring
                         // case, and throws on any other text.

@@ -98,6 +98,7 @@ namespace DorvaRex
                     return BacnetPropertyIds.PROP_DIRECT_READING;
                 case "Tracking_Value":
                     return BacnetPropertyIds.PROP_TRACKING_VALUE;
+                case "Out_Of_Service":
                 case "Out_Of_Services":
                     return BacnetPropertyIds.PROP_OUT_OF_SERVICE;
                 case "Acked_Transitions":
