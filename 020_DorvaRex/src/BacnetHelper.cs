@@ -144,7 +144,9 @@ namespace DorvaRex
                 value = dateValues.ToArray();
             }
             else if (propertyType == BacnetPropertyIds.PROP_EXCEPTION_SCHEDULE) {
-                value = ConvertValueStringToExceptionSchedule(item.Values[0].ToString());
+                if (item.Values.Count > 0 && item.Values[0] != null) {
+                    value = ConvertValueStringToExceptionSchedule(item.Values[0].ToString());
+                }
             }
             else if (item.Values.Count > 0) {
                 value = BacnetConverterHelper.ConvertValueToCorrectType(item.Object, item.Property, item.Values[0]);

@@ -185,7 +185,10 @@ namespace DorvaRex
                 // Only the first item value is read, as one XML document holding the whole
                 // exception schedule.
                 case BacnetPropertyIds.PROP_EXCEPTION_SCHEDULE:
-                    r = Xml2BacnetExceptionSchedule(item.Values[0].ToString());
+                    if (item.Values.Count > 0 && item.Values[0] != null)
+                    {
+                        r = Xml2BacnetExceptionSchedule(item.Values[0].ToString());
+                    }
                     break;
                 default:
                     if (item.Values.Count > 0)
