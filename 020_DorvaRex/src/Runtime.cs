@@ -129,7 +129,15 @@ namespace DorvaRex
 
         private void FindDevice(Object i)
         {
-            ObtainDevice();
+            try
+            {
+                ObtainDevice();
+            }
+            catch (Exception e)
+            {
+                this.connected = false;
+                SendLogEvent?.Invoke(1, $"Bacnet - Unexpected exception on polling: {e.Message}");
+            }
         }
 
         public int Disconnect()

@@ -279,7 +279,15 @@ namespace DorvaRex
 
         private void PollingSuccessfulDetection(object state)
         {
-            WhatDeviceIs();
+            try
+            {
+                WhatDeviceIs();
+            }
+            catch (Exception ex)
+            {
+                _isConnected = false;
+                _sendLogHandler?.Invoke(1, "Bacnet - Unexpected exception on polling: " + ex.Message);
+            }
         }
         public int Disconnect()
         {
@@ -418,7 +426,24 @@ namespace DorvaRex
 
 
                         IList<BacnetReadAccessResult> Values = null;
-                        client.ReadPropertyMultipleRequest(server, rps, out Values);
+                        bool readOk;
+                        try
+                        {
+                            readOk = client.ReadPropertyMultipleRequest(server, rps, out Values);
+                        }
+                        catch (Exception ex)
+                        {
+                            _sendLogHandler?.Invoke(1, "Bacnet - Unexpected exception on read: " + ex.Message);
+                            readOk = false;
+                        }
+                        if (!readOk || Values == null)
+                        {
+                            foreach (DriverItem riitem in ri)
+                            {
+                                DriverItemComplete(riitem, 3, true);
+                            }
+                            continue;
+                        }
                         _sendLogHandler?.Invoke(4, "Bacnet - Multiprop Values.Count : " + Values.Count);
 
                         // If the reply holds no results, no item in that group gets a completion
