@@ -145,8 +145,8 @@ namespace DorvaRex
                     #region STRING
                     case "string":
                         string binStr = DecimalToBinary(array[i]);
-                        string lowByte = binStr.Length > 8 ? binStr.Substring(binStr.Length - 8, 8) : "0";
-                        string highByte = binStr.Length > 7 ? binStr.Substring(0, binStr.Length - 8) : binStr;
+                        string lowByte = binStr.Length > 8 ? binStr.Substring(binStr.Length - 8, 8) : binStr;
+                        string highByte = binStr.Length > 8 ? binStr.Substring(0, binStr.Length - 8) : "0";
                         int low = BinaryToDecimal(lowByte);
                         int high = BinaryToDecimal(highByte);
                         text = text + (high != 0 ? char.ConvertFromUtf32(high) : "") + (low != 0 ? char.ConvertFromUtf32(low) : "");
