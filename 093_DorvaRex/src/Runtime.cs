@@ -147,16 +147,22 @@ namespace DorvaRex
                     netVar.dataTypeCollection.Add(dtc1);
                 }
 
-                ArrayList values = netVar.ReadValues();
-
-                // The queued entries are removed again after the read, so the next Read starts
-                // with only its own items; this depends on Remove matching a fresh instance built
-                // from the same type and address.
-                foreach (DriverItem driverItem in items)
+                ArrayList values;
+                try
                 {
-                    CDataTypeCollection dtcd = new CDataTypeCollection(getType(driverItem.Type));
-                    dtcd.VariableName = driverItem.Address;
-                    netVar.dataTypeCollection.Remove(dtcd);
+                    values = netVar.ReadValues();
+                }
+                finally
+                {
+                    // The queued entries are removed again after the read, so the next Read starts
+                    // with only its own items; this depends on Remove matching a fresh instance built
+                    // from the same type and address.
+                    foreach (DriverItem driverItem in items)
+                    {
+                        CDataTypeCollection dtcd = new CDataTypeCollection(getType(driverItem.Type));
+                        dtcd.VariableName = driverItem.Address;
+                        netVar.dataTypeCollection.Remove(dtcd);
+                    }
                 }
 
                 // Values are matched to items by position, so items[i] gets values[i]. If fewer
