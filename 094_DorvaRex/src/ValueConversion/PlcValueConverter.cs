@@ -109,9 +109,9 @@ namespace ValueConversion
 			items = (T[])value;
 			if (items != null)
 			{
-				// A one-element array takes the else branch too. An empty array throws there,
-				// because items[0] does not exist.
-				if (items.Length > 1)
+				// A one-element array takes the else branch. An empty array takes the loop and
+				// gives an empty list.
+				if (items.Length != 1)
 				{
 					index = 0;
 					while (index < items.Length)
@@ -241,13 +241,11 @@ namespace ValueConversion
 				switch (value.GetType().Name)
 				{
 					case "UInt16":
-					case "UInt16[]":
 						// Indexes past the value width give a null entry instead of a bool.
 						if (bitIndex < 16)
 						{
-							// Array cases also reach this point, where ToString gives the type
-							// name, so Parse throws for them. Only single values can be parsed
-							// here.
+							// Array cases are handled per element below, so only single values
+							// are parsed here.
 							bytes = BitConverter.GetBytes(ushort.Parse(value.ToString()));
 							result.Add(IsBitSet(bytes, bitIndex));
 						}
@@ -257,7 +255,6 @@ namespace ValueConversion
 						}
 						break;
 					case "Int16":
-					case "Int16[]":
 						if (bitIndex < 16)
 						{
 							bytes = BitConverter.GetBytes(short.Parse(value.ToString()));
@@ -269,7 +266,6 @@ namespace ValueConversion
 						}
 						break;
 					case "UInt32":
-					case "UInt32[]":
 						if (bitIndex < 32)
 						{
 							bytes = BitConverter.GetBytes(uint.Parse(value.ToString()));
@@ -281,7 +277,6 @@ namespace ValueConversion
 						}
 						break;
 					case "Int32":
-					case "Int32[]":
 						if (bitIndex < 32)
 						{
 							bytes = BitConverter.GetBytes(int.Parse(value.ToString()));
@@ -293,7 +288,6 @@ namespace ValueConversion
 						}
 						break;
 					case "Single":
-					case "Single[]":
 						if (bitIndex < 32)
 						{
 							bytes = BitConverter.GetBytes(float.Parse(value.ToString()));
@@ -309,14 +303,29 @@ namespace ValueConversion
 						{
 							char[] chars = value.ToString().ToCharArray();
 							// Only the first two chars are encoded; a string shorter than two
-							// chars throws here. A char outside ASCII gives more than two UTF-8
-							// bytes, and only bits of the first two bytes can be read.
-							bytes = System.Text.Encoding.UTF8.GetBytes(chars, 0, 2);
+							// chars is padded with zero bytes. A char outside ASCII gives more
+							// than two UTF-8 bytes, and only bits of the first two bytes can be
+							// read.
+							bytes = System.Text.Encoding.UTF8.GetBytes(chars, 0, Math.Min(chars.Length, 2));
+							if (bytes.Length < 2)
+							{
+								Array.Resize(ref bytes, 2);
+							}
 							result.Add(IsBitSet(bytes, bitIndex));
 						}
 						else
 						{
 							result.Add(null);
+						}
+						break;
+					case "UInt16[]":
+					case "Int16[]":
+					case "UInt32[]":
+					case "Int32[]":
+					case "Single[]":
+						foreach (object item in (Array)value)
+						{
+							result.AddRange(GetBitValues(item, bitIndex));
 						}
 						break;
 					default:
@@ -366,7 +375,11 @@ namespace ValueConversion
 						// Only the first two chars are packed, and the result comes back as a
 						// UInt16, not a string. Example: "AB" gives bytes 0x41,0x42, so the return
 						// value is 0x4241 = 16961 on a little-endian host.
-						bytes = System.Text.Encoding.UTF8.GetBytes(chars, 0, 2);
+						bytes = System.Text.Encoding.UTF8.GetBytes(chars, 0, Math.Min(chars.Length, 2));
+						if (bytes.Length < 2)
+						{
+							Array.Resize(ref bytes, 2);
+						}
 						bitCount = 16;
 						break;
 					}
