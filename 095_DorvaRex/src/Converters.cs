@@ -163,6 +163,7 @@ namespace DorvaRex
                         // Bits are counted from the least significant end: for register 5 ("101")
                         // bit 0 is str[2] = '1' and bit 1 is str[1] = '0'.
                         var str = Converters.DecimalToBinary(array[i]);
+                        var startBit = bit;
                         for (var j = 0; j < lenght; j++)
                         {
                             // Bits above the highest set bit are missing from the unpadded binary
@@ -172,10 +173,11 @@ namespace DorvaRex
                             if (str.Length > bit - 1 && str.Length - bit - 1 >= 0)
                                 retour.Add(str[str.Length - bit - 1] + "");
                             else retour.Add(0);
-                            // bit is not reset between registers, so each further register
-                            // continues from the bit position where the previous one stopped.
+                            // bit is restored after each register, so every register starts
+                            // from the same bit position.
                             bit++;
                         }
+                        bit = startBit;
 
                         break;
                     case "word signed":
@@ -199,7 +201,7 @@ namespace DorvaRex
                         // text instead of adding NUL characters.
                         var binValue = Converters.DecimalToBinary(array[i]);
                         string partVal1 = binValue.Length > 8 ? binValue.Substring(binValue.Length - 8, 8) : "0";
-                        string partVal2 = (binValue.Length > 7) ? binValue.Substring(0, binValue.Length - 8) : binValue;
+                        string partVal2 = (binValue.Length > 8) ? binValue.Substring(0, binValue.Length - 8) : binValue;
                         int val1 = Converters.BinaryToDecimal(partVal1);
                         int val2 = Converters.BinaryToDecimal(partVal2);
                         // With no byte order given, or with big-endian, the high byte comes first:
