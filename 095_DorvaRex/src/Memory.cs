@@ -63,14 +63,14 @@ namespace DorvaRex
             {
 				// Float and dword points take two registers each, so the end is start plus twice
 				// the count.
-				ba = (ushort)(a + offset + l * 2);
+				ba = (ushort)(a + l * 2);
             }else if (type.ToLower().Contains("dword"))
             {
-				ba = (ushort)(a + offset + l * 2);
+				ba = (ushort)(a + l * 2);
             }
             else
             {
-				ba = (ushort)(a + offset + l);
+				ba = (ushort)(a + l);
 			}
             // The end only grows, so items added in any order still widen the buffer.
             if (ba > bufferEnd)
@@ -328,7 +328,7 @@ namespace DorvaRex
                 }
                 // The group now runs from readStart to the end of this item, gaps included, and is
                 // checked again against the packet size on the next pass.
-                readLength = address - readStart + GetItemLenght(item);
+                readLength = Math.Max(readLength, address - readStart + GetItemLenght(item));
             }
         }
 
