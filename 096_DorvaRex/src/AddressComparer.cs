@@ -9,8 +9,8 @@ namespace DorvaRex
     public class AddressComparer : IComparer<string>
     {
         /// <summary>
-        /// Numeric order applies only when both addresses parse as Int32. Any mixed pair falls back
-        /// to current-culture text comparison.
+        /// Numeric order applies only when both addresses parse as Int32. In a mixed pair the integer
+        /// address sorts first; two non-integer addresses use current-culture text comparison.
         /// </summary>
         public int Compare(string s1, string s2)
         {
@@ -23,11 +23,11 @@ namespace DorvaRex
                     // first.
                     return n1.CompareTo(n2);
                 }
-                return s1.CompareTo(s2);
+                return -1;
             }
             if (Int32.TryParse(s2, out n2))
             {
-                return s1.CompareTo(s2);
+                return 1;
             }
             return s1.CompareTo(s2);
         }
