@@ -227,7 +227,7 @@ namespace DorvaRex
                         // vanish.
                         var aux = DecimalToBinary(array[i]);
                         var byteFinal = aux.Length > 8 ? aux.Substring(aux.Length - 8, 8) : "0";
-                        var byteInicial = aux.Length > 7 ? aux.Substring(0, aux.Length - 8) : aux;
+                        var byteInicial = aux.Length > 8 ? aux.Substring(0, aux.Length - 8) : aux;
                         int val1 = BinaryToDecimal(byteFinal);
                         int val2 = BinaryToDecimal(byteInicial);
                         // Characters from every "string" register are joined into one text that is
