@@ -118,14 +118,14 @@ namespace DorvaRex
             {
                 // When this item does not follow on from the last one, each register in the gap is
                 // counted in numberOfEmptyItems. Example: end_write 10, address 13 adds 3.
-                // end_write then moves to the item start, not its end.
+                // end_write then moves to the end of this item.
                 if (end_write != address)
                 {
                     for (index = end_write; index < address; index++)
                     {
                         numberOfEmptyItems++;
                     }
-                    end_write = address;
+                    end_write = GetFinalWriteAddress(address, item.Length, item.Type);
                 }
                 else
                 {
@@ -458,10 +458,10 @@ namespace DorvaRex
                     return true;
                 }
 
-                // The length runs from the packet start to the end of the next item, so gaps
-                // between items are read as well. Example: start_read 10, next item at 20 with 2
-                // registers gives 12.
-                buffer_length_read = GetItemStartAddress(readItems[packetIndex]) - start_read + GetItemLenght(readItems[packetIndex]);
+                // The length runs from the packet start to the end of the next item, unless the
+                // packet already reaches further, so gaps between items are read as well.
+                // Example: start_read 10, next item at 20 with 2 registers gives 12.
+                buffer_length_read = Math.Max(buffer_length_read, GetItemStartAddress(readItems[packetIndex]) - start_read + GetItemLenght(readItems[packetIndex]));
             }
         }
 
