@@ -133,9 +133,9 @@ namespace DorvaRex
                         currentAddress = currentAddress + 1;
                     }
 
-                    // After a gap, the index moves to the new start without adding this item's
-                    // length, so the write span is counted only up to where this item starts.
-                    lastWriteIndex = startAddress;
+                    // After a gap, the index moves to the new start plus this item's length, so
+                    // the write span covers this item.
+                    lastWriteIndex = CalculateLastIndex(startAddress, item.Length, item.Type);
                 }
             }
 
@@ -485,9 +485,9 @@ namespace DorvaRex
                 if (GetItemStartAddress(itemsRead[readNextIndex]) < startReadBuffer)
                     return true;
 
-                // The length is measured from the request start to the end of this item, so a gap
-                // between items is read along with them.
-                lengthReadBuffer = (GetItemStartAddress(itemsRead[readNextIndex]) - startReadBuffer) + GetItemLenght(itemsRead[readNextIndex]);
+                // The length is measured from the request start to the furthest item end so far,
+                // so a gap between items is read along with them.
+                lengthReadBuffer = Math.Max(lengthReadBuffer, (GetItemStartAddress(itemsRead[readNextIndex]) - startReadBuffer) + GetItemLenght(itemsRead[readNextIndex]));
             }
         }
 
