@@ -329,11 +329,15 @@ namespace DorvaRex
                 var drvItems = writeItems as System.Collections.IList;
                 if (drvItems != null)
                 {
-                    // Same as Read: the driver receives the whole accumulated map, so items from
-                    // earlier reads and writes go out with every write.
-                    foreach (var item in _itemMap.Values)
+                    // Unlike Read, only the driver objects of the items in this call's list are
+                    // sent, so items from earlier reads and writes are not written again.
+                    foreach (var svItem in items)
                     {
-                        drvItems.Add(item);
+                        object item;
+                        if (_itemMap.TryGetValue(svItem, out item))
+                        {
+                            drvItems.Add(item);
+                        }
                     }
 
                     object[] pams = new object[] { _driverConfig, writeItems };

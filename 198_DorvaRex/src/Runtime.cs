@@ -312,15 +312,19 @@ namespace DorvaRex
                     }
                 }
 
-                // Same reflective list construction as in Read. The driver's return value is
-                // ignored and 0 is always returned.
+                // Same reflective list construction as in Read, but only the driver items of this
+                // call's list are sent. The driver's return value is ignored and 0 is always
+                // returned.
                 object? driverList = Activator.CreateInstance(writeMethod.GetParameters()[1].ParameterType);
 
                 if (driverList is System.Collections.IList list)
                 {
-                    foreach (object value in driverItems.Values)
+                    foreach (DriverItem item in items)
                     {
-                        list.Add(value);
+                        if (driverItems.TryGetValue(item, out object? value))
+                        {
+                            list.Add(value);
+                        }
                     }
 
                     object?[]? parameters = new object?[] { driverConfiguration, driverList };
