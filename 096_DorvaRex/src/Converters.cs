@@ -180,10 +180,10 @@ namespace DorvaRex
                         // DecimalToBinary gives no leading zeros, so a bit at or above the
                         // string's length is a zero that was not written out.
                         string bin = DecimalToBinary(array[i]);
-                        // bit is never reset, so with several registers the second register
-                        // continues from where the first one stopped. For example, bit 2 and
-                        // lenght 3 read bits 2..4 of the first register and bits 5..7 of the
-                        // second.
+                        // bit is restored after each register, so every register is read from
+                        // the same bit. For example, bit 2 and lenght 3 read bits 2..4 of the
+                        // first register and bits 2..4 of the second.
+                        int startBit = bit;
                         for (int j = 0; j < lenght; ++j)
                         {
                             // Together the two tests mean bit < bin.Length. The character at index
@@ -202,6 +202,7 @@ namespace DorvaRex
                             }
                             bit++;
                         }
+                        bit = startBit;
                         break;
                     case "word signed":
                         ushort val = array[i];

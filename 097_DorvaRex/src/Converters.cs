@@ -122,8 +122,9 @@ namespace DorvaRex
                             string bin = DecimalToBinary(array[i]);
 
                             // Reads lenght bits per register, counted from the least significant
-                            // bit. The bit counter is never reset, so the next register continues
-                            // from where the last one stopped.
+                            // bit. The bit counter is restored after each register, so the next
+                            // register is read from the same bit.
+                            int startBit = bit;
                             for (int j = 0; j < lenght; j++)
                             {
                                 // Bits inside the binary text are added as the strings "1" or "0".
@@ -137,6 +138,7 @@ namespace DorvaRex
 
                                 bit++;
                             }
+                            bit = startBit;
 
                             break;
                         }
@@ -170,7 +172,7 @@ namespace DorvaRex
                             string binTotal = DecimalToBinary(array[i]);
 
                             string binChar1 = binTotal.Length > 8 ? binTotal.Substring(binTotal.Length - 8, 8) : "0";
-                            string binChar2 = binTotal.Length > 7 ? binTotal.Substring(0, binTotal.Length - 8) : binTotal;
+                            string binChar2 = binTotal.Length > 8 ? binTotal.Substring(0, binTotal.Length - 8) : binTotal;
 
                             int digitChar1 = BinaryToDecimal(binChar1);
                             int digitChar2 = BinaryToDecimal(binChar2);

@@ -185,8 +185,9 @@ namespace DorvaRex
                                 return null;
                             }
                             var strbit = DecimalToBinary(array[i]);
+                            var startBit = bit;
                             // Reads lenght consecutive bits starting at the bit index. The index
-                            // keeps growing after this word and is not reset for the next one.
+                            // is restored after this word, so the next one starts from it again.
                             for (int g = 0; g < lenght; g++)
                             {
                                 // DecimalToBinary drops leading zeros, so bits above the highest
@@ -202,6 +203,7 @@ namespace DorvaRex
                                 }
                                 bit++;
                             }
+                            bit = startBit;
                             break;
                         }
                     case "word":
@@ -242,8 +244,8 @@ namespace DorvaRex
                             // byte (the rest). For 0x4142 the high byte is 0x41 and the low byte
                             // is 0x42.
                             var binStr = DecimalToBinary((long)(double)array[i]);
-                            var binStrFirstByte = binStr.Length > 8 ? binStr.Substring(binStr.Length - 8, 8) : "0";
-                            var binStrLastByte = binStr.Length > 7 ? binStr.Substring(0, binStr.Length - 8) : binStr;
+                            var binStrFirstByte = binStr.Length > 8 ? binStr.Substring(binStr.Length - 8, 8) : binStr;
+                            var binStrLastByte = binStr.Length > 8 ? binStr.Substring(0, binStr.Length - 8) : "0";
                             var firstByte = BinaryToDecimal(binStrFirstByte);
                             var lastByte = BinaryToDecimal(binStrLastByte);
                             // With no byte order given or big-endian, the high byte is the first
