@@ -72,15 +72,15 @@ namespace DorvaRex
             {
                 // Float and dword tags take two registers per element. For example, length 3 spans
                 // 6 registers.
-                id = (ushort)(address + writeStartIndex + (length * 2));
+                id = (ushort)(address + (length * 2));
             }
             else if (type.ToLower().Contains("dword"))
             {
-                id = (ushort)(address + writeStartIndex + (length * 2));
+                id = (ushort)(address + (length * 2));
             }
             else 
             {
-                id = (ushort)(address + writeStartIndex + length);
+                id = (ushort)(address + length);
             }
 
             if (id > endBufferId)
@@ -375,8 +375,8 @@ namespace DorvaRex
                 }
 
                 // The packet grows to the end of the merged tag, counted from the packet start.
-                readLength = GetItemStartAddress(items[readIndex]) - readStartIndex
-                    + GetItemLenght(items[readIndex]);
+                readLength = Math.Max(readLength, GetItemStartAddress(items[readIndex]) - readStartIndex
+                    + GetItemLenght(items[readIndex]));
             }
         }
 
