@@ -281,7 +281,7 @@ namespace DorvaRex
                         string errMsg = string.Format("Mqtt - Unexpected exception on {0} topic '{1}': {2}", type, topic, exError);
                         sendLogEvent?.Invoke(1, errMsg);
 
-                        if (string.IsNullOrEmpty(topic) && topicList.TryGetValue(topic, out tmpList))
+                        if (!string.IsNullOrEmpty(topic) && topicList.TryGetValue(topic, out tmpList))
                         {
                             foreach (DriverItem tmp in tmpList)
                             {
@@ -585,11 +585,10 @@ namespace DorvaRex
                                         {
                                             lock (publishedList)
                                             {
-                                                // Add throws if the same message id is still
-                                                // pending. Ids are ushort, so after 65535 publishes
-                                                // the client can hand out an id that is still in the
-                                                // table.
-                                                publishedList.Add(messageId, item);
+                                                // Ids are ushort, so after 65535 publishes the
+                                                // client can hand out an id that is still in the
+                                                // table; the newer entry replaces the older one.
+                                                publishedList[messageId] = item;
                                             }
 
                                             // The returned task is not awaited, so Write returns
