@@ -122,6 +122,7 @@ namespace DorvaRex
         private SendLogHandler sendLogEvent;
         private Dictionary<string, List<DriverItem>> topicList;
         private Dictionary<string, string> dataList;
+        private readonly object itemsLock = new object();
         private Dictionary<ushort, DriverItem> publishedList;
 
         /// <summary>
@@ -566,7 +567,12 @@ namespace DorvaRex
                                     // it again and the item gets no per-value publish. The
                                     // comparison uses the string form, so a number 5 and a string
                                     // "5" count as equal.
-                                    if (dataList.ContainsKey(item.Topic) && dataList[item.Topic].Equals(it.ToString()))
+                                    bool unchanged;
+                                    lock (itemsLock)
+                                    {
+                                        unchanged = dataList.ContainsKey(item.Topic) && dataList[item.Topic].Equals(it.ToString());
+                                    }
+                                    if (unchanged)
                                     {
                                         continue;
                                     }
@@ -659,7 +665,10 @@ namespace DorvaRex
             }
             else
             {
-                StoreInList(item);
+                lock (itemsLock)
+                {
+                    StoreInList(item);
+                }
                 // Subscribing again to a topic that is already known is still sent to the broker,
                 // so it refreshes the QoS rather than being skipped.
                 client.Subscribe(item.Topic, item.QoS);
@@ -712,22 +721,33 @@ namespace DorvaRex
         {
             if (topicList != null)
             {
-                if (topicList.ContainsKey(e.Topic))
+                // The payload is decoded as UTF-8 text and stored as the last known value.
+                // Write relies on this to suppress republishing an unchanged value.
+                string tmpData = Encoding.UTF8.GetString(e.Message);
+                List<DriverItem> items = null;
+
+                // Read and Write use the tables on the caller's thread, so they are used here
+                // only under the lock, and the items of the topic are copied.
+                lock (itemsLock)
                 {
-                    // The payload is decoded as UTF-8 text and stored as the last known value.
-                    // Write relies on this to suppress republishing an unchanged value.
-                    string tmpData = Encoding.UTF8.GetString(e.Message);
-
-                    if (dataList.ContainsKey(e.Topic))
+                    if (topicList.ContainsKey(e.Topic))
                     {
-                        dataList[e.Topic] = tmpData;
-                    }
-                    else
-                    {
-                        dataList.Add(e.Topic, tmpData);
-                    }
+                        if (dataList.ContainsKey(e.Topic))
+                        {
+                            dataList[e.Topic] = tmpData;
+                        }
+                        else
+                        {
+                            dataList.Add(e.Topic, tmpData);
+                        }
 
-                    foreach (DriverItem item in topicList[e.Topic])
+                        items = new List<DriverItem>(topicList[e.Topic]);
+                    }
+                }
+
+                if (items != null)
+                {
+                    foreach (DriverItem item in items)
                     {
                         try
                         {

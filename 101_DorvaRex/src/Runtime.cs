@@ -19,6 +19,7 @@ namespace DorvaRex
     private Dictionary<string, string> lastValues;
     private Dictionary<ushort, DriverItem> pendingPublishes;
     private Dictionary<string, List<DriverItem>> topicItems;
+    private readonly object itemsLock = new object();
 
     public int Connect(Configuration config)
     {
@@ -392,7 +393,10 @@ namespace DorvaRex
                 // again; a null value is skipped. Because lastValues is filled by incoming
                 // messages, a write that matches what the broker last delivered produces no
                 // publish.
-                if (obj != null && (!this.lastValues.ContainsKey(driverItem.Topic) || !this.lastValues[driverItem.Topic].Equals(obj.ToString())))
+                bool changed;
+                lock (this.itemsLock)
+                  changed = obj != null && (!this.lastValues.ContainsKey(driverItem.Topic) || !this.lastValues[driverItem.Topic].Equals(obj.ToString()));
+                if (changed)
                 {
                   // The returned message id is the key that the published callback and the timeout
                   // both use to find this item.
@@ -458,25 +462,28 @@ namespace DorvaRex
 
     private void AddTopicItem(DriverItem item)
     {
-      if (this.topicItems == null)
-        this.topicItems = new Dictionary<string, List<DriverItem>>();
-      if (this.lastValues == null)
-        this.lastValues = new Dictionary<string, string>();
-      // An item already listed under its topic is not added twice, but the topic is still
-      // subscribed again by SubscribeItem.
-      if (this.topicItems.ContainsKey(item.Topic))
+      lock (this.itemsLock)
       {
-        List<DriverItem> driverItemList = this.topicItems[item.Topic];
-        if (driverItemList.Contains(item))
-          return;
-        driverItemList.Add(item);
-        this.topicItems[item.Topic] = driverItemList;
-      }
-      else
-      {
-        List<DriverItem> driverItemList = new List<DriverItem>();
-        driverItemList.Add(item);
-        this.topicItems.Add(item.Topic, driverItemList);
+        if (this.topicItems == null)
+          this.topicItems = new Dictionary<string, List<DriverItem>>();
+        if (this.lastValues == null)
+          this.lastValues = new Dictionary<string, string>();
+        // An item already listed under its topic is not added twice, but the topic is still
+        // subscribed again by SubscribeItem.
+        if (this.topicItems.ContainsKey(item.Topic))
+        {
+          List<DriverItem> driverItemList = this.topicItems[item.Topic];
+          if (driverItemList.Contains(item))
+            return;
+          driverItemList.Add(item);
+          this.topicItems[item.Topic] = driverItemList;
+        }
+        else
+        {
+          List<DriverItem> driverItemList = new List<DriverItem>();
+          driverItemList.Add(item);
+          this.topicItems.Add(item.Topic, driverItemList);
+        }
       }
     }
 
@@ -484,16 +491,21 @@ namespace DorvaRex
     {
       // Only topics that were subscribed through Read are delivered. A retained message from the
       // broker therefore arrives here right after Subscribe.
-      if (this.topicItems == null || !this.topicItems.ContainsKey(args.Topic))
-        return;
       string str = Encoding.UTF8.GetString(args.Message);
-      // The received payload also becomes the last known value, which Write uses to skip
-      // publishing unchanged values.
-      if (!this.lastValues.ContainsKey(args.Topic))
-        this.lastValues.Add(args.Topic, str);
-      else
-        this.lastValues[args.Topic] = str;
-      using (List<DriverItem>.Enumerator enumerator = this.topicItems[args.Topic].GetEnumerator())
+      List<DriverItem> snapshot;
+      lock (this.itemsLock)
+      {
+        if (this.topicItems == null || !this.topicItems.ContainsKey(args.Topic))
+          return;
+        // The received payload also becomes the last known value, which Write uses to skip
+        // publishing unchanged values.
+        if (!this.lastValues.ContainsKey(args.Topic))
+          this.lastValues.Add(args.Topic, str);
+        else
+          this.lastValues[args.Topic] = str;
+        snapshot = new List<DriverItem>(this.topicItems[args.Topic]);
+      }
+      using (List<DriverItem>.Enumerator enumerator = snapshot.GetEnumerator())
       {
         while (enumerator.MoveNext())
         {
