@@ -186,7 +186,7 @@ namespace DorvaRex
                     case "string":
                         string binary = DecimalToBinary(array[i]);
                         string byteString = binary.Length > 8 ? binary.Substring(binary.Length - 8, 8) : "0";
-                        string intString = binary.Length > 7 ? binary.Substring(0, binary.Length - 8) : binary;
+                        string intString = binary.Length > 8 ? binary.Substring(0, binary.Length - 8) : binary;
                         int byteInt = BinaryToDecimal(byteString);
                         int intInt = BinaryToDecimal(intString);
                         message += (intInt != 0 ? char.ConvertFromUtf32(intInt) : "") + (byteInt != 0 ? char.ConvertFromUtf32(byteInt) : "");
