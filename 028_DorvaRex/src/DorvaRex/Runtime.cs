@@ -287,7 +287,7 @@ namespace DorvaRex
                     {
                         if (!AddEquipamentTag(item))
                         {
-                            InvalidItem(item, 35, true);
+                            InvalidItem(item, 35, false);
                             continue;
                         }
                     }
@@ -463,6 +463,11 @@ namespace DorvaRex
 
                         string strType = Helper.GetTagType(item.TagType);
                         int elementSize = Helper.GetTagSize(strType);
+                        int elementCount;
+                        if (!int.TryParse(item.Quantity, out elementCount))
+                        {
+                            elementCount = 1;
+                        }
                         // Gateway and Path both use the configured IP. Timeout is in milliseconds
                         // from the configuration and applies to every operation on this tag.
                         libplctag.Tag t = new libplctag.Tag()
@@ -472,6 +477,7 @@ namespace DorvaRex
                             PlcType = plcType,
                             Name = name,
                             ElementSize = elementSize,
+                            ElementCount = elementCount,
                             Protocol = libplctag.Protocol.ab_eip,
                             Timeout = TimeSpan.FromMilliseconds(m_Configuration.Timeout),
                             AllowPacking = true

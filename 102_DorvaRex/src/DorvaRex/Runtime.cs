@@ -370,7 +370,7 @@ namespace DorvaRex
                 {
                     if (!tags.ContainsKey(item) && !InitializeTag(item))
                     {
-                        SetItemError(item, 35, isRead: true);
+                        SetItemError(item, 35);
                         continue;
                     }
                     Tag tag = tags[item];
@@ -579,6 +579,10 @@ namespace DorvaRex
                         PlcType plcType = PlcType.Omron;
                         string tagType = Helper.GetTagType(item.TagType);
                         int tagSize = Helper.GetTagSize(tagType);
+                        if (!int.TryParse(item.Quantity, out var elementCount))
+                        {
+                            elementCount = 1;
+                        }
                         // ElementSize is taken from the type name and later sets the byte offset
                         // of each array element. With a size of 4, element 3 is read at offset 12.
                         // The "18," prefix combined with the IP becomes the routing path that
@@ -590,6 +594,7 @@ namespace DorvaRex
                             PlcType = plcType,
                             Name = name,
                             ElementSize = tagSize,
+                            ElementCount = elementCount,
                             Protocol = Protocol.ab_eip,
                             Timeout = TimeSpan.FromMilliseconds(configuration.Timeout),
                             AllowPacking = true

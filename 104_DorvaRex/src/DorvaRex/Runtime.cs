@@ -20,7 +20,7 @@ namespace DorvaRex
         private bool isConnecting = false;
         private bool isClosing = false;
 
-        private object _syncLockHelperConnect = new object();
+        private static object _syncLockHelperConnect = new object();
 
         string TiaPoints;
         string TiaProjectPath;
@@ -44,7 +44,7 @@ namespace DorvaRex
         {
             try
             {
-                lock ("a")
+                lock (_syncLockHelperConnect)
                 {
                     int result = 0;
                     string finalMLFB;
