@@ -562,16 +562,15 @@ namespace DorvaRex
 
 					res = PlcTags.WriteTags(SvS7Client, plcTagList);
 
-					// Status is overwritten for every item, including items that were marked 9
-					// above and never sent. So when the batch write succeeds, a symbol that was
-					// not found or an unsupported type is still reported with status 0.
+					// Status is set to 9 for every item when the batch write fails. When it
+					// succeeds, items that were marked 9 above and never sent keep status 9.
 					foreach (DriverItem dI in items)
 					{
 						if (res != 0)
 						{
 							dI.Status = 9;
 						}
-						else
+						else if (dI.Status != 9)
 						{
 							dI.Status = 0;
 						}
