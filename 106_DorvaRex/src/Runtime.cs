@@ -15,6 +15,7 @@ namespace DorvaRex
         private bool m_trap = true;
         private List<DriverItem> m_trapItems;
         private DateTime m_timeOrigin;
+        private Socket m_trapSocket;
 
         public event ReadFinishHandler ReadFinishEvent;
         public event WriteFinishHandler WriteFinishEvent;
@@ -42,6 +43,7 @@ namespace DorvaRex
                 IpAddress ipAddress = new IpAddress(config.Ip);
                 m_target = new UdpTarget((IPAddress)ipAddress, config.Port, 2000, 1);
 
+                m_trap = true;
                 Task.Run(() => TrapReceiver());
 
                 e = (int)StatusCodes.OK;
@@ -91,6 +93,12 @@ namespace DorvaRex
             }
 
             m_trap = false;
+
+            if (m_trapSocket != null)
+            {
+                m_trapSocket.Close();
+                m_trapSocket = null;
+            }
 
             if (m_trapItems != null)
             {
@@ -230,7 +238,7 @@ namespace DorvaRex
                     if (item.Trap)
                     {
                         status = SendTrap(item);
-                        return status;
+                        continue;
                     }
 
                     Pdu pdu = new Pdu(PduType.Set);
@@ -261,6 +269,7 @@ namespace DorvaRex
                                     error += string.Format("{0} -> ({1}) {2}.", v.Oid.ToString(), SnmpConstants.GetTypeName(v.Value.Type), v.Value.ToString());
                                 }
                                 SendLogEvent?.Invoke((int)SendLogTypes.ERROR, "Snmp - Unexpected exception on write: " + error);
+                                this.SetItemStatus(item, (int)StatusCodes.ADDRESS_READ_ONLY, false);
                             }
                             else if (result.ScopedPdu.ErrorStatus == (int)StatusCodes.OK)
                             {
@@ -273,6 +282,11 @@ namespace DorvaRex
                                 SendLogEvent?.Invoke((int)SendLogTypes.ERROR, String.Format("It wasn't possible to write Snmp's item '{0}' from document '{1}'. Error: '{2}'", item.Oid, m_config.Ip, error));
                                 this.SetItemStatus(item, (int)StatusCodes.ADDRESS_READ_ONLY, false);
                             }
+                        }
+                        else
+                        {
+                            SendLogEvent?.Invoke((int)SendLogTypes.ERROR, String.Format("It wasn't possible to write Snmp's item '{0}' from document '{1}'. Error: '{2}'", item.Oid, m_config.Ip, "Error in sending SNMP request."));
+                            this.SetItemStatus(item, (int)StatusCodes.ADDRESS_READ_ONLY, false);
                         }
                     }
                     else
@@ -288,7 +302,7 @@ namespace DorvaRex
                             SendLogEvent?.Invoke((int)SendLogTypes.ERROR, String.Format("It wasn't possible to write Snmp's item '{0}' from document '{1}'. Error: '{2}'", item.Oid, m_config.Ip, e.Message));
                             this.SetItemStatus(item, (int)StatusCodes.ADDRESS_READ_ONLY, false);
                             status = (int)StatusCodes.ADDRESS_READ_ONLY;
-                            return status;
+                            continue;
                         }
 
                         if (result == null)
@@ -434,7 +448,7 @@ namespace DorvaRex
                 case "OCTETSTRING":
                     return new OctetString(value.ToString());
                 case "OCTETSTRINGHEX":
-                    return new OctetString(value.ToString());
+                    return new OctetString(HexToBytes(value.ToString()));
                 case "OID":
                     return new Oid(value.ToString());
                 case "IPADDRESS":
@@ -456,6 +470,17 @@ namespace DorvaRex
             }
         }
 
+        private byte[] HexToBytes(string hex)
+        {
+            string clean = new string(hex.Where(Uri.IsHexDigit).ToArray());
+            byte[] bytes = new byte[clean.Length / 2];
+            for (int i = 0; i < bytes.Length; i++)
+            {
+                bytes[i] = Convert.ToByte(clean.Substring(i * 2, 2), 16);
+            }
+            return bytes;
+        }
+
         public String GetLocalIPAddress()
         {
             var host = Dns.GetHostEntry(Dns.GetHostName());
@@ -471,9 +496,11 @@ namespace DorvaRex
 
         private void TrapReceiver()
         {
+            Socket s = null;
             try
             {
-                Socket s = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
+                s = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
+                m_trapSocket = s;
 
                 if (System.Net.NetworkInformation.IPGlobalProperties.GetIPGlobalProperties()
                     .GetActiveUdpListeners().Any(x => x.Port == this.m_config.PortTrapReceiver))
@@ -495,6 +522,10 @@ namespace DorvaRex
                     try
                     {
                         len = s.ReceiveFrom(buffer, ref remote);
+                    }
+                    catch (ObjectDisposedException)
+                    {
+                        break;
                     }
                     catch (Exception e)
                     {
@@ -525,7 +556,7 @@ namespace DorvaRex
                                     if (pkt.Pdu.AgentAddress.ToString().Equals(m_config.Ip) && pkt.Community.Equals(m_config.ReadCommunity))
                                     {
                                         int genericTrapType = this.ConvertTrapTypeToGeneric(driverItem.TrapType);
-                                        if (genericTrapType.Equals(pkt.Pdu.Specific))
+                                        if (genericTrapType.Equals(pkt.Pdu.Generic))
                                         {
                                             string popu = string.Format("Snmp - A '{0}' trap received from '{1}'", driverItem.TrapType, remote.ToString());
                                             SendLogEvent?.Invoke((int)SendLogTypes.INFO, popu);
@@ -590,8 +621,16 @@ namespace DorvaRex
                     }
                 }
             }
-            catch (Exception)
+            catch (Exception e)
             {
+                SendLogEvent?.Invoke((int)SendLogTypes.ERROR, "Snmp - Trap receiver stopped: " + e.Message);
+            }
+            finally
+            {
+                if (s != null)
+                {
+                    s.Close();
+                }
             }
         }
 
