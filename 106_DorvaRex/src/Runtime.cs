@@ -359,7 +359,7 @@ namespace DorvaRex
             {
                 TrapAgent trap = new TrapAgent();
                 VbCollection coll = new VbCollection();
-                foreach (object value in item.Values)
+                foreach (object value in item.Values ?? new List<object>())
                 {
                     if (!string.IsNullOrEmpty(item.Oid))
                     {
@@ -369,6 +369,7 @@ namespace DorvaRex
                             coll.Add(new Oid(item.Oid), asn);
                         }
                     }
+                }
 
                     IpAddress destination = new IpAddress(m_config.Ip);
 
@@ -400,7 +401,6 @@ namespace DorvaRex
 
                         trap.SendV1Trap(destination, m_config.PortTrapSender, community, new Oid(item.Oid), source, genericTrapType, 0, timeTicks, coll);
                     }
-                }
                 item.Status = (int)StatusCodes.OK;
                 WriteFinishEvent?.Invoke(item);
                 status = (int)StatusCodes.OK;

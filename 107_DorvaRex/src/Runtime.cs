@@ -15,6 +15,7 @@ namespace DorvaRex
         private UdpTarget agent_address;
         private Configuration _config;
         private bool _trap_listening = true;
+        private Socket _trap_socket;
         private List<DriverItem> _driver_items;
         private DateTime start_time;
 
@@ -49,6 +50,7 @@ namespace DorvaRex
                 start_time = DateTime.Now;
                 IpAddress ip = new IpAddress(config.Ip);
                 agent_address = new UdpTarget((IPAddress)ip, config.Port, 2000, 1);
+                _trap_listening = true;
                 Task.Run(() => SnmpListenLoop());
                 return 0;
             }
@@ -80,6 +82,11 @@ namespace DorvaRex
         private void DisposeAgent()
         {
             _trap_listening = false;
+            if (_trap_socket != null)
+            {
+                _trap_socket.Close();
+                _trap_socket = null;
+            }
 
             //SNMP Agent--------------------------
             if (_driver_items != null)
@@ -207,7 +214,7 @@ namespace DorvaRex
                     }
 
                     if (item.Trap)
-                        return SendTrap(item);
+                        SendTrap(item);
                     else
                     {
                         Pdu pdu = new Pdu(PduType.Set);
@@ -235,6 +242,7 @@ namespace DorvaRex
                                         reportMsg += string.Format("{0} -> ({1}) {2}.", vb.Oid.ToString(), SnmpConstants.GetTypeName(vb.Value.Type), vb.Value.ToString());
                                     }
                                     SendLogEvent?.Invoke(1, "Snmp - Unexpected exception on write: " + reportMsg);
+                                    SetStatus(item, 4, false);
                                 }
                                 else if (resData.ScopedPdu.ErrorStatus == 0)
                                 {
@@ -247,6 +255,11 @@ namespace DorvaRex
                                     SendLogEvent?.Invoke(1, string.Format("It wasn't possible to write Snmp's item '{0}' from document '{1}'. Error: '{2}'", item.Oid, _config.Ip, errorStr));
                                     SetStatus(item, 4, false);
                                 }
+                            }
+                            else
+                            {
+                                SendLogEvent?.Invoke(1, string.Format("It wasn't possible to write Snmp's item '{0}' from document '{1}'. Error: '{2}'", item.Oid, _config.Ip, "Error in sending SNMP request."));
+                                SetStatus(item, 4, false);
                             }
                         }
                         else
@@ -261,7 +274,7 @@ namespace DorvaRex
                             {
                                 SendLogEvent?.Invoke(1, string.Format("It wasn't possible to write Snmp's item '{0}' from document '{1}'. Error: '{2}'", item.Oid, _config.Ip, ex2.Message));
                                 SetStatus(item, 4, false);
-                                return 4;
+                                continue;
                             }
 
                             if (resData == null)
@@ -310,7 +323,7 @@ namespace DorvaRex
             {
                 TrapAgent trapAgent = new TrapAgent();
                 VbCollection col = new VbCollection();
-                foreach (var d in n.Values)
+                foreach (var d in n.Values ?? new List<object>())
                 {
                     if (!string.IsNullOrEmpty(n.Oid))
                     {
@@ -318,6 +331,7 @@ namespace DorvaRex
                         if (asnResult != null)
                             col.Add(new Oid(n.Oid), asnResult);
                     }
+                }
 
                     //Generic trapcode, corresponding to the standard SNMP traps
                     int generic_trap = GetGenericTrapType(n.TrapType);
@@ -341,7 +355,6 @@ namespace DorvaRex
                         IpAddress sender_ip = new IpAddress(GetLocalIPAddress());
                         trapAgent.SendV1Trap(agent, _config.PortTrapSender, community, new Oid(n.Oid), sender_ip, generic_trap, 0, time_captured, col);
                     }
-                }
                 n.Status = 0;
                 WriteFinishEvent?.Invoke(n);
                 return 0;
@@ -407,11 +420,21 @@ namespace DorvaRex
                     return new OctetString(val.ToString()); //Normal string.
                         
                 case "OCTETSTRINGHEX":
-                    return new OctetString(val.ToString());
+                    return new OctetString(HexToBytes(val.ToString()));
                         
                 default:
                     return new OctetString(val.ToString());
             }
+        }
+        private static byte[] HexToBytes(string hex)
+        {
+            string clean = new string(hex.Where(c => !char.IsWhiteSpace(c) && c != ':' && c != '-').ToArray());
+            if (clean.Length % 2 != 0)
+                throw new FormatException("Invalid hex octet string length.");
+            byte[] bytes = new byte[clean.Length / 2];
+            for (int i = 0; i < bytes.Length; i++)
+                bytes[i] = Convert.ToByte(clean.Substring(i * 2, 2), 16);
+            return bytes;
         }
         public string GetLocalIPAddress()
         {
@@ -432,10 +455,12 @@ namespace DorvaRex
             try
             {
                 Socket socket = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
+                _trap_socket = socket;
                 if (IPGlobalProperties.GetIPGlobalProperties().GetActiveUdpListeners().Any(n => n.Port == _config.PortTrapReceiver))
                 {
                     string err_msg = $"Snmp - Trap Receiver port '{_config.PortTrapReceiver}' is already in use. Please change it or free that port.";
                     SendLogEvent?.Invoke(1, err_msg);
+                    socket.Close();
                     return;
                 }
 
@@ -451,6 +476,10 @@ namespace DorvaRex
                     try
                     {
                         length = socket.ReceiveFrom(snmp_data, ref ep);
+                    }
+                    catch (ObjectDisposedException)
+                    {
+                        break;
                     }
                     catch (Exception ex)
                     {
@@ -535,9 +564,11 @@ namespace DorvaRex
                         }
                     }
                 }
+                socket.Close();
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                SendLogEvent?.Invoke(1, "Snmp - Trap receiver stopped: " + ex.Message);
             }
         }
         private void SetStatus(DriverItem n, int status, bool firesevent)
