@@ -17,32 +17,32 @@ namespace DorvaRex
 		{
 			int nRetVal = 0;
 
-			// A negative receive size means: receive into the whole buffer
+			// A negative receive size means: receive into the rest of the buffer after the offset
 			if (nReceiveSize < 0)
-				nReceiveSize = msgReceive.Length;
+				nReceiveSize = msgReceive.Length - nReceiveOffset;
 
-			// These instances serve as templates for the GetType comparisons below.
-			UdpClient UDPSocket = new UdpClient();
-			SerialPort serialPort = new SerialPort();
-			TcpClient TCPSocket = new TcpClient();
+			// These variables hold the typed connection selected below.
+			UdpClient UDPSocket = null;
+			SerialPort serialPort = null;
+			TcpClient TCPSocket = null;
 
 			// get the function type
 			// 1. UDP Communication
-			if (obj.GetType() == UDPSocket.GetType())
+			if (obj.GetType() == typeof(UdpClient))
 			 {
 				UDPSocket = (UdpClient)obj;
 				serialPort = null;
 				TCPSocket = null;
 			 }
 			// 2. Serial Communication
-			else if (obj.GetType() == serialPort.GetType())
+			else if (obj.GetType() == typeof(SerialPort))
 			 {
 				UDPSocket = null;
 				serialPort = (SerialPort)obj;
 				TCPSocket = null;
 			 }
 			// 3. TCP Communication
-			else if (obj.GetType() == TCPSocket.GetType())
+			else if (obj.GetType() == typeof(TcpClient))
 			 {
 				UDPSocket = null;
 				serialPort = null;
