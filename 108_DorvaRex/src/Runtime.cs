@@ -386,14 +386,13 @@ namespace DorvaRex
                                                 }
                                                 else
                                                 {
-                                                    length = tag.Length;
+                                                    length = Math.Min(tag.Length, tag.Values[0].ToString().Length);
                                                     SendLogEvent?.Invoke(4, "TxRx Driver - Tx tag value is not a string");
                                                 }
 
                                                 // length is capped at tag.Length so the hex bytes
                                                 // fit in txb. For a non-string value, length is
-                                                // tag.Length, so Substring throws when its text is
-                                                // shorter than that.
+                                                // capped the same way using the length of its text.
                                                 String valor = tag.Values[0].ToString().Substring(0, length);
 
                                                 SendLogEvent?.Invoke(4, "TxRx Driver - Tx tag value: " + valor);
