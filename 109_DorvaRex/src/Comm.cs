@@ -29,11 +29,11 @@ namespace DorvaRex
                 return -10;
             }
             nReceive = 0;
-            // A negative receive size means read up to the whole buffer length; with a non-zero
-            // offset that length can run past the end.
+            // A negative receive size means read from the receive offset up to the end of the
+            // buffer.
             if (nReceiveSize < 0)
             {
-                nReceiveSize = msgReceive.Length;
+                nReceiveSize = msgReceive.Length - nReceiveOffset;
             }
             if (tcpClient != null)
             {
