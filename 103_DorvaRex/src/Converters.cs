@@ -158,6 +158,7 @@ namespace DorvaRex
                                 }
                                 bit++;
                             }
+                            bit -= lenght;
                         }
                         else
                         {

@@ -139,8 +139,8 @@ namespace DorvaRex
                         }
                         string binary = DecimalToBinary(array[i]);
                         // Each pass reads one bit, counting from bit 0 at the least significant
-                        // end, and advances bit; bit is not reset, so a later word continues from
-                        // where the earlier one stopped.
+                        // end, and advances bit; bit is moved back after the word, so every word
+                        // starts from the same bit.
                         for (int j = 0; j < lenght; j++)
                         {
                             // A bit index beyond the word's binary digits adds the integer 0,
@@ -155,6 +155,7 @@ namespace DorvaRex
                             }
                             bit++;
                         }
+                        bit -= lenght;
                         break;
                     case "word signed":
                         { 

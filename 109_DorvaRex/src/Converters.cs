@@ -134,8 +134,8 @@ namespace DorvaRex
                             {
                                 string binNumber = DecimalToBinary(array[i]);
                                 // Each register gives `lenght` entries, from `bit` upward. `bit`
-                                // is never reset, so the next register carries on from where this
-                                // one stopped, not from the starting bit.
+                                // is moved back afterwards, so each register starts from the
+                                // starting bit.
                                 for (var j = 0; j < lenght; j++)
                                 {
                                     // Bit numbers count from the least significant end: bit 0 is
@@ -152,6 +152,7 @@ namespace DorvaRex
                                     }
                                     bit++;
                                 }
+                                bit -= lenght;
                             }
                             break;
                         }
@@ -180,7 +181,7 @@ namespace DorvaRex
                         // "A" then "B". Zero bytes are dropped, so padding leaves nothing in the
                         // string.
                         var bin1 = bin.Length > 8 ? bin.Substring(bin.Length - 8, 8) : "0";
-                        var bin2 = bin.Length > 7 ? bin.Substring(0, bin.Length - 8) : bin;
+                        var bin2 = bin.Length > 8 ? bin.Substring(0, bin.Length - 8) : bin;
                         var int1 = BinaryToDecimal(bin1);
                         var int2 = BinaryToDecimal(bin2);
                         // All string registers are joined into one string, which is added once
