@@ -238,8 +238,7 @@ namespace DorvaRex
                             {
                                 case "Byte(8 bits)":
                                     // The fixed-size types rebuild zeroed buffers. Tx sends only
-                                    // zeros and Rx stores nothing in tag.Values, so these items
-                                    // only move bytes on the wire.
+                                    // zeros; Rx stores the received value in tag.Values.
                                     txb = new byte[1];
                                     rxb = new byte[1];
                                     // Overwrites any configured Length with the size of the type.
@@ -254,6 +253,8 @@ namespace DorvaRex
                                             // to send and the 5th the count to receive. Rx sends 0
                                             // bytes and waits for Length bytes.
                                             Comm.Send_Receive_Message(this.stream, txb, ref rxb, 0, tag.Length, 0, 0);
+                                            data.Add(rxb[0]);
+                                            tag.Values = data;
                                             break;
                                         case "Tx(Send)":
                                             Comm.Send_Receive_Message(this.stream, txb, ref rxb, tag.Length, 0, 0, 0);
@@ -269,6 +270,8 @@ namespace DorvaRex
                                     {
                                         case "Rx(Receive)":
                                             Comm.Send_Receive_Message(this.stream, txb, ref rxb, 0, tag.Length, 0, 0);
+                                            data.Add(BitConverter.ToInt16(rxb, 0));
+                                            tag.Values = data;
                                             break;
                                         case "Tx(Send)":
                                             Comm.Send_Receive_Message(this.stream, txb, ref rxb, tag.Length, 0, 0, 0);
@@ -284,6 +287,8 @@ namespace DorvaRex
                                     {
                                         case "Rx(Receive)":
                                             Comm.Send_Receive_Message(this.stream, txb, ref rxb, 0, tag.Length, 0, 0);
+                                            data.Add(BitConverter.ToInt32(rxb, 0));
+                                            tag.Values = data;
                                             break;
                                         case "Tx(Send)":
                                             Comm.Send_Receive_Message(this.stream, txb, ref rxb, tag.Length, 0, 0, 0);
@@ -299,6 +304,8 @@ namespace DorvaRex
                                     {
                                         case "Rx(Receive)":
                                             Comm.Send_Receive_Message(this.stream, txb, ref rxb, 0, tag.Length, 0, 0);
+                                            data.Add(BitConverter.ToInt64(rxb, 0));
+                                            tag.Values = data;
                                             break;
                                         case "Tx(Send)":
                                             Comm.Send_Receive_Message(this.stream, txb, ref rxb, tag.Length, 0, 0, 0);

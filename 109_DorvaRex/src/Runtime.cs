@@ -297,6 +297,8 @@ namespace DorvaRex
                                             // Send passes it in the fourth, with zero in the other
                                             // position.
                                             Comm.Send_Receive_Message(Client, Tx, ref Rx, 0, item.Length, 0, 0);
+                                            Values.Add(Rx[0]);
+                                            item.Values = Values;
                                             break;
                                         case "Tx(Send)":
                                             Comm.Send_Receive_Message(Client, Tx, ref Rx, item.Length, 0, 0, 0);
@@ -311,6 +313,8 @@ namespace DorvaRex
                                     {
                                         case "Rx(Receive)":
                                             Comm.Send_Receive_Message(Client, Tx, ref Rx, 0, item.Length, 0, 0);
+                                            Values.Add(BitConverter.ToInt16(Rx, 0));
+                                            item.Values = Values;
                                             break;
                                         case "Tx(Send)":
                                             Comm.Send_Receive_Message(Client, Tx, ref Rx, item.Length, 0, 0, 0);
@@ -325,6 +329,8 @@ namespace DorvaRex
                                     {
                                         case "Rx(Receive)":
                                             Comm.Send_Receive_Message(Client, Tx, ref Rx, 0, item.Length, 0, 0);
+                                            Values.Add(BitConverter.ToInt32(Rx, 0));
+                                            item.Values = Values;
                                             break;
                                         case "Tx(Send)":
                                             Comm.Send_Receive_Message(Client, Tx, ref Rx, item.Length, 0, 0, 0);
@@ -339,6 +345,8 @@ namespace DorvaRex
                                     {
                                         case "Rx(Receive)":
                                             Comm.Send_Receive_Message(Client, Tx, ref Rx, 0, item.Length, 0, 0);
+                                            Values.Add(BitConverter.ToInt64(Rx, 0));
+                                            item.Values = Values;
                                             break;
                                         case "Tx(Send)":
                                             Comm.Send_Receive_Message(Client, Tx, ref Rx, item.Length, 0, 0, 0);
