@@ -342,11 +342,11 @@ namespace ZentaDex.Libs
             System.Windows.Controls.ScrollViewer sv = wnd.Content as System.Windows.Controls.ScrollViewer;
             if (sv != null)
             {
-                if (_doc.VerticalScroll)
+                if (_doc.VerticalScroll && point.Y > 0)
                 {
                     _mousePosition[1] += sv.VerticalOffset;
                 }
-                if (_doc.HorizontalScroll)
+                if (_doc.HorizontalScroll && point.X > 0)
                 {
                     _mousePosition[0] += sv.HorizontalOffset;
                 }
@@ -782,6 +782,8 @@ namespace ZentaDex.Libs
 
             bool bFlag = true;
 
+            try
+            {
             GEditor _inst = new Graphics.GEditor(isTemplate);
             var docs = _inst.LoadAllDocuments().GetEnumerator();
 
@@ -806,6 +808,12 @@ namespace ZentaDex.Libs
                 // The enumerator is disposed even if a document save throws out of the loop.
                 if (docs != null) docs.Dispose();
             }
+            }
+            catch (System.Exception ex)
+            {
+                bFlag = false;
+                Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.Graphics, ex.Message);
+            }
 
             SetTagResult(tag, bFlag);
 
@@ -814,8 +822,8 @@ namespace ZentaDex.Libs
             // this returns it to false. For example, a graphics run with isTemplate false clears
             // _isSavingAllGraphics (true ^ true = false), while _isSavingAllTemplates ^ false
             // keeps its value. If the flag were already false, XOR would set it to true, so it
-            // must stay paired with the set in the public method. This line is not reached if
-            // document loading throws, and then the flag stays set.
+            // must stay paired with the set in the public method. A document loading failure is
+            // caught above, so this line is still reached.
             _isSavingAllGraphics ^= !isTemplate;
             _isSavingAllTemplates ^= isTemplate;
         }
