@@ -637,6 +637,7 @@ namespace ZentaDex.Libs
             {
                 AlarmServiceClients alarmServiceClient = new AlarmServiceClients();
                 alarmServiceClient.SetAlarmHistoryHeader(alarmName, connectionItem);
+                alarmServiceClient.Close();
             }
             else
             {
