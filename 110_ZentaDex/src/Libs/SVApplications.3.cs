@@ -27,7 +27,7 @@ namespace ZentaDex.Libs
             {
                 try
                 {
-                    var emailMessage = new MailMessage();
+                    using var emailMessage = new MailMessage();
 
                     #region "Recipient emails"
 
@@ -106,21 +106,7 @@ namespace ZentaDex.Libs
 
                         client.EnableSsl = true;
 
-                        var sslerror = false;
-                        try
-                        {
-                            client.Send(emailMessage);
-                        }
-                        catch
-                        {
-                            sslerror = true;
-                        }
-
-                        if (sslerror)
-                        {
-                            client.EnableSsl = false;
-                            client.Send(emailMessage);
-                        }
+                        client.Send(emailMessage);
                     }
                     finally
                     {
