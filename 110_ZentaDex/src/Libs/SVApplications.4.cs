@@ -184,6 +184,7 @@ namespace ZentaDex.Libs
                         {
                             tag.Value = EmailSendState.ATTACHMENTNOTFOUND;
                         }
+                        mailMessage.Dispose();
                         return;
                     }
                     fileSize += new FileInfo(s).Length;
@@ -196,6 +197,7 @@ namespace ZentaDex.Libs
                         {
                             tag.Value = EmailSendState.ATTACHMENTSIZELIMIT;
                         }
+                        mailMessage.Dispose();
                         return;
                     }
 
@@ -209,6 +211,7 @@ namespace ZentaDex.Libs
             client.Credentials = (string.IsNullOrEmpty(smtpDomain) ? new NetworkCredential(senderUsername, senderPassword) : new NetworkCredential(senderUsername, senderPassword, smtpDomain));
 
             client.SendCompleted += SendEmailAsyncCompleted;
+            client.SendCompleted += (sender, e) => mailMessage.Dispose();
 
             try
             {
@@ -230,7 +233,6 @@ namespace ZentaDex.Libs
 
                 try
                 {
-                    client.EnableSsl = false;
                     client.SendAsync(mailMessage, tag);
                 }
                 catch (Exception e)
