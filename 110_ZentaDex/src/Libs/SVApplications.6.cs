@@ -135,8 +135,8 @@ namespace ZentaDex.Libs
                 return 2;
             }
 
-            int screenWidth = 0;
-            int screenHeight = 0;
+            int screenWidth = System.Windows.Forms.SystemInformation.PrimaryMonitorSize.Width;
+            int screenHeight = System.Windows.Forms.SystemInformation.PrimaryMonitorSize.Height;
 
             if (left < 0)
             {
