@@ -304,8 +304,10 @@ namespace ZentaDex.Libs
                     else if (index == -1)
                     { KernelHelpers.RuntimeLogger.Log(LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.FunctionLibrary, StringTable.Notification_WhatsApp_UndefinedNumber); return 3; }
 
-                    // Unlike the e-mail path, an empty new alias is not rejected here, so it
-                    // passes through to the reflection loop and is stored.
+                    // As in the e-mail path, an empty new alias is rejected before it can reach
+                    // the reflection loop and be stored.
+                    if (properties.TryGetValue(nameof(WhatsAppSetting.Alias), out string aliasValue) && string.IsNullOrEmpty(aliasValue))
+                    { KernelHelpers.RuntimeLogger.Log(LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.FunctionLibrary, StringTable.Notification_WhatsApp_EmptyAlias); return 1; }
                     if (properties.TryGetValue(nameof(WhatsAppSetting.Alias), out string newAlias) &&
                         !string.Equals(newAlias, alias, StringComparison.OrdinalIgnoreCase) &&
                         ProjectSettingsHandler.WhatsApps.FirstOrDefault(x => x.Alias.Equals(newAlias, StringComparison.OrdinalIgnoreCase)) != null)
