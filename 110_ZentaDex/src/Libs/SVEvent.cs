@@ -97,8 +97,10 @@ namespace ZentaDex.Libs
             if (ViewerTagManager.IsRunning)
             {
                 AlarmServiceClients objAlarmServiceClients = new AlarmServiceClients();
-                // The client is not closed after this call, unlike in the Send overloads.
-                return objAlarmServiceClients.GetEventProperties();
+                // The client is closed after this call, as in the Send overloads.
+                List<string> eventProperties = objAlarmServiceClients.GetEventProperties();
+                objAlarmServiceClients.Close();
+                return eventProperties;
             }
 
             return AlarmsEditor.Util.AlarmsUtil.GetEventProperties();
@@ -134,7 +136,9 @@ namespace ZentaDex.Libs
                     AlarmServiceClients objAlarmServiceClients = new AlarmServiceClients();
                     // Returning from inside the try still runs the finally block, so the lock is
                     // released on every return and on every exception.
-                    return objAlarmServiceClients.SetEventProperties(saveEventsToDisk, neverDeleteEventsHistory, daysToKeepEvents, databaseConnection);
+                    bool setResult = objAlarmServiceClients.SetEventProperties(saveEventsToDisk, neverDeleteEventsHistory, daysToKeepEvents, databaseConnection);
+                    objAlarmServiceClients.Close();
+                    return setResult;
                 }
 
                 // This branch covers both cases: no viewer is running, or daysToKeepEvents is
