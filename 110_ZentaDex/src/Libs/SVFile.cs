@@ -20,7 +20,6 @@ namespace ZentaDex.Libs
         /// </summary>
         private static StreamWriter? _fileWriteStream;
         private static StreamReader? _fileReadStream;
-        private static bool _overwrite;
         /// <summary>
         /// An empty or null path is the "nothing opened" state that every handle-free method checks
         /// before touching the disk.
@@ -41,10 +40,9 @@ namespace ZentaDex.Libs
             // Path.Combine returns the second argument unchanged when it is rooted, so an absolute
             // path bypasses the project folder.
             filePath = Path.Combine(Paths.ProjectPath, filePath);
-            // The path and mode are stored before the try block, so they stay set even when
-            // creating or truncating the file throws and Open returns false.
+            // The path is stored before the try block, so it stays set even when creating or
+            // truncating the file throws and Open returns false.
             _filePath = filePath;
-            _overwrite = overwrite;
 
             try
             {
@@ -105,10 +103,10 @@ namespace ZentaDex.Libs
                     return;
                 }
 
-                // The second argument is "append". With overwrite set, every call replaces the
-                // whole file, so only the last line written survives. For example, WriteLine("a")
-                // then WriteLine("b") leaves just "b" and a newline.
-                _fileWriteStream = new StreamWriter(_filePath, _overwrite == false);
+                // The second argument is "append". Open already truncated the file when overwrite
+                // was set, so every call appends. For example, WriteLine("a") then WriteLine("b")
+                // leaves "a" and "b" on separate lines.
+                _fileWriteStream = new StreamWriter(_filePath, true);
                 _fileWriteStream.WriteLine(text);
                 _fileWriteStream.Close();
                 _fileWriteStream.Dispose();
@@ -184,9 +182,9 @@ namespace ZentaDex.Libs
                 // differs from the path overload, which adds nothing.
                 text += "\r\n";
 
-                // The same append rule applies as in WriteLine: with overwrite set, each call
-                // replaces the file content.
-                _fileWriteStream = new StreamWriter(_filePath, _overwrite == false);
+                // The same append rule applies as in WriteLine: each call appends to the file
+                // content, which Open already truncated when overwrite was set.
+                _fileWriteStream = new StreamWriter(_filePath, true);
                 _fileWriteStream.Write(text);
                 _fileWriteStream.Close();
                 _fileWriteStream.Dispose();
