@@ -154,7 +154,7 @@ namespace ZentaDex.Libs
                                 {
                                     string _XmlNodeInnerXml = _XmlNode.InnerXml;
                                     string _XmlNodeInnerText = _XmlNode.InnerText;
-                                    if (_XmlNodeInnerXml != "" && _XmlNodeInnerXml != _XmlNodeInnerText)
+                                    if (_XmlNodeInnerXml != "" && _XmlNode.ChildNodes.Cast<System.Xml.XmlNode>().Any(n => n.NodeType != System.Xml.XmlNodeType.Text))
                                     {
                                         // An element that contains markup is returned as its child
                                         // nodes re-serialized and joined with CRLF, so the
@@ -309,7 +309,7 @@ namespace ZentaDex.Libs
                         System.Collections.Generic.Dictionary<string, System.Xml.XmlElement> _Nodes = new System.Collections.Generic.Dictionary<string, System.Xml.XmlElement>();
                         foreach (System.Collections.Generic.KeyValuePair<string, string> item in xml)
                         {
-                            string[] nodes = item.Key.Split('/');
+                            string[] nodes = XmlSplitKey(item.Key);
                             int num = nodes.Length;
                             string node = "";
                             string parentnode = "";
@@ -420,13 +420,39 @@ namespace ZentaDex.Libs
 
             return result;
         }
+        private static string[] XmlSplitKey(string key)
+        {
+            System.Collections.Generic.List<string> parts = new System.Collections.Generic.List<string>();
+            int depth = 0;
+            bool quoted = false;
+            int start = 0;
+            for (int i = 0; i < key.Length; i++)
+            {
+                char c = key[i];
+                if (c == '\'' && depth > 0)
+                    quoted = !quoted;
+                else if (quoted)
+                    continue;
+                else if (c == '[')
+                    depth++;
+                else if (c == ']' && depth > 0)
+                    depth--;
+                else if (c == '/' && depth == 0)
+                {
+                    parts.Add(key.Substring(start, i - start));
+                    start = i + 1;
+                }
+            }
+            parts.Add(key.Substring(start));
+            return parts.ToArray();
+        }
         private static string XmlPointer(System.Xml.XmlNode _XmlNode, bool attributes)
         {
             string _XmlNodePoint = "";
             System.Xml.XmlAttributeCollection _XmlAttributeCollection = _XmlNode.Attributes;
-            // Text nodes carry no attributes, so the Name check keeps the collection from being
-            // read for them.
-            if (_XmlNode.Name != "#text")
+            // Only elements carry attributes; for other nodes the collection is null, so the null
+            // check keeps it from being read for them.
+            if (_XmlAttributeCollection != null)
             {
                 if (_XmlAttributeCollection.Count > 0)
                 {
@@ -520,6 +546,10 @@ namespace ZentaDex.Libs
                                 break;
 
                             string[] atts = att.Split('=');
+                            // Elements are created with no namespace, so a default namespace
+                            // declaration is not added.
+                            if (atts[0] == "xmlns")
+                                continue;
                             System.Xml.XmlAttribute _XmlAttribute = _XmlDocument.CreateAttribute(atts[0]);
                             _XmlAttribute.Value = atts[1];
                             _XmlElement.Attributes.Append(_XmlAttribute);
@@ -607,7 +637,7 @@ namespace ZentaDex.Libs
                         {
                             // The root is passed with a null keypath, so top-level member names
                             // become the first key segment.
-                            xmls = JsonDeserialize(Newtonsoft.Json.Linq.JToken.Parse(System.IO.File.ReadAllText(path)), null);
+                            xmls = JsonDeserialize(Newtonsoft.Json.Linq.JToken.Load(new Newtonsoft.Json.JsonTextReader(new System.IO.StringReader(System.IO.File.ReadAllText(path))) { DateParseHandling = Newtonsoft.Json.DateParseHandling.None }), null);
                         }
                         else
                         {
@@ -657,7 +687,7 @@ namespace ZentaDex.Libs
                         {
                             // node is a JSONPath expression for SelectToken. An expression that
                             // matches several tokens throws, and the catch below handles it.
-                            Newtonsoft.Json.Linq.JToken _JToken = Newtonsoft.Json.Linq.JToken.Parse(System.IO.File.ReadAllText(path)).SelectToken(node);
+                            Newtonsoft.Json.Linq.JToken _JToken = Newtonsoft.Json.Linq.JToken.Load(new Newtonsoft.Json.JsonTextReader(new System.IO.StringReader(System.IO.File.ReadAllText(path))) { DateParseHandling = Newtonsoft.Json.DateParseHandling.None }).SelectToken(node);
                             if (_JToken != null)
                             {
                                 // A container with more than one child returns one entry per
@@ -870,7 +900,7 @@ namespace ZentaDex.Libs
                 //解析json字符串，并获取所有Key和Values！
                 var jsonObject = jsonNode.AsObject();
                 foreach (var p in jsonObject)
-                    result.Add(p.Key, p.Value.ToString());
+                    result.Add(p.Key, p.Value?.ToString() ?? "undefined");
             }
             catch (System.Exception ex)
             {
