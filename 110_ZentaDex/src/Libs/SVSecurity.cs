@@ -461,12 +461,15 @@ namespace ZentaDex.Libs
                 ObjectSecurity security = new ObjectSecurity();
                 security.CanEditDoAction = canEditDoActionConfig;
 
-                // Only the first permission returned is used, so the answer depends on the order
-                // the permission handler returns them in. An empty result yields false.
+                // The permission whose profile name matches profileName decides the result. No
+                // match or an empty result yields false.
                 PermissionConfig[] currentUserPermissions = PermissionHandler.getCanEditDoActionPermissions(security).ToArray();
                 if (currentUserPermissions != null)
                 {
-                    if (currentUserPermissions.Length > 0) return currentUserPermissions[0].IsPermissionTrue;
+                    foreach (PermissionConfig permission in currentUserPermissions)
+                    {
+                        if (permission.ProfileName == profileName) return permission.IsPermissionTrue;
+                    }
                 }
             }
             return false;
@@ -551,12 +554,15 @@ namespace ZentaDex.Libs
                 // slot getCanEsignPermissions is given here.
                 security.CanEditDoAction = canEditDoActionConfig;
 
-                // As with actions, only the first returned permission decides the result, and an
-                // empty list yields false.
+                // As with actions, the permission matching profileName decides the result, and no
+                // match or an empty list yields false.
                 PermissionConfig[] currentUserPermissions = PermissionHandler.getCanEsignPermissions(security).ToArray();
                 if (currentUserPermissions != null)
                 {
-                    if (currentUserPermissions.Length > 0) return currentUserPermissions[0].IsPermissionTrue;
+                    foreach (PermissionConfig permission in currentUserPermissions)
+                    {
+                        if (permission.ProfileName == profileName) return permission.IsPermissionTrue;
+                    }
                 }
             }
             return false;
