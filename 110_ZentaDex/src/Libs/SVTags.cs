@@ -536,7 +536,7 @@ namespace ZentaDex.Libs
                     }
 
                     //advanced validation
-                    string regexMatch = val.ToUpper().Replace("*", "(\\S*)");
+                    string regexMatch = Regex.Escape(val.ToUpper()).Replace("\\*", "(\\S*)");
                     Regex rx = new Regex(regexMatch);
                     if (rx.IsMatch(((string)AtomicValue).ToUpper()))
                     {
