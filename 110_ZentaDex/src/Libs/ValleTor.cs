@@ -257,7 +257,8 @@ namespace ZentaDex.Libs
             // Any '@' in the name is stripped and a single leading '@' is added, so "X" and "@X"
             // resolve to the same runtime tag.
             runtimeTag = TagManager.GetRuntimeTagFromTagName("@" + sourceTagName.Replace("@", ""));
-            // The target tag is looked up and checked only when the source resolves to an ITag.
+            // The target tag is looked up and checked only when the source resolves to an ITag;
+            // otherwise nothing is loaded.
             if (runtimeTag is ITag)
             {
                 runtimeTag = TagManager.GetRuntimeTagFromTagName("@" + targetTagName.Replace("@", ""));
@@ -274,6 +275,11 @@ namespace ZentaDex.Libs
                     RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, RuntimeSource.FunctionLibrary, StringTable.PHIFunctionLibrary_PHIHistory_LoadHistoryToTag1_TagTypeError);
                     return;
                 }
+            }
+            else
+            {
+                RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, RuntimeSource.FunctionLibrary, runtimeTag == null ? StringTable.PHIFunctionLibrary_PHIHistory_LoadHistoryToTag1_TagError : StringTable.PHIFunctionLibrary_PHIHistory_LoadHistoryToTag1_TagTypeError);
+                return;
             }
 
             // The date string is accepted in either the project date format or the date-time
@@ -507,7 +513,7 @@ namespace ZentaDex.Libs
                     datatable.CaseSensitive = false;
                     // Single quotes in the value are doubled so they cannot end the string literal
                     // in the RowFilter expression.
-                    datatable.DefaultView.RowFilter = filterTag + " = '" + filterValue.Replace("'", "''") + "'";
+                    datatable.DefaultView.RowFilter = "[" + filterTag.Replace("\\", "\\\\").Replace("]", "\\]") + "] = '" + filterValue.Replace("'", "''") + "'";
                 }
 
                 // ToTable materializes the sorted and filtered view. The rows below are read in
