@@ -47,12 +47,14 @@ namespace ZentaDex
 				// testing every character.
 				foundPos = document.Text.IndexOf(openBrace, i);
 				char c = document.GetCharAt(i);
-				if (foundPos >= 0)
+				int closePos = document.Text.IndexOf(closeBrace, i);
+				if (foundPos >= 0 && (closePos < 0 || foundPos < closePos))
 				{
 					i = foundPos;
 					startOffsets.Push(i);
+					continue;
 				}
-				foundPos = document.Text.IndexOf(closeBrace, i);
+				foundPos = closePos;
 				if (foundPos > 0 && startOffsets.Count > 0)
 				{
 					i = foundPos;
