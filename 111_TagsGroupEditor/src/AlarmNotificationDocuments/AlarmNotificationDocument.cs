@@ -68,7 +68,7 @@ namespace AlarmNotificationDocuments
             TagsGroupEditor.AlarmNotificationItem alarmNotificationItem;
             try
             {
-                // Entries added after construction get the change handlers, but not the alias
+                // Entries added after construction get the change handlers and the alias
                 // check handler that the constructor attaches to existing entries.
                 if (args.NewItems != null)
                 {
@@ -78,6 +78,7 @@ namespace AlarmNotificationDocuments
                         alarmNotificationItem = (enumerator.Current as TagsGroupEditor.AlarmNotificationItem);
                         if (alarmNotificationItem != null)
                         {
+                            alarmNotificationItem.RegisterCheckAliasEvent(new TagsGroupEditor.AlarmNotificationItem.CheckAlias(this.OnCheckAlias));
                             alarmNotificationItem.RegisterOnPropertyChanged(new PropertyChangedEventHandler(this.OnItemPropertyChanged));
                             alarmNotificationItem.RegisterOnPropertyChanging(new PropertyChangingEventHandler(this.OnItemPropertyChanging));
                         }
