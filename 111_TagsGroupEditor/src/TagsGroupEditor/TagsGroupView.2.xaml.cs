@@ -186,9 +186,8 @@ namespace TagsGroupEditor
 
         private void OnTagSelectionChanged(object sender, RoutedEventArgs e)
         {
-            // Last() throws on an empty selection; the null check only covers a null
-            // SelectedCells.
-            DataGridCellInfo? selectedCell = dgTags.SelectedCells?.Last();
+            // An empty selection yields null, as does a null SelectedCells.
+            DataGridCellInfo? selectedCell = dgTags.SelectedCells?.Cast<DataGridCellInfo?>().LastOrDefault();
             if (selectedCell != null) RemoveTagItem(selectedCell.Value.Item as TagsGroupItem, false);
         }
 
