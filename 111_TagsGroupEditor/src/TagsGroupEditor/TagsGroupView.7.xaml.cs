@@ -25,6 +25,7 @@ namespace TagsGroupEditor
 
         private void Import()
         {
+            bool compoundOpen = false;
             try
             {
                 OpenFileDialog import = new OpenFileDialog();
@@ -39,6 +40,7 @@ namespace TagsGroupEditor
 
                 // Every tag and alarm change up to EndCompoundDo forms one undo step.
                 undoHistory.BeginCompoundDo();
+                compoundOpen = true;
                 string separator = ProjectSettingsHandler.ExportSeparator;
                 StreamReader sr = new StreamReader(new FileStream(import.FileName, FileMode.Open, FileAccess.Read));
                 string header = sr.ReadLine();
@@ -60,6 +62,7 @@ namespace TagsGroupEditor
                         Kernel.Helpers.StringLine versionLine = new Kernel.Helpers.StringLine(header, separator[0]);
                         if (!new ConfigSuite.Configuration.Version().CanImportFile(versionLine.GetElement(1)))
                         {
+                            importFailed = StringTable.ImportFailed_Version;
                             importFailedDetail = ". " + StringTable.ImportFailed_Version;
                             break;
                         }
@@ -167,6 +170,7 @@ namespace TagsGroupEditor
                 }
 
                 sr.Close();
+                compoundOpen = false;
                 undoHistory.EndCompoundDo();
 
                 if (importedTags > 0)
@@ -197,6 +201,11 @@ namespace TagsGroupEditor
             }
             catch (Exception ex)
             {
+                if (compoundOpen)
+                {
+                    undoHistory.EndCompoundDo();
+                }
+
                 CustomMessageBox.Show(StringTable.Import_ErrorMessage + " " + ex.Message, StringTable.Import_ErrorCaption, MessageBoxButton.OK, MessageBoxImage.Hand);
                 Kernel.Helpers.Logger.Log(LogLevel.MessageSeverity.CriticalError, new MessageData(StringTable.Import_ErrorMessage + " " + ex.Message, Document.Name, ex));
             }
