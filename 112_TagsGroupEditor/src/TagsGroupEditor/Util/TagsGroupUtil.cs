@@ -606,11 +606,10 @@ namespace TagsGroupEditor.Util
                         return 2;
                     }
 
-                    // The search uses the alias argument, not the supplied value, and
-                    // newNotification is either a fresh object or a clone, so an existing entry
-                    // with that alias always yields code 10 when an Alias key is present.
-                    var duplicateNotification = doc.AlarmNotification.AlarmNotificationItems.Find(alarmNotification => alarmNotification.Alias == alias);
-                    if (duplicateNotification != null && duplicateNotification != newNotification)
+                    // The search uses the supplied value, and the entry being edited is not
+                    // counted as a duplicate of itself.
+                    var duplicateNotification = doc.AlarmNotification.AlarmNotificationItems.Find(alarmNotification => alarmNotification.Alias == property);
+                    if (duplicateNotification != null && duplicateNotification != oldNotification)
                     {
                         string info = String.Format(StringTable.SVTags_DuplicatedNotification, "SVTags.CreateNotification", property);
                         RuntimeLogger.Log(MessageSeverity.Information, RuntimeSource.SmartToolTagsDatabase, info);
