@@ -101,6 +101,8 @@ namespace TunnelingEditor
                         /* verify if it already exists in the child collection */
                         if (this.InternalItems.Contains(child))
                         {
+                            child.RegisterOnPropertyChanged(ItemChangeNotify);
+                            child.RegisterOnPropertyChanging(ItemChangingNotify);
                             continue;
                         }
 
