@@ -174,15 +174,21 @@ namespace TunnelingEditor
 				// The trailing empty row is not part of the copied range
 				if (lastItem.TagLeft == null && lastItem.Direction == TunDirection.Both && lastItem.TagRight == null)
 				{
-					// Selecting only the blank row gives an end row one below the start, and the
-					// swap then turns the range around.
-					endRow = lastRowIndex - 1;
+					// Selecting only the blank row leaves no range, so nothing is copied.
+					endRow = rowIndex == lastRowIndex ? -1 : lastRowIndex - 1;
 				}
 				else
 				{
 					endRow = lastRowIndex;
 				}
-				endColumn = cellInfo.Column.DisplayIndex - 1;
+				// The first display column counts as column 0, as it does for the start.
+				endColumn = Math.Max(cellInfo.Column.DisplayIndex - 1, 0);
+				if (startColumn > endColumn)
+				{
+					int swapColumn = startColumn;
+					startColumn = endColumn;
+					endColumn = swapColumn;
+				}
 				if (startRow > endRow)
 				{
 					int swap = startRow;
