@@ -197,7 +197,7 @@ namespace TunnelingEditor
 					TunItem item = (TunItem)cell.DataContext;
 					// An entry counts as already configured when its left tag name, right tag name
 					// and direction all match an item in the list.
-					if (Settings.Items.ToList().Exists(currentItem => currentItem != null && 
+					if (Settings.Items.ToList().Exists(currentItem => currentItem != null && !ReferenceEquals(currentItem, item) && 
 						currentItem.TagLeft == item.TagLeft && 
 						currentItem.TagRight == item.TagRight && 
 						currentItem.Direction == item.Direction))
