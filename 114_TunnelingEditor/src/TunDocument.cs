@@ -100,7 +100,11 @@ namespace TunnelingEditor
                     newItem = (TunItem)item;
 
                     if (InternalItems.Contains(newItem))
+                    {
+                        newItem.RegisterOnPropertyChanged(OnItemChanged);
+                        newItem.RegisterOnPropertyChanging(OnItemChanging);
                         continue;
+                    }
 
                     // The extended event args carry the position of the insert in the display
                     // list. That position is clamped to the end of InternalItems, because a
@@ -120,8 +124,8 @@ namespace TunnelingEditor
                         InternalItems.Add(newItem);
                     }
 
-                    // Only newly mirrored items are hooked here; items already in InternalItems
-                    // were skipped above and get no new handlers.
+                    // Newly mirrored items are hooked here; items already in InternalItems
+                    // were hooked above.
                     newItem.RegisterOnPropertyChanged(OnItemChanged);
                     newItem.RegisterOnPropertyChanging(OnItemChanging);
                 }
@@ -358,8 +362,8 @@ namespace TunnelingEditor
         }
 
         /// <summary>
-        /// Adding to InternalItems first means OnItemsChanged finds the item already there, skips
-        /// it, and does not hook its handlers.
+        /// Adding to InternalItems first means OnItemsChanged finds the item already there, does
+        /// not mirror it again, and hooks its handlers once.
         /// </summary>
         public void AddItem(TunItem item)
         {
