@@ -600,12 +600,9 @@ namespace TunnelingEditor
                     //modify it
                     //if it is enable
                     TunnelingEditorReference reference = (TunnelingEditorReference)resultList[resultList.Count - 1].m_Reference;
-                    // The reference column points at the character before the match, so the text
-                    // is cut from Column+1 and one character shorter than the reference length.
-                    // Example: a Column of 4 and a Length of 6 remove five characters starting at
-                    // index 5.
-                    Enable = Enable.Remove(reference.Column + 1, (reference.Length - 1));
-                    Enable = Enable.Insert(reference.Column + 1, newName);
+                    // The reference column points at the tag's '@', which is kept; outside
+                    // whole-word mode only the matched text inside the tag is replaced.
+                    Enable = ReplaceTagMatch(Enable, reference.Column, reference.Length, searchEntry, isCaseSensitive, isMatchWholeWord, newName);
                 }
             }
 
@@ -625,8 +622,7 @@ namespace TunnelingEditor
                         //modify it
                         //if it is left item
                         TunnelingEditorReference reference = (TunnelingEditorReference)resultList[resultList.Count - 1].m_Reference;
-                        item.TagLeft = item.TagLeft.Remove(reference.Column + 1, (reference.Length - 1));
-                        item.TagLeft = item.TagLeft.Insert(reference.Column + 1, newName);
+                        item.TagLeft = ReplaceTagMatch(item.TagLeft, reference.Column, reference.Length, searchEntry, isCaseSensitive, isMatchWholeWord, newName);
 
                         item.InReplaceAction = false;
                     }
@@ -649,8 +645,7 @@ namespace TunnelingEditor
                         //modify it
                         //if it is right item
                         TunnelingEditorReference reference = (TunnelingEditorReference)resultList[resultList.Count - 1].m_Reference;
-                        item.TagRight = item.TagRight.Remove(reference.Column + 1, (reference.Length - 1));
-                        item.TagRight = item.TagRight.Insert(reference.Column + 1, newName);
+                        item.TagRight = ReplaceTagMatch(item.TagRight, reference.Column, reference.Length, searchEntry, isCaseSensitive, isMatchWholeWord, newName);
 
                         item.InReplaceAction = false;
                     }

@@ -664,11 +664,9 @@ namespace TunnelingEditor
                         // one occurrence in each text.
                         TunnelingEditorReference tRef = (TunnelingEditorReference)referenceList.Last().m_Reference;
 
-                        // The removal starts one past the reported column and removes one less
-                        // than the reported length, so the leading '@' is kept and only the name
-                        // is swapped.
-                        Enable = Enable.Remove(tRef.Column + 1, tRef.Length - 1);
-                        Enable = Enable.Insert(tRef.Column + 1, newName);
+                        // The leading '@' at the reported column is kept and, outside whole-word
+                        // mode, only the matched text inside the tag is swapped.
+                        Enable = ReplaceTagMatch(Enable, tRef.Column, tRef.Length, searchEntry, isCaseSensitive, isMatchWholeWord, newName);
                     }
                 }
             }
@@ -687,8 +685,7 @@ namespace TunnelingEditor
 
                         TunnelingEditorReference tRef = (TunnelingEditorReference)referenceList.Last().m_Reference;
 
-                        item.TagLeft = item.TagLeft.Remove(tRef.Column + 1, tRef.Length - 1);
-                        item.TagLeft = item.TagLeft.Insert(tRef.Column + 1, newName);
+                        item.TagLeft = ReplaceTagMatch(item.TagLeft, tRef.Column, tRef.Length, searchEntry, isCaseSensitive, isMatchWholeWord, newName);
                         item.InReplaceAction = false;
                     }
                     ((TunnelingEditorReference)referenceList.Last().m_Reference).Line = this.Items.IndexOf(item);
@@ -705,8 +702,7 @@ namespace TunnelingEditor
 
                         TunnelingEditorReference tRef = (TunnelingEditorReference)referenceList.Last().m_Reference;
 
-                        item.TagRight = item.TagRight.Remove(tRef.Column + 1, tRef.Length - 1);
-                        item.TagRight = item.TagRight.Insert(tRef.Column + 1, newName);
+                        item.TagRight = ReplaceTagMatch(item.TagRight, tRef.Column, tRef.Length, searchEntry, isCaseSensitive, isMatchWholeWord, newName);
                         item.InReplaceAction = false;
                     }
 

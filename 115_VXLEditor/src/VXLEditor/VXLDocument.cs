@@ -274,12 +274,11 @@ namespace VXLEditor
                 {
                     dirty = true;
                     VXLEditorReference edRef = (VXLEditorReference)references[references.Count - 1].m_Reference;
-                    // Removes Length - 1 characters starting one past the reported column and
-                    // inserts newName there, so the character at Column itself (the leading '@')
-                    // is kept. Only the last reference added is replaced, so when Enable holds
-                    // several matches only one is rewritten per call.
-                    Enable = Enable.Remove(edRef.Column + 1, edRef.Length - 1);
-                    Enable = Enable.Insert(edRef.Column + 1, newName);
+                    // Outside whole-word mode only the matched text inside the tag is replaced by
+                    // newName, so the character at Column itself (the leading '@') is kept. Only
+                    // the last reference added is replaced, so when Enable holds several matches
+                    // only one is rewritten per call.
+                    Enable = ReplaceTagMatch(Enable, edRef.Column, edRef.Length, searchEntry, isCaseSensitive, isMatchWholeWord, newName);
                 }
             }
 
