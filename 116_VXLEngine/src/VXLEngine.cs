@@ -189,9 +189,10 @@ namespace VXLEngine
                 return;
             }
 
-            // The indexer throws if the document's server was never added or was removed. The null
-            // check below covers only a stored null value.
-            VXLServer server = m_servers[doc.ServerFullAddress];
+            // A server that was never added or was removed leaves server null, and the check below
+            // logs it as an invalid address.
+            VXLServer server;
+            m_servers.TryGetValue(doc.ServerFullAddress, out server);
             if (server == null)
             {
                 RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.System, StringTable.VXLEngine_InvalidAddress + tag.Name.ValueString);
@@ -239,7 +240,8 @@ namespace VXLEngine
                 return;
             }
 
-            VXLServer server = m_servers[doc.ServerFullAddress];
+            VXLServer server;
+            m_servers.TryGetValue(doc.ServerFullAddress, out server);
             if (server == null)
             {
                 RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.System, StringTable.VXLEngine_InvalidAddress + tag.Name.ValueString);
@@ -253,9 +255,13 @@ namespace VXLEngine
                 return;
             }
 
-            // The item is passed on without a null check, so an item name the group does not hold
-            // reaches RemoveItemGroup and Subscribe as null.
+            // An item name the group does not hold is logged as an invalid address.
             VXLItem item = group.getItem(commUri.Item);
+            if (item == null)
+            {
+                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.System, StringTable.VXLEngine_InvalidAddress + tag.Name.ValueString);
+                return;
+            }
 
             server.RemoveItemGroup(group, item);
 
