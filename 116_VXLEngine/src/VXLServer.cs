@@ -102,7 +102,7 @@ namespace VXLEngine
             }
 
             //* Somente repassa dados que nao sao vetores
-            if (pDado.m_nTamVetorValorDado > 0)
+            if (pDado.m_nTamVetorValorDado > 1)
             {
                 // Code 3 refuses arrays, because this path only fills one scalar value.
                 return 3;
