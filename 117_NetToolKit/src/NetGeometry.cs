@@ -53,6 +53,7 @@ public class NetGeometry
         var rotationMatrix = new Matrix();
         rotationMatrix.Translate(center.X, center.Y);
         rotationMatrix.Rotate(angle);
+        rotationMatrix.Translate(-center.X, -center.Y);
 
         //apply transformation
         rotationMatrix.TransformPoints(points);
