@@ -64,6 +64,7 @@ public static System.Windows.Controls.Image CloneImage(System.Windows.Controls.I
         var memImage = new MemoryStream();
         bmpEnc.Frames.Add(BitmapFrame.Create((BitmapSource)image.Source));
         bmpEnc.Save(memImage);
+        memImage.Position = 0;
         return System.Drawing.Image.FromStream(memImage);
     }
 
@@ -113,7 +114,6 @@ public static byte[] getImageBytesFromImage(BitmapImage bitmapImage)
             case "BMP":
                 var encoderbmp = new BmpBitmapEncoder();
                 encoderbmp.Frames.Add(BitmapFrame.Create(bmpSource));
-                encoderbmp.Frames.Add(BitmapFrame.Create(bmpSource));
                 encoderbmp.Save(encodedStream);
                 break;
             case "GIF":
@@ -125,12 +125,10 @@ public static byte[] getImageBytesFromImage(BitmapImage bitmapImage)
             case "JPG":
                 var encoderjpg = new JpegBitmapEncoder();
                 encoderjpg.Frames.Add(BitmapFrame.Create(bmpSource));
-                encoderjpg.Frames.Add(BitmapFrame.Create(bmpSource));
                 encoderjpg.Save(encodedStream);
                 break;
             case "PNG":
                 var encoderpng = new PngBitmapEncoder();
-                encoderpng.Frames.Add(BitmapFrame.Create(bmpSource));
                 encoderpng.Frames.Add(BitmapFrame.Create(bmpSource));
                 encoderpng.Save(encodedStream);
                 break;
@@ -139,7 +137,8 @@ public static byte[] getImageBytesFromImage(BitmapImage bitmapImage)
                 break;
         }
 
-        return new Bitmap(encodedStream);
+        encodedStream.Position = 0;
+        return encodedStream.Length == 0 ? null : new Bitmap(encodedStream);
     }
 
     public static System.Windows.Controls.Image GetEncodedImage(byte[] sourceData, string format)
@@ -180,7 +179,6 @@ public static byte[] getImageBytesFromImage(BitmapImage bitmapImage)
             case "BMP":
                 var encoderbmp = new BmpBitmapEncoder();
                 encoderbmp.Frames.Add(BitmapFrame.Create(bmpSource));
-                encoderbmp.Frames.Add(BitmapFrame.Create(bmpSource));
                 encoderbmp.Save(encodedStream);
                 break;
             case "GIF":
@@ -192,12 +190,10 @@ public static byte[] getImageBytesFromImage(BitmapImage bitmapImage)
             case "JPG":
                 var encoderjpg = new JpegBitmapEncoder();
                 encoderjpg.Frames.Add(BitmapFrame.Create(bmpSource));
-                encoderjpg.Frames.Add(BitmapFrame.Create(bmpSource));
                 encoderjpg.Save(encodedStream);
                 break;
             case "PNG":
                 var encoderpng = new PngBitmapEncoder();
-                encoderpng.Frames.Add(BitmapFrame.Create(bmpSource));
                 encoderpng.Frames.Add(BitmapFrame.Create(bmpSource));
                 encoderpng.Save(encodedStream);
                 break;
@@ -206,7 +202,8 @@ public static byte[] getImageBytesFromImage(BitmapImage bitmapImage)
                 break;
         }
 
-        return new Bitmap(encodedStream);
+        encodedStream.Position = 0;
+        return encodedStream.Length == 0 ? null : new Bitmap(encodedStream);
     }
 
 
@@ -266,6 +263,7 @@ public static byte[] getImageBytesFromImage(BitmapImage bitmapImage)
             var encodedStream1 = new MemoryStream();
             encoder.Save(encodedStream1);
             encodedStream = encodedStream1;
+            encodedStream1.Position = 0;
             var image1 = (Bitmap)System.Drawing.Image.FromStream(encodedStream1);
             if (!useHighQuality)
             {
@@ -299,6 +297,7 @@ public static byte[] getImageBytesFromImage(BitmapImage bitmapImage)
             encoder.Save(encodedStream1);
             encodedStream = encodedStream1;
             
+            encodedStream1.Position = 0;
             var image3 = (Bitmap)System.Drawing.Image.FromStream(encodedStream1);
             
             //Spiegel und Rotieren damit Grafiken korrekt im MailMerge angelegt werden!
@@ -557,6 +556,10 @@ public static byte[] getImageBytesFromImage(BitmapImage bitmapImage)
                 }
             }
             var xamlstr = XamlWriter.Save(element);
+            if (imageControlIcon != null)
+            {
+                ((Viewbox)element).Child = imageControlIcon;
+            }
             var stringReader = new StringReader(xamlstr);
             var xmlReader = XmlReader.Create(stringReader, new XmlReaderSettings());
 
