@@ -28,12 +28,12 @@ namespace NetToolKit {
             // src1 starts at or right of and below src2's origin. If it ends within src2
             // horizontally, the rest is the strip below src2. Example: src1 LTRB (10,10,30,50),
             // src2 (0,0,40,20) gives (10,20,30,50).
-            if (src1Rect.Left >= src2Rect.Left && src1Rect.Top >= src2Rect.Top)
+            if (src1Rect.Left >= src2Rect.Left && src1Rect.Top >= src2Rect.Top && src1Rect.Right <= src2Rect.Right)
             {
-                if (src1Rect.Right > src2Rect.Right)
+                if (src1Rect.Bottom <= src2Rect.Bottom)
                     return(dstRect);
                 dstRect = Rectangle.FromLTRB(src1Rect.Left,
-                    src2Rect.Bottom,
+                    Math.Max(src1Rect.Top, src2Rect.Bottom),
                     src1Rect.Right, src1Rect.Bottom);
                 return(dstRect);
             }
@@ -65,7 +65,7 @@ namespace NetToolKit {
             {
                 if (src1Rect.Bottom > src2Rect.Bottom)
                     return(dstRect);
-                dstRect = Rectangle.FromLTRB(src2Rect.Right, src1Rect.Top,
+                dstRect = Rectangle.FromLTRB(Math.Max(src2Rect.Right, src1Rect.Left), src1Rect.Top,
                     src1Rect.Right, src1Rect.Bottom);
                 return(dstRect);
             }
@@ -458,7 +458,7 @@ namespace NetToolKit {
         {
             // Check for null or 0x0 targetSize or originalSize
             if (targetSize.Width == 0 || targetSize.Height == 0 ||
-                originalSize.Width <= 0)
+                originalSize.Width <= 0 || (isBasedOnWidth == false && originalSize.Height <= 0))
             {
                 return originalSize;
             }
