@@ -158,10 +158,10 @@ namespace NetToolKit {
 	/// </summary>
 	public static bool IsIntegerString(string source)
 	{
-		double dblValue;
+		int intValue;
 		CultureInfo culture = new CultureInfo("en-US");
-		// This parses as a double, so "2.5" also counts as an integer string.
-		return (double.TryParse(source, NumberStyles.Number, culture, out dblValue));
+		// This parses as an int32, so "2.5" and out-of-range values do not count as integer strings.
+		return (int.TryParse(source, NumberStyles.Number, culture, out intValue));
 	}
 	/// <summary>
 	/// gets the int32 value of a string
@@ -203,7 +203,7 @@ public static class NetStringExtensions
 		if (String.IsNullOrEmpty(toCheck))
 			return (true);
 		if (String.IsNullOrEmpty(source))
-			return (true);
+			return (false);
 		return source.IndexOf(toCheck, comp) >= 0;
     }
 }
