@@ -237,11 +237,11 @@ namespace NetToolKit
                     // pack it into the element.points
                     this.FillPoints(element.points, attributes[index].Value);
                 }
-                else if (attributes[index].Name == "CenterX" && attributes[index + 1].Name == "CenterY")
+                else if (attributes[index].Name == "CenterX" && index + 1 < attributes.Count && attributes[index + 1].Name == "CenterY")
                 {
                     // pack it into the element.points
                     string ovalPoints = attributes[index].Value + "," + attributes[index + 1].Value;
-                    if (attributes[index + 2].Name == "RadiusX" && attributes[index + 3].Name == "RadiusY")
+                    if (index + 3 < attributes.Count && attributes[index + 2].Name == "RadiusX" && attributes[index + 3].Name == "RadiusY")
                     {
                         // packit ensesly
                         string buffer = attributes[index + 2].Value + "," + attributes[index + 3].Value;
@@ -249,11 +249,11 @@ namespace NetToolKit
                     }
                     this.FillPoints(element.points, ovalPoints);
                 }
-                else if (attributes[index].Name == "Canvas.Left" && attributes[index + 1].Name == "Canvas.Top")
+                else if (attributes[index].Name == "Canvas.Left" && index + 1 < attributes.Count && attributes[index + 1].Name == "Canvas.Top")
                 {
                     // pack it into the element.points
                     string rectPoints = attributes[index].Value + "," + attributes[index + 1].Value;
-                    if (attributes[index + 2].Name == "Width" && attributes[index + 3].Name == "Height")
+                    if (index + 3 < attributes.Count && attributes[index + 2].Name == "Width" && attributes[index + 3].Name == "Height")
                     {
                         // packit ensesly
                         string buffer = attributes[index + 2].Value + "," + attributes[index + 3].Value;
@@ -318,7 +318,7 @@ namespace NetToolKit
             for (int obj = 0; obj < elementsList.Count; obj++)
             {
                 Element objElem = (Element) this.ElementList[obj];
-                Element elementToBePushed = new Element();
+                Element elementToBePushed = objElem;
                 elementToBePushed.points = new ArrayList();
                 elementToBePushed.fillColor = objElem.fillColor;
                 elementToBePushed.stroke = objElem.stroke;
@@ -331,7 +331,7 @@ namespace NetToolKit
                     addPoint.Y = p.Y;
                     elementToBePushed.points.Add(addPoint);
                 }
-                clonedParser.ElementList.Add(objElem);
+                clonedParser.ElementList.Add(elementToBePushed);
             }
             return (clonedParser);
         }
