@@ -15,6 +15,8 @@ namespace RecipeEditor.Mementos
     {
         protected int m_iRecipeDocumentIndex;
 
+        private int m_iCompoundDepth;
+
         /// <summary>
         /// Creates an instance of the RecipeUndoRedoHistory for the given subject and recipe document index.
         /// </summary>        
@@ -34,7 +36,9 @@ namespace RecipeEditor.Mementos
             if (tempMemento == null)
             {
                 tempMemento = new RecipeCompoundMemento<T>();
+                m_iCompoundDepth = 0;
             }
+            m_iCompoundDepth++;
         }
 
         /// <summary>
@@ -44,6 +48,9 @@ namespace RecipeEditor.Mementos
         {
             if (tempMemento == null)
                 throw new InvalidOperationException(StringTable.EndCompoundDo_Exception);
+
+            if (--m_iCompoundDepth > 0)
+                return;
 
             // An empty compound is discarded, so a begin/end pair with no recorded steps adds no
             // undo entry.
