@@ -212,8 +212,8 @@ namespace RecipeEditor.Objects.Properties
 
         #region Funktionen.public
         /// <summary>
-        /// Hooks this container to the collection and to every current entry. Each call adds
-        /// handlers again, so calling it twice on the same entries forwards each change twice.
+        /// Hooks this container to the collection and to every current entry. Each register call
+        /// removes the same method first, so calling it twice still forwards each change once.
         /// </summary>
         public void SetNotficationChanges()
         {
@@ -277,9 +277,12 @@ namespace RecipeEditor.Objects.Properties
                         foreach (SmartItem item in e.NewItems)
                         {
                             SetChildChanged(new RENRIVANPropertyChangedEventArgs("SmartItems", "SmartItems", item, "Add"));
-                            // A newly added entry gets its own notifications set up, but this
-                            // container does not attach its handlers to it here.
+                            // A newly added entry gets its own notifications set up, and this
+                            // container attaches its handlers to it here.
                             item.SetNotificationChanges();
+                            item.RegisterOnPropertyChanged(new PropertyChangedEventHandler(OnPropertyChanged));
+                            item.RegisterOnPropertyChanging(new PropertyChangingEventHandler(OnPropertyChanging));
+                            item.RegisterGetItemIndex(new SmartItem.GetItemIndexHandler(GetItemIndex));
                         }
                     break;
             }
@@ -346,6 +349,8 @@ namespace RecipeEditor.Objects.Properties
             // Each entry is cloned; no notification handlers are attached to the copy, so
             // SetNotficationChanges has to be called on it.
             SmartConfig asignal = new SmartConfig(false);
+            asignal.strSmartContent = strSmartContent;
+            asignal.modifiedDate = modifiedDate;
             foreach (SmartItem item in SmartItems)
             {
                 asignal.SmartItems.Add(item.Clone() as SmartItem);
