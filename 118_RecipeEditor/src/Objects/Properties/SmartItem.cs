@@ -545,6 +545,10 @@ namespace RecipeEditor.Objects.Properties
 			{
 				this.Quant2 = oSmartItem.Quant2;
 			}
+			if (this.UntilEnd2 != oSmartItem.UntilEnd2)
+			{
+				this.UntilEnd2 = oSmartItem.UntilEnd2;
+			}
 			if (this.IsUnique != oSmartItem.IsUnique)
 			{
 				this.IsUnique = oSmartItem.IsUnique;
