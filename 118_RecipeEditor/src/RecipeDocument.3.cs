@@ -212,11 +212,13 @@ namespace RecipeEditor
                     }
                 }
                 // This is reached only when a recipe was loaded. Exceptions outside the per-tag
-                // loop are swallowed silently by the outer catch.
+                // loop are logged by the outer catch, which also clears the flag.
                 TagManager.SaveLateManagersList();
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Database, string.Format(StringTable.RecipeDocument_ErrorProcessingDocument, Name), ex);
+                jCB0QZs18ZA = false;
             }
         }
 
