@@ -211,8 +211,15 @@ namespace RecipeEditor
 								oBlock2 = i + contL >= 0 && i + contL < nLines ? Jcx0QbjUaHc[i + contL] : null;
 								if (oBlock2 == null)
 								{
+									contC++;
 									continue;
 								}
+							}
+
+							if (oBlock2 == null)
+							{
+								contC++;
+								continue;
 							}
 
 							valueTemp = GetElementAt(oBlock2, properties.Token + contC, zeroIndexation);
@@ -390,8 +397,8 @@ namespace RecipeEditor
 					{
 						if (count > 1)
 						{
-							// A token past the number of inlines selects the last inline.
-							if (token - 1 >= count)
+							// A token past the number of tokens in the paragraph selects the last inline.
+							if (token > CountTokensInLine(new TextRange(block.ContentStart, block.ContentEnd).Text))
 							{
 								inline = inlines[count - 1];
 								inlineIndex = count - 1;
