@@ -86,7 +86,12 @@ namespace RecipeEditor
                             StringLine header = new StringLine(fileName, ProjectSettingsHandler.ExportSeparator[0]);
                             bPO0jDU1QBW.RecipePath = header.GetElement(0).ToString();
                             cbType.SelectedItem = header.GetElement(1).ToString();
-                            (cBoxSaveMode.SelectedItem as System.Windows.Controls.ContentControl).Content = header.GetElement(2).ToString();
+                            string saveModeText = header.GetElement(2).ToString();
+                            System.Windows.Controls.ContentControl saveModeItem = cBoxSaveMode.Items.OfType<System.Windows.Controls.ContentControl>().FirstOrDefault(i => i.Content != null && i.Content.ToString() == saveModeText);
+                            if (saveModeItem != null)
+                            {
+                                cBoxSaveMode.SelectedItem = saveModeItem;
+                            }
                             tpTriggerSave.NameTag = header.GetElement(3).ToString();
                             tpTriggerLoad.NameTag = header.GetElement(4).ToString();
 
