@@ -26,7 +26,7 @@ namespace RecipeEditor
         
     {
         /// <summary>
-        /// Registering first removes any handler whose Method matches, so the same method is never
+        /// Registering first removes any handler whose Method and Target match, so the same method is never
         /// subscribed twice even when it comes from a different delegate instance.
         /// </summary>
         public static void RegisterUpdateRecipeDatagridEvent(UpdateRecipeDatagrid handler) 
@@ -46,9 +46,9 @@ namespace RecipeEditor
                 for (int i = 0; i < invocationList.Length; i++)
                 {
                     var m = invocationList[i];
-                    // Matching is by Method alone and ignores Target, so handlers on different
-                    // instances of one class are all removed together.
-                    if (m.Method == handler.Method)
+                    // Matching is by Method and Target, so handlers on other instances of one
+                    // class are kept.
+                    if (m.Method == handler.Method && Equals(m.Target, handler.Target))
                         joM0jnXt8YY -= (UpdateRecipeDatagrid)m;
                     
                 }
@@ -78,6 +78,7 @@ namespace RecipeEditor
                     // property-grid instance, which avoids reloading the same panel.
                     if (!(WPFHelpers.Utils.Events.RaiseGetSelectedPGInstance() is SmartConfig))
                         vGJ0j6Majr7(Settings.SmartConfig);
+                    isDocProps = false;
                     return;
                 }
 
