@@ -667,10 +667,10 @@ namespace RecipeEditor.Utils
                 RecipeDocument document = item as RecipeDocument;
                 if (document != null)
                 {
-                    // Relative paths are joined to Paths.RecipePath here, not to the document
-                    // folder. Only files that exist are listed, so recipes without a data file are
-                    // left out.
-                    string filePath = document.IsRelativePath ? Path.Combine(Paths.RecipePath, document.RecipePath) : document.RecipePath;
+                    // Relative paths are resolved against the document folder, as CreateRecipe
+                    // stored them. Only files that exist are listed, so recipes without a data file
+                    // are left out.
+                    string filePath = document.IsRelativePath ? Paths.GetPathAbsolutFromProjectPath(document.RecipePath, document.Folder) : document.RecipePath;
                     if (File.Exists(filePath))
                     {
                         files.Add(filePath);

@@ -1034,7 +1034,7 @@ namespace RecipeEditor.Utils
 
         /// <summary>
         /// Lists the absolute paths of the data files that exist on disk for every loaded recipe.
-        /// Relative data paths are resolved against the recipe path.
+        /// Relative data paths are resolved against the project and the document folder.
         /// </summary>
         public static List<string> GetRecipesFilesToSync()
         {
@@ -1053,7 +1053,7 @@ namespace RecipeEditor.Utils
 
                 var rpfPathLocal = string.Empty;
                 if (recipe.IsRelativePath)
-                    rpfPathLocal = Path.Combine(Paths.RecipePath, recipe.RecipePath);
+                    rpfPathLocal = Paths.GetPathAbsolutFromProjectPath(recipe.RecipePath, recipe.Folder);
                 else
                     rpfPathLocal = recipe.RecipePath;
 
