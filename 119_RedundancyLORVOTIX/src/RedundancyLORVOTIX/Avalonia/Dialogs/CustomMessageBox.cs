@@ -14,6 +14,25 @@ namespace RedundancyLORVOTIX.Avalonia.Dialogs
     public static class CustomMessageBox
     {
         /// <summary>
+        /// Shows the window modal to owner, or on its own when there is no owner, and completes
+        /// when it has closed.
+        /// </summary>
+        private static async Task ShowDialog(Window messageBox, Window? owner)
+        {
+            if (owner != null)
+            {
+                await messageBox.ShowDialog(owner);
+            }
+            else
+            {
+                var closed = new TaskCompletionSource<bool>();
+                messageBox.Closed += (_, _) => closed.TrySetResult(true);
+                messageBox.Show();
+                await closed.Task;
+            }
+        }
+
+        /// <summary>
         /// Affiche une boîte de dialogue.
         /// </summary>
         /// <param name="owner">Fenêtre parente</param>
@@ -27,9 +46,8 @@ namespace RedundancyLORVOTIX.Avalonia.Dialogs
             {
                 var messageBox = new MessageBoxWindow(messageBoxText);
 
-                // The result is read only after ShowDialog completes, that is after the window has
-                // closed and the user's choice is set.
-                await messageBox.ShowDialog(owner);
+                // The result is read only after the window has closed and the user's choice is set.
+                await ShowDialog(messageBox, owner);
                 return messageBox.GetResult();
             });
         }
@@ -48,7 +66,7 @@ namespace RedundancyLORVOTIX.Avalonia.Dialogs
             {
                 var messageBox = new MessageBoxWindow(messageBoxText, caption);
 
-                await messageBox.ShowDialog(owner);
+                await ShowDialog(messageBox, owner);
                 return messageBox.GetResult();
             });
         }
@@ -68,7 +86,7 @@ namespace RedundancyLORVOTIX.Avalonia.Dialogs
             {
                 var messageBox = new MessageBoxWindow(messageBoxText, caption, button);
 
-                await messageBox.ShowDialog(owner);
+                await ShowDialog(messageBox, owner);
                 return messageBox.GetResult();
             });
         }
@@ -89,7 +107,7 @@ namespace RedundancyLORVOTIX.Avalonia.Dialogs
             {
                 var messageBox = new MessageBoxWindow(messageBoxText, caption, button, icon);
 
-                await messageBox.ShowDialog(owner);
+                await ShowDialog(messageBox, owner);
                 return messageBox.GetResult();
             });
         }
@@ -115,7 +133,7 @@ namespace RedundancyLORVOTIX.Avalonia.Dialogs
                     WindowStartupLocation = WindowStartupLocation.CenterOwner
                 };
 
-                await messageBox.ShowDialog(owner);
+                await ShowDialog(messageBox, owner);
                 // A result of None is replaced by defaultResult, so callers of this overload never
                 // get None unless they pass it as the default. This is the only overload that
                 // applies a default; the others return None as it stands.
