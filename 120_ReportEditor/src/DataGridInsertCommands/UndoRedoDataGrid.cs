@@ -68,8 +68,7 @@ namespace DataGridInsertCommands
 namespace DataGridRemoveCommands
 {
     /// <summary>
-    /// Undo step that rebuilds a data grid at the current selection start rather than at the stored
-    /// pointer.
+    /// Undo step that rebuilds a data grid at the stored pointer.
     /// </summary>
     class DataGridRemoveUndo : FlagMemento
     {
@@ -96,12 +95,11 @@ namespace DataGridRemoveCommands
             try
             {
                 RichTextBox paras = state[_index] as RichTextBox;
-                // The grid itself is named "Datagrid" plus the number, while its Table takes the
-                // old grid's name, so the two names can differ.
-                RDataGrid rDataGrid = new RDataGrid("Datagrid" + _number.ToString());
+                // The grid and its Table both take the old grid's name.
+                RDataGrid rDataGrid = new RDataGrid(_dataGrid.Name);
                 rDataGrid.Table.Name = _dataGrid.Name;
                 rDataGrid.Table.Tag = _dataGrid.Name;
-                _rv.InsertDataGrid(paras.Selection.Start, rDataGrid, true);
+                _rv.InsertDataGrid(_insertPointer, rDataGrid, true);
                 _rv.Settings.InUndoRedo = true;
                 paras.CaretPosition = paras.Document.ContentEnd;
                 _rv.Settings.InUndoRedo = false;
