@@ -140,7 +140,7 @@ public partial class ReportView : ScrollViewer, INotifyPropertyChanged, IView, I
 
 	private void BeginUndoGroup(object sender, MouseButtonEventArgs e)
 	{
-		if (undoManager != null)
+		if (undoManager != null && !isCompoundActive)
 		{
 			undoManager.BeginCompoundDo();
 			isCompoundActive = true;
