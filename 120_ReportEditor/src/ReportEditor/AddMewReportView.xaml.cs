@@ -15,6 +15,7 @@ namespace ReportEditor
         {
             // Any other kind of EditorReference makes this cast throw InvalidCastException.
             Kernel.Messages.ReportEditorReference me = (Kernel.Messages.ReportEditorReference)reference;
+            bool wasDirty = Document.IsDirty;
 
             if (me.GetReferenceInfo() == "Enable")
             {
@@ -66,10 +67,10 @@ namespace ReportEditor
                                 // name that lies after a formatting change is not found.
                                 TextRange cell = new TextRange(cellBlock.ContentStart, cellBlock.ContentEnd);
 
-                                // me.Name goes into the pattern as it is. Each match replaces the
+                                // Brackets in me.Name are escaped in the pattern. Each match replaces the
                                 // previous selection, so the last match in the cell stays
                                 // selected.
-                                foreach (Match m in new Regex("@" + me.Name, RegexOptions.IgnoreCase | RegexOptions.Compiled).Matches(cell.Start.GetTextInRun(LogicalDirection.Forward)))
+                                foreach (Match m in new Regex(("@" + me.Name).Replace("[", "\\[").Replace("]", "\\]"), RegexOptions.IgnoreCase | RegexOptions.Compiled).Matches(cell.Start.GetTextInRun(LogicalDirection.Forward)))
                                 {
                                     // Undo recording is turned off only when a match is actually
                                     // selected.
@@ -120,13 +121,15 @@ namespace ReportEditor
                     }
                     else
                     {
+                        if (count == line)
+                        {
+                            i++;
+                            break;
+                        }
                         count++;
                     }
 
-                    if (line >= i + 1)
-                    {
-                        i++;
-                    }
+                    i++;
                 }
 
                 if (this.rtbReport.Document.Blocks.Count > i)
@@ -172,8 +175,8 @@ namespace ReportEditor
             // earlier ones.
             this.setFocus();
 
-            // Moving the selection must not leave the report marked as changed.
-            Document.IsDirty = false;
+            // Moving the selection must not change whether the report is marked as changed.
+            Document.IsDirty = wasDirty;
 
             return;
         }
