@@ -132,5 +132,37 @@ namespace Tests
 				Paths.InstallPath = oldInstallPath;
 			}
 		}
+
+		/// <summary>
+		/// The partner asks for the alarm history of a document (GetDiscrepantAlarm): each tag's
+		/// records of the alarms the document keeps on that tag come back, and no others.
+		/// </summary>
+		[Fact]
+		public void ThePartnerGetsTheAlarmHistoryOfTheAlarmsEachTagKeeps()
+		{
+			var runtime = new RunTimeManager();
+			try
+			{
+				StartRuntime("Level", "Flow");
+				Assert.True(AlarmsEditor.Util.AlarmsUtil.Create("Plant", null));
+				var document = AlarmsEditor.Util.AlarmsUtil.GetAlarmDocument("Plant");
+				document.Alarms.Add(new AlarmsEditor.AlarmItem { Tag = "Level", Fields = Kernel.Alarm.AlarmFields.Hi });
+				document.Alarms.Add(new AlarmsEditor.AlarmItem { Tag = "Flow", Fields = Kernel.Alarm.AlarmFields.Lo });
+				document.Save();
+
+				var engine = new AlarmsEngine.AEngine();
+				typeof(RunTimeManager).GetField("_alarmEngine", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(runtime, engine);
+				DateTime now = DateTime.Now;
+				engine.AlarmManager.WriteDiscrepantItems(new Dictionary<string, Kernel.Alarm.AlarmEngItem[]> { { "Plant", new[] { "Level Hi", "Level Lo", "Flow Lo" }
+					.Select(alarm => new Kernel.Alarm.AlarmEngItem { TagName = alarm.Split(' ')[0], Type = alarm.Split(' ')[1], StartTimeDate = now }).ToArray() } });
+
+				var items = runtime.GetDiscrepantAlarm(new List<string> { "Plant" }, now.AddHours(-1), now.AddHours(1))["Plant"];
+				Assert.Equal(new[] { "Flow Lo", "Level Hi" }, items.Select(item => item.TagName + " " + item.Type).OrderBy(alarm => alarm));
+			}
+			finally
+			{
+				CloseRuntime();
+			}
+		}
 	}
 }
