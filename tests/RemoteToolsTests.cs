@@ -64,6 +64,8 @@ namespace Tests
 				var uploaded = project.UploadProject(new UploadProjectRequest { TargetPath = projects, FolderName = "Demo", ProjectBytes = ByteString.CopyFrom(new byte[2]) });
 				Assert.Equal(0, uploaded.Status);
 				Assert.Equal(1, project.CanUpload(new CanUploadRequest { TargetPath = projects, ProjectName = "Demo" }).Status);
+				// Stopping the target's runtime: none runs after the stop, which answers success (0).
+				Assert.Equal(0, project.StopRemote(new StopRemoteRequest()).Status);
 
 				project.SendFiles(new SendFilesRequest { TagetPath = demo, Files = { { "notes.txt", ByteString.CopyFromUtf8("hello") } } });
 
