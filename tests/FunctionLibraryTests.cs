@@ -67,5 +67,23 @@ namespace Tests
 				CloseRuntime();
 			}
 		}
+
+		[Fact]
+		public void ScriptFileOpenedToOverwriteKeepsEveryLineWrittenAfterIt()
+		{
+			try
+			{
+				string folder = NewProject();
+				File.WriteAllText(Path.Combine(folder, "Log.txt"), "old\r\n");
+				Assert.True(ZentaDex.Libs.SVFile.Open("Log.txt", true));
+				ZentaDex.Libs.SVFile.WriteLine("a");
+				ZentaDex.Libs.SVFile.WriteLine("b");
+				Assert.Equal(new[] { "a", "b" }, File.ReadAllLines(Path.Combine(folder, "Log.txt")));
+			}
+			finally
+			{
+				ProjectSettingsHandler.CloseProjectSettings(false);
+			}
+		}
 	}
 }
