@@ -85,5 +85,15 @@ namespace Tests
 				ProjectSettingsHandler.CloseProjectSettings(false);
 			}
 		}
+
+		[Fact]
+		public void JsonReadDictionaryGivesDateStringsAsWritten()
+		{
+			string path = Path.Combine(Directory.CreateTempSubdirectory().FullName, "Batch.json");
+			File.WriteAllText(path, "{\"start\":\"2024-05-01T08:30:00\",\"lot\":\"A1\"}");
+			var values = ZentaDex.Libs.SVIntegration.JsonReadDictionary(path);
+			Assert.Equal("2024-05-01T08:30:00", values["start"]);
+			Assert.Equal("A1", values["lot"]);
+		}
 	}
 }
