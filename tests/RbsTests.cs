@@ -148,5 +148,32 @@ namespace Tests
 				CloseRuntime();
 			}
 		}
+
+		public class Tank { public int X { get; set; } }
+
+		/// <summary>
+		/// A basic rule's grouped conditions: a group closes with the operator that opened it, and
+		/// a group that follows another starts empty.
+		/// </summary>
+		[Fact]
+		public void GroupedConditionsJoinWithTheirOwnOperator()
+		{
+			RuleExpression Cond(string op, string value) => new RuleExpression { Property = "Tank.X", Operator = op, Value = value, NextOperator = "Or" };
+			RuleExpression Mark(string next) => new RuleExpression { NextOperator = next };
+			Func<int, bool> Build(params RuleExpression[] expressions)
+			{
+				var tank = System.Linq.Expressions.Expression.Parameter(typeof(Tank), "Tank");
+				var body = RuleBasedSystemEditor.Helper.LambaExpressionHelper.CreateExpression(new Dictionary<string, System.Linq.Expressions.ParameterExpression> { ["Tank"] = tank }, new List<Fact>(), expressions.ToList(), new List<Type>(), null, true, null);
+				var rule = System.Linq.Expressions.Expression.Lambda<Func<Tank, bool>>(body, tank).Compile();
+				return x => rule(new Tank { X = x });
+			}
+
+			// X > 5 And (X < 4 Or (X > 100))
+			var nested = Build(Cond(">", "5"), Mark("And ("), Cond("<", "4"), Mark("Or ("), Cond(">", "100"), Mark(")"), Mark(")"));
+			Assert.False(nested(3));
+			Assert.True(nested(200));
+			// (X > 5) And (X < 0)
+			Assert.False(Build(Mark("And ("), Cond(">", "5"), Mark(")"), Mark("And ("), Cond("<", "0"), Mark(")"))(10));
+		}
 	}
 }
