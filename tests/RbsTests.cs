@@ -175,5 +175,41 @@ namespace Tests
 			// (X > 5) And (X < 0)
 			Assert.False(Build(Mark("And ("), Cond(">", "5"), Mark(")"), Mark("And ("), Cond("<", "0"), Mark(")"))(10));
 		}
+
+		/// <summary>
+		/// Renaming a tag in a fact document renames the facts bound to it and no other.
+		/// </summary>
+		[Fact]
+		public void RenamingATagInAFactDocumentLeavesTheOtherFacts()
+		{
+			try
+			{
+				OpenProject("Level", "Temp");
+				Directory.CreateDirectory(Paths.RuleBasedSystemPath);
+				string factPath = Path.Combine(Paths.RuleBasedSystemPath, "Fact.rbs");
+				var editor = new RBSEditor();
+				editor.CreateRbsDocument(factPath, (int)RbsTypes.Fact, (int)RbsStatus.Fact);
+				var factDoc = (RBSDocument)editor.CreateDocument(factPath);
+				factDoc.FactsConfig.Facts.Add(new Fact { Name = "Level", Type = "Tag", Tag = "Level" });
+				factDoc.FactsConfig.Facts.Add(new Fact { Name = "Temp", Type = "Tag", Tag = "Temp" });
+
+				factDoc.GetTagReferences("Level", false, true, true, "Height");
+				Assert.Equal(new[] { "Height", "Temp" }, factDoc.FactsConfig.Facts.Select(f => f.Tag));
+			}
+			finally
+			{
+				CloseRuntime();
+			}
+		}
+
+		/// <summary>
+		/// A CSV fact whose file is missing gives no rows, so the rule set still fires.
+		/// </summary>
+		[Fact]
+		public void ACsvFactWithoutItsFileGivesNoRows()
+		{
+			var fact = new Fact { Name = "Recipe", Type = "CSV", CsvRelativePath = false, CsvPath = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".csv") };
+			Assert.Empty(fact.GetValues());
+		}
 	}
 }
