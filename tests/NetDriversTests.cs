@@ -270,5 +270,45 @@ namespace Tests
 				Stop(engine);
 			}
 		}
+
+		/// <summary>TxRx: a fixed-width Rx line (Int16) takes the two bytes echoed back as its value.</summary>
+		[Fact]
+		public void TxRxReadsAFixedWidthValue()
+		{
+			var listener = new TcpListener(IPAddress.Loopback, 0);
+			listener.Start();
+			var echo = Task.Run(() =>
+			{
+				try
+				{
+					using var client = listener.AcceptTcpClient();
+					client.GetStream().CopyTo(client.GetStream());
+				}
+				catch (Exception)
+				{
+				}
+			});
+			DriverEngine.DriverEngine engine = null;
+			try
+			{
+				engine = Start("TxRx",
+					new() { ["Type"] = "TCP/IP", ["Ip"] = "127.0.0.1", ["Port"] = ((IPEndPoint)listener.LocalEndpoint).Port.ToString(), ["Timeout"] = "300" },
+					new() { ["Tx"] = "String", ["Rx"] = "Integer" },
+					new()
+					{
+						["Tx"] = new() { ["Order"] = "1", ["Type"] = "String(ASCII)", ["Tx_Rx"] = "Tx(Send)", ["Length"] = "2" },
+						["Rx"] = new() { ["Order"] = "2", ["Type"] = "Int16(16 bits)", ["Tx_Rx"] = "Rx(Receive)", ["Length"] = "2" },
+					});
+
+				Tag("Tx").Value = "AB";
+				Assert.True(WaitFor(() => Int("Rx") == 0x4241));
+			}
+			finally
+			{
+				Stop(engine);
+				listener.Stop();
+			}
+		}
+
 	}
 }
