@@ -310,5 +310,46 @@ namespace Tests
 			}
 		}
 
+		/// <summary>
+		/// SNMP: a v2c coldStart trap sent to the trap receiver port is read into the trap item's
+		/// tag, and again once the driver has been stopped and started on the same port.
+		/// </summary>
+		[Fact]
+		public void SnmpReceivesATrapAfterARestart()
+		{
+			const string sysContact = "1.3.6.1.2.1.1.4.0";
+			var trapPort = new UdpClient(new IPEndPoint(IPAddress.Loopback, 0));
+			int trapReceiver = ((IPEndPoint)trapPort.Client.LocalEndPoint).Port;
+			trapPort.Close();
+			for (int run = 0; run < 2; run++)
+			{
+				DriverEngine.DriverEngine engine = null;
+				try
+				{
+					engine = Start("Snmp",
+						new()
+						{
+							["Ip"] = "127.0.0.1", ["Port"] = "1161", ["ReadCommunity"] = "public", ["WriteCommunity"] = "private",
+							["PortTrapReceiver"] = trapReceiver.ToString(), ["PortTrapSender"] = "162"
+						},
+						new() { ["Trap"] = "String" },
+						new() { ["Trap"] = new() { ["Version"] = "v2", ["Oid"] = sysContact, ["Type"] = "OCTETSTRING", ["Trap"] = "true", ["TrapType"] = "COLDSTART" } });
+
+					var values = new SnmpSharpNet.VbCollection();
+					values.Add(new SnmpSharpNet.Oid(sysContact), new SnmpSharpNet.OctetString("up" + run));
+					Assert.True(WaitFor(() =>
+					{
+						new SnmpSharpNet.TrapAgent().SendV2Trap(new SnmpSharpNet.IpAddress("127.0.0.1"), trapReceiver, "public", 0, new SnmpSharpNet.Oid("1.3.6.1.6.3.1.1.5.1"), values);
+						return Text("Trap") == "up" + run;
+					}), "run " + run);
+				}
+				finally
+				{
+					Stop(engine);
+				}
+				// The stopped driver lets the port go, so the next start can listen on it.
+				Assert.True(WaitFor(() => !System.Net.NetworkInformation.IPGlobalProperties.GetIPGlobalProperties().GetActiveUdpListeners().Any(e => e.Port == trapReceiver)), "port held after run " + run);
+			}
+		}
 	}
 }
