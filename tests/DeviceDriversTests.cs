@@ -155,5 +155,23 @@ namespace Tests
 				Config("Ip", "127.0.0.1", "Type", "TCP/IP", "Port", FreePort().ToString(), "Timeout", "1000"),
 				new() { ["Register"] = "DB(Data Block)", ["Number"] = "1", ["Address"] = "0", ["Type"] = "Signed Word", ["Length"] = "1" });
 		}
+
+		/// <summary>A write to an Omron controller that does not answer: the tag is not created, status 35 on the write status tag.</summary>
+		[Fact]
+		public void OmronWriteToAnUnreachableDevice()
+		{
+			DriverEngine.DriverEngine engine = null;
+			try
+			{
+				engine = Start("Omron", Config("Ip", Unreachable, "Model", "NJ"), new() { ["Counter"] = "Integer" },
+					new() { ["Counter"] = new() { ["Name"] = "Counter", ["TagType"] = "DINT", ["Quantity"] = "1" } });
+				Tag("Counter").Value = 7;
+				Assert.True(WaitFor(() => Int("WriteStatus") == 35), "write status " + Tag("WriteStatus").Value);
+			}
+			finally
+			{
+				NetDriversTests.Stop(engine);
+			}
+		}
 	}
 }
