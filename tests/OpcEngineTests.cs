@@ -132,5 +132,36 @@ namespace Tests
 				CloseRuntime();
 			}
 		}
+
+		/// <summary>
+		/// A tag whose group names the folder and the document with a single '/' belongs to that
+		/// document too: the trigger reads it (quality "not connected", 8, with no server here).
+		/// </summary>
+		[Fact]
+		public void OpcHdaEngineReadsATagWhoseGroupIsWrittenWithASlash()
+		{
+			var engine = new OPCHDAEngine();
+			try
+			{
+				StartRuntime("Trigger", "Level");
+				var doc = new OPCHDADocument { Editor = new OPCHDAEditor(), Path = Path.Combine(Paths.OPCHDAClientPath, "Hda1.opchda") };
+				doc.contract.OPCHDASerialization.Server = "Test.HdaServer.1";
+				doc.contract.OPCHDASerialization.Trigger = "Trigger";
+				doc.HasFile = true;
+				doc.Save();
+				var level = (ITag)TagManager.GetRuntimeTagFromTagName("Level");
+				level.Comm.ValueString = ServerType.OpcHDA + "\tOPC HDA Client/Hda1\tRandom.Int1-0--0--1-False-Synchronous-Raw-" + level.AtomicName;
+
+				engine.Run(EngType.Threaded);
+				((ITag)TagManager.GetRuntimeTagFromTagName("Trigger")).Value.Value = 1;
+
+				Assert.True(WaitFor(() => level.Quality.ValueInt == 8));
+			}
+			finally
+			{
+				engine.Stop();
+				CloseRuntime();
+			}
+		}
 	}
 }
