@@ -163,5 +163,56 @@ namespace Tests
 				CloseRuntime();
 			}
 		}
+
+		/// <summary>
+		/// A restart asked for once the OPC UA client engine has started reloads it: the status
+		/// tag the document names since then reports the failed connection too. The document
+		/// writes as well as reads, and its name holds a space.
+		/// </summary>
+		[Fact]
+		public void OpcUaEngineReloadsOnARestartAfterItsStart()
+		{
+			var engine = new OPCUAClientEngine.OPCUAClientEngine();
+			try
+			{
+				StartRuntime("Level", "UaStatus", "UaStatus2");
+
+				var doc = new OPCUADocument
+				{
+					Editor = new OPCUAEditor(),
+					Path = Path.Combine(Paths.OPCUAClientPath, "Line 1.opcuacl"),
+					Target = "127.0.0.1",
+					Port = 1,
+					Enable = "true",
+					Status = "UaStatus",
+					Action = Actions.ReadWrite
+				};
+				doc.SaveForced();
+				var level = (ITag)TagManager.GetRuntimeTagFromTagName("Level");
+				level.Comm.ValueString = ServerType.OpcUA + "\tOPC UA Client/Line 1\tns=2;s=Level";
+				var status = (ITag)TagManager.GetRuntimeTagFromTagName("UaStatus");
+				var status2 = (ITag)TagManager.GetRuntimeTagFromTagName("UaStatus2");
+
+				engine.Run(EngType.Passive);
+				engine.ProcessTasks();
+				Assert.True(WaitFor(() => status.Value.ValueInt == -1));
+
+				doc.Status = "UaStatus2";
+				doc.SaveForced();
+				// Restarts are asked for from a worker, so that a reload that never ends fails the test.
+				var reload = Task.Run(() => WaitFor(() =>
+				{
+					AbstractEngine.OnRestartEngine(engine.EngineName);
+					engine.ProcessTasks();
+					return status2.Value.ValueInt == -1;
+				}));
+				Assert.True(reload.Wait(60000) && reload.Result);
+			}
+			finally
+			{
+				engine.Stop();
+				CloseRuntime();
+			}
+		}
 	}
 }
