@@ -269,5 +269,34 @@ namespace Tests
 
 			public void Dispose() => listener.Stop();
 		}
+
+		/// <summary>
+		/// Modbus-Schneider: a write sends only the written item; the coil %M5, mapped by the
+		/// reads before, is not written back with it (function 15).
+		/// </summary>
+		[Fact]
+		public void ModbusSchneiderWritesOnlyTheWrittenItem()
+		{
+			using var peer = new ModbusPeer();
+			peer.Registers[100] = 321;
+			DriverEngine.DriverEngine engine = null;
+			try
+			{
+				engine = Start("Modbus-Schneider", peer.Port, new()
+				{
+					["Speed"] = new() { ["Address"] = "%MW100", ["Type"] = "INT", ["Length"] = "1" },
+					["Run"] = new() { ["Address"] = "%M5", ["Type"] = "EBOOL", ["Length"] = "1" },
+				});
+				Assert.True(WaitFor(() => Int("Speed") == 321 && Int("ReadStatus") == 0));
+
+				Tag("Speed").Value = 7;
+				Assert.True(WaitFor(() => peer.Registers[100] == 7));
+				Assert.False(WaitFor(() => peer.FunctionCodes.Contains(15), 1000));
+			}
+			finally
+			{
+				Stop(engine);
+			}
+		}
 	}
 }
