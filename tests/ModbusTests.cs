@@ -298,5 +298,33 @@ namespace Tests
 				Stop(engine);
 			}
 		}
+
+		/// <summary>
+		/// Modbus: a word inside the registers of a longer item ends the read request no earlier
+		/// than the longer item, so all three registers of the string S are read.
+		/// </summary>
+		[Fact]
+		public void ModbusReadsAllRegistersOfAnItemThatHoldsAShorterOne()
+		{
+			using var peer = new ModbusPeer();
+			peer.Registers[0] = 0x4142;
+			peer.Registers[1] = 0x4344;
+			peer.Registers[2] = 0x4546;
+			DriverEngine.DriverEngine engine = null;
+			try
+			{
+				engine = NetDriversTests.Start("Modbus", new() { ["Ip"] = "127.0.0.1", ["Port"] = peer.Port.ToString(), ["Timeout"] = "500" },
+					new() { ["S"] = "String", ["W"] = "Integer" }, new()
+					{
+						["S"] = new() { ["Io"] = "HoldingRegister", ["Address"] = "1", ["Type"] = "String", ["Length"] = "3" },
+						["W"] = new() { ["Io"] = "HoldingRegister", ["Address"] = "2", ["Type"] = "Word", ["Length"] = "1" },
+					});
+				Assert.True(WaitFor(() => Int("W") == 0x4344 && Convert.ToString(Tag("S").Value) == "ABCDEF"));
+			}
+			finally
+			{
+				Stop(engine);
+			}
+		}
 	}
 }
