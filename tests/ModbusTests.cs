@@ -326,5 +326,30 @@ namespace Tests
 				Stop(engine);
 			}
 		}
+
+		/// <summary>
+		/// Modbus-FC23: after a gap, the next write item follows the end of the one before, so C
+		/// goes to holding register 23, right after B at 22, not one register further.
+		/// </summary>
+		[Fact]
+		public void ModbusFC23WritesItemsAfterAGapToTheirOwnRegisters()
+		{
+			using var peer = new ModbusPeer();
+			DriverEngine.DriverEngine engine = null;
+			try
+			{
+				Dictionary<string, string> Item(string address, string mode) => new() { ["IoParam"] = "HoldingRegister", ["Address"] = address, ["Type"] = "Word", ["Length"] = "1", ["ReadWriteMode"] = mode };
+				engine = Start("Modbus-FC23", peer.Port, new() { ["R"] = Item("10", "Read"), ["A"] = Item("20", "Write"), ["B"] = Item("22", "Write"), ["C"] = Item("23", "Write") });
+
+				Tag("A").Value = 1;
+				Tag("B").Value = 2;
+				Tag("C").Value = 3;
+				Assert.True(WaitFor(() => peer.Registers[19] == 1 && peer.Registers[21] == 2 && peer.Registers[22] == 3));
+			}
+			finally
+			{
+				Stop(engine);
+			}
+		}
 	}
 }
