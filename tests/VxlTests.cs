@@ -86,5 +86,38 @@ namespace Tests
 				CloseRuntime();
 			}
 		}
+
+		/// <summary>
+		/// A scalar item the client asks to write with a vector length of one, as the client gives
+		/// it, is handed its tag's value.
+		/// </summary>
+		[Fact]
+		public void VxlServerHandsAScalarItemItsValueToWrite()
+		{
+			using var peer = new PhiTCPIPServer();
+			VXLServer server = null;
+			try
+			{
+				VXLDocument doc = CreateProject(peer.Port);
+				ITag speed = (ITag)TagManager.GetRuntimeTagFromTagName("Speed");
+				speed.Value.Value = 7;
+				server = new VXLServer(doc);
+				Assert.True(server.Connect() && server.AddGroup(doc));
+				var item = new VXLItem(speed, "Speed");
+				Assert.True(server.AddItemGroup(server.GetGroup(Paths.ReturnCompiledGroupName(doc.FullName, doc.Editor.DocDirectory)), item));
+				item.setValueToWrite();
+
+				CBodyTCPIP body = item.Item;
+				body.m_nTamVetorValorDado = 1;
+				int written = 0;
+				Assert.Equal(0, server.PhiGetData(ref body, (ref CBodyTCPIP b, ref CValorDado v) => written = v.m_nValor));
+				Assert.Equal(7, written);
+			}
+			finally
+			{
+				server?.Disconnect();
+				CloseRuntime();
+			}
+		}
 	}
 }
