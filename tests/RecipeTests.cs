@@ -60,5 +60,32 @@ namespace Tests
 				CloseRuntime();
 			}
 		}
+
+		/// <summary>
+		/// A recipe kept in a folder of the recipe folder, with its data path stored relative to
+		/// that folder, has its data file in the list of recipe files to synchronise.
+		/// </summary>
+		[Fact]
+		public void RecipeFilesToSyncHoldTheDataFileOfARecipeInAFolder()
+		{
+			try
+			{
+				StartRuntime();
+				string folder = Path.Combine(Paths.RecipePath, "Line1");
+				Directory.CreateDirectory(folder);
+				var document = new RecipeDocument { Editor = new RecipeEditor.RecipeEditor(), Path = Path.Combine(folder, "Batch.rcp") };
+				document.IsRelativePath = true;
+				document.RecipePath = "Batch.rpf";
+				document.SaveAs("Batch");
+				string data = Path.Combine(folder, "Batch.rpf");
+				File.WriteAllText(data, "");
+
+				Assert.Contains(data, RecipeUtil.GetRecipesFilesToSync());
+			}
+			finally
+			{
+				CloseRuntime();
+			}
+		}
 	}
 }
