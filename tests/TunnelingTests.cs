@@ -43,5 +43,22 @@ namespace Tests
 				CloseRuntime();
 			}
 		}
+
+		/// <summary>
+		/// An item added to a tunneling document through AddItem reports its later edits to the
+		/// document.
+		/// </summary>
+		[Fact]
+		public void TunDocumentHearsTheEditsOfAnAddedItem()
+		{
+			var document = new TunDocument();
+			var changes = new List<string>();
+			document.RegisterOnPropertyChanged((sender, e) => changes.Add(e.PropertyName));
+			var item = new TunItem();
+			document.AddItem(item);
+
+			item.TagLeft = "@Source";
+			Assert.Contains("TagLeft", changes);
+		}
 	}
 }
