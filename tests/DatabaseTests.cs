@@ -148,5 +148,17 @@ namespace Tests
 				try { Sql("DROP TABLE IF EXISTS \"" + table + "\""); } catch (NpgsqlException) { }
 			}
 		}
+
+		/// <summary>
+		/// A partial-match rename in a document's Enable replaces the matched text inside the tag
+		/// and keeps the rest of the expression.
+		/// </summary>
+		[Fact]
+		public void PartialMatchRenameReplacesOnlyTheMatchedTextInEnable()
+		{
+			var doc = new DBDocument { Editor = new DBEditor(), Enable = "@Tank1Level > 1" };
+			doc.GetTagReferences("*Level", false, false, true, "Height");
+			Assert.Equal("@Tank1Height > 1", doc.Enable);
+		}
 	}
 }
