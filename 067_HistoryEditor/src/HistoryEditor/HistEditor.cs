@@ -157,7 +157,6 @@ namespace HistoryEditor
                     }
                     if (!found)
                     {
-                        int frequency;
                         newHistoryItem = new HistoryItem();
                         newHistoryItem.NeverDeleteHistory = item.NeverDeleteHistory;
                         newHistoryItem.DaysToKeep = item.DaysToKeep;
@@ -166,11 +165,10 @@ namespace HistoryEditor
                         newHistoryItem.IsTimeFrequency = item.SaveMode == HistorySaveMode.TimeFrequency;
                         newHistoryItem.IsTrigger = !String.IsNullOrEmpty(h.Trigger);
                         newHistoryItem.SaveTrigger = item.SaveTrigger;
-                        int.TryParse(item.TimeFrequency, out frequency);
                         // A value starting with "@" is kept as written. Otherwise a frequency that
                         // does not parse as a positive integer, such as "", "0" or "abc", becomes
                         // "60". A null TimeFrequency throws here.
-                        newHistoryItem.TimeFrequency = item.TimeFrequency.StartsWith("@") ? item.TimeFrequency : frequency > 0 ? item.TimeFrequency : "60";
+                        newHistoryItem.TimeFrequency = NormalizeFrequency(item.TimeFrequency);
                         newHistoryItem.HistoryType = item.HistoryType;
                         newHistoryItem.DatabaseConnection = item.DatabaseConnection;
                         // The new key is a fresh object, so later lookups match only through the
