@@ -976,10 +976,31 @@ namespace AlarmsEngine
                     string documentName = m_AlarmManager.GetTagAlarmDocument(item.Item1, item.Item2);
                     int iSaveType = m_AlarmManager.GetTagSaveType(item.Item1, item.Item2);
                     AlarmsEditor.ADocument alarmDocument = null;
+                    // A tag the alarm manager does not know takes its save type and document
+                    // from its alarm document, and is then cached like the others.
+                    if (iSaveType != (int)Kernel.SCTypes.AlarmSaveType.Once && iSaveType != (int)Kernel.SCTypes.AlarmSaveType.Permanent)
+                    {
+                        string alarmDocumentName = AlarmsEditor.Util.AlarmsUtil.GetAlarmDocumentNameByTagName(item.Item1);
+                        if (alarmDocumentName != null)
+                        {
+                            if (!cahceDoc.TryGetValue(alarmDocumentName, out alarmDocument))
+                            {
+                                alarmDocument = AlarmsUtil.GetAlarmDocument(alarmDocumentName);
+                                if (alarmDocument != null)
+                                    cahceDoc.TryAdd(alarmDocumentName, alarmDocument);
+                            }
+                            if (alarmDocument != null)
+                            {
+                                iSaveType = alarmDocument.AlarmType;
+                                documentName = alarmDocument.Name;
+                            }
+
+                        }
+                    }
                     if (iSaveType == (int)Kernel.SCTypes.AlarmSaveType.Once)
                     {
-                        // At this point alarmDocument is always null, so the key is always
-                        // documentName.
+                        // documentName already holds the name of a document resolved above, so
+                        // the key is always documentName.
                         string alarmDocName = alarmDocument == null ? documentName : alarmDocument.Name;
                         if (!dbCache.ContainsKey(alarmDocName))
                         {
@@ -1007,47 +1028,6 @@ namespace AlarmsEngine
                         }
                         itemsCache.Add(item.Item2);
 
-                    }
-                    else
-                    {
-                        string alarmDocumentName = AlarmsEditor.Util.AlarmsUtil.GetAlarmDocumentNameByTagName(item.Item1);
-                        if (alarmDocumentName != null)
-                        {
-                            if (!cahceDoc.TryGetValue(alarmDocumentName, out alarmDocument))
-                            {
-                                alarmDocument = AlarmsUtil.GetAlarmDocument(alarmDocumentName);
-                                if (alarmDocument != null)
-                                    cahceDoc.TryAdd(alarmDocumentName, alarmDocument);
-                            }
-                            if (alarmDocument != null)
-                            {
-                                iSaveType = alarmDocument.AlarmType;
-                                documentName = alarmDocument.Name;
-                                if (iSaveType == (int)Kernel.SCTypes.AlarmSaveType.Once)
-                                {
-                                    if (!dbCache.ContainsKey(documentName))
-                                        dbCache.Add(documentName, new List<Tuple<string, Kernel.Alarm.AlarmFields>>());
-                                    dbCache[documentName].Add(new Tuple<string, Kernel.Alarm.AlarmFields>(item.Item1, item.Item2));
-                                }
-                                else if (iSaveType == (int)Kernel.SCTypes.AlarmSaveType.Permanent)
-                                {
-                                    Dictionary<string, List<Kernel.Alarm.AlarmFields>> docsCache;
-                                    if (!proprietaryCache.TryGetValue(documentName, out docsCache))
-                                    {
-                                        docsCache = new Dictionary<string, List<Kernel.Alarm.AlarmFields>>();
-                                        proprietaryCache.Add(documentName, docsCache);
-                                    }
-                                    List<Kernel.Alarm.AlarmFields> itemsCache;
-                                    if (!docsCache.TryGetValue(item.Item1.ToUpper(), out itemsCache))
-                                    {
-                                        itemsCache = new List<Kernel.Alarm.AlarmFields>();
-                                        docsCache.Add(item.Item1.ToUpper(), itemsCache);
-                                    }
-                                    itemsCache.Add(item.Item2);
-                                }
-                            }
-
-                        }
                     }
 
                 }
