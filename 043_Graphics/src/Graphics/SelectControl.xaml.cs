@@ -20,7 +20,6 @@ namespace Graphics
     public partial class SelectControl : System.Windows.Window
     {
         public GView view;
-        private string defaultPath = string.Empty;
         /// <summary>
         /// The property is registered under the name "IsDefault", which is the name the XAML
         /// binding uses.
@@ -196,11 +195,6 @@ namespace Graphics
             }
             if (!found)
                 return null;
-
-            // The directory is taken once, from the first accepted type's assembly, and reused for
-            // every later type.
-            if (string.IsNullOrEmpty(defaultPath))
-                defaultPath = System.IO.Path.GetDirectoryName(t.GetTypeInfo().Assembly.Location);
 
             string fullname = t.FullName;
             // Only types named in supportedControlNames are kept in the result. The list is stored
