@@ -209,11 +209,6 @@ namespace RecipeEditor
 								contC = 0;
 								contL++;
 								oBlock2 = i + contL >= 0 && i + contL < nLines ? Jcx0QbjUaHc[i + contL] : null;
-								if (oBlock2 == null)
-								{
-									contC++;
-									continue;
-								}
 							}
 
 							if (oBlock2 == null)
