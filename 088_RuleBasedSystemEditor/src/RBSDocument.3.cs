@@ -52,12 +52,8 @@ namespace RuleBasedSystemEditor
                     // NewItems holds the added items and OldItems the removed ones; the other list
                     // is not the one to read for that action.
                     if (e.Action != NotifyCollectionChangedAction.Remove)
-                        En = e.NewItems.GetEnumerator();
-                    else
-                        En = e.OldItems.GetEnumerator();
-
-                    if (e.Action != NotifyCollectionChangedAction.Remove)
                     {
+                        En = e.NewItems.GetEnumerator();
                         try
                         {
                             while (En.MoveNext())
