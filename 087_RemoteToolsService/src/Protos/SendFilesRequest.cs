@@ -199,10 +199,7 @@ namespace RemoteToolsService.Protos
 
             // Entries from other are added into this map, so a key present in both is expected to
             // take other's value rather than be kept twice.
-            foreach (var entry in other.files_)
-            {
-                files_[entry.Key] = entry.Value;
-            }
+            files_.MergeFrom(other.files_);
             _unknownFields = UnknownFieldSet.MergeFrom(_unknownFields, other._unknownFields);
         }
 
