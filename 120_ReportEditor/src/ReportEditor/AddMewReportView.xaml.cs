@@ -109,10 +109,7 @@ namespace ReportEditor
                         int itemCount = (block as List).ListItems.Count;
                         if (count + itemCount > line)
                         {
-                            if (line >= i + 1)
-                            {
-                                i++;
-                            }
+                            i++;
                             // count is not increased for the list that holds the line, so line -
                             // count below is the item index inside it.
                             break;
