@@ -1629,8 +1629,7 @@ namespace Editors
         /// Replaces one tag match of a search in text by newName and returns the new text. The
         /// reference's column is the tag's '@'. Outside whole-word mode the search entry without
         /// '@' and '*' is found from the tag's start and only that text is replaced; in whole-word
-        /// mode, or when it is not found, Length - 1 characters one past the column are (less the
-        /// search entry's leading '@', which a partial-match length counts).
+        /// mode, or when it is not found, Length - 1 characters one past the column are.
         /// </summary>
         protected static string ReplaceTagMatch(string text, int column, int length, string searchEntry, bool isCaseSensitive, bool isMatchWholeWord, string newName)
         {
@@ -1640,7 +1639,6 @@ namespace Editors
                 int found = core.Length == 0 ? -1 : text.IndexOf(core, column + 1, isCaseSensitive ? StringComparison.Ordinal : StringComparison.CurrentCultureIgnoreCase);
                 if (found >= 0)
                     return text.Remove(found, core.Length).Insert(found, newName);
-                length -= searchEntry.Length - searchEntry.TrimStart('@').Length;
             }
             return text.Remove(column + 1, length - 1).Insert(column + 1, newName);
         }
