@@ -97,11 +97,6 @@ namespace OutputTabs.Dialogs
 			// Non-RBS documents become null through the cast and are skipped.
 			foreach (RBSDocument doc in all_docs.Select(d => d as RBSDocument).Where(d => d != null).OrderBy(d => d.Status).ToList())
 			{
-				if (doc == null)
-				{
-					continue;
-				}
-
 				List<string> _rbs = null;
 				var found = true;
 				switch (doc.Status)
