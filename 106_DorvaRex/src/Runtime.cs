@@ -237,7 +237,7 @@ namespace DorvaRex
 
                     if (item.Trap)
                     {
-                        status = SendTrap(item);
+                        SendTrap(item);
                         continue;
                     }
 
@@ -301,7 +301,6 @@ namespace DorvaRex
                         {
                             SendLogEvent?.Invoke((int)SendLogTypes.ERROR, String.Format("It wasn't possible to write Snmp's item '{0}' from document '{1}'. Error: '{2}'", item.Oid, m_config.Ip, e.Message));
                             this.SetItemStatus(item, (int)StatusCodes.ADDRESS_READ_ONLY, false);
-                            status = (int)StatusCodes.ADDRESS_READ_ONLY;
                             continue;
                         }
 
