@@ -38,8 +38,6 @@ namespace ReportEditor.Memento.SerieAppearance
             IMemento<ArrayList> inverse = new SerieAppearanceMemento(chartIndex, (string)chartName, (Serie)serie, ((Serie)serie).NameSerie, ((Serie)serie).Color);
             ((Serie)serie).NameSerie = (string)serieName;
             ((Serie)serie).Color = (Brush)serieColor;
-            ((Serie)serie).CategoryValues.Clear();
-            ((Serie)serie).DataValues.Clear();
 			return inverse;
 		}
 		private bool IsTargetChart(RChart chart)
