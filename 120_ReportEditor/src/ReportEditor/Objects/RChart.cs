@@ -194,19 +194,20 @@ namespace ReportEditor.Objects
 
         /// <summary>
         /// The clone is built through the parameterless constructor of the runtime type, so derived
-        /// types need one. The clone's own handlers are wired to the original members, and those
-        /// members are then replaced by the assigned copies. The copies are never wired to the
-        /// clone.
+        /// types need one. The clone's own handlers are removed from its original members and
+        /// wired to the assigned copies.
         /// </summary>
         public virtual object Clone()
         {
             RChart RChart = (RChart)System.Activator.CreateInstance(this.GetType());
+            RChart.UnsetNotificationChanges();
             RChart.Config = (Config.Clone() as PropChartConfig);
             RChart.Title = (Title.Clone() as Editors.PropertyObjects.PropEdit);
             RChart.Size = (Size.Clone() as Graphics.Objects.Properties.GSize);
+            RChart.SetNotificationChanges();
             // string.Clone returns the same instance, so Name is shared, which is harmless for an
-            // immutable string. A null Name would throw here.
-            RChart.Name = (Name.Clone() as string);
+            // immutable string. A null Name is copied as null.
+            RChart.Name = (Name == null ? null : Name.Clone() as string);
             return RChart;
         }
         #endregion
