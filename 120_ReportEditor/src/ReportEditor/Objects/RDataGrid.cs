@@ -161,13 +161,24 @@ namespace ReportEditor.Objects
             // The clone keeps the copy's column config separate from the source.
             _config = (PropDataGridConfig)datagrid._config.Clone();
             _config.UpdateColumns();
-            // GetTable(true) rebuilds the source's own table and returns that same object, so the
-            // copy and the source share one Table instance. The copy also keeps the default fonts
-            // and heights rather than the source's.
-            _table = datagrid.GetTable(true);
-            // Runs after the table is built here, so SelectedIndex is reset to 0 and the source's
-            // alignment is not taken over.
+            // Übernehmen der Formatierung.
+            _headerFormat.Family = datagrid.HeaderFormat.Family;
+            _headerFormat.Size = datagrid.HeaderFormat.Size;
+            _headerFormat.Italic = datagrid.HeaderFormat.Italic;
+            _headerFormat.Bold = datagrid.HeaderFormat.Bold;
+            _cellFormat.Family = datagrid.CellFormat.Family;
+            _cellFormat.Size = datagrid.CellFormat.Size;
+            _cellFormat.Italic = datagrid.CellFormat.Italic;
+            _cellFormat.Bold = datagrid.CellFormat.Bold;
+            _headerHeight.Value = datagrid.HeaderHeight.Value;
+            _cellHeight.Value = datagrid.CellHeight.Value;
+            _headerTextAlignment.SelectedIndex = datagrid.HeaderTextAlignment.SelectedIndex;
+            _cellTextAlignment.SelectedIndex = datagrid.CellTextAlignment.SelectedIndex;
+            // Resets SelectedIndex to 0, so the source's alignment is taken over afterwards.
             InitializeDataGridAlignments();
+            _dataGridAlignment.SelectedIndex = datagrid.DataGridAlignment.SelectedIndex;
+            // The copy builds its own Table instance.
+            _table = GetTable(true);
         }
 
         /// <summary>
