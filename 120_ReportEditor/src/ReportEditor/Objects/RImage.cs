@@ -341,11 +341,11 @@ namespace ReportEditor.Objects
             {
                 string source;
                 // The current source, stripped of its file scheme, is the fallback when the new
-                // path cannot form a Uri.
+                // path cannot form a Uri; with no current source the default icon is used.
                 if (_Image.Source != null)
                     source = _Image.Source.ToString().Replace("file:///", "");
                 else
-                    source = "";
+                    source = Paths.AppendInstallPath("Quamelin.ico");
 
                 BitmapImage src = new BitmapImage();
                 src.BeginInit();
