@@ -138,10 +138,10 @@ public class RTable: AbstractPropertyContainer
         get => _GridLines;
         set
         {
-            // Both the old and new values are read through .Value, so this setter needs two
-            // non-null objects. That is why Dispose clears the field directly instead of assigning
-            // null here.
-            if (_GridLines.Value == value.Value) return;
+            // Both the old and new values are read through .Value once a current value exists, so
+            // this setter needs a non-null new value. That is why Dispose clears the field directly
+            // instead of assigning null here.
+            if (_GridLines != null && _GridLines.Value == value.Value) return;
             // Only GridLines raises change notifications. The other setters just replace the
             // reference.
             SetChanging("GridLines");
