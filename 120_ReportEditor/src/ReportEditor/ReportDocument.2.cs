@@ -47,12 +47,11 @@ namespace ReportEditor
                 for (int i = 0; i < iCount; i++)
                 {
                     Inline oPossibleRun = oParagraph.Inlines.ElementAt(i);
-                    if (oPossibleRun is Run)
+                    if (oPossibleRun is Run && !(oPossibleRun.PreviousInline is Run))
                     {
-                        // The walk always starts at the paragraph's first inline, not at the Run
-                        // found at index i. So the whole leading chain of runs is scanned again
-                        // for every Run in the paragraph.
-                        oRun = oParagraph.Inlines.FirstInline as Run;
+                        // The walk starts at the Run found at index i, and only when that Run
+                        // begins a chain of runs, so each chain is scanned once.
+                        oRun = oPossibleRun as Run;
                         // strExistingText collects the text of consecutive runs so a match split
                         // across runs can be found. It becomes null once any run held a direct
                         // match, and that turns off the split-run pass.
@@ -62,7 +61,13 @@ namespace ReportEditor
                             // An empty input makes Contains true and Replace then throws
                             // ArgumentException, and a null input throws ArgumentNullException.
                             // Callers must pass a non-empty search text.
-                            if (oRun.Text.Contains(input))
+                            if (oRun.PreviousInline is InlineUIContainer)
+                            {
+                                // A run right after a container got its direct replacement
+                                // in the container branch, which counts as a direct match.
+                                strExistingText = oRun.Text.Contains(replacement) ? null : oRun.Text;
+                            }
+                            else if (oRun.Text.Contains(input))
                             {
                                 oRun.Text = oRun.Text.Replace(input, replacement);
                                 strExistingText = null;
@@ -93,7 +98,7 @@ namespace ReportEditor
                         }
                         // The split-run pass gets the text collected from the chain's first Run
                         // onward, or null when a direct replacement already happened.
-                        replaceRunMultiline(strExistingText, input, replacement, oParagraph.Inlines.FirstInline as Run);
+                        replaceRunMultiline(strExistingText, input, replacement, oPossibleRun as Run);
                     }
                     if (oPossibleRun is Span)
                     {
