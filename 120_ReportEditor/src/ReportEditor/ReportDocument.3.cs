@@ -66,7 +66,7 @@ namespace ReportEditor
                             tableCellText = run.Text;
                             // A cheap case-insensitive containment check skips runs that cannot
                             // match before the full tag scan.
-                            if (tableCellText.ToUpper().Contains(searchEntry.ToUpper()))
+                            if (searchEntry == "*" || tableCellText.ToUpper().Contains(searchEntry.ToUpper()))
                             {
                                 // The block's index in the document is passed as the line, so
                                 // references point to blocks rather than text lines.
@@ -106,7 +106,7 @@ namespace ReportEditor
                                                         if (cellInline is System.Windows.Documents.Run cellRun)
                                                         {
                                                             tableCellText = cellRun.Text;
-                                                            if (tableCellText.ToUpper().Contains(searchEntry.ToUpper()))
+                                                            if (searchEntry == "*" || tableCellText.ToUpper().Contains(searchEntry.ToUpper()))
                                                             {
                                                                 // Column is passed as -1. i is the index of the
                                                                 // Figure inline in its paragraph, and index is the
@@ -128,6 +128,7 @@ namespace ReportEditor
                                                             if (listRun != null)
                                                             {
                                                                 tableCellText = listRun.Text;
+                                                                SearchTags(searchEntry, tableCellText, list, GetEditorReference("Table"), IsCaseSensitive, isMatchWholeWord, replace, rtb.Document.Blocks.ToList().IndexOf(block), -1, rowGroupLine, tableRowLine, tableColumnLine, i, index);
                                                             }
                                                         }
                                                     }
