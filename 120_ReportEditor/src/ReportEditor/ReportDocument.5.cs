@@ -32,9 +32,9 @@ namespace ReportEditor
 
                     while (it1 != null)
                     {
-                        // The loop repeats until one pass over the item's blocks finishes without
-                        // an exception. A failure that happens on every pass makes it spin
-                        // forever.
+                        // A pass is repeated only when removing an auto-complete box changed the
+                        // blocks under the enumeration. Any other error reaches the caller, as at
+                        // the top level, so no image is dropped from an unfinished walk.
                         bool searched = false;
                         while (!searched)
                         {
@@ -47,7 +47,7 @@ namespace ReportEditor
 
                                 searched = true;
                             }
-                            catch
+                            catch (InvalidOperationException)
                             {
                             }
                         }
@@ -90,8 +90,7 @@ namespace ReportEditor
                         else if (it is Figure)
                         {
                             bool exit = false;
-                            // This retry loop works the same way as the list-item loop, so a
-                            // failure that repeats on every pass never lets it exit.
+                            // This loop works the same way as the list-item loop.
                             while (!exit)
                             {
                                 try
@@ -131,16 +130,16 @@ namespace ReportEditor
 
                                     exit = true;
                                 }
-                                catch
+                                catch (InvalidOperationException)
                                 {
                                 }
                             }
                         }
                         else if (it is Span)
                         {
-                            // Inside a span, only Figure inlines are examined. Pictures, charts
-                            // and auto-complete boxes nested in a span are neither recorded nor
-                            // removed.
+                            // Inside a span, Figure inlines are examined and pictures are recorded.
+                            // Charts and auto-complete boxes nested in a span are neither checked
+                            // nor removed.
                             Inline spanInline = (it as Span).Inlines.FirstInline;
                             while (spanInline != null)
                             {
@@ -178,10 +177,18 @@ namespace ReportEditor
 
                                             exit = true;
                                         }
-                                        catch
+                                        catch (InvalidOperationException)
                                         {
                                         }
                                     }
+                                }
+                                else if (spanInline is InlineUIContainer &&
+                                         (spanInline as InlineUIContainer).Child is System.Windows.Controls.Image &&
+                                         ((spanInline as InlineUIContainer).Child as System.Windows.Controls.Image).Name.ToString().Contains("Image"))
+                                {
+                                    int i = Convert.ToInt32(
+                                        ((spanInline as InlineUIContainer).Child as System.Windows.Controls.Image).Name.ToString().Substring(5));
+                                    referencedImageNames.Add("Image" + (i).ToString());
                                 }
 
                                 spanInline = spanInline.NextInline;
@@ -196,9 +203,27 @@ namespace ReportEditor
                         it = next;
                     }
                 }
+                else if (block is Table)
+                {
+                    foreach (TableRowGroup group in (block as Table).RowGroups)
+                    {
+                        foreach (TableRow t in group.Rows)
+                        {
+                            foreach (TableCell cell in t.Cells)
+                            {
+                                SearchInBlocks(cell.Blocks.FirstBlock);
+                            }
+                        }
+                    }
+                }
+                else if (block is System.Windows.Documents.Section)
+                {
+                    SearchInBlocks((block as System.Windows.Documents.Section).Blocks.FirstBlock);
+                }
 
-                // Lists and paragraphs are both followed by their next sibling. Any other block
-                // type, such as a top-level table, is skipped without descending into it.
+                // Every block is followed by its next sibling. Tables and sections are searched
+                // through their cells and child blocks; any other block type is skipped without
+                // descending into it.
                 block = block.NextBlock;
             }
         }
