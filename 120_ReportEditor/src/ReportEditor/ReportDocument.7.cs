@@ -105,9 +105,8 @@ namespace ReportEditor
                      else if (element2 is Figure)
                      {
                         bool run = false;
-                        // The pass over the figure's blocks is repeated until one full enumeration
-                        // finishes without throwing. Images already added on an earlier try are
-                        // skipped by the ContainsKey check.
+                        // The pass over the figure's blocks runs once. If it throws, the error is
+                        // logged and the pass ends, keeping the images already added.
                         while (!run)
                         {
                            try
@@ -140,7 +139,11 @@ namespace ReportEditor
                               }
                               run = true;
                            }
-                           catch { }
+                           catch (Exception exc)
+                           {
+                              Logger.Log(MessageSeverity.Error, exc);
+                              run = true;
+                           }
                         }
                      }
                   }
@@ -148,8 +151,8 @@ namespace ReportEditor
                else if (inline is Figure)
                {
                   bool run = false;
-                  // Same retry rule as for figures inside spans: loop until a complete pass over
-                  // the blocks succeeds.
+                  // Same rule as for figures inside spans: an error is logged and ends the pass
+                  // over the blocks.
                   while (!run)
                   {
                      try
@@ -182,8 +185,11 @@ namespace ReportEditor
                         }
                         run = true;
                      }
-                     catch
-                     { }
+                     catch (Exception exc)
+                     {
+                        Logger.Log(MessageSeverity.Error, exc);
+                        run = true;
+                     }
                   }
                }
             }
