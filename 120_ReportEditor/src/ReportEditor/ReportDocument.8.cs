@@ -41,9 +41,18 @@ namespace ReportEditor
 						else if (dObj is TableRow)
 						{
 							// FindParagraph only walks up through parents. If it finds no
-							// Paragraph, newInline is never added, yet it is still returned.
+							// Paragraph, a new one is placed at the start of the row's first cell.
+							// With no cell to hold it, nothing is inserted and null is returned.
 							paragraph = FindParagraph(dObj as TableRow);
+							if (paragraph == null && ((TableRow) dObj).Cells.Count > 0)
+							{
+								TableCell cell = ((TableRow) dObj).Cells[0];
+								paragraph = new Paragraph();
+								if (cell.Blocks.FirstBlock != null) cell.Blocks.InsertBefore(cell.Blocks.FirstBlock, paragraph);
+								else cell.Blocks.Add(paragraph);
+							}
 							if (paragraph != null) paragraph.Inlines.Add(newInline);
+							else return null;
 						}
 						else
 						{
