@@ -320,12 +320,15 @@ namespace ReportEditor
 
                 if (replace && foundInstances.Count > initialCount)
                 {
-                    // Only the last hit found in Enable is rewritten, once per call, starting one
-                    // character after its Column.
+                    // Every hit found in Enable is rewritten, last first so earlier columns stay
+                    // valid, starting one character after its Column.
                     changesOccurred = true;
-                    var lastdata = (ReportEditorReference)foundInstances[foundInstances.Count - 1].m_Reference;
-                    Enable = Enable.Remove(lastdata.Column + 1, lastdata.Length-1);
-                    Enable = Enable.Insert(lastdata.Column + 1, newName);
+                    for (int i = foundInstances.Count - 1; i >= initialCount; i--)
+                    {
+                        var lastdata = (ReportEditorReference)foundInstances[i].m_Reference;
+                        Enable = Enable.Remove(lastdata.Column + 1, lastdata.Length-1);
+                        Enable = Enable.Insert(lastdata.Column + 1, newName);
+                    }
                 }
 
             }
@@ -338,12 +341,16 @@ namespace ReportEditor
                 if (replace && foundInstances.Count > initialCount)
                 {
                     changesOccurred = true;
-                    var lastdata = (ReportEditorReference)foundInstances[foundInstances.Count - 1].m_Reference;
-                    // Where the trigger begins with '@', the edit position moves one character to
-                    // the right to step past that sign.
-                    int offSet = Trigger.StartsWith('@') ? 1 : 0;
-                    Trigger = Trigger.Remove(lastdata.Column + offSet, lastdata.Length-1);
-                    Trigger = Trigger.Insert(lastdata.Column + offSet, newName);
+                    // As for Enable, every hit is rewritten, last first.
+                    for (int i = foundInstances.Count - 1; i >= initialCount; i--)
+                    {
+                        var lastdata = (ReportEditorReference)foundInstances[i].m_Reference;
+                        // The edit position moves one character to the right to step past the '@'
+                        // sign.
+                        int offSet = 1;
+                        Trigger = Trigger.Remove(lastdata.Column + offSet, lastdata.Length-1);
+                        Trigger = Trigger.Insert(lastdata.Column + offSet, newName);
+                    }
                 }
             }
 
@@ -362,13 +369,18 @@ namespace ReportEditor
                 {
                     changesOccurred = true;
                     IsDirty = true;
-                    Regex expectedMatch = new Regex("@" + searchEntry + "([[\\] \\n\\W]|$)");
-                    Regex expectedMatch2 = new Regex(searchEntry);
+                    Regex expectedMatch = new Regex("@" + Regex.Escape(searchEntry) + "([[\\] \\n\\W]|$)");
+                    Regex expectedMatch2 = new Regex(Regex.Escape(searchEntry));
 
                     //dynamically highlighting changes made
+                    HashSet<int> replacedLines = new HashSet<int>();
                     for (int count = initialCount; count < foundInstances.Count; count++)
                     {
                         ReportEditorReference refze = (ReportEditorReference)foundInstances[count].m_Reference;
+                        // A block holding several hits is replaced once, so a new name that
+                        // contains the old one does not grow on each pass.
+                        if (!replacedLines.Add(refze.Line))
+                            continue;
                         // Both the searched name and the new name are given a leading '@', so
                         // "Tag1" and "@Tag1" are treated alike.
                         string @as = searchEntry;
