@@ -87,6 +87,9 @@ namespace ReportEditor
 
         [DllImport("kernel32.dll", EntryPoint = "GlobalLock")]
         public static extern IntPtr GlobalLock(IntPtr hMem);
+
+        [DllImport("kernel32.dll", EntryPoint = "GlobalSize")]
+        private static extern IntPtr GlobalSize(IntPtr hMem);
 		
         public ReportPrinterSettings()
         {
@@ -123,9 +126,9 @@ namespace ReportEditor
             // Fills the existing devNames instance in place, which is why it is created beforehand
             // when null.
             Marshal.PtrToStructure(devNamesPointer, devNames);
-            // The size comes from the managed layout, four shorts plus 100 UTF-16 chars (208
-            // bytes), not from the native block, so any names past that length are cut off.
-            devNamesSize = Marshal.SizeOf(devNames);
+            // The size comes from the native block, not from the managed layout, so all of the
+            // names are kept whatever their length.
+            devNamesSize = GlobalSize(devNamesHandle).ToInt32();
             buffer_devNames = new byte[devNamesSize];
             Marshal.Copy(devNamesPointer, buffer_devNames, 0, devNamesSize);
             // The handle returned by GetHdevnames belongs to the caller, so it is unlocked and
