@@ -52,7 +52,7 @@ namespace ReportEditor
         {
             bool num = true;
             // A selection spanning a newline counts as multi-block; every block from activeIndex
-            // to the end of the document must be a List.
+            // to the end of the selection must be a List.
             if (!string.IsNullOrEmpty(rtbReport.Selection.Text) && rtbReport.Selection.Text.Contains("\n"))
             {
                 // A negative activeIndex skips the loop, so a multi-line selection with no active
@@ -60,10 +60,14 @@ namespace ReportEditor
                 if (activeIndex > -1)
                 {
                     int count = rtbReport.Document.Blocks.Count;
-                    // Example: with 5 blocks and activeIndex 2, blocks 2, 3 and 4 are checked,
-                    // including any below the selection.
+                    // Example: with 5 blocks and activeIndex 2, blocks from 2 onward are checked,
+                    // stopping at the first block that starts after the selection.
                     for (int i = 0; i < count - activeIndex; i++)
                     {
+                        if (rtbReport.Document.Blocks.ElementAt(i + activeIndex).ContentStart.CompareTo(rtbReport.Selection.End) >= 0)
+                        {
+                            break;
+                        }
                         List list2 = rtbReport.Document.Blocks.ElementAt(i + activeIndex) as List;
                         if (list2 == null)
                         {
@@ -106,6 +110,10 @@ namespace ReportEditor
                     int count = rtbReport.Document.Blocks.Count;
                     for (int i = 0; i < count - activeIndex; i++)
                     {
+                        if (rtbReport.Document.Blocks.ElementAt(i + activeIndex).ContentStart.CompareTo(rtbReport.Selection.End) >= 0)
+                        {
+                            break;
+                        }
                         List list2 = rtbReport.Document.Blocks.ElementAt(i + activeIndex) as List;
                         if (list2 == null)
                         {
