@@ -34,10 +34,10 @@ namespace ReportEditor
         {
             if (reportDocument is ReportDocument && reportDocument.TableDictionary != null && _selectedTable is RTable)
             {
-                // The count is taken once before the loop, so removals inside it do not shrink the
-                // bound; only IDs 0 through count minus one are checked.
-                int tableCount = reportDocument.TableDictionary.Count;
-                for (int tableID = 0; tableID < tableCount; tableID++)
+                // The IDs are copied once before the loop, so removals inside it do not change
+                // the set walked; every ID present is checked, however sparse.
+                List<int> tableIDs = new List<int>(reportDocument.TableDictionary.Keys);
+                foreach (int tableID in tableIDs)
                 {
                     // Matching is by reference, so every ID that holds this same table object is
                     // dropped, along with its visual entry.
@@ -45,8 +45,8 @@ namespace ReportEditor
                         reportDocument.TableDictionary[tableID] != null &&
                         ReferenceEquals(_selectedTable._table, reportDocument.TableDictionary[tableID]))
                     {
-                        // Removing the current key is harmless here because the loop walks integer
-                        // IDs, not the dictionary's enumerator.
+                        // Removing the current key is harmless here because the loop walks a copy
+                        // of the IDs, not the dictionary's enumerator.
                         reportDocument.TableDictionary.Remove(tableID);
                         reportDocument.TableIDToTableVisual.Remove(tableID);
                     }
