@@ -72,11 +72,11 @@ namespace ReportEditor
                 {
                     if (rightBrackets == 0)
                     {
-                        // An "@" or tag outside any closed pair resolves to the match nearest the
-                        // cursor, under the same delimiter rule.
-                        if (text.Substring(0, matches[0].Index).LastIndexOfAny(DelimiterChars) == matches[0].Index - 1)
+                        // An "@" or tag outside any closed pair resolves to that match, under the
+                        // same delimiter rule.
+                        if (text.Substring(0, match.Index).LastIndexOfAny(DelimiterChars) == match.Index - 1)
                         {
-                            return GetPointerAtOffset(matches[0].Index, position.Paragraph.ContentStart);
+                            return GetPointerAtOffset(match.Index, position.Paragraph.ContentStart);
                         }
                         else
                         {
