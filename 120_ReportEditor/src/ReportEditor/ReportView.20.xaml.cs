@@ -258,7 +258,7 @@ namespace ReportEditor
         private bool ValidateColumnCount(ValidatedPropEditInt dataGrid, int inputInt, ref string ErrorMsg)
         {
             // Both branches apply the same rule: the count must be at least 1.
-            if (dataGrid == _selectedTable.NumberOfColumns)
+            if (_selectedTable != null && dataGrid == _selectedTable.NumberOfColumns)
             {
                 if (inputInt <= 0)
                 {
