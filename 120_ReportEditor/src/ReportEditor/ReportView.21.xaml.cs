@@ -276,7 +276,7 @@ namespace ReportEditor
                                         if (string.IsNullOrEmpty(tailRange.Text.Trim()) == false)
                                         {
                                             currentList.MarkerStyle = TextMarkerStyle.None;
-                                            string headText = paragraphRange.Text.Replace(tailRange.Text, "").TrimStart();
+                                            string headText = new TextRange(paragraphRange.Start, tailRange.Start).Text.TrimStart();
                                             string tailText = tailRange.Text;
                                             new TextRange(currentList.ListItems.FirstListItem.ContentStart, currentList.ListItems.FirstListItem.ContentEnd).Text = headText;
                                             newList.ListItems.FirstListItem.ContentStart.InsertTextInRun(tailText);
@@ -453,8 +453,10 @@ namespace ReportEditor
                                         Block nextBlock = rtbReport.Document.Blocks.ElementAt(activeIndex + 1);
                                         // The marker is cleared so the text read from a following
                                         // list holds only its typed content.
+                                        TextMarkerStyle nextMarkerStyle = TextMarkerStyle.None;
                                         if (nextBlock is List)
                                         {
+                                            nextMarkerStyle = (nextBlock as List).MarkerStyle;
                                             (nextBlock as List).MarkerStyle = TextMarkerStyle.None;
                                         }
 
@@ -476,6 +478,10 @@ namespace ReportEditor
                                         // moves and Delete is left to the RichTextBox.
                                         if (!(currentBlock is List))
                                         {
+                                            if (nextBlock is List)
+                                            {
+                                                (nextBlock as List).MarkerStyle = nextMarkerStyle;
+                                            }
                                             return;
                                         }
 
