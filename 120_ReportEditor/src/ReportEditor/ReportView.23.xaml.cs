@@ -19,11 +19,11 @@ namespace ReportEditor
 	{
 		private void OnAutoCompletePopulating(object sender, PopulatingEventArgs e)
 		{
-			autoCompleteBox.ItemsSource = objectItems;
 			isPopulating = true;
 			
 			if(autoCompleteBox != null)
 			{
+				autoCompleteBox.ItemsSource = objectItems;
 				autoCompleteBox.PopulateComplete(true);
 				isPopulating = false;
 				
@@ -165,6 +165,7 @@ namespace ReportEditor
 			System.Runtime.InteropServices.Marshal.PtrToStructure(WPFHelpers.Utils.ReportHelper.GlobalLock(m_PD.hDevMode), DevMode);
 			
 			System.Windows.Forms.PrintDialog p = new System.Windows.Forms.PrintDialog();
+			p.PrinterSettings = printerSettings;
 			p.UseEXDialog = true;
 			p.AllowPrintToFile = false;
 			
