@@ -214,7 +214,7 @@ namespace ReportEditor
                         }
                     }
                 }
-                else if (objectItems.Count > 0
+                else if (objectItems != null && objectItems.Count > 0
                     && objectItems[0].ToString().StartsWith(range.Text, StringComparison.InvariantCultureIgnoreCase))
                 {
                     range.Text = objectItems[0].ToString();
@@ -241,7 +241,7 @@ namespace ReportEditor
                 {
                     range.Text = selected.ToString();
                 }
-                else if (objectItems.Count > 0
+                else if (objectItems != null && objectItems.Count > 0
                     && objectItems[0].ToString().StartsWith(typed, StringComparison.InvariantCultureIgnoreCase))
                 {
                     range.Text = objectItems[0].ToString();
