@@ -130,7 +130,7 @@ namespace ReportEditor
                 var tail = text.Remove(0, start[0]);
 
                 var stripped = head;
-                for (int i = 0; i < placeholders.Count; i++)
+                for (int i = placeholders.Count - 1; i >= 0; i--)
                 {
                     // Each pass removes the marker from start through ">" inclusive.
                     stripped = stripped.Remove(start[i], end2[i] - start[i] + 1);
