@@ -33,11 +33,11 @@ namespace ReportEditor
                         try
                         {
                             var Blocks = listItem.Blocks.GetEnumerator();
-                            while (Blocks.MoveNext())
+                            if (Blocks.MoveNext())
                             {
-                                // Recurses into each nested block of the list item, which starts
-                                // its own sibling walk from that block.
-                                SearchInBlocks(Blocks.Current);
+                                // Recurses into the first block of the list item; its sibling
+                                // walk covers the item's other blocks.
+                                tmpString += SearchInBlocks(Blocks.Current);
                             }
                         }
                         catch
@@ -86,11 +86,13 @@ namespace ReportEditor
                             // that figure's blocks are skipped.
                             try
                             {
+                                bool walked = false;
                                 foreach (var block1 in ((Figure)inline).Blocks)
                                 {
                                     // For a table, the walk goes row group by row group, then row
-                                    // by row and cell by cell, and recurses into every block in
-                                    // each cell. Any other block type is recursed into directly.
+                                    // by row and cell by cell, and recurses into each cell's first
+                                    // block, whose sibling walk covers the rest of the cell. Any
+                                    // other block type is recursed into directly.
                                     if (block1 is Table)
                                     {
                                         var RowsList = ((Table)block1).RowGroups.GetEnumerator();
@@ -103,16 +105,20 @@ namespace ReportEditor
                                                 while (CellList.MoveNext())
                                                 {
                                                     var TCell = CellList.Current.Blocks.GetEnumerator();
-                                                    while (TCell.MoveNext())
+                                                    if (TCell.MoveNext())
                                                     {
-                                                        SearchInBlocks(TCell.Current);
+                                                        tmpString += SearchInBlocks(TCell.Current);
                                                     }
                                                 }
                                             }
                                         }
                                     }
-                                    else
-                                        SearchInBlocks(block1);
+                                    else if (!walked)
+                                    {
+                                        // The first block's sibling walk covers the figure's later blocks.
+                                        tmpString += SearchInBlocks(block1);
+                                        walked = true;
+                                    }
 
                                 }
                             }
@@ -122,17 +128,20 @@ namespace ReportEditor
                         }
                         else if (inline is Span)
                         {
-                            // Only Figure children of a Span are visited. Runs and other inlines
+                            // Run and Figure children of a Span are visited. Other inlines
                             // inside a Span add nothing here.
                             var inline1 = (inline as Span).Inlines.FirstInline;
                             while (inline1 != null)
                             {
-                                if (inline1 is Figure)
+                                if (inline1 is Run)
+                                    tmpString += ((Run)inline1).Text;
+                                else if (inline1 is Figure)
                                 {
                                     // This swallows failures inside a nested figure the same way
                                     // as the paragraph-level figure branch.
                                     try
                                     {
+                                        bool walked = false;
                                         foreach (var block1 in ((Figure)inline1).Blocks)
                                         {
                                             if (block1 is Table)
@@ -147,16 +156,19 @@ namespace ReportEditor
                                                         while (CellList.MoveNext())
                                                         {
                                                             var TCell = CellList.Current.Blocks.GetEnumerator();
-                                                            while (TCell.MoveNext())
+                                                            if (TCell.MoveNext())
                                                             {
-                                                                SearchInBlocks(TCell.Current);
+                                                                tmpString += SearchInBlocks(TCell.Current);
                                                             }
                                                         }
                                                     }
                                                 }
                                             }
-                                            else
-                                                SearchInBlocks(block1);
+                                            else if (!walked)
+                                            {
+                                                tmpString += SearchInBlocks(block1);
+                                                walked = true;
+                                            }
                                         }
                                     }
                                     catch
