@@ -139,7 +139,7 @@ namespace ReportEditor {
                                 if(block is Paragraph) {
                                     foreach(Inline inline in(block as Paragraph).Inlines) {
                                         if(inline is Figure) {
-                                            this.CollectDataGrids(inline as Figure);
+                                            dataGrids.AddRange(this.CollectDataGrids(inline as Figure));
                                         }
                                     }
                                 }
