@@ -76,7 +76,7 @@ namespace ReportEditor
             while (c_children_enumerator.MoveNext())
             {
                 var o = c_children_enumerator.Current;
-                child_paragraph = FindDescendantParagraph(o as DependencyObject);
+                child_paragraph = o is DependencyObject d ? FindDescendantParagraph(d) : null;
                 // Stops at the first child subtree that holds a paragraph, so later siblings are
                 // never searched.
                 if (child_paragraph is not null) { break; }
