@@ -144,8 +144,8 @@ namespace ReportEditor
 
         /// <summary>
         /// Walks the member path one segment at a time and returns the deepest type reached; depth
-        /// reports how many segments were consumed. The last segment is never resolved here, so a
-        /// single-part path returns the input with depth 0.
+        /// reports how many segments after the first were resolved, so a single-part path returns
+        /// the input with depth 0.
         /// </summary>
         private ITypeString ResolveMemberPath(ITypeString type, string[] parts, out int depth)
         {
@@ -166,14 +166,18 @@ namespace ReportEditor
                 }
 
                 ITypeString previous = current;
-                // Every lookup uses the second-to-last path segment and varies only the depth
-                // argument passed to FindMember.
-                current = TagManager.FindMember(current, parts[parts.Length - 2], depth + 1);
+                // Each lookup uses the segment after the one already resolved, so at depth 0
+                // the member parts[1] is looked up in the root's type.
+                current = TagManager.FindMember(current, parts[depth + 1], depth + 1);
 
-                // An unchanged result means no further member was found; stopping here avoids
-                // looping until the segment count runs out.
-                if (current == previous)
+                // A name not found (FindMember gives null, as for a segment still being typed) or
+                // an unchanged result means no further member was found; the walk stops at the
+                // type reached.
+                if (current == null || current == previous)
+                {
+                    current = previous;
                     break;
+                }
 
                 // Landing on the vector's sample also counts as no progress, so depth is not
                 // advanced for it.
