@@ -107,12 +107,14 @@ namespace ReportEditor
                         if (i == 0) offsetStart += 2;
                         // Each converted paragraph gains four symbols before the selection end:
                         // List start and ListItem start before the text, their end tags after it.
+                        // The last one gains only two, as its end tags lie past the selection end.
                         // Only the first one moves the start, by two.
-                        offsetEnd += 4;
+                        offsetEnd += i == lineCount - 1 ? 2 : 4;
                         continue;
                     }
 
                     List list = rtbReport.Document.Blocks.ElementAt(index) as List;
+                    if (list == null) continue;
 
                     //If the list already has this style - convert it back to a paragraph
                     if ((style == TextMarkerStyle.Decimal & selectionNumbering) || (style == TextMarkerStyle.Disc & selectionBullet))
@@ -132,9 +134,9 @@ namespace ReportEditor
                             rtbReport.Document.Blocks.InsertAfter(rtbReport.Document.Blocks.ElementAt(rtbReport.Document.Blocks.Count - 1), restored);
 
                         // Unwrapping reverses the conversion: two symbols fewer before the start,
-                        // four fewer before the end.
+                        // four fewer before the end, or two for the last one.
                         if (i == 0) offsetStart -= 2;
-                        offsetEnd -= 4;
+                        offsetEnd -= i == lineCount - 1 ? 2 : 4;
                     }
                     else
                     {
@@ -184,6 +186,7 @@ namespace ReportEditor
             }
 
             List pparent = rtbReport.Document.Blocks.ElementAt(activeIndex) as List;
+            if (pparent == null) return;
 
             //If the list already has this style - convert it back to a paragraph
             if ((style == TextMarkerStyle.Decimal & selectionNumbering) || (style == TextMarkerStyle.Disc & selectionBullet))
