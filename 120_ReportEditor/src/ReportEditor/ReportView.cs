@@ -175,10 +175,10 @@ public partial class ReportView : ScrollViewer, INotifyPropertyChanged, IView, I
 		if (rtbReport != null)
 		{
 			// With text selected the click goes to the properties handler and the dock is not
-			// activated; that handler is called here without a null check.
+			// activated; that handler is called here only when one is assigned.
 			if (rtbReport != null && !rtbReport.Selection.IsEmpty)
 			{
-				selectDocPropertiesHandler();
+				selectDocPropertiesHandler?.Invoke();
 				return;
 			}
 		}
