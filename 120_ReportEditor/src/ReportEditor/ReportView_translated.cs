@@ -91,14 +91,14 @@ namespace ReportEditor
                     {
                         continue;
                     }
-                    replacement = replacement + (partIndex == 0 ? "" : ",") + number.ToString();
+                    replacement = replacement + (replacement == "[" ? "" : ",") + number.ToString();
                 }
                 replacement = replacement + "]";
                 // The old text is escaped so its brackets match literally. A count of 1 means only
                 // the first occurrence is replaced.
                 result = new System.Text.RegularExpressions.Regex(System.Text.RegularExpressions.Regex.Escape(result.Substring(openIndex, closeIndex - openIndex + 1))).Replace(result, replacement, 1);
                 // Scanning resumes after the rewritten bracket, so it is not processed again.
-                position = openIndex + replacement.Length + 1;
+                position = openIndex + replacement.Length;
             }
             return result;
         }
