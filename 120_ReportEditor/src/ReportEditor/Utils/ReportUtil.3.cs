@@ -120,10 +120,9 @@ namespace ReportEditor.Utils
                     // document plus "_Enable".
                     var expr = lfactory.CreateExpr($"{Paths.ReturnCompiledGroupName(doc.FullName, ((Editors.AbstractDocument)doc).Editor.DocDirectory)}_Enable", false);
                     var regExpr = new Regex(@"Expr<([^\r\n]*?)>");
-                    // Each pass matches the first Expr<...> still left in plainText and then
-                    // removes it, so pass n picks up the n-th occurrence while the key comes from
-                    // the match list taken before any removal.
-                    var match = regExpr.Match(plainText);
+                    // Each pass reads the source code from its own match in the list, so the key
+                    // and the stored expression always come from the same Expr<...>.
+                    var match = regExpr.Match(matchExpr.Value);
                     if (match != null && match.Groups[1].Value.Length > 0)
                     {
                         expr.SourceCode = match.Groups[1].Value;
@@ -135,8 +134,7 @@ namespace ReportEditor.Utils
                             compiler.Units.Add(expr);
                         }
 
-                        // Replace removes every copy of this exact text, not just the first, so
-                        // later passes move on to the next distinct expression.
+                        // Replace removes every copy of this exact text, not just the first.
                         plainText = plainText.Replace(match.Value, "");
                     }
                 }
