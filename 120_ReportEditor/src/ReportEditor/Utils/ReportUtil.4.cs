@@ -147,11 +147,11 @@ namespace ReportEditor.Utils
             // Whether the file exists is checked on fileName as given, while the in-use test and
             // every later step use the resolved filePath, so for relative paths the two can name
             // different files.
-            FileInfo fileInfo = new FileInfo(reportInfo.fileName);
+            FileInfo fileInfo = string.IsNullOrEmpty(reportInfo.fileName) ? null : new FileInfo(reportInfo.fileName);
 
             string message;
 
-            if (string.IsNullOrEmpty(filePath) || (fileInfo.Exists && IsFileInUse(filePath)))
+            if (string.IsNullOrEmpty(filePath) || (fileInfo != null && fileInfo.Exists && IsFileInUse(filePath)))
             {
                 message = string.Format(StringTable.Report_OpenFile, filePath);
                 Kernel.Helpers.RuntimeLogger.Log(LogLevel.MessageSeverity.Info, RuntimeSource.Reports, message);
