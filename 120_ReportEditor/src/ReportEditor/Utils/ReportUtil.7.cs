@@ -108,7 +108,7 @@ namespace ReportEditor.Utils
                         // with their current source left as is.
                         RImage rImage = rImages.FirstOrDefault(x => x.Name == image.Name);
                         
-                        if (rImage != null)
+                        if (rImage != null && System.IO.File.Exists(Paths.ImagesPath + System.IO.Path.GetFileName(rImage.Source.Path)))
                         {
                             var bitmapImage = new BitmapImage();
                             bitmapImage.BeginInit();
@@ -140,7 +140,7 @@ namespace ReportEditor.Utils
                                 if(rImageInner != null)
                                 {
                                     string imageFile = Paths.ImagesPath + System.IO.Path.GetFileName(rImageInner.Source.Path);
-                                    // Unlike the block-level case, an inline image is only
+                                    // As in the block-level case, an inline image is only
                                     // reloaded when the file exists in the images folder.
                                     if (System.IO.File.Exists(imageFile))
                                     {
@@ -323,10 +323,9 @@ namespace ReportEditor.Utils
                             else if (spanInline is Figure)
                             {
                                 bool retryGetFigureBlocks = false;
-                                // The flag only turns true after a full pass over the figure's
-                                // blocks without an exception, so a pass that throws is repeated
-                                // from the first block; if every pass throws, this loop does not
-                                // end.
+                                // The pass over the figure's blocks runs once. If it throws, the
+                                // error is logged and the pass ends, keeping the images already
+                                // added.
                                 while (!retryGetFigureBlocks)
                                 {
                                     try
@@ -363,8 +362,10 @@ namespace ReportEditor.Utils
                                         }
                                         retryGetFigureBlocks = true;
                                     }
-                                    catch
+                                    catch (Exception ex)
                                     {
+                                        Logger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, ex);
+                                        retryGetFigureBlocks = true;
                                     }
                                 }
                             }
@@ -373,9 +374,8 @@ namespace ReportEditor.Utils
                     else if (inline is Figure)
                     {
                         bool retryGetFigureBlocks = false;
-                        // The flag only turns true after a full pass over the figure's blocks
-                        // without an exception, so a pass that throws is repeated from the first
-                        // block; if every pass throws, this loop does not end.
+                        // Same rule as for figures inside spans: an error is logged and ends the
+                        // pass over the blocks.
                         while (!retryGetFigureBlocks)
                         {
                             try
@@ -408,8 +408,10 @@ namespace ReportEditor.Utils
                                 }
                                 retryGetFigureBlocks = true;
                             }
-                            catch
+                            catch (Exception ex)
                             {
+                                Logger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, ex);
+                                retryGetFigureBlocks = true;
                             }
                         }
                     }
