@@ -26,9 +26,10 @@ namespace ReportEditor.Utils
             while (i != -1)
             {
                 // A row must end with \row}} plus CRLF followed by "{" or "}"; if neither follows,
-                // j is -1 and Substring throws.
+                // j is -1 and the rest is kept as non-table text.
                 int j = rest.IndexOf(@"\row}}" + "\r\n" + @"{");
                 if (j == -1) j = rest.IndexOf(@"\row}}" + "\r\n" + @"}");
+                if (j == -1) break;
                 rowData = rest.Substring(i, j + (@"\row}}" + "\r\n").Length - i);
                 ls.Add(rest.Substring(0, i));
                 // completeTable runs parallel to ls, marking which chunks are table rows, so both
