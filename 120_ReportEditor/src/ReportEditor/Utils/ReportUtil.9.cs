@@ -114,12 +114,14 @@ namespace ReportEditor.Utils
             while (iPos != -1)
             {
                 // Each entry keeps its trailing CRLF, which the caller relies on to insert the
-                // extra separators. Text after the last CRLF, or text with no CRLF at all, is not
-                // returned.
+                // extra separators. Text after the last CRLF, or text with no CRLF at all, is
+                // returned as a final entry without one.
                 strList.Add(((string)content).Substring(0, iPos + 2));
                 content = ((string)content).Substring(iPos + 2);
                 iPos = ((string)content).IndexOf("\r\n");
             }
+            if (((string)content).Length > 0)
+                strList.Add((string)content);
             return strList;
         }
 
