@@ -22,6 +22,7 @@ internal class TableAlignmentMemento(int richTextBoxIndex, PropCombo alignmentCo
 
         // Read before the combo is changed; the returned step carries this index back.
         int selectedIndex = alignmentCombo.SelectedIndex;
+        FlowDocument currentDocument = ((ReportDocument)(object)reportView.Document).CopyFlowDocument();
         
         reportView._selectedTable = selectedTable;
         // Sets the model and the combo to the same index so both agree after the restore.
@@ -30,8 +31,8 @@ internal class TableAlignmentMemento(int richTextBoxIndex, PropCombo alignmentCo
 
         richTextBox.Document = document;
 
-        // The copy is taken after the document swap, so it holds the state the reverse step will
+        // The copy is taken before the document swap, so it holds the state the reverse step will
         // reinstate.
-        return new TableAlignmentMemento(richTextBoxIndex, alignmentCombo, selectedIndex, ((ReportDocument)(object)reportView.Document).CopyFlowDocument(), reportView, selectedTable);
+        return new TableAlignmentMemento(richTextBoxIndex, alignmentCombo, selectedIndex, currentDocument, reportView, selectedTable);
     }
 }
