@@ -12,7 +12,7 @@ using System;
 namespace TableRemoveCommands
 {
     /// <summary>
-    /// Undo step that reinserts the stored Table object at the current selection start.
+    /// Undo step that reinserts the stored Table object at its stored insert position.
     /// </summary>
     class TableRemoveUndo : FlagMemento
     {
@@ -41,8 +41,9 @@ namespace TableRemoveCommands
                 RichTextBox paras = state[_index] as RichTextBox;
 
                 // The same Table instance is reused, so its content and formatting come back
-                // unchanged.
-                _rv.InsertTable(paras.Selection.Start, _table);
+                // unchanged. A stored position from a document since replaced by another undo step
+                // falls back to the selection.
+                _rv.InsertTable(_insertPointer != null && _insertPointer.IsInSameDocument(paras.Document.ContentStart) ? _insertPointer : paras.Selection.Start, _table);
                 _rv.Settings.InUndoRedo = true;
                 paras.CaretPosition = paras.Document.ContentEnd;
                 _rv.Settings.InUndoRedo = false;
