@@ -368,7 +368,8 @@ namespace ReportEngine
 
             size = new Size(size.Width * 96.0, size.Height * 96.0);
             flowDocument.PageWidth = reportDocument.Orientation == eReportOrientation.Portrait ? size.Width : size.Height;
-            flowDocument.ColumnWidth = reportDocument.Orientation == eReportOrientation.Portrait ? size.Height : size.Width;
+            flowDocument.PageHeight = reportDocument.Orientation == eReportOrientation.Portrait ? size.Height : size.Width;
+            flowDocument.ColumnWidth = flowDocument.PageWidth;
         }
 
         private byte[] CreateXpsDocument(FlowDocument flowDocument, ReportDocument reportDocument)
