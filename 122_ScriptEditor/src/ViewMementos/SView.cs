@@ -195,7 +195,7 @@ namespace ExpressionMementos
         String sexpr;
 
         /// <summary>
-        /// The reverse snapshot records only the expression, even when the tag is changed.
+        /// Swaps only the expression, returning the previous text as the reverse snapshot.
         /// </summary>
         public override IMemento<System.Collections.ArrayList> Restore(System.Collections.ArrayList slst)
         {
@@ -204,14 +204,6 @@ namespace ExpressionMementos
                 scrupd.Expression);
             scrupd.InUndoRedo = true;
             scrupd.Expression = sexpr;
-
-            // A type index of 0 stores the value as the expression; any other index also writes it
-            // to the tag.
-            if (scrupd.STypeIndex == 0)
-                scrupd.Expression = sexpr;
-            else
-                scrupd.Tag = sexpr;
-
             scrupd.InUndoRedo = false;
             return undoobj;
         }
