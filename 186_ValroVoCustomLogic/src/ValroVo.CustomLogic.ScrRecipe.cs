@@ -56,6 +56,8 @@ namespace ValroVo.CustomLogic
 
         private IButton m_Button4;
 
+        private string m_LoadedRecipe = "French";
+
 
 
 
@@ -516,6 +518,7 @@ namespace ValroVo.CustomLogic
 		public void Button1_MouseUp(ILogicalUnit sender)
         {
             SVRecipe.Load("BreadBagRecipe", "French");
+            m_LoadedRecipe = "French";
         }
 
 
@@ -540,6 +543,7 @@ namespace ValroVo.CustomLogic
 		public void Button2_MouseUp(ILogicalUnit sender)
         {
             SVRecipe.Load("BreadBagRecipe", "Raisin");
+            m_LoadedRecipe = "Raisin";
         }
 
 
@@ -564,6 +568,7 @@ namespace ValroVo.CustomLogic
 		public void Button3_MouseUp(ILogicalUnit sender)
         {
             SVRecipe.Load("BreadBagRecipe", "Cranberry");
+            m_LoadedRecipe = "Cranberry";
         }
 
 
@@ -586,11 +591,11 @@ namespace ValroVo.CustomLogic
         }
         
 		/// <summary>
-		/// Saving always writes to the "French" recipe, whichever recipe was loaded last.
+		/// Saving writes to the recipe loaded last, or to "French" if none has been loaded.
 		/// </summary>
 		public void Button4_MouseUp(ILogicalUnit sender)
         {
-            SVRecipe.Save("BreadBagRecipe", "French");
+            SVRecipe.Save("BreadBagRecipe", m_LoadedRecipe);
         }
 
 
