@@ -244,10 +244,10 @@ namespace SvOpcDA
 				{
 					Thread.Sleep(100);
 				}
-				// A new WriteCompleted handler is attached on every write. OnWriteCompleted
-				// detaches one handler per completion, which keeps the handler count in step with
-				// the outstanding writes.
+				// One WriteCompleted handler is kept per group. Detaching before attaching keeps
+				// it from being added twice, so every completion is reported once.
 				group.AdviseIOPCDataCallback();
+				group.WriteCompleted -= OnWriteCompleted;
 				group.WriteCompleted += OnWriteCompleted;
 				pendingWrites++;
 				if (syncWrite)
@@ -266,13 +266,22 @@ namespace SvOpcDA
 				}
 				int cancelId;
 				int[] Errors;
-				int num = group.Write(new int[1]
+				int num;
+				try
 				{
-					handleServer
-				}, new object[1]
+					num = group.Write(new int[1]
+					{
+						handleServer
+					}, new object[1]
+					{
+						value
+					}, 1, out cancelId, out Errors);
+				}
+				catch
 				{
-					value
-				}, 1, out cancelId, out Errors);
+					pendingWrites--;
+					throw;
+				}
 				string error = "OK";
 				if (Errors != null && Errors.Length != 0 && OPC.HRESULTS.Failed(Errors[0]))
 				{
@@ -300,10 +309,6 @@ namespace SvOpcDA
 			catch
 			{
 			}
-		}
-		if (ct is OpcGroup opcGroup)
-		{
-			opcGroup.WriteCompleted -= OnWriteCompleted;
 		}
 		// A result index that is out of range is skipped, so the remaining results are still
 		// reported.
