@@ -364,8 +364,13 @@ namespace DalbeTix
                 ++ind;
             }
             aggID = 0;
+            OPCHDA_AGGREGATE agg;
             if(itemValue != null && !string.IsNullOrEmpty(itemValue.ToString()))
-                aggID = (int)aggDict[itemValue.ToString()];
+            {
+                if (!aggDict.TryGetValue(itemValue.ToString(), out agg))
+                    return false;
+                aggID = (int)agg;
+            }
 
             server.GetAggregates(out aggIDs, out aggNames, out aggDescs);
             if (aggIDs != null)
