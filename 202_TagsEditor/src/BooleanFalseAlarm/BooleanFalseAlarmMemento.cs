@@ -67,12 +67,14 @@ namespace BooleanFalseAlarm
             {
                 tag.BooleanAlarmFalse.IsEnabled.Value = isEnabled;
 
-                // Only enabling writes message and priority; they are dereferenced here without
-                // the null checks used above.
+                // Only enabling writes message and priority, each only when its object exists,
+                // matching the null checks used above.
                 if (isEnabled)
                 {
-                    tag.BooleanAlarmFalse.Message.Value = this.message;
-                    tag.BooleanAlarmFalse.Priority.Value = this.priority;
+                    if (tag.BooleanAlarmFalse.Message != null)
+                        tag.BooleanAlarmFalse.Message.Value = this.message;
+                    if (tag.BooleanAlarmFalse.Priority != null)
+                        tag.BooleanAlarmFalse.Priority.Value = this.priority;
                 }
             }
 
