@@ -75,7 +75,7 @@ namespace FreezeAlarmMementos
                     newTag.FreezeAlarm.Message.ValueString,
                     newTag.FreezeAlarm.Priority.ValueInt,
                     newTag.FreezeAlarm.Time.ValueInt,
-                    newTag.FreezeAlarm.DeadBand.ValueInt);
+                    Convert.ToDouble(newTag.FreezeAlarm.DeadBand.Value));
 
             else
                 redoTag = new FreezeAlarmMemento(_index, _alarmIndex, newTag.Name.ValueString.Split('/')[1],

@@ -332,7 +332,7 @@ namespace TagsEditor
             var oMementoUnit = new FreezeAlarmMemento(iIndex, tagAlarmIndex, oTag.Name.ValueString.Split('/')[1], false, "", 0, 0, 0);
 
             if (oTag != null && oTag.IsFreezeAlarmEnabled)
-                oMementoUnit = new FreezeAlarmMemento(iIndex, tagAlarmIndex, oTag.Name.ValueString.Split('/')[1], oTag.FreezeAlarm.IsEnabled.ValueBool, oTag.FreezeAlarm.Message.ValueString, oTag.FreezeAlarm.Priority.ValueInt, oTag.FreezeAlarm.Time.ValueInt, oTag.FreezeAlarm.DeadBand.ValueInt);
+                oMementoUnit = new FreezeAlarmMemento(iIndex, tagAlarmIndex, oTag.Name.ValueString.Split('/')[1], oTag.FreezeAlarm.IsEnabled.ValueBool, oTag.FreezeAlarm.Message.ValueString, oTag.FreezeAlarm.Priority.ValueInt, oTag.FreezeAlarm.Time.ValueInt, Convert.ToDouble(oTag.FreezeAlarm.DeadBand.Value));
 
             this.PushTagMemento(oMementoUnit);
         }
