@@ -54,9 +54,8 @@ namespace TagCommMementos
             bool updateGrid = false;
             if (tagWr.View.CanReselectInUndoRedo)
             {
-                // The property panel is refreshed only when another row is selected; this cast
-                // expects a row to be selected.
-                if (((DataWrapper<TagWrapper>)tagWr.View.TagList.SelectedItem).Data != tagWr)
+                // The property panel is refreshed only when another row, or no row, is selected.
+                if (((DataWrapper<TagWrapper>)tagWr.View.TagList.SelectedItem)?.Data != tagWr)
                     updateGrid = true;
 
                 if (updateGrid)

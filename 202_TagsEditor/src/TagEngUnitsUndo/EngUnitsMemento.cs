@@ -39,7 +39,7 @@ namespace TagEngUnitsUndo
             // Reselection of the edited row happens whether or not the reset was allowed.
             if (container.View.CanReselectInUndoRedo)
             {
-                if (container.View.TagList.SelectedItem.Data != container)
+                if (container.View.TagList.SelectedItem?.Data != container)
                 {
                     isSelected = true;
                 }

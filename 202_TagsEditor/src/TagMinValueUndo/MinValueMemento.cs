@@ -40,7 +40,7 @@ namespace TagMinValueUndo
             // afterwards.
             if (container.View.CanReselectInUndoRedo)
             {
-                if (container.View.TagList.SelectedItem.Data != container)
+                if (container.View.TagList.SelectedItem?.Data != container)
                 {
                     isSelected = true;
                 }

@@ -39,7 +39,7 @@ namespace TagOffMessageUndo
             // row is selected; the row is then always reselected.
             if (container.View.CanReselectInUndoRedo)
             {
-                if (container.View.TagList.SelectedItem.Data != container)
+                if (container.View.TagList.SelectedItem?.Data != container)
                 {
                     isSelected = true;
                 }
