@@ -52,9 +52,9 @@ namespace TagDescriptionMementos
             bool updateGrid = false;
             if (tagWr.View.CanReselectInUndoRedo)
             {
-                // The property panel is refreshed only when a different row is selected; this cast
-                // expects a row to be selected.
-                if (((DataWrapper<TagWrapper>)tagWr.View.TagList.SelectedItem).Data != tagWr)
+                // The property panel is refreshed only when a different row, or no row, is selected.
+                DataWrapper<TagWrapper> selectedRow = tagWr.View.TagList.SelectedItem as DataWrapper<TagWrapper>;
+                if (selectedRow == null || selectedRow.Data != tagWr)
                     updateGrid = true;
 
                 if (updateGrid)
