@@ -10,7 +10,7 @@ using WPFHelpers.Dialogs;
 
 namespace TagDetailMementos {
     /// <summary>
-    /// Restores one tag's name, dimension and three sizes, and clears the communication URI and
+    /// Restores one tag's name, dimension and three sizes, and, when captured, the communication URI and
     /// description of the tag at affectedTag.
     /// </summary>
     internal class TagDetailMemento : TagMemento {
@@ -35,8 +35,8 @@ namespace TagDetailMementos {
 
             this.description = "";
             this.affectedTag = affectedTag;
-            this.commURI = "";
-            this.description = "";
+            this.commURI = null;
+            this.description = null;
         }
 
         public override IMemento<VirtualizingCollection<TagWrapper>> Restore(VirtualizingCollection<TagWrapper> target) {
@@ -55,12 +55,19 @@ namespace TagDetailMementos {
             t.Size2 = size2;
             t.Size3 = size3;
 
-            // Comm and description are written only when the path resolves to an ITag.
+            // Comm and description are captured and written only when the path resolves to an ITag.
             if(tag != null) {
-                Kernel.Helpers.ICommURI commURI = new Kernel.Helpers.CommURI((String)this.commURI);
-                tag.Comm.Value = commURI.Uri;
+                formerTag.commURI = Convert.ToString(tag.Comm.Value);
+                formerTag.description = tag.Description.ValueString;
 
-                tag.Description.ValueString = (string)description;
+                if(this.commURI != null) {
+                    Kernel.Helpers.ICommURI commURI = new Kernel.Helpers.CommURI((String)this.commURI);
+                    tag.Comm.Value = commURI.Uri;
+                }
+
+                if(description != null) {
+                    tag.Description.ValueString = (string)description;
+                }
             }
             // Clears the selection so the view does not keep a stale selected item.
             t.View.SetSelectedProperty(t, false);
