@@ -51,7 +51,7 @@ namespace TagDeviationAlarmUndo
             {
                 // The reverse path is the second '/' segment of the tag name, not the stored path,
                 // so a name without '/' throws here.
-                memento = new DeviationAlarmMemento(index, alarmItemIndex, tag.Name.ValueString.Split('/')[1], tag.DeviationAlarm.IsEnabled.ValueBool, tag.DeviationAlarm.Message.ValueString, tag.DeviationAlarm.Priority.ValueInt, tag.DeviationAlarm.TimeToLevelUp.ValueInt, tag.DeviationAlarm.Variance.ValueInt);
+                memento = new DeviationAlarmMemento(index, alarmItemIndex, tag.Name.ValueString.Split('/')[1], tag.DeviationAlarm.IsEnabled.ValueBool, tag.DeviationAlarm.Message.ValueString, tag.DeviationAlarm.Priority.ValueInt, tag.DeviationAlarm.TimeToLevelUp.ValueInt, Convert.ToDouble(tag.DeviationAlarm.Variance.Value));
             }
             else
             {

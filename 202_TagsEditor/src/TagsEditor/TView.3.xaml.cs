@@ -320,7 +320,7 @@ namespace TagsEditor
             var oMementoUnit = new DeviationAlarmMemento(iIndex, tagAlarmIndex, oTag.Name.ValueString.Split('/')[1], false, "", 0, 0, 0);
 
             if (oTag != null && oTag.IsDeviationAlarmEnabled)
-                oMementoUnit = new DeviationAlarmMemento(iIndex, tagAlarmIndex, oTag.Name.ValueString.Split('/')[1], oTag.DeviationAlarm.IsEnabled.ValueBool, oTag.DeviationAlarm.Message.ValueString, oTag.DeviationAlarm.Priority.ValueInt, oTag.DeviationAlarm.TimeToLevelUp.ValueInt, oTag.DeviationAlarm.Variance.ValueInt);
+                oMementoUnit = new DeviationAlarmMemento(iIndex, tagAlarmIndex, oTag.Name.ValueString.Split('/')[1], oTag.DeviationAlarm.IsEnabled.ValueBool, oTag.DeviationAlarm.Message.ValueString, oTag.DeviationAlarm.Priority.ValueInt, oTag.DeviationAlarm.TimeToLevelUp.ValueInt, Convert.ToDouble(oTag.DeviationAlarm.Variance.Value));
 
             this.PushTagMemento(oMementoUnit);
         }
