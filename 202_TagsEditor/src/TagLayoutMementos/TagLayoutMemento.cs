@@ -63,10 +63,14 @@ namespace TagLayoutMementos
 
             tagWr.Index = this.index;
             tagWr.Dimension = this.dimension;
-            // If the tag refused the dimension, null is returned with recording and messages still
-            // disabled; the sizes are never applied in that case.
+            // If the tag refused the dimension, recording and messages are switched back on and the
+            // reverse record is returned; the sizes are never applied in that case.
             if (tagWr.Dimension != this.dimension)
-                return null;
+            {
+                TView.allowUndoRedo = true;
+                tagWr.m_sMessageEnabled = true;
+                return reverseMemento;
+            }
 
             tagWr.Size1 = this.size1;
             tagWr.Size2 = this.size2;
