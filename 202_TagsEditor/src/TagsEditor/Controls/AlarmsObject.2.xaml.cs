@@ -27,7 +27,7 @@ namespace TagsEditor.Controls
                     // the cell's editor copies its own text instead of the grid copying the
                     // selection.
                     DataGridCell current = DataGridHelper.GetCell(gridTags, gridTags.Items.IndexOf(gridTags.CurrentItem), gridTags.CurrentColumn.DisplayIndex);
-                    if (current.IsEditing)
+                    if (current != null && current.IsEditing)
                         return;
                 }
 
