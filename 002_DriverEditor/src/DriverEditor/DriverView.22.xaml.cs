@@ -28,10 +28,9 @@ namespace DriverEditor
         #region Private Methods
 
         /// <summary>
-        /// Maps each row index (its position in grid.Items) that has selected cells to a pair of
-        /// column display indices. Key is the first selected column met and Value is the last one
-        /// met in SelectedCells order, so neither is guaranteed to be the minimum or maximum.
-        /// Returns an empty map when nothing is selected.
+        /// Maps each row index (its position in grid.Items) that has selected cells to the lowest
+        /// and highest selected column display indices. Returns an empty map when nothing is
+        /// selected.
         /// </summary>
         private Dictionary<int, KeyValuePair<int, int>> GetSelected(DataGrid grid)
         {
@@ -48,12 +47,11 @@ namespace DriverEditor
                         {                           
                             int col = c.Column.DisplayIndex;
 
-                            // A second selected cell in the same row only replaces the end column.
-                            // The start column keeps the first one found.
+                            // A further selected cell in the same row widens the range.
                             if (res.ContainsKey(i))
                             {
                                 KeyValuePair<int, int> val = res[i];
-                                val = new KeyValuePair<int, int>(val.Key, col);
+                                val = new KeyValuePair<int, int>(Math.Min(val.Key, col), Math.Max(val.Value, col));
                                 res[i] = val;
                             }
                             else

@@ -93,9 +93,8 @@ namespace TagsEditor.Controls
         }
 
         /// <summary>
-        /// Maps each row index to a (first, last) display-column pair. The end is overwritten by
-        /// whichever selected cell of that row comes last in SelectedCells, so the pair is not a
-        /// sorted min/max.
+        /// Maps each row index to a (lowest, highest) display-column pair covering every selected
+        /// cell of that row.
         /// </summary>
         private Dictionary<int, KeyValuePair<int, int>> GetSelectedCellRanges(DataGrid grid)
         {
@@ -115,7 +114,7 @@ namespace TagsEditor.Controls
                             if (ranges.ContainsKey(rowIndex))
                             {
                                 KeyValuePair<int, int> range = ranges[rowIndex];
-                                range = new KeyValuePair<int, int>(range.Key, columnIndex);
+                                range = new KeyValuePair<int, int>(Math.Min(range.Key, columnIndex), Math.Max(range.Value, columnIndex));
                                 ranges[rowIndex] = range;
                             }
                             else
