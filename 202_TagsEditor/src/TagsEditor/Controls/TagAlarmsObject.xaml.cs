@@ -184,6 +184,8 @@ namespace TagsEditor.Controls
             // maps to the visible row.
             if (itemsView != null)
             {
+                if (itemsView.Count <= rowIndex)
+                    return null;
                 return itemsView.GetItemAt(rowIndex) as TagAlarmItem;
             }
             return Items[rowIndex];
