@@ -533,10 +533,10 @@ namespace TagsEditor.Controls.TagsList
                         cmbType.SelectedIndex = TagTypes == null ? - 1 : TagTypes.IndexOf(cmbType.Text);
 
                         cmbType.Text = cmbType.SelectedItem == null ? "" : cmbType.SelectedItem.ToString();
-                        // The method returns only when the combo box cell was found. Without the
-                        // cell, execution falls through and the oversized type is still applied.
-                        return;
                     }
+                    // The method returns whether or not the combo box cell was found, so the
+                    // oversized type is never applied.
+                    return;
                 }
 
                 if (mView != null)
@@ -927,14 +927,14 @@ namespace TagsEditor.Controls.TagsList
             }
             else if (oTagObject is ITag oTag && oTag.CommUri.Server == ServerType.OpcHDA.ToString())
             {
-                mView.PushTagCommMemento(oTag, mView.TagList.SelectedIndex);
+                mView?.PushTagCommMemento(oTag, mView.TagList.SelectedIndex);
 
                 ICommURI oCommUri = new CommURI("");
                 oTag.Comm.Value = oCommUri.Uri;
                 ((IDisposable)oCommUri).Dispose();
             }
 
-            if (mView.IsCompoundindDo && !mView.IsPastingCells)
+            if (mView != null && mView.IsCompoundindDo && !mView.IsPastingCells)
                 mView.EndComposedMemento();
 
             if(oTagObject == null) return;
