@@ -46,10 +46,9 @@ namespace TagsEditor.Controls
                 }
                 else
                 {
-                    // Each literal character goes inside a character class so that '.', '+' or '('
-                    // in a filter is matched as itself. A ']' or '\' here would still give an
-                    // invalid or altered pattern.
-                    pattern = pattern + "[" + filterBy[j] + "]";
+                    // Each literal character is escaped so that '.', '+' or '('
+                    // in a filter is matched as itself.
+                    pattern = pattern + Regex.Escape(filterBy[j].ToString());
                 }
 
             // Anchored at both ends, so "T?" matches "T1" but not "T12".
