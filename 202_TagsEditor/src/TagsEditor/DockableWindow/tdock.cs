@@ -174,7 +174,7 @@
           // When the view did not change, the document's own properties are shown and the tag list
           // selection is cleared.
           if (!e.ViewChanged) {
-            Selected(getPropertyForDoc(), null);
+            if (Selected != null) Selected(getPropertyForDoc(), null);
             tv.TagList.UnselectAll();
           }
         }
