@@ -210,10 +210,10 @@ namespace TagsEditor
                         continue;
                     }
 
-                    string sPrefix = string.IsNullOrEmpty(parentName) ? "" : "__" + parentName;
+                    string sPrefix = string.IsNullOrEmpty(parentName) ? "" : Path.GetFileNameWithoutExtension(file).Substring(mainFileNoExt.Length);
 
                     String sfileNameTypePath = sType.Replace("\\", "&&folder&&");
-                    // Companion file name: main file name, optional "__" + parent, then "__" +
+                    // Companion file name: main file name, optional "__" + each parent, then "__" +
                     // type, with each backslash written as "&&folder&&". Main "plant.csv" with
                     // type "Motors\Pump" gives "plant__Motors&&folder&&Pump.csv". ExportUDTs
                     // writes the same pattern.
