@@ -1,3 +1,4 @@
+using System.Runtime.CompilerServices;
 using TagsEditor.Controls.TagsList;
 
 namespace TagsEditor
@@ -47,7 +48,7 @@ namespace TagsEditor
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return RuntimeHelpers.GetHashCode(this.Wrapper);
         }
     }
 }
