@@ -438,9 +438,10 @@ namespace TagsEditor.PropertyObjects
             else if (tagObject is AbstractVector)
             {
                 // The vector's type string is taken from the matching entry found under the tag
-                // object, looked up by the path "parent name.atomic name".
+                // object, looked up by the path "parent name.atomic name", or from the vector
+                // itself when no entry matches.
                 var selectedItem = this.GetSelectedItem(parent.Name + "." + ((ITypeString)tagObject).AtomicName, this.TagObject);
-                item = new TagViewModel(((ITypeString)tagObject).AtomicName, parent, ((ITypeString)selectedItem).StringType);
+                item = new TagViewModel(((ITypeString)tagObject).AtomicName, parent, ((ITypeString)(selectedItem ?? tagObject)).StringType);
                 item.ItemType = EnumTagViewModelType.Vector;
                 if (((AbstractVector)tagObject).Count > 0)
                 {
