@@ -170,6 +170,11 @@ namespace TagsEditor.PropertyObjects
             // subscriptions are made, and Dispose later skips the matching unsubscriptions.
             if (Alarm != null)
             {
+                Alarm.Priority.UnregisterOnChanging(OnTagPropertyChanging);
+                Alarm.IsEnabled.UnregisterOnChanging(OnTagPropertyChanging);
+                Alarm.Message.UnregisterOnChanging(OnTagPropertyChanging);
+                Alarm.UnregisterOnChanged(OnAlarmPropertyChanged);
+
                 Alarm.IsEnabled.RegisterOnChanging(this.OnTagPropertyChanging);
                 Alarm.Priority.RegisterOnChanging(this.OnTagPropertyChanging);
                 Alarm.Message.RegisterOnChanging(this.OnTagPropertyChanging);
@@ -226,8 +231,15 @@ namespace TagsEditor.PropertyObjects
         /// </summary>
         private void ReleaseProperty()
         {
-            // Detaches this object from the editor fields and greys them out. The alarm itself
-            // stays subscribed until Dispose.
+            // Detaches this object from the editor fields and the alarm, and greys the fields out.
+            if (Alarm != null)
+            {
+                Alarm.Priority.UnregisterOnChanging(OnTagPropertyChanging);
+                Alarm.IsEnabled.UnregisterOnChanging(OnTagPropertyChanging);
+                Alarm.Message.UnregisterOnChanging(OnTagPropertyChanging);
+                Alarm.UnregisterOnChanged(OnAlarmPropertyChanged);
+            }
+
             m_nPriority.UnregisterOnPropertyChanged(OnPropertyChanged);
             m_sMessage.UnregisterOnPropertyChanged(OnPropertyChanged);
             m_nPriority.UnregisterOnPropertyChanging(OnPropertyChanging);
@@ -931,8 +943,8 @@ namespace TagsEditor.PropertyObjects
             // and unmanaged resources.
             if (disposing)
             {
-                // Alarm is null while the tag's flag is off. In that case no subscriptions were
-                // made and none are removed.
+                // Alarm is null while the tag's flag is off. In that case no subscriptions remain
+                // and none are removed.
                 if (Alarm != null)
                 {
                     //Si l'alarme est encore renseigné, supprimé les abonnements
