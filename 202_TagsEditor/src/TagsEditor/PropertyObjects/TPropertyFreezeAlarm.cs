@@ -336,8 +336,8 @@ namespace TagsEditor.PropertyObjects
         {
           ITagProperty deadBand = this.FreezeAlarm.DeadBand;
           double? nullable = ((PropEditDouble) ((PropEditDoubleEnabled) this.freezeDeadBand)).Value;
-          double num = nullable.Value;
-          deadBand.ValueReal = num;
+          if (nullable.HasValue)
+            deadBand.ValueReal = nullable.Value;
         }
         else if (this.tag.StringType == EnumTagType.String.ToString())
           this.FreezeAlarm.DeadBand.ValueInt = ((PropEditInt) ((PropEditIntEnabled) this.freezeDeadBand)).Value;
@@ -700,14 +700,14 @@ namespace TagsEditor.PropertyObjects
         ((AbstractPropertyContainer) this.freezePriority).PropertyChanged -= new PropertyChangedEventHandler(this.OnPropertyChanged);
         ((AbstractPropertyContainer) this.freezeTime).PropertyChanged -= new PropertyChangedEventHandler(this.OnPropertyChanged);
         ((AbstractPropertyContainer) this.freezeMessage).PropertyChanged -= new PropertyChangedEventHandler(this.OnPropertyChanged);
-        // Handlers are removed only if the alarm is still enabled on the tag; once it is disabled,
-        // FreezeAlarm is null and the registrations are left in place.
-        if (this.FreezeAlarm != null)
+        // Handlers are removed from the tag's alarm whether or not it is still enabled on the tag.
+        IFreezeAlarm alarm = this.tag != null ? this.tag.FreezeAlarm : (IFreezeAlarm) null;
+        if (alarm != null)
         {
-          this.FreezeAlarm.DeadBand.UnregisterOnChanging(new PropertyChangingHandler(this.CustomDeadBandPropertyChanging));
-          ((IWatchDogAlarm) this.FreezeAlarm).Time.UnregisterOnChanging(new PropertyChangingHandler(this.CustomDeadBandPropertyChanging));
-          ((IAlarm) this.FreezeAlarm).UnregisterOnChanged(new PropertyChangedAlarmHandler(this.CustomDeadBandPropertyChanged));
-          ((IAlarmEnabled) this.FreezeAlarm).IsEnabled.UnregisterOnChanging(new PropertyChangingHandler(this.CustomDeadBandPropertyChanging));
+          alarm.DeadBand.UnregisterOnChanging(new PropertyChangingHandler(this.CustomDeadBandPropertyChanging));
+          ((IWatchDogAlarm) alarm).Time.UnregisterOnChanging(new PropertyChangingHandler(this.CustomDeadBandPropertyChanging));
+          ((IAlarm) alarm).UnregisterOnChanged(new PropertyChangedAlarmHandler(this.CustomDeadBandPropertyChanged));
+          ((IAlarmEnabled) alarm).IsEnabled.UnregisterOnChanging(new PropertyChangingHandler(this.CustomDeadBandPropertyChanging));
         }
         ((AbstractPropertyContainer) this.isFreezeEnabled).Dispose();
         this.isFreezeEnabled = (PropBool) null;
