@@ -653,6 +653,11 @@ namespace TagsEditor.PropertyObjects
                 //Termina a execução do método
                 return true;
 
+            //Verifica se o alarme está habilitado na tag
+            if (Alarm == null)
+                //Termina a execução do método
+                return true;
+
             //Verifica se os dados mudaram
             if (oProperty == Alarm.IsEnabled)
             {
@@ -1170,23 +1175,26 @@ namespace TagsEditor.PropertyObjects
                 //Remove a referência do objeto
                 m_sMessage.UnregisterOnPropertyChanged(UpdateDataGrid);
 
+                //Obtém o alarme da tag, mesmo que esteja desabilitado
+                ILimitAlarm oAlarm = GetTagAlarm();
+
                 //Verifica se o objeto É válido
-                if (Alarm != null)
+                if (oAlarm != null)
                 {
                     //Remove a configuração do objeto
-                    Alarm.IsEnabled.UnregisterOnChanging(OnPropertiesChangeTarget);
+                    oAlarm.IsEnabled.UnregisterOnChanging(OnPropertiesChangeTarget);
 
                     //Remove a configuração do objeto
-                    Alarm.Limit.UnregisterOnChanging(OnPropertiesChangeTarget);
+                    oAlarm.Limit.UnregisterOnChanging(OnPropertiesChangeTarget);
 
                     //Remove a configuração do objeto
-                    Alarm.Priority.UnregisterOnChanging(OnPropertiesChangeTarget);
+                    oAlarm.Priority.UnregisterOnChanging(OnPropertiesChangeTarget);
 
                     //Remove a configuração do objeto
-                    Alarm.Message.UnregisterOnChanging(OnPropertiesChangeTarget);
+                    oAlarm.Message.UnregisterOnChanging(OnPropertiesChangeTarget);
 
                     //Remove a configuração do objeto
-                    Alarm.UnregisterOnChanged(OnChange);
+                    oAlarm.UnregisterOnChanged(OnChange);
                 }
 
                 //Limpa os objetos
@@ -1216,6 +1224,29 @@ namespace TagsEditor.PropertyObjects
 
             //Atualiza a variável
             g_bDispose = true;
+        }
+
+        /// <summary>
+        /// Obtém o alarme da tag de acordo com o tipo, independente do status
+        /// </summary>
+        private ILimitAlarm GetTagAlarm()
+        {
+            if (g_oTag == null)
+                return null;
+
+            switch (g_eAlarm)
+            {
+                case AlarmFields.Lo:
+                    return g_oTag.LimitAlarmLo;
+                case AlarmFields.LoLo:
+                    return g_oTag.LimitAlarmLoLo;
+                case AlarmFields.Hi:
+                    return g_oTag.LimitAlarmHi;
+                case AlarmFields.HiHi:
+                    return g_oTag.LimitAlarmHiHi;
+                default:
+                    return null;
+            }
         }
         #endregion
     }
