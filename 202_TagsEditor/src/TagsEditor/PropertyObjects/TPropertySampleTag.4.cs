@@ -69,11 +69,11 @@ namespace TagsEditor.PropertyObjects
                     {
                         notifyingPropValue.PropertyChanging += RecordUndoOnPropertyChanging;
                     }
-                    // ContainsKey keeps Add from throwing when a property name is already in
-                    // CommonTagProperties from an earlier call.
-                    if (!CommonTagProperties.ContainsKey(property.Name) && propValue is ICommonTagProperty commonTagProperty)
+                    // The indexer replaces an entry kept in CommonTagProperties from an earlier
+                    // call, so the table refers to the current property objects.
+                    if (propValue is ICommonTagProperty commonTagProperty)
                     {
-                        CommonTagProperties.Add(property.Name, commonTagProperty);
+                        CommonTagProperties[property.Name] = commonTagProperty;
                     }
                 }
 
