@@ -316,7 +316,7 @@ namespace TagsEditor.PropertyObjects
                                     // If the two values have different runtime types, such as an
                                     // int and a string, the name is dropped from every map and
                                     // from the result, and no comparison is made.
-                                    if (!object3.GetType().Equals(object4.GetType()))
+                                    if (object3 != null && object4 != null && !object3.GetType().Equals(object4.GetType()))
                                     {
                                         if (PropertyDescriptorsByName.ContainsKey(item.Name)) PropertyDescriptorsByName.Remove(item.Name);
                                         if (ValidityFlags.ContainsKey(item.Name)) ValidityFlags.Remove(item.Name);
