@@ -292,7 +292,7 @@ namespace TagsEditor.PropertyObjects
                 {
                     IComparable value = dict.ElementAt(i).Value.GetValue(dict.ElementAt(i).Key) as IComparable;
                     // CompareTo compares the boxed values by content rather than by reference.
-                    if (firstvalue.CompareTo(value) != 0)
+                    if (firstvalue == null ? value != null : firstvalue.CompareTo(value) != 0)
                         return false;
                 }
             }
@@ -328,7 +328,7 @@ namespace TagsEditor.PropertyObjects
                 {
                     o = dict.ElementAt(i).Value.GetValue(dict.ElementAt(i).Key);
                     IComparable value = o.GetType().GetProperty(name).GetValue(o) as IComparable;
-                    if (firstvalue.CompareTo(value) != 0)
+                    if (firstvalue == null ? value != null : firstvalue.CompareTo(value) != 0)
                         return false;
                 }
             }
