@@ -743,10 +743,14 @@ namespace TagsEditor.PropertyObjects
 			if (disposing)
 			{
 				#region Communication
-				// m_Comm is set to null here, before the tag unregistration below, so the check on
-				// m_Comm there always fails and the Comm callback stays registered.
+				// The Comm callback is unregistered here through m_Comm, before m_Comm is disposed
+				// and set to null.
 				if (m_Comm != null)
 				{
+					if (m_Comm.Tag != null && m_Comm.Tag.Comm != null)
+					{
+						m_Comm.Tag.Comm.UnregisterOnChanging(new PropertyChangingHandler(Tag_Description_OnChanging));
+					}
 					((AbstractPropertyContainer)m_Comm).Dispose();
 					m_Comm = null;
 				}
