@@ -239,7 +239,7 @@ namespace TagsEditor.PropertyObjects
 
                 // Change events from the tag and its URI are watched only for dynamic arrays;
                 // Dispose unregisters them only when Tag is not null.
-                m_CommDynamic.Tag.CommUri.RegisterOnPropertyChanged(OnPropertyChanged);
+                m_CommDynamic.Tag.CommUri?.RegisterOnPropertyChanged(OnPropertyChanged);
                 m_CommDynamic.Tag.RegisterOnPropertyChanged(OnPropertyChanged);
             }
             else
@@ -448,7 +448,7 @@ namespace TagsEditor.PropertyObjects
                     if (m_CommDynamic.Tag != null)
                     {
                         m_CommDynamic.Tag.UnregisterOnPropertyChanged(OnPropertyChanged);
-                        m_CommDynamic.Tag.CommUri.UnregisterOnPropertyChanged(OnPropertyChanged);
+                        m_CommDynamic.Tag.CommUri?.UnregisterOnPropertyChanged(OnPropertyChanged);
                     }
                     m_CommDynamic.Dispose();
                     m_CommDynamic = null;
