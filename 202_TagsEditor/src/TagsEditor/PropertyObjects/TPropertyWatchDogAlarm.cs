@@ -402,6 +402,13 @@ namespace TagsEditor.PropertyObjects
 
                     if (this.tag != null)
                     {
+                        if (this.getWatchDog() != null)
+                        {
+                            this.getWatchDog().Time.UnregisterOnChanging(this.onTagPropertyChanging);
+                            this.getWatchDog().UnregisterOnChanged(this.onAlarmPropertyChanged);
+                            this.getWatchDog().IsEnabled.UnregisterOnChanging(this.onTagPropertyChanging);
+                        }
+
                         this.tag.IsWatchDogAlarmEnabled = false;
 
                         if (this.tag.WatchDogAlarm != null)
