@@ -160,7 +160,7 @@ namespace TagsEditor.PropertyObjects
                         continue;
                     }
                     _ = this.Subscriptions[pair.Key];
-                    Editors.PropertyObjects.ICommonTagProperty observer = this.Observers[pair.Key] as Editors.PropertyObjects.ICommonTagProperty;
+                    Editors.PropertyObjects.ICommonTagProperty observer = this.nestedProperties[pair.Key] as Editors.PropertyObjects.ICommonTagProperty;
                     if (observer == null)
                     {
                         continue;
