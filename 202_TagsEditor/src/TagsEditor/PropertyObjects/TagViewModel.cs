@@ -402,7 +402,8 @@ namespace TagsEditor.PropertyObjects
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            string sName = DisplayName;
+            return (sName == null) ? 0 : sName.GetHashCode();
         }
 
         public override string ToString()
