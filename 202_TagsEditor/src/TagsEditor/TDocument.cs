@@ -417,10 +417,8 @@ namespace TagsEditor
                 dlg.FileOk += new System.ComponentModel.CancelEventHandler(CheckFileOkTDocument);
                 if (dlg.ShowDialog() == System.Windows.Forms.DialogResult.OK)
                 {
-                    // The path set from the dialog is overwritten right away by the value on the
-                    // next line.
+                    // The path is taken from the file chosen in the dialog.
                     Path = dlg.FileName;
-                    Path = WPFHelpers.MockHelper.Mock.notification.saveFileDlgWFFileName;
 
                     if (CannotSave())
                         return;
@@ -449,7 +447,12 @@ namespace TagsEditor
         /// </summary>
         public override void Save()
         {
-            Save(new List<IndexTagWrapper>(), new List<object>());
+            _manager.Save(IsDTE);
+
+            IsDirty = false;
+
+            if (this._savedDocument != null)
+                this._savedDocument(this, null);
         }
 
         public void SaveAs(IList<IndexTagWrapper> changedTags, IList<Object> originalTags)
