@@ -98,6 +98,7 @@ namespace TagsEditor
             if (((TDocument)Document).IsDTE)
                 for (int i = 0; i < TagList.Items.Count; i++)
                 {
+                    if (TagList.Items[i] == null) continue;
                     TagWrapper tag = ((DataWrapper<TagWrapper>)TagList.Items[i]).Data;
                     if (TagManager.VerifyUDTCrossReference(((TDocument)Document).Manager.Name, tag.Type))
                     {
@@ -138,7 +139,7 @@ namespace TagsEditor
             this.undoHistory.Do(new LastTagMementos.RemoveLastTagMemento());
 
             foreach (var item in TagList.Items)
-                if (wrapper.Data.Name == ((DataWrapper<TagWrapper>)item).Data.Name)
+                if (item != null && wrapper.Data.Name == ((DataWrapper<TagWrapper>)item).Data.Name)
                 {
                     TagList.SetFocusTagName(TagList.Items.IndexOf(item), true);
                     break;
