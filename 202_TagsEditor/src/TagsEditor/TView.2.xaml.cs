@@ -151,7 +151,7 @@ namespace TagsEditor
         private void ApplyButtonHighlight(Button selectedButton, Button otherButton)
         {
             selectedButton.Background = highlightBrush;
-            selectedButton.Foreground = highlightBrush;
+            selectedButton.Foreground = Brushes.White;
             otherButton.Background = Brushes.White;
             otherButton.Foreground = highlightBrush;
         }
