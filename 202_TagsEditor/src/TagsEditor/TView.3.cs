@@ -125,7 +125,7 @@ namespace TagsEditor
 						// items, startIndex 8 and 5 lines, endIndex is 9 and only rows 9 and 8 are
 						// overwritten.
 						int endIndex = Math.Min(Items.Count, startIndex + tagVCount) - 1;
-						int j = tagValues.Count - 1;
+						int j = endIndex - startIndex;
 
 						// Rows are walked from the end while j walks back through tagValues. Each
 						// overwritten row's line is merged with that row's current values.
@@ -351,7 +351,10 @@ namespace TagsEditor
 			for (int curIndex = cic; curIndex < cic + dataValues.Length; curIndex++)
 			{
 				stringBuilder.Append(dataValues[curIndex - cic]);
-				stringBuilder.Append('\t');
+				if (curIndex < Dynamic || curIndex < cic + dataValues.Length - 1)
+				{
+					stringBuilder.Append('\t');
+				}
 			}
 
 			#region Fill remaining part
