@@ -143,8 +143,8 @@ namespace TagsEditor
             // Удаляем лишнее
             if (disposeThread != null)
             {
-                // A dispose that is still running is awaited first, so only one runs at a time.
-                if (disposeThread.ThreadState == ThreadState.Running)
+                // A dispose that is still alive, even if blocked, is awaited first, so only one runs at a time.
+                if (disposeThread.IsAlive)
                 {
                     disposeThread.Join();
                     disposeThread = null;

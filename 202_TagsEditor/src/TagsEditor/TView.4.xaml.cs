@@ -63,9 +63,9 @@ namespace TagsEditor
             newSelected = getPropertyForTagObject(item.Name, item.TagObject, ((TDocument)Document).IsDTE);
 
             // A previous dispose thread must finish before a new one is started, so at most one
-            // runs at a time; only a Running thread is joined, so one still in Unstarted or
-            // WaitSleepJoin state is dropped without waiting.
-            if (disposeThread != null && disposeThread.ThreadState == ThreadState.Running)
+            // runs at a time; any thread that is still alive, including one that is blocked,
+            // is joined before it is dropped.
+            if (disposeThread != null && disposeThread.IsAlive)
             {
                 disposeThread.Join();   // wait for the dispose thread to finish
                 disposeThread = null;
