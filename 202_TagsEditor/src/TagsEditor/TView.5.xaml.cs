@@ -50,6 +50,11 @@ namespace TagsEditor {
                     }
                 }
 
+                if (selectedTag == null) {
+                    tgi.Dispose();
+                    return;
+                }
+
                 // The enumerator is walked by hand so it can be disposed in the finally block even
                 // when a cast or property update throws.
                 IEnumerator nodes = oChangedItems.GetEnumerator();
@@ -57,8 +62,7 @@ namespace TagsEditor {
                     while (nodes.MoveNext()) {
                         TagViewerItem item = (TagViewerItem)nodes.Current;
 
-                        // If no row matched, selectedTag is still null here and reading TagObject
-                        // throws a NullReferenceException.
+                        // A row matched above, so selectedTag is set here.
                         ITag cTag = getPropertyForTagObject(oTag, oTag is TagManager).GetSelectedItem(tgi.Current.TagName, selectedTag.TagObject) as ITag;
 
                         // "Comm" is applied by copying ValueString from the source tag; every
