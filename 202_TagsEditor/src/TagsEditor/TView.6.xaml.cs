@@ -106,11 +106,12 @@ namespace TagsEditor
             var histSettings = sender as TPropertyAlarmHistory;
             if (histSettings == null) return;
 
-            // Unlike the changing handler, this one does not check the loaded document for null
-            // before writing to it.
+            // Like the changing handler, this one leaves the document untouched when it cannot be
+            // loaded.
             var doc = LoadAlarmDocument();
             if (args.PropertyName == "SaveType")
             {
+                if (doc == null) return;
                 // The save type is stored as the index selected in its option list.
                 doc.AlarmType = histSettings.SaveType.SelectedIndex;
                 Document.IsDirty = true;
@@ -119,7 +120,7 @@ namespace TagsEditor
             {
                 // An index below zero means nothing is selected; in that case, and when the chosen
                 // option is null, the document and project stay untouched.
-                if (histSettings.ConnectionItem.SelectedIndex >= 0)
+                if (doc != null && histSettings.ConnectionItem.SelectedIndex >= 0)
                 {
                     var connection = histSettings.ConnectionItem.Options[histSettings.ConnectionItem.SelectedIndex];
                     if (connection != null)
