@@ -45,7 +45,7 @@ namespace TagsEditor
 
             if(showTags)
             {
-                // Paste is only offered while alarmsDirty is true (see CanPasteTagsObject). This
+                // Paste is only offered while alarmsDirty is false (see CanPasteTagsObject). This
                 // flag is therefore set false in tag mode and true in alarm mode, despite its
                 // name.
                 this.alarmsDirty = false;
@@ -189,7 +189,7 @@ namespace TagsEditor
         {
             get
             {
-                if(this.alarmsDirty && (this.TagList != null))
+                if(!this.alarmsDirty && (this.TagList != null))
                 {
                     return this.TagList.CanPasteTags;
                 }
