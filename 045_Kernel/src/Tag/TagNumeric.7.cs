@@ -308,8 +308,7 @@ namespace Kernel.Tag
                         X8PvLWcjkf = null;
                     }
                 }
-                // IsAlarmEnabled takes the last value written by any of the enable setters.
-                // Turning one alarm off sets it to false even if other alarms stay on.
+                // Updates the shared IsAlarmEnabled flag: it stays on while any alarm of the tag is enabled.
                 IsAlarmEnabled = value;
             }
         }
@@ -341,7 +340,7 @@ namespace Kernel.Tag
                         RKmv8BelSk = null;
                     }
                 }
-                // Overwrites the shared IsAlarmEnabled flag, as every enable setter does.
+                // Updates the shared IsAlarmEnabled flag: it stays on while any alarm of the tag is enabled.
                 IsAlarmEnabled = value;
             }
         }
@@ -372,7 +371,7 @@ namespace Kernel.Tag
                         l3ZvvRCEne = null;
                     }
                 }
-                // Overwrites the shared IsAlarmEnabled flag with this setter's value.
+                // Updates the shared IsAlarmEnabled flag: it stays on while any alarm of the tag is enabled.
                 IsAlarmEnabled = value;
             }
         }
@@ -403,7 +402,7 @@ namespace Kernel.Tag
                         BFUvO3LWWU = null;
                     }
                 }
-                // Overwrites the shared IsAlarmEnabled flag with this setter's value.
+                // Updates the shared IsAlarmEnabled flag: it stays on while any alarm of the tag is enabled.
                 IsAlarmEnabled = value;
             }
         }
@@ -432,7 +431,7 @@ namespace Kernel.Tag
                         YM0vSNiVbn = null;
                     }
                 }
-                // Overwrites the shared IsAlarmEnabled flag with this setter's value.
+                // Updates the shared IsAlarmEnabled flag: it stays on while any alarm of the tag is enabled.
                 IsAlarmEnabled = value;
             }
         }
@@ -467,7 +466,7 @@ namespace Kernel.Tag
                         mEsvyf9tnT = null;
                     }
                 }
-                // Overwrites the shared IsAlarmEnabled flag with this setter's value.
+                // Updates the shared IsAlarmEnabled flag: it stays on while any alarm of the tag is enabled.
                 IsAlarmEnabled = value;
             }
         }
@@ -500,7 +499,7 @@ namespace Kernel.Tag
                         FQ3vfHvoZi = null;
                     }
                 }
-                // Overwrites the shared IsAlarmEnabled flag with this setter's value.
+                // Updates the shared IsAlarmEnabled flag: it stays on while any alarm of the tag is enabled.
                 IsAlarmEnabled = value;
             }
         }
@@ -530,7 +529,7 @@ namespace Kernel.Tag
                         g0ivcf2yV4 = null;
                     }
                 }
-                // Overwrites the shared IsAlarmEnabled flag with this setter's value.
+                // Updates the shared IsAlarmEnabled flag: it stays on while any alarm of the tag is enabled.
                 IsAlarmEnabled = value;
             }
         }

@@ -16,24 +16,19 @@ namespace Kernel.Tag
             }
             set
             {
-                // Setting this to true does not force it on. The stored value becomes true only if
-                // at least one specific alarm is enabled, so a tag with every alarm off stays
-                // disabled. Setting it to false is always stored as given.
-                if (value)
-                {
-                    // The non-short-circuit | reads every flag. For booleans the result is the
-                    // same as with ||.
-                    base.IsAlarmEnabled =
-                        (IsLimitAlarmHiEnabled
-                                    | (IsLimitAlarmLoEnabled
-                                    | (IsLimitAlarmHiHiEnabled
-                                    | (IsLimitAlarmLoLoEnabled
-                                    | (IsDeviationAlarmEnabled
-                                    | (IsFreezeAlarmEnabled
-                                    | (IsWatchDogAlarmEnabled | IsEnumerationAlarmEnabled)))))));
-                    return;
-                }
-                base.IsAlarmEnabled = value;
+                // Whatever the value, the stored value is true only if at least one specific alarm
+                // is enabled: a tag with every alarm off stays disabled, and turning one alarm off
+                // leaves the flag on while another is still enabled (as TagBool does).
+                // The non-short-circuit | reads every flag. For booleans the result is the
+                // same as with ||.
+                base.IsAlarmEnabled =
+                    (IsLimitAlarmHiEnabled
+                                | (IsLimitAlarmLoEnabled
+                                | (IsLimitAlarmHiHiEnabled
+                                | (IsLimitAlarmLoLoEnabled
+                                | (IsDeviationAlarmEnabled
+                                | (IsFreezeAlarmEnabled
+                                | (IsWatchDogAlarmEnabled | IsEnumerationAlarmEnabled)))))));
             }
         }
         

@@ -136,55 +136,54 @@ namespace TagsEditor
 
 
                     // Besides the single alarm's own flag, the tag-wide IsAlarmEnabled is set to
-                    // the value just toggled. For example, disabling Lo while HiHi stays enabled
-                    // leaves IsAlarmEnabled false.
+                    // whether any alarm of the tag is still enabled.
                     case "LoLoIsEnabled":
                         if (iTagNumeric.LimitAlarmLoLo != null)
                         {
                             iTagNumeric.LimitAlarmLoLo.IsEnabled.Value = item.LoLoIsEnabled;
-                            iTagNumeric.IsAlarmEnabled = item.LoLoIsEnabled;
+                            iTagNumeric.IsAlarmEnabled = IsAnyAlarmEnabled(iTagNumeric);
                         }
                         break;
                     case "LoIsEnabled":
                         if (iTagNumeric.LimitAlarmLo != null)
                         {
                             iTagNumeric.LimitAlarmLo.IsEnabled.Value = item.LoIsEnabled;
-                            iTagNumeric.IsAlarmEnabled = item.LoIsEnabled;
+                            iTagNumeric.IsAlarmEnabled = IsAnyAlarmEnabled(iTagNumeric);
                         }
                         break;
                     case "HiIsEnabled":
                         if (iTagNumeric.LimitAlarmHi != null)
                         {
                             iTagNumeric.LimitAlarmHi.IsEnabled.Value = item.HiIsEnabled;
-                            iTagNumeric.IsAlarmEnabled = item.HiIsEnabled;
+                            iTagNumeric.IsAlarmEnabled = IsAnyAlarmEnabled(iTagNumeric);
                         }
                         break;
                     case "HiHiIsEnabled":
                         if (iTagNumeric.LimitAlarmHiHi != null)
                         {
                             iTagNumeric.LimitAlarmHiHi.IsEnabled.Value = item.HiHiIsEnabled;
-                            iTagNumeric.IsAlarmEnabled = item.HiHiIsEnabled;
+                            iTagNumeric.IsAlarmEnabled = IsAnyAlarmEnabled(iTagNumeric);
                         }
                         break;
                     case "FreezeIsEnabled":
                         if (iTagNumeric.FreezeAlarm != null)
                         {
                             iTagNumeric.FreezeAlarm.IsEnabled.Value = item.FreezeIsEnabled;
-                            iTagNumeric.IsAlarmEnabled = item.FreezeIsEnabled;
+                            iTagNumeric.IsAlarmEnabled = IsAnyAlarmEnabled(iTagNumeric);
                         }
                         break;
                     case "DeviationIsEnabled":
                         if (iTagNumeric.DeviationAlarm != null)
                         {
                             iTagNumeric.DeviationAlarm.IsEnabled.Value = item.DeviationIsEnabled;
-                            iTagNumeric.IsAlarmEnabled = item.DeviationIsEnabled;
+                            iTagNumeric.IsAlarmEnabled = IsAnyAlarmEnabled(iTagNumeric);
                         }
                         break;
                     case "WatchDogIsEnabled":
                         if (iTagNumeric.WatchDogAlarm != null)
                         {
                             iTagNumeric.WatchDogAlarm.IsEnabled.Value = item.WatchDogIsEnabled;
-                            iTagNumeric.IsAlarmEnabled = item.WatchDogIsEnabled;
+                            iTagNumeric.IsAlarmEnabled = IsAnyAlarmEnabled(iTagNumeric);
                         }
                         break;
                     // The enumeration alarm has only an enable flag and a name here. It has no
@@ -193,7 +192,7 @@ namespace TagsEditor
                         if (iTagNumeric.EnumerationAlarm != null)
                         {
                             iTagNumeric.EnumerationAlarm.IsEnabled.Value = item.EnumerationIsEnabled;
-                            iTagNumeric.IsAlarmEnabled = item.EnumerationIsEnabled;
+                            iTagNumeric.IsAlarmEnabled = IsAnyAlarmEnabled(iTagNumeric);
                         }
                         break;
 
@@ -252,16 +251,16 @@ namespace TagsEditor
                         if (iTagBool.BooleanAlarmFalse != null)
                         {
                             iTagBool.BooleanAlarmFalse.IsEnabled.Value = item.FalseIsEnabled;
-                            iTagBool.IsAlarmEnabled = item.FalseIsEnabled;
+                            iTagBool.IsAlarmEnabled = IsAnyAlarmEnabled(iTagBool);
                         }
                         break;
-                    // As with numeric tags, the tag-wide IsAlarmEnabled follows whichever of the
-                    // true or false alarms was toggled last.
+                    // As with numeric tags, the tag-wide IsAlarmEnabled is true while either of the
+                    // true or false alarms is enabled.
                     case "TrueIsEnabled":
                         if (iTagBool.BooleanAlarm != null)
                         {
                             iTagBool.BooleanAlarm.IsEnabled.Value = item.TrueIsEnabled;
-                            iTagBool.IsAlarmEnabled = item.TrueIsEnabled;
+                            iTagBool.IsAlarmEnabled = IsAnyAlarmEnabled(iTagBool);
                         }
                         break;
 
@@ -285,6 +284,24 @@ namespace TagsEditor
             // Reached for every property name on a numeric or boolean tag, including names not
             // handled by either switch.
             Document.IsDirty = true;
+        }
+
+        private static bool IsAnyAlarmEnabled(Kernel.Tag.ITagNumeric t)
+        {
+            return (t.LimitAlarmLoLo != null && t.LimitAlarmLoLo.IsEnabled.ValueBool)
+                || (t.LimitAlarmLo != null && t.LimitAlarmLo.IsEnabled.ValueBool)
+                || (t.LimitAlarmHi != null && t.LimitAlarmHi.IsEnabled.ValueBool)
+                || (t.LimitAlarmHiHi != null && t.LimitAlarmHiHi.IsEnabled.ValueBool)
+                || (t.FreezeAlarm != null && t.FreezeAlarm.IsEnabled.ValueBool)
+                || (t.DeviationAlarm != null && t.DeviationAlarm.IsEnabled.ValueBool)
+                || (t.WatchDogAlarm != null && t.WatchDogAlarm.IsEnabled.ValueBool)
+                || (t.EnumerationAlarm != null && t.EnumerationAlarm.IsEnabled.ValueBool);
+        }
+
+        private static bool IsAnyAlarmEnabled(Kernel.Tag.ITagBool t)
+        {
+            return (t.BooleanAlarmFalse != null && t.BooleanAlarmFalse.IsEnabled.ValueBool)
+                || (t.BooleanAlarm != null && t.BooleanAlarm.IsEnabled.ValueBool);
         }
 
         /// <summary>
