@@ -247,11 +247,12 @@ namespace TagsEditor
             catch (NamedException ex)
             {
                 // NamedException carries the name of the member whose type refers back to this
-                // data type. Any other exception is swallowed and the popup is still closed.
+                // data type. Any other exception is shown to the user and the popup is still closed.
                 CustomMessageBox.Show(Window.GetWindow(this), string.Format("Member {0} cannot be of a type that referecences this DataType!", ex.Name));
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                CustomMessageBox.Show(Window.GetWindow(this), ex.Message, StringTable.Error, MessageBoxButton.OK, MessageBoxImage.Error);
             }
             ProgressBarPopup.Close();
         }
