@@ -390,7 +390,7 @@ namespace TagsEditor
                     // survive; only a missing tag is allocated fresh and added.
                     if (m_tm.CheckExists(TagName))
                     {
-                        object existing = m_tm.Get(l.GetElement(0));
+                        object existing = m_tm.Get(TagName);
                         string typeStr = l.GetElement(1);
                         int s1 = l.GetElementInt(5);
                         int s2 = l.GetElementInt(6);
@@ -423,7 +423,7 @@ namespace TagsEditor
                                         tag = allocator.alloc(typeStr, s1 == 0 ? 1 : s1);
                                         ((AbstractVector)tag).SetName(m_tm, ((AbstractVector)tag).AtomicName);
                                         tag = allocator.realloc(tag, typeStr, true);
-                                        m_tm.Set(l.GetElement(0), tag);
+                                        m_tm.Set(TagName, tag);
 
                                         // After conversion the vector is filled to the requested
                                         // size from column 5 again; with a size of 0 the loop adds
@@ -451,11 +451,11 @@ namespace TagsEditor
                             if (tag is TagManager)
                             {
                                 if ((tag as TagManager).Tags.Count > 0 && m_tm.Name != (tag as TagManager).AtomicName)
-                                    m_tm.Set(l.GetElement(0), tag);
+                                    m_tm.Set(TagName, tag);
                             }
                             else
                             {
-                                m_tm.Set(l.GetElement(0), tag);
+                                m_tm.Set(TagName, tag);
                             }
                         }
                     }
