@@ -325,7 +325,8 @@ namespace TagsEditor
                                         continue;
                                     }
                                     var baseType = baseTypes[0];
-                                    string elementType = MapDataType(baseType.FirstChild?.Name ?? string.Empty);
+                                    var baseTypeChild = baseType.FirstChild as XmlElement;
+                                    string elementType = MapDataType(baseTypeChild?.Name == "derived" ? baseTypeChild.GetAttribute("name") : baseType.FirstChild?.Name ?? string.Empty);
                                     var arrayItem = allocator.alloc(elementType, size);
                                     if (arrayItem != null)
                                     {
@@ -334,7 +335,7 @@ namespace TagsEditor
                                 }
                                 else
                                 {
-                                    string dataType = MapDataType(typeElementName);
+                                    string dataType = MapDataType(typeElementName == "derived" ? typeElement.GetAttribute("name") : typeElementName);
                                     var item = allocator.alloc(dataType);
                                     if (item != null)
                                     {
