@@ -41,11 +41,11 @@ namespace ValueOnBadQualityMementos
 
             bool bOldViewSortMode = false;
 
-            // Reading SelectedItem assumes a row is selected; the cast result is dereferenced
-            // without a null check.
+            // Reading SelectedItem allows for no row being selected; the cast result is
+            // dereferenced only when a row is selected.
             if (wrapper.View.CanReselectInUndoRedo)
             {
-                if (((DataWrapper<TagWrapper>)wrapper.View.TagList.SelectedItem).Data != wrapper)
+                if (wrapper.View.TagList.SelectedItem == null || ((DataWrapper<TagWrapper>)wrapper.View.TagList.SelectedItem).Data != wrapper)
                     bOldViewSortMode = true;
 
                 if (bOldViewSortMode)
