@@ -175,10 +175,17 @@ namespace Viewer
 
                 //*** INITIALIZE GRAPHICS
                 m_graphicsEngine = new GEngine();
-                // engineList keeps its earlier entries, so a reconnect runs the older engines
-                // again along with the new one.
+                // Graphics engines from earlier connects are stopped and dropped so only the new
+                // one runs.
                 if (engineList == null)
                     engineList = new List<IEngine>();
+                else
+                    for (int i = engineList.Count - 1; i >= 0; i--)
+                        if (engineList[i] is GEngine)
+                        {
+                            engineList[i].Stop();
+                            engineList.RemoveAt(i);
+                        }
                 engineList.Add(m_graphicsEngine);
                 foreach (var engine in engineList)
                     engine.Run(EngType.Timed);
