@@ -20,52 +20,67 @@ namespace WebAppServerApi.Controllers
         [HttpPost("fileStreamCreate")]
         public void FileStreamCreate([FromBody] Models.FileModel model)
         {
-            if (fileStream != null)
+            lock (_streamLock)
             {
-                fileStream.Dispose();
-                fileStream.Close();
-                fileStream = null;
+                if (fileStream != null)
+                {
+                    fileStream.Dispose();
+                    fileStream.Close();
+                    fileStream = null;
+                }
+                fileStream = System.IO.File.Create(model.path);
             }
-            fileStream = System.IO.File.Create(model.path);
         }
 
         [HttpPost("closeFileStream")]
         public void CloseFileStream()
         {
-            if (fileStream != null)
+            lock (_streamLock)
             {
-                fileStream.Close();
+                if (fileStream != null)
+                {
+                    fileStream.Close();
+                }
             }
         }
 
         [HttpPost("fileAppendText")]
         public void FileAppendText([FromBody] Models.FileModel model)
         {
-            if (_writeStream != null)
+            lock (_streamLock)
             {
-                _writeStream.Dispose();
-                _writeStream.Close();
-                _writeStream = null;
+                if (_writeStream != null)
+                {
+                    _writeStream.Dispose();
+                    _writeStream.Close();
+                    _writeStream = null;
+                }
+                _writeStream = System.IO.File.AppendText(model.path);
             }
-            _writeStream = System.IO.File.AppendText(model.path);
         }
 
         [HttpPost("writeLine")]
         public void WriteLine([FromBody] Models.FileModel model)
         {
-            if (_writeStream == null)
+            lock (_streamLock)
             {
-                return;
+                if (_writeStream == null)
+                {
+                    return;
+                }
+                _writeStream.WriteLine(model.text);
             }
-            _writeStream.WriteLine(model.text);
         }
 
         [HttpPost("closeStreamWrite")]
         public void CloseStreamWrite()
         {
-            if (_writeStream != null)
+            lock (_streamLock)
             {
-                _writeStream.Close();
+                if (_writeStream != null)
+                {
+                    _writeStream.Close();
+                }
             }
         }
 
@@ -132,5 +147,6 @@ namespace WebAppServerApi.Controllers
 
         static System.IO.FileStream? fileStream;
         static System.IO.StreamWriter? _writeStream;
+        static readonly object _streamLock = new object();
     }
 }
