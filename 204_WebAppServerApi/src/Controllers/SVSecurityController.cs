@@ -75,7 +75,7 @@ namespace WebAppServerApi.Controllers
                     }
                     else
                     {
-                        if (result == LoginError.INVALID_USERNAME_OR_PASSWORD)
+                        if (result != LoginError.INVALID_USERNAME_OR_PASSWORD)
                             return (int)result;
 
                         viewer.IncrementLoginAttempts();
@@ -335,7 +335,7 @@ namespace WebAppServerApi.Controllers
         public bool AuditLog([FromBody] AuditLogModel model)
         {
             var viewer = WebApiServer.getCurrentWebViewer(model.PageGuid);
-            if (viewer == null)
+            if (viewer == null || viewer.CurrentUser == null)
             {
                 return false;
             }
@@ -461,7 +461,7 @@ namespace WebAppServerApi.Controllers
             {
                 ppdic = ppdic + data.Key.ToLower().Trim() + "," + data.Value.ToString().ToLower().Trim() + "|";
             }
-            return ppdic.Remove(ppdic.Length - 1);
+            return ppdic.Length > 0 ? ppdic.Remove(ppdic.Length - 1) : ppdic;
         }
 
         [HttpPost("SetObjectCanDoAction1")]
@@ -520,7 +520,7 @@ namespace WebAppServerApi.Controllers
             {
                 ppdest = ppdest + data.Key.ToLower().Trim() + "," + data.Value.ToString().ToLower().Trim() + "|";
             }
-            return ppdest.Remove(ppdest.Length - 1);
+            return ppdest.Length > 0 ? ppdest.Remove(ppdest.Length - 1) : ppdest;
         }
 
         [HttpPost("SetObjectCanESign1")]
