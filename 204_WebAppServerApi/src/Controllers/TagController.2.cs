@@ -62,7 +62,9 @@ namespace WebAppServerApi.Controllers
                         // with index 0, and the trailing ".Value" is cut from the name.
                         if (d.EndsWith(".Value"))
                         {
-                            name = name.Substring(0, name.LastIndexOf(".Value"));
+                            int valueIndex = name.LastIndexOf(".Value");
+                            if (valueIndex >= 0)
+                                name = name.Substring(0, valueIndex);
                         }
                         else if (tagName.Contains('.'))
                         {
