@@ -37,6 +37,8 @@ namespace WebAppServerApi.Controllers
                 PermissionHandler.IsServerUpdate = true;
                 if (PermissionHandler.ServerUpdateLocker == null)
                     PermissionHandler.ServerUpdateLocker = new object();
+                try
+                {
                 lock (PermissionHandler.ServerUpdateLocker)
                 {
                     if (tag.Type == EnumTagType.Integer)
@@ -107,7 +109,11 @@ namespace WebAppServerApi.Controllers
                         }
                     }
                 }
+                }
+                finally
+                {
                 PermissionHandler.IsServerUpdate = false;
+                }
 
                 if (((IComparable)tag).CompareTo(value) == 0)
                     return;
