@@ -260,9 +260,9 @@ namespace WebAppServerApi.Controllers
 
             if (!start.Equals("Now"))
             {
-                // If parsing fails, TryParseExact sets startDate to DateTime.MinValue, not to the
-                // current time, so a malformed start widens the range back to the earliest date.
-                DateTime.TryParseExact(start, dateFormat, CultureInfo.InvariantCulture, DateTimeStyles.None, out startDate);
+                // If parsing fails, startDate falls back to the current time, as if start were "Now".
+                if (!DateTime.TryParseExact(start, dateFormat, CultureInfo.InvariantCulture, DateTimeStyles.None, out startDate))
+                    startDate = DateTime.Now;
             }
 
             if (isAbsolut)

@@ -264,8 +264,8 @@ public partial class TagController : ControllerBase
 
     /// <summary>
     /// Builds the query window from either an absolute start/end pair or a start plus a relative
-    /// span. A string that fails to parse leaves that bound at DateTime.MinValue, because
-    /// TryParseExact writes default on failure; "Now" keeps the current time.
+    /// span. A start that fails to parse falls back to the current time, as "Now" does; an end
+    /// that fails to parse is left at DateTime.MinValue, because TryParseExact writes default.
     /// </summary>
     private DateTime[] GetCorrectTime(string start, string end, bool isAbs, bool isForvard, bool isBackward,
         string relative,
@@ -276,9 +276,9 @@ public partial class TagController : ControllerBase
         if (string.IsNullOrEmpty(inputFormat))
             inputFormat = ProjectSettingsHandler.DateTimeFormatWithSeparator;
 
-        if (!start.Equals("Now"))
-            DateTime.TryParseExact(start, inputFormat, CultureInfo.InvariantCulture, DateTimeStyles.None,
-                out startTime);
+        if (!start.Equals("Now") && !DateTime.TryParseExact(start, inputFormat, CultureInfo.InvariantCulture, DateTimeStyles.None,
+                out startTime))
+            startTime = DateTime.Now;
 
         if (isAbs)
         {
