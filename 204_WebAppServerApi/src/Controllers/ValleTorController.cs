@@ -34,8 +34,8 @@ namespace WebAppServerApi.Controllers
         {
             TimeSpan offset = System.TimeZoneInfo.Local.GetUtcOffset(DateTime.UtcNow);
             DateTime epoch = new DateTime(1970, 1, 1, 0, 0, 0, 0);
-            DateTime start = epoch.AddMilliseconds(model.startDate).AddHours(offset.Hours);
-            DateTime end = epoch.AddMilliseconds(model.endDate).AddHours(offset.Hours);
+            DateTime start = DateTime.SpecifyKind(epoch.AddMilliseconds(model.startDate), DateTimeKind.Utc).ToLocalTime();
+            DateTime end = DateTime.SpecifyKind(epoch.AddMilliseconds(model.endDate), DateTimeKind.Utc).ToLocalTime();
             object result = ValleTor.getTagHistoric(model.tagName, start, end, 0);
             return JsonHelper.ConvertToJsonString(result);
         }
