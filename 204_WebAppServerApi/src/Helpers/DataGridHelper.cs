@@ -92,6 +92,10 @@ namespace WebAppServerApi.Helpers
                     }
                     if (!string.IsNullOrEmpty(orderBy))
                     {
+                        if (query.TrimEnd().EndsWith(";"))
+                        {
+                            query = query.Substring(0, query.LastIndexOf(";"));
+                        }
                         query += " ORDER BY " + Regex.Replace(orderBy, "ORDER BY", "", RegexOptions.IgnoreCase).Trim();
                     }
                 }
