@@ -20,6 +20,11 @@ namespace WebAppServerApi.Helpers
         /// </summary>
         private static Dictionary<int, List<MultiTagViewerRowConfig>> vectorsRowsData = new Dictionary<int, List<MultiTagViewerRowConfig>>();
 
+        /// <summary>
+        /// Source and ordered column list of each cached entry, guarded by the same lock as vectorsRowsData.
+        /// </summary>
+        private static Dictionary<int, string> rowsDataSignatures = new Dictionary<int, string>();
+
         public static MultiTagViewerConfig GenerateMTVRows(string dataSource, string[] columnPaths, int lastIndex, bool configUseCount, int configStartIndex, int configCount)
         {
             int vector = 0;
@@ -31,8 +36,11 @@ namespace WebAppServerApi.Helpers
             int i;
             string path;
             // Key is a sum of hash codes, so reordering the same columns gives the same key, and
-            // different sources or column sets can collide and share cached rows.
+            // different sources or column sets can collide; the stored signature is compared
+            // before cached rows are reused.
             int rowsDataKey = GetRowsDataKey(dataSource, columnPaths);
+            string rowsDataSignature = dataSource + "\0" + string.Join("\0", columnPaths);
+            string cachedSignature;
             List<MultiTagViewerItem> multiTagViewerItems = new List<MultiTagViewerItem>();
 
             for (i = 0; i < columnPaths.Length; i++)
@@ -58,11 +66,13 @@ namespace WebAppServerApi.Helpers
                     {
                         multiTagViewerRowConfigs = BuildRowConfigs(dataSource, multiTagViewerItems, configUseCount, configStartIndex, configCount);
                         vectorsRowsData[rowsDataKey] = multiTagViewerRowConfigs;
+                        rowsDataSignatures[rowsDataKey] = rowsDataSignature;
                     }
-                    else if (!vectorsRowsData.ContainsKey(rowsDataKey))
+                    else if (!vectorsRowsData.ContainsKey(rowsDataKey) || !rowsDataSignatures.TryGetValue(rowsDataKey, out cachedSignature) || cachedSignature != rowsDataSignature)
                     {
                         multiTagViewerRowConfigs = BuildRowConfigs(dataSource, multiTagViewerItems, configUseCount, configStartIndex, configCount);
-                        vectorsRowsData.Add(rowsDataKey, multiTagViewerRowConfigs);
+                        vectorsRowsData[rowsDataKey] = multiTagViewerRowConfigs;
+                        rowsDataSignatures[rowsDataKey] = rowsDataSignature;
                     }
                     else
                     {
@@ -71,7 +81,7 @@ namespace WebAppServerApi.Helpers
                 }
                 catch (Exception)
                 {
-                    if (vectorsRowsData.ContainsKey(rowsDataKey))
+                    if (vectorsRowsData.ContainsKey(rowsDataKey) && rowsDataSignatures.TryGetValue(rowsDataKey, out cachedSignature) && cachedSignature == rowsDataSignature)
                         multiTagViewerRowConfigs = vectorsRowsData[rowsDataKey];
                 }
             }
@@ -141,7 +151,7 @@ namespace WebAppServerApi.Helpers
                 List<ITagProperty> list = GetTagProperties(dataSource, item.Path, tag);
                 // Columns that resolve to no properties are dropped, so column k here can differ
                 // from the kth requested path.
-                if (list.Count > 0)
+                if (list != null && list.Count > 0)
                 {
                     listOnPropertyList.Add(new List<ITagProperty>(list));
                 }
@@ -249,7 +259,11 @@ namespace WebAppServerApi.Helpers
             {
                 TagManager xTagManager = (TagManager)tag;
                 ITypeString childTag = xTagManager.Get(sChildName) as ITypeString;
-                list.AddRange(GetTagProperties(dataSource, sUpperName, childTag));
+                List<ITagProperty> childProperties = GetTagProperties(dataSource, sUpperName, childTag);
+                if (childProperties != null)
+                {
+                    list.AddRange(childProperties);
+                }
             }
             else if (tag is AbstractVector)
             {

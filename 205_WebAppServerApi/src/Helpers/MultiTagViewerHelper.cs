@@ -8,7 +8,7 @@ namespace WebAppServerApi.Helpers
 {
     public class MultiTagViewerHelper
     {
-        private static Dictionary<int, List<MultiTagViewerRowConfig>> DICTIONARY_Rows_CACHING = new Dictionary<int, List<MultiTagViewerRowConfig>>();
+        private static Dictionary<string, List<MultiTagViewerRowConfig>> DICTIONARY_Rows_CACHING = new Dictionary<string, List<MultiTagViewerRowConfig>>();
 
         public static MultiTagViewerConfig GenerateMTVRows(string dataSource, string[] columnPaths, int lastIndex, bool configUseCount, int configStartIndex, int configCount)
         {
@@ -22,7 +22,7 @@ namespace WebAppServerApi.Helpers
             if (lastIndex < 0 || configStartIndex < 0)
                 return null;
 
-            int index = GenerateAndGetDataSourceIndex(dataSource, columnPaths);
+            string index = GenerateAndGetDataSourceIndex(dataSource, columnPaths);
             foreach (string columnPath in columnPaths)
             {
                 listPaths.Add(new MultiTagViewerItem() { Path = columnPath });
@@ -206,17 +206,10 @@ namespace WebAppServerApi.Helpers
         }
 
         #region CACHING
-        private static int GenerateAndGetDataSourceIndex(object dataSource, object columnPaths)
+        private static string GenerateAndGetDataSourceIndex(object dataSource, object columnPaths)
         {
-            int hash = 0;
-            hash = dataSource.GetHashCode();
-            string[] paths = (string[])columnPaths;
-            for (int i = 0; i < paths.Length; i++)
-            {
-                string path = paths[i];
-                hash += path.GetHashCode();
-            }
-           return hash;
+            // The source and the columns in their order, so no other request shares the entry.
+            return dataSource + "\0" + string.Join("\0", (string[])columnPaths);
         }
 
 
