@@ -320,7 +320,7 @@ public class TagHelper
                         var event_quality = engine.CreateEvent(Kernel.Engine.EngEventType.VALUE_CHANGED,
                             Kernel.Tag.TagEventType.VALUE_CHANGED);
                         event_quality.Info = quality;
-                        quality.Subscribe(event_value, true, false);
+                        quality.Subscribe(event_quality, true, false);
                         WebApiServer.IndexToEvent.Add(quality_index, event_quality);
                     }
                 }
