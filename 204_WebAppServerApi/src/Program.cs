@@ -108,9 +108,9 @@ namespace WebAppServerApi
                                                 var errorMsg = "Failed to start the WebApi Server. Please make sure the certificate is selected.";
                                                 RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.Native, errorMsg);
                                                 System.Windows.MessageBox.Show(errorMsg);
-                                                // Returning leaves this listener without HTTPS, so
-                                                // it serves plain HTTP even though HTTPS was chosen.
-                                                return;
+                                                // Throwing keeps this listener from serving plain
+                                                // HTTP when HTTPS was chosen.
+                                                throw new InvalidOperationException(errorMsg);
                                             }
                                         }
                                         else
@@ -118,7 +118,7 @@ namespace WebAppServerApi
                                             var errorMsg = "Failed to start the WebApi Server. Please make sure the certificate is selected.";
                                             RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.Native, errorMsg);
                                             System.Windows.MessageBox.Show(errorMsg);
-                                            return;
+                                            throw new InvalidOperationException(errorMsg);
                                         }
                                     }
                                     else if (ConfigSuite.ProjectSettings.ProjectSettingsHandler.CertType == 2)
@@ -132,7 +132,7 @@ namespace WebAppServerApi
                                             var errorMsg = "Failed to start the WebApi Server. Please make sure the certificate is selected.";
                                             RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.Native, errorMsg);
                                             System.Windows.MessageBox.Show(errorMsg);
-                                            return;
+                                            throw new InvalidOperationException(errorMsg);
                                         }
                                     }
                                     else
@@ -142,7 +142,7 @@ namespace WebAppServerApi
                                         var errorMsg = "Failed to start the WebApi Server. Please check the configuration.";
                                         RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.Native, errorMsg);
                                         System.Windows.MessageBox.Show(errorMsg);
-                                        return;
+                                        throw new InvalidOperationException(errorMsg);
                                     }
                                 }
                             });

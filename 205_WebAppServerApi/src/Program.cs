@@ -86,8 +86,8 @@ namespace WebAppServerApi
                                     string sMessage;
 
                                     // CertType 1 expects a separate certificate and key file,
-                                    // CertType 2 a PFX with password; any other value leaves the
-                                    // endpoint without TLS configured.
+                                    // CertType 2 a PFX with password; any other value stops the
+                                    // start, as a missing file does.
                                     if (ConfigSuite.ProjectSettings.ProjectSettingsHandler.CertType == 1)
                                     {
                                         if (string.IsNullOrEmpty(ConfigSuite.ProjectSettings.ProjectSettingsHandler.PathCrt))
@@ -95,17 +95,16 @@ namespace WebAppServerApi
                                             sMessage = "Failed to start the WebApi Server. Please make sure the certificate is selected.";
                                             Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.Web, sMessage);
                                             Console.WriteLine(sMessage);
-                                            // Returning here leaves this endpoint as plain HTTP
-                                            // even though HTTPS was requested; startup is not
-                                            // aborted.
-                                            return;
+                                            // Throwing keeps this endpoint from serving plain
+                                            // HTTP when HTTPS was requested.
+                                            throw new InvalidOperationException(sMessage);
                                         }
                                         if (string.IsNullOrEmpty(ConfigSuite.ProjectSettings.ProjectSettingsHandler.PathKey))
                                         {
                                             sMessage = "Failed to start the WebApi Server. Please make sure the certificate is selected.";
                                             Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.Web, sMessage);
                                             Console.WriteLine(sMessage);
-                                            return;
+                                            throw new InvalidOperationException(sMessage);
                                         }
                                         listenOptions.UseHttps(ConfigSuite.ProjectSettings.ProjectSettingsHandler.PathCrt, ConfigSuite.ProjectSettings.ProjectSettingsHandler.PathKey);
                                     }
@@ -116,7 +115,7 @@ namespace WebAppServerApi
                                             sMessage = "Failed to start the WebApi Server. Please make sure the certificate is selected.";
                                             Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.Web, sMessage);
                                             Console.WriteLine(sMessage);
-                                            return;
+                                            throw new InvalidOperationException(sMessage);
                                         }
                                         listenOptions.UseHttps(ConfigSuite.ProjectSettings.ProjectSettingsHandler.PathPfx, ConfigSuite.ProjectSettings.ProjectSettingsHandler.PathPfxPassword);
                                     }
@@ -125,7 +124,7 @@ namespace WebAppServerApi
                                         sMessage = "Failed to start the WebApi Server. Please check the configuration.";
                                         Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.Web, sMessage);
                                         Console.WriteLine(sMessage);
-                                        return;
+                                        throw new InvalidOperationException(sMessage);
                                     }
                                 });
                             });
