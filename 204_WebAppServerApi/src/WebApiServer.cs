@@ -234,7 +234,7 @@ namespace WebAppServerApi
 
 					// Registry keys are upper case (see SetEvent), so a prefix match on the
 					// upper-cased name catches every index of the tag.
-					if (tagName2.StartsWith(tagName.ToUpper()))
+					if ((tagName2.StartsWith(tagName.ToUpper() + ";") || tagName2.StartsWith(tagName.ToUpper() + "[") || tagName2.StartsWith(tagName.ToUpper() + ".")) && !itemToRemove.Contains(tagName2))
 					{
 						itemToRemove.Add(tagName2);
 					}
@@ -260,7 +260,7 @@ namespace WebAppServerApi
 				{
 					// Skips keys that are exactly the clean tag name, and keys that do not start
 					// with its upper-case form.
-					if (key.Equals(cleanTagName) || !key.StartsWith(cleanTagName.ToUpper()))
+					if (key.Equals(cleanTagName) || !(key.StartsWith(cleanTagName.ToUpper() + ";") || key.StartsWith(cleanTagName.ToUpper() + "[") || key.StartsWith(cleanTagName.ToUpper() + ".")))
 					{
 						continue;
 					}
@@ -562,18 +562,25 @@ namespace WebAppServerApi
 
 					viewer.PropertyIndexes.Remove(cleanTagPropertyName);
 
+					// The registers change under the lock SetEvent reads them with; the tag is
+					// released after it, as SetEvent runs under the tag's event lock.
+					IEvent ev = null;
+					ITagProperty info = null;
+					lock (_webViewer)
+					{
 					_screenRegister[cleanTagPropertyName].Remove(pageGuid);
                     if (_screenRegister[cleanTagPropertyName].Count == 0)
 					{
-						IEvent ev = _tagRegister[cleanTagPropertyName];
-						ITagProperty info = ev.Info as ITagProperty;
+						ev = _tagRegister[cleanTagPropertyName];
+						info = ev.Info as ITagProperty;
 						if (info != null)
 						{
-							info.Subscribe(ev, false, false);
-
 							_tagRegister.Remove(cleanTagPropertyName);
 						}
 					}
+					}
+					if (info != null)
+						info.Subscribe(ev, false, false);
 				}
 			}
 			catch

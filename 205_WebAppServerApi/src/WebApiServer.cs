@@ -258,9 +258,9 @@ namespace WebAppServerApi
                 string te = ServiceCommonTypes.Tags.TagKey.FormatTagName(tags[i]);
                 foreach (var s in mPropsToWrite.Keys)
                 {
-                    // Matching is by upper-cased prefix, so removing tag "A" also releases every
-                    // key beginning with "A", including other tags whose names start the same way.
-                    if (s.StartsWith(te.ToUpper()))
+                    // Matching is by the upper-cased name followed by ';', '[' or '.', so removing
+                    // tag "A" releases the keys of "A" and its members, not those of "AB".
+                    if ((s.StartsWith(te.ToUpper() + ";") || s.StartsWith(te.ToUpper() + "[") || s.StartsWith(te.ToUpper() + ".")) && !tagIndexesForUnsubscribe.Contains(s))
                     {
                         tagIndexesForUnsubscribe.Add(s);
                     }
@@ -432,23 +432,29 @@ namespace WebAppServerApi
                     string index = pv.PropertyIndexes.ElementAt(0);
                     pv.PropertyIndexes.Remove(index);
 
-                    mTagsIndexToId[index].Remove(pageGuid);
-
-                    if (mTagsIndexToId[index].Count != 0)
+                    // The tables change under the lock SetEvent reads them with; the tag is
+                    // released after it, as SetEvent runs under the tag's event lock.
+                    IEvent e;
+                    lock (mIdToWebViewer)
                     {
-                        continue;
+                        mTagsIndexToId[index].Remove(pageGuid);
+
+                        if (mTagsIndexToId[index].Count != 0)
+                        {
+                            continue;
+                        }
+
+                        e = mPropsToWrite[index];
+
+                        if (!(e.Info is ITagProperty))
+                        {
+                            continue;
+                        }
+
+                        mPropsToWrite.Remove(index);
                     }
 
-                    IEvent e = mPropsToWrite[index];
-
-                    if (!(e.Info is ITagProperty v))
-                    {
-                        continue;
-                    }
-
-                    v.Subscribe(e, false, false);
-
-                    mPropsToWrite.Remove(index);
+                    ((ITagProperty)e.Info).Subscribe(e, false, false);
                 }
             }
             catch { }
