@@ -302,7 +302,7 @@ namespace WebAppServerApi.Controllers
             {
                 if(!System.IO.File.Exists(imagePath))
                 {
-                    imagePath = ProjectSettingsHandler.DefaultWebFolder + @"\Images\" + imagePath;
+                    imagePath = System.IO.Path.Combine(ProjectSettingsHandler.DefaultWebFolder, "Images", imagePath);
                     if (!System.IO.File.Exists(imagePath))
                         return 0;
                 }
