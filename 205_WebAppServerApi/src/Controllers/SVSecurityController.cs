@@ -622,6 +622,10 @@ namespace WebAppServerApi.Controllers
 		public bool GetObjectCanESign1([FromBody] Models.CanDoActionESignModel model)
 		{
             bool ret = false;
+            // An STA thread exists only on Windows; elsewhere the call runs on the request thread,
+            // where an error fails the request rather than the process.
+            if (!System.Runtime.InteropServices.RuntimeInformation.IsOSPlatform(System.Runtime.InteropServices.OSPlatform.Windows))
+                return SVSecurity.GetObjectCanESign(model.DocName, model.ObjectName, model.ProfileName);
             System.Threading.Thread staThread = new System.Threading.Thread(delegate () { ret = SVSecurity.GetObjectCanESign(model.DocName, model.ObjectName, model.ProfileName); });
             staThread.SetApartmentState(System.Threading.ApartmentState.STA);
             staThread.Start();
@@ -639,9 +643,14 @@ namespace WebAppServerApi.Controllers
 		{
             Dictionary<string, bool> dic = null;
             System.Threading.Thread staThread = new System.Threading.Thread(delegate () { dic = SVSecurity.GetObjectCanESign(model.DocName, model.ObjectName); });
-            staThread.SetApartmentState(System.Threading.ApartmentState.STA);
-            staThread.Start();
-            staThread.Join();
+            if (System.Runtime.InteropServices.RuntimeInformation.IsOSPlatform(System.Runtime.InteropServices.OSPlatform.Windows))
+            {
+                staThread.SetApartmentState(System.Threading.ApartmentState.STA);
+                staThread.Start();
+                staThread.Join();
+            }
+            else
+                dic = SVSecurity.GetObjectCanESign(model.DocName, model.ObjectName);
             string ret = "";
             if (dic != null)
             {
