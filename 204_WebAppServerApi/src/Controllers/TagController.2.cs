@@ -49,9 +49,8 @@ namespace WebAppServerApi.Controllers
                 if (t != null && !TagManager.IsDummyTag(t))
                 {
                     attr = tagName.Substring(tagName.LastIndexOf('.') + 1).ToUpper();
-                    // When the suffix has an underscore, only its first character is dropped, so
-                    // "_HI" becomes "HI".
-                    if (attr.Contains('_'))
+                    // A leading underscore is dropped, so "_HI" becomes "HI".
+                    if (attr.StartsWith('_'))
                         attr = attr.Substring(1);
 
                     if (t is ITag)
@@ -108,10 +107,10 @@ namespace WebAppServerApi.Controllers
                     }
                 }
 
-                // Only the segment after the first '/' is kept. For "A/B/C" this gives "B".
+                // Only the segment after the last '/' is kept. For "A/B/C" this gives "C".
                 if (name.Contains('/'))
                 {
-                    name = name.Split('/')[1];
+                    name = name.Substring(name.LastIndexOf('/') + 1);
                 }
 
                 var props = $"{name};{pName};{pIndex}";

@@ -38,9 +38,8 @@ public partial class TagController : ControllerBase
             {
                 string propertyName = tagName.Substring(tagName.LastIndexOf('.') + 1).ToUpper();
 
-                // Any underscore makes the first character be dropped, wherever the underscore
-                // sits.
-                if (propertyName.Contains('_'))
+                // A leading underscore is dropped.
+                if (propertyName.StartsWith('_'))
                     propertyName = propertyName.Substring(1);
 
                 if (t is ITag)
@@ -49,7 +48,8 @@ public partial class TagController : ControllerBase
 
                     if (runtTagName.EndsWith(".Value"))
                     {
-                        tagTruncName = tagTruncName.Substring(0, tagTruncName.LastIndexOf(".Value"));
+                        if (tagTruncName.LastIndexOf(".Value") >= 0)
+                            tagTruncName = tagTruncName.Substring(0, tagTruncName.LastIndexOf(".Value"));
                     }
                     else if (tagName.Contains('.'))
                     {
@@ -91,9 +91,9 @@ public partial class TagController : ControllerBase
                 }
             }
 
-            // Only the segment after the first slash is kept, so "A/B/C" gives "B".
+            // Only the segment after the last slash is kept, so "A/B/C" gives "C".
             if (tagTruncName.Contains('/'))
-              tagTruncName = tagTruncName.Split('/')[1];
+              tagTruncName = tagTruncName.Substring(tagTruncName.LastIndexOf('/') + 1);
 
             // The index is cast to byte, so values above 255 wrap.
             ret = tagTruncName + ";" + tagPropertyName + ";" + ((byte) tagPropInd).ToString();
