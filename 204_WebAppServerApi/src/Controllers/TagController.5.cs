@@ -49,9 +49,16 @@ namespace WebAppServerApi.Controllers
             }
 
             IPHostEntry hostEntry;
-            // Resolves the address to a name through DNS; a lookup failure throws rather than
-            // reaching the empty-string return.
-            hostEntry = Dns.GetHostEntry(strIP.ToString());
+            // Resolves the address to a name through DNS; an address without a name gives the
+            // empty string.
+            try
+            {
+                hostEntry = Dns.GetHostEntry(strIP.ToString());
+            }
+            catch (System.Net.Sockets.SocketException)
+            {
+                return "";
+            }
             if (hostEntry != null)
             {
                 // Keeps only the first label of a dotted name, e.g. "plc01.plant.local" becomes

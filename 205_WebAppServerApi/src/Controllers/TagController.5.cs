@@ -4,6 +4,7 @@ using Kernel.Tag;
 using Microsoft.AspNetCore.Mvc;
 using System.Globalization;
 using System.Net;
+using System.Net.Sockets;
 using System.Text.Json;
 using System.Text.Json.Nodes;
 using WebAppServerApi.Models;
@@ -92,7 +93,15 @@ namespace WebAppServerApi.Controllers
 
             // Dns.GetHostEntry throws when the name or address cannot be resolved rather than
             // returning null.
-            IPHostEntry entry = Dns.GetHostEntry(ip.ToString());
+            IPHostEntry entry;
+            try
+            {
+                entry = Dns.GetHostEntry(ip.ToString());
+            }
+            catch (SocketException)
+            {
+                return "";
+            }
             if (entry == null)
                 return "";
 
