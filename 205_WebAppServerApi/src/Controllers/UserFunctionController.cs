@@ -92,7 +92,7 @@ namespace WebAppServerApi.Controllers
                                             case "Double[]":
                                             case "Single[]":
                                                 args = model.parameters[i].Split(',');
-                                                functionParams[i] = Array.ConvertAll<string, double>(args, double.Parse); break;
+                                                functionParams[i] = ConvertArray(Array.ConvertAll<string, double>(args, double.Parse), functionParamInfos[i].ParameterType.GetElementType()!); break;
 
                                             case "Int[]":
                                             case "Int16[]":
@@ -102,7 +102,7 @@ namespace WebAppServerApi.Controllers
                                             case "UInt32[]":
                                             case "UInt64[]":
                                                 args = model.parameters[i].Split(',');
-                                                functionParams[i] = Array.ConvertAll<string, int>(args, int.Parse); break;
+                                                functionParams[i] = ConvertArray(Array.ConvertAll<string, int>(args, int.Parse), functionParamInfos[i].ParameterType.GetElementType()!); break;
 
                                             case "DateTime[]":
                                                 args = model.parameters[i].Split(',');
@@ -176,6 +176,14 @@ namespace WebAppServerApi.Controllers
             }
 
             return JsonConvert.SerializeObject(json);
+        }
+
+        private static Array ConvertArray(Array values, System.Type elementType)
+        {
+            Array result = Array.CreateInstance(elementType, values.Length);
+            for (int k = 0; k < values.Length; k++)
+                result.SetValue(Convert.ChangeType(values.GetValue(k), elementType), k);
+            return result;
         }
     }
 }
