@@ -21,9 +21,10 @@ namespace WPFHelpers.Compilers
             int formatDateStringLength = "FormatDate".Length;
 
             // Turn "new Date(...).toString(...)" into "FormatDate(..., ...)"
-            while (code.IndexOf("new Date") >= 0)
+            int searchStart = 0;
+            while (code.IndexOf("new Date", searchStart) >= 0)
             {
-                int dateIndex = code.IndexOf("new Date");
+                int dateIndex = code.IndexOf("new Date", searchStart);
                 int endIndex = 0;
                 int depth = 0;
                 bool sequence = false;
@@ -55,15 +56,20 @@ namespace WPFHelpers.Compilers
                     // Worked example: "new Date(2020,1).toString("d")" becomes "FormatDate(2020,1,
                     // "d")". The opening parenthesis of new Date is kept and the closing one is
                     // dropped, so the toString arguments close the call.
-                    code = code.Substring(0, dateIndex) + "FormatDate" + code.Substring(argumentsIndex, endIndex - argumentsIndex) + ", " + code.Substring(endIndex + toStringStringLength + 1);
+                    string dateArguments = code.Substring(argumentsIndex, endIndex - argumentsIndex);
+                    string formatArguments = code.Substring(endIndex + toStringStringLength + 1);
+                    // A date built without arguments is now: it stays the first argument.
+                    if (dateArguments.Trim() == "(")
+                        dateArguments = "(new Date()";
+                    string separator = formatArguments.TrimStart().StartsWith(")") ? "" : ", ";
+                    code = code.Substring(0, dateIndex) + "FormatDate" + dateArguments + separator + formatArguments;
                 }
                 else
                 {
-                    // Mark as handled, restored below
-                    code = code.Substring(0, dateIndex) + "newDate" + code.Substring(dateIndex + newDateStringLength);
+                    // Continue the search after this one
+                    searchStart = dateIndex + newDateStringLength;
                 }
             }
-            code = code.Replace("newDate", "new Date");
 
             // Fold a further ".toString(...)" after a FormatDate call into its arguments
             while (code.IndexOf("FormatDate") >= 0)
@@ -166,13 +172,13 @@ namespace WPFHelpers.Compilers
             int index = 1;
             // Walks back over a balanced parenthesised expression. Parentheses inside double
             // quotes that are not preceded by a backslash are ignored.
-            while (position - index - 1 >= 0)
+            while (position - index >= 0)
             {
                 char current = code[position - index];
                 operand = operand.Insert(0, current.ToString());
-                // The character before a quote is read here; the loop condition keeps position -
-                // index - 1 at zero or more.
-                if (current.ToString() == "\"" && code[position - index - 1].ToString() != "\\")
+                // The character before a quote is read here; at the first character of the code
+                // there is none.
+                if (current.ToString() == "\"" && (position - index - 1 < 0 || code[position - index - 1].ToString() != "\\"))
                 {
                     quotes++;
                 }
@@ -196,7 +202,7 @@ namespace WPFHelpers.Compilers
                 // space or arithmetic sign ends the operand.
                 if (depth == 0 && quotes % 2 == 0)
                 {
-                    if (position - index - 1 <= 0)
+                    if (position - index - 1 < 0)
                     {
                         break;
                     }
