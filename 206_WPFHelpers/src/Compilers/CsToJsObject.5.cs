@@ -249,6 +249,7 @@ namespace WPFHelpers.Compilers
 				while( code.IndexOf( "[R" ) >= 0 )
 				{
 					var lengthToRemove	= 0;
+					blockContent	= "";
 					depth			= 0;
 					quoteCount		= 0;
 					// Ranges are handled from the last one back so that earlier marker positions
@@ -376,6 +377,8 @@ namespace WPFHelpers.Compilers
 
 				// Récupère l'indentation de la boucle
 				var indent			= "";
+				if( code.IndexOf( "while ($", posTmpEnum1 ) < 0 )
+					continue;
 				while( posTmpEnum1 < code.Length )
 				{
 					indent			+= code[posTmpEnum1];
