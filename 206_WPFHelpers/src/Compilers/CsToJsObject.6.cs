@@ -48,14 +48,14 @@ namespace WPFHelpers.Compilers
                         int parenDepth = 0;
                         int position = outerItem.Index - 1;
 
-                        while (position > 0)
+                        while (position >= 0)
                         {
                             varName = varName.Insert(0, a[position].ToString());
                             char current = a[position];
 
                             // A quote preceded by a backslash is escaped and does not open or
                             // close a string, so it is left out of the quote count.
-                            if (current == '"' && a[position - 1] != '\\')
+                            if (current == '"' && (position == 0 || a[position - 1] != '\\'))
                             {
                                 quoteCount++;
                             }
@@ -72,10 +72,9 @@ namespace WPFHelpers.Compilers
                             // so text inside a call or a literal is always taken whole.
                             if (parenDepth == 0 && quoteCount % 2 == 0)
                             {
-                                // This guard keeps a[position - 1] inside the string; because of
-                                // it, and the loop test position > 0, index 0 is never read and
-                                // never prepended.
-                                if (position - 1 <= 0)
+                                // This guard keeps a[position - 1] inside the string; the walk
+                                // ends once index 0 has been prepended.
+                                if (position - 1 < 0)
                                 {
                                     break;
                                 }
@@ -242,7 +241,7 @@ namespace WPFHelpers.Compilers
             {
                 foreach (Match outerItem in regex.Matches(a))
                 {
-                    varName = outerItem.Value.Substring(0, outerItem.Value.LastIndexOf("."));
+                    varName = outerItem.Groups[1].Value;
                     if (varName.Substring(varName.IndexOf("(") + 1).Contains("("))
                     {
                         varName += ")";
