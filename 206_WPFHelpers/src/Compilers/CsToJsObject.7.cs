@@ -130,6 +130,7 @@ namespace WPFHelpers.Compilers
                 while (cs.IndexOf("[R)]") >= 0)
                 {
                     int removeCount = 0;
+                    value = "";
                     k = 0;
                     paf = 0;
                     i = cs.IndexOf("[R)]");
