@@ -78,11 +78,10 @@ public partial class CsToJsObject : IDisposable {
             newCode = RemoveSpecificStringFromCode("int\\[\\]", newCode, "var");
             // Search for all positions where Tag table is going to be actualized
             tagValuesIndex = newCode.IndexOf("\")]++;");
-            if (tagValuesIndex == -1)
-                tagValuesIndex = newCode.IndexOf("\")]--;");
-            // Increments are searched before decrements. If the code holds any "++" updates, a
-            // "--" update is reached only when it lies after the last increment, because the
-            // fallback to "--" runs only when no further "++" is found.
+            int firstDecIndex = newCode.IndexOf("\")]--;");
+            if (tagValuesIndex == -1 || (firstDecIndex >= 0 && firstDecIndex < tagValuesIndex))
+                tagValuesIndex = firstDecIndex;
+            // The nearest "++" or "--" update is taken each time.
             while (tagValuesIndex >= 0) {
                 string tagName = "";
 
@@ -101,8 +100,9 @@ public partial class CsToJsObject : IDisposable {
                 // The search starts one character after the old match, which now sits ahead of the
                 // inserted text. The inserted call has no "]++;", so it is never matched again.
                 int index = newCode.IndexOf("\")]++;", tagValuesIndex + 1);
-                if (index < 0)
-                    index = newCode.IndexOf("\")]--;", tagValuesIndex + 1);
+                int decIndex = newCode.IndexOf("\")]--;", tagValuesIndex + 1);
+                if (index < 0 || (decIndex >= 0 && decIndex < index))
+                    index = decIndex;
                 tagValuesIndex = index; } }
 
         // Templates handling (from project WebControls2)
@@ -168,10 +168,10 @@ public partial class CsToJsObject : IDisposable {
 
                     // Removes part of string (microGraphProperty already in the new java variable)
                     newCode = newCode.Remove(tagValuesIndex, microGraphProperty.Length + (operationString == "" ? 0 : 1));
-                    newCode = newCode.Insert(tagValuesIndex, TemplateChildrenWebNames[microGraphProperty] + (operationString == "" ? "" : "." + (jsPropertyToBeReplaced ? "get_" : "set_")));
-                    // Continues past the replacement. If the mapped name contains the key, this
-                    // can match inside the inserted text.
-                    tagValuesIndex = newCode.IndexOf(microGraphProperty, tagValuesIndex + 1);
+                    string replacement = TemplateChildrenWebNames[microGraphProperty] + (operationString == "" ? "" : "." + (jsPropertyToBeReplaced ? "get_" : "set_"));
+                    newCode = newCode.Insert(tagValuesIndex, replacement);
+                    // Continues past the inserted text, so it is never matched again.
+                    tagValuesIndex = newCode.IndexOf(microGraphProperty, tagValuesIndex + replacement.Length);
                 }
             }
         }
