@@ -40,8 +40,8 @@ namespace WPFHelpers.Compilers
                             newCode = newCode.Insert(m.Index, stringToReplace);
                         }
                         // Each edit shifts later positions, so matching restarts on the edited
-                        // text.
-                        mc = r.Matches(newCode.ToLower());
+                        // text, after the inserted replacement.
+                        mc = r.Matches(newCode.ToLower(), m.Index + stringToReplace.Length);
                         while (mc.Count > 0)
                         {
                             m = mc[0];
@@ -51,7 +51,7 @@ namespace WPFHelpers.Compilers
                             {
                                 newCode = newCode.Insert(m.Index, stringToReplace);
                             }
-                            mc = r.Matches(newCode.ToLower());
+                            mc = r.Matches(newCode.ToLower(), m.Index + stringToReplace.Length);
                         }
                     }
                     return newCode;
