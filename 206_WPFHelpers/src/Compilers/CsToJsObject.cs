@@ -202,7 +202,7 @@ namespace WPFHelpers.Compilers
 				{ "DateTime.Now;", "ReformatDate(new Date(), \"\");" },
 
 				{ " = DateTime.get_Now().", " = (ReformatDate(new Date(), \"\"))." },
-				{ " = DateTime.Now.", " = (ReformatDate(new Date()), \"\")." },
+				{ " = DateTime.Now.", " = (ReformatDate(new Date(), \"\"))." },
 				{ "DateTime.get_Now()", "(ReformatDate(new Date(), \"\"))" },
                 
 				{ "DateTime.get_MaxValue", "3155378975999999999" },
@@ -221,9 +221,9 @@ namespace WPFHelpers.Compilers
 				        + "(new Date(ThreatVarToJSDate(([TDV]))).getMonth() + 1) + \"/\" + "
 				        + "new Date(ThreatVarToJSDate(([TDV]))).getFullYear() + \" 12:00:00 AM\""},
 				
-				{ ".Day", "[R]new Date(ThreatVarToJSDate(([TDV]))).getDate()"},
-				
 				{ ".DayOfWeek", "[R]new Date(ThreatVarToJSDate(([TDV]))).getDay()"},
+				
+				{ ".Day", "[R]new Date(ThreatVarToJSDate(([TDV]))).getDate()"},
 
 				{ ".Hour", "[R]new Date(ThreatVarToJSDate(([TDV]))).getHours()"},
 				
@@ -231,7 +231,7 @@ namespace WPFHelpers.Compilers
 				
 				{ ".Minute", "[R]new Date(ThreatVarToJSDate(([TDV]))).getMinutes()"},
 				
-				{ ".Month", "[R](new Date(ThreatVarToJSDate(([TDV]))).getMonth())"},
+				{ ".Month", "[R](new Date(ThreatVarToJSDate(([TDV]))).getMonth() + 1)"},
 				
 				{ ".Second", "[R]new Date(ThreatVarToJSDate(([TDV]))).getSeconds()"},
 				
@@ -251,7 +251,7 @@ namespace WPFHelpers.Compilers
             
                 { ".get_Minute()", "[R]new Date(ThreatVarToJSDate(([TDV]))).getMinutes()"},
             
-                { ".get_Month()", "[R](new Date(ThreatVarToJSDate(([TDV]))).getMonth())"},
+                { ".get_Month()", "[R](new Date(ThreatVarToJSDate(([TDV]))).getMonth() + 1)"},
 				
                 { ".get_Second()", "[R]new Date(ThreatVarToJSDate(([TDV]))).getSeconds()"},
             
