@@ -65,15 +65,16 @@ namespace WPFHelpers.Compilers
         }
 
         /// <summary>
-        /// The name is removed from the index, but the object is removed by equality, so passing a
-        /// different object that shares the name leaves the lists misaligned.
+        /// The name and the object stored at its position are removed together, so passing a
+        /// different object that shares the name removes the stored one and keeps the lists aligned.
         /// </summary>
         public void Remove(CsToJsObject oObject)
         {
             if (_CsToJsObjectsIndex.Contains(oObject.FunctionName))
             {
-                _CsToJsObjectsIndex.Remove(oObject.FunctionName);
-                _CsToJsObjects.Remove(oObject);
+                int idx = _CsToJsObjectsIndex.IndexOf(oObject.FunctionName);
+                _CsToJsObjectsIndex.RemoveAt(idx);
+                _CsToJsObjects.RemoveAt(idx);
             }
         }
 
