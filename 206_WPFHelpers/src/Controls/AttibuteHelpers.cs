@@ -34,9 +34,9 @@ public static class AttibuteHelpers
         var t = type;
         while (t != null)
         {
-            // Each level is queried with inherit true, so this also collects what the runtime
-            // itself reports as inherited at that level.
-            t.GetCustomAttributes(att, true).ForEach(c.Add);
+            // Each level is queried with inherit false, so each level contributes only its own
+            // declared attributes.
+            t.GetCustomAttributes(att, false).ForEach(c.Add);
             t = t.BaseType;
         }
 
@@ -46,8 +46,8 @@ public static class AttibuteHelpers
         // interfaces.
         for (int i = 0; i < itpl.Length; i++)
         {
-            //Recursion
-            itpl[i].GetMyCustomAttributes(att, true).ForEach(c.Add);
+            //Declared attributes of each interface
+            itpl[i].GetCustomAttributes(att, false).ForEach(c.Add);
         }
 
         var ret = new object[c.Count];
