@@ -48,9 +48,8 @@ namespace WPFHelpers.Controls
                         break;
                 }
             }
-            // This runs outside the null check, so a null type throws here even though the switch
-            // guards against it.
-            this.type = type.Name;
+            // This runs outside the null check, so a null type leaves the type name null.
+            this.type = type != null ? type.Name : null;
         }
         public string Name
         {
