@@ -67,8 +67,8 @@ public partial class FileSelectorControl : UserControl
         {
             // Splits on commas first and falls back to semicolons only when commas give a single
             // entry, so either separator works.
-            string[] exts = FileExtensions.Split(',');
-            if (exts.Length == 1)
+            string[]? exts = FileExtensions?.Split(',');
+            if (exts?.Length == 1)
                 exts = FileExtensions.Split(";");
             if (exts != null)
             {
