@@ -768,9 +768,9 @@ namespace WPFHelpers.Controls
                 }
             }
 
-            // When nothing is stored yet and AcceptNullValue is set, the change handler runs
-            // directly and the property is not written. In that case Valor itself stays unset.
-            if (oldValue == null && (bool)element.GetValue(AcceptNullValueProperty))
+            // When nothing is stored yet, AcceptNullValue is set and the entry is empty, the change
+            // handler runs directly and the property is not written. In that case Valor itself stays unset.
+            if (oldValue == null && (bool)element.GetValue(AcceptNullValueProperty) && string.IsNullOrEmpty(value))
             {
                 OnValorChanged(element, new DependencyPropertyChangedEventArgs(ValorProperty, value, value));
             }
