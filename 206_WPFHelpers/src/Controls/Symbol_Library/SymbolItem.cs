@@ -133,7 +133,7 @@ namespace WPFHelpers.Controls.Symbol_Library
 				element.Measure(new System.Windows.Size(double.PositiveInfinity, double.PositiveInfinity));
 				element.Arrange(new Rect(element.DesiredSize));
 				element.UpdateLayout();
-				var bitmap = new RenderTargetBitmap((int)element.Width, (int)element.Height, Height - 5, Width - 5, PixelFormats.Pbgra32);
+				var bitmap = new RenderTargetBitmap((int)element.ActualWidth, (int)element.ActualHeight, 96d, 96d, PixelFormats.Pbgra32);
 
 				bitmap.Render(element);
 				_SourceImage = bitmap;
