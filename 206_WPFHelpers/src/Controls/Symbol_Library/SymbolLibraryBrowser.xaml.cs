@@ -23,6 +23,7 @@ namespace WPFHelpers.Controls.Symbol_Library
         private string _symbolSelected;
         private TreeViewItem _svc;
         private SymbolItem _symbolItem;
+        private int _loadVersion;
 
         #endregion
 
@@ -132,6 +133,7 @@ namespace WPFHelpers.Controls.Symbol_Library
         /// <param name="dir"></param>
         private void AddItemsToCategory(string dir)
         {
+            var version = ++_loadVersion;
             var files = Directory.GetFiles(dir);
             // The list is cleared without disposing the old items. Only items that are still
             // present when the window closes get disposed.
@@ -164,6 +166,9 @@ namespace WPFHelpers.Controls.Symbol_Library
                 // category fills. Other input, such as a click on another category, can be handled
                 // in the middle of this loop.
                 WPFHelper.DoEvents();
+
+                if (_symbols == null || version != _loadVersion)
+                    return;
 
                 _symbols.Add(symbol);
 
