@@ -30,9 +30,9 @@ namespace WPFHelpers.Controls
             if (string.IsNullOrEmpty(tag))
                 return "";
 
-            // First occurrence of the tag in the text before the caret; stays -1 when nothing is
+            // Last occurrence of the tag in the text before the caret; stays -1 when nothing is
             // found.
-            GRrQUqeXqLu = tagToSelectStart.IndexOf(tag);
+            GRrQUqeXqLu = tagToSelectStart.LastIndexOf(tag);
             return tag;
         }
 
