@@ -50,7 +50,7 @@ namespace WPFHelpers.Controls
                     // Parts that are not whole numbers are left out, so "[1,x,2]" is rewritten as
                     // "[1,2]".
                     if (!int.TryParse(tokenParts[partIndex], out int number)) continue;
-                    newToken = newToken + (partIndex == 0 ? "" : ",") + number.ToString();
+                    newToken = newToken + (newToken == "[" ? "" : ",") + number.ToString();
                 }
                 newToken += "]";
                 // The original token text is escaped so its brackets match literally, and only the
@@ -58,7 +58,7 @@ namespace WPFHelpers.Controls
                 searchingString = new Regex(Regex.Escape(searchingString.Substring(TokenStartIndex, TokenEndIndex - TokenStartIndex + 1))).Replace(searchingString, newToken,1);
                 // Scanning resumes after the rewritten token, whose length may differ from the
                 // original's.
-                indexToStart = TokenStartIndex + newToken.Length + 1;
+                indexToStart = TokenStartIndex + newToken.Length;
 
 
 
