@@ -356,7 +356,11 @@ namespace WPFHelpers.Controls
             }
 
             // With more than two members the second to last one is taken, otherwise the first,
-            // e.g. 4 members give index 2 and 2 members give index 0; an empty array fails here.
+            // e.g. 4 members give index 2 and 2 members give index 0; an empty array yields no candidates.
+            if (tagMembers.Length == 0)
+            {
+                return candidates;
+            }
             int num = (tagMembers.Length > 2) ? tagMembers.Length - 2 : 0;
 
             string textAfterLastDot = tagMembers[num];
