@@ -98,9 +98,8 @@ namespace WPFHelpers.Controls
                             continue;
                         }
 
-                        // The prefix is cut from the start of hold, but matched2.Index is relative
-                        // to start. The two agree only when start is zero.
-                        string prefix = rrbQUICFK0U(hold.Substring(0, matched2.Index));
+                        // The prefix is cut from start, since matched2.Index is relative to start.
+                        string prefix = rrbQUICFK0U(hold.Substring(start, matched2.Index));
 
                         if (IsViewer)
                         {
