@@ -176,9 +176,8 @@ namespace WPFHelpers.Controls
         private bool isSelectingInAutocomplete = false;
 
         /// <summary>
-        /// The default HashSet is a single instance shared by the metadata. Mutating Filter in
-        /// place on a control that still holds the default changes it for every instance that has
-        /// not been given its own set.
+        /// The default HashSet is a single instance shared by the metadata. Each control is given
+        /// its own set in the constructor, so mutating Filter in place affects only that control.
         /// </summary>
         public static readonly DependencyProperty FilterProperty = DependencyProperty.Register("Filter", typeof(HashSet<string>), typeof(TagAutoCompleteBox), new FrameworkPropertyMetadata(new HashSet<string>(), FrameworkPropertyMetadataOptions.Inherits, new PropertyChangedCallback(PropChanged)));
         public HashSet<string> Filter
@@ -249,6 +248,7 @@ namespace WPFHelpers.Controls
 
         public TagAutoCompleteBox()
         {
+            SetCurrentValue(FilterProperty, new HashSet<string>());
             InitializeComponent();
         }
     }
