@@ -59,7 +59,7 @@ public partial class ZoomControler : UserControl, INotifyPropertyChanged
 		private void cmbZoomLevel_SelectionChanged(object sender, SelectionChangedEventArgs e) {
 				switch (cmbZoomLevel.SelectedIndex) {
 				case 0:
-						if (double.IsFinite(FitToWindow))
+						if (double.IsFinite(FitToWindow) && FitToWindow > 0)
 								ZoomSlider.Value = Math.Log(FitToWindow, 2);
 						break;
 				// Index 1 is the separator, so the presets start at 2 and stay in the XAML order
