@@ -19,7 +19,7 @@ public class BooleanLanguageConverter : IValueConverter
 	{
 		// Non-bool values are shown as their own text rather than as yes/no.
 		if (value is not bool)
-			return value.ToString();
+			return value?.ToString() ?? string.Empty;
 
 		if ((bool)value)
 		{
