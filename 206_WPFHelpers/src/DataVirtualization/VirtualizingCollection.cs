@@ -664,7 +664,9 @@ namespace WPFHelpers.DataVirtualization
                     var items = page.Items.Cast<DataWrapper<T>>().Select(wrapper => { return wrapper.Data; }).ToList();
                     // Each page's items are handed back before the same range is fetched again.
                     _ItemsProvider.UnloadPage(key * PageSize, items);
-                    _ItemsProvider.FetchRange(key * PageSize, items.Count, out var total);
+                    var fresh = _ItemsProvider.FetchRange(key * PageSize, items.Count, out var total);
+                    PopulatePage(key, fresh);
+                    Count = total;
                 }
                 i++;
             }
