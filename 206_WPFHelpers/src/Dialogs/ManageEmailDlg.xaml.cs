@@ -30,7 +30,7 @@ namespace WPFHelpers.Dialogs
             ConfigurationHelper.SetWindowImage(this, project);
 
             _email = email;
-            _listAlias = listAlias;
+            _listAlias = listAlias != null ? new List<string>(listAlias) : null;
             RefreshControls();
             // A new account starts with OK disabled until the alias, email and port checks pass in
             // one of the handlers below.
@@ -253,8 +253,7 @@ namespace WPFHelpers.Dialogs
             {
                 if (_listAlias != null)
                 {
-                    // The list is cleared in place, which also empties the caller's list since it
-                    // was passed in, not copied.
+                    // The list is the dialog's own copy, so clearing it leaves the caller's list intact.
                     _listAlias.Clear();
                     _listAlias = null;
                 }

@@ -33,7 +33,7 @@ namespace WPFHelpers.Dialogs
 
             ConfigurationHelper.SetWindowImage(this, project);
             _whatsapp = whatsApp;
-            _listAlias = listAlias ;
+            _listAlias = listAlias != null ? new List<string>(listAlias) : null;
             MostrarDatosInterfaz();
 
             // A new setting has no alias yet, so OK starts disabled until the field validation
@@ -218,7 +218,7 @@ namespace WPFHelpers.Dialogs
 
                 if (_listAlias!= null)
                 {
-                    // Clear empties the caller's own list as well, not only this reference.
+                    // The list is the dialog's own copy, so clearing it leaves the caller's list intact.
                     _listAlias.Clear();
                     _listAlias = null;
                 }
