@@ -167,6 +167,7 @@ namespace WPFHelpers.Dialogs
                     if (email is not null)
                     {
                         emails.Remove(email);
+                        valuesChanged = true;
 
                         if (emails.Count > 0)
                         {
@@ -180,6 +181,7 @@ namespace WPFHelpers.Dialogs
                     if (whatsApp is not null)
                     {
                         whatsApps.Remove(whatsApp);
+                        valuesChanged = true;
                         
                         if (whatsApps.Count > 0)
                         {
