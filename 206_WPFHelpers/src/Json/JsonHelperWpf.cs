@@ -68,11 +68,11 @@ namespace WPFHelpers.Json
                                 header = name;
                             }
                             //Item Component.
-                            component = JsonHelper.getValueFromJValue(item, "component");
+                            component = JsonHelper.getValueFromJValue(item, "component") ?? "textbox";
                             if (component != null)
                             {
-                                // When the component is missing, it stays null and CreateControl
-                                // returns no factory, leaving the column without a cell template.
+                                // When the component is missing, it defaults to a text box so
+                                // CreateControl still builds a cell template for the column.
                                 component = component != null ? component.ToLower() : "textbox";
                             }
                             //Item Editable Items.
