@@ -105,8 +105,8 @@ namespace WPFHelpers
         public static CompleteMyCompletionDataHandler onCompleteMyCompletionDataEvent;
         public static void RegisterOnCompleteMyCompletionDataEvent(CompleteMyCompletionDataHandler handler)
         {
-            // Removes any handler with the same method first, so registering twice never invokes
-            // it twice.
+            // Removes the same handler (method and instance) first, so registering twice never
+            // invokes it twice.
             if (onCompleteMyCompletionDataEvent != null)
             {
                 UnregisterOnCompleteMyCompletionDataEvent(handler);
@@ -124,9 +124,8 @@ namespace WPFHelpers
             for (int i = 0; i < invocationList.Length; i++)
             {
                 Delegate @delegate = invocationList[i];
-                // Matches on the target method alone, ignoring the instance, so a handler from
-                // another object with the same method can be removed instead.
-                if (@delegate.Method == handler.Method)
+                // Matches on both the target method and the instance, so only this handler is removed.
+                if (@delegate.Method == handler.Method && Equals(@delegate.Target, handler.Target))
                 {
                     onCompleteMyCompletionDataEvent -= (CompleteMyCompletionDataHandler)@delegate;
                     break;
@@ -136,11 +135,10 @@ namespace WPFHelpers
 
         public void Complete(TextArea textArea, ISegment completionSegment, EventArgs insertionRequestEventArgs)
         {
-            // With nothing typed there is no prefix to skip, so nothing is inserted and no
-            // listener is told.
+            // With nothing typed there is no prefix to skip, so the whole item text is inserted.
             if (string.IsNullOrEmpty(CurrentString))
             {
-                return;
+                CurrentString = string.Empty;
             }
             try
             {

@@ -54,6 +54,7 @@ public partial class DataGridQueryDlg : Window, ITextEditor
         // data pushes the text it just completed back into currentText, which keeps the snapshot
         // comparison in step after an item is inserted.
         MyCompletionData.RegisterOnCompleteMyCompletionDataEvent(this.MyCompletionDataOnCallOnCompleteMyCompletionDataEvent);
+        this.Closed += (sender, e) => MyCompletionData.UnregisterOnCompleteMyCompletionDataEvent(this.MyCompletionDataOnCallOnCompleteMyCompletionDataEvent);
     }
 
     private void OnLoaded(object sender, RoutedEventArgs e)

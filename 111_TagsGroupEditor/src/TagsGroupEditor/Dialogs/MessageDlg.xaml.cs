@@ -29,9 +29,10 @@ namespace TagsGroupEditor.Dialogs
             this.tbBody.Text = item.Body;
             this.tbBody.TextArea.TextEntered += new TextCompositionEventHandler(textEnteredEventHandler);
             this.tbBody.TextArea.KeyUp += new KeyEventHandler(this.TextArea_KeyUp);
-            // The handler is registered through a static member of MyCompletionData, so it
-            // outlives this dialog and is not removed when the dialog closes.
+            // The handler is registered through a static member of MyCompletionData, so it is
+            // removed when the dialog closes.
             MyCompletionData.RegisterOnCompleteMyCompletionDataEvent(new MyCompletionData.CompleteMyCompletionDataHandler(this.completeMyCompletionDataEventHandler));
+            this.Closed += (sender, e) => MyCompletionData.UnregisterOnCompleteMyCompletionDataEvent(this.completeMyCompletionDataEventHandler);
         }
 
         private void completeMyCompletionDataEventHandler(string e)
