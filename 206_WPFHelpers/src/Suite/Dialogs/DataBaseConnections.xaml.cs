@@ -628,8 +628,8 @@ namespace Suite.Dialogs
                     List<string> data = new List<string>();
                     dbcItems.TryGetValue(current2, out data);
                     // Data Source is rewritten relative to the project only when IsRelativePath is
-                    // true. Because data[0] is changed in place in the list held by dbcItems,
-                    // exporting also changes the in-memory connection string.
+                    // true. The change is made on a copy of the list, so exporting leaves the
+                    // in-memory connection string as it is.
                     if (data != null && (data.Count == 4 || data.Count == 7) && data[3].ToLower().Equals("true"))
                     {
                         string the_path = "";
@@ -651,6 +651,7 @@ namespace Suite.Dialogs
                                     subnLine[i] = "Data Source=" + the_path;
                                 }
                             }
+                            data = new List<string>(data);
                             data[0] = string.Join(";", subnLine);
                         }
                     }
@@ -750,8 +751,8 @@ namespace Suite.Dialogs
                         // handled below.
                         if (stringLine.Count == 6)
                         {
-                            string lastElement = stringLine.GetElement(6);
-                            stringLine.Remove(6);
+                            string lastElement = stringLine.GetElement(5);
+                            stringLine.Remove(5);
                             stringLine.Add(Kernel.Helpers.Paths.ProjectFile);
                             stringLine.Add("TRUE");
                             stringLine.Add("");
@@ -764,16 +765,18 @@ namespace Suite.Dialogs
                             try
                             {
                                 // Element 8 holds the exporting side's separator as hex, one byte
-                                // per character. Wherever "@" or "#" appears in the connection
-                                // string, data source or provider, it is turned back into that
-                                // separator. This also rewrites any "@" or "#" that was in the
-                                // original value.
+                                // per character. Wherever the escape character (whichever of "@"
+                                // or "#" is not that separator) appears in the connection string,
+                                // data source or provider, it is turned back into that separator.
+                                // This also rewrites any such character that was in the original
+                                // value.
                                 string escapedSeparator = Encoding.ASCII.GetString(FromHex(stringLine.GetElement(8)));
                                 string sepChar = sep[0].ToString();
+                                string escapeChar = escapedSeparator == "@" ? "#" : "@";
                                 string name = stringLine.GetElement(0).Replace(sepChar, "");
-                                string connectionString = stringLine.GetElement(1).Replace(sepChar, "").Replace("@", escapedSeparator).Replace("#", escapedSeparator);
-                                string dataSource = stringLine.GetElement(2).Replace(sepChar, "").Replace("@", escapedSeparator).Replace("#", escapedSeparator);
-                                string dataProvider = stringLine.GetElement(3).Replace(sepChar, "").Replace("@", escapedSeparator).Replace("#", escapedSeparator);
+                                string connectionString = stringLine.GetElement(1).Replace(sepChar, "").Replace(escapeChar, escapedSeparator);
+                                string dataSource = stringLine.GetElement(2).Replace(sepChar, "").Replace(escapeChar, escapedSeparator);
+                                string dataProvider = stringLine.GetElement(3).Replace(sepChar, "").Replace(escapeChar, escapedSeparator);
                                 string isRelativePath = stringLine.GetElement(4).Replace(sepChar, "");
                                 string relativePath = stringLine.GetElement(7).Replace(sepChar, "");
 
