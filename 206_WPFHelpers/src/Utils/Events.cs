@@ -284,9 +284,9 @@ public partial class Events
         }
         else
         {
-            // The shared combined delegate is passed as the match source here, not the incoming
-            // handler. Its Method is the method of its last invocation entry.
-            UnregisterSetAnchorColorsEvent(SetAnchorColorsHandler, doc, false);
+            // This document's stored handler is passed as the match source here, not the incoming
+            // handler, so its old subscription is taken off the shared event.
+            UnregisterSetAnchorColorsEvent(SetAnchorColorsDic[doc], doc, false);
             SetAnchorColorsDic[doc] = handler;
             SetAnchorColorsEvent += handler;
         }
@@ -383,9 +383,9 @@ public partial class Events
         }
         else
         {
-            // The match source is the shared SetAnchorValueHandler, whose Method is that of its
-            // last subscriber.
-            UnregisterSetAnchorValueEvent(SetAnchorValueHandler, doc, false);
+            // This document's stored handler is the match source, so its old subscription is taken
+            // off the shared event.
+            UnregisterSetAnchorValueEvent(SetAnchorValueDic[doc], doc, false);
             SetAnchorValueDic[doc] = handler;
             SetAnchorValueEvent += handler;
         }
@@ -481,9 +481,9 @@ public partial class Events
         }
         else
         {
-            // The match uses the Method of the shared SetAnchorItem chain, that is, of its last
-            // subscriber.
-            UnregisterAnchorItemEvent(SetAnchorItem, doc, false);
+            // This document's stored handler is the match source, so its old subscription is taken
+            // off the shared event.
+            UnregisterAnchorItemEvent(SetAnchorItemDic[doc], doc, false);
             SetAnchorItemDic[doc] = handler;
             AnchorItemEvent += handler;
         }
@@ -575,9 +575,9 @@ public partial class Events
         }
         else
         {
-            // The match uses the Method of the shared SetAnchorRemove chain, that is, of its last
-            // subscriber.
-            UnregisterRemoveItemEvent(SetAnchorRemove, doc, false);
+            // This document's stored handler is the match source, so its old subscription is taken
+            // off the shared event.
+            UnregisterRemoveItemEvent(SetAnchorRemoveDic[doc], doc, false);
             SetAnchorRemoveDic[doc] = handler;
             RemoveItemEvent += handler;
         }
@@ -749,7 +749,7 @@ public partial class Events
         }
         else if (LogicalHelper.IsAssemblyLoaded(args.Name))
         {
-            e = LogicalHelper.GetLoadedAssembly(args.Name);
+            return LogicalHelper.GetLoadedAssembly(args.Name);
         }
         else if (args.Name.StartsWith("System.Net.Sockets.resources"))
         {
@@ -788,8 +788,9 @@ public partial class Events
         if (e == null) return e;
 
         // If any public static method in the loaded assembly carries ExtensionAttribute, the
-        // result is replaced: a LoadFrom of FullDllPath when that file exists on local disk,
-        // otherwise null. The first such method decides, so the scan stops there.
+        // result is replaced by a LoadFrom of FullDllPath when that file exists on local disk;
+        // otherwise the loaded assembly is kept. The first such method decides, so the scan stops
+        // there.
         foreach (var type in e.GetTypes())
         foreach (var method in type.GetMethods(BindingFlags.Static | BindingFlags.Public))
             if (method.GetCustomAttributes(typeof(ExtensionAttribute), true).Length > 0)
@@ -797,7 +798,7 @@ public partial class Events
                 if (File.Exists(FullDllPath))
                     return Assembly.LoadFrom(FullDllPath);
 
-                return null;
+                return e;
             }
 
         return e;
