@@ -142,13 +142,28 @@ namespace WPFHelpers.Utils
                 if (needsDeserializationResumed)
                     cscb.SuspendDeserializationCallback();
 
-                ProtoBuf.Serializer.Serialize(ms, obj);
-
-                if (needsDeserializationResumed)
-                    cscb.ResumeDeserializationCallback();
-                // Rewind so deserialization reads the bytes just written.
-                ms.Position = 0;
-                T rv = ProtoBuf.Serializer.Deserialize<T>(ms);
+                T rv;
+                try
+                {
+                    try
+                    {
+                        ProtoBuf.Serializer.Serialize(ms, obj);
+                    }
+                    finally
+                    {
+                        if (needsDeserializationResumed)
+                            cscb.ResumeDeserializationCallback();
+                    }
+                    // Rewind so deserialization reads the bytes just written.
+                    ms.Position = 0;
+                    rv = ProtoBuf.Serializer.Deserialize<T>(ms);
+                }
+                catch
+                {
+                    foreach (var sf in specialFields)
+                        sf.RestoreSpecialValue(obj, null);
+                    throw;
+                }
 
                 // Must run before the copy's callback below, so OnDeserialized sees restored
                 // references.
@@ -295,11 +310,11 @@ namespace WPFHelpers.Utils
                 var isSpecialField = true;
 
                 // List items and dictionary values have no field of their own: keep the value and
-                // only descend into nested fields through the restore walk.
+                // walk its nested fields below.
                 if (Index >= 0 || DictionaryKey != null)
                 {
                     Value = val;
-                    isSpecialField = false;
+                    isSpecialField = true;
                 }
                 else
                 {
@@ -332,13 +347,13 @@ namespace WPFHelpers.Utils
                         fi.SetValue(parent, null);
                         isSpecialField = false;
                     }
-                    else if (val is IEnumerable)
+                    else if (NeverClone || val is IEnumerable)
                     {
                         if (NeverClone)
                         {
                             Value = val;
-                            // Never-clone collections are detached too; restore gives the copy a
-                            // fresh collection holding the same items.
+                            // Never-clone values are detached too; restore gives the copy a
+                            // fresh collection holding the same items, or the same other value.
                             fi.SetValue(parent, null);
                             isSpecialField = false;
                         }
@@ -486,10 +501,14 @@ namespace WPFHelpers.Utils
 
             public void RestoreSpecialValue(object orig, object newObj)
             {
-                // Copy-side branch may be null when the serializer dropped it; nothing below can
-                // be applied then.
+                // Copy-side branch may be null when the serializer dropped it; only the original
+                // is restored then.
                 if (newObj == null)
+                {
+                    if (orig != null)
+                        RestoreSpecialValue(orig, orig);
                     return;
+                }
 
                 object ov = null;
                 object nv = null;
@@ -505,7 +524,7 @@ namespace WPFHelpers.Utils
                 {
                     ov = Value;
                     // Requires a parameterless constructor on the collection type, or this throws.
-                    nv = CreateNewObject(ov.GetType());
+                    nv = (ov is IEnumerable) ? CreateNewObject(ov.GetType()) : ov;
 
                     var newList = nv as IList;
                     if (newList != null)
