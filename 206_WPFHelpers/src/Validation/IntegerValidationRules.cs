@@ -53,9 +53,9 @@ namespace WPFHelpers.Validation
         /// </summary>
         public override ValidationResult Validate(object value, CultureInfo cultureInfo)
         {
-            // With IsMinMaxValue set, a null value fails with the invalid-integer message instead
+            // A null value fails with the invalid-integer message instead
             // of being parsed.
-            if (!IsMinMaxValue || value != null)
+            if (value != null)
             {
                 // Parsing uses value.ToString() and the current culture, not the cultureInfo
                 // argument.
