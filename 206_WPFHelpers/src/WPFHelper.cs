@@ -53,6 +53,9 @@ namespace WPFHelpers
         [DllImport("user32.dll")]
         public static extern uint MapVirtualKey(uint uCode, MapType uMapType);
 
+        [DllImport("gdi32.dll")]
+        private static extern bool DeleteObject(IntPtr hObject);
+
         public enum MapType : uint
         {
             MAPVK_VK_TO_VSC = 0x0,
@@ -401,14 +404,23 @@ namespace WPFHelpers
     public static System.Windows.Media.Imaging.BitmapSource GetScreen(System.Windows.Forms.Control wb)
     {
         var rect = wb.ClientRectangle;
-        // Width and height come from the client area, but the control is drawn at Bounds, whose
-        // size and offset include the border and caption.
-        var bitmap = new Bitmap(rect.Width, wb.ClientRectangle.Height);
+        // The bitmap takes the control's full size, border and caption included, and the
+        // control is drawn at the bitmap's origin.
+        var bitmap = new Bitmap(wb.Width, wb.Height);
 
-        wb.DrawToBitmap(bitmap, wb.Bounds);
+        wb.DrawToBitmap(bitmap, new Rectangle(0, 0, wb.Width, wb.Height));
 
-        // GetHbitmap creates a GDI bitmap handle that is never released here.
-        var ss = System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(bitmap.GetHbitmap(), IntPtr.Zero, Int32Rect.Empty, System.Windows.Media.Imaging.BitmapSizeOptions.FromEmptyOptions());
+        // GetHbitmap creates a GDI bitmap handle, which is deleted once the image is created.
+        var hBitmap = bitmap.GetHbitmap();
+        System.Windows.Media.Imaging.BitmapSource ss;
+        try
+        {
+            ss = System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(hBitmap, IntPtr.Zero, Int32Rect.Empty, System.Windows.Media.Imaging.BitmapSizeOptions.FromEmptyOptions());
+        }
+        finally
+        {
+            DeleteObject(hBitmap);
+        }
 
         // Freezing lets the image be used from threads other than the one that created it.
         ss.Freeze();
@@ -450,10 +462,16 @@ namespace WPFHelpers
                 var subKeys = uninstallRootKey.GetSubKeyNames();
                 for (int i = 0; i < subKeys.Length; i++)
                 {
-                    // Only the subkey names are compared, case-insensitively under the current
-                    // culture; DisplayName values stored inside the subkeys are never read.
+                    // The subkey name and its DisplayName value are compared, case-insensitively
+                    // under the current culture.
                     if (subKeys[i].Equals(displayName, StringComparison.CurrentCultureIgnoreCase)) 
                         return true;                    
+                    using (var subKey = uninstallRootKey.OpenSubKey(subKeys[i]))
+                    {
+                        var name = subKey == null ? null : subKey.GetValue("DisplayName") as string;
+                        if (name != null && name.Equals(displayName, StringComparison.CurrentCultureIgnoreCase))
+                            return true;
+                    }
                 }
             }
         }
