@@ -36,6 +36,8 @@ namespace Tests
 				Assert.False(AlarmsUtil.UpdateTags("Plant", new Dictionary<string, List<int>> { { "NoSuchTag", new List<int> { 2 } } }, false, 1));
 				Assert.Null(AlarmsUtil.GetAlarmDocumentNameByTagName("NoSuchTag"));
 				TagManager.EnableHi("Level", 10);
+				// Switching another alarm of the tag off leaves the Hi alarm checked.
+				TagManager.DisableLo("Level");
 
 				// The runtime creates the engine and runs it once the tags are loaded.
 				engine = new AEngine();
