@@ -95,5 +95,26 @@ namespace Tests
 			Assert.Equal("2024-05-01T08:30:00", values["start"]);
 			Assert.Equal("A1", values["lot"]);
 		}
+
+		[Fact]
+		public void AssemblyResolveGivesAnAlreadyLoadedAssemblyItselfWhileTheUserLibraryExists()
+		{
+			try
+			{
+				NewProject();
+				SaveLibrary("MathLib", "int Twice(int x)\r\n{\r\n\treturn x * 2;\r\n}\r\n");
+				FunctionLibraryManager.CheckAndCompile();
+				Assert.True(File.Exists(Path.Combine(Paths.FunctionLibraryPath, "ValroVo.CustomLogic.UserFunction.dll")));
+
+				// System.Linq is loaded and holds extension methods: it is the answer, not the user library.
+				var linq = typeof(Enumerable).Assembly;
+				Assert.Same(linq, WPFHelpers.Utils.Events.currentDomain_AssemblyResolve(null, new ResolveEventArgs(linq.FullName)));
+			}
+			finally
+			{
+				FunctionLibraryManager.LogMessages.Clear();
+				ProjectSettingsHandler.CloseProjectSettings(false);
+			}
+		}
 	}
 }
