@@ -77,5 +77,27 @@ namespace Tests
 				CloseRuntime();
 			}
 		}
+
+		[Fact]
+		public async Task PageAsksThePropertyInfoOfATagValueReference()
+		{
+			StartRuntime("Level");
+			ProjectSettingsHandler.WebPort = FreePort();
+			WebAppServerApi.Program.Main(new string[0]);
+			try
+			{
+				using var client = new HttpClient { BaseAddress = new Uri($"http://127.0.0.1:{ProjectSettingsHandler.WebPort}/") };
+				await WaitForServer(client);
+
+				// "Level.Value" names the tag's value: the tag, property VALUE, index 0.
+				var info = await client.GetStringAsync("Tag/getTagPropertyInfo/Level.Value");
+				Assert.Equal("Level;VALUE;0", info);
+			}
+			finally
+			{
+				WebAppServerApi.Program.StopServer();
+				CloseRuntime();
+			}
+		}
 	}
 }
