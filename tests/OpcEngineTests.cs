@@ -56,10 +56,13 @@ namespace Tests
 		/// <summary>
 		/// The OPC HDA client engine as the runtime starts it loads its document and reads on the
 		/// document's trigger: no OPC HDA server can be reached here, so the read gives the linked
-		/// tag the quality "not connected" (8).
+		/// tag the quality "not connected" (8). A tag's group may name the folder and the document
+		/// with a '/' too.
 		/// </summary>
-		[Fact]
-		public void OpcHdaEngineReadsOnItsTrigger()
+		[Theory]
+		[InlineData("\\")]
+		[InlineData("/")]
+		public void OpcHdaEngineReadsOnItsTrigger(string separator)
 		{
 			var engine = new OPCHDAEngine();
 			try
@@ -74,7 +77,7 @@ namespace Tests
 				var level = (ITag)TagManager.GetRuntimeTagFromTagName("Level");
 				var trigger = (ITag)TagManager.GetRuntimeTagFromTagName("Trigger");
 				// Item, start and end, number of values, bounds, sync, type and the tag read into.
-				level.Comm.ValueString = ServerType.OpcHDA + "\tOPC HDA Client\\Hda1\tRandom.Int1-0--0--1-False-Synchronous-Raw-" + level.AtomicName;
+				level.Comm.ValueString = ServerType.OpcHDA + "\tOPC HDA Client" + separator + "Hda1\tRandom.Int1-0--0--1-False-Synchronous-Raw-" + level.AtomicName;
 
 				engine.Run(EngType.Threaded);
 				trigger.Value.Value = 1;
@@ -125,37 +128,6 @@ namespace Tests
 					Thread.Sleep(100);
 				Assert.Equal(-1, status.Value.ValueInt);
 				Assert.Equal(8, level.Quality.ValueInt);
-			}
-			finally
-			{
-				engine.Stop();
-				CloseRuntime();
-			}
-		}
-
-		/// <summary>
-		/// A tag whose group names the folder and the document with a single '/' belongs to that
-		/// document too: the trigger reads it (quality "not connected", 8, with no server here).
-		/// </summary>
-		[Fact]
-		public void OpcHdaEngineReadsATagWhoseGroupIsWrittenWithASlash()
-		{
-			var engine = new OPCHDAEngine();
-			try
-			{
-				StartRuntime("Trigger", "Level");
-				var doc = new OPCHDADocument { Editor = new OPCHDAEditor(), Path = Path.Combine(Paths.OPCHDAClientPath, "Hda1.opchda") };
-				doc.contract.OPCHDASerialization.Server = "Test.HdaServer.1";
-				doc.contract.OPCHDASerialization.Trigger = "Trigger";
-				doc.HasFile = true;
-				doc.Save();
-				var level = (ITag)TagManager.GetRuntimeTagFromTagName("Level");
-				level.Comm.ValueString = ServerType.OpcHDA + "\tOPC HDA Client/Hda1\tRandom.Int1-0--0--1-False-Synchronous-Raw-" + level.AtomicName;
-
-				engine.Run(EngType.Threaded);
-				((ITag)TagManager.GetRuntimeTagFromTagName("Trigger")).Value.Value = 1;
-
-				Assert.True(WaitFor(() => level.Quality.ValueInt == 8));
 			}
 			finally
 			{

@@ -259,7 +259,7 @@ namespace WebAppServerApi
 				foreach (string key in _tagRegister.Keys)
 				{
 					// Skips keys that are exactly the clean tag name, and keys that do not start
-					// with its upper-case form.
+					// with its upper-case form followed by ';', '[' or '.'.
 					if (key.Equals(cleanTagName) || !(key.StartsWith(cleanTagName.ToUpper() + ";") || key.StartsWith(cleanTagName.ToUpper() + "[") || key.StartsWith(cleanTagName.ToUpper() + ".")))
 					{
 						continue;

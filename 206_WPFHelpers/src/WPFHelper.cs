@@ -403,7 +403,6 @@ namespace WPFHelpers
     /// <returns></returns>
     public static System.Windows.Media.Imaging.BitmapSource GetScreen(System.Windows.Forms.Control wb)
     {
-        var rect = wb.ClientRectangle;
         // The bitmap takes the control's full size, border and caption included, and the
         // control is drawn at the bitmap's origin.
         var bitmap = new Bitmap(wb.Width, wb.Height);

@@ -360,13 +360,12 @@ namespace GrpcService.Services
                 {
                     filePath = request.FilePath;
                 }
-                string rootPath = Path.GetFullPath(Paths.ProjectPath).TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar) + Path.DirectorySeparatorChar;
                 filePath = Path.GetFullPath(filePath);
                 // A recipe stored outside the project comes with its absolute path; outside the
                 // project only a recipe data file (.rpf or .xml) is written.
                 string extension = Path.GetExtension(filePath);
                 bool isRecipeData = extension.Equals(".rpf", StringComparison.OrdinalIgnoreCase) || extension.Equals(".xml", StringComparison.OrdinalIgnoreCase);
-                if (!filePath.StartsWith(rootPath, StringComparison.OrdinalIgnoreCase) && (request.IsRelativePath || !isRecipeData))
+                if (!IsPathUnder(filePath, Paths.ProjectPath) && (request.IsRelativePath || !isRecipeData))
                 {
                     return Task.FromResult(new UploadRecipeFileReply { HasUploaded = false });
                 }

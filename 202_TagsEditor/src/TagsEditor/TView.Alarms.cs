@@ -135,55 +135,55 @@ namespace TagsEditor
                         break;
 
 
-                    // Besides the single alarm's own flag, the tag-wide IsAlarmEnabled is set to
-                    // whether any alarm of the tag is still enabled.
+                    // Besides the single alarm's own flag, the tag-wide IsAlarmEnabled is set; the
+                    // tag keeps it true while any of its alarms is still enabled.
                     case "LoLoIsEnabled":
                         if (iTagNumeric.LimitAlarmLoLo != null)
                         {
                             iTagNumeric.LimitAlarmLoLo.IsEnabled.Value = item.LoLoIsEnabled;
-                            iTagNumeric.IsAlarmEnabled = IsAnyAlarmEnabled(iTagNumeric);
+                            iTagNumeric.IsAlarmEnabled = item.LoLoIsEnabled;
                         }
                         break;
                     case "LoIsEnabled":
                         if (iTagNumeric.LimitAlarmLo != null)
                         {
                             iTagNumeric.LimitAlarmLo.IsEnabled.Value = item.LoIsEnabled;
-                            iTagNumeric.IsAlarmEnabled = IsAnyAlarmEnabled(iTagNumeric);
+                            iTagNumeric.IsAlarmEnabled = item.LoIsEnabled;
                         }
                         break;
                     case "HiIsEnabled":
                         if (iTagNumeric.LimitAlarmHi != null)
                         {
                             iTagNumeric.LimitAlarmHi.IsEnabled.Value = item.HiIsEnabled;
-                            iTagNumeric.IsAlarmEnabled = IsAnyAlarmEnabled(iTagNumeric);
+                            iTagNumeric.IsAlarmEnabled = item.HiIsEnabled;
                         }
                         break;
                     case "HiHiIsEnabled":
                         if (iTagNumeric.LimitAlarmHiHi != null)
                         {
                             iTagNumeric.LimitAlarmHiHi.IsEnabled.Value = item.HiHiIsEnabled;
-                            iTagNumeric.IsAlarmEnabled = IsAnyAlarmEnabled(iTagNumeric);
+                            iTagNumeric.IsAlarmEnabled = item.HiHiIsEnabled;
                         }
                         break;
                     case "FreezeIsEnabled":
                         if (iTagNumeric.FreezeAlarm != null)
                         {
                             iTagNumeric.FreezeAlarm.IsEnabled.Value = item.FreezeIsEnabled;
-                            iTagNumeric.IsAlarmEnabled = IsAnyAlarmEnabled(iTagNumeric);
+                            iTagNumeric.IsAlarmEnabled = item.FreezeIsEnabled;
                         }
                         break;
                     case "DeviationIsEnabled":
                         if (iTagNumeric.DeviationAlarm != null)
                         {
                             iTagNumeric.DeviationAlarm.IsEnabled.Value = item.DeviationIsEnabled;
-                            iTagNumeric.IsAlarmEnabled = IsAnyAlarmEnabled(iTagNumeric);
+                            iTagNumeric.IsAlarmEnabled = item.DeviationIsEnabled;
                         }
                         break;
                     case "WatchDogIsEnabled":
                         if (iTagNumeric.WatchDogAlarm != null)
                         {
                             iTagNumeric.WatchDogAlarm.IsEnabled.Value = item.WatchDogIsEnabled;
-                            iTagNumeric.IsAlarmEnabled = IsAnyAlarmEnabled(iTagNumeric);
+                            iTagNumeric.IsAlarmEnabled = item.WatchDogIsEnabled;
                         }
                         break;
                     // The enumeration alarm has only an enable flag and a name here. It has no
@@ -192,7 +192,7 @@ namespace TagsEditor
                         if (iTagNumeric.EnumerationAlarm != null)
                         {
                             iTagNumeric.EnumerationAlarm.IsEnabled.Value = item.EnumerationIsEnabled;
-                            iTagNumeric.IsAlarmEnabled = IsAnyAlarmEnabled(iTagNumeric);
+                            iTagNumeric.IsAlarmEnabled = item.EnumerationIsEnabled;
                         }
                         break;
 
@@ -251,7 +251,7 @@ namespace TagsEditor
                         if (iTagBool.BooleanAlarmFalse != null)
                         {
                             iTagBool.BooleanAlarmFalse.IsEnabled.Value = item.FalseIsEnabled;
-                            iTagBool.IsAlarmEnabled = IsAnyAlarmEnabled(iTagBool);
+                            iTagBool.IsAlarmEnabled = item.FalseIsEnabled;
                         }
                         break;
                     // As with numeric tags, the tag-wide IsAlarmEnabled is true while either of the
@@ -260,7 +260,7 @@ namespace TagsEditor
                         if (iTagBool.BooleanAlarm != null)
                         {
                             iTagBool.BooleanAlarm.IsEnabled.Value = item.TrueIsEnabled;
-                            iTagBool.IsAlarmEnabled = IsAnyAlarmEnabled(iTagBool);
+                            iTagBool.IsAlarmEnabled = item.TrueIsEnabled;
                         }
                         break;
 
@@ -284,24 +284,6 @@ namespace TagsEditor
             // Reached for every property name on a numeric or boolean tag, including names not
             // handled by either switch.
             Document.IsDirty = true;
-        }
-
-        private static bool IsAnyAlarmEnabled(Kernel.Tag.ITagNumeric t)
-        {
-            return (t.LimitAlarmLoLo != null && t.LimitAlarmLoLo.IsEnabled.ValueBool)
-                || (t.LimitAlarmLo != null && t.LimitAlarmLo.IsEnabled.ValueBool)
-                || (t.LimitAlarmHi != null && t.LimitAlarmHi.IsEnabled.ValueBool)
-                || (t.LimitAlarmHiHi != null && t.LimitAlarmHiHi.IsEnabled.ValueBool)
-                || (t.FreezeAlarm != null && t.FreezeAlarm.IsEnabled.ValueBool)
-                || (t.DeviationAlarm != null && t.DeviationAlarm.IsEnabled.ValueBool)
-                || (t.WatchDogAlarm != null && t.WatchDogAlarm.IsEnabled.ValueBool)
-                || (t.EnumerationAlarm != null && t.EnumerationAlarm.IsEnabled.ValueBool);
-        }
-
-        private static bool IsAnyAlarmEnabled(Kernel.Tag.ITagBool t)
-        {
-            return (t.BooleanAlarmFalse != null && t.BooleanAlarmFalse.IsEnabled.ValueBool)
-                || (t.BooleanAlarm != null && t.BooleanAlarm.IsEnabled.ValueBool);
         }
 
         /// <summary>

@@ -32,7 +32,6 @@ namespace WebAppServerApi.Controllers
         [HttpPost("getTagHistoric1")]
         public string getTagHistoric1([FromBody] HistoryTagModel model)
         {
-            TimeSpan offset = System.TimeZoneInfo.Local.GetUtcOffset(DateTime.UtcNow);
             DateTime epoch = new DateTime(1970, 1, 1, 0, 0, 0, 0);
             DateTime start = DateTime.SpecifyKind(epoch.AddMilliseconds(model.startDate), DateTimeKind.Utc).ToLocalTime();
             DateTime end = DateTime.SpecifyKind(epoch.AddMilliseconds(model.endDate), DateTimeKind.Utc).ToLocalTime();

@@ -21,7 +21,7 @@ public static class AttibuteHelpers
 
     /// <summary>
     /// With inherit set, this collects attributes from the type, each base type, and every
-    /// interface. Interfaces are searched recursively.
+    /// interface. GetInterfaces already lists inherited interfaces, so each is queried once.
     /// </summary>
     private static object[] GetMyCustomAttributes(this Type type, Type att, bool inherit)
     {

@@ -314,7 +314,6 @@ namespace WPFHelpers.Utils
                 if (Index >= 0 || DictionaryKey != null)
                 {
                     Value = val;
-                    isSpecialField = true;
                 }
                 else
                 {

@@ -170,11 +170,6 @@ namespace TagsEditor.PropertyObjects
             // subscriptions are made, and Dispose later skips the matching unsubscriptions.
             if (Alarm != null)
             {
-                Alarm.Priority.UnregisterOnChanging(OnTagPropertyChanging);
-                Alarm.IsEnabled.UnregisterOnChanging(OnTagPropertyChanging);
-                Alarm.Message.UnregisterOnChanging(OnTagPropertyChanging);
-                Alarm.UnregisterOnChanged(OnAlarmPropertyChanged);
-
                 Alarm.IsEnabled.RegisterOnChanging(this.OnTagPropertyChanging);
                 Alarm.Priority.RegisterOnChanging(this.OnTagPropertyChanging);
                 Alarm.Message.RegisterOnChanging(this.OnTagPropertyChanging);

@@ -827,17 +827,6 @@ namespace TagsEditor.PropertyObjects
 
 	            if (m_Tag != null)
 				{
-					if (m_Comm != null && m_Comm.Tag != null)
-					{
-						if (m_Comm.Tag.Comm != null)
-						{
-							// Unregistering works by delegate equality, with the same target and
-							// method, so a new delegate instance matches the one added in
-							// SetNotificationChanges.
-							m_Comm.Tag.Comm.UnregisterOnChanging(new PropertyChangingHandler(Tag_Description_OnChanging));
-						}
-					}
-
 					if (m_Tag.Description != null)
 					{
 						m_Tag.Description.UnregisterOnChanging(new PropertyChangingHandler(Tag_Description_OnChanging));
