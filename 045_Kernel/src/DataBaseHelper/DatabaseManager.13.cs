@@ -1,6 +1,0 @@
-namespace Kernel.DataBaseHelper
-{
-    public partial class DatabaseManager
-    {
-    }
-}
