@@ -9,7 +9,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Edit_InvalidTo_Message {
             get {
-                return ResourceManager.GetString("Edit_InvalidTo_Message", eD54ywBtt6v);
+                return ResourceManager.GetString("Edit_InvalidTo_Message", resourceCulture);
             }
         }
         
@@ -18,7 +18,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Editor_RelativePath {
             get {
-                return ResourceManager.GetString("Editor_RelativePath", eD54ywBtt6v);
+                return ResourceManager.GetString("Editor_RelativePath", resourceCulture);
             }
         }
         
@@ -27,7 +27,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Editor_RelativePathDifferentDriver {
             get {
-                return ResourceManager.GetString("Editor_RelativePathDifferentDriver", eD54ywBtt6v);
+                return ResourceManager.GetString("Editor_RelativePathDifferentDriver", resourceCulture);
             }
         }
         
@@ -36,7 +36,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string EducationalLicense {
             get {
-                return ResourceManager.GetString("EducationalLicense", eD54ywBtt6v);
+                return ResourceManager.GetString("EducationalLicense", resourceCulture);
             }
         }
         
@@ -45,7 +45,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Email_ConfirmDelete {
             get {
-                return ResourceManager.GetString("Email_ConfirmDelete", eD54ywBtt6v);
+                return ResourceManager.GetString("Email_ConfirmDelete", resourceCulture);
             }
         }
         
@@ -54,7 +54,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Email_EmailInfo {
             get {
-                return ResourceManager.GetString("Email_EmailInfo", eD54ywBtt6v);
+                return ResourceManager.GetString("Email_EmailInfo", resourceCulture);
             }
         }
         
@@ -63,7 +63,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Email_Error_Alias {
             get {
-                return ResourceManager.GetString("Email_Error_Alias", eD54ywBtt6v);
+                return ResourceManager.GetString("Email_Error_Alias", resourceCulture);
             }
         }
         
@@ -72,7 +72,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Email_Error_Email {
             get {
-                return ResourceManager.GetString("Email_Error_Email", eD54ywBtt6v);
+                return ResourceManager.GetString("Email_Error_Email", resourceCulture);
             }
         }
         
@@ -81,7 +81,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Email_Error_SmtpPort {
             get {
-                return ResourceManager.GetString("Email_Error_SmtpPort", eD54ywBtt6v);
+                return ResourceManager.GetString("Email_Error_SmtpPort", resourceCulture);
             }
         }
         
@@ -90,7 +90,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Email_Label_Alias {
             get {
-                return ResourceManager.GetString("Email_Label_Alias", eD54ywBtt6v);
+                return ResourceManager.GetString("Email_Label_Alias", resourceCulture);
             }
         }
         
@@ -99,7 +99,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Email_Label_DisplayName {
             get {
-                return ResourceManager.GetString("Email_Label_DisplayName", eD54ywBtt6v);
+                return ResourceManager.GetString("Email_Label_DisplayName", resourceCulture);
             }
         }
         
@@ -108,7 +108,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Email_Label_Email {
             get {
-                return ResourceManager.GetString("Email_Label_Email", eD54ywBtt6v);
+                return ResourceManager.GetString("Email_Label_Email", resourceCulture);
             }
         }
         
@@ -117,7 +117,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Email_Label_Password {
             get {
-                return ResourceManager.GetString("Email_Label_Password", eD54ywBtt6v);
+                return ResourceManager.GetString("Email_Label_Password", resourceCulture);
             }
         }
         
@@ -126,7 +126,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Email_Label_SmtpHost {
             get {
-                return ResourceManager.GetString("Email_Label_SmtpHost", eD54ywBtt6v);
+                return ResourceManager.GetString("Email_Label_SmtpHost", resourceCulture);
             }
         }
         
@@ -135,7 +135,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Email_Label_SmtpPort {
             get {
-                return ResourceManager.GetString("Email_Label_SmtpPort", eD54ywBtt6v);
+                return ResourceManager.GetString("Email_Label_SmtpPort", resourceCulture);
             }
         }
         
@@ -144,7 +144,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Email_Label_UserName {
             get {
-                return ResourceManager.GetString("Email_Label_UserName", eD54ywBtt6v);
+                return ResourceManager.GetString("Email_Label_UserName", resourceCulture);
             }
         }
         
@@ -153,7 +153,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Email_Label_UserName_Tooltip {
             get {
-                return ResourceManager.GetString("Email_Label_UserName_Tooltip", eD54ywBtt6v);
+                return ResourceManager.GetString("Email_Label_UserName_Tooltip", resourceCulture);
             }
         }
         
@@ -162,7 +162,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Email_ManageEmail {
             get {
-                return ResourceManager.GetString("Email_ManageEmail", eD54ywBtt6v);
+                return ResourceManager.GetString("Email_ManageEmail", resourceCulture);
             }
         }
         
@@ -171,7 +171,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Email_WhatsappInfo {
             get {
-                return ResourceManager.GetString("Email_WhatsappInfo", eD54ywBtt6v);
+                return ResourceManager.GetString("Email_WhatsappInfo", resourceCulture);
             }
         }
         
@@ -180,7 +180,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string EndCompoundDo_Exception {
             get {
-                return ResourceManager.GetString("EndCompoundDo_Exception", eD54ywBtt6v);
+                return ResourceManager.GetString("EndCompoundDo_Exception", resourceCulture);
             }
         }
         
@@ -189,7 +189,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string EngineeringAccess_Error_login {
             get {
-                return ResourceManager.GetString("EngineeringAccess_Error_login", eD54ywBtt6v);
+                return ResourceManager.GetString("EngineeringAccess_Error_login", resourceCulture);
             }
         }
         
@@ -198,7 +198,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string EngineeringAccess_Login_Cancel {
             get {
-                return ResourceManager.GetString("EngineeringAccess_Login_Cancel", eD54ywBtt6v);
+                return ResourceManager.GetString("EngineeringAccess_Login_Cancel", resourceCulture);
             }
         }
         
@@ -207,7 +207,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string EngineeringAccess_Login_Header {
             get {
-                return ResourceManager.GetString("EngineeringAccess_Login_Header", eD54ywBtt6v);
+                return ResourceManager.GetString("EngineeringAccess_Login_Header", resourceCulture);
             }
         }
         
@@ -216,7 +216,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string EngineeringAccess_Login_Login {
             get {
-                return ResourceManager.GetString("EngineeringAccess_Login_Login", eD54ywBtt6v);
+                return ResourceManager.GetString("EngineeringAccess_Login_Login", resourceCulture);
             }
         }
         
@@ -225,7 +225,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string EngineeringAccess_Login_Password {
             get {
-                return ResourceManager.GetString("EngineeringAccess_Login_Password", eD54ywBtt6v);
+                return ResourceManager.GetString("EngineeringAccess_Login_Password", resourceCulture);
             }
         }
         
@@ -234,7 +234,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string EngineeringAccess_Login_Title {
             get {
-                return ResourceManager.GetString("EngineeringAccess_Login_Title", eD54ywBtt6v);
+                return ResourceManager.GetString("EngineeringAccess_Login_Title", resourceCulture);
             }
         }
         
@@ -243,7 +243,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string EngineeringAccess_Login_User {
             get {
-                return ResourceManager.GetString("EngineeringAccess_Login_User", eD54ywBtt6v);
+                return ResourceManager.GetString("EngineeringAccess_Login_User", resourceCulture);
             }
         }
         
@@ -252,7 +252,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string EngineeringNumberOfTags_CantCreateMoreTags {
             get {
-                return ResourceManager.GetString("EngineeringNumberOfTags_CantCreateMoreTags", eD54ywBtt6v);
+                return ResourceManager.GetString("EngineeringNumberOfTags_CantCreateMoreTags", resourceCulture);
             }
         }
         
@@ -261,7 +261,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string EngineService_EnginesExecutionPaused {
             get {
-                return ResourceManager.GetString("EngineService_EnginesExecutionPaused", eD54ywBtt6v);
+                return ResourceManager.GetString("EngineService_EnginesExecutionPaused", resourceCulture);
             }
         }
         
@@ -270,7 +270,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string EngineService_EnginesExecutionUnpaused {
             get {
-                return ResourceManager.GetString("EngineService_EnginesExecutionUnpaused", eD54ywBtt6v);
+                return ResourceManager.GetString("EngineService_EnginesExecutionUnpaused", resourceCulture);
             }
         }
         
@@ -279,7 +279,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Enumeration_IsEnabled {
             get {
-                return ResourceManager.GetString("Enumeration_IsEnabled", eD54ywBtt6v);
+                return ResourceManager.GetString("Enumeration_IsEnabled", resourceCulture);
             }
         }
         
@@ -288,7 +288,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Enumeration_Name {
             get {
-                return ResourceManager.GetString("Enumeration_Name", eD54ywBtt6v);
+                return ResourceManager.GetString("Enumeration_Name", resourceCulture);
             }
         }
         
@@ -297,7 +297,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Error {
             get {
-                return ResourceManager.GetString("Error", eD54ywBtt6v);
+                return ResourceManager.GetString("Error", resourceCulture);
             }
         }
         
@@ -306,7 +306,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Error_DocumentHashDoesntMatch_DlgMsg {
             get {
-                return ResourceManager.GetString("Error_DocumentHashDoesntMatch_DlgMsg", eD54ywBtt6v);
+                return ResourceManager.GetString("Error_DocumentHashDoesntMatch_DlgMsg", resourceCulture);
             }
         }
         
@@ -315,7 +315,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Error_DocumentHashDoesntMatch_DlgTitle {
             get {
-                return ResourceManager.GetString("Error_DocumentHashDoesntMatch_DlgTitle", eD54ywBtt6v);
+                return ResourceManager.GetString("Error_DocumentHashDoesntMatch_DlgTitle", resourceCulture);
             }
         }
         
@@ -324,7 +324,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Error_DocumentNotFound {
             get {
-                return ResourceManager.GetString("Error_DocumentNotFound", eD54ywBtt6v);
+                return ResourceManager.GetString("Error_DocumentNotFound", resourceCulture);
             }
         }
         
@@ -333,7 +333,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Error_DW_IpOrPort {
             get {
-                return ResourceManager.GetString("Error_DW_IpOrPort", eD54ywBtt6v);
+                return ResourceManager.GetString("Error_DW_IpOrPort", resourceCulture);
             }
         }
         
@@ -342,7 +342,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Error_DW_IpOrPort_Title {
             get {
-                return ResourceManager.GetString("Error_DW_IpOrPort_Title", eD54ywBtt6v);
+                return ResourceManager.GetString("Error_DW_IpOrPort_Title", resourceCulture);
             }
         }
         
@@ -351,7 +351,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Error_HashDoesntMatch_DlgChangeEngPassMsg {
             get {
-                return ResourceManager.GetString("Error_HashDoesntMatch_DlgChangeEngPassMsg", eD54ywBtt6v);
+                return ResourceManager.GetString("Error_HashDoesntMatch_DlgChangeEngPassMsg", resourceCulture);
             }
         }
         
@@ -360,7 +360,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Error_HashDoesntMatch_DlgMsg {
             get {
-                return ResourceManager.GetString("Error_HashDoesntMatch_DlgMsg", eD54ywBtt6v);
+                return ResourceManager.GetString("Error_HashDoesntMatch_DlgMsg", resourceCulture);
             }
         }
         
@@ -369,7 +369,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Error_HashDoesntMatch_DlgTitle {
             get {
-                return ResourceManager.GetString("Error_HashDoesntMatch_DlgTitle", eD54ywBtt6v);
+                return ResourceManager.GetString("Error_HashDoesntMatch_DlgTitle", resourceCulture);
             }
         }
         
@@ -378,7 +378,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Error_IncorrectEngineeringPassword {
             get {
-                return ResourceManager.GetString("Error_IncorrectEngineeringPassword", eD54ywBtt6v);
+                return ResourceManager.GetString("Error_IncorrectEngineeringPassword", resourceCulture);
             }
         }
         
@@ -387,7 +387,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Error_InitialValueOutOfRange {
             get {
-                return ResourceManager.GetString("Error_InitialValueOutOfRange", eD54ywBtt6v);
+                return ResourceManager.GetString("Error_InitialValueOutOfRange", resourceCulture);
             }
         }
         
@@ -396,7 +396,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Error_MaxValueLessThanInitialValue {
             get {
-                return ResourceManager.GetString("Error_MaxValueLessThanInitialValue", eD54ywBtt6v);
+                return ResourceManager.GetString("Error_MaxValueLessThanInitialValue", resourceCulture);
             }
         }
         
@@ -405,7 +405,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Error_MaxValueLessThanMinValue {
             get {
-                return ResourceManager.GetString("Error_MaxValueLessThanMinValue", eD54ywBtt6v);
+                return ResourceManager.GetString("Error_MaxValueLessThanMinValue", resourceCulture);
             }
         }
         
@@ -414,7 +414,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Error_MinValueGreaterThanInitialValue {
             get {
-                return ResourceManager.GetString("Error_MinValueGreaterThanInitialValue", eD54ywBtt6v);
+                return ResourceManager.GetString("Error_MinValueGreaterThanInitialValue", resourceCulture);
             }
         }
         
@@ -423,7 +423,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Error_MinValueGreaterThanMaxValue {
             get {
-                return ResourceManager.GetString("Error_MinValueGreaterThanMaxValue", eD54ywBtt6v);
+                return ResourceManager.GetString("Error_MinValueGreaterThanMaxValue", resourceCulture);
             }
         }
         
@@ -432,7 +432,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Error_NotSpecified {
             get {
-                return ResourceManager.GetString("Error_NotSpecified", eD54ywBtt6v);
+                return ResourceManager.GetString("Error_NotSpecified", resourceCulture);
             }
         }
         
@@ -441,7 +441,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Error_ObjectNotFound {
             get {
-                return ResourceManager.GetString("Error_ObjectNotFound", eD54ywBtt6v);
+                return ResourceManager.GetString("Error_ObjectNotFound", resourceCulture);
             }
         }
         
@@ -450,7 +450,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Error_Open_Document {
             get {
-                return ResourceManager.GetString("Error_Open_Document", eD54ywBtt6v);
+                return ResourceManager.GetString("Error_Open_Document", resourceCulture);
             }
         }
         
@@ -459,7 +459,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Error_Open_Document_Restore_Backup {
             get {
-                return ResourceManager.GetString("Error_Open_Document_Restore_Backup", eD54ywBtt6v);
+                return ResourceManager.GetString("Error_Open_Document_Restore_Backup", resourceCulture);
             }
         }
         
@@ -468,7 +468,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Error_Open_Retentive {
             get {
-                return ResourceManager.GetString("Error_Open_Retentive", eD54ywBtt6v);
+                return ResourceManager.GetString("Error_Open_Retentive", resourceCulture);
             }
         }
         
@@ -477,7 +477,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Error_Open_Retentive_Restore_Backup {
             get {
-                return ResourceManager.GetString("Error_Open_Retentive_Restore_Backup", eD54ywBtt6v);
+                return ResourceManager.GetString("Error_Open_Retentive_Restore_Backup", resourceCulture);
             }
         }
         
@@ -486,7 +486,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Error_ValueLessThanMinValue {
             get {
-                return ResourceManager.GetString("Error_ValueLessThanMinValue", eD54ywBtt6v);
+                return ResourceManager.GetString("Error_ValueLessThanMinValue", resourceCulture);
             }
         }
         
@@ -495,7 +495,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ErrorEmptyName {
             get {
-                return ResourceManager.GetString("ErrorEmptyName", eD54ywBtt6v);
+                return ResourceManager.GetString("ErrorEmptyName", resourceCulture);
             }
         }
         
@@ -504,7 +504,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ErrorHTMLProcess {
             get {
-                return ResourceManager.GetString("ErrorHTMLProcess", eD54ywBtt6v);
+                return ResourceManager.GetString("ErrorHTMLProcess", resourceCulture);
             }
         }
         
@@ -513,7 +513,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ErrorObjWithPointsSize {
             get {
-                return ResourceManager.GetString("ErrorObjWithPointsSize", eD54ywBtt6v);
+                return ResourceManager.GetString("ErrorObjWithPointsSize", resourceCulture);
             }
         }
         
@@ -522,7 +522,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ErrorSaveListMTV {
             get {
-                return ResourceManager.GetString("ErrorSaveListMTV", eD54ywBtt6v);
+                return ResourceManager.GetString("ErrorSaveListMTV", resourceCulture);
             }
         }
         
@@ -531,7 +531,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ErrorTag {
             get {
-                return ResourceManager.GetString("ErrorTag", eD54ywBtt6v);
+                return ResourceManager.GetString("ErrorTag", resourceCulture);
             }
         }
         
@@ -540,7 +540,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ErrorToCreateFolder {
             get {
-                return ResourceManager.GetString("ErrorToCreateFolder", eD54ywBtt6v);
+                return ResourceManager.GetString("ErrorToCreateFolder", resourceCulture);
             }
         }
         
@@ -549,7 +549,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ESign {
             get {
-                return ResourceManager.GetString("ESign", eD54ywBtt6v);
+                return ResourceManager.GetString("ESign", resourceCulture);
             }
         }
         
@@ -558,7 +558,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ESignFailed {
             get {
-                return ResourceManager.GetString("ESignFailed", eD54ywBtt6v);
+                return ResourceManager.GetString("ESignFailed", resourceCulture);
             }
         }
         
@@ -567,7 +567,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Event_Action {
             get {
-                return ResourceManager.GetString("Event_Action", eD54ywBtt6v);
+                return ResourceManager.GetString("Event_Action", resourceCulture);
             }
         }
         
@@ -576,7 +576,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Event_Action_Type {
             get {
-                return ResourceManager.GetString("Event_Action_Type", eD54ywBtt6v);
+                return ResourceManager.GetString("Event_Action_Type", resourceCulture);
             }
         }
         
@@ -585,7 +585,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Event_April {
             get {
-                return ResourceManager.GetString("Event_April", eD54ywBtt6v);
+                return ResourceManager.GetString("Event_April", resourceCulture);
             }
         }
         
@@ -594,7 +594,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Event_August {
             get {
-                return ResourceManager.GetString("Event_August", eD54ywBtt6v);
+                return ResourceManager.GetString("Event_August", resourceCulture);
             }
         }
         
@@ -603,7 +603,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Event_Condition {
             get {
-                return ResourceManager.GetString("Event_Condition", eD54ywBtt6v);
+                return ResourceManager.GetString("Event_Condition", resourceCulture);
             }
         }
         
@@ -612,7 +612,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Event_Daily {
             get {
-                return ResourceManager.GetString("Event_Daily", eD54ywBtt6v);
+                return ResourceManager.GetString("Event_Daily", resourceCulture);
             }
         }
         
@@ -621,7 +621,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Event_Date {
             get {
-                return ResourceManager.GetString("Event_Date", eD54ywBtt6v);
+                return ResourceManager.GetString("Event_Date", resourceCulture);
             }
         }
         
@@ -630,7 +630,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Event_DateTime {
             get {
-                return ResourceManager.GetString("Event_DateTime", eD54ywBtt6v);
+                return ResourceManager.GetString("Event_DateTime", resourceCulture);
             }
         }
         
@@ -639,7 +639,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Event_Days {
             get {
-                return ResourceManager.GetString("Event_Days", eD54ywBtt6v);
+                return ResourceManager.GetString("Event_Days", resourceCulture);
             }
         }
         
@@ -648,7 +648,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Event_DaysColon {
             get {
-                return ResourceManager.GetString("Event_DaysColon", eD54ywBtt6v);
+                return ResourceManager.GetString("Event_DaysColon", resourceCulture);
             }
         }
         
@@ -657,7 +657,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Event_DeadBand {
             get {
-                return ResourceManager.GetString("Event_DeadBand", eD54ywBtt6v);
+                return ResourceManager.GetString("Event_DeadBand", resourceCulture);
             }
         }
         
@@ -666,7 +666,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Event_December {
             get {
-                return ResourceManager.GetString("Event_December", eD54ywBtt6v);
+                return ResourceManager.GetString("Event_December", resourceCulture);
             }
         }
         
@@ -675,7 +675,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Event_Enable {
             get {
-                return ResourceManager.GetString("Event_Enable", eD54ywBtt6v);
+                return ResourceManager.GetString("Event_Enable", resourceCulture);
             }
         }
         
@@ -684,7 +684,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Event_Expression {
             get {
-                return ResourceManager.GetString("Event_Expression", eD54ywBtt6v);
+                return ResourceManager.GetString("Event_Expression", resourceCulture);
             }
         }
         
@@ -693,7 +693,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Event_February {
             get {
-                return ResourceManager.GetString("Event_February", eD54ywBtt6v);
+                return ResourceManager.GetString("Event_February", resourceCulture);
             }
         }
         
@@ -702,7 +702,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Event_First {
             get {
-                return ResourceManager.GetString("Event_First", eD54ywBtt6v);
+                return ResourceManager.GetString("Event_First", resourceCulture);
             }
         }
         
@@ -711,7 +711,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Event_Fourth {
             get {
-                return ResourceManager.GetString("Event_Fourth", eD54ywBtt6v);
+                return ResourceManager.GetString("Event_Fourth", resourceCulture);
             }
         }
         
@@ -720,7 +720,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Event_Friday {
             get {
-                return ResourceManager.GetString("Event_Friday", eD54ywBtt6v);
+                return ResourceManager.GetString("Event_Friday", resourceCulture);
             }
         }
         
@@ -729,7 +729,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Event_Initial_Date {
             get {
-                return ResourceManager.GetString("Event_Initial_Date", eD54ywBtt6v);
+                return ResourceManager.GetString("Event_Initial_Date", resourceCulture);
             }
         }
         
@@ -738,7 +738,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Event_Interval {
             get {
-                return ResourceManager.GetString("Event_Interval", eD54ywBtt6v);
+                return ResourceManager.GetString("Event_Interval", resourceCulture);
             }
         }
         
@@ -747,7 +747,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Event_January {
             get {
-                return ResourceManager.GetString("Event_January", eD54ywBtt6v);
+                return ResourceManager.GetString("Event_January", resourceCulture);
             }
         }
         
@@ -756,7 +756,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Event_July {
             get {
-                return ResourceManager.GetString("Event_July", eD54ywBtt6v);
+                return ResourceManager.GetString("Event_July", resourceCulture);
             }
         }
         
@@ -765,7 +765,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Event_June {
             get {
-                return ResourceManager.GetString("Event_June", eD54ywBtt6v);
+                return ResourceManager.GetString("Event_June", resourceCulture);
             }
         }
         
@@ -774,7 +774,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Event_Last {
             get {
-                return ResourceManager.GetString("Event_Last", eD54ywBtt6v);
+                return ResourceManager.GetString("Event_Last", resourceCulture);
             }
         }
         
@@ -783,7 +783,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Event_March {
             get {
-                return ResourceManager.GetString("Event_March", eD54ywBtt6v);
+                return ResourceManager.GetString("Event_March", resourceCulture);
             }
         }
         
@@ -792,7 +792,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Event_May {
             get {
-                return ResourceManager.GetString("Event_May", eD54ywBtt6v);
+                return ResourceManager.GetString("Event_May", resourceCulture);
             }
         }
         
@@ -801,7 +801,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Event_Monday {
             get {
-                return ResourceManager.GetString("Event_Monday", eD54ywBtt6v);
+                return ResourceManager.GetString("Event_Monday", resourceCulture);
             }
         }
         
@@ -810,7 +810,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Event_Monthly {
             get {
-                return ResourceManager.GetString("Event_Monthly", eD54ywBtt6v);
+                return ResourceManager.GetString("Event_Monthly", resourceCulture);
             }
         }
         
@@ -819,7 +819,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Event_Months {
             get {
-                return ResourceManager.GetString("Event_Months", eD54ywBtt6v);
+                return ResourceManager.GetString("Event_Months", resourceCulture);
             }
         }
         
@@ -828,7 +828,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Event_NoDatabaseItem {
             get {
-                return ResourceManager.GetString("Event_NoDatabaseItem", eD54ywBtt6v);
+                return ResourceManager.GetString("Event_NoDatabaseItem", resourceCulture);
             }
         }
         
@@ -837,7 +837,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Event_November {
             get {
-                return ResourceManager.GetString("Event_November", eD54ywBtt6v);
+                return ResourceManager.GetString("Event_November", resourceCulture);
             }
         }
         
@@ -846,7 +846,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Event_October {
             get {
-                return ResourceManager.GetString("Event_October", eD54ywBtt6v);
+                return ResourceManager.GetString("Event_October", resourceCulture);
             }
         }
         
@@ -855,7 +855,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Event_On {
             get {
-                return ResourceManager.GetString("Event_On", eD54ywBtt6v);
+                return ResourceManager.GetString("Event_On", resourceCulture);
             }
         }
         
@@ -864,7 +864,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Event_RecurEvery {
             get {
-                return ResourceManager.GetString("Event_RecurEvery", eD54ywBtt6v);
+                return ResourceManager.GetString("Event_RecurEvery", resourceCulture);
             }
         }
         
@@ -873,7 +873,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Event_Saturday {
             get {
-                return ResourceManager.GetString("Event_Saturday", eD54ywBtt6v);
+                return ResourceManager.GetString("Event_Saturday", resourceCulture);
             }
         }
         
@@ -882,7 +882,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Event_Second {
             get {
-                return ResourceManager.GetString("Event_Second", eD54ywBtt6v);
+                return ResourceManager.GetString("Event_Second", resourceCulture);
             }
         }
         
@@ -891,7 +891,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Event_SelectOne {
             get {
-                return ResourceManager.GetString("Event_SelectOne", eD54ywBtt6v);
+                return ResourceManager.GetString("Event_SelectOne", resourceCulture);
             }
         }
         
@@ -900,7 +900,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Event_September {
             get {
-                return ResourceManager.GetString("Event_September", eD54ywBtt6v);
+                return ResourceManager.GetString("Event_September", resourceCulture);
             }
         }
         
@@ -909,7 +909,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Event_Sunday {
             get {
-                return ResourceManager.GetString("Event_Sunday", eD54ywBtt6v);
+                return ResourceManager.GetString("Event_Sunday", resourceCulture);
             }
         }
         
@@ -918,7 +918,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Event_Third {
             get {
-                return ResourceManager.GetString("Event_Third", eD54ywBtt6v);
+                return ResourceManager.GetString("Event_Third", resourceCulture);
             }
         }
         
@@ -927,7 +927,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Event_Thursday {
             get {
-                return ResourceManager.GetString("Event_Thursday", eD54ywBtt6v);
+                return ResourceManager.GetString("Event_Thursday", resourceCulture);
             }
         }
         
@@ -936,7 +936,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Event_Time {
             get {
-                return ResourceManager.GetString("Event_Time", eD54ywBtt6v);
+                return ResourceManager.GetString("Event_Time", resourceCulture);
             }
         }
         
@@ -945,7 +945,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Event_Trigger {
             get {
-                return ResourceManager.GetString("Event_Trigger", eD54ywBtt6v);
+                return ResourceManager.GetString("Event_Trigger", resourceCulture);
             }
         }
         
@@ -954,7 +954,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Event_Tuesday {
             get {
-                return ResourceManager.GetString("Event_Tuesday", eD54ywBtt6v);
+                return ResourceManager.GetString("Event_Tuesday", resourceCulture);
             }
         }
         
@@ -963,7 +963,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Event_Type {
             get {
-                return ResourceManager.GetString("Event_Type", eD54ywBtt6v);
+                return ResourceManager.GetString("Event_Type", resourceCulture);
             }
         }
         
@@ -972,7 +972,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Event_Wednesday {
             get {
-                return ResourceManager.GetString("Event_Wednesday", eD54ywBtt6v);
+                return ResourceManager.GetString("Event_Wednesday", resourceCulture);
             }
         }
         
@@ -981,7 +981,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Event_Weekly {
             get {
-                return ResourceManager.GetString("Event_Weekly", eD54ywBtt6v);
+                return ResourceManager.GetString("Event_Weekly", resourceCulture);
             }
         }
         
@@ -990,7 +990,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Event_WeeksOn {
             get {
-                return ResourceManager.GetString("Event_WeeksOn", eD54ywBtt6v);
+                return ResourceManager.GetString("Event_WeeksOn", resourceCulture);
             }
         }
         
@@ -999,7 +999,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Events_Alias {
             get {
-                return ResourceManager.GetString("Events_Alias", eD54ywBtt6v);
+                return ResourceManager.GetString("Events_Alias", resourceCulture);
             }
         }
         
@@ -1008,7 +1008,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Events_ErrorFound {
             get {
-                return ResourceManager.GetString("Events_ErrorFound", eD54ywBtt6v);
+                return ResourceManager.GetString("Events_ErrorFound", resourceCulture);
             }
         }
         
@@ -1017,7 +1017,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Events_ErrorLoad {
             get {
-                return ResourceManager.GetString("Events_ErrorLoad", eD54ywBtt6v);
+                return ResourceManager.GetString("Events_ErrorLoad", resourceCulture);
             }
         }
         
@@ -1026,7 +1026,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Events_SelectOne {
             get {
-                return ResourceManager.GetString("Events_SelectOne", eD54ywBtt6v);
+                return ResourceManager.GetString("Events_SelectOne", resourceCulture);
             }
         }
         
@@ -1035,7 +1035,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string EventsCompile_Title {
             get {
-                return ResourceManager.GetString("EventsCompile_Title", eD54ywBtt6v);
+                return ResourceManager.GetString("EventsCompile_Title", resourceCulture);
             }
         }
         
@@ -1044,7 +1044,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string EventsEditor_Name {
             get {
-                return ResourceManager.GetString("EventsEditor_Name", eD54ywBtt6v);
+                return ResourceManager.GetString("EventsEditor_Name", resourceCulture);
             }
         }
         
@@ -1053,7 +1053,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string EventsFilter_Header {
             get {
-                return ResourceManager.GetString("EventsFilter_Header", eD54ywBtt6v);
+                return ResourceManager.GetString("EventsFilter_Header", resourceCulture);
             }
         }
         
@@ -1062,7 +1062,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string EventsManager_DebugLog_Database {
             get {
-                return ResourceManager.GetString("EventsManager_DebugLog_Database", eD54ywBtt6v);
+                return ResourceManager.GetString("EventsManager_DebugLog_Database", resourceCulture);
             }
         }
         
@@ -1071,7 +1071,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string EventsManager_DebugLog_Database_Error {
             get {
-                return ResourceManager.GetString("EventsManager_DebugLog_Database_Error", eD54ywBtt6v);
+                return ResourceManager.GetString("EventsManager_DebugLog_Database_Error", resourceCulture);
             }
         }
         
@@ -1080,7 +1080,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string EventsManager_DebugLog_Disk {
             get {
-                return ResourceManager.GetString("EventsManager_DebugLog_Disk", eD54ywBtt6v);
+                return ResourceManager.GetString("EventsManager_DebugLog_Disk", resourceCulture);
             }
         }
         
@@ -1089,7 +1089,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ExecutionFailed {
             get {
-                return ResourceManager.GetString("ExecutionFailed", eD54ywBtt6v);
+                return ResourceManager.GetString("ExecutionFailed", resourceCulture);
             }
         }
         
@@ -1098,7 +1098,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Expired_Password {
             get {
-                return ResourceManager.GetString("Expired_Password", eD54ywBtt6v);
+                return ResourceManager.GetString("Expired_Password", resourceCulture);
             }
         }
         
@@ -1107,7 +1107,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Export_Message {
             get {
-                return ResourceManager.GetString("Export_Message", eD54ywBtt6v);
+                return ResourceManager.GetString("Export_Message", resourceCulture);
             }
         }
         
@@ -1116,13 +1116,13 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ExportBROptimus_AppNotFoundCaption {
             get {
-                return ResourceManager.GetString("ExportBROptimus_AppNotFoundCaption", eD54ywBtt6v);
+                return ResourceManager.GetString("ExportBROptimus_AppNotFoundCaption", resourceCulture);
             }
         }
         
         public static string ExportBROptimus_AppNotFoundText {
             get {
-                return ResourceManager.GetString("ExportBROptimus_AppNotFoundText", eD54ywBtt6v);
+                return ResourceManager.GetString("ExportBROptimus_AppNotFoundText", resourceCulture);
             }
         }
         
@@ -1132,7 +1132,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ExportBROptimus_AppReplaceCaption {
             get {
-                return ResourceManager.GetString("ExportBROptimus_AppReplaceCaption", eD54ywBtt6v);
+                return ResourceManager.GetString("ExportBROptimus_AppReplaceCaption", resourceCulture);
             }
         }
         
@@ -1141,7 +1141,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ExportBROptimus_AppReplaceText {
             get {
-                return ResourceManager.GetString("ExportBROptimus_AppReplaceText", eD54ywBtt6v);
+                return ResourceManager.GetString("ExportBROptimus_AppReplaceText", resourceCulture);
             }
         }
         
@@ -1150,7 +1150,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ExportFunctionLibrary_ChangePath {
             get {
-                return ResourceManager.GetString("ExportFunctionLibrary_ChangePath", eD54ywBtt6v);
+                return ResourceManager.GetString("ExportFunctionLibrary_ChangePath", resourceCulture);
             }
         }
         
@@ -1159,7 +1159,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ExportFunctionLibrary_CompleteFileName_Title {
             get {
-                return ResourceManager.GetString("ExportFunctionLibrary_CompleteFileName_Title", eD54ywBtt6v);
+                return ResourceManager.GetString("ExportFunctionLibrary_CompleteFileName_Title", resourceCulture);
             }
         }
         
@@ -1168,7 +1168,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ExportFunctionLibrary_DefaultDocumentName {
             get {
-                return ResourceManager.GetString("ExportFunctionLibrary_DefaultDocumentName", eD54ywBtt6v);
+                return ResourceManager.GetString("ExportFunctionLibrary_DefaultDocumentName", resourceCulture);
             }
         }
         
@@ -1177,7 +1177,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ExportFunctionLibrary_DocumentExtension {
             get {
-                return ResourceManager.GetString("ExportFunctionLibrary_DocumentExtension", eD54ywBtt6v);
+                return ResourceManager.GetString("ExportFunctionLibrary_DocumentExtension", resourceCulture);
             }
         }
         
@@ -1186,7 +1186,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ExportFunctionLibrary_Replace_Message {
             get {
-                return ResourceManager.GetString("ExportFunctionLibrary_Replace_Message", eD54ywBtt6v);
+                return ResourceManager.GetString("ExportFunctionLibrary_Replace_Message", resourceCulture);
             }
         }
         
@@ -1195,7 +1195,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ExportFunctionLibrary_Replace_Title {
             get {
-                return ResourceManager.GetString("ExportFunctionLibrary_Replace_Title", eD54ywBtt6v);
+                return ResourceManager.GetString("ExportFunctionLibrary_Replace_Title", resourceCulture);
             }
         }
         
@@ -1204,7 +1204,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ExportFunctionLibrary_SelectedClassesFunctions_Title {
             get {
-                return ResourceManager.GetString("ExportFunctionLibrary_SelectedClassesFunctions_Title", eD54ywBtt6v);
+                return ResourceManager.GetString("ExportFunctionLibrary_SelectedClassesFunctions_Title", resourceCulture);
             }
         }
         
@@ -1213,7 +1213,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ExportFunctionLibrary_SelectedFileName_Title {
             get {
-                return ResourceManager.GetString("ExportFunctionLibrary_SelectedFileName_Title", eD54ywBtt6v);
+                return ResourceManager.GetString("ExportFunctionLibrary_SelectedFileName_Title", resourceCulture);
             }
         }
         
@@ -1222,7 +1222,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ExportFunctionLibrary_SelectedFolder {
             get {
-                return ResourceManager.GetString("ExportFunctionLibrary_SelectedFolder", eD54ywBtt6v);
+                return ResourceManager.GetString("ExportFunctionLibrary_SelectedFolder", resourceCulture);
             }
         }
         
@@ -1231,7 +1231,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ExportFunctionLibrary_Success_Message {
             get {
-                return ResourceManager.GetString("ExportFunctionLibrary_Success_Message", eD54ywBtt6v);
+                return ResourceManager.GetString("ExportFunctionLibrary_Success_Message", resourceCulture);
             }
         }
         
@@ -1240,7 +1240,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ExportFunctionLibrary_Success_Title {
             get {
-                return ResourceManager.GetString("ExportFunctionLibrary_Success_Title", eD54ywBtt6v);
+                return ResourceManager.GetString("ExportFunctionLibrary_Success_Title", resourceCulture);
             }
         }
         
@@ -1249,7 +1249,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ExportImportFunctionDlg_ExportFunctions {
             get {
-                return ResourceManager.GetString("ExportImportFunctionDlg_ExportFunctions", eD54ywBtt6v);
+                return ResourceManager.GetString("ExportImportFunctionDlg_ExportFunctions", resourceCulture);
             }
         }
         
@@ -1258,7 +1258,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ExportImportFunctionDlg_ImportFunctions {
             get {
-                return ResourceManager.GetString("ExportImportFunctionDlg_ImportFunctions", eD54ywBtt6v);
+                return ResourceManager.GetString("ExportImportFunctionDlg_ImportFunctions", resourceCulture);
             }
         }
         
@@ -1267,7 +1267,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ExportTagsByTimestamp_Error_Directory {
             get {
-                return ResourceManager.GetString("ExportTagsByTimestamp_Error_Directory", eD54ywBtt6v);
+                return ResourceManager.GetString("ExportTagsByTimestamp_Error_Directory", resourceCulture);
             }
         }
         
@@ -1276,7 +1276,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ExportTagsByTimestamp_Exception {
             get {
-                return ResourceManager.GetString("ExportTagsByTimestamp_Exception", eD54ywBtt6v);
+                return ResourceManager.GetString("ExportTagsByTimestamp_Exception", resourceCulture);
             }
         }
         
@@ -1285,7 +1285,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ExportTagsByTimestamp_WrongParameter {
             get {
-                return ResourceManager.GetString("ExportTagsByTimestamp_WrongParameter", eD54ywBtt6v);
+                return ResourceManager.GetString("ExportTagsByTimestamp_WrongParameter", resourceCulture);
             }
         }
         
@@ -1294,7 +1294,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ExportUserObjects_DocumentExtension {
             get {
-                return ResourceManager.GetString("ExportUserObjects_DocumentExtension", eD54ywBtt6v);
+                return ResourceManager.GetString("ExportUserObjects_DocumentExtension", resourceCulture);
             }
         }
         
@@ -1303,7 +1303,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Expression {
             get {
-                return ResourceManager.GetString("Expression", eD54ywBtt6v);
+                return ResourceManager.GetString("Expression", resourceCulture);
             }
         }
         
@@ -1312,7 +1312,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Expression_DynColor {
             get {
-                return ResourceManager.GetString("Expression_DynColor", eD54ywBtt6v);
+                return ResourceManager.GetString("Expression_DynColor", resourceCulture);
             }
         }
         
@@ -1321,7 +1321,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Expression_or_double_error {
             get {
-                return ResourceManager.GetString("Expression_or_double_error", eD54ywBtt6v);
+                return ResourceManager.GetString("Expression_or_double_error", resourceCulture);
             }
         }
         
@@ -1330,7 +1330,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ExpressionArraySizeInvalid {
             get {
-                return ResourceManager.GetString("ExpressionArraySizeInvalid", eD54ywBtt6v);
+                return ResourceManager.GetString("ExpressionArraySizeInvalid", resourceCulture);
             }
         }
         
@@ -1339,7 +1339,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ExpressionBox_EmptyScript {
             get {
-                return ResourceManager.GetString("ExpressionBox_EmptyScript", eD54ywBtt6v);
+                return ResourceManager.GetString("ExpressionBox_EmptyScript", resourceCulture);
             }
         }
         
@@ -1348,7 +1348,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ExpressionIntegerSizeInvalid {
             get {
-                return ResourceManager.GetString("ExpressionIntegerSizeInvalid", eD54ywBtt6v);
+                return ResourceManager.GetString("ExpressionIntegerSizeInvalid", resourceCulture);
             }
         }
         
@@ -1357,7 +1357,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ExpressionSizeInvalid {
             get {
-                return ResourceManager.GetString("ExpressionSizeInvalid", eD54ywBtt6v);
+                return ResourceManager.GetString("ExpressionSizeInvalid", resourceCulture);
             }
         }
         
@@ -1366,7 +1366,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ExpressionSizeInvalidd {
             get {
-                return ResourceManager.GetString("ExpressionSizeInvalidd", eD54ywBtt6v);
+                return ResourceManager.GetString("ExpressionSizeInvalidd", resourceCulture);
             }
         }
         
@@ -1375,7 +1375,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ExpressionSyntaxError {
             get {
-                return ResourceManager.GetString("ExpressionSyntaxError", eD54ywBtt6v);
+                return ResourceManager.GetString("ExpressionSyntaxError", resourceCulture);
             }
         }
         
@@ -1384,7 +1384,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string False_IsEnabled {
             get {
-                return ResourceManager.GetString("False_IsEnabled", eD54ywBtt6v);
+                return ResourceManager.GetString("False_IsEnabled", resourceCulture);
             }
         }
         
@@ -1393,7 +1393,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string False_Message {
             get {
-                return ResourceManager.GetString("False_Message", eD54ywBtt6v);
+                return ResourceManager.GetString("False_Message", resourceCulture);
             }
         }
         
@@ -1402,7 +1402,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string False_Priority {
             get {
-                return ResourceManager.GetString("False_Priority", eD54ywBtt6v);
+                return ResourceManager.GetString("False_Priority", resourceCulture);
             }
         }
         
@@ -1411,7 +1411,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string FileAlreadyExists {
             get {
-                return ResourceManager.GetString("FileAlreadyExists", eD54ywBtt6v);
+                return ResourceManager.GetString("FileAlreadyExists", resourceCulture);
             }
         }
         
@@ -1420,7 +1420,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string FileNotFound {
             get {
-                return ResourceManager.GetString("FileNotFound", eD54ywBtt6v);
+                return ResourceManager.GetString("FileNotFound", resourceCulture);
             }
         }
         
@@ -1429,7 +1429,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Files_DaysToKeep {
             get {
-                return ResourceManager.GetString("Files_DaysToKeep", eD54ywBtt6v);
+                return ResourceManager.GetString("Files_DaysToKeep", resourceCulture);
             }
         }
         
@@ -1438,7 +1438,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string FileSaveError {
             get {
-                return ResourceManager.GetString("FileSaveError", eD54ywBtt6v);
+                return ResourceManager.GetString("FileSaveError", resourceCulture);
             }
         }
         
@@ -1447,7 +1447,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string FileSaveSuccessfully {
             get {
-                return ResourceManager.GetString("FileSaveSuccessfully", eD54ywBtt6v);
+                return ResourceManager.GetString("FileSaveSuccessfully", resourceCulture);
             }
         }
         
@@ -1456,7 +1456,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string FileService_ErrorWrite {
             get {
-                return ResourceManager.GetString("FileService_ErrorWrite", eD54ywBtt6v);
+                return ResourceManager.GetString("FileService_ErrorWrite", resourceCulture);
             }
         }
         
@@ -1465,7 +1465,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Filewithoutextension {
             get {
-                return ResourceManager.GetString("Filewithoutextension", eD54ywBtt6v);
+                return ResourceManager.GetString("Filewithoutextension", resourceCulture);
             }
         }
         
@@ -1474,7 +1474,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Filter {
             get {
-                return ResourceManager.GetString("Filter", eD54ywBtt6v);
+                return ResourceManager.GetString("Filter", resourceCulture);
             }
         }
         
@@ -1483,7 +1483,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Filter_All {
             get {
-                return ResourceManager.GetString("Filter_All", eD54ywBtt6v);
+                return ResourceManager.GetString("Filter_All", resourceCulture);
             }
         }
         
@@ -1492,7 +1492,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Filter_Json {
             get {
-                return ResourceManager.GetString("Filter_Json", eD54ywBtt6v);
+                return ResourceManager.GetString("Filter_Json", resourceCulture);
             }
         }
         
@@ -1501,7 +1501,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string FilterText {
             get {
-                return ResourceManager.GetString("FilterText", eD54ywBtt6v);
+                return ResourceManager.GetString("FilterText", resourceCulture);
             }
         }
         
@@ -1510,7 +1510,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string FindTags_btSearch {
             get {
-                return ResourceManager.GetString("FindTags_btSearch", eD54ywBtt6v);
+                return ResourceManager.GetString("FindTags_btSearch", resourceCulture);
             }
         }
         
@@ -1519,7 +1519,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string FindTags_cbAllFiles {
             get {
-                return ResourceManager.GetString("FindTags_cbAllFiles", eD54ywBtt6v);
+                return ResourceManager.GetString("FindTags_cbAllFiles", resourceCulture);
             }
         }
         
@@ -1528,7 +1528,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string FindTags_cbBrowseForFolder {
             get {
-                return ResourceManager.GetString("FindTags_cbBrowseForFolder", eD54ywBtt6v);
+                return ResourceManager.GetString("FindTags_cbBrowseForFolder", resourceCulture);
             }
         }
         
@@ -1537,7 +1537,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string FindTags_cbCurrentFile {
             get {
-                return ResourceManager.GetString("FindTags_cbCurrentFile", eD54ywBtt6v);
+                return ResourceManager.GetString("FindTags_cbCurrentFile", resourceCulture);
             }
         }
         
@@ -1546,7 +1546,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string FindTags_chbMatchWords {
             get {
-                return ResourceManager.GetString("FindTags_chbMatchWords", eD54ywBtt6v);
+                return ResourceManager.GetString("FindTags_chbMatchWords", resourceCulture);
             }
         }
         
@@ -1555,7 +1555,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string FindTags_FindTags {
             get {
-                return ResourceManager.GetString("FindTags_FindTags", eD54ywBtt6v);
+                return ResourceManager.GetString("FindTags_FindTags", resourceCulture);
             }
         }
         
@@ -1564,7 +1564,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string FindTags_Options {
             get {
-                return ResourceManager.GetString("FindTags_Options", eD54ywBtt6v);
+                return ResourceManager.GetString("FindTags_Options", resourceCulture);
             }
         }
         
@@ -1573,7 +1573,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string FindTags_SearchBy {
             get {
-                return ResourceManager.GetString("FindTags_SearchBy", eD54ywBtt6v);
+                return ResourceManager.GetString("FindTags_SearchBy", resourceCulture);
             }
         }
         
@@ -1582,7 +1582,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string FindTags_SearchIn {
             get {
-                return ResourceManager.GetString("FindTags_SearchIn", eD54ywBtt6v);
+                return ResourceManager.GetString("FindTags_SearchIn", resourceCulture);
             }
         }
         
@@ -1591,7 +1591,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Flag_Stopped {
             get {
-                return ResourceManager.GetString("Flag_Stopped", eD54ywBtt6v);
+                return ResourceManager.GetString("Flag_Stopped", resourceCulture);
             }
         }
         
@@ -1600,7 +1600,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Flip_Both {
             get {
-                return ResourceManager.GetString("Flip_Both", eD54ywBtt6v);
+                return ResourceManager.GetString("Flip_Both", resourceCulture);
             }
         }
         
@@ -1609,7 +1609,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Flip_Horizontal {
             get {
-                return ResourceManager.GetString("Flip_Horizontal", eD54ywBtt6v);
+                return ResourceManager.GetString("Flip_Horizontal", resourceCulture);
             }
         }
         
@@ -1618,7 +1618,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Flip_None {
             get {
-                return ResourceManager.GetString("Flip_None", eD54ywBtt6v);
+                return ResourceManager.GetString("Flip_None", resourceCulture);
             }
         }
         
@@ -1627,7 +1627,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Flip_Vertical {
             get {
-                return ResourceManager.GetString("Flip_Vertical", eD54ywBtt6v);
+                return ResourceManager.GetString("Flip_Vertical", resourceCulture);
             }
         }
         
@@ -1636,7 +1636,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string FontChooser_Baseline {
             get {
-                return ResourceManager.GetString("FontChooser_Baseline", eD54ywBtt6v);
+                return ResourceManager.GetString("FontChooser_Baseline", resourceCulture);
             }
         }
         
@@ -1645,7 +1645,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string FontChooser_Descriptive {
             get {
-                return ResourceManager.GetString("FontChooser_Descriptive", eD54ywBtt6v);
+                return ResourceManager.GetString("FontChooser_Descriptive", resourceCulture);
             }
         }
         
@@ -1654,7 +1654,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string FontChooser_Feature {
             get {
-                return ResourceManager.GetString("FontChooser_Feature", eD54ywBtt6v);
+                return ResourceManager.GetString("FontChooser_Feature", resourceCulture);
             }
         }
         
@@ -1663,7 +1663,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string FontChooser_FontDescription {
             get {
-                return ResourceManager.GetString("FontChooser_FontDescription", eD54ywBtt6v);
+                return ResourceManager.GetString("FontChooser_FontDescription", resourceCulture);
             }
         }
         
@@ -1672,7 +1672,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string FontChooser_FontFamily {
             get {
-                return ResourceManager.GetString("FontChooser_FontFamily", eD54ywBtt6v);
+                return ResourceManager.GetString("FontChooser_FontFamily", resourceCulture);
             }
         }
         
@@ -1681,7 +1681,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string FontChooser_License {
             get {
-                return ResourceManager.GetString("FontChooser_License", eD54ywBtt6v);
+                return ResourceManager.GetString("FontChooser_License", resourceCulture);
             }
         }
         
@@ -1690,7 +1690,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string FontChooser_Overline {
             get {
-                return ResourceManager.GetString("FontChooser_Overline", eD54ywBtt6v);
+                return ResourceManager.GetString("FontChooser_Overline", resourceCulture);
             }
         }
         
@@ -1699,7 +1699,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string FontChooser_Preview {
             get {
-                return ResourceManager.GetString("FontChooser_Preview", eD54ywBtt6v);
+                return ResourceManager.GetString("FontChooser_Preview", resourceCulture);
             }
         }
         
@@ -1708,7 +1708,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string FontChooser_Sample {
             get {
-                return ResourceManager.GetString("FontChooser_Sample", eD54ywBtt6v);
+                return ResourceManager.GetString("FontChooser_Sample", resourceCulture);
             }
         }
         
@@ -1717,7 +1717,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string FontChooser_Sample_FontFamily {
             get {
-                return ResourceManager.GetString("FontChooser_Sample_FontFamily", eD54ywBtt6v);
+                return ResourceManager.GetString("FontChooser_Sample_FontFamily", resourceCulture);
             }
         }
         
@@ -1726,7 +1726,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string FontChooser_Sample_Points {
             get {
-                return ResourceManager.GetString("FontChooser_Sample_Points", eD54ywBtt6v);
+                return ResourceManager.GetString("FontChooser_Sample_Points", resourceCulture);
             }
         }
         
@@ -1735,7 +1735,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string FontChooser_Sample_Typeface {
             get {
-                return ResourceManager.GetString("FontChooser_Sample_Typeface", eD54ywBtt6v);
+                return ResourceManager.GetString("FontChooser_Sample_Typeface", resourceCulture);
             }
         }
         
@@ -1744,7 +1744,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string FontChooser_Samples {
             get {
-                return ResourceManager.GetString("FontChooser_Samples", eD54ywBtt6v);
+                return ResourceManager.GetString("FontChooser_Samples", resourceCulture);
             }
         }
         
@@ -1753,7 +1753,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string FontChooser_Selection {
             get {
-                return ResourceManager.GetString("FontChooser_Selection", eD54ywBtt6v);
+                return ResourceManager.GetString("FontChooser_Selection", resourceCulture);
             }
         }
         
@@ -1762,7 +1762,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string FontChooser_Size {
             get {
-                return ResourceManager.GetString("FontChooser_Size", eD54ywBtt6v);
+                return ResourceManager.GetString("FontChooser_Size", resourceCulture);
             }
         }
         
@@ -1771,7 +1771,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string FontChooser_Strikethrough {
             get {
-                return ResourceManager.GetString("FontChooser_Strikethrough", eD54ywBtt6v);
+                return ResourceManager.GetString("FontChooser_Strikethrough", resourceCulture);
             }
         }
         
@@ -1780,7 +1780,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string FontChooser_Title {
             get {
-                return ResourceManager.GetString("FontChooser_Title", eD54ywBtt6v);
+                return ResourceManager.GetString("FontChooser_Title", resourceCulture);
             }
         }
         
@@ -1789,7 +1789,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string FontChooser_TypeFace {
             get {
-                return ResourceManager.GetString("FontChooser_TypeFace", eD54ywBtt6v);
+                return ResourceManager.GetString("FontChooser_TypeFace", resourceCulture);
             }
         }
         
@@ -1798,7 +1798,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string FontChooser_Typographic {
             get {
-                return ResourceManager.GetString("FontChooser_Typographic", eD54ywBtt6v);
+                return ResourceManager.GetString("FontChooser_Typographic", resourceCulture);
             }
         }
         
@@ -1807,7 +1807,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string FontChooser_Underline {
             get {
-                return ResourceManager.GetString("FontChooser_Underline", eD54ywBtt6v);
+                return ResourceManager.GetString("FontChooser_Underline", resourceCulture);
             }
         }
         
@@ -1816,7 +1816,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Freeze_Deadband {
             get {
-                return ResourceManager.GetString("Freeze_Deadband", eD54ywBtt6v);
+                return ResourceManager.GetString("Freeze_Deadband", resourceCulture);
             }
         }
         
@@ -1825,7 +1825,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Freeze_IsEnabled {
             get {
-                return ResourceManager.GetString("Freeze_IsEnabled", eD54ywBtt6v);
+                return ResourceManager.GetString("Freeze_IsEnabled", resourceCulture);
             }
         }
         
@@ -1834,7 +1834,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Freeze_Message {
             get {
-                return ResourceManager.GetString("Freeze_Message", eD54ywBtt6v);
+                return ResourceManager.GetString("Freeze_Message", resourceCulture);
             }
         }
         
@@ -1843,7 +1843,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Freeze_Priority {
             get {
-                return ResourceManager.GetString("Freeze_Priority", eD54ywBtt6v);
+                return ResourceManager.GetString("Freeze_Priority", resourceCulture);
             }
         }
         
@@ -1852,7 +1852,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string FreezeAlarm_Header_DeadBand {
             get {
-                return ResourceManager.GetString("FreezeAlarm_Header_DeadBand", eD54ywBtt6v);
+                return ResourceManager.GetString("FreezeAlarm_Header_DeadBand", resourceCulture);
             }
         }
         
@@ -1861,7 +1861,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string FreezeWatchDogAlarm_Header_Enable {
             get {
-                return ResourceManager.GetString("FreezeWatchDogAlarm_Header_Enable", eD54ywBtt6v);
+                return ResourceManager.GetString("FreezeWatchDogAlarm_Header_Enable", resourceCulture);
             }
         }
     }

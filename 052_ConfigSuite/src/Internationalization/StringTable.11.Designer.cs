@@ -16,7 +16,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string FreezeWatchDogAlarm_Header_Time {
             get {
-                return ResourceManager.GetString("FreezeWatchDogAlarm_Header_Time", eD54ywBtt6v);
+                return ResourceManager.GetString("FreezeWatchDogAlarm_Header_Time", resourceCulture);
             }
         }
         
@@ -25,7 +25,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string FrequencyException {
             get {
-                return ResourceManager.GetString("FrequencyException", eD54ywBtt6v);
+                return ResourceManager.GetString("FrequencyException", resourceCulture);
             }
         }
         
@@ -34,7 +34,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Frozen {
             get {
-                return ResourceManager.GetString("Frozen", eD54ywBtt6v);
+                return ResourceManager.GetString("Frozen", resourceCulture);
             }
         }
         
@@ -43,7 +43,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string FuncLibrary_CompilerError {
             get {
-                return ResourceManager.GetString("FuncLibrary_CompilerError", eD54ywBtt6v);
+                return ResourceManager.GetString("FuncLibrary_CompilerError", resourceCulture);
             }
         }
         
@@ -52,7 +52,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string FunctinLibrary_EndRegionExpected {
             get {
-                return ResourceManager.GetString("FunctinLibrary_EndRegionExpected", eD54ywBtt6v);
+                return ResourceManager.GetString("FunctinLibrary_EndRegionExpected", resourceCulture);
             }
         }
         
@@ -61,7 +61,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string FunctinLibrary_EndRegionUnexpected {
             get {
-                return ResourceManager.GetString("FunctinLibrary_EndRegionUnexpected", eD54ywBtt6v);
+                return ResourceManager.GetString("FunctinLibrary_EndRegionUnexpected", resourceCulture);
             }
         }
         
@@ -70,7 +70,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string FunctionLibrary_Error {
             get {
-                return ResourceManager.GetString("FunctionLibrary_Error", eD54ywBtt6v);
+                return ResourceManager.GetString("FunctionLibrary_Error", resourceCulture);
             }
         }
         
@@ -79,7 +79,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string FunctionLibrary_Error_NullDocument {
             get {
-                return ResourceManager.GetString("FunctionLibrary_Error_NullDocument", eD54ywBtt6v);
+                return ResourceManager.GetString("FunctionLibrary_Error_NullDocument", resourceCulture);
             }
         }
         
@@ -88,7 +88,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string FunctionLibrary_Import_DocumentAlreadyExist {
             get {
-                return ResourceManager.GetString("FunctionLibrary_Import_DocumentAlreadyExist", eD54ywBtt6v);
+                return ResourceManager.GetString("FunctionLibrary_Import_DocumentAlreadyExist", resourceCulture);
             }
         }
         
@@ -97,7 +97,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string FunctionLibrary_MethodError {
             get {
-                return ResourceManager.GetString("FunctionLibrary_MethodError", eD54ywBtt6v);
+                return ResourceManager.GetString("FunctionLibrary_MethodError", resourceCulture);
             }
         }
         
@@ -106,7 +106,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string FunctionLibrary_ParametersError {
             get {
-                return ResourceManager.GetString("FunctionLibrary_ParametersError", eD54ywBtt6v);
+                return ResourceManager.GetString("FunctionLibrary_ParametersError", resourceCulture);
             }
         }
         
@@ -115,7 +115,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string FunctionLibraryEditor_Name {
             get {
-                return ResourceManager.GetString("FunctionLibraryEditor_Name", eD54ywBtt6v);
+                return ResourceManager.GetString("FunctionLibraryEditor_Name", resourceCulture);
             }
         }
         
@@ -124,7 +124,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string FunctionLibraryException {
             get {
-                return ResourceManager.GetString("FunctionLibraryException", eD54ywBtt6v);
+                return ResourceManager.GetString("FunctionLibraryException", resourceCulture);
             }
         }
         
@@ -133,7 +133,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string G_ModeView {
             get {
-                return ResourceManager.GetString("G_ModeView", eD54ywBtt6v);
+                return ResourceManager.GetString("G_ModeView", resourceCulture);
             }
         }
         
@@ -142,7 +142,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GAbstractGraph_NegativeIntervalAxis {
             get {
-                return ResourceManager.GetString("GAbstractGraph_NegativeIntervalAxis", eD54ywBtt6v);
+                return ResourceManager.GetString("GAbstractGraph_NegativeIntervalAxis", resourceCulture);
             }
         }
         
@@ -151,7 +151,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GAlarm_DifferentTypes {
             get {
-                return ResourceManager.GetString("GAlarm_DifferentTypes", eD54ywBtt6v);
+                return ResourceManager.GetString("GAlarm_DifferentTypes", resourceCulture);
             }
         }
         
@@ -160,7 +160,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GAlarm_NamePrefix {
             get {
-                return ResourceManager.GetString("GAlarm_NamePrefix", eD54ywBtt6v);
+                return ResourceManager.GetString("GAlarm_NamePrefix", resourceCulture);
             }
         }
         
@@ -169,7 +169,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GAlarm_StartGreaterThanEnd_Msg {
             get {
-                return ResourceManager.GetString("GAlarm_StartGreaterThanEnd_Msg", eD54ywBtt6v);
+                return ResourceManager.GetString("GAlarm_StartGreaterThanEnd_Msg", resourceCulture);
             }
         }
         
@@ -178,7 +178,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GAlarm_StartGreaterThanEnd_Title {
             get {
-                return ResourceManager.GetString("GAlarm_StartGreaterThanEnd_Title", eD54ywBtt6v);
+                return ResourceManager.GetString("GAlarm_StartGreaterThanEnd_Title", resourceCulture);
             }
         }
         
@@ -187,7 +187,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GAlarmType_OptionEvent {
             get {
-                return ResourceManager.GetString("GAlarmType_OptionEvent", eD54ywBtt6v);
+                return ResourceManager.GetString("GAlarmType_OptionEvent", resourceCulture);
             }
         }
         
@@ -196,7 +196,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GAlarmType_OptionEventAndHistory {
             get {
-                return ResourceManager.GetString("GAlarmType_OptionEventAndHistory", eD54ywBtt6v);
+                return ResourceManager.GetString("GAlarmType_OptionEventAndHistory", resourceCulture);
             }
         }
         
@@ -205,7 +205,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GAlarmType_OptionHistory {
             get {
-                return ResourceManager.GetString("GAlarmType_OptionHistory", eD54ywBtt6v);
+                return ResourceManager.GetString("GAlarmType_OptionHistory", resourceCulture);
             }
         }
         
@@ -214,7 +214,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GAlarmType_OptionOnline {
             get {
-                return ResourceManager.GetString("GAlarmType_OptionOnline", eD54ywBtt6v);
+                return ResourceManager.GetString("GAlarmType_OptionOnline", resourceCulture);
             }
         }
         
@@ -223,7 +223,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GBarGraph_NamePrefix {
             get {
-                return ResourceManager.GetString("GBarGraph_NamePrefix", eD54ywBtt6v);
+                return ResourceManager.GetString("GBarGraph_NamePrefix", resourceCulture);
             }
         }
         
@@ -232,7 +232,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GBitmap_Error_ExceptionInSetAccessor {
             get {
-                return ResourceManager.GetString("GBitmap_Error_ExceptionInSetAccessor", eD54ywBtt6v);
+                return ResourceManager.GetString("GBitmap_Error_ExceptionInSetAccessor", resourceCulture);
             }
         }
         
@@ -241,7 +241,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GBitmap_Error_ImageAlreadyDefined {
             get {
-                return ResourceManager.GetString("GBitmap_Error_ImageAlreadyDefined", eD54ywBtt6v);
+                return ResourceManager.GetString("GBitmap_Error_ImageAlreadyDefined", resourceCulture);
             }
         }
         
@@ -250,7 +250,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GBitmap_Error_ImageIsDynamic {
             get {
-                return ResourceManager.GetString("GBitmap_Error_ImageIsDynamic", eD54ywBtt6v);
+                return ResourceManager.GetString("GBitmap_Error_ImageIsDynamic", resourceCulture);
             }
         }
         
@@ -259,7 +259,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GBitmap_Error_ImageLibraryNotFound {
             get {
-                return ResourceManager.GetString("GBitmap_Error_ImageLibraryNotFound", eD54ywBtt6v);
+                return ResourceManager.GetString("GBitmap_Error_ImageLibraryNotFound", resourceCulture);
             }
         }
         
@@ -268,7 +268,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GBitmap_Error_ImageNotExist {
             get {
-                return ResourceManager.GetString("GBitmap_Error_ImageNotExist", eD54ywBtt6v);
+                return ResourceManager.GetString("GBitmap_Error_ImageNotExist", resourceCulture);
             }
         }
         
@@ -277,7 +277,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GBitmap_Error_InvalidExtension {
             get {
-                return ResourceManager.GetString("GBitmap_Error_InvalidExtension", eD54ywBtt6v);
+                return ResourceManager.GetString("GBitmap_Error_InvalidExtension", resourceCulture);
             }
         }
         
@@ -286,7 +286,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GBitmap_NamePrefix {
             get {
-                return ResourceManager.GetString("GBitmap_NamePrefix", eD54ywBtt6v);
+                return ResourceManager.GetString("GBitmap_NamePrefix", resourceCulture);
             }
         }
         
@@ -295,7 +295,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GBrowser_NamePrefix {
             get {
-                return ResourceManager.GetString("GBrowser_NamePrefix", eD54ywBtt6v);
+                return ResourceManager.GetString("GBrowser_NamePrefix", resourceCulture);
             }
         }
         
@@ -304,7 +304,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GBrowserCtrl_NotLoad {
             get {
-                return ResourceManager.GetString("GBrowserCtrl_NotLoad", eD54ywBtt6v);
+                return ResourceManager.GetString("GBrowserCtrl_NotLoad", resourceCulture);
             }
         }
         
@@ -313,7 +313,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GButton_NamePrefix {
             get {
-                return ResourceManager.GetString("GButton_NamePrefix", eD54ywBtt6v);
+                return ResourceManager.GetString("GButton_NamePrefix", resourceCulture);
             }
         }
         
@@ -322,7 +322,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GButton_TargetNotFound {
             get {
-                return ResourceManager.GetString("GButton_TargetNotFound", eD54ywBtt6v);
+                return ResourceManager.GetString("GButton_TargetNotFound", resourceCulture);
             }
         }
         
@@ -331,7 +331,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GCheckBox_NamePrefix {
             get {
-                return ResourceManager.GetString("GCheckBox_NamePrefix", eD54ywBtt6v);
+                return ResourceManager.GetString("GCheckBox_NamePrefix", resourceCulture);
             }
         }
         
@@ -340,7 +340,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GComboBox_NamePrefix {
             get {
-                return ResourceManager.GetString("GComboBox_NamePrefix", eD54ywBtt6v);
+                return ResourceManager.GetString("GComboBox_NamePrefix", resourceCulture);
             }
         }
         
@@ -349,7 +349,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GComboBox_NewItemContent {
             get {
-                return ResourceManager.GetString("GComboBox_NewItemContent", eD54ywBtt6v);
+                return ResourceManager.GetString("GComboBox_NewItemContent", resourceCulture);
             }
         }
         
@@ -358,7 +358,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GCornerRadius_InvalidValue {
             get {
-                return ResourceManager.GetString("GCornerRadius_InvalidValue", eD54ywBtt6v);
+                return ResourceManager.GetString("GCornerRadius_InvalidValue", resourceCulture);
             }
         }
         
@@ -367,7 +367,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GDashboard_InsertTemplate_Error_BlockedTemplate {
             get {
-                return ResourceManager.GetString("GDashboard_InsertTemplate_Error_BlockedTemplate", eD54ywBtt6v);
+                return ResourceManager.GetString("GDashboard_InsertTemplate_Error_BlockedTemplate", resourceCulture);
             }
         }
         
@@ -376,7 +376,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GDashboard_InsertTemplate_Error_DocNotFound {
             get {
-                return ResourceManager.GetString("GDashboard_InsertTemplate_Error_DocNotFound", eD54ywBtt6v);
+                return ResourceManager.GetString("GDashboard_InsertTemplate_Error_DocNotFound", resourceCulture);
             }
         }
         
@@ -385,7 +385,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GDashboard_InsertTemplate_Error_Exception {
             get {
-                return ResourceManager.GetString("GDashboard_InsertTemplate_Error_Exception", eD54ywBtt6v);
+                return ResourceManager.GetString("GDashboard_InsertTemplate_Error_Exception", resourceCulture);
             }
         }
         
@@ -394,7 +394,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GDashboard_InsertTemplate_Error_InvalidTag {
             get {
-                return ResourceManager.GetString("GDashboard_InsertTemplate_Error_InvalidTag", eD54ywBtt6v);
+                return ResourceManager.GetString("GDashboard_InsertTemplate_Error_InvalidTag", resourceCulture);
             }
         }
         
@@ -403,7 +403,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GDashboard_NamePrefix {
             get {
-                return ResourceManager.GetString("GDashboard_NamePrefix", eD54ywBtt6v);
+                return ResourceManager.GetString("GDashboard_NamePrefix", resourceCulture);
             }
         }
         
@@ -412,7 +412,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GDataGrid_NamePrefix {
             get {
-                return ResourceManager.GetString("GDataGrid_NamePrefix", eD54ywBtt6v);
+                return ResourceManager.GetString("GDataGrid_NamePrefix", resourceCulture);
             }
         }
         
@@ -421,7 +421,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GDocPropResizeMode_CanMinimize {
             get {
-                return ResourceManager.GetString("GDocPropResizeMode_CanMinimize", eD54ywBtt6v);
+                return ResourceManager.GetString("GDocPropResizeMode_CanMinimize", resourceCulture);
             }
         }
         
@@ -430,7 +430,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GDocPropResizeMode_CanResize {
             get {
-                return ResourceManager.GetString("GDocPropResizeMode_CanResize", eD54ywBtt6v);
+                return ResourceManager.GetString("GDocPropResizeMode_CanResize", resourceCulture);
             }
         }
         
@@ -439,7 +439,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GDocPropResizeMode_NoResize {
             get {
-                return ResourceManager.GetString("GDocPropResizeMode_NoResize", eD54ywBtt6v);
+                return ResourceManager.GetString("GDocPropResizeMode_NoResize", resourceCulture);
             }
         }
         
@@ -448,7 +448,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GDocPropWindowsStartupLocation_CenterOwner {
             get {
-                return ResourceManager.GetString("GDocPropWindowsStartupLocation_CenterOwner", eD54ywBtt6v);
+                return ResourceManager.GetString("GDocPropWindowsStartupLocation_CenterOwner", resourceCulture);
             }
         }
         
@@ -457,7 +457,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GDocPropWindowsStartupLocation_CenterScreen {
             get {
-                return ResourceManager.GetString("GDocPropWindowsStartupLocation_CenterScreen", eD54ywBtt6v);
+                return ResourceManager.GetString("GDocPropWindowsStartupLocation_CenterScreen", resourceCulture);
             }
         }
         
@@ -466,7 +466,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GDocPropWindowsStartupLocation_Manual {
             get {
-                return ResourceManager.GetString("GDocPropWindowsStartupLocation_Manual", eD54ywBtt6v);
+                return ResourceManager.GetString("GDocPropWindowsStartupLocation_Manual", resourceCulture);
             }
         }
         
@@ -475,7 +475,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GDocPropWindowsStyle_3DBorder {
             get {
-                return ResourceManager.GetString("GDocPropWindowsStyle_3DBorder", eD54ywBtt6v);
+                return ResourceManager.GetString("GDocPropWindowsStyle_3DBorder", resourceCulture);
             }
         }
         
@@ -484,7 +484,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GDocPropWindowsStyle_None {
             get {
-                return ResourceManager.GetString("GDocPropWindowsStyle_None", eD54ywBtt6v);
+                return ResourceManager.GetString("GDocPropWindowsStyle_None", resourceCulture);
             }
         }
         
@@ -493,7 +493,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GDocPropWindowsStyle_SingleBorder {
             get {
-                return ResourceManager.GetString("GDocPropWindowsStyle_SingleBorder", eD54ywBtt6v);
+                return ResourceManager.GetString("GDocPropWindowsStyle_SingleBorder", resourceCulture);
             }
         }
         
@@ -502,7 +502,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GDocPropWindowsStyle_ToolWindow {
             get {
-                return ResourceManager.GetString("GDocPropWindowsStyle_ToolWindow", eD54ywBtt6v);
+                return ResourceManager.GetString("GDocPropWindowsStyle_ToolWindow", resourceCulture);
             }
         }
         
@@ -511,7 +511,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GDocPropWindowType_Regular {
             get {
-                return ResourceManager.GetString("GDocPropWindowType_Regular", eD54ywBtt6v);
+                return ResourceManager.GetString("GDocPropWindowType_Regular", resourceCulture);
             }
         }
         
@@ -520,7 +520,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GDocPropWindowType_WithTag {
             get {
-                return ResourceManager.GetString("GDocPropWindowType_WithTag", eD54ywBtt6v);
+                return ResourceManager.GetString("GDocPropWindowType_WithTag", resourceCulture);
             }
         }
         
@@ -529,7 +529,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GEllipse_NamePrefix {
             get {
-                return ResourceManager.GetString("GEllipse_NamePrefix", eD54ywBtt6v);
+                return ResourceManager.GetString("GEllipse_NamePrefix", resourceCulture);
             }
         }
         
@@ -538,7 +538,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GeneralValidation_Error {
             get {
-                return ResourceManager.GetString("GeneralValidation_Error", eD54ywBtt6v);
+                return ResourceManager.GetString("GeneralValidation_Error", resourceCulture);
             }
         }
         
@@ -547,7 +547,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GeneralValidation_FinalizeDocumentValidation {
             get {
-                return ResourceManager.GetString("GeneralValidation_FinalizeDocumentValidation", eD54ywBtt6v);
+                return ResourceManager.GetString("GeneralValidation_FinalizeDocumentValidation", resourceCulture);
             }
         }
         
@@ -556,7 +556,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GeneralValidation_FinalizeValidation {
             get {
-                return ResourceManager.GetString("GeneralValidation_FinalizeValidation", eD54ywBtt6v);
+                return ResourceManager.GetString("GeneralValidation_FinalizeValidation", resourceCulture);
             }
         }
         
@@ -565,7 +565,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GeneralValidation_InitializeDocumentValidation {
             get {
-                return ResourceManager.GetString("GeneralValidation_InitializeDocumentValidation", eD54ywBtt6v);
+                return ResourceManager.GetString("GeneralValidation_InitializeDocumentValidation", resourceCulture);
             }
         }
         
@@ -574,7 +574,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GeneralValidation_InitializeValidation {
             get {
-                return ResourceManager.GetString("GeneralValidation_InitializeValidation", eD54ywBtt6v);
+                return ResourceManager.GetString("GeneralValidation_InitializeValidation", resourceCulture);
             }
         }
         
@@ -583,7 +583,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GetDirectoriesError {
             get {
-                return ResourceManager.GetString("GetDirectoriesError", eD54ywBtt6v);
+                return ResourceManager.GetString("GetDirectoriesError", resourceCulture);
             }
         }
         
@@ -592,7 +592,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GetKeys_Exception {
             get {
-                return ResourceManager.GetString("GetKeys_Exception", eD54ywBtt6v);
+                return ResourceManager.GetString("GetKeys_Exception", resourceCulture);
             }
         }
         
@@ -601,7 +601,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GetTagAlarmStatus_Error_InvalidTag {
             get {
-                return ResourceManager.GetString("GetTagAlarmStatus_Error_InvalidTag", eD54ywBtt6v);
+                return ResourceManager.GetString("GetTagAlarmStatus_Error_InvalidTag", resourceCulture);
             }
         }
         
@@ -610,7 +610,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GetTagAlarmStatus_Error_InvalidTagType {
             get {
-                return ResourceManager.GetString("GetTagAlarmStatus_Error_InvalidTagType", eD54ywBtt6v);
+                return ResourceManager.GetString("GetTagAlarmStatus_Error_InvalidTagType", resourceCulture);
             }
         }
         
@@ -619,7 +619,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GetTagAlarmStatus_Error_InvalidType {
             get {
-                return ResourceManager.GetString("GetTagAlarmStatus_Error_InvalidType", eD54ywBtt6v);
+                return ResourceManager.GetString("GetTagAlarmStatus_Error_InvalidType", resourceCulture);
             }
         }
         
@@ -628,7 +628,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GetTagProperty_InvalidTag {
             get {
-                return ResourceManager.GetString("GetTagProperty_InvalidTag", eD54ywBtt6v);
+                return ResourceManager.GetString("GetTagProperty_InvalidTag", resourceCulture);
             }
         }
         
@@ -637,7 +637,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GFont_BoldText {
             get {
-                return ResourceManager.GetString("GFont_BoldText", eD54ywBtt6v);
+                return ResourceManager.GetString("GFont_BoldText", resourceCulture);
             }
         }
         
@@ -646,7 +646,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GFont_BoldTooltip {
             get {
-                return ResourceManager.GetString("GFont_BoldTooltip", eD54ywBtt6v);
+                return ResourceManager.GetString("GFont_BoldTooltip", resourceCulture);
             }
         }
         
@@ -655,7 +655,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GFont_FontSizeTooltip {
             get {
-                return ResourceManager.GetString("GFont_FontSizeTooltip", eD54ywBtt6v);
+                return ResourceManager.GetString("GFont_FontSizeTooltip", resourceCulture);
             }
         }
         
@@ -664,7 +664,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GFont_ItalicTooltip {
             get {
-                return ResourceManager.GetString("GFont_ItalicTooltip", eD54ywBtt6v);
+                return ResourceManager.GetString("GFont_ItalicTooltip", resourceCulture);
             }
         }
         
@@ -673,7 +673,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GFont_UnderlineText {
             get {
-                return ResourceManager.GetString("GFont_UnderlineText", eD54ywBtt6v);
+                return ResourceManager.GetString("GFont_UnderlineText", resourceCulture);
             }
         }
         
@@ -682,7 +682,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GFont_UnderlineTooltip {
             get {
-                return ResourceManager.GetString("GFont_UnderlineTooltip", eD54ywBtt6v);
+                return ResourceManager.GetString("GFont_UnderlineTooltip", resourceCulture);
             }
         }
         
@@ -691,7 +691,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GGroupBox_NamePrefix {
             get {
-                return ResourceManager.GetString("GGroupBox_NamePrefix", eD54ywBtt6v);
+                return ResourceManager.GetString("GGroupBox_NamePrefix", resourceCulture);
             }
         }
         
@@ -700,7 +700,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GGrouping_NamePrefix {
             get {
-                return ResourceManager.GetString("GGrouping_NamePrefix", eD54ywBtt6v);
+                return ResourceManager.GetString("GGrouping_NamePrefix", resourceCulture);
             }
         }
         
@@ -709,7 +709,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GGroupScreen_Description_HorizontalScroll {
             get {
-                return ResourceManager.GetString("GGroupScreen_Description_HorizontalScroll", eD54ywBtt6v);
+                return ResourceManager.GetString("GGroupScreen_Description_HorizontalScroll", resourceCulture);
             }
         }
         
@@ -718,7 +718,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GGroupScreen_Description_SelectedScreen {
             get {
-                return ResourceManager.GetString("GGroupScreen_Description_SelectedScreen", eD54ywBtt6v);
+                return ResourceManager.GetString("GGroupScreen_Description_SelectedScreen", resourceCulture);
             }
         }
         
@@ -727,7 +727,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GGroupScreen_Description_VerticalScroll {
             get {
-                return ResourceManager.GetString("GGroupScreen_Description_VerticalScroll", eD54ywBtt6v);
+                return ResourceManager.GetString("GGroupScreen_Description_VerticalScroll", resourceCulture);
             }
         }
         
@@ -736,7 +736,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GGroupScreen_Display_HorizontalScroll {
             get {
-                return ResourceManager.GetString("GGroupScreen_Display_HorizontalScroll", eD54ywBtt6v);
+                return ResourceManager.GetString("GGroupScreen_Display_HorizontalScroll", resourceCulture);
             }
         }
         
@@ -745,7 +745,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GGroupScreen_Display_SelectedScreen {
             get {
-                return ResourceManager.GetString("GGroupScreen_Display_SelectedScreen", eD54ywBtt6v);
+                return ResourceManager.GetString("GGroupScreen_Display_SelectedScreen", resourceCulture);
             }
         }
         
@@ -754,7 +754,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GGroupScreen_Display_VerticalScroll {
             get {
-                return ResourceManager.GetString("GGroupScreen_Display_VerticalScroll", eD54ywBtt6v);
+                return ResourceManager.GetString("GGroupScreen_Display_VerticalScroll", resourceCulture);
             }
         }
         
@@ -763,7 +763,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GGroupScreen_InitialScreenCrossReference {
             get {
-                return ResourceManager.GetString("GGroupScreen_InitialScreenCrossReference", eD54ywBtt6v);
+                return ResourceManager.GetString("GGroupScreen_InitialScreenCrossReference", resourceCulture);
             }
         }
         
@@ -772,7 +772,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GGroupScreen_InitialScreenDoesNotExist {
             get {
-                return ResourceManager.GetString("GGroupScreen_InitialScreenDoesNotExist", eD54ywBtt6v);
+                return ResourceManager.GetString("GGroupScreen_InitialScreenDoesNotExist", resourceCulture);
             }
         }
         
@@ -781,7 +781,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GGroupScreen_NoneInitialScreen {
             get {
-                return ResourceManager.GetString("GGroupScreen_NoneInitialScreen", eD54ywBtt6v);
+                return ResourceManager.GetString("GGroupScreen_NoneInitialScreen", resourceCulture);
             }
         }
         
@@ -790,7 +790,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GLabel_NamePrefix {
             get {
-                return ResourceManager.GetString("GLabel_NamePrefix", eD54ywBtt6v);
+                return ResourceManager.GetString("GLabel_NamePrefix", resourceCulture);
             }
         }
         
@@ -799,7 +799,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GLine_NamePrefix {
             get {
-                return ResourceManager.GetString("GLine_NamePrefix", eD54ywBtt6v);
+                return ResourceManager.GetString("GLine_NamePrefix", resourceCulture);
             }
         }
         
@@ -808,7 +808,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GListBox_NamePrefix {
             get {
-                return ResourceManager.GetString("GListBox_NamePrefix", eD54ywBtt6v);
+                return ResourceManager.GetString("GListBox_NamePrefix", resourceCulture);
             }
         }
         
@@ -817,7 +817,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GListBox_NewItemContent {
             get {
-                return ResourceManager.GetString("GListBox_NewItemContent", eD54ywBtt6v);
+                return ResourceManager.GetString("GListBox_NewItemContent", resourceCulture);
             }
         }
         
@@ -826,7 +826,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GMenu_NamePrefix {
             get {
-                return ResourceManager.GetString("GMenu_NamePrefix", eD54ywBtt6v);
+                return ResourceManager.GetString("GMenu_NamePrefix", resourceCulture);
             }
         }
         
@@ -835,7 +835,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GMenu_SampleMenuItemTile {
             get {
-                return ResourceManager.GetString("GMenu_SampleMenuItemTile", eD54ywBtt6v);
+                return ResourceManager.GetString("GMenu_SampleMenuItemTile", resourceCulture);
             }
         }
         
@@ -844,7 +844,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GMenuItem_NewItem {
             get {
-                return ResourceManager.GetString("GMenuItem_NewItem", eD54ywBtt6v);
+                return ResourceManager.GetString("GMenuItem_NewItem", resourceCulture);
             }
         }
         
@@ -853,7 +853,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GMenuOrientation_Horizontal {
             get {
-                return ResourceManager.GetString("GMenuOrientation_Horizontal", eD54ywBtt6v);
+                return ResourceManager.GetString("GMenuOrientation_Horizontal", resourceCulture);
             }
         }
         
@@ -862,7 +862,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GMenuOrientation_Vertical {
             get {
-                return ResourceManager.GetString("GMenuOrientation_Vertical", eD54ywBtt6v);
+                return ResourceManager.GetString("GMenuOrientation_Vertical", resourceCulture);
             }
         }
         
@@ -871,7 +871,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GNetControl_NamePrefix {
             get {
-                return ResourceManager.GetString("GNetControl_NamePrefix", eD54ywBtt6v);
+                return ResourceManager.GetString("GNetControl_NamePrefix", resourceCulture);
             }
         }
         
@@ -883,7 +883,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GNetControl_ReplaceExistingLibrary {
             get {
-                return ResourceManager.GetString("GNetControl_ReplaceExistingLibrary", eD54ywBtt6v);
+                return ResourceManager.GetString("GNetControl_ReplaceExistingLibrary", resourceCulture);
             }
         }
         
@@ -892,7 +892,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GNetControl_ReplaceExistingLibrary_Caption {
             get {
-                return ResourceManager.GetString("GNetControl_ReplaceExistingLibrary_Caption", eD54ywBtt6v);
+                return ResourceManager.GetString("GNetControl_ReplaceExistingLibrary_Caption", resourceCulture);
             }
         }
         
@@ -901,7 +901,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GNetControl_WebNotSupported {
             get {
-                return ResourceManager.GetString("GNetControl_WebNotSupported", eD54ywBtt6v);
+                return ResourceManager.GetString("GNetControl_WebNotSupported", resourceCulture);
             }
         }
         
@@ -910,7 +910,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GPieGraph_NamePrefix {
             get {
-                return ResourceManager.GetString("GPieGraph_NamePrefix", eD54ywBtt6v);
+                return ResourceManager.GetString("GPieGraph_NamePrefix", resourceCulture);
             }
         }
         
@@ -919,7 +919,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GPolygon_NamePrefix {
             get {
-                return ResourceManager.GetString("GPolygon_NamePrefix", eD54ywBtt6v);
+                return ResourceManager.GetString("GPolygon_NamePrefix", resourceCulture);
             }
         }
         
@@ -928,7 +928,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GPolyline_NamePrefix {
             get {
-                return ResourceManager.GetString("GPolyline_NamePrefix", eD54ywBtt6v);
+                return ResourceManager.GetString("GPolyline_NamePrefix", resourceCulture);
             }
         }
         
@@ -937,7 +937,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GRadioButton_NamePrefix {
             get {
-                return ResourceManager.GetString("GRadioButton_NamePrefix", eD54ywBtt6v);
+                return ResourceManager.GetString("GRadioButton_NamePrefix", resourceCulture);
             }
         }
         
@@ -946,7 +946,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Graphic_PrintTo_PrinterNotFound {
             get {
-                return ResourceManager.GetString("Graphic_PrintTo_PrinterNotFound", eD54ywBtt6v);
+                return ResourceManager.GetString("Graphic_PrintTo_PrinterNotFound", resourceCulture);
             }
         }
         
@@ -955,7 +955,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GraphicDoesNotHaveScreenTag {
             get {
-                return ResourceManager.GetString("GraphicDoesNotHaveScreenTag", eD54ywBtt6v);
+                return ResourceManager.GetString("GraphicDoesNotHaveScreenTag", resourceCulture);
             }
         }
         
@@ -964,7 +964,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Graphics_Alarm_RowRemoved {
             get {
-                return ResourceManager.GetString("Graphics_Alarm_RowRemoved", eD54ywBtt6v);
+                return ResourceManager.GetString("Graphics_Alarm_RowRemoved", resourceCulture);
             }
         }
         
@@ -973,7 +973,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Graphics_Chart_AxisLengthDoesntMatch {
             get {
-                return ResourceManager.GetString("Graphics_Chart_AxisLengthDoesntMatch", eD54ywBtt6v);
+                return ResourceManager.GetString("Graphics_Chart_AxisLengthDoesntMatch", resourceCulture);
             }
         }
         
@@ -982,7 +982,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Graphics_Chart_AxisXAsNumber {
             get {
-                return ResourceManager.GetString("Graphics_Chart_AxisXAsNumber", eD54ywBtt6v);
+                return ResourceManager.GetString("Graphics_Chart_AxisXAsNumber", resourceCulture);
             }
         }
         
@@ -993,7 +993,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Graphics_Chart_AxisXAsString {
             get {
-                return ResourceManager.GetString("Graphics_Chart_AxisXAsString", eD54ywBtt6v);
+                return ResourceManager.GetString("Graphics_Chart_AxisXAsString", resourceCulture);
             }
         }
         
@@ -1002,7 +1002,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Graphics_Chart_InvalidTagInCategory {
             get {
-                return ResourceManager.GetString("Graphics_Chart_InvalidTagInCategory", eD54ywBtt6v);
+                return ResourceManager.GetString("Graphics_Chart_InvalidTagInCategory", resourceCulture);
             }
         }
         
@@ -1011,7 +1011,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Graphics_Chart_InvalidTagInSerie {
             get {
-                return ResourceManager.GetString("Graphics_Chart_InvalidTagInSerie", eD54ywBtt6v);
+                return ResourceManager.GetString("Graphics_Chart_InvalidTagInSerie", resourceCulture);
             }
         }
         
@@ -1020,7 +1020,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Graphics_CouldnotFoundDll {
             get {
-                return ResourceManager.GetString("Graphics_CouldnotFoundDll", eD54ywBtt6v);
+                return ResourceManager.GetString("Graphics_CouldnotFoundDll", resourceCulture);
             }
         }
         
@@ -1029,7 +1029,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Graphics_InvalidURL {
             get {
-                return ResourceManager.GetString("Graphics_InvalidURL", eD54ywBtt6v);
+                return ResourceManager.GetString("Graphics_InvalidURL", resourceCulture);
             }
         }
         
@@ -1038,7 +1038,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Graphics_Line_CantRemovePoint {
             get {
-                return ResourceManager.GetString("Graphics_Line_CantRemovePoint", eD54ywBtt6v);
+                return ResourceManager.GetString("Graphics_Line_CantRemovePoint", resourceCulture);
             }
         }
         
@@ -1047,7 +1047,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Graphics_Save_Language_IsDirty {
             get {
-                return ResourceManager.GetString("Graphics_Save_Language_IsDirty", eD54ywBtt6v);
+                return ResourceManager.GetString("Graphics_Save_Language_IsDirty", resourceCulture);
             }
         }
         
@@ -1056,7 +1056,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Graphics_StartupScreenNotFound {
             get {
-                return ResourceManager.GetString("Graphics_StartupScreenNotFound", eD54ywBtt6v);
+                return ResourceManager.GetString("Graphics_StartupScreenNotFound", resourceCulture);
             }
         }
         
@@ -1065,7 +1065,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GraphicsController_SymbolGenerateFile_LinuxNotImplemented {
             get {
-                return ResourceManager.GetString("GraphicsController_SymbolGenerateFile_LinuxNotImplemented", eD54ywBtt6v);
+                return ResourceManager.GetString("GraphicsController_SymbolGenerateFile_LinuxNotImplemented", resourceCulture);
             }
         }
         
@@ -1074,7 +1074,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GraphicsController_TryGenerateSymbol_WebPathError {
             get {
-                return ResourceManager.GetString("GraphicsController_TryGenerateSymbol_WebPathError", eD54ywBtt6v);
+                return ResourceManager.GetString("GraphicsController_TryGenerateSymbol_WebPathError", resourceCulture);
             }
         }
         
@@ -1083,7 +1083,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GraphicsManager_ScreenClosed {
             get {
-                return ResourceManager.GetString("GraphicsManager_ScreenClosed", eD54ywBtt6v);
+                return ResourceManager.GetString("GraphicsManager_ScreenClosed", resourceCulture);
             }
         }
         
@@ -1092,7 +1092,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GraphicsManager_ScreenOpened {
             get {
-                return ResourceManager.GetString("GraphicsManager_ScreenOpened", eD54ywBtt6v);
+                return ResourceManager.GetString("GraphicsManager_ScreenOpened", resourceCulture);
             }
         }
         
@@ -1101,7 +1101,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GRectangle_NamePrefix {
             get {
-                return ResourceManager.GetString("GRectangle_NamePrefix", eD54ywBtt6v);
+                return ResourceManager.GetString("GRectangle_NamePrefix", resourceCulture);
             }
         }
         
@@ -1110,7 +1110,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Grid_Description {
             get {
-                return ResourceManager.GetString("Grid_Description", eD54ywBtt6v);
+                return ResourceManager.GetString("Grid_Description", resourceCulture);
             }
         }
         
@@ -1119,7 +1119,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Grid_File {
             get {
-                return ResourceManager.GetString("Grid_File", eD54ywBtt6v);
+                return ResourceManager.GetString("Grid_File", resourceCulture);
             }
         }
         
@@ -1128,7 +1128,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Grid_Filter {
             get {
-                return ResourceManager.GetString("Grid_Filter", eD54ywBtt6v);
+                return ResourceManager.GetString("Grid_Filter", resourceCulture);
             }
         }
         
@@ -1137,7 +1137,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Grid_Info {
             get {
-                return ResourceManager.GetString("Grid_Info", eD54ywBtt6v);
+                return ResourceManager.GetString("Grid_Info", resourceCulture);
             }
         }
         
@@ -1146,7 +1146,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Grid_IsDTE {
             get {
-                return ResourceManager.GetString("Grid_IsDTE", eD54ywBtt6v);
+                return ResourceManager.GetString("Grid_IsDTE", resourceCulture);
             }
         }
         
@@ -1155,7 +1155,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Grid_IsUDT {
             get {
-                return ResourceManager.GetString("Grid_IsUDT", eD54ywBtt6v);
+                return ResourceManager.GetString("Grid_IsUDT", resourceCulture);
             }
         }
         
@@ -1164,7 +1164,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Grid_Line {
             get {
-                return ResourceManager.GetString("Grid_Line", eD54ywBtt6v);
+                return ResourceManager.GetString("Grid_Line", resourceCulture);
             }
         }
         
@@ -1173,7 +1173,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Grid_Message {
             get {
-                return ResourceManager.GetString("Grid_Message", eD54ywBtt6v);
+                return ResourceManager.GetString("Grid_Message", resourceCulture);
             }
         }
         
@@ -1182,7 +1182,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Grid_Object {
             get {
-                return ResourceManager.GetString("Grid_Object", eD54ywBtt6v);
+                return ResourceManager.GetString("Grid_Object", resourceCulture);
             }
         }
         
@@ -1191,7 +1191,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Grid_Reference {
             get {
-                return ResourceManager.GetString("Grid_Reference", eD54ywBtt6v);
+                return ResourceManager.GetString("Grid_Reference", resourceCulture);
             }
         }
         
@@ -1200,7 +1200,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Grid_TimeStamp {
             get {
-                return ResourceManager.GetString("Grid_TimeStamp", eD54ywBtt6v);
+                return ResourceManager.GetString("Grid_TimeStamp", resourceCulture);
             }
         }
         
@@ -1209,7 +1209,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Grid_Type {
             get {
-                return ResourceManager.GetString("Grid_Type", eD54ywBtt6v);
+                return ResourceManager.GetString("Grid_Type", resourceCulture);
             }
         }
         
@@ -1218,7 +1218,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Grid_Value {
             get {
-                return ResourceManager.GetString("Grid_Value", eD54ywBtt6v);
+                return ResourceManager.GetString("Grid_Value", resourceCulture);
             }
         }
         
@@ -1227,7 +1227,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GroupScreen_Error_Display {
             get {
-                return ResourceManager.GetString("GroupScreen_Error_Display", eD54ywBtt6v);
+                return ResourceManager.GetString("GroupScreen_Error_Display", resourceCulture);
             }
         }
         
@@ -1236,7 +1236,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GScatterGraph_NamePrefix {
             get {
-                return ResourceManager.GetString("GScatterGraph_NamePrefix", eD54ywBtt6v);
+                return ResourceManager.GetString("GScatterGraph_NamePrefix", resourceCulture);
             }
         }
         
@@ -1245,7 +1245,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GScreen_NamePrefix {
             get {
-                return ResourceManager.GetString("GScreen_NamePrefix", eD54ywBtt6v);
+                return ResourceManager.GetString("GScreen_NamePrefix", resourceCulture);
             }
         }
         
@@ -1254,7 +1254,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GSlider_NamePrefix {
             get {
-                return ResourceManager.GetString("GSlider_NamePrefix", eD54ywBtt6v);
+                return ResourceManager.GetString("GSlider_NamePrefix", resourceCulture);
             }
         }
         
@@ -1263,7 +1263,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GSmartMessage_NamePrefix {
             get {
-                return ResourceManager.GetString("GSmartMessage_NamePrefix", eD54ywBtt6v);
+                return ResourceManager.GetString("GSmartMessage_NamePrefix", resourceCulture);
             }
         }
         
@@ -1272,7 +1272,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GSymbol_Download_Log {
             get {
-                return ResourceManager.GetString("GSymbol_Download_Log", eD54ywBtt6v);
+                return ResourceManager.GetString("GSymbol_Download_Log", resourceCulture);
             }
         }
         
@@ -1281,7 +1281,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GSymbol_Download_Tooltip {
             get {
-                return ResourceManager.GetString("GSymbol_Download_Tooltip", eD54ywBtt6v);
+                return ResourceManager.GetString("GSymbol_Download_Tooltip", resourceCulture);
             }
         }
         
@@ -1290,7 +1290,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GSymbol_NamePrefix {
             get {
-                return ResourceManager.GetString("GSymbol_NamePrefix", eD54ywBtt6v);
+                return ResourceManager.GetString("GSymbol_NamePrefix", resourceCulture);
             }
         }
         
@@ -1299,7 +1299,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GSymbol_OverrideImage {
             get {
-                return ResourceManager.GetString("GSymbol_OverrideImage", eD54ywBtt6v);
+                return ResourceManager.GetString("GSymbol_OverrideImage", resourceCulture);
             }
         }
         
@@ -1308,7 +1308,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GSymbol_OverrideImage_Title {
             get {
-                return ResourceManager.GetString("GSymbol_OverrideImage_Title", eD54ywBtt6v);
+                return ResourceManager.GetString("GSymbol_OverrideImage_Title", resourceCulture);
             }
         }
         
@@ -1317,7 +1317,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GTab_ChildArealyUsedSaveHTMLError {
             get {
-                return ResourceManager.GetString("GTab_ChildArealyUsedSaveHTMLError", eD54ywBtt6v);
+                return ResourceManager.GetString("GTab_ChildArealyUsedSaveHTMLError", resourceCulture);
             }
         }
         
@@ -1326,7 +1326,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GTab_ChildSaveHTMLError {
             get {
-                return ResourceManager.GetString("GTab_ChildSaveHTMLError", eD54ywBtt6v);
+                return ResourceManager.GetString("GTab_ChildSaveHTMLError", resourceCulture);
             }
         }
         
@@ -1335,7 +1335,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GTab_NamePrefix {
             get {
-                return ResourceManager.GetString("GTab_NamePrefix", eD54ywBtt6v);
+                return ResourceManager.GetString("GTab_NamePrefix", resourceCulture);
             }
         }
         
@@ -1344,7 +1344,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GTab_NotFoundTab {
             get {
-                return ResourceManager.GetString("GTab_NotFoundTab", eD54ywBtt6v);
+                return ResourceManager.GetString("GTab_NotFoundTab", resourceCulture);
             }
         }
         
@@ -1353,7 +1353,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GTab_SampleTabTitle {
             get {
-                return ResourceManager.GetString("GTab_SampleTabTitle", eD54ywBtt6v);
+                return ResourceManager.GetString("GTab_SampleTabTitle", resourceCulture);
             }
         }
         
@@ -1362,7 +1362,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GTabConfigDlg_Error {
             get {
-                return ResourceManager.GetString("GTabConfigDlg_Error", eD54ywBtt6v);
+                return ResourceManager.GetString("GTabConfigDlg_Error", resourceCulture);
             }
         }
         
@@ -1371,7 +1371,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GTabConfigDlg_Error_Title {
             get {
-                return ResourceManager.GetString("GTabConfigDlg_Error_Title", eD54ywBtt6v);
+                return ResourceManager.GetString("GTabConfigDlg_Error_Title", resourceCulture);
             }
         }
         
@@ -1380,7 +1380,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GTextBox_NamePrefix {
             get {
-                return ResourceManager.GetString("GTextBox_NamePrefix", eD54ywBtt6v);
+                return ResourceManager.GetString("GTextBox_NamePrefix", resourceCulture);
             }
         }
         
@@ -1389,7 +1389,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GTextBox_OutOfLimits {
             get {
-                return ResourceManager.GetString("GTextBox_OutOfLimits", eD54ywBtt6v);
+                return ResourceManager.GetString("GTextBox_OutOfLimits", resourceCulture);
             }
         }
         
@@ -1398,7 +1398,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GThickness_InvalidValue {
             get {
-                return ResourceManager.GetString("GThickness_InvalidValue", eD54ywBtt6v);
+                return ResourceManager.GetString("GThickness_InvalidValue", resourceCulture);
             }
         }
         
@@ -1407,7 +1407,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GTrend_Convert_Ask {
             get {
-                return ResourceManager.GetString("GTrend_Convert_Ask", eD54ywBtt6v);
+                return ResourceManager.GetString("GTrend_Convert_Ask", resourceCulture);
             }
         }
         
@@ -1416,7 +1416,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GTrend_ConvertToNewTrend {
             get {
-                return ResourceManager.GetString("GTrend_ConvertToNewTrend", eD54ywBtt6v);
+                return ResourceManager.GetString("GTrend_ConvertToNewTrend", resourceCulture);
             }
         }
         
@@ -1425,7 +1425,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GTrend_NamePrefix {
             get {
-                return ResourceManager.GetString("GTrend_NamePrefix", eD54ywBtt6v);
+                return ResourceManager.GetString("GTrend_NamePrefix", resourceCulture);
             }
         }
         
@@ -1434,7 +1434,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GUserObject_NamePrefix {
             get {
-                return ResourceManager.GetString("GUserObject_NamePrefix", eD54ywBtt6v);
+                return ResourceManager.GetString("GUserObject_NamePrefix", resourceCulture);
             }
         }
         
@@ -1443,7 +1443,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GUserObject_TemplateDocumentNotFound {
             get {
-                return ResourceManager.GetString("GUserObject_TemplateDocumentNotFound", eD54ywBtt6v);
+                return ResourceManager.GetString("GUserObject_TemplateDocumentNotFound", resourceCulture);
             }
         }
         
@@ -1452,7 +1452,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GUserObject_TemplateNotFound {
             get {
-                return ResourceManager.GetString("GUserObject_TemplateNotFound", eD54ywBtt6v);
+                return ResourceManager.GetString("GUserObject_TemplateNotFound", resourceCulture);
             }
         }
         
@@ -1461,7 +1461,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GVideoPlayer_Error_CopyVideoTryCatch {
             get {
-                return ResourceManager.GetString("GVideoPlayer_Error_CopyVideoTryCatch", eD54ywBtt6v);
+                return ResourceManager.GetString("GVideoPlayer_Error_CopyVideoTryCatch", resourceCulture);
             }
         }
         
@@ -1470,7 +1470,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GVideoPlayer_NamePrefix {
             get {
-                return ResourceManager.GetString("GVideoPlayer_NamePrefix", eD54ywBtt6v);
+                return ResourceManager.GetString("GVideoPlayer_NamePrefix", resourceCulture);
             }
         }
         
@@ -1479,7 +1479,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GView_Clone_Exception {
             get {
-                return ResourceManager.GetString("GView_Clone_Exception", eD54ywBtt6v);
+                return ResourceManager.GetString("GView_Clone_Exception", resourceCulture);
             }
         }
         
@@ -1488,7 +1488,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GView_CollapseGrid {
             get {
-                return ResourceManager.GetString("GView_CollapseGrid", eD54ywBtt6v);
+                return ResourceManager.GetString("GView_CollapseGrid", resourceCulture);
             }
         }
         
@@ -1497,7 +1497,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GView_CollapsePane {
             get {
-                return ResourceManager.GetString("GView_CollapsePane", eD54ywBtt6v);
+                return ResourceManager.GetString("GView_CollapsePane", resourceCulture);
             }
         }
         
@@ -1506,7 +1506,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GView_ContextMenuItem_AddPoint {
             get {
-                return ResourceManager.GetString("GView_ContextMenuItem_AddPoint", eD54ywBtt6v);
+                return ResourceManager.GetString("GView_ContextMenuItem_AddPoint", resourceCulture);
             }
         }
         
@@ -1515,7 +1515,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GView_ContextMenuItem_BottomMost {
             get {
-                return ResourceManager.GetString("GView_ContextMenuItem_BottomMost", eD54ywBtt6v);
+                return ResourceManager.GetString("GView_ContextMenuItem_BottomMost", resourceCulture);
             }
         }
         
@@ -1524,7 +1524,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GView_ContextMenuItem_Copy {
             get {
-                return ResourceManager.GetString("GView_ContextMenuItem_Copy", eD54ywBtt6v);
+                return ResourceManager.GetString("GView_ContextMenuItem_Copy", resourceCulture);
             }
         }
         
@@ -1533,7 +1533,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GView_ContextMenuItem_Cut {
             get {
-                return ResourceManager.GetString("GView_ContextMenuItem_Cut", eD54ywBtt6v);
+                return ResourceManager.GetString("GView_ContextMenuItem_Cut", resourceCulture);
             }
         }
         
@@ -1542,7 +1542,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GView_ContextMenuItem_Delete {
             get {
-                return ResourceManager.GetString("GView_ContextMenuItem_Delete", eD54ywBtt6v);
+                return ResourceManager.GetString("GView_ContextMenuItem_Delete", resourceCulture);
             }
         }
         
@@ -1551,7 +1551,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GView_ContextMenuItem_HideCenterMarker {
             get {
-                return ResourceManager.GetString("GView_ContextMenuItem_HideCenterMarker", eD54ywBtt6v);
+                return ResourceManager.GetString("GView_ContextMenuItem_HideCenterMarker", resourceCulture);
             }
         }
         
@@ -1560,7 +1560,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GView_ContextMenuItem_MoveToBack {
             get {
-                return ResourceManager.GetString("GView_ContextMenuItem_MoveToBack", eD54ywBtt6v);
+                return ResourceManager.GetString("GView_ContextMenuItem_MoveToBack", resourceCulture);
             }
         }
         
@@ -1569,7 +1569,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GView_ContextMenuItem_MoveToFront {
             get {
-                return ResourceManager.GetString("GView_ContextMenuItem_MoveToFront", eD54ywBtt6v);
+                return ResourceManager.GetString("GView_ContextMenuItem_MoveToFront", resourceCulture);
             }
         }
         
@@ -1578,7 +1578,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GView_ContextMenuItem_NoObjSelected {
             get {
-                return ResourceManager.GetString("GView_ContextMenuItem_NoObjSelected", eD54ywBtt6v);
+                return ResourceManager.GetString("GView_ContextMenuItem_NoObjSelected", resourceCulture);
             }
         }
         
@@ -1587,7 +1587,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GView_ContextMenuItem_Paste {
             get {
-                return ResourceManager.GetString("GView_ContextMenuItem_Paste", eD54ywBtt6v);
+                return ResourceManager.GetString("GView_ContextMenuItem_Paste", resourceCulture);
             }
         }
         
@@ -1596,7 +1596,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GView_ContextMenuItem_RemovePoint {
             get {
-                return ResourceManager.GetString("GView_ContextMenuItem_RemovePoint", eD54ywBtt6v);
+                return ResourceManager.GetString("GView_ContextMenuItem_RemovePoint", resourceCulture);
             }
         }
         
@@ -1605,7 +1605,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GView_ContextMenuItem_ResetCenterMarkerPosition {
             get {
-                return ResourceManager.GetString("GView_ContextMenuItem_ResetCenterMarkerPosition", eD54ywBtt6v);
+                return ResourceManager.GetString("GView_ContextMenuItem_ResetCenterMarkerPosition", resourceCulture);
             }
         }
         
@@ -1614,7 +1614,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GView_ContextMenuItem_ShowCenterMarker {
             get {
-                return ResourceManager.GetString("GView_ContextMenuItem_ShowCenterMarker", eD54ywBtt6v);
+                return ResourceManager.GetString("GView_ContextMenuItem_ShowCenterMarker", resourceCulture);
             }
         }
         
@@ -1623,7 +1623,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GView_ContextMenuItem_TopMost {
             get {
-                return ResourceManager.GetString("GView_ContextMenuItem_TopMost", eD54ywBtt6v);
+                return ResourceManager.GetString("GView_ContextMenuItem_TopMost", resourceCulture);
             }
         }
         
@@ -1632,7 +1632,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Gview_Design {
             get {
-                return ResourceManager.GetString("Gview_Design", eD54ywBtt6v);
+                return ResourceManager.GetString("Gview_Design", resourceCulture);
             }
         }
         
@@ -1641,7 +1641,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Gview_Design_ToolTip {
             get {
-                return ResourceManager.GetString("Gview_Design_ToolTip", eD54ywBtt6v);
+                return ResourceManager.GetString("Gview_Design_ToolTip", resourceCulture);
             }
         }
         
@@ -1650,7 +1650,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Gview_DLLError {
             get {
-                return ResourceManager.GetString("Gview_DLLError", eD54ywBtt6v);
+                return ResourceManager.GetString("Gview_DLLError", resourceCulture);
             }
         }
         
@@ -1659,7 +1659,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GView_GridSize_Tooltip {
             get {
-                return ResourceManager.GetString("GView_GridSize_Tooltip", eD54ywBtt6v);
+                return ResourceManager.GetString("GView_GridSize_Tooltip", resourceCulture);
             }
         }
         
@@ -1668,7 +1668,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GView_InsertObject_Exception {
             get {
-                return ResourceManager.GetString("GView_InsertObject_Exception", eD54ywBtt6v);
+                return ResourceManager.GetString("GView_InsertObject_Exception", resourceCulture);
             }
         }
         
@@ -1677,7 +1677,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GView_LockGroupChildren {
             get {
-                return ResourceManager.GetString("GView_LockGroupChildren", eD54ywBtt6v);
+                return ResourceManager.GetString("GView_LockGroupChildren", resourceCulture);
             }
         }
     }

@@ -16,7 +16,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_LogicalTree {
             get {
-                return ResourceManager.GetString("Main_LogicalTree", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_LogicalTree", resourceCulture);
             }
         }
 
@@ -25,7 +25,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_ManageDBConnCommand_Label {
             get {
-                return ResourceManager.GetString("Main_ManageDBConnCommand_Label", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_ManageDBConnCommand_Label", resourceCulture);
             }
         }
         
@@ -34,7 +34,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_ManageNotificationsCommand_Label {
             get {
-                return ResourceManager.GetString("Main_ManageNotificationsCommand_Label", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_ManageNotificationsCommand_Label", resourceCulture);
             }
         }
         
@@ -43,7 +43,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_Menu_Description {
             get {
-                return ResourceManager.GetString("Main_Menu_Description", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_Menu_Description", resourceCulture);
             }
         }
         
@@ -52,7 +52,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_Menu_Exit_Description {
             get {
-                return ResourceManager.GetString("Main_Menu_Exit_Description", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_Menu_Exit_Description", resourceCulture);
             }
         }
         
@@ -61,7 +61,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_Menu_Exit_Title {
             get {
-                return ResourceManager.GetString("Main_Menu_Exit_Title", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_Menu_Exit_Title", resourceCulture);
             }
         }
         
@@ -70,7 +70,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_Menu_Exit_ToolTipTitle {
             get {
-                return ResourceManager.GetString("Main_Menu_Exit_ToolTipTitle", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_Menu_Exit_ToolTipTitle", resourceCulture);
             }
         }
         
@@ -79,7 +79,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_Menu_New_Description {
             get {
-                return ResourceManager.GetString("Main_Menu_New_Description", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_Menu_New_Description", resourceCulture);
             }
         }
         
@@ -88,7 +88,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_Menu_New_Title {
             get {
-                return ResourceManager.GetString("Main_Menu_New_Title", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_Menu_New_Title", resourceCulture);
             }
         }
         
@@ -97,7 +97,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_Menu_New_ToolTipTitle {
             get {
-                return ResourceManager.GetString("Main_Menu_New_ToolTipTitle", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_Menu_New_ToolTipTitle", resourceCulture);
             }
         }
         
@@ -106,7 +106,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_Menu_Open_Description {
             get {
-                return ResourceManager.GetString("Main_Menu_Open_Description", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_Menu_Open_Description", resourceCulture);
             }
         }
         
@@ -115,7 +115,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_Menu_Open_Title {
             get {
-                return ResourceManager.GetString("Main_Menu_Open_Title", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_Menu_Open_Title", resourceCulture);
             }
         }
         
@@ -124,7 +124,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_Menu_Open_ToolTipTitle {
             get {
-                return ResourceManager.GetString("Main_Menu_Open_ToolTipTitle", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_Menu_Open_ToolTipTitle", resourceCulture);
             }
         }
         
@@ -133,7 +133,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_Menu_Options_Description {
             get {
-                return ResourceManager.GetString("Main_Menu_Options_Description", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_Menu_Options_Description", resourceCulture);
             }
         }
         
@@ -142,7 +142,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_Menu_Options_Title {
             get {
-                return ResourceManager.GetString("Main_Menu_Options_Title", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_Menu_Options_Title", resourceCulture);
             }
         }
         
@@ -151,7 +151,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_Menu_Options_ToolTipTitle {
             get {
-                return ResourceManager.GetString("Main_Menu_Options_ToolTipTitle", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_Menu_Options_ToolTipTitle", resourceCulture);
             }
         }
         
@@ -160,7 +160,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_Menu_ProjectPathNotFound {
             get {
-                return ResourceManager.GetString("Main_Menu_ProjectPathNotFound", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_Menu_ProjectPathNotFound", resourceCulture);
             }
         }
         
@@ -169,7 +169,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_Menu_RecentProjects {
             get {
-                return ResourceManager.GetString("Main_Menu_RecentProjects", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_Menu_RecentProjects", resourceCulture);
             }
         }
         
@@ -178,7 +178,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_Menu_Redundancy_TestConnection_Title {
             get {
-                return ResourceManager.GetString("Main_Menu_Redundancy_TestConnection_Title", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_Menu_Redundancy_TestConnection_Title", resourceCulture);
             }
         }
         
@@ -187,7 +187,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_Menu_Save_Description {
             get {
-                return ResourceManager.GetString("Main_Menu_Save_Description", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_Menu_Save_Description", resourceCulture);
             }
         }
         
@@ -196,7 +196,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_Menu_Save_Title {
             get {
-                return ResourceManager.GetString("Main_Menu_Save_Title", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_Menu_Save_Title", resourceCulture);
             }
         }
         
@@ -205,7 +205,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_Menu_Save_ToolTipTitle {
             get {
-                return ResourceManager.GetString("Main_Menu_Save_ToolTipTitle", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_Menu_Save_ToolTipTitle", resourceCulture);
             }
         }
         
@@ -214,7 +214,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_Menu_SaveAll_Description {
             get {
-                return ResourceManager.GetString("Main_Menu_SaveAll_Description", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_Menu_SaveAll_Description", resourceCulture);
             }
         }
         
@@ -223,7 +223,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_Menu_SaveAll_Title {
             get {
-                return ResourceManager.GetString("Main_Menu_SaveAll_Title", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_Menu_SaveAll_Title", resourceCulture);
             }
         }
 
@@ -232,7 +232,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_Menu_SaveAll_ToolTipTitle {
             get {
-                return ResourceManager.GetString("Main_Menu_SaveAll_ToolTipTitle", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_Menu_SaveAll_ToolTipTitle", resourceCulture);
             }
         }
         
@@ -241,7 +241,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_Menu_SaveAllForWeb_Description {
             get {
-                return ResourceManager.GetString("Main_Menu_SaveAllForWeb_Description", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_Menu_SaveAllForWeb_Description", resourceCulture);
             }
         }
         
@@ -250,7 +250,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_Menu_SaveAllForWeb_Title {
             get {
-                return ResourceManager.GetString("Main_Menu_SaveAllForWeb_Title", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_Menu_SaveAllForWeb_Title", resourceCulture);
             }
         }
         
@@ -259,7 +259,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_Menu_SaveAllForWeb_ToolTipTitle {
             get {
-                return ResourceManager.GetString("Main_Menu_SaveAllForWeb_ToolTipTitle", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_Menu_SaveAllForWeb_ToolTipTitle", resourceCulture);
             }
         }
         
@@ -268,7 +268,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_Menu_SaveAllWeb_Description {
             get {
-                return ResourceManager.GetString("Main_Menu_SaveAllWeb_Description", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_Menu_SaveAllWeb_Description", resourceCulture);
             }
         }
         
@@ -277,7 +277,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_Menu_SaveAllWeb_Title {
             get {
-                return ResourceManager.GetString("Main_Menu_SaveAllWeb_Title", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_Menu_SaveAllWeb_Title", resourceCulture);
             }
         }
         
@@ -286,7 +286,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_Menu_SaveAllWeb_ToolTipTitle {
             get {
-                return ResourceManager.GetString("Main_Menu_SaveAllWeb_ToolTipTitle", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_Menu_SaveAllWeb_ToolTipTitle", resourceCulture);
             }
         }
         
@@ -295,7 +295,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_Menu_SaveAs_Description {
             get {
-                return ResourceManager.GetString("Main_Menu_SaveAs_Description", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_Menu_SaveAs_Description", resourceCulture);
             }
         }
         
@@ -304,7 +304,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_Menu_SaveAs_Title {
             get {
-                return ResourceManager.GetString("Main_Menu_SaveAs_Title", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_Menu_SaveAs_Title", resourceCulture);
             }
         }
         
@@ -313,7 +313,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_Menu_SaveAs_ToolTipTitle {
             get {
-                return ResourceManager.GetString("Main_Menu_SaveAs_ToolTipTitle", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_Menu_SaveAs_ToolTipTitle", resourceCulture);
             }
         }
         
@@ -322,7 +322,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_Menu_Title {
             get {
-                return ResourceManager.GetString("Main_Menu_Title", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_Menu_Title", resourceCulture);
             }
         }
         
@@ -331,7 +331,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_Menu_ToolTip {
             get {
-                return ResourceManager.GetString("Main_Menu_ToolTip", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_Menu_ToolTip", resourceCulture);
             }
         }
         
@@ -340,7 +340,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_Menu_ToolTipDescription {
             get {
-                return ResourceManager.GetString("Main_Menu_ToolTipDescription", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_Menu_ToolTipDescription", resourceCulture);
             }
         }
         
@@ -349,7 +349,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_NavigationTree {
             get {
-                return ResourceManager.GetString("Main_NavigationTree", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_NavigationTree", resourceCulture);
             }
         }
         
@@ -358,7 +358,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_NewProject_Confirm_Caption {
             get {
-                return ResourceManager.GetString("Main_NewProject_Confirm_Caption", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_NewProject_Confirm_Caption", resourceCulture);
             }
         }
         
@@ -367,7 +367,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_NewProject_Confirm_Text {
             get {
-                return ResourceManager.GetString("Main_NewProject_Confirm_Text", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_NewProject_Confirm_Text", resourceCulture);
             }
         }
         
@@ -376,7 +376,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_ObjectBrowser {
             get {
-                return ResourceManager.GetString("Main_ObjectBrowser", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_ObjectBrowser", resourceCulture);
             }
         }
         
@@ -385,7 +385,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_OPC_Label {
             get {
-                return ResourceManager.GetString("Main_OPC_Label", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_OPC_Label", resourceCulture);
             }
         }
         
@@ -394,7 +394,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_OPCCommand_Label {
             get {
-                return ResourceManager.GetString("Main_OPCCommand_Label", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_OPCCommand_Label", resourceCulture);
             }
         }
         
@@ -403,7 +403,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_OPCHDA_Label {
             get {
-                return ResourceManager.GetString("Main_OPCHDA_Label", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_OPCHDA_Label", resourceCulture);
             }
         }
         
@@ -412,7 +412,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_OPCHDACommand_Label {
             get {
-                return ResourceManager.GetString("Main_OPCHDACommand_Label", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_OPCHDACommand_Label", resourceCulture);
             }
         }
         
@@ -421,7 +421,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_OPCHDACommand_Label1 {
             get {
-                return ResourceManager.GetString("Main_OPCHDACommand_Label1", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_OPCHDACommand_Label1", resourceCulture);
             }
         }
         
@@ -430,7 +430,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_OpenProject_Confirm_Caption {
             get {
-                return ResourceManager.GetString("Main_OpenProject_Confirm_Caption", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_OpenProject_Confirm_Caption", resourceCulture);
             }
         }
         
@@ -439,7 +439,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_OpenProject_Confirm_Text {
             get {
-                return ResourceManager.GetString("Main_OpenProject_Confirm_Text", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_OpenProject_Confirm_Text", resourceCulture);
             }
         }
         
@@ -448,7 +448,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_OpenProject_Filter {
             get {
-                return ResourceManager.GetString("Main_OpenProject_Filter", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_OpenProject_Filter", resourceCulture);
             }
         }
         
@@ -457,7 +457,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_PI_Label {
             get {
-                return ResourceManager.GetString("Main_PI_Label", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_PI_Label", resourceCulture);
             }
         }
         
@@ -466,7 +466,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_PICommand_Label {
             get {
-                return ResourceManager.GetString("Main_PICommand_Label", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_PICommand_Label", resourceCulture);
             }
         }
         
@@ -475,7 +475,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_ProjectBackup_Message {
             get {
-                return ResourceManager.GetString("Main_ProjectBackup_Message", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_ProjectBackup_Message", resourceCulture);
             }
         }
         
@@ -484,7 +484,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_ProjectBackup_MessageFailed {
             get {
-                return ResourceManager.GetString("Main_ProjectBackup_MessageFailed", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_ProjectBackup_MessageFailed", resourceCulture);
             }
         }
         
@@ -493,7 +493,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_ProjectBackup_MessageFailedTitle {
             get {
-                return ResourceManager.GetString("Main_ProjectBackup_MessageFailedTitle", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_ProjectBackup_MessageFailedTitle", resourceCulture);
             }
         }
         
@@ -502,7 +502,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_ProjectBackup_MessageTitle {
             get {
-                return ResourceManager.GetString("Main_ProjectBackup_MessageTitle", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_ProjectBackup_MessageTitle", resourceCulture);
             }
         }
 
@@ -511,7 +511,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_ProjectBackup_ProjectBackupFound {
             get {
-                return ResourceManager.GetString("Main_ProjectBackup_ProjectBackupFound", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_ProjectBackup_ProjectBackupFound", resourceCulture);
             }
         }
         
@@ -520,7 +520,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_ProjectBackup_ProjectBackupFoundTitle {
             get {
-                return ResourceManager.GetString("Main_ProjectBackup_ProjectBackupFoundTitle", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_ProjectBackup_ProjectBackupFoundTitle", resourceCulture);
             }
         }
         
@@ -529,13 +529,13 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_ProjectSettings_Background_Background {
             get {
-                return ResourceManager.GetString("Main_ProjectSettings_Background_Background", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_ProjectSettings_Background_Background", resourceCulture);
             }
         }
 
         public static string Main_ProjectSettings_BackupDirectoryName {
             get {
-                return ResourceManager.GetString("Main_ProjectSettings_BackupDirectoryName", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_ProjectSettings_BackupDirectoryName", resourceCulture);
             }
         }
 
@@ -544,7 +544,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_ProjectSettings_CreateBackup {
             get {
-                return ResourceManager.GetString("Main_ProjectSettings_CreateBackup", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_ProjectSettings_CreateBackup", resourceCulture);
             }
         }
         
@@ -553,7 +553,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_ProjectSettings_DateTimeFormat_Label {
             get {
-                return ResourceManager.GetString("Main_ProjectSettings_DateTimeFormat_Label", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_ProjectSettings_DateTimeFormat_Label", resourceCulture);
             }
         }
         
@@ -562,7 +562,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_ProjectSettings_Events_DaysToKeepEvents {
             get {
-                return ResourceManager.GetString("Main_ProjectSettings_Events_DaysToKeepEvents", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_ProjectSettings_Events_DaysToKeepEvents", resourceCulture);
             }
         }
         
@@ -571,7 +571,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_ProjectSettings_Events_Label {
             get {
-                return ResourceManager.GetString("Main_ProjectSettings_Events_Label", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_ProjectSettings_Events_Label", resourceCulture);
             }
         }
         
@@ -580,7 +580,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_ProjectSettings_Events_NeverDeleteEventsHistory {
             get {
-                return ResourceManager.GetString("Main_ProjectSettings_Events_NeverDeleteEventsHistory", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_ProjectSettings_Events_NeverDeleteEventsHistory", resourceCulture);
             }
         }
         
@@ -589,7 +589,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_ProjectSettings_Events_SaveEventsToDisk {
             get {
-                return ResourceManager.GetString("Main_ProjectSettings_Events_SaveEventsToDisk", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_ProjectSettings_Events_SaveEventsToDisk", resourceCulture);
             }
         }
         
@@ -598,7 +598,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_ProjectSettings_Export_Separator {
             get {
-                return ResourceManager.GetString("Main_ProjectSettings_Export_Separator", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_ProjectSettings_Export_Separator", resourceCulture);
             }
         }
         
@@ -607,7 +607,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_ProjectSettings_Height {
             get {
-                return ResourceManager.GetString("Main_ProjectSettings_Height", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_ProjectSettings_Height", resourceCulture);
             }
         }
         
@@ -616,7 +616,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_ProjectSettings_Label {
             get {
-                return ResourceManager.GetString("Main_ProjectSettings_Label", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_ProjectSettings_Label", resourceCulture);
             }
         }
         
@@ -625,7 +625,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_ProjectSettings_LogLevel_Label {
             get {
-                return ResourceManager.GetString("Main_ProjectSettings_LogLevel_Label", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_ProjectSettings_LogLevel_Label", resourceCulture);
             }
         }
         
@@ -634,7 +634,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_ProjectSettings_Numbers_Label {
             get {
-                return ResourceManager.GetString("Main_ProjectSettings_Numbers_Label", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_ProjectSettings_Numbers_Label", resourceCulture);
             }
         }
         
@@ -643,7 +643,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_ProjectSettings_Redundancy_DefaultMainServer {
             get {
-                return ResourceManager.GetString("Main_ProjectSettings_Redundancy_DefaultMainServer", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_ProjectSettings_Redundancy_DefaultMainServer", resourceCulture);
             }
         }
         
@@ -652,7 +652,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_ProjectSettings_Redundancy_Port {
             get {
-                return ResourceManager.GetString("Main_ProjectSettings_Redundancy_Port", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_ProjectSettings_Redundancy_Port", resourceCulture);
             }
         }
         
@@ -661,7 +661,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_ProjectSettings_Redundancy_RedundantProject {
             get {
-                return ResourceManager.GetString("Main_ProjectSettings_Redundancy_RedundantProject", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_ProjectSettings_Redundancy_RedundantProject", resourceCulture);
             }
         }
         
@@ -670,7 +670,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_ProjectSettings_Redundancy_Server1 {
             get {
-                return ResourceManager.GetString("Main_ProjectSettings_Redundancy_Server1", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_ProjectSettings_Redundancy_Server1", resourceCulture);
             }
         }
         
@@ -679,7 +679,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_ProjectSettings_Redundancy_Server2 {
             get {
-                return ResourceManager.GetString("Main_ProjectSettings_Redundancy_Server2", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_ProjectSettings_Redundancy_Server2", resourceCulture);
             }
         }
         
@@ -688,7 +688,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_ProjectSettings_Redundancy_Title {
             get {
-                return ResourceManager.GetString("Main_ProjectSettings_Redundancy_Title", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_ProjectSettings_Redundancy_Title", resourceCulture);
             }
         }
         
@@ -697,7 +697,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_ProjectSettings_Remote {
             get {
-                return ResourceManager.GetString("Main_ProjectSettings_Remote", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_ProjectSettings_Remote", resourceCulture);
             }
         }
         
@@ -706,7 +706,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_ProjectSettings_Resolution {
             get {
-                return ResourceManager.GetString("Main_ProjectSettings_Resolution", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_ProjectSettings_Resolution", resourceCulture);
             }
         }
         
@@ -715,7 +715,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_ProjectSettings_RuntimeProgressBarColor {
             get {
-                return ResourceManager.GetString("Main_ProjectSettings_RuntimeProgressBarColor", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_ProjectSettings_RuntimeProgressBarColor", resourceCulture);
             }
         }
         
@@ -724,7 +724,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_ProjectSettings_ScalingModifier {
             get {
-                return ResourceManager.GetString("Main_ProjectSettings_ScalingModifier", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_ProjectSettings_ScalingModifier", resourceCulture);
             }
         }
         
@@ -733,7 +733,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_ProjectSettings_Setting_Label {
             get {
-                return ResourceManager.GetString("Main_ProjectSettings_Setting_Label", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_ProjectSettings_Setting_Label", resourceCulture);
             }
         }
         
@@ -742,7 +742,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_ProjectSettings_UseScalingModifier {
             get {
-                return ResourceManager.GetString("Main_ProjectSettings_UseScalingModifier", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_ProjectSettings_UseScalingModifier", resourceCulture);
             }
         }
         
@@ -751,7 +751,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_ProjectSettings_Viewer_Port {
             get {
-                return ResourceManager.GetString("Main_ProjectSettings_Viewer_Port", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_ProjectSettings_Viewer_Port", resourceCulture);
             }
         }
         
@@ -760,7 +760,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_ProjectSettings_Viewer_RefreshRate {
             get {
-                return ResourceManager.GetString("Main_ProjectSettings_Viewer_RefreshRate", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_ProjectSettings_Viewer_RefreshRate", resourceCulture);
             }
         }
         
@@ -769,7 +769,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_ProjectSettings_Viewer_ServiceType {
             get {
-                return ResourceManager.GetString("Main_ProjectSettings_Viewer_ServiceType", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_ProjectSettings_Viewer_ServiceType", resourceCulture);
             }
         }
         
@@ -778,7 +778,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_ProjectSettings_Viewer_Title {
             get {
-                return ResourceManager.GetString("Main_ProjectSettings_Viewer_Title", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_ProjectSettings_Viewer_Title", resourceCulture);
             }
         }
         
@@ -787,7 +787,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_ProjectSettings_Web_CertificateType {
             get {
-                return ResourceManager.GetString("Main_ProjectSettings_Web_CertificateType", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_ProjectSettings_Web_CertificateType", resourceCulture);
             }
         }
         
@@ -796,7 +796,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_ProjectSettings_Web_CertPathCrt {
             get {
-                return ResourceManager.GetString("Main_ProjectSettings_Web_CertPathCrt", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_ProjectSettings_Web_CertPathCrt", resourceCulture);
             }
         }
         
@@ -805,7 +805,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_ProjectSettings_Web_CertPathKey {
             get {
-                return ResourceManager.GetString("Main_ProjectSettings_Web_CertPathKey", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_ProjectSettings_Web_CertPathKey", resourceCulture);
             }
         }
         
@@ -814,7 +814,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_ProjectSettings_Web_CertPathPfx {
             get {
-                return ResourceManager.GetString("Main_ProjectSettings_Web_CertPathPfx", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_ProjectSettings_Web_CertPathPfx", resourceCulture);
             }
         }
         
@@ -823,7 +823,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_ProjectSettings_Web_Timeout {
             get {
-                return ResourceManager.GetString("Main_ProjectSettings_Web_Timeout", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_ProjectSettings_Web_Timeout", resourceCulture);
             }
         }
         
@@ -832,7 +832,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_ProjectSettings_Web_Title {
             get {
-                return ResourceManager.GetString("Main_ProjectSettings_Web_Title", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_ProjectSettings_Web_Title", resourceCulture);
             }
         }
         
@@ -841,7 +841,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_ProjectSettings_Web_WebServer {
             get {
-                return ResourceManager.GetString("Main_ProjectSettings_Web_WebServer", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_ProjectSettings_Web_WebServer", resourceCulture);
             }
         }
         
@@ -850,7 +850,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_ProjectSettings_WebServerRunInHttps {
             get {
-                return ResourceManager.GetString("Main_ProjectSettings_WebServerRunInHttps", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_ProjectSettings_WebServerRunInHttps", resourceCulture);
             }
         }
         
@@ -859,7 +859,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_ProjectSettings_WebServerRunInHttps_ToolTip {
             get {
-                return ResourceManager.GetString("Main_ProjectSettings_WebServerRunInHttps_ToolTip", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_ProjectSettings_WebServerRunInHttps_ToolTip", resourceCulture);
             }
         }
         
@@ -868,7 +868,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_ProjectSettings_Width {
             get {
-                return ResourceManager.GetString("Main_ProjectSettings_Width", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_ProjectSettings_Width", resourceCulture);
             }
         }
         
@@ -877,7 +877,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_Recipe_Label {
             get {
-                return ResourceManager.GetString("Main_Recipe_Label", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_Recipe_Label", resourceCulture);
             }
         }
         
@@ -886,7 +886,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_RecipeCommand_Label {
             get {
-                return ResourceManager.GetString("Main_RecipeCommand_Label", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_RecipeCommand_Label", resourceCulture);
             }
         }
         
@@ -895,7 +895,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_RedundancyServerAnotherProject {
             get {
-                return ResourceManager.GetString("Main_RedundancyServerAnotherProject", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_RedundancyServerAnotherProject", resourceCulture);
             }
         }
         
@@ -904,7 +904,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_RedundancyServerAnotherVersion {
             get {
-                return ResourceManager.GetString("Main_RedundancyServerAnotherVersion", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_RedundancyServerAnotherVersion", resourceCulture);
             }
         }
         
@@ -913,7 +913,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_RedundancyServerEmptyProject {
             get {
-                return ResourceManager.GetString("Main_RedundancyServerEmptyProject", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_RedundancyServerEmptyProject", resourceCulture);
             }
         }
         
@@ -922,7 +922,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_RedundancyServerListening {
             get {
-                return ResourceManager.GetString("Main_RedundancyServerListening", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_RedundancyServerListening", resourceCulture);
             }
         }
         
@@ -931,7 +931,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_RedundancyServerOffline {
             get {
-                return ResourceManager.GetString("Main_RedundancyServerOffline", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_RedundancyServerOffline", resourceCulture);
             }
         }
         
@@ -940,7 +940,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_RedundancyServerSameProject {
             get {
-                return ResourceManager.GetString("Main_RedundancyServerSameProject", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_RedundancyServerSameProject", resourceCulture);
             }
         }
         
@@ -949,7 +949,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_RedundancyServerTest {
             get {
-                return ResourceManager.GetString("Main_RedundancyServerTest", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_RedundancyServerTest", resourceCulture);
             }
         }
         
@@ -958,7 +958,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_Reports_ContinueNumbering {
             get {
-                return ResourceManager.GetString("Main_Reports_ContinueNumbering", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_Reports_ContinueNumbering", resourceCulture);
             }
         }
         
@@ -967,7 +967,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_Reports_Label {
             get {
-                return ResourceManager.GetString("Main_Reports_Label", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_Reports_Label", resourceCulture);
             }
         }
         
@@ -976,7 +976,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_Reports_RestartNumbering {
             get {
-                return ResourceManager.GetString("Main_Reports_RestartNumbering", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_Reports_RestartNumbering", resourceCulture);
             }
         }
         
@@ -985,7 +985,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_ReportsChartsCommand_Label {
             get {
-                return ResourceManager.GetString("Main_ReportsChartsCommand_Label", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_ReportsChartsCommand_Label", resourceCulture);
             }
         }
         
@@ -994,7 +994,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_ReportsCommand_Label {
             get {
-                return ResourceManager.GetString("Main_ReportsCommand_Label", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_ReportsCommand_Label", resourceCulture);
             }
         }
         
@@ -1003,7 +1003,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_ReportsDataGridsCommand_Label {
             get {
-                return ResourceManager.GetString("Main_ReportsDataGridsCommand_Label", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_ReportsDataGridsCommand_Label", resourceCulture);
             }
         }
         
@@ -1012,7 +1012,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_ReportsTablesCommand_Label {
             get {
-                return ResourceManager.GetString("Main_ReportsTablesCommand_Label", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_ReportsTablesCommand_Label", resourceCulture);
             }
         }
         
@@ -1021,7 +1021,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_ReportsTextCommand_Label {
             get {
-                return ResourceManager.GetString("Main_ReportsTextCommand_Label", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_ReportsTextCommand_Label", resourceCulture);
             }
         }
         
@@ -1030,7 +1030,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_Resolutions {
             get {
-                return ResourceManager.GetString("Main_Resolutions", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_Resolutions", resourceCulture);
             }
         }
         
@@ -1039,7 +1039,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_RibbonTitle_Runtime {
             get {
-                return ResourceManager.GetString("Main_RibbonTitle_Runtime", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_RibbonTitle_Runtime", resourceCulture);
             }
         }
         
@@ -1048,7 +1048,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_RibbonTitle_Runtime_TimeDisconnect {
             get {
-                return ResourceManager.GetString("Main_RibbonTitle_Runtime_TimeDisconnect", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_RibbonTitle_Runtime_TimeDisconnect", resourceCulture);
             }
         }
         
@@ -1057,7 +1057,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_RibbonTitle_Runtime_TimeDisconnect_Second {
             get {
-                return ResourceManager.GetString("Main_RibbonTitle_Runtime_TimeDisconnect_Second", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_RibbonTitle_Runtime_TimeDisconnect_Second", resourceCulture);
             }
         }
         
@@ -1066,7 +1066,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_RibbonTitle_Runtime_TimeDisconnect_Tooltip {
             get {
-                return ResourceManager.GetString("Main_RibbonTitle_Runtime_TimeDisconnect_Tooltip", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_RibbonTitle_Runtime_TimeDisconnect_Tooltip", resourceCulture);
             }
         }
         
@@ -1075,7 +1075,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_Run_Exception {
             get {
-                return ResourceManager.GetString("Main_Run_Exception", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_Run_Exception", resourceCulture);
             }
         }
         
@@ -1084,7 +1084,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_RunTime_Confirm_App {
             get {
-                return ResourceManager.GetString("Main_RunTime_Confirm_App", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_RunTime_Confirm_App", resourceCulture);
             }
         }
         
@@ -1093,7 +1093,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_Runtime_Label {
             get {
-                return ResourceManager.GetString("Main_Runtime_Label", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_Runtime_Label", resourceCulture);
             }
         }
         
@@ -1102,7 +1102,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_RuntimeCommand_Label {
             get {
-                return ResourceManager.GetString("Main_RuntimeCommand_Label", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_RuntimeCommand_Label", resourceCulture);
             }
         }
         
@@ -1111,7 +1111,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_Screens {
             get {
-                return ResourceManager.GetString("Main_Screens", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_Screens", resourceCulture);
             }
         }
         
@@ -1120,7 +1120,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_Scripts_Label {
             get {
-                return ResourceManager.GetString("Main_Scripts_Label", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_Scripts_Label", resourceCulture);
             }
         }
         
@@ -1129,7 +1129,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_ScriptsCommand_Label {
             get {
-                return ResourceManager.GetString("Main_ScriptsCommand_Label", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_ScriptsCommand_Label", resourceCulture);
             }
         }
 
@@ -1138,7 +1138,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_Security_Audit {
             get {
-                return ResourceManager.GetString("Main_Security_Audit", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_Security_Audit", resourceCulture);
             }
         }
         
@@ -1147,7 +1147,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_Security_HasEngineeringAccess {
             get {
-                return ResourceManager.GetString("Main_Security_HasEngineeringAccess", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_Security_HasEngineeringAccess", resourceCulture);
             }
         }
 
@@ -1156,7 +1156,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_Security_InitialUser_Label {
             get {
-                return ResourceManager.GetString("Main_Security_InitialUser_Label", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_Security_InitialUser_Label", resourceCulture);
             }
         }
         
@@ -1165,7 +1165,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_Security_IsFullScreen {
             get {
-                return ResourceManager.GetString("Main_Security_IsFullScreen", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_Security_IsFullScreen", resourceCulture);
             }
         }
         
@@ -1174,7 +1174,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_Security_Label {
             get {
-                return ResourceManager.GetString("Main_Security_Label", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_Security_Label", resourceCulture);
             }
         }
         
@@ -1183,7 +1183,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_Security_LabelTitle {
             get {
-                return ResourceManager.GetString("Main_Security_LabelTitle", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_Security_LabelTitle", resourceCulture);
             }
         }
         
@@ -1192,7 +1192,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_Security_OnOff {
             get {
-                return ResourceManager.GetString("Main_Security_OnOff", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_Security_OnOff", resourceCulture);
             }
         }
         
@@ -1201,7 +1201,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_Security_Settings {
             get {
-                return ResourceManager.GetString("Main_Security_Settings", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_Security_Settings", resourceCulture);
             }
         }
         
@@ -1210,7 +1210,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_Security_ShowScreens {
             get {
-                return ResourceManager.GetString("Main_Security_ShowScreens", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_Security_ShowScreens", resourceCulture);
             }
         }
         
@@ -1219,7 +1219,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_Security_StartupScreen_Label {
             get {
-                return ResourceManager.GetString("Main_Security_StartupScreen_Label", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_Security_StartupScreen_Label", resourceCulture);
             }
         }
         
@@ -1228,7 +1228,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_Security_Templates {
             get {
-                return ResourceManager.GetString("Main_Security_Templates", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_Security_Templates", resourceCulture);
             }
         }
         
@@ -1237,7 +1237,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_Security_UserProfile {
             get {
-                return ResourceManager.GetString("Main_Security_UserProfile", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_Security_UserProfile", resourceCulture);
             }
         }
         
@@ -1246,7 +1246,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_Tags_Label {
             get {
-                return ResourceManager.GetString("Main_Tags_Label", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_Tags_Label", resourceCulture);
             }
         }
 
@@ -1255,7 +1255,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_TagsCommand_Label {
             get {
-                return ResourceManager.GetString("Main_TagsCommand_Label", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_TagsCommand_Label", resourceCulture);
             }
         }
         
@@ -1264,7 +1264,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_TagsGroup_Label {
             get {
-                return ResourceManager.GetString("Main_TagsGroup_Label", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_TagsGroup_Label", resourceCulture);
             }
         }
 
@@ -1273,7 +1273,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_TagsGroupCommand_Label {
             get {
-                return ResourceManager.GetString("Main_TagsGroupCommand_Label", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_TagsGroupCommand_Label", resourceCulture);
             }
         }
         
@@ -1282,7 +1282,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_Title {
             get {
-                return ResourceManager.GetString("Main_Title", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_Title", resourceCulture);
             }
         }
         
@@ -1291,7 +1291,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_Tunneling_Label {
             get {
-                return ResourceManager.GetString("Main_Tunneling_Label", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_Tunneling_Label", resourceCulture);
             }
         }
         
@@ -1300,7 +1300,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_TunnelingCommand_Label {
             get {
-                return ResourceManager.GetString("Main_TunnelingCommand_Label", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_TunnelingCommand_Label", resourceCulture);
             }
         }
         
@@ -1309,7 +1309,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_UserFunction_Label {
             get {
-                return ResourceManager.GetString("Main_UserFunction_Label", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_UserFunction_Label", resourceCulture);
             }
         }
         
@@ -1318,7 +1318,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_UserFunctionCommand_Label {
             get {
-                return ResourceManager.GetString("Main_UserFunctionCommand_Label", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_UserFunctionCommand_Label", resourceCulture);
             }
         }
         
@@ -1327,7 +1327,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_View_Label {
             get {
-                return ResourceManager.GetString("Main_View_Label", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_View_Label", resourceCulture);
             }
         }
         
@@ -1336,7 +1336,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_ViewCommand_Label {
             get {
-                return ResourceManager.GetString("Main_ViewCommand_Label", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_ViewCommand_Label", resourceCulture);
             }
         }
         
@@ -1345,7 +1345,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_VXL_Label {
             get {
-                return ResourceManager.GetString("Main_VXL_Label", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_VXL_Label", resourceCulture);
             }
         }
         
@@ -1354,7 +1354,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_VXLCommand_Label {
             get {
-                return ResourceManager.GetString("Main_VXLCommand_Label", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_VXLCommand_Label", resourceCulture);
             }
         }
 
@@ -1363,7 +1363,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_WindowClosing_Confirm_Caption {
             get {
-                return ResourceManager.GetString("Main_WindowClosing_Confirm_Caption", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_WindowClosing_Confirm_Caption", resourceCulture);
             }
         }
         
@@ -1372,7 +1372,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_WindowClosing_Confirm_Text {
             get {
-                return ResourceManager.GetString("Main_WindowClosing_Confirm_Text", eD54ywBtt6v);
+                return ResourceManager.GetString("Main_WindowClosing_Confirm_Text", resourceCulture);
             }
         }
 
@@ -1381,7 +1381,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ManagedContentCommands_Activate {
             get {
-                return ResourceManager.GetString("ManagedContentCommands_Activate", eD54ywBtt6v);
+                return ResourceManager.GetString("ManagedContentCommands_Activate", resourceCulture);
             }
         }
         
@@ -1390,7 +1390,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ManagedContentCommands_Close {
             get {
-                return ResourceManager.GetString("ManagedContentCommands_Close", eD54ywBtt6v);
+                return ResourceManager.GetString("ManagedContentCommands_Close", resourceCulture);
             }
         }
         
@@ -1399,7 +1399,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ManagedContentCommands_Hide {
             get {
-                return ResourceManager.GetString("ManagedContentCommands_Hide", eD54ywBtt6v);
+                return ResourceManager.GetString("ManagedContentCommands_Hide", resourceCulture);
             }
         }
         
@@ -1408,7 +1408,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ManagedContentCommands_Show {
             get {
-                return ResourceManager.GetString("ManagedContentCommands_Show", eD54ywBtt6v);
+                return ResourceManager.GetString("ManagedContentCommands_Show", resourceCulture);
             }
         }
         
@@ -1417,7 +1417,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string MatrixGrid_DepthError {
             get {
-                return ResourceManager.GetString("MatrixGrid_DepthError", eD54ywBtt6v);
+                return ResourceManager.GetString("MatrixGrid_DepthError", resourceCulture);
             }
         }
         
@@ -1426,7 +1426,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string MatrixGrid_NamePrefix {
             get {
-                return ResourceManager.GetString("MatrixGrid_NamePrefix", eD54ywBtt6v);
+                return ResourceManager.GetString("MatrixGrid_NamePrefix", resourceCulture);
             }
         }
         
@@ -1435,7 +1435,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string MaxChangedValueMessage {
             get {
-                return ResourceManager.GetString("MaxChangedValueMessage", eD54ywBtt6v);
+                return ResourceManager.GetString("MaxChangedValueMessage", resourceCulture);
             }
         }
         
@@ -1444,7 +1444,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string MaxMinValueError {
             get {
-                return ResourceManager.GetString("MaxMinValueError", eD54ywBtt6v);
+                return ResourceManager.GetString("MaxMinValueError", resourceCulture);
             }
         }
         
@@ -1453,7 +1453,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string MaxValueMessage {
             get {
-                return ResourceManager.GetString("MaxValueMessage", eD54ywBtt6v);
+                return ResourceManager.GetString("MaxValueMessage", resourceCulture);
             }
         }
         
@@ -1462,7 +1462,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string MemberError {
             get {
-                return ResourceManager.GetString("MemberError", eD54ywBtt6v);
+                return ResourceManager.GetString("MemberError", resourceCulture);
             }
         }
         
@@ -1471,7 +1471,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Menu_Icon {
             get {
-                return ResourceManager.GetString("Menu_Icon", eD54ywBtt6v);
+                return ResourceManager.GetString("Menu_Icon", resourceCulture);
             }
         }
         
@@ -1480,7 +1480,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string menuAbout {
             get {
-                return ResourceManager.GetString("menuAbout", eD54ywBtt6v);
+                return ResourceManager.GetString("menuAbout", resourceCulture);
             }
         }
         
@@ -1489,7 +1489,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string MenuConfig_AddNewNode {
             get {
-                return ResourceManager.GetString("MenuConfig_AddNewNode", eD54ywBtt6v);
+                return ResourceManager.GetString("MenuConfig_AddNewNode", resourceCulture);
             }
         }
         
@@ -1498,7 +1498,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string MenuConfig_ConfigHeader {
             get {
-                return ResourceManager.GetString("MenuConfig_ConfigHeader", eD54ywBtt6v);
+                return ResourceManager.GetString("MenuConfig_ConfigHeader", resourceCulture);
             }
         }
         
@@ -1507,7 +1507,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string MenuConfig_DragDropError {
             get {
-                return ResourceManager.GetString("MenuConfig_DragDropError", eD54ywBtt6v);
+                return ResourceManager.GetString("MenuConfig_DragDropError", resourceCulture);
             }
         }
         
@@ -1516,7 +1516,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string MenuConfig_Expression {
             get {
-                return ResourceManager.GetString("MenuConfig_Expression", eD54ywBtt6v);
+                return ResourceManager.GetString("MenuConfig_Expression", resourceCulture);
             }
         }
         
@@ -1525,7 +1525,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string MenuConfig_RemoveSelectedNode {
             get {
-                return ResourceManager.GetString("MenuConfig_RemoveSelectedNode", eD54ywBtt6v);
+                return ResourceManager.GetString("MenuConfig_RemoveSelectedNode", resourceCulture);
             }
         }
         
@@ -1534,7 +1534,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string MenuConfig_SelectedItem {
             get {
-                return ResourceManager.GetString("MenuConfig_SelectedItem", eD54ywBtt6v);
+                return ResourceManager.GetString("MenuConfig_SelectedItem", resourceCulture);
             }
         }
         
@@ -1543,7 +1543,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string MenuConfig_TreeViewHeader {
             get {
-                return ResourceManager.GetString("MenuConfig_TreeViewHeader", eD54ywBtt6v);
+                return ResourceManager.GetString("MenuConfig_TreeViewHeader", resourceCulture);
             }
         }
         
@@ -1552,7 +1552,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string menuContact {
             get {
-                return ResourceManager.GetString("menuContact", eD54ywBtt6v);
+                return ResourceManager.GetString("menuContact", resourceCulture);
             }
         }
         
@@ -1561,7 +1561,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string MenuDeletNodeWithChildren {
             get {
-                return ResourceManager.GetString("MenuDeletNodeWithChildren", eD54ywBtt6v);
+                return ResourceManager.GetString("MenuDeletNodeWithChildren", resourceCulture);
             }
         }
         
@@ -1570,7 +1570,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string menuFilter_Origin {
             get {
-                return ResourceManager.GetString("menuFilter_Origin", eD54ywBtt6v);
+                return ResourceManager.GetString("menuFilter_Origin", resourceCulture);
             }
         }
         
@@ -1579,7 +1579,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string menuHelp {
             get {
-                return ResourceManager.GetString("menuHelp", eD54ywBtt6v);
+                return ResourceManager.GetString("menuHelp", resourceCulture);
             }
         }
         
@@ -1588,7 +1588,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string MenuIcon_Error {
             get {
-                return ResourceManager.GetString("MenuIcon_Error", eD54ywBtt6v);
+                return ResourceManager.GetString("MenuIcon_Error", resourceCulture);
             }
         }
         
@@ -1597,7 +1597,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string MenuNewFolder {
             get {
-                return ResourceManager.GetString("MenuNewFolder", eD54ywBtt6v);
+                return ResourceManager.GetString("MenuNewFolder", resourceCulture);
             }
         }
         
@@ -1606,7 +1606,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string menuRegister {
             get {
-                return ResourceManager.GetString("menuRegister", eD54ywBtt6v);
+                return ResourceManager.GetString("menuRegister", resourceCulture);
             }
         }
         
@@ -1615,7 +1615,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string MessageBox_ApplyToAlText {
             get {
-                return ResourceManager.GetString("MessageBox_ApplyToAlText", eD54ywBtt6v);
+                return ResourceManager.GetString("MessageBox_ApplyToAlText", resourceCulture);
             }
         }
         
@@ -1624,7 +1624,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string MibBrowser_Load_Error {
             get {
-                return ResourceManager.GetString("MibBrowser_Load_Error", eD54ywBtt6v);
+                return ResourceManager.GetString("MibBrowser_Load_Error", resourceCulture);
             }
         }
         
@@ -1633,7 +1633,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string MIBFile {
             get {
-                return ResourceManager.GetString("MIBFile", eD54ywBtt6v);
+                return ResourceManager.GetString("MIBFile", resourceCulture);
             }
         }
         
@@ -1642,7 +1642,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Migrate_WebPort {
             get {
-                return ResourceManager.GetString("Migrate_WebPort", eD54ywBtt6v);
+                return ResourceManager.GetString("Migrate_WebPort", resourceCulture);
             }
         }
 
@@ -1651,7 +1651,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string MigrateHistories_File {
             get {
-                return ResourceManager.GetString("MigrateHistories_File", eD54ywBtt6v);
+                return ResourceManager.GetString("MigrateHistories_File", resourceCulture);
             }
         }
         
@@ -1660,7 +1660,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string MigrateHistories_Started {
             get {
-                return ResourceManager.GetString("MigrateHistories_Started", eD54ywBtt6v);
+                return ResourceManager.GetString("MigrateHistories_Started", resourceCulture);
             }
         }
         
@@ -1669,7 +1669,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string MigrateHistories_Started_Tag {
             get {
-                return ResourceManager.GetString("MigrateHistories_Started_Tag", eD54ywBtt6v);
+                return ResourceManager.GetString("MigrateHistories_Started_Tag", resourceCulture);
             }
         }
     }

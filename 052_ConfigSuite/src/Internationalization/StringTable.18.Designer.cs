@@ -10,7 +10,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RENRIVANFunctionLibrary_RENRIVANAlarms_GetAlarmHistoryTagsList {
             get {
-                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANAlarms_GetAlarmHistoryTagsList", eD54ywBtt6v);
+                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANAlarms_GetAlarmHistoryTagsList", resourceCulture);
             }
         }
         
@@ -20,7 +20,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RENRIVANFunctionLibrary_RENRIVANAlarms_RemoveTags {
             get {
-                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANAlarms_RemoveTags", eD54ywBtt6v);
+                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANAlarms_RemoveTags", resourceCulture);
             }
         }
         
@@ -29,7 +29,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RENRIVANFunctionLibrary_RENRIVANAlarms_RemoveTags1 {
             get {
-                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANAlarms_RemoveTags1", eD54ywBtt6v);
+                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANAlarms_RemoveTags1", resourceCulture);
             }
         }
         
@@ -38,7 +38,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RENRIVANFunctionLibrary_RENRIVANAlarms_SetAlarmHistoryHeader {
             get {
-                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANAlarms_SetAlarmHistoryHeader", eD54ywBtt6v);
+                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANAlarms_SetAlarmHistoryHeader", resourceCulture);
             }
         }
         
@@ -48,7 +48,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RENRIVANFunctionLibrary_RENRIVANAlarms_UpdateTags {
             get {
-                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANAlarms_UpdateTags", eD54ywBtt6v);
+                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANAlarms_UpdateTags", resourceCulture);
             }
         }
         
@@ -57,7 +57,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RENRIVANFunctionLibrary_RENRIVANAlarms_UpdateTags1 {
             get {
-                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANAlarms_UpdateTags1", eD54ywBtt6v);
+                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANAlarms_UpdateTags1", resourceCulture);
             }
         }
         
@@ -66,7 +66,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RENRIVANFunctionLibrary_RENRIVANAlarms_UpdateTags2 {
             get {
-                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANAlarms_UpdateTags2", eD54ywBtt6v);
+                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANAlarms_UpdateTags2", resourceCulture);
             }
         }
         
@@ -75,7 +75,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RENRIVANFunctionLibrary_RENRIVANAlarms_UpdateTags3 {
             get {
-                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANAlarms_UpdateTags3", eD54ywBtt6v);
+                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANAlarms_UpdateTags3", resourceCulture);
             }
         }
         
@@ -85,7 +85,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RENRIVANFunctionLibrary_RENRIVANApplication_AppPath {
             get {
-                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANApplication_AppPath", eD54ywBtt6v);
+                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANApplication_AppPath", resourceCulture);
             }
         }
         
@@ -94,7 +94,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RENRIVANFunctionLibrary_RENRIVANApplication_DisableSave1 {
             get {
-                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANApplication_DisableSave1", eD54ywBtt6v);
+                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANApplication_DisableSave1", resourceCulture);
             }
         }
         
@@ -103,7 +103,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RENRIVANFunctionLibrary_RENRIVANApplication_DisconnectViewer {
             get {
-                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANApplication_DisconnectViewer", eD54ywBtt6v);
+                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANApplication_DisconnectViewer", resourceCulture);
             }
         }
         
@@ -112,7 +112,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RENRIVANFunctionLibrary_RENRIVANApplication_EnableSave1 {
             get {
-                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANApplication_EnableSave1", eD54ywBtt6v);
+                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANApplication_EnableSave1", resourceCulture);
             }
         }
         
@@ -121,7 +121,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RENRIVANFunctionLibrary_RENRIVANApplication_GetLanguage {
             get {
-                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANApplication_GetLanguage", eD54ywBtt6v);
+                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANApplication_GetLanguage", resourceCulture);
             }
         }
         
@@ -130,7 +130,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RENRIVANFunctionLibrary_RENRIVANApplication_GetTranslation {
             get {
-                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANApplication_GetTranslation", eD54ywBtt6v);
+                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANApplication_GetTranslation", resourceCulture);
             }
         }
         
@@ -139,7 +139,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RENRIVANFunctionLibrary_RENRIVANApplication_OpenDataWatcher {
             get {
-                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANApplication_OpenDataWatcher", eD54ywBtt6v);
+                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANApplication_OpenDataWatcher", resourceCulture);
             }
         }
         
@@ -148,7 +148,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RENRIVANFunctionLibrary_RENRIVANApplication_OpenRegisteLicense {
             get {
-                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANApplication_OpenRegisteLicense", eD54ywBtt6v);
+                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANApplication_OpenRegisteLicense", resourceCulture);
             }
         }
         
@@ -158,7 +158,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RENRIVANFunctionLibrary_RENRIVANApplication_Output {
             get {
-                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANApplication_Output", eD54ywBtt6v);
+                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANApplication_Output", resourceCulture);
             }
         }
         
@@ -168,7 +168,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RENRIVANFunctionLibrary_RENRIVANApplication_PauseEngines {
             get {
-                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANApplication_PauseEngines", eD54ywBtt6v);
+                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANApplication_PauseEngines", resourceCulture);
             }
         }
         
@@ -177,7 +177,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RENRIVANFunctionLibrary_RENRIVANApplication_ProjectPath {
             get {
-                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANApplication_ProjectPath", eD54ywBtt6v);
+                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANApplication_ProjectPath", resourceCulture);
             }
         }
         
@@ -187,7 +187,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RENRIVANFunctionLibrary_RENRIVANApplication_RestartEngine {
             get {
-                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANApplication_RestartEngine", eD54ywBtt6v);
+                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANApplication_RestartEngine", resourceCulture);
             }
         }
         
@@ -197,7 +197,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RENRIVANFunctionLibrary_RENRIVANApplication_Run1 {
             get {
-                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANApplication_Run1", eD54ywBtt6v);
+                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANApplication_Run1", resourceCulture);
             }
         }
         
@@ -206,7 +206,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RENRIVANFunctionLibrary_RENRIVANApplication_Run2 {
             get {
-                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANApplication_Run2", eD54ywBtt6v);
+                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANApplication_Run2", resourceCulture);
             }
         }
         
@@ -216,7 +216,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RENRIVANFunctionLibrary_RENRIVANApplication_RunAndWait1 {
             get {
-                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANApplication_RunAndWait1", eD54ywBtt6v);
+                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANApplication_RunAndWait1", resourceCulture);
             }
         }
         
@@ -226,7 +226,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RENRIVANFunctionLibrary_RENRIVANApplication_RunAndWait2 {
             get {
-                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANApplication_RunAndWait2", eD54ywBtt6v);
+                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANApplication_RunAndWait2", resourceCulture);
             }
         }
         
@@ -236,7 +236,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RENRIVANFunctionLibrary_RENRIVANApplication_RunAndWait3 {
             get {
-                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANApplication_RunAndWait3", eD54ywBtt6v);
+                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANApplication_RunAndWait3", resourceCulture);
             }
         }
         
@@ -245,7 +245,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RENRIVANFunctionLibrary_RENRIVANApplication_RunAndWait4 {
             get {
-                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANApplication_RunAndWait4", eD54ywBtt6v);
+                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANApplication_RunAndWait4", resourceCulture);
             }
         }
         
@@ -254,7 +254,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RENRIVANFunctionLibrary_RENRIVANApplication_SendEmail_EmptyHostError {
             get {
-                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANApplication_SendEmail_EmptyHostError", eD54ywBtt6v);
+                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANApplication_SendEmail_EmptyHostError", resourceCulture);
             }
         }
         
@@ -263,7 +263,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RENRIVANFunctionLibrary_RENRIVANApplication_SendEmail_EmptyRecipientsWarning {
             get {
-                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANApplication_SendEmail_EmptyRecipientsWarning", eD54ywBtt6v);
+                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANApplication_SendEmail_EmptyRecipientsWarning", resourceCulture);
             }
         }
         
@@ -272,7 +272,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RENRIVANFunctionLibrary_RENRIVANApplication_SendEmail_EmptyUsernameError {
             get {
-                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANApplication_SendEmail_EmptyUsernameError", eD54ywBtt6v);
+                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANApplication_SendEmail_EmptyUsernameError", resourceCulture);
             }
         }
         
@@ -281,7 +281,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RENRIVANFunctionLibrary_RENRIVANApplication_SendEmail_RecipientError {
             get {
-                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANApplication_SendEmail_RecipientError", eD54ywBtt6v);
+                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANApplication_SendEmail_RecipientError", resourceCulture);
             }
         }
         
@@ -290,7 +290,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RENRIVANFunctionLibrary_RENRIVANApplication_SendEmail_SenderError {
             get {
-                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANApplication_SendEmail_SenderError", eD54ywBtt6v);
+                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANApplication_SendEmail_SenderError", resourceCulture);
             }
         }
         
@@ -299,7 +299,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RENRIVANFunctionLibrary_RENRIVANApplication_SendEmail1 {
             get {
-                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANApplication_SendEmail1", eD54ywBtt6v);
+                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANApplication_SendEmail1", resourceCulture);
             }
         }
         
@@ -308,7 +308,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RENRIVANFunctionLibrary_RENRIVANApplication_SendEmail11 {
             get {
-                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANApplication_SendEmail11", eD54ywBtt6v);
+                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANApplication_SendEmail11", resourceCulture);
             }
         }
         
@@ -317,7 +317,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RENRIVANFunctionLibrary_RENRIVANApplication_SendEmail2 {
             get {
-                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANApplication_SendEmail2", eD54ywBtt6v);
+                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANApplication_SendEmail2", resourceCulture);
             }
         }
         
@@ -326,7 +326,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RENRIVANFunctionLibrary_RENRIVANApplication_SendEmail3 {
             get {
-                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANApplication_SendEmail3", eD54ywBtt6v);
+                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANApplication_SendEmail3", resourceCulture);
             }
         }
         
@@ -335,7 +335,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RENRIVANFunctionLibrary_RENRIVANApplication_SendEmailAsync1 {
             get {
-                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANApplication_SendEmailAsync1", eD54ywBtt6v);
+                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANApplication_SendEmailAsync1", resourceCulture);
             }
         }
         
@@ -344,7 +344,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RENRIVANFunctionLibrary_RENRIVANApplication_SendEmailAsync2 {
             get {
-                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANApplication_SendEmailAsync2", eD54ywBtt6v);
+                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANApplication_SendEmailAsync2", resourceCulture);
             }
         }
         
@@ -353,7 +353,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RENRIVANFunctionLibrary_RENRIVANApplication_SendEmailAsync3 {
             get {
-                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANApplication_SendEmailAsync3", eD54ywBtt6v);
+                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANApplication_SendEmailAsync3", resourceCulture);
             }
         }
         
@@ -362,7 +362,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RENRIVANFunctionLibrary_RENRIVANApplication_SendWhatsApp {
             get {
-                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANApplication_SendWhatsApp", eD54ywBtt6v);
+                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANApplication_SendWhatsApp", resourceCulture);
             }
         }
         
@@ -371,7 +371,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RENRIVANFunctionLibrary_RENRIVANApplication_SetDecimalNumbers {
             get {
-                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANApplication_SetDecimalNumbers", eD54ywBtt6v);
+                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANApplication_SetDecimalNumbers", resourceCulture);
             }
         }
         
@@ -380,7 +380,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RENRIVANFunctionLibrary_RENRIVANApplication_SetLanguage {
             get {
-                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANApplication_SetLanguage", eD54ywBtt6v);
+                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANApplication_SetLanguage", resourceCulture);
             }
         }
         
@@ -390,7 +390,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RENRIVANFunctionLibrary_RENRIVANApplication_StartEngine {
             get {
-                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANApplication_StartEngine", eD54ywBtt6v);
+                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANApplication_StartEngine", resourceCulture);
             }
         }
         
@@ -400,7 +400,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RENRIVANFunctionLibrary_RENRIVANApplication_StopApp {
             get {
-                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANApplication_StopApp", eD54ywBtt6v);
+                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANApplication_StopApp", resourceCulture);
             }
         }
         
@@ -410,7 +410,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RENRIVANFunctionLibrary_RENRIVANApplication_StopEngine {
             get {
-                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANApplication_StopEngine", eD54ywBtt6v);
+                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANApplication_StopEngine", resourceCulture);
             }
         }
         
@@ -420,7 +420,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RENRIVANFunctionLibrary_RENRIVANApplication_StopViewer {
             get {
-                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANApplication_StopViewer", eD54ywBtt6v);
+                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANApplication_StopViewer", resourceCulture);
             }
         }
         
@@ -430,7 +430,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RENRIVANFunctionLibrary_RENRIVANApplication_UnpauseEngines {
             get {
-                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANApplication_UnpauseEngines", eD54ywBtt6v);
+                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANApplication_UnpauseEngines", resourceCulture);
             }
         }
         
@@ -440,7 +440,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RENRIVANFunctionLibrary_PHIBROptimus_AddAplicativo1 {
             get {
-                return ResourceManager.GetString("RENRIVANFunctionLibrary_PHIBROptimus_AddAplicativo1", eD54ywBtt6v);
+                return ResourceManager.GetString("RENRIVANFunctionLibrary_PHIBROptimus_AddAplicativo1", resourceCulture);
             }
         }
         
@@ -449,7 +449,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RENRIVANFunctionLibrary_PHIBROptimus_AddObjectsUserFunction {
             get {
-                return ResourceManager.GetString("RENRIVANFunctionLibrary_PHIBROptimus_AddObjectsUserFunction", eD54ywBtt6v);
+                return ResourceManager.GetString("RENRIVANFunctionLibrary_PHIBROptimus_AddObjectsUserFunction", resourceCulture);
             }
         }
         
@@ -459,7 +459,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RENRIVANFunctionLibrary_PHIBROptimus_AddObjeto1 {
             get {
-                return ResourceManager.GetString("RENRIVANFunctionLibrary_PHIBROptimus_AddObjeto1", eD54ywBtt6v);
+                return ResourceManager.GetString("RENRIVANFunctionLibrary_PHIBROptimus_AddObjeto1", resourceCulture);
             }
         }
         
@@ -469,7 +469,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RENRIVANFunctionLibrary_PHIBROptimus_AddObjeto2 {
             get {
-                return ResourceManager.GetString("RENRIVANFunctionLibrary_PHIBROptimus_AddObjeto2", eD54ywBtt6v);
+                return ResourceManager.GetString("RENRIVANFunctionLibrary_PHIBROptimus_AddObjeto2", resourceCulture);
             }
         }
         
@@ -479,7 +479,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RENRIVANFunctionLibrary_PHIBROptimus_AddObjetos1 {
             get {
-                return ResourceManager.GetString("RENRIVANFunctionLibrary_PHIBROptimus_AddObjetos1", eD54ywBtt6v);
+                return ResourceManager.GetString("RENRIVANFunctionLibrary_PHIBROptimus_AddObjetos1", resourceCulture);
             }
         }
         
@@ -489,7 +489,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RENRIVANFunctionLibrary_PHIBROptimus_AddObjetos2 {
             get {
-                return ResourceManager.GetString("RENRIVANFunctionLibrary_PHIBROptimus_AddObjetos2", eD54ywBtt6v);
+                return ResourceManager.GetString("RENRIVANFunctionLibrary_PHIBROptimus_AddObjetos2", resourceCulture);
             }
         }
         
@@ -498,7 +498,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RENRIVANFunctionLibrary_PHIBROptimus_AddObjetoUserFunction {
             get {
-                return ResourceManager.GetString("RENRIVANFunctionLibrary_PHIBROptimus_AddObjetoUserFunction", eD54ywBtt6v);
+                return ResourceManager.GetString("RENRIVANFunctionLibrary_PHIBROptimus_AddObjetoUserFunction", resourceCulture);
             }
         }
         
@@ -508,7 +508,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RENRIVANFunctionLibrary_PHIBROptimus_Export {
             get {
-                return ResourceManager.GetString("RENRIVANFunctionLibrary_PHIBROptimus_Export", eD54ywBtt6v);
+                return ResourceManager.GetString("RENRIVANFunctionLibrary_PHIBROptimus_Export", resourceCulture);
             }
         }
         
@@ -517,7 +517,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RENRIVANFunctionLibrary_PHIBROptimus_GetNomeAplicativoFromTagName {
             get {
-                return ResourceManager.GetString("RENRIVANFunctionLibrary_PHIBROptimus_GetNomeAplicativoFromTagName", eD54ywBtt6v);
+                return ResourceManager.GetString("RENRIVANFunctionLibrary_PHIBROptimus_GetNomeAplicativoFromTagName", resourceCulture);
             }
         }
         
@@ -527,7 +527,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RENRIVANFunctionLibrary_PHIBROptimus_GetPathAlgoritmos {
             get {
-                return ResourceManager.GetString("RENRIVANFunctionLibrary_PHIBROptimus_GetPathAlgoritmos", eD54ywBtt6v);
+                return ResourceManager.GetString("RENRIVANFunctionLibrary_PHIBROptimus_GetPathAlgoritmos", resourceCulture);
             }
         }
         
@@ -537,7 +537,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RENRIVANFunctionLibrary_PHIBROptimus_GetPathBin {
             get {
-                return ResourceManager.GetString("RENRIVANFunctionLibrary_PHIBROptimus_GetPathBin", eD54ywBtt6v);
+                return ResourceManager.GetString("RENRIVANFunctionLibrary_PHIBROptimus_GetPathBin", resourceCulture);
             }
         }
         
@@ -546,7 +546,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RENRIVANFunctionLibrary_PHIBROptimus_GetPathExternal {
             get {
-                return ResourceManager.GetString("RENRIVANFunctionLibrary_PHIBROptimus_GetPathExternal", eD54ywBtt6v);
+                return ResourceManager.GetString("RENRIVANFunctionLibrary_PHIBROptimus_GetPathExternal", resourceCulture);
             }
         }
         
@@ -556,7 +556,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RENRIVANFunctionLibrary_PHIBROptimus_GetPathExternalApp {
             get {
-                return ResourceManager.GetString("RENRIVANFunctionLibrary_PHIBROptimus_GetPathExternalApp", eD54ywBtt6v);
+                return ResourceManager.GetString("RENRIVANFunctionLibrary_PHIBROptimus_GetPathExternalApp", resourceCulture);
             }
         }
         
@@ -566,7 +566,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RENRIVANFunctionLibrary_PHIBROptimus_GetPathLORVOTIX {
             get {
-                return ResourceManager.GetString("RENRIVANFunctionLibrary_PHIBROptimus_GetPathLORVOTIX", eD54ywBtt6v);
+                return ResourceManager.GetString("RENRIVANFunctionLibrary_PHIBROptimus_GetPathLORVOTIX", resourceCulture);
             }
         }
         
@@ -576,7 +576,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RENRIVANFunctionLibrary_PHIBROptimus_GetPathInclude {
             get {
-                return ResourceManager.GetString("RENRIVANFunctionLibrary_PHIBROptimus_GetPathInclude", eD54ywBtt6v);
+                return ResourceManager.GetString("RENRIVANFunctionLibrary_PHIBROptimus_GetPathInclude", resourceCulture);
             }
         }
         
@@ -586,7 +586,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RENRIVANFunctionLibrary_PHIBROptimus_GetPathProjetos {
             get {
-                return ResourceManager.GetString("RENRIVANFunctionLibrary_PHIBROptimus_GetPathProjetos", eD54ywBtt6v);
+                return ResourceManager.GetString("RENRIVANFunctionLibrary_PHIBROptimus_GetPathProjetos", resourceCulture);
             }
         }
         
@@ -596,7 +596,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RENRIVANFunctionLibrary_PHIBROptimus_GetPathRecipeAplicativo {
             get {
-                return ResourceManager.GetString("RENRIVANFunctionLibrary_PHIBROptimus_GetPathRecipeAplicativo", eD54ywBtt6v);
+                return ResourceManager.GetString("RENRIVANFunctionLibrary_PHIBROptimus_GetPathRecipeAplicativo", resourceCulture);
             }
         }
         
@@ -606,7 +606,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RENRIVANFunctionLibrary_PHIBROptimus_GetPathRecipeConfig {
             get {
-                return ResourceManager.GetString("RENRIVANFunctionLibrary_PHIBROptimus_GetPathRecipeConfig", eD54ywBtt6v);
+                return ResourceManager.GetString("RENRIVANFunctionLibrary_PHIBROptimus_GetPathRecipeConfig", resourceCulture);
             }
         }
         
@@ -616,7 +616,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RENRIVANFunctionLibrary_PHIBROptimus_Import {
             get {
-                return ResourceManager.GetString("RENRIVANFunctionLibrary_PHIBROptimus_Import", eD54ywBtt6v);
+                return ResourceManager.GetString("RENRIVANFunctionLibrary_PHIBROptimus_Import", resourceCulture);
             }
         }
         
@@ -625,7 +625,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RENRIVANFunctionLibrary_PHIBROptimus_isValidName {
             get {
-                return ResourceManager.GetString("RENRIVANFunctionLibrary_PHIBROptimus_isValidName", eD54ywBtt6v);
+                return ResourceManager.GetString("RENRIVANFunctionLibrary_PHIBROptimus_isValidName", resourceCulture);
             }
         }
         
@@ -634,7 +634,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RENRIVANFunctionLibrary_PHIBROptimus_ItemBrowser {
             get {
-                return ResourceManager.GetString("RENRIVANFunctionLibrary_PHIBROptimus_ItemBrowser", eD54ywBtt6v);
+                return ResourceManager.GetString("RENRIVANFunctionLibrary_PHIBROptimus_ItemBrowser", resourceCulture);
             }
         }
         
@@ -644,7 +644,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RENRIVANFunctionLibrary_PHIBROptimus_PartirPararAplicativo {
             get {
-                return ResourceManager.GetString("RENRIVANFunctionLibrary_PHIBROptimus_PartirPararAplicativo", eD54ywBtt6v);
+                return ResourceManager.GetString("RENRIVANFunctionLibrary_PHIBROptimus_PartirPararAplicativo", resourceCulture);
             }
         }
         
@@ -653,7 +653,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RENRIVANFunctionLibrary_PHIBROptimus_RENRIVANMessageBox {
             get {
-                return ResourceManager.GetString("RENRIVANFunctionLibrary_PHIBROptimus_RENRIVANMessageBox", eD54ywBtt6v);
+                return ResourceManager.GetString("RENRIVANFunctionLibrary_PHIBROptimus_RENRIVANMessageBox", resourceCulture);
             }
         }
         
@@ -663,7 +663,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RENRIVANFunctionLibrary_PHIBROptimus_RemoveAplicativo1 {
             get {
-                return ResourceManager.GetString("RENRIVANFunctionLibrary_PHIBROptimus_RemoveAplicativo1", eD54ywBtt6v);
+                return ResourceManager.GetString("RENRIVANFunctionLibrary_PHIBROptimus_RemoveAplicativo1", resourceCulture);
             }
         }
         
@@ -673,7 +673,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RENRIVANFunctionLibrary_PHIBROptimus_RemoveObjeto1 {
             get {
-                return ResourceManager.GetString("RENRIVANFunctionLibrary_PHIBROptimus_RemoveObjeto1", eD54ywBtt6v);
+                return ResourceManager.GetString("RENRIVANFunctionLibrary_PHIBROptimus_RemoveObjeto1", resourceCulture);
             }
         }
         
@@ -682,7 +682,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RENRIVANFunctionLibrary_PHIBROptimus_UpdateApplications {
             get {
-                return ResourceManager.GetString("RENRIVANFunctionLibrary_PHIBROptimus_UpdateApplications", eD54ywBtt6v);
+                return ResourceManager.GetString("RENRIVANFunctionLibrary_PHIBROptimus_UpdateApplications", resourceCulture);
             }
         }
         
@@ -691,7 +691,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RENRIVANFunctionLibrary_PHIDBConnection_AppendTagsToDatabase {
             get {
-                return ResourceManager.GetString("RENRIVANFunctionLibrary_PHIDBConnection_AppendTagsToDatabase", eD54ywBtt6v);
+                return ResourceManager.GetString("RENRIVANFunctionLibrary_PHIDBConnection_AppendTagsToDatabase", resourceCulture);
             }
         }
         
@@ -700,7 +700,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RENRIVANFunctionLibrary_PHIDBConnection_AppendTagsToDatabase1 {
             get {
-                return ResourceManager.GetString("RENRIVANFunctionLibrary_PHIDBConnection_AppendTagsToDatabase1", eD54ywBtt6v);
+                return ResourceManager.GetString("RENRIVANFunctionLibrary_PHIDBConnection_AppendTagsToDatabase1", resourceCulture);
             }
         }
         
@@ -709,7 +709,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RENRIVANFunctionLibrary_PHIDBConnection_AppendTagsToDatabase2 {
             get {
-                return ResourceManager.GetString("RENRIVANFunctionLibrary_PHIDBConnection_AppendTagsToDatabase2", eD54ywBtt6v);
+                return ResourceManager.GetString("RENRIVANFunctionLibrary_PHIDBConnection_AppendTagsToDatabase2", resourceCulture);
             }
         }
         
@@ -718,7 +718,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RENRIVANFunctionLibrary_PHIDBConnection_AppendTagsToDatabase3 {
             get {
-                return ResourceManager.GetString("RENRIVANFunctionLibrary_PHIDBConnection_AppendTagsToDatabase3", eD54ywBtt6v);
+                return ResourceManager.GetString("RENRIVANFunctionLibrary_PHIDBConnection_AppendTagsToDatabase3", resourceCulture);
             }
         }
         
@@ -727,7 +727,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RENRIVANFunctionLibrary_PHIDBConnection_ConvertDateTimeToTicks {
             get {
-                return ResourceManager.GetString("RENRIVANFunctionLibrary_PHIDBConnection_ConvertDateTimeToTicks", eD54ywBtt6v);
+                return ResourceManager.GetString("RENRIVANFunctionLibrary_PHIDBConnection_ConvertDateTimeToTicks", resourceCulture);
             }
         }
         
@@ -736,7 +736,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RENRIVANFunctionLibrary_PHIDBConnection_ConvertTicksToDateTime {
             get {
-                return ResourceManager.GetString("RENRIVANFunctionLibrary_PHIDBConnection_ConvertTicksToDateTime", eD54ywBtt6v);
+                return ResourceManager.GetString("RENRIVANFunctionLibrary_PHIDBConnection_ConvertTicksToDateTime", resourceCulture);
             }
         }
         
@@ -745,7 +745,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RENRIVANFunctionLibrary_PHIDBConnection_ConvertTicksToDateTime2 {
             get {
-                return ResourceManager.GetString("RENRIVANFunctionLibrary_PHIDBConnection_ConvertTicksToDateTime2", eD54ywBtt6v);
+                return ResourceManager.GetString("RENRIVANFunctionLibrary_PHIDBConnection_ConvertTicksToDateTime2", resourceCulture);
             }
         }
         
@@ -754,7 +754,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RENRIVANFunctionLibrary_PHIDBConnection_CreateDatabase {
             get {
-                return ResourceManager.GetString("RENRIVANFunctionLibrary_PHIDBConnection_CreateDatabase", eD54ywBtt6v);
+                return ResourceManager.GetString("RENRIVANFunctionLibrary_PHIDBConnection_CreateDatabase", resourceCulture);
             }
         }
         
@@ -763,7 +763,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RENRIVANFunctionLibrary_PHIDBConnection_CreateDatabase1 {
             get {
-                return ResourceManager.GetString("RENRIVANFunctionLibrary_PHIDBConnection_CreateDatabase1", eD54ywBtt6v);
+                return ResourceManager.GetString("RENRIVANFunctionLibrary_PHIDBConnection_CreateDatabase1", resourceCulture);
             }
         }
         
@@ -772,7 +772,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RENRIVANFunctionLibrary_PHIDBConnection_CreateTableQuery {
             get {
-                return ResourceManager.GetString("RENRIVANFunctionLibrary_PHIDBConnection_CreateTableQuery", eD54ywBtt6v);
+                return ResourceManager.GetString("RENRIVANFunctionLibrary_PHIDBConnection_CreateTableQuery", resourceCulture);
             }
         }
         
@@ -781,7 +781,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RENRIVANFunctionLibrary_PHIDBConnection_delete1 {
             get {
-                return ResourceManager.GetString("RENRIVANFunctionLibrary_PHIDBConnection_delete1", eD54ywBtt6v);
+                return ResourceManager.GetString("RENRIVANFunctionLibrary_PHIDBConnection_delete1", resourceCulture);
             }
         }
         
@@ -790,7 +790,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RENRIVANFunctionLibrary_PHIDBConnection_delete2 {
             get {
-                return ResourceManager.GetString("RENRIVANFunctionLibrary_PHIDBConnection_delete2", eD54ywBtt6v);
+                return ResourceManager.GetString("RENRIVANFunctionLibrary_PHIDBConnection_delete2", resourceCulture);
             }
         }
         
@@ -800,7 +800,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RENRIVANFunctionLibrary_PHIDBConnection_GetDBConnections {
             get {
-                return ResourceManager.GetString("RENRIVANFunctionLibrary_PHIDBConnection_GetDBConnections", eD54ywBtt6v);
+                return ResourceManager.GetString("RENRIVANFunctionLibrary_PHIDBConnection_GetDBConnections", resourceCulture);
             }
         }
         
@@ -809,7 +809,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RENRIVANFunctionLibrary_PHIDBConnection_insert1 {
             get {
-                return ResourceManager.GetString("RENRIVANFunctionLibrary_PHIDBConnection_insert1", eD54ywBtt6v);
+                return ResourceManager.GetString("RENRIVANFunctionLibrary_PHIDBConnection_insert1", resourceCulture);
             }
         }
         
@@ -818,7 +818,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RENRIVANFunctionLibrary_PHIDBConnection_insert2 {
             get {
-                return ResourceManager.GetString("RENRIVANFunctionLibrary_PHIDBConnection_insert2", eD54ywBtt6v);
+                return ResourceManager.GetString("RENRIVANFunctionLibrary_PHIDBConnection_insert2", resourceCulture);
             }
         }
         
@@ -827,7 +827,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RENRIVANFunctionLibrary_PHIDBConnection_InvalidConnectionItem {
             get {
-                return ResourceManager.GetString("RENRIVANFunctionLibrary_PHIDBConnection_InvalidConnectionItem", eD54ywBtt6v);
+                return ResourceManager.GetString("RENRIVANFunctionLibrary_PHIDBConnection_InvalidConnectionItem", resourceCulture);
             }
         }
         
@@ -836,7 +836,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RENRIVANFunctionLibrary_PHIDBConnection_OpenDBConnections {
             get {
-                return ResourceManager.GetString("RENRIVANFunctionLibrary_PHIDBConnection_OpenDBConnections", eD54ywBtt6v);
+                return ResourceManager.GetString("RENRIVANFunctionLibrary_PHIDBConnection_OpenDBConnections", resourceCulture);
             }
         }
         
@@ -845,7 +845,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RENRIVANFunctionLibrary_PHIDBConnection_query1 {
             get {
-                return ResourceManager.GetString("RENRIVANFunctionLibrary_PHIDBConnection_query1", eD54ywBtt6v);
+                return ResourceManager.GetString("RENRIVANFunctionLibrary_PHIDBConnection_query1", resourceCulture);
             }
         }
         
@@ -854,7 +854,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RENRIVANFunctionLibrary_PHIDBConnection_QueryConnectionError {
             get {
-                return ResourceManager.GetString("RENRIVANFunctionLibrary_PHIDBConnection_QueryConnectionError", eD54ywBtt6v);
+                return ResourceManager.GetString("RENRIVANFunctionLibrary_PHIDBConnection_QueryConnectionError", resourceCulture);
             }
         }
         
@@ -863,7 +863,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RENRIVANFunctionLibrary_PHIDBConnection_RemoveTagsFromDatabase {
             get {
-                return ResourceManager.GetString("RENRIVANFunctionLibrary_PHIDBConnection_RemoveTagsFromDatabase", eD54ywBtt6v);
+                return ResourceManager.GetString("RENRIVANFunctionLibrary_PHIDBConnection_RemoveTagsFromDatabase", resourceCulture);
             }
         }
         
@@ -872,7 +872,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RENRIVANFunctionLibrary_PHIDBConnection_RemoveTagsFromDatabase1 {
             get {
-                return ResourceManager.GetString("RENRIVANFunctionLibrary_PHIDBConnection_RemoveTagsFromDatabase1", eD54ywBtt6v);
+                return ResourceManager.GetString("RENRIVANFunctionLibrary_PHIDBConnection_RemoveTagsFromDatabase1", resourceCulture);
             }
         }
         
@@ -881,7 +881,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RENRIVANFunctionLibrary_PHIDBConnection_RemoveTagsFromDatabase2 {
             get {
-                return ResourceManager.GetString("RENRIVANFunctionLibrary_PHIDBConnection_RemoveTagsFromDatabase2", eD54ywBtt6v);
+                return ResourceManager.GetString("RENRIVANFunctionLibrary_PHIDBConnection_RemoveTagsFromDatabase2", resourceCulture);
             }
         }
         
@@ -890,7 +890,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RENRIVANFunctionLibrary_PHIDBConnection_RemoveTagsFromDatabase3 {
             get {
-                return ResourceManager.GetString("RENRIVANFunctionLibrary_PHIDBConnection_RemoveTagsFromDatabase3", eD54ywBtt6v);
+                return ResourceManager.GetString("RENRIVANFunctionLibrary_PHIDBConnection_RemoveTagsFromDatabase3", resourceCulture);
             }
         }
         
@@ -899,7 +899,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RENRIVANFunctionLibrary_PHIDBConnection_select1 {
             get {
-                return ResourceManager.GetString("RENRIVANFunctionLibrary_PHIDBConnection_select1", eD54ywBtt6v);
+                return ResourceManager.GetString("RENRIVANFunctionLibrary_PHIDBConnection_select1", resourceCulture);
             }
         }
         
@@ -908,7 +908,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RENRIVANFunctionLibrary_PHIDBConnection_select2 {
             get {
-                return ResourceManager.GetString("RENRIVANFunctionLibrary_PHIDBConnection_select2", eD54ywBtt6v);
+                return ResourceManager.GetString("RENRIVANFunctionLibrary_PHIDBConnection_select2", resourceCulture);
             }
         }
         
@@ -917,7 +917,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RENRIVANFunctionLibrary_PHIDBConnection_update1 {
             get {
-                return ResourceManager.GetString("RENRIVANFunctionLibrary_PHIDBConnection_update1", eD54ywBtt6v);
+                return ResourceManager.GetString("RENRIVANFunctionLibrary_PHIDBConnection_update1", resourceCulture);
             }
         }
         
@@ -926,7 +926,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RENRIVANFunctionLibrary_PHIDBConnection_update2 {
             get {
-                return ResourceManager.GetString("RENRIVANFunctionLibrary_PHIDBConnection_update2", eD54ywBtt6v);
+                return ResourceManager.GetString("RENRIVANFunctionLibrary_PHIDBConnection_update2", resourceCulture);
             }
         }
         
@@ -935,7 +935,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RENRIVANFunctionLibrary_RENRIVANDriver_AppendTags1 {
             get {
-                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANDriver_AppendTags1", eD54ywBtt6v);
+                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANDriver_AppendTags1", resourceCulture);
             }
         }
         
@@ -944,7 +944,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RENRIVANFunctionLibrary_RENRIVANDriver_RemoveTags {
             get {
-                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANDriver_RemoveTags", eD54ywBtt6v);
+                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANDriver_RemoveTags", resourceCulture);
             }
         }
         
@@ -953,7 +953,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RENRIVANFunctionLibrary_RENRIVANDrivers_AppendTags {
             get {
-                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANDrivers_AppendTags", eD54ywBtt6v);
+                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANDrivers_AppendTags", resourceCulture);
             }
         }
         
@@ -962,7 +962,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RENRIVANFunctionLibrary_RENRIVANDrivers_AppendTags1 {
             get {
-                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANDrivers_AppendTags1", eD54ywBtt6v);
+                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANDrivers_AppendTags1", resourceCulture);
             }
         }
         
@@ -971,7 +971,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RENRIVANFunctionLibrary_RENRIVANDrivers_BrowseItem {
             get {
-                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANDrivers_BrowseItem", eD54ywBtt6v);
+                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANDrivers_BrowseItem", resourceCulture);
             }
         }
         
@@ -981,7 +981,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RENRIVANFunctionLibrary_RENRIVANDrivers_Create {
             get {
-                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANDrivers_Create", eD54ywBtt6v);
+                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANDrivers_Create", resourceCulture);
             }
         }
         
@@ -991,7 +991,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RENRIVANFunctionLibrary_RENRIVANDrivers_Delete {
             get {
-                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANDrivers_Delete", eD54ywBtt6v);
+                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANDrivers_Delete", resourceCulture);
             }
         }
         
@@ -1000,7 +1000,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RENRIVANFunctionLibrary_RENRIVANDrivers_GetDriverHeader {
             get {
-                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANDrivers_GetDriverHeader", eD54ywBtt6v);
+                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANDrivers_GetDriverHeader", resourceCulture);
             }
         }
         
@@ -1009,7 +1009,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RENRIVANFunctionLibrary_RENRIVANDrivers_GetDriverTagsList {
             get {
-                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANDrivers_GetDriverTagsList", eD54ywBtt6v);
+                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANDrivers_GetDriverTagsList", resourceCulture);
             }
         }
         
@@ -1018,7 +1018,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RENRIVANFunctionLibrary_RENRIVANDrivers_RemoveTags {
             get {
-                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANDrivers_RemoveTags", eD54ywBtt6v);
+                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANDrivers_RemoveTags", resourceCulture);
             }
         }
         
@@ -1027,7 +1027,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RENRIVANFunctionLibrary_RENRIVANDrivers_RemoveTags1 {
             get {
-                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANDrivers_RemoveTags1", eD54ywBtt6v);
+                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANDrivers_RemoveTags1", resourceCulture);
             }
         }
         
@@ -1036,7 +1036,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RENRIVANFunctionLibrary_RENRIVANDrivers_SetDriverHeaders {
             get {
-                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANDrivers_SetDriverHeaders", eD54ywBtt6v);
+                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANDrivers_SetDriverHeaders", resourceCulture);
             }
         }
         
@@ -1045,7 +1045,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RENRIVANFunctionLibrary_RENRIVANDrivers_SetRefreshTimeOnRead {
             get {
-                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANDrivers_SetRefreshTimeOnRead", eD54ywBtt6v);
+                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANDrivers_SetRefreshTimeOnRead", resourceCulture);
             }
         }
         
@@ -1054,7 +1054,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RENRIVANFunctionLibrary_RENRIVANDrivers_SetTagChangedOnWrite {
             get {
-                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANDrivers_SetTagChangedOnWrite", eD54ywBtt6v);
+                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANDrivers_SetTagChangedOnWrite", resourceCulture);
             }
         }
         
@@ -1063,7 +1063,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RENRIVANFunctionLibrary_RENRIVANDrivers_SetTriggerOnRead {
             get {
-                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANDrivers_SetTriggerOnRead", eD54ywBtt6v);
+                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANDrivers_SetTriggerOnRead", resourceCulture);
             }
         }
         
@@ -1072,7 +1072,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RENRIVANFunctionLibrary_RENRIVANDrivers_SetTriggerOnWrite {
             get {
-                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANDrivers_SetTriggerOnWrite", eD54ywBtt6v);
+                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANDrivers_SetTriggerOnWrite", resourceCulture);
             }
         }
         
@@ -1081,7 +1081,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RENRIVANFunctionLibrary_RENRIVANEvents_CreateTrigger {
             get {
-                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANEvents_CreateTrigger", eD54ywBtt6v);
+                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANEvents_CreateTrigger", resourceCulture);
             }
         }
         
@@ -1090,7 +1090,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RENRIVANFunctionLibrary_RENRIVANEvents_GetTriggerHeader {
             get {
-                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANEvents_GetTriggerHeader", eD54ywBtt6v);
+                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANEvents_GetTriggerHeader", resourceCulture);
             }
         }
         
@@ -1099,7 +1099,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RENRIVANFunctionLibrary_RENRIVANEvents_GetTriggerInfo {
             get {
-                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANEvents_GetTriggerInfo", eD54ywBtt6v);
+                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANEvents_GetTriggerInfo", resourceCulture);
             }
         }
         
@@ -1108,7 +1108,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RENRIVANFunctionLibrary_RENRIVANEvents_GetTriggerStatus {
             get {
-                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANEvents_GetTriggerStatus", eD54ywBtt6v);
+                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANEvents_GetTriggerStatus", resourceCulture);
             }
         }
         
@@ -1117,7 +1117,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RENRIVANFunctionLibrary_RENRIVANEvents_RemoveEvent {
             get {
-                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANEvents_RemoveEvent", eD54ywBtt6v);
+                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANEvents_RemoveEvent", resourceCulture);
             }
         }
         
@@ -1126,7 +1126,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RENRIVANFunctionLibrary_RENRIVANEvents_SaveEvent {
             get {
-                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANEvents_SaveEvent", eD54ywBtt6v);
+                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANEvents_SaveEvent", resourceCulture);
             }
         }
         
@@ -1135,7 +1135,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RENRIVANFunctionLibrary_RENRIVANEvents_Send1 {
             get {
-                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANEvents_Send1", eD54ywBtt6v);
+                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANEvents_Send1", resourceCulture);
             }
         }
         
@@ -1144,7 +1144,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RENRIVANFunctionLibrary_RENRIVANEvents_Send2 {
             get {
-                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANEvents_Send2", eD54ywBtt6v);
+                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANEvents_Send2", resourceCulture);
             }
         }
         
@@ -1153,7 +1153,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RENRIVANFunctionLibrary_RENRIVANEvents_Send3 {
             get {
-                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANEvents_Send3", eD54ywBtt6v);
+                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANEvents_Send3", resourceCulture);
             }
         }
         
@@ -1163,7 +1163,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RENRIVANFunctionLibrary_RENRIVANFile_Copy1 {
             get {
-                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANFile_Copy1", eD54ywBtt6v);
+                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANFile_Copy1", resourceCulture);
             }
         }
         
@@ -1173,7 +1173,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RENRIVANFunctionLibrary_RENRIVANFile_Copy2 {
             get {
-                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANFile_Copy2", eD54ywBtt6v);
+                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANFile_Copy2", resourceCulture);
             }
             
         }
@@ -1184,7 +1184,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RENRIVANFunctionLibrary_RENRIVANFile_Copy3 {
             get {
-                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANFile_Copy3", eD54ywBtt6v);
+                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANFile_Copy3", resourceCulture);
             }
             
         }
@@ -1195,7 +1195,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RENRIVANFunctionLibrary_RENRIVANFile_Create1 {
             get {
-                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANFile_Create1", eD54ywBtt6v);
+                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANFile_Create1", resourceCulture);
             }
             
         }
@@ -1206,7 +1206,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RENRIVANFunctionLibrary_RENRIVANFile_Create2 {
             get {
-                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANFile_Create2", eD54ywBtt6v);
+                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANFile_Create2", resourceCulture);
             }
         }
         
@@ -1216,7 +1216,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RENRIVANFunctionLibrary_RENRIVANFile_CreateDirectory1 {
             get {
-                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANFile_CreateDirectory1", eD54ywBtt6v);
+                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANFile_CreateDirectory1", resourceCulture);
             }
         }
         
@@ -1226,7 +1226,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RENRIVANFunctionLibrary_RENRIVANFile_CreateDirectory2 {
             get {
-                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANFile_CreateDirectory2", eD54ywBtt6v);
+                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANFile_CreateDirectory2", resourceCulture);
             }
         }
         
@@ -1236,7 +1236,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RENRIVANFunctionLibrary_RENRIVANFile_Delete1 {
             get {
-                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANFile_Delete1", eD54ywBtt6v);
+                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANFile_Delete1", resourceCulture);
             }
         }
         
@@ -1246,7 +1246,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RENRIVANFunctionLibrary_RENRIVANFile_Delete2 {
             get {
-                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANFile_Delete2", eD54ywBtt6v);
+                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANFile_Delete2", resourceCulture);
             }
         }
         
@@ -1256,7 +1256,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RENRIVANFunctionLibrary_RENRIVANFile_DeleteDirectory1 {
             get {
-                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANFile_DeleteDirectory1", eD54ywBtt6v);
+                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANFile_DeleteDirectory1", resourceCulture);
             }
         }
         
@@ -1266,7 +1266,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RENRIVANFunctionLibrary_RENRIVANFile_DeleteDirectory2 {
             get {
-                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANFile_DeleteDirectory2", eD54ywBtt6v);
+                return ResourceManager.GetString("RENRIVANFunctionLibrary_RENRIVANFile_DeleteDirectory2", resourceCulture);
             }
         }
     }

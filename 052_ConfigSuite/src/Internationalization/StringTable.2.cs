@@ -15,7 +15,7 @@ namespace ConfigSuite.Internationalization {
             get {
                 // This text says the change waits for a restart, so the skin and language chosen
                 // in the editor are not applied while the application is running.
-                return ResourceManager.GetString("ConfigEditor_NeedRestart_Alert_Text", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("ConfigEditor_NeedRestart_Alert_Text", StringTable.resourceCulture);
             }
         }
 
@@ -27,7 +27,7 @@ namespace ConfigSuite.Internationalization {
                 // The key string must match the resource name character for character. Lookups are
                 // case-sensitive unless IgnoreCase is set on the ResourceManager, so renaming
                 // either side alone makes this getter return null.
-                return ResourceManager.GetString("ConfigEditor_PropertyPanel", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("ConfigEditor_PropertyPanel", StringTable.resourceCulture);
             }
         }
 
@@ -38,7 +38,7 @@ namespace ConfigSuite.Internationalization {
             get {
                 // Like every getter here, this returns a new lookup result on each call, so
                 // callers that keep the string will not see a later culture change.
-                return ResourceManager.GetString("ConfigEditor_Skin", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("ConfigEditor_Skin", StringTable.resourceCulture);
             }
         }
 
@@ -49,7 +49,7 @@ namespace ConfigSuite.Internationalization {
             get {
                 // This key and the property name are kept identical throughout the file. Renaming
                 // only the property is harmless, but renaming only the key breaks the lookup.
-                return ResourceManager.GetString("ConfigEditor_Title", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("ConfigEditor_Title", StringTable.resourceCulture);
             }
         }
 
@@ -61,7 +61,7 @@ namespace ConfigSuite.Internationalization {
                 // The neutral text starts with a bracketed tag, and callers may rely on that
                 // prefix to tell where a log line came from. Translations should keep the tag
                 // unchanged.
-                return ResourceManager.GetString("ConfigureTag_OnDocSaved", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("ConfigureTag_OnDocSaved", StringTable.resourceCulture);
             }
         }
 
@@ -72,7 +72,7 @@ namespace ConfigSuite.Internationalization {
             get {
                 // This text is a yes/no question, so any translation must still read as one for
                 // the confirmation dialog that shows it.
-                return ResourceManager.GetString("Confirm_ResetLayout", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("Confirm_ResetLayout", StringTable.resourceCulture);
             }
         }
 
@@ -84,7 +84,7 @@ namespace ConfigSuite.Internationalization {
                 // This is the caption paired with Confirm_ResetLayout. The two keys are looked up
                 // separately, so a culture can have one without the other and fall back only for
                 // the missing one.
-                return ResourceManager.GetString("Confirm_ResetLayout_Title", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("Confirm_ResetLayout_Title", StringTable.resourceCulture);
             }
         }
 
@@ -95,7 +95,7 @@ namespace ConfigSuite.Internationalization {
             get {
                 // The label ends with a space and a colon, and the same shape is used by
                 // CurrentPasswordLabel. Translations should keep both alike so the labels line up.
-                return ResourceManager.GetString("ConfirmPasswordLabel", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("ConfirmPasswordLabel", StringTable.resourceCulture);
             }
         }
 
@@ -106,7 +106,7 @@ namespace ConfigSuite.Internationalization {
             get {
                 // ConnectedViewers and ConnectedViewersDlg_Title hold the same neutral text but
                 // are separate keys, so changing one does not change the other.
-                return ResourceManager.GetString("ConnectedViewers", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("ConnectedViewers", StringTable.resourceCulture);
             }
         }
 
@@ -117,7 +117,7 @@ namespace ConfigSuite.Internationalization {
             get {
                 // The ConnectedViewersDlg_ keys name the columns of one dialog. Each column header
                 // is looked up on its own.
-                return ResourceManager.GetString("ConnectedViewersDlg_ConnectionTime", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("ConnectedViewersDlg_ConnectionTime", StringTable.resourceCulture);
             }
         }
 
@@ -128,7 +128,7 @@ namespace ConfigSuite.Internationalization {
             get {
                 // This column header is looked up independently of the other ConnectedViewersDlg_
                 // headers.
-                return ResourceManager.GetString("ConnectedViewersDlg_Id", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("ConnectedViewersDlg_Id", StringTable.resourceCulture);
             }
         }
 
@@ -139,7 +139,7 @@ namespace ConfigSuite.Internationalization {
             get {
                 // This column header is looked up independently of the other ConnectedViewersDlg_
                 // headers.
-                return ResourceManager.GetString("ConnectedViewersDlg_Ip", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("ConnectedViewersDlg_Ip", StringTable.resourceCulture);
             }
         }
 
@@ -150,7 +150,7 @@ namespace ConfigSuite.Internationalization {
             get {
                 // This column header is looked up independently of the other ConnectedViewersDlg_
                 // headers.
-                return ResourceManager.GetString("ConnectedViewersDlg_IsWeb", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("ConnectedViewersDlg_IsWeb", StringTable.resourceCulture);
             }
         }
 
@@ -161,7 +161,7 @@ namespace ConfigSuite.Internationalization {
             get {
                 // This column header is looked up independently of the other ConnectedViewersDlg_
                 // headers.
-                return ResourceManager.GetString("ConnectedViewersDlg_LastPingTime", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("ConnectedViewersDlg_LastPingTime", StringTable.resourceCulture);
             }
         }
 
@@ -172,7 +172,7 @@ namespace ConfigSuite.Internationalization {
             get {
                 // This is the dialog caption. Its neutral text matches ConnectedViewers, but the
                 // two keys are separate.
-                return ResourceManager.GetString("ConnectedViewersDlg_Title", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("ConnectedViewersDlg_Title", StringTable.resourceCulture);
             }
         }
 
@@ -183,7 +183,7 @@ namespace ConfigSuite.Internationalization {
             get {
                 // The key contains an underscore where other keys use a group prefix. It must
                 // still match the resource name exactly.
-                return ResourceManager.GetString("Connection_test", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("Connection_test", StringTable.resourceCulture);
             }
         }
 
@@ -194,7 +194,7 @@ namespace ConfigSuite.Internationalization {
             get {
                 // The neutral text differs from ConfigEditor_Title even though both name the
                 // editor. They are separate keys and are not kept in step.
-                return ResourceManager.GetString("Constants_PIEditorName", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("Constants_PIEditorName", StringTable.resourceCulture);
             }
         }
 
@@ -203,7 +203,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Contact {
             get {
-                return ResourceManager.GetString("Contact", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("Contact", StringTable.resourceCulture);
             }
         }
 
@@ -215,7 +215,7 @@ namespace ConfigSuite.Internationalization {
                 // The value comes from the resources like any other text, so each culture can
                 // carry its own address, and a culture without one falls back to the neutral
                 // entry.
-                return ResourceManager.GetString("Contact_MainEmail", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("Contact_MainEmail", StringTable.resourceCulture);
             }
         }
 
@@ -226,7 +226,7 @@ namespace ConfigSuite.Internationalization {
             get {
                 // This tooltip pairs with Contact_Tooltip_Copied, one shown before the click and
                 // one after. Both must exist in a culture for the swap to stay in one language.
-                return ResourceManager.GetString("Contact_Tooltip_ClickToCopy", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("Contact_Tooltip_ClickToCopy", StringTable.resourceCulture);
             }
         }
 
@@ -237,7 +237,7 @@ namespace ConfigSuite.Internationalization {
             get {
                 // This is the text shown after the copy. It falls back on its own if a culture
                 // lacks it.
-                return ResourceManager.GetString("Contact_Tooltip_Copied", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("Contact_Tooltip_Copied", StringTable.resourceCulture);
             }
         }
 
@@ -248,7 +248,7 @@ namespace ConfigSuite.Internationalization {
             get {
                 // The misspelling "Horiziontal" is part of both the key and the property name.
                 // Correcting it in only one place, or only in the resources, breaks the lookup.
-                return ResourceManager.GetString("ContentStyleImageAndTextHoriziontal", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("ContentStyleImageAndTextHoriziontal", StringTable.resourceCulture);
             }
         }
 
@@ -260,7 +260,7 @@ namespace ConfigSuite.Internationalization {
                 // The ContentStyle keys come in pairs: image-first and text-first, each horizontal
                 // and vertical, plus the two single-content styles. Keep the six texts distinct so
                 // a list built from them stays unambiguous.
-                return ResourceManager.GetString("ContentStyleImageAndTextVertical", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("ContentStyleImageAndTextVertical", StringTable.resourceCulture);
             }
         }
 
@@ -270,7 +270,7 @@ namespace ConfigSuite.Internationalization {
         public static string ContentStyleOnlyImage {
             get {
                 // This is one of the two single-content styles alongside ContentStyleOnlyText.
-                return ResourceManager.GetString("ContentStyleOnlyImage", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("ContentStyleOnlyImage", StringTable.resourceCulture);
             }
         }
 
@@ -280,7 +280,7 @@ namespace ConfigSuite.Internationalization {
         public static string ContentStyleOnlyText {
             get {
                 // This is the counterpart of ContentStyleOnlyImage.
-                return ResourceManager.GetString("ContentStyleOnlyText", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("ContentStyleOnlyText", StringTable.resourceCulture);
             }
         }
 
@@ -291,7 +291,7 @@ namespace ConfigSuite.Internationalization {
             get {
                 // Unlike the image-first key above it, this key is spelled "Horizontal". The two
                 // spellings must each stay as they are.
-                return ResourceManager.GetString("ContentStyleTextAndImageHorizontal", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("ContentStyleTextAndImageHorizontal", StringTable.resourceCulture);
             }
         }
 
@@ -301,7 +301,7 @@ namespace ConfigSuite.Internationalization {
         public static string ContentStyleTextAndImageVertical {
             get {
                 // This is the vertical counterpart of ContentStyleTextAndImageHorizontal.
-                return ResourceManager.GetString("ContentStyleTextAndImageVertical", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("ContentStyleTextAndImageVertical", StringTable.resourceCulture);
             }
         }
 
@@ -315,7 +315,7 @@ namespace ConfigSuite.Internationalization {
                 // example, format(text, "logo", 7) gives "Can't save image with name logo and id
                 // 7". A translation that adds {2} throws FormatException when only two arguments
                 // are given.
-                return ResourceManager.GetString("CopyAllImages_CantSaveImage", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("CopyAllImages_CantSaveImage", StringTable.resourceCulture);
             }
         }
 
@@ -327,7 +327,7 @@ namespace ConfigSuite.Internationalization {
                 // This uses the same {0} name and {1} id placeholders as
                 // CopyAllImages_CantSaveImage. Translations may reorder them but must not drop the
                 // braces.
-                return ResourceManager.GetString("CopyAllImages_CantUpdateImage", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("CopyAllImages_CantUpdateImage", StringTable.resourceCulture);
             }
         }
 
@@ -338,7 +338,7 @@ namespace ConfigSuite.Internationalization {
             get {
                 // The doc comment shows &apos;, which is only the XML escape. The stored text
                 // contains a plain apostrophe.
-                return ResourceManager.GetString("CouldNotCreateFolder", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("CouldNotCreateFolder", StringTable.resourceCulture);
             }
         }
 
@@ -349,7 +349,7 @@ namespace ConfigSuite.Internationalization {
             get {
                 // This is shown when the name is empty, as distinct from
                 // CreateRecipe_Error_InvalidDocName for a non-empty name that is not accepted.
-                return ResourceManager.GetString("CreateRecipe_Error_EmptyDocName", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("CreateRecipe_Error_EmptyDocName", StringTable.resourceCulture);
             }
         }
 
@@ -360,7 +360,7 @@ namespace ConfigSuite.Internationalization {
             get {
                 // This is the counterpart of the empty-name message. Both must exist so the two
                 // cases stay distinguishable.
-                return ResourceManager.GetString("CreateRecipe_Error_InvalidDocName", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("CreateRecipe_Error_InvalidDocName", StringTable.resourceCulture);
             }
         }
 
@@ -371,7 +371,7 @@ namespace ConfigSuite.Internationalization {
             get {
                 // The text asks for confirmation before overwriting, so it must stay a question in
                 // translations.
-                return ResourceManager.GetString("CreateRecipe_Warning_OverwritingFile", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("CreateRecipe_Warning_OverwritingFile", StringTable.resourceCulture);
             }
         }
 
@@ -382,7 +382,7 @@ namespace ConfigSuite.Internationalization {
             get {
                 // This is the general message for a tag-creation exception, separate from the
                 // duplicate-name message below.
-                return ResourceManager.GetString("CreateTag_Error_Exception", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("CreateTag_Error_Exception", StringTable.resourceCulture);
             }
         }
 
@@ -393,7 +393,7 @@ namespace ConfigSuite.Internationalization {
             get {
                 // This is shown when a second tag with an existing name is requested. Tag names
                 // are therefore expected to be unique.
-                return ResourceManager.GetString("CreateTag_Error_SameTagName", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("CreateTag_Error_SameTagName", StringTable.resourceCulture);
             }
         }
 
@@ -404,7 +404,7 @@ namespace ConfigSuite.Internationalization {
             get {
                 // The {0} placeholder receives the tag id. For example, id 42 yields "There not
                 // exists a tag with id 42".
-                return ResourceManager.GetString("CreateTagsGroup_Debug", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("CreateTagsGroup_Debug", StringTable.resourceCulture);
             }
         }
 
@@ -415,7 +415,7 @@ namespace ConfigSuite.Internationalization {
             get {
                 // This is the message for a current-password mismatch, paired with
                 // CurrentPasswordLabel for the field it refers to.
-                return ResourceManager.GetString("CurrentPasswordErrorMismatch", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("CurrentPasswordErrorMismatch", StringTable.resourceCulture);
             }
         }
 
@@ -425,7 +425,7 @@ namespace ConfigSuite.Internationalization {
         public static string CurrentPasswordLabel {
             get {
                 // This label uses the same " :" ending as ConfirmPasswordLabel.
-                return ResourceManager.GetString("CurrentPasswordLabel", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("CurrentPasswordLabel", StringTable.resourceCulture);
             }
         }
 
@@ -436,7 +436,7 @@ namespace ConfigSuite.Internationalization {
             get {
                 // The doc comment shows &amp;, which is the XML escape. The stored text holds a
                 // single ampersand before the letter meant as an access key.
-                return ResourceManager.GetString("CustomColorDialog_AddToCustomColorsButton", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("CustomColorDialog_AddToCustomColorsButton", StringTable.resourceCulture);
             }
         }
 
@@ -447,7 +447,7 @@ namespace ConfigSuite.Internationalization {
             get {
                 // The single ampersand sits inside the word, before "a", so the marked letter is
                 // not always the first. Translations choose their own marked letter.
-                return ResourceManager.GetString("CustomColorDialog_BasicColors", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("CustomColorDialog_BasicColors", StringTable.resourceCulture);
             }
         }
 
@@ -458,7 +458,7 @@ namespace ConfigSuite.Internationalization {
             get {
                 // This is one of the RGB channel labels. Each CustomColorDialog_ label marks a
                 // different letter, so within one culture the marked letters should not collide.
-                return ResourceManager.GetString("CustomColorDialog_Blue", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("CustomColorDialog_Blue", StringTable.resourceCulture);
             }
         }
 
@@ -469,7 +469,7 @@ namespace ConfigSuite.Internationalization {
             get {
                 // This entry has no ampersand, so it carries no access-key marker, unlike most
                 // CustomColorDialog_ labels.
-                return ResourceManager.GetString("CustomColorDialog_Color", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("CustomColorDialog_Color", StringTable.resourceCulture);
             }
         }
 
@@ -479,7 +479,7 @@ namespace ConfigSuite.Internationalization {
         public static string CustomColorDialog_ColorPicker {
             get {
                 // This is the caption text and has no access-key marker.
-                return ResourceManager.GetString("CustomColorDialog_ColorPicker", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("CustomColorDialog_ColorPicker", StringTable.resourceCulture);
             }
         }
 
@@ -490,7 +490,7 @@ namespace ConfigSuite.Internationalization {
             get {
                 // The marker sits before "C" in the second word, so the first word keeps no marked
                 // letter.
-                return ResourceManager.GetString("CustomColorDialog_CustomColors", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("CustomColorDialog_CustomColors", StringTable.resourceCulture);
             }
         }
 
@@ -501,7 +501,7 @@ namespace ConfigSuite.Internationalization {
             get {
                 // The doc comment shows &gt;&gt;, which is the XML escape. The stored text ends
                 // with two literal greater-than signs.
-                return ResourceManager.GetString("CustomColorDialog_DefineCustomColorsButton", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("CustomColorDialog_DefineCustomColorsButton", StringTable.resourceCulture);
             }
         }
 
@@ -512,7 +512,7 @@ namespace ConfigSuite.Internationalization {
             get {
                 // The marker is placed before "e". This must stay distinct from the "G" or other
                 // letters used by sibling labels in the same culture.
-                return ResourceManager.GetString("CustomColorDialog_Green", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("CustomColorDialog_Green", StringTable.resourceCulture);
             }
         }
 
@@ -523,7 +523,7 @@ namespace ConfigSuite.Internationalization {
             get {
                 // This is one of the HSL labels (hue, lum, sat) that sit beside the RGB ones. Each
                 // label gets its own marked letter.
-                return ResourceManager.GetString("CustomColorDialog_Hue", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("CustomColorDialog_Hue", StringTable.resourceCulture);
             }
         }
 
@@ -534,7 +534,7 @@ namespace ConfigSuite.Internationalization {
             get {
                 // The abbreviation is kept short like "Sat" and "Hue", so these labels fit the
                 // same field width.
-                return ResourceManager.GetString("CustomColorDialog_Lum", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("CustomColorDialog_Lum", StringTable.resourceCulture);
             }
         }
 
@@ -544,7 +544,7 @@ namespace ConfigSuite.Internationalization {
         public static string CustomColorDialog_Red {
             get {
                 // This is the red channel label, with its marker on the first letter.
-                return ResourceManager.GetString("CustomColorDialog_Red", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("CustomColorDialog_Red", StringTable.resourceCulture);
             }
         }
 
@@ -554,7 +554,7 @@ namespace ConfigSuite.Internationalization {
         public static string CustomColorDialog_Sat {
             get {
                 // This is the saturation label, with its marker on the first letter.
-                return ResourceManager.GetString("CustomColorDialog_Sat", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("CustomColorDialog_Sat", StringTable.resourceCulture);
             }
         }
 
@@ -565,7 +565,7 @@ namespace ConfigSuite.Internationalization {
             get {
                 // This label marks "S", the same letter as CustomColorDialog_Sat. Both labels need
                 // distinct letters if they appear in the same dialog.
-                return ResourceManager.GetString("CustomColorDialog_Solid", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("CustomColorDialog_Solid", StringTable.resourceCulture);
             }
         }
 
@@ -576,7 +576,7 @@ namespace ConfigSuite.Internationalization {
             get {
                 // The key says Insert but the neutral text is "Apply". The text shown is decided
                 // only by the resource value, never by the key name.
-                return ResourceManager.GetString("Dashboard_Button_Tooltip_Insert", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("Dashboard_Button_Tooltip_Insert", StringTable.resourceCulture);
             }
         }
 
@@ -586,7 +586,7 @@ namespace ConfigSuite.Internationalization {
         public static string Dashboard_Button_Tooltip_Move {
             get {
                 // This is one of three dashboard button tooltips looked up independently.
-                return ResourceManager.GetString("Dashboard_Button_Tooltip_Move", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("Dashboard_Button_Tooltip_Move", StringTable.resourceCulture);
             }
         }
 
@@ -596,7 +596,7 @@ namespace ConfigSuite.Internationalization {
         public static string Dashboard_Button_Tooltip_Save {
             get {
                 // This is the save tooltip, separate from the error texts for saving.
-                return ResourceManager.GetString("Dashboard_Button_Tooltip_Save", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("Dashboard_Button_Tooltip_Save", StringTable.resourceCulture);
             }
         }
 
@@ -607,7 +607,7 @@ namespace ConfigSuite.Internationalization {
             get {
                 // Each Cant* text has an Unauthorized* counterpart, so the failure can be reported
                 // as either a plain failure or a permission refusal for the same step.
-                return ResourceManager.GetString("Dashboard_CantCreateSaveFolder", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("Dashboard_CantCreateSaveFolder", StringTable.resourceCulture);
             }
         }
 
@@ -618,7 +618,7 @@ namespace ConfigSuite.Internationalization {
             get {
                 // This is the plain failure for deleting the save file, paired with
                 // Dashboard_UnauthorizedDeleteExistingSaveFile.
-                return ResourceManager.GetString("Dashboard_CantDeleteExistingSaveFile", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("Dashboard_CantDeleteExistingSaveFile", StringTable.resourceCulture);
             }
         }
 
@@ -629,7 +629,7 @@ namespace ConfigSuite.Internationalization {
             get {
                 // This is the plain failure for updating the save file, paired with
                 // Dashboard_UnauthorizedUpdateExistingSaveFile.
-                return ResourceManager.GetString("Dashboard_CantUpdateExistingSaveFile", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("Dashboard_CantUpdateExistingSaveFile", StringTable.resourceCulture);
             }
         }
 
@@ -638,7 +638,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Dashboard_Edit {
             get {
-                return ResourceManager.GetString("Dashboard_Edit", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("Dashboard_Edit", StringTable.resourceCulture);
             }
         }
 
@@ -649,7 +649,7 @@ namespace ConfigSuite.Internationalization {
             get {
                 // The text says loading is skipped, so an empty file is reported and passed over
                 // rather than treated as an error.
-                return ResourceManager.GetString("Dashboard_EmptySaveFile", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("Dashboard_EmptySaveFile", StringTable.resourceCulture);
             }
         }
 
@@ -660,7 +660,7 @@ namespace ConfigSuite.Internationalization {
             get {
                 // The text ends with " : " and a trailing space, and has no placeholder. Callers
                 // add the detail after it by concatenation.
-                return ResourceManager.GetString("Dashboard_ErrorLoading", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("Dashboard_ErrorLoading", StringTable.resourceCulture);
             }
         }
 
@@ -671,7 +671,7 @@ namespace ConfigSuite.Internationalization {
             get {
                 // Like Dashboard_ErrorLoading, this ends with " : " so a file name or reason can
                 // be appended directly.
-                return ResourceManager.GetString("Dashboard_ErrorSaving", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("Dashboard_ErrorSaving", StringTable.resourceCulture);
             }
         }
 
@@ -683,7 +683,7 @@ namespace ConfigSuite.Internationalization {
                 // The text starts in lower case with no subject, so it is meant to follow a name
                 // supplied by the caller. For example, "layout.json " + text gives "layout.json
                 // has exceeded max size limit.".
-                return ResourceManager.GetString("Dashboard_ExceededSize", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("Dashboard_ExceededSize", StringTable.resourceCulture);
             }
         }
 
@@ -694,7 +694,7 @@ namespace ConfigSuite.Internationalization {
             get {
                 // This is the invalid-content case, distinct from the empty-file case. Both skip
                 // the load.
-                return ResourceManager.GetString("Dashboard_InvalidSaveFile", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("Dashboard_InvalidSaveFile", StringTable.resourceCulture);
             }
         }
 
@@ -703,7 +703,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Dashboard_Remove {
             get {
-                return ResourceManager.GetString("Dashboard_Remove", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("Dashboard_Remove", StringTable.resourceCulture);
             }
         }
 
@@ -712,7 +712,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Dashboard_TagsTemplate {
             get {
-                return ResourceManager.GetString("Dashboard_TagsTemplate", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("Dashboard_TagsTemplate", StringTable.resourceCulture);
             }
         }
 
@@ -722,7 +722,7 @@ namespace ConfigSuite.Internationalization {
         public static string Dashboard_UnauthorizedCreateSaveFolder {
             get {
                 // This is the permission-refusal counterpart of Dashboard_CantCreateSaveFolder.
-                return ResourceManager.GetString("Dashboard_UnauthorizedCreateSaveFolder", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("Dashboard_UnauthorizedCreateSaveFolder", StringTable.resourceCulture);
             }
         }
 
@@ -731,7 +731,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Dashboard_UnauthorizedDeleteExistingSaveFile {
             get {
-                return ResourceManager.GetString("Dashboard_UnauthorizedDeleteExistingSaveFile", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("Dashboard_UnauthorizedDeleteExistingSaveFile", StringTable.resourceCulture);
             }
         }
 
@@ -742,7 +742,7 @@ namespace ConfigSuite.Internationalization {
             get {
                 // Unlike Dashboard_UnauthorizedSave, this text does not end with " : ", so
                 // appended detail runs straight after the final punctuation.
-                return ResourceManager.GetString("Dashboard_UnauthorizedLoad", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("Dashboard_UnauthorizedLoad", StringTable.resourceCulture);
             }
         }
 
@@ -753,7 +753,7 @@ namespace ConfigSuite.Internationalization {
             get {
                 // This ends with " : " like the other prefix texts, so the caller appends the
                 // detail.
-                return ResourceManager.GetString("Dashboard_UnauthorizedSave", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("Dashboard_UnauthorizedSave", StringTable.resourceCulture);
             }
         }
 
@@ -762,7 +762,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Dashboard_UnauthorizedUpdateExistingSaveFile {
             get {
-                return ResourceManager.GetString("Dashboard_UnauthorizedUpdateExistingSaveFile", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("Dashboard_UnauthorizedUpdateExistingSaveFile", StringTable.resourceCulture);
             }
         }
 
@@ -771,7 +771,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Database_Connection_Error {
             get {
-                return ResourceManager.GetString("Database_Connection_Error", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("Database_Connection_Error", StringTable.resourceCulture);
             }
         }
 
@@ -784,7 +784,7 @@ namespace ConfigSuite.Internationalization {
                 // them untouched. They must be filled by plain text replacement. The text also
                 // holds a literal backslash-t sequence as shown, which does not become a tab when
                 // the string is read.
-                return ResourceManager.GetString("Database_Connection_Error_Timeout", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("Database_Connection_Error_Timeout", StringTable.resourceCulture);
             }
         }
 
@@ -793,7 +793,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string DataBaseConnDlg_ConnectionProperties {
             get {
-                return ResourceManager.GetString("DataBaseConnDlg_ConnectionProperties", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("DataBaseConnDlg_ConnectionProperties", StringTable.resourceCulture);
             }
         }
 
@@ -804,7 +804,7 @@ namespace ConfigSuite.Internationalization {
             get {
                 // This is a suffix text that starts with an underscore and is meant to be appended
                 // to a connection name. For example, "Main" + suffix gives "Main_default".
-                return ResourceManager.GetString("DataBaseConnDlg_DefaultSuffix", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("DataBaseConnDlg_DefaultSuffix", StringTable.resourceCulture);
             }
         }
 
@@ -813,7 +813,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string DataBaseConnDlg_EditTooltip {
             get {
-                return ResourceManager.GetString("DataBaseConnDlg_EditTooltip", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("DataBaseConnDlg_EditTooltip", StringTable.resourceCulture);
             }
         }
 
@@ -822,7 +822,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string DataBaseConnDlg_ExportTooltip {
             get {
-                return ResourceManager.GetString("DataBaseConnDlg_ExportTooltip", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("DataBaseConnDlg_ExportTooltip", StringTable.resourceCulture);
             }
         }
 
@@ -831,7 +831,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string DataBaseConnDlg_ImportTooltip {
             get {
-                return ResourceManager.GetString("DataBaseConnDlg_ImportTooltip", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("DataBaseConnDlg_ImportTooltip", StringTable.resourceCulture);
             }
         }
 
@@ -840,7 +840,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string DataBaseConnDlg_InsertTooltip {
             get {
-                return ResourceManager.GetString("DataBaseConnDlg_InsertTooltip", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("DataBaseConnDlg_InsertTooltip", StringTable.resourceCulture);
             }
         }
 
@@ -851,7 +851,7 @@ namespace ConfigSuite.Internationalization {
             get {
                 // The %COMPLIANCE_CONNECTION marker here is literal text, not a placeholder.
                 // Replacing % placeholders in this string must not touch it.
-                return ResourceManager.GetString("DataBaseConnDlg_InUsedRemoveConfirmMsg", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("DataBaseConnDlg_InUsedRemoveConfirmMsg", StringTable.resourceCulture);
             }
         }
 
@@ -860,7 +860,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string DataBaseConnDlg_IsRelativePath {
             get {
-                return ResourceManager.GetString("DataBaseConnDlg_IsRelativePath", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("DataBaseConnDlg_IsRelativePath", StringTable.resourceCulture);
             }
         }
 
@@ -871,7 +871,7 @@ namespace ConfigSuite.Internationalization {
             get {
                 // This is the confirmation used when the connection is not known to be in use.
                 // DataBaseConnDlg_InUsedRemoveConfirmMsg covers the in-use case.
-                return ResourceManager.GetString("DataBaseConnDlg_RemoveConfirmMsg", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("DataBaseConnDlg_RemoveConfirmMsg", StringTable.resourceCulture);
             }
         }
 
@@ -880,7 +880,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string DataBaseConnDlg_RemoveTooltip {
             get {
-                return ResourceManager.GetString("DataBaseConnDlg_RemoveTooltip", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("DataBaseConnDlg_RemoveTooltip", StringTable.resourceCulture);
             }
         }
 
@@ -889,7 +889,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string DataBaseConnDlg_RenameConnection {
             get {
-                return ResourceManager.GetString("DataBaseConnDlg_RenameConnection", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("DataBaseConnDlg_RenameConnection", StringTable.resourceCulture);
             }
         }
 
@@ -898,7 +898,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string DataBaseConnDlg_RenameTooltip {
             get {
-                return ResourceManager.GetString("DataBaseConnDlg_RenameTooltip", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("DataBaseConnDlg_RenameTooltip", StringTable.resourceCulture);
             }
         }
 
@@ -907,7 +907,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string DataBaseConnDlg_Suffix {
             get {
-                return ResourceManager.GetString("DataBaseConnDlg_Suffix", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("DataBaseConnDlg_Suffix", StringTable.resourceCulture);
             }
         }
 
@@ -916,7 +916,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string DataBaseConnDlg_Type {
             get {
-                return ResourceManager.GetString("DataBaseConnDlg_Type", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("DataBaseConnDlg_Type", StringTable.resourceCulture);
             }
         }
 
@@ -927,7 +927,7 @@ namespace ConfigSuite.Internationalization {
             get {
                 // This is shown when imported connection names collide with existing ones. It
                 // points the user to the suffix entry labelled by DataBaseConnDlg_Suffix.
-                return ResourceManager.GetString("DatabaseConnection_Import_ConnectionAlreadyExists", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("DatabaseConnection_Import_ConnectionAlreadyExists", StringTable.resourceCulture);
             }
         }
 
@@ -938,7 +938,7 @@ namespace ConfigSuite.Internationalization {
             get {
                 // The file name inside this text is literal and is shown to the user as written.
                 // It is not filled in at run time.
-                return ResourceManager.GetString("DatabaseConnection_ImportFail", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("DatabaseConnection_ImportFail", StringTable.resourceCulture);
             }
         }
 
@@ -950,7 +950,7 @@ namespace ConfigSuite.Internationalization {
                 // The text uses {0} for the database type and {1} for the connection string, each
                 // wrapped in literal quotes. For example, ("Sql", "x") gives "[ Type = 'Sql',
                 // ConnectionString = 'x' ]".
-                return ResourceManager.GetString("DatabaseError_Open", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("DatabaseError_Open", StringTable.resourceCulture);
             }
         }
 
@@ -959,7 +959,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string DataGrid_CellAlign {
             get {
-                return ResourceManager.GetString("DataGrid_CellAlign", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("DataGrid_CellAlign", StringTable.resourceCulture);
             }
         }
 
@@ -970,7 +970,7 @@ namespace ConfigSuite.Internationalization {
             get {
                 // The "5" in this text is written into the message. Changing the column limit
                 // elsewhere does not update this text.
-                return ResourceManager.GetString("DataGrid_ClipboardMoreThanFiveColumns", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("DataGrid_ClipboardMoreThanFiveColumns", StringTable.resourceCulture);
             }
         }
 
@@ -981,7 +981,7 @@ namespace ConfigSuite.Internationalization {
             get {
                 // DataGrid_Config and the DataGrid_Config_ group are separate keys, so the group
                 // name and its item labels fall back independently.
-                return ResourceManager.GetString("DataGrid_Config", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("DataGrid_Config", StringTable.resourceCulture);
             }
         }
 
@@ -990,7 +990,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string DataGrid_Config_Add {
             get {
-                return ResourceManager.GetString("DataGrid_Config_Add", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("DataGrid_Config_Add", StringTable.resourceCulture);
             }
         }
 
@@ -999,7 +999,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string DataGrid_Config_CellBackground {
             get {
-                return ResourceManager.GetString("DataGrid_Config_CellBackground", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("DataGrid_Config_CellBackground", StringTable.resourceCulture);
             }
         }
 
@@ -1008,7 +1008,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string DataGrid_Config_CellForeground {
             get {
-                return ResourceManager.GetString("DataGrid_Config_CellForeground", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("DataGrid_Config_CellForeground", StringTable.resourceCulture);
             }
         }
 
@@ -1017,7 +1017,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string DataGrid_Config_ColumnName {
             get {
-                return ResourceManager.GetString("DataGrid_Config_ColumnName", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("DataGrid_Config_ColumnName", StringTable.resourceCulture);
             }
         }
 
@@ -1028,7 +1028,7 @@ namespace ConfigSuite.Internationalization {
             get {
                 // The key says ColumnTag but the text reads "Add Tag". As everywhere in this file,
                 // the value decides what is shown.
-                return ResourceManager.GetString("DataGrid_Config_ColumnTag", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("DataGrid_Config_ColumnTag", StringTable.resourceCulture);
             }
         }
 
@@ -1037,7 +1037,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string DataGrid_Config_ConnectionItem {
             get {
-                return ResourceManager.GetString("DataGrid_Config_ConnectionItem", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("DataGrid_Config_ConnectionItem", StringTable.resourceCulture);
             }
         }
 
@@ -1048,7 +1048,7 @@ namespace ConfigSuite.Internationalization {
             get {
                 // This holds the same words as Datagrid_Filter_Title apart from letter case. They
                 // are separate keys and can diverge.
-                return ResourceManager.GetString("DataGrid_Config_Filter", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("DataGrid_Config_Filter", StringTable.resourceCulture);
             }
         }
 
@@ -1058,7 +1058,7 @@ namespace ConfigSuite.Internationalization {
         public static string DataGrid_Config_FreeQuery {
             get {
                 // This matches Datagrid_Query_Title word for word but is a separate key.
-                return ResourceManager.GetString("DataGrid_Config_FreeQuery", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("DataGrid_Config_FreeQuery", StringTable.resourceCulture);
             }
         }
 
@@ -1067,7 +1067,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string DataGrid_Config_GridLinesVisibility {
             get {
-                return ResourceManager.GetString("DataGrid_Config_GridLinesVisibility", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("DataGrid_Config_GridLinesVisibility", StringTable.resourceCulture);
             }
         }
 
@@ -1076,7 +1076,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string DataGrid_Config_Header {
             get {
-                return ResourceManager.GetString("DataGrid_Config_Header", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("DataGrid_Config_Header", StringTable.resourceCulture);
             }
         }
 
@@ -1085,7 +1085,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string DataGrid_Config_HeaderBackground {
             get {
-                return ResourceManager.GetString("DataGrid_Config_HeaderBackground", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("DataGrid_Config_HeaderBackground", StringTable.resourceCulture);
             }
         }
 
@@ -1094,7 +1094,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string DataGrid_Config_HeaderForeground {
             get {
-                return ResourceManager.GetString("DataGrid_Config_HeaderForeground", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("DataGrid_Config_HeaderForeground", StringTable.resourceCulture);
             }
         }
 
@@ -1103,7 +1103,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string DataGrid_Config_IsDateTime {
             get {
-                return ResourceManager.GetString("DataGrid_Config_IsDateTime", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("DataGrid_Config_IsDateTime", StringTable.resourceCulture);
             }
         }
 
@@ -1112,7 +1112,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string DataGrid_Config_Multiselection {
             get {
-                return ResourceManager.GetString("DataGrid_Config_Multiselection", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("DataGrid_Config_Multiselection", StringTable.resourceCulture);
             }
         }
 
@@ -1122,7 +1122,7 @@ namespace ConfigSuite.Internationalization {
         public static string DataGrid_Config_OrderBy {
             get {
                 // This matches DataGrid_OrderBy_Title but is a separate key.
-                return ResourceManager.GetString("DataGrid_Config_OrderBy", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("DataGrid_Config_OrderBy", StringTable.resourceCulture);
             }
         }
 
@@ -1133,7 +1133,7 @@ namespace ConfigSuite.Internationalization {
             get {
                 // The text says this query mode has no date-time support, in contrast to
                 // Datagrid_Query.
-                return ResourceManager.GetString("DataGrid_Config_Query", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("DataGrid_Config_Query", StringTable.resourceCulture);
             }
         }
 
@@ -1142,7 +1142,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string DataGrid_Config_Remove {
             get {
-                return ResourceManager.GetString("DataGrid_Config_Remove", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("DataGrid_Config_Remove", StringTable.resourceCulture);
             }
         }
 
@@ -1151,7 +1151,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string DataGrid_Config_SelectedCellBackground {
             get {
-                return ResourceManager.GetString("DataGrid_Config_SelectedCellBackground", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("DataGrid_Config_SelectedCellBackground", StringTable.resourceCulture);
             }
         }
 
@@ -1160,7 +1160,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string DataGrid_Config_SelectedCellForeground {
             get {
-                return ResourceManager.GetString("DataGrid_Config_SelectedCellForeground", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("DataGrid_Config_SelectedCellForeground", StringTable.resourceCulture);
             }
         }
 
@@ -1169,7 +1169,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string DataGrid_Config_TableName {
             get {
-                return ResourceManager.GetString("DataGrid_Config_TableName", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("DataGrid_Config_TableName", StringTable.resourceCulture);
             }
         }
 
@@ -1178,7 +1178,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string DataGrid_Config_ToolTip_AddColumn {
             get {
-                return ResourceManager.GetString("DataGrid_Config_ToolTip_AddColumn", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("DataGrid_Config_ToolTip_AddColumn", StringTable.resourceCulture);
             }
         }
 
@@ -1187,7 +1187,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string DataGrid_Config_ToolTip_MoveColumnDown {
             get {
-                return ResourceManager.GetString("DataGrid_Config_ToolTip_MoveColumnDown", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("DataGrid_Config_ToolTip_MoveColumnDown", StringTable.resourceCulture);
             }
         }
 
@@ -1196,7 +1196,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string DataGrid_Config_ToolTip_MoveColumnUp {
             get {
-                return ResourceManager.GetString("DataGrid_Config_ToolTip_MoveColumnUp", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("DataGrid_Config_ToolTip_MoveColumnUp", StringTable.resourceCulture);
             }
         }
 
@@ -1205,7 +1205,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string DataGrid_Config_ToolTip_RemoveColumn {
             get {
-                return ResourceManager.GetString("DataGrid_Config_ToolTip_RemoveColumn", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("DataGrid_Config_ToolTip_RemoveColumn", StringTable.resourceCulture);
             }
         }
 
@@ -1214,7 +1214,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string DataGrid_Config_Width {
             get {
-                return ResourceManager.GetString("DataGrid_Config_Width", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("DataGrid_Config_Width", StringTable.resourceCulture);
             }
         }
 
@@ -1225,7 +1225,7 @@ namespace ConfigSuite.Internationalization {
             get {
                 // The "each second" interval is written into the text, so it does not follow any
                 // change to the actual reload period.
-                return ResourceManager.GetString("DataGrid_CSV_AutomaticReload", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("DataGrid_CSV_AutomaticReload", StringTable.resourceCulture);
             }
         }
 
@@ -1236,7 +1236,7 @@ namespace ConfigSuite.Internationalization {
             get {
                 // This is the case of no path at all, as opposed to DataGrid_CSV_Error_NotExist
                 // for a path that is given but bad.
-                return ResourceManager.GetString("DataGrid_CSV_Error_NoPath", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("DataGrid_CSV_Error_NoPath", StringTable.resourceCulture);
             }
         }
 
@@ -1245,7 +1245,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string DataGrid_CSV_Error_NotExist {
             get {
-                return ResourceManager.GetString("DataGrid_CSV_Error_NotExist", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("DataGrid_CSV_Error_NotExist", StringTable.resourceCulture);
             }
         }
 
@@ -1254,7 +1254,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string DataGrid_CSV_FileSelection {
             get {
-                return ResourceManager.GetString("DataGrid_CSV_FileSelection", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("DataGrid_CSV_FileSelection", StringTable.resourceCulture);
             }
         }
 
@@ -1263,7 +1263,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string DataGrid_CSV_ReadOnly {
             get {
-                return ResourceManager.GetString("DataGrid_CSV_ReadOnly", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("DataGrid_CSV_ReadOnly", StringTable.resourceCulture);
             }
         }
 
@@ -1272,7 +1272,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string DataGrid_CSV_Refresh {
             get {
-                return ResourceManager.GetString("DataGrid_CSV_Refresh", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("DataGrid_CSV_Refresh", StringTable.resourceCulture);
             }
         }
 
@@ -1281,7 +1281,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string DataGrid_CSV_Separator {
             get {
-                return ResourceManager.GetString("DataGrid_CSV_Separator", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("DataGrid_CSV_Separator", StringTable.resourceCulture);
             }
         }
 
@@ -1292,7 +1292,7 @@ namespace ConfigSuite.Internationalization {
             get {
                 // The key is spelled "DateTIme" with a capital I. Lookups are case-sensitive, so
                 // this exact casing must match the resource name.
-                return ResourceManager.GetString("DataGrid_DateTIme_Format", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("DataGrid_DateTIme_Format", StringTable.resourceCulture);
             }
         }
 
@@ -1303,7 +1303,7 @@ namespace ConfigSuite.Internationalization {
             get {
                 // Keys in this group use both "Datagrid" and "DataGrid". Each casing belongs to
                 // its own key and must not be normalized on one side only.
-                return ResourceManager.GetString("Datagrid_EndDate", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("Datagrid_EndDate", StringTable.resourceCulture);
             }
         }
 
@@ -1312,7 +1312,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Datagrid_Filter_Title {
             get {
-                return ResourceManager.GetString("Datagrid_Filter_Title", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("Datagrid_Filter_Title", StringTable.resourceCulture);
             }
         }
 
@@ -1321,7 +1321,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string DataGrid_HeaderAlign {
             get {
-                return ResourceManager.GetString("DataGrid_HeaderAlign", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("DataGrid_HeaderAlign", StringTable.resourceCulture);
             }
         }
 
@@ -1330,7 +1330,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string DataGrid_Hide {
             get {
-                return ResourceManager.GetString("DataGrid_Hide", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("DataGrid_Hide", StringTable.resourceCulture);
             }
         }
 
@@ -1339,7 +1339,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Datagrid_Offset {
             get {
-                return ResourceManager.GetString("Datagrid_Offset", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("Datagrid_Offset", StringTable.resourceCulture);
             }
         }
 
@@ -1348,7 +1348,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string DataGrid_OrderBy_Title {
             get {
-                return ResourceManager.GetString("DataGrid_OrderBy_Title", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("DataGrid_OrderBy_Title", StringTable.resourceCulture);
             }
         }
 
@@ -1357,7 +1357,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Datagrid_Query {
             get {
-                return ResourceManager.GetString("Datagrid_Query", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("Datagrid_Query", StringTable.resourceCulture);
             }
         }
 
@@ -1366,7 +1366,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Datagrid_Query_Title {
             get {
-                return ResourceManager.GetString("Datagrid_Query_Title", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("Datagrid_Query_Title", StringTable.resourceCulture);
             }
         }
 
@@ -1375,7 +1375,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Datagrid_StartDate {
             get {
-                return ResourceManager.GetString("Datagrid_StartDate", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("Datagrid_StartDate", StringTable.resourceCulture);
             }
         }
 
@@ -1384,7 +1384,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string DataGrid_TagError {
             get {
-                return ResourceManager.GetString("DataGrid_TagError", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("DataGrid_TagError", StringTable.resourceCulture);
             }
         }
 
@@ -1393,7 +1393,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string DataGrid_Type {
             get {
-                return ResourceManager.GetString("DataGrid_Type", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("DataGrid_Type", StringTable.resourceCulture);
             }
         }
 
@@ -1404,7 +1404,7 @@ namespace ConfigSuite.Internationalization {
             get {
                 // The "DatagridCSV" and "DataGridCSV" prefixes both appear. Each key must keep its
                 // own casing.
-                return ResourceManager.GetString("DatagridCSV_DateFormat", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("DatagridCSV_DateFormat", StringTable.resourceCulture);
             }
         }
 
@@ -1413,7 +1413,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string DataGridCSV_IsRelativePath {
             get {
-                return ResourceManager.GetString("DataGridCSV_IsRelativePath", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("DataGridCSV_IsRelativePath", StringTable.resourceCulture);
             }
         }
 
@@ -1422,7 +1422,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string DatagridCSV_Type {
             get {
-                return ResourceManager.GetString("DatagridCSV_Type", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("DatagridCSV_Type", StringTable.resourceCulture);
             }
         }
 
@@ -1432,7 +1432,7 @@ namespace ConfigSuite.Internationalization {
         public static string DataRectSizeCannotBeNegative {
             get {
                 // This message states the rule that a data rectangle's size is never below zero.
-                return ResourceManager.GetString("DataRectSizeCannotBeNegative", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("DataRectSizeCannotBeNegative", StringTable.resourceCulture);
             }
         }
 
@@ -1441,7 +1441,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string DataTypes_MoveDTCaption {
             get {
-                return ResourceManager.GetString("DataTypes_MoveDTCaption", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("DataTypes_MoveDTCaption", StringTable.resourceCulture);
             }
         }
 
@@ -1450,7 +1450,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string DataTypes_Name {
             get {
-                return ResourceManager.GetString("DataTypes_Name", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("DataTypes_Name", StringTable.resourceCulture);
             }
         }
 
@@ -1459,7 +1459,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string DataTypes_RenameDTCaption {
             get {
-                return ResourceManager.GetString("DataTypes_RenameDTCaption", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("DataTypes_RenameDTCaption", StringTable.resourceCulture);
             }
         }
 
@@ -1468,7 +1468,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string DataWatcher_AlwaysOnTop {
             get {
-                return ResourceManager.GetString("DataWatcher_AlwaysOnTop", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("DataWatcher_AlwaysOnTop", StringTable.resourceCulture);
             }
         }
 
@@ -1477,7 +1477,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string DataWatcher_CleanButton {
             get {
-                return ResourceManager.GetString("DataWatcher_CleanButton", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("DataWatcher_CleanButton", StringTable.resourceCulture);
             }
         }
 
@@ -1486,7 +1486,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string DataWatcher_Connect {
             get {
-                return ResourceManager.GetString("DataWatcher_Connect", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("DataWatcher_Connect", StringTable.resourceCulture);
             }
         }
 
@@ -1495,7 +1495,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string DataWatcher_DataWatcher {
             get {
-                return ResourceManager.GetString("DataWatcher_DataWatcher", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("DataWatcher_DataWatcher", StringTable.resourceCulture);
             }
         }
 
@@ -1504,7 +1504,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string DataWatcher_Disconnect {
             get {
-                return ResourceManager.GetString("DataWatcher_Disconnect", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("DataWatcher_Disconnect", StringTable.resourceCulture);
             }
         }
 
@@ -1513,7 +1513,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string DataWatcher_InvalidIndex {
             get {
-                return ResourceManager.GetString("DataWatcher_InvalidIndex", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("DataWatcher_InvalidIndex", StringTable.resourceCulture);
             }
         }
 
@@ -1522,7 +1522,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string DataWatcher_InvalidTag {
             get {
-                return ResourceManager.GetString("DataWatcher_InvalidTag", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("DataWatcher_InvalidTag", StringTable.resourceCulture);
             }
         }
 
@@ -1531,7 +1531,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string DataWatcher_IP {
             get {
-                return ResourceManager.GetString("DataWatcher_IP", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("DataWatcher_IP", StringTable.resourceCulture);
             }
         }
 
@@ -1540,7 +1540,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string DataWatcher_LoadAll {
             get {
-                return ResourceManager.GetString("DataWatcher_LoadAll", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("DataWatcher_LoadAll", StringTable.resourceCulture);
             }
         }
 
@@ -1551,7 +1551,7 @@ namespace ConfigSuite.Internationalization {
             get {
                 // The text contains a run of spaces before "Shift" that is kept as written, and
                 // DataWatcher_ToolTip_LoadFile repeats it without the final period.
-                return ResourceManager.GetString("DataWatcher_LoadFile", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("DataWatcher_LoadFile", StringTable.resourceCulture);
             }
         }
 
@@ -1563,7 +1563,7 @@ namespace ConfigSuite.Internationalization {
                 // This is a file-dialog filter made of description|pattern pairs, so it must hold
                 // an odd number of '|' characters (here 3, giving 2 pairs). A translation may
                 // change only the descriptions, not the pattern parts or the bar count.
-                return ResourceManager.GetString("DataWatcher_LoadFileFilter", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("DataWatcher_LoadFileFilter", StringTable.resourceCulture);
             }
         }
 
@@ -1572,7 +1572,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string DataWatcher_Port {
             get {
-                return ResourceManager.GetString("DataWatcher_Port", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("DataWatcher_Port", StringTable.resourceCulture);
             }
         }
 
@@ -1581,7 +1581,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string DataWatcher_Quality {
             get {
-                return ResourceManager.GetString("DataWatcher_Quality", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("DataWatcher_Quality", StringTable.resourceCulture);
             }
         }
 
@@ -1590,7 +1590,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string DataWatcher_SaveFile {
             get {
-                return ResourceManager.GetString("DataWatcher_SaveFile", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("DataWatcher_SaveFile", StringTable.resourceCulture);
             }
         }
 
@@ -1601,7 +1601,7 @@ namespace ConfigSuite.Internationalization {
             get {
                 // This has the same pair format as DataWatcher_LoadFileFilter. Both must keep
                 // matching patterns so saved snapshots show up when loading.
-                return ResourceManager.GetString("DataWatcher_SaveFileFilter", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("DataWatcher_SaveFileFilter", StringTable.resourceCulture);
             }
         }
 
@@ -1610,7 +1610,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string DataWatcher_Status_Connected {
             get {
-                return ResourceManager.GetString("DataWatcher_Status_Connected", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("DataWatcher_Status_Connected", StringTable.resourceCulture);
             }
         }
 
@@ -1619,7 +1619,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string DataWatcher_Status_Disconnected {
             get {
-                return ResourceManager.GetString("DataWatcher_Status_Disconnected", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("DataWatcher_Status_Disconnected", StringTable.resourceCulture);
             }
         }
 
@@ -1630,7 +1630,7 @@ namespace ConfigSuite.Internationalization {
             get {
                 // This is the in-progress state shown between DataWatcher_Status_Disconnected and
                 // DataWatcher_Status_Connected.
-                return ResourceManager.GetString("DataWatcher_Status_TryConnect", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("DataWatcher_Status_TryConnect", StringTable.resourceCulture);
             }
         }
 
@@ -1639,7 +1639,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string DataWatcher_Status_TryConnectToolTip {
             get {
-                return ResourceManager.GetString("DataWatcher_Status_TryConnectToolTip", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("DataWatcher_Status_TryConnectToolTip", StringTable.resourceCulture);
             }
         }
 
@@ -1648,7 +1648,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string DataWatcher_SystemTags {
             get {
-                return ResourceManager.GetString("DataWatcher_SystemTags", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("DataWatcher_SystemTags", StringTable.resourceCulture);
             }
         }
 
@@ -1657,7 +1657,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string DataWatcher_Tag {
             get {
-                return ResourceManager.GetString("DataWatcher_Tag", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("DataWatcher_Tag", StringTable.resourceCulture);
             }
         }
 
@@ -1666,7 +1666,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string DataWatcher_TagErrorMessage {
             get {
-                return ResourceManager.GetString("DataWatcher_TagErrorMessage", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("DataWatcher_TagErrorMessage", StringTable.resourceCulture);
             }
         }
 
@@ -1677,7 +1677,7 @@ namespace ConfigSuite.Internationalization {
             get {
                 // The text encodes a usage rule: the tag together with log level 2 yields the
                 // error message. The "2" is written into the text.
-                return ResourceManager.GetString("DataWatcher_TagTooltip", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("DataWatcher_TagTooltip", StringTable.resourceCulture);
             }
         }
 
@@ -1686,7 +1686,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string DataWatcher_TimeStamp {
             get {
-                return ResourceManager.GetString("DataWatcher_TimeStamp", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("DataWatcher_TimeStamp", StringTable.resourceCulture);
             }
         }
 
@@ -1697,7 +1697,7 @@ namespace ConfigSuite.Internationalization {
             get {
                 // This matches DataWatcher_LoadFile except for the trailing period. The two keys
                 // are separate.
-                return ResourceManager.GetString("DataWatcher_ToolTip_LoadFile", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("DataWatcher_ToolTip_LoadFile", StringTable.resourceCulture);
             }
         }
 
@@ -1706,7 +1706,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string DataWatcher_ToolTip_SaveFile {
             get {
-                return ResourceManager.GetString("DataWatcher_ToolTip_SaveFile", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("DataWatcher_ToolTip_SaveFile", StringTable.resourceCulture);
             }
         }
 
@@ -1715,7 +1715,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string DataWatcher_Value {
             get {
-                return ResourceManager.GetString("DataWatcher_Value", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("DataWatcher_Value", StringTable.resourceCulture);
             }
         }
 
@@ -1724,7 +1724,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string DateTimeConfig_ClickToSelect {
             get {
-                return ResourceManager.GetString("DateTimeConfig_ClickToSelect", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("DateTimeConfig_ClickToSelect", StringTable.resourceCulture);
             }
         }
 
@@ -1733,7 +1733,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string DateTimeSettings_DateFormat {
             get {
-                return ResourceManager.GetString("DateTimeSettings_DateFormat", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("DateTimeSettings_DateFormat", StringTable.resourceCulture);
             }
         }
 
@@ -1742,7 +1742,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string DateTimeSettings_DateSeparator {
             get {
-                return ResourceManager.GetString("DateTimeSettings_DateSeparator", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("DateTimeSettings_DateSeparator", StringTable.resourceCulture);
             }
         }
 
@@ -1751,7 +1751,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string DateTimeSettings_TimeFormat {
             get {
-                return ResourceManager.GetString("DateTimeSettings_TimeFormat", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("DateTimeSettings_TimeFormat", StringTable.resourceCulture);
             }
         }
 
@@ -1760,7 +1760,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string DateTimeSettings_TitleWindow {
             get {
-                return ResourceManager.GetString("DateTimeSettings_TitleWindow", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("DateTimeSettings_TitleWindow", StringTable.resourceCulture);
             }
         }
 
@@ -1769,7 +1769,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string DBAdvanced_ColumnPrefix {
             get {
-                return ResourceManager.GetString("DBAdvanced_ColumnPrefix", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("DBAdvanced_ColumnPrefix", StringTable.resourceCulture);
             }
         }
 
@@ -1778,7 +1778,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string DBAdvanced_ColumnSuffix {
             get {
-                return ResourceManager.GetString("DBAdvanced_ColumnSuffix", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("DBAdvanced_ColumnSuffix", StringTable.resourceCulture);
             }
         }
 
@@ -1789,7 +1789,7 @@ namespace ConfigSuite.Internationalization {
             get {
                 // The misspelling "Miliseconds" is part of the key and must stay as written to
                 // match the resource.
-                return ResourceManager.GetString("DBAdvanced_SupportMiliseconds", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("DBAdvanced_SupportMiliseconds", StringTable.resourceCulture);
             }
         }
 
@@ -1798,7 +1798,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string DBAdvanced_Title {
             get {
-                return ResourceManager.GetString("DBAdvanced_Title", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("DBAdvanced_Title", StringTable.resourceCulture);
             }
         }
 
@@ -1807,7 +1807,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string DBAdvanced_VariableIncrement {
             get {
-                return ResourceManager.GetString("DBAdvanced_VariableIncrement", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("DBAdvanced_VariableIncrement", StringTable.resourceCulture);
             }
         }
 
@@ -1816,7 +1816,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string DBAdvanced_VariableName {
             get {
-                return ResourceManager.GetString("DBAdvanced_VariableName", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("DBAdvanced_VariableName", StringTable.resourceCulture);
             }
         }
 
@@ -1825,7 +1825,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string DBItemBrowser_Key {
             get {
-                return ResourceManager.GetString("DBItemBrowser_Key", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("DBItemBrowser_Key", StringTable.resourceCulture);
             }
         }
 
@@ -1834,7 +1834,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string DBItemBrowser_Query {
             get {
-                return ResourceManager.GetString("DBItemBrowser_Query", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("DBItemBrowser_Query", StringTable.resourceCulture);
             }
         }
 
@@ -1843,7 +1843,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string DBItemBrowser_Title {
             get {
-                return ResourceManager.GetString("DBItemBrowser_Title", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("DBItemBrowser_Title", StringTable.resourceCulture);
             }
         }
 
@@ -1855,7 +1855,7 @@ namespace ConfigSuite.Internationalization {
                 // The doc comment shows &apos;, which is only the XML escape. The {0} placeholder
                 // receives the item that could not be read. For example, "T1" gives "[DBQuery]
                 // [Read] error: Can't read [T1]."
-                return ResourceManager.GetString("DBQuery_Read_Exception", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("DBQuery_Read_Exception", StringTable.resourceCulture);
             }
         }
 
@@ -1867,7 +1867,7 @@ namespace ConfigSuite.Internationalization {
                 // The {0} placeholder receives the error value and {1} receives the item. Both
                 // arguments are needed, or string.Format throws FormatException. For example, (3,
                 // "T1") gives "Err = 3 to read [T1]".
-                return ResourceManager.GetString("DBQuery_Read_Quality", StringTable.eD54ywBtt6v);
+                return ResourceManager.GetString("DBQuery_Read_Quality", StringTable.resourceCulture);
             }
         }
     }

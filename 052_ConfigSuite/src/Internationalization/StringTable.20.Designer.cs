@@ -10,901 +10,901 @@ namespace ConfigSuite.Internationalization {
 
         public static string PHIFunctionLibrary_PHIRecipe_CreateRecipe3 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIRecipe_CreateRecipe3", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIRecipe_CreateRecipe3", resourceCulture);
             }
         }
         
         public static string PHIFunctionLibrary_PHIRecipe_CreateRecipe4 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIRecipe_CreateRecipe4", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIRecipe_CreateRecipe4", resourceCulture);
             }
         }
         
         public static string PHIFunctionLibrary_PHIRecipe_GetRecipeNames {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIRecipe_GetRecipeNames", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIRecipe_GetRecipeNames", resourceCulture);
             }
         }
         
         public static string PHIFunctionLibrary_PHIRecipe_GetRecipeTags {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIRecipe_GetRecipeTags", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIRecipe_GetRecipeTags", resourceCulture);
             }
         }
         
         public static string PHIFunctionLibrary_PHIRecipe_Load1 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIRecipe_Load1", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIRecipe_Load1", resourceCulture);
             }
         }
         
         public static string PHIFunctionLibrary_PHIRecipe_Load2 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIRecipe_Load2", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIRecipe_Load2", resourceCulture);
             }
         }
         
         public static string PHIFunctionLibrary_PHIRecipe_LoadAndWait1 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIRecipe_LoadAndWait1", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIRecipe_LoadAndWait1", resourceCulture);
             }
         }
         
         public static string PHIFunctionLibrary_PHIRecipe_LoadAndWait2 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIRecipe_LoadAndWait2", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIRecipe_LoadAndWait2", resourceCulture);
             }
         }
         
         public static string PHIFunctionLibrary_PHIRecipe_RemoveRecipe {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIRecipe_RemoveRecipe", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIRecipe_RemoveRecipe", resourceCulture);
             }
         }
         
         public static string PHIFunctionLibrary_PHIRecipe_RemoveTagsFromRecipe {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIRecipe_RemoveTagsFromRecipe", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIRecipe_RemoveTagsFromRecipe", resourceCulture);
             }
         }
         
         public static string PHIFunctionLibrary_PHIRecipe_RemoveTagsFromRecipe1 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIRecipe_RemoveTagsFromRecipe1", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIRecipe_RemoveTagsFromRecipe1", resourceCulture);
             }
         }
         
         public static string PHIFunctionLibrary_PHIRecipe_ReplaceTagsFromRecipe {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIRecipe_ReplaceTagsFromRecipe", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIRecipe_ReplaceTagsFromRecipe", resourceCulture);
             }
         }
         
         public static string PHIFunctionLibrary_PHIRecipe_Save1 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIRecipe_Save1", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIRecipe_Save1", resourceCulture);
             }
         }
         
         public static string PHIFunctionLibrary_PHIRecipe_Save2 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIRecipe_Save2", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIRecipe_Save2", resourceCulture);
             }
         }
         
         public static string PHIFunctionLibrary_PHIRecipe_SaveAndWait1 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIRecipe_SaveAndWait1", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIRecipe_SaveAndWait1", resourceCulture);
             }
         }
         
         public static string PHIFunctionLibrary_PHIRecipe_SaveAndWait2 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIRecipe_SaveAndWait2", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIRecipe_SaveAndWait2", resourceCulture);
             }
         }
         
         public static string PHIFunctionLibrary_PHIReports_ChangeFormat {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIReports_ChangeFormat", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIReports_ChangeFormat", resourceCulture);
             }
         }
         
         public static string PHIFunctionLibrary_PHIReports_Print {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIReports_Print", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIReports_Print", resourceCulture);
             }
         }
         
         public static string PHIFunctionLibrary_PHIReports_SaveFile {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIReports_SaveFile", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIReports_SaveFile", resourceCulture);
             }
         }
         
         public static string PHIFunctionLibrary_PHIScreen_CloseGraphics {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIScreen_CloseGraphics", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIScreen_CloseGraphics", resourceCulture);
             }
         }
         
         public static string PHIFunctionLibrary_PHIScreen_CloseGraphics_NoParameters {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIScreen_CloseGraphics_NoParameters", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIScreen_CloseGraphics_NoParameters", resourceCulture);
             }
         }
         
         public static string PHIFunctionLibrary_PHIScreen_GetMousePosition {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIScreen_GetMousePosition", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIScreen_GetMousePosition", resourceCulture);
             }
         }
         
         public static string PHIFunctionLibrary_PHIScreen_OpenGraphics {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIScreen_OpenGraphics", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIScreen_OpenGraphics", resourceCulture);
             }
         }
         
         public static string PHIFunctionLibrary_PHIScreen_OpenGraphicsScreenTag {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIScreen_OpenGraphicsScreenTag", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIScreen_OpenGraphicsScreenTag", resourceCulture);
             }
         }
         
         public static string PHIFunctionLibrary_PHIScreen_OpenGraphicsScreenTagDic {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIScreen_OpenGraphicsScreenTagDic", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIScreen_OpenGraphicsScreenTagDic", resourceCulture);
             }
         }
         
         public static string PHIFunctionLibrary_PHIScreen_SetScreen1 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIScreen_SetScreen1", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIScreen_SetScreen1", resourceCulture);
             }
         }
         
         public static string PHIFunctionLibrary_PHIScreen_SetScreen2 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIScreen_SetScreen2", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIScreen_SetScreen2", resourceCulture);
             }
         }
         
         public static string PHIFunctionLibrary_PHIScreen_SetScreen3 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIScreen_SetScreen3", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIScreen_SetScreen3", resourceCulture);
             }
         }
         
         public static string PHIFunctionLibrary_PHIScreen_SetScreen4 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIScreen_SetScreen4", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIScreen_SetScreen4", resourceCulture);
             }
         }
         
         public static string PHIFunctionLibrary_PHISecurity_AddUser {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHISecurity_AddUser", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHISecurity_AddUser", resourceCulture);
             }
         }
         
         public static string PHIFunctionLibrary_PHISecurity_AllProfiles {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHISecurity_AllProfiles", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHISecurity_AllProfiles", resourceCulture);
             }
         }
         
         public static string PHIFunctionLibrary_PHISecurity_AllUsers {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHISecurity_AllUsers", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHISecurity_AllUsers", resourceCulture);
             }
         }
         
         public static string PHIFunctionLibrary_PHISecurity_AllUsersNames {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHISecurity_AllUsersNames", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHISecurity_AllUsersNames", resourceCulture);
             }
         }
         
         public static string PHIFunctionLibrary_PHISecurity_AuditLog {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHISecurity_AuditLog", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHISecurity_AuditLog", resourceCulture);
             }
         }
         
         public static string PHIFunctionLibrary_PHISecurity_AuditLog1 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHISecurity_AuditLog1", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHISecurity_AuditLog1", resourceCulture);
             }
         }
         
         public static string PHIFunctionLibrary_PHISecurity_AuditLog2 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHISecurity_AuditLog2", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHISecurity_AuditLog2", resourceCulture);
             }
         }
         
         public static string PHIFunctionLibrary_PHISecurity_ChangeUserPassword {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHISecurity_ChangeUserPassword", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHISecurity_ChangeUserPassword", resourceCulture);
             }
         }
         
         public static string PHIFunctionLibrary_PHISecurity_ChangeUserPassword1 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHISecurity_ChangeUserPassword1", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHISecurity_ChangeUserPassword1", resourceCulture);
             }
         }
         
         public static string PHIFunctionLibrary_PHISecurity_ChangeUserPassword2 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHISecurity_ChangeUserPassword2", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHISecurity_ChangeUserPassword2", resourceCulture);
             }
         }
         
         public static string PHIFunctionLibrary_PHISecurity_ChangeUserProfile {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHISecurity_ChangeUserProfile", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHISecurity_ChangeUserProfile", resourceCulture);
             }
         }
         
         public static string PHIFunctionLibrary_PHISecurity_CurrentUser {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHISecurity_CurrentUser", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHISecurity_CurrentUser", resourceCulture);
             }
         }
         
         public static string PHIFunctionLibrary_PHISecurity_CurrentUserName {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHISecurity_CurrentUserName", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHISecurity_CurrentUserName", resourceCulture);
             }
         }
         
         public static string PHIFunctionLibrary_PHISecurity_GetCurrentProfile {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHISecurity_GetCurrentProfile", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHISecurity_GetCurrentProfile", resourceCulture);
             }
         }
         
         public static string PHIFunctionLibrary_PHISecurity_GetInitialUser {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHISecurity_GetInitialUser", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHISecurity_GetInitialUser", resourceCulture);
             }
         }
         
         public static string PHIFunctionLibrary_PHISecurity_GetObjectCanDoAction1 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHISecurity_GetObjectCanDoAction1", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHISecurity_GetObjectCanDoAction1", resourceCulture);
             }
         }
         
         public static string PHIFunctionLibrary_PHISecurity_GetObjectCanDoAction2 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHISecurity_GetObjectCanDoAction2", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHISecurity_GetObjectCanDoAction2", resourceCulture);
             }
         }
         
         public static string PHIFunctionLibrary_PHISecurity_GetObjectCanESign1 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHISecurity_GetObjectCanESign1", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHISecurity_GetObjectCanESign1", resourceCulture);
             }
         }
         
         public static string PHIFunctionLibrary_PHISecurity_GetObjectCanESign2 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHISecurity_GetObjectCanESign2", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHISecurity_GetObjectCanESign2", resourceCulture);
             }
         }
         
         public static string PHIFunctionLibrary_PHISecurity_GetProfile {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHISecurity_GetProfile", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHISecurity_GetProfile", resourceCulture);
             }
         }
         
         public static string PHIFunctionLibrary_PHISecurity_GetUserProfile {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHISecurity_GetUserProfile", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHISecurity_GetUserProfile", resourceCulture);
             }
         }
         
         public static string PHIFunctionLibrary_PHISecurity_Login1 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHISecurity_Login1", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHISecurity_Login1", resourceCulture);
             }
         }
         
         public static string PHIFunctionLibrary_PHISecurity_Login2 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHISecurity_Login2", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHISecurity_Login2", resourceCulture);
             }
         }
         
         public static string PHIFunctionLibrary_PHISecurity_Login3 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHISecurity_Login3", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHISecurity_Login3", resourceCulture);
             }
         }
         
         public static string PHIFunctionLibrary_PHISecurity_Login4 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHISecurity_Login4", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHISecurity_Login4", resourceCulture);
             }
         }
         
         public static string PHIFunctionLibrary_PHISecurity_Login5 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHISecurity_Login5", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHISecurity_Login5", resourceCulture);
             }
         }
         
         public static string PHIFunctionLibrary_PHISecurity_Login6 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHISecurity_Login6", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHISecurity_Login6", resourceCulture);
             }
         }
         
         public static string PHIFunctionLibrary_PHISecurity_Login7 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHISecurity_Login7", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHISecurity_Login7", resourceCulture);
             }
         }
         
         public static string PHIFunctionLibrary_PHISecurity_Login8 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHISecurity_Login8", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHISecurity_Login8", resourceCulture);
             }
         }
         
         public static string PHIFunctionLibrary_PHISecurity_Logoff {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHISecurity_Logoff", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHISecurity_Logoff", resourceCulture);
             }
         }
         
         public static string PHIFunctionLibrary_PHISecurity_ProfileCount {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHISecurity_ProfileCount", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHISecurity_ProfileCount", resourceCulture);
             }
         }
         
         public static string PHIFunctionLibrary_PHISecurity_RemoveUser {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHISecurity_RemoveUser", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHISecurity_RemoveUser", resourceCulture);
             }
         }
         
         public static string PHIFunctionLibrary_PHISecurity_SetInitialUser {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHISecurity_SetInitialUser", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHISecurity_SetInitialUser", resourceCulture);
             }
         }
         
         public static string PHIFunctionLibrary_PHISecurity_SetObjectCanDoAction1 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHISecurity_SetObjectCanDoAction1", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHISecurity_SetObjectCanDoAction1", resourceCulture);
             }
         }
         
         public static string PHIFunctionLibrary_PHISecurity_SetObjectCanDoAction2 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHISecurity_SetObjectCanDoAction2", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHISecurity_SetObjectCanDoAction2", resourceCulture);
             }
         }
         
         public static string PHIFunctionLibrary_PHISecurity_SetObjectCanESign1 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHISecurity_SetObjectCanESign1", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHISecurity_SetObjectCanESign1", resourceCulture);
             }
         }
         
         public static string PHIFunctionLibrary_PHISecurity_SetObjectCanESign2 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHISecurity_SetObjectCanESign2", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHISecurity_SetObjectCanESign2", resourceCulture);
             }
         }
         
         public static string PHIFunctionLibrary_PHISecurity_ShowESignWindow {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHISecurity_ShowESignWindow", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHISecurity_ShowESignWindow", resourceCulture);
             }
         }
         
         public static string PHIFunctionLibrary_PHISecurity_ValidateEsign {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHISecurity_ValidateEsign", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHISecurity_ValidateEsign", resourceCulture);
             }
         }
         
         public static string PHIFunctionLibrary_PHISecurity_ValidateEsign1 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHISecurity_ValidateEsign1", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHISecurity_ValidateEsign1", resourceCulture);
             }
         }
         
         public static string PHIFunctionLibrary_PHIString_Clone {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Clone", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Clone", resourceCulture);
             }
         }
 
         #region CompareCi
         public static string PHIFunctionLibrary_PHIString_Compare1 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Compare1", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Compare1", resourceCulture);
             }
         }
         
         public static string PHIFunctionLibrary_PHIString_Compare2 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Compare2", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Compare2", resourceCulture);
             }
         }
         
         public static string PHIFunctionLibrary_PHIString_Compare3 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Compare3", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Compare3", resourceCulture);
             }
         }
         
         public static string PHIFunctionLibrary_PHIString_Compare4 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Compare4", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Compare4", resourceCulture);
             }
         }
         #endregion
         #region "CompareOrdinal"
         public static string PHIFunctionLibrary_PHIString_CompareOrdinal1 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_CompareOrdinal1", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_CompareOrdinal1", resourceCulture);
             }
         }
         
         public static string PHIFunctionLibrary_PHIString_CompareOrdinal2 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_CompareOrdinal2", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_CompareOrdinal2", resourceCulture);
             }
         }
         #endregion "CompareOrdinal"
         #region "Concat"
         public static string PHIFunctionLibrary_PHIString_Concat1 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Concat1", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Concat1", resourceCulture);
             }
         }
 
         public static string PHIFunctionLibrary_PHIString_Concat2 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Concat2", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Concat2", resourceCulture);
             }
         }
 
         public static string PHIFunctionLibrary_PHIString_Concat3 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Concat3", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Concat3", resourceCulture);
             }
         }
 
         public static string PHIFunctionLibrary_PHIString_Concat4 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Concat4", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Concat4", resourceCulture);
             }
         }
 
         public static string PHIFunctionLibrary_PHIString_Concat5 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Concat5", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Concat5", resourceCulture);
             }
         }
 
         public static string PHIFunctionLibrary_PHIString_Concat6 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Concat6", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Concat6", resourceCulture);
             }
         }
         #endregion
         #region "Contains"
         public static string PHIFunctionLibrary_PHIString_Contains {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Contains", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Contains", resourceCulture);
             }
         }
         #endregion
         #region "Copy"
         public static string PHIFunctionLibrary_PHIString_Copy {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Copy", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Copy", resourceCulture);
             }
         }
         #endregion
         #region "CopyTo"
         public static string PHIFunctionLibrary_PHIString_CopyTo {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_CopyTo", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_CopyTo", resourceCulture);
             }
         }
         #endregion
         #region "EndsWith"
         public static string PHIFunctionLibrary_PHIString_EndsWith {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_EndsWith", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_EndsWith", resourceCulture);
             }
         }
         #endregion
         #region "Equals"
         public static string PHIFunctionLibrary_PHIString_Equals {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Equals", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Equals", resourceCulture);
             }
         }
         #endregion
         #region "Format"
         public static string PHIFunctionLibrary_PHIString_Format1 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Format1", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Format1", resourceCulture);
             }
         }
 
         public static string PHIFunctionLibrary_PHIString_Format2 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Format2", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Format2", resourceCulture);
             }
         }
 
         public static string PHIFunctionLibrary_PHIString_Format3 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Format3", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Format3", resourceCulture);
             }
         }
 
         public static string PHIFunctionLibrary_PHIString_Format4 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Format4", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Format4", resourceCulture);
             }
         }
         #endregion
         #region "GetHashCode"
         public static string PHIFunctionLibrary_PHIString_GetHashCode {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_GetHashCode", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_GetHashCode", resourceCulture);
             }
         }
         #endregion
         #region "GetType"
         public static string PHIFunctionLibrary_PHIString_GetType {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_GetType", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_GetType", resourceCulture);
             }
         }
         #endregion
         #region "GetTypeCode"
         public static string PHIFunctionLibrary_PHIString_GetTypeCode {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_GetTypeCode", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_GetTypeCode", resourceCulture);
             }
         }
         #endregion
         #region "IndexOf"
         public static string PHIFunctionLibrary_PHIString_IndexOf1 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_IndexOf1", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_IndexOf1", resourceCulture);
             }
         }
 
         public static string PHIFunctionLibrary_PHIString_IndexOf2 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_IndexOf2", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_IndexOf2", resourceCulture);
             }
         }
 
         public static string PHIFunctionLibrary_PHIString_IndexOf3 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_IndexOf3", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_IndexOf3", resourceCulture);
             }
         }
 
         public static string PHIFunctionLibrary_PHIString_IndexOf4 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_IndexOf4", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_IndexOf4", resourceCulture);
             }
         }
 
         public static string PHIFunctionLibrary_PHIString_IndexOf5 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_IndexOf5", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_IndexOf5", resourceCulture);
             }
         }
 
         public static string PHIFunctionLibrary_PHIString_IndexOf6 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_IndexOf6", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_IndexOf6", resourceCulture);
             }
         }
         #endregion
         #region "IndexOfAny"
         public static string PHIFunctionLibrary_PHIString_IndexOfAny1 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_IndexOfAny1", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_IndexOfAny1", resourceCulture);
             }
         }
 
         public static string PHIFunctionLibrary_PHIString_IndexOfAny2 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_IndexOfAny2", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_IndexOfAny2", resourceCulture);
             }
         }
 
         public static string PHIFunctionLibrary_PHIString_IndexOfAny3 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_IndexOfAny3", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_IndexOfAny3", resourceCulture);
             }
         }
         #endregion
         #region "Insert"
         public static string PHIFunctionLibrary_PHIString_Insert {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Insert", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Insert", resourceCulture);
             }
         }
         #endregion
         #region "Intern"
         public static string PHIFunctionLibrary_PHIString_Intern {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Intern", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Intern", resourceCulture);
             }
         }
         #endregion
         #region "IsInterned"
         public static string PHIFunctionLibrary_PHIString_IsInterned {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_IsInterned", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_IsInterned", resourceCulture);
             }
         }
         #endregion
         #region "IsNormalized"
         public static string PHIFunctionLibrary_PHIString_IsNormalized {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_IsNormalized", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_IsNormalized", resourceCulture);
             }
         }
         #endregion
         #region "IsNullOrEmpty"
         public static string PHIFunctionLibrary_PHIString_IsNullOrEmpty {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_IsNullOrEmpty", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_IsNullOrEmpty", resourceCulture);
             }
         }
         #endregion
         #region "IsNullOrWhiteSpace"
         public static string PHIFunctionLibrary_PHIString_IsNullOrWhiteSpace {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_IsNullOrWhiteSpace", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_IsNullOrWhiteSpace", resourceCulture);
             }
         }
         #endregion
         #region "Join"
         public static string PHIFunctionLibrary_PHIString_Join1 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Join1", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Join1", resourceCulture);
             }
         }
 
         public static string PHIFunctionLibrary_PHIString_Join2 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Join2", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Join2", resourceCulture);
             }
         }
 
         public static string PHIFunctionLibrary_PHIString_Join3 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Join3", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Join3", resourceCulture);
             }
         }
         #endregion
         #region "LastIndexOf"
         public static string PHIFunctionLibrary_PHIString_LastIndexOf1 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_LastIndexOf1", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_LastIndexOf1", resourceCulture);
             }
         }
 
         public static string PHIFunctionLibrary_PHIString_LastIndexOf2 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_LastIndexOf2", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_LastIndexOf2", resourceCulture);
             }
         }
 
         public static string PHIFunctionLibrary_PHIString_LastIndexOf3 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_LastIndexOf3", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_LastIndexOf3", resourceCulture);
             }
         }
 
         public static string PHIFunctionLibrary_PHIString_LastIndexOf4 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_LastIndexOf4", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_LastIndexOf4", resourceCulture);
             }
         }
 
         public static string PHIFunctionLibrary_PHIString_LastIndexOf5 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_LastIndexOf5", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_LastIndexOf5", resourceCulture);
             }
         }
 
         public static string PHIFunctionLibrary_PHIString_LastIndexOf6 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_LastIndexOf6", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_LastIndexOf6", resourceCulture);
             }
         }
         #endregion
         #region "LastIndexOfAny"
         public static string PHIFunctionLibrary_PHIString_LastIndexOfAny1 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_LastIndexOfAny1", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_LastIndexOfAny1", resourceCulture);
             }
         }
 
         public static string PHIFunctionLibrary_PHIString_LastIndexOfAny2 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_LastIndexOfAny2", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_LastIndexOfAny2", resourceCulture);
             }
         }
 
         public static string PHIFunctionLibrary_PHIString_LastIndexOfAny3 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_LastIndexOfAny3", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_LastIndexOfAny3", resourceCulture);
             }
         }
         #endregion
         #region "Normalize"
         public static string PHIFunctionLibrary_PHIString_Normalize {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Normalize", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Normalize", resourceCulture);
             }
         }
         #endregion
         #region "PadLeft"
         public static string PHIFunctionLibrary_PHIString_PadLeft1 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_PadLeft1", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_PadLeft1", resourceCulture);
             }
         }
 
         public static string PHIFunctionLibrary_PHIString_PadLeft2 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_PadLeft2", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_PadLeft2", resourceCulture);
             }
         }
         #endregion
         #region "PadRight"
         public static string PHIFunctionLibrary_PHIString_PadRight1 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_PadRight1", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_PadRight1", resourceCulture);
             }
         }
 
         public static string PHIFunctionLibrary_PHIString_PadRight2 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_PadRight2", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_PadRight2", resourceCulture);
             }
         }
         #endregion
         #region "Remove"
         public static string PHIFunctionLibrary_PHIString_Remove1 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Remove1", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Remove1", resourceCulture);
             }
         }
 
         public static string PHIFunctionLibrary_PHIString_Remove2 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Remove2", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Remove2", resourceCulture);
             }
         }
         #endregion
         #region "Replace"
         public static string PHIFunctionLibrary_PHIString_Replace1 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Replace1", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Replace1", resourceCulture);
             }
         }
         
         public static string PHIFunctionLibrary_PHIString_Replace2 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Replace2", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Replace2", resourceCulture);
             }
         }
         #endregion
         #region "Split"
         public static string PHIFunctionLibrary_PHIString_Split1 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Split1", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Split1", resourceCulture);
             }
         }
         
         public static string PHIFunctionLibrary_PHIString_Split2 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Split2", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Split2", resourceCulture);
             }
         }
         #endregion
         #region "StartsWith"
         public static string PHIFunctionLibrary_PHIString_StartsWith {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_StartsWith", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_StartsWith", resourceCulture);
             }
         }
         #endregion
         #region "SubString"
         public static string PHIFunctionLibrary_PHIString_Substring1 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Substring1", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Substring1", resourceCulture);
             }
         }
         
         public static string PHIFunctionLibrary_PHIString_Substring2 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Substring2", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Substring2", resourceCulture);
             }
         }
         #endregion
         public static string PHIFunctionLibrary_PHIString_Sum {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Sum", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Sum", resourceCulture);
             }
         }
         #region "ToCharArray"
         public static string PHIFunctionLibrary_PHIString_ToCharArray1 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_ToCharArray1", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_ToCharArray1", resourceCulture);
             }
         }
         
         public static string PHIFunctionLibrary_PHIString_ToCharArray2 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_ToCharArray2", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_ToCharArray2", resourceCulture);
             }
         }
         #endregion
         #region "ToLower"
         public static string PHIFunctionLibrary_PHIString_ToLower {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_ToLower", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_ToLower", resourceCulture);
             }
         }
         #endregion
         #region "ToLowerInvariant"
         public static string PHIFunctionLibrary_PHIString_ToLowerInvariant {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_ToLowerInvariant", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_ToLowerInvariant", resourceCulture);
             }
         }
         #endregion
         #region "ToString"
         public static string PHIFunctionLibrary_PHIString_ToString {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_ToString", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_ToString", resourceCulture);
             }
         }
         #endregion
         #region "ToUpper"
         public static string PHIFunctionLibrary_PHIString_ToUpper {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_ToUpper", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_ToUpper", resourceCulture);
             }
         }
         #endregion
         #region "ToUpperInvariant"
         public static string PHIFunctionLibrary_PHIString_ToUpperInvariant {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_ToUpperInvariant", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_ToUpperInvariant", resourceCulture);
             }
         }
         #endregion
         public static string PHIFunctionLibrary_PHIString_Trim1 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Trim1", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Trim1", resourceCulture);
             }
         }
     }

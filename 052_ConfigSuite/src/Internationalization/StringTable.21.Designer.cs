@@ -9,7 +9,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIString_Trim2 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Trim2", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Trim2", resourceCulture);
             }
         }
         
@@ -18,7 +18,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIString_TrimEnd {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_TrimEnd", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_TrimEnd", resourceCulture);
             }
         }
         
@@ -27,7 +27,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIString_TrimStart {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_TrimStart", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_TrimStart", resourceCulture);
             }
         }
         
@@ -36,7 +36,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHITag_AddDynamicTag1 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_AddDynamicTag1", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_AddDynamicTag1", resourceCulture);
             }
         }
         
@@ -45,7 +45,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHITag_AddDynamicTag2 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_AddDynamicTag2", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_AddDynamicTag2", resourceCulture);
             }
         }
         
@@ -54,7 +54,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHITag_AddDynamicTag3 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_AddDynamicTag3", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_AddDynamicTag3", resourceCulture);
             }
         }
         
@@ -63,7 +63,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHITag_AddDynamicTagUserFunction {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_AddDynamicTagUserFunction", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_AddDynamicTagUserFunction", resourceCulture);
             }
         }
         
@@ -72,7 +72,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHITag_ChangeTagProperty1 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_ChangeTagProperty1", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_ChangeTagProperty1", resourceCulture);
             }
         }
         
@@ -81,7 +81,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHITag_ChangeTagProperty2 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_ChangeTagProperty2", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_ChangeTagProperty2", resourceCulture);
             }
         }
         
@@ -90,7 +90,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHITag_ChangeTagPropertyUserFunction1 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_ChangeTagPropertyUserFunction1", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_ChangeTagPropertyUserFunction1", resourceCulture);
             }
         }
         
@@ -99,7 +99,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHITag_ChangeTagPropertyUserFunction2 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_ChangeTagPropertyUserFunction2", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_ChangeTagPropertyUserFunction2", resourceCulture);
             }
         }
         
@@ -108,7 +108,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHITag_ClearDynamicTag {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_ClearDynamicTag", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_ClearDynamicTag", resourceCulture);
             }
         }
         
@@ -117,7 +117,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHITag_Copy {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_Copy", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_Copy", resourceCulture);
             }
         }
         
@@ -126,7 +126,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHITag_Copy2 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_Copy2", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_Copy2", resourceCulture);
             }
         }
         
@@ -135,7 +135,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHITag_Create {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_Create", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_Create", resourceCulture);
             }
         }
         
@@ -144,7 +144,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHITag_CreateArray {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_CreateArray", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_CreateArray", resourceCulture);
             }
         }
         
@@ -153,7 +153,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHITag_CreateDynamicTag {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_CreateDynamicTag", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_CreateDynamicTag", resourceCulture);
             }
         }
         
@@ -162,7 +162,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHITag_CreateTag {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_CreateTag", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_CreateTag", resourceCulture);
             }
         }
         
@@ -171,7 +171,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHITag_DeleteTag {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_DeleteTag", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_DeleteTag", resourceCulture);
             }
         }
         
@@ -180,7 +180,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHITag_DisableBooleanFalse {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_DisableBooleanFalse", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_DisableBooleanFalse", resourceCulture);
             }
         }
         
@@ -189,7 +189,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHITag_DisableBooleanTrue {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_DisableBooleanTrue", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_DisableBooleanTrue", resourceCulture);
             }
         }
         
@@ -198,7 +198,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHITag_DisableDeviation {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_DisableDeviation", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_DisableDeviation", resourceCulture);
             }
         }
         
@@ -207,7 +207,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHITag_DisableFreeze {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_DisableFreeze", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_DisableFreeze", resourceCulture);
             }
         }
         
@@ -216,7 +216,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHITag_DisableHi {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_DisableHi", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_DisableHi", resourceCulture);
             }
         }
         
@@ -225,7 +225,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHITag_DisableHiHi {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_DisableHiHi", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_DisableHiHi", resourceCulture);
             }
         }
         
@@ -234,7 +234,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHITag_DisableLo {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_DisableLo", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_DisableLo", resourceCulture);
             }
         }
         
@@ -243,7 +243,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHITag_DisableLoLo {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_DisableLoLo", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_DisableLoLo", resourceCulture);
             }
         }
         
@@ -252,7 +252,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHITag_DisableWatchDog {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_DisableWatchDog", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_DisableWatchDog", resourceCulture);
             }
         }
         
@@ -261,7 +261,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHITag_DynamicLength {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_DynamicLength", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_DynamicLength", resourceCulture);
             }
         }
         
@@ -270,7 +270,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHITag_EnableBooleanFalse1 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_EnableBooleanFalse1", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_EnableBooleanFalse1", resourceCulture);
             }
         }
         
@@ -279,7 +279,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHITag_EnableBooleanFalse2 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_EnableBooleanFalse2", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_EnableBooleanFalse2", resourceCulture);
             }
         }
         
@@ -288,7 +288,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHITag_EnableBooleanTrue1 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_EnableBooleanTrue1", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_EnableBooleanTrue1", resourceCulture);
             }
         }
         
@@ -297,7 +297,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHITag_EnableBooleanTrue2 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_EnableBooleanTrue2", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_EnableBooleanTrue2", resourceCulture);
             }
         }
         
@@ -306,7 +306,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHITag_EnableDeviation1 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_EnableDeviation1", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_EnableDeviation1", resourceCulture);
             }
         }
         
@@ -315,7 +315,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHITag_EnableDeviation2 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_EnableDeviation2", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_EnableDeviation2", resourceCulture);
             }
         }
         
@@ -324,7 +324,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHITag_EnableFreeze1 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_EnableFreeze1", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_EnableFreeze1", resourceCulture);
             }
         }
         
@@ -333,7 +333,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHITag_EnableFreeze2 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_EnableFreeze2", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_EnableFreeze2", resourceCulture);
             }
         }
         
@@ -342,7 +342,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHITag_EnableHi1 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_EnableHi1", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_EnableHi1", resourceCulture);
             }
         }
         
@@ -351,7 +351,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHITag_EnableHi2 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_EnableHi2", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_EnableHi2", resourceCulture);
             }
         }
         
@@ -360,7 +360,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHITag_EnableHiHi1 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_EnableHiHi1", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_EnableHiHi1", resourceCulture);
             }
         }
         
@@ -369,7 +369,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHITag_EnableHiHi2 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_EnableHiHi2", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_EnableHiHi2", resourceCulture);
             }
         }
         
@@ -378,7 +378,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHITag_EnableLo1 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_EnableLo1", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_EnableLo1", resourceCulture);
             }
         }
         
@@ -387,7 +387,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHITag_EnableLo2 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_EnableLo2", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_EnableLo2", resourceCulture);
             }
         }
         
@@ -396,7 +396,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHITag_EnableLoLo1 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_EnableLoLo1", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_EnableLoLo1", resourceCulture);
             }
         }
         
@@ -405,7 +405,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHITag_EnableLoLo2 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_EnableLoLo2", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_EnableLoLo2", resourceCulture);
             }
         }
         
@@ -414,7 +414,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHITag_EnableWatchDog1 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_EnableWatchDog1", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_EnableWatchDog1", resourceCulture);
             }
         }
         
@@ -423,7 +423,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHITag_EnableWatchDog2 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_EnableWatchDog2", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_EnableWatchDog2", resourceCulture);
             }
         }
         
@@ -432,7 +432,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHITag_Filter {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_Filter", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_Filter", resourceCulture);
             }
         }
         
@@ -441,7 +441,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHITag_Filter1 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_Filter1", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_Filter1", resourceCulture);
             }
         }
         
@@ -450,7 +450,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHITag_Filter2 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_Filter2", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_Filter2", resourceCulture);
             }
         }
         
@@ -459,7 +459,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHITag_Filter3 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_Filter3", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_Filter3", resourceCulture);
             }
         }
         
@@ -468,7 +468,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHITag_GetAlarmHistoryInfo {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_GetAlarmHistoryInfo", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_GetAlarmHistoryInfo", resourceCulture);
             }
         }
         
@@ -477,7 +477,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHITag_GetAlarmHistoryInfoDocumentsForTag {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_GetAlarmHistoryInfoDocumentsForTag", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_GetAlarmHistoryInfoDocumentsForTag", resourceCulture);
             }
         }
         
@@ -486,7 +486,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHITag_GetAlarmInfo {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_GetAlarmInfo", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_GetAlarmInfo", resourceCulture);
             }
         }
         
@@ -495,7 +495,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHITag_GetCommunicationInfo {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_GetCommunicationInfo", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_GetCommunicationInfo", resourceCulture);
             }
         }
         
@@ -504,7 +504,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHITag_GetHistoryInfo {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_GetHistoryInfo", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_GetHistoryInfo", resourceCulture);
             }
         }
         
@@ -513,7 +513,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHITag_GetHistoryInfoDocumentsForTag {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_GetHistoryInfoDocumentsForTag", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_GetHistoryInfoDocumentsForTag", resourceCulture);
             }
         }
         
@@ -522,7 +522,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHITag_GetListOfTags {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_GetListOfTags", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_GetListOfTags", resourceCulture);
             }
         }
         
@@ -531,7 +531,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHITag_GetSimulationInfo {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_GetSimulationInfo", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_GetSimulationInfo", resourceCulture);
             }
         }
         
@@ -540,7 +540,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHITag_GetTriggersInfo {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_GetTriggersInfo", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_GetTriggersInfo", resourceCulture);
             }
         }
         
@@ -549,7 +549,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHITag_GetTriggersInfoDocumentsForTag {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_GetTriggersInfoDocumentsForTag", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_GetTriggersInfoDocumentsForTag", resourceCulture);
             }
         }
         
@@ -558,7 +558,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHITag_GetValue {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_GetValue", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_GetValue", resourceCulture);
             }
         }
         
@@ -567,7 +567,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHITag_RemoveDynamicTag2 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_RemoveDynamicTag2", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_RemoveDynamicTag2", resourceCulture);
             }
         }
         
@@ -576,7 +576,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHITag_RemoveTagCommunication {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_RemoveTagCommunication", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_RemoveTagCommunication", resourceCulture);
             }
         }
         
@@ -585,7 +585,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHITag_StartTagSimulation {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_StartTagSimulation", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_StartTagSimulation", resourceCulture);
             }
         }
         
@@ -594,7 +594,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHITag_StopTagSimulation {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_StopTagSimulation", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_StopTagSimulation", resourceCulture);
             }
         }
         
@@ -603,7 +603,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_RemoveTagsFromGroup {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_RemoveTagsFromGroup", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_RemoveTagsFromGroup", resourceCulture);
             }
         }
         
@@ -612,7 +612,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_RemoveTagsFromGroup1 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_RemoveTagsFromGroup1", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_RemoveTagsFromGroup1", resourceCulture);
             }
         }
         
@@ -621,7 +621,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_SetEventProperties {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_SetEventProperties", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_SetEventProperties", resourceCulture);
             }
         }
         
@@ -630,7 +630,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_ShutdownWindows {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_ShutdownWindows", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_ShutdownWindows", resourceCulture);
             }
         }
         
@@ -639,7 +639,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_Sleep {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_Sleep", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_Sleep", resourceCulture);
             }
         }
         
@@ -648,7 +648,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_DorvaRex_OpenTagIntegration {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_DorvaRex_OpenTagIntegration", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_DorvaRex_OpenTagIntegration", resourceCulture);
             }
         }
         
@@ -657,7 +657,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_SVTag_CreateNotification {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_SVTag_CreateNotification", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_SVTag_CreateNotification", resourceCulture);
             }
         }
         
@@ -666,7 +666,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_SVTag_DeleteNotification {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_SVTag_DeleteNotification", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_SVTag_DeleteNotification", resourceCulture);
             }
         }
         
@@ -675,7 +675,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_SVTag_GetAlarmConfig {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_SVTag_GetAlarmConfig", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_SVTag_GetAlarmConfig", resourceCulture);
             }
         }
         
@@ -684,7 +684,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_SVTag_GetNotificationInfo {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_SVTag_GetNotificationInfo", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_SVTag_GetNotificationInfo", resourceCulture);
             }
         }
         
@@ -693,7 +693,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_SVTag_GetNotificationInfo1 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_SVTag_GetNotificationInfo1", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_SVTag_GetNotificationInfo1", resourceCulture);
             }
         }
         
@@ -702,7 +702,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_SVTag_GetSaveHist {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_SVTag_GetSaveHist", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_SVTag_GetSaveHist", resourceCulture);
             }
         }
         
@@ -711,7 +711,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_SVTag_SetAlarmConfig {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_SVTag_SetAlarmConfig", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_SVTag_SetAlarmConfig", resourceCulture);
             }
         }
         
@@ -720,7 +720,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_SVTag_SetSaveHist {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_SVTag_SetSaveHist", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_SVTag_SetSaveHist", resourceCulture);
             }
         }
         
@@ -729,7 +729,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_SVTags_GetBit1 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_SVTags_GetBit1", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_SVTags_GetBit1", resourceCulture);
             }
         }
         
@@ -738,7 +738,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_SVTags_GetBit2 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_SVTags_GetBit2", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_SVTags_GetBit2", resourceCulture);
             }
         }
         
@@ -747,7 +747,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_SVTags_SetBit1 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_SVTags_SetBit1", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_SVTags_SetBit1", resourceCulture);
             }
         }
         
@@ -756,7 +756,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_SVTags_SetBit2 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_SVTags_SetBit2", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibrary_SVTags_SetBit2", resourceCulture);
             }
         }
         
@@ -765,7 +765,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibraryEditor_Name {
             get {
-                return ResourceManager.GetString("PHIFunctionLibraryEditor_Name", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIFunctionLibraryEditor_Name", resourceCulture);
             }
         }
         
@@ -778,7 +778,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIReport_Error_ChangeFormat_EmptyFormat {
             get {
-                return ResourceManager.GetString("PHIReport_Error_ChangeFormat_EmptyFormat", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIReport_Error_ChangeFormat_EmptyFormat", resourceCulture);
             }
         }
         
@@ -791,7 +791,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIReport_Error_ChangeFormat_EmptyPath {
             get {
-                return ResourceManager.GetString("PHIReport_Error_ChangeFormat_EmptyPath", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIReport_Error_ChangeFormat_EmptyPath", resourceCulture);
             }
         }
         
@@ -806,7 +806,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIReport_Error_ChangeFormat_Exception {
             get {
-                return ResourceManager.GetString("PHIReport_Error_ChangeFormat_Exception", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIReport_Error_ChangeFormat_Exception", resourceCulture);
             }
         }
         
@@ -821,7 +821,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIReport_Error_ChangeFormat_NotFound {
             get {
-                return ResourceManager.GetString("PHIReport_Error_ChangeFormat_NotFound", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIReport_Error_ChangeFormat_NotFound", resourceCulture);
             }
         }
         
@@ -836,7 +836,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIReport_Error_ChangeFormat_WrongFormat {
             get {
-                return ResourceManager.GetString("PHIReport_Error_ChangeFormat_WrongFormat", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIReport_Error_ChangeFormat_WrongFormat", resourceCulture);
             }
         }
         
@@ -851,7 +851,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIReport_Error_Print_Exception {
             get {
-                return ResourceManager.GetString("PHIReport_Error_Print_Exception", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIReport_Error_Print_Exception", resourceCulture);
             }
         }
         
@@ -866,7 +866,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIReport_Error_Print_NotFound {
             get {
-                return ResourceManager.GetString("PHIReport_Error_Print_NotFound", eD54ywBtt6v);
+                return ResourceManager.GetString("PHIReport_Error_Print_NotFound", resourceCulture);
             }
         }
         
@@ -875,13 +875,13 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PhiSuite_Version {
             get {
-                return ResourceManager.GetString("PhiSuite_Version", eD54ywBtt6v);
+                return ResourceManager.GetString("PhiSuite_Version", resourceCulture);
             }
         }
         
         public static string PhiSuiteRights {
             get {
-                return ResourceManager.GetString("PhiSuiteRights", eD54ywBtt6v);
+                return ResourceManager.GetString("PhiSuiteRights", resourceCulture);
             }
         }
         
@@ -890,7 +890,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PI_EndDate_InvalidDate {
             get {
-                return ResourceManager.GetString("PI_EndDate_InvalidDate", eD54ywBtt6v);
+                return ResourceManager.GetString("PI_EndDate_InvalidDate", resourceCulture);
             }
         }
         
@@ -899,7 +899,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PI_Error_Item {
             get {
-                return ResourceManager.GetString("PI_Error_Item", eD54ywBtt6v);
+                return ResourceManager.GetString("PI_Error_Item", resourceCulture);
             }
         }
         
@@ -908,7 +908,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PI_Error_Server {
             get {
-                return ResourceManager.GetString("PI_Error_Server", eD54ywBtt6v);
+                return ResourceManager.GetString("PI_Error_Server", resourceCulture);
             }
         }
         
@@ -917,7 +917,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PI_Error_Server_Blank {
             get {
-                return ResourceManager.GetString("PI_Error_Server_Blank", eD54ywBtt6v);
+                return ResourceManager.GetString("PI_Error_Server_Blank", resourceCulture);
             }
         }
         
@@ -926,7 +926,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PI_ErrorConnection {
             get {
-                return ResourceManager.GetString("PI_ErrorConnection", eD54ywBtt6v);
+                return ResourceManager.GetString("PI_ErrorConnection", resourceCulture);
             }
         }
         
@@ -935,7 +935,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PI_MessageBoxError {
             get {
-                return ResourceManager.GetString("PI_MessageBoxError", eD54ywBtt6v);
+                return ResourceManager.GetString("PI_MessageBoxError", resourceCulture);
             }
         }
         
@@ -944,7 +944,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PI_NotInstalled {
             get {
-                return ResourceManager.GetString("PI_NotInstalled", eD54ywBtt6v);
+                return ResourceManager.GetString("PI_NotInstalled", resourceCulture);
             }
         }
         
@@ -953,7 +953,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PI_Password {
             get {
-                return ResourceManager.GetString("PI_Password", eD54ywBtt6v);
+                return ResourceManager.GetString("PI_Password", resourceCulture);
             }
         }
         
@@ -962,7 +962,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PI_RefreshTime {
             get {
-                return ResourceManager.GetString("PI_RefreshTime", eD54ywBtt6v);
+                return ResourceManager.GetString("PI_RefreshTime", resourceCulture);
             }
         }
         
@@ -971,7 +971,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PI_SDK_NotInstalled {
             get {
-                return ResourceManager.GetString("PI_SDK_NotInstalled", eD54ywBtt6v);
+                return ResourceManager.GetString("PI_SDK_NotInstalled", resourceCulture);
             }
         }
         
@@ -980,7 +980,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PI_StartDate_InvalidDate {
             get {
-                return ResourceManager.GetString("PI_StartDate_InvalidDate", eD54ywBtt6v);
+                return ResourceManager.GetString("PI_StartDate_InvalidDate", resourceCulture);
             }
         }
         
@@ -989,7 +989,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PI_User {
             get {
-                return ResourceManager.GetString("PI_User", eD54ywBtt6v);
+                return ResourceManager.GetString("PI_User", resourceCulture);
             }
         }
         
@@ -998,7 +998,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PIArchive {
             get {
-                return ResourceManager.GetString("PIArchive", eD54ywBtt6v);
+                return ResourceManager.GetString("PIArchive", resourceCulture);
             }
         }
         
@@ -1007,7 +1007,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PIEditor_Name {
             get {
-                return ResourceManager.GetString("PIEditor_Name", eD54ywBtt6v);
+                return ResourceManager.GetString("PIEditor_Name", resourceCulture);
             }
         }
         
@@ -1016,7 +1016,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PISearchPoints_Abort {
             get {
-                return ResourceManager.GetString("PISearchPoints_Abort", eD54ywBtt6v);
+                return ResourceManager.GetString("PISearchPoints_Abort", resourceCulture);
             }
         }
         
@@ -1025,7 +1025,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PISearchPoints_Alarm {
             get {
-                return ResourceManager.GetString("PISearchPoints_Alarm", eD54ywBtt6v);
+                return ResourceManager.GetString("PISearchPoints_Alarm", resourceCulture);
             }
         }
         
@@ -1034,7 +1034,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PISearchPoints_AllConnectedServers {
             get {
-                return ResourceManager.GetString("PISearchPoints_AllConnectedServers", eD54ywBtt6v);
+                return ResourceManager.GetString("PISearchPoints_AllConnectedServers", resourceCulture);
             }
         }
         
@@ -1043,7 +1043,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PISearchPoints_AnyFloat {
             get {
-                return ResourceManager.GetString("PISearchPoints_AnyFloat", eD54ywBtt6v);
+                return ResourceManager.GetString("PISearchPoints_AnyFloat", resourceCulture);
             }
         }
         
@@ -1052,7 +1052,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PISearchPoints_AnyInteger {
             get {
-                return ResourceManager.GetString("PISearchPoints_AnyInteger", eD54ywBtt6v);
+                return ResourceManager.GetString("PISearchPoints_AnyInteger", resourceCulture);
             }
         }
         
@@ -1061,7 +1061,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PISearchPoints_Base {
             get {
-                return ResourceManager.GetString("PISearchPoints_Base", eD54ywBtt6v);
+                return ResourceManager.GetString("PISearchPoints_Base", resourceCulture);
             }
         }
         
@@ -1070,7 +1070,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PISearchPoints_Blob {
             get {
-                return ResourceManager.GetString("PISearchPoints_Blob", eD54ywBtt6v);
+                return ResourceManager.GetString("PISearchPoints_Blob", resourceCulture);
             }
         }
         
@@ -1079,7 +1079,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PISearchPoints_Cancel {
             get {
-                return ResourceManager.GetString("PISearchPoints_Cancel", eD54ywBtt6v);
+                return ResourceManager.GetString("PISearchPoints_Cancel", resourceCulture);
             }
         }
         
@@ -1088,7 +1088,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PISearchPoints_Classic {
             get {
-                return ResourceManager.GetString("PISearchPoints_Classic", eD54ywBtt6v);
+                return ResourceManager.GetString("PISearchPoints_Classic", resourceCulture);
             }
         }
         
@@ -1097,7 +1097,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PISearchPoints_Connection {
             get {
-                return ResourceManager.GetString("PISearchPoints_Connection", eD54ywBtt6v);
+                return ResourceManager.GetString("PISearchPoints_Connection", resourceCulture);
             }
         }
         
@@ -1106,7 +1106,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PISearchPoints_DefaultServer {
             get {
-                return ResourceManager.GetString("PISearchPoints_DefaultServer", eD54ywBtt6v);
+                return ResourceManager.GetString("PISearchPoints_DefaultServer", resourceCulture);
             }
         }
         
@@ -1115,7 +1115,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PISearchPoints_Descriptor {
             get {
-                return ResourceManager.GetString("PISearchPoints_Descriptor", eD54ywBtt6v);
+                return ResourceManager.GetString("PISearchPoints_Descriptor", resourceCulture);
             }
         }
         
@@ -1124,7 +1124,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PISearchPoints_DG_Descriptor {
             get {
-                return ResourceManager.GetString("PISearchPoints_DG_Descriptor", eD54ywBtt6v);
+                return ResourceManager.GetString("PISearchPoints_DG_Descriptor", resourceCulture);
             }
         }
         
@@ -1133,7 +1133,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PISearchPoints_DG_Server {
             get {
-                return ResourceManager.GetString("PISearchPoints_DG_Server", eD54ywBtt6v);
+                return ResourceManager.GetString("PISearchPoints_DG_Server", resourceCulture);
             }
         }
         
@@ -1142,7 +1142,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PISearchPoints_DG_Tag {
             get {
-                return ResourceManager.GetString("PISearchPoints_DG_Tag", eD54ywBtt6v);
+                return ResourceManager.GetString("PISearchPoints_DG_Tag", resourceCulture);
             }
         }
         
@@ -1151,7 +1151,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PISearchPoints_Digital {
             get {
-                return ResourceManager.GetString("PISearchPoints_Digital", eD54ywBtt6v);
+                return ResourceManager.GetString("PISearchPoints_Digital", resourceCulture);
             }
         }
         
@@ -1160,7 +1160,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PISearchPoints_EngUnits {
             get {
-                return ResourceManager.GetString("PISearchPoints_EngUnits", eD54ywBtt6v);
+                return ResourceManager.GetString("PISearchPoints_EngUnits", resourceCulture);
             }
         }
         
@@ -1169,7 +1169,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PISearchPoints_error {
             get {
-                return ResourceManager.GetString("PISearchPoints_error", eD54ywBtt6v);
+                return ResourceManager.GetString("PISearchPoints_error", resourceCulture);
             }
         }
         
@@ -1178,7 +1178,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PISearchPoints_Export {
             get {
-                return ResourceManager.GetString("PISearchPoints_Export", eD54ywBtt6v);
+                return ResourceManager.GetString("PISearchPoints_Export", resourceCulture);
             }
         }
         
@@ -1187,7 +1187,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PISearchPoints_Float16 {
             get {
-                return ResourceManager.GetString("PISearchPoints_Float16", eD54ywBtt6v);
+                return ResourceManager.GetString("PISearchPoints_Float16", resourceCulture);
             }
         }
         
@@ -1196,7 +1196,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PISearchPoints_Float32 {
             get {
-                return ResourceManager.GetString("PISearchPoints_Float32", eD54ywBtt6v);
+                return ResourceManager.GetString("PISearchPoints_Float32", resourceCulture);
             }
         }
         
@@ -1205,7 +1205,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PISearchPoints_Float64 {
             get {
-                return ResourceManager.GetString("PISearchPoints_Float64", eD54ywBtt6v);
+                return ResourceManager.GetString("PISearchPoints_Float64", resourceCulture);
             }
         }
         
@@ -1214,7 +1214,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PISearchPoints_Import {
             get {
-                return ResourceManager.GetString("PISearchPoints_Import", eD54ywBtt6v);
+                return ResourceManager.GetString("PISearchPoints_Import", resourceCulture);
             }
         }
         
@@ -1223,7 +1223,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PISearchPoints_Integer16 {
             get {
-                return ResourceManager.GetString("PISearchPoints_Integer16", eD54ywBtt6v);
+                return ResourceManager.GetString("PISearchPoints_Integer16", resourceCulture);
             }
         }
         
@@ -1232,7 +1232,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PISearchPoints_Integer32 {
             get {
-                return ResourceManager.GetString("PISearchPoints_Integer32", eD54ywBtt6v);
+                return ResourceManager.GetString("PISearchPoints_Integer32", resourceCulture);
             }
         }
         
@@ -1241,7 +1241,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PISearchPoints_OK {
             get {
-                return ResourceManager.GetString("PISearchPoints_OK", eD54ywBtt6v);
+                return ResourceManager.GetString("PISearchPoints_OK", resourceCulture);
             }
         }
         
@@ -1250,7 +1250,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PISearchPoints_OpenPIPoints {
             get {
-                return ResourceManager.GetString("PISearchPoints_OpenPIPoints", eD54ywBtt6v);
+                return ResourceManager.GetString("PISearchPoints_OpenPIPoints", resourceCulture);
             }
         }
         
@@ -1259,7 +1259,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PISearchPoints_PointClass {
             get {
-                return ResourceManager.GetString("PISearchPoints_PointClass", eD54ywBtt6v);
+                return ResourceManager.GetString("PISearchPoints_PointClass", resourceCulture);
             }
         }
         
@@ -1268,7 +1268,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PISearchPoints_PointSource {
             get {
-                return ResourceManager.GetString("PISearchPoints_PointSource", eD54ywBtt6v);
+                return ResourceManager.GetString("PISearchPoints_PointSource", resourceCulture);
             }
         }
         
@@ -1277,7 +1277,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PISearchPoints_PointType {
             get {
-                return ResourceManager.GetString("PISearchPoints_PointType", eD54ywBtt6v);
+                return ResourceManager.GetString("PISearchPoints_PointType", resourceCulture);
             }
         }
         
@@ -1286,7 +1286,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PISearchPoints_Reset {
             get {
-                return ResourceManager.GetString("PISearchPoints_Reset", eD54ywBtt6v);
+                return ResourceManager.GetString("PISearchPoints_Reset", resourceCulture);
             }
         }
         
@@ -1295,7 +1295,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PISearchPoints_SavePIPoints {
             get {
-                return ResourceManager.GetString("PISearchPoints_SavePIPoints", eD54ywBtt6v);
+                return ResourceManager.GetString("PISearchPoints_SavePIPoints", resourceCulture);
             }
         }
         
@@ -1304,7 +1304,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PISearchPoints_Search {
             get {
-                return ResourceManager.GetString("PISearchPoints_Search", eD54ywBtt6v);
+                return ResourceManager.GetString("PISearchPoints_Search", resourceCulture);
             }
         }
         
@@ -1313,7 +1313,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PISearchPoints_SelectAll {
             get {
-                return ResourceManager.GetString("PISearchPoints_SelectAll", eD54ywBtt6v);
+                return ResourceManager.GetString("PISearchPoints_SelectAll", resourceCulture);
             }
         }
         
@@ -1322,7 +1322,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PISearchPoints_Server {
             get {
-                return ResourceManager.GetString("PISearchPoints_Server", eD54ywBtt6v);
+                return ResourceManager.GetString("PISearchPoints_Server", resourceCulture);
             }
         }
         
@@ -1331,7 +1331,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PISearchPoints_String {
             get {
-                return ResourceManager.GetString("PISearchPoints_String", eD54ywBtt6v);
+                return ResourceManager.GetString("PISearchPoints_String", resourceCulture);
             }
         }
         
@@ -1340,7 +1340,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PISearchPoints_TagMask {
             get {
-                return ResourceManager.GetString("PISearchPoints_TagMask", eD54ywBtt6v);
+                return ResourceManager.GetString("PISearchPoints_TagMask", resourceCulture);
             }
         }
         
@@ -1349,7 +1349,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PISearchPoints_Timestamp {
             get {
-                return ResourceManager.GetString("PISearchPoints_Timestamp", eD54ywBtt6v);
+                return ResourceManager.GetString("PISearchPoints_Timestamp", resourceCulture);
             }
         }
         
@@ -1358,7 +1358,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PISearchPoints_Title {
             get {
-                return ResourceManager.GetString("PISearchPoints_Title", eD54ywBtt6v);
+                return ResourceManager.GetString("PISearchPoints_Title", resourceCulture);
             }
         }
         
@@ -1367,7 +1367,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PISearchPoints_Totalizer {
             get {
-                return ResourceManager.GetString("PISearchPoints_Totalizer", eD54ywBtt6v);
+                return ResourceManager.GetString("PISearchPoints_Totalizer", resourceCulture);
             }
         }
         
@@ -1376,7 +1376,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PIServer_Confirm {
             get {
-                return ResourceManager.GetString("PIServer_Confirm", eD54ywBtt6v);
+                return ResourceManager.GetString("PIServer_Confirm", resourceCulture);
             }
         }
         
@@ -1385,7 +1385,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PIServer_ConnectionType {
             get {
-                return ResourceManager.GetString("PIServer_ConnectionType", eD54ywBtt6v);
+                return ResourceManager.GetString("PIServer_ConnectionType", resourceCulture);
             }
         }
         
@@ -1394,7 +1394,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PIServer_DefaultUserName {
             get {
-                return ResourceManager.GetString("PIServer_DefaultUserName", eD54ywBtt6v);
+                return ResourceManager.GetString("PIServer_DefaultUserName", resourceCulture);
             }
         }
         
@@ -1403,7 +1403,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PIServer_NetworkNode {
             get {
-                return ResourceManager.GetString("PIServer_NetworkNode", eD54ywBtt6v);
+                return ResourceManager.GetString("PIServer_NetworkNode", resourceCulture);
             }
         }
         
@@ -1412,7 +1412,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PIServer_NotConnected {
             get {
-                return ResourceManager.GetString("PIServer_NotConnected", eD54ywBtt6v);
+                return ResourceManager.GetString("PIServer_NotConnected", resourceCulture);
             }
         }
         
@@ -1421,7 +1421,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PIServer_Password {
             get {
-                return ResourceManager.GetString("PIServer_Password", eD54ywBtt6v);
+                return ResourceManager.GetString("PIServer_Password", resourceCulture);
             }
         }
         
@@ -1430,7 +1430,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PIServer_PointError {
             get {
-                return ResourceManager.GetString("PIServer_PointError", eD54ywBtt6v);
+                return ResourceManager.GetString("PIServer_PointError", resourceCulture);
             }
         }
         
@@ -1439,7 +1439,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PIServer_PortNumber {
             get {
-                return ResourceManager.GetString("PIServer_PortNumber", eD54ywBtt6v);
+                return ResourceManager.GetString("PIServer_PortNumber", resourceCulture);
             }
         }
         
@@ -1448,7 +1448,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PISnapshotRead {
             get {
-                return ResourceManager.GetString("PISnapshotRead", eD54ywBtt6v);
+                return ResourceManager.GetString("PISnapshotRead", resourceCulture);
             }
         }
         
@@ -1457,7 +1457,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PISnapshotWrite {
             get {
-                return ResourceManager.GetString("PISnapshotWrite", eD54ywBtt6v);
+                return ResourceManager.GetString("PISnapshotWrite", resourceCulture);
             }
         }
         
@@ -1466,7 +1466,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PISnapshotWriteError {
             get {
-                return ResourceManager.GetString("PISnapshotWriteError", eD54ywBtt6v);
+                return ResourceManager.GetString("PISnapshotWriteError", resourceCulture);
             }
         }
         
@@ -1475,7 +1475,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PISummary {
             get {
-                return ResourceManager.GetString("PISummary", eD54ywBtt6v);
+                return ResourceManager.GetString("PISummary", resourceCulture);
             }
         }
         
@@ -1484,7 +1484,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PISummaryError {
             get {
-                return ResourceManager.GetString("PISummaryError", eD54ywBtt6v);
+                return ResourceManager.GetString("PISummaryError", resourceCulture);
             }
         }
         
@@ -1493,7 +1493,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PIView_Action {
             get {
-                return ResourceManager.GetString("PIView_Action", eD54ywBtt6v);
+                return ResourceManager.GetString("PIView_Action", resourceCulture);
             }
         }
         
@@ -1502,7 +1502,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PIView_AddServerError {
             get {
-                return ResourceManager.GetString("PIView_AddServerError", eD54ywBtt6v);
+                return ResourceManager.GetString("PIView_AddServerError", resourceCulture);
             }
         }
         
@@ -1511,7 +1511,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PIView_CalculationBasis {
             get {
-                return ResourceManager.GetString("PIView_CalculationBasis", eD54ywBtt6v);
+                return ResourceManager.GetString("PIView_CalculationBasis", resourceCulture);
             }
         }
         
@@ -1520,7 +1520,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PIView_Clear {
             get {
-                return ResourceManager.GetString("PIView_Clear", eD54ywBtt6v);
+                return ResourceManager.GetString("PIView_Clear", resourceCulture);
             }
         }
         
@@ -1529,7 +1529,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PIView_EndDate {
             get {
-                return ResourceManager.GetString("PIView_EndDate", eD54ywBtt6v);
+                return ResourceManager.GetString("PIView_EndDate", resourceCulture);
             }
         }
         
@@ -1538,7 +1538,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PIView_Interval {
             get {
-                return ResourceManager.GetString("PIView_Interval", eD54ywBtt6v);
+                return ResourceManager.GetString("PIView_Interval", resourceCulture);
             }
         }
     }

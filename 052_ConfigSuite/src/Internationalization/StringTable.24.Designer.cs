@@ -10,1129 +10,1129 @@ namespace ConfigSuite.Internationalization {
         
         public static string RemoveEvent_Confirm_Caption {
             get {
-                return ResourceManager.GetString("RemoveEvent_Confirm_Caption", eD54ywBtt6v);
+                return ResourceManager.GetString("RemoveEvent_Confirm_Caption", resourceCulture);
             }
         }
         
         public static string RemoveEvent_Confirm_Text {
             get {
-                return ResourceManager.GetString("RemoveEvent_Confirm_Text", eD54ywBtt6v);
+                return ResourceManager.GetString("RemoveEvent_Confirm_Text", resourceCulture);
             }
         }
         
         public static string RemoveHistory_Confirm_Text {
             get {
-                return ResourceManager.GetString("RemoveHistory_Confirm_Text", eD54ywBtt6v);
+                return ResourceManager.GetString("RemoveHistory_Confirm_Text", resourceCulture);
             }
         }
         
         public static string RemoveImage_Confirm_Caption {
             get {
-                return ResourceManager.GetString("RemoveImage_Confirm_Caption", eD54ywBtt6v);
+                return ResourceManager.GetString("RemoveImage_Confirm_Caption", resourceCulture);
             }
         }
         
         public static string RemoveImage_Confirm_Text {
             get {
-                return ResourceManager.GetString("RemoveImage_Confirm_Text", eD54ywBtt6v);
+                return ResourceManager.GetString("RemoveImage_Confirm_Text", resourceCulture);
             }
         }
         
         public static string RemoveLastTagError {
             get {
-                return ResourceManager.GetString("RemoveLastTagError", eD54ywBtt6v);
+                return ResourceManager.GetString("RemoveLastTagError", resourceCulture);
             }
         }
         
         public static string RemoveMenuNode_Confirm_Caption {
             get {
-                return ResourceManager.GetString("RemoveMenuNode_Confirm_Caption", eD54ywBtt6v);
+                return ResourceManager.GetString("RemoveMenuNode_Confirm_Caption", resourceCulture);
             }
         }
         
         public static string RemoveOPCHA_Confirm_Text {
             get {
-                return ResourceManager.GetString("RemoveOPCHA_Confirm_Text", eD54ywBtt6v);
+                return ResourceManager.GetString("RemoveOPCHA_Confirm_Text", resourceCulture);
             }
         }
         
         public static string RemoveRecipe_Confirm_Text {
             get {
-                return ResourceManager.GetString("RemoveRecipe_Confirm_Text", eD54ywBtt6v);
+                return ResourceManager.GetString("RemoveRecipe_Confirm_Text", resourceCulture);
             }
         }
         
         public static string RemoveRecipe_Error_DocNotFound {
             get {
-                return ResourceManager.GetString("RemoveRecipe_Error_DocNotFound", eD54ywBtt6v);
+                return ResourceManager.GetString("RemoveRecipe_Error_DocNotFound", resourceCulture);
             }
         }
         
         public static string RemoveRecipe_Error_EmptyDocName {
             get {
-                return ResourceManager.GetString("RemoveRecipe_Error_EmptyDocName", eD54ywBtt6v);
+                return ResourceManager.GetString("RemoveRecipe_Error_EmptyDocName", resourceCulture);
             }
         }
         
         public static string RemoveTag_Confirm_Caption {
             get {
-                return ResourceManager.GetString("RemoveTag_Confirm_Caption", eD54ywBtt6v);
+                return ResourceManager.GetString("RemoveTag_Confirm_Caption", resourceCulture);
             }
         }
         
         public static string RemoveTag_Confirm_Text {
             get {
-                return ResourceManager.GetString("RemoveTag_Confirm_Text", eD54ywBtt6v);
+                return ResourceManager.GetString("RemoveTag_Confirm_Text", resourceCulture);
             }
         }
         
         public static string RemoveTagErrorNotDynamic {
             get {
-                return ResourceManager.GetString("RemoveTagErrorNotDynamic", eD54ywBtt6v);
+                return ResourceManager.GetString("RemoveTagErrorNotDynamic", resourceCulture);
             }
         }
         
         public static string RemoveTags_Confirm_Text {
             get {
-                return ResourceManager.GetString("RemoveTags_Confirm_Text", eD54ywBtt6v);
+                return ResourceManager.GetString("RemoveTags_Confirm_Text", resourceCulture);
             }
         }
         
         public static string RemoveTagsFromRecipe_DebugLog {
             get {
-                return ResourceManager.GetString("RemoveTagsFromRecipe_DebugLog", eD54ywBtt6v);
+                return ResourceManager.GetString("RemoveTagsFromRecipe_DebugLog", resourceCulture);
             }
         }
         
         public static string RemoveTagsFromRecipe_Error_TagNotFound {
             get {
-                return ResourceManager.GetString("RemoveTagsFromRecipe_Error_TagNotFound", eD54ywBtt6v);
+                return ResourceManager.GetString("RemoveTagsFromRecipe_Error_TagNotFound", resourceCulture);
             }
         }
         
         public static string RemoveTrigger_Confirm_Caption {
             get {
-                return ResourceManager.GetString("RemoveTrigger_Confirm_Caption", eD54ywBtt6v);
+                return ResourceManager.GetString("RemoveTrigger_Confirm_Caption", resourceCulture);
             }
         }
         
         public static string RemoveTrigger_Confirm_Text {
             get {
-                return ResourceManager.GetString("RemoveTrigger_Confirm_Text", eD54ywBtt6v);
+                return ResourceManager.GetString("RemoveTrigger_Confirm_Text", resourceCulture);
             }
         }
         
         public static string RemoveTriggers_Confirm_Caption1 {
             get {
-                return ResourceManager.GetString("RemoveTriggers_Confirm_Caption1", eD54ywBtt6v);
+                return ResourceManager.GetString("RemoveTriggers_Confirm_Caption1", resourceCulture);
             }
         }
         
         public static string RemoveTriggers_Confirm_Text {
             get {
-                return ResourceManager.GetString("RemoveTriggers_Confirm_Text", eD54ywBtt6v);
+                return ResourceManager.GetString("RemoveTriggers_Confirm_Text", resourceCulture);
             }
         }
         
         public static string RemoveTriggers_Confirm_Text1 {
             get {
-                return ResourceManager.GetString("RemoveTriggers_Confirm_Text1", eD54ywBtt6v);
+                return ResourceManager.GetString("RemoveTriggers_Confirm_Text1", resourceCulture);
             }
         }
         
         public static string RemoveUnselectedTagError {
             get {
-                return ResourceManager.GetString("RemoveUnselectedTagError", eD54ywBtt6v);
+                return ResourceManager.GetString("RemoveUnselectedTagError", resourceCulture);
             }
         }
         
         public static string Rename_Error_RTRunning {
             get {
-                return ResourceManager.GetString("Rename_Error_RTRunning", eD54ywBtt6v);
+                return ResourceManager.GetString("Rename_Error_RTRunning", resourceCulture);
             }
         }
         
         public static string Rename_Project_DirectoryExists_Description {
             get {
-                return ResourceManager.GetString("Rename_Project_DirectoryExists_Description", eD54ywBtt6v);
+                return ResourceManager.GetString("Rename_Project_DirectoryExists_Description", resourceCulture);
             }
         }
         
         public static string Rename_Project_DirectoryExistsCaption {
             get {
-                return ResourceManager.GetString("Rename_Project_DirectoryExistsCaption", eD54ywBtt6v);
+                return ResourceManager.GetString("Rename_Project_DirectoryExistsCaption", resourceCulture);
             }
         }
         
         public static string RenameDocument {
             get {
-                return ResourceManager.GetString("RenameDocument", eD54ywBtt6v);
+                return ResourceManager.GetString("RenameDocument", resourceCulture);
             }
         }
         
         public static string RenameDocument_CloseDocuments {
             get {
-                return ResourceManager.GetString("RenameDocument_CloseDocuments", eD54ywBtt6v);
+                return ResourceManager.GetString("RenameDocument_CloseDocuments", resourceCulture);
             }
         }
         
         public static string RenameDocument_IsDirty {
             get {
-                return ResourceManager.GetString("RenameDocument_IsDirty", eD54ywBtt6v);
+                return ResourceManager.GetString("RenameDocument_IsDirty", resourceCulture);
             }
         }
         
         public static string RenameDocument_UnableToSaveDocument {
             get {
-                return ResourceManager.GetString("RenameDocument_UnableToSaveDocument", eD54ywBtt6v);
+                return ResourceManager.GetString("RenameDocument_UnableToSaveDocument", resourceCulture);
             }
         }
         
         public static string RenameDocument_WarningIsDirty {
             get {
-                return ResourceManager.GetString("RenameDocument_WarningIsDirty", eD54ywBtt6v);
+                return ResourceManager.GetString("RenameDocument_WarningIsDirty", resourceCulture);
             }
         }
         
         public static string RenameNode {
             get {
-                return ResourceManager.GetString("RenameNode", eD54ywBtt6v);
+                return ResourceManager.GetString("RenameNode", resourceCulture);
             }
         }
         
         public static string RepeatBehavior_ByDuration {
             get {
-                return ResourceManager.GetString("RepeatBehavior_ByDuration", eD54ywBtt6v);
+                return ResourceManager.GetString("RepeatBehavior_ByDuration", resourceCulture);
             }
         }
         
         public static string RepeatBehavior_Count {
             get {
-                return ResourceManager.GetString("RepeatBehavior_Count", eD54ywBtt6v);
+                return ResourceManager.GetString("RepeatBehavior_Count", resourceCulture);
             }
         }
         
         public static string RepeatBehavior_Duration {
             get {
-                return ResourceManager.GetString("RepeatBehavior_Duration", eD54ywBtt6v);
+                return ResourceManager.GetString("RepeatBehavior_Duration", resourceCulture);
             }
         }
         
         public static string RepeatBehavior_Loop {
             get {
-                return ResourceManager.GetString("RepeatBehavior_Loop", eD54ywBtt6v);
+                return ResourceManager.GetString("RepeatBehavior_Loop", resourceCulture);
             }
         }
         
         public static string ReplacaTags_SaveDocumentsChangesCaption {
             get {
-                return ResourceManager.GetString("ReplacaTags_SaveDocumentsChangesCaption", eD54ywBtt6v);
+                return ResourceManager.GetString("ReplacaTags_SaveDocumentsChangesCaption", resourceCulture);
             }
         }
         
         public static string ReplaceComm_Warning {
             get {
-                return ResourceManager.GetString("ReplaceComm_Warning", eD54ywBtt6v);
+                return ResourceManager.GetString("ReplaceComm_Warning", resourceCulture);
             }
         }
         
         public static string ReplaceTags_CloseWarning {
             get {
-                return ResourceManager.GetString("ReplaceTags_CloseWarning", eD54ywBtt6v);
+                return ResourceManager.GetString("ReplaceTags_CloseWarning", resourceCulture);
             }
         }
         
         public static string ReplaceTags_CloseWarning_Title {
             get {
-                return ResourceManager.GetString("ReplaceTags_CloseWarning_Title", eD54ywBtt6v);
+                return ResourceManager.GetString("ReplaceTags_CloseWarning_Title", resourceCulture);
             }
         }
         
         public static string ReplaceTags_Finishing {
             get {
-                return ResourceManager.GetString("ReplaceTags_Finishing", eD54ywBtt6v);
+                return ResourceManager.GetString("ReplaceTags_Finishing", resourceCulture);
             }
         }
         
         public static string ReplaceTags_MemberList1 {
             get {
-                return ResourceManager.GetString("ReplaceTags_MemberList1", eD54ywBtt6v);
+                return ResourceManager.GetString("ReplaceTags_MemberList1", resourceCulture);
             }
         }
         
         public static string ReplaceTags_MemberList2 {
             get {
-                return ResourceManager.GetString("ReplaceTags_MemberList2", eD54ywBtt6v);
+                return ResourceManager.GetString("ReplaceTags_MemberList2", resourceCulture);
             }
         }
         
         public static string ReplaceTags_MemberList3 {
             get {
-                return ResourceManager.GetString("ReplaceTags_MemberList3", eD54ywBtt6v);
+                return ResourceManager.GetString("ReplaceTags_MemberList3", resourceCulture);
             }
         }
         
         public static string ReplaceTags_MembersList {
             get {
-                return ResourceManager.GetString("ReplaceTags_MembersList", eD54ywBtt6v);
+                return ResourceManager.GetString("ReplaceTags_MembersList", resourceCulture);
             }
         }
         
         public static string ReplaceTags_OpenedDocs_Warning {
             get {
-                return ResourceManager.GetString("ReplaceTags_OpenedDocs_Warning", eD54ywBtt6v);
+                return ResourceManager.GetString("ReplaceTags_OpenedDocs_Warning", resourceCulture);
             }
         }
         
         public static string ReplaceTags_SaveDocumentsChangesText {
             get {
-                return ResourceManager.GetString("ReplaceTags_SaveDocumentsChangesText", eD54ywBtt6v);
+                return ResourceManager.GetString("ReplaceTags_SaveDocumentsChangesText", resourceCulture);
             }
         }
         
         public static string ReplaceTags_TagsList {
             get {
-                return ResourceManager.GetString("ReplaceTags_TagsList", eD54ywBtt6v);
+                return ResourceManager.GetString("ReplaceTags_TagsList", resourceCulture);
             }
         }
         
         public static string ReplaceTags_TagsList1 {
             get {
-                return ResourceManager.GetString("ReplaceTags_TagsList1", eD54ywBtt6v);
+                return ResourceManager.GetString("ReplaceTags_TagsList1", resourceCulture);
             }
         }
         
         public static string ReplaceTags_TagsList2 {
             get {
-                return ResourceManager.GetString("ReplaceTags_TagsList2", eD54ywBtt6v);
+                return ResourceManager.GetString("ReplaceTags_TagsList2", resourceCulture);
             }
         }
         
         public static string ReplaceTags_TagsList3 {
             get {
-                return ResourceManager.GetString("ReplaceTags_TagsList3", eD54ywBtt6v);
+                return ResourceManager.GetString("ReplaceTags_TagsList3", resourceCulture);
             }
         }
         
         public static string ReplaceTags_UnsavedDocuments {
             get {
-                return ResourceManager.GetString("ReplaceTags_UnsavedDocuments", eD54ywBtt6v);
+                return ResourceManager.GetString("ReplaceTags_UnsavedDocuments", resourceCulture);
             }
         }
         
         public static string ReplaceTagsFromRecipe_DebugLog {
             get {
-                return ResourceManager.GetString("ReplaceTagsFromRecipe_DebugLog", eD54ywBtt6v);
+                return ResourceManager.GetString("ReplaceTagsFromRecipe_DebugLog", resourceCulture);
             }
         }
         
         public static string ReplaceTagsFromRecipe_DebugLog1 {
             get {
-                return ResourceManager.GetString("ReplaceTagsFromRecipe_DebugLog1", eD54ywBtt6v);
+                return ResourceManager.GetString("ReplaceTagsFromRecipe_DebugLog1", resourceCulture);
             }
         }
         
         public static string Report_btnPrintSettingsTitle {
             get {
-                return ResourceManager.GetString("Report_btnPrintSettingsTitle", eD54ywBtt6v);
+                return ResourceManager.GetString("Report_btnPrintSettingsTitle", resourceCulture);
             }
         }
         
         public static string Report_Error_InvalidPaste {
             get {
-                return ResourceManager.GetString("Report_Error_InvalidPaste", eD54ywBtt6v);
+                return ResourceManager.GetString("Report_Error_InvalidPaste", resourceCulture);
             }
         }
         
         public static string Report_Error_OnGenerate {
             get {
-                return ResourceManager.GetString("Report_Error_OnGenerate", eD54ywBtt6v);
+                return ResourceManager.GetString("Report_Error_OnGenerate", resourceCulture);
             }
         }
         
         public static string Report_Image_Error_Engineering {
             get {
-                return ResourceManager.GetString("Report_Image_Error_Engineering", eD54ywBtt6v);
+                return ResourceManager.GetString("Report_Image_Error_Engineering", resourceCulture);
             }
         }
         
         public static string Report_Image_Error_Runtime {
             get {
-                return ResourceManager.GetString("Report_Image_Error_Runtime", eD54ywBtt6v);
+                return ResourceManager.GetString("Report_Image_Error_Runtime", resourceCulture);
             }
         }
 
         public static string Report_OpenFile {
             get {
-                return ResourceManager.GetString("Report_OpenFile", eD54ywBtt6v);
+                return ResourceManager.GetString("Report_OpenFile", resourceCulture);
             }
         }
         
         public static string Report_OrientationLandScape {
             get {
-                return ResourceManager.GetString("Report_OrientationLandScape", eD54ywBtt6v);
+                return ResourceManager.GetString("Report_OrientationLandScape", resourceCulture);
             }
         }
         
         public static string Report_OrientationPortrait {
             get {
-                return ResourceManager.GetString("Report_OrientationPortrait", eD54ywBtt6v);
+                return ResourceManager.GetString("Report_OrientationPortrait", resourceCulture);
             }
         }
         
         public static string Report_OutputTypeFile {
             get {
-                return ResourceManager.GetString("Report_OutputTypeFile", eD54ywBtt6v);
+                return ResourceManager.GetString("Report_OutputTypeFile", resourceCulture);
             }
         }
         
         public static string Report_OutputTypePrinter {
             get {
-                return ResourceManager.GetString("Report_OutputTypePrinter", eD54ywBtt6v);
+                return ResourceManager.GetString("Report_OutputTypePrinter", resourceCulture);
             }
         }
         
         public static string Report_PageSizeA4 {
             get {
-                return ResourceManager.GetString("Report_PageSizeA4", eD54ywBtt6v);
+                return ResourceManager.GetString("Report_PageSizeA4", resourceCulture);
             }
         }
         
         public static string Report_PageSizeLetter {
             get {
-                return ResourceManager.GetString("Report_PageSizeLetter", eD54ywBtt6v);
+                return ResourceManager.GetString("Report_PageSizeLetter", resourceCulture);
             }
         }
         
         public static string ReportDocNotFound {
             get {
-                return ResourceManager.GetString("ReportDocNotFound", eD54ywBtt6v);
+                return ResourceManager.GetString("ReportDocNotFound", resourceCulture);
             }
         }
         
         public static string ReportEditorReference_Info {
             get {
-                return ResourceManager.GetString("ReportEditorReference_Info", eD54ywBtt6v);
+                return ResourceManager.GetString("ReportEditorReference_Info", resourceCulture);
             }
         }
         
         public static string ReportFileFilter {
             get {
-                return ResourceManager.GetString("ReportFileFilter", eD54ywBtt6v);
+                return ResourceManager.GetString("ReportFileFilter", resourceCulture);
             }
         }
         
         public static string ReportInvalidTag {
             get {
-                return ResourceManager.GetString("ReportInvalidTag", eD54ywBtt6v);
+                return ResourceManager.GetString("ReportInvalidTag", resourceCulture);
             }
         }
         
         public static string ReportView_Editor {
             get {
-                return ResourceManager.GetString("ReportView_Editor", eD54ywBtt6v);
+                return ResourceManager.GetString("ReportView_Editor", resourceCulture);
             }
         }
         
         public static string ReportView_FilePath {
             get {
-                return ResourceManager.GetString("ReportView_FilePath", eD54ywBtt6v);
+                return ResourceManager.GetString("ReportView_FilePath", resourceCulture);
             }
         }
         
         public static string ReportView_ImagePath {
             get {
-                return ResourceManager.GetString("ReportView_ImagePath", eD54ywBtt6v);
+                return ResourceManager.GetString("ReportView_ImagePath", resourceCulture);
             }
         }
         
         public static string ReportView_InsertImage {
             get {
-                return ResourceManager.GetString("ReportView_InsertImage", eD54ywBtt6v);
+                return ResourceManager.GetString("ReportView_InsertImage", resourceCulture);
             }
         }
         
         public static string ReportView_Orientation {
             get {
-                return ResourceManager.GetString("ReportView_Orientation", eD54ywBtt6v);
+                return ResourceManager.GetString("ReportView_Orientation", resourceCulture);
             }
         }
         
         public static string ReportView_Output {
             get {
-                return ResourceManager.GetString("ReportView_Output", eD54ywBtt6v);
+                return ResourceManager.GetString("ReportView_Output", resourceCulture);
             }
         }
         
         public static string ReportView_PageSize {
             get {
-                return ResourceManager.GetString("ReportView_PageSize", eD54ywBtt6v);
+                return ResourceManager.GetString("ReportView_PageSize", resourceCulture);
             }
         }
         
         public static string ReportView_Printer {
             get {
-                return ResourceManager.GetString("ReportView_Printer", eD54ywBtt6v);
+                return ResourceManager.GetString("ReportView_Printer", resourceCulture);
             }
         }
         
         public static string ReportView_ReportSettings {
             get {
-                return ResourceManager.GetString("ReportView_ReportSettings", eD54ywBtt6v);
+                return ResourceManager.GetString("ReportView_ReportSettings", resourceCulture);
             }
         }
         
         public static string ReportView_Trigger {
             get {
-                return ResourceManager.GetString("ReportView_Trigger", eD54ywBtt6v);
+                return ResourceManager.GetString("ReportView_Trigger", resourceCulture);
             }
         }
         
         public static string ResetConfirmation {
             get {
-                return ResourceManager.GetString("ResetConfirmation", eD54ywBtt6v);
+                return ResourceManager.GetString("ResetConfirmation", resourceCulture);
             }
         }
         
         public static string ResetRedundancy {
             get {
-                return ResourceManager.GetString("ResetRedundancy", eD54ywBtt6v);
+                return ResourceManager.GetString("ResetRedundancy", resourceCulture);
             }
         }
         
         public static string ResourcesMonitor_Title {
             get {
-                return ResourceManager.GetString("ResourcesMonitor_Title", eD54ywBtt6v);
+                return ResourceManager.GetString("ResourcesMonitor_Title", resourceCulture);
             }
         }
         
         public static string RestartedEngine {
             get {
-                return ResourceManager.GetString("RestartedEngine", eD54ywBtt6v);
+                return ResourceManager.GetString("RestartedEngine", resourceCulture);
             }
         }
         
         public static string RestoreLayoutError {
             get {
-                return ResourceManager.GetString("RestoreLayoutError", eD54ywBtt6v);
+                return ResourceManager.GetString("RestoreLayoutError", resourceCulture);
             }
         }
         
         public static string RetentieFileErrorToOpen {
             get {
-                return ResourceManager.GetString("RetentieFileErrorToOpen", eD54ywBtt6v);
+                return ResourceManager.GetString("RetentieFileErrorToOpen", resourceCulture);
             }
         }
         
         public static string RetentiveValue_ErrorLoadFile {
             get {
-                return ResourceManager.GetString("RetentiveValue_ErrorLoadFile", eD54ywBtt6v);
+                return ResourceManager.GetString("RetentiveValue_ErrorLoadFile", resourceCulture);
             }
         }
         
         public static string Right {
             get {
-                return ResourceManager.GetString("Right", eD54ywBtt6v);
+                return ResourceManager.GetString("Right", resourceCulture);
             }
         }
         
         public static string RMT_SaveHtml_Folder_Error {
             get {
-                return ResourceManager.GetString("RMT_SaveHtml_Folder_Error", eD54ywBtt6v);
+                return ResourceManager.GetString("RMT_SaveHtml_Folder_Error", resourceCulture);
             }
         }
         
         public static string RMT_Started_Failed {
             get {
-                return ResourceManager.GetString("RMT_Started_Failed", eD54ywBtt6v);
+                return ResourceManager.GetString("RMT_Started_Failed", resourceCulture);
             }
         }
         
         public static string RMT_Started_Successfully {
             get {
-                return ResourceManager.GetString("RMT_Started_Successfully", eD54ywBtt6v);
+                return ResourceManager.GetString("RMT_Started_Successfully", resourceCulture);
             }
         }
         
         public static string RMT_Stopped_Successfully {
             get {
-                return ResourceManager.GetString("RMT_Stopped_Successfully", eD54ywBtt6v);
+                return ResourceManager.GetString("RMT_Stopped_Successfully", resourceCulture);
             }
         }
         
         public static string RMT_UnexpectedError {
             get {
-                return ResourceManager.GetString("RMT_UnexpectedError", eD54ywBtt6v);
+                return ResourceManager.GetString("RMT_UnexpectedError", resourceCulture);
             }
         }
         
         public static string RMT_WebPath_Changed {
             get {
-                return ResourceManager.GetString("RMT_WebPath_Changed", eD54ywBtt6v);
+                return ResourceManager.GetString("RMT_WebPath_Changed", resourceCulture);
             }
         }
         
         public static string RoundStack_Exception {
             get {
-                return ResourceManager.GetString("RoundStack_Exception", eD54ywBtt6v);
+                return ResourceManager.GetString("RoundStack_Exception", resourceCulture);
             }
         }
         
         public static string rtbReport_ChartConfig {
             get {
-                return ResourceManager.GetString("rtbReport_ChartConfig", eD54ywBtt6v);
+                return ResourceManager.GetString("rtbReport_ChartConfig", resourceCulture);
             }
         }
         
         public static string Rule_ModeView_Changing {
             get {
-                return ResourceManager.GetString("Rule_ModeView_Changing", eD54ywBtt6v);
+                return ResourceManager.GetString("Rule_ModeView_Changing", resourceCulture);
             }
         }
         
         public static string RuleBasedSystem_Script_Error {
             get {
-                return ResourceManager.GetString("RuleBasedSystem_Script_Error", eD54ywBtt6v);
+                return ResourceManager.GetString("RuleBasedSystem_Script_Error", resourceCulture);
             }
         }
         
         public static string Rules_SwitchMode_IsDirty {
             get {
-                return ResourceManager.GetString("Rules_SwitchMode_IsDirty", eD54ywBtt6v);
+                return ResourceManager.GetString("Rules_SwitchMode_IsDirty", resourceCulture);
             }
         }
         
         public static string RuleSetView_Desciption {
             get {
-                return ResourceManager.GetString("RuleSetView_Desciption", eD54ywBtt6v);
+                return ResourceManager.GetString("RuleSetView_Desciption", resourceCulture);
             }
         }
         
         public static string RuleSetView_FowardChaining {
             get {
-                return ResourceManager.GetString("RuleSetView_FowardChaining", eD54ywBtt6v);
+                return ResourceManager.GetString("RuleSetView_FowardChaining", resourceCulture);
             }
         }
         
         public static string RuleSetView_Frequency {
             get {
-                return ResourceManager.GetString("RuleSetView_Frequency", eD54ywBtt6v);
+                return ResourceManager.GetString("RuleSetView_Frequency", resourceCulture);
             }
         }
         
         public static string RuleSetView_Label {
             get {
-                return ResourceManager.GetString("RuleSetView_Label", eD54ywBtt6v);
+                return ResourceManager.GetString("RuleSetView_Label", resourceCulture);
             }
         }
         
         public static string RuleSetView_Type {
             get {
-                return ResourceManager.GetString("RuleSetView_Type", eD54ywBtt6v);
+                return ResourceManager.GetString("RuleSetView_Type", resourceCulture);
             }
         }
         
         public static string RunAndWaitQuestion {
             get {
-                return ResourceManager.GetString("RunAndWaitQuestion", eD54ywBtt6v);
+                return ResourceManager.GetString("RunAndWaitQuestion", resourceCulture);
             }
         }
         
         public static string Runtime_Close {
             get {
-                return ResourceManager.GetString("Runtime_Close", eD54ywBtt6v);
+                return ResourceManager.GetString("Runtime_Close", resourceCulture);
             }
         }
         
         public static string Runtime_Closed_SystemTray {
             get {
-                return ResourceManager.GetString("Runtime_Closed_SystemTray", eD54ywBtt6v);
+                return ResourceManager.GetString("Runtime_Closed_SystemTray", resourceCulture);
             }
         }
         
         public static string Runtime_CompileErrors {
             get {
-                return ResourceManager.GetString("Runtime_CompileErrors", eD54ywBtt6v);
+                return ResourceManager.GetString("Runtime_CompileErrors", resourceCulture);
             }
         }
         
         public static string Runtime_ContextMenu_OpenViewer {
             get {
-                return ResourceManager.GetString("Runtime_ContextMenu_OpenViewer", eD54ywBtt6v);
+                return ResourceManager.GetString("Runtime_ContextMenu_OpenViewer", resourceCulture);
             }
         }
         
         public static string Runtime_ContextMenu_ResolutionChanged_Msg {
             get {
-                return ResourceManager.GetString("Runtime_ContextMenu_ResolutionChanged_Msg", eD54ywBtt6v);
+                return ResourceManager.GetString("Runtime_ContextMenu_ResolutionChanged_Msg", resourceCulture);
             }
         }
         
         public static string Runtime_ContextMenu_ResolutionChanged_Title {
             get {
-                return ResourceManager.GetString("Runtime_ContextMenu_ResolutionChanged_Title", eD54ywBtt6v);
+                return ResourceManager.GetString("Runtime_ContextMenu_ResolutionChanged_Title", resourceCulture);
             }
         }
         
         public static string Runtime_ContextMenu_ResolutionModifier {
             get {
-                return ResourceManager.GetString("Runtime_ContextMenu_ResolutionModifier", eD54ywBtt6v);
+                return ResourceManager.GetString("Runtime_ContextMenu_ResolutionModifier", resourceCulture);
             }
         }
         
         public static string Runtime_Error_AlreadyRunning_Msg {
             get {
-                return ResourceManager.GetString("Runtime_Error_AlreadyRunning_Msg", eD54ywBtt6v);
+                return ResourceManager.GetString("Runtime_Error_AlreadyRunning_Msg", resourceCulture);
             }
         }
         
         public static string Runtime_Error_AlreadyRunning_Title {
             get {
-                return ResourceManager.GetString("Runtime_Error_AlreadyRunning_Title", eD54ywBtt6v);
+                return ResourceManager.GetString("Runtime_Error_AlreadyRunning_Title", resourceCulture);
             }
         }
         
         public static string Runtime_Error_InsufficientPrivileges_Msg {
             get {
-                return ResourceManager.GetString("Runtime_Error_InsufficientPrivileges_Msg", eD54ywBtt6v);
+                return ResourceManager.GetString("Runtime_Error_InsufficientPrivileges_Msg", resourceCulture);
             }
         }
         
         public static string Runtime_Error_InsufficientPrivileges_Title {
             get {
-                return ResourceManager.GetString("Runtime_Error_InsufficientPrivileges_Title", eD54ywBtt6v);
+                return ResourceManager.GetString("Runtime_Error_InsufficientPrivileges_Title", resourceCulture);
             }
         }
         
         public static string Runtime_Error_LicenseError_Title {
             get {
-                return ResourceManager.GetString("Runtime_Error_LicenseError_Title", eD54ywBtt6v);
+                return ResourceManager.GetString("Runtime_Error_LicenseError_Title", resourceCulture);
             }
         }
         
         public static string Runtime_Error_PortInUse {
             get {
-                return ResourceManager.GetString("Runtime_Error_PortInUse", eD54ywBtt6v);
+                return ResourceManager.GetString("Runtime_Error_PortInUse", resourceCulture);
             }
         }
         
         public static string Runtime_Error_PortInUse_Msg {
             get {
-                return ResourceManager.GetString("Runtime_Error_PortInUse_Msg", eD54ywBtt6v);
+                return ResourceManager.GetString("Runtime_Error_PortInUse_Msg", resourceCulture);
             }
         }
         
         public static string Runtime_Error_PortInUse_Title {
             get {
-                return ResourceManager.GetString("Runtime_Error_PortInUse_Title", eD54ywBtt6v);
+                return ResourceManager.GetString("Runtime_Error_PortInUse_Title", resourceCulture);
             }
         }
         
         public static string Runtime_Error_ProjectNotFound_Msg {
             get {
-                return ResourceManager.GetString("Runtime_Error_ProjectNotFound_Msg", eD54ywBtt6v);
+                return ResourceManager.GetString("Runtime_Error_ProjectNotFound_Msg", resourceCulture);
             }
         }
         
         public static string Runtime_Error_ProjectNotFound_Title {
             get {
-                return ResourceManager.GetString("Runtime_Error_ProjectNotFound_Title", eD54ywBtt6v);
+                return ResourceManager.GetString("Runtime_Error_ProjectNotFound_Title", resourceCulture);
             }
         }
         
         public static string Runtime_Exited {
             get {
-                return ResourceManager.GetString("Runtime_Exited", eD54ywBtt6v);
+                return ResourceManager.GetString("Runtime_Exited", resourceCulture);
             }
         }
         
         public static string Runtime_Exiting {
             get {
-                return ResourceManager.GetString("Runtime_Exiting", eD54ywBtt6v);
+                return ResourceManager.GetString("Runtime_Exiting", resourceCulture);
             }
         }
         
         public static string Runtime_License_Changed {
             get {
-                return ResourceManager.GetString("Runtime_License_Changed", eD54ywBtt6v);
+                return ResourceManager.GetString("Runtime_License_Changed", resourceCulture);
             }
         }
         
         public static string Runtime_license_error {
             get {
-                return ResourceManager.GetString("Runtime_license_error", eD54ywBtt6v);
+                return ResourceManager.GetString("Runtime_license_error", resourceCulture);
             }
         }
         
         public static string Runtime_license_error_version {
             get {
-                return ResourceManager.GetString("Runtime_license_error_version", eD54ywBtt6v);
+                return ResourceManager.GetString("Runtime_license_error_version", resourceCulture);
             }
         }
         
         public static string Runtime_license_error_viewers {
             get {
-                return ResourceManager.GetString("Runtime_license_error_viewers", eD54ywBtt6v);
+                return ResourceManager.GetString("Runtime_license_error_viewers", resourceCulture);
             }
         }
         
         public static string Runtime_OpenGraphic {
             get {
-                return ResourceManager.GetString("Runtime_OpenGraphic", eD54ywBtt6v);
+                return ResourceManager.GetString("Runtime_OpenGraphic", resourceCulture);
             }
         }
         
         public static string Runtime_RedundancyVersionConflit {
             get {
-                return ResourceManager.GetString("Runtime_RedundancyVersionConflit", eD54ywBtt6v);
+                return ResourceManager.GetString("Runtime_RedundancyVersionConflit", resourceCulture);
             }
         }
         
         public static string Runtime_Started {
             get {
-                return ResourceManager.GetString("Runtime_Started", eD54ywBtt6v);
+                return ResourceManager.GetString("Runtime_Started", resourceCulture);
             }
         }
         
         public static string Runtime_Starting {
             get {
-                return ResourceManager.GetString("Runtime_Starting", eD54ywBtt6v);
+                return ResourceManager.GetString("Runtime_Starting", resourceCulture);
             }
         }
         
         public static string Runtime_StartupScreen {
             get {
-                return ResourceManager.GetString("Runtime_StartupScreen", eD54ywBtt6v);
+                return ResourceManager.GetString("Runtime_StartupScreen", resourceCulture);
             }
         }
         
         public static string RunTime_Text {
             get {
-                return ResourceManager.GetString("RunTime_Text", eD54ywBtt6v);
+                return ResourceManager.GetString("RunTime_Text", resourceCulture);
             }
         }
         
         public static string RunTime_Title {
             get {
-                return ResourceManager.GetString("RunTime_Title", eD54ywBtt6v);
+                return ResourceManager.GetString("RunTime_Title", resourceCulture);
             }
         }
         
         public static string Runtime_Tray_Label {
             get {
-                return ResourceManager.GetString("Runtime_Tray_Label", eD54ywBtt6v);
+                return ResourceManager.GetString("Runtime_Tray_Label", resourceCulture);
             }
         }
         
         public static string Runtime_Tray_Label_BR {
             get {
-                return ResourceManager.GetString("Runtime_Tray_Label_BR", eD54ywBtt6v);
+                return ResourceManager.GetString("Runtime_Tray_Label_BR", resourceCulture);
             }
         }
         
         public static string Runtime_UserWithoutGraphicsPermission {
             get {
-                return ResourceManager.GetString("Runtime_UserWithoutGraphicsPermission", eD54ywBtt6v);
+                return ResourceManager.GetString("Runtime_UserWithoutGraphicsPermission", resourceCulture);
             }
         }
         
         public static string Runtime_UserWithoutGraphicsPermission_Title {
             get {
-                return ResourceManager.GetString("Runtime_UserWithoutGraphicsPermission_Title", eD54ywBtt6v);
+                return ResourceManager.GetString("Runtime_UserWithoutGraphicsPermission_Title", resourceCulture);
             }
         }
         
         public static string Runtime_ViewerConnected {
             get {
-                return ResourceManager.GetString("Runtime_ViewerConnected", eD54ywBtt6v);
+                return ResourceManager.GetString("Runtime_ViewerConnected", resourceCulture);
             }
         }
         
         public static string Runtime_ViewerDisconnected {
             get {
-                return ResourceManager.GetString("Runtime_ViewerDisconnected", eD54ywBtt6v);
+                return ResourceManager.GetString("Runtime_ViewerDisconnected", resourceCulture);
             }
         }
         
         public static string RuntimeApp_StartUnknownEngine {
             get {
-                return ResourceManager.GetString("RuntimeApp_StartUnknownEngine", eD54ywBtt6v);
+                return ResourceManager.GetString("RuntimeApp_StartUnknownEngine", resourceCulture);
             }
         }
         
         public static string RuntimeApp_StopUnknownEngine {
             get {
-                return ResourceManager.GetString("RuntimeApp_StopUnknownEngine", eD54ywBtt6v);
+                return ResourceManager.GetString("RuntimeApp_StopUnknownEngine", resourceCulture);
             }
         }
         
         public static string RuntimeLinux_IncompatibleVersion {
             get {
-                return ResourceManager.GetString("RuntimeLinux_IncompatibleVersion", eD54ywBtt6v);
+                return ResourceManager.GetString("RuntimeLinux_IncompatibleVersion", resourceCulture);
             }
         }
         
         public static string RuntimeLogger_LogThresholdReached {
             get {
-                return ResourceManager.GetString("RuntimeLogger_LogThresholdReached", eD54ywBtt6v);
+                return ResourceManager.GetString("RuntimeLogger_LogThresholdReached", resourceCulture);
             }
         }
         
         public static string RuntimeLogger_TagChanged {
             get {
-                return ResourceManager.GetString("RuntimeLogger_TagChanged", eD54ywBtt6v);
+                return ResourceManager.GetString("RuntimeLogger_TagChanged", resourceCulture);
             }
         }
         
         public static string RuntimeLogSaveWithTime {
             get {
-                return ResourceManager.GetString("RuntimeLogSaveWithTime", eD54ywBtt6v);
+                return ResourceManager.GetString("RuntimeLogSaveWithTime", resourceCulture);
             }
         }
         
         public static string RuntimeNumberOfTags_CantCreateMoreTags {
             get {
-                return ResourceManager.GetString("RuntimeNumberOfTags_CantCreateMoreTags", eD54ywBtt6v);
+                return ResourceManager.GetString("RuntimeNumberOfTags_CantCreateMoreTags", resourceCulture);
             }
         }
         
         public static string RuntimeSplash_CheckingLicenseTags {
             get {
-                return ResourceManager.GetString("RuntimeSplash_CheckingLicenseTags", eD54ywBtt6v);
+                return ResourceManager.GetString("RuntimeSplash_CheckingLicenseTags", resourceCulture);
             }
         }
         
         public static string RuntimeSplash_Finishing {
             get {
-                return ResourceManager.GetString("RuntimeSplash_Finishing", eD54ywBtt6v);
+                return ResourceManager.GetString("RuntimeSplash_Finishing", resourceCulture);
             }
         }
         
         public static string RuntimeSplash_InitializingTags {
             get {
-                return ResourceManager.GetString("RuntimeSplash_InitializingTags", eD54ywBtt6v);
+                return ResourceManager.GetString("RuntimeSplash_InitializingTags", resourceCulture);
             }
         }
         
         public static string RuntimeSplash_LoadingRedundancyServer {
             get {
-                return ResourceManager.GetString("RuntimeSplash_LoadingRedundancyServer", eD54ywBtt6v);
+                return ResourceManager.GetString("RuntimeSplash_LoadingRedundancyServer", resourceCulture);
             }
         }
         
         public static string RuntimeSplash_Starting {
             get {
-                return ResourceManager.GetString("RuntimeSplash_Starting", eD54ywBtt6v);
+                return ResourceManager.GetString("RuntimeSplash_Starting", resourceCulture);
             }
         }
         
         public static string RuntimeSplash_StartingApplication {
             get {
-                return ResourceManager.GetString("RuntimeSplash_StartingApplication", eD54ywBtt6v);
+                return ResourceManager.GetString("RuntimeSplash_StartingApplication", resourceCulture);
             }
         }
         
         public static string RuntimeSplash_StartingEngines {
             get {
-                return ResourceManager.GetString("RuntimeSplash_StartingEngines", eD54ywBtt6v);
+                return ResourceManager.GetString("RuntimeSplash_StartingEngines", resourceCulture);
             }
         }
         
         public static string SamplesException {
             get {
-                return ResourceManager.GetString("SamplesException", eD54ywBtt6v);
+                return ResourceManager.GetString("SamplesException", resourceCulture);
             }
         }
         
         public static string Save_before_HTML_question {
             get {
-                return ResourceManager.GetString("Save_before_HTML_question", eD54ywBtt6v);
+                return ResourceManager.GetString("Save_before_HTML_question", resourceCulture);
             }
         }
         
         public static string SaveAll_Finished {
             get {
-                return ResourceManager.GetString("SaveAll_Finished", eD54ywBtt6v);
+                return ResourceManager.GetString("SaveAll_Finished", resourceCulture);
             }
         }
         
         public static string SaveAll_SaveDocument {
             get {
-                return ResourceManager.GetString("SaveAll_SaveDocument", eD54ywBtt6v);
+                return ResourceManager.GetString("SaveAll_SaveDocument", resourceCulture);
             }
         }
         
         public static string SaveAll_Started {
             get {
-                return ResourceManager.GetString("SaveAll_Started", eD54ywBtt6v);
+                return ResourceManager.GetString("SaveAll_Started", resourceCulture);
             }
         }
         
         public static string SaveChanges_Dlg {
             get {
-                return ResourceManager.GetString("SaveChanges_Dlg", eD54ywBtt6v);
+                return ResourceManager.GetString("SaveChanges_Dlg", resourceCulture);
             }
         }
         
         public static string SaveDumpFiles {
             get {
-                return ResourceManager.GetString("SaveDumpFiles", eD54ywBtt6v);
+                return ResourceManager.GetString("SaveDumpFiles", resourceCulture);
             }
         }
         
         public static string SaveEngineeringLogFiles {
             get {
-                return ResourceManager.GetString("SaveEngineeringLogFiles", eD54ywBtt6v);
+                return ResourceManager.GetString("SaveEngineeringLogFiles", resourceCulture);
             }
         }
         
         public static string SaveFile_ChannelNotFound {
             get {
-                return ResourceManager.GetString("SaveFile_ChannelNotFound", eD54ywBtt6v);
+                return ResourceManager.GetString("SaveFile_ChannelNotFound", resourceCulture);
             }
         }
         
         public static string SaveFile_InvalidDirectory {
             get {
-                return ResourceManager.GetString("SaveFile_InvalidDirectory", eD54ywBtt6v);
+                return ResourceManager.GetString("SaveFile_InvalidDirectory", resourceCulture);
             }
         }
         
         public static string SaveFile_InvalidDirectory_Caption {
             get {
-                return ResourceManager.GetString("SaveFile_InvalidDirectory_Caption", eD54ywBtt6v);
+                return ResourceManager.GetString("SaveFile_InvalidDirectory_Caption", resourceCulture);
             }
         }
         
         public static string SaveFile_InvalidKeyWord {
             get {
-                return ResourceManager.GetString("SaveFile_InvalidKeyWord", eD54ywBtt6v);
+                return ResourceManager.GetString("SaveFile_InvalidKeyWord", resourceCulture);
             }
         }
         
         public static string SaveFile_InvalidKeyWord_CompilerReserved {
             get {
-                return ResourceManager.GetString("SaveFile_InvalidKeyWord_CompilerReserved", eD54ywBtt6v);
+                return ResourceManager.GetString("SaveFile_InvalidKeyWord_CompilerReserved", resourceCulture);
             }
         }
         
         public static string SaveFile_InvalidKeyWord_DllReservedName {
             get {
-                return ResourceManager.GetString("SaveFile_InvalidKeyWord_DllReservedName", eD54ywBtt6v);
+                return ResourceManager.GetString("SaveFile_InvalidKeyWord_DllReservedName", resourceCulture);
             }
         }
         
         public static string SaveFile_InvalidKeyWord_GenericMessage {
             get {
-                return ResourceManager.GetString("SaveFile_InvalidKeyWord_GenericMessage", eD54ywBtt6v);
+                return ResourceManager.GetString("SaveFile_InvalidKeyWord_GenericMessage", resourceCulture);
             }
         }
         
         public static string SaveFile_InvalidKeyWord_GraphicName {
             get {
-                return ResourceManager.GetString("SaveFile_InvalidKeyWord_GraphicName", eD54ywBtt6v);
+                return ResourceManager.GetString("SaveFile_InvalidKeyWord_GraphicName", resourceCulture);
             }
         }
         
         public static string SaveFile_InvalidKeyWord_InvalidDigitAsInitialChar {
             get {
-                return ResourceManager.GetString("SaveFile_InvalidKeyWord_InvalidDigitAsInitialChar", eD54ywBtt6v);
+                return ResourceManager.GetString("SaveFile_InvalidKeyWord_InvalidDigitAsInitialChar", resourceCulture);
             }
         }
         
         public static string SaveFile_InvalidKeyWord_Object {
             get {
-                return ResourceManager.GetString("SaveFile_InvalidKeyWord_Object", eD54ywBtt6v);
+                return ResourceManager.GetString("SaveFile_InvalidKeyWord_Object", resourceCulture);
             }
         }
         
         public static string SaveFile_InvalidKeyWord_ReservedFileName {
             get {
-                return ResourceManager.GetString("SaveFile_InvalidKeyWord_ReservedFileName", eD54ywBtt6v);
+                return ResourceManager.GetString("SaveFile_InvalidKeyWord_ReservedFileName", resourceCulture);
             }
         }
         
         public static string SaveFile_InvalidKeyWord_ReservedFolderNames {
             get {
-                return ResourceManager.GetString("SaveFile_InvalidKeyWord_ReservedFolderNames", eD54ywBtt6v);
+                return ResourceManager.GetString("SaveFile_InvalidKeyWord_ReservedFolderNames", resourceCulture);
             }
         }
         
         public static string SaveFile_InvalidKeyWord_Service {
             get {
-                return ResourceManager.GetString("SaveFile_InvalidKeyWord_Service", eD54ywBtt6v);
+                return ResourceManager.GetString("SaveFile_InvalidKeyWord_Service", resourceCulture);
             }
         }
         
         public static string SaveFile_InvalidKeyWord_ServiceName {
             get {
-                return ResourceManager.GetString("SaveFile_InvalidKeyWord_ServiceName", eD54ywBtt6v);
+                return ResourceManager.GetString("SaveFile_InvalidKeyWord_ServiceName", resourceCulture);
             }
         }
         
         public static string SaveFile_InvalidKeyWord_TriggerName {
             get {
-                return ResourceManager.GetString("SaveFile_InvalidKeyWord_TriggerName", eD54ywBtt6v);
+                return ResourceManager.GetString("SaveFile_InvalidKeyWord_TriggerName", resourceCulture);
             }
         }
         
         public static string SaveFile_PathTooLong {
             get {
-                return ResourceManager.GetString("SaveFile_PathTooLong", eD54ywBtt6v);
+                return ResourceManager.GetString("SaveFile_PathTooLong", resourceCulture);
             }
         }
         
         public static string SaveHTML {
             get {
-                return ResourceManager.GetString("SaveHTML", eD54ywBtt6v);
+                return ResourceManager.GetString("SaveHTML", resourceCulture);
             }
         }
         
         public static string SaveHtml_ClientException {
             get {
-                return ResourceManager.GetString("SaveHtml_ClientException", eD54ywBtt6v);
+                return ResourceManager.GetString("SaveHtml_ClientException", resourceCulture);
             }
         }
         
         public static string SaveHTML_DocumentWithError {
             get {
-                return ResourceManager.GetString("SaveHTML_DocumentWithError", eD54ywBtt6v);
+                return ResourceManager.GetString("SaveHTML_DocumentWithError", resourceCulture);
             }
         }
         
         public static string SaveHTML_Error {
             get {
-                return ResourceManager.GetString("SaveHTML_Error", eD54ywBtt6v);
+                return ResourceManager.GetString("SaveHTML_Error", resourceCulture);
             }
         }
         
         public static string SaveHtml_FinishedError {
             get {
-                return ResourceManager.GetString("SaveHtml_FinishedError", eD54ywBtt6v);
+                return ResourceManager.GetString("SaveHtml_FinishedError", resourceCulture);
             }
         }
         
         public static string SaveHtml_FinishedOk {
             get {
-                return ResourceManager.GetString("SaveHtml_FinishedOk", eD54ywBtt6v);
+                return ResourceManager.GetString("SaveHtml_FinishedOk", resourceCulture);
             }
         }
         
         public static string SaveHTML_GradientWarning {
             get {
-                return ResourceManager.GetString("SaveHTML_GradientWarning", eD54ywBtt6v);
+                return ResourceManager.GetString("SaveHTML_GradientWarning", resourceCulture);
             }
         }
         
         public static string SaveHTML_MoveFileFailure {
             get {
-                return ResourceManager.GetString("SaveHTML_MoveFileFailure", eD54ywBtt6v);
+                return ResourceManager.GetString("SaveHTML_MoveFileFailure", resourceCulture);
             }
         }
         
         public static string SaveHTML_MoveFileSuccess {
             get {
-                return ResourceManager.GetString("SaveHTML_MoveFileSuccess", eD54ywBtt6v);
+                return ResourceManager.GetString("SaveHTML_MoveFileSuccess", resourceCulture);
             }
         }
     }

@@ -16,7 +16,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SaveHtml_Starting {
             get {
-                return ResourceManager.GetString("SaveHtml_Starting", eD54ywBtt6v);
+                return ResourceManager.GetString("SaveHtml_Starting", resourceCulture);
             }
         }
         
@@ -25,7 +25,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SaveHTML_TempFileSuccess {
             get {
-                return ResourceManager.GetString("SaveHTML_TempFileSuccess", eD54ywBtt6v);
+                return ResourceManager.GetString("SaveHTML_TempFileSuccess", resourceCulture);
             }
         }
         
@@ -34,7 +34,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SaveHtml_TemplateOverwritten {
             get {
-                return ResourceManager.GetString("SaveHtml_TemplateOverwritten", eD54ywBtt6v);
+                return ResourceManager.GetString("SaveHtml_TemplateOverwritten", resourceCulture);
             }
         }
         
@@ -43,7 +43,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SaveHTMLAll {
             get {
-                return ResourceManager.GetString("SaveHTMLAll", eD54ywBtt6v);
+                return ResourceManager.GetString("SaveHTMLAll", resourceCulture);
             }
         }
         
@@ -52,7 +52,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SaveHTMLDoc {
             get {
-                return ResourceManager.GetString("SaveHTMLDoc", eD54ywBtt6v);
+                return ResourceManager.GetString("SaveHTMLDoc", resourceCulture);
             }
         }
         
@@ -61,7 +61,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SaveHTMLFolder {
             get {
-                return ResourceManager.GetString("SaveHTMLFolder", eD54ywBtt6v);
+                return ResourceManager.GetString("SaveHTMLFolder", resourceCulture);
             }
         }
         
@@ -70,7 +70,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SaveLayoutError {
             get {
-                return ResourceManager.GetString("SaveLayoutError", eD54ywBtt6v);
+                return ResourceManager.GetString("SaveLayoutError", resourceCulture);
             }
         }
         
@@ -79,7 +79,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SaveLayoutPermissionError {
             get {
-                return ResourceManager.GetString("SaveLayoutPermissionError", eD54ywBtt6v);
+                return ResourceManager.GetString("SaveLayoutPermissionError", resourceCulture);
             }
         }
         
@@ -88,7 +88,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SaveLogFiles {
             get {
-                return ResourceManager.GetString("SaveLogFiles", eD54ywBtt6v);
+                return ResourceManager.GetString("SaveLogFiles", resourceCulture);
             }
         }
         
@@ -97,7 +97,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SaveRuntimeLogFiles {
             get {
-                return ResourceManager.GetString("SaveRuntimeLogFiles", eD54ywBtt6v);
+                return ResourceManager.GetString("SaveRuntimeLogFiles", resourceCulture);
             }
         }
         
@@ -106,7 +106,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SaveType {
             get {
-                return ResourceManager.GetString("SaveType", eD54ywBtt6v);
+                return ResourceManager.GetString("SaveType", resourceCulture);
             }
         }
         
@@ -115,7 +115,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ScreenErrorCrossReference {
             get {
-                return ResourceManager.GetString("ScreenErrorCrossReference", eD54ywBtt6v);
+                return ResourceManager.GetString("ScreenErrorCrossReference", resourceCulture);
             }
         }
         
@@ -124,7 +124,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ScreenTagDlg_Title {
             get {
-                return ResourceManager.GetString("ScreenTagDlg_Title", eD54ywBtt6v);
+                return ResourceManager.GetString("ScreenTagDlg_Title", resourceCulture);
             }
         }
         
@@ -133,7 +133,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ScreenTagsGrid_AlreadyExists {
             get {
-                return ResourceManager.GetString("ScreenTagsGrid_AlreadyExists", eD54ywBtt6v);
+                return ResourceManager.GetString("ScreenTagsGrid_AlreadyExists", resourceCulture);
             }
         }
         
@@ -142,7 +142,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ScreenTagsGrid_Header_Name {
             get {
-                return ResourceManager.GetString("ScreenTagsGrid_Header_Name", eD54ywBtt6v);
+                return ResourceManager.GetString("ScreenTagsGrid_Header_Name", resourceCulture);
             }
         }
         
@@ -151,7 +151,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ScreenTagsGrid_Header_Remove {
             get {
-                return ResourceManager.GetString("ScreenTagsGrid_Header_Remove", eD54ywBtt6v);
+                return ResourceManager.GetString("ScreenTagsGrid_Header_Remove", resourceCulture);
             }
         }
         
@@ -160,7 +160,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ScreenTagsGrid_Header_Type {
             get {
-                return ResourceManager.GetString("ScreenTagsGrid_Header_Type", eD54ywBtt6v);
+                return ResourceManager.GetString("ScreenTagsGrid_Header_Type", resourceCulture);
             }
         }
         
@@ -169,7 +169,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ScreenTagsGrid_InvalidName {
             get {
-                return ResourceManager.GetString("ScreenTagsGrid_InvalidName", eD54ywBtt6v);
+                return ResourceManager.GetString("ScreenTagsGrid_InvalidName", resourceCulture);
             }
         }
         
@@ -178,7 +178,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ScreenTagsGrid_SameDocumentName {
             get {
-                return ResourceManager.GetString("ScreenTagsGrid_SameDocumentName", eD54ywBtt6v);
+                return ResourceManager.GetString("ScreenTagsGrid_SameDocumentName", resourceCulture);
             }
         }
         
@@ -187,7 +187,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ScreenTagsPicker_Header_Tag {
             get {
-                return ResourceManager.GetString("ScreenTagsPicker_Header_Tag", eD54ywBtt6v);
+                return ResourceManager.GetString("ScreenTagsPicker_Header_Tag", resourceCulture);
             }
         }
         
@@ -196,7 +196,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Script_Associating_CannotVerify {
             get {
-                return ResourceManager.GetString("Script_Associating_CannotVerify", eD54ywBtt6v);
+                return ResourceManager.GetString("Script_Associating_CannotVerify", resourceCulture);
             }
         }
         
@@ -205,7 +205,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Script_AssociatingCharType {
             get {
-                return ResourceManager.GetString("Script_AssociatingCharType", eD54ywBtt6v);
+                return ResourceManager.GetString("Script_AssociatingCharType", resourceCulture);
             }
         }
         
@@ -214,7 +214,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Script_AssociatingDifferentTypes {
             get {
-                return ResourceManager.GetString("Script_AssociatingDifferentTypes", eD54ywBtt6v);
+                return ResourceManager.GetString("Script_AssociatingDifferentTypes", resourceCulture);
             }
         }
         
@@ -223,7 +223,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Script_AssociatingIncorrectStringToBool {
             get {
-                return ResourceManager.GetString("Script_AssociatingIncorrectStringToBool", eD54ywBtt6v);
+                return ResourceManager.GetString("Script_AssociatingIncorrectStringToBool", resourceCulture);
             }
         }
         
@@ -233,7 +233,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Script_AssociatingNumericType {
             get {
-                return ResourceManager.GetString("Script_AssociatingNumericType", eD54ywBtt6v);
+                return ResourceManager.GetString("Script_AssociatingNumericType", resourceCulture);
             }
         }
         
@@ -242,7 +242,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Script_AssociatingStringType {
             get {
-                return ResourceManager.GetString("Script_AssociatingStringType", eD54ywBtt6v);
+                return ResourceManager.GetString("Script_AssociatingStringType", resourceCulture);
             }
         }
         
@@ -251,7 +251,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Script_InvalidCharacter {
             get {
-                return ResourceManager.GetString("Script_InvalidCharacter", eD54ywBtt6v);
+                return ResourceManager.GetString("Script_InvalidCharacter", resourceCulture);
             }
         }
         
@@ -260,7 +260,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Script_Name {
             get {
-                return ResourceManager.GetString("Script_Name", eD54ywBtt6v);
+                return ResourceManager.GetString("Script_Name", resourceCulture);
             }
         }
         
@@ -269,7 +269,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Script_OK {
             get {
-                return ResourceManager.GetString("Script_OK", eD54ywBtt6v);
+                return ResourceManager.GetString("Script_OK", resourceCulture);
             }
         }
         
@@ -278,7 +278,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Script_ValidationResult {
             get {
-                return ResourceManager.GetString("Script_ValidationResult", eD54ywBtt6v);
+                return ResourceManager.GetString("Script_ValidationResult", resourceCulture);
             }
         }
         
@@ -287,7 +287,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Script_Wrong {
             get {
-                return ResourceManager.GetString("Script_Wrong", eD54ywBtt6v);
+                return ResourceManager.GetString("Script_Wrong", resourceCulture);
             }
         }
         
@@ -296,7 +296,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ScriptBox_Line {
             get {
-                return ResourceManager.GetString("ScriptBox_Line", eD54ywBtt6v);
+                return ResourceManager.GetString("ScriptBox_Line", resourceCulture);
             }
         }
         
@@ -305,7 +305,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ScriptEditorReference_Line {
             get {
-                return ResourceManager.GetString("ScriptEditorReference_Line", eD54ywBtt6v);
+                return ResourceManager.GetString("ScriptEditorReference_Line", resourceCulture);
             }
         }
         
@@ -314,7 +314,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ScriptEngine_Starting_Compile_Error {
             get {
-                return ResourceManager.GetString("ScriptEngine_Starting_Compile_Error", eD54ywBtt6v);
+                return ResourceManager.GetString("ScriptEngine_Starting_Compile_Error", resourceCulture);
             }
         }
         
@@ -323,7 +323,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ScriptEngine_Starting_Load_Error {
             get {
-                return ResourceManager.GetString("ScriptEngine_Starting_Load_Error", eD54ywBtt6v);
+                return ResourceManager.GetString("ScriptEngine_Starting_Load_Error", resourceCulture);
             }
         }
         
@@ -332,7 +332,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ScriptTagWrapper_ErrorAssignTagToScreenTag {
             get {
-                return ResourceManager.GetString("ScriptTagWrapper_ErrorAssignTagToScreenTag", eD54ywBtt6v);
+                return ResourceManager.GetString("ScriptTagWrapper_ErrorAssignTagToScreenTag", resourceCulture);
             }
         }
         
@@ -341,7 +341,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ScriptTagWrapper_OldDllVersion {
             get {
-                return ResourceManager.GetString("ScriptTagWrapper_OldDllVersion", eD54ywBtt6v);
+                return ResourceManager.GetString("ScriptTagWrapper_OldDllVersion", resourceCulture);
             }
         }
         
@@ -350,7 +350,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ScriptVarException {
             get {
-                return ResourceManager.GetString("ScriptVarException", eD54ywBtt6v);
+                return ResourceManager.GetString("ScriptVarException", resourceCulture);
             }
         }
         
@@ -359,7 +359,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ScriptView_MouseDoubleClickTabText {
             get {
-                return ResourceManager.GetString("ScriptView_MouseDoubleClickTabText", eD54ywBtt6v);
+                return ResourceManager.GetString("ScriptView_MouseDoubleClickTabText", resourceCulture);
             }
         }
         
@@ -368,7 +368,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ScriptView_MouseDownTabText {
             get {
-                return ResourceManager.GetString("ScriptView_MouseDownTabText", eD54ywBtt6v);
+                return ResourceManager.GetString("ScriptView_MouseDownTabText", resourceCulture);
             }
         }
         
@@ -377,7 +377,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ScriptView_MouseRightDownTabText {
             get {
-                return ResourceManager.GetString("ScriptView_MouseRightDownTabText", eD54ywBtt6v);
+                return ResourceManager.GetString("ScriptView_MouseRightDownTabText", resourceCulture);
             }
         }
         
@@ -386,7 +386,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ScriptView_MouseRightUpTabText {
             get {
-                return ResourceManager.GetString("ScriptView_MouseRightUpTabText", eD54ywBtt6v);
+                return ResourceManager.GetString("ScriptView_MouseRightUpTabText", resourceCulture);
             }
         }
         
@@ -395,7 +395,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ScriptView_MouseUpTabText {
             get {
-                return ResourceManager.GetString("ScriptView_MouseUpTabText", eD54ywBtt6v);
+                return ResourceManager.GetString("ScriptView_MouseUpTabText", resourceCulture);
             }
         }
         
@@ -404,7 +404,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ScriptView_MouseWhileTabText {
             get {
-                return ResourceManager.GetString("ScriptView_MouseWhileTabText", eD54ywBtt6v);
+                return ResourceManager.GetString("ScriptView_MouseWhileTabText", resourceCulture);
             }
         }
         
@@ -413,7 +413,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ScriptView_OnCloseTabText {
             get {
-                return ResourceManager.GetString("ScriptView_OnCloseTabText", eD54ywBtt6v);
+                return ResourceManager.GetString("ScriptView_OnCloseTabText", resourceCulture);
             }
         }
         
@@ -422,7 +422,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ScriptView_OnOpenTabText {
             get {
-                return ResourceManager.GetString("ScriptView_OnOpenTabText", eD54ywBtt6v);
+                return ResourceManager.GetString("ScriptView_OnOpenTabText", resourceCulture);
             }
         }
         
@@ -431,7 +431,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ScriptView_OnWhileTabText {
             get {
-                return ResourceManager.GetString("ScriptView_OnWhileTabText", eD54ywBtt6v);
+                return ResourceManager.GetString("ScriptView_OnWhileTabText", resourceCulture);
             }
         }
         
@@ -440,7 +440,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ScriptView_Script {
             get {
-                return ResourceManager.GetString("ScriptView_Script", eD54ywBtt6v);
+                return ResourceManager.GetString("ScriptView_Script", resourceCulture);
             }
         }
         
@@ -449,7 +449,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ScriptView_SelectionChangedTabText {
             get {
-                return ResourceManager.GetString("ScriptView_SelectionChangedTabText", eD54ywBtt6v);
+                return ResourceManager.GetString("ScriptView_SelectionChangedTabText", resourceCulture);
             }
         }
         
@@ -458,7 +458,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ScriptView_Settings {
             get {
-                return ResourceManager.GetString("ScriptView_Settings", eD54ywBtt6v);
+                return ResourceManager.GetString("ScriptView_Settings", resourceCulture);
             }
         }
         
@@ -467,7 +467,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ScriptView_TemplateScriptTabText {
             get {
-                return ResourceManager.GetString("ScriptView_TemplateScriptTabText", eD54ywBtt6v);
+                return ResourceManager.GetString("ScriptView_TemplateScriptTabText", resourceCulture);
             }
         }
         
@@ -476,7 +476,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SearchBox_Text {
             get {
-                return ResourceManager.GetString("SearchBox_Text", eD54ywBtt6v);
+                return ResourceManager.GetString("SearchBox_Text", resourceCulture);
             }
         }
         
@@ -485,7 +485,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SearchTags_AllProjectFiles {
             get {
-                return ResourceManager.GetString("SearchTags_AllProjectFiles", eD54ywBtt6v);
+                return ResourceManager.GetString("SearchTags_AllProjectFiles", resourceCulture);
             }
         }
         
@@ -494,7 +494,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SearchTags_CurrentFile {
             get {
-                return ResourceManager.GetString("SearchTags_CurrentFile", eD54ywBtt6v);
+                return ResourceManager.GetString("SearchTags_CurrentFile", resourceCulture);
             }
         }
         
@@ -503,7 +503,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SearchTags_NotFound {
             get {
-                return ResourceManager.GetString("SearchTags_NotFound", eD54ywBtt6v);
+                return ResourceManager.GetString("SearchTags_NotFound", resourceCulture);
             }
         }
         
@@ -512,7 +512,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SearchTags_Object_FuncsOrMethods {
             get {
-                return ResourceManager.GetString("SearchTags_Object_FuncsOrMethods", eD54ywBtt6v);
+                return ResourceManager.GetString("SearchTags_Object_FuncsOrMethods", resourceCulture);
             }
         }
         
@@ -521,7 +521,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SearchTags_Object_Tag {
             get {
-                return ResourceManager.GetString("SearchTags_Object_Tag", eD54ywBtt6v);
+                return ResourceManager.GetString("SearchTags_Object_Tag", resourceCulture);
             }
         }
         
@@ -530,7 +530,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SearchTags_Occurences {
             get {
-                return ResourceManager.GetString("SearchTags_Occurences", eD54ywBtt6v);
+                return ResourceManager.GetString("SearchTags_Occurences", resourceCulture);
             }
         }
         
@@ -539,7 +539,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SearchTags_OpenedFiles {
             get {
-                return ResourceManager.GetString("SearchTags_OpenedFiles", eD54ywBtt6v);
+                return ResourceManager.GetString("SearchTags_OpenedFiles", resourceCulture);
             }
         }
         
@@ -548,7 +548,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SearchTagsStarts_NotFound {
             get {
-                return ResourceManager.GetString("SearchTagsStarts_NotFound", eD54ywBtt6v);
+                return ResourceManager.GetString("SearchTagsStarts_NotFound", resourceCulture);
             }
         }
         
@@ -557,7 +557,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Security_Block_Message {
             get {
-                return ResourceManager.GetString("Security_Block_Message", eD54ywBtt6v);
+                return ResourceManager.GetString("Security_Block_Message", resourceCulture);
             }
         }
         
@@ -566,7 +566,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Security_CantCloseGraphic {
             get {
-                return ResourceManager.GetString("Security_CantCloseGraphic", eD54ywBtt6v);
+                return ResourceManager.GetString("Security_CantCloseGraphic", resourceCulture);
             }
         }
         
@@ -575,7 +575,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Security_CantOpenGraphic {
             get {
-                return ResourceManager.GetString("Security_CantOpenGraphic", eD54ywBtt6v);
+                return ResourceManager.GetString("Security_CantOpenGraphic", resourceCulture);
             }
         }
         
@@ -584,7 +584,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Security_CantWriteToFile {
             get {
-                return ResourceManager.GetString("Security_CantWriteToFile", eD54ywBtt6v);
+                return ResourceManager.GetString("Security_CantWriteToFile", resourceCulture);
             }
         }
         
@@ -593,7 +593,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Security_Logout_EsignTires {
             get {
-                return ResourceManager.GetString("Security_Logout_EsignTires", eD54ywBtt6v);
+                return ResourceManager.GetString("Security_Logout_EsignTires", resourceCulture);
             }
         }
         
@@ -602,7 +602,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Security_Logout_InactiveTime {
             get {
-                return ResourceManager.GetString("Security_Logout_InactiveTime", eD54ywBtt6v);
+                return ResourceManager.GetString("Security_Logout_InactiveTime", resourceCulture);
             }
         }
         
@@ -611,7 +611,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Security_OffModeText {
             get {
-                return ResourceManager.GetString("Security_OffModeText", eD54ywBtt6v);
+                return ResourceManager.GetString("Security_OffModeText", resourceCulture);
             }
         }
         
@@ -620,7 +620,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Security_OnModeText {
             get {
-                return ResourceManager.GetString("Security_OnModeText", eD54ywBtt6v);
+                return ResourceManager.GetString("Security_OnModeText", resourceCulture);
             }
         }
         
@@ -629,7 +629,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Security_ReadOnly_Error {
             get {
-                return ResourceManager.GetString("Security_ReadOnly_Error", eD54ywBtt6v);
+                return ResourceManager.GetString("Security_ReadOnly_Error", resourceCulture);
             }
         }
         
@@ -638,7 +638,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SecurityHandler_CantCreateDomainUsers {
             get {
-                return ResourceManager.GetString("SecurityHandler_CantCreateDomainUsers", eD54ywBtt6v);
+                return ResourceManager.GetString("SecurityHandler_CantCreateDomainUsers", resourceCulture);
             }
         }
         
@@ -647,7 +647,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SecurityHandler_LoginBlocked_Msg {
             get {
-                return ResourceManager.GetString("SecurityHandler_LoginBlocked_Msg", eD54ywBtt6v);
+                return ResourceManager.GetString("SecurityHandler_LoginBlocked_Msg", resourceCulture);
             }
         }
         
@@ -656,7 +656,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SecurityHandler_Loginlog {
             get {
-                return ResourceManager.GetString("SecurityHandler_Loginlog", eD54ywBtt6v);
+                return ResourceManager.GetString("SecurityHandler_Loginlog", resourceCulture);
             }
         }
         
@@ -665,7 +665,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SecurityHandler_LogoffLog {
             get {
-                return ResourceManager.GetString("SecurityHandler_LogoffLog", eD54ywBtt6v);
+                return ResourceManager.GetString("SecurityHandler_LogoffLog", resourceCulture);
             }
         }
         
@@ -674,7 +674,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SecurityHandler_Repeated {
             get {
-                return ResourceManager.GetString("SecurityHandler_Repeated", eD54ywBtt6v);
+                return ResourceManager.GetString("SecurityHandler_Repeated", resourceCulture);
             }
         }
         
@@ -683,7 +683,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SecurityHandler_UserRemoved {
             get {
-                return ResourceManager.GetString("SecurityHandler_UserRemoved", eD54ywBtt6v);
+                return ResourceManager.GetString("SecurityHandler_UserRemoved", resourceCulture);
             }
         }
         
@@ -692,7 +692,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SecuritySettings {
             get {
-                return ResourceManager.GetString("SecuritySettings", eD54ywBtt6v);
+                return ResourceManager.GetString("SecuritySettings", resourceCulture);
             }
         }
         
@@ -701,7 +701,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SecuritySettings_Days {
             get {
-                return ResourceManager.GetString("SecuritySettings_Days", eD54ywBtt6v);
+                return ResourceManager.GetString("SecuritySettings_Days", resourceCulture);
             }
         }
         
@@ -710,7 +710,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SecuritySettings_DoNotRepeatPassword {
             get {
-                return ResourceManager.GetString("SecuritySettings_DoNotRepeatPassword", eD54ywBtt6v);
+                return ResourceManager.GetString("SecuritySettings_DoNotRepeatPassword", resourceCulture);
             }
         }
         
@@ -719,7 +719,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SecuritySettings_Enabled {
             get {
-                return ResourceManager.GetString("SecuritySettings_Enabled", eD54ywBtt6v);
+                return ResourceManager.GetString("SecuritySettings_Enabled", resourceCulture);
             }
         }
         
@@ -728,7 +728,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SecuritySettings_ExpirationPeriod {
             get {
-                return ResourceManager.GetString("SecuritySettings_ExpirationPeriod", eD54ywBtt6v);
+                return ResourceManager.GetString("SecuritySettings_ExpirationPeriod", resourceCulture);
             }
         }
         
@@ -737,7 +737,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SecuritySettings_FailedAttempts {
             get {
-                return ResourceManager.GetString("SecuritySettings_FailedAttempts", eD54ywBtt6v);
+                return ResourceManager.GetString("SecuritySettings_FailedAttempts", resourceCulture);
             }
         }
         
@@ -746,7 +746,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SecuritySettings_FirstLoginChangePassword {
             get {
-                return ResourceManager.GetString("SecuritySettings_FirstLoginChangePassword", eD54ywBtt6v);
+                return ResourceManager.GetString("SecuritySettings_FirstLoginChangePassword", resourceCulture);
             }
         }
         
@@ -755,7 +755,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SecuritySettings_LoginBlockedFor {
             get {
-                return ResourceManager.GetString("SecuritySettings_LoginBlockedFor", eD54ywBtt6v);
+                return ResourceManager.GetString("SecuritySettings_LoginBlockedFor", resourceCulture);
             }
         }
         
@@ -764,7 +764,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SecuritySettings_LogoffAfter {
             get {
-                return ResourceManager.GetString("SecuritySettings_LogoffAfter", eD54ywBtt6v);
+                return ResourceManager.GetString("SecuritySettings_LogoffAfter", resourceCulture);
             }
         }
         
@@ -773,7 +773,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SecuritySettings_LowerCase {
             get {
-                return ResourceManager.GetString("SecuritySettings_LowerCase", eD54ywBtt6v);
+                return ResourceManager.GetString("SecuritySettings_LowerCase", resourceCulture);
             }
         }
         
@@ -782,7 +782,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SecuritySettings_MinimunLength {
             get {
-                return ResourceManager.GetString("SecuritySettings_MinimunLength", eD54ywBtt6v);
+                return ResourceManager.GetString("SecuritySettings_MinimunLength", resourceCulture);
             }
         }
         
@@ -791,7 +791,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SecuritySettings_MinutesAfter {
             get {
-                return ResourceManager.GetString("SecuritySettings_MinutesAfter", eD54ywBtt6v);
+                return ResourceManager.GetString("SecuritySettings_MinutesAfter", resourceCulture);
             }
         }
         
@@ -800,7 +800,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SecuritySettings_MinutesIdle {
             get {
-                return ResourceManager.GetString("SecuritySettings_MinutesIdle", eD54ywBtt6v);
+                return ResourceManager.GetString("SecuritySettings_MinutesIdle", resourceCulture);
             }
         }
         
@@ -809,7 +809,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SecuritySettings_Numbers {
             get {
-                return ResourceManager.GetString("SecuritySettings_Numbers", eD54ywBtt6v);
+                return ResourceManager.GetString("SecuritySettings_Numbers", resourceCulture);
             }
         }
         
@@ -818,7 +818,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SecuritySettings_Password {
             get {
-                return ResourceManager.GetString("SecuritySettings_Password", eD54ywBtt6v);
+                return ResourceManager.GetString("SecuritySettings_Password", resourceCulture);
             }
         }
         
@@ -827,7 +827,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SecuritySettings_SpecialCharacters {
             get {
-                return ResourceManager.GetString("SecuritySettings_SpecialCharacters", eD54ywBtt6v);
+                return ResourceManager.GetString("SecuritySettings_SpecialCharacters", resourceCulture);
             }
         }
         
@@ -836,7 +836,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SecuritySettings_Times {
             get {
-                return ResourceManager.GetString("SecuritySettings_Times", eD54ywBtt6v);
+                return ResourceManager.GetString("SecuritySettings_Times", resourceCulture);
             }
         }
         
@@ -845,7 +845,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SecuritySettings_UpperCase {
             get {
-                return ResourceManager.GetString("SecuritySettings_UpperCase", eD54ywBtt6v);
+                return ResourceManager.GetString("SecuritySettings_UpperCase", resourceCulture);
             }
         }
         
@@ -854,7 +854,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SecuritySettings_Viewer {
             get {
-                return ResourceManager.GetString("SecuritySettings_Viewer", eD54ywBtt6v);
+                return ResourceManager.GetString("SecuritySettings_Viewer", resourceCulture);
             }
         }
         
@@ -863,7 +863,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SecuritySettings_WrongEsign {
             get {
-                return ResourceManager.GetString("SecuritySettings_WrongEsign", eD54ywBtt6v);
+                return ResourceManager.GetString("SecuritySettings_WrongEsign", resourceCulture);
             }
         }
         
@@ -872,7 +872,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SelectAnItem {
             get {
-                return ResourceManager.GetString("SelectAnItem", eD54ywBtt6v);
+                return ResourceManager.GetString("SelectAnItem", resourceCulture);
             }
         }
         
@@ -881,7 +881,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SEngine_CompileError {
             get {
-                return ResourceManager.GetString("SEngine_CompileError", eD54ywBtt6v);
+                return ResourceManager.GetString("SEngine_CompileError", resourceCulture);
             }
         }
         
@@ -890,7 +890,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SEngine_EndExecution {
             get {
-                return ResourceManager.GetString("SEngine_EndExecution", eD54ywBtt6v);
+                return ResourceManager.GetString("SEngine_EndExecution", resourceCulture);
             }
         }
         
@@ -899,7 +899,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SEngine_LoadError {
             get {
-                return ResourceManager.GetString("SEngine_LoadError", eD54ywBtt6v);
+                return ResourceManager.GetString("SEngine_LoadError", resourceCulture);
             }
         }
         
@@ -908,7 +908,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SEngine_StartExecution {
             get {
-                return ResourceManager.GetString("SEngine_StartExecution", eD54ywBtt6v);
+                return ResourceManager.GetString("SEngine_StartExecution", resourceCulture);
             }
         }
         
@@ -917,7 +917,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SerialNumber {
             get {
-                return ResourceManager.GetString("SerialNumber", eD54ywBtt6v);
+                return ResourceManager.GetString("SerialNumber", resourceCulture);
             }
         }
         
@@ -926,7 +926,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Server_Exception {
             get {
-                return ResourceManager.GetString("Server_Exception", eD54ywBtt6v);
+                return ResourceManager.GetString("Server_Exception", resourceCulture);
             }
         }
         
@@ -935,7 +935,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Server_Unavailable {
             get {
-                return ResourceManager.GetString("Server_Unavailable", eD54ywBtt6v);
+                return ResourceManager.GetString("Server_Unavailable", resourceCulture);
             }
         }
         
@@ -944,7 +944,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Service_Type {
             get {
-                return ResourceManager.GetString("Service_Type", eD54ywBtt6v);
+                return ResourceManager.GetString("Service_Type", resourceCulture);
             }
         }
         
@@ -953,7 +953,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Service_TypeCombo_Condition {
             get {
-                return ResourceManager.GetString("Service_TypeCombo_Condition", eD54ywBtt6v);
+                return ResourceManager.GetString("Service_TypeCombo_Condition", resourceCulture);
             }
         }
         
@@ -962,7 +962,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Service_TypeCombo_Trigger {
             get {
-                return ResourceManager.GetString("Service_TypeCombo_Trigger", eD54ywBtt6v);
+                return ResourceManager.GetString("Service_TypeCombo_Trigger", resourceCulture);
             }
         }
         
@@ -971,7 +971,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ServicesCrossReference {
             get {
-                return ResourceManager.GetString("ServicesCrossReference", eD54ywBtt6v);
+                return ResourceManager.GetString("ServicesCrossReference", resourceCulture);
             }
         }
         
@@ -980,7 +980,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SetParams_ErrorMsg {
             get {
-                return ResourceManager.GetString("SetParams_ErrorMsg", eD54ywBtt6v);
+                return ResourceManager.GetString("SetParams_ErrorMsg", resourceCulture);
             }
         }
         
@@ -989,7 +989,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ShortCut_Description {
             get {
-                return ResourceManager.GetString("ShortCut_Description", eD54ywBtt6v);
+                return ResourceManager.GetString("ShortCut_Description", resourceCulture);
             }
         }
         
@@ -998,7 +998,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ShowESignWindow_Error_GraphicName {
             get {
-                return ResourceManager.GetString("ShowESignWindow_Error_GraphicName", eD54ywBtt6v);
+                return ResourceManager.GetString("ShowESignWindow_Error_GraphicName", resourceCulture);
             }
         }
         
@@ -1007,7 +1007,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ShowESignWindow_Error_ObjectName {
             get {
-                return ResourceManager.GetString("ShowESignWindow_Error_ObjectName", eD54ywBtt6v);
+                return ResourceManager.GetString("ShowESignWindow_Error_ObjectName", resourceCulture);
             }
         }
         
@@ -1016,7 +1016,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ShowESignWindow_Error_Parameters {
             get {
-                return ResourceManager.GetString("ShowESignWindow_Error_Parameters", eD54ywBtt6v);
+                return ResourceManager.GetString("ShowESignWindow_Error_Parameters", resourceCulture);
             }
         }
         
@@ -1025,7 +1025,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ShowLocalTime {
             get {
-                return ResourceManager.GetString("ShowLocalTime", eD54ywBtt6v);
+                return ResourceManager.GetString("ShowLocalTime", resourceCulture);
             }
         }
         
@@ -1034,7 +1034,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ShowLocalTime_Description {
             get {
-                return ResourceManager.GetString("ShowLocalTime_Description", eD54ywBtt6v);
+                return ResourceManager.GetString("ShowLocalTime_Description", resourceCulture);
             }
         }
         
@@ -1043,7 +1043,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Silder_MovingWithInvalidStepFrequency {
             get {
-                return ResourceManager.GetString("Silder_MovingWithInvalidStepFrequency", eD54ywBtt6v);
+                return ResourceManager.GetString("Silder_MovingWithInvalidStepFrequency", resourceCulture);
             }
         }
         
@@ -1052,7 +1052,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SimulationEngine {
             get {
-                return ResourceManager.GetString("SimulationEngine", eD54ywBtt6v);
+                return ResourceManager.GetString("SimulationEngine", resourceCulture);
             }
         }
         
@@ -1061,7 +1061,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SmartMessage_Config {
             get {
-                return ResourceManager.GetString("SmartMessage_Config", eD54ywBtt6v);
+                return ResourceManager.GetString("SmartMessage_Config", resourceCulture);
             }
         }
         
@@ -1070,7 +1070,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SmartMessage_Config_DuplicatedValueDescription {
             get {
-                return ResourceManager.GetString("SmartMessage_Config_DuplicatedValueDescription", eD54ywBtt6v);
+                return ResourceManager.GetString("SmartMessage_Config_DuplicatedValueDescription", resourceCulture);
             }
         }
         
@@ -1079,7 +1079,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SmartMessage_Config_DuplicatedValueTitle {
             get {
-                return ResourceManager.GetString("SmartMessage_Config_DuplicatedValueTitle", eD54ywBtt6v);
+                return ResourceManager.GetString("SmartMessage_Config_DuplicatedValueTitle", resourceCulture);
             }
         }
         
@@ -1088,7 +1088,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SmartMessage_Config_HeaderBorderBlink {
             get {
-                return ResourceManager.GetString("SmartMessage_Config_HeaderBorderBlink", eD54ywBtt6v);
+                return ResourceManager.GetString("SmartMessage_Config_HeaderBorderBlink", resourceCulture);
             }
         }
         
@@ -1097,7 +1097,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SmartMessage_Config_HeaderBorderColor {
             get {
-                return ResourceManager.GetString("SmartMessage_Config_HeaderBorderColor", eD54ywBtt6v);
+                return ResourceManager.GetString("SmartMessage_Config_HeaderBorderColor", resourceCulture);
             }
         }
         
@@ -1106,7 +1106,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SmartMessage_Config_HeaderMessage {
             get {
-                return ResourceManager.GetString("SmartMessage_Config_HeaderMessage", eD54ywBtt6v);
+                return ResourceManager.GetString("SmartMessage_Config_HeaderMessage", resourceCulture);
             }
         }
         
@@ -1115,7 +1115,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SmartMessage_Config_HeaderRectangleColor {
             get {
-                return ResourceManager.GetString("SmartMessage_Config_HeaderRectangleColor", eD54ywBtt6v);
+                return ResourceManager.GetString("SmartMessage_Config_HeaderRectangleColor", resourceCulture);
             }
         }
         
@@ -1124,7 +1124,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SmartMessage_Config_HeaderRectBlink {
             get {
-                return ResourceManager.GetString("SmartMessage_Config_HeaderRectBlink", eD54ywBtt6v);
+                return ResourceManager.GetString("SmartMessage_Config_HeaderRectBlink", resourceCulture);
             }
         }
         
@@ -1133,7 +1133,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SmartMessage_Config_HeaderState {
             get {
-                return ResourceManager.GetString("SmartMessage_Config_HeaderState", eD54ywBtt6v);
+                return ResourceManager.GetString("SmartMessage_Config_HeaderState", resourceCulture);
             }
         }
         
@@ -1142,7 +1142,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SmartMessage_Config_HeaderTextBlink {
             get {
-                return ResourceManager.GetString("SmartMessage_Config_HeaderTextBlink", eD54ywBtt6v);
+                return ResourceManager.GetString("SmartMessage_Config_HeaderTextBlink", resourceCulture);
             }
         }
         
@@ -1151,7 +1151,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SmartMessage_Config_HeaderTextColor {
             get {
-                return ResourceManager.GetString("SmartMessage_Config_HeaderTextColor", eD54ywBtt6v);
+                return ResourceManager.GetString("SmartMessage_Config_HeaderTextColor", resourceCulture);
             }
         }
         
@@ -1160,7 +1160,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SmartMessage_Config_HeaderValue {
             get {
-                return ResourceManager.GetString("SmartMessage_Config_HeaderValue", eD54ywBtt6v);
+                return ResourceManager.GetString("SmartMessage_Config_HeaderValue", resourceCulture);
             }
         }
         
@@ -1169,7 +1169,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SmartRecipe_AddFirstAnchor {
             get {
-                return ResourceManager.GetString("SmartRecipe_AddFirstAnchor", eD54ywBtt6v);
+                return ResourceManager.GetString("SmartRecipe_AddFirstAnchor", resourceCulture);
             }
         }
         
@@ -1178,7 +1178,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SmartRecipe_AddItem {
             get {
-                return ResourceManager.GetString("SmartRecipe_AddItem", eD54ywBtt6v);
+                return ResourceManager.GetString("SmartRecipe_AddItem", resourceCulture);
             }
         }
         
@@ -1187,7 +1187,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SmartRecipe_AddSecondAnchor {
             get {
-                return ResourceManager.GetString("SmartRecipe_AddSecondAnchor", eD54ywBtt6v);
+                return ResourceManager.GetString("SmartRecipe_AddSecondAnchor", resourceCulture);
             }
         }
         
@@ -1196,7 +1196,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SmartRecipe_AddThirdAnchor {
             get {
-                return ResourceManager.GetString("SmartRecipe_AddThirdAnchor", eD54ywBtt6v);
+                return ResourceManager.GetString("SmartRecipe_AddThirdAnchor", resourceCulture);
             }
         }
         
@@ -1205,7 +1205,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SmartRecipe_Anchor {
             get {
-                return ResourceManager.GetString("SmartRecipe_Anchor", eD54ywBtt6v);
+                return ResourceManager.GetString("SmartRecipe_Anchor", resourceCulture);
             }
         }
         
@@ -1214,7 +1214,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SmartRecipe_AnchorAlreadyExists {
             get {
-                return ResourceManager.GetString("SmartRecipe_AnchorAlreadyExists", eD54ywBtt6v);
+                return ResourceManager.GetString("SmartRecipe_AnchorAlreadyExists", resourceCulture);
             }
         }
         
@@ -1223,7 +1223,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SmartRecipe_AnchorNotFound {
             get {
-                return ResourceManager.GetString("SmartRecipe_AnchorNotFound", eD54ywBtt6v);
+                return ResourceManager.GetString("SmartRecipe_AnchorNotFound", resourceCulture);
             }
         }
         
@@ -1232,7 +1232,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SmartRecipe_Anchors {
             get {
-                return ResourceManager.GetString("SmartRecipe_Anchors", eD54ywBtt6v);
+                return ResourceManager.GetString("SmartRecipe_Anchors", resourceCulture);
             }
         }
         
@@ -1241,7 +1241,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SmartRecipe_AnchorValue {
             get {
-                return ResourceManager.GetString("SmartRecipe_AnchorValue", eD54ywBtt6v);
+                return ResourceManager.GetString("SmartRecipe_AnchorValue", resourceCulture);
             }
         }
         
@@ -1250,7 +1250,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SmartRecipe_InvalidTag {
             get {
-                return ResourceManager.GetString("SmartRecipe_InvalidTag", eD54ywBtt6v);
+                return ResourceManager.GetString("SmartRecipe_InvalidTag", resourceCulture);
             }
         }
         
@@ -1259,7 +1259,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SmartRecipe_InvalidValue {
             get {
-                return ResourceManager.GetString("SmartRecipe_InvalidValue", eD54ywBtt6v);
+                return ResourceManager.GetString("SmartRecipe_InvalidValue", resourceCulture);
             }
         }
         
@@ -1268,7 +1268,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SmartRecipe_KeepIndentation {
             get {
-                return ResourceManager.GetString("SmartRecipe_KeepIndentation", eD54ywBtt6v);
+                return ResourceManager.GetString("SmartRecipe_KeepIndentation", resourceCulture);
             }
         }
         
@@ -1277,7 +1277,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SmartRecipe_Limiter {
             get {
-                return ResourceManager.GetString("SmartRecipe_Limiter", eD54ywBtt6v);
+                return ResourceManager.GetString("SmartRecipe_Limiter", resourceCulture);
             }
         }
         
@@ -1286,7 +1286,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SmartRecipe_Limiters_X {
             get {
-                return ResourceManager.GetString("SmartRecipe_Limiters_X", eD54ywBtt6v);
+                return ResourceManager.GetString("SmartRecipe_Limiters_X", resourceCulture);
             }
         }
         
@@ -1295,7 +1295,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SmartRecipe_Limiters_Y {
             get {
-                return ResourceManager.GetString("SmartRecipe_Limiters_Y", eD54ywBtt6v);
+                return ResourceManager.GetString("SmartRecipe_Limiters_Y", resourceCulture);
             }
         }
         
@@ -1304,7 +1304,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SmartRecipe_Line {
             get {
-                return ResourceManager.GetString("SmartRecipe_Line", eD54ywBtt6v);
+                return ResourceManager.GetString("SmartRecipe_Line", resourceCulture);
             }
         }
         
@@ -1313,7 +1313,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SmartRecipe_Read {
             get {
-                return ResourceManager.GetString("SmartRecipe_Read", eD54ywBtt6v);
+                return ResourceManager.GetString("SmartRecipe_Read", resourceCulture);
             }
         }
         
@@ -1322,7 +1322,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SmartRecipe_Tag {
             get {
-                return ResourceManager.GetString("SmartRecipe_Tag", eD54ywBtt6v);
+                return ResourceManager.GetString("SmartRecipe_Tag", resourceCulture);
             }
         }
         
@@ -1331,7 +1331,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SmartRecipe_Token {
             get {
-                return ResourceManager.GetString("SmartRecipe_Token", eD54ywBtt6v);
+                return ResourceManager.GetString("SmartRecipe_Token", resourceCulture);
             }
         }
         
@@ -1340,7 +1340,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SmartRecipe_Token_Header {
             get {
-                return ResourceManager.GetString("SmartRecipe_Token_Header", eD54ywBtt6v);
+                return ResourceManager.GetString("SmartRecipe_Token_Header", resourceCulture);
             }
         }
         
@@ -1349,7 +1349,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SmartRecipe_Type {
             get {
-                return ResourceManager.GetString("SmartRecipe_Type", eD54ywBtt6v);
+                return ResourceManager.GetString("SmartRecipe_Type", resourceCulture);
             }
         }
         
@@ -1358,7 +1358,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SmartRecipe_UntilEnd {
             get {
-                return ResourceManager.GetString("SmartRecipe_UntilEnd", eD54ywBtt6v);
+                return ResourceManager.GetString("SmartRecipe_UntilEnd", resourceCulture);
             }
         }
         
@@ -1367,7 +1367,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SmartRecipe_ValueAnchored {
             get {
-                return ResourceManager.GetString("SmartRecipe_ValueAnchored", eD54ywBtt6v);
+                return ResourceManager.GetString("SmartRecipe_ValueAnchored", resourceCulture);
             }
         }
         
@@ -1376,7 +1376,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SmartRecipe_Write {
             get {
-                return ResourceManager.GetString("SmartRecipe_Write", eD54ywBtt6v);
+                return ResourceManager.GetString("SmartRecipe_Write", resourceCulture);
             }
         }
         
@@ -1385,7 +1385,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SmartRecipeError {
             get {
-                return ResourceManager.GetString("SmartRecipeError", eD54ywBtt6v);
+                return ResourceManager.GetString("SmartRecipeError", resourceCulture);
             }
         }
         
@@ -1394,7 +1394,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SmartRecipeError_ExceededDigits {
             get {
-                return ResourceManager.GetString("SmartRecipeError_ExceededDigits", eD54ywBtt6v);
+                return ResourceManager.GetString("SmartRecipeError_ExceededDigits", resourceCulture);
             }
         }
         
@@ -1403,7 +1403,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Snmp_DeleteSelectedLines {
             get {
-                return ResourceManager.GetString("Snmp_DeleteSelectedLines", eD54ywBtt6v);
+                return ResourceManager.GetString("Snmp_DeleteSelectedLines", resourceCulture);
             }
         }
         
@@ -1412,7 +1412,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Snmp_SelectedOidButton {
             get {
-                return ResourceManager.GetString("Snmp_SelectedOidButton", eD54ywBtt6v);
+                return ResourceManager.GetString("Snmp_SelectedOidButton", resourceCulture);
             }
         }
         
@@ -1421,7 +1421,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Snmp_SelectedOidDrag {
             get {
-                return ResourceManager.GetString("Snmp_SelectedOidDrag", eD54ywBtt6v);
+                return ResourceManager.GetString("Snmp_SelectedOidDrag", resourceCulture);
             }
         }
         
@@ -1430,7 +1430,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Snmp_Walk {
             get {
-                return ResourceManager.GetString("Snmp_Walk", eD54ywBtt6v);
+                return ResourceManager.GetString("Snmp_Walk", resourceCulture);
             }
         }
         
@@ -1439,7 +1439,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Snmp_Walk_Community {
             get {
-                return ResourceManager.GetString("Snmp_Walk_Community", eD54ywBtt6v);
+                return ResourceManager.GetString("Snmp_Walk_Community", resourceCulture);
             }
         }
         
@@ -1448,7 +1448,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Snmp_Walk_Version {
             get {
-                return ResourceManager.GetString("Snmp_Walk_Version", eD54ywBtt6v);
+                return ResourceManager.GetString("Snmp_Walk_Version", resourceCulture);
             }
         }
         
@@ -1457,7 +1457,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SnmpMoveToDatagrid {
             get {
-                return ResourceManager.GetString("SnmpMoveToDatagrid", eD54ywBtt6v);
+                return ResourceManager.GetString("SnmpMoveToDatagrid", resourceCulture);
             }
         }
         
@@ -1466,7 +1466,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SnmpMultiMove {
             get {
-                return ResourceManager.GetString("SnmpMultiMove", eD54ywBtt6v);
+                return ResourceManager.GetString("SnmpMultiMove", resourceCulture);
             }
         }
         
@@ -1475,7 +1475,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SnmpOid {
             get {
-                return ResourceManager.GetString("SnmpOid", eD54ywBtt6v);
+                return ResourceManager.GetString("SnmpOid", resourceCulture);
             }
         }
         
@@ -1484,7 +1484,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SnmpSvType {
             get {
-                return ResourceManager.GetString("SnmpSvType", eD54ywBtt6v);
+                return ResourceManager.GetString("SnmpSvType", resourceCulture);
             }
         }
         
@@ -1493,7 +1493,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SnmpTagName {
             get {
-                return ResourceManager.GetString("SnmpTagName", eD54ywBtt6v);
+                return ResourceManager.GetString("SnmpTagName", resourceCulture);
             }
         }
         
@@ -1502,7 +1502,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SnmpType {
             get {
-                return ResourceManager.GetString("SnmpType", eD54ywBtt6v);
+                return ResourceManager.GetString("SnmpType", resourceCulture);
             }
         }
         
@@ -1511,7 +1511,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SnmpVersion {
             get {
-                return ResourceManager.GetString("SnmpVersion", eD54ywBtt6v);
+                return ResourceManager.GetString("SnmpVersion", resourceCulture);
             }
         }
         
@@ -1520,7 +1520,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SPC {
             get {
-                return ResourceManager.GetString("SPC", eD54ywBtt6v);
+                return ResourceManager.GetString("SPC", resourceCulture);
             }
         }
         
@@ -1529,7 +1529,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SPC_Average {
             get {
-                return ResourceManager.GetString("SPC_Average", eD54ywBtt6v);
+                return ResourceManager.GetString("SPC_Average", resourceCulture);
             }
         }
         
@@ -1538,7 +1538,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SPC_Count {
             get {
-                return ResourceManager.GetString("SPC_Count", eD54ywBtt6v);
+                return ResourceManager.GetString("SPC_Count", resourceCulture);
             }
         }
         
@@ -1547,7 +1547,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SPC_Max {
             get {
-                return ResourceManager.GetString("SPC_Max", eD54ywBtt6v);
+                return ResourceManager.GetString("SPC_Max", resourceCulture);
             }
         }
         
@@ -1556,7 +1556,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SPC_Min {
             get {
-                return ResourceManager.GetString("SPC_Min", eD54ywBtt6v);
+                return ResourceManager.GetString("SPC_Min", resourceCulture);
             }
         }
         
@@ -1565,7 +1565,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SPC_Name {
             get {
-                return ResourceManager.GetString("SPC_Name", eD54ywBtt6v);
+                return ResourceManager.GetString("SPC_Name", resourceCulture);
             }
         }
         
@@ -1574,7 +1574,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SPC_StandardDeviation {
             get {
-                return ResourceManager.GetString("SPC_StandardDeviation", eD54ywBtt6v);
+                return ResourceManager.GetString("SPC_StandardDeviation", resourceCulture);
             }
         }
         
@@ -1583,7 +1583,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SplashDescr_Loading {
             get {
-                return ResourceManager.GetString("SplashDescr_Loading", eD54ywBtt6v);
+                return ResourceManager.GetString("SplashDescr_Loading", resourceCulture);
             }
         }
         
@@ -1592,7 +1592,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SplashDescr_LoadingAlarm {
             get {
-                return ResourceManager.GetString("SplashDescr_LoadingAlarm", eD54ywBtt6v);
+                return ResourceManager.GetString("SplashDescr_LoadingAlarm", resourceCulture);
             }
         }
         
@@ -1601,7 +1601,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SplashDescr_LoadingAlarmNotification {
             get {
-                return ResourceManager.GetString("SplashDescr_LoadingAlarmNotification", eD54ywBtt6v);
+                return ResourceManager.GetString("SplashDescr_LoadingAlarmNotification", resourceCulture);
             }
         }
         
@@ -1610,7 +1610,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SplashDescr_LoadingDatabase {
             get {
-                return ResourceManager.GetString("SplashDescr_LoadingDatabase", eD54ywBtt6v);
+                return ResourceManager.GetString("SplashDescr_LoadingDatabase", resourceCulture);
             }
         }
         
@@ -1619,7 +1619,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SplashDescr_LoadingDocument {
             get {
-                return ResourceManager.GetString("SplashDescr_LoadingDocument", eD54ywBtt6v);
+                return ResourceManager.GetString("SplashDescr_LoadingDocument", resourceCulture);
             }
         }
         
@@ -1628,7 +1628,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SplashDescr_LoadingDriver {
             get {
-                return ResourceManager.GetString("SplashDescr_LoadingDriver", eD54ywBtt6v);
+                return ResourceManager.GetString("SplashDescr_LoadingDriver", resourceCulture);
             }
         }
         
@@ -1637,7 +1637,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SplashDescr_LoadingEvents {
             get {
-                return ResourceManager.GetString("SplashDescr_LoadingEvents", eD54ywBtt6v);
+                return ResourceManager.GetString("SplashDescr_LoadingEvents", resourceCulture);
             }
         }
         
@@ -1646,7 +1646,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SplashDescr_LoadingFinish {
             get {
-                return ResourceManager.GetString("SplashDescr_LoadingFinish", eD54ywBtt6v);
+                return ResourceManager.GetString("SplashDescr_LoadingFinish", resourceCulture);
             }
         }
         
@@ -1655,7 +1655,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SplashDescr_LoadingGraphics {
             get {
-                return ResourceManager.GetString("SplashDescr_LoadingGraphics", eD54ywBtt6v);
+                return ResourceManager.GetString("SplashDescr_LoadingGraphics", resourceCulture);
             }
         }
         
@@ -1664,7 +1664,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SplashDescr_LoadingHistory {
             get {
-                return ResourceManager.GetString("SplashDescr_LoadingHistory", eD54ywBtt6v);
+                return ResourceManager.GetString("SplashDescr_LoadingHistory", resourceCulture);
             }
         }
         
@@ -1673,7 +1673,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SplashDescr_LoadingImages {
             get {
-                return ResourceManager.GetString("SplashDescr_LoadingImages", eD54ywBtt6v);
+                return ResourceManager.GetString("SplashDescr_LoadingImages", resourceCulture);
             }
         }
         
@@ -1682,7 +1682,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SplashDescr_LoadingLanguage {
             get {
-                return ResourceManager.GetString("SplashDescr_LoadingLanguage", eD54ywBtt6v);
+                return ResourceManager.GetString("SplashDescr_LoadingLanguage", resourceCulture);
             }
         }
         
@@ -1691,7 +1691,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SplashDescr_LoadingOPC {
             get {
-                return ResourceManager.GetString("SplashDescr_LoadingOPC", eD54ywBtt6v);
+                return ResourceManager.GetString("SplashDescr_LoadingOPC", resourceCulture);
             }
         }
         
@@ -1700,7 +1700,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SplashDescr_LoadingOPCHDA {
             get {
-                return ResourceManager.GetString("SplashDescr_LoadingOPCHDA", eD54ywBtt6v);
+                return ResourceManager.GetString("SplashDescr_LoadingOPCHDA", resourceCulture);
             }
         }
         
@@ -1709,7 +1709,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SplashDescr_LoadingOPCUA {
             get {
-                return ResourceManager.GetString("SplashDescr_LoadingOPCUA", eD54ywBtt6v);
+                return ResourceManager.GetString("SplashDescr_LoadingOPCUA", resourceCulture);
             }
         }
         
@@ -1718,7 +1718,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SplashDescr_LoadingPI {
             get {
-                return ResourceManager.GetString("SplashDescr_LoadingPI", eD54ywBtt6v);
+                return ResourceManager.GetString("SplashDescr_LoadingPI", resourceCulture);
             }
         }
         
@@ -1727,7 +1727,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SplashDescr_LoadingProject {
             get {
-                return ResourceManager.GetString("SplashDescr_LoadingProject", eD54ywBtt6v);
+                return ResourceManager.GetString("SplashDescr_LoadingProject", resourceCulture);
             }
         }
         
@@ -1736,7 +1736,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SplashDescr_LoadingRecipe {
             get {
-                return ResourceManager.GetString("SplashDescr_LoadingRecipe", eD54ywBtt6v);
+                return ResourceManager.GetString("SplashDescr_LoadingRecipe", resourceCulture);
             }
         }
         
@@ -1745,7 +1745,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SplashDescr_LoadingReport {
             get {
-                return ResourceManager.GetString("SplashDescr_LoadingReport", eD54ywBtt6v);
+                return ResourceManager.GetString("SplashDescr_LoadingReport", resourceCulture);
             }
         }
         
@@ -1754,7 +1754,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SplashDescr_LoadingRuleBasedSystem {
             get {
-                return ResourceManager.GetString("SplashDescr_LoadingRuleBasedSystem", eD54ywBtt6v);
+                return ResourceManager.GetString("SplashDescr_LoadingRuleBasedSystem", resourceCulture);
             }
         }
     }

@@ -12,7 +12,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SplashDescr_LoadingServices {
             get {
-                return ResourceManager.GetString("SplashDescr_LoadingServices", eD54ywBtt6v);
+                return ResourceManager.GetString("SplashDescr_LoadingServices", resourceCulture);
             }
         }
         
@@ -21,7 +21,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SplashDescr_LoadingSuite {
             get {
-                return ResourceManager.GetString("SplashDescr_LoadingSuite", eD54ywBtt6v);
+                return ResourceManager.GetString("SplashDescr_LoadingSuite", resourceCulture);
             }
         }
         
@@ -30,7 +30,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SplashDescr_LoadingSymbolLibrary {
             get {
-                return ResourceManager.GetString("SplashDescr_LoadingSymbolLibrary", eD54ywBtt6v);
+                return ResourceManager.GetString("SplashDescr_LoadingSymbolLibrary", resourceCulture);
             }
         }
         
@@ -39,7 +39,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SplashDescr_LoadingSystemFunc {
             get {
-                return ResourceManager.GetString("SplashDescr_LoadingSystemFunc", eD54ywBtt6v);
+                return ResourceManager.GetString("SplashDescr_LoadingSystemFunc", resourceCulture);
             }
         }
         
@@ -48,7 +48,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SplashDescr_LoadingTagsEditor {
             get {
-                return ResourceManager.GetString("SplashDescr_LoadingTagsEditor", eD54ywBtt6v);
+                return ResourceManager.GetString("SplashDescr_LoadingTagsEditor", resourceCulture);
             }
         }
         
@@ -57,7 +57,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SplashDescr_LoadingTemplates {
             get {
-                return ResourceManager.GetString("SplashDescr_LoadingTemplates", eD54ywBtt6v);
+                return ResourceManager.GetString("SplashDescr_LoadingTemplates", resourceCulture);
             }
         }
         
@@ -66,7 +66,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SplashDescr_LoadingTunn {
             get {
-                return ResourceManager.GetString("SplashDescr_LoadingTunn", eD54ywBtt6v);
+                return ResourceManager.GetString("SplashDescr_LoadingTunn", resourceCulture);
             }
         }
         
@@ -75,7 +75,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SplashDescr_LoadingUserFunc {
             get {
-                return ResourceManager.GetString("SplashDescr_LoadingUserFunc", eD54ywBtt6v);
+                return ResourceManager.GetString("SplashDescr_LoadingUserFunc", resourceCulture);
             }
         }
         
@@ -84,7 +84,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SplashDescr_LoadingVXL {
             get {
-                return ResourceManager.GetString("SplashDescr_LoadingVXL", eD54ywBtt6v);
+                return ResourceManager.GetString("SplashDescr_LoadingVXL", resourceCulture);
             }
         }
         
@@ -93,7 +93,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SplashDescr_RenamingProject {
             get {
-                return ResourceManager.GetString("SplashDescr_RenamingProject", eD54ywBtt6v);
+                return ResourceManager.GetString("SplashDescr_RenamingProject", resourceCulture);
             }
         }
         
@@ -102,7 +102,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string StartedEngine {
             get {
-                return ResourceManager.GetString("StartedEngine", eD54ywBtt6v);
+                return ResourceManager.GetString("StartedEngine", resourceCulture);
             }
         }
         
@@ -111,7 +111,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string StartedEngineError {
             get {
-                return ResourceManager.GetString("StartedEngineError", eD54ywBtt6v);
+                return ResourceManager.GetString("StartedEngineError", resourceCulture);
             }
         }
         
@@ -120,7 +120,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string StartedGraphicsEngine {
             get {
-                return ResourceManager.GetString("StartedGraphicsEngine", eD54ywBtt6v);
+                return ResourceManager.GetString("StartedGraphicsEngine", resourceCulture);
             }
         }
         
@@ -129,7 +129,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string StartingEngine {
             get {
-                return ResourceManager.GetString("StartingEngine", eD54ywBtt6v);
+                return ResourceManager.GetString("StartingEngine", resourceCulture);
             }
         }
         
@@ -138,7 +138,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string StartingGraphicsEngine {
             get {
-                return ResourceManager.GetString("StartingGraphicsEngine", eD54ywBtt6v);
+                return ResourceManager.GetString("StartingGraphicsEngine", resourceCulture);
             }
         }
         
@@ -147,7 +147,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string StartStopTagSimulation_InvalidTag {
             get {
-                return ResourceManager.GetString("StartStopTagSimulation_InvalidTag", eD54ywBtt6v);
+                return ResourceManager.GetString("StartStopTagSimulation_InvalidTag", resourceCulture);
             }
         }
         
@@ -156,7 +156,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string StartStopTagSimulation_TagNotSimulation {
             get {
-                return ResourceManager.GetString("StartStopTagSimulation_TagNotSimulation", eD54ywBtt6v);
+                return ResourceManager.GetString("StartStopTagSimulation_TagNotSimulation", resourceCulture);
             }
         }
         
@@ -165,7 +165,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string StartupService_CantBeDeleted {
             get {
-                return ResourceManager.GetString("StartupService_CantBeDeleted", eD54ywBtt6v);
+                return ResourceManager.GetString("StartupService_CantBeDeleted", resourceCulture);
             }
         }
         
@@ -174,7 +174,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string StartupService_CantBeRenamed {
             get {
-                return ResourceManager.GetString("StartupService_CantBeRenamed", eD54ywBtt6v);
+                return ResourceManager.GetString("StartupService_CantBeRenamed", resourceCulture);
             }
         }
         
@@ -183,7 +183,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string State_Exception {
             get {
-                return ResourceManager.GetString("State_Exception", eD54ywBtt6v);
+                return ResourceManager.GetString("State_Exception", resourceCulture);
             }
         }
         
@@ -192,7 +192,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string StatusOfRedundancy_Active {
             get {
-                return ResourceManager.GetString("StatusOfRedundancy_Active", eD54ywBtt6v);
+                return ResourceManager.GetString("StatusOfRedundancy_Active", resourceCulture);
             }
         }
         
@@ -201,7 +201,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string StatusOfRedundancy_StandBy {
             get {
-                return ResourceManager.GetString("StatusOfRedundancy_StandBy", eD54ywBtt6v);
+                return ResourceManager.GetString("StatusOfRedundancy_StandBy", resourceCulture);
             }
         }
         
@@ -210,7 +210,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string StatusOfRedundancy_Stopped {
             get {
-                return ResourceManager.GetString("StatusOfRedundancy_Stopped", eD54ywBtt6v);
+                return ResourceManager.GetString("StatusOfRedundancy_Stopped", resourceCulture);
             }
         }
         
@@ -219,7 +219,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string StatusOfRedundancy_Waiting {
             get {
-                return ResourceManager.GetString("StatusOfRedundancy_Waiting", eD54ywBtt6v);
+                return ResourceManager.GetString("StatusOfRedundancy_Waiting", resourceCulture);
             }
         }
         
@@ -228,7 +228,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string StopConfirmation {
             get {
-                return ResourceManager.GetString("StopConfirmation", eD54ywBtt6v);
+                return ResourceManager.GetString("StopConfirmation", resourceCulture);
             }
         }
         
@@ -237,7 +237,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string StoppedEngine {
             get {
-                return ResourceManager.GetString("StoppedEngine", eD54ywBtt6v);
+                return ResourceManager.GetString("StoppedEngine", resourceCulture);
             }
         }
         
@@ -246,7 +246,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string StoppedGraphicsEngine {
             get {
-                return ResourceManager.GetString("StoppedGraphicsEngine", eD54ywBtt6v);
+                return ResourceManager.GetString("StoppedGraphicsEngine", resourceCulture);
             }
         }
         
@@ -255,7 +255,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string StoppingEngine {
             get {
-                return ResourceManager.GetString("StoppingEngine", eD54ywBtt6v);
+                return ResourceManager.GetString("StoppingEngine", resourceCulture);
             }
         }
         
@@ -264,7 +264,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string StoppingGraphicsEngine {
             get {
-                return ResourceManager.GetString("StoppingGraphicsEngine", eD54ywBtt6v);
+                return ResourceManager.GetString("StoppingGraphicsEngine", resourceCulture);
             }
         }
         
@@ -273,7 +273,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string StopRedundancy {
             get {
-                return ResourceManager.GetString("StopRedundancy", eD54ywBtt6v);
+                return ResourceManager.GetString("StopRedundancy", resourceCulture);
             }
         }
         
@@ -282,7 +282,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string String {
             get {
-                return ResourceManager.GetString("String", eD54ywBtt6v);
+                return ResourceManager.GetString("String", resourceCulture);
             }
         }
         
@@ -291,7 +291,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string StringValidationRules_EmptyorNullString {
             get {
-                return ResourceManager.GetString("StringValidationRules_EmptyorNullString", eD54ywBtt6v);
+                return ResourceManager.GetString("StringValidationRules_EmptyorNullString", resourceCulture);
             }
         }
         
@@ -300,7 +300,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string StringValidationRules_InvalidString {
             get {
-                return ResourceManager.GetString("StringValidationRules_InvalidString", eD54ywBtt6v);
+                return ResourceManager.GetString("StringValidationRules_InvalidString", resourceCulture);
             }
         }
         
@@ -309,7 +309,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string StudioTreeNode_NodeName_ErroOnRename {
             get {
-                return ResourceManager.GetString("StudioTreeNode_NodeName_ErroOnRename", eD54ywBtt6v);
+                return ResourceManager.GetString("StudioTreeNode_NodeName_ErroOnRename", resourceCulture);
             }
         }
         
@@ -318,7 +318,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string StudioTreeNode_NodeName_InvalidChar {
             get {
-                return ResourceManager.GetString("StudioTreeNode_NodeName_InvalidChar", eD54ywBtt6v);
+                return ResourceManager.GetString("StudioTreeNode_NodeName_InvalidChar", resourceCulture);
             }
         }
         
@@ -327,7 +327,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string StudioTreeNode_NodeName_InvalidName {
             get {
-                return ResourceManager.GetString("StudioTreeNode_NodeName_InvalidName", eD54ywBtt6v);
+                return ResourceManager.GetString("StudioTreeNode_NodeName_InvalidName", resourceCulture);
             }
         }
         
@@ -336,7 +336,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string StudioTreeView_CollapseAll {
             get {
-                return ResourceManager.GetString("StudioTreeView_CollapseAll", eD54ywBtt6v);
+                return ResourceManager.GetString("StudioTreeView_CollapseAll", resourceCulture);
             }
         }
         
@@ -345,7 +345,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string StudioTreeView_Delete_Confirm_Caption {
             get {
-                return ResourceManager.GetString("StudioTreeView_Delete_Confirm_Caption", eD54ywBtt6v);
+                return ResourceManager.GetString("StudioTreeView_Delete_Confirm_Caption", resourceCulture);
             }
         }
         
@@ -354,7 +354,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string StudioTreeView_Delete_Confirm_Exception {
             get {
-                return ResourceManager.GetString("StudioTreeView_Delete_Confirm_Exception", eD54ywBtt6v);
+                return ResourceManager.GetString("StudioTreeView_Delete_Confirm_Exception", resourceCulture);
             }
         }
         
@@ -363,7 +363,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string StudioTreeView_Delete_Confirm_Text {
             get {
-                return ResourceManager.GetString("StudioTreeView_Delete_Confirm_Text", eD54ywBtt6v);
+                return ResourceManager.GetString("StudioTreeView_Delete_Confirm_Text", resourceCulture);
             }
         }
         
@@ -372,7 +372,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string StudioTreeView_Device {
             get {
-                return ResourceManager.GetString("StudioTreeView_Device", eD54ywBtt6v);
+                return ResourceManager.GetString("StudioTreeView_Device", resourceCulture);
             }
         }
         
@@ -381,7 +381,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string StudioTreeView_DocumentMenu_Delete {
             get {
-                return ResourceManager.GetString("StudioTreeView_DocumentMenu_Delete", eD54ywBtt6v);
+                return ResourceManager.GetString("StudioTreeView_DocumentMenu_Delete", resourceCulture);
             }
         }
         
@@ -390,7 +390,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string StudioTreeView_DocumentMenu_Open {
             get {
-                return ResourceManager.GetString("StudioTreeView_DocumentMenu_Open", eD54ywBtt6v);
+                return ResourceManager.GetString("StudioTreeView_DocumentMenu_Open", resourceCulture);
             }
         }
         
@@ -399,7 +399,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string StudioTreeView_DocumentMenu_ProtectWithPassword_Header {
             get {
-                return ResourceManager.GetString("StudioTreeView_DocumentMenu_ProtectWithPassword_Header", eD54ywBtt6v);
+                return ResourceManager.GetString("StudioTreeView_DocumentMenu_ProtectWithPassword_Header", resourceCulture);
             }
         }
         
@@ -408,7 +408,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string StudioTreeView_DocumentMenu_ProtectWithPassword_ToolTip {
             get {
-                return ResourceManager.GetString("StudioTreeView_DocumentMenu_ProtectWithPassword_ToolTip", eD54ywBtt6v);
+                return ResourceManager.GetString("StudioTreeView_DocumentMenu_ProtectWithPassword_ToolTip", resourceCulture);
             }
         }
         
@@ -417,7 +417,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string StudioTreeView_DocumentMenu_RemovePassword_Header {
             get {
-                return ResourceManager.GetString("StudioTreeView_DocumentMenu_RemovePassword_Header", eD54ywBtt6v);
+                return ResourceManager.GetString("StudioTreeView_DocumentMenu_RemovePassword_Header", resourceCulture);
             }
         }
         
@@ -426,7 +426,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string StudioTreeView_DocumentMenu_RemovePassword_Tooltip {
             get {
-                return ResourceManager.GetString("StudioTreeView_DocumentMenu_RemovePassword_Tooltip", eD54ywBtt6v);
+                return ResourceManager.GetString("StudioTreeView_DocumentMenu_RemovePassword_Tooltip", resourceCulture);
             }
         }
         
@@ -435,7 +435,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string StudioTreeView_DocumentMenu_Rename {
             get {
-                return ResourceManager.GetString("StudioTreeView_DocumentMenu_Rename", eD54ywBtt6v);
+                return ResourceManager.GetString("StudioTreeView_DocumentMenu_Rename", resourceCulture);
             }
         }
         
@@ -444,7 +444,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string StudioTreeView_Driver_NewDevice {
             get {
-                return ResourceManager.GetString("StudioTreeView_Driver_NewDevice", eD54ywBtt6v);
+                return ResourceManager.GetString("StudioTreeView_Driver_NewDevice", resourceCulture);
             }
         }
         
@@ -453,7 +453,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string StudioTreeView_Driver_NewDriver {
             get {
-                return ResourceManager.GetString("StudioTreeView_Driver_NewDriver", eD54ywBtt6v);
+                return ResourceManager.GetString("StudioTreeView_Driver_NewDriver", resourceCulture);
             }
         }
         
@@ -462,7 +462,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string StudioTreeView_Driver_OpenDevice {
             get {
-                return ResourceManager.GetString("StudioTreeView_Driver_OpenDevice", eD54ywBtt6v);
+                return ResourceManager.GetString("StudioTreeView_Driver_OpenDevice", resourceCulture);
             }
         }
         
@@ -471,7 +471,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string StudioTreeView_ExpandAll {
             get {
-                return ResourceManager.GetString("StudioTreeView_ExpandAll", eD54ywBtt6v);
+                return ResourceManager.GetString("StudioTreeView_ExpandAll", resourceCulture);
             }
         }
         
@@ -480,7 +480,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string StudioTreeView_FolderMenu_NewDocument {
             get {
-                return ResourceManager.GetString("StudioTreeView_FolderMenu_NewDocument", eD54ywBtt6v);
+                return ResourceManager.GetString("StudioTreeView_FolderMenu_NewDocument", resourceCulture);
             }
         }
         
@@ -489,7 +489,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string StudioTreeView_FolderMenu_NewFolder {
             get {
-                return ResourceManager.GetString("StudioTreeView_FolderMenu_NewFolder", eD54ywBtt6v);
+                return ResourceManager.GetString("StudioTreeView_FolderMenu_NewFolder", resourceCulture);
             }
         }
         
@@ -498,7 +498,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string StudioTreeView_FolderMenu_OpenImages {
             get {
-                return ResourceManager.GetString("StudioTreeView_FolderMenu_OpenImages", eD54ywBtt6v);
+                return ResourceManager.GetString("StudioTreeView_FolderMenu_OpenImages", resourceCulture);
             }
         }
         
@@ -507,7 +507,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string StudioTreeView_FolderMenu_OpenLanguage {
             get {
-                return ResourceManager.GetString("StudioTreeView_FolderMenu_OpenLanguage", eD54ywBtt6v);
+                return ResourceManager.GetString("StudioTreeView_FolderMenu_OpenLanguage", resourceCulture);
             }
         }
         
@@ -516,7 +516,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string StudioTreeView_FolderMenu_OpenSymbolLibrary {
             get {
-                return ResourceManager.GetString("StudioTreeView_FolderMenu_OpenSymbolLibrary", eD54ywBtt6v);
+                return ResourceManager.GetString("StudioTreeView_FolderMenu_OpenSymbolLibrary", resourceCulture);
             }
         }
         
@@ -525,7 +525,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string StudioTreeView_FolderMenu_Remove {
             get {
-                return ResourceManager.GetString("StudioTreeView_FolderMenu_Remove", eD54ywBtt6v);
+                return ResourceManager.GetString("StudioTreeView_FolderMenu_Remove", resourceCulture);
             }
         }
         
@@ -534,7 +534,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string StudioTreeView_FolderMenu_Rename {
             get {
-                return ResourceManager.GetString("StudioTreeView_FolderMenu_Rename", eD54ywBtt6v);
+                return ResourceManager.GetString("StudioTreeView_FolderMenu_Rename", resourceCulture);
             }
         }
         
@@ -543,7 +543,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string StudioTreeView_Insert_New_Driver {
             get {
-                return ResourceManager.GetString("StudioTreeView_Insert_New_Driver", eD54ywBtt6v);
+                return ResourceManager.GetString("StudioTreeView_Insert_New_Driver", resourceCulture);
             }
         }
         
@@ -552,7 +552,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string StudioTreeView_NewFolder {
             get {
-                return ResourceManager.GetString("StudioTreeView_NewFolder", eD54ywBtt6v);
+                return ResourceManager.GetString("StudioTreeView_NewFolder", resourceCulture);
             }
         }
         
@@ -561,7 +561,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string StudioTreeView_NewFolder_Error {
             get {
-                return ResourceManager.GetString("StudioTreeView_NewFolder_Error", eD54ywBtt6v);
+                return ResourceManager.GetString("StudioTreeView_NewFolder_Error", resourceCulture);
             }
         }
         
@@ -570,7 +570,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string StudioTreeView_NewFolder_Fail {
             get {
-                return ResourceManager.GetString("StudioTreeView_NewFolder_Fail", eD54ywBtt6v);
+                return ResourceManager.GetString("StudioTreeView_NewFolder_Fail", resourceCulture);
             }
         }
         
@@ -579,7 +579,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string StudioTreeView_NewFolder_PathTooLong {
             get {
-                return ResourceManager.GetString("StudioTreeView_NewFolder_PathTooLong", eD54ywBtt6v);
+                return ResourceManager.GetString("StudioTreeView_NewFolder_PathTooLong", resourceCulture);
             }
         }
         
@@ -588,7 +588,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string StudioTreeView_RemoveFolder_Confirm_Caption {
             get {
-                return ResourceManager.GetString("StudioTreeView_RemoveFolder_Confirm_Caption", eD54ywBtt6v);
+                return ResourceManager.GetString("StudioTreeView_RemoveFolder_Confirm_Caption", resourceCulture);
             }
         }
         
@@ -597,7 +597,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string StudioTreeView_RemoveFolder_Confirm_Exception {
             get {
-                return ResourceManager.GetString("StudioTreeView_RemoveFolder_Confirm_Exception", eD54ywBtt6v);
+                return ResourceManager.GetString("StudioTreeView_RemoveFolder_Confirm_Exception", resourceCulture);
             }
         }
         
@@ -606,7 +606,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string StudioTreeView_RemoveFolder_Confirm_Text {
             get {
-                return ResourceManager.GetString("StudioTreeView_RemoveFolder_Confirm_Text", eD54ywBtt6v);
+                return ResourceManager.GetString("StudioTreeView_RemoveFolder_Confirm_Text", resourceCulture);
             }
         }
 
@@ -615,7 +615,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Subscribe_ErrorMsg {
             get {
-                return ResourceManager.GetString("Subscribe_ErrorMsg", eD54ywBtt6v);
+                return ResourceManager.GetString("Subscribe_ErrorMsg", resourceCulture);
             }
         }
         
@@ -624,7 +624,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Subscription_Exception {
             get {
-                return ResourceManager.GetString("Subscription_Exception", eD54ywBtt6v);
+                return ResourceManager.GetString("Subscription_Exception", resourceCulture);
             }
         }
         
@@ -633,7 +633,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Success {
             get {
-                return ResourceManager.GetString("Success", eD54ywBtt6v);
+                return ResourceManager.GetString("Success", resourceCulture);
             }
         }
         
@@ -642,7 +642,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Sucess {
             get {
-                return ResourceManager.GetString("Sucess", eD54ywBtt6v);
+                return ResourceManager.GetString("Sucess", resourceCulture);
             }
         }
         
@@ -651,7 +651,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SuiteAlreadyRunning {
             get {
-                return ResourceManager.GetString("SuiteAlreadyRunning", eD54ywBtt6v);
+                return ResourceManager.GetString("SuiteAlreadyRunning", resourceCulture);
             }
         }
         
@@ -660,7 +660,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SuiteSplash_ProductName {
             get {
-                return ResourceManager.GetString("SuiteSplash_ProductName", eD54ywBtt6v);
+                return ResourceManager.GetString("SuiteSplash_ProductName", resourceCulture);
             }
         }
         
@@ -669,7 +669,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SuiteSplash_ProductVersion {
             get {
-                return ResourceManager.GetString("SuiteSplash_ProductVersion", eD54ywBtt6v);
+                return ResourceManager.GetString("SuiteSplash_ProductVersion", resourceCulture);
             }
         }
         
@@ -678,7 +678,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVAlarm_AppendTags_AlreadyConfiguredAnotherDoc {
             get {
-                return ResourceManager.GetString("SVAlarm_AppendTags_AlreadyConfiguredAnotherDoc", eD54ywBtt6v);
+                return ResourceManager.GetString("SVAlarm_AppendTags_AlreadyConfiguredAnotherDoc", resourceCulture);
             }
         }
         
@@ -687,7 +687,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVAlarm_ExportAlarmsToCsv_Exception {
             get {
-                return ResourceManager.GetString("SVAlarm_ExportAlarmsToCsv_Exception", eD54ywBtt6v);
+                return ResourceManager.GetString("SVAlarm_ExportAlarmsToCsv_Exception", resourceCulture);
             }
         }
         
@@ -696,7 +696,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVAlarm_ExportAlarmsToCsv_Header_AckDateTime {
             get {
-                return ResourceManager.GetString("SVAlarm_ExportAlarmsToCsv_Header_AckDateTime", eD54ywBtt6v);
+                return ResourceManager.GetString("SVAlarm_ExportAlarmsToCsv_Header_AckDateTime", resourceCulture);
             }
         }
         
@@ -705,7 +705,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVAlarm_ExportAlarmsToCsv_Header_AlarmType {
             get {
-                return ResourceManager.GetString("SVAlarm_ExportAlarmsToCsv_Header_AlarmType", eD54ywBtt6v);
+                return ResourceManager.GetString("SVAlarm_ExportAlarmsToCsv_Header_AlarmType", resourceCulture);
             }
         }
         
@@ -714,7 +714,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVAlarm_ExportAlarmsToCsv_Header_Priority {
             get {
-                return ResourceManager.GetString("SVAlarm_ExportAlarmsToCsv_Header_Priority", eD54ywBtt6v);
+                return ResourceManager.GetString("SVAlarm_ExportAlarmsToCsv_Header_Priority", resourceCulture);
             }
         }
         
@@ -723,7 +723,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVAlarm_ExportAlarmsToCsv_Header_ReturnDateTime {
             get {
-                return ResourceManager.GetString("SVAlarm_ExportAlarmsToCsv_Header_ReturnDateTime", eD54ywBtt6v);
+                return ResourceManager.GetString("SVAlarm_ExportAlarmsToCsv_Header_ReturnDateTime", resourceCulture);
             }
         }
         
@@ -732,7 +732,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVAlarm_ExportAlarmsToCsv_Header_StartDateTime {
             get {
-                return ResourceManager.GetString("SVAlarm_ExportAlarmsToCsv_Header_StartDateTime", eD54ywBtt6v);
+                return ResourceManager.GetString("SVAlarm_ExportAlarmsToCsv_Header_StartDateTime", resourceCulture);
             }
         }
         
@@ -741,7 +741,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVAlarm_ExportAlarmsToCsv_Header_State {
             get {
-                return ResourceManager.GetString("SVAlarm_ExportAlarmsToCsv_Header_State", eD54ywBtt6v);
+                return ResourceManager.GetString("SVAlarm_ExportAlarmsToCsv_Header_State", resourceCulture);
             }
         }
         
@@ -750,7 +750,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVAlarm_ExportAlarmsToCsv_Header_Tag {
             get {
-                return ResourceManager.GetString("SVAlarm_ExportAlarmsToCsv_Header_Tag", eD54ywBtt6v);
+                return ResourceManager.GetString("SVAlarm_ExportAlarmsToCsv_Header_Tag", resourceCulture);
             }
         }
         
@@ -759,7 +759,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVAlarm_ExportAlarmsToCsv_Header_TagValue {
             get {
-                return ResourceManager.GetString("SVAlarm_ExportAlarmsToCsv_Header_TagValue", eD54ywBtt6v);
+                return ResourceManager.GetString("SVAlarm_ExportAlarmsToCsv_Header_TagValue", resourceCulture);
             }
         }
         
@@ -768,7 +768,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVAlarm_ExportAlarmsToCsv_InvalidParam_Empty {
             get {
-                return ResourceManager.GetString("SVAlarm_ExportAlarmsToCsv_InvalidParam_Empty", eD54ywBtt6v);
+                return ResourceManager.GetString("SVAlarm_ExportAlarmsToCsv_InvalidParam_Empty", resourceCulture);
             }
         }
 
@@ -777,7 +777,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVAlarm_ExportAlarmsToCsv_InvalidParam_WrongExtension {
             get {
-                return ResourceManager.GetString("SVAlarm_ExportAlarmsToCsv_InvalidParam_WrongExtension", eD54ywBtt6v);
+                return ResourceManager.GetString("SVAlarm_ExportAlarmsToCsv_InvalidParam_WrongExtension", resourceCulture);
             }
         }
         
@@ -786,7 +786,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVAlarm_UpdateTags_InvalidTag {
             get {
-                return ResourceManager.GetString("SVAlarm_UpdateTags_InvalidTag", eD54ywBtt6v);
+                return ResourceManager.GetString("SVAlarm_UpdateTags_InvalidTag", resourceCulture);
             }
         }
         
@@ -795,7 +795,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVAlarm_UpdateTags_InvalidTagType {
             get {
-                return ResourceManager.GetString("SVAlarm_UpdateTags_InvalidTagType", eD54ywBtt6v);
+                return ResourceManager.GetString("SVAlarm_UpdateTags_InvalidTagType", resourceCulture);
             }
         }
         
@@ -804,7 +804,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVAlarm_UpdateTags_InvalidType {
             get {
-                return ResourceManager.GetString("SVAlarm_UpdateTags_InvalidType", eD54ywBtt6v);
+                return ResourceManager.GetString("SVAlarm_UpdateTags_InvalidType", resourceCulture);
             }
         }
         
@@ -813,7 +813,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVAlarms_Create_Debug {
             get {
-                return ResourceManager.GetString("SVAlarms_Create_Debug", eD54ywBtt6v);
+                return ResourceManager.GetString("SVAlarms_Create_Debug", resourceCulture);
             }
         }
         
@@ -822,7 +822,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVAlarms_Create_DocumentExits {
             get {
-                return ResourceManager.GetString("SVAlarms_Create_DocumentExits", eD54ywBtt6v);
+                return ResourceManager.GetString("SVAlarms_Create_DocumentExits", resourceCulture);
             }
         }
         
@@ -831,7 +831,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVAlarms_Delete_Debug {
             get {
-                return ResourceManager.GetString("SVAlarms_Delete_Debug", eD54ywBtt6v);
+                return ResourceManager.GetString("SVAlarms_Delete_Debug", resourceCulture);
             }
         }
         
@@ -840,7 +840,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVAlarms_DocumentNotFound {
             get {
-                return ResourceManager.GetString("SVAlarms_DocumentNotFound", eD54ywBtt6v);
+                return ResourceManager.GetString("SVAlarms_DocumentNotFound", resourceCulture);
             }
         }
         
@@ -849,7 +849,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVAlarms_Exception {
             get {
-                return ResourceManager.GetString("SVAlarms_Exception", eD54ywBtt6v);
+                return ResourceManager.GetString("SVAlarms_Exception", resourceCulture);
             }
         }
         
@@ -858,7 +858,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVAlarms_InvalidParameter {
             get {
-                return ResourceManager.GetString("SVAlarms_InvalidParameter", eD54ywBtt6v);
+                return ResourceManager.GetString("SVAlarms_InvalidParameter", resourceCulture);
             }
         }
         
@@ -867,7 +867,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVApplication_StopApp_Message {
             get {
-                return ResourceManager.GetString("SVApplication_StopApp_Message", eD54ywBtt6v);
+                return ResourceManager.GetString("SVApplication_StopApp_Message", resourceCulture);
             }
         }
         
@@ -876,7 +876,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVApplications_Beep_Exception {
             get {
-                return ResourceManager.GetString("SVApplications_Beep_Exception", eD54ywBtt6v);
+                return ResourceManager.GetString("SVApplications_Beep_Exception", resourceCulture);
             }
         }
         
@@ -885,7 +885,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVApplications_Beep_InvalidDuration {
             get {
-                return ResourceManager.GetString("SVApplications_Beep_InvalidDuration", eD54ywBtt6v);
+                return ResourceManager.GetString("SVApplications_Beep_InvalidDuration", resourceCulture);
             }
         }
         
@@ -894,7 +894,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVApplications_Beep_InvalidFrequency {
             get {
-                return ResourceManager.GetString("SVApplications_Beep_InvalidFrequency", eD54ywBtt6v);
+                return ResourceManager.GetString("SVApplications_Beep_InvalidFrequency", resourceCulture);
             }
         }
         
@@ -903,7 +903,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVApplications_Beep_InvalidPlatform {
             get {
-                return ResourceManager.GetString("SVApplications_Beep_InvalidPlatform", eD54ywBtt6v);
+                return ResourceManager.GetString("SVApplications_Beep_InvalidPlatform", resourceCulture);
             }
         }
         
@@ -912,7 +912,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVApplications_GetTranslation_EmptyDictionary {
             get {
-                return ResourceManager.GetString("SVApplications_GetTranslation_EmptyDictionary", eD54ywBtt6v);
+                return ResourceManager.GetString("SVApplications_GetTranslation_EmptyDictionary", resourceCulture);
             }
         }
         
@@ -921,7 +921,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVApplications_GetTranslation_LanguageDocumentNotFound {
             get {
-                return ResourceManager.GetString("SVApplications_GetTranslation_LanguageDocumentNotFound", eD54ywBtt6v);
+                return ResourceManager.GetString("SVApplications_GetTranslation_LanguageDocumentNotFound", resourceCulture);
             }
         }
         
@@ -930,7 +930,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVApplications_GetTranslation_LanguageNotFound {
             get {
-                return ResourceManager.GetString("SVApplications_GetTranslation_LanguageNotFound", eD54ywBtt6v);
+                return ResourceManager.GetString("SVApplications_GetTranslation_LanguageNotFound", resourceCulture);
             }
         }
         
@@ -939,7 +939,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVApplications_GetTranslation_SourceLanguageEmpty {
             get {
-                return ResourceManager.GetString("SVApplications_GetTranslation_SourceLanguageEmpty", eD54ywBtt6v);
+                return ResourceManager.GetString("SVApplications_GetTranslation_SourceLanguageEmpty", resourceCulture);
             }
         }
         
@@ -948,7 +948,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVApplications_GetTranslation_TargetLanguageEmpty {
             get {
-                return ResourceManager.GetString("SVApplications_GetTranslation_TargetLanguageEmpty", eD54ywBtt6v);
+                return ResourceManager.GetString("SVApplications_GetTranslation_TargetLanguageEmpty", resourceCulture);
             }
         }
         
@@ -957,7 +957,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVApplications_GetTranslation_TextInputEmpty {
             get {
-                return ResourceManager.GetString("SVApplications_GetTranslation_TextInputEmpty", eD54ywBtt6v);
+                return ResourceManager.GetString("SVApplications_GetTranslation_TextInputEmpty", resourceCulture);
             }
         }
         
@@ -966,7 +966,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVApplications_GetTranslation_TranslationNotFound {
             get {
-                return ResourceManager.GetString("SVApplications_GetTranslation_TranslationNotFound", eD54ywBtt6v);
+                return ResourceManager.GetString("SVApplications_GetTranslation_TranslationNotFound", resourceCulture);
             }
         }
         
@@ -975,7 +975,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVApplications_SendEmail_AttachmentNotFound {
             get {
-                return ResourceManager.GetString("SVApplications_SendEmail_AttachmentNotFound", eD54ywBtt6v);
+                return ResourceManager.GetString("SVApplications_SendEmail_AttachmentNotFound", resourceCulture);
             }
         }
         
@@ -984,7 +984,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVApplications_SendEmail_AttachmentsSizeLimit {
             get {
-                return ResourceManager.GetString("SVApplications_SendEmail_AttachmentsSizeLimit", eD54ywBtt6v);
+                return ResourceManager.GetString("SVApplications_SendEmail_AttachmentsSizeLimit", resourceCulture);
             }
         }
         
@@ -993,7 +993,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVApplications_SendEmail_InvalidFromEmail {
             get {
-                return ResourceManager.GetString("SVApplications_SendEmail_InvalidFromEmail", eD54ywBtt6v);
+                return ResourceManager.GetString("SVApplications_SendEmail_InvalidFromEmail", resourceCulture);
             }
         }
         
@@ -1002,7 +1002,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVApplications_SendEmail_InvalidHost {
             get {
-                return ResourceManager.GetString("SVApplications_SendEmail_InvalidHost", eD54ywBtt6v);
+                return ResourceManager.GetString("SVApplications_SendEmail_InvalidHost", resourceCulture);
             }
         }
         
@@ -1011,7 +1011,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVApplications_SendEmail_InvalidParam {
             get {
-                return ResourceManager.GetString("SVApplications_SendEmail_InvalidParam", eD54ywBtt6v);
+                return ResourceManager.GetString("SVApplications_SendEmail_InvalidParam", resourceCulture);
             }
         }
         
@@ -1020,7 +1020,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVApplications_SendEmail_InvalidPort {
             get {
-                return ResourceManager.GetString("SVApplications_SendEmail_InvalidPort", eD54ywBtt6v);
+                return ResourceManager.GetString("SVApplications_SendEmail_InvalidPort", resourceCulture);
             }
         }
         
@@ -1029,7 +1029,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVApplications_SendEmail_NoEmail {
             get {
-                return ResourceManager.GetString("SVApplications_SendEmail_NoEmail", eD54ywBtt6v);
+                return ResourceManager.GetString("SVApplications_SendEmail_NoEmail", resourceCulture);
             }
         }
         
@@ -1038,7 +1038,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVApplications_SendEmail_NoPassword {
             get {
-                return ResourceManager.GetString("SVApplications_SendEmail_NoPassword", eD54ywBtt6v);
+                return ResourceManager.GetString("SVApplications_SendEmail_NoPassword", resourceCulture);
             }
         }
         
@@ -1047,7 +1047,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVApplications_SendEmail_UnexpectedException {
             get {
-                return ResourceManager.GetString("SVApplications_SendEmail_UnexpectedException", eD54ywBtt6v);
+                return ResourceManager.GetString("SVApplications_SendEmail_UnexpectedException", resourceCulture);
             }
         }
         
@@ -1056,7 +1056,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVApplications_SendEmailAsync_InvalidTag {
             get {
-                return ResourceManager.GetString("SVApplications_SendEmailAsync_InvalidTag", eD54ywBtt6v);
+                return ResourceManager.GetString("SVApplications_SendEmailAsync_InvalidTag", resourceCulture);
             }
         }
         
@@ -1065,7 +1065,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVApplications_SetLanguage_RuntimeError {
             get {
-                return ResourceManager.GetString("SVApplications_SetLanguage_RuntimeError", eD54ywBtt6v);
+                return ResourceManager.GetString("SVApplications_SetLanguage_RuntimeError", resourceCulture);
             }
         }
         
@@ -1074,7 +1074,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVApplications_SendWhatsApp_Alias {
             get {
-                return ResourceManager.GetString("SVApplications_SendWhatsApp_Alias", eD54ywBtt6v);
+                return ResourceManager.GetString("SVApplications_SendWhatsApp_Alias", resourceCulture);
             }
         }
         
@@ -1083,7 +1083,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVApplications_SendWhatsApp_Exception {
             get {
-                return ResourceManager.GetString("SVApplications_SendWhatsApp_Exception", eD54ywBtt6v);
+                return ResourceManager.GetString("SVApplications_SendWhatsApp_Exception", resourceCulture);
             }
         }
         
@@ -1092,7 +1092,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVApplications_SendWhatsApp_InvalidParam {
             get {
-                return ResourceManager.GetString("SVApplications_SendWhatsApp_InvalidParam", eD54ywBtt6v);
+                return ResourceManager.GetString("SVApplications_SendWhatsApp_InvalidParam", resourceCulture);
             }
         }
         
@@ -1101,7 +1101,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVApplications_SendWhatsApp_InvalidPhoneNumber {
             get {
-                return ResourceManager.GetString("SVApplications_SendWhatsApp_InvalidPhoneNumber", eD54ywBtt6v);
+                return ResourceManager.GetString("SVApplications_SendWhatsApp_InvalidPhoneNumber", resourceCulture);
             }
         }
         
@@ -1110,7 +1110,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVApplications_UnexpectedError {
             get {
-                return ResourceManager.GetString("SVApplications_UnexpectedError", eD54ywBtt6v);
+                return ResourceManager.GetString("SVApplications_UnexpectedError", resourceCulture);
             }
         }
         
@@ -1119,7 +1119,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVDatabase_AppendTagsToDatabase_Debug {
             get {
-                return ResourceManager.GetString("SVDatabase_AppendTagsToDatabase_Debug", eD54ywBtt6v);
+                return ResourceManager.GetString("SVDatabase_AppendTagsToDatabase_Debug", resourceCulture);
             }
         }
         
@@ -1128,7 +1128,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVDatabase_AppendTagsToDatabase_NoDocument {
             get {
-                return ResourceManager.GetString("SVDatabase_AppendTagsToDatabase_NoDocument", eD54ywBtt6v);
+                return ResourceManager.GetString("SVDatabase_AppendTagsToDatabase_NoDocument", resourceCulture);
             }
         }
         
@@ -1137,7 +1137,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVDatabase_AppendTagsToDatabase_NoTag {
             get {
-                return ResourceManager.GetString("SVDatabase_AppendTagsToDatabase_NoTag", eD54ywBtt6v);
+                return ResourceManager.GetString("SVDatabase_AppendTagsToDatabase_NoTag", resourceCulture);
             }
         }
         
@@ -1146,7 +1146,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVDatabase_AppendTagsToDatabase_NoTagsAdded {
             get {
-                return ResourceManager.GetString("SVDatabase_AppendTagsToDatabase_NoTagsAdded", eD54ywBtt6v);
+                return ResourceManager.GetString("SVDatabase_AppendTagsToDatabase_NoTagsAdded", resourceCulture);
             }
         }
         
@@ -1155,7 +1155,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVDatabase_AppendTagsToDatabase_TagInUse {
             get {
-                return ResourceManager.GetString("SVDatabase_AppendTagsToDatabase_TagInUse", eD54ywBtt6v);
+                return ResourceManager.GetString("SVDatabase_AppendTagsToDatabase_TagInUse", resourceCulture);
             }
         }
         
@@ -1164,7 +1164,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVDatabase_CreateDatabase_CantCreateWithInteger {
             get {
-                return ResourceManager.GetString("SVDatabase_CreateDatabase_CantCreateWithInteger", eD54ywBtt6v);
+                return ResourceManager.GetString("SVDatabase_CreateDatabase_CantCreateWithInteger", resourceCulture);
             }
         }
         
@@ -1173,7 +1173,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVDatabase_CreateDatabase_CantCreateWithReservedWord {
             get {
-                return ResourceManager.GetString("SVDatabase_CreateDatabase_CantCreateWithReservedWord", eD54ywBtt6v);
+                return ResourceManager.GetString("SVDatabase_CreateDatabase_CantCreateWithReservedWord", resourceCulture);
             }
         }
         
@@ -1182,7 +1182,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVDatabase_CreateDatabase_Debug {
             get {
-                return ResourceManager.GetString("SVDatabase_CreateDatabase_Debug", eD54ywBtt6v);
+                return ResourceManager.GetString("SVDatabase_CreateDatabase_Debug", resourceCulture);
             }
         }
         
@@ -1191,7 +1191,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVDatabase_CreateDatabase_InvalidName {
             get {
-                return ResourceManager.GetString("SVDatabase_CreateDatabase_InvalidName", eD54ywBtt6v);
+                return ResourceManager.GetString("SVDatabase_CreateDatabase_InvalidName", resourceCulture);
             }
         }
         
@@ -1200,7 +1200,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVDatabase_CreateDatabase_NameNullOrEmpty {
             get {
-                return ResourceManager.GetString("SVDatabase_CreateDatabase_NameNullOrEmpty", eD54ywBtt6v);
+                return ResourceManager.GetString("SVDatabase_CreateDatabase_NameNullOrEmpty", resourceCulture);
             }
         }
         
@@ -1209,7 +1209,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVDatabase_CreateDatabase_WrongAction {
             get {
-                return ResourceManager.GetString("SVDatabase_CreateDatabase_WrongAction", eD54ywBtt6v);
+                return ResourceManager.GetString("SVDatabase_CreateDatabase_WrongAction", resourceCulture);
             }
         }
         
@@ -1218,7 +1218,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVDatabase_CreateTableQuery_Debug {
             get {
-                return ResourceManager.GetString("SVDatabase_CreateTableQuery_Debug", eD54ywBtt6v);
+                return ResourceManager.GetString("SVDatabase_CreateTableQuery_Debug", resourceCulture);
             }
         }
         
@@ -1227,7 +1227,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVDatabase_CreateTableQuery_EmptyParam {
             get {
-                return ResourceManager.GetString("SVDatabase_CreateTableQuery_EmptyParam", eD54ywBtt6v);
+                return ResourceManager.GetString("SVDatabase_CreateTableQuery_EmptyParam", resourceCulture);
             }
         }
         
@@ -1236,7 +1236,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVDatabase_CreateTableQuery_NoChannel {
             get {
-                return ResourceManager.GetString("SVDatabase_CreateTableQuery_NoChannel", eD54ywBtt6v);
+                return ResourceManager.GetString("SVDatabase_CreateTableQuery_NoChannel", resourceCulture);
             }
         }
         
@@ -1245,7 +1245,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVDatabase_CreateTableQuery_NoDocument {
             get {
-                return ResourceManager.GetString("SVDatabase_CreateTableQuery_NoDocument", eD54ywBtt6v);
+                return ResourceManager.GetString("SVDatabase_CreateTableQuery_NoDocument", resourceCulture);
             }
         }
         
@@ -1254,7 +1254,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVDatabase_EmptyDocName {
             get {
-                return ResourceManager.GetString("SVDatabase_EmptyDocName", eD54ywBtt6v);
+                return ResourceManager.GetString("SVDatabase_EmptyDocName", resourceCulture);
             }
         }
         
@@ -1263,7 +1263,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVDatabase_Error_CantCreateWithScreenTagId {
             get {
-                return ResourceManager.GetString("SVDatabase_Error_CantCreateWithScreenTagId", eD54ywBtt6v);
+                return ResourceManager.GetString("SVDatabase_Error_CantCreateWithScreenTagId", resourceCulture);
             }
         }
         
@@ -1272,7 +1272,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVDatabase_Error_CantCreateWithTagId {
             get {
-                return ResourceManager.GetString("SVDatabase_Error_CantCreateWithTagId", eD54ywBtt6v);
+                return ResourceManager.GetString("SVDatabase_Error_CantCreateWithTagId", resourceCulture);
             }
         }
         
@@ -1281,7 +1281,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVDatabase_Exception {
             get {
-                return ResourceManager.GetString("SVDatabase_Exception", eD54ywBtt6v);
+                return ResourceManager.GetString("SVDatabase_Exception", resourceCulture);
             }
         }
         
@@ -1290,7 +1290,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVDatabase_InvalidParameter {
             get {
-                return ResourceManager.GetString("SVDatabase_InvalidParameter", eD54ywBtt6v);
+                return ResourceManager.GetString("SVDatabase_InvalidParameter", resourceCulture);
             }
         }
         
@@ -1299,7 +1299,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVDatabase_RemoveTagsFromDatabase_Debug {
             get {
-                return ResourceManager.GetString("SVDatabase_RemoveTagsFromDatabase_Debug", eD54ywBtt6v);
+                return ResourceManager.GetString("SVDatabase_RemoveTagsFromDatabase_Debug", resourceCulture);
             }
         }
         
@@ -1308,7 +1308,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVDatabase_RemoveTagsFromDatabase_NoDocument {
             get {
-                return ResourceManager.GetString("SVDatabase_RemoveTagsFromDatabase_NoDocument", eD54ywBtt6v);
+                return ResourceManager.GetString("SVDatabase_RemoveTagsFromDatabase_NoDocument", resourceCulture);
             }
         }
         
@@ -1317,7 +1317,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVDatabase_RemoveTagsFromDatabase_NoTag {
             get {
-                return ResourceManager.GetString("SVDatabase_RemoveTagsFromDatabase_NoTag", eD54ywBtt6v);
+                return ResourceManager.GetString("SVDatabase_RemoveTagsFromDatabase_NoTag", resourceCulture);
             }
         }
         
@@ -1326,7 +1326,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVDatabase_RemoveTagsFromDatabase_NoTagsRemoved {
             get {
-                return ResourceManager.GetString("SVDatabase_RemoveTagsFromDatabase_NoTagsRemoved", eD54ywBtt6v);
+                return ResourceManager.GetString("SVDatabase_RemoveTagsFromDatabase_NoTagsRemoved", resourceCulture);
             }
         }
         
@@ -1335,7 +1335,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVDatabase_RemoveTagsFromDatabase_TagNotConfig {
             get {
-                return ResourceManager.GetString("SVDatabase_RemoveTagsFromDatabase_TagNotConfig", eD54ywBtt6v);
+                return ResourceManager.GetString("SVDatabase_RemoveTagsFromDatabase_TagNotConfig", resourceCulture);
             }
         }
         
@@ -1344,7 +1344,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TordaLin_AppendTags_Debug {
             get {
-                return ResourceManager.GetString("TordaLin_AppendTags_Debug", eD54ywBtt6v);
+                return ResourceManager.GetString("TordaLin_AppendTags_Debug", resourceCulture);
             }
         }
         
@@ -1353,7 +1353,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TordaLin_AppendTags_InvalidFunctionality {
             get {
-                return ResourceManager.GetString("TordaLin_AppendTags_InvalidFunctionality", eD54ywBtt6v);
+                return ResourceManager.GetString("TordaLin_AppendTags_InvalidFunctionality", resourceCulture);
             }
         }
         
@@ -1362,7 +1362,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TordaLin_AppendTags_NoDocument {
             get {
-                return ResourceManager.GetString("TordaLin_AppendTags_NoDocument", eD54ywBtt6v);
+                return ResourceManager.GetString("TordaLin_AppendTags_NoDocument", resourceCulture);
             }
         }
         
@@ -1371,7 +1371,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TordaLin_AppendTags_NoTag {
             get {
-                return ResourceManager.GetString("TordaLin_AppendTags_NoTag", eD54ywBtt6v);
+                return ResourceManager.GetString("TordaLin_AppendTags_NoTag", resourceCulture);
             }
         }
         
@@ -1380,7 +1380,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TordaLin_AppendTags_NoTagsAdded {
             get {
-                return ResourceManager.GetString("TordaLin_AppendTags_NoTagsAdded", eD54ywBtt6v);
+                return ResourceManager.GetString("TordaLin_AppendTags_NoTagsAdded", resourceCulture);
             }
         }
         
@@ -1389,7 +1389,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TordaLin_AppendTags_NullCommProperties {
             get {
-                return ResourceManager.GetString("TordaLin_AppendTags_NullCommProperties", eD54ywBtt6v);
+                return ResourceManager.GetString("TordaLin_AppendTags_NullCommProperties", resourceCulture);
             }
         }
         
@@ -1398,7 +1398,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TordaLin_AppendTags_TagInUse {
             get {
-                return ResourceManager.GetString("TordaLin_AppendTags_TagInUse", eD54ywBtt6v);
+                return ResourceManager.GetString("TordaLin_AppendTags_TagInUse", resourceCulture);
             }
         }
         
@@ -1407,7 +1407,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TordaLin_Create_Debug {
             get {
-                return ResourceManager.GetString("TordaLin_Create_Debug", eD54ywBtt6v);
+                return ResourceManager.GetString("TordaLin_Create_Debug", resourceCulture);
             }
         }
         
@@ -1416,7 +1416,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TordaLin_Create_DocumentExits {
             get {
-                return ResourceManager.GetString("TordaLin_Create_DocumentExits", eD54ywBtt6v);
+                return ResourceManager.GetString("TordaLin_Create_DocumentExits", resourceCulture);
             }
         }
         
@@ -1425,7 +1425,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TordaLin_Create_InvalidDocumentName {
             get {
-                return ResourceManager.GetString("TordaLin_Create_InvalidDocumentName", eD54ywBtt6v);
+                return ResourceManager.GetString("TordaLin_Create_InvalidDocumentName", resourceCulture);
             }
         }
         
@@ -1434,7 +1434,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TordaLin_Create_InvalidFunctionality {
             get {
-                return ResourceManager.GetString("TordaLin_Create_InvalidFunctionality", eD54ywBtt6v);
+                return ResourceManager.GetString("TordaLin_Create_InvalidFunctionality", resourceCulture);
             }
         }
         
@@ -1443,7 +1443,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TordaLin_Delete_Debug {
             get {
-                return ResourceManager.GetString("TordaLin_Delete_Debug", eD54ywBtt6v);
+                return ResourceManager.GetString("TordaLin_Delete_Debug", resourceCulture);
             }
         }
         
@@ -1452,7 +1452,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TordaLin_Delete_InvalidFunctionality {
             get {
-                return ResourceManager.GetString("TordaLin_Delete_InvalidFunctionality", eD54ywBtt6v);
+                return ResourceManager.GetString("TordaLin_Delete_InvalidFunctionality", resourceCulture);
             }
         }
         
@@ -1461,7 +1461,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TordaLin_DocumentNotFound {
             get {
-                return ResourceManager.GetString("TordaLin_DocumentNotFound", eD54ywBtt6v);
+                return ResourceManager.GetString("TordaLin_DocumentNotFound", resourceCulture);
             }
         }
         
@@ -1470,7 +1470,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TordaLin_ErrorAppendTag {
             get {
-                return ResourceManager.GetString("TordaLin_ErrorAppendTag", eD54ywBtt6v);
+                return ResourceManager.GetString("TordaLin_ErrorAppendTag", resourceCulture);
             }
         }
         
@@ -1479,7 +1479,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TordaLin_Exception {
             get {
-                return ResourceManager.GetString("TordaLin_Exception", eD54ywBtt6v);
+                return ResourceManager.GetString("TordaLin_Exception", resourceCulture);
             }
         }
         
@@ -1488,7 +1488,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TordaLin_GetDriverTagList_Debug {
             get {
-                return ResourceManager.GetString("TordaLin_GetDriverTagList_Debug", eD54ywBtt6v);
+                return ResourceManager.GetString("TordaLin_GetDriverTagList_Debug", resourceCulture);
             }
         }
         
@@ -1497,7 +1497,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TordaLin_GetDriverTagList_InvalidFunctionality {
             get {
-                return ResourceManager.GetString("TordaLin_GetDriverTagList_InvalidFunctionality", eD54ywBtt6v);
+                return ResourceManager.GetString("TordaLin_GetDriverTagList_InvalidFunctionality", resourceCulture);
             }
         }
         
@@ -1506,7 +1506,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TordaLin_GetHeader_Debug {
             get {
-                return ResourceManager.GetString("TordaLin_GetHeader_Debug", eD54ywBtt6v);
+                return ResourceManager.GetString("TordaLin_GetHeader_Debug", resourceCulture);
             }
         }
         
@@ -1515,7 +1515,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TordaLin_GetHeader_InvalidFunctionality {
             get {
-                return ResourceManager.GetString("TordaLin_GetHeader_InvalidFunctionality", eD54ywBtt6v);
+                return ResourceManager.GetString("TordaLin_GetHeader_InvalidFunctionality", resourceCulture);
             }
         }
         
@@ -1524,7 +1524,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TordaLin_InvalidParameter {
             get {
-                return ResourceManager.GetString("TordaLin_InvalidParameter", eD54ywBtt6v);
+                return ResourceManager.GetString("TordaLin_InvalidParameter", resourceCulture);
             }
         }
         
@@ -1533,7 +1533,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TordaLin_InvalidProperty {
             get {
-                return ResourceManager.GetString("TordaLin_InvalidProperty", eD54ywBtt6v);
+                return ResourceManager.GetString("TordaLin_InvalidProperty", resourceCulture);
             }
         }
         
@@ -1542,7 +1542,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TordaLin_InvalidType {
             get {
-                return ResourceManager.GetString("TordaLin_InvalidType", eD54ywBtt6v);
+                return ResourceManager.GetString("TordaLin_InvalidType", resourceCulture);
             }
         }
         
@@ -1551,7 +1551,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TordaLin_MissingProperty {
             get {
-                return ResourceManager.GetString("TordaLin_MissingProperty", eD54ywBtt6v);
+                return ResourceManager.GetString("TordaLin_MissingProperty", resourceCulture);
             }
         }
     }

@@ -16,7 +16,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TordaLin_No_Type {
             get {
-                return ResourceManager.GetString("TordaLin_No_Type", eD54ywBtt6v);
+                return ResourceManager.GetString("TordaLin_No_Type", resourceCulture);
             }
         }
         
@@ -25,7 +25,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TordaLin_PropertyNullValue {
             get {
-                return ResourceManager.GetString("TordaLin_PropertyNullValue", eD54ywBtt6v);
+                return ResourceManager.GetString("TordaLin_PropertyNullValue", resourceCulture);
             }
         }
         
@@ -34,7 +34,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TordaLin_RemoveTags_Debug {
             get {
-                return ResourceManager.GetString("TordaLin_RemoveTags_Debug", eD54ywBtt6v);
+                return ResourceManager.GetString("TordaLin_RemoveTags_Debug", resourceCulture);
             }
         }
         
@@ -43,7 +43,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TordaLin_RemoveTags_InvalidFunctionality {
             get {
-                return ResourceManager.GetString("TordaLin_RemoveTags_InvalidFunctionality", eD54ywBtt6v);
+                return ResourceManager.GetString("TordaLin_RemoveTags_InvalidFunctionality", resourceCulture);
             }
         }
         
@@ -52,7 +52,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TordaLin_RemoveTags_NoDocument {
             get {
-                return ResourceManager.GetString("TordaLin_RemoveTags_NoDocument", eD54ywBtt6v);
+                return ResourceManager.GetString("TordaLin_RemoveTags_NoDocument", resourceCulture);
             }
         }
         
@@ -61,7 +61,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TordaLin_RemoveTags_NoTag {
             get {
-                return ResourceManager.GetString("TordaLin_RemoveTags_NoTag", eD54ywBtt6v);
+                return ResourceManager.GetString("TordaLin_RemoveTags_NoTag", resourceCulture);
             }
         }
         
@@ -70,7 +70,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TordaLin_RemoveTags_NoTagsRemoved {
             get {
-                return ResourceManager.GetString("TordaLin_RemoveTags_NoTagsRemoved", eD54ywBtt6v);
+                return ResourceManager.GetString("TordaLin_RemoveTags_NoTagsRemoved", resourceCulture);
             }
         }
         
@@ -79,7 +79,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TordaLin_RemoveTags_TagCommAlreadyConfig {
             get {
-                return ResourceManager.GetString("TordaLin_RemoveTags_TagCommAlreadyConfig", eD54ywBtt6v);
+                return ResourceManager.GetString("TordaLin_RemoveTags_TagCommAlreadyConfig", resourceCulture);
             }
         }
         
@@ -88,7 +88,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TordaLin_RemoveTags_TagCommNotConfig {
             get {
-                return ResourceManager.GetString("TordaLin_RemoveTags_TagCommNotConfig", eD54ywBtt6v);
+                return ResourceManager.GetString("TordaLin_RemoveTags_TagCommNotConfig", resourceCulture);
             }
         }
         
@@ -97,7 +97,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TordaLin_RemoveTags_TagNotConfig {
             get {
-                return ResourceManager.GetString("TordaLin_RemoveTags_TagNotConfig", eD54ywBtt6v);
+                return ResourceManager.GetString("TordaLin_RemoveTags_TagNotConfig", resourceCulture);
             }
         }
         
@@ -106,7 +106,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TordaLin_SetHeader_Debug {
             get {
-                return ResourceManager.GetString("TordaLin_SetHeader_Debug", eD54ywBtt6v);
+                return ResourceManager.GetString("TordaLin_SetHeader_Debug", resourceCulture);
             }
         }
         
@@ -115,7 +115,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TordaLin_SetHeader_InvalidFunctionality {
             get {
-                return ResourceManager.GetString("TordaLin_SetHeader_InvalidFunctionality", eD54ywBtt6v);
+                return ResourceManager.GetString("TordaLin_SetHeader_InvalidFunctionality", resourceCulture);
             }
         }
         
@@ -124,7 +124,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TordaLin_SetHeader_InvalidProperty_Debug {
             get {
-                return ResourceManager.GetString("TordaLin_SetHeader_InvalidProperty_Debug", eD54ywBtt6v);
+                return ResourceManager.GetString("TordaLin_SetHeader_InvalidProperty_Debug", resourceCulture);
             }
         }
         
@@ -133,7 +133,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TordaLin_SetHeader_MissingProperty_Debug {
             get {
-                return ResourceManager.GetString("TordaLin_SetHeader_MissingProperty_Debug", eD54ywBtt6v);
+                return ResourceManager.GetString("TordaLin_SetHeader_MissingProperty_Debug", resourceCulture);
             }
         }
         
@@ -142,7 +142,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TordaLin_SetReadWrite_Debug {
             get {
-                return ResourceManager.GetString("TordaLin_SetReadWrite_Debug", eD54ywBtt6v);
+                return ResourceManager.GetString("TordaLin_SetReadWrite_Debug", resourceCulture);
             }
         }
         
@@ -151,7 +151,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TordaLin_SetReadWrite_InvalidProperty {
             get {
-                return ResourceManager.GetString("TordaLin_SetReadWrite_InvalidProperty", eD54ywBtt6v);
+                return ResourceManager.GetString("TordaLin_SetReadWrite_InvalidProperty", resourceCulture);
             }
         }
         
@@ -160,7 +160,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TordaLin_SetReadWritePropertyToFalse {
             get {
-                return ResourceManager.GetString("TordaLin_SetReadWritePropertyToFalse", eD54ywBtt6v);
+                return ResourceManager.GetString("TordaLin_SetReadWritePropertyToFalse", resourceCulture);
             }
         }
         
@@ -169,7 +169,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TordaLin_ValueAlreadyDefined {
             get {
-                return ResourceManager.GetString("TordaLin_ValueAlreadyDefined", eD54ywBtt6v);
+                return ResourceManager.GetString("TordaLin_ValueAlreadyDefined", resourceCulture);
             }
         }
         
@@ -178,7 +178,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TordaLin_ViewerOnly {
             get {
-                return ResourceManager.GetString("TordaLin_ViewerOnly", eD54ywBtt6v);
+                return ResourceManager.GetString("TordaLin_ViewerOnly", resourceCulture);
             }
         }
         
@@ -187,7 +187,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string DorvaRex_Create_Error_DifferentChannel {
             get {
-                return ResourceManager.GetString("DorvaRex_Create_Error_DifferentChannel", eD54ywBtt6v);
+                return ResourceManager.GetString("DorvaRex_Create_Error_DifferentChannel", resourceCulture);
             }
         }
         
@@ -196,7 +196,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string DorvaRex_SetDriverHeaders_Error_ChannelNotFound {
             get {
-                return ResourceManager.GetString("DorvaRex_SetDriverHeaders_Error_ChannelNotFound", eD54ywBtt6v);
+                return ResourceManager.GetString("DorvaRex_SetDriverHeaders_Error_ChannelNotFound", resourceCulture);
             }
         }
         
@@ -205,7 +205,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVEvent_CreateTrigger_FileCreated {
             get {
-                return ResourceManager.GetString("SVEvent_CreateTrigger_FileCreated", eD54ywBtt6v);
+                return ResourceManager.GetString("SVEvent_CreateTrigger_FileCreated", resourceCulture);
             }
         }
         
@@ -214,7 +214,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVEvent_CreateTrigger_FileExist {
             get {
-                return ResourceManager.GetString("SVEvent_CreateTrigger_FileExist", eD54ywBtt6v);
+                return ResourceManager.GetString("SVEvent_CreateTrigger_FileExist", resourceCulture);
             }
         }
         
@@ -223,7 +223,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVEvent_CreateTrigger_FileNotExist {
             get {
-                return ResourceManager.GetString("SVEvent_CreateTrigger_FileNotExist", eD54ywBtt6v);
+                return ResourceManager.GetString("SVEvent_CreateTrigger_FileNotExist", resourceCulture);
             }
         }
         
@@ -232,7 +232,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVEvent_CreateTrigger_InvalidParameter {
             get {
-                return ResourceManager.GetString("SVEvent_CreateTrigger_InvalidParameter", eD54ywBtt6v);
+                return ResourceManager.GetString("SVEvent_CreateTrigger_InvalidParameter", resourceCulture);
             }
         }
         
@@ -241,7 +241,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVEvent_GetTriggerHeader_FileNotExist {
             get {
-                return ResourceManager.GetString("SVEvent_GetTriggerHeader_FileNotExist", eD54ywBtt6v);
+                return ResourceManager.GetString("SVEvent_GetTriggerHeader_FileNotExist", resourceCulture);
             }
         }
         
@@ -250,7 +250,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVEvent_GetTriggerHeader_InvalidParameter {
             get {
-                return ResourceManager.GetString("SVEvent_GetTriggerHeader_InvalidParameter", eD54ywBtt6v);
+                return ResourceManager.GetString("SVEvent_GetTriggerHeader_InvalidParameter", resourceCulture);
             }
         }
         
@@ -259,7 +259,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVEvent_GetTriggerInfo_FileNotExist {
             get {
-                return ResourceManager.GetString("SVEvent_GetTriggerInfo_FileNotExist", eD54ywBtt6v);
+                return ResourceManager.GetString("SVEvent_GetTriggerInfo_FileNotExist", resourceCulture);
             }
         }
         
@@ -268,7 +268,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVEvent_GetTriggerInfo_InvalidParameter {
             get {
-                return ResourceManager.GetString("SVEvent_GetTriggerInfo_InvalidParameter", eD54ywBtt6v);
+                return ResourceManager.GetString("SVEvent_GetTriggerInfo_InvalidParameter", resourceCulture);
             }
         }
         
@@ -277,7 +277,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVEvent_GetTriggerStatus_FileNotExist {
             get {
-                return ResourceManager.GetString("SVEvent_GetTriggerStatus_FileNotExist", eD54ywBtt6v);
+                return ResourceManager.GetString("SVEvent_GetTriggerStatus_FileNotExist", resourceCulture);
             }
         }
         
@@ -286,7 +286,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVEvent_GetTriggerStatus_InvalidParameter {
             get {
-                return ResourceManager.GetString("SVEvent_GetTriggerStatus_InvalidParameter", eD54ywBtt6v);
+                return ResourceManager.GetString("SVEvent_GetTriggerStatus_InvalidParameter", resourceCulture);
             }
         }
         
@@ -295,7 +295,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVEvent_RemoveEvent_FileNotExist {
             get {
-                return ResourceManager.GetString("SVEvent_RemoveEvent_FileNotExist", eD54ywBtt6v);
+                return ResourceManager.GetString("SVEvent_RemoveEvent_FileNotExist", resourceCulture);
             }
         }
         
@@ -304,7 +304,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVEvent_RemoveEvent_InvalidParameter {
             get {
-                return ResourceManager.GetString("SVEvent_RemoveEvent_InvalidParameter", eD54ywBtt6v);
+                return ResourceManager.GetString("SVEvent_RemoveEvent_InvalidParameter", resourceCulture);
             }
         }
         
@@ -313,7 +313,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVEvent_SaveEvent_InvalidParameter {
             get {
-                return ResourceManager.GetString("SVEvent_SaveEvent_InvalidParameter", eD54ywBtt6v);
+                return ResourceManager.GetString("SVEvent_SaveEvent_InvalidParameter", resourceCulture);
             }
         }
         
@@ -322,7 +322,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVFile_Delete_NotFound {
             get {
-                return ResourceManager.GetString("SVFile_Delete_NotFound", eD54ywBtt6v);
+                return ResourceManager.GetString("SVFile_Delete_NotFound", resourceCulture);
             }
         }
         
@@ -331,7 +331,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVFile_DeleteDirectory_NotFound {
             get {
-                return ResourceManager.GetString("SVFile_DeleteDirectory_NotFound", eD54ywBtt6v);
+                return ResourceManager.GetString("SVFile_DeleteDirectory_NotFound", resourceCulture);
             }
         }
         
@@ -340,7 +340,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVFile_NoFileLoaded_Msg {
             get {
-                return ResourceManager.GetString("SVFile_NoFileLoaded_Msg", eD54ywBtt6v);
+                return ResourceManager.GetString("SVFile_NoFileLoaded_Msg", resourceCulture);
             }
         }
         
@@ -351,7 +351,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVFunction_Exception {
             get {
-                return ResourceManager.GetString("SVFunction_Exception", eD54ywBtt6v);
+                return ResourceManager.GetString("SVFunction_Exception", resourceCulture);
             }
         }
         
@@ -360,7 +360,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVFunctionLibrary_PHIDrivers_Create1 {
             get {
-                return ResourceManager.GetString("SVFunctionLibrary_PHIDrivers_Create1", eD54ywBtt6v);
+                return ResourceManager.GetString("SVFunctionLibrary_PHIDrivers_Create1", resourceCulture);
             }
         }
         
@@ -369,7 +369,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVFunctionLibrary_SVAlarms_ExportAlarmsToCsv {
             get {
-                return ResourceManager.GetString("SVFunctionLibrary_SVAlarms_ExportAlarmsToCsv", eD54ywBtt6v);
+                return ResourceManager.GetString("SVFunctionLibrary_SVAlarms_ExportAlarmsToCsv", resourceCulture);
             }
         }
         
@@ -378,7 +378,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVFunctionLibrary_SVAlarms_ExportAlarmsToCsv1 {
             get {
-                return ResourceManager.GetString("SVFunctionLibrary_SVAlarms_ExportAlarmsToCsv1", eD54ywBtt6v);
+                return ResourceManager.GetString("SVFunctionLibrary_SVAlarms_ExportAlarmsToCsv1", resourceCulture);
             }
         }
         
@@ -387,7 +387,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVFunctionLibrary_SVAlarms_ExportAlarmsToCsv2 {
             get {
-                return ResourceManager.GetString("SVFunctionLibrary_SVAlarms_ExportAlarmsToCsv2", eD54ywBtt6v);
+                return ResourceManager.GetString("SVFunctionLibrary_SVAlarms_ExportAlarmsToCsv2", resourceCulture);
             }
         }
         
@@ -396,7 +396,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVFunctionLibrary_SVApplications_Beep1 {
             get {
-                return ResourceManager.GetString("SVFunctionLibrary_SVApplications_Beep1", eD54ywBtt6v);
+                return ResourceManager.GetString("SVFunctionLibrary_SVApplications_Beep1", resourceCulture);
             }
         }
         
@@ -405,7 +405,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVFunctionLibrary_SVApplications_Beep2 {
             get {
-                return ResourceManager.GetString("SVFunctionLibrary_SVApplications_Beep2", eD54ywBtt6v);
+                return ResourceManager.GetString("SVFunctionLibrary_SVApplications_Beep2", resourceCulture);
             }
         }
         
@@ -414,7 +414,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVFunctionLibrary_SVApplications_CreateEmail {
             get {
-                return ResourceManager.GetString("SVFunctionLibrary_SVApplications_CreateEmail", eD54ywBtt6v);
+                return ResourceManager.GetString("SVFunctionLibrary_SVApplications_CreateEmail", resourceCulture);
             }
         }
         
@@ -423,7 +423,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVFunctionLibrary_SVApplications_CreateWhatsApp {
             get {
-                return ResourceManager.GetString("SVFunctionLibrary_SVApplications_CreateWhatsApp", eD54ywBtt6v);
+                return ResourceManager.GetString("SVFunctionLibrary_SVApplications_CreateWhatsApp", resourceCulture);
             }
         }
         
@@ -432,7 +432,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVFunctionLibrary_SVApplications_DeleteEmail {
             get {
-                return ResourceManager.GetString("SVFunctionLibrary_SVApplications_DeleteEmail", eD54ywBtt6v);
+                return ResourceManager.GetString("SVFunctionLibrary_SVApplications_DeleteEmail", resourceCulture);
             }
         }
         
@@ -441,7 +441,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVFunctionLibrary_SVApplications_DeleteWhatsApp {
             get {
-                return ResourceManager.GetString("SVFunctionLibrary_SVApplications_DeleteWhatsApp", eD54ywBtt6v);
+                return ResourceManager.GetString("SVFunctionLibrary_SVApplications_DeleteWhatsApp", resourceCulture);
             }
         }
         
@@ -450,7 +450,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVFunctionLibrary_SVApplications_DisconnectViewerById {
             get {
-                return ResourceManager.GetString("SVFunctionLibrary_SVApplications_DisconnectViewerById", eD54ywBtt6v);
+                return ResourceManager.GetString("SVFunctionLibrary_SVApplications_DisconnectViewerById", resourceCulture);
             }
         }
         
@@ -459,7 +459,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVFunctionLibrary_SVApplications_DisconnectViewerByIp {
             get {
-                return ResourceManager.GetString("SVFunctionLibrary_SVApplications_DisconnectViewerByIp", eD54ywBtt6v);
+                return ResourceManager.GetString("SVFunctionLibrary_SVApplications_DisconnectViewerByIp", resourceCulture);
             }
         }
         
@@ -468,7 +468,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVFunctionLibrary_SVApplications_GetConnectedViewers {
             get {
-                return ResourceManager.GetString("SVFunctionLibrary_SVApplications_GetConnectedViewers", eD54ywBtt6v);
+                return ResourceManager.GetString("SVFunctionLibrary_SVApplications_GetConnectedViewers", resourceCulture);
             }
         }
         
@@ -477,7 +477,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVFunctionLibrary_SVApplications_GetCurrentId {
             get {
-                return ResourceManager.GetString("SVFunctionLibrary_SVApplications_GetCurrentId", eD54ywBtt6v);
+                return ResourceManager.GetString("SVFunctionLibrary_SVApplications_GetCurrentId", resourceCulture);
             }
         }
         
@@ -486,7 +486,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVFunctionLibrary_SVApplications_GetEmailList {
             get {
-                return ResourceManager.GetString("SVFunctionLibrary_SVApplications_GetEmailList", eD54ywBtt6v);
+                return ResourceManager.GetString("SVFunctionLibrary_SVApplications_GetEmailList", resourceCulture);
             }
         }
         
@@ -495,7 +495,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVFunctionLibrary_SVApplications_GetEmailSettings {
             get {
-                return ResourceManager.GetString("SVFunctionLibrary_SVApplications_GetEmailSettings", eD54ywBtt6v);
+                return ResourceManager.GetString("SVFunctionLibrary_SVApplications_GetEmailSettings", resourceCulture);
             }
         }
         
@@ -504,7 +504,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVFunctionLibrary_SVApplications_GetWhatsAppList {
             get {
-                return ResourceManager.GetString("SVFunctionLibrary_SVApplications_GetWhatsAppList", eD54ywBtt6v);
+                return ResourceManager.GetString("SVFunctionLibrary_SVApplications_GetWhatsAppList", resourceCulture);
             }
         }
         
@@ -513,7 +513,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVFunctionLibrary_SVApplications_GetWhatsAppSettings {
             get {
-                return ResourceManager.GetString("SVFunctionLibrary_SVApplications_GetWhatsAppSettings", eD54ywBtt6v);
+                return ResourceManager.GetString("SVFunctionLibrary_SVApplications_GetWhatsAppSettings", resourceCulture);
             }
         }
         
@@ -522,7 +522,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVFunctionLibrary_SVApplications_PrintScreen {
             get {
-                return ResourceManager.GetString("SVFunctionLibrary_SVApplications_PrintScreen", eD54ywBtt6v);
+                return ResourceManager.GetString("SVFunctionLibrary_SVApplications_PrintScreen", resourceCulture);
             }
         }
         
@@ -531,7 +531,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVFunctionLibrary_SVDatabase_CreateDatabase2 {
             get {
-                return ResourceManager.GetString("SVFunctionLibrary_SVDatabase_CreateDatabase2", eD54ywBtt6v);
+                return ResourceManager.GetString("SVFunctionLibrary_SVDatabase_CreateDatabase2", resourceCulture);
             }
         }
         
@@ -540,7 +540,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVFunctionLibrary_ValleTor_ChangeTableType {
             get {
-                return ResourceManager.GetString("SVFunctionLibrary_ValleTor_ChangeTableType", eD54ywBtt6v);
+                return ResourceManager.GetString("SVFunctionLibrary_ValleTor_ChangeTableType", resourceCulture);
             }
         }
         
@@ -549,7 +549,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVFunctionLibrary_ValleTor_ChangeTableType1 {
             get {
-                return ResourceManager.GetString("SVFunctionLibrary_ValleTor_ChangeTableType1", eD54ywBtt6v);
+                return ResourceManager.GetString("SVFunctionLibrary_ValleTor_ChangeTableType1", resourceCulture);
             }
         }
         
@@ -558,7 +558,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVFunctionLibrary_ValleTor_ExportTagHistoric {
             get {
-                return ResourceManager.GetString("SVFunctionLibrary_ValleTor_ExportTagHistoric", eD54ywBtt6v);
+                return ResourceManager.GetString("SVFunctionLibrary_ValleTor_ExportTagHistoric", resourceCulture);
             }
         }
         
@@ -567,7 +567,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVFunctionLibrary_ValleTor_ExportTagHistoric1 {
             get {
-                return ResourceManager.GetString("SVFunctionLibrary_ValleTor_ExportTagHistoric1", eD54ywBtt6v);
+                return ResourceManager.GetString("SVFunctionLibrary_ValleTor_ExportTagHistoric1", resourceCulture);
             }
         }
         
@@ -576,7 +576,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVFunctionLibrary_ValleTor_ExportTagsByTimestamp1 {
             get {
-                return ResourceManager.GetString("SVFunctionLibrary_ValleTor_ExportTagsByTimestamp1", eD54ywBtt6v);
+                return ResourceManager.GetString("SVFunctionLibrary_ValleTor_ExportTagsByTimestamp1", resourceCulture);
             }
         }
         
@@ -585,7 +585,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVFunctionLibrary_ValleTor_ExportTagsByTimestamp2 {
             get {
-                return ResourceManager.GetString("SVFunctionLibrary_ValleTor_ExportTagsByTimestamp2", eD54ywBtt6v);
+                return ResourceManager.GetString("SVFunctionLibrary_ValleTor_ExportTagsByTimestamp2", resourceCulture);
             }
         }
         
@@ -594,7 +594,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVFunctionLibrary_SVIntegration_GetJsonValue {
             get {
-                return ResourceManager.GetString("SVFunctionLibrary_SVIntegration_GetJsonValue", eD54ywBtt6v);
+                return ResourceManager.GetString("SVFunctionLibrary_SVIntegration_GetJsonValue", resourceCulture);
             }
         }
         
@@ -603,7 +603,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVFunctionLibrary_SVIntegration_JsonParseToDictionary {
             get {
-                return ResourceManager.GetString("SVFunctionLibrary_SVIntegration_JsonParseToDictionary", eD54ywBtt6v);
+                return ResourceManager.GetString("SVFunctionLibrary_SVIntegration_JsonParseToDictionary", resourceCulture);
             }
         }
         
@@ -612,7 +612,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVFunctionLibrary_SVIntegration_JsonReadDictionary {
             get {
-                return ResourceManager.GetString("SVFunctionLibrary_SVIntegration_JsonReadDictionary", eD54ywBtt6v);
+                return ResourceManager.GetString("SVFunctionLibrary_SVIntegration_JsonReadDictionary", resourceCulture);
             }
         }
         
@@ -621,7 +621,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVFunctionLibrary_SVIntegration_JsonReadNodes {
             get {
-                return ResourceManager.GetString("SVFunctionLibrary_SVIntegration_JsonReadNodes", eD54ywBtt6v);
+                return ResourceManager.GetString("SVFunctionLibrary_SVIntegration_JsonReadNodes", resourceCulture);
             }
         }
         
@@ -630,7 +630,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVFunctionLibrary_SVIntegration_JsonReadString {
             get {
-                return ResourceManager.GetString("SVFunctionLibrary_SVIntegration_JsonReadString", eD54ywBtt6v);
+                return ResourceManager.GetString("SVFunctionLibrary_SVIntegration_JsonReadString", resourceCulture);
             }
         }
         
@@ -639,7 +639,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVFunctionLibrary_SVIntegration_JsonWriteDictionary {
             get {
-                return ResourceManager.GetString("SVFunctionLibrary_SVIntegration_JsonWriteDictionary", eD54ywBtt6v);
+                return ResourceManager.GetString("SVFunctionLibrary_SVIntegration_JsonWriteDictionary", resourceCulture);
             }
         }
         
@@ -648,7 +648,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVFunctionLibrary_SVIntegration_JsonWriteString {
             get {
-                return ResourceManager.GetString("SVFunctionLibrary_SVIntegration_JsonWriteString", eD54ywBtt6v);
+                return ResourceManager.GetString("SVFunctionLibrary_SVIntegration_JsonWriteString", resourceCulture);
             }
         }
         
@@ -657,7 +657,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVFunctionLibrary_SVIntegration_XmlReadDictionary {
             get {
-                return ResourceManager.GetString("SVFunctionLibrary_SVIntegration_XmlReadDictionary", eD54ywBtt6v);
+                return ResourceManager.GetString("SVFunctionLibrary_SVIntegration_XmlReadDictionary", resourceCulture);
             }
         }
         
@@ -666,7 +666,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVFunctionLibrary_SVIntegration_XmlReadNodes {
             get {
-                return ResourceManager.GetString("SVFunctionLibrary_SVIntegration_XmlReadNodes", eD54ywBtt6v);
+                return ResourceManager.GetString("SVFunctionLibrary_SVIntegration_XmlReadNodes", resourceCulture);
             }
         }
         
@@ -675,7 +675,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVFunctionLibrary_SVIntegration_XmlReadString {
             get {
-                return ResourceManager.GetString("SVFunctionLibrary_SVIntegration_XmlReadString", eD54ywBtt6v);
+                return ResourceManager.GetString("SVFunctionLibrary_SVIntegration_XmlReadString", resourceCulture);
             }
         }
         
@@ -684,7 +684,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVFunctionLibrary_SVIntegration_XmlWriteDictionary {
             get {
-                return ResourceManager.GetString("SVFunctionLibrary_SVIntegration_XmlWriteDictionary", eD54ywBtt6v);
+                return ResourceManager.GetString("SVFunctionLibrary_SVIntegration_XmlWriteDictionary", resourceCulture);
             }
         }
         
@@ -693,7 +693,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVFunctionLibrary_SVIntegration_XmlWriteString {
             get {
-                return ResourceManager.GetString("SVFunctionLibrary_SVIntegration_XmlWriteString", eD54ywBtt6v);
+                return ResourceManager.GetString("SVFunctionLibrary_SVIntegration_XmlWriteString", resourceCulture);
             }
         }
         
@@ -702,7 +702,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVFunctionLibrary_SVRuleBasedSystem_DeleteAssertion {
             get {
-                return ResourceManager.GetString("SVFunctionLibrary_SVRuleBasedSystem_DeleteAssertion", eD54ywBtt6v);
+                return ResourceManager.GetString("SVFunctionLibrary_SVRuleBasedSystem_DeleteAssertion", resourceCulture);
             }
         }
         
@@ -711,7 +711,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVFunctionLibrary_SVRuleBasedSystem_DeleteAssertions {
             get {
-                return ResourceManager.GetString("SVFunctionLibrary_SVRuleBasedSystem_DeleteAssertions", eD54ywBtt6v);
+                return ResourceManager.GetString("SVFunctionLibrary_SVRuleBasedSystem_DeleteAssertions", resourceCulture);
             }
         }
         
@@ -720,7 +720,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVFunctionLibrary_SVRuleBasedSystem_DeleteAssertionsContaining {
             get {
-                return ResourceManager.GetString("SVFunctionLibrary_SVRuleBasedSystem_DeleteAssertionsContaining", eD54ywBtt6v);
+                return ResourceManager.GetString("SVFunctionLibrary_SVRuleBasedSystem_DeleteAssertionsContaining", resourceCulture);
             }
         }
         
@@ -729,7 +729,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVFunctionLibrary_SVRuleBasedSystem_GetAssertions {
             get {
-                return ResourceManager.GetString("SVFunctionLibrary_SVRuleBasedSystem_GetAssertions", eD54ywBtt6v);
+                return ResourceManager.GetString("SVFunctionLibrary_SVRuleBasedSystem_GetAssertions", resourceCulture);
             }
         }
         
@@ -738,7 +738,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVFunctionLibrary_SVRuleBasedSystem_InsertNewAssertion {
             get {
-                return ResourceManager.GetString("SVFunctionLibrary_SVRuleBasedSystem_InsertNewAssertion", eD54ywBtt6v);
+                return ResourceManager.GetString("SVFunctionLibrary_SVRuleBasedSystem_InsertNewAssertion", resourceCulture);
             }
         }
         
@@ -747,7 +747,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVFunctionLibrary_SVRuleBasedSystem_InsertNewAssertions {
             get {
-                return ResourceManager.GetString("SVFunctionLibrary_SVRuleBasedSystem_InsertNewAssertions", eD54ywBtt6v);
+                return ResourceManager.GetString("SVFunctionLibrary_SVRuleBasedSystem_InsertNewAssertions", resourceCulture);
             }
         }
         
@@ -756,7 +756,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVFunctionLibrary_SVRuleBasedSystem_ResetAssertionList {
             get {
-                return ResourceManager.GetString("SVFunctionLibrary_SVRuleBasedSystem_ResetAssertionList", eD54ywBtt6v);
+                return ResourceManager.GetString("SVFunctionLibrary_SVRuleBasedSystem_ResetAssertionList", resourceCulture);
             }
         }
         
@@ -765,7 +765,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVFunctionLibrary_SVRuleBasedSystem_Run {
             get {
-                return ResourceManager.GetString("SVFunctionLibrary_SVRuleBasedSystem_Run", eD54ywBtt6v);
+                return ResourceManager.GetString("SVFunctionLibrary_SVRuleBasedSystem_Run", resourceCulture);
             }
         }
         
@@ -774,7 +774,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVFunctionLibrary_SVRuleBasedSystem_RunAllFlowcharts {
             get {
-                return ResourceManager.GetString("SVFunctionLibrary_SVRuleBasedSystem_RunAllFlowcharts", eD54ywBtt6v);
+                return ResourceManager.GetString("SVFunctionLibrary_SVRuleBasedSystem_RunAllFlowcharts", resourceCulture);
             }
         }
         
@@ -783,7 +783,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVFunctionLibrary_SVRuleBasedSystem_StopAllFlowcharts {
             get {
-                return ResourceManager.GetString("SVFunctionLibrary_SVRuleBasedSystem_StopAllFlowcharts", eD54ywBtt6v);
+                return ResourceManager.GetString("SVFunctionLibrary_SVRuleBasedSystem_StopAllFlowcharts", resourceCulture);
             }
         }
         
@@ -792,7 +792,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVFunctionLibrary_SVRuleBasedSystem_StopFlowchart {
             get {
-                return ResourceManager.GetString("SVFunctionLibrary_SVRuleBasedSystem_StopFlowchart", eD54ywBtt6v);
+                return ResourceManager.GetString("SVFunctionLibrary_SVRuleBasedSystem_StopFlowchart", resourceCulture);
             }
         }
         
@@ -801,7 +801,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string JalsaTia_SaveAllAsHTML_MultipleCalls {
             get {
-                return ResourceManager.GetString("JalsaTia_SaveAllAsHTML_MultipleCalls", eD54ywBtt6v);
+                return ResourceManager.GetString("JalsaTia_SaveAllAsHTML_MultipleCalls", resourceCulture);
             }
         }
         
@@ -810,7 +810,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string JalsaTia_SaveAllGraphicsAsHTML_Queueing {
             get {
-                return ResourceManager.GetString("JalsaTia_SaveAllGraphicsAsHTML_Queueing", eD54ywBtt6v);
+                return ResourceManager.GetString("JalsaTia_SaveAllGraphicsAsHTML_Queueing", resourceCulture);
             }
         }
         
@@ -819,7 +819,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string JalsaTia_SaveAllGraphicsAsHTML_Saving {
             get {
-                return ResourceManager.GetString("JalsaTia_SaveAllGraphicsAsHTML_Saving", eD54ywBtt6v);
+                return ResourceManager.GetString("JalsaTia_SaveAllGraphicsAsHTML_Saving", resourceCulture);
             }
         }
         
@@ -828,7 +828,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string JalsaTia_SaveAllTemplatesAsHTML_Queueing {
             get {
-                return ResourceManager.GetString("JalsaTia_SaveAllTemplatesAsHTML_Queueing", eD54ywBtt6v);
+                return ResourceManager.GetString("JalsaTia_SaveAllTemplatesAsHTML_Queueing", resourceCulture);
             }
         }
         
@@ -837,7 +837,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string JalsaTia_SaveAllTemplatesAsHTML_Saving {
             get {
-                return ResourceManager.GetString("JalsaTia_SaveAllTemplatesAsHTML_Saving", eD54ywBtt6v);
+                return ResourceManager.GetString("JalsaTia_SaveAllTemplatesAsHTML_Saving", resourceCulture);
             }
         }
         
@@ -846,7 +846,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string JalsaTia_SaveAsHTML_FinishedSavingImages {
             get {
-                return ResourceManager.GetString("JalsaTia_SaveAsHTML_FinishedSavingImages", eD54ywBtt6v);
+                return ResourceManager.GetString("JalsaTia_SaveAsHTML_FinishedSavingImages", resourceCulture);
             }
         }
         
@@ -856,7 +856,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string JalsaTia_SaveAsHTML_StartingSavingImages {
             get {
-                return ResourceManager.GetString("JalsaTia_SaveAsHTML_StartingSavingImages", eD54ywBtt6v);
+                return ResourceManager.GetString("JalsaTia_SaveAsHTML_StartingSavingImages", resourceCulture);
             }
         }
         
@@ -865,7 +865,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string JalsaTia_SaveGraphicAsHTML_AlreadyQueued {
             get {
-                return ResourceManager.GetString("JalsaTia_SaveGraphicAsHTML_AlreadyQueued", eD54ywBtt6v);
+                return ResourceManager.GetString("JalsaTia_SaveGraphicAsHTML_AlreadyQueued", resourceCulture);
             }
         }
         
@@ -875,7 +875,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string JalsaTia_SaveGraphicAsHTML_AlreadySaving {
             get {
-                return ResourceManager.GetString("JalsaTia_SaveGraphicAsHTML_AlreadySaving", eD54ywBtt6v);
+                return ResourceManager.GetString("JalsaTia_SaveGraphicAsHTML_AlreadySaving", resourceCulture);
             }
         }
         
@@ -884,7 +884,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string JalsaTia_SaveGraphicAsHTML_Queueing {
             get {
-                return ResourceManager.GetString("JalsaTia_SaveGraphicAsHTML_Queueing", eD54ywBtt6v);
+                return ResourceManager.GetString("JalsaTia_SaveGraphicAsHTML_Queueing", resourceCulture);
             }
         }
         
@@ -893,7 +893,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string JalsaTia_SaveTemplateAsHTML_AlreadyQueued {
             get {
-                return ResourceManager.GetString("JalsaTia_SaveTemplateAsHTML_AlreadyQueued", eD54ywBtt6v);
+                return ResourceManager.GetString("JalsaTia_SaveTemplateAsHTML_AlreadyQueued", resourceCulture);
             }
         }
         
@@ -903,7 +903,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string JalsaTia_SaveTemplateAsHTML_AlreadySaving {
             get {
-                return ResourceManager.GetString("JalsaTia_SaveTemplateAsHTML_AlreadySaving", eD54ywBtt6v);
+                return ResourceManager.GetString("JalsaTia_SaveTemplateAsHTML_AlreadySaving", resourceCulture);
             }
         }
         
@@ -912,7 +912,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string JalsaTia_SaveTemplateAsHTML_Queueing {
             get {
-                return ResourceManager.GetString("JalsaTia_SaveTemplateAsHTML_Queueing", eD54ywBtt6v);
+                return ResourceManager.GetString("JalsaTia_SaveTemplateAsHTML_Queueing", resourceCulture);
             }
         }
         
@@ -921,7 +921,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ValleTor_AppendTags_AlreadyConfigured {
             get {
-                return ResourceManager.GetString("ValleTor_AppendTags_AlreadyConfigured", eD54ywBtt6v);
+                return ResourceManager.GetString("ValleTor_AppendTags_AlreadyConfigured", resourceCulture);
             }
         }
         
@@ -930,7 +930,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ValleTor_AppendTags_AlreadyConfiguredAnotherDoc {
             get {
-                return ResourceManager.GetString("ValleTor_AppendTags_AlreadyConfiguredAnotherDoc", eD54ywBtt6v);
+                return ResourceManager.GetString("ValleTor_AppendTags_AlreadyConfiguredAnotherDoc", resourceCulture);
             }
         }
         
@@ -939,7 +939,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ValleTor_AppendTags_Debug {
             get {
-                return ResourceManager.GetString("ValleTor_AppendTags_Debug", eD54ywBtt6v);
+                return ResourceManager.GetString("ValleTor_AppendTags_Debug", resourceCulture);
             }
         }
         
@@ -948,7 +948,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ValleTor_AppendTags_TagNotExist {
             get {
-                return ResourceManager.GetString("ValleTor_AppendTags_TagNotExist", eD54ywBtt6v);
+                return ResourceManager.GetString("ValleTor_AppendTags_TagNotExist", resourceCulture);
             }
         }
         
@@ -957,7 +957,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ValleTor_Create_Debug {
             get {
-                return ResourceManager.GetString("ValleTor_Create_Debug", eD54ywBtt6v);
+                return ResourceManager.GetString("ValleTor_Create_Debug", resourceCulture);
             }
         }
         
@@ -966,7 +966,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ValleTor_Create_DocumentExits {
             get {
-                return ResourceManager.GetString("ValleTor_Create_DocumentExits", eD54ywBtt6v);
+                return ResourceManager.GetString("ValleTor_Create_DocumentExits", resourceCulture);
             }
         }
         
@@ -975,7 +975,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ValleTor_Create_Error {
             get {
-                return ResourceManager.GetString("ValleTor_Create_Error", eD54ywBtt6v);
+                return ResourceManager.GetString("ValleTor_Create_Error", resourceCulture);
             }
         }
         
@@ -984,7 +984,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ValleTor_Delete_Debug {
             get {
-                return ResourceManager.GetString("ValleTor_Delete_Debug", eD54ywBtt6v);
+                return ResourceManager.GetString("ValleTor_Delete_Debug", resourceCulture);
             }
         }
         
@@ -993,7 +993,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ValleTor_DocumentNotFound {
             get {
-                return ResourceManager.GetString("ValleTor_DocumentNotFound", eD54ywBtt6v);
+                return ResourceManager.GetString("ValleTor_DocumentNotFound", resourceCulture);
             }
         }
         
@@ -1002,7 +1002,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ValleTor_Error_ITagNotFound {
             get {
-                return ResourceManager.GetString("ValleTor_Error_ITagNotFound", eD54ywBtt6v);
+                return ResourceManager.GetString("ValleTor_Error_ITagNotFound", resourceCulture);
             }
         }
         
@@ -1011,7 +1011,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ValleTor_Error_TagNotFound {
             get {
-                return ResourceManager.GetString("ValleTor_Error_TagNotFound", eD54ywBtt6v);
+                return ResourceManager.GetString("ValleTor_Error_TagNotFound", resourceCulture);
             }
         }
         
@@ -1022,7 +1022,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ValleTor_Exception {
             get {
-                return ResourceManager.GetString("ValleTor_Exception", eD54ywBtt6v);
+                return ResourceManager.GetString("ValleTor_Exception", resourceCulture);
             }
         }
         
@@ -1031,7 +1031,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ValleTor_ExportTagHistoric_Blank_Fields_Error {
             get {
-                return ResourceManager.GetString("ValleTor_ExportTagHistoric_Blank_Fields_Error", eD54ywBtt6v);
+                return ResourceManager.GetString("ValleTor_ExportTagHistoric_Blank_Fields_Error", resourceCulture);
             }
         }
         
@@ -1040,7 +1040,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ValleTor_ExportTagHistoric_Error {
             get {
-                return ResourceManager.GetString("ValleTor_ExportTagHistoric_Error", eD54ywBtt6v);
+                return ResourceManager.GetString("ValleTor_ExportTagHistoric_Error", resourceCulture);
             }
         }
         
@@ -1049,7 +1049,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ValleTor_ExportTagHistoric_Invalid_Fields_Error {
             get {
-                return ResourceManager.GetString("ValleTor_ExportTagHistoric_Invalid_Fields_Error", eD54ywBtt6v);
+                return ResourceManager.GetString("ValleTor_ExportTagHistoric_Invalid_Fields_Error", resourceCulture);
             }
         }
         
@@ -1058,7 +1058,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ValleTor_InvalidParameter {
             get {
-                return ResourceManager.GetString("ValleTor_InvalidParameter", eD54ywBtt6v);
+                return ResourceManager.GetString("ValleTor_InvalidParameter", resourceCulture);
             }
         }
         
@@ -1067,7 +1067,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ValleTor_InvalidParameter1 {
             get {
-                return ResourceManager.GetString("ValleTor_InvalidParameter1", eD54ywBtt6v);
+                return ResourceManager.GetString("ValleTor_InvalidParameter1", resourceCulture);
             }
         }
         
@@ -1076,7 +1076,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ValleTor_RemoveTags_Debug {
             get {
-                return ResourceManager.GetString("ValleTor_RemoveTags_Debug", eD54ywBtt6v);
+                return ResourceManager.GetString("ValleTor_RemoveTags_Debug", resourceCulture);
             }
         }
         
@@ -1085,7 +1085,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ValleTor_RemoveTags_NotConfigured {
             get {
-                return ResourceManager.GetString("ValleTor_RemoveTags_NotConfigured", eD54ywBtt6v);
+                return ResourceManager.GetString("ValleTor_RemoveTags_NotConfigured", resourceCulture);
             }
         }
         
@@ -1094,7 +1094,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SView_IntervalFieldName {
             get {
-                return ResourceManager.GetString("SView_IntervalFieldName", eD54ywBtt6v);
+                return ResourceManager.GetString("SView_IntervalFieldName", resourceCulture);
             }
         }
         
@@ -1103,7 +1103,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Sview_Servce_Interval {
             get {
-                return ResourceManager.GetString("Sview_Servce_Interval", eD54ywBtt6v);
+                return ResourceManager.GetString("Sview_Servce_Interval", resourceCulture);
             }
         }
         
@@ -1112,7 +1112,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVIntegration_Error_Exception {
             get {
-                return ResourceManager.GetString("SVIntegration_Error_Exception", eD54ywBtt6v);
+                return ResourceManager.GetString("SVIntegration_Error_Exception", resourceCulture);
             }
         }
         
@@ -1121,7 +1121,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVIntegration_Error_FileNotExist {
             get {
-                return ResourceManager.GetString("SVIntegration_Error_FileNotExist", eD54ywBtt6v);
+                return ResourceManager.GetString("SVIntegration_Error_FileNotExist", resourceCulture);
             }
         }
         
@@ -1130,7 +1130,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVIntegration_Error_InvalidExtension {
             get {
-                return ResourceManager.GetString("SVIntegration_Error_InvalidExtension", eD54ywBtt6v);
+                return ResourceManager.GetString("SVIntegration_Error_InvalidExtension", resourceCulture);
             }
         }
         
@@ -1139,7 +1139,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVIntegration_Error_NodeNotExist {
             get {
-                return ResourceManager.GetString("SVIntegration_Error_NodeNotExist", eD54ywBtt6v);
+                return ResourceManager.GetString("SVIntegration_Error_NodeNotExist", resourceCulture);
             }
         }
         
@@ -1149,7 +1149,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVIntegration_Error_StartsOrEndsWithWhitespace {
             get {
-                return ResourceManager.GetString("SVIntegration_Error_StartsOrEndsWithWhitespace", eD54ywBtt6v);
+                return ResourceManager.GetString("SVIntegration_Error_StartsOrEndsWithWhitespace", resourceCulture);
             }
         }
         
@@ -1158,7 +1158,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVIntegration_GetJsonValue_NoKey {
             get {
-                return ResourceManager.GetString("SVIntegration_GetJsonValue_NoKey", eD54ywBtt6v);
+                return ResourceManager.GetString("SVIntegration_GetJsonValue_NoKey", resourceCulture);
             }
         }
         
@@ -1167,7 +1167,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVIntegration_Info_NewFileCreated {
             get {
-                return ResourceManager.GetString("SVIntegration_Info_NewFileCreated", eD54ywBtt6v);
+                return ResourceManager.GetString("SVIntegration_Info_NewFileCreated", resourceCulture);
             }
         }
         
@@ -1176,7 +1176,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVMath_CircleArea_RuntimeLogger_Msg01 {
             get {
-                return ResourceManager.GetString("SVMath_CircleArea_RuntimeLogger_Msg01", eD54ywBtt6v);
+                return ResourceManager.GetString("SVMath_CircleArea_RuntimeLogger_Msg01", resourceCulture);
             }
         }
         
@@ -1185,7 +1185,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVMath_CircleSectorArea_RuntimeLogger_Msg01 {
             get {
-                return ResourceManager.GetString("SVMath_CircleSectorArea_RuntimeLogger_Msg01", eD54ywBtt6v);
+                return ResourceManager.GetString("SVMath_CircleSectorArea_RuntimeLogger_Msg01", resourceCulture);
             }
         }
         
@@ -1194,7 +1194,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVMath_CircleSectorArea_RuntimeLogger_Msg02 {
             get {
-                return ResourceManager.GetString("SVMath_CircleSectorArea_RuntimeLogger_Msg02", eD54ywBtt6v);
+                return ResourceManager.GetString("SVMath_CircleSectorArea_RuntimeLogger_Msg02", resourceCulture);
             }
         }
         
@@ -1203,7 +1203,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVMath_CylinderVolume_RuntimeLogger_Msg01 {
             get {
-                return ResourceManager.GetString("SVMath_CylinderVolume_RuntimeLogger_Msg01", eD54ywBtt6v);
+                return ResourceManager.GetString("SVMath_CylinderVolume_RuntimeLogger_Msg01", resourceCulture);
             }
         }
         
@@ -1212,7 +1212,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVMath_CylinderVolume_RuntimeLogger_Msg02 {
             get {
-                return ResourceManager.GetString("SVMath_CylinderVolume_RuntimeLogger_Msg02", eD54ywBtt6v);
+                return ResourceManager.GetString("SVMath_CylinderVolume_RuntimeLogger_Msg02", resourceCulture);
             }
         }
         
@@ -1221,7 +1221,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVMath_PyramidVolume_RuntimeLogger_Msg01 {
             get {
-                return ResourceManager.GetString("SVMath_PyramidVolume_RuntimeLogger_Msg01", eD54ywBtt6v);
+                return ResourceManager.GetString("SVMath_PyramidVolume_RuntimeLogger_Msg01", resourceCulture);
             }
         }
         
@@ -1230,7 +1230,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVMath_PyramidVolume_RuntimeLogger_Msg02 {
             get {
-                return ResourceManager.GetString("SVMath_PyramidVolume_RuntimeLogger_Msg02", eD54ywBtt6v);
+                return ResourceManager.GetString("SVMath_PyramidVolume_RuntimeLogger_Msg02", resourceCulture);
             }
         }
         
@@ -1239,7 +1239,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVMath_RectangleArea_RuntimeLogger_Msg01 {
             get {
-                return ResourceManager.GetString("SVMath_RectangleArea_RuntimeLogger_Msg01", eD54ywBtt6v);
+                return ResourceManager.GetString("SVMath_RectangleArea_RuntimeLogger_Msg01", resourceCulture);
             }
         }
         
@@ -1248,7 +1248,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVMath_RectangleArea_RuntimeLogger_Msg02 {
             get {
-                return ResourceManager.GetString("SVMath_RectangleArea_RuntimeLogger_Msg02", eD54ywBtt6v);
+                return ResourceManager.GetString("SVMath_RectangleArea_RuntimeLogger_Msg02", resourceCulture);
             }
         }
         
@@ -1257,7 +1257,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVMath_SphereArea_RuntimeLogger_Msg01 {
             get {
-                return ResourceManager.GetString("SVMath_SphereArea_RuntimeLogger_Msg01", eD54ywBtt6v);
+                return ResourceManager.GetString("SVMath_SphereArea_RuntimeLogger_Msg01", resourceCulture);
             }
         }
         
@@ -1266,7 +1266,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVMath_SphereVolume_RuntimeLogger_Msg01 {
             get {
-                return ResourceManager.GetString("SVMath_SphereVolume_RuntimeLogger_Msg01", eD54ywBtt6v);
+                return ResourceManager.GetString("SVMath_SphereVolume_RuntimeLogger_Msg01", resourceCulture);
             }
         }
         
@@ -1275,7 +1275,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVMath_SquareArea_RuntimeLogger_Msg01 {
             get {
-                return ResourceManager.GetString("SVMath_SquareArea_RuntimeLogger_Msg01", eD54ywBtt6v);
+                return ResourceManager.GetString("SVMath_SquareArea_RuntimeLogger_Msg01", resourceCulture);
             }
         }
         
@@ -1284,7 +1284,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVMath_SquareAreaDiagonal_RuntimeLogger_Msg01 {
             get {
-                return ResourceManager.GetString("SVMath_SquareAreaDiagonal_RuntimeLogger_Msg01", eD54ywBtt6v);
+                return ResourceManager.GetString("SVMath_SquareAreaDiagonal_RuntimeLogger_Msg01", resourceCulture);
             }
         }
         
@@ -1293,7 +1293,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVMath_TrapezoidArea_RuntimeLogger_Msg01 {
             get {
-                return ResourceManager.GetString("SVMath_TrapezoidArea_RuntimeLogger_Msg01", eD54ywBtt6v);
+                return ResourceManager.GetString("SVMath_TrapezoidArea_RuntimeLogger_Msg01", resourceCulture);
             }
         }
         
@@ -1302,7 +1302,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVMath_TrapezoidArea_RuntimeLogger_Msg02 {
             get {
-                return ResourceManager.GetString("SVMath_TrapezoidArea_RuntimeLogger_Msg02", eD54ywBtt6v);
+                return ResourceManager.GetString("SVMath_TrapezoidArea_RuntimeLogger_Msg02", resourceCulture);
             }
         }
         
@@ -1311,7 +1311,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVMath_TriangleArea_RuntimeLogger_Msg01 {
             get {
-                return ResourceManager.GetString("SVMath_TriangleArea_RuntimeLogger_Msg01", eD54ywBtt6v);
+                return ResourceManager.GetString("SVMath_TriangleArea_RuntimeLogger_Msg01", resourceCulture);
             }
         }
         
@@ -1320,7 +1320,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVMath_TriangleArea_RuntimeLogger_Msg02 {
             get {
-                return ResourceManager.GetString("SVMath_TriangleArea_RuntimeLogger_Msg02", eD54ywBtt6v);
+                return ResourceManager.GetString("SVMath_TriangleArea_RuntimeLogger_Msg02", resourceCulture);
             }
         }
         
@@ -1329,7 +1329,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVMath_TubeCylinderVolume_RuntimeLogger_Msg01 {
             get {
-                return ResourceManager.GetString("SVMath_TubeCylinderVolume_RuntimeLogger_Msg01", eD54ywBtt6v);
+                return ResourceManager.GetString("SVMath_TubeCylinderVolume_RuntimeLogger_Msg01", resourceCulture);
             }
         }
         
@@ -1338,7 +1338,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVMath_TubeCylinderVolume_RuntimeLogger_Msg02 {
             get {
-                return ResourceManager.GetString("SVMath_TubeCylinderVolume_RuntimeLogger_Msg02", eD54ywBtt6v);
+                return ResourceManager.GetString("SVMath_TubeCylinderVolume_RuntimeLogger_Msg02", resourceCulture);
             }
         }
         
@@ -1347,7 +1347,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVRecipe_AppendTags_InvalidTag {
             get {
-                return ResourceManager.GetString("SVRecipe_AppendTags_InvalidTag", eD54ywBtt6v);
+                return ResourceManager.GetString("SVRecipe_AppendTags_InvalidTag", resourceCulture);
             }
         }
         
@@ -1356,7 +1356,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVRecipe_Error_DocNotFound {
             get {
-                return ResourceManager.GetString("SVRecipe_Error_DocNotFound", eD54ywBtt6v);
+                return ResourceManager.GetString("SVRecipe_Error_DocNotFound", resourceCulture);
             }
         }
     }

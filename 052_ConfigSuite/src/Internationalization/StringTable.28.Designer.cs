@@ -16,7 +16,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVRecipe_Error_EmptyDocName {
             get {
-                return ResourceManager.GetString("SVRecipe_Error_EmptyDocName", eD54ywBtt6v);
+                return ResourceManager.GetString("SVRecipe_Error_EmptyDocName", resourceCulture);
             }
         }
         
@@ -25,7 +25,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVRecipe_Exception {
             get {
-                return ResourceManager.GetString("SVRecipe_Exception", eD54ywBtt6v);
+                return ResourceManager.GetString("SVRecipe_Exception", resourceCulture);
             }
         }
         
@@ -34,7 +34,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVRecipe_SuccessfulSave {
             get {
-                return ResourceManager.GetString("SVRecipe_SuccessfulSave", eD54ywBtt6v);
+                return ResourceManager.GetString("SVRecipe_SuccessfulSave", resourceCulture);
             }
         }
         
@@ -43,7 +43,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVReport_SaveFile_InvalidPath {
             get {
-                return ResourceManager.GetString("SVReport_SaveFile_InvalidPath", eD54ywBtt6v);
+                return ResourceManager.GetString("SVReport_SaveFile_InvalidPath", resourceCulture);
             }
         }
         
@@ -52,7 +52,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVRuleBasedSystem_Run_UnexpectedException {
             get {
-                return ResourceManager.GetString("SVRuleBasedSystem_Run_UnexpectedException", eD54ywBtt6v);
+                return ResourceManager.GetString("SVRuleBasedSystem_Run_UnexpectedException", resourceCulture);
             }
         }
         
@@ -61,7 +61,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVTag_RemoveTagCommunication_Debug {
             get {
-                return ResourceManager.GetString("SVTag_RemoveTagCommunication_Debug", eD54ywBtt6v);
+                return ResourceManager.GetString("SVTag_RemoveTagCommunication_Debug", resourceCulture);
             }
         }
         
@@ -70,7 +70,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVTag_RemoveTagCommunication_TagNoComm {
             get {
-                return ResourceManager.GetString("SVTag_RemoveTagCommunication_TagNoComm", eD54ywBtt6v);
+                return ResourceManager.GetString("SVTag_RemoveTagCommunication_TagNoComm", resourceCulture);
             }
         }
         
@@ -79,7 +79,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVTags_CopyTypeError {
             get {
-                return ResourceManager.GetString("SVTags_CopyTypeError", eD54ywBtt6v);
+                return ResourceManager.GetString("SVTags_CopyTypeError", resourceCulture);
             }
         }
         
@@ -88,7 +88,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVTags_CopyTypeError2 {
             get {
-                return ResourceManager.GetString("SVTags_CopyTypeError2", eD54ywBtt6v);
+                return ResourceManager.GetString("SVTags_CopyTypeError2", resourceCulture);
             }
         }
         
@@ -97,7 +97,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVTags_Create_Debug {
             get {
-                return ResourceManager.GetString("SVTags_Create_Debug", eD54ywBtt6v);
+                return ResourceManager.GetString("SVTags_Create_Debug", resourceCulture);
             }
         }
         
@@ -106,7 +106,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVTags_Create_TagExists {
             get {
-                return ResourceManager.GetString("SVTags_Create_TagExists", eD54ywBtt6v);
+                return ResourceManager.GetString("SVTags_Create_TagExists", resourceCulture);
             }
         }
         
@@ -115,7 +115,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVTags_CreateArray_Debug {
             get {
-                return ResourceManager.GetString("SVTags_CreateArray_Debug", eD54ywBtt6v);
+                return ResourceManager.GetString("SVTags_CreateArray_Debug", resourceCulture);
             }
         }
         
@@ -124,7 +124,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVTags_CreateDynamicTag_Debug {
             get {
-                return ResourceManager.GetString("SVTags_CreateDynamicTag_Debug", eD54ywBtt6v);
+                return ResourceManager.GetString("SVTags_CreateDynamicTag_Debug", resourceCulture);
             }
         }
         
@@ -133,7 +133,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVTags_CreateTag_Debug {
             get {
-                return ResourceManager.GetString("SVTags_CreateTag_Debug", eD54ywBtt6v);
+                return ResourceManager.GetString("SVTags_CreateTag_Debug", resourceCulture);
             }
         }
         
@@ -142,7 +142,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVTags_CreateTag_DocNotExists {
             get {
-                return ResourceManager.GetString("SVTags_CreateTag_DocNotExists", eD54ywBtt6v);
+                return ResourceManager.GetString("SVTags_CreateTag_DocNotExists", resourceCulture);
             }
         }
         
@@ -151,7 +151,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVTags_CreateTag_TagExists {
             get {
-                return ResourceManager.GetString("SVTags_CreateTag_TagExists", eD54ywBtt6v);
+                return ResourceManager.GetString("SVTags_CreateTag_TagExists", resourceCulture);
             }
         }
         
@@ -160,7 +160,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVTags_CreateTag_TypeNotExists {
             get {
-                return ResourceManager.GetString("SVTags_CreateTag_TypeNotExists", eD54ywBtt6v);
+                return ResourceManager.GetString("SVTags_CreateTag_TypeNotExists", resourceCulture);
             }
         }
         
@@ -169,7 +169,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVTags_CreateTagsGroup_DocumentExits {
             get {
-                return ResourceManager.GetString("SVTags_CreateTagsGroup_DocumentExits", eD54ywBtt6v);
+                return ResourceManager.GetString("SVTags_CreateTagsGroup_DocumentExits", resourceCulture);
             }
         }
         
@@ -178,7 +178,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVTags_DeleteTag_Debug {
             get {
-                return ResourceManager.GetString("SVTags_DeleteTag_Debug", eD54ywBtt6v);
+                return ResourceManager.GetString("SVTags_DeleteTag_Debug", resourceCulture);
             }
         }
         
@@ -187,7 +187,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVTags_DeleteTag_SystemTag {
             get {
-                return ResourceManager.GetString("SVTags_DeleteTag_SystemTag", eD54ywBtt6v);
+                return ResourceManager.GetString("SVTags_DeleteTag_SystemTag", resourceCulture);
             }
         }
         
@@ -196,7 +196,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVTags_DeleteTag_TagNotExists {
             get {
-                return ResourceManager.GetString("SVTags_DeleteTag_TagNotExists", eD54ywBtt6v);
+                return ResourceManager.GetString("SVTags_DeleteTag_TagNotExists", resourceCulture);
             }
         }
         
@@ -205,7 +205,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVTags_DocumentNotFound {
             get {
-                return ResourceManager.GetString("SVTags_DocumentNotFound", eD54ywBtt6v);
+                return ResourceManager.GetString("SVTags_DocumentNotFound", resourceCulture);
             }
         }
         
@@ -214,7 +214,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVTags_DuplicatedEmail {
             get {
-                return ResourceManager.GetString("SVTags_DuplicatedEmail", eD54ywBtt6v);
+                return ResourceManager.GetString("SVTags_DuplicatedEmail", resourceCulture);
             }
         }
         
@@ -223,7 +223,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVTags_DuplicatedNotification {
             get {
-                return ResourceManager.GetString("SVTags_DuplicatedNotification", eD54ywBtt6v);
+                return ResourceManager.GetString("SVTags_DuplicatedNotification", resourceCulture);
             }
         }
         
@@ -232,7 +232,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVTags_DuplicatedWhatsApp {
             get {
-                return ResourceManager.GetString("SVTags_DuplicatedWhatsApp", eD54ywBtt6v);
+                return ResourceManager.GetString("SVTags_DuplicatedWhatsApp", resourceCulture);
             }
         }
         
@@ -241,7 +241,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVTags_EmptyNotification {
             get {
-                return ResourceManager.GetString("SVTags_EmptyNotification", eD54ywBtt6v);
+                return ResourceManager.GetString("SVTags_EmptyNotification", resourceCulture);
             }
         }
         
@@ -250,7 +250,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVTags_EmptyTagsGroup {
             get {
-                return ResourceManager.GetString("SVTags_EmptyTagsGroup", eD54ywBtt6v);
+                return ResourceManager.GetString("SVTags_EmptyTagsGroup", resourceCulture);
             }
         }
         
@@ -259,7 +259,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVTags_Excecption {
             get {
-                return ResourceManager.GetString("SVTags_Excecption", eD54ywBtt6v);
+                return ResourceManager.GetString("SVTags_Excecption", resourceCulture);
             }
         }
         
@@ -268,7 +268,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVTags_Exception {
             get {
-                return ResourceManager.GetString("SVTags_Exception", eD54ywBtt6v);
+                return ResourceManager.GetString("SVTags_Exception", resourceCulture);
             }
         }
         
@@ -277,7 +277,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVTags_Exception_AlreadyUsedTag {
             get {
-                return ResourceManager.GetString("SVTags_Exception_AlreadyUsedTag", eD54ywBtt6v);
+                return ResourceManager.GetString("SVTags_Exception_AlreadyUsedTag", resourceCulture);
             }
         }
         
@@ -286,7 +286,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVTags_Exception_InvalidCharacteres {
             get {
-                return ResourceManager.GetString("SVTags_Exception_InvalidCharacteres", eD54ywBtt6v);
+                return ResourceManager.GetString("SVTags_Exception_InvalidCharacteres", resourceCulture);
             }
         }
         
@@ -295,7 +295,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVTags_GetAlarmInfo_NoTag {
             get {
-                return ResourceManager.GetString("SVTags_GetAlarmInfo_NoTag", eD54ywBtt6v);
+                return ResourceManager.GetString("SVTags_GetAlarmInfo_NoTag", resourceCulture);
             }
         }
         
@@ -304,7 +304,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVTags_GetCommunicationInfo_NoTag {
             get {
-                return ResourceManager.GetString("SVTags_GetCommunicationInfo_NoTag", eD54ywBtt6v);
+                return ResourceManager.GetString("SVTags_GetCommunicationInfo_NoTag", resourceCulture);
             }
         }
         
@@ -313,7 +313,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVTags_GetListOfTags_DocNotFound {
             get {
-                return ResourceManager.GetString("SVTags_GetListOfTags_DocNotFound", eD54ywBtt6v);
+                return ResourceManager.GetString("SVTags_GetListOfTags_DocNotFound", resourceCulture);
             }
         }
         
@@ -322,7 +322,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVTags_GetSimulationInfo_NoSimulation {
             get {
-                return ResourceManager.GetString("SVTags_GetSimulationInfo_NoSimulation", eD54ywBtt6v);
+                return ResourceManager.GetString("SVTags_GetSimulationInfo_NoSimulation", resourceCulture);
             }
         }
         
@@ -331,7 +331,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVTags_GetSimulationInfo_NoTag {
             get {
-                return ResourceManager.GetString("SVTags_GetSimulationInfo_NoTag", eD54ywBtt6v);
+                return ResourceManager.GetString("SVTags_GetSimulationInfo_NoTag", resourceCulture);
             }
         }
         
@@ -340,7 +340,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVTags_InvalidCharacteres {
             get {
-                return ResourceManager.GetString("SVTags_InvalidCharacteres", eD54ywBtt6v);
+                return ResourceManager.GetString("SVTags_InvalidCharacteres", resourceCulture);
             }
         }
         
@@ -349,7 +349,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVTags_InvalidEmail {
             get {
-                return ResourceManager.GetString("SVTags_InvalidEmail", eD54ywBtt6v);
+                return ResourceManager.GetString("SVTags_InvalidEmail", resourceCulture);
             }
         }
         
@@ -358,7 +358,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVTags_InvalidNotification {
             get {
-                return ResourceManager.GetString("SVTags_InvalidNotification", eD54ywBtt6v);
+                return ResourceManager.GetString("SVTags_InvalidNotification", resourceCulture);
             }
         }
         
@@ -367,7 +367,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVTags_InvalidParam {
             get {
-                return ResourceManager.GetString("SVTags_InvalidParam", eD54ywBtt6v);
+                return ResourceManager.GetString("SVTags_InvalidParam", resourceCulture);
             }
         }
         
@@ -376,7 +376,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVTags_InvalidProperty {
             get {
-                return ResourceManager.GetString("SVTags_InvalidProperty", eD54ywBtt6v);
+                return ResourceManager.GetString("SVTags_InvalidProperty", resourceCulture);
             }
         }
         
@@ -385,7 +385,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVTags_InvalidPropertyValue {
             get {
-                return ResourceManager.GetString("SVTags_InvalidPropertyValue", eD54ywBtt6v);
+                return ResourceManager.GetString("SVTags_InvalidPropertyValue", resourceCulture);
             }
         }
         
@@ -394,7 +394,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVTags_InvalidTagsGroup {
             get {
-                return ResourceManager.GetString("SVTags_InvalidTagsGroup", eD54ywBtt6v);
+                return ResourceManager.GetString("SVTags_InvalidTagsGroup", resourceCulture);
             }
         }
         
@@ -403,7 +403,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVTags_InvalidWhatsApp {
             get {
-                return ResourceManager.GetString("SVTags_InvalidWhatsApp", eD54ywBtt6v);
+                return ResourceManager.GetString("SVTags_InvalidWhatsApp", resourceCulture);
             }
         }
         
@@ -412,7 +412,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVTags_SaveHist_Error_NoTag {
             get {
-                return ResourceManager.GetString("SVTags_SaveHist_Error_NoTag", eD54ywBtt6v);
+                return ResourceManager.GetString("SVTags_SaveHist_Error_NoTag", resourceCulture);
             }
         }
         
@@ -421,7 +421,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVTags_SaveHist_Error_Param {
             get {
-                return ResourceManager.GetString("SVTags_SaveHist_Error_Param", eD54ywBtt6v);
+                return ResourceManager.GetString("SVTags_SaveHist_Error_Param", resourceCulture);
             }
         }
         
@@ -430,7 +430,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVTagsFilter_InvalidParam {
             get {
-                return ResourceManager.GetString("SVTagsFilter_InvalidParam", eD54ywBtt6v);
+                return ResourceManager.GetString("SVTagsFilter_InvalidParam", resourceCulture);
             }
         }
         
@@ -439,7 +439,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Symbol_Empty {
             get {
-                return ResourceManager.GetString("Symbol_Empty", eD54ywBtt6v);
+                return ResourceManager.GetString("Symbol_Empty", resourceCulture);
             }
         }
         
@@ -448,7 +448,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Symbol_NotExist {
             get {
-                return ResourceManager.GetString("Symbol_NotExist", eD54ywBtt6v);
+                return ResourceManager.GetString("Symbol_NotExist", resourceCulture);
             }
         }
         
@@ -457,7 +457,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Symbol_Search_Wait {
             get {
-                return ResourceManager.GetString("Symbol_Search_Wait", eD54ywBtt6v);
+                return ResourceManager.GetString("Symbol_Search_Wait", resourceCulture);
             }
         }
         
@@ -466,7 +466,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Symbol_Web_Error_Exception {
             get {
-                return ResourceManager.GetString("Symbol_Web_Error_Exception", eD54ywBtt6v);
+                return ResourceManager.GetString("Symbol_Web_Error_Exception", resourceCulture);
             }
         }
         
@@ -475,7 +475,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Symbol_Web_Error_NotFound {
             get {
-                return ResourceManager.GetString("Symbol_Web_Error_NotFound", eD54ywBtt6v);
+                return ResourceManager.GetString("Symbol_Web_Error_NotFound", resourceCulture);
             }
         }
         
@@ -484,7 +484,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SymbolBrowser_Title {
             get {
-                return ResourceManager.GetString("SymbolBrowser_Title", eD54ywBtt6v);
+                return ResourceManager.GetString("SymbolBrowser_Title", resourceCulture);
             }
         }
         
@@ -493,7 +493,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SymbolLibraryEditor_Name {
             get {
-                return ResourceManager.GetString("SymbolLibraryEditor_Name", eD54ywBtt6v);
+                return ResourceManager.GetString("SymbolLibraryEditor_Name", resourceCulture);
             }
         }
         
@@ -502,7 +502,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string System_MemoryUsageInstall {
             get {
-                return ResourceManager.GetString("System_MemoryUsageInstall", eD54ywBtt6v);
+                return ResourceManager.GetString("System_MemoryUsageInstall", resourceCulture);
             }
         }
         
@@ -511,7 +511,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string System_MemoryUsageProject {
             get {
-                return ResourceManager.GetString("System_MemoryUsageProject", eD54ywBtt6v);
+                return ResourceManager.GetString("System_MemoryUsageProject", resourceCulture);
             }
         }
         
@@ -520,7 +520,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string System_OutOfMemoryInstallFolder {
             get {
-                return ResourceManager.GetString("System_OutOfMemoryInstallFolder", eD54ywBtt6v);
+                return ResourceManager.GetString("System_OutOfMemoryInstallFolder", resourceCulture);
             }
         }
         
@@ -529,7 +529,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string System_OutOfMemoryProjectFolder {
             get {
-                return ResourceManager.GetString("System_OutOfMemoryProjectFolder", eD54ywBtt6v);
+                return ResourceManager.GetString("System_OutOfMemoryProjectFolder", resourceCulture);
             }
         }
         
@@ -538,7 +538,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SystemResource {
             get {
-                return ResourceManager.GetString("SystemResource", eD54ywBtt6v);
+                return ResourceManager.GetString("SystemResource", resourceCulture);
             }
         }
         
@@ -548,7 +548,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SystemResource_CpuUsage {
             get {
-                return ResourceManager.GetString("SystemResource_CpuUsage", eD54ywBtt6v);
+                return ResourceManager.GetString("SystemResource_CpuUsage", resourceCulture);
             }
         }
         
@@ -559,7 +559,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SystemResource_MemoryUsage {
             get {
-                return ResourceManager.GetString("SystemResource_MemoryUsage", eD54ywBtt6v);
+                return ResourceManager.GetString("SystemResource_MemoryUsage", resourceCulture);
             }
         }
         
@@ -568,7 +568,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SystemResource_RuntimeClose {
             get {
-                return ResourceManager.GetString("SystemResource_RuntimeClose", eD54ywBtt6v);
+                return ResourceManager.GetString("SystemResource_RuntimeClose", resourceCulture);
             }
         }
         
@@ -577,7 +577,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SystemResource_SuiteClose {
             get {
-                return ResourceManager.GetString("SystemResource_SuiteClose", eD54ywBtt6v);
+                return ResourceManager.GetString("SystemResource_SuiteClose", resourceCulture);
             }
         }
         
@@ -586,7 +586,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SystemResourceMsg {
             get {
-                return ResourceManager.GetString("SystemResourceMsg", eD54ywBtt6v);
+                return ResourceManager.GetString("SystemResourceMsg", resourceCulture);
             }
         }
         
@@ -595,7 +595,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SystemTags_CantBeDeleted {
             get {
-                return ResourceManager.GetString("SystemTags_CantBeDeleted", eD54ywBtt6v);
+                return ResourceManager.GetString("SystemTags_CantBeDeleted", resourceCulture);
             }
         }
         
@@ -604,7 +604,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SystemTags_CantBeRenamed {
             get {
-                return ResourceManager.GetString("SystemTags_CantBeRenamed", eD54ywBtt6v);
+                return ResourceManager.GetString("SystemTags_CantBeRenamed", resourceCulture);
             }
         }
         
@@ -613,7 +613,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SystemTemplate_Cloning {
             get {
-                return ResourceManager.GetString("SystemTemplate_Cloning", eD54ywBtt6v);
+                return ResourceManager.GetString("SystemTemplate_Cloning", resourceCulture);
             }
         }
         
@@ -622,7 +622,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SystemTemplate_Save_ErrorFolder {
             get {
-                return ResourceManager.GetString("SystemTemplate_Save_ErrorFolder", eD54ywBtt6v);
+                return ResourceManager.GetString("SystemTemplate_Save_ErrorFolder", resourceCulture);
             }
         }
         
@@ -631,7 +631,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TabConfigHeaderConfig {
             get {
-                return ResourceManager.GetString("TabConfigHeaderConfig", eD54ywBtt6v);
+                return ResourceManager.GetString("TabConfigHeaderConfig", resourceCulture);
             }
         }
         
@@ -640,7 +640,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TabConfigHeaderGrid {
             get {
-                return ResourceManager.GetString("TabConfigHeaderGrid", eD54ywBtt6v);
+                return ResourceManager.GetString("TabConfigHeaderGrid", resourceCulture);
             }
         }
         
@@ -649,7 +649,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TabConfigTBEnabled {
             get {
-                return ResourceManager.GetString("TabConfigTBEnabled", eD54ywBtt6v);
+                return ResourceManager.GetString("TabConfigTBEnabled", resourceCulture);
             }
         }
         
@@ -658,7 +658,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TabConfigTBHeader {
             get {
-                return ResourceManager.GetString("TabConfigTBHeader", eD54ywBtt6v);
+                return ResourceManager.GetString("TabConfigTBHeader", resourceCulture);
             }
         }
         
@@ -667,7 +667,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TabConfigTBPath {
             get {
-                return ResourceManager.GetString("TabConfigTBPath", eD54ywBtt6v);
+                return ResourceManager.GetString("TabConfigTBPath", resourceCulture);
             }
         }
         
@@ -676,7 +676,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TabConfigTBVisibility {
             get {
-                return ResourceManager.GetString("TabConfigTBVisibility", eD54ywBtt6v);
+                return ResourceManager.GetString("TabConfigTBVisibility", resourceCulture);
             }
         }
         
@@ -685,7 +685,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TabDialogHeader {
             get {
-                return ResourceManager.GetString("TabDialogHeader", eD54ywBtt6v);
+                return ResourceManager.GetString("TabDialogHeader", resourceCulture);
             }
         }
         
@@ -694,7 +694,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TabDialogPath {
             get {
-                return ResourceManager.GetString("TabDialogPath", eD54ywBtt6v);
+                return ResourceManager.GetString("TabDialogPath", resourceCulture);
             }
         }
         
@@ -703,7 +703,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TableReportEditorReference_Info {
             get {
-                return ResourceManager.GetString("TableReportEditorReference_Info", eD54ywBtt6v);
+                return ResourceManager.GetString("TableReportEditorReference_Info", resourceCulture);
             }
         }
         
@@ -712,7 +712,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Tag_Count {
             get {
-                return ResourceManager.GetString("Tag_Count", eD54ywBtt6v);
+                return ResourceManager.GetString("Tag_Count", resourceCulture);
             }
         }
         
@@ -721,7 +721,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Tag_Duplicated {
             get {
-                return ResourceManager.GetString("Tag_Duplicated", eD54ywBtt6v);
+                return ResourceManager.GetString("Tag_Duplicated", resourceCulture);
             }
         }
         
@@ -730,7 +730,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Tag_ImportFail {
             get {
-                return ResourceManager.GetString("Tag_ImportFail", eD54ywBtt6v);
+                return ResourceManager.GetString("Tag_ImportFail", resourceCulture);
             }
         }
         
@@ -739,7 +739,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Tag_notFound {
             get {
-                return ResourceManager.GetString("Tag_notFound", eD54ywBtt6v);
+                return ResourceManager.GetString("Tag_notFound", resourceCulture);
             }
         }
         
@@ -748,7 +748,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Tag_SameName {
             get {
-                return ResourceManager.GetString("Tag_SameName", eD54ywBtt6v);
+                return ResourceManager.GetString("Tag_SameName", resourceCulture);
             }
         }
         
@@ -757,7 +757,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Tag_Save_Error_Name {
             get {
-                return ResourceManager.GetString("Tag_Save_Error_Name", eD54ywBtt6v);
+                return ResourceManager.GetString("Tag_Save_Error_Name", resourceCulture);
             }
         }
         
@@ -766,7 +766,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TagAutoCompleteBoxInvalidTag {
             get {
-                return ResourceManager.GetString("TagAutoCompleteBoxInvalidTag", eD54ywBtt6v);
+                return ResourceManager.GetString("TagAutoCompleteBoxInvalidTag", resourceCulture);
             }
         }
         
@@ -775,7 +775,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TagBrowser_Title {
             get {
-                return ResourceManager.GetString("TagBrowser_Title", eD54ywBtt6v);
+                return ResourceManager.GetString("TagBrowser_Title", resourceCulture);
             }
         }
         
@@ -784,7 +784,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TagBrowserDlgTitle {
             get {
-                return ResourceManager.GetString("TagBrowserDlgTitle", eD54ywBtt6v);
+                return ResourceManager.GetString("TagBrowserDlgTitle", resourceCulture);
             }
         }
         
@@ -793,7 +793,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TagComboBoxDim0 {
             get {
-                return ResourceManager.GetString("TagComboBoxDim0", eD54ywBtt6v);
+                return ResourceManager.GetString("TagComboBoxDim0", resourceCulture);
             }
         }
         
@@ -802,7 +802,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TagComboBoxDim1 {
             get {
-                return ResourceManager.GetString("TagComboBoxDim1", eD54ywBtt6v);
+                return ResourceManager.GetString("TagComboBoxDim1", resourceCulture);
             }
         }
         
@@ -811,7 +811,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TagComboBoxDim2 {
             get {
-                return ResourceManager.GetString("TagComboBoxDim2", eD54ywBtt6v);
+                return ResourceManager.GetString("TagComboBoxDim2", resourceCulture);
             }
         }
         
@@ -820,7 +820,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TagComboBoxDim3 {
             get {
-                return ResourceManager.GetString("TagComboBoxDim3", eD54ywBtt6v);
+                return ResourceManager.GetString("TagComboBoxDim3", resourceCulture);
             }
         }
         
@@ -829,7 +829,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TagDirty_Question {
             get {
-                return ResourceManager.GetString("TagDirty_Question", eD54ywBtt6v);
+                return ResourceManager.GetString("TagDirty_Question", resourceCulture);
             }
         }
         
@@ -838,7 +838,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TagException_DoNotAcepptGeneric {
             get {
-                return ResourceManager.GetString("TagException_DoNotAcepptGeneric", eD54ywBtt6v);
+                return ResourceManager.GetString("TagException_DoNotAcepptGeneric", resourceCulture);
             }
         }
         
@@ -847,7 +847,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TagException_Exception {
             get {
-                return ResourceManager.GetString("TagException_Exception", eD54ywBtt6v);
+                return ResourceManager.GetString("TagException_Exception", resourceCulture);
             }
         }
         
@@ -856,7 +856,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TagException_InvalidIndex {
             get {
-                return ResourceManager.GetString("TagException_InvalidIndex", eD54ywBtt6v);
+                return ResourceManager.GetString("TagException_InvalidIndex", resourceCulture);
             }
         }
         
@@ -865,7 +865,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TagException_InvalidMatrixIndex {
             get {
-                return ResourceManager.GetString("TagException_InvalidMatrixIndex", eD54ywBtt6v);
+                return ResourceManager.GetString("TagException_InvalidMatrixIndex", resourceCulture);
             }
         }
         
@@ -874,7 +874,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TagException_InvalidMember {
             get {
-                return ResourceManager.GetString("TagException_InvalidMember", eD54ywBtt6v);
+                return ResourceManager.GetString("TagException_InvalidMember", resourceCulture);
             }
         }
         
@@ -883,7 +883,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TagException_InvalidProperty {
             get {
-                return ResourceManager.GetString("TagException_InvalidProperty", eD54ywBtt6v);
+                return ResourceManager.GetString("TagException_InvalidProperty", resourceCulture);
             }
         }
         
@@ -892,7 +892,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TagException_InvalidVectorIndex {
             get {
-                return ResourceManager.GetString("TagException_InvalidVectorIndex", eD54ywBtt6v);
+                return ResourceManager.GetString("TagException_InvalidVectorIndex", resourceCulture);
             }
         }
         
@@ -901,7 +901,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TagFinder_BtnFindText {
             get {
-                return ResourceManager.GetString("TagFinder_BtnFindText", eD54ywBtt6v);
+                return ResourceManager.GetString("TagFinder_BtnFindText", resourceCulture);
             }
         }
         
@@ -910,7 +910,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TagFinder_BtnStopText {
             get {
-                return ResourceManager.GetString("TagFinder_BtnStopText", eD54ywBtt6v);
+                return ResourceManager.GetString("TagFinder_BtnStopText", resourceCulture);
             }
         }
         
@@ -919,7 +919,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TagFinder_CaseSensitive {
             get {
-                return ResourceManager.GetString("TagFinder_CaseSensitive", eD54ywBtt6v);
+                return ResourceManager.GetString("TagFinder_CaseSensitive", resourceCulture);
             }
         }
         
@@ -928,7 +928,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TagFinder_MatchWholeWord {
             get {
-                return ResourceManager.GetString("TagFinder_MatchWholeWord", eD54ywBtt6v);
+                return ResourceManager.GetString("TagFinder_MatchWholeWord", resourceCulture);
             }
         }
         
@@ -937,7 +937,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TagFinder_ToolTip_CurentFile {
             get {
-                return ResourceManager.GetString("TagFinder_ToolTip_CurentFile", eD54ywBtt6v);
+                return ResourceManager.GetString("TagFinder_ToolTip_CurentFile", resourceCulture);
             }
         }
         
@@ -946,7 +946,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TagFinder_ToolTip_OpenedFiles {
             get {
-                return ResourceManager.GetString("TagFinder_ToolTip_OpenedFiles", eD54ywBtt6v);
+                return ResourceManager.GetString("TagFinder_ToolTip_OpenedFiles", resourceCulture);
             }
         }
         
@@ -955,7 +955,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TagFinder_ToolTip_ProjectFiles {
             get {
-                return ResourceManager.GetString("TagFinder_ToolTip_ProjectFiles", eD54ywBtt6v);
+                return ResourceManager.GetString("TagFinder_ToolTip_ProjectFiles", resourceCulture);
             }
         }
         
@@ -964,7 +964,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TagImporter_ErrorInvalidFormat {
             get {
-                return ResourceManager.GetString("TagImporter_ErrorInvalidFormat", eD54ywBtt6v);
+                return ResourceManager.GetString("TagImporter_ErrorInvalidFormat", resourceCulture);
             }
         }
         
@@ -973,7 +973,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TagImporter_ErrorOpeningFile {
             get {
-                return ResourceManager.GetString("TagImporter_ErrorOpeningFile", eD54ywBtt6v);
+                return ResourceManager.GetString("TagImporter_ErrorOpeningFile", resourceCulture);
             }
         }
         
@@ -982,7 +982,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TagIntegration {
             get {
-                return ResourceManager.GetString("TagIntegration", eD54ywBtt6v);
+                return ResourceManager.GetString("TagIntegration", resourceCulture);
             }
         }
         
@@ -991,7 +991,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TagIntegration_Delete {
             get {
-                return ResourceManager.GetString("TagIntegration_Delete", eD54ywBtt6v);
+                return ResourceManager.GetString("TagIntegration_Delete", resourceCulture);
             }
         }
         
@@ -1000,7 +1000,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TagIntegration_DeleteSelectedLines {
             get {
-                return ResourceManager.GetString("TagIntegration_DeleteSelectedLines", eD54ywBtt6v);
+                return ResourceManager.GetString("TagIntegration_DeleteSelectedLines", resourceCulture);
             }
         }
         
@@ -1009,7 +1009,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TagIntegration_Item {
             get {
-                return ResourceManager.GetString("TagIntegration_Item", eD54ywBtt6v);
+                return ResourceManager.GetString("TagIntegration_Item", resourceCulture);
             }
         }
         
@@ -1018,7 +1018,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TagIntegration_MoveToDatagrid {
             get {
-                return ResourceManager.GetString("TagIntegration_MoveToDatagrid", eD54ywBtt6v);
+                return ResourceManager.GetString("TagIntegration_MoveToDatagrid", resourceCulture);
             }
         }
         
@@ -1027,7 +1027,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TagIntegration_MultiMove {
             get {
-                return ResourceManager.GetString("TagIntegration_MultiMove", eD54ywBtt6v);
+                return ResourceManager.GetString("TagIntegration_MultiMove", resourceCulture);
             }
         }
         
@@ -1036,7 +1036,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TagIntegration_NoTagDocument {
             get {
-                return ResourceManager.GetString("TagIntegration_NoTagDocument", eD54ywBtt6v);
+                return ResourceManager.GetString("TagIntegration_NoTagDocument", resourceCulture);
             }
         }
         
@@ -1045,7 +1045,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TagIntegration_SelectDocument {
             get {
-                return ResourceManager.GetString("TagIntegration_SelectDocument", eD54ywBtt6v);
+                return ResourceManager.GetString("TagIntegration_SelectDocument", resourceCulture);
             }
         }
         
@@ -1054,7 +1054,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TagIntegration_SVType {
             get {
-                return ResourceManager.GetString("TagIntegration_SVType", eD54ywBtt6v);
+                return ResourceManager.GetString("TagIntegration_SVType", resourceCulture);
             }
         }
         
@@ -1063,7 +1063,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TagIntegration_TagName {
             get {
-                return ResourceManager.GetString("TagIntegration_TagName", eD54ywBtt6v);
+                return ResourceManager.GetString("TagIntegration_TagName", resourceCulture);
             }
         }
         
@@ -1072,7 +1072,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TagIntegration_VariableType {
             get {
-                return ResourceManager.GetString("TagIntegration_VariableType", eD54ywBtt6v);
+                return ResourceManager.GetString("TagIntegration_VariableType", resourceCulture);
             }
         }
         
@@ -1081,7 +1081,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TagIntegrationDlg_TagLimitTitle {
             get {
-                return ResourceManager.GetString("TagIntegrationDlg_TagLimitTitle", eD54ywBtt6v);
+                return ResourceManager.GetString("TagIntegrationDlg_TagLimitTitle", resourceCulture);
             }
         }
         
@@ -1090,7 +1090,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TagIntegrationDlg_TagLimitWarning {
             get {
-                return ResourceManager.GetString("TagIntegrationDlg_TagLimitWarning", eD54ywBtt6v);
+                return ResourceManager.GetString("TagIntegrationDlg_TagLimitWarning", resourceCulture);
             }
         }
         
@@ -1099,7 +1099,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TagItemSelection_ArrayIndex {
             get {
-                return ResourceManager.GetString("TagItemSelection_ArrayIndex", eD54ywBtt6v);
+                return ResourceManager.GetString("TagItemSelection_ArrayIndex", resourceCulture);
             }
         }
         
@@ -1108,7 +1108,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TagItemSelection_Member {
             get {
-                return ResourceManager.GetString("TagItemSelection_Member", eD54ywBtt6v);
+                return ResourceManager.GetString("TagItemSelection_Member", resourceCulture);
             }
         }
         
@@ -1117,7 +1117,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TagManager_ErrorAddTagDynamicVector {
             get {
-                return ResourceManager.GetString("TagManager_ErrorAddTagDynamicVector", eD54ywBtt6v);
+                return ResourceManager.GetString("TagManager_ErrorAddTagDynamicVector", resourceCulture);
             }
         }
         
@@ -1126,7 +1126,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TagManager_GetError {
             get {
-                return ResourceManager.GetString("TagManager_GetError", eD54ywBtt6v);
+                return ResourceManager.GetString("TagManager_GetError", resourceCulture);
             }
         }
         
@@ -1135,7 +1135,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TagManager_GetTagError {
             get {
-                return ResourceManager.GetString("TagManager_GetTagError", eD54ywBtt6v);
+                return ResourceManager.GetString("TagManager_GetTagError", resourceCulture);
             }
         }
         
@@ -1144,7 +1144,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TagManager_InvalidTag {
             get {
-                return ResourceManager.GetString("TagManager_InvalidTag", eD54ywBtt6v);
+                return ResourceManager.GetString("TagManager_InvalidTag", resourceCulture);
             }
         }
         
@@ -1154,7 +1154,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TagName_InvalidTagName_ReservedWord {
             get {
-                return ResourceManager.GetString("TagName_InvalidTagName_ReservedWord", eD54ywBtt6v);
+                return ResourceManager.GetString("TagName_InvalidTagName_ReservedWord", resourceCulture);
             }
         }
         
@@ -1163,7 +1163,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TagNameProperty_Value_Error {
             get {
-                return ResourceManager.GetString("TagNameProperty_Value_Error", eD54ywBtt6v);
+                return ResourceManager.GetString("TagNameProperty_Value_Error", resourceCulture);
             }
         }
         
@@ -1172,7 +1172,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TagNumeric_Description_EngUnits {
             get {
-                return ResourceManager.GetString("TagNumeric_Description_EngUnits", eD54ywBtt6v);
+                return ResourceManager.GetString("TagNumeric_Description_EngUnits", resourceCulture);
             }
         }
         
@@ -1181,7 +1181,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TagNumeric_Header_EngUnits {
             get {
-                return ResourceManager.GetString("TagNumeric_Header_EngUnits", eD54ywBtt6v);
+                return ResourceManager.GetString("TagNumeric_Header_EngUnits", resourceCulture);
             }
         }
         
@@ -1190,7 +1190,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TagNumeric_Header_MaxEng {
             get {
-                return ResourceManager.GetString("TagNumeric_Header_MaxEng", eD54ywBtt6v);
+                return ResourceManager.GetString("TagNumeric_Header_MaxEng", resourceCulture);
             }
         }
         
@@ -1199,7 +1199,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TagNumeric_Header_MaxValue {
             get {
-                return ResourceManager.GetString("TagNumeric_Header_MaxValue", eD54ywBtt6v);
+                return ResourceManager.GetString("TagNumeric_Header_MaxValue", resourceCulture);
             }
         }
         
@@ -1208,7 +1208,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TagNumeric_Header_MinEng {
             get {
-                return ResourceManager.GetString("TagNumeric_Header_MinEng", eD54ywBtt6v);
+                return ResourceManager.GetString("TagNumeric_Header_MinEng", resourceCulture);
             }
         }
         
@@ -1217,7 +1217,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TagNumeric_Header_MinValue {
             get {
-                return ResourceManager.GetString("TagNumeric_Header_MinValue", eD54ywBtt6v);
+                return ResourceManager.GetString("TagNumeric_Header_MinValue", resourceCulture);
             }
         }
         
@@ -1226,7 +1226,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Tags_EnableMessage {
             get {
-                return ResourceManager.GetString("Tags_EnableMessage", eD54ywBtt6v);
+                return ResourceManager.GetString("Tags_EnableMessage", resourceCulture);
             }
         }
         
@@ -1235,7 +1235,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Tags_Name {
             get {
-                return ResourceManager.GetString("Tags_Name", eD54ywBtt6v);
+                return ResourceManager.GetString("Tags_Name", resourceCulture);
             }
         }
         
@@ -1244,7 +1244,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Tags_SelectOne {
             get {
-                return ResourceManager.GetString("Tags_SelectOne", eD54ywBtt6v);
+                return ResourceManager.GetString("Tags_SelectOne", resourceCulture);
             }
         }
         
@@ -1253,7 +1253,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TagScriptError {
             get {
-                return ResourceManager.GetString("TagScriptError", eD54ywBtt6v);
+                return ResourceManager.GetString("TagScriptError", resourceCulture);
             }
         }
         
@@ -1262,7 +1262,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TagScriptIntegerError {
             get {
-                return ResourceManager.GetString("TagScriptIntegerError", eD54ywBtt6v);
+                return ResourceManager.GetString("TagScriptIntegerError", resourceCulture);
             }
         }
         
@@ -1271,7 +1271,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TagScriptSyntaxError {
             get {
-                return ResourceManager.GetString("TagScriptSyntaxError", eD54ywBtt6v);
+                return ResourceManager.GetString("TagScriptSyntaxError", resourceCulture);
             }
         }
         
@@ -1280,7 +1280,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TagsGrid_ClipboardMoreThanTwoColumns {
             get {
-                return ResourceManager.GetString("TagsGrid_ClipboardMoreThanTwoColumns", eD54ywBtt6v);
+                return ResourceManager.GetString("TagsGrid_ClipboardMoreThanTwoColumns", resourceCulture);
             }
         }
         
@@ -1289,7 +1289,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TagsGrid_CommConfiguredAnotherDocument {
             get {
-                return ResourceManager.GetString("TagsGrid_CommConfiguredAnotherDocument", eD54ywBtt6v);
+                return ResourceManager.GetString("TagsGrid_CommConfiguredAnotherDocument", resourceCulture);
             }
         }
         
@@ -1298,7 +1298,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TagsGrid_CommConfiguredAnotherServer {
             get {
-                return ResourceManager.GetString("TagsGrid_CommConfiguredAnotherServer", eD54ywBtt6v);
+                return ResourceManager.GetString("TagsGrid_CommConfiguredAnotherServer", resourceCulture);
             }
         }
         
@@ -1307,7 +1307,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TagsGrid_Message {
             get {
-                return ResourceManager.GetString("TagsGrid_Message", eD54ywBtt6v);
+                return ResourceManager.GetString("TagsGrid_Message", resourceCulture);
             }
         }
         
@@ -1316,7 +1316,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TagsGrid_ReplaceComm {
             get {
-                return ResourceManager.GetString("TagsGrid_ReplaceComm", eD54ywBtt6v);
+                return ResourceManager.GetString("TagsGrid_ReplaceComm", resourceCulture);
             }
         }
         
@@ -1325,7 +1325,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TagsGrid_TagAlreadyIn {
             get {
-                return ResourceManager.GetString("TagsGrid_TagAlreadyIn", eD54ywBtt6v);
+                return ResourceManager.GetString("TagsGrid_TagAlreadyIn", resourceCulture);
             }
         }
         
@@ -1334,7 +1334,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TagsGrid_TagAlreadyInUse {
             get {
-                return ResourceManager.GetString("TagsGrid_TagAlreadyInUse", eD54ywBtt6v);
+                return ResourceManager.GetString("TagsGrid_TagAlreadyInUse", resourceCulture);
             }
         }
         
@@ -1343,7 +1343,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TagsGrid_TagEmpty {
             get {
-                return ResourceManager.GetString("TagsGrid_TagEmpty", eD54ywBtt6v);
+                return ResourceManager.GetString("TagsGrid_TagEmpty", resourceCulture);
             }
         }
         
@@ -1352,7 +1352,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TagsGrid_TagError {
             get {
-                return ResourceManager.GetString("TagsGrid_TagError", eD54ywBtt6v);
+                return ResourceManager.GetString("TagsGrid_TagError", resourceCulture);
             }
         }
         
@@ -1361,7 +1361,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TagsGrid_TagPropertyError {
             get {
-                return ResourceManager.GetString("TagsGrid_TagPropertyError", eD54ywBtt6v);
+                return ResourceManager.GetString("TagsGrid_TagPropertyError", resourceCulture);
             }
         }
         
@@ -1370,7 +1370,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TagsGrid_TagsModifiedError {
             get {
-                return ResourceManager.GetString("TagsGrid_TagsModifiedError", eD54ywBtt6v);
+                return ResourceManager.GetString("TagsGrid_TagsModifiedError", resourceCulture);
             }
         }
         
@@ -1379,7 +1379,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TagsGroup_Caption_TagDuplicate {
             get {
-                return ResourceManager.GetString("TagsGroup_Caption_TagDuplicate", eD54ywBtt6v);
+                return ResourceManager.GetString("TagsGroup_Caption_TagDuplicate", resourceCulture);
             }
         }
         
@@ -1388,7 +1388,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TagsGroup_Error_TagDuplicate {
             get {
-                return ResourceManager.GetString("TagsGroup_Error_TagDuplicate", eD54ywBtt6v);
+                return ResourceManager.GetString("TagsGroup_Error_TagDuplicate", resourceCulture);
             }
         }
         
@@ -1397,7 +1397,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TagsGroup_Import_AlarmNotificationHeaderError {
             get {
-                return ResourceManager.GetString("TagsGroup_Import_AlarmNotificationHeaderError", eD54ywBtt6v);
+                return ResourceManager.GetString("TagsGroup_Import_AlarmNotificationHeaderError", resourceCulture);
             }
         }
         
@@ -1406,7 +1406,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TagsGroup_Import_TagsGridHeaderError {
             get {
-                return ResourceManager.GetString("TagsGroup_Import_TagsGridHeaderError", eD54ywBtt6v);
+                return ResourceManager.GetString("TagsGroup_Import_TagsGridHeaderError", resourceCulture);
             }
         }
         
@@ -1415,7 +1415,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TagsGroup_Tags {
             get {
-                return ResourceManager.GetString("TagsGroup_Tags", eD54ywBtt6v);
+                return ResourceManager.GetString("TagsGroup_Tags", resourceCulture);
             }
         }
         
@@ -1424,7 +1424,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TagsGroup_Tags1 {
             get {
-                return ResourceManager.GetString("TagsGroup_Tags1", eD54ywBtt6v);
+                return ResourceManager.GetString("TagsGroup_Tags1", resourceCulture);
             }
         }
         
@@ -1433,7 +1433,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TagsLoggerFilterDlg_Title {
             get {
-                return ResourceManager.GetString("TagsLoggerFilterDlg_Title", eD54ywBtt6v);
+                return ResourceManager.GetString("TagsLoggerFilterDlg_Title", resourceCulture);
             }
         }
         
@@ -1442,7 +1442,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TagsObject_Array {
             get {
-                return ResourceManager.GetString("TagsObject_Array", eD54ywBtt6v);
+                return ResourceManager.GetString("TagsObject_Array", resourceCulture);
             }
         }
         
@@ -1451,7 +1451,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TagsObject_ColumnX {
             get {
-                return ResourceManager.GetString("TagsObject_ColumnX", eD54ywBtt6v);
+                return ResourceManager.GetString("TagsObject_ColumnX", resourceCulture);
             }
         }
         
@@ -1460,7 +1460,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TagsObject_Dynamic {
             get {
-                return ResourceManager.GetString("TagsObject_Dynamic", eD54ywBtt6v);
+                return ResourceManager.GetString("TagsObject_Dynamic", resourceCulture);
             }
         }
         
@@ -1469,7 +1469,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TagsObject_Name {
             get {
-                return ResourceManager.GetString("TagsObject_Name", eD54ywBtt6v);
+                return ResourceManager.GetString("TagsObject_Name", resourceCulture);
             }
         }
         
@@ -1478,7 +1478,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TagsObject_PlainZ {
             get {
-                return ResourceManager.GetString("TagsObject_PlainZ", eD54ywBtt6v);
+                return ResourceManager.GetString("TagsObject_PlainZ", resourceCulture);
             }
         }
         
@@ -1487,7 +1487,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TagsObject_RowY {
             get {
-                return ResourceManager.GetString("TagsObject_RowY", eD54ywBtt6v);
+                return ResourceManager.GetString("TagsObject_RowY", resourceCulture);
             }
         }
         
@@ -1496,7 +1496,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TagsObject_Type {
             get {
-                return ResourceManager.GetString("TagsObject_Type", eD54ywBtt6v);
+                return ResourceManager.GetString("TagsObject_Type", resourceCulture);
             }
         }
         
@@ -1505,7 +1505,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TagsService_TagIsNotDynamicVector {
             get {
-                return ResourceManager.GetString("TagsService_TagIsNotDynamicVector", eD54ywBtt6v);
+                return ResourceManager.GetString("TagsService_TagIsNotDynamicVector", resourceCulture);
             }
         }
         
@@ -1514,7 +1514,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TagView_LimitSizeExceded {
             get {
-                return ResourceManager.GetString("TagView_LimitSizeExceded", eD54ywBtt6v);
+                return ResourceManager.GetString("TagView_LimitSizeExceded", resourceCulture);
             }
         }
         
@@ -1523,7 +1523,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TagViewerDlgTitle {
             get {
-                return ResourceManager.GetString("TagViewerDlgTitle", eD54ywBtt6v);
+                return ResourceManager.GetString("TagViewerDlgTitle", resourceCulture);
             }
         }
         
@@ -1532,7 +1532,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TDocument_NameError_PredefinedType {
             get {
-                return ResourceManager.GetString("TDocument_NameError_PredefinedType", eD54ywBtt6v);
+                return ResourceManager.GetString("TDocument_NameError_PredefinedType", resourceCulture);
             }
         }
         
@@ -1541,7 +1541,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Temp_AnswerNo {
             get {
-                return ResourceManager.GetString("Temp_AnswerNo", eD54ywBtt6v);
+                return ResourceManager.GetString("Temp_AnswerNo", resourceCulture);
             }
         }
         
@@ -1550,7 +1550,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Temp_CouldnotRemove {
             get {
-                return ResourceManager.GetString("Temp_CouldnotRemove", eD54ywBtt6v);
+                return ResourceManager.GetString("Temp_CouldnotRemove", resourceCulture);
             }
         }
         
@@ -1559,7 +1559,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Temp_RemoveAsk {
             get {
-                return ResourceManager.GetString("Temp_RemoveAsk", eD54ywBtt6v);
+                return ResourceManager.GetString("Temp_RemoveAsk", resourceCulture);
             }
         }
         
@@ -1568,7 +1568,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Template {
             get {
-                return ResourceManager.GetString("Template", eD54ywBtt6v);
+                return ResourceManager.GetString("Template", resourceCulture);
             }
         }
         
@@ -1577,7 +1577,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Template_CreateIcon {
             get {
-                return ResourceManager.GetString("Template_CreateIcon", eD54ywBtt6v);
+                return ResourceManager.GetString("Template_CreateIcon", resourceCulture);
             }
         }
         
@@ -1586,7 +1586,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Template_NavigationTree_NoPermission {
             get {
-                return ResourceManager.GetString("Template_NavigationTree_NoPermission", eD54ywBtt6v);
+                return ResourceManager.GetString("Template_NavigationTree_NoPermission", resourceCulture);
             }
         }
         
@@ -1595,7 +1595,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Template_OnTagChangedDebugLog {
             get {
-                return ResourceManager.GetString("Template_OnTagChangedDebugLog", eD54ywBtt6v);
+                return ResourceManager.GetString("Template_OnTagChangedDebugLog", resourceCulture);
             }
         }
         
@@ -1604,7 +1604,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Template_Subscribe_Error {
             get {
-                return ResourceManager.GetString("Template_Subscribe_Error", eD54ywBtt6v);
+                return ResourceManager.GetString("Template_Subscribe_Error", resourceCulture);
             }
         }
         
@@ -1613,7 +1613,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TemplateLicense_IsDirtyDocument {
             get {
-                return ResourceManager.GetString("TemplateLicense_IsDirtyDocument", eD54ywBtt6v);
+                return ResourceManager.GetString("TemplateLicense_IsDirtyDocument", resourceCulture);
             }
         }
         
@@ -1622,7 +1622,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TemplateLicenses {
             get {
-                return ResourceManager.GetString("TemplateLicenses", eD54ywBtt6v);
+                return ResourceManager.GetString("TemplateLicenses", resourceCulture);
             }
         }
         
@@ -1631,7 +1631,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TemplateNotFoundException {
             get {
-                return ResourceManager.GetString("TemplateNotFoundException", eD54ywBtt6v);
+                return ResourceManager.GetString("TemplateNotFoundException", resourceCulture);
             }
         }
         
@@ -1640,7 +1640,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Templates {
             get {
-                return ResourceManager.GetString("Templates", eD54ywBtt6v);
+                return ResourceManager.GetString("Templates", resourceCulture);
             }
         }
         
@@ -1649,7 +1649,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Templates_GoTo {
             get {
-                return ResourceManager.GetString("Templates_GoTo", eD54ywBtt6v);
+                return ResourceManager.GetString("Templates_GoTo", resourceCulture);
             }
         }
         
@@ -1658,7 +1658,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TemplateSecurity {
             get {
-                return ResourceManager.GetString("TemplateSecurity", eD54ywBtt6v);
+                return ResourceManager.GetString("TemplateSecurity", resourceCulture);
             }
         }
         
@@ -1667,7 +1667,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TemplateSecurity_Export_Error {
             get {
-                return ResourceManager.GetString("TemplateSecurity_Export_Error", eD54ywBtt6v);
+                return ResourceManager.GetString("TemplateSecurity_Export_Error", resourceCulture);
             }
         }
         
@@ -1676,7 +1676,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TemplateSecurity_Export_Successfully {
             get {
-                return ResourceManager.GetString("TemplateSecurity_Export_Successfully", eD54ywBtt6v);
+                return ResourceManager.GetString("TemplateSecurity_Export_Successfully", resourceCulture);
             }
         }
         
@@ -1685,7 +1685,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TemplateSecurity_Import_Error {
             get {
-                return ResourceManager.GetString("TemplateSecurity_Import_Error", eD54ywBtt6v);
+                return ResourceManager.GetString("TemplateSecurity_Import_Error", resourceCulture);
             }
         }
         
@@ -1694,7 +1694,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TemplateSecurity_Import_Successfully {
             get {
-                return ResourceManager.GetString("TemplateSecurity_Import_Successfully", eD54ywBtt6v);
+                return ResourceManager.GetString("TemplateSecurity_Import_Successfully", resourceCulture);
             }
         }
         
@@ -1703,7 +1703,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TemplateSecurity_Locked {
             get {
-                return ResourceManager.GetString("TemplateSecurity_Locked", eD54ywBtt6v);
+                return ResourceManager.GetString("TemplateSecurity_Locked", resourceCulture);
             }
         }
         
@@ -1712,7 +1712,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TemplateSecurity_SureDelete {
             get {
-                return ResourceManager.GetString("TemplateSecurity_SureDelete", eD54ywBtt6v);
+                return ResourceManager.GetString("TemplateSecurity_SureDelete", resourceCulture);
             }
         }
         
@@ -1721,7 +1721,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TemplateSecurity_Tooltip_CreateLicense {
             get {
-                return ResourceManager.GetString("TemplateSecurity_Tooltip_CreateLicense", eD54ywBtt6v);
+                return ResourceManager.GetString("TemplateSecurity_Tooltip_CreateLicense", resourceCulture);
             }
         }
         
@@ -1730,7 +1730,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TemplateSecurity_Tooltip_Edit {
             get {
-                return ResourceManager.GetString("TemplateSecurity_Tooltip_Edit", eD54ywBtt6v);
+                return ResourceManager.GetString("TemplateSecurity_Tooltip_Edit", resourceCulture);
             }
         }
         
@@ -1739,7 +1739,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TemplateSecurity_Tooltip_Open {
             get {
-                return ResourceManager.GetString("TemplateSecurity_Tooltip_Open", eD54ywBtt6v);
+                return ResourceManager.GetString("TemplateSecurity_Tooltip_Open", resourceCulture);
             }
         }
     }

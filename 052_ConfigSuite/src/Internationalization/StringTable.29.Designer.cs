@@ -15,7 +15,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TemplateSecurity_WithoutPermission {
             get {
-                return ResourceManager.GetString("TemplateSecurity_WithoutPermission", eD54ywBtt6v);
+                return ResourceManager.GetString("TemplateSecurity_WithoutPermission", resourceCulture);
             }
         }
         
@@ -24,7 +24,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TemplateTagsGrid_Header_OnChange {
             get {
-                return ResourceManager.GetString("TemplateTagsGrid_Header_OnChange", eD54ywBtt6v);
+                return ResourceManager.GetString("TemplateTagsGrid_Header_OnChange", resourceCulture);
             }
         }
         
@@ -33,7 +33,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TextAlignBottom {
             get {
-                return ResourceManager.GetString("TextAlignBottom", eD54ywBtt6v);
+                return ResourceManager.GetString("TextAlignBottom", resourceCulture);
             }
         }
         
@@ -42,7 +42,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TextAlignCenter {
             get {
-                return ResourceManager.GetString("TextAlignCenter", eD54ywBtt6v);
+                return ResourceManager.GetString("TextAlignCenter", resourceCulture);
             }
         }
         
@@ -51,7 +51,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TextAlignJustify {
             get {
-                return ResourceManager.GetString("TextAlignJustify", eD54ywBtt6v);
+                return ResourceManager.GetString("TextAlignJustify", resourceCulture);
             }
         }
         
@@ -60,7 +60,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TextAlignLeft {
             get {
-                return ResourceManager.GetString("TextAlignLeft", eD54ywBtt6v);
+                return ResourceManager.GetString("TextAlignLeft", resourceCulture);
             }
         }
         
@@ -69,7 +69,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TextAlignRight {
             get {
-                return ResourceManager.GetString("TextAlignRight", eD54ywBtt6v);
+                return ResourceManager.GetString("TextAlignRight", resourceCulture);
             }
         }
         
@@ -78,7 +78,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TextAlignTop {
             get {
-                return ResourceManager.GetString("TextAlignTop", eD54ywBtt6v);
+                return ResourceManager.GetString("TextAlignTop", resourceCulture);
             }
         }
         
@@ -87,7 +87,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TextWrappingNoWrap {
             get {
-                return ResourceManager.GetString("TextWrappingNoWrap", eD54ywBtt6v);
+                return ResourceManager.GetString("TextWrappingNoWrap", resourceCulture);
             }
         }
         
@@ -96,7 +96,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TextWrappingWrap {
             get {
-                return ResourceManager.GetString("TextWrappingWrap", eD54ywBtt6v);
+                return ResourceManager.GetString("TextWrappingWrap", resourceCulture);
             }
         }
         
@@ -105,7 +105,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TextWrappingWrapWithOverflow {
             get {
-                return ResourceManager.GetString("TextWrappingWrapWithOverflow", eD54ywBtt6v);
+                return ResourceManager.GetString("TextWrappingWrapWithOverflow", resourceCulture);
             }
         }
         
@@ -114,7 +114,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string This_License_doesn_t_have_permission_to_use_this_template {
             get {
-                return ResourceManager.GetString("This License doesn\'t have permission to use this template", eD54ywBtt6v);
+                return ResourceManager.GetString("This License doesn\'t have permission to use this template", resourceCulture);
             }
         }
         
@@ -123,7 +123,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TimeStamp {
             get {
-                return ResourceManager.GetString("TimeStamp", eD54ywBtt6v);
+                return ResourceManager.GetString("TimeStamp", resourceCulture);
             }
         }
         
@@ -135,7 +135,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TitleHorizontalAlignment_InvalidValue {
             get {
-                return ResourceManager.GetString("TitleHorizontalAlignment_InvalidValue", eD54ywBtt6v);
+                return ResourceManager.GetString("TitleHorizontalAlignment_InvalidValue", resourceCulture);
             }
         }
         
@@ -144,7 +144,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string tpErrorDataType {
             get {
-                return ResourceManager.GetString("tpErrorDataType", eD54ywBtt6v);
+                return ResourceManager.GetString("tpErrorDataType", resourceCulture);
             }
         }
         
@@ -153,7 +153,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string tpErrorDynamicVector {
             get {
-                return ResourceManager.GetString("tpErrorDynamicVector", eD54ywBtt6v);
+                return ResourceManager.GetString("tpErrorDynamicVector", resourceCulture);
             }
         }
         
@@ -162,7 +162,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string tpErrorIndex {
             get {
-                return ResourceManager.GetString("tpErrorIndex", eD54ywBtt6v);
+                return ResourceManager.GetString("tpErrorIndex", resourceCulture);
             }
         }
         
@@ -171,7 +171,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string tpErrorMember {
             get {
-                return ResourceManager.GetString("tpErrorMember", eD54ywBtt6v);
+                return ResourceManager.GetString("tpErrorMember", resourceCulture);
             }
         }
         
@@ -180,7 +180,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string tpErrorPath {
             get {
-                return ResourceManager.GetString("tpErrorPath", eD54ywBtt6v);
+                return ResourceManager.GetString("tpErrorPath", resourceCulture);
             }
         }
         
@@ -189,7 +189,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string tpErrorProperty {
             get {
-                return ResourceManager.GetString("tpErrorProperty", eD54ywBtt6v);
+                return ResourceManager.GetString("tpErrorProperty", resourceCulture);
             }
         }
         
@@ -198,7 +198,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string tpErrorSintax {
             get {
-                return ResourceManager.GetString("tpErrorSintax", eD54ywBtt6v);
+                return ResourceManager.GetString("tpErrorSintax", resourceCulture);
             }
         }
         
@@ -207,7 +207,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string tpErrorTag {
             get {
-                return ResourceManager.GetString("tpErrorTag", eD54ywBtt6v);
+                return ResourceManager.GetString("tpErrorTag", resourceCulture);
             }
         }
         
@@ -216,7 +216,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string tpErrorTagScrenTag {
             get {
-                return ResourceManager.GetString("tpErrorTagScrenTag", eD54ywBtt6v);
+                return ResourceManager.GetString("tpErrorTagScrenTag", resourceCulture);
             }
         }
         
@@ -225,7 +225,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TreeView_DragandDrop {
             get {
-                return ResourceManager.GetString("TreeView_DragandDrop", eD54ywBtt6v);
+                return ResourceManager.GetString("TreeView_DragandDrop", resourceCulture);
             }
         }
         
@@ -236,7 +236,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TreeView_NodeWithReservedWords {
             get {
-                return ResourceManager.GetString("TreeView_NodeWithReservedWords", eD54ywBtt6v);
+                return ResourceManager.GetString("TreeView_NodeWithReservedWords", resourceCulture);
             }
         }
         
@@ -245,7 +245,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TreeView_SortBy {
             get {
-                return ResourceManager.GetString("TreeView_SortBy", eD54ywBtt6v);
+                return ResourceManager.GetString("TreeView_SortBy", resourceCulture);
             }
         }
         
@@ -254,7 +254,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TreeView_SortByName {
             get {
-                return ResourceManager.GetString("TreeView_SortByName", eD54ywBtt6v);
+                return ResourceManager.GetString("TreeView_SortByName", resourceCulture);
             }
         }
         
@@ -263,7 +263,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TreeView_SortByType {
             get {
-                return ResourceManager.GetString("TreeView_SortByType", eD54ywBtt6v);
+                return ResourceManager.GetString("TreeView_SortByType", resourceCulture);
             }
         }
         
@@ -272,7 +272,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Trend_ContextMenu_Filter1d {
             get {
-                return ResourceManager.GetString("Trend_ContextMenu_Filter1d", eD54ywBtt6v);
+                return ResourceManager.GetString("Trend_ContextMenu_Filter1d", resourceCulture);
             }
         }
         
@@ -281,7 +281,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Trend_ContextMenu_Filter1h {
             get {
-                return ResourceManager.GetString("Trend_ContextMenu_Filter1h", eD54ywBtt6v);
+                return ResourceManager.GetString("Trend_ContextMenu_Filter1h", resourceCulture);
             }
         }
         
@@ -290,7 +290,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Trend_ContextMenu_Filter1w {
             get {
-                return ResourceManager.GetString("Trend_ContextMenu_Filter1w", eD54ywBtt6v);
+                return ResourceManager.GetString("Trend_ContextMenu_Filter1w", resourceCulture);
             }
         }
         
@@ -299,7 +299,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Trend_ContextMenu_Filter30m {
             get {
-                return ResourceManager.GetString("Trend_ContextMenu_Filter30m", eD54ywBtt6v);
+                return ResourceManager.GetString("Trend_ContextMenu_Filter30m", resourceCulture);
             }
         }
         
@@ -308,7 +308,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Trend_ContextMenu_Filter30s {
             get {
-                return ResourceManager.GetString("Trend_ContextMenu_Filter30s", eD54ywBtt6v);
+                return ResourceManager.GetString("Trend_ContextMenu_Filter30s", resourceCulture);
             }
         }
         
@@ -317,7 +317,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Trend_Customize {
             get {
-                return ResourceManager.GetString("Trend_Customize", eD54ywBtt6v);
+                return ResourceManager.GetString("Trend_Customize", resourceCulture);
             }
         }
         
@@ -326,7 +326,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Trend_Duration_OutOfRange {
             get {
-                return ResourceManager.GetString("Trend_Duration_OutOfRange", eD54ywBtt6v);
+                return ResourceManager.GetString("Trend_Duration_OutOfRange", resourceCulture);
             }
         }
         
@@ -335,7 +335,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Trend_Edit_SameName {
             get {
-                return ResourceManager.GetString("Trend_Edit_SameName", eD54ywBtt6v);
+                return ResourceManager.GetString("Trend_Edit_SameName", resourceCulture);
             }
         }
         
@@ -345,7 +345,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Trend_EmptyPenParameter {
             get {
-                return ResourceManager.GetString("Trend_EmptyPenParameter", eD54ywBtt6v);
+                return ResourceManager.GetString("Trend_EmptyPenParameter", resourceCulture);
             }
         }
         
@@ -355,7 +355,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Trend_Error_Parse_EndDate {
             get {
-                return ResourceManager.GetString("Trend_Error_Parse_EndDate", eD54ywBtt6v);
+                return ResourceManager.GetString("Trend_Error_Parse_EndDate", resourceCulture);
             }
         }
         
@@ -365,7 +365,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Trend_Error_Parse_InitialDate {
             get {
-                return ResourceManager.GetString("Trend_Error_Parse_InitialDate", eD54ywBtt6v);
+                return ResourceManager.GetString("Trend_Error_Parse_InitialDate", resourceCulture);
             }
         }
         
@@ -374,7 +374,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Trend_ExportCsv_Error_Exception {
             get {
-                return ResourceManager.GetString("Trend_ExportCsv_Error_Exception", eD54ywBtt6v);
+                return ResourceManager.GetString("Trend_ExportCsv_Error_Exception", resourceCulture);
             }
         }
         
@@ -383,7 +383,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Trend_ExportCsv_Error_Extension {
             get {
-                return ResourceManager.GetString("Trend_ExportCsv_Error_Extension", eD54ywBtt6v);
+                return ResourceManager.GetString("Trend_ExportCsv_Error_Extension", resourceCulture);
             }
         }
         
@@ -392,7 +392,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Trend_ExportCsv_Error_Path {
             get {
-                return ResourceManager.GetString("Trend_ExportCsv_Error_Path", eD54ywBtt6v);
+                return ResourceManager.GetString("Trend_ExportCsv_Error_Path", resourceCulture);
             }
         }
         
@@ -401,7 +401,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Trend_Function_Error_NoPen {
             get {
-                return ResourceManager.GetString("Trend_Function_Error_NoPen", eD54ywBtt6v);
+                return ResourceManager.GetString("Trend_Function_Error_NoPen", resourceCulture);
             }
         }
         
@@ -410,7 +410,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Trend_Grid_CursorValue {
             get {
-                return ResourceManager.GetString("Trend_Grid_CursorValue", eD54ywBtt6v);
+                return ResourceManager.GetString("Trend_Grid_CursorValue", resourceCulture);
             }
         }
         
@@ -419,7 +419,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Trend_Grid_Description {
             get {
-                return ResourceManager.GetString("Trend_Grid_Description", eD54ywBtt6v);
+                return ResourceManager.GetString("Trend_Grid_Description", resourceCulture);
             }
         }
         
@@ -428,7 +428,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Trend_Grid_Hide {
             get {
-                return ResourceManager.GetString("Trend_Grid_Hide", eD54ywBtt6v);
+                return ResourceManager.GetString("Trend_Grid_Hide", resourceCulture);
             }
         }
         
@@ -437,7 +437,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Trend_Grid_Interpolated {
             get {
-                return ResourceManager.GetString("Trend_Grid_Interpolated", eD54ywBtt6v);
+                return ResourceManager.GetString("Trend_Grid_Interpolated", resourceCulture);
             }
         }
         
@@ -446,7 +446,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Trend_Grid_LineStyle {
             get {
-                return ResourceManager.GetString("Trend_Grid_LineStyle", eD54ywBtt6v);
+                return ResourceManager.GetString("Trend_Grid_LineStyle", resourceCulture);
             }
         }
         
@@ -455,7 +455,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Trend_Grid_MarkerType {
             get {
-                return ResourceManager.GetString("Trend_Grid_MarkerType", eD54ywBtt6v);
+                return ResourceManager.GetString("Trend_Grid_MarkerType", resourceCulture);
             }
         }
         
@@ -464,7 +464,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Trend_Grid_Max {
             get {
-                return ResourceManager.GetString("Trend_Grid_Max", eD54ywBtt6v);
+                return ResourceManager.GetString("Trend_Grid_Max", resourceCulture);
             }
         }
         
@@ -473,7 +473,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Trend_Grid_Min {
             get {
-                return ResourceManager.GetString("Trend_Grid_Min", eD54ywBtt6v);
+                return ResourceManager.GetString("Trend_Grid_Min", resourceCulture);
             }
         }
         
@@ -482,7 +482,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Trend_Grid_PenColor {
             get {
-                return ResourceManager.GetString("Trend_Grid_PenColor", eD54ywBtt6v);
+                return ResourceManager.GetString("Trend_Grid_PenColor", resourceCulture);
             }
         }
         
@@ -491,7 +491,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Trend_Grid_Reset {
             get {
-                return ResourceManager.GetString("Trend_Grid_Reset", eD54ywBtt6v);
+                return ResourceManager.GetString("Trend_Grid_Reset", resourceCulture);
             }
         }
         
@@ -500,7 +500,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Trend_Grid_Sample {
             get {
-                return ResourceManager.GetString("Trend_Grid_Sample", eD54ywBtt6v);
+                return ResourceManager.GetString("Trend_Grid_Sample", resourceCulture);
             }
         }
         
@@ -509,7 +509,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Trend_Grid_ShowLegend {
             get {
-                return ResourceManager.GetString("Trend_Grid_ShowLegend", eD54ywBtt6v);
+                return ResourceManager.GetString("Trend_Grid_ShowLegend", resourceCulture);
             }
         }
         
@@ -518,7 +518,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Trend_Grid_Tag {
             get {
-                return ResourceManager.GetString("Trend_Grid_Tag", eD54ywBtt6v);
+                return ResourceManager.GetString("Trend_Grid_Tag", resourceCulture);
             }
         }
         
@@ -527,7 +527,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Trend_Grid_TagValue {
             get {
-                return ResourceManager.GetString("Trend_Grid_TagValue", eD54ywBtt6v);
+                return ResourceManager.GetString("Trend_Grid_TagValue", resourceCulture);
             }
         }
         
@@ -536,7 +536,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Trend_Grid_Thickness {
             get {
-                return ResourceManager.GetString("Trend_Grid_Thickness", eD54ywBtt6v);
+                return ResourceManager.GetString("Trend_Grid_Thickness", resourceCulture);
             }
         }
         
@@ -545,7 +545,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Trend_InvalidParameter {
             get {
-                return ResourceManager.GetString("Trend_InvalidParameter", eD54ywBtt6v);
+                return ResourceManager.GetString("Trend_InvalidParameter", resourceCulture);
             }
         }
         
@@ -554,7 +554,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Trend_InvalidParameterCreate {
             get {
-                return ResourceManager.GetString("Trend_InvalidParameterCreate", eD54ywBtt6v);
+                return ResourceManager.GetString("Trend_InvalidParameterCreate", resourceCulture);
             }
         }
         
@@ -566,7 +566,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Trend_InvalidPenParameter {
             get {
-                return ResourceManager.GetString("Trend_InvalidPenParameter", eD54ywBtt6v);
+                return ResourceManager.GetString("Trend_InvalidPenParameter", resourceCulture);
             }
         }
         
@@ -585,7 +585,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Trend_LineStyleParameter {
             get {
-                return ResourceManager.GetString("Trend_LineStyleParameter", eD54ywBtt6v);
+                return ResourceManager.GetString("Trend_LineStyleParameter", resourceCulture);
             }
         }
         
@@ -594,7 +594,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Trend_LoadConfig_Exception {
             get {
-                return ResourceManager.GetString("Trend_LoadConfig_Exception", eD54ywBtt6v);
+                return ResourceManager.GetString("Trend_LoadConfig_Exception", resourceCulture);
             }
         }
         
@@ -603,7 +603,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Trend_LoadConfig_NoFile {
             get {
-                return ResourceManager.GetString("Trend_LoadConfig_NoFile", eD54ywBtt6v);
+                return ResourceManager.GetString("Trend_LoadConfig_NoFile", resourceCulture);
             }
         }
         
@@ -624,7 +624,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Trend_MarkerParameter {
             get {
-                return ResourceManager.GetString("Trend_MarkerParameter", eD54ywBtt6v);
+                return ResourceManager.GetString("Trend_MarkerParameter", resourceCulture);
             }
         }
         
@@ -633,7 +633,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Trend_Menu_AddPen {
             get {
-                return ResourceManager.GetString("Trend_Menu_AddPen", eD54ywBtt6v);
+                return ResourceManager.GetString("Trend_Menu_AddPen", resourceCulture);
             }
         }
         
@@ -642,7 +642,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Trend_Menu_AutoScale {
             get {
-                return ResourceManager.GetString("Trend_Menu_AutoScale", eD54ywBtt6v);
+                return ResourceManager.GetString("Trend_Menu_AutoScale", resourceCulture);
             }
         }
         
@@ -651,7 +651,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Trend_Menu_CursorColor {
             get {
-                return ResourceManager.GetString("Trend_Menu_CursorColor", eD54ywBtt6v);
+                return ResourceManager.GetString("Trend_Menu_CursorColor", resourceCulture);
             }
         }
         
@@ -660,7 +660,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Trend_Menu_ExportToCsv {
             get {
-                return ResourceManager.GetString("Trend_Menu_ExportToCsv", eD54ywBtt6v);
+                return ResourceManager.GetString("Trend_Menu_ExportToCsv", resourceCulture);
             }
         }
         
@@ -669,7 +669,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Trend_Menu_FitToNow {
             get {
-                return ResourceManager.GetString("Trend_Menu_FitToNow", eD54ywBtt6v);
+                return ResourceManager.GetString("Trend_Menu_FitToNow", resourceCulture);
             }
         }
         
@@ -678,7 +678,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Trend_Menu_MultipleScales {
             get {
-                return ResourceManager.GetString("Trend_Menu_MultipleScales", eD54ywBtt6v);
+                return ResourceManager.GetString("Trend_Menu_MultipleScales", resourceCulture);
             }
         }
         
@@ -687,7 +687,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Trend_Menu_Pause {
             get {
-                return ResourceManager.GetString("Trend_Menu_Pause", eD54ywBtt6v);
+                return ResourceManager.GetString("Trend_Menu_Pause", resourceCulture);
             }
         }
         
@@ -696,7 +696,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Trend_Menu_Play {
             get {
-                return ResourceManager.GetString("Trend_Menu_Play", eD54ywBtt6v);
+                return ResourceManager.GetString("Trend_Menu_Play", resourceCulture);
             }
         }
         
@@ -705,7 +705,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Trend_Menu_SingleScale {
             get {
-                return ResourceManager.GetString("Trend_Menu_SingleScale", eD54ywBtt6v);
+                return ResourceManager.GetString("Trend_Menu_SingleScale", resourceCulture);
             }
         }
         
@@ -714,7 +714,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Trend_Pen_DoesNotExist {
             get {
-                return ResourceManager.GetString("Trend_Pen_DoesNotExist", eD54ywBtt6v);
+                return ResourceManager.GetString("Trend_Pen_DoesNotExist", resourceCulture);
             }
         }
         
@@ -725,7 +725,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Trend_PenColorParameter {
             get {
-                return ResourceManager.GetString("Trend_PenColorParameter", eD54ywBtt6v);
+                return ResourceManager.GetString("Trend_PenColorParameter", resourceCulture);
             }
         }
         
@@ -734,7 +734,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Trend_PensGrid {
             get {
-                return ResourceManager.GetString("Trend_PensGrid", eD54ywBtt6v);
+                return ResourceManager.GetString("Trend_PensGrid", resourceCulture);
             }
         }
         
@@ -743,7 +743,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Trend_RefreshTime_limit_message {
             get {
-                return ResourceManager.GetString("Trend_RefreshTime_limit_message", eD54ywBtt6v);
+                return ResourceManager.GetString("Trend_RefreshTime_limit_message", resourceCulture);
             }
         }
         
@@ -752,7 +752,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Trend_SaveConfig_Exception {
             get {
-                return ResourceManager.GetString("Trend_SaveConfig_Exception", eD54ywBtt6v);
+                return ResourceManager.GetString("Trend_SaveConfig_Exception", resourceCulture);
             }
         }
         
@@ -761,7 +761,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Trend_SaveConfig_OnlyJsonExtension {
             get {
-                return ResourceManager.GetString("Trend_SaveConfig_OnlyJsonExtension", eD54ywBtt6v);
+                return ResourceManager.GetString("Trend_SaveConfig_OnlyJsonExtension", resourceCulture);
             }
         }
         
@@ -770,7 +770,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Trend_Show_DataGrid_Pens {
             get {
-                return ResourceManager.GetString("Trend_Show_DataGrid_Pens", eD54ywBtt6v);
+                return ResourceManager.GetString("Trend_Show_DataGrid_Pens", resourceCulture);
             }
         }
         
@@ -779,7 +779,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Trend_ShowAddPen {
             get {
-                return ResourceManager.GetString("Trend_ShowAddPen", eD54ywBtt6v);
+                return ResourceManager.GetString("Trend_ShowAddPen", resourceCulture);
             }
         }
         
@@ -788,7 +788,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Trend_ShowAdjustScale {
             get {
-                return ResourceManager.GetString("Trend_ShowAdjustScale", eD54ywBtt6v);
+                return ResourceManager.GetString("Trend_ShowAdjustScale", resourceCulture);
             }
         }
         
@@ -797,7 +797,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Trend_ShowCursorColor {
             get {
-                return ResourceManager.GetString("Trend_ShowCursorColor", eD54ywBtt6v);
+                return ResourceManager.GetString("Trend_ShowCursorColor", resourceCulture);
             }
         }
         
@@ -806,7 +806,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Trend_ShowCursorValue {
             get {
-                return ResourceManager.GetString("Trend_ShowCursorValue", eD54ywBtt6v);
+                return ResourceManager.GetString("Trend_ShowCursorValue", resourceCulture);
             }
         }
         
@@ -815,7 +815,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Trend_ShowDescription {
             get {
-                return ResourceManager.GetString("Trend_ShowDescription", eD54ywBtt6v);
+                return ResourceManager.GetString("Trend_ShowDescription", resourceCulture);
             }
         }
         
@@ -824,7 +824,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Trend_ShowExportToCsv {
             get {
-                return ResourceManager.GetString("Trend_ShowExportToCsv", eD54ywBtt6v);
+                return ResourceManager.GetString("Trend_ShowExportToCsv", resourceCulture);
             }
         }
         
@@ -833,7 +833,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Trend_ShowFitToNow {
             get {
-                return ResourceManager.GetString("Trend_ShowFitToNow", eD54ywBtt6v);
+                return ResourceManager.GetString("Trend_ShowFitToNow", resourceCulture);
             }
         }
         
@@ -842,7 +842,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Trend_ShowHide {
             get {
-                return ResourceManager.GetString("Trend_ShowHide", eD54ywBtt6v);
+                return ResourceManager.GetString("Trend_ShowHide", resourceCulture);
             }
         }
         
@@ -851,7 +851,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Trend_ShowInterpolated {
             get {
-                return ResourceManager.GetString("Trend_ShowInterpolated", eD54ywBtt6v);
+                return ResourceManager.GetString("Trend_ShowInterpolated", resourceCulture);
             }
         }
         
@@ -860,7 +860,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Trend_ShowLineStyle {
             get {
-                return ResourceManager.GetString("Trend_ShowLineStyle", eD54ywBtt6v);
+                return ResourceManager.GetString("Trend_ShowLineStyle", resourceCulture);
             }
         }
         
@@ -869,7 +869,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Trend_ShowLockYAxis {
             get {
-                return ResourceManager.GetString("Trend_ShowLockYAxis", eD54ywBtt6v);
+                return ResourceManager.GetString("Trend_ShowLockYAxis", resourceCulture);
             }
         }
         
@@ -878,7 +878,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Trend_ShowMarker {
             get {
-                return ResourceManager.GetString("Trend_ShowMarker", eD54ywBtt6v);
+                return ResourceManager.GetString("Trend_ShowMarker", resourceCulture);
             }
         }
         
@@ -887,7 +887,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Trend_ShowMax {
             get {
-                return ResourceManager.GetString("Trend_ShowMax", eD54ywBtt6v);
+                return ResourceManager.GetString("Trend_ShowMax", resourceCulture);
             }
         }
         
@@ -896,7 +896,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Trend_ShowMin {
             get {
-                return ResourceManager.GetString("Trend_ShowMin", eD54ywBtt6v);
+                return ResourceManager.GetString("Trend_ShowMin", resourceCulture);
             }
         }
         
@@ -905,7 +905,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Trend_ShowPause {
             get {
-                return ResourceManager.GetString("Trend_ShowPause", eD54ywBtt6v);
+                return ResourceManager.GetString("Trend_ShowPause", resourceCulture);
             }
         }
         
@@ -914,7 +914,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Trend_ShowPenColor {
             get {
-                return ResourceManager.GetString("Trend_ShowPenColor", eD54ywBtt6v);
+                return ResourceManager.GetString("Trend_ShowPenColor", resourceCulture);
             }
         }
         
@@ -923,7 +923,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Trend_ShowPensDatagrid {
             get {
-                return ResourceManager.GetString("Trend_ShowPensDatagrid", eD54ywBtt6v);
+                return ResourceManager.GetString("Trend_ShowPensDatagrid", resourceCulture);
             }
         }
         
@@ -932,7 +932,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Trend_ShowPlay {
             get {
-                return ResourceManager.GetString("Trend_ShowPlay", eD54ywBtt6v);
+                return ResourceManager.GetString("Trend_ShowPlay", resourceCulture);
             }
         }
         
@@ -941,7 +941,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Trend_ShowRemove {
             get {
-                return ResourceManager.GetString("Trend_ShowRemove", eD54ywBtt6v);
+                return ResourceManager.GetString("Trend_ShowRemove", resourceCulture);
             }
         }
         
@@ -950,7 +950,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Trend_ShowReset {
             get {
-                return ResourceManager.GetString("Trend_ShowReset", eD54ywBtt6v);
+                return ResourceManager.GetString("Trend_ShowReset", resourceCulture);
             }
         }
         
@@ -959,7 +959,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Trend_ShowSample {
             get {
-                return ResourceManager.GetString("Trend_ShowSample", eD54ywBtt6v);
+                return ResourceManager.GetString("Trend_ShowSample", resourceCulture);
             }
         }
         
@@ -968,7 +968,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Trend_ShowShowLegend {
             get {
-                return ResourceManager.GetString("Trend_ShowShowLegend", eD54ywBtt6v);
+                return ResourceManager.GetString("Trend_ShowShowLegend", resourceCulture);
             }
         }
         
@@ -977,7 +977,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Trend_ShowSingleMultiScale {
             get {
-                return ResourceManager.GetString("Trend_ShowSingleMultiScale", eD54ywBtt6v);
+                return ResourceManager.GetString("Trend_ShowSingleMultiScale", resourceCulture);
             }
         }
         
@@ -986,7 +986,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Trend_ShowSPC {
             get {
-                return ResourceManager.GetString("Trend_ShowSPC", eD54ywBtt6v);
+                return ResourceManager.GetString("Trend_ShowSPC", resourceCulture);
             }
         }
         
@@ -995,7 +995,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Trend_ShowTag {
             get {
-                return ResourceManager.GetString("Trend_ShowTag", eD54ywBtt6v);
+                return ResourceManager.GetString("Trend_ShowTag", resourceCulture);
             }
         }
         
@@ -1004,7 +1004,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Trend_ShowTagValue {
             get {
-                return ResourceManager.GetString("Trend_ShowTagValue", eD54ywBtt6v);
+                return ResourceManager.GetString("Trend_ShowTagValue", resourceCulture);
             }
         }
         
@@ -1013,7 +1013,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Trend_ShowThickness {
             get {
-                return ResourceManager.GetString("Trend_ShowThickness", eD54ywBtt6v);
+                return ResourceManager.GetString("Trend_ShowThickness", resourceCulture);
             }
         }
         
@@ -1022,7 +1022,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Trend_ShowTooltip {
             get {
-                return ResourceManager.GetString("Trend_ShowTooltip", eD54ywBtt6v);
+                return ResourceManager.GetString("Trend_ShowTooltip", resourceCulture);
             }
         }
         
@@ -1031,7 +1031,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Trend_ShowZoomNegative {
             get {
-                return ResourceManager.GetString("Trend_ShowZoomNegative", eD54ywBtt6v);
+                return ResourceManager.GetString("Trend_ShowZoomNegative", resourceCulture);
             }
         }
         
@@ -1040,7 +1040,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Trend_ShowZoomPositive {
             get {
-                return ResourceManager.GetString("Trend_ShowZoomPositive", eD54ywBtt6v);
+                return ResourceManager.GetString("Trend_ShowZoomPositive", resourceCulture);
             }
         }
         
@@ -1050,7 +1050,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Trend_SpcSigmaDeviationParameter {
             get {
-                return ResourceManager.GetString("Trend_SpcSigmaDeviationParameter", eD54ywBtt6v);
+                return ResourceManager.GetString("Trend_SpcSigmaDeviationParameter", resourceCulture);
             }
         }
         
@@ -1059,7 +1059,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Trend_Timestamp_CursorTimestamp {
             get {
-                return ResourceManager.GetString("Trend_Timestamp_CursorTimestamp", eD54ywBtt6v);
+                return ResourceManager.GetString("Trend_Timestamp_CursorTimestamp", resourceCulture);
             }
         }
         
@@ -1068,7 +1068,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Trend_Timestamp_Duration {
             get {
-                return ResourceManager.GetString("Trend_Timestamp_Duration", eD54ywBtt6v);
+                return ResourceManager.GetString("Trend_Timestamp_Duration", resourceCulture);
             }
         }
         
@@ -1077,7 +1077,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Trend_Timestamp_EndDate {
             get {
-                return ResourceManager.GetString("Trend_Timestamp_EndDate", eD54ywBtt6v);
+                return ResourceManager.GetString("Trend_Timestamp_EndDate", resourceCulture);
             }
         }
         
@@ -1086,7 +1086,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Trend_Timestamp_StartDate {
             get {
-                return ResourceManager.GetString("Trend_Timestamp_StartDate", eD54ywBtt6v);
+                return ResourceManager.GetString("Trend_Timestamp_StartDate", resourceCulture);
             }
         }
         
@@ -1095,7 +1095,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Trend_Toolbar {
             get {
-                return ResourceManager.GetString("Trend_Toolbar", eD54ywBtt6v);
+                return ResourceManager.GetString("Trend_Toolbar", resourceCulture);
             }
         }
         
@@ -1104,7 +1104,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Trend_Width_Error {
             get {
-                return ResourceManager.GetString("Trend_Width_Error", eD54ywBtt6v);
+                return ResourceManager.GetString("Trend_Width_Error", resourceCulture);
             }
         }
         
@@ -1113,7 +1113,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Trend_ZoomIn {
             get {
-                return ResourceManager.GetString("Trend_ZoomIn", eD54ywBtt6v);
+                return ResourceManager.GetString("Trend_ZoomIn", resourceCulture);
             }
         }
         
@@ -1122,7 +1122,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Trend_ZoomOut {
             get {
-                return ResourceManager.GetString("Trend_ZoomOut", eD54ywBtt6v);
+                return ResourceManager.GetString("Trend_ZoomOut", resourceCulture);
             }
         }
         
@@ -1131,7 +1131,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TrendConfig_AddAdditionalPen {
             get {
-                return ResourceManager.GetString("TrendConfig_AddAdditionalPen", eD54ywBtt6v);
+                return ResourceManager.GetString("TrendConfig_AddAdditionalPen", resourceCulture);
             }
         }
         
@@ -1140,7 +1140,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TrendConfig_AddNewPen {
             get {
-                return ResourceManager.GetString("TrendConfig_AddNewPen", eD54ywBtt6v);
+                return ResourceManager.GetString("TrendConfig_AddNewPen", resourceCulture);
             }
         }
         
@@ -1149,7 +1149,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TrendConfig_Description {
             get {
-                return ResourceManager.GetString("TrendConfig_Description", eD54ywBtt6v);
+                return ResourceManager.GetString("TrendConfig_Description", resourceCulture);
             }
         }
         
@@ -1158,7 +1158,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TrendConfig_EndDateTag {
             get {
-                return ResourceManager.GetString("TrendConfig_EndDateTag", eD54ywBtt6v);
+                return ResourceManager.GetString("TrendConfig_EndDateTag", resourceCulture);
             }
         }
         
@@ -1167,7 +1167,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TrendConfig_HeaderConfig {
             get {
-                return ResourceManager.GetString("TrendConfig_HeaderConfig", eD54ywBtt6v);
+                return ResourceManager.GetString("TrendConfig_HeaderConfig", resourceCulture);
             }
         }
         
@@ -1176,7 +1176,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TrendConfig_HeaderGeneral {
             get {
-                return ResourceManager.GetString("TrendConfig_HeaderGeneral", eD54ywBtt6v);
+                return ResourceManager.GetString("TrendConfig_HeaderGeneral", resourceCulture);
             }
         }
         
@@ -1185,7 +1185,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TrendConfig_HeaderPena {
             get {
-                return ResourceManager.GetString("TrendConfig_HeaderPena", eD54ywBtt6v);
+                return ResourceManager.GetString("TrendConfig_HeaderPena", resourceCulture);
             }
         }
         
@@ -1194,7 +1194,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TrendConfig_InitialDateTag {
             get {
-                return ResourceManager.GetString("TrendConfig_InitialDateTag", eD54ywBtt6v);
+                return ResourceManager.GetString("TrendConfig_InitialDateTag", resourceCulture);
             }
         }
         
@@ -1203,7 +1203,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TrendConfig_InitialDuration {
             get {
-                return ResourceManager.GetString("TrendConfig_InitialDuration", eD54ywBtt6v);
+                return ResourceManager.GetString("TrendConfig_InitialDuration", resourceCulture);
             }
         }
         
@@ -1212,7 +1212,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TrendConfig_LimitAdditionalPens {
             get {
-                return ResourceManager.GetString("TrendConfig_LimitAdditionalPens", eD54ywBtt6v);
+                return ResourceManager.GetString("TrendConfig_LimitAdditionalPens", resourceCulture);
             }
         }
         
@@ -1221,7 +1221,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TrendConfig_LineStyle {
             get {
-                return ResourceManager.GetString("TrendConfig_LineStyle", eD54ywBtt6v);
+                return ResourceManager.GetString("TrendConfig_LineStyle", resourceCulture);
             }
         }
         
@@ -1230,7 +1230,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TrendConfig_Marker {
             get {
-                return ResourceManager.GetString("TrendConfig_Marker", eD54ywBtt6v);
+                return ResourceManager.GetString("TrendConfig_Marker", resourceCulture);
             }
         }
         
@@ -1239,7 +1239,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TrendConfig_PenColor {
             get {
-                return ResourceManager.GetString("TrendConfig_PenColor", eD54ywBtt6v);
+                return ResourceManager.GetString("TrendConfig_PenColor", resourceCulture);
             }
         }
         
@@ -1248,7 +1248,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TrendConfig_SelectedItem {
             get {
-                return ResourceManager.GetString("TrendConfig_SelectedItem", eD54ywBtt6v);
+                return ResourceManager.GetString("TrendConfig_SelectedItem", resourceCulture);
             }
         }
         
@@ -1257,7 +1257,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TrendConfig_ShowLegend {
             get {
-                return ResourceManager.GetString("TrendConfig_ShowLegend", eD54ywBtt6v);
+                return ResourceManager.GetString("TrendConfig_ShowLegend", resourceCulture);
             }
         }
         
@@ -1266,7 +1266,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TrendConfig_Tag {
             get {
-                return ResourceManager.GetString("TrendConfig_Tag", eD54ywBtt6v);
+                return ResourceManager.GetString("TrendConfig_Tag", resourceCulture);
             }
         }
         
@@ -1275,7 +1275,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TrendConfig_Thickness {
             get {
-                return ResourceManager.GetString("TrendConfig_Thickness", eD54ywBtt6v);
+                return ResourceManager.GetString("TrendConfig_Thickness", resourceCulture);
             }
         }
         
@@ -1284,7 +1284,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TrendDefinitionHeaderConfig {
             get {
-                return ResourceManager.GetString("TrendDefinitionHeaderConfig", eD54ywBtt6v);
+                return ResourceManager.GetString("TrendDefinitionHeaderConfig", resourceCulture);
             }
         }
         
@@ -1293,7 +1293,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TrendDlg_GridPosition {
             get {
-                return ResourceManager.GetString("TrendDlg_GridPosition", eD54ywBtt6v);
+                return ResourceManager.GetString("TrendDlg_GridPosition", resourceCulture);
             }
         }
         
@@ -1302,7 +1302,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TrendDlg_InitialDuration {
             get {
-                return ResourceManager.GetString("TrendDlg_InitialDuration", eD54ywBtt6v);
+                return ResourceManager.GetString("TrendDlg_InitialDuration", resourceCulture);
             }
         }
         
@@ -1311,7 +1311,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TrendDlg_InitialPens {
             get {
-                return ResourceManager.GetString("TrendDlg_InitialPens", eD54ywBtt6v);
+                return ResourceManager.GetString("TrendDlg_InitialPens", resourceCulture);
             }
         }
         
@@ -1320,7 +1320,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TrendDlg_PenArea {
             get {
-                return ResourceManager.GetString("TrendDlg_PenArea", eD54ywBtt6v);
+                return ResourceManager.GetString("TrendDlg_PenArea", resourceCulture);
             }
         }
         
@@ -1329,7 +1329,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TrendDlg_Preview {
             get {
-                return ResourceManager.GetString("TrendDlg_Preview", eD54ywBtt6v);
+                return ResourceManager.GetString("TrendDlg_Preview", resourceCulture);
             }
         }
         
@@ -1338,7 +1338,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TrendDlg_ShowMultipleScales {
             get {
-                return ResourceManager.GetString("TrendDlg_ShowMultipleScales", eD54ywBtt6v);
+                return ResourceManager.GetString("TrendDlg_ShowMultipleScales", resourceCulture);
             }
         }
         
@@ -1347,7 +1347,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TrendDlg_ShowMultipleScales_Description {
             get {
-                return ResourceManager.GetString("TrendDlg_ShowMultipleScales_Description", eD54ywBtt6v);
+                return ResourceManager.GetString("TrendDlg_ShowMultipleScales_Description", resourceCulture);
             }
         }
         
@@ -1356,7 +1356,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TrendDlg_ShowPenArea {
             get {
-                return ResourceManager.GetString("TrendDlg_ShowPenArea", eD54ywBtt6v);
+                return ResourceManager.GetString("TrendDlg_ShowPenArea", resourceCulture);
             }
         }
         
@@ -1365,7 +1365,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TrendDlg_ShowTimestampArea {
             get {
-                return ResourceManager.GetString("TrendDlg_ShowTimestampArea", eD54ywBtt6v);
+                return ResourceManager.GetString("TrendDlg_ShowTimestampArea", resourceCulture);
             }
         }
         
@@ -1374,7 +1374,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TrendDlg_ShowToolbar {
             get {
-                return ResourceManager.GetString("TrendDlg_ShowToolbar", eD54ywBtt6v);
+                return ResourceManager.GetString("TrendDlg_ShowToolbar", resourceCulture);
             }
         }
         
@@ -1383,7 +1383,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TrendDlg_StartCursor {
             get {
-                return ResourceManager.GetString("TrendDlg_StartCursor", eD54ywBtt6v);
+                return ResourceManager.GetString("TrendDlg_StartCursor", resourceCulture);
             }
         }
         
@@ -1392,7 +1392,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TrendDlg_StartPaused {
             get {
-                return ResourceManager.GetString("TrendDlg_StartPaused", eD54ywBtt6v);
+                return ResourceManager.GetString("TrendDlg_StartPaused", resourceCulture);
             }
         }
         
@@ -1401,7 +1401,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TrendDlg_TimestampArea {
             get {
-                return ResourceManager.GetString("TrendDlg_TimestampArea", eD54ywBtt6v);
+                return ResourceManager.GetString("TrendDlg_TimestampArea", resourceCulture);
             }
         }
         
@@ -1410,7 +1410,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TrendDlg_Title {
             get {
-                return ResourceManager.GetString("TrendDlg_Title", eD54ywBtt6v);
+                return ResourceManager.GetString("TrendDlg_Title", resourceCulture);
             }
         }
         
@@ -1419,7 +1419,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TrendDlg_Toolbar {
             get {
-                return ResourceManager.GetString("TrendDlg_Toolbar", eD54ywBtt6v);
+                return ResourceManager.GetString("TrendDlg_Toolbar", resourceCulture);
             }
         }
         
@@ -1428,7 +1428,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TrendDlg_TrendArea {
             get {
-                return ResourceManager.GetString("TrendDlg_TrendArea", eD54ywBtt6v);
+                return ResourceManager.GetString("TrendDlg_TrendArea", resourceCulture);
             }
         }
         
@@ -1437,7 +1437,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TrendPenaDlg_Description {
             get {
-                return ResourceManager.GetString("TrendPenaDlg_Description", eD54ywBtt6v);
+                return ResourceManager.GetString("TrendPenaDlg_Description", resourceCulture);
             }
         }
         
@@ -1446,7 +1446,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TrendPenaDlg_General {
             get {
-                return ResourceManager.GetString("TrendPenaDlg_General", eD54ywBtt6v);
+                return ResourceManager.GetString("TrendPenaDlg_General", resourceCulture);
             }
         }
         
@@ -1455,7 +1455,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TrendPenaDlg_IsInterpol {
             get {
-                return ResourceManager.GetString("TrendPenaDlg_IsInterpol", eD54ywBtt6v);
+                return ResourceManager.GetString("TrendPenaDlg_IsInterpol", resourceCulture);
             }
         }
         
@@ -1464,7 +1464,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TrendPenaDlg_LineStyle {
             get {
-                return ResourceManager.GetString("TrendPenaDlg_LineStyle", eD54ywBtt6v);
+                return ResourceManager.GetString("TrendPenaDlg_LineStyle", resourceCulture);
             }
         }
         
@@ -1473,7 +1473,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TrendPenaDlg_LineThickness {
             get {
-                return ResourceManager.GetString("TrendPenaDlg_LineThickness", eD54ywBtt6v);
+                return ResourceManager.GetString("TrendPenaDlg_LineThickness", resourceCulture);
             }
         }
         
@@ -1482,7 +1482,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TrendPenaDlg_Marker {
             get {
-                return ResourceManager.GetString("TrendPenaDlg_Marker", eD54ywBtt6v);
+                return ResourceManager.GetString("TrendPenaDlg_Marker", resourceCulture);
             }
         }
         
@@ -1491,7 +1491,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TrendPenaDlg_MarkerCircle {
             get {
-                return ResourceManager.GetString("TrendPenaDlg_MarkerCircle", eD54ywBtt6v);
+                return ResourceManager.GetString("TrendPenaDlg_MarkerCircle", resourceCulture);
             }
         }
         
@@ -1500,7 +1500,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TrendPenaDlg_MarkerDiamond {
             get {
-                return ResourceManager.GetString("TrendPenaDlg_MarkerDiamond", eD54ywBtt6v);
+                return ResourceManager.GetString("TrendPenaDlg_MarkerDiamond", resourceCulture);
             }
         }
         
@@ -1509,7 +1509,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TrendPenaDlg_MarkerNone {
             get {
-                return ResourceManager.GetString("TrendPenaDlg_MarkerNone", eD54ywBtt6v);
+                return ResourceManager.GetString("TrendPenaDlg_MarkerNone", resourceCulture);
             }
         }
         
@@ -1518,7 +1518,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TrendPenaDlg_MarkerTriangle {
             get {
-                return ResourceManager.GetString("TrendPenaDlg_MarkerTriangle", eD54ywBtt6v);
+                return ResourceManager.GetString("TrendPenaDlg_MarkerTriangle", resourceCulture);
             }
         }
         
@@ -1527,7 +1527,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TrendPenaDlg_PenColor {
             get {
-                return ResourceManager.GetString("TrendPenaDlg_PenColor", eD54ywBtt6v);
+                return ResourceManager.GetString("TrendPenaDlg_PenColor", resourceCulture);
             }
         }
         
@@ -1536,7 +1536,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TrendPenaDlg_PenDetails {
             get {
-                return ResourceManager.GetString("TrendPenaDlg_PenDetails", eD54ywBtt6v);
+                return ResourceManager.GetString("TrendPenaDlg_PenDetails", resourceCulture);
             }
         }
         
@@ -1545,7 +1545,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TrendPenaDlg_ShowLegend {
             get {
-                return ResourceManager.GetString("TrendPenaDlg_ShowLegend", eD54ywBtt6v);
+                return ResourceManager.GetString("TrendPenaDlg_ShowLegend", resourceCulture);
             }
         }
         
@@ -1554,7 +1554,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TrendPenaDlg_Tag {
             get {
-                return ResourceManager.GetString("TrendPenaDlg_Tag", eD54ywBtt6v);
+                return ResourceManager.GetString("TrendPenaDlg_Tag", resourceCulture);
             }
         }
         
@@ -1569,7 +1569,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TrendPointsMultipliers {
             get {
-                return ResourceManager.GetString("TrendPointsMultipliers", eD54ywBtt6v);
+                return ResourceManager.GetString("TrendPointsMultipliers", resourceCulture);
             }
         }
         
@@ -1578,7 +1578,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TrendSamePosition {
             get {
-                return ResourceManager.GetString("TrendSamePosition", eD54ywBtt6v);
+                return ResourceManager.GetString("TrendSamePosition", resourceCulture);
             }
         }
         
@@ -1587,7 +1587,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TrendScottPlot_ContextMenu_CopyScreenshot {
             get {
-                return ResourceManager.GetString("TrendScottPlot_ContextMenu_CopyScreenshot", eD54ywBtt6v);
+                return ResourceManager.GetString("TrendScottPlot_ContextMenu_CopyScreenshot", resourceCulture);
             }
         }
         
@@ -1596,7 +1596,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TrendScottPlot_ContextMenu_FitScaleToView {
             get {
-                return ResourceManager.GetString("TrendScottPlot_ContextMenu_FitScaleToView", eD54ywBtt6v);
+                return ResourceManager.GetString("TrendScottPlot_ContextMenu_FitScaleToView", resourceCulture);
             }
         }
         
@@ -1605,7 +1605,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TrendScottPlot_ContextMenu_FitToNow {
             get {
-                return ResourceManager.GetString("TrendScottPlot_ContextMenu_FitToNow", eD54ywBtt6v);
+                return ResourceManager.GetString("TrendScottPlot_ContextMenu_FitToNow", resourceCulture);
             }
         }
         
@@ -1614,7 +1614,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TrendScottPlot_ContextMenu_RemoveCursor {
             get {
-                return ResourceManager.GetString("TrendScottPlot_ContextMenu_RemoveCursor", eD54ywBtt6v);
+                return ResourceManager.GetString("TrendScottPlot_ContextMenu_RemoveCursor", resourceCulture);
             }
         }
         
@@ -1623,7 +1623,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TrendScottPlot_ContextMenu_SaveScreenshot {
             get {
-                return ResourceManager.GetString("TrendScottPlot_ContextMenu_SaveScreenshot", eD54ywBtt6v);
+                return ResourceManager.GetString("TrendScottPlot_ContextMenu_SaveScreenshot", resourceCulture);
             }
         }
         
@@ -1632,7 +1632,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TrendScottPlot_ContextMenu_SetCursorHere {
             get {
-                return ResourceManager.GetString("TrendScottPlot_ContextMenu_SetCursorHere", eD54ywBtt6v);
+                return ResourceManager.GetString("TrendScottPlot_ContextMenu_SetCursorHere", resourceCulture);
             }
         }
         
@@ -1641,7 +1641,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TrialExpiredDate {
             get {
-                return ResourceManager.GetString("TrialExpiredDate", eD54ywBtt6v);
+                return ResourceManager.GetString("TrialExpiredDate", resourceCulture);
             }
         }
         
@@ -1650,7 +1650,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Trigger_Conditional_Skipped {
             get {
-                return ResourceManager.GetString("Trigger_Conditional_Skipped", eD54ywBtt6v);
+                return ResourceManager.GetString("Trigger_Conditional_Skipped", resourceCulture);
             }
         }
         
@@ -1659,7 +1659,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Trigger_Engine_Debug {
             get {
-                return ResourceManager.GetString("Trigger_Engine_Debug", eD54ywBtt6v);
+                return ResourceManager.GetString("Trigger_Engine_Debug", resourceCulture);
             }
         }
         
@@ -1668,7 +1668,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Trigger_Reason_Calendar {
             get {
-                return ResourceManager.GetString("Trigger_Reason_Calendar", eD54ywBtt6v);
+                return ResourceManager.GetString("Trigger_Reason_Calendar", resourceCulture);
             }
         }
         
@@ -1677,7 +1677,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Trigger_Reason_Condition {
             get {
-                return ResourceManager.GetString("Trigger_Reason_Condition", eD54ywBtt6v);
+                return ResourceManager.GetString("Trigger_Reason_Condition", resourceCulture);
             }
         }
         
@@ -1686,7 +1686,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Trigger_Reason_Interval {
             get {
-                return ResourceManager.GetString("Trigger_Reason_Interval", eD54ywBtt6v);
+                return ResourceManager.GetString("Trigger_Reason_Interval", resourceCulture);
             }
         }
         
@@ -1695,7 +1695,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Trigger_Reason_Trigger {
             get {
-                return ResourceManager.GetString("Trigger_Reason_Trigger", eD54ywBtt6v);
+                return ResourceManager.GetString("Trigger_Reason_Trigger", resourceCulture);
             }
         }
         
@@ -1704,7 +1704,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TriggerLoad {
             get {
-                return ResourceManager.GetString("TriggerLoad", eD54ywBtt6v);
+                return ResourceManager.GetString("TriggerLoad", resourceCulture);
             }
         }
         
@@ -1713,7 +1713,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Triggers_ImportFail {
             get {
-                return ResourceManager.GetString("Triggers_ImportFail", eD54ywBtt6v);
+                return ResourceManager.GetString("Triggers_ImportFail", resourceCulture);
             }
         }
         
@@ -1722,7 +1722,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Triggers_Items {
             get {
-                return ResourceManager.GetString("Triggers_Items", eD54ywBtt6v);
+                return ResourceManager.GetString("Triggers_Items", resourceCulture);
             }
         }
         
@@ -1731,7 +1731,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TriggerSave {
             get {
-                return ResourceManager.GetString("TriggerSave", eD54ywBtt6v);
+                return ResourceManager.GetString("TriggerSave", resourceCulture);
             }
         }
         
@@ -1740,7 +1740,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TriggerService_NameArgException {
             get {
-                return ResourceManager.GetString("TriggerService_NameArgException", eD54ywBtt6v);
+                return ResourceManager.GetString("TriggerService_NameArgException", resourceCulture);
             }
         }
         
@@ -1749,7 +1749,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TriggerService_TagsArgException {
             get {
-                return ResourceManager.GetString("TriggerService_TagsArgException", eD54ywBtt6v);
+                return ResourceManager.GetString("TriggerService_TagsArgException", resourceCulture);
             }
         }
         
@@ -1758,7 +1758,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string True_IsEnabled {
             get {
-                return ResourceManager.GetString("True_IsEnabled", eD54ywBtt6v);
+                return ResourceManager.GetString("True_IsEnabled", resourceCulture);
             }
         }
         
@@ -1767,7 +1767,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string True_Message {
             get {
-                return ResourceManager.GetString("True_Message", eD54ywBtt6v);
+                return ResourceManager.GetString("True_Message", resourceCulture);
             }
         }
         
@@ -1776,7 +1776,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string True_Priority {
             get {
-                return ResourceManager.GetString("True_Priority", eD54ywBtt6v);
+                return ResourceManager.GetString("True_Priority", resourceCulture);
             }
         }
         
@@ -1785,7 +1785,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Tun_ImportFail {
             get {
-                return ResourceManager.GetString("Tun_ImportFail", eD54ywBtt6v);
+                return ResourceManager.GetString("Tun_ImportFail", resourceCulture);
             }
         }
         
@@ -1794,7 +1794,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TunEngine_CannotLoadTunDocument {
             get {
-                return ResourceManager.GetString("TunEngine_CannotLoadTunDocument", eD54ywBtt6v);
+                return ResourceManager.GetString("TunEngine_CannotLoadTunDocument", resourceCulture);
             }
         }
         
@@ -1803,7 +1803,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TunEngine_GroupActivated {
             get {
-                return ResourceManager.GetString("TunEngine_GroupActivated", eD54ywBtt6v);
+                return ResourceManager.GetString("TunEngine_GroupActivated", resourceCulture);
             }
         }
         
@@ -1812,7 +1812,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TunEngine_GroupDeactivated {
             get {
-                return ResourceManager.GetString("TunEngine_GroupDeactivated", eD54ywBtt6v);
+                return ResourceManager.GetString("TunEngine_GroupDeactivated", resourceCulture);
             }
         }
         
@@ -1821,7 +1821,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TunEngItem_Event_LeftToRight {
             get {
-                return ResourceManager.GetString("TunEngItem_Event_LeftToRight", eD54ywBtt6v);
+                return ResourceManager.GetString("TunEngItem_Event_LeftToRight", resourceCulture);
             }
         }
     }

@@ -4,7 +4,7 @@ namespace ConfigSuite.Internationalization
     {
         /// <summary>
         /// Each getter below fetches its text anew on every read by passing its key and the culture
-        /// field eD54ywBtt6v to ResourceManager.GetString. Nothing is cached here, so a change to
+        /// field resourceCulture to ResourceManager.GetString. Nothing is cached here, so a change to
         /// that culture field shows up on the next read. If the key is not in any resource set
         /// searched for that culture, GetString returns null rather than throwing, so callers can
         /// get null.
@@ -14,77 +14,77 @@ namespace ConfigSuite.Internationalization
             // The key literal is the only link to the resource entry. Renaming the property leaves
             // the lookup unchanged, but changing the literal without changing the resource file
             // makes the property return null.
-            get { return ResourceManager.GetString("DisplayName_Priority", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DisplayName_Priority", resourceCulture); }
         }
 
         public static string DisplayName_Rbs_DatabasePrefix
         {
-            get { return ResourceManager.GetString("DisplayName_Rbs_DatabasePrefix", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DisplayName_Rbs_DatabasePrefix", resourceCulture); }
         }
 
         public static string DisplayName_Rbs_Priority
         {
-            get { return ResourceManager.GetString("DisplayName_Rbs_Priority", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DisplayName_Rbs_Priority", resourceCulture); }
         }
 
         public static string DisplayName_Rbs_Trigger
         {
-            get { return ResourceManager.GetString("DisplayName_Rbs_Trigger", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DisplayName_Rbs_Trigger", resourceCulture); }
         }
 
         public static string DisplayName_RecipeDocument
         {
-            get { return ResourceManager.GetString("DisplayName_RecipeDocument", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DisplayName_RecipeDocument", resourceCulture); }
         }
 
         public static string DisplayName_RefreshTime
         {
-            get { return ResourceManager.GetString("DisplayName_RefreshTime", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DisplayName_RefreshTime", resourceCulture); }
         }
 
         public static string DisplayName_Relative
         {
-            get { return ResourceManager.GetString("DisplayName_Relative", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DisplayName_Relative", resourceCulture); }
         }
 
         public static string DisplayName_RelativeTo
         {
-            get { return ResourceManager.GetString("DisplayName_RelativeTo", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DisplayName_RelativeTo", resourceCulture); }
         }
 
         public static string DisplayName_ReportDocument
         {
-            get { return ResourceManager.GetString("DisplayName_ReportDocument", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DisplayName_ReportDocument", resourceCulture); }
         }
 
         public static string DisplayName_ResizeMode
         {
-            get { return ResourceManager.GetString("DisplayName_ResizeMode", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DisplayName_ResizeMode", resourceCulture); }
         }
 
         public static string DisplayName_Retentive
         {
-            get { return ResourceManager.GetString("DisplayName_Retentive", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DisplayName_Retentive", resourceCulture); }
         }
 
         public static string DisplayName_RetentiveParam
         {
-            get { return ResourceManager.GetString("DisplayName_RetentiveParam", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DisplayName_RetentiveParam", resourceCulture); }
         }
 
         public static string DisplayName_RetentiveValue
         {
-            get { return ResourceManager.GetString("DisplayName_RetentiveValue", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DisplayName_RetentiveValue", resourceCulture); }
         }
 
         public static string DisplayName_ReturnedUnackBrush
         {
-            get { return ResourceManager.GetString("DisplayName_ReturnedUnackBrush", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DisplayName_ReturnedUnackBrush", resourceCulture); }
         }
 
         public static string DisplayName_Right
         {
-            get { return ResourceManager.GetString("DisplayName_Right", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DisplayName_Right", resourceCulture); }
         }
 
         /// <summary>
@@ -94,32 +94,32 @@ namespace ConfigSuite.Internationalization
         /// </summary>
         public static string DisplayName_rowColor
         {
-            get { return ResourceManager.GetString("DisplayName_rowColor", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DisplayName_rowColor", resourceCulture); }
         }
 
         public static string DisplayName_RowHeaderBgd
         {
-            get { return ResourceManager.GetString("DisplayName_RowHeaderBgd", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DisplayName_RowHeaderBgd", resourceCulture); }
         }
 
         public static string DisplayName_RowHeaderFgd
         {
-            get { return ResourceManager.GetString("DisplayName_RowHeaderFgd", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DisplayName_RowHeaderFgd", resourceCulture); }
         }
 
         public static string DisplayName_RowHeight
         {
-            get { return ResourceManager.GetString("DisplayName_RowHeight", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DisplayName_RowHeight", resourceCulture); }
         }
 
         public static string DisplayName_RowIndex
         {
-            get { return ResourceManager.GetString("DisplayName_RowIndex", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DisplayName_RowIndex", resourceCulture); }
         }
 
         public static string DisplayName_RuleBasedSystem
         {
-            get { return ResourceManager.GetString("DisplayName_RuleBasedSystem", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DisplayName_RuleBasedSystem", resourceCulture); }
         }
 
         /// <summary>
@@ -128,67 +128,67 @@ namespace ConfigSuite.Internationalization
         /// </summary>
         public static string DisplayName_RunOnTagChangedScriptOnBeggining
         {
-            get { return ResourceManager.GetString("DisplayName_RunOnTagChangedScriptOnBeggining", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DisplayName_RunOnTagChangedScriptOnBeggining", resourceCulture); }
         }
 
         public static string DisplayName_SaveType
         {
-            get { return ResourceManager.GetString("DisplayName_SaveType", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DisplayName_SaveType", resourceCulture); }
         }
 
         public static string DisplayName_ScreenTags
         {
-            get { return ResourceManager.GetString("DisplayName_ScreenTags", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DisplayName_ScreenTags", resourceCulture); }
         }
 
         public static string DisplayName_SDocument
         {
-            get { return ResourceManager.GetString("DisplayName_SDocument", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DisplayName_SDocument", resourceCulture); }
         }
 
         public static string DisplayName_SelectAll
         {
-            get { return ResourceManager.GetString("DisplayName_SelectAll", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DisplayName_SelectAll", resourceCulture); }
         }
 
         public static string DisplayName_SelectedBrush
         {
-            get { return ResourceManager.GetString("DisplayName_SelectedBrush", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DisplayName_SelectedBrush", resourceCulture); }
         }
 
         public static string DisplayName_SelectedGridIndex
         {
-            get { return ResourceManager.GetString("DisplayName_SelectedGridIndex", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DisplayName_SelectedGridIndex", resourceCulture); }
         }
 
         public static string DisplayName_SelectedIndex
         {
-            get { return ResourceManager.GetString("DisplayName_SelectedIndex", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DisplayName_SelectedIndex", resourceCulture); }
         }
 
         public static string DisplayName_SelectedItem
         {
-            get { return ResourceManager.GetString("DisplayName_SelectedItem", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DisplayName_SelectedItem", resourceCulture); }
         }
 
         public static string DisplayName_SelectedLine
         {
-            get { return ResourceManager.GetString("DisplayName_SelectedLine", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DisplayName_SelectedLine", resourceCulture); }
         }
 
         public static string DisplayName_SelectedLineColor
         {
-            get { return ResourceManager.GetString("DisplayName_SelectedLineColor", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DisplayName_SelectedLineColor", resourceCulture); }
         }
 
         public static string DisplayName_SelectedLineStyle
         {
-            get { return ResourceManager.GetString("DisplayName_SelectedLineStyle", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DisplayName_SelectedLineStyle", resourceCulture); }
         }
 
         public static string DisplayName_SelectedMember
         {
-            get { return ResourceManager.GetString("DisplayName_SelectedMember", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DisplayName_SelectedMember", resourceCulture); }
         }
 
         /// <summary>
@@ -197,117 +197,117 @@ namespace ConfigSuite.Internationalization
         /// </summary>
         public static string DisplayName_SelectedrowColor
         {
-            get { return ResourceManager.GetString("DisplayName_SelectedrowColor", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DisplayName_SelectedrowColor", resourceCulture); }
         }
 
         public static string DisplayName_SelectedTabHeaderBackground
         {
-            get { return ResourceManager.GetString("DisplayName_SelectedTabHeaderBackground", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DisplayName_SelectedTabHeaderBackground", resourceCulture); }
         }
 
         public static string DisplayName_SelectedText
         {
-            get { return ResourceManager.GetString("DisplayName_SelectedText", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DisplayName_SelectedText", resourceCulture); }
         }
 
         public static string DisplayName_SelectedValue
         {
-            get { return ResourceManager.GetString("DisplayName_SelectedValue", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DisplayName_SelectedValue", resourceCulture); }
         }
 
         public static string DisplayName_SelectionBorder
         {
-            get { return ResourceManager.GetString("DisplayName_SelectionBorder", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DisplayName_SelectionBorder", resourceCulture); }
         }
 
         public static string DisplayName_SelectionChanged
         {
-            get { return ResourceManager.GetString("DisplayName_SelectionChanged", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DisplayName_SelectionChanged", resourceCulture); }
         }
 
         public static string DisplayName_SelfClose
         {
-            get { return ResourceManager.GetString("DisplayName_SelfClose", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DisplayName_SelfClose", resourceCulture); }
         }
 
         public static string DisplayName_Service
         {
-            get { return ResourceManager.GetString("DisplayName_Service", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DisplayName_Service", resourceCulture); }
         }
 
         public static string DisplayName_SetPoint
         {
-            get { return ResourceManager.GetString("DisplayName_SetPoint", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DisplayName_SetPoint", resourceCulture); }
         }
 
         public static string DisplayName_SetTags
         {
-            get { return ResourceManager.GetString("DisplayName_SetTags", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DisplayName_SetTags", resourceCulture); }
         }
 
         public static string DisplayName_ShowGridLines
         {
-            get { return ResourceManager.GetString("DisplayName_ShowGridLines", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DisplayName_ShowGridLines", resourceCulture); }
         }
 
         public static string DisplayName_ShowHeader
         {
-            get { return ResourceManager.GetString("DisplayName_ShowHeader", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DisplayName_ShowHeader", resourceCulture); }
         }
 
         public static string DisplayName_ShowHeaderButtons
         {
-            get { return ResourceManager.GetString("DisplayName_ShowHeaderButtons", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DisplayName_ShowHeaderButtons", resourceCulture); }
         }
 
         public static string DisplayName_ShowInTaskBar
         {
-            get { return ResourceManager.GetString("DisplayName_ShowInTaskBar", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DisplayName_ShowInTaskBar", resourceCulture); }
         }
 
         public static string DisplayName_Simulation
         {
-            get { return ResourceManager.GetString("DisplayName_Simulation", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DisplayName_Simulation", resourceCulture); }
         }
 
         public static string DisplayName_SingleWindow
         {
-            get { return ResourceManager.GetString("DisplayName_SingleWindow", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DisplayName_SingleWindow", resourceCulture); }
         }
 
         public static string DisplayName_Size
         {
-            get { return ResourceManager.GetString("DisplayName_Size", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DisplayName_Size", resourceCulture); }
         }
 
         public static string DisplayName_SizeValue
         {
-            get { return ResourceManager.GetString("DisplayName_SizeValue", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DisplayName_SizeValue", resourceCulture); }
         }
 
         public static string DisplayName_SmartConfig
         {
-            get { return ResourceManager.GetString("DisplayName_SmartConfig", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DisplayName_SmartConfig", resourceCulture); }
         }
 
         public static string DisplayName_SmartMessageConfig
         {
-            get { return ResourceManager.GetString("DisplayName_SmartMessageConfig", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DisplayName_SmartMessageConfig", resourceCulture); }
         }
 
         public static string DisplayName_SpaceBetweenCells
         {
-            get { return ResourceManager.GetString("DisplayName_SpaceBetweenCells", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DisplayName_SpaceBetweenCells", resourceCulture); }
         }
 
         public static string DisplayName_Spacing
         {
-            get { return ResourceManager.GetString("DisplayName_Spacing", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DisplayName_Spacing", resourceCulture); }
         }
 
         public static string DisplayName_SrcFile
         {
-            get { return ResourceManager.GetString("DisplayName_SrcFile", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DisplayName_SrcFile", resourceCulture); }
         }
 
         /// <summary>
@@ -316,137 +316,137 @@ namespace ConfigSuite.Internationalization
         /// </summary>
         public static string DisplayName_SreenTagsPicker
         {
-            get { return ResourceManager.GetString("DisplayName_SreenTagsPicker", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DisplayName_SreenTagsPicker", resourceCulture); }
         }
 
         public static string DisplayName_StartDate
         {
-            get { return ResourceManager.GetString("DisplayName_StartDate", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DisplayName_StartDate", resourceCulture); }
         }
 
         public static string DisplayName_StartMaximized
         {
-            get { return ResourceManager.GetString("DisplayName_StartMaximized", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DisplayName_StartMaximized", resourceCulture); }
         }
 
         public static string DisplayName_StepFrequency
         {
-            get { return ResourceManager.GetString("DisplayName_StepFrequency", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DisplayName_StepFrequency", resourceCulture); }
         }
 
         public static string DisplayName_Stretch
         {
-            get { return ResourceManager.GetString("DisplayName_Stretch", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DisplayName_Stretch", resourceCulture); }
         }
 
         public static string DisplayName_SymbolConfig
         {
-            get { return ResourceManager.GetString("DisplayName_SymbolConfig", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DisplayName_SymbolConfig", resourceCulture); }
         }
 
         public static string DisplayName_SymbolLibraryDocument
         {
-            get { return ResourceManager.GetString("DisplayName_SymbolLibraryDocument", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DisplayName_SymbolLibraryDocument", resourceCulture); }
         }
 
         public static string DisplayName_TabConfig
         {
-            get { return ResourceManager.GetString("DisplayName_TabConfig", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DisplayName_TabConfig", resourceCulture); }
         }
 
         public static string DisplayName_TableAlignment
         {
-            get { return ResourceManager.GetString("DisplayName_TableAlignment", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DisplayName_TableAlignment", resourceCulture); }
         }
 
         public static string DisplayName_Tag
         {
-            get { return ResourceManager.GetString("DisplayName_Tag", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DisplayName_Tag", resourceCulture); }
         }
 
         public static string DisplayName_TagConfig
         {
-            get { return ResourceManager.GetString("DisplayName_TagConfig", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DisplayName_TagConfig", resourceCulture); }
         }
 
         public static string DisplayName_TagName
         {
-            get { return ResourceManager.GetString("DisplayName_TagName", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DisplayName_TagName", resourceCulture); }
         }
 
         public static string DisplayName_TagsGroupDocument
         {
-            get { return ResourceManager.GetString("DisplayName_TagsGroupDocument", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DisplayName_TagsGroupDocument", resourceCulture); }
         }
 
         public static string DisplayName_TDocument
         {
-            get { return ResourceManager.GetString("DisplayName_TDocument", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DisplayName_TDocument", resourceCulture); }
         }
 
         public static string DisplayName_TemplateScript
         {
-            get { return ResourceManager.GetString("DisplayName_TemplateScript", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DisplayName_TemplateScript", resourceCulture); }
         }
 
         public static string DisplayName_Text
         {
-            get { return ResourceManager.GetString("DisplayName_Text", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DisplayName_Text", resourceCulture); }
         }
 
         public static string DisplayName_TextAlign
         {
-            get { return ResourceManager.GetString("DisplayName_TextAlign", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DisplayName_TextAlign", resourceCulture); }
         }
 
         public static string DisplayName_TextWrapping
         {
-            get { return ResourceManager.GetString("DisplayName_TextWrapping", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DisplayName_TextWrapping", resourceCulture); }
         }
 
         public static string DisplayName_Thickness
         {
-            get { return ResourceManager.GetString("DisplayName_Thickness", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DisplayName_Thickness", resourceCulture); }
         }
 
         public static string DisplayName_THorizontalScroll
         {
-            get { return ResourceManager.GetString("DisplayName_THorizontalScroll", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DisplayName_THorizontalScroll", resourceCulture); }
         }
 
         public static string DisplayName_Time
         {
-            get { return ResourceManager.GetString("DisplayName_Time", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DisplayName_Time", resourceCulture); }
         }
 
         public static string DisplayName_TimePicker
         {
-            get { return ResourceManager.GetString("DisplayName_TimePicker", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DisplayName_TimePicker", resourceCulture); }
         }
 
         public static string DisplayName_TimeToLevelUp
         {
-            get { return ResourceManager.GetString("DisplayName_TimeToLevelUp", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DisplayName_TimeToLevelUp", resourceCulture); }
         }
 
         public static string DisplayName_Title
         {
-            get { return ResourceManager.GetString("DisplayName_Title", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DisplayName_Title", resourceCulture); }
         }
 
         public static string DisplayName_TitleFormat
         {
-            get { return ResourceManager.GetString("DisplayName_TitleFormat", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DisplayName_TitleFormat", resourceCulture); }
         }
 
         public static string DisplayName_TitleHorizontalAlignment
         {
-            get { return ResourceManager.GetString("DisplayName_TitleHorizontalAlignment", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DisplayName_TitleHorizontalAlignment", resourceCulture); }
         }
 
         public static string DisplayName_ToggleButton
         {
-            get { return ResourceManager.GetString("DisplayName_ToggleButton", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DisplayName_ToggleButton", resourceCulture); }
         }
 
         /// <summary>
@@ -455,182 +455,182 @@ namespace ConfigSuite.Internationalization
         /// </summary>
         public static string DisplayName_ToogleTag
         {
-            get { return ResourceManager.GetString("DisplayName_ToogleTag", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DisplayName_ToogleTag", resourceCulture); }
         }
 
         public static string DisplayName_ToolbarBrush
         {
-            get { return ResourceManager.GetString("DisplayName_ToolbarBrush", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DisplayName_ToolbarBrush", resourceCulture); }
         }
 
         public static string DisplayName_Tooltip
         {
-            get { return ResourceManager.GetString("DisplayName_Tooltip", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DisplayName_Tooltip", resourceCulture); }
         }
 
         public static string DisplayName_Top
         {
-            get { return ResourceManager.GetString("DisplayName_Top", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DisplayName_Top", resourceCulture); }
         }
 
         public static string DisplayName_TrendDefinitions
         {
-            get { return ResourceManager.GetString("DisplayName_TrendDefinitions", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DisplayName_TrendDefinitions", resourceCulture); }
         }
 
         public static string DisplayName_TrendShownSettings
         {
-            get { return ResourceManager.GetString("DisplayName_TrendShownSettings", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DisplayName_TrendShownSettings", resourceCulture); }
         }
 
         public static string DisplayName_Trigger
         {
-            get { return ResourceManager.GetString("DisplayName_Trigger", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DisplayName_Trigger", resourceCulture); }
         }
 
         public static string DisplayName_True
         {
-            get { return ResourceManager.GetString("DisplayName_True", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DisplayName_True", resourceCulture); }
         }
 
         public static string DisplayName_TunDocument
         {
-            get { return ResourceManager.GetString("DisplayName_TunDocument", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DisplayName_TunDocument", resourceCulture); }
         }
 
         public static string DisplayName_TVerticalScroll
         {
-            get { return ResourceManager.GetString("DisplayName_TVerticalScroll", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DisplayName_TVerticalScroll", resourceCulture); }
         }
 
         public static string DisplayName_Type
         {
-            get { return ResourceManager.GetString("DisplayName_Type", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DisplayName_Type", resourceCulture); }
         }
 
         public static string DisplayName_TypeFilter
         {
-            get { return ResourceManager.GetString("DisplayName_TypeFilter", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DisplayName_TypeFilter", resourceCulture); }
         }
 
         public static string DisplayName_Url
         {
-            get { return ResourceManager.GetString("DisplayName_Url", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DisplayName_Url", resourceCulture); }
         }
 
         public static string DisplayName_UserObject
         {
-            get { return ResourceManager.GetString("DisplayName_UserObject", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DisplayName_UserObject", resourceCulture); }
         }
 
         public static string DisplayName_Value
         {
-            get { return ResourceManager.GetString("DisplayName_Value", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DisplayName_Value", resourceCulture); }
         }
 
         public static string DisplayName_ValueIfSelected
         {
-            get { return ResourceManager.GetString("DisplayName_ValueIfSelected", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DisplayName_ValueIfSelected", resourceCulture); }
         }
 
         public static string DisplayName_ValueLimits
         {
-            get { return ResourceManager.GetString("DisplayName_ValueLimits", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DisplayName_ValueLimits", resourceCulture); }
         }
 
         public static string DisplayName_ValueOnBadQuality
         {
-            get { return ResourceManager.GetString("DisplayName_ValueOnBadQuality", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DisplayName_ValueOnBadQuality", resourceCulture); }
         }
 
         public static string DisplayName_Variables
         {
-            get { return ResourceManager.GetString("DisplayName_Variables", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DisplayName_Variables", resourceCulture); }
         }
 
         public static string DisplayName_Variance
         {
-            get { return ResourceManager.GetString("DisplayName_Variance", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DisplayName_Variance", resourceCulture); }
         }
 
         public static string DisplayName_VerticalAlignment
         {
-            get { return ResourceManager.GetString("DisplayName_VerticalAlignment", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DisplayName_VerticalAlignment", resourceCulture); }
         }
 
         public static string DisplayName_ViewTag
         {
-            get { return ResourceManager.GetString("DisplayName_ViewTag", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DisplayName_ViewTag", resourceCulture); }
         }
 
         public static string DisplayName_VXLDocument
         {
-            get { return ResourceManager.GetString("DisplayName_VXLDocument", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DisplayName_VXLDocument", resourceCulture); }
         }
 
         public static string DisplayName_WatchDog
         {
-            get { return ResourceManager.GetString("DisplayName_WatchDog", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DisplayName_WatchDog", resourceCulture); }
         }
 
         public static string DisplayName_Width
         {
-            get { return ResourceManager.GetString("DisplayName_Width", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DisplayName_Width", resourceCulture); }
         }
 
         public static string DisplayName_Window
         {
-            get { return ResourceManager.GetString("DisplayName_Window", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DisplayName_Window", resourceCulture); }
         }
 
         public static string DisplayName_WindowLocation
         {
-            get { return ResourceManager.GetString("DisplayName_WindowLocation", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DisplayName_WindowLocation", resourceCulture); }
         }
 
         public static string DisplayName_WindowLocationSetting
         {
-            get { return ResourceManager.GetString("DisplayName_WindowLocationSetting", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DisplayName_WindowLocationSetting", resourceCulture); }
         }
 
         public static string DisplayName_WindowSize
         {
-            get { return ResourceManager.GetString("DisplayName_WindowSize", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DisplayName_WindowSize", resourceCulture); }
         }
 
         public static string DisplayName_WindowStyle
         {
-            get { return ResourceManager.GetString("DisplayName_WindowStyle", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DisplayName_WindowStyle", resourceCulture); }
         }
 
         public static string DisplayName_WindowType
         {
-            get { return ResourceManager.GetString("DisplayName_WindowType", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DisplayName_WindowType", resourceCulture); }
         }
 
         public static string DisplayName_X1
         {
-            get { return ResourceManager.GetString("DisplayName_X1", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DisplayName_X1", resourceCulture); }
         }
 
         public static string DisplayName_X2
         {
-            get { return ResourceManager.GetString("DisplayName_X2", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DisplayName_X2", resourceCulture); }
         }
 
         public static string DisplayName_Y1
         {
-            get { return ResourceManager.GetString("DisplayName_Y1", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DisplayName_Y1", resourceCulture); }
         }
 
         public static string DisplayName_Y2
         {
-            get { return ResourceManager.GetString("DisplayName_Y2", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DisplayName_Y2", resourceCulture); }
         }
 
         public static string DisplayName_ZIndex
         {
-            get { return ResourceManager.GetString("DisplayName_ZIndex", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DisplayName_ZIndex", resourceCulture); }
         }
 
         /// <summary>
@@ -639,12 +639,12 @@ namespace ConfigSuite.Internationalization
         /// </summary>
         public static string DisplayNome_SelectedArrayIndex
         {
-            get { return ResourceManager.GetString("DisplayNome_SelectedArrayIndex", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DisplayNome_SelectedArrayIndex", resourceCulture); }
         }
 
         public static string DisplayTag_Angle
         {
-            get { return ResourceManager.GetString("DisplayTag_Angle", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DisplayTag_Angle", resourceCulture); }
         }
 
         /// <summary>
@@ -653,7 +653,7 @@ namespace ConfigSuite.Internationalization
         /// </summary>
         public static string DivideByZero
         {
-            get { return ResourceManager.GetString("DivideByZero", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DivideByZero", resourceCulture); }
         }
 
         /// <summary>
@@ -661,7 +661,7 @@ namespace ConfigSuite.Internationalization
         /// </summary>
         public static string DivRem_InvalidValues
         {
-            get { return ResourceManager.GetString("DivRem_InvalidValues", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DivRem_InvalidValues", resourceCulture); }
         }
 
         /// <summary>
@@ -670,27 +670,27 @@ namespace ConfigSuite.Internationalization
         /// </summary>
         public static string dlg_SelectBrush_Colors
         {
-            get { return ResourceManager.GetString("dlg_SelectBrush_Colors", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("dlg_SelectBrush_Colors", resourceCulture); }
         }
 
         public static string dlg_SelectBrush_Custom
         {
-            get { return ResourceManager.GetString("dlg_SelectBrush_Custom", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("dlg_SelectBrush_Custom", resourceCulture); }
         }
 
         public static string dlg_SelectBrush_Title
         {
-            get { return ResourceManager.GetString("dlg_SelectBrush_Title", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("dlg_SelectBrush_Title", resourceCulture); }
         }
 
         public static string dlgAboutTitle
         {
-            get { return ResourceManager.GetString("dlgAboutTitle", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("dlgAboutTitle", resourceCulture); }
         }
 
         public static string Do_Exception
         {
-            get { return ResourceManager.GetString("Do_Exception", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("Do_Exception", resourceCulture); }
         }
 
         /// <summary>
@@ -699,42 +699,42 @@ namespace ConfigSuite.Internationalization
         /// </summary>
         public static string DockableContentCommands_DockableFloatingWindow
         {
-            get { return ResourceManager.GetString("DockableContentCommands_DockableFloatingWindow", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DockableContentCommands_DockableFloatingWindow", resourceCulture); }
         }
 
         public static string DockableContentCommands_FloatingWindow
         {
-            get { return ResourceManager.GetString("DockableContentCommands_FloatingWindow", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DockableContentCommands_FloatingWindow", resourceCulture); }
         }
 
         public static string DockableContentCommands_ShowAsDocument
         {
-            get { return ResourceManager.GetString("DockableContentCommands_ShowAsDocument", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DockableContentCommands_ShowAsDocument", resourceCulture); }
         }
 
         public static string DockableContentCommands_ToggleAutoHide
         {
-            get { return ResourceManager.GetString("DockableContentCommands_ToggleAutoHide", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DockableContentCommands_ToggleAutoHide", resourceCulture); }
         }
 
         public static string DockablePane_ShowOptionsMenu
         {
-            get { return ResourceManager.GetString("DockablePane_ShowOptionsMenu", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DockablePane_ShowOptionsMenu", resourceCulture); }
         }
 
         public static string DockablePaneCommands_Close
         {
-            get { return ResourceManager.GetString("DockablePaneCommands_Close", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DockablePaneCommands_Close", resourceCulture); }
         }
 
         public static string DockablePaneCommands_Hide
         {
-            get { return ResourceManager.GetString("DockablePaneCommands_Hide", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DockablePaneCommands_Hide", resourceCulture); }
         }
 
         public static string DockablePaneCommands_ToggleAutoHide
         {
-            get { return ResourceManager.GetString("DockablePaneCommands_ToggleAutoHide", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DockablePaneCommands_ToggleAutoHide", resourceCulture); }
         }
 
         /// <summary>
@@ -743,52 +743,52 @@ namespace ConfigSuite.Internationalization
         /// </summary>
         public static string DockableTitleBuildDock
         {
-            get { return ResourceManager.GetString("DockableTitleBuildDock", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DockableTitleBuildDock", resourceCulture); }
         }
 
         public static string DockableTitleFind
         {
-            get { return ResourceManager.GetString("DockableTitleFind", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DockableTitleFind", resourceCulture); }
         }
 
         public static string DockableTitleFindDock
         {
-            get { return ResourceManager.GetString("DockableTitleFindDock", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DockableTitleFindDock", resourceCulture); }
         }
 
         public static string DockableTitleLog
         {
-            get { return ResourceManager.GetString("DockableTitleLog", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DockableTitleLog", resourceCulture); }
         }
 
         public static string DockableTitleLogDock
         {
-            get { return ResourceManager.GetString("DockableTitleLogDock", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DockableTitleLogDock", resourceCulture); }
         }
 
         public static string DockableTitleOutput
         {
-            get { return ResourceManager.GetString("DockableTitleOutput", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DockableTitleOutput", resourceCulture); }
         }
 
         public static string DockableTitleOutputDock
         {
-            get { return ResourceManager.GetString("DockableTitleOutputDock", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DockableTitleOutputDock", resourceCulture); }
         }
 
         public static string DockButtonSaveToFile
         {
-            get { return ResourceManager.GetString("DockButtonSaveToFile", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DockButtonSaveToFile", resourceCulture); }
         }
 
         public static string DockCheckBoxPause
         {
-            get { return ResourceManager.GetString("DockCheckBoxPause", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DockCheckBoxPause", resourceCulture); }
         }
 
         public static string DockPaused
         {
-            get { return ResourceManager.GetString("DockPaused", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DockPaused", resourceCulture); }
         }
 
         /// <summary>
@@ -796,12 +796,12 @@ namespace ConfigSuite.Internationalization
         /// </summary>
         public static string DocNotExist
         {
-            get { return ResourceManager.GetString("DocNotExist", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DocNotExist", resourceCulture); }
         }
 
         public static string Document_InvalidName
         {
-            get { return ResourceManager.GetString("Document_InvalidName", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("Document_InvalidName", resourceCulture); }
         }
 
         /// <summary>
@@ -809,62 +809,62 @@ namespace ConfigSuite.Internationalization
         /// </summary>
         public static string Document_SaveSameName
         {
-            get { return ResourceManager.GetString("Document_SaveSameName", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("Document_SaveSameName", resourceCulture); }
         }
 
         public static string DocumentContentCommands_FloatingDocument
         {
-            get { return ResourceManager.GetString("DocumentContentCommands_FloatingDocument", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DocumentContentCommands_FloatingDocument", resourceCulture); }
         }
 
         public static string DocumentContentCommands_TabbedDocument
         {
-            get { return ResourceManager.GetString("DocumentContentCommands_TabbedDocument", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DocumentContentCommands_TabbedDocument", resourceCulture); }
         }
 
         public static string DocumentName_Name
         {
-            get { return ResourceManager.GetString("DocumentName_Name", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DocumentName_Name", resourceCulture); }
         }
 
         public static string DocumentName_NameField
         {
-            get { return ResourceManager.GetString("DocumentName_NameField", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DocumentName_NameField", resourceCulture); }
         }
 
         public static string DocumentName_Title
         {
-            get { return ResourceManager.GetString("DocumentName_Title", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DocumentName_Title", resourceCulture); }
         }
 
         public static string DocumentPaneCommands_CloseAll
         {
-            get { return ResourceManager.GetString("DocumentPaneCommands_CloseAll", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DocumentPaneCommands_CloseAll", resourceCulture); }
         }
 
         public static string DocumentPaneCommands_CloseAllButThis
         {
-            get { return ResourceManager.GetString("DocumentPaneCommands_CloseAllButThis", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DocumentPaneCommands_CloseAllButThis", resourceCulture); }
         }
 
         public static string DocumentPaneCommands_CloseThis
         {
-            get { return ResourceManager.GetString("DocumentPaneCommands_CloseThis", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DocumentPaneCommands_CloseThis", resourceCulture); }
         }
 
         public static string DocumentPaneCommands_NewHorizontalTabGroup
         {
-            get { return ResourceManager.GetString("DocumentPaneCommands_NewHorizontalTabGroup", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DocumentPaneCommands_NewHorizontalTabGroup", resourceCulture); }
         }
 
         public static string DocumentPaneCommands_NewVerticalTabGroup
         {
-            get { return ResourceManager.GetString("DocumentPaneCommands_NewVerticalTabGroup", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DocumentPaneCommands_NewVerticalTabGroup", resourceCulture); }
         }
 
         public static string Documents_CloseTab
         {
-            get { return ResourceManager.GetString("Documents_CloseTab", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("Documents_CloseTab", resourceCulture); }
         }
 
         /// <summary>
@@ -873,77 +873,77 @@ namespace ConfigSuite.Internationalization
         /// </summary>
         public static string DotNet_MethodsDescription
         {
-            get { return ResourceManager.GetString("DotNet_MethodsDescription", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DotNet_MethodsDescription", resourceCulture); }
         }
 
         public static string DotNet_PropertiesDescription
         {
-            get { return ResourceManager.GetString("DotNet_PropertiesDescription", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DotNet_PropertiesDescription", resourceCulture); }
         }
 
         public static string DotNetBrowser
         {
-            get { return ResourceManager.GetString("DotNetBrowser", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DotNetBrowser", resourceCulture); }
         }
 
         public static string DotNetEvent
         {
-            get { return ResourceManager.GetString("DotNetEvent", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DotNetEvent", resourceCulture); }
         }
 
         public static string DotNetEventScript
         {
-            get { return ResourceManager.GetString("DotNetEventScript", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DotNetEventScript", resourceCulture); }
         }
 
         public static string DotNetEventsTab
         {
-            get { return ResourceManager.GetString("DotNetEventsTab", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DotNetEventsTab", resourceCulture); }
         }
 
         public static string DotNetGeneralTab
         {
-            get { return ResourceManager.GetString("DotNetGeneralTab", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DotNetGeneralTab", resourceCulture); }
         }
 
         public static string DotNetMethods
         {
-            get { return ResourceManager.GetString("DotNetMethods", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DotNetMethods", resourceCulture); }
         }
 
         public static string DotNetMethodsTab
         {
-            get { return ResourceManager.GetString("DotNetMethodsTab", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DotNetMethodsTab", resourceCulture); }
         }
 
         public static string DotNetPropertiesTab
         {
-            get { return ResourceManager.GetString("DotNetPropertiesTab", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DotNetPropertiesTab", resourceCulture); }
         }
 
         public static string DotNetProperty
         {
-            get { return ResourceManager.GetString("DotNetProperty", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DotNetProperty", resourceCulture); }
         }
 
         public static string DotNetReturn
         {
-            get { return ResourceManager.GetString("DotNetReturn", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DotNetReturn", resourceCulture); }
         }
 
         public static string DotNetSelected
         {
-            get { return ResourceManager.GetString("DotNetSelected", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DotNetSelected", resourceCulture); }
         }
 
         public static string DotNetTag
         {
-            get { return ResourceManager.GetString("DotNetTag", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DotNetTag", resourceCulture); }
         }
 
         public static string DotNetTrigger
         {
-            get { return ResourceManager.GetString("DotNetTrigger", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DotNetTrigger", resourceCulture); }
         }
 
         /// <summary>
@@ -952,12 +952,12 @@ namespace ConfigSuite.Internationalization
         /// </summary>
         public static string DotNumerics_Description
         {
-            get { return ResourceManager.GetString("DotNumerics_Description", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DotNumerics_Description", resourceCulture); }
         }
 
         public static string DotNumerics_DifferentSizes
         {
-            get { return ResourceManager.GetString("DotNumerics_DifferentSizes", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DotNumerics_DifferentSizes", resourceCulture); }
         }
 
         /// <summary>
@@ -965,32 +965,32 @@ namespace ConfigSuite.Internationalization
         /// </summary>
         public static string DotNumerics_DoestExist
         {
-            get { return ResourceManager.GetString("DotNumerics_DoestExist", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DotNumerics_DoestExist", resourceCulture); }
         }
 
         public static string DotNumerics_NotNumeric
         {
-            get { return ResourceManager.GetString("DotNumerics_NotNumeric", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DotNumerics_NotNumeric", resourceCulture); }
         }
 
         public static string DotNumerics_OneDimension
         {
-            get { return ResourceManager.GetString("DotNumerics_OneDimension", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DotNumerics_OneDimension", resourceCulture); }
         }
 
         public static string DotNumerics_Tooltip
         {
-            get { return ResourceManager.GetString("DotNumerics_Tooltip", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DotNumerics_Tooltip", resourceCulture); }
         }
 
         public static string DotNumerics_TwoDimensions
         {
-            get { return ResourceManager.GetString("DotNumerics_TwoDimensions", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DotNumerics_TwoDimensions", resourceCulture); }
         }
 
         public static string DotNumerics_UseDll
         {
-            get { return ResourceManager.GetString("DotNumerics_UseDll", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DotNumerics_UseDll", resourceCulture); }
         }
 
         /// <summary>
@@ -998,7 +998,7 @@ namespace ConfigSuite.Internationalization
         /// </summary>
         public static string DoubleValidationRules_InvalidDouble
         {
-            get { return ResourceManager.GetString("DoubleValidationRules_InvalidDouble", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("DoubleValidationRules_InvalidDouble", resourceCulture); }
         }
 
         /// <summary>
@@ -1007,12 +1007,12 @@ namespace ConfigSuite.Internationalization
         /// </summary>
         public static string Driver_AB_Error_Connection
         {
-            get { return ResourceManager.GetString("Driver_AB_Error_Connection", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("Driver_AB_Error_Connection", resourceCulture); }
         }
 
         public static string Driver_AB_Error_Read
         {
-            get { return ResourceManager.GetString("Driver_AB_Error_Read", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("Driver_AB_Error_Read", resourceCulture); }
         }
 
         /// <summary>
@@ -1021,17 +1021,17 @@ namespace ConfigSuite.Internationalization
         /// </summary>
         public static string Driver_AB_Error_Read_NotInitiliazed
         {
-            get { return ResourceManager.GetString("Driver_AB_Error_Read_NotInitiliazed", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("Driver_AB_Error_Read_NotInitiliazed", resourceCulture); }
         }
 
         public static string Driver_AB_Error_Write
         {
-            get { return ResourceManager.GetString("Driver_AB_Error_Write", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("Driver_AB_Error_Write", resourceCulture); }
         }
 
         public static string Driver_AB_Error_Write_NotInitiliazed
         {
-            get { return ResourceManager.GetString("Driver_AB_Error_Write_NotInitiliazed", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("Driver_AB_Error_Write_NotInitiliazed", resourceCulture); }
         }
 
         /// <summary>
@@ -1040,22 +1040,22 @@ namespace ConfigSuite.Internationalization
         /// </summary>
         public static string Driver_AB_Invalid_Address
         {
-            get { return ResourceManager.GetString("Driver_AB_Invalid_Address", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("Driver_AB_Invalid_Address", resourceCulture); }
         }
 
         public static string Driver_AB_Invalid_Address_Read
         {
-            get { return ResourceManager.GetString("Driver_AB_Invalid_Address_Read", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("Driver_AB_Invalid_Address_Read", resourceCulture); }
         }
 
         public static string Driver_AB_Invalid_Address_Write
         {
-            get { return ResourceManager.GetString("Driver_AB_Invalid_Address_Write", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("Driver_AB_Invalid_Address_Write", resourceCulture); }
         }
 
         public static string Driver_ABLegacy_Driver
         {
-            get { return ResourceManager.GetString("Driver_ABLegacy_Driver", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("Driver_ABLegacy_Driver", resourceCulture); }
         }
 
         /// <summary>
@@ -1064,12 +1064,12 @@ namespace ConfigSuite.Internationalization
         /// </summary>
         public static string Driver_BacNet_Id
         {
-            get { return ResourceManager.GetString("Driver_BacNet_Id", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("Driver_BacNet_Id", resourceCulture); }
         }
 
         public static string Driver_Bacnet_Instance
         {
-            get { return ResourceManager.GetString("Driver_Bacnet_Instance", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("Driver_Bacnet_Instance", resourceCulture); }
         }
 
         /// <summary>
@@ -1078,17 +1078,17 @@ namespace ConfigSuite.Internationalization
         /// </summary>
         public static string Driver_Bacnet_Label_Instance
         {
-            get { return ResourceManager.GetString("Driver_Bacnet_Label_Instance", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("Driver_Bacnet_Label_Instance", resourceCulture); }
         }
 
         public static string Driver_Bacnet_Label_Object
         {
-            get { return ResourceManager.GetString("Driver_Bacnet_Label_Object", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("Driver_Bacnet_Label_Object", resourceCulture); }
         }
 
         public static string Driver_Bacnet_Label_Property
         {
-            get { return ResourceManager.GetString("Driver_Bacnet_Label_Property", eD54ywBtt6v); }
+            get { return ResourceManager.GetString("Driver_Bacnet_Label_Property", resourceCulture); }
         }
     }
 }

@@ -10,1189 +10,1189 @@ namespace ConfigSuite.Internationalization {
         
         public static string AppCommands_SetItalic_TooltipTitle {
             get {
-                return ResourceManager.GetString("AppCommands_SetItalic_TooltipTitle", eD54ywBtt6v);
+                return ResourceManager.GetString("AppCommands_SetItalic_TooltipTitle", resourceCulture);
             }
         }
         
         public static string AppCommands_SetNumbering_Title {
             get {
-                return ResourceManager.GetString("AppCommands_SetNumbering_Title", eD54ywBtt6v);
+                return ResourceManager.GetString("AppCommands_SetNumbering_Title", resourceCulture);
             }
         }
         
         public static string AppCommands_SetNumbering_TooltipDescription {
             get {
-                return ResourceManager.GetString("AppCommands_SetNumbering_TooltipDescription", eD54ywBtt6v);
+                return ResourceManager.GetString("AppCommands_SetNumbering_TooltipDescription", resourceCulture);
             }
         }
         
         public static string AppCommands_SetNumbering_TooltipTitle {
             get {
-                return ResourceManager.GetString("AppCommands_SetNumbering_TooltipTitle", eD54ywBtt6v);
+                return ResourceManager.GetString("AppCommands_SetNumbering_TooltipTitle", resourceCulture);
             }
         }
         
         public static string AppCommands_SetUnderline_Title {
             get {
-                return ResourceManager.GetString("AppCommands_SetUnderline_Title", eD54ywBtt6v);
+                return ResourceManager.GetString("AppCommands_SetUnderline_Title", resourceCulture);
             }
         }
         
         public static string AppCommands_SetUnderline_TooltipDescription {
             get {
-                return ResourceManager.GetString("AppCommands_SetUnderline_TooltipDescription", eD54ywBtt6v);
+                return ResourceManager.GetString("AppCommands_SetUnderline_TooltipDescription", resourceCulture);
             }
         }
         
         public static string AppCommands_SetUnderline_TooltipTitle {
             get {
-                return ResourceManager.GetString("AppCommands_SetUnderline_TooltipTitle", eD54ywBtt6v);
+                return ResourceManager.GetString("AppCommands_SetUnderline_TooltipTitle", resourceCulture);
             }
         }
         
         public static string AppCommands_ShowLanguages_Title {
             get {
-                return ResourceManager.GetString("AppCommands_ShowLanguages_Title", eD54ywBtt6v);
+                return ResourceManager.GetString("AppCommands_ShowLanguages_Title", resourceCulture);
             }
         }
         
         public static string AppCommands_ShowLanguages_TooltipDescription {
             get {
-                return ResourceManager.GetString("AppCommands_ShowLanguages_TooltipDescription", eD54ywBtt6v);
+                return ResourceManager.GetString("AppCommands_ShowLanguages_TooltipDescription", resourceCulture);
             }
         }
         
         public static string AppCommands_ShowScreen_Title {
             get {
-                return ResourceManager.GetString("AppCommands_ShowScreen_Title", eD54ywBtt6v);
+                return ResourceManager.GetString("AppCommands_ShowScreen_Title", resourceCulture);
             }
         }
         
         public static string AppCommands_ShowScreen_TooltipDescription {
             get {
-                return ResourceManager.GetString("AppCommands_ShowScreen_TooltipDescription", eD54ywBtt6v);
+                return ResourceManager.GetString("AppCommands_ShowScreen_TooltipDescription", resourceCulture);
             }
         }
         
         public static string AppCommands_StartupGraphic_Title {
             get {
-                return ResourceManager.GetString("AppCommands_StartupGraphic_Title", eD54ywBtt6v);
+                return ResourceManager.GetString("AppCommands_StartupGraphic_Title", resourceCulture);
             }
         }
         
         public static string AppCommands_StartupGraphic_TooltipDescription {
             get {
-                return ResourceManager.GetString("AppCommands_StartupGraphic_TooltipDescription", eD54ywBtt6v);
+                return ResourceManager.GetString("AppCommands_StartupGraphic_TooltipDescription", resourceCulture);
             }
         }
         
         public static string AppCommands_StartupGraphic_TooltipTitle {
             get {
-                return ResourceManager.GetString("AppCommands_StartupGraphic_TooltipTitle", eD54ywBtt6v);
+                return ResourceManager.GetString("AppCommands_StartupGraphic_TooltipTitle", resourceCulture);
             }
         }
         
         public static string AppCommands_Stop_Title {
             get {
-                return ResourceManager.GetString("AppCommands_Stop_Title", eD54ywBtt6v);
+                return ResourceManager.GetString("AppCommands_Stop_Title", resourceCulture);
             }
         }
         
         public static string AppCommands_Stop_TooltipDescription {
             get {
-                return ResourceManager.GetString("AppCommands_Stop_TooltipDescription", eD54ywBtt6v);
+                return ResourceManager.GetString("AppCommands_Stop_TooltipDescription", resourceCulture);
             }
         }
         
         public static string AppCommands_Stop_TooltipTitle {
             get {
-                return ResourceManager.GetString("AppCommands_Stop_TooltipTitle", eD54ywBtt6v);
+                return ResourceManager.GetString("AppCommands_Stop_TooltipTitle", resourceCulture);
             }
         }
         
         public static string AppCommands_TemplateSecurity_Title {
             get {
-                return ResourceManager.GetString("AppCommands_TemplateSecurity_Title", eD54ywBtt6v);
+                return ResourceManager.GetString("AppCommands_TemplateSecurity_Title", resourceCulture);
             }
         }
         
         public static string AppCommands_TemplateSecurity_TooltipDescription {
             get {
-                return ResourceManager.GetString("AppCommands_TemplateSecurity_TooltipDescription", eD54ywBtt6v);
+                return ResourceManager.GetString("AppCommands_TemplateSecurity_TooltipDescription", resourceCulture);
             }
         }
         
         public static string AppCommands_TemplateSecurity_TooltipTitle {
             get {
-                return ResourceManager.GetString("AppCommands_TemplateSecurity_TooltipTitle", eD54ywBtt6v);
+                return ResourceManager.GetString("AppCommands_TemplateSecurity_TooltipTitle", resourceCulture);
             }
         }
         
         public static string AppCommands_Undo_Title {
             get {
-                return ResourceManager.GetString("AppCommands_Undo_Title", eD54ywBtt6v);
+                return ResourceManager.GetString("AppCommands_Undo_Title", resourceCulture);
             }
         }
         
         public static string AppCommands_Undo_TooltipDescription {
             get {
-                return ResourceManager.GetString("AppCommands_Undo_TooltipDescription", eD54ywBtt6v);
+                return ResourceManager.GetString("AppCommands_Undo_TooltipDescription", resourceCulture);
             }
         }
         
         public static string AppCommands_Undo_TooltipTitle {
             get {
-                return ResourceManager.GetString("AppCommands_Undo_TooltipTitle", eD54ywBtt6v);
+                return ResourceManager.GetString("AppCommands_Undo_TooltipTitle", resourceCulture);
             }
         }
         
         public static string AppCommands_Users_Title {
             get {
-                return ResourceManager.GetString("AppCommands_Users_Title", eD54ywBtt6v);
+                return ResourceManager.GetString("AppCommands_Users_Title", resourceCulture);
             }
         }
         
         public static string AppCommands_Users_TooltipDescription {
             get {
-                return ResourceManager.GetString("AppCommands_Users_TooltipDescription", eD54ywBtt6v);
+                return ResourceManager.GetString("AppCommands_Users_TooltipDescription", resourceCulture);
             }
         }
         
         public static string AppCommands_Users_TooltipTitle {
             get {
-                return ResourceManager.GetString("AppCommands_Users_TooltipTitle", eD54ywBtt6v);
+                return ResourceManager.GetString("AppCommands_Users_TooltipTitle", resourceCulture);
             }
         }
         
         public static string AppCommands_Validate_Application {
             get {
-                return ResourceManager.GetString("AppCommands_Validate_Application", eD54ywBtt6v);
+                return ResourceManager.GetString("AppCommands_Validate_Application", resourceCulture);
             }
         }
         
         public static string AppCommands_Validate_Application_TooltipDescription {
             get {
-                return ResourceManager.GetString("AppCommands_Validate_Application_TooltipDescription", eD54ywBtt6v);
+                return ResourceManager.GetString("AppCommands_Validate_Application_TooltipDescription", resourceCulture);
             }
         }
         
         public static string AppCommands_Validate_Application_TooltipTitle {
             get {
-                return ResourceManager.GetString("AppCommands_Validate_Application_TooltipTitle", eD54ywBtt6v);
+                return ResourceManager.GetString("AppCommands_Validate_Application_TooltipTitle", resourceCulture);
             }
         }
         
         public static string AppCommands_Validate_Detailed_Description {
             get {
-                return ResourceManager.GetString("AppCommands_Validate_Detailed_Description", eD54ywBtt6v);
+                return ResourceManager.GetString("AppCommands_Validate_Detailed_Description", resourceCulture);
             }
         }
         
         public static string AppCommands_Validate_Detailed_Title {
             get {
-                return ResourceManager.GetString("AppCommands_Validate_Detailed_Title", eD54ywBtt6v);
+                return ResourceManager.GetString("AppCommands_Validate_Detailed_Title", resourceCulture);
             }
         }
         
         public static string AppCommands_Verify_Title {
             get {
-                return ResourceManager.GetString("AppCommands_Verify_Title", eD54ywBtt6v);
+                return ResourceManager.GetString("AppCommands_Verify_Title", resourceCulture);
             }
         }
         
         public static string AppCommands_Verify_TooltipDescription {
             get {
-                return ResourceManager.GetString("AppCommands_Verify_TooltipDescription", eD54ywBtt6v);
+                return ResourceManager.GetString("AppCommands_Verify_TooltipDescription", resourceCulture);
             }
         }
         
         public static string AppCommands_Verify_TooltipTitle {
             get {
-                return ResourceManager.GetString("AppCommands_Verify_TooltipTitle", eD54ywBtt6v);
+                return ResourceManager.GetString("AppCommands_Verify_TooltipTitle", resourceCulture);
             }
         }
         
         public static string AppCrash_AttachmentExceedLimitSize {
             get {
-                return ResourceManager.GetString("AppCrash_AttachmentExceedLimitSize", eD54ywBtt6v);
+                return ResourceManager.GetString("AppCrash_AttachmentExceedLimitSize", resourceCulture);
             }
         }
         
         public static string AppCrash_AttachmentExceedLimitSizeTitle {
             get {
-                return ResourceManager.GetString("AppCrash_AttachmentExceedLimitSizeTitle", eD54ywBtt6v);
+                return ResourceManager.GetString("AppCrash_AttachmentExceedLimitSizeTitle", resourceCulture);
             }
         }
         
         public static string AppCrash_Contact {
             get {
-                return ResourceManager.GetString("AppCrash_Contact", eD54ywBtt6v);
+                return ResourceManager.GetString("AppCrash_Contact", resourceCulture);
             }
         }
         
         public static string AppCrash_ContactData {
             get {
-                return ResourceManager.GetString("AppCrash_ContactData", eD54ywBtt6v);
+                return ResourceManager.GetString("AppCrash_ContactData", resourceCulture);
             }
         }
         
         public static string AppCrash_ContactTooltip {
             get {
-                return ResourceManager.GetString("AppCrash_ContactTooltip", eD54ywBtt6v);
+                return ResourceManager.GetString("AppCrash_ContactTooltip", resourceCulture);
             }
         }
         
         public static string AppCrash_CreateZipFileCommand {
             get {
-                return ResourceManager.GetString("AppCrash_CreateZipFileCommand", eD54ywBtt6v);
+                return ResourceManager.GetString("AppCrash_CreateZipFileCommand", resourceCulture);
             }
         }
         
         public static string AppCrash_Describe {
             get {
-                return ResourceManager.GetString("AppCrash_Describe", eD54ywBtt6v);
+                return ResourceManager.GetString("AppCrash_Describe", resourceCulture);
             }
         }
         
         public static string AppCrash_DescribeTooltip {
             get {
-                return ResourceManager.GetString("AppCrash_DescribeTooltip", eD54ywBtt6v);
+                return ResourceManager.GetString("AppCrash_DescribeTooltip", resourceCulture);
             }
         }
         
         public static string AppCrash_EmailBody {
             get {
-                return ResourceManager.GetString("AppCrash_EmailBody", eD54ywBtt6v);
+                return ResourceManager.GetString("AppCrash_EmailBody", resourceCulture);
             }
         }
         
         public static string AppCrash_EmailBodyWithAttachment {
             get {
-                return ResourceManager.GetString("AppCrash_EmailBodyWithAttachment", eD54ywBtt6v);
+                return ResourceManager.GetString("AppCrash_EmailBodyWithAttachment", resourceCulture);
             }
         }
         
         public static string AppCrash_EMailSubject {
             get {
-                return ResourceManager.GetString("AppCrash_EMailSubject", eD54ywBtt6v);
+                return ResourceManager.GetString("AppCrash_EMailSubject", resourceCulture);
             }
         }
         
         public static string AppCrash_EmptyMandatoryFieldsMessage {
             get {
-                return ResourceManager.GetString("AppCrash_EmptyMandatoryFieldsMessage", eD54ywBtt6v);
+                return ResourceManager.GetString("AppCrash_EmptyMandatoryFieldsMessage", resourceCulture);
             }
         }
         
         public static string AppCrash_EmptyMandatoryFieldsTitle {
             get {
-                return ResourceManager.GetString("AppCrash_EmptyMandatoryFieldsTitle", eD54ywBtt6v);
+                return ResourceManager.GetString("AppCrash_EmptyMandatoryFieldsTitle", resourceCulture);
             }
         }
         
         public static string AppCrash_FileName {
             get {
-                return ResourceManager.GetString("AppCrash_FileName", eD54ywBtt6v);
+                return ResourceManager.GetString("AppCrash_FileName", resourceCulture);
             }
         }
         
         public static string AppCrash_FileSaved {
             get {
-                return ResourceManager.GetString("AppCrash_FileSaved", eD54ywBtt6v);
+                return ResourceManager.GetString("AppCrash_FileSaved", resourceCulture);
             }
         }
         
         public static string AppCrash_FileSavedTitle {
             get {
-                return ResourceManager.GetString("AppCrash_FileSavedTitle", eD54ywBtt6v);
+                return ResourceManager.GetString("AppCrash_FileSavedTitle", resourceCulture);
             }
         }
         
         public static string AppCrash_InvalidSendMailSenderMessage {
             get {
-                return ResourceManager.GetString("AppCrash_InvalidSendMailSenderMessage", eD54ywBtt6v);
+                return ResourceManager.GetString("AppCrash_InvalidSendMailSenderMessage", resourceCulture);
             }
         }
         
         public static string AppCrash_InvalidSendMailSenderTitle {
             get {
-                return ResourceManager.GetString("AppCrash_InvalidSendMailSenderTitle", eD54ywBtt6v);
+                return ResourceManager.GetString("AppCrash_InvalidSendMailSenderTitle", resourceCulture);
             }
         }
         
         public static string AppCrash_Option_SaveToFile {
             get {
-                return ResourceManager.GetString("AppCrash_Option_SaveToFile", eD54ywBtt6v);
+                return ResourceManager.GetString("AppCrash_Option_SaveToFile", resourceCulture);
             }
         }
         
         public static string AppCrash_Option_SendMail {
             get {
-                return ResourceManager.GetString("AppCrash_Option_SendMail", eD54ywBtt6v);
+                return ResourceManager.GetString("AppCrash_Option_SendMail", resourceCulture);
             }
         }
         
         public static string AppCrash_Optional {
             get {
-                return ResourceManager.GetString("AppCrash_Optional", eD54ywBtt6v);
+                return ResourceManager.GetString("AppCrash_Optional", resourceCulture);
             }
         }
         
         public static string AppCrash_PleaseSelectOneOption {
             get {
-                return ResourceManager.GetString("AppCrash_PleaseSelectOneOption", eD54ywBtt6v);
+                return ResourceManager.GetString("AppCrash_PleaseSelectOneOption", resourceCulture);
             }
         }
         
         public static string AppCrash_PleaseSelectOneOptionTitle {
             get {
-                return ResourceManager.GetString("AppCrash_PleaseSelectOneOptionTitle", eD54ywBtt6v);
+                return ResourceManager.GetString("AppCrash_PleaseSelectOneOptionTitle", resourceCulture);
             }
         }
         
         public static string AppCrash_SelectedFolder {
             get {
-                return ResourceManager.GetString("AppCrash_SelectedFolder", eD54ywBtt6v);
+                return ResourceManager.GetString("AppCrash_SelectedFolder", resourceCulture);
             }
         }
         
         public static string AppCrash_SelectedFolderTooltip {
             get {
-                return ResourceManager.GetString("AppCrash_SelectedFolderTooltip", eD54ywBtt6v);
+                return ResourceManager.GetString("AppCrash_SelectedFolderTooltip", resourceCulture);
             }
         }
         
         public static string AppCrash_SendEmail {
             get {
-                return ResourceManager.GetString("AppCrash_SendEmail", eD54ywBtt6v);
+                return ResourceManager.GetString("AppCrash_SendEmail", resourceCulture);
             }
         }
         
         public static string AppCrash_SendError {
             get {
-                return ResourceManager.GetString("AppCrash_SendError", eD54ywBtt6v);
+                return ResourceManager.GetString("AppCrash_SendError", resourceCulture);
             }
         }
         
         public static string AppCrash_SendMailAttachment {
             get {
-                return ResourceManager.GetString("AppCrash_SendMailAttachment", eD54ywBtt6v);
+                return ResourceManager.GetString("AppCrash_SendMailAttachment", resourceCulture);
             }
         }
         
         public static string AppCrash_SendMailAttachmentTooltip {
             get {
-                return ResourceManager.GetString("AppCrash_SendMailAttachmentTooltip", eD54ywBtt6v);
+                return ResourceManager.GetString("AppCrash_SendMailAttachmentTooltip", resourceCulture);
             }
         }
         
         public static string AppCrash_SendMailFailed {
             get {
-                return ResourceManager.GetString("AppCrash_SendMailFailed", eD54ywBtt6v);
+                return ResourceManager.GetString("AppCrash_SendMailFailed", resourceCulture);
             }
         }
         
         public static string AppCrash_SendMailFailedTitle {
             get {
-                return ResourceManager.GetString("AppCrash_SendMailFailedTitle", eD54ywBtt6v);
+                return ResourceManager.GetString("AppCrash_SendMailFailedTitle", resourceCulture);
             }
         }
         
         public static string AppCrash_SendMailSenderEmail {
             get {
-                return ResourceManager.GetString("AppCrash_SendMailSenderEmail", eD54ywBtt6v);
+                return ResourceManager.GetString("AppCrash_SendMailSenderEmail", resourceCulture);
             }
         }
         
         public static string AppCrash_SendMailSenderEmail1 {
             get {
-                return ResourceManager.GetString("AppCrash_SendMailSenderEmail1", eD54ywBtt6v);
+                return ResourceManager.GetString("AppCrash_SendMailSenderEmail1", resourceCulture);
             }
         }
         
         public static string AppCrash_SendMailSenderName {
             get {
-                return ResourceManager.GetString("AppCrash_SendMailSenderName", eD54ywBtt6v);
+                return ResourceManager.GetString("AppCrash_SendMailSenderName", resourceCulture);
             }
         }
         
         public static string AppCrash_SendMailSenderNameTooltip {
             get {
-                return ResourceManager.GetString("AppCrash_SendMailSenderNameTooltip", eD54ywBtt6v);
+                return ResourceManager.GetString("AppCrash_SendMailSenderNameTooltip", resourceCulture);
             }
         }
         
         public static string AppCrash_SendMailSenderTooltip {
             get {
-                return ResourceManager.GetString("AppCrash_SendMailSenderTooltip", eD54ywBtt6v);
+                return ResourceManager.GetString("AppCrash_SendMailSenderTooltip", resourceCulture);
             }
         }
         
         public static string AppCrash_StackTrace {
             get {
-                return ResourceManager.GetString("AppCrash_StackTrace", eD54ywBtt6v);
+                return ResourceManager.GetString("AppCrash_StackTrace", resourceCulture);
             }
         }
         
         public static string AppCrash_StoppedWorking {
             get {
-                return ResourceManager.GetString("AppCrash_StoppedWorking", eD54ywBtt6v);
+                return ResourceManager.GetString("AppCrash_StoppedWorking", resourceCulture);
             }
         }
         
         public static string AppendTagsFromRecipe_AddAlreadyIncludedTag {
             get {
-                return ResourceManager.GetString("AppendTagsFromRecipe_AddAlreadyIncludedTag", eD54ywBtt6v);
+                return ResourceManager.GetString("AppendTagsFromRecipe_AddAlreadyIncludedTag", resourceCulture);
             }
         }
         
         public static string AppendTagsFromRecipe_DebugLog {
             get {
-                return ResourceManager.GetString("AppendTagsFromRecipe_DebugLog", eD54ywBtt6v);
+                return ResourceManager.GetString("AppendTagsFromRecipe_DebugLog", resourceCulture);
             }
         }
         
         public static string Apply_To_All_Members_Caption {
             get {
-                return ResourceManager.GetString("Apply_To_All_Members_Caption", eD54ywBtt6v);
+                return ResourceManager.GetString("Apply_To_All_Members_Caption", resourceCulture);
             }
         }
         
         public static string Apply_To_All_Members_Confirm {
             get {
-                return ResourceManager.GetString("Apply_To_All_Members_Confirm", eD54ywBtt6v);
+                return ResourceManager.GetString("Apply_To_All_Members_Confirm", resourceCulture);
             }
         }
         
         public static string ApplyingEngineeringPassword_Caption {
             get {
-                return ResourceManager.GetString("ApplyingEngineeringPassword_Caption", eD54ywBtt6v);
+                return ResourceManager.GetString("ApplyingEngineeringPassword_Caption", resourceCulture);
             }
         }
         
         public static string ApplyingEngineeringPassword_Msg {
             get {
-                return ResourceManager.GetString("ApplyingEngineeringPassword_Msg", eD54ywBtt6v);
+                return ResourceManager.GetString("ApplyingEngineeringPassword_Msg", resourceCulture);
             }
         }
         
         public static string AppServer_Engine {
             get {
-                return ResourceManager.GetString("AppServer_Engine", eD54ywBtt6v);
+                return ResourceManager.GetString("AppServer_Engine", resourceCulture);
             }
         }
         
         public static string AssemblyLoadError {
             get {
-                return ResourceManager.GetString("AssemblyLoadError", eD54ywBtt6v);
+                return ResourceManager.GetString("AssemblyLoadError", resourceCulture);
             }
         }
         
         public static string Audit_Database {
             get {
-                return ResourceManager.GetString("Audit_Database", eD54ywBtt6v);
+                return ResourceManager.GetString("Audit_Database", resourceCulture);
             }
         }
         
         public static string Audit_Disabled {
             get {
-                return ResourceManager.GetString("Audit_Disabled", eD54ywBtt6v);
+                return ResourceManager.GetString("Audit_Disabled", resourceCulture);
             }
         }
         
         public static string Audit_Enabled {
             get {
-                return ResourceManager.GetString("Audit_Enabled", eD54ywBtt6v);
+                return ResourceManager.GetString("Audit_Enabled", resourceCulture);
             }
         }
         
         public static string Audit_Logout_ESignTries {
             get {
-                return ResourceManager.GetString("Audit_Logout_ESignTries", eD54ywBtt6v);
+                return ResourceManager.GetString("Audit_Logout_ESignTries", resourceCulture);
             }
         }
         
         public static string Audit_Logout_InativeTime {
             get {
-                return ResourceManager.GetString("Audit_Logout_InativeTime", eD54ywBtt6v);
+                return ResourceManager.GetString("Audit_Logout_InativeTime", resourceCulture);
             }
         }
         
         public static string Audit_NewEntry {
             get {
-                return ResourceManager.GetString("Audit_NewEntry", eD54ywBtt6v);
+                return ResourceManager.GetString("Audit_NewEntry", resourceCulture);
             }
         }
         
         public static string AutomaticOPCServerInit_Description {
             get {
-                return ResourceManager.GetString("AutomaticOPCServerInit_Description", eD54ywBtt6v);
+                return ResourceManager.GetString("AutomaticOPCServerInit_Description", resourceCulture);
             }
         }
         
         public static string AutomaticOPCServerInit_Label {
             get {
-                return ResourceManager.GetString("AutomaticOPCServerInit_Label", eD54ywBtt6v);
+                return ResourceManager.GetString("AutomaticOPCServerInit_Label", resourceCulture);
             }
         }
         
         public static string AutomaticOPCServerInit_Tooltip {
             get {
-                return ResourceManager.GetString("AutomaticOPCServerInit_Tooltip", eD54ywBtt6v);
+                return ResourceManager.GetString("AutomaticOPCServerInit_Tooltip", resourceCulture);
             }
         }
         
         public static string Backup_Error {
             get {
-                return ResourceManager.GetString("Backup_Error", eD54ywBtt6v);
+                return ResourceManager.GetString("Backup_Error", resourceCulture);
             }
         }
         
         public static string BadFormat {
             get {
-                return ResourceManager.GetString("BadFormat", eD54ywBtt6v);
+                return ResourceManager.GetString("BadFormat", resourceCulture);
             }
         }
         
         public static string BeginCompoundDo_Exception {
             get {
-                return ResourceManager.GetString("BeginCompoundDo_Exception", eD54ywBtt6v);
+                return ResourceManager.GetString("BeginCompoundDo_Exception", resourceCulture);
             }
         }
         
         public static string Bitmap_StretchType_Fill {
             get {
-                return ResourceManager.GetString("Bitmap_StretchType_Fill", eD54ywBtt6v);
+                return ResourceManager.GetString("Bitmap_StretchType_Fill", resourceCulture);
             }
         }
         
         public static string Bitmap_StretchType_None {
             get {
-                return ResourceManager.GetString("Bitmap_StretchType_None", eD54ywBtt6v);
+                return ResourceManager.GetString("Bitmap_StretchType_None", resourceCulture);
             }
         }
         
         public static string Bitmap_StretchType_Uniform {
             get {
-                return ResourceManager.GetString("Bitmap_StretchType_Uniform", eD54ywBtt6v);
+                return ResourceManager.GetString("Bitmap_StretchType_Uniform", resourceCulture);
             }
         }
         
         public static string Bitmap_StretchType_UniformToFill {
             get {
-                return ResourceManager.GetString("Bitmap_StretchType_UniformToFill", eD54ywBtt6v);
+                return ResourceManager.GetString("Bitmap_StretchType_UniformToFill", resourceCulture);
             }
         }
         
         public static string BitmapProperty_Header {
             get {
-                return ResourceManager.GetString("BitmapProperty_Header", eD54ywBtt6v);
+                return ResourceManager.GetString("BitmapProperty_Header", resourceCulture);
             }
         }
         
         public static string BoolAlarm_None {
             get {
-                return ResourceManager.GetString("BoolAlarm_None", eD54ywBtt6v);
+                return ResourceManager.GetString("BoolAlarm_None", resourceCulture);
             }
         }
         
         public static string BoolAlarm_Off {
             get {
-                return ResourceManager.GetString("BoolAlarm_Off", eD54ywBtt6v);
+                return ResourceManager.GetString("BoolAlarm_Off", resourceCulture);
             }
         }
         
         public static string BoolAlarm_On {
             get {
-                return ResourceManager.GetString("BoolAlarm_On", eD54ywBtt6v);
+                return ResourceManager.GetString("BoolAlarm_On", resourceCulture);
             }
         }
         
         public static string BooleanAlarm_Header {
             get {
-                return ResourceManager.GetString("BooleanAlarm_Header", eD54ywBtt6v);
+                return ResourceManager.GetString("BooleanAlarm_Header", resourceCulture);
             }
         }
         
         public static string BooleanAlarm_Header_Enable {
             get {
-                return ResourceManager.GetString("BooleanAlarm_Header_Enable", eD54ywBtt6v);
+                return ResourceManager.GetString("BooleanAlarm_Header_Enable", resourceCulture);
             }
         }
         
         public static string BooleanType_False {
             get {
-                return ResourceManager.GetString("BooleanType_False", eD54ywBtt6v);
+                return ResourceManager.GetString("BooleanType_False", resourceCulture);
             }
         }
         
         public static string BooleanType_True {
             get {
-                return ResourceManager.GetString("BooleanType_True", eD54ywBtt6v);
+                return ResourceManager.GetString("BooleanType_True", resourceCulture);
             }
         }
         
         public static string BoolParameter_OffMessage {
             get {
-                return ResourceManager.GetString("BoolParameter_OffMessage", eD54ywBtt6v);
+                return ResourceManager.GetString("BoolParameter_OffMessage", resourceCulture);
             }
         }
         
         public static string BoolParameter_OnMessage {
             get {
-                return ResourceManager.GetString("BoolParameter_OnMessage", eD54ywBtt6v);
+                return ResourceManager.GetString("BoolParameter_OnMessage", resourceCulture);
             }
         }
         
         public static string BrowsePath_Exception {
             get {
-                return ResourceManager.GetString("BrowsePath_Exception", eD54ywBtt6v);
+                return ResourceManager.GetString("BrowsePath_Exception", resourceCulture);
             }
         }
         
         public static string Browser_NonEdgeInstalled {
             get {
-                return ResourceManager.GetString("Browser_NonEdgeInstalled", eD54ywBtt6v);
+                return ResourceManager.GetString("Browser_NonEdgeInstalled", resourceCulture);
             }
         }
         
         public static string BrushDialog_Alignment {
             get {
-                return ResourceManager.GetString("BrushDialog_Alignment", eD54ywBtt6v);
+                return ResourceManager.GetString("BrushDialog_Alignment", resourceCulture);
             }
         }
         
         public static string BrushDialog_BasicColors {
             get {
-                return ResourceManager.GetString("BrushDialog_BasicColors", eD54ywBtt6v);
+                return ResourceManager.GetString("BrushDialog_BasicColors", resourceCulture);
             }
         }
         
         public static string BrushDialog_CustomColors {
             get {
-                return ResourceManager.GetString("BrushDialog_CustomColors", eD54ywBtt6v);
+                return ResourceManager.GetString("BrushDialog_CustomColors", resourceCulture);
             }
         }
         
         public static string BrushDialog_Dynamic {
             get {
-                return ResourceManager.GetString("BrushDialog_Dynamic", eD54ywBtt6v);
+                return ResourceManager.GetString("BrushDialog_Dynamic", resourceCulture);
             }
         }
         
         public static string BrushDialog_DynamicError {
             get {
-                return ResourceManager.GetString("BrushDialog_DynamicError", eD54ywBtt6v);
+                return ResourceManager.GetString("BrushDialog_DynamicError", resourceCulture);
             }
         }
         
         public static string BrushDialog_Fill {
             get {
-                return ResourceManager.GetString("BrushDialog_Fill", eD54ywBtt6v);
+                return ResourceManager.GetString("BrushDialog_Fill", resourceCulture);
             }
         }
         
         public static string BrushDialog_FlipX {
             get {
-                return ResourceManager.GetString("BrushDialog_FlipX", eD54ywBtt6v);
+                return ResourceManager.GetString("BrushDialog_FlipX", resourceCulture);
             }
         }
         
         public static string BrushDialog_FlipXY {
             get {
-                return ResourceManager.GetString("BrushDialog_FlipXY", eD54ywBtt6v);
+                return ResourceManager.GetString("BrushDialog_FlipXY", resourceCulture);
             }
         }
         
         public static string BrushDialog_FlipY {
             get {
-                return ResourceManager.GetString("BrushDialog_FlipY", eD54ywBtt6v);
+                return ResourceManager.GetString("BrushDialog_FlipY", resourceCulture);
             }
         }
         
         public static string BrushDialog_Gradient {
             get {
-                return ResourceManager.GetString("BrushDialog_Gradient", eD54ywBtt6v);
+                return ResourceManager.GetString("BrushDialog_Gradient", resourceCulture);
             }
         }
         
         public static string BrushDialog_ImageError {
             get {
-                return ResourceManager.GetString("BrushDialog_ImageError", eD54ywBtt6v);
+                return ResourceManager.GetString("BrushDialog_ImageError", resourceCulture);
             }
         }
         
         public static string BrushDialog_None {
             get {
-                return ResourceManager.GetString("BrushDialog_None", eD54ywBtt6v);
+                return ResourceManager.GetString("BrushDialog_None", resourceCulture);
             }
         }
         
         public static string BrushDialog_Picture {
             get {
-                return ResourceManager.GetString("BrushDialog_Picture", eD54ywBtt6v);
+                return ResourceManager.GetString("BrushDialog_Picture", resourceCulture);
             }
         }
         
         public static string BrushDialog_PictureProperties {
             get {
-                return ResourceManager.GetString("BrushDialog_PictureProperties", eD54ywBtt6v);
+                return ResourceManager.GetString("BrushDialog_PictureProperties", resourceCulture);
             }
         }
         
         public static string BrushDialog_Preview {
             get {
-                return ResourceManager.GetString("BrushDialog_Preview", eD54ywBtt6v);
+                return ResourceManager.GetString("BrushDialog_Preview", resourceCulture);
             }
         }
         
         public static string BrushDialog_StretchMode {
             get {
-                return ResourceManager.GetString("BrushDialog_StretchMode", eD54ywBtt6v);
+                return ResourceManager.GetString("BrushDialog_StretchMode", resourceCulture);
             }
         }
         
         public static string BrushDialog_Tile {
             get {
-                return ResourceManager.GetString("BrushDialog_Tile", eD54ywBtt6v);
+                return ResourceManager.GetString("BrushDialog_Tile", resourceCulture);
             }
         }
         
         public static string BrushDialog_TileMode {
             get {
-                return ResourceManager.GetString("BrushDialog_TileMode", eD54ywBtt6v);
+                return ResourceManager.GetString("BrushDialog_TileMode", resourceCulture);
             }
         }
         
         public static string BrushDialog_Tiles {
             get {
-                return ResourceManager.GetString("BrushDialog_Tiles", eD54ywBtt6v);
+                return ResourceManager.GetString("BrushDialog_Tiles", resourceCulture);
             }
         }
         
         public static string BrushDialog_Title {
             get {
-                return ResourceManager.GetString("BrushDialog_Title", eD54ywBtt6v);
+                return ResourceManager.GetString("BrushDialog_Title", resourceCulture);
             }
         }
         
         public static string BrushDialog_Uniform {
             get {
-                return ResourceManager.GetString("BrushDialog_Uniform", eD54ywBtt6v);
+                return ResourceManager.GetString("BrushDialog_Uniform", resourceCulture);
             }
         }
         
         public static string BrushDialog_UniformToFill {
             get {
-                return ResourceManager.GetString("BrushDialog_UniformToFill", eD54ywBtt6v);
+                return ResourceManager.GetString("BrushDialog_UniformToFill", resourceCulture);
             }
         }
         
         public static string BrushDialog_X {
             get {
-                return ResourceManager.GetString("BrushDialog_X", eD54ywBtt6v);
+                return ResourceManager.GetString("BrushDialog_X", resourceCulture);
             }
         }
         
         public static string BrushDialog_XvsY {
             get {
-                return ResourceManager.GetString("BrushDialog_XvsY", eD54ywBtt6v);
+                return ResourceManager.GetString("BrushDialog_XvsY", resourceCulture);
             }
         }
         
         public static string BrushDialog_Y {
             get {
-                return ResourceManager.GetString("BrushDialog_Y", eD54ywBtt6v);
+                return ResourceManager.GetString("BrushDialog_Y", resourceCulture);
             }
         }
         
         public static string btn_AHeader {
             get {
-                return ResourceManager.GetString("btn_AHeader", eD54ywBtt6v);
+                return ResourceManager.GetString("btn_AHeader", resourceCulture);
             }
         }
         
         public static string btnAdd {
             get {
-                return ResourceManager.GetString("btnAdd", eD54ywBtt6v);
+                return ResourceManager.GetString("btnAdd", resourceCulture);
             }
         }
         
         public static string btnAddNew {
             get {
-                return ResourceManager.GetString("btnAddNew", eD54ywBtt6v);
+                return ResourceManager.GetString("btnAddNew", resourceCulture);
             }
         }
         
         public static string btnAdvanced {
             get {
-                return ResourceManager.GetString("btnAdvanced", eD54ywBtt6v);
+                return ResourceManager.GetString("btnAdvanced", resourceCulture);
             }
         }
         
         public static string btnApplyChanges {
             get {
-                return ResourceManager.GetString("btnApplyChanges", eD54ywBtt6v);
+                return ResourceManager.GetString("btnApplyChanges", resourceCulture);
             }
         }
         
         public static string btnBackground {
             get {
-                return ResourceManager.GetString("btnBackground", eD54ywBtt6v);
+                return ResourceManager.GetString("btnBackground", resourceCulture);
             }
         }
         
         public static string btnCancel {
             get {
-                return ResourceManager.GetString("btnCancel", eD54ywBtt6v);
+                return ResourceManager.GetString("btnCancel", resourceCulture);
             }
         }
         
         public static string btnClose {
             get {
-                return ResourceManager.GetString("btnClose", eD54ywBtt6v);
+                return ResourceManager.GetString("btnClose", resourceCulture);
             }
         }
         
         public static string BtnCopied {
             get {
-                return ResourceManager.GetString("BtnCopied", eD54ywBtt6v);
+                return ResourceManager.GetString("BtnCopied", resourceCulture);
             }
         }
         
         public static string btnCopy {
             get {
-                return ResourceManager.GetString("btnCopy", eD54ywBtt6v);
+                return ResourceManager.GetString("btnCopy", resourceCulture);
             }
         }
         
         public static string btnDelete {
             get {
-                return ResourceManager.GetString("btnDelete", eD54ywBtt6v);
+                return ResourceManager.GetString("btnDelete", resourceCulture);
             }
         }
         
         public static string btnDiscardChanges {
             get {
-                return ResourceManager.GetString("btnDiscardChanges", eD54ywBtt6v);
+                return ResourceManager.GetString("btnDiscardChanges", resourceCulture);
             }
         }
         
         public static string btnDynamicImage {
             get {
-                return ResourceManager.GetString("btnDynamicImage", eD54ywBtt6v);
+                return ResourceManager.GetString("btnDynamicImage", resourceCulture);
             }
         }
         
         public static string btnEdit {
             get {
-                return ResourceManager.GetString("btnEdit", eD54ywBtt6v);
+                return ResourceManager.GetString("btnEdit", resourceCulture);
             }
         }
         
         public static string btnExport {
             get {
-                return ResourceManager.GetString("btnExport", eD54ywBtt6v);
+                return ResourceManager.GetString("btnExport", resourceCulture);
             }
         }
         
         public static string btnImport {
             get {
-                return ResourceManager.GetString("btnImport", eD54ywBtt6v);
+                return ResourceManager.GetString("btnImport", resourceCulture);
             }
         }
         
         public static string btnImportAllTags {
             get {
-                return ResourceManager.GetString("btnImportAllTags", eD54ywBtt6v);
+                return ResourceManager.GetString("btnImportAllTags", resourceCulture);
             }
         }
         
         public static string btnImportSelected {
             get {
-                return ResourceManager.GetString("btnImportSelected", eD54ywBtt6v);
+                return ResourceManager.GetString("btnImportSelected", resourceCulture);
             }
         }
         
         public static string btnNew {
             get {
-                return ResourceManager.GetString("btnNew", eD54ywBtt6v);
+                return ResourceManager.GetString("btnNew", resourceCulture);
             }
         }
         
         public static string btnNo {
             get {
-                return ResourceManager.GetString("btnNo", eD54ywBtt6v);
+                return ResourceManager.GetString("btnNo", resourceCulture);
             }
         }
         
         public static string btnOK {
             get {
-                return ResourceManager.GetString("btnOK", eD54ywBtt6v);
+                return ResourceManager.GetString("btnOK", resourceCulture);
             }
         }
         
         public static string btnRemove {
             get {
-                return ResourceManager.GetString("btnRemove", eD54ywBtt6v);
+                return ResourceManager.GetString("btnRemove", resourceCulture);
             }
         }
         
         public static string btnRemoveAll {
             get {
-                return ResourceManager.GetString("btnRemoveAll", eD54ywBtt6v);
+                return ResourceManager.GetString("btnRemoveAll", resourceCulture);
             }
         }
         
         public static string btnRename {
             get {
-                return ResourceManager.GetString("btnRename", eD54ywBtt6v);
+                return ResourceManager.GetString("btnRename", resourceCulture);
             }
         }
         
         public static string btnReset {
             get {
-                return ResourceManager.GetString("btnReset", eD54ywBtt6v);
+                return ResourceManager.GetString("btnReset", resourceCulture);
             }
         }
         
         public static string btnSearch {
             get {
-                return ResourceManager.GetString("btnSearch", eD54ywBtt6v);
+                return ResourceManager.GetString("btnSearch", resourceCulture);
             }
         }
         
         public static string btnThumbnail {
             get {
-                return ResourceManager.GetString("btnThumbnail", eD54ywBtt6v);
+                return ResourceManager.GetString("btnThumbnail", resourceCulture);
             }
         }
         
         public static string btnUpdate {
             get {
-                return ResourceManager.GetString("btnUpdate", eD54ywBtt6v);
+                return ResourceManager.GetString("btnUpdate", resourceCulture);
             }
         }
         
         public static string btnWindows {
             get {
-                return ResourceManager.GetString("btnWindows", eD54ywBtt6v);
+                return ResourceManager.GetString("btnWindows", resourceCulture);
             }
         }
         
         public static string btnYes {
             get {
-                return ResourceManager.GetString("btnYes", eD54ywBtt6v);
+                return ResourceManager.GetString("btnYes", resourceCulture);
             }
         }
         
         public static string BuildCode_Exception {
             get {
-                return ResourceManager.GetString("BuildCode_Exception", eD54ywBtt6v);
+                return ResourceManager.GetString("BuildCode_Exception", resourceCulture);
             }
         }
         
         public static string Button_Action_ScreenTagsPicker_HardValue {
             get {
-                return ResourceManager.GetString("Button_Action_ScreenTagsPicker_HardValue", eD54ywBtt6v);
+                return ResourceManager.GetString("Button_Action_ScreenTagsPicker_HardValue", resourceCulture);
             }
         }
         
         public static string Button_Action_ScreenTagsPicker_ScreenTagAlreadyUsed {
             get {
-                return ResourceManager.GetString("Button_Action_ScreenTagsPicker_ScreenTagAlreadyUsed", eD54ywBtt6v);
+                return ResourceManager.GetString("Button_Action_ScreenTagsPicker_ScreenTagAlreadyUsed", resourceCulture);
             }
         }
         
         public static string ButtonAction_GridHeader_Remove {
             get {
-                return ResourceManager.GetString("ButtonAction_GridHeader_Remove", eD54ywBtt6v);
+                return ResourceManager.GetString("ButtonAction_GridHeader_Remove", resourceCulture);
             }
         }
         
         public static string ButtonAction_GridHeader_ScreenTags {
             get {
-                return ResourceManager.GetString("ButtonAction_GridHeader_ScreenTags", eD54ywBtt6v);
+                return ResourceManager.GetString("ButtonAction_GridHeader_ScreenTags", resourceCulture);
             }
         }
         
         public static string ButtonAction_GridHeader_Tag {
             get {
-                return ResourceManager.GetString("ButtonAction_GridHeader_Tag", eD54ywBtt6v);
+                return ResourceManager.GetString("ButtonAction_GridHeader_Tag", resourceCulture);
             }
         }
         
         public static string ButtonSetTags_AddTag {
             get {
-                return ResourceManager.GetString("ButtonSetTags_AddTag", eD54ywBtt6v);
+                return ResourceManager.GetString("ButtonSetTags_AddTag", resourceCulture);
             }
         }
         
         public static string ButtonSetTags_RemoveTag {
             get {
-                return ResourceManager.GetString("ButtonSetTags_RemoveTag", eD54ywBtt6v);
+                return ResourceManager.GetString("ButtonSetTags_RemoveTag", resourceCulture);
             }
         }
         
         public static string ButtonSetTags_TagTitle {
             get {
-                return ResourceManager.GetString("ButtonSetTags_TagTitle", eD54ywBtt6v);
+                return ResourceManager.GetString("ButtonSetTags_TagTitle", resourceCulture);
             }
         }
         
         public static string ButtonSetTags_Title {
             get {
-                return ResourceManager.GetString("ButtonSetTags_Title", eD54ywBtt6v);
+                return ResourceManager.GetString("ButtonSetTags_Title", resourceCulture);
             }
         }
         
         public static string ButtonSetTags_ValueTitle {
             get {
-                return ResourceManager.GetString("ButtonSetTags_ValueTitle", eD54ywBtt6v);
+                return ResourceManager.GetString("ButtonSetTags_ValueTitle", resourceCulture);
             }
         }
         
         public static string ButtonToogle {
             get {
-                return ResourceManager.GetString("ButtonToogle", eD54ywBtt6v);
+                return ResourceManager.GetString("ButtonToogle", resourceCulture);
             }
         }
         
         public static string ButtonTypeAction {
             get {
-                return ResourceManager.GetString("ButtonTypeAction", eD54ywBtt6v);
+                return ResourceManager.GetString("ButtonTypeAction", resourceCulture);
             }
         }
         
         public static string ButtonTypeClose {
             get {
-                return ResourceManager.GetString("ButtonTypeClose", eD54ywBtt6v);
+                return ResourceManager.GetString("ButtonTypeClose", resourceCulture);
             }
         }
         
         public static string ButtonTypeCloseOpen {
             get {
-                return ResourceManager.GetString("ButtonTypeCloseOpen", eD54ywBtt6v);
+                return ResourceManager.GetString("ButtonTypeCloseOpen", resourceCulture);
             }
         }
         
         public static string ButtonTypeOpen {
             get {
-                return ResourceManager.GetString("ButtonTypeOpen", eD54ywBtt6v);
+                return ResourceManager.GetString("ButtonTypeOpen", resourceCulture);
             }
         }
         
         public static string ButtonTypeScript {
             get {
-                return ResourceManager.GetString("ButtonTypeScript", eD54ywBtt6v);
+                return ResourceManager.GetString("ButtonTypeScript", resourceCulture);
             }
         }
         
         public static string Cache_Exception {
             get {
-                return ResourceManager.GetString("Cache_Exception", eD54ywBtt6v);
+                return ResourceManager.GetString("Cache_Exception", resourceCulture);
             }
         }
         
         public static string CacheWindows_OnDemand {
             get {
-                return ResourceManager.GetString("CacheWindows_OnDemand", eD54ywBtt6v);
+                return ResourceManager.GetString("CacheWindows_OnDemand", resourceCulture);
             }
         }
         
         public static string CacheWindows_PreCached {
             get {
-                return ResourceManager.GetString("CacheWindows_PreCached", eD54ywBtt6v);
+                return ResourceManager.GetString("CacheWindows_PreCached", resourceCulture);
             }
         }
         
         public static string CancelHTMLProcess {
             get {
-                return ResourceManager.GetString("CancelHTMLProcess", eD54ywBtt6v);
+                return ResourceManager.GetString("CancelHTMLProcess", resourceCulture);
             }
         }
         
         public static string CantDeleteProfile {
             get {
-                return ResourceManager.GetString("CantDeleteProfile", eD54ywBtt6v);
+                return ResourceManager.GetString("CantDeleteProfile", resourceCulture);
             }
         }
         
         public static string CantDeleteUser {
             get {
-                return ResourceManager.GetString("CantDeleteUser", eD54ywBtt6v);
+                return ResourceManager.GetString("CantDeleteUser", resourceCulture);
             }
         }
         
         public static string CantMove {
             get {
-                return ResourceManager.GetString("CantMove", eD54ywBtt6v);
+                return ResourceManager.GetString("CantMove", resourceCulture);
             }
         }
         
         public static string Category_Alarm {
             get {
-                return ResourceManager.GetString("Category_Alarm", eD54ywBtt6v);
+                return ResourceManager.GetString("Category_Alarm", resourceCulture);
             }
         }
         
         public static string Category_AlarmFalse {
             get {
-                return ResourceManager.GetString("Category_AlarmFalse", eD54ywBtt6v);
+                return ResourceManager.GetString("Category_AlarmFalse", resourceCulture);
             }
         }
         
         public static string Category_AlarmTrue {
             get {
-                return ResourceManager.GetString("Category_AlarmTrue", eD54ywBtt6v);
+                return ResourceManager.GetString("Category_AlarmTrue", resourceCulture);
             }
         }
         
         public static string Category_Angle {
             get {
-                return ResourceManager.GetString("Category_Angle", eD54ywBtt6v);
+                return ResourceManager.GetString("Category_Angle", resourceCulture);
             }
         }
         
         public static string Category_Appearance {
             get {
-                return ResourceManager.GetString("Category_Appearance", eD54ywBtt6v);
+                return ResourceManager.GetString("Category_Appearance", resourceCulture);
             }
         }
         
         public static string Category_Brushes {
             get {
-                return ResourceManager.GetString("Category_Brushes", eD54ywBtt6v);
+                return ResourceManager.GetString("Category_Brushes", resourceCulture);
             }
         }
         
         public static string Category_Configuration {
             get {
-                return ResourceManager.GetString("Category_Configuration", eD54ywBtt6v);
+                return ResourceManager.GetString("Category_Configuration", resourceCulture);
             }
         }
         
         public static string Category_Converter {
             get {
-                return ResourceManager.GetString("Category_Converter", eD54ywBtt6v);
+                return ResourceManager.GetString("Category_Converter", resourceCulture);
             }
         }
         
         public static string Category_Doc {
             get {
-                return ResourceManager.GetString("Category_Doc", eD54ywBtt6v);
+                return ResourceManager.GetString("Category_Doc", resourceCulture);
             }
         }
         
         public static string Category_GraphicProperties {
             get {
-                return ResourceManager.GetString("Category_GraphicProperties", eD54ywBtt6v);
+                return ResourceManager.GetString("Category_GraphicProperties", resourceCulture);
             }
         }
         
         public static string Category_HotKey {
             get {
-                return ResourceManager.GetString("Category_HotKey", eD54ywBtt6v);
+                return ResourceManager.GetString("Category_HotKey", resourceCulture);
             }
         }
     }

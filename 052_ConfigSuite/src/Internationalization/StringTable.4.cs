@@ -2,7 +2,7 @@ namespace ConfigSuite.Internationalization {
     public partial class StringTable {
 
         /// <summary>
-        /// Every accessor here passes its key to ResourceManager.GetString with eD54ywBtt6v as the
+        /// Every accessor here passes its key to ResourceManager.GetString with resourceCulture as the
         /// culture argument. When that argument is null, the lookup uses the current UI culture, so
         /// the same property can return different text after the display language changes. Lookups
         /// fall back through parent cultures to the neutral resources. If no level has the key, the
@@ -14,13 +14,13 @@ namespace ConfigSuite.Internationalization {
                 // case-sensitive unless IgnoreCase is set on the manager. Renaming the property
                 // does not rename the key, and renaming the key without the resource entry
                 // silently yields null.
-                return ResourceManager.GetString("PropertyGrid_Config_NumberOfDecimals", eD54ywBtt6v);
+                return ResourceManager.GetString("PropertyGrid_Config_NumberOfDecimals", resourceCulture);
             }
         }
 
         public static string PropertyGrid_Config_NumberOfRows {
             get {
-                return ResourceManager.GetString("PropertyGrid_Config_NumberOfRows", eD54ywBtt6v);
+                return ResourceManager.GetString("PropertyGrid_Config_NumberOfRows", resourceCulture);
             }
         }
 
@@ -30,169 +30,169 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PropertyGrid_Config_ObjectTags {
             get {
-                return ResourceManager.GetString("PropertyGrid_Config_ObjectTags", eD54ywBtt6v);
+                return ResourceManager.GetString("PropertyGrid_Config_ObjectTags", resourceCulture);
             }
         }
 
         public static string PropertyGrid_Config_Order {
             get {
-                return ResourceManager.GetString("PropertyGrid_Config_Order", eD54ywBtt6v);
+                return ResourceManager.GetString("PropertyGrid_Config_Order", resourceCulture);
             }
         }
 
         public static string PropertyGrid_Config_Orientation {
             get {
-                return ResourceManager.GetString("PropertyGrid_Config_Orientation", eD54ywBtt6v);
+                return ResourceManager.GetString("PropertyGrid_Config_Orientation", resourceCulture);
             }
         }
 
         public static string PropertyGrid_Config_Password {
             get {
-                return ResourceManager.GetString("PropertyGrid_Config_Password", eD54ywBtt6v);
+                return ResourceManager.GetString("PropertyGrid_Config_Password", resourceCulture);
             }
         }
 
         public static string PropertyGrid_Config_Port {
             get {
-                return ResourceManager.GetString("PropertyGrid_Config_Port", eD54ywBtt6v);
+                return ResourceManager.GetString("PropertyGrid_Config_Port", resourceCulture);
             }
         }
 
         public static string PropertyGrid_Config_Rbs_DatabasePrefix {
             get {
-                return ResourceManager.GetString("PropertyGrid_Config_Rbs_DatabasePrefix", eD54ywBtt6v);
+                return ResourceManager.GetString("PropertyGrid_Config_Rbs_DatabasePrefix", resourceCulture);
             }
         }
 
         public static string PropertyGrid_Config_Rbs_Description {
             get {
-                return ResourceManager.GetString("PropertyGrid_Config_Rbs_Description", eD54ywBtt6v);
+                return ResourceManager.GetString("PropertyGrid_Config_Rbs_Description", resourceCulture);
             }
         }
 
         public static string PropertyGrid_Config_Rbs_Frequency {
             get {
-                return ResourceManager.GetString("PropertyGrid_Config_Rbs_Frequency", eD54ywBtt6v);
+                return ResourceManager.GetString("PropertyGrid_Config_Rbs_Frequency", resourceCulture);
             }
         }
 
         public static string PropertyGrid_Config_Rbs_IsEnabled {
             get {
-                return ResourceManager.GetString("PropertyGrid_Config_Rbs_IsEnabled", eD54ywBtt6v);
+                return ResourceManager.GetString("PropertyGrid_Config_Rbs_IsEnabled", resourceCulture);
             }
         }
 
         public static string PropertyGrid_Config_Rbs_Priority {
             get {
-                return ResourceManager.GetString("PropertyGrid_Config_Rbs_Priority", eD54ywBtt6v);
+                return ResourceManager.GetString("PropertyGrid_Config_Rbs_Priority", resourceCulture);
             }
         }
 
         public static string PropertyGrid_Config_Rbs_Trigger {
             get {
-                return ResourceManager.GetString("PropertyGrid_Config_Rbs_Trigger", eD54ywBtt6v);
+                return ResourceManager.GetString("PropertyGrid_Config_Rbs_Trigger", resourceCulture);
             }
         }
 
         public static string PropertyGrid_Config_RefreshTime {
             get {
-                return ResourceManager.GetString("PropertyGrid_Config_RefreshTime", eD54ywBtt6v);
+                return ResourceManager.GetString("PropertyGrid_Config_RefreshTime", resourceCulture);
             }
         }
 
         public static string PropertyGrid_Config_ResizeMode {
             get {
-                return ResourceManager.GetString("PropertyGrid_Config_ResizeMode", eD54ywBtt6v);
+                return ResourceManager.GetString("PropertyGrid_Config_ResizeMode", resourceCulture);
             }
         }
 
         public static string PropertyGrid_Config_RowHeight {
             get {
-                return ResourceManager.GetString("PropertyGrid_Config_RowHeight", eD54ywBtt6v);
+                return ResourceManager.GetString("PropertyGrid_Config_RowHeight", resourceCulture);
             }
         }
 
         public static string PropertyGrid_Config_RowIndex {
             get {
-                return ResourceManager.GetString("PropertyGrid_Config_RowIndex", eD54ywBtt6v);
+                return ResourceManager.GetString("PropertyGrid_Config_RowIndex", resourceCulture);
             }
         }
 
         public static string PropertyGrid_Config_RunScriptsOnOpen {
             get {
-                return ResourceManager.GetString("PropertyGrid_Config_RunScriptsOnOpen", eD54ywBtt6v);
+                return ResourceManager.GetString("PropertyGrid_Config_RunScriptsOnOpen", resourceCulture);
             }
         }
 
         public static string PropertyGrid_Config_ScreenTags {
             get {
-                return ResourceManager.GetString("PropertyGrid_Config_ScreenTags", eD54ywBtt6v);
+                return ResourceManager.GetString("PropertyGrid_Config_ScreenTags", resourceCulture);
             }
         }
 
         public static string PropertyGrid_Config_SelectAllFocus {
             get {
-                return ResourceManager.GetString("PropertyGrid_Config_SelectAllFocus", eD54ywBtt6v);
+                return ResourceManager.GetString("PropertyGrid_Config_SelectAllFocus", resourceCulture);
             }
         }
 
         public static string PropertyGrid_Config_SelectedGridIndex {
             get {
-                return ResourceManager.GetString("PropertyGrid_Config_SelectedGridIndex", eD54ywBtt6v);
+                return ResourceManager.GetString("PropertyGrid_Config_SelectedGridIndex", resourceCulture);
             }
         }
 
         public static string PropertyGrid_Config_SelectedIndex {
             get {
-                return ResourceManager.GetString("PropertyGrid_Config_SelectedIndex", eD54ywBtt6v);
+                return ResourceManager.GetString("PropertyGrid_Config_SelectedIndex", resourceCulture);
             }
         }
 
         public static string PropertyGrid_Config_SelectedScreen {
             get {
-                return ResourceManager.GetString("PropertyGrid_Config_SelectedScreen", eD54ywBtt6v);
+                return ResourceManager.GetString("PropertyGrid_Config_SelectedScreen", resourceCulture);
             }
         }
 
         public static string PropertyGrid_Config_SelectedText {
             get {
-                return ResourceManager.GetString("PropertyGrid_Config_SelectedText", eD54ywBtt6v);
+                return ResourceManager.GetString("PropertyGrid_Config_SelectedText", resourceCulture);
             }
         }
 
         public static string PropertyGrid_Config_SelectedValue {
             get {
-                return ResourceManager.GetString("PropertyGrid_Config_SelectedValue", eD54ywBtt6v);
+                return ResourceManager.GetString("PropertyGrid_Config_SelectedValue", resourceCulture);
             }
         }
 
         public static string PropertyGrid_Config_ShowGridLines {
             get {
-                return ResourceManager.GetString("PropertyGrid_Config_ShowGridLines", eD54ywBtt6v);
+                return ResourceManager.GetString("PropertyGrid_Config_ShowGridLines", resourceCulture);
             }
         }
 
         public static string PropertyGrid_Config_ShowHeader {
             get {
-                return ResourceManager.GetString("PropertyGrid_Config_ShowHeader", eD54ywBtt6v);
+                return ResourceManager.GetString("PropertyGrid_Config_ShowHeader", resourceCulture);
             }
         }
 
         public static string PropertyGrid_Config_ShowHeaderButtons {
             get {
-                return ResourceManager.GetString("PropertyGrid_Config_ShowHeaderButtons", eD54ywBtt6v);
+                return ResourceManager.GetString("PropertyGrid_Config_ShowHeaderButtons", resourceCulture);
             }
         }
 
         public static string PropertyGrid_Config_ShowInTaskBar {
             get {
-                return ResourceManager.GetString("PropertyGrid_Config_ShowInTaskBar", eD54ywBtt6v);
+                return ResourceManager.GetString("PropertyGrid_Config_ShowInTaskBar", resourceCulture);
             }
         }
 
         public static string PropertyGrid_Config_SingleWindow {
             get {
-                return ResourceManager.GetString("PropertyGrid_Config_SingleWindow", eD54ywBtt6v);
+                return ResourceManager.GetString("PropertyGrid_Config_SingleWindow", resourceCulture);
             }
         }
 
@@ -202,211 +202,211 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PropertyGrid_Config_Slider_Empty_Values {
             get {
-                return ResourceManager.GetString("PropertyGrid_Config_Slider_Empty_Values", eD54ywBtt6v);
+                return ResourceManager.GetString("PropertyGrid_Config_Slider_Empty_Values", resourceCulture);
             }
         }
 
         public static string PropertyGrid_Config_Slider_Maximum {
             get {
-                return ResourceManager.GetString("PropertyGrid_Config_Slider_Maximum", eD54ywBtt6v);
+                return ResourceManager.GetString("PropertyGrid_Config_Slider_Maximum", resourceCulture);
             }
         }
 
         public static string PropertyGrid_Config_Slider_Minimum {
             get {
-                return ResourceManager.GetString("PropertyGrid_Config_Slider_Minimum", eD54ywBtt6v);
+                return ResourceManager.GetString("PropertyGrid_Config_Slider_Minimum", resourceCulture);
             }
         }
 
         public static string PropertyGrid_Config_Slider_Value {
             get {
-                return ResourceManager.GetString("PropertyGrid_Config_Slider_Value", eD54ywBtt6v);
+                return ResourceManager.GetString("PropertyGrid_Config_Slider_Value", resourceCulture);
             }
         }
 
         public static string PropertyGrid_Config_SmartMessageConfig {
             get {
-                return ResourceManager.GetString("PropertyGrid_Config_SmartMessageConfig", eD54ywBtt6v);
+                return ResourceManager.GetString("PropertyGrid_Config_SmartMessageConfig", resourceCulture);
             }
         }
 
         public static string PropertyGrid_Config_SourceFile {
             get {
-                return ResourceManager.GetString("PropertyGrid_Config_SourceFile", eD54ywBtt6v);
+                return ResourceManager.GetString("PropertyGrid_Config_SourceFile", resourceCulture);
             }
         }
 
         public static string PropertyGrid_Config_Spacing {
             get {
-                return ResourceManager.GetString("PropertyGrid_Config_Spacing", eD54ywBtt6v);
+                return ResourceManager.GetString("PropertyGrid_Config_Spacing", resourceCulture);
             }
         }
 
         public static string PropertyGrid_Config_StartMaximized {
             get {
-                return ResourceManager.GetString("PropertyGrid_Config_StartMaximized", eD54ywBtt6v);
+                return ResourceManager.GetString("PropertyGrid_Config_StartMaximized", resourceCulture);
             }
         }
 
         public static string PropertyGrid_Config_StepFrequency {
             get {
-                return ResourceManager.GetString("PropertyGrid_Config_StepFrequency", eD54ywBtt6v);
+                return ResourceManager.GetString("PropertyGrid_Config_StepFrequency", resourceCulture);
             }
         }
 
         public static string PropertyGrid_Config_Stretch {
             get {
-                return ResourceManager.GetString("PropertyGrid_Config_Stretch", eD54ywBtt6v);
+                return ResourceManager.GetString("PropertyGrid_Config_Stretch", resourceCulture);
             }
         }
 
         public static string PropertyGrid_Config_SymbolFile {
             get {
-                return ResourceManager.GetString("PropertyGrid_Config_SymbolFile", eD54ywBtt6v);
+                return ResourceManager.GetString("PropertyGrid_Config_SymbolFile", resourceCulture);
             }
         }
 
         public static string PropertyGrid_Config_TabConfig {
             get {
-                return ResourceManager.GetString("PropertyGrid_Config_TabConfig", eD54ywBtt6v);
+                return ResourceManager.GetString("PropertyGrid_Config_TabConfig", resourceCulture);
             }
         }
 
         public static string PropertyGrid_Config_TableAlignment {
             get {
-                return ResourceManager.GetString("PropertyGrid_Config_TableAlignment", eD54ywBtt6v);
+                return ResourceManager.GetString("PropertyGrid_Config_TableAlignment", resourceCulture);
             }
         }
 
         public static string PropertyGrid_Config_Tag {
             get {
-                return ResourceManager.GetString("PropertyGrid_Config_Tag", eD54ywBtt6v);
+                return ResourceManager.GetString("PropertyGrid_Config_Tag", resourceCulture);
             }
         }
 
         public static string PropertyGrid_Config_Text {
             get {
-                return ResourceManager.GetString("PropertyGrid_Config_Text", eD54ywBtt6v);
+                return ResourceManager.GetString("PropertyGrid_Config_Text", resourceCulture);
             }
         }
 
         public static string PropertyGrid_Config_TextAlignment {
             get {
-                return ResourceManager.GetString("PropertyGrid_Config_TextAlignment", eD54ywBtt6v);
+                return ResourceManager.GetString("PropertyGrid_Config_TextAlignment", resourceCulture);
             }
         }
 
         public static string PropertyGrid_Config_TextWrapping {
             get {
-                return ResourceManager.GetString("PropertyGrid_Config_TextWrapping", eD54ywBtt6v);
+                return ResourceManager.GetString("PropertyGrid_Config_TextWrapping", resourceCulture);
             }
         }
 
         public static string PropertyGrid_Config_Thickness {
             get {
-                return ResourceManager.GetString("PropertyGrid_Config_Thickness", eD54ywBtt6v);
+                return ResourceManager.GetString("PropertyGrid_Config_Thickness", resourceCulture);
             }
         }
 
         public static string PropertyGrid_Config_ThreeStates {
             get {
-                return ResourceManager.GetString("PropertyGrid_Config_ThreeStates", eD54ywBtt6v);
+                return ResourceManager.GetString("PropertyGrid_Config_ThreeStates", resourceCulture);
             }
         }
 
         public static string PropertyGrid_Config_TimePicker {
             get {
-                return ResourceManager.GetString("PropertyGrid_Config_TimePicker", eD54ywBtt6v);
+                return ResourceManager.GetString("PropertyGrid_Config_TimePicker", resourceCulture);
             }
         }
 
         public static string PropertyGrid_Config_TitleFormat {
             get {
-                return ResourceManager.GetString("PropertyGrid_Config_TitleFormat", eD54ywBtt6v);
+                return ResourceManager.GetString("PropertyGrid_Config_TitleFormat", resourceCulture);
             }
         }
 
         public static string PropertyGrid_Config_TitleHorizontalAlignment {
             get {
-                return ResourceManager.GetString("PropertyGrid_Config_TitleHorizontalAlignment", eD54ywBtt6v);
+                return ResourceManager.GetString("PropertyGrid_Config_TitleHorizontalAlignment", resourceCulture);
             }
         }
 
         public static string PropertyGrid_Config_ToggleButton {
             get {
-                return ResourceManager.GetString("PropertyGrid_Config_ToggleButton", eD54ywBtt6v);
+                return ResourceManager.GetString("PropertyGrid_Config_ToggleButton", resourceCulture);
             }
         }
 
         public static string PropertyGrid_Config_ToggleButton_Tag {
             get {
-                return ResourceManager.GetString("PropertyGrid_Config_ToggleButton_Tag", eD54ywBtt6v);
+                return ResourceManager.GetString("PropertyGrid_Config_ToggleButton_Tag", resourceCulture);
             }
         }
 
         public static string PropertyGrid_Config_Tooltip {
             get {
-                return ResourceManager.GetString("PropertyGrid_Config_Tooltip", eD54ywBtt6v);
+                return ResourceManager.GetString("PropertyGrid_Config_Tooltip", resourceCulture);
             }
         }
 
         public static string PropertyGrid_Config_TrendConfiguration {
             get {
-                return ResourceManager.GetString("PropertyGrid_Config_TrendConfiguration", eD54ywBtt6v);
+                return ResourceManager.GetString("PropertyGrid_Config_TrendConfiguration", resourceCulture);
             }
         }
 
         public static string PropertyGrid_Config_TrendCustomizeArea {
             get {
-                return ResourceManager.GetString("PropertyGrid_Config_TrendCustomizeArea", eD54ywBtt6v);
+                return ResourceManager.GetString("PropertyGrid_Config_TrendCustomizeArea", resourceCulture);
             }
         }
 
         public static string PropertyGrid_Config_UrlToOpen {
             get {
-                return ResourceManager.GetString("PropertyGrid_Config_UrlToOpen", eD54ywBtt6v);
+                return ResourceManager.GetString("PropertyGrid_Config_UrlToOpen", resourceCulture);
             }
         }
 
         public static string PropertyGrid_Config_URLVideoToOpen {
             get {
-                return ResourceManager.GetString("PropertyGrid_Config_URLVideoToOpen", eD54ywBtt6v);
+                return ResourceManager.GetString("PropertyGrid_Config_URLVideoToOpen", resourceCulture);
             }
         }
 
         public static string PropertyGrid_Config_Value {
             get {
-                return ResourceManager.GetString("PropertyGrid_Config_Value", eD54ywBtt6v);
+                return ResourceManager.GetString("PropertyGrid_Config_Value", resourceCulture);
             }
         }
 
         public static string PropertyGrid_Config_ValueLimits {
             get {
-                return ResourceManager.GetString("PropertyGrid_Config_ValueLimits", eD54ywBtt6v);
+                return ResourceManager.GetString("PropertyGrid_Config_ValueLimits", resourceCulture);
             }
         }
 
         public static string PropertyGrid_Config_VerticalAlignment {
             get {
-                return ResourceManager.GetString("PropertyGrid_Config_VerticalAlignment", eD54ywBtt6v);
+                return ResourceManager.GetString("PropertyGrid_Config_VerticalAlignment", resourceCulture);
             }
         }
 
         public static string PropertyGrid_Config_VerticalScroll {
             get {
-                return ResourceManager.GetString("PropertyGrid_Config_VerticalScroll", eD54ywBtt6v);
+                return ResourceManager.GetString("PropertyGrid_Config_VerticalScroll", resourceCulture);
             }
         }
 
         public static string PropertyGrid_Config_WindowLocationSetting {
             get {
-                return ResourceManager.GetString("PropertyGrid_Config_WindowLocationSetting", eD54ywBtt6v);
+                return ResourceManager.GetString("PropertyGrid_Config_WindowLocationSetting", resourceCulture);
             }
         }
 
         public static string PropertyGrid_Config_WindowStyle {
             get {
-                return ResourceManager.GetString("PropertyGrid_Config_WindowStyle", eD54ywBtt6v);
+                return ResourceManager.GetString("PropertyGrid_Config_WindowStyle", resourceCulture);
             }
         }
 
@@ -416,7 +416,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PropertyGrid_confirmApply_caption {
             get {
-                return ResourceManager.GetString("PropertyGrid_confirmApply_caption", eD54ywBtt6v);
+                return ResourceManager.GetString("PropertyGrid_confirmApply_caption", resourceCulture);
             }
         }
 
@@ -426,7 +426,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PropertyGrid_confirmApply_text {
             get {
-                return ResourceManager.GetString("PropertyGrid_confirmApply_text", eD54ywBtt6v);
+                return ResourceManager.GetString("PropertyGrid_confirmApply_text", resourceCulture);
             }
         }
 
@@ -436,175 +436,175 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PropertyGrid_DataTypes_Tag_InitialValue {
             get {
-                return ResourceManager.GetString("PropertyGrid_DataTypes_Tag_InitialValue", eD54ywBtt6v);
+                return ResourceManager.GetString("PropertyGrid_DataTypes_Tag_InitialValue", resourceCulture);
             }
         }
 
         public static string PropertyGrid_HotKey {
             get {
-                return ResourceManager.GetString("PropertyGrid_HotKey", eD54ywBtt6v);
+                return ResourceManager.GetString("PropertyGrid_HotKey", resourceCulture);
             }
         }
 
         public static string PropertyGrid_Info_Cache {
             get {
-                return ResourceManager.GetString("PropertyGrid_Info_Cache", eD54ywBtt6v);
+                return ResourceManager.GetString("PropertyGrid_Info_Cache", resourceCulture);
             }
         }
 
         public static string PropertyGrid_Info_Cache_Instances {
             get {
-                return ResourceManager.GetString("PropertyGrid_Info_Cache_Instances", eD54ywBtt6v);
+                return ResourceManager.GetString("PropertyGrid_Info_Cache_Instances", resourceCulture);
             }
         }
 
         public static string PropertyGrid_Info_Cache_IsEnabled {
             get {
-                return ResourceManager.GetString("PropertyGrid_Info_Cache_IsEnabled", eD54ywBtt6v);
+                return ResourceManager.GetString("PropertyGrid_Info_Cache_IsEnabled", resourceCulture);
             }
         }
 
         public static string PropertyGrid_Info_Cache_Options {
             get {
-                return ResourceManager.GetString("PropertyGrid_Info_Cache_Options", eD54ywBtt6v);
+                return ResourceManager.GetString("PropertyGrid_Info_Cache_Options", resourceCulture);
             }
         }
 
         public static string PropertyGrid_Info_Cache_PreCachedGraphics {
             get {
-                return ResourceManager.GetString("PropertyGrid_Info_Cache_PreCachedGraphics", eD54ywBtt6v);
+                return ResourceManager.GetString("PropertyGrid_Info_Cache_PreCachedGraphics", resourceCulture);
             }
         }
 
         public static string PropertyGrid_Info_DocumentTemplate {
             get {
-                return ResourceManager.GetString("PropertyGrid_Info_DocumentTemplate", eD54ywBtt6v);
+                return ResourceManager.GetString("PropertyGrid_Info_DocumentTemplate", resourceCulture);
             }
         }
 
         public static string PropertyGrid_Info_Draggable {
             get {
-                return ResourceManager.GetString("PropertyGrid_Info_Draggable", eD54ywBtt6v);
+                return ResourceManager.GetString("PropertyGrid_Info_Draggable", resourceCulture);
             }
         }
 
         public static string PropertyGrid_Info_LinePosition {
             get {
-                return ResourceManager.GetString("PropertyGrid_Info_LinePosition", eD54ywBtt6v);
+                return ResourceManager.GetString("PropertyGrid_Info_LinePosition", resourceCulture);
             }
         }
 
         public static string PropertyGrid_Info_LinePosition_X1 {
             get {
-                return ResourceManager.GetString("PropertyGrid_Info_LinePosition_X1", eD54ywBtt6v);
+                return ResourceManager.GetString("PropertyGrid_Info_LinePosition_X1", resourceCulture);
             }
         }
 
         public static string PropertyGrid_Info_LinePosition_X2 {
             get {
-                return ResourceManager.GetString("PropertyGrid_Info_LinePosition_X2", eD54ywBtt6v);
+                return ResourceManager.GetString("PropertyGrid_Info_LinePosition_X2", resourceCulture);
             }
         }
 
         public static string PropertyGrid_Info_LinePosition_Y1 {
             get {
-                return ResourceManager.GetString("PropertyGrid_Info_LinePosition_Y1", eD54ywBtt6v);
+                return ResourceManager.GetString("PropertyGrid_Info_LinePosition_Y1", resourceCulture);
             }
         }
 
         public static string PropertyGrid_Info_LinePosition_Y2 {
             get {
-                return ResourceManager.GetString("PropertyGrid_Info_LinePosition_Y2", eD54ywBtt6v);
+                return ResourceManager.GetString("PropertyGrid_Info_LinePosition_Y2", resourceCulture);
             }
         }
 
         public static string PropertyGrid_Info_Location {
             get {
-                return ResourceManager.GetString("PropertyGrid_Info_Location", eD54ywBtt6v);
+                return ResourceManager.GetString("PropertyGrid_Info_Location", resourceCulture);
             }
         }
 
         public static string PropertyGrid_Info_Location_Left {
             get {
-                return ResourceManager.GetString("PropertyGrid_Info_Location_Left", eD54ywBtt6v);
+                return ResourceManager.GetString("PropertyGrid_Info_Location_Left", resourceCulture);
             }
         }
 
         public static string PropertyGrid_Info_Location_Top {
             get {
-                return ResourceManager.GetString("PropertyGrid_Info_Location_Top", eD54ywBtt6v);
+                return ResourceManager.GetString("PropertyGrid_Info_Location_Top", resourceCulture);
             }
         }
 
         public static string PropertyGrid_Info_Name {
             get {
-                return ResourceManager.GetString("PropertyGrid_Info_Name", eD54ywBtt6v);
+                return ResourceManager.GetString("PropertyGrid_Info_Name", resourceCulture);
             }
         }
 
         public static string PropertyGrid_Info_Size {
             get {
-                return ResourceManager.GetString("PropertyGrid_Info_Size", eD54ywBtt6v);
+                return ResourceManager.GetString("PropertyGrid_Info_Size", resourceCulture);
             }
         }
 
         public static string PropertyGrid_Info_Size_Height {
             get {
-                return ResourceManager.GetString("PropertyGrid_Info_Size_Height", eD54ywBtt6v);
+                return ResourceManager.GetString("PropertyGrid_Info_Size_Height", resourceCulture);
             }
         }
 
         public static string PropertyGrid_Info_Size_Width {
             get {
-                return ResourceManager.GetString("PropertyGrid_Info_Size_Width", eD54ywBtt6v);
+                return ResourceManager.GetString("PropertyGrid_Info_Size_Width", resourceCulture);
             }
         }
 
         public static string PropertyGrid_Info_Title {
             get {
-                return ResourceManager.GetString("PropertyGrid_Info_Title", eD54ywBtt6v);
+                return ResourceManager.GetString("PropertyGrid_Info_Title", resourceCulture);
             }
         }
 
         public static string PropertyGrid_Info_Type {
             get {
-                return ResourceManager.GetString("PropertyGrid_Info_Type", eD54ywBtt6v);
+                return ResourceManager.GetString("PropertyGrid_Info_Type", resourceCulture);
             }
         }
 
         public static string PropertyGrid_Info_Window_Location_Left {
             get {
-                return ResourceManager.GetString("PropertyGrid_Info_Window_Location_Left", eD54ywBtt6v);
+                return ResourceManager.GetString("PropertyGrid_Info_Window_Location_Left", resourceCulture);
             }
         }
 
         public static string PropertyGrid_Info_Window_Location_Top {
             get {
-                return ResourceManager.GetString("PropertyGrid_Info_Window_Location_Top", eD54ywBtt6v);
+                return ResourceManager.GetString("PropertyGrid_Info_Window_Location_Top", resourceCulture);
             }
         }
 
         public static string PropertyGrid_Info_Window_Size_Height {
             get {
-                return ResourceManager.GetString("PropertyGrid_Info_Window_Size_Height", eD54ywBtt6v);
+                return ResourceManager.GetString("PropertyGrid_Info_Window_Size_Height", resourceCulture);
             }
         }
 
         public static string PropertyGrid_Info_Window_Size_Width {
             get {
-                return ResourceManager.GetString("PropertyGrid_Info_Window_Size_Width", eD54ywBtt6v);
+                return ResourceManager.GetString("PropertyGrid_Info_Window_Size_Width", resourceCulture);
             }
         }
 
         public static string PropertyGrid_Info_WindowLocation {
             get {
-                return ResourceManager.GetString("PropertyGrid_Info_WindowLocation", eD54ywBtt6v);
+                return ResourceManager.GetString("PropertyGrid_Info_WindowLocation", resourceCulture);
             }
         }
 
         public static string PropertyGrid_Info_WindowSize {
             get {
-                return ResourceManager.GetString("PropertyGrid_Info_WindowSize", eD54ywBtt6v);
+                return ResourceManager.GetString("PropertyGrid_Info_WindowSize", resourceCulture);
             }
         }
 
@@ -613,175 +613,175 @@ namespace ConfigSuite.Internationalization {
                 // This key contains a hyphen, which a C# identifier cannot, so the property name
                 // uses an underscore instead. Keep the hyphen in the key string, or the lookup
                 // will miss the existing resource entry and return null.
-                return ResourceManager.GetString("PropertyGrid_Info_Z-Index", eD54ywBtt6v);
+                return ResourceManager.GetString("PropertyGrid_Info_Z-Index", resourceCulture);
             }
         }
 
         public static string PropertyGrid_Object_Name {
             get {
-                return ResourceManager.GetString("PropertyGrid_Object_Name", eD54ywBtt6v);
+                return ResourceManager.GetString("PropertyGrid_Object_Name", resourceCulture);
             }
         }
 
         public static string PropertyGrid_PressedBorderThickness {
             get {
-                return ResourceManager.GetString("PropertyGrid_PressedBorderThickness", eD54ywBtt6v);
+                return ResourceManager.GetString("PropertyGrid_PressedBorderThickness", resourceCulture);
             }
         }
 
         public static string PropertyGrid_PressedBorderThickness_Bottom {
             get {
-                return ResourceManager.GetString("PropertyGrid_PressedBorderThickness_Bottom", eD54ywBtt6v);
+                return ResourceManager.GetString("PropertyGrid_PressedBorderThickness_Bottom", resourceCulture);
             }
         }
 
         public static string PropertyGrid_PressedBorderThickness_Left {
             get {
-                return ResourceManager.GetString("PropertyGrid_PressedBorderThickness_Left", eD54ywBtt6v);
+                return ResourceManager.GetString("PropertyGrid_PressedBorderThickness_Left", resourceCulture);
             }
         }
 
         public static string PropertyGrid_PressedBorderThickness_Right {
             get {
-                return ResourceManager.GetString("PropertyGrid_PressedBorderThickness_Right", eD54ywBtt6v);
+                return ResourceManager.GetString("PropertyGrid_PressedBorderThickness_Right", resourceCulture);
             }
         }
 
         public static string PropertyGrid_PressedBorderThickness_Top {
             get {
-                return ResourceManager.GetString("PropertyGrid_PressedBorderThickness_Top", eD54ywBtt6v);
+                return ResourceManager.GetString("PropertyGrid_PressedBorderThickness_Top", resourceCulture);
             }
         }
 
         public static string PropertyGrid_Script_MouseDoubleClick {
             get {
-                return ResourceManager.GetString("PropertyGrid_Script_MouseDoubleClick", eD54ywBtt6v);
+                return ResourceManager.GetString("PropertyGrid_Script_MouseDoubleClick", resourceCulture);
             }
         }
 
         public static string PropertyGrid_Script_MouseDown {
             get {
-                return ResourceManager.GetString("PropertyGrid_Script_MouseDown", eD54ywBtt6v);
+                return ResourceManager.GetString("PropertyGrid_Script_MouseDown", resourceCulture);
             }
         }
 
         public static string PropertyGrid_Script_MouseRightDown {
             get {
-                return ResourceManager.GetString("PropertyGrid_Script_MouseRightDown", eD54ywBtt6v);
+                return ResourceManager.GetString("PropertyGrid_Script_MouseRightDown", resourceCulture);
             }
         }
 
         public static string PropertyGrid_Script_MouseRightUp {
             get {
-                return ResourceManager.GetString("PropertyGrid_Script_MouseRightUp", eD54ywBtt6v);
+                return ResourceManager.GetString("PropertyGrid_Script_MouseRightUp", resourceCulture);
             }
         }
 
         public static string PropertyGrid_Script_MouseUp {
             get {
-                return ResourceManager.GetString("PropertyGrid_Script_MouseUp", eD54ywBtt6v);
+                return ResourceManager.GetString("PropertyGrid_Script_MouseUp", resourceCulture);
             }
         }
 
         public static string PropertyGrid_Script_MouseWhile {
             get {
-                return ResourceManager.GetString("PropertyGrid_Script_MouseWhile", eD54ywBtt6v);
+                return ResourceManager.GetString("PropertyGrid_Script_MouseWhile", resourceCulture);
             }
         }
 
         public static string PropertyGrid_Script_SelectionChanged {
             get {
-                return ResourceManager.GetString("PropertyGrid_Script_SelectionChanged", eD54ywBtt6v);
+                return ResourceManager.GetString("PropertyGrid_Script_SelectionChanged", resourceCulture);
             }
         }
 
         public static string PropertyGrid_Search {
             get {
-                return ResourceManager.GetString("PropertyGrid_Search", eD54ywBtt6v);
+                return ResourceManager.GetString("PropertyGrid_Search", resourceCulture);
             }
         }
 
         public static string PropertyGrid_Security {
             get {
-                return ResourceManager.GetString("PropertyGrid_Security", eD54ywBtt6v);
+                return ResourceManager.GetString("PropertyGrid_Security", resourceCulture);
             }
         }
 
         public static string PropertyGrid_Security_CanCloseThisGraphic {
             get {
-                return ResourceManager.GetString("PropertyGrid_Security_CanCloseThisGraphic", eD54ywBtt6v);
+                return ResourceManager.GetString("PropertyGrid_Security_CanCloseThisGraphic", resourceCulture);
             }
         }
 
         public static string PropertyGrid_Security_CanDoAction {
             get {
-                return ResourceManager.GetString("PropertyGrid_Security_CanDoAction", eD54ywBtt6v);
+                return ResourceManager.GetString("PropertyGrid_Security_CanDoAction", resourceCulture);
             }
         }
 
         public static string PropertyGrid_Security_CanESign {
             get {
-                return ResourceManager.GetString("PropertyGrid_Security_CanESign", eD54ywBtt6v);
+                return ResourceManager.GetString("PropertyGrid_Security_CanESign", resourceCulture);
             }
         }
 
         public static string PropertyGrid_Security_CanOpenThisGraphic {
             get {
-                return ResourceManager.GetString("PropertyGrid_Security_CanOpenThisGraphic", eD54ywBtt6v);
+                return ResourceManager.GetString("PropertyGrid_Security_CanOpenThisGraphic", resourceCulture);
             }
         }
 
         public static string PropertyGrid_SelectedMember {
             get {
-                return ResourceManager.GetString("PropertyGrid_SelectedMember", eD54ywBtt6v);
+                return ResourceManager.GetString("PropertyGrid_SelectedMember", resourceCulture);
             }
         }
 
         public static string PropertyGrid_SetTags {
             get {
-                return ResourceManager.GetString("PropertyGrid_SetTags", eD54ywBtt6v);
+                return ResourceManager.GetString("PropertyGrid_SetTags", resourceCulture);
             }
         }
 
         public static string PropertyGrid_Tag_AlarmConfig_ConnectionItem {
             get {
-                return ResourceManager.GetString("PropertyGrid_Tag_AlarmConfig_ConnectionItem", eD54ywBtt6v);
+                return ResourceManager.GetString("PropertyGrid_Tag_AlarmConfig_ConnectionItem", resourceCulture);
             }
         }
 
         public static string PropertyGrid_Tag_AlarmConfig_SaveType {
             get {
-                return ResourceManager.GetString("PropertyGrid_Tag_AlarmConfig_SaveType", eD54ywBtt6v);
+                return ResourceManager.GetString("PropertyGrid_Tag_AlarmConfig_SaveType", resourceCulture);
             }
         }
 
         public static string PropertyGrid_Tag_ButtonAlarmsSettings {
             get {
-                return ResourceManager.GetString("PropertyGrid_Tag_ButtonAlarmsSettings", eD54ywBtt6v);
+                return ResourceManager.GetString("PropertyGrid_Tag_ButtonAlarmsSettings", resourceCulture);
             }
         }
 
         public static string PropertyGrid_Tag_ButtonTagSettings {
             get {
-                return ResourceManager.GetString("PropertyGrid_Tag_ButtonTagSettings", eD54ywBtt6v);
+                return ResourceManager.GetString("PropertyGrid_Tag_ButtonTagSettings", resourceCulture);
             }
         }
 
         public static string PropertyGrid_Tag_Communication {
             get {
-                return ResourceManager.GetString("PropertyGrid_Tag_Communication", eD54ywBtt6v);
+                return ResourceManager.GetString("PropertyGrid_Tag_Communication", resourceCulture);
             }
         }
 
         public static string PropertyGrid_Tag_Description {
             get {
-                return ResourceManager.GetString("PropertyGrid_Tag_Description", eD54ywBtt6v);
+                return ResourceManager.GetString("PropertyGrid_Tag_Description", resourceCulture);
             }
         }
 
         public static string PropertyGrid_Tag_EngUnits {
             get {
-                return ResourceManager.GetString("PropertyGrid_Tag_EngUnits", eD54ywBtt6v);
+                return ResourceManager.GetString("PropertyGrid_Tag_EngUnits", resourceCulture);
             }
         }
 
@@ -791,37 +791,37 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PropertyGrid_Tag_InitialValue {
             get {
-                return ResourceManager.GetString("PropertyGrid_Tag_InitialValue", eD54ywBtt6v);
+                return ResourceManager.GetString("PropertyGrid_Tag_InitialValue", resourceCulture);
             }
         }
 
         public static string PropertyGrid_Tag_MaxValue {
             get {
-                return ResourceManager.GetString("PropertyGrid_Tag_MaxValue", eD54ywBtt6v);
+                return ResourceManager.GetString("PropertyGrid_Tag_MaxValue", resourceCulture);
             }
         }
 
         public static string PropertyGrid_Tag_MinValue {
             get {
-                return ResourceManager.GetString("PropertyGrid_Tag_MinValue", eD54ywBtt6v);
+                return ResourceManager.GetString("PropertyGrid_Tag_MinValue", resourceCulture);
             }
         }
 
         public static string PropertyGrid_Tag_Name {
             get {
-                return ResourceManager.GetString("PropertyGrid_Tag_Name", eD54ywBtt6v);
+                return ResourceManager.GetString("PropertyGrid_Tag_Name", resourceCulture);
             }
         }
 
         public static string PropertyGrid_Tag_OPCAccess {
             get {
-                return ResourceManager.GetString("PropertyGrid_Tag_OPCAccess", eD54ywBtt6v);
+                return ResourceManager.GetString("PropertyGrid_Tag_OPCAccess", resourceCulture);
             }
         }
 
         public static string PropertyGrid_Tag_RetentiveValue {
             get {
-                return ResourceManager.GetString("PropertyGrid_Tag_RetentiveValue", eD54ywBtt6v);
+                return ResourceManager.GetString("PropertyGrid_Tag_RetentiveValue", resourceCulture);
             }
         }
 
@@ -830,43 +830,43 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PropertyGrid_Tag_SelectedMember {
             get {
-                return ResourceManager.GetString("PropertyGrid_Tag_SelectedMember", eD54ywBtt6v);
+                return ResourceManager.GetString("PropertyGrid_Tag_SelectedMember", resourceCulture);
             }
         }
 
         public static string PropertyGrid_Tag_SetPoint {
             get {
-                return ResourceManager.GetString("PropertyGrid_Tag_SetPoint", eD54ywBtt6v);
+                return ResourceManager.GetString("PropertyGrid_Tag_SetPoint", resourceCulture);
             }
         }
 
         public static string PropertyGrid_Tag_ValueOnBadQuality {
             get {
-                return ResourceManager.GetString("PropertyGrid_Tag_ValueOnBadQuality", eD54ywBtt6v);
+                return ResourceManager.GetString("PropertyGrid_Tag_ValueOnBadQuality", resourceCulture);
             }
         }
 
         public static string PropertyGrid_Tag_ViewerTagScope {
             get {
-                return ResourceManager.GetString("PropertyGrid_Tag_ViewerTagScope", eD54ywBtt6v);
+                return ResourceManager.GetString("PropertyGrid_Tag_ViewerTagScope", resourceCulture);
             }
         }
 
         public static string PropertyGrid_TagsSettings {
             get {
-                return ResourceManager.GetString("PropertyGrid_TagsSettings", eD54ywBtt6v);
+                return ResourceManager.GetString("PropertyGrid_TagsSettings", resourceCulture);
             }
         }
 
         public static string PropertyGrid_TagsSettings_Tooltip {
             get {
-                return ResourceManager.GetString("PropertyGrid_TagsSettings_Tooltip", eD54ywBtt6v);
+                return ResourceManager.GetString("PropertyGrid_TagsSettings_Tooltip", resourceCulture);
             }
         }
 
         public static string PropertyGrid_ViewTag {
             get {
-                return ResourceManager.GetString("PropertyGrid_ViewTag", eD54ywBtt6v);
+                return ResourceManager.GetString("PropertyGrid_ViewTag", resourceCulture);
             }
         }
 
@@ -876,25 +876,25 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PropertyGridTemplate_False {
             get {
-                return ResourceManager.GetString("PropertyGridTemplate_False", eD54ywBtt6v);
+                return ResourceManager.GetString("PropertyGridTemplate_False", resourceCulture);
             }
         }
 
         public static string PropertyGridTemplate_True {
             get {
-                return ResourceManager.GetString("PropertyGridTemplate_True", eD54ywBtt6v);
+                return ResourceManager.GetString("PropertyGridTemplate_True", resourceCulture);
             }
         }
 
         public static string PropertyWrapper_Others {
             get {
-                return ResourceManager.GetString("PropertyWrapper_Others", eD54ywBtt6v);
+                return ResourceManager.GetString("PropertyWrapper_Others", resourceCulture);
             }
         }
 
         public static string PropEvent_Value {
             get {
-                return ResourceManager.GetString("PropEvent_Value", eD54ywBtt6v);
+                return ResourceManager.GetString("PropEvent_Value", resourceCulture);
             }
         }
 
@@ -904,19 +904,19 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ProtectWithPassword_DocumentDirty {
             get {
-                return ResourceManager.GetString("ProtectWithPassword_DocumentDirty", eD54ywBtt6v);
+                return ResourceManager.GetString("ProtectWithPassword_DocumentDirty", resourceCulture);
             }
         }
 
         public static string ProtectWithPassword_Success {
             get {
-                return ResourceManager.GetString("ProtectWithPassword_Success", eD54ywBtt6v);
+                return ResourceManager.GetString("ProtectWithPassword_Success", resourceCulture);
             }
         }
 
         public static string Question {
             get {
-                return ResourceManager.GetString("Question", eD54ywBtt6v);
+                return ResourceManager.GetString("Question", resourceCulture);
             }
         }
 
@@ -927,85 +927,85 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RateAlarm_hr {
             get {
-                return ResourceManager.GetString("RateAlarm_hr", eD54ywBtt6v);
+                return ResourceManager.GetString("RateAlarm_hr", resourceCulture);
             }
         }
 
         public static string RateAlarm_min {
             get {
-                return ResourceManager.GetString("RateAlarm_min", eD54ywBtt6v);
+                return ResourceManager.GetString("RateAlarm_min", resourceCulture);
             }
         }
 
         public static string RateAlarm_Rate {
             get {
-                return ResourceManager.GetString("RateAlarm_Rate", eD54ywBtt6v);
+                return ResourceManager.GetString("RateAlarm_Rate", resourceCulture);
             }
         }
 
         public static string RateAlarm_RateofChange {
             get {
-                return ResourceManager.GetString("RateAlarm_RateofChange", eD54ywBtt6v);
+                return ResourceManager.GetString("RateAlarm_RateofChange", resourceCulture);
             }
         }
 
         public static string RateAlarm_s {
             get {
-                return ResourceManager.GetString("RateAlarm_s", eD54ywBtt6v);
+                return ResourceManager.GetString("RateAlarm_s", resourceCulture);
             }
         }
 
         public static string rbCancel {
             get {
-                return ResourceManager.GetString("rbCancel", eD54ywBtt6v);
+                return ResourceManager.GetString("rbCancel", resourceCulture);
             }
         }
 
         public static string rbChange {
             get {
-                return ResourceManager.GetString("rbChange", eD54ywBtt6v);
+                return ResourceManager.GetString("rbChange", resourceCulture);
             }
         }
 
         public static string rbDelete {
             get {
-                return ResourceManager.GetString("rbDelete", eD54ywBtt6v);
+                return ResourceManager.GetString("rbDelete", resourceCulture);
             }
         }
 
         public static string RBS_Action_Assertion {
             get {
-                return ResourceManager.GetString("RBS_Action_Assertion", eD54ywBtt6v);
+                return ResourceManager.GetString("RBS_Action_Assertion", resourceCulture);
             }
         }
 
         public static string RBS_Action_Async {
             get {
-                return ResourceManager.GetString("RBS_Action_Async", eD54ywBtt6v);
+                return ResourceManager.GetString("RBS_Action_Async", resourceCulture);
             }
         }
 
         public static string RBS_Action_Body {
             get {
-                return ResourceManager.GetString("RBS_Action_Body", eD54ywBtt6v);
+                return ResourceManager.GetString("RBS_Action_Body", resourceCulture);
             }
         }
 
         public static string RBS_Action_Config {
             get {
-                return ResourceManager.GetString("RBS_Action_Config", eD54ywBtt6v);
+                return ResourceManager.GetString("RBS_Action_Config", resourceCulture);
             }
         }
 
         public static string RBS_Action_CreateEvent {
             get {
-                return ResourceManager.GetString("RBS_Action_CreateEvent", eD54ywBtt6v);
+                return ResourceManager.GetString("RBS_Action_CreateEvent", resourceCulture);
             }
         }
 
         public static string RBS_Action_Description {
             get {
-                return ResourceManager.GetString("RBS_Action_Description", eD54ywBtt6v);
+                return ResourceManager.GetString("RBS_Action_Description", resourceCulture);
             }
         }
 
@@ -1016,7 +1016,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Rbs_Action_Email_Error {
             get {
-                return ResourceManager.GetString("Rbs_Action_Email_Error", eD54ywBtt6v);
+                return ResourceManager.GetString("Rbs_Action_Email_Error", resourceCulture);
             }
         }
 
@@ -1026,25 +1026,25 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Rbs_Action_Email_Error_EmailSent {
             get {
-                return ResourceManager.GetString("Rbs_Action_Email_Error_EmailSent", eD54ywBtt6v);
+                return ResourceManager.GetString("Rbs_Action_Email_Error_EmailSent", resourceCulture);
             }
         }
 
         public static string RBS_Action_Event_Group {
             get {
-                return ResourceManager.GetString("RBS_Action_Event_Group", eD54ywBtt6v);
+                return ResourceManager.GetString("RBS_Action_Event_Group", resourceCulture);
             }
         }
 
         public static string RBS_Action_Event_Message {
             get {
-                return ResourceManager.GetString("RBS_Action_Event_Message", eD54ywBtt6v);
+                return ResourceManager.GetString("RBS_Action_Event_Message", resourceCulture);
             }
         }
 
         public static string RBS_Action_Event_Priority {
             get {
-                return ResourceManager.GetString("RBS_Action_Event_Priority", eD54ywBtt6v);
+                return ResourceManager.GetString("RBS_Action_Event_Priority", resourceCulture);
             }
         }
 
@@ -1055,13 +1055,13 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RBS_Action_Event_Priority_Error {
             get {
-                return ResourceManager.GetString("RBS_Action_Event_Priority_Error", eD54ywBtt6v);
+                return ResourceManager.GetString("RBS_Action_Event_Priority_Error", resourceCulture);
             }
         }
 
         public static string RBS_Action_Name {
             get {
-                return ResourceManager.GetString("RBS_Action_Name", eD54ywBtt6v);
+                return ResourceManager.GetString("RBS_Action_Name", resourceCulture);
             }
         }
 
@@ -1071,19 +1071,19 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RBS_Action_None {
             get {
-                return ResourceManager.GetString("RBS_Action_None", eD54ywBtt6v);
+                return ResourceManager.GetString("RBS_Action_None", resourceCulture);
             }
         }
 
         public static string RBS_Action_RunScript {
             get {
-                return ResourceManager.GetString("RBS_Action_RunScript", eD54ywBtt6v);
+                return ResourceManager.GetString("RBS_Action_RunScript", resourceCulture);
             }
         }
 
         public static string RBS_Action_SaveAction {
             get {
-                return ResourceManager.GetString("RBS_Action_SaveAction", eD54ywBtt6v);
+                return ResourceManager.GetString("RBS_Action_SaveAction", resourceCulture);
             }
         }
 
@@ -1092,43 +1092,43 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Rbs_Action_Script_Error {
             get {
-                return ResourceManager.GetString("Rbs_Action_Script_Error", eD54ywBtt6v);
+                return ResourceManager.GetString("Rbs_Action_Script_Error", resourceCulture);
             }
         }
 
         public static string RBS_Action_SendEmail {
             get {
-                return ResourceManager.GetString("RBS_Action_SendEmail", eD54ywBtt6v);
+                return ResourceManager.GetString("RBS_Action_SendEmail", resourceCulture);
             }
         }
 
         public static string RBS_Action_SetTagValue {
             get {
-                return ResourceManager.GetString("RBS_Action_SetTagValue", eD54ywBtt6v);
+                return ResourceManager.GetString("RBS_Action_SetTagValue", resourceCulture);
             }
         }
 
         public static string RBS_Action_Subject {
             get {
-                return ResourceManager.GetString("RBS_Action_Subject", eD54ywBtt6v);
+                return ResourceManager.GetString("RBS_Action_Subject", resourceCulture);
             }
         }
 
         public static string RBS_Action_Tooltip_Description {
             get {
-                return ResourceManager.GetString("RBS_Action_Tooltip_Description", eD54ywBtt6v);
+                return ResourceManager.GetString("RBS_Action_Tooltip_Description", resourceCulture);
             }
         }
 
         public static string RBS_Action_Tooltip_Name {
             get {
-                return ResourceManager.GetString("RBS_Action_Tooltip_Name", eD54ywBtt6v);
+                return ResourceManager.GetString("RBS_Action_Tooltip_Name", resourceCulture);
             }
         }
 
         public static string RBS_Action_Tooltip_Type {
             get {
-                return ResourceManager.GetString("RBS_Action_Tooltip_Type", eD54ywBtt6v);
+                return ResourceManager.GetString("RBS_Action_Tooltip_Type", resourceCulture);
             }
         }
 
@@ -1137,7 +1137,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Rbs_ActionEdit_Name {
             get {
-                return ResourceManager.GetString("Rbs_ActionEdit_Name", eD54ywBtt6v);
+                return ResourceManager.GetString("Rbs_ActionEdit_Name", resourceCulture);
             }
         }
     }

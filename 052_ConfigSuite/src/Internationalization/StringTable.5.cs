@@ -17,11 +17,11 @@ namespace ConfigSuite.Internationalization {
 		public static string Rbs_AggregateFunction_DatabaseConnection {
 			get {
 				// Each getter looks the key up on every read, and nothing is cached here, so a
-				// change of the culture passed as eD54ywBtt6v shows up on the next read. The key
+				// change of the culture passed as resourceCulture shows up on the next read. The key
 				// literal must match the resource name exactly, including case. Renaming the
 				// property alone leaves the key unchanged, while renaming only the key makes
 				// GetString return null once no resource set in the fallback chain has that name.
-				return ResourceManager.GetString("Rbs_AggregateFunction_DatabaseConnection", eD54ywBtt6v);
+				return ResourceManager.GetString("Rbs_AggregateFunction_DatabaseConnection", resourceCulture);
 			}
 		}
 
@@ -32,7 +32,7 @@ namespace ConfigSuite.Internationalization {
 			get {
 				// The trailing colon is part of the resource text, so callers place this directly
 				// before a field and add no punctuation of their own.
-				return ResourceManager.GetString("Rbs_AggregateFunction_Description", eD54ywBtt6v);
+				return ResourceManager.GetString("Rbs_AggregateFunction_Description", resourceCulture);
 			}
 		}
 
@@ -43,7 +43,7 @@ namespace ConfigSuite.Internationalization {
 			get {
 				// This is a yes/no prompt text, and the answer handling belongs to the caller. The
 				// text only frames the question as discarding unsaved changes.
-				return ResourceManager.GetString("Rbs_AggregateFunction_LoseChanges", eD54ywBtt6v);
+				return ResourceManager.GetString("Rbs_AggregateFunction_LoseChanges", resourceCulture);
 			}
 		}
 
@@ -52,7 +52,7 @@ namespace ConfigSuite.Internationalization {
 		/// </summary>
 		public static string Rbs_AggregateFunction_Query {
 			get {
-				return ResourceManager.GetString("Rbs_AggregateFunction_Query", eD54ywBtt6v);
+				return ResourceManager.GetString("Rbs_AggregateFunction_Query", resourceCulture);
 			}
 		}
 
@@ -61,7 +61,7 @@ namespace ConfigSuite.Internationalization {
 		/// </summary>
 		public static string Rbs_AggregateFunction_RuleSetAggregateFunctions {
 			get {
-				return ResourceManager.GetString("Rbs_AggregateFunction_RuleSetAggregateFunctions", eD54ywBtt6v);
+				return ResourceManager.GetString("Rbs_AggregateFunction_RuleSetAggregateFunctions", resourceCulture);
 			}
 		}
 
@@ -70,7 +70,7 @@ namespace ConfigSuite.Internationalization {
 		/// </summary>
 		public static string Rbs_AggregateFunction_Save {
 			get {
-				return ResourceManager.GetString("Rbs_AggregateFunction_Save", eD54ywBtt6v);
+				return ResourceManager.GetString("Rbs_AggregateFunction_Save", resourceCulture);
 			}
 		}
 
@@ -79,7 +79,7 @@ namespace ConfigSuite.Internationalization {
 		/// </summary>
 		public static string Rbs_AggregateFunction_Title {
 			get {
-				return ResourceManager.GetString("Rbs_AggregateFunction_Title", eD54ywBtt6v);
+				return ResourceManager.GetString("Rbs_AggregateFunction_Title", resourceCulture);
 			}
 		}
 
@@ -88,7 +88,7 @@ namespace ConfigSuite.Internationalization {
 		/// </summary>
 		public static string Rbs_Assertion_Action_Delete {
 			get {
-				return ResourceManager.GetString("Rbs_Assertion_Action_Delete", eD54ywBtt6v);
+				return ResourceManager.GetString("Rbs_Assertion_Action_Delete", resourceCulture);
 			}
 		}
 
@@ -97,7 +97,7 @@ namespace ConfigSuite.Internationalization {
 		/// </summary>
 		public static string Rbs_Assertion_Action_Insert {
 			get {
-				return ResourceManager.GetString("Rbs_Assertion_Action_Insert", eD54ywBtt6v);
+				return ResourceManager.GetString("Rbs_Assertion_Action_Insert", resourceCulture);
 			}
 		}
 
@@ -106,7 +106,7 @@ namespace ConfigSuite.Internationalization {
 		/// </summary>
 		public static string Rbs_Assertion_AddText {
 			get {
-				return ResourceManager.GetString("Rbs_Assertion_AddText", eD54ywBtt6v);
+				return ResourceManager.GetString("Rbs_Assertion_AddText", resourceCulture);
 			}
 		}
 
@@ -118,7 +118,7 @@ namespace ConfigSuite.Internationalization {
 				// Key casing differs across this class: "Rbs_" and "RBS_" both occur. Each literal
 				// must keep the casing its resource entry has, because ResourceManager matches
 				// names case-sensitively by default.
-				return ResourceManager.GetString("Rbs_Assertion_AddVariable", eD54ywBtt6v);
+				return ResourceManager.GetString("Rbs_Assertion_AddVariable", resourceCulture);
 			}
 		}
 
@@ -129,7 +129,7 @@ namespace ConfigSuite.Internationalization {
 			get {
 				// The text is shown as stored, so a wording change belongs in the .resx entry and
 				// not in this accessor.
-				return ResourceManager.GetString("Rbs_Assertion_Error_TwoVariables", eD54ywBtt6v);
+				return ResourceManager.GetString("Rbs_Assertion_Error_TwoVariables", resourceCulture);
 			}
 		}
 
@@ -138,7 +138,7 @@ namespace ConfigSuite.Internationalization {
 		/// </summary>
 		public static string RBS_Assertions_Assertion {
 			get {
-				return ResourceManager.GetString("RBS_Assertions_Assertion", eD54ywBtt6v);
+				return ResourceManager.GetString("RBS_Assertions_Assertion", resourceCulture);
 			}
 		}
 
@@ -147,7 +147,7 @@ namespace ConfigSuite.Internationalization {
 		/// </summary>
 		public static string RBS_Assertions_Delete {
 			get {
-				return ResourceManager.GetString("RBS_Assertions_Delete", eD54ywBtt6v);
+				return ResourceManager.GetString("RBS_Assertions_Delete", resourceCulture);
 			}
 		}
 
@@ -156,7 +156,7 @@ namespace ConfigSuite.Internationalization {
 		/// </summary>
 		public static string RBS_Assertions_Duplicate {
 			get {
-				return ResourceManager.GetString("RBS_Assertions_Duplicate", eD54ywBtt6v);
+				return ResourceManager.GetString("RBS_Assertions_Duplicate", resourceCulture);
 			}
 		}
 
@@ -165,7 +165,7 @@ namespace ConfigSuite.Internationalization {
 		/// </summary>
 		public static string RBS_Assertions_Edit {
 			get {
-				return ResourceManager.GetString("RBS_Assertions_Edit", eD54ywBtt6v);
+				return ResourceManager.GetString("RBS_Assertions_Edit", resourceCulture);
 			}
 		}
 
@@ -174,7 +174,7 @@ namespace ConfigSuite.Internationalization {
 		/// </summary>
 		public static string Rbs_Assertions_Import_RuntimeFile {
 			get {
-				return ResourceManager.GetString("Rbs_Assertions_Import_RuntimeFile", eD54ywBtt6v);
+				return ResourceManager.GetString("Rbs_Assertions_Import_RuntimeFile", resourceCulture);
 			}
 		}
 
@@ -185,7 +185,7 @@ namespace ConfigSuite.Internationalization {
 			get {
 				// This text names the runtime file literally. The "_Button" variant below takes
 				// the file name as {0} instead.
-				return ResourceManager.GetString("Rbs_Assertions_Reset_RuntimeFile", eD54ywBtt6v);
+				return ResourceManager.GetString("Rbs_Assertions_Reset_RuntimeFile", resourceCulture);
 			}
 		}
 
@@ -197,7 +197,7 @@ namespace ConfigSuite.Internationalization {
 				// This is a composite format string with one placeholder, {0}, for the file name.
 				// Callers must pass it through string.Format with at least one argument. Braces
 				// that should show literally would need doubling in the resource.
-				return ResourceManager.GetString("Rbs_Assertions_Reset_RuntimeFile_Button", eD54ywBtt6v);
+				return ResourceManager.GetString("Rbs_Assertions_Reset_RuntimeFile_Button", resourceCulture);
 			}
 		}
 
@@ -206,7 +206,7 @@ namespace ConfigSuite.Internationalization {
 		/// </summary>
 		public static string RBS_Assertions_Statement {
 			get {
-				return ResourceManager.GetString("RBS_Assertions_Statement", eD54ywBtt6v);
+				return ResourceManager.GetString("RBS_Assertions_Statement", resourceCulture);
 			}
 		}
 
@@ -215,7 +215,7 @@ namespace ConfigSuite.Internationalization {
 		/// </summary>
 		public static string RBS_Assertions_Type {
 			get {
-				return ResourceManager.GetString("RBS_Assertions_Type", eD54ywBtt6v);
+				return ResourceManager.GetString("RBS_Assertions_Type", resourceCulture);
 			}
 		}
 
@@ -224,7 +224,7 @@ namespace ConfigSuite.Internationalization {
 		/// </summary>
 		public static string Rbs_btn_Blocks {
 			get {
-				return ResourceManager.GetString("Rbs_btn_Blocks", eD54ywBtt6v);
+				return ResourceManager.GetString("Rbs_btn_Blocks", resourceCulture);
 			}
 		}
 
@@ -236,7 +236,7 @@ namespace ConfigSuite.Internationalization {
 				// This tooltip describes the Blocks view as the editing view. The Structure
 				// tooltip below describes the opposite, so the two texts should stay consistent if
 				// either changes.
-				return ResourceManager.GetString("Rbs_btn_Blocks_Tooltip", eD54ywBtt6v);
+				return ResourceManager.GetString("Rbs_btn_Blocks_Tooltip", resourceCulture);
 			}
 		}
 
@@ -245,7 +245,7 @@ namespace ConfigSuite.Internationalization {
 		/// </summary>
 		public static string Rbs_btn_Structure {
 			get {
-				return ResourceManager.GetString("Rbs_btn_Structure", eD54ywBtt6v);
+				return ResourceManager.GetString("Rbs_btn_Structure", resourceCulture);
 			}
 		}
 
@@ -254,7 +254,7 @@ namespace ConfigSuite.Internationalization {
 		/// </summary>
 		public static string Rbs_btn_Structure_Tooltip {
 			get {
-				return ResourceManager.GetString("Rbs_btn_Structure_Tooltip", eD54ywBtt6v);
+				return ResourceManager.GetString("Rbs_btn_Structure_Tooltip", resourceCulture);
 			}
 		}
 
@@ -265,7 +265,7 @@ namespace ConfigSuite.Internationalization {
 			get {
 				// This text is a debug message about the runtime file and not a user prompt. Its
 				// file name is written literally and is not taken from a placeholder.
-				return ResourceManager.GetString("Rbs_DeleteAssertion_Debug", eD54ywBtt6v);
+				return ResourceManager.GetString("Rbs_DeleteAssertion_Debug", resourceCulture);
 			}
 		}
 
@@ -274,7 +274,7 @@ namespace ConfigSuite.Internationalization {
 		/// </summary>
 		public static string Rbs_Diagram_ContextMenu_BringForward {
 			get {
-				return ResourceManager.GetString("Rbs_Diagram_ContextMenu_BringForward", eD54ywBtt6v);
+				return ResourceManager.GetString("Rbs_Diagram_ContextMenu_BringForward", resourceCulture);
 			}
 		}
 
@@ -283,7 +283,7 @@ namespace ConfigSuite.Internationalization {
 		/// </summary>
 		public static string Rbs_Diagram_ContextMenu_BringToFront {
 			get {
-				return ResourceManager.GetString("Rbs_Diagram_ContextMenu_BringToFront", eD54ywBtt6v);
+				return ResourceManager.GetString("Rbs_Diagram_ContextMenu_BringToFront", resourceCulture);
 			}
 		}
 
@@ -292,7 +292,7 @@ namespace ConfigSuite.Internationalization {
 		/// </summary>
 		public static string Rbs_Diagram_ContextMenu_Copy {
 			get {
-				return ResourceManager.GetString("Rbs_Diagram_ContextMenu_Copy", eD54ywBtt6v);
+				return ResourceManager.GetString("Rbs_Diagram_ContextMenu_Copy", resourceCulture);
 			}
 		}
 
@@ -301,7 +301,7 @@ namespace ConfigSuite.Internationalization {
 		/// </summary>
 		public static string Rbs_Diagram_ContextMenu_Cut {
 			get {
-				return ResourceManager.GetString("Rbs_Diagram_ContextMenu_Cut", eD54ywBtt6v);
+				return ResourceManager.GetString("Rbs_Diagram_ContextMenu_Cut", resourceCulture);
 			}
 		}
 
@@ -310,7 +310,7 @@ namespace ConfigSuite.Internationalization {
 		/// </summary>
 		public static string Rbs_Diagram_ContextMenu_Delete {
 			get {
-				return ResourceManager.GetString("Rbs_Diagram_ContextMenu_Delete", eD54ywBtt6v);
+				return ResourceManager.GetString("Rbs_Diagram_ContextMenu_Delete", resourceCulture);
 			}
 		}
 
@@ -319,7 +319,7 @@ namespace ConfigSuite.Internationalization {
 		/// </summary>
 		public static string Rbs_Diagram_ContextMenu_Group {
 			get {
-				return ResourceManager.GetString("Rbs_Diagram_ContextMenu_Group", eD54ywBtt6v);
+				return ResourceManager.GetString("Rbs_Diagram_ContextMenu_Group", resourceCulture);
 			}
 		}
 
@@ -328,7 +328,7 @@ namespace ConfigSuite.Internationalization {
 		/// </summary>
 		public static string Rbs_Diagram_ContextMenu_Grouping {
 			get {
-				return ResourceManager.GetString("Rbs_Diagram_ContextMenu_Grouping", eD54ywBtt6v);
+				return ResourceManager.GetString("Rbs_Diagram_ContextMenu_Grouping", resourceCulture);
 			}
 		}
 
@@ -337,7 +337,7 @@ namespace ConfigSuite.Internationalization {
 		/// </summary>
 		public static string Rbs_Diagram_ContextMenu_Order {
 			get {
-				return ResourceManager.GetString("Rbs_Diagram_ContextMenu_Order", eD54ywBtt6v);
+				return ResourceManager.GetString("Rbs_Diagram_ContextMenu_Order", resourceCulture);
 			}
 		}
 
@@ -346,7 +346,7 @@ namespace ConfigSuite.Internationalization {
 		/// </summary>
 		public static string Rbs_Diagram_ContextMenu_Paste {
 			get {
-				return ResourceManager.GetString("Rbs_Diagram_ContextMenu_Paste", eD54ywBtt6v);
+				return ResourceManager.GetString("Rbs_Diagram_ContextMenu_Paste", resourceCulture);
 			}
 		}
 
@@ -355,7 +355,7 @@ namespace ConfigSuite.Internationalization {
 		/// </summary>
 		public static string Rbs_Diagram_ContextMenu_SelectAll {
 			get {
-				return ResourceManager.GetString("Rbs_Diagram_ContextMenu_SelectAll", eD54ywBtt6v);
+				return ResourceManager.GetString("Rbs_Diagram_ContextMenu_SelectAll", resourceCulture);
 			}
 		}
 
@@ -364,7 +364,7 @@ namespace ConfigSuite.Internationalization {
 		/// </summary>
 		public static string Rbs_Diagram_ContextMenu_SendBackward {
 			get {
-				return ResourceManager.GetString("Rbs_Diagram_ContextMenu_SendBackward", eD54ywBtt6v);
+				return ResourceManager.GetString("Rbs_Diagram_ContextMenu_SendBackward", resourceCulture);
 			}
 		}
 
@@ -373,7 +373,7 @@ namespace ConfigSuite.Internationalization {
 		/// </summary>
 		public static string Rbs_Diagram_ContextMenu_SendToBack {
 			get {
-				return ResourceManager.GetString("Rbs_Diagram_ContextMenu_SendToBack", eD54ywBtt6v);
+				return ResourceManager.GetString("Rbs_Diagram_ContextMenu_SendToBack", resourceCulture);
 			}
 		}
 
@@ -382,7 +382,7 @@ namespace ConfigSuite.Internationalization {
 		/// </summary>
 		public static string Rbs_Diagram_ContextMenu_Ungroup {
 			get {
-				return ResourceManager.GetString("Rbs_Diagram_ContextMenu_Ungroup", eD54ywBtt6v);
+				return ResourceManager.GetString("Rbs_Diagram_ContextMenu_Ungroup", resourceCulture);
 			}
 		}
 
@@ -393,7 +393,7 @@ namespace ConfigSuite.Internationalization {
 			get {
 				// The stored text ends in a period, and the doc line shows it doubled only because
 				// the summary appends its own.
-				return ResourceManager.GetString("Rbs_Error_Generating_Rules", eD54ywBtt6v);
+				return ResourceManager.GetString("Rbs_Error_Generating_Rules", resourceCulture);
 			}
 		}
 
@@ -402,7 +402,7 @@ namespace ConfigSuite.Internationalization {
 		/// </summary>
 		public static string Rbs_Export_Fact_Error {
 			get {
-				return ResourceManager.GetString("Rbs_Export_Fact_Error", eD54ywBtt6v);
+				return ResourceManager.GetString("Rbs_Export_Fact_Error", resourceCulture);
 			}
 		}
 
@@ -411,7 +411,7 @@ namespace ConfigSuite.Internationalization {
 		/// </summary>
 		public static string Rbs_Export_Fact_Success {
 			get {
-				return ResourceManager.GetString("Rbs_Export_Fact_Success", eD54ywBtt6v);
+				return ResourceManager.GetString("Rbs_Export_Fact_Success", resourceCulture);
 			}
 		}
 
@@ -420,7 +420,7 @@ namespace ConfigSuite.Internationalization {
 		/// </summary>
 		public static string RBS_Fact_ColumnsInfo {
 			get {
-				return ResourceManager.GetString("RBS_Fact_ColumnsInfo", eD54ywBtt6v);
+				return ResourceManager.GetString("RBS_Fact_ColumnsInfo", resourceCulture);
 			}
 		}
 
@@ -429,7 +429,7 @@ namespace ConfigSuite.Internationalization {
 		/// </summary>
 		public static string RBS_Fact_Config {
 			get {
-				return ResourceManager.GetString("RBS_Fact_Config", eD54ywBtt6v);
+				return ResourceManager.GetString("RBS_Fact_Config", resourceCulture);
 			}
 		}
 
@@ -438,7 +438,7 @@ namespace ConfigSuite.Internationalization {
 		/// </summary>
 		public static string RBS_Fact_CSV {
 			get {
-				return ResourceManager.GetString("RBS_Fact_CSV", eD54ywBtt6v);
+				return ResourceManager.GetString("RBS_Fact_CSV", resourceCulture);
 			}
 		}
 
@@ -447,7 +447,7 @@ namespace ConfigSuite.Internationalization {
 		/// </summary>
 		public static string RBS_Fact_Database {
 			get {
-				return ResourceManager.GetString("RBS_Fact_Database", eD54ywBtt6v);
+				return ResourceManager.GetString("RBS_Fact_Database", resourceCulture);
 			}
 		}
 
@@ -456,7 +456,7 @@ namespace ConfigSuite.Internationalization {
 		/// </summary>
 		public static string RBS_Fact_Description {
 			get {
-				return ResourceManager.GetString("RBS_Fact_Description", eD54ywBtt6v);
+				return ResourceManager.GetString("RBS_Fact_Description", resourceCulture);
 			}
 		}
 
@@ -465,7 +465,7 @@ namespace ConfigSuite.Internationalization {
 		/// </summary>
 		public static string Rbs_Fact_Error_DuplicateName {
 			get {
-				return ResourceManager.GetString("Rbs_Fact_Error_DuplicateName", eD54ywBtt6v);
+				return ResourceManager.GetString("Rbs_Fact_Error_DuplicateName", resourceCulture);
 			}
 		}
 
@@ -477,7 +477,7 @@ namespace ConfigSuite.Internationalization {
 				// This text states the naming rule for facts: a leading letter, then letters,
 				// digits and hyphens. Whatever check shows this message should agree with that
 				// wording.
-				return ResourceManager.GetString("Rbs_Fact_Error_InvalidIdentifier", eD54ywBtt6v);
+				return ResourceManager.GetString("Rbs_Fact_Error_InvalidIdentifier", resourceCulture);
 			}
 		}
 
@@ -488,7 +488,7 @@ namespace ConfigSuite.Internationalization {
 			get {
 				// {0} receives the list of rejected column names, already joined into one string
 				// by the caller.
-				return ResourceManager.GetString("Rbs_Fact_InvalidCsvColumn", eD54ywBtt6v);
+				return ResourceManager.GetString("Rbs_Fact_InvalidCsvColumn", resourceCulture);
 			}
 		}
 
@@ -497,7 +497,7 @@ namespace ConfigSuite.Internationalization {
 		/// </summary>
 		public static string Rbs_Fact_InvalidName {
 			get {
-				return ResourceManager.GetString("Rbs_Fact_InvalidName", eD54ywBtt6v);
+				return ResourceManager.GetString("Rbs_Fact_InvalidName", resourceCulture);
 			}
 		}
 
@@ -506,7 +506,7 @@ namespace ConfigSuite.Internationalization {
 		/// </summary>
 		public static string RBS_Fact_IsEnabled {
 			get {
-				return ResourceManager.GetString("RBS_Fact_IsEnabled", eD54ywBtt6v);
+				return ResourceManager.GetString("RBS_Fact_IsEnabled", resourceCulture);
 			}
 		}
 
@@ -515,7 +515,7 @@ namespace ConfigSuite.Internationalization {
 		/// </summary>
 		public static string RBS_Fact_Name {
 			get {
-				return ResourceManager.GetString("RBS_Fact_Name", eD54ywBtt6v);
+				return ResourceManager.GetString("RBS_Fact_Name", resourceCulture);
 			}
 		}
 
@@ -524,7 +524,7 @@ namespace ConfigSuite.Internationalization {
 		/// </summary>
 		public static string RBS_Fact_Name_Column {
 			get {
-				return ResourceManager.GetString("RBS_Fact_Name_Column", eD54ywBtt6v);
+				return ResourceManager.GetString("RBS_Fact_Name_Column", resourceCulture);
 			}
 		}
 
@@ -533,7 +533,7 @@ namespace ConfigSuite.Internationalization {
 		/// </summary>
 		public static string RBS_Fact_Path {
 			get {
-				return ResourceManager.GetString("RBS_Fact_Path", eD54ywBtt6v);
+				return ResourceManager.GetString("RBS_Fact_Path", resourceCulture);
 			}
 		}
 
@@ -542,7 +542,7 @@ namespace ConfigSuite.Internationalization {
 		/// </summary>
 		public static string Rbs_Fact_Replace_IsDirty {
 			get {
-				return ResourceManager.GetString("Rbs_Fact_Replace_IsDirty", eD54ywBtt6v);
+				return ResourceManager.GetString("Rbs_Fact_Replace_IsDirty", resourceCulture);
 			}
 		}
 
@@ -551,7 +551,7 @@ namespace ConfigSuite.Internationalization {
 		/// </summary>
 		public static string RBS_Fact_Separator {
 			get {
-				return ResourceManager.GetString("RBS_Fact_Separator", eD54ywBtt6v);
+				return ResourceManager.GetString("RBS_Fact_Separator", resourceCulture);
 			}
 		}
 
@@ -560,7 +560,7 @@ namespace ConfigSuite.Internationalization {
 		/// </summary>
 		public static string RBS_Fact_Tag {
 			get {
-				return ResourceManager.GetString("RBS_Fact_Tag", eD54ywBtt6v);
+				return ResourceManager.GetString("RBS_Fact_Tag", resourceCulture);
 			}
 		}
 
@@ -569,7 +569,7 @@ namespace ConfigSuite.Internationalization {
 		/// </summary>
 		public static string RBS_Fact_Tag_Label {
 			get {
-				return ResourceManager.GetString("RBS_Fact_Tag_Label", eD54ywBtt6v);
+				return ResourceManager.GetString("RBS_Fact_Tag_Label", resourceCulture);
 			}
 		}
 
@@ -578,7 +578,7 @@ namespace ConfigSuite.Internationalization {
 		/// </summary>
 		public static string RBS_Fact_Title {
 			get {
-				return ResourceManager.GetString("RBS_Fact_Title", eD54ywBtt6v);
+				return ResourceManager.GetString("RBS_Fact_Title", resourceCulture);
 			}
 		}
 
@@ -587,7 +587,7 @@ namespace ConfigSuite.Internationalization {
 		/// </summary>
 		public static string RBS_Fact_Type {
 			get {
-				return ResourceManager.GetString("RBS_Fact_Type", eD54ywBtt6v);
+				return ResourceManager.GetString("RBS_Fact_Type", resourceCulture);
 			}
 		}
 
@@ -596,7 +596,7 @@ namespace ConfigSuite.Internationalization {
 		/// </summary>
 		public static string RBS_Fact_Type_Column {
 			get {
-				return ResourceManager.GetString("RBS_Fact_Type_Column", eD54ywBtt6v);
+				return ResourceManager.GetString("RBS_Fact_Type_Column", resourceCulture);
 			}
 		}
 
@@ -605,7 +605,7 @@ namespace ConfigSuite.Internationalization {
 		/// </summary>
 		public static string Rbs_FactRename_Question {
 			get {
-				return ResourceManager.GetString("Rbs_FactRename_Question", eD54ywBtt6v);
+				return ResourceManager.GetString("Rbs_FactRename_Question", resourceCulture);
 			}
 		}
 
@@ -614,7 +614,7 @@ namespace ConfigSuite.Internationalization {
 		/// </summary>
 		public static string RBS_Facts {
 			get {
-				return ResourceManager.GetString("RBS_Facts", eD54ywBtt6v);
+				return ResourceManager.GetString("RBS_Facts", resourceCulture);
 			}
 		}
 
@@ -623,7 +623,7 @@ namespace ConfigSuite.Internationalization {
 		/// </summary>
 		public static string RBS_Facts_Delete {
 			get {
-				return ResourceManager.GetString("RBS_Facts_Delete", eD54ywBtt6v);
+				return ResourceManager.GetString("RBS_Facts_Delete", resourceCulture);
 			}
 		}
 
@@ -632,7 +632,7 @@ namespace ConfigSuite.Internationalization {
 		/// </summary>
 		public static string RBS_Facts_Description {
 			get {
-				return ResourceManager.GetString("RBS_Facts_Description", eD54ywBtt6v);
+				return ResourceManager.GetString("RBS_Facts_Description", resourceCulture);
 			}
 		}
 
@@ -641,7 +641,7 @@ namespace ConfigSuite.Internationalization {
 		/// </summary>
 		public static string RBS_Facts_Duplicate {
 			get {
-				return ResourceManager.GetString("RBS_Facts_Duplicate", eD54ywBtt6v);
+				return ResourceManager.GetString("RBS_Facts_Duplicate", resourceCulture);
 			}
 		}
 
@@ -650,7 +650,7 @@ namespace ConfigSuite.Internationalization {
 		/// </summary>
 		public static string RBS_Facts_Edit {
 			get {
-				return ResourceManager.GetString("RBS_Facts_Edit", eD54ywBtt6v);
+				return ResourceManager.GetString("RBS_Facts_Edit", resourceCulture);
 			}
 		}
 
@@ -659,7 +659,7 @@ namespace ConfigSuite.Internationalization {
 		/// </summary>
 		public static string RBS_Facts_Enabled {
 			get {
-				return ResourceManager.GetString("RBS_Facts_Enabled", eD54ywBtt6v);
+				return ResourceManager.GetString("RBS_Facts_Enabled", resourceCulture);
 			}
 		}
 
@@ -668,7 +668,7 @@ namespace ConfigSuite.Internationalization {
 		/// </summary>
 		public static string RBS_Facts_Fact {
 			get {
-				return ResourceManager.GetString("RBS_Facts_Fact", eD54ywBtt6v);
+				return ResourceManager.GetString("RBS_Facts_Fact", resourceCulture);
 			}
 		}
 
@@ -679,7 +679,7 @@ namespace ConfigSuite.Internationalization {
 			get {
 				// The stored value is the literal "<Undefined>", angle brackets included. It shows
 				// as a placeholder name, and the summary shows it XML-escaped.
-				return ResourceManager.GetString("RBS_Facts_Name", eD54ywBtt6v);
+				return ResourceManager.GetString("RBS_Facts_Name", resourceCulture);
 			}
 		}
 
@@ -688,7 +688,7 @@ namespace ConfigSuite.Internationalization {
 		/// </summary>
 		public static string RBS_Facts_NoCode {
 			get {
-				return ResourceManager.GetString("RBS_Facts_NoCode", eD54ywBtt6v);
+				return ResourceManager.GetString("RBS_Facts_NoCode", resourceCulture);
 			}
 		}
 
@@ -699,7 +699,7 @@ namespace ConfigSuite.Internationalization {
 			get {
 				// {0} and {1} are filled by the caller, in that order, with the item and the type
 				// name it uses.
-				return ResourceManager.GetString("Rbs_Facts_Parse_Type_Despised", eD54ywBtt6v);
+				return ResourceManager.GetString("Rbs_Facts_Parse_Type_Despised", resourceCulture);
 			}
 		}
 
@@ -708,7 +708,7 @@ namespace ConfigSuite.Internationalization {
 		/// </summary>
 		public static string RBS_Facts_SureDelete {
 			get {
-				return ResourceManager.GetString("RBS_Facts_SureDelete", eD54ywBtt6v);
+				return ResourceManager.GetString("RBS_Facts_SureDelete", resourceCulture);
 			}
 		}
 
@@ -717,7 +717,7 @@ namespace ConfigSuite.Internationalization {
 		/// </summary>
 		public static string RBS_Facts_Type {
 			get {
-				return ResourceManager.GetString("RBS_Facts_Type", eD54ywBtt6v);
+				return ResourceManager.GetString("RBS_Facts_Type", resourceCulture);
 			}
 		}
 
@@ -728,7 +728,7 @@ namespace ConfigSuite.Internationalization {
 			get {
 				// This is a format with two slots. {0} is placed before the word "value", and {1}
 				// sits inside angle brackets after it.
-				return ResourceManager.GetString("Rbs_Flowchart_ConnectionValue", eD54ywBtt6v);
+				return ResourceManager.GetString("Rbs_Flowchart_ConnectionValue", resourceCulture);
 			}
 		}
 
@@ -737,7 +737,7 @@ namespace ConfigSuite.Internationalization {
 		/// </summary>
 		public static string Rbs_Flowchart_Disabled {
 			get {
-				return ResourceManager.GetString("Rbs_Flowchart_Disabled", eD54ywBtt6v);
+				return ResourceManager.GetString("Rbs_Flowchart_Disabled", resourceCulture);
 			}
 		}
 
@@ -746,7 +746,7 @@ namespace ConfigSuite.Internationalization {
 		/// </summary>
 		public static string Rbs_Flowchart_Finished {
 			get {
-				return ResourceManager.GetString("Rbs_Flowchart_Finished", eD54ywBtt6v);
+				return ResourceManager.GetString("Rbs_Flowchart_Finished", resourceCulture);
 			}
 		}
 
@@ -755,7 +755,7 @@ namespace ConfigSuite.Internationalization {
 		/// </summary>
 		public static string Rbs_Flowchart_Fired_Assertion {
 			get {
-				return ResourceManager.GetString("Rbs_Flowchart_Fired_Assertion", eD54ywBtt6v);
+				return ResourceManager.GetString("Rbs_Flowchart_Fired_Assertion", resourceCulture);
 			}
 		}
 
@@ -764,7 +764,7 @@ namespace ConfigSuite.Internationalization {
 		/// </summary>
 		public static string Rbs_Flowchart_Fired_Fact {
 			get {
-				return ResourceManager.GetString("Rbs_Flowchart_Fired_Fact", eD54ywBtt6v);
+				return ResourceManager.GetString("Rbs_Flowchart_Fired_Fact", resourceCulture);
 			}
 		}
 
@@ -773,7 +773,7 @@ namespace ConfigSuite.Internationalization {
 		/// </summary>
 		public static string Rbs_Flowchart_Firing_Assertion {
 			get {
-				return ResourceManager.GetString("Rbs_Flowchart_Firing_Assertion", eD54ywBtt6v);
+				return ResourceManager.GetString("Rbs_Flowchart_Firing_Assertion", resourceCulture);
 			}
 		}
 
@@ -782,7 +782,7 @@ namespace ConfigSuite.Internationalization {
 		/// </summary>
 		public static string Rbs_Flowchart_Firing_Fact {
 			get {
-				return ResourceManager.GetString("Rbs_Flowchart_Firing_Fact", eD54ywBtt6v);
+				return ResourceManager.GetString("Rbs_Flowchart_Firing_Fact", resourceCulture);
 			}
 		}
 
@@ -793,7 +793,7 @@ namespace ConfigSuite.Internationalization {
 			get {
 				// The numbers in this text are literal and not placeholders, so formatting it with
 				// arguments leaves it unchanged.
-				return ResourceManager.GetString("Rbs_Flowchart_Interval_Skipped", eD54ywBtt6v);
+				return ResourceManager.GetString("Rbs_Flowchart_Interval_Skipped", resourceCulture);
 			}
 		}
 
@@ -802,7 +802,7 @@ namespace ConfigSuite.Internationalization {
 		/// </summary>
 		public static string Rbs_Flowchart_Started {
 			get {
-				return ResourceManager.GetString("Rbs_Flowchart_Started", eD54ywBtt6v);
+				return ResourceManager.GetString("Rbs_Flowchart_Started", resourceCulture);
 			}
 		}
 
@@ -814,7 +814,7 @@ namespace ConfigSuite.Internationalization {
 				// The value is an HTML fragment with <br> breaks and an <img> tag. Its src is a
 				// relative path under "Internationalization/", so it renders only in a host that
 				// resolves that path. Translations must keep the markup and the image path intact.
-				return ResourceManager.GetString("Rbs_FlowchartDescription", eD54ywBtt6v);
+				return ResourceManager.GetString("Rbs_FlowchartDescription", resourceCulture);
 			}
 		}
 
@@ -823,7 +823,7 @@ namespace ConfigSuite.Internationalization {
 		/// </summary>
 		public static string Rbs_ForwardChaining {
 			get {
-				return ResourceManager.GetString("Rbs_ForwardChaining", eD54ywBtt6v);
+				return ResourceManager.GetString("Rbs_ForwardChaining", resourceCulture);
 			}
 		}
 
@@ -832,7 +832,7 @@ namespace ConfigSuite.Internationalization {
 		/// </summary>
 		public static string Rbs_Goal_ContinueMonitor {
 			get {
-				return ResourceManager.GetString("Rbs_Goal_ContinueMonitor", eD54ywBtt6v);
+				return ResourceManager.GetString("Rbs_Goal_ContinueMonitor", resourceCulture);
 			}
 		}
 
@@ -843,7 +843,7 @@ namespace ConfigSuite.Internationalization {
 			get {
 				// {0} is the number of days. A caller passing 0 or a negative number still gets a
 				// sentence, because the text sets no range.
-				return ResourceManager.GetString("Rbs_Goal_DaysToKeep", eD54ywBtt6v);
+				return ResourceManager.GetString("Rbs_Goal_DaysToKeep", resourceCulture);
 			}
 		}
 
@@ -852,7 +852,7 @@ namespace ConfigSuite.Internationalization {
 		/// </summary>
 		public static string Rbs_Goal_DeleteHistory {
 			get {
-				return ResourceManager.GetString("Rbs_Goal_DeleteHistory", eD54ywBtt6v);
+				return ResourceManager.GetString("Rbs_Goal_DeleteHistory", resourceCulture);
 			}
 		}
 
@@ -861,7 +861,7 @@ namespace ConfigSuite.Internationalization {
 		/// </summary>
 		public static string Rbs_Goal_DeleteHistory_Question {
 			get {
-				return ResourceManager.GetString("Rbs_Goal_DeleteHistory_Question", eD54ywBtt6v);
+				return ResourceManager.GetString("Rbs_Goal_DeleteHistory_Question", resourceCulture);
 			}
 		}
 
@@ -870,7 +870,7 @@ namespace ConfigSuite.Internationalization {
 		/// </summary>
 		public static string Rbs_Goal_Goal {
 			get {
-				return ResourceManager.GetString("Rbs_Goal_Goal", eD54ywBtt6v);
+				return ResourceManager.GetString("Rbs_Goal_Goal", resourceCulture);
 			}
 		}
 
@@ -879,7 +879,7 @@ namespace ConfigSuite.Internationalization {
 		/// </summary>
 		public static string Rbs_Goal_NeverDelete {
 			get {
-				return ResourceManager.GetString("Rbs_Goal_NeverDelete", eD54ywBtt6v);
+				return ResourceManager.GetString("Rbs_Goal_NeverDelete", resourceCulture);
 			}
 		}
 
@@ -888,7 +888,7 @@ namespace ConfigSuite.Internationalization {
 		/// </summary>
 		public static string Rbs_Goal_Purpose {
 			get {
-				return ResourceManager.GetString("Rbs_Goal_Purpose", eD54ywBtt6v);
+				return ResourceManager.GetString("Rbs_Goal_Purpose", resourceCulture);
 			}
 		}
 
@@ -897,7 +897,7 @@ namespace ConfigSuite.Internationalization {
 		/// </summary>
 		public static string Rbs_Goal_ResetAssertions {
 			get {
-				return ResourceManager.GetString("Rbs_Goal_ResetAssertions", eD54ywBtt6v);
+				return ResourceManager.GetString("Rbs_Goal_ResetAssertions", resourceCulture);
 			}
 		}
 
@@ -909,7 +909,7 @@ namespace ConfigSuite.Internationalization {
 				// This HTML help text cites a file path pattern and a configuration path by name.
 				// Those literals must stay in step with wherever the program actually writes
 				// history and defines that setting.
-				return ResourceManager.GetString("Rbs_Goal_SaveHistory", eD54ywBtt6v);
+				return ResourceManager.GetString("Rbs_Goal_SaveHistory", resourceCulture);
 			}
 		}
 
@@ -918,7 +918,7 @@ namespace ConfigSuite.Internationalization {
 		/// </summary>
 		public static string Rbs_Goal_Tables {
 			get {
-				return ResourceManager.GetString("Rbs_Goal_Tables", eD54ywBtt6v);
+				return ResourceManager.GetString("Rbs_Goal_Tables", resourceCulture);
 			}
 		}
 
@@ -927,7 +927,7 @@ namespace ConfigSuite.Internationalization {
 		/// </summary>
 		public static string Rbs_Goal_Title {
 			get {
-				return ResourceManager.GetString("Rbs_Goal_Title", eD54ywBtt6v);
+				return ResourceManager.GetString("Rbs_Goal_Title", resourceCulture);
 			}
 		}
 
@@ -936,7 +936,7 @@ namespace ConfigSuite.Internationalization {
 		/// </summary>
 		public static string Rbs_Goal_WithoutConnectionItem {
 			get {
-				return ResourceManager.GetString("Rbs_Goal_WithoutConnectionItem", eD54ywBtt6v);
+				return ResourceManager.GetString("Rbs_Goal_WithoutConnectionItem", resourceCulture);
 			}
 		}
 
@@ -945,7 +945,7 @@ namespace ConfigSuite.Internationalization {
 		/// </summary>
 		public static string Rbs_Import_Fact_Error {
 			get {
-				return ResourceManager.GetString("Rbs_Import_Fact_Error", eD54ywBtt6v);
+				return ResourceManager.GetString("Rbs_Import_Fact_Error", resourceCulture);
 			}
 		}
 
@@ -954,7 +954,7 @@ namespace ConfigSuite.Internationalization {
 		/// </summary>
 		public static string Rbs_Import_IsDirty {
 			get {
-				return ResourceManager.GetString("Rbs_Import_IsDirty", eD54ywBtt6v);
+				return ResourceManager.GetString("Rbs_Import_IsDirty", resourceCulture);
 			}
 		}
 
@@ -963,7 +963,7 @@ namespace ConfigSuite.Internationalization {
 		/// </summary>
 		public static string Rbs_InsertAssertion_Debug {
 			get {
-				return ResourceManager.GetString("Rbs_InsertAssertion_Debug", eD54ywBtt6v);
+				return ResourceManager.GetString("Rbs_InsertAssertion_Debug", resourceCulture);
 			}
 		}
 
@@ -972,7 +972,7 @@ namespace ConfigSuite.Internationalization {
 		/// </summary>
 		public static string RBS_NewAssertion_Title {
 			get {
-				return ResourceManager.GetString("RBS_NewAssertion_Title", eD54ywBtt6v);
+				return ResourceManager.GetString("RBS_NewAssertion_Title", resourceCulture);
 			}
 		}
 
@@ -981,7 +981,7 @@ namespace ConfigSuite.Internationalization {
 		/// </summary>
 		public static string Rbs_NewFile_AdvancedRuleSetCreate {
 			get {
-				return ResourceManager.GetString("Rbs_NewFile_AdvancedRuleSetCreate", eD54ywBtt6v);
+				return ResourceManager.GetString("Rbs_NewFile_AdvancedRuleSetCreate", resourceCulture);
 			}
 		}
 
@@ -990,7 +990,7 @@ namespace ConfigSuite.Internationalization {
 		/// </summary>
 		public static string Rbs_NewFile_RuleSetCreate {
 			get {
-				return ResourceManager.GetString("Rbs_NewFile_RuleSetCreate", eD54ywBtt6v);
+				return ResourceManager.GetString("Rbs_NewFile_RuleSetCreate", resourceCulture);
 			}
 		}
 
@@ -999,7 +999,7 @@ namespace ConfigSuite.Internationalization {
 		/// </summary>
 		public static string Rbs_NewFile_RuleSetName {
 			get {
-				return ResourceManager.GetString("Rbs_NewFile_RuleSetName", eD54ywBtt6v);
+				return ResourceManager.GetString("Rbs_NewFile_RuleSetName", resourceCulture);
 			}
 		}
 
@@ -1008,7 +1008,7 @@ namespace ConfigSuite.Internationalization {
 		/// </summary>
 		public static string Rbs_NewFile_SingleRuleCreate {
 			get {
-				return ResourceManager.GetString("Rbs_NewFile_SingleRuleCreate", eD54ywBtt6v);
+				return ResourceManager.GetString("Rbs_NewFile_SingleRuleCreate", resourceCulture);
 			}
 		}
 
@@ -1017,7 +1017,7 @@ namespace ConfigSuite.Internationalization {
 		/// </summary>
 		public static string Rbs_NewFile_SingleRuleName {
 			get {
-				return ResourceManager.GetString("Rbs_NewFile_SingleRuleName", eD54ywBtt6v);
+				return ResourceManager.GetString("Rbs_NewFile_SingleRuleName", resourceCulture);
 			}
 		}
 
@@ -1026,7 +1026,7 @@ namespace ConfigSuite.Internationalization {
 		/// </summary>
 		public static string Rbs_NewFolderName {
 			get {
-				return ResourceManager.GetString("Rbs_NewFolderName", eD54ywBtt6v);
+				return ResourceManager.GetString("Rbs_NewFolderName", resourceCulture);
 			}
 		}
 
@@ -1035,7 +1035,7 @@ namespace ConfigSuite.Internationalization {
 		/// </summary>
 		public static string Rbs_Node_CreateFlowchart {
 			get {
-				return ResourceManager.GetString("Rbs_Node_CreateFlowchart", eD54ywBtt6v);
+				return ResourceManager.GetString("Rbs_Node_CreateFlowchart", resourceCulture);
 			}
 		}
 
@@ -1044,7 +1044,7 @@ namespace ConfigSuite.Internationalization {
 		/// </summary>
 		public static string Rbs_Node_CreateRuleSets {
 			get {
-				return ResourceManager.GetString("Rbs_Node_CreateRuleSets", eD54ywBtt6v);
+				return ResourceManager.GetString("Rbs_Node_CreateRuleSets", resourceCulture);
 			}
 		}
 
@@ -1053,7 +1053,7 @@ namespace ConfigSuite.Internationalization {
 		/// </summary>
 		public static string Rbs_Node_CreateSingleRule {
 			get {
-				return ResourceManager.GetString("Rbs_Node_CreateSingleRule", eD54ywBtt6v);
+				return ResourceManager.GetString("Rbs_Node_CreateSingleRule", resourceCulture);
 			}
 		}
 
@@ -1062,7 +1062,7 @@ namespace ConfigSuite.Internationalization {
 		/// </summary>
 		public static string Rbs_Parse_Error {
 			get {
-				return ResourceManager.GetString("Rbs_Parse_Error", eD54ywBtt6v);
+				return ResourceManager.GetString("Rbs_Parse_Error", resourceCulture);
 			}
 		}
 
@@ -1073,7 +1073,7 @@ namespace ConfigSuite.Internationalization {
 			get {
 				// {0} is the name of the item, and it is wrapped in single quotes by the text
 				// itself, so callers pass the bare name.
-				return ResourceManager.GetString("RBS_Question_Delete", eD54ywBtt6v);
+				return ResourceManager.GetString("RBS_Question_Delete", resourceCulture);
 			}
 		}
 
@@ -1082,7 +1082,7 @@ namespace ConfigSuite.Internationalization {
 		/// </summary>
 		public static string Rbs_ResetAssertion_Debug {
 			get {
-				return ResourceManager.GetString("Rbs_ResetAssertion_Debug", eD54ywBtt6v);
+				return ResourceManager.GetString("Rbs_ResetAssertion_Debug", resourceCulture);
 			}
 		}
 
@@ -1091,7 +1091,7 @@ namespace ConfigSuite.Internationalization {
 		/// </summary>
 		public static string Rbs_ResetAssertions_Error {
 			get {
-				return ResourceManager.GetString("Rbs_ResetAssertions_Error", eD54ywBtt6v);
+				return ResourceManager.GetString("Rbs_ResetAssertions_Error", resourceCulture);
 			}
 		}
 
@@ -1100,7 +1100,7 @@ namespace ConfigSuite.Internationalization {
 		/// </summary>
 		public static string Rbs_Reuse {
 			get {
-				return ResourceManager.GetString("Rbs_Reuse", eD54ywBtt6v);
+				return ResourceManager.GetString("Rbs_Reuse", resourceCulture);
 			}
 		}
 
@@ -1109,7 +1109,7 @@ namespace ConfigSuite.Internationalization {
 		/// </summary>
 		public static string Rbs_RibbonTab {
 			get {
-				return ResourceManager.GetString("Rbs_RibbonTab", eD54ywBtt6v);
+				return ResourceManager.GetString("Rbs_RibbonTab", resourceCulture);
 			}
 		}
 
@@ -1121,7 +1121,7 @@ namespace ConfigSuite.Internationalization {
 				// This is one of the block tips. Each holds HTML with an image under
 				// "Internationalization/", and the image files must ship next to the host's base
 				// path for the tips to render.
-				return ResourceManager.GetString("Rbs_Rule_Blocks_Tips_Actions", eD54ywBtt6v);
+				return ResourceManager.GetString("Rbs_Rule_Blocks_Tips_Actions", resourceCulture);
 			}
 		}
 
@@ -1133,7 +1133,7 @@ namespace ConfigSuite.Internationalization {
 				// The tip explains that a checked default condition inverts when the "Then" block
 				// runs. It must match the editor's real behaviour, because it describes the
 				// meaning of the checkbox.
-				return ResourceManager.GetString("Rbs_Rule_Blocks_Tips_DefaultCondition", eD54ywBtt6v);
+				return ResourceManager.GetString("Rbs_Rule_Blocks_Tips_DefaultCondition", resourceCulture);
 			}
 		}
 
@@ -1142,7 +1142,7 @@ namespace ConfigSuite.Internationalization {
 		/// </summary>
 		public static string Rbs_Rule_Blocks_Tips_DragAndDrop {
 			get {
-				return ResourceManager.GetString("Rbs_Rule_Blocks_Tips_DragAndDrop", eD54ywBtt6v);
+				return ResourceManager.GetString("Rbs_Rule_Blocks_Tips_DragAndDrop", resourceCulture);
 			}
 		}
 
@@ -1151,7 +1151,7 @@ namespace ConfigSuite.Internationalization {
 		/// </summary>
 		public static string Rbs_Rule_Blocks_Tips_IfThen {
 			get {
-				return ResourceManager.GetString("Rbs_Rule_Blocks_Tips_IfThen", eD54ywBtt6v);
+				return ResourceManager.GetString("Rbs_Rule_Blocks_Tips_IfThen", resourceCulture);
 			}
 		}
 
@@ -1163,7 +1163,7 @@ namespace ConfigSuite.Internationalization {
 				// The code samples embedded here use HTML-escaped quotes. The delete form passes
 				// an empty member and a null value. Translators must leave the method call text
 				// untranslated.
-				return ResourceManager.GetString("Rbs_Rule_Blocks_Tips_ModifyFact", eD54ywBtt6v);
+				return ResourceManager.GetString("Rbs_Rule_Blocks_Tips_ModifyFact", resourceCulture);
 			}
 		}
 
@@ -1174,7 +1174,7 @@ namespace ConfigSuite.Internationalization {
 			get {
 				// This text tells users that a rule with errors sets its conclusion to null. It is
 				// documentation shown in the UI and is not enforced here.
-				return ResourceManager.GetString("Rbs_Rule_Blocks_Tips_OneConclusion", eD54ywBtt6v);
+				return ResourceManager.GetString("Rbs_Rule_Blocks_Tips_OneConclusion", resourceCulture);
 			}
 		}
 
@@ -1183,7 +1183,7 @@ namespace ConfigSuite.Internationalization {
 		/// </summary>
 		public static string Rbs_Rule_Blocks_Tips_RuntimeLog {
 			get {
-				return ResourceManager.GetString("Rbs_Rule_Blocks_Tips_RuntimeLog", eD54ywBtt6v);
+				return ResourceManager.GetString("Rbs_Rule_Blocks_Tips_RuntimeLog", resourceCulture);
 			}
 		}
 
@@ -1194,7 +1194,7 @@ namespace ConfigSuite.Internationalization {
 			get {
 				// This tip says script code runs only in the "Then" block, and it names Ctrl+Space
 				// as the completion key. Both are claims about the editor, kept here as text.
-				return ResourceManager.GetString("Rbs_Rule_Blocks_Tips_Scripts", eD54ywBtt6v);
+				return ResourceManager.GetString("Rbs_Rule_Blocks_Tips_Scripts", resourceCulture);
 			}
 		}
 
@@ -1203,7 +1203,7 @@ namespace ConfigSuite.Internationalization {
 		/// </summary>
 		public static string Rbs_Rule_Delete_IsDirty {
 			get {
-				return ResourceManager.GetString("Rbs_Rule_Delete_IsDirty", eD54ywBtt6v);
+				return ResourceManager.GetString("Rbs_Rule_Delete_IsDirty", resourceCulture);
 			}
 		}
 
@@ -1212,7 +1212,7 @@ namespace ConfigSuite.Internationalization {
 		/// </summary>
 		public static string Rbs_Rule_Error_Disabled {
 			get {
-				return ResourceManager.GetString("Rbs_Rule_Error_Disabled", eD54ywBtt6v);
+				return ResourceManager.GetString("Rbs_Rule_Error_Disabled", resourceCulture);
 			}
 		}
 
@@ -1223,7 +1223,7 @@ namespace ConfigSuite.Internationalization {
 			get {
 				// This is an HTML fragment. {0} is inserted inside <i> tags, so a caller's
 				// argument containing markup characters renders as markup.
-				return ResourceManager.GetString("RBS_Rule_Error_Fact", eD54ywBtt6v);
+				return ResourceManager.GetString("RBS_Rule_Error_Fact", resourceCulture);
 			}
 		}
 
@@ -1232,7 +1232,7 @@ namespace ConfigSuite.Internationalization {
 		/// </summary>
 		public static string RBS_Rule_Error_Fact_MissingMember {
 			get {
-				return ResourceManager.GetString("RBS_Rule_Error_Fact_MissingMember", eD54ywBtt6v);
+				return ResourceManager.GetString("RBS_Rule_Error_Fact_MissingMember", resourceCulture);
 			}
 		}
 
@@ -1241,7 +1241,7 @@ namespace ConfigSuite.Internationalization {
 		/// </summary>
 		public static string RBS_Rule_Error_Fact_NotExist {
 			get {
-				return ResourceManager.GetString("RBS_Rule_Error_Fact_NotExist", eD54ywBtt6v);
+				return ResourceManager.GetString("RBS_Rule_Error_Fact_NotExist", resourceCulture);
 			}
 		}
 
@@ -1250,7 +1250,7 @@ namespace ConfigSuite.Internationalization {
 		/// </summary>
 		public static string RBS_Rule_Error_Fact_WrongMember {
 			get {
-				return ResourceManager.GetString("RBS_Rule_Error_Fact_WrongMember", eD54ywBtt6v);
+				return ResourceManager.GetString("RBS_Rule_Error_Fact_WrongMember", resourceCulture);
 			}
 		}
 
@@ -1259,7 +1259,7 @@ namespace ConfigSuite.Internationalization {
 		/// </summary>
 		public static string Rbs_Rule_Error_NotConfigured {
 			get {
-				return ResourceManager.GetString("Rbs_Rule_Error_NotConfigured", eD54ywBtt6v);
+				return ResourceManager.GetString("Rbs_Rule_Error_NotConfigured", resourceCulture);
 			}
 		}
 
@@ -1268,7 +1268,7 @@ namespace ConfigSuite.Internationalization {
 		/// </summary>
 		public static string RBS_Rule_Error_OnlyTags {
 			get {
-				return ResourceManager.GetString("RBS_Rule_Error_OnlyTags", eD54ywBtt6v);
+				return ResourceManager.GetString("RBS_Rule_Error_OnlyTags", resourceCulture);
 			}
 		}
 
@@ -1280,7 +1280,7 @@ namespace ConfigSuite.Internationalization {
 				// The format takes three placeholders: {0} the row, {1} the column and {2} the
 				// nearby text. Passing fewer than three arguments makes string.Format throw a
 				// FormatException.
-				return ResourceManager.GetString("RBS_Rule_Error_Parenthesis", eD54ywBtt6v);
+				return ResourceManager.GetString("RBS_Rule_Error_Parenthesis", resourceCulture);
 			}
 		}
 
@@ -1290,7 +1290,7 @@ namespace ConfigSuite.Internationalization {
 		public static string RBS_Rule_Error_Tag {
 			get {
 				// There are two placeholders, {0} for the tag and {1} for the text near it.
-				return ResourceManager.GetString("RBS_Rule_Error_Tag", eD54ywBtt6v);
+				return ResourceManager.GetString("RBS_Rule_Error_Tag", resourceCulture);
 			}
 		}
 
@@ -1299,7 +1299,7 @@ namespace ConfigSuite.Internationalization {
 		/// </summary>
 		public static string RBS_Rule_Error_Tag_Syntax {
 			get {
-				return ResourceManager.GetString("RBS_Rule_Error_Tag_Syntax", eD54ywBtt6v);
+				return ResourceManager.GetString("RBS_Rule_Error_Tag_Syntax", resourceCulture);
 			}
 		}
 
@@ -1308,7 +1308,7 @@ namespace ConfigSuite.Internationalization {
 		/// </summary>
 		public static string Rbs_Rule_Flowchart_Tips_Actions {
 			get {
-				return ResourceManager.GetString("Rbs_Rule_Flowchart_Tips_Actions", eD54ywBtt6v);
+				return ResourceManager.GetString("Rbs_Rule_Flowchart_Tips_Actions", resourceCulture);
 			}
 		}
 
@@ -1320,7 +1320,7 @@ namespace ConfigSuite.Internationalization {
 				// This is long HTML with a relative image. It says debug-only options are ignored
 				// in release builds, which is a statement about runtime configuration and not
 				// about this class.
-				return ResourceManager.GetString("Rbs_Rule_Flowchart_Tips_Debug", eD54ywBtt6v);
+				return ResourceManager.GetString("Rbs_Rule_Flowchart_Tips_Debug", resourceCulture);
 			}
 		}
 
@@ -1331,7 +1331,7 @@ namespace ConfigSuite.Internationalization {
 			get {
 				// The value uses an ordered list (<ol>/<li>) and several images. The host control
 				// must render HTML lists for the steps to read correctly.
-				return ResourceManager.GetString("Rbs_Rule_Flowchart_Tips_Goal", eD54ywBtt6v);
+				return ResourceManager.GetString("Rbs_Rule_Flowchart_Tips_Goal", resourceCulture);
 			}
 		}
 
@@ -1340,7 +1340,7 @@ namespace ConfigSuite.Internationalization {
 		/// </summary>
 		public static string Rbs_Rule_Flowchart_Tips_LogicalOperators {
 			get {
-				return ResourceManager.GetString("Rbs_Rule_Flowchart_Tips_LogicalOperators", eD54ywBtt6v);
+				return ResourceManager.GetString("Rbs_Rule_Flowchart_Tips_LogicalOperators", resourceCulture);
 			}
 		}
 
@@ -1349,7 +1349,7 @@ namespace ConfigSuite.Internationalization {
 		/// </summary>
 		public static string Rbs_Rule_Flowchart_Tips_ManyGolas {
 			get {
-				return ResourceManager.GetString("Rbs_Rule_Flowchart_Tips_ManyGolas", eD54ywBtt6v);
+				return ResourceManager.GetString("Rbs_Rule_Flowchart_Tips_ManyGolas", resourceCulture);
 			}
 		}
 
@@ -1358,7 +1358,7 @@ namespace ConfigSuite.Internationalization {
 		/// </summary>
 		public static string Rbs_Rule_Flowchart_Tips_ModifyFact {
 			get {
-				return ResourceManager.GetString("Rbs_Rule_Flowchart_Tips_ModifyFact", eD54ywBtt6v);
+				return ResourceManager.GetString("Rbs_Rule_Flowchart_Tips_ModifyFact", resourceCulture);
 			}
 		}
 
@@ -1367,7 +1367,7 @@ namespace ConfigSuite.Internationalization {
 		/// </summary>
 		public static string Rbs_Rule_Flowchart_Tips_MultipleRules {
 			get {
-				return ResourceManager.GetString("Rbs_Rule_Flowchart_Tips_MultipleRules", eD54ywBtt6v);
+				return ResourceManager.GetString("Rbs_Rule_Flowchart_Tips_MultipleRules", resourceCulture);
 			}
 		}
 
@@ -1379,7 +1379,7 @@ namespace ConfigSuite.Internationalization {
 				// This is the longest help entry. It names "BusinessRulesRuntime.json" and the
 				// "History" folder literally, the same names other keys in this class use.
 				// Renaming either file means updating every such text.
-				return ResourceManager.GetString("Rbs_Rule_Flowchart_Tips_RuntimeLog", eD54ywBtt6v);
+				return ResourceManager.GetString("Rbs_Rule_Flowchart_Tips_RuntimeLog", resourceCulture);
 			}
 		}
 
@@ -1388,7 +1388,7 @@ namespace ConfigSuite.Internationalization {
 		/// </summary>
 		public static string Rbs_Rule_Flowchart_Tips_Scripts {
 			get {
-				return ResourceManager.GetString("Rbs_Rule_Flowchart_Tips_Scripts", eD54ywBtt6v);
+				return ResourceManager.GetString("Rbs_Rule_Flowchart_Tips_Scripts", resourceCulture);
 			}
 		}
 
@@ -1397,7 +1397,7 @@ namespace ConfigSuite.Internationalization {
 		/// </summary>
 		public static string Rbs_Rule_LogicalOperator {
 			get {
-				return ResourceManager.GetString("Rbs_Rule_LogicalOperator", eD54ywBtt6v);
+				return ResourceManager.GetString("Rbs_Rule_LogicalOperator", resourceCulture);
 			}
 		}
 
@@ -1406,7 +1406,7 @@ namespace ConfigSuite.Internationalization {
 		/// </summary>
 		public static string Rbs_Rule_Rename_IsDirty {
 			get {
-				return ResourceManager.GetString("Rbs_Rule_Rename_IsDirty", eD54ywBtt6v);
+				return ResourceManager.GetString("Rbs_Rule_Rename_IsDirty", resourceCulture);
 			}
 		}
 
@@ -1415,7 +1415,7 @@ namespace ConfigSuite.Internationalization {
 		/// </summary>
 		public static string RBS_Rule_Status_Label_RuleComplete {
 			get {
-				return ResourceManager.GetString("RBS_Rule_Status_Label_RuleComplete", eD54ywBtt6v);
+				return ResourceManager.GetString("RBS_Rule_Status_Label_RuleComplete", resourceCulture);
 			}
 		}
 
@@ -1424,7 +1424,7 @@ namespace ConfigSuite.Internationalization {
 		/// </summary>
 		public static string RBS_Rule_Status_Label_RuleDisabled {
 			get {
-				return ResourceManager.GetString("RBS_Rule_Status_Label_RuleDisabled", eD54ywBtt6v);
+				return ResourceManager.GetString("RBS_Rule_Status_Label_RuleDisabled", resourceCulture);
 			}
 		}
 
@@ -1433,7 +1433,7 @@ namespace ConfigSuite.Internationalization {
 		/// </summary>
 		public static string RBS_Rule_Status_Label_RuleError {
 			get {
-				return ResourceManager.GetString("RBS_Rule_Status_Label_RuleError", eD54ywBtt6v);
+				return ResourceManager.GetString("RBS_Rule_Status_Label_RuleError", resourceCulture);
 			}
 		}
 
@@ -1442,7 +1442,7 @@ namespace ConfigSuite.Internationalization {
 		/// </summary>
 		public static string RBS_Rule_Status_Label_RuleIncomplete {
 			get {
-				return ResourceManager.GetString("RBS_Rule_Status_Label_RuleIncomplete", eD54ywBtt6v);
+				return ResourceManager.GetString("RBS_Rule_Status_Label_RuleIncomplete", resourceCulture);
 			}
 		}
 
@@ -1451,7 +1451,7 @@ namespace ConfigSuite.Internationalization {
 		/// </summary>
 		public static string RBS_Rule_Status_Label_RuleNotConfigured {
 			get {
-				return ResourceManager.GetString("RBS_Rule_Status_Label_RuleNotConfigured", eD54ywBtt6v);
+				return ResourceManager.GetString("RBS_Rule_Status_Label_RuleNotConfigured", resourceCulture);
 			}
 		}
 
@@ -1463,7 +1463,7 @@ namespace ConfigSuite.Internationalization {
 				// The value is only "{0}", so the result is just the argument passed to
 				// string.Format. The key exists so that a culture can wrap that argument in other
 				// words.
-				return ResourceManager.GetString("Rbs_RuleDescription", eD54ywBtt6v);
+				return ResourceManager.GetString("Rbs_RuleDescription", resourceCulture);
 			}
 		}
 
@@ -1472,7 +1472,7 @@ namespace ConfigSuite.Internationalization {
 		/// </summary>
 		public static string Rbs_Rules_Condition_Operator {
 			get {
-				return ResourceManager.GetString("Rbs_Rules_Condition_Operator", eD54ywBtt6v);
+				return ResourceManager.GetString("Rbs_Rules_Condition_Operator", resourceCulture);
 			}
 		}
 
@@ -1481,7 +1481,7 @@ namespace ConfigSuite.Internationalization {
 		/// </summary>
 		public static string Rbs_Rules_Condition_Property {
 			get {
-				return ResourceManager.GetString("Rbs_Rules_Condition_Property", eD54ywBtt6v);
+				return ResourceManager.GetString("Rbs_Rules_Condition_Property", resourceCulture);
 			}
 		}
 
@@ -1490,7 +1490,7 @@ namespace ConfigSuite.Internationalization {
 		/// </summary>
 		public static string Rbs_Rules_Condition_Type {
 			get {
-				return ResourceManager.GetString("Rbs_Rules_Condition_Type", eD54ywBtt6v);
+				return ResourceManager.GetString("Rbs_Rules_Condition_Type", resourceCulture);
 			}
 		}
 
@@ -1499,7 +1499,7 @@ namespace ConfigSuite.Internationalization {
 		/// </summary>
 		public static string Rbs_Rules_Condition_Value {
 			get {
-				return ResourceManager.GetString("Rbs_Rules_Condition_Value", eD54ywBtt6v);
+				return ResourceManager.GetString("Rbs_Rules_Condition_Value", resourceCulture);
 			}
 		}
 
@@ -1508,7 +1508,7 @@ namespace ConfigSuite.Internationalization {
 		/// </summary>
 		public static string Rbs_Rules_Not {
 			get {
-				return ResourceManager.GetString("Rbs_Rules_Not", eD54ywBtt6v);
+				return ResourceManager.GetString("Rbs_Rules_Not", resourceCulture);
 			}
 		}
 
@@ -1519,7 +1519,7 @@ namespace ConfigSuite.Internationalization {
 			get {
 				// This sits next to Rbs_Rules_Not and differs only in case. Callers choose between
 				// them by key, and no case conversion is done here.
-				return ResourceManager.GetString("Rbs_Rules_Not_Upper", eD54ywBtt6v);
+				return ResourceManager.GetString("Rbs_Rules_Not_Upper", resourceCulture);
 			}
 		}
 
@@ -1528,7 +1528,7 @@ namespace ConfigSuite.Internationalization {
 		/// </summary>
 		public static string Rbs_Rules_Operator {
 			get {
-				return ResourceManager.GetString("Rbs_Rules_Operator", eD54ywBtt6v);
+				return ResourceManager.GetString("Rbs_Rules_Operator", resourceCulture);
 			}
 		}
 
@@ -1537,7 +1537,7 @@ namespace ConfigSuite.Internationalization {
 		/// </summary>
 		public static string Rbs_Rules_PlusAdd {
 			get {
-				return ResourceManager.GetString("Rbs_Rules_PlusAdd", eD54ywBtt6v);
+				return ResourceManager.GetString("Rbs_Rules_PlusAdd", resourceCulture);
 			}
 		}
 
@@ -1546,7 +1546,7 @@ namespace ConfigSuite.Internationalization {
 		/// </summary>
 		public static string Rbs_Rules_Property {
 			get {
-				return ResourceManager.GetString("Rbs_Rules_Property", eD54ywBtt6v);
+				return ResourceManager.GetString("Rbs_Rules_Property", resourceCulture);
 			}
 		}
 
@@ -1555,7 +1555,7 @@ namespace ConfigSuite.Internationalization {
 		/// </summary>
 		public static string Rbs_Rules_Then {
 			get {
-				return ResourceManager.GetString("Rbs_Rules_Then", eD54ywBtt6v);
+				return ResourceManager.GetString("Rbs_Rules_Then", resourceCulture);
 			}
 		}
 
@@ -1564,7 +1564,7 @@ namespace ConfigSuite.Internationalization {
 		/// </summary>
 		public static string Rbs_Rules_Value {
 			get {
-				return ResourceManager.GetString("Rbs_Rules_Value", eD54ywBtt6v);
+				return ResourceManager.GetString("Rbs_Rules_Value", resourceCulture);
 			}
 		}
 
@@ -1575,7 +1575,7 @@ namespace ConfigSuite.Internationalization {
 			get {
 				// The property is named "When" but the text reads "If". Callers should go by the
 				// key, not by the displayed word.
-				return ResourceManager.GetString("Rbs_Rules_When", eD54ywBtt6v);
+				return ResourceManager.GetString("Rbs_Rules_When", resourceCulture);
 			}
 		}
 
@@ -1584,7 +1584,7 @@ namespace ConfigSuite.Internationalization {
 		/// </summary>
 		public static string RBS_RuleSet_Dll_Error {
 			get {
-				return ResourceManager.GetString("RBS_RuleSet_Dll_Error", eD54ywBtt6v);
+				return ResourceManager.GetString("RBS_RuleSet_Dll_Error", resourceCulture);
 			}
 		}
 
@@ -1593,7 +1593,7 @@ namespace ConfigSuite.Internationalization {
 		/// </summary>
 		public static string RBS_RuleSet_Dll_Successful {
 			get {
-				return ResourceManager.GetString("RBS_RuleSet_Dll_Successful", eD54ywBtt6v);
+				return ResourceManager.GetString("RBS_RuleSet_Dll_Successful", resourceCulture);
 			}
 		}
 
@@ -1604,7 +1604,7 @@ namespace ConfigSuite.Internationalization {
 			get {
 				// {0} is the expression and {1} its result, each shown inside angle brackets. The
 				// Rhs variant below uses the same arguments with the wording reordered.
-				return ResourceManager.GetString("Rbs_RuleSet_Event_LhsExpressionEvaluated", eD54ywBtt6v);
+				return ResourceManager.GetString("Rbs_RuleSet_Event_LhsExpressionEvaluated", resourceCulture);
 			}
 		}
 
@@ -1615,7 +1615,7 @@ namespace ConfigSuite.Internationalization {
 			get {
 				// {0} is the failed expression and {1} is where evaluation goes next. Both are
 				// inserted as given.
-				return ResourceManager.GetString("Rbs_RuleSet_Event_LhsExpressionFailed", eD54ywBtt6v);
+				return ResourceManager.GetString("Rbs_RuleSet_Event_LhsExpressionFailed", resourceCulture);
 			}
 		}
 
@@ -1624,7 +1624,7 @@ namespace ConfigSuite.Internationalization {
 		/// </summary>
 		public static string Rbs_RuleSet_Event_RhsExpressionEvaluated {
 			get {
-				return ResourceManager.GetString("Rbs_RuleSet_Event_RhsExpressionEvaluated", eD54ywBtt6v);
+				return ResourceManager.GetString("Rbs_RuleSet_Event_RhsExpressionEvaluated", resourceCulture);
 			}
 		}
 
@@ -1635,7 +1635,7 @@ namespace ConfigSuite.Internationalization {
 			get {
 				// {1} receives the exception text. A multi-line exception message is inserted as
 				// is, because the text does no trimming.
-				return ResourceManager.GetString("Rbs_RuleSet_Event_RhsExpressionFailed", eD54ywBtt6v);
+				return ResourceManager.GetString("Rbs_RuleSet_Event_RhsExpressionFailed", resourceCulture);
 			}
 		}
 
@@ -1646,7 +1646,7 @@ namespace ConfigSuite.Internationalization {
 			get {
 				// {0} is the rule and {1} the node. The "Firing" counterpart below has the same
 				// two slots, so the two can be formatted with identical arguments.
-				return ResourceManager.GetString("Rbs_RuleSet_Event_RuleFired", eD54ywBtt6v);
+				return ResourceManager.GetString("Rbs_RuleSet_Event_RuleFired", resourceCulture);
 			}
 		}
 
@@ -1655,7 +1655,7 @@ namespace ConfigSuite.Internationalization {
 		/// </summary>
 		public static string Rbs_RuleSet_Event_RuleFiring {
 			get {
-				return ResourceManager.GetString("Rbs_RuleSet_Event_RuleFiring", eD54ywBtt6v);
+				return ResourceManager.GetString("Rbs_RuleSet_Event_RuleFiring", resourceCulture);
 			}
 		}
 
@@ -1665,7 +1665,7 @@ namespace ConfigSuite.Internationalization {
 		public static string Rbs_RunFlowchart_Debug {
 			get {
 				// {0} is the flowchart name, quoted by the text itself.
-				return ResourceManager.GetString("Rbs_RunFlowchart_Debug", eD54ywBtt6v);
+				return ResourceManager.GetString("Rbs_RunFlowchart_Debug", resourceCulture);
 			}
 		}
 
@@ -1677,7 +1677,7 @@ namespace ConfigSuite.Internationalization {
 				// The stored text is the message for an exception about setting a member value.
 				// Any code that throws with it gets the current culture's wording, not a fixed
 				// English text.
-				return ResourceManager.GetString("Rbs_SetInfoValue_Exception", eD54ywBtt6v);
+				return ResourceManager.GetString("Rbs_SetInfoValue_Exception", resourceCulture);
 			}
 		}
 	}

@@ -10,1262 +10,1262 @@ namespace ConfigSuite.Internationalization {
 
         public static string Description_MouseRightDown {
             get {
-                return ResourceManager.GetString("Description_MouseRightDown", eD54ywBtt6v);
+                return ResourceManager.GetString("Description_MouseRightDown", resourceCulture);
             }
         }
         
         public static string Description_MouseRightUp {
             get {
-                return ResourceManager.GetString("Description_MouseRightUp", eD54ywBtt6v);
+                return ResourceManager.GetString("Description_MouseRightUp", resourceCulture);
             }
         }
         
         public static string Description_MouseUp {
             get {
-                return ResourceManager.GetString("Description_MouseUp", eD54ywBtt6v);
+                return ResourceManager.GetString("Description_MouseUp", resourceCulture);
             }
         }
         
         public static string Description_MouseWhile {
             get {
-                return ResourceManager.GetString("Description_MouseWhile", eD54ywBtt6v);
+                return ResourceManager.GetString("Description_MouseWhile", resourceCulture);
             }
         }
         
         public static string Description_Name {
             get {
-                return ResourceManager.GetString("Description_Name", eD54ywBtt6v);
+                return ResourceManager.GetString("Description_Name", resourceCulture);
             }
         }
         
         public static string Description_NotPressed {
             get {
-                return ResourceManager.GetString("Description_NotPressed", eD54ywBtt6v);
+                return ResourceManager.GetString("Description_NotPressed", resourceCulture);
             }
         }
         
         public static string Description_NumberOfColumns {
             get {
-                return ResourceManager.GetString("Description_NumberOfColumns", eD54ywBtt6v);
+                return ResourceManager.GetString("Description_NumberOfColumns", resourceCulture);
             }
         }
         
         public static string Description_NumberOfDecimals {
             get {
-                return ResourceManager.GetString("Description_NumberOfDecimals", eD54ywBtt6v);
+                return ResourceManager.GetString("Description_NumberOfDecimals", resourceCulture);
             }
         }
         
         public static string Description_NumberOfRows {
             get {
-                return ResourceManager.GetString("Description_NumberOfRows", eD54ywBtt6v);
+                return ResourceManager.GetString("Description_NumberOfRows", resourceCulture);
             }
         }
         
         public static string Description_ObjectTags {
             get {
-                return ResourceManager.GetString("Description_ObjectTags", eD54ywBtt6v);
+                return ResourceManager.GetString("Description_ObjectTags", resourceCulture);
             }
         }
         
         public static string Description_OffMsg {
             get {
-                return ResourceManager.GetString("Description_OffMsg", eD54ywBtt6v);
+                return ResourceManager.GetString("Description_OffMsg", resourceCulture);
             }
         }
         
         public static string Description_OnMsg {
             get {
-                return ResourceManager.GetString("Description_OnMsg", eD54ywBtt6v);
+                return ResourceManager.GetString("Description_OnMsg", resourceCulture);
             }
         }
         
         public static string Description_OpcAccess {
             get {
-                return ResourceManager.GetString("Description_OpcAccess", eD54ywBtt6v);
+                return ResourceManager.GetString("Description_OpcAccess", resourceCulture);
             }
         }
         
         public static string Description_Order {
             get {
-                return ResourceManager.GetString("Description_Order", eD54ywBtt6v);
+                return ResourceManager.GetString("Description_Order", resourceCulture);
             }
         }
         
         public static string Description_ParentTemplate {
             get {
-                return ResourceManager.GetString("Description_ParentTemplate", eD54ywBtt6v);
+                return ResourceManager.GetString("Description_ParentTemplate", resourceCulture);
             }
         }
         
         public static string Description_Password {
             get {
-                return ResourceManager.GetString("Description_Password", eD54ywBtt6v);
+                return ResourceManager.GetString("Description_Password", resourceCulture);
             }
         }
         
         public static string Description_Pena {
             get {
-                return ResourceManager.GetString("Description_Pena", eD54ywBtt6v);
+                return ResourceManager.GetString("Description_Pena", resourceCulture);
             }
         }
         
         public static string Description_PenaLineStyle {
             get {
-                return ResourceManager.GetString("Description_PenaLineStyle", eD54ywBtt6v);
+                return ResourceManager.GetString("Description_PenaLineStyle", resourceCulture);
             }
         }
         
         public static string Description_PlotAreaBrush {
             get {
-                return ResourceManager.GetString("Description_PlotAreaBrush", eD54ywBtt6v);
+                return ResourceManager.GetString("Description_PlotAreaBrush", resourceCulture);
             }
         }
         
         public static string Description_Port {
             get {
-                return ResourceManager.GetString("Description_Port", eD54ywBtt6v);
+                return ResourceManager.GetString("Description_Port", resourceCulture);
             }
         }
         
         public static string Description_Pressed {
             get {
-                return ResourceManager.GetString("Description_Pressed", eD54ywBtt6v);
+                return ResourceManager.GetString("Description_Pressed", resourceCulture);
             }
         }
         
         public static string Description_PressedBorderThickness {
             get {
-                return ResourceManager.GetString("Description_PressedBorderThickness", eD54ywBtt6v);
+                return ResourceManager.GetString("Description_PressedBorderThickness", resourceCulture);
             }
         }
         
         public static string Description_PressedBrush {
             get {
-                return ResourceManager.GetString("Description_PressedBrush", eD54ywBtt6v);
+                return ResourceManager.GetString("Description_PressedBrush", resourceCulture);
             }
         }
         
         public static string Description_Priority {
             get {
-                return ResourceManager.GetString("Description_Priority", eD54ywBtt6v);
+                return ResourceManager.GetString("Description_Priority", resourceCulture);
             }
         }
         
         public static string Description_Rbs_DatabasePrefix {
             get {
-                return ResourceManager.GetString("Description_Rbs_DatabasePrefix", eD54ywBtt6v);
+                return ResourceManager.GetString("Description_Rbs_DatabasePrefix", resourceCulture);
             }
         }
         
         public static string Description_Rbs_Description {
             get {
-                return ResourceManager.GetString("Description_Rbs_Description", eD54ywBtt6v);
+                return ResourceManager.GetString("Description_Rbs_Description", resourceCulture);
             }
         }
         
         public static string Description_Rbs_Frequency {
             get {
-                return ResourceManager.GetString("Description_Rbs_Frequency", eD54ywBtt6v);
+                return ResourceManager.GetString("Description_Rbs_Frequency", resourceCulture);
             }
         }
         
         public static string Description_Rbs_IsEnabled {
             get {
-                return ResourceManager.GetString("Description_Rbs_IsEnabled", eD54ywBtt6v);
+                return ResourceManager.GetString("Description_Rbs_IsEnabled", resourceCulture);
             }
         }
         
         public static string Description_Rbs_Priority {
             get {
-                return ResourceManager.GetString("Description_Rbs_Priority", eD54ywBtt6v);
+                return ResourceManager.GetString("Description_Rbs_Priority", resourceCulture);
             }
         }
         
         public static string Description_Rbs_Trigger {
             get {
-                return ResourceManager.GetString("Description_Rbs_Trigger", eD54ywBtt6v);
+                return ResourceManager.GetString("Description_Rbs_Trigger", resourceCulture);
             }
         }
         
         public static string Description_RefreshTime {
             get {
-                return ResourceManager.GetString("Description_RefreshTime", eD54ywBtt6v);
+                return ResourceManager.GetString("Description_RefreshTime", resourceCulture);
             }
         }
         
         public static string Description_Relative {
             get {
-                return ResourceManager.GetString("Description_Relative", eD54ywBtt6v);
+                return ResourceManager.GetString("Description_Relative", resourceCulture);
             }
         }
         
         public static string Description_RelativeAngle {
             get {
-                return ResourceManager.GetString("Description_RelativeAngle", eD54ywBtt6v);
+                return ResourceManager.GetString("Description_RelativeAngle", resourceCulture);
             }
         }
         
         public static string Description_RelativeTo {
             get {
-                return ResourceManager.GetString("Description_RelativeTo", eD54ywBtt6v);
+                return ResourceManager.GetString("Description_RelativeTo", resourceCulture);
             }
         }
         
         public static string Description_ResizeMode {
             get {
-                return ResourceManager.GetString("Description_ResizeMode", eD54ywBtt6v);
+                return ResourceManager.GetString("Description_ResizeMode", resourceCulture);
             }
         }
         
         public static string Description_Retentive {
             get {
-                return ResourceManager.GetString("Description_Retentive", eD54ywBtt6v);
+                return ResourceManager.GetString("Description_Retentive", resourceCulture);
             }
         }
         
         public static string Description_RetentiveParam {
             get {
-                return ResourceManager.GetString("Description_RetentiveParam", eD54ywBtt6v);
+                return ResourceManager.GetString("Description_RetentiveParam", resourceCulture);
             }
         }
         
         public static string Description_RetentiveValue {
             get {
-                return ResourceManager.GetString("Description_RetentiveValue", eD54ywBtt6v);
+                return ResourceManager.GetString("Description_RetentiveValue", resourceCulture);
             }
         }
         
         public static string Description_ReturnedUnackBrush {
             get {
-                return ResourceManager.GetString("Description_ReturnedUnackBrush", eD54ywBtt6v);
+                return ResourceManager.GetString("Description_ReturnedUnackBrush", resourceCulture);
             }
         }
         
         public static string Description_RightThickness {
             get {
-                return ResourceManager.GetString("Description_RightThickness", eD54ywBtt6v);
+                return ResourceManager.GetString("Description_RightThickness", resourceCulture);
             }
         }
         
         public static string Description_RowHeaderBgd {
             get {
-                return ResourceManager.GetString("Description_RowHeaderBgd", eD54ywBtt6v);
+                return ResourceManager.GetString("Description_RowHeaderBgd", resourceCulture);
             }
         }
         
         public static string Description_RowHeaderFgd {
             get {
-                return ResourceManager.GetString("Description_RowHeaderFgd", eD54ywBtt6v);
+                return ResourceManager.GetString("Description_RowHeaderFgd", resourceCulture);
             }
         }
         
         public static string Description_RowHeight {
             get {
-                return ResourceManager.GetString("Description_RowHeight", eD54ywBtt6v);
+                return ResourceManager.GetString("Description_RowHeight", resourceCulture);
             }
         }
         
         public static string Description_RowIndex {
             get {
-                return ResourceManager.GetString("Description_RowIndex", eD54ywBtt6v);
+                return ResourceManager.GetString("Description_RowIndex", resourceCulture);
             }
         }
         
         public static string Description_RunOnTagChangedScriptOnBeggining {
             get {
-                return ResourceManager.GetString("Description_RunOnTagChangedScriptOnBeggining", eD54ywBtt6v);
+                return ResourceManager.GetString("Description_RunOnTagChangedScriptOnBeggining", resourceCulture);
             }
         }
         
         public static string Description_SaveType {
             get {
-                return ResourceManager.GetString("Description_SaveType", eD54ywBtt6v);
+                return ResourceManager.GetString("Description_SaveType", resourceCulture);
             }
         }
         
         public static string Description_ScreenTags {
             get {
-                return ResourceManager.GetString("Description_ScreenTags", eD54ywBtt6v);
+                return ResourceManager.GetString("Description_ScreenTags", resourceCulture);
             }
         }
         
         public static string Description_SelectAll {
             get {
-                return ResourceManager.GetString("Description_SelectAll", eD54ywBtt6v);
+                return ResourceManager.GetString("Description_SelectAll", resourceCulture);
             }
         }
         
         public static string Description_SelectedArrayIndex {
             get {
-                return ResourceManager.GetString("Description_SelectedArrayIndex", eD54ywBtt6v);
+                return ResourceManager.GetString("Description_SelectedArrayIndex", resourceCulture);
             }
         }
         
         public static string Description_SelectedBrush {
             get {
-                return ResourceManager.GetString("Description_SelectedBrush", eD54ywBtt6v);
+                return ResourceManager.GetString("Description_SelectedBrush", resourceCulture);
             }
         }
         
         public static string Description_SelectedGridIndex {
             get {
-                return ResourceManager.GetString("Description_SelectedGridIndex", eD54ywBtt6v);
+                return ResourceManager.GetString("Description_SelectedGridIndex", resourceCulture);
             }
         }
         
         public static string Description_SelectedIndex {
             get {
-                return ResourceManager.GetString("Description_SelectedIndex", eD54ywBtt6v);
+                return ResourceManager.GetString("Description_SelectedIndex", resourceCulture);
             }
         }
         
         public static string Description_SelectedLine {
             get {
-                return ResourceManager.GetString("Description_SelectedLine", eD54ywBtt6v);
+                return ResourceManager.GetString("Description_SelectedLine", resourceCulture);
             }
         }
         
         public static string Description_SelectedLineColor {
             get {
-                return ResourceManager.GetString("Description_SelectedLineColor", eD54ywBtt6v);
+                return ResourceManager.GetString("Description_SelectedLineColor", resourceCulture);
             }
         }
         
         public static string Description_SelectedMember {
             get {
-                return ResourceManager.GetString("Description_SelectedMember", eD54ywBtt6v);
+                return ResourceManager.GetString("Description_SelectedMember", resourceCulture);
             }
         }
         
         public static string Description_SelectedText {
             get {
-                return ResourceManager.GetString("Description_SelectedText", eD54ywBtt6v);
+                return ResourceManager.GetString("Description_SelectedText", resourceCulture);
             }
         }
         
         public static string Description_SelectedValue {
             get {
-                return ResourceManager.GetString("Description_SelectedValue", eD54ywBtt6v);
+                return ResourceManager.GetString("Description_SelectedValue", resourceCulture);
             }
         }
         
         public static string Description_SelectionBorder {
             get {
-                return ResourceManager.GetString("Description_SelectionBorder", eD54ywBtt6v);
+                return ResourceManager.GetString("Description_SelectionBorder", resourceCulture);
             }
         }
         
         public static string Description_SelectionChanged {
             get {
-                return ResourceManager.GetString("Description_SelectionChanged", eD54ywBtt6v);
+                return ResourceManager.GetString("Description_SelectionChanged", resourceCulture);
             }
         }
         
         public static string Description_SelfClose {
             get {
-                return ResourceManager.GetString("Description_SelfClose", eD54ywBtt6v);
+                return ResourceManager.GetString("Description_SelfClose", resourceCulture);
             }
         }
         
         public static string Description_service {
             get {
-                return ResourceManager.GetString("Description_service", eD54ywBtt6v);
+                return ResourceManager.GetString("Description_service", resourceCulture);
             }
         }
         
         public static string Description_Set_Grouping {
             get {
-                return ResourceManager.GetString("Description_Set_Grouping", eD54ywBtt6v);
+                return ResourceManager.GetString("Description_Set_Grouping", resourceCulture);
             }
         }
         
         public static string Description_SetPoint {
             get {
-                return ResourceManager.GetString("Description_SetPoint", eD54ywBtt6v);
+                return ResourceManager.GetString("Description_SetPoint", resourceCulture);
             }
         }
         
         public static string Description_SetTags {
             get {
-                return ResourceManager.GetString("Description_SetTags", eD54ywBtt6v);
+                return ResourceManager.GetString("Description_SetTags", resourceCulture);
             }
         }
         
         public static string Description_ShowGridLines {
             get {
-                return ResourceManager.GetString("Description_ShowGridLines", eD54ywBtt6v);
+                return ResourceManager.GetString("Description_ShowGridLines", resourceCulture);
             }
         }
         
         public static string Description_ShowHeader {
             get {
-                return ResourceManager.GetString("Description_ShowHeader", eD54ywBtt6v);
+                return ResourceManager.GetString("Description_ShowHeader", resourceCulture);
             }
         }
         
         public static string Description_ShowHeaderButtons {
             get {
-                return ResourceManager.GetString("Description_ShowHeaderButtons", eD54ywBtt6v);
+                return ResourceManager.GetString("Description_ShowHeaderButtons", resourceCulture);
             }
         }
         
         public static string Description_ShowInTaskBar {
             get {
-                return ResourceManager.GetString("Description_ShowInTaskBar", eD54ywBtt6v);
+                return ResourceManager.GetString("Description_ShowInTaskBar", resourceCulture);
             }
         }
         
         public static string Description_SingleWindow {
             get {
-                return ResourceManager.GetString("Description_SingleWindow", eD54ywBtt6v);
+                return ResourceManager.GetString("Description_SingleWindow", resourceCulture);
             }
         }
         
         public static string Description_SizeValue {
             get {
-                return ResourceManager.GetString("Description_SizeValue", eD54ywBtt6v);
+                return ResourceManager.GetString("Description_SizeValue", resourceCulture);
             }
         }
         
         public static string Description_SmartConfig {
             get {
-                return ResourceManager.GetString("Description_SmartConfig", eD54ywBtt6v);
+                return ResourceManager.GetString("Description_SmartConfig", resourceCulture);
             }
         }
         
         public static string Description_SmartMessageConfig {
             get {
-                return ResourceManager.GetString("Description_SmartMessageConfig", eD54ywBtt6v);
+                return ResourceManager.GetString("Description_SmartMessageConfig", resourceCulture);
             }
         }
         
         public static string Description_SpaceBetweenCells {
             get {
-                return ResourceManager.GetString("Description_SpaceBetweenCells", eD54ywBtt6v);
+                return ResourceManager.GetString("Description_SpaceBetweenCells", resourceCulture);
             }
         }
         
         public static string Description_Spacing {
             get {
-                return ResourceManager.GetString("Description_Spacing", eD54ywBtt6v);
+                return ResourceManager.GetString("Description_Spacing", resourceCulture);
             }
         }
         
         public static string Description_SrcFile {
             get {
-                return ResourceManager.GetString("Description_SrcFile", eD54ywBtt6v);
+                return ResourceManager.GetString("Description_SrcFile", resourceCulture);
             }
         }
         
         public static string Description_StartDate {
             get {
-                return ResourceManager.GetString("Description_StartDate", eD54ywBtt6v);
+                return ResourceManager.GetString("Description_StartDate", resourceCulture);
             }
         }
         
         public static string Description_StartMaximized {
             get {
-                return ResourceManager.GetString("Description_StartMaximized", eD54ywBtt6v);
+                return ResourceManager.GetString("Description_StartMaximized", resourceCulture);
             }
         }
         
         public static string Description_StepFrequency {
             get {
-                return ResourceManager.GetString("Description_StepFrequency", eD54ywBtt6v);
+                return ResourceManager.GetString("Description_StepFrequency", resourceCulture);
             }
         }
         
         public static string Description_Stretch {
             get {
-                return ResourceManager.GetString("Description_Stretch", eD54ywBtt6v);
+                return ResourceManager.GetString("Description_Stretch", resourceCulture);
             }
         }
         
         public static string Description_SymbolConfig {
             get {
-                return ResourceManager.GetString("Description_SymbolConfig", eD54ywBtt6v);
+                return ResourceManager.GetString("Description_SymbolConfig", resourceCulture);
             }
         }
         
         public static string Description_TabConfig {
             get {
-                return ResourceManager.GetString("Description_TabConfig", eD54ywBtt6v);
+                return ResourceManager.GetString("Description_TabConfig", resourceCulture);
             }
         }
         
         public static string Description_TableAlignment {
             get {
-                return ResourceManager.GetString("Description_TableAlignment", eD54ywBtt6v);
+                return ResourceManager.GetString("Description_TableAlignment", resourceCulture);
             }
         }
         
         public static string Description_TabOrientation {
             get {
-                return ResourceManager.GetString("Description_TabOrientation", eD54ywBtt6v);
+                return ResourceManager.GetString("Description_TabOrientation", resourceCulture);
             }
         }
         
         public static string Description_Tag {
             get {
-                return ResourceManager.GetString("Description_Tag", eD54ywBtt6v);
+                return ResourceManager.GetString("Description_Tag", resourceCulture);
             }
         }
         
         public static string Description_TagConfig {
             get {
-                return ResourceManager.GetString("Description_TagConfig", eD54ywBtt6v);
+                return ResourceManager.GetString("Description_TagConfig", resourceCulture);
             }
         }
         
         public static string Description_TagName {
             get {
-                return ResourceManager.GetString("Description_TagName", eD54ywBtt6v);
+                return ResourceManager.GetString("Description_TagName", resourceCulture);
             }
         }
         
         public static string Description_TemplateScript {
             get {
-                return ResourceManager.GetString("Description_TemplateScript", eD54ywBtt6v);
+                return ResourceManager.GetString("Description_TemplateScript", resourceCulture);
             }
         }
         
         public static string Description_Text {
             get {
-                return ResourceManager.GetString("Description_Text", eD54ywBtt6v);
+                return ResourceManager.GetString("Description_Text", resourceCulture);
             }
         }
         
         public static string Description_TextAlign {
             get {
-                return ResourceManager.GetString("Description_TextAlign", eD54ywBtt6v);
+                return ResourceManager.GetString("Description_TextAlign", resourceCulture);
             }
         }
         
         public static string Description_TextWrapping {
             get {
-                return ResourceManager.GetString("Description_TextWrapping", eD54ywBtt6v);
+                return ResourceManager.GetString("Description_TextWrapping", resourceCulture);
             }
         }
         
         public static string Description_Thickness {
             get {
-                return ResourceManager.GetString("Description_Thickness", eD54ywBtt6v);
+                return ResourceManager.GetString("Description_Thickness", resourceCulture);
             }
         }
         
         public static string Description_ThicknessBorder {
             get {
-                return ResourceManager.GetString("Description_ThicknessBorder", eD54ywBtt6v);
+                return ResourceManager.GetString("Description_ThicknessBorder", resourceCulture);
             }
         }
         
         public static string Description_ThicknessLinePolyline {
             get {
-                return ResourceManager.GetString("Description_ThicknessLinePolyline", eD54ywBtt6v);
+                return ResourceManager.GetString("Description_ThicknessLinePolyline", resourceCulture);
             }
         }
         
         public static string Description_THorizontalScroll {
             get {
-                return ResourceManager.GetString("Description_THorizontalScroll", eD54ywBtt6v);
+                return ResourceManager.GetString("Description_THorizontalScroll", resourceCulture);
             }
         }
         
         public static string Description_Time {
             get {
-                return ResourceManager.GetString("Description_Time", eD54ywBtt6v);
+                return ResourceManager.GetString("Description_Time", resourceCulture);
             }
         }
         
         public static string Description_TimePicker {
             get {
-                return ResourceManager.GetString("Description_TimePicker", eD54ywBtt6v);
+                return ResourceManager.GetString("Description_TimePicker", resourceCulture);
             }
         }
         
         public static string Description_TimeToLevelUp {
             get {
-                return ResourceManager.GetString("Description_TimeToLevelUp", eD54ywBtt6v);
+                return ResourceManager.GetString("Description_TimeToLevelUp", resourceCulture);
             }
         }
         
         public static string Description_Title {
             get {
-                return ResourceManager.GetString("Description_Title", eD54ywBtt6v);
+                return ResourceManager.GetString("Description_Title", resourceCulture);
             }
         }
         
         public static string Description_TitleFormat {
             get {
-                return ResourceManager.GetString("Description_TitleFormat", eD54ywBtt6v);
+                return ResourceManager.GetString("Description_TitleFormat", resourceCulture);
             }
         }
         
         public static string Description_TitleHorizontalAlignment {
             get {
-                return ResourceManager.GetString("Description_TitleHorizontalAlignment", eD54ywBtt6v);
+                return ResourceManager.GetString("Description_TitleHorizontalAlignment", resourceCulture);
             }
         }
         
         public static string Description_ToggleButton {
             get {
-                return ResourceManager.GetString("Description_ToggleButton", eD54ywBtt6v);
+                return ResourceManager.GetString("Description_ToggleButton", resourceCulture);
             }
         }
         
         public static string Description_ToogleTag {
             get {
-                return ResourceManager.GetString("Description_ToogleTag", eD54ywBtt6v);
+                return ResourceManager.GetString("Description_ToogleTag", resourceCulture);
             }
         }
         
         public static string Description_ToolbarBrush {
             get {
-                return ResourceManager.GetString("Description_ToolbarBrush", eD54ywBtt6v);
+                return ResourceManager.GetString("Description_ToolbarBrush", resourceCulture);
             }
         }
         
         public static string Description_Tooltip {
             get {
-                return ResourceManager.GetString("Description_Tooltip", eD54ywBtt6v);
+                return ResourceManager.GetString("Description_Tooltip", resourceCulture);
             }
         }
         
         public static string Description_Top {
             get {
-                return ResourceManager.GetString("Description_Top", eD54ywBtt6v);
+                return ResourceManager.GetString("Description_Top", resourceCulture);
             }
         }
         
         public static string Description_TopThickness {
             get {
-                return ResourceManager.GetString("Description_TopThickness", eD54ywBtt6v);
+                return ResourceManager.GetString("Description_TopThickness", resourceCulture);
             }
         }
         
         public static string Description_TrendDefinitions {
             get {
-                return ResourceManager.GetString("Description_TrendDefinitions", eD54ywBtt6v);
+                return ResourceManager.GetString("Description_TrendDefinitions", resourceCulture);
             }
         }
         
         public static string Description_TrendShownSettings {
             get {
-                return ResourceManager.GetString("Description_TrendShownSettings", eD54ywBtt6v);
+                return ResourceManager.GetString("Description_TrendShownSettings", resourceCulture);
             }
         }
         
         public static string Description_Trigger {
             get {
-                return ResourceManager.GetString("Description_Trigger", eD54ywBtt6v);
+                return ResourceManager.GetString("Description_Trigger", resourceCulture);
             }
         }
         
         public static string Description_TVerticalScroll {
             get {
-                return ResourceManager.GetString("Description_TVerticalScroll", eD54ywBtt6v);
+                return ResourceManager.GetString("Description_TVerticalScroll", resourceCulture);
             }
         }
         
         public static string Description_Type {
             get {
-                return ResourceManager.GetString("Description_Type", eD54ywBtt6v);
+                return ResourceManager.GetString("Description_Type", resourceCulture);
             }
         }
         
         public static string Description_TypeFilter {
             get {
-                return ResourceManager.GetString("Description_TypeFilter", eD54ywBtt6v);
+                return ResourceManager.GetString("Description_TypeFilter", resourceCulture);
             }
         }
         
         public static string Description_Url {
             get {
-                return ResourceManager.GetString("Description_Url", eD54ywBtt6v);
+                return ResourceManager.GetString("Description_Url", resourceCulture);
             }
         }
         
         public static string Description_Value {
             get {
-                return ResourceManager.GetString("Description_Value", eD54ywBtt6v);
+                return ResourceManager.GetString("Description_Value", resourceCulture);
             }
         }
         
         public static string Description_ValueIfSelected {
             get {
-                return ResourceManager.GetString("Description_ValueIfSelected", eD54ywBtt6v);
+                return ResourceManager.GetString("Description_ValueIfSelected", resourceCulture);
             }
         }
         
         public static string Description_ValueLimits {
             get {
-                return ResourceManager.GetString("Description_ValueLimits", eD54ywBtt6v);
+                return ResourceManager.GetString("Description_ValueLimits", resourceCulture);
             }
         }
         
         public static string Description_ValueOnBadQuality {
             get {
-                return ResourceManager.GetString("Description_ValueOnBadQuality", eD54ywBtt6v);
+                return ResourceManager.GetString("Description_ValueOnBadQuality", resourceCulture);
             }
         }
         
         public static string Description_Variables {
             get {
-                return ResourceManager.GetString("Description_Variables", eD54ywBtt6v);
+                return ResourceManager.GetString("Description_Variables", resourceCulture);
             }
         }
         
         public static string Description_Variance {
             get {
-                return ResourceManager.GetString("Description_Variance", eD54ywBtt6v);
+                return ResourceManager.GetString("Description_Variance", resourceCulture);
             }
         }
         
         public static string Description_VerticalAlignment {
             get {
-                return ResourceManager.GetString("Description_VerticalAlignment", eD54ywBtt6v);
+                return ResourceManager.GetString("Description_VerticalAlignment", resourceCulture);
             }
         }
         
         public static string Description_ViewTag {
             get {
-                return ResourceManager.GetString("Description_ViewTag", eD54ywBtt6v);
+                return ResourceManager.GetString("Description_ViewTag", resourceCulture);
             }
         }
         
         public static string Description_WatchDog {
             get {
-                return ResourceManager.GetString("Description_WatchDog", eD54ywBtt6v);
+                return ResourceManager.GetString("Description_WatchDog", resourceCulture);
             }
         }
         
         public static string Description_Width {
             get {
-                return ResourceManager.GetString("Description_Width", eD54ywBtt6v);
+                return ResourceManager.GetString("Description_Width", resourceCulture);
             }
         }
         
         public static string Description_WindowLocation {
             get {
-                return ResourceManager.GetString("Description_WindowLocation", eD54ywBtt6v);
+                return ResourceManager.GetString("Description_WindowLocation", resourceCulture);
             }
         }
         
         public static string Description_WindowLocationSetting {
             get {
-                return ResourceManager.GetString("Description_WindowLocationSetting", eD54ywBtt6v);
+                return ResourceManager.GetString("Description_WindowLocationSetting", resourceCulture);
             }
         }
         
         public static string Description_WindowSize {
             get {
-                return ResourceManager.GetString("Description_WindowSize", eD54ywBtt6v);
+                return ResourceManager.GetString("Description_WindowSize", resourceCulture);
             }
         }
         
         public static string Description_WindowStyle {
             get {
-                return ResourceManager.GetString("Description_WindowStyle", eD54ywBtt6v);
+                return ResourceManager.GetString("Description_WindowStyle", resourceCulture);
             }
         }
         
         public static string Description_WindowType {
             get {
-                return ResourceManager.GetString("Description_WindowType", eD54ywBtt6v);
+                return ResourceManager.GetString("Description_WindowType", resourceCulture);
             }
         }
         
         public static string Description_X1 {
             get {
-                return ResourceManager.GetString("Description_X1", eD54ywBtt6v);
+                return ResourceManager.GetString("Description_X1", resourceCulture);
             }
         }
         
         public static string Description_X2 {
             get {
-                return ResourceManager.GetString("Description_X2", eD54ywBtt6v);
+                return ResourceManager.GetString("Description_X2", resourceCulture);
             }
         }
         
         public static string Description_Y1 {
             get {
-                return ResourceManager.GetString("Description_Y1", eD54ywBtt6v);
+                return ResourceManager.GetString("Description_Y1", resourceCulture);
             }
         }
         
         public static string Description_Y2 {
             get {
-                return ResourceManager.GetString("Description_Y2", eD54ywBtt6v);
+                return ResourceManager.GetString("Description_Y2", resourceCulture);
             }
         }
         
         public static string Description_ZIndex {
             get {
-                return ResourceManager.GetString("Description_ZIndex", eD54ywBtt6v);
+                return ResourceManager.GetString("Description_ZIndex", resourceCulture);
             }
         }
         
         public static string DescriptionSaveHTMLProgressBar {
             get {
-                return ResourceManager.GetString("DescriptionSaveHTMLProgressBar", eD54ywBtt6v);
+                return ResourceManager.GetString("DescriptionSaveHTMLProgressBar", resourceCulture);
             }
         }
         
         public static string DescriptionSaveHTMLProgressBarStartDocument {
             get {
-                return ResourceManager.GetString("DescriptionSaveHTMLProgressBarStartDocument", eD54ywBtt6v);
+                return ResourceManager.GetString("DescriptionSaveHTMLProgressBarStartDocument", resourceCulture);
             }
         }
         
         public static string DescriptionSearchTagProgressBar {
             get {
-                return ResourceManager.GetString("DescriptionSearchTagProgressBar", eD54ywBtt6v);
+                return ResourceManager.GetString("DescriptionSearchTagProgressBar", resourceCulture);
             }
         }
         
         public static string DescriptionStartHTML {
             get {
-                return ResourceManager.GetString("DescriptionStartHTML", eD54ywBtt6v);
+                return ResourceManager.GetString("DescriptionStartHTML", resourceCulture);
             }
         }
         
         public static string DescriptionStartSearchTag {
             get {
-                return ResourceManager.GetString("DescriptionStartSearchTag", eD54ywBtt6v);
+                return ResourceManager.GetString("DescriptionStartSearchTag", resourceCulture);
             }
         }
         
         public static string DescriptionValidatingProgressBar {
             get {
-                return ResourceManager.GetString("DescriptionValidatingProgressBar", eD54ywBtt6v);
+                return ResourceManager.GetString("DescriptionValidatingProgressBar", resourceCulture);
             }
         }
         
         public static string Deviation {
             get {
-                return ResourceManager.GetString("Deviation", eD54ywBtt6v);
+                return ResourceManager.GetString("Deviation", resourceCulture);
             }
         }
         
         public static string Deviation_IsEnabled {
             get {
-                return ResourceManager.GetString("Deviation_IsEnabled", eD54ywBtt6v);
+                return ResourceManager.GetString("Deviation_IsEnabled", resourceCulture);
             }
         }
         
         public static string Deviation_Message {
             get {
-                return ResourceManager.GetString("Deviation_Message", eD54ywBtt6v);
+                return ResourceManager.GetString("Deviation_Message", resourceCulture);
             }
         }
         
         public static string Deviation_Priority {
             get {
-                return ResourceManager.GetString("Deviation_Priority", eD54ywBtt6v);
+                return ResourceManager.GetString("Deviation_Priority", resourceCulture);
             }
         }
         
         public static string Deviation_TimeToLevelUp {
             get {
-                return ResourceManager.GetString("Deviation_TimeToLevelUp", eD54ywBtt6v);
+                return ResourceManager.GetString("Deviation_TimeToLevelUp", resourceCulture);
             }
         }
         
         public static string Deviation_Variance {
             get {
-                return ResourceManager.GetString("Deviation_Variance", eD54ywBtt6v);
+                return ResourceManager.GetString("Deviation_Variance", resourceCulture);
             }
         }
         
         public static string DeviationAlarm_Deviation {
             get {
-                return ResourceManager.GetString("DeviationAlarm_Deviation", eD54ywBtt6v);
+                return ResourceManager.GetString("DeviationAlarm_Deviation", resourceCulture);
             }
         }
         
         public static string DeviationAlarm_Header_Enable {
             get {
-                return ResourceManager.GetString("DeviationAlarm_Header_Enable", eD54ywBtt6v);
+                return ResourceManager.GetString("DeviationAlarm_Header_Enable", resourceCulture);
             }
         }
         
         public static string DeviationAlarm_Header_Time {
             get {
-                return ResourceManager.GetString("DeviationAlarm_Header_Time", eD54ywBtt6v);
+                return ResourceManager.GetString("DeviationAlarm_Header_Time", resourceCulture);
             }
         }
         
         public static string DeviationAlarm_Header_Variance {
             get {
-                return ResourceManager.GetString("DeviationAlarm_Header_Variance", eD54ywBtt6v);
+                return ResourceManager.GetString("DeviationAlarm_Header_Variance", resourceCulture);
             }
         }
         
         public static string DeviationAlarm_Major {
             get {
-                return ResourceManager.GetString("DeviationAlarm_Major", eD54ywBtt6v);
+                return ResourceManager.GetString("DeviationAlarm_Major", resourceCulture);
             }
         }
         
         public static string DeviationAlarm_Minor {
             get {
-                return ResourceManager.GetString("DeviationAlarm_Minor", eD54ywBtt6v);
+                return ResourceManager.GetString("DeviationAlarm_Minor", resourceCulture);
             }
         }
         
         public static string DeviationAlarm_SetPoint {
             get {
-                return ResourceManager.GetString("DeviationAlarm_SetPoint", eD54ywBtt6v);
+                return ResourceManager.GetString("DeviationAlarm_SetPoint", resourceCulture);
             }
         }
         
         public static string Device_Exception {
             get {
-                return ResourceManager.GetString("Device_Exception", eD54ywBtt6v);
+                return ResourceManager.GetString("Device_Exception", resourceCulture);
             }
         }
         
         public static string DGrid_Item {
             get {
-                return ResourceManager.GetString("DGrid_Item", eD54ywBtt6v);
+                return ResourceManager.GetString("DGrid_Item", resourceCulture);
             }
         }
         
         public static string DGrid_Tag {
             get {
-                return ResourceManager.GetString("DGrid_Tag", eD54ywBtt6v);
+                return ResourceManager.GetString("DGrid_Tag", resourceCulture);
             }
         }
         
         public static string DialogMsg_ResizeWindow {
             get {
-                return ResourceManager.GetString("DialogMsg_ResizeWindow", eD54ywBtt6v);
+                return ResourceManager.GetString("DialogMsg_ResizeWindow", resourceCulture);
             }
         }
         
         public static string Dimension_Confirm_Caption {
             get {
-                return ResourceManager.GetString("Dimension_Confirm_Caption", eD54ywBtt6v);
+                return ResourceManager.GetString("Dimension_Confirm_Caption", resourceCulture);
             }
         }
         
         public static string Dimension_Confirm_Text {
             get {
-                return ResourceManager.GetString("Dimension_Confirm_Text", eD54ywBtt6v);
+                return ResourceManager.GetString("Dimension_Confirm_Text", resourceCulture);
             }
         }
         
         public static string DimensionTag {
             get {
-                return ResourceManager.GetString("DimensionTag", eD54ywBtt6v);
+                return ResourceManager.GetString("DimensionTag", resourceCulture);
             }
         }
         
         public static string Directory_Error {
             get {
-                return ResourceManager.GetString("Directory_Error", eD54ywBtt6v);
+                return ResourceManager.GetString("Directory_Error", resourceCulture);
             }
         }
         
         public static string Disabled {
             get {
-                return ResourceManager.GetString("Disabled", eD54ywBtt6v);
+                return ResourceManager.GetString("Disabled", resourceCulture);
             }
         }
         
         public static string DisconnectViewerById_Debug {
             get {
-                return ResourceManager.GetString("DisconnectViewerById_Debug", eD54ywBtt6v);
+                return ResourceManager.GetString("DisconnectViewerById_Debug", resourceCulture);
             }
         }
         
         public static string DisconnectViewerByIp_Debug {
             get {
-                return ResourceManager.GetString("DisconnectViewerByIp_Debug", eD54ywBtt6v);
+                return ResourceManager.GetString("DisconnectViewerByIp_Debug", resourceCulture);
             }
         }
         
         public static string DisconnectViewerByIp_NoClient {
             get {
-                return ResourceManager.GetString("DisconnectViewerByIp_NoClient", eD54ywBtt6v);
+                return ResourceManager.GetString("DisconnectViewerByIp_NoClient", resourceCulture);
             }
         }
         
         public static string DislplayName_IsVisible {
             get {
-                return ResourceManager.GetString("DislplayName_IsVisible", eD54ywBtt6v);
+                return ResourceManager.GetString("DislplayName_IsVisible", resourceCulture);
             }
         }
         
         public static string DisplayCrossReference_GGroupScreen {
             get {
-                return ResourceManager.GetString("DisplayCrossReference_GGroupScreen", eD54ywBtt6v);
+                return ResourceManager.GetString("DisplayCrossReference_GGroupScreen", resourceCulture);
             }
         }
         
         public static string DisplayName_ActionTarget {
             get {
-                return ResourceManager.GetString("DisplayName_ActionTarget", eD54ywBtt6v);
+                return ResourceManager.GetString("DisplayName_ActionTarget", resourceCulture);
             }
         }
         
         public static string DisplayName_ActiveAckBrush {
             get {
-                return ResourceManager.GetString("DisplayName_ActiveAckBrush", eD54ywBtt6v);
+                return ResourceManager.GetString("DisplayName_ActiveAckBrush", resourceCulture);
             }
         }
         
         public static string DisplayName_ActiveUnackBrush {
             get {
-                return ResourceManager.GetString("DisplayName_ActiveUnackBrush", eD54ywBtt6v);
+                return ResourceManager.GetString("DisplayName_ActiveUnackBrush", resourceCulture);
             }
         }
         
         public static string DisplayName_ADocument {
             get {
-                return ResourceManager.GetString("DisplayName_ADocument", eD54ywBtt6v);
+                return ResourceManager.GetString("DisplayName_ADocument", resourceCulture);
             }
         }
         
         public static string DisplayName_AlarmAckTime {
             get {
-                return ResourceManager.GetString("DisplayName_AlarmAckTime", eD54ywBtt6v);
+                return ResourceManager.GetString("DisplayName_AlarmAckTime", resourceCulture);
             }
         }
         
         public static string DisplayName_AlarmConfiguration {
             get {
-                return ResourceManager.GetString("DisplayName_AlarmConfiguration", eD54ywBtt6v);
+                return ResourceManager.GetString("DisplayName_AlarmConfiguration", resourceCulture);
             }
         }
         
         public static string DisplayName_AlarmDateRange {
             get {
-                return ResourceManager.GetString("DisplayName_AlarmDateRange", eD54ywBtt6v);
+                return ResourceManager.GetString("DisplayName_AlarmDateRange", resourceCulture);
             }
         }
         
         public static string DisplayName_AlarmEventTime {
             get {
-                return ResourceManager.GetString("DisplayName_AlarmEventTime", eD54ywBtt6v);
+                return ResourceManager.GetString("DisplayName_AlarmEventTime", resourceCulture);
             }
         }
         
         public static string DisplayName_AlarmFalse {
             get {
-                return ResourceManager.GetString("DisplayName_AlarmFalse", eD54ywBtt6v);
+                return ResourceManager.GetString("DisplayName_AlarmFalse", resourceCulture);
             }
         }
         
         public static string DisplayName_AlarmGroup {
             get {
-                return ResourceManager.GetString("DisplayName_AlarmGroup", eD54ywBtt6v);
+                return ResourceManager.GetString("DisplayName_AlarmGroup", resourceCulture);
             }
         }
         
         public static string DisplayName_AlarmMessage {
             get {
-                return ResourceManager.GetString("DisplayName_AlarmMessage", eD54ywBtt6v);
+                return ResourceManager.GetString("DisplayName_AlarmMessage", resourceCulture);
             }
         }
         
         public static string DisplayName_AlarmNotification {
             get {
-                return ResourceManager.GetString("DisplayName_AlarmNotification", eD54ywBtt6v);
+                return ResourceManager.GetString("DisplayName_AlarmNotification", resourceCulture);
             }
         }
 
         public static string DisplayName_AlarmNotificationProperty {
             get {
-                return ResourceManager.GetString("DisplayName_AlarmNotificationProperty", eD54ywBtt6v);
+                return ResourceManager.GetString("DisplayName_AlarmNotificationProperty", resourceCulture);
             }
         }
 
         public static string DisplayName_AlarmPriority {
             get {
-                return ResourceManager.GetString("DisplayName_AlarmPriority", eD54ywBtt6v);
+                return ResourceManager.GetString("DisplayName_AlarmPriority", resourceCulture);
             }
         }
 
         public static string DisplayName_AlarmReturnTime {
             get {
-                return ResourceManager.GetString("DisplayName_AlarmReturnTime", eD54ywBtt6v);
+                return ResourceManager.GetString("DisplayName_AlarmReturnTime", resourceCulture);
             }
         }
 
         public static string DisplayName_AlarmSettings {
             get {
-                return ResourceManager.GetString("DisplayName_AlarmSettings", eD54ywBtt6v);
+                return ResourceManager.GetString("DisplayName_AlarmSettings", resourceCulture);
             }
         }
 
         public static string DisplayName_AlarmStartTime {
             get {
-                return ResourceManager.GetString("DisplayName_AlarmStartTime", eD54ywBtt6v);
+                return ResourceManager.GetString("DisplayName_AlarmStartTime", resourceCulture);
             }
         }
 
         public static string DisplayName_AlarmTagName {
             get {
-                return ResourceManager.GetString("DisplayName_AlarmTagName", eD54ywBtt6v);
+                return ResourceManager.GetString("DisplayName_AlarmTagName", resourceCulture);
             }
         }
 
         public static string DisplayName_AlarmTrue {
             get {
-                return ResourceManager.GetString("DisplayName_AlarmTrue", eD54ywBtt6v);
+                return ResourceManager.GetString("DisplayName_AlarmTrue", resourceCulture);
             }
         }
 
         public static string DisplayName_AlarmType {
             get {
-                return ResourceManager.GetString("DisplayName_AlarmType", eD54ywBtt6v);
+                return ResourceManager.GetString("DisplayName_AlarmType", resourceCulture);
             }
         }
 
         public static string DisplayName_AlternatedLineColor {
             get {
-                return ResourceManager.GetString("DisplayName_AlternatedLineColor", eD54ywBtt6v);
+                return ResourceManager.GetString("DisplayName_AlternatedLineColor", resourceCulture);
             }
         }
 
         public static string DisplayName_AlternatedLineStyle {
             get {
-                return ResourceManager.GetString("DisplayName_AlternatedLineStyle", eD54ywBtt6v);
+                return ResourceManager.GetString("DisplayName_AlternatedLineStyle", resourceCulture);
             }
         }
 
         public static string DisplayName_AlternatedrowColor {
             get {
-                return ResourceManager.GetString("DisplayName_AlternatedrowColor", eD54ywBtt6v);
+                return ResourceManager.GetString("DisplayName_AlternatedrowColor", resourceCulture);
             }
         }
 
         public static string DisplayName_Angle {
             get {
-                return ResourceManager.GetString("DisplayName_Angle", eD54ywBtt6v);
+                return ResourceManager.GetString("DisplayName_Angle", resourceCulture);
             }
         }
 
         public static string DisplayName_ApplyToAllMembers {
             get {
-                return ResourceManager.GetString("DisplayName_ApplyToAllMembers", eD54ywBtt6v);
+                return ResourceManager.GetString("DisplayName_ApplyToAllMembers", resourceCulture);
             }
         }
 
         public static string DisplayName_AutoScroll {
             get {
-                return ResourceManager.GetString("DisplayName_AutoScroll", eD54ywBtt6v);
+                return ResourceManager.GetString("DisplayName_AutoScroll", resourceCulture);
             }
         }
 
         public static string DisplayName_Background {
             get {
-                return ResourceManager.GetString("DisplayName_Background", eD54ywBtt6v);
+                return ResourceManager.GetString("DisplayName_Background", resourceCulture);
             }
         }
 
         public static string DisplayName_BackgroundColor {
             get {
-                return ResourceManager.GetString("DisplayName_BackgroundColor", eD54ywBtt6v);
+                return ResourceManager.GetString("DisplayName_BackgroundColor", resourceCulture);
             }
         }
 
         public static string DisplayName_BlockedTags {
             get {
-                return ResourceManager.GetString("DisplayName_BlockedTags", eD54ywBtt6v);
+                return ResourceManager.GetString("DisplayName_BlockedTags", resourceCulture);
             }
         }
 
         public static string DisplayName_BlockInDashboards {
             get {
-                return ResourceManager.GetString("DisplayName_BlockInDashboards", eD54ywBtt6v);
+                return ResourceManager.GetString("DisplayName_BlockInDashboards", resourceCulture);
             }
         }
 
         public static string DisplayName_BorderColor {
             get {
-                return ResourceManager.GetString("DisplayName_BorderColor", eD54ywBtt6v);
+                return ResourceManager.GetString("DisplayName_BorderColor", resourceCulture);
             }
         }
 
         public static string DisplayName_BorderThickness {
             get {
-                return ResourceManager.GetString("DisplayName_BorderThickness", eD54ywBtt6v);
+                return ResourceManager.GetString("DisplayName_BorderThickness", resourceCulture);
             }
         }
 
         public static string DisplayName_Bottom {
             get {
-                return ResourceManager.GetString("DisplayName_Bottom", eD54ywBtt6v);
+                return ResourceManager.GetString("DisplayName_Bottom", resourceCulture);
             }
         }
 
         public static string DisplayName_Browser_url {
             get {
-                return ResourceManager.GetString("DisplayName_Browser_url", eD54ywBtt6v);
+                return ResourceManager.GetString("DisplayName_Browser_url", resourceCulture);
             }
         }
 
         public static string DisplayName_BtnSrcFile {
             get {
-                return ResourceManager.GetString("DisplayName_BtnSrcFile", eD54ywBtt6v);
+                return ResourceManager.GetString("DisplayName_BtnSrcFile", resourceCulture);
             }
         }
 
         public static string DisplayName_ButtonAction {
             get {
-                return ResourceManager.GetString("DisplayName_ButtonAction", eD54ywBtt6v);
+                return ResourceManager.GetString("DisplayName_ButtonAction", resourceCulture);
             }
         }
 
         public static string DisplayName_ButtonContentStyle {
             get {
-                return ResourceManager.GetString("DisplayName_ButtonContentStyle", eD54ywBtt6v);
+                return ResourceManager.GetString("DisplayName_ButtonContentStyle", resourceCulture);
             }
         }
 
         public static string DisplayName_ButtonCornerRadius {
             get {
-                return ResourceManager.GetString("DisplayName_ButtonCornerRadius", eD54ywBtt6v);
+                return ResourceManager.GetString("DisplayName_ButtonCornerRadius", resourceCulture);
             }
         }
 
         public static string DisplayName_ButtonMomentaryButton {
             get {
-                return ResourceManager.GetString("DisplayName_ButtonMomentaryButton", eD54ywBtt6v);
+                return ResourceManager.GetString("DisplayName_ButtonMomentaryButton", resourceCulture);
             }
         }
 
         public static string DisplayName_ButtonToggleButton {
             get {
-                return ResourceManager.GetString("DisplayName_ButtonToggleButton", eD54ywBtt6v);
+                return ResourceManager.GetString("DisplayName_ButtonToggleButton", resourceCulture);
             }
         }
 
         public static string DisplayName_ButtonType {
             get {
-                return ResourceManager.GetString("DisplayName_ButtonType", eD54ywBtt6v);
+                return ResourceManager.GetString("DisplayName_ButtonType", resourceCulture);
             }
         }
 
 
         public static string DisplayName_ButtonType1 {
             get {
-                return ResourceManager.GetString("DisplayName_ButtonType1", eD54ywBtt6v);
+                return ResourceManager.GetString("DisplayName_ButtonType1", resourceCulture);
             }
         }
 
         public static string DisplayName_Cache {
             get {
-                return ResourceManager.GetString("DisplayName_Cache", eD54ywBtt6v);
+                return ResourceManager.GetString("DisplayName_Cache", resourceCulture);
             }
         }
 
         public static string DisplayName_CanCloseThisGraphic {
             get {
-                return ResourceManager.GetString("DisplayName_CanCloseThisGraphic", eD54ywBtt6v);
+                return ResourceManager.GetString("DisplayName_CanCloseThisGraphic", resourceCulture);
             }
         }
     }

@@ -14,1001 +14,1001 @@ namespace ConfigSuite.Internationalization {
         /// <summary>
         ///   Looks up a localized string similar to CanDoAction.
         /// </summary>
-        public static string DisplayName_CanDoAction => ResourceManager.GetString("DisplayName_CanDoAction", eD54ywBtt6v);
+        public static string DisplayName_CanDoAction => ResourceManager.GetString("DisplayName_CanDoAction", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to CanDoMove.
         /// </summary>
-        public static string DisplayName_CanDoMove => ResourceManager.GetString("DisplayName_CanDoMove", eD54ywBtt6v);
+        public static string DisplayName_CanDoMove => ResourceManager.GetString("DisplayName_CanDoMove", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to CanEdit.
         /// </summary>
-        public static string DisplayName_CanEdit => ResourceManager.GetString("DisplayName_CanEdit", eD54ywBtt6v);
+        public static string DisplayName_CanEdit => ResourceManager.GetString("DisplayName_CanEdit", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to Require eSign.
         /// </summary>
-        public static string DisplayName_CanEsign => ResourceManager.GetString("DisplayName_CanEsign", eD54ywBtt6v);
+        public static string DisplayName_CanEsign => ResourceManager.GetString("DisplayName_CanEsign", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to CanOpenThisGraphic.
         /// </summary>
-        public static string DisplayName_CanOpenThisGraphic => ResourceManager.GetString("DisplayName_CanOpenThisGraphic", eD54ywBtt6v);
+        public static string DisplayName_CanOpenThisGraphic => ResourceManager.GetString("DisplayName_CanOpenThisGraphic", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to CanResize.
         /// </summary>
-        public static string DisplayName_CanResize => ResourceManager.GetString("DisplayName_CanResize", eD54ywBtt6v);
+        public static string DisplayName_CanResize => ResourceManager.GetString("DisplayName_CanResize", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to Caption.
         /// </summary>
-        public static string DisplayName_Caption => ResourceManager.GetString("DisplayName_Caption", eD54ywBtt6v);
+        public static string DisplayName_Caption => ResourceManager.GetString("DisplayName_Caption", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to CellAutoSize.
         /// </summary>
-        public static string DisplayName_CellAutoSize => ResourceManager.GetString("DisplayName_CellAutoSize", eD54ywBtt6v);
+        public static string DisplayName_CellAutoSize => ResourceManager.GetString("DisplayName_CellAutoSize", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to Cell Font.
         /// </summary>
-        public static string DisplayName_CellFont => ResourceManager.GetString("DisplayName_CellFont", eD54ywBtt6v);
+        public static string DisplayName_CellFont => ResourceManager.GetString("DisplayName_CellFont", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to CellHeight.
         /// </summary>
-        public static string DisplayName_CellHeight => ResourceManager.GetString("DisplayName_CellHeight", eD54ywBtt6v);
+        public static string DisplayName_CellHeight => ResourceManager.GetString("DisplayName_CellHeight", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to Cell Text Alignment.
         /// </summary>
-        public static string DisplayName_CellTextAlign => ResourceManager.GetString("DisplayName_CellTextAlign", eD54ywBtt6v);
+        public static string DisplayName_CellTextAlign => ResourceManager.GetString("DisplayName_CellTextAlign", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to ColorMode.
         /// </summary>
-        public static string DisplayName_ColorMode => ResourceManager.GetString("DisplayName_ColorMode", eD54ywBtt6v);
+        public static string DisplayName_ColorMode => ResourceManager.GetString("DisplayName_ColorMode", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to ColorMap Mode.
         /// </summary>
-        public static string DisplayName_ColorMode1 => ResourceManager.GetString("DisplayName_ColorMode1", eD54ywBtt6v);
+        public static string DisplayName_ColorMode1 => ResourceManager.GetString("DisplayName_ColorMode1", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to Column Header Background.
         /// </summary>
-        public static string DisplayName_ColumnHeaderBgd => ResourceManager.GetString("DisplayName_ColumnHeaderBgd", eD54ywBtt6v);
+        public static string DisplayName_ColumnHeaderBgd => ResourceManager.GetString("DisplayName_ColumnHeaderBgd", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to Column Header Foreground.
         /// </summary>
-        public static string DisplayName_ColumnHeaderFgd => ResourceManager.GetString("DisplayName_ColumnHeaderFgd", eD54ywBtt6v);
+        public static string DisplayName_ColumnHeaderFgd => ResourceManager.GetString("DisplayName_ColumnHeaderFgd", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to Column Index.
         /// </summary>
-        public static string DisplayName_ColumnIndex => ResourceManager.GetString("DisplayName_ColumnIndex", eD54ywBtt6v);
+        public static string DisplayName_ColumnIndex => ResourceManager.GetString("DisplayName_ColumnIndex", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to Column Name.
         /// </summary>
-        public static string DisplayName_ColumnName => ResourceManager.GetString("DisplayName_ColumnName", eD54ywBtt6v);
+        public static string DisplayName_ColumnName => ResourceManager.GetString("DisplayName_ColumnName", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to Column Width.
         /// </summary>
-        public static string DisplayName_ColumnWidth => ResourceManager.GetString("DisplayName_ColumnWidth", eD54ywBtt6v);
+        public static string DisplayName_ColumnWidth => ResourceManager.GetString("DisplayName_ColumnWidth", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to Communication.
         /// </summary>
-        public static string DisplayName_Communication => ResourceManager.GetString("DisplayName_Communication", eD54ywBtt6v);
+        public static string DisplayName_Communication => ResourceManager.GetString("DisplayName_Communication", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to Complete Path.
         /// </summary>
-        public static string DisplayName_CompletePath => ResourceManager.GetString("DisplayName_CompletePath", eD54ywBtt6v);
+        public static string DisplayName_CompletePath => ResourceManager.GetString("DisplayName_CompletePath", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to Configuration.
         /// </summary>
-        public static string DisplayName_Configuration => ResourceManager.GetString("DisplayName_Configuration", eD54ywBtt6v);
+        public static string DisplayName_Configuration => ResourceManager.GetString("DisplayName_Configuration", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to Connection Item Index.
         /// </summary>
-        public static string DisplayName_ConnectionItem => ResourceManager.GetString("DisplayName_ConnectionItem", eD54ywBtt6v);
+        public static string DisplayName_ConnectionItem => ResourceManager.GetString("DisplayName_ConnectionItem", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to Content Style.
         /// </summary>
-        public static string DisplayName_ContentStyle => ResourceManager.GetString("DisplayName_ContentStyle", eD54ywBtt6v);
+        public static string DisplayName_ContentStyle => ResourceManager.GetString("DisplayName_ContentStyle", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to DataGrid Config.
         /// </summary>
-        public static string DisplayName_DataGridConfig => ResourceManager.GetString("DisplayName_DataGridConfig", eD54ywBtt6v);
+        public static string DisplayName_DataGridConfig => ResourceManager.GetString("DisplayName_DataGridConfig", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to DataSource.
         /// </summary>
-        public static string DisplayName_DataSource => ResourceManager.GetString("DisplayName_DataSource", eD54ywBtt6v);
+        public static string DisplayName_DataSource => ResourceManager.GetString("DisplayName_DataSource", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to Database.
         /// </summary>
-        public static string DisplayName_DBDocument => ResourceManager.GetString("DisplayName_DBDocument", eD54ywBtt6v);
+        public static string DisplayName_DBDocument => ResourceManager.GetString("DisplayName_DBDocument", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to Deadband.
         /// </summary>
-        public static string DisplayName_DeadBand => ResourceManager.GetString("DisplayName_DeadBand", eD54ywBtt6v);
+        public static string DisplayName_DeadBand => ResourceManager.GetString("DisplayName_DeadBand", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to Depth Index.
         /// </summary>
-        public static string DisplayName_DepthIndex => ResourceManager.GetString("DisplayName_DepthIndex", eD54ywBtt6v);
+        public static string DisplayName_DepthIndex => ResourceManager.GetString("DisplayName_DepthIndex", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to Description.
         /// </summary>
-        public static string DisplayName_Description => ResourceManager.GetString("DisplayName_Description", eD54ywBtt6v);
+        public static string DisplayName_Description => ResourceManager.GetString("DisplayName_Description", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to Deviation.
         /// </summary>
-        public static string DisplayName_Deviation => ResourceManager.GetString("DisplayName_Deviation", eD54ywBtt6v);
+        public static string DisplayName_Deviation => ResourceManager.GetString("DisplayName_Deviation", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to EnableHorizontalScroll.
         /// </summary>
-        public static string DisplayName_DHorizontalScroll => ResourceManager.GetString("DisplayName_DHorizontalScroll", eD54ywBtt6v);
+        public static string DisplayName_DHorizontalScroll => ResourceManager.GetString("DisplayName_DHorizontalScroll", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to Dialog.
         /// </summary>
-        public static string DisplayName_Dialog => ResourceManager.GetString("DisplayName_Dialog", eD54ywBtt6v);
+        public static string DisplayName_Dialog => ResourceManager.GetString("DisplayName_Dialog", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to Display Angle.
         /// </summary>
-        public static string DisplayName_DisplayAngle => ResourceManager.GetString("DisplayName_DisplayAngle", eD54ywBtt6v);
+        public static string DisplayName_DisplayAngle => ResourceManager.GetString("DisplayName_DisplayAngle", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to Is Draggable.
         /// </summary>
-        public static string DisplayName_Draggable => ResourceManager.GetString("DisplayName_Draggable", eD54ywBtt6v);
+        public static string DisplayName_Draggable => ResourceManager.GetString("DisplayName_Draggable", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to Driver.
         /// </summary>
-        public static string DisplayName_DriverDocument => ResourceManager.GetString("DisplayName_DriverDocument", eD54ywBtt6v);
+        public static string DisplayName_DriverDocument => ResourceManager.GetString("DisplayName_DriverDocument", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to Oracle/IDS Database.
         /// </summary>
-        public static string DisplayName_DTDocument => ResourceManager.GetString("DisplayName_DTDocument", eD54ywBtt6v);
+        public static string DisplayName_DTDocument => ResourceManager.GetString("DisplayName_DTDocument", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to Dummy Object.
         /// </summary>
-        public static string DisplayName_DummyObject => ResourceManager.GetString("DisplayName_DummyObject", eD54ywBtt6v);
+        public static string DisplayName_DummyObject => ResourceManager.GetString("DisplayName_DummyObject", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to EnableVerticalScroll.
         /// </summary>
-        public static string DisplayName_DVerticalScroll => ResourceManager.GetString("DisplayName_DVerticalScroll", eD54ywBtt6v);
+        public static string DisplayName_DVerticalScroll => ResourceManager.GetString("DisplayName_DVerticalScroll", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to EnableAudio.
         /// </summary>
-        public static string DisplayName_EnableAudio => ResourceManager.GetString("DisplayName_EnableAudio", eD54ywBtt6v);
+        public static string DisplayName_EnableAudio => ResourceManager.GetString("DisplayName_EnableAudio", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to EnableCommentary.
         /// </summary>
-        public static string DisplayName_EnableCommentary => ResourceManager.GetString("DisplayName_EnableCommentary", eD54ywBtt6v);
+        public static string DisplayName_EnableCommentary => ResourceManager.GetString("DisplayName_EnableCommentary", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to Enumeration.
         /// </summary>
-        public static string DisplayName_Enumeration => ResourceManager.GetString("DisplayName_Enumeration", eD54ywBtt6v);
+        public static string DisplayName_Enumeration => ResourceManager.GetString("DisplayName_Enumeration", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to eSign.
         /// </summary>
-        public static string DisplayName_Esign => ResourceManager.GetString("DisplayName_Esign", eD54ywBtt6v);
+        public static string DisplayName_Esign => ResourceManager.GetString("DisplayName_Esign", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to Event Brush.
         /// </summary>
-        public static string DisplayName_EventBrush => ResourceManager.GetString("DisplayName_EventBrush", eD54ywBtt6v);
+        public static string DisplayName_EventBrush => ResourceManager.GetString("DisplayName_EventBrush", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to Events.
         /// </summary>
-        public static string DisplayName_EventsDocument => ResourceManager.GetString("DisplayName_EventsDocument", eD54ywBtt6v);
+        public static string DisplayName_EventsDocument => ResourceManager.GetString("DisplayName_EventsDocument", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to Events Filter Object.
         /// </summary>
-        public static string DisplayName_EventsFilter => ResourceManager.GetString("DisplayName_EventsFilter", eD54ywBtt6v);
+        public static string DisplayName_EventsFilter => ResourceManager.GetString("DisplayName_EventsFilter", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to Expression.
         /// </summary>
-        public static string DisplayName_Expression => ResourceManager.GetString("DisplayName_Expression", eD54ywBtt6v);
+        public static string DisplayName_Expression => ResourceManager.GetString("DisplayName_Expression", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to False.
         /// </summary>
-        public static string DisplayName_False => ResourceManager.GetString("DisplayName_False", eD54ywBtt6v);
+        public static string DisplayName_False => ResourceManager.GetString("DisplayName_False", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to Fill Color.
         /// </summary>
-        public static string DisplayName_FillColor => ResourceManager.GetString("DisplayName_FillColor", eD54ywBtt6v);
+        public static string DisplayName_FillColor => ResourceManager.GetString("DisplayName_FillColor", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to Flip.
         /// </summary>
-        public static string DisplayName_Flip => ResourceManager.GetString("DisplayName_Flip", eD54ywBtt6v);
+        public static string DisplayName_Flip => ResourceManager.GetString("DisplayName_Flip", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to Font.
         /// </summary>
-        public static string DisplayName_Font => ResourceManager.GetString("DisplayName_Font", eD54ywBtt6v);
+        public static string DisplayName_Font => ResourceManager.GetString("DisplayName_Font", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to Foreground.
         /// </summary>
-        public static string DisplayName_Foreground => ResourceManager.GetString("DisplayName_Foreground", eD54ywBtt6v);
+        public static string DisplayName_Foreground => ResourceManager.GetString("DisplayName_Foreground", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to Foreground Color.
         /// </summary>
-        public static string DisplayName_ForegroundColor => ResourceManager.GetString("DisplayName_ForegroundColor", eD54ywBtt6v);
+        public static string DisplayName_ForegroundColor => ResourceManager.GetString("DisplayName_ForegroundColor", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to Enable Freeze Viewing.
         /// </summary>
-        public static string DisplayName_Freeze => ResourceManager.GetString("DisplayName_Freeze", eD54ywBtt6v);
+        public static string DisplayName_Freeze => ResourceManager.GetString("DisplayName_Freeze", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to Frequency.
         /// </summary>
-        public static string DisplayName_Frequency => ResourceManager.GetString("DisplayName_Frequency", eD54ywBtt6v);
+        public static string DisplayName_Frequency => ResourceManager.GetString("DisplayName_Frequency", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to Full Screen.
         /// </summary>
-        public static string DisplayName_FullScreen => ResourceManager.GetString("DisplayName_FullScreen", eD54ywBtt6v);
+        public static string DisplayName_FullScreen => ResourceManager.GetString("DisplayName_FullScreen", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to Predefined Function.
         /// </summary>
-        public static string DisplayName_FunctionLibDocument => ResourceManager.GetString("DisplayName_FunctionLibDocument", eD54ywBtt6v);
+        public static string DisplayName_FunctionLibDocument => ResourceManager.GetString("DisplayName_FunctionLibDocument", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to Alarm.
         /// </summary>
-        public static string DisplayName_GAlarm => ResourceManager.GetString("DisplayName_GAlarm", eD54ywBtt6v);
+        public static string DisplayName_GAlarm => ResourceManager.GetString("DisplayName_GAlarm", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to GAlarmGridConfig.
         /// </summary>
-        public static string DisplayName_GAlarmGridConfig => ResourceManager.GetString("DisplayName_GAlarmGridConfig", eD54ywBtt6v);
+        public static string DisplayName_GAlarmGridConfig => ResourceManager.GetString("DisplayName_GAlarmGridConfig", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to BarGraph.
         /// </summary>
-        public static string DisplayName_GBarGraph => ResourceManager.GetString("DisplayName_GBarGraph", eD54ywBtt6v);
+        public static string DisplayName_GBarGraph => ResourceManager.GetString("DisplayName_GBarGraph", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to Bitmap Image Object.
         /// </summary>
-        public static string DisplayName_GBitmap => ResourceManager.GetString("DisplayName_GBitmap", eD54ywBtt6v);
+        public static string DisplayName_GBitmap => ResourceManager.GetString("DisplayName_GBitmap", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to Browser.
         /// </summary>
-        public static string DisplayName_GBrowser => ResourceManager.GetString("DisplayName_GBrowser", eD54ywBtt6v);
+        public static string DisplayName_GBrowser => ResourceManager.GetString("DisplayName_GBrowser", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to Brushes.
         /// </summary>
-        public static string DisplayName_GBrushes => ResourceManager.GetString("DisplayName_GBrushes", eD54ywBtt6v);
+        public static string DisplayName_GBrushes => ResourceManager.GetString("DisplayName_GBrushes", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to Button.
         /// </summary>
-        public static string DisplayName_GButton => ResourceManager.GetString("DisplayName_GButton", eD54ywBtt6v);
+        public static string DisplayName_GButton => ResourceManager.GetString("DisplayName_GButton", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to Chart Config.
         /// </summary>
-        public static string DisplayName_GChartConfig => ResourceManager.GetString("DisplayName_GChartConfig", eD54ywBtt6v);
+        public static string DisplayName_GChartConfig => ResourceManager.GetString("DisplayName_GChartConfig", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to CheckBox Control.
         /// </summary>
-        public static string DisplayName_GCheckBox => ResourceManager.GetString("DisplayName_GCheckBox", eD54ywBtt6v);
+        public static string DisplayName_GCheckBox => ResourceManager.GetString("DisplayName_GCheckBox", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to Combo Box.
         /// </summary>
-        public static string DisplayName_GComboBox => ResourceManager.GetString("DisplayName_GComboBox", eD54ywBtt6v);
+        public static string DisplayName_GComboBox => ResourceManager.GetString("DisplayName_GComboBox", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to GDocument.
         /// </summary>
-        public static string DisplayName_GDocument => ResourceManager.GetString("DisplayName_GDocument", eD54ywBtt6v);
+        public static string DisplayName_GDocument => ResourceManager.GetString("DisplayName_GDocument", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to Ellipse Shape Object.
         /// </summary>
-        public static string DisplayName_GEllipse => ResourceManager.GetString("DisplayName_GEllipse", eD54ywBtt6v);
+        public static string DisplayName_GEllipse => ResourceManager.GetString("DisplayName_GEllipse", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to GroupBox.
         /// </summary>
-        public static string DisplayName_GGroupbox => ResourceManager.GetString("DisplayName_GGroupbox", eD54ywBtt6v);
+        public static string DisplayName_GGroupbox => ResourceManager.GetString("DisplayName_GGroupbox", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to Grouping object.
         /// </summary>
-        public static string DisplayName_GGrouping => ResourceManager.GetString("DisplayName_GGrouping", eD54ywBtt6v);
+        public static string DisplayName_GGrouping => ResourceManager.GetString("DisplayName_GGrouping", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to Group Screen Object.
         /// </summary>
-        public static string DisplayName_GGroupScreen => ResourceManager.GetString("DisplayName_GGroupScreen", eD54ywBtt6v);
+        public static string DisplayName_GGroupScreen => ResourceManager.GetString("DisplayName_GGroupScreen", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to AutoPlay.
         /// </summary>
-        public static string DisplayName_GifAutoPlay => ResourceManager.GetString("DisplayName_GifAutoPlay", eD54ywBtt6v);
+        public static string DisplayName_GifAutoPlay => ResourceManager.GetString("DisplayName_GifAutoPlay", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to RepeatBehavior.
         /// </summary>
-        public static string DisplayName_GifRepeatBehavior => ResourceManager.GetString("DisplayName_GifRepeatBehavior", eD54ywBtt6v);
+        public static string DisplayName_GifRepeatBehavior => ResourceManager.GetString("DisplayName_GifRepeatBehavior", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to Label Control.
         /// </summary>
-        public static string DisplayName_GLabel => ResourceManager.GetString("DisplayName_GLabel", eD54ywBtt6v);
+        public static string DisplayName_GLabel => ResourceManager.GetString("DisplayName_GLabel", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to Line Shape Object.
         /// </summary>
-        public static string DisplayName_GLine => ResourceManager.GetString("DisplayName_GLine", eD54ywBtt6v);
+        public static string DisplayName_GLine => ResourceManager.GetString("DisplayName_GLine", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to MatrixGrid.
         /// </summary>
-        public static string DisplayName_GMatrixGrid => ResourceManager.GetString("DisplayName_GMatrixGrid", eD54ywBtt6v);
+        public static string DisplayName_GMatrixGrid => ResourceManager.GetString("DisplayName_GMatrixGrid", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to Menu.
         /// </summary>
-        public static string DisplayName_GMenu => ResourceManager.GetString("DisplayName_GMenu", eD54ywBtt6v);
+        public static string DisplayName_GMenu => ResourceManager.GetString("DisplayName_GMenu", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to GMenuOrientation.
         /// </summary>
-        public static string DisplayName_GMenuOrientation => ResourceManager.GetString("DisplayName_GMenuOrientation", eD54ywBtt6v);
+        public static string DisplayName_GMenuOrientation => ResourceManager.GetString("DisplayName_GMenuOrientation", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to Multi Media TV.
         /// </summary>
-        public static string DisplayName_GMTVConfig => ResourceManager.GetString("DisplayName_GMTVConfig", eD54ywBtt6v);
+        public static string DisplayName_GMTVConfig => ResourceManager.GetString("DisplayName_GMTVConfig", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to NetConfig.
         /// </summary>
-        public static string DisplayName_GNetConfig => ResourceManager.GetString("DisplayName_GNetConfig", eD54ywBtt6v);
+        public static string DisplayName_GNetConfig => ResourceManager.GetString("DisplayName_GNetConfig", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to NetControl.
         /// </summary>
-        public static string DisplayName_GNetControl => ResourceManager.GetString("DisplayName_GNetControl", eD54ywBtt6v);
+        public static string DisplayName_GNetControl => ResourceManager.GetString("DisplayName_GNetControl", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to PieGraph.
         /// </summary>
-        public static string DisplayName_GPieGraph => ResourceManager.GetString("DisplayName_GPieGraph", eD54ywBtt6v);
+        public static string DisplayName_GPieGraph => ResourceManager.GetString("DisplayName_GPieGraph", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to Polygon Shape Object.
         /// </summary>
-        public static string DisplayName_GPolygon => ResourceManager.GetString("DisplayName_GPolygon", eD54ywBtt6v);
+        public static string DisplayName_GPolygon => ResourceManager.GetString("DisplayName_GPolygon", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to Polyline Shape Object.
         /// </summary>
-        public static string DisplayName_GPolyline => ResourceManager.GetString("DisplayName_GPolyline", eD54ywBtt6v);
+        public static string DisplayName_GPolyline => ResourceManager.GetString("DisplayName_GPolyline", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to RadioButton.
         /// </summary>
-        public static string DisplayName_GRadioButton => ResourceManager.GetString("DisplayName_GRadioButton", eD54ywBtt6v);
+        public static string DisplayName_GRadioButton => ResourceManager.GetString("DisplayName_GRadioButton", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to Rectangle Shape Object.
         /// </summary>
-        public static string DisplayName_GRectangle => ResourceManager.GetString("DisplayName_GRectangle", eD54ywBtt6v);
+        public static string DisplayName_GRectangle => ResourceManager.GetString("DisplayName_GRectangle", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to Group HistAlarms.
         /// </summary>
-        public static string DisplayName_GroupHistAlarms => ResourceManager.GetString("DisplayName_GroupHistAlarms", eD54ywBtt6v);
+        public static string DisplayName_GroupHistAlarms => ResourceManager.GetString("DisplayName_GroupHistAlarms", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to ScatterGraph.
         /// </summary>
-        public static string DisplayName_GScatterGraph => ResourceManager.GetString("DisplayName_GScatterGraph", eD54ywBtt6v);
+        public static string DisplayName_GScatterGraph => ResourceManager.GetString("DisplayName_GScatterGraph", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to Slider.
         /// </summary>
-        public static string DisplayName_GSlider => ResourceManager.GetString("DisplayName_GSlider", eD54ywBtt6v);
+        public static string DisplayName_GSlider => ResourceManager.GetString("DisplayName_GSlider", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to Smart Message.
         /// </summary>
-        public static string DisplayName_GSmartMessage => ResourceManager.GetString("DisplayName_GSmartMessage", eD54ywBtt6v);
+        public static string DisplayName_GSmartMessage => ResourceManager.GetString("DisplayName_GSmartMessage", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to Symbol.
         /// </summary>
-        public static string DisplayName_GSymbol => ResourceManager.GetString("DisplayName_GSymbol", eD54ywBtt6v);
+        public static string DisplayName_GSymbol => ResourceManager.GetString("DisplayName_GSymbol", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to GTab.
         /// </summary>
-        public static string DisplayName_GTab => ResourceManager.GetString("DisplayName_GTab", eD54ywBtt6v);
+        public static string DisplayName_GTab => ResourceManager.GetString("DisplayName_GTab", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to TextBox Control.
         /// </summary>
-        public static string DisplayName_GTextBox => ResourceManager.GetString("DisplayName_GTextBox", eD54ywBtt6v);
+        public static string DisplayName_GTextBox => ResourceManager.GetString("DisplayName_GTextBox", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to Trend.
         /// </summary>
-        public static string DisplayName_GTrend => ResourceManager.GetString("DisplayName_GTrend", eD54ywBtt6v);
+        public static string DisplayName_GTrend => ResourceManager.GetString("DisplayName_GTrend", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to User Object.
         /// </summary>
-        public static string DisplayName_GUserObject => ResourceManager.GetString("DisplayName_GUserObject", eD54ywBtt6v);
+        public static string DisplayName_GUserObject => ResourceManager.GetString("DisplayName_GUserObject", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to ViewSelectedItems.
         /// </summary>
-        public static string DisplayName_GViewSelectedItems => ResourceManager.GetString("DisplayName_GViewSelectedItems", eD54ywBtt6v);
+        public static string DisplayName_GViewSelectedItems => ResourceManager.GetString("DisplayName_GViewSelectedItems", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to Header Background.
         /// </summary>
-        public static string DisplayName_HeaderBackground => ResourceManager.GetString("DisplayName_HeaderBackground", eD54ywBtt6v);
+        public static string DisplayName_HeaderBackground => ResourceManager.GetString("DisplayName_HeaderBackground", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to Header Font.
         /// </summary>
-        public static string DisplayName_HeaderFont => ResourceManager.GetString("DisplayName_HeaderFont", eD54ywBtt6v);
+        public static string DisplayName_HeaderFont => ResourceManager.GetString("DisplayName_HeaderFont", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to Header Foreground.
         /// </summary>
-        public static string DisplayName_HeaderForeground => ResourceManager.GetString("DisplayName_HeaderForeground", eD54ywBtt6v);
+        public static string DisplayName_HeaderForeground => ResourceManager.GetString("DisplayName_HeaderForeground", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to Header Height.
         /// </summary>
-        public static string DisplayName_HeaderHeight => ResourceManager.GetString("DisplayName_HeaderHeight", eD54ywBtt6v);
+        public static string DisplayName_HeaderHeight => ResourceManager.GetString("DisplayName_HeaderHeight", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to Header Text Alignment.
         /// </summary>
-        public static string DisplayName_HeaderTextAlign => ResourceManager.GetString("DisplayName_HeaderTextAlign", eD54ywBtt6v);
+        public static string DisplayName_HeaderTextAlign => ResourceManager.GetString("DisplayName_HeaderTextAlign", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to Header Wrapping.
         /// </summary>
-        public static string DisplayName_HeaderWrapping => ResourceManager.GetString("DisplayName_HeaderWrapping", eD54ywBtt6v);
+        public static string DisplayName_HeaderWrapping => ResourceManager.GetString("DisplayName_HeaderWrapping", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to Height.
         /// </summary>
-        public static string DisplayName_Height => ResourceManager.GetString("DisplayName_Height", eD54ywBtt6v);
+        public static string DisplayName_Height => ResourceManager.GetString("DisplayName_Height", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to Hi.
         /// </summary>
-        public static string DisplayName_Hi => ResourceManager.GetString("DisplayName_Hi", eD54ywBtt6v);
+        public static string DisplayName_Hi => ResourceManager.GetString("DisplayName_Hi", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to Highlight Item.
         /// </summary>
-        public static string DisplayName_HighlightItem => ResourceManager.GetString("DisplayName_HighlightItem", eD54ywBtt6v);
+        public static string DisplayName_HighlightItem => ResourceManager.GetString("DisplayName_HighlightItem", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to HiHi.
         /// </summary>
-        public static string DisplayName_HiHi => ResourceManager.GetString("DisplayName_HiHi", eD54ywBtt6v);
+        public static string DisplayName_HiHi => ResourceManager.GetString("DisplayName_HiHi", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to History.
         /// </summary>
-        public static string DisplayName_HistoryDocument => ResourceManager.GetString("DisplayName_HistoryDocument", eD54ywBtt6v);
+        public static string DisplayName_HistoryDocument => ResourceManager.GetString("DisplayName_HistoryDocument", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to Horizontal Alignment.
         /// </summary>
-        public static string DisplayName_HorizontalAlignment => ResourceManager.GetString("DisplayName_HorizontalAlignment", eD54ywBtt6v);
+        public static string DisplayName_HorizontalAlignment => ResourceManager.GetString("DisplayName_HorizontalAlignment", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to Hotkey.
         /// </summary>
-        public static string DisplayName_HotKey => ResourceManager.GetString("DisplayName_HotKey", eD54ywBtt6v);
+        public static string DisplayName_HotKey => ResourceManager.GetString("DisplayName_HotKey", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to Alarm Ack Time.
         /// </summary>
-        public static string DisplayName_IAlarm_AckTime => ResourceManager.GetString("DisplayName_IAlarm_AckTime", eD54ywBtt6v);
+        public static string DisplayName_IAlarm_AckTime => ResourceManager.GetString("DisplayName_IAlarm_AckTime", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to Alarm Commentary.
         /// </summary>
-        public static string DisplayName_IAlarm_Commentary => ResourceManager.GetString("DisplayName_IAlarm_Commentary", eD54ywBtt6v);
+        public static string DisplayName_IAlarm_Commentary => ResourceManager.GetString("DisplayName_IAlarm_Commentary", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to Alarm Group.
         /// </summary>
-        public static string DisplayName_IAlarm_Group => ResourceManager.GetString("DisplayName_IAlarm_Group", eD54ywBtt6v);
+        public static string DisplayName_IAlarm_Group => ResourceManager.GetString("DisplayName_IAlarm_Group", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to Alarm Return Time.
         /// </summary>
-        public static string DisplayName_IAlarm_ReturnTime => ResourceManager.GetString("DisplayName_IAlarm_ReturnTime", eD54ywBtt6v);
+        public static string DisplayName_IAlarm_ReturnTime => ResourceManager.GetString("DisplayName_IAlarm_ReturnTime", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to Alarm Start Time.
         /// </summary>
-        public static string DisplayName_IAlarm_StartTime => ResourceManager.GetString("DisplayName_IAlarm_StartTime", eD54ywBtt6v);
+        public static string DisplayName_IAlarm_StartTime => ResourceManager.GetString("DisplayName_IAlarm_StartTime", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to Alarm Tag Description.
         /// </summary>
-        public static string DisplayName_IAlarm_TagDescription => ResourceManager.GetString("DisplayName_IAlarm_TagDescription", eD54ywBtt6v);
+        public static string DisplayName_IAlarm_TagDescription => ResourceManager.GetString("DisplayName_IAlarm_TagDescription", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to Alarm Tag Name.
         /// </summary>
-        public static string DisplayName_IAlarm_TagName => ResourceManager.GetString("DisplayName_IAlarm_TagName", eD54ywBtt6v);
+        public static string DisplayName_IAlarm_TagName => ResourceManager.GetString("DisplayName_IAlarm_TagName", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to Alarm Tag Value.
         /// </summary>
-        public static string DisplayName_IAlarm_TagValue => ResourceManager.GetString("DisplayName_IAlarm_TagValue", eD54ywBtt6v);
+        public static string DisplayName_IAlarm_TagValue => ResourceManager.GetString("DisplayName_IAlarm_TagValue", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to Alarm Tag Value Alarmed.
         /// </summary>
-        public static string DisplayName_IAlarm_TagValueAlarmed => ResourceManager.GetString("DisplayName_IAlarm_TagValueAlarmed", eD54ywBtt6v);
+        public static string DisplayName_IAlarm_TagValueAlarmed => ResourceManager.GetString("DisplayName_IAlarm_TagValueAlarmed", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to Alarm Type.
         /// </summary>
-        public static string DisplayName_IAlarm_Type => ResourceManager.GetString("DisplayName_IAlarm_Type", eD54ywBtt6v);
+        public static string DisplayName_IAlarm_Type => ResourceManager.GetString("DisplayName_IAlarm_Type", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to Images.
         /// </summary>
-        public static string DisplayName_ImagesDocument => ResourceManager.GetString("DisplayName_ImagesDocument", eD54ywBtt6v);
+        public static string DisplayName_ImagesDocument => ResourceManager.GetString("DisplayName_ImagesDocument", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to IncludeBackground.
         /// </summary>
-        public static string DisplayName_IncludeBackground => ResourceManager.GetString("DisplayName_IncludeBackground", eD54ywBtt6v);
+        public static string DisplayName_IncludeBackground => ResourceManager.GetString("DisplayName_IncludeBackground", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to Index.
         /// </summary>
-        public static string DisplayName_Index => ResourceManager.GetString("DisplayName_Index", eD54ywBtt6v);
+        public static string DisplayName_Index => ResourceManager.GetString("DisplayName_Index", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to Index1.
         /// </summary>
-        public static string DisplayName_Index1 => ResourceManager.GetString("DisplayName_Index1", eD54ywBtt6v);
+        public static string DisplayName_Index1 => ResourceManager.GetString("DisplayName_Index1", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to Index2.
         /// </summary>
-        public static string DisplayName_Index2 => ResourceManager.GetString("DisplayName_Index2", eD54ywBtt6v);
+        public static string DisplayName_Index2 => ResourceManager.GetString("DisplayName_Index2", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to Index3.
         /// </summary>
-        public static string DisplayName_Index3 => ResourceManager.GetString("DisplayName_Index3", eD54ywBtt6v);
+        public static string DisplayName_Index3 => ResourceManager.GetString("DisplayName_Index3", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to Initial Screen.
         /// </summary>
-        public static string DisplayName_InitialScreen => ResourceManager.GetString("DisplayName_InitialScreen", eD54ywBtt6v);
+        public static string DisplayName_InitialScreen => ResourceManager.GetString("DisplayName_InitialScreen", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to Initial Value.
         /// </summary>
-        public static string DisplayName_InitialValue => ResourceManager.GetString("DisplayName_InitialValue", eD54ywBtt6v);
+        public static string DisplayName_InitialValue => ResourceManager.GetString("DisplayName_InitialValue", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to Input Enabled.
         /// </summary>
-        public static string DisplayName_InputEnabled => ResourceManager.GetString("DisplayName_InputEnabled", eD54ywBtt6v);
+        public static string DisplayName_InputEnabled => ResourceManager.GetString("DisplayName_InputEnabled", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to Instances.
         /// </summary>
-        public static string DisplayName_Instances => ResourceManager.GetString("DisplayName_Instances", eD54ywBtt6v);
+        public static string DisplayName_Instances => ResourceManager.GetString("DisplayName_Instances", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to Is Enable.
         /// </summary>
-        public static string DisplayName_IsEnable => ResourceManager.GetString("DisplayName_IsEnable", eD54ywBtt6v);
+        public static string DisplayName_IsEnable => ResourceManager.GetString("DisplayName_IsEnable", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to Is Enabled.
         /// </summary>
-        public static string DisplayName_IsEnabled => ResourceManager.GetString("DisplayName_IsEnabled", eD54ywBtt6v);
+        public static string DisplayName_IsEnabled => ResourceManager.GetString("DisplayName_IsEnabled", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to Is Grouped.
         /// </summary>
-        public static string DisplayName_IsGrouped => ResourceManager.GetString("DisplayName_IsGrouped", eD54ywBtt6v);
+        public static string DisplayName_IsGrouped => ResourceManager.GetString("DisplayName_IsGrouped", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to Is Locked.
         /// </summary>
-        public static string DisplayName_IsLocked => ResourceManager.GetString("DisplayName_IsLocked", eD54ywBtt6v);
+        public static string DisplayName_IsLocked => ResourceManager.GetString("DisplayName_IsLocked", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to Is ThreeState.
         /// </summary>
-        public static string DisplayName_IsThreeState => ResourceManager.GetString("DisplayName_IsThreeState", eD54ywBtt6v);
+        public static string DisplayName_IsThreeState => ResourceManager.GetString("DisplayName_IsThreeState", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to IsViewerTag.
         /// </summary>
-        public static string DisplayName_IsViewerTag => ResourceManager.GetString("DisplayName_IsViewerTag", eD54ywBtt6v);
+        public static string DisplayName_IsViewerTag => ResourceManager.GetString("DisplayName_IsViewerTag", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to Is Visible.
         /// </summary>
-        public static string DisplayName_IsVisible => ResourceManager.GetString("DisplayName_IsVisible", eD54ywBtt6v);
+        public static string DisplayName_IsVisible => ResourceManager.GetString("DisplayName_IsVisible", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to Is Wrapping.
         /// </summary>
-        public static string DisplayName_IsWrapping => ResourceManager.GetString("DisplayName_IsWrapping", eD54ywBtt6v);
+        public static string DisplayName_IsWrapping => ResourceManager.GetString("DisplayName_IsWrapping", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to Item List.
         /// </summary>
-        public static string DisplayName_ItemList => ResourceManager.GetString("DisplayName_ItemList", eD54ywBtt6v);
+        public static string DisplayName_ItemList => ResourceManager.GetString("DisplayName_ItemList", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to Event Time.
         /// </summary>
-        public static string DisplayName_IUserEvent_EventTime => ResourceManager.GetString("DisplayName_IUserEvent_EventTime", eD54ywBtt6v);
+        public static string DisplayName_IUserEvent_EventTime => ResourceManager.GetString("DisplayName_IUserEvent_EventTime", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to Language.
         /// </summary>
-        public static string DisplayName_Language => ResourceManager.GetString("DisplayName_Language", eD54ywBtt6v);
+        public static string DisplayName_Language => ResourceManager.GetString("DisplayName_Language", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to Left.
         /// </summary>
-        public static string DisplayName_Left => ResourceManager.GetString("DisplayName_Left", eD54ywBtt6v);
+        public static string DisplayName_Left => ResourceManager.GetString("DisplayName_Left", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to Legend Format.
         /// </summary>
-        public static string DisplayName_LegendFormat => ResourceManager.GetString("DisplayName_LegendFormat", eD54ywBtt6v);
+        public static string DisplayName_LegendFormat => ResourceManager.GetString("DisplayName_LegendFormat", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to Legend Size.
         /// </summary>
-        public static string DisplayName_LegendSize => ResourceManager.GetString("DisplayName_LegendSize", eD54ywBtt6v);
+        public static string DisplayName_LegendSize => ResourceManager.GetString("DisplayName_LegendSize", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to Limit.
         /// </summary>
-        public static string DisplayName_Limit => ResourceManager.GetString("DisplayName_Limit", eD54ywBtt6v);
+        public static string DisplayName_Limit => ResourceManager.GetString("DisplayName_Limit", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to Line Color.
         /// </summary>
-        public static string DisplayName_LineColor => ResourceManager.GetString("DisplayName_LineColor", eD54ywBtt6v);
+        public static string DisplayName_LineColor => ResourceManager.GetString("DisplayName_LineColor", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to Line Position.
         /// </summary>
-        public static string DisplayName_LinePosition => ResourceManager.GetString("DisplayName_LinePosition", eD54ywBtt6v);
+        public static string DisplayName_LinePosition => ResourceManager.GetString("DisplayName_LinePosition", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to Line Style.
         /// </summary>
-        public static string DisplayName_LineStyle => ResourceManager.GetString("DisplayName_LineStyle", eD54ywBtt6v);
+        public static string DisplayName_LineStyle => ResourceManager.GetString("DisplayName_LineStyle", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to Lo.
         /// </summary>
-        public static string DisplayName_Lo => ResourceManager.GetString("DisplayName_Lo", eD54ywBtt6v);
+        public static string DisplayName_Lo => ResourceManager.GetString("DisplayName_Lo", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to Load Data In Background.
         /// </summary>
-        public static string DisplayName_LoadDataInBackground => ResourceManager.GetString("DisplayName_LoadDataInBackground", eD54ywBtt6v);
+        public static string DisplayName_LoadDataInBackground => ResourceManager.GetString("DisplayName_LoadDataInBackground", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to Location.
         /// </summary>
-        public static string DisplayName_Location => ResourceManager.GetString("DisplayName_Location", eD54ywBtt6v);
+        public static string DisplayName_Location => ResourceManager.GetString("DisplayName_Location", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to Location Value.
         /// </summary>
-        public static string DisplayName_LocationValue => ResourceManager.GetString("DisplayName_LocationValue", eD54ywBtt6v);
+        public static string DisplayName_LocationValue => ResourceManager.GetString("DisplayName_LocationValue", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to LoLo.
         /// </summary>
-        public static string DisplayName_LoLo => ResourceManager.GetString("DisplayName_LoLo", eD54ywBtt6v);
+        public static string DisplayName_LoLo => ResourceManager.GetString("DisplayName_LoLo", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to Maximum.
         /// </summary>
-        public static string DisplayName_Maximum => ResourceManager.GetString("DisplayName_Maximum", eD54ywBtt6v);
+        public static string DisplayName_Maximum => ResourceManager.GetString("DisplayName_Maximum", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to MaxValue.
         /// </summary>
-        public static string DisplayName_MaxValue => ResourceManager.GetString("DisplayName_MaxValue", eD54ywBtt6v);
+        public static string DisplayName_MaxValue => ResourceManager.GetString("DisplayName_MaxValue", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to Member.
         /// </summary>
-        public static string DisplayName_Member => ResourceManager.GetString("DisplayName_Member", eD54ywBtt6v);
+        public static string DisplayName_Member => ResourceManager.GetString("DisplayName_Member", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to MenuConfig.
         /// </summary>
-        public static string DisplayName_MenuConfig => ResourceManager.GetString("DisplayName_MenuConfig", eD54ywBtt6v);
+        public static string DisplayName_MenuConfig => ResourceManager.GetString("DisplayName_MenuConfig", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to Message.
         /// </summary>
-        public static string DisplayName_Message => ResourceManager.GetString("DisplayName_Message", eD54ywBtt6v);
+        public static string DisplayName_Message => ResourceManager.GetString("DisplayName_Message", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to Alternated Line Color.
         /// </summary>
-        public static string DisplayName_MG_AlternatedLineColor => ResourceManager.GetString("DisplayName_MG_AlternatedLineColor", eD54ywBtt6v);
+        public static string DisplayName_MG_AlternatedLineColor => ResourceManager.GetString("DisplayName_MG_AlternatedLineColor", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to Column Width.
         /// </summary>
-        public static string DisplayName_MG_ColumnWidth => ResourceManager.GetString("DisplayName_MG_ColumnWidth", eD54ywBtt6v);
+        public static string DisplayName_MG_ColumnWidth => ResourceManager.GetString("DisplayName_MG_ColumnWidth", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to GFont.
         /// </summary>
-        public static string DisplayName_MG_GFont => ResourceManager.GetString("DisplayName_MG_GFont", eD54ywBtt6v);
+        public static string DisplayName_MG_GFont => ResourceManager.GetString("DisplayName_MG_GFont", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to Input Enable.
         /// </summary>
-        public static string DisplayName_MG_InputEnable => ResourceManager.GetString("DisplayName_MG_InputEnable", eD54ywBtt6v);
+        public static string DisplayName_MG_InputEnable => ResourceManager.GetString("DisplayName_MG_InputEnable", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to Line Color.
         /// </summary>
-        public static string DisplayName_MG_LineColor => ResourceManager.GetString("DisplayName_MG_LineColor", eD54ywBtt6v);
+        public static string DisplayName_MG_LineColor => ResourceManager.GetString("DisplayName_MG_LineColor", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to Row Header Size.
         /// </summary>
-        public static string DisplayName_MG_RowHeight => ResourceManager.GetString("DisplayName_MG_RowHeight", eD54ywBtt6v);
+        public static string DisplayName_MG_RowHeight => ResourceManager.GetString("DisplayName_MG_RowHeight", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to Show GridLines.
         /// </summary>
-        public static string DisplayName_MG_ShowGridLines => ResourceManager.GetString("DisplayName_MG_ShowGridLines", eD54ywBtt6v);
+        public static string DisplayName_MG_ShowGridLines => ResourceManager.GetString("DisplayName_MG_ShowGridLines", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to Minimum.
         /// </summary>
-        public static string DisplayName_Minimum => ResourceManager.GetString("DisplayName_Minimum", eD54ywBtt6v);
+        public static string DisplayName_Minimum => ResourceManager.GetString("DisplayName_Minimum", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to MinValue.
         /// </summary>
-        public static string DisplayName_MinValue => ResourceManager.GetString("DisplayName_MinValue", eD54ywBtt6v);
+        public static string DisplayName_MinValue => ResourceManager.GetString("DisplayName_MinValue", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to Momentary button.
         /// </summary>
-        public static string DisplayName_MomentaryButton => ResourceManager.GetString("DisplayName_MomentaryButton", eD54ywBtt6v);
+        public static string DisplayName_MomentaryButton => ResourceManager.GetString("DisplayName_MomentaryButton", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to Mouse Double Click.
         /// </summary>
-        public static string DisplayName_MouseDoubleClick => ResourceManager.GetString("DisplayName_MouseDoubleClick", eD54ywBtt6v);
+        public static string DisplayName_MouseDoubleClick => ResourceManager.GetString("DisplayName_MouseDoubleClick", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to Mouse Down.
         /// </summary>
-        public static string DisplayName_MouseDown => ResourceManager.GetString("DisplayName_MouseDown", eD54ywBtt6v);
+        public static string DisplayName_MouseDown => ResourceManager.GetString("DisplayName_MouseDown", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to MouseOverBrush.
         /// </summary>
-        public static string DisplayName_MouseOverBrush => ResourceManager.GetString("DisplayName_MouseOverBrush", eD54ywBtt6v);
+        public static string DisplayName_MouseOverBrush => ResourceManager.GetString("DisplayName_MouseOverBrush", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to Mouse Right Down.
         /// </summary>
-        public static string DisplayName_MouseRightDown => ResourceManager.GetString("DisplayName_MouseRightDown", eD54ywBtt6v);
+        public static string DisplayName_MouseRightDown => ResourceManager.GetString("DisplayName_MouseRightDown", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to Mouse Right Up.
         /// </summary>
-        public static string DisplayName_MouseRightUp => ResourceManager.GetString("DisplayName_MouseRightUp", eD54ywBtt6v);
+        public static string DisplayName_MouseRightUp => ResourceManager.GetString("DisplayName_MouseRightUp", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to Mouse Up.
         /// </summary>
-        public static string DisplayName_MouseUp => ResourceManager.GetString("DisplayName_MouseUp", eD54ywBtt6v);
+        public static string DisplayName_MouseUp => ResourceManager.GetString("DisplayName_MouseUp", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to Mouse while bit on.
         /// </summary>
-        public static string DisplayName_MouseWhile => ResourceManager.GetString("DisplayName_MouseWhile", eD54ywBtt6v);
+        public static string DisplayName_MouseWhile => ResourceManager.GetString("DisplayName_MouseWhile", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to Tag Viewer.
         /// </summary>
-        public static string DisplayName_MultiTagViewer => ResourceManager.GetString("DisplayName_MultiTagViewer", eD54ywBtt6v);
+        public static string DisplayName_MultiTagViewer => ResourceManager.GetString("DisplayName_MultiTagViewer", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to Name.
         /// </summary>
-        public static string DisplayName_Name => ResourceManager.GetString("DisplayName_Name", eD54ywBtt6v);
+        public static string DisplayName_Name => ResourceManager.GetString("DisplayName_Name", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to Not Pressed.
         /// </summary>
-        public static string DisplayName_NotPressed => ResourceManager.GetString("DisplayName_NotPressed", eD54ywBtt6v);
+        public static string DisplayName_NotPressed => ResourceManager.GetString("DisplayName_NotPressed", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to Number Of Columns.
         /// </summary>
-        public static string DisplayName_NumberOfColumns => ResourceManager.GetString("DisplayName_NumberOfColumns", eD54ywBtt6v);
+        public static string DisplayName_NumberOfColumns => ResourceManager.GetString("DisplayName_NumberOfColumns", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to NumberOfDecimals.
         /// </summary>
-        public static string DisplayName_NumberOfDecimals => ResourceManager.GetString("DisplayName_NumberOfDecimals", eD54ywBtt6v);
+        public static string DisplayName_NumberOfDecimals => ResourceManager.GetString("DisplayName_NumberOfDecimals", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to Number Of Rows.
         /// </summary>
-        public static string DisplayName_NumberOfRows => ResourceManager.GetString("DisplayName_NumberOfRows", eD54ywBtt6v);
+        public static string DisplayName_NumberOfRows => ResourceManager.GetString("DisplayName_NumberOfRows", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to Object Tags.
         /// </summary>
-        public static string DisplayName_ObjectTags => ResourceManager.GetString("DisplayName_ObjectTags", eD54ywBtt6v);
+        public static string DisplayName_ObjectTags => ResourceManager.GetString("DisplayName_ObjectTags", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to OnClose.
         /// </summary>
-        public static string DisplayName_OnClose => ResourceManager.GetString("DisplayName_OnClose", eD54ywBtt6v);
+        public static string DisplayName_OnClose => ResourceManager.GetString("DisplayName_OnClose", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to OnOpen.
         /// </summary>
-        public static string DisplayName_OnOpen => ResourceManager.GetString("DisplayName_OnOpen", eD54ywBtt6v);
+        public static string DisplayName_OnOpen => ResourceManager.GetString("DisplayName_OnOpen", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to OnWhile.
         /// </summary>
-        public static string DisplayName_OnWhile => ResourceManager.GetString("DisplayName_OnWhile", eD54ywBtt6v);
+        public static string DisplayName_OnWhile => ResourceManager.GetString("DisplayName_OnWhile", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to OPC Access.
         /// </summary>
-        public static string DisplayName_OpcAccess => ResourceManager.GetString("DisplayName_OpcAccess", eD54ywBtt6v);
+        public static string DisplayName_OpcAccess => ResourceManager.GetString("DisplayName_OpcAccess", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to OPC DA.
         /// </summary>
-        public static string DisplayName_OPCDADocument => ResourceManager.GetString("DisplayName_OPCDADocument", eD54ywBtt6v);
+        public static string DisplayName_OPCDADocument => ResourceManager.GetString("DisplayName_OPCDADocument", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to OPC HDA.
         /// </summary>
-        public static string DisplayName_OPCHDADocument => ResourceManager.GetString("DisplayName_OPCHDADocument", eD54ywBtt6v);
+        public static string DisplayName_OPCHDADocument => ResourceManager.GetString("DisplayName_OPCHDADocument", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to Options.
         /// </summary>
-        public static string DisplayName_Options => ResourceManager.GetString("DisplayName_Options", eD54ywBtt6v);
+        public static string DisplayName_Options => ResourceManager.GetString("DisplayName_Options", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to Order.
         /// </summary>
-        public static string DisplayName_Order => ResourceManager.GetString("DisplayName_Order", eD54ywBtt6v);
+        public static string DisplayName_Order => ResourceManager.GetString("DisplayName_Order", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to Orientation.
         /// </summary>
-        public static string DisplayName_Orientation => ResourceManager.GetString("DisplayName_Orientation", eD54ywBtt6v);
+        public static string DisplayName_Orientation => ResourceManager.GetString("DisplayName_Orientation", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to Parent Template.
         /// </summary>
-        public static string DisplayName_ParentTemplate => ResourceManager.GetString("DisplayName_ParentTemplate", eD54ywBtt6v);
+        public static string DisplayName_ParentTemplate => ResourceManager.GetString("DisplayName_ParentTemplate", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to Password.
         /// </summary>
-        public static string DisplayName_Password => ResourceManager.GetString("DisplayName_Password", eD54ywBtt6v);
+        public static string DisplayName_Password => ResourceManager.GetString("DisplayName_Password", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to Pena.
         /// </summary>
-        public static string DisplayName_Pena => ResourceManager.GetString("DisplayName_Pena", eD54ywBtt6v);
+        public static string DisplayName_Pena => ResourceManager.GetString("DisplayName_Pena", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to PIFunctionLib.
         /// </summary>
-        public static string DisplayName_PHIFunctionLibDocument => ResourceManager.GetString("DisplayName_PHIFunctionLibDocument", eD54ywBtt6v);
+        public static string DisplayName_PHIFunctionLibDocument => ResourceManager.GetString("DisplayName_PHIFunctionLibDocument", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to PI Server.
         /// </summary>
-        public static string DisplayName_PIDocument => ResourceManager.GetString("DisplayName_PIDocument", eD54ywBtt6v);
+        public static string DisplayName_PIDocument => ResourceManager.GetString("DisplayName_PIDocument", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to Plot Area Brush.
         /// </summary>
-        public static string DisplayName_PlotAreaBrush => ResourceManager.GetString("DisplayName_PlotAreaBrush", eD54ywBtt6v);
+        public static string DisplayName_PlotAreaBrush => ResourceManager.GetString("DisplayName_PlotAreaBrush", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to Port.
         /// </summary>
-        public static string DisplayName_Port => ResourceManager.GetString("DisplayName_Port", eD54ywBtt6v);
+        public static string DisplayName_Port => ResourceManager.GetString("DisplayName_Port", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to Pressed.
         /// </summary>
-        public static string DisplayName_Pressed => ResourceManager.GetString("DisplayName_Pressed", eD54ywBtt6v);
+        public static string DisplayName_Pressed => ResourceManager.GetString("DisplayName_Pressed", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to PressedBorderThickness.
         /// </summary>
-        public static string DisplayName_PressedBorderThickness => ResourceManager.GetString("DisplayName_PressedBorderThickness", eD54ywBtt6v);
+        public static string DisplayName_PressedBorderThickness => ResourceManager.GetString("DisplayName_PressedBorderThickness", resourceCulture);
         
         /// <summary>
         ///   Looks up a localized string similar to Pressed Brush.
         /// </summary>
-        public static string DisplayName_PressedBrush => ResourceManager.GetString("DisplayName_PressedBrush", eD54ywBtt6v);
+        public static string DisplayName_PressedBrush => ResourceManager.GetString("DisplayName_PressedBrush", resourceCulture);
     }
 }

@@ -15,7 +15,6 @@ namespace ConfigSuite.Internationalization {
         /// cultures get different text from the same property.
         /// </summary>
         private static global::System.Globalization.CultureInfo resourceCulture;
-        private static global::System.Globalization.CultureInfo eD54ywBtt6v => resourceCulture;
         
         /// <summary>
         /// Internal so code outside this assembly cannot create instances. Every member is static,

@@ -9,7 +9,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string AppCommands_Run_TooltipTitle {
             get {
-                return ResourceManager.GetString("AppCommands_Run_TooltipTitle", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_Run_TooltipTitle", resourceCulture);
             }
         }
         
@@ -18,7 +18,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string AppCommands_Save_Title {
             get {
-                return ResourceManager.GetString("AppCommands_Save_Title", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_Save_Title", resourceCulture);
             }
         }
         
@@ -27,7 +27,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string AppCommands_Save_TooltipDescription {
             get {
-                return ResourceManager.GetString("AppCommands_Save_TooltipDescription", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_Save_TooltipDescription", resourceCulture);
             }
         }
         
@@ -36,7 +36,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string AppCommands_Save_TooltipTitle {
             get {
-                return ResourceManager.GetString("AppCommands_Save_TooltipTitle", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_Save_TooltipTitle", resourceCulture);
             }
         }
         
@@ -45,7 +45,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string AppCommands_SaveAll_TooltipDescription {
             get {
-                return ResourceManager.GetString("AppCommands_SaveAll_TooltipDescription", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_SaveAll_TooltipDescription", resourceCulture);
             }
         }
         
@@ -54,7 +54,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string AppCommands_SaveAll_TooltipTitle {
             get {
-                return ResourceManager.GetString("AppCommands_SaveAll_TooltipTitle", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_SaveAll_TooltipTitle", resourceCulture);
             }
         }
         
@@ -63,7 +63,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string AppCommands_SaveEvents_Title {
             get {
-                return ResourceManager.GetString("AppCommands_SaveEvents_Title", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_SaveEvents_Title", resourceCulture);
             }
         }
         
@@ -72,7 +72,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string AppCommands_SaveEvents_TooltipDescription {
             get {
-                return ResourceManager.GetString("AppCommands_SaveEvents_TooltipDescription", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_SaveEvents_TooltipDescription", resourceCulture);
             }
         }
         
@@ -81,7 +81,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string AppCommands_SaveHTMLWithDoc_Title {
             get {
-                return ResourceManager.GetString("AppCommands_SaveHTMLWithDoc_Title", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_SaveHTMLWithDoc_Title", resourceCulture);
             }
         }
         
@@ -90,7 +90,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string AppCommands_SaveHTMLWithDoc_TooltipDescription {
             get {
-                return ResourceManager.GetString("AppCommands_SaveHTMLWithDoc_TooltipDescription", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_SaveHTMLWithDoc_TooltipDescription", resourceCulture);
             }
         }
         
@@ -99,7 +99,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string AppCommands_SearchTags_Title {
             get {
-                return ResourceManager.GetString("AppCommands_SearchTags_Title", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_SearchTags_Title", resourceCulture);
             }
         }
         
@@ -108,7 +108,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string AppCommands_SearchTags_TooltipDescription {
             get {
-                return ResourceManager.GetString("AppCommands_SearchTags_TooltipDescription", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_SearchTags_TooltipDescription", resourceCulture);
             }
         }
         
@@ -117,7 +117,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string AppCommands_SearchTags_TooltipTitle {
             get {
-                return ResourceManager.GetString("AppCommands_SearchTags_TooltipTitle", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_SearchTags_TooltipTitle", resourceCulture);
             }
         }
         
@@ -126,7 +126,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string AppCommands_SearchWindow_Title {
             get {
-                return ResourceManager.GetString("AppCommands_SearchWindow_Title", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_SearchWindow_Title", resourceCulture);
             }
         }
         
@@ -135,7 +135,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string AppCommands_SearchWindow_TooltipDescription {
             get {
-                return ResourceManager.GetString("AppCommands_SearchWindow_TooltipDescription", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_SearchWindow_TooltipDescription", resourceCulture);
             }
         }
         
@@ -144,7 +144,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string AppCommands_SearchWindow_TooltipTitle {
             get {
-                return ResourceManager.GetString("AppCommands_SearchWindow_TooltipTitle", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_SearchWindow_TooltipTitle", resourceCulture);
             }
         }
         
@@ -153,7 +153,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string AppCommands_Security_Label {
             get {
-                return ResourceManager.GetString("AppCommands_Security_Label", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_Security_Label", resourceCulture);
             }
         }
         
@@ -162,7 +162,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string AppCommands_Security_Title {
             get {
-                return ResourceManager.GetString("AppCommands_Security_Title", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_Security_Title", resourceCulture);
             }
         }
         
@@ -171,7 +171,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string AppCommands_Security_TooltipDescription {
             get {
-                return ResourceManager.GetString("AppCommands_Security_TooltipDescription", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_Security_TooltipDescription", resourceCulture);
             }
         }
         
@@ -180,7 +180,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string AppCommands_SecuritySettings_Title {
             get {
-                return ResourceManager.GetString("AppCommands_SecuritySettings_Title", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_SecuritySettings_Title", resourceCulture);
             }
         }
         
@@ -189,7 +189,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string AppCommands_SecuritySettings_TooltipDescription {
             get {
-                return ResourceManager.GetString("AppCommands_SecuritySettings_TooltipDescription", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_SecuritySettings_TooltipDescription", resourceCulture);
             }
         }
         
@@ -198,7 +198,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string AppCommands_SecuritySettings_TooltipTitle {
             get {
-                return ResourceManager.GetString("AppCommands_SecuritySettings_TooltipTitle", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_SecuritySettings_TooltipTitle", resourceCulture);
             }
         }
         
@@ -207,7 +207,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string AppCommands_SetBold_Title {
             get {
-                return ResourceManager.GetString("AppCommands_SetBold_Title", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_SetBold_Title", resourceCulture);
             }
         }
         
@@ -216,7 +216,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string AppCommands_SetBold_TooltipDescription {
             get {
-                return ResourceManager.GetString("AppCommands_SetBold_TooltipDescription", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_SetBold_TooltipDescription", resourceCulture);
             }
         }
         
@@ -225,7 +225,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string AppCommands_SetBold_TooltipTitle {
             get {
-                return ResourceManager.GetString("AppCommands_SetBold_TooltipTitle", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_SetBold_TooltipTitle", resourceCulture);
             }
         }
         
@@ -234,7 +234,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string AppCommands_SetBullets_Title {
             get {
-                return ResourceManager.GetString("AppCommands_SetBullets_Title", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_SetBullets_Title", resourceCulture);
             }
         }
         
@@ -243,7 +243,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string AppCommands_SetBullets_TooltipDescription {
             get {
-                return ResourceManager.GetString("AppCommands_SetBullets_TooltipDescription", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_SetBullets_TooltipDescription", resourceCulture);
             }
         }
         
@@ -252,7 +252,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string AppCommands_SetBullets_TooltipTitle {
             get {
-                return ResourceManager.GetString("AppCommands_SetBullets_TooltipTitle", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_SetBullets_TooltipTitle", resourceCulture);
             }
         }
         
@@ -261,7 +261,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string AppCommands_SetColor_Title {
             get {
-                return ResourceManager.GetString("AppCommands_SetColor_Title", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_SetColor_Title", resourceCulture);
             }
         }
         
@@ -270,7 +270,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string AppCommands_SetColor_TooltipDescription {
             get {
-                return ResourceManager.GetString("AppCommands_SetColor_TooltipDescription", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_SetColor_TooltipDescription", resourceCulture);
             }
         }
         
@@ -279,7 +279,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string AppCommands_SetColor_TooltipTitle {
             get {
-                return ResourceManager.GetString("AppCommands_SetColor_TooltipTitle", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_SetColor_TooltipTitle", resourceCulture);
             }
         }
         
@@ -288,7 +288,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string AppCommands_SetItalic_Title {
             get {
-                return ResourceManager.GetString("AppCommands_SetItalic_Title", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_SetItalic_Title", resourceCulture);
             }
         }
         
@@ -297,7 +297,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string AppCommands_SetItalic_TooltipDescription {
             get {
-                return ResourceManager.GetString("AppCommands_SetItalic_TooltipDescription", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_SetItalic_TooltipDescription", resourceCulture);
             }
         }
         
@@ -306,7 +306,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string AppCommands_SetItalic_TooltipTitle {
             get {
-                return ResourceManager.GetString("AppCommands_SetItalic_TooltipTitle", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_SetItalic_TooltipTitle", resourceCulture);
             }
         }
         
@@ -315,7 +315,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string AppCommands_SetNumbering_Title {
             get {
-                return ResourceManager.GetString("AppCommands_SetNumbering_Title", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_SetNumbering_Title", resourceCulture);
             }
         }
         
@@ -324,7 +324,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string AppCommands_SetNumbering_TooltipDescription {
             get {
-                return ResourceManager.GetString("AppCommands_SetNumbering_TooltipDescription", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_SetNumbering_TooltipDescription", resourceCulture);
             }
         }
         
@@ -333,7 +333,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string AppCommands_SetNumbering_TooltipTitle {
             get {
-                return ResourceManager.GetString("AppCommands_SetNumbering_TooltipTitle", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_SetNumbering_TooltipTitle", resourceCulture);
             }
         }
         
@@ -342,7 +342,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string AppCommands_SetUnderline_Title {
             get {
-                return ResourceManager.GetString("AppCommands_SetUnderline_Title", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_SetUnderline_Title", resourceCulture);
             }
         }
         
@@ -351,7 +351,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string AppCommands_SetUnderline_TooltipDescription {
             get {
-                return ResourceManager.GetString("AppCommands_SetUnderline_TooltipDescription", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_SetUnderline_TooltipDescription", resourceCulture);
             }
         }
         
@@ -360,7 +360,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string AppCommands_SetUnderline_TooltipTitle {
             get {
-                return ResourceManager.GetString("AppCommands_SetUnderline_TooltipTitle", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_SetUnderline_TooltipTitle", resourceCulture);
             }
         }
         
@@ -369,7 +369,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string AppCommands_ShowLanguages_Title {
             get {
-                return ResourceManager.GetString("AppCommands_ShowLanguages_Title", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_ShowLanguages_Title", resourceCulture);
             }
         }
         
@@ -378,7 +378,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string AppCommands_ShowLanguages_TooltipDescription {
             get {
-                return ResourceManager.GetString("AppCommands_ShowLanguages_TooltipDescription", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_ShowLanguages_TooltipDescription", resourceCulture);
             }
         }
         
@@ -387,7 +387,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string AppCommands_ShowScreen_Title {
             get {
-                return ResourceManager.GetString("AppCommands_ShowScreen_Title", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_ShowScreen_Title", resourceCulture);
             }
         }
         
@@ -396,7 +396,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string AppCommands_ShowScreen_TooltipDescription {
             get {
-                return ResourceManager.GetString("AppCommands_ShowScreen_TooltipDescription", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_ShowScreen_TooltipDescription", resourceCulture);
             }
         }
         
@@ -405,7 +405,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string AppCommands_StartupGraphic_Title {
             get {
-                return ResourceManager.GetString("AppCommands_StartupGraphic_Title", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_StartupGraphic_Title", resourceCulture);
             }
         }
         
@@ -414,7 +414,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string AppCommands_StartupGraphic_TooltipDescription {
             get {
-                return ResourceManager.GetString("AppCommands_StartupGraphic_TooltipDescription", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_StartupGraphic_TooltipDescription", resourceCulture);
             }
         }
         
@@ -423,7 +423,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string AppCommands_StartupGraphic_TooltipTitle {
             get {
-                return ResourceManager.GetString("AppCommands_StartupGraphic_TooltipTitle", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_StartupGraphic_TooltipTitle", resourceCulture);
             }
         }
         
@@ -432,7 +432,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string AppCommands_Stop_Title {
             get {
-                return ResourceManager.GetString("AppCommands_Stop_Title", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_Stop_Title", resourceCulture);
             }
         }
         
@@ -441,7 +441,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string AppCommands_Stop_TooltipDescription {
             get {
-                return ResourceManager.GetString("AppCommands_Stop_TooltipDescription", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_Stop_TooltipDescription", resourceCulture);
             }
         }
         
@@ -450,7 +450,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string AppCommands_Stop_TooltipTitle {
             get {
-                return ResourceManager.GetString("AppCommands_Stop_TooltipTitle", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_Stop_TooltipTitle", resourceCulture);
             }
         }
         
@@ -459,7 +459,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string AppCommands_TemplateSecurity_Title {
             get {
-                return ResourceManager.GetString("AppCommands_TemplateSecurity_Title", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_TemplateSecurity_Title", resourceCulture);
             }
         }
         
@@ -468,7 +468,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string AppCommands_TemplateSecurity_TooltipDescription {
             get {
-                return ResourceManager.GetString("AppCommands_TemplateSecurity_TooltipDescription", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_TemplateSecurity_TooltipDescription", resourceCulture);
             }
         }
         
@@ -477,7 +477,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string AppCommands_TemplateSecurity_TooltipTitle {
             get {
-                return ResourceManager.GetString("AppCommands_TemplateSecurity_TooltipTitle", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_TemplateSecurity_TooltipTitle", resourceCulture);
             }
         }
         
@@ -486,7 +486,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string AppCommands_Undo_Title {
             get {
-                return ResourceManager.GetString("AppCommands_Undo_Title", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_Undo_Title", resourceCulture);
             }
         }
         
@@ -495,7 +495,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string AppCommands_Undo_TooltipDescription {
             get {
-                return ResourceManager.GetString("AppCommands_Undo_TooltipDescription", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_Undo_TooltipDescription", resourceCulture);
             }
         }
         
@@ -504,7 +504,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string AppCommands_Undo_TooltipTitle {
             get {
-                return ResourceManager.GetString("AppCommands_Undo_TooltipTitle", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_Undo_TooltipTitle", resourceCulture);
             }
         }
         
@@ -513,7 +513,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string AppCommands_Users_Title {
             get {
-                return ResourceManager.GetString("AppCommands_Users_Title", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_Users_Title", resourceCulture);
             }
         }
         
@@ -522,7 +522,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string AppCommands_Users_TooltipDescription {
             get {
-                return ResourceManager.GetString("AppCommands_Users_TooltipDescription", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_Users_TooltipDescription", resourceCulture);
             }
         }
         
@@ -531,7 +531,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string AppCommands_Users_TooltipTitle {
             get {
-                return ResourceManager.GetString("AppCommands_Users_TooltipTitle", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_Users_TooltipTitle", resourceCulture);
             }
         }
         
@@ -540,7 +540,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string AppCommands_Validate_Application {
             get {
-                return ResourceManager.GetString("AppCommands_Validate_Application", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_Validate_Application", resourceCulture);
             }
         }
         
@@ -549,7 +549,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string AppCommands_Validate_Application_TooltipDescription {
             get {
-                return ResourceManager.GetString("AppCommands_Validate_Application_TooltipDescription", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_Validate_Application_TooltipDescription", resourceCulture);
             }
         }
         
@@ -558,7 +558,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string AppCommands_Validate_Application_TooltipTitle {
             get {
-                return ResourceManager.GetString("AppCommands_Validate_Application_TooltipTitle", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_Validate_Application_TooltipTitle", resourceCulture);
             }
         }
         
@@ -567,7 +567,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string AppCommands_Validate_Detailed_Description {
             get {
-                return ResourceManager.GetString("AppCommands_Validate_Detailed_Description", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_Validate_Detailed_Description", resourceCulture);
             }
         }
         
@@ -576,7 +576,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string AppCommands_Validate_Detailed_Title {
             get {
-                return ResourceManager.GetString("AppCommands_Validate_Detailed_Title", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_Validate_Detailed_Title", resourceCulture);
             }
         }
         
@@ -585,7 +585,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string AppCommands_Verify_Title {
             get {
-                return ResourceManager.GetString("AppCommands_Verify_Title", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_Verify_Title", resourceCulture);
             }
         }
         
@@ -594,7 +594,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string AppCommands_Verify_TooltipDescription {
             get {
-                return ResourceManager.GetString("AppCommands_Verify_TooltipDescription", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_Verify_TooltipDescription", resourceCulture);
             }
         }
         
@@ -603,7 +603,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string AppCommands_Verify_TooltipTitle {
             get {
-                return ResourceManager.GetString("AppCommands_Verify_TooltipTitle", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_Verify_TooltipTitle", resourceCulture);
             }
         }
         
@@ -612,7 +612,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string AppCrash_AttachmentExceedLimitSize {
             get {
-                return ResourceManager.GetString("AppCrash_AttachmentExceedLimitSize", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCrash_AttachmentExceedLimitSize", resourceCulture);
             }
         }
         
@@ -621,7 +621,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string AppCrash_AttachmentExceedLimitSizeTitle {
             get {
-                return ResourceManager.GetString("AppCrash_AttachmentExceedLimitSizeTitle", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCrash_AttachmentExceedLimitSizeTitle", resourceCulture);
             }
         }
         
@@ -630,7 +630,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string AppCrash_Contact {
             get {
-                return ResourceManager.GetString("AppCrash_Contact", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCrash_Contact", resourceCulture);
             }
         }
         
@@ -639,7 +639,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string AppCrash_ContactData {
             get {
-                return ResourceManager.GetString("AppCrash_ContactData", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCrash_ContactData", resourceCulture);
             }
         }
         
@@ -648,7 +648,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string AppCrash_CreateZipFileCommand {
             get {
-                return ResourceManager.GetString("AppCrash_CreateZipFileCommand", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCrash_CreateZipFileCommand", resourceCulture);
             }
         }
         
@@ -657,7 +657,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string AppCrash_Describe {
             get {
-                return ResourceManager.GetString("AppCrash_Describe", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCrash_Describe", resourceCulture);
             }
         }
         
@@ -666,7 +666,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string AppCrash_DescribeTooltip {
             get {
-                return ResourceManager.GetString("AppCrash_DescribeTooltip", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCrash_DescribeTooltip", resourceCulture);
             }
         }
         
@@ -677,7 +677,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string AppCrash_EMailBody {
             get {
-                return ResourceManager.GetString("AppCrash_EMailBody", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCrash_EMailBody", resourceCulture);
             }
         }
         
@@ -688,7 +688,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string AppCrash_EMailBodyWithAttachment {
             get {
-                return ResourceManager.GetString("AppCrash_EMailBodyWithAttachment", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCrash_EMailBodyWithAttachment", resourceCulture);
             }
         }
         
@@ -697,7 +697,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string AppCrash_EMailSubject {
             get {
-                return ResourceManager.GetString("AppCrash_EMailSubject", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCrash_EMailSubject", resourceCulture);
             }
         }
         
@@ -706,7 +706,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string AppCrash_FileName {
             get {
-                return ResourceManager.GetString("AppCrash_FileName", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCrash_FileName", resourceCulture);
             }
         }
         
@@ -715,7 +715,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string AppCrash_FileSaved {
             get {
-                return ResourceManager.GetString("AppCrash_FileSaved", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCrash_FileSaved", resourceCulture);
             }
         }
         
@@ -724,7 +724,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string AppCrash_FileSavedTitle {
             get {
-                return ResourceManager.GetString("AppCrash_FileSavedTitle", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCrash_FileSavedTitle", resourceCulture);
             }
         }
         
@@ -733,7 +733,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string AppCrash_InvalidSendMailSenderMessage {
             get {
-                return ResourceManager.GetString("AppCrash_InvalidSendMailSenderMessage", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCrash_InvalidSendMailSenderMessage", resourceCulture);
             }
         }
         
@@ -742,7 +742,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string AppCrash_InvalidSendMailSenderTitle {
             get {
-                return ResourceManager.GetString("AppCrash_InvalidSendMailSenderTitle", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCrash_InvalidSendMailSenderTitle", resourceCulture);
             }
         }
         
@@ -751,7 +751,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string AppCrash_Option_SaveToFile {
             get {
-                return ResourceManager.GetString("AppCrash_Option_SaveToFile", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCrash_Option_SaveToFile", resourceCulture);
             }
         }
         
@@ -760,7 +760,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string AppCrash_Option_SendMail {
             get {
-                return ResourceManager.GetString("AppCrash_Option_SendMail", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCrash_Option_SendMail", resourceCulture);
             }
         }
         
@@ -769,7 +769,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string AppCrash_PleaseSelectOneOption {
             get {
-                return ResourceManager.GetString("AppCrash_PleaseSelectOneOption", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCrash_PleaseSelectOneOption", resourceCulture);
             }
         }
         
@@ -778,7 +778,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string AppCrash_SelectedFolder {
             get {
-                return ResourceManager.GetString("AppCrash_SelectedFolder", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCrash_SelectedFolder", resourceCulture);
             }
         }
         
@@ -787,7 +787,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string AppCrash_SelectedFolderTooltip {
             get {
-                return ResourceManager.GetString("AppCrash_SelectedFolderTooltip", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCrash_SelectedFolderTooltip", resourceCulture);
             }
         }
         
@@ -796,7 +796,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string AppCrash_SendError {
             get {
-                return ResourceManager.GetString("AppCrash_SendError", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCrash_SendError", resourceCulture);
             }
         }
         
@@ -805,7 +805,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string AppCrash_SendMailAttachment {
             get {
-                return ResourceManager.GetString("AppCrash_SendMailAttachment", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCrash_SendMailAttachment", resourceCulture);
             }
         }
         
@@ -814,7 +814,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string AppCrash_SendMailAttachmentTooltip {
             get {
-                return ResourceManager.GetString("AppCrash_SendMailAttachmentTooltip", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCrash_SendMailAttachmentTooltip", resourceCulture);
             }
         }
         
@@ -823,7 +823,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string AppCrash_SendMailFailed {
             get {
-                return ResourceManager.GetString("AppCrash_SendMailFailed", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCrash_SendMailFailed", resourceCulture);
             }
         }
         
@@ -832,7 +832,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string AppCrash_SendMailFailedTitle {
             get {
-                return ResourceManager.GetString("AppCrash_SendMailFailedTitle", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCrash_SendMailFailedTitle", resourceCulture);
             }
         }
         
@@ -841,7 +841,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string AppCrash_SendMailSenderEmail {
             get {
-                return ResourceManager.GetString("AppCrash_SendMailSenderEmail", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCrash_SendMailSenderEmail", resourceCulture);
             }
         }
         
@@ -850,7 +850,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string AppCrash_SendMailSenderName {
             get {
-                return ResourceManager.GetString("AppCrash_SendMailSenderName", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCrash_SendMailSenderName", resourceCulture);
             }
         }
         
@@ -859,7 +859,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string AppCrash_SendMailSenderNameTooltip {
             get {
-                return ResourceManager.GetString("AppCrash_SendMailSenderNameTooltip", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCrash_SendMailSenderNameTooltip", resourceCulture);
             }
         }
         
@@ -868,7 +868,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string AppCrash_SendMailSenderTooltip {
             get {
-                return ResourceManager.GetString("AppCrash_SendMailSenderTooltip", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCrash_SendMailSenderTooltip", resourceCulture);
             }
         }
         
@@ -877,7 +877,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string AppCrash_StackTrace {
             get {
-                return ResourceManager.GetString("AppCrash_StackTrace", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCrash_StackTrace", resourceCulture);
             }
         }
         
@@ -886,7 +886,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string AppCrash_StoppedWorking {
             get {
-                return ResourceManager.GetString("AppCrash_StoppedWorking", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCrash_StoppedWorking", resourceCulture);
             }
         }
         
@@ -895,7 +895,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string AppendTagsFromRecipe_DebugLog {
             get {
-                return ResourceManager.GetString("AppendTagsFromRecipe_DebugLog", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppendTagsFromRecipe_DebugLog", resourceCulture);
             }
         }
         
@@ -904,7 +904,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Apply_To_All_Members_Caption {
             get {
-                return ResourceManager.GetString("Apply_To_All_Members_Caption", Hvh4ynG8va8);
+                return ResourceManager.GetString("Apply_To_All_Members_Caption", resourceCulture);
             }
         }
         
@@ -913,7 +913,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Apply_To_All_Members_Confirm {
             get {
-                return ResourceManager.GetString("Apply_To_All_Members_Confirm", Hvh4ynG8va8);
+                return ResourceManager.GetString("Apply_To_All_Members_Confirm", resourceCulture);
             }
         }
         
@@ -922,7 +922,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ApplyingEngineeringPassword_Caption {
             get {
-                return ResourceManager.GetString("ApplyingEngineeringPassword_Caption", Hvh4ynG8va8);
+                return ResourceManager.GetString("ApplyingEngineeringPassword_Caption", resourceCulture);
             }
         }
         
@@ -931,7 +931,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ApplyingEngineeringPassword_Msg {
             get {
-                return ResourceManager.GetString("ApplyingEngineeringPassword_Msg", Hvh4ynG8va8);
+                return ResourceManager.GetString("ApplyingEngineeringPassword_Msg", resourceCulture);
             }
         }
         
@@ -940,7 +940,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string AppServer_Engine {
             get {
-                return ResourceManager.GetString("AppServer_Engine", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppServer_Engine", resourceCulture);
             }
         }
         
@@ -949,7 +949,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Audit_Database {
             get {
-                return ResourceManager.GetString("Audit_Database", Hvh4ynG8va8);
+                return ResourceManager.GetString("Audit_Database", resourceCulture);
             }
         }
         
@@ -958,7 +958,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Audit_Disabled {
             get {
-                return ResourceManager.GetString("Audit_Disabled", Hvh4ynG8va8);
+                return ResourceManager.GetString("Audit_Disabled", resourceCulture);
             }
         }
         
@@ -967,7 +967,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Audit_Enabled {
             get {
-                return ResourceManager.GetString("Audit_Enabled", Hvh4ynG8va8);
+                return ResourceManager.GetString("Audit_Enabled", resourceCulture);
             }
         }
         
@@ -976,7 +976,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Audit_Logout_ESignTries {
             get {
-                return ResourceManager.GetString("Audit_Logout_ESignTries", Hvh4ynG8va8);
+                return ResourceManager.GetString("Audit_Logout_ESignTries", resourceCulture);
             }
         }
         
@@ -985,7 +985,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Audit_Logout_InativeTime {
             get {
-                return ResourceManager.GetString("Audit_Logout_InativeTime", Hvh4ynG8va8);
+                return ResourceManager.GetString("Audit_Logout_InativeTime", resourceCulture);
             }
         }
         
@@ -994,7 +994,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Audit_NewEntry {
             get {
-                return ResourceManager.GetString("Audit_NewEntry", Hvh4ynG8va8);
+                return ResourceManager.GetString("Audit_NewEntry", resourceCulture);
             }
         }
         
@@ -1003,7 +1003,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string AutomaticOPCServerInit_Description {
             get {
-                return ResourceManager.GetString("AutomaticOPCServerInit_Description", Hvh4ynG8va8);
+                return ResourceManager.GetString("AutomaticOPCServerInit_Description", resourceCulture);
             }
         }
         
@@ -1012,7 +1012,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string AutomaticOPCServerInit_Label {
             get {
-                return ResourceManager.GetString("AutomaticOPCServerInit_Label", Hvh4ynG8va8);
+                return ResourceManager.GetString("AutomaticOPCServerInit_Label", resourceCulture);
             }
         }
         
@@ -1021,7 +1021,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string AutomaticOPCServerInit_Tooltip {
             get {
-                return ResourceManager.GetString("AutomaticOPCServerInit_Tooltip", Hvh4ynG8va8);
+                return ResourceManager.GetString("AutomaticOPCServerInit_Tooltip", resourceCulture);
             }
         }
         
@@ -1030,7 +1030,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Backup_Error {
             get {
-                return ResourceManager.GetString("Backup_Error", Hvh4ynG8va8);
+                return ResourceManager.GetString("Backup_Error", resourceCulture);
             }
         }
         
@@ -1039,7 +1039,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string BadFormat {
             get {
-                return ResourceManager.GetString("BadFormat", Hvh4ynG8va8);
+                return ResourceManager.GetString("BadFormat", resourceCulture);
             }
         }
         
@@ -1048,7 +1048,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string BeginCompoundDo_Exception {
             get {
-                return ResourceManager.GetString("BeginCompoundDo_Exception", Hvh4ynG8va8);
+                return ResourceManager.GetString("BeginCompoundDo_Exception", resourceCulture);
             }
         }
         
@@ -1057,7 +1057,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Bitmap_StretchType_Fill {
             get {
-                return ResourceManager.GetString("Bitmap_StretchType_Fill", Hvh4ynG8va8);
+                return ResourceManager.GetString("Bitmap_StretchType_Fill", resourceCulture);
             }
         }
         
@@ -1066,7 +1066,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Bitmap_StretchType_None {
             get {
-                return ResourceManager.GetString("Bitmap_StretchType_None", Hvh4ynG8va8);
+                return ResourceManager.GetString("Bitmap_StretchType_None", resourceCulture);
             }
         }
         
@@ -1075,7 +1075,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Bitmap_StretchType_Uniform {
             get {
-                return ResourceManager.GetString("Bitmap_StretchType_Uniform", Hvh4ynG8va8);
+                return ResourceManager.GetString("Bitmap_StretchType_Uniform", resourceCulture);
             }
         }
         
@@ -1084,7 +1084,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Bitmap_StretchType_UniformToFill {
             get {
-                return ResourceManager.GetString("Bitmap_StretchType_UniformToFill", Hvh4ynG8va8);
+                return ResourceManager.GetString("Bitmap_StretchType_UniformToFill", resourceCulture);
             }
         }
         
@@ -1093,7 +1093,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string BitmapProperty_Header {
             get {
-                return ResourceManager.GetString("BitmapProperty_Header", Hvh4ynG8va8);
+                return ResourceManager.GetString("BitmapProperty_Header", resourceCulture);
             }
         }
         
@@ -1102,7 +1102,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string BoolAlarm_None {
             get {
-                return ResourceManager.GetString("BoolAlarm_None", Hvh4ynG8va8);
+                return ResourceManager.GetString("BoolAlarm_None", resourceCulture);
             }
         }
         
@@ -1111,7 +1111,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string BoolAlarm_Off {
             get {
-                return ResourceManager.GetString("BoolAlarm_Off", Hvh4ynG8va8);
+                return ResourceManager.GetString("BoolAlarm_Off", resourceCulture);
             }
         }
         
@@ -1120,7 +1120,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string BoolAlarm_On {
             get {
-                return ResourceManager.GetString("BoolAlarm_On", Hvh4ynG8va8);
+                return ResourceManager.GetString("BoolAlarm_On", resourceCulture);
             }
         }
         
@@ -1129,7 +1129,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string BooleanAlarm_Header {
             get {
-                return ResourceManager.GetString("BooleanAlarm_Header", Hvh4ynG8va8);
+                return ResourceManager.GetString("BooleanAlarm_Header", resourceCulture);
             }
         }
         
@@ -1138,7 +1138,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string BooleanAlarm_Header_Enable {
             get {
-                return ResourceManager.GetString("BooleanAlarm_Header_Enable", Hvh4ynG8va8);
+                return ResourceManager.GetString("BooleanAlarm_Header_Enable", resourceCulture);
             }
         }
         
@@ -1147,7 +1147,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string BooleanType_False {
             get {
-                return ResourceManager.GetString("BooleanType_False", Hvh4ynG8va8);
+                return ResourceManager.GetString("BooleanType_False", resourceCulture);
             }
         }
         
@@ -1156,7 +1156,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string BooleanType_True {
             get {
-                return ResourceManager.GetString("BooleanType_True", Hvh4ynG8va8);
+                return ResourceManager.GetString("BooleanType_True", resourceCulture);
             }
         }
         
@@ -1165,7 +1165,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string BoolParameter_OffMessage {
             get {
-                return ResourceManager.GetString("BoolParameter_OffMessage", Hvh4ynG8va8);
+                return ResourceManager.GetString("BoolParameter_OffMessage", resourceCulture);
             }
         }
         
@@ -1174,7 +1174,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string BoolParameter_OnMessage {
             get {
-                return ResourceManager.GetString("BoolParameter_OnMessage", Hvh4ynG8va8);
+                return ResourceManager.GetString("BoolParameter_OnMessage", resourceCulture);
             }
         }
         
@@ -1183,7 +1183,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string BrowsePath_Exception {
             get {
-                return ResourceManager.GetString("BrowsePath_Exception", Hvh4ynG8va8);
+                return ResourceManager.GetString("BrowsePath_Exception", resourceCulture);
             }
         }
         
@@ -1192,7 +1192,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string BrushDialog_Alignment {
             get {
-                return ResourceManager.GetString("BrushDialog_Alignment", Hvh4ynG8va8);
+                return ResourceManager.GetString("BrushDialog_Alignment", resourceCulture);
             }
         }
         
@@ -1201,7 +1201,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string BrushDialog_BasicColors {
             get {
-                return ResourceManager.GetString("BrushDialog_BasicColors", Hvh4ynG8va8);
+                return ResourceManager.GetString("BrushDialog_BasicColors", resourceCulture);
             }
         }
         
@@ -1210,7 +1210,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string BrushDialog_CustomColors {
             get {
-                return ResourceManager.GetString("BrushDialog_CustomColors", Hvh4ynG8va8);
+                return ResourceManager.GetString("BrushDialog_CustomColors", resourceCulture);
             }
         }
         
@@ -1219,7 +1219,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string BrushDialog_Dynamic {
             get {
-                return ResourceManager.GetString("BrushDialog_Dynamic", Hvh4ynG8va8);
+                return ResourceManager.GetString("BrushDialog_Dynamic", resourceCulture);
             }
         }
         
@@ -1228,7 +1228,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string BrushDialog_DynamicError {
             get {
-                return ResourceManager.GetString("BrushDialog_DynamicError", Hvh4ynG8va8);
+                return ResourceManager.GetString("BrushDialog_DynamicError", resourceCulture);
             }
         }
         
@@ -1237,7 +1237,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string BrushDialog_Fill {
             get {
-                return ResourceManager.GetString("BrushDialog_Fill", Hvh4ynG8va8);
+                return ResourceManager.GetString("BrushDialog_Fill", resourceCulture);
             }
         }
         
@@ -1246,7 +1246,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string BrushDialog_FlipX {
             get {
-                return ResourceManager.GetString("BrushDialog_FlipX", Hvh4ynG8va8);
+                return ResourceManager.GetString("BrushDialog_FlipX", resourceCulture);
             }
         }
         
@@ -1255,7 +1255,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string BrushDialog_FlipXY {
             get {
-                return ResourceManager.GetString("BrushDialog_FlipXY", Hvh4ynG8va8);
+                return ResourceManager.GetString("BrushDialog_FlipXY", resourceCulture);
             }
         }
         
@@ -1264,7 +1264,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string BrushDialog_FlipY {
             get {
-                return ResourceManager.GetString("BrushDialog_FlipY", Hvh4ynG8va8);
+                return ResourceManager.GetString("BrushDialog_FlipY", resourceCulture);
             }
         }
         
@@ -1273,7 +1273,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string BrushDialog_Gradient {
             get {
-                return ResourceManager.GetString("BrushDialog_Gradient", Hvh4ynG8va8);
+                return ResourceManager.GetString("BrushDialog_Gradient", resourceCulture);
             }
         }
         
@@ -1282,7 +1282,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string BrushDialog_ImageError {
             get {
-                return ResourceManager.GetString("BrushDialog_ImageError", Hvh4ynG8va8);
+                return ResourceManager.GetString("BrushDialog_ImageError", resourceCulture);
             }
         }
         
@@ -1291,7 +1291,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string BrushDialog_None {
             get {
-                return ResourceManager.GetString("BrushDialog_None", Hvh4ynG8va8);
+                return ResourceManager.GetString("BrushDialog_None", resourceCulture);
             }
         }
         
@@ -1300,7 +1300,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string BrushDialog_Picture {
             get {
-                return ResourceManager.GetString("BrushDialog_Picture", Hvh4ynG8va8);
+                return ResourceManager.GetString("BrushDialog_Picture", resourceCulture);
             }
         }
         
@@ -1309,7 +1309,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string BrushDialog_PictureProperties {
             get {
-                return ResourceManager.GetString("BrushDialog_PictureProperties", Hvh4ynG8va8);
+                return ResourceManager.GetString("BrushDialog_PictureProperties", resourceCulture);
             }
         }
         
@@ -1318,7 +1318,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string BrushDialog_Preview {
             get {
-                return ResourceManager.GetString("BrushDialog_Preview", Hvh4ynG8va8);
+                return ResourceManager.GetString("BrushDialog_Preview", resourceCulture);
             }
         }
         
@@ -1327,7 +1327,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string BrushDialog_StretchMode {
             get {
-                return ResourceManager.GetString("BrushDialog_StretchMode", Hvh4ynG8va8);
+                return ResourceManager.GetString("BrushDialog_StretchMode", resourceCulture);
             }
         }
         
@@ -1336,7 +1336,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string BrushDialog_Tile {
             get {
-                return ResourceManager.GetString("BrushDialog_Tile", Hvh4ynG8va8);
+                return ResourceManager.GetString("BrushDialog_Tile", resourceCulture);
             }
         }
         
@@ -1345,7 +1345,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string BrushDialog_TileMode {
             get {
-                return ResourceManager.GetString("BrushDialog_TileMode", Hvh4ynG8va8);
+                return ResourceManager.GetString("BrushDialog_TileMode", resourceCulture);
             }
         }
         
@@ -1354,7 +1354,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string BrushDialog_Tiles {
             get {
-                return ResourceManager.GetString("BrushDialog_Tiles", Hvh4ynG8va8);
+                return ResourceManager.GetString("BrushDialog_Tiles", resourceCulture);
             }
         }
         
@@ -1363,7 +1363,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string BrushDialog_Title {
             get {
-                return ResourceManager.GetString("BrushDialog_Title", Hvh4ynG8va8);
+                return ResourceManager.GetString("BrushDialog_Title", resourceCulture);
             }
         }
         
@@ -1372,7 +1372,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string BrushDialog_Uniform {
             get {
-                return ResourceManager.GetString("BrushDialog_Uniform", Hvh4ynG8va8);
+                return ResourceManager.GetString("BrushDialog_Uniform", resourceCulture);
             }
         }
         
@@ -1381,7 +1381,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string BrushDialog_UniformToFill {
             get {
-                return ResourceManager.GetString("BrushDialog_UniformToFill", Hvh4ynG8va8);
+                return ResourceManager.GetString("BrushDialog_UniformToFill", resourceCulture);
             }
         }
         
@@ -1390,7 +1390,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string BrushDialog_X {
             get {
-                return ResourceManager.GetString("BrushDialog_X", Hvh4ynG8va8);
+                return ResourceManager.GetString("BrushDialog_X", resourceCulture);
             }
         }
         
@@ -1399,7 +1399,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string BrushDialog_XvsY {
             get {
-                return ResourceManager.GetString("BrushDialog_XvsY", Hvh4ynG8va8);
+                return ResourceManager.GetString("BrushDialog_XvsY", resourceCulture);
             }
         }
         
@@ -1408,7 +1408,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string BrushDialog_Y {
             get {
-                return ResourceManager.GetString("BrushDialog_Y", Hvh4ynG8va8);
+                return ResourceManager.GetString("BrushDialog_Y", resourceCulture);
             }
         }
         
@@ -1417,7 +1417,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string btn_AHeader {
             get {
-                return ResourceManager.GetString("btn_AHeader", Hvh4ynG8va8);
+                return ResourceManager.GetString("btn_AHeader", resourceCulture);
             }
         }
         
@@ -1426,7 +1426,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string btnAdd {
             get {
-                return ResourceManager.GetString("btnAdd", Hvh4ynG8va8);
+                return ResourceManager.GetString("btnAdd", resourceCulture);
             }
         }
         
@@ -1435,7 +1435,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string btnAddNew {
             get {
-                return ResourceManager.GetString("btnAddNew", Hvh4ynG8va8);
+                return ResourceManager.GetString("btnAddNew", resourceCulture);
             }
         }
         
@@ -1444,7 +1444,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string btnAdvanced {
             get {
-                return ResourceManager.GetString("btnAdvanced", Hvh4ynG8va8);
+                return ResourceManager.GetString("btnAdvanced", resourceCulture);
             }
         }
         
@@ -1453,7 +1453,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string btnApplyChanges {
             get {
-                return ResourceManager.GetString("btnApplyChanges", Hvh4ynG8va8);
+                return ResourceManager.GetString("btnApplyChanges", resourceCulture);
             }
         }
         
@@ -1462,7 +1462,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string btnBackground {
             get {
-                return ResourceManager.GetString("btnBackground", Hvh4ynG8va8);
+                return ResourceManager.GetString("btnBackground", resourceCulture);
             }
         }
         
@@ -1471,7 +1471,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string btnCancel {
             get {
-                return ResourceManager.GetString("btnCancel", Hvh4ynG8va8);
+                return ResourceManager.GetString("btnCancel", resourceCulture);
             }
         }
         
@@ -1480,7 +1480,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string btnClose {
             get {
-                return ResourceManager.GetString("btnClose", Hvh4ynG8va8);
+                return ResourceManager.GetString("btnClose", resourceCulture);
             }
         }
         
@@ -1489,7 +1489,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string btnDelete {
             get {
-                return ResourceManager.GetString("btnDelete", Hvh4ynG8va8);
+                return ResourceManager.GetString("btnDelete", resourceCulture);
             }
         }
         
@@ -1498,7 +1498,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string btnDiscardChanges {
             get {
-                return ResourceManager.GetString("btnDiscardChanges", Hvh4ynG8va8);
+                return ResourceManager.GetString("btnDiscardChanges", resourceCulture);
             }
         }
         
@@ -1507,7 +1507,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string btnDynamicImage {
             get {
-                return ResourceManager.GetString("btnDynamicImage", Hvh4ynG8va8);
+                return ResourceManager.GetString("btnDynamicImage", resourceCulture);
             }
         }
         
@@ -1516,7 +1516,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string btnEdit {
             get {
-                return ResourceManager.GetString("btnEdit", Hvh4ynG8va8);
+                return ResourceManager.GetString("btnEdit", resourceCulture);
             }
         }
         
@@ -1525,7 +1525,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string btnExport {
             get {
-                return ResourceManager.GetString("btnExport", Hvh4ynG8va8);
+                return ResourceManager.GetString("btnExport", resourceCulture);
             }
         }
         
@@ -1534,7 +1534,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string btnImport {
             get {
-                return ResourceManager.GetString("btnImport", Hvh4ynG8va8);
+                return ResourceManager.GetString("btnImport", resourceCulture);
             }
         }
         
@@ -1543,7 +1543,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string btnNew {
             get {
-                return ResourceManager.GetString("btnNew", Hvh4ynG8va8);
+                return ResourceManager.GetString("btnNew", resourceCulture);
             }
         }
         
@@ -1552,7 +1552,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string btnNo {
             get {
-                return ResourceManager.GetString("btnNo", Hvh4ynG8va8);
+                return ResourceManager.GetString("btnNo", resourceCulture);
             }
         }
         
@@ -1561,7 +1561,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string btnOK {
             get {
-                return ResourceManager.GetString("btnOK", Hvh4ynG8va8);
+                return ResourceManager.GetString("btnOK", resourceCulture);
             }
         }
         
@@ -1570,7 +1570,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string btnRemove {
             get {
-                return ResourceManager.GetString("btnRemove", Hvh4ynG8va8);
+                return ResourceManager.GetString("btnRemove", resourceCulture);
             }
         }
         
@@ -1579,7 +1579,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string btnRemoveAll {
             get {
-                return ResourceManager.GetString("btnRemoveAll", Hvh4ynG8va8);
+                return ResourceManager.GetString("btnRemoveAll", resourceCulture);
             }
         }
         
@@ -1588,7 +1588,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string btnRename {
             get {
-                return ResourceManager.GetString("btnRename", Hvh4ynG8va8);
+                return ResourceManager.GetString("btnRename", resourceCulture);
             }
         }
         
@@ -1597,7 +1597,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string btnReset {
             get {
-                return ResourceManager.GetString("btnReset", Hvh4ynG8va8);
+                return ResourceManager.GetString("btnReset", resourceCulture);
             }
         }
         
@@ -1606,7 +1606,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string btnSearch {
             get {
-                return ResourceManager.GetString("btnSearch", Hvh4ynG8va8);
+                return ResourceManager.GetString("btnSearch", resourceCulture);
             }
         }
         
@@ -1615,7 +1615,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string btnThumbnail {
             get {
-                return ResourceManager.GetString("btnThumbnail", Hvh4ynG8va8);
+                return ResourceManager.GetString("btnThumbnail", resourceCulture);
             }
         }
         
@@ -1624,7 +1624,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string btnUpdate {
             get {
-                return ResourceManager.GetString("btnUpdate", Hvh4ynG8va8);
+                return ResourceManager.GetString("btnUpdate", resourceCulture);
             }
         }
         
@@ -1633,7 +1633,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string btnWindows {
             get {
-                return ResourceManager.GetString("btnWindows", Hvh4ynG8va8);
+                return ResourceManager.GetString("btnWindows", resourceCulture);
             }
         }
         
@@ -1642,7 +1642,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string btnYes {
             get {
-                return ResourceManager.GetString("btnYes", Hvh4ynG8va8);
+                return ResourceManager.GetString("btnYes", resourceCulture);
             }
         }
         
@@ -1651,7 +1651,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string BuildCode_Exception {
             get {
-                return ResourceManager.GetString("BuildCode_Exception", Hvh4ynG8va8);
+                return ResourceManager.GetString("BuildCode_Exception", resourceCulture);
             }
         }
         
@@ -1660,7 +1660,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ButtonSetTags_AddTag {
             get {
-                return ResourceManager.GetString("ButtonSetTags_AddTag", Hvh4ynG8va8);
+                return ResourceManager.GetString("ButtonSetTags_AddTag", resourceCulture);
             }
         }
         
@@ -1669,7 +1669,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ButtonSetTags_RemoveTag {
             get {
-                return ResourceManager.GetString("ButtonSetTags_RemoveTag", Hvh4ynG8va8);
+                return ResourceManager.GetString("ButtonSetTags_RemoveTag", resourceCulture);
             }
         }
         
@@ -1678,7 +1678,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ButtonSetTags_TagTitle {
             get {
-                return ResourceManager.GetString("ButtonSetTags_TagTitle", Hvh4ynG8va8);
+                return ResourceManager.GetString("ButtonSetTags_TagTitle", resourceCulture);
             }
         }
         
@@ -1687,7 +1687,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ButtonSetTags_Title {
             get {
-                return ResourceManager.GetString("ButtonSetTags_Title", Hvh4ynG8va8);
+                return ResourceManager.GetString("ButtonSetTags_Title", resourceCulture);
             }
         }
         
@@ -1696,7 +1696,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ButtonSetTags_ValueTitle {
             get {
-                return ResourceManager.GetString("ButtonSetTags_ValueTitle", Hvh4ynG8va8);
+                return ResourceManager.GetString("ButtonSetTags_ValueTitle", resourceCulture);
             }
         }
         
@@ -1705,7 +1705,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ButtonToogle {
             get {
-                return ResourceManager.GetString("ButtonToogle", Hvh4ynG8va8);
+                return ResourceManager.GetString("ButtonToogle", resourceCulture);
             }
         }
     }

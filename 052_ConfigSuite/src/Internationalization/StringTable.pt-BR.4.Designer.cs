@@ -14,7 +14,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_Runtime_Label {
             get {
-                return ResourceManager.GetString("Main_Runtime_Label", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_Runtime_Label", resourceCulture);
             }
         }
         
@@ -23,7 +23,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_RuntimeCommand_Label {
             get {
-                return ResourceManager.GetString("Main_RuntimeCommand_Label", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_RuntimeCommand_Label", resourceCulture);
             }
         }
         
@@ -32,7 +32,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_RunTime_Confirm_App {
             get {
-                return ResourceManager.GetString("Main_RunTime_Confirm_App", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_RunTime_Confirm_App", resourceCulture);
             }
         }
         
@@ -41,7 +41,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_Screens {
             get {
-                return ResourceManager.GetString("Main_Screens", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_Screens", resourceCulture);
             }
         }
         
@@ -50,7 +50,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_Scripts_Label {
             get {
-                return ResourceManager.GetString("Main_Scripts_Label", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_Scripts_Label", resourceCulture);
             }
         }
         
@@ -59,7 +59,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_ScriptsCommand_Label {
             get {
-                return ResourceManager.GetString("Main_ScriptsCommand_Label", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_ScriptsCommand_Label", resourceCulture);
             }
         }
         
@@ -68,7 +68,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_Security_Audit {
             get {
-                return ResourceManager.GetString("Main_Security_Audit", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_Security_Audit", resourceCulture);
             }
         }
         
@@ -77,7 +77,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_Security_HasEngineeringAccess {
             get {
-                return ResourceManager.GetString("Main_Security_HasEngineeringAccess", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_Security_HasEngineeringAccess", resourceCulture);
             }
         }
         
@@ -86,7 +86,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_Security_InitialUser_Label {
             get {
-                return ResourceManager.GetString("Main_Security_InitialUser_Label", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_Security_InitialUser_Label", resourceCulture);
             }
         }
         
@@ -95,7 +95,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_Security_IsFullScreen {
             get {
-                return ResourceManager.GetString("Main_Security_IsFullScreen", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_Security_IsFullScreen", resourceCulture);
             }
         }
         
@@ -104,7 +104,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_Security_Label {
             get {
-                return ResourceManager.GetString("Main_Security_Label", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_Security_Label", resourceCulture);
             }
         }
         
@@ -113,7 +113,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_Security_LabelTitle {
             get {
-                return ResourceManager.GetString("Main_Security_LabelTitle", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_Security_LabelTitle", resourceCulture);
             }
         }
         
@@ -122,7 +122,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_Security_OnOff {
             get {
-                return ResourceManager.GetString("Main_Security_OnOff", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_Security_OnOff", resourceCulture);
             }
         }
         
@@ -131,7 +131,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_Security_Settings {
             get {
-                return ResourceManager.GetString("Main_Security_Settings", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_Security_Settings", resourceCulture);
             }
         }
         
@@ -140,7 +140,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_Security_ShowScreens {
             get {
-                return ResourceManager.GetString("Main_Security_ShowScreens", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_Security_ShowScreens", resourceCulture);
             }
         }
         
@@ -149,7 +149,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_Security_StartupScreen_Label {
             get {
-                return ResourceManager.GetString("Main_Security_StartupScreen_Label", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_Security_StartupScreen_Label", resourceCulture);
             }
         }
         
@@ -158,7 +158,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_Security_Templates {
             get {
-                return ResourceManager.GetString("Main_Security_Templates", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_Security_Templates", resourceCulture);
             }
         }
         
@@ -167,7 +167,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_Security_UserProfile {
             get {
-                return ResourceManager.GetString("Main_Security_UserProfile", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_Security_UserProfile", resourceCulture);
             }
         }
         
@@ -176,7 +176,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_Tags_Label {
             get {
-                return ResourceManager.GetString("Main_Tags_Label", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_Tags_Label", resourceCulture);
             }
         }
         
@@ -185,7 +185,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_TagsCommand_Label {
             get {
-                return ResourceManager.GetString("Main_TagsCommand_Label", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_TagsCommand_Label", resourceCulture);
             }
         }
         
@@ -194,7 +194,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_Title {
             get {
-                return ResourceManager.GetString("Main_Title", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_Title", resourceCulture);
             }
         }
         
@@ -203,7 +203,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_Tunneling_Label {
             get {
-                return ResourceManager.GetString("Main_Tunneling_Label", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_Tunneling_Label", resourceCulture);
             }
         }
         
@@ -212,7 +212,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_TunnelingCommand_Label {
             get {
-                return ResourceManager.GetString("Main_TunnelingCommand_Label", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_TunnelingCommand_Label", resourceCulture);
             }
         }
         
@@ -221,7 +221,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_UserFunction_Label {
             get {
-                return ResourceManager.GetString("Main_UserFunction_Label", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_UserFunction_Label", resourceCulture);
             }
         }
         
@@ -230,7 +230,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_UserFunctionCommand_Label {
             get {
-                return ResourceManager.GetString("Main_UserFunctionCommand_Label", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_UserFunctionCommand_Label", resourceCulture);
             }
         }
         
@@ -239,7 +239,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_View_Label {
             get {
-                return ResourceManager.GetString("Main_View_Label", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_View_Label", resourceCulture);
             }
         }
         
@@ -248,7 +248,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_ViewCommand_Label {
             get {
-                return ResourceManager.GetString("Main_ViewCommand_Label", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_ViewCommand_Label", resourceCulture);
             }
         }
         
@@ -257,7 +257,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_VXL_Label {
             get {
-                return ResourceManager.GetString("Main_VXL_Label", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_VXL_Label", resourceCulture);
             }
         }
         
@@ -266,7 +266,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_VXLCommand_Label {
             get {
-                return ResourceManager.GetString("Main_VXLCommand_Label", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_VXLCommand_Label", resourceCulture);
             }
         }
         
@@ -275,7 +275,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_WindowClosing_Confirm_Caption {
             get {
-                return ResourceManager.GetString("Main_WindowClosing_Confirm_Caption", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_WindowClosing_Confirm_Caption", resourceCulture);
             }
         }
         
@@ -284,7 +284,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_WindowClosing_Confirm_Text {
             get {
-                return ResourceManager.GetString("Main_WindowClosing_Confirm_Text", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_WindowClosing_Confirm_Text", resourceCulture);
             }
         }
         
@@ -293,7 +293,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ManagedContentCommands_Activate {
             get {
-                return ResourceManager.GetString("ManagedContentCommands_Activate", Hvh4ynG8va8);
+                return ResourceManager.GetString("ManagedContentCommands_Activate", resourceCulture);
             }
         }
         
@@ -302,7 +302,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ManagedContentCommands_Close {
             get {
-                return ResourceManager.GetString("ManagedContentCommands_Close", Hvh4ynG8va8);
+                return ResourceManager.GetString("ManagedContentCommands_Close", resourceCulture);
             }
         }
         
@@ -311,7 +311,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ManagedContentCommands_Hide {
             get {
-                return ResourceManager.GetString("ManagedContentCommands_Hide", Hvh4ynG8va8);
+                return ResourceManager.GetString("ManagedContentCommands_Hide", resourceCulture);
             }
         }
         
@@ -320,7 +320,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ManagedContentCommands_Show {
             get {
-                return ResourceManager.GetString("ManagedContentCommands_Show", Hvh4ynG8va8);
+                return ResourceManager.GetString("ManagedContentCommands_Show", resourceCulture);
             }
         }
         
@@ -329,7 +329,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string MatrixGrid_DepthError {
             get {
-                return ResourceManager.GetString("MatrixGrid_DepthError", Hvh4ynG8va8);
+                return ResourceManager.GetString("MatrixGrid_DepthError", resourceCulture);
             }
         }
         
@@ -338,7 +338,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string MatrixGrid_NamePrefix {
             get {
-                return ResourceManager.GetString("MatrixGrid_NamePrefix", Hvh4ynG8va8);
+                return ResourceManager.GetString("MatrixGrid_NamePrefix", resourceCulture);
             }
         }
         
@@ -347,7 +347,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string MaxChangedValueMessage {
             get {
-                return ResourceManager.GetString("MaxChangedValueMessage", Hvh4ynG8va8);
+                return ResourceManager.GetString("MaxChangedValueMessage", resourceCulture);
             }
         }
         
@@ -356,7 +356,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string MaxMinValueError {
             get {
-                return ResourceManager.GetString("MaxMinValueError", Hvh4ynG8va8);
+                return ResourceManager.GetString("MaxMinValueError", resourceCulture);
             }
         }
         
@@ -365,7 +365,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string MaxValueMessage {
             get {
-                return ResourceManager.GetString("MaxValueMessage", Hvh4ynG8va8);
+                return ResourceManager.GetString("MaxValueMessage", resourceCulture);
             }
         }
         
@@ -374,7 +374,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string MemberError {
             get {
-                return ResourceManager.GetString("MemberError", Hvh4ynG8va8);
+                return ResourceManager.GetString("MemberError", resourceCulture);
             }
         }
         
@@ -383,7 +383,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Menu_Icon {
             get {
-                return ResourceManager.GetString("Menu_Icon", Hvh4ynG8va8);
+                return ResourceManager.GetString("Menu_Icon", resourceCulture);
             }
         }
         
@@ -392,7 +392,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string menuAbout {
             get {
-                return ResourceManager.GetString("menuAbout", Hvh4ynG8va8);
+                return ResourceManager.GetString("menuAbout", resourceCulture);
             }
         }
         
@@ -401,7 +401,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string MenuConfig_AddNewNode {
             get {
-                return ResourceManager.GetString("MenuConfig_AddNewNode", Hvh4ynG8va8);
+                return ResourceManager.GetString("MenuConfig_AddNewNode", resourceCulture);
             }
         }
         
@@ -410,7 +410,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string MenuConfig_ConfigHeader {
             get {
-                return ResourceManager.GetString("MenuConfig_ConfigHeader", Hvh4ynG8va8);
+                return ResourceManager.GetString("MenuConfig_ConfigHeader", resourceCulture);
             }
         }
         
@@ -419,7 +419,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string MenuConfig_DragDropError {
             get {
-                return ResourceManager.GetString("MenuConfig_DragDropError", Hvh4ynG8va8);
+                return ResourceManager.GetString("MenuConfig_DragDropError", resourceCulture);
             }
         }
         
@@ -428,7 +428,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string MenuConfig_Expression {
             get {
-                return ResourceManager.GetString("MenuConfig_Expression", Hvh4ynG8va8);
+                return ResourceManager.GetString("MenuConfig_Expression", resourceCulture);
             }
         }
         
@@ -437,7 +437,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string MenuConfig_RemoveSelectedNode {
             get {
-                return ResourceManager.GetString("MenuConfig_RemoveSelectedNode", Hvh4ynG8va8);
+                return ResourceManager.GetString("MenuConfig_RemoveSelectedNode", resourceCulture);
             }
         }
         
@@ -446,7 +446,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string MenuConfig_SelectedItem {
             get {
-                return ResourceManager.GetString("MenuConfig_SelectedItem", Hvh4ynG8va8);
+                return ResourceManager.GetString("MenuConfig_SelectedItem", resourceCulture);
             }
         }
         
@@ -455,7 +455,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string MenuConfig_TreeViewHeader {
             get {
-                return ResourceManager.GetString("MenuConfig_TreeViewHeader", Hvh4ynG8va8);
+                return ResourceManager.GetString("MenuConfig_TreeViewHeader", resourceCulture);
             }
         }
         
@@ -464,7 +464,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string menuContact {
             get {
-                return ResourceManager.GetString("menuContact", Hvh4ynG8va8);
+                return ResourceManager.GetString("menuContact", resourceCulture);
             }
         }
         
@@ -473,7 +473,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string MenuDeletNodeWithChildren {
             get {
-                return ResourceManager.GetString("MenuDeletNodeWithChildren", Hvh4ynG8va8);
+                return ResourceManager.GetString("MenuDeletNodeWithChildren", resourceCulture);
             }
         }
         
@@ -482,7 +482,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string menuFilter_Origin {
             get {
-                return ResourceManager.GetString("menuFilter_Origin", Hvh4ynG8va8);
+                return ResourceManager.GetString("menuFilter_Origin", resourceCulture);
             }
         }
         
@@ -491,7 +491,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string menuHelp {
             get {
-                return ResourceManager.GetString("menuHelp", Hvh4ynG8va8);
+                return ResourceManager.GetString("menuHelp", resourceCulture);
             }
         }
         
@@ -500,7 +500,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string MenuIcon_Error {
             get {
-                return ResourceManager.GetString("MenuIcon_Error", Hvh4ynG8va8);
+                return ResourceManager.GetString("MenuIcon_Error", resourceCulture);
             }
         }
         
@@ -509,7 +509,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string MenuNewFolder {
             get {
-                return ResourceManager.GetString("MenuNewFolder", Hvh4ynG8va8);
+                return ResourceManager.GetString("MenuNewFolder", resourceCulture);
             }
         }
         
@@ -518,7 +518,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string menuRegister {
             get {
-                return ResourceManager.GetString("menuRegister", Hvh4ynG8va8);
+                return ResourceManager.GetString("menuRegister", resourceCulture);
             }
         }
         
@@ -527,7 +527,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string MessageBox_ApplyToAlText {
             get {
-                return ResourceManager.GetString("MessageBox_ApplyToAlText", Hvh4ynG8va8);
+                return ResourceManager.GetString("MessageBox_ApplyToAlText", resourceCulture);
             }
         }
         
@@ -536,7 +536,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Migration_Cancel {
             get {
-                return ResourceManager.GetString("Migration_Cancel", Hvh4ynG8va8);
+                return ResourceManager.GetString("Migration_Cancel", resourceCulture);
             }
         }
         
@@ -545,7 +545,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Migration_Error {
             get {
-                return ResourceManager.GetString("Migration_Error", Hvh4ynG8va8);
+                return ResourceManager.GetString("Migration_Error", resourceCulture);
             }
         }
         
@@ -554,7 +554,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Migration_Success {
             get {
-                return ResourceManager.GetString("Migration_Success", Hvh4ynG8va8);
+                return ResourceManager.GetString("Migration_Success", resourceCulture);
             }
         }
         
@@ -563,7 +563,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string MigrationVerson_Question {
             get {
-                return ResourceManager.GetString("MigrationVerson_Question", Hvh4ynG8va8);
+                return ResourceManager.GetString("MigrationVerson_Question", resourceCulture);
             }
         }
         
@@ -572,7 +572,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Migrator_MigratingFileDescription {
             get {
-                return ResourceManager.GetString("Migrator_MigratingFileDescription", Hvh4ynG8va8);
+                return ResourceManager.GetString("Migrator_MigratingFileDescription", resourceCulture);
             }
         }
         
@@ -581,7 +581,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Migrator_Waiting {
             get {
-                return ResourceManager.GetString("Migrator_Waiting", Hvh4ynG8va8);
+                return ResourceManager.GetString("Migrator_Waiting", resourceCulture);
             }
         }
         
@@ -590,7 +590,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string MinChangedValueMessage {
             get {
-                return ResourceManager.GetString("MinChangedValueMessage", Hvh4ynG8va8);
+                return ResourceManager.GetString("MinChangedValueMessage", resourceCulture);
             }
         }
         
@@ -599,7 +599,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string MinValueMessage {
             get {
-                return ResourceManager.GetString("MinValueMessage", Hvh4ynG8va8);
+                return ResourceManager.GetString("MinValueMessage", resourceCulture);
             }
         }
         
@@ -608,7 +608,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Misc {
             get {
-                return ResourceManager.GetString("Misc", Hvh4ynG8va8);
+                return ResourceManager.GetString("Misc", resourceCulture);
             }
         }
         
@@ -617,7 +617,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Mqtt_Label_QoS {
             get {
-                return ResourceManager.GetString("Mqtt_Label_QoS", Hvh4ynG8va8);
+                return ResourceManager.GetString("Mqtt_Label_QoS", resourceCulture);
             }
         }
         
@@ -626,7 +626,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Mqtt_Label_Retain {
             get {
-                return ResourceManager.GetString("Mqtt_Label_Retain", Hvh4ynG8va8);
+                return ResourceManager.GetString("Mqtt_Label_Retain", resourceCulture);
             }
         }
         
@@ -635,7 +635,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Mqtt_Label_Topic {
             get {
-                return ResourceManager.GetString("Mqtt_Label_Topic", Hvh4ynG8va8);
+                return ResourceManager.GetString("Mqtt_Label_Topic", resourceCulture);
             }
         }
         
@@ -644,7 +644,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Mqtt_QoS {
             get {
-                return ResourceManager.GetString("Mqtt_QoS", Hvh4ynG8va8);
+                return ResourceManager.GetString("Mqtt_QoS", resourceCulture);
             }
         }
         
@@ -653,7 +653,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string MQTT_ReadSubscription {
             get {
-                return ResourceManager.GetString("MQTT_ReadSubscription", Hvh4ynG8va8);
+                return ResourceManager.GetString("MQTT_ReadSubscription", resourceCulture);
             }
         }
         
@@ -662,7 +662,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Mqtt_Retain {
             get {
-                return ResourceManager.GetString("Mqtt_Retain", Hvh4ynG8va8);
+                return ResourceManager.GetString("Mqtt_Retain", resourceCulture);
             }
         }
         
@@ -671,7 +671,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Mqtt_Topic {
             get {
-                return ResourceManager.GetString("Mqtt_Topic", Hvh4ynG8va8);
+                return ResourceManager.GetString("Mqtt_Topic", resourceCulture);
             }
         }
         
@@ -680,7 +680,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string MQTT_WritePublish {
             get {
-                return ResourceManager.GetString("MQTT_WritePublish", Hvh4ynG8va8);
+                return ResourceManager.GetString("MQTT_WritePublish", resourceCulture);
             }
         }
         
@@ -689,7 +689,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string MsgError_GraphicDllDoesntExist {
             get {
-                return ResourceManager.GetString("MsgError_GraphicDllDoesntExist", Hvh4ynG8va8);
+                return ResourceManager.GetString("MsgError_GraphicDllDoesntExist", resourceCulture);
             }
         }
         
@@ -698,7 +698,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string MsgError_GraphicDoesntExist {
             get {
-                return ResourceManager.GetString("MsgError_GraphicDoesntExist", Hvh4ynG8va8);
+                return ResourceManager.GetString("MsgError_GraphicDoesntExist", resourceCulture);
             }
         }
         
@@ -707,7 +707,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string MTV_AddRowError {
             get {
-                return ResourceManager.GetString("MTV_AddRowError", Hvh4ynG8va8);
+                return ResourceManager.GetString("MTV_AddRowError", resourceCulture);
             }
         }
         
@@ -716,7 +716,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string MTV_AddRowErrorTag {
             get {
-                return ResourceManager.GetString("MTV_AddRowErrorTag", Hvh4ynG8va8);
+                return ResourceManager.GetString("MTV_AddRowErrorTag", resourceCulture);
             }
         }
         
@@ -725,7 +725,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string MTV_ComboBox_Add {
             get {
-                return ResourceManager.GetString("MTV_ComboBox_Add", Hvh4ynG8va8);
+                return ResourceManager.GetString("MTV_ComboBox_Add", resourceCulture);
             }
         }
         
@@ -734,7 +734,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string MTV_ComboBox_DynamicItem {
             get {
-                return ResourceManager.GetString("MTV_ComboBox_DynamicItem", Hvh4ynG8va8);
+                return ResourceManager.GetString("MTV_ComboBox_DynamicItem", resourceCulture);
             }
         }
         
@@ -743,7 +743,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string MTV_ComboBox_IsDynamicItems {
             get {
-                return ResourceManager.GetString("MTV_ComboBox_IsDynamicItems", Hvh4ynG8va8);
+                return ResourceManager.GetString("MTV_ComboBox_IsDynamicItems", resourceCulture);
             }
         }
         
@@ -752,7 +752,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string MTV_ComboBox_Items {
             get {
-                return ResourceManager.GetString("MTV_ComboBox_Items", Hvh4ynG8va8);
+                return ResourceManager.GetString("MTV_ComboBox_Items", resourceCulture);
             }
         }
         
@@ -761,7 +761,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string MTV_ComboBox_SelectedIndex {
             get {
-                return ResourceManager.GetString("MTV_ComboBox_SelectedIndex", Hvh4ynG8va8);
+                return ResourceManager.GetString("MTV_ComboBox_SelectedIndex", resourceCulture);
             }
         }
         
@@ -770,7 +770,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string MTV_Config_InputEnable {
             get {
-                return ResourceManager.GetString("MTV_Config_InputEnable", Hvh4ynG8va8);
+                return ResourceManager.GetString("MTV_Config_InputEnable", resourceCulture);
             }
         }
         
@@ -779,7 +779,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string MTV_DelTag {
             get {
-                return ResourceManager.GetString("MTV_DelTag", Hvh4ynG8va8);
+                return ResourceManager.GetString("MTV_DelTag", resourceCulture);
             }
         }
         
@@ -788,7 +788,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string MTV_Description_Column {
             get {
-                return ResourceManager.GetString("MTV_Description_Column", Hvh4ynG8va8);
+                return ResourceManager.GetString("MTV_Description_Column", resourceCulture);
             }
         }
         
@@ -797,7 +797,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string MTV_Error_DiferrentDimension {
             get {
-                return ResourceManager.GetString("MTV_Error_DiferrentDimension", Hvh4ynG8va8);
+                return ResourceManager.GetString("MTV_Error_DiferrentDimension", resourceCulture);
             }
         }
         
@@ -806,7 +806,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string MTV_FillError {
             get {
-                return ResourceManager.GetString("MTV_FillError", Hvh4ynG8va8);
+                return ResourceManager.GetString("MTV_FillError", resourceCulture);
             }
         }
         
@@ -815,7 +815,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string MTV_Image_IsDynamicImages {
             get {
-                return ResourceManager.GetString("MTV_Image_IsDynamicImages", Hvh4ynG8va8);
+                return ResourceManager.GetString("MTV_Image_IsDynamicImages", resourceCulture);
             }
         }
         
@@ -824,7 +824,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string MTV_Info_StartIndexBiggerThanLength {
             get {
-                return ResourceManager.GetString("MTV_Info_StartIndexBiggerThanLength", Hvh4ynG8va8);
+                return ResourceManager.GetString("MTV_Info_StartIndexBiggerThanLength", resourceCulture);
             }
         }
         
@@ -833,7 +833,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string MTV_Info_ZeroCount {
             get {
-                return ResourceManager.GetString("MTV_Info_ZeroCount", Hvh4ynG8va8);
+                return ResourceManager.GetString("MTV_Info_ZeroCount", resourceCulture);
             }
         }
         
@@ -842,7 +842,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string MTV_TagException_InvalidMember {
             get {
-                return ResourceManager.GetString("MTV_TagException_InvalidMember", Hvh4ynG8va8);
+                return ResourceManager.GetString("MTV_TagException_InvalidMember", resourceCulture);
             }
         }
         
@@ -851,7 +851,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string MTV_WrongStructure {
             get {
-                return ResourceManager.GetString("MTV_WrongStructure", Hvh4ynG8va8);
+                return ResourceManager.GetString("MTV_WrongStructure", resourceCulture);
             }
         }
         
@@ -860,7 +860,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string MTVConfig_Background {
             get {
-                return ResourceManager.GetString("MTVConfig_Background", Hvh4ynG8va8);
+                return ResourceManager.GetString("MTVConfig_Background", resourceCulture);
             }
         }
         
@@ -869,7 +869,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string MTVConfig_Count {
             get {
-                return ResourceManager.GetString("MTVConfig_Count", Hvh4ynG8va8);
+                return ResourceManager.GetString("MTVConfig_Count", resourceCulture);
             }
         }
         
@@ -878,7 +878,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string MTVConfig_Foreground {
             get {
-                return ResourceManager.GetString("MTVConfig_Foreground", Hvh4ynG8va8);
+                return ResourceManager.GetString("MTVConfig_Foreground", resourceCulture);
             }
         }
         
@@ -887,7 +887,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string MTVConfig_Header {
             get {
-                return ResourceManager.GetString("MTVConfig_Header", Hvh4ynG8va8);
+                return ResourceManager.GetString("MTVConfig_Header", resourceCulture);
             }
         }
         
@@ -896,7 +896,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string MTVConfig_HeaderAppearance {
             get {
-                return ResourceManager.GetString("MTVConfig_HeaderAppearance", Hvh4ynG8va8);
+                return ResourceManager.GetString("MTVConfig_HeaderAppearance", resourceCulture);
             }
         }
         
@@ -905,7 +905,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string MTVConfig_HeaderColumns {
             get {
-                return ResourceManager.GetString("MTVConfig_HeaderColumns", Hvh4ynG8va8);
+                return ResourceManager.GetString("MTVConfig_HeaderColumns", resourceCulture);
             }
         }
         
@@ -914,7 +914,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string MTVConfig_HeaderGrid {
             get {
-                return ResourceManager.GetString("MTVConfig_HeaderGrid", Hvh4ynG8va8);
+                return ResourceManager.GetString("MTVConfig_HeaderGrid", resourceCulture);
             }
         }
         
@@ -923,7 +923,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string MTVConfig_HeaderLogic {
             get {
-                return ResourceManager.GetString("MTVConfig_HeaderLogic", Hvh4ynG8va8);
+                return ResourceManager.GetString("MTVConfig_HeaderLogic", resourceCulture);
             }
         }
         
@@ -932,7 +932,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string MTVConfig_Path {
             get {
-                return ResourceManager.GetString("MTVConfig_Path", Hvh4ynG8va8);
+                return ResourceManager.GetString("MTVConfig_Path", resourceCulture);
             }
         }
         
@@ -941,7 +941,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string MTVConfig_StartIndex {
             get {
-                return ResourceManager.GetString("MTVConfig_StartIndex", Hvh4ynG8va8);
+                return ResourceManager.GetString("MTVConfig_StartIndex", resourceCulture);
             }
         }
         
@@ -950,7 +950,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string MTVConfig_Tag {
             get {
-                return ResourceManager.GetString("MTVConfig_Tag", Hvh4ynG8va8);
+                return ResourceManager.GetString("MTVConfig_Tag", resourceCulture);
             }
         }
         
@@ -959,7 +959,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string MTVConfig_Type {
             get {
-                return ResourceManager.GetString("MTVConfig_Type", Hvh4ynG8va8);
+                return ResourceManager.GetString("MTVConfig_Type", resourceCulture);
             }
         }
         
@@ -968,7 +968,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string MTVConfig_UseCount {
             get {
-                return ResourceManager.GetString("MTVConfig_UseCount", Hvh4ynG8va8);
+                return ResourceManager.GetString("MTVConfig_UseCount", resourceCulture);
             }
         }
         
@@ -977,7 +977,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string MTVConfig_Width {
             get {
-                return ResourceManager.GetString("MTVConfig_Width", Hvh4ynG8va8);
+                return ResourceManager.GetString("MTVConfig_Width", resourceCulture);
             }
         }
         
@@ -986,7 +986,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string MTVIsDynamicBackground {
             get {
-                return ResourceManager.GetString("MTVIsDynamicBackground", Hvh4ynG8va8);
+                return ResourceManager.GetString("MTVIsDynamicBackground", resourceCulture);
             }
         }
         
@@ -995,7 +995,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string MTVItemInvalidIndex {
             get {
-                return ResourceManager.GetString("MTVItemInvalidIndex", Hvh4ynG8va8);
+                return ResourceManager.GetString("MTVItemInvalidIndex", resourceCulture);
             }
         }
         
@@ -1004,7 +1004,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string MultiServerPickList_Label {
             get {
-                return ResourceManager.GetString("MultiServerPickList_Label", Hvh4ynG8va8);
+                return ResourceManager.GetString("MultiServerPickList_Label", resourceCulture);
             }
         }
         
@@ -1013,7 +1013,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string MultiServerPickList_Title {
             get {
-                return ResourceManager.GetString("MultiServerPickList_Title", Hvh4ynG8va8);
+                return ResourceManager.GetString("MultiServerPickList_Title", resourceCulture);
             }
         }
         
@@ -1022,7 +1022,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string MultiTagViewer_AddError {
             get {
-                return ResourceManager.GetString("MultiTagViewer_AddError", Hvh4ynG8va8);
+                return ResourceManager.GetString("MultiTagViewer_AddError", resourceCulture);
             }
         }
         
@@ -1031,7 +1031,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string MultiTagViewer_ConfiguredItemNotFound {
             get {
-                return ResourceManager.GetString("MultiTagViewer_ConfiguredItemNotFound", Hvh4ynG8va8);
+                return ResourceManager.GetString("MultiTagViewer_ConfiguredItemNotFound", resourceCulture);
             }
         }
         
@@ -1040,7 +1040,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string MultiTagViewer_NamePrefix {
             get {
-                return ResourceManager.GetString("MultiTagViewer_NamePrefix", Hvh4ynG8va8);
+                return ResourceManager.GetString("MultiTagViewer_NamePrefix", resourceCulture);
             }
         }
         
@@ -1049,7 +1049,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string myMsg_ResizeMessage {
             get {
-                return ResourceManager.GetString("myMsg_ResizeMessage", Hvh4ynG8va8);
+                return ResourceManager.GetString("myMsg_ResizeMessage", resourceCulture);
             }
         }
         
@@ -1058,7 +1058,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string NameDialog_Name {
             get {
-                return ResourceManager.GetString("NameDialog_Name", Hvh4ynG8va8);
+                return ResourceManager.GetString("NameDialog_Name", resourceCulture);
             }
         }
         
@@ -1067,7 +1067,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string NameDialog_NameField {
             get {
-                return ResourceManager.GetString("NameDialog_NameField", Hvh4ynG8va8);
+                return ResourceManager.GetString("NameDialog_NameField", resourceCulture);
             }
         }
         
@@ -1076,7 +1076,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string NameDialog_Title {
             get {
-                return ResourceManager.GetString("NameDialog_Title", Hvh4ynG8va8);
+                return ResourceManager.GetString("NameDialog_Title", resourceCulture);
             }
         }
         
@@ -1085,7 +1085,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string NavigatorWindow_ActiveFiles {
             get {
-                return ResourceManager.GetString("NavigatorWindow_ActiveFiles", Hvh4ynG8va8);
+                return ResourceManager.GetString("NavigatorWindow_ActiveFiles", resourceCulture);
             }
         }
         
@@ -1094,7 +1094,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string NavigatorWindow_ActiveToolWindows {
             get {
-                return ResourceManager.GetString("NavigatorWindow_ActiveToolWindows", Hvh4ynG8va8);
+                return ResourceManager.GetString("NavigatorWindow_ActiveToolWindows", resourceCulture);
             }
         }
         
@@ -1103,7 +1103,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string NetControl_Browse {
             get {
-                return ResourceManager.GetString("NetControl_Browse", Hvh4ynG8va8);
+                return ResourceManager.GetString("NetControl_Browse", resourceCulture);
             }
         }
         
@@ -1112,7 +1112,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string NetControl_Exception {
             get {
-                return ResourceManager.GetString("NetControl_Exception", Hvh4ynG8va8);
+                return ResourceManager.GetString("NetControl_Exception", resourceCulture);
             }
         }
         
@@ -1121,7 +1121,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string NetControl_InvalidDll {
             get {
-                return ResourceManager.GetString("NetControl_InvalidDll", Hvh4ynG8va8);
+                return ResourceManager.GetString("NetControl_InvalidDll", resourceCulture);
             }
         }
         
@@ -1130,7 +1130,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string NetControlError {
             get {
-                return ResourceManager.GetString("NetControlError", Hvh4ynG8va8);
+                return ResourceManager.GetString("NetControlError", resourceCulture);
             }
         }
         
@@ -1139,7 +1139,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string NewFolder {
             get {
-                return ResourceManager.GetString("NewFolder", Hvh4ynG8va8);
+                return ResourceManager.GetString("NewFolder", resourceCulture);
             }
         }
         
@@ -1148,7 +1148,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string NewPen_Required {
             get {
-                return ResourceManager.GetString("NewPen_Required", Hvh4ynG8va8);
+                return ResourceManager.GetString("NewPen_Required", resourceCulture);
             }
         }
         
@@ -1157,7 +1157,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string NewPen_Title {
             get {
-                return ResourceManager.GetString("NewPen_Title", Hvh4ynG8va8);
+                return ResourceManager.GetString("NewPen_Title", resourceCulture);
             }
         }
         
@@ -1166,7 +1166,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string NewProject_Cancel {
             get {
-                return ResourceManager.GetString("NewProject_Cancel", Hvh4ynG8va8);
+                return ResourceManager.GetString("NewProject_Cancel", resourceCulture);
             }
         }
         
@@ -1175,7 +1175,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string NewProject_Create {
             get {
-                return ResourceManager.GetString("NewProject_Create", Hvh4ynG8va8);
+                return ResourceManager.GetString("NewProject_Create", resourceCulture);
             }
         }
         
@@ -1184,7 +1184,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string NewProject_Create_Exception {
             get {
-                return ResourceManager.GetString("NewProject_Create_Exception", Hvh4ynG8va8);
+                return ResourceManager.GetString("NewProject_Create_Exception", resourceCulture);
             }
         }
         
@@ -1193,7 +1193,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string NewProject_Create_NotEmpty {
             get {
-                return ResourceManager.GetString("NewProject_Create_NotEmpty", Hvh4ynG8va8);
+                return ResourceManager.GetString("NewProject_Create_NotEmpty", resourceCulture);
             }
         }
         
@@ -1202,7 +1202,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string NewProject_CreateSubfolder {
             get {
-                return ResourceManager.GetString("NewProject_CreateSubfolder", Hvh4ynG8va8);
+                return ResourceManager.GetString("NewProject_CreateSubfolder", resourceCulture);
             }
         }
         
@@ -1211,7 +1211,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string NewProject_NewProject {
             get {
-                return ResourceManager.GetString("NewProject_NewProject", Hvh4ynG8va8);
+                return ResourceManager.GetString("NewProject_NewProject", resourceCulture);
             }
         }
         
@@ -1220,7 +1220,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string NewProject_ProjectName {
             get {
-                return ResourceManager.GetString("NewProject_ProjectName", Hvh4ynG8va8);
+                return ResourceManager.GetString("NewProject_ProjectName", resourceCulture);
             }
         }
         
@@ -1229,7 +1229,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string NewProject_ProjectPath {
             get {
-                return ResourceManager.GetString("NewProject_ProjectPath", Hvh4ynG8va8);
+                return ResourceManager.GetString("NewProject_ProjectPath", resourceCulture);
             }
         }
         
@@ -1238,7 +1238,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string NewProject_Title {
             get {
-                return ResourceManager.GetString("NewProject_Title", Hvh4ynG8va8);
+                return ResourceManager.GetString("NewProject_Title", resourceCulture);
             }
         }
         
@@ -1247,7 +1247,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string NewTag {
             get {
-                return ResourceManager.GetString("NewTag", Hvh4ynG8va8);
+                return ResourceManager.GetString("NewTag", resourceCulture);
             }
         }
         
@@ -1256,7 +1256,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string NewTag_DimColumn {
             get {
-                return ResourceManager.GetString("NewTag_DimColumn", Hvh4ynG8va8);
+                return ResourceManager.GetString("NewTag_DimColumn", resourceCulture);
             }
         }
         
@@ -1265,7 +1265,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string NewTag_DimPlain {
             get {
-                return ResourceManager.GetString("NewTag_DimPlain", Hvh4ynG8va8);
+                return ResourceManager.GetString("NewTag_DimPlain", resourceCulture);
             }
         }
         
@@ -1274,7 +1274,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string NewTag_DimRow {
             get {
-                return ResourceManager.GetString("NewTag_DimRow", Hvh4ynG8va8);
+                return ResourceManager.GetString("NewTag_DimRow", resourceCulture);
             }
         }
         
@@ -1283,7 +1283,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string NewTag_Doc {
             get {
-                return ResourceManager.GetString("NewTag_Doc", Hvh4ynG8va8);
+                return ResourceManager.GetString("NewTag_Doc", resourceCulture);
             }
         }
         
@@ -1292,7 +1292,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string NewTag_Member {
             get {
-                return ResourceManager.GetString("NewTag_Member", Hvh4ynG8va8);
+                return ResourceManager.GetString("NewTag_Member", resourceCulture);
             }
         }
         
@@ -1301,7 +1301,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string NewTag_NameAlreadyExist {
             get {
-                return ResourceManager.GetString("NewTag_NameAlreadyExist", Hvh4ynG8va8);
+                return ResourceManager.GetString("NewTag_NameAlreadyExist", resourceCulture);
             }
         }
         
@@ -1310,7 +1310,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string NewTag_Question {
             get {
-                return ResourceManager.GetString("NewTag_Question", Hvh4ynG8va8);
+                return ResourceManager.GetString("NewTag_Question", resourceCulture);
             }
         }
         
@@ -1319,7 +1319,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string NewTag_SelectDocument {
             get {
-                return ResourceManager.GetString("NewTag_SelectDocument", Hvh4ynG8va8);
+                return ResourceManager.GetString("NewTag_SelectDocument", resourceCulture);
             }
         }
         
@@ -1328,7 +1328,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string NewTag_SelectMember {
             get {
-                return ResourceManager.GetString("NewTag_SelectMember", Hvh4ynG8va8);
+                return ResourceManager.GetString("NewTag_SelectMember", resourceCulture);
             }
         }
         
@@ -1337,7 +1337,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string NewTag_SelectType {
             get {
-                return ResourceManager.GetString("NewTag_SelectType", Hvh4ynG8va8);
+                return ResourceManager.GetString("NewTag_SelectType", resourceCulture);
             }
         }
         
@@ -1346,7 +1346,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string NewTag_Type {
             get {
-                return ResourceManager.GetString("NewTag_Type", Hvh4ynG8va8);
+                return ResourceManager.GetString("NewTag_Type", resourceCulture);
             }
         }
         
@@ -1355,7 +1355,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string No {
             get {
-                return ResourceManager.GetString("No", Hvh4ynG8va8);
+                return ResourceManager.GetString("No", resourceCulture);
             }
         }
         
@@ -1364,7 +1364,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string No_Support_For_Img_And_Gif {
             get {
-                return ResourceManager.GetString("No_Support_For_Img_And_Gif ", Hvh4ynG8va8);
+                return ResourceManager.GetString("No_Support_For_Img_And_Gif ", resourceCulture);
             }
         }
         
@@ -1373,7 +1373,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string NoneEditor_Name {
             get {
-                return ResourceManager.GetString("NoneEditor_Name", Hvh4ynG8va8);
+                return ResourceManager.GetString("NoneEditor_Name", resourceCulture);
             }
         }
         
@@ -1382,7 +1382,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Not_Found_Screen_Error {
             get {
-                return ResourceManager.GetString("Not_Found_Screen_Error", Hvh4ynG8va8);
+                return ResourceManager.GetString("Not_Found_Screen_Error", resourceCulture);
             }
         }
         
@@ -1391,7 +1391,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Notification {
             get {
-                return ResourceManager.GetString("Notification", Hvh4ynG8va8);
+                return ResourceManager.GetString("Notification", resourceCulture);
             }
         }
         
@@ -1400,7 +1400,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Notification_Constrols {
             get {
-                return ResourceManager.GetString("Notification_Constrols", Hvh4ynG8va8);
+                return ResourceManager.GetString("Notification_Constrols", resourceCulture);
             }
         }
         
@@ -1409,7 +1409,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Number_of_tags {
             get {
-                return ResourceManager.GetString("Number_of_tags", Hvh4ynG8va8);
+                return ResourceManager.GetString("Number_of_tags", resourceCulture);
             }
         }
         
@@ -1418,7 +1418,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string NumericParameter_MaxValue {
             get {
-                return ResourceManager.GetString("NumericParameter_MaxValue", Hvh4ynG8va8);
+                return ResourceManager.GetString("NumericParameter_MaxValue", resourceCulture);
             }
         }
         
@@ -1427,7 +1427,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string NumericParameter_MinValue {
             get {
-                return ResourceManager.GetString("NumericParameter_MinValue", Hvh4ynG8va8);
+                return ResourceManager.GetString("NumericParameter_MinValue", resourceCulture);
             }
         }
         
@@ -1436,7 +1436,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string NumericParameters_MaxValueFieldName {
             get {
-                return ResourceManager.GetString("NumericParameters_MaxValueFieldName", Hvh4ynG8va8);
+                return ResourceManager.GetString("NumericParameters_MaxValueFieldName", resourceCulture);
             }
         }
         
@@ -1445,7 +1445,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string NumericParameters_MinValueFieldName {
             get {
-                return ResourceManager.GetString("NumericParameters_MinValueFieldName", Hvh4ynG8va8);
+                return ResourceManager.GetString("NumericParameters_MinValueFieldName", resourceCulture);
             }
         }
         
@@ -1454,7 +1454,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ObjectName_Error {
             get {
-                return ResourceManager.GetString("ObjectName_Error", Hvh4ynG8va8);
+                return ResourceManager.GetString("ObjectName_Error", resourceCulture);
             }
         }
         
@@ -1463,7 +1463,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string OPC_Da_Connect {
             get {
-                return ResourceManager.GetString("OPC_Da_Connect", Hvh4ynG8va8);
+                return ResourceManager.GetString("OPC_Da_Connect", resourceCulture);
             }
         }
         
@@ -1472,7 +1472,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string OPC_Da_Connect_Error {
             get {
-                return ResourceManager.GetString("OPC_Da_Connect_Error", Hvh4ynG8va8);
+                return ResourceManager.GetString("OPC_Da_Connect_Error", resourceCulture);
             }
         }
         
@@ -1481,7 +1481,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string OPC_Da_Connect_Successfully {
             get {
-                return ResourceManager.GetString("OPC_Da_Connect_Successfully", Hvh4ynG8va8);
+                return ResourceManager.GetString("OPC_Da_Connect_Successfully", resourceCulture);
             }
         }
         
@@ -1490,7 +1490,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string OPC_Erro_AdicionarItem {
             get {
-                return ResourceManager.GetString("OPC_Erro_AdicionarItem", Hvh4ynG8va8);
+                return ResourceManager.GetString("OPC_Erro_AdicionarItem", resourceCulture);
             }
         }
         
@@ -1499,7 +1499,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string OPC_UA_Browser_Wait {
             get {
-                return ResourceManager.GetString("OPC_UA_Browser_Wait", Hvh4ynG8va8);
+                return ResourceManager.GetString("OPC_UA_Browser_Wait", resourceCulture);
             }
         }
         
@@ -1508,7 +1508,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string OpcAccess_None {
             get {
-                return ResourceManager.GetString("OpcAccess_None", Hvh4ynG8va8);
+                return ResourceManager.GetString("OpcAccess_None", resourceCulture);
             }
         }
         
@@ -1517,7 +1517,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string OpcAccess_Read {
             get {
-                return ResourceManager.GetString("OpcAccess_Read", Hvh4ynG8va8);
+                return ResourceManager.GetString("OpcAccess_Read", resourceCulture);
             }
         }
         
@@ -1526,7 +1526,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string OpcAccess_ReadWrite {
             get {
-                return ResourceManager.GetString("OpcAccess_ReadWrite", Hvh4ynG8va8);
+                return ResourceManager.GetString("OpcAccess_ReadWrite", resourceCulture);
             }
         }
         
@@ -1535,7 +1535,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string OpcAccess_Write {
             get {
-                return ResourceManager.GetString("OpcAccess_Write", Hvh4ynG8va8);
+                return ResourceManager.GetString("OpcAccess_Write", resourceCulture);
             }
         }
         
@@ -1544,7 +1544,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string OPCClient_ErrorToConnect {
             get {
-                return ResourceManager.GetString("OPCClient_ErrorToConnect", Hvh4ynG8va8);
+                return ResourceManager.GetString("OPCClient_ErrorToConnect", resourceCulture);
             }
         }
         
@@ -1553,7 +1553,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string OpcDa_Browser_Error {
             get {
-                return ResourceManager.GetString("OpcDa_Browser_Error", Hvh4ynG8va8);
+                return ResourceManager.GetString("OpcDa_Browser_Error", resourceCulture);
             }
         }
         
@@ -1562,7 +1562,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string OpcDa_Browser_Filter {
             get {
-                return ResourceManager.GetString("OpcDa_Browser_Filter", Hvh4ynG8va8);
+                return ResourceManager.GetString("OpcDa_Browser_Filter", resourceCulture);
             }
         }
         
@@ -1571,7 +1571,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string OPCDA_Browser_NotImplemented {
             get {
-                return ResourceManager.GetString("OPCDA_Browser_NotImplemented", Hvh4ynG8va8);
+                return ResourceManager.GetString("OPCDA_Browser_NotImplemented", resourceCulture);
             }
         }
         
@@ -1580,7 +1580,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string OpcDa_Browser_SelectedItemId {
             get {
-                return ResourceManager.GetString("OpcDa_Browser_SelectedItemId", Hvh4ynG8va8);
+                return ResourceManager.GetString("OpcDa_Browser_SelectedItemId", resourceCulture);
             }
         }
         
@@ -1589,7 +1589,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string OpcDa_Browser_Server {
             get {
-                return ResourceManager.GetString("OpcDa_Browser_Server", Hvh4ynG8va8);
+                return ResourceManager.GetString("OpcDa_Browser_Server", resourceCulture);
             }
         }
         
@@ -1598,7 +1598,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string OpcDa_Browser_Status {
             get {
-                return ResourceManager.GetString("OpcDa_Browser_Status", Hvh4ynG8va8);
+                return ResourceManager.GetString("OpcDa_Browser_Status", resourceCulture);
             }
         }
         
@@ -1607,7 +1607,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string OpcDa_Browser_Status_OK {
             get {
-                return ResourceManager.GetString("OpcDa_Browser_Status_OK", Hvh4ynG8va8);
+                return ResourceManager.GetString("OpcDa_Browser_Status_OK", resourceCulture);
             }
         }
         
@@ -1616,7 +1616,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string OpcDa_Browser_Status_UnspecifiedError {
             get {
-                return ResourceManager.GetString("OpcDa_Browser_Status_UnspecifiedError", Hvh4ynG8va8);
+                return ResourceManager.GetString("OpcDa_Browser_Status_UnspecifiedError", resourceCulture);
             }
         }
         
@@ -1625,7 +1625,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string OpcDa_Browser_Title {
             get {
-                return ResourceManager.GetString("OpcDa_Browser_Title", Hvh4ynG8va8);
+                return ResourceManager.GetString("OpcDa_Browser_Title", resourceCulture);
             }
         }
         
@@ -1634,7 +1634,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string OPCDA_Editor {
             get {
-                return ResourceManager.GetString("OPCDA_Editor", Hvh4ynG8va8);
+                return ResourceManager.GetString("OPCDA_Editor", resourceCulture);
             }
         }
         
@@ -1643,7 +1643,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string OPCDA_Error_InvalidItem {
             get {
-                return ResourceManager.GetString("OPCDA_Error_InvalidItem", Hvh4ynG8va8);
+                return ResourceManager.GetString("OPCDA_Error_InvalidItem", resourceCulture);
             }
         }
         
@@ -1652,7 +1652,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string OPCDA_ServerException {
             get {
-                return ResourceManager.GetString("OPCDA_ServerException", Hvh4ynG8va8);
+                return ResourceManager.GetString("OPCDA_ServerException", resourceCulture);
             }
         }
         
@@ -1661,7 +1661,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string OPCDA_ServerNotRegister {
             get {
-                return ResourceManager.GetString("OPCDA_ServerNotRegister", Hvh4ynG8va8);
+                return ResourceManager.GetString("OPCDA_ServerNotRegister", resourceCulture);
             }
         }
         
@@ -1670,7 +1670,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string OPCDA_ServerReconnected {
             get {
-                return ResourceManager.GetString("OPCDA_ServerReconnected", Hvh4ynG8va8);
+                return ResourceManager.GetString("OPCDA_ServerReconnected", resourceCulture);
             }
         }
         
@@ -1679,7 +1679,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string OPCDA_WriteError_ServerNotAvailable {
             get {
-                return ResourceManager.GetString("OPCDA_WriteError_ServerNotAvailable", Hvh4ynG8va8);
+                return ResourceManager.GetString("OPCDA_WriteError_ServerNotAvailable", resourceCulture);
             }
         }
         
@@ -1688,7 +1688,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string OpcDaCache_Exception {
             get {
-                return ResourceManager.GetString("OpcDaCache_Exception", Hvh4ynG8va8);
+                return ResourceManager.GetString("OpcDaCache_Exception", resourceCulture);
             }
         }
         
@@ -1697,7 +1697,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string OPCDAEditor_Name {
             get {
-                return ResourceManager.GetString("OPCDAEditor_Name", Hvh4ynG8va8);
+                return ResourceManager.GetString("OPCDAEditor_Name", resourceCulture);
             }
         }
         
@@ -1706,7 +1706,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string OPCDAGroup_Exception {
             get {
-                return ResourceManager.GetString("OPCDAGroup_Exception", Hvh4ynG8va8);
+                return ResourceManager.GetString("OPCDAGroup_Exception", resourceCulture);
             }
         }
         
@@ -1715,7 +1715,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string OPCEngine_InvalidDevice_Log {
             get {
-                return ResourceManager.GetString("OPCEngine_InvalidDevice_Log", Hvh4ynG8va8);
+                return ResourceManager.GetString("OPCEngine_InvalidDevice_Log", resourceCulture);
             }
         }
         
@@ -1724,7 +1724,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string OPCEngine_Name {
             get {
-                return ResourceManager.GetString("OPCEngine_Name", Hvh4ynG8va8);
+                return ResourceManager.GetString("OPCEngine_Name", resourceCulture);
             }
         }
         
@@ -1733,7 +1733,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string OPCGroup_Activated {
             get {
-                return ResourceManager.GetString("OPCGroup_Activated", Hvh4ynG8va8);
+                return ResourceManager.GetString("OPCGroup_Activated", resourceCulture);
             }
         }
         
@@ -1742,7 +1742,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string OPCGroup_Deactivated {
             get {
-                return ResourceManager.GetString("OPCGroup_Deactivated", Hvh4ynG8va8);
+                return ResourceManager.GetString("OPCGroup_Deactivated", resourceCulture);
             }
         }
         
@@ -1751,7 +1751,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string OPCGroup_InitialWriteError {
             get {
-                return ResourceManager.GetString("OPCGroup_InitialWriteError", Hvh4ynG8va8);
+                return ResourceManager.GetString("OPCGroup_InitialWriteError", resourceCulture);
             }
         }
         
@@ -1760,7 +1760,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string OPCGroup_ItemRead {
             get {
-                return ResourceManager.GetString("OPCGroup_ItemRead", Hvh4ynG8va8);
+                return ResourceManager.GetString("OPCGroup_ItemRead", resourceCulture);
             }
         }
         
@@ -1769,7 +1769,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string OPCGroup_ItemReadError {
             get {
-                return ResourceManager.GetString("OPCGroup_ItemReadError", Hvh4ynG8va8);
+                return ResourceManager.GetString("OPCGroup_ItemReadError", resourceCulture);
             }
         }
         
@@ -1778,7 +1778,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string OPCGroup_ItemWritten {
             get {
-                return ResourceManager.GetString("OPCGroup_ItemWritten", Hvh4ynG8va8);
+                return ResourceManager.GetString("OPCGroup_ItemWritten", resourceCulture);
             }
         }
         
@@ -1787,7 +1787,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string OPCGroup_WriteError {
             get {
-                return ResourceManager.GetString("OPCGroup_WriteError", Hvh4ynG8va8);
+                return ResourceManager.GetString("OPCGroup_WriteError", resourceCulture);
             }
         }
         
@@ -1796,7 +1796,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string OPCHDA_Bounds {
             get {
-                return ResourceManager.GetString("OPCHDA_Bounds", Hvh4ynG8va8);
+                return ResourceManager.GetString("OPCHDA_Bounds", resourceCulture);
             }
         }
         
@@ -1805,7 +1805,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string OPCHDA_EndTime {
             get {
-                return ResourceManager.GetString("OPCHDA_EndTime", Hvh4ynG8va8);
+                return ResourceManager.GetString("OPCHDA_EndTime", resourceCulture);
             }
         }
         
@@ -1814,7 +1814,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string OpcHDA_Error_InsertReplace {
             get {
-                return ResourceManager.GetString("OpcHDA_Error_InsertReplace", Hvh4ynG8va8);
+                return ResourceManager.GetString("OpcHDA_Error_InsertReplace", resourceCulture);
             }
         }
     }

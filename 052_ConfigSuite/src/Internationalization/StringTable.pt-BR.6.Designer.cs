@@ -16,7 +16,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVDbConnection_RemoveTagsFromDatabase_NoDocument {
             get {
-                return ResourceManager.GetString("SVDbConnection_RemoveTagsFromDatabase_NoDocument", Hvh4ynG8va8);
+                return ResourceManager.GetString("SVDbConnection_RemoveTagsFromDatabase_NoDocument", resourceCulture);
             }
         }
         
@@ -26,7 +26,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVDbConnection_RemoveTagsFromDatabase_NoTag {
             get {
-                return ResourceManager.GetString("SVDbConnection_RemoveTagsFromDatabase_NoTag", Hvh4ynG8va8);
+                return ResourceManager.GetString("SVDbConnection_RemoveTagsFromDatabase_NoTag", resourceCulture);
             }
         }
         
@@ -36,7 +36,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVDbConnection_RemoveTagsFromDatabase_TagNotConfig {
             get {
-                return ResourceManager.GetString("SVDbConnection_RemoveTagsFromDatabase_TagNotConfig", Hvh4ynG8va8);
+                return ResourceManager.GetString("SVDbConnection_RemoveTagsFromDatabase_TagNotConfig", resourceCulture);
             }
         }
         
@@ -45,7 +45,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TordaLin_AppendTags_Debug {
             get {
-                return ResourceManager.GetString("TordaLin_AppendTags_Debug", Hvh4ynG8va8);
+                return ResourceManager.GetString("TordaLin_AppendTags_Debug", resourceCulture);
             }
         }
         
@@ -54,7 +54,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TordaLin_AppendTags_NoDocument {
             get {
-                return ResourceManager.GetString("TordaLin_AppendTags_NoDocument", Hvh4ynG8va8);
+                return ResourceManager.GetString("TordaLin_AppendTags_NoDocument", resourceCulture);
             }
         }
         
@@ -63,7 +63,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TordaLin_AppendTags_NoTag {
             get {
-                return ResourceManager.GetString("TordaLin_AppendTags_NoTag", Hvh4ynG8va8);
+                return ResourceManager.GetString("TordaLin_AppendTags_NoTag", resourceCulture);
             }
         }
         
@@ -72,7 +72,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TordaLin_AppendTags_TagInUse {
             get {
-                return ResourceManager.GetString("TordaLin_AppendTags_TagInUse", Hvh4ynG8va8);
+                return ResourceManager.GetString("TordaLin_AppendTags_TagInUse", resourceCulture);
             }
         }
         
@@ -81,7 +81,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TordaLin_Create_Debug {
             get {
-                return ResourceManager.GetString("TordaLin_Create_Debug", Hvh4ynG8va8);
+                return ResourceManager.GetString("TordaLin_Create_Debug", resourceCulture);
             }
         }
         
@@ -90,7 +90,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TordaLin_Create_DocumentExits {
             get {
-                return ResourceManager.GetString("TordaLin_Create_DocumentExits", Hvh4ynG8va8);
+                return ResourceManager.GetString("TordaLin_Create_DocumentExits", resourceCulture);
             }
         }
         
@@ -99,7 +99,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TordaLin_Delete_Debug {
             get {
-                return ResourceManager.GetString("TordaLin_Delete_Debug", Hvh4ynG8va8);
+                return ResourceManager.GetString("TordaLin_Delete_Debug", resourceCulture);
             }
         }
         
@@ -108,7 +108,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TordaLin_DocumentNotFound {
             get {
-                return ResourceManager.GetString("TordaLin_DocumentNotFound", Hvh4ynG8va8);
+                return ResourceManager.GetString("TordaLin_DocumentNotFound", resourceCulture);
             }
         }
         
@@ -118,7 +118,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TordaLin_Exception {
             get {
-                return ResourceManager.GetString("TordaLin_Exception", Hvh4ynG8va8);
+                return ResourceManager.GetString("TordaLin_Exception", resourceCulture);
             }
         }
         
@@ -127,7 +127,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TordaLin_InvalidParameter {
             get {
-                return ResourceManager.GetString("TordaLin_InvalidParameter", Hvh4ynG8va8);
+                return ResourceManager.GetString("TordaLin_InvalidParameter", resourceCulture);
             }
         }
         
@@ -139,7 +139,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TordaLin_No_Type {
             get {
-                return ResourceManager.GetString("TordaLin_No_Type", Hvh4ynG8va8);
+                return ResourceManager.GetString("TordaLin_No_Type", resourceCulture);
             }
         }
         
@@ -148,7 +148,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TordaLin_RemoveTags_Debug {
             get {
-                return ResourceManager.GetString("TordaLin_RemoveTags_Debug", Hvh4ynG8va8);
+                return ResourceManager.GetString("TordaLin_RemoveTags_Debug", resourceCulture);
             }
         }
         
@@ -157,7 +157,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TordaLin_RemoveTags_NoDocument {
             get {
-                return ResourceManager.GetString("TordaLin_RemoveTags_NoDocument", Hvh4ynG8va8);
+                return ResourceManager.GetString("TordaLin_RemoveTags_NoDocument", resourceCulture);
             }
         }
         
@@ -166,7 +166,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TordaLin_RemoveTags_NoTag {
             get {
-                return ResourceManager.GetString("TordaLin_RemoveTags_NoTag", Hvh4ynG8va8);
+                return ResourceManager.GetString("TordaLin_RemoveTags_NoTag", resourceCulture);
             }
         }
         
@@ -176,7 +176,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TordaLin_RemoveTags_TagNotConfig {
             get {
-                return ResourceManager.GetString("TordaLin_RemoveTags_TagNotConfig", Hvh4ynG8va8);
+                return ResourceManager.GetString("TordaLin_RemoveTags_TagNotConfig", resourceCulture);
             }
         }
         
@@ -185,7 +185,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVEvent_RemoveEvent_InvalidParameter {
             get {
-                return ResourceManager.GetString("SVEvent_RemoveEvent_InvalidParameter", Hvh4ynG8va8);
+                return ResourceManager.GetString("SVEvent_RemoveEvent_InvalidParameter", resourceCulture);
             }
         }
         
@@ -194,7 +194,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVEvent_SaveEvent_InvalidParameter {
             get {
-                return ResourceManager.GetString("SVEvent_SaveEvent_InvalidParameter", Hvh4ynG8va8);
+                return ResourceManager.GetString("SVEvent_SaveEvent_InvalidParameter", resourceCulture);
             }
         }
         
@@ -203,7 +203,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVFile_NoFileLoaded_Msg {
             get {
-                return ResourceManager.GetString("SVFile_NoFileLoaded_Msg", Hvh4ynG8va8);
+                return ResourceManager.GetString("SVFile_NoFileLoaded_Msg", resourceCulture);
             }
         }
         
@@ -213,7 +213,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVFunction_Exception {
             get {
-                return ResourceManager.GetString("SVFunction_Exception", Hvh4ynG8va8);
+                return ResourceManager.GetString("SVFunction_Exception", resourceCulture);
             }
         }
         
@@ -222,7 +222,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVFunctionLibrary_ValleTor_ExportTagHistoric {
             get {
-                return ResourceManager.GetString("SVFunctionLibrary_ValleTor_ExportTagHistoric", Hvh4ynG8va8);
+                return ResourceManager.GetString("SVFunctionLibrary_ValleTor_ExportTagHistoric", resourceCulture);
             }
         }
         
@@ -231,7 +231,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVFunctionLibrary_ValleTor_ExportTagHistoric1 {
             get {
-                return ResourceManager.GetString("SVFunctionLibrary_ValleTor_ExportTagHistoric1", Hvh4ynG8va8);
+                return ResourceManager.GetString("SVFunctionLibrary_ValleTor_ExportTagHistoric1", resourceCulture);
             }
         }
         
@@ -240,7 +240,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVFunctionLibrary_ValleTor_ExportTagsByTimestamp {
             get {
-                return ResourceManager.GetString("SVFunctionLibrary_ValleTor_ExportTagsByTimestamp", Hvh4ynG8va8);
+                return ResourceManager.GetString("SVFunctionLibrary_ValleTor_ExportTagsByTimestamp", resourceCulture);
             }
         }
         
@@ -250,7 +250,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ValleTor_AppendTags_AlreadyConfigured {
             get {
-                return ResourceManager.GetString("ValleTor_AppendTags_AlreadyConfigured", Hvh4ynG8va8);
+                return ResourceManager.GetString("ValleTor_AppendTags_AlreadyConfigured", resourceCulture);
             }
         }
         
@@ -259,7 +259,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ValleTor_AppendTags_Debug {
             get {
-                return ResourceManager.GetString("ValleTor_AppendTags_Debug", Hvh4ynG8va8);
+                return ResourceManager.GetString("ValleTor_AppendTags_Debug", resourceCulture);
             }
         }
         
@@ -269,7 +269,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ValleTor_AppendTags_TagNotExist {
             get {
-                return ResourceManager.GetString("ValleTor_AppendTags_TagNotExist", Hvh4ynG8va8);
+                return ResourceManager.GetString("ValleTor_AppendTags_TagNotExist", resourceCulture);
             }
         }
         
@@ -278,7 +278,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ValleTor_Create_Error {
             get {
-                return ResourceManager.GetString("ValleTor_Create_Error", Hvh4ynG8va8);
+                return ResourceManager.GetString("ValleTor_Create_Error", resourceCulture);
             }
         }
         
@@ -287,7 +287,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ValleTor_Create_Debug {
             get {
-                return ResourceManager.GetString("ValleTor_Create_Debug", Hvh4ynG8va8);
+                return ResourceManager.GetString("ValleTor_Create_Debug", resourceCulture);
             }
         }
         
@@ -296,7 +296,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ValleTor_Create_DocumentExits {
             get {
-                return ResourceManager.GetString("ValleTor_Create_DocumentExits", Hvh4ynG8va8);
+                return ResourceManager.GetString("ValleTor_Create_DocumentExits", resourceCulture);
             }
         }
         
@@ -305,7 +305,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ValleTor_Delete_Debug {
             get {
-                return ResourceManager.GetString("ValleTor_Delete_Debug", Hvh4ynG8va8);
+                return ResourceManager.GetString("ValleTor_Delete_Debug", resourceCulture);
             }
         }
         
@@ -314,7 +314,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ValleTor_DocumentNotFound {
             get {
-                return ResourceManager.GetString("ValleTor_DocumentNotFound", Hvh4ynG8va8);
+                return ResourceManager.GetString("ValleTor_DocumentNotFound", resourceCulture);
             }
         }
         
@@ -324,7 +324,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ValleTor_Exception {
             get {
-                return ResourceManager.GetString("ValleTor_Exception", Hvh4ynG8va8);
+                return ResourceManager.GetString("ValleTor_Exception", resourceCulture);
             }
         }
         
@@ -333,7 +333,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ValleTor_ExportTagHistoric_Error {
             get {
-                return ResourceManager.GetString("ValleTor_ExportTagHistoric_Error", Hvh4ynG8va8);
+                return ResourceManager.GetString("ValleTor_ExportTagHistoric_Error", resourceCulture);
             }
         }
         
@@ -342,7 +342,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ValleTor_ExportTagHistoric_Blank_Fields_Error {
             get {
-                return ResourceManager.GetString("ValleTor_ExportTagHistoric_Blank_Fields_Error", Hvh4ynG8va8);
+                return ResourceManager.GetString("ValleTor_ExportTagHistoric_Blank_Fields_Error", resourceCulture);
             }
         }
         
@@ -351,7 +351,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ValleTor_ExportTagHistoric_Invalid_Fields_Error {
             get {
-                return ResourceManager.GetString("ValleTor_ExportTagHistoric_Invalid_Fields_Error", Hvh4ynG8va8);
+                return ResourceManager.GetString("ValleTor_ExportTagHistoric_Invalid_Fields_Error", resourceCulture);
             }
         }
         
@@ -360,7 +360,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVDatabase_InvalidParameter {
             get {
-                return ResourceManager.GetString("SVDatabase_InvalidParameter", Hvh4ynG8va8);
+                return ResourceManager.GetString("SVDatabase_InvalidParameter", resourceCulture);
             }
         }
         
@@ -369,7 +369,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ValleTor_InvalidParameter {
             get {
-                return ResourceManager.GetString("ValleTor_InvalidParameter", Hvh4ynG8va8);
+                return ResourceManager.GetString("ValleTor_InvalidParameter", resourceCulture);
             }
         }
         
@@ -378,7 +378,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ValleTor_RemoveTags_Debug {
             get {
-                return ResourceManager.GetString("ValleTor_RemoveTags_Debug", Hvh4ynG8va8);
+                return ResourceManager.GetString("ValleTor_RemoveTags_Debug", resourceCulture);
             }
         }
         
@@ -387,7 +387,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ValleTor_RemoveTags_NotConfigured {
             get {
-                return ResourceManager.GetString("ValleTor_RemoveTags_NotConfigured", Hvh4ynG8va8);
+                return ResourceManager.GetString("ValleTor_RemoveTags_NotConfigured", resourceCulture);
             }
         }
         
@@ -396,7 +396,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SView_IntervalFieldName {
             get {
-                return ResourceManager.GetString("SView_IntervalFieldName", Hvh4ynG8va8);
+                return ResourceManager.GetString("SView_IntervalFieldName", resourceCulture);
             }
         }
         
@@ -405,7 +405,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Sview_Servce_Interval {
             get {
-                return ResourceManager.GetString("Sview_Servce_Interval", Hvh4ynG8va8);
+                return ResourceManager.GetString("Sview_Servce_Interval", resourceCulture);
             }
         }
         
@@ -414,7 +414,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVRecipe_Error_DocNotFound {
             get {
-                return ResourceManager.GetString("SVRecipe_Error_DocNotFound", Hvh4ynG8va8);
+                return ResourceManager.GetString("SVRecipe_Error_DocNotFound", resourceCulture);
             }
         }
         
@@ -423,7 +423,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVRecipe_Error_EmptyDocName {
             get {
-                return ResourceManager.GetString("SVRecipe_Error_EmptyDocName", Hvh4ynG8va8);
+                return ResourceManager.GetString("SVRecipe_Error_EmptyDocName", resourceCulture);
             }
         }
         
@@ -432,7 +432,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVReport_SaveFile_InvalidPath {
             get {
-                return ResourceManager.GetString("SVReport_SaveFile_InvalidPath", Hvh4ynG8va8);
+                return ResourceManager.GetString("SVReport_SaveFile_InvalidPath", resourceCulture);
             }
         }
         
@@ -441,7 +441,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVTags_Create_Debug {
             get {
-                return ResourceManager.GetString("SVTags_Create_Debug", Hvh4ynG8va8);
+                return ResourceManager.GetString("SVTags_Create_Debug", resourceCulture);
             }
         }
         
@@ -450,7 +450,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVTags_Create_TagExists {
             get {
-                return ResourceManager.GetString("SVTags_Create_TagExists", Hvh4ynG8va8);
+                return ResourceManager.GetString("SVTags_Create_TagExists", resourceCulture);
             }
         }
         
@@ -459,7 +459,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVTags_CreateArray_Debug {
             get {
-                return ResourceManager.GetString("SVTags_CreateArray_Debug", Hvh4ynG8va8);
+                return ResourceManager.GetString("SVTags_CreateArray_Debug", resourceCulture);
             }
         }
         
@@ -468,7 +468,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVTags_CreateTag_Debug {
             get {
-                return ResourceManager.GetString("SVTags_CreateTag_Debug", Hvh4ynG8va8);
+                return ResourceManager.GetString("SVTags_CreateTag_Debug", resourceCulture);
             }
         }
         
@@ -477,7 +477,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVTags_CreateTag_DocNotExists {
             get {
-                return ResourceManager.GetString("SVTags_CreateTag_DocNotExists", Hvh4ynG8va8);
+                return ResourceManager.GetString("SVTags_CreateTag_DocNotExists", resourceCulture);
             }
         }
         
@@ -486,7 +486,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVTags_CreateTag_TagExists {
             get {
-                return ResourceManager.GetString("SVTags_CreateTag_TagExists", Hvh4ynG8va8);
+                return ResourceManager.GetString("SVTags_CreateTag_TagExists", resourceCulture);
             }
         }
         
@@ -495,7 +495,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVTags_CreateTag_TypeNotExists {
             get {
-                return ResourceManager.GetString("SVTags_CreateTag_TypeNotExists", Hvh4ynG8va8);
+                return ResourceManager.GetString("SVTags_CreateTag_TypeNotExists", resourceCulture);
             }
         }
         
@@ -504,7 +504,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVTags_DeleteTag_TagNotExists {
             get {
-                return ResourceManager.GetString("SVTags_DeleteTag_TagNotExists", Hvh4ynG8va8);
+                return ResourceManager.GetString("SVTags_DeleteTag_TagNotExists", resourceCulture);
             }
         }
         
@@ -513,7 +513,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVTags_Excecption {
             get {
-                return ResourceManager.GetString("SVTags_Excecption", Hvh4ynG8va8);
+                return ResourceManager.GetString("SVTags_Excecption", resourceCulture);
             }
         }
         
@@ -522,7 +522,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVTags_InvalidParam {
             get {
-                return ResourceManager.GetString("SVTags_InvalidParam", Hvh4ynG8va8);
+                return ResourceManager.GetString("SVTags_InvalidParam", resourceCulture);
             }
         }
         
@@ -531,7 +531,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Symbol_Empty {
             get {
-                return ResourceManager.GetString("Symbol_Empty", Hvh4ynG8va8);
+                return ResourceManager.GetString("Symbol_Empty", resourceCulture);
             }
         }
         
@@ -541,7 +541,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Symbol_NotExist {
             get {
-                return ResourceManager.GetString("Symbol_NotExist", Hvh4ynG8va8);
+                return ResourceManager.GetString("Symbol_NotExist", resourceCulture);
             }
         }
         
@@ -550,7 +550,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Symbol_Web_Error_Exception {
             get {
-                return ResourceManager.GetString("Symbol_Web_Error_Exception", Hvh4ynG8va8);
+                return ResourceManager.GetString("Symbol_Web_Error_Exception", resourceCulture);
             }
         }
         
@@ -559,7 +559,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Symbol_Web_Error_NotFound {
             get {
-                return ResourceManager.GetString("Symbol_Web_Error_NotFound", Hvh4ynG8va8);
+                return ResourceManager.GetString("Symbol_Web_Error_NotFound", resourceCulture);
             }
         }
         
@@ -568,7 +568,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SymbolBrowser_Title {
             get {
-                return ResourceManager.GetString("SymbolBrowser_Title", Hvh4ynG8va8);
+                return ResourceManager.GetString("SymbolBrowser_Title", resourceCulture);
             }
         }
         
@@ -577,7 +577,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SymbolLibraryEditor_Name {
             get {
-                return ResourceManager.GetString("SymbolLibraryEditor_Name", Hvh4ynG8va8);
+                return ResourceManager.GetString("SymbolLibraryEditor_Name", resourceCulture);
             }
         }
         
@@ -586,7 +586,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string System_MemoryUsageInstall {
             get {
-                return ResourceManager.GetString("System_MemoryUsageInstall", Hvh4ynG8va8);
+                return ResourceManager.GetString("System_MemoryUsageInstall", resourceCulture);
             }
         }
         
@@ -595,7 +595,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string System_MemoryUsageProject {
             get {
-                return ResourceManager.GetString("System_MemoryUsageProject", Hvh4ynG8va8);
+                return ResourceManager.GetString("System_MemoryUsageProject", resourceCulture);
             }
         }
         
@@ -604,7 +604,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string System_OutOfMemoryInstallFolder {
             get {
-                return ResourceManager.GetString("System_OutOfMemoryInstallFolder", Hvh4ynG8va8);
+                return ResourceManager.GetString("System_OutOfMemoryInstallFolder", resourceCulture);
             }
         }
         
@@ -613,7 +613,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string System_OutOfMemoryProjectFolder {
             get {
-                return ResourceManager.GetString("System_OutOfMemoryProjectFolder", Hvh4ynG8va8);
+                return ResourceManager.GetString("System_OutOfMemoryProjectFolder", resourceCulture);
             }
         }
         
@@ -623,7 +623,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SystemResource {
             get {
-                return ResourceManager.GetString("SystemResource", Hvh4ynG8va8);
+                return ResourceManager.GetString("SystemResource", resourceCulture);
             }
         }
         
@@ -632,7 +632,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SystemResource_CpuUsage {
             get {
-                return ResourceManager.GetString("SystemResource_CpuUsage", Hvh4ynG8va8);
+                return ResourceManager.GetString("SystemResource_CpuUsage", resourceCulture);
             }
         }
         
@@ -641,7 +641,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SystemResource_MemoryUsage {
             get {
-                return ResourceManager.GetString("SystemResource_MemoryUsage", Hvh4ynG8va8);
+                return ResourceManager.GetString("SystemResource_MemoryUsage", resourceCulture);
             }
         }
         
@@ -650,7 +650,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SystemResource_RuntimeClose {
             get {
-                return ResourceManager.GetString("SystemResource_RuntimeClose", Hvh4ynG8va8);
+                return ResourceManager.GetString("SystemResource_RuntimeClose", resourceCulture);
             }
         }
         
@@ -659,7 +659,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SystemResource_SuiteClose {
             get {
-                return ResourceManager.GetString("SystemResource_SuiteClose", Hvh4ynG8va8);
+                return ResourceManager.GetString("SystemResource_SuiteClose", resourceCulture);
             }
         }
         
@@ -668,7 +668,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SystemResourceMsg {
             get {
-                return ResourceManager.GetString("SystemResourceMsg", Hvh4ynG8va8);
+                return ResourceManager.GetString("SystemResourceMsg", resourceCulture);
             }
         }
         
@@ -677,7 +677,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SystemTags_CantBeDeleted {
             get {
-                return ResourceManager.GetString("SystemTags_CantBeDeleted", Hvh4ynG8va8);
+                return ResourceManager.GetString("SystemTags_CantBeDeleted", resourceCulture);
             }
         }
         
@@ -686,7 +686,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SystemTags_CantBeRenamed {
             get {
-                return ResourceManager.GetString("SystemTags_CantBeRenamed", Hvh4ynG8va8);
+                return ResourceManager.GetString("SystemTags_CantBeRenamed", resourceCulture);
             }
         }
         
@@ -695,7 +695,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TabConfigHeaderConfig {
             get {
-                return ResourceManager.GetString("TabConfigHeaderConfig", Hvh4ynG8va8);
+                return ResourceManager.GetString("TabConfigHeaderConfig", resourceCulture);
             }
         }
         
@@ -704,7 +704,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TabConfigHeaderGrid {
             get {
-                return ResourceManager.GetString("TabConfigHeaderGrid", Hvh4ynG8va8);
+                return ResourceManager.GetString("TabConfigHeaderGrid", resourceCulture);
             }
         }
         
@@ -713,7 +713,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TabConfigTBEnabled {
             get {
-                return ResourceManager.GetString("TabConfigTBEnabled", Hvh4ynG8va8);
+                return ResourceManager.GetString("TabConfigTBEnabled", resourceCulture);
             }
         }
         
@@ -722,7 +722,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TabConfigTBHeader {
             get {
-                return ResourceManager.GetString("TabConfigTBHeader", Hvh4ynG8va8);
+                return ResourceManager.GetString("TabConfigTBHeader", resourceCulture);
             }
         }
         
@@ -731,7 +731,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TabConfigTBPath {
             get {
-                return ResourceManager.GetString("TabConfigTBPath", Hvh4ynG8va8);
+                return ResourceManager.GetString("TabConfigTBPath", resourceCulture);
             }
         }
         
@@ -740,7 +740,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TabConfigTBVisibility {
             get {
-                return ResourceManager.GetString("TabConfigTBVisibility", Hvh4ynG8va8);
+                return ResourceManager.GetString("TabConfigTBVisibility", resourceCulture);
             }
         }
         
@@ -749,7 +749,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TabDialogHeader {
             get {
-                return ResourceManager.GetString("TabDialogHeader", Hvh4ynG8va8);
+                return ResourceManager.GetString("TabDialogHeader", resourceCulture);
             }
         }
         
@@ -758,7 +758,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TabDialogPath {
             get {
-                return ResourceManager.GetString("TabDialogPath", Hvh4ynG8va8);
+                return ResourceManager.GetString("TabDialogPath", resourceCulture);
             }
         }
         
@@ -767,7 +767,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TableReportEditorReference_Info {
             get {
-                return ResourceManager.GetString("TableReportEditorReference_Info", Hvh4ynG8va8);
+                return ResourceManager.GetString("TableReportEditorReference_Info", resourceCulture);
             }
         }
         
@@ -776,7 +776,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Tag_Count {
             get {
-                return ResourceManager.GetString("Tag_Count", Hvh4ynG8va8);
+                return ResourceManager.GetString("Tag_Count", resourceCulture);
             }
         }
         
@@ -785,7 +785,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Tag_Duplicated {
             get {
-                return ResourceManager.GetString("Tag_Duplicated", Hvh4ynG8va8);
+                return ResourceManager.GetString("Tag_Duplicated", resourceCulture);
             }
         }
         
@@ -794,7 +794,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Tag_ImportFail {
             get {
-                return ResourceManager.GetString("Tag_ImportFail", Hvh4ynG8va8);
+                return ResourceManager.GetString("Tag_ImportFail", resourceCulture);
             }
         }
         
@@ -803,7 +803,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Tag_notFound {
             get {
-                return ResourceManager.GetString("Tag_notFound", Hvh4ynG8va8);
+                return ResourceManager.GetString("Tag_notFound", resourceCulture);
             }
         }
         
@@ -812,7 +812,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Tag_SameName {
             get {
-                return ResourceManager.GetString("Tag_SameName", Hvh4ynG8va8);
+                return ResourceManager.GetString("Tag_SameName", resourceCulture);
             }
         }
         
@@ -821,7 +821,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Tag_Save_Error_Name {
             get {
-                return ResourceManager.GetString("Tag_Save_Error_Name", Hvh4ynG8va8);
+                return ResourceManager.GetString("Tag_Save_Error_Name", resourceCulture);
             }
         }
         
@@ -830,7 +830,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TagAutoCompleteBoxInvalidTag {
             get {
-                return ResourceManager.GetString("TagAutoCompleteBoxInvalidTag", Hvh4ynG8va8);
+                return ResourceManager.GetString("TagAutoCompleteBoxInvalidTag", resourceCulture);
             }
         }
         
@@ -839,7 +839,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TagBrowser_Title {
             get {
-                return ResourceManager.GetString("TagBrowser_Title", Hvh4ynG8va8);
+                return ResourceManager.GetString("TagBrowser_Title", resourceCulture);
             }
         }
         
@@ -848,7 +848,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TagBrowserDlgTitle {
             get {
-                return ResourceManager.GetString("TagBrowserDlgTitle", Hvh4ynG8va8);
+                return ResourceManager.GetString("TagBrowserDlgTitle", resourceCulture);
             }
         }
         
@@ -857,7 +857,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TagDirty_Question {
             get {
-                return ResourceManager.GetString("TagDirty_Question", Hvh4ynG8va8);
+                return ResourceManager.GetString("TagDirty_Question", resourceCulture);
             }
         }
         
@@ -866,7 +866,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TagException_DoNotAcepptGeneric {
             get {
-                return ResourceManager.GetString("TagException_DoNotAcepptGeneric", Hvh4ynG8va8);
+                return ResourceManager.GetString("TagException_DoNotAcepptGeneric", resourceCulture);
             }
         }
         
@@ -875,7 +875,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TagException_Exception {
             get {
-                return ResourceManager.GetString("TagException_Exception", Hvh4ynG8va8);
+                return ResourceManager.GetString("TagException_Exception", resourceCulture);
             }
         }
         
@@ -884,7 +884,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TagException_InvalidIndex {
             get {
-                return ResourceManager.GetString("TagException_InvalidIndex", Hvh4ynG8va8);
+                return ResourceManager.GetString("TagException_InvalidIndex", resourceCulture);
             }
         }
         
@@ -893,7 +893,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TagException_InvalidMatrixIndex {
             get {
-                return ResourceManager.GetString("TagException_InvalidMatrixIndex", Hvh4ynG8va8);
+                return ResourceManager.GetString("TagException_InvalidMatrixIndex", resourceCulture);
             }
         }
         
@@ -902,7 +902,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TagException_InvalidMember {
             get {
-                return ResourceManager.GetString("TagException_InvalidMember", Hvh4ynG8va8);
+                return ResourceManager.GetString("TagException_InvalidMember", resourceCulture);
             }
         }
         
@@ -911,7 +911,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TagException_InvalidProperty {
             get {
-                return ResourceManager.GetString("TagException_InvalidProperty", Hvh4ynG8va8);
+                return ResourceManager.GetString("TagException_InvalidProperty", resourceCulture);
             }
         }
         
@@ -920,7 +920,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TagException_InvalidVectorIndex {
             get {
-                return ResourceManager.GetString("TagException_InvalidVectorIndex", Hvh4ynG8va8);
+                return ResourceManager.GetString("TagException_InvalidVectorIndex", resourceCulture);
             }
         }
         
@@ -929,7 +929,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TagFinder_BtnFindText {
             get {
-                return ResourceManager.GetString("TagFinder_BtnFindText", Hvh4ynG8va8);
+                return ResourceManager.GetString("TagFinder_BtnFindText", resourceCulture);
             }
         }
         
@@ -938,7 +938,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TagFinder_BtnStopText {
             get {
-                return ResourceManager.GetString("TagFinder_BtnStopText", Hvh4ynG8va8);
+                return ResourceManager.GetString("TagFinder_BtnStopText", resourceCulture);
             }
         }
         
@@ -947,7 +947,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TagFinder_CaseSensitive {
             get {
-                return ResourceManager.GetString("TagFinder_CaseSensitive", Hvh4ynG8va8);
+                return ResourceManager.GetString("TagFinder_CaseSensitive", resourceCulture);
             }
         }
         
@@ -956,7 +956,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TagFinder_MatchWholeWord {
             get {
-                return ResourceManager.GetString("TagFinder_MatchWholeWord", Hvh4ynG8va8);
+                return ResourceManager.GetString("TagFinder_MatchWholeWord", resourceCulture);
             }
         }
         
@@ -965,7 +965,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TagFinder_ToolTip_CurentFile {
             get {
-                return ResourceManager.GetString("TagFinder_ToolTip_CurentFile", Hvh4ynG8va8);
+                return ResourceManager.GetString("TagFinder_ToolTip_CurentFile", resourceCulture);
             }
         }
         
@@ -974,7 +974,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TagFinder_ToolTip_OpenedFiles {
             get {
-                return ResourceManager.GetString("TagFinder_ToolTip_OpenedFiles", Hvh4ynG8va8);
+                return ResourceManager.GetString("TagFinder_ToolTip_OpenedFiles", resourceCulture);
             }
         }
         
@@ -983,7 +983,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TagFinder_ToolTip_ProjectFiles {
             get {
-                return ResourceManager.GetString("TagFinder_ToolTip_ProjectFiles", Hvh4ynG8va8);
+                return ResourceManager.GetString("TagFinder_ToolTip_ProjectFiles", resourceCulture);
             }
         }
         
@@ -992,7 +992,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TagItemSelection_ArrayIndex {
             get {
-                return ResourceManager.GetString("TagItemSelection_ArrayIndex", Hvh4ynG8va8);
+                return ResourceManager.GetString("TagItemSelection_ArrayIndex", resourceCulture);
             }
         }
         
@@ -1001,7 +1001,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TagItemSelection_Member {
             get {
-                return ResourceManager.GetString("TagItemSelection_Member", Hvh4ynG8va8);
+                return ResourceManager.GetString("TagItemSelection_Member", resourceCulture);
             }
         }
         
@@ -1010,7 +1010,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TagManager_ErrorAddTagDynamicVector {
             get {
-                return ResourceManager.GetString("TagManager_ErrorAddTagDynamicVector", Hvh4ynG8va8);
+                return ResourceManager.GetString("TagManager_ErrorAddTagDynamicVector", resourceCulture);
             }
         }
         
@@ -1019,7 +1019,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TagManager_GetError {
             get {
-                return ResourceManager.GetString("TagManager_GetError", Hvh4ynG8va8);
+                return ResourceManager.GetString("TagManager_GetError", resourceCulture);
             }
         }
         
@@ -1028,7 +1028,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TagManager_GetTagError {
             get {
-                return ResourceManager.GetString("TagManager_GetTagError", Hvh4ynG8va8);
+                return ResourceManager.GetString("TagManager_GetTagError", resourceCulture);
             }
         }
         
@@ -1037,7 +1037,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TagManager_InvalidTag {
             get {
-                return ResourceManager.GetString("TagManager_InvalidTag", Hvh4ynG8va8);
+                return ResourceManager.GetString("TagManager_InvalidTag", resourceCulture);
             }
         }
         
@@ -1046,7 +1046,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TagName_InvalidTagName_ReservedWord {
             get {
-                return ResourceManager.GetString("TagName_InvalidTagName_ReservedWord", Hvh4ynG8va8);
+                return ResourceManager.GetString("TagName_InvalidTagName_ReservedWord", resourceCulture);
             }
         }
         
@@ -1055,7 +1055,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TagNameProperty_Value_Error {
             get {
-                return ResourceManager.GetString("TagNameProperty_Value_Error", Hvh4ynG8va8);
+                return ResourceManager.GetString("TagNameProperty_Value_Error", resourceCulture);
             }
         }
         
@@ -1064,7 +1064,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TagNumeric_Header_EngUnits {
             get {
-                return ResourceManager.GetString("TagNumeric_Header_EngUnits", Hvh4ynG8va8);
+                return ResourceManager.GetString("TagNumeric_Header_EngUnits", resourceCulture);
             }
         }
         
@@ -1073,7 +1073,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TagNumeric_Header_MaxEng {
             get {
-                return ResourceManager.GetString("TagNumeric_Header_MaxEng", Hvh4ynG8va8);
+                return ResourceManager.GetString("TagNumeric_Header_MaxEng", resourceCulture);
             }
         }
         
@@ -1082,7 +1082,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TagNumeric_Header_MaxValue {
             get {
-                return ResourceManager.GetString("TagNumeric_Header_MaxValue", Hvh4ynG8va8);
+                return ResourceManager.GetString("TagNumeric_Header_MaxValue", resourceCulture);
             }
         }
         
@@ -1091,7 +1091,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TagNumeric_Header_MinEng {
             get {
-                return ResourceManager.GetString("TagNumeric_Header_MinEng", Hvh4ynG8va8);
+                return ResourceManager.GetString("TagNumeric_Header_MinEng", resourceCulture);
             }
         }
         
@@ -1100,7 +1100,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TagNumeric_Header_MinValue {
             get {
-                return ResourceManager.GetString("TagNumeric_Header_MinValue", Hvh4ynG8va8);
+                return ResourceManager.GetString("TagNumeric_Header_MinValue", resourceCulture);
             }
         }
         
@@ -1110,7 +1110,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Tags_EnableMessage {
             get {
-                return ResourceManager.GetString("Tags_EnableMessage", Hvh4ynG8va8);
+                return ResourceManager.GetString("Tags_EnableMessage", resourceCulture);
             }
         }
         
@@ -1119,7 +1119,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Tags_Name {
             get {
-                return ResourceManager.GetString("Tags_Name", Hvh4ynG8va8);
+                return ResourceManager.GetString("Tags_Name", resourceCulture);
             }
         }
         
@@ -1128,7 +1128,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Tags_SelectOne {
             get {
-                return ResourceManager.GetString("Tags_SelectOne", Hvh4ynG8va8);
+                return ResourceManager.GetString("Tags_SelectOne", resourceCulture);
             }
         }
         
@@ -1137,7 +1137,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TagScriptError {
             get {
-                return ResourceManager.GetString("TagScriptError", Hvh4ynG8va8);
+                return ResourceManager.GetString("TagScriptError", resourceCulture);
             }
         }
         
@@ -1146,7 +1146,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TagScriptIntegerError {
             get {
-                return ResourceManager.GetString("TagScriptIntegerError", Hvh4ynG8va8);
+                return ResourceManager.GetString("TagScriptIntegerError", resourceCulture);
             }
         }
         
@@ -1155,7 +1155,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TagScriptSyntaxError {
             get {
-                return ResourceManager.GetString("TagScriptSyntaxError", Hvh4ynG8va8);
+                return ResourceManager.GetString("TagScriptSyntaxError", resourceCulture);
             }
         }
         
@@ -1164,7 +1164,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TagsGrid_ClipboardMoreThanTwoColumns {
             get {
-                return ResourceManager.GetString("TagsGrid_ClipboardMoreThanTwoColumns", Hvh4ynG8va8);
+                return ResourceManager.GetString("TagsGrid_ClipboardMoreThanTwoColumns", resourceCulture);
             }
         }
         
@@ -1173,7 +1173,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TagsGrid_CommConfiguredAnotherDocument {
             get {
-                return ResourceManager.GetString("TagsGrid_CommConfiguredAnotherDocument", Hvh4ynG8va8);
+                return ResourceManager.GetString("TagsGrid_CommConfiguredAnotherDocument", resourceCulture);
             }
         }
         
@@ -1182,7 +1182,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TagsGrid_CommConfiguredAnotherServer {
             get {
-                return ResourceManager.GetString("TagsGrid_CommConfiguredAnotherServer", Hvh4ynG8va8);
+                return ResourceManager.GetString("TagsGrid_CommConfiguredAnotherServer", resourceCulture);
             }
         }
         
@@ -1193,7 +1193,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TagsGrid_Message {
             get {
-                return ResourceManager.GetString("TagsGrid_Message", Hvh4ynG8va8);
+                return ResourceManager.GetString("TagsGrid_Message", resourceCulture);
             }
         }
         
@@ -1203,7 +1203,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TagsGrid_ReplaceComm {
             get {
-                return ResourceManager.GetString("TagsGrid_ReplaceComm", Hvh4ynG8va8);
+                return ResourceManager.GetString("TagsGrid_ReplaceComm", resourceCulture);
             }
         }
         
@@ -1212,7 +1212,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TagsGrid_TagAlreadyIn {
             get {
-                return ResourceManager.GetString("TagsGrid_TagAlreadyIn", Hvh4ynG8va8);
+                return ResourceManager.GetString("TagsGrid_TagAlreadyIn", resourceCulture);
             }
         }
         
@@ -1221,7 +1221,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TagsGrid_TagAlreadyInUse {
             get {
-                return ResourceManager.GetString("TagsGrid_TagAlreadyInUse", Hvh4ynG8va8);
+                return ResourceManager.GetString("TagsGrid_TagAlreadyInUse", resourceCulture);
             }
         }
         
@@ -1230,7 +1230,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TagsGrid_TagEmpty {
             get {
-                return ResourceManager.GetString("TagsGrid_TagEmpty", Hvh4ynG8va8);
+                return ResourceManager.GetString("TagsGrid_TagEmpty", resourceCulture);
             }
         }
         
@@ -1239,7 +1239,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TagsGrid_TagPropertyError {
             get {
-                return ResourceManager.GetString("TagsGrid_TagPropertyError", Hvh4ynG8va8);
+                return ResourceManager.GetString("TagsGrid_TagPropertyError", resourceCulture);
             }
         }
         
@@ -1248,7 +1248,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TagsGrid_TagsModifiedError {
             get {
-                return ResourceManager.GetString("TagsGrid_TagsModifiedError", Hvh4ynG8va8);
+                return ResourceManager.GetString("TagsGrid_TagsModifiedError", resourceCulture);
             }
         }
         
@@ -1257,7 +1257,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TagsService_TagIsNotDynamicVector {
             get {
-                return ResourceManager.GetString("TagsService_TagIsNotDynamicVector", Hvh4ynG8va8);
+                return ResourceManager.GetString("TagsService_TagIsNotDynamicVector", resourceCulture);
             }
         }
         
@@ -1266,7 +1266,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TagView_LimitSizeExceded {
             get {
-                return ResourceManager.GetString("TagView_LimitSizeExceded", Hvh4ynG8va8);
+                return ResourceManager.GetString("TagView_LimitSizeExceded", resourceCulture);
             }
         }
         
@@ -1275,7 +1275,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TagViewerDlgTitle {
             get {
-                return ResourceManager.GetString("TagViewerDlgTitle", Hvh4ynG8va8);
+                return ResourceManager.GetString("TagViewerDlgTitle", resourceCulture);
             }
         }
         
@@ -1284,7 +1284,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TDocument_NameError_PredefinedType {
             get {
-                return ResourceManager.GetString("TDocument_NameError_PredefinedType", Hvh4ynG8va8);
+                return ResourceManager.GetString("TDocument_NameError_PredefinedType", resourceCulture);
             }
         }
         
@@ -1293,7 +1293,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Temp_AnswerNo {
             get {
-                return ResourceManager.GetString("Temp_AnswerNo", Hvh4ynG8va8);
+                return ResourceManager.GetString("Temp_AnswerNo", resourceCulture);
             }
         }
         
@@ -1302,7 +1302,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Temp_CouldnotRemove {
             get {
-                return ResourceManager.GetString("Temp_CouldnotRemove", Hvh4ynG8va8);
+                return ResourceManager.GetString("Temp_CouldnotRemove", resourceCulture);
             }
         }
         
@@ -1311,7 +1311,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Temp_RemoveAsk {
             get {
-                return ResourceManager.GetString("Temp_RemoveAsk", Hvh4ynG8va8);
+                return ResourceManager.GetString("Temp_RemoveAsk", resourceCulture);
             }
         }
         
@@ -1320,7 +1320,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Template {
             get {
-                return ResourceManager.GetString("Template", Hvh4ynG8va8);
+                return ResourceManager.GetString("Template", resourceCulture);
             }
         }
         
@@ -1329,7 +1329,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Template_CreateIcon {
             get {
-                return ResourceManager.GetString("Template_CreateIcon", Hvh4ynG8va8);
+                return ResourceManager.GetString("Template_CreateIcon", resourceCulture);
             }
         }
         
@@ -1338,7 +1338,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Template_NavigationTree_NoPermission {
             get {
-                return ResourceManager.GetString("Template_NavigationTree_NoPermission", Hvh4ynG8va8);
+                return ResourceManager.GetString("Template_NavigationTree_NoPermission", resourceCulture);
             }
         }
         
@@ -1347,7 +1347,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Template_OnTagChangedDebugLog {
             get {
-                return ResourceManager.GetString("Template_OnTagChangedDebugLog", Hvh4ynG8va8);
+                return ResourceManager.GetString("Template_OnTagChangedDebugLog", resourceCulture);
             }
         }
         
@@ -1356,7 +1356,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TemplateLicense_IsDirtyDocument {
             get {
-                return ResourceManager.GetString("TemplateLicense_IsDirtyDocument", Hvh4ynG8va8);
+                return ResourceManager.GetString("TemplateLicense_IsDirtyDocument", resourceCulture);
             }
         }
         
@@ -1365,7 +1365,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TemplateLicenses {
             get {
-                return ResourceManager.GetString("TemplateLicenses", Hvh4ynG8va8);
+                return ResourceManager.GetString("TemplateLicenses", resourceCulture);
             }
         }
         
@@ -1374,7 +1374,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TemplateNotFoundException {
             get {
-                return ResourceManager.GetString("TemplateNotFoundException", Hvh4ynG8va8);
+                return ResourceManager.GetString("TemplateNotFoundException", resourceCulture);
             }
         }
         
@@ -1383,7 +1383,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Templates {
             get {
-                return ResourceManager.GetString("Templates", Hvh4ynG8va8);
+                return ResourceManager.GetString("Templates", resourceCulture);
             }
         }
         
@@ -1392,7 +1392,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Templates_GoTo {
             get {
-                return ResourceManager.GetString("Templates_GoTo", Hvh4ynG8va8);
+                return ResourceManager.GetString("Templates_GoTo", resourceCulture);
             }
         }
         
@@ -1401,7 +1401,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TemplateSecurity {
             get {
-                return ResourceManager.GetString("TemplateSecurity", Hvh4ynG8va8);
+                return ResourceManager.GetString("TemplateSecurity", resourceCulture);
             }
         }
         
@@ -1410,7 +1410,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TemplateSecurity_Export_Error {
             get {
-                return ResourceManager.GetString("TemplateSecurity_Export_Error", Hvh4ynG8va8);
+                return ResourceManager.GetString("TemplateSecurity_Export_Error", resourceCulture);
             }
         }
         
@@ -1419,7 +1419,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TemplateSecurity_Export_Successfully {
             get {
-                return ResourceManager.GetString("TemplateSecurity_Export_Successfully", Hvh4ynG8va8);
+                return ResourceManager.GetString("TemplateSecurity_Export_Successfully", resourceCulture);
             }
         }
         
@@ -1428,7 +1428,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TemplateSecurity_Import_Error {
             get {
-                return ResourceManager.GetString("TemplateSecurity_Import_Error", Hvh4ynG8va8);
+                return ResourceManager.GetString("TemplateSecurity_Import_Error", resourceCulture);
             }
         }
         
@@ -1437,7 +1437,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TemplateSecurity_Import_Successfully {
             get {
-                return ResourceManager.GetString("TemplateSecurity_Import_Successfully", Hvh4ynG8va8);
+                return ResourceManager.GetString("TemplateSecurity_Import_Successfully", resourceCulture);
             }
         }
         
@@ -1447,7 +1447,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TemplateSecurity_Locked {
             get {
-                return ResourceManager.GetString("TemplateSecurity_Locked", Hvh4ynG8va8);
+                return ResourceManager.GetString("TemplateSecurity_Locked", resourceCulture);
             }
         }
         
@@ -1456,7 +1456,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TemplateSecurity_SureDelete {
             get {
-                return ResourceManager.GetString("TemplateSecurity_SureDelete", Hvh4ynG8va8);
+                return ResourceManager.GetString("TemplateSecurity_SureDelete", resourceCulture);
             }
         }
         
@@ -1465,7 +1465,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TemplateSecurity_Tooltip_CreateLicense {
             get {
-                return ResourceManager.GetString("TemplateSecurity_Tooltip_CreateLicense", Hvh4ynG8va8);
+                return ResourceManager.GetString("TemplateSecurity_Tooltip_CreateLicense", resourceCulture);
             }
         }
         
@@ -1474,7 +1474,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TemplateSecurity_Tooltip_Edit {
             get {
-                return ResourceManager.GetString("TemplateSecurity_Tooltip_Edit", Hvh4ynG8va8);
+                return ResourceManager.GetString("TemplateSecurity_Tooltip_Edit", resourceCulture);
             }
         }
         
@@ -1483,7 +1483,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TemplateSecurity_Tooltip_Open {
             get {
-                return ResourceManager.GetString("TemplateSecurity_Tooltip_Open", Hvh4ynG8va8);
+                return ResourceManager.GetString("TemplateSecurity_Tooltip_Open", resourceCulture);
             }
         }
         
@@ -1492,7 +1492,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TemplateTagsGrid_Header_OnChange {
             get {
-                return ResourceManager.GetString("TemplateTagsGrid_Header_OnChange", Hvh4ynG8va8);
+                return ResourceManager.GetString("TemplateTagsGrid_Header_OnChange", resourceCulture);
             }
         }
         
@@ -1501,7 +1501,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TextAlignBottom {
             get {
-                return ResourceManager.GetString("TextAlignBottom", Hvh4ynG8va8);
+                return ResourceManager.GetString("TextAlignBottom", resourceCulture);
             }
         }
         
@@ -1510,7 +1510,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TextAlignCenter {
             get {
-                return ResourceManager.GetString("TextAlignCenter", Hvh4ynG8va8);
+                return ResourceManager.GetString("TextAlignCenter", resourceCulture);
             }
         }
         
@@ -1519,7 +1519,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TextAlignJustify {
             get {
-                return ResourceManager.GetString("TextAlignJustify", Hvh4ynG8va8);
+                return ResourceManager.GetString("TextAlignJustify", resourceCulture);
             }
         }
         
@@ -1528,7 +1528,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TextAlignLeft {
             get {
-                return ResourceManager.GetString("TextAlignLeft", Hvh4ynG8va8);
+                return ResourceManager.GetString("TextAlignLeft", resourceCulture);
             }
         }
         
@@ -1537,7 +1537,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TextAlignRight {
             get {
-                return ResourceManager.GetString("TextAlignRight", Hvh4ynG8va8);
+                return ResourceManager.GetString("TextAlignRight", resourceCulture);
             }
         }
         
@@ -1546,7 +1546,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TextAlignTop {
             get {
-                return ResourceManager.GetString("TextAlignTop", Hvh4ynG8va8);
+                return ResourceManager.GetString("TextAlignTop", resourceCulture);
             }
         }
         
@@ -1555,7 +1555,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TextWrappingNoWrap {
             get {
-                return ResourceManager.GetString("TextWrappingNoWrap", Hvh4ynG8va8);
+                return ResourceManager.GetString("TextWrappingNoWrap", resourceCulture);
             }
         }
         
@@ -1564,7 +1564,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TextWrappingWrap {
             get {
-                return ResourceManager.GetString("TextWrappingWrap", Hvh4ynG8va8);
+                return ResourceManager.GetString("TextWrappingWrap", resourceCulture);
             }
         }
         
@@ -1573,7 +1573,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TextWrappingWrapWithOverflow {
             get {
-                return ResourceManager.GetString("TextWrappingWrapWithOverflow", Hvh4ynG8va8);
+                return ResourceManager.GetString("TextWrappingWrapWithOverflow", resourceCulture);
             }
         }
         
@@ -1582,7 +1582,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string This_License_doesn_t_have_permission_to_use_this_template {
             get {
-                return ResourceManager.GetString("This License doesn\'t have permission to use this template", Hvh4ynG8va8);
+                return ResourceManager.GetString("This License doesn\'t have permission to use this template", resourceCulture);
             }
         }
         
@@ -1591,7 +1591,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TimeStamp {
             get {
-                return ResourceManager.GetString("TimeStamp", Hvh4ynG8va8);
+                return ResourceManager.GetString("TimeStamp", resourceCulture);
             }
         }
         
@@ -1600,7 +1600,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TitleHorizontalAlignment_InvalidValue {
             get {
-                return ResourceManager.GetString("TitleHorizontalAlignment_InvalidValue", Hvh4ynG8va8);
+                return ResourceManager.GetString("TitleHorizontalAlignment_InvalidValue", resourceCulture);
             }
         }
         
@@ -1609,7 +1609,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string tpErrorDataType {
             get {
-                return ResourceManager.GetString("tpErrorDataType", Hvh4ynG8va8);
+                return ResourceManager.GetString("tpErrorDataType", resourceCulture);
             }
         }
         
@@ -1618,7 +1618,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string tpErrorDynamicVector {
             get {
-                return ResourceManager.GetString("tpErrorDynamicVector", Hvh4ynG8va8);
+                return ResourceManager.GetString("tpErrorDynamicVector", resourceCulture);
             }
         }
         
@@ -1627,7 +1627,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string tpErrorIndex {
             get {
-                return ResourceManager.GetString("tpErrorIndex", Hvh4ynG8va8);
+                return ResourceManager.GetString("tpErrorIndex", resourceCulture);
             }
         }
         
@@ -1636,7 +1636,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string tpErrorMember {
             get {
-                return ResourceManager.GetString("tpErrorMember", Hvh4ynG8va8);
+                return ResourceManager.GetString("tpErrorMember", resourceCulture);
             }
         }
         
@@ -1645,7 +1645,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string tpErrorPath {
             get {
-                return ResourceManager.GetString("tpErrorPath", Hvh4ynG8va8);
+                return ResourceManager.GetString("tpErrorPath", resourceCulture);
             }
         }
         
@@ -1654,7 +1654,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string tpErrorProperty {
             get {
-                return ResourceManager.GetString("tpErrorProperty", Hvh4ynG8va8);
+                return ResourceManager.GetString("tpErrorProperty", resourceCulture);
             }
         }
         
@@ -1663,7 +1663,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string tpErrorSintax {
             get {
-                return ResourceManager.GetString("tpErrorSintax", Hvh4ynG8va8);
+                return ResourceManager.GetString("tpErrorSintax", resourceCulture);
             }
         }
         
@@ -1673,7 +1673,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string tpErrorTag {
             get {
-                return ResourceManager.GetString("tpErrorTag", Hvh4ynG8va8);
+                return ResourceManager.GetString("tpErrorTag", resourceCulture);
             }
         }
         
@@ -1682,7 +1682,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string tpErrorTagScrenTag {
             get {
-                return ResourceManager.GetString("tpErrorTagScrenTag", Hvh4ynG8va8);
+                return ResourceManager.GetString("tpErrorTagScrenTag", resourceCulture);
             }
         }
         
@@ -1691,7 +1691,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TreeView_DragandDrop {
             get {
-                return ResourceManager.GetString("TreeView_DragandDrop", Hvh4ynG8va8);
+                return ResourceManager.GetString("TreeView_DragandDrop", resourceCulture);
             }
         }
         
@@ -1700,7 +1700,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TreeView_SortBy {
             get {
-                return ResourceManager.GetString("TreeView_SortBy", Hvh4ynG8va8);
+                return ResourceManager.GetString("TreeView_SortBy", resourceCulture);
             }
         }
         
@@ -1709,7 +1709,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TreeView_SortByName {
             get {
-                return ResourceManager.GetString("TreeView_SortByName", Hvh4ynG8va8);
+                return ResourceManager.GetString("TreeView_SortByName", resourceCulture);
             }
         }
         
@@ -1718,7 +1718,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string TreeView_SortByType {
             get {
-                return ResourceManager.GetString("TreeView_SortByType", Hvh4ynG8va8);
+                return ResourceManager.GetString("TreeView_SortByType", resourceCulture);
             }
         }
         
@@ -1727,7 +1727,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Trend_Customize {
             get {
-                return ResourceManager.GetString("Trend_Customize", Hvh4ynG8va8);
+                return ResourceManager.GetString("Trend_Customize", resourceCulture);
             }
         }
     }

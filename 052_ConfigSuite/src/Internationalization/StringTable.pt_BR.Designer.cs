@@ -10,265 +10,265 @@ namespace ConfigSuite.Internationalization {
         
         public static string DescriptionSaveHTMLProgressBar {
             get {
-                return ResourceManager.GetString("DescriptionSaveHTMLProgressBar", Hvh4ynG8va8);
+                return ResourceManager.GetString("DescriptionSaveHTMLProgressBar", resourceCulture);
             }
         }
         
         public static string DescriptionSaveHTMLProgressBarStartDocument {
             get {
-                return ResourceManager.GetString("DescriptionSaveHTMLProgressBarStartDocument", Hvh4ynG8va8);
+                return ResourceManager.GetString("DescriptionSaveHTMLProgressBarStartDocument", resourceCulture);
             }
         }
         
         public static string DescriptionSearchTagProgressBar {
             get {
-                return ResourceManager.GetString("DescriptionSearchTagProgressBar", Hvh4ynG8va8);
+                return ResourceManager.GetString("DescriptionSearchTagProgressBar", resourceCulture);
             }
         }
         
         public static string DescriptionStartHTML {
             get {
-                return ResourceManager.GetString("DescriptionStartHTML", Hvh4ynG8va8);
+                return ResourceManager.GetString("DescriptionStartHTML", resourceCulture);
             }
         }
         
         public static string DescriptionStartSearchTag {
             get {
-                return ResourceManager.GetString("DescriptionStartSearchTag", Hvh4ynG8va8);
+                return ResourceManager.GetString("DescriptionStartSearchTag", resourceCulture);
             }
         }
         
         public static string DescriptionValidatingProgressBar {
             get {
-                return ResourceManager.GetString("DescriptionValidatingProgressBar", Hvh4ynG8va8);
+                return ResourceManager.GetString("DescriptionValidatingProgressBar", resourceCulture);
             }
         }
         
         public static string Deviation {
             get {
-                return ResourceManager.GetString("Deviation", Hvh4ynG8va8);
+                return ResourceManager.GetString("Deviation", resourceCulture);
             }
         }
         
         public static string DeviationAlarm_Deviation {
             get {
-                return ResourceManager.GetString("DeviationAlarm_Deviation", Hvh4ynG8va8);
+                return ResourceManager.GetString("DeviationAlarm_Deviation", resourceCulture);
             }
         }
         
         public static string DeviationAlarm_Header_Enable {
             get {
-                return ResourceManager.GetString("DeviationAlarm_Header_Enable", Hvh4ynG8va8);
+                return ResourceManager.GetString("DeviationAlarm_Header_Enable", resourceCulture);
             }
         }
         
         public static string DeviationAlarm_Header_Time {
             get {
-                return ResourceManager.GetString("DeviationAlarm_Header_Time", Hvh4ynG8va8);
+                return ResourceManager.GetString("DeviationAlarm_Header_Time", resourceCulture);
             }
         }
         
         public static string DeviationAlarm_Header_Variance {
             get {
-                return ResourceManager.GetString("DeviationAlarm_Header_Variance", Hvh4ynG8va8);
+                return ResourceManager.GetString("DeviationAlarm_Header_Variance", resourceCulture);
             }
         }
         
         public static string DeviationAlarm_Major {
             get {
-                return ResourceManager.GetString("DeviationAlarm_Major", Hvh4ynG8va8);
+                return ResourceManager.GetString("DeviationAlarm_Major", resourceCulture);
             }
         }
         
         public static string DeviationAlarm_Minor {
             get {
-                return ResourceManager.GetString("DeviationAlarm_Minor", Hvh4ynG8va8);
+                return ResourceManager.GetString("DeviationAlarm_Minor", resourceCulture);
             }
         }
         
         public static string DeviationAlarm_SetPoint {
             get {
-                return ResourceManager.GetString("DeviationAlarm_SetPoint", Hvh4ynG8va8);
+                return ResourceManager.GetString("DeviationAlarm_SetPoint", resourceCulture);
             }
         }
         
         public static string Device_Exception {
             get {
-                return ResourceManager.GetString("Device_Exception", Hvh4ynG8va8);
+                return ResourceManager.GetString("Device_Exception", resourceCulture);
             }
         }
         
         public static string DGrid_Item {
             get {
-                return ResourceManager.GetString("DGrid_Item", Hvh4ynG8va8);
+                return ResourceManager.GetString("DGrid_Item", resourceCulture);
             }
         }
         
         public static string DGrid_Tag {
             get {
-                return ResourceManager.GetString("DGrid_Tag", Hvh4ynG8va8);
+                return ResourceManager.GetString("DGrid_Tag", resourceCulture);
             }
         }
         
         public static string DialogMsg_ResizeWindow {
             get {
-                return ResourceManager.GetString("DialogMsg_ResizeWindow", Hvh4ynG8va8);
+                return ResourceManager.GetString("DialogMsg_ResizeWindow", resourceCulture);
             }
         }
         
         public static string Dimension_Confirm_Caption {
             get {
-                return ResourceManager.GetString("Dimension_Confirm_Caption", Hvh4ynG8va8);
+                return ResourceManager.GetString("Dimension_Confirm_Caption", resourceCulture);
             }
         }
         
         public static string Dimension_Confirm_Text {
             get {
-                return ResourceManager.GetString("Dimension_Confirm_Text", Hvh4ynG8va8);
+                return ResourceManager.GetString("Dimension_Confirm_Text", resourceCulture);
             }
         }
         
         public static string DimensionTag {
             get {
-                return ResourceManager.GetString("DimensionTag", Hvh4ynG8va8);
+                return ResourceManager.GetString("DimensionTag", resourceCulture);
             }
         }
         
         public static string Directory_Error {
             get {
-                return ResourceManager.GetString("Directory_Error", Hvh4ynG8va8);
+                return ResourceManager.GetString("Directory_Error", resourceCulture);
             }
         }
         
         public static string DislplayName_IsVisible {
             get {
-                return ResourceManager.GetString("DislplayName_IsVisible", Hvh4ynG8va8);
+                return ResourceManager.GetString("DislplayName_IsVisible", resourceCulture);
             }
         }
         
         public static string DisplayCrossReference_GGroupScreen {
             get {
-                return ResourceManager.GetString("DisplayCrossReference_GGroupScreen", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayCrossReference_GGroupScreen", resourceCulture);
             }
         }
         
         public static string DisplayName_ActionTarget {
             get {
-                return ResourceManager.GetString("DisplayName_ActionTarget", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_ActionTarget", resourceCulture);
             }
         }
         
         public static string DisplayName_ActiveAckBrush {
             get {
-                return ResourceManager.GetString("DisplayName_ActiveAckBrush", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_ActiveAckBrush", resourceCulture);
             }
         }
         
         public static string DisplayName_ActiveUnackBrush {
             get {
-                return ResourceManager.GetString("DisplayName_ActiveUnackBrush", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_ActiveUnackBrush", resourceCulture);
             }
         }
         
         public static string DisplayName_ADocument {
             get {
-                return ResourceManager.GetString("DisplayName_ADocument", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_ADocument", resourceCulture);
             }
         }
         
         public static string DisplayName_AlarmAckTime {
             get {
-                return ResourceManager.GetString("DisplayName_AlarmAckTime", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_AlarmAckTime", resourceCulture);
             }
         }
         
         public static string DisplayName_AlarmConfiguration {
             get {
-                return ResourceManager.GetString("DisplayName_AlarmConfiguration", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_AlarmConfiguration", resourceCulture);
             }
         }
         
         public static string DisplayName_AlarmDateRange {
             get {
-                return ResourceManager.GetString("DisplayName_AlarmDateRange", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_AlarmDateRange", resourceCulture);
             }
         }
         
         public static string DisplayName_AlarmEventTime {
             get {
-                return ResourceManager.GetString("DisplayName_AlarmEventTime", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_AlarmEventTime", resourceCulture);
             }
         }
         
         public static string DisplayName_AlarmFalse {
             get {
-                return ResourceManager.GetString("DisplayName_AlarmFalse", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_AlarmFalse", resourceCulture);
             }
         }
         
         public static string DisplayName_AlarmGroup {
             get {
-                return ResourceManager.GetString("DisplayName_AlarmGroup", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_AlarmGroup", resourceCulture);
             }
         }
         
         public static string DisplayName_AlarmMessage {
             get {
-                return ResourceManager.GetString("DisplayName_AlarmMessage", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_AlarmMessage", resourceCulture);
             }
         }
         
         public static string DisplayName_AlarmPriority {
             get {
-                return ResourceManager.GetString("DisplayName_AlarmPriority", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_AlarmPriority", resourceCulture);
             }
         }
         
         public static string DisplayName_AlarmReturnTime {
             get {
-                return ResourceManager.GetString("DisplayName_AlarmReturnTime", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_AlarmReturnTime", resourceCulture);
             }
         }
         
         public static string DisplayName_AlarmStartTime {
             get {
-                return ResourceManager.GetString("DisplayName_AlarmStartTime", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_AlarmStartTime", resourceCulture);
             }
         }
         
         public static string DisplayName_AlarmTagName {
             get {
-                return ResourceManager.GetString("DisplayName_AlarmTagName", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_AlarmTagName", resourceCulture);
             }
         }
         
         public static string DisplayName_AlarmTrue {
             get {
-                return ResourceManager.GetString("DisplayName_AlarmTrue", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_AlarmTrue", resourceCulture);
             }
         }
         
         public static string DisplayName_AlarmType {
             get {
-                return ResourceManager.GetString("DisplayName_AlarmType", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_AlarmType", resourceCulture);
             }
         }
         
         public static string DisplayName_AlarmType1 {
             get {
-                return ResourceManager.GetString("DisplayName_AlarmType1", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_AlarmType1", resourceCulture);
             }
         }
         
         public static string DisplayName_AlternatedLineColor {
             get {
-                return ResourceManager.GetString("DisplayName_AlternatedLineColor", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_AlternatedLineColor", resourceCulture);
             }
         }
         
         public static string DisplayName_AlternatedLineStyle {
             get {
-                return ResourceManager.GetString("DisplayName_AlternatedLineStyle", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_AlternatedLineStyle", resourceCulture);
             }
         }
 
@@ -276,7 +276,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_AlternatedrowColor", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_AlternatedrowColor", resourceCulture);
             }
         }
 
@@ -284,7 +284,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_Angle", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_Angle", resourceCulture);
             }
         }
 
@@ -292,7 +292,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_ApplyToAllMembers", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_ApplyToAllMembers", resourceCulture);
             }
         }
 
@@ -300,7 +300,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_Background", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_Background", resourceCulture);
             }
         }
 
@@ -308,7 +308,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_Background1", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_Background1", resourceCulture);
             }
         }
 
@@ -316,7 +316,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_BackgroundColor", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_BackgroundColor", resourceCulture);
             }
         }
 
@@ -324,7 +324,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_BorderColor", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_BorderColor", resourceCulture);
             }
         }
 
@@ -332,7 +332,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_BorderThickness", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_BorderThickness", resourceCulture);
             }
         }
 
@@ -340,7 +340,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_Bottom", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_Bottom", resourceCulture);
             }
         }
 
@@ -348,7 +348,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_BtnSrcFile", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_BtnSrcFile", resourceCulture);
             }
         }
 
@@ -356,7 +356,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_ButtonAction", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_ButtonAction", resourceCulture);
             }
         }
 
@@ -364,7 +364,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_ButtonContentStyle", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_ButtonContentStyle", resourceCulture);
             }
         }
 
@@ -372,7 +372,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_ButtonCornerRadius", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_ButtonCornerRadius", resourceCulture);
             }
         }
 
@@ -380,7 +380,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_ButtonToggleButton", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_ButtonToggleButton", resourceCulture);
             }
         }
 
@@ -388,7 +388,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_ButtonType", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_ButtonType", resourceCulture);
             }
         }
 
@@ -396,7 +396,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_CanCloseThisGraphic", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_CanCloseThisGraphic", resourceCulture);
             }
         }
 
@@ -404,7 +404,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_CanDoAction", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_CanDoAction", resourceCulture);
             }
         }
 
@@ -412,7 +412,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_CanDoMove", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_CanDoMove", resourceCulture);
             }
         }
 
@@ -420,7 +420,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_CanEdit", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_CanEdit", resourceCulture);
             }
         }
 
@@ -428,7 +428,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_CanEsign", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_CanEsign", resourceCulture);
             }
         }
 
@@ -436,7 +436,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_CanOpenThisGraphic", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_CanOpenThisGraphic", resourceCulture);
             }
         }
 
@@ -444,7 +444,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_CanResize", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_CanResize", resourceCulture);
             }
         }
 
@@ -452,7 +452,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_Caption", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_Caption", resourceCulture);
             }
         }
 
@@ -460,7 +460,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_CellAutoSize", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_CellAutoSize", resourceCulture);
             }
         }
 
@@ -468,7 +468,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_ColorMode", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_ColorMode", resourceCulture);
             }
         }
 
@@ -476,7 +476,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_ColumnHeaderBgd", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_ColumnHeaderBgd", resourceCulture);
             }
         }
 
@@ -484,7 +484,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_ColumnHeaderFgd", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_ColumnHeaderFgd", resourceCulture);
             }
         }
 
@@ -492,7 +492,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_ColumnIndex", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_ColumnIndex", resourceCulture);
             }
         }
 
@@ -500,7 +500,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_ColumnName", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_ColumnName", resourceCulture);
             }
         }
 
@@ -508,7 +508,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_ColumnWidth", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_ColumnWidth", resourceCulture);
             }
         }
 
@@ -516,7 +516,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_Communication", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_Communication", resourceCulture);
             }
         }
 
@@ -524,7 +524,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_CompletePath", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_CompletePath", resourceCulture);
             }
         }
 
@@ -532,7 +532,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_Configuration", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_Configuration", resourceCulture);
             }
         }
 
@@ -540,7 +540,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_ContentStyle", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_ContentStyle", resourceCulture);
             }
         }
 
@@ -548,7 +548,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_DataGridConfig", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_DataGridConfig", resourceCulture);
             }
         }
 
@@ -556,7 +556,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_DataSource", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_DataSource", resourceCulture);
             }
         }
 
@@ -564,7 +564,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_DBDocument", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_DBDocument", resourceCulture);
             }
         }
 
@@ -572,7 +572,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_DeadBand", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_DeadBand", resourceCulture);
             }
         }
 
@@ -580,7 +580,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_DepthIndex", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_DepthIndex", resourceCulture);
             }
         }
 
@@ -588,7 +588,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_Description", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_Description", resourceCulture);
             }
         }
 
@@ -596,7 +596,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_Deviation", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_Deviation", resourceCulture);
             }
         }
 
@@ -604,7 +604,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_DHorizontalScroll", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_DHorizontalScroll", resourceCulture);
             }
         }
 
@@ -612,7 +612,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_Dialog", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_Dialog", resourceCulture);
             }
         }
 
@@ -620,7 +620,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_DisplayAngle", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_DisplayAngle", resourceCulture);
             }
         }
 
@@ -628,7 +628,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_Draggable", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_Draggable", resourceCulture);
             }
         }
 
@@ -636,7 +636,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_DriverDocument", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_DriverDocument", resourceCulture);
             }
         }
 
@@ -644,7 +644,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_DTDocument", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_DTDocument", resourceCulture);
             }
         }
 
@@ -652,7 +652,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_DummyObject", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_DummyObject", resourceCulture);
             }
         }
 
@@ -660,7 +660,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_DVerticalScroll", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_DVerticalScroll", resourceCulture);
             }
         }
 
@@ -668,7 +668,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_Esign", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_Esign", resourceCulture);
             }
         }
 
@@ -676,7 +676,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_EventBrush", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_EventBrush", resourceCulture);
             }
         }
 
@@ -684,7 +684,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_EventsDocument", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_EventsDocument", resourceCulture);
             }
         }
 
@@ -692,7 +692,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_EventsFilter", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_EventsFilter", resourceCulture);
             }
         }
 
@@ -700,7 +700,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_Expression", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_Expression", resourceCulture);
             }
         }
 
@@ -708,7 +708,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_False", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_False", resourceCulture);
             }
         }
 
@@ -716,7 +716,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_FillColor", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_FillColor", resourceCulture);
             }
         }
 
@@ -724,7 +724,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_Flip", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_Flip", resourceCulture);
             }
         }
 
@@ -732,7 +732,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_Font", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_Font", resourceCulture);
             }
         }
 
@@ -740,7 +740,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_Foreground", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_Foreground", resourceCulture);
             }
         }
 
@@ -748,7 +748,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_ForegroundColor", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_ForegroundColor", resourceCulture);
             }
         }
 
@@ -756,7 +756,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_Freeze", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_Freeze", resourceCulture);
             }
         }
 
@@ -764,7 +764,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_FunctionLibDocument", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_FunctionLibDocument", resourceCulture);
             }
         }
 
@@ -772,7 +772,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_GAlarm", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_GAlarm", resourceCulture);
             }
         }
 
@@ -780,7 +780,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_GAlarmGridConfig", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_GAlarmGridConfig", resourceCulture);
             }
         }
 
@@ -788,7 +788,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_GBarGraph", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_GBarGraph", resourceCulture);
             }
         }
 
@@ -796,7 +796,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_GBitmap", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_GBitmap", resourceCulture);
             }
         }
 
@@ -804,7 +804,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_GBrushes", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_GBrushes", resourceCulture);
             }
         }
 
@@ -812,7 +812,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_GButton", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_GButton", resourceCulture);
             }
         }
 
@@ -820,7 +820,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_GSlider", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_GSlider", resourceCulture);
             }
         }
 
@@ -828,7 +828,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_GChartConfig", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_GChartConfig", resourceCulture);
             }
         }
 
@@ -836,7 +836,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_GCheckBox", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_GCheckBox", resourceCulture);
             }
         }
 
@@ -844,7 +844,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_GComboBox", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_GComboBox", resourceCulture);
             }
         }
 
@@ -852,7 +852,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_GDocument", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_GDocument", resourceCulture);
             }
         }
 
@@ -860,7 +860,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_GEllipse", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_GEllipse", resourceCulture);
             }
         }
 
@@ -868,7 +868,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_GGroupbox", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_GGroupbox", resourceCulture);
             }
         }
 
@@ -876,7 +876,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_GGrouping", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_GGrouping", resourceCulture);
             }
         }
 
@@ -884,7 +884,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_GGroupScreen", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_GGroupScreen", resourceCulture);
             }
         }
 
@@ -892,7 +892,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_GifAutoPlay", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_GifAutoPlay", resourceCulture);
             }
         }
 
@@ -900,7 +900,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_GifRepeatBehavior", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_GifRepeatBehavior", resourceCulture);
             }
         }
 
@@ -908,7 +908,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_GLabel", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_GLabel", resourceCulture);
             }
         }
 
@@ -916,7 +916,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_GLine", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_GLine", resourceCulture);
             }
         }
 
@@ -924,7 +924,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_GMatrixGrid", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_GMatrixGrid", resourceCulture);
             }
         }
 
@@ -932,7 +932,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_GMenu", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_GMenu", resourceCulture);
             }
         }
 
@@ -940,7 +940,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_GMenuOrientation", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_GMenuOrientation", resourceCulture);
             }
         }
 
@@ -948,7 +948,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_GMTVConfig", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_GMTVConfig", resourceCulture);
             }
         }
 
@@ -956,7 +956,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_GNetConfig", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_GNetConfig", resourceCulture);
             }
         }
 
@@ -964,7 +964,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_GNetControl", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_GNetControl", resourceCulture);
             }
         }
 
@@ -972,7 +972,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_GPieGraph", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_GPieGraph", resourceCulture);
             }
         }
 
@@ -980,7 +980,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_GPolygon", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_GPolygon", resourceCulture);
             }
         }
 
@@ -988,7 +988,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_GPolyline", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_GPolyline", resourceCulture);
             }
         }
 
@@ -996,7 +996,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_GRadioButton", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_GRadioButton", resourceCulture);
             }
         }
 
@@ -1004,7 +1004,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_GRectangle", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_GRectangle", resourceCulture);
             }
         }
 
@@ -1012,7 +1012,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_GScatterGraph", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_GScatterGraph", resourceCulture);
             }
         }
 
@@ -1020,7 +1020,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_GSymbol", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_GSymbol", resourceCulture);
             }
         }
 
@@ -1028,7 +1028,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_GTab", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_GTab", resourceCulture);
             }
         }
 
@@ -1036,7 +1036,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_GTextBox", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_GTextBox", resourceCulture);
             }
         }
 
@@ -1044,7 +1044,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_GTrend", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_GTrend", resourceCulture);
             }
         }
 
@@ -1052,7 +1052,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_GUserObject", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_GUserObject", resourceCulture);
             }
         }
 
@@ -1060,7 +1060,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_GViewSelectedItems", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_GViewSelectedItems", resourceCulture);
             }
         }
 
@@ -1068,7 +1068,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_HeaderBackground", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_HeaderBackground", resourceCulture);
             }
         }
 
@@ -1076,7 +1076,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_HeaderForeground", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_HeaderForeground", resourceCulture);
             }
         }
 
@@ -1084,7 +1084,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_Height", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_Height", resourceCulture);
             }
         }
 
@@ -1092,7 +1092,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_Hi", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_Hi", resourceCulture);
             }
         }
 
@@ -1100,7 +1100,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_HighlightComboBoxItem", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_HighlightComboBoxItem", resourceCulture);
             }
         }
 
@@ -1108,7 +1108,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_HiHi", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_HiHi", resourceCulture);
             }
         }
 
@@ -1116,7 +1116,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_HistoryDocument", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_HistoryDocument", resourceCulture);
             }
         }
 
@@ -1124,7 +1124,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_HotKey", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_HotKey", resourceCulture);
             }
         }
 
@@ -1132,7 +1132,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_IAlarm_AckTime", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_IAlarm_AckTime", resourceCulture);
             }
         }
 
@@ -1140,7 +1140,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_IAlarm_Group", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_IAlarm_Group", resourceCulture);
             }
         }
 
@@ -1148,7 +1148,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_IAlarm_ReturnTime", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_IAlarm_ReturnTime", resourceCulture);
             }
         }
 
@@ -1156,7 +1156,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_IAlarm_StartTime", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_IAlarm_StartTime", resourceCulture);
             }
         }
 
@@ -1164,7 +1164,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_IAlarm_TagDescription", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_IAlarm_TagDescription", resourceCulture);
             }
         }
 
@@ -1172,7 +1172,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_IAlarm_TagName", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_IAlarm_TagName", resourceCulture);
             }
         }
 
@@ -1180,7 +1180,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_IAlarm_TagValue", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_IAlarm_TagValue", resourceCulture);
             }
         }
 
@@ -1188,7 +1188,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_IAlarm_Type", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_IAlarm_Type", resourceCulture);
             }
         }
 
@@ -1196,7 +1196,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_ImagesDocument", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_ImagesDocument", resourceCulture);
             }
         }
 
@@ -1204,7 +1204,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_IncludeBackground", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_IncludeBackground", resourceCulture);
             }
         }
 
@@ -1212,7 +1212,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_Index", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_Index", resourceCulture);
             }
         }
 
@@ -1220,7 +1220,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_Index1", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_Index1", resourceCulture);
             }
         }
 
@@ -1228,7 +1228,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_Index2", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_Index2", resourceCulture);
             }
         }
 
@@ -1236,7 +1236,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_Index3", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_Index3", resourceCulture);
             }
         }
 
@@ -1244,7 +1244,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_InitialScreen", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_InitialScreen", resourceCulture);
             }
         }
 
@@ -1252,7 +1252,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_InitialValue", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_InitialValue", resourceCulture);
             }
         }
 
@@ -1260,7 +1260,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_InputEnabled", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_InputEnabled", resourceCulture);
             }
         }
 
@@ -1268,7 +1268,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_IsEnabled", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_IsEnabled", resourceCulture);
             }
         }
 
@@ -1276,7 +1276,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_IsGrouped", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_IsGrouped", resourceCulture);
             }
         }
 
@@ -1284,7 +1284,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_IsLocked", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_IsLocked", resourceCulture);
             }
         }
 
@@ -1292,7 +1292,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_IsThreeState", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_IsThreeState", resourceCulture);
             }
         }
 
@@ -1300,7 +1300,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_IsVisible", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_IsVisible", resourceCulture);
             }
         }
 
@@ -1308,7 +1308,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_IsWrapping", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_IsWrapping", resourceCulture);
             }
         }
 
@@ -1316,7 +1316,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_ItemList", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_ItemList", resourceCulture);
             }
         }
 
@@ -1324,7 +1324,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_IUserEvent_EventTime", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_IUserEvent_EventTime", resourceCulture);
             }
         }
 
@@ -1332,7 +1332,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_Language", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_Language", resourceCulture);
             }
         }
 
@@ -1340,7 +1340,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_Left", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_Left", resourceCulture);
             }
         }
 
@@ -1348,7 +1348,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_LegendFormat", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_LegendFormat", resourceCulture);
             }
         }
 
@@ -1356,7 +1356,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_LegendSize", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_LegendSize", resourceCulture);
             }
         }
 
@@ -1364,7 +1364,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_Limit", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_Limit", resourceCulture);
             }
         }
 
@@ -1372,7 +1372,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_LineColor", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_LineColor", resourceCulture);
             }
         }
 
@@ -1380,7 +1380,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_LinePosition", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_LinePosition", resourceCulture);
             }
         }
 
@@ -1388,7 +1388,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_LineStyle", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_LineStyle", resourceCulture);
             }
         }
 
@@ -1396,7 +1396,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_Lo", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_Lo", resourceCulture);
             }
         }
 
@@ -1404,7 +1404,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_Location", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_Location", resourceCulture);
             }
         }
 
@@ -1412,7 +1412,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_LocationValue", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_LocationValue", resourceCulture);
             }
         }
 
@@ -1420,7 +1420,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_LoLo", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_LoLo", resourceCulture);
             }
         }
 
@@ -1428,7 +1428,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_Maximum", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_Maximum", resourceCulture);
             }
         }
 
@@ -1436,7 +1436,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_MaxValue", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_MaxValue", resourceCulture);
             }
         }
 
@@ -1444,7 +1444,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_Member", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_Member", resourceCulture);
             }
         }
 
@@ -1452,7 +1452,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_MenuConfig", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_MenuConfig", resourceCulture);
             }
         }
 
@@ -1460,7 +1460,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_Message", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_Message", resourceCulture);
             }
         }
 
@@ -1468,7 +1468,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_MG_AlternatedLineColor", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_MG_AlternatedLineColor", resourceCulture);
             }
         }
 
@@ -1476,7 +1476,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_MG_ColumnWidth", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_MG_ColumnWidth", resourceCulture);
             }
         }
 
@@ -1484,7 +1484,7 @@ namespace ConfigSuite.Internationalization {
         {
             get
             {
-                return ResourceManager.GetString("DisplayName_MG_GFont", Hvh4ynG8va8);
+                return ResourceManager.GetString("DisplayName_MG_GFont", resourceCulture);
             }
         }
     }

@@ -16,7 +16,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIMath_ConvertTagToBandMatrix {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_ConvertTagToBandMatrix", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_ConvertTagToBandMatrix", resourceCulture);
             }
         }
         
@@ -25,7 +25,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIMath_ConvertTagToMatrix {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_ConvertTagToMatrix", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_ConvertTagToMatrix", resourceCulture);
             }
         }
         
@@ -34,7 +34,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIMath_ConvertTagToSymmetricBandMatrix {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_ConvertTagToSymmetricBandMatrix", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_ConvertTagToSymmetricBandMatrix", resourceCulture);
             }
         }
         
@@ -43,7 +43,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIMath_ConvertTagToSymmetricMatrix {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_ConvertTagToSymmetricMatrix", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_ConvertTagToSymmetricMatrix", resourceCulture);
             }
         }
         
@@ -52,7 +52,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIMath_ConvertTagToTridiagonalMatrix {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_ConvertTagToTridiagonalMatrix", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_ConvertTagToTridiagonalMatrix", resourceCulture);
             }
         }
         
@@ -61,7 +61,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIMath_ConvertTagToVector {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_ConvertTagToVector", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_ConvertTagToVector", resourceCulture);
             }
         }
         
@@ -70,7 +70,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIMath_ConvertVectorToTag {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_ConvertVectorToTag", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_ConvertVectorToTag", resourceCulture);
             }
         }
         
@@ -79,7 +79,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIMath_Cos {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_Cos", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_Cos", resourceCulture);
             }
         }
         
@@ -88,7 +88,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIMath_Cosh {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_Cosh", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_Cosh", resourceCulture);
             }
         }
         
@@ -97,7 +97,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIMath_CylinderVolume {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_CylinderVolume", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_CylinderVolume", resourceCulture);
             }
         }
         
@@ -106,7 +106,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIMath_DivRem {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_DivRem", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_DivRem", resourceCulture);
             }
         }
         
@@ -115,7 +115,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIMath_DivRem1 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_DivRem1", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_DivRem1", resourceCulture);
             }
         }
         
@@ -124,7 +124,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIMath_Exp {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_Exp", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_Exp", resourceCulture);
             }
         }
         
@@ -133,7 +133,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIMath_Floor {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_Floor", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_Floor", resourceCulture);
             }
         }
         
@@ -142,7 +142,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIMath_Floor1 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_Floor1", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_Floor1", resourceCulture);
             }
         }
         
@@ -151,7 +151,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIMath_GetE {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_GetE", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_GetE", resourceCulture);
             }
         }
         
@@ -160,7 +160,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIMath_GetPI {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_GetPI", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_GetPI", resourceCulture);
             }
         }
         
@@ -169,7 +169,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIMath_IEEERemainder {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_IEEERemainder", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_IEEERemainder", resourceCulture);
             }
         }
         
@@ -178,7 +178,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIMath_Log {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_Log", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_Log", resourceCulture);
             }
         }
         
@@ -187,7 +187,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIMath_Log1 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_Log1", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_Log1", resourceCulture);
             }
         }
         
@@ -196,7 +196,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIMath_Log10 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_Log10", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_Log10", resourceCulture);
             }
         }
         
@@ -205,7 +205,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIMath_Max {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_Max", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_Max", resourceCulture);
             }
         }
         
@@ -214,7 +214,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIMath_Max1 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_Max1", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_Max1", resourceCulture);
             }
         }
         
@@ -223,7 +223,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIMath_Max10 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_Max10", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_Max10", resourceCulture);
             }
         }
         
@@ -232,7 +232,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIMath_Max2 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_Max2", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_Max2", resourceCulture);
             }
         }
         
@@ -241,7 +241,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIMath_Max3 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_Max3", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_Max3", resourceCulture);
             }
         }
         
@@ -250,7 +250,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIMath_Max4 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_Max4", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_Max4", resourceCulture);
             }
         }
         
@@ -259,7 +259,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIMath_Max5 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_Max5", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_Max5", resourceCulture);
             }
         }
         
@@ -268,7 +268,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIMath_Max6 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_Max6", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_Max6", resourceCulture);
             }
         }
         
@@ -277,7 +277,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIMath_Max7 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_Max7", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_Max7", resourceCulture);
             }
         }
         
@@ -286,7 +286,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIMath_Max8 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_Max8", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_Max8", resourceCulture);
             }
         }
         
@@ -295,7 +295,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIMath_Max9 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_Max9", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_Max9", resourceCulture);
             }
         }
         
@@ -304,7 +304,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIMath_Min {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_Min", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_Min", resourceCulture);
             }
         }
         
@@ -313,7 +313,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIMath_Min1 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_Min1", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_Min1", resourceCulture);
             }
         }
         
@@ -322,7 +322,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIMath_Min10 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_Min10", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_Min10", resourceCulture);
             }
         }
         
@@ -331,7 +331,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIMath_Min2 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_Min2", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_Min2", resourceCulture);
             }
         }
         
@@ -340,7 +340,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIMath_Min3 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_Min3", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_Min3", resourceCulture);
             }
         }
         
@@ -349,7 +349,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIMath_Min4 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_Min4", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_Min4", resourceCulture);
             }
         }
         
@@ -358,7 +358,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIMath_Min5 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_Min5", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_Min5", resourceCulture);
             }
         }
         
@@ -367,7 +367,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIMath_Min6 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_Min6", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_Min6", resourceCulture);
             }
         }
         
@@ -376,7 +376,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIMath_Min7 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_Min7", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_Min7", resourceCulture);
             }
         }
         
@@ -385,7 +385,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIMath_Min8 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_Min8", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_Min8", resourceCulture);
             }
         }
         
@@ -394,7 +394,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIMath_Min9 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_Min9", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_Min9", resourceCulture);
             }
         }
         
@@ -403,7 +403,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIMath_Pow {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_Pow", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_Pow", resourceCulture);
             }
         }
         
@@ -412,7 +412,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIMath_PyramidVolume {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_PyramidVolume", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_PyramidVolume", resourceCulture);
             }
         }
         
@@ -421,7 +421,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIMath_RectangleArea {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_RectangleArea", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_RectangleArea", resourceCulture);
             }
         }
         
@@ -430,7 +430,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIMath_Round {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_Round", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_Round", resourceCulture);
             }
         }
         
@@ -439,7 +439,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIMath_Round1 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_Round1", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_Round1", resourceCulture);
             }
         }
         
@@ -448,7 +448,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIMath_Round2 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_Round2", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_Round2", resourceCulture);
             }
         }
         
@@ -457,7 +457,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIMath_Round3 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_Round3", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_Round3", resourceCulture);
             }
         }
         
@@ -466,7 +466,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIMath_Round4 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_Round4", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_Round4", resourceCulture);
             }
         }
         
@@ -475,7 +475,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIMath_Round5 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_Round5", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_Round5", resourceCulture);
             }
         }
         
@@ -484,7 +484,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIMath_Round6 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_Round6", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_Round6", resourceCulture);
             }
         }
         
@@ -493,7 +493,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIMath_Round7 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_Round7", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_Round7", resourceCulture);
             }
         }
         
@@ -502,7 +502,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIMath_Sign {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_Sign", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_Sign", resourceCulture);
             }
         }
         
@@ -511,7 +511,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIMath_Sign1 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_Sign1", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_Sign1", resourceCulture);
             }
         }
         
@@ -520,7 +520,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIMath_Sign2 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_Sign2", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_Sign2", resourceCulture);
             }
         }
         
@@ -529,7 +529,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIMath_Sign3 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_Sign3", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_Sign3", resourceCulture);
             }
         }
         
@@ -538,7 +538,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIMath_Sign4 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_Sign4", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_Sign4", resourceCulture);
             }
         }
         
@@ -547,7 +547,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIMath_Sign5 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_Sign5", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_Sign5", resourceCulture);
             }
         }
         
@@ -556,7 +556,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIMath_Sign6 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_Sign6", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_Sign6", resourceCulture);
             }
         }
         
@@ -565,7 +565,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIMath_Sin {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_Sin", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_Sin", resourceCulture);
             }
         }
         
@@ -574,7 +574,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIMath_Sinh {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_Sinh", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_Sinh", resourceCulture);
             }
         }
         
@@ -583,7 +583,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIMath_SphereArea {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_SphereArea", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_SphereArea", resourceCulture);
             }
         }
         
@@ -592,7 +592,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIMath_SphereVolume {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_SphereVolume", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_SphereVolume", resourceCulture);
             }
         }
         
@@ -601,7 +601,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIMath_Sqrt {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_Sqrt", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_Sqrt", resourceCulture);
             }
         }
         
@@ -610,7 +610,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIMath_SquareArea {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_SquareArea", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_SquareArea", resourceCulture);
             }
         }
         
@@ -619,7 +619,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIMath_SquareAreaDiagonal {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_SquareAreaDiagonal", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_SquareAreaDiagonal", resourceCulture);
             }
         }
         
@@ -628,7 +628,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIMath_Sum {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_Sum", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_Sum", resourceCulture);
             }
         }
         
@@ -637,7 +637,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIMath_Sum2 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_Sum2", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_Sum2", resourceCulture);
             }
         }
         
@@ -646,7 +646,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIMath_Tan {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_Tan", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_Tan", resourceCulture);
             }
         }
         
@@ -655,7 +655,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIMath_Tanh {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_Tanh", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_Tanh", resourceCulture);
             }
         }
         
@@ -664,7 +664,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIMath_TrapezoidArea {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_TrapezoidArea", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_TrapezoidArea", resourceCulture);
             }
         }
         
@@ -673,7 +673,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIMath_TriangleArea {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_TriangleArea", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_TriangleArea", resourceCulture);
             }
         }
         
@@ -682,7 +682,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIMath_Truncate {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_Truncate", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_Truncate", resourceCulture);
             }
         }
         
@@ -691,7 +691,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIMath_Truncate1 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_Truncate1", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_Truncate1", resourceCulture);
             }
         }
         
@@ -700,7 +700,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIMath_TubeCylinderVolume {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_TubeCylinderVolume", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_TubeCylinderVolume", resourceCulture);
             }
         }
         
@@ -709,7 +709,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIRecipe_AppendTagsToRecipes {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIRecipe_AppendTagsToRecipes", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIRecipe_AppendTagsToRecipes", resourceCulture);
             }
         }
         
@@ -718,7 +718,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIRecipe_AppendTagsToRecipes1 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIRecipe_AppendTagsToRecipes1", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIRecipe_AppendTagsToRecipes1", resourceCulture);
             }
         }
         
@@ -727,7 +727,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIRecipe_CreateRecipe {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIRecipe_CreateRecipe", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIRecipe_CreateRecipe", resourceCulture);
             }
         }
         
@@ -736,7 +736,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIRecipe_CreateRecipe1 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIRecipe_CreateRecipe1", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIRecipe_CreateRecipe1", resourceCulture);
             }
         }
         
@@ -745,7 +745,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIRecipe_CreateRecipe2 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIRecipe_CreateRecipe2", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIRecipe_CreateRecipe2", resourceCulture);
             }
         }
         
@@ -754,7 +754,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIRecipe_CreateRecipe3 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIRecipe_CreateRecipe3", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIRecipe_CreateRecipe3", resourceCulture);
             }
         }
         
@@ -763,7 +763,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIRecipe_CreateRecipe4 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIRecipe_CreateRecipe4", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIRecipe_CreateRecipe4", resourceCulture);
             }
         }
         
@@ -772,7 +772,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIRecipe_GetRecipeNames {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIRecipe_GetRecipeNames", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIRecipe_GetRecipeNames", resourceCulture);
             }
         }
         
@@ -781,7 +781,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIRecipe_GetRecipeTags {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIRecipe_GetRecipeTags", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIRecipe_GetRecipeTags", resourceCulture);
             }
         }
         
@@ -790,7 +790,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIRecipe_Load1 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIRecipe_Load1", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIRecipe_Load1", resourceCulture);
             }
         }
         
@@ -799,7 +799,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIRecipe_Load2 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIRecipe_Load2", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIRecipe_Load2", resourceCulture);
             }
         }
         
@@ -808,7 +808,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIRecipe_LoadAndWait1 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIRecipe_LoadAndWait1", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIRecipe_LoadAndWait1", resourceCulture);
             }
         }
         
@@ -817,7 +817,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIRecipe_LoadAndWait2 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIRecipe_LoadAndWait2", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIRecipe_LoadAndWait2", resourceCulture);
             }
         }
         
@@ -826,7 +826,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIRecipe_RemoveRecipe {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIRecipe_RemoveRecipe", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIRecipe_RemoveRecipe", resourceCulture);
             }
         }
         
@@ -835,7 +835,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIRecipe_RemoveTagsFromRecipe {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIRecipe_RemoveTagsFromRecipe", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIRecipe_RemoveTagsFromRecipe", resourceCulture);
             }
         }
         
@@ -844,7 +844,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIRecipe_RemoveTagsFromRecipe1 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIRecipe_RemoveTagsFromRecipe1", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIRecipe_RemoveTagsFromRecipe1", resourceCulture);
             }
         }
         
@@ -853,7 +853,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIRecipe_ReplaceTagsFromRecipe {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIRecipe_ReplaceTagsFromRecipe", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIRecipe_ReplaceTagsFromRecipe", resourceCulture);
             }
         }
         
@@ -862,7 +862,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIRecipe_Save1 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIRecipe_Save1", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIRecipe_Save1", resourceCulture);
             }
         }
         
@@ -871,7 +871,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIRecipe_Save2 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIRecipe_Save2", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIRecipe_Save2", resourceCulture);
             }
         }
         
@@ -880,7 +880,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIRecipe_SaveAndWait1 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIRecipe_SaveAndWait1", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIRecipe_SaveAndWait1", resourceCulture);
             }
         }
         
@@ -889,7 +889,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIRecipe_SaveAndWait2 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIRecipe_SaveAndWait2", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIRecipe_SaveAndWait2", resourceCulture);
             }
         }
         
@@ -898,7 +898,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIReports_ChangeFormat {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIReports_ChangeFormat", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIReports_ChangeFormat", resourceCulture);
             }
         }
         
@@ -907,7 +907,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIReports_Print {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIReports_Print", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIReports_Print", resourceCulture);
             }
         }
         
@@ -916,7 +916,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIReports_SaveFile {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIReports_SaveFile", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIReports_SaveFile", resourceCulture);
             }
         }
         
@@ -925,7 +925,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIScreen_CloseGraphics {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIScreen_CloseGraphics", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIScreen_CloseGraphics", resourceCulture);
             }
         }
         
@@ -934,7 +934,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIScreen_CloseGraphics_NoParameters {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIScreen_CloseGraphics_NoParameters", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIScreen_CloseGraphics_NoParameters", resourceCulture);
             }
         }
         
@@ -943,7 +943,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIScreen_GetMousePosition {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIScreen_GetMousePosition", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIScreen_GetMousePosition", resourceCulture);
             }
         }
         
@@ -952,7 +952,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIScreen_OpenGraphics {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIScreen_OpenGraphics", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIScreen_OpenGraphics", resourceCulture);
             }
         }
         
@@ -961,7 +961,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIScreen_OpenGraphicsScreenTag {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIScreen_OpenGraphicsScreenTag", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIScreen_OpenGraphicsScreenTag", resourceCulture);
             }
         }
         
@@ -970,7 +970,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIScreen_OpenGraphicsScreenTagDic {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIScreen_OpenGraphicsScreenTagDic", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIScreen_OpenGraphicsScreenTagDic", resourceCulture);
             }
         }
         
@@ -979,7 +979,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIScreen_SetScreen4 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIScreen_SetScreen4", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIScreen_SetScreen4", resourceCulture);
             }
         }
         
@@ -988,7 +988,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHISecurity_AddUser {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHISecurity_AddUser", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHISecurity_AddUser", resourceCulture);
             }
         }
         
@@ -997,7 +997,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHISecurity_AllProfiles {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHISecurity_AllProfiles", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHISecurity_AllProfiles", resourceCulture);
             }
         }
         
@@ -1006,7 +1006,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHISecurity_AllUsers {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHISecurity_AllUsers", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHISecurity_AllUsers", resourceCulture);
             }
         }
         
@@ -1015,7 +1015,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHISecurity_AllUsersNames {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHISecurity_AllUsersNames", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHISecurity_AllUsersNames", resourceCulture);
             }
         }
         
@@ -1024,7 +1024,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHISecurity_AuditLog {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHISecurity_AuditLog", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHISecurity_AuditLog", resourceCulture);
             }
         }
         
@@ -1033,7 +1033,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHISecurity_AuditLog1 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHISecurity_AuditLog1", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHISecurity_AuditLog1", resourceCulture);
             }
         }
         
@@ -1042,7 +1042,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHISecurity_ChangeUserPassword {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHISecurity_ChangeUserPassword", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHISecurity_ChangeUserPassword", resourceCulture);
             }
         }
         
@@ -1051,7 +1051,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHISecurity_ChangeUserProfile {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHISecurity_ChangeUserProfile", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHISecurity_ChangeUserProfile", resourceCulture);
             }
         }
         
@@ -1060,7 +1060,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHISecurity_CurrentUser {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHISecurity_CurrentUser", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHISecurity_CurrentUser", resourceCulture);
             }
         }
         
@@ -1069,7 +1069,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHISecurity_CurrentUserName {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHISecurity_CurrentUserName", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHISecurity_CurrentUserName", resourceCulture);
             }
         }
         
@@ -1078,7 +1078,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHISecurity_GetCurrentProfile {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHISecurity_GetCurrentProfile", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHISecurity_GetCurrentProfile", resourceCulture);
             }
         }
         
@@ -1087,7 +1087,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHISecurity_GetProfile {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHISecurity_GetProfile", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHISecurity_GetProfile", resourceCulture);
             }
         }
         
@@ -1096,7 +1096,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHISecurity_GetUserProfile {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHISecurity_GetUserProfile", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHISecurity_GetUserProfile", resourceCulture);
             }
         }
         
@@ -1105,7 +1105,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHISecurity_Login1 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHISecurity_Login1", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHISecurity_Login1", resourceCulture);
             }
         }
         
@@ -1114,7 +1114,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHISecurity_Login2 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHISecurity_Login2", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHISecurity_Login2", resourceCulture);
             }
         }
         
@@ -1123,7 +1123,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHISecurity_Login3 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHISecurity_Login3", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHISecurity_Login3", resourceCulture);
             }
         }
         
@@ -1132,7 +1132,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHISecurity_Login4 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHISecurity_Login4", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHISecurity_Login4", resourceCulture);
             }
         }
         
@@ -1141,7 +1141,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHISecurity_Login5 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHISecurity_Login5", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHISecurity_Login5", resourceCulture);
             }
         }
         
@@ -1150,7 +1150,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHISecurity_Logoff {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHISecurity_Logoff", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHISecurity_Logoff", resourceCulture);
             }
         }
         
@@ -1159,7 +1159,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHISecurity_ProfileCount {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHISecurity_ProfileCount", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHISecurity_ProfileCount", resourceCulture);
             }
         }
         
@@ -1168,7 +1168,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHISecurity_RemoveUser {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHISecurity_RemoveUser", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHISecurity_RemoveUser", resourceCulture);
             }
         }
         
@@ -1177,7 +1177,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHISecurity_ShowESignWindow {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHISecurity_ShowESignWindow", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHISecurity_ShowESignWindow", resourceCulture);
             }
         }
         
@@ -1186,7 +1186,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIString_Clone {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Clone", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Clone", resourceCulture);
             }
         }
         
@@ -1195,7 +1195,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIString_Compare1 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Compare1", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Compare1", resourceCulture);
             }
         }
         
@@ -1204,7 +1204,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIString_Compare2 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Compare2", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Compare2", resourceCulture);
             }
         }
         
@@ -1213,7 +1213,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIString_Compare3 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Compare3", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Compare3", resourceCulture);
             }
         }
         
@@ -1222,7 +1222,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIString_Compare4 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Compare4", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Compare4", resourceCulture);
             }
         }
         
@@ -1231,7 +1231,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIString_CompareOrdinal1 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_CompareOrdinal1", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_CompareOrdinal1", resourceCulture);
             }
         }
         
@@ -1240,7 +1240,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIString_CompareOrdinal2 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_CompareOrdinal2", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_CompareOrdinal2", resourceCulture);
             }
         }
         
@@ -1249,7 +1249,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIString_Concat1 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Concat1", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Concat1", resourceCulture);
             }
         }
         
@@ -1258,7 +1258,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIString_Concat2 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Concat2", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Concat2", resourceCulture);
             }
         }
         
@@ -1267,7 +1267,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIString_Concat3 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Concat3", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Concat3", resourceCulture);
             }
         }
         
@@ -1276,7 +1276,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIString_Concat4 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Concat4", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Concat4", resourceCulture);
             }
         }
         
@@ -1285,7 +1285,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIString_Concat5 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Concat5", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Concat5", resourceCulture);
             }
         }
         
@@ -1294,7 +1294,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIString_Concat6 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Concat6", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Concat6", resourceCulture);
             }
         }
     }

@@ -9,7 +9,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIString_Contains {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Contains", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Contains", resourceCulture);
             }
         }
         
@@ -18,7 +18,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIString_Copy {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Copy", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Copy", resourceCulture);
             }
         }
         
@@ -27,7 +27,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIString_CopyTo {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_CopyTo", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_CopyTo", resourceCulture);
             }
         }
         
@@ -36,7 +36,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIString_EndsWith {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_EndsWith", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_EndsWith", resourceCulture);
             }
         }
         
@@ -45,7 +45,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIString_Equals {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Equals", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Equals", resourceCulture);
             }
         }
         
@@ -54,7 +54,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIString_Format1 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Format1", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Format1", resourceCulture);
             }
         }
         
@@ -63,7 +63,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIString_Format2 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Format2", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Format2", resourceCulture);
             }
         }
         
@@ -72,7 +72,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIString_Format3 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Format3", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Format3", resourceCulture);
             }
         }
         
@@ -81,7 +81,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIString_Format4 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Format4", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Format4", resourceCulture);
             }
         }
         
@@ -90,7 +90,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIString_GetHashCode {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_GetHashCode", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_GetHashCode", resourceCulture);
             }
         }
         
@@ -99,7 +99,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIString_GetType {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_GetType", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_GetType", resourceCulture);
             }
         }
         
@@ -108,7 +108,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIString_GetTypeCode {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_GetTypeCode", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_GetTypeCode", resourceCulture);
             }
         }
         
@@ -117,7 +117,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIString_IndexOf1 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_IndexOf1", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_IndexOf1", resourceCulture);
             }
         }
         
@@ -126,7 +126,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIString_IndexOf2 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_IndexOf2", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_IndexOf2", resourceCulture);
             }
         }
         
@@ -135,7 +135,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIString_IndexOf3 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_IndexOf3", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_IndexOf3", resourceCulture);
             }
         }
         
@@ -144,7 +144,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIString_IndexOf4 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_IndexOf4", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_IndexOf4", resourceCulture);
             }
         }
         
@@ -153,7 +153,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIString_IndexOf5 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_IndexOf5", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_IndexOf5", resourceCulture);
             }
         }
         
@@ -162,7 +162,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIString_IndexOf6 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_IndexOf6", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_IndexOf6", resourceCulture);
             }
         }
         
@@ -171,7 +171,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIString_IndexOfAny1 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_IndexOfAny1", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_IndexOfAny1", resourceCulture);
             }
         }
         
@@ -180,7 +180,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIString_IndexOfAny2 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_IndexOfAny2", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_IndexOfAny2", resourceCulture);
             }
         }
         
@@ -189,7 +189,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIString_IndexOfAny3 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_IndexOfAny3", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_IndexOfAny3", resourceCulture);
             }
         }
         
@@ -198,7 +198,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIString_Insert {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Insert", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Insert", resourceCulture);
             }
         }
         
@@ -207,7 +207,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIString_Intern {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Intern", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Intern", resourceCulture);
             }
         }
         
@@ -216,7 +216,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIString_IsInterned {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_IsInterned", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_IsInterned", resourceCulture);
             }
         }
         
@@ -225,7 +225,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIString_IsNormalized {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_IsNormalized", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_IsNormalized", resourceCulture);
             }
         }
         
@@ -234,7 +234,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIString_IsNullOrEmpty {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_IsNullOrEmpty", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_IsNullOrEmpty", resourceCulture);
             }
         }
         
@@ -243,7 +243,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIString_IsNullOrWhiteSpace {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_IsNullOrWhiteSpace", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_IsNullOrWhiteSpace", resourceCulture);
             }
         }
         
@@ -252,7 +252,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIString_Join1 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Join1", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Join1", resourceCulture);
             }
         }
         
@@ -261,7 +261,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIString_Join2 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Join2", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Join2", resourceCulture);
             }
         }
         
@@ -270,7 +270,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIString_Join3 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Join3", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Join3", resourceCulture);
             }
         }
         
@@ -279,7 +279,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIString_LastIndexOf1 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_LastIndexOf1", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_LastIndexOf1", resourceCulture);
             }
         }
         
@@ -288,7 +288,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIString_LastIndexOf2 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_LastIndexOf2", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_LastIndexOf2", resourceCulture);
             }
         }
         
@@ -297,7 +297,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIString_LastIndexOf3 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_LastIndexOf3", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_LastIndexOf3", resourceCulture);
             }
         }
         
@@ -306,7 +306,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIString_LastIndexOf4 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_LastIndexOf4", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_LastIndexOf4", resourceCulture);
             }
         }
         
@@ -315,7 +315,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIString_LastIndexOf5 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_LastIndexOf5", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_LastIndexOf5", resourceCulture);
             }
         }
         
@@ -324,7 +324,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIString_LastIndexOf6 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_LastIndexOf6", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_LastIndexOf6", resourceCulture);
             }
         }
         
@@ -333,7 +333,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIString_LastIndexOfAny1 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_LastIndexOfAny1", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_LastIndexOfAny1", resourceCulture);
             }
         }
         
@@ -342,7 +342,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIString_LastIndexOfAny2 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_LastIndexOfAny2", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_LastIndexOfAny2", resourceCulture);
             }
         }
         
@@ -351,7 +351,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIString_LastIndexOfAny3 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_LastIndexOfAny3", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_LastIndexOfAny3", resourceCulture);
             }
         }
         
@@ -360,7 +360,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIString_Normalize {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Normalize", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Normalize", resourceCulture);
             }
         }
         
@@ -369,7 +369,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIString_PadLeft1 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_PadLeft1", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_PadLeft1", resourceCulture);
             }
         }
         
@@ -378,7 +378,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIString_PadLeft2 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_PadLeft2", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_PadLeft2", resourceCulture);
             }
         }
         
@@ -387,7 +387,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIString_PadRight1 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_PadRight1", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_PadRight1", resourceCulture);
             }
         }
         
@@ -396,7 +396,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIString_PadRight2 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_PadRight2", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_PadRight2", resourceCulture);
             }
         }
         
@@ -405,7 +405,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIString_Remove1 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Remove1", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Remove1", resourceCulture);
             }
         }
         
@@ -414,7 +414,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIString_Remove2 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Remove2", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Remove2", resourceCulture);
             }
         }
         
@@ -423,7 +423,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIString_Replace1 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Replace1", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Replace1", resourceCulture);
             }
         }
         
@@ -432,7 +432,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIString_Replace2 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Replace2", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Replace2", resourceCulture);
             }
         }
         
@@ -441,7 +441,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIString_Split1 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Split1", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Split1", resourceCulture);
             }
         }
         
@@ -450,7 +450,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIString_Split2 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Split2", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Split2", resourceCulture);
             }
         }
         
@@ -459,7 +459,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIString_StartsWith {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_StartsWith", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_StartsWith", resourceCulture);
             }
         }
         
@@ -468,7 +468,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIString_Substring1 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Substring1", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Substring1", resourceCulture);
             }
         }
         
@@ -477,7 +477,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIString_Substring2 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Substring2", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Substring2", resourceCulture);
             }
         }
         
@@ -486,7 +486,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIString_Sum {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Sum", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Sum", resourceCulture);
             }
         }
         
@@ -495,7 +495,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIString_ToCharArray1 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_ToCharArray1", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_ToCharArray1", resourceCulture);
             }
         }
         
@@ -504,7 +504,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIString_ToCharArray2 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_ToCharArray2", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_ToCharArray2", resourceCulture);
             }
         }
         
@@ -513,7 +513,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIString_ToLower {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_ToLower", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_ToLower", resourceCulture);
             }
         }
         
@@ -522,7 +522,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIString_ToLowerInvariant {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_ToLowerInvariant", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_ToLowerInvariant", resourceCulture);
             }
         }
         
@@ -531,7 +531,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIString_ToString {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_ToString", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_ToString", resourceCulture);
             }
         }
         
@@ -540,7 +540,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIString_ToUpper {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_ToUpper", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_ToUpper", resourceCulture);
             }
         }
         
@@ -549,7 +549,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIString_ToUpperInvariant {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_ToUpperInvariant", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_ToUpperInvariant", resourceCulture);
             }
         }
         
@@ -558,7 +558,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIString_Trim1 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Trim1", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Trim1", resourceCulture);
             }
         }
         
@@ -567,7 +567,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIString_Trim2 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Trim2", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_Trim2", resourceCulture);
             }
         }
         
@@ -576,7 +576,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIString_TrimEnd {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_TrimEnd", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_TrimEnd", resourceCulture);
             }
         }
         
@@ -585,7 +585,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIString_TrimStart {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_TrimStart", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIString_TrimStart", resourceCulture);
             }
         }
         
@@ -594,7 +594,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHITag_AddDynamicTag1 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_AddDynamicTag1", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_AddDynamicTag1", resourceCulture);
             }
         }
         
@@ -603,7 +603,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHITag_AddDynamicTag2 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_AddDynamicTag2", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_AddDynamicTag2", resourceCulture);
             }
         }
         
@@ -612,7 +612,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHITag_AddDynamicTag3 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_AddDynamicTag3", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_AddDynamicTag3", resourceCulture);
             }
         }
         
@@ -621,7 +621,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHITag_AddDynamicTagUserFunction {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_AddDynamicTagUserFunction", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_AddDynamicTagUserFunction", resourceCulture);
             }
         }
         
@@ -630,7 +630,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHITag_ChangeTagProperty1 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_ChangeTagProperty1", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_ChangeTagProperty1", resourceCulture);
             }
         }
         
@@ -639,7 +639,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHITag_ChangeTagProperty2 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_ChangeTagProperty2", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_ChangeTagProperty2", resourceCulture);
             }
         }
         
@@ -648,7 +648,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHITag_ChangeTagPropertyUserFunction1 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_ChangeTagPropertyUserFunction1", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_ChangeTagPropertyUserFunction1", resourceCulture);
             }
         }
         
@@ -657,7 +657,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHITag_ChangeTagPropertyUserFunction2 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_ChangeTagPropertyUserFunction2", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_ChangeTagPropertyUserFunction2", resourceCulture);
             }
         }
         
@@ -666,7 +666,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHITag_ClearDynamicTag {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_ClearDynamicTag", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_ClearDynamicTag", resourceCulture);
             }
         }
         
@@ -675,7 +675,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHITag_Copy {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_Copy", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_Copy", resourceCulture);
             }
         }
         
@@ -684,7 +684,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHITag_Create {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_Create", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_Create", resourceCulture);
             }
         }
         
@@ -693,7 +693,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHITag_CreateArray {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_CreateArray", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_CreateArray", resourceCulture);
             }
         }
         
@@ -702,7 +702,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHITag_CreateTag {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_CreateTag", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_CreateTag", resourceCulture);
             }
         }
         
@@ -711,7 +711,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHITag_DeleteTag {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_DeleteTag", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_DeleteTag", resourceCulture);
             }
         }
         
@@ -720,7 +720,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHITag_DisableBooleanFalse {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_DisableBooleanFalse", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_DisableBooleanFalse", resourceCulture);
             }
         }
         
@@ -729,7 +729,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHITag_DisableBooleanTrue {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_DisableBooleanTrue", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_DisableBooleanTrue", resourceCulture);
             }
         }
         
@@ -738,7 +738,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHITag_DisableDeviation {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_DisableDeviation", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_DisableDeviation", resourceCulture);
             }
         }
         
@@ -747,7 +747,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHITag_DisableFreeze {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_DisableFreeze", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_DisableFreeze", resourceCulture);
             }
         }
         
@@ -756,7 +756,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHITag_DisableHi {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_DisableHi", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_DisableHi", resourceCulture);
             }
         }
         
@@ -765,7 +765,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHITag_DisableHiHi {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_DisableHiHi", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_DisableHiHi", resourceCulture);
             }
         }
         
@@ -774,7 +774,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHITag_DisableLo {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_DisableLo", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_DisableLo", resourceCulture);
             }
         }
         
@@ -783,7 +783,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHITag_DisableLoLo {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_DisableLoLo", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_DisableLoLo", resourceCulture);
             }
         }
         
@@ -792,7 +792,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHITag_DisableWatchDog {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_DisableWatchDog", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_DisableWatchDog", resourceCulture);
             }
         }
         
@@ -801,7 +801,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHITag_DynamicLength {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_DynamicLength", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_DynamicLength", resourceCulture);
             }
         }
         
@@ -810,7 +810,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHITag_EnableBooleanFalse1 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_EnableBooleanFalse1", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_EnableBooleanFalse1", resourceCulture);
             }
         }
         
@@ -819,7 +819,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHITag_EnableBooleanFalse2 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_EnableBooleanFalse2", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_EnableBooleanFalse2", resourceCulture);
             }
         }
         
@@ -828,7 +828,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHITag_EnableBooleanTrue1 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_EnableBooleanTrue1", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_EnableBooleanTrue1", resourceCulture);
             }
         }
         
@@ -837,7 +837,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHITag_EnableBooleanTrue2 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_EnableBooleanTrue2", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_EnableBooleanTrue2", resourceCulture);
             }
         }
         
@@ -846,7 +846,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHITag_EnableDeviation1 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_EnableDeviation1", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_EnableDeviation1", resourceCulture);
             }
         }
         
@@ -855,7 +855,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHITag_EnableDeviation2 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_EnableDeviation2", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_EnableDeviation2", resourceCulture);
             }
         }
         
@@ -864,7 +864,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHITag_EnableFreeze1 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_EnableFreeze1", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_EnableFreeze1", resourceCulture);
             }
         }
         
@@ -873,7 +873,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHITag_EnableFreeze2 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_EnableFreeze2", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_EnableFreeze2", resourceCulture);
             }
         }
         
@@ -882,7 +882,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHITag_EnableHi1 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_EnableHi1", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_EnableHi1", resourceCulture);
             }
         }
         
@@ -891,7 +891,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHITag_EnableHi2 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_EnableHi2", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_EnableHi2", resourceCulture);
             }
         }
         
@@ -900,7 +900,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHITag_EnableHiHi1 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_EnableHiHi1", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_EnableHiHi1", resourceCulture);
             }
         }
         
@@ -909,7 +909,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHITag_EnableHiHi2 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_EnableHiHi2", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_EnableHiHi2", resourceCulture);
             }
         }
         
@@ -918,7 +918,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHITag_EnableLo1 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_EnableLo1", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_EnableLo1", resourceCulture);
             }
         }
         
@@ -927,7 +927,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHITag_EnableLo2 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_EnableLo2", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_EnableLo2", resourceCulture);
             }
         }
         
@@ -936,7 +936,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHITag_EnableLoLo1 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_EnableLoLo1", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_EnableLoLo1", resourceCulture);
             }
         }
         
@@ -945,7 +945,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHITag_EnableLoLo2 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_EnableLoLo2", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_EnableLoLo2", resourceCulture);
             }
         }
         
@@ -954,7 +954,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHITag_EnableWatchDog1 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_EnableWatchDog1", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_EnableWatchDog1", resourceCulture);
             }
         }
         
@@ -963,7 +963,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHITag_EnableWatchDog2 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_EnableWatchDog2", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_EnableWatchDog2", resourceCulture);
             }
         }
         
@@ -972,7 +972,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHITag_Filter {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_Filter", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_Filter", resourceCulture);
             }
         }
         
@@ -981,7 +981,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHITag_Filter1 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_Filter1", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_Filter1", resourceCulture);
             }
         }
         
@@ -990,7 +990,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHITag_GetValue {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_GetValue", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_GetValue", resourceCulture);
             }
         }
         
@@ -999,7 +999,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHITag_RemoveDynamicTag2 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_RemoveDynamicTag2", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_RemoveDynamicTag2", resourceCulture);
             }
         }
         
@@ -1008,7 +1008,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHITag_StartTagSimulation {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_StartTagSimulation", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_StartTagSimulation", resourceCulture);
             }
         }
         
@@ -1017,7 +1017,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHITag_StopTagSimulation {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_StopTagSimulation", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHITag_StopTagSimulation", resourceCulture);
             }
         }
         
@@ -1026,7 +1026,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_ShutdownWindows {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_ShutdownWindows", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_ShutdownWindows", resourceCulture);
             }
         }
         
@@ -1035,7 +1035,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_Sleep {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_Sleep", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_Sleep", resourceCulture);
             }
         }
         
@@ -1044,7 +1044,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibraryEditor_Name {
             get {
-                return ResourceManager.GetString("PHIFunctionLibraryEditor_Name", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibraryEditor_Name", resourceCulture);
             }
         }
         
@@ -1053,7 +1053,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIReport_Error_ChangeFormat_EmptyFormat {
             get {
-                return ResourceManager.GetString("PHIReport_Error_ChangeFormat_EmptyFormat", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIReport_Error_ChangeFormat_EmptyFormat", resourceCulture);
             }
         }
         
@@ -1062,7 +1062,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIReport_Error_ChangeFormat_EmptyPath {
             get {
-                return ResourceManager.GetString("PHIReport_Error_ChangeFormat_EmptyPath", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIReport_Error_ChangeFormat_EmptyPath", resourceCulture);
             }
         }
         
@@ -1071,7 +1071,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIReport_Error_ChangeFormat_Exception {
             get {
-                return ResourceManager.GetString("PHIReport_Error_ChangeFormat_Exception", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIReport_Error_ChangeFormat_Exception", resourceCulture);
             }
         }
         
@@ -1080,7 +1080,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIReport_Error_ChangeFormat_NotFound {
             get {
-                return ResourceManager.GetString("PHIReport_Error_ChangeFormat_NotFound", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIReport_Error_ChangeFormat_NotFound", resourceCulture);
             }
         }
         
@@ -1089,7 +1089,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIReport_Error_ChangeFormat_WrongFormat {
             get {
-                return ResourceManager.GetString("PHIReport_Error_ChangeFormat_WrongFormat", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIReport_Error_ChangeFormat_WrongFormat", resourceCulture);
             }
         }
         
@@ -1098,7 +1098,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIReport_Error_Print_Exception {
             get {
-                return ResourceManager.GetString("PHIReport_Error_Print_Exception", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIReport_Error_Print_Exception", resourceCulture);
             }
         }
         
@@ -1107,7 +1107,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIReport_Error_Print_NotFound {
             get {
-                return ResourceManager.GetString("PHIReport_Error_Print_NotFound", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIReport_Error_Print_NotFound", resourceCulture);
             }
         }
         
@@ -1116,7 +1116,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PhiSuite_Version {
             get {
-                return ResourceManager.GetString("PhiSuite_Version", Hvh4ynG8va8);
+                return ResourceManager.GetString("PhiSuite_Version", resourceCulture);
             }
         }
         
@@ -1125,7 +1125,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PhiSuiteRights {
             get {
-                return ResourceManager.GetString("PhiSuiteRights", Hvh4ynG8va8);
+                return ResourceManager.GetString("PhiSuiteRights", resourceCulture);
             }
         }
         
@@ -1134,7 +1134,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PI_EndDate_InvalidDate {
             get {
-                return ResourceManager.GetString("PI_EndDate_InvalidDate", Hvh4ynG8va8);
+                return ResourceManager.GetString("PI_EndDate_InvalidDate", resourceCulture);
             }
         }
         
@@ -1143,7 +1143,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PI_Error_Item {
             get {
-                return ResourceManager.GetString("PI_Error_Item", Hvh4ynG8va8);
+                return ResourceManager.GetString("PI_Error_Item", resourceCulture);
             }
         }
         
@@ -1152,7 +1152,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PI_Error_Server {
             get {
-                return ResourceManager.GetString("PI_Error_Server", Hvh4ynG8va8);
+                return ResourceManager.GetString("PI_Error_Server", resourceCulture);
             }
         }
         
@@ -1161,7 +1161,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PI_Error_Server_Blank {
             get {
-                return ResourceManager.GetString("PI_Error_Server_Blank", Hvh4ynG8va8);
+                return ResourceManager.GetString("PI_Error_Server_Blank", resourceCulture);
             }
         }
         
@@ -1171,7 +1171,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PI_ErrorConnection {
             get {
-                return ResourceManager.GetString("PI_ErrorConnection", Hvh4ynG8va8);
+                return ResourceManager.GetString("PI_ErrorConnection", resourceCulture);
             }
         }
         
@@ -1180,7 +1180,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PI_MessageBoxError {
             get {
-                return ResourceManager.GetString("PI_MessageBoxError", Hvh4ynG8va8);
+                return ResourceManager.GetString("PI_MessageBoxError", resourceCulture);
             }
         }
         
@@ -1189,7 +1189,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PI_NotInstalled {
             get {
-                return ResourceManager.GetString("PI_NotInstalled", Hvh4ynG8va8);
+                return ResourceManager.GetString("PI_NotInstalled", resourceCulture);
             }
         }
         
@@ -1198,7 +1198,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PI_Password {
             get {
-                return ResourceManager.GetString("PI_Password", Hvh4ynG8va8);
+                return ResourceManager.GetString("PI_Password", resourceCulture);
             }
         }
         
@@ -1207,7 +1207,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PI_RefreshTime {
             get {
-                return ResourceManager.GetString("PI_RefreshTime", Hvh4ynG8va8);
+                return ResourceManager.GetString("PI_RefreshTime", resourceCulture);
             }
         }
         
@@ -1216,7 +1216,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PI_SDK_NotInstalled {
             get {
-                return ResourceManager.GetString("PI_SDK_NotInstalled", Hvh4ynG8va8);
+                return ResourceManager.GetString("PI_SDK_NotInstalled", resourceCulture);
             }
         }
         
@@ -1225,7 +1225,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PI_StartDate_InvalidDate {
             get {
-                return ResourceManager.GetString("PI_StartDate_InvalidDate", Hvh4ynG8va8);
+                return ResourceManager.GetString("PI_StartDate_InvalidDate", resourceCulture);
             }
         }
         
@@ -1234,7 +1234,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PI_User {
             get {
-                return ResourceManager.GetString("PI_User", Hvh4ynG8va8);
+                return ResourceManager.GetString("PI_User", resourceCulture);
             }
         }
         
@@ -1243,7 +1243,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PIArchive {
             get {
-                return ResourceManager.GetString("PIArchive", Hvh4ynG8va8);
+                return ResourceManager.GetString("PIArchive", resourceCulture);
             }
         }
         
@@ -1252,7 +1252,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PIEditor_Name {
             get {
-                return ResourceManager.GetString("PIEditor_Name", Hvh4ynG8va8);
+                return ResourceManager.GetString("PIEditor_Name", resourceCulture);
             }
         }
         
@@ -1261,7 +1261,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PISearchPoints_Abort {
             get {
-                return ResourceManager.GetString("PISearchPoints_Abort", Hvh4ynG8va8);
+                return ResourceManager.GetString("PISearchPoints_Abort", resourceCulture);
             }
         }
         
@@ -1270,7 +1270,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PISearchPoints_Alarm {
             get {
-                return ResourceManager.GetString("PISearchPoints_Alarm", Hvh4ynG8va8);
+                return ResourceManager.GetString("PISearchPoints_Alarm", resourceCulture);
             }
         }
         
@@ -1279,7 +1279,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PISearchPoints_AllConnectedServers {
             get {
-                return ResourceManager.GetString("PISearchPoints_AllConnectedServers", Hvh4ynG8va8);
+                return ResourceManager.GetString("PISearchPoints_AllConnectedServers", resourceCulture);
             }
         }
         
@@ -1288,7 +1288,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PISearchPoints_AnyFloat {
             get {
-                return ResourceManager.GetString("PISearchPoints_AnyFloat", Hvh4ynG8va8);
+                return ResourceManager.GetString("PISearchPoints_AnyFloat", resourceCulture);
             }
         }
         
@@ -1297,7 +1297,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PISearchPoints_AnyInteger {
             get {
-                return ResourceManager.GetString("PISearchPoints_AnyInteger", Hvh4ynG8va8);
+                return ResourceManager.GetString("PISearchPoints_AnyInteger", resourceCulture);
             }
         }
         
@@ -1306,7 +1306,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PISearchPoints_Base {
             get {
-                return ResourceManager.GetString("PISearchPoints_Base", Hvh4ynG8va8);
+                return ResourceManager.GetString("PISearchPoints_Base", resourceCulture);
             }
         }
         
@@ -1315,7 +1315,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PISearchPoints_Blob {
             get {
-                return ResourceManager.GetString("PISearchPoints_Blob", Hvh4ynG8va8);
+                return ResourceManager.GetString("PISearchPoints_Blob", resourceCulture);
             }
         }
         
@@ -1324,7 +1324,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PISearchPoints_Cancel {
             get {
-                return ResourceManager.GetString("PISearchPoints_Cancel", Hvh4ynG8va8);
+                return ResourceManager.GetString("PISearchPoints_Cancel", resourceCulture);
             }
         }
         
@@ -1333,7 +1333,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PISearchPoints_Classic {
             get {
-                return ResourceManager.GetString("PISearchPoints_Classic", Hvh4ynG8va8);
+                return ResourceManager.GetString("PISearchPoints_Classic", resourceCulture);
             }
         }
         
@@ -1342,7 +1342,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PISearchPoints_Connection {
             get {
-                return ResourceManager.GetString("PISearchPoints_Connection", Hvh4ynG8va8);
+                return ResourceManager.GetString("PISearchPoints_Connection", resourceCulture);
             }
         }
         
@@ -1351,7 +1351,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PISearchPoints_DefaultServer {
             get {
-                return ResourceManager.GetString("PISearchPoints_DefaultServer", Hvh4ynG8va8);
+                return ResourceManager.GetString("PISearchPoints_DefaultServer", resourceCulture);
             }
         }
         
@@ -1360,7 +1360,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PISearchPoints_Descriptor {
             get {
-                return ResourceManager.GetString("PISearchPoints_Descriptor", Hvh4ynG8va8);
+                return ResourceManager.GetString("PISearchPoints_Descriptor", resourceCulture);
             }
         }
         
@@ -1369,7 +1369,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PISearchPoints_DG_Descriptor {
             get {
-                return ResourceManager.GetString("PISearchPoints_DG_Descriptor", Hvh4ynG8va8);
+                return ResourceManager.GetString("PISearchPoints_DG_Descriptor", resourceCulture);
             }
         }
         
@@ -1378,7 +1378,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PISearchPoints_DG_Server {
             get {
-                return ResourceManager.GetString("PISearchPoints_DG_Server", Hvh4ynG8va8);
+                return ResourceManager.GetString("PISearchPoints_DG_Server", resourceCulture);
             }
         }
         
@@ -1387,7 +1387,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PISearchPoints_DG_Tag {
             get {
-                return ResourceManager.GetString("PISearchPoints_DG_Tag", Hvh4ynG8va8);
+                return ResourceManager.GetString("PISearchPoints_DG_Tag", resourceCulture);
             }
         }
         
@@ -1396,7 +1396,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PISearchPoints_Digital {
             get {
-                return ResourceManager.GetString("PISearchPoints_Digital", Hvh4ynG8va8);
+                return ResourceManager.GetString("PISearchPoints_Digital", resourceCulture);
             }
         }
     }

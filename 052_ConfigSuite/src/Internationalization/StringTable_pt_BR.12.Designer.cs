@@ -6,7 +6,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PISearchPoints_EngUnits {
             get {
-                return ResourceManager.GetString("PISearchPoints_EngUnits", Hvh4ynG8va8);
+                return ResourceManager.GetString("PISearchPoints_EngUnits", resourceCulture);
             }
         }
 
@@ -15,7 +15,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PISearchPoints_error {
             get {
-                return ResourceManager.GetString("PISearchPoints_error", Hvh4ynG8va8);
+                return ResourceManager.GetString("PISearchPoints_error", resourceCulture);
             }
         }
 
@@ -24,7 +24,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PISearchPoints_Export {
             get {
-                return ResourceManager.GetString("PISearchPoints_Export", Hvh4ynG8va8);
+                return ResourceManager.GetString("PISearchPoints_Export", resourceCulture);
             }
         }
 
@@ -33,7 +33,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PISearchPoints_Float16 {
             get {
-                return ResourceManager.GetString("PISearchPoints_Float16", Hvh4ynG8va8);
+                return ResourceManager.GetString("PISearchPoints_Float16", resourceCulture);
             }
         }
 
@@ -42,7 +42,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PISearchPoints_Float32 {
             get {
-                return ResourceManager.GetString("PISearchPoints_Float32", Hvh4ynG8va8);
+                return ResourceManager.GetString("PISearchPoints_Float32", resourceCulture);
             }
         }
 
@@ -51,7 +51,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PISearchPoints_Float64 {
             get {
-                return ResourceManager.GetString("PISearchPoints_Float64", Hvh4ynG8va8);
+                return ResourceManager.GetString("PISearchPoints_Float64", resourceCulture);
             }
         }
 
@@ -60,7 +60,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PISearchPoints_Import {
             get {
-                return ResourceManager.GetString("PISearchPoints_Import", Hvh4ynG8va8);
+                return ResourceManager.GetString("PISearchPoints_Import", resourceCulture);
             }
         }
 
@@ -69,7 +69,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PISearchPoints_Integer16 {
             get {
-                return ResourceManager.GetString("PISearchPoints_Integer16", Hvh4ynG8va8);
+                return ResourceManager.GetString("PISearchPoints_Integer16", resourceCulture);
             }
         }
 
@@ -78,7 +78,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PISearchPoints_Integer32 {
             get {
-                return ResourceManager.GetString("PISearchPoints_Integer32", Hvh4ynG8va8);
+                return ResourceManager.GetString("PISearchPoints_Integer32", resourceCulture);
             }
         }
 
@@ -87,7 +87,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PISearchPoints_OK {
             get {
-                return ResourceManager.GetString("PISearchPoints_OK", Hvh4ynG8va8);
+                return ResourceManager.GetString("PISearchPoints_OK", resourceCulture);
             }
         }
 
@@ -96,7 +96,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PISearchPoints_OpenPIPoints {
             get {
-                return ResourceManager.GetString("PISearchPoints_OpenPIPoints", Hvh4ynG8va8);
+                return ResourceManager.GetString("PISearchPoints_OpenPIPoints", resourceCulture);
             }
         }
 
@@ -105,7 +105,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PISearchPoints_PointClass {
             get {
-                return ResourceManager.GetString("PISearchPoints_PointClass", Hvh4ynG8va8);
+                return ResourceManager.GetString("PISearchPoints_PointClass", resourceCulture);
             }
         }
 
@@ -114,7 +114,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PISearchPoints_PointSource {
             get {
-                return ResourceManager.GetString("PISearchPoints_PointSource", Hvh4ynG8va8);
+                return ResourceManager.GetString("PISearchPoints_PointSource", resourceCulture);
             }
         }
 
@@ -123,7 +123,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PISearchPoints_PointType {
             get {
-                return ResourceManager.GetString("PISearchPoints_PointType", Hvh4ynG8va8);
+                return ResourceManager.GetString("PISearchPoints_PointType", resourceCulture);
             }
         }
 
@@ -132,7 +132,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PISearchPoints_Reset {
             get {
-                return ResourceManager.GetString("PISearchPoints_Reset", Hvh4ynG8va8);
+                return ResourceManager.GetString("PISearchPoints_Reset", resourceCulture);
             }
         }
 
@@ -141,7 +141,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PISearchPoints_SavePIPoints {
             get {
-                return ResourceManager.GetString("PISearchPoints_SavePIPoints", Hvh4ynG8va8);
+                return ResourceManager.GetString("PISearchPoints_SavePIPoints", resourceCulture);
             }
         }
 
@@ -150,7 +150,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PISearchPoints_Search {
             get {
-                return ResourceManager.GetString("PISearchPoints_Search", Hvh4ynG8va8);
+                return ResourceManager.GetString("PISearchPoints_Search", resourceCulture);
             }
         }
 
@@ -159,7 +159,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PISearchPoints_SelectAll {
             get {
-                return ResourceManager.GetString("PISearchPoints_SelectAll", Hvh4ynG8va8);
+                return ResourceManager.GetString("PISearchPoints_SelectAll", resourceCulture);
             }
         }
 
@@ -168,7 +168,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PISearchPoints_Server {
             get {
-                return ResourceManager.GetString("PISearchPoints_Server", Hvh4ynG8va8);
+                return ResourceManager.GetString("PISearchPoints_Server", resourceCulture);
             }
         }
 
@@ -177,7 +177,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PISearchPoints_String {
             get {
-                return ResourceManager.GetString("PISearchPoints_String", Hvh4ynG8va8);
+                return ResourceManager.GetString("PISearchPoints_String", resourceCulture);
             }
         }
 
@@ -186,7 +186,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PISearchPoints_TagMask {
             get {
-                return ResourceManager.GetString("PISearchPoints_TagMask", Hvh4ynG8va8);
+                return ResourceManager.GetString("PISearchPoints_TagMask", resourceCulture);
             }
         }
 
@@ -195,7 +195,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PISearchPoints_Timestamp {
             get {
-                return ResourceManager.GetString("PISearchPoints_Timestamp", Hvh4ynG8va8);
+                return ResourceManager.GetString("PISearchPoints_Timestamp", resourceCulture);
             }
         }
 
@@ -204,7 +204,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PISearchPoints_Title {
             get {
-                return ResourceManager.GetString("PISearchPoints_Title", Hvh4ynG8va8);
+                return ResourceManager.GetString("PISearchPoints_Title", resourceCulture);
             }
         }
 
@@ -213,7 +213,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PISearchPoints_Totalizer {
             get {
-                return ResourceManager.GetString("PISearchPoints_Totalizer", Hvh4ynG8va8);
+                return ResourceManager.GetString("PISearchPoints_Totalizer", resourceCulture);
             }
         }
 
@@ -222,7 +222,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PIServer_Confirm {
             get {
-                return ResourceManager.GetString("PIServer_Confirm", Hvh4ynG8va8);
+                return ResourceManager.GetString("PIServer_Confirm", resourceCulture);
             }
         }
 
@@ -231,7 +231,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PIServer_ConnectionType {
             get {
-                return ResourceManager.GetString("PIServer_ConnectionType", Hvh4ynG8va8);
+                return ResourceManager.GetString("PIServer_ConnectionType", resourceCulture);
             }
         }
 
@@ -240,7 +240,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PIServer_DefaultUserName {
             get {
-                return ResourceManager.GetString("PIServer_DefaultUserName", Hvh4ynG8va8);
+                return ResourceManager.GetString("PIServer_DefaultUserName", resourceCulture);
             }
         }
 
@@ -249,7 +249,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PIServer_NetworkNode {
             get {
-                return ResourceManager.GetString("PIServer_NetworkNode", Hvh4ynG8va8);
+                return ResourceManager.GetString("PIServer_NetworkNode", resourceCulture);
             }
         }
 
@@ -258,7 +258,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PIServer_NotConnected {
             get {
-                return ResourceManager.GetString("PIServer_NotConnected", Hvh4ynG8va8);
+                return ResourceManager.GetString("PIServer_NotConnected", resourceCulture);
             }
         }
 
@@ -267,7 +267,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PIServer_Password {
             get {
-                return ResourceManager.GetString("PIServer_Password", Hvh4ynG8va8);
+                return ResourceManager.GetString("PIServer_Password", resourceCulture);
             }
         }
 
@@ -276,7 +276,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PIServer_PointError {
             get {
-                return ResourceManager.GetString("PIServer_PointError", Hvh4ynG8va8);
+                return ResourceManager.GetString("PIServer_PointError", resourceCulture);
             }
         }
 
@@ -285,7 +285,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PIServer_PortNumber {
             get {
-                return ResourceManager.GetString("PIServer_PortNumber", Hvh4ynG8va8);
+                return ResourceManager.GetString("PIServer_PortNumber", resourceCulture);
             }
         }
 
@@ -294,7 +294,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PISnapshotRead {
             get {
-                return ResourceManager.GetString("PISnapshotRead", Hvh4ynG8va8);
+                return ResourceManager.GetString("PISnapshotRead", resourceCulture);
             }
         }
 
@@ -303,7 +303,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PISnapshotWrite {
             get {
-                return ResourceManager.GetString("PISnapshotWrite", Hvh4ynG8va8);
+                return ResourceManager.GetString("PISnapshotWrite", resourceCulture);
             }
         }
 
@@ -312,7 +312,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PISnapshotWriteError {
             get {
-                return ResourceManager.GetString("PISnapshotWriteError", Hvh4ynG8va8);
+                return ResourceManager.GetString("PISnapshotWriteError", resourceCulture);
             }
         }
 
@@ -321,7 +321,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PISummary {
             get {
-                return ResourceManager.GetString("PISummary", Hvh4ynG8va8);
+                return ResourceManager.GetString("PISummary", resourceCulture);
             }
         }
 
@@ -330,7 +330,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PISummaryError {
             get {
-                return ResourceManager.GetString("PISummaryError", Hvh4ynG8va8);
+                return ResourceManager.GetString("PISummaryError", resourceCulture);
             }
         }
 
@@ -339,7 +339,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PIView_Action {
             get {
-                return ResourceManager.GetString("PIView_Action", Hvh4ynG8va8);
+                return ResourceManager.GetString("PIView_Action", resourceCulture);
             }
         }
 
@@ -348,7 +348,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PIView_AddServerError {
             get {
-                return ResourceManager.GetString("PIView_AddServerError", Hvh4ynG8va8);
+                return ResourceManager.GetString("PIView_AddServerError", resourceCulture);
             }
         }
 
@@ -357,7 +357,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PIView_CalculationBasis {
             get {
-                return ResourceManager.GetString("PIView_CalculationBasis", Hvh4ynG8va8);
+                return ResourceManager.GetString("PIView_CalculationBasis", resourceCulture);
             }
         }
 
@@ -366,7 +366,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PIView_Clear {
             get {
-                return ResourceManager.GetString("PIView_Clear", Hvh4ynG8va8);
+                return ResourceManager.GetString("PIView_Clear", resourceCulture);
             }
         }
 
@@ -375,7 +375,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PIView_EndDate {
             get {
-                return ResourceManager.GetString("PIView_EndDate", Hvh4ynG8va8);
+                return ResourceManager.GetString("PIView_EndDate", resourceCulture);
             }
         }
 
@@ -384,7 +384,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PIView_Interval {
             get {
-                return ResourceManager.GetString("PIView_Interval", Hvh4ynG8va8);
+                return ResourceManager.GetString("PIView_Interval", resourceCulture);
             }
         }
 
@@ -393,7 +393,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PIView_Interval_Quantity {
             get {
-                return ResourceManager.GetString("PIView_Interval_Quantity", Hvh4ynG8va8);
+                return ResourceManager.GetString("PIView_Interval_Quantity", resourceCulture);
             }
         }
 
@@ -402,7 +402,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PIView_Interval_Time {
             get {
-                return ResourceManager.GetString("PIView_Interval_Time", Hvh4ynG8va8);
+                return ResourceManager.GetString("PIView_Interval_Time", resourceCulture);
             }
         }
 
@@ -411,7 +411,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PIView_IsSync {
             get {
-                return ResourceManager.GetString("PIView_IsSync", Hvh4ynG8va8);
+                return ResourceManager.GetString("PIView_IsSync", resourceCulture);
             }
         }
 
@@ -420,7 +420,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PIView_IsSync_CheckBox {
             get {
-                return ResourceManager.GetString("PIView_IsSync_CheckBox", Hvh4ynG8va8);
+                return ResourceManager.GetString("PIView_IsSync_CheckBox", resourceCulture);
             }
         }
 
@@ -429,7 +429,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PIView_Item {
             get {
-                return ResourceManager.GetString("PIView_Item", Hvh4ynG8va8);
+                return ResourceManager.GetString("PIView_Item", resourceCulture);
             }
         }
 
@@ -438,7 +438,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PIView_MergeType {
             get {
-                return ResourceManager.GetString("PIView_MergeType", Hvh4ynG8va8);
+                return ResourceManager.GetString("PIView_MergeType", resourceCulture);
             }
         }
 
@@ -447,7 +447,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PIView_Mode {
             get {
-                return ResourceManager.GetString("PIView_Mode", Hvh4ynG8va8);
+                return ResourceManager.GetString("PIView_Mode", resourceCulture);
             }
         }
 
@@ -456,7 +456,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PIView_RemoveServer {
             get {
-                return ResourceManager.GetString("PIView_RemoveServer", Hvh4ynG8va8);
+                return ResourceManager.GetString("PIView_RemoveServer", resourceCulture);
             }
         }
 
@@ -465,7 +465,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PIView_StartDate {
             get {
-                return ResourceManager.GetString("PIView_StartDate", Hvh4ynG8va8);
+                return ResourceManager.GetString("PIView_StartDate", resourceCulture);
             }
         }
 
@@ -474,7 +474,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PIView_SummaryType {
             get {
-                return ResourceManager.GetString("PIView_SummaryType", Hvh4ynG8va8);
+                return ResourceManager.GetString("PIView_SummaryType", resourceCulture);
             }
         }
 
@@ -483,7 +483,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PIView_Tag {
             get {
-                return ResourceManager.GetString("PIView_Tag", Hvh4ynG8va8);
+                return ResourceManager.GetString("PIView_Tag", resourceCulture);
             }
         }
 
@@ -492,7 +492,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PIView_Type {
             get {
-                return ResourceManager.GetString("PIView_Type", Hvh4ynG8va8);
+                return ResourceManager.GetString("PIView_Type", resourceCulture);
             }
         }
 
@@ -501,7 +501,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Pop_Exception {
             get {
-                return ResourceManager.GetString("Pop_Exception", Hvh4ynG8va8);
+                return ResourceManager.GetString("Pop_Exception", resourceCulture);
             }
         }
 
@@ -510,7 +510,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Position_Exception {
             get {
-                return ResourceManager.GetString("Position_Exception", Hvh4ynG8va8);
+                return ResourceManager.GetString("Position_Exception", resourceCulture);
             }
         }
 
@@ -519,7 +519,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PressBtnCancelSaveHTMLProgress {
             get {
-                return ResourceManager.GetString("PressBtnCancelSaveHTMLProgress", Hvh4ynG8va8);
+                return ResourceManager.GetString("PressBtnCancelSaveHTMLProgress", resourceCulture);
             }
         }
 
@@ -528,7 +528,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ProfileChange_DeleteAllRdb {
             get {
-                return ResourceManager.GetString("ProfileChange_DeleteAllRdb", Hvh4ynG8va8);
+                return ResourceManager.GetString("ProfileChange_DeleteAllRdb", resourceCulture);
             }
         }
 
@@ -537,7 +537,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ProfileChange_DeleteUserRdb {
             get {
-                return ResourceManager.GetString("ProfileChange_DeleteUserRdb", Hvh4ynG8va8);
+                return ResourceManager.GetString("ProfileChange_DeleteUserRdb", resourceCulture);
             }
         }
 
@@ -547,7 +547,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ProfileChange_WarningMsgLbl {
             get {
-                return ResourceManager.GetString("ProfileChange_WarningMsgLbl", Hvh4ynG8va8);
+                return ResourceManager.GetString("ProfileChange_WarningMsgLbl", resourceCulture);
             }
         }
 
@@ -556,7 +556,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ProfileChangeDialog_ConfirmDelAll {
             get {
-                return ResourceManager.GetString("ProfileChangeDialog_ConfirmDelAll", Hvh4ynG8va8);
+                return ResourceManager.GetString("ProfileChangeDialog_ConfirmDelAll", resourceCulture);
             }
         }
 
@@ -565,7 +565,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ProfileChangeDialog_NewProfile {
             get {
-                return ResourceManager.GetString("ProfileChangeDialog_NewProfile", Hvh4ynG8va8);
+                return ResourceManager.GetString("ProfileChangeDialog_NewProfile", resourceCulture);
             }
         }
 
@@ -574,7 +574,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ProfileError {
             get {
-                return ResourceManager.GetString("ProfileError", Hvh4ynG8va8);
+                return ResourceManager.GetString("ProfileError", resourceCulture);
             }
         }
 
@@ -583,7 +583,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ProfileList_CanCloseGraphics {
             get {
-                return ResourceManager.GetString("ProfileList_CanCloseGraphics", Hvh4ynG8va8);
+                return ResourceManager.GetString("ProfileList_CanCloseGraphics", resourceCulture);
             }
         }
 
@@ -592,7 +592,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ProfileList_CanDoAction {
             get {
-                return ResourceManager.GetString("ProfileList_CanDoAction", Hvh4ynG8va8);
+                return ResourceManager.GetString("ProfileList_CanDoAction", resourceCulture);
             }
         }
 
@@ -601,7 +601,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ProfileList_CanEdit {
             get {
-                return ResourceManager.GetString("ProfileList_CanEdit", Hvh4ynG8va8);
+                return ResourceManager.GetString("ProfileList_CanEdit", resourceCulture);
             }
         }
 
@@ -610,7 +610,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ProfileList_CanOpenGraphics {
             get {
-                return ResourceManager.GetString("ProfileList_CanOpenGraphics", Hvh4ynG8va8);
+                return ResourceManager.GetString("ProfileList_CanOpenGraphics", resourceCulture);
             }
         }
 
@@ -619,7 +619,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ProfileList_CanOpenTaskManager {
             get {
-                return ResourceManager.GetString("ProfileList_CanOpenTaskManager", Hvh4ynG8va8);
+                return ResourceManager.GetString("ProfileList_CanOpenTaskManager", resourceCulture);
             }
         }
 
@@ -628,7 +628,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ProfileList_CanShutdownApp {
             get {
-                return ResourceManager.GetString("ProfileList_CanShutdownApp", Hvh4ynG8va8);
+                return ResourceManager.GetString("ProfileList_CanShutdownApp", resourceCulture);
             }
         }
 
@@ -637,7 +637,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ProfileList_CanStartApp {
             get {
-                return ResourceManager.GetString("ProfileList_CanStartApp", Hvh4ynG8va8);
+                return ResourceManager.GetString("ProfileList_CanStartApp", resourceCulture);
             }
         }
 
@@ -646,7 +646,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ProfileList_CanSwitchTask {
             get {
-                return ResourceManager.GetString("ProfileList_CanSwitchTask", Hvh4ynG8va8);
+                return ResourceManager.GetString("ProfileList_CanSwitchTask", resourceCulture);
             }
         }
 
@@ -655,7 +655,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ProfileList_Delete_Caption {
             get {
-                return ResourceManager.GetString("ProfileList_Delete_Caption", Hvh4ynG8va8);
+                return ResourceManager.GetString("ProfileList_Delete_Caption", resourceCulture);
             }
         }
 
@@ -664,7 +664,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ProfileList_Delete_Text {
             get {
-                return ResourceManager.GetString("ProfileList_Delete_Text", Hvh4ynG8va8);
+                return ResourceManager.GetString("ProfileList_Delete_Text", resourceCulture);
             }
         }
 
@@ -673,7 +673,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ProfileList_DomainName {
             get {
-                return ResourceManager.GetString("ProfileList_DomainName", Hvh4ynG8va8);
+                return ResourceManager.GetString("ProfileList_DomainName", resourceCulture);
             }
         }
 
@@ -685,7 +685,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ProfileList_ErrorMsg_DomainNotFound {
             get {
-                return ResourceManager.GetString("ProfileList_ErrorMsg_DomainNotFound", Hvh4ynG8va8);
+                return ResourceManager.GetString("ProfileList_ErrorMsg_DomainNotFound", resourceCulture);
             }
         }
 
@@ -694,7 +694,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ProfileList_Esign {
             get {
-                return ResourceManager.GetString("ProfileList_Esign", Hvh4ynG8va8);
+                return ResourceManager.GetString("ProfileList_Esign", resourceCulture);
             }
         }
 
@@ -703,7 +703,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ProfileList_Id {
             get {
-                return ResourceManager.GetString("ProfileList_Id", Hvh4ynG8va8);
+                return ResourceManager.GetString("ProfileList_Id", resourceCulture);
             }
         }
 
@@ -712,7 +712,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ProfileList_IsReadOnly {
             get {
-                return ResourceManager.GetString("ProfileList_IsReadOnly", Hvh4ynG8va8);
+                return ResourceManager.GetString("ProfileList_IsReadOnly", resourceCulture);
             }
         }
 
@@ -721,7 +721,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ProfileList_Name {
             get {
-                return ResourceManager.GetString("ProfileList_Name", Hvh4ynG8va8);
+                return ResourceManager.GetString("ProfileList_Name", resourceCulture);
             }
         }
 
@@ -730,7 +730,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ProfileList_Profile {
             get {
-                return ResourceManager.GetString("ProfileList_Profile", Hvh4ynG8va8);
+                return ResourceManager.GetString("ProfileList_Profile", resourceCulture);
             }
         }
 
@@ -739,7 +739,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ProfileList_Title {
             get {
-                return ResourceManager.GetString("ProfileList_Title", Hvh4ynG8va8);
+                return ResourceManager.GetString("ProfileList_Title", resourceCulture);
             }
         }
 
@@ -748,7 +748,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Project_Migration_Backup {
             get {
-                return ResourceManager.GetString("Project_Migration_Backup", Hvh4ynG8va8);
+                return ResourceManager.GetString("Project_Migration_Backup", resourceCulture);
             }
         }
 
@@ -757,7 +757,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Project_Migration_Backup_Title {
             get {
-                return ResourceManager.GetString("Project_Migration_Backup_Title", Hvh4ynG8va8);
+                return ResourceManager.GetString("Project_Migration_Backup_Title", resourceCulture);
             }
         }
 
@@ -766,7 +766,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Project_Migration_SimpleBackup {
             get {
-                return ResourceManager.GetString("Project_Migration_SimpleBackup", Hvh4ynG8va8);
+                return ResourceManager.GetString("Project_Migration_SimpleBackup", resourceCulture);
             }
         }
 
@@ -775,7 +775,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Project_Migration_Title {
             get {
-                return ResourceManager.GetString("Project_Migration_Title", Hvh4ynG8va8);
+                return ResourceManager.GetString("Project_Migration_Title", resourceCulture);
             }
         }
 
@@ -784,7 +784,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ProjectDeleteRunTime {
             get {
-                return ResourceManager.GetString("ProjectDeleteRunTime", Hvh4ynG8va8);
+                return ResourceManager.GetString("ProjectDeleteRunTime", resourceCulture);
             }
         }
 
@@ -793,7 +793,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ProjectDeleteRunTime_Caption {
             get {
-                return ResourceManager.GetString("ProjectDeleteRunTime_Caption", Hvh4ynG8va8);
+                return ResourceManager.GetString("ProjectDeleteRunTime_Caption", resourceCulture);
             }
         }
 
@@ -802,7 +802,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ProjectDriver_Error {
             get {
-                return ResourceManager.GetString("ProjectDriver_Error", Hvh4ynG8va8);
+                return ResourceManager.GetString("ProjectDriver_Error", resourceCulture);
             }
         }
 
@@ -811,7 +811,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Property_Alphabetical {
             get {
-                return ResourceManager.GetString("Property_Alphabetical", Hvh4ynG8va8);
+                return ResourceManager.GetString("Property_Alphabetical", resourceCulture);
             }
         }
 
@@ -820,7 +820,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Property_Categorized {
             get {
-                return ResourceManager.GetString("Property_Categorized", Hvh4ynG8va8);
+                return ResourceManager.GetString("Property_Categorized", resourceCulture);
             }
         }
 
@@ -829,7 +829,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PropertyGrid_confirmApply_caption {
             get {
-                return ResourceManager.GetString("PropertyGrid_confirmApply_caption", Hvh4ynG8va8);
+                return ResourceManager.GetString("PropertyGrid_confirmApply_caption", resourceCulture);
             }
         }
 
@@ -838,7 +838,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PropertyGrid_confirmApply_text {
             get {
-                return ResourceManager.GetString("PropertyGrid_confirmApply_text", Hvh4ynG8va8);
+                return ResourceManager.GetString("PropertyGrid_confirmApply_text", resourceCulture);
             }
         }
 
@@ -851,7 +851,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Help_Expression_Box_Message {
             get {
-                return ResourceManager.GetString("Help_Expression_Box_Message", Hvh4ynG8va8);
+                return ResourceManager.GetString("Help_Expression_Box_Message", resourceCulture);
             }
         }
 
@@ -860,7 +860,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Help_Expression_Box_Title {
             get {
-                return ResourceManager.GetString("Help_Expression_Box_Title", Hvh4ynG8va8);
+                return ResourceManager.GetString("Help_Expression_Box_Title", resourceCulture);
             }
         }
 
@@ -869,7 +869,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Help_Expression_Box_Tooltip {
             get {
-                return ResourceManager.GetString("Help_Expression_Box_Tooltip", Hvh4ynG8va8);
+                return ResourceManager.GetString("Help_Expression_Box_Tooltip", resourceCulture);
             }
         }
 
@@ -878,7 +878,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PropertyGrid_SelectedMember {
             get {
-                return ResourceManager.GetString("PropertyGrid_SelectedMember", Hvh4ynG8va8);
+                return ResourceManager.GetString("PropertyGrid_SelectedMember", resourceCulture);
             }
         }
 
@@ -887,7 +887,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PropertyGridTemplate_False {
             get {
-                return ResourceManager.GetString("PropertyGridTemplate_False", Hvh4ynG8va8);
+                return ResourceManager.GetString("PropertyGridTemplate_False", resourceCulture);
             }
         }
 
@@ -896,7 +896,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PropertyGridTemplate_True {
             get {
-                return ResourceManager.GetString("PropertyGridTemplate_True", Hvh4ynG8va8);
+                return ResourceManager.GetString("PropertyGridTemplate_True", resourceCulture);
             }
         }
 
@@ -905,7 +905,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PropertyWrapper_Others {
             get {
-                return ResourceManager.GetString("PropertyWrapper_Others", Hvh4ynG8va8);
+                return ResourceManager.GetString("PropertyWrapper_Others", resourceCulture);
             }
         }
 
@@ -914,7 +914,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PropEvent_Value {
             get {
-                return ResourceManager.GetString("PropEvent_Value", Hvh4ynG8va8);
+                return ResourceManager.GetString("PropEvent_Value", resourceCulture);
             }
         }
 
@@ -923,7 +923,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Question {
             get {
-                return ResourceManager.GetString("Question", Hvh4ynG8va8);
+                return ResourceManager.GetString("Question", resourceCulture);
             }
         }
 
@@ -932,7 +932,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string quotes {
             get {
-                return ResourceManager.GetString("quotes", Hvh4ynG8va8);
+                return ResourceManager.GetString("quotes", resourceCulture);
             }
         }
 
@@ -941,7 +941,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RateAlarm_hr {
             get {
-                return ResourceManager.GetString("RateAlarm_hr", Hvh4ynG8va8);
+                return ResourceManager.GetString("RateAlarm_hr", resourceCulture);
             }
         }
 
@@ -950,7 +950,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RateAlarm_min {
             get {
-                return ResourceManager.GetString("RateAlarm_min", Hvh4ynG8va8);
+                return ResourceManager.GetString("RateAlarm_min", resourceCulture);
             }
         }
 
@@ -959,7 +959,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RateAlarm_Rate {
             get {
-                return ResourceManager.GetString("RateAlarm_Rate", Hvh4ynG8va8);
+                return ResourceManager.GetString("RateAlarm_Rate", resourceCulture);
             }
         }
 
@@ -968,7 +968,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RateAlarm_RateofChange {
             get {
-                return ResourceManager.GetString("RateAlarm_RateofChange", Hvh4ynG8va8);
+                return ResourceManager.GetString("RateAlarm_RateofChange", resourceCulture);
             }
         }
 
@@ -977,7 +977,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RateAlarm_s {
             get {
-                return ResourceManager.GetString("RateAlarm_s", Hvh4ynG8va8);
+                return ResourceManager.GetString("RateAlarm_s", resourceCulture);
             }
         }
 
@@ -986,7 +986,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string rbCancel {
             get {
-                return ResourceManager.GetString("rbCancel", Hvh4ynG8va8);
+                return ResourceManager.GetString("rbCancel", resourceCulture);
             }
         }
 
@@ -995,7 +995,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string rbChange {
             get {
-                return ResourceManager.GetString("rbChange", Hvh4ynG8va8);
+                return ResourceManager.GetString("rbChange", resourceCulture);
             }
         }
 
@@ -1004,7 +1004,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string rbDelete {
             get {
-                return ResourceManager.GetString("rbDelete", Hvh4ynG8va8);
+                return ResourceManager.GetString("rbDelete", resourceCulture);
             }
         }
 
@@ -1013,7 +1013,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Recipe_Error_SameName {
             get {
-                return ResourceManager.GetString("Recipe_Error_SameName", Hvh4ynG8va8);
+                return ResourceManager.GetString("Recipe_Error_SameName", resourceCulture);
             }
         }
 
@@ -1022,7 +1022,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Recipe_ImportFail {
             get {
-                return ResourceManager.GetString("Recipe_ImportFail", Hvh4ynG8va8);
+                return ResourceManager.GetString("Recipe_ImportFail", resourceCulture);
             }
         }
 
@@ -1031,7 +1031,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Recipe_Path_NoExtension {
             get {
-                return ResourceManager.GetString("Recipe_Path_NoExtension", Hvh4ynG8va8);
+                return ResourceManager.GetString("Recipe_Path_NoExtension", resourceCulture);
             }
         }
 
@@ -1040,7 +1040,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Recipe_Path_WrongExtension {
             get {
-                return ResourceManager.GetString("Recipe_Path_WrongExtension", Hvh4ynG8va8);
+                return ResourceManager.GetString("Recipe_Path_WrongExtension", resourceCulture);
             }
         }
 
@@ -1049,7 +1049,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Recipe_PathFile {
             get {
-                return ResourceManager.GetString("Recipe_PathFile", Hvh4ynG8va8);
+                return ResourceManager.GetString("Recipe_PathFile", resourceCulture);
             }
         }
 
@@ -1059,7 +1059,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Recipe_Save_Error_Directory {
             get {
-                return ResourceManager.GetString("Recipe_Save_Error_Directory", Hvh4ynG8va8);
+                return ResourceManager.GetString("Recipe_Save_Error_Directory", resourceCulture);
             }
         }
 
@@ -1068,7 +1068,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RecipeDocNotFound {
             get {
-                return ResourceManager.GetString("RecipeDocNotFound", Hvh4ynG8va8);
+                return ResourceManager.GetString("RecipeDocNotFound", resourceCulture);
             }
         }
 
@@ -1078,7 +1078,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RecipeDocument_ErrorLoadingDocument {
             get {
-                return ResourceManager.GetString("RecipeDocument_ErrorLoadingDocument", Hvh4ynG8va8);
+                return ResourceManager.GetString("RecipeDocument_ErrorLoadingDocument", resourceCulture);
             }
         }
 
@@ -1087,7 +1087,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RecipeDocument_ErrorProcessingDocument {
             get {
-                return ResourceManager.GetString("RecipeDocument_ErrorProcessingDocument", Hvh4ynG8va8);
+                return ResourceManager.GetString("RecipeDocument_ErrorProcessingDocument", resourceCulture);
             }
         }
 
@@ -1096,7 +1096,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RecipeDocument_ErrorFileNotFound {
             get {
-                return ResourceManager.GetString("RecipeDocument_ErrorFileNotFound", Hvh4ynG8va8);
+                return ResourceManager.GetString("RecipeDocument_ErrorFileNotFound", resourceCulture);
             }
         }
 
@@ -1105,7 +1105,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RecipeEditor_Name {
             get {
-                return ResourceManager.GetString("RecipeEditor_Name", Hvh4ynG8va8);
+                return ResourceManager.GetString("RecipeEditor_Name", resourceCulture);
             }
         }
 
@@ -1114,7 +1114,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RecipeInvalidTag {
             get {
-                return ResourceManager.GetString("RecipeInvalidTag", Hvh4ynG8va8);
+                return ResourceManager.GetString("RecipeInvalidTag", resourceCulture);
             }
         }
 
@@ -1123,7 +1123,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RecipeLoad_FileNotFound {
             get {
-                return ResourceManager.GetString("RecipeLoad_FileNotFound", Hvh4ynG8va8);
+                return ResourceManager.GetString("RecipeLoad_FileNotFound", resourceCulture);
             }
         }
 
@@ -1132,7 +1132,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RecipeRefresh {
             get {
-                return ResourceManager.GetString("RecipeRefresh", Hvh4ynG8va8);
+                return ResourceManager.GetString("RecipeRefresh", resourceCulture);
             }
         }
 
@@ -1141,7 +1141,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RecipeType {
             get {
-                return ResourceManager.GetString("RecipeType", Hvh4ynG8va8);
+                return ResourceManager.GetString("RecipeType", resourceCulture);
             }
         }
 
@@ -1150,7 +1150,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RecipeUtil_EmptyRpfPathError {
             get {
-                return ResourceManager.GetString("RecipeUtil_EmptyRpfPathError", Hvh4ynG8va8);
+                return ResourceManager.GetString("RecipeUtil_EmptyRpfPathError", resourceCulture);
             }
         }
 
@@ -1159,7 +1159,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RecipeUtil_NameArgException {
             get {
-                return ResourceManager.GetString("RecipeUtil_NameArgException", Hvh4ynG8va8);
+                return ResourceManager.GetString("RecipeUtil_NameArgException", resourceCulture);
             }
         }
 
@@ -1168,7 +1168,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RecipeUtil_TagsArgException {
             get {
-                return ResourceManager.GetString("RecipeUtil_TagsArgException", Hvh4ynG8va8);
+                return ResourceManager.GetString("RecipeUtil_TagsArgException", resourceCulture);
             }
         }
 
@@ -1177,7 +1177,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RecipeView_BrowseTitle {
             get {
-                return ResourceManager.GetString("RecipeView_BrowseTitle", Hvh4ynG8va8);
+                return ResourceManager.GetString("RecipeView_BrowseTitle", resourceCulture);
             }
         }
 
@@ -1186,7 +1186,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RecipeView_ConfirmRemove_Text {
             get {
-                return ResourceManager.GetString("RecipeView_ConfirmRemove_Text", Hvh4ynG8va8);
+                return ResourceManager.GetString("RecipeView_ConfirmRemove_Text", resourceCulture);
             }
         }
 
@@ -1195,7 +1195,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RecipeView_ConfirmRemove_Title {
             get {
-                return ResourceManager.GetString("RecipeView_ConfirmRemove_Title", Hvh4ynG8va8);
+                return ResourceManager.GetString("RecipeView_ConfirmRemove_Title", resourceCulture);
             }
         }
 
@@ -1204,7 +1204,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RecipeView_EditingItem {
             get {
-                return ResourceManager.GetString("RecipeView_EditingItem", Hvh4ynG8va8);
+                return ResourceManager.GetString("RecipeView_EditingItem", resourceCulture);
             }
         }
 
@@ -1213,7 +1213,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RecipeView_ItemDetails {
             get {
-                return ResourceManager.GetString("RecipeView_ItemDetails", Hvh4ynG8va8);
+                return ResourceManager.GetString("RecipeView_ItemDetails", resourceCulture);
             }
         }
 
@@ -1222,7 +1222,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RecipeView_Items {
             get {
-                return ResourceManager.GetString("RecipeView_Items", Hvh4ynG8va8);
+                return ResourceManager.GetString("RecipeView_Items", resourceCulture);
             }
         }
 
@@ -1231,7 +1231,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RecipeView_NewItem {
             get {
-                return ResourceManager.GetString("RecipeView_NewItem", Hvh4ynG8va8);
+                return ResourceManager.GetString("RecipeView_NewItem", resourceCulture);
             }
         }
 
@@ -1240,7 +1240,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RecipeView_Path {
             get {
-                return ResourceManager.GetString("RecipeView_Path", Hvh4ynG8va8);
+                return ResourceManager.GetString("RecipeView_Path", resourceCulture);
             }
         }
 
@@ -1250,7 +1250,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RecipeView_SaveDocException {
             get {
-                return ResourceManager.GetString("RecipeView_SaveDocException", Hvh4ynG8va8);
+                return ResourceManager.GetString("RecipeView_SaveDocException", resourceCulture);
             }
         }
 
@@ -1259,7 +1259,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RecipeView_SaveMode {
             get {
-                return ResourceManager.GetString("RecipeView_SaveMode", Hvh4ynG8va8);
+                return ResourceManager.GetString("RecipeView_SaveMode", resourceCulture);
             }
         }
 
@@ -1268,7 +1268,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RecipeView_SaveMode_File {
             get {
-                return ResourceManager.GetString("RecipeView_SaveMode_File", Hvh4ynG8va8);
+                return ResourceManager.GetString("RecipeView_SaveMode_File", resourceCulture);
             }
         }
 
@@ -1277,7 +1277,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RecipeView_SaveMode_XML {
             get {
-                return ResourceManager.GetString("RecipeView_SaveMode_XML", Hvh4ynG8va8);
+                return ResourceManager.GetString("RecipeView_SaveMode_XML", resourceCulture);
             }
         }
 
@@ -1286,13 +1286,13 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RecipeView_Settings {
             get {
-                return ResourceManager.GetString("RecipeView_Settings", Hvh4ynG8va8);
+                return ResourceManager.GetString("RecipeView_Settings", resourceCulture);
             }
         }
 
         public static string RedudancyServer_Lost_Communication {
             get {
-                return ResourceManager.GetString("RedudancyServer_Lost_Communication", Hvh4ynG8va8);
+                return ResourceManager.GetString("RedudancyServer_Lost_Communication", resourceCulture);
             }
         }
         
@@ -1301,7 +1301,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Redundancy_Clear {
             get {
-                return ResourceManager.GetString("Redundancy_Clear", Hvh4ynG8va8);
+                return ResourceManager.GetString("Redundancy_Clear", resourceCulture);
             }
         }
         
@@ -1310,7 +1310,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Redundancy_DateTime {
             get {
-                return ResourceManager.GetString("Redundancy_DateTime", Hvh4ynG8va8);
+                return ResourceManager.GetString("Redundancy_DateTime", resourceCulture);
             }
         }
         
@@ -1319,7 +1319,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Redundancy_ErrorSendProject {
             get {
-                return ResourceManager.GetString("Redundancy_ErrorSendProject", Hvh4ynG8va8);
+                return ResourceManager.GetString("Redundancy_ErrorSendProject", resourceCulture);
             }
         }
         
@@ -1328,7 +1328,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Redundancy_Failed {
             get {
-                return ResourceManager.GetString("Redundancy_Failed", Hvh4ynG8va8);
+                return ResourceManager.GetString("Redundancy_Failed", resourceCulture);
             }
         }
         
@@ -1337,7 +1337,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Redundancy_FinishSendProject {
             get {
-                return ResourceManager.GetString("Redundancy_FinishSendProject", Hvh4ynG8va8);
+                return ResourceManager.GetString("Redundancy_FinishSendProject", resourceCulture);
             }
         }
         
@@ -1346,7 +1346,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Redundancy_HistorySynchro_M_R {
             get {
-                return ResourceManager.GetString("Redundancy_HistorySynchro_M_R", Hvh4ynG8va8);
+                return ResourceManager.GetString("Redundancy_HistorySynchro_M_R", resourceCulture);
             }
         }
         
@@ -1355,7 +1355,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Redundancy_HistorySynchro_R_M {
             get {
-                return ResourceManager.GetString("Redundancy_HistorySynchro_R_M", Hvh4ynG8va8);
+                return ResourceManager.GetString("Redundancy_HistorySynchro_R_M", resourceCulture);
             }
         }
         
@@ -1364,7 +1364,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Redundancy_HistorySynchronized {
             get {
-                return ResourceManager.GetString("Redundancy_HistorySynchronized", Hvh4ynG8va8);
+                return ResourceManager.GetString("Redundancy_HistorySynchronized", resourceCulture);
             }
         }
         
@@ -1373,7 +1373,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Redundancy_LoggerFolder {
             get {
-                return ResourceManager.GetString("Redundancy_LoggerFolder", Hvh4ynG8va8);
+                return ResourceManager.GetString("Redundancy_LoggerFolder", resourceCulture);
             }
         }
         
@@ -1382,7 +1382,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Redundancy_Message {
             get {
-                return ResourceManager.GetString("Redundancy_Message", Hvh4ynG8va8);
+                return ResourceManager.GetString("Redundancy_Message", resourceCulture);
             }
         }
         
@@ -1391,7 +1391,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Redundancy_not_Configurated {
             get {
-                return ResourceManager.GetString("Redundancy_not_Configurated", Hvh4ynG8va8);
+                return ResourceManager.GetString("Redundancy_not_Configurated", resourceCulture);
             }
         }
         
@@ -1400,7 +1400,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Redundancy_Port {
             get {
-                return ResourceManager.GetString("Redundancy_Port", Hvh4ynG8va8);
+                return ResourceManager.GetString("Redundancy_Port", resourceCulture);
             }
         }
         
@@ -1409,7 +1409,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Redundancy_ProjectFolder {
             get {
-                return ResourceManager.GetString("Redundancy_ProjectFolder", Hvh4ynG8va8);
+                return ResourceManager.GetString("Redundancy_ProjectFolder", resourceCulture);
             }
         }
         
@@ -1418,7 +1418,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Redundancy_ResetConfiguration {
             get {
-                return ResourceManager.GetString("Redundancy_ResetConfiguration", Hvh4ynG8va8);
+                return ResourceManager.GetString("Redundancy_ResetConfiguration", resourceCulture);
             }
         }
 
@@ -1427,7 +1427,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Redundancy_ServerOffline {
             get {
-                return ResourceManager.GetString("Redundancy_ServerOffline", Hvh4ynG8va8);
+                return ResourceManager.GetString("Redundancy_ServerOffline", resourceCulture);
             }
         }
         
@@ -1436,7 +1436,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Redundancy_StartSendProject {
             get {
-                return ResourceManager.GetString("Redundancy_StartSendProject", Hvh4ynG8va8);
+                return ResourceManager.GetString("Redundancy_StartSendProject", resourceCulture);
             }
         }
         
@@ -1445,7 +1445,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RedundancyServer_ActiveStatus {
             get {
-                return ResourceManager.GetString("RedundancyServer_ActiveStatus", Hvh4ynG8va8);
+                return ResourceManager.GetString("RedundancyServer_ActiveStatus", resourceCulture);
             }
         }
         
@@ -1454,7 +1454,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RedundancyServer_btnRun {
             get {
-                return ResourceManager.GetString("RedundancyServer_btnRun", Hvh4ynG8va8);
+                return ResourceManager.GetString("RedundancyServer_btnRun", resourceCulture);
             }
         }
         
@@ -1463,7 +1463,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RedundancyServer_btnStop {
             get {
-                return ResourceManager.GetString("RedundancyServer_btnStop", Hvh4ynG8va8);
+                return ResourceManager.GetString("RedundancyServer_btnStop", resourceCulture);
             }
         }
         
@@ -1472,7 +1472,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RedundancyServer_ErrorExtractProject {
             get {
-                return ResourceManager.GetString("RedundancyServer_ErrorExtractProject", Hvh4ynG8va8);
+                return ResourceManager.GetString("RedundancyServer_ErrorExtractProject", resourceCulture);
             }
         }
         
@@ -1481,7 +1481,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RedundancyServer_ErrorSaveProject {
             get {
-                return ResourceManager.GetString("RedundancyServer_ErrorSaveProject", Hvh4ynG8va8);
+                return ResourceManager.GetString("RedundancyServer_ErrorSaveProject", resourceCulture);
             }
         }
         
@@ -1490,7 +1490,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RedundancyServer_Failed {
             get {
-                return ResourceManager.GetString("RedundancyServer_Failed", Hvh4ynG8va8);
+                return ResourceManager.GetString("RedundancyServer_Failed", resourceCulture);
             }
         }
         
@@ -1499,7 +1499,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RedundancyServer_Reset {
             get {
-                return ResourceManager.GetString("RedundancyServer_Reset", Hvh4ynG8va8);
+                return ResourceManager.GetString("RedundancyServer_Reset", resourceCulture);
             }
         }
         
@@ -1508,7 +1508,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RedundancyServer_StandBy {
             get {
-                return ResourceManager.GetString("RedundancyServer_StandBy", Hvh4ynG8va8);
+                return ResourceManager.GetString("RedundancyServer_StandBy", resourceCulture);
             }
         }
         
@@ -1517,7 +1517,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RedundancyServer_StandByStatus {
             get {
-                return ResourceManager.GetString("RedundancyServer_StandByStatus", Hvh4ynG8va8);
+                return ResourceManager.GetString("RedundancyServer_StandByStatus", resourceCulture);
             }
         }
         
@@ -1526,7 +1526,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RedundancyServer_Started {
             get {
-                return ResourceManager.GetString("RedundancyServer_Started", Hvh4ynG8va8);
+                return ResourceManager.GetString("RedundancyServer_Started", resourceCulture);
             }
         }
         
@@ -1535,7 +1535,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RedundancyServer_StatusChange {
             get {
-                return ResourceManager.GetString("RedundancyServer_StatusChange", Hvh4ynG8va8);
+                return ResourceManager.GetString("RedundancyServer_StatusChange", resourceCulture);
             }
         }
         
@@ -1544,7 +1544,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RedundancyServer_Stopped {
             get {
-                return ResourceManager.GetString("RedundancyServer_Stopped", Hvh4ynG8va8);
+                return ResourceManager.GetString("RedundancyServer_Stopped", resourceCulture);
             }
         }
         
@@ -1553,7 +1553,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RedundancyServer_StoppedStatus {
             get {
-                return ResourceManager.GetString("RedundancyServer_StoppedStatus", Hvh4ynG8va8);
+                return ResourceManager.GetString("RedundancyServer_StoppedStatus", resourceCulture);
             }
         }
         
@@ -1562,7 +1562,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RedundancyServer_Waiting {
             get {
-                return ResourceManager.GetString("RedundancyServer_Waiting", Hvh4ynG8va8);
+                return ResourceManager.GetString("RedundancyServer_Waiting", resourceCulture);
             }
         }
         
@@ -1571,7 +1571,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RedundancyServer_WaitingStatus {
             get {
-                return ResourceManager.GetString("RedundancyServer_WaitingStatus", Hvh4ynG8va8);
+                return ResourceManager.GetString("RedundancyServer_WaitingStatus", resourceCulture);
             }
         }
 
@@ -1585,7 +1585,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RelaceTags_Description {
             get {
-                return ResourceManager.GetString("RelaceTags_Description", Hvh4ynG8va8);
+                return ResourceManager.GetString("RelaceTags_Description", resourceCulture);
             }
         }
 
@@ -1594,7 +1594,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Relative {
             get {
-                return ResourceManager.GetString("Relative", Hvh4ynG8va8);
+                return ResourceManager.GetString("Relative", resourceCulture);
             }
         }
 
@@ -1603,7 +1603,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RelativeToObject {
             get {
-                return ResourceManager.GetString("RelativeToObject", Hvh4ynG8va8);
+                return ResourceManager.GetString("RelativeToObject", resourceCulture);
             }
         }
 
@@ -1612,7 +1612,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RelativeToWindow {
             get {
-                return ResourceManager.GetString("RelativeToWindow", Hvh4ynG8va8);
+                return ResourceManager.GetString("RelativeToWindow", resourceCulture);
             }
         }
 
@@ -1621,7 +1621,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ReloadedEngine {
             get {
-                return ResourceManager.GetString("ReloadedEngine", Hvh4ynG8va8);
+                return ResourceManager.GetString("ReloadedEngine", resourceCulture);
             }
         }
 
@@ -1630,12 +1630,12 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ReloadingEngine {
             get {
-                return ResourceManager.GetString("ReloadingEngine", Hvh4ynG8va8);
+                return ResourceManager.GetString("ReloadingEngine", resourceCulture);
             }
         }
         public static string RemoteViewer_Connected {
             get {
-                return ResourceManager.GetString("RemoteViewer_Connected", Hvh4ynG8va8);
+                return ResourceManager.GetString("RemoteViewer_Connected", resourceCulture);
             }
         }
         
@@ -1644,7 +1644,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RemoteViewer_Disconnected {
             get {
-                return ResourceManager.GetString("RemoteViewer_Disconnected", Hvh4ynG8va8);
+                return ResourceManager.GetString("RemoteViewer_Disconnected", resourceCulture);
             }
         }
 
@@ -1653,7 +1653,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RemoveAlarm_Confirm_Caption {
             get {
-                return ResourceManager.GetString("RemoveAlarm_Confirm_Caption", Hvh4ynG8va8);
+                return ResourceManager.GetString("RemoveAlarm_Confirm_Caption", resourceCulture);
             }
         }
 
@@ -1662,7 +1662,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RemoveAlarm_Confirm_Text {
             get {
-                return ResourceManager.GetString("RemoveAlarm_Confirm_Text", Hvh4ynG8va8);
+                return ResourceManager.GetString("RemoveAlarm_Confirm_Text", resourceCulture);
             }
         }
 
@@ -1671,7 +1671,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RemoveDynamicTagInvalidIndex {
             get {
-                return ResourceManager.GetString("RemoveDynamicTagInvalidIndex", Hvh4ynG8va8);
+                return ResourceManager.GetString("RemoveDynamicTagInvalidIndex", resourceCulture);
             }
         }
 
@@ -1680,7 +1680,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RemoveDynamicTagWithoutElements {
             get {
-                return ResourceManager.GetString("RemoveDynamicTagWithoutElements", Hvh4ynG8va8);
+                return ResourceManager.GetString("RemoveDynamicTagWithoutElements", resourceCulture);
             }
         }
 
@@ -1689,7 +1689,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RemoveDynamicVector_InvalidIndex {
             get {
-                return ResourceManager.GetString("RemoveDynamicVector_InvalidIndex", Hvh4ynG8va8);
+                return ResourceManager.GetString("RemoveDynamicVector_InvalidIndex", resourceCulture);
             }
         }
 
@@ -1698,7 +1698,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RemoveEvent_Confirm_Caption {
             get {
-                return ResourceManager.GetString("RemoveEvent_Confirm_Caption", Hvh4ynG8va8);
+                return ResourceManager.GetString("RemoveEvent_Confirm_Caption", resourceCulture);
             }
         }
 
@@ -1707,7 +1707,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RemoveEvent_Confirm_Text {
             get {
-                return ResourceManager.GetString("RemoveEvent_Confirm_Text", Hvh4ynG8va8);
+                return ResourceManager.GetString("RemoveEvent_Confirm_Text", resourceCulture);
             }
         }
 
@@ -1716,7 +1716,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RemoveHistory_Confirm_Text {
             get {
-                return ResourceManager.GetString("RemoveHistory_Confirm_Text", Hvh4ynG8va8);
+                return ResourceManager.GetString("RemoveHistory_Confirm_Text", resourceCulture);
             }
         }
 
@@ -1725,7 +1725,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RemoveImage_Confirm_Caption {
             get {
-                return ResourceManager.GetString("RemoveImage_Confirm_Caption", Hvh4ynG8va8);
+                return ResourceManager.GetString("RemoveImage_Confirm_Caption", resourceCulture);
             }
         }
 
@@ -1734,7 +1734,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RemoveImage_Confirm_Text {
             get {
-                return ResourceManager.GetString("RemoveImage_Confirm_Text", Hvh4ynG8va8);
+                return ResourceManager.GetString("RemoveImage_Confirm_Text", resourceCulture);
             }
         }
 
@@ -1743,7 +1743,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RemoveLastTagError {
             get {
-                return ResourceManager.GetString("RemoveLastTagError", Hvh4ynG8va8);
+                return ResourceManager.GetString("RemoveLastTagError", resourceCulture);
             }
         }
 
@@ -1752,7 +1752,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RemoveMenuNode_Confirm_Caption {
             get {
-                return ResourceManager.GetString("RemoveMenuNode_Confirm_Caption", Hvh4ynG8va8);
+                return ResourceManager.GetString("RemoveMenuNode_Confirm_Caption", resourceCulture);
             }
         }
 
@@ -1761,7 +1761,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RemoveOPCHA_Confirm_Text {
             get {
-                return ResourceManager.GetString("RemoveOPCHA_Confirm_Text", Hvh4ynG8va8);
+                return ResourceManager.GetString("RemoveOPCHA_Confirm_Text", resourceCulture);
             }
         }
 
@@ -1770,7 +1770,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RemoveRecipe_Confirm_Text {
             get {
-                return ResourceManager.GetString("RemoveRecipe_Confirm_Text", Hvh4ynG8va8);
+                return ResourceManager.GetString("RemoveRecipe_Confirm_Text", resourceCulture);
             }
         }
 
@@ -1779,7 +1779,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RemoveRecipe_Error_DocNotFound {
             get {
-                return ResourceManager.GetString("RemoveRecipe_Error_DocNotFound", Hvh4ynG8va8);
+                return ResourceManager.GetString("RemoveRecipe_Error_DocNotFound", resourceCulture);
             }
         }
 
@@ -1788,7 +1788,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string RemoveRecipe_Error_EmptyDocName {
             get {
-                return ResourceManager.GetString("RemoveRecipe_Error_EmptyDocName", Hvh4ynG8va8);
+                return ResourceManager.GetString("RemoveRecipe_Error_EmptyDocName", resourceCulture);
             }
         }
     }

@@ -16,7 +16,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ErrorToCreateFolder {
             get {
-                return ResourceManager.GetString("ErrorToCreateFolder", Hvh4ynG8va8);
+                return ResourceManager.GetString("ErrorToCreateFolder", resourceCulture);
             }
         }
         
@@ -25,7 +25,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ESign {
             get {
-                return ResourceManager.GetString("ESign", Hvh4ynG8va8);
+                return ResourceManager.GetString("ESign", resourceCulture);
             }
         }
         
@@ -34,7 +34,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ESignFailed {
             get {
-                return ResourceManager.GetString("ESignFailed", Hvh4ynG8va8);
+                return ResourceManager.GetString("ESignFailed", resourceCulture);
             }
         }
         
@@ -43,7 +43,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Event_Action {
             get {
-                return ResourceManager.GetString("Event_Action", Hvh4ynG8va8);
+                return ResourceManager.GetString("Event_Action", resourceCulture);
             }
         }
         
@@ -52,7 +52,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Event_Action_Type {
             get {
-                return ResourceManager.GetString("Event_Action_Type", Hvh4ynG8va8);
+                return ResourceManager.GetString("Event_Action_Type", resourceCulture);
             }
         }
         
@@ -61,7 +61,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Event_April {
             get {
-                return ResourceManager.GetString("Event_April", Hvh4ynG8va8);
+                return ResourceManager.GetString("Event_April", resourceCulture);
             }
         }
         
@@ -70,7 +70,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Event_August {
             get {
-                return ResourceManager.GetString("Event_August", Hvh4ynG8va8);
+                return ResourceManager.GetString("Event_August", resourceCulture);
             }
         }
         
@@ -79,7 +79,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Event_Condition {
             get {
-                return ResourceManager.GetString("Event_Condition", Hvh4ynG8va8);
+                return ResourceManager.GetString("Event_Condition", resourceCulture);
             }
         }
         
@@ -88,7 +88,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Event_Daily {
             get {
-                return ResourceManager.GetString("Event_Daily", Hvh4ynG8va8);
+                return ResourceManager.GetString("Event_Daily", resourceCulture);
             }
         }
         
@@ -97,7 +97,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Event_Date {
             get {
-                return ResourceManager.GetString("Event_Date", Hvh4ynG8va8);
+                return ResourceManager.GetString("Event_Date", resourceCulture);
             }
         }
         
@@ -106,7 +106,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Event_DateTime {
             get {
-                return ResourceManager.GetString("Event_DateTime", Hvh4ynG8va8);
+                return ResourceManager.GetString("Event_DateTime", resourceCulture);
             }
         }
         
@@ -115,7 +115,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Event_Days {
             get {
-                return ResourceManager.GetString("Event_Days", Hvh4ynG8va8);
+                return ResourceManager.GetString("Event_Days", resourceCulture);
             }
         }
         
@@ -124,7 +124,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Event_DaysColon {
             get {
-                return ResourceManager.GetString("Event_DaysColon", Hvh4ynG8va8);
+                return ResourceManager.GetString("Event_DaysColon", resourceCulture);
             }
         }
         
@@ -133,7 +133,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Event_December {
             get {
-                return ResourceManager.GetString("Event_December", Hvh4ynG8va8);
+                return ResourceManager.GetString("Event_December", resourceCulture);
             }
         }
         
@@ -142,7 +142,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Event_Enable {
             get {
-                return ResourceManager.GetString("Event_Enable", Hvh4ynG8va8);
+                return ResourceManager.GetString("Event_Enable", resourceCulture);
             }
         }
         
@@ -151,7 +151,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Event_Expression {
             get {
-                return ResourceManager.GetString("Event_Expression", Hvh4ynG8va8);
+                return ResourceManager.GetString("Event_Expression", resourceCulture);
             }
         }
         
@@ -160,7 +160,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Event_February {
             get {
-                return ResourceManager.GetString("Event_February", Hvh4ynG8va8);
+                return ResourceManager.GetString("Event_February", resourceCulture);
             }
         }
         
@@ -169,7 +169,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Event_First {
             get {
-                return ResourceManager.GetString("Event_First", Hvh4ynG8va8);
+                return ResourceManager.GetString("Event_First", resourceCulture);
             }
         }
         
@@ -178,7 +178,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Validate_Script {
             get {
-                return ResourceManager.GetString("Validate_Script", Hvh4ynG8va8);
+                return ResourceManager.GetString("Validate_Script", resourceCulture);
             }
         }
         
@@ -187,7 +187,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Validate_Script_Tooltip {
             get {
-                return ResourceManager.GetString("Validate_Script_Tooltip", Hvh4ynG8va8);
+                return ResourceManager.GetString("Validate_Script_Tooltip", resourceCulture);
             }
         }
         
@@ -196,7 +196,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Event_Fourth {
             get {
-                return ResourceManager.GetString("Event_Fourth", Hvh4ynG8va8);
+                return ResourceManager.GetString("Event_Fourth", resourceCulture);
             }
         }
         
@@ -205,7 +205,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Event_Friday {
             get {
-                return ResourceManager.GetString("Event_Friday", Hvh4ynG8va8);
+                return ResourceManager.GetString("Event_Friday", resourceCulture);
             }
         }
         
@@ -214,7 +214,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Event_Initial_Date {
             get {
-                return ResourceManager.GetString("Event_Initial_Date", Hvh4ynG8va8);
+                return ResourceManager.GetString("Event_Initial_Date", resourceCulture);
             }
         }
         
@@ -223,7 +223,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Event_Interval {
             get {
-                return ResourceManager.GetString("Event_Interval", Hvh4ynG8va8);
+                return ResourceManager.GetString("Event_Interval", resourceCulture);
             }
         }
         
@@ -232,7 +232,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Event_January {
             get {
-                return ResourceManager.GetString("Event_January", Hvh4ynG8va8);
+                return ResourceManager.GetString("Event_January", resourceCulture);
             }
         }
         
@@ -241,7 +241,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Event_July {
             get {
-                return ResourceManager.GetString("Event_July", Hvh4ynG8va8);
+                return ResourceManager.GetString("Event_July", resourceCulture);
             }
         }
         
@@ -250,7 +250,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Event_June {
             get {
-                return ResourceManager.GetString("Event_June", Hvh4ynG8va8);
+                return ResourceManager.GetString("Event_June", resourceCulture);
             }
         }
         
@@ -259,7 +259,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Event_Last {
             get {
-                return ResourceManager.GetString("Event_Last", Hvh4ynG8va8);
+                return ResourceManager.GetString("Event_Last", resourceCulture);
             }
         }
         
@@ -268,7 +268,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Event_March {
             get {
-                return ResourceManager.GetString("Event_March", Hvh4ynG8va8);
+                return ResourceManager.GetString("Event_March", resourceCulture);
             }
         }
         
@@ -277,7 +277,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Event_May {
             get {
-                return ResourceManager.GetString("Event_May", Hvh4ynG8va8);
+                return ResourceManager.GetString("Event_May", resourceCulture);
             }
         }
         
@@ -286,7 +286,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Event_Monday {
             get {
-                return ResourceManager.GetString("Event_Monday", Hvh4ynG8va8);
+                return ResourceManager.GetString("Event_Monday", resourceCulture);
             }
         }
         
@@ -295,7 +295,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Event_Monthly {
             get {
-                return ResourceManager.GetString("Event_Monthly", Hvh4ynG8va8);
+                return ResourceManager.GetString("Event_Monthly", resourceCulture);
             }
         }
         
@@ -304,7 +304,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Event_Months {
             get {
-                return ResourceManager.GetString("Event_Months", Hvh4ynG8va8);
+                return ResourceManager.GetString("Event_Months", resourceCulture);
             }
         }
         
@@ -313,7 +313,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Event_NoDatabaseItem {
             get {
-                return ResourceManager.GetString("Event_NoDatabaseItem", Hvh4ynG8va8);
+                return ResourceManager.GetString("Event_NoDatabaseItem", resourceCulture);
             }
         }
         
@@ -322,7 +322,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Event_November {
             get {
-                return ResourceManager.GetString("Event_November", Hvh4ynG8va8);
+                return ResourceManager.GetString("Event_November", resourceCulture);
             }
         }
         
@@ -331,7 +331,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Event_October {
             get {
-                return ResourceManager.GetString("Event_October", Hvh4ynG8va8);
+                return ResourceManager.GetString("Event_October", resourceCulture);
             }
         }
         
@@ -340,7 +340,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Event_On {
             get {
-                return ResourceManager.GetString("Event_On", Hvh4ynG8va8);
+                return ResourceManager.GetString("Event_On", resourceCulture);
             }
         }
         
@@ -349,7 +349,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Event_RecurEvery {
             get {
-                return ResourceManager.GetString("Event_RecurEvery", Hvh4ynG8va8);
+                return ResourceManager.GetString("Event_RecurEvery", resourceCulture);
             }
         }
         
@@ -358,7 +358,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Event_Saturday {
             get {
-                return ResourceManager.GetString("Event_Saturday", Hvh4ynG8va8);
+                return ResourceManager.GetString("Event_Saturday", resourceCulture);
             }
         }
         
@@ -367,7 +367,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Event_Second {
             get {
-                return ResourceManager.GetString("Event_Second", Hvh4ynG8va8);
+                return ResourceManager.GetString("Event_Second", resourceCulture);
             }
         }
         
@@ -376,7 +376,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Event_SelectOne {
             get {
-                return ResourceManager.GetString("Event_SelectOne", Hvh4ynG8va8);
+                return ResourceManager.GetString("Event_SelectOne", resourceCulture);
             }
         }
         
@@ -385,7 +385,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Event_September {
             get {
-                return ResourceManager.GetString("Event_September", Hvh4ynG8va8);
+                return ResourceManager.GetString("Event_September", resourceCulture);
             }
         }
         
@@ -394,7 +394,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Event_Sunday {
             get {
-                return ResourceManager.GetString("Event_Sunday", Hvh4ynG8va8);
+                return ResourceManager.GetString("Event_Sunday", resourceCulture);
             }
         }
         
@@ -403,7 +403,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Event_Third {
             get {
-                return ResourceManager.GetString("Event_Third", Hvh4ynG8va8);
+                return ResourceManager.GetString("Event_Third", resourceCulture);
             }
         }
         
@@ -412,7 +412,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Event_Thursday {
             get {
-                return ResourceManager.GetString("Event_Thursday", Hvh4ynG8va8);
+                return ResourceManager.GetString("Event_Thursday", resourceCulture);
             }
         }
         
@@ -421,7 +421,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Event_Time {
             get {
-                return ResourceManager.GetString("Event_Time", Hvh4ynG8va8);
+                return ResourceManager.GetString("Event_Time", resourceCulture);
             }
         }
         
@@ -430,7 +430,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Event_Trigger {
             get {
-                return ResourceManager.GetString("Event_Trigger", Hvh4ynG8va8);
+                return ResourceManager.GetString("Event_Trigger", resourceCulture);
             }
         }
         
@@ -439,7 +439,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Event_DeadBand {
             get {
-                return ResourceManager.GetString("Event_DeadBand", Hvh4ynG8va8);
+                return ResourceManager.GetString("Event_DeadBand", resourceCulture);
             }
         }
         
@@ -448,7 +448,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Event_Tuesday {
             get {
-                return ResourceManager.GetString("Event_Tuesday", Hvh4ynG8va8);
+                return ResourceManager.GetString("Event_Tuesday", resourceCulture);
             }
         }
         
@@ -457,7 +457,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Event_Type {
             get {
-                return ResourceManager.GetString("Event_Type", Hvh4ynG8va8);
+                return ResourceManager.GetString("Event_Type", resourceCulture);
             }
         }
         
@@ -466,7 +466,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Event_Wednesday {
             get {
-                return ResourceManager.GetString("Event_Wednesday", Hvh4ynG8va8);
+                return ResourceManager.GetString("Event_Wednesday", resourceCulture);
             }
         }
         
@@ -475,7 +475,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Event_Weekly {
             get {
-                return ResourceManager.GetString("Event_Weekly", Hvh4ynG8va8);
+                return ResourceManager.GetString("Event_Weekly", resourceCulture);
             }
         }
         
@@ -484,7 +484,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Event_WeeksOn {
             get {
-                return ResourceManager.GetString("Event_WeeksOn", Hvh4ynG8va8);
+                return ResourceManager.GetString("Event_WeeksOn", resourceCulture);
             }
         }
         
@@ -493,7 +493,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Events_Alias {
             get {
-                return ResourceManager.GetString("Events_Alias", Hvh4ynG8va8);
+                return ResourceManager.GetString("Events_Alias", resourceCulture);
             }
         }
         
@@ -502,7 +502,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Events_ErrorFound {
             get {
-                return ResourceManager.GetString("Events_ErrorFound", Hvh4ynG8va8);
+                return ResourceManager.GetString("Events_ErrorFound", resourceCulture);
             }
         }
         
@@ -511,7 +511,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Events_ErrorLoad {
             get {
-                return ResourceManager.GetString("Events_ErrorLoad", Hvh4ynG8va8);
+                return ResourceManager.GetString("Events_ErrorLoad", resourceCulture);
             }
         }
         
@@ -520,7 +520,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Events_SelectOne {
             get {
-                return ResourceManager.GetString("Events_SelectOne", Hvh4ynG8va8);
+                return ResourceManager.GetString("Events_SelectOne", resourceCulture);
             }
         }
         
@@ -529,7 +529,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string EventsCompile_Title {
             get {
-                return ResourceManager.GetString("EventsCompile_Title", Hvh4ynG8va8);
+                return ResourceManager.GetString("EventsCompile_Title", resourceCulture);
             }
         }
         
@@ -538,7 +538,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string EventsEditor_Name {
             get {
-                return ResourceManager.GetString("EventsEditor_Name", Hvh4ynG8va8);
+                return ResourceManager.GetString("EventsEditor_Name", resourceCulture);
             }
         }
         
@@ -547,7 +547,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string EventsFilter_Header {
             get {
-                return ResourceManager.GetString("EventsFilter_Header", Hvh4ynG8va8);
+                return ResourceManager.GetString("EventsFilter_Header", resourceCulture);
             }
         }
         
@@ -556,7 +556,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string EventsManager_DebugLog_Database {
             get {
-                return ResourceManager.GetString("EventsManager_DebugLog_Database", Hvh4ynG8va8);
+                return ResourceManager.GetString("EventsManager_DebugLog_Database", resourceCulture);
             }
         }
         
@@ -565,7 +565,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string EventsManager_DebugLog_Disk {
             get {
-                return ResourceManager.GetString("EventsManager_DebugLog_Disk", Hvh4ynG8va8);
+                return ResourceManager.GetString("EventsManager_DebugLog_Disk", resourceCulture);
             }
         }
         
@@ -574,7 +574,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ExecutionFailed {
             get {
-                return ResourceManager.GetString("ExecutionFailed", Hvh4ynG8va8);
+                return ResourceManager.GetString("ExecutionFailed", resourceCulture);
             }
         }
         
@@ -583,7 +583,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Expired_Password {
             get {
-                return ResourceManager.GetString("Expired_Password", Hvh4ynG8va8);
+                return ResourceManager.GetString("Expired_Password", resourceCulture);
             }
         }
         
@@ -592,19 +592,19 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Export_Message {
             get {
-                return ResourceManager.GetString("Export_Message", Hvh4ynG8va8);
+                return ResourceManager.GetString("Export_Message", resourceCulture);
             }
         }
         
         public static string ExportCalviLin_AppNotFoundCaption {
             get {
-                return ResourceManager.GetString("ExportCalviLin_AppNotFoundCaption", Hvh4ynG8va8);
+                return ResourceManager.GetString("ExportCalviLin_AppNotFoundCaption", resourceCulture);
             }
         }
         
         public static string ExportCalviLin_AppNotFoundText {
             get {
-                return ResourceManager.GetString("ExportCalviLin_AppNotFoundText", Hvh4ynG8va8);
+                return ResourceManager.GetString("ExportCalviLin_AppNotFoundText", resourceCulture);
             }
         }
         
@@ -613,13 +613,13 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ExportCalviLin_AppReplaceCaption {
             get {
-                return ResourceManager.GetString("ExportCalviLin_AppReplaceCaption", Hvh4ynG8va8);
+                return ResourceManager.GetString("ExportCalviLin_AppReplaceCaption", resourceCulture);
             }
         }
         
         public static string ExportCalviLin_AppReplaceText {
             get {
-                return ResourceManager.GetString("ExportCalviLin_AppReplaceText", Hvh4ynG8va8);
+                return ResourceManager.GetString("ExportCalviLin_AppReplaceText", resourceCulture);
             }
         }
         
@@ -628,7 +628,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ExportFunctionLibrary_ChangePath {
             get {
-                return ResourceManager.GetString("ExportFunctionLibrary_ChangePath", Hvh4ynG8va8);
+                return ResourceManager.GetString("ExportFunctionLibrary_ChangePath", resourceCulture);
             }
         }
         
@@ -637,7 +637,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ExportFunctionLibrary_CompleteFileName_Title {
             get {
-                return ResourceManager.GetString("ExportFunctionLibrary_CompleteFileName_Title", Hvh4ynG8va8);
+                return ResourceManager.GetString("ExportFunctionLibrary_CompleteFileName_Title", resourceCulture);
             }
         }
         
@@ -646,7 +646,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ExportFunctionLibrary_DefaultDocumentName {
             get {
-                return ResourceManager.GetString("ExportFunctionLibrary_DefaultDocumentName", Hvh4ynG8va8);
+                return ResourceManager.GetString("ExportFunctionLibrary_DefaultDocumentName", resourceCulture);
             }
         }
         
@@ -655,7 +655,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ExportFunctionLibrary_DocumentExtension {
             get {
-                return ResourceManager.GetString("ExportFunctionLibrary_DocumentExtension", Hvh4ynG8va8);
+                return ResourceManager.GetString("ExportFunctionLibrary_DocumentExtension", resourceCulture);
             }
         }
         
@@ -664,7 +664,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ExportFunctionLibrary_Replace_Message {
             get {
-                return ResourceManager.GetString("ExportFunctionLibrary_Replace_Message", Hvh4ynG8va8);
+                return ResourceManager.GetString("ExportFunctionLibrary_Replace_Message", resourceCulture);
             }
         }
         
@@ -673,7 +673,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ExportFunctionLibrary_Replace_Title {
             get {
-                return ResourceManager.GetString("ExportFunctionLibrary_Replace_Title", Hvh4ynG8va8);
+                return ResourceManager.GetString("ExportFunctionLibrary_Replace_Title", resourceCulture);
             }
         }
         
@@ -682,7 +682,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ExportFunctionLibrary_SelectedClassesFunctions_Title {
             get {
-                return ResourceManager.GetString("ExportFunctionLibrary_SelectedClassesFunctions_Title", Hvh4ynG8va8);
+                return ResourceManager.GetString("ExportFunctionLibrary_SelectedClassesFunctions_Title", resourceCulture);
             }
         }
         
@@ -691,7 +691,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ExportFunctionLibrary_SelectedFileName_Title {
             get {
-                return ResourceManager.GetString("ExportFunctionLibrary_SelectedFileName_Title", Hvh4ynG8va8);
+                return ResourceManager.GetString("ExportFunctionLibrary_SelectedFileName_Title", resourceCulture);
             }
         }
         
@@ -700,7 +700,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ExportFunctionLibrary_SelectedFolder {
             get {
-                return ResourceManager.GetString("ExportFunctionLibrary_SelectedFolder", Hvh4ynG8va8);
+                return ResourceManager.GetString("ExportFunctionLibrary_SelectedFolder", resourceCulture);
             }
         }
         
@@ -709,7 +709,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ExportFunctionLibrary_Success_Message {
             get {
-                return ResourceManager.GetString("ExportFunctionLibrary_Success_Message", Hvh4ynG8va8);
+                return ResourceManager.GetString("ExportFunctionLibrary_Success_Message", resourceCulture);
             }
         }
         
@@ -718,7 +718,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ExportFunctionLibrary_Success_Title {
             get {
-                return ResourceManager.GetString("ExportFunctionLibrary_Success_Title", Hvh4ynG8va8);
+                return ResourceManager.GetString("ExportFunctionLibrary_Success_Title", resourceCulture);
             }
         }
         
@@ -727,7 +727,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ExportImportFunctionDlg_ExportFunctions {
             get {
-                return ResourceManager.GetString("ExportImportFunctionDlg_ExportFunctions", Hvh4ynG8va8);
+                return ResourceManager.GetString("ExportImportFunctionDlg_ExportFunctions", resourceCulture);
             }
         }
         
@@ -736,7 +736,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ExportImportFunctionDlg_ImportFunctions {
             get {
-                return ResourceManager.GetString("ExportImportFunctionDlg_ImportFunctions", Hvh4ynG8va8);
+                return ResourceManager.GetString("ExportImportFunctionDlg_ImportFunctions", resourceCulture);
             }
         }
         
@@ -745,7 +745,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ExportTagsByTimestamp_Exception {
             get {
-                return ResourceManager.GetString("ExportTagsByTimestamp_Exception", Hvh4ynG8va8);
+                return ResourceManager.GetString("ExportTagsByTimestamp_Exception", resourceCulture);
             }
         }
         
@@ -754,7 +754,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ExportTagsByTimestamp_WrongParameter {
             get {
-                return ResourceManager.GetString("ExportTagsByTimestamp_WrongParameter", Hvh4ynG8va8);
+                return ResourceManager.GetString("ExportTagsByTimestamp_WrongParameter", resourceCulture);
             }
         }
         
@@ -763,7 +763,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ExportUserObjects_DocumentExtension {
             get {
-                return ResourceManager.GetString("ExportUserObjects_DocumentExtension", Hvh4ynG8va8);
+                return ResourceManager.GetString("ExportUserObjects_DocumentExtension", resourceCulture);
             }
         }
         
@@ -772,7 +772,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Expression_DynColor {
             get {
-                return ResourceManager.GetString("Expression_DynColor", Hvh4ynG8va8);
+                return ResourceManager.GetString("Expression_DynColor", resourceCulture);
             }
         }
         
@@ -781,7 +781,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Expression_or_double_error {
             get {
-                return ResourceManager.GetString("Expression_or_double_error", Hvh4ynG8va8);
+                return ResourceManager.GetString("Expression_or_double_error", resourceCulture);
             }
         }
         
@@ -790,7 +790,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ExpressionArraySizeInvalid {
             get {
-                return ResourceManager.GetString("ExpressionArraySizeInvalid", Hvh4ynG8va8);
+                return ResourceManager.GetString("ExpressionArraySizeInvalid", resourceCulture);
             }
         }
         
@@ -799,7 +799,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ExpressionBox_EmptyScript {
             get {
-                return ResourceManager.GetString("ExpressionBox_EmptyScript", Hvh4ynG8va8);
+                return ResourceManager.GetString("ExpressionBox_EmptyScript", resourceCulture);
             }
         }
         
@@ -808,7 +808,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ExpressionIntegerSizeInvalid {
             get {
-                return ResourceManager.GetString("ExpressionIntegerSizeInvalid", Hvh4ynG8va8);
+                return ResourceManager.GetString("ExpressionIntegerSizeInvalid", resourceCulture);
             }
         }
         
@@ -817,7 +817,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ExpressionSizeInvalidd {
             get {
-                return ResourceManager.GetString("ExpressionSizeInvalidd", Hvh4ynG8va8);
+                return ResourceManager.GetString("ExpressionSizeInvalidd", resourceCulture);
             }
         }
         
@@ -826,7 +826,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ExpressionSyntaxError {
             get {
-                return ResourceManager.GetString("ExpressionSyntaxError", Hvh4ynG8va8);
+                return ResourceManager.GetString("ExpressionSyntaxError", resourceCulture);
             }
         }
         
@@ -835,7 +835,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string FileNotFound {
             get {
-                return ResourceManager.GetString("FileNotFound", Hvh4ynG8va8);
+                return ResourceManager.GetString("FileNotFound", resourceCulture);
             }
         }
         
@@ -844,7 +844,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Files_DaysToKeep {
             get {
-                return ResourceManager.GetString("Files_DaysToKeep", Hvh4ynG8va8);
+                return ResourceManager.GetString("Files_DaysToKeep", resourceCulture);
             }
         }
         
@@ -853,7 +853,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Files_NumberOfLogsToKeep {
             get {
-                return ResourceManager.GetString("Files_NumberOfLogsToKeep", Hvh4ynG8va8);
+                return ResourceManager.GetString("Files_NumberOfLogsToKeep", resourceCulture);
             }
         }
         
@@ -862,7 +862,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string FileSaveError {
             get {
-                return ResourceManager.GetString("FileSaveError", Hvh4ynG8va8);
+                return ResourceManager.GetString("FileSaveError", resourceCulture);
             }
         }
         
@@ -871,7 +871,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string FileSaveSuccessfully {
             get {
-                return ResourceManager.GetString("FileSaveSuccessfully", Hvh4ynG8va8);
+                return ResourceManager.GetString("FileSaveSuccessfully", resourceCulture);
             }
         }
         
@@ -880,7 +880,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string FileService_ErrorWrite {
             get {
-                return ResourceManager.GetString("FileService_ErrorWrite", Hvh4ynG8va8);
+                return ResourceManager.GetString("FileService_ErrorWrite", resourceCulture);
             }
         }
         
@@ -889,7 +889,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string FilterText {
             get {
-                return ResourceManager.GetString("FilterText", Hvh4ynG8va8);
+                return ResourceManager.GetString("FilterText", resourceCulture);
             }
         }
         
@@ -898,7 +898,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string FindTags_btSearch {
             get {
-                return ResourceManager.GetString("FindTags_btSearch", Hvh4ynG8va8);
+                return ResourceManager.GetString("FindTags_btSearch", resourceCulture);
             }
         }
         
@@ -907,7 +907,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string FindTags_cbAllFiles {
             get {
-                return ResourceManager.GetString("FindTags_cbAllFiles", Hvh4ynG8va8);
+                return ResourceManager.GetString("FindTags_cbAllFiles", resourceCulture);
             }
         }
         
@@ -916,7 +916,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string FindTags_cbBrowseForFolder {
             get {
-                return ResourceManager.GetString("FindTags_cbBrowseForFolder", Hvh4ynG8va8);
+                return ResourceManager.GetString("FindTags_cbBrowseForFolder", resourceCulture);
             }
         }
         
@@ -925,7 +925,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string FindTags_cbCurrentFile {
             get {
-                return ResourceManager.GetString("FindTags_cbCurrentFile", Hvh4ynG8va8);
+                return ResourceManager.GetString("FindTags_cbCurrentFile", resourceCulture);
             }
         }
         
@@ -934,7 +934,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string FindTags_chbMatchWords {
             get {
-                return ResourceManager.GetString("FindTags_chbMatchWords", Hvh4ynG8va8);
+                return ResourceManager.GetString("FindTags_chbMatchWords", resourceCulture);
             }
         }
         
@@ -943,7 +943,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string FindTags_FindTags {
             get {
-                return ResourceManager.GetString("FindTags_FindTags", Hvh4ynG8va8);
+                return ResourceManager.GetString("FindTags_FindTags", resourceCulture);
             }
         }
         
@@ -952,7 +952,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string FindTags_Options {
             get {
-                return ResourceManager.GetString("FindTags_Options", Hvh4ynG8va8);
+                return ResourceManager.GetString("FindTags_Options", resourceCulture);
             }
         }
         
@@ -961,7 +961,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string FindTags_SearchBy {
             get {
-                return ResourceManager.GetString("FindTags_SearchBy", Hvh4ynG8va8);
+                return ResourceManager.GetString("FindTags_SearchBy", resourceCulture);
             }
         }
         
@@ -970,7 +970,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string FindTags_SearchIn {
             get {
-                return ResourceManager.GetString("FindTags_SearchIn", Hvh4ynG8va8);
+                return ResourceManager.GetString("FindTags_SearchIn", resourceCulture);
             }
         }
         
@@ -979,7 +979,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Flag_Stopped {
             get {
-                return ResourceManager.GetString("Flag_Stopped", Hvh4ynG8va8);
+                return ResourceManager.GetString("Flag_Stopped", resourceCulture);
             }
         }
         
@@ -988,7 +988,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Flip_Both {
             get {
-                return ResourceManager.GetString("Flip_Both", Hvh4ynG8va8);
+                return ResourceManager.GetString("Flip_Both", resourceCulture);
             }
         }
         
@@ -997,7 +997,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Flip_Horizontal {
             get {
-                return ResourceManager.GetString("Flip_Horizontal", Hvh4ynG8va8);
+                return ResourceManager.GetString("Flip_Horizontal", resourceCulture);
             }
         }
         
@@ -1006,7 +1006,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Flip_None {
             get {
-                return ResourceManager.GetString("Flip_None", Hvh4ynG8va8);
+                return ResourceManager.GetString("Flip_None", resourceCulture);
             }
         }
         
@@ -1015,7 +1015,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Flip_Vertical {
             get {
-                return ResourceManager.GetString("Flip_Vertical", Hvh4ynG8va8);
+                return ResourceManager.GetString("Flip_Vertical", resourceCulture);
             }
         }
         
@@ -1024,7 +1024,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string FontChooser_Baseline {
             get {
-                return ResourceManager.GetString("FontChooser_Baseline", Hvh4ynG8va8);
+                return ResourceManager.GetString("FontChooser_Baseline", resourceCulture);
             }
         }
         
@@ -1033,7 +1033,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string FontChooser_Descriptive {
             get {
-                return ResourceManager.GetString("FontChooser_Descriptive", Hvh4ynG8va8);
+                return ResourceManager.GetString("FontChooser_Descriptive", resourceCulture);
             }
         }
         
@@ -1042,7 +1042,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string FontChooser_Feature {
             get {
-                return ResourceManager.GetString("FontChooser_Feature", Hvh4ynG8va8);
+                return ResourceManager.GetString("FontChooser_Feature", resourceCulture);
             }
         }
         
@@ -1051,7 +1051,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string FontChooser_FontDescription {
             get {
-                return ResourceManager.GetString("FontChooser_FontDescription", Hvh4ynG8va8);
+                return ResourceManager.GetString("FontChooser_FontDescription", resourceCulture);
             }
         }
         
@@ -1060,7 +1060,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string FontChooser_FontFamily {
             get {
-                return ResourceManager.GetString("FontChooser_FontFamily", Hvh4ynG8va8);
+                return ResourceManager.GetString("FontChooser_FontFamily", resourceCulture);
             }
         }
         
@@ -1069,7 +1069,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string FontChooser_License {
             get {
-                return ResourceManager.GetString("FontChooser_License", Hvh4ynG8va8);
+                return ResourceManager.GetString("FontChooser_License", resourceCulture);
             }
         }
         
@@ -1078,7 +1078,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string FontChooser_Overline {
             get {
-                return ResourceManager.GetString("FontChooser_Overline", Hvh4ynG8va8);
+                return ResourceManager.GetString("FontChooser_Overline", resourceCulture);
             }
         }
         
@@ -1087,7 +1087,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string FontChooser_Preview {
             get {
-                return ResourceManager.GetString("FontChooser_Preview", Hvh4ynG8va8);
+                return ResourceManager.GetString("FontChooser_Preview", resourceCulture);
             }
         }
         
@@ -1096,7 +1096,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string FontChooser_Sample {
             get {
-                return ResourceManager.GetString("FontChooser_Sample", Hvh4ynG8va8);
+                return ResourceManager.GetString("FontChooser_Sample", resourceCulture);
             }
         }
         
@@ -1105,7 +1105,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string FontChooser_Sample_FontFamily {
             get {
-                return ResourceManager.GetString("FontChooser_Sample_FontFamily", Hvh4ynG8va8);
+                return ResourceManager.GetString("FontChooser_Sample_FontFamily", resourceCulture);
             }
         }
         
@@ -1114,7 +1114,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string FontChooser_Sample_Points {
             get {
-                return ResourceManager.GetString("FontChooser_Sample_Points", Hvh4ynG8va8);
+                return ResourceManager.GetString("FontChooser_Sample_Points", resourceCulture);
             }
         }
         
@@ -1123,7 +1123,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string FontChooser_Sample_Typeface {
             get {
-                return ResourceManager.GetString("FontChooser_Sample_Typeface", Hvh4ynG8va8);
+                return ResourceManager.GetString("FontChooser_Sample_Typeface", resourceCulture);
             }
         }
         
@@ -1132,7 +1132,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string FontChooser_Samples {
             get {
-                return ResourceManager.GetString("FontChooser_Samples", Hvh4ynG8va8);
+                return ResourceManager.GetString("FontChooser_Samples", resourceCulture);
             }
         }
         
@@ -1141,7 +1141,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string FontChooser_Selection {
             get {
-                return ResourceManager.GetString("FontChooser_Selection", Hvh4ynG8va8);
+                return ResourceManager.GetString("FontChooser_Selection", resourceCulture);
             }
         }
         
@@ -1150,7 +1150,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string FontChooser_Size {
             get {
-                return ResourceManager.GetString("FontChooser_Size", Hvh4ynG8va8);
+                return ResourceManager.GetString("FontChooser_Size", resourceCulture);
             }
         }
         
@@ -1159,7 +1159,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string FontChooser_Strikethrough {
             get {
-                return ResourceManager.GetString("FontChooser_Strikethrough", Hvh4ynG8va8);
+                return ResourceManager.GetString("FontChooser_Strikethrough", resourceCulture);
             }
         }
         
@@ -1168,7 +1168,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string FontChooser_Title {
             get {
-                return ResourceManager.GetString("FontChooser_Title", Hvh4ynG8va8);
+                return ResourceManager.GetString("FontChooser_Title", resourceCulture);
             }
         }
         
@@ -1177,7 +1177,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string FontChooser_TypeFace {
             get {
-                return ResourceManager.GetString("FontChooser_TypeFace", Hvh4ynG8va8);
+                return ResourceManager.GetString("FontChooser_TypeFace", resourceCulture);
             }
         }
         
@@ -1186,7 +1186,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string FontChooser_Typographic {
             get {
-                return ResourceManager.GetString("FontChooser_Typographic", Hvh4ynG8va8);
+                return ResourceManager.GetString("FontChooser_Typographic", resourceCulture);
             }
         }
         
@@ -1195,7 +1195,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string FontChooser_Underline {
             get {
-                return ResourceManager.GetString("FontChooser_Underline", Hvh4ynG8va8);
+                return ResourceManager.GetString("FontChooser_Underline", resourceCulture);
             }
         }
         
@@ -1204,7 +1204,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string FreezeAlarm_Header_DeadBand {
             get {
-                return ResourceManager.GetString("FreezeAlarm_Header_DeadBand", Hvh4ynG8va8);
+                return ResourceManager.GetString("FreezeAlarm_Header_DeadBand", resourceCulture);
             }
         }
         
@@ -1213,7 +1213,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string FreezeWatchDogAlarm_Header_Enable {
             get {
-                return ResourceManager.GetString("FreezeWatchDogAlarm_Header_Enable", Hvh4ynG8va8);
+                return ResourceManager.GetString("FreezeWatchDogAlarm_Header_Enable", resourceCulture);
             }
         }
         
@@ -1222,7 +1222,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string FreezeWatchDogAlarm_Header_Time {
             get {
-                return ResourceManager.GetString("FreezeWatchDogAlarm_Header_Time", Hvh4ynG8va8);
+                return ResourceManager.GetString("FreezeWatchDogAlarm_Header_Time", resourceCulture);
             }
         }
         
@@ -1231,7 +1231,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string FrequencyException {
             get {
-                return ResourceManager.GetString("FrequencyException", Hvh4ynG8va8);
+                return ResourceManager.GetString("FrequencyException", resourceCulture);
             }
         }
         
@@ -1240,7 +1240,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Frozen {
             get {
-                return ResourceManager.GetString("Frozen", Hvh4ynG8va8);
+                return ResourceManager.GetString("Frozen", resourceCulture);
             }
         }
         
@@ -1249,7 +1249,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string FuncLibrary_CompilerError {
             get {
-                return ResourceManager.GetString("FuncLibrary_CompilerError", Hvh4ynG8va8);
+                return ResourceManager.GetString("FuncLibrary_CompilerError", resourceCulture);
             }
         }
         
@@ -1258,7 +1258,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string FunctinLibrary_EndRegionExpected {
             get {
-                return ResourceManager.GetString("FunctinLibrary_EndRegionExpected", Hvh4ynG8va8);
+                return ResourceManager.GetString("FunctinLibrary_EndRegionExpected", resourceCulture);
             }
         }
         
@@ -1267,7 +1267,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string FunctinLibrary_EndRegionUnexpected {
             get {
-                return ResourceManager.GetString("FunctinLibrary_EndRegionUnexpected", Hvh4ynG8va8);
+                return ResourceManager.GetString("FunctinLibrary_EndRegionUnexpected", resourceCulture);
             }
         }
         
@@ -1276,7 +1276,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string FunctionLibrary_Error {
             get {
-                return ResourceManager.GetString("FunctionLibrary_Error", Hvh4ynG8va8);
+                return ResourceManager.GetString("FunctionLibrary_Error", resourceCulture);
             }
         }
         
@@ -1285,7 +1285,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string FunctionLibrary_Error_NullDocument {
             get {
-                return ResourceManager.GetString("FunctionLibrary_Error_NullDocument", Hvh4ynG8va8);
+                return ResourceManager.GetString("FunctionLibrary_Error_NullDocument", resourceCulture);
             }
         }
         
@@ -1294,7 +1294,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string FunctionLibrary_MethodError {
             get {
-                return ResourceManager.GetString("FunctionLibrary_MethodError", Hvh4ynG8va8);
+                return ResourceManager.GetString("FunctionLibrary_MethodError", resourceCulture);
             }
         }
         
@@ -1303,7 +1303,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string FunctionLibrary_ParametersError {
             get {
-                return ResourceManager.GetString("FunctionLibrary_ParametersError", Hvh4ynG8va8);
+                return ResourceManager.GetString("FunctionLibrary_ParametersError", resourceCulture);
             }
         }
         
@@ -1312,7 +1312,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string FunctionLibraryEditor_Name {
             get {
-                return ResourceManager.GetString("FunctionLibraryEditor_Name", Hvh4ynG8va8);
+                return ResourceManager.GetString("FunctionLibraryEditor_Name", resourceCulture);
             }
         }
         
@@ -1321,7 +1321,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string FunctionLibraryException {
             get {
-                return ResourceManager.GetString("FunctionLibraryException", Hvh4ynG8va8);
+                return ResourceManager.GetString("FunctionLibraryException", resourceCulture);
             }
         }
         
@@ -1330,7 +1330,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string G_ModeView {
             get {
-                return ResourceManager.GetString("G_ModeView", Hvh4ynG8va8);
+                return ResourceManager.GetString("G_ModeView", resourceCulture);
             }
         }
         
@@ -1339,7 +1339,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GAbstractGraph_NegativeIntervalAxis {
             get {
-                return ResourceManager.GetString("GAbstractGraph_NegativeIntervalAxis", Hvh4ynG8va8);
+                return ResourceManager.GetString("GAbstractGraph_NegativeIntervalAxis", resourceCulture);
             }
         }
         
@@ -1348,7 +1348,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GAlarm_DifferentTypes {
             get {
-                return ResourceManager.GetString("GAlarm_DifferentTypes", Hvh4ynG8va8);
+                return ResourceManager.GetString("GAlarm_DifferentTypes", resourceCulture);
             }
         }
         
@@ -1357,7 +1357,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GAlarm_NamePrefix {
             get {
-                return ResourceManager.GetString("GAlarm_NamePrefix", Hvh4ynG8va8);
+                return ResourceManager.GetString("GAlarm_NamePrefix", resourceCulture);
             }
         }
         
@@ -1370,7 +1370,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GAlarm_StartGreaterThanEnd_Msg {
             get {
-                return ResourceManager.GetString("GAlarm_StartGreaterThanEnd_Msg", Hvh4ynG8va8);
+                return ResourceManager.GetString("GAlarm_StartGreaterThanEnd_Msg", resourceCulture);
             }
         }
         
@@ -1379,7 +1379,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GAlarm_StartGreaterThanEnd_Title {
             get {
-                return ResourceManager.GetString("GAlarm_StartGreaterThanEnd_Title", Hvh4ynG8va8);
+                return ResourceManager.GetString("GAlarm_StartGreaterThanEnd_Title", resourceCulture);
             }
         }
         
@@ -1388,7 +1388,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GAlarmType_OptionEvent {
             get {
-                return ResourceManager.GetString("GAlarmType_OptionEvent", Hvh4ynG8va8);
+                return ResourceManager.GetString("GAlarmType_OptionEvent", resourceCulture);
             }
         }
         
@@ -1397,7 +1397,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GAlarmType_OptionEventAndHistory {
             get {
-                return ResourceManager.GetString("GAlarmType_OptionEventAndHistory", Hvh4ynG8va8);
+                return ResourceManager.GetString("GAlarmType_OptionEventAndHistory", resourceCulture);
             }
         }
         
@@ -1406,7 +1406,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GAlarmType_OptionHistory {
             get {
-                return ResourceManager.GetString("GAlarmType_OptionHistory", Hvh4ynG8va8);
+                return ResourceManager.GetString("GAlarmType_OptionHistory", resourceCulture);
             }
         }
         
@@ -1415,7 +1415,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GAlarmType_OptionOnline {
             get {
-                return ResourceManager.GetString("GAlarmType_OptionOnline", Hvh4ynG8va8);
+                return ResourceManager.GetString("GAlarmType_OptionOnline", resourceCulture);
             }
         }
         
@@ -1424,7 +1424,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GBarGraph_NamePrefix {
             get {
-                return ResourceManager.GetString("GBarGraph_NamePrefix", Hvh4ynG8va8);
+                return ResourceManager.GetString("GBarGraph_NamePrefix", resourceCulture);
             }
         }
         
@@ -1433,7 +1433,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GBitmap_NamePrefix {
             get {
-                return ResourceManager.GetString("GBitmap_NamePrefix", Hvh4ynG8va8);
+                return ResourceManager.GetString("GBitmap_NamePrefix", resourceCulture);
             }
         }
         
@@ -1442,7 +1442,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GButton_NamePrefix {
             get {
-                return ResourceManager.GetString("GButton_NamePrefix", Hvh4ynG8va8);
+                return ResourceManager.GetString("GButton_NamePrefix", resourceCulture);
             }
         }
         
@@ -1451,7 +1451,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GCheckBox_NamePrefix {
             get {
-                return ResourceManager.GetString("GCheckBox_NamePrefix", Hvh4ynG8va8);
+                return ResourceManager.GetString("GCheckBox_NamePrefix", resourceCulture);
             }
         }
         
@@ -1460,7 +1460,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GComboBox_NamePrefix {
             get {
-                return ResourceManager.GetString("GComboBox_NamePrefix", Hvh4ynG8va8);
+                return ResourceManager.GetString("GComboBox_NamePrefix", resourceCulture);
             }
         }
         
@@ -1469,7 +1469,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GComboBox_NewItemContent {
             get {
-                return ResourceManager.GetString("GComboBox_NewItemContent", Hvh4ynG8va8);
+                return ResourceManager.GetString("GComboBox_NewItemContent", resourceCulture);
             }
         }
         
@@ -1481,7 +1481,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GCornerRadius_InvalidValue {
             get {
-                return ResourceManager.GetString("GCornerRadius_InvalidValue", Hvh4ynG8va8);
+                return ResourceManager.GetString("GCornerRadius_InvalidValue", resourceCulture);
             }
         }
         
@@ -1490,13 +1490,13 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GDashboard_InsertTemplate_Error_DocNotFound {
             get {
-                return ResourceManager.GetString("GDashboard_InsertTemplate_Error_DocNotFound", Hvh4ynG8va8);
+                return ResourceManager.GetString("GDashboard_InsertTemplate_Error_DocNotFound", resourceCulture);
             }
         }
         
         public static string GDashboard_InsertTemplate_Error_Exception {
             get {
-                return ResourceManager.GetString("GDashboard_InsertTemplate_Error_Exception", Hvh4ynG8va8);
+                return ResourceManager.GetString("GDashboard_InsertTemplate_Error_Exception", resourceCulture);
             }
         }
         
@@ -1505,7 +1505,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GDashboard_NamePrefix {
             get {
-                return ResourceManager.GetString("GDashboard_NamePrefix", Hvh4ynG8va8);
+                return ResourceManager.GetString("GDashboard_NamePrefix", resourceCulture);
             }
         }
         
@@ -1514,7 +1514,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GDataGrid_NamePrefix {
             get {
-                return ResourceManager.GetString("GDataGrid_NamePrefix", Hvh4ynG8va8);
+                return ResourceManager.GetString("GDataGrid_NamePrefix", resourceCulture);
             }
         }
         
@@ -1523,7 +1523,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GDocPropResizeMode_CanMinimize {
             get {
-                return ResourceManager.GetString("GDocPropResizeMode_CanMinimize", Hvh4ynG8va8);
+                return ResourceManager.GetString("GDocPropResizeMode_CanMinimize", resourceCulture);
             }
         }
         
@@ -1532,7 +1532,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GDocPropResizeMode_CanResize {
             get {
-                return ResourceManager.GetString("GDocPropResizeMode_CanResize", Hvh4ynG8va8);
+                return ResourceManager.GetString("GDocPropResizeMode_CanResize", resourceCulture);
             }
         }
         
@@ -1541,7 +1541,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GDocPropResizeMode_NoResize {
             get {
-                return ResourceManager.GetString("GDocPropResizeMode_NoResize", Hvh4ynG8va8);
+                return ResourceManager.GetString("GDocPropResizeMode_NoResize", resourceCulture);
             }
         }
         
@@ -1550,7 +1550,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GDocPropWindowsStartupLocation_CenterOwner {
             get {
-                return ResourceManager.GetString("GDocPropWindowsStartupLocation_CenterOwner", Hvh4ynG8va8);
+                return ResourceManager.GetString("GDocPropWindowsStartupLocation_CenterOwner", resourceCulture);
             }
         }
         
@@ -1559,7 +1559,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GDocPropWindowsStartupLocation_CenterScreen {
             get {
-                return ResourceManager.GetString("GDocPropWindowsStartupLocation_CenterScreen", Hvh4ynG8va8);
+                return ResourceManager.GetString("GDocPropWindowsStartupLocation_CenterScreen", resourceCulture);
             }
         }
         
@@ -1568,7 +1568,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GDocPropWindowsStartupLocation_Manual {
             get {
-                return ResourceManager.GetString("GDocPropWindowsStartupLocation_Manual", Hvh4ynG8va8);
+                return ResourceManager.GetString("GDocPropWindowsStartupLocation_Manual", resourceCulture);
             }
         }
         
@@ -1577,7 +1577,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GDocPropWindowsStyle_3DBorder {
             get {
-                return ResourceManager.GetString("GDocPropWindowsStyle_3DBorder", Hvh4ynG8va8);
+                return ResourceManager.GetString("GDocPropWindowsStyle_3DBorder", resourceCulture);
             }
         }
         
@@ -1586,7 +1586,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GDocPropWindowsStyle_None {
             get {
-                return ResourceManager.GetString("GDocPropWindowsStyle_None", Hvh4ynG8va8);
+                return ResourceManager.GetString("GDocPropWindowsStyle_None", resourceCulture);
             }
         }
         
@@ -1595,7 +1595,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GDocPropWindowsStyle_SingleBorder {
             get {
-                return ResourceManager.GetString("GDocPropWindowsStyle_SingleBorder", Hvh4ynG8va8);
+                return ResourceManager.GetString("GDocPropWindowsStyle_SingleBorder", resourceCulture);
             }
         }
         
@@ -1604,7 +1604,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GDocPropWindowsStyle_ToolWindow {
             get {
-                return ResourceManager.GetString("GDocPropWindowsStyle_ToolWindow", Hvh4ynG8va8);
+                return ResourceManager.GetString("GDocPropWindowsStyle_ToolWindow", resourceCulture);
             }
         }
         
@@ -1613,7 +1613,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GDocPropWindowType_Regular {
             get {
-                return ResourceManager.GetString("GDocPropWindowType_Regular", Hvh4ynG8va8);
+                return ResourceManager.GetString("GDocPropWindowType_Regular", resourceCulture);
             }
         }
         
@@ -1622,7 +1622,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GDocPropWindowType_WithTag {
             get {
-                return ResourceManager.GetString("GDocPropWindowType_WithTag", Hvh4ynG8va8);
+                return ResourceManager.GetString("GDocPropWindowType_WithTag", resourceCulture);
             }
         }
         
@@ -1631,7 +1631,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GEditor_Name {
             get {
-                return ResourceManager.GetString("GEditor_Name", Hvh4ynG8va8);
+                return ResourceManager.GetString("GEditor_Name", resourceCulture);
             }
         }
         
@@ -1640,7 +1640,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GEllipse_NamePrefix {
             get {
-                return ResourceManager.GetString("GEllipse_NamePrefix", Hvh4ynG8va8);
+                return ResourceManager.GetString("GEllipse_NamePrefix", resourceCulture);
             }
         }
         
@@ -1649,7 +1649,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GeneralValidation_Error {
             get {
-                return ResourceManager.GetString("GeneralValidation_Error", Hvh4ynG8va8);
+                return ResourceManager.GetString("GeneralValidation_Error", resourceCulture);
             }
         }
         
@@ -1658,7 +1658,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GeneralValidation_FinalizeDocumentValidation {
             get {
-                return ResourceManager.GetString("GeneralValidation_FinalizeDocumentValidation", Hvh4ynG8va8);
+                return ResourceManager.GetString("GeneralValidation_FinalizeDocumentValidation", resourceCulture);
             }
         }
         
@@ -1667,7 +1667,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GeneralValidation_FinalizeValidation {
             get {
-                return ResourceManager.GetString("GeneralValidation_FinalizeValidation", Hvh4ynG8va8);
+                return ResourceManager.GetString("GeneralValidation_FinalizeValidation", resourceCulture);
             }
         }
         
@@ -1676,7 +1676,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GeneralValidation_InitializeDocumentValidation {
             get {
-                return ResourceManager.GetString("GeneralValidation_InitializeDocumentValidation", Hvh4ynG8va8);
+                return ResourceManager.GetString("GeneralValidation_InitializeDocumentValidation", resourceCulture);
             }
         }
         
@@ -1685,7 +1685,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GeneralValidation_InitializeValidation {
             get {
-                return ResourceManager.GetString("GeneralValidation_InitializeValidation", Hvh4ynG8va8);
+                return ResourceManager.GetString("GeneralValidation_InitializeValidation", resourceCulture);
             }
         }
         
@@ -1694,7 +1694,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GetDirectoriesError {
             get {
-                return ResourceManager.GetString("GetDirectoriesError", Hvh4ynG8va8);
+                return ResourceManager.GetString("GetDirectoriesError", resourceCulture);
             }
         }
         
@@ -1703,7 +1703,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GetKeys_Exception {
             get {
-                return ResourceManager.GetString("GetKeys_Exception", Hvh4ynG8va8);
+                return ResourceManager.GetString("GetKeys_Exception", resourceCulture);
             }
         }
         
@@ -1712,7 +1712,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GetTagProperty_InvalidTag {
             get {
-                return ResourceManager.GetString("GetTagProperty_InvalidTag", Hvh4ynG8va8);
+                return ResourceManager.GetString("GetTagProperty_InvalidTag", resourceCulture);
             }
         }
         
@@ -1721,7 +1721,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GFont_BoldText {
             get {
-                return ResourceManager.GetString("GFont_BoldText", Hvh4ynG8va8);
+                return ResourceManager.GetString("GFont_BoldText", resourceCulture);
             }
         }
         
@@ -1730,7 +1730,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GFont_BoldTooltip {
             get {
-                return ResourceManager.GetString("GFont_BoldTooltip", Hvh4ynG8va8);
+                return ResourceManager.GetString("GFont_BoldTooltip", resourceCulture);
             }
         }
         
@@ -1740,7 +1740,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GFont_FontSizeTooltip {
             get {
-                return ResourceManager.GetString("GFont_FontSizeTooltip", Hvh4ynG8va8);
+                return ResourceManager.GetString("GFont_FontSizeTooltip", resourceCulture);
             }
         }
         
@@ -1749,7 +1749,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GFont_ItalicTooltip {
             get {
-                return ResourceManager.GetString("GFont_ItalicTooltip", Hvh4ynG8va8);
+                return ResourceManager.GetString("GFont_ItalicTooltip", resourceCulture);
             }
         }
         
@@ -1758,7 +1758,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GFont_UnderlineText {
             get {
-                return ResourceManager.GetString("GFont_UnderlineText", Hvh4ynG8va8);
+                return ResourceManager.GetString("GFont_UnderlineText", resourceCulture);
             }
         }
         
@@ -1767,7 +1767,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GFont_UnderlineTooltip {
             get {
-                return ResourceManager.GetString("GFont_UnderlineTooltip", Hvh4ynG8va8);
+                return ResourceManager.GetString("GFont_UnderlineTooltip", resourceCulture);
             }
         }
         
@@ -1776,7 +1776,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GGroupBox_NamePrefix {
             get {
-                return ResourceManager.GetString("GGroupBox_NamePrefix", Hvh4ynG8va8);
+                return ResourceManager.GetString("GGroupBox_NamePrefix", resourceCulture);
             }
         }
         
@@ -1785,19 +1785,19 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string GGrouping_NamePrefix {
             get {
-                return ResourceManager.GetString("GGrouping_NamePrefix", Hvh4ynG8va8);
+                return ResourceManager.GetString("GGrouping_NamePrefix", resourceCulture);
             }
         }
         
         public static string GGroupScreen_Description_HorizontalScroll {
             get {
-                return ResourceManager.GetString("GGroupScreen_Description_HorizontalScroll", Hvh4ynG8va8);
+                return ResourceManager.GetString("GGroupScreen_Description_HorizontalScroll", resourceCulture);
             }
         }
         
         public static string GGroupScreen_Description_VerticalScroll {
             get {
-                return ResourceManager.GetString("GGroupScreen_Description_VerticalScroll", Hvh4ynG8va8);
+                return ResourceManager.GetString("GGroupScreen_Description_VerticalScroll", resourceCulture);
             }
         }
     }

@@ -15,7 +15,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string GGroupScreen_Display_HorizontalScroll {
                 get {
-                    return ResourceManager.GetString("GGroupScreen_Display_HorizontalScroll", Hvh4ynG8va8);
+                    return ResourceManager.GetString("GGroupScreen_Display_HorizontalScroll", resourceCulture);
                 }
             }
             
@@ -24,7 +24,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string GGroupScreen_Display_VerticalScroll {
                 get {
-                    return ResourceManager.GetString("GGroupScreen_Display_VerticalScroll", Hvh4ynG8va8);
+                    return ResourceManager.GetString("GGroupScreen_Display_VerticalScroll", resourceCulture);
                 }
             }
             
@@ -33,7 +33,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string GGroupScreen_InitialScreenCrossReference {
                 get {
-                    return ResourceManager.GetString("GGroupScreen_InitialScreenCrossReference", Hvh4ynG8va8);
+                    return ResourceManager.GetString("GGroupScreen_InitialScreenCrossReference", resourceCulture);
                 }
             }
             
@@ -42,7 +42,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string GGroupScreen_InitialScreenDoesNotExist {
                 get {
-                    return ResourceManager.GetString("GGroupScreen_InitialScreenDoesNotExist", Hvh4ynG8va8);
+                    return ResourceManager.GetString("GGroupScreen_InitialScreenDoesNotExist", resourceCulture);
                 }
             }
             
@@ -51,7 +51,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string GGroupScreen_NoneInitialScreen {
                 get {
-                    return ResourceManager.GetString("GGroupScreen_NoneInitialScreen", Hvh4ynG8va8);
+                    return ResourceManager.GetString("GGroupScreen_NoneInitialScreen", resourceCulture);
                 }
             }
             
@@ -60,7 +60,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string GLabel_NamePrefix {
                 get {
-                    return ResourceManager.GetString("GLabel_NamePrefix", Hvh4ynG8va8);
+                    return ResourceManager.GetString("GLabel_NamePrefix", resourceCulture);
                 }
             }
             
@@ -69,7 +69,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string GLine_NamePrefix {
                 get {
-                    return ResourceManager.GetString("GLine_NamePrefix", Hvh4ynG8va8);
+                    return ResourceManager.GetString("GLine_NamePrefix", resourceCulture);
                 }
             }
             
@@ -78,7 +78,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string GMenu_NamePrefix {
                 get {
-                    return ResourceManager.GetString("GMenu_NamePrefix", Hvh4ynG8va8);
+                    return ResourceManager.GetString("GMenu_NamePrefix", resourceCulture);
                 }
             }
             
@@ -87,7 +87,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string GMenu_SampleMenuItemTile {
                 get {
-                    return ResourceManager.GetString("GMenu_SampleMenuItemTile", Hvh4ynG8va8);
+                    return ResourceManager.GetString("GMenu_SampleMenuItemTile", resourceCulture);
                 }
             }
             
@@ -96,7 +96,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string GMenuItem_NewItem {
                 get {
-                    return ResourceManager.GetString("GMenuItem_NewItem", Hvh4ynG8va8);
+                    return ResourceManager.GetString("GMenuItem_NewItem", resourceCulture);
                 }
             }
             
@@ -105,7 +105,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string GMenuOrientation_Horizontal {
                 get {
-                    return ResourceManager.GetString("GMenuOrientation_Horizontal", Hvh4ynG8va8);
+                    return ResourceManager.GetString("GMenuOrientation_Horizontal", resourceCulture);
                 }
             }
             
@@ -114,7 +114,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string GMenuOrientation_Vertical {
                 get {
-                    return ResourceManager.GetString("GMenuOrientation_Vertical", Hvh4ynG8va8);
+                    return ResourceManager.GetString("GMenuOrientation_Vertical", resourceCulture);
                 }
             }
             
@@ -123,7 +123,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string GNetControl_NamePrefix {
                 get {
-                    return ResourceManager.GetString("GNetControl_NamePrefix", Hvh4ynG8va8);
+                    return ResourceManager.GetString("GNetControl_NamePrefix", resourceCulture);
                 }
             }
             
@@ -132,7 +132,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string GNetControl_ReplaceExistingLibrary {
                 get {
-                    return ResourceManager.GetString("GNetControl_ReplaceExistingLibrary", Hvh4ynG8va8);
+                    return ResourceManager.GetString("GNetControl_ReplaceExistingLibrary", resourceCulture);
                 }
             }
             
@@ -141,7 +141,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string GNetControl_ReplaceExistingLibrary_Caption {
                 get {
-                    return ResourceManager.GetString("GNetControl_ReplaceExistingLibrary_Caption", Hvh4ynG8va8);
+                    return ResourceManager.GetString("GNetControl_ReplaceExistingLibrary_Caption", resourceCulture);
                 }
             }
             
@@ -150,7 +150,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string GNetControl_WebNotSupported {
                 get {
-                    return ResourceManager.GetString("GNetControl_WebNotSupported", Hvh4ynG8va8);
+                    return ResourceManager.GetString("GNetControl_WebNotSupported", resourceCulture);
                 }
             }
             
@@ -159,7 +159,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string GPieGraph_NamePrefix {
                 get {
-                    return ResourceManager.GetString("GPieGraph_NamePrefix", Hvh4ynG8va8);
+                    return ResourceManager.GetString("GPieGraph_NamePrefix", resourceCulture);
                 }
             }
             
@@ -168,7 +168,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string GPolygon_NamePrefix {
                 get {
-                    return ResourceManager.GetString("GPolygon_NamePrefix", Hvh4ynG8va8);
+                    return ResourceManager.GetString("GPolygon_NamePrefix", resourceCulture);
                 }
             }
             
@@ -177,7 +177,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string GPolyline_NamePrefix {
                 get {
-                    return ResourceManager.GetString("GPolyline_NamePrefix", Hvh4ynG8va8);
+                    return ResourceManager.GetString("GPolyline_NamePrefix", resourceCulture);
                 }
             }
             
@@ -186,7 +186,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string GRadioButton_NamePrefix {
                 get {
-                    return ResourceManager.GetString("GRadioButton_NamePrefix", Hvh4ynG8va8);
+                    return ResourceManager.GetString("GRadioButton_NamePrefix", resourceCulture);
                 }
             }
             
@@ -195,7 +195,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string GraphicDoesNotHaveScreenTag {
                 get {
-                    return ResourceManager.GetString("GraphicDoesNotHaveScreenTag", Hvh4ynG8va8);
+                    return ResourceManager.GetString("GraphicDoesNotHaveScreenTag", resourceCulture);
                 }
             }
             
@@ -204,7 +204,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string Graphics_Alarm_RowRemoved {
                 get {
-                    return ResourceManager.GetString("Graphics_Alarm_RowRemoved", Hvh4ynG8va8);
+                    return ResourceManager.GetString("Graphics_Alarm_RowRemoved", resourceCulture);
                 }
             }
             
@@ -213,7 +213,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string Graphics_Chart_AxisLengthDoesntMatch {
                 get {
-                    return ResourceManager.GetString("Graphics_Chart_AxisLengthDoesntMatch", Hvh4ynG8va8);
+                    return ResourceManager.GetString("Graphics_Chart_AxisLengthDoesntMatch", resourceCulture);
                 }
             }
             
@@ -222,7 +222,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string Graphics_Chart_AxisXAsNumber {
                 get {
-                    return ResourceManager.GetString("Graphics_Chart_AxisXAsNumber", Hvh4ynG8va8);
+                    return ResourceManager.GetString("Graphics_Chart_AxisXAsNumber", resourceCulture);
                 }
             }
             
@@ -231,7 +231,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string Graphics_Chart_AxisXAsString {
                 get {
-                    return ResourceManager.GetString("Graphics_Chart_AxisXAsString", Hvh4ynG8va8);
+                    return ResourceManager.GetString("Graphics_Chart_AxisXAsString", resourceCulture);
                 }
             }
             
@@ -240,7 +240,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string Graphics_Chart_InvalidTagInCategory {
                 get {
-                    return ResourceManager.GetString("Graphics_Chart_InvalidTagInCategory", Hvh4ynG8va8);
+                    return ResourceManager.GetString("Graphics_Chart_InvalidTagInCategory", resourceCulture);
                 }
             }
             
@@ -249,7 +249,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string Graphics_Chart_InvalidTagInSerie {
                 get {
-                    return ResourceManager.GetString("Graphics_Chart_InvalidTagInSerie", Hvh4ynG8va8);
+                    return ResourceManager.GetString("Graphics_Chart_InvalidTagInSerie", resourceCulture);
                 }
             }
             
@@ -258,7 +258,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string Graphics_CouldnotFoundDll {
                 get {
-                    return ResourceManager.GetString("Graphics_CouldnotFoundDll", Hvh4ynG8va8);
+                    return ResourceManager.GetString("Graphics_CouldnotFoundDll", resourceCulture);
                 }
             }
             
@@ -271,7 +271,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string Graphics_InvalidURL {
                 get {
-                    return ResourceManager.GetString("Graphics_InvalidURL", Hvh4ynG8va8);
+                    return ResourceManager.GetString("Graphics_InvalidURL", resourceCulture);
                 }
             }
             
@@ -280,7 +280,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string Graphics_Line_CantRemovePoint {
                 get {
-                    return ResourceManager.GetString("Graphics_Line_CantRemovePoint", Hvh4ynG8va8);
+                    return ResourceManager.GetString("Graphics_Line_CantRemovePoint", resourceCulture);
                 }
             }
             
@@ -289,7 +289,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string Graphics_Save_Language_IsDirty {
                 get {
-                    return ResourceManager.GetString("Graphics_Save_Language_IsDirty", Hvh4ynG8va8);
+                    return ResourceManager.GetString("Graphics_Save_Language_IsDirty", resourceCulture);
                 }
             }
             
@@ -298,7 +298,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string Graphics_StartupScreenNotFound {
                 get {
-                    return ResourceManager.GetString("Graphics_StartupScreenNotFound", Hvh4ynG8va8);
+                    return ResourceManager.GetString("Graphics_StartupScreenNotFound", resourceCulture);
                 }
             }
             
@@ -307,7 +307,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string GraphicsManager_ScreenClosed {
                 get {
-                    return ResourceManager.GetString("GraphicsManager_ScreenClosed", Hvh4ynG8va8);
+                    return ResourceManager.GetString("GraphicsManager_ScreenClosed", resourceCulture);
                 }
             }
             
@@ -316,7 +316,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string GraphicsManager_ScreenOpened {
                 get {
-                    return ResourceManager.GetString("GraphicsManager_ScreenOpened", Hvh4ynG8va8);
+                    return ResourceManager.GetString("GraphicsManager_ScreenOpened", resourceCulture);
                 }
             }
             
@@ -325,7 +325,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string GRectangle_NamePrefix {
                 get {
-                    return ResourceManager.GetString("GRectangle_NamePrefix", Hvh4ynG8va8);
+                    return ResourceManager.GetString("GRectangle_NamePrefix", resourceCulture);
                 }
             }
             
@@ -334,7 +334,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string Grid_Description {
                 get {
-                    return ResourceManager.GetString("Grid_Description", Hvh4ynG8va8);
+                    return ResourceManager.GetString("Grid_Description", resourceCulture);
                 }
             }
             
@@ -343,7 +343,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string Grid_File {
                 get {
-                    return ResourceManager.GetString("Grid_File", Hvh4ynG8va8);
+                    return ResourceManager.GetString("Grid_File", resourceCulture);
                 }
             }
             
@@ -352,7 +352,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string Grid_Info {
                 get {
-                    return ResourceManager.GetString("Grid_Info", Hvh4ynG8va8);
+                    return ResourceManager.GetString("Grid_Info", resourceCulture);
                 }
             }
             
@@ -361,7 +361,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string Grid_IsDTE {
                 get {
-                    return ResourceManager.GetString("Grid_IsDTE", Hvh4ynG8va8);
+                    return ResourceManager.GetString("Grid_IsDTE", resourceCulture);
                 }
             }
             
@@ -370,7 +370,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string Grid_IsUDT {
                 get {
-                    return ResourceManager.GetString("Grid_IsUDT", Hvh4ynG8va8);
+                    return ResourceManager.GetString("Grid_IsUDT", resourceCulture);
                 }
             }
             
@@ -379,7 +379,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string Grid_Line {
                 get {
-                    return ResourceManager.GetString("Grid_Line", Hvh4ynG8va8);
+                    return ResourceManager.GetString("Grid_Line", resourceCulture);
                 }
             }
             
@@ -388,7 +388,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string Grid_Message {
                 get {
-                    return ResourceManager.GetString("Grid_Message", Hvh4ynG8va8);
+                    return ResourceManager.GetString("Grid_Message", resourceCulture);
                 }
             }
             
@@ -397,7 +397,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string Grid_Object {
                 get {
-                    return ResourceManager.GetString("Grid_Object", Hvh4ynG8va8);
+                    return ResourceManager.GetString("Grid_Object", resourceCulture);
                 }
             }
             
@@ -406,7 +406,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string Grid_Reference {
                 get {
-                    return ResourceManager.GetString("Grid_Reference", Hvh4ynG8va8);
+                    return ResourceManager.GetString("Grid_Reference", resourceCulture);
                 }
             }
             
@@ -415,7 +415,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string Grid_TimeStamp {
                 get {
-                    return ResourceManager.GetString("Grid_TimeStamp", Hvh4ynG8va8);
+                    return ResourceManager.GetString("Grid_TimeStamp", resourceCulture);
                 }
             }
             
@@ -424,7 +424,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string Grid_Type {
                 get {
-                    return ResourceManager.GetString("Grid_Type", Hvh4ynG8va8);
+                    return ResourceManager.GetString("Grid_Type", resourceCulture);
                 }
             }
             
@@ -433,7 +433,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string Grid_Value {
                 get {
-                    return ResourceManager.GetString("Grid_Value", Hvh4ynG8va8);
+                    return ResourceManager.GetString("Grid_Value", resourceCulture);
                 }
             }
             
@@ -442,7 +442,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string GScatterGraph_NamePrefix {
                 get {
-                    return ResourceManager.GetString("GScatterGraph_NamePrefix", Hvh4ynG8va8);
+                    return ResourceManager.GetString("GScatterGraph_NamePrefix", resourceCulture);
                 }
             }
             
@@ -451,7 +451,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string GScreen_NamePrefix {
                 get {
-                    return ResourceManager.GetString("GScreen_NamePrefix", Hvh4ynG8va8);
+                    return ResourceManager.GetString("GScreen_NamePrefix", resourceCulture);
                 }
             }
             
@@ -460,7 +460,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string GSlider_NamePrefix {
                 get {
-                    return ResourceManager.GetString("GSlider_NamePrefix", Hvh4ynG8va8);
+                    return ResourceManager.GetString("GSlider_NamePrefix", resourceCulture);
                 }
             }
             
@@ -469,7 +469,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string GSymbol_Download_Log {
                 get {
-                    return ResourceManager.GetString("GSymbol_Download_Log", Hvh4ynG8va8);
+                    return ResourceManager.GetString("GSymbol_Download_Log", resourceCulture);
                 }
             }
             
@@ -478,7 +478,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string GSymbol_Download_Tooltip {
                 get {
-                    return ResourceManager.GetString("GSymbol_Download_Tooltip", Hvh4ynG8va8);
+                    return ResourceManager.GetString("GSymbol_Download_Tooltip", resourceCulture);
                 }
             }
             
@@ -487,7 +487,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string GSymbol_NamePrefix {
                 get {
-                    return ResourceManager.GetString("GSymbol_NamePrefix", Hvh4ynG8va8);
+                    return ResourceManager.GetString("GSymbol_NamePrefix", resourceCulture);
                 }
             }
             
@@ -496,7 +496,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string GSymbol_OverrideImage {
                 get {
-                    return ResourceManager.GetString("GSymbol_OverrideImage", Hvh4ynG8va8);
+                    return ResourceManager.GetString("GSymbol_OverrideImage", resourceCulture);
                 }
             }
             
@@ -505,7 +505,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string GSymbol_OverrideImage_Title {
                 get {
-                    return ResourceManager.GetString("GSymbol_OverrideImage_Title", Hvh4ynG8va8);
+                    return ResourceManager.GetString("GSymbol_OverrideImage_Title", resourceCulture);
                 }
             }
             
@@ -514,7 +514,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string GTab_ChildArealyUsedSaveHTMLError {
                 get {
-                    return ResourceManager.GetString("GTab_ChildArealyUsedSaveHTMLError", Hvh4ynG8va8);
+                    return ResourceManager.GetString("GTab_ChildArealyUsedSaveHTMLError", resourceCulture);
                 }
             }
             
@@ -523,7 +523,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string GTab_ChildSaveHTMLError {
                 get {
-                    return ResourceManager.GetString("GTab_ChildSaveHTMLError", Hvh4ynG8va8);
+                    return ResourceManager.GetString("GTab_ChildSaveHTMLError", resourceCulture);
                 }
             }
             
@@ -532,7 +532,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string GTab_NamePrefix {
                 get {
-                    return ResourceManager.GetString("GTab_NamePrefix", Hvh4ynG8va8);
+                    return ResourceManager.GetString("GTab_NamePrefix", resourceCulture);
                 }
             }
             
@@ -541,7 +541,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string GTab_NotFoundTab {
                 get {
-                    return ResourceManager.GetString("GTab_NotFoundTab", Hvh4ynG8va8);
+                    return ResourceManager.GetString("GTab_NotFoundTab", resourceCulture);
                 }
             }
             
@@ -550,7 +550,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string GTab_SampleTabTitle {
                 get {
-                    return ResourceManager.GetString("GTab_SampleTabTitle", Hvh4ynG8va8);
+                    return ResourceManager.GetString("GTab_SampleTabTitle", resourceCulture);
                 }
             }
             
@@ -559,7 +559,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string GTabConfigDlg_Error {
                 get {
-                    return ResourceManager.GetString("GTabConfigDlg_Error", Hvh4ynG8va8);
+                    return ResourceManager.GetString("GTabConfigDlg_Error", resourceCulture);
                 }
             }
             
@@ -568,7 +568,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string GTabConfigDlg_Error_Title {
                 get {
-                    return ResourceManager.GetString("GTabConfigDlg_Error_Title", Hvh4ynG8va8);
+                    return ResourceManager.GetString("GTabConfigDlg_Error_Title", resourceCulture);
                 }
             }
             
@@ -577,7 +577,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string GTextBox_NamePrefix {
                 get {
-                    return ResourceManager.GetString("GTextBox_NamePrefix", Hvh4ynG8va8);
+                    return ResourceManager.GetString("GTextBox_NamePrefix", resourceCulture);
                 }
             }
             
@@ -586,7 +586,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string GThickness_InvalidValue {
                 get {
-                    return ResourceManager.GetString("GThickness_InvalidValue", Hvh4ynG8va8);
+                    return ResourceManager.GetString("GThickness_InvalidValue", resourceCulture);
                 }
             }
             
@@ -595,7 +595,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string GTrend_NamePrefix {
                 get {
-                    return ResourceManager.GetString("GTrend_NamePrefix", Hvh4ynG8va8);
+                    return ResourceManager.GetString("GTrend_NamePrefix", resourceCulture);
                 }
             }
             
@@ -604,7 +604,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string GUserObject_NamePrefix {
                 get {
-                    return ResourceManager.GetString("GUserObject_NamePrefix", Hvh4ynG8va8);
+                    return ResourceManager.GetString("GUserObject_NamePrefix", resourceCulture);
                 }
             }
             
@@ -613,7 +613,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string GView_Clone_Exception {
                 get {
-                    return ResourceManager.GetString("GView_Clone_Exception", Hvh4ynG8va8);
+                    return ResourceManager.GetString("GView_Clone_Exception", resourceCulture);
                 }
             }
             
@@ -622,7 +622,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string GView_CollapseGrid {
                 get {
-                    return ResourceManager.GetString("GView_CollapseGrid", Hvh4ynG8va8);
+                    return ResourceManager.GetString("GView_CollapseGrid", resourceCulture);
                 }
             }
             
@@ -631,7 +631,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string GView_CollapsePane {
                 get {
-                    return ResourceManager.GetString("GView_CollapsePane", Hvh4ynG8va8);
+                    return ResourceManager.GetString("GView_CollapsePane", resourceCulture);
                 }
             }
             
@@ -640,7 +640,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string GView_ContextMenuItem_AddPoint {
                 get {
-                    return ResourceManager.GetString("GView_ContextMenuItem_AddPoint", Hvh4ynG8va8);
+                    return ResourceManager.GetString("GView_ContextMenuItem_AddPoint", resourceCulture);
                 }
             }
             
@@ -649,7 +649,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string GView_ContextMenuItem_BottomMost {
                 get {
-                    return ResourceManager.GetString("GView_ContextMenuItem_BottomMost", Hvh4ynG8va8);
+                    return ResourceManager.GetString("GView_ContextMenuItem_BottomMost", resourceCulture);
                 }
             }
             
@@ -658,7 +658,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string GView_ContextMenuItem_Copy {
                 get {
-                    return ResourceManager.GetString("GView_ContextMenuItem_Copy", Hvh4ynG8va8);
+                    return ResourceManager.GetString("GView_ContextMenuItem_Copy", resourceCulture);
                 }
             }
             
@@ -667,7 +667,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string GView_ContextMenuItem_Cut {
                 get {
-                    return ResourceManager.GetString("GView_ContextMenuItem_Cut", Hvh4ynG8va8);
+                    return ResourceManager.GetString("GView_ContextMenuItem_Cut", resourceCulture);
                 }
             }
             
@@ -676,7 +676,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string GView_ContextMenuItem_Delete {
                 get {
-                    return ResourceManager.GetString("GView_ContextMenuItem_Delete", Hvh4ynG8va8);
+                    return ResourceManager.GetString("GView_ContextMenuItem_Delete", resourceCulture);
                 }
             }
             
@@ -685,7 +685,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string GView_ContextMenuItem_HideCenterMarker {
                 get {
-                    return ResourceManager.GetString("GView_ContextMenuItem_HideCenterMarker", Hvh4ynG8va8);
+                    return ResourceManager.GetString("GView_ContextMenuItem_HideCenterMarker", resourceCulture);
                 }
             }
             
@@ -694,7 +694,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string GView_ContextMenuItem_MoveToBack {
                 get {
-                    return ResourceManager.GetString("GView_ContextMenuItem_MoveToBack", Hvh4ynG8va8);
+                    return ResourceManager.GetString("GView_ContextMenuItem_MoveToBack", resourceCulture);
                 }
             }
             
@@ -703,7 +703,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string GView_ContextMenuItem_MoveToFront {
                 get {
-                    return ResourceManager.GetString("GView_ContextMenuItem_MoveToFront", Hvh4ynG8va8);
+                    return ResourceManager.GetString("GView_ContextMenuItem_MoveToFront", resourceCulture);
                 }
             }
             
@@ -712,7 +712,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string GView_ContextMenuItem_NoObjSelected {
                 get {
-                    return ResourceManager.GetString("GView_ContextMenuItem_NoObjSelected", Hvh4ynG8va8);
+                    return ResourceManager.GetString("GView_ContextMenuItem_NoObjSelected", resourceCulture);
                 }
             }
             
@@ -721,7 +721,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string GView_ContextMenuItem_Paste {
                 get {
-                    return ResourceManager.GetString("GView_ContextMenuItem_Paste", Hvh4ynG8va8);
+                    return ResourceManager.GetString("GView_ContextMenuItem_Paste", resourceCulture);
                 }
             }
             
@@ -730,7 +730,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string GView_ContextMenuItem_RemovePoint {
                 get {
-                    return ResourceManager.GetString("GView_ContextMenuItem_RemovePoint", Hvh4ynG8va8);
+                    return ResourceManager.GetString("GView_ContextMenuItem_RemovePoint", resourceCulture);
                 }
             }
             
@@ -739,7 +739,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string GView_ContextMenuItem_ResetCenterMarkerPosition {
                 get {
-                    return ResourceManager.GetString("GView_ContextMenuItem_ResetCenterMarkerPosition", Hvh4ynG8va8);
+                    return ResourceManager.GetString("GView_ContextMenuItem_ResetCenterMarkerPosition", resourceCulture);
                 }
             }
             
@@ -748,7 +748,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string GView_ContextMenuItem_ShowCenterMarker {
                 get {
-                    return ResourceManager.GetString("GView_ContextMenuItem_ShowCenterMarker", Hvh4ynG8va8);
+                    return ResourceManager.GetString("GView_ContextMenuItem_ShowCenterMarker", resourceCulture);
                 }
             }
             
@@ -757,7 +757,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string GView_ContextMenuItem_TopMost {
                 get {
-                    return ResourceManager.GetString("GView_ContextMenuItem_TopMost", Hvh4ynG8va8);
+                    return ResourceManager.GetString("GView_ContextMenuItem_TopMost", resourceCulture);
                 }
             }
             
@@ -766,7 +766,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string Gview_Design {
                 get {
-                    return ResourceManager.GetString("Gview_Design", Hvh4ynG8va8);
+                    return ResourceManager.GetString("Gview_Design", resourceCulture);
                 }
             }
             
@@ -775,7 +775,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string Gview_Design_ToolTip {
                 get {
-                    return ResourceManager.GetString("Gview_Design_ToolTip", Hvh4ynG8va8);
+                    return ResourceManager.GetString("Gview_Design_ToolTip", resourceCulture);
                 }
             }
             
@@ -784,7 +784,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string Gview_DLLError {
                 get {
-                    return ResourceManager.GetString("Gview_DLLError", Hvh4ynG8va8);
+                    return ResourceManager.GetString("Gview_DLLError", resourceCulture);
                 }
             }
             
@@ -793,7 +793,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string GView_InsertObject_Exception {
                 get {
-                    return ResourceManager.GetString("GView_InsertObject_Exception", Hvh4ynG8va8);
+                    return ResourceManager.GetString("GView_InsertObject_Exception", resourceCulture);
                 }
             }
             
@@ -802,7 +802,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string GView_LockGroupChildren {
                 get {
-                    return ResourceManager.GetString("GView_LockGroupChildren", Hvh4ynG8va8);
+                    return ResourceManager.GetString("GView_LockGroupChildren", resourceCulture);
                 }
             }
             
@@ -811,7 +811,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string Gview_Split_ToolTip {
                 get {
-                    return ResourceManager.GetString("Gview_Split_ToolTip", Hvh4ynG8va8);
+                    return ResourceManager.GetString("Gview_Split_ToolTip", resourceCulture);
                 }
             }
             
@@ -820,7 +820,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string Gview_Split {
                 get {
-                    return ResourceManager.GetString("Gview_Split", Hvh4ynG8va8);
+                    return ResourceManager.GetString("Gview_Split", resourceCulture);
                 }
             }
             
@@ -829,7 +829,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string GView_SwapViews {
                 get {
-                    return ResourceManager.GetString("GView_SwapViews", Hvh4ynG8va8);
+                    return ResourceManager.GetString("GView_SwapViews", resourceCulture);
                 }
             }
             
@@ -838,7 +838,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string GView_UnlockGroupChildren {
                 get {
-                    return ResourceManager.GetString("GView_UnlockGroupChildren", Hvh4ynG8va8);
+                    return ResourceManager.GetString("GView_UnlockGroupChildren", resourceCulture);
                 }
             }
             
@@ -847,7 +847,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string GViewer_Close {
                 get {
-                    return ResourceManager.GetString("GViewer_Close", Hvh4ynG8va8);
+                    return ResourceManager.GetString("GViewer_Close", resourceCulture);
                 }
             }
             
@@ -856,7 +856,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string GViewer_Open {
                 get {
-                    return ResourceManager.GetString("GViewer_Open", Hvh4ynG8va8);
+                    return ResourceManager.GetString("GViewer_Open", resourceCulture);
                 }
             }
             
@@ -865,7 +865,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string GViewer_Open_Filter {
                 get {
-                    return ResourceManager.GetString("GViewer_Open_Filter", Hvh4ynG8va8);
+                    return ResourceManager.GetString("GViewer_Open_Filter", resourceCulture);
                 }
             }
             
@@ -874,7 +874,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string GViewer_Title {
                 get {
-                    return ResourceManager.GetString("GViewer_Title", Hvh4ynG8va8);
+                    return ResourceManager.GetString("GViewer_Title", resourceCulture);
                 }
             }
             
@@ -883,7 +883,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string HDA_NumValueError {
                 get {
-                    return ResourceManager.GetString("HDA_NumValueError", Hvh4ynG8va8);
+                    return ResourceManager.GetString("HDA_NumValueError", resourceCulture);
                 }
             }
             
@@ -892,7 +892,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string HDA_ResampleMessage {
                 get {
-                    return ResourceManager.GetString("HDA_ResampleMessage", Hvh4ynG8va8);
+                    return ResourceManager.GetString("HDA_ResampleMessage", resourceCulture);
                 }
             }
             
@@ -901,7 +901,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string HdaCompetitionsItemsOPCHDADoc {
                 get {
-                    return ResourceManager.GetString("HdaCompetitionsItemsOPCHDADoc", Hvh4ynG8va8);
+                    return ResourceManager.GetString("HdaCompetitionsItemsOPCHDADoc", resourceCulture);
                 }
             }
             
@@ -910,7 +910,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string HdaCompetitionsItemsTDoc {
                 get {
-                    return ResourceManager.GetString("HdaCompetitionsItemsTDoc", Hvh4ynG8va8);
+                    return ResourceManager.GetString("HdaCompetitionsItemsTDoc", resourceCulture);
                 }
             }
             
@@ -919,7 +919,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string HDADimensionError {
                 get {
-                    return ResourceManager.GetString("HDADimensionError", Hvh4ynG8va8);
+                    return ResourceManager.GetString("HDADimensionError", resourceCulture);
                 }
             }
             
@@ -928,7 +928,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string Hist_Error_PasteInvalidTagName {
                 get {
-                    return ResourceManager.GetString("Hist_Error_PasteInvalidTagName", Hvh4ynG8va8);
+                    return ResourceManager.GetString("Hist_Error_PasteInvalidTagName", resourceCulture);
                 }
             }
             
@@ -937,7 +937,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string Hist_Error_SameName {
                 get {
-                    return ResourceManager.GetString("Hist_Error_SameName", Hvh4ynG8va8);
+                    return ResourceManager.GetString("Hist_Error_SameName", resourceCulture);
                 }
             }
             
@@ -946,7 +946,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string History_ChangeType_Question {
                 get {
-                    return ResourceManager.GetString("History_ChangeType_Question", Hvh4ynG8va8);
+                    return ResourceManager.GetString("History_ChangeType_Question", resourceCulture);
                 }
             }
             
@@ -955,7 +955,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string History_ChangeType_Title {
                 get {
-                    return ResourceManager.GetString("History_ChangeType_Title", Hvh4ynG8va8);
+                    return ResourceManager.GetString("History_ChangeType_Title", resourceCulture);
                 }
             }
             
@@ -964,7 +964,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string History_Database {
                 get {
-                    return ResourceManager.GetString("History_Database", Hvh4ynG8va8);
+                    return ResourceManager.GetString("History_Database", resourceCulture);
                 }
             }
             
@@ -973,7 +973,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string History_EnableExpr_Error {
                 get {
-                    return ResourceManager.GetString("History_EnableExpr_Error", Hvh4ynG8va8);
+                    return ResourceManager.GetString("History_EnableExpr_Error", resourceCulture);
                 }
             }
             
@@ -982,7 +982,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string History_Frequency_under {
                 get {
-                    return ResourceManager.GetString("History_Frequency_under", Hvh4ynG8va8);
+                    return ResourceManager.GetString("History_Frequency_under", resourceCulture);
                 }
             }
             
@@ -991,7 +991,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string History_HistoryType {
                 get {
-                    return ResourceManager.GetString("History_HistoryType", Hvh4ynG8va8);
+                    return ResourceManager.GetString("History_HistoryType", resourceCulture);
                 }
             }
             
@@ -1000,7 +1000,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string History_ImportFail {
                 get {
-                    return ResourceManager.GetString("History_ImportFail", Hvh4ynG8va8);
+                    return ResourceManager.GetString("History_ImportFail", resourceCulture);
                 }
             }
             
@@ -1009,7 +1009,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string History_Items {
                 get {
-                    return ResourceManager.GetString("History_Items", Hvh4ynG8va8);
+                    return ResourceManager.GetString("History_Items", resourceCulture);
                 }
             }
             
@@ -1018,7 +1018,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string History_Migrate_NoConnection {
                 get {
-                    return ResourceManager.GetString("History_Migrate_NoConnection", Hvh4ynG8va8);
+                    return ResourceManager.GetString("History_Migrate_NoConnection", resourceCulture);
                 }
             }
             
@@ -1027,7 +1027,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string History_NoDatabaseItem {
                 get {
-                    return ResourceManager.GetString("History_NoDatabaseItem", Hvh4ynG8va8);
+                    return ResourceManager.GetString("History_NoDatabaseItem", resourceCulture);
                 }
             }
             
@@ -1036,7 +1036,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string History_Owner {
                 get {
-                    return ResourceManager.GetString("History_Owner", Hvh4ynG8va8);
+                    return ResourceManager.GetString("History_Owner", resourceCulture);
                 }
             }
             
@@ -1045,7 +1045,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string History_SelectOne {
                 get {
-                    return ResourceManager.GetString("History_SelectOne", Hvh4ynG8va8);
+                    return ResourceManager.GetString("History_SelectOne", resourceCulture);
                 }
             }
             
@@ -1054,7 +1054,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string History_Type {
                 get {
-                    return ResourceManager.GetString("History_Type", Hvh4ynG8va8);
+                    return ResourceManager.GetString("History_Type", resourceCulture);
                 }
             }
             
@@ -1063,7 +1063,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string HistoryEditor_Name {
                 get {
-                    return ResourceManager.GetString("HistoryEditor_Name", Hvh4ynG8va8);
+                    return ResourceManager.GetString("HistoryEditor_Name", resourceCulture);
                 }
             }
             
@@ -1072,7 +1072,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string HistoryFrequencyInvalidTagValue {
                 get {
-                    return ResourceManager.GetString("HistoryFrequencyInvalidTagValue", Hvh4ynG8va8);
+                    return ResourceManager.GetString("HistoryFrequencyInvalidTagValue", resourceCulture);
                 }
             }
             
@@ -1081,7 +1081,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string HistoryManager_DebugHistorySave_Database {
                 get {
-                    return ResourceManager.GetString("HistoryManager_DebugHistorySave_Database", Hvh4ynG8va8);
+                    return ResourceManager.GetString("HistoryManager_DebugHistorySave_Database", resourceCulture);
                 }
             }
             
@@ -1090,7 +1090,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string HistoryManager_DebugHistorySave_Disk {
                 get {
-                    return ResourceManager.GetString("HistoryManager_DebugHistorySave_Disk", Hvh4ynG8va8);
+                    return ResourceManager.GetString("HistoryManager_DebugHistorySave_Disk", resourceCulture);
                 }
             }
             
@@ -1099,7 +1099,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string HistoryManager_DebugLog {
                 get {
-                    return ResourceManager.GetString("HistoryManager_DebugLog", Hvh4ynG8va8);
+                    return ResourceManager.GetString("HistoryManager_DebugLog", resourceCulture);
                 }
             }
             
@@ -1108,7 +1108,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string HistoryView_DaysToKeep {
                 get {
-                    return ResourceManager.GetString("HistoryView_DaysToKeep", Hvh4ynG8va8);
+                    return ResourceManager.GetString("HistoryView_DaysToKeep", resourceCulture);
                 }
             }
             
@@ -1117,7 +1117,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string HistoryView_DefaultConfig {
                 get {
-                    return ResourceManager.GetString("HistoryView_DefaultConfig", Hvh4ynG8va8);
+                    return ResourceManager.GetString("HistoryView_DefaultConfig", resourceCulture);
                 }
             }
             
@@ -1126,7 +1126,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string HistoryView_DocumentSettings {
                 get {
-                    return ResourceManager.GetString("HistoryView_DocumentSettings", Hvh4ynG8va8);
+                    return ResourceManager.GetString("HistoryView_DocumentSettings", resourceCulture);
                 }
             }
             
@@ -1135,7 +1135,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string HistoryView_EnableSave {
                 get {
-                    return ResourceManager.GetString("HistoryView_EnableSave", Hvh4ynG8va8);
+                    return ResourceManager.GetString("HistoryView_EnableSave", resourceCulture);
                 }
             }
             
@@ -1144,7 +1144,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string HistoryView_Frequency {
                 get {
-                    return ResourceManager.GetString("HistoryView_Frequency", Hvh4ynG8va8);
+                    return ResourceManager.GetString("HistoryView_Frequency", resourceCulture);
                 }
             }
             
@@ -1153,7 +1153,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string HistoryView_HistorySettings {
                 get {
-                    return ResourceManager.GetString("HistoryView_HistorySettings", Hvh4ynG8va8);
+                    return ResourceManager.GetString("HistoryView_HistorySettings", resourceCulture);
                 }
             }
             
@@ -1162,7 +1162,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string HistoryView_NeverDeleteHistory {
                 get {
-                    return ResourceManager.GetString("HistoryView_NeverDeleteHistory", Hvh4ynG8va8);
+                    return ResourceManager.GetString("HistoryView_NeverDeleteHistory", resourceCulture);
                 }
             }
             
@@ -1171,7 +1171,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string HistoryView_OnTagChange {
                 get {
-                    return ResourceManager.GetString("HistoryView_OnTagChange", Hvh4ynG8va8);
+                    return ResourceManager.GetString("HistoryView_OnTagChange", resourceCulture);
                 }
             }
             
@@ -1180,7 +1180,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string HistoryView_SaveMode {
                 get {
-                    return ResourceManager.GetString("HistoryView_SaveMode", Hvh4ynG8va8);
+                    return ResourceManager.GetString("HistoryView_SaveMode", resourceCulture);
                 }
             }
             
@@ -1189,7 +1189,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string HistoryView_SaveSettings {
                 get {
-                    return ResourceManager.GetString("HistoryView_SaveSettings", Hvh4ynG8va8);
+                    return ResourceManager.GetString("HistoryView_SaveSettings", resourceCulture);
                 }
             }
             
@@ -1198,7 +1198,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string HistoryView_SaveToDisk {
                 get {
-                    return ResourceManager.GetString("HistoryView_SaveToDisk", Hvh4ynG8va8);
+                    return ResourceManager.GetString("HistoryView_SaveToDisk", resourceCulture);
                 }
             }
             
@@ -1207,7 +1207,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string HistoryView_Tag {
                 get {
-                    return ResourceManager.GetString("HistoryView_Tag", Hvh4ynG8va8);
+                    return ResourceManager.GetString("HistoryView_Tag", resourceCulture);
                 }
             }
             
@@ -1216,7 +1216,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string HistoryView_TagChangeDeadBand {
                 get {
-                    return ResourceManager.GetString("HistoryView_TagChangeDeadBand", Hvh4ynG8va8);
+                    return ResourceManager.GetString("HistoryView_TagChangeDeadBand", resourceCulture);
                 }
             }
             
@@ -1225,7 +1225,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string HistoryView_TagError {
                 get {
-                    return ResourceManager.GetString("HistoryView_TagError", Hvh4ynG8va8);
+                    return ResourceManager.GetString("HistoryView_TagError", resourceCulture);
                 }
             }
             
@@ -1234,7 +1234,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string HistoryView_TimeFrequency {
                 get {
-                    return ResourceManager.GetString("HistoryView_TimeFrequency", Hvh4ynG8va8);
+                    return ResourceManager.GetString("HistoryView_TimeFrequency", resourceCulture);
                 }
             }
             
@@ -1243,7 +1243,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string HistoryView_Trigger {
                 get {
-                    return ResourceManager.GetString("HistoryView_Trigger", Hvh4ynG8va8);
+                    return ResourceManager.GetString("HistoryView_Trigger", resourceCulture);
                 }
             }
             
@@ -1254,7 +1254,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string HistoryWarning {
                 get {
-                    return ResourceManager.GetString("HistoryWarning", Hvh4ynG8va8);
+                    return ResourceManager.GetString("HistoryWarning", resourceCulture);
                 }
             }
             
@@ -1263,7 +1263,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string HotKey_Invalid {
                 get {
-                    return ResourceManager.GetString("HotKey_Invalid", Hvh4ynG8va8);
+                    return ResourceManager.GetString("HotKey_Invalid", resourceCulture);
                 }
             }
             
@@ -1272,7 +1272,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string HotKeyConfig_HasAltMod {
                 get {
-                    return ResourceManager.GetString("HotKeyConfig_HasAltMod", Hvh4ynG8va8);
+                    return ResourceManager.GetString("HotKeyConfig_HasAltMod", resourceCulture);
                 }
             }
             
@@ -1281,7 +1281,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string HotKeyConfig_HasCtrlMod {
                 get {
-                    return ResourceManager.GetString("HotKeyConfig_HasCtrlMod", Hvh4ynG8va8);
+                    return ResourceManager.GetString("HotKeyConfig_HasCtrlMod", resourceCulture);
                 }
             }
             
@@ -1290,7 +1290,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string HotKeyConfig_HasShiftMod {
                 get {
-                    return ResourceManager.GetString("HotKeyConfig_HasShiftMod", Hvh4ynG8va8);
+                    return ResourceManager.GetString("HotKeyConfig_HasShiftMod", resourceCulture);
                 }
             }
             
@@ -1299,7 +1299,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string HotKeyConfig_Header {
                 get {
-                    return ResourceManager.GetString("HotKeyConfig_Header", Hvh4ynG8va8);
+                    return ResourceManager.GetString("HotKeyConfig_Header", resourceCulture);
                 }
             }
             
@@ -1308,7 +1308,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string HotKeyConfig_Key {
                 get {
-                    return ResourceManager.GetString("HotKeyConfig_Key", Hvh4ynG8va8);
+                    return ResourceManager.GetString("HotKeyConfig_Key", resourceCulture);
                 }
             }
             
@@ -1317,7 +1317,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string HotKeysConfig_False {
                 get {
-                    return ResourceManager.GetString("HotKeysConfig_False", Hvh4ynG8va8);
+                    return ResourceManager.GetString("HotKeysConfig_False", resourceCulture);
                 }
             }
             
@@ -1326,7 +1326,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string HotKeysConfig_True {
                 get {
-                    return ResourceManager.GetString("HotKeysConfig_True", Hvh4ynG8va8);
+                    return ResourceManager.GetString("HotKeysConfig_True", resourceCulture);
                 }
             }
             
@@ -1337,7 +1337,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string HTMLFileError {
                 get {
-                    return ResourceManager.GetString("HTMLFileError", Hvh4ynG8va8);
+                    return ResourceManager.GetString("HTMLFileError", resourceCulture);
                 }
             }
             
@@ -1347,7 +1347,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string HTMLFileObjectError {
                 get {
-                    return ResourceManager.GetString("HTMLFileObjectError", Hvh4ynG8va8);
+                    return ResourceManager.GetString("HTMLFileObjectError", resourceCulture);
                 }
             }
             
@@ -1356,7 +1356,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string HTMLFileSaveSuccessfully {
                 get {
-                    return ResourceManager.GetString("HTMLFileSaveSuccessfully", Hvh4ynG8va8);
+                    return ResourceManager.GetString("HTMLFileSaveSuccessfully", resourceCulture);
                 }
             }
             
@@ -1365,7 +1365,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string HTMLSave_ScriptSyntaxMessage {
                 get {
-                    return ResourceManager.GetString("HTMLSave_ScriptSyntaxMessage", Hvh4ynG8va8);
+                    return ResourceManager.GetString("HTMLSave_ScriptSyntaxMessage", resourceCulture);
                 }
             }
             
@@ -1374,7 +1374,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string HTMLSaveAll_Finished {
                 get {
-                    return ResourceManager.GetString("HTMLSaveAll_Finished", Hvh4ynG8va8);
+                    return ResourceManager.GetString("HTMLSaveAll_Finished", resourceCulture);
                 }
             }
             
@@ -1383,7 +1383,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string HTMLSaveAll_Started {
                 get {
-                    return ResourceManager.GetString("HTMLSaveAll_Started", Hvh4ynG8va8);
+                    return ResourceManager.GetString("HTMLSaveAll_Started", resourceCulture);
                 }
             }
             
@@ -1392,7 +1392,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string ImageDoesnotExist {
                 get {
-                    return ResourceManager.GetString("ImageDoesnotExist", Hvh4ynG8va8);
+                    return ResourceManager.GetString("ImageDoesnotExist", resourceCulture);
                 }
             }
             
@@ -1401,7 +1401,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string ImageError {
                 get {
-                    return ResourceManager.GetString("ImageError", Hvh4ynG8va8);
+                    return ResourceManager.GetString("ImageError", resourceCulture);
                 }
             }
             
@@ -1410,7 +1410,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string ImageExtInvalid {
                 get {
-                    return ResourceManager.GetString("ImageExtInvalid", Hvh4ynG8va8);
+                    return ResourceManager.GetString("ImageExtInvalid", resourceCulture);
                 }
             }
             
@@ -1419,7 +1419,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string ImageFilter {
                 get {
-                    return ResourceManager.GetString("ImageFilter", Hvh4ynG8va8);
+                    return ResourceManager.GetString("ImageFilter", resourceCulture);
                 }
             }
             
@@ -1428,7 +1428,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string ImagePicker_DefaultImage {
                 get {
-                    return ResourceManager.GetString("ImagePicker_DefaultImage", Hvh4ynG8va8);
+                    return ResourceManager.GetString("ImagePicker_DefaultImage", resourceCulture);
                 }
             }
             
@@ -1437,7 +1437,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string Images_Delete_Confirm_Caption {
                 get {
-                    return ResourceManager.GetString("Images_Delete_Confirm_Caption", Hvh4ynG8va8);
+                    return ResourceManager.GetString("Images_Delete_Confirm_Caption", resourceCulture);
                 }
             }
             
@@ -1446,7 +1446,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string Images_Delete_Confirm_Text {
                 get {
-                    return ResourceManager.GetString("Images_Delete_Confirm_Text", Hvh4ynG8va8);
+                    return ResourceManager.GetString("Images_Delete_Confirm_Text", resourceCulture);
                 }
             }
             
@@ -1455,7 +1455,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string Images_NoImage {
                 get {
-                    return ResourceManager.GetString("Images_NoImage", Hvh4ynG8va8);
+                    return ResourceManager.GetString("Images_NoImage", resourceCulture);
                 }
             }
             
@@ -1464,7 +1464,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string ImagesBrowser_Title {
                 get {
-                    return ResourceManager.GetString("ImagesBrowser_Title", Hvh4ynG8va8);
+                    return ResourceManager.GetString("ImagesBrowser_Title", resourceCulture);
                 }
             }
             
@@ -1473,7 +1473,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string ImagesEditor_Name {
                 get {
-                    return ResourceManager.GetString("ImagesEditor_Name", Hvh4ynG8va8);
+                    return ResourceManager.GetString("ImagesEditor_Name", resourceCulture);
                 }
             }
             
@@ -1482,7 +1482,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string ImagesView_ImageInUse {
                 get {
-                    return ResourceManager.GetString("ImagesView_ImageInUse", Hvh4ynG8va8);
+                    return ResourceManager.GetString("ImagesView_ImageInUse", resourceCulture);
                 }
             }
             
@@ -1491,7 +1491,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string Import_Error_InvalidType {
                 get {
-                    return ResourceManager.GetString("Import_Error_InvalidType", Hvh4ynG8va8);
+                    return ResourceManager.GetString("Import_Error_InvalidType", resourceCulture);
                 }
             }
             
@@ -1500,7 +1500,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string Import_ErrorMessage {
                 get {
-                    return ResourceManager.GetString("Import_ErrorMessage", Hvh4ynG8va8);
+                    return ResourceManager.GetString("Import_ErrorMessage", resourceCulture);
                 }
             }
             
@@ -1509,7 +1509,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string Import_FinishMessage {
                 get {
-                    return ResourceManager.GetString("Import_FinishMessage", Hvh4ynG8va8);
+                    return ResourceManager.GetString("Import_FinishMessage", resourceCulture);
                 }
             }
             
@@ -1518,7 +1518,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string Import_LineErrorMessage {
                 get {
-                    return ResourceManager.GetString("Import_LineErrorMessage", Hvh4ynG8va8);
+                    return ResourceManager.GetString("Import_LineErrorMessage", resourceCulture);
                 }
             }
             
@@ -1527,7 +1527,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string ImportBROptimus_AppFileNotFoundCaption {
                 get {
-                    return ResourceManager.GetString("ImportBROptimus_AppFileNotFoundCaption", Hvh4ynG8va8);
+                    return ResourceManager.GetString("ImportBROptimus_AppFileNotFoundCaption", resourceCulture);
                 }
             }
             
@@ -1536,7 +1536,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string ImportBROptimus_AppFileNotFoundText {
                 get {
-                    return ResourceManager.GetString("ImportBROptimus_AppFileNotFoundText", Hvh4ynG8va8);
+                    return ResourceManager.GetString("ImportBROptimus_AppFileNotFoundText", resourceCulture);
                 }
             }
             
@@ -1545,7 +1545,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string ImportBROptimus_AppSameNameCaption {
                 get {
-                    return ResourceManager.GetString("ImportBROptimus_AppSameNameCaption", Hvh4ynG8va8);
+                    return ResourceManager.GetString("ImportBROptimus_AppSameNameCaption", resourceCulture);
                 }
             }
             
@@ -1554,7 +1554,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string ImportBROptimus_AppSameNameText {
                 get {
-                    return ResourceManager.GetString("ImportBROptimus_AppSameNameText", Hvh4ynG8va8);
+                    return ResourceManager.GetString("ImportBROptimus_AppSameNameText", resourceCulture);
                 }
             }
             
@@ -1563,7 +1563,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string ImportExport_BrowseFilter {
                 get {
-                    return ResourceManager.GetString("ImportExport_BrowseFilter", Hvh4ynG8va8);
+                    return ResourceManager.GetString("ImportExport_BrowseFilter", resourceCulture);
                 }
             }
             
@@ -1572,7 +1572,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string ImportExport_CsvFile {
                 get {
-                    return ResourceManager.GetString("ImportExport_CsvFile", Hvh4ynG8va8);
+                    return ResourceManager.GetString("ImportExport_CsvFile", resourceCulture);
                 }
             }
             
@@ -1581,7 +1581,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string ImportExport_ExportTitle {
                 get {
-                    return ResourceManager.GetString("ImportExport_ExportTitle", Hvh4ynG8va8);
+                    return ResourceManager.GetString("ImportExport_ExportTitle", resourceCulture);
                 }
             }
             
@@ -1590,7 +1590,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string ImportExport_FileAlertCaption {
                 get {
-                    return ResourceManager.GetString("ImportExport_FileAlertCaption", Hvh4ynG8va8);
+                    return ResourceManager.GetString("ImportExport_FileAlertCaption", resourceCulture);
                 }
             }
             
@@ -1599,7 +1599,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string ImportExport_FileAlertText {
                 get {
-                    return ResourceManager.GetString("ImportExport_FileAlertText", Hvh4ynG8va8);
+                    return ResourceManager.GetString("ImportExport_FileAlertText", resourceCulture);
                 }
             }
             
@@ -1608,7 +1608,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string ImportExport_GenericError {
                 get {
-                    return ResourceManager.GetString("ImportExport_GenericError", Hvh4ynG8va8);
+                    return ResourceManager.GetString("ImportExport_GenericError", resourceCulture);
                 }
             }
             
@@ -1617,7 +1617,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string ImportExport_ImportTitle {
                 get {
-                    return ResourceManager.GetString("ImportExport_ImportTitle", Hvh4ynG8va8);
+                    return ResourceManager.GetString("ImportExport_ImportTitle", resourceCulture);
                 }
             }
             
@@ -1626,7 +1626,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string ImportExport_OkConfirmCaption {
                 get {
-                    return ResourceManager.GetString("ImportExport_OkConfirmCaption", Hvh4ynG8va8);
+                    return ResourceManager.GetString("ImportExport_OkConfirmCaption", resourceCulture);
                 }
             }
             
@@ -1635,7 +1635,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string ImportExport_OkConfirmText {
                 get {
-                    return ResourceManager.GetString("ImportExport_OkConfirmText", Hvh4ynG8va8);
+                    return ResourceManager.GetString("ImportExport_OkConfirmText", resourceCulture);
                 }
             }
             
@@ -1644,7 +1644,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string ImportExport_OkException {
                 get {
-                    return ResourceManager.GetString("ImportExport_OkException", Hvh4ynG8va8);
+                    return ResourceManager.GetString("ImportExport_OkException", resourceCulture);
                 }
             }
             
@@ -1654,7 +1654,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string ImportExport_OkExportMessage {
                 get {
-                    return ResourceManager.GetString("ImportExport_OkExportMessage", Hvh4ynG8va8);
+                    return ResourceManager.GetString("ImportExport_OkExportMessage", resourceCulture);
                 }
             }
             
@@ -1664,7 +1664,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string ImportExport_OkImportMessage {
                 get {
-                    return ResourceManager.GetString("ImportExport_OkImportMessage", Hvh4ynG8va8);
+                    return ResourceManager.GetString("ImportExport_OkImportMessage", resourceCulture);
                 }
             }
             
@@ -1673,7 +1673,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string ImportFailed_Version {
                 get {
-                    return ResourceManager.GetString("ImportFailed_Version", Hvh4ynG8va8);
+                    return ResourceManager.GetString("ImportFailed_Version", resourceCulture);
                 }
             }
             
@@ -1682,7 +1682,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string ImportFunctionLibrary_ConflictClasses_KeepProject {
                 get {
-                    return ResourceManager.GetString("ImportFunctionLibrary_ConflictClasses_KeepProject", Hvh4ynG8va8);
+                    return ResourceManager.GetString("ImportFunctionLibrary_ConflictClasses_KeepProject", resourceCulture);
                 }
             }
             
@@ -1691,7 +1691,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string ImportFunctionLibrary_ConflictClasses_MessageIgnore {
                 get {
-                    return ResourceManager.GetString("ImportFunctionLibrary_ConflictClasses_MessageIgnore", Hvh4ynG8va8);
+                    return ResourceManager.GetString("ImportFunctionLibrary_ConflictClasses_MessageIgnore", resourceCulture);
                 }
             }
             
@@ -1700,7 +1700,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string ImportFunctionLibrary_ConflictClasses_MessageReplace {
                 get {
-                    return ResourceManager.GetString("ImportFunctionLibrary_ConflictClasses_MessageReplace", Hvh4ynG8va8);
+                    return ResourceManager.GetString("ImportFunctionLibrary_ConflictClasses_MessageReplace", resourceCulture);
                 }
             }
             
@@ -1709,7 +1709,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string ImportFunctionLibrary_ConflictClasses_Title {
                 get {
-                    return ResourceManager.GetString("ImportFunctionLibrary_ConflictClasses_Title", Hvh4ynG8va8);
+                    return ResourceManager.GetString("ImportFunctionLibrary_ConflictClasses_Title", resourceCulture);
                 }
             }
             
@@ -1718,7 +1718,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string ImportFunctionLibrary_SelectedFile_Title {
                 get {
-                    return ResourceManager.GetString("ImportFunctionLibrary_SelectedFile_Title", Hvh4ynG8va8);
+                    return ResourceManager.GetString("ImportFunctionLibrary_SelectedFile_Title", resourceCulture);
                 }
             }
             
@@ -1727,7 +1727,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string ImportFunctionLibrary_Success_Message {
                 get {
-                    return ResourceManager.GetString("ImportFunctionLibrary_Success_Message", Hvh4ynG8va8);
+                    return ResourceManager.GetString("ImportFunctionLibrary_Success_Message", resourceCulture);
                 }
             }
             
@@ -1736,7 +1736,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string ImportH_Error {
                 get {
-                    return ResourceManager.GetString("ImportH_Error", Hvh4ynG8va8);
+                    return ResourceManager.GetString("ImportH_Error", resourceCulture);
                 }
             }
             
@@ -1745,7 +1745,7 @@ namespace ConfigSuite.Internationalization {
             /// </summary>
             public static string ImportH_Error_MaxDimension {
                 get {
-                    return ResourceManager.GetString("ImportH_Error_MaxDimension", Hvh4ynG8va8);
+                    return ResourceManager.GetString("ImportH_Error_MaxDimension", resourceCulture);
                 }
             }
         }

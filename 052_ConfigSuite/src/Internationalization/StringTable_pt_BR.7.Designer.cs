@@ -16,7 +16,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ImportH_Error_OpenedBranckets {
             get {
-                return ResourceManager.GetString("ImportH_Error_OpenedBranckets", Hvh4ynG8va8);
+                return ResourceManager.GetString("ImportH_Error_OpenedBranckets", resourceCulture);
             }
         }
         
@@ -25,7 +25,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ImportHistory_Confirm {
             get {
-                return ResourceManager.GetString("ImportHistory_Confirm", Hvh4ynG8va8);
+                return ResourceManager.GetString("ImportHistory_Confirm", resourceCulture);
             }
         }
         
@@ -34,7 +34,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ImportHistory_Confirm_Caption {
             get {
-                return ResourceManager.GetString("ImportHistory_Confirm_Caption", Hvh4ynG8va8);
+                return ResourceManager.GetString("ImportHistory_Confirm_Caption", resourceCulture);
             }
         }
         
@@ -43,7 +43,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ImportTag_WrongVerion {
             get {
-                return ResourceManager.GetString("ImportTag_WrongVerion", Hvh4ynG8va8);
+                return ResourceManager.GetString("ImportTag_WrongVerion", resourceCulture);
             }
         }
         
@@ -52,7 +52,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ImportUserObjects_ReplaceImage {
             get {
-                return ResourceManager.GetString("ImportUserObjects_ReplaceImage", Hvh4ynG8va8);
+                return ResourceManager.GetString("ImportUserObjects_ReplaceImage", resourceCulture);
             }
         }
         
@@ -61,7 +61,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ImportUserObjects_ReplaceObject {
             get {
-                return ResourceManager.GetString("ImportUserObjects_ReplaceObject", Hvh4ynG8va8);
+                return ResourceManager.GetString("ImportUserObjects_ReplaceObject", resourceCulture);
             }
         }
         
@@ -70,7 +70,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string IndexOutsideBounds {
             get {
-                return ResourceManager.GetString("IndexOutsideBounds", Hvh4ynG8va8);
+                return ResourceManager.GetString("IndexOutsideBounds", resourceCulture);
             }
         }
         
@@ -79,7 +79,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string InfoAlarm {
             get {
-                return ResourceManager.GetString("InfoAlarm", Hvh4ynG8va8);
+                return ResourceManager.GetString("InfoAlarm", resourceCulture);
             }
         }
         
@@ -88,7 +88,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Information {
             get {
-                return ResourceManager.GetString("Information", Hvh4ynG8va8);
+                return ResourceManager.GetString("Information", resourceCulture);
             }
         }
         
@@ -97,7 +97,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string InitialUserDeleteDlgTittle {
             get {
-                return ResourceManager.GetString("InitialUserDeleteDlgTittle", Hvh4ynG8va8);
+                return ResourceManager.GetString("InitialUserDeleteDlgTittle", resourceCulture);
             }
         }
         
@@ -108,7 +108,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string InitialUserDeleteLabel {
             get {
-                return ResourceManager.GetString("InitialUserDeleteLabel", Hvh4ynG8va8);
+                return ResourceManager.GetString("InitialUserDeleteLabel", resourceCulture);
             }
         }
         
@@ -117,7 +117,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string InsertImage_ConfirmReplace {
             get {
-                return ResourceManager.GetString("InsertImage_ConfirmReplace", Hvh4ynG8va8);
+                return ResourceManager.GetString("InsertImage_ConfirmReplace", resourceCulture);
             }
         }
         
@@ -126,7 +126,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string InsertTag_NewTag {
             get {
-                return ResourceManager.GetString("InsertTag_NewTag", Hvh4ynG8va8);
+                return ResourceManager.GetString("InsertTag_NewTag", resourceCulture);
             }
         }
         
@@ -135,7 +135,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string IntegerValidationRules_InvalidInteger {
             get {
-                return ResourceManager.GetString("IntegerValidationRules_InvalidInteger", Hvh4ynG8va8);
+                return ResourceManager.GetString("IntegerValidationRules_InvalidInteger", resourceCulture);
             }
         }
         
@@ -144,7 +144,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Invalid_DocumentName {
             get {
-                return ResourceManager.GetString("Invalid_DocumentName", Hvh4ynG8va8);
+                return ResourceManager.GetString("Invalid_DocumentName", resourceCulture);
             }
         }
         
@@ -153,7 +153,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Invalid_DocumentName_Text {
             get {
-                return ResourceManager.GetString("Invalid_DocumentName_Text", Hvh4ynG8va8);
+                return ResourceManager.GetString("Invalid_DocumentName_Text", resourceCulture);
             }
         }
         
@@ -162,7 +162,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string InvalidDimension_Message {
             get {
-                return ResourceManager.GetString("InvalidDimension_Message", Hvh4ynG8va8);
+                return ResourceManager.GetString("InvalidDimension_Message", resourceCulture);
             }
         }
         
@@ -171,7 +171,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string InvalidFilter_DateTime {
             get {
-                return ResourceManager.GetString("InvalidFilter_DateTime", Hvh4ynG8va8);
+                return ResourceManager.GetString("InvalidFilter_DateTime", resourceCulture);
             }
         }
         
@@ -180,7 +180,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string InvalidGenericAxis {
             get {
-                return ResourceManager.GetString("InvalidGenericAxis", Hvh4ynG8va8);
+                return ResourceManager.GetString("InvalidGenericAxis", resourceCulture);
             }
         }
         
@@ -189,7 +189,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string InvalidGenericPlotterHorizontalType {
             get {
-                return ResourceManager.GetString("InvalidGenericPlotterHorizontalType", Hvh4ynG8va8);
+                return ResourceManager.GetString("InvalidGenericPlotterHorizontalType", resourceCulture);
             }
         }
         
@@ -198,7 +198,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string InvalidGenericPlotterVerticalType {
             get {
-                return ResourceManager.GetString("InvalidGenericPlotterVerticalType", Hvh4ynG8va8);
+                return ResourceManager.GetString("InvalidGenericPlotterVerticalType", resourceCulture);
             }
         }
         
@@ -207,7 +207,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string InvalidGraphicObjectHeightException_Number {
             get {
-                return ResourceManager.GetString("InvalidGraphicObjectHeightException_Number", Hvh4ynG8va8);
+                return ResourceManager.GetString("InvalidGraphicObjectHeightException_Number", resourceCulture);
             }
         }
         
@@ -218,7 +218,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string InvalidGraphicObjectLeftException_Maximum {
             get {
-                return ResourceManager.GetString("InvalidGraphicObjectLeftException_Maximum", Hvh4ynG8va8);
+                return ResourceManager.GetString("InvalidGraphicObjectLeftException_Maximum", resourceCulture);
             }
         }
         
@@ -229,7 +229,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string InvalidGraphicObjectLeftException_Minimum {
             get {
-                return ResourceManager.GetString("InvalidGraphicObjectLeftException_Minimum", Hvh4ynG8va8);
+                return ResourceManager.GetString("InvalidGraphicObjectLeftException_Minimum", resourceCulture);
             }
         }
         
@@ -238,7 +238,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string InvalidGraphicObjectLeftException_Number {
             get {
-                return ResourceManager.GetString("InvalidGraphicObjectLeftException_Number", Hvh4ynG8va8);
+                return ResourceManager.GetString("InvalidGraphicObjectLeftException_Number", resourceCulture);
             }
         }
         
@@ -247,7 +247,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string InvalidGraphicObjectMinHeightException_Number {
             get {
-                return ResourceManager.GetString("InvalidGraphicObjectMinHeightException_Number", Hvh4ynG8va8);
+                return ResourceManager.GetString("InvalidGraphicObjectMinHeightException_Number", resourceCulture);
             }
         }
         
@@ -256,7 +256,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string InvalidGraphicObjectMinWidthException_Number {
             get {
-                return ResourceManager.GetString("InvalidGraphicObjectMinWidthException_Number", Hvh4ynG8va8);
+                return ResourceManager.GetString("InvalidGraphicObjectMinWidthException_Number", resourceCulture);
             }
         }
         
@@ -265,7 +265,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string InvalidGraphicObjectNameException_Text {
             get {
-                return ResourceManager.GetString("InvalidGraphicObjectNameException_Text", Hvh4ynG8va8);
+                return ResourceManager.GetString("InvalidGraphicObjectNameException_Text", resourceCulture);
             }
         }
         
@@ -276,7 +276,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string InvalidGraphicObjectTopException_Maximum {
             get {
-                return ResourceManager.GetString("InvalidGraphicObjectTopException_Maximum", Hvh4ynG8va8);
+                return ResourceManager.GetString("InvalidGraphicObjectTopException_Maximum", resourceCulture);
             }
         }
         
@@ -287,7 +287,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string InvalidGraphicObjectTopException_Minimum {
             get {
-                return ResourceManager.GetString("InvalidGraphicObjectTopException_Minimum", Hvh4ynG8va8);
+                return ResourceManager.GetString("InvalidGraphicObjectTopException_Minimum", resourceCulture);
             }
         }
         
@@ -296,7 +296,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string InvalidGraphicObjectTopException_Number {
             get {
-                return ResourceManager.GetString("InvalidGraphicObjectTopException_Number", Hvh4ynG8va8);
+                return ResourceManager.GetString("InvalidGraphicObjectTopException_Number", resourceCulture);
             }
         }
         
@@ -305,7 +305,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string InvalidGraphicObjectTopLeftException_Maximum {
             get {
-                return ResourceManager.GetString("InvalidGraphicObjectTopLeftException_Maximum", Hvh4ynG8va8);
+                return ResourceManager.GetString("InvalidGraphicObjectTopLeftException_Maximum", resourceCulture);
             }
         }
         
@@ -316,7 +316,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string InvalidGraphicObjectTopLeftException_Minimum {
             get {
-                return ResourceManager.GetString("InvalidGraphicObjectTopLeftException_Minimum", Hvh4ynG8va8);
+                return ResourceManager.GetString("InvalidGraphicObjectTopLeftException_Minimum", resourceCulture);
             }
         }
         
@@ -325,7 +325,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string InvalidGraphicObjectWidthException_Number {
             get {
-                return ResourceManager.GetString("InvalidGraphicObjectWidthException_Number", Hvh4ynG8va8);
+                return ResourceManager.GetString("InvalidGraphicObjectWidthException_Number", resourceCulture);
             }
         }
         
@@ -334,7 +334,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string InvalidGraphicWindowHeightException_Number {
             get {
-                return ResourceManager.GetString("InvalidGraphicWindowHeightException_Number", Hvh4ynG8va8);
+                return ResourceManager.GetString("InvalidGraphicWindowHeightException_Number", resourceCulture);
             }
         }
         
@@ -343,7 +343,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string InvalidGraphicWindowWidthException_Number {
             get {
-                return ResourceManager.GetString("InvalidGraphicWindowWidthException_Number", Hvh4ynG8va8);
+                return ResourceManager.GetString("InvalidGraphicWindowWidthException_Number", resourceCulture);
             }
         }
         
@@ -356,7 +356,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string InvalidHeightForms {
             get {
-                return ResourceManager.GetString("InvalidHeightForms", Hvh4ynG8va8);
+                return ResourceManager.GetString("InvalidHeightForms", resourceCulture);
             }
         }
         
@@ -365,7 +365,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string InvalidIndex {
             get {
-                return ResourceManager.GetString("InvalidIndex", Hvh4ynG8va8);
+                return ResourceManager.GetString("InvalidIndex", resourceCulture);
             }
         }
         
@@ -374,7 +374,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string InvalidIndex_Exception {
             get {
-                return ResourceManager.GetString("InvalidIndex_Exception", Hvh4ynG8va8);
+                return ResourceManager.GetString("InvalidIndex_Exception", resourceCulture);
             }
         }
         
@@ -383,7 +383,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string InvalidItem {
             get {
-                return ResourceManager.GetString("InvalidItem", Hvh4ynG8va8);
+                return ResourceManager.GetString("InvalidItem", resourceCulture);
             }
         }
         
@@ -392,7 +392,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string InvalidLine {
             get {
-                return ResourceManager.GetString("InvalidLine", Hvh4ynG8va8);
+                return ResourceManager.GetString("InvalidLine", resourceCulture);
             }
         }
         
@@ -401,7 +401,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string InvalidOperator {
             get {
-                return ResourceManager.GetString("InvalidOperator", Hvh4ynG8va8);
+                return ResourceManager.GetString("InvalidOperator", resourceCulture);
             }
         }
         
@@ -410,7 +410,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string InvalidParameter_ObjectOrProperty {
             get {
-                return ResourceManager.GetString("InvalidParameter_ObjectOrProperty", Hvh4ynG8va8);
+                return ResourceManager.GetString("InvalidParameter_ObjectOrProperty", resourceCulture);
             }
         }
         
@@ -419,7 +419,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string InvalidScreenTag {
             get {
-                return ResourceManager.GetString("InvalidScreenTag", Hvh4ynG8va8);
+                return ResourceManager.GetString("InvalidScreenTag", resourceCulture);
             }
         }
         
@@ -428,7 +428,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string InvalidSuffix {
             get {
-                return ResourceManager.GetString("InvalidSuffix", Hvh4ynG8va8);
+                return ResourceManager.GetString("InvalidSuffix", resourceCulture);
             }
         }
         
@@ -437,7 +437,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string InvalidSuffixName {
             get {
-                return ResourceManager.GetString("InvalidSuffixName", Hvh4ynG8va8);
+                return ResourceManager.GetString("InvalidSuffixName", resourceCulture);
             }
         }
         
@@ -446,7 +446,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string InvalidTagName {
             get {
-                return ResourceManager.GetString("InvalidTagName", Hvh4ynG8va8);
+                return ResourceManager.GetString("InvalidTagName", resourceCulture);
             }
         }
         
@@ -455,7 +455,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string InvalidTagName_Message {
             get {
-                return ResourceManager.GetString("InvalidTagName_Message", Hvh4ynG8va8);
+                return ResourceManager.GetString("InvalidTagName_Message", resourceCulture);
             }
         }
         
@@ -464,7 +464,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string InvalidTagRagerException_Number {
             get {
-                return ResourceManager.GetString("InvalidTagRagerException_Number", Hvh4ynG8va8);
+                return ResourceManager.GetString("InvalidTagRagerException_Number", resourceCulture);
             }
         }
         
@@ -473,7 +473,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string InvalidType_Message {
             get {
-                return ResourceManager.GetString("InvalidType_Message", Hvh4ynG8va8);
+                return ResourceManager.GetString("InvalidType_Message", resourceCulture);
             }
         }
         
@@ -482,7 +482,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string InvalidUnit {
             get {
-                return ResourceManager.GetString("InvalidUnit", Hvh4ynG8va8);
+                return ResourceManager.GetString("InvalidUnit", resourceCulture);
             }
         }
         
@@ -495,7 +495,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string InvalidWidthForms {
             get {
-                return ResourceManager.GetString("InvalidWidthForms", Hvh4ynG8va8);
+                return ResourceManager.GetString("InvalidWidthForms", resourceCulture);
             }
         }
         
@@ -504,7 +504,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string IPValidationRules_InvalidIP {
             get {
-                return ResourceManager.GetString("IPValidationRules_InvalidIP", Hvh4ynG8va8);
+                return ResourceManager.GetString("IPValidationRules_InvalidIP", resourceCulture);
             }
         }
         
@@ -513,7 +513,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string IPValidationRules_IPNullOrEmpty {
             get {
-                return ResourceManager.GetString("IPValidationRules_IPNullOrEmpty", Hvh4ynG8va8);
+                return ResourceManager.GetString("IPValidationRules_IPNullOrEmpty", resourceCulture);
             }
         }
         
@@ -522,7 +522,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string IsDynamicColor {
             get {
-                return ResourceManager.GetString("IsDynamicColor", Hvh4ynG8va8);
+                return ResourceManager.GetString("IsDynamicColor", resourceCulture);
             }
         }
         
@@ -531,7 +531,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ItemConfig_BackgroundColor {
             get {
-                return ResourceManager.GetString("ItemConfig_BackgroundColor", Hvh4ynG8va8);
+                return ResourceManager.GetString("ItemConfig_BackgroundColor", resourceCulture);
             }
         }
         
@@ -540,7 +540,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ItemConfig_ColumnAppearance {
             get {
-                return ResourceManager.GetString("ItemConfig_ColumnAppearance", Hvh4ynG8va8);
+                return ResourceManager.GetString("ItemConfig_ColumnAppearance", resourceCulture);
             }
         }
         
@@ -549,7 +549,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ItemConfig_ColumnDetails {
             get {
-                return ResourceManager.GetString("ItemConfig_ColumnDetails", Hvh4ynG8va8);
+                return ResourceManager.GetString("ItemConfig_ColumnDetails", resourceCulture);
             }
         }
         
@@ -558,7 +558,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ItemConfig_ColumnLogic {
             get {
-                return ResourceManager.GetString("ItemConfig_ColumnLogic", Hvh4ynG8va8);
+                return ResourceManager.GetString("ItemConfig_ColumnLogic", resourceCulture);
             }
         }
         
@@ -567,7 +567,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ItemConfig_ColumnType {
             get {
-                return ResourceManager.GetString("ItemConfig_ColumnType", Hvh4ynG8va8);
+                return ResourceManager.GetString("ItemConfig_ColumnType", resourceCulture);
             }
         }
         
@@ -576,7 +576,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ItemConfig_Header {
             get {
-                return ResourceManager.GetString("ItemConfig_Header", Hvh4ynG8va8);
+                return ResourceManager.GetString("ItemConfig_Header", resourceCulture);
             }
         }
         
@@ -585,7 +585,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ItemConfig_Height {
             get {
-                return ResourceManager.GetString("ItemConfig_Height", Hvh4ynG8va8);
+                return ResourceManager.GetString("ItemConfig_Height", resourceCulture);
             }
         }
         
@@ -594,7 +594,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ItemConfig_Path {
             get {
-                return ResourceManager.GetString("ItemConfig_Path", Hvh4ynG8va8);
+                return ResourceManager.GetString("ItemConfig_Path", resourceCulture);
             }
         }
         
@@ -603,7 +603,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ItemConfig_Width {
             get {
-                return ResourceManager.GetString("ItemConfig_Width", Hvh4ynG8va8);
+                return ResourceManager.GetString("ItemConfig_Width", resourceCulture);
             }
         }
         
@@ -612,7 +612,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ItemId_Exception {
             get {
-                return ResourceManager.GetString("ItemId_Exception", Hvh4ynG8va8);
+                return ResourceManager.GetString("ItemId_Exception", resourceCulture);
             }
         }
         
@@ -621,7 +621,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ItemIds_Exception {
             get {
-                return ResourceManager.GetString("ItemIds_Exception", Hvh4ynG8va8);
+                return ResourceManager.GetString("ItemIds_Exception", resourceCulture);
             }
         }
         
@@ -630,7 +630,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ItemList_Text {
             get {
-                return ResourceManager.GetString("ItemList_Text", Hvh4ynG8va8);
+                return ResourceManager.GetString("ItemList_Text", resourceCulture);
             }
         }
         
@@ -639,7 +639,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ItemObject_Button {
             get {
-                return ResourceManager.GetString("ItemObject_Button", Hvh4ynG8va8);
+                return ResourceManager.GetString("ItemObject_Button", resourceCulture);
             }
         }
         
@@ -648,7 +648,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ItemObject_CheckBox {
             get {
-                return ResourceManager.GetString("ItemObject_CheckBox", Hvh4ynG8va8);
+                return ResourceManager.GetString("ItemObject_CheckBox", resourceCulture);
             }
         }
         
@@ -657,7 +657,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ItemObject_Combobox {
             get {
-                return ResourceManager.GetString("ItemObject_Combobox", Hvh4ynG8va8);
+                return ResourceManager.GetString("ItemObject_Combobox", resourceCulture);
             }
         }
         
@@ -666,7 +666,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ItemObject_Image {
             get {
-                return ResourceManager.GetString("ItemObject_Image", Hvh4ynG8va8);
+                return ResourceManager.GetString("ItemObject_Image", resourceCulture);
             }
         }
         
@@ -675,7 +675,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ItemObject_Text {
             get {
-                return ResourceManager.GetString("ItemObject_Text", Hvh4ynG8va8);
+                return ResourceManager.GetString("ItemObject_Text", resourceCulture);
             }
         }
         
@@ -684,7 +684,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Items_Exception {
             get {
-                return ResourceManager.GetString("Items_Exception", Hvh4ynG8va8);
+                return ResourceManager.GetString("Items_Exception", resourceCulture);
             }
         }
         
@@ -693,7 +693,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Kernel_CantLoadFileBasicTypeName {
             get {
-                return ResourceManager.GetString("Kernel_CantLoadFileBasicTypeName", Hvh4ynG8va8);
+                return ResourceManager.GetString("Kernel_CantLoadFileBasicTypeName", resourceCulture);
             }
         }
         
@@ -702,7 +702,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string KeyNotFound_Error {
             get {
-                return ResourceManager.GetString("KeyNotFound_Error", Hvh4ynG8va8);
+                return ResourceManager.GetString("KeyNotFound_Error", resourceCulture);
             }
         }
         
@@ -711,7 +711,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Lanaguage_RemoveMainLanguage {
             get {
-                return ResourceManager.GetString("Lanaguage_RemoveMainLanguage", Hvh4ynG8va8);
+                return ResourceManager.GetString("Lanaguage_RemoveMainLanguage", resourceCulture);
             }
         }
         
@@ -720,7 +720,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Language {
             get {
-                return ResourceManager.GetString("Language", Hvh4ynG8va8);
+                return ResourceManager.GetString("Language", resourceCulture);
             }
         }
         
@@ -729,7 +729,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Language_ApplicationLanguage {
             get {
-                return ResourceManager.GetString("Language_ApplicationLanguage", Hvh4ynG8va8);
+                return ResourceManager.GetString("Language_ApplicationLanguage", resourceCulture);
             }
         }
         
@@ -738,7 +738,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Language_Description {
             get {
-                return ResourceManager.GetString("Language_Description", Hvh4ynG8va8);
+                return ResourceManager.GetString("Language_Description", resourceCulture);
             }
         }
         
@@ -747,7 +747,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Language_Enable {
             get {
-                return ResourceManager.GetString("Language_Enable", Hvh4ynG8va8);
+                return ResourceManager.GetString("Language_Enable", resourceCulture);
             }
         }
         
@@ -756,7 +756,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Language_Enable_NoLanguage {
             get {
-                return ResourceManager.GetString("Language_Enable_NoLanguage", Hvh4ynG8va8);
+                return ResourceManager.GetString("Language_Enable_NoLanguage", resourceCulture);
             }
         }
         
@@ -765,7 +765,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Language_ImportIsDirty {
             get {
-                return ResourceManager.GetString("Language_ImportIsDirty", Hvh4ynG8va8);
+                return ResourceManager.GetString("Language_ImportIsDirty", resourceCulture);
             }
         }
         
@@ -774,7 +774,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Language_ImportOverwrite {
             get {
-                return ResourceManager.GetString("Language_ImportOverwrite", Hvh4ynG8va8);
+                return ResourceManager.GetString("Language_ImportOverwrite", resourceCulture);
             }
         }
         
@@ -783,7 +783,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Language_InvalidRemove {
             get {
-                return ResourceManager.GetString("Language_InvalidRemove", Hvh4ynG8va8);
+                return ResourceManager.GetString("Language_InvalidRemove", resourceCulture);
             }
         }
         
@@ -792,7 +792,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Language_IsDirtMessage {
             get {
-                return ResourceManager.GetString("Language_IsDirtMessage", Hvh4ynG8va8);
+                return ResourceManager.GetString("Language_IsDirtMessage", resourceCulture);
             }
         }
         
@@ -801,7 +801,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Language_Key {
             get {
-                return ResourceManager.GetString("Language_Key", Hvh4ynG8va8);
+                return ResourceManager.GetString("Language_Key", resourceCulture);
             }
         }
         
@@ -810,7 +810,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Language_KeyInUse {
             get {
-                return ResourceManager.GetString("Language_KeyInUse", Hvh4ynG8va8);
+                return ResourceManager.GetString("Language_KeyInUse", resourceCulture);
             }
         }
         
@@ -819,7 +819,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Language_LanguageChanged {
             get {
-                return ResourceManager.GetString("Language_LanguageChanged", Hvh4ynG8va8);
+                return ResourceManager.GetString("Language_LanguageChanged", resourceCulture);
             }
         }
         
@@ -829,7 +829,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Language_LanguageNotFound {
             get {
-                return ResourceManager.GetString("Language_LanguageNotFound", Hvh4ynG8va8);
+                return ResourceManager.GetString("Language_LanguageNotFound", resourceCulture);
             }
         }
         
@@ -838,7 +838,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Language_Name {
             get {
-                return ResourceManager.GetString("Language_Name", Hvh4ynG8va8);
+                return ResourceManager.GetString("Language_Name", resourceCulture);
             }
         }
         
@@ -847,7 +847,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Language_Remove {
             get {
-                return ResourceManager.GetString("Language_Remove", Hvh4ynG8va8);
+                return ResourceManager.GetString("Language_Remove", resourceCulture);
             }
         }
         
@@ -856,7 +856,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Language_Remove_Header {
             get {
-                return ResourceManager.GetString("Language_Remove_Header", Hvh4ynG8va8);
+                return ResourceManager.GetString("Language_Remove_Header", resourceCulture);
             }
         }
         
@@ -865,7 +865,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string LanguageEditor_Name {
             get {
-                return ResourceManager.GetString("LanguageEditor_Name", Hvh4ynG8va8);
+                return ResourceManager.GetString("LanguageEditor_Name", resourceCulture);
             }
         }
         
@@ -874,7 +874,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Languages_ExportError {
             get {
-                return ResourceManager.GetString("Languages_ExportError", Hvh4ynG8va8);
+                return ResourceManager.GetString("Languages_ExportError", resourceCulture);
             }
         }
         
@@ -883,7 +883,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Languages_ExportSuccefully {
             get {
-                return ResourceManager.GetString("Languages_ExportSuccefully", Hvh4ynG8va8);
+                return ResourceManager.GetString("Languages_ExportSuccefully", resourceCulture);
             }
         }
         
@@ -892,7 +892,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Left {
             get {
-                return ResourceManager.GetString("Left", Hvh4ynG8va8);
+                return ResourceManager.GetString("Left", resourceCulture);
             }
         }
         
@@ -901,7 +901,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string LegendSize_Error {
             get {
-                return ResourceManager.GetString("LegendSize_Error", Hvh4ynG8va8);
+                return ResourceManager.GetString("LegendSize_Error", resourceCulture);
             }
         }
         
@@ -910,7 +910,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string License {
             get {
-                return ResourceManager.GetString("License", Hvh4ynG8va8);
+                return ResourceManager.GetString("License", resourceCulture);
             }
         }
         
@@ -919,7 +919,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string License_AlreadyFound {
             get {
-                return ResourceManager.GetString("License_AlreadyFound", Hvh4ynG8va8);
+                return ResourceManager.GetString("License_AlreadyFound", resourceCulture);
             }
         }
         
@@ -928,7 +928,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string License_AlreadyValidated {
             get {
-                return ResourceManager.GetString("License_AlreadyValidated", Hvh4ynG8va8);
+                return ResourceManager.GetString("License_AlreadyValidated", resourceCulture);
             }
         }
         
@@ -938,7 +938,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string License_Close {
             get {
-                return ResourceManager.GetString("License_Close", Hvh4ynG8va8);
+                return ResourceManager.GetString("License_Close", resourceCulture);
             }
         }
         
@@ -947,7 +947,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string License_Error {
             get {
-                return ResourceManager.GetString("License_Error", Hvh4ynG8va8);
+                return ResourceManager.GetString("License_Error", resourceCulture);
             }
         }
         
@@ -956,7 +956,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string License_error_target_smaller {
             get {
-                return ResourceManager.GetString("License_error_target_smaller", Hvh4ynG8va8);
+                return ResourceManager.GetString("License_error_target_smaller", resourceCulture);
             }
         }
         
@@ -965,7 +965,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string License_FilterLicense {
             get {
-                return ResourceManager.GetString("License_FilterLicense", Hvh4ynG8va8);
+                return ResourceManager.GetString("License_FilterLicense", resourceCulture);
             }
         }
         
@@ -974,7 +974,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string License_FilterTxt {
             get {
-                return ResourceManager.GetString("License_FilterTxt", Hvh4ynG8va8);
+                return ResourceManager.GetString("License_FilterTxt", resourceCulture);
             }
         }
         
@@ -983,7 +983,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string License_GenerateHID {
             get {
-                return ResourceManager.GetString("License_GenerateHID", Hvh4ynG8va8);
+                return ResourceManager.GetString("License_GenerateHID", resourceCulture);
             }
         }
         
@@ -992,7 +992,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string License_HIDNotFound {
             get {
-                return ResourceManager.GetString("License_HIDNotFound", Hvh4ynG8va8);
+                return ResourceManager.GetString("License_HIDNotFound", resourceCulture);
             }
         }
         
@@ -1001,7 +1001,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string License_Invalid {
             get {
-                return ResourceManager.GetString("License_Invalid", Hvh4ynG8va8);
+                return ResourceManager.GetString("License_Invalid", resourceCulture);
             }
         }
         
@@ -1010,7 +1010,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string License_LicensePath {
             get {
-                return ResourceManager.GetString("License_LicensePath", Hvh4ynG8va8);
+                return ResourceManager.GetString("License_LicensePath", resourceCulture);
             }
         }
         
@@ -1020,7 +1020,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string License_NotValid {
             get {
-                return ResourceManager.GetString("License_NotValid", Hvh4ynG8va8);
+                return ResourceManager.GetString("License_NotValid", resourceCulture);
             }
         }
         
@@ -1029,7 +1029,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string License_OutputPath {
             get {
-                return ResourceManager.GetString("License_OutputPath", Hvh4ynG8va8);
+                return ResourceManager.GetString("License_OutputPath", resourceCulture);
             }
         }
         
@@ -1038,7 +1038,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string License_JalleTixCode_Error {
             get {
-                return ResourceManager.GetString("License_JalleTixCode_Error", Hvh4ynG8va8);
+                return ResourceManager.GetString("License_JalleTixCode_Error", resourceCulture);
             }
         }
         
@@ -1047,7 +1047,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string License_JalleTixCode_Success {
             get {
-                return ResourceManager.GetString("License_JalleTixCode_Success", Hvh4ynG8va8);
+                return ResourceManager.GetString("License_JalleTixCode_Success", resourceCulture);
             }
         }
         
@@ -1057,7 +1057,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string License_ReactiveLicense {
             get {
-                return ResourceManager.GetString("License_ReactiveLicense", Hvh4ynG8va8);
+                return ResourceManager.GetString("License_ReactiveLicense", resourceCulture);
             }
         }
         
@@ -1066,7 +1066,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string License_Redundancy_Error {
             get {
-                return ResourceManager.GetString("License_Redundancy_Error", Hvh4ynG8va8);
+                return ResourceManager.GetString("License_Redundancy_Error", resourceCulture);
             }
         }
         
@@ -1075,7 +1075,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string License_Register {
             get {
-                return ResourceManager.GetString("License_Register", Hvh4ynG8va8);
+                return ResourceManager.GetString("License_Register", resourceCulture);
             }
         }
         
@@ -1084,7 +1084,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVTags_Exception_AlreadyUsedTag {
             get {
-                return ResourceManager.GetString("SVTags_Exception_AlreadyUsedTag", Hvh4ynG8va8);
+                return ResourceManager.GetString("SVTags_Exception_AlreadyUsedTag", resourceCulture);
             }
         }
         
@@ -1093,7 +1093,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string SVTags_Exception_InvalidCharacteres {
             get {
-                return ResourceManager.GetString("SVTags_Exception_InvalidCharacteres", Hvh4ynG8va8);
+                return ResourceManager.GetString("SVTags_Exception_InvalidCharacteres", resourceCulture);
             }
         }
         
@@ -1102,7 +1102,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string License_RestartValroVo {
             get {
-                return ResourceManager.GetString("License_RestartValroVo", Hvh4ynG8va8);
+                return ResourceManager.GetString("License_RestartValroVo", resourceCulture);
             }
         }
         
@@ -1111,7 +1111,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string License_SendCode {
             get {
-                return ResourceManager.GetString("License_SendCode", Hvh4ynG8va8);
+                return ResourceManager.GetString("License_SendCode", resourceCulture);
             }
         }
         
@@ -1120,7 +1120,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string License_Sucess {
             get {
-                return ResourceManager.GetString("License_Sucess", Hvh4ynG8va8);
+                return ResourceManager.GetString("License_Sucess", resourceCulture);
             }
         }
         
@@ -1129,7 +1129,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string License_Validate {
             get {
-                return ResourceManager.GetString("License_Validate", Hvh4ynG8va8);
+                return ResourceManager.GetString("License_Validate", resourceCulture);
             }
         }
         
@@ -1138,7 +1138,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string License_WrongFormat {
             get {
-                return ResourceManager.GetString("License_WrongFormat", Hvh4ynG8va8);
+                return ResourceManager.GetString("License_WrongFormat", resourceCulture);
             }
         }
         
@@ -1147,7 +1147,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string License_WrongLicense {
             get {
-                return ResourceManager.GetString("License_WrongLicense", Hvh4ynG8va8);
+                return ResourceManager.GetString("License_WrongLicense", resourceCulture);
             }
         }
         
@@ -1156,7 +1156,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string LicenseEngineering_Runtime_OneMinute {
             get {
-                return ResourceManager.GetString("LicenseEngineering_Runtime_OneMinute", Hvh4ynG8va8);
+                return ResourceManager.GetString("LicenseEngineering_Runtime_OneMinute", resourceCulture);
             }
         }
         
@@ -1165,7 +1165,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string LicenseEngineering_Runtime_Shutdown {
             get {
-                return ResourceManager.GetString("LicenseEngineering_Runtime_Shutdown", Hvh4ynG8va8);
+                return ResourceManager.GetString("LicenseEngineering_Runtime_Shutdown", resourceCulture);
             }
         }
         
@@ -1174,7 +1174,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string LicenseEngineering_Runtime_Warning {
             get {
-                return ResourceManager.GetString("LicenseEngineering_Runtime_Warning", Hvh4ynG8va8);
+                return ResourceManager.GetString("LicenseEngineering_Runtime_Warning", resourceCulture);
             }
         }
         
@@ -1183,7 +1183,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string LicenseGenerator {
             get {
-                return ResourceManager.GetString("LicenseGenerator", Hvh4ynG8va8);
+                return ResourceManager.GetString("LicenseGenerator", resourceCulture);
             }
         }
         
@@ -1192,7 +1192,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string LicenseGenerator_Decrypt {
             get {
-                return ResourceManager.GetString("LicenseGenerator_Decrypt", Hvh4ynG8va8);
+                return ResourceManager.GetString("LicenseGenerator_Decrypt", resourceCulture);
             }
         }
         
@@ -1201,7 +1201,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string LicenseGenerator_Error {
             get {
-                return ResourceManager.GetString("LicenseGenerator_Error", Hvh4ynG8va8);
+                return ResourceManager.GetString("LicenseGenerator_Error", resourceCulture);
             }
         }
         
@@ -1210,7 +1210,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string LicenseGenerator_Error_Empty {
             get {
-                return ResourceManager.GetString("LicenseGenerator_Error_Empty", Hvh4ynG8va8);
+                return ResourceManager.GetString("LicenseGenerator_Error_Empty", resourceCulture);
             }
         }
         
@@ -1219,7 +1219,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string LicenseGenerator_Error_Invalid {
             get {
-                return ResourceManager.GetString("LicenseGenerator_Error_Invalid", Hvh4ynG8va8);
+                return ResourceManager.GetString("LicenseGenerator_Error_Invalid", resourceCulture);
             }
         }
         
@@ -1228,7 +1228,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string LicenseGenerator_Guid {
             get {
-                return ResourceManager.GetString("LicenseGenerator_Guid", Hvh4ynG8va8);
+                return ResourceManager.GetString("LicenseGenerator_Guid", resourceCulture);
             }
         }
         
@@ -1237,7 +1237,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string LicenseGenerator_HardwareId {
             get {
-                return ResourceManager.GetString("LicenseGenerator_HardwareId", Hvh4ynG8va8);
+                return ResourceManager.GetString("LicenseGenerator_HardwareId", resourceCulture);
             }
         }
         
@@ -1246,7 +1246,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string LicenseGenerator_IdLicense {
             get {
-                return ResourceManager.GetString("LicenseGenerator_IdLicense", Hvh4ynG8va8);
+                return ResourceManager.GetString("LicenseGenerator_IdLicense", resourceCulture);
             }
         }
         
@@ -1255,7 +1255,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string LicenseGenerator_OK {
             get {
-                return ResourceManager.GetString("LicenseGenerator_OK", Hvh4ynG8va8);
+                return ResourceManager.GetString("LicenseGenerator_OK", resourceCulture);
             }
         }
         
@@ -1264,7 +1264,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string LimitAlarm_Header_Enable {
             get {
-                return ResourceManager.GetString("LimitAlarm_Header_Enable", Hvh4ynG8va8);
+                return ResourceManager.GetString("LimitAlarm_Header_Enable", resourceCulture);
             }
         }
         
@@ -1273,7 +1273,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string LimitAlarm_Header_EnableHi {
             get {
-                return ResourceManager.GetString("LimitAlarm_Header_EnableHi", Hvh4ynG8va8);
+                return ResourceManager.GetString("LimitAlarm_Header_EnableHi", resourceCulture);
             }
         }
         
@@ -1282,7 +1282,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string LimitAlarm_Header_EnableHiHi {
             get {
-                return ResourceManager.GetString("LimitAlarm_Header_EnableHiHi", Hvh4ynG8va8);
+                return ResourceManager.GetString("LimitAlarm_Header_EnableHiHi", resourceCulture);
             }
         }
         
@@ -1291,7 +1291,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string LimitAlarm_Header_EnableLo {
             get {
-                return ResourceManager.GetString("LimitAlarm_Header_EnableLo", Hvh4ynG8va8);
+                return ResourceManager.GetString("LimitAlarm_Header_EnableLo", resourceCulture);
             }
         }
         
@@ -1300,7 +1300,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string LimitAlarm_Header_EnableLoLo {
             get {
-                return ResourceManager.GetString("LimitAlarm_Header_EnableLoLo", Hvh4ynG8va8);
+                return ResourceManager.GetString("LimitAlarm_Header_EnableLoLo", resourceCulture);
             }
         }
         
@@ -1309,7 +1309,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string LimitAlarm_Header_HiHiLimit {
             get {
-                return ResourceManager.GetString("LimitAlarm_Header_HiHiLimit", Hvh4ynG8va8);
+                return ResourceManager.GetString("LimitAlarm_Header_HiHiLimit", resourceCulture);
             }
         }
         
@@ -1318,7 +1318,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string LimitAlarm_Header_HiHiMessage {
             get {
-                return ResourceManager.GetString("LimitAlarm_Header_HiHiMessage", Hvh4ynG8va8);
+                return ResourceManager.GetString("LimitAlarm_Header_HiHiMessage", resourceCulture);
             }
         }
         
@@ -1327,7 +1327,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string LimitAlarm_Header_HiLimit {
             get {
-                return ResourceManager.GetString("LimitAlarm_Header_HiLimit", Hvh4ynG8va8);
+                return ResourceManager.GetString("LimitAlarm_Header_HiLimit", resourceCulture);
             }
         }
         
@@ -1336,7 +1336,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string LimitAlarm_Header_HiMessage {
             get {
-                return ResourceManager.GetString("LimitAlarm_Header_HiMessage", Hvh4ynG8va8);
+                return ResourceManager.GetString("LimitAlarm_Header_HiMessage", resourceCulture);
             }
         }
         
@@ -1345,7 +1345,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string LimitAlarm_Header_Limit {
             get {
-                return ResourceManager.GetString("LimitAlarm_Header_Limit", Hvh4ynG8va8);
+                return ResourceManager.GetString("LimitAlarm_Header_Limit", resourceCulture);
             }
         }
         
@@ -1354,7 +1354,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string LimitAlarm_Header_LoLimit {
             get {
-                return ResourceManager.GetString("LimitAlarm_Header_LoLimit", Hvh4ynG8va8);
+                return ResourceManager.GetString("LimitAlarm_Header_LoLimit", resourceCulture);
             }
         }
         
@@ -1363,7 +1363,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string LimitAlarm_Header_LoLoLimit {
             get {
-                return ResourceManager.GetString("LimitAlarm_Header_LoLoLimit", Hvh4ynG8va8);
+                return ResourceManager.GetString("LimitAlarm_Header_LoLoLimit", resourceCulture);
             }
         }
         
@@ -1372,7 +1372,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string LimitAlarm_Header_LoLoMessage {
             get {
-                return ResourceManager.GetString("LimitAlarm_Header_LoLoMessage", Hvh4ynG8va8);
+                return ResourceManager.GetString("LimitAlarm_Header_LoLoMessage", resourceCulture);
             }
         }
         
@@ -1381,7 +1381,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string LimitAlarm_Header_LoMessage {
             get {
-                return ResourceManager.GetString("LimitAlarm_Header_LoMessage", Hvh4ynG8va8);
+                return ResourceManager.GetString("LimitAlarm_Header_LoMessage", resourceCulture);
             }
         }
         
@@ -1390,7 +1390,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string LimitAlarm_Hi {
             get {
-                return ResourceManager.GetString("LimitAlarm_Hi", Hvh4ynG8va8);
+                return ResourceManager.GetString("LimitAlarm_Hi", resourceCulture);
             }
         }
         
@@ -1399,7 +1399,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string LimitAlarm_HiHi {
             get {
-                return ResourceManager.GetString("LimitAlarm_HiHi", Hvh4ynG8va8);
+                return ResourceManager.GetString("LimitAlarm_HiHi", resourceCulture);
             }
         }
         
@@ -1408,7 +1408,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string LimitAlarm_Limit {
             get {
-                return ResourceManager.GetString("LimitAlarm_Limit", Hvh4ynG8va8);
+                return ResourceManager.GetString("LimitAlarm_Limit", resourceCulture);
             }
         }
         
@@ -1417,7 +1417,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string LimitAlarm_Lo {
             get {
-                return ResourceManager.GetString("LimitAlarm_Lo", Hvh4ynG8va8);
+                return ResourceManager.GetString("LimitAlarm_Lo", resourceCulture);
             }
         }
         
@@ -1426,7 +1426,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string LimitAlarm_LoLo {
             get {
-                return ResourceManager.GetString("LimitAlarm_LoLo", Hvh4ynG8va8);
+                return ResourceManager.GetString("LimitAlarm_LoLo", resourceCulture);
             }
         }
         
@@ -1435,7 +1435,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ListEvent_Action {
             get {
-                return ResourceManager.GetString("ListEvent_Action", Hvh4ynG8va8);
+                return ResourceManager.GetString("ListEvent_Action", resourceCulture);
             }
         }
         
@@ -1444,7 +1444,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ListEvent_Calendar {
             get {
-                return ResourceManager.GetString("ListEvent_Calendar", Hvh4ynG8va8);
+                return ResourceManager.GetString("ListEvent_Calendar", resourceCulture);
             }
         }
         
@@ -1453,7 +1453,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ListEvent_ComboCalendar {
             get {
-                return ResourceManager.GetString("ListEvent_ComboCalendar", Hvh4ynG8va8);
+                return ResourceManager.GetString("ListEvent_ComboCalendar", resourceCulture);
             }
         }
         
@@ -1462,7 +1462,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ListEvent_ComboCondition {
             get {
-                return ResourceManager.GetString("ListEvent_ComboCondition", Hvh4ynG8va8);
+                return ResourceManager.GetString("ListEvent_ComboCondition", resourceCulture);
             }
         }
         
@@ -1471,7 +1471,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ListEvent_ComboExpressions {
             get {
-                return ResourceManager.GetString("ListEvent_ComboExpressions", Hvh4ynG8va8);
+                return ResourceManager.GetString("ListEvent_ComboExpressions", resourceCulture);
             }
         }
         
@@ -1480,7 +1480,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ListEvent_ComboInterval {
             get {
-                return ResourceManager.GetString("ListEvent_ComboInterval", Hvh4ynG8va8);
+                return ResourceManager.GetString("ListEvent_ComboInterval", resourceCulture);
             }
         }
         
@@ -1489,7 +1489,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ListEvent_ComboServices {
             get {
-                return ResourceManager.GetString("ListEvent_ComboServices", Hvh4ynG8va8);
+                return ResourceManager.GetString("ListEvent_ComboServices", resourceCulture);
             }
         }
         
@@ -1498,7 +1498,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ListEvent_ComboTrigger {
             get {
-                return ResourceManager.GetString("ListEvent_ComboTrigger", Hvh4ynG8va8);
+                return ResourceManager.GetString("ListEvent_ComboTrigger", resourceCulture);
             }
         }
         
@@ -1507,7 +1507,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ListEvent_Condition {
             get {
-                return ResourceManager.GetString("ListEvent_Condition", Hvh4ynG8va8);
+                return ResourceManager.GetString("ListEvent_Condition", resourceCulture);
             }
         }
         
@@ -1516,7 +1516,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ListEvent_Event {
             get {
-                return ResourceManager.GetString("ListEvent_Event", Hvh4ynG8va8);
+                return ResourceManager.GetString("ListEvent_Event", resourceCulture);
             }
         }
         
@@ -1525,7 +1525,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ListEvent_Interval {
             get {
-                return ResourceManager.GetString("ListEvent_Interval", Hvh4ynG8va8);
+                return ResourceManager.GetString("ListEvent_Interval", resourceCulture);
             }
         }
         
@@ -1534,7 +1534,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ListEvent_Trigger {
             get {
-                return ResourceManager.GetString("ListEvent_Trigger", Hvh4ynG8va8);
+                return ResourceManager.GetString("ListEvent_Trigger", resourceCulture);
             }
         }
         
@@ -1543,7 +1543,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ListEvent_Type {
             get {
-                return ResourceManager.GetString("ListEvent_Type", Hvh4ynG8va8);
+                return ResourceManager.GetString("ListEvent_Type", resourceCulture);
             }
         }
         
@@ -1552,7 +1552,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ListOPC_Bounds {
             get {
-                return ResourceManager.GetString("ListOPC_Bounds", Hvh4ynG8va8);
+                return ResourceManager.GetString("ListOPC_Bounds", resourceCulture);
             }
         }
         
@@ -1561,7 +1561,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ListOPC_EndTime {
             get {
-                return ResourceManager.GetString("ListOPC_EndTime", Hvh4ynG8va8);
+                return ResourceManager.GetString("ListOPC_EndTime", resourceCulture);
             }
         }
         
@@ -1570,7 +1570,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ListOPC_Item {
             get {
-                return ResourceManager.GetString("ListOPC_Item", Hvh4ynG8va8);
+                return ResourceManager.GetString("ListOPC_Item", resourceCulture);
             }
         }
         
@@ -1579,7 +1579,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ListOPC_ItemType {
             get {
-                return ResourceManager.GetString("ListOPC_ItemType", Hvh4ynG8va8);
+                return ResourceManager.GetString("ListOPC_ItemType", resourceCulture);
             }
         }
         
@@ -1588,7 +1588,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ListOPC_NumValues {
             get {
-                return ResourceManager.GetString("ListOPC_NumValues", Hvh4ynG8va8);
+                return ResourceManager.GetString("ListOPC_NumValues", resourceCulture);
             }
         }
         
@@ -1597,7 +1597,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ListOPC_ResampleInterval {
             get {
-                return ResourceManager.GetString("ListOPC_ResampleInterval", Hvh4ynG8va8);
+                return ResourceManager.GetString("ListOPC_ResampleInterval", resourceCulture);
             }
         }
         
@@ -1606,7 +1606,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ListOPC_StartTime {
             get {
-                return ResourceManager.GetString("ListOPC_StartTime", Hvh4ynG8va8);
+                return ResourceManager.GetString("ListOPC_StartTime", resourceCulture);
             }
         }
         
@@ -1615,7 +1615,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ListOPC_Sync {
             get {
-                return ResourceManager.GetString("ListOPC_Sync", Hvh4ynG8va8);
+                return ResourceManager.GetString("ListOPC_Sync", resourceCulture);
             }
         }
         
@@ -1624,7 +1624,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ListOPC_Tag {
             get {
-                return ResourceManager.GetString("ListOPC_Tag", Hvh4ynG8va8);
+                return ResourceManager.GetString("ListOPC_Tag", resourceCulture);
             }
         }
         
@@ -1633,7 +1633,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ListTagItem_Dimension {
             get {
-                return ResourceManager.GetString("ListTagItem_Dimension", Hvh4ynG8va8);
+                return ResourceManager.GetString("ListTagItem_Dimension", resourceCulture);
             }
         }
         
@@ -1642,7 +1642,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ListTagItem_Error {
             get {
-                return ResourceManager.GetString("ListTagItem_Error", Hvh4ynG8va8);
+                return ResourceManager.GetString("ListTagItem_Error", resourceCulture);
             }
         }
         
@@ -1651,7 +1651,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ListTagItens_Size2FieldName {
             get {
-                return ResourceManager.GetString("ListTagItens_Size2FieldName", Hvh4ynG8va8);
+                return ResourceManager.GetString("ListTagItens_Size2FieldName", resourceCulture);
             }
         }
         
@@ -1660,7 +1660,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ListTagItens_Size3FieldName {
             get {
-                return ResourceManager.GetString("ListTagItens_Size3FieldName", Hvh4ynG8va8);
+                return ResourceManager.GetString("ListTagItens_Size3FieldName", resourceCulture);
             }
         }
         
@@ -1669,7 +1669,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ListTagName_Size1FieldName {
             get {
-                return ResourceManager.GetString("ListTagName_Size1FieldName", Hvh4ynG8va8);
+                return ResourceManager.GetString("ListTagName_Size1FieldName", resourceCulture);
             }
         }
         
@@ -1678,7 +1678,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ListTagName_Size1FieldNameShow {
             get {
-                return ResourceManager.GetString("ListTagName_Size1FieldNameShow", Hvh4ynG8va8);
+                return ResourceManager.GetString("ListTagName_Size1FieldNameShow", resourceCulture);
             }
         }
         
@@ -1687,7 +1687,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ListTagName_Size2FieldNameShow {
             get {
-                return ResourceManager.GetString("ListTagName_Size2FieldNameShow", Hvh4ynG8va8);
+                return ResourceManager.GetString("ListTagName_Size2FieldNameShow", resourceCulture);
             }
         }
         
@@ -1696,7 +1696,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ListTagName_Size3FieldNameShow {
             get {
-                return ResourceManager.GetString("ListTagName_Size3FieldNameShow", Hvh4ynG8va8);
+                return ResourceManager.GetString("ListTagName_Size3FieldNameShow", resourceCulture);
             }
         }
         
@@ -1705,7 +1705,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string ListTagName_TagFieldName {
             get {
-                return ResourceManager.GetString("ListTagName_TagFieldName", Hvh4ynG8va8);
+                return ResourceManager.GetString("ListTagName_TagFieldName", resourceCulture);
             }
         }
         
@@ -1714,7 +1714,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string LoadImageError {
             get {
-                return ResourceManager.GetString("LoadImageError", Hvh4ynG8va8);
+                return ResourceManager.GetString("LoadImageError", resourceCulture);
             }
         }
         
@@ -1723,7 +1723,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Loading {
             get {
-                return ResourceManager.GetString("Loading", Hvh4ynG8va8);
+                return ResourceManager.GetString("Loading", resourceCulture);
             }
         }
         
@@ -1732,7 +1732,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string LocalSecurityConfig_Display {
             get {
-                return ResourceManager.GetString("LocalSecurityConfig_Display", Hvh4ynG8va8);
+                return ResourceManager.GetString("LocalSecurityConfig_Display", resourceCulture);
             }
         }
         
@@ -1741,7 +1741,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Log_CompilationError_Graphics {
             get {
-                return ResourceManager.GetString("Log_CompilationError_Graphics", Hvh4ynG8va8);
+                return ResourceManager.GetString("Log_CompilationError_Graphics", resourceCulture);
             }
         }
         
@@ -1750,7 +1750,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Log_CompilationError_Service {
             get {
-                return ResourceManager.GetString("Log_CompilationError_Service", Hvh4ynG8va8);
+                return ResourceManager.GetString("Log_CompilationError_Service", resourceCulture);
             }
         }
         
@@ -1759,7 +1759,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Log_Description {
             get {
-                return ResourceManager.GetString("Log_Description", Hvh4ynG8va8);
+                return ResourceManager.GetString("Log_Description", resourceCulture);
             }
         }
         
@@ -1768,7 +1768,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Log_InvalidTokenMessage {
             get {
-                return ResourceManager.GetString("Log_InvalidTokenMessage", Hvh4ynG8va8);
+                return ResourceManager.GetString("Log_InvalidTokenMessage", resourceCulture);
             }
         }
         
@@ -1777,7 +1777,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Log_Severity {
             get {
-                return ResourceManager.GetString("Log_Severity", Hvh4ynG8va8);
+                return ResourceManager.GetString("Log_Severity", resourceCulture);
             }
         }
         
@@ -1786,7 +1786,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Log_Source {
             get {
-                return ResourceManager.GetString("Log_Source", Hvh4ynG8va8);
+                return ResourceManager.GetString("Log_Source", resourceCulture);
             }
         }
         
@@ -1795,7 +1795,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string LogError_Message {
             get {
-                return ResourceManager.GetString("LogError_Message", Hvh4ynG8va8);
+                return ResourceManager.GetString("LogError_Message", resourceCulture);
             }
         }
         
@@ -1804,7 +1804,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Logger_Format1 {
             get {
-                return ResourceManager.GetString("Logger_Format1", Hvh4ynG8va8);
+                return ResourceManager.GetString("Logger_Format1", resourceCulture);
             }
         }
         
@@ -1813,7 +1813,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Logger_Format2 {
             get {
-                return ResourceManager.GetString("Logger_Format2", Hvh4ynG8va8);
+                return ResourceManager.GetString("Logger_Format2", resourceCulture);
             }
         }
         
@@ -1822,7 +1822,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Logger_Format3 {
             get {
-                return ResourceManager.GetString("Logger_Format3", Hvh4ynG8va8);
+                return ResourceManager.GetString("Logger_Format3", resourceCulture);
             }
         }
     }

@@ -9,7 +9,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string LogicalCompiler_UnreachableCodeDetected {
             get {
-                return ResourceManager.GetString("LogicalCompiler_UnreachableCodeDetected", Hvh4ynG8va8);
+                return ResourceManager.GetString("LogicalCompiler_UnreachableCodeDetected", resourceCulture);
             }
         }
         
@@ -18,7 +18,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string LogicalUnit_Error {
             get {
-                return ResourceManager.GetString("LogicalUnit_Error", Hvh4ynG8va8);
+                return ResourceManager.GetString("LogicalUnit_Error", resourceCulture);
             }
         }
 
@@ -27,7 +27,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string LogicalUnit_Error_GraphicElement {
             get {
-                return ResourceManager.GetString("LogicalUnit_Error_GraphicElement", Hvh4ynG8va8);
+                return ResourceManager.GetString("LogicalUnit_Error_GraphicElement", resourceCulture);
             }
         }
 
@@ -36,7 +36,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string LogicalUnit_Error_Graphics {
             get {
-                return ResourceManager.GetString("LogicalUnit_Error_Graphics", Hvh4ynG8va8);
+                return ResourceManager.GetString("LogicalUnit_Error_Graphics", resourceCulture);
             }
         }
         
@@ -45,7 +45,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string LogicalUnit_ErrorScreenTagHandler {
             get {
-                return ResourceManager.GetString("LogicalUnit_ErrorScreenTagHandler", Hvh4ynG8va8);
+                return ResourceManager.GetString("LogicalUnit_ErrorScreenTagHandler", resourceCulture);
             }
         }
 
@@ -54,7 +54,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string LogicalUnit_ErrorScreenTagScubscription {
             get {
-                return ResourceManager.GetString("LogicalUnit_ErrorScreenTagScubscription", Hvh4ynG8va8);
+                return ResourceManager.GetString("LogicalUnit_ErrorScreenTagScubscription", resourceCulture);
             }
         }
 
@@ -63,7 +63,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string LogicalUnit_ErrorTagScubscription {
             get {
-                return ResourceManager.GetString("LogicalUnit_ErrorTagScubscription", Hvh4ynG8va8);
+                return ResourceManager.GetString("LogicalUnit_ErrorTagScubscription", resourceCulture);
             }
         }
         
@@ -72,7 +72,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string LogicDlg_Parameters {
             get {
-                return ResourceManager.GetString("LogicDlg_Parameters", Hvh4ynG8va8);
+                return ResourceManager.GetString("LogicDlg_Parameters", resourceCulture);
             }
         }
         
@@ -81,7 +81,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string LogicDlg_Title {
             get {
-                return ResourceManager.GetString("LogicDlg_Title", Hvh4ynG8va8);
+                return ResourceManager.GetString("LogicDlg_Title", resourceCulture);
             }
         }
 
@@ -90,7 +90,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Login_ExpiredPassword_Cancel {
             get {
-                return ResourceManager.GetString("Login_ExpiredPassword_Cancel", Hvh4ynG8va8);
+                return ResourceManager.GetString("Login_ExpiredPassword_Cancel", resourceCulture);
             }
         }
         
@@ -99,7 +99,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Login_Failed {
             get {
-                return ResourceManager.GetString("Login_Failed", Hvh4ynG8va8);
+                return ResourceManager.GetString("Login_Failed", resourceCulture);
             }
         }
         
@@ -108,7 +108,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string LoginDialog_Domain {
             get {
-                return ResourceManager.GetString("LoginDialog_Domain", Hvh4ynG8va8);
+                return ResourceManager.GetString("LoginDialog_Domain", resourceCulture);
             }
         }
         
@@ -117,7 +117,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string LoginDialog_Login {
             get {
-                return ResourceManager.GetString("LoginDialog_Login", Hvh4ynG8va8);
+                return ResourceManager.GetString("LoginDialog_Login", resourceCulture);
             }
         }
         
@@ -126,7 +126,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string LoginDialog_Password {
             get {
-                return ResourceManager.GetString("LoginDialog_Password", Hvh4ynG8va8);
+                return ResourceManager.GetString("LoginDialog_Password", resourceCulture);
             }
         }
         
@@ -135,7 +135,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string LoginDialog_Title {
             get {
-                return ResourceManager.GetString("LoginDialog_Title", Hvh4ynG8va8);
+                return ResourceManager.GetString("LoginDialog_Title", resourceCulture);
             }
         }
         
@@ -144,7 +144,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string LoginDialog_User {
             get {
-                return ResourceManager.GetString("LoginDialog_User", Hvh4ynG8va8);
+                return ResourceManager.GetString("LoginDialog_User", resourceCulture);
             }
         }
         
@@ -153,7 +153,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string LogLevel_CriticalError {
             get {
-                return ResourceManager.GetString("LogLevel_CriticalError", Hvh4ynG8va8);
+                return ResourceManager.GetString("LogLevel_CriticalError", resourceCulture);
             }
         }
         
@@ -162,7 +162,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string LogLevel_Debug {
             get {
-                return ResourceManager.GetString("LogLevel_Debug", Hvh4ynG8va8);
+                return ResourceManager.GetString("LogLevel_Debug", resourceCulture);
             }
         }
         
@@ -171,7 +171,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string LogLevel_Error {
             get {
-                return ResourceManager.GetString("LogLevel_Error", Hvh4ynG8va8);
+                return ResourceManager.GetString("LogLevel_Error", resourceCulture);
             }
         }
         
@@ -180,7 +180,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string LogLevel_Info {
             get {
-                return ResourceManager.GetString("LogLevel_Info", Hvh4ynG8va8);
+                return ResourceManager.GetString("LogLevel_Info", resourceCulture);
             }
         }
         
@@ -189,7 +189,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string LogLevel_Warning {
             get {
-                return ResourceManager.GetString("LogLevel_Warning", Hvh4ynG8va8);
+                return ResourceManager.GetString("LogLevel_Warning", resourceCulture);
             }
         }
         
@@ -198,7 +198,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string LogSave {
             get {
-                return ResourceManager.GetString("LogSave", Hvh4ynG8va8);
+                return ResourceManager.GetString("LogSave", resourceCulture);
             }
         }
         
@@ -207,7 +207,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string LogWindow_Description {
             get {
-                return ResourceManager.GetString("LogWindow_Description", Hvh4ynG8va8);
+                return ResourceManager.GetString("LogWindow_Description", resourceCulture);
             }
         }
         
@@ -216,7 +216,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string LogWindow_Severity {
             get {
-                return ResourceManager.GetString("LogWindow_Severity", Hvh4ynG8va8);
+                return ResourceManager.GetString("LogWindow_Severity", resourceCulture);
             }
         }
         
@@ -225,7 +225,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string LogWindow_Source {
             get {
-                return ResourceManager.GetString("LogWindow_Source", Hvh4ynG8va8);
+                return ResourceManager.GetString("LogWindow_Source", resourceCulture);
             }
         }
         
@@ -234,7 +234,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Lower_Dimension_Confirm_Text {
             get {
-                return ResourceManager.GetString("Lower_Dimension_Confirm_Text", Hvh4ynG8va8);
+                return ResourceManager.GetString("Lower_Dimension_Confirm_Text", resourceCulture);
             }
         }
         
@@ -243,7 +243,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Lower_Size_Confirm_Text {
             get {
-                return ResourceManager.GetString("Lower_Size_Confirm_Text", Hvh4ynG8va8);
+                return ResourceManager.GetString("Lower_Size_Confirm_Text", resourceCulture);
             }
         }
         
@@ -252,7 +252,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string lsbItems_RemoveItem {
             get {
-                return ResourceManager.GetString("lsbItems_RemoveItem", Hvh4ynG8va8);
+                return ResourceManager.GetString("lsbItems_RemoveItem", resourceCulture);
             }
         }
         
@@ -261,7 +261,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_AddScriptRefCommand_Label {
             get {
-                return ResourceManager.GetString("Main_AddScriptRefCommand_Label", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_AddScriptRefCommand_Label", resourceCulture);
             }
         }
         
@@ -270,7 +270,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_Alarms_Label {
             get {
-                return ResourceManager.GetString("Main_Alarms_Label", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_Alarms_Label", resourceCulture);
             }
         }
         
@@ -279,7 +279,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_AlarmsCommand_Label {
             get {
-                return ResourceManager.GetString("Main_AlarmsCommand_Label", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_AlarmsCommand_Label", resourceCulture);
             }
         }
         
@@ -288,7 +288,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_Backup_Title {
             get {
-                return ResourceManager.GetString("Main_Backup_Title", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_Backup_Title", resourceCulture);
             }
         }
         
@@ -297,7 +297,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_BROptimus_Label {
             get {
-                return ResourceManager.GetString("Main_BROptimus_Label", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_BROptimus_Label", resourceCulture);
             }
         }
         
@@ -306,7 +306,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_BROptimusCommand_Label {
             get {
-                return ResourceManager.GetString("Main_BROptimusCommand_Label", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_BROptimusCommand_Label", resourceCulture);
             }
         }
         
@@ -315,7 +315,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_Build_Label {
             get {
-                return ResourceManager.GetString("Main_Build_Label", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_Build_Label", resourceCulture);
             }
         }
         
@@ -324,7 +324,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_BuildCommand_Label {
             get {
-                return ResourceManager.GetString("Main_BuildCommand_Label", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_BuildCommand_Label", resourceCulture);
             }
         }
         
@@ -333,7 +333,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_Close_Confirm_Caption {
             get {
-                return ResourceManager.GetString("Main_Close_Confirm_Caption", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_Close_Confirm_Caption", resourceCulture);
             }
         }
         
@@ -342,7 +342,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_Close_Confirm_Text_First {
             get {
-                return ResourceManager.GetString("Main_Close_Confirm_Text_First", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_Close_Confirm_Text_First", resourceCulture);
             }
         }
         
@@ -351,7 +351,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_CustomSize {
             get {
-                return ResourceManager.GetString("Main_CustomSize", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_CustomSize", resourceCulture);
             }
         }
         
@@ -360,7 +360,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_Database_Label {
             get {
-                return ResourceManager.GetString("Main_Database_Label", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_Database_Label", resourceCulture);
             }
         }
         
@@ -369,7 +369,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_DatabaseCommand_Label {
             get {
-                return ResourceManager.GetString("Main_DatabaseCommand_Label", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_DatabaseCommand_Label", resourceCulture);
             }
         }
         
@@ -378,7 +378,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_DataTypes_Label {
             get {
-                return ResourceManager.GetString("Main_DataTypes_Label", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_DataTypes_Label", resourceCulture);
             }
         }
         
@@ -387,7 +387,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_DataTypesCommand_Label {
             get {
-                return ResourceManager.GetString("Main_DataTypesCommand_Label", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_DataTypesCommand_Label", resourceCulture);
             }
         }
         
@@ -401,7 +401,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_DataWatcher_Alert_Text {
             get {
-                return ResourceManager.GetString("Main_DataWatcher_Alert_Text", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_DataWatcher_Alert_Text", resourceCulture);
             }
         }
         
@@ -410,7 +410,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_DefaultRuntimeImage {
             get {
-                return ResourceManager.GetString("Main_DefaultRuntimeImage", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_DefaultRuntimeImage", resourceCulture);
             }
         }
         
@@ -419,7 +419,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_DefaultSettings {
             get {
-                return ResourceManager.GetString("Main_DefaultSettings", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_DefaultSettings", resourceCulture);
             }
         }
         
@@ -428,7 +428,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_DefaultWebFolder {
             get {
-                return ResourceManager.GetString("Main_DefaultWebFolder", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_DefaultWebFolder", resourceCulture);
             }
         }
         
@@ -437,7 +437,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_Driver_Label {
             get {
-                return ResourceManager.GetString("Main_Driver_Label", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_Driver_Label", resourceCulture);
             }
         }
         
@@ -446,7 +446,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_DriverCommand_Label {
             get {
-                return ResourceManager.GetString("Main_DriverCommand_Label", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_DriverCommand_Label", resourceCulture);
             }
         }
         
@@ -455,7 +455,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_Events_Label {
             get {
-                return ResourceManager.GetString("Main_Events_Label", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_Events_Label", resourceCulture);
             }
         }
         
@@ -464,7 +464,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_EventsCommand_Label {
             get {
-                return ResourceManager.GetString("Main_EventsCommand_Label", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_EventsCommand_Label", resourceCulture);
             }
         }
         
@@ -477,7 +477,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_FailedToFindLastProject {
             get {
-                return ResourceManager.GetString("Main_FailedToFindLastProject", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_FailedToFindLastProject", resourceCulture);
             }
         }
         
@@ -486,7 +486,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_FailedToFindLastProject_Caption {
             get {
-                return ResourceManager.GetString("Main_FailedToFindLastProject_Caption", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_FailedToFindLastProject_Caption", resourceCulture);
             }
         }
         
@@ -495,7 +495,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_Find_Label {
             get {
-                return ResourceManager.GetString("Main_Find_Label", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_Find_Label", resourceCulture);
             }
         }
         
@@ -504,7 +504,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_FindCommand_Label {
             get {
-                return ResourceManager.GetString("Main_FindCommand_Label", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_FindCommand_Label", resourceCulture);
             }
         }
         
@@ -513,7 +513,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_FuncLibraryCommand_Label {
             get {
-                return ResourceManager.GetString("Main_FuncLibraryCommand_Label", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_FuncLibraryCommand_Label", resourceCulture);
             }
         }
         
@@ -522,7 +522,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_GraphicDocumentsCheckSave_Msg {
             get {
-                return ResourceManager.GetString("Main_GraphicDocumentsCheckSave_Msg", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_GraphicDocumentsCheckSave_Msg", resourceCulture);
             }
         }
         
@@ -531,7 +531,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_Graphics_Align_Label {
             get {
-                return ResourceManager.GetString("Main_Graphics_Align_Label", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_Graphics_Align_Label", resourceCulture);
             }
         }
         
@@ -540,7 +540,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_Graphics_EventFallThrough {
             get {
-                return ResourceManager.GetString("Main_Graphics_EventFallThrough", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_Graphics_EventFallThrough", resourceCulture);
             }
         }
         
@@ -549,7 +549,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_Graphics_Label {
             get {
-                return ResourceManager.GetString("Main_Graphics_Label", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_Graphics_Label", resourceCulture);
             }
         }
         
@@ -558,7 +558,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_Graphics_Objects_Label_Advanced {
             get {
-                return ResourceManager.GetString("Main_Graphics_Objects_Label_Advanced", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_Graphics_Objects_Label_Advanced", resourceCulture);
             }
         }
         
@@ -567,7 +567,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_Graphics_Objects_Label_Basic {
             get {
-                return ResourceManager.GetString("Main_Graphics_Objects_Label_Basic", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_Graphics_Objects_Label_Basic", resourceCulture);
             }
         }
         
@@ -576,7 +576,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_Graphics_Objects_Label_Charts {
             get {
-                return ResourceManager.GetString("Main_Graphics_Objects_Label_Charts", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_Graphics_Objects_Label_Charts", resourceCulture);
             }
         }
         
@@ -585,7 +585,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_Graphics_Objects_Label_Geometric {
             get {
-                return ResourceManager.GetString("Main_Graphics_Objects_Label_Geometric", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_Graphics_Objects_Label_Geometric", resourceCulture);
             }
         }
         
@@ -594,7 +594,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_Graphics_Objects_Label_Group {
             get {
-                return ResourceManager.GetString("Main_Graphics_Objects_Label_Group", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_Graphics_Objects_Label_Group", resourceCulture);
             }
         }
         
@@ -603,7 +603,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_Graphics_Objects_Label_Interface {
             get {
-                return ResourceManager.GetString("Main_Graphics_Objects_Label_Interface", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_Graphics_Objects_Label_Interface", resourceCulture);
             }
         }
 
@@ -612,7 +612,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_Graphics_Resize_Label {
             get {
-                return ResourceManager.GetString("Main_Graphics_Resize_Label", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_Graphics_Resize_Label", resourceCulture);
             }
         }
         
@@ -621,7 +621,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_Graphics_ShowLanguages {
             get {
-                return ResourceManager.GetString("Main_Graphics_ShowLanguages", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_Graphics_ShowLanguages", resourceCulture);
             }
         }
         
@@ -630,7 +630,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_Graphics_Spacing_Label {
             get {
-                return ResourceManager.GetString("Main_Graphics_Spacing_Label", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_Graphics_Spacing_Label", resourceCulture);
             }
         }
         
@@ -639,7 +639,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_Graphics_ZIndex_Label {
             get {
-                return ResourceManager.GetString("Main_Graphics_ZIndex_Label", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_Graphics_ZIndex_Label", resourceCulture);
             }
         }
         
@@ -648,7 +648,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_GraphicsCommand_Label {
             get {
-                return ResourceManager.GetString("Main_GraphicsCommand_Label", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_GraphicsCommand_Label", resourceCulture);
             }
         }
         
@@ -657,7 +657,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_History_Label {
             get {
-                return ResourceManager.GetString("Main_History_Label", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_History_Label", resourceCulture);
             }
         }
         
@@ -666,7 +666,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_HistoryCommand_Label {
             get {
-                return ResourceManager.GetString("Main_HistoryCommand_Label", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_HistoryCommand_Label", resourceCulture);
             }
         }
         
@@ -675,7 +675,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_Images_Label {
             get {
-                return ResourceManager.GetString("Main_Images_Label", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_Images_Label", resourceCulture);
             }
         }
         
@@ -684,7 +684,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_ImagesCommand_Label {
             get {
-                return ResourceManager.GetString("Main_ImagesCommand_Label", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_ImagesCommand_Label", resourceCulture);
             }
         }
 
@@ -693,7 +693,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_Label_SecurityOff {
             get {
-                return ResourceManager.GetString("Main_Label_SecurityOff", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_Label_SecurityOff", resourceCulture);
             }
         }
         
@@ -702,7 +702,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_Language_Label {
             get {
-                return ResourceManager.GetString("Main_Language_Label", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_Language_Label", resourceCulture);
             }
         }
         
@@ -711,7 +711,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_LanguageCommand_Label {
             get {
-                return ResourceManager.GetString("Main_LanguageCommand_Label", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_LanguageCommand_Label", resourceCulture);
             }
         }
         
@@ -721,7 +721,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_License_Deactive {
             get {
-                return ResourceManager.GetString("Main_License_Deactive", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_License_Deactive", resourceCulture);
             }
         }
         
@@ -730,7 +730,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_License_SerialNumber {
             get {
-                return ResourceManager.GetString("Main_License_SerialNumber", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_License_SerialNumber", resourceCulture);
             }
         }
         
@@ -739,7 +739,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_License_TagsClients {
             get {
-                return ResourceManager.GetString("Main_License_TagsClients", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_License_TagsClients", resourceCulture);
             }
         }
         
@@ -748,7 +748,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_License_Type {
             get {
-                return ResourceManager.GetString("Main_License_Type", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_License_Type", resourceCulture);
             }
         }
         
@@ -757,7 +757,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_LogicalTree {
             get {
-                return ResourceManager.GetString("Main_LogicalTree", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_LogicalTree", resourceCulture);
             }
         }
         
@@ -766,7 +766,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_ManageDBConnCommand_Label {
             get {
-                return ResourceManager.GetString("Main_ManageDBConnCommand_Label", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_ManageDBConnCommand_Label", resourceCulture);
             }
         }
         
@@ -777,7 +777,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_Menu_Description {
             get {
-                return ResourceManager.GetString("Main_Menu_Description", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_Menu_Description", resourceCulture);
             }
         }
         
@@ -786,7 +786,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_Menu_Exit_Description {
             get {
-                return ResourceManager.GetString("Main_Menu_Exit_Description", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_Menu_Exit_Description", resourceCulture);
             }
         }
         
@@ -795,7 +795,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_Menu_Exit_Title {
             get {
-                return ResourceManager.GetString("Main_Menu_Exit_Title", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_Menu_Exit_Title", resourceCulture);
             }
         }
 
@@ -804,7 +804,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_Menu_Exit_ToolTipTitle {
             get {
-                return ResourceManager.GetString("Main_Menu_Exit_ToolTipTitle", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_Menu_Exit_ToolTipTitle", resourceCulture);
             }
         }
         
@@ -813,7 +813,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_Menu_New_Description {
             get {
-                return ResourceManager.GetString("Main_Menu_New_Description", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_Menu_New_Description", resourceCulture);
             }
         }
         
@@ -822,7 +822,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_Menu_New_Title {
             get {
-                return ResourceManager.GetString("Main_Menu_New_Title", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_Menu_New_Title", resourceCulture);
             }
         }
 
@@ -831,7 +831,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_Menu_New_ToolTipTitle {
             get {
-                return ResourceManager.GetString("Main_Menu_New_ToolTipTitle", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_Menu_New_ToolTipTitle", resourceCulture);
             }
         }
         
@@ -840,7 +840,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_Menu_Open_Description {
             get {
-                return ResourceManager.GetString("Main_Menu_Open_Description", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_Menu_Open_Description", resourceCulture);
             }
         }
         
@@ -849,7 +849,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_Menu_Open_Title {
             get {
-                return ResourceManager.GetString("Main_Menu_Open_Title", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_Menu_Open_Title", resourceCulture);
             }
         }
 
@@ -858,7 +858,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_Menu_Open_ToolTipTitle {
             get {
-                return ResourceManager.GetString("Main_Menu_Open_ToolTipTitle", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_Menu_Open_ToolTipTitle", resourceCulture);
             }
         }
         
@@ -867,7 +867,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_Menu_Options_Description {
             get {
-                return ResourceManager.GetString("Main_Menu_Options_Description", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_Menu_Options_Description", resourceCulture);
             }
         }
         
@@ -876,7 +876,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_Menu_Options_Title {
             get {
-                return ResourceManager.GetString("Main_Menu_Options_Title", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_Menu_Options_Title", resourceCulture);
             }
         }
 
@@ -885,7 +885,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_Menu_Options_ToolTipTitle {
             get {
-                return ResourceManager.GetString("Main_Menu_Options_ToolTipTitle", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_Menu_Options_ToolTipTitle", resourceCulture);
             }
         }
         
@@ -894,7 +894,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_Menu_ProjectPathNotFound {
             get {
-                return ResourceManager.GetString("Main_Menu_ProjectPathNotFound", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_Menu_ProjectPathNotFound", resourceCulture);
             }
         }
         
@@ -903,7 +903,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_Menu_RecentProjects {
             get {
-                return ResourceManager.GetString("Main_Menu_RecentProjects", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_Menu_RecentProjects", resourceCulture);
             }
         }
         
@@ -912,7 +912,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_Menu_Redundancy_TestConnection_Title {
             get {
-                return ResourceManager.GetString("Main_Menu_Redundancy_TestConnection_Title", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_Menu_Redundancy_TestConnection_Title", resourceCulture);
             }
         }
         
@@ -921,7 +921,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_Menu_Save_Description {
             get {
-                return ResourceManager.GetString("Main_Menu_Save_Description", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_Menu_Save_Description", resourceCulture);
             }
         }
         
@@ -930,7 +930,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_Menu_Save_Title {
             get {
-                return ResourceManager.GetString("Main_Menu_Save_Title", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_Menu_Save_Title", resourceCulture);
             }
         }
 
@@ -939,7 +939,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_Menu_Save_ToolTipTitle {
             get {
-                return ResourceManager.GetString("Main_Menu_Save_ToolTipTitle", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_Menu_Save_ToolTipTitle", resourceCulture);
             }
         }
         
@@ -948,7 +948,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_Menu_SaveAll_Description {
             get {
-                return ResourceManager.GetString("Main_Menu_SaveAll_Description", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_Menu_SaveAll_Description", resourceCulture);
             }
         }
         
@@ -957,7 +957,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_Menu_SaveAll_Title {
             get {
-                return ResourceManager.GetString("Main_Menu_SaveAll_Title", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_Menu_SaveAll_Title", resourceCulture);
             }
         }
 
@@ -966,7 +966,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_Menu_SaveAll_ToolTipTitle {
             get {
-                return ResourceManager.GetString("Main_Menu_SaveAll_ToolTipTitle", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_Menu_SaveAll_ToolTipTitle", resourceCulture);
             }
         }
         
@@ -975,7 +975,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_Menu_SaveAllWeb_Description {
             get {
-                return ResourceManager.GetString("Main_Menu_SaveAllWeb_Description", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_Menu_SaveAllWeb_Description", resourceCulture);
             }
         }
         
@@ -984,7 +984,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_Menu_SaveAllWeb_Title {
             get {
-                return ResourceManager.GetString("Main_Menu_SaveAllWeb_Title", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_Menu_SaveAllWeb_Title", resourceCulture);
             }
         }
 
@@ -993,7 +993,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_Menu_SaveAllWeb_ToolTipTitle {
             get {
-                return ResourceManager.GetString("Main_Menu_SaveAllWeb_ToolTipTitle", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_Menu_SaveAllWeb_ToolTipTitle", resourceCulture);
             }
         }
 
@@ -1002,7 +1002,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_Menu_SaveAllForWeb_ToolTipTitle {
             get {
-                return ResourceManager.GetString("Main_Menu_SaveAllForWeb_ToolTipTitle", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_Menu_SaveAllForWeb_ToolTipTitle", resourceCulture);
             }
         }
 
@@ -1011,7 +1011,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_Menu_SaveAllForWeb_Description {
             get {
-                return ResourceManager.GetString("Main_Menu_SaveAllForWeb_Description", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_Menu_SaveAllForWeb_Description", resourceCulture);
             }
         }
 
@@ -1020,7 +1020,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_Menu_SaveAllForWeb_Title {
             get {
-                return ResourceManager.GetString("Main_Menu_SaveAllForWeb_Title", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_Menu_SaveAllForWeb_Title", resourceCulture);
             }
         }
         
@@ -1029,7 +1029,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_Menu_SaveAs_Description {
             get {
-                return ResourceManager.GetString("Main_Menu_SaveAs_Description", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_Menu_SaveAs_Description", resourceCulture);
             }
         }
         
@@ -1038,7 +1038,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_Menu_SaveAs_Title {
             get {
-                return ResourceManager.GetString("Main_Menu_SaveAs_Title", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_Menu_SaveAs_Title", resourceCulture);
             }
         }
 
@@ -1047,7 +1047,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_Menu_SaveAs_ToolTipTitle {
             get {
-                return ResourceManager.GetString("Main_Menu_SaveAs_ToolTipTitle", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_Menu_SaveAs_ToolTipTitle", resourceCulture);
             }
         }
         
@@ -1056,7 +1056,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_Menu_Title {
             get {
-                return ResourceManager.GetString("Main_Menu_Title", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_Menu_Title", resourceCulture);
             }
         }
         
@@ -1065,7 +1065,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_Menu_ToolTip {
             get {
-                return ResourceManager.GetString("Main_Menu_ToolTip", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_Menu_ToolTip", resourceCulture);
             }
         }
         
@@ -1074,7 +1074,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_Menu_ToolTipDescription {
             get {
-                return ResourceManager.GetString("Main_Menu_ToolTipDescription", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_Menu_ToolTipDescription", resourceCulture);
             }
         }
         
@@ -1083,7 +1083,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_NavigationTree {
             get {
-                return ResourceManager.GetString("Main_NavigationTree", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_NavigationTree", resourceCulture);
             }
         }
         
@@ -1092,7 +1092,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_NewProject_Confirm_Caption {
             get {
-                return ResourceManager.GetString("Main_NewProject_Confirm_Caption", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_NewProject_Confirm_Caption", resourceCulture);
             }
         }
         
@@ -1101,7 +1101,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_NewProject_Confirm_Text {
             get {
-                return ResourceManager.GetString("Main_NewProject_Confirm_Text", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_NewProject_Confirm_Text", resourceCulture);
             }
         }
         
@@ -1110,7 +1110,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_ObjectBrowser {
             get {
-                return ResourceManager.GetString("Main_ObjectBrowser", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_ObjectBrowser", resourceCulture);
             }
         }
         
@@ -1119,7 +1119,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_OPC_Label {
             get {
-                return ResourceManager.GetString("Main_OPC_Label", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_OPC_Label", resourceCulture);
             }
         }
         
@@ -1128,7 +1128,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_OPCCommand_Label {
             get {
-                return ResourceManager.GetString("Main_OPCCommand_Label", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_OPCCommand_Label", resourceCulture);
             }
         }
         
@@ -1137,7 +1137,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_OPCHDA_Label {
             get {
-                return ResourceManager.GetString("Main_OPCHDA_Label", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_OPCHDA_Label", resourceCulture);
             }
         }
         
@@ -1146,7 +1146,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_OPCHDACommand_Label1 {
             get {
-                return ResourceManager.GetString("Main_OPCHDACommand_Label1", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_OPCHDACommand_Label1", resourceCulture);
             }
         }
         
@@ -1155,7 +1155,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_OpenProject_Confirm_Caption {
             get {
-                return ResourceManager.GetString("Main_OpenProject_Confirm_Caption", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_OpenProject_Confirm_Caption", resourceCulture);
             }
         }
         
@@ -1164,7 +1164,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_OpenProject_Confirm_Text {
             get {
-                return ResourceManager.GetString("Main_OpenProject_Confirm_Text", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_OpenProject_Confirm_Text", resourceCulture);
             }
         }
         
@@ -1173,7 +1173,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_OpenProject_Filter {
             get {
-                return ResourceManager.GetString("Main_OpenProject_Filter", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_OpenProject_Filter", resourceCulture);
             }
         }
         
@@ -1182,7 +1182,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_PI_Label {
             get {
-                return ResourceManager.GetString("Main_PI_Label", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_PI_Label", resourceCulture);
             }
         }
         
@@ -1191,7 +1191,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_PICommand_Label {
             get {
-                return ResourceManager.GetString("Main_PICommand_Label", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_PICommand_Label", resourceCulture);
             }
         }
         
@@ -1200,7 +1200,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_ProjectBackup_Message {
             get {
-                return ResourceManager.GetString("Main_ProjectBackup_Message", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_ProjectBackup_Message", resourceCulture);
             }
         }
         
@@ -1209,7 +1209,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_ProjectBackup_MessageFailed {
             get {
-                return ResourceManager.GetString("Main_ProjectBackup_MessageFailed", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_ProjectBackup_MessageFailed", resourceCulture);
             }
         }
         
@@ -1218,7 +1218,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_ProjectBackup_MessageFailedTitle {
             get {
-                return ResourceManager.GetString("Main_ProjectBackup_MessageFailedTitle", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_ProjectBackup_MessageFailedTitle", resourceCulture);
             }
         }
         
@@ -1227,7 +1227,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_ProjectBackup_MessageTitle {
             get {
-                return ResourceManager.GetString("Main_ProjectBackup_MessageTitle", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_ProjectBackup_MessageTitle", resourceCulture);
             }
         }
         
@@ -1236,7 +1236,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_ProjectBackup_ProjectBackupFound {
             get {
-                return ResourceManager.GetString("Main_ProjectBackup_ProjectBackupFound", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_ProjectBackup_ProjectBackupFound", resourceCulture);
             }
         }
 
@@ -1245,7 +1245,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_ProjectSettings_Background_Background {
             get {
-                return ResourceManager.GetString("Main_ProjectSettings_Background_Background", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_ProjectSettings_Background_Background", resourceCulture);
             }
         }
         
@@ -1254,7 +1254,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_ProjectSettings_DateTimeFormat_Label {
             get {
-                return ResourceManager.GetString("Main_ProjectSettings_DateTimeFormat_Label", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_ProjectSettings_DateTimeFormat_Label", resourceCulture);
             }
         }
         
@@ -1263,7 +1263,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_ProjectSettings_Events_DaysToKeepEvents {
             get {
-                return ResourceManager.GetString("Main_ProjectSettings_Events_DaysToKeepEvents", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_ProjectSettings_Events_DaysToKeepEvents", resourceCulture);
             }
         }
         
@@ -1272,7 +1272,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_ProjectSettings_Events_Label {
             get {
-                return ResourceManager.GetString("Main_ProjectSettings_Events_Label", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_ProjectSettings_Events_Label", resourceCulture);
             }
         }
         
@@ -1281,7 +1281,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_ProjectSettings_Events_NeverDeleteEventsHistory {
             get {
-                return ResourceManager.GetString("Main_ProjectSettings_Events_NeverDeleteEventsHistory", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_ProjectSettings_Events_NeverDeleteEventsHistory", resourceCulture);
             }
         }
         
@@ -1290,7 +1290,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_ProjectSettings_Events_SaveEventsToDisk {
             get {
-                return ResourceManager.GetString("Main_ProjectSettings_Events_SaveEventsToDisk", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_ProjectSettings_Events_SaveEventsToDisk", resourceCulture);
             }
         }
         
@@ -1299,7 +1299,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_ProjectSettings_Export_Separator {
             get {
-                return ResourceManager.GetString("Main_ProjectSettings_Export_Separator", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_ProjectSettings_Export_Separator", resourceCulture);
             }
         }
         
@@ -1308,7 +1308,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_ProjectSettings_Height {
             get {
-                return ResourceManager.GetString("Main_ProjectSettings_Height", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_ProjectSettings_Height", resourceCulture);
             }
         }
         
@@ -1317,7 +1317,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_ProjectSettings_Label {
             get {
-                return ResourceManager.GetString("Main_ProjectSettings_Label", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_ProjectSettings_Label", resourceCulture);
             }
         }
         
@@ -1326,7 +1326,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_ProjectSettings_LogLevel_Label {
             get {
-                return ResourceManager.GetString("Main_ProjectSettings_LogLevel_Label", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_ProjectSettings_LogLevel_Label", resourceCulture);
             }
         }
         
@@ -1335,7 +1335,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_ProjectSettings_Numbers_Label {
             get {
-                return ResourceManager.GetString("Main_ProjectSettings_Numbers_Label", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_ProjectSettings_Numbers_Label", resourceCulture);
             }
         }
         
@@ -1344,7 +1344,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_ProjectSettings_Redundancy_DefaultMainServer {
             get {
-                return ResourceManager.GetString("Main_ProjectSettings_Redundancy_DefaultMainServer", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_ProjectSettings_Redundancy_DefaultMainServer", resourceCulture);
             }
         }
         
@@ -1353,7 +1353,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_ProjectSettings_Redundancy_Port {
             get {
-                return ResourceManager.GetString("Main_ProjectSettings_Redundancy_Port", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_ProjectSettings_Redundancy_Port", resourceCulture);
             }
         }
         
@@ -1362,7 +1362,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_ProjectSettings_Redundancy_RedundantProject {
             get {
-                return ResourceManager.GetString("Main_ProjectSettings_Redundancy_RedundantProject", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_ProjectSettings_Redundancy_RedundantProject", resourceCulture);
             }
         }
         
@@ -1371,7 +1371,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_ProjectSettings_Redundancy_Server1 {
             get {
-                return ResourceManager.GetString("Main_ProjectSettings_Redundancy_Server1", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_ProjectSettings_Redundancy_Server1", resourceCulture);
             }
         }
         
@@ -1380,7 +1380,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_ProjectSettings_Redundancy_Server2 {
             get {
-                return ResourceManager.GetString("Main_ProjectSettings_Redundancy_Server2", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_ProjectSettings_Redundancy_Server2", resourceCulture);
             }
         }
         
@@ -1389,7 +1389,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_ProjectSettings_Redundancy_Title {
             get {
-                return ResourceManager.GetString("Main_ProjectSettings_Redundancy_Title", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_ProjectSettings_Redundancy_Title", resourceCulture);
             }
         }
         
@@ -1398,7 +1398,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_ProjectSettings_Remote {
             get {
-                return ResourceManager.GetString("Main_ProjectSettings_Remote", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_ProjectSettings_Remote", resourceCulture);
             }
         }
         
@@ -1407,7 +1407,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_ProjectSettings_Resolution {
             get {
-                return ResourceManager.GetString("Main_ProjectSettings_Resolution", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_ProjectSettings_Resolution", resourceCulture);
             }
         }
         
@@ -1416,7 +1416,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_ProjectSettings_RuntimeProgressBarColor {
             get {
-                return ResourceManager.GetString("Main_ProjectSettings_RuntimeProgressBarColor", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_ProjectSettings_RuntimeProgressBarColor", resourceCulture);
             }
         }
         
@@ -1425,7 +1425,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_ProjectSettings_ScalingModifier {
             get {
-                return ResourceManager.GetString("Main_ProjectSettings_ScalingModifier", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_ProjectSettings_ScalingModifier", resourceCulture);
             }
         }
         
@@ -1434,7 +1434,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_ProjectSettings_Setting_Label {
             get {
-                return ResourceManager.GetString("Main_ProjectSettings_Setting_Label", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_ProjectSettings_Setting_Label", resourceCulture);
             }
         }
         
@@ -1443,7 +1443,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_ProjectSettings_UseScalingModifier {
             get {
-                return ResourceManager.GetString("Main_ProjectSettings_UseScalingModifier", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_ProjectSettings_UseScalingModifier", resourceCulture);
             }
         }
         
@@ -1452,7 +1452,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_ProjectSettings_Viewer_Port {
             get {
-                return ResourceManager.GetString("Main_ProjectSettings_Viewer_Port", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_ProjectSettings_Viewer_Port", resourceCulture);
             }
         }
         
@@ -1461,7 +1461,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_ProjectSettings_Viewer_ServiceType {
             get {
-                return ResourceManager.GetString("Main_ProjectSettings_Viewer_ServiceType", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_ProjectSettings_Viewer_ServiceType", resourceCulture);
             }
         }
         
@@ -1470,7 +1470,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_ProjectSettings_Viewer_Title {
             get {
-                return ResourceManager.GetString("Main_ProjectSettings_Viewer_Title", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_ProjectSettings_Viewer_Title", resourceCulture);
             }
         }
         
@@ -1479,7 +1479,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_ProjectSettings_Web_Title {
             get {
-                return ResourceManager.GetString("Main_ProjectSettings_Web_Title", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_ProjectSettings_Web_Title", resourceCulture);
             }
         }
         
@@ -1488,7 +1488,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_ProjectSettings_Web_WebServer {
             get {
-                return ResourceManager.GetString("Main_ProjectSettings_Web_WebServer", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_ProjectSettings_Web_WebServer", resourceCulture);
             }
         }
         
@@ -1497,7 +1497,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_ProjectSettings_WebServerRunInHttps {
             get {
-                return ResourceManager.GetString("Main_ProjectSettings_WebServerRunInHttps", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_ProjectSettings_WebServerRunInHttps", resourceCulture);
             }
         }
         
@@ -1506,7 +1506,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_ProjectSettings_WebServerRunInHttps_ToolTip {
             get {
-                return ResourceManager.GetString("Main_ProjectSettings_WebServerRunInHttps_ToolTip", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_ProjectSettings_WebServerRunInHttps_ToolTip", resourceCulture);
             }
         }
         
@@ -1515,7 +1515,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_ProjectSettings_Width {
             get {
-                return ResourceManager.GetString("Main_ProjectSettings_Width", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_ProjectSettings_Width", resourceCulture);
             }
         }
         
@@ -1524,7 +1524,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_Recipe_Label {
             get {
-                return ResourceManager.GetString("Main_Recipe_Label", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_Recipe_Label", resourceCulture);
             }
         }
         
@@ -1533,7 +1533,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_RecipeCommand_Label {
             get {
-                return ResourceManager.GetString("Main_RecipeCommand_Label", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_RecipeCommand_Label", resourceCulture);
             }
         }
         
@@ -1542,7 +1542,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_RedundancyServerAnotherProject {
             get {
-                return ResourceManager.GetString("Main_RedundancyServerAnotherProject", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_RedundancyServerAnotherProject", resourceCulture);
             }
         }
         
@@ -1551,7 +1551,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_RedundancyServerAnotherVersion {
             get {
-                return ResourceManager.GetString("Main_RedundancyServerAnotherVersion", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_RedundancyServerAnotherVersion", resourceCulture);
             }
         }
         
@@ -1560,7 +1560,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_RedundancyServerEmptyProject {
             get {
-                return ResourceManager.GetString("Main_RedundancyServerEmptyProject", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_RedundancyServerEmptyProject", resourceCulture);
             }
         }
         
@@ -1569,7 +1569,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_RedundancyServerListening {
             get {
-                return ResourceManager.GetString("Main_RedundancyServerListening", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_RedundancyServerListening", resourceCulture);
             }
         }
         
@@ -1578,7 +1578,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_RedundancyServerOffline {
             get {
-                return ResourceManager.GetString("Main_RedundancyServerOffline", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_RedundancyServerOffline", resourceCulture);
             }
         }
         
@@ -1587,7 +1587,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_RedundancyServerSameProject {
             get {
-                return ResourceManager.GetString("Main_RedundancyServerSameProject", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_RedundancyServerSameProject", resourceCulture);
             }
         }
         
@@ -1596,7 +1596,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_RedundancyServerTest {
             get {
-                return ResourceManager.GetString("Main_RedundancyServerTest", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_RedundancyServerTest", resourceCulture);
             }
         }
         
@@ -1605,7 +1605,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_Reports_ContinueNumbering {
             get {
-                return ResourceManager.GetString("Main_Reports_ContinueNumbering", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_Reports_ContinueNumbering", resourceCulture);
             }
         }
         
@@ -1614,7 +1614,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_Reports_Label {
             get {
-                return ResourceManager.GetString("Main_Reports_Label", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_Reports_Label", resourceCulture);
             }
         }
         
@@ -1623,7 +1623,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_Reports_RestartNumbering {
             get {
-                return ResourceManager.GetString("Main_Reports_RestartNumbering", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_Reports_RestartNumbering", resourceCulture);
             }
         }
         
@@ -1632,7 +1632,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_ReportsCommand_Label {
             get {
-                return ResourceManager.GetString("Main_ReportsCommand_Label", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_ReportsCommand_Label", resourceCulture);
             }
         }
         
@@ -1641,7 +1641,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_ReportsTextCommand_Label {
             get {
-                return ResourceManager.GetString("Main_ReportsTextCommand_Label", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_ReportsTextCommand_Label", resourceCulture);
             }
         }
         
@@ -1650,7 +1650,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_Resolutions {
             get {
-                return ResourceManager.GetString("Main_Resolutions", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_Resolutions", resourceCulture);
             }
         }
         
@@ -1659,7 +1659,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string Main_Run_Exception {
             get {
-                return ResourceManager.GetString("Main_Run_Exception", Hvh4ynG8va8);
+                return ResourceManager.GetString("Main_Run_Exception", resourceCulture);
             }
         }
     }

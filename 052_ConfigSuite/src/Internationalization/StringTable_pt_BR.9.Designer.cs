@@ -13,7 +13,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIApplication_RunAndWait4 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIApplication_RunAndWait4", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIApplication_RunAndWait4", resourceCulture);
             }
         }
         
@@ -22,7 +22,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIApplication_SendEmail {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIApplication_SendEmail", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIApplication_SendEmail", resourceCulture);
             }
         }
         
@@ -31,7 +31,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIApplication_SendEmail_RecipientError {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIApplication_SendEmail_RecipientError", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIApplication_SendEmail_RecipientError", resourceCulture);
             }
         }
         
@@ -40,7 +40,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIApplication_SendEmail_SenderError {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIApplication_SendEmail_SenderError", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIApplication_SendEmail_SenderError", resourceCulture);
             }
         }
         
@@ -49,7 +49,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIApplication_SetLanguage {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIApplication_SetLanguage", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIApplication_SetLanguage", resourceCulture);
             }
         }
         
@@ -58,7 +58,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIApplication_StartEngine {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIApplication_StartEngine", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIApplication_StartEngine", resourceCulture);
             }
         }
         
@@ -67,7 +67,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIApplication_StopApp {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIApplication_StopApp", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIApplication_StopApp", resourceCulture);
             }
         }
         
@@ -76,7 +76,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIApplication_StopEngine {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIApplication_StopEngine", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIApplication_StopEngine", resourceCulture);
             }
         }
         
@@ -85,7 +85,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIApplication_StopViewer {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIApplication_StopViewer", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIApplication_StopViewer", resourceCulture);
             }
         }
         
@@ -94,7 +94,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIApplication_UnpauseEngines {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIApplication_UnpauseEngines", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIApplication_UnpauseEngines", resourceCulture);
             }
         }
         
@@ -103,7 +103,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHICalviLin_AddAplicativo1 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHICalviLin_AddAplicativo1", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHICalviLin_AddAplicativo1", resourceCulture);
             }
         }
         
@@ -112,7 +112,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHICalviLin_AddObjectsUserFunction {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHICalviLin_AddObjectsUserFunction", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHICalviLin_AddObjectsUserFunction", resourceCulture);
             }
         }
         
@@ -121,7 +121,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHICalviLin_AddObjeto1 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHICalviLin_AddObjeto1", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHICalviLin_AddObjeto1", resourceCulture);
             }
         }
         
@@ -130,7 +130,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHICalviLin_AddObjeto2 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHICalviLin_AddObjeto2", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHICalviLin_AddObjeto2", resourceCulture);
             }
         }
         
@@ -139,7 +139,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHICalviLin_AddObjetos1 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHICalviLin_AddObjetos1", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHICalviLin_AddObjetos1", resourceCulture);
             }
         }
         
@@ -148,7 +148,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHICalviLin_AddObjetos2 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHICalviLin_AddObjetos2", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHICalviLin_AddObjetos2", resourceCulture);
             }
         }
         
@@ -157,7 +157,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHICalviLin_AddObjetoUserFunction {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHICalviLin_AddObjetoUserFunction", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHICalviLin_AddObjetoUserFunction", resourceCulture);
             }
         }
         
@@ -166,7 +166,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHICalviLin_Export {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHICalviLin_Export", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHICalviLin_Export", resourceCulture);
             }
         }
         
@@ -175,7 +175,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHICalviLin_GetNomeAplicativoFromTagName {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHICalviLin_GetNomeAplicativoFromTagName", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHICalviLin_GetNomeAplicativoFromTagName", resourceCulture);
             }
         }
         
@@ -184,7 +184,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHICalviLin_GetPathAlgoritmos {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHICalviLin_GetPathAlgoritmos", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHICalviLin_GetPathAlgoritmos", resourceCulture);
             }
         }
         
@@ -193,7 +193,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHICalviLin_GetPathBin {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHICalviLin_GetPathBin", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHICalviLin_GetPathBin", resourceCulture);
             }
         }
         
@@ -202,7 +202,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHICalviLin_GetPathExternal {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHICalviLin_GetPathExternal", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHICalviLin_GetPathExternal", resourceCulture);
             }
         }
         
@@ -211,7 +211,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHICalviLin_GetPathExternalApp {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHICalviLin_GetPathExternalApp", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHICalviLin_GetPathExternalApp", resourceCulture);
             }
         }
         
@@ -220,7 +220,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHICalviLin_GetPathLORVOTIX {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHICalviLin_GetPathLORVOTIX", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHICalviLin_GetPathLORVOTIX", resourceCulture);
             }
         }
         
@@ -229,7 +229,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHICalviLin_GetPathInclude {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHICalviLin_GetPathInclude", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHICalviLin_GetPathInclude", resourceCulture);
             }
         }
         
@@ -238,7 +238,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHICalviLin_GetPathProjetos {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHICalviLin_GetPathProjetos", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHICalviLin_GetPathProjetos", resourceCulture);
             }
         }
         
@@ -247,7 +247,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHICalviLin_GetPathRecipeAplicativo {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHICalviLin_GetPathRecipeAplicativo", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHICalviLin_GetPathRecipeAplicativo", resourceCulture);
             }
         }
         
@@ -256,7 +256,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHICalviLin_GetPathRecipeConfig {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHICalviLin_GetPathRecipeConfig", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHICalviLin_GetPathRecipeConfig", resourceCulture);
             }
         }
         
@@ -265,7 +265,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHICalviLin_Import {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHICalviLin_Import", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHICalviLin_Import", resourceCulture);
             }
         }
         
@@ -274,7 +274,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHICalviLin_isValidName {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHICalviLin_isValidName", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHICalviLin_isValidName", resourceCulture);
             }
         }
         
@@ -283,7 +283,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHICalviLin_ItemBrowser {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHICalviLin_ItemBrowser", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHICalviLin_ItemBrowser", resourceCulture);
             }
         }
         
@@ -292,7 +292,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHICalviLin_PartirPararAplicativo {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHICalviLin_PartirPararAplicativo", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHICalviLin_PartirPararAplicativo", resourceCulture);
             }
         }
         
@@ -301,7 +301,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHICalviLin_PHIMessageBox {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHICalviLin_PHIMessageBox", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHICalviLin_PHIMessageBox", resourceCulture);
             }
         }
         
@@ -310,7 +310,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHICalviLin_RemoveAplicativo1 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHICalviLin_RemoveAplicativo1", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHICalviLin_RemoveAplicativo1", resourceCulture);
             }
         }
         
@@ -319,7 +319,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHICalviLin_RemoveObjeto1 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHICalviLin_RemoveObjeto1", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHICalviLin_RemoveObjeto1", resourceCulture);
             }
         }
         
@@ -328,7 +328,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHICalviLin_UpdateApplications {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHICalviLin_UpdateApplications", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHICalviLin_UpdateApplications", resourceCulture);
             }
         }
         
@@ -337,7 +337,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIDBConnection_AppendTagsToDatabase {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIDBConnection_AppendTagsToDatabase", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIDBConnection_AppendTagsToDatabase", resourceCulture);
             }
         }
         
@@ -346,7 +346,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIDBConnection_AppendTagsToDatabase1 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIDBConnection_AppendTagsToDatabase1", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIDBConnection_AppendTagsToDatabase1", resourceCulture);
             }
         }
         
@@ -355,7 +355,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIDBConnection_OpenDBConnections {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIDBConnection_OpenDBConnections", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIDBConnection_OpenDBConnections", resourceCulture);
             }
         }
         
@@ -364,7 +364,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIDBConnection_CreateDatabase {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIDBConnection_CreateDatabase", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIDBConnection_CreateDatabase", resourceCulture);
             }
         }
         
@@ -373,7 +373,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIDBConnection_CreateDatabase1 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIDBConnection_CreateDatabase1", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIDBConnection_CreateDatabase1", resourceCulture);
             }
         }
         
@@ -382,7 +382,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIDBConnection_CreateTableQuery {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIDBConnection_CreateTableQuery", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIDBConnection_CreateTableQuery", resourceCulture);
             }
         }
         
@@ -391,7 +391,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIDBConnection_delete1 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIDBConnection_delete1", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIDBConnection_delete1", resourceCulture);
             }
         }
         
@@ -400,7 +400,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIDBConnection_delete2 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIDBConnection_delete2", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIDBConnection_delete2", resourceCulture);
             }
         }
         
@@ -409,7 +409,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIDBConnection_insert1 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIDBConnection_insert1", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIDBConnection_insert1", resourceCulture);
             }
         }
         
@@ -418,7 +418,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIDBConnection_insert2 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIDBConnection_insert2", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIDBConnection_insert2", resourceCulture);
             }
         }
         
@@ -427,7 +427,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIDBConnection_InvalidConnectionItem {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIDBConnection_InvalidConnectionItem", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIDBConnection_InvalidConnectionItem", resourceCulture);
             }
         }
         
@@ -436,7 +436,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIDBConnection_query1 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIDBConnection_query1", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIDBConnection_query1", resourceCulture);
             }
         }
         
@@ -445,7 +445,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIDBConnection_QueryConnectionError {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIDBConnection_QueryConnectionError", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIDBConnection_QueryConnectionError", resourceCulture);
             }
         }
         
@@ -454,7 +454,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIDBConnection_RemoveTagsFromDatabase {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIDBConnection_RemoveTagsFromDatabase", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIDBConnection_RemoveTagsFromDatabase", resourceCulture);
             }
         }
         
@@ -463,7 +463,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIDBConnection_GetDBConnections {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIDBConnection_GetDBConnections", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIDBConnection_GetDBConnections", resourceCulture);
             }
         }
         
@@ -472,7 +472,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIDBConnection_ConvertDateTimeToTicks {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIDBConnection_ConvertDateTimeToTicks", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIDBConnection_ConvertDateTimeToTicks", resourceCulture);
             }
         }
         
@@ -481,7 +481,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIDBConnection_ConvertTicksToDateTime {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIDBConnection_ConvertTicksToDateTime", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIDBConnection_ConvertTicksToDateTime", resourceCulture);
             }
         }
         
@@ -490,7 +490,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIDBConnection_ConvertTicksToDateTime2 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIDBConnection_ConvertTicksToDateTime2", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIDBConnection_ConvertTicksToDateTime2", resourceCulture);
             }
         }
         
@@ -499,7 +499,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIDBConnection_RemoveTagsFromDatabase1 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIDBConnection_RemoveTagsFromDatabase1", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIDBConnection_RemoveTagsFromDatabase1", resourceCulture);
             }
         }
         
@@ -508,7 +508,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIDBConnection_select1 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIDBConnection_select1", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIDBConnection_select1", resourceCulture);
             }
         }
         
@@ -517,7 +517,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIDBConnection_select2 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIDBConnection_select2", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIDBConnection_select2", resourceCulture);
             }
         }
         
@@ -526,7 +526,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIDBConnection_update1 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIDBConnection_update1", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIDBConnection_update1", resourceCulture);
             }
         }
         
@@ -535,7 +535,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIDBConnection_update2 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIDBConnection_update2", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIDBConnection_update2", resourceCulture);
             }
         }
         
@@ -544,7 +544,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIDrivers_AppendTags {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIDrivers_AppendTags", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIDrivers_AppendTags", resourceCulture);
             }
         }
         
@@ -553,7 +553,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIDrivers_AppendTags1 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIDrivers_AppendTags1", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIDrivers_AppendTags1", resourceCulture);
             }
         }
         
@@ -562,7 +562,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIDrivers_Create {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIDrivers_Create", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIDrivers_Create", resourceCulture);
             }
         }
         
@@ -571,7 +571,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIDrivers_Delete {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIDrivers_Delete", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIDrivers_Delete", resourceCulture);
             }
         }
         
@@ -580,7 +580,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIDrivers_RemoveTags {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIDrivers_RemoveTags", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIDrivers_RemoveTags", resourceCulture);
             }
         }
         
@@ -589,7 +589,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIDrivers_RemoveTags1 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIDrivers_RemoveTags1", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIDrivers_RemoveTags1", resourceCulture);
             }
         }
         
@@ -598,7 +598,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIDrivers_SetRefreshTimeOnRead {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIDrivers_SetRefreshTimeOnRead", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIDrivers_SetRefreshTimeOnRead", resourceCulture);
             }
         }
         
@@ -607,7 +607,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIDrivers_SetTagChangedOnWrite {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIDrivers_SetTagChangedOnWrite", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIDrivers_SetTagChangedOnWrite", resourceCulture);
             }
         }
         
@@ -616,7 +616,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIDrivers_BrowseItem {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIDrivers_BrowseItem", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIDrivers_BrowseItem", resourceCulture);
             }
         }
         
@@ -625,7 +625,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIDrivers_SetTriggerOnRead {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIDrivers_SetTriggerOnRead", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIDrivers_SetTriggerOnRead", resourceCulture);
             }
         }
         
@@ -634,7 +634,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIDrivers_SetTriggerOnWrite {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIDrivers_SetTriggerOnWrite", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIDrivers_SetTriggerOnWrite", resourceCulture);
             }
         }
         
@@ -643,7 +643,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIEvents_RemoveEvent {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIEvents_RemoveEvent", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIEvents_RemoveEvent", resourceCulture);
             }
         }
         
@@ -652,7 +652,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIEvents_SaveEvent {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIEvents_SaveEvent", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIEvents_SaveEvent", resourceCulture);
             }
         }
         
@@ -661,7 +661,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIEvents_Send1 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIEvents_Send1", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIEvents_Send1", resourceCulture);
             }
         }
         
@@ -670,7 +670,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIEvents_Send2 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIEvents_Send2", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIEvents_Send2", resourceCulture);
             }
         }
         
@@ -679,7 +679,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIEvents_Send3 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIEvents_Send3", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIEvents_Send3", resourceCulture);
             }
         }
         
@@ -688,7 +688,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIFile_Copy {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIFile_Copy", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIFile_Copy", resourceCulture);
             }
         }
         
@@ -697,7 +697,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIFile_Copy1 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIFile_Copy1", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIFile_Copy1", resourceCulture);
             }
         }
         
@@ -706,7 +706,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIFile_Create {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIFile_Create", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIFile_Create", resourceCulture);
             }
         }
         
@@ -715,7 +715,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIFile_CreateDirectory {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIFile_CreateDirectory", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIFile_CreateDirectory", resourceCulture);
             }
         }
         
@@ -724,7 +724,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIFile_Delete {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIFile_Delete", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIFile_Delete", resourceCulture);
             }
         }
         
@@ -733,7 +733,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIFile_DeleteDirectory {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIFile_DeleteDirectory", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIFile_DeleteDirectory", resourceCulture);
             }
         }
         
@@ -742,7 +742,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIFile_DirectoryExists {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIFile_DirectoryExists", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIFile_DirectoryExists", resourceCulture);
             }
         }
         
@@ -751,7 +751,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIFile_EnumerateDirectories {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIFile_EnumerateDirectories", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIFile_EnumerateDirectories", resourceCulture);
             }
         }
         
@@ -760,7 +760,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIFile_EnumerateFiles {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIFile_EnumerateFiles", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIFile_EnumerateFiles", resourceCulture);
             }
         }
         
@@ -769,7 +769,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIFile_fileExists1 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIFile_fileExists1", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIFile_fileExists1", resourceCulture);
             }
         }
         
@@ -778,7 +778,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIFile_GetDirectories {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIFile_GetDirectories", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIFile_GetDirectories", resourceCulture);
             }
         }
         
@@ -787,7 +787,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIFile_GetDirectoryRoot {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIFile_GetDirectoryRoot", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIFile_GetDirectoryRoot", resourceCulture);
             }
         }
         
@@ -796,7 +796,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIFile_GetFileName {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIFile_GetFileName", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIFile_GetFileName", resourceCulture);
             }
         }
         
@@ -805,7 +805,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIFile_GetFileNameWithoutExtension {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIFile_GetFileNameWithoutExtension", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIFile_GetFileNameWithoutExtension", resourceCulture);
             }
         }
         
@@ -814,7 +814,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIFile_GetFiles {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIFile_GetFiles", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIFile_GetFiles", resourceCulture);
             }
         }
         
@@ -823,7 +823,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIFile_linecount1 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIFile_linecount1", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIFile_linecount1", resourceCulture);
             }
         }
         
@@ -832,7 +832,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIFile_Move {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIFile_Move", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIFile_Move", resourceCulture);
             }
         }
         
@@ -841,7 +841,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIFile_Move1 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIFile_Move1", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIFile_Move1", resourceCulture);
             }
         }
         
@@ -850,7 +850,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIFile_MoveDirectory {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIFile_MoveDirectory", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIFile_MoveDirectory", resourceCulture);
             }
         }
         
@@ -859,7 +859,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIFile_open1 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIFile_open1", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIFile_open1", resourceCulture);
             }
         }
         
@@ -868,7 +868,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIFile_readbuffer1 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIFile_readbuffer1", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIFile_readbuffer1", resourceCulture);
             }
         }
         
@@ -877,7 +877,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIFile_readline1 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIFile_readline1", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIFile_readline1", resourceCulture);
             }
         }
         
@@ -886,7 +886,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIFile_write1 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIFile_write1", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIFile_write1", resourceCulture);
             }
         }
         
@@ -895,7 +895,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIFile_writeLine1 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIFile_writeLine1", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIFile_writeLine1", resourceCulture);
             }
         }
         
@@ -904,7 +904,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIFindFile {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIFindFile", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIFindFile", resourceCulture);
             }
         }
         
@@ -913,7 +913,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIHistory_AddSaveMode {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIHistory_AddSaveMode", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIHistory_AddSaveMode", resourceCulture);
             }
         }
         
@@ -922,7 +922,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIHistory_AppendTags {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIHistory_AppendTags", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIHistory_AppendTags", resourceCulture);
             }
         }
         
@@ -931,7 +931,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIHistory_AppendTags1 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIHistory_AppendTags1", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIHistory_AppendTags1", resourceCulture);
             }
         }
         
@@ -940,7 +940,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIHistory_ChangeSettings {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIHistory_ChangeSettings", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIHistory_ChangeSettings", resourceCulture);
             }
         }
         
@@ -949,7 +949,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIHistory_ChangeType {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIHistory_ChangeType", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIHistory_ChangeType", resourceCulture);
             }
         }
         
@@ -958,7 +958,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIHistory_Create {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIHistory_Create", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIHistory_Create", resourceCulture);
             }
         }
         
@@ -967,7 +967,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIHistory_Create1 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIHistory_Create1", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIHistory_Create1", resourceCulture);
             }
         }
         
@@ -976,7 +976,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIHistory_Delete {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIHistory_Delete", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIHistory_Delete", resourceCulture);
             }
         }
         
@@ -985,7 +985,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIHistory_LoadHistoryToTag1 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIHistory_LoadHistoryToTag1", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIHistory_LoadHistoryToTag1", resourceCulture);
             }
         }
         
@@ -994,7 +994,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIHistory_LoadHistoryToTag1_DateError {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIHistory_LoadHistoryToTag1_DateError", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIHistory_LoadHistoryToTag1_DateError", resourceCulture);
             }
         }
         
@@ -1003,7 +1003,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIHistory_LoadHistoryToTag1_ParamError {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIHistory_LoadHistoryToTag1_ParamError", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIHistory_LoadHistoryToTag1_ParamError", resourceCulture);
             }
         }
         
@@ -1012,7 +1012,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIHistory_LoadHistoryToTag1_TagError {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIHistory_LoadHistoryToTag1_TagError", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIHistory_LoadHistoryToTag1_TagError", resourceCulture);
             }
         }
         
@@ -1021,7 +1021,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIHistory_LoadHistoryToTag1_TagTypeError {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIHistory_LoadHistoryToTag1_TagTypeError", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIHistory_LoadHistoryToTag1_TagTypeError", resourceCulture);
             }
         }
         
@@ -1030,7 +1030,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIHistory_LoadHistoryToTag1_ValuesError {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIHistory_LoadHistoryToTag1_ValuesError", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIHistory_LoadHistoryToTag1_ValuesError", resourceCulture);
             }
         }
         
@@ -1039,7 +1039,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIHistory_RemoveSaveMode {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIHistory_RemoveSaveMode", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIHistory_RemoveSaveMode", resourceCulture);
             }
         }
         
@@ -1048,7 +1048,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIHistory_RemoveTags {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIHistory_RemoveTags", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIHistory_RemoveTags", resourceCulture);
             }
         }
         
@@ -1057,7 +1057,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIHistory_RemoveTags1 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIHistory_RemoveTags1", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIHistory_RemoveTags1", resourceCulture);
             }
         }
         
@@ -1066,7 +1066,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIHistory_UpdateTagsDeadband {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIHistory_UpdateTagsDeadband", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIHistory_UpdateTagsDeadband", resourceCulture);
             }
         }
         
@@ -1075,7 +1075,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIHistory_UpdateTagsDeadband1 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIHistory_UpdateTagsDeadband1", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIHistory_UpdateTagsDeadband1", resourceCulture);
             }
         }
         
@@ -1084,7 +1084,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIMath_Abs {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_Abs", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_Abs", resourceCulture);
             }
         }
         
@@ -1093,7 +1093,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIMath_Abs1 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_Abs1", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_Abs1", resourceCulture);
             }
         }
         
@@ -1102,7 +1102,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIMath_Abs2 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_Abs2", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_Abs2", resourceCulture);
             }
         }
         
@@ -1111,7 +1111,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIMath_Abs3 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_Abs3", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_Abs3", resourceCulture);
             }
         }
         
@@ -1120,7 +1120,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIMath_Abs4 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_Abs4", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_Abs4", resourceCulture);
             }
         }
         
@@ -1129,7 +1129,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIMath_Abs5 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_Abs5", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_Abs5", resourceCulture);
             }
         }
         
@@ -1138,7 +1138,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIMath_Abs6 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_Abs6", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_Abs6", resourceCulture);
             }
         }
         
@@ -1147,7 +1147,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIMath_Acos {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_Acos", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_Acos", resourceCulture);
             }
         }
         
@@ -1156,7 +1156,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIMath_Asin {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_Asin", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_Asin", resourceCulture);
             }
         }
         
@@ -1165,7 +1165,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIMath_Atan {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_Atan", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_Atan", resourceCulture);
             }
         }
         
@@ -1174,7 +1174,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIMath_Atan2 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_Atan2", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_Atan2", resourceCulture);
             }
         }
         
@@ -1183,7 +1183,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIMath_BigMul {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_BigMul", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_BigMul", resourceCulture);
             }
         }
         
@@ -1192,7 +1192,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIMath_Ceiling {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_Ceiling", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_Ceiling", resourceCulture);
             }
         }
         
@@ -1201,7 +1201,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIMath_Ceiling1 {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_Ceiling1", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_Ceiling1", resourceCulture);
             }
         }
         
@@ -1210,7 +1210,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIMath_CircleArea {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_CircleArea", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_CircleArea", resourceCulture);
             }
         }
         
@@ -1219,7 +1219,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIMath_CircleSectorArea {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_CircleSectorArea", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_CircleSectorArea", resourceCulture);
             }
         }
         
@@ -1228,7 +1228,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string PHIFunctionLibrary_PHIMath_ConvertMatrixToTag {
             get {
-                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_ConvertMatrixToTag", Hvh4ynG8va8);
+                return ResourceManager.GetString("PHIFunctionLibrary_PHIMath_ConvertMatrixToTag", resourceCulture);
             }
         }
     }

@@ -16,7 +16,6 @@ namespace ConfigSuite.Internationalization
         private static global::System.Resources.ResourceManager resourceMan;
 
         private static global::System.Globalization.CultureInfo resourceCulture;
-        private static global::System.Globalization.CultureInfo Hvh4ynG8va8 => resourceCulture;
 
         [global::System.Diagnostics.CodeAnalysis.SuppressMessageAttribute("Microsoft.Performance", "CA1811:AvoidUncalledPrivateCode")]
         internal StringTable_pt_BR() {

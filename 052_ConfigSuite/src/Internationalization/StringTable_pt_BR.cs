@@ -9,12 +9,12 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string AppCommands_Graphics_InsertTrend_Title {
             get {
-                // GetString looks the key up for the culture in Hvh4ynG8va8. If that value is
+                // GetString looks the key up for the culture in resourceCulture. If that value is
                 // null, ResourceManager uses the thread's CurrentUICulture. A key missing from the
                 // requested culture falls back through parent cultures to the neutral resources.
                 // If no level has the key, the result is null, not an exception, so callers that
                 // concatenate or measure the text must handle null.
-                return ResourceManager.GetString("AppCommands_Graphics_InsertTrend_Title", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_Graphics_InsertTrend_Title", resourceCulture);
             }
         }
         
@@ -25,13 +25,13 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string AppCommands_Graphics_InsertTrend_TooltipDescription {
             get {
-                return ResourceManager.GetString("AppCommands_Graphics_InsertTrend_TooltipDescription", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_Graphics_InsertTrend_TooltipDescription", resourceCulture);
             }
         }
         
         public static string AppCommands_Graphics_InsertTrend_TooltipTitle {
             get {
-                return ResourceManager.GetString("AppCommands_Graphics_InsertTrend_TooltipTitle", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_Graphics_InsertTrend_TooltipTitle", resourceCulture);
             }
         }
         
@@ -42,19 +42,19 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string AppCommands_Graphics_InsertUserObject_Title {
             get {
-                return ResourceManager.GetString("AppCommands_Graphics_InsertUserObject_Title", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_Graphics_InsertUserObject_Title", resourceCulture);
             }
         }
         
         public static string AppCommands_Graphics_InsertUserObject_TooltipDescription {
             get {
-                return ResourceManager.GetString("AppCommands_Graphics_InsertUserObject_TooltipDescription", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_Graphics_InsertUserObject_TooltipDescription", resourceCulture);
             }
         }
         
         public static string AppCommands_Graphics_InsertUserObject_TooltipTitle {
             get {
-                return ResourceManager.GetString("AppCommands_Graphics_InsertUserObject_TooltipTitle", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_Graphics_InsertUserObject_TooltipTitle", resourceCulture);
             }
         }
         
@@ -64,73 +64,73 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string AppCommands_Graphics_MoveBackmost_Title {
             get {
-                return ResourceManager.GetString("AppCommands_Graphics_MoveBackmost_Title", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_Graphics_MoveBackmost_Title", resourceCulture);
             }
         }
         
         public static string AppCommands_Graphics_MoveBackmost_TooltipDescription {
             get {
-                return ResourceManager.GetString("AppCommands_Graphics_MoveBackmost_TooltipDescription", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_Graphics_MoveBackmost_TooltipDescription", resourceCulture);
             }
         }
         
         public static string AppCommands_Graphics_MoveBackmost_TooltipTitle {
             get {
-                return ResourceManager.GetString("AppCommands_Graphics_MoveBackmost_TooltipTitle", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_Graphics_MoveBackmost_TooltipTitle", resourceCulture);
             }
         }
         
         public static string AppCommands_Graphics_MoveToBack_Title {
             get {
-                return ResourceManager.GetString("AppCommands_Graphics_MoveToBack_Title", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_Graphics_MoveToBack_Title", resourceCulture);
             }
         }
         
         public static string AppCommands_Graphics_MoveToBack_TooltipDescription {
             get {
-                return ResourceManager.GetString("AppCommands_Graphics_MoveToBack_TooltipDescription", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_Graphics_MoveToBack_TooltipDescription", resourceCulture);
             }
         }
         
         public static string AppCommands_Graphics_MoveToBack_TooltipTitle {
             get {
-                return ResourceManager.GetString("AppCommands_Graphics_MoveToBack_TooltipTitle", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_Graphics_MoveToBack_TooltipTitle", resourceCulture);
             }
         }
         
         public static string AppCommands_Graphics_MoveToFront_Title {
             get {
-                return ResourceManager.GetString("AppCommands_Graphics_MoveToFront_Title", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_Graphics_MoveToFront_Title", resourceCulture);
             }
         }
         
         public static string AppCommands_Graphics_MoveToFront_TooltipDescription {
             get {
-                return ResourceManager.GetString("AppCommands_Graphics_MoveToFront_TooltipDescription", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_Graphics_MoveToFront_TooltipDescription", resourceCulture);
             }
         }
         
         public static string AppCommands_Graphics_MoveToFront_TooltipTitle {
             get {
-                return ResourceManager.GetString("AppCommands_Graphics_MoveToFront_TooltipTitle", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_Graphics_MoveToFront_TooltipTitle", resourceCulture);
             }
         }
         
         public static string AppCommands_Graphics_MoveTopmost_Title {
             get {
-                return ResourceManager.GetString("AppCommands_Graphics_MoveTopmost_Title", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_Graphics_MoveTopmost_Title", resourceCulture);
             }
         }
         
         public static string AppCommands_Graphics_MoveTopmost_TooltipDescription {
             get {
-                return ResourceManager.GetString("AppCommands_Graphics_MoveTopmost_TooltipDescription", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_Graphics_MoveTopmost_TooltipDescription", resourceCulture);
             }
         }
         
         public static string AppCommands_Graphics_MoveTopmost_TooltipTitle {
             get {
-                return ResourceManager.GetString("AppCommands_Graphics_MoveTopmost_TooltipTitle", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_Graphics_MoveTopmost_TooltipTitle", resourceCulture);
             }
         }
         
@@ -140,55 +140,55 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string AppCommands_Graphics_ResizeHeight_Title {
             get {
-                return ResourceManager.GetString("AppCommands_Graphics_ResizeHeight_Title", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_Graphics_ResizeHeight_Title", resourceCulture);
             }
         }
         
         public static string AppCommands_Graphics_ResizeHeight_TooltipDescription {
             get {
-                return ResourceManager.GetString("AppCommands_Graphics_ResizeHeight_TooltipDescription", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_Graphics_ResizeHeight_TooltipDescription", resourceCulture);
             }
         }
         
         public static string AppCommands_Graphics_ResizeHeight_TooltipTitle {
             get {
-                return ResourceManager.GetString("AppCommands_Graphics_ResizeHeight_TooltipTitle", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_Graphics_ResizeHeight_TooltipTitle", resourceCulture);
             }
         }
         
         public static string AppCommands_Graphics_ResizeWidth_Title {
             get {
-                return ResourceManager.GetString("AppCommands_Graphics_ResizeWidth_Title", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_Graphics_ResizeWidth_Title", resourceCulture);
             }
         }
         
         public static string AppCommands_Graphics_ResizeWidth_TooltipDescription {
             get {
-                return ResourceManager.GetString("AppCommands_Graphics_ResizeWidth_TooltipDescription", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_Graphics_ResizeWidth_TooltipDescription", resourceCulture);
             }
         }
         
         public static string AppCommands_Graphics_ResizeWidth_TooltipTitle {
             get {
-                return ResourceManager.GetString("AppCommands_Graphics_ResizeWidth_TooltipTitle", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_Graphics_ResizeWidth_TooltipTitle", resourceCulture);
             }
         }
         
         public static string AppCommands_Graphics_ResizeWidthHeight_Title {
             get {
-                return ResourceManager.GetString("AppCommands_Graphics_ResizeWidthHeight_Title", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_Graphics_ResizeWidthHeight_Title", resourceCulture);
             }
         }
         
         public static string AppCommands_Graphics_ResizeWidthHeight_TooltipDescription {
             get {
-                return ResourceManager.GetString("AppCommands_Graphics_ResizeWidthHeight_TooltipDescription", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_Graphics_ResizeWidthHeight_TooltipDescription", resourceCulture);
             }
         }
         
         public static string AppCommands_Graphics_ResizeWidthHeight_TooltipTitle {
             get {
-                return ResourceManager.GetString("AppCommands_Graphics_ResizeWidthHeight_TooltipTitle", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_Graphics_ResizeWidthHeight_TooltipTitle", resourceCulture);
             }
         }
         
@@ -199,54 +199,54 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string AppCommands_HasEngineeringAccess_Title {
             get {
-                return ResourceManager.GetString("AppCommands_HasEngineeringAccess_Title", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_HasEngineeringAccess_Title", resourceCulture);
             }
         }
         
         public static string AppCommands_HasEngineeringAccess_TooltipDescription {
             get {
-                return ResourceManager.GetString("AppCommands_HasEngineeringAccess_TooltipDescription", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_HasEngineeringAccess_TooltipDescription", resourceCulture);
             }
         }
         
         /// <summary>
         /// There is no caching in these getters. Every read performs a fresh ResourceManager lookup
-        /// with the current value of Hvh4ynG8va8, so a culture change takes effect on the next read
+        /// with the current value of resourceCulture, so a culture change takes effect on the next read
         /// without reloading anything.
         /// </summary>
         public static string AppCommands_Help_Title {
             get {
-                return ResourceManager.GetString("AppCommands_Help_Title", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_Help_Title", resourceCulture);
             }
         }
         
         public static string AppCommands_Help_TooltipDescription {
             get {
-                return ResourceManager.GetString("AppCommands_Help_TooltipDescription", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_Help_TooltipDescription", resourceCulture);
             }
         }
         
         public static string AppCommands_Help_TooltipTitle {
             get {
-                return ResourceManager.GetString("AppCommands_Help_TooltipTitle", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_Help_TooltipTitle", resourceCulture);
             }
         }
         
         public static string AppCommands_Import_Title {
             get {
-                return ResourceManager.GetString("AppCommands_Import_Title", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_Import_Title", resourceCulture);
             }
         }
         
         public static string AppCommands_Import_TooltipDescription {
             get {
-                return ResourceManager.GetString("AppCommands_Import_TooltipDescription", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_Import_TooltipDescription", resourceCulture);
             }
         }
         
         public static string AppCommands_Import_TooltipTitle {
             get {
-                return ResourceManager.GetString("AppCommands_Import_TooltipTitle", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_Import_TooltipTitle", resourceCulture);
             }
         }
         
@@ -256,7 +256,7 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string AppCommands_ImportLanguage_TooltipDescription {
             get {
-                return ResourceManager.GetString("AppCommands_ImportLanguage_TooltipDescription", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_ImportLanguage_TooltipDescription", resourceCulture);
             }
         }
         
@@ -267,37 +267,37 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string AppCommands_RemoveTags_Title {
             get {
-                return ResourceManager.GetString("AppCommands_RemoveTags_Title", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_RemoveTags_Title", resourceCulture);
             }
         }
         
         public static string AppCommands_RemoveTags_TooltipDescription {
             get {
-                return ResourceManager.GetString("AppCommands_RemoveTags_TooltipDescription", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_RemoveTags_TooltipDescription", resourceCulture);
             }
         }
         
         public static string AppCommands_RemoveTags_TooltipTitle {
             get {
-                return ResourceManager.GetString("AppCommands_RemoveTags_TooltipTitle", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_RemoveTags_TooltipTitle", resourceCulture);
             }
         }
         
         public static string AppCommands_ImportRecipe_Title {
             get {
-                return ResourceManager.GetString("AppCommands_ImportRecipe_Title", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_ImportRecipe_Title", resourceCulture);
             }
         }
         
         public static string AppCommands_ImportRecipe_TooltipDescription {
             get {
-                return ResourceManager.GetString("AppCommands_ImportRecipe_TooltipDescription", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_ImportRecipe_TooltipDescription", resourceCulture);
             }
         }
         
         public static string AppCommands_ImportRecipe_TooltipTitle {
             get {
-                return ResourceManager.GetString("AppCommands_ImportRecipe_TooltipTitle", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_ImportRecipe_TooltipTitle", resourceCulture);
             }
         }
         
@@ -306,156 +306,156 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string AppCommands_ImportTunneling_TooltipDescription {
             get {
-                return ResourceManager.GetString("AppCommands_ImportTunneling_TooltipDescription", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_ImportTunneling_TooltipDescription", resourceCulture);
             }
         }
         
         /// <summary>
         /// All accessors are static and read-only, and they share whatever ResourceManager and
-        /// Hvh4ynG8va8 the class holds. Changing either one affects every text in this table at
+        /// resourceCulture the class holds. Changing either one affects every text in this table at
         /// once.
         /// </summary>
         public static string AppCommands_InitialUser_Title {
             get {
-                return ResourceManager.GetString("AppCommands_InitialUser_Title", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_InitialUser_Title", resourceCulture);
             }
         }
         
         public static string AppCommands_InitialUser_TooltipDescription {
             get {
-                return ResourceManager.GetString("AppCommands_InitialUser_TooltipDescription", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_InitialUser_TooltipDescription", resourceCulture);
             }
         }
         
         public static string AppCommands_InitialUser_TooltipTitle {
             get {
-                return ResourceManager.GetString("AppCommands_InitialUser_TooltipTitle", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_InitialUser_TooltipTitle", resourceCulture);
             }
         }
         
         public static string AppCommands_InsertAlarm_Title {
             get {
-                return ResourceManager.GetString("AppCommands_InsertAlarm_Title", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_InsertAlarm_Title", resourceCulture);
             }
         }
         
         public static string AppCommands_InsertAlarm_TooltipDescription {
             get {
-                return ResourceManager.GetString("AppCommands_InsertAlarm_TooltipDescription", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_InsertAlarm_TooltipDescription", resourceCulture);
             }
         }
         
         public static string AppCommands_InsertAlarm_TooltipTitle {
             get {
-                return ResourceManager.GetString("AppCommands_InsertAlarm_TooltipTitle", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_InsertAlarm_TooltipTitle", resourceCulture);
             }
         }
         
         public static string AppCommands_InsertChart_Title {
             get {
-                return ResourceManager.GetString("AppCommands_InsertChart_Title", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_InsertChart_Title", resourceCulture);
             }
         }
         
         public static string AppCommands_InsertChart_TooltipDescription {
             get {
-                return ResourceManager.GetString("AppCommands_InsertChart_TooltipDescription", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_InsertChart_TooltipDescription", resourceCulture);
             }
         }
         
         public static string AppCommands_InsertChart_TooltipTitle {
             get {
-                return ResourceManager.GetString("AppCommands_InsertChart_TooltipTitle", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_InsertChart_TooltipTitle", resourceCulture);
             }
         }
         
         public static string AppCommands_InsertDataGrid_Title {
             get {
-                return ResourceManager.GetString("AppCommands_InsertDataGrid_Title", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_InsertDataGrid_Title", resourceCulture);
             }
         }
         
         public static string AppCommands_InsertDataGrid_TooltipDescription {
             get {
-                return ResourceManager.GetString("AppCommands_InsertDataGrid_TooltipDescription", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_InsertDataGrid_TooltipDescription", resourceCulture);
             }
         }
         
         public static string AppCommands_InsertDataGrid_TooltipTitle {
             get {
-                return ResourceManager.GetString("AppCommands_InsertDataGrid_TooltipTitle", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_InsertDataGrid_TooltipTitle", resourceCulture);
             }
         }
         
         public static string AppCommands_InsertDriverItem_Title {
             get {
-                return ResourceManager.GetString("AppCommands_InsertDriverItem_Title", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_InsertDriverItem_Title", resourceCulture);
             }
         }
         
         public static string AppCommands_InsertDriverItem_TooltipDescription {
             get {
-                return ResourceManager.GetString("AppCommands_InsertDriverItem_TooltipDescription", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_InsertDriverItem_TooltipDescription", resourceCulture);
             }
         }
         
         public static string AppCommands_InsertDriverItem_TooltipTitle {
             get {
-                return ResourceManager.GetString("AppCommands_InsertDriverItem_TooltipTitle", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_InsertDriverItem_TooltipTitle", resourceCulture);
             }
         }
         
         public static string AppCommands_InsertEvent_Title {
             get {
-                return ResourceManager.GetString("AppCommands_InsertEvent_Title", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_InsertEvent_Title", resourceCulture);
             }
         }
         
         public static string AppCommands_InsertEvent_TooltipDescription {
             get {
-                return ResourceManager.GetString("AppCommands_InsertEvent_TooltipDescription", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_InsertEvent_TooltipDescription", resourceCulture);
             }
         }
         
         public static string AppCommands_InsertEvent_TooltipTitle {
             get {
-                return ResourceManager.GetString("AppCommands_InsertEvent_TooltipTitle", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_InsertEvent_TooltipTitle", resourceCulture);
             }
         }
         
         public static string AppCommands_InsertHistory_Title {
             get {
-                return ResourceManager.GetString("AppCommands_InsertHistory_Title", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_InsertHistory_Title", resourceCulture);
             }
         }
         
         public static string AppCommands_InsertHistory_TooltipDescription {
             get {
-                return ResourceManager.GetString("AppCommands_InsertHistory_TooltipDescription", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_InsertHistory_TooltipDescription", resourceCulture);
             }
         }
         
         public static string AppCommands_InsertHistory_TooltipTitle {
             get {
-                return ResourceManager.GetString("AppCommands_InsertHistory_TooltipTitle", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_InsertHistory_TooltipTitle", resourceCulture);
             }
         }
         
         public static string AppCommands_InsertImage_Title {
             get {
-                return ResourceManager.GetString("AppCommands_InsertImage_Title", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_InsertImage_Title", resourceCulture);
             }
         }
         
         public static string AppCommands_InsertImage_TooltipDescription {
             get {
-                return ResourceManager.GetString("AppCommands_InsertImage_TooltipDescription", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_InsertImage_TooltipDescription", resourceCulture);
             }
         }
         
         public static string AppCommands_InsertImage_TooltipTitle {
             get {
-                return ResourceManager.GetString("AppCommands_InsertImage_TooltipTitle", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_InsertImage_TooltipTitle", resourceCulture);
             }
         }
         
@@ -465,19 +465,19 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string AppCommands_InsertOPCItem_Title {
             get {
-                return ResourceManager.GetString("AppCommands_InsertOPCItem_Title", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_InsertOPCItem_Title", resourceCulture);
             }
         }
         
         public static string AppCommands_InsertOPCItem_TooltipDescription {
             get {
-                return ResourceManager.GetString("AppCommands_InsertOPCItem_TooltipDescription", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_InsertOPCItem_TooltipDescription", resourceCulture);
             }
         }
         
         public static string AppCommands_InsertOPCItem_TooltipTitle {
             get {
-                return ResourceManager.GetString("AppCommands_InsertOPCItem_TooltipTitle", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_InsertOPCItem_TooltipTitle", resourceCulture);
             }
         }
         
@@ -487,37 +487,37 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string AppCommands_InsertPIItem_Title {
             get {
-                return ResourceManager.GetString("AppCommands_InsertPIItem_Title", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_InsertPIItem_Title", resourceCulture);
             }
         }
         
         public static string AppCommands_InsertPIItem_TooltipDescription {
             get {
-                return ResourceManager.GetString("AppCommands_InsertPIItem_TooltipDescription", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_InsertPIItem_TooltipDescription", resourceCulture);
             }
         }
         
         public static string AppCommands_InsertPIItem_TooltipTitle {
             get {
-                return ResourceManager.GetString("AppCommands_InsertPIItem_TooltipTitle", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_InsertPIItem_TooltipTitle", resourceCulture);
             }
         }
         
         public static string AppCommands_InsertTag_Title {
             get {
-                return ResourceManager.GetString("AppCommands_InsertTag_Title", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_InsertTag_Title", resourceCulture);
             }
         }
         
         public static string AppCommands_InsertTag_TooltipDescription {
             get {
-                return ResourceManager.GetString("AppCommands_InsertTag_TooltipDescription", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_InsertTag_TooltipDescription", resourceCulture);
             }
         }
         
         public static string AppCommands_InsertTag_TooltipTitle {
             get {
-                return ResourceManager.GetString("AppCommands_InsertTag_TooltipTitle", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_InsertTag_TooltipTitle", resourceCulture);
             }
         }
         
@@ -527,13 +527,13 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string AppCommands_IsFullScreen_Title {
             get {
-                return ResourceManager.GetString("AppCommands_IsFullScreen_Title", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_IsFullScreen_Title", resourceCulture);
             }
         }
         
         public static string AppCommands_IsFullScreen_TooltipDescription {
             get {
-                return ResourceManager.GetString("AppCommands_IsFullScreen_TooltipDescription", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_IsFullScreen_TooltipDescription", resourceCulture);
             }
         }
         
@@ -542,121 +542,121 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string AppCommands_KeepEvents_Title {
             get {
-                return ResourceManager.GetString("AppCommands_KeepEvents_Title", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_KeepEvents_Title", resourceCulture);
             }
         }
         
         public static string AppCommands_KeepEvents_TooltipDescription {
             get {
-                return ResourceManager.GetString("AppCommands_KeepEvents_TooltipDescription", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_KeepEvents_TooltipDescription", resourceCulture);
             }
         }
         
         public static string AppCommands_LogicalTree_Title {
             get {
-                return ResourceManager.GetString("AppCommands_LogicalTree_Title", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_LogicalTree_Title", resourceCulture);
             }
         }
         
         public static string AppCommands_LogicalTree_TooltipDescription {
             get {
-                return ResourceManager.GetString("AppCommands_LogicalTree_TooltipDescription", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_LogicalTree_TooltipDescription", resourceCulture);
             }
         }
         
         public static string AppCommands_LogicalTree_TooltipTitle {
             get {
-                return ResourceManager.GetString("AppCommands_LogicalTree_TooltipTitle", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_LogicalTree_TooltipTitle", resourceCulture);
             }
         }
         
         public static string AppCommands_LogLevel_Title {
             get {
-                return ResourceManager.GetString("AppCommands_LogLevel_Title", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_LogLevel_Title", resourceCulture);
             }
         }
         
         public static string AppCommands_LogLevel_TooltipDescription {
             get {
-                return ResourceManager.GetString("AppCommands_LogLevel_TooltipDescription", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_LogLevel_TooltipDescription", resourceCulture);
             }
         }
         
         public static string AppCommands_LogLevel_TooltipTitle {
             get {
-                return ResourceManager.GetString("AppCommands_LogLevel_TooltipTitle", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_LogLevel_TooltipTitle", resourceCulture);
             }
         }
         
         public static string AppCommands_LogWindow_Title {
             get {
-                return ResourceManager.GetString("AppCommands_LogWindow_Title", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_LogWindow_Title", resourceCulture);
             }
         }
         
         public static string AppCommands_LogWindow_TooltipDescription {
             get {
-                return ResourceManager.GetString("AppCommands_LogWindow_TooltipDescription", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_LogWindow_TooltipDescription", resourceCulture);
             }
         }
         
         public static string AppCommands_LogWindow_TooltipTitle {
             get {
-                return ResourceManager.GetString("AppCommands_LogWindow_TooltipTitle", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_LogWindow_TooltipTitle", resourceCulture);
             }
         }
         
         public static string AppCommands_ManageDBConn_Title {
             get {
-                return ResourceManager.GetString("AppCommands_ManageDBConn_Title", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_ManageDBConn_Title", resourceCulture);
             }
         }
         
         public static string AppCommands_ManageDBConn_TooltipDescription {
             get {
-                return ResourceManager.GetString("AppCommands_ManageDBConn_TooltipDescription", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_ManageDBConn_TooltipDescription", resourceCulture);
             }
         }
         
         public static string AppCommands_ManageDBConn_TooltipTitle {
             get {
-                return ResourceManager.GetString("AppCommands_ManageDBConn_TooltipTitle", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_ManageDBConn_TooltipTitle", resourceCulture);
             }
         }
         
         public static string AppCommands_NavigationTree_Title {
             get {
-                return ResourceManager.GetString("AppCommands_NavigationTree_Title", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_NavigationTree_Title", resourceCulture);
             }
         }
         
         public static string AppCommands_NavigationTree_TooltipDescription {
             get {
-                return ResourceManager.GetString("AppCommands_NavigationTree_TooltipDescription", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_NavigationTree_TooltipDescription", resourceCulture);
             }
         }
         
         public static string AppCommands_NavigationTree_TooltipTitle {
             get {
-                return ResourceManager.GetString("AppCommands_NavigationTree_TooltipTitle", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_NavigationTree_TooltipTitle", resourceCulture);
             }
         }
         
         public static string AppCommands_NewTunneling_Title {
             get {
-                return ResourceManager.GetString("AppCommands_NewTunneling_Title", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_NewTunneling_Title", resourceCulture);
             }
         }
         
         public static string AppCommands_NewTunneling_TooltipDescription {
             get {
-                return ResourceManager.GetString("AppCommands_NewTunneling_TooltipDescription", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_NewTunneling_TooltipDescription", resourceCulture);
             }
         }
         
         public static string AppCommands_NewTunneling_TooltipTitle {
             get {
-                return ResourceManager.GetString("AppCommands_NewTunneling_TooltipTitle", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_NewTunneling_TooltipTitle", resourceCulture);
             }
         }
         
@@ -668,13 +668,13 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string AppCommands_Number_Title {
             get {
-                return ResourceManager.GetString("AppCommands_Number_Title", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_Number_Title", resourceCulture);
             }
         }
         
         public static string AppCommands_NumberChck_Title {
             get {
-                return ResourceManager.GetString("AppCommands_NumberChck_Title", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_NumberChck_Title", resourceCulture);
             }
         }
         
@@ -684,13 +684,13 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string AppCommands_NumberOfDecimals_TooltipDescription {
             get {
-                return ResourceManager.GetString("AppCommands_NumberOfDecimals_TooltipDescription", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_NumberOfDecimals_TooltipDescription", resourceCulture);
             }
         }
         
         public static string AppCommands_NumberOfDecimals_TooltipTitle {
             get {
-                return ResourceManager.GetString("AppCommands_NumberOfDecimals_TooltipTitle", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_NumberOfDecimals_TooltipTitle", resourceCulture);
             }
         }
         
@@ -700,121 +700,121 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string AppCommands_NumberOfDecimalsChck_TooltipDescription {
             get {
-                return ResourceManager.GetString("AppCommands_NumberOfDecimalsChck_TooltipDescription", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_NumberOfDecimalsChck_TooltipDescription", resourceCulture);
             }
         }
         
         public static string AppCommands_NumberOfDecimalsChck_TooltipTitle {
             get {
-                return ResourceManager.GetString("AppCommands_NumberOfDecimalsChck_TooltipTitle", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_NumberOfDecimalsChck_TooltipTitle", resourceCulture);
             }
         }
         
         public static string AppCommands_OPCServer_Title {
             get {
-                return ResourceManager.GetString("AppCommands_OPCServer_Title", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_OPCServer_Title", resourceCulture);
             }
         }
         
         public static string AppCommands_OPCServer_TooltipDescription {
             get {
-                return ResourceManager.GetString("AppCommands_OPCServer_TooltipDescription", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_OPCServer_TooltipDescription", resourceCulture);
             }
         }
         
         public static string AppCommands_OPCServer_TooltipTitle {
             get {
-                return ResourceManager.GetString("AppCommands_OPCServer_TooltipTitle", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_OPCServer_TooltipTitle", resourceCulture);
             }
         }
         
         public static string AppCommands_OutputWindow_Title {
             get {
-                return ResourceManager.GetString("AppCommands_OutputWindow_Title", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_OutputWindow_Title", resourceCulture);
             }
         }
         
         public static string AppCommands_OutputWindow_TooltipDescription {
             get {
-                return ResourceManager.GetString("AppCommands_OutputWindow_TooltipDescription", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_OutputWindow_TooltipDescription", resourceCulture);
             }
         }
         
         public static string AppCommands_OutputWindow_TooltipTitle {
             get {
-                return ResourceManager.GetString("AppCommands_OutputWindow_TooltipTitle", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_OutputWindow_TooltipTitle", resourceCulture);
             }
         }
         
         public static string AppCommands_Profile_Title {
             get {
-                return ResourceManager.GetString("AppCommands_Profile_Title", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_Profile_Title", resourceCulture);
             }
         }
         
         public static string AppCommands_Profile_TooltipDescription {
             get {
-                return ResourceManager.GetString("AppCommands_Profile_TooltipDescription", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_Profile_TooltipDescription", resourceCulture);
             }
         }
         
         public static string AppCommands_Profile_TooltipTitle {
             get {
-                return ResourceManager.GetString("AppCommands_Profile_TooltipTitle", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_Profile_TooltipTitle", resourceCulture);
             }
         }
         
         public static string AppCommands_PropertyWindow_Title {
             get {
-                return ResourceManager.GetString("AppCommands_PropertyWindow_Title", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_PropertyWindow_Title", resourceCulture);
             }
         }
         
         public static string AppCommands_PropertyWindow_TooltipDescription {
             get {
-                return ResourceManager.GetString("AppCommands_PropertyWindow_TooltipDescription", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_PropertyWindow_TooltipDescription", resourceCulture);
             }
         }
         
         public static string AppCommands_PropertyWindow_TooltipTitle {
             get {
-                return ResourceManager.GetString("AppCommands_PropertyWindow_TooltipTitle", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_PropertyWindow_TooltipTitle", resourceCulture);
             }
         }
         
         public static string AppCommands_Redo_Title {
             get {
-                return ResourceManager.GetString("AppCommands_Redo_Title", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_Redo_Title", resourceCulture);
             }
         }
         
         public static string AppCommands_Redo_TooltipDescription {
             get {
-                return ResourceManager.GetString("AppCommands_Redo_TooltipDescription", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_Redo_TooltipDescription", resourceCulture);
             }
         }
         
         public static string AppCommands_Redo_TooltipTitle {
             get {
-                return ResourceManager.GetString("AppCommands_Redo_TooltipTitle", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_Redo_TooltipTitle", resourceCulture);
             }
         }
         
         public static string AppCommands_RemoveAlarm_Title {
             get {
-                return ResourceManager.GetString("AppCommands_RemoveAlarm_Title", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_RemoveAlarm_Title", resourceCulture);
             }
         }
         
         public static string AppCommands_RemoveAlarm_TooltipDescription {
             get {
-                return ResourceManager.GetString("AppCommands_RemoveAlarm_TooltipDescription", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_RemoveAlarm_TooltipDescription", resourceCulture);
             }
         }
         
         public static string AppCommands_RemoveAlarm_TooltipTitle {
             get {
-                return ResourceManager.GetString("AppCommands_RemoveAlarm_TooltipTitle", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_RemoveAlarm_TooltipTitle", resourceCulture);
             }
         }
         
@@ -824,163 +824,163 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string AppCommands_RemoveAllTunneling_Title {
             get {
-                return ResourceManager.GetString("AppCommands_RemoveAllTunneling_Title", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_RemoveAllTunneling_Title", resourceCulture);
             }
         }
         
         public static string AppCommands_RemoveAllTunneling_TooltipDescription {
             get {
-                return ResourceManager.GetString("AppCommands_RemoveAllTunneling_TooltipDescription", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_RemoveAllTunneling_TooltipDescription", resourceCulture);
             }
         }
         
         public static string AppCommands_RemoveAllTunneling_TooltipTitle {
             get {
-                return ResourceManager.GetString("AppCommands_RemoveAllTunneling_TooltipTitle", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_RemoveAllTunneling_TooltipTitle", resourceCulture);
             }
         }
         
         public static string AppCommands_RemoveChart_Title {
             get {
-                return ResourceManager.GetString("AppCommands_RemoveChart_Title", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_RemoveChart_Title", resourceCulture);
             }
         }
         
         public static string AppCommands_RemoveChart_TooltipDescription {
             get {
-                return ResourceManager.GetString("AppCommands_RemoveChart_TooltipDescription", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_RemoveChart_TooltipDescription", resourceCulture);
             }
         }
         
         public static string AppCommands_RemoveChart_TooltipTitle {
             get {
-                return ResourceManager.GetString("AppCommands_RemoveChart_TooltipTitle", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_RemoveChart_TooltipTitle", resourceCulture);
             }
         }
         
         public static string AppCommands_RemoveDataGrid_Title {
             get {
-                return ResourceManager.GetString("AppCommands_RemoveDataGrid_Title", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_RemoveDataGrid_Title", resourceCulture);
             }
         }
         
         public static string AppCommands_RemoveDataGrid_TooltipDescription {
             get {
-                return ResourceManager.GetString("AppCommands_RemoveDataGrid_TooltipDescription", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_RemoveDataGrid_TooltipDescription", resourceCulture);
             }
         }
         
         public static string AppCommands_RemoveDataGrid_TooltipTitle {
             get {
-                return ResourceManager.GetString("AppCommands_RemoveDataGrid_TooltipTitle", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_RemoveDataGrid_TooltipTitle", resourceCulture);
             }
         }
         
         public static string AppCommands_RemoveDriverItem_Title {
             get {
-                return ResourceManager.GetString("AppCommands_RemoveDriverItem_Title", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_RemoveDriverItem_Title", resourceCulture);
             }
         }
         
         public static string AppCommands_RemoveDriverItem_TooltipDescription {
             get {
-                return ResourceManager.GetString("AppCommands_RemoveDriverItem_TooltipDescription", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_RemoveDriverItem_TooltipDescription", resourceCulture);
             }
         }
         
         public static string AppCommands_RemoveDriverItem_TooltipTitle {
             get {
-                return ResourceManager.GetString("AppCommands_RemoveDriverItem_TooltipTitle", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_RemoveDriverItem_TooltipTitle", resourceCulture);
             }
         }
         
         public static string AppCommands_RemoveEvent_Title {
             get {
-                return ResourceManager.GetString("AppCommands_RemoveEvent_Title", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_RemoveEvent_Title", resourceCulture);
             }
         }
         
         public static string AppCommands_RemoveEvent_TooltipDescription {
             get {
-                return ResourceManager.GetString("AppCommands_RemoveEvent_TooltipDescription", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_RemoveEvent_TooltipDescription", resourceCulture);
             }
         }
         
         public static string AppCommands_RemoveEvent_TooltipTitle {
             get {
-                return ResourceManager.GetString("AppCommands_RemoveEvent_TooltipTitle", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_RemoveEvent_TooltipTitle", resourceCulture);
             }
         }
         
         public static string AppCommands_RemoveHistory_Title {
             get {
-                return ResourceManager.GetString("AppCommands_RemoveHistory_Title", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_RemoveHistory_Title", resourceCulture);
             }
         }
         
         public static string AppCommands_RemoveHistory_TooltipDescription {
             get {
-                return ResourceManager.GetString("AppCommands_RemoveHistory_TooltipDescription", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_RemoveHistory_TooltipDescription", resourceCulture);
             }
         }
         
         public static string AppCommands_RemoveHistory_TooltipTitle {
             get {
-                return ResourceManager.GetString("AppCommands_RemoveHistory_TooltipTitle", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_RemoveHistory_TooltipTitle", resourceCulture);
             }
         }
         
         public static string AppCommands_RemoveImage_Title {
             get {
-                return ResourceManager.GetString("AppCommands_RemoveImage_Title", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_RemoveImage_Title", resourceCulture);
             }
         }
         
         public static string AppCommands_RemoveImage_TooltipDescription {
             get {
-                return ResourceManager.GetString("AppCommands_RemoveImage_TooltipDescription", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_RemoveImage_TooltipDescription", resourceCulture);
             }
         }
         
         public static string AppCommands_RemoveImage_TooltipTitle {
             get {
-                return ResourceManager.GetString("AppCommands_RemoveImage_TooltipTitle", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_RemoveImage_TooltipTitle", resourceCulture);
             }
         }
         
         public static string AppCommands_RemoveOPCItem_Title {
             get {
-                return ResourceManager.GetString("AppCommands_RemoveOPCItem_Title", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_RemoveOPCItem_Title", resourceCulture);
             }
         }
         
         public static string AppCommands_RemoveOPCItem_TooltipDescription {
             get {
-                return ResourceManager.GetString("AppCommands_RemoveOPCItem_TooltipDescription", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_RemoveOPCItem_TooltipDescription", resourceCulture);
             }
         }
         
         public static string AppCommands_RemoveOPCItem_TooltipTitle {
             get {
-                return ResourceManager.GetString("AppCommands_RemoveOPCItem_TooltipTitle", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_RemoveOPCItem_TooltipTitle", resourceCulture);
             }
         }
         
         public static string AppCommands_RemovePIItem_Title {
             get {
-                return ResourceManager.GetString("AppCommands_RemovePIItem_Title", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_RemovePIItem_Title", resourceCulture);
             }
         }
         
         public static string AppCommands_RemovePIItem_TooltipDescription {
             get {
-                return ResourceManager.GetString("AppCommands_RemovePIItem_TooltipDescription", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_RemovePIItem_TooltipDescription", resourceCulture);
             }
         }
         
         public static string AppCommands_RemovePIItem_TooltipTitle {
             get {
-                return ResourceManager.GetString("AppCommands_RemovePIItem_TooltipTitle", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_RemovePIItem_TooltipTitle", resourceCulture);
             }
         }
         
@@ -989,55 +989,55 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string AppCommands_RemoveTag_Title {
             get {
-                return ResourceManager.GetString("AppCommands_RemoveTag_Title", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_RemoveTag_Title", resourceCulture);
             }
         }
         
         public static string AppCommands_RemoveTag_TooltipDescription {
             get {
-                return ResourceManager.GetString("AppCommands_RemoveTag_TooltipDescription", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_RemoveTag_TooltipDescription", resourceCulture);
             }
         }
         
         public static string AppCommands_RemoveTag_TooltipTitle {
             get {
-                return ResourceManager.GetString("AppCommands_RemoveTag_TooltipTitle", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_RemoveTag_TooltipTitle", resourceCulture);
             }
         }
         
         public static string AppCommands_RemoveTunneling_Title {
             get {
-                return ResourceManager.GetString("AppCommands_RemoveTunneling_Title", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_RemoveTunneling_Title", resourceCulture);
             }
         }
         
         public static string AppCommands_RemoveTunneling_TooltipDescription {
             get {
-                return ResourceManager.GetString("AppCommands_RemoveTunneling_TooltipDescription", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_RemoveTunneling_TooltipDescription", resourceCulture);
             }
         }
         
         public static string AppCommands_RemoveTunneling_TooltipTitle {
             get {
-                return ResourceManager.GetString("AppCommands_RemoveTunneling_TooltipTitle", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_RemoveTunneling_TooltipTitle", resourceCulture);
             }
         }
         
         public static string AppCommands_Restart_Title {
             get {
-                return ResourceManager.GetString("AppCommands_Restart_Title", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_Restart_Title", resourceCulture);
             }
         }
         
         public static string AppCommands_Restart_TooltipDescription {
             get {
-                return ResourceManager.GetString("AppCommands_Restart_TooltipDescription", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_Restart_TooltipDescription", resourceCulture);
             }
         }
         
         public static string AppCommands_Restart_TooltipTitle {
             get {
-                return ResourceManager.GetString("AppCommands_Restart_TooltipTitle", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_Restart_TooltipTitle", resourceCulture);
             }
         }
         
@@ -1047,13 +1047,13 @@ namespace ConfigSuite.Internationalization {
         /// </summary>
         public static string AppCommands_Run_Title {
             get {
-                return ResourceManager.GetString("AppCommands_Run_Title", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_Run_Title", resourceCulture);
             }
         }
         
         public static string AppCommands_Run_TooltipDescription {
             get {
-                return ResourceManager.GetString("AppCommands_Run_TooltipDescription", Hvh4ynG8va8);
+                return ResourceManager.GetString("AppCommands_Run_TooltipDescription", resourceCulture);
             }
         }
     }
