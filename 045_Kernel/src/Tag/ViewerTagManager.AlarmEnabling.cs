@@ -17,13 +17,13 @@ namespace Kernel.Tag
         public static void EnableHi(string tag, double limit, string message, int priority)
         {
             RemoveSubscription(tag, "Hi");
-            Iu5fzUe1uV.EnableHi(tag, limit, message, priority);
+            tagsClient.EnableHi(tag, limit, message, priority);
         }
 
         public static void DisableHi(string tag)
         {
             RemoveSubscription(tag, "Hi");
-            Iu5fzUe1uV.DisableHi(tag);
+            tagsClient.DisableHi(tag);
         }
 
         /// <summary>
@@ -32,30 +32,30 @@ namespace Kernel.Tag
         /// </summary>
         public static void EnableHiHi(string tag, double limit)
         {
-            Iu5fzUe1uV.EnableHiHi(tag, limit);
+            tagsClient.EnableHiHi(tag, limit);
         }
 
         public static void EnableHiHi(string tag, double limit, string message, int priority)
         {
             RemoveSubscription(tag, "HiHi");
-            Iu5fzUe1uV.EnableHiHi(tag, limit, message, priority);
+            tagsClient.EnableHiHi(tag, limit, message, priority);
         }
 
         public static void DisableHiHi(string tag)
         {
             RemoveSubscription(tag, "HiHi");
-            Iu5fzUe1uV.DisableHiHi(tag);
+            tagsClient.DisableHiHi(tag);
         }
 
         public static void EnableDeviation(string tag, double variance, int timeToLevelUp)
         {
-            Iu5fzUe1uV.EnableDeviation(tag, variance, timeToLevelUp);
+            tagsClient.EnableDeviation(tag, variance, timeToLevelUp);
         }
 
         public static void EnableDeviation(string tag, double variance, int timeToLevelUp, string message, int priority)
         {
             RemoveSubscription(tag, "Deviation");
-            Iu5fzUe1uV.EnableDeviation(tag, variance, timeToLevelUp, message, priority);
+            tagsClient.EnableDeviation(tag, variance, timeToLevelUp, message, priority);
         }
 
         /// <summary>
@@ -64,55 +64,55 @@ namespace Kernel.Tag
         /// </summary>
         public static void DisableDeviation(string tag)
         {
-            Iu5fzUe1uV.DisableDeviation(tag);
+            tagsClient.DisableDeviation(tag);
         }
 
         public static void EnableWatchDog(string tag, int time)
         {
-            Iu5fzUe1uV.EnableWatchDog(tag, time);
+            tagsClient.EnableWatchDog(tag, time);
         }
 
         public static void EnableWatchDog(string tag, int time, string message, int priority)
         {
             RemoveSubscription(tag, "WatchDog");
-            Iu5fzUe1uV.EnableWatchDog(tag, time, message, priority);
+            tagsClient.EnableWatchDog(tag, time, message, priority);
         }
 
         public static void DisableWatchDog(string tag)
         {
-            Iu5fzUe1uV.DisableWatchDog(tag);
+            tagsClient.DisableWatchDog(tag);
         }
 
         public static void EnableFreeze(string tag, double deadband, int time)
         {
-            Iu5fzUe1uV.EnableFreeze(tag, deadband, time);
+            tagsClient.EnableFreeze(tag, deadband, time);
         }
 
         public static void EnableFreeze(string tag, double deadband, int time, string message, int priority)
         {
             RemoveSubscription(tag, "Freeze");
-            Iu5fzUe1uV.EnableFreeze(tag, deadband, time, message, priority);
+            tagsClient.EnableFreeze(tag, deadband, time, message, priority);
         }
 
         public static void DisableFreeze(string tag)
         {
-            Iu5fzUe1uV.DisableFreeze(tag);
+            tagsClient.DisableFreeze(tag);
         }
 
         public static void EnableBooleanTrue(string tag)
         {
-            Iu5fzUe1uV.EnableBooleanTrue(tag);
+            tagsClient.EnableBooleanTrue(tag);
         }
 
         public static void EnableBooleanTrue(string tag, string message, int priority)
         {
             RemoveSubscription(tag, "True");
-            Iu5fzUe1uV.EnableBooleanTrue(tag, message, priority);
+            tagsClient.EnableBooleanTrue(tag, message, priority);
         }
 
         public static void DisableBooleanTrue(string tag)
         {
-            Iu5fzUe1uV.DisableBooleanTrue(tag);
+            tagsClient.DisableBooleanTrue(tag);
         }
 
         /// <summary>
@@ -122,18 +122,18 @@ namespace Kernel.Tag
         public static void EnableBooleanFalse(string tag)
         {
             RemoveSubscription(tag, "False");
-            Iu5fzUe1uV.EnableBooleanFalse(tag);
+            tagsClient.EnableBooleanFalse(tag);
         }
 
         public static void EnableBooleanFalse(string tag, string message, int priority)
         {
             RemoveSubscription(tag, "False");
-            Iu5fzUe1uV.EnableBooleanFalse(tag, message, priority);
+            tagsClient.EnableBooleanFalse(tag, message, priority);
         }
 
         public static void DisableBooleanFalse(string tag)
         {
-            Iu5fzUe1uV.DisableBooleanFalse(tag);
+            tagsClient.DisableBooleanFalse(tag);
         }
 
         #endregion HandleAlarm Subscriptions
@@ -241,16 +241,16 @@ namespace Kernel.Tag
 
         /// <summary>
         /// The call is passed through unchanged. startDate may be null, and how types and state are
-        /// read is left to Iu5fzUe1uV.
+        /// read is left to tagsClient.
         /// </summary>
         public static List<string> GetAllAlarmedTags(DateTime? startDate, List<string> types, int state)
         {
-            return Iu5fzUe1uV.GetAllAlarmedTags(startDate, types, state);
+            return tagsClient.GetAllAlarmedTags(startDate, types, state);
         }
 
         public static List<string> GetAllAcknowledgedTags(DateTime? startDate, List<string> types, int state)
         {
-            return Iu5fzUe1uV.GetAllAcknowledgedTags(startDate, types, state);
+            return tagsClient.GetAllAcknowledgedTags(startDate, types, state);
         }
     }
 }

@@ -20,7 +20,7 @@ namespace Kernel.Tag
         {
             // The alarm queries have no null check on the tag service, so they depend on it being
             // set before any call.
-            return Iu5fzUe1uV.GetAllNormalizedTags(startDate, types, state);
+            return tagsClient.GetAllNormalizedTags(startDate, types, state);
         }
 
         /// <summary>
@@ -30,7 +30,7 @@ namespace Kernel.Tag
         /// <returns>the number of tags</returns>
         public static int GetAlarmedTagsNumber(DateTime? startDate, List<string> types, int state)
         {
-            return Iu5fzUe1uV.GetAlarmedTagsNumber(startDate, types, state);
+            return tagsClient.GetAlarmedTagsNumber(startDate, types, state);
         }
 
         /// <summary>
@@ -40,7 +40,7 @@ namespace Kernel.Tag
         /// <returns>the number of tags</returns>
         public static int GetAcknowledgedTagsNumber(DateTime? startDate, List<string> types, int state)
         {
-            return Iu5fzUe1uV.GetAcknowledgedTagsNumber(startDate, types, state);
+            return tagsClient.GetAcknowledgedTagsNumber(startDate, types, state);
         }
 
         /// <summary>
@@ -50,7 +50,7 @@ namespace Kernel.Tag
         /// <returns>the number of tags</returns>
         public static int GetNormalizedTagsNumber(DateTime? startDate, List<string> types, int state)
         {
-            return Iu5fzUe1uV.GetNormalizedTagsNumber(startDate, types, state);
+            return tagsClient.GetNormalizedTagsNumber(startDate, types, state);
         }
 
         /// <summary>
@@ -61,7 +61,7 @@ namespace Kernel.Tag
         /// <returns>the state of the tag</returns>
         public static string GetTagAlarmStatus(string tagName, string type)
         {
-            return Iu5fzUe1uV.GetTagAlarmStatus(tagName, type);
+            return tagsClient.GetTagAlarmStatus(tagName, type);
         }
 
         /// <summary>
@@ -72,7 +72,7 @@ namespace Kernel.Tag
         /// <returns>the list of alarms</returns>
         public static List<string> GetTagAlarmsByState(string tagName, int state)
         {
-            return Iu5fzUe1uV.GetTagAlarmsByState(tagName, state);
+            return tagsClient.GetTagAlarmsByState(tagName, state);
         }
 
         /// <summary>
@@ -81,7 +81,7 @@ namespace Kernel.Tag
         /// <param name="tagName">tag name</param>
         public static void Ack(string tagName, List<string> types)
         {
-            Iu5fzUe1uV.Ack(tagName, types);
+            tagsClient.Ack(tagName, types);
         }
 
         /// <summary>
@@ -90,7 +90,7 @@ namespace Kernel.Tag
         /// </summary>
         public static List<string> Filter(string tagName, Dictionary<string, List<string>> filters, bool satisfies, bool excludeMembers)
         {
-            return Iu5fzUe1uV.Filter(tagName, filters, satisfies, excludeMembers).ToList();
+            return tagsClient.Filter(tagName, filters, satisfies, excludeMembers).ToList();
         }
 
         /// <summary>
@@ -100,7 +100,7 @@ namespace Kernel.Tag
         /// <returns>the list of tag names</returns>
         public static List<string> GetTagsFromGroup(string groupName, bool showError = true)
         {
-            return Iu5fzUe1uV.GetTagsFromGroup(groupName, showError);
+            return tagsClient.GetTagsFromGroup(groupName, showError);
         }
 
         /// <summary>
@@ -110,7 +110,7 @@ namespace Kernel.Tag
         /// <returns>the list of tag names</returns>
         public static List<string> GetTagsFromGroupId(string groupId)
         {
-            return Iu5fzUe1uV.GetTagsFromGroupId(groupId);
+            return tagsClient.GetTagsFromGroupId(groupId);
         }
 
         /// <summary>
@@ -120,7 +120,7 @@ namespace Kernel.Tag
         /// <returns>a list of param</returns>
         public static List<Dictionary<string, string>> GetNotificationInfo(string groupName)
         {
-            return Iu5fzUe1uV.GetNotificationInfo(groupName);
+            return tagsClient.GetNotificationInfo(groupName);
         }
 
         /// <summary>
@@ -130,7 +130,7 @@ namespace Kernel.Tag
         /// <param name="notificationAlias">alias of the notification</param>
         public static Dictionary<string, string> GetNotificationInfo(string groupName, string notificationAlias)
         {
-            return Iu5fzUe1uV.GetNotificationInfo(groupName, notificationAlias);
+            return tagsClient.GetNotificationInfo(groupName, notificationAlias);
         }
 
         /// <summary>
@@ -142,7 +142,7 @@ namespace Kernel.Tag
         /// <returns>int 0-fail 1-ok</returns>
         public static int CreateNotification(string groupName, string alias, Dictionary<string, string> properties)
         {
-            return Iu5fzUe1uV.CreateNotification(groupName, alias, properties);
+            return tagsClient.CreateNotification(groupName, alias, properties);
         }
 
         /// <summary>
@@ -153,7 +153,7 @@ namespace Kernel.Tag
         /// <returns>int 0-fail 1-ok</returns>
         public static int DeleteNotification(string groupName, string alias)
         {
-            return Iu5fzUe1uV.DeleteNotification(groupName, alias);
+            return tagsClient.DeleteNotification(groupName, alias);
         }
 
         /// <summary>
@@ -167,11 +167,11 @@ namespace Kernel.Tag
             // Each typed fake tag is created on the first request for that type and cached in its
             // own static field. Later calls return the same instance. The comparison uses the enum
             // member name, for example "Boolean", and is case-sensitive.
-            if (tagType == EnumTagType.Boolean.ToString()) return XkoycKr38Z ??= factory.Create(EnumTagType.Boolean) as TagBool;
-            else if (tagType == EnumTagType.DateTime.ToString()) return gQ1yUar7S1 ??= factory.Create(EnumTagType.DateTime) as TagDateTime;
-            else if (tagType == EnumTagType.Float.ToString()) return uUJyi5jOHg ??= factory.Create(EnumTagType.Float) as TagFloat;
-            else if (tagType == EnumTagType.Integer.ToString()) return ACKyEgYIUv ??= factory.Create(EnumTagType.Integer) as TagInteger;
-            else if (tagType == EnumTagType.String.ToString()) return wicypnNoX8 ??= factory.Create(EnumTagType.String) as TagString;
+            if (tagType == EnumTagType.Boolean.ToString()) return boolTag ??= factory.Create(EnumTagType.Boolean) as TagBool;
+            else if (tagType == EnumTagType.DateTime.ToString()) return dateTimeTag ??= factory.Create(EnumTagType.DateTime) as TagDateTime;
+            else if (tagType == EnumTagType.Float.ToString()) return floatTag ??= factory.Create(EnumTagType.Float) as TagFloat;
+            else if (tagType == EnumTagType.Integer.ToString()) return firstHelper ??= factory.Create(EnumTagType.Integer) as TagInteger;
+            else if (tagType == EnumTagType.String.ToString()) return secondHelper ??= factory.Create(EnumTagType.String) as TagString;
             // Unknown types get a fresh None tag on every call; this result is not cached.
             return factory.Create(EnumTagType.None);
         }
@@ -185,8 +185,8 @@ namespace Kernel.Tag
         {
             // Without a tag service the creation and deletion methods report failure as false
             // instead of throwing.
-            if (Iu5fzUe1uV == null) return false;
-            return Iu5fzUe1uV.Create(docName);
+            if (tagsClient == null) return false;
+            return tagsClient.Create(docName);
         }
 
         /// <summary>
@@ -198,8 +198,8 @@ namespace Kernel.Tag
         /// <returns>true-ok, false-fail</returns>
         public static bool CreateTag(string docName, string tagName, string type)
         {
-            if (Iu5fzUe1uV == null) return false;
-            return Iu5fzUe1uV.CreateTag(docName, tagName, type);
+            if (tagsClient == null) return false;
+            return tagsClient.CreateTag(docName, tagName, type);
         }
 
         /// <summary>
@@ -214,8 +214,8 @@ namespace Kernel.Tag
         /// <returns>true-ok, false-fail</returns>
         public static bool CreateArray(string docName, string tagName, string type, int dim1, int dim2, int dim3)
         {
-            if (Iu5fzUe1uV == null) return false;
-            return Iu5fzUe1uV.CreateArray(docName, tagName, type, dim1, dim2, dim3);
+            if (tagsClient == null) return false;
+            return tagsClient.CreateArray(docName, tagName, type, dim1, dim2, dim3);
         }
 
         /// <summary>
@@ -229,7 +229,7 @@ namespace Kernel.Tag
         {
             // There is no null check on the tag service here either. The negative result codes
             // described above come straight from the service.
-            return Iu5fzUe1uV.CopyDataTypes(tagToCopy, tagToPaste, CopyAllProperties);
+            return tagsClient.CopyDataTypes(tagToCopy, tagToPaste, CopyAllProperties);
         }
 
         /// <summary>
@@ -241,8 +241,8 @@ namespace Kernel.Tag
         /// <returns>true-ok, false-fail</returns>
         public static bool CreateDynamicTag(string docName, string tagName, string type)
         {
-            if (Iu5fzUe1uV == null) return false;
-            return Iu5fzUe1uV.CreateDynamicTag(docName, tagName, type);
+            if (tagsClient == null) return false;
+            return tagsClient.CreateDynamicTag(docName, tagName, type);
         }
 
         /// <summary>
@@ -252,8 +252,8 @@ namespace Kernel.Tag
         /// <returns>true-ok, false-fail</returns>
         public static bool DeleteTag(string tagName)
         {
-            if (Iu5fzUe1uV == null) return false;
-            return Iu5fzUe1uV.DeleteTag(tagName);
+            if (tagsClient == null) return false;
+            return tagsClient.DeleteTag(tagName);
         }
 
         /// <summary>
@@ -265,8 +265,8 @@ namespace Kernel.Tag
         {
             // Without a tag service the info queries return a new empty list, so callers can
             // iterate without a null check.
-            if (Iu5fzUe1uV is null) return new List<string>();
-            return Iu5fzUe1uV.GetCommunicationInfo(tagName);
+            if (tagsClient is null) return new List<string>();
+            return tagsClient.GetCommunicationInfo(tagName);
         }
 
         /// <summary>
@@ -276,8 +276,8 @@ namespace Kernel.Tag
         /// <returns>the list of properties</returns>
         public static List<string> GetSimulationInfo(string tagName)
         {
-            if (Iu5fzUe1uV is null) return new List<string>();
-            return Iu5fzUe1uV.GetSimulationInfo(tagName);
+            if (tagsClient is null) return new List<string>();
+            return tagsClient.GetSimulationInfo(tagName);
         }
 
         /// <summary>
@@ -287,8 +287,8 @@ namespace Kernel.Tag
         /// <returns>the list of properties</returns>
         public static List<string> GetHistoryInfo(string tagName)
         {
-            if (Iu5fzUe1uV is null) return new List<string>();
-            return Iu5fzUe1uV.GetHistoryInfo(tagName);
+            if (tagsClient is null) return new List<string>();
+            return tagsClient.GetHistoryInfo(tagName);
         }
 
         /// <summary>
@@ -298,8 +298,8 @@ namespace Kernel.Tag
         /// <returns>the list of properties</returns>
         public static List<string> GetAlarmHistoryInfo(string tagName)
         {
-            if (Iu5fzUe1uV is null) return new List<string>();
-            return Iu5fzUe1uV.GetAlarmHistoryInfo(tagName);
+            if (tagsClient is null) return new List<string>();
+            return tagsClient.GetAlarmHistoryInfo(tagName);
         }
 
         /// <summary>
@@ -309,8 +309,8 @@ namespace Kernel.Tag
         /// <returns>the list of properties</returns>
         public static List<string> GetAlarmInfo(string tagName)
         {
-            if (Iu5fzUe1uV is null) return new List<string>();
-            return Iu5fzUe1uV.GetAlarmInfo(tagName);
+            if (tagsClient is null) return new List<string>();
+            return tagsClient.GetAlarmInfo(tagName);
         }
 
         /// <summary>
@@ -320,8 +320,8 @@ namespace Kernel.Tag
         /// <returns>the list of properties</returns>
         public static List<string> GetTriggersInfo(string tagName)
         {
-            if (Iu5fzUe1uV is null) return new List<string>();
-            return Iu5fzUe1uV.GetTriggersInfo(tagName);
+            if (tagsClient is null) return new List<string>();
+            return tagsClient.GetTriggersInfo(tagName);
         }
 
         /// <summary>
@@ -331,8 +331,8 @@ namespace Kernel.Tag
         /// <returns>the list of tag names</returns>
         public static List<string> GetListOfTags(string docName)
         {
-            if (Iu5fzUe1uV is null) return new List<string>();
-            return Iu5fzUe1uV.GetListOfTags(docName);
+            if (tagsClient is null) return new List<string>();
+            return tagsClient.GetListOfTags(docName);
         }
 
         /// <summary>
@@ -342,8 +342,8 @@ namespace Kernel.Tag
         /// <returns>true-ok, false-fail</returns>
         public static bool CreateTagsGroup(string groupName)
         {
-            if (Iu5fzUe1uV == null) return false;
-            return Iu5fzUe1uV.CreateTagsGroup(groupName);
+            if (tagsClient == null) return false;
+            return tagsClient.CreateTagsGroup(groupName);
         }
 
         /// <summary>
@@ -353,8 +353,8 @@ namespace Kernel.Tag
         /// <returns>true-ok, false-fail</returns>
         public static bool DeleteTagsGroup(string groupName)
         {
-            if (Iu5fzUe1uV == null) return false;
-            return Iu5fzUe1uV.DeleteTagsGroup(groupName);
+            if (tagsClient == null) return false;
+            return tagsClient.DeleteTagsGroup(groupName);
         }
 
         /// <summary>
@@ -365,8 +365,8 @@ namespace Kernel.Tag
         /// <returns>true-ok, false-fail</returns>
         public static bool AddTagsToGroup(string groupName, List<string> tagsName)
         {
-            if (Iu5fzUe1uV == null) return false;
-            return Iu5fzUe1uV.AddTagsToGroup(groupName, tagsName);
+            if (tagsClient == null) return false;
+            return tagsClient.AddTagsToGroup(groupName, tagsName);
         }
 
         /// <summary>
@@ -377,8 +377,8 @@ namespace Kernel.Tag
         /// <returns>true-ok, false-fail</returns>
         public static bool RemoveTagsFromGroup(string groupName, List<string> tagsName)
         {
-            if (Iu5fzUe1uV == null) return false;
-            return Iu5fzUe1uV.RemoveTagsFromGroup(groupName, tagsName);
+            if (tagsClient == null) return false;
+            return tagsClient.RemoveTagsFromGroup(groupName, tagsName);
         }
 
         /// <summary>
@@ -388,43 +388,43 @@ namespace Kernel.Tag
         /// </summary>
         public static void FillViewerTags()
         {
-            if (Iu5fzUe1uV is null) return;
+            if (tagsClient is null) return;
             var hardwareTags = new List<string>();
             // The service fills the hardware tag list through the ref argument while returning the
             // viewer tags. The list must be created first so the call has somewhere to write.
-            var viewerTags = Iu5fzUe1uV.GetViewerTags(ref hardwareTags);
+            var viewerTags = tagsClient.GetViewerTags(ref hardwareTags);
             // The set is cleared and reused rather than replaced, so code holding a reference to
             // it sees the new contents.
-            if (zLKysLUW8y is null)
-                zLKysLUW8y = new HashSet<string>();
+            if (viewerTagNames is null)
+                viewerTagNames = new HashSet<string>();
             else
-                zLKysLUW8y.Clear();
-            zLKysLUW8y.UnionWith(viewerTags);
+                viewerTagNames.Clear();
+            viewerTagNames.UnionWith(viewerTags);
             // With no hardware tags, no timer is created and nothing is saved, even if viewer tags
             // exist.
             if (hardwareTags.Count > 0)
             {
                 // The pending-value dictionary is created once and kept across calls. Keys from
                 // earlier calls stay in it.
-                if (t1QyMVTbtn is null)
-                    t1QyMVTbtn = new Dictionary<string, object?>();
+                if (viewerTagValues is null)
+                    viewerTagValues = new Dictionary<string, object?>();
 
                 foreach (var tag in hardwareTags)
-                    t1QyMVTbtn.TryAdd(tag.ToUpper(), null);
+                    viewerTagValues.TryAdd(tag.ToUpper(), null);
 
                 // The previous timer is disposed before a new one is made, so repeated calls leave
                 // only one timer raising saves.
-                if (p0By41uCMs is not null)
+                if (timer is not null)
                 {
-                    p0By41uCMs.Dispose();
-                    p0By41uCMs = null;
+                    timer.Dispose();
+                    timer = null;
                 }
 
                 // The interval is in milliseconds, so 1000 means one save check per second.
                 // System.Timers.Timer repeats by default.
-                p0By41uCMs = new System.Timers.Timer(1000);
-                p0By41uCMs.Elapsed += OnTimerTriggered;
-                p0By41uCMs.Start();
+                timer = new System.Timers.Timer(1000);
+                timer.Elapsed += OnTimerTriggered;
+                timer.Start();
             }
         }
 
@@ -437,16 +437,16 @@ namespace Kernel.Tag
             // keeps one tick from overlapping the next. Any writer that fills in values needs to
             // take the same lock. The timer is only started after this dictionary exists, so the
             // lock target is never null here.
-            lock (t1QyMVTbtn)
+            lock (viewerTagValues)
             {
                 try
                 {
                     // The retentive store is created lazily on the first tick and retried on later
                     // ticks. If creation still leaves it null, this tick does nothing and the
                     // pending values stay queued.
-                    if (LIByOtR1ap is null)
-                        NBNfuekbdP();
-                    if (LIByOtR1ap is not null)
+                    if (retentiveValue is null)
+                        ReadFileRetentive();
+                    if (retentiveValue is not null)
                     {
                         // All viewer tags are saved to one file, ViewerTags.rv, under the remote
                         // tags path.
@@ -454,27 +454,27 @@ namespace Kernel.Tag
                         // Despite its name, this flag means "at least one value was moved this
                         // tick". When nothing changed, the file is not rewritten.
                         var firstTime = false;
-                        foreach (var tag in t1QyMVTbtn)
+                        foreach (var tag in viewerTagValues)
                         {
                             // A null entry means there is no change since the last save. This also
                             // means a tag whose new value is genuinely null can never be queued
                             // for saving.
                             if (tag.Value == null)
                                 continue;
-                            object? value = t1QyMVTbtn[tag.Key];
+                            object? value = viewerTagValues[tag.Key];
                             // The entry is reset to null before the value is copied into the
                             // store, so the same value is not written again on the next tick. Only
                             // the value of an existing key is replaced, and no keys are added or
                             // removed during the loop.
-                            t1QyMVTbtn[tag.Key] = null;
-                            LIByOtR1ap[tag.Key] = value;
+                            viewerTagValues[tag.Key] = null;
+                            retentiveValue[tag.Key] = value;
                             firstTime = true;
                         }
                         // The whole store is saved once per tick, after every pending value has
                         // been copied. For example, three changed tags in one second produce one
                         // file write, not three.
                         if (firstTime)
-                            LIByOtR1ap.Save(path);
+                            retentiveValue.Save(path);
                     }
                 }
                 catch { }

@@ -21,7 +21,7 @@ namespace Kernel.Tag
 
             try
             {
-                if (Nmqy6NhQYe == null)
+                if (tagProperties == null)
                     return;
 
                 #region Aggiornamento Cache
@@ -30,80 +30,80 @@ namespace Kernel.Tag
                     TagKey currentUser = new TagKey("CurrentUser".ToUpper());
                     // On the first call for a key, only the property from GetTagProperty is stored
                     // and the value passed in is dropped; it is applied from the next call onward.
-                    if (!Nmqy6NhQYe.ContainsKey(currentUser))
+                    if (!tagProperties.ContainsKey(currentUser))
                     {
                         ITagProperty currentUserProp = GetTagProperty(currentUser, false);
                         // Checked again because GetTagProperty runs between the first check and
                         // the Add, and the key may exist by then.
-                        if (!Nmqy6NhQYe.ContainsKey(currentUser))
-                            Nmqy6NhQYe.Add(currentUser, currentUserProp);
+                        if (!tagProperties.ContainsKey(currentUser))
+                            tagProperties.Add(currentUser, currentUserProp);
                     }
                     else
-                        Nmqy6NhQYe[currentUser].Value = value == null ? "" : value.ToString();
+                        tagProperties[currentUser].Value = value == null ? "" : value.ToString();
                 }
                 else if ("CurrentUserProfile" == viewerTag)
                 {
                     TagKey currentUserProfileKey = new TagKey("CurrentUserProfile".ToUpper());
-                    if (!Nmqy6NhQYe.ContainsKey(currentUserProfileKey))
+                    if (!tagProperties.ContainsKey(currentUserProfileKey))
                     {
                         ITagProperty currentUserProfileProp = GetTagProperty(currentUserProfileKey, false);
-                        if (!Nmqy6NhQYe.ContainsKey(currentUserProfileKey))
-                            Nmqy6NhQYe.Add(currentUserProfileKey, currentUserProfileProp);
+                        if (!tagProperties.ContainsKey(currentUserProfileKey))
+                            tagProperties.Add(currentUserProfileKey, currentUserProfileProp);
                     }
                     else
-                        Nmqy6NhQYe[currentUserProfileKey].Value = value == null ? "" : value.ToString();
+                        tagProperties[currentUserProfileKey].Value = value == null ? "" : value.ToString();
                 }
                 else if ("UserActiveTime" == viewerTag)
                 {
                     TagKey userActiveTimeKey = new TagKey("UserActiveTime".ToUpper());
                     // A key that is present but holds null is treated as missing. It is removed
                     // and fetched again, because setting Value on null would throw.
-                    if (!Nmqy6NhQYe.ContainsKey(userActiveTimeKey) || Nmqy6NhQYe[userActiveTimeKey] == null)
+                    if (!tagProperties.ContainsKey(userActiveTimeKey) || tagProperties[userActiveTimeKey] == null)
                     {
-                        if (Nmqy6NhQYe.ContainsKey(userActiveTimeKey))
-                            Nmqy6NhQYe.Remove(userActiveTimeKey);
+                        if (tagProperties.ContainsKey(userActiveTimeKey))
+                            tagProperties.Remove(userActiveTimeKey);
 
                         ITagProperty userActiveTimeProp = GetTagProperty(userActiveTimeKey, false);
-                        if (!Nmqy6NhQYe.ContainsKey(userActiveTimeKey))
-                            Nmqy6NhQYe.Add(userActiveTimeKey, userActiveTimeProp);
+                        if (!tagProperties.ContainsKey(userActiveTimeKey))
+                            tagProperties.Add(userActiveTimeKey, userActiveTimeProp);
                     }
                     else if (value is int)
-                        Nmqy6NhQYe[userActiveTimeKey].Value = (int)value;
+                        tagProperties[userActiveTimeKey].Value = (int)value;
                     else
-                        Nmqy6NhQYe[userActiveTimeKey].Value = 0;
+                        tagProperties[userActiveTimeKey].Value = 0;
                 }
                 else if ("UserActivatedTime" == viewerTag)
                 {
                     TagKey userActivatedTimeKey = new TagKey("UserActivatedTime".ToUpper());
-                    if (!Nmqy6NhQYe.ContainsKey(userActivatedTimeKey))
+                    if (!tagProperties.ContainsKey(userActivatedTimeKey))
                     {
                         ITagProperty userActivatedTimeProp = GetTagProperty(userActivatedTimeKey, false);
-                        if (!Nmqy6NhQYe.ContainsKey(userActivatedTimeKey))
-                            Nmqy6NhQYe.Add(userActivatedTimeKey, userActivatedTimeProp);
+                        if (!tagProperties.ContainsKey(userActivatedTimeKey))
+                            tagProperties.Add(userActivatedTimeKey, userActivatedTimeProp);
                     }
                     else
                     {
                         // Reset first, so that if building the DateTime throws (for example with
                         // ticks beyond DateTime.MaxValue), the catch leaves MinValue rather than
                         // the old time.
-                        Nmqy6NhQYe[userActivatedTimeKey].Value = DateTime.MinValue;
+                        tagProperties[userActivatedTimeKey].Value = DateTime.MinValue;
 
                         // The value is in ticks. Zero or a negative value means no activation and
                         // maps to DateTime.MinValue.
                         if (value is long)
-                            Nmqy6NhQYe[userActivatedTimeKey].Value = (long)value <= 0 ? DateTime.MinValue : new DateTime(long.Parse(value.ToString()));
+                            tagProperties[userActivatedTimeKey].Value = (long)value <= 0 ? DateTime.MinValue : new DateTime(long.Parse(value.ToString()));
                         else
-                            Nmqy6NhQYe[userActivatedTimeKey].Value = DateTime.MinValue;
+                            tagProperties[userActivatedTimeKey].Value = DateTime.MinValue;
                     }
                 }
                 else if ("InactiveTime" == viewerTag)
                 {
                     TagKey inactiveTimeKey = new TagKey("InactiveTime".ToUpper());
-                    if (!Nmqy6NhQYe.ContainsKey(inactiveTimeKey))
+                    if (!tagProperties.ContainsKey(inactiveTimeKey))
                     {
                         ITagProperty inactiveTimeProp = GetTagProperty(inactiveTimeKey, false);
-                        if (!Nmqy6NhQYe.ContainsKey(inactiveTimeKey))
-                            Nmqy6NhQYe.Add(inactiveTimeKey, inactiveTimeProp);
+                        if (!tagProperties.ContainsKey(inactiveTimeKey))
+                            tagProperties.Add(inactiveTimeKey, inactiveTimeProp);
                     }
                     else if (value is long && !string.IsNullOrEmpty(CurrentUserName))
                     {
@@ -117,30 +117,30 @@ namespace Kernel.Tag
                             tempo = (int)durata.TotalSeconds;
                         }
 
-                        object previous = Nmqy6NhQYe[inactiveTimeKey].Value;
+                        object previous = tagProperties[inactiveTimeKey].Value;
                         // LastUserInteraction is stamped only when the previous stored value was
                         // an int 0 and the new one is over 1 s.
                         if (previous is int && (int)previous == 0 && tempo > 1)
                             LastUserInteraction = DateTime.Now;
 
-                        Nmqy6NhQYe[inactiveTimeKey].Value = tempo;
+                        tagProperties[inactiveTimeKey].Value = tempo;
                     }
                     else
-                        Nmqy6NhQYe[inactiveTimeKey].Value = 0;
+                        tagProperties[inactiveTimeKey].Value = 0;
                 }
                 else if ("ViewerIP" == viewerTag || "ViewerMachineName" == viewerTag)
                 {
                     // The upper-cased name is used as the key, so both tags share this branch and
                     // stay case-consistent with the other keys.
                     TagKey viewerTagKey = new TagKey(viewerTag.ToUpper());
-                    if (!Nmqy6NhQYe.ContainsKey(viewerTagKey))
+                    if (!tagProperties.ContainsKey(viewerTagKey))
                     {
                         ITagProperty viewerTagProp = GetTagProperty(viewerTagKey, false);
-                        if (!Nmqy6NhQYe.ContainsKey(viewerTagKey))
-                            Nmqy6NhQYe.Add(viewerTagKey, viewerTagProp);
+                        if (!tagProperties.ContainsKey(viewerTagKey))
+                            tagProperties.Add(viewerTagKey, viewerTagProp);
                     }
                     else
-                        Nmqy6NhQYe[viewerTagKey].Value = value == null ? "" : value.ToString();
+                        tagProperties[viewerTagKey].Value = value == null ? "" : value.ToString();
                 }
                 #endregion
             }
@@ -150,58 +150,58 @@ namespace Kernel.Tag
 
         public static string[] RetrieveAllTagsName(bool includeSystemTags = true)
         {
-            // With no Iu5fzUe1uV, the result is a one-element array holding the engine error text,
+            // With no tagsClient, the result is a one-element array holding the engine error text,
             // not an empty array, so callers listing names will show that text as an entry.
-            if (Iu5fzUe1uV != null)
-                return Iu5fzUe1uV.RetrieveAllTagsName(includeSystemTags);
+            if (tagsClient != null)
+                return tagsClient.RetrieveAllTagsName(includeSystemTags);
             else
                 return new string[] { StringTable.ViewerTagManager_EngineError };
         }
 
         public static string[] RetrieveAllManagersNames()
         {
-            if (Iu5fzUe1uV != null)
-                return Iu5fzUe1uV.RetrieveAllManagersNames();
+            if (tagsClient != null)
+                return tagsClient.RetrieveAllManagersNames();
             else
                 return new string[] { StringTable.ViewerTagManager_EngineError };
         }
 
         public static string[] RetrieveTagsNameByManager(string managerName, bool flatTags)
         {
-            if (Iu5fzUe1uV != null)
-                return Iu5fzUe1uV.RetrieveTagsNameByManager(managerName, flatTags);
+            if (tagsClient != null)
+                return tagsClient.RetrieveTagsNameByManager(managerName, flatTags);
             else
                 return new string[] { StringTable.ViewerTagManager_EngineError };
         }
 
         public static Dictionary<string, string> RetrieveTagsNameTypeByManager(string managerName, bool flatTags)
         {
-            if (Iu5fzUe1uV != null)
-                return Iu5fzUe1uV.RetrieveTagsNameTypeByManager(managerName, flatTags);
+            if (tagsClient != null)
+                return tagsClient.RetrieveTagsNameTypeByManager(managerName, flatTags);
             else
                 return new Dictionary<string, string>();
         }
 
         public static string[] GetManagers()
         {
-            if (Iu5fzUe1uV != null)
-                return Iu5fzUe1uV.GetManagers();
+            if (tagsClient != null)
+                return tagsClient.GetManagers();
             else
                 return new string[] { StringTable.ViewerTagManager_EngineError };
         }
 
         public static string[] GetUDTs()
         {
-            if (Iu5fzUe1uV != null)
-                return Iu5fzUe1uV.GetUDTs();
+            if (tagsClient != null)
+                return tagsClient.GetUDTs();
 
             return new string[] { StringTable.ViewerTagManager_EngineError };
         }
 
         public static bool IsManagerValid(string managerName)
         {
-            if (Iu5fzUe1uV != null)
-                return Iu5fzUe1uV.IsManagerValid(managerName);
+            if (tagsClient != null)
+                return tagsClient.IsManagerValid(managerName);
 
             // With no engine, every manager is reported as invalid.
             return false;
@@ -210,18 +210,18 @@ namespace Kernel.Tag
         public static void EnableLoLo(string tag, double limit)
         {
             // With no engine, the call does nothing and gives no error.
-            if (Iu5fzUe1uV == null)
+            if (tagsClient == null)
                 return;
 
-            Iu5fzUe1uV.EnableLoLo(tag, limit);
+            tagsClient.EnableLoLo(tag, limit);
         }
 
         public static void EnableLoLo(string tag, double limit, string message, int priority)
         {
-            if (Iu5fzUe1uV == null)
+            if (tagsClient == null)
                 return;
 
-            Iu5fzUe1uV.EnableLoLo(tag, limit, message, priority);
+            tagsClient.EnableLoLo(tag, limit, message, priority);
             // Only the overloads with a message and priority refresh the event properties. The
             // limit-only overloads leave them unchanged.
             UpdateEventProperties(tag, "LoLo");
@@ -229,43 +229,43 @@ namespace Kernel.Tag
 
         public static void DisableLoLo(string tag)
         {
-            if (Iu5fzUe1uV == null)
+            if (tagsClient == null)
                 return;
 
-            Iu5fzUe1uV.DisableLoLo(tag);
+            tagsClient.DisableLoLo(tag);
         }
 
         public static void EnableLo(string tag, double limit)
         {
-            if (Iu5fzUe1uV == null)
+            if (tagsClient == null)
                 return;
 
-            Iu5fzUe1uV.EnableLo(tag, limit);
+            tagsClient.EnableLo(tag, limit);
         }
 
         public static void EnableLo(string tag, double limit, string message, int priority)
         {
-            if (Iu5fzUe1uV == null)
+            if (tagsClient == null)
                 return;
 
-            Iu5fzUe1uV.EnableLo(tag, limit, message, priority);
+            tagsClient.EnableLo(tag, limit, message, priority);
             UpdateEventProperties(tag, "Lo");
         }
 
         public static void DisableLo(string tag)
         {
-            if (Iu5fzUe1uV == null)
+            if (tagsClient == null)
                 return;
 
-            Iu5fzUe1uV.DisableLo(tag);
+            tagsClient.DisableLo(tag);
         }
 
         public static void EnableHi(string tag, double limit)
         {
-            if (Iu5fzUe1uV == null)
+            if (tagsClient == null)
                 return;
 
-            Iu5fzUe1uV.EnableHi(tag, limit);
+            tagsClient.EnableHi(tag, limit);
         }
     }
 }

@@ -36,14 +36,14 @@ namespace Kernel.Tag
                     }
                 }
 
-                System.Threading.Monitor.Enter(Nmqy6NhQYe);
+                System.Threading.Monitor.Enter(tagProperties);
 
                 System.Console.WriteLine(">> Clearing Tag Subscription " + String.Concat(names));
 
                 foreach (string name in names)
                 {
                     string name2 = TagKey.FormatTagName(GetFullTagName(name));
-                    var c = Nmqy6NhQYe.Keys.GetEnumerator();
+                    var c = tagProperties.Keys.GetEnumerator();
                     try
                     {
                         while (c.MoveNext())
@@ -75,15 +75,15 @@ namespace Kernel.Tag
                         TagKey tagKey = enumerator.Current;
                         if (tagKey != null)
                         {
-                            Iu5fzUe1uV.Unsubscribe(tagKey.ToString());
+                            tagsClient.Unsubscribe(tagKey.ToString());
                         }
                         else
                         {
-                            Iu5fzUe1uV.Unsubscribe(tagKey.Name);
+                            tagsClient.Unsubscribe(tagKey.Name);
                         }
                         // Each key is removed from the map right after its unsubscribe call, so
                         // the two stay in step per key.
-                        Nmqy6NhQYe.Remove(tagKey);
+                        tagProperties.Remove(tagKey);
                     }
                 }
                 finally
@@ -100,7 +100,7 @@ namespace Kernel.Tag
                 if (mutex != null && mutexWasCreated)
                 {
                     mutex.ReleaseMutex();
-                    System.Threading.Monitor.Exit(Nmqy6NhQYe);
+                    System.Threading.Monitor.Exit(tagProperties);
                 }
             }
         }
@@ -125,14 +125,14 @@ namespace Kernel.Tag
                     }
                 }
 
-                System.Threading.Monitor.Enter(Nmqy6NhQYe);
+                System.Threading.Monitor.Enter(tagProperties);
 
                 System.Console.WriteLine(">> Clearing Tag Subscription " + String.Concat(names));
 
                 foreach (string name in names)
                 {
                     string name2 = TagKey.FormatTagName(GetFullTagName(name));
-                    var c = Nmqy6NhQYe.Keys.GetEnumerator();
+                    var c = tagProperties.Keys.GetEnumerator();
                     try
                     {
                         while (c.MoveNext())
@@ -167,13 +167,13 @@ namespace Kernel.Tag
                         TagKey tagKey = enumerator.Current;
                         if (tagKey != null)
                         {
-                            Iu5fzUe1uV.Unsubscribe(tagKey.ToString());
+                            tagsClient.Unsubscribe(tagKey.ToString());
                         }
                         else
                         {
-                            Iu5fzUe1uV.Unsubscribe(tagKey.Name);
+                            tagsClient.Unsubscribe(tagKey.Name);
                         }
-                        Nmqy6NhQYe.Remove(tagKey);
+                        tagProperties.Remove(tagKey);
                     }
                 }
                 finally
@@ -188,7 +188,7 @@ namespace Kernel.Tag
                 if (mutex != null && mutexWasCreated)
                 {
                     mutex.ReleaseMutex();
-                    System.Threading.Monitor.Exit(Nmqy6NhQYe);
+                    System.Threading.Monitor.Exit(tagProperties);
                 }
             }
         }

@@ -13,28 +13,28 @@ namespace Kernel.Tag
     {
         static ViewerTagManager()
         {
-            Nmqy6NhQYe = new Dictionary<TagKey, ITagProperty>();
+            tagProperties = new Dictionary<TagKey, ITagProperty>();
             // Appending the process GUID gives each runtime process its own lock name, so separate
             // processes do not share the clear lock.
             CLEAR_LOCK_MUTEX_NAME = "ClearLock" + ConfigSuite.RuntimeConfiguration.Program.ProcessGuid;
             Id = default(Guid);
-            zLKysLUW8y = new HashSet<string>();
-            t1QyMVTbtn = new Dictionary<string, object>();
-            p0By41uCMs = null;
+            viewerTagNames = new HashSet<string>();
+            viewerTagValues = new Dictionary<string, object>();
+            timer = null;
             // Left null so the retentive file is read lazily on the first load request.
-            LIByOtR1ap = null;
+            retentiveValue = null;
             changeCounter = 0;
-            NmPySvjmT0 = new Dictionary<long, List<ChangedItemWithTypeServer>>();
+            pendingChanges = new Dictionary<long, List<ChangedItemWithTypeServer>>();
             CanAddSubscriptions = true;
-            znjyLLMB1K = "";
-            l24y8oCFEy = "";
-            kiHy3swIb5 = DateTime.MinValue;
-            R1fyT28Un8 = DateTime.MinValue;
-            XkoycKr38Z = null;
-            gQ1yUar7S1 = null;
-            uUJyi5jOHg = null;
-            ACKyEgYIUv = null;
-            wicypnNoX8 = null;
+            firstText = "";
+            secondText = "";
+            startTime = DateTime.MinValue;
+            lastUpdateTime = DateTime.MinValue;
+            boolTag = null;
+            dateTimeTag = null;
+            floatTag = null;
+            firstHelper = null;
+            secondHelper = null;
         }
 
         public static object LoadViewerTagRetentive(string tagName)
@@ -44,95 +44,95 @@ namespace Kernel.Tag
                 return null;
             }
 
-            if (t1QyMVTbtn == null)
+            if (viewerTagValues == null)
             {
                 return null;
             }
 
             // Names are kept upper-case, so this membership check ignores the caller's casing.
-            if (!t1QyMVTbtn.ContainsKey(tagName.ToUpper()))
+            if (!viewerTagValues.ContainsKey(tagName.ToUpper()))
             {
                 return null;
             }
 
             // If the load still yields null, the file is read again on the next call rather than
             // cached as missing.
-            if (LIByOtR1ap == null)
+            if (retentiveValue == null)
             {
                 ReadFileRetentive(); //if retentive file hasn't been read, read it now
             }
-            if (LIByOtR1ap != null)
+            if (retentiveValue != null)
             {
-                return LIByOtR1ap[tagName];
+                return retentiveValue[tagName];
             }
             return null;
         }
 
         private static void ReadFileRetentive()
         {
-            LIByOtR1ap = RetentiveValue.Load(Helpers.Paths.FormPath(Helpers.Paths.RemoteTagsPath, "ViewerTags.rv"));
+            retentiveValue = RetentiveValue.Load(Helpers.Paths.FormPath(Helpers.Paths.RemoteTagsPath, "ViewerTags.rv"));
         }
 
         public static void CheckViewerTagRetentive(string tagName, object newValue)
         {
-            if (string.IsNullOrEmpty(tagName) || t1QyMVTbtn == null)
+            if (string.IsNullOrEmpty(tagName) || viewerTagValues == null)
             {
                 return;
             }
 
             // Only names already registered are updated; an unknown name is ignored and never
             // added.
-            if (t1QyMVTbtn.ContainsKey(tagName.ToUpper()))
+            if (viewerTagValues.ContainsKey(tagName.ToUpper()))
             {
-                t1QyMVTbtn[tagName.ToUpper()] = newValue;
+                viewerTagValues[tagName.ToUpper()] = newValue;
             }
         }
 
         public static bool IsViewerTag(string tagName)
         {
-            if (string.IsNullOrEmpty(tagName) || zLKysLUW8y == null)
+            if (string.IsNullOrEmpty(tagName) || viewerTagNames == null)
             {
                 return false;
             }
 
-            return zLKysLUW8y.Contains(tagName.ToUpper());
+            return viewerTagNames.Contains(tagName.ToUpper());
         }
 
 
         public static List<string> GetAlarmConfig(string docName)
         {
-            // Callers get an empty list instead of null when Iu5fzUe1uV is not set.
-            if (Iu5fzUe1uV == null)
+            // Callers get an empty list instead of null when tagsClient is not set.
+            if (tagsClient == null)
                 return new List<string>();
 
-            return Iu5fzUe1uV.GetAlarmConfig(docName);
+            return tagsClient.GetAlarmConfig(docName);
         }
 
         public static bool SetAlarmConfig(string docName, int saveType, string connItem)
         {
-            // Returning false reports the setting as not applied when Iu5fzUe1uV is not set.
-            if (Iu5fzUe1uV == null)
+            // Returning false reports the setting as not applied when tagsClient is not set.
+            if (tagsClient == null)
                 return false;
 
-            return Iu5fzUe1uV.SetAlarmConfig(docName, saveType, connItem);
+            return tagsClient.SetAlarmConfig(docName, saveType, connItem);
         }
 
         public static List<string> GetSaveHist(string tagName)
         {
-            // Callers get an empty list instead of null when Iu5fzUe1uV is not set.
-            if (Iu5fzUe1uV == null)
+            // Callers get an empty list instead of null when tagsClient is not set.
+            if (tagsClient == null)
                 return new List<string>();
 
-            return Iu5fzUe1uV.GetSaveHist(tagName);
+            return tagsClient.GetSaveHist(tagName);
         }
 
         public static bool SetSaveHist(string tagName, bool SaveAlarmHist, int daysToKeep)
         {
-            // Returning false reports the retention as not changed when Iu5fzUe1uV is not set.
-            if (Iu5fzUe1uV == null)
+            // Returning false reports the retention as not changed when tagsClient is not set.
+            if (tagsClient == null)
                 return false;
 
-            return Iu5fzUe1uV.SetSaveHist(tagName, SaveAlarmHist, daysToKeep);
+            return tagsClient.SetSaveHist(tagName, SaveAlarmHist, daysToKeep);
         }
     }
 }

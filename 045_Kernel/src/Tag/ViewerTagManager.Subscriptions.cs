@@ -24,7 +24,7 @@ namespace Kernel.Tag
 
             // A null or empty list subscribes nothing and is left as is.
             if (l == null || l.Count <= 0) return;
-            Iu5fzUe1uV.AddPropertyToSubscribe(l.ToArray(), false);
+            tagsClient.AddPropertyToSubscribe(l.ToArray(), false);
 
             // The items are disposed after they were handed over for subscription, and their slots
             // cleared so the list holds no disposed references.
@@ -51,15 +51,15 @@ namespace Kernel.Tag
 
                 // The ref overload sets entered only once the lock is taken, so finally never
                 // exits a monitor that was not entered.
-                Monitor.Enter(Nmqy6NhQYe, ref entered);
-                if (Nmqy6NhQYe.ContainsKey(viewerTag))
+                Monitor.Enter(tagProperties, ref entered);
+                if (tagProperties.ContainsKey(viewerTag))
                 {
-                    Iu5fzUe1uV.Unsubscribe(viewerTag.ToString());
-                    Nmqy6NhQYe.Remove(viewerTag);
+                    tagsClient.Unsubscribe(viewerTag.ToString());
+                    tagProperties.Remove(viewerTag);
                 }
             }
             catch { }//* ignore exceptions
-            finally { if (entered) Monitor.Exit(Nmqy6NhQYe); }
+            finally { if (entered) Monitor.Exit(tagProperties); }
         }
 
         /// <summary>
@@ -86,20 +86,20 @@ namespace Kernel.Tag
 
                 // The process-wide named mutex does not guard the dictionary against other threads
                 // here, so the monitor lock is still taken.
-                lock (Nmqy6NhQYe)
+                lock (tagProperties)
                 {
                     // Matching keys are collected first because removing from the dictionary while
                     // enumerating its Keys would throw.
                     var temp = new List<TagKey>();
-                    foreach (TagKey t in Nmqy6NhQYe.Keys)
+                    foreach (TagKey t in tagProperties.Keys)
                         //* starts with the tag name
                         if (t.Name.StartsWith(s.ToUpper()))
                             temp.Add(t);
 
                     foreach (TagKey t in temp)
                     {
-                        Iu5fzUe1uV.Unsubscribe(t.ToString());
-                        Nmqy6NhQYe.Remove(t);
+                        tagsClient.Unsubscribe(t.ToString());
+                        tagProperties.Remove(t);
                     }
                 }
             }
@@ -132,12 +132,12 @@ namespace Kernel.Tag
 
                 var s = ServiceCommonTypes.Tags.TagKey.FormatTagName(GetFullTagName(name));
 
-                lock (Nmqy6NhQYe)
+                lock (tagProperties)
                 {
                     var temp = new List<TagKey>();
                     // Only bracketed names count as members; the tag itself and its entry whose
                     // second ';' field is "0" keep their subscription.
-                    foreach (TagKey t in Nmqy6NhQYe.Keys)
+                    foreach (TagKey t in tagProperties.Keys)
                         //* indexed member of the tag, except the tag itself and its 0 index
                         if (!t.Name.Equals(s) && t.Name.StartsWith(s.ToUpper()) && t.Name.Contains("[") &&
                             !(t.Name.Contains(";") &&
@@ -146,8 +146,8 @@ namespace Kernel.Tag
 
                     foreach (TagKey t in temp)
                     {
-                        Iu5fzUe1uV.Unsubscribe(t.ToString());
-                        Nmqy6NhQYe.Remove(t);
+                        tagsClient.Unsubscribe(t.ToString());
+                        tagProperties.Remove(t);
                     }
                 }
             }

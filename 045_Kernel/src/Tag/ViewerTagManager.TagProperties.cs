@@ -27,11 +27,11 @@ namespace Kernel.Tag
                 }
 
                 // Verify already subscribed properties
-                if (Nmqy6NhQYe.ContainsKey(tagKey))
+                if (tagProperties.ContainsKey(tagKey))
                 {
                     // A cached property is returned without checking CanAddSubscriptions, so
                     // lookups still work after new subscriptions are disallowed.
-                    return Nmqy6NhQYe[tagKey];
+                    return tagProperties[tagKey];
                 }
 
                 if (CanAddSubscriptions)
@@ -42,7 +42,7 @@ namespace Kernel.Tag
                     if (!AddTagPropertyInternal(tagKey, syncSubscription))
                         return null;
 
-                    return Nmqy6NhQYe[tagKey];
+                    return tagProperties[tagKey];
                 }
             }
             catch (Exception e)
@@ -124,7 +124,7 @@ namespace Kernel.Tag
             TagKey tagKey = null;
             ITagProperty res = null;
 
-            if (Iu5fzUe1uV == null || Nmqy6NhQYe == null)
+            if (tagsClient == null || tagProperties == null)
             {
                 return null;
             }
@@ -132,29 +132,29 @@ namespace Kernel.Tag
             try
             {
                 // Lock engine access
-                Monitor.Enter(Nmqy6NhQYe);
+                Monitor.Enter(tagProperties);
 
                 // The key is built from the engine's size property name, not from the vector name,
                 // so the size is cached under its own key.
-                tagKey = new TagKey(Iu5fzUe1uV.GetSizePropertyName(name));
+                tagKey = new TagKey(tagsClient.GetSizePropertyName(name));
 
-                if (!Nmqy6NhQYe.ContainsKey(tagKey))
+                if (!tagProperties.ContainsKey(tagKey))
                 {
                     // An empty size property name means the engine gave no size property for this
                     // name, so nothing is subscribed and res stays null.
                     if (!string.IsNullOrEmpty(tagKey.Name))
                     {
                         // Subscribe vector size property and return corresponding property object
-                        res = CreateTagPropertyFromChangedItemWithType(Iu5fzUe1uV.SubscribeDynamicSize(name), tagKey);
+                        res = CreateTagPropertyFromChangedItemWithType(tagsClient.SubscribeDynamicSize(name), tagKey);
                         // The property is cached before AddPropertyToSubscribe, so later calls
                         // find it under the lock instead of subscribing it twice.
-                        Nmqy6NhQYe.Add(tagKey, res);
-                        Iu5fzUe1uV.AddPropertyToSubscribe(tagKey.Name, tagKey.PropertyIndex);
+                        tagProperties.Add(tagKey, res);
+                        tagsClient.AddPropertyToSubscribe(tagKey.Name, tagKey.PropertyIndex);
                     }
                 }
                 else
                 {
-                    res = Nmqy6NhQYe[tagKey];
+                    res = tagProperties[tagKey];
                 }
 
                 tagKey = null;
@@ -168,9 +168,9 @@ namespace Kernel.Tag
             {
                 // This null check keeps Exit from throwing on a null cache; both null cases
                 // already returned before the lock was taken.
-                if (Nmqy6NhQYe != null)
+                if (tagProperties != null)
                 {
-                    Monitor.Exit(Nmqy6NhQYe);
+                    Monitor.Exit(tagProperties);
                 }
             }
 
@@ -184,10 +184,10 @@ namespace Kernel.Tag
             try
             {
                 // Lock engine access
-                Monitor.Enter(Nmqy6NhQYe);
+                Monitor.Enter(tagProperties);
 
                 // Retrieve runtime dynamic tags names
-                string[] names = Iu5fzUe1uV.RetrieveDynamicTagsNames(retrieveDatatype);
+                string[] names = tagsClient.RetrieveDynamicTagsNames(retrieveDatatype);
 
                 if (names != null)
                 {
@@ -196,14 +196,14 @@ namespace Kernel.Tag
                     foreach (string name in names)
                     {
                         // Subscribe vector size property and return corresponding property object
-                        tagKey = new TagKey(Iu5fzUe1uV.GetSizePropertyName(name));
+                        tagKey = new TagKey(tagsClient.GetSizePropertyName(name));
                         if (!string.IsNullOrEmpty(tagKey.Name))
                         {
-                            if (!Nmqy6NhQYe.ContainsKey(tagKey))
+                            if (!tagProperties.ContainsKey(tagKey))
                             {
-                                prop = CreateTagPropertyFromChangedItemWithType(Iu5fzUe1uV.SubscribeDynamicSize(name), tagKey);
-                                Nmqy6NhQYe.Add(tagKey, prop);
-                                Iu5fzUe1uV.AddPropertyToSubscribe(tagKey.Name, tagKey.PropertyIndex);
+                                prop = CreateTagPropertyFromChangedItemWithType(tagsClient.SubscribeDynamicSize(name), tagKey);
+                                tagProperties.Add(tagKey, prop);
+                                tagsClient.AddPropertyToSubscribe(tagKey.Name, tagKey.PropertyIndex);
                                 lstToReturn.Add(prop);
                             }
                             else
@@ -212,7 +212,7 @@ namespace Kernel.Tag
                                 // already cached are added only when returnSubscribedProps is set.
                                 if (returnSubscribedProps)
                                 {
-                                    lstToReturn.Add(Nmqy6NhQYe[tagKey]);
+                                    lstToReturn.Add(tagProperties[tagKey]);
                                 }
                             }
                         }
@@ -227,7 +227,7 @@ namespace Kernel.Tag
                 // Unlike GetDynamicVectorSize, this method neither checks for a null cache or
                 // engine nor catches exceptions; failures propagate to the caller after the lock
                 // is released.
-                Monitor.Exit(Nmqy6NhQYe);
+                Monitor.Exit(tagProperties);
             }
 
             return lstToReturn;
@@ -240,16 +240,16 @@ namespace Kernel.Tag
             try
             {
                 // Lock engine access
-                Monitor.Enter(Nmqy6NhQYe);
+                Monitor.Enter(tagProperties);
 
                 // This matches the vector's own entry and any cached key whose name starts with the
                 // vector name followed by "[", ignoring case. For "Vec", keys "Vec", "Vec[0]" and
                 // "vec[2].Field" all match.
-                lstToRet = Nmqy6NhQYe.Where(entry => entry.Key.Name == dynamicVectorName || (entry.Key.Name != null && entry.Key.Name.StartsWith(dynamicVectorName + "[", StringComparison.OrdinalIgnoreCase))).Select(entry => entry.Value).ToList();
+                lstToRet = tagProperties.Where(entry => entry.Key.Name == dynamicVectorName || (entry.Key.Name != null && entry.Key.Name.StartsWith(dynamicVectorName + "[", StringComparison.OrdinalIgnoreCase))).Select(entry => entry.Value).ToList();
             }
             finally
             {
-                Monitor.Exit(Nmqy6NhQYe);
+                Monitor.Exit(tagProperties);
             }
 
             return lstToRet;
@@ -271,11 +271,11 @@ namespace Kernel.Tag
 
         public static string GetPropertyFromName(string tagName)
         {
-            if (Iu5fzUe1uV != null)
+            if (tagsClient != null)
             {
                 // The engine's result is normalized by TagKey.FormatTagName; an empty string is
                 // returned when there is no engine.
-                return TagKey.FormatTagName(Iu5fzUe1uV.GetPropertyFromName(tagName));
+                return TagKey.FormatTagName(tagsClient.GetPropertyFromName(tagName));
             }
 
             return "";
@@ -283,9 +283,9 @@ namespace Kernel.Tag
 
         public static string[] GetTagValues(string tagName, string members = "")
         {
-            if (Iu5fzUe1uV != null)
+            if (tagsClient != null)
             {
-                return Iu5fzUe1uV.GetTagValues(tagName, members);
+                return tagsClient.GetTagValues(tagName, members);
             }
             else
             {
@@ -295,9 +295,9 @@ namespace Kernel.Tag
 
         public static string[] GetTagMembers(string tagName)
         {
-            if (Iu5fzUe1uV != null)
+            if (tagsClient != null)
             {
-                return Iu5fzUe1uV.GetTagMembers(tagName);
+                return tagsClient.GetTagMembers(tagName);
             }
 
             return new string[] { };
@@ -331,7 +331,7 @@ namespace Kernel.Tag
             // is only reached after that call.
             List<string> names = GetTagValues(tagName, "").ToList<string>();
 
-            if (Iu5fzUe1uV == null)
+            if (tagsClient == null)
             {
                 return new Dictionary<TagKey, ITagProperty>();
             }
@@ -341,18 +341,18 @@ namespace Kernel.Tag
 
         public static int[] GetAlarmPropsIndex(string tagName, string prop)
         {
-            if (Iu5fzUe1uV != null)
+            if (tagsClient != null)
             {
-                return Iu5fzUe1uV.GetAlarmPropsIndex(tagName, prop);
+                return tagsClient.GetAlarmPropsIndex(tagName, prop);
             }
             return new int[0];
         }
 
         public static string GetTagType(string tagName)
         {
-            if (Iu5fzUe1uV != null)
+            if (tagsClient != null)
             {
-                return Iu5fzUe1uV.GetTagType(tagName);
+                return tagsClient.GetTagType(tagName);
             }
             return "";
         }
@@ -363,17 +363,17 @@ namespace Kernel.Tag
         /// </summary>
         public static void ChangeTagProperty(string propertyName, object value)
         {
-            Iu5fzUe1uV.ChangeTagProperty(propertyName, value);
+            tagsClient.ChangeTagProperty(propertyName, value);
         }
 
         public static void ChangeTagProperty(Dictionary<string, object> properties)
         {
-            Iu5fzUe1uV.ChangeTagProperty(properties);
+            tagsClient.ChangeTagProperty(properties);
         }
 
         public static int AddTagToDynamicVector(string vectorName, Dictionary<string, object> properties, bool canPauseUnpause = true, bool canSaveManager = true)
         {
-            return Iu5fzUe1uV.AddTagToDynamicVector(vectorName, properties, canPauseUnpause, canSaveManager);
+            return tagsClient.AddTagToDynamicVector(vectorName, properties, canPauseUnpause, canSaveManager);
         }
 
         public static void RemoveTagFromDynamicVector(string vectorName, int index, bool isRemovingTun, bool canPauseUnpause = true)
@@ -402,7 +402,7 @@ namespace Kernel.Tag
                 // 3 or -1 is logged as an error and nothing is removed.
                 if (index < originalLength && index >= 0)
                 {
-                    Iu5fzUe1uV.RemoveTagFromDynamicVector(vectorName, index, isRemovingTun, canPauseUnpause);
+                    tagsClient.RemoveTagFromDynamicVector(vectorName, index, isRemovingTun, canPauseUnpause);
                 }
                 else
                 {
@@ -424,12 +424,12 @@ namespace Kernel.Tag
 
         public static int DynamicLength(string tagName)
         {
-            return Iu5fzUe1uV.DynamicLength(tagName);
+            return tagsClient.DynamicLength(tagName);
         }
 
         public static int GetTagSize(string tagName, int dim = 1)
         {
-            return Iu5fzUe1uV.GetTagSize(tagName, dim);
+            return tagsClient.GetTagSize(tagName, dim);
         }
 
         public static void ClearDynamicVector(string vectorName, bool isRemovingTun, bool canPauseUnpause = true)
@@ -438,35 +438,35 @@ namespace Kernel.Tag
             // is left untouched.
             if (GetTagSize(vectorName, 0) > 0)
             {
-                Iu5fzUe1uV.ClearDynamicVector(vectorName, isRemovingTun, canPauseUnpause);
+                tagsClient.ClearDynamicVector(vectorName, isRemovingTun, canPauseUnpause);
             }
         }
 
         public static MultiTagViewerRowConfig[] GetMTVRowConfiguration(string dataSource, string[] columnsPaths)
         {
-            return Iu5fzUe1uV.GetMTVRowConfiguration(dataSource, columnsPaths);
+            return tagsClient.GetMTVRowConfiguration(dataSource, columnsPaths);
         }
 
         public static string[] GetMTVColumnsFields(string dataSource, string[] columnsPaths)
         {
-            return Iu5fzUe1uV.GetMTVColumnsFields(dataSource, columnsPaths);
+            return tagsClient.GetMTVColumnsFields(dataSource, columnsPaths);
         }
 
         public static List<TagPickerFeederItem> RetrieveFeederItems()
         {
-            return Iu5fzUe1uV.RetrieveFeederItems();
+            return tagsClient.RetrieveFeederItems();
         }
 
         public static string GetFullTagName(string tagName)
         {
-            return Iu5fzUe1uV.GetFullTagName(tagName);
+            return tagsClient.GetFullTagName(tagName);
         }
 
         public static string IsValidTag(string tagName, string type, bool adressesITag, bool acceptTagIndex, bool acceptsScreenTag, bool acceptsDynamicVector)
         {
-            if (Iu5fzUe1uV != null)
+            if (tagsClient != null)
             {
-                return Iu5fzUe1uV.IsValidTag(tagName, type, adressesITag, acceptTagIndex, acceptsScreenTag, acceptsDynamicVector);
+                return tagsClient.IsValidTag(tagName, type, adressesITag, acceptTagIndex, acceptsScreenTag, acceptsDynamicVector);
             }
 
             // Without an engine, the localized engine-error text is returned in place of a
@@ -476,9 +476,9 @@ namespace Kernel.Tag
 
         public static string[] GetChartCategoryTagNames(string tagName)
         {
-            if (Iu5fzUe1uV != null)
+            if (tagsClient != null)
             {
-                return Iu5fzUe1uV.GetChartCategoryTagNames(tagName);
+                return tagsClient.GetChartCategoryTagNames(tagName);
             }
 
             // Without an engine, the single element of the returned array is the engine-error
@@ -488,9 +488,9 @@ namespace Kernel.Tag
 
         public static string[] GetChartValuesName(string tagName, int chartType, string serieName)
         {
-            if (Iu5fzUe1uV != null)
+            if (tagsClient != null)
             {
-                return Iu5fzUe1uV.GetChartValuesName(tagName, chartType, serieName);
+                return tagsClient.GetChartValuesName(tagName, chartType, serieName);
             }
 
             return new string[] { StringTable.ViewerTagManager_EngineError };

@@ -23,16 +23,16 @@ namespace Kernel.Tag
 
         public static string ChangeTagsNameToValue(string expr)
         {
-            return Iu5fzUe1uV.ChangeTagsNameToValue(expr);
+            return tagsClient.ChangeTagsNameToValue(expr);
         }
 
         #region Downolad
 
         public static void DownloadAllTags()
         {
-            if (Iu5fzUe1uV == null) return;
+            if (tagsClient == null) return;
 
-            var changedItems = Iu5fzUe1uV.DownloadAllTags();
+            var changedItems = tagsClient.DownloadAllTags();
 
             for (int i = 0; i < changedItems.Length; i++)
             {
@@ -51,12 +51,12 @@ namespace Kernel.Tag
                             // The lock is entered per item and released in finally only when the
                             // flag was set, which happens after subscribing; if subscribing
                             // throws, bLocked stays false and the lock is not released here.
-                            Monitor.Enter(Nmqy6NhQYe);
-                            Iu5fzUe1uV.AddPropertyToSubscribe(tagKey.Name, tagKey.PropertyIndex, false);
+                            Monitor.Enter(tagProperties);
+                            tagsClient.AddPropertyToSubscribe(tagKey.Name, tagKey.PropertyIndex, false);
                             bLocked = true;
                             // A duplicate key throws ArgumentException, which is swallowed so
                             // existing entries are kept.
-                            Nmqy6NhQYe.Add(tagKey, tagProperty);
+                            tagProperties.Add(tagKey, tagProperty);
                         }
                         catch (ArgumentException)
                         {
@@ -64,7 +64,7 @@ namespace Kernel.Tag
                         finally
                         {
                             if (bLocked)
-                                Monitor.Exit(Nmqy6NhQYe);
+                                Monitor.Exit(tagProperties);
                         }
                     }
                 }
@@ -94,9 +94,9 @@ namespace Kernel.Tag
 
                 // Indexes already in the store are served from it and removed from tagsIndex, so
                 // only missing ones are requested; the caller's list is changed.
-                if (Nmqy6NhQYe.ContainsKey(tagKey))
+                if (tagProperties.ContainsKey(tagKey))
                 {
-                    subscribedTagMap.Add(index, Nmqy6NhQYe[tagKey]);
+                    subscribedTagMap.Add(index, tagProperties[tagKey]);
                     // l is not advanced after RemoveAt because the next element has shifted into
                     // position l.
                     tagsIndex.RemoveAt(l);
@@ -115,7 +115,7 @@ namespace Kernel.Tag
                 if (tagsIndex.Count > 0)
                 {
                     // Tag names are sent upper-cased to the server and for subscription.
-                    var changedItems = Iu5fzUe1uV.GetPropertiesFromTag(((String)tagName).ToUpper(), tagsIndex.ToArray()).ToList();
+                    var changedItems = tagsClient.GetPropertiesFromTag(((String)tagName).ToUpper(), tagsIndex.ToArray()).ToList();
 
                     for (int i = 0; i < changedItems.Count; i++)
                     {
@@ -123,7 +123,7 @@ namespace Kernel.Tag
                         {
                             var tagKey = new TagKey(changedItems[i].Key);
 
-                            if (!Nmqy6NhQYe.ContainsKey(tagKey))
+                            if (!tagProperties.ContainsKey(tagKey))
                             {
                                 var tagProperty = CreateTagPropertyFromChangedItemWithType(changedItems[i], tagKey);
 
@@ -133,24 +133,24 @@ namespace Kernel.Tag
                                     // rest of the loop, then released in finally.
                                     if (!lockTaken)
                                     {
-                                        Monitor.Enter(Nmqy6NhQYe);
+                                        Monitor.Enter(tagProperties);
                                         lockTaken = true;
                                     }
 
                                     subscribedTagMap.Add(tagKey.PropertyIndex, tagProperty);
-                                    Nmqy6NhQYe.Add(tagKey, tagProperty);
-                                    Iu5fzUe1uV.AddPropertyToSubscribe(((String)tagName).ToUpper(), tagKey.PropertyIndex, false);
+                                    tagProperties.Add(tagKey, tagProperty);
+                                    tagsClient.AddPropertyToSubscribe(((String)tagName).ToUpper(), tagKey.PropertyIndex, false);
                                 }
                                 catch (ArgumentException)
                                 {
                                     // When the key is already present, the subscription is still
                                     // ensured if it is missing.
-                                    if (Nmqy6NhQYe.ContainsKey(tagKey) && !Iu5fzUe1uV.IsPropertySubscribed(((String)tagName).ToUpper(), tagKey.PropertyIndex))
-                                        Iu5fzUe1uV.AddPropertyToSubscribe(((String)tagName).ToUpper(), tagKey.PropertyIndex, false);
+                                    if (tagProperties.ContainsKey(tagKey) && !tagsClient.IsPropertySubscribed(((String)tagName).ToUpper(), tagKey.PropertyIndex))
+                                        tagsClient.AddPropertyToSubscribe(((String)tagName).ToUpper(), tagKey.PropertyIndex, false);
                                 }
                             }
                             else
-                                subscribedTagMap.Add(tagKey.PropertyIndex, Nmqy6NhQYe[tagKey]);
+                                subscribedTagMap.Add(tagKey.PropertyIndex, tagProperties[tagKey]);
                         }
 
                         // Each server item is disposed after use, including items with an empty
@@ -166,7 +166,7 @@ namespace Kernel.Tag
             finally
             {
                 if (lockTaken)
-                    Monitor.Exit(Nmqy6NhQYe);
+                    Monitor.Exit(tagProperties);
             }
 
             return subscribedTagMap;
@@ -283,14 +283,14 @@ namespace Kernel.Tag
 
                             if (!lockTaken)
                             {
-                                Monitor.Enter(Nmqy6NhQYe);
+                                Monitor.Enter(tagProperties);
                                 lockTaken = true;
                             }
 
                             try
                             {
                                 subscribedTagMap.Add(tagKey, tagProperty);
-                                Nmqy6NhQYe.Add(tagKey, tagProperty);
+                                tagProperties.Add(tagKey, tagProperty);
                             }
                             catch (ArgumentException)
                             {
@@ -304,7 +304,7 @@ namespace Kernel.Tag
             finally
             {
                 if (lockTaken)
-                    Monitor.Exit(Nmqy6NhQYe);
+                    Monitor.Exit(tagProperties);
             }
         }
 
@@ -313,19 +313,19 @@ namespace Kernel.Tag
             int l = 0;
 
             // With an empty store nothing can be reused, so all names go on to download.
-            if (Nmqy6NhQYe.Count > 0)
+            if (tagProperties.Count > 0)
             {
                 var indexTagDelete = new List<int>();
 
                 while (l < tagsName.Count)
                 {
                     var tagKey = new TagKey(TagKey.FormatTagName(tagsName[l]));
-                    bool isInStore = Nmqy6NhQYe.ContainsKey(tagKey);
+                    bool isInStore = tagProperties.ContainsKey(tagKey);
                     bool isInSubscribe = subscribedTagMap.ContainsKey(tagKey);
 
                     if (isInStore && !isInSubscribe)
                     {
-                        subscribedTagMap.Add(tagKey, Nmqy6NhQYe[tagKey]);
+                        subscribedTagMap.Add(tagKey, tagProperties[tagKey]);
                         indexTagDelete.Add(l);
                     }
                     else if (isInSubscribe)
@@ -356,7 +356,7 @@ namespace Kernel.Tag
         {
             int l = 0;
 
-            if (Nmqy6NhQYe.Count > 0)
+            if (tagProperties.Count > 0)
             {
                 var indexTagDelete = new List<int>();
 
@@ -369,12 +369,12 @@ namespace Kernel.Tag
                     foreach (var index in tagsIndex)
                     {
                         var tagKey = new TagKey(tagsName[l], index);
-                        bool isInStore = Nmqy6NhQYe.ContainsKey(tagKey);
+                        bool isInStore = tagProperties.ContainsKey(tagKey);
                         isInSubscribe = subscribedTagMap.ContainsKey(tagKey);
 
                         if (isInStore && !isInSubscribe)
                         {
-                            subscribedTagMap.Add(tagKey, Nmqy6NhQYe[tagKey]);
+                            subscribedTagMap.Add(tagKey, tagProperties[tagKey]);
                             succesfullCount++;
                         }
                         else if (isInSubscribe)
@@ -457,7 +457,7 @@ namespace Kernel.Tag
                 // A fresh key per call gives each parallel download its own result list, so
                 // concurrent callers do not mix results.
                 long gPotkey = GetNextKey();
-                NmPySvjmT0.Add(gPotkey, new List<ChangedItemWithTypeServer>());
+                pendingChanges.Add(gPotkey, new List<ChangedItemWithTypeServer>());
 
                 using (var tm = new ThreadingManager(getPropertiesThread, "GetProperties Thread"))
                 {
@@ -478,17 +478,17 @@ namespace Kernel.Tag
 
                 // Results are copied out and the entry removed so the shared dictionary does not
                 // grow with each call.
-                result.AddRange(NmPySvjmT0[gPotkey]);
+                result.AddRange(pendingChanges[gPotkey]);
 
-                NmPySvjmT0[gPotkey].Clear();
-                NmPySvjmT0[gPotkey] = null;
-                NmPySvjmT0.Remove(gPotkey);
+                pendingChanges[gPotkey].Clear();
+                pendingChanges[gPotkey] = null;
+                pendingChanges.Remove(gPotkey);
 
             }
             else if (tagsChunked.Count == 1)
             {
                 // A single chunk is fetched directly on the calling thread without extra threads.
-                result = Iu5fzUe1uV.GetPropertiesFromTags(tagsChunked[0].ToArray()).ToList();
+                result = tagsClient.GetPropertiesFromTags(tagsChunked[0].ToArray()).ToList();
             }
 
             return result;
@@ -502,7 +502,7 @@ namespace Kernel.Tag
             if (tagsChunked.Count > 1)
             {
                 long gPotkey = GetNextKey();
-                NmPySvjmT0.Add(gPotkey, new List<ChangedItemWithTypeServer>());
+                pendingChanges.Add(gPotkey, new List<ChangedItemWithTypeServer>());
 
                 using (var tm = new ThreadingManager(getPropertiesThread, "GetProperties Thread"))
                 {
@@ -519,18 +519,18 @@ namespace Kernel.Tag
                     tm.Join();
                 }
 
-                result.AddRange(NmPySvjmT0[gPotkey]);
+                result.AddRange(pendingChanges[gPotkey]);
 
-                NmPySvjmT0[gPotkey].Clear();
-                NmPySvjmT0[gPotkey] = null;
-                NmPySvjmT0.Remove(gPotkey);
+                pendingChanges[gPotkey].Clear();
+                pendingChanges[gPotkey] = null;
+                pendingChanges.Remove(gPotkey);
             }
             else
             {
                 // Covers one chunk and also no chunks, in which case the result stays empty.
                 foreach (var chunksFromTags in tagsChunked)
                 {
-                    result.AddRange(Iu5fzUe1uV.GetPropertyFromTags(chunksFromTags.ToArray(), tagsIndex.ToArray()));
+                    result.AddRange(tagsClient.GetPropertyFromTags(chunksFromTags.ToArray(), tagsIndex.ToArray()));
                 }
             }
 
@@ -570,12 +570,12 @@ namespace Kernel.Tag
 
                 if (chunks != null)
                 {
-                    changedItemWithTypeServers = Iu5fzUe1uV.GetPropertiesFromTags(chunks.ToArray());
+                    changedItemWithTypeServers = tagsClient.GetPropertiesFromTags(chunks.ToArray());
                     chunks.Clear();
                 }
                 else if (chunks2 != null)
                 {
-                    changedItemWithTypeServers = Iu5fzUe1uV.GetPropertyFromTags(chunks2.ToArray(), indexes.ToArray());
+                    changedItemWithTypeServers = tagsClient.GetPropertyFromTags(chunks2.ToArray(), indexes.ToArray());
                     chunks2.Clear();
                 }
 
@@ -583,9 +583,9 @@ namespace Kernel.Tag
                 {
                     // The shared result list is guarded because several fetch threads append to it
                     // at the same time; the lock is taken only once results exist.
-                    Monitor.Enter(NmPySvjmT0, ref lockTaken);
+                    Monitor.Enter(pendingChanges, ref lockTaken);
 
-                    NmPySvjmT0[key].AddRange(changedItemWithTypeServers);
+                    pendingChanges[key].AddRange(changedItemWithTypeServers);
                 }
             }
             catch (Exception ex)
@@ -595,7 +595,7 @@ namespace Kernel.Tag
             finally
             {
                 if (lockTaken)
-                    Monitor.Exit(NmPySvjmT0);
+                    Monitor.Exit(pendingChanges);
             }
         }
 

@@ -14,89 +14,89 @@ namespace Kernel.Tag
     {
         public static string[] GetChartValuesName(string[] tagNames, int chartType, string serieName)
         {
-            // Each query forwards to Iu5fzUe1uV when it is set and otherwise returns a fixed
+            // Each query forwards to tagsClient when it is set and otherwise returns a fixed
             // fallback, such as the engine error text or -1.
-            if (Iu5fzUe1uV != null)
-                return Iu5fzUe1uV.GetChartValuesName(tagNames, chartType, serieName);
+            if (tagsClient != null)
+                return tagsClient.GetChartValuesName(tagNames, chartType, serieName);
             else
                 return new string[] { StringTable.ViewerTagManager_EngineError };
         }
 
         public static string GetManagerNameFromTagName(string tagName)
         {
-            if (Iu5fzUe1uV != null)
-                return Iu5fzUe1uV.GetManagerNameFromTagName(tagName);
+            if (tagsClient != null)
+                return tagsClient.GetManagerNameFromTagName(tagName);
             else
                 return StringTable.ViewerTagManager_EngineError;
         }
 
         public static int GetRowStructTypeFromTagName(string tagName)   
         {
-            if (Iu5fzUe1uV != null)
-                return Iu5fzUe1uV.GetRowStructTypeFromTagName(tagName);
+            if (tagsClient != null)
+                return tagsClient.GetRowStructTypeFromTagName(tagName);
             else
                 return -1;
         }
 
         public static void StartStopTagSimulation(string tagName, bool startSimulation)
         {
-            if (Iu5fzUe1uV != null)
-                Iu5fzUe1uV.StartStopTagSimulation(tagName, startSimulation);
+            if (tagsClient != null)
+                tagsClient.StartStopTagSimulation(tagName, startSimulation);
         }
 
         public static void RemoveTagCommunication(string tagName)
         {
-            if (Iu5fzUe1uV != null)
-                Iu5fzUe1uV.RemoveTagCommunication(tagName);
+            if (tagsClient != null)
+                tagsClient.RemoveTagCommunication(tagName);
         }
 
         public static List<DataWatcherItem> LoadAllTagsDataWatcher(bool loadSystemTags, bool LoadAll, List<string> tagsToImport = null)
         {
-            // The result stays null when Iu5fzUe1uV is unset, so callers get null rather than an
+            // The result stays null when tagsClient is unset, so callers get null rather than an
             // empty list.
             List<DataWatcherItem> ret = null;
 
-            if (Iu5fzUe1uV != null)
-                ret = Iu5fzUe1uV.LoadAllTagsDataWatcher(loadSystemTags, LoadAll, tagsToImport);
+            if (tagsClient != null)
+                ret = tagsClient.LoadAllTagsDataWatcher(loadSystemTags, LoadAll, tagsToImport);
 
             return ret;
         }
 
         public static void UnsubscribeAll()
         {
-            if (Nmqy6NhQYe != null)
+            if (tagProperties != null)
             {
-                foreach (var kv in Nmqy6NhQYe)
+                foreach (var kv in tagProperties)
                 {
-                    // This assumes Iu5fzUe1uV is set whenever Nmqy6NhQYe is, because unlike the
+                    // This assumes tagsClient is set whenever tagProperties is, because unlike the
                     // other members there is no null check here.
-                    Iu5fzUe1uV.UnsubscribeProperty(kv.Value);
+                    tagsClient.UnsubscribeProperty(kv.Value);
                 }
             }
         }
 
         public static string CurrentUserName
         {
-            get { return znjyLLMB1K; }
-            set { znjyLLMB1K = value; }
+            get { return firstText; }
+            set { firstText = value; }
         }
 
         public static string CurrentUserProfileName
         {
-            get { return l24y8oCFEy; }
-            set { l24y8oCFEy = value; }
+            get { return secondText; }
+            set { secondText = value; }
         }
 
         public static DateTime LastActivatedTime
         {
-            get { return kiHy3swIb5; }
-            set { kiHy3swIb5 = value; }
+            get { return startTime; }
+            set { startTime = value; }
         }
 
         public static DateTime LastUserInteraction
         {
-            get { return R1fyT28Un8; }
-            set { R1fyT28Un8 = value; }
+            get { return lastUpdateTime; }
+            set { lastUpdateTime = value; }
         }
 
         #region Internal

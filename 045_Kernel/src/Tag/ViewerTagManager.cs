@@ -233,23 +233,6 @@ namespace Kernel.Tag
     private static TagString secondHelper;
 
     // The names the other parts of this class give the same fields.
-    private static Kernel.Clients.TagsClientEngine Iu5fzUe1uV { get => tagsClient; set => tagsClient = value; }
-    private static Dictionary<ServiceCommonTypes.Tags.TagKey, ITagProperty> Nmqy6NhQYe { get => tagProperties; set => tagProperties = value; }
-    private static HashSet<string> zLKysLUW8y { get => viewerTagNames; set => viewerTagNames = value; }
-    private static Dictionary<string, object> t1QyMVTbtn { get => viewerTagValues; set => viewerTagValues = value; }
-    private static System.Timers.Timer p0By41uCMs { get => timer; set => timer = value; }
-    private static Retentive.RetentiveValue LIByOtR1ap { get => retentiveValue; set => retentiveValue = value; }
-    private static Dictionary<long, List<ServiceCommonTypes.Tags.ChangedItemWithTypeServer>> NmPySvjmT0 { get => pendingChanges; set => pendingChanges = value; }
-    private static string znjyLLMB1K { get => firstText; set => firstText = value; }
-    private static string l24y8oCFEy { get => secondText; set => secondText = value; }
-    private static DateTime kiHy3swIb5 { get => startTime; set => startTime = value; }
-    private static DateTime R1fyT28Un8 { get => lastUpdateTime; set => lastUpdateTime = value; }
-    private static TagBool XkoycKr38Z { get => boolTag; set => boolTag = value; }
-    private static TagDateTime gQ1yUar7S1 { get => dateTimeTag; set => dateTimeTag = value; }
-    private static TagFloat uUJyi5jOHg { get => floatTag; set => floatTag = value; }
-    private static TagInteger ACKyEgYIUv { get => firstHelper; set => firstHelper = value; }
-    private static TagString wicypnNoX8 { get => secondHelper; set => secondHelper = value; }
-    private static void NBNfuekbdP() => ReadFileRetentive();
     private static bool AddTagPropertyInternal(object tagKey, bool syncSubscription) => AddTagProperty(tagKey, syncSubscription);
     private static Dictionary<int, ITagProperty> AddTagPropertiesInternalByIndexes(string name, List<byte> indexes) => DownloadTags(name, indexes);
     private static Dictionary<ServiceCommonTypes.Tags.TagKey, ITagProperty> AddTagsPropertiesInternalFromNames(List<string> names) => DownloadTags(names);
