@@ -44,8 +44,8 @@ namespace Kernel
 				}
 				this._maxValue.ValueString = maxText;
 
-				this.fbnv4Sg5lk.ValueString = sl.GetElement(base.NumParams + 2);
-				this.KvPvTyhAyQ.ValueString = sl.GetElement(base.NumParams + 3);
+				this._engUnits.ValueString = sl.GetElement(base.NumParams + 2);
+				this._setPoint.ValueString = sl.GetElement(base.NumParams + 3);
 
 				// Alarm fields follow the four numeric fields in a fixed order: LoLo, Lo, Hi,
 				// HiHi, deviation, freeze, watchdog. Disabled alarms take no fields, so each
@@ -54,43 +54,43 @@ namespace Kernel
 
 				if (this.IsLimitAlarmLoLoEnabled)
 				{
-					this.BFUvO3LWWU.SetParams(sl, offset);
-					offset += this.BFUvO3LWWU.NumParams;
+					this._limitAlarmLoLo.SetParams(sl, offset);
+					offset += this._limitAlarmLoLo.NumParams;
 				}
 
 				if (this.IsLimitAlarmLoEnabled)
 				{
-					this.l3ZvvRCEne.SetParams(sl, offset);
-					offset += this.l3ZvvRCEne.NumParams;
+					this._limitAlarmLo.SetParams(sl, offset);
+					offset += this._limitAlarmLo.NumParams;
 				}
 
 				if (this.IsLimitAlarmHiEnabled)
 				{
-					this.X8PvLWcjkf.SetParams(sl, offset);
-					offset += this.X8PvLWcjkf.NumParams;
+					this._limitAlarmHi.SetParams(sl, offset);
+					offset += this._limitAlarmHi.NumParams;
 				}
 
 				if (this.IsLimitAlarmHiHiEnabled)
 				{
-					this.RKmv8BelSk.SetParams(sl, offset);
-					offset += this.RKmv8BelSk.NumParams;
+					this._limitAlarmHiHi.SetParams(sl, offset);
+					offset += this._limitAlarmHiHi.NumParams;
 				}
 
 				if (this.IsDeviationAlarmEnabled)
 				{
-					this.YM0vSNiVbn.SetParams(sl, offset);
-					offset += this.YM0vSNiVbn.NumParams;
+					this._deviationAlarm.SetParams(sl, offset);
+					offset += this._deviationAlarm.NumParams;
 				}
 
 				if (this.IsFreezeAlarmEnabled)
 				{
-					this.mEsvyf9tnT.SetParams(sl, offset);
-					offset += this.mEsvyf9tnT.NumParams;
+					this._freezeAlarm.SetParams(sl, offset);
+					offset += this._freezeAlarm.NumParams;
 				}
 
 				if (this.IsWatchDogAlarmEnabled)
 				{
-					this.FQ3vfHvoZi.SetParams(sl, offset);
+					this._watchDogAlarm.SetParams(sl, offset);
 				}
 			}
 
@@ -109,8 +109,8 @@ namespace Kernel
 
 				this._minValue.CopyEvents(tagNumeric._minValue);
 				this._maxValue.CopyEvents(tagNumeric._maxValue);
-				this.fbnv4Sg5lk.CopyEvents(tagNumeric.fbnv4Sg5lk);
-				this.KvPvTyhAyQ.CopyEvents(tagNumeric.KvPvTyhAyQ);
+				this._engUnits.CopyEvents(tagNumeric._engUnits);
+				this._setPoint.CopyEvents(tagNumeric._setPoint);
 			}
 		}
 	}

@@ -36,7 +36,7 @@ namespace Kernel.Tag
         {
             get
             {
-                return Jrav35Les8;
+                return _alarmActive;
             }
         }
         
@@ -44,7 +44,7 @@ namespace Kernel.Tag
         {
             get
             {
-                return X8PvLWcjkf;
+                return _limitAlarmHi;
             }
         }
         
@@ -52,7 +52,7 @@ namespace Kernel.Tag
         {
             get
             {
-                return l3ZvvRCEne;
+                return _limitAlarmLo;
             }
         }
         
@@ -60,7 +60,7 @@ namespace Kernel.Tag
         {
             get
             {
-                return RKmv8BelSk;
+                return _limitAlarmHiHi;
             }
         }
         
@@ -68,7 +68,7 @@ namespace Kernel.Tag
         {
             get
             {
-                return BFUvO3LWWU;
+                return _limitAlarmLoLo;
             }
         }
         
@@ -126,99 +126,99 @@ namespace Kernel.Tag
             // only a change to one of those settings refreshes and rechecks that alarm. The first
             // match handles the change and returns, and a prop that matches no alarm falls through
             // to the base class.
-            if ((BFUvO3LWWU != null)
-                        && (ReferenceEquals(BFUvO3LWWU.Limit, prop)
-                        || ReferenceEquals(BFUvO3LWWU.IsEnabled, prop)))
+            if ((_limitAlarmLoLo != null)
+                        && (ReferenceEquals(_limitAlarmLoLo.Limit, prop)
+                        || ReferenceEquals(_limitAlarmLoLo.IsEnabled, prop)))
             {
                 // The limits are refreshed before the enabled test, so a new limit takes effect
                 // even while the alarm is disabled and is in place if it is later re-enabled.
-                this.BFUvO3LWWU.updateLimits();
-                if (BFUvO3LWWU.IsEnabled.ValueBool)
+                this._limitAlarmLoLo.updateLimits();
+                if (_limitAlarmLoLo.IsEnabled.ValueBool)
                 {
-                    this.BFUvO3LWWU.Check();
+                    this._limitAlarmLoLo.Check();
                     return;
                 }
                 // When an alarm has been disabled, its state is reset from its last state rather
                 // than rechecked. A last state of 2 becomes 3 and any other last state becomes 2.
                 // If there is no last state, AlarmState is left unchanged.
-                if ((BFUvO3LWWU.LastAlarmState != null))
+                if ((_limitAlarmLoLo.LastAlarmState != null))
                 {
-                    if ((BFUvO3LWWU.LastAlarmState.ValueInt == 2))
+                    if ((_limitAlarmLoLo.LastAlarmState.ValueInt == 2))
                     {
-                        BFUvO3LWWU.AlarmState.ValueInt = 3;
+                        _limitAlarmLoLo.AlarmState.ValueInt = 3;
                     }
                     else
                     {
-                        BFUvO3LWWU.AlarmState.ValueInt = 2;
+                        _limitAlarmLoLo.AlarmState.ValueInt = 2;
                     }
                 }
                 return;
             }
-            if ((l3ZvvRCEne != null)
-                        && (ReferenceEquals(l3ZvvRCEne.Limit, prop)
-                        || ReferenceEquals(l3ZvvRCEne.IsEnabled, prop)))
+            if ((_limitAlarmLo != null)
+                        && (ReferenceEquals(_limitAlarmLo.Limit, prop)
+                        || ReferenceEquals(_limitAlarmLo.IsEnabled, prop)))
             {
-                this.l3ZvvRCEne.updateLimits();
-                if (l3ZvvRCEne.IsEnabled.ValueBool)
+                this._limitAlarmLo.updateLimits();
+                if (_limitAlarmLo.IsEnabled.ValueBool)
                 {
-                    this.l3ZvvRCEne.Check();
+                    this._limitAlarmLo.Check();
                     return;
                 }
-                if ((l3ZvvRCEne.LastAlarmState != null))
+                if ((_limitAlarmLo.LastAlarmState != null))
                 {
-                    if ((l3ZvvRCEne.LastAlarmState.ValueInt == 2))
+                    if ((_limitAlarmLo.LastAlarmState.ValueInt == 2))
                     {
-                        l3ZvvRCEne.AlarmState.ValueInt = 3;
+                        _limitAlarmLo.AlarmState.ValueInt = 3;
                     }
                     else
                     {
-                        l3ZvvRCEne.AlarmState.ValueInt = 2;
+                        _limitAlarmLo.AlarmState.ValueInt = 2;
                     }
                 }
                 return;
             }
-            if ((X8PvLWcjkf != null)
-                        && (ReferenceEquals(X8PvLWcjkf.Limit, prop)
-                        || ReferenceEquals(X8PvLWcjkf.IsEnabled, prop)))
+            if ((_limitAlarmHi != null)
+                        && (ReferenceEquals(_limitAlarmHi.Limit, prop)
+                        || ReferenceEquals(_limitAlarmHi.IsEnabled, prop)))
             {
-                this.X8PvLWcjkf.updateLimits();
-                if (X8PvLWcjkf.IsEnabled.ValueBool)
+                this._limitAlarmHi.updateLimits();
+                if (_limitAlarmHi.IsEnabled.ValueBool)
                 {
-                    this.X8PvLWcjkf.Check();
+                    this._limitAlarmHi.Check();
                     return;
                 }
-                if ((X8PvLWcjkf.LastAlarmState != null))
+                if ((_limitAlarmHi.LastAlarmState != null))
                 {
-                    if ((X8PvLWcjkf.LastAlarmState.ValueInt == 2))
+                    if ((_limitAlarmHi.LastAlarmState.ValueInt == 2))
                     {
-                        X8PvLWcjkf.AlarmState.ValueInt = 3;
+                        _limitAlarmHi.AlarmState.ValueInt = 3;
                     }
                     else
                     {
-                        X8PvLWcjkf.AlarmState.ValueInt = 2;
+                        _limitAlarmHi.AlarmState.ValueInt = 2;
                     }
                 }
                 return;
             }
-            if ((RKmv8BelSk != null)
-                        && (ReferenceEquals(RKmv8BelSk.Limit, prop)
-                        || ReferenceEquals(RKmv8BelSk.IsEnabled, prop)))
+            if ((_limitAlarmHiHi != null)
+                        && (ReferenceEquals(_limitAlarmHiHi.Limit, prop)
+                        || ReferenceEquals(_limitAlarmHiHi.IsEnabled, prop)))
             {
-                this.RKmv8BelSk.updateLimits();
-                if (RKmv8BelSk.IsEnabled.ValueBool)
+                this._limitAlarmHiHi.updateLimits();
+                if (_limitAlarmHiHi.IsEnabled.ValueBool)
                 {
-                    this.RKmv8BelSk.Check();
+                    this._limitAlarmHiHi.Check();
                     return;
                 }
-                if ((RKmv8BelSk.LastAlarmState != null))
+                if ((_limitAlarmHiHi.LastAlarmState != null))
                 {
-                    if ((RKmv8BelSk.LastAlarmState.ValueInt == 2))
+                    if ((_limitAlarmHiHi.LastAlarmState.ValueInt == 2))
                     {
-                        RKmv8BelSk.AlarmState.ValueInt = 3;
+                        _limitAlarmHiHi.AlarmState.ValueInt = 3;
                     }
                     else
                     {
-                        RKmv8BelSk.AlarmState.ValueInt = 2;
+                        _limitAlarmHiHi.AlarmState.ValueInt = 2;
                     }
                 }
                 return;
@@ -226,96 +226,96 @@ namespace Kernel.Tag
             // The deviation, freeze, watchdog and enumeration alarms follow the same pattern as
             // the limit alarms, but each one watches its own set of settings and calls its own
             // update method.
-            if ((YM0vSNiVbn != null)
-                        && (ReferenceEquals(YM0vSNiVbn.Variance, prop)
-                        || ReferenceEquals(YM0vSNiVbn.TimeToLevelUp, prop)
-                        || ReferenceEquals(YM0vSNiVbn.IsEnabled, prop)))
+            if ((_deviationAlarm != null)
+                        && (ReferenceEquals(_deviationAlarm.Variance, prop)
+                        || ReferenceEquals(_deviationAlarm.TimeToLevelUp, prop)
+                        || ReferenceEquals(_deviationAlarm.IsEnabled, prop)))
             {
-                this.YM0vSNiVbn.updateDeviation();
-                if (YM0vSNiVbn.IsEnabled.ValueBool)
+                this._deviationAlarm.updateDeviation();
+                if (_deviationAlarm.IsEnabled.ValueBool)
                 {
-                    this.YM0vSNiVbn.Check();
+                    this._deviationAlarm.Check();
                     return;
                 }
-                if ((YM0vSNiVbn.LastAlarmState != null))
+                if ((_deviationAlarm.LastAlarmState != null))
                 {
-                    if ((YM0vSNiVbn.LastAlarmState.ValueInt == 2))
+                    if ((_deviationAlarm.LastAlarmState.ValueInt == 2))
                     {
-                        YM0vSNiVbn.AlarmState.ValueInt = 3;
+                        _deviationAlarm.AlarmState.ValueInt = 3;
                     }
                     else
                     {
-                        YM0vSNiVbn.AlarmState.ValueInt = 2;
+                        _deviationAlarm.AlarmState.ValueInt = 2;
                     }
                 }
                 return;
             }
-            if ((mEsvyf9tnT != null)
-                        && (ReferenceEquals(mEsvyf9tnT.DeadBand, prop)
-                        || ReferenceEquals(mEsvyf9tnT.Time, prop)
-                        || ReferenceEquals(mEsvyf9tnT.IsEnabled, prop)))
+            if ((_freezeAlarm != null)
+                        && (ReferenceEquals(_freezeAlarm.DeadBand, prop)
+                        || ReferenceEquals(_freezeAlarm.Time, prop)
+                        || ReferenceEquals(_freezeAlarm.IsEnabled, prop)))
             {
-                this.mEsvyf9tnT.updateFreeze();
-                if (mEsvyf9tnT.IsEnabled.ValueBool)
+                this._freezeAlarm.updateFreeze();
+                if (_freezeAlarm.IsEnabled.ValueBool)
                 {
-                    this.mEsvyf9tnT.Check();
+                    this._freezeAlarm.Check();
                     return;
                 }
-                if ((mEsvyf9tnT.LastAlarmState != null))
+                if ((_freezeAlarm.LastAlarmState != null))
                 {
-                    if ((mEsvyf9tnT.LastAlarmState.ValueInt == 2))
+                    if ((_freezeAlarm.LastAlarmState.ValueInt == 2))
                     {
-                        mEsvyf9tnT.AlarmState.ValueInt = 3;
+                        _freezeAlarm.AlarmState.ValueInt = 3;
                     }
                     else
                     {
-                        mEsvyf9tnT.AlarmState.ValueInt = 2;
+                        _freezeAlarm.AlarmState.ValueInt = 2;
                     }
                 }
                 return;
             }
-            if ((FQ3vfHvoZi != null)
-                        && (ReferenceEquals(FQ3vfHvoZi.Time, prop)
-                        || ReferenceEquals(FQ3vfHvoZi.IsEnabled, prop)))
+            if ((_watchDogAlarm != null)
+                        && (ReferenceEquals(_watchDogAlarm.Time, prop)
+                        || ReferenceEquals(_watchDogAlarm.IsEnabled, prop)))
             {
-                this.FQ3vfHvoZi.updateWatchDog();
-                if (FQ3vfHvoZi.IsEnabled.ValueBool)
+                this._watchDogAlarm.updateWatchDog();
+                if (_watchDogAlarm.IsEnabled.ValueBool)
                 {
-                    this.FQ3vfHvoZi.Check();
+                    this._watchDogAlarm.Check();
                     return;
                 }
-                if ((FQ3vfHvoZi.LastAlarmState != null))
+                if ((_watchDogAlarm.LastAlarmState != null))
                 {
-                    if ((FQ3vfHvoZi.LastAlarmState.ValueInt == 2))
+                    if ((_watchDogAlarm.LastAlarmState.ValueInt == 2))
                     {
-                        FQ3vfHvoZi.AlarmState.ValueInt = 3;
+                        _watchDogAlarm.AlarmState.ValueInt = 3;
                     }
                     else
                     {
-                        FQ3vfHvoZi.AlarmState.ValueInt = 2;
+                        _watchDogAlarm.AlarmState.ValueInt = 2;
                     }
                 }
                 return;
             }
-            if ((g0ivcf2yV4 != null)
-                        && (ReferenceEquals(g0ivcf2yV4.Name, prop)
-                        || ReferenceEquals(g0ivcf2yV4.IsEnabled, prop)))
+            if ((_enumerationAlarm != null)
+                        && (ReferenceEquals(_enumerationAlarm.Name, prop)
+                        || ReferenceEquals(_enumerationAlarm.IsEnabled, prop)))
             {
-                this.g0ivcf2yV4.UpdateEnumeration();
-                if (g0ivcf2yV4.IsEnabled.ValueBool)
+                this._enumerationAlarm.UpdateEnumeration();
+                if (_enumerationAlarm.IsEnabled.ValueBool)
                 {
-                    this.g0ivcf2yV4.Check();
+                    this._enumerationAlarm.Check();
                     return;
                 }
-                if ((g0ivcf2yV4.LastAlarmState != null))
+                if ((_enumerationAlarm.LastAlarmState != null))
                 {
-                    if ((g0ivcf2yV4.LastAlarmState.ValueInt == 2))
+                    if ((_enumerationAlarm.LastAlarmState.ValueInt == 2))
                     {
-                        g0ivcf2yV4.AlarmState.ValueInt = 3;
+                        _enumerationAlarm.AlarmState.ValueInt = 3;
                     }
                     else
                     {
-                        g0ivcf2yV4.AlarmState.ValueInt = 2;
+                        _enumerationAlarm.AlarmState.ValueInt = 2;
                     }
                 }
                 return;

@@ -55,14 +55,14 @@ namespace Kernel.Tag
       }
 
       flag = false;//vSuccess
-      fbnv4Sg5lk = (TagProperty)GetProperty(AddProperty((byte)11,fbnv4Sg5lk, EnumTagType.String));//oPropEU
+      _engUnits = (TagProperty)GetProperty(AddProperty((byte)11,_engUnits, EnumTagType.String));//oPropEU
 
-      KvPvTyhAyQ = (TagProperty)GetProperty(AddProperty((byte)115, KvPvTyhAyQ, EnumTagType.String));//oPropSP
+      _setPoint = (TagProperty)GetProperty(AddProperty((byte)115, _setPoint, EnumTagType.String));//oPropSP
       // A setpoint that is null or empty is reset to 0, so later use of the setpoint always finds
       // a value.
-      if (string.IsNullOrEmpty(KvPvTyhAyQ.ValueString))//oPropSP
+      if (string.IsNullOrEmpty(_setPoint.ValueString))//oPropSP
       {
-        KvPvTyhAyQ.Value = 0;//oPropSP
+        _setPoint.Value = 0;//oPropSP
       }
 
       // Handlers are attached after the limit properties exist, because MaxValue and MinValue must
@@ -74,105 +74,105 @@ namespace Kernel.Tag
       // Each alarm follows the same rule: outside runtime it only gets its AlarmType; at runtime
       // an enabled alarm gets full initialization, while a disabled one is only linked to this
       // tag.
-      if (BFUvO3LWWU != null)//oAlmLoLo
+      if (_limitAlarmLoLo != null)//oAlmLoLo
       {
         if (ConfigSuite.RuntimeConfiguration.Program.IsRuntime)
         {
-          if (BFUvO3LWWU.IsEnabled.ValueBool)
+          if (_limitAlarmLoLo.IsEnabled.ValueBool)
           {
-            BFUvO3LWWU.initProperties(this);//oAlmLoLo.InitProperties
+            _limitAlarmLoLo.initProperties(this);//oAlmLoLo.InitProperties
           }
           else
           {
-            BFUvO3LWWU.SetTag(this);//oAlmLoLo.SetTag
+            _limitAlarmLoLo.SetTag(this);//oAlmLoLo.SetTag
           }
         }
         // AlarmType is set whether or not the program is at runtime, so configuration tools still
         // see the alarm kind.
-        BFUvO3LWWU.AlarmType = AlarmFields.LoLo;
+        _limitAlarmLoLo.AlarmType = AlarmFields.LoLo;
       }
 
-      if (l3ZvvRCEne != null)//oAlmLo
+      if (_limitAlarmLo != null)//oAlmLo
       {
         if (ConfigSuite.RuntimeConfiguration.Program.IsRuntime)
         {
-          if (l3ZvvRCEne.IsEnabled.ValueBool)//oAlmLo.IsEnabled
+          if (_limitAlarmLo.IsEnabled.ValueBool)//oAlmLo.IsEnabled
           {
-            l3ZvvRCEne.initProperties(this);//oAlmLo.InitProperties
+            _limitAlarmLo.initProperties(this);//oAlmLo.InitProperties
           }
           else
           {
-            l3ZvvRCEne.SetTag(this);//oAlmLo.SetTag
+            _limitAlarmLo.SetTag(this);//oAlmLo.SetTag
           }
         }
-        l3ZvvRCEne.AlarmType = AlarmFields.Lo;
+        _limitAlarmLo.AlarmType = AlarmFields.Lo;
       }
 
-      if (X8PvLWcjkf != null)//oAlmHi
+      if (_limitAlarmHi != null)//oAlmHi
       {
         if (ConfigSuite.RuntimeConfiguration.Program.IsRuntime)
         {
-          if (X8PvLWcjkf.IsEnabled.ValueBool)//oAlmHi.IsEnabled
+          if (_limitAlarmHi.IsEnabled.ValueBool)//oAlmHi.IsEnabled
           {
-            X8PvLWcjkf.initProperties(this);//oAlmHi.InitProperties
+            _limitAlarmHi.initProperties(this);//oAlmHi.InitProperties
           }
           else
           {
-            X8PvLWcjkf.SetTag(this);//oAlmHi.SetTag
+            _limitAlarmHi.SetTag(this);//oAlmHi.SetTag
           }
         }
-        X8PvLWcjkf.AlarmType = AlarmFields.Hi;
+        _limitAlarmHi.AlarmType = AlarmFields.Hi;
       }
 
-      if (RKmv8BelSk != null)//oAlmHiHi
+      if (_limitAlarmHiHi != null)//oAlmHiHi
       {
         if (ConfigSuite.RuntimeConfiguration.Program.IsRuntime)
         {
-          if (RKmv8BelSk.IsEnabled.ValueBool)//oAlmHiHi.IsEnabled
+          if (_limitAlarmHiHi.IsEnabled.ValueBool)//oAlmHiHi.IsEnabled
           {
-            RKmv8BelSk.initProperties(this);//oAlmHiHi.InitProperties
+            _limitAlarmHiHi.initProperties(this);//oAlmHiHi.InitProperties
           }
           else
           {
-            RKmv8BelSk.SetTag(this);//oAlmHiHi.SetTag
+            _limitAlarmHiHi.SetTag(this);//oAlmHiHi.SetTag
           }
         }
-        RKmv8BelSk.AlarmType = AlarmFields.HiHi;
+        _limitAlarmHiHi.AlarmType = AlarmFields.HiHi;
       }
 
-      if (YM0vSNiVbn != null)//oAlmDev
+      if (_deviationAlarm != null)//oAlmDev
       {
         if (ConfigSuite.RuntimeConfiguration.Program.IsRuntime)
         {
-          if (YM0vSNiVbn.IsEnabled.ValueBool)//oAlmDev.IsEnabled
+          if (_deviationAlarm.IsEnabled.ValueBool)//oAlmDev.IsEnabled
           {
-            YM0vSNiVbn.initProperties(this);//oAlmDev.InitProperties
+            _deviationAlarm.initProperties(this);//oAlmDev.InitProperties
           }
           else
           {
-            YM0vSNiVbn.SetTag(this);//oAlmDev.SetTag
+            _deviationAlarm.SetTag(this);//oAlmDev.SetTag
           }
         }
-        YM0vSNiVbn.AlarmType = AlarmFields.Deviation;
+        _deviationAlarm.AlarmType = AlarmFields.Deviation;
       }
 
-      if (mEsvyf9tnT != null)//oAlmFrz
+      if (_freezeAlarm != null)//oAlmFrz
       {
         if (ConfigSuite.RuntimeConfiguration.Program.IsRuntime)
         {
-          if (mEsvyf9tnT.IsEnabled.ValueBool)//oAlmFrz.IsEnabled
+          if (_freezeAlarm.IsEnabled.ValueBool)//oAlmFrz.IsEnabled
           {
-            mEsvyf9tnT.initProperties(this);//oAlmFrz.InitProperties
+            _freezeAlarm.initProperties(this);//oAlmFrz.InitProperties
           }
           else
           {
-            mEsvyf9tnT.SetTag(this);//oAlmFrz.SetTag
+            _freezeAlarm.SetTag(this);//oAlmFrz.SetTag
           }
         }
-        mEsvyf9tnT.AlarmType = AlarmFields.Freeze;
+        _freezeAlarm.AlarmType = AlarmFields.Freeze;
       }
 
-      if (FQ3vfHvoZi != null)//oAlmWDog
+      if (_watchDogAlarm != null)//oAlmWDog
       {
         if (ConfigSuite.RuntimeConfiguration.Program.IsRuntime)
         {
@@ -180,36 +180,36 @@ namespace Kernel.Tag
           // this alarm, so the two must refer to the same object.
           if (WatchDogAlarm.IsEnabled.ValueBool)//oAlmWDog.IsEnabled
           {
-            FQ3vfHvoZi.initProperties(this);//oAlmWDog.InitProperties
+            _watchDogAlarm.initProperties(this);//oAlmWDog.InitProperties
           }
           else
           {
-            FQ3vfHvoZi.SetTag(this);//oAlmWDog.SetTag
+            _watchDogAlarm.SetTag(this);//oAlmWDog.SetTag
           }
         }
-        FQ3vfHvoZi.AlarmType = AlarmFields.WatchDog;
+        _watchDogAlarm.AlarmType = AlarmFields.WatchDog;
       }
 
-      if (g0ivcf2yV4 != null)//oAlmEnum
+      if (_enumerationAlarm != null)//oAlmEnum
       {
         if (ConfigSuite.RuntimeConfiguration.Program.IsRuntime)
         {
-          if (g0ivcf2yV4.IsEnabled.ValueBool)//oAlmEnum.IsEnabled
+          if (_enumerationAlarm.IsEnabled.ValueBool)//oAlmEnum.IsEnabled
           {
-            g0ivcf2yV4.initProperties(this);//oAlmEnum.InitProperties
+            _enumerationAlarm.initProperties(this);//oAlmEnum.InitProperties
           }
           else
           {
-            g0ivcf2yV4.SetTag(this);//oAlmEnum.SetTag
+            _enumerationAlarm.SetTag(this);//oAlmEnum.SetTag
           }
         }
-        g0ivcf2yV4.AlarmType = AlarmFields.Enumeration;
+        _enumerationAlarm.AlarmType = AlarmFields.Enumeration;
       }
 
       // The SimScale property is created last, and changes to it are routed to
       // AlarmActiveChanging.
-      Jrav35Les8 = (TagProperty)GetProperty(AddProperty((byte)114, Jrav35Les8, EnumTagType.Boolean));//oPropSimScale
-      Jrav35Les8.RegisterOnChanging(new PropertyChangingHandler(AlarmActiveChanging));//oPropSimScale.OnChanging
+      _alarmActive = (TagProperty)GetProperty(AddProperty((byte)114, _alarmActive, EnumTagType.Boolean));//oPropSimScale
+      _alarmActive.RegisterOnChanging(new PropertyChangingHandler(AlarmActiveChanging));//oPropSimScale.OnChanging
     }
   }
 }

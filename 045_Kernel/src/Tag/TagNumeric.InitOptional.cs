@@ -19,170 +19,170 @@ namespace Kernel.Tag
             // 34-44, 45-55, 56-68, 69-81, 82-93 and 117-127. Ids are cast to byte, so they must
             // stay within 0-255. A new alarm or field needs an id outside every existing block, or
             // it will clash with another alarm's property.
-            if (BFUvO3LWWU != null && (alarm == null || BFUvO3LWWU == alarm))
+            if (_limitAlarmLoLo != null && (alarm == null || _limitAlarmLoLo == alarm))
             {
-                base.AddProperty((byte)12, BFUvO3LWWU.Limit);
-                base.AddProperty((byte)13, BFUvO3LWWU.IsEnabled);
-                base.AddProperty((byte)14, BFUvO3LWWU.Message);
-                base.AddProperty((byte)15, BFUvO3LWWU.Priority);
-                base.AddProperty((byte)16, BFUvO3LWWU.AlarmState);
-                base.AddProperty((byte)17, BFUvO3LWWU.LastAlarmState);
-                base.AddProperty((byte)18, BFUvO3LWWU.Ack);
-                base.AddProperty((byte)19, BFUvO3LWWU.StartTime);
-                base.AddProperty((byte)20, BFUvO3LWWU.ReturnTime);
-                base.AddProperty((byte)21, BFUvO3LWWU.AckTime);
-                base.AddProperty((byte)22, BFUvO3LWWU.Group);
+                base.AddProperty((byte)12, _limitAlarmLoLo.Limit);
+                base.AddProperty((byte)13, _limitAlarmLoLo.IsEnabled);
+                base.AddProperty((byte)14, _limitAlarmLoLo.Message);
+                base.AddProperty((byte)15, _limitAlarmLoLo.Priority);
+                base.AddProperty((byte)16, _limitAlarmLoLo.AlarmState);
+                base.AddProperty((byte)17, _limitAlarmLoLo.LastAlarmState);
+                base.AddProperty((byte)18, _limitAlarmLoLo.Ack);
+                base.AddProperty((byte)19, _limitAlarmLoLo.StartTime);
+                base.AddProperty((byte)20, _limitAlarmLoLo.ReturnTime);
+                base.AddProperty((byte)21, _limitAlarmLoLo.AckTime);
+                base.AddProperty((byte)22, _limitAlarmLoLo.Group);
                 // Properties are registered whether or not the alarm is enabled, so its settings
                 // are visible and editable while it is off. Only the alarm's own setup is skipped
                 // here.
-                if (true == BFUvO3LWWU.IsEnabled.ValueBool)
+                if (true == _limitAlarmLoLo.IsEnabled.ValueBool)
                 {
                     // This runs after all eleven AddProperty calls for the alarm, so any of its
                     // properties already exist when initProperties is called.
-                    BFUvO3LWWU.initProperties(this);
+                    _limitAlarmLoLo.initProperties(this);
                 }
             }
-            if (l3ZvvRCEne != null && (alarm == null || l3ZvvRCEne == alarm))
+            if (_limitAlarmLo != null && (alarm == null || _limitAlarmLo == alarm))
             {
-                base.AddProperty((byte)23, l3ZvvRCEne.Limit);
-                base.AddProperty((byte)24, l3ZvvRCEne.IsEnabled);
-                base.AddProperty((byte)25, l3ZvvRCEne.Message);
-                base.AddProperty((byte)26, l3ZvvRCEne.Priority);
-                base.AddProperty((byte)27, l3ZvvRCEne.AlarmState);
-                base.AddProperty((byte)28, l3ZvvRCEne.LastAlarmState);
-                base.AddProperty((byte)29, l3ZvvRCEne.Ack);
-                base.AddProperty((byte)30, l3ZvvRCEne.StartTime);
-                base.AddProperty((byte)31, l3ZvvRCEne.ReturnTime);
-                base.AddProperty((byte)32, l3ZvvRCEne.AckTime);
-                base.AddProperty((byte)33, l3ZvvRCEne.Group);
-                if (true == l3ZvvRCEne.IsEnabled.ValueBool)
+                base.AddProperty((byte)23, _limitAlarmLo.Limit);
+                base.AddProperty((byte)24, _limitAlarmLo.IsEnabled);
+                base.AddProperty((byte)25, _limitAlarmLo.Message);
+                base.AddProperty((byte)26, _limitAlarmLo.Priority);
+                base.AddProperty((byte)27, _limitAlarmLo.AlarmState);
+                base.AddProperty((byte)28, _limitAlarmLo.LastAlarmState);
+                base.AddProperty((byte)29, _limitAlarmLo.Ack);
+                base.AddProperty((byte)30, _limitAlarmLo.StartTime);
+                base.AddProperty((byte)31, _limitAlarmLo.ReturnTime);
+                base.AddProperty((byte)32, _limitAlarmLo.AckTime);
+                base.AddProperty((byte)33, _limitAlarmLo.Group);
+                if (true == _limitAlarmLo.IsEnabled.ValueBool)
                 {
-                    l3ZvvRCEne.initProperties(this);
+                    _limitAlarmLo.initProperties(this);
                 }
             }
-            if (X8PvLWcjkf != null && (alarm == null || X8PvLWcjkf == alarm))
+            if (_limitAlarmHi != null && (alarm == null || _limitAlarmHi == alarm))
             {
-                base.AddProperty((byte)34, X8PvLWcjkf.Limit);
-                base.AddProperty((byte)35, X8PvLWcjkf.IsEnabled);
-                base.AddProperty((byte)36, X8PvLWcjkf.Message);
-                base.AddProperty((byte)37, X8PvLWcjkf.Priority);
-                base.AddProperty((byte)38, X8PvLWcjkf.AlarmState);
-                base.AddProperty((byte)39, X8PvLWcjkf.LastAlarmState);
-                base.AddProperty((byte)40, X8PvLWcjkf.Ack);
-                base.AddProperty((byte)41, X8PvLWcjkf.StartTime);
-                base.AddProperty((byte)42, X8PvLWcjkf.ReturnTime);
-                base.AddProperty((byte)43, X8PvLWcjkf.AckTime);
-                base.AddProperty((byte)44, X8PvLWcjkf.Group);
-                if (true == X8PvLWcjkf.IsEnabled.ValueBool)
+                base.AddProperty((byte)34, _limitAlarmHi.Limit);
+                base.AddProperty((byte)35, _limitAlarmHi.IsEnabled);
+                base.AddProperty((byte)36, _limitAlarmHi.Message);
+                base.AddProperty((byte)37, _limitAlarmHi.Priority);
+                base.AddProperty((byte)38, _limitAlarmHi.AlarmState);
+                base.AddProperty((byte)39, _limitAlarmHi.LastAlarmState);
+                base.AddProperty((byte)40, _limitAlarmHi.Ack);
+                base.AddProperty((byte)41, _limitAlarmHi.StartTime);
+                base.AddProperty((byte)42, _limitAlarmHi.ReturnTime);
+                base.AddProperty((byte)43, _limitAlarmHi.AckTime);
+                base.AddProperty((byte)44, _limitAlarmHi.Group);
+                if (true == _limitAlarmHi.IsEnabled.ValueBool)
                 {
-                    X8PvLWcjkf.initProperties(this);
+                    _limitAlarmHi.initProperties(this);
                 }
             }
-            if (RKmv8BelSk != null && (alarm == null || RKmv8BelSk == alarm))
+            if (_limitAlarmHiHi != null && (alarm == null || _limitAlarmHiHi == alarm))
             {
-                base.AddProperty((byte)45, RKmv8BelSk.Limit);
-                base.AddProperty((byte)46, RKmv8BelSk.IsEnabled);
-                base.AddProperty((byte)47, RKmv8BelSk.Message);
-                base.AddProperty((byte)48, RKmv8BelSk.Priority);
-                base.AddProperty((byte)49, RKmv8BelSk.AlarmState);
-                base.AddProperty((byte)50, RKmv8BelSk.LastAlarmState);
-                base.AddProperty((byte)51, RKmv8BelSk.Ack);
-                base.AddProperty((byte)52, RKmv8BelSk.StartTime);
-                base.AddProperty((byte)53, RKmv8BelSk.ReturnTime);
-                base.AddProperty((byte)54, RKmv8BelSk.AckTime);
-                base.AddProperty((byte)55, RKmv8BelSk.Group);
-                if (true == RKmv8BelSk.IsEnabled.ValueBool)
+                base.AddProperty((byte)45, _limitAlarmHiHi.Limit);
+                base.AddProperty((byte)46, _limitAlarmHiHi.IsEnabled);
+                base.AddProperty((byte)47, _limitAlarmHiHi.Message);
+                base.AddProperty((byte)48, _limitAlarmHiHi.Priority);
+                base.AddProperty((byte)49, _limitAlarmHiHi.AlarmState);
+                base.AddProperty((byte)50, _limitAlarmHiHi.LastAlarmState);
+                base.AddProperty((byte)51, _limitAlarmHiHi.Ack);
+                base.AddProperty((byte)52, _limitAlarmHiHi.StartTime);
+                base.AddProperty((byte)53, _limitAlarmHiHi.ReturnTime);
+                base.AddProperty((byte)54, _limitAlarmHiHi.AckTime);
+                base.AddProperty((byte)55, _limitAlarmHiHi.Group);
+                if (true == _limitAlarmHiHi.IsEnabled.ValueBool)
                 {
-                    RKmv8BelSk.initProperties(this);
+                    _limitAlarmHiHi.initProperties(this);
                 }
             }
             // This block has thirteen properties, ids 56-68: two settings come before IsEnabled,
             // and PropLastValidValue sits between Ack and StartTime. The id offsets of IsEnabled,
             // Message and the rest therefore differ from the eleven-property blocks above.
-            if (YM0vSNiVbn != null && (alarm == null || YM0vSNiVbn == alarm))
+            if (_deviationAlarm != null && (alarm == null || _deviationAlarm == alarm))
             {
-                base.AddProperty((byte)56, YM0vSNiVbn.Variance);
-                base.AddProperty((byte)57, YM0vSNiVbn.TimeToLevelUp);
-                base.AddProperty((byte)58, YM0vSNiVbn.IsEnabled);
-                base.AddProperty((byte)59, YM0vSNiVbn.Message);
-                base.AddProperty((byte)60, YM0vSNiVbn.Priority);
-                base.AddProperty((byte)61, YM0vSNiVbn.AlarmState);
-                base.AddProperty((byte)62, YM0vSNiVbn.LastAlarmState);
-                base.AddProperty((byte)63, YM0vSNiVbn.Ack);
-                base.AddProperty((byte)64, YM0vSNiVbn.PropLastValidValue);
-                base.AddProperty((byte)65, YM0vSNiVbn.StartTime);
-                base.AddProperty((byte)66, YM0vSNiVbn.ReturnTime);
-                base.AddProperty((byte)67, YM0vSNiVbn.AckTime);
-                base.AddProperty((byte)68, YM0vSNiVbn.Group);
-                if (true == YM0vSNiVbn.IsEnabled.ValueBool)
+                base.AddProperty((byte)56, _deviationAlarm.Variance);
+                base.AddProperty((byte)57, _deviationAlarm.TimeToLevelUp);
+                base.AddProperty((byte)58, _deviationAlarm.IsEnabled);
+                base.AddProperty((byte)59, _deviationAlarm.Message);
+                base.AddProperty((byte)60, _deviationAlarm.Priority);
+                base.AddProperty((byte)61, _deviationAlarm.AlarmState);
+                base.AddProperty((byte)62, _deviationAlarm.LastAlarmState);
+                base.AddProperty((byte)63, _deviationAlarm.Ack);
+                base.AddProperty((byte)64, _deviationAlarm.PropLastValidValue);
+                base.AddProperty((byte)65, _deviationAlarm.StartTime);
+                base.AddProperty((byte)66, _deviationAlarm.ReturnTime);
+                base.AddProperty((byte)67, _deviationAlarm.AckTime);
+                base.AddProperty((byte)68, _deviationAlarm.Group);
+                if (true == _deviationAlarm.IsEnabled.ValueBool)
                 {
-                    YM0vSNiVbn.initProperties(this);
+                    _deviationAlarm.initProperties(this);
                 }
             }
             // Ids 69-81 follow the same thirteen-property layout as the block above, with DeadBand
             // and Time before IsEnabled.
-            if (mEsvyf9tnT != null && (alarm == null || mEsvyf9tnT == alarm))
+            if (_freezeAlarm != null && (alarm == null || _freezeAlarm == alarm))
             {
-                base.AddProperty((byte)69, mEsvyf9tnT.DeadBand);
-                base.AddProperty((byte)70, mEsvyf9tnT.Time);
-                base.AddProperty((byte)71, mEsvyf9tnT.IsEnabled);
-                base.AddProperty((byte)72, mEsvyf9tnT.Message);
-                base.AddProperty((byte)73, mEsvyf9tnT.Priority);
-                base.AddProperty((byte)74, mEsvyf9tnT.AlarmState);
-                base.AddProperty((byte)75, mEsvyf9tnT.LastAlarmState);
-                base.AddProperty((byte)76, mEsvyf9tnT.Ack);
-                base.AddProperty((byte)77, mEsvyf9tnT.PropLastValidValue);
-                base.AddProperty((byte)78, mEsvyf9tnT.StartTime);
-                base.AddProperty((byte)79, mEsvyf9tnT.ReturnTime);
-                base.AddProperty((byte)80, mEsvyf9tnT.AckTime);
-                base.AddProperty((byte)81, mEsvyf9tnT.Group);
-                if (true == mEsvyf9tnT.IsEnabled.ValueBool)
+                base.AddProperty((byte)69, _freezeAlarm.DeadBand);
+                base.AddProperty((byte)70, _freezeAlarm.Time);
+                base.AddProperty((byte)71, _freezeAlarm.IsEnabled);
+                base.AddProperty((byte)72, _freezeAlarm.Message);
+                base.AddProperty((byte)73, _freezeAlarm.Priority);
+                base.AddProperty((byte)74, _freezeAlarm.AlarmState);
+                base.AddProperty((byte)75, _freezeAlarm.LastAlarmState);
+                base.AddProperty((byte)76, _freezeAlarm.Ack);
+                base.AddProperty((byte)77, _freezeAlarm.PropLastValidValue);
+                base.AddProperty((byte)78, _freezeAlarm.StartTime);
+                base.AddProperty((byte)79, _freezeAlarm.ReturnTime);
+                base.AddProperty((byte)80, _freezeAlarm.AckTime);
+                base.AddProperty((byte)81, _freezeAlarm.Group);
+                if (true == _freezeAlarm.IsEnabled.ValueBool)
                 {
-                    mEsvyf9tnT.initProperties(this);
+                    _freezeAlarm.initProperties(this);
                 }
             }
             // This block has twelve properties, ids 82-93: it has a single setting before
             // IsEnabled and keeps PropLastValidValue.
-            if (FQ3vfHvoZi != null && (alarm == null || FQ3vfHvoZi == alarm))
+            if (_watchDogAlarm != null && (alarm == null || _watchDogAlarm == alarm))
             {
-                base.AddProperty((byte)82, FQ3vfHvoZi.Time);
-                base.AddProperty((byte)83, FQ3vfHvoZi.IsEnabled);
-                base.AddProperty((byte)84, FQ3vfHvoZi.Message);
-                base.AddProperty((byte)85, FQ3vfHvoZi.Priority);
-                base.AddProperty((byte)86, FQ3vfHvoZi.AlarmState);
-                base.AddProperty((byte)87, FQ3vfHvoZi.LastAlarmState);
-                base.AddProperty((byte)88, FQ3vfHvoZi.Ack);
-                base.AddProperty((byte)89, FQ3vfHvoZi.PropLastValidValue);
-                base.AddProperty((byte)90, FQ3vfHvoZi.StartTime);
-                base.AddProperty((byte)91, FQ3vfHvoZi.ReturnTime);
-                base.AddProperty((byte)92, FQ3vfHvoZi.AckTime);
-                base.AddProperty((byte)93, FQ3vfHvoZi.Group);
-                if (true == FQ3vfHvoZi.IsEnabled.ValueBool)
+                base.AddProperty((byte)82, _watchDogAlarm.Time);
+                base.AddProperty((byte)83, _watchDogAlarm.IsEnabled);
+                base.AddProperty((byte)84, _watchDogAlarm.Message);
+                base.AddProperty((byte)85, _watchDogAlarm.Priority);
+                base.AddProperty((byte)86, _watchDogAlarm.AlarmState);
+                base.AddProperty((byte)87, _watchDogAlarm.LastAlarmState);
+                base.AddProperty((byte)88, _watchDogAlarm.Ack);
+                base.AddProperty((byte)89, _watchDogAlarm.PropLastValidValue);
+                base.AddProperty((byte)90, _watchDogAlarm.StartTime);
+                base.AddProperty((byte)91, _watchDogAlarm.ReturnTime);
+                base.AddProperty((byte)92, _watchDogAlarm.AckTime);
+                base.AddProperty((byte)93, _watchDogAlarm.Group);
+                if (true == _watchDogAlarm.IsEnabled.ValueBool)
                 {
-                    FQ3vfHvoZi.initProperties(this);
+                    _watchDogAlarm.initProperties(this);
                 }
             }
             // Ids jump from 93 to 117. Ids 94-116 are not used by this method, so new alarm
             // properties must not be placed there without checking for other users. At 127 this
             // block stays well below the byte limit.
-            if (g0ivcf2yV4 != null && (alarm == null || g0ivcf2yV4 == alarm))
+            if (_enumerationAlarm != null && (alarm == null || _enumerationAlarm == alarm))
             {
-                base.AddProperty((byte)117, g0ivcf2yV4.Name);
-                base.AddProperty((byte)118, g0ivcf2yV4.IsEnabled);
-                base.AddProperty((byte)119, g0ivcf2yV4.Message);
-                base.AddProperty((byte)120, g0ivcf2yV4.Priority);
-                base.AddProperty((byte)121, g0ivcf2yV4.AlarmState);
-                base.AddProperty((byte)122, g0ivcf2yV4.LastAlarmState);
-                base.AddProperty((byte)123, g0ivcf2yV4.Ack);
-                base.AddProperty((byte)124, g0ivcf2yV4.StartTime);
-                base.AddProperty((byte)125, g0ivcf2yV4.ReturnTime);
-                base.AddProperty((byte)126, g0ivcf2yV4.AckTime);
-                base.AddProperty((byte)127, g0ivcf2yV4.Group);
+                base.AddProperty((byte)117, _enumerationAlarm.Name);
+                base.AddProperty((byte)118, _enumerationAlarm.IsEnabled);
+                base.AddProperty((byte)119, _enumerationAlarm.Message);
+                base.AddProperty((byte)120, _enumerationAlarm.Priority);
+                base.AddProperty((byte)121, _enumerationAlarm.AlarmState);
+                base.AddProperty((byte)122, _enumerationAlarm.LastAlarmState);
+                base.AddProperty((byte)123, _enumerationAlarm.Ack);
+                base.AddProperty((byte)124, _enumerationAlarm.StartTime);
+                base.AddProperty((byte)125, _enumerationAlarm.ReturnTime);
+                base.AddProperty((byte)126, _enumerationAlarm.AckTime);
+                base.AddProperty((byte)127, _enumerationAlarm.Group);
                 // The comparison with true only takes the branch when ValueBool is true. If its
                 // type is bool?, a null value counts as not enabled.
-                if (true == g0ivcf2yV4.IsEnabled.ValueBool)
+                if (true == _enumerationAlarm.IsEnabled.ValueBool)
                 {
-                    g0ivcf2yV4.initProperties(this);
+                    _enumerationAlarm.initProperties(this);
                 }
             }
         }

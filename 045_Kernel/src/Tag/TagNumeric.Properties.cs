@@ -265,12 +265,12 @@ namespace Kernel.Tag
         /// <summary>   
         /// Retrieves the EngUnits property   
         /// </summary>
-        public ITagProperty EngUnits { get { return fbnv4Sg5lk; } }
+        public ITagProperty EngUnits { get { return _engUnits; } }
 
         /// <summary>   
         /// Retrieves the Setpoint property   
         /// </summary>
-        public ITagProperty SetPoint { get { return KvPvTyhAyQ; } }
+        public ITagProperty SetPoint { get { return _setPoint; } }
 
         #endregion Alias properties - helps access a property under another name
 
@@ -283,7 +283,7 @@ namespace Kernel.Tag
         {
             // Reads false when no Hi alarm object exists. Otherwise it reports the alarm's own
             // IsEnabled flag, not just whether the object is present.
-            get => X8PvLWcjkf == null ? false : X8PvLWcjkf.IsEnabled.ValueBool;
+            get => _limitAlarmHi == null ? false : _limitAlarmHi.IsEnabled.ValueBool;
             set
             {
                 // Setting true always builds a new alarm object and runs InitOptional on it, even
@@ -292,20 +292,20 @@ namespace Kernel.Tag
                 {
                     // The second argument is true for the Hi and HiHi alarms and false for Lo and
                     // LoLo. The last argument is true for all four.
-                    X8PvLWcjkf = new LimitAlarm(this, true, AlarmFields.Hi, true);
-                    InitOptional(X8PvLWcjkf);
+                    _limitAlarmHi = new LimitAlarm(this, true, AlarmFields.Hi, true);
+                    InitOptional(_limitAlarmHi);
                 }
                 else
                 {
-                    if (X8PvLWcjkf != null)
+                    if (_limitAlarmHi != null)
                     {
                         // The tag-level Dispose(alarm) runs before the alarm's own Dispose. The
                         // field is then set to null so the getter reads false.
-                        Dispose(X8PvLWcjkf);
-                        X8PvLWcjkf.Dispose();
+                        Dispose(_limitAlarmHi);
+                        _limitAlarmHi.Dispose();
                         // Setting the field to null keeps the getter returning false and lets a
                         // later true build a fresh alarm.
-                        X8PvLWcjkf = null;
+                        _limitAlarmHi = null;
                     }
                 }
                 // Updates the shared IsAlarmEnabled flag: it stays on while any alarm of the tag is enabled.
@@ -320,24 +320,24 @@ namespace Kernel.Tag
         {
             // Same pattern as the Hi alarm. It is false when the alarm object is absent, otherwise
             // the alarm's IsEnabled flag.
-            get => RKmv8BelSk == null ? false : RKmv8BelSk.IsEnabled.ValueBool;
+            get => _limitAlarmHiHi == null ? false : _limitAlarmHiHi.IsEnabled.ValueBool;
             set
             {
                 if (value)
                 {
                     // HiHi passes true as its second argument, the same as Hi.
-                    RKmv8BelSk = new LimitAlarm(this, true, AlarmFields.HiHi, true);
-                    InitOptional(RKmv8BelSk);
+                    _limitAlarmHiHi = new LimitAlarm(this, true, AlarmFields.HiHi, true);
+                    InitOptional(_limitAlarmHiHi);
                 }
                 else
                 {
-                    if (RKmv8BelSk != null)
+                    if (_limitAlarmHiHi != null)
                     {
                         // Release order is tag-level Dispose, then the alarm's Dispose, then
                         // clearing the field.
-                        Dispose(RKmv8BelSk);
-                        RKmv8BelSk.Dispose();
-                        RKmv8BelSk = null;
+                        Dispose(_limitAlarmHiHi);
+                        _limitAlarmHiHi.Dispose();
+                        _limitAlarmHiHi = null;
                     }
                 }
                 // Updates the shared IsAlarmEnabled flag: it stays on while any alarm of the tag is enabled.
@@ -351,24 +351,24 @@ namespace Kernel.Tag
         public bool IsLimitAlarmLoEnabled
         {
             // False when the Lo alarm object is absent, otherwise the alarm's IsEnabled flag.
-            get => l3ZvvRCEne == null ? false : l3ZvvRCEne.IsEnabled.ValueBool;
+            get => _limitAlarmLo == null ? false : _limitAlarmLo.IsEnabled.ValueBool;
             set
             {
                 if (value)
                 {
                     // Lo passes false as its second argument, unlike Hi and HiHi.
-                    l3ZvvRCEne = new LimitAlarm(this, false, AlarmFields.Lo, true);
-                    InitOptional(l3ZvvRCEne);
+                    _limitAlarmLo = new LimitAlarm(this, false, AlarmFields.Lo, true);
+                    InitOptional(_limitAlarmLo);
                 }
                 else
                 {
-                    if (l3ZvvRCEne != null)
+                    if (_limitAlarmLo != null)
                     {
                         // Release order is tag-level Dispose, then the alarm's Dispose, then
                         // clearing the field.
-                        Dispose(l3ZvvRCEne);
-                        l3ZvvRCEne.Dispose();
-                        l3ZvvRCEne = null;
+                        Dispose(_limitAlarmLo);
+                        _limitAlarmLo.Dispose();
+                        _limitAlarmLo = null;
                     }
                 }
                 // Updates the shared IsAlarmEnabled flag: it stays on while any alarm of the tag is enabled.
@@ -382,24 +382,24 @@ namespace Kernel.Tag
         public bool IsLimitAlarmLoLoEnabled
         {
             // False when the LoLo alarm object is absent, otherwise the alarm's IsEnabled flag.
-            get => BFUvO3LWWU == null ? false : BFUvO3LWWU.IsEnabled.ValueBool;
+            get => _limitAlarmLoLo == null ? false : _limitAlarmLoLo.IsEnabled.ValueBool;
             set
             {
                 if (value)
                 {
                     // LoLo passes false as its second argument, the same as Lo.
-                    BFUvO3LWWU = new LimitAlarm(this, false, AlarmFields.LoLo, true);
-                    InitOptional(BFUvO3LWWU);
+                    _limitAlarmLoLo = new LimitAlarm(this, false, AlarmFields.LoLo, true);
+                    InitOptional(_limitAlarmLoLo);
                 }
                 else
                 {
-                    if (BFUvO3LWWU != null)
+                    if (_limitAlarmLoLo != null)
                     {
                         // Release order is tag-level Dispose, then the alarm's Dispose, then
                         // clearing the field.
-                        Dispose(BFUvO3LWWU);
-                        BFUvO3LWWU.Dispose();
-                        BFUvO3LWWU = null;
+                        Dispose(_limitAlarmLoLo);
+                        _limitAlarmLoLo.Dispose();
+                        _limitAlarmLoLo = null;
                     }
                 }
                 // Updates the shared IsAlarmEnabled flag: it stays on while any alarm of the tag is enabled.
@@ -416,19 +416,19 @@ namespace Kernel.Tag
         /// </summary>
         public bool IsDeviationAlarmEnabled {
             // False when no deviation alarm object exists.
-            get => YM0vSNiVbn == null ? false : YM0vSNiVbn.IsEnabled.ValueBool;
+            get => _deviationAlarm == null ? false : _deviationAlarm.IsEnabled.ValueBool;
             set {
                 if (value) {
                     // Setting true always builds a new alarm object before InitOptional runs.
-                    YM0vSNiVbn = new DeviationAlarm(this, true);
-                    InitOptional(YM0vSNiVbn);
+                    _deviationAlarm = new DeviationAlarm(this, true);
+                    InitOptional(_deviationAlarm);
                 } else {
-                    if (YM0vSNiVbn != null) {
+                    if (_deviationAlarm != null) {
                         // Release order is tag-level Dispose, then the alarm's Dispose, then
                         // clearing the field.
-                        Dispose(YM0vSNiVbn);
-                        YM0vSNiVbn.Dispose();
-                        YM0vSNiVbn = null;
+                        Dispose(_deviationAlarm);
+                        _deviationAlarm.Dispose();
+                        _deviationAlarm = null;
                     }
                 }
                 // Updates the shared IsAlarmEnabled flag: it stays on while any alarm of the tag is enabled.
@@ -446,24 +446,24 @@ namespace Kernel.Tag
         public bool IsFreezeAlarmEnabled
         {
             // False when no freeze alarm object exists, otherwise the alarm's IsEnabled flag.
-            get => mEsvyf9tnT == null ? false : mEsvyf9tnT.IsEnabled.ValueBool;
+            get => _freezeAlarm == null ? false : _freezeAlarm.IsEnabled.ValueBool;
             set
             {
                 if (value)
                 {
                     // Setting true always builds a new alarm object before InitOptional runs.
-                    mEsvyf9tnT = new FreezeAlarm(this, true);
-                    InitOptional(mEsvyf9tnT);
+                    _freezeAlarm = new FreezeAlarm(this, true);
+                    InitOptional(_freezeAlarm);
                 }
                 else
                 {
-                    if (mEsvyf9tnT != null)
+                    if (_freezeAlarm != null)
                     {
                         // Release order is tag-level Dispose, then the alarm's Dispose, then
                         // clearing the field.
-                        Dispose(mEsvyf9tnT);
-                        mEsvyf9tnT.Dispose();
-                        mEsvyf9tnT = null;
+                        Dispose(_freezeAlarm);
+                        _freezeAlarm.Dispose();
+                        _freezeAlarm = null;
                     }
                 }
                 // Updates the shared IsAlarmEnabled flag: it stays on while any alarm of the tag is enabled.
@@ -479,24 +479,24 @@ namespace Kernel.Tag
         public bool IsWatchDogAlarmEnabled
         {
             // False when no watchdog alarm object exists, otherwise the alarm's IsEnabled flag.
-            get => FQ3vfHvoZi == null ? false : FQ3vfHvoZi.IsEnabled.ValueBool;
+            get => _watchDogAlarm == null ? false : _watchDogAlarm.IsEnabled.ValueBool;
             set
             {
                 if (value)
                 {
                     // Setting true always builds a new alarm object before InitOptional runs.
-                    FQ3vfHvoZi = new WatchDogAlarm(this, true);
-                    InitOptional(FQ3vfHvoZi);
+                    _watchDogAlarm = new WatchDogAlarm(this, true);
+                    InitOptional(_watchDogAlarm);
                 }
                 else
                 {
-                    if (FQ3vfHvoZi != null)
+                    if (_watchDogAlarm != null)
                     {
                         // Release order is tag-level Dispose, then the alarm's Dispose, then
                         // clearing the field.
-                        Dispose(FQ3vfHvoZi);
-                        FQ3vfHvoZi.Dispose();
-                        FQ3vfHvoZi = null;
+                        Dispose(_watchDogAlarm);
+                        _watchDogAlarm.Dispose();
+                        _watchDogAlarm = null;
                     }
                 }
                 // Updates the shared IsAlarmEnabled flag: it stays on while any alarm of the tag is enabled.
@@ -513,20 +513,20 @@ namespace Kernel.Tag
         /// </summary>
         public bool IsEnumerationAlarmEnabled {
             // False when no enumeration alarm object exists, otherwise the alarm's IsEnabled flag.
-            get => g0ivcf2yV4 == null ? false : g0ivcf2yV4.IsEnabled.ValueBool;
+            get => _enumerationAlarm == null ? false : _enumerationAlarm.IsEnabled.ValueBool;
             set {
                 if (value) {
                     // Setting true always builds a new alarm object before InitOptional runs.
-                    g0ivcf2yV4 = new EnumerationAlarm(this, true);
-                    InitOptional(g0ivcf2yV4);
+                    _enumerationAlarm = new EnumerationAlarm(this, true);
+                    InitOptional(_enumerationAlarm);
                 }
                 else {
-                    if (g0ivcf2yV4 != null) {
+                    if (_enumerationAlarm != null) {
                         // Release order is tag-level Dispose, then the alarm's Dispose, then
                         // clearing the field.
-                        Dispose(g0ivcf2yV4);
-                        g0ivcf2yV4.Dispose();
-                        g0ivcf2yV4 = null;
+                        Dispose(_enumerationAlarm);
+                        _enumerationAlarm.Dispose();
+                        _enumerationAlarm = null;
                     }
                 }
                 // Updates the shared IsAlarmEnabled flag: it stays on while any alarm of the tag is enabled.

@@ -114,7 +114,7 @@ namespace Kernel.Tag
 
         public bool AlarmActiveChanging(ITagProperty sender, int index, object newValue)
         {
-            var flag = XOavsyrNyh();
+            var flag = GetChildAlarmActive();
 
             // Text that does not parse as a boolean is rejected. A parsed value is accepted only
             // when it matches the computed flag.
@@ -128,13 +128,13 @@ namespace Kernel.Tag
             get
             {
                 // The sum is cast to byte, so a total above 255 wraps around.
-                return (byte)(base.NumParams + 4 + (IsLimitAlarmLoLoEnabled ? BFUvO3LWWU.NumParams : 0) +
-                              (IsLimitAlarmLoEnabled ? l3ZvvRCEne.NumParams : 0) +
-                              (IsLimitAlarmHiEnabled ? X8PvLWcjkf.NumParams : 0) +
-                              (IsLimitAlarmHiHiEnabled ? RKmv8BelSk.NumParams : 0) +
-                              (IsDeviationAlarmEnabled ? YM0vSNiVbn.NumParams : 0) +
-                              (IsFreezeAlarmEnabled ? mEsvyf9tnT.NumParams : 0) +
-                              (IsWatchDogAlarmEnabled ? FQ3vfHvoZi.NumParams : 0));
+                return (byte)(base.NumParams + 4 + (IsLimitAlarmLoLoEnabled ? _limitAlarmLoLo.NumParams : 0) +
+                              (IsLimitAlarmLoEnabled ? _limitAlarmLo.NumParams : 0) +
+                              (IsLimitAlarmHiEnabled ? _limitAlarmHi.NumParams : 0) +
+                              (IsLimitAlarmHiHiEnabled ? _limitAlarmHiHi.NumParams : 0) +
+                              (IsDeviationAlarmEnabled ? _deviationAlarm.NumParams : 0) +
+                              (IsFreezeAlarmEnabled ? _freezeAlarm.NumParams : 0) +
+                              (IsWatchDogAlarmEnabled ? _watchDogAlarm.NumParams : 0));
             }
         }
 
@@ -143,43 +143,43 @@ namespace Kernel.Tag
             base.GetParams(sl);
             sl.Add(_minValue.ValueString);
             sl.Add(_maxValue.ValueString);
-            sl.Add(fbnv4Sg5lk.ValueString);
-            sl.Add(KvPvTyhAyQ.ValueString);
+            sl.Add(_engUnits.ValueString);
+            sl.Add(_setPoint.ValueString);
             // Alarms are appended in a fixed order (LoLo, Lo, Hi, HiHi, deviation, freeze,
             // watchdog). GetHeader uses the same order, so each value lines up with its header.
             if (IsLimitAlarmLoLoEnabled)
             {
-                BFUvO3LWWU.GetParams(sl);
+                _limitAlarmLoLo.GetParams(sl);
             }
 
             if (IsLimitAlarmLoEnabled)
             {
-                l3ZvvRCEne.GetParams(sl);
+                _limitAlarmLo.GetParams(sl);
             }
 
             if (IsLimitAlarmHiEnabled)
             {
-                X8PvLWcjkf.GetParams(sl);
+                _limitAlarmHi.GetParams(sl);
             }
 
             if (IsLimitAlarmHiHiEnabled)
             {
-                RKmv8BelSk.GetParams(sl);
+                _limitAlarmHiHi.GetParams(sl);
             }
 
             if (IsDeviationAlarmEnabled)
             {
-                YM0vSNiVbn.GetParams(sl);
+                _deviationAlarm.GetParams(sl);
             }
 
             if (IsFreezeAlarmEnabled)
             {
-                mEsvyf9tnT.GetParams(sl);
+                _freezeAlarm.GetParams(sl);
             }
 
             if (IsWatchDogAlarmEnabled)
             {
-                FQ3vfHvoZi.GetParams(sl);
+                _watchDogAlarm.GetParams(sl);
             }
         }
 
@@ -194,37 +194,37 @@ namespace Kernel.Tag
             // step.
             if (IsLimitAlarmLoLoEnabled)
             {
-                BFUvO3LWWU.GetHeader(sl);
+                _limitAlarmLoLo.GetHeader(sl);
             }
 
             if (IsLimitAlarmLoEnabled)
             {
-                l3ZvvRCEne.GetHeader(sl);
+                _limitAlarmLo.GetHeader(sl);
             }
 
             if (IsLimitAlarmHiEnabled)
             {
-                X8PvLWcjkf.GetHeader(sl);
+                _limitAlarmHi.GetHeader(sl);
             }
 
             if (IsLimitAlarmHiHiEnabled)
             {
-                RKmv8BelSk.GetHeader(sl);
+                _limitAlarmHiHi.GetHeader(sl);
             }
 
             if (IsDeviationAlarmEnabled)
             {
-                YM0vSNiVbn.GetHeader(sl);
+                _deviationAlarm.GetHeader(sl);
             }
 
             if (IsFreezeAlarmEnabled)
             {
-                mEsvyf9tnT.GetHeader(sl);
+                _freezeAlarm.GetHeader(sl);
             }
 
             if (IsWatchDogAlarmEnabled)
             {
-                FQ3vfHvoZi.GetHeader(sl);
+                _watchDogAlarm.GetHeader(sl);
             }
         }
     }

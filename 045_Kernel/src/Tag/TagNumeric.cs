@@ -55,25 +55,7 @@ namespace Kernel.Tag
         #region Other names of the fields
 
         // The names the other parts of this class give the same fields.
-        private LimitAlarm _limitAlarm1 { get => _limitAlarmLoLo; set => _limitAlarmLoLo = value; }
-        private LimitAlarm _limitAlarm2 { get => _limitAlarmLo; set => _limitAlarmLo = value; }
-        private LimitAlarm _limitAlarm3 { get => _limitAlarmHi; set => _limitAlarmHi = value; }
-        private LimitAlarm _limitAlarm4 { get => _limitAlarmHiHi; set => _limitAlarmHiHi = value; }
-        private LimitAlarm BFUvO3LWWU { get => _limitAlarmLoLo; set => _limitAlarmLoLo = value; }
-        private LimitAlarm l3ZvvRCEne { get => _limitAlarmLo; set => _limitAlarmLo = value; }
-        private LimitAlarm X8PvLWcjkf { get => _limitAlarmHi; set => _limitAlarmHi = value; }
-        private LimitAlarm RKmv8BelSk { get => _limitAlarmHiHi; set => _limitAlarmHiHi = value; }
-        private DeviationAlarm YM0vSNiVbn { get => _deviationAlarm; set => _deviationAlarm = value; }
-        private FreezeAlarm mEsvyf9tnT { get => _freezeAlarm; set => _freezeAlarm = value; }
-        private WatchDogAlarm FQ3vfHvoZi { get => _watchDogAlarm; set => _watchDogAlarm = value; }
-        private EnumerationAlarm g0ivcf2yV4 { get => _enumerationAlarm; set => _enumerationAlarm = value; }
-        private TagProperty _tagProperty1 { get => _engUnits; set => _engUnits = value; }
-        private TagProperty fbnv4Sg5lk { get => _engUnits; set => _engUnits = value; }
-        private TagProperty _tagProperty2 { get => _setPoint; set => _setPoint = value; }
-        private TagProperty KvPvTyhAyQ { get => _setPoint; set => _setPoint = value; }
         private TagProperty _alarmActive { get => (TagProperty)_tagProperty; set => _tagProperty = value; }
-        private TagProperty Jrav35Les8 { get => (TagProperty)_tagProperty; set => _tagProperty = value; }
-        private bool XOavsyrNyh() => GetChildAlarmActive();
         private void Dispose(IAlarm alarm) => RemoveAlarmProperties(alarm);
 
         #endregion Other names of the fields

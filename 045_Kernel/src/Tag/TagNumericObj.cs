@@ -13,13 +13,13 @@ namespace Kernel.Tag {
 		/// </summary>
 		private bool GetChildAlarmActive() {
 			bool alarmActive = false;
-			if (IsAlarmActive(_limitAlarm1)) {
+			if (IsAlarmActive(_limitAlarmLoLo)) {
 				alarmActive = true;
-			} else if (IsAlarmActive(_limitAlarm2)) {
+			} else if (IsAlarmActive(_limitAlarmLo)) {
 				alarmActive = true;
-			} else if (IsAlarmActive(_limitAlarm3)) {
+			} else if (IsAlarmActive(_limitAlarmHi)) {
 				alarmActive = true;
-			} else if (IsAlarmActive(_limitAlarm4)) {
+			} else if (IsAlarmActive(_limitAlarmHiHi)) {
 				alarmActive = true;
 			} else if (IsAlarmActive(_deviationAlarm)) {
 				alarmActive = true;
@@ -119,29 +119,29 @@ namespace Kernel.Tag {
 					_minValue.Dispose();
 					_minValue = null;
 				}
-				if (_tagProperty2 != null) {
-					_tagProperty2.Dispose();
-					_tagProperty2 = null;
+				if (_setPoint != null) {
+					_setPoint.Dispose();
+					_setPoint = null;
 				}
-				if (_tagProperty1 != null) {
-					_tagProperty1.Dispose();
-					_tagProperty1 = null;
+				if (_engUnits != null) {
+					_engUnits.Dispose();
+					_engUnits = null;
 				}
-				if (_limitAlarm1 != null) {
-					_limitAlarm1.Dispose();
-					_limitAlarm1 = null;
+				if (_limitAlarmLoLo != null) {
+					_limitAlarmLoLo.Dispose();
+					_limitAlarmLoLo = null;
 				}
-				if (_limitAlarm2 != null) {
-					_limitAlarm2.Dispose();
-					_limitAlarm2 = null;
+				if (_limitAlarmLo != null) {
+					_limitAlarmLo.Dispose();
+					_limitAlarmLo = null;
 				}
-				if (_limitAlarm3 != null) {
-					_limitAlarm3.Dispose();
-					_limitAlarm3 = null;
+				if (_limitAlarmHi != null) {
+					_limitAlarmHi.Dispose();
+					_limitAlarmHi = null;
 				}
-				if (_limitAlarm4 != null) {
-					_limitAlarm4.Dispose();
-					_limitAlarm4 = null;
+				if (_limitAlarmHiHi != null) {
+					_limitAlarmHiHi.Dispose();
+					_limitAlarmHiHi = null;
 				}
 				if (_deviationAlarm != null) {
 					_deviationAlarm.Dispose();
@@ -181,12 +181,12 @@ namespace Kernel.Tag {
 			TagNumeric retTag = base.Clone() as TagNumeric;
 			retTag._minValue = _minValue.Clone(retTag) as TagProperty;
 			retTag._maxValue = _maxValue.Clone(retTag) as TagProperty;
-			retTag._tagProperty2 = _tagProperty2.Clone(retTag) as TagProperty;
-			retTag._tagProperty1 = _tagProperty1.Clone(retTag) as TagProperty;
-			if (_limitAlarm1 != null) retTag._limitAlarm1 = _limitAlarm1.Clone(retTag) as LimitAlarm;
-			if (_limitAlarm2 != null) retTag._limitAlarm2 = _limitAlarm2.Clone(retTag) as LimitAlarm;
-			if (_limitAlarm3 != null) retTag._limitAlarm3 = _limitAlarm3.Clone(retTag) as LimitAlarm;
-			if (_limitAlarm4 != null) retTag._limitAlarm4 = _limitAlarm4.Clone(retTag) as LimitAlarm;
+			retTag._setPoint = _setPoint.Clone(retTag) as TagProperty;
+			retTag._engUnits = _engUnits.Clone(retTag) as TagProperty;
+			if (_limitAlarmLoLo != null) retTag._limitAlarmLoLo = _limitAlarmLoLo.Clone(retTag) as LimitAlarm;
+			if (_limitAlarmLo != null) retTag._limitAlarmLo = _limitAlarmLo.Clone(retTag) as LimitAlarm;
+			if (_limitAlarmHi != null) retTag._limitAlarmHi = _limitAlarmHi.Clone(retTag) as LimitAlarm;
+			if (_limitAlarmHiHi != null) retTag._limitAlarmHiHi = _limitAlarmHiHi.Clone(retTag) as LimitAlarm;
 			if (_deviationAlarm != null) retTag._deviationAlarm = _deviationAlarm.Clone(retTag) as DeviationAlarm;
 			if (_freezeAlarm != null) retTag._freezeAlarm = _freezeAlarm.Clone(retTag) as FreezeAlarm;
 			if (_watchDogAlarm != null) retTag._watchDogAlarm = _watchDogAlarm.Clone(retTag) as WatchDogAlarm;
@@ -199,10 +199,10 @@ namespace Kernel.Tag {
 		/// Copies only the alarms onto ret, not the properties, and hands back the same ret object.
 		/// </summary>
 		public object initClone(TagNumeric ret) {
-			if (_limitAlarm1 != null) ret._limitAlarm1 = _limitAlarm1.Clone(ret) as LimitAlarm;
-			if (_limitAlarm2 != null) ret._limitAlarm2 = _limitAlarm2.Clone(ret) as LimitAlarm;
-			if (_limitAlarm3 != null) ret._limitAlarm3 = _limitAlarm3.Clone(ret) as LimitAlarm;
-			if (_limitAlarm4 != null) ret._limitAlarm4 = _limitAlarm4.Clone(ret) as LimitAlarm;
+			if (_limitAlarmLoLo != null) ret._limitAlarmLoLo = _limitAlarmLoLo.Clone(ret) as LimitAlarm;
+			if (_limitAlarmLo != null) ret._limitAlarmLo = _limitAlarmLo.Clone(ret) as LimitAlarm;
+			if (_limitAlarmHi != null) ret._limitAlarmHi = _limitAlarmHi.Clone(ret) as LimitAlarm;
+			if (_limitAlarmHiHi != null) ret._limitAlarmHiHi = _limitAlarmHiHi.Clone(ret) as LimitAlarm;
 			if (_deviationAlarm != null) ret._deviationAlarm = _deviationAlarm.Clone(ret) as DeviationAlarm;
 			if (_freezeAlarm != null) ret._freezeAlarm = _freezeAlarm.Clone(ret) as FreezeAlarm;
 			if (_watchDogAlarm != null) ret._watchDogAlarm = _watchDogAlarm.Clone(ret) as WatchDogAlarm;
