@@ -55,8 +55,8 @@ namespace Kernel.Tag
             {
                 // Wraps a non-tag argument in a temporary TagProperty of this property's kind so
                 // its value is converted and compared by the same type rules, then disposed.
-                TagProperty tag = new TagProperty(NcGv56PYP1);
-                tag.Init(kJOv01fVGS, 255);
+                TagProperty tag = new TagProperty(this.tag);
+                tag.Init(this.type, 255);
                 tag.Value = obj;
                 var retFlag = CompareTo(tag);
                 tag.Dispose();
@@ -72,7 +72,7 @@ namespace Kernel.Tag
         {
             TagProperty copy = this.Clone() as TagProperty;
             // The copy keeps this property's settings, but its owner is replaced by the given tag.
-            copy.NcGv56PYP1 = tag;
+            copy.tag = tag;
 
             return copy;
         }
@@ -82,7 +82,7 @@ namespace Kernel.Tag
         /// </summary>
         public object Clone()
         {
-            return new TagProperty(this.Tag) { kJOv01fVGS = this.kJOv01fVGS, J8Bv7AlwVb = this.J8Bv7AlwVb };
+            return new TagProperty(this.Tag) { type = this.type, value = this.value };
         }
 
         /// <summary>
@@ -92,7 +92,7 @@ namespace Kernel.Tag
         public void RegisterOnChanging(PropertyChangingHandler handler)
         {
             //Eliminates double registration for dynamic product type.
-            if (CGDvmuYAso == null)
+            if (propertyChanted == null)
             {
                 Changing += handler;
                 return;
@@ -110,14 +110,14 @@ namespace Kernel.Tag
         /// </summary>
         public void UnregisterOnChanging(PropertyChangingHandler handler)
         {
-            if (CGDvmuYAso == null)
+            if (propertyChanted == null)
             {
                 return;
             }
 
             // Iterates a snapshot from GetInvocationList, so removing handlers inside the loop is
             // allowed.
-            foreach (PropertyChangingHandler r in CGDvmuYAso.GetInvocationList())
+            foreach (PropertyChangingHandler r in propertyChanted.GetInvocationList())
             {
                 // Matches on Method and target instance. A handler with the same
                 // method on a different object is kept.
@@ -135,7 +135,7 @@ namespace Kernel.Tag
         public void RegisterOnCanChanging(CanChangingHandler handler)
         {
             //Eliminates double registration for dynamic product type.
-            if (rYCvuIQ1M5 == null)
+            if (canChangeHandler == null)
             {
                 CanChanging += handler;
                 return;
@@ -151,14 +151,14 @@ namespace Kernel.Tag
         /// </summary>
         public void UnregisterOnCanChanging(CanChangingHandler handler)
         {
-            if (rYCvuIQ1M5 == null)
+            if (canChangeHandler == null)
             {
                 return;
             }
 
             // Like the Changing case, only a handler sharing both the method and its
             // target is removed.
-            foreach (CanChangingHandler r in rYCvuIQ1M5.GetInvocationList())
+            foreach (CanChangingHandler r in canChangeHandler.GetInvocationList())
             {
                 if (r.Method == handler.Method && ReferenceEquals(r.Target, handler.Target))
                 {
@@ -204,11 +204,11 @@ namespace Kernel.Tag
             if (Tag is AbstractTag t)
             {
                 UpdateQualityTimestamp(t);
-                dW5vbmtuiL = true;
+                isValueUpdated = true;
                 CheckAlarm(t);
                 CheckRetentive(t);
             }
-            else if (Tag is ServiceCommonTypes.Tags.TagKey tagKey && UeUvA3ROAU == 0)
+            else if (Tag is ServiceCommonTypes.Tags.TagKey tagKey && propIndex == 0)
             {
                 ViewerTagManager.CheckViewerTagRetentive(tagKey.Name, Value);
             }
@@ -230,7 +230,7 @@ namespace Kernel.Tag
         /// </summary>
         private void UpdateQualityTimestamp(AbstractTag t)
         {
-            t?.UpdateQualityTimestamp(UeUvA3ROAU);
+            t?.UpdateQualityTimestamp(propIndex);
         }
 
 

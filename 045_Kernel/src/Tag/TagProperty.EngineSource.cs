@@ -104,13 +104,13 @@ namespace Kernel.Tag
             {
                 // The engine info is resolved lazily through the stored delegate on first read and
                 // cached until set or cleared.
-                if (x4bf6dyK74 == null && currentGetNamer != null)
-                    x4bf6dyK74 = currentGetNamer();
-                return x4bf6dyK74;
+                if (currEngine == null && currentGetNamer != null)
+                    currEngine = currentGetNamer();
+                return currEngine;
             }
             set
             {
-                x4bf6dyK74 = value;
+                currEngine = value;
             }
         }
         private string TagName()
@@ -131,7 +131,7 @@ namespace Kernel.Tag
         {
             if (!ConfigSuite.RuntimeConfiguration.Program.IsRuntime)
                 return;
-            if (UeUvA3ROAU != 0)
+            if (propIndex != 0)
                 return;
             if (EngineInfo == null)
                 return;
@@ -158,18 +158,18 @@ namespace Kernel.Tag
             {
                 // Reads the backing field directly; the EngineInfo check above has already
                 // resolved it, so it is not null here.
-                if (x4bf6dyK74.Engine != null)
-                    enginePart = x4bf6dyK74.Engine.TrueEngineName;
+                if (currEngine.Engine != null)
+                    enginePart = currEngine.Engine.TrueEngineName;
                 else
                     enginePart = "";
-                if (!String.IsNullOrEmpty(x4bf6dyK74.Info))
-                    infoPart = ": '" + x4bf6dyK74.Info + "'";
+                if (!String.IsNullOrEmpty(currEngine.Info))
+                    infoPart = ": '" + currEngine.Info + "'";
                 else
                     infoPart = "";
             }
             // The format string takes the tag name, the new value, the engine name and the
             // optional quoted info, in that order.
-            string s = string.Format(ConfigSuite.Internationalization.StringTable.RuntimeLogger_TagChanged, TagName(), J8Bv7AlwVb, enginePart, infoPart);
+            string s = string.Format(ConfigSuite.Internationalization.StringTable.RuntimeLogger_TagChanged, TagName(), this.value, enginePart, infoPart);
             RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Debug, RuntimeSource.Tags, s);
         }
         private void SaveControlTag()
@@ -212,11 +212,11 @@ namespace Kernel.Tag
             lock (this)
             {
                 List<IEvent> clone = new List<IEvent>();
-                if (Fo8vHa6JsO == null)
+                if (this.events == null)
                     return clone;
-                for (int i = 0; i < Fo8vHa6JsO.Count; i++)
+                for (int i = 0; i < this.events.Count; i++)
                 {
-                    clone.Add(Fo8vHa6JsO[i]);
+                    clone.Add(this.events[i]);
                 }
                 return clone;
             }
@@ -236,19 +236,19 @@ namespace Kernel.Tag
                 List<IEvent> sourceEvents = ((TagProperty)source).GetEventsCopy();
                 if (sourceEvents == null)
                     return;
-                if (Fo8vHa6JsO != null)
+                if (this.events != null)
                 {
-                    for (int i = 0; i < Fo8vHa6JsO.Count; i++)
+                    for (int i = 0; i < this.events.Count; i++)
                     {
                         // Each old event is unsubscribed before it is disposed, so no callback
                         // reaches a disposed event; the list is then dropped and rebuilt by
                         // Subscribe.
-                        IEvent oldEvent = Fo8vHa6JsO[i];
+                        IEvent oldEvent = this.events[i];
                         Subscribe(oldEvent, false, false);
                         oldEvent.Dispose();
                     }
-                    Fo8vHa6JsO.Clear();
-                    Fo8vHa6JsO = null;
+                    this.events.Clear();
+                    this.events = null;
                 }
                 for (int i = 0; i < sourceEvents.Count; i++)
                 {
@@ -256,7 +256,7 @@ namespace Kernel.Tag
                     // Tag events are re-pointed at this property's owner before subscribing, so
                     // they report the new tag rather than the source's.
                     if (item is ITagEvent)
-                        ((ITagEvent)item).Tag = NcGv56PYP1;
+                        ((ITagEvent)item).Tag = this.tag;
                     // The event is moved, not shared: it is unsubscribed from the source and then
                     // subscribed here.
                     source.Subscribe(item, false, false);

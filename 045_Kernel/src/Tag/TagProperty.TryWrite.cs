@@ -174,28 +174,28 @@ namespace Kernel.Tag
         /// </summary>
         public virtual void Dispose(bool disposing)
         {
-            if (XZefs7h3PN)
+            if (isDisposed)
             {
                 return;
             }
             // Owned items are released only on an explicit Dispose; the flag is set either way.
             if (disposing)
             {
-                CGDvmuYAso = null;
-                rYCvuIQ1M5 = null;
-                if (Fo8vHa6JsO != null)
+                propertyChanted = null;
+                canChangeHandler = null;
+                if (this.events != null)
                 {
                     // Each element is disposed before the list is cleared and dropped.
-                    for (int i = 0; i < Fo8vHa6JsO.Count; i++)
+                    for (int i = 0; i < this.events.Count; i++)
                     {
-                        Fo8vHa6JsO[i].Dispose();
+                        this.events[i].Dispose();
                     }
-                    Fo8vHa6JsO.Clear();
-                    Fo8vHa6JsO = null;
+                    this.events.Clear();
+                    this.events = null;
                 }
-                NcGv56PYP1 = null;
+                this.tag = null;
             }
-            XZefs7h3PN = true;
+            isDisposed = true;
         }
     }
 }

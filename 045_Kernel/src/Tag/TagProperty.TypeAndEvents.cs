@@ -52,24 +52,24 @@ namespace Kernel.Tag
                 switch (type)
                 {
                     case EnumTagType.Integer:
-                        J8Bv7AlwVb = 0;
+                        this.value = 0;
                         break;
                     case EnumTagType.String:
-                        J8Bv7AlwVb = "";
+                        this.value = "";
                         break;
                     case EnumTagType.Boolean:
-                        J8Bv7AlwVb = false;
+                        this.value = false;
                         break;
                     case EnumTagType.Float:
-                        J8Bv7AlwVb = 0d;
+                        this.value = 0d;
                         break;
                     case EnumTagType.DateTime:
-                        J8Bv7AlwVb = DateTime.MinValue;
+                        this.value = DateTime.MinValue;
                         break;
                     default:
                         break;
                 }
-                kJOv01fVGS = type;
+                this.type = type;
             }
         }
 
@@ -80,7 +80,7 @@ namespace Kernel.Tag
         {
             lock (this)
             {
-                kJOv01fVGS = EnumTagType.String;
+                this.type = EnumTagType.String;
             }
         }
 
@@ -89,31 +89,31 @@ namespace Kernel.Tag
             lock (this)
             {
                 this.SetType(type);
-                UeUvA3ROAU = propIndex;
+                this.propIndex = propIndex;
             }
         }
 
         public void SendEvents()
         {
-            if (Fo8vHa6JsO == null)
+            if (this.events == null)
             {
                 return;
             }
-            lock (Fo8vHa6JsO)
+            lock (this.events)
             {
                 try
                 {
-                    for (int i = 0; i < Fo8vHa6JsO.Count; i++)
+                    for (int i = 0; i < this.events.Count; i++)
                     {
-                        if (Fo8vHa6JsO[i] == null)
+                        if (this.events[i] == null)
                         {
                             continue;
                         }
                         // From is set only while the event fires and is cleared afterwards, so a
                         // listener sees the source only during its own Set call.
-                        Fo8vHa6JsO[i].From = x4bf6dyK74;
-                        Fo8vHa6JsO[i].Set();
-                        Fo8vHa6JsO[i].From = null;
+                        this.events[i].From = currEngine;
+                        this.events[i].Set();
+                        this.events[i].From = null;
                     }
                 }
                 catch
@@ -124,7 +124,7 @@ namespace Kernel.Tag
 
         public void SendSystemEvents()
         {
-            List<IEvent> events = Fo8vHa6JsO;
+            List<IEvent> events = this.events;
             if (events == null)
             {
                 return;
@@ -132,9 +132,9 @@ namespace Kernel.Tag
             lock (events)
             {
                 int i;
-                for (i = 0; i < Fo8vHa6JsO.Count; ++i)
+                for (i = 0; i < this.events.Count; ++i)
                 {
-                    var evt = Fo8vHa6JsO[i];
+                    var evt = this.events[i];
                     // Only listeners whose target engine name is empty are signalled.
                     if (evt.To.EngineName.Equals(""))
                     {

@@ -37,24 +37,16 @@ namespace Kernel.Tag
         bool _NeedsSyncWithRedundantPartner;
 
         // The names the other parts of this class give the same fields.
-        object J8Bv7AlwVb { get => value; set => this.value = value; }
         object _Value { get => value; set => this.value = value; }
         object tagValue { get => value; set => this.value = value; }
-        EnumTagType kJOv01fVGS { get => type; set => type = value; }
         EnumTagType _Type { get => type; set => type = value; }
         EnumTagType tagType { get => type; set => type = value; }
-        List<IEvent> Fo8vHa6JsO { get => events; set => events = value; }
-        byte UeUvA3ROAU { get => propIndex; set => propIndex = value; }
         byte _Index { get => propIndex; set => propIndex = value; }
         byte propertyId { get => propIndex; set => propIndex = value; }
-        PropertyChangingHandler CGDvmuYAso { get => propertyChanted; set => propertyChanted = value; }
         PropertyChangingHandler valueChanging { get => propertyChanted; set => propertyChanted = value; }
-        CanChangingHandler rYCvuIQ1M5 { get => canChangeHandler; set => canChangeHandler = value; }
         CanChangingHandler canValidate { get => canChangeHandler; set => canChangeHandler = value; }
-        object NcGv56PYP1 { get => tag; set => tag = value; }
         object _Tag { get => tag; set => tag = value; }
         object changeSource { get => tag; set => tag = value; }
-        Kernel.Engine.EngineInfo x4bf6dyK74 { get => currEngine; set => currEngine = value; }
         string clientId { get => fromViwerId; set => fromViwerId = value; }
         string _NeedsSyncFromClientId { get => fromViwerId; set => fromViwerId = value; }
         int? intValue => valInt;
@@ -62,8 +54,6 @@ namespace Kernel.Tag
         bool? boolValue => valBool;
         string stringValue => valString;
         DateTime? dateValue => valDatetime;
-        bool dW5vbmtuiL { get => isValueUpdated; set => isValueUpdated = value; }
-        bool XZefs7h3PN { get => isDisposed; set => isDisposed = value; }
 
         T? getValue<T> () where T : struct
         {
