@@ -72,7 +72,7 @@ namespace Kernel.Logic
 
                 // Scripts with no tag expressions skip the tag-retrieval helpers and keep the
                 // signature set by SetParams.
-                if (!HasTagExpression && !bbk8tEJdcE)
+                if (!HasTagExpression && !_isServiceLogic)
                     return _parsedCode;
 
                 // The helpers are generated with an object return type and expression parameters;
@@ -198,7 +198,7 @@ namespace Kernel.Logic
         /// The type is cached on first access; the CompiledObject setter refreshes it when a new
         /// non-null object is assigned.
         /// </summary>
-        protected Type CompiledObjectType { get { if (UE88xfK0Q2 == null && _compiledObject != null) UE88xfK0Q2 = _compiledObject.GetType(); return UE88xfK0Q2; } }
+        protected Type CompiledObjectType { get { if (_compiledType == null && _compiledObject != null) _compiledType = _compiledObject.GetType(); return _compiledType; } }
         /// <summary>
         /// Collects the main function and both tag helpers by public instance name. Names not found
         /// are skipped, and existing entries are never overwritten.
@@ -207,24 +207,24 @@ namespace Kernel.Logic
         {
             get
             {
-                if (sMP8raHomp == null)
-                    sMP8raHomp = new Dictionary<string, MethodInfo>();
+                if (_methodCache == null)
+                    _methodCache = new Dictionary<string, MethodInfo>();
 
                 if (CompiledObjectType != null)
                 {
                     MethodInfo method = CompiledObjectType.GetMethod(_functionName, BindingFlags.Instance | BindingFlags.Public);
-                    if (!sMP8raHomp.ContainsKey(_functionName) && method != null)
-                        sMP8raHomp.Add(_functionName, method);
+                    if (!_methodCache.ContainsKey(_functionName) && method != null)
+                        _methodCache.Add(_functionName, method);
 
                     method = CompiledObjectType.GetMethod(this.RetrieveTagsName, BindingFlags.Instance | BindingFlags.Public);
-                    if (!sMP8raHomp.ContainsKey(this.RetrieveTagsName) && method != null)
-                        sMP8raHomp.Add(this.RetrieveTagsName, method);
+                    if (!_methodCache.ContainsKey(this.RetrieveTagsName) && method != null)
+                        _methodCache.Add(this.RetrieveTagsName, method);
 
                     method = CompiledObjectType.GetMethod(this.RetrieveScreenTagsName, BindingFlags.Instance | BindingFlags.Public);
-                    if (!sMP8raHomp.ContainsKey(this.RetrieveScreenTagsName) && method != null)
-                        sMP8raHomp.Add(this.RetrieveScreenTagsName, method);
+                    if (!_methodCache.ContainsKey(this.RetrieveScreenTagsName) && method != null)
+                        _methodCache.Add(this.RetrieveScreenTagsName, method);
                 }
-                return sMP8raHomp;
+                return _methodCache;
             }
         }
         [Browsable(false)]
@@ -237,9 +237,9 @@ namespace Kernel.Logic
                 // object's type instead of keeping MethodInfo from the old one.
                 _compiledObject = value;
                 if (_compiledObject != null)
-                    UE88xfK0Q2 = _compiledObject.GetType();
-                if (sMP8raHomp != null)
-                    sMP8raHomp.Clear();
+                    _compiledType = _compiledObject.GetType();
+                if (_methodCache != null)
+                    _methodCache.Clear();
             }
         }
     }

@@ -36,15 +36,15 @@ namespace Kernel.Logic {
         static LogicalUnit() {
             // Matches strings made only of ASCII digits, at least one.
             _fixedIndexRegEx = new Regex("^[0-9]+$");
-            et38lMYu4y = null;
+            _sharedUnit = null;
         }
         public delegate bool IsScreenTagExprCallHandler(string code);
         public delegate Kernel.Tag.ScreenTagEnumerator[] ScreenTagExprCallHandler(string code);
         internal static bool IsInstanceMissing() {
-            return siREHcKs3elfmXjDcej == null;
+            return _sharedUnit == null;
         }
         internal static LogicalUnit GetInstance() {
-            return siREHcKs3elfmXjDcej;
+            return _sharedUnit;
         }
     }
 }

@@ -62,7 +62,7 @@ namespace Kernel.Logic
 
 	    public static LogicalUnit CurrentExecutingUnit
 	    {
-	        get { return et38lMYu4y; }
+	        get { return _sharedUnit; }
 	    }
 
 		/// <summary>
@@ -134,9 +134,9 @@ namespace Kernel.Logic
 
 				        // CurrentExecutingUnit is set only for the duration of the invoke. If the
 				        // call throws, the assignment that clears it is skipped.
-				        et38lMYu4y = this;
+				        _sharedUnit = this;
 					    retVal = Methods[_functionName].Invoke(CompiledObject, lst);
-					    et38lMYu4y = null;
+					    _sharedUnit = null;
                     }
 				    else
 				    {
@@ -202,11 +202,11 @@ namespace Kernel.Logic
 	    {
 		    // Created once on first request and reused after that. It keeps the function name that
 		    // was current at that time.
-		    if (uJh8BiWvm2 == null)
+		    if (_engineInfo == null)
 		    {
-			    uJh8BiWvm2 = new EngineInfo(_engine) {Info = _functionName};
+			    _engineInfo = new EngineInfo(_engine) {Info = _functionName};
 		    }
-		    return uJh8BiWvm2;
+		    return _engineInfo;
 	    }
 
 		public string DefaultCode => GetFunctionFromCode("", false);
@@ -292,8 +292,8 @@ namespace Kernel.Logic
 
 		public Dictionary<string, string> ScreenTagsDic
 		{
-			get { return hn98h1qDhb; }
-			set { hn98h1qDhb = value; }
+			get { return _nameMap; }
+			set { _nameMap = value; }
 		}
 
 		#region IDisposable Support
@@ -307,7 +307,7 @@ namespace Kernel.Logic
 		protected virtual void Dispose(bool disposing)
 		{
 			// Repeated calls do nothing after the first.
-			if (!HJO8jCAuZ8)
+			if (!_disposed)
 			{
 				if (disposing)
 				{
@@ -318,11 +318,11 @@ namespace Kernel.Logic
 					_parsedCode = null;
 					_retType = null;
 					_funcParams = null;
-					W9e8gyndcH = null;
+					_errorMessage = null;
 					_retType = null;
 				}
 
-				HJO8jCAuZ8 = true;
+				_disposed = true;
 			}
 		}
 		#endregion

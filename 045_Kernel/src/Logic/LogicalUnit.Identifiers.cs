@@ -19,14 +19,14 @@ public partial class LogicalUnit : ILogicalUnit, IDisposable
 
     public virtual string ErrorMessage
     {
-        get { return W9e8gyndcH; }
-        set { W9e8gyndcH = value; }
+        get { return _errorMessage; }
+        set { _errorMessage = value; }
     }
 
     public virtual int Line
     {
-        get { return u498PCKyhc; }
-        set { u498PCKyhc = value; }
+        get { return _line; }
+        set { _line = value; }
     }
 
     public List<string> ParametersNames

@@ -152,7 +152,7 @@ namespace Kernel.Logic
 
             if (!string.IsNullOrEmpty(warning.Message))
             {
-                wW38F9kqdt.Add(warning);
+                _unitWarnings.Add(warning);
             }
         }
 

@@ -14,13 +14,13 @@ namespace Kernel.Logic
         /// </summary>
         protected virtual string Parse(string code)
         {
-            if (wW38F9kqdt == null)
+            if (_unitWarnings == null)
             {
-                wW38F9kqdt = new List<ExpressionWarning>();
+                _unitWarnings = new List<ExpressionWarning>();
             }
             else
             {
-                wW38F9kqdt.Clear();
+                _unitWarnings.Clear();
             }
             StringBuilder sbCode = new StringBuilder();
             List<TextToEscape> lNormalizedInnerText = new List<TextToEscape>();

@@ -22,12 +22,12 @@ namespace Kernel.Logic {
                         // The extra steps run only for an engine named exactly "Graphics"; a null
                         // engine skips them.
                         if (eng != null && eng.EngineName.Equals("Graphics")) {
-                            ckm8XcBLpf();
+                            AddEventHandlers();
                         }
                     }
                     else {
                         if (eng != null && eng.EngineName.Equals("Graphics")) {
-                            mmJ8KtfVS4();
+                            RemoveEventHandlers();
                         }
                     }
 
@@ -50,10 +50,10 @@ namespace Kernel.Logic {
                         }
                     }
                     else {
-                        if(this.sMP8raHomp != null) {
-                            this.UE88xfK0Q2 = null;
-                            this.sMP8raHomp.Clear();
-                            this.sMP8raHomp = null;
+                        if(this._methodCache != null) {
+                            this._compiledType = null;
+                            this._methodCache.Clear();
+                            this._methodCache = null;
                         }
                         // Every tag gets unsubscribed from the same event before that event is
                         // disposed below. Disposing the event first would leave tags holding a
@@ -91,7 +91,7 @@ namespace Kernel.Logic {
             }
         }
 
-        public bool IsServiceLogic { get => bbk8tEJdcE; set => bbk8tEJdcE = value; }
+        public bool IsServiceLogic { get => _isServiceLogic; set => _isServiceLogic = value; }
 
         /// <summary>
         /// Value types yield their zero instance, for example 0 for int; reference types yield
