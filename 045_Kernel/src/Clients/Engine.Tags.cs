@@ -33,7 +33,7 @@ namespace Kernel.Clients
             initReq.Properties = Google.Protobuf.ByteString.CopyFrom(properties);
             // A negative id means no server session was opened, so there is nothing to read or
             // finalize.
-            Id = b9jkkvkf5n.InitializeGetPropertyFromTags(initReq, deadline: DateTime.UtcNow.AddMilliseconds(60000)).Id;
+            Id = tagsServer.InitializeGetPropertyFromTags(initReq, deadline: DateTime.UtcNow.AddMilliseconds(60000)).Id;
             if (Id < 0)
             {
                 return pairs;
@@ -46,7 +46,7 @@ namespace Kernel.Clients
             {
                 ms = new MemoryStream();
                 byte[]? bytes = null;
-                ReadGetPropertiesFromTagsReply reply = b9jkkvkf5n.ReadGetPropertiesFromTags(new GrpcProto.Protos.ReadGetPropertiesFromTagsRequest { Id = Id }, deadline: DateTime.UtcNow.AddMilliseconds(60000));
+                ReadGetPropertiesFromTagsReply reply = tagsServer.ReadGetPropertiesFromTags(new GrpcProto.Protos.ReadGetPropertiesFromTagsRequest { Id = Id }, deadline: DateTime.UtcNow.AddMilliseconds(60000));
 
                 int nLen;
                 if (reply.FileBytes != null)
@@ -72,7 +72,7 @@ namespace Kernel.Clients
                     ms!.Write(bytes, 4, nLen);
 
                     bytes = null;
-                    reply = b9jkkvkf5n.ReadGetPropertiesFromTags(new GrpcProto.Protos.ReadGetPropertiesFromTagsRequest { Id = Id }, deadline: DateTime.UtcNow.AddMilliseconds(60000));
+                    reply = tagsServer.ReadGetPropertiesFromTags(new GrpcProto.Protos.ReadGetPropertiesFromTagsRequest { Id = Id }, deadline: DateTime.UtcNow.AddMilliseconds(60000));
                     if (reply.FileBytes != null)
                     {
                         bytes = reply.FileBytes.ToByteArray();
@@ -94,7 +94,7 @@ namespace Kernel.Clients
             {
                 // This runs on both success and failure, so the server always gets the finalize
                 // call for this id. If it throws here, that exception replaces any earlier result.
-                b9jkkvkf5n.FinalizeGetPropertiesFromTags(new FinalizeGetPropertiesFromTagsRequest { Id = Id }, deadline: DateTime.UtcNow.AddMilliseconds(60000));
+                tagsServer.FinalizeGetPropertiesFromTags(new FinalizeGetPropertiesFromTagsRequest { Id = Id }, deadline: DateTime.UtcNow.AddMilliseconds(60000));
                 if (ms != null)
                 {
                     ms.Close();
@@ -118,7 +118,7 @@ namespace Kernel.Clients
             }
 
             ChangedItemDownload[]? pairs = null;
-            long id = b9jkkvkf5n.InitializeDownloadAllTags(new GrpcProto.Protos.InitializeDownloadAllTagsRequest { }).Id;
+            long id = tagsServer.InitializeDownloadAllTags(new GrpcProto.Protos.InitializeDownloadAllTagsRequest { }).Id;
             if (id < 0)
             {
                 return pairs;
@@ -129,7 +129,7 @@ namespace Kernel.Clients
             {
                 ms = new MemoryStream();
                 byte[]? bytes = null;
-                ConsumeDownloadAllTagsReply reply = b9jkkvkf5n.ConsumeDownloadAllTags(new GrpcProto.Protos.ConsumeDownloadAllTagsRequest { Id = id });
+                ConsumeDownloadAllTagsReply reply = tagsServer.ConsumeDownloadAllTags(new GrpcProto.Protos.ConsumeDownloadAllTagsRequest { Id = id });
 
                 int nLen;
                 if (reply.FileBytes != null)
@@ -152,7 +152,7 @@ namespace Kernel.Clients
                     nLen |= bytes[3];
                     ms!.Write(bytes, 4, nLen);
 
-                    reply = b9jkkvkf5n.ConsumeDownloadAllTags(new GrpcProto.Protos.ConsumeDownloadAllTagsRequest { Id = id });
+                    reply = tagsServer.ConsumeDownloadAllTags(new GrpcProto.Protos.ConsumeDownloadAllTagsRequest { Id = id });
                     if (reply.FileBytes != null)
                     {
                         bytes = reply.FileBytes.ToByteArray();
@@ -172,7 +172,7 @@ namespace Kernel.Clients
             finally
             {
                 // The session is finalized even when reading or deserializing throws.
-                b9jkkvkf5n.FinalizeDownloadAllTags(new GrpcProto.Protos.FinalizeDownloadAllTagsRequest { Id = id });
+                tagsServer.FinalizeDownloadAllTags(new GrpcProto.Protos.FinalizeDownloadAllTagsRequest { Id = id });
                 if (ms != null)
                 {
                     ms.Close();
@@ -195,7 +195,7 @@ namespace Kernel.Clients
             {
                 if (!IsDisconnected())
                 {
-                    ret = b9jkkvkf5n.ChangeTagsNameToValue(new GrpcProto.Protos.ChangeTagsNameToValueRequest { Expr = expr }, deadline: DateTime.UtcNow.AddMilliseconds(60000)).NewExpr;
+                    ret = tagsServer.ChangeTagsNameToValue(new GrpcProto.Protos.ChangeTagsNameToValueRequest { Expr = expr }, deadline: DateTime.UtcNow.AddMilliseconds(60000)).NewExpr;
                 }
                 else
                 {
@@ -221,7 +221,7 @@ namespace Kernel.Clients
             {
                 if (!IsDisconnected())
                 {
-                    ret = b9jkkvkf5n.GetFullTagName(new GrpcProto.Protos.GetFullTagNameRequest { TagName = tagName }, deadline: DateTime.UtcNow.AddMilliseconds(60000)).FullName;
+                    ret = tagsServer.GetFullTagName(new GrpcProto.Protos.GetFullTagNameRequest { TagName = tagName }, deadline: DateTime.UtcNow.AddMilliseconds(60000)).FullName;
                 }
                 else
                 {
@@ -246,7 +246,7 @@ namespace Kernel.Clients
             {
                 if (!IsDisconnected())
                 {
-                    ret = b9jkkvkf5n.GetPropertyFromName(new GrpcProto.Protos.GetPropertyFromNameRequest { TagName = tagName }, deadline: DateTime.UtcNow.AddMilliseconds(60000)).PropertyName;
+                    ret = tagsServer.GetPropertyFromName(new GrpcProto.Protos.GetPropertyFromNameRequest { TagName = tagName }, deadline: DateTime.UtcNow.AddMilliseconds(60000)).PropertyName;
                 }
                 else
                 {

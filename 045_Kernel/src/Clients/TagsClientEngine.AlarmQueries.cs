@@ -30,7 +30,7 @@ namespace Kernel.Clients
             {
                 if (IsConnectionFailed()) return;
 
-                b9jkkvkf5n.EnableBooleanTrue(new EnableBooleanTrueRequest { Tag = tag }, deadline: DateTime.UtcNow.AddMilliseconds(60000));
+                tagsServer.EnableBooleanTrue(new EnableBooleanTrueRequest { Tag = tag }, deadline: DateTime.UtcNow.AddMilliseconds(60000));
             }
             catch (Exception ex)
             {
@@ -44,7 +44,7 @@ namespace Kernel.Clients
             {
                 if (IsConnectionFailed()) return;
 
-                b9jkkvkf5n.EnableBooleanFalse(new EnableBooleanFalseRequest { Tag = tag }, deadline: DateTime.UtcNow.AddMilliseconds(60000));
+                tagsServer.EnableBooleanFalse(new EnableBooleanFalseRequest { Tag = tag }, deadline: DateTime.UtcNow.AddMilliseconds(60000));
             }
             catch (Exception ex)
             {
@@ -58,7 +58,7 @@ namespace Kernel.Clients
             {
                 if (IsConnectionFailed()) return;
 
-                b9jkkvkf5n.DisableBooleanTrue(new DisableBooleanTrueRequest { Tag = tag }, deadline: DateTime.UtcNow.AddMilliseconds(60000));
+                tagsServer.DisableBooleanTrue(new DisableBooleanTrueRequest { Tag = tag }, deadline: DateTime.UtcNow.AddMilliseconds(60000));
             }
             catch (Exception ex)
             {
@@ -72,7 +72,7 @@ namespace Kernel.Clients
             {
                 if (IsConnectionFailed()) return;
 
-                b9jkkvkf5n.DisableBooleanFalse(new DisableBooleanFalseRequest { Tag = tag }, deadline: DateTime.UtcNow.AddMilliseconds(60000));
+                tagsServer.DisableBooleanFalse(new DisableBooleanFalseRequest { Tag = tag }, deadline: DateTime.UtcNow.AddMilliseconds(60000));
             }
             catch (Exception ex)
             {
@@ -94,7 +94,7 @@ namespace Kernel.Clients
                 // A null start date leaves the Timestamp unset. A given date is converted to UTC
                 // first, because Timestamp.FromDateTime accepts only Utc-kind values. A null
                 // alarmTypes is sent as an empty repeated field.
-                var ret = b9jkkvkf5n.GetAllAlarmedTags(new GetAllAlarmedTagsRequest
+                var ret = tagsServer.GetAllAlarmedTags(new GetAllAlarmedTagsRequest
                 {
                     StartDate = startDate is not null ? Google.Protobuf.WellKnownTypes.Timestamp.FromDateTime(startDate.Value.ToUniversalTime()) : null,
                     AlarmTypes = { alarmTypes ?? new List<string>() },
@@ -116,7 +116,7 @@ namespace Kernel.Clients
             {
                 if (IsConnectionFailed()) return retList;
 
-                var ret = b9jkkvkf5n.GetAllAcknowledgedTags(new GetAllAcknowledgedTagsRequest
+                var ret = tagsServer.GetAllAcknowledgedTags(new GetAllAcknowledgedTagsRequest
                 {
                     StartDate = startDate is not null ? Google.Protobuf.WellKnownTypes.Timestamp.FromDateTime(startDate.Value.ToUniversalTime()) : null,
                     AlarmTypes = { alarmTypes ?? new List<string>() },
@@ -138,7 +138,7 @@ namespace Kernel.Clients
             {
                 if (IsConnectionFailed()) return retList;
 
-                var ret = b9jkkvkf5n.GetAllNormalizedTags(new GetAllNormalizedTagsRequest
+                var ret = tagsServer.GetAllNormalizedTags(new GetAllNormalizedTagsRequest
                 {
                     StartDate = startDate is not null ? Google.Protobuf.WellKnownTypes.Timestamp.FromDateTime(startDate.Value.ToUniversalTime()) : null,
                     AlarmTypes = { alarmTypes ?? new List<string>() },
@@ -163,7 +163,7 @@ namespace Kernel.Clients
             {
                 if (IsConnectionFailed()) return 0;
 
-                var ret = b9jkkvkf5n.GetAlarmedTagsNumber(new GetAlarmedTagsNumberRequest
+                var ret = tagsServer.GetAlarmedTagsNumber(new GetAlarmedTagsNumberRequest
                 {
                     StartDate = startDate is not null ? Google.Protobuf.WellKnownTypes.Timestamp.FromDateTime(startDate.Value.ToUniversalTime()) : null,
                     AlarmTypes = { alarmTypes ?? new List<string>() },
@@ -185,7 +185,7 @@ namespace Kernel.Clients
             try
             {
                 if (IsConnectionFailed()) return 0;
-                var ret = b9jkkvkf5n.GetAcknowledgedTagsNumber(new GetAcknowledgedTagsNumberRequest
+                var ret = tagsServer.GetAcknowledgedTagsNumber(new GetAcknowledgedTagsNumberRequest
                 {
                     StartDate = startDate is not null ? Google.Protobuf.WellKnownTypes.Timestamp.FromDateTime(startDate.Value.ToUniversalTime()) : null,
                     AlarmTypes = { alarmTypes ?? new List<string>() },
@@ -208,7 +208,7 @@ namespace Kernel.Clients
             {
                 if (IsConnectionFailed()) return 0;
 
-                var ret = b9jkkvkf5n.GetNormalizedTagsNumber(new GetNormalizedTagsNumberRequest
+                var ret = tagsServer.GetNormalizedTagsNumber(new GetNormalizedTagsNumberRequest
                 {
                     StartDate = startDate is not null ? Google.Protobuf.WellKnownTypes.Timestamp.FromDateTime(startDate.Value.ToUniversalTime()) : null,
                     AlarmTypes = { alarmTypes ?? new List<string>() },
@@ -236,7 +236,7 @@ namespace Kernel.Clients
             {
                 if (IsConnectionFailed()) return "";
 
-                status = b9jkkvkf5n.GetTagAlarmStatus(new GetTagAlarmStatusRequest { TagName = tagName, AlarmType = type }, deadline: DateTime.UtcNow.AddMilliseconds(60000)).Status;
+                status = tagsServer.GetTagAlarmStatus(new GetTagAlarmStatusRequest { TagName = tagName, AlarmType = type }, deadline: DateTime.UtcNow.AddMilliseconds(60000)).Status;
             }
             catch (Exception ex)
             {
@@ -255,7 +255,7 @@ namespace Kernel.Clients
             {
                 if (IsConnectionFailed()) return new List<string>();
 
-                return b9jkkvkf5n.GetTagAlarmsByState(new GetTagAlarmsByStateRequest { TagName = tagName, State = state }, deadline: DateTime.UtcNow.AddMilliseconds(60000)).AlarmTypes.ToList();
+                return tagsServer.GetTagAlarmsByState(new GetTagAlarmsByStateRequest { TagName = tagName, State = state }, deadline: DateTime.UtcNow.AddMilliseconds(60000)).AlarmTypes.ToList();
             }
             catch (Exception ex)
             {
@@ -274,7 +274,7 @@ namespace Kernel.Clients
             {
                 // Protobuf repeated fields reject null items, so a null types list throws and is
                 // logged rather than being sent as empty.
-                b9jkkvkf5n.Ack(new AckRequest { TagName = tagName, AlarmTypes = { types } }, deadline: DateTime.UtcNow.AddMilliseconds(60000));
+                tagsServer.Ack(new AckRequest { TagName = tagName, AlarmTypes = { types } }, deadline: DateTime.UtcNow.AddMilliseconds(60000));
             }
             catch (Exception ex)
             {
@@ -306,14 +306,14 @@ namespace Kernel.Clients
 
                 // A null document name is sent as an empty string, because protobuf string fields
                 // cannot hold null.
-                if (b9jkkvkf5n.InitializeFilter(new InitializeFilterRequest { DocName = docName ?? string.Empty, Filters = ProtobufConverter.ConvertToTagFilterProto(filterObj), Satisfies = satisfies, ExcludeMembers = excludeMembers }).HasInitialized)
+                if (tagsServer.InitializeFilter(new InitializeFilterRequest { DocName = docName ?? string.Empty, Filters = ProtobufConverter.ConvertToTagFilterProto(filterObj), Satisfies = satisfies, ExcludeMembers = excludeMembers }).HasInitialized)
                 {
                     MemoryStream str = null;
                     try
                     {
                         str = new MemoryStream();
                         byte[] data = null;
-                        var ret = b9jkkvkf5n.ReadFilter(new ReadFilterRequest());
+                        var ret = tagsServer.ReadFilter(new ReadFilterRequest());
                         if (ret.FileBytes != null)
                         {
                             data = ret.FileBytes.ToByteArray();
@@ -338,7 +338,7 @@ namespace Kernel.Clients
                             // throw, and the exception leaves this method, because Filter has no
                             // catch.
                             str.Write(data, 2, length);
-                            ret = b9jkkvkf5n.ReadFilter(new ReadFilterRequest());
+                            ret = tagsServer.ReadFilter(new ReadFilterRequest());
                             if (ret.FileBytes != null)
                                 data = ret.FileBytes.ToByteArray();
                             else
@@ -359,7 +359,7 @@ namespace Kernel.Clients
                         // Finalize runs whether the read succeeds or throws, so the service-side
                         // filter state is closed before the mutex is released in the outer
                         // finally.
-                        b9jkkvkf5n.FinalizeFilter(new FinalizeFilterRequest());
+                        tagsServer.FinalizeFilter(new FinalizeFilterRequest());
                         if (str != null)
                         {
                             str.Close();
@@ -389,7 +389,7 @@ namespace Kernel.Clients
             {
                 if (IsConnectionFailed()) return;
 
-                b9jkkvkf5n.StartStopTagSimulation(new StartStopTagSimulationRequest { TagName = tagName, StartSimulation = startSimulation }, deadline: DateTime.UtcNow.AddMilliseconds(60000));
+                tagsServer.StartStopTagSimulation(new StartStopTagSimulationRequest { TagName = tagName, StartSimulation = startSimulation }, deadline: DateTime.UtcNow.AddMilliseconds(60000));
             }
             catch (Exception ex)
             {
@@ -413,7 +413,7 @@ namespace Kernel.Clients
                 if (IsConnectionFailed()) return;
 
                 // No deadline is set, so this call waits as long as the channel allows.
-                b9jkkvkf5n.RemoveTagCommunication(new RemoveTagCommunicationRequest { TagName = tagName });
+                tagsServer.RemoveTagCommunication(new RemoveTagCommunicationRequest { TagName = tagName });
             }
             catch (Exception)
             {
@@ -436,7 +436,7 @@ namespace Kernel.Clients
                         tagsToImport = new List<string>();
 
                     LoadAllTagsDataWatcherRequest request = new LoadAllTagsDataWatcherRequest { LoadSystemTags = loadSystemTags, LoadAll = loadlAll, TagsToImport = { tagsToImport } };
-                    retList = ProtobufConverter.ConvertToListDataWatcherItem(b9jkkvkf5n.LoadAllTagsDataWatcher(request).Items.ToList());
+                    retList = ProtobufConverter.ConvertToListDataWatcherItem(tagsServer.LoadAllTagsDataWatcher(request).Items.ToList());
                 }
             }
             catch (Exception)

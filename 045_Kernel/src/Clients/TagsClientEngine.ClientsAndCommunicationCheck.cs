@@ -23,37 +23,37 @@ namespace Kernel.Clients
             StopCheckCommunicationTimer();
             UnregisterCommunicationChanged();
 
-            if (NrxkpW9miy != null)
+            if (updateCancellation != null)
             {
-                NrxkpW9miy.Cancel();
-                NrxkpW9miy.Dispose();
-                NrxkpW9miy = null;
+                updateCancellation.Cancel();
+                updateCancellation.Dispose();
+                updateCancellation = null;
             }
 
-            if (S2GkEahpB6 != null)
+            if (retrieveTagsCancellation != null)
             {
-                S2GkEahpB6.Cancel();
-                S2GkEahpB6.Dispose();
-                S2GkEahpB6 = null;
+                retrieveTagsCancellation.Cancel();
+                retrieveTagsCancellation.Dispose();
+                retrieveTagsCancellation = null;
             }
 
-            if (A17kiDRqqf != null)
+            if (chartValuesCancellation != null)
             {
-                A17kiDRqqf.Cancel();
-                A17kiDRqqf.Dispose();
-                A17kiDRqqf = null;
+                chartValuesCancellation.Cancel();
+                chartValuesCancellation.Dispose();
+                chartValuesCancellation = null;
             }
 
             try
             {
-                if (b9jkkvkf5n != null)
+                if (tagsServer != null)
                 {
                     // The server-side callback is unregistered before the client reference is
                     // dropped. A failure here is ignored so the release still completes.
-                    b9jkkvkf5n.UnregisterClientCallback(new UnregisterClientCallbackRequest());
+                    tagsServer.UnregisterClientCallback(new UnregisterClientCallbackRequest());
                 }
 
-                b9jkkvkf5n = null;
+                tagsServer = null;
             }
             catch
             {
@@ -69,20 +69,20 @@ namespace Kernel.Clients
             if (ViewerTagManager.IsRunning)
                 return;
 
-            if (WXTkDw8djv != null)
+            if (fileServiceClients != null)
                 return;
 
-            WXTkDw8djv = new FileServiceClients();
+            fileServiceClients = new FileServiceClients();
         }
 
         private void CreateClient()
         {
-            if (b9jkkvkf5n != null)
+            if (tagsServer != null)
                 return;
 
             var channel = Helpers.GrpcCertificateHelper.CreateGrpcChannel(true);
 
-            b9jkkvkf5n = new GrpcProto.Protos.Tags.TagsClient(channel);
+            tagsServer = new GrpcProto.Protos.Tags.TagsClient(channel);
 
         }
 
@@ -92,7 +92,7 @@ namespace Kernel.Clients
             {
 
                 // The client is created only once. The first check is sent only on that creation.
-                if (b9jkkvkf5n == null)
+                if (tagsServer == null)
                 {
                     CreateClient();
                     CheckTagsChanged();
@@ -108,7 +108,7 @@ namespace Kernel.Clients
 
         public async void CheckTagsChanged()
         {
-            if (b9jkkvkf5n == null)
+            if (tagsServer == null)
                 return;
 
             HelloRequest req = new HelloRequest();
@@ -116,7 +116,7 @@ namespace Kernel.Clients
             req.Name = "Test User";
             try
             {
-                var response = b9jkkvkf5n.SayHello(req);
+                var response = tagsServer.SayHello(req);
             }
             catch (Exception ex)
             {
@@ -127,12 +127,12 @@ namespace Kernel.Clients
 
         public void CheckCommunicationTagsIsOnline()
         {
-            if (Y0nk8pqUY1 != null)
-                Y0nk8pqUY1.Dispose();
+            if (reloadTimer != null)
+                reloadTimer.Dispose();
 
             // The first tick fires after 1000 ms and then every 1000 ms. Any earlier timer is
             // disposed first so only one timer drives the checks.
-            Y0nk8pqUY1 = new System.Threading.Timer(OnCheckCommunicationTimer, null, 1000, 1000);
+            reloadTimer = new System.Threading.Timer(OnCheckCommunicationTimer, null, 1000, 1000);
 
         }
 
@@ -142,10 +142,10 @@ namespace Kernel.Clients
             // does nothing.
             while (true)
             {
-                if (Y0nk8pqUY1 != null)
+                if (reloadTimer != null)
                 {
-                    Y0nk8pqUY1.Dispose();
-                    Y0nk8pqUY1 = null;
+                    reloadTimer.Dispose();
+                    reloadTimer = null;
                     continue;
                 }
                 break;
@@ -161,9 +161,9 @@ namespace Kernel.Clients
 
             try
             {
-                // No check is sent while MNQkLdoUPi is set. Errors from the call are swallowed so
+                // No check is sent while isClosing is set. Errors from the call are swallowed so
                 // the timer keeps firing.
-                if (!MNQkLdoUPi)
+                if (!isClosing)
                 {
                     try
                     {
@@ -188,11 +188,11 @@ namespace Kernel.Clients
 
         public string GetTagNameFromScreenTagName(string screenName)
         {
-            if (b9jkkvkf5n != null)
+            if (tagsServer != null)
             {
                 GetTagNameFromScreenTagNameRequest req = new GetTagNameFromScreenTagNameRequest();
                 req.TagName = screenName;
-                return b9jkkvkf5n.GetTagNameFromScreenTagName(req).TagName;
+                return tagsServer.GetTagNameFromScreenTagName(req).TagName;
             }
             // Returns null when no client exists yet, so callers must handle a missing mapping.
             return null;
@@ -202,24 +202,24 @@ namespace Kernel.Clients
         {
             try
             {
-                if (b9jkkvkf5n != null)
+                if (tagsServer != null)
                 {
-                    if (NrxkpW9miy != null)
+                    if (updateCancellation != null)
                     {
-                        NrxkpW9miy.Cancel();
-                        NrxkpW9miy.Dispose();
-                        NrxkpW9miy = null;
+                        updateCancellation.Cancel();
+                        updateCancellation.Dispose();
+                        updateCancellation = null;
                     }
 
-                    if (S2GkEahpB6 != null)
+                    if (retrieveTagsCancellation != null)
                     {
-                        S2GkEahpB6.Cancel();
-                        S2GkEahpB6.Dispose();
-                        S2GkEahpB6 = null;
+                        retrieveTagsCancellation.Cancel();
+                        retrieveTagsCancellation.Dispose();
+                        retrieveTagsCancellation = null;
                     }
 
                     // Clearing the client lets the next Run create a fresh one.
-                    b9jkkvkf5n = null;
+                    tagsServer = null;
                 }
             }
             catch (Exception ex)
@@ -230,9 +230,9 @@ namespace Kernel.Clients
 
         public void SubscribeProperty(ITagProperty prop, bool forceSendProperties = false)
         {
-            lock (jf2k3L4HDr)
+            lock (pendingItems)
             {
-                jf2k3L4HDr.Add(prop);
+                pendingItems.Add(prop);
             }
 
             // Unless forced, the added property waits in the pending set for a later send.
@@ -244,7 +244,7 @@ namespace Kernel.Clients
         {
             string key;
 
-            lock (jf2k3L4HDr)
+            lock (pendingItems)
             {
                 key = "";
 

@@ -20,7 +20,7 @@ namespace Kernel.Clients
             {
                 if (IsDisconnected())
                     return;
-                b9jkkvkf5n.ChangeTagProperty(new ChangeTagPropertyRequest { PropertyName = propertyName, Value = Convert.ToString(value) ?? "" },
+                tagsServer.ChangeTagProperty(new ChangeTagPropertyRequest { PropertyName = propertyName, Value = Convert.ToString(value) ?? "" },
                     deadline: DateTime.UtcNow.AddMilliseconds(60000));
             }
             catch (RpcException rpce) when (rpce.StatusCode == StatusCode.DeadlineExceeded)
@@ -38,7 +38,7 @@ namespace Kernel.Clients
             {
                 if (IsDisconnected())
                     return;
-                b9jkkvkf5n.RemoveTagFromDynamicVector(new RemoveTagFromDynamicVectorRequest
+                tagsServer.RemoveTagFromDynamicVector(new RemoveTagFromDynamicVectorRequest
                 {
                     VectorName = vectorName,
                     Index = index,
@@ -61,7 +61,7 @@ namespace Kernel.Clients
             {
                 if (IsDisconnected())
                     return;
-                b9jkkvkf5n.ClearDynamicVector(new ClearDynamicVectorRequest
+                tagsServer.ClearDynamicVector(new ClearDynamicVectorRequest
                 {
                     VectorName = vectorName,
                     IsRemovingTun = isRemovingTun,
@@ -86,7 +86,7 @@ namespace Kernel.Clients
             {
                 if (IsDisconnected())
                     return 0;
-                return b9jkkvkf5n.DynamicLength(new DynamicLengthRequest { TagName = tagName }, deadline: DateTime.UtcNow.AddMilliseconds(60000)).Length;
+                return tagsServer.DynamicLength(new DynamicLengthRequest { TagName = tagName }, deadline: DateTime.UtcNow.AddMilliseconds(60000)).Length;
             }
             catch (RpcException rpce) when (rpce.StatusCode == StatusCode.DeadlineExceeded)
             {
@@ -107,7 +107,7 @@ namespace Kernel.Clients
             {
                 if (IsDisconnected())
                     return 0;
-                return b9jkkvkf5n.GetTagSize(new GetTagSizeRequest { TagName = tagName, Dim = dim }, deadline: DateTime.UtcNow.AddMilliseconds(60000)).TagSize;
+                return tagsServer.GetTagSize(new GetTagSizeRequest { TagName = tagName, Dim = dim }, deadline: DateTime.UtcNow.AddMilliseconds(60000)).TagSize;
             }
             catch (RpcException rpce) when (rpce.StatusCode == StatusCode.DeadlineExceeded)
             {

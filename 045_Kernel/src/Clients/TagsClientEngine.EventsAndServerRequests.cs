@@ -126,7 +126,7 @@ namespace Kernel.Clients
                     changedItemsProto[i] = ProtobufConverter.CovertToChangedItemProto(changedItems[i]);
                 }
 
-                Tags.TagsClient client = b9jkkvkf5n;
+                Tags.TagsClient client = tagsServer;
                 SetTagsRequest request = new SetTagsRequest();
                 request.Items.Add(changedItemsProto);
                 // The 60000 ms deadline caps each blocking call at one minute. Every server
@@ -164,10 +164,10 @@ namespace Kernel.Clients
 
             try
             {
-                // When B5KkWXyO2y is set, the result is true without contacting the server.
+                // When isReloading is set, the result is true without contacting the server.
                 // Otherwise a new channel is created for this call rather than using the shared
                 // client.
-                if (B5KkWXyO2y)
+                if (isReloading)
                     connected = true;
                 else
                 {
@@ -191,9 +191,9 @@ namespace Kernel.Clients
 
             try
             {
-                // The status is 0 when B5KkWXyO2y is set and also when the call fails, so callers
+                // The status is 0 when isReloading is set and also when the call fails, so callers
                 // cannot tell these cases apart.
-                if (!B5KkWXyO2y)
+                if (!isReloading)
                 {
                     Tags.TagsClient client = new (GrpcCertificateHelper.CreateGrpcChannel(false));
                     GetRedundantStatusRequest request = new();
@@ -219,7 +219,7 @@ namespace Kernel.Clients
             bool numberOfViewersOk = false;
             try
             {
-                numberOfViewersOk = b9jkkvkf5n.CheckNumberOfViewers(new CheckNumberOfViewersRequest(), deadline: DateTime.UtcNow.AddMilliseconds(60000)).NumberOfViewersOk;
+                numberOfViewersOk = tagsServer.CheckNumberOfViewers(new CheckNumberOfViewersRequest(), deadline: DateTime.UtcNow.AddMilliseconds(60000)).NumberOfViewersOk;
             }
             catch (Exception e)
             {
@@ -236,7 +236,7 @@ namespace Kernel.Clients
 
             try
             {
-                Tags.TagsClient client = b9jkkvkf5n;
+                Tags.TagsClient client = tagsServer;
                 ViewPingRequest request = new ViewPingRequest();
                 request.Id = id;
                 request.Ip = ip;
@@ -256,7 +256,7 @@ namespace Kernel.Clients
 
             try
             {
-                Tags.TagsClient client = b9jkkvkf5n;
+                Tags.TagsClient client = tagsServer;
                 RemoveViewerRequest request = new RemoveViewerRequest();
                 request.Id = id;
                 removeViewerOk = client.RemoveViewer(request, deadline: DateTime.UtcNow.AddMilliseconds(60000)).RemoveViewerOk;
@@ -283,11 +283,11 @@ namespace Kernel.Clients
 
                 // This membership test runs before the lock is taken, so two threads can both pass
                 // it. Adding to the set is done under the lock.
-                if (!jf2k3L4HDr.Contains(tk))
+                if (!pendingItems.Contains(tk))
                 {
-                    Monitor.Enter(jf2k3L4HDr);
+                    Monitor.Enter(pendingItems);
                     lockTaken = true;
-                    jf2k3L4HDr.Add(tk);
+                    pendingItems.Add(tk);
 
                     if (syncSubscription)
                         SendPendingProperties();
@@ -297,7 +297,7 @@ namespace Kernel.Clients
             {
                 // lockTaken makes sure the monitor is released only if Monitor.Enter actually ran.
                 if (lockTaken)
-                    Monitor.Exit(jf2k3L4HDr);
+                    Monitor.Exit(pendingItems);
             }
         }
 

@@ -30,10 +30,10 @@ namespace Kernel.Clients
             // The key pairs the tag name with the property index, so the same name with another
             // index is a separate property.
             propertyKey = new TagKey(name, index);
-            propertySubscribed = jf2k3L4HDr.Contains(propertyKey);
+            propertySubscribed = pendingItems.Contains(propertyKey);
             if (!propertySubscribed)
             {
-                propertySubscribed = HK6kcRlwO7.ContainsKey(propertyKey);
+                propertySubscribed = linkedEvents.ContainsKey(propertyKey);
             }
 
             return propertySubscribed;
@@ -104,7 +104,7 @@ namespace Kernel.Clients
             {
                 if (!IsSubscriberLocked())
                 {
-                    b9jkkvkf5n.EnableLoLoEx(new EnableLoLoExRequest() { Tag = tag, Limit = limit, Message = message, Priority = priority }, null, DateTime.UtcNow.AddMilliseconds(60000));
+                    tagsServer.EnableLoLoEx(new EnableLoLoExRequest() { Tag = tag, Limit = limit, Message = message, Priority = priority }, null, DateTime.UtcNow.AddMilliseconds(60000));
                 }
             }
             catch(Exception ex)
@@ -121,7 +121,7 @@ namespace Kernel.Clients
             {
                 if (!IsSubscriberLocked())
                 {
-                    b9jkkvkf5n.EnableLoEx(new EnableLoExRequest() { Tag = tag, Limit = limit, Message = message, Priority = priority }, null, DateTime.UtcNow.AddMilliseconds(60000));
+                    tagsServer.EnableLoEx(new EnableLoExRequest() { Tag = tag, Limit = limit, Message = message, Priority = priority }, null, DateTime.UtcNow.AddMilliseconds(60000));
                 }
             }
             catch (Exception e)
@@ -136,7 +136,7 @@ namespace Kernel.Clients
             {
                 if (!IsSubscriberLocked())
                 {
-                    b9jkkvkf5n.EnableHiHiEx(new EnableHiHiExRequest() { Tag = tag, Limit = limit, Message = message, Priority = priority }, null, DateTime.UtcNow.AddMilliseconds(60000));
+                    tagsServer.EnableHiHiEx(new EnableHiHiExRequest() { Tag = tag, Limit = limit, Message = message, Priority = priority }, null, DateTime.UtcNow.AddMilliseconds(60000));
                 }
             }
             catch (Exception ex)
@@ -151,7 +151,7 @@ namespace Kernel.Clients
             {
                 if (!IsSubscriberLocked())
                 {
-                    b9jkkvkf5n.EnableHiEx(new EnableHiExRequest() { Tag = tag, Limit = limit, Message = message, Priority = priority }, null, DateTime.UtcNow.AddMilliseconds(60000));
+                    tagsServer.EnableHiEx(new EnableHiExRequest() { Tag = tag, Limit = limit, Message = message, Priority = priority }, null, DateTime.UtcNow.AddMilliseconds(60000));
                 }
             }
             catch (Exception e)
@@ -171,7 +171,7 @@ namespace Kernel.Clients
             {
                 if (!IsSubscriberLocked())
                 {
-                    b9jkkvkf5n.EnableLoLo(new EnableLoLoRequest() { Tag = tag, Limit = limit }, null, DateTime.UtcNow.AddMilliseconds(60000));
+                    tagsServer.EnableLoLo(new EnableLoLoRequest() { Tag = tag, Limit = limit }, null, DateTime.UtcNow.AddMilliseconds(60000));
                 }
             }
             catch (Exception e)
@@ -186,7 +186,7 @@ namespace Kernel.Clients
             {
                 if (!IsSubscriberLocked())
                 {
-                    b9jkkvkf5n.EnableLo(new EnableLoRequest() { Tag = tag, Limit = limit }, null, DateTime.UtcNow.AddMilliseconds(60000));
+                    tagsServer.EnableLo(new EnableLoRequest() { Tag = tag, Limit = limit }, null, DateTime.UtcNow.AddMilliseconds(60000));
                 }
             }
             catch (Exception e)
@@ -201,7 +201,7 @@ namespace Kernel.Clients
             {
                 if (!IsSubscriberLocked())
                 {
-                    b9jkkvkf5n.EnableHiHi(new EnableHiHiRequest() { Tag = tag, Limit = limit }, null, DateTime.UtcNow.AddMilliseconds(60000));
+                    tagsServer.EnableHiHi(new EnableHiHiRequest() { Tag = tag, Limit = limit }, null, DateTime.UtcNow.AddMilliseconds(60000));
                 }
             }
             catch (Exception ex)
@@ -216,7 +216,7 @@ namespace Kernel.Clients
             {
                 if (!IsSubscriberLocked())
                 {
-                    b9jkkvkf5n.EnableHi(new EnableHiRequest() { Tag = tag, Limit = limit }, null, DateTime.UtcNow.AddMilliseconds(60000));
+                    tagsServer.EnableHi(new EnableHiRequest() { Tag = tag, Limit = limit }, null, DateTime.UtcNow.AddMilliseconds(60000));
                 }
             }
             catch (Exception e)
@@ -234,7 +234,7 @@ namespace Kernel.Clients
             {
                 if (!IsSubscriberLocked())
                 {
-                    b9jkkvkf5n.DisableLoLo(new DisableLoLoRequest() { Tag = tag }, null, DateTime.UtcNow.AddMilliseconds(60000));
+                    tagsServer.DisableLoLo(new DisableLoLoRequest() { Tag = tag }, null, DateTime.UtcNow.AddMilliseconds(60000));
                 }
             }
             catch (Exception e)
@@ -249,7 +249,7 @@ namespace Kernel.Clients
             {
                 if (!IsSubscriberLocked())
                 {
-                    b9jkkvkf5n.DisableLo(new DisableLoRequest() { Tag = tag }, null, DateTime.UtcNow.AddMilliseconds(60000));
+                    tagsServer.DisableLo(new DisableLoRequest() { Tag = tag }, null, DateTime.UtcNow.AddMilliseconds(60000));
                 }
             }
             catch (Exception e)

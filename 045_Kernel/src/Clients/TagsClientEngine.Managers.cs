@@ -17,9 +17,9 @@ public partial class TagsClientEngine : AbstractEngine
     {
         // When this check is true, the server is never contacted and the fallback array is
         // returned.
-        if (Y76kMOwR7p())
+        if (IsServerUnavailable())
         {
-            return zsOkSDk2ap;
+            return emptyResult;
         }
 
         Mutex mutex = null;
@@ -28,7 +28,7 @@ public partial class TagsClientEngine : AbstractEngine
             // The named mutex is shared by every process that opens the same name. Whoever creates
             // it owns it straight away, and any other caller waits in WaitOne, so only one
             // init-read-finalize sequence runs at a time.
-            mutex = new Mutex(initiallyOwned: true, J9HkN2WHas, out var createdNew);
+            mutex = new Mutex(initiallyOwned: true, GetManagersName, out var createdNew);
             if (!createdNew)
             {
                 mutex.WaitOne();
@@ -36,9 +36,9 @@ public partial class TagsClientEngine : AbstractEngine
 
             // The init call must report HasInitialized before ReadAllManagers is called. Each call
             // uses a 60-second deadline.
-            if (!b9jkkvkf5n.InitGetManagers(new InitGetManagersRequest(), null, DateTime.UtcNow.AddMilliseconds(60000.0)).HasInitialized)
+            if (!tagsServer.InitGetManagers(new InitGetManagersRequest(), null, DateTime.UtcNow.AddMilliseconds(60000.0)).HasInitialized)
             {
-                return zsOkSDk2ap;
+                return emptyResult;
             }
 
             MemoryStream memoryStream = null;
@@ -46,10 +46,10 @@ public partial class TagsClientEngine : AbstractEngine
             {
                 int size = 0;
                 memoryStream = new MemoryStream();
-                ReadAllManagersReply readAllManagersReply = b9jkkvkf5n.ReadAllManagers(new ReadAllManagersRequest(), null, DateTime.UtcNow.AddMilliseconds(60000.0));
+                ReadAllManagersReply readAllManagersReply = tagsServer.ReadAllManagers(new ReadAllManagersRequest(), null, DateTime.UtcNow.AddMilliseconds(60000.0));
                 if (readAllManagersReply.FileBytes == null)
                 {
-                    return zsOkSDk2ap;
+                    return emptyResult;
                 }
 
                 while (readAllManagersReply.FileBytes != null)
@@ -65,7 +65,7 @@ public partial class TagsClientEngine : AbstractEngine
                     // loop ends at the first empty chunk or at a null FileBytes.
                     size = (array[0] << 8) | array[1];
                     memoryStream.Write(array, 2, size);
-                    readAllManagersReply = b9jkkvkf5n.ReadAllManagers(new ReadAllManagersRequest(), null, DateTime.UtcNow.AddMilliseconds(60000.0));
+                    readAllManagersReply = tagsServer.ReadAllManagers(new ReadAllManagersRequest(), null, DateTime.UtcNow.AddMilliseconds(60000.0));
                 }
 
                 // The stream is rewound before deserializing because the writes left its position
@@ -76,21 +76,21 @@ public partial class TagsClientEngine : AbstractEngine
             catch (Exception ex)
             {
                 Logger.Log(LogLevel.MessageSeverity.Error, ex, "TagsClientEngine.GetManagers - Internal");
-                return zsOkSDk2ap;
+                return emptyResult;
             }
             finally
             {
                 // The finalize call runs even after a read or deserialize failure, as long as init
                 // reported success. If it throws, the outer handler logs the error and returns the
                 // fallback array.
-                b9jkkvkf5n.FinalizeGetManagers(new FinalizeGetManagersRequest(), null, DateTime.UtcNow.AddMilliseconds(60000.0));
+                tagsServer.FinalizeGetManagers(new FinalizeGetManagersRequest(), null, DateTime.UtcNow.AddMilliseconds(60000.0));
                 memoryStream?.Dispose();
             }
         }
         catch (Exception ex2)
         {
             Logger.Log(LogLevel.MessageSeverity.Error, ex2, "TagsClientEngine.GetManagers");
-            return zsOkSDk2ap;
+            return emptyResult;
         }
         finally
         {
@@ -102,33 +102,33 @@ public partial class TagsClientEngine : AbstractEngine
 
     public string[] GetUDTs()
 	{
-		if (Y76kMOwR7p())
+		if (IsServerUnavailable())
 		{
-			return zsOkSDk2ap;
+			return emptyResult;
 		}
 
 		Mutex mutex = null;
 		try
 		{
-			mutex = new Mutex(initiallyOwned: true, R1gk9S1S1d, out var createdNew);
+			mutex = new Mutex(initiallyOwned: true, GetUDTsName, out var createdNew);
 			if (!createdNew)
 			{
 				mutex.WaitOne();
 			}
 
-			if (!b9jkkvkf5n.InitGetUDTs(new InitGetUDTsRequest(), null, DateTime.UtcNow.AddMilliseconds(60000.0)).HasInitialized)
+			if (!tagsServer.InitGetUDTs(new InitGetUDTsRequest(), null, DateTime.UtcNow.AddMilliseconds(60000.0)).HasInitialized)
 			{
-				return zsOkSDk2ap;
+				return emptyResult;
 			}
 
 			try
 			{
 				int size = 0;
 				MemoryStream memoryStream = new MemoryStream();
-				ReadAllUDTsReply readAllUDTsReply = b9jkkvkf5n.ReadAllUDTs(new ReadAllUDTsRequest(), null, DateTime.UtcNow.AddMilliseconds(60000.0));
+				ReadAllUDTsReply readAllUDTsReply = tagsServer.ReadAllUDTs(new ReadAllUDTsRequest(), null, DateTime.UtcNow.AddMilliseconds(60000.0));
 				if (readAllUDTsReply.FileBytes == null)
 				{
-					return zsOkSDk2ap;
+					return emptyResult;
 				}
 
 				while (readAllUDTsReply.FileBytes != null)
@@ -141,7 +141,7 @@ public partial class TagsClientEngine : AbstractEngine
 
 					size = (array[0] << 8) | array[1];
 					memoryStream.Write(array, 2, size);
-					readAllUDTsReply = b9jkkvkf5n.ReadAllUDTs(new ReadAllUDTsRequest(), null, DateTime.UtcNow.AddMilliseconds(60000.0));
+					readAllUDTsReply = tagsServer.ReadAllUDTs(new ReadAllUDTsRequest(), null, DateTime.UtcNow.AddMilliseconds(60000.0));
 				}
 
 				memoryStream.Seek(0L, SeekOrigin.Begin);
@@ -153,15 +153,15 @@ public partial class TagsClientEngine : AbstractEngine
 			}
 			finally
 			{
-				b9jkkvkf5n.FinalizeGetUDTs(new FinalizeGetUDTsRequest(), null, DateTime.UtcNow.AddMilliseconds(60000.0));
+				tagsServer.FinalizeGetUDTs(new FinalizeGetUDTsRequest(), null, DateTime.UtcNow.AddMilliseconds(60000.0));
 			}
 
-			return zsOkSDk2ap;
+			return emptyResult;
 		}
 		catch (Exception ex2)
 		{
 			Logger.Log(LogLevel.MessageSeverity.Error, ex2, "TagsClientEngine.GetUDTs");
-			return zsOkSDk2ap;
+			return emptyResult;
 		}
 		finally
 		{
@@ -178,12 +178,12 @@ public partial class TagsClientEngine : AbstractEngine
 		bool isValid;
 		try
 		{
-			if (Y76kMOwR7p())
+			if (IsServerUnavailable())
 			{
 				return false;
 			}
 
-			isValid = b9jkkvkf5n.IsManagerValid(new IsManagerValidRequest
+			isValid = tagsServer.IsManagerValid(new IsManagerValidRequest
 			{
 				ManagerName = managerName
 			}, null, DateTime.UtcNow.AddMilliseconds(60000.0)).IsValid;

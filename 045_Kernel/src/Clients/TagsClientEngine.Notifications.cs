@@ -43,7 +43,7 @@ namespace Kernel.Clients
                 // notifications" from "not reachable".
                 if (!IsSupervisionDisconnected())
                 {
-                    var result = b9jkkvkf5n.GetNotificationsInfo(new GetNotificationsInfoRequest {GroupName = groupName});
+                    var result = tagsServer.GetNotificationsInfo(new GetNotificationsInfoRequest {GroupName = groupName});
 
                     // Each notification from the server becomes one dictionary; the order follows
                     // the reply.
@@ -77,7 +77,7 @@ namespace Kernel.Clients
                 // Disconnected or failed calls give an empty dictionary, never null.
                 if (!IsSupervisionDisconnected())
                 {
-                    var result = b9jkkvkf5n.GetNotificationInfo(new GetNotificationInfoRequest
+                    var result = tagsServer.GetNotificationInfo(new GetNotificationInfoRequest
                     {
                         GroupName = groupName,
                         NotificationAlias = notificationAlias
@@ -115,7 +115,7 @@ namespace Kernel.Clients
                 // same.
                 if (!IsSupervisionDisconnected())
                 {
-                    return b9jkkvkf5n.CreateNotification(new CreateNotificationRequest
+                    return tagsServer.CreateNotification(new CreateNotificationRequest
                     {
                         GroupName = groupName, 
                         Alias = alias,
@@ -152,7 +152,7 @@ namespace Kernel.Clients
                 // disconnection or exception.
                 if (!IsSupervisionDisconnected())
                 {
-                    return b9jkkvkf5n.DeleteNotification(new DeleteNotificationRequest
+                    return tagsServer.DeleteNotification(new DeleteNotificationRequest
                     {
                         GroupName = groupName, 
                         Alias = alias
@@ -175,7 +175,7 @@ namespace Kernel.Clients
             {
                 if (!IsSupervisionDisconnected())
                 {
-                    var tagsReply = b9jkkvkf5n.GetViewerTags(new GetViewerTagsRequest());
+                    var tagsReply = tagsServer.GetViewerTags(new GetViewerTagsRequest());
 
                     // retentives is filled only when non-null and only on a successful call;
                     // existing entries are kept and new ones appended, so repeated calls
@@ -204,7 +204,7 @@ namespace Kernel.Clients
             {
                 if (!IsSupervisionDisconnected())
                 {
-                    var reply = this.b9jkkvkf5n.GetAlarmConfig(new GetAlarmConfigRequest {DocName = docName});
+                    var reply = this.tagsServer.GetAlarmConfig(new GetAlarmConfigRequest {DocName = docName});
 
                     // A reply with HasError falls through to null, as do disconnection and
                     // exceptions, so null means "no configuration available" for any reason.
@@ -230,7 +230,7 @@ namespace Kernel.Clients
             {
                 // False covers both a server refusal and a local failure.
                 if (!IsSupervisionDisconnected())
-                    return this.b9jkkvkf5n.SetAlarmConfig(new SetAlarmConfigRequest
+                    return this.tagsServer.SetAlarmConfig(new SetAlarmConfigRequest
                     {
                         DocName = docName,
                         SaveType = saveType,
@@ -253,7 +253,7 @@ namespace Kernel.Clients
             {
                 if (!IsSupervisionDisconnected())
                 {
-                    var reply = b9jkkvkf5n.GetSaveHist(new GetSaveHistRequest {TagName = tagName});
+                    var reply = tagsServer.GetSaveHist(new GetSaveHistRequest {TagName = tagName});
 
                     // Same null convention as GetAlarmConfig.
                     if (!reply.HasError)
@@ -282,7 +282,7 @@ namespace Kernel.Clients
             try
             {
                 if (!IsSupervisionDisconnected())
-                    return b9jkkvkf5n.SetSaveHist(new SetSaveHistRequest
+                    return tagsServer.SetSaveHist(new SetSaveHistRequest
                     {
                         TagName = tagName,
                         SaveAlarmHist = saveAlarmHist,

@@ -14,12 +14,12 @@ namespace Kernel.Clients
 
 		/// <summary>
 		/// Fetches properties of many tags through a server-side session: open it, read chunks
-		/// until one comes back empty, then close it. Returns O65ky7UPmO when the settings check
+		/// until one comes back empty, then close it. Returns changedItemsWithType when the settings check
 		/// fails. Otherwise it returns null if nothing was read or anything failed.
 		/// </summary>
 		public ChangedItemWithTypeServer[] GetPropertiesFromTagsBuffer(string[] tagNames)
 		{
-			ChangedItemWithTypeServer[] result = O65ky7UPmO;
+			ChangedItemWithTypeServer[] result = changedItemsWithType;
 			if(!IsCommonProjectSettingsIncorrect())
 			{
 				result = null;
@@ -30,7 +30,7 @@ namespace Kernel.Clients
 				int event_length;
 				try
 				{
-					timerId = b9jkkvkf5n.InitializeGetPropertiesFromTags(
+					timerId = tagsServer.InitializeGetPropertiesFromTags(
 						new InitializeGetPropertiesFromTagsRequest { TagNames = { tagNames } },
 						null, DateTime.UtcNow.AddMilliseconds(60000)).Id;
 					// A negative id means no session was opened, so no reads are made and finalize
@@ -41,7 +41,7 @@ namespace Kernel.Clients
 						{
 							memoryStream = new MemoryStream();
 							event_arrayBytes = null;
-							reply = b9jkkvkf5n.ReadGetPropertiesFromTags(new ReadGetPropertiesFromTagsRequest { Id = timerId },
+							reply = tagsServer.ReadGetPropertiesFromTags(new ReadGetPropertiesFromTagsRequest { Id = timerId },
 								null, DateTime.UtcNow.AddMilliseconds(60000));
 							if(reply.FileBytes != null && reply.FileBytes.Length > 0)
 							{
@@ -61,7 +61,7 @@ namespace Kernel.Clients
 									// The next chunk is read only after the current payload is
 									// written to the stream, because event_arrayBytes is cleared
 									// and reused.
-									reply = b9jkkvkf5n.ReadGetPropertiesFromTags(new ReadGetPropertiesFromTagsRequest { Id = timerId },
+									reply = tagsServer.ReadGetPropertiesFromTags(new ReadGetPropertiesFromTagsRequest { Id = timerId },
 										null, DateTime.UtcNow.AddMilliseconds(60000));
 									if(reply.FileBytes != null)
 									{
@@ -86,7 +86,7 @@ namespace Kernel.Clients
 						{
 							// Finalize runs even after a failed read, so the server session is
 							// released. An exception thrown here reaches the outer catch.
-							b9jkkvkf5n.FinalizeGetPropertiesFromTags(new FinalizeGetPropertiesFromTagsRequest { Id = timerId },
+							tagsServer.FinalizeGetPropertiesFromTags(new FinalizeGetPropertiesFromTagsRequest { Id = timerId },
 								null, DateTime.UtcNow.AddMilliseconds(60000));
 							if (memoryStream != null)
 							{
@@ -115,7 +115,7 @@ namespace Kernel.Clients
 			{
 				if(!IsCommonProjectSettingsIncorrect())
 				{
-					result = Helpers.ProtobufConverter.CovertToChangedItemWithTypeServer(b9jkkvkf5n.GetPropertyFromTag(
+					result = Helpers.ProtobufConverter.CovertToChangedItemWithTypeServer(tagsServer.GetPropertyFromTag(
 						new GetPropertyFromTagRequest { TagName = tagName, Property = property },
 						null, DateTime.UtcNow.AddMilliseconds(60000)).Item);
 				}
@@ -130,13 +130,13 @@ namespace Kernel.Clients
 		}
 		public ChangedItemWithTypeServer[] GetPropertiesFromTags(string[] tagNames)
 		{
-			// On error this yields O65ky7UPmO, never a partly filled array.
-			ChangedItemWithTypeServer[] result = O65ky7UPmO;
+			// On error this yields changedItemsWithType, never a partly filled array.
+			ChangedItemWithTypeServer[] result = changedItemsWithType;
 			try
 			{
 				if(!IsCommonProjectSettingsIncorrect())
 				{
-					ChangedItemWithTypeServerProto[] changedItemWithTypeServerProtoItems = b9jkkvkf5n.GetPropertiesFromTags(
+					ChangedItemWithTypeServerProto[] changedItemWithTypeServerProtoItems = tagsServer.GetPropertiesFromTags(
 						new GetPropertiesFromTagsRequest { TagNames = { tagNames } },
 						null, DateTime.UtcNow.AddMilliseconds(60000)).Items.ToArray();
 					result = new ChangedItemWithTypeServer[changedItemWithTypeServerProtoItems.Length];
@@ -149,20 +149,20 @@ namespace Kernel.Clients
 			catch(Exception ex)
 			{
 				Helpers.Logger.Log(LogLevel.MessageSeverity.Warning, ex, "TagsClientEngine.GetPropertiesFromTag");
-				result = O65ky7UPmO;
+				result = changedItemsWithType;
 			}
 			return result;
 		}
 		public ChangedItemWithTypeServer[] GetPropertiesFromTag(string tagName, byte[] properties)
 		{
-			ChangedItemWithTypeServer[] result = O65ky7UPmO;
+			ChangedItemWithTypeServer[] result = changedItemsWithType;
 			try
 			{
 				if(!IsCommonProjectSettingsIncorrect())
 				{
 					// ByteString.CopyFrom throws on a null properties array. That exception is
-					// caught below and yields O65ky7UPmO.
-					ChangedItemWithTypeServerProto[] changedItemWithTypeServerProtoItems = b9jkkvkf5n.GetPropertiesFromTag(
+					// caught below and yields changedItemsWithType.
+					ChangedItemWithTypeServerProto[] changedItemWithTypeServerProtoItems = tagsServer.GetPropertiesFromTag(
 						new GetPropertiesFromTagRequest { TagName = tagName, Properties = Google.Protobuf.ByteString.CopyFrom(properties) },
 						null, DateTime.UtcNow.AddMilliseconds(60000)).Items.ToArray();
 					result = new ChangedItemWithTypeServer[changedItemWithTypeServerProtoItems.Length];
@@ -175,7 +175,7 @@ namespace Kernel.Clients
 			catch(Exception ex)
 			{
 				Helpers.Logger.Log(LogLevel.MessageSeverity.Warning, ex, "TagsClientEngine.GetPropertiesFromTag");
-				result = O65ky7UPmO;
+				result = changedItemsWithType;
 			}
 			return result;
 		}

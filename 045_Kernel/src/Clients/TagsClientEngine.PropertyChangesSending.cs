@@ -24,18 +24,18 @@ namespace Kernel.Clients
 			try
 			{
 				//Empty Space
-				if (A8AkTJCRKn.Count < 1)
+				if (events.Count < 1)
 				{
 					return;
 				}
 
-				if (Y76kMOwR7p())
+				if (IsServerUnavailable())
 				{
 					return;
 				}
 
 				//Protect items until you are done..
-				toProcess = A8AkTJCRKn;
+				toProcess = events;
 
 				try
 				{
@@ -47,9 +47,9 @@ namespace Kernel.Clients
 					string key;
 					ChangedItem ci;
 
-					for (int i = 0; i < A8AkTJCRKn.Count; i++)
+					for (int i = 0; i < events.Count; i++)
 					{
-						var evt = A8AkTJCRKn[i];
+						var evt = events[i];
 						ci = new ChangedItem();
 						ITagProperty tp = null;
 						key = "";
@@ -105,7 +105,7 @@ namespace Kernel.Clients
 
 					// Cleared inside the lock so that no event arriving after the copy is lost or
 					// sent twice.
-					A8AkTJCRKn.Clear();
+					events.Clear();
 				}
 				finally
 				{
@@ -228,11 +228,11 @@ namespace Kernel.Clients
 			{
 				foreach (var part in parts)
 				{
-					if (!Y76kMOwR7p())
+					if (!IsServerUnavailable())
 					{
 						var request = new SetTagsRequest { Items = { ProtobufConverter.CovertToChangedItemsProto(part.ToArray()) } };
 						// Each SetTags call has a 60-second deadline; the reply is not inspected.
-						var reply = b9jkkvkf5n.SetTags(request, null, DateTime.UtcNow.AddMilliseconds(60000));
+						var reply = tagsServer.SetTags(request, null, DateTime.UtcNow.AddMilliseconds(60000));
 					}
 				}
 			}
@@ -246,12 +246,12 @@ namespace Kernel.Clients
 				items = (List<ChangedItem>)(obj as object[])[0];
 
 				// The loop runs at most once because of the break; it only sends while
-				// Y76kMOwR7p() returns false.
-				while (!Y76kMOwR7p())
+				// IsServerUnavailable() returns false.
+				while (!IsServerUnavailable())
 				{
 					var request = new SetTagsRequest();
 					request.Items.Add(ProtobufConverter.CovertToChangedItemsProto(items.ToArray()));
-					var reply = b9jkkvkf5n.SetTags(request, null, DateTime.UtcNow.AddMilliseconds(60000));
+					var reply = tagsServer.SetTags(request, null, DateTime.UtcNow.AddMilliseconds(60000));
 					break;
 				}
 			}
@@ -280,48 +280,48 @@ namespace Kernel.Clients
 
 			try
 			{
-				Monitor.Enter(jf2k3L4HDr);
+				Monitor.Enter(pendingItems);
 
-				if (jf2k3L4HDr.Count == 0)
+				if (pendingItems.Count == 0)
 				{
 					// The monitor is released by hand on every early return; an exception before
 					// line 291 leaves it held.
-					Monitor.Exit(jf2k3L4HDr);
+					Monitor.Exit(pendingItems);
 					return;
 				}
 
-				if (Y76kMOwR7p())
+				if (IsServerUnavailable())
 				{
-					Monitor.Exit(jf2k3L4HDr);
+					Monitor.Exit(pendingItems);
 					return;
 				}
 
 				//Protect items until you are done..
-				csubscribedTagProperties = jf2k3L4HDr.ToList();
+				csubscribedTagProperties = pendingItems.ToList();
 
 				// The pending list is copied and cleared under the lock so new subscriptions queue
 				// up for the next call.
-				jf2k3L4HDr.Clear();
+				pendingItems.Clear();
 
-				if (MqkkniCAJi == null)
+				if (changedItemsByVersion == null)
 				{
-					MqkkniCAJi = new Dictionary<long, List<ChangedItem>>();
+					changedItemsByVersion = new Dictionary<long, List<ChangedItem>>();
 				}
 
-				Monitor.Exit(jf2k3L4HDr);
+				Monitor.Exit(pendingItems);
 
 				toSend = new List<ChangedItem>();
 
 				subscriptions = new List<KeyValuePair<string[], byte[]>>();
 
-				WTxpYmPvAN(csubscribedTagProperties, subscriptions);
+				AddObjectToRequestList(csubscribedTagProperties, subscriptions);
 
 				toSend = SendSubscribeProperties(subscriptions);
 
 				csubscribedTagProperties.Clear();
 				csubscribedTagProperties = null;
 
-				nbtpm6wJbM(toSend);
+				UpdateDataFromServer(toSend);
 
 				// A forced full collection after large batches, more than 1000 items.
 				if (toSend.Count > 1000)
@@ -332,11 +332,11 @@ namespace Kernel.Clients
 			catch (Exception ex)
 			{
 				// The flag keeps a failure during a restart from starting another nested restart.
-				if (!B5KkWXyO2y)
+				if (!isReloading)
 				{
-					B5KkWXyO2y = true;
+					isReloading = true;
 					RestartServers();
-					B5KkWXyO2y = false;
+					isReloading = false;
 				}
 
 				Logger.Log(LogLevel.MessageSeverity.Warning, ex, "TagsClientEngine.SendPendingProperties");

@@ -82,9 +82,9 @@ namespace Kernel.Clients
         private void CreateEvent(out IEvent evt, object obj, ref string tag, ref byte index)
         {
             TagKey key = null;
-            if (HK6kcRlwO7 == null)
+            if (linkedEvents == null)
             {
-                HK6kcRlwO7 = new Dictionary<TagKey, IEvent>();
+                linkedEvents = new Dictionary<TagKey, IEvent>();
                 key = null;
             }
             if (obj is TagKey)
@@ -120,15 +120,15 @@ namespace Kernel.Clients
                 }
             }
             // With a null key, ContainsKey throws ArgumentNullException.
-            if (!HK6kcRlwO7.ContainsKey(key))
+            if (!linkedEvents.ContainsKey(key))
             {
-                evt = CreateEvent(EngEventType.Simple, Q3tkU3toxA);
+                evt = CreateEvent(EngEventType.Simple, tagEventType);
                 if (evt != null)
                 {
                     evt.Info = key;
                     if (key != null)
                     {
-                        HK6kcRlwO7.Add(key, evt);
+                        linkedEvents.Add(key, evt);
                     }
                 }
             }
@@ -152,7 +152,7 @@ namespace Kernel.Clients
             if (request.Count > 1)
             {
                 long guid = NewGuid();
-                MqkkniCAJi.Add(guid, new List<ChangedItem>());
+                changedItemsByVersion.Add(guid, new List<ChangedItem>());
 
                 using (ThreadingManager getThreads = new ThreadingManager(DoSendSubscribeProperties, "SendSubscribeProperties Thread"))
                 {
@@ -166,12 +166,12 @@ namespace Kernel.Clients
                     getThreads.Join();
                 }
 
-                rec.AddRange(MqkkniCAJi[guid]);
-                MqkkniCAJi[guid].Clear();
-                MqkkniCAJi[guid] = null;
+                rec.AddRange(changedItemsByVersion[guid]);
+                changedItemsByVersion[guid].Clear();
+                changedItemsByVersion[guid] = null;
                 // The entry is removed once read, so the shared dictionary only holds results for
                 // calls still in progress.
-                MqkkniCAJi.Remove(guid);
+                changedItemsByVersion.Remove(guid);
             }
             else
             {
@@ -184,7 +184,7 @@ namespace Kernel.Clients
                         {
                             // This inline call has no deadline, unlike the threaded path, which
                             // waits at most 60 seconds.
-                            SubscribeReply reply = b9jkkvkf5n.Subscribe(new SubscribeRequest()
+                            SubscribeReply reply = tagsServer.Subscribe(new SubscribeRequest()
                             {
                                 Tags = { r.Key },
                                 Properties = propsByteString,
@@ -217,7 +217,7 @@ namespace Kernel.Clients
                 object[] objects = arg as object[];
                 KeyValuePair<string[], byte[]> r = (KeyValuePair<string[], byte[]>)objects[0];
                 long guid = (long)objects[1];
-                SubscribeReply reply = b9jkkvkf5n.Subscribe(new SubscribeRequest()
+                SubscribeReply reply = tagsServer.Subscribe(new SubscribeRequest()
                 {
                     Tags = { r.Key },
                     Properties = ByteString.CopyFrom(r.Value),
@@ -225,13 +225,13 @@ namespace Kernel.Clients
                 }, deadline: DateTime.UtcNow.AddMilliseconds(60000));
                 ChangedItem[] receivedItems = reply.Items != null ? ProtobufConverter.CovertToChangedItems(reply.Items.ToArray()) : new ChangedItem[] { };
                 bool lockTaken = false;
-                var dict = MqkkniCAJi;
+                var dict = changedItemsByVersion;
                 try
                 {
                     // Many batch threads append to the same list, so the append is serialized on
                     // the dictionary.
                     Monitor.Enter(dict, ref lockTaken);
-                    MqkkniCAJi[guid].AddRange(receivedItems);
+                    changedItemsByVersion[guid].AddRange(receivedItems);
                 }
                 finally
                 {
@@ -298,9 +298,9 @@ namespace Kernel.Clients
                     TagKey key = new TagKey(proto.Key);
                     // Only keys that were given an event during request building are applied. Any
                     // others are dropped.
-                    if (prop != null && HK6kcRlwO7.ContainsKey(key))
+                    if (prop != null && linkedEvents.ContainsKey(key))
                     {
-                        IEvent evt = HK6kcRlwO7[key];
+                        IEvent evt = linkedEvents[key];
                         // The subscription is made before the value is assigned.
                         prop.Subscribe(evt, true, false);
                         prop.Value = proto.Value;
@@ -337,18 +337,18 @@ namespace Kernel.Clients
 
                 // Marks a reload in progress, so Starting does not run the servers a second time
                 // meanwhile.
-                B5KkWXyO2y = true;
+                isReloading = true;
                 if (ViewerTagManager.IsRunning)
                 {
                     StopServers();
-                    lock (jf2k3L4HDr)
+                    lock (pendingItems)
                     {
                         // The collection is cleared under its own lock between stopping and
                         // restarting the servers.
-                        jf2k3L4HDr.Clear();
+                        pendingItems.Clear();
                     }
                     RunServers();
-                    B5KkWXyO2y = false;
+                    isReloading = false;
                     OnAppClientEngineReloaded();
                 }
                 else
@@ -360,7 +360,7 @@ namespace Kernel.Clients
             catch (Exception e)
             {
                 Logger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, e, $"{nameof(TagsClientEngine)}.{nameof(Reload)}");
-                B5KkWXyO2y = false;
+                isReloading = false;
             }
             finally
             {
@@ -387,7 +387,7 @@ namespace Kernel.Clients
                 // While the connection reports a status-code error, the write is skipped.
                 if (!HasExceptionWithStatusCode())
                 {
-                    b9jkkvkf5n.SetValuesToTagProperties(new SetValuesToTagPropertiesRequest()
+                    tagsServer.SetValuesToTagProperties(new SetValuesToTagPropertiesRequest()
                     {
                         VectorName = vectorName,
                         Index = index,
@@ -415,7 +415,7 @@ namespace Kernel.Clients
         /// </summary>
         protected override void Starting()
         {
-            if (B5KkWXyO2y == false)
+            if (isReloading == false)
             {
                 RunServers();
             }

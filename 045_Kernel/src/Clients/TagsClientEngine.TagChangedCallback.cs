@@ -26,11 +26,11 @@ namespace Kernel.Clients
                 // The monitor stays held through the server call and the local removal, so other
                 // callers never see a key that is half removed. The finally block releases it on
                 // the early return and on exceptions too.
-                Monitor.Enter(HK6kcRlwO7);
+                Monitor.Enter(linkedEvents);
 
                 key = new TagKey(propertyName);
 
-                if (!HK6kcRlwO7.ContainsKey(key))
+                if (!linkedEvents.ContainsKey(key))
                 {
                     return;
                 }
@@ -41,7 +41,7 @@ namespace Kernel.Clients
                     {
                         // The call has a 60000 ms (60 s) deadline. Any failure is swallowed, so
                         // the local entry is still disposed and removed below.
-                        b9jkkvkf5n.Unsubscribe(new UnsubscribeRequest { PropertyName = propertyName }, null, DateTime.UtcNow.AddMilliseconds(60000));
+                        tagsServer.Unsubscribe(new UnsubscribeRequest { PropertyName = propertyName }, null, DateTime.UtcNow.AddMilliseconds(60000));
                     }
                     catch
                     {
@@ -51,8 +51,8 @@ namespace Kernel.Clients
 
                 // Dispose runs before Remove because the entry can no longer be reached once its
                 // key is gone.
-                HK6kcRlwO7[key].Dispose();
-                HK6kcRlwO7.Remove(key);
+                linkedEvents[key].Dispose();
+                linkedEvents.Remove(key);
             }
             catch (Exception e)
             {
@@ -60,20 +60,20 @@ namespace Kernel.Clients
 
                 // This flag stops a nested restart. If Unsubscribe fails again while
                 // RestartServers is running, that failure is only logged.
-                if (!B5KkWXyO2y)
+                if (!isReloading)
                 {
-                    B5KkWXyO2y = true;
+                    isReloading = true;
 
                     Logger.LogDumpFile(e, "Unsubscribe");
 
                     RestartServers();
 
-                    B5KkWXyO2y = false;
+                    isReloading = false;
                 }
             }
             finally
             {
-                Monitor.Exit(HK6kcRlwO7);
+                Monitor.Exit(linkedEvents);
             }
         }
 
@@ -83,10 +83,10 @@ namespace Kernel.Clients
             {
                 bool has;
 
-                lock (jf2k3L4HDr)
+                lock (pendingItems)
                 {
                     // The count is read under the same lock that guards the collection.
-                    has = jf2k3L4HDr.Count > 0;
+                    has = pendingItems.Count > 0;
                 }
 
                 return has;
@@ -148,7 +148,7 @@ namespace Kernel.Clients
                                 Tag.ViewerTagManager.ClearTagMembersSubscription(item.Key);
                             }
 
-                            if (HK6kcRlwO7 == null || HK6kcRlwO7.Count <= 0 || !HK6kcRlwO7.ContainsKey(key))
+                            if (linkedEvents == null || linkedEvents.Count <= 0 || !linkedEvents.ContainsKey(key))
                             {
                                 continue;
                             }

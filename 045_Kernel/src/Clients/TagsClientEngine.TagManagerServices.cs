@@ -15,14 +15,14 @@ namespace Kernel.Clients
         #region Tag manager services
         /// <summary>
         /// Fetches every tag name through an init/read/finalize session guarded by a named
-        /// machine-wide mutex. On any failure, or when Y76kMOwR7p() is true, zsOkSDk2ap is returned
+        /// machine-wide mutex. On any failure, or when IsServerUnavailable() is true, emptyResult is returned
         /// instead of a result.
         /// </summary>
         public string[] RetrieveAllTagsName(bool includeSystemTags = true)
         {
-            if (Y76kMOwR7p())
+            if (IsServerUnavailable())
             {
-                return zsOkSDk2ap;
+                return emptyResult;
             }
 
             Mutex? mutex = null;
@@ -31,7 +31,7 @@ namespace Kernel.Clients
             {
                 // Passing true asks for initial ownership. If the named mutex already existed,
                 // ownership is not granted, so the thread must wait for it below.
-                mutex = new Mutex(true, gQMko5fPq6, out var createdNew);
+                mutex = new Mutex(true, RetrieveAllTagsMutexName, out var createdNew);
 
                 if (!createdNew)
                 {
@@ -44,7 +44,7 @@ namespace Kernel.Clients
                 var initReq = new InitRetrieveAllTagsNameRequest() { IncludeSystemTags = includeSystemTags };
                 // Every call gets a 60 second deadline computed from the current UTC time. The
                 // deadline is per call, not for the whole fetch.
-                var res = b9jkkvkf5n.InitRetrieveAllTagsName(initReq, new Grpc.Core.Metadata(), DateTime.UtcNow.AddMilliseconds(60000));
+                var res = tagsServer.InitRetrieveAllTagsName(initReq, new Grpc.Core.Metadata(), DateTime.UtcNow.AddMilliseconds(60000));
 
                 if (res.HasInitialized)
                 {
@@ -61,8 +61,8 @@ namespace Kernel.Clients
                         buffer = null;
                         // The first chunk is read before the loop. A null FileBytes here clears
                         // ms, so nothing is deserialized and the method falls through to
-                        // zsOkSDk2ap.
-                        reply = b9jkkvkf5n.ReadAllTagsName(new ReadAllTagsNameRequest(), new Grpc.Core.Metadata(), DateTime.UtcNow.AddMilliseconds(60000));
+                        // emptyResult.
+                        reply = tagsServer.ReadAllTagsName(new ReadAllTagsNameRequest(), new Grpc.Core.Metadata(), DateTime.UtcNow.AddMilliseconds(60000));
 
                         if (reply.FileBytes != null)
                         {
@@ -86,7 +86,7 @@ namespace Kernel.Clients
                             ms!.Write(buffer, 2, size);
 
                             buffer = null;
-                            reply = b9jkkvkf5n.ReadAllTagsName(new ReadAllTagsNameRequest(), new Grpc.Core.Metadata(), DateTime.UtcNow.AddMilliseconds(60000));
+                            reply = tagsServer.ReadAllTagsName(new ReadAllTagsNameRequest(), new Grpc.Core.Metadata(), DateTime.UtcNow.AddMilliseconds(60000));
 
                             if (reply.FileBytes != null)
                             {
@@ -112,7 +112,7 @@ namespace Kernel.Clients
                         // The finalize call runs on success and on failure, once the init call has
                         // succeeded. If finalize itself throws, the outer catch logs it, and that
                         // replaces any result already returned.
-                        b9jkkvkf5n.FinalizeRetrieveAllTagsName(new FinalizeRetrieveAllTagsNameRequest(), new Grpc.Core.Metadata(), DateTime.UtcNow.AddMilliseconds(60000));
+                        tagsServer.FinalizeRetrieveAllTagsName(new FinalizeRetrieveAllTagsNameRequest(), new Grpc.Core.Metadata(), DateTime.UtcNow.AddMilliseconds(60000));
 
                         if (ms != null)
                         {
@@ -138,25 +138,25 @@ namespace Kernel.Clients
                 }
             }
 
-            return zsOkSDk2ap;
+            return emptyResult;
         }
 
         /// <summary>
         /// This works the same way as RetrieveAllTagsName, but the stream is scoped to managerName
-        /// and flatTags, and it uses its own mutex name, oZGkaCxd8G.
+        /// and flatTags, and it uses its own mutex name, RetrieveTagsNameByManagerMutexName.
         /// </summary>
         public string[] RetrieveTagsNameByManager(string managerName, bool flatTags)
         {
-            if (Y76kMOwR7p())
+            if (IsServerUnavailable())
             {
-                return zsOkSDk2ap;
+                return emptyResult;
             }
 
             Mutex? mutex = null;
 
             try
             {
-                mutex = new Mutex(true, oZGkaCxd8G, out var createdNew);
+                mutex = new Mutex(true, RetrieveTagsNameByManagerMutexName, out var createdNew);
 
                 if (!createdNew)
                 {
@@ -164,7 +164,7 @@ namespace Kernel.Clients
                 }
 
                 var initReq = new InitRetrieveTagsNameByManagerRequest() { ManagerName = managerName, FlatTags = flatTags };
-                var res = b9jkkvkf5n.InitRetrieveTagsNameByManager(initReq, new Grpc.Core.Metadata(), DateTime.UtcNow.AddMilliseconds(60000));
+                var res = tagsServer.InitRetrieveTagsNameByManager(initReq, new Grpc.Core.Metadata(), DateTime.UtcNow.AddMilliseconds(60000));
 
                 if (res.HasInitialized)
                 {
@@ -179,7 +179,7 @@ namespace Kernel.Clients
                         int size;
 
                         buffer = null;
-                        reply = b9jkkvkf5n.ReadTagsNameByManager(new ReadTagsNameByManagerRequest(), new Grpc.Core.Metadata(), DateTime.UtcNow.AddMilliseconds(60000));
+                        reply = tagsServer.ReadTagsNameByManager(new ReadTagsNameByManagerRequest(), new Grpc.Core.Metadata(), DateTime.UtcNow.AddMilliseconds(60000));
 
                         if (reply.FileBytes != null)
                         {
@@ -199,7 +199,7 @@ namespace Kernel.Clients
                             ms!.Write(buffer, 2, size);
 
                             buffer = null;
-                            reply = b9jkkvkf5n.ReadTagsNameByManager(new ReadTagsNameByManagerRequest(), new Grpc.Core.Metadata(), DateTime.UtcNow.AddMilliseconds(60000));
+                            reply = tagsServer.ReadTagsNameByManager(new ReadTagsNameByManagerRequest(), new Grpc.Core.Metadata(), DateTime.UtcNow.AddMilliseconds(60000));
 
                             if (reply.FileBytes != null)
                             {
@@ -222,7 +222,7 @@ namespace Kernel.Clients
                     {
                         // Finalize is sent whenever the init call succeeded, even if reading or
                         // deserializing failed.
-                        b9jkkvkf5n.FinalizeRetrieveTagsNameByManager(new FinalizeRetrieveTagsNameByManagerRequest(), new Grpc.Core.Metadata(), DateTime.UtcNow.AddMilliseconds(60000));
+                        tagsServer.FinalizeRetrieveTagsNameByManager(new FinalizeRetrieveTagsNameByManagerRequest(), new Grpc.Core.Metadata(), DateTime.UtcNow.AddMilliseconds(60000));
 
                         if (ms != null)
                         {
@@ -246,7 +246,7 @@ namespace Kernel.Clients
                 }
             }
 
-            return zsOkSDk2ap;
+            return emptyResult;
         }
 
         #endregion

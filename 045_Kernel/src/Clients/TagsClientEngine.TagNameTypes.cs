@@ -34,12 +34,12 @@ namespace Kernel.Clients
                 // The named mutex serializes this init, read and finalize sequence across
                 // processes, so two clients cannot interleave chunk reads of the same server
                 // session.
-                mutex = new Mutex(true, oZGkaCxd8G, out bool createdNew);
+                mutex = new Mutex(true, RetrieveTagsNameByManagerMutexName, out bool createdNew);
                 // When the mutex already existed, initial ownership was not granted, so it must be
                 // acquired here before the server calls.
                 if (!createdNew) mutex.WaitOne();
 
-                InitRetrieveTagsNameTypeByManagerReply manager = b9jkkvkf5n.InitRetrieveTagsNameTypeByManager(new InitRetrieveTagsNameTypeByManagerRequest { ManagerName = managerName, FlatTags = flatTags }, null, DateTime.UtcNow.AddMilliseconds(60000));
+                InitRetrieveTagsNameTypeByManagerReply manager = tagsServer.InitRetrieveTagsNameTypeByManager(new InitRetrieveTagsNameTypeByManagerRequest { ManagerName = managerName, FlatTags = flatTags }, null, DateTime.UtcNow.AddMilliseconds(60000));
                 // An early return still runs the outer finally, which releases the mutex.
                 if (manager.HasInitialized == false) return new Dictionary<string, string>();
 
@@ -51,7 +51,7 @@ namespace Kernel.Clients
                     byte[] bytesMetadata = null;
                     // The server must already hold the data prepared by the init call; this read
                     // and the final finalize call form one session guarded by the mutex.
-                    ReadTagsNameTypeByManagerReply metadata = b9jkkvkf5n.ReadTagsNameTypeByManager(new ReadTagsNameTypeByManagerRequest(), null, DateTime.UtcNow.AddMilliseconds(60000), new CancellationToken());
+                    ReadTagsNameTypeByManagerReply metadata = tagsServer.ReadTagsNameTypeByManager(new ReadTagsNameTypeByManagerRequest(), null, DateTime.UtcNow.AddMilliseconds(60000), new CancellationToken());
                     if (metadata.FileBytes != null) bytesMetadata = metadata.FileBytes.ToByteArray();
                     else stream = null;
                     // The read loop ends when a reply carries no bytes or an empty array, so the
@@ -63,7 +63,7 @@ namespace Kernel.Clients
                         int bytesRead = bytesMetadata[0] << 8;
                         bytesRead |= bytesMetadata[1];
                         stream.Write(bytesMetadata, 2, bytesRead);
-                        metadata = b9jkkvkf5n.ReadTagsNameTypeByManager(new ReadTagsNameTypeByManagerRequest(), null, DateTime.UtcNow.AddMilliseconds(60000), new CancellationToken());
+                        metadata = tagsServer.ReadTagsNameTypeByManager(new ReadTagsNameTypeByManagerRequest(), null, DateTime.UtcNow.AddMilliseconds(60000), new CancellationToken());
                         if (metadata.FileBytes != null) bytesMetadata = metadata.FileBytes.ToByteArray();
                         else bytesMetadata = null;
                     }
@@ -83,7 +83,7 @@ namespace Kernel.Clients
                 finally
                 {
                     //Finalize manager
-                    b9jkkvkf5n.FinalizeRetrieveTagsNameTypeByManager(new FinalizeRetrieveTagsNameTypeByManagerRequest(), null, DateTime.UtcNow.AddMilliseconds(60000), new CancellationToken());
+                    tagsServer.FinalizeRetrieveTagsNameTypeByManager(new FinalizeRetrieveTagsNameTypeByManagerRequest(), null, DateTime.UtcNow.AddMilliseconds(60000), new CancellationToken());
                     //Close MemoryStream
                     if (stream != null) { stream.Close(); stream.Dispose(); stream = null; }
                 }
@@ -101,15 +101,15 @@ namespace Kernel.Clients
         public string[] RetrieveDynamicTagsNames(bool retriveDatatype)
         {
             // While disposing, no server call is made and the fallback array is returned.
-            if (IsDisposing == true) return zsOkSDk2ap;
+            if (IsDisposing == true) return emptyResult;
             Mutex mutex = null;
             try
             {
-                mutex = new Mutex(true, wspkVTtAbc, out bool createdNew);
+                mutex = new Mutex(true, RetrieveDynamicTagsNamesMutexName, out bool createdNew);
                 if (!createdNew) mutex.WaitOne();
 
-                InitRetrieveDynamicTagsNamesReply manager = b9jkkvkf5n.InitRetrieveDynamicTagsNames(new InitRetrieveDynamicTagsNamesRequest { RetriveDataType = retriveDatatype }, null, DateTime.UtcNow.AddMilliseconds(60000), new CancellationToken());
-                if (manager.HasInitialized == false) return zsOkSDk2ap;
+                InitRetrieveDynamicTagsNamesReply manager = tagsServer.InitRetrieveDynamicTagsNames(new InitRetrieveDynamicTagsNamesRequest { RetriveDataType = retriveDatatype }, null, DateTime.UtcNow.AddMilliseconds(60000), new CancellationToken());
+                if (manager.HasInitialized == false) return emptyResult;
 
                 MemoryStream stream = null;
                 try
@@ -117,7 +117,7 @@ namespace Kernel.Clients
                     //Cast BytesMetadata from multiple parts
                     stream = new MemoryStream();
                     byte[] bytesMetadata = null;
-                    ReadDynamicTagsNamesReply metadata = b9jkkvkf5n.ReadDynamicTagsNames(new ReadDynamicTagsNamesRequest(), null, DateTime.UtcNow.AddMilliseconds(60000), new CancellationToken());
+                    ReadDynamicTagsNamesReply metadata = tagsServer.ReadDynamicTagsNames(new ReadDynamicTagsNamesRequest(), null, DateTime.UtcNow.AddMilliseconds(60000), new CancellationToken());
                     if (metadata.FileBytes != null) bytesMetadata = metadata.FileBytes.ToByteArray();
                     else stream = null;
                     while (bytesMetadata != null && bytesMetadata.Length > 0)
@@ -126,7 +126,7 @@ namespace Kernel.Clients
                         int bytesRead = bytesMetadata[0] << 8;
                         bytesRead |= bytesMetadata[1];
                         stream.Write(bytesMetadata, 2, bytesRead);
-                        metadata = b9jkkvkf5n.ReadDynamicTagsNames(new ReadDynamicTagsNamesRequest(), null, DateTime.UtcNow.AddMilliseconds(60000), new CancellationToken());
+                        metadata = tagsServer.ReadDynamicTagsNames(new ReadDynamicTagsNamesRequest(), null, DateTime.UtcNow.AddMilliseconds(60000), new CancellationToken());
                         if (metadata.FileBytes != null) bytesMetadata = metadata.FileBytes.ToByteArray();
                         else bytesMetadata = null;
                     }
@@ -143,14 +143,14 @@ namespace Kernel.Clients
                 finally
                 {
                     //Finalize manager
-                    b9jkkvkf5n.FinalizeRetrieveDynamicTagsNames(new FinalizeRetrieveDynamicTagsNamesRequest(), null, DateTime.UtcNow.AddMilliseconds(60000), new CancellationToken());
+                    tagsServer.FinalizeRetrieveDynamicTagsNames(new FinalizeRetrieveDynamicTagsNamesRequest(), null, DateTime.UtcNow.AddMilliseconds(60000), new CancellationToken());
                     //Close MemoryStream
                     if (stream != null) { stream.Close(); stream.Dispose(); stream = null; }
                 }
             }
             catch (Exception ex) { Logger.Log(LogLevel.MessageSeverity.Error, ex, "TagsClientEngine.RetrieveDynamicTagsNames"); }
             finally { if (mutex != null) { mutex.ReleaseMutex(); mutex = null; } }
-            return zsOkSDk2ap;
+            return emptyResult;
         }
         #endregion
     }

@@ -31,7 +31,7 @@ namespace Kernel.Clients
             {
                 if (!IsFakeClient())
                 {
-                    result = b9jkkvkf5n.GetSizePropertyName(new GetSizePropertyNameRequest { TagName = tagName }, null, DateTime.UtcNow.AddMilliseconds(60000)).SizePropName;
+                    result = tagsServer.GetSizePropertyName(new GetSizePropertyNameRequest { TagName = tagName }, null, DateTime.UtcNow.AddMilliseconds(60000)).SizePropName;
                 }
             }
             catch (Exception e)
@@ -53,7 +53,7 @@ namespace Kernel.Clients
                 {
                     // This can throw when the reply carries no size property. The exception is
                     // caught and null is returned.
-                    result = b9jkkvkf5n.GetDynamicSizeProperty(new GetDynamicSizePropertyRequest { TagName = tagName }, null, DateTime.UtcNow.AddMilliseconds(60000))
+                    result = tagsServer.GetDynamicSizeProperty(new GetDynamicSizePropertyRequest { TagName = tagName }, null, DateTime.UtcNow.AddMilliseconds(60000))
                         .TagSizeProp.CovertToChangedItemWithTypeServer();
                 }
             }
@@ -69,18 +69,18 @@ namespace Kernel.Clients
         public string[] GetTagValues(string tagName, string members)
         {
             // The initial value is returned as is for a fake client and on failure.
-            string[] result = zsOkSDk2ap;
+            string[] result = emptyResult;
 
             try
             {
                 if (!IsFakeClient())
                 {
-                    result = b9jkkvkf5n.GetTagValues(new GetTagValuesRequest { TagName = tagName, Members = members }, null, DateTime.UtcNow.AddMilliseconds(60000)).Values.ToArray();
+                    result = tagsServer.GetTagValues(new GetTagValuesRequest { TagName = tagName, Members = members }, null, DateTime.UtcNow.AddMilliseconds(60000)).Values.ToArray();
                 }
             }
             catch (Exception e)
             {
-                result = zsOkSDk2ap;
+                result = emptyResult;
                 Logger.Log(ProjectSettings.LogLevel.MessageSeverity.Warning, e, "TagsClientEngine.GetTagValues");
             }
 
@@ -89,18 +89,18 @@ namespace Kernel.Clients
 
         public string[] GetTagMembers(string tagName)
         {
-            string[] result = zsOkSDk2ap;
+            string[] result = emptyResult;
 
             try
             {
                 if (!IsFakeClient())
                 {
-                    result = b9jkkvkf5n.GetTagMembers(new GetTagMembersRequest { TagName = tagName }, null, DateTime.UtcNow.AddMilliseconds(60000)).Members.ToArray();
+                    result = tagsServer.GetTagMembers(new GetTagMembersRequest { TagName = tagName }, null, DateTime.UtcNow.AddMilliseconds(60000)).Members.ToArray();
                 }
             }
             catch (Exception e)
             {
-                result = zsOkSDk2ap;
+                result = emptyResult;
                 Logger.Log(ProjectSettings.LogLevel.MessageSeverity.Warning, e, "TagsClientEngine.GetTagMember");
             }
 
@@ -115,7 +115,7 @@ namespace Kernel.Clients
             {
                 if (!IsFakeClient())
                 {
-                    result = b9jkkvkf5n.GetTagType(new GetTagTypeRequest { TagName = tagName }, null, DateTime.UtcNow.AddMilliseconds(60000)).TagType;
+                    result = tagsServer.GetTagType(new GetTagTypeRequest { TagName = tagName }, null, DateTime.UtcNow.AddMilliseconds(60000)).TagType;
                 }
             }
             catch (Exception e)
@@ -137,7 +137,7 @@ namespace Kernel.Clients
 
             try
             {
-                result = b9jkkvkf5n.GetAlarmPropsIndex(new GetAlarmPropsIndexRequest { TagName = tagName, Prop = prop }, null, DateTime.UtcNow.AddMilliseconds(60000)).Indexes.ToArray();
+                result = tagsServer.GetAlarmPropsIndex(new GetAlarmPropsIndexRequest { TagName = tagName, Prop = prop }, null, DateTime.UtcNow.AddMilliseconds(60000)).Indexes.ToArray();
             }
             catch (Exception e)
             {
@@ -171,14 +171,14 @@ namespace Kernel.Clients
 
                 // When the server reports that the retrieval did not open, nothing is read and
                 // null is returned.
-                if (b9jkkvkf5n.InitializeRetrieveFeederItems(new InitializeRetrieveFeederItemsRequest{},null, DateTime.UtcNow.AddMilliseconds(60000)).HasOpened)
+                if (tagsServer.InitializeRetrieveFeederItems(new InitializeRetrieveFeederItemsRequest{},null, DateTime.UtcNow.AddMilliseconds(60000)).HasOpened)
                 {
                     MemoryStream memoryBuffer = null;
                     try
                     {
                         memoryBuffer = new MemoryStream();
                         byte[] buffer = null;
-                        var reply = b9jkkvkf5n.ReadFeededItems(new ReadFeededItemsRequest { }, null, DateTime.UtcNow.AddMilliseconds(60000));
+                        var reply = tagsServer.ReadFeededItems(new ReadFeededItemsRequest { }, null, DateTime.UtcNow.AddMilliseconds(60000));
                         // When the first reply has no bytes, the buffer is dropped, so nothing is
                         // deserialized and the method returns null rather than an empty list.
                         if (reply.FileBytes != null)
@@ -195,7 +195,7 @@ namespace Kernel.Clients
                             int len = buffer[0] << 8;
                             len |= buffer[1];
                             memoryBuffer.Write(buffer, 2, len);
-                            reply = b9jkkvkf5n.ReadFeededItems(new ReadFeededItemsRequest { }, null, DateTime.UtcNow.AddMilliseconds(60000));
+                            reply = tagsServer.ReadFeededItems(new ReadFeededItemsRequest { }, null, DateTime.UtcNow.AddMilliseconds(60000));
                             if (reply.FileBytes != null)
                                 buffer = reply.FileBytes.ToByteArray();
                             else
@@ -219,7 +219,7 @@ namespace Kernel.Clients
                         // This runs on success and on failure alike, so the server-side retrieval
                         // that InitializeRetrieveFeederItems opened is always closed once it has
                         // opened.
-                        b9jkkvkf5n.FinalizeRetrieveFeederItems(new FinalizeRetrieveFeederItemsRequest { }, null, DateTime.UtcNow.AddMilliseconds(60000));
+                        tagsServer.FinalizeRetrieveFeederItems(new FinalizeRetrieveFeederItemsRequest { }, null, DateTime.UtcNow.AddMilliseconds(60000));
                         if (memoryBuffer != null)
                         {
                             memoryBuffer.Close();
@@ -262,7 +262,7 @@ namespace Kernel.Clients
                 {
                     // A null type is sent as an empty string because protobuf string fields cannot
                     // hold null.
-                    result = b9jkkvkf5n.IsValidTag(new IsValidTagRequest { TagName = tagName, Type = type ?? "", AdressesITag = adressesITag, AcceptTagIndex = acceptTagIndex, AcceptsScreenTag = acceptsScreenTag, AcceptsDynamicVector = acceptsDynamicVector }, null, DateTime.UtcNow.AddMilliseconds(60000)).Error;
+                    result = tagsServer.IsValidTag(new IsValidTagRequest { TagName = tagName, Type = type ?? "", AdressesITag = adressesITag, AcceptTagIndex = acceptTagIndex, AcceptsScreenTag = acceptsScreenTag, AcceptsDynamicVector = acceptsDynamicVector }, null, DateTime.UtcNow.AddMilliseconds(60000)).Error;
                 }
             }
             catch (Exception e)
@@ -287,7 +287,7 @@ namespace Kernel.Clients
                 if (!IsFakeClient())
                 {
 
-                    result = b9jkkvkf5n.GetManagerNameFromTagName(new GetManagerNameFromTagNameRequest { TagName = tagName }, null, DateTime.UtcNow.AddMilliseconds(60000)).ManagerName;
+                    result = tagsServer.GetManagerNameFromTagName(new GetManagerNameFromTagNameRequest { TagName = tagName }, null, DateTime.UtcNow.AddMilliseconds(60000)).ManagerName;
                 }
                 else
                 {
@@ -313,7 +313,7 @@ namespace Kernel.Clients
             {
                 if (!IsFakeClient())
                 {
-                    result = b9jkkvkf5n.GetRowStructTypeFromTagName(new GetRowStructTypeFromTagNameRequest { TagName = tagName }, null, DateTime.UtcNow.AddMilliseconds(60000)).RowStructType;
+                    result = tagsServer.GetRowStructTypeFromTagName(new GetRowStructTypeFromTagNameRequest { TagName = tagName }, null, DateTime.UtcNow.AddMilliseconds(60000)).RowStructType;
                 }
                 else
                 {
@@ -330,21 +330,21 @@ namespace Kernel.Clients
 
         public string[] GetChartCategoryTagNames(string tagName)
         {
-            string[] result = zsOkSDk2ap;
+            string[] result = emptyResult;
             try
             {
                 if (!IsFakeClient())
                 {
-                    result = b9jkkvkf5n.GetChartCategoryTagNames(new GetChartCategoryTagNamesRequest { TagName = tagName }, null, DateTime.UtcNow.AddMilliseconds(60000)).Categories.ToArray();
+                    result = tagsServer.GetChartCategoryTagNames(new GetChartCategoryTagNamesRequest { TagName = tagName }, null, DateTime.UtcNow.AddMilliseconds(60000)).Categories.ToArray();
                 }
                 else
                 {
-                    result = zsOkSDk2ap;
+                    result = emptyResult;
                 }
             }
             catch (Exception e)
             {
-                result = zsOkSDk2ap;
+                result = emptyResult;
                 Logger.Log(ProjectSettings.LogLevel.MessageSeverity.Warning, e, "TagsClientEngine.GetChartCategoryTagName");
             }
 

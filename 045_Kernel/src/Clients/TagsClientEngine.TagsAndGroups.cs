@@ -8,14 +8,14 @@ namespace Kernel.Clients
     public partial class TagsClientEngine : Kernel.Engine.AbstractEngine
     {
         /// <summary>
-        /// Sends the create request only when Y76kMOwR7p() returns false. Otherwise no call is made
+        /// Sends the create request only when IsServerUnavailable() returns false. Otherwise no call is made
         /// and false is returned, the same result as a failed call.
         /// </summary>
         public bool Create(string docName)
         {
             try
             {
-                if (!Y76kMOwR7p())
+                if (!IsServerUnavailable())
                 {
                     GrpcProto.Protos.CreateTagDocumentRequest request = new GrpcProto.Protos.CreateTagDocumentRequest();
 
@@ -23,7 +23,7 @@ namespace Kernel.Clients
                     // The deadline is 60000 ms, so the call is abandoned 60 seconds after it
                     // starts. A timeout surfaces as an exception, which is logged below, and the
                     // method returns false.
-                    return b9jkkvkf5n.CreateTagDocument(request, (Grpc.Core.Metadata)null, System.DateTime.UtcNow.AddMilliseconds(60000d), default(System.Threading.CancellationToken)).HasCreated;
+                    return tagsServer.CreateTagDocument(request, (Grpc.Core.Metadata)null, System.DateTime.UtcNow.AddMilliseconds(60000d), default(System.Threading.CancellationToken)).HasCreated;
                 }
             }
             catch (System.Exception ex)
@@ -40,7 +40,7 @@ namespace Kernel.Clients
         {
             try
             {
-                if (!Y76kMOwR7p())
+                if (!IsServerUnavailable())
                 {
                     GrpcProto.Protos.CreateTagRequest request = new GrpcProto.Protos.CreateTagRequest();
 
@@ -49,7 +49,7 @@ namespace Kernel.Clients
                     request.Type = type;
                     // Uses the same 60-second deadline as Create. The result reflects only what
                     // the service reports in HasCreated.
-                    return b9jkkvkf5n.CreateTag(request, (Grpc.Core.Metadata)null, System.DateTime.UtcNow.AddMilliseconds(60000d), default(System.Threading.CancellationToken)).HasCreated;
+                    return tagsServer.CreateTag(request, (Grpc.Core.Metadata)null, System.DateTime.UtcNow.AddMilliseconds(60000d), default(System.Threading.CancellationToken)).HasCreated;
                 }
             }
             catch (System.Exception ex)
@@ -63,12 +63,12 @@ namespace Kernel.Clients
         {
             try
             {
-                if (!Y76kMOwR7p())
+                if (!IsServerUnavailable())
                 {
                     // The dimensions are passed through unchecked, so zero or negative values
                     // reach the service as given. The DateTime? wrapper gives the same 60-second
                     // deadline as the other create calls.
-                    return b9jkkvkf5n.CreateArray(new GrpcProto.Protos.CreateArrayRequest()
+                    return tagsServer.CreateArray(new GrpcProto.Protos.CreateArrayRequest()
                     {
                         DocName = docName,
                         TagName = tagName,
@@ -90,11 +90,11 @@ namespace Kernel.Clients
         {
             try
             {
-                if (!Y76kMOwR7p())
+                if (!IsServerUnavailable())
                 {
                     // This call passes no deadline, so it can wait as long as the channel allows.
                     // Unlike CreateTag, failures are swallowed without logging.
-                    return b9jkkvkf5n.CreateDynamicTag(new GrpcProto.Protos.CreateDynamicTagRequest
+                    return tagsServer.CreateDynamicTag(new GrpcProto.Protos.CreateDynamicTagRequest
                     {
                         DocName = docName,
                         TagName = tagName,
@@ -112,13 +112,13 @@ namespace Kernel.Clients
         {
             try
             {
-                if (!Y76kMOwR7p())
+                if (!IsServerUnavailable())
                 {
                     GrpcProto.Protos.DeleteTagRequest request = new GrpcProto.Protos.DeleteTagRequest();
                     request.TagName = tagName;
                     // Returns the service's HasDeleted flag. Exceptions, including the 60-second
                     // deadline, are logged and give false.
-                    return b9jkkvkf5n.DeleteTag(request, (Grpc.Core.Metadata)null, System.DateTime.UtcNow.AddMilliseconds(60000d), default(System.Threading.CancellationToken)).HasDeleted;
+                    return tagsServer.DeleteTag(request, (Grpc.Core.Metadata)null, System.DateTime.UtcNow.AddMilliseconds(60000d), default(System.Threading.CancellationToken)).HasDeleted;
                 }
             }
             catch (System.Exception ex)
@@ -132,13 +132,13 @@ namespace Kernel.Clients
         {
             try
             {
-                if (!Y76kMOwR7p())
+                if (!IsServerUnavailable())
                 {
                     // The repeated Info field is copied into a new List. The caller therefore gets
                     // an ordinary mutable list rather than the message's collection. No deadline
                     // is set.
                     return (
-                        from x in b9jkkvkf5n.GetCommunicationInfo(new GrpcProto.Protos.GetCommunicationInfoRequest
+                        from x in tagsServer.GetCommunicationInfo(new GrpcProto.Protos.GetCommunicationInfoRequest
                         {
                             TagName = tagName
                         }, (Grpc.Core.Metadata)null, default, default).Info
@@ -156,10 +156,10 @@ namespace Kernel.Clients
         {
             try
             {
-                if (!Y76kMOwR7p())
+                if (!IsServerUnavailable())
                 {
                     return (
-                        from x in b9jkkvkf5n.GetSimulationInfo(new GrpcProto.Protos.GetSimulationInfoRequest
+                        from x in tagsServer.GetSimulationInfo(new GrpcProto.Protos.GetSimulationInfoRequest
                         {
                             TagName = tagName
                         }, (Grpc.Core.Metadata)null, default, default).Info
@@ -175,10 +175,10 @@ namespace Kernel.Clients
         {
             try
             {
-                if (!Y76kMOwR7p())
+                if (!IsServerUnavailable())
                 {
                     return (
-                        from x in b9jkkvkf5n.GetHistoryInfo(new GrpcProto.Protos.GetHistoryInfoRequest
+                        from x in tagsServer.GetHistoryInfo(new GrpcProto.Protos.GetHistoryInfoRequest
                         {
                             TagName = tagName
                         }, (Grpc.Core.Metadata)null, default, default).Info
@@ -194,10 +194,10 @@ namespace Kernel.Clients
         {
             try
             {
-                if (!Y76kMOwR7p())
+                if (!IsServerUnavailable())
                 {
                     return (
-                        from x in b9jkkvkf5n.GetAlarmHistoryInfo(new GrpcProto.Protos.GetAlarmHistoryInfoRequest
+                        from x in tagsServer.GetAlarmHistoryInfo(new GrpcProto.Protos.GetAlarmHistoryInfoRequest
                         {
                             TagName = tagName
                         }, (Grpc.Core.Metadata)null, default, default).Info
@@ -213,10 +213,10 @@ namespace Kernel.Clients
         {
             try
             {
-                if (!Y76kMOwR7p())
+                if (!IsServerUnavailable())
                 {
                     return (
-                        from x in b9jkkvkf5n.GetAlarmInfo(new GrpcProto.Protos.GetAlarmInfoRequest
+                        from x in tagsServer.GetAlarmInfo(new GrpcProto.Protos.GetAlarmInfoRequest
                         {
                             TagName = tagName
                         }, (Grpc.Core.Metadata)null, default, default).Info
@@ -232,10 +232,10 @@ namespace Kernel.Clients
         {
             try
             {
-                if (!Y76kMOwR7p())
+                if (!IsServerUnavailable())
                 {
                     return (
-                        from x in b9jkkvkf5n.GetTriggersInfo(new GrpcProto.Protos.GetTriggersInfoRequest
+                        from x in tagsServer.GetTriggersInfo(new GrpcProto.Protos.GetTriggersInfoRequest
                         {
                             TagName = tagName
                         }, (Grpc.Core.Metadata)null, default, default).Info
@@ -263,10 +263,10 @@ namespace Kernel.Clients
                     Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.FunctionLibrary, message);
                 }
 
-                if (!Y76kMOwR7p())
+                if (!IsServerUnavailable())
                 {
                     return (
-                        from x in b9jkkvkf5n.GetListOfTags(new GrpcProto.Protos.GetListOfTagsRequest
+                        from x in tagsServer.GetListOfTags(new GrpcProto.Protos.GetListOfTagsRequest
                         {
                             DocName = docName
                         }, (Grpc.Core.Metadata)null, default(System.Nullable<System.DateTime>), default(System.Threading.CancellationToken)).Tags
@@ -292,10 +292,10 @@ namespace Kernel.Clients
                     Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.FunctionLibrary, message);
                 }
 
-                if (!Y76kMOwR7p())
+                if (!IsServerUnavailable())
                 {
                     return (
-                        from x in b9jkkvkf5n.GetTagsFromGroup(new GrpcProto.Protos.GetTagsFromGroupRequest
+                        from x in tagsServer.GetTagsFromGroup(new GrpcProto.Protos.GetTagsFromGroupRequest
                         {
                             GroupName = groupName,
                             ShowError = showError
@@ -314,10 +314,10 @@ namespace Kernel.Clients
             try
             {
                 // GroupId gets no character check, unlike the name-based group calls.
-                if (!Y76kMOwR7p())
+                if (!IsServerUnavailable())
                 {
                     return (
-                        from x in b9jkkvkf5n.GetTagsFromGroupId(new GrpcProto.Protos.GetTagsFromGroupIdRequest
+                        from x in tagsServer.GetTagsFromGroupId(new GrpcProto.Protos.GetTagsFromGroupIdRequest
                         {
                             GroupId = groupId
                         }, (Grpc.Core.Metadata)null, default, default).Tags
@@ -334,11 +334,11 @@ namespace Kernel.Clients
         {
             try
             {
-                if (!Y76kMOwR7p())
+                if (!IsServerUnavailable())
                 {
                     // Returns the service's Error code as-is. Any exception returns 1, and a
                     // skipped call returns -1.
-                    return b9jkkvkf5n.CopyDataTypes(new GrpcProto.Protos.CopyDataTypesRequest
+                    return tagsServer.CopyDataTypes(new GrpcProto.Protos.CopyDataTypesRequest
                         {
                             TagToCopy = tagToCopy,
                             TagToPaste = tagToPaste,
@@ -354,19 +354,19 @@ namespace Kernel.Clients
                 return 1;
             }
 
-            // Reached only when Y76kMOwR7p() returns true, so -1 means "not attempted".
+            // Reached only when IsServerUnavailable() returns true, so -1 means "not attempted".
             return -1;
         }
         public bool CreateTagsGroup(string groupName)
         {
             try
             {
-                if (!Y76kMOwR7p())
+                if (!IsServerUnavailable())
                 {
                     // The group name is not validated before creation. A name containing '.' can
                     // therefore be sent here, even though DeleteTagsGroup and AddTagsToGroup would
                     // refuse it.
-                    return b9jkkvkf5n.CreateTagsGroup(new GrpcProto.Protos.CreateTagsGroupRequest
+                    return tagsServer.CreateTagsGroup(new GrpcProto.Protos.CreateTagsGroupRequest
                     {
                         GroupName = groupName
                     }, (Grpc.Core.Metadata)null, default(DateTime?),default(CancellationToken)).Created;
@@ -392,9 +392,9 @@ namespace Kernel.Clients
                     return false;
                 }
 
-                if (!Y76kMOwR7p())
+                if (!IsServerUnavailable())
                 {
-                    return b9jkkvkf5n.DeleteTagsGroup(new GrpcProto.Protos.DeleteTagsGroupRequest
+                    return tagsServer.DeleteTagsGroup(new GrpcProto.Protos.DeleteTagsGroupRequest
                     {
                         GroupName = groupName
                     }, (Grpc.Core.Metadata)null, default(DateTime?),default(CancellationToken)).Deleted; 
@@ -420,12 +420,12 @@ namespace Kernel.Clients
                     return false;
                 }
 
-                if (!Y76kMOwR7p())
+                if (!IsServerUnavailable())
                 {
                     // The collection initializer adds every element of tagsName to the repeated
                     // field. A null list or null element throws, which is caught and gives false.
                     // An empty list is sent as an empty request list.
-                    return b9jkkvkf5n.AddTagsToGroup(new GrpcProto.Protos.AddTagsToGroupRequest
+                    return tagsServer.AddTagsToGroup(new GrpcProto.Protos.AddTagsToGroupRequest
                     {
                         GroupName = groupName,
                         TagsName = { tagsName }
@@ -450,11 +450,11 @@ namespace Kernel.Clients
                     return false;
                 }
 
-                if (!Y76kMOwR7p())
+                if (!IsServerUnavailable())
                 {
                     // Returns the service's Removed flag. With the initializer, tags are appended
                     // in list order, and duplicates are sent as given.
-                    return b9jkkvkf5n.RemoveTagsFromGroup(new GrpcProto.Protos.RemoveTagsFromGroupRequest
+                    return tagsServer.RemoveTagsFromGroup(new GrpcProto.Protos.RemoveTagsFromGroupRequest
                     {
                         GroupName = groupName,
                         TagsName = { tagsName }

@@ -22,7 +22,7 @@ namespace Kernel.Clients
         {
             // When this flag is set, a call does nothing: no servers are run and no pending
             // properties are sent.
-            if (B5KkWXyO2y)
+            if (isReloading)
                 return;
 
             try
@@ -73,7 +73,7 @@ namespace Kernel.Clients
                             continue;
                         }
 
-                        var lockingEvents = A8AkTJCRKn;
+                        var lockingEvents = events;
                         bool lockAcquired = false;
                         try
                         {
@@ -112,7 +112,7 @@ namespace Kernel.Clients
                     return;
                 }
 
-                var client = b9jkkvkf5n;
+                var client = tagsServer;
                 var msg = new ChangeTagPropertyExRequest();
                 msg.Properties.Add(ProtobufConverter.ConvertToMapField(properties));
                 // Each call waits at most 60000 ms. A deadline overrun is logged; every other
@@ -147,7 +147,7 @@ namespace Kernel.Clients
                     return -1;
                 }
 
-                var client = b9jkkvkf5n;
+                var client = tagsServer;
                 var msg = new AddTagToDynamicVectorRequest();
                 msg.VectorName = vectorName;
                 msg.Properties.Add(ProtobufConverter.ConvertToMapField(properties));
@@ -183,7 +183,7 @@ namespace Kernel.Clients
                     return;
                 }
 
-                b9jkkvkf5n.RemoveManager(new RemoveManagerRequest
+                tagsServer.RemoveManager(new RemoveManagerRequest
                 {
                     Name = name,
                     Udt = udt
@@ -207,7 +207,7 @@ namespace Kernel.Clients
             try
             {
                 MultiTagViewerConfig config = null;
-                var client = b9jkkvkf5n;
+                var client = tagsServer;
                 var msg = new GetMTVRowConfigurationRequest();
                 msg.DataSource = dataSource;
                 msg.ColumnsPaths.Add(columnsPaths);
@@ -224,7 +224,7 @@ namespace Kernel.Clients
                     while (config.RowsConfig.Length < config.TotalRows)
                     {
                         newConfig = null;
-                        client = b9jkkvkf5n;
+                        client = tagsServer;
                         msg = new GetMTVRowConfigurationRequest();
                         msg.DataSource = dataSource;
                         msg.ColumnsPaths.Add(columnsPaths);
@@ -261,9 +261,9 @@ namespace Kernel.Clients
                 // Both the disconnected and error paths return the same stored array, so callers
                 // that change it change it for every later fallback.
                 if (IsDisconnected())
-                    return zsOkSDk2ap;
+                    return emptyResult;
 
-                var client = b9jkkvkf5n;
+                var client = tagsServer;
                 var msg = new GetMTVColumnsFieldsRequest();
                 msg.DataSource = dataSource;
                 msg.ColumnsPaths.Add(columnsPaths);
@@ -272,7 +272,7 @@ namespace Kernel.Clients
             catch (Exception ex)
             {
                 Logger.Log(MessageSeverity.Error, ex, "TagsClientEngine.MTVColumnFields");
-                result = zsOkSDk2ap;
+                result = emptyResult;
             }
             return result;
         }
