@@ -16,14 +16,14 @@ namespace Kernel.DataBaseHelper
 
             try
             {
-                bY9E03O91m(qiHp8tQkwa, pbmp3eVhnZ);
+                OpenConnection(_connectionString, dataSource);
 
-                if (!LNgpOnk0hY())
+                if (!IsConnectionOpen())
                 {
                     System.Threading.Thread.Sleep(1000);
                 }
 
-                if (!LNgpOnk0hY())
+                if (!IsConnectionOpen())
                 {
                     return ret;
                 }
@@ -36,7 +36,7 @@ namespace Kernel.DataBaseHelper
                     return 0;
                 }
 
-                if (HlQpfutouF == null)
+                if (_conn == null)
                     return ret;
 
                 object obj = connectionLock;
@@ -45,7 +45,7 @@ namespace Kernel.DataBaseHelper
                 {
                     System.Threading.Monitor.Enter(obj, ref lockTaken);
 
-                    using IDbCommand cmd = HlQpfutouF.CreateCommand();
+                    using IDbCommand cmd = _conn.CreateCommand();
 
                     cmd.CommandText =
                             "ALTER TABLE " +
@@ -54,7 +54,7 @@ namespace Kernel.DataBaseHelper
                             columnName +
                             " " +
                             dataType +
-                            (pbmp3eVhnZ == "Oracle.ManagedDataAccess.Client" ? "" : ";");
+                            (dataSource == "Oracle.ManagedDataAccess.Client" ? "" : ";");
 
                     for (int i = 1; i <= 3; i++)
                     {
@@ -67,7 +67,7 @@ namespace Kernel.DataBaseHelper
                         {
                             if (i != 3)
                             {
-                                BB0EjKuGfU(String.Format(
+                                RuntimeLogger_HandleLog(String.Format(
                                     "Couldn't create column on {0} Attempt:{1}",
                                     tableName,
                                     i),
@@ -93,7 +93,7 @@ namespace Kernel.DataBaseHelper
             }
             catch (System.Exception excep)
             {
-                I4BEh0r3uF(excep);
+                Logger_HandleError(excep);
             }
 
             return ret;
@@ -105,14 +105,14 @@ namespace Kernel.DataBaseHelper
 
             try
             {
-                bY9E03O91m(qiHp8tQkwa, pbmp3eVhnZ);
+                OpenConnection(_connectionString, dataSource);
 
-                if (!LNgpOnk0hY())
+                if (!IsConnectionOpen())
                 {
                     System.Threading.Thread.Sleep(1000);
                 }
 
-                if (!LNgpOnk0hY())
+                if (!IsConnectionOpen())
                 {
                     return result;
                 }
@@ -137,7 +137,7 @@ namespace Kernel.DataBaseHelper
                 if (!found)
                     return 0;
 
-                if (HlQpfutouF == null)
+                if (_conn == null)
                     return result;
 
                 var lockObject = connectionLock;
@@ -146,7 +146,7 @@ namespace Kernel.DataBaseHelper
                 {
                     System.Threading.Monitor.Enter(lockObject, ref lockTaken);
 
-                    using IDbCommand cmd = HlQpfutouF.CreateCommand();
+                    using IDbCommand cmd = _conn.CreateCommand();
                     cmd.CommandText =
                             "ALTER TABLE " +
                             tableName +
@@ -163,7 +163,7 @@ namespace Kernel.DataBaseHelper
                         }
                         catch (System.Exception)
                         {
-                            BB0EjKuGfU(String.Format(
+                            RuntimeLogger_HandleLog(String.Format(
                                "Couldn't drop column on {0} Attempt:{1}",
                                tableName,
                                s),
@@ -188,7 +188,7 @@ namespace Kernel.DataBaseHelper
             }
             catch (System.Exception excep)
             {
-                I4BEh0r3uF(excep);
+                Logger_HandleError(excep);
             }
 
             return result;
@@ -199,11 +199,11 @@ namespace Kernel.DataBaseHelper
             List<string> columns = new List<string>();
             try
             {
-                if (HlQpfutouF != null)
+                if (_conn != null)
                 {
                     lock (connectionLock)
                     {
-                        if (HlQpfutouF is OleDbConnection oleDbCon)
+                        if (_conn is OleDbConnection oleDbCon)
                         {
                             DataTable dt = oleDbCon.GetOleDbSchemaTable(OleDbSchemaGuid.Columns,
                                     new object[] { null, null, tableName, null });
@@ -220,15 +220,15 @@ namespace Kernel.DataBaseHelper
                         }
                         else
                         {
-                            bool isOdbc = pbmp3eVhnZ == typeof(System.Data.Odbc.OdbcConnection).Namespace;
+                            bool isOdbc = dataSource == typeof(System.Data.Odbc.OdbcConnection).Namespace;
                             string escapedTableName = tableName?.Replace("'", "''");
 
-                            using IDbCommand cmd = HlQpfutouF.CreateCommand();
-                            if (pbmp3eVhnZ == "Oracle.ManagedDataAccess.Client")
+                            using IDbCommand cmd = _conn.CreateCommand();
+                            if (dataSource == "Oracle.ManagedDataAccess.Client")
                             {
                                 cmd.CommandText = string.Format("SELECT column_name FROM user_tab_cols WHERE UPPER(table_name) = UPPER ('{0}')", escapedTableName);
                             }
-                            else if (isOdbc || pbmp3eVhnZ == "MySQL")
+                            else if (isOdbc || dataSource == "MySQL")
                             {
                                 cmd.CommandText = string.Format("SELECT * FROM {0} LIMIT 0", tableName);
                             }
@@ -238,7 +238,7 @@ namespace Kernel.DataBaseHelper
                             }
 
                             using IDataReader reader = cmd.ExecuteReader();
-                            if (isOdbc || pbmp3eVhnZ == "MySQL")
+                            if (isOdbc || dataSource == "MySQL")
                             {
                                 DataTable s = reader.GetSchemaTable();
                                 if (s != null)
@@ -263,7 +263,7 @@ namespace Kernel.DataBaseHelper
             }
             catch (System.Exception excep)
             {
-                I4BEh0r3uF(excep);
+                Logger_HandleError(excep);
             }
 
             return columns;
@@ -284,23 +284,23 @@ namespace Kernel.DataBaseHelper
 
         public void Close()
         {
-            if (HlQpfutouF == null)
+            if (_conn == null)
                 return;
 
             try
             {
-                switch (HlQpfutouF)
+                switch (_conn)
                 {
                     case NpgsqlConnection:
-                        NpgsqlConnection.ClearPool(HlQpfutouF as NpgsqlConnection);
-                        HlQpfutouF.Close();
-                        HlQpfutouF.Dispose();
-                        HlQpfutouF = null;
+                        NpgsqlConnection.ClearPool(_conn as NpgsqlConnection);
+                        _conn.Close();
+                        _conn.Dispose();
+                        _conn = null;
                         break;
                     default:
-                        HlQpfutouF.Close();
-                        HlQpfutouF.Dispose();
-                        HlQpfutouF = null;
+                        _conn.Close();
+                        _conn.Dispose();
+                        _conn = null;
                         break;
                 }
             }

@@ -14,14 +14,14 @@ namespace Kernel.DataBaseHelper
         /// </summary>
         public void TruncateTable(string tableName)
         {
-            if (string.IsNullOrEmpty(this.qiHp8tQkwa))
+            if (string.IsNullOrEmpty(this._connectionString))
                 return;
 
             lock (this.connectionLock)
             {
                 try
                 {
-                    this.OpenConnection(this.qiHp8tQkwa, this.pbmp3eVhnZ);
+                    this.OpenConnection(this._connectionString, this.dataSource);
 
                     // The connect worker is only awaited for one second, so a slow open gets one
                     // more second here before the command is skipped.
@@ -37,7 +37,7 @@ namespace Kernel.DataBaseHelper
                         if (!System.Text.RegularExpressions.Regex.IsMatch(tableName ?? string.Empty, @"^[\w\.\[\]""`]+$"))
                             throw new ArgumentException("Invalid table name.", nameof(tableName));
 
-                        IDbCommand command = this.HlQpfutouF.CreateCommand();
+                        IDbCommand command = this._conn.CreateCommand();
                         command.CommandText = string.Format("TRUNCATE TABLE {0}", tableName);
                         command.ExecuteNonQuery();
                         command.Dispose();
@@ -50,10 +50,10 @@ namespace Kernel.DataBaseHelper
 
                 // The connection is closed and disposed after every call, whether or not the
                 // truncate succeeded.
-                if (this.HlQpfutouF != null)
+                if (this._conn != null)
                 {
-                    this.HlQpfutouF.Close();
-                    this.HlQpfutouF.Dispose();
+                    this._conn.Close();
+                    this._conn.Dispose();
                 }
             }
         }
@@ -72,9 +72,9 @@ namespace Kernel.DataBaseHelper
                 if (string.IsNullOrEmpty(oConfig.TY72SYd7r5))
                     return false;
 
-                // Unless BAQpSFvTkb is set, an open connection is reused. An error recorded in the
+                // Unless _callCloseEvents is set, an open connection is reused. An error recorded in the
                 // last ten seconds also stops a new attempt.
-                if (!this.BAQpSFvTkb)
+                if (!this._callCloseEvents)
                 {
                     if (this.IsConnectionOpen())
                         return this.IsConnectionOpen();
@@ -87,62 +87,62 @@ namespace Kernel.DataBaseHelper
 
                 // The first attempt starts the timeout counter. Later attempts share it until it
                 // runs out or a failure clears it.
-                if (this.LE8pyWohha == null)
+                if (this._devConnectionRetryTimer == null)
                 {
-                    this.LE8pyWohha = new Kernel.Helpers.TimeoutCounter(this.fHNpLkUQGq, true);
-                    this.LE8pyWohha.Reset();
+                    this._devConnectionRetryTimer = new Kernel.Helpers.TimeoutCounter(this._lifeTimeCounter, true);
+                    this._devConnectionRetryTimer.Reset();
                 }
-                else if (this.LE8pyWohha.IsTimedOut)
+                else if (this._devConnectionRetryTimer.IsTimedOut)
                 {
                     // Once the timeout has passed, the error is recorded and the worker is
                     // stopped. The counter is cleared so the next call starts a fresh timeout
                     // window.
                     this.ConnectionError = ConfigSuite.Internationalization.StringTable.Database_Connection_Error_Timeout;
 
-                    if (this.idepijVIMs != null)
+                    if (this._workerThread != null)
                     {
-                        this.idepijVIMs.Interrupt();
-                        this.idepijVIMs = null;
+                        this._workerThread.Interrupt();
+                        this._workerThread = null;
                     }
 
-                    this.LE8pyWohha = null;
+                    this._devConnectionRetryTimer = null;
                     return false;
                 }
-                else if (this.idepijVIMs != null && this.idepijVIMs.IsAlive)
+                else if (this._workerThread != null && this._workerThread.IsAlive)
                 {
-                    this.idepijVIMs.Join(1000);
+                    this._workerThread.Join(1000);
                 }
 
                 #endregion
 
                 // While a worker is still connecting, no second one is started; the call reports
                 // failure instead.
-                if (this.idepijVIMs != null)
+                if (this._workerThread != null)
                 {
-                    if (this.idepijVIMs.IsAlive)
+                    if (this._workerThread.IsAlive)
                         return false;
 
-                    this.idepijVIMs.Interrupt();
-                    this.idepijVIMs = null;
+                    this._workerThread.Interrupt();
+                    this._workerThread = null;
                 }
 
                 // The result flag is reset before the worker starts and is read after a one-second
                 // join. A worker that finishes later still leaves this call returning false.
                 oConfig.aIv2LnoiYD = false;
-                this.idepijVIMs = new System.Threading.Thread(new System.Threading.ThreadStart(oConfig.pc62vjCRLZ));
-                this.idepijVIMs.Start();
-                this.idepijVIMs.Join(1000);
+                this._workerThread = new System.Threading.Thread(new System.Threading.ThreadStart(oConfig.pc62vjCRLZ));
+                this._workerThread.Start();
+                this._workerThread.Join(1000);
                 retorno = oConfig.aIv2LnoiYD;
             }
             catch
             {
                 try
                 {
-                    if (this.HlQpfutouF != null)
+                    if (this._conn != null)
                     {
-                        this.HlQpfutouF.Close();
-                        this.HlQpfutouF.Dispose();
-                        this.HlQpfutouF = null;
+                        this._conn.Close();
+                        this._conn.Dispose();
+                        this._conn = null;
                     }
                     else
                         this.ConnectionError = ConfigSuite.Internationalization.StringTable.Database_Connection_Error;
@@ -159,19 +159,19 @@ namespace Kernel.DataBaseHelper
         {
             try
             {
-                if (this.HlQpfutouF != null)
+                if (this._conn != null)
                 {
-                    if (this.HlQpfutouF.State > ConnectionState.Connecting)
-                        this.HlQpfutouF.Close();
+                    if (this._conn.State > ConnectionState.Connecting)
+                        this._conn.Close();
 
-                    this.HlQpfutouF.Dispose();
-                    this.HlQpfutouF = null;
+                    this._conn.Dispose();
+                    this._conn = null;
                 }
 
                 this.ConnectionError = message;
-                this.I4BEh0r3uF(exception);
-                this.idepijVIMs = null;
-                this.LE8pyWohha = null;
+                Logger_HandleError(exception);
+                this._workerThread = null;
+                this._devConnectionRetryTimer = null;
             }
             catch { } // do nothing.
 
@@ -182,16 +182,16 @@ namespace Kernel.DataBaseHelper
         {
             get
             {
-                return this.fkMpTx5BOA;
+                return this._connectionError;
             }
             set
             {
-                this.fkMpTx5BOA = value;
+                this._connectionError = value;
 
                 // Each non-empty value schedules the callback ten seconds later. This keeps the
                 // error for that long.
-                if (!string.IsNullOrEmpty(this.fkMpTx5BOA))
-                    System.Threading.Tasks.Task.Delay(10000).ContinueWith(new Action<System.Threading.Tasks.Task>(yrMp6YyZg6));
+                if (!string.IsNullOrEmpty(this._connectionError))
+                    System.Threading.Tasks.Task.Delay(10000).ContinueWith(new Action<System.Threading.Tasks.Task>(DefaultTaskContinuationAction));
             }
         }
 
@@ -201,7 +201,7 @@ namespace Kernel.DataBaseHelper
 
             while (true)
             {
-                retorno = this.OpenConnection(this.qiHp8tQkwa, this.pbmp3eVhnZ);
+                retorno = this.OpenConnection(this._connectionString, this.dataSource);
                 if (retorno)
                     break;
 
@@ -218,15 +218,15 @@ namespace Kernel.DataBaseHelper
 
         private bool IsConnectionOpen()
         {
-            if (this.HlQpfutouF != null)
-                return this.HlQpfutouF.State == ConnectionState.Open;
+            if (this._conn != null)
+                return this._conn.State == ConnectionState.Open;
 
             return false;
         }
 
         public bool IsOdbcMySql()
         {
-            if (this.HlQpfutouF is MySqlConnector.MySqlConnection)
+            if (this._conn is MySqlConnector.MySqlConnection)
                 return true;
             // A MySqlConnector connection or a "MySQL" data source counts as MySQL without looking
             // at any ODBC driver name.
@@ -258,16 +258,16 @@ namespace Kernel.DataBaseHelper
 
             if (!this.IsConnectionOpen())
             {
-                this.OpenConnection(this.qiHp8tQkwa, this.pbmp3eVhnZ);
+                this.OpenConnection(this._connectionString, this.dataSource);
                 System.Threading.Thread.Sleep(1000);
             }
 
             // The MySQL check also matches a MySqlConnector connection, which has no ODBC driver
             // name.
-            if (driverName == "myodbc" && this.HlQpfutouF is MySqlConnector.MySqlConnection)
+            if (driverName == "myodbc" && this._conn is MySqlConnector.MySqlConnection)
                 return true;
 
-            System.Data.Odbc.OdbcConnection oConexaoTeste = this.HlQpfutouF as System.Data.Odbc.OdbcConnection;
+            System.Data.Odbc.OdbcConnection oConexaoTeste = this._conn as System.Data.Odbc.OdbcConnection;
             if (oConexaoTeste == null)
                 return false;
 
@@ -281,10 +281,10 @@ namespace Kernel.DataBaseHelper
 
         public bool IsMicrosoftAccess { get { return this.dataSource == "MicrosoftAccess"; } }
 
-        public bool IsOracle { get { return this.pbmp3eVhnZ == "Oracle.ManagedDataAccess.Client"; } }
+        public bool IsOracle { get { return this.dataSource == "Oracle.ManagedDataAccess.Client"; } }
 
-        public bool IsSqlClient { get { return this.pbmp3eVhnZ == "System.Data.SqlClient"; } }
+        public bool IsSqlClient { get { return this.dataSource == "System.Data.SqlClient"; } }
 
-        public bool IsPostgresSQL { get { return this.pbmp3eVhnZ == "PostgresSQL"; } }
+        public bool IsPostgresSQL { get { return this.dataSource == "PostgresSQL"; } }
     }
 }

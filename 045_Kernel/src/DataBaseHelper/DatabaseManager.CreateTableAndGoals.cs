@@ -41,7 +41,7 @@ namespace Kernel.DataBaseHelper
             if (c == "DECIMAL")
             {
                 // On ODBC and MySQL, DECIMAL defaults to DECIMAL(20,0).
-                if (pbmp3eVhnZ == "System.Data.Odbc" || pbmp3eVhnZ == "MySQL")
+                if (dataSource == "System.Data.Odbc" || dataSource == "MySQL")
                 {
                     return "DECIMAL(20,0)";
                 }
@@ -52,15 +52,15 @@ namespace Kernel.DataBaseHelper
                 {
                     return "VARCHAR2(1000)";
                 }
-                if (pbmp3eVhnZ == "System.Data.SqlClient")
+                if (dataSource == "System.Data.SqlClient")
                 {
                     return "VARCHAR(MAX)";
                 }
-                if (pbmp3eVhnZ == "Oracle.ManagedDataAccess.Client")
+                if (dataSource == "Oracle.ManagedDataAccess.Client")
                 {
                     return "VARCHAR(1000)";
                 }
-                if (pbmp3eVhnZ == "System.Data.Odbc" || pbmp3eVhnZ == "MySQL")
+                if (dataSource == "System.Data.Odbc" || dataSource == "MySQL")
                 {
                     return "TEXT";
                 }
@@ -73,7 +73,7 @@ namespace Kernel.DataBaseHelper
         /// </summary>
         public bool CreateTable(string tableName, List<DataBaseItems> item)
         {
-            if (!LNgpOnk0hY())
+            if (!IsConnectionOpen())
             {
                 return false;
             }
@@ -82,9 +82,9 @@ namespace Kernel.DataBaseHelper
             {
                 lock (connectionLock)
                 {
-                    IDbCommand dbCommand = HlQpfutouF.CreateCommand();
+                    IDbCommand dbCommand = _conn.CreateCommand();
                     // With an empty list the join is "", so the table gets only the id column.
-                    string text = string.Join(", ", item.Select(gQBpsguXtm));
+                    string text = string.Join(", ", item.Select(GetColumnNameAndFormat));
                     string commandText;
                     if (string.IsNullOrEmpty(text))
                     {
@@ -103,7 +103,7 @@ namespace Kernel.DataBaseHelper
             }
             catch (Exception exception)
             {
-                I4BEh0r3uF(exception);
+                Logger_HandleError(exception);
                 return false;
             }
         }
@@ -116,7 +116,7 @@ namespace Kernel.DataBaseHelper
             int result = -1;
             try
             {
-                if (HlQpfutouF != null)
+                if (_conn != null)
                 {
                     lock (connectionLock)
                     {
@@ -126,11 +126,11 @@ namespace Kernel.DataBaseHelper
                         string columnType = pk.ColumnType;
                         if (pk.IsIdentity)
                         {
-                            if (pbmp3eVhnZ == "PostgresSQL")
+                            if (dataSource == "PostgresSQL")
                             {
                                 text = "GENERATED ALWAYS AS IDENTITY";
                             }
-                            else if (pbmp3eVhnZ == "Oracle.ManagedDataAccess.Client")
+                            else if (dataSource == "Oracle.ManagedDataAccess.Client")
                             {
                                 text = "";
                                 // Oracle gets no inline identity clause here; a sequence plus a
@@ -138,7 +138,7 @@ namespace Kernel.DataBaseHelper
                                 // before the table, so if the table creation then fails the
                                 // sequence remains.
                                 string commandText = $"CREATE SEQUENCE {tableName}_seq START WITH 1 INCREMENT BY 1 NOCACHE";
-                                dbCommand = HlQpfutouF.CreateCommand();
+                                dbCommand = _conn.CreateCommand();
                                 dbCommand.CommandText = commandText;
                                 result = dbCommand.ExecuteNonQuery();
                                 dbCommand.Dispose();
@@ -148,11 +148,11 @@ namespace Kernel.DataBaseHelper
                                 // explicit ids are kept.
                                 text2 = $"CREATE OR REPLACE TRIGGER {tableName}_trigger\r\n                                        BEFORE INSERT ON {tableName}\r\n                                        FOR EACH ROW\r\n                                    BEGIN\r\n                                        IF :NEW.id IS NULL THEN\r\n                                            SELECT {tableName}_seq.NEXTVAL\r\n                                            INTO :NEW.id\r\n                                            FROM dual;\r\n                                        END IF;\r\n                                    END;";
                             }
-                            else if (pbmp3eVhnZ == "MySQL" || IsOdbcMySql())
+                            else if (dataSource == "MySQL" || IsOdbcMySql())
                             {
                                 text = "AUTO_INCREMENT";
                             }
-                            else if (pbmp3eVhnZ == "System.Data.Odbc")
+                            else if (dataSource == "System.Data.Odbc")
                             {
                                 text = "AUTOINCREMENT";
                             }
@@ -163,19 +163,19 @@ namespace Kernel.DataBaseHelper
                                 text = "IDENTITY(1,1)";
                             }
                         }
-                        else if (pbmp3eVhnZ == "System.Data.SqlClient" || pbmp3eVhnZ == "System.Data.Odbc" || pbmp3eVhnZ == "MySQL")
+                        else if (dataSource == "System.Data.SqlClient" || dataSource == "System.Data.Odbc" || dataSource == "MySQL")
                         {
                             if (columnType == "VARCHAR")
                             {
                                 columnType = "VARCHAR(255)";
                             }
                         }
-                        else if (pbmp3eVhnZ == "Oracle.ManagedDataAccess.Client" && columnType == "VARCHAR")
+                        else if (dataSource == "Oracle.ManagedDataAccess.Client" && columnType == "VARCHAR")
                         {
                             columnType = "VARCHAR2(255)";
                         }
 
-                        dbCommand = HlQpfutouF.CreateCommand();
+                        dbCommand = _conn.CreateCommand();
                         // The text is left open so columns can be appended and fk plus the closing
                         // parenthesis added at the end. For example, pk "id", "INTEGER", identity
                         // on MySQL gives "CREATE TABLE t (id INTEGER PRIMARY KEY AUTO_INCREMENT".
@@ -202,32 +202,32 @@ namespace Kernel.DataBaseHelper
                             string text4 = item.ColumnType;
                             // DECIMAL has no default scale on these providers, so (20,0) allows up
                             // to 20 whole digits.
-                            if (item.ColumnType == "DECIMAL" && (pbmp3eVhnZ == "System.Data.Odbc" || pbmp3eVhnZ == "MySQL"))
+                            if (item.ColumnType == "DECIMAL" && (dataSource == "System.Data.Odbc" || dataSource == "MySQL"))
                             {
                                 text4 = "DECIMAL(20,0)";
                             }
                             else if (item.ColumnType == "VARCHAR")
                             {
-                                if (pbmp3eVhnZ == "System.Data.SqlClient" || pbmp3eVhnZ == "MySQL" || IsOdbcMySql())
+                                if (dataSource == "System.Data.SqlClient" || dataSource == "MySQL" || IsOdbcMySql())
                                 {
                                     text4 = "VARCHAR(255)";
                                 }
-                                else if (pbmp3eVhnZ == "System.Data.Odbc")
+                                else if (dataSource == "System.Data.Odbc")
                                 {
                                     text4 = "VARCHAR(1000)";
                                 }
-                                else if (pbmp3eVhnZ == "Oracle.ManagedDataAccess.Client")
+                                else if (dataSource == "Oracle.ManagedDataAccess.Client")
                                 {
                                     text4 = "VARCHAR2(1000)";
                                 }
                             }
                             else if (item.ColumnType == "Boolean")
                             {
-                                if (pbmp3eVhnZ == "System.Data.SqlClient")
+                                if (dataSource == "System.Data.SqlClient")
                                 {
                                     text4 = "BIT";
                                 }
-                                else if (pbmp3eVhnZ == "Oracle.ManagedDataAccess.Client")
+                                else if (dataSource == "Oracle.ManagedDataAccess.Client")
                                 {
                                     text4 = "NUMBER(1)";
                                 }
@@ -249,7 +249,7 @@ namespace Kernel.DataBaseHelper
                         // used, otherwise as the CREATE TABLE's.
                         if (!string.IsNullOrEmpty(text2))
                         {
-                            dbCommand = HlQpfutouF.CreateCommand();
+                            dbCommand = _conn.CreateCommand();
                             dbCommand.CommandText = text2;
                             result = dbCommand.ExecuteNonQuery();
                             dbCommand.Dispose();
@@ -276,15 +276,15 @@ namespace Kernel.DataBaseHelper
             int result = -1;
             try
             {
-                // The second LNgpOnk0hY call after a single one-second pause is the only retry; if
+                // The second IsConnectionOpen call after a single one-second pause is the only retry; if
                 // the connection is still not ready the update is skipped and -1 is returned.
-                bY9E03O91m(qiHp8tQkwa, pbmp3eVhnZ);
-                if (!LNgpOnk0hY())
+                OpenConnection(_connectionString, dataSource);
+                if (!IsConnectionOpen())
                 {
                     Thread.Sleep(1000);
                 }
 
-                if (LNgpOnk0hY() && HlQpfutouF != null)
+                if (IsConnectionOpen() && _conn != null)
                 {
                     bool lockTaken = false;
                     object @lock = connectionLock;
@@ -293,23 +293,23 @@ namespace Kernel.DataBaseHelper
                         // The lock is the manager's connection lock, the same object CreateTable
                         // locks, so writes through this connection are serialized.
                         Monitor.Enter(@lock, ref lockTaken);
-                        IDbCommand dbCommand = HlQpfutouF.CreateCommand();
-                        // Kw7Eu6RCHt produces the placeholder text and zKBEmkcvFk the
+                        IDbCommand dbCommand = _conn.CreateCommand();
+                        // GetParamNameByProvider produces the placeholder text and GetParamPlaceHolderByProvider the
                         // parameter-name prefix; the two must match for the provider to bind
                         // values. The table name is inserted as raw text and cannot be a
                         // parameter.
-                        string commandText = string.Format("UPDATE {0} SET Name = {1} WHERE Id = {2}", tableGoals, Kw7Eu6RCHt("name"), Kw7Eu6RCHt("id"));
+                        string commandText = string.Format("UPDATE {0} SET Name = {1} WHERE Id = {2}", tableGoals, GetParamNameByProvider("name"), GetParamNameByProvider("id"));
                         IDbDataParameter dbDataParameter = dbCommand.CreateParameter();
                         // Both values are bound as strings, so a numeric id column relies on the
                         // database converting the type.
                         dbDataParameter.DbType = DbType.String;
-                        dbDataParameter.ParameterName = zKBEmkcvFk() + "name";
+                        dbDataParameter.ParameterName = GetParamPlaceHolderByProvider() + "name";
                         dbDataParameter.Value = name;
 
                         dbCommand.Parameters.Add(dbDataParameter);
                         IDbDataParameter dbDataParameter2 = dbCommand.CreateParameter();
                         dbDataParameter2.DbType = DbType.String;
-                        dbDataParameter2.ParameterName = zKBEmkcvFk() + "id";
+                        dbDataParameter2.ParameterName = GetParamPlaceHolderByProvider() + "id";
                         dbDataParameter2.Value = id;
 
                         dbCommand.Parameters.Add(dbDataParameter2);
@@ -344,26 +344,26 @@ namespace Kernel.DataBaseHelper
             {
                 // Unlike UpdateGoals, there is no readiness check or retry here; only a null
                 // connection skips the insert.
-                if (HlQpfutouF != null)
+                if (_conn != null)
                 {
                     bool lockTaken = default;
                     object @lock = connectionLock;
                     try
                     {
                         Monitor.Enter(@lock, ref lockTaken);
-                        IDbCommand dbCommand = HlQpfutouF.CreateCommand();
+                        IDbCommand dbCommand = _conn.CreateCommand();
                         // Columns are named in lowercase while the update uses Name and Id; this
                         // works only where identifier case is not significant.
-                        string commandText = string.Format("INSERT INTO {0} (id, name) VALUES ({1}, {2})", table, Kw7Eu6RCHt("id"), Kw7Eu6RCHt("name"));
+                        string commandText = string.Format("INSERT INTO {0} (id, name) VALUES ({1}, {2})", table, GetParamNameByProvider("id"), GetParamNameByProvider("name"));
                         IDbDataParameter dbDataParameter = dbCommand.CreateParameter();
                         dbDataParameter.DbType = DbType.String;
-                        dbDataParameter.ParameterName = zKBEmkcvFk() + "id";
+                        dbDataParameter.ParameterName = GetParamPlaceHolderByProvider() + "id";
                         dbDataParameter.Value = id;
 
                         dbCommand.Parameters.Add(dbDataParameter);
                         IDbDataParameter dbDataParameter2 = dbCommand.CreateParameter();
                         dbDataParameter2.DbType = DbType.String;
-                        dbDataParameter2.ParameterName = zKBEmkcvFk() + "name";
+                        dbDataParameter2.ParameterName = GetParamPlaceHolderByProvider() + "name";
                         dbDataParameter2.Value = name;
 
                         dbCommand.Parameters.Add(dbDataParameter2);

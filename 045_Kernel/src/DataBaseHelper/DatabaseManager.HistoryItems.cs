@@ -35,7 +35,7 @@ namespace Kernel.DataBaseHelper
         {
             long value = -1;
 
-            if (string.IsNullOrEmpty(qiHp8tQkwa) || string.IsNullOrEmpty(pbmp3eVhnZ))
+            if (string.IsNullOrEmpty(_connectionString) || string.IsNullOrEmpty(dataSource))
             {
                 return value;
             }
@@ -49,7 +49,7 @@ namespace Kernel.DataBaseHelper
             // run as one unit.
             lock (connectionLock)
             {
-                ConnectToDataBase(qiHp8tQkwa, pbmp3eVhnZ);
+                ConnectToDataBase(_connectionString, dataSource);
 
                 if (!ConnectionStatus())
                 {
@@ -68,7 +68,7 @@ namespace Kernel.DataBaseHelper
 
                 try
                 {
-                    command = HlQpfutouF.CreateCommand();
+                    command = _conn.CreateCommand();
                     command.CommandText = $"SELECT max(id) FROM {tableName}";
 
                     reader = command.ExecuteReader();
@@ -129,7 +129,7 @@ namespace Kernel.DataBaseHelper
 
             lock (connectionLock)
             {
-                ConnectToDataBase(qiHp8tQkwa, pbmp3eVhnZ);
+                ConnectToDataBase(_connectionString, dataSource);
 
                 // The wait happens only when no error has been reported yet, so a connection that has
                 // already failed returns at once.
@@ -153,8 +153,8 @@ namespace Kernel.DataBaseHelper
 
                     // Closes and disposes the shared connection after every read, so later calls must
                     // reconnect.
-                    HlQpfutouF.Close();
-                    HlQpfutouF.Dispose();
+                    _conn.Close();
+                    _conn.Dispose();
                 }
             }
 
@@ -166,18 +166,18 @@ namespace Kernel.DataBaseHelper
         /// </summary>
         public List<object[]> GetHistSingleTableItems(string tableName, DateTime start, DateTime end)
         {
-            if (HlQpfutouF == null)
+            if (_conn == null)
             {
-                ConnectToDataBase(qiHp8tQkwa, pbmp3eVhnZ);
+                ConnectToDataBase(_connectionString, dataSource);
             }
 
-            if (HlQpfutouF != null)
+            if (_conn != null)
             {
                 // The lock object belongs to this manager, so calls sharing its connection are
                 // serialised.
                 lock (connectionLock)
                 {
-                    ConnectToDataBase(qiHp8tQkwa, pbmp3eVhnZ);
+                    ConnectToDataBase(_connectionString, dataSource);
 
                     if (!ConnectionStatus() && string.IsNullOrEmpty(ConnectionError))
                     {
@@ -188,8 +188,8 @@ namespace Kernel.DataBaseHelper
                     {
                         var toReturn = ReadHistory(tableName, start, end, true, true);
 
-                        HlQpfutouF.Close();
-                        HlQpfutouF.Dispose();
+                        _conn.Close();
+                        _conn.Dispose();
 
                         return toReturn;
                     }
@@ -206,16 +206,16 @@ namespace Kernel.DataBaseHelper
         {
             var items = new List<HistoryEngItem>();
 
-            if (HlQpfutouF == null)
+            if (_conn == null)
             {
-                ConnectToDataBase(qiHp8tQkwa, pbmp3eVhnZ);
+                ConnectToDataBase(_connectionString, dataSource);
             }
 
-            if (HlQpfutouF != null)
+            if (_conn != null)
             {
                 lock (connectionLock)
                 {
-                    ConnectToDataBase(qiHp8tQkwa, pbmp3eVhnZ);
+                    ConnectToDataBase(_connectionString, dataSource);
 
                     if (!ConnectionStatus())
                     {
@@ -243,8 +243,8 @@ namespace Kernel.DataBaseHelper
                         // but the caller must then close it.
                         if (closeConnection)
                         {
-                            HlQpfutouF.Close();
-                            HlQpfutouF.Dispose();
+                            _conn.Close();
+                            _conn.Dispose();
                         }
                     }
                 }
@@ -270,24 +270,24 @@ namespace Kernel.DataBaseHelper
 
             try
             {
-                if (HlQpfutouF != null)
+                if (_conn != null)
                 {
                     lock (connectionLock)
                     {
-                        command = HlQpfutouF.CreateCommand();
+                        command = _conn.CreateCommand();
 
                         string query = null;
                         // Only the row-limiting syntax differs between providers; any provider
                         // name not listed gets the TOP 1 form.
-                        if (pbmp3eVhnZ == "PostgresSQL")
+                        if (dataSource == "PostgresSQL")
                             query = string.Format("SELECT ts FROM {0} ORDER BY ts limit 1;", tableName);
-                        else if (pbmp3eVhnZ == "System.Data.Odbc")
+                        else if (dataSource == "System.Data.Odbc")
                             query = string.Format("SELECT ts FROM {0} ORDER BY ts limit 1;", tableName);
-                        else if (pbmp3eVhnZ == "MySQL")
+                        else if (dataSource == "MySQL")
                         {
                             query = string.Format("SELECT ts FROM {0} ORDER BY ts limit 1;", tableName);
                         }
-                        else if (pbmp3eVhnZ == "Oracle.ManagedDataAccess.Client")
+                        else if (dataSource == "Oracle.ManagedDataAccess.Client")
                         {
                             query = string.Format("SELECT ts FROM (SELECT ts FROM {0} ORDER BY ts) WHERE rownum = 1", tableName);
                         }
@@ -355,7 +355,7 @@ namespace Kernel.DataBaseHelper
         /// </summary>
         public DateTime GetFirstHistoricDate(string tableName)
         {
-            ConnectToDataBase(qiHp8tQkwa, pbmp3eVhnZ);
+            ConnectToDataBase(_connectionString, dataSource);
 
             if (!ConnectionStatus())
             {

@@ -32,11 +32,11 @@ namespace Kernel.DataBaseHelper
                     {
                         // Makes one reconnect attempt with the stored settings; if it still has no
                         // connection, the method returns -1 without running the delete.
-                        Connect(qiHp8tQkwa, pbmp3eVhnZ);
+                        Connect(_connectionString, dataSource);
                         if (!IsConnected()) { return result; }
                     }
 
-                    using (var command = this.HlQpfutouF.CreateCommand())
+                    using (var command = this._conn.CreateCommand())
                     {
                         // Only the timestamp is written into the SQL text, and it is a long. The
                         // table name is inserted as given.
@@ -102,7 +102,7 @@ namespace Kernel.DataBaseHelper
                 case DbType.Decimal:
                     // For these providers decimal text is passed through as-is; the insert methods
                     // also leave DbType unset on their decimal parameters.
-                    if (pbmp3eVhnZ == "System.Data.Odbc" || pbmp3eVhnZ == "MySQL")
+                    if (dataSource == "System.Data.Odbc" || dataSource == "MySQL")
                     {
                         return o;
                     }
@@ -182,7 +182,7 @@ namespace Kernel.DataBaseHelper
                         : string.Join(", ", item.Select(x => $"@{x.ColumnName}"));
                     var Iid = this.Parameter("id");
                     var sql = $"INSERT INTO {tableName} (id, {fields}) VALUES ({Iid}, {values})";
-                    using (var command = this.HlQpfutouF.CreateCommand())
+                    using (var command = this._conn.CreateCommand())
                     {
                         command.CommandText = sql;
 
@@ -203,7 +203,7 @@ namespace Kernel.DataBaseHelper
                             // with its name.
                             if (IsOracle && name.ToUpper() == "COMMENT") name = "commentary";
                             var IParameter = command.CreateParameter();
-                            if(pbmp3eVhnZ!="System.Data.Odbc" || ((pbmp3eVhnZ=="System.Data.Odbc" || pbmp3eVhnZ=="MySQL") && t.DbType != DbType.Decimal))
+                            if(dataSource!="System.Data.Odbc" || ((dataSource=="System.Data.Odbc" || dataSource=="MySQL") && t.DbType != DbType.Decimal))
                                 IParameter.DbType = t.DbType;
                             IParameter.ParameterName = this.Parameter(name);
                             IParameter.Value = toValueType(t.DbType, t.ColumnValue);
@@ -256,7 +256,7 @@ namespace Kernel.DataBaseHelper
                 lock (this.connectionLock)
                 {
 
-                    using (var command = this.HlQpfutouF.CreateCommand())
+                    using (var command = this._conn.CreateCommand())
                     {
                         var firstInserter = items[0];
                         var names = dataSource == DataBaseType.MicrosoftAccess.ToString()
@@ -288,7 +288,7 @@ namespace Kernel.DataBaseHelper
                             foreach (var t in inserter)
                             {
                                 var IParameter = command.CreateParameter();
-                                if(pbmp3eVhnZ!="System.Data.Odbc" || ((pbmp3eVhnZ=="System.Data.Odbc" || pbmp3eVhnZ=="MySQL") && t.DbType != DbType.Decimal))
+                                if(dataSource!="System.Data.Odbc" || ((dataSource=="System.Data.Odbc" || dataSource=="MySQL") && t.DbType != DbType.Decimal))
                                     IParameter.DbType = t.DbType;
                                 IParameter.ParameterName = this.Parameter(t.ColumnName) + index.ToString();
                                 IParameter.Value = toValueType(t.DbType, t.ColumnValue);

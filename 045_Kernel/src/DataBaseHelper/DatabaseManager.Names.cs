@@ -17,59 +17,41 @@ namespace Kernel.DataBaseHelper
         /// </summary>
         private string _connectionError;
 
-        private IDbConnection HlQpfutouF { get => _conn; set => _conn = value; }
         private IDbConnection _dbConn { get => _conn; set => _conn = value; }
         private IDbConnection _connection { get => _conn; set => _conn = value; }
         private IDbConnection connection { get => _conn; set => _conn = value; }
-        private string qiHp8tQkwa => _connectionString;
         private string _connectionstring => _connectionString;
         private string connectionString => _connectionString;
         private string _serverLogPath => _connectionString;
         // The provider is the data source the project's connection names (PostgresSQL, MySQL,
         // System.Data.Odbc, ...; MicrosoftAccess goes through OLE DB).
-        private string pbmp3eVhnZ => dataSource;
         private string _providerName => dataSource;
         private string providerName => dataSource;
         private string _assemblyName => dataSource;
-        private TimeoutCounter LE8pyWohha { get => _devConnectionRetryTimer; set => _devConnectionRetryTimer = value; }
-        private int fHNpLkUQGq => _lifeTimeCounter;
-        private Thread idepijVIMs { get => _workerThread; set => _workerThread = value; }
-        private System.Collections.Generic.HashSet<string> IICpcfh3Ph => _dbCommand;
-        private bool BAQpSFvTkb => _callCloseEvents;
-        private string fkMpTx5BOA { get => _connectionError; set => _connectionError = value; }
 
-        private bool bY9E03O91m(string connectionString, string provider) => OpenConnection(connectionString, provider);
         private bool Connect(string connectionString, string provider) => OpenConnection(connectionString, provider);
         private bool ConnectToDataBase(string connectionString, string provider) => OpenConnection(connectionString, provider);
         private bool InitializeConnection(string connectionString, string provider) => OpenConnection(connectionString, provider);
         private bool InitNewConnection(string connectionString, string provider) => OpenConnection(connectionString, provider);
         private bool DoSetupOnProvider(string connectionString, string provider) => OpenConnection(connectionString, provider);
 
-        private bool LNgpOnk0hY() => IsConnectionOpen();
         private bool IsConnected() => IsConnectionOpen();
         private bool CheckConnectionStatus() => IsConnectionOpen();
         private bool ConnectionAvailable() => IsConnectionOpen();
         private bool ConnectionStatus() => IsConnectionOpen();
         private bool IsConnectionReady() => IsConnectionOpen();
 
-        private string Kw7Eu6RCHt(string name) => GetParamNameByProvider(name);
         private string GetParameterName(string name) => GetParamNameByProvider(name);
         private string GetTokenCharacter(string name) => GetParamNameByProvider(name);
         private string Parameter(string name) => GetParamNameByProvider(name);
-        private string zKBEmkcvFk() => GetParamPlaceHolderByProvider();
         private string DbTokenCharacter() => GetParamPlaceHolderByProvider();
         private string GetNameForTableColumn(string name) => FormatColumnName(name);
         private string DataTypeStringForCreation(string type) => ResolveColumnType(type);
-        private string gQBpsguXtm(DataBaseItems column) => GetColumnNameAndFormat(column);
-        private void yrMp6YyZg6(Task task) => DefaultTaskContinuationAction(task);
 
-        private void I4BEh0r3uF(Exception ex) => Logger_HandleError(ex);
         private static void LogException(Exception ex) => Logger_HandleError(ex);
         private static void ExceptionHandler(Exception ex) => Logger_HandleError(ex);
         private static void ExceptionManager(Exception ex) => Logger_HandleError(ex);
         private static void ReportOnEventLog(Exception ex) => Logger_HandleError(ex);
-        private static void BB0EjKuGfU(string message) => RuntimeLogger_HandleLog(message);
-        private static void BB0EjKuGfU(string message, ConfigSuite.ProjectSettings.LogLevel.MessageSeverity severity, RuntimeSource source) => RuntimeLogger_HandleLog(message, severity, source);
         private static void LogMessage(string message, ConfigSuite.ProjectSettings.LogLevel.MessageSeverity severity, RuntimeSource source) => RuntimeLogger_HandleLog(message, severity, source);
     
         /// <summary>
@@ -92,15 +74,15 @@ namespace Kernel.DataBaseHelper
                 DatabaseManager manager = U2w2f0238q;
                 try
                 {
-                    if (manager.HlQpfutouF != null)
+                    if (manager._conn != null)
                     {
-                        manager.HlQpfutouF.Dispose();
-                        manager.HlQpfutouF = null;
+                        manager._conn.Dispose();
+                        manager._conn = null;
                     }
                     IDbConnection connection = DataProvider.GetDbConnection(njC2ySC0Gs, TY72SYd7r5);
                     connection.Open();
-                    manager.HlQpfutouF = connection;
-                    manager.LE8pyWohha = null;
+                    manager._conn = connection;
+                    manager._devConnectionRetryTimer = null;
                     aIv2LnoiYD = connection.State == ConnectionState.Open;
                 }
                 catch (ThreadInterruptedException)

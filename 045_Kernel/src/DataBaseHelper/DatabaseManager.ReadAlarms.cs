@@ -15,16 +15,16 @@ namespace Kernel.DataBaseHelper
             bool closeConnection)
         {
             var list = new List<AlarmEngItem>();
-            bY9E03O91m(qiHp8tQkwa, pbmp3eVhnZ);
+            OpenConnection(_connectionString, dataSource);
 
-            // If the LNgpOnk0hY check fails, it is retried once after a one-second pause. If it
+            // If the IsConnectionOpen check fails, it is retried once after a one-second pause. If it
             // still fails, an empty list is returned and the connection is left untouched.
-            if (!LNgpOnk0hY())
+            if (!IsConnectionOpen())
             {
                 Thread.Sleep(1000);
             }
 
-            if (LNgpOnk0hY())
+            if (IsConnectionOpen())
             {
                 List<object[]> rows = ReadAlarm(tableName, start, end, false);
                 foreach (object[] item in rows)
@@ -77,12 +77,12 @@ namespace Kernel.DataBaseHelper
                     list.Add(alarmItem);
                 }
 
-                // HlQpfutouF is closed and disposed only after a successful read path. Later calls
-                // rely on bY9E03O91m to set it up again.
+                // _conn is closed and disposed only after a successful read path. Later calls
+                // rely on OpenConnection to set it up again.
                 if (closeConnection)
                 {
-                    HlQpfutouF.Close();
-                    HlQpfutouF.Dispose();
+                    _conn.Close();
+                    _conn.Dispose();
                 }
             }
 
@@ -91,7 +91,7 @@ namespace Kernel.DataBaseHelper
 
         /// <summary>
         /// Returns the default DateTime when the connection is null, no row exists, or an error is
-        /// passed to I4BEh0r3uF.
+        /// passed to Logger_HandleError.
         /// </summary>
         public DateTime ReadFirstAlarmDate(string tableName)
         {
@@ -100,20 +100,20 @@ namespace Kernel.DataBaseHelper
             IDbCommand dbCommand = null;
             try
             {
-                if (HlQpfutouF != null)
+                if (_conn != null)
                 {
                     lock (connectionLock)
                     {
-                        dbCommand = HlQpfutouF.CreateCommand();
+                        dbCommand = _conn.CreateCommand();
                         string commandText;
-                        // The first-row syntax depends on the value of pbmp3eVhnZ: LIMIT for the
+                        // The first-row syntax depends on the value of dataSource: LIMIT for the
                         // names listed here, ROWNUM for the Oracle client, and TOP for everything
                         // else.
-                        if (pbmp3eVhnZ == "PostgresSQL" || pbmp3eVhnZ == "System.Data.Odbc" || pbmp3eVhnZ == "MySQL")
+                        if (dataSource == "PostgresSQL" || dataSource == "System.Data.Odbc" || dataSource == "MySQL")
                         {
                             commandText = string.Format("SELECT ts FROM {0} ORDER BY ts limit 1;", tableName);
                         }
-                        else if (pbmp3eVhnZ == "Oracle.ManagedDataAccess.Client")
+                        else if (dataSource == "Oracle.ManagedDataAccess.Client")
                         {
                             commandText = string.Format("SELECT ts FROM {0} WHERE rownum = 1 ORDER BY ts", tableName);
                         }
@@ -143,7 +143,7 @@ namespace Kernel.DataBaseHelper
             }
             catch (Exception exception)
             {
-                I4BEh0r3uF(exception);
+                Logger_HandleError(exception);
             }
             finally
             {
@@ -170,13 +170,13 @@ namespace Kernel.DataBaseHelper
         /// </summary>
         public DateTime GetFirstAlarmDate(string tableName)
         {
-            bY9E03O91m(qiHp8tQkwa, pbmp3eVhnZ);
-            if (!LNgpOnk0hY())
+            OpenConnection(_connectionString, dataSource);
+            if (!IsConnectionOpen())
             {
                 Thread.Sleep(1000);
             }
 
-            if (LNgpOnk0hY())
+            if (IsConnectionOpen())
             {
                 return ReadFirstAlarmDate(tableName);
             }
@@ -195,7 +195,7 @@ namespace Kernel.DataBaseHelper
             bool tsAsDate = false)
         {
             var list = new List<object[]>();
-            if (HlQpfutouF != null)
+            if (_conn != null)
             {
                 lock (connectionLock)
                 {
@@ -203,7 +203,7 @@ namespace Kernel.DataBaseHelper
                     IDataReader dataReader = null;
                     try
                     {
-                        dbCommand = HlQpfutouF.CreateCommand();
+                        dbCommand = _conn.CreateCommand();
                         string text = string.Format("SELECT * FROM {0}", tableName);
                         // Bounds are optional and inclusive. With neither bound, the whole table
                         // is returned.
@@ -213,7 +213,7 @@ namespace Kernel.DataBaseHelper
                             string startName;
                             if (start.HasValue)
                             {
-                                startName = Kw7Eu6RCHt("startDate");
+                                startName = GetParamNameByProvider("startDate");
                                 text = text + "ts >= " + startName;
                                 IDbDataParameter startParameter = dbCommand.CreateParameter();
                                 // This overload always sends ts bounds as Decimal, matching the
@@ -231,7 +231,7 @@ namespace Kernel.DataBaseHelper
                                     text += " and ";
                                 }
 
-                                string endName = Kw7Eu6RCHt("endDate");
+                                string endName = GetParamNameByProvider("endDate");
                                 text = text + "ts <= " + endName;
                                 IDbDataParameter endParameter = dbCommand.CreateParameter();
                                 endParameter.DbType = DbType.Decimal;
@@ -285,9 +285,9 @@ namespace Kernel.DataBaseHelper
                     }
                     catch (Exception exception)
                     {
-                        // Errors go to I4BEh0r3uF, and whatever rows were already read are still
+                        // Errors go to Logger_HandleError, and whatever rows were already read are still
                         // returned.
-                        I4BEh0r3uF(exception);
+                        Logger_HandleError(exception);
                     }
                     finally
                     {
@@ -320,7 +320,7 @@ namespace Kernel.DataBaseHelper
             AlarmHistFilter alarmHistFilter = null)
         {
             var list = new List<object[]>();
-            if (HlQpfutouF != null)
+            if (_conn != null)
             {
                 lock (connectionLock)
                 {
@@ -328,7 +328,7 @@ namespace Kernel.DataBaseHelper
                     IDataReader dataReader = null;
                     try
                     {
-                        dbCommand = HlQpfutouF.CreateCommand();
+                        dbCommand = _conn.CreateCommand();
                         string topClause = "";
                         bool isAccess = false;
                         // Access takes its row limit as TOP in the select list. The other engines
@@ -350,7 +350,7 @@ namespace Kernel.DataBaseHelper
                             string startName;
                             if (start.HasValue)
                             {
-                                startName = Kw7Eu6RCHt("startDate");
+                                startName = GetParamNameByProvider("startDate");
                                 query = query + "ts >= " + startName;
                                 IDbDataParameter startParameter = dbCommand.CreateParameter();
                                 // Access gets Decimal parameters. The other engines get Int64,
@@ -377,7 +377,7 @@ namespace Kernel.DataBaseHelper
                                     query += " AND ";
                                 }
 
-                                string endName = Kw7Eu6RCHt("endDate");
+                                string endName = GetParamNameByProvider("endDate");
                                 query = query + "ts <= " + endName;
                                 IDbDataParameter endParameter = dbCommand.CreateParameter();
                                 endParameter.DbType = (isAccess ? DbType.Decimal : DbType.Int64);
@@ -443,8 +443,8 @@ namespace Kernel.DataBaseHelper
                                     query += "OR";
                                 }
 
-                                string tagParameterName = Kw7Eu6RCHt("tagname" + num);
-                                string typeParameterName = Kw7Eu6RCHt("type" + num);
+                                string tagParameterName = GetParamNameByProvider("tagname" + num);
+                                string typeParameterName = GetParamNameByProvider("type" + num);
                                 // Each allowed tag/type pair becomes one "(UPPER(tagname) = p AND
                                 // type = q)" term. The parameter value is upper-cased too, so tag
                                 // matching ignores case. The num suffix keeps parameter names
@@ -670,7 +670,7 @@ namespace Kernel.DataBaseHelper
                     }
                     catch (Exception exception)
                     {
-                        I4BEh0r3uF(exception);
+                        Logger_HandleError(exception);
                     }
                     finally
                     {

@@ -16,10 +16,10 @@ namespace Kernel.DataBaseHelper
     {
         private string GetParamPlaceHolderByProvider()
         {
-            if (pbmp3eVhnZ == "Oracle.ManagedDataAccess.Client")
+            if (dataSource == "Oracle.ManagedDataAccess.Client")
                 return ":";
 
-            if (pbmp3eVhnZ == "MySQL" || pbmp3eVhnZ == "System.Data.Odbc")
+            if (dataSource == "MySQL" || dataSource == "System.Data.Odbc")
                 return "?";
 
             return "@";
@@ -27,10 +27,10 @@ namespace Kernel.DataBaseHelper
 
         private string GetParamNameByProvider(string name)
         {
-            if (pbmp3eVhnZ == "Oracle.ManagedDataAccess.Client")
+            if (dataSource == "Oracle.ManagedDataAccess.Client")
                 return ":" + name;
 
-            if (pbmp3eVhnZ == "System.Data.Odbc" || pbmp3eVhnZ == "MySQL")
+            if (dataSource == "System.Data.Odbc" || dataSource == "MySQL")
                 return "?";
 
             if (dataSource == "MicrosoftAccess")
@@ -44,7 +44,7 @@ namespace Kernel.DataBaseHelper
             Dictionary<string, string> colNames = new Dictionary<string, string>();
 
             // Initialize a connection to the database
-            InitializeConnection(qiHp8tQkwa, pbmp3eVhnZ);
+            InitializeConnection(_connectionString, dataSource);
 
             //Verifica se a conexão está aberta ou se está no período de migração. Se estiver, aguarda
             if (!IsConnectionReady())
@@ -57,11 +57,11 @@ namespace Kernel.DataBaseHelper
 
                 try
                 {
-                    if (HlQpfutouF != null)
+                    if (_conn != null)
                     {
                         lock (connectionLock)
                         {
-                            command = HlQpfutouF.CreateCommand();
+                            command = _conn.CreateCommand();
                             bool isAccess = dataSource == "MicrosoftAccess";
                             bool isOracle = dataSource == "Oracle";
                             bool isOdbcCommand = (command is OdbcCommand);
@@ -130,7 +130,7 @@ namespace Kernel.DataBaseHelper
             Dictionary<string, int> colNames = new Dictionary<string, int>();
 
             // Inicializa uma conexão com o banco de dados
-            InitializeConnection(qiHp8tQkwa, pbmp3eVhnZ);
+            InitializeConnection(_connectionString, dataSource);
 
             // Verifica se a conexão está aberta ou se está no período de migração. Se estiver, aguarda
             if (!IsConnectionReady())
@@ -143,11 +143,11 @@ namespace Kernel.DataBaseHelper
 
                 try
                 {
-                    if (HlQpfutouF != null)
+                    if (_conn != null)
                     {
                         lock (connectionLock)
                         {
-                            command = HlQpfutouF.CreateCommand();
+                            command = _conn.CreateCommand();
                             bool isAccess = dataSource == "MicrosoftAccess";
                             bool isOracle = dataSource == "Oracle";
                             bool isOdbcCommand = (command is OdbcCommand);
@@ -252,7 +252,7 @@ namespace Kernel.DataBaseHelper
             var tableData = new List<List<object>>();
 
             // Inicializa uma conexão com o banco de dados
-            InitializeConnection(qiHp8tQkwa, pbmp3eVhnZ);
+            InitializeConnection(_connectionString, dataSource);
 
             // Verifica se a conexão está aberta ou se está no período de migração. Se estiver, aguarda
             if (!IsConnectionReady())
@@ -263,7 +263,7 @@ namespace Kernel.DataBaseHelper
                 IDbCommand command = null;
                 IDataReader reader = null;
 
-                if (HlQpfutouF != null)
+                if (_conn != null)
                 {
                     lock (connectionLock)
                     {
@@ -274,7 +274,7 @@ namespace Kernel.DataBaseHelper
                             if (formatDateTime && ProjectSettingsHandler.DateTimeFormatWithSeparator.IndexOf("tt", 0, ProjectSettingsHandler.DateTimeFormatWithSeparator.Length) != -1)
                                 currentCulture = System.Globalization.CultureInfo.CreateSpecificCulture("en-US");
 
-                            command = HlQpfutouF.CreateCommand();
+                            command = _conn.CreateCommand();
                             command.CommandText = queryString;
                             reader = command.ExecuteReader();
 
@@ -448,7 +448,7 @@ namespace Kernel.DataBaseHelper
 
         private void DefaultTaskContinuationAction(Task task)
         {
-            fkMpTx5BOA = null;
+            _connectionError = null;
         }
 
         private string GetColumnNameAndFormat(DataBaseItems column)

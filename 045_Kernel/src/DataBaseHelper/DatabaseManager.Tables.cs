@@ -15,17 +15,17 @@ namespace Kernel.DataBaseHelper
         /// </summary>
         public string[] GetTables()
         {
-            bY9E03O91m(qiHp8tQkwa, pbmp3eVhnZ);
-            if (!LNgpOnk0hY())
+            OpenConnection(_connectionString, dataSource);
+            if (!IsConnectionOpen())
             {
                 Thread.Sleep(1000);
-                if (!LNgpOnk0hY())
+                if (!IsConnectionOpen())
                 {
                     return new string[0];
                 }
             }
 
-            return GetTables(pbmp3eVhnZ);
+            return GetTables(dataSource);
         }
 
         /// <summary>
@@ -35,7 +35,7 @@ namespace Kernel.DataBaseHelper
         /// </summary>
         public string[] GetTables(string provider)
         {
-            if (!(HlQpfutouF is DbConnection))
+            if (!(_conn is DbConnection))
             {
                 return new string[0];
             }
@@ -57,7 +57,7 @@ namespace Kernel.DataBaseHelper
                         case "MySQL":
                             // Restriction positions follow catalog, schema, table, type; MySQL
                             // fills the catalog slot with the current database.
-                            restrictions = new string[] { null, HlQpfutouF.Database, null, "BASE TABLE" };
+                            restrictions = new string[] { null, _conn.Database, null, "BASE TABLE" };
                             break;
                         case "SqlClient":
                         case "System.Data.SqlClient":
@@ -75,7 +75,7 @@ namespace Kernel.DataBaseHelper
                     }
 
                     DataTable schema;
-                    if (HlQpfutouF is OleDbConnection oleDbConnection)
+                    if (_conn is OleDbConnection oleDbConnection)
                     {
                         // OleDb connections use their own schema call with the OleDb table
                         // restrictions instead of GetSchema.
@@ -83,7 +83,7 @@ namespace Kernel.DataBaseHelper
                     }
                     else
                     {
-                        schema = ((DbConnection)HlQpfutouF).GetSchema("Tables", restrictions);
+                        schema = ((DbConnection)_conn).GetSchema("Tables", restrictions);
                     }
 
                     string[] tables = new string[schema.Rows.Count];
@@ -100,7 +100,7 @@ namespace Kernel.DataBaseHelper
             }
             catch (Exception ex)
             {
-                I4BEh0r3uF(ex);
+                Logger_HandleError(ex);
                 return new string[0];
             }
         }
@@ -111,16 +111,16 @@ namespace Kernel.DataBaseHelper
         /// </summary>
         public void DropTable(string tableName)
         {
-            if (string.IsNullOrEmpty(qiHp8tQkwa) && string.IsNullOrEmpty(pbmp3eVhnZ))
+            if (string.IsNullOrEmpty(_connectionString) && string.IsNullOrEmpty(dataSource))
             {
                 return;
             }
 
-            bY9E03O91m(qiHp8tQkwa, pbmp3eVhnZ);
-            if (!LNgpOnk0hY())
+            OpenConnection(_connectionString, dataSource);
+            if (!IsConnectionOpen())
             {
                 Thread.Sleep(1000);
-                if (!LNgpOnk0hY())
+                if (!IsConnectionOpen())
                 {
                     return;
                 }
@@ -134,26 +134,26 @@ namespace Kernel.DataBaseHelper
                     // characters, dots, brackets, quotes and backticks are run.
                     if (IsValidTableName(tableName))
                     {
-                        IDbCommand command = HlQpfutouF.CreateCommand();
+                        IDbCommand command = _conn.CreateCommand();
                         command.CommandText = string.Format("DROP TABLE {0}", tableName);
                         command.ExecuteNonQuery();
                         command.Dispose();
                         // Drops the name from the cache of confirmed tables so a later existence
                         // check queries again.
-                        if (IICpcfh3Ph.Contains(tableName))
+                        if (_dbCommand.Contains(tableName))
                         {
-                            IICpcfh3Ph.Remove(tableName);
+                            _dbCommand.Remove(tableName);
                         }
                     }
                 }
                 catch (Exception ex)
                 {
-                    I4BEh0r3uF(ex);
+                    Logger_HandleError(ex);
                 }
 
                 // The connection is closed and disposed whether or not the drop succeeded.
-                HlQpfutouF.Close();
-                HlQpfutouF.Dispose();
+                _conn.Close();
+                _conn.Dispose();
             }
         }
 
@@ -163,22 +163,22 @@ namespace Kernel.DataBaseHelper
         /// </summary>
         public bool CheckTableExists(string tableName)
         {
-            if (IICpcfh3Ph.Contains(tableName))
+            if (_dbCommand.Contains(tableName))
             {
                 return true;
             }
 
             try
             {
-                bY9E03O91m(qiHp8tQkwa, pbmp3eVhnZ);
-                if (!LNgpOnk0hY())
+                OpenConnection(_connectionString, dataSource);
+                if (!IsConnectionOpen())
                 {
                     Thread.Sleep(1000);
                 }
 
                 // A table is also reported as existing when the connection stays down or is null,
                 // since no query runs and no exception is raised.
-                if (LNgpOnk0hY() && HlQpfutouF != null)
+                if (IsConnectionOpen() && _conn != null)
                 {
                     lock (connectionLock)
                     {
@@ -187,13 +187,13 @@ namespace Kernel.DataBaseHelper
                             return false;
                         }
 
-                        IDbCommand command = HlQpfutouF.CreateCommand();
+                        IDbCommand command = _conn.CreateCommand();
                         command.CommandText = string.Format("SELECT COUNT(*) FROM {0}", tableName);
                         // Any exception from the query, such as a missing table, makes the method
                         // return false.
                         command.ExecuteNonQuery();
                         command.Dispose();
-                        IICpcfh3Ph.Add(tableName);
+                        _dbCommand.Add(tableName);
                     }
                 }
 
