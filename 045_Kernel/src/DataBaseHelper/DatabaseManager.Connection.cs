@@ -60,16 +60,16 @@ namespace Kernel.DataBaseHelper
 
         private bool OpenConnection(string connectionString, string driver)
         {
-            DatabaseManager.bj oConfig = new DatabaseManager.bj();
+            DatabaseManager.ConnectionAttempt oConfig = new DatabaseManager.ConnectionAttempt();
             bool retorno = false;
 
-            oConfig.U2w2f0238q = this;
-            oConfig.njC2ySC0Gs = driver;
-            oConfig.TY72SYd7r5 = connectionString;
+            oConfig.owner = this;
+            oConfig.driver = driver;
+            oConfig.connectionString = connectionString;
 
             try
             {
-                if (string.IsNullOrEmpty(oConfig.TY72SYd7r5))
+                if (string.IsNullOrEmpty(oConfig.connectionString))
                     return false;
 
                 // Unless _callCloseEvents is set, an open connection is reused. An error recorded in the
@@ -128,11 +128,11 @@ namespace Kernel.DataBaseHelper
 
                 // The result flag is reset before the worker starts and is read after a one-second
                 // join. A worker that finishes later still leaves this call returning false.
-                oConfig.aIv2LnoiYD = false;
-                this._workerThread = new System.Threading.Thread(new System.Threading.ThreadStart(oConfig.pc62vjCRLZ));
+                oConfig.isOpen = false;
+                this._workerThread = new System.Threading.Thread(new System.Threading.ThreadStart(oConfig.Open));
                 this._workerThread.Start();
                 this._workerThread.Join(1000);
-                retorno = oConfig.aIv2LnoiYD;
+                retorno = oConfig.isOpen;
             }
             catch
             {

@@ -58,20 +58,20 @@ namespace Kernel.DataBaseHelper
         /// State of one OpenConnection attempt, run on the connect worker thread so that a slow
         /// server cannot block the caller for more than the join time.
         /// </summary>
-        private sealed class bj
+        private sealed class ConnectionAttempt
         {
-            public DatabaseManager U2w2f0238q;
-            public string njC2ySC0Gs;
-            public string TY72SYd7r5;
-            public bool aIv2LnoiYD;
+            public DatabaseManager owner;
+            public string driver;
+            public string connectionString;
+            public bool isOpen;
 
             /// <summary>
             /// Opens a new connection of the driver's kind; on failure records the error and
             /// leaves the manager without a connection.
             /// </summary>
-            public void pc62vjCRLZ()
+            public void Open()
             {
-                DatabaseManager manager = U2w2f0238q;
+                DatabaseManager manager = owner;
                 try
                 {
                     if (manager._conn != null)
@@ -79,19 +79,19 @@ namespace Kernel.DataBaseHelper
                         manager._conn.Dispose();
                         manager._conn = null;
                     }
-                    IDbConnection connection = DataProvider.GetDbConnection(njC2ySC0Gs, TY72SYd7r5);
+                    IDbConnection connection = DataProvider.GetDbConnection(driver, connectionString);
                     connection.Open();
                     manager._conn = connection;
                     manager._devConnectionRetryTimer = null;
-                    aIv2LnoiYD = connection.State == ConnectionState.Open;
+                    isOpen = connection.State == ConnectionState.Open;
                 }
                 catch (ThreadInterruptedException)
                 {
-                    aIv2LnoiYD = false;
+                    isOpen = false;
                 }
                 catch (Exception ex)
                 {
-                    aIv2LnoiYD = manager.HandleConnectionFailure(ex, ConfigSuite.Internationalization.StringTable.Database_Connection_Error + " " + ex.Message);
+                    isOpen = manager.HandleConnectionFailure(ex, ConfigSuite.Internationalization.StringTable.Database_Connection_Error + " " + ex.Message);
                 }
             }
         }
