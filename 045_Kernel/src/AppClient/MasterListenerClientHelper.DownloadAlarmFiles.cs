@@ -34,9 +34,9 @@ namespace Kernel.AppClient
             }
             catch (Exception)
             {
-                // Clearing selktgtsDx on any failure lets the connection be re-established on the
+                // Clearing _client on any failure lets the connection be re-established on the
                 // next use.
-                selktgtsDx = null;
+                _client = null;
                 result = null;
             }
 
@@ -71,7 +71,7 @@ namespace Kernel.AppClient
                 }
                 catch (Exception)
                 {
-                    selktgtsDx = null;
+                    _client = null;
                 }
                 finally
                 {
@@ -82,7 +82,7 @@ namespace Kernel.AppClient
             }
             catch (Exception)
             {
-                selktgtsDx = null;
+                _client = null;
             }
         }
 

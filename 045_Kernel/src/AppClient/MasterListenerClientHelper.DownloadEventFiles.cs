@@ -42,13 +42,13 @@ namespace Kernel.AppClient
                     {
                         // A failure mid-stream leaves batches already handed to subscribers; only
                         // the current transfer reference is cleared.
-                        this.selktgtsDx = null;
+                        this._client = null;
                     }
                 }
             }
             catch
             {
-                this.selktgtsDx = null;
+                this._client = null;
             }
         }
 

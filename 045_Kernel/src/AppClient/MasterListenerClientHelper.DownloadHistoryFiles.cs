@@ -65,7 +65,7 @@ namespace Kernel.AppClient
                 //if client is unable to send, it must not crash.
                 //we assign null to the instance, so other modules can detect that instance
                 //is no attached, and should do a new connection
-                selktgtsDx = null;
+                _client = null;
             }
         }
 
@@ -103,7 +103,7 @@ namespace Kernel.AppClient
                 //if client is unable to send, it must not crash.
                 //we assign null to the instance, so other modules can detect that instance
                 //is no attached, and should do a new connection
-                selktgtsDx = null;
+                _client = null;
             }
         }
 

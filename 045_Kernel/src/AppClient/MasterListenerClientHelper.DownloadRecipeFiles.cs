@@ -63,12 +63,12 @@ namespace Kernel.AppClient
                 }
                 catch
                 {
-                    selktgtsDx = null;
+                    _client = null;
                 }
             }
             catch
             {
-                selktgtsDx = null;
+                _client = null;
             }
         }
 

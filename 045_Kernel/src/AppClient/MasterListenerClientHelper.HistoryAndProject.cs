@@ -166,7 +166,7 @@ public partial class MasterListenerClientHelper
         {
             // A failed call clears the cached field, so the next use of Client starts from a fresh
             // connection.
-            selktgtsDx = null;
+            _client = null;
             return false;
         }
     }
@@ -184,7 +184,7 @@ public partial class MasterListenerClientHelper
         }
         catch
         {
-            selktgtsDx = null;
+            _client = null;
         }
         return resultsDict;
     }
@@ -203,7 +203,7 @@ public partial class MasterListenerClientHelper
         }
         catch
         {
-            selktgtsDx = null;
+            _client = null;
         }
         return results;
     }
@@ -228,7 +228,7 @@ public partial class MasterListenerClientHelper
         }
         catch
         {
-            selktgtsDx = null;
+            _client = null;
             results = new object[] { };
         }
         return results;
@@ -244,7 +244,7 @@ public partial class MasterListenerClientHelper
         }
         catch
         {
-            selktgtsDx = null;
+            _client = null;
             result = "";
         }
         return result;
@@ -267,7 +267,7 @@ public partial class MasterListenerClientHelper
         }
         catch
         {
-            selktgtsDx = null;
+            _client = null;
             returnedResult = false;
         }
         return returnedResult;
@@ -284,7 +284,7 @@ public partial class MasterListenerClientHelper
         }
         catch
         {
-            selktgtsDx = null;
+            _client = null;
         }
     }
 
@@ -296,7 +296,7 @@ public partial class MasterListenerClientHelper
         }
         catch
         {
-            selktgtsDx = null;
+            _client = null;
         }
     }
 
@@ -309,7 +309,7 @@ public partial class MasterListenerClientHelper
         }
         catch
         {
-            selktgtsDx = null;
+            _client = null;
             result = "";
         }
         return result;
@@ -326,7 +326,7 @@ public partial class MasterListenerClientHelper
         }
         catch
         {
-            selktgtsDx = null;
+            _client = null;
         }
     }
 
@@ -338,7 +338,7 @@ public partial class MasterListenerClientHelper
         }
         catch
         {
-            selktgtsDx = null;
+            _client = null;
         }
     }
 
@@ -350,7 +350,7 @@ public partial class MasterListenerClientHelper
         }
         catch
         {
-            selktgtsDx = null;
+            _client = null;
         }
     }
 }

@@ -298,7 +298,6 @@ namespace Kernel.AppClient
         private static OnProcessHistItemRedundancyHandler OnProcessHistItem => onProcessHistItemRedundancy;
         private static OnProcessAlarmItemRedundancyHandler OnProcessAlarmItemRedundancy => OnProcessAlarmItemRedundancyEvent;
         private static OnProcessEventItemRedundancyHandler OnProcessEventItemRedundancy => OnProcessEventItemRedundancyEvent;
-        private MasterListener.MasterListenerClient selktgtsDx { get => _client; set => _client = value; }
         #endregion
     }
 }
