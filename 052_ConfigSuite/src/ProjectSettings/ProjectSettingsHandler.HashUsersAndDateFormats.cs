@@ -15,7 +15,7 @@ public abstract partial class ProjectSettingsHandler
 {
     public static bool ValidateHashCode()
     {
-        var path = RC04flfXswl;
+        var path = sProjectFile;
         if (string.IsNullOrEmpty(path))
             return false;
         if (!File.Exists(path))

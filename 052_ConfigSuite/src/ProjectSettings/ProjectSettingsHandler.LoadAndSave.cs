@@ -68,8 +68,8 @@ namespace ConfigSuite.ProjectSettings
         file.Close();
         file.Dispose();
         file = (Stream) null;
-        RC04flfXswl = sProjectFile;
-        ProjectSettingsStartedHandler settingsStartedEvent = CTK4fxxuA09;
+        ProjectSettingsHandler.sProjectFile = sProjectFile;
+        ProjectSettingsStartedHandler settingsStartedEvent = ev;
         if (settingsStartedEvent == null)
           return;
         settingsStartedEvent();
@@ -82,10 +82,10 @@ namespace ConfigSuite.ProjectSettings
     public static void newProjectSettings(string sProjectFile)
     {
       CurrentProjectSetting = new ProjectSettings();
-      RC04flfXswl = sProjectFile;
+      ProjectSettingsHandler.sProjectFile = sProjectFile;
       // Listeners are dropped before the first save, so creating a project raises no started
       // event.
-      CTK4fxxuA09 = (ProjectSettingsStartedHandler) null;
+      ev = (ProjectSettingsStartedHandler) null;
       Configuration.Version.VersionError = false;
       ProjectSettingsHandler.saveProjectSettings();
     }
@@ -116,7 +116,7 @@ namespace ConfigSuite.ProjectSettings
           ProjectSettingsHandler.RegenerateHashCode();
         // FileMode.Create truncates the existing file first, so a failure part-way through the
         // write leaves it incomplete.
-        FileStream output = new FileStream(RC04flfXswl, FileMode.Create);
+        FileStream output = new FileStream(sProjectFile, FileMode.Create);
         XmlDictionaryWriter xmlDictionaryWriter = XmlDictionaryWriter.CreateTextWriter((Stream) output);
         new DataContractSerializer(typeof (ProjectSettings)).WriteObject((XmlWriter) xmlDictionaryWriter, (object) ProjectSettingsHandler.CurrentProjectSetting);
         xmlDictionaryWriter.Close();
@@ -128,7 +128,7 @@ namespace ConfigSuite.ProjectSettings
         ProjectSettingsHandler.CurrentProjectSetting.Changed = false;
         if (ProjectSettingsHandler.CurrentProjectSetting != null && ProjectSettingsHandler.CurrentProjectSetting.IsAppRedundant)
         {
-          ProjectSettingsHandler.SendToRedundantHandler toRedundantEvent = ProjectSettingsHandler.ABE4fripkmC;
+          ProjectSettingsHandler.SendToRedundantHandler toRedundantEvent = ProjectSettingsHandler.sendToRedundant;
           if (toRedundantEvent != null)
             toRedundantEvent();
         }
@@ -136,8 +136,8 @@ namespace ConfigSuite.ProjectSettings
         // reload is true.
         if (!reload)
           return;
-        if (ProjectSettingsHandler.CTK4fxxuA09 != null)
-          ProjectSettingsHandler.CTK4fxxuA09();
+        if (ProjectSettingsHandler.ev != null)
+          ProjectSettingsHandler.ev();
       }
       catch (Exception ex)
       {
@@ -186,7 +186,7 @@ namespace ConfigSuite.ProjectSettings
 
     public static void CloseProjectSettings(bool saveProject)
     {
-      ProjectSettingsHandler.CTK4fxxuA09 = (ProjectSettingsStartedHandler) null;
+      ProjectSettingsHandler.ev = (ProjectSettingsStartedHandler) null;
       if (ProjectSettingsHandler.CurrentProjectSetting == null)
         return;
       if (saveProject)

@@ -13,11 +13,11 @@ namespace ConfigSuite.ProjectSettings
             get
             {
                 if (RuntimeConfiguration.Program.ViewerOpenedByRuntime) return 0;
-                if (RuntimeConfiguration.Program.IsViewer) return iq54fBvdH3F;
+                if (RuntimeConfiguration.Program.IsViewer) return resolutionValue;
 
-                return iq54fBvdH3F;
+                return resolutionValue;
             }
-            set => iq54fBvdH3F = value;
+            set => resolutionValue = value;
         }
 
         public static double AuxScalingModifierWidth
@@ -25,9 +25,9 @@ namespace ConfigSuite.ProjectSettings
             get
             {
                 if (RuntimeConfiguration.Program.ViewerOpenedByRuntime) return 0;
-                return RuntimeConfiguration.Program.IsViewer ? Unh4fqCI2Pu : Unh4fqCI2Pu;
+                return RuntimeConfiguration.Program.IsViewer ? scalingModifierValue : scalingModifierValue;
             }
-            set => Unh4fqCI2Pu = value;
+            set => scalingModifierValue = value;
         }
 
         public static double ScalingModifierHeight

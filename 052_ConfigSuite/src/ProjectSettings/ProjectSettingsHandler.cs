@@ -18,16 +18,12 @@ namespace ConfigSuite.ProjectSettings
         /// is registered, and only after ApplyConfigurations(null) has run.
         /// </summary>
         private static event ProjectSettingsStartedHandler ev;
-        private static ProjectSettingsStartedHandler CTK4fxxuA09 { get => ev; set => ev = value; }
 
         private static event SendToRedundantHandler sendToRedundant;
-        private static SendToRedundantHandler ABE4fripkmC => sendToRedundant;
 
         private static double resolutionValue;
-        private static double iq54fBvdH3F { get => resolutionValue; set => resolutionValue = value; }
 
         private static double scalingModifierValue;
-        private static double Unh4fqCI2Pu { get => scalingModifierValue; set => scalingModifierValue = value; }
 
         /// <summary>
         /// A handler whose method is already registered is removed first, so registering the same
@@ -124,7 +120,6 @@ namespace ConfigSuite.ProjectSettings
 
         private static string sProjectFile = null;
         public static string ProjectSettingsPath { get { return sProjectFile; } }
-        private static string RC04flfXswl { get => sProjectFile; set => sProjectFile = value; }
 
         public static bool SameProcessSaving; // set to true in Redundancy
 
