@@ -71,16 +71,16 @@ namespace WPFHelpers.Compilers
         public void Dispose(bool disposing)
         {
             // This flag makes repeated Dispose calls do nothing.
-            if (!CpNQgvMymrJ)
+            if (!m_disposed)
             {
                 if (disposing)
                 {
-                    r79QgtZSWp1 = null;
-                    xuSQgGa1buD = null;
-                    DCwQgPV3SOB = null;
+                    m_functionName = null;
+                    m_csCode = null;
+                    m_jsCode = null;
                 }
 
-                CpNQgvMymrJ = true;
+                m_disposed = true;
             }
         }
 

@@ -10,10 +10,6 @@ namespace WPFHelpers.Compilers
     public partial class CsToJsObject
     {
         // Names the other parts use for members that exist under another name.
-        private ref bool CpNQgvMymrJ => ref m_disposed;
-        private ref string r79QgtZSWp1 => ref m_functionName;
-        private ref string xuSQgGa1buD => ref m_csCode;
-        private ref string DCwQgPV3SOB => ref m_jsCode;
 
         // The conversion rule tables (C# member -> JavaScript template) are held hidden in the
         // product and are not in the tree: the tables are empty, so these passes change nothing.
