@@ -643,13 +643,13 @@ namespace WPFHelpers.Controls
 
             // The previous insertion is escaped so that dots, brackets or other regex characters
             // in it are matched literally rather than as a pattern.
-            Regex regex = new Regex(Regex.Escape(F0tQUEPiKf4));
+            Regex regex = new Regex(Regex.Escape(_fragment));
             // This flag is set while the text is rewritten and cleared afterwards, marking the
             // changes below as coming from a selection.
-            mCxQU5HgKMM = true;
+            isSelectingInAutocomplete = true;
 
             string newText;
-            if (T9rQUuZcW7L)
+            if (_suggestionsAreTags)
             {
                 newText = selectedItem.GetFullName(InsertBracketInVectors);
             }
@@ -683,13 +683,13 @@ namespace WPFHelpers.Controls
                 // Only the first match at or after the stored start index is replaced, so an
                 // identical fragment earlier in the text stays untouched and the suggestion lands
                 // where the user was typing.
-                Text = regex.Replace(zP9QUYd3XcC, newText, 1, GRrQUqeXqLu);
+                Text = regex.Replace(_textAtSuggestion, newText, 1, _fragmentStart);
             }
             // The new text and the inserted value are kept so that the next selection replaces
             // this insertion instead of the original typed fragment; skipping this would make a
             // second pick append rather than overwrite.
-            zP9QUYd3XcC = Text;
-            F0tQUEPiKf4 = newText;
+            _textAtSuggestion = Text;
+            _fragment = newText;
             acTextBox.Text = Text;
 
             if (acTextBox.TextBox != null)
@@ -697,9 +697,9 @@ namespace WPFHelpers.Controls
                 acTextBox.TextBox.SelectionStart = acTextBox.Text.Length;
                 // The caret is moved to just after the inserted value, e.g. start 4 plus a 12
                 // character name puts it at 16, even when more text follows it.
-                acTextBox.TextBox.CaretIndex = GRrQUqeXqLu + newText.Length;
+                acTextBox.TextBox.CaretIndex = _fragmentStart + newText.Length;
             }
-            mCxQU5HgKMM = false;
+            isSelectingInAutocomplete = false;
 
             // A value ending in a dot opens another level of members, so the list is filled again
             // at once and the value update is left for the final pick.
@@ -718,7 +718,7 @@ namespace WPFHelpers.Controls
 
         private void UpdateToolTip(object sender, RoutedEventArgs e)
         {
-            HDXQUSgoWQs = acTextBox.TextBox;
+            tbTag = acTextBox.TextBox;
             if (acTextBox.TextBox == null)
             {
                 return;
@@ -736,9 +736,9 @@ namespace WPFHelpers.Controls
 
         private void acTextBox_TextChanged(object sender, RoutedEventArgs e)
         {
-            if (B6xQUX5pemd != null)
+            if (SelectionChanged != null)
             {
-                B6xQUX5pemd.Invoke(this, e);
+                SelectionChanged.Invoke(this, e);
             }
         }
 

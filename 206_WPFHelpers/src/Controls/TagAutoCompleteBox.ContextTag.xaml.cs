@@ -18,7 +18,7 @@ namespace WPFHelpers.Controls
     {
         private string GetCompletionTag()
         {
-            GRrQUqeXqLu = -1;
+            _fragmentStart = -1;
             if (TextBox == null)
                 return "";
 
@@ -26,13 +26,13 @@ namespace WPFHelpers.Controls
             if (string.IsNullOrEmpty(tagToSelectStart))
                 return "";
 
-            string tag = TextEditorAutoCompleteHelper.FindTag(tagToSelectStart, F0bQUH0bAtQ, -1);
+            string tag = TextEditorAutoCompleteHelper.FindTag(tagToSelectStart, useTagInitiator, -1);
             if (string.IsNullOrEmpty(tag))
                 return "";
 
             // Last occurrence of the tag in the text before the caret; stays -1 when nothing is
             // found.
-            GRrQUqeXqLu = tagToSelectStart.LastIndexOf(tag);
+            _fragmentStart = tagToSelectStart.LastIndexOf(tag);
             return tag;
         }
 

@@ -19,15 +19,15 @@ namespace WPFHelpers.Controls
 
         public void InitializeComponent()
         {
-            if (baNQUB9UHYo)
+            if (_contentLoaded)
                 return;
-            baNQUB9UHYo = true;
+            _contentLoaded = true;
 
             acTextBox = new AutoCompleteBox();
             acTextBox.Populating += acTextBox_Populating;
             acTextBox.SelectionChanged += acTextBox_SelectionChanged;
             acTextBox.Loaded += UpdateToolTip;
-            acTextBox.TextSelectionChanged += t6tQUZIxNhS;
+            acTextBox.TextSelectionChanged += acTextBox_TextChanged;
             acTextBox.PreviewKeyDown += acTextBox_PreviewKeyDown;
             Content = acTextBox;
         }
@@ -46,7 +46,7 @@ namespace WPFHelpers.Controls
                     TextBox.Foreground = new SolidColorBrush(Colors.Black);
                     return;
                 }
-                IE6QU2qGcNO = true;
+                _lastKeyDeleted = true;
                 return;
             }
             if(c.KeyboardDevice.Modifiers == ModifierKeys.Control && c.Key == Key.Space)

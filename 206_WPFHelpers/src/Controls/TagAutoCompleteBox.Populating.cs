@@ -13,32 +13,20 @@ namespace WPFHelpers.Controls
     /// </summary>
     public partial class TagAutoCompleteBox
     {
-        // Names the other parts use for members that exist under another name.
-        private bool F0bQUH0bAtQ => useTagInitiator;
-        private bool bQFQUUmJI3P => shouldHighlightError;
-        private string Y5gQUe3j418 => initiator_valid_chars_regex;
-        private string xJGQUmZAMD6 => zerotag_valid_chars_regex;
-        private ref bool mCxQU5HgKMM => ref isSelectingInAutocomplete;
-        private System.Windows.Controls.TextBox HDXQUSgoWQs { get => tbTag; set => tbTag = value; }
-        private RoutedEventHandler B6xQUX5pemd => SelectionChanged;
-        private string rrbQUICFK0U(string text) => ChopFinalTag(text);
-        private bool SAXQU05l9ey(string text, int s, int e, ref TagManager vector) => GetContextTag(text, s, e, ref vector);
-        private void t6tQUZIxNhS(object sender, RoutedEventArgs e) => acTextBox_TextChanged(sender, e);
-
         /// <summary>InitializeComponent has run.</summary>
-        private bool baNQUB9UHYo;
+        private bool _contentLoaded;
         /// <summary>The last key press deleted text.</summary>
-        private bool IE6QU2qGcNO;
+        private bool _lastKeyDeleted;
         /// <summary>Position in the text where the fragment being completed starts.</summary>
-        private int GRrQUqeXqLu = -1;
+        private int _fragmentStart = -1;
         /// <summary>The fragment being completed (replaced by the chosen suggestion).</summary>
-        private string F0tQUEPiKf4 = "";
+        private string _fragment = "";
         /// <summary>The text as it was when the suggestions were made.</summary>
-        private string zP9QUYd3XcC = "";
+        private string _textAtSuggestion = "";
         /// <summary>The text with the suggestion shown in the list.</summary>
-        private string R0VQUiGMwvU = "";
+        private string _textWithSuggestion = "";
         /// <summary>The suggestions are tags: a chosen one is inserted with its "." or "[".</summary>
-        private bool T9rQUuZcW7L;
+        private bool _suggestionsAreTags;
 
         /// <summary>
         /// Fills the suggestion list from the fragment before the caret: the tags (their members
@@ -50,7 +38,7 @@ namespace WPFHelpers.Controls
         {
             if (e != null)
                 e.Cancel = true;
-            if (acTextBox == null || mCxQU5HgKMM)
+            if (acTextBox == null || isSelectingInAutocomplete)
                 return;
 
             if (Text != acTextBox.Text)
@@ -60,7 +48,7 @@ namespace WPFHelpers.Controls
 
             string text = Text ?? "";
             List<AutoCompleteItem> candidates = new List<AutoCompleteItem>();
-            T9rQUuZcW7L = false;
+            _suggestionsAreTags = false;
 
             string tag = GetCompletionTag();
             if (IsAlarmNotification && tag.Length == 0)
@@ -70,13 +58,13 @@ namespace WPFHelpers.Controls
                 if (hash >= 0)
                 {
                     tag = beforeCaret.Substring(hash);
-                    GRrQUqeXqLu = hash;
+                    _fragmentStart = hash;
                     candidates = IntitalCandidatesByType(tag);
                 }
             }
             else if (tag.Length > 0)
             {
-                T9rQUuZcW7L = true;
+                _suggestionsAreTags = true;
                 string name = tag.TrimStart('@');
                 string[] members = name.Split('.');
                 if (IsTagGroup && members.Length > 1)
@@ -97,15 +85,15 @@ namespace WPFHelpers.Controls
                 {
                     string beforeCaret = text.Substring(0, Math.Min(TextBox.CaretIndex, text.Length));
                     tag = lib;
-                    GRrQUqeXqLu = beforeCaret.Length - lib.Length;
+                    _fragmentStart = beforeCaret.Length - lib.Length;
                     candidates = GetFunctionLibraryDictionary(lib);
                 }
             }
 
-            zP9QUYd3XcC = text;
-            F0tQUEPiKf4 = tag;
-            R0VQUiGMwvU = candidates.Count > 0 && GRrQUqeXqLu >= 0
-                ? text.Remove(GRrQUqeXqLu, Math.Min(tag.Length, text.Length - GRrQUqeXqLu)).Insert(GRrQUqeXqLu, candidates[0].Name)
+            _textAtSuggestion = text;
+            _fragment = tag;
+            _textWithSuggestion = candidates.Count > 0 && _fragmentStart >= 0
+                ? text.Remove(_fragmentStart, Math.Min(tag.Length, text.Length - _fragmentStart)).Insert(_fragmentStart, candidates[0].Name)
                 : text;
 
             acTextBox.ItemsSource = candidates;

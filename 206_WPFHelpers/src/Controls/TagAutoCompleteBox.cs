@@ -26,16 +26,16 @@ namespace WPFHelpers.Controls
             int index = -1;
             // The suggestion text and the typed text may differ in length. Offsets found in hold
             // are mapped back onto the typed text further down.
-            string hold = fromSuggestion ? R0VQUiGMwvU : zP9QUYd3XcC;
+            string hold = fromSuggestion ? _textWithSuggestion : _textAtSuggestion;
             Match matched;
 
             if (extra)
             {
-                matched = new Regex(@"[\[\]]|" + xJGQUmZAMD6).Match(hold.Substring(start));
+                matched = new Regex(@"[\[\]]|" + zerotag_valid_chars_regex).Match(hold.Substring(start));
             }
             else
             {
-                matched = new Regex(@"[\[\]]|" + Y5gQUe3j418).Match(hold.Substring(start));
+                matched = new Regex(@"[\[\]]|" + initiator_valid_chars_regex).Match(hold.Substring(start));
             }
 
             if (!matched.Success)
@@ -53,7 +53,7 @@ namespace WPFHelpers.Controls
 
                 // The group count starts at zero. It rises on "[" and falls on "]", and a "." or
                 // separator is only used at depth zero.
-                MatchCollection mc = new Regex(@"[\[\]\.]|" + Y5gQUe3j418).Matches(hold.Substring(start));
+                MatchCollection mc = new Regex(@"[\[\]\.]|" + initiator_valid_chars_regex).Matches(hold.Substring(start));
 
                 foreach (Group matched2 in mc)
                 {
@@ -91,7 +91,7 @@ namespace WPFHelpers.Controls
 
                         // When this segment resolves, the dot continues the same tag. Reopening
                         // the group lets a later bracket start a fresh group for the next segment.
-                        if (SAXQU05l9ey(hold, start + segment_start, start + matched2.Index, ref manager))
+                        if (GetContextTag(hold, start + segment_start, start + matched2.Index, ref manager))
                         {
                             closed = false;
                             segment_start = matched2.Index + 1;
@@ -99,7 +99,7 @@ namespace WPFHelpers.Controls
                         }
 
                         // The prefix is cut from start, since matched2.Index is relative to start.
-                        string prefix = rrbQUICFK0U(hold.Substring(start, matched2.Index));
+                        string prefix = ChopFinalTag(hold.Substring(start, matched2.Index));
 
                         if (IsViewer)
                         {
@@ -153,17 +153,17 @@ namespace WPFHelpers.Controls
             }
 
             string result;
-            if (hold == zP9QUYd3XcC)
+            if (hold == _textAtSuggestion)
             {
-                result = zP9QUYd3XcC.Substring(start, index + 1);
+                result = _textAtSuggestion.Substring(start, index + 1);
             }
-            else if (IE6QU2qGcNO)
+            else if (_lastKeyDeleted)
             {
-                result = zP9QUYd3XcC.Substring(start, index - (hold.Length - zP9QUYd3XcC.Length) + 1);
+                result = _textAtSuggestion.Substring(start, index - (hold.Length - _textAtSuggestion.Length) + 1);
             }
             else
             {
-                result = zP9QUYd3XcC.Substring(start, index + (zP9QUYd3XcC.Length - hold.Length) + 1);
+                result = _textAtSuggestion.Substring(start, index + (_textAtSuggestion.Length - hold.Length) + 1);
             }
 
             if (string.IsNullOrEmpty(result))
@@ -204,7 +204,7 @@ namespace WPFHelpers.Controls
             }
 
             bool extra_flag = false;
-            extra = rrbQUICFK0U(extra);
+            extra = ChopFinalTag(extra);
             if (TagManager.GetITag(extra) != null)
             {
                 extra_flag = true;
@@ -218,7 +218,7 @@ namespace WPFHelpers.Controls
                 return;
             }
 
-            if (bQFQUUmJI3P)
+            if (shouldHighlightError)
             {
                 TextBox.Foreground = new SolidColorBrush(Colors.Red);
 
