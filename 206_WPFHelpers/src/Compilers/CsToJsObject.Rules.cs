@@ -19,7 +19,7 @@ namespace WPFHelpers.Compilers
 
         private Dictionary<string, string> GetReplacementRules() => NoRules;
 
-        private Dictionary<string, string> RgiQ27aiNrP() => NoRules;
+        private Dictionary<string, string> JsSystemIOReplacementList() => NoRules;
 
         private Dictionary<string, string> JsSystemNetReplacementList() => NoRules;
 

@@ -7,7 +7,7 @@ namespace WPFHelpers.Compilers
     public partial class CsToJsObject : IDisposable
     {
         /// <summary>
-        /// Rewrites each key of the RgiQ27aiNrP map in the source into its template. Templates
+        /// Rewrites each key of the JsSystemIOReplacementList map in the source into its template. Templates
         /// without "[P" or "[R)]" are plain text swaps; others take call arguments into numbered
         /// slots or pull a following block in.
         /// </summary>
@@ -16,11 +16,11 @@ namespace WPFHelpers.Compilers
             string cs = codeToTreat;
             Regex Identifier = new("^\\w+$");
             int i = -1;
-            foreach (string current in RgiQ27aiNrP().Keys)
+            foreach (string current in JsSystemIOReplacementList().Keys)
             {
                 string cRT = current;
                 string treatment = "";
-                RgiQ27aiNrP().TryGetValue(cRT, out treatment);
+                JsSystemIOReplacementList().TryGetValue(cRT, out treatment);
                 // Plain templates replace every occurrence at once, with no parsing of arguments.
                 if (!treatment.Contains("[P") && !treatment.Contains("[R)]"))
                 {
