@@ -364,10 +364,10 @@ namespace ConfigSuite.Internationalization
 
         public static string Launcher_Viewer_SubTitle => ResourceManager.GetString("Launcher_Viewer_SubTitle", resourceCulture);
 
-        private static StringTable_pt_BR Sicrmd4c1a0jRDeSBCkk;
+        private static StringTable_pt_BR s_instance;
 
-        internal static bool IsInstanceMissing() => Sicrmd4c1a0jRDeSBCkk == null;
+        internal static bool IsInstanceMissing() => s_instance == null;
 
-        internal static StringTable_pt_BR GetInstance() => Sicrmd4c1a0jRDeSBCkk;
+        internal static StringTable_pt_BR GetInstance() => s_instance;
     }
 }

@@ -175,14 +175,14 @@ namespace ConfigSuite.Internationalization {
             }
         }
         
-        private static StringTable I196Px4cK3beujG0XH4B;
+        private static StringTable s_instance;
 
         internal static bool IsInstanceMissing() {
-            return I196Px4cK3beujG0XH4B == null;
+            return s_instance == null;
         }
         
         internal static StringTable GetInstance() {
-            return I196Px4cK3beujG0XH4B;
+            return s_instance;
         }
     }
 }
