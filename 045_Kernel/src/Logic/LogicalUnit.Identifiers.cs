@@ -47,44 +47,43 @@ public partial class LogicalUnit : ILogicalUnit, IDisposable
             return;
         if (m_lParametersNames.Count == 0)
             return;
-        int count = 0;
+        int lineIndex = 0;
         // Split on '\n' only, so a line ending in "\r\n" keeps its '\r'; line numbers here are
         // zero-based.
-        string[] array = code.Split('\n');
-        string[] array2 = array;
-        string[] array4 = null;
-        for (int j = 0; j < array2.Length; j++)
+        string[] lines = code.Split('\n');
+        string[] tokens = null;
+        for (int j = 0; j < lines.Length; j++)
         {
-            array4 = array2[j].Split(Constants.Operators, StringSplitOptions.RemoveEmptyEntries);
-            int num = 0;
-            for (int k = 0; k < array4.Length; k++)
+            tokens = lines[j].Split(Constants.Operators, StringSplitOptions.RemoveEmptyEntries);
+            int tokenIndex = 0;
+            for (int k = 0; k < tokens.Length; k++)
             {
-                string text = array4[k];
-                // A name counts as declared only when a token comes before it (num > 0) and that
+                string token = tokens[k];
+                // A name counts as declared only when a token comes before it (tokenIndex > 0) and that
                 // token, trimmed, is in Constants.CSharpTypes. If a name is declared more than
                 // once, the last match wins.
-                if (m_lParametersNames.Contains(text) && num > 0)
+                if (m_lParametersNames.Contains(token) && tokenIndex > 0)
                 {
-                    string textI = array4[num - 1];
-                    if (textI != null)
-                        textI = textI.Trim();
-                    if (Constants.CSharpTypes.Contains(textI))
+                    string previousToken = tokens[tokenIndex - 1];
+                    if (previousToken != null)
+                        previousToken = previousToken.Trim();
+                    if (Constants.CSharpTypes.Contains(previousToken))
                     {
                         // Assumes ParametersTypes and ParametersLines are at least as long as
                         // ParametersNames, indexed alike; a shorter list throws
                         // ArgumentOutOfRangeException.
-                        m_lParametersTypes[m_lParametersNames.IndexOf(text)] = textI;
-                        m_lParametersLines[m_lParametersNames.IndexOf(text)] = count;
+                        m_lParametersTypes[m_lParametersNames.IndexOf(token)] = previousToken;
+                        m_lParametersLines[m_lParametersNames.IndexOf(token)] = lineIndex;
                     }
                 }
 
-                num++;
+                tokenIndex++;
             }
 
-            count++;
+            lineIndex++;
         }
 
-        UpdateLinesToUpdateEvents(array);
+        UpdateLinesToUpdateEvents(lines);
     }
 
     /// <summary>
@@ -95,44 +94,44 @@ public partial class LogicalUnit : ILogicalUnit, IDisposable
     private int MatchParentheses(string[] code, int index, ref bool oMatchedParentheses)
     {
         string line = null;
-        string[] array = null;
-        int num2 = index - 1;
-        while (num2 >= 1)
+        string[] tokens = null;
+        int lineIndex = index - 1;
+        while (lineIndex >= 1)
         {
-            line = code[num2];
+            line = code[lineIndex];
             // Braces are kept as tokens by this separator set, so a lone "{" token can be seen.
-            array = line.Split(Constants.OperatorsWithoutOpenCloseBrace, StringSplitOptions.RemoveEmptyEntries);
-            foreach (string text in array)
+            tokens = line.Split(Constants.OperatorsWithoutOpenCloseBrace, StringSplitOptions.RemoveEmptyEntries);
+            foreach (string token in tokens)
             {
-                if (text.Trim() == "{")
+                if (token.Trim() == "{")
                 {
-                    return num2;
+                    return lineIndex;
                 }
 
                 // Tested inside the token loop, so it fires only when the line has at least one
                 // token.
                 if (line.TrimEnd().EndsWith('{'))
                 {
-                    return num2;
+                    return lineIndex;
                 }
 
-                if (!IsDef(text))
+                if (!IsDef(token))
                 {
                     continue;
                 }
 
                 // A keyword line whose previous line ends in '{' returns the next line and leaves
-                // oMatchedParentheses unchanged. num2 > 2 keeps lines 1 and 2 out of this test.
-                if (num2 > 2 && !string.IsNullOrEmpty(code[num2 - 1]) && code[num2 - 1].TrimEnd().EndsWith('{'))
+                // oMatchedParentheses unchanged. lineIndex > 2 keeps lines 1 and 2 out of this test.
+                if (lineIndex > 2 && !string.IsNullOrEmpty(code[lineIndex - 1]) && code[lineIndex - 1].TrimEnd().EndsWith('{'))
                 {
-                    return num2 + 1;
+                    return lineIndex + 1;
                 }
 
                 oMatchedParentheses = false;
-                return num2 + 1;
+                return lineIndex + 1;
             }
 
-            num2--;
+            lineIndex--;
         }
 
         oMatchedParentheses = false;
