@@ -276,10 +276,10 @@ namespace FunctionLibrary
             {
                 currentDocument.LogicalUnit = logicalLibraryFactory.CreateUnit(oGroupDocument.Key, true) as LogicalLibraryUnit;
             }
-            ILogicalUnit logicalUnit1 = logicalLibraryFactory.CreateUnit(oGroupDocument.Key, true);
+            ILogicalUnit groupUnit = logicalLibraryFactory.CreateUnit(oGroupDocument.Key, true);
 
-            ILogicalUnit logicalUnit2 = null;
-            string str1 = "";
+            ILogicalUnit functionUnit = null;
+            string documentName = "";
             List<string> usingList = new List<string>();
             foreach (FunctionLibraryDocument o in oGroupDocument)
             {
@@ -292,7 +292,7 @@ namespace FunctionLibrary
                     {
                         Dictionary<string, string> dictionary = new Dictionary<string, string>();
 
-                        str1 = o.Name;
+                        documentName = o.Name;
                         string input;
                         if (o.FullNameDocument.Equals(currentDocument.FullNameDocument))
                         {
@@ -313,14 +313,14 @@ namespace FunctionLibrary
                         {
                             case ValidateStartAndEndRegionCase.StartRegionUnclosed:
                                 {
-                                    MessageData messageData = new MessageData(StringTable.FunctinLibrary_EndRegionExpected, str1, new FunctionLibraryEditorReference("", str1, iStart + 1));
+                                    MessageData messageData = new MessageData(StringTable.FunctinLibrary_EndRegionExpected, documentName, new FunctionLibraryEditorReference("", documentName, iStart + 1));
                                     if (!AddMessageWithoutDuplicates(messageData))
                                         LogMessages.Add(messageData);
                                     return null;
                                 }
                             case ValidateStartAndEndRegionCase.EndRegionUnopened:
                                 {
-                                    MessageData messageData = new MessageData(StringTable.FunctinLibrary_EndRegionUnexpected, str1, new FunctionLibraryEditorReference("", str1, iStart + 1));
+                                    MessageData messageData = new MessageData(StringTable.FunctinLibrary_EndRegionUnexpected, documentName, new FunctionLibraryEditorReference("", documentName, iStart + 1));
                                     if (!AddMessageWithoutDuplicates(messageData))
                                         LogMessages.Add(messageData);
                                     return null;
@@ -330,20 +330,20 @@ namespace FunctionLibrary
                         // FixToPublicStatic fills usingList with the document's using lines. They
                         // are prepended to every single-function unit and to the final source,
                         // because each function is compiled on its own.
-                        var input2 = LogicalLibraryCompiler.FixToPublicStatic(input, ref usingList);
-                        List<string> stringList1 = llc.FindSignatures(input2, true);
+                        var publicSource = LogicalLibraryCompiler.FixToPublicStatic(input, ref usingList);
+                        List<string> signatures = llc.FindSignatures(publicSource, true);
                         // No signatures in non-empty code aborts the whole group, not just this
                         // document.
-                        if (stringList1.Count == 0 && !string.IsNullOrEmpty(input))
+                        if (signatures.Count == 0 && !string.IsNullOrEmpty(input))
                         {
                             usingList.Clear();
                             usingList = null;
                             return null;
                         }
 
-                        logicalUnit1.SourceCode = input2;
+                        groupUnit.SourceCode = publicSource;
                         bool skip = false;
-                        for (int index = 0; index < stringList1.Count; ++index)
+                        for (int index = 0; index < signatures.Count; ++index)
                         {
                             bool hasExtern = true;
                             StringBuilder pSourceBeforeTreatment = new StringBuilder();
@@ -360,56 +360,56 @@ namespace FunctionLibrary
                             }
                             else
                             {
-                                // Always searches from the start of input2. This works because
-                                // each processed slice is cut off the front of input2 (see the
+                                // Always searches from the start of publicSource. This works because
+                                // each processed slice is cut off the front of publicSource (see the
                                 // Substring below), so the next signature is the first match left.
-                                int num1 = input2.IndexOf(stringList1[index]);
-                                if (num1 == -1)
+                                int sliceStart = publicSource.IndexOf(signatures[index]);
+                                if (sliceStart == -1)
                                 {
                                     usingList.Clear();
                                     usingList = null;
                                     return null;
                                 }
-                                int num2 = num1;
-                                StringBuilder stringBuilder2 = new StringBuilder();
-                                if (index < stringList1.Count - 1)
+                                int sliceEnd = sliceStart;
+                                StringBuilder functionSource = new StringBuilder();
+                                if (index < signatures.Count - 1)
                                 {
                                     // An attribute line followed by its extern declaration is
                                     // taken as one piece. The slice runs up to the signature after
                                     // next, or to the end of the text when no such signature
                                     // exists.
-                                    if (stringList1[index].Contains("[DllImport(") && stringList1[index + 1].Contains("public static extern"))
+                                    if (signatures[index].Contains("[DllImport(") && signatures[index + 1].Contains("public static extern"))
                                     {
                                         skip = true;
-                                        if (index < stringList1.Count - 2)
+                                        if (index < signatures.Count - 2)
                                         {
-                                            num2 = input2.IndexOf(stringList1[index + 2], num1 + 1);
+                                            sliceEnd = publicSource.IndexOf(signatures[index + 2], sliceStart + 1);
                                         }
                                         else
                                         {
-                                            num2 = input2.Length;
+                                            sliceEnd = publicSource.Length;
                                         }
                                     }
                                     else
                                     {
                                         // Brace matching from the first '{' after the signature,
-                                        // with the depth starting at 1. num2 ends just past the
+                                        // with the depth starting at 1. sliceEnd ends just past the
                                         // closing '}'. Braces inside strings or char literals are
                                         // counted too.
-                                        int num3 = 1;
-                                        num2 = input2.IndexOf("{", num1);
-                                        ++num2;
-                                        while (num3 > 0 && num2 < input2.Length)
+                                        int braceDepth = 1;
+                                        sliceEnd = publicSource.IndexOf("{", sliceStart);
+                                        ++sliceEnd;
+                                        while (braceDepth > 0 && sliceEnd < publicSource.Length)
                                         {
-                                            if (input2[num2] == '{')
+                                            if (publicSource[sliceEnd] == '{')
                                             {
-                                                ++num3;
+                                                ++braceDepth;
                                             }
-                                            else if (input2[num2] == '}')
+                                            else if (publicSource[sliceEnd] == '}')
                                             {
-                                                --num3;
+                                                --braceDepth;
                                             }
-                                            ++num2;
+                                            ++sliceEnd;
                                         }
                                     }
                                 }
@@ -417,31 +417,31 @@ namespace FunctionLibrary
                                 {
                                     // The last signature takes the rest of the text, whatever
                                     // follows it.
-                                    num2 = input2.Length;
+                                    sliceEnd = publicSource.Length;
                                 }
 
-                                if (num2 >= num1)
+                                if (sliceEnd >= sliceStart)
                                 {
 
-                                    pSourceBeforeTreatment.Append(input2.Substring(num1, num2 - num1));
+                                    pSourceBeforeTreatment.Append(publicSource.Substring(sliceStart, sliceEnd - sliceStart));
                                     // Drops the processed slice from the front, which keeps the
                                     // IndexOf above finding the next signature first.
-                                    input2 = input2.Substring(num2);
-                                    foreach (string str2 in usingList)
+                                    publicSource = publicSource.Substring(sliceEnd);
+                                    foreach (string usingLine in usingList)
                                     {
-                                        stringBuilder2.Append(str2 + "\r\n");
+                                        functionSource.Append(usingLine + "\r\n");
                                     }
-                                    stringBuilder2.Append(pSourceBeforeTreatment);
+                                    functionSource.Append(pSourceBeforeTreatment);
                                 }
 
                                 // DllImport and extern pieces are not compiled alone; with
                                 // hasExtern left true they go straight to the output as added
                                 // functions.
-                                if (!stringList1[index].ToUpper().Contains("DllImport".ToUpper()) && !stringList1[index].ToUpper().Contains("extern".ToUpper()))
+                                if (!signatures[index].ToUpper().Contains("DllImport".ToUpper()) && !signatures[index].ToUpper().Contains("extern".ToUpper()))
                                 {
-                                    logicalUnit2 = logicalLibraryFactory.CreateUnit();
-                                    logicalUnit2.SourceCode = stringBuilder2.ToString();
-                                    pMethodNameUserFunctionErrorToRemoveExternPublic.Insert(0, stringList1[index]);
+                                    functionUnit = logicalLibraryFactory.CreateUnit();
+                                    functionUnit.SourceCode = functionSource.ToString();
+                                    pMethodNameUserFunctionErrorToRemoveExternPublic.Insert(0, signatures[index]);
                                     EmitResult emitResult;
                                     try
                                     {
@@ -466,7 +466,7 @@ namespace FunctionLibrary
                                     }
                                     catch (Exception) { }
 
-                                    var sBuildCode = llc.GetBuildCode(o.Name, logicalUnit2, true);
+                                    var sBuildCode = llc.GetBuildCode(o.Name, functionUnit, true);
                                     pSourceUserFunctionError = new StringBuilder(sBuildCode);
                                     lock (locker)
                                     {
@@ -510,7 +510,7 @@ namespace FunctionLibrary
                                             {
                                                 sError = sError.Substring(0, sError.IndexOf('\''));
                                             }
-                                            foreach (var line in stringList1)
+                                            foreach (var line in signatures)
                                             {
                                                 if (line.Contains("public static extern ") || line.Contains("public static "))
                                                 {
@@ -534,16 +534,16 @@ namespace FunctionLibrary
 
                                         // Replaces the generated class name with the document name
                                         // so the message shows the name the user sees.
-                                        if (sErrorMessage.Contains("ValroVo." + logicalUnit2.FunctionName))
+                                        if (sErrorMessage.Contains("ValroVo." + functionUnit.FunctionName))
                                         {
-                                            sErrorMessage = sErrorMessage.Replace("ValroVo." + logicalUnit2.FunctionName,
-                                                str1);
+                                            sErrorMessage = sErrorMessage.Replace("ValroVo." + functionUnit.FunctionName,
+                                                documentName);
                                         }
                                         string[] itemsSignature = Regex.Split(pSourceUserFunctionError.ToString(),
                                             "\r\n|\r|\n");
                                         int itemSignatureStart =
                                             Array.IndexOf(itemsSignature,
-                                                "public static class " + logicalUnit2.FunctionName + "{");
+                                                "public static class " + functionUnit.FunctionName + "{");
                                         var lineContent = Regex.Split(o.SourceCode,
                                             "\r\n|\r|\n");
                                         // nLine is a one-based line in the generated build code.
@@ -560,7 +560,7 @@ namespace FunctionLibrary
                                                 // the found signatures. This names the enclosing
                                                 // function, and the loop stops at line 0.
                                                 for (;
-                                                     !stringList1.Contains(
+                                                     !signatures.Contains(
                                                          itemsSignature[i].Trim(new[] { ' ', '{' })) &&
                                                      i > 0;
                                                      i--)
@@ -628,10 +628,10 @@ namespace FunctionLibrary
                                     if (!AddMessageWithoutDuplicates(messageData))
                                         LogMessages.Add(messageData);
                                 }
-                                else if (logicalUnit2 != null)
+                                else if (functionUnit != null)
                                 {
                                     var itemsSignature = Regex.Split(pSourceUserFunctionError.ToString(), "\r\n|\r|\n");
-                                    int itemSignatureStart = Array.IndexOf(itemsSignature, "public static class " + logicalUnit2.FunctionName + "{");
+                                    int itemSignatureStart = Array.IndexOf(itemsSignature, "public static class " + functionUnit.FunctionName + "{");
                                     if (itemsSignature.Length > itemSignatureStart + 1)
                                     {
                                         // The key for the class's first body line is removed
@@ -651,7 +651,7 @@ namespace FunctionLibrary
                                     }
                                 }
 
-                                logicalUnit2 = null;
+                                functionUnit = null;
                             }
                         }
                         // Inserted in reverse at position 0, so the usings keep their original
@@ -702,7 +702,7 @@ namespace FunctionLibrary
                             currentDocument.HasError = true;
                             currentDocument.LogicalUnit = null;
                         }
-                        logicalUnit1 = null;
+                        groupUnit = null;
                     }
                 }
                 else
@@ -719,13 +719,13 @@ namespace FunctionLibrary
             {
                 currentDocument.LogicalUnit.SourceCode = stringBuilder.ToString();
             }
-            if (logicalUnit1 != null)
+            if (groupUnit != null)
             {
-                logicalUnit1.SourceCode = stringBuilder.ToString();
+                groupUnit.SourceCode = stringBuilder.ToString();
             }
             usingList.Clear();
             usingList = null;
-            return logicalUnit1;
+            return groupUnit;
         }
 
         /// <summary>
