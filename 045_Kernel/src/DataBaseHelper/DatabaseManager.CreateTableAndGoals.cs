@@ -121,18 +121,18 @@ namespace Kernel.DataBaseHelper
                     lock (connectionLock)
                     {
                         IDbCommand dbCommand = null;
-                        string text = "";
-                        string text2 = "";
+                        string autoIncrementClause = "";
+                        string triggerSql = "";
                         string columnType = pk.ColumnType;
                         if (pk.IsIdentity)
                         {
                             if (dataSource == "PostgresSQL")
                             {
-                                text = "GENERATED ALWAYS AS IDENTITY";
+                                autoIncrementClause = "GENERATED ALWAYS AS IDENTITY";
                             }
                             else if (dataSource == "Oracle.ManagedDataAccess.Client")
                             {
-                                text = "";
+                                autoIncrementClause = "";
                                 // Oracle gets no inline identity clause here; a sequence plus a
                                 // BEFORE INSERT trigger fill id instead. The sequence is created
                                 // before the table, so if the table creation then fails the
@@ -146,21 +146,21 @@ namespace Kernel.DataBaseHelper
                                 // because a trigger cannot reference a table that does not exist
                                 // yet. It fills :NEW.id only when the insert leaves id null, so
                                 // explicit ids are kept.
-                                text2 = $"CREATE OR REPLACE TRIGGER {tableName}_trigger\r\n                                        BEFORE INSERT ON {tableName}\r\n                                        FOR EACH ROW\r\n                                    BEGIN\r\n                                        IF :NEW.id IS NULL THEN\r\n                                            SELECT {tableName}_seq.NEXTVAL\r\n                                            INTO :NEW.id\r\n                                            FROM dual;\r\n                                        END IF;\r\n                                    END;";
+                                triggerSql = $"CREATE OR REPLACE TRIGGER {tableName}_trigger\r\n                                        BEFORE INSERT ON {tableName}\r\n                                        FOR EACH ROW\r\n                                    BEGIN\r\n                                        IF :NEW.id IS NULL THEN\r\n                                            SELECT {tableName}_seq.NEXTVAL\r\n                                            INTO :NEW.id\r\n                                            FROM dual;\r\n                                        END IF;\r\n                                    END;";
                             }
                             else if (dataSource == "MySQL" || IsOdbcMySql())
                             {
-                                text = "AUTO_INCREMENT";
+                                autoIncrementClause = "AUTO_INCREMENT";
                             }
                             else if (dataSource == "System.Data.Odbc")
                             {
-                                text = "AUTOINCREMENT";
+                                autoIncrementClause = "AUTOINCREMENT";
                             }
                             else
                             {
                                 // Any other provider, including SqlClient, falls through to the
                                 // SQL Server identity syntax.
-                                text = "IDENTITY(1,1)";
+                                autoIncrementClause = "IDENTITY(1,1)";
                             }
                         }
                         else if (dataSource == "System.Data.SqlClient" || dataSource == "System.Data.Odbc" || dataSource == "MySQL")
@@ -179,7 +179,7 @@ namespace Kernel.DataBaseHelper
                         // The text is left open so columns can be appended and fk plus the closing
                         // parenthesis added at the end. For example, pk "id", "INTEGER", identity
                         // on MySQL gives "CREATE TABLE t (id INTEGER PRIMARY KEY AUTO_INCREMENT".
-                        string text3 = $"CREATE TABLE {tableName} ({pk.ColumnName} {columnType} PRIMARY KEY {text}";
+                        string createSql = $"CREATE TABLE {tableName} ({pk.ColumnName} {columnType} PRIMARY KEY {autoIncrementClause}";
                         foreach (DataBaseItems item in items0)
                         {
                             string columnName = item.ColumnName;
@@ -199,58 +199,58 @@ namespace Kernel.DataBaseHelper
                                 columnName = "[" + columnName + "]";
                             }
 
-                            string text4 = item.ColumnType;
+                            string columnSqlType = item.ColumnType;
                             // DECIMAL has no default scale on these providers, so (20,0) allows up
                             // to 20 whole digits.
                             if (item.ColumnType == "DECIMAL" && (dataSource == "System.Data.Odbc" || dataSource == "MySQL"))
                             {
-                                text4 = "DECIMAL(20,0)";
+                                columnSqlType = "DECIMAL(20,0)";
                             }
                             else if (item.ColumnType == "VARCHAR")
                             {
                                 if (dataSource == "System.Data.SqlClient" || dataSource == "MySQL" || IsOdbcMySql())
                                 {
-                                    text4 = "VARCHAR(255)";
+                                    columnSqlType = "VARCHAR(255)";
                                 }
                                 else if (dataSource == "System.Data.Odbc")
                                 {
-                                    text4 = "VARCHAR(1000)";
+                                    columnSqlType = "VARCHAR(1000)";
                                 }
                                 else if (dataSource == "Oracle.ManagedDataAccess.Client")
                                 {
-                                    text4 = "VARCHAR2(1000)";
+                                    columnSqlType = "VARCHAR2(1000)";
                                 }
                             }
                             else if (item.ColumnType == "Boolean")
                             {
                                 if (dataSource == "System.Data.SqlClient")
                                 {
-                                    text4 = "BIT";
+                                    columnSqlType = "BIT";
                                 }
                                 else if (dataSource == "Oracle.ManagedDataAccess.Client")
                                 {
-                                    text4 = "NUMBER(1)";
+                                    columnSqlType = "NUMBER(1)";
                                 }
                             }
 
                             // Column names are used verbatim except for Access bracketing;
                             // FormatColumnName is not applied here, so Oracle COMMENT is not
                             // renamed.
-                            text3 = text3 + ", " + columnName + " " + text4 + (item.IsNotNull ? " NOT NULL" : "");
+                            createSql = createSql + ", " + columnName + " " + columnSqlType + (item.IsNotNull ? " NOT NULL" : "");
                         }
 
                         // fk is appended directly after the last column, so it must start with its
                         // own ", " if it is not empty.
-                        text3 = text3 + fk + ")";
-                        dbCommand.CommandText = text3;
+                        createSql = createSql + fk + ")";
+                        dbCommand.CommandText = createSql;
                         result = dbCommand.ExecuteNonQuery();
                         dbCommand.Dispose();
                         // result ends up as the trigger's return value when Oracle identity was
                         // used, otherwise as the CREATE TABLE's.
-                        if (!string.IsNullOrEmpty(text2))
+                        if (!string.IsNullOrEmpty(triggerSql))
                         {
                             dbCommand = _conn.CreateCommand();
-                            dbCommand.CommandText = text2;
+                            dbCommand.CommandText = triggerSql;
                             result = dbCommand.ExecuteNonQuery();
                             dbCommand.Dispose();
                         }

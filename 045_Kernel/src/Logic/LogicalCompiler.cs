@@ -188,13 +188,13 @@ namespace Kernel.Logic
                         catch (Exception ex)
                         {
                             this._units[j].ErrorMessage = ex.Message;
-                            int num2 = this._startLines.Count - 1;
+                            int lastStartIndex = this._startLines.Count - 1;
                             // This is true only when lineCount has not advanced past the newly
                             // added start. In that case the last entry belongs to this failing
                             // unit and is removed.
-                            if (lineCount < this._startLines[num2])
+                            if (lineCount < this._startLines[lastStartIndex])
                             {
-                                this._startLines.RemoveAt(num2);
+                                this._startLines.RemoveAt(lastStartIndex);
                             }
                             throw;
                         }
@@ -667,12 +667,12 @@ namespace Kernel.Logic
                             row = row - 1;
                         }
                         int i = (row != 0) ? (row - 1) : 0;
-                        int num2 = (array.Length > 1 && array.Length > i) ? (array[i].Length - 1) : 0;
+                        int endColumn = (array.Length > 1 && array.Length > i) ? (array[i].Length - 1) : 0;
                         string logmsg = string.IsNullOrEmpty(text) ? error.Error : text;
                         // The name "ClassScriptBox" is treated like an empty compiler name, so the
                         // message title shows the function name.
                         string title = (error.Compiler.Name == "" || error.Compiler.Name == "ClassScriptBox") ? error.Unit.FunctionName : error.Compiler.Name;
-                        messageData = new MessageData(logmsg, title, row.ToString(), Path, new ScriptEditorReference(error.Unit.FunctionName, row, 0, num2));
+                        messageData = new MessageData(logmsg, title, row.ToString(), Path, new ScriptEditorReference(error.Unit.FunctionName, row, 0, endColumn));
                     }
                     else if (error.Compiler.EditorType == "Tunneling")
                     {
@@ -908,12 +908,12 @@ namespace Kernel.Logic
                 {
                     // Walks back to the start of the line that contains the call, so the "PHI"
                     // check looks at the whole line prefix.
-                    int num2 = num - 1;
-                    while (text[num2] != '\n')
+                    int lineStart = num - 1;
+                    while (text[lineStart] != '\n')
                     {
-                        num2--;
+                        lineStart--;
                     }
-                    string str = text.Substring(num2 + 1, num + string.Format("{0}();", list[i]).Length - 1 - num2);
+                    string str = text.Substring(lineStart + 1, num + string.Format("{0}();", list[i]).Length - 1 - lineStart);
                     if (!str.Trim().StartsWith("PHI"))
                     {
                         text = text.Remove(num, string.Format("{0}();", list[i]).Length);
@@ -1431,10 +1431,10 @@ namespace Kernel.Logic
             List<Version> list = new List<Version>();
             for (int i = 0; i < array.Length; i++)
             {
-                string text2 = array[i];
-                if (Regex.IsMatch(text2, "^[0-9.-]+$"))
+                string folderName = array[i];
+                if (Regex.IsMatch(folderName, "^[0-9.-]+$"))
                 {
-                    list.Add(new Version(text2));
+                    list.Add(new Version(folderName));
                 }
             }
             list.Sort();
