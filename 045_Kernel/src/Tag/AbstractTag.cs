@@ -157,7 +157,7 @@ namespace Kernel.Tag
             this._quality = (TagProperty)(_properties[_propertyKeys.IndexOf((byte)AddProperty((byte)4, this._quality, EnumTagType.Integer))]);
             // A new tag starts with quality 192. UpdateQualityTimestamp also restores this value
             // whenever Value is written at runtime.
-            this._quality.ValueInt = 192;
+            this._quality.ValueInt = (int)EnumQuality.Good;
             this._retentiveValue = (TagProperty)(_properties[_propertyKeys.IndexOf((byte)AddProperty((byte)5, this._retentiveValue, EnumTagType.Boolean))]);
             // Key 116 sits outside the 0..8 range. GetPropertyIndex and GetPropertyName use the
             // same number, so all three places must change together.
@@ -566,8 +566,8 @@ namespace Kernel.Tag
             // Quality (key 4) only stamps the time. Any other key is ignored.
             if (propIndex == 0)
             {
-                if (Quality.ValueInt != 192)
-                    Quality.ValueInt = 192;
+                if (Quality.ValueInt != (int)EnumQuality.Good)
+                    Quality.ValueInt = (int)EnumQuality.Good;
 
                 UpdateTimestamp();
                 return;

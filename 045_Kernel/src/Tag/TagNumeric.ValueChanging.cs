@@ -16,16 +16,16 @@ namespace Kernel.Tag
             // below, so it passes the range checks.
             if (num > _maxValue.ValueReal)
             {
-                var str = (_parent != null) ? _parent.Name : "";
-                var str2 = Name.ValueString;
-                if (str2.Contains("/")) str2 = TagKey.FormatTagNameNormalCase(str2);
-                var messageData = new MessageData($"{StringTable.MaxValueMessage}'{str2}'", str);
+                var parentName = (_parent != null) ? _parent.Name : "";
+                var tagName = Name.ValueString;
+                if (tagName.Contains("/")) tagName = TagKey.FormatTagNameNormalCase(tagName);
+                var messageData = new MessageData($"{StringTable.MaxValueMessage}'{tagName}'", parentName);
                 RuntimeLogger.Log(MessageSeverity.Warning, messageData);
                 // Quality and timestamp are written only when the quality changes, so repeated
                 // rejections keep the time of the first one.
-                if (sender.UpdateQuality && Quality.ValueInt != 66)
+                if (sender.UpdateQuality && Quality.ValueInt != (int)EnumQuality.HighLimited)
                 {
-                    Quality.ValueInt = 66;
+                    Quality.ValueInt = (int)EnumQuality.HighLimited;
                     Timestamp.Value = DateTime.Now;
                 }
 
@@ -34,14 +34,14 @@ namespace Kernel.Tag
 
             if (num < _minValue.ValueReal)
             {
-                var str3 = (_parent != null) ? _parent.Name : "";
-                var str4 = Name.ValueString;
-                if (str4.Contains("/")) str4 = TagKey.FormatTagNameNormalCase(str4);
-                var messageData2 = new MessageData($"{StringTable.MinValueMessage}'{str4}'", str3);
+                var parentName = (_parent != null) ? _parent.Name : "";
+                var tagName = Name.ValueString;
+                if (tagName.Contains("/")) tagName = TagKey.FormatTagNameNormalCase(tagName);
+                var messageData2 = new MessageData($"{StringTable.MinValueMessage}'{tagName}'", parentName);
                 RuntimeLogger.Log(MessageSeverity.Warning, messageData2);
-                if (sender.UpdateQuality && Quality.ValueInt != 65)
+                if (sender.UpdateQuality && Quality.ValueInt != (int)EnumQuality.LowLimited)
                 {
-                    Quality.ValueInt = 65;
+                    Quality.ValueInt = (int)EnumQuality.LowLimited;
                     Timestamp.Value = DateTime.Now;
                 }
 
@@ -52,9 +52,9 @@ namespace Kernel.Tag
             // leave quality as it is.
             if (sender.UpdateQuality)
             {
-                if (num == Value.ValueReal && Quality.ValueInt != 192)
+                if (num == Value.ValueReal && Quality.ValueInt != (int)EnumQuality.Good)
                 {
-                    Quality.ValueInt = 192;
+                    Quality.ValueInt = (int)EnumQuality.Good;
                     Timestamp.Value = DateTime.Now;
                 }
             }
@@ -77,9 +77,9 @@ namespace Kernel.Tag
                     if (num < Value.ValueReal)
                     {
                         // Unlike ValueChanging, a rejected limit does not update the timestamp.
-                        if (Quality.ValueInt != 0)
+                        if (Quality.ValueInt != (int)EnumQuality.Bad)
                         {
-                            Quality.ValueInt = 0;
+                            Quality.ValueInt = (int)EnumQuality.Bad;
                         }
 
                         RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.System,
@@ -91,9 +91,9 @@ namespace Kernel.Tag
                 {
                     if (num > Value.ValueReal)
                     {
-                        if (Quality.ValueInt != 0)
+                        if (Quality.ValueInt != (int)EnumQuality.Bad)
                         {
-                            Quality.ValueInt = 0;
+                            Quality.ValueInt = (int)EnumQuality.Bad;
                         }
 
                         RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.System,
@@ -104,9 +104,9 @@ namespace Kernel.Tag
             }
 
             // An accepted limit always leaves quality at 192, whatever it was before.
-            if (Quality.ValueInt != 192)
+            if (Quality.ValueInt != (int)EnumQuality.Good)
             {
-                Quality.ValueInt = 192;
+                Quality.ValueInt = (int)EnumQuality.Good;
             }
 
             return true;
