@@ -15,31 +15,31 @@ namespace WPFHelpers.Converters {
 
 			var list = new List<Inline>();
 			char ch = '\0';
-			char? nullable;
+			char? nextChar;
 			// Each non-empty line becomes its own top-level Span followed by a LineBreak; blank
 			// lines are dropped.
 			var strArray = str.Split(new[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries);
 			for (int i = 0; i < strArray.Length; i++) {
-				string str2 = strArray[i];
+				string line = strArray[i];
 				var builder = new StringBuilder();
 				var span = new Span();
-				for (int j = 0; j < str2.Length; j++) {
-					ch = str2[j];
-					if ((j + 1) < str2.Length) {
-						nullable = str2[j + 1];
+				for (int j = 0; j < line.Length; j++) {
+					ch = line[j];
+					if ((j + 1) < line.Length) {
+						nextChar = line[j + 1];
 					} else {
-						nullable = null;
+						nextChar = null;
 					}
 
 					// A doubled bracket is a literal: the else branch skips the second one and
 					// appends a single bracket.
-					if ((ch == '[') && (nullable != '[')) {
+					if ((ch == '[') && (nextChar != '[')) {
 						string text = builder.ToString();
 						builder = new StringBuilder();
 						// Skips the opening bracket, plus the slash for a closing tag, so the
 						// builder collects only the tag name.
-						j += (nullable == '/') ? 2 : 1;
-						while ((j < str2.Length) && ((ch = str2[j]) != ']')) {
+						j += (nextChar == '/') ? 2 : 1;
+						while ((j < line.Length) && ((ch = line[j]) != ']')) {
 							builder.Append(ch);
 							j++;
 						}
@@ -49,23 +49,23 @@ namespace WPFHelpers.Converters {
 
 						// A closing tag pops to the parent span whatever its name; at the top
 						// level it falls through and is parsed as a tag.
-						if ((nullable == '/') && (span.Parent != null)) {
+						if ((nextChar == '/') && (span.Parent != null)) {
 							span = (Span)span.Parent;
 						} else {
-							var strArray2 = builder.ToString().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
-							if (strArray2.Length != 0) {
+							var tagParts = builder.ToString().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+							if (tagParts.Length != 0) {
 								// Trailing slashes are trimmed, so "[nl/]" behaves like "[nl]".
-								var converter = FormattedTextConverter.GetConverter(strArray2[0].TrimEnd('/'));
+								var converter = FormattedTextConverter.GetConverter(tagParts[0].TrimEnd('/'));
 								if (converter == SpecialOutputMode.NewLine) {
 									span.Inlines.Add(new LineBreak());
 								} else if (converter != SpecialOutputMode.Text) {
-									string str3;
-									if (strArray2.Length > 1)
-										str3 = strArray2[1];
+									string tagArgument;
+									if (tagParts.Length > 1)
+										tagArgument = tagParts[1];
 									else
-										str3 = null;
+										tagArgument = null;
 
-									var inline = FormattedTextConverter.GetInline(converter, str3);
+									var inline = FormattedTextConverter.GetInline(converter, tagArgument);
 									span.Inlines.Add(inline);
 									// Later text nests inside the new element until a closing tag.
 									span = inline;
