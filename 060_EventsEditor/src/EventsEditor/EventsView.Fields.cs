@@ -3,7 +3,7 @@ using Editors.Controls;
 
 namespace EventsEditor
 {
-    // The members the XAML compiler gave EventsView (its InitializeComponent, in EventsView.8,
+    // The members the XAML compiler gave EventsView (its InitializeComponent, in EventsView.ComponentAndDispose.xaml.cs,
     // builds the controls in code).
     public partial class EventsView
     {
