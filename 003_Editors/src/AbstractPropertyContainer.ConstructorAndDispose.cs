@@ -9,14 +9,6 @@ namespace Editors;
 
 public partial class AbstractPropertyContainer : IPropertyContainer, INotifyPropertyChanged, INotifyPropertyChanging, IHelpIndex, IDisposable, WPFHelpers.Guide.IGuide
 {
-	// The names the other parts of this class use for the fields declared in AbstractPropertyContainer.cs.
-	private ref PropertyChangedEventHandler ba => ref propertyChanged;
-	private ref PropertyChangingEventHandler XpePxkGx9xk => ref propertyChanging;
-	private ref System.Collections.Generic.List<object> sT2PxDIfoMJ => ref items;
-	private ref System.Collections.Generic.IList<Kernel.Logic.ILogicalUnit> getPx6sfQCn => ref logicalUnits;
-	private ref System.Collections.Generic.IList<Kernel.Logic.ILogicalExpr> YktPxwow69C => ref logicalExprs;
-	private ref bool t2YPxB0a9hU => ref executeExprOnSubscribe;
-
 	[BrowsableAttribute(false)]
 	public virtual object DispatcherObject => null;
 
@@ -40,11 +32,11 @@ public partial class AbstractPropertyContainer : IPropertyContainer, INotifyProp
 		// Owned objects are released only on an explicit dispose, not from a finalizer path.
 		if (disposing)
 		{
-			ba = null;
-			XpePxkGx9xk = null;
-			if (sT2PxDIfoMJ != null)
+			propertyChanged = null;
+			propertyChanging = null;
+			if (items != null)
 			{
-				foreach (object item in sT2PxDIfoMJ)
+				foreach (object item in items)
 				{
 					// This list may hold non-disposable entries; only those implementing
 					// IDisposable are disposed.
@@ -53,30 +45,30 @@ public partial class AbstractPropertyContainer : IPropertyContainer, INotifyProp
 						((IDisposable)item).Dispose();
 					}
 				}
-				sT2PxDIfoMJ.Clear();
-				sT2PxDIfoMJ = null;
+				items.Clear();
+				items = null;
 			}
-			if (getPx6sfQCn != null)
+			if (logicalUnits != null)
 			{
 				// Every entry here is cast to IDisposable; a null or non-disposable entry throws
 				// and stops the rest of the cleanup.
-				for (int i = 0; i < getPx6sfQCn.Count; i++)
+				for (int i = 0; i < logicalUnits.Count; i++)
 				{
-					((IDisposable)getPx6sfQCn[i]).Dispose();
-					getPx6sfQCn[i] = null;
+					((IDisposable)logicalUnits[i]).Dispose();
+					logicalUnits[i] = null;
 				}
-				getPx6sfQCn.Clear();
-				getPx6sfQCn = null;
+				logicalUnits.Clear();
+				logicalUnits = null;
 			}
-			if (YktPxwow69C != null)
+			if (logicalExprs != null)
 			{
-				for (int j = 0; j < YktPxwow69C.Count; j++)
+				for (int j = 0; j < logicalExprs.Count; j++)
 				{
-					((IDisposable)YktPxwow69C[j]).Dispose();
-					YktPxwow69C[j] = null;
+					((IDisposable)logicalExprs[j]).Dispose();
+					logicalExprs[j] = null;
 				}
-				YktPxwow69C.Clear();
-				YktPxwow69C = null;
+				logicalExprs.Clear();
+				logicalExprs = null;
 			}
 		}
 		// Set even when disposing is false, so a later explicit call does nothing.
@@ -85,6 +77,6 @@ public partial class AbstractPropertyContainer : IPropertyContainer, INotifyProp
 
 	public AbstractPropertyContainer()
 	{
-		t2YPxB0a9hU = true;
+		executeExprOnSubscribe = true;
 	}
 }

@@ -83,11 +83,11 @@ namespace Editors
                 // exchange.
                 do
                 {
-                    vOrigValue = this.ba;
+                    vOrigValue = this.propertyChanged;
                     vDelegate = (PropertyChangedEventHandler)Delegate.Combine(vOrigValue, value);
                 }
                 while (
-                    vOrigValue != Interlocked.CompareExchange<PropertyChangedEventHandler>(ref this.ba, vDelegate, vOrigValue));
+                    vOrigValue != Interlocked.CompareExchange<PropertyChangedEventHandler>(ref this.propertyChanged, vDelegate, vOrigValue));
             }
             remove
             {
@@ -97,20 +97,20 @@ namespace Editors
                 PropertyChangedEventHandler vOrigValue;
                 do
                 {
-                    vOrigValue = this.ba;
+                    vOrigValue = this.propertyChanged;
                     vDelegate = (PropertyChangedEventHandler)Delegate.Remove(vOrigValue, value);
                 }
                 while (
-                    vOrigValue != Interlocked.CompareExchange<PropertyChangedEventHandler>(ref this.ba, vDelegate, vOrigValue));
+                    vOrigValue != Interlocked.CompareExchange<PropertyChangedEventHandler>(ref this.propertyChanged, vDelegate, vOrigValue));
             }
         }
 
         public void SetChanged(string name)
         {
             // With no subscribers the event is skipped, so raising it is a no-op.
-            if (this.ba != null)
+            if (this.propertyChanged != null)
             {
-                this.ba(this, new PropertyChangedEventArgs(name));
+                this.propertyChanged(this, new PropertyChangedEventArgs(name));
             }
         }
 
@@ -120,9 +120,9 @@ namespace Editors
         /// </summary>
         protected void SetChildChanged(RENRIVANPropertyChangedEventArgs e)
         {
-            if (this.ba != null)
+            if (this.propertyChanged != null)
             {
-                this.ba(this, e);
+                this.propertyChanged(this, e);
             }
         }
 
@@ -134,19 +134,19 @@ namespace Editors
 
             // Any delegate with the same method is removed before adding, so repeated registration
             // leaves at most one entry per method.
-            if (this.ba != null)
+            if (this.propertyChanged != null)
                 this.UnregisterOnPropertyChanged(handler);
             this.PropertyChanged += handler;
         }
 
         public virtual void UnregisterOnPropertyChanged(PropertyChangedEventHandler handler)
         {
-            if (this.ba != null)
+            if (this.propertyChanged != null)
             {
 
                 // The invocation list is a snapshot, so removing entries while looping over it
                 // does not disturb the loop.
-                Delegate[] vInvokationList = this.ba.GetInvocationList();
+                Delegate[] vInvokationList = this.propertyChanged.GetInvocationList();
                 for (int i = 0; i < vInvokationList.Length; i++)
                 {
                     Delegate d = vInvokationList[i];
@@ -174,11 +174,11 @@ namespace Editors
                 // handlers.
                 do
                 {
-                    vOrigValue = this.XpePxkGx9xk;
+                    vOrigValue = this.propertyChanging;
                     vDelegate = (PropertyChangingEventHandler)Delegate.Combine(vOrigValue, value);
                 }
                 while (
-                    vOrigValue != Interlocked.CompareExchange<PropertyChangingEventHandler>(ref this.XpePxkGx9xk, vDelegate, vOrigValue));
+                    vOrigValue != Interlocked.CompareExchange<PropertyChangingEventHandler>(ref this.propertyChanging, vDelegate, vOrigValue));
             }
             remove
             {
@@ -187,19 +187,19 @@ namespace Editors
                 // Same compare-and-swap retry loop for removal.
                 do
                 {
-                    vOrigValue = this.XpePxkGx9xk;
+                    vOrigValue = this.propertyChanging;
                     vDelegate = (PropertyChangingEventHandler)Delegate.Remove(vOrigValue, value);
                 }
                 while (
-                    vOrigValue != Interlocked.CompareExchange<PropertyChangingEventHandler>(ref this.XpePxkGx9xk, vDelegate, vOrigValue));
+                    vOrigValue != Interlocked.CompareExchange<PropertyChangingEventHandler>(ref this.propertyChanging, vDelegate, vOrigValue));
             }
         }
 
         public void SetChanging(string name)
         {
             // No subscribers means nothing is raised.
-            if (this.XpePxkGx9xk != null)
-                this.XpePxkGx9xk(this, new PropertyChangingEventArgs(name));
+            if (this.propertyChanging != null)
+                this.propertyChanging(this, new PropertyChangingEventArgs(name));
         }
 
         /// <summary>
@@ -207,8 +207,8 @@ namespace Editors
         /// </summary>
         protected void SetChildChanging(PHIPropertyChangingEventArgs e)
         {
-            if (this.XpePxkGx9xk != null)
-                this.XpePxkGx9xk(this, e);
+            if (this.propertyChanging != null)
+                this.propertyChanging(this, e);
         }
 
         public void RegisterOnPropertyChanging(PropertyChangingEventHandler handler)
@@ -220,11 +220,11 @@ namespace Editors
             // A handler is added only after every entry sharing its method has been removed, so
             // each method is registered at most once.
             Delegate[] vInvocationList;
-            if (this.XpePxkGx9xk == null)
+            if (this.propertyChanging == null)
                 this.PropertyChanging += handler;
             else
             {
-                vInvocationList = this.XpePxkGx9xk.GetInvocationList();
+                vInvocationList = this.propertyChanging.GetInvocationList();
                 for (int i = 0; i < vInvocationList.Length; i++)
                 {
                     Delegate d = vInvocationList[i];
@@ -242,9 +242,9 @@ namespace Editors
         {
             Delegate[] vInvocationList;
             // If no changing handlers are registered there is nothing to remove.
-            if (this.XpePxkGx9xk != null)
+            if (this.propertyChanging != null)
             {
-                vInvocationList = this.XpePxkGx9xk.GetInvocationList();
+                vInvocationList = this.propertyChanging.GetInvocationList();
                 for (int i = 0; i < vInvocationList.Length; i++)
                 {
                     Delegate d = vInvocationList[i];
@@ -258,9 +258,9 @@ namespace Editors
 
         public bool IsPropertyChangingEventHandlerRegistered(PropertyChangingEventHandler prospectiveHandler)
         {
-            if (this.XpePxkGx9xk != null)
+            if (this.propertyChanging != null)
             {
-                Delegate[] vInvocationList = this.XpePxkGx9xk.GetInvocationList();
+                Delegate[] vInvocationList = this.propertyChanging.GetInvocationList();
                 for (int i = 0; i < vInvocationList.Length; i++)
                 {
                     // Only the method name is compared here, so handlers with the same name on
@@ -276,9 +276,9 @@ namespace Editors
         public bool IsPropertyChangedEventHandlerRegistered(PropertyChangedEventHandler prospectiveHandler)
         {
             Delegate[] vInvocationList;
-            if (this.ba != null)
+            if (this.propertyChanged != null)
             {
-                vInvocationList = this.ba.GetInvocationList();
+                vInvocationList = this.propertyChanged.GetInvocationList();
                 for (int i = 0; i < vInvocationList.Length; i++)
                 {
                     if (((PropertyChangedEventHandler)vInvocationList[i]).Method.Name == prospectiveHandler.Method.Name)
