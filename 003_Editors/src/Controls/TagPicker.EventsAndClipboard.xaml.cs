@@ -20,15 +20,15 @@ namespace Editors.Controls
         #region INotify
         public event PropertyChangedEventHandler PropertyChanged
         {
-            add { bz = (PropertyChangedEventHandler)Delegate.Combine(bz, value); }
-            remove { bz = (PropertyChangedEventHandler)Delegate.Remove(bz, value); }
+            add { _propertyChanged = (PropertyChangedEventHandler)Delegate.Combine(_propertyChanged, value); }
+            remove { _propertyChanged = (PropertyChangedEventHandler)Delegate.Remove(_propertyChanged, value); }
         } 
 
         public void RegisterOnPropertyChanged(PropertyChangedEventHandler handler)
         {
             // Any earlier registration of the same method is removed first, so one handler method
             // is never invoked twice.
-            if (bz != null)
+            if (_propertyChanged != null)
             {
                 UnregisterOnPropertyChanged(handler);
             }
@@ -37,9 +37,9 @@ namespace Editors.Controls
 
         public void UnregisterOnPropertyChanged(PropertyChangedEventHandler handler)
         {
-            if (bz != null)
+            if (_propertyChanged != null)
             {
-                Delegate[] invocationList = bz.GetInvocationList();
+                Delegate[] invocationList = _propertyChanged.GetInvocationList();
                 for (int i = 0; i < invocationList.Length; i++)
                 {
                     Delegate item = invocationList[i];
@@ -55,9 +55,9 @@ namespace Editors.Controls
 
         private void OnPropertyChanged(string propertyName)
         {
-            if (bz != null)
+            if (_propertyChanged != null)
             {
-                bz(this, new PropertyChangedEventArgs(propertyName));
+                _propertyChanged(this, new PropertyChangedEventArgs(propertyName));
             }
         }
         #endregion
@@ -71,21 +71,21 @@ namespace Editors.Controls
         {
             // Setting an error marks the control as failing and stores the message shown for it.
             TPHasError = true;
-            lTKPFXWHmlH = msg;
-            gNVPFkBeF5m = true;
+            _nameTagError = msg;
+            _nameTagInvalid = true;
         }
 
         private void BrowseButton_OnClick(object sender, RoutedEventArgs e)
         {
-            if (bv != null)
+            if (_tagBrowserButtonClick != null)
             {
-                bv(this);
+                _tagBrowserButtonClick(this);
             }
-            if (bw != null)
+            if (_tagBrowserShow != null)
             {
-                bw();
+                _tagBrowserShow();
             }
-            TagBrowser tb = new TagBrowser(GVRPFg109GO, aPIPFLSBRO0);
+            TagBrowser tb = new TagBrowser(_tagsTypeFilter, _blockedTagDocuments);
             try
             {
                 tb.Owner = WPFHelper.GetVisualParent<Window>(sender as Visual);
@@ -138,9 +138,9 @@ namespace Editors.Controls
             // Focus returns to the text box whether the dialog was accepted or cancelled, and the
             // closing callback runs in both cases.
             ptbTagName.Focus();
-            if (bx != null)
+            if (_tagBrowserClose != null)
             {
-                bx(this);
+                _tagBrowserClose(this);
             }
         }
 

@@ -25,24 +25,16 @@ namespace Editors.Controls
         private Dictionary<string, string> _tagsDictionary;
         private bool PrepareForLoad;
 
-        private HashSet<string> GVRPFg109GO;
-        private string aRcPcti7vZS;
-        private bool y8EPFsxA5Ji;
-        private bool PAFPFSO9CaD;
-        private bool GEAPF6WnepA;
-        private PropertyChangedEventHandler bz;
-        private TagBrowserButtonClickHandler bv;
-        private TagBrowserShow bw;
-        private TagBrowserClose bx;
-        private OnValidateTag q7kPF2kOhsf;
-
-        private string QWvPFr84QIZ { get => _nameTag; set => _nameTag = value; }
-        private string lTKPFXWHmlH { get => _nameTagError; set => _nameTagError = value; }
-        private bool gNVPFkBeF5m { get => _nameTagInvalid; set => _nameTagInvalid = value; }
-        private bool AkkPFBJt8c6 => _acceptsConstants;
-        private Dictionary<string, string> rkmPFzq7HwM => _tagsDictionary;
-        private List<string> aPIPFLSBRO0 => _blockedTagDocuments;
-        private void NZfPFZvXfrd(string propertyName) => OnPropertyChanged(propertyName);
+        private HashSet<string> _tagsTypeFilter;
+        private string _tagsExcludedTypesString;
+        private bool _wasValidated;
+        private bool _acceptsScreenTag;
+        private bool _acceptsGenericTag;
+        private PropertyChangedEventHandler _propertyChanged;
+        private TagBrowserButtonClickHandler _tagBrowserButtonClick;
+        private TagBrowserShow _tagBrowserShow;
+        private TagBrowserClose _tagBrowserClose;
+        private OnValidateTag _nameValidated;
         #endregion
 
         public TagPicker()
@@ -171,30 +163,30 @@ namespace Editors.Controls
         #region Events
         public event TagBrowserButtonClickHandler TagBrowserButtonClick
         {
-            add { bv += value; }
-            remove { bv -= value; }
+            add { _tagBrowserButtonClick += value; }
+            remove { _tagBrowserButtonClick -= value; }
         }
 
         public event OnValidateTag TagCreated;
 
         public void RegisterOnTagBrowserShow(TagBrowserShow handler)
         {
-            bw -= handler;
-            bw += handler;
+            _tagBrowserShow -= handler;
+            _tagBrowserShow += handler;
         }
 
         public void RegisterOnTagBrowserClosed(TagBrowserClose handler)
         {
             // One subscription per method: the browser button registers again on each click.
-            if (bx != null)
+            if (_tagBrowserClose != null)
             {
-                foreach (var item in bx.GetInvocationList())
+                foreach (var item in _tagBrowserClose.GetInvocationList())
                 {
                     if (item.Method == handler.Method)
-                        bx -= (TagBrowserClose)item;
+                        _tagBrowserClose -= (TagBrowserClose)item;
                 }
             }
-            bx += handler;
+            _tagBrowserClose += handler;
         }
         #endregion
 

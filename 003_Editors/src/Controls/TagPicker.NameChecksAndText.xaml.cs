@@ -23,40 +23,40 @@ namespace Editors.Controls
         private void ValidateName(string value)
         {
             bool isValidTag = IsValidTagName(value);
-            if (!isValidTag && AkkPFBJt8c6)
+            if (!isValidTag && _acceptsConstants)
             {
                 isValidTag = IsValidConstant(value);
             }
 
             if (isValidTag)
             {
-                gNVPFkBeF5m = false;
+                _nameTagInvalid = false;
                 TPHasError = false;
-                QWvPFr84QIZ = value;
-                if (TPNameTag != QWvPFr84QIZ)
+                _nameTag = value;
+                if (TPNameTag != _nameTag)
                 {
-                    TPNameTag = QWvPFr84QIZ;
+                    TPNameTag = _nameTag;
                 }
 
-                NZfPFZvXfrd("NameTag");
-                q7kPF2kOhsf?.Invoke();
+                OnPropertyChanged("NameTag");
+                _nameValidated?.Invoke();
                 return;
             }
 
             // Errors other than "unknown tag" or "bad path" are hard errors: the stored name is
             // left unchanged and no create-tag offer is made.
-            if (!lTKPFXWHmlH.Contains(StringTable.tpErrorTag) && !lTKPFXWHmlH.Contains(StringTable.tpErrorPath))
+            if (!_nameTagError.Contains(StringTable.tpErrorTag) && !_nameTagError.Contains(StringTable.tpErrorPath))
             {
-                gNVPFkBeF5m = true;
+                _nameTagInvalid = true;
                 TPHasError = true;
                 return;
             }
 
             // The tag-not-found messages are blanked so that an accepted create-tag offer leaves
             // no stale error text behind.
-            if (lTKPFXWHmlH.Equals(StringTable.tpErrorTag) || lTKPFXWHmlH.Equals(StringTable.tpErrorPath))
+            if (_nameTagError.Equals(StringTable.tpErrorTag) || _nameTagError.Equals(StringTable.tpErrorPath))
             {
-                lTKPFXWHmlH = "";
+                _nameTagError = "";
             }
 
             // When a new tag can be created the error flags stay as they are and the name is not
@@ -66,15 +66,15 @@ namespace Editors.Controls
                 return;
             }
 
-            gNVPFkBeF5m = true;
+            _nameTagInvalid = true;
             TPHasError = true;
-            QWvPFr84QIZ = "";
-            if (TPNameTag != QWvPFr84QIZ)
+            _nameTag = "";
+            if (TPNameTag != _nameTag)
             {
-                TPNameTag = QWvPFr84QIZ;
+                TPNameTag = _nameTag;
             }
 
-            NZfPFZvXfrd("NameTag");
+            OnPropertyChanged("NameTag");
             ptbTagName.Focus();
         }
 
@@ -86,11 +86,11 @@ namespace Editors.Controls
                 return true;
             }
 
-            lTKPFXWHmlH = ViewerTagManager.IsValidTag(value, Type, AdressesITag, AcceptTagIndex, AcceptsScreenTag, AcceptsDynamicVector);
-            bool isValid = string.IsNullOrEmpty(lTKPFXWHmlH);
+            _nameTagError = ViewerTagManager.IsValidTag(value, Type, AdressesITag, AcceptTagIndex, AcceptsScreenTag, AcceptsDynamicVector);
+            bool isValid = string.IsNullOrEmpty(_nameTagError);
             // The screen-tag syntax is tried only when screen tags are accepted and the project
             // check has already failed.
-            if (!PAFPFSO9CaD || string.IsNullOrEmpty(lTKPFXWHmlH))
+            if (!_acceptsScreenTag || string.IsNullOrEmpty(_nameTagError))
             {
                 return isValid;
             }
@@ -115,13 +115,13 @@ namespace Editors.Controls
             if (!enumerator.MoveNext())
             {
                 // An empty enumeration means the text held no parsable screen tag.
-                lTKPFXWHmlH = StringTable.tpErrorSintax;
+                _nameTagError = StringTable.tpErrorSintax;
                 isValid = false;
             }
-            else if (enumerator.Current.IsValid(rkmPFzq7HwM))
+            else if (enumerator.Current.IsValid(_tagsDictionary))
             {
                 // A valid screen tag clears the earlier project-tag error.
-                lTKPFXWHmlH = "";
+                _nameTagError = "";
                 isValid = true;
             }
             else
@@ -191,50 +191,50 @@ namespace Editors.Controls
 
         public HashSet<string> TagsTypeFilter
         {
-            get => GVRPFg109GO;
+            get => _tagsTypeFilter;
 
-            set => GVRPFg109GO = value;
+            set => _tagsTypeFilter = value;
 
         }
 
         public string TagsExcludedTypesString
         {
-            get => aRcPcti7vZS;
+            get => _tagsExcludedTypesString;
             set
             {
-                aRcPcti7vZS = value;
+                _tagsExcludedTypesString = value;
                 // Whitespace is trimmed only at the ends of the whole string, so "a, b" yields "a"
                 // and " b".
-                GVRPFg109GO = new(value.Trim().Split(','));
+                _tagsTypeFilter = new(value.Trim().Split(','));
             }
         }
 
         public bool WasValidated
         {
-            get => y8EPFsxA5Ji;
+            get => _wasValidated;
             set
             {
                 // An empty name can never count as validated, whatever value is assigned.
                 if (NameTag == "")
                 {
-                    y8EPFsxA5Ji = false;
+                    _wasValidated = false;
                     return;
                 }
 
-                y8EPFsxA5Ji = value;
+                _wasValidated = value;
             }
         }
 
         public bool AcceptsScreenTag
         {
-            get => PAFPFSO9CaD;
-            set => PAFPFSO9CaD = value;
+            get => _acceptsScreenTag;
+            set => _acceptsScreenTag = value;
         }
 
         public bool AcceptsGenericTag
         {
-            get => GEAPF6WnepA;
-            set => GEAPF6WnepA = value;
+            get => _acceptsGenericTag;
+            set => _acceptsGenericTag = value;
         }
 
         public bool AcceptsDataType
