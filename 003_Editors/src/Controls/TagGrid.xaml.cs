@@ -57,7 +57,7 @@ namespace Editors.Controls
                     UpdateItem(item, false);
 
                     // Refresh view
-                    nQ8PclC47Et.Invoke(this.HostName, item.Tag);
+                    currentTagNotifier.Invoke(this.HostName, item.Tag);
                 }
             }
         }

@@ -99,9 +99,9 @@ namespace Editors.Controls
         void Check()
         {
             ITag tag = null;
-            if (nQ8PclC47Et == null)
+            if (currentTagNotifier == null)
                 return;
-            if (!this.O68Pckm5lUA)
+            if (!this.notifySelectionChange)
                 return;
             if (this.CurrentItem == null)
                 return;
@@ -123,7 +123,7 @@ namespace Editors.Controls
             }
 
             // The host is told even when no tag was found, and then receives null.
-            nQ8PclC47Et(this.HostName, tag);
+            currentTagNotifier(this.HostName, tag);
         }
 
         void TagsGrid_SelectionChanged(object sender, SelectionChangedEventArgs e)
@@ -131,14 +131,14 @@ namespace Editors.Controls
             if (this.CurrentItem is TagsListItem)
             {
                 // A clone is kept, so later edits to the row do not change this copy.
-                LDXPczq33wF = (TagsListItem)((TagsListItem)this.CurrentItem).Clone();
+                itemOldValue = (TagsListItem)((TagsListItem)this.CurrentItem).Clone();
             }
             else
             {
                 // On a non-row selection the cached copy is blanked rather than replaced, so it
                 // must already exist.
-                LDXPczq33wF.Tag = "";
-                LDXPczq33wF.Item = "";
+                itemOldValue.Tag = "";
+                itemOldValue.Item = "";
                 return;
             }
             EditingItem = this.CurrentItem as TagsListItem;
@@ -209,7 +209,7 @@ namespace Editors.Controls
         {
             // Only real vertical scrolling triggers loading, and only while the source still has
             // entries.
-            if (e.VerticalChange != 0 && this.xi8Pcs6ifyJ.Count > 0)
+            if (e.VerticalChange != 0 && this.pendingItems.Count > 0)
             {
                 // More rows load once the bottom of the viewport is within 30 units of the end of
                 // the content.

@@ -46,7 +46,7 @@ namespace Editors.Controls
 
 			// An empty snapshot tag means the row was blank before the edit, so a successful edit
 			// counts as New rather than Replaced.
-			if (string.IsNullOrEmpty(LDXPczq33wF.Tag))
+			if (string.IsNullOrEmpty(itemOldValue.Tag))
 			{
 				if (rowItem.Tag == "")
 				{
@@ -68,7 +68,7 @@ namespace Editors.Controls
 					return;
 				}
 
-				if (rowItem.Tag != LDXPczq33wF.Tag)
+				if (rowItem.Tag != itemOldValue.Tag)
 				{
 					events.Action = TGAction.New;
 					base.RaiseEvent(events);
@@ -93,16 +93,16 @@ namespace Editors.Controls
 				{
 					events.Action = TGAction.Replaced;
 					base.RaiseEvent(events);
-					AddItemToRemove((TagsListItem)LDXPczq33wF.Clone());
+					AddItemToRemove((TagsListItem)itemOldValue.Clone());
 				}
-				else if (rowItem.Tag != LDXPczq33wF.Tag)
+				else if (rowItem.Tag != itemOldValue.Tag)
 				{
 					changed = true;
 					// Bracketed tags compare with spaces ignored, so "A[ 1 ]" against "A[1]" is
 					// not a change.
-					if (rowItem.Tag.Contains("[") && LDXPczq33wF.Tag.Contains("["))
+					if (rowItem.Tag.Contains("[") && itemOldValue.Tag.Contains("["))
 					{
-						changed = rowItem.Tag.Replace(" ", "") != LDXPczq33wF.Tag.Replace(" ", "");
+						changed = rowItem.Tag.Replace(" ", "") != itemOldValue.Tag.Replace(" ", "");
 					}
 
 					if (changed)
@@ -110,10 +110,10 @@ namespace Editors.Controls
 						events.Action = TGAction.Replaced;
 						base.RaiseEvent(events);
 						AddItemToUpdate(EditingItem);
-						AddItemToRemove((TagsListItem)LDXPczq33wF.Clone());
+						AddItemToRemove((TagsListItem)itemOldValue.Clone());
 					}
 				}
-				else if (LDXPczq33wF.Item != rowItem.Item)
+				else if (itemOldValue.Item != rowItem.Item)
 				{
 					events.Action = TGAction.Replaced;
 					base.RaiseEvent(events);
@@ -131,7 +131,7 @@ namespace Editors.Controls
 			{
 				// The snapshot is a clone, so later edits to the row cannot alter the values it is
 				// compared against.
-				LDXPczq33wF = (TagsListItem)EditingItem.Clone();
+				itemOldValue = (TagsListItem)EditingItem.Clone();
 				if (string.IsNullOrEmpty(EditingItem.Tag) && string.IsNullOrEmpty(EditingItem.Item))
 				{
 					oTagsList.Remove(EditingItem);

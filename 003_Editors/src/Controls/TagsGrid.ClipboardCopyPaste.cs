@@ -130,7 +130,7 @@ namespace Editors.Controls
             // An empty first field stops the paste before either column is set.
             if (System.String.IsNullOrEmpty(d[0]))
             {
-                ne6PcwpmH0T = true;
+                keepRowIndex = true;
                 return;
             }
             else if (HandleManualKeyEdit(grid, _columnDisplayIndex, 0, d[0]))
@@ -140,7 +140,7 @@ namespace Editors.Controls
             }
             // Needs a tab in the text; without one d has a single element and d[1] throws.
             HandleManualKeyEdit(grid, _columnDisplayIndex, 1, d[1]);
-            ne6PcwpmH0T = true;
+            keepRowIndex = true;
             return;
         }
         public bool IsPasting

@@ -53,14 +53,14 @@ namespace Editors.Controls
                     typeStrings.Clear();
                     typeStrings = null;
                 }
-                if (xi8Pcs6ifyJ != null)
+                if (pendingItems != null)
                 {
                     // Items are disposed before the list is cleared, since after Clear they can no
                     // longer be reached to release them.
-                    foreach (TagsListItem item in xi8Pcs6ifyJ)
+                    foreach (TagsListItem item in pendingItems)
                         item.Dispose();
-                    xi8Pcs6ifyJ.Clear();
-                    xi8Pcs6ifyJ = null;
+                    pendingItems.Clear();
+                    pendingItems = null;
                 }
                 if (oTagsList != null)
                 {
@@ -91,10 +91,10 @@ namespace Editors.Controls
                     editedItem.Dispose();
                     editedItem = null;
                 }
-                if (LDXPczq33wF != null)
+                if (itemOldValue != null)
                 {
-                    LDXPczq33wF.Dispose();
-                    LDXPczq33wF = null;
+                    itemOldValue.Dispose();
+                    itemOldValue = null;
                 }
                 if (errorItems != null)
                 {

@@ -16,21 +16,21 @@ namespace Editors.Controls
         private string currentGroup = "";
         private string currentServer;
         // Rows loaded but not shown yet; ShowClonedItems moves them into oTagsList in batches.
-        private List<TagsListItem> xi8Pcs6ifyJ = new List<TagsListItem>();
+        private List<TagsListItem> pendingItems = new List<TagsListItem>();
         // An unmodified clone of the row being edited.
-        private TagsListItem LDXPczq33wF = new TagsListItem();
-        private List<TagsListItem> FaZP4PL2yMM = new List<TagsListItem>();
-        private int iN3P4tD7QU1 = -1;
+        private TagsListItem itemOldValue = new TagsListItem();
+        private List<TagsListItem> updatedItems = new List<TagsListItem>();
+        private int oldSelectedIndex = -1;
         // Set by a paste when a row was added or left out, so the next row keeps the same index.
-        private bool ne6PcwpmH0T;
+        private bool keepRowIndex;
         private bool FK6PcB3jse4;
-        private bool LRZPc64IplL;
-        private bool lqkPcnspo42;
+        private bool suspendDeleteUpdates;
+        private bool suspendCellTracking;
         private bool _FcancelChange;
         // False while the selection is set in code, so the host is not told of it.
-        private bool O68Pckm5lUA = true;
+        private bool notifySelectionChange = true;
         // Tells the host which tag the current row holds.
-        private Action<string, object> nQ8PclC47Et = delegate { };
+        private Action<string, object> currentTagNotifier = delegate { };
         #endregion
 
         #region Methods
@@ -38,13 +38,13 @@ namespace Editors.Controls
         /// A key typed on a cell that is not being edited starts editing it; the key goes on to the
         /// cell's editor.
         /// </summary>
-        private void sLhPceQixQU(DataGridCell cell, string key)
+        private void BeginEditOnKey(DataGridCell cell, string key)
         {
             cell.Focus();
             BeginEdit();
         }
 
-        private void K54PcEQr0Ln(List<TagsListItem> items)
+        private void DeleteCOMItems(List<TagsListItem> items)
         {
             foreach (TagsListItem item in items)
                 DeleteCOM(item, null);
@@ -53,7 +53,7 @@ namespace Editors.Controls
         /// <summary>
         /// A pending row that is not among the document's tags yet is shown when it names a tag.
         /// </summary>
-        private bool cGUPcd3hp4P(TagsListItem item)
+        private bool HasTagName(TagsListItem item)
         {
             return !string.IsNullOrEmpty(item.Tag);
         }

@@ -56,8 +56,8 @@ namespace Editors.Controls
 
                 if (m_selectedObject.Content is TagsListItem)
                 {
-                    LDXPczq33wF.Tag = (m_selectedObject.Content as TagsListItem).Tag;
-                    LDXPczq33wF.Item = (m_selectedObject.Content as TagsListItem).Item;
+                    itemOldValue.Tag = (m_selectedObject.Content as TagsListItem).Tag;
+                    itemOldValue.Item = (m_selectedObject.Content as TagsListItem).Item;
                 }
                 else
                 {
@@ -65,8 +65,8 @@ namespace Editors.Controls
                     // the blank row creates a new entry.
                     m_selectedObject.Content = new TagsListItem();
                     oTagsList.Add(m_selectedObject.Content as TagsListItem);
-                    LDXPczq33wF.Tag = "";
-                    LDXPczq33wF.Item = "";
+                    itemOldValue.Tag = "";
+                    itemOldValue.Item = "";
                 }
 
                 if (currentColumn == 0)
@@ -98,18 +98,18 @@ namespace Editors.Controls
 
                 // Drops the row added by this call when nothing was entered and the flag is still
                 // set; otherwise clears the flag so the method returns FK6PcB3jse4 below.
-                if (ne6PcwpmH0T && (m_selectedObject.Content as TagsListItem).Item == "" && LDXPczq33wF.Tag == "")
+                if (keepRowIndex && (m_selectedObject.Content as TagsListItem).Item == "" && itemOldValue.Tag == "")
                 {
                     oTagsList.Remove(m_selectedObject.Content as TagsListItem);
                 }
                 else
                 {
-                    ne6PcwpmH0T = false;
+                    keepRowIndex = false;
                 }
             }
             // Runs even when no cell was found, so a new blank row can still be offered.
             TryAddNewItem();
-            if (!ne6PcwpmH0T)
+            if (!keepRowIndex)
             {
                 return FK6PcB3jse4;
             }
@@ -166,8 +166,8 @@ namespace Editors.Controls
         /// <param name="oldGroup">Group name wehere the tag has been removed.</param>
         public void UpdateGrid(ITag tag, string oldGroup)
         {
-            // While LRZPc64IplL is set, deletions are not reflected in the grid.
-            if (LRZPc64IplL)
+            // While suspendDeleteUpdates is set, deletions are not reflected in the grid.
+            if (suspendDeleteUpdates)
             {
                 return;
             }

@@ -55,7 +55,7 @@ namespace Editors.Controls
                     var cell = WPFHelpers.DataGridHelper.GetCell(this, oTagsList.IndexOf(CurrentItem as TagsListItem), CurrentColumn.DisplayIndex);
                     if (cell == null)
                         return;
-                    sLhPceQixQU(cell, e.Key.ToString());
+                    BeginEditOnKey(cell, e.Key.ToString());
                     return;
                 }
 
@@ -102,8 +102,8 @@ namespace Editors.Controls
                                 // When either flag is set the same row index is reused for the
                                 // next clipboard line instead of advancing. The first flag is
                                 // reset after each use.
-                                if (ne6PcwpmH0T || FK6PcB3jse4)
-                                    ne6PcwpmH0T = false;
+                                if (keepRowIndex || FK6PcB3jse4)
+                                    keepRowIndex = false;
                                 else
                                     curRow += 1;
                             }
@@ -119,8 +119,8 @@ namespace Editors.Controls
                             foreach (var row in clipboard)
                             {
                                 HandleManualKeyEdit(grid, curRow, curCol, row);
-                                if (ne6PcwpmH0T)
-                                    ne6PcwpmH0T = false;
+                                if (keepRowIndex)
+                                    keepRowIndex = false;
                                 else
                                     curRow += 1;
                             }
@@ -150,7 +150,7 @@ namespace Editors.Controls
                     case Key.A when Keyboard.Modifiers == ModifierKeys.Control:
                         // Ctrl+A works off the pending items one by one until none are left, and
                         // does not select all. It returns before e.Handled is set.
-                        while (xi8Pcs6ifyJ.Count > 0)
+                        while (pendingItems.Count > 0)
                             ShowClonedItems();
                         return;
                     default:

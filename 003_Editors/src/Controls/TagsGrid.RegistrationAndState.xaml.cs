@@ -110,21 +110,21 @@ namespace Editors.Controls
 
         public TagsListItem ItemOldValue
         {
-            get { return LDXPczq33wF; }
-            set { LDXPczq33wF = value; }
+            get { return itemOldValue; }
+            set { itemOldValue = value; }
         }
 
         // Tiene memoria dei cambiamenti intercorsi nelle celle editate.
         public List<TagsListItem> UpdatedItems
         {
-            get { return FaZP4PL2yMM; }
-            set { FaZP4PL2yMM = value; }
+            get { return updatedItems; }
+            set { updatedItems = value; }
         }
 
         public int OldSelectedIndex
         {
-            get { return iN3P4tD7QU1; }
-            set { iN3P4tD7QU1 = value; }
+            get { return oldSelectedIndex; }
+            set { oldSelectedIndex = value; }
         }
 
         public int EditingIndex
@@ -200,13 +200,13 @@ namespace Editors.Controls
                 {
                     int index = oTagsList.IndexOf(item);
 
-                    // O68Pckm5lUA stays false while the selection is reset in code and is set back
+                    // notifySelectionChange stays false while the selection is reset in code and is set back
                     // to true afterwards. If UnselectAllCells or setting SelectedIndex throws, it
                     // stays false.
-                    O68Pckm5lUA = false;
+                    notifySelectionChange = false;
                     UnselectAllCells();
                     SelectedIndex = index;
-                    O68Pckm5lUA = true;
+                    notifySelectionChange = true;
                     break;
                 }
             }

@@ -90,10 +90,10 @@ namespace Editors.Controls
             {
                 if (deleting)
                 {
-                    // When deleting, the items go to K54PcEQr0Ln, and the save pass below then
+                    // When deleting, the items go to DeleteCOMItems, and the save pass below then
                     // runs over an empty list, so it only refreshes the views and reloads the
                     // grid.
-                    K54PcEQr0Ln(items);
+                    DeleteCOMItems(items);
                     items = new List<TagsListItem>();
                 }
 

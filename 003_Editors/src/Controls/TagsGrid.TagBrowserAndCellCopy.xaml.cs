@@ -29,7 +29,7 @@ namespace Editors.Controls
         {
             if (dataGrid.SelectedItems.Count > 0)
             {
-                iN3P4tD7QU1 = SelectedIndex;
+                oldSelectedIndex = SelectedIndex;
 
                 foreach (var item in dataGrid.SelectedItems.Cast<TagsListItem>().ToList())
                 {   // necessary because the user can delete items by pressing CTRL+X
@@ -117,13 +117,13 @@ namespace Editors.Controls
             foreach (TagsListItem item in lItemsToRemove)
             {
                 EditingItem = item;
-                iN3P4tD7QU1 = oTagsList.IndexOf(item);
+                oldSelectedIndex = oTagsList.IndexOf(item);
 
-                SelectedIndex = iN3P4tD7QU1;
+                SelectedIndex = oldSelectedIndex;
 
                 // The clone is taken before the change event is raised and before the item leaves
                 // oTagsList.
-                LDXPczq33wF = (TagsListItem)item.Clone();
+                itemOldValue = (TagsListItem)item.Clone();
                 RaiseEvent(new TGChangedRoutedEventArgs(OnChangeEvent));
 
                 // Removal follows the event, so handlers still see the item in the list at its

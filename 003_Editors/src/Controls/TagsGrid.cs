@@ -17,7 +17,7 @@ namespace Editors.Controls
         private void dataGridTagsList_OnCurrentCellChanged(object sender, EventArgs e)
         {
             // While this flag is set, cell changes do not start tracking a new edited row.
-            if (lqkPcnspo42) return;
+            if (suspendCellTracking) return;
 
             DataGrid grid = sender as DataGrid;
             DataGridCellInfo cell = grid.CurrentCell;
@@ -25,7 +25,7 @@ namespace Editors.Controls
                 return;
 
             //When editing we save the edited item + an unmodified clone of the item
-            LDXPczq33wF = (TagsListItem)((TagsListItem)cell.Item).Clone();
+            itemOldValue = (TagsListItem)((TagsListItem)cell.Item).Clone();
             EditingItem = (TagsListItem)cell.Item;
             Check();
         }
@@ -69,10 +69,10 @@ namespace Editors.Controls
             this.currentGroup = this.currentGroup.Replace("/", "\\");
             this.currentServer = docServer;
 
-            if (this.xi8Pcs6ifyJ == null)
-                this.xi8Pcs6ifyJ = new List<TagsListItem>();
+            if (this.pendingItems == null)
+                this.pendingItems = new List<TagsListItem>();
             else
-                this.xi8Pcs6ifyJ.Clear();
+                this.pendingItems.Clear();
 
             IList<ITag> tagsList = TagManager.RetrieveAllTagsBeforeSerializing();
 
@@ -106,7 +106,7 @@ namespace Editors.Controls
                         {
                             tmpItem.Item = item.CommUri.Item;
                         }
-                        this.xi8Pcs6ifyJ.Add(tmpItem);
+                        this.pendingItems.Add(tmpItem);
                     }
                 }
             }
@@ -119,31 +119,31 @@ namespace Editors.Controls
             {
                 // Matching ignores spaces and case, so "Tag 1" and "TAG1" count as the same tag.
                 string key = updated.Tag.Replace(" ", "").ToUpper();
-                int index = xi8Pcs6ifyJ.FindIndex(x => x.Tag.Replace(" ", "").ToUpper() == key);
+                int index = pendingItems.FindIndex(x => x.Tag.Replace(" ", "").ToUpper() == key);
                 // A deleted tag is dropped from the loaded list only if it was found there; a
                 // deleted tag that was never loaded is skipped.
                 if (updated.Action == TGAction.Deleted)
                 {
                     if (index != -1)
                     {
-                        xi8Pcs6ifyJ.RemoveAt(index);
+                        pendingItems.RemoveAt(index);
                         DeleteCOM(updated, null);
                     }
                 }
                 else if (index != -1)
                 {
-                    xi8Pcs6ifyJ[index] = updated;
+                    pendingItems[index] = updated;
                 }
-                else if (cGUPcd3hp4P(updated))
+                else if (HasTagName(updated))
                 {
-                    xi8Pcs6ifyJ.Add(updated);
+                    pendingItems.Add(updated);
                 }
             }
 
             //Sort items before showing
             OrderCollection();
 
-            if (xi8Pcs6ifyJ.Count > 0)
+            if (pendingItems.Count > 0)
                 ShowClonedItems();
             else
                 oTagsList.Add(new TagsListItem());
@@ -156,34 +156,34 @@ namespace Editors.Controls
         /// </summary>
         private void ShowClonedItems()
         {
-            if (xi8Pcs6ifyJ == null)
+            if (pendingItems == null)
                 return;
 
-            var lockObject = xi8Pcs6ifyJ;
+            var lockObject = pendingItems;
             bool lockWasTaken = false;
             try
             {
                 // Monitor.Exit runs only when the lock was actually taken, even if adding rows
                 // throws.
                 System.Threading.Monitor.Enter(lockObject, ref lockWasTaken);
-                if (xi8Pcs6ifyJ.Count > 0)
+                if (pendingItems.Count > 0)
                 {
-                    if (xi8Pcs6ifyJ.Count > 200)
+                    if (pendingItems.Count > 200)
                     {
                         for (int i = 0; i < 200; i++)
                         {
-                            oTagsList.Add(xi8Pcs6ifyJ[i]);
+                            oTagsList.Add(pendingItems[i]);
                         }
-                        xi8Pcs6ifyJ.RemoveRange(0, 200);
+                        pendingItems.RemoveRange(0, 200);
 
                     }
                     else
                     {
-                        for (int i = 0; i < xi8Pcs6ifyJ.Count; i++)
+                        for (int i = 0; i < pendingItems.Count; i++)
                         {
-                            oTagsList.Add(xi8Pcs6ifyJ[i]);
+                            oTagsList.Add(pendingItems[i]);
                         }
-                        xi8Pcs6ifyJ.Clear();
+                        pendingItems.Clear();
                     }
                     TryAddNewItem();
                 }
