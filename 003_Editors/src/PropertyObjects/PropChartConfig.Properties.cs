@@ -153,15 +153,15 @@ namespace Editors.PropertyObjects
         {
             get
             {
-                return Kb4PQwSiIf0;
+                return m_iSeriesIndex;
             }
             set
             {
-                if (Kb4PQwSiIf0 != value)
+                if (m_iSeriesIndex != value)
                 {
-                    Kb4PQwSiIf0 = value;
+                    m_iSeriesIndex = value;
 
-                    if (Kb4PQwSiIf0 == -1)
+                    if (m_iSeriesIndex == -1)
                     {
                         SelectedSerie = null;
                     }
@@ -175,21 +175,21 @@ namespace Editors.PropertyObjects
 
         public List<object> ToLog
         {
-            get { return kXYPQnR65Mh; }
-            internal set { kXYPQnR65Mh = value; }
+            get { return m_toLog; }
+            internal set { m_toLog = value; }
         }
 
         public Serie SelectedSerie
         {
             get
             {
-                return LVUPQDW25ZL;
+                return m_selectedSerie;
             }
             set
             {
-                if (LVUPQDW25ZL == value)
+                if (m_selectedSerie == value)
                     return;
-                LVUPQDW25ZL = value;
+                m_selectedSerie = value;
                 SetChanged("SelectedSerie");
                 SetChanged("SerieVisibility");
                 UpdateColorVisibility();
@@ -285,13 +285,13 @@ namespace Editors.PropertyObjects
         {
             get
             {
-                return ywOPQkjhBZP;
+                return m_bCanChanging;
             }
             set
             {
-                if (ywOPQkjhBZP == value)
+                if (m_bCanChanging == value)
                     return;
-                ywOPQkjhBZP = value;
+                m_bCanChanging = value;
             }
         }
 

@@ -99,11 +99,11 @@ namespace Editors.PropertyObjects
         // visibility properties are refreshed before the change is reported.
         this.UpdateColorVisibility();
         this.UpdateShowLineVisibility();
-        this.ywOPQkjhBZP = false;
+        this.m_bCanChanging = false;
         // Resets the selected series while the flag read elsewhere is false, so that code can tell
         // this reset apart from a user selection. The flag is set back to true right after.
         this.SelectedSerie = null;
-        this.ywOPQkjhBZP = true;
+        this.m_bCanChanging = true;
         this.SetChanged("ChartType");
         // AxisName is reported with ChartType because its value depends on the chart kind.
         this.SetChanged("AxisName");

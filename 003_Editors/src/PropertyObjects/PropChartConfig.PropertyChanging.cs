@@ -73,17 +73,17 @@ namespace Editors.PropertyObjects
 
         public bool RemovingChangingCategory
         {
-            get { return znVPQzvrdby; }
+            get { return m_bRemovingChangingCategory; }
             set
             {
                 // Assigning the same value returns early, so nothing is pushed to the series and
                 // no change notification is raised.
-                if (znVPQzvrdby == value) return;
-                znVPQzvrdby = value;
+                if (m_bRemovingChangingCategory == value) return;
+                m_bRemovingChangingCategory = value;
                 // Every series gets the same flag, so they all agree with the chart.
                 foreach (var serie in Series)
                 {
-                    serie.RemovingChangingCategory = znVPQzvrdby;
+                    serie.RemovingChangingCategory = m_bRemovingChangingCategory;
                 }
                 // Raised only after all series have been updated.
                 SetChanged("RemovingChangingCategory");

@@ -61,8 +61,8 @@ namespace Editors.PropertyObjects
         {
             if (InUndoRedo)
                 return;
-            // ywOPQkjhBZP must be true for a collection change to record a changing state.
-            if (!ywOPQkjhBZP)
+            // m_bCanChanging must be true for a collection change to record a changing state.
+            if (!m_bCanChanging)
                 return;
             SetChanging("Series");            
 

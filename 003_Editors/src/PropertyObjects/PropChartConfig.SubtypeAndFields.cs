@@ -14,12 +14,12 @@ namespace Editors.PropertyObjects
             Line
         }
 
-        private int Kb4PQwSiIf0 = -1;
-        private List<object> kXYPQnR65Mh = new List<object>();
-        private Serie LVUPQDW25ZL;
+        private int m_iSeriesIndex = -1;
+        private List<object> m_toLog = new List<object>();
+        private Serie m_selectedSerie;
         // False while the chart resets its selected series in code, so that reset records no change.
-        private bool ywOPQkjhBZP = true;
-        private bool znVPQzvrdby;
+        private bool m_bCanChanging = true;
+        private bool m_bRemovingChangingCategory;
         private bool categoriesUpdated;
 
         void CategoriesCollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
