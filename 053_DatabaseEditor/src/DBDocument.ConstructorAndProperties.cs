@@ -38,7 +38,7 @@ namespace DatabaseEditor
 			columnPrefix= "";
 			columnSuffix= "";
 			varName= "?";
-			L6E4Erumpuq= "";
+			dbFilePath= "";
 			queries= new Dictionary<string,DBQuery>();
 			selectedSource= DBSource.Unspecified;
 			selectedProvider= DBProvider.OleDB;
@@ -215,28 +215,28 @@ namespace DatabaseEditor
 			get
 			{
 				// Returns an empty string rather than null.
-				return L6E4Erumpuq??"";
+				return dbFilePath??"";
 			}
 			set
 			{
 				// The new path is applied first so UpdateConnectionString can rebuild the string
 				// from it; on success the old path is put back briefly so SetChanging records the
 				// prior value for undo, then the new one is restored before SetChanged.
-				if (L6E4Erumpuq!=value)
+				if (dbFilePath!=value)
 				{
-					string oldPath= L6E4Erumpuq;
-					L6E4Erumpuq= value;
+					string oldPath= dbFilePath;
+					dbFilePath= value;
 					if (UpdateConnectionString())
 					{
-						L6E4Erumpuq= oldPath;
+						dbFilePath= oldPath;
 						// During undo or redo the change is not recorded again.
 						if (!_isUndoRedo)
 							SetChanging("DBFilePath");
-						L6E4Erumpuq= value;
+						dbFilePath= value;
 						SetChanged("DBFilePath");
 					}
 					else
-						L6E4Erumpuq= oldPath;
+						dbFilePath= oldPath;
 				}
 			}
 		}

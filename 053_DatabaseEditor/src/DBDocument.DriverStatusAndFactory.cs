@@ -26,7 +26,7 @@ namespace DatabaseEditor
             // Keys are matched without regard to case, so "Enable" and "ENABLE" both reach the
             // Enable property. Each value must name a public property of DBDocument, or
             // GetHeaderPropertyInfo returns null for that key.
-            J1U4EuralS6 = new Dictionary<string, string>(StringComparer.InvariantCultureIgnoreCase)
+            headerPropertyNames = new Dictionary<string, string>(StringComparer.InvariantCultureIgnoreCase)
             {
                 { "enable", "Enable" },
                 { "connectionitem", "ConnectionItem" },
@@ -126,7 +126,7 @@ namespace DatabaseEditor
 
             if (disposing)
             {
-                L6E4Erumpuq = null;
+                dbFilePath = null;
                 columnPrefix = null;
                 columnSuffix = null;
                 connectionString = null;
@@ -172,7 +172,7 @@ namespace DatabaseEditor
         public PropertyInfo GetHeaderPropertyInfo(string name)
         {
             string propName;
-            if (!J1U4EuralS6.TryGetValue(name, out propName))
+            if (!headerPropertyNames.TryGetValue(name, out propName))
                 return null;
 
             return GetType().GetProperty(propName);

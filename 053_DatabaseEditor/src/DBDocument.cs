@@ -36,7 +36,7 @@ namespace DatabaseEditor
             {"SELECT  QUERY",   "SELECT %COLUMNLIST% FROM %TABLENAME% WHERE %CONDITION%"}};
 
         static LogicalFactory logicalFactory = new LogicalFactory();
-        private static readonly Dictionary<string, string> J1U4EuralS6;
+        private static readonly Dictionary<string, string> headerPropertyNames;
         #endregion
 
         #region Fields
@@ -86,7 +86,6 @@ namespace DatabaseEditor
         [DataMember(Name = "DBFilePath")]
         private string filePath;
         private ref string dbFilePath => ref filePath;
-        private ref string L6E4Erumpuq => ref filePath;
 
         [DataMember(Name = "RelativePath")]
         bool relativePath = false;

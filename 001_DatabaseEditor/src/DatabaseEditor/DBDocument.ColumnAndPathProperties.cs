@@ -41,11 +41,11 @@ namespace DatabaseEditor
         }
         public bool SupportMS 
         {          
-            get => BDltyZ40bc7;
+            get => supportMs;
             set
             {
-                if (BDltyZ40bc7 == value) return;
-                SetChanging("SupportMS"); BDltyZ40bc7 = value; 
+                if (supportMs == value) return;
+                SetChanging("SupportMS"); supportMs = value; 
                 SetChanged("SupportMS"); 
             }
         }

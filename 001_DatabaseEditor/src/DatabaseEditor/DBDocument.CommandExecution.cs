@@ -91,11 +91,11 @@ namespace DatabaseEditor
     {
       get
       {
-        return HIvtySLoQH7;
+        return catalogName;
       }
       set
       {
-        HIvtySLoQH7 = value;
+        catalogName = value;
       }
     }
 

@@ -81,13 +81,13 @@ namespace DatabaseEditor
             {
                 {"ConnItem", connectionItem },
                 {"ConnString", connectionString},
-                {"RetryInterval", Hottyyt5dZt },
+                {"RetryInterval", retryInterval },
                 {"TimeOut", timeOut },
                 {"ColumnPrefix", columnPrefix},
                 {"ColumnSuffix", columnSuffix},
                 {"VarName", varName},
                 {"VarIncrement", varIncrement},
-                {"SupportMS", BDltyZ40bc7},
+                {"SupportMS", supportMs},
                 {"DbFilePath", dbFilePath},
                 {"IsRelativePath", relativePath},
                 {"SelectedSource", (int)selectedSource},
@@ -121,7 +121,7 @@ namespace DatabaseEditor
 
                 // TryParse writes zero into the field when the node is missing or not an integer,
                 // so an absent key resets the value rather than keeping it.
-                int.TryParse(strRetry, out this.Hottyyt5dZt);
+                int.TryParse(strRetry, out this.retryInterval);
 
                 var nodeTimeOut = json["TimeOut"];
                 var strTimeOut = null == nodeTimeOut ? null : nodeTimeOut.ToString();
@@ -141,7 +141,7 @@ namespace DatabaseEditor
                 var nodeSuppMS = json["SupportMS"];
                 var strSuppMS = null == nodeSuppMS ? null : nodeSuppMS.ToString();
 
-                bool.TryParse(strSuppMS, out BDltyZ40bc7);
+                bool.TryParse(strSuppMS, out supportMs);
 
                 this.dbFilePath = json["DbFilePath"]?.ToString();
 
@@ -210,13 +210,13 @@ namespace DatabaseEditor
 
             this.connectionItem = doc.ConnectionItem;
             this.connectionString = doc.ConnectionString;
-            this.Hottyyt5dZt = doc.RetryInterval;
+            this.retryInterval = doc.RetryInterval;
             this.timeOut = doc.TimeOut;
             this.columnPrefix = doc.ColumnPrefix;
             this.columnSuffix = doc.ColumnSuffix;
             this.varName = doc.VarName;
             this.varIncrement = doc.VarIncrement;
-            this.BDltyZ40bc7 = doc.SupportMS;
+            this.supportMs = doc.SupportMS;
             this.dbFilePath = doc.DBFilePath;
             this.relativePath = doc.IsRelativePath;
             this.selectedSource = doc.SelectedSource;

@@ -277,16 +277,16 @@ namespace DatabaseEditor
             get
             {
                 // A null status text is shown as an empty string.
-                if (baUtyiZqiZP != null)
-                    return baUtyiZqiZP;
+                if (status != null)
+                    return status;
                 return "";
             }
             set
             {
-                if (baUtyiZqiZP != value)
+                if (status != value)
                 {
                     SetChanging("Status");
-                    baUtyiZqiZP = value;
+                    status = value;
                     SetChanged("Status");
                 }
             }
@@ -296,16 +296,16 @@ namespace DatabaseEditor
         {
             get
             {
-                if (cImty5MnwuS != null)
-                    return cImty5MnwuS;
+                if (statusRead != null)
+                    return statusRead;
                 return "";
             }
             set
             {
-                if (cImty5MnwuS != value)
+                if (statusRead != value)
                 {
                     SetChanging("StatusRead");
-                    cImty5MnwuS = value;
+                    statusRead = value;
                     SetChanged("StatusRead");
                 }
             }

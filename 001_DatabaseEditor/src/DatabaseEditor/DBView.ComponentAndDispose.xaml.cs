@@ -35,7 +35,7 @@ namespace DatabaseEditor
             Settings._isUndoRedo = true;
             // Groups the connection change and the path and string refreshes into a single undo
             // step.
-            jtotMGoo7Oe.BeginCompoundDo();
+            history.BeginCompoundDo();
             Settings.ConnectionItem = (cbConnectionItem.SelectedItem ?? "").ToString();
             // Runs after the name is set, because the file path and connection string read next
             // come from the connection it selects.
@@ -44,8 +44,8 @@ namespace DatabaseEditor
             m_oTextBoxConnString.Valor = Settings.ConnectionString;
             // Ends the group only if it is still open, so an inner handler that already closed it
             // does not cause a second end.
-            if (jtotMGoo7Oe.IsCompoundindDo)
-                jtotMGoo7Oe.EndCompoundDo();
+            if (history.IsCompoundindDo)
+                history.EndCompoundDo();
             Settings._isUndoRedo = wasUndoRedo;
         }
 
@@ -66,10 +66,10 @@ namespace DatabaseEditor
 
             if (disposing)
             {
-                if (jtotMGoo7Oe != null)
+                if (history != null)
                 {
-                    jtotMGoo7Oe.Clear();
-                    jtotMGoo7Oe = null;
+                    history.Clear();
+                    history = null;
                 }
 
                 if (controls != null)

@@ -223,7 +223,7 @@ namespace DatabaseEditor
                                     // recorded.
                                     Document.IsDirty = false;
                                 }
-                                jtotMGoo7Oe.Clear();
+                                history.Clear();
                                 // The second SaveDocuments call passes true, after the grid has
                                 // been saved.
                                 TGrid.SaveDocuments(Document.Editor.Container, true);

@@ -6,15 +6,13 @@ namespace DatabaseEditor
 {
     /// <summary>
     /// The members of the view the other DBView parts use and no part declares: the state of the
-    /// generated InitializeComponent, the undo history under its second name, and the visibility
-    /// of the table and free query panels and the table list, which follow the selected query
-    /// (the setter of SelectedQuery raises their change).
+    /// generated InitializeComponent, and the visibility of the table and free query panels and
+    /// the table list, which follow the selected query (the setter of SelectedQuery raises their
+    /// change).
     /// </summary>
     public partial class DBView
     {
         private bool isComponentInitialized;
-
-        private UndoRedoHistory<ArrayList> jtotMGoo7Oe { get => history; set => history = value; }
 
         public Visibility TableQueryVisibility
         {

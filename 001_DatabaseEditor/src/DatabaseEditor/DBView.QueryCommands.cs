@@ -132,7 +132,7 @@ namespace DatabaseEditor
 
                 // The memento and the document changes between BeginCompoundDo and EndCompoundDo
                 // are grouped into one compound step.
-                jtotMGoo7Oe.BeginCompoundDo();
+                history.BeginCompoundDo();
 
                 ApplyMemento(new ReplaceItemMemento(renamedIndex, newSelectedQuery, oldSelectedQuery.Name, MockHelper.Mock.notification.nameDlgReturnedName));
                 // The query is removed under its old name and then renamed, so the document does
@@ -148,7 +148,7 @@ namespace DatabaseEditor
                 SelectedQuery = newSelectedQuery;
                 RenameGroupItem(oldName, MockHelper.Mock.notification.nameDlgReturnedName);
 
-                jtotMGoo7Oe.EndCompoundDo();
+                history.EndCompoundDo();
             }
             nameDlg.Dispose();
         }
@@ -163,7 +163,7 @@ namespace DatabaseEditor
             if (MockHelper.Mock.notification.Show(Window.GetWindow(this), StringTable.DBView_DeleteQuery_Confirm_Text, StringTable.StudioTreeView_Delete_Confirm_Caption, MessageBoxButton.YesNo) == MessageBoxResult.Yes)
             {
                 removedTag = controls.Add(currentQuery);
-                jtotMGoo7Oe.BeginCompoundDo();
+                history.BeginCompoundDo();
                 ApplyMemento(new InsertItemMemento(removedTag, currentQuery));
 
                 string removedName = currentQuery.Name;
@@ -180,7 +180,7 @@ namespace DatabaseEditor
                 cbNameQuery.ItemsSource = SettingsForCombo.QueriesForCombo;
 
                 UpdateTagsGridItems(removedName);
-                jtotMGoo7Oe.EndCompoundDo();
+                history.EndCompoundDo();
 
                 if (document.Queries.Count == 0 && DeleteButton.IsEnabled && RenameButton.IsEnabled)
                 {

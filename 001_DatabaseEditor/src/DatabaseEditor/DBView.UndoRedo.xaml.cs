@@ -38,7 +38,7 @@ namespace DatabaseEditor
 		/// </summary>
 		public void Undo()
 		{
-			if (jtotMGoo7Oe.CanUndo == false)
+			if (history.CanUndo == false)
 				return;
 
 			// Raised for the whole method so document changes made while replaying are not
@@ -47,7 +47,7 @@ namespace DatabaseEditor
 			document._isUndoRedo = true;
 			// The memento is peeked before Undo() pops it; after the pop it is still needed to
 			// choose the UI update.
-			IMemento<ArrayList> memento = jtotMGoo7Oe.PeekUndo();
+			IMemento<ArrayList> memento = history.PeekUndo();
 			// For a compound entry only the first removal, insert or rename part drives the UI
 			// update; other parts are applied by Undo() alone.
 			if (memento.GetType() == typeof(CompoundMemento<ArrayList>))
@@ -64,7 +64,7 @@ namespace DatabaseEditor
 			}
 			// A compound with none of the three listed part types leaves memento as the compound,
 			// so no ApplyMemento branch runs.
-			jtotMGoo7Oe.Undo();
+			history.Undo();
 
 			if (memento.GetType() == typeof(ListItemRemovalMemento))
 				ApplyMemento(0, (UndoableChange)memento);
@@ -74,7 +74,7 @@ namespace DatabaseEditor
 				ApplyMemento(2, (UndoableChange)memento);
 			// Undo goes through ClearIsDirty instead of setting IsDirty directly, unlike Redo,
 			// which always marks the document dirty.
-			jtotMGoo7Oe.ClearIsDirty(document);
+			history.ClearIsDirty(document);
 
 			// Both buttons are switched together, and only when both disagree with the query
 			// count, so a mixed state is left unchanged.
@@ -98,7 +98,7 @@ namespace DatabaseEditor
 		{
 			get
 			{
-				return jtotMGoo7Oe.UndoCount;
+				return history.UndoCount;
 			}
 		}
 
@@ -106,7 +106,7 @@ namespace DatabaseEditor
 		{
 			get
 			{
-				return jtotMGoo7Oe.RedoCount;
+				return history.RedoCount;
 			}
 		}
 
@@ -116,11 +116,11 @@ namespace DatabaseEditor
 		/// </summary>
 		public void Redo()
 		{
-			if (jtotMGoo7Oe.CanRedo == false)
+			if (history.CanRedo == false)
 				return;
 
 			document._isUndoRedo = true;
-			IMemento<ArrayList> memento = jtotMGoo7Oe.PeekRedo();
+			IMemento<ArrayList> memento = history.PeekRedo();
 			if (memento.GetType() == typeof(CompoundMemento<ArrayList>))
 			{
 				for (int i = 0; i < ((CompoundMemento<ArrayList>) memento).Size; i++)
@@ -133,7 +133,7 @@ namespace DatabaseEditor
 					}
 				}
 			}
-			jtotMGoo7Oe.Redo();
+			history.Redo();
 
 			if (memento.GetType() == typeof(ListItemRemovalMemento))
 				ApplyMemento(0, (UndoableChange)memento);

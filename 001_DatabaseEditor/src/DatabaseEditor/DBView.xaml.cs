@@ -214,12 +214,12 @@ namespace DatabaseEditor
             // While an undo or redo is being applied, the restored values raise PropertyChanging
             // again. Recording those changes would push new steps and corrupt the history, so
             // nothing is recorded during undo or redo.
-            if (!jtotMGoo7Oe.InUndoRedo)
+            if (!history.InUndoRedo)
             {
-                jtotMGoo7Oe.Do(oMemento);
+                history.Do(oMemento);
                 // This is called only after a step has actually been recorded, never during undo
                 // or redo.
-                jtotMGoo7Oe.ClearIsDirty((IDocument)document);
+                history.ClearIsDirty((IDocument)document);
             }
         }
 
