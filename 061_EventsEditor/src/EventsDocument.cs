@@ -190,29 +190,29 @@ namespace EventsEditor
         {
             add
             {
-                EventHandler handler2;
-                EventHandler handler = m_Saved;
+                EventHandler expected;
+                EventHandler current = m_Saved;
                 do
                 {
-                    handler2 = handler;
-                    EventHandler handler3 = (EventHandler)Delegate.Combine(handler2, value);
+                    expected = current;
+                    EventHandler updated = (EventHandler)Delegate.Combine(expected, value);
                     // Same lock-free retry as FillViewEvent, so concurrent subscribers are not
                     // lost.
-                    handler = Interlocked.CompareExchange<EventHandler>(ref m_Saved, handler3, handler2);
+                    current = Interlocked.CompareExchange<EventHandler>(ref m_Saved, updated, expected);
                 }
-                while (handler != handler2);
+                while (current != expected);
             }
             remove
             {
-                EventHandler handler2;
-                EventHandler handler = m_Saved;
+                EventHandler expected;
+                EventHandler current = m_Saved;
                 do
                 {
-                    handler2 = handler;
-                    EventHandler handler3 = (EventHandler)Delegate.Remove(handler2, value);
-                    handler = Interlocked.CompareExchange<EventHandler>(ref m_Saved, handler3, handler2);
+                    expected = current;
+                    EventHandler updated = (EventHandler)Delegate.Remove(expected, value);
+                    current = Interlocked.CompareExchange<EventHandler>(ref m_Saved, updated, expected);
                 }
-                while (handler != handler2);
+                while (current != expected);
             }
         }
 

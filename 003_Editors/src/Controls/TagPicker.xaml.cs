@@ -51,28 +51,28 @@ namespace Editors.Controls
         {
             add
             {
-                GetActiveViewReferenceHandler eventHandler, eventHandler2;
-                eventHandler = getActiveViewReference;
+                GetActiveViewReferenceHandler current, expected;
+                current = getActiveViewReference;
                 do
                 {
-                    eventHandler2 = eventHandler;
+                    expected = current;
                     // Lock-free add: the combined delegate is published only if the field still
                     // holds the snapshot taken. Otherwise the loop retries with the newer value,
                     // so concurrent subscriptions are never lost.
-                    eventHandler = System.Threading.Interlocked.CompareExchange(ref getActiveViewReference, (GetActiveViewReferenceHandler)System.Delegate.Combine(eventHandler2, value), eventHandler2);
-                } while ((object)eventHandler != (object)eventHandler2);
+                    current = System.Threading.Interlocked.CompareExchange(ref getActiveViewReference, (GetActiveViewReferenceHandler)System.Delegate.Combine(expected, value), expected);
+                } while ((object)current != (object)expected);
             }
             remove
             {
-                GetActiveViewReferenceHandler eventHandler, eventHandler2;
-                eventHandler = getActiveViewReference;
+                GetActiveViewReferenceHandler current, expected;
+                current = getActiveViewReference;
                 do
                 {
-                    eventHandler2 = eventHandler;
+                    expected = current;
                     // Same compare-and-swap retry as the add accessor, using Delegate.Remove.
                     // Removing a handler that is not present leaves the list unchanged.
-                    eventHandler = System.Threading.Interlocked.CompareExchange(ref getActiveViewReference, (GetActiveViewReferenceHandler)System.Delegate.Remove(eventHandler2, value), eventHandler2);
-                } while ((object)eventHandler != (object)eventHandler2);
+                    current = System.Threading.Interlocked.CompareExchange(ref getActiveViewReference, (GetActiveViewReferenceHandler)System.Delegate.Remove(expected, value), expected);
+                } while ((object)current != (object)expected);
             }
         }
 
@@ -165,23 +165,23 @@ namespace Editors.Controls
         {
            add
             {
-                CanCreateNewTagHandler eventHandler,eventHandler2;
-                eventHandler = canCreateNewTag;
+                CanCreateNewTagHandler current,expected;
+                current = canCreateNewTag;
                 do
                 {
-                    eventHandler2 = eventHandler;
-                    eventHandler = System.Threading.Interlocked.CompareExchange(ref canCreateNewTag, (CanCreateNewTagHandler)System.Delegate.Combine(eventHandler2, value), eventHandler2);
-                }while((object)eventHandler!=(object)eventHandler2);
+                    expected = current;
+                    current = System.Threading.Interlocked.CompareExchange(ref canCreateNewTag, (CanCreateNewTagHandler)System.Delegate.Combine(expected, value), expected);
+                }while((object)current!=(object)expected);
             }
             remove
             {
-                CanCreateNewTagHandler eventHandler,eventHandler2;
-                eventHandler=canCreateNewTag;
+                CanCreateNewTagHandler current,expected;
+                current=canCreateNewTag;
                 do
                 {
-                    eventHandler2=eventHandler;
-                    eventHandler =System.Threading.Interlocked.CompareExchange(ref canCreateNewTag,(CanCreateNewTagHandler)System.Delegate.Remove(eventHandler2, value),eventHandler2);
-                }while((object)eventHandler!=(object)eventHandler2);
+                    expected=current;
+                    current =System.Threading.Interlocked.CompareExchange(ref canCreateNewTag,(CanCreateNewTagHandler)System.Delegate.Remove(expected, value),expected);
+                }while((object)current!=(object)expected);
             }
         }
 
@@ -248,33 +248,33 @@ namespace Editors.Controls
         {
             add
             {
-                UpdateScreenTagsDicHandler eventHandler;
-                UpdateScreenTagsDicHandler eventHandler2;
-                eventHandler = updateScreenTagsDic;
+                UpdateScreenTagsDicHandler current;
+                UpdateScreenTagsDicHandler expected;
+                current = updateScreenTagsDic;
                 do
                 {
-                    eventHandler2 = eventHandler;
+                    expected = current;
                     // Same compare-and-swap loop as the other events. The field is replaced with a
                     // new immutable delegate and never mutated in place.
-                    eventHandler = System.Threading.Interlocked.CompareExchange(
+                    current = System.Threading.Interlocked.CompareExchange(
                         ref updateScreenTagsDic,
-                        (UpdateScreenTagsDicHandler)System.Delegate.Combine(eventHandler2, value),
-                        eventHandler2);
-                } while ((object)eventHandler != (object)eventHandler2);
+                        (UpdateScreenTagsDicHandler)System.Delegate.Combine(expected, value),
+                        expected);
+                } while ((object)current != (object)expected);
             }
             remove
             {
-                UpdateScreenTagsDicHandler eventHandler;
-                UpdateScreenTagsDicHandler eventHandler2;
-                eventHandler = updateScreenTagsDic;
+                UpdateScreenTagsDicHandler current;
+                UpdateScreenTagsDicHandler expected;
+                current = updateScreenTagsDic;
                 do
                 {
-                    eventHandler2 = eventHandler;
-                    eventHandler = System.Threading.Interlocked.CompareExchange(
+                    expected = current;
+                    current = System.Threading.Interlocked.CompareExchange(
                         ref updateScreenTagsDic,
-                        (UpdateScreenTagsDicHandler)System.Delegate.Remove(eventHandler2, value),
-                        eventHandler2);
-                } while ((object)eventHandler != (object)eventHandler2);
+                        (UpdateScreenTagsDicHandler)System.Delegate.Remove(expected, value),
+                        expected);
+                } while ((object)current != (object)expected);
             }
         }
 

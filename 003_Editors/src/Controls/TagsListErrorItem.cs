@@ -62,29 +62,29 @@ namespace Editors.Controls
 				// Lock-free subscribe: combine onto a snapshot and publish it only if no other
 				// thread changed the field meanwhile, otherwise retry with the newer value, so
 				// concurrent adds are never lost.
-				PropertyChangedEventHandler handler2;
+				PropertyChangedEventHandler expected;
 				PropertyChangedEventHandler current = this._propertyChanged;
 				do
 				{
-					handler2 = current;
-					PropertyChangedEventHandler handler3 = (PropertyChangedEventHandler) Delegate.Combine(handler2, value);
-					current = System.Threading.Interlocked.CompareExchange<PropertyChangedEventHandler>(ref this._propertyChanged, handler3, handler2);
+					expected = current;
+					PropertyChangedEventHandler updated = (PropertyChangedEventHandler) Delegate.Combine(expected, value);
+					current = System.Threading.Interlocked.CompareExchange<PropertyChangedEventHandler>(ref this._propertyChanged, updated, expected);
 				}
-				while (current != handler2);
+				while (current != expected);
 			}
 			// Same compare-and-retry loop as add; removing a handler that was never added leaves
 			// the list unchanged.
 			remove
 			{
-				PropertyChangedEventHandler handler2;
+				PropertyChangedEventHandler expected;
 				PropertyChangedEventHandler current = this._propertyChanged;
 				do
 				{
-					handler2 = current;
-					PropertyChangedEventHandler handler3 = (PropertyChangedEventHandler) Delegate.Remove(handler2, value);
-					current = System.Threading.Interlocked.CompareExchange<PropertyChangedEventHandler>(ref this._propertyChanged, handler3, handler2);
+					expected = current;
+					PropertyChangedEventHandler updated = (PropertyChangedEventHandler) Delegate.Remove(expected, value);
+					current = System.Threading.Interlocked.CompareExchange<PropertyChangedEventHandler>(ref this._propertyChanged, updated, expected);
 				}
-				while (current != handler2);
+				while (current != expected);
 			}
 		}
 

@@ -42,27 +42,27 @@ public abstract class AbstractEventEngine : IEventEngine
 		{
 			// Lock-free subscribe: retries until no other thread has swapped the handler between
 			// the read and the exchange.
-			ExecuteService executeService = _runService;
-			ExecuteService executeService2;
+			ExecuteService current = _runService;
+			ExecuteService expected;
 			do
 			{
-				executeService2 = executeService;
-				ExecuteService value2 = (ExecuteService)Delegate.Combine(executeService2, value);
-				executeService = Interlocked.CompareExchange(ref _runService, value2, executeService2);
+				expected = current;
+				ExecuteService updated = (ExecuteService)Delegate.Combine(expected, value);
+				current = Interlocked.CompareExchange(ref _runService, updated, expected);
 			}
-			while (executeService != executeService2);
+			while (current != expected);
 		}
 		remove
 		{
-			ExecuteService executeService = _runService;
-			ExecuteService executeService2;
+			ExecuteService current = _runService;
+			ExecuteService expected;
 			do
 			{
-				executeService2 = executeService;
-				ExecuteService value2 = (ExecuteService)Delegate.Remove(executeService2, value);
-				executeService = Interlocked.CompareExchange(ref _runService, value2, executeService2);
+				expected = current;
+				ExecuteService updated = (ExecuteService)Delegate.Remove(expected, value);
+				current = Interlocked.CompareExchange(ref _runService, updated, expected);
 			}
-			while (executeService != executeService2);
+			while (current != expected);
 		}
 	}
 

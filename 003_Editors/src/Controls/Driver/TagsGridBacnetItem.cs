@@ -260,21 +260,21 @@ namespace Editors.Controls.Driver
             {
                 // Lock-free add: retry the compare-exchange until no other thread replaced the
                 // delegate between the read and the swap.
-                PropertyChangingEventHandler handler2, handler = pceHandler;
+                PropertyChangingEventHandler expected, current = pceHandler;
                 do
                 {
-                    handler2 = handler;
-                    handler = Interlocked.CompareExchange(ref pceHandler, handler2 + value, handler2);
-                } while (handler != handler2);
+                    expected = current;
+                    current = Interlocked.CompareExchange(ref pceHandler, expected + value, expected);
+                } while (current != expected);
             }
             remove
             {
-                PropertyChangingEventHandler handler2, handler = pceHandler;
+                PropertyChangingEventHandler expected, current = pceHandler;
                 do
                 {
-                    handler2 = handler;
-                    handler = Interlocked.CompareExchange(ref pceHandler, handler2 - value, handler2);
-                } while (handler != handler2);
+                    expected = current;
+                    current = Interlocked.CompareExchange(ref pceHandler, expected - value, expected);
+                } while (current != expected);
             }
         }
         protected void SetChanging(string prop)
@@ -319,21 +319,21 @@ namespace Editors.Controls.Driver
         {
             add
             {
-                PropertyChangedEventHandler handler2, handler = pcHandler;
+                PropertyChangedEventHandler expected, current = pcHandler;
                 do
                 {
-                    handler2 = handler;
-                    handler = Interlocked.CompareExchange(ref pcHandler, handler2 + value, handler2);
-                } while (handler != handler2);
+                    expected = current;
+                    current = Interlocked.CompareExchange(ref pcHandler, expected + value, expected);
+                } while (current != expected);
             }
             remove
             {
-                PropertyChangedEventHandler handler2, handler = pcHandler;
+                PropertyChangedEventHandler expected, current = pcHandler;
                 do
                 {
-                    handler2 = handler;
-                    handler = Interlocked.CompareExchange(ref pcHandler, handler2 - value, handler2);
-                } while (handler != handler2);
+                    expected = current;
+                    current = Interlocked.CompareExchange(ref pcHandler, expected - value, expected);
+                } while (current != expected);
             }
         }
         protected void SetChanged(string prop)

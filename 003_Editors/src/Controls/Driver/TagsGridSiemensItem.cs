@@ -140,14 +140,14 @@ public class TagsGridSiemensItem : IDriverItem, INotifyPropertyChanged, INotifyP
         {
             PropertyChangingEventHandler? current = _propertyChanging;
             PropertyChangingEventHandler? comparand;
-            PropertyChangingEventHandler? value2;
+            PropertyChangingEventHandler? updated;
             // Lock-free subscribe: the combined delegate is retried until no other thread has
             // replaced the field in between.
             do
             {
                 comparand = current;
-                value2 = (PropertyChangingEventHandler?)Delegate.Combine(comparand, value);
-                current = Interlocked.CompareExchange(ref _propertyChanging, value2, comparand);
+                updated = (PropertyChangingEventHandler?)Delegate.Combine(comparand, value);
+                current = Interlocked.CompareExchange(ref _propertyChanging, updated, comparand);
             }
             while (comparand != current);
         }
@@ -155,12 +155,12 @@ public class TagsGridSiemensItem : IDriverItem, INotifyPropertyChanged, INotifyP
         {
             PropertyChangingEventHandler? current = _propertyChanging;
             PropertyChangingEventHandler? comparand;
-            PropertyChangingEventHandler? value2;
+            PropertyChangingEventHandler? updated;
             do
             {
                 comparand = current;
-                value2 = (PropertyChangingEventHandler?)Delegate.Remove(comparand, value);
-                current = Interlocked.CompareExchange(ref _propertyChanging, value2, comparand);
+                updated = (PropertyChangingEventHandler?)Delegate.Remove(comparand, value);
+                current = Interlocked.CompareExchange(ref _propertyChanging, updated, comparand);
             }
             while (comparand != current);
         }
@@ -212,12 +212,12 @@ public class TagsGridSiemensItem : IDriverItem, INotifyPropertyChanged, INotifyP
         {
             PropertyChangedEventHandler? current = _propertyChanged;
             PropertyChangedEventHandler? comparand;
-            PropertyChangedEventHandler? value2;
+            PropertyChangedEventHandler? updated;
             do
             {
                 comparand = current;
-                value2 = (PropertyChangedEventHandler?)Delegate.Combine(comparand, value);
-                current = Interlocked.CompareExchange(ref _propertyChanged, value2, comparand);
+                updated = (PropertyChangedEventHandler?)Delegate.Combine(comparand, value);
+                current = Interlocked.CompareExchange(ref _propertyChanged, updated, comparand);
             }
             while (comparand != current);
         }
@@ -225,12 +225,12 @@ public class TagsGridSiemensItem : IDriverItem, INotifyPropertyChanged, INotifyP
         {
             PropertyChangedEventHandler? current = _propertyChanged;
             PropertyChangedEventHandler? comparand;
-            PropertyChangedEventHandler? value2;
+            PropertyChangedEventHandler? updated;
             do
             {
                 comparand = current;
-                value2 = (PropertyChangedEventHandler?)Delegate.Remove(comparand, value);
-                current = Interlocked.CompareExchange(ref _propertyChanged, value2, comparand);
+                updated = (PropertyChangedEventHandler?)Delegate.Remove(comparand, value);
+                current = Interlocked.CompareExchange(ref _propertyChanged, updated, comparand);
             }
             while (comparand != current);
         }

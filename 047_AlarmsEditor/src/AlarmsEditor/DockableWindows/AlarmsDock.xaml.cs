@@ -40,27 +40,27 @@ public partial class AlarmsDock : DockableContent, IView, ISelectable, IDisposab
 		// CompareExchange, the loop retries against the newer list so no subscription is lost.
 		add
 		{
-			GotFocusHandler gotFocusHandler = gotFocusSubscribers;
-			GotFocusHandler gotFocusHandler2;
+			GotFocusHandler current = gotFocusSubscribers;
+			GotFocusHandler expected;
 			do
 			{
-				gotFocusHandler2 = gotFocusHandler;
-				GotFocusHandler value2 = (GotFocusHandler)Delegate.Combine(gotFocusHandler2, value);
-				gotFocusHandler = Interlocked.CompareExchange(ref gotFocusSubscribers, value2, gotFocusHandler2);
+				expected = current;
+				GotFocusHandler updated = (GotFocusHandler)Delegate.Combine(expected, value);
+				current = Interlocked.CompareExchange(ref gotFocusSubscribers, updated, expected);
 			}
-			while (gotFocusHandler != gotFocusHandler2);
+			while (current != expected);
 		}
 		remove
 		{
-			GotFocusHandler gotFocusHandler = gotFocusSubscribers;
-			GotFocusHandler gotFocusHandler2;
+			GotFocusHandler current = gotFocusSubscribers;
+			GotFocusHandler expected;
 			do
 			{
-				gotFocusHandler2 = gotFocusHandler;
-				GotFocusHandler value2 = (GotFocusHandler)Delegate.Remove(gotFocusHandler2, value);
-				gotFocusHandler = Interlocked.CompareExchange(ref gotFocusSubscribers, value2, gotFocusHandler2);
+				expected = current;
+				GotFocusHandler updated = (GotFocusHandler)Delegate.Remove(expected, value);
+				current = Interlocked.CompareExchange(ref gotFocusSubscribers, updated, expected);
 			}
-			while (gotFocusHandler != gotFocusHandler2);
+			while (current != expected);
 		}
 	}
 
@@ -185,27 +185,27 @@ public partial class AlarmsDock : DockableContent, IView, ISelectable, IDisposab
 	{
 		add
 		{
-			EventHandler eventHandler = loadedSubscribers;
-			EventHandler eventHandler2;
+			EventHandler current = loadedSubscribers;
+			EventHandler expected;
 			do
 			{
-				eventHandler2 = eventHandler;
-				EventHandler value2 = (EventHandler)Delegate.Combine(eventHandler2, value);
-				eventHandler = Interlocked.CompareExchange(ref loadedSubscribers, value2, eventHandler2);
+				expected = current;
+				EventHandler updated = (EventHandler)Delegate.Combine(expected, value);
+				current = Interlocked.CompareExchange(ref loadedSubscribers, updated, expected);
 			}
-			while (eventHandler != eventHandler2);
+			while (current != expected);
 		}
 		remove
 		{
-			EventHandler eventHandler = loadedSubscribers;
-			EventHandler eventHandler2;
+			EventHandler current = loadedSubscribers;
+			EventHandler expected;
 			do
 			{
-				eventHandler2 = eventHandler;
-				EventHandler value2 = (EventHandler)Delegate.Remove(eventHandler2, value);
-				eventHandler = Interlocked.CompareExchange(ref loadedSubscribers, value2, eventHandler2);
+				expected = current;
+				EventHandler updated = (EventHandler)Delegate.Remove(expected, value);
+				current = Interlocked.CompareExchange(ref loadedSubscribers, updated, expected);
 			}
-			while (eventHandler != eventHandler2);
+			while (current != expected);
 		}
 	}
 
@@ -233,27 +233,27 @@ public partial class AlarmsDock : DockableContent, IView, ISelectable, IDisposab
 	{
 		add
 		{
-			EventHandler eventHandler = savedSubscribers;
-			EventHandler eventHandler2;
+			EventHandler current = savedSubscribers;
+			EventHandler expected;
 			do
 			{
-				eventHandler2 = eventHandler;
-				EventHandler value2 = (EventHandler)Delegate.Combine(eventHandler2, value);
-				eventHandler = Interlocked.CompareExchange(ref savedSubscribers, value2, eventHandler2);
+				expected = current;
+				EventHandler updated = (EventHandler)Delegate.Combine(expected, value);
+				current = Interlocked.CompareExchange(ref savedSubscribers, updated, expected);
 			}
-			while (eventHandler != eventHandler2);
+			while (current != expected);
 		}
 		remove
 		{
-			EventHandler eventHandler = savedSubscribers;
-			EventHandler eventHandler2;
+			EventHandler current = savedSubscribers;
+			EventHandler expected;
 			do
 			{
-				eventHandler2 = eventHandler;
-				EventHandler value2 = (EventHandler)Delegate.Remove(eventHandler2, value);
-				eventHandler = Interlocked.CompareExchange(ref savedSubscribers, value2, eventHandler2);
+				expected = current;
+				EventHandler updated = (EventHandler)Delegate.Remove(expected, value);
+				current = Interlocked.CompareExchange(ref savedSubscribers, updated, expected);
 			}
-			while (eventHandler != eventHandler2);
+			while (current != expected);
 		}
 	}
 
@@ -286,27 +286,27 @@ public partial class AlarmsDock : DockableContent, IView, ISelectable, IDisposab
 	{
 		add
 		{
-			MouseButtonEventHandler mouseButtonEventHandler = selectedSubscribers;
-			MouseButtonEventHandler mouseButtonEventHandler2;
+			MouseButtonEventHandler current = selectedSubscribers;
+			MouseButtonEventHandler expected;
 			do
 			{
-				mouseButtonEventHandler2 = mouseButtonEventHandler;
-				MouseButtonEventHandler value2 = (MouseButtonEventHandler)Delegate.Combine(mouseButtonEventHandler2, value);
-				mouseButtonEventHandler = Interlocked.CompareExchange(ref selectedSubscribers, value2, mouseButtonEventHandler2);
+				expected = current;
+				MouseButtonEventHandler updated = (MouseButtonEventHandler)Delegate.Combine(expected, value);
+				current = Interlocked.CompareExchange(ref selectedSubscribers, updated, expected);
 			}
-			while (mouseButtonEventHandler != mouseButtonEventHandler2);
+			while (current != expected);
 		}
 		remove
 		{
-			MouseButtonEventHandler mouseButtonEventHandler = selectedSubscribers;
-			MouseButtonEventHandler mouseButtonEventHandler2;
+			MouseButtonEventHandler current = selectedSubscribers;
+			MouseButtonEventHandler expected;
 			do
 			{
-				mouseButtonEventHandler2 = mouseButtonEventHandler;
-				MouseButtonEventHandler value2 = (MouseButtonEventHandler)Delegate.Remove(mouseButtonEventHandler2, value);
-				mouseButtonEventHandler = Interlocked.CompareExchange(ref selectedSubscribers, value2, mouseButtonEventHandler2);
+				expected = current;
+				MouseButtonEventHandler updated = (MouseButtonEventHandler)Delegate.Remove(expected, value);
+				current = Interlocked.CompareExchange(ref selectedSubscribers, updated, expected);
 			}
-			while (mouseButtonEventHandler != mouseButtonEventHandler2);
+			while (current != expected);
 		}
 	}
 

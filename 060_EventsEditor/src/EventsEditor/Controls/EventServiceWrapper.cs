@@ -84,34 +84,34 @@ namespace EventsEditor.Controls
         {
             add
             {
-                PropertyChangedEventHandler handler2;
-                PropertyChangedEventHandler handler = mPropertyChanged;
+                PropertyChangedEventHandler expected;
+                PropertyChangedEventHandler current = mPropertyChanged;
                 // Lock-free add: the combined delegate is stored only if no other thread replaced
                 // the field meanwhile, otherwise the loop retries with the newer value.
                 do
                 {
-                    handler2 = handler;
-                    PropertyChangedEventHandler handler3 = (PropertyChangedEventHandler)System.Delegate.Combine(handler2, value);
-                    handler = System.Threading.Interlocked.CompareExchange<PropertyChangedEventHandler>(ref mPropertyChanged, handler3, handler2);
+                    expected = current;
+                    PropertyChangedEventHandler updated = (PropertyChangedEventHandler)System.Delegate.Combine(expected, value);
+                    current = System.Threading.Interlocked.CompareExchange<PropertyChangedEventHandler>(ref mPropertyChanged, updated, expected);
                 }
-                while (handler != handler2);
+                while (current != expected);
             }
             remove
             {
-                PropertyChangedEventHandler handler2;
-                PropertyChangedEventHandler handler = mPropertyChanged;
+                PropertyChangedEventHandler expected;
+                PropertyChangedEventHandler current = mPropertyChanged;
                 do
                 {
-                    handler2 = handler;
-                    PropertyChangedEventHandler handler3 = (PropertyChangedEventHandler)System.Delegate.Remove(handler2, value);
-                    handler = System.Threading.Interlocked.CompareExchange<PropertyChangedEventHandler>(ref mPropertyChanged, handler3, handler2);
+                    expected = current;
+                    PropertyChangedEventHandler updated = (PropertyChangedEventHandler)System.Delegate.Remove(expected, value);
+                    current = System.Threading.Interlocked.CompareExchange<PropertyChangedEventHandler>(ref mPropertyChanged, updated, expected);
                 }
-                while (handler != handler2);
+                while (current != expected);
             }
         }
         private void SetChanged(string name)
         {
-            // A handler removed on another thread between the check and the call can still be
+            // A current removed on another thread between the check and the call can still be
             // invoked once.
             if (mPropertyChanged != null)
                 mPropertyChanged(this, new PropertyChangedEventArgs(name));
@@ -121,27 +121,27 @@ namespace EventsEditor.Controls
         {
             add
             {
-                PropertyChangingEventHandler handler2;
-                PropertyChangingEventHandler handler = mPropertyChanging;
+                PropertyChangingEventHandler expected;
+                PropertyChangingEventHandler current = mPropertyChanging;
                 do
                 {
-                    handler2 = handler;
-                    PropertyChangingEventHandler handler3 = (PropertyChangingEventHandler)System.Delegate.Combine(handler2, value);
-                    handler = System.Threading.Interlocked.CompareExchange<PropertyChangingEventHandler>(ref mPropertyChanging, handler3, handler2);
+                    expected = current;
+                    PropertyChangingEventHandler updated = (PropertyChangingEventHandler)System.Delegate.Combine(expected, value);
+                    current = System.Threading.Interlocked.CompareExchange<PropertyChangingEventHandler>(ref mPropertyChanging, updated, expected);
                 }
-                while (handler != handler2);
+                while (current != expected);
             }
             remove
             {
-                PropertyChangingEventHandler handler2;
-                PropertyChangingEventHandler handler = mPropertyChanging;
+                PropertyChangingEventHandler expected;
+                PropertyChangingEventHandler current = mPropertyChanging;
                 do
                 {
-                    handler2 = handler;
-                    PropertyChangingEventHandler handler3 = (PropertyChangingEventHandler)System.Delegate.Remove(handler2, value);
-                    handler = System.Threading.Interlocked.CompareExchange<PropertyChangingEventHandler>(ref mPropertyChanging, handler3, handler2);
+                    expected = current;
+                    PropertyChangingEventHandler updated = (PropertyChangingEventHandler)System.Delegate.Remove(expected, value);
+                    current = System.Threading.Interlocked.CompareExchange<PropertyChangingEventHandler>(ref mPropertyChanging, updated, expected);
                 }
-                while (handler != handler2);
+                while (current != expected);
             }
         }
         private void SetChanging(string name)
