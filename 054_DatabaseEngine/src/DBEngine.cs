@@ -236,16 +236,16 @@ namespace DatabaseEngine
 
         private void AddTagItem(ITag tag, ICommURI commUri)
         {
-            string text;
-            DatabaseEditor.DBDocument firstOrDefault2;
-            string text2;
+            string groupName;
+            DatabaseEditor.DBDocument dBDocument;
+            string queryName;
             DatabaseEditor.DBQuery dBQuery;
             DatabaseEditor.DBItem dBItem;
 
             // Tag groups and documents share one key: the compiled group name in upper case, so
             // lookups do not depend on letter case.
-            text = Paths.ReturnCompiledGroupName(commUri.Group, WatchedDirectory);
-            if (string.IsNullOrEmpty(text))
+            groupName = Paths.ReturnCompiledGroupName(commUri.Group, WatchedDirectory);
+            if (string.IsNullOrEmpty(groupName))
             {
                 RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Driver, StringTable.AddTag_InvalidGroup_Error + tag.Name.ValueString);
                 return;
@@ -253,49 +253,49 @@ namespace DatabaseEngine
 
             // Tags whose document is not open, for example because it is disabled, are skipped
             // silently; OnEvent adds them again when the document gets enabled.
-            if (_Connections == null || !_Connections.ContainsKey(text.ToUpper()))
+            if (_Connections == null || !_Connections.ContainsKey(groupName.ToUpper()))
                 return;
 
-            firstOrDefault2 = _Connections[text.ToUpper()];
+            dBDocument = _Connections[groupName.ToUpper()];
 
-            if (firstOrDefault2 == null) return;
-            if (firstOrDefault2.Queries == null) return;
+            if (dBDocument == null) return;
+            if (dBDocument.Queries == null) return;
 
             // The item address has the form query/key: element 0 picks the query in the document
             // and element 1 the key of the item inside that query.
-            text2 = StringLine.GetElement(commUri.Item, 0, '/');
-            if (!firstOrDefault2.Queries.ContainsKey(text2))
+            queryName = StringLine.GetElement(commUri.Item, 0, '/');
+            if (!dBDocument.Queries.ContainsKey(queryName))
             {
                 // An unknown query name sets the tag's quality to 0 and the document's status tag,
                 // so the bad address is visible at runtime as well as in the log.
                 tag.Quality.Value = 0;
-                firstOrDefault2.UpdateStatusTag(2, 1);
-                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Driver, string.Format(StringTable.AddTag_InvalidQuery_Error, text2, text));
+                dBDocument.UpdateStatusTag(2, 1);
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Driver, string.Format(StringTable.AddTag_InvalidQuery_Error, queryName, groupName));
                 return;
             }
 
-            dBQuery = firstOrDefault2.Queries[text2];
+            dBQuery = dBDocument.Queries[queryName];
             if (dBQuery == null) return;
 
             dBQuery.SetEngineInfo(this, tag.CommUri.Server + "_" + tag.CommUri.Group);
             // FirstUpdate is set on every add, so the query treats its next update as the first
             // one after its item set has changed.
             dBQuery.FirstUpdate = true;
-            string text4 = StringLine.GetElement(commUri.Item, 1, '/');
+            string itemKey = StringLine.GetElement(commUri.Item, 1, '/');
 
             // An empty key means the address had no second element; no item is created and the
             // query stays registered with the engine without it.
-            if (text4.Length == 0)
+            if (itemKey.Length == 0)
             {
                 RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Driver, StringTable.AddTag_InvalidKey_Error);
                 return;
             }
-            dBItem = new DBItem(text4, tag, dBQuery);
+            dBItem = new DBItem(itemKey, tag, dBQuery);
             dBQuery.Items.Add(dBItem);
 
             // Only documents whose Action is Write, ReadWrite or WriteRead send tag changes to the
             // database, so only their items get a change subscription and an entry in _TimedItems.
-            if (firstOrDefault2.Action != Actions.Write && firstOrDefault2.Action != Actions.ReadWrite && firstOrDefault2.Action != Actions.WriteRead)
+            if (dBDocument.Action != Actions.Write && dBDocument.Action != Actions.ReadWrite && dBDocument.Action != Actions.WriteRead)
                 return;
 
             UpdateRequestEvent(tag, dBItem, true);
@@ -448,7 +448,7 @@ namespace DatabaseEngine
         public override void OnEvent(IEvent ev)
         {
             DBItem dBItem;
-            DBDocument rGF;
+            DBDocument dBDocument;
 
             string engineId;
 
@@ -469,30 +469,30 @@ namespace DatabaseEngine
                 return;
             }
 
-            rGF = ev.Info as DBDocument;
+            dBDocument = ev.Info as DBDocument;
 
-            if (rGF == null)
+            if (dBDocument == null)
             {
                 return;
             }
 
             // EnableChanged runs before EvaluateEnable, so the evaluation sees the new enable
             // state.
-            rGF.EnableChanged();
+            dBDocument.EnableChanged();
 
-            if (rGF.EvaluateEnable())
+            if (dBDocument.EvaluateEnable())
             {
-                rGF.Subscribe(this, true);
-                engineId = Paths.ReturnCompiledGroupName(rGF.FullName, rGF.Editor.DocDirectory);
+                dBDocument.Subscribe(this, true);
+                engineId = Paths.ReturnCompiledGroupName(dBDocument.FullName, dBDocument.Editor.DocDirectory);
                 // Enabling a document that is still in _Connections makes Add throw; the disable
                 // path below removes the entry.
-                _Connections.Add(engineId.ToUpper(), rGF);
+                _Connections.Add(engineId.ToUpper(), dBDocument);
 
                 // Documents with their own group items map those; otherwise the tags registered
                 // for this group name are used.
-                if (rGF.GroupItems != null)
+                if (dBDocument.GroupItems != null)
                 {
-                    foreach (IGroupItem GI in rGF.GroupItems)
+                    foreach (IGroupItem GI in dBDocument.GroupItems)
                     {
                         AddTagItem(GI.Tag, GI.CommUri);
                     }
@@ -509,12 +509,12 @@ namespace DatabaseEngine
 
             // The document is unsubscribed and its tags unmapped while it is still in
             // _Connections, because RemoveTagItem looks the document up there.
-            rGF.Subscribe(this, false);
-            engineId = Paths.ReturnCompiledGroupName(rGF.FullName, rGF.Editor.DocDirectory);
+            dBDocument.Subscribe(this, false);
+            engineId = Paths.ReturnCompiledGroupName(dBDocument.FullName, dBDocument.Editor.DocDirectory);
 
-            if (rGF.GroupItems != null)
+            if (dBDocument.GroupItems != null)
             {
-                foreach (IGroupItem GI in rGF.GroupItems)
+                foreach (IGroupItem GI in dBDocument.GroupItems)
                 {
                     RemoveTagItem(GI.Tag, GI.CommUri);
                 }
@@ -531,39 +531,39 @@ namespace DatabaseEngine
             {
                 _Connections.Remove(engineId.ToUpper());
             }
-            rGF.CloseConnection(true);
+            dBDocument.CloseConnection(true);
             // Status -2 is the same value OpenDocument sets for a document that is not enabled.
-            rGF.UpdateStatusTag(-2, 0);
+            dBDocument.UpdateStatusTag(-2, 0);
         }
 
         private void RemoveTagItem(ITag ITag, ICommURI CommUri)
         {
-            string String1;
+            string groupName;
             DatabaseEditor.DBDocument dBDocument;
-            string String2;
+            string queryName;
             DatabaseEditor.DBQuery dBQuery;
             DatabaseEditor.DBItem dBItem;
-            String1 = Paths.ReturnCompiledGroupName(CommUri.Group, WatchedDirectory);
+            groupName = Paths.ReturnCompiledGroupName(CommUri.Group, WatchedDirectory);
 
             // A tag whose document is not open is logged as an invalid group and left alone.
-            if (string.IsNullOrEmpty(String1) || !_Connections.ContainsKey(String1.ToUpper()))
+            if (string.IsNullOrEmpty(groupName) || !_Connections.ContainsKey(groupName.ToUpper()))
             {
                 RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Driver, StringTable.AddTag_InvalidGroup_Error + ITag.Name.ValueString);
                 return;
             }
 
-            dBDocument = _Connections[String1.ToUpper()];
+            dBDocument = _Connections[groupName.ToUpper()];
 
-            String2 = StringLine.GetElement(CommUri.Item, 0, '/');
-            if (!dBDocument.Queries.ContainsKey(String2))
+            queryName = StringLine.GetElement(CommUri.Item, 0, '/');
+            if (!dBDocument.Queries.ContainsKey(queryName))
             {
-                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Driver, string.Format(StringTable.AddTag_InvalidQuery_Error, String2, String1));
+                RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Driver, string.Format(StringTable.AddTag_InvalidQuery_Error, queryName, groupName));
                 return;
             }
 
-            dBQuery = dBDocument.Queries[String2];
-            string text3 = StringLine.GetElement(CommUri.Item, 1, '/');
-            if (text3.Length == 0)
+            dBQuery = dBDocument.Queries[queryName];
+            string itemKey = StringLine.GetElement(CommUri.Item, 1, '/');
+            if (itemKey.Length == 0)
             {
                 RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Driver, StringTable.AddTag_InvalidKey_Error);
                 return;
@@ -572,7 +572,7 @@ namespace DatabaseEngine
             // key in one query are told apart.
             dBItem = dBQuery.Items.FirstOrDefault(delegate (DBItem pDBItem)
             {
-                return pDBItem.Key == text3 && pDBItem.Tag == ITag && pDBItem.Query == dBQuery;
+                return pDBItem.Key == itemKey && pDBItem.Tag == ITag && pDBItem.Query == dBQuery;
             });
             if (dBItem != null)
             {
@@ -590,7 +590,7 @@ namespace DatabaseEngine
         {
             IEnumerator enumerator;
             IDisposable disposable;
-            IEnumerator<ITypeString> enumerator2;
+            IEnumerator<ITypeString> tagEnumerator;
             ITag mTag;
             DBItem dBItem;
             string key;
@@ -606,12 +606,12 @@ namespace DatabaseEngine
                 {
                     while (enumerator.MoveNext())
                     {
-                        enumerator2 = ((IList<ITypeString>)enumerator.Current).GetEnumerator();
+                        tagEnumerator = ((IList<ITypeString>)enumerator.Current).GetEnumerator();
                         try
                         {
-                            while (enumerator2.MoveNext())
+                            while (tagEnumerator.MoveNext())
                             {
-                                mTag = (enumerator2.Current as ITag);
+                                mTag = (tagEnumerator.Current as ITag);
 
                                 if (mTag == null) { continue; }
 
@@ -628,7 +628,7 @@ namespace DatabaseEngine
                         }
                         finally
                         {
-                            disposable = (enumerator2 as IDisposable);
+                            disposable = (tagEnumerator as IDisposable);
                             if (disposable != null)
                             {
                                 disposable.Dispose();
@@ -654,12 +654,12 @@ namespace DatabaseEngine
             {
                 while (enumerator.MoveNext())
                 {
-                    enumerator2 = ((IList<ITypeString>)enumerator.Current).GetEnumerator();
+                    tagEnumerator = ((IList<ITypeString>)enumerator.Current).GetEnumerator();
                     try
                     {
-                        while (enumerator2.MoveNext())
+                        while (tagEnumerator.MoveNext())
                         {
-                            mTag = (enumerator2.Current as ITag);
+                            mTag = (tagEnumerator.Current as ITag);
 
                             if (mTag == null) continue;
 
@@ -687,7 +687,7 @@ namespace DatabaseEngine
                     }
                     finally
                     {
-                        disposable = (enumerator2 as IDisposable);
+                        disposable = (tagEnumerator as IDisposable);
                         if (disposable != null)
                         {
                             disposable.Dispose();
