@@ -43,7 +43,7 @@ namespace Editors.PropertyObjects
 
             ChartValue cv = sender as ChartValue;
             GeneralTagEnumerator tagEnum = null;
-            GeneralTagEnumerator tagEnum2 = null;
+            GeneralTagEnumerator headerTagEnum = null;
 
             try
             {
@@ -159,12 +159,12 @@ namespace Editors.PropertyObjects
                 }
 
                 // Add the entries of the new header
-                tagEnum2 = new GeneralTagEnumerator(cv.Header, null);
+                headerTagEnum = new GeneralTagEnumerator(cv.Header, null);
 
                 // When the new header is not a tag reference, one plain category with a data value
                 // of "0" is inserted.
-                if (!tagEnum2.MoveNext()
-                    || tagEnum2.Current.ErrorCode.Key != EnumTagStringErrors.NoError)
+                if (!headerTagEnum.MoveNext()
+                    || headerTagEnum.Current.ErrorCode.Key != EnumTagStringErrors.NoError)
                 {
                     foreach (Serie serie in this.Series)
                     {
@@ -177,7 +177,7 @@ namespace Editors.PropertyObjects
                 }
                 else
                 {
-                    ITypeString value = tagEnum2.FindTag(tagEnum2.Current);
+                    ITypeString value = headerTagEnum.FindTag(headerTagEnum.Current);
 
                     if (value is ITag tag)
                     {
@@ -254,14 +254,14 @@ namespace Editors.PropertyObjects
                 tagEnum.Dispose();
                 tagEnum = null;
 
-                tagEnum2.Dispose();
-                tagEnum2 = null;
+                headerTagEnum.Dispose();
+                headerTagEnum = null;
             }
             }
             finally
             {
             tagEnum?.Dispose();
-            tagEnum2?.Dispose();
+            headerTagEnum?.Dispose();
 
             // Flags are reset and a single Categories change is raised once the update of the
             // series ends.

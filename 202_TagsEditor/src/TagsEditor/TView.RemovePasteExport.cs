@@ -166,11 +166,11 @@ namespace TagsEditor
 						{
 							String tagName = null;
 							String tagType = "Integer";
-							int num4 = 0;
-							int num5 = 0;
-							int num6 = 0;
-							int num7 = 0;
-							bool flag = false;
+							int dimension = 0;
+							int size1 = 0;
+							int size2 = 0;
+							int size3 = 0;
+							bool isDynamic = false;
 							for (int index = 0; index < datas.Length; ++indexOffset, index++)
 							{
 								switch (indexOffset)
@@ -184,52 +184,52 @@ namespace TagsEditor
 										break;
 
 									case 2:
-										int result;
-										if (!int.TryParse(datas[index], out result))
+										int parsedDimension;
+										if (!int.TryParse(datas[index], out parsedDimension))
 											break;
-										num4 = result;
+										dimension = parsedDimension;
 										break;
 
 									case 3:
-										int result2;
-										if (!int.TryParse(datas[index], out result2))
+										int parsedSize1;
+										if (!int.TryParse(datas[index], out parsedSize1))
 											break;
-										num5 = result2;
+										size1 = parsedSize1;
 										break;
 
 									case 4:
-										int num8;
+										int parsedSize2;
 										// Size2 is read only when the dimension is above 1, and
 										// Size3 only when it is above 2. Otherwise they stay 0.
-										if (num4 <= 1 || !int.TryParse(datas[index], out num8))
+										if (dimension <= 1 || !int.TryParse(datas[index], out parsedSize2))
 											break;
-										num6 = num8;
+										size2 = parsedSize2;
 										break;
 
 									case 5:
-										int num9;
-										if (num4 <= 2 || !int.TryParse(datas[index], out num9))
+										int parsedSize3;
+										if (dimension <= 2 || !int.TryParse(datas[index], out parsedSize3))
 											break;
-										num7 = num9;
+										size3 = parsedSize3;
 										break;
 
 									case 6:
-										bool num10;
-										if (!bool.TryParse(datas[index], out num10))
+										bool parsedDynamic;
+										if (!bool.TryParse(datas[index], out parsedDynamic))
 											break;
-										flag = num10;
+										isDynamic = parsedDynamic;
 										break;
 								}
 							}
 
 							Object tag;
-							switch (num4)
+							switch (dimension)
 							{
 								case 0: tag = TagWrapper.Allocator.alloc(tagType); break;
 								// The dynamic flag is applied only to one-dimensional tags.
-								case 1: tag = flag ? TagWrapper.Allocator.realloc(TagWrapper.Allocator.alloc(tagType, num5), tagType, true) : TagWrapper.Allocator.alloc(tagType, num5); break;
-								case 2: tag = TagWrapper.Allocator.alloc(tagType, num5, num6); break;
-								case 3: tag = TagWrapper.Allocator.alloc(tagType, num5, num6, num7); break;
+								case 1: tag = isDynamic ? TagWrapper.Allocator.realloc(TagWrapper.Allocator.alloc(tagType, size1), tagType, true) : TagWrapper.Allocator.alloc(tagType, size1); break;
+								case 2: tag = TagWrapper.Allocator.alloc(tagType, size1, size2); break;
+								case 3: tag = TagWrapper.Allocator.alloc(tagType, size1, size2, size3); break;
 								// A dimension outside 0 to 3 is allocated as a scalar.
 								default: tag = TagWrapper.Allocator.alloc(tagType); break;
 							}

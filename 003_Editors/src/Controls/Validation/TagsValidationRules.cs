@@ -436,9 +436,9 @@ namespace Editors.Controls.Validation
             string str = string.Empty;
             bool BlockCommented = false;
             // The split is on '\n' only; a '\r' left at the end of each line is kept in the text.
-            foreach (string str2 in text.Split('\n', System.StringSplitOptions.None))
+            foreach (string line in text.Split('\n', System.StringSplitOptions.None))
             {
-                str = RemoveInsideComments(str2, ref BlockCommented);
+                str = RemoveInsideComments(line, ref BlockCommented);
                 if (!string.IsNullOrEmpty(str))
                 {
                     list.Add(str);
@@ -449,32 +449,32 @@ namespace Editors.Controls.Validation
         private static string RemoveInsideComments(object a, ref bool c)
         {
             int index = ((string)a).IndexOf("/*");
-            int num2 = ((string)a).IndexOf("*/");
-            int num3 = ((string)a).IndexOf("//");
+            int blockEnd = ((string)a).IndexOf("*/");
+            int lineCommentStart = ((string)a).IndexOf("//");
             if (!c)
             {
-                if ((index < 0) && (num3 < 0))
+                if ((index < 0) && (lineCommentStart < 0))
                 {
                     return (string)a;
                 }
-                if ((index >= 0) && (num3 < 0))
+                if ((index >= 0) && (lineCommentStart < 0))
                 {
                     return SliceStart2(a, index, ref c);
                 }
-                if ((index < 0) && (num3 >= 0))
+                if ((index < 0) && (lineCommentStart >= 0))
                 {
-                    return SliceEnd2(a, num3);
+                    return SliceEnd2(a, lineCommentStart);
                 }
-                if (index >= num3)
+                if (index >= lineCommentStart)
                 {
-                    return SliceEnd2(a, num3);
+                    return SliceEnd2(a, lineCommentStart);
                 }
                 return SliceStart2(a, index, ref c);
             }
-            if (num2 >= 0)
+            if (blockEnd >= 0)
             {
                 c = false;
-                return ((string)a).Substring(num2 + 2);
+                return ((string)a).Substring(blockEnd + 2);
             }
             return "";
         }

@@ -123,17 +123,17 @@ namespace TagsEditor.PropertyObjects
         /// </summary>
         public PropertyDescriptorCollection GetSelectionCommonProperties()
         {
-            List<PropertyDescriptor> object1 = null;
+            List<PropertyDescriptor> sharedDescriptors = null;
 
             foreach (TProperty item in TagProperties)
             {
-                object1 = CollectCommonProperties(object1, item);
+                sharedDescriptors = CollectCommonProperties(sharedDescriptors, item);
             }
 
             // If there is no selection, the result is an empty collection instead of null.
-            if (object1 == null)
+            if (sharedDescriptors == null)
             {
-                object1 = new List<PropertyDescriptor>();
+                sharedDescriptors = new List<PropertyDescriptor>();
             }
 
             // The loop enumerates a copy, because removing entries from the dictionary it is
@@ -155,7 +155,7 @@ namespace TagsEditor.PropertyObjects
                 }
             }
 
-            return new PropertyDescriptorCollection(object1.ToArray());
+            return new PropertyDescriptorCollection(sharedDescriptors.ToArray());
         }
 
         private List<PropertyDescriptor> CollectCommonProperties(List<PropertyDescriptor> properties, object component)
@@ -202,20 +202,20 @@ namespace TagsEditor.PropertyObjects
                         {
                             if (ValidityFlags[m.Name] == true)
                             {
-                                IComparable object3 = null;
+                                IComparable referenceValue = null;
                                 // ExtraValues keeps the reference value per name, and later items
                                 // are compared against it.
                                 if (ExtraValues.ContainsKey(m.Name))
                                 {
-                                    object3 = ExtraValues[m.Name] as IComparable;
+                                    referenceValue = ExtraValues[m.Name] as IComparable;
                                 }
                                 else
                                 {
                                     PropertyDescriptor pd = PropertyDescriptorsByName[m.Name][component];
                                     if (pd != null)
                                     {
-                                        object3 = pd.GetValue(component) as IComparable;
-                                        ExtraValues.Add(m.Name, object3);
+                                        referenceValue = pd.GetValue(component) as IComparable;
+                                        ExtraValues.Add(m.Name, referenceValue);
                                     }
                                 }
 
@@ -224,21 +224,21 @@ namespace TagsEditor.PropertyObjects
                                     // The entry enumerated last is compared with the reference
                                     // value.
                                     KeyValuePair<object, PropertyDescriptor> lastitemsK = PropertyDescriptorsByName[m.Name].ElementAt(PropertyDescriptorsByName[m.Name].Count - 1);
-                                    IComparable object4 = lastitemsK.Value.GetValue(lastitemsK.Key) as IComparable;
+                                    IComparable lastValue = lastitemsK.Value.GetValue(lastitemsK.Key) as IComparable;
 
                                     // Two nulls count as equal. Exactly one null counts as
                                     // different. Otherwise CompareTo must return 0.
-                                    if (object3 == null && object4 == null)
+                                    if (referenceValue == null && lastValue == null)
                                     {
                                         ValidityFlags[m.Name] = true;
                                     }
-                                    else if ((object3 != null & object4 == null) || (object3 == null && object4 != null))
+                                    else if ((referenceValue != null & lastValue == null) || (referenceValue == null && lastValue != null))
                                     {
                                         ValidityFlags[m.Name] = false;
                                     }
                                     else
                                     {
-                                        ValidityFlags[m.Name] = (object3.CompareTo(object4) == 0);
+                                        ValidityFlags[m.Name] = (referenceValue.CompareTo(lastValue) == 0);
                                     }
                                 }
                                 else
@@ -292,31 +292,31 @@ namespace TagsEditor.PropertyObjects
                         {
                             if (ValidityFlags[item.Name] == true)
                             {
-                                IComparable object3 = null,
-                                    object4 = null;
+                                IComparable referenceValue = null,
+                                    itemValue = null;
                                 if (ExtraValues.ContainsKey(item.Name))
                                 {
-                                    object3 = ExtraValues[item.Name] as IComparable;
+                                    referenceValue = ExtraValues[item.Name] as IComparable;
                                 }
                                 else
                                 {
                                     // With no cached reference, the first recorded item's value
                                     // becomes the reference and is cached.
                                     KeyValuePair<object, PropertyDescriptor> firstitemsK = PropertyDescriptorsByName[item.Name].ElementAt(0);
-                                    object3 = firstitemsK.Value.GetValue(firstitemsK.Key) as IComparable;
-                                    ExtraValues.Add(item.Name, object3);
+                                    referenceValue = firstitemsK.Value.GetValue(firstitemsK.Key) as IComparable;
+                                    ExtraValues.Add(item.Name, referenceValue);
                                 }
 
                                 PropertyDescriptor pd = PropertyDescriptorsByName[item.Name][component];
 
                                 if (pd != null)
                                 {
-                                    object4 = pd.GetValue(component) as IComparable;
+                                    itemValue = pd.GetValue(component) as IComparable;
 
                                     // If the two values have different runtime types, such as an
                                     // int and a string, the name is dropped from every map and
                                     // from the result, and no comparison is made.
-                                    if (object3 != null && object4 != null && !object3.GetType().Equals(object4.GetType()))
+                                    if (referenceValue != null && itemValue != null && !referenceValue.GetType().Equals(itemValue.GetType()))
                                     {
                                         if (PropertyDescriptorsByName.ContainsKey(item.Name)) PropertyDescriptorsByName.Remove(item.Name);
                                         if (ValidityFlags.ContainsKey(item.Name)) ValidityFlags.Remove(item.Name);
@@ -330,17 +330,17 @@ namespace TagsEditor.PropertyObjects
 
                                 // Same rule as the first-item path: two nulls are equal, one null
                                 // differs, otherwise CompareTo decides.
-                                if (object3 == null && object4 == null)
+                                if (referenceValue == null && itemValue == null)
                                 {
                                     ValidityFlags[item.Name] = true;
                                 }
-                                else if ((object3 != null && object4 == null) || (object3 == null && object4 != null))
+                                else if ((referenceValue != null && itemValue == null) || (referenceValue == null && itemValue != null))
                                 {
                                     ValidityFlags[item.Name] = false;
                                 }
                                 else
                                 {
-                                    ValidityFlags[item.Name] = (object3.CompareTo(object4) == 0);
+                                    ValidityFlags[item.Name] = (referenceValue.CompareTo(itemValue) == 0);
                                 }
                             }
                         }

@@ -405,8 +405,8 @@ namespace TagsEditor.PropertyObjects
 
         private bool ValidateDoubleValue(ValidatedPropEditDouble editor, double? value, ref string errorMessage)
         {
-            double? nullable1;
-            double? nullable2;
+            double? entered;
+            double? bound;
 
             // An empty or unparsable entry arrives as null and is rejected before any range check.
             if (!value.HasValue)
@@ -417,19 +417,19 @@ namespace TagsEditor.PropertyObjects
 
             if (editor == this.m_MaxValue)
             {
-                nullable1 = value;
-                nullable2 = (m_MinValue as PropEditDouble).Value;
+                entered = value;
+                bound = (m_MinValue as PropEditDouble).Value;
                 // This is a lifted comparison: it is true only when both sides have values. A null
                 // bound therefore never blocks the entry.
-                if ((nullable1.GetValueOrDefault() < nullable2.GetValueOrDefault()) && nullable1.HasValue && nullable2.HasValue)
+                if ((entered.GetValueOrDefault() < bound.GetValueOrDefault()) && entered.HasValue && bound.HasValue)
                 {
                     errorMessage = String.Format(StringTable.Error_MaxValueLessThanMinValue, (m_MinValue as PropEditDouble).Value);
                     return false;
                 }
 
-                nullable1 = value;
-                nullable2 = (this.m_InitialValue as PropEditDouble).Value;
-                if ((nullable1.GetValueOrDefault() < nullable2.GetValueOrDefault()) && nullable1.HasValue && nullable2.HasValue)
+                entered = value;
+                bound = (this.m_InitialValue as PropEditDouble).Value;
+                if ((entered.GetValueOrDefault() < bound.GetValueOrDefault()) && entered.HasValue && bound.HasValue)
                 {
                     errorMessage = String.Format(StringTable.Error_MaxValueLessThanInitialValue, (this.m_InitialValue as PropEditDouble).Value);
                     return false;
@@ -440,17 +440,17 @@ namespace TagsEditor.PropertyObjects
             }
             else if (editor == this.m_MinValue)
             {
-                nullable1 = value;
-                nullable2 = (m_MaxValue as PropEditDouble).Value;
-                if ((nullable1.GetValueOrDefault() > nullable2.GetValueOrDefault()) && nullable1.HasValue && nullable2.HasValue)
+                entered = value;
+                bound = (m_MaxValue as PropEditDouble).Value;
+                if ((entered.GetValueOrDefault() > bound.GetValueOrDefault()) && entered.HasValue && bound.HasValue)
                 {
                     errorMessage = String.Format(StringTable.Error_MinValueGreaterThanMaxValue, (m_MaxValue as PropEditDouble).Value);
                     return false;
                 }
 
-                nullable1 = value;
-                nullable2 = (this.m_InitialValue as PropEditDouble).Value;
-                if ((nullable1.GetValueOrDefault() > nullable2.GetValueOrDefault()) && nullable1.HasValue && nullable2.HasValue)
+                entered = value;
+                bound = (this.m_InitialValue as PropEditDouble).Value;
+                if ((entered.GetValueOrDefault() > bound.GetValueOrDefault()) && entered.HasValue && bound.HasValue)
                 {
                     errorMessage = String.Format(StringTable.Error_MinValueGreaterThanInitialValue, (this.m_InitialValue as PropEditDouble).Value);
                     return false;
@@ -462,15 +462,15 @@ namespace TagsEditor.PropertyObjects
 
             // Both bounds are checked for the initial value. The maximum is only consulted when
             // the minimum check passed.
-            nullable1 = value;
-            nullable2 = (this.m_MinValue as PropEditDouble).Value;
-            bool outOfRange = (nullable1.GetValueOrDefault() < nullable2.GetValueOrDefault()) && nullable1.HasValue && nullable2.HasValue;
+            entered = value;
+            bound = (this.m_MinValue as PropEditDouble).Value;
+            bool outOfRange = (entered.GetValueOrDefault() < bound.GetValueOrDefault()) && entered.HasValue && bound.HasValue;
 
             if (!outOfRange)
             {
-                nullable1 = value;
-                nullable2 = (m_MaxValue as PropEditDouble).Value;
-                outOfRange = (nullable1.GetValueOrDefault() > nullable2.GetValueOrDefault()) && nullable1.HasValue && nullable2.HasValue;
+                entered = value;
+                bound = (m_MaxValue as PropEditDouble).Value;
+                outOfRange = (entered.GetValueOrDefault() > bound.GetValueOrDefault()) && entered.HasValue && bound.HasValue;
             }
 
             // For example, with min 0.5 and max 2.5, an entry of 3.0 is rejected and the message
