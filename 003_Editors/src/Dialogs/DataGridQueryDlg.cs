@@ -300,8 +300,7 @@ public partial class DataGridQueryDlg : Window, ITextEditor
     #region Private methods
     private int FindLine(TextEditor textEditor)
     {
-        var log = textEditor.Document.GetLineByOffset(textEditor.CaretOffset).LineNumber;
-        return log;
+        return textEditor.Document.GetLineByOffset(textEditor.CaretOffset).LineNumber;
     }
     #endregion
 }

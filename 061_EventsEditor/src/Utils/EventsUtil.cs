@@ -720,8 +720,7 @@ namespace EventsEditor.Utils
                             logComp.EditorType = "Trigger";
                             logComp.Name = "Triggers";
                             logComp.Path = Paths.EventsPath;
-                            bool comp = logComp.Compile(false);
-                            return comp;
+                            return logComp.Compile(false);
                         }
                         else
                         {

@@ -129,8 +129,7 @@ namespace CalendarScheduling
         public static int GetDayNumber(DayOfWeek dayOfWeek)
         {
             // Maps Sunday to 1 through Saturday to 7, the numbering used in the stored day lists.
-            int num = (int)dayOfWeek + 1;
-            return num;
+            return (int)dayOfWeek + 1;
         }
 
         /// <summary>
@@ -143,27 +142,27 @@ namespace CalendarScheduling
             string delimiter = ";";
             if (string.IsNullOrEmpty((string)e))
                 return result;
-            int num;
+            int delimiterIndex;
             do
             {
-                num = ((string)e).IndexOf(delimiter);
-                int num2;
+                delimiterIndex = ((string)e).IndexOf(delimiter);
+                int number;
                 // No delimiter, or one at the start, converts the whole remaining text, so a
                 // leading ";" makes Convert throw on the input.
-                if (num <= 0)
+                if (delimiterIndex <= 0)
                 {
-                    num2 = Convert.ToInt32((string)e);
+                    number = Convert.ToInt32((string)e);
                 }
                 else
                 {
-                    num2 = Convert.ToInt32(((string)e).Substring(0, num));
+                    number = Convert.ToInt32(((string)e).Substring(0, delimiterIndex));
                     // The rest after the delimiter becomes the new input; a trailing ";" leaves an
                     // empty string for the next pass.
-                    e = ((string)e).Substring(num + 1, ((string)e).Length - (num + 1));
+                    e = ((string)e).Substring(delimiterIndex + 1, ((string)e).Length - (delimiterIndex + 1));
                 }
 
-                result.Add(num2);
-            } while (num > 0);
+                result.Add(number);
+            } while (delimiterIndex > 0);
 
             return result;
         }
@@ -173,8 +172,8 @@ namespace CalendarScheduling
         {
             DateTime now = DateTime.Today.Date;
             DayOfWeek dayOfWeek = now.DayOfWeek;
-            int num = GetDayNumber(dayOfWeek);
-            if (!selectedWeekDays.Contains(num)) return false;
+            int weekDay = GetDayNumber(dayOfWeek);
+            if (!selectedWeekDays.Contains(weekDay)) return false;
 
             // Finds the first day this month with today's weekday.
             DateTime d = new DateTime(now.Year, now.Month, 1);
@@ -182,8 +181,8 @@ namespace CalendarScheduling
 
             // Occurrence number of today's weekday: on the 15th, with the first such weekday on
             // the 1st, 14 days gives 14 / 7 + 1 = 3.
-            int num2 = (int)Math.Floor((now - d).TotalDays) / 7 + 1;
-            return selectedOn.Contains(num2);
+            int occurrence = (int)Math.Floor((now - d).TotalDays) / 7 + 1;
+            return selectedOn.Contains(occurrence);
         }
 
         public static bool IsWeekIntervalDue(int cycleWeek, DateTime evTrigger)

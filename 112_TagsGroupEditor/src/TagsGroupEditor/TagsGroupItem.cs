@@ -276,8 +276,7 @@ namespace TagsGroupEditor
         /// <returns></returns>
         public EditorReference GetEditorReference()
         {
-            EditorReference r = new TagsGroupEditorReference(TagName);
-            return r;
+            return new TagsGroupEditorReference(TagName);
         }
 
         #endregion

@@ -13,8 +13,7 @@ namespace TagsGroupFactories
 
         IDocument IDocumentFactory.Create()
         {
-            TagsGroupDocument doc = new TagsGroupDocument();
-            return doc;
+            return new TagsGroupDocument();
         }
 
         public Type DocumentType
