@@ -93,7 +93,7 @@ namespace GrpcService.Services
         // The tag version the last SetTags saw; a newer one makes the clients reload.
         private static int _savedVersion;
         // Stream and read buffer of the Init/Read/FinalizeGetChartValuesNameVector rpcs, under the
-        // names the chart helpers (065's TagsService.11.cs) use.
+        // names the chart helpers (065's TagsService.ChartHelpers.cs) use.
         private static MemoryStream fileTags;
         private static byte[] dll;
         private static MemoryStream fileStream { get => fileTags; set => fileTags = value; }
