@@ -475,12 +475,12 @@ namespace GrpcService.Services
             {
                 // Clients are notified before the clearing thread starts. The reply returns at
                 // once, without waiting for the thread to finish.
-                DkQyQK0YMaL = true;
+                m_bPendingClearDynVector = true;
                 SendActionInfoToClients(new string[] { request.VectorName }, ActionType.TagMemberRemoved);
-                nIVyQCHOxdt = new Thread(ClearDynamicV);
+                clearDynamicVectorThread = new Thread(ClearDynamicV);
                 // The thread argument is an object array in the order name, IsRemovingTun,
                 // CanPauseUnpause. ClearDynamicV must unpack it in the same order.
-                nIVyQCHOxdt.Start(new object[] { request.VectorName, request.IsRemovingTun, request.CanPauseUnpause });
+                clearDynamicVectorThread.Start(new object[] { request.VectorName, request.IsRemovingTun, request.CanPauseUnpause });
             }
             else
             {

@@ -214,18 +214,18 @@ namespace GrpcService.Services
         private Byte[] ReadProtocolPackage()
         {
             int package_content_length;
-            if (xeDyQhWCMZI == null)
+            if (protocolPackageInputStream == null)
             {
                 return null;
             }
-            if (UFJyQjEPvsg == null)
+            if (protocolPackageBytesArray == null)
             {
                 // The buffer is allocated once and reused, so every call returns the same array
                 // and overwrites what the last call put in it.
-                UFJyQjEPvsg = new Byte[16384];
+                protocolPackageBytesArray = new Byte[16384];
             }
             //Lê o conteúdo do pacote
-            package_content_length = xeDyQhWCMZI.Read(UFJyQjEPvsg, 2, UFJyQjEPvsg.Length - 2);
+            package_content_length = protocolPackageInputStream.Read(protocolPackageBytesArray, 2, protocolPackageBytesArray.Length - 2);
             // Zero or a negative count means nothing was read, and the caller gets null instead of
             // a buffer with a stale header.
             if (package_content_length <= 0)
@@ -235,10 +235,10 @@ namespace GrpcService.Services
             // The first two bytes carry the content length in big-endian order, high byte first.
             // For 300 bytes read, byte 0 is 0x01 and byte 1 is 0x2C. At most 16382 bytes can be
             // read, so the length always fits in these two bytes.
-            UFJyQjEPvsg[0] = (Byte)((package_content_length & 0xFF00) >> 8);
-            UFJyQjEPvsg[1] = (Byte)((package_content_length & 0x00FF));
+            protocolPackageBytesArray[0] = (Byte)((package_content_length & 0xFF00) >> 8);
+            protocolPackageBytesArray[1] = (Byte)((package_content_length & 0x00FF));
 
-            return UFJyQjEPvsg;
+            return protocolPackageBytesArray;
         }
 
         /// <summary>

@@ -38,11 +38,11 @@ namespace GrpcService.Services
 					// it is parsed again for the lookup.
 					if (ptag_name.Current.Indexes.Length > 0)
 					{
-						jWJyQaDq5Hi(ref expr, ptag_name.Current.Indexes);
+						ExpandTagReferences(ref expr, ptag_name.Current.Indexes);
 					}
 					if (ptag_name.Current.Member != null && ptag_name.Current.Member.Indexes.Length > 0)
 					{
-						jWJyQaDq5Hi(ref expr, ptag_name.Current.Member.Indexes);
+						ExpandTagReferences(ref expr, ptag_name.Current.Member.Indexes);
 					}
 
 					// The expression is parsed again because its index parts may have changed
@@ -81,7 +81,7 @@ namespace GrpcService.Services
 		/// </summary>
 		static long GetMaxIndexStreams()
 		{
-			return OO2yQxxEVbv++;
+			return lastUsedStreamKey++;
 		}
 
 		/// <summary>
@@ -167,9 +167,9 @@ namespace GrpcService.Services
 				Serializer.Serialize<ServiceCommonTypes.Tags.ChangedItemDownload[]>(mem, items);
 				// The stream is rewound so that the first Consume call reads from the start.
 				mem.Seek(0, System.IO.SeekOrigin.Begin);
-				lock (VU9yQP6Q0sj)
+				lock (streams)
 				{
-					VU9yQP6Q0sj.Add(idStream, mem);
+					streams.Add(idStream, mem);
 				}
 
 				if (items != null)
@@ -214,9 +214,9 @@ namespace GrpcService.Services
 		private byte[] ReturnByteOfDownloadStream(long id)
         {
 			System.IO.MemoryStream stream;
-			lock (VU9yQP6Q0sj)
+			lock (streams)
 			{
-				if (!VU9yQP6Q0sj.TryGetValue(id, out stream)) {
+				if (!streams.TryGetValue(id, out stream)) {
 					return null;
 				}
 			}
@@ -248,15 +248,15 @@ namespace GrpcService.Services
 		public override Task<FinalizeDownloadAllTagsReply> FinalizeDownloadAllTags(FinalizeDownloadAllTagsRequest request, ServerCallContext context)
 		{
 			var id = request.Id;
-			lock (VU9yQP6Q0sj)
-			if (VU9yQP6Q0sj.ContainsKey(id))
+			lock (streams)
+			if (streams.ContainsKey(id))
 			{
-				var stream = VU9yQP6Q0sj[id];
+				var stream = streams[id];
 				stream.Flush();
 				stream.Close();
 				stream.Dispose();
 				stream = null;
-				VU9yQP6Q0sj.Remove(id);
+				streams.Remove(id);
 			}
 
 			return Task.FromResult(new FinalizeDownloadAllTagsReply());
@@ -277,28 +277,28 @@ namespace GrpcService.Services
 		/// </summary>
 		public static void RemoveEventReply(Kernel.Tag.IEvent ev)
 		{
-			if (wk8yQt1HgIH != null && lWuyQlHMAwN != null && !(ev is null))
+			if (dicTagSubscriptions != null && dicSubscriptions != null && !(ev is null))
 			{
-				lock (lWuyQlHMAwN)
+				lock (dicSubscriptions)
 				{
-					if (lWuyQlHMAwN.ContainsKey(ev.Id))
+					if (dicSubscriptions.ContainsKey(ev.Id))
 					{
-						if (lWuyQlHMAwN[ev.Id] == 1)
+						if (dicSubscriptions[ev.Id] == 1)
 						{
-							lWuyQlHMAwN.Remove(ev.Id);
+							dicSubscriptions.Remove(ev.Id);
 						}
 						else
 						{
-							lWuyQlHMAwN[ev.Id] = lWuyQlHMAwN[ev.Id] - 1;
+							dicSubscriptions[ev.Id] = dicSubscriptions[ev.Id] - 1;
 						}
 					}
 				}
-				var p = wk8yQt1HgIH.FirstOrDefault(bv => bv.Value == ev);
+				var p = dicTagSubscriptions.FirstOrDefault(bv => bv.Value == ev);
 				if (p.Key != null)
 				{
-					lock (wk8yQt1HgIH)
+					lock (dicTagSubscriptions)
 					{
-						wk8yQt1HgIH.Remove(p.Key);
+						dicTagSubscriptions.Remove(p.Key);
 					}
 				}
             }
@@ -338,7 +338,7 @@ namespace GrpcService.Services
 					tags = null;
 					properties = null;
 
-					retValue = fHayQeyqhJh(mapTags, request.ViewerId);
+					retValue = GetChangeItemsFromDict(mapTags, request.ViewerId);
 				}
 			}
 			catch

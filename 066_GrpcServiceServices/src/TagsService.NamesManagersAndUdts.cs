@@ -32,11 +32,11 @@ public partial class TagsService : Tags.TagsBase
         {
             // The stream lives in an instance field so that later Read and Finalize calls see it.
             // Each Init replaces whatever stream was there before.
-            j7GyQ7rBWSi = new MemoryStream();
-            Serializer.Serialize(j7GyQ7rBWSi, tagsNames);
+            allTagsNameInputStream = new MemoryStream();
+            Serializer.Serialize(allTagsNameInputStream, tagsNames);
             // Serializing leaves the position at the end. Rewinding lets the first Read return
             // data instead of 0.
-            j7GyQ7rBWSi.Seek(0, SeekOrigin.Begin);
+            allTagsNameInputStream.Seek(0, SeekOrigin.Begin);
             result = true;
         }
         catch
@@ -63,15 +63,15 @@ public partial class TagsService : Tags.TagsBase
     {
         // The null check makes Finalize harmless when it is called twice or without a successful
         // Init.
-        if (j7GyQ7rBWSi != null)
+        if (allTagsNameInputStream != null)
         {
-            j7GyQ7rBWSi.Flush();
-            j7GyQ7rBWSi.Close();
-            j7GyQ7rBWSi.Dispose();
-            j7GyQ7rBWSi = null;
+            allTagsNameInputStream.Flush();
+            allTagsNameInputStream.Close();
+            allTagsNameInputStream.Dispose();
+            allTagsNameInputStream = null;
             // The chunk buffer is dropped together with the stream, so the next session starts
             // from a new buffer.
-            PW5yQ0vEGvH = null;
+            allTagsNameOutputBytesArray = null;
         }
         return Task.FromResult(new FinalizeRetrieveAllTagsNameReply());
     }
@@ -108,9 +108,9 @@ public partial class TagsService : Tags.TagsBase
             }
             try
             {
-                sXyyQIXeICe = new MemoryStream();
-                Serializer.Serialize(sXyyQIXeICe, tagNames);
-                sXyyQIXeICe.Seek(0, SeekOrigin.Begin);
+                tagsNameByManagerInputStream = new MemoryStream();
+                Serializer.Serialize(tagsNameByManagerInputStream, tagNames);
+                tagsNameByManagerInputStream.Seek(0, SeekOrigin.Begin);
                 result = true;
             }
             catch
@@ -133,13 +133,13 @@ public partial class TagsService : Tags.TagsBase
     
     public override Task<FinalizeRetrieveTagsNameByManagerReply> FinalizeRetrieveTagsNameByManager(FinalizeRetrieveTagsNameByManagerRequest request, ServerCallContext context)
     {
-        if (sXyyQIXeICe != null)
+        if (tagsNameByManagerInputStream != null)
         {
-            sXyyQIXeICe.Flush();
-            sXyyQIXeICe.Close();
-            sXyyQIXeICe.Dispose();
-            sXyyQIXeICe = null;
-            c5JyQH6SWTU = null;
+            tagsNameByManagerInputStream.Flush();
+            tagsNameByManagerInputStream.Close();
+            tagsNameByManagerInputStream.Dispose();
+            tagsNameByManagerInputStream = null;
+            tagsNameByManagerOutputBytesArray = null;
         }
         return Task.FromResult(new FinalizeRetrieveTagsNameByManagerReply());
     }
@@ -174,9 +174,9 @@ public partial class TagsService : Tags.TagsBase
             }
             try
             {
-                y7xyQZ3in8y = new MemoryStream();
-                Serializer.Serialize(y7xyQZ3in8y, tagsType);
-                y7xyQZ3in8y.Seek(0, SeekOrigin.Begin);
+                tagsNameTypeByManagerInputStream = new MemoryStream();
+                Serializer.Serialize(tagsNameTypeByManagerInputStream, tagsType);
+                tagsNameTypeByManagerInputStream.Seek(0, SeekOrigin.Begin);
                 result = true;
             }
             catch
@@ -199,13 +199,13 @@ public partial class TagsService : Tags.TagsBase
     
     public override Task<FinalizeRetrieveTagsNameTypeByManagerReply> FinalizeRetrieveTagsNameTypeByManager(FinalizeRetrieveTagsNameTypeByManagerRequest request, ServerCallContext context)
     {
-        if (y7xyQZ3in8y != null)
+        if (tagsNameTypeByManagerInputStream != null)
         {
-            y7xyQZ3in8y.Flush();
-            y7xyQZ3in8y.Close();
-            y7xyQZ3in8y.Dispose();
-            y7xyQZ3in8y = null;
-            ScUyQYkUsTl = null;
+            tagsNameTypeByManagerInputStream.Flush();
+            tagsNameTypeByManagerInputStream.Close();
+            tagsNameTypeByManagerInputStream.Dispose();
+            tagsNameTypeByManagerInputStream = null;
+            tagsNameTypeByManagerOutputBytesArray = null;
         }
         return Task.FromResult(new FinalizeRetrieveTagsNameTypeByManagerReply());
     }
@@ -218,23 +218,23 @@ public partial class TagsService : Tags.TagsBase
         int read;
         // Null before the matching Init, after a failed Init, or after Finalize. In each case the
         // RPC sends an empty reply.
-        if (y7xyQZ3in8y == null) { return null; }
-        if (ScUyQYkUsTl == null)
+        if (tagsNameTypeByManagerInputStream == null) { return null; }
+        if (tagsNameTypeByManagerOutputBytesArray == null)
         {
             // The buffer is made once per session and reused for every chunk. Finalize clears it
             // so the next session allocates a new one.
-            ScUyQYkUsTl = new byte[16384];
+            tagsNameTypeByManagerOutputBytesArray = new byte[16384];
         }
         // The payload starts at offset 2, so one chunk carries at most 16382 bytes. That count
         // always fits the two-byte header below. A zero result means the stream is used up, and
         // the caller gets null.
-        if ((read = y7xyQZ3in8y.Read(ScUyQYkUsTl, 2, ScUyQYkUsTl.Length - 2)) <= 0) { return null; }
+        if ((read = tagsNameTypeByManagerInputStream.Read(tagsNameTypeByManagerOutputBytesArray, 2, tagsNameTypeByManagerOutputBytesArray.Length - 2)) <= 0) { return null; }
         // The header is the chunk length, big-endian. For 300 bytes read, byte 0 is 0x01 and byte
         // 1 is 0x2C. The whole 16384-byte array is returned, so bytes past 2 + length can still
         // hold data from an earlier chunk. The client must trim by the header.
-        ScUyQYkUsTl[0] = (byte)((read & 0xFF00) >> 8);
-        ScUyQYkUsTl[1] = (byte)(read & 0x00FF);
-        return ScUyQYkUsTl;
+        tagsNameTypeByManagerOutputBytesArray[0] = (byte)((read & 0xFF00) >> 8);
+        tagsNameTypeByManagerOutputBytesArray[1] = (byte)(read & 0x00FF);
+        return tagsNameTypeByManagerOutputBytesArray;
     }
 
     /// <summary>
@@ -271,9 +271,9 @@ public partial class TagsService : Tags.TagsBase
         }
         try
         {
-            IQ7yQAZqTUW = new MemoryStream();
-            Serializer.Serialize(IQ7yQAZqTUW, tagsNames.ToArray());
-            IQ7yQAZqTUW.Seek(0, SeekOrigin.Begin);
+            dynamicTagsNamesInputStream = new MemoryStream();
+            Serializer.Serialize(dynamicTagsNamesInputStream, tagsNames.ToArray());
+            dynamicTagsNamesInputStream.Seek(0, SeekOrigin.Begin);
             result = true;
         }
         catch
@@ -302,13 +302,13 @@ public partial class TagsService : Tags.TagsBase
     
     public override Task<FinalizeRetrieveDynamicTagsNamesReply> FinalizeRetrieveDynamicTagsNames(FinalizeRetrieveDynamicTagsNamesRequest request, ServerCallContext context)
     {
-        if (IQ7yQAZqTUW != null)
+        if (dynamicTagsNamesInputStream != null)
         {
-            IQ7yQAZqTUW.Flush();
-            IQ7yQAZqTUW.Close();
-            IQ7yQAZqTUW.Dispose();
-            IQ7yQAZqTUW = null;
-            tixyQbDujox = null;
+            dynamicTagsNamesInputStream.Flush();
+            dynamicTagsNamesInputStream.Close();
+            dynamicTagsNamesInputStream.Dispose();
+            dynamicTagsNamesInputStream = null;
+            dynamicTagsNamesOutputBytesArray = null;
         }
         return Task.FromResult(new FinalizeRetrieveDynamicTagsNamesReply());
     }
@@ -329,9 +329,9 @@ public partial class TagsService : Tags.TagsBase
         
         try
         {
-            UA1yQ5lMksl = new MemoryStream();
-            Serializer.Serialize(UA1yQ5lMksl, managesNames);
-            UA1yQ5lMksl.Seek(0, SeekOrigin.Begin);
+            managersInputStream = new MemoryStream();
+            Serializer.Serialize(managersInputStream, managesNames);
+            managersInputStream.Seek(0, SeekOrigin.Begin);
             result = true;
         }
         catch
@@ -354,13 +354,13 @@ public partial class TagsService : Tags.TagsBase
     
     public override Task<FinalizeGetManagersReply> FinalizeGetManagers(FinalizeGetManagersRequest request, ServerCallContext context)
     {
-        if (UA1yQ5lMksl != null)
+        if (managersInputStream != null)
         {
-            UA1yQ5lMksl.Flush();
-            UA1yQ5lMksl.Close();
-            UA1yQ5lMksl.Dispose();
-            UA1yQ5lMksl = null;
-            xDLyQm4lRjM = null;
+            managersInputStream.Flush();
+            managersInputStream.Close();
+            managersInputStream.Dispose();
+            managersInputStream = null;
+            managersAndUdtsOutputBytesArray = null;
         }
         return Task.FromResult(new FinalizeGetManagersReply());
     }
@@ -375,9 +375,9 @@ public partial class TagsService : Tags.TagsBase
         var udts = TagManager.UDTList.ToArray();
         try
         {
-            y5XyQuhQN5q = new MemoryStream();
-            Serializer.Serialize(y5XyQuhQN5q, udts);
-            y5XyQuhQN5q.Seek(0, SeekOrigin.Begin);
+            udtsInputStream = new MemoryStream();
+            Serializer.Serialize(udtsInputStream, udts);
+            udtsInputStream.Seek(0, SeekOrigin.Begin);
             result = true;
         }
         catch
@@ -400,13 +400,13 @@ public partial class TagsService : Tags.TagsBase
     
     public override Task<FinalizeGetUDTsReply> FinalizeGetUDTs(FinalizeGetUDTsRequest request, ServerCallContext context)
     {
-        if (y5XyQuhQN5q != null)
+        if (udtsInputStream != null)
         {
-            y5XyQuhQN5q.Flush();
-            y5XyQuhQN5q.Close();
-            y5XyQuhQN5q.Dispose();
-            y5XyQuhQN5q = null;
-            xDLyQm4lRjM = null;
+            udtsInputStream.Flush();
+            udtsInputStream.Close();
+            udtsInputStream.Dispose();
+            udtsInputStream = null;
+            managersAndUdtsOutputBytesArray = null;
         }
         return Task.FromResult(new FinalizeGetUDTsReply());
     }
@@ -418,15 +418,15 @@ public partial class TagsService : Tags.TagsBase
     public byte[] ReadAllTagsName()
     {
         int read;
-        if (j7GyQ7rBWSi == null) { return null; }
-        if (PW5yQ0vEGvH == null)
+        if (allTagsNameInputStream == null) { return null; }
+        if (allTagsNameOutputBytesArray == null)
         {
-            PW5yQ0vEGvH = new byte[16384];
+            allTagsNameOutputBytesArray = new byte[16384];
         }
-        if ((read = j7GyQ7rBWSi.Read(PW5yQ0vEGvH, 2, PW5yQ0vEGvH.Length - 2)) <= 0) { return null; }
-        PW5yQ0vEGvH[0] = (byte)((read & 0xFF00) >> 8);
-        PW5yQ0vEGvH[1] = (byte)(read & 0x00FF);
-        return PW5yQ0vEGvH;
+        if ((read = allTagsNameInputStream.Read(allTagsNameOutputBytesArray, 2, allTagsNameOutputBytesArray.Length - 2)) <= 0) { return null; }
+        allTagsNameOutputBytesArray[0] = (byte)((read & 0xFF00) >> 8);
+        allTagsNameOutputBytesArray[1] = (byte)(read & 0x00FF);
+        return allTagsNameOutputBytesArray;
     }
     
     /// <summary>
@@ -436,15 +436,15 @@ public partial class TagsService : Tags.TagsBase
     public byte[] ReadTagsNameByManager()
     {
         int read;
-        if (sXyyQIXeICe == null) { return null; }
-        if (c5JyQH6SWTU == null)
+        if (tagsNameByManagerInputStream == null) { return null; }
+        if (tagsNameByManagerOutputBytesArray == null)
         {
-            c5JyQH6SWTU = new byte[16384];
+            tagsNameByManagerOutputBytesArray = new byte[16384];
         }
-        if ((read = sXyyQIXeICe.Read(c5JyQH6SWTU, 2, c5JyQH6SWTU.Length - 2)) <= 0) { return null; }
-        c5JyQH6SWTU[0] = (byte)((read & 0xFF00) >> 8);
-        c5JyQH6SWTU[1] = (byte)(read & 0x00FF);
-        return c5JyQH6SWTU;
+        if ((read = tagsNameByManagerInputStream.Read(tagsNameByManagerOutputBytesArray, 2, tagsNameByManagerOutputBytesArray.Length - 2)) <= 0) { return null; }
+        tagsNameByManagerOutputBytesArray[0] = (byte)((read & 0xFF00) >> 8);
+        tagsNameByManagerOutputBytesArray[1] = (byte)(read & 0x00FF);
+        return tagsNameByManagerOutputBytesArray;
     }
 
     /// <summary>
@@ -454,15 +454,15 @@ public partial class TagsService : Tags.TagsBase
     public byte[] ReadDynamicTagsNames()
     {
         int read;
-        if (IQ7yQAZqTUW == null) { return null; }
-        if (tixyQbDujox == null)
+        if (dynamicTagsNamesInputStream == null) { return null; }
+        if (dynamicTagsNamesOutputBytesArray == null)
         {
-            tixyQbDujox = new byte[16384];
+            dynamicTagsNamesOutputBytesArray = new byte[16384];
         }
-        if ((read = IQ7yQAZqTUW.Read(tixyQbDujox, 2, tixyQbDujox.Length - 2)) <= 0) { return null; }
-        tixyQbDujox[0] = (byte)((read & 0xFF00) >> 8);
-        tixyQbDujox[1] = (byte)(read & 0x00FF);
-        return tixyQbDujox;
+        if ((read = dynamicTagsNamesInputStream.Read(dynamicTagsNamesOutputBytesArray, 2, dynamicTagsNamesOutputBytesArray.Length - 2)) <= 0) { return null; }
+        dynamicTagsNamesOutputBytesArray[0] = (byte)((read & 0xFF00) >> 8);
+        dynamicTagsNamesOutputBytesArray[1] = (byte)(read & 0x00FF);
+        return dynamicTagsNamesOutputBytesArray;
     }
     
     /// <summary>
@@ -472,14 +472,14 @@ public partial class TagsService : Tags.TagsBase
     public byte[] ReadAllManagers()
     {
         int read;
-        if (UA1yQ5lMksl == null) { return null; }
-        if (xDLyQm4lRjM == null)
+        if (managersInputStream == null) { return null; }
+        if (managersAndUdtsOutputBytesArray == null)
         {
-            xDLyQm4lRjM = new byte[16384];
+            managersAndUdtsOutputBytesArray = new byte[16384];
         }
-        if ((read = UA1yQ5lMksl.Read(xDLyQm4lRjM, 2, xDLyQm4lRjM.Length - 2)) <= 0) { return null; }
-        xDLyQm4lRjM[0] = (byte)((read & 0xFF00) >> 8);
-        xDLyQm4lRjM[1] = (byte)(read & 0x00FF);
-        return xDLyQm4lRjM;
+        if ((read = managersInputStream.Read(managersAndUdtsOutputBytesArray, 2, managersAndUdtsOutputBytesArray.Length - 2)) <= 0) { return null; }
+        managersAndUdtsOutputBytesArray[0] = (byte)((read & 0xFF00) >> 8);
+        managersAndUdtsOutputBytesArray[1] = (byte)(read & 0x00FF);
+        return managersAndUdtsOutputBytesArray;
     }
 }

@@ -27,18 +27,18 @@ namespace GrpcService.Services
         public byte[] ReadAllUDTs()
         {
             int length;
-            if (y5XyQuhQN5q == null)
+            if (udtsInputStream == null)
                 return null;
-            if (xDLyQm4lRjM != null)
+            if (managersAndUdtsOutputBytesArray != null)
             {
-                length = y5XyQuhQN5q.Read(xDLyQm4lRjM, 2, (xDLyQm4lRjM.Length - 2));
+                length = udtsInputStream.Read(managersAndUdtsOutputBytesArray, 2, (managersAndUdtsOutputBytesArray.Length - 2));
 
                 if (length > 0)
                 {
                     // High byte first. Example: length 300 (0x012C) stores 0x01 then 0x2C. Only
                     // the low 16 bits are kept, which the 16 KB buffer keeps within range.
-                    xDLyQm4lRjM[0] = (byte)((length & 0xFF00) >> 8);
-                    xDLyQm4lRjM[1] = (byte)((length & 0x00FF));
+                    managersAndUdtsOutputBytesArray[0] = (byte)((length & 0xFF00) >> 8);
+                    managersAndUdtsOutputBytesArray[1] = (byte)((length & 0x00FF));
                 }
                 else
                     return null;
@@ -47,18 +47,18 @@ namespace GrpcService.Services
             {
                 // The buffer is allocated on the first call only; later calls reuse it, so its
                 // size is fixed at 16384 bytes, leaving 16382 for data.
-                xDLyQm4lRjM = new byte[1024 * 16];
-                length = y5XyQuhQN5q.Read(xDLyQm4lRjM, 2, (xDLyQm4lRjM.Length - 2));
+                managersAndUdtsOutputBytesArray = new byte[1024 * 16];
+                length = udtsInputStream.Read(managersAndUdtsOutputBytesArray, 2, (managersAndUdtsOutputBytesArray.Length - 2));
                 if (length > 0)
                 {
-                    xDLyQm4lRjM[0] = (byte)((length & 0xFF00) >> 8);
-                    xDLyQm4lRjM[1] = (byte)((length & 0x00FF));
+                    managersAndUdtsOutputBytesArray[0] = (byte)((length & 0xFF00) >> 8);
+                    managersAndUdtsOutputBytesArray[1] = (byte)((length & 0x00FF));
                 }
                 else
                     return null;
             }
 
-            return xDLyQm4lRjM;
+            return managersAndUdtsOutputBytesArray;
         }
 
         public override Task<CreateTagDocumentReply> CreateTagDocument(CreateTagDocumentRequest request, ServerCallContext context)
@@ -168,19 +168,19 @@ namespace GrpcService.Services
         }
         public override Task<RegisterClientCallbackReply> RegisterClientCallback(RegisterClientCallbackRequest request, ServerCallContext context)
         {
-            // Both callback lists change under the lock on Ld7yQzKKCM6, so a register and an
-            // unregister cannot interleave halfway between the two lists. The rchyX6MRILS lock is
+            // Both callback lists change under the lock on lstCallback, so a register and an
+            // unregister cannot interleave halfway between the two lists. The lstCallbacksResult lock is
             // also held so a broadcast does not iterate the list while it changes.
-            lock (Ld7yQzKKCM6)
+            lock (lstCallback)
             {
                 // Outside a WCF operation OperationContext.Current is null; the call then does
                 // nothing and still replies with success.
                 if (OperationContext.Current != null)
                 {
-                    lock (rchyX6MRILS)
+                    lock (lstCallbacksResult)
                     {
-                        Ld7yQzKKCM6.Add(OperationContext.Current.GetCallbackChannel<ITagChangedCallback>());
-                        rchyX6MRILS.Add(OperationContext.Current.GetCallbackChannel<ITagChangedCallback>());
+                        lstCallback.Add(OperationContext.Current.GetCallbackChannel<ITagChangedCallback>());
+                        lstCallbacksResult.Add(OperationContext.Current.GetCallbackChannel<ITagChangedCallback>());
                     }
                 }
             }
@@ -188,16 +188,16 @@ namespace GrpcService.Services
         }
         public override Task<UnregisterClientCallbackReply> UnregisterClientCallback(UnregisterClientCallbackRequest request, ServerCallContext context)
         {
-            lock (Ld7yQzKKCM6)
+            lock (lstCallback)
             {
                 if (OperationContext.Current != null)
                 {
                     // Remove matches by callback channel, so a client not registered, or
                     // registered under a different channel, is left as it is without error.
-                    lock (rchyX6MRILS)
+                    lock (lstCallbacksResult)
                     {
-                        Ld7yQzKKCM6.Remove(OperationContext.Current.GetCallbackChannel<ITagChangedCallback>());
-                        rchyX6MRILS.Remove(OperationContext.Current.GetCallbackChannel<ITagChangedCallback>());
+                        lstCallback.Remove(OperationContext.Current.GetCallbackChannel<ITagChangedCallback>());
+                        lstCallbacksResult.Remove(OperationContext.Current.GetCallbackChannel<ITagChangedCallback>());
                     }
                 }
             }
@@ -210,16 +210,16 @@ namespace GrpcService.Services
         /// </summary>
         public static void SendActionInfoToClients(string[] tagNames, ActionType action)
         {
-            if (rchyX6MRILS == null)
+            if (lstCallbacksResult == null)
                 return;
             bool locked = false;
             // The local reference stays fixed for the lock and the loop, so the Monitor.Exit in
             // the finally block releases the same object that was entered, even if the field is
             // later replaced.
-            PHIObservableCollection<ITagChangedCallback> copy_ClientsCallback = rchyX6MRILS;
+            PHIObservableCollection<ITagChangedCallback> copy_ClientsCallback = lstCallbacksResult;
             try
             {
-                // This lock is on the rchyX6MRILS collection, which register and unregister also
+                // This lock is on the lstCallbacksResult collection, which register and unregister also
                 // take, so the two paths exclude each other.
                 Monitor.Enter(copy_ClientsCallback, ref locked);
                 int index = 0;
@@ -253,7 +253,7 @@ namespace GrpcService.Services
                     }
                     catch
                     {
-                        rchyX6MRILS.Remove(st);
+                        lstCallbacksResult.Remove(st);
                     }
                 }
             }

@@ -86,7 +86,7 @@ namespace GrpcService.Services
 
                 // The stream stays stored under this id until FinalizeGetPropertiesFromTags
                 // removes it. Until then it holds the whole serialized snapshot in memory.
-                VgyyQFNLNb3.Add(id, ms);
+                propertiesStreams.Add(id, ms);
 
                 if (results != null)
                 {
@@ -131,7 +131,7 @@ namespace GrpcService.Services
                 Serializer.Serialize(ms, results);
                 ms.Seek(0, SeekOrigin.Begin);
 
-                VgyyQFNLNb3.Add(id, ms);
+                propertiesStreams.Add(id, ms);
 
                 if (results != null)
                 {
@@ -171,16 +171,16 @@ namespace GrpcService.Services
 
             // Finalizing an unknown or already removed id does nothing, so calling it twice is
             // harmless.
-            if (VgyyQFNLNb3.ContainsKey(request.Id))
+            if (propertiesStreams.ContainsKey(request.Id))
             {
-                var ms = VgyyQFNLNb3[request.Id];
+                var ms = propertiesStreams[request.Id];
 
                 ms.Flush();
                 ms.Close();
                 ms.Dispose();
                 ms = null;
 
-                VgyyQFNLNb3.Remove(request.Id);
+                propertiesStreams.Remove(request.Id);
             }
 
             return Task.FromResult(new FinalizeGetPropertiesFromTagsReply());
@@ -416,9 +416,9 @@ namespace GrpcService.Services
             // array size.
             const int bufferSize = 1500000;
 
-            if (VgyyQFNLNb3.ContainsKey(id))
+            if (propertiesStreams.ContainsKey(id))
             {
-                var ms = VgyyQFNLNb3[id];
+                var ms = propertiesStreams[id];
 
                 if (ms != null)
                 {
@@ -464,7 +464,7 @@ namespace GrpcService.Services
         {
             // Ids increase atomically from the shared counter and are never reused while the
             // service lives.
-            return Interlocked.Increment(ref iyEyQg1XDvQ);
+            return Interlocked.Increment(ref lastPropertiesStreamId);
         }
 
         #endregion

@@ -74,21 +74,12 @@ namespace GrpcService.Services
         private List<ITagChangedCallback> lstCallback = new List<ITagChangedCallback>();
         private static PHIObservableCollection<ITagChangedCallback> lstCallbacksResult = new PHIObservableCollection<ITagChangedCallback>();
 
-        // The same state under the names the other parts of the class use.
-        private static Dictionary<TagKey, IEvent> wk8yQt1HgIH => dicTagSubscriptions;
-        private static Dictionary<int, int> lWuyQlHMAwN => dicSubscriptions;
-        private static Dictionary<long, MemoryStream> VU9yQP6Q0sj => streams;
-        private static long OO2yQxxEVbv { get => lastUsedStreamKey; set => lastUsedStreamKey = value; }
-        private List<ITagChangedCallback> Ld7yQzKKCM6 => lstCallback;
-        private static PHIObservableCollection<ITagChangedCallback> rchyX6MRILS => lstCallbacksResult;
-
-        // Streams, read buffers and state of the Init/Read/Finalize rpcs that had no declaration.
-        private static MemoryStream IQ7yQAZqTUW, UA1yQ5lMksl, j7GyQ7rBWSi, sXyyQIXeICe, y5XyQuhQN5q, y7xyQZ3in8y, xeDyQhWCMZI;
-        private static byte[] PW5yQ0vEGvH, ScUyQYkUsTl, UFJyQjEPvsg, c5JyQH6SWTU, tixyQbDujox, xDLyQm4lRjM;
-        private static Dictionary<long, MemoryStream> VgyyQFNLNb3 = new Dictionary<long, MemoryStream>();
-        private static long iyEyQg1XDvQ;
-        private static bool DkQyQK0YMaL { get => m_bPendingClearDynVector; set => m_bPendingClearDynVector = value; }
-        private static Thread nIVyQCHOxdt;
+        // Streams, read buffers and state of the Init/Read/Finalize rpcs.
+        private static MemoryStream dynamicTagsNamesInputStream, managersInputStream, allTagsNameInputStream, tagsNameByManagerInputStream, udtsInputStream, tagsNameTypeByManagerInputStream, protocolPackageInputStream;
+        private static byte[] allTagsNameOutputBytesArray, tagsNameTypeByManagerOutputBytesArray, protocolPackageBytesArray, tagsNameByManagerOutputBytesArray, dynamicTagsNamesOutputBytesArray, managersAndUdtsOutputBytesArray;
+        private static Dictionary<long, MemoryStream> propertiesStreams = new Dictionary<long, MemoryStream>();
+        private static long lastPropertiesStreamId;
+        private static Thread clearDynamicVectorThread;
         private static Dictionary<string, List<StateInfoWithTypeServer>> LoadStateInfo => dicCurrentValuesOfSubscriptions;
         // The tag version the last SetTags saw; a newer one makes the clients reload.
         private static int _savedVersion;
@@ -99,8 +90,6 @@ namespace GrpcService.Services
         private static MemoryStream fileStream { get => fileTags; set => fileTags = value; }
         private static byte[] pendingBuffer { get => dll; set => dll = value; }
         private void ClearDynamicV(object param) => AsyncClearDynamicVector(param);
-        private ChangedItem[] fHayQeyqhJh(Dictionary<string, List<byte>> dic, string viewerId) => GetChangeItemsFromDict(dic, viewerId);
-        private void jWJyQaDq5Hi(ref string name, string[] indexes) => ExpandTagReferences(ref name, indexes);
         private string[] GetChartAxis(string tagName, string serieName) => ResolveTagNames(tagName, serieName);
         private byte[] GetFile() => ReadFileChunk();
         #endregion Attributes
