@@ -27,7 +27,7 @@ namespace GrpcService.Services
                 RedundancyHelper.MasterInfo.MasterPort = request.MasterPort;
             }
 
-            AGhyJc1Ify0();
+            HandleActivateRedundancy();
 
             var tag = TagManager.GetSystemTag("RedundancyActivated");
             if (tag != null)
@@ -43,92 +43,89 @@ namespace GrpcService.Services
         }
 
         #region GetDiscrepantHistory
-        private static GetDiscrepantHistoryHandler zY7yQO3dg13 { get => GetDiscrepantHistory; set => GetDiscrepantHistory = value; }
 
         //Define o evento a ser chamado pelo cliente
         private static Dictionary<string, List<HistoryItem>> InvokeOnGetDiscrepantHistory(List<string> tags, DateTime start, DateTime end)
-            => zY7yQO3dg13 != null ? zY7yQO3dg13(tags, start, end) : new Dictionary<string, List<HistoryItem>>();
+            => GetDiscrepantHistory != null ? GetDiscrepantHistory(tags, start, end) : new Dictionary<string, List<HistoryItem>>();
 
         public static void RegisterOnGetDiscrepantHistory(GetDiscrepantHistoryHandler handler)
         {
-            if (zY7yQO3dg13 != null)
+            if (GetDiscrepantHistory != null)
                 UnregisterOnGetDiscrepantHistory(handler);
 
-            zY7yQO3dg13 += handler;
+            GetDiscrepantHistory += handler;
         }
 
         public static void UnregisterOnGetDiscrepantHistory(GetDiscrepantHistoryHandler handler)
         {
-            if (zY7yQO3dg13 == null)
+            if (GetDiscrepantHistory == null)
                 return;
 
-            var delegates = zY7yQO3dg13.GetInvocationList();
+            var delegates = GetDiscrepantHistory.GetInvocationList();
             for (var i = 0; i < delegates.Length; i++)
             {
                 var subs = delegates[i];
                 if (subs.Method == handler.Method)
-                    zY7yQO3dg13 -= handler;
+                    GetDiscrepantHistory -= handler;
             }
         }
         #endregion
 
 
         #region GetDiscrepantAlarm
-        private static GetDiscrepantAlarmHandler quTyQvtViJd { get => GetDiscrepantAlarm; set => GetDiscrepantAlarm = value; }
 
         //Define o evento a ser chamado pelo cliente
         private static Dictionary<string, List<AlarmEngItem>> InvokeOnGetDiscrepantAlarm(List<string> tags, DateTime start, DateTime end)
-            => quTyQvtViJd != null ? quTyQvtViJd(tags, start, end) : new Dictionary<string, List<AlarmEngItem>>();
+            => GetDiscrepantAlarm != null ? GetDiscrepantAlarm(tags, start, end) : new Dictionary<string, List<AlarmEngItem>>();
 
         public static void RegisterOnGetDiscrepantAlarm(GetDiscrepantAlarmHandler handler)
         {
-            if (quTyQvtViJd != null)
+            if (GetDiscrepantAlarm != null)
                 UnregisterOnGetDiscrepantAlarm(handler);
 
-            quTyQvtViJd += handler;
+            GetDiscrepantAlarm += handler;
         }
 
         public static void UnregisterOnGetDiscrepantAlarm(GetDiscrepantAlarmHandler handler)
         {
-            if (quTyQvtViJd == null)
+            if (GetDiscrepantAlarm == null)
                 return;
 
-            var delegates = quTyQvtViJd.GetInvocationList();
+            var delegates = GetDiscrepantAlarm.GetInvocationList();
             for (var i = 0; i < delegates.Length; i++)
             {
                 var subs = delegates[i];
                 if (subs.Method == handler.Method)
-                    quTyQvtViJd -= handler;
+                    GetDiscrepantAlarm -= handler;
             }
         }
         #endregion
 
         #region GetDiscrepantEvent
-        private static GetDiscrepantEventHandler T8NyQfri4Rr { get => GetDiscrepantEvent; set => GetDiscrepantEvent = value; }
 
         //Define o evento a ser chamado pelo cliente
         private static List<EventEngItem> InvokeOnGetDiscrepantEvents(List<string> tags, DateTime start, DateTime end)
-            => T8NyQfri4Rr != null ? T8NyQfri4Rr(start, end) : new List<EventEngItem>();
+            => GetDiscrepantEvent != null ? GetDiscrepantEvent(start, end) : new List<EventEngItem>();
 
         public static void RegisterOnGetDiscrepantEvent(GetDiscrepantEventHandler handler)
         {
-            if (T8NyQfri4Rr != null)
+            if (GetDiscrepantEvent != null)
                 UnregisterOnGetDiscrepantEvent(handler);
 
-            T8NyQfri4Rr += handler;
+            GetDiscrepantEvent += handler;
         }
 
         public static void UnregisterOnGetDiscrepantEvent(GetDiscrepantEventHandler handler)
         {
-            if (T8NyQfri4Rr == null)
+            if (GetDiscrepantEvent == null)
                 return;
 
-            var delegates = T8NyQfri4Rr.GetInvocationList();
+            var delegates = GetDiscrepantEvent.GetInvocationList();
             for (var i = 0; i < delegates.Length; i++)
             {
                 var subs = delegates[i];
                 if (subs.Method == handler.Method)
-                    T8NyQfri4Rr -= handler;
+                    GetDiscrepantEvent -= handler;
             }
         }
         #endregion
@@ -143,7 +140,7 @@ namespace GrpcService.Services
                     DateTime.TryParse(tag.Value.Value.ToString(), out dtStop);
 
                 if (request.ClearRedundancy)
-                    LsYyJ2SBiGc();
+                    ClearMasterInfoRedundance();
 
                 EndSlaveServices();
 
@@ -170,7 +167,7 @@ namespace GrpcService.Services
         {
             try
             {
-                DBpyJEwJcYp();
+                InvokeOnDeactivateRuntime();
             }
             catch (Exception ex)
             {

@@ -482,7 +482,7 @@ namespace GrpcService.Services
 
                 #endregion
 
-                p3QyJk7cSll();
+                InvokeOnProjectSaved();
             }
             catch (Exception ex)
             {

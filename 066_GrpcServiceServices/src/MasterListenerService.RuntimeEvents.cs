@@ -13,26 +13,12 @@ public partial class MasterListenerService : MasterListener.MasterListenerBase
     /// Registers a method to handle the activate runtime event.
     /// </summary>
     /// <param name="handler">The handler.</param>
-    // The handlers are kept in the events declared in MasterListenerService.cs.
-    private static ActivateRuntimeHandler vjXyJz2BQW0 { get => ActivateRuntime; set => ActivateRuntime = value; }
-    private static DeactivateRuntimeHandler BdyyQ6tPKPD { get => DeactivateRuntime; set => DeactivateRuntime = value; }
-    private static StandByHandler o2QyQs9gIRE { get => StandBy; set => StandBy = value; }
-    private static ProjectSavedHandler tm9yQMMUcIV { get => ProjectSaved; set => ProjectSaved = value; }
-    private static StartSecondaryAloneHandler cTdyQ4AQYxj { get => StartSecondaryAlone; set => StartSecondaryAlone = value; }
-    private static void p3QyJk7cSll() => InvokeOnProjectSaved();
-    // As 065's copy of these rpcs does: activate the redundancy, clear its master, stop the
-    // slave's runtime, and announce the stand-by once the master's values are taken.
-    private static void AGhyJc1Ify0() => HandleActivateRedundancy();
-    private void LsYyJ2SBiGc() => ClearMasterInfoRedundance();
-    private static void DBpyJEwJcYp() => InvokeOnDeactivateRuntime();
-    private static void ReloadMasterInfoRedundance() => InvokeOnStandBy();
-
     public static void RegisterOnActivateRuntime(ActivateRuntimeHandler handler)
     {
         // Removing first keeps registration idempotent, so calling this twice leaves one
         // subscription and the handler fires once per event.
         UnregisterOnActivateRuntime(handler);
-        vjXyJz2BQW0 += handler;
+        ActivateRuntime += handler;
     }
 
     /// <summary>
@@ -41,11 +27,11 @@ public partial class MasterListenerService : MasterListener.MasterListenerBase
     /// <param name="handler">The handler.</param>
     public static void UnregisterOnActivateRuntime(ActivateRuntimeHandler handler)
     {
-        if (vjXyJz2BQW0 == null)
+        if (ActivateRuntime == null)
             return;
         // The invocation list is copied before the loop, so removing from the field inside the
         // loop does not disturb the iteration.
-        Delegate[] invocationList = vjXyJz2BQW0.GetInvocationList();
+        Delegate[] invocationList = ActivateRuntime.GetInvocationList();
         for (int i = 0; i < invocationList.Length; i++)
         {
             Delegate d = invocationList[i];
@@ -53,7 +39,7 @@ public partial class MasterListenerService : MasterListener.MasterListenerBase
             // is not already subscribed.
             if (d.Method == handler.Method)
             {
-                vjXyJz2BQW0 -= handler;
+                ActivateRuntime -= handler;
             }
         }
     }
@@ -70,7 +56,7 @@ public partial class MasterListenerService : MasterListener.MasterListenerBase
         // Removing first keeps a repeated registration from invoking the same handler twice on
         // deactivation.
         UnregisterOnDeactivateRuntime(handler);
-        BdyyQ6tPKPD += handler;
+        DeactivateRuntime += handler;
     }
 
 
@@ -80,15 +66,15 @@ public partial class MasterListenerService : MasterListener.MasterListenerBase
     /// <param name="handler">The handler.</param>
     public static void UnregisterOnDeactivateRuntime(DeactivateRuntimeHandler handler)
     {
-        if (BdyyQ6tPKPD == null)
+        if (DeactivateRuntime == null)
             return;
-        Delegate[] invocationList = BdyyQ6tPKPD.GetInvocationList();
+        Delegate[] invocationList = DeactivateRuntime.GetInvocationList();
         for (int i = 0; i < invocationList.Length; i++)
         {
             Delegate d = invocationList[i];
             if (d.Method == handler.Method)
             {
-                BdyyQ6tPKPD -= handler;
+                DeactivateRuntime -= handler;
             }
         }
     }
@@ -96,12 +82,12 @@ public partial class MasterListenerService : MasterListener.MasterListenerBase
     private static void InvokeOnDeactivateRuntime()
     {
         // With no handler registered, nothing is changed or logged.
-        if (BdyyQ6tPKPD != null)
+        if (DeactivateRuntime != null)
         {
             // The role is set to Secondary before handlers run, so they already see this server as
             // the backup.
             RedundancyHelper.ServerStatus = RedundancyHelper.StatusOfServer.StandBy;
-            BdyyQ6tPKPD();
+            DeactivateRuntime();
             // This flag is cleared only after every handler returns; an exception from a handler
             // skips it and the success log.
             RedundancyHelper.IsRedundancyServer = false;
@@ -120,14 +106,14 @@ public partial class MasterListenerService : MasterListener.MasterListenerBase
     {
         // No prior removal here, so registering the same handler twice makes it run twice per
         // event.
-        o2QyQs9gIRE += handler;
+        StandBy += handler;
     }
 
     private static void InvokeOnStandBy()
     {
-        if (o2QyQs9gIRE != null)
+        if (StandBy != null)
         {
-            o2QyQs9gIRE();
+            StandBy();
         }
     }
     #endregion
@@ -139,34 +125,34 @@ public partial class MasterListenerService : MasterListener.MasterListenerBase
     /// <param name="handler">The handler.</param>
     public static void RegisterOnProjectSaved(ProjectSavedHandler handler)
     {
-        tm9yQMMUcIV += handler;
+        ProjectSaved += handler;
     }
 
     private static void InvokeOnProjectSaved()
     {
-        if (tm9yQMMUcIV != null)
+        if (ProjectSaved != null)
         {
-            tm9yQMMUcIV();
+            ProjectSaved();
         }
     }
     #endregion
 
     public static void RegisterStartSecondaryAloneHandler(StartSecondaryAloneHandler handler)
     {
-        cTdyQ4AQYxj += handler;
+        StartSecondaryAlone += handler;
     }
 
     public static void UnRegisterStartSecondaryAloneHandler(StartSecondaryAloneHandler handler)
     {
         // Removing a handler that was never added leaves the list unchanged.
-        cTdyQ4AQYxj -= handler;
+        StartSecondaryAlone -= handler;
     }
 
     private static void InvokeStartSecondaryAlone()
     {
-        if (cTdyQ4AQYxj != null)
+        if (StartSecondaryAlone != null)
         {
-            cTdyQ4AQYxj();
+            StartSecondaryAlone();
         }
     }
 }

@@ -422,7 +422,7 @@ namespace GrpcService.Services
             }
 
             RedundancyHelper.ServerStatus = RedundancyHelper.StatusOfServer.Running;
-            ReloadMasterInfoRedundance();
+            InvokeOnStandBy();
             return Task.FromResult(new ProcessTagValuesReply());
         }
 
