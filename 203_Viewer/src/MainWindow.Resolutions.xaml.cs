@@ -44,15 +44,15 @@ namespace Viewer
                 // The list is cached and rebuilt only while it is null or holds three or fewer
                 // sizes. Three or fewer means only the project presets, or an enumeration that
                 // yielded almost nothing, so the next read tries again.
-                if (Tv6QOmunJ4v == null || Tv6QOmunJ4v.Count <= 3)
+                if (windowSizeEntries == null || windowSizeEntries.Count <= 3)
                 {
-                    Tv6QOmunJ4v = new List<Size>();
+                    windowSizeEntries = new List<Size>();
 
                     // Scaling preset
-                    if (ProjectSettingsHandler.ResolutionWidth > 0 && ProjectSettingsHandler.ResolutionHeight > 0) Tv6QOmunJ4v.Add(new Size(ProjectSettingsHandler.ResolutionWidth, ProjectSettingsHandler.ResolutionHeight));
+                    if (ProjectSettingsHandler.ResolutionWidth > 0 && ProjectSettingsHandler.ResolutionHeight > 0) windowSizeEntries.Add(new Size(ProjectSettingsHandler.ResolutionWidth, ProjectSettingsHandler.ResolutionHeight));
                     // A preset is listed only when both of its dimensions are positive, so a zero
                     // or negative width or height leaves it out.
-                    if (ProjectSettingsHandler.ScalingModifierWidth > 0 && ProjectSettingsHandler.ScalingModifierHeight > 0) Tv6QOmunJ4v.Add(new Size(ProjectSettingsHandler.ScalingModifierWidth, ProjectSettingsHandler.ScalingModifierHeight));
+                    if (ProjectSettingsHandler.ScalingModifierWidth > 0 && ProjectSettingsHandler.ScalingModifierHeight > 0) windowSizeEntries.Add(new Size(ProjectSettingsHandler.ScalingModifierWidth, ProjectSettingsHandler.ScalingModifierHeight));
 
                     try
                     {
@@ -64,13 +64,13 @@ namespace Viewer
                             // returns false. Many modes share a pixel size and differ only in
                             // refresh rate or depth, so a size is added only when no equal Size is
                             // already listed, and modes under 8 bits per pixel are ignored.
-                            if (Tv6QOmunJ4v.Cast<Size>().Where(s => s == new Size(dm.dmPelsWidth, dm.dmPelsHeight)).ToList().Count <= 0 && dm.dmBitsPerPel >= 8)
-                                Tv6QOmunJ4v.Add(new Size(dm.dmPelsWidth, dm.dmPelsHeight));
+                            if (windowSizeEntries.Cast<Size>().Where(s => s == new Size(dm.dmPelsWidth, dm.dmPelsHeight)).ToList().Count <= 0 && dm.dmBitsPerPel >= 8)
+                                windowSizeEntries.Add(new Size(dm.dmPelsWidth, dm.dmPelsHeight));
                         }
                         // Sorting happens only on the enumerated path, so the presets added first
                         // may move away from the top. The fallback list keeps insertion order,
                         // with presets before the common sizes.
-                        Tv6QOmunJ4v.Sort(GView.CompareResolutions);
+                        windowSizeEntries.Sort(GView.CompareResolutions);
                     }catch
                     {
                     }
@@ -80,36 +80,36 @@ namespace Viewer
                     // Each is added only if absent, so a preset equal to a common size appears
                     // once. A preset of 1920x1080, for example, leaves 1920x1080 listed once and
                     // in first place.
-                    if (Tv6QOmunJ4v.Count <= 3)
+                    if (windowSizeEntries.Count <= 3)
                     {
-                        Tv6QOmunJ4v.Clear();
+                        windowSizeEntries.Clear();
 
                         // Scaling preset
-                        if (ProjectSettingsHandler.ResolutionWidth > 0 && ProjectSettingsHandler.ResolutionHeight > 0) Tv6QOmunJ4v.Add(new Size(ProjectSettingsHandler.ResolutionWidth, ProjectSettingsHandler.ResolutionHeight));
-                        if (ProjectSettingsHandler.ScalingModifierWidth > 0 && ProjectSettingsHandler.ScalingModifierHeight > 0) Tv6QOmunJ4v.Add(new Size(ProjectSettingsHandler.ScalingModifierWidth, ProjectSettingsHandler.ScalingModifierHeight));
-                        if (!Tv6QOmunJ4v.Contains(new Size(640,360))) Tv6QOmunJ4v.Add(new Size(640, 360));
-                        if (!Tv6QOmunJ4v.Contains(new Size(720, 480))) Tv6QOmunJ4v.Add(new Size(720, 480));
-                        if (!Tv6QOmunJ4v.Contains(new Size(800, 600))) Tv6QOmunJ4v.Add(new Size(800, 600));
-                        if (!Tv6QOmunJ4v.Contains(new Size(1024, 768))) Tv6QOmunJ4v.Add(new Size(1024, 768));
-                        if (!Tv6QOmunJ4v.Contains(new Size(1280, 720))) Tv6QOmunJ4v.Add(new Size(1280, 720));
-                        if (!Tv6QOmunJ4v.Contains(new Size(1280, 800))) Tv6QOmunJ4v.Add(new Size(1280, 800));
-                        if (!Tv6QOmunJ4v.Contains(new Size(1280, 1024))) Tv6QOmunJ4v.Add(new Size(1280, 1024));
-                        if (!Tv6QOmunJ4v.Contains(new Size(1360, 768))) Tv6QOmunJ4v.Add(new Size(1360, 768));
-                        if (!Tv6QOmunJ4v.Contains(new Size(1366, 768))) Tv6QOmunJ4v.Add(new Size(1366, 768));
-                        if (!Tv6QOmunJ4v.Contains(new Size(1440, 900))) Tv6QOmunJ4v.Add(new Size(1440, 900));
-                        if (!Tv6QOmunJ4v.Contains(new Size(1536, 864))) Tv6QOmunJ4v.Add(new Size(1536, 864));
-                        if (!Tv6QOmunJ4v.Contains(new Size(1600, 900))) Tv6QOmunJ4v.Add(new Size(1600, 900));
-                        if (!Tv6QOmunJ4v.Contains(new Size(1680, 1050))) Tv6QOmunJ4v.Add(new Size(1680, 1050));
-                        if (!Tv6QOmunJ4v.Contains(new Size(1920, 1080))) Tv6QOmunJ4v.Add(new Size(1920, 1080));
-                        if (!Tv6QOmunJ4v.Contains(new Size(1920, 1200))) Tv6QOmunJ4v.Add(new Size(1920, 1200));
-                        if (!Tv6QOmunJ4v.Contains(new Size(2048, 1152))) Tv6QOmunJ4v.Add(new Size(2048, 1152));
-                        if (!Tv6QOmunJ4v.Contains(new Size(2560, 1080))) Tv6QOmunJ4v.Add(new Size(2560, 1080));
-                        if (!Tv6QOmunJ4v.Contains(new Size(2560, 1440))) Tv6QOmunJ4v.Add(new Size(2560, 1440));
-                        if (!Tv6QOmunJ4v.Contains(new Size(3440, 1440))) Tv6QOmunJ4v.Add(new Size(3440, 1440));
-                        if (!Tv6QOmunJ4v.Contains(new Size(3840, 2160))) Tv6QOmunJ4v.Add(new Size(3840, 2160));
+                        if (ProjectSettingsHandler.ResolutionWidth > 0 && ProjectSettingsHandler.ResolutionHeight > 0) windowSizeEntries.Add(new Size(ProjectSettingsHandler.ResolutionWidth, ProjectSettingsHandler.ResolutionHeight));
+                        if (ProjectSettingsHandler.ScalingModifierWidth > 0 && ProjectSettingsHandler.ScalingModifierHeight > 0) windowSizeEntries.Add(new Size(ProjectSettingsHandler.ScalingModifierWidth, ProjectSettingsHandler.ScalingModifierHeight));
+                        if (!windowSizeEntries.Contains(new Size(640,360))) windowSizeEntries.Add(new Size(640, 360));
+                        if (!windowSizeEntries.Contains(new Size(720, 480))) windowSizeEntries.Add(new Size(720, 480));
+                        if (!windowSizeEntries.Contains(new Size(800, 600))) windowSizeEntries.Add(new Size(800, 600));
+                        if (!windowSizeEntries.Contains(new Size(1024, 768))) windowSizeEntries.Add(new Size(1024, 768));
+                        if (!windowSizeEntries.Contains(new Size(1280, 720))) windowSizeEntries.Add(new Size(1280, 720));
+                        if (!windowSizeEntries.Contains(new Size(1280, 800))) windowSizeEntries.Add(new Size(1280, 800));
+                        if (!windowSizeEntries.Contains(new Size(1280, 1024))) windowSizeEntries.Add(new Size(1280, 1024));
+                        if (!windowSizeEntries.Contains(new Size(1360, 768))) windowSizeEntries.Add(new Size(1360, 768));
+                        if (!windowSizeEntries.Contains(new Size(1366, 768))) windowSizeEntries.Add(new Size(1366, 768));
+                        if (!windowSizeEntries.Contains(new Size(1440, 900))) windowSizeEntries.Add(new Size(1440, 900));
+                        if (!windowSizeEntries.Contains(new Size(1536, 864))) windowSizeEntries.Add(new Size(1536, 864));
+                        if (!windowSizeEntries.Contains(new Size(1600, 900))) windowSizeEntries.Add(new Size(1600, 900));
+                        if (!windowSizeEntries.Contains(new Size(1680, 1050))) windowSizeEntries.Add(new Size(1680, 1050));
+                        if (!windowSizeEntries.Contains(new Size(1920, 1080))) windowSizeEntries.Add(new Size(1920, 1080));
+                        if (!windowSizeEntries.Contains(new Size(1920, 1200))) windowSizeEntries.Add(new Size(1920, 1200));
+                        if (!windowSizeEntries.Contains(new Size(2048, 1152))) windowSizeEntries.Add(new Size(2048, 1152));
+                        if (!windowSizeEntries.Contains(new Size(2560, 1080))) windowSizeEntries.Add(new Size(2560, 1080));
+                        if (!windowSizeEntries.Contains(new Size(2560, 1440))) windowSizeEntries.Add(new Size(2560, 1440));
+                        if (!windowSizeEntries.Contains(new Size(3440, 1440))) windowSizeEntries.Add(new Size(3440, 1440));
+                        if (!windowSizeEntries.Contains(new Size(3840, 2160))) windowSizeEntries.Add(new Size(3840, 2160));
                     }
                 }
-                return Tv6QOmunJ4v;
+                return windowSizeEntries;
             }
         }
 

@@ -21,20 +21,20 @@ namespace Viewer
         {
             // While this flag is set, no connection check runs; opening the connection-lost window
             // clears it.
-            if (xr4QOiiZADS)
+            if (isBusy)
                 return;
 
             try
             {
                 // Any exception from the tag manager counts as disconnected.
-                JmQQOEMpvJC = ViewerTagManager.IsConnected;
+                isConnected = ViewerTagManager.IsConnected;
             }
             catch
             {
-                JmQQOEMpvJC = false;
+                isConnected = false;
             }
 
-            if (JmQQOEMpvJC)
+            if (isConnected)
             {
                 IpTextBox.IsEnabled = false;
                 PortTextBox.IsEnabled = false;
@@ -62,33 +62,33 @@ namespace Viewer
         /// </summary>
         private void CloseWindow()
         {
-            if (!C3gQOFRKt5Q.IsVisible)
+            if (!childWindow.IsVisible)
                 return;
 
-            C3gQOFRKt5Q.Close();
+            childWindow.Close();
         }
         
         private void OpenConnectionLostWindow()
         {
             // Yellow marks the lost state until the dialog closes; the flag set here stays true
             // while the dialog is open.
-            xr4QOiiZADS = false;
-            ky7QOqSQQKm = true;
+            isBusy = false;
+            isChildOpen = true;
             eIsConnected.Fill = Brushes.Yellow;
-            C3gQOFRKt5Q = new ConnectionLostWindow();
+            childWindow = new ConnectionLostWindow();
             // Owning the dialog keeps it above this window.
-            C3gQOFRKt5Q.Owner = this;
-            C3gQOFRKt5Q.Closing += OnConnectionLostWindowClosing;
-            C3gQOFRKt5Q.Closed += OnConnectionLostWindowClosed;
-            C3gQOFRKt5Q.Show();
-            C3gQOFRKt5Q.Focus();
-            C3gQOFRKt5Q.BringIntoView();
+            childWindow.Owner = this;
+            childWindow.Closing += OnConnectionLostWindowClosing;
+            childWindow.Closed += OnConnectionLostWindowClosed;
+            childWindow.Show();
+            childWindow.Focus();
+            childWindow.BringIntoView();
         }
 
         private void OnConnectionLostWindowClosed(object s, EventArgs e)
         {
             // Cleared only on Closed, so a cancelled Closing leaves the dialog marked as open.
-            ky7QOqSQQKm = false;
+            isChildOpen = false;
         }
 
         private void ResetConnectionControls()

@@ -110,13 +110,6 @@ namespace Viewer
 
         private bool isPending;
 
-        // Names other pieces of the class use for the fields above.
-        private bool JmQQOEMpvJC { get => isConnected; set => isConnected = value; }
-        private bool ky7QOqSQQKm { get => isChildOpen; set => isChildOpen = value; }
-        private bool xr4QOiiZADS { get => isBusy; set => isBusy = value; }
-        private ConnectionLostWindow C3gQOFRKt5Q { get => childWindow; set => childWindow = value; }
-        private List<Size> Tv6QOmunJ4v { get => windowSizeEntries; set => windowSizeEntries = value; }
-
         /// <summary>
         /// Flag to indicate that the application is shutting down
         /// </summary>
