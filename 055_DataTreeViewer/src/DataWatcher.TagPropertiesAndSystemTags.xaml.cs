@@ -204,7 +204,7 @@ namespace DataTreeViewer
       {
         // The second check inside the lock stops two callers from each searching the process list
         // and overwriting the other's result.
-        lock (cDWtmMOD2f3)
+        lock (lockObject)
         {
           if (connectionProcess != null && !connectionProcess.HasExited)
             return true;

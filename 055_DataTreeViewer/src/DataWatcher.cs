@@ -363,9 +363,9 @@ namespace DataTreeViewer
                 {
                     // The stored flag is flipped rather than read from the checkbox, so the
                     // checkbox is then forced to match the flag.
-                    DiotmF0Z2hn = !DiotmF0Z2hn;
+                    isAlwaysOnTop = !isAlwaysOnTop;
 
-                    if (DiotmF0Z2hn)
+                    if (isAlwaysOnTop)
                     {
                         parentWindow.Topmost = true;
                         AlwaysOnTop.IsChecked = true;

@@ -48,7 +48,6 @@ namespace DataTreeViewer
         private EngineeringLogin engineeringLogin;
         private static readonly byte[] connectionStateCodes;
         private static object lockObject;
-        private static object cDWtmMOD2f3 => lockObject;
         private static Process connectionProcess;
         private bool pendingLoadTags;
         private string statusText;
@@ -58,7 +57,7 @@ namespace DataTreeViewer
         private bool settingsErrorShown;
         private static DataWatcher currentInstance;
         // Whether the hosting window is kept on top (toggled by OnAlwaysOnTopChanged).
-        private bool DiotmF0Z2hn;
+        private bool isAlwaysOnTop;
 
         #region Controls
 
