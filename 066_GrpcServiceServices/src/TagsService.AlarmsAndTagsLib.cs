@@ -477,9 +477,9 @@ namespace GrpcService.Services
                 // once, without waiting for the thread to finish.
                 m_bPendingClearDynVector = true;
                 SendActionInfoToClients(new string[] { request.VectorName }, ActionType.TagMemberRemoved);
-                clearDynamicVectorThread = new Thread(ClearDynamicV);
+                clearDynamicVectorThread = new Thread(AsyncClearDynamicVector);
                 // The thread argument is an object array in the order name, IsRemovingTun,
-                // CanPauseUnpause. ClearDynamicV must unpack it in the same order.
+                // CanPauseUnpause. AsyncClearDynamicVector must unpack it in the same order.
                 clearDynamicVectorThread.Start(new object[] { request.VectorName, request.IsRemovingTun, request.CanPauseUnpause });
             }
             else

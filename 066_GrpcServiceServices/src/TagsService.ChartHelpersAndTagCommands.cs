@@ -77,52 +77,52 @@ namespace GrpcService.Services
                 RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Info, RuntimeSource.System, ConfigSuite.Internationalization.StringTable.Chart_DynamicVector);
                 return null;
             }
-            Int32 num = 0;
+            Int32 count = 0;
             String[] array;
             // The array length is the product of the vector's sizes. For example, a 3 by 4
             // two-dimensional vector gives 12 names.
             if (instance is Vector1Dim) //dimensionalizacao do array.
             {
-                num = (instance as Vector1Dim).Size1.ValueInt;
+                count = (instance as Vector1Dim).Size1.ValueInt;
             }
             else if (instance is Vector2Dim)
             {
-                num = (instance as Vector2Dim).Size1.ValueInt * (instance as Vector2Dim).Size2.ValueInt;
+                count = (instance as Vector2Dim).Size1.ValueInt * (instance as Vector2Dim).Size2.ValueInt;
             }
             else if (instance is Vector3Dim)
             {
-                num = (instance as Vector3Dim).Size1.ValueInt * (instance as Vector3Dim).Size2.ValueInt * (instance as Vector3Dim).Size3.ValueInt;
+                count = (instance as Vector3Dim).Size1.ValueInt * (instance as Vector3Dim).Size2.ValueInt * (instance as Vector3Dim).Size3.ValueInt;
             }
             else if (instance is TagManager)
             {
                 // A manager yields one name per flat tag, in the order FlatTags enumerates them.
-                num = (instance as TagManager).FlatTags.Count;
+                count = (instance as TagManager).FlatTags.Count;
             }
             else
             {
                 // Any other object counts as a single tag and fills slot 0 below.
-                num = 1;
+                count = 1;
             }
-            array = new String[num];
+            array = new String[count];
 
             if (instance is TagManager)
             {
                 IEnumerable<ITag> flatTags = (instance as TagManager).FlatTags;
-                Int32 num4 = 0;
-                foreach (ITag item2 in flatTags)
+                Int32 index = 0;
+                foreach (ITag tag in flatTags)
                 {
-                    array[num4] = (item2 as ITag).Name.ValueString;
-                    num4++;
+                    array[index] = tag.Name.ValueString;
+                    index++;
                 }
             }
             else if (instance is AbstractVector)
             {
-                Int32 num2 = 0;
+                Int32 index = 0;
                 (instance as AbstractVector).Reset();
                 while ((instance as AbstractVector).MoveNext())
                 {
-                    array[num2] = ((instance as AbstractVector).Current as ITag).Name.ValueString;
-                    num2++;
+                    array[index] = ((instance as AbstractVector).Current as ITag).Name.ValueString;
+                    index++;
                 }
             }
             else if (instance is ITag)
@@ -142,7 +142,7 @@ namespace GrpcService.Services
             String idxValue;
             String idx;
             VectorTagEnumerator enumerator;
-            GeneralTagEnumerator enumerator2;
+            GeneralTagEnumerator tagsEnumerator;
             Object o;
             ITag tag;
             TagManager tagmanager;
@@ -162,11 +162,11 @@ namespace GrpcService.Services
                 {
                     continue;
                 }
-                enumerator2 = new GeneralTagEnumerator(idxValue);
-                o = enumerator2.FindTag(enumerator.Current);
+                tagsEnumerator = new GeneralTagEnumerator(idxValue);
+                o = tagsEnumerator.FindTag(enumerator.Current);
                 if (o == null)
                 {
-                    enumerator2.Dispose();
+                    tagsEnumerator.Dispose();
                     continue;
                 }
                 tagmanager = ((ITypeString)o).GetParent();
@@ -203,7 +203,7 @@ namespace GrpcService.Services
                         indexMessage = indexMessage.Insert(position, tag.Value.Value.ToString());
                     }
                 }
-                enumerator2.Dispose();
+                tagsEnumerator.Dispose();
             }
         }
 

@@ -392,9 +392,9 @@ namespace GrpcService.Services
 
                 if (needsSave)
                 {
-                    lock (LoadStateInfo)
+                    lock (dicCurrentValuesOfSubscriptions)
                     {
-                        foreach (var key in LoadStateInfo)
+                        foreach (var key in dicCurrentValuesOfSubscriptions)
                         {
                             key.Value.Add(info);
                         }
@@ -463,7 +463,7 @@ namespace GrpcService.Services
 
         public override Task<GetChartValuesNameReply> GetChartValuesName(GetChartValuesNameRequest request, ServerCallContext context)
         {
-            var values = GetChartAxis(request.TagName, request.SerieName);
+            var values = ResolveTagNames(request.TagName, request.SerieName);
 
             var reply = values == null ? new GetChartValuesNameReply() : new GetChartValuesNameReply
             {
@@ -494,7 +494,7 @@ namespace GrpcService.Services
                 }
                 else
                 {
-                    auxValues = GetChartAxis(name, request.SerieName);
+                    auxValues = ResolveTagNames(name, request.SerieName);
                     if (auxValues == null)
                     {
                         auxValues = new string[] { "0" };
@@ -521,9 +521,9 @@ namespace GrpcService.Services
             var hasInitialized = false;
             try
             {
-                fileTags = new MemoryStream();
-                Serializer.Serialize(fileTags, values);
-                fileTags.Seek(0, SeekOrigin.Begin);
+                fileStream = new MemoryStream();
+                Serializer.Serialize(fileStream, values);
+                fileStream.Seek(0, SeekOrigin.Begin);
                 hasInitialized = true;
             }
             catch
@@ -536,7 +536,7 @@ namespace GrpcService.Services
 
         public override Task<ReadChartValuesNameVectorReply> ReadChartValuesNameVector(ReadChartValuesNameVectorRequest request, ServerCallContext context)
         {
-            var fileBytes = GetFile();
+            var fileBytes = ReadFileChunk();
             var reply = fileBytes == null ? new ReadChartValuesNameVectorReply() : new ReadChartValuesNameVectorReply { FileBytes = ByteString.CopyFrom(fileBytes) };
 
             return Task.FromResult(reply);
@@ -544,13 +544,13 @@ namespace GrpcService.Services
 
         public override Task<FinalizeGetChartValuesNameVectorReply> FinalizeGetChartValuesNameVector(FinalizeGetChartValuesNameVectorRequest request, ServerCallContext context)
         {
-            if (fileTags != null)
+            if (fileStream != null)
             {
-                fileTags.Flush();
-                fileTags.Close();
-                fileTags.Dispose();
-                fileTags = null;
-                dll = null;
+                fileStream.Flush();
+                fileStream.Close();
+                fileStream.Dispose();
+                fileStream = null;
+                pendingBuffer = null;
             }
             return Task.FromResult(new FinalizeGetChartValuesNameVectorReply());
         }

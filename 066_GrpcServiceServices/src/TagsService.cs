@@ -80,18 +80,12 @@ namespace GrpcService.Services
         private static Dictionary<long, MemoryStream> propertiesStreams = new Dictionary<long, MemoryStream>();
         private static long lastPropertiesStreamId;
         private static Thread clearDynamicVectorThread;
-        private static Dictionary<string, List<StateInfoWithTypeServer>> LoadStateInfo => dicCurrentValuesOfSubscriptions;
-        // The tag version the last SetTags saw; a newer one makes the clients reload.
+                // The tag version the last SetTags saw; a newer one makes the clients reload.
         private static int _savedVersion;
-        // Stream and read buffer of the Init/Read/FinalizeGetChartValuesNameVector rpcs, under the
-        // names the chart helpers (065's TagsService.ChartHelpers.cs) use.
-        private static MemoryStream fileTags;
-        private static byte[] dll;
-        private static MemoryStream fileStream { get => fileTags; set => fileTags = value; }
-        private static byte[] pendingBuffer { get => dll; set => dll = value; }
-        private void ClearDynamicV(object param) => AsyncClearDynamicVector(param);
-        private string[] GetChartAxis(string tagName, string serieName) => ResolveTagNames(tagName, serieName);
-        private byte[] GetFile() => ReadFileChunk();
+        // Stream and read buffer of the Init/Read/FinalizeGetChartValuesNameVector rpcs, as the
+        // chart helpers (065's TagsService.ChartHelpers.cs) name them.
+        private static MemoryStream fileStream;
+        private static byte[] pendingBuffer;
         #endregion Attributes
 
         #region Constructor
