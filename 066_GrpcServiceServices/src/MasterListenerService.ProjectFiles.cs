@@ -398,19 +398,19 @@ namespace GrpcService.Services
         {
             try
             {
-                if (iDFyQyOKtwK == null)
-                    iDFyQyOKtwK = new();
+                if (_ms == null)
+                    _ms = new();
 
                 int projectSize = 0;
                 projectSize = projectSize | chunk[0] << 8;
                 projectSize = projectSize | chunk[1];
                 if (projectSize > 0)
                 {
-                    iDFyQyOKtwK.Write(chunk, 2, projectSize);
+                    _ms.Write(chunk, 2, projectSize);
                     return;
                 }
 
-                iDFyQyOKtwK.Position = 0;
+                _ms.Position = 0;
 
                 #region Check directories
                 string projectPath = Paths.ProjectPath;
@@ -440,7 +440,7 @@ namespace GrpcService.Services
 
                     fs = new FileStream(zipFileName, FileMode.Create, FileAccess.ReadWrite);
 
-                    iDFyQyOKtwK.WriteTo(fs);
+                    _ms.WriteTo(fs);
 
                     fs.Close();
 
@@ -456,9 +456,9 @@ namespace GrpcService.Services
                     if (File.Exists(zipFileName))
                         File.Delete(zipFileName);
 
-                    iDFyQyOKtwK.Close();
-                    iDFyQyOKtwK.Dispose();
-                    iDFyQyOKtwK = null;
+                    _ms.Close();
+                    _ms.Dispose();
+                    _ms = null;
                 }
                 #endregion
 

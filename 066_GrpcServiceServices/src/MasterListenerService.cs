@@ -267,7 +267,6 @@ namespace GrpcService.Services
     }
 
     private static MemoryStream _ms = default!;
-    private static MemoryStream iDFyQyOKtwK { get => _ms; set => _ms = value; }
     internal static MasterListenerService _this = default!;
 
     /// <summary>
