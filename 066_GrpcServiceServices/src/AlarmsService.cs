@@ -166,8 +166,8 @@ namespace GrpcService.Services
                 do
                 {
                     comparand = local;
-                    GetAlarmHistoryHandlerItems value2 = (GetAlarmHistoryHandlerItems)Delegate.Combine(comparand, value);
-                    local = Interlocked.CompareExchange(ref getAlarmHistoryHandlerItems, value2, comparand);
+                    GetAlarmHistoryHandlerItems combined = (GetAlarmHistoryHandlerItems)Delegate.Combine(comparand, value);
+                    local = Interlocked.CompareExchange(ref getAlarmHistoryHandlerItems, combined, comparand);
                 }
                 while (local != comparand);
             }
@@ -181,8 +181,8 @@ namespace GrpcService.Services
                     do
                     {
                         comparand = local;
-                        GetAlarmHistoryHandlerItems value2 = (GetAlarmHistoryHandlerItems)Delegate.Remove(comparand, value);
-                        local = Interlocked.CompareExchange(ref getAlarmHistoryHandlerItems, value2, comparand);
+                        GetAlarmHistoryHandlerItems reduced = (GetAlarmHistoryHandlerItems)Delegate.Remove(comparand, value);
+                        local = Interlocked.CompareExchange(ref getAlarmHistoryHandlerItems, reduced, comparand);
                     }
                     while (local != comparand);
                 }
@@ -276,8 +276,8 @@ namespace GrpcService.Services
                 do
                 {
                     comparand = local;
-                    GetOldestEventHandler value2 = (GetOldestEventHandler)Delegate.Combine(comparand, value);
-                    local = Interlocked.CompareExchange(ref getOldestEventHandler, value2, comparand);
+                    GetOldestEventHandler combined = (GetOldestEventHandler)Delegate.Combine(comparand, value);
+                    local = Interlocked.CompareExchange(ref getOldestEventHandler, combined, comparand);
                 }
                 while (local != comparand);
             }
@@ -291,8 +291,8 @@ namespace GrpcService.Services
                     do
                     {
                         comparand = local;
-                        GetOldestEventHandler value2 = (GetOldestEventHandler)Delegate.Remove(comparand, value);
-                        local = Interlocked.CompareExchange(ref getOldestEventHandler, value2, comparand);
+                        GetOldestEventHandler reduced = (GetOldestEventHandler)Delegate.Remove(comparand, value);
+                        local = Interlocked.CompareExchange(ref getOldestEventHandler, reduced, comparand);
                     }
                     while (local != comparand);
                 }
@@ -343,8 +343,8 @@ namespace GrpcService.Services
                 do
                 {
                     comparand = local;
-                    GetEventsHandler value2 = (GetEventsHandler)Delegate.Combine(comparand, value);
-                    local = Interlocked.CompareExchange(ref getEventsHandler, value2, comparand);
+                    GetEventsHandler combined = (GetEventsHandler)Delegate.Combine(comparand, value);
+                    local = Interlocked.CompareExchange(ref getEventsHandler, combined, comparand);
                 }
                 while (local != comparand);
             }
@@ -358,8 +358,8 @@ namespace GrpcService.Services
                     do
                     {
                         comparand = local;
-                        GetEventsHandler value2 = (GetEventsHandler)Delegate.Remove(comparand, value);
-                        local = Interlocked.CompareExchange(ref getEventsHandler, value2, comparand);
+                        GetEventsHandler reduced = (GetEventsHandler)Delegate.Remove(comparand, value);
+                        local = Interlocked.CompareExchange(ref getEventsHandler, reduced, comparand);
                     }
                     while (local != comparand);
                 }
@@ -546,8 +546,8 @@ namespace GrpcService.Services
                 do
                 {
                     comparand = local;
-                    SetEventHandler value2 = (SetEventHandler)Delegate.Combine(comparand, value);
-                    local = Interlocked.CompareExchange(ref setEventHandler, value2, comparand);
+                    SetEventHandler combined = (SetEventHandler)Delegate.Combine(comparand, value);
+                    local = Interlocked.CompareExchange(ref setEventHandler, combined, comparand);
                 }
                 while (local != comparand);
             }
@@ -561,8 +561,8 @@ namespace GrpcService.Services
                     do
                     {
                         comparand = local;
-                        SetEventHandler value2 = (SetEventHandler)Delegate.Remove(comparand, value);
-                        local = Interlocked.CompareExchange(ref setEventHandler, value2, comparand);
+                        SetEventHandler reduced = (SetEventHandler)Delegate.Remove(comparand, value);
+                        local = Interlocked.CompareExchange(ref setEventHandler, reduced, comparand);
                     }
                     while (local != comparand);
                 }
