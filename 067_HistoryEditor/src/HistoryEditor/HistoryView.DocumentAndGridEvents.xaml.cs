@@ -127,9 +127,9 @@ namespace HistoryEditor
                 // Activating the pane and selecting it in its manager makes a click anywhere in
                 // the view switch to this document.
                 hisDoc.Manager.SelectDocument(hisDoc);
-                if (chvW7UWND7B != null)
+                if (SelectDocPropertiesEvent != null)
                 {
-                    chvW7UWND7B();
+                    SelectDocPropertiesEvent();
                 }
             }
         }

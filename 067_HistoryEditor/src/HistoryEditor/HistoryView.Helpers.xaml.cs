@@ -8,10 +8,6 @@ namespace HistoryEditor
         // Set by ValidateTags when an item has a missing, invalid or repeated tag.
         private bool hasTagErrors;
 
-        private bool IADW7bjj4aC => hasTagErrors;
-
-        private SelectDocPropertiesHandler chvW7UWND7B => SelectDocPropertiesEvent;
-
         /// <summary>Selects the last row (the blank one for new entries) and scrolls to it.</summary>
         private void SelectLastItem()
         {

@@ -114,7 +114,7 @@ namespace HistoryEditor
 
         private bool IsDirty
         {
-            get { return IADW7bjj4aC; }
+            get { return hasTagErrors; }
         }
 
         /// <summary>
