@@ -26,7 +26,7 @@ namespace HistoryEngine
             RuntimeLogger.Log(LogLevel.MessageSeverity.Info, RuntimeSource.System,
                 string.Format(StringTable.ReloadingEngine, typeof(HistoryEngine).Name.Substring(0, typeof(HistoryEngine).Name.Length - 6)));
             base.Reloading();
-            HaiyZF5DK2s.Restart();
+            m_remover.Restart();
             RuntimeLogger.Log(LogLevel.MessageSeverity.Info, RuntimeSource.System,
                 string.Format(StringTable.ReloadedEngine, typeof(HistoryEngine).Name.Substring(0, typeof(HistoryEngine).Name.Length - 6)));
         }

@@ -5,8 +5,6 @@ namespace HistoryEngine
 {
     public partial class HistoryEngine : AbstractEngine
     {
-        private TimedTagRemover HaiyZF5DK2s { get => m_remover; set => m_remover = value; }
-
         /// <summary>
         /// Hands the stored history of a document (its files) to the engine's remover, which
         /// deletes them once they are older than the document's days to keep.

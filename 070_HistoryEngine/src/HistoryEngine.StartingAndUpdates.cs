@@ -170,10 +170,10 @@ namespace HistoryEngine
             StartFrequencyTimer();
 
             // The remover is created once and reused on later starts.
-            if (HaiyZF5DK2s == null)
-                HaiyZF5DK2s = new TimedTagRemover();
+            if (m_remover == null)
+                m_remover = new TimedTagRemover();
 
-            HaiyZF5DK2s.Start();
+            m_remover.Start();
 
             RuntimeLogger.Log(LogLevel.MessageSeverity.Info, RuntimeSource.System, string.Format(StringTable.StartedEngine, "History"));
         }

@@ -240,24 +240,22 @@ namespace HistoryEngine
             return result;
         }
 
-        private System.Collections.Concurrent.ConcurrentDictionary<string, DatabaseManager> DAGyY8Omix0 { get => databaseManagers; set => databaseManagers = value; }
-
         private DatabaseManager GetDatabaseManager(string databaseConnection)
         {
             if (string.IsNullOrWhiteSpace(databaseConnection))
                 return null;
             // The cache is created lazily and keyed by the connection string, so each connection
             // has one shared DatabaseManager.
-            if (DAGyY8Omix0 == null){
-                DAGyY8Omix0 = new System.Collections.Concurrent.ConcurrentDictionary<string, DatabaseManager>();
+            if (databaseManagers == null){
+                databaseManagers = new System.Collections.Concurrent.ConcurrentDictionary<string, DatabaseManager>();
             }
 
-            if (!DAGyY8Omix0.TryGetValue(databaseConnection, out DatabaseManager databaseManager))
+            if (!databaseManagers.TryGetValue(databaseConnection, out DatabaseManager databaseManager))
             {
                 databaseManager = new DatabaseManager(databaseConnection);
                 // If another thread added the same key first, TryAdd fails and this call returns
                 // its own new manager, which is not cached.
-                DAGyY8Omix0.TryAdd(databaseConnection, databaseManager);
+                databaseManagers.TryAdd(databaseConnection, databaseManager);
             }
             return databaseManager;
         }
