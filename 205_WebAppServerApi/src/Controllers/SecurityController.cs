@@ -210,10 +210,10 @@ namespace WebAppServerApi.Controllers
                         string key = item.Key;
                         Dictionary<long?, bool?> perms = item.Value;
                         LocalSecurityConfig sec = new LocalSecurityConfig();
-                        foreach (KeyValuePair<long?, bool?> item2 in perms)
+                        foreach (KeyValuePair<long?, bool?> permission in perms)
                         {
-                            long? guid = item2.Key;
-                            bool? canEdit = item2.Value;
+                            long? guid = permission.Key;
+                            bool? canEdit = permission.Value;
                             if (guid.HasValue && canEdit.HasValue)
                                 sec.Permissions.Add(guid.Value, canEdit.Value);
                         }

@@ -23,7 +23,7 @@ public partial class TagController : ControllerBase
     /// </summary>
     public static void RegisterOnGetEvents(GetEventsHandler handler)
     {
-        if (reM5umyQjb != null)
+        if (getEventsHandler != null)
             UnregisterOnGetEvents(handler);
 
         OnGetEvents += handler;
@@ -31,10 +31,10 @@ public partial class TagController : ControllerBase
 
     public static void UnregisterOnGetEvents(GetEventsHandler handler)
     {
-        if (reM5umyQjb == null)
+        if (getEventsHandler == null)
             return;
 
-        var delegates = reM5umyQjb.GetInvocationList();
+        var delegates = getEventsHandler.GetInvocationList();
 
         for (var i = 0; i < delegates.Length; i++)
         {
@@ -89,8 +89,8 @@ public partial class TagController : ControllerBase
 
         // With no oldest-event provider registered, the window is roughly zero-length and starts
         // at the time of the request.
-        if (Fio5hKMxUq != null)
-            grpcOldestEvent = Fio5hKMxUq();
+        if (getOldestEventHandler != null)
+            grpcOldestEvent = getOldestEventHandler();
 
         // The end time is taken after the provider call, so events logged during that call are
         // still included.
@@ -205,7 +205,7 @@ public partial class TagController : ControllerBase
         string startTime,
         string endTime, bool isAbsolut, bool isForward, bool isBackward, string relative, string dateFormat)
     {
-        if (tagNameFieldsTuple == null || tagNameFieldsTuple.Count == 0 || O4r5N9T87G == null)
+        if (tagNameFieldsTuple == null || tagNameFieldsTuple.Count == 0 || getAlarmHistoryHandlerItems == null)
             return null;
         try
         {
@@ -215,7 +215,7 @@ public partial class TagController : ControllerBase
             var start = startEndTime.Length != 0 ? startEndTime[0] : DateTime.Now;
             var end = startEndTime.Length > 1 ? startEndTime[1] : DateTime.Now;
             var resultHist = new List<AlarmHistItem>();
-            var specFild = O4r5N9T87G(tagNameFieldsTuple, start, end, null);
+            var specFild = getAlarmHistoryHandlerItems(tagNameFieldsTuple, start, end, null);
             if (specFild != null)
                 resultHist.AddRange(specFild);
             var newHistItems = new List<Classes.AlarmEventHistItem>();

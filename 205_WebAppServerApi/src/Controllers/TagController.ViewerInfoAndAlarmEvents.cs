@@ -186,7 +186,7 @@ namespace WebAppServerApi.Controllers
                 // Lock-free add: combine onto a snapshot and publish only if the field still holds
                 // that snapshot; otherwise retry with the value another thread stored, so no
                 // concurrent subscription is lost.
-                GetAlarmHistoryHandlerItems current = O4r5N9T87G;
+                GetAlarmHistoryHandlerItems current = getAlarmHistoryHandlerItems;
                 GetAlarmHistoryHandlerItems previous;
                 do
                 {
@@ -194,20 +194,20 @@ namespace WebAppServerApi.Controllers
                     var combined = (GetAlarmHistoryHandlerItems)Delegate.Combine(previous, value);
                     // CompareExchange returns the value it found; equality with the snapshot means
                     // the swap happened and the loop ends.
-                    current = Interlocked.CompareExchange(ref O4r5N9T87G, combined, previous);
+                    current = Interlocked.CompareExchange(ref getAlarmHistoryHandlerItems, combined, previous);
                 } while (current != previous);
             }
             remove
             {
                 // Same retry pattern as add; Delegate.Remove on a handler not in the list returns
                 // the list unchanged, so removing an absent handler is harmless.
-                GetAlarmHistoryHandlerItems current = O4r5N9T87G;
+                GetAlarmHistoryHandlerItems current = getAlarmHistoryHandlerItems;
                 GetAlarmHistoryHandlerItems previous;
                 do
                 {
                     previous = current;
                     var reduced = (GetAlarmHistoryHandlerItems)Delegate.Remove(previous, value);
-                    current = Interlocked.CompareExchange(ref O4r5N9T87G, reduced, previous);
+                    current = Interlocked.CompareExchange(ref getAlarmHistoryHandlerItems, reduced, previous);
                 } while (current != previous);
             }
         }
@@ -216,17 +216,17 @@ namespace WebAppServerApi.Controllers
         {
             // Registering is idempotent: any existing entry with the same target and method is
             // removed first, so calling Register twice still leaves a single subscription.
-            if (O4r5N9T87G != null)
+            if (getAlarmHistoryHandlerItems != null)
                 UnregisterOnGetAlarmHistoryEventItems(handler);
             OnGetAlarmHistoryEventItems += handler;
         }
         public static void UnregisterOnGetAlarmHistoryEventItems(GetAlarmHistoryHandlerItems handler)
         {
-            if (O4r5N9T87G != null)
+            if (getAlarmHistoryHandlerItems != null)
             {
                 // The invocation list is a snapshot, so removing through the event inside the loop
                 // does not change the array being iterated.
-                Delegate[] invocationList = O4r5N9T87G.GetInvocationList();
+                Delegate[] invocationList = getAlarmHistoryHandlerItems.GetInvocationList();
                 for (int i = 0; i < invocationList.Length; i++)
                 {
                     Delegate d = invocationList[i];
@@ -250,24 +250,24 @@ namespace WebAppServerApi.Controllers
             {
                 // Lock-free add, same pattern as the alarm-history event: retry until the field is
                 // swapped from the snapshot that was combined.
-                GetOldestEventHandler current = Fio5hKMxUq;
+                GetOldestEventHandler current = getOldestEventHandler;
                 GetOldestEventHandler previous;
                 do
                 {
                     previous = current;
                     var combined = (GetOldestEventHandler)Delegate.Combine(previous, value);
-                    current = Interlocked.CompareExchange(ref Fio5hKMxUq, combined, previous);
+                    current = Interlocked.CompareExchange(ref getOldestEventHandler, combined, previous);
                 } while (current != previous);
             }
             remove
             {
-                GetOldestEventHandler current = Fio5hKMxUq;
+                GetOldestEventHandler current = getOldestEventHandler;
                 GetOldestEventHandler previous;
                 do
                 {
                     previous = current;
                     var reduced = (GetOldestEventHandler)Delegate.Remove(previous, value);
-                    current = Interlocked.CompareExchange(ref Fio5hKMxUq, reduced, previous);
+                    current = Interlocked.CompareExchange(ref getOldestEventHandler, reduced, previous);
                 } while (current != previous);
             }
         }
@@ -276,17 +276,17 @@ namespace WebAppServerApi.Controllers
         {
             // Unregister first so repeated registration of the same handler never adds a
             // duplicate.
-            if (Fio5hKMxUq != null)
+            if (getOldestEventHandler != null)
                 UnregisterOnGetOldestEvent(handler);
             OnGetOldestEvent += handler;
         }
         public static void UnregisterOnGetOldestEvent(GetOldestEventHandler handler)
         {
-            if (Fio5hKMxUq != null)
+            if (getOldestEventHandler != null)
             {
                 // Iterate a snapshot of the invocation list; the event can be modified while
                 // looping.
-                Delegate[] invocationList = Fio5hKMxUq.GetInvocationList();
+                Delegate[] invocationList = getOldestEventHandler.GetInvocationList();
                 for (int i = 0; i < invocationList.Length; i++)
                 {
                     Delegate d = invocationList[i];
@@ -307,24 +307,24 @@ namespace WebAppServerApi.Controllers
             add
             {
                 // Lock-free add and remove, same compare-and-swap retry as the other events.
-                GetEventsHandler current = reM5umyQjb;
+                GetEventsHandler current = getEventsHandler;
                 GetEventsHandler previous;
                 do
                 {
                     previous = current;
                     var combined = (GetEventsHandler)Delegate.Combine(previous, value);
-                    current = Interlocked.CompareExchange(ref reM5umyQjb, combined, previous);
+                    current = Interlocked.CompareExchange(ref getEventsHandler, combined, previous);
                 } while (current != previous);
             }
             remove
             {
-                GetEventsHandler current = reM5umyQjb;
+                GetEventsHandler current = getEventsHandler;
                 GetEventsHandler previous;
                 do
                 {
                     previous = current;
                     var reduced = (GetEventsHandler)Delegate.Remove(previous, value);
-                    current = Interlocked.CompareExchange(ref reM5umyQjb, reduced, previous);
+                    current = Interlocked.CompareExchange(ref getEventsHandler, reduced, previous);
                 } while (current != previous);
             }
         }

@@ -35,13 +35,6 @@ namespace WebAppServerApi.Controllers
         private static GetTagHistoryHandler getTagHistoryHandler;
         private static GetTagsHistoryHandler getTagsHistoryHandler;
 
-        // The other parts of the class name these handler fields otherwise.
-        private static ref GetAlarmHistoryHandlerItems O4r5N9T87G => ref getAlarmHistoryHandlerItems;
-        private static ref GetOldestEventHandler Fio5hKMxUq => ref getOldestEventHandler;
-        private static ref GetEventsHandler reM5umyQjb => ref getEventsHandler;
-        private static ref GetTagHistoryHandler Qic5t7PFL3 => ref getTagHistoryHandler;
-        private static ref GetTagsHistoryHandler jfU5RRwxBE => ref getTagsHistoryHandler;
-
         /// <summary>
         /// The runtime name of a tag the page sends ("@Folder/Tag", "Tag"): without '@' and folder,
         /// as the history and alarm engines key their tags.
