@@ -55,23 +55,23 @@ namespace WebAppServerApi.Controllers
         [HttpPost("GetDriverHeader")]
         public string GetDriverHeader([FromBody] TordaLinModel.DriverModel model)
         {
-            string str1 = "";
-            foreach (string str2 in ZentaDex.Libs.DorvaRex.GetDriverHeader(model.DocName, model.Type))
-                str1 = str1 + str2 + "||";
-            if (str1.Length > 0)
-                return str1.Remove(str1.Length - 2);
-            return str1;
+            string joined = "";
+            foreach (string entry in ZentaDex.Libs.DorvaRex.GetDriverHeader(model.DocName, model.Type))
+                joined = joined + entry + "||";
+            if (joined.Length > 0)
+                return joined.Remove(joined.Length - 2);
+            return joined;
         }
 
         [HttpPost("GetDriverTagsList")]
         public string GetDriverTagsList([FromBody] TordaLinModel.DriverModel model)
         {
-            string str1 = "";
-            foreach (string str2 in ZentaDex.Libs.DorvaRex.GetDriverTagsList(model.DocName, model.Type))
-                str1 = str1 + str2 + "||";
-            if (str1.Length > 0)
-                return str1.Remove(str1.Length - 2);
-            return str1;
+            string joined = "";
+            foreach (string entry in ZentaDex.Libs.DorvaRex.GetDriverTagsList(model.DocName, model.Type))
+                joined = joined + entry + "||";
+            if (joined.Length > 0)
+                return joined.Remove(joined.Length - 2);
+            return joined;
         }
         [HttpPost("SetDriverHeaders")]
         public int SetDriverHeaders([FromBody] TordaLinModel.DriverModel model)
