@@ -75,9 +75,9 @@ namespace HistoryEngine
                     {
                         // The cached database manager is reused only while the connection string
                         // stays the same. Otherwise it is replaced.
-                        if (macJWI11VeQ == null || macJWI11VeQ.DatabaseConnection != fileInfosToWrite.Key.DatabaseConnection)
+                        if (DataBaseManager == null || DataBaseManager.DatabaseConnection != fileInfosToWrite.Key.DatabaseConnection)
                         {
-                            macJWI11VeQ = GetOrCreateDatabaseManager(fileInfosToWrite.Key.DatabaseConnection);
+                            DataBaseManager = GetOrCreateDatabaseManager(fileInfosToWrite.Key.DatabaseConnection);
                         }
 
                         List<List<DataBaseItems>> listDataItems = new List<List<DataBaseItems>>();
@@ -137,13 +137,13 @@ namespace HistoryEngine
                         // before saving with the "hist_" prefix.
                         if ((!DatabaseManager.ValidateTableName(tagName)))
                             tagName = DatabaseManager.TagNameToTableName(tagName);
-                        if (macJWI11VeQ.SaveItem(tagName, listDataItems, "hist_", fileInfosToWrite.Key.DatabaseConnection, true, closingServer))
+                        if (DataBaseManager.SaveItem(tagName, listDataItems, "hist_", fileInfosToWrite.Key.DatabaseConnection, true, closingServer))
                         {
                             RuntimeLogger.Log(MessageSeverity.Debug, RuntimeSource.History, string.Format(StringTable.HistoryManager_DebugHistorySave_Database, fileInfosToWrite.Key.TagName));
                         }
                         else
                         {
-                            RuntimeLogger.Log(MessageSeverity.Severe, RuntimeSource.History, string.Format(ConfigSuite.Internationalization.StringTable.HistoryManager_DebugHistorySave_Database_Error, fileInfosToWrite.Key.TagName, string.IsNullOrEmpty(macJWI11VeQ.ConnectionError) ? StringTable.Database_Connection_Error : macJWI11VeQ.ConnectionError));
+                            RuntimeLogger.Log(MessageSeverity.Severe, RuntimeSource.History, string.Format(ConfigSuite.Internationalization.StringTable.HistoryManager_DebugHistorySave_Database_Error, fileInfosToWrite.Key.TagName, string.IsNullOrEmpty(DataBaseManager.ConnectionError) ? StringTable.Database_Connection_Error : DataBaseManager.ConnectionError));
                         }
                     }
                 }

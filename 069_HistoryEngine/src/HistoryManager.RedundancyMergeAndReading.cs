@@ -282,7 +282,7 @@ namespace HistoryEngine
         {
             get
             {
-                return macJWI11VeQ;
+                return DataBaseManager;
             }
         }
 
@@ -308,7 +308,7 @@ namespace HistoryEngine
                     manager = new DatabaseManager(databaseConnection);
                     databaseManagers.Add(databaseConnection, manager);
                 }
-                macJWI11VeQ = manager;
+                DataBaseManager = manager;
                 return manager;
             }
         }
@@ -334,7 +334,7 @@ namespace HistoryEngine
                     {
                         // The manager is swapped only when the cached one points at a different
                         // connection.
-                        var manager = macJWI11VeQ;
+                        var manager = DataBaseManager;
                         if (manager == null || manager.DatabaseConnection != historyItem.DatabaseConnection)
                         {
                             manager = GetOrCreateDatabaseManager(historyItem.DatabaseConnection);

@@ -46,9 +46,9 @@ namespace HistoryEngine
             }
             // The cached manager is replaced only when the document points to a different
             // connection string, so it follows the most recently checked document.
-            if (macJWI11VeQ == null || macJWI11VeQ.DatabaseConnection != documentItem.DatabaseConnection)
+            if (DataBaseManager == null || DataBaseManager.DatabaseConnection != documentItem.DatabaseConnection)
             {
-                macJWI11VeQ = GetOrCreateDatabaseManager(documentItem.DatabaseConnection);
+                DataBaseManager = GetOrCreateDatabaseManager(documentItem.DatabaseConnection);
             }
             // The save trigger is evaluated only on request. A false trigger returns before any
             // connection attempt or schema change.
@@ -59,19 +59,19 @@ namespace HistoryEngine
                     return false;
                 }
             }
-            if (!macJWI11VeQ.TryConnect(10))
+            if (!DataBaseManager.TryConnect(10))
             {
                 return false;
             }
             // A new table is created with the columns of one sample row, so its schema starts out
             // matching the current tags. The create step is skipped if the row builder returns
             // null.
-            if (macJWI11VeQ.CheckTableExists(doc.TableName) == false)
+            if (DataBaseManager.CheckTableExists(doc.TableName) == false)
             {
                 columnsTable = BuildSingleTableItems(doc);
                 if (columnsTable != null)
                 {
-                    if (macJWI11VeQ.CreateTable(doc.TableName, columnsTable) == false)
+                    if (DataBaseManager.CreateTable(doc.TableName, columnsTable) == false)
                     {
                         return false;
                     }
@@ -86,7 +86,7 @@ namespace HistoryEngine
             result = true;
             // The lookup ignores case because the database can report names in a different case
             // from the ones written here, such as "tsFormatted" against "tsformatted".
-            Dictionary<String, String> colData = new Dictionary<string, string>(macJWI11VeQ.GetColumnsName(doc.TableName), StringComparer.InvariantCultureIgnoreCase);
+            Dictionary<String, String> colData = new Dictionary<string, string>(DataBaseManager.GetColumnsName(doc.TableName), StringComparer.InvariantCultureIgnoreCase);
 
             columns = new List<String>();
 
@@ -94,15 +94,15 @@ namespace HistoryEngine
             {
                 if (colData.ContainsKey("tsformatted") == false)
                 {
-                    if (macJWI11VeQ.IsOdbcMySql() == true)
+                    if (DataBaseManager.IsOdbcMySql() == true)
                     {
                         colType = "VARCHAR(1000)";
                     }
-                    else if (macJWI11VeQ.IsOracle == true)
+                    else if (DataBaseManager.IsOracle == true)
                     {
                         colType = "VARCHAR(1000)";
                     }
-                    else if (macJWI11VeQ.IsSqlClient == true)
+                    else if (DataBaseManager.IsSqlClient == true)
                     {
                         colType = "VARCHAR(MAX)";
                     }
@@ -111,7 +111,7 @@ namespace HistoryEngine
                         colType = "VARCHAR";
                     }
 
-                    result &= macJWI11VeQ.CreateColumn(doc.TableName, "tsformatted", colType) == -1;
+                    result &= DataBaseManager.CreateColumn(doc.TableName, "tsformatted", colType) == -1;
                 }
             }
 
@@ -120,11 +120,11 @@ namespace HistoryEngine
                 columnName = GetTableNameFromTag(tag.Name.ValueString);
                 colTypeData = "VARCHAR";
 
-                if (macJWI11VeQ.IsOracle == true || macJWI11VeQ.IsOdbcMySql() == true)
+                if (DataBaseManager.IsOracle == true || DataBaseManager.IsOdbcMySql() == true)
                 {
                     colTypeData += "(1000)";
                 }
-                else if (macJWI11VeQ.IsSqlClient == true)
+                else if (DataBaseManager.IsSqlClient == true)
                 {
                     colTypeData += "(MAX)";
                 }
@@ -133,13 +133,13 @@ namespace HistoryEngine
                 {
                     // CreateColumn counts as successful only when it returns -1. Any failure
                     // clears result, but the remaining columns are still processed.
-                    result &= macJWI11VeQ.CreateColumn(doc.TableName, columnName.ToLower() + "_value", colTypeData) == -1;
+                    result &= DataBaseManager.CreateColumn(doc.TableName, columnName.ToLower() + "_value", colTypeData) == -1;
                 }
                 if (doc.StoreQuality)
                 {
                     if (colData.ContainsKey(columnName.ToLower() + "_quality") == false)
                     {
-                        result &= macJWI11VeQ.CreateColumn(doc.TableName, columnName.ToLower() + "_quality", "INTEGER") == -1;
+                        result &= DataBaseManager.CreateColumn(doc.TableName, columnName.ToLower() + "_quality", "INTEGER") == -1;
                     }
                 }
 
@@ -150,7 +150,7 @@ namespace HistoryEngine
                     {
                         // Quality columns are dropped here only when quality storage is off.
                         // Unlike CreateColumn, success means any return value other than -1.
-                        result &= macJWI11VeQ.DeleteColumn(doc.TableName, columnName.ToLower() + "_quality") != -1;
+                        result &= DataBaseManager.DeleteColumn(doc.TableName, columnName.ToLower() + "_quality") != -1;
                     }
                 }
             }
@@ -174,11 +174,11 @@ namespace HistoryEngine
                 // lower-cased, while column names in the columns list keep the tag's casing.
                 if (columns.FirstOrDefault(c => c.Equals(col, StringComparison.InvariantCultureIgnoreCase)) == null)  // Column to delete
                 {
-                    result &= macJWI11VeQ.DeleteColumn(doc.TableName, colToDelete) != -1;  // delete column
+                    result &= DataBaseManager.DeleteColumn(doc.TableName, colToDelete) != -1;  // delete column
                 }
             }
 
-            var columnsNameOrderBy = macJWI11VeQ.GetColumnsNameOrderByPostion(doc.TableName).ToList();
+            var columnsNameOrderBy = DataBaseManager.GetColumnsNameOrderByPostion(doc.TableName).ToList();
             // The first position reported for each name wins, and names that differ only in case
             // count as one entry.
             columnOrder = new Dictionary<string, int>(StringComparer.InvariantCultureIgnoreCase);
@@ -237,7 +237,7 @@ namespace HistoryEngine
             {
                 // The error text comes from the cached manager, which can be a different instance
                 // from dbSaveManager.
-                RuntimeLogger.Log(MessageSeverity.ERROR, RuntimeSource.HISTORY_ENGINE, string.Format(StringTable.HistoryManager_DebugHistorySave_Database_Error, doc.Name, string.IsNullOrEmpty(macJWI11VeQ.ConnectionError) ? StringTable.Database_Connection_Error : macJWI11VeQ.ConnectionError));
+                RuntimeLogger.Log(MessageSeverity.ERROR, RuntimeSource.HISTORY_ENGINE, string.Format(StringTable.HistoryManager_DebugHistorySave_Database_Error, doc.Name, string.IsNullOrEmpty(DataBaseManager.ConnectionError) ? StringTable.Database_Connection_Error : DataBaseManager.ConnectionError));
             }
 
             }

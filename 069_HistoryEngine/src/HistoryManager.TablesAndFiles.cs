@@ -97,26 +97,26 @@ namespace HistoryEngine
 			// The cached manager is reused only while it points at the same connection as this
 			// document; otherwise it is replaced, so a later call for another document may switch
 			// it again.
-			if (macJWI11VeQ is null
-			    || macJWI11VeQ.DatabaseConnection != doc.DefaultItem.DatabaseConnection)
+			if (DataBaseManager is null
+			    || DataBaseManager.DatabaseConnection != doc.DefaultItem.DatabaseConnection)
 			{
-				macJWI11VeQ = GetOrCreateDatabaseManager(doc.DefaultItem.DatabaseConnection);
+				DataBaseManager = GetOrCreateDatabaseManager(doc.DefaultItem.DatabaseConnection);
 			}
 
 			// Without a connection no table is touched and the check reports failure.
-			if (!macJWI11VeQ.TryConnect(10))
+			if (!DataBaseManager.TryConnect(10))
 			{
 				return false;
 			}
 
-			dataBaseItems = macJWI11VeQ.GetDefaultDataBaseItems(doc.DefaultItem.TsFormatTypeIndex != 0);
+			dataBaseItems = DataBaseManager.GetDefaultDataBaseItems(doc.DefaultItem.TsFormatTypeIndex != 0);
 
 			foreach (var tableName in GetDatabaseTables(doc))
 			{
-				var tablePreexists = macJWI11VeQ.CheckTableExists(tableName);
+				var tablePreexists = DataBaseManager.CheckTableExists(tableName);
 				var columnCreated = tablePreexists
 					? true
-					: macJWI11VeQ.CreateTable(tableName, dataBaseItems);
+					: DataBaseManager.CreateTable(tableName, dataBaseItems);
 
 				// Only when a timestamp format is chosen (index not 0): adds "tsformatted" to a
 				// table that exists or was just made but lacks it; column names are matched
@@ -124,19 +124,19 @@ namespace HistoryEngine
 				if (columnCreated
 				    && doc.DefaultItem.TsFormatTypeIndex != 0
 				    && !new Dictionary<string, string>
-					    (macJWI11VeQ.GetColumnsName(tableName),
+					    (DataBaseManager.GetColumnsName(tableName),
 					     StringComparer.InvariantCultureIgnoreCase).ContainsKey("tsFormatted"))
 				{
 					var columnType = "VARCHAR";
-					if (macJWI11VeQ.IsOracle)
+					if (DataBaseManager.IsOracle)
 					{
 						columnType += "(1000)";
 					}
-					else if (macJWI11VeQ.IsOdbcMySql())
+					else if (DataBaseManager.IsOdbcMySql())
 					{
 						columnType += "(1000)";
 					}
-					else if (macJWI11VeQ.IsSqlClient)
+					else if (DataBaseManager.IsSqlClient)
 					{
 						columnType += "(MAX)";
 					}
@@ -144,7 +144,7 @@ namespace HistoryEngine
 					// A column-creation result of -1 counts as success here; any other return
 					// value marks the whole check as failed, but the loop still goes on to the
 					// remaining tables.
-					columnStatus &= macJWI11VeQ.CreateColumn(tableName, "tsformatted", columnType) == -1;
+					columnStatus &= DataBaseManager.CreateColumn(tableName, "tsformatted", columnType) == -1;
 				}
 
 				// One table that could not be created makes the result false, while the other
@@ -206,13 +206,13 @@ namespace HistoryEngine
 				return new List<string> { historyDocument.TableName };
 			}
 
-			if (macJWI11VeQ == null
-			    || macJWI11VeQ.DatabaseConnection != historyDocument.DefaultItem.DatabaseConnection)
+			if (DataBaseManager == null
+			    || DataBaseManager.DatabaseConnection != historyDocument.DefaultItem.DatabaseConnection)
 			{
-				macJWI11VeQ = GetOrCreateDatabaseManager(historyDocument.DefaultItem.DatabaseConnection);
+				DataBaseManager = GetOrCreateDatabaseManager(historyDocument.DefaultItem.DatabaseConnection);
 			}
 
-			var suffix = macJWI11VeQ.GetSuffix();
+			var suffix = DataBaseManager.GetSuffix();
 			return GetAllTagsNames(historyDocument).Select(tagName => tagName + suffix)
 				.ToList();
 		}

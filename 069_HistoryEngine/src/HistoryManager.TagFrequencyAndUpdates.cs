@@ -61,12 +61,12 @@ namespace HistoryEngine
             if (interval <= 0)
                 return;
 
-            temp = hvcJW8HTBUB;
+            temp = SavedDocuments;
             lock (temp)
             {
                 // The document and its next time are appended under the same lock.
-                hvcJW8HTBUB.Add(doc);
-                fw1JWpOfefj += doc.Items.Count;
+                SavedDocuments.Add(doc);
+                flushCounter += doc.Items.Count;
                 DateTime nextTime;
                 nextTime = DateTime.Now;
 
@@ -81,7 +81,7 @@ namespace HistoryEngine
                     nextTime += TimeSpan.FromSeconds(interval);
                 }
 
-                hvZJWO9yD6X.Add(nextTime);
+                SavedTimestamps.Add(nextTime);
             }
             #endregion
 
@@ -96,14 +96,14 @@ namespace HistoryEngine
             context.Engine = engine;
 
             // Only one timer thread is ever created; later documents reuse the running one.
-            if (OqLJWvm1Sy0 == null)
+            if (timerThread == null)
             {
-                OqLJWvm1Sy0 = new Thread(context.RunSyncLoop);
-                aMgJWJHfVlN = new CancellationTokenSource();
-                JLeJWWLX8WJ = aMgJWJHfVlN.Token;
-                OqLJWvm1Sy0.Priority = ThreadPriority.Highest;
-                OqLJWvm1Sy0.Name = "History Manager Timer";
-                OqLJWvm1Sy0.Start();
+                timerThread = new Thread(context.RunSyncLoop);
+                cancellationSource = new CancellationTokenSource();
+                cancellationToken = cancellationSource.Token;
+                timerThread.Priority = ThreadPriority.Highest;
+                timerThread.Name = "History Manager Timer";
+                timerThread.Start();
             }
         }
 
@@ -114,16 +114,16 @@ namespace HistoryEngine
         public void StopTagFrequencyTimer()
         {
 
-            if (OqLJWvm1Sy0 != null)
+            if (timerThread != null)
             {
-                if( aMgJWJHfVlN != null)
+                if( cancellationSource != null)
                 {
-                        aMgJWJHfVlN.Cancel();
-                        aMgJWJHfVlN.Dispose();
-                       aMgJWJHfVlN = null;
+                        cancellationSource.Cancel();
+                        cancellationSource.Dispose();
+                       cancellationSource = null;
                 }
 
-                OqLJWvm1Sy0 = null;
+                timerThread = null;
             }
         }
 
@@ -133,21 +133,21 @@ namespace HistoryEngine
 
         void ProcessHistorySaveQueue()
         {
-            while (Se9JW0RqpJX.TryDequeue(out var item))
+            while (historyWriteQueue.TryDequeue(out var item))
             {
                 TrySaveHistoryItem(item, true);
             }
-            rKwJWf12r7f--;
+            hfFileRetryCount--;
         }
 
         void ProcessDatabaseSaveQueue()
         {
-            while (jc4JWAvPQyw.TryDequeue( out var item))
+            while (databaseWriteQueue.TryDequeue( out var item))
             {
                 var (doc, items)  = item;
                 SaveItemsToDatabase(doc, items);
             }
-            fNJJWCxikoP--;
+            engineRetryCount--;
         }
 
         #endregion
@@ -159,16 +159,16 @@ namespace HistoryEngine
         /// </summary>
         public bool IsTagMonitored(string sTag)
         {
-            return FNgJv797KOC.ContainsKey(sTag.ToUpper());
+            return ItemsByName.ContainsKey(sTag.ToUpper());
         }
 
         public void UpdateTagsDeadband(Dictionary<string, double> dic)
         {
             foreach (KeyValuePair<string, double> item in dic)
             {
-                if (FNgJv797KOC.ContainsKey(item.Key.ToUpper()))
+                if (ItemsByName.ContainsKey(item.Key.ToUpper()))
                 {
-                    FNgJv797KOC[item.Key.ToUpper()].TagChangeDeadBand = item.Value;
+                    ItemsByName[item.Key.ToUpper()].TagChangeDeadBand = item.Value;
                 }
             }
         }
@@ -180,16 +180,16 @@ namespace HistoryEngine
         {
             foreach (string name in tags)
             {
-                if (FNgJv797KOC.ContainsKey(name.ToUpper()))
+                if (ItemsByName.ContainsKey(name.ToUpper()))
                 {
                     if (isProperty)
                     {
-                        FNgJv797KOC[name.ToUpper()].HistoryType = 0;
+                        ItemsByName[name.ToUpper()].HistoryType = 0;
                     }
                     else
                     {
-                        FNgJv797KOC[name.ToUpper()].HistoryType = 1;
-                        FNgJv797KOC[name.ToUpper()].DatabaseConnection = connectionItem;
+                        ItemsByName[name.ToUpper()].HistoryType = 1;
+                        ItemsByName[name.ToUpper()].DatabaseConnection = connectionItem;
                     }
                 }
             }
@@ -203,16 +203,16 @@ namespace HistoryEngine
 
             foreach (string name in tags)
             {
-                if (FNgJv797KOC.ContainsKey(name.ToUpper()))
+                if (ItemsByName.ContainsKey(name.ToUpper()))
                 {
                     if (neverDelete)
                     {
-                        FNgJv797KOC[name.ToUpper()].NeverDeleteHistory = true;
+                        ItemsByName[name.ToUpper()].NeverDeleteHistory = true;
                     }
                     else
                     {
-                        FNgJv797KOC[name.ToUpper()].NeverDeleteHistory = false;
-                        FNgJv797KOC[name.ToUpper()].DaysToKeep = daysToKeep;
+                        ItemsByName[name.ToUpper()].NeverDeleteHistory = false;
+                        ItemsByName[name.ToUpper()].DaysToKeep = daysToKeep;
                     }
                 }
             }
@@ -227,7 +227,7 @@ namespace HistoryEngine
             // The time is taken before any lookup, so entries carry the time the event arrived.
             DateTime tst = DateTime.Now;
 
-            if (!FNgJv797KOC.TryGetValue(sTagName.ToUpper(), out historyItem))
+            if (!ItemsByName.TryGetValue(sTagName.ToUpper(), out historyItem))
                 return;
 
 

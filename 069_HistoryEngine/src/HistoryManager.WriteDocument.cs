@@ -29,11 +29,11 @@ public partial class HistoryManager
             // The cached database manager is reused only while it targets this document's
             // connection; otherwise it is replaced, and the write is dropped if none can be
             // obtained.
-            if (macJWI11VeQ == null || macJWI11VeQ.DatabaseConnection != historyDocument.DefaultItem.DatabaseConnection)
+            if (DataBaseManager == null || DataBaseManager.DatabaseConnection != historyDocument.DefaultItem.DatabaseConnection)
             {
-                macJWI11VeQ = GetOrCreateDatabaseManager(historyDocument.DefaultItem.DatabaseConnection);
+                DataBaseManager = GetOrCreateDatabaseManager(historyDocument.DefaultItem.DatabaseConnection);
 
-                if (macJWI11VeQ == null)
+                if (DataBaseManager == null)
                     return;
             }
 
