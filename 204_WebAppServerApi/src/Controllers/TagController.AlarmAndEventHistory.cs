@@ -15,9 +15,9 @@ namespace WebAppServerApi.Controllers
     {
         public static void UnregisterOnGetEvents(GetEventsHandler handler)
         {
-            if (bDZMt77dvVL != null)
+            if (getEventsHandler != null)
             {
-                var list = bDZMt77dvVL.GetInvocationList();
+                var list = getEventsHandler.GetInvocationList();
                 for (int i = 0; i < list.Length; i++)
                 {
                     var el = list[i];
@@ -71,9 +71,9 @@ namespace WebAppServerApi.Controllers
 
             // Without a start provider, start and end are both the current time, which gives a
             // window of roughly zero length.
-            if (fvxMtU6jrZd != null)
+            if (getOldestEventHandler != null)
             {
-                start = fvxMtU6jrZd();
+                start = getOldestEventHandler();
             }
             else
             {
@@ -194,7 +194,7 @@ namespace WebAppServerApi.Controllers
             if (filterList == null || filterList.Count == 0)
                 return null;
 
-            if (G7kMtvrvODI == null)
+            if (getAlarmHistoryHandlerItems == null)
                 return null;
 
             try
@@ -205,7 +205,7 @@ namespace WebAppServerApi.Controllers
                 DateTime endDateTime = (dates.Length > 1) ? dates[1] : DateTime.Now;
 
                 var historyItems = new List<AlarmHistItem>();
-                AlarmHistItem[] alarms = G7kMtvrvODI.Invoke(filterList, startDateTime, endDateTime);
+                AlarmHistItem[] alarms = getAlarmHistoryHandlerItems.Invoke(filterList, startDateTime, endDateTime);
                 if (alarms != null)
                     historyItems.AddRange(alarms);
 

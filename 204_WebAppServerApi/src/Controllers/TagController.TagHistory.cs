@@ -33,9 +33,9 @@ namespace WebAppServerApi.Controllers
                 List<EventItem> result = new List<EventItem>();
 
                 // With no event provider, the merged history contains alarms only.
-                if (bDZMt77dvVL != null)
+                if (getEventsHandler != null)
                 {
-                    result.AddRange(bDZMt77dvVL(startDate, endDate));
+                    result.AddRange(getEventsHandler(startDate, endDate));
                 }
                 
                 List<AlarmEventHistItem> EventsList = new List<AlarmEventHistItem>();
@@ -118,15 +118,15 @@ namespace WebAppServerApi.Controllers
 
         private static event GetTagHistoryHandler GetTagHistoryEvent
         {
-            add { k2eMtfcBdfW += value; }
-            remove { k2eMtfcBdfW -= value; }
+            add { getTagHistoryHandler += value; }
+            remove { getTagHistoryHandler -= value; }
         }
 
         public static void RegisterOnGetTagHistoryEvent(GetTagHistoryHandler handler)
         {
             // Any existing registration of the same handler is removed first, so repeated
             // registration never stacks duplicate invocations.
-            if (k2eMtfcBdfW == null) { GetTagHistoryEvent += handler; }
+            if (getTagHistoryHandler == null) { GetTagHistoryEvent += handler; }
             else
             {
                 UnregisterOnGetTagHistoryEvent(handler);
@@ -138,10 +138,10 @@ namespace WebAppServerApi.Controllers
 
         public static void UnregisterOnGetTagHistoryEvent(GetTagHistoryHandler handler)
         {
-            if (k2eMtfcBdfW != null)
+            if (getTagHistoryHandler != null)
             {
 
-                Delegate[] invocationList = k2eMtfcBdfW.GetInvocationList();
+                Delegate[] invocationList = getTagHistoryHandler.GetInvocationList();
 
                 for (int i = 0; i < invocationList.Length; i++)
                 {
@@ -177,7 +177,7 @@ namespace WebAppServerApi.Controllers
             tsNew += ts;
 
             // With no provider registered, the response is an empty JSON array.
-            if (k2eMtfcBdfW != null)
+            if (getTagHistoryHandler != null)
             {
 
                 DateTime startTime = tsNew.AddMilliseconds(model.startDate);
@@ -185,7 +185,7 @@ namespace WebAppServerApi.Controllers
 
 
                 // If several handlers are attached, only the last one's return value is kept.
-                result = k2eMtfcBdfW(TagManager.ChangeTagsValueToName(model.tagName), startTime, endTime, model.interval);
+                result = getTagHistoryHandler(TagManager.ChangeTagsValueToName(model.tagName), startTime, endTime, model.interval);
 
             }
 
@@ -194,15 +194,15 @@ namespace WebAppServerApi.Controllers
 
         private static event GetTagsHistoryHandler GetTagsHistoryEvent
         {
-            add { kKlMtXODB4m += value; }
-            remove { kKlMtXODB4m -= value; }
+            add { getTagsHistoryHandler += value; }
+            remove { getTagsHistoryHandler -= value; }
         }
 
         public static void RegisterOnGetTagsHistoryEvent(GetTagsHistoryHandler handler)
         {
             
 
-            if (kKlMtXODB4m == null) { GetTagsHistoryEvent += handler; }
+            if (getTagsHistoryHandler == null) { GetTagsHistoryEvent += handler; }
             else
             {
                 // Any existing registration of the same handler is removed first, so repeated
@@ -217,10 +217,10 @@ namespace WebAppServerApi.Controllers
         {
 
            
-            if (kKlMtXODB4m != null)
+            if (getTagsHistoryHandler != null)
             {
 
-                Delegate[] invocationList = kKlMtXODB4m.GetInvocationList();
+                Delegate[] invocationList = getTagsHistoryHandler.GetInvocationList();
 
                 for (int i = 0; i < invocationList.Length; i++)
                 {

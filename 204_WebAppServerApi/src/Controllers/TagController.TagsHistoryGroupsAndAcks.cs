@@ -29,7 +29,7 @@ namespace WebAppServerApi.Controllers
 
             // Without a registered history handler, data stays null and the serialized null is
             // returned instead of an error.
-            if (kKlMtXODB4m != null)
+            if (getTagsHistoryHandler != null)
             {
                 DateTime startDate = unixYear0.AddMilliseconds(model.startDate);
                 DateTime endDate   = unixYear0.AddMilliseconds(model.endDate);
@@ -43,7 +43,7 @@ namespace WebAppServerApi.Controllers
                     names.Add(runtTag2(tagName));
                 }
 
-                data = kKlMtXODB4m(names, startDate, endDate, model.interval);
+                data = getTagsHistoryHandler(names, startDate, endDate, model.interval);
             }
 
             return JsonHelper.ConvertToJsonString(data);
