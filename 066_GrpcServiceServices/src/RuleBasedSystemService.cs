@@ -15,73 +15,73 @@ public class RuleBasedSystemService : RuleBasedSystem.RuleBasedSystemBase
 
     public override Task<RunFlowchartReply> RunFlowchart(RunFlowchartRequest request, ServerCallContext context)
     {
-            int num = SVRuleBasedSystem.RunFlowchart(request.FlowchartName);
+            int result = SVRuleBasedSystem.RunFlowchart(request.FlowchartName);
             return Task.FromResult(new RunFlowchartReply
             {
-                Result = num
+                Result = result
             });        
     }
 
     public override Task<RunAllFlowchartsReply> RunAllFlowcharts(RunAllFlowchartsRequest request, ServerCallContext context)
     {
-            int num = SVRuleBasedSystem.RunAllFlowcharts(request.RuleSetName);
+            int result = SVRuleBasedSystem.RunAllFlowcharts(request.RuleSetName);
             return Task.FromResult(new RunAllFlowchartsReply
             {
-                Result = num
+                Result = result
             });        
     }
 
     public override Task<StopFlowchartReply> StopFlowchart(StopFlowchartRequest request, ServerCallContext context)
     {
-            int num = SVRuleBasedSystem.StopFlowchart(request.FlowchartName);
+            int result = SVRuleBasedSystem.StopFlowchart(request.FlowchartName);
             return Task.FromResult(new StopFlowchartReply
             {
-                Result = num
+                Result = result
             });        
     }
 
     public override Task<StopAllFlowchartsReply> StopAllFlowcharts(StopAllFlowchartsRequest request, ServerCallContext context)
     {
-            int num = SVRuleBasedSystem.StopAllFlowcharts(request.RuleSetName);
+            int result = SVRuleBasedSystem.StopAllFlowcharts(request.RuleSetName);
             return Task.FromResult(new StopAllFlowchartsReply
             {
-                Result = num
+                Result = result
             });        
     }
 
     public override Task<ResetAssertionsReply> ResetAssertions(ResetAssertionsRequest request, ServerCallContext context)
     {
-            int num = SVRuleBasedSystem.ResetAssertionList(request.RuleSetName);
+            int result = SVRuleBasedSystem.ResetAssertionList(request.RuleSetName);
             return Task.FromResult(new ResetAssertionsReply
             {
-                Result = num
+                Result = result
             });        
     }
 
     public override Task<InsertAssertionsReply> InsertAssertions(InsertAssertionsRequest request, ServerCallContext context)
     {
-            int num = SVRuleBasedSystem.InsertNewAssertions(request.RuleSetName, request.Assertions.ToList());
+            int result = SVRuleBasedSystem.InsertNewAssertions(request.RuleSetName, request.Assertions.ToList());
             return Task.FromResult(new InsertAssertionsReply
             {
-                Result = num
+                Result = result
             });        
     }
 
     public override Task<DeleteAssertionsReply> DeleteAssertions(DeleteAssertionsRequest request, ServerCallContext context)
     {
-            int num = SVRuleBasedSystem.DeleteAssertions(request.RuleSetName, request.Assertions.ToList());
+            int result = SVRuleBasedSystem.DeleteAssertions(request.RuleSetName, request.Assertions.ToList());
             return Task.FromResult(new DeleteAssertionsReply
             {
-                Result = num
+                Result = result
             });        
     }
 
     public override Task<DeleteAssertionsContainingReply> DeleteAssertionsContaining(DeleteAssertionsContainingRequest request, ServerCallContext context)
     {
-            int num = SVRuleBasedSystem.DeleteAssertionsContaining(request.RuleSetName, request.Filter);
+            int result = SVRuleBasedSystem.DeleteAssertionsContaining(request.RuleSetName, request.Filter);
             return Task.FromResult(new DeleteAssertionsContainingReply
             {
-                Result = num
+                Result = result
             });        
     }
 

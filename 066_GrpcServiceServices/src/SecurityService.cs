@@ -82,19 +82,19 @@ public class SecurityService : GrpcProto.Protos.Security.SecurityBase
 
     public override Task<AddUserReply> AddUser(AddUserRequest request, ServerCallContext context)
     {
-            bool flag = SVSecurity.AddUser(request.SName, request.SLogin, request.SPassword, request.SProfile);
+            bool hasAdded = SVSecurity.AddUser(request.SName, request.SLogin, request.SPassword, request.SProfile);
             return Task.FromResult(new AddUserReply
             {
-                HasAdded = flag
+                HasAdded = hasAdded
             });
     }
 
     public override Task<RemoveUserReply> RemoveUser(RemoveUserRequest request, ServerCallContext context)
     {
-            bool flag = SVSecurity.RemoveUser(request.SName);
+            bool hasRemoved = SVSecurity.RemoveUser(request.SName);
             return Task.FromResult(new RemoveUserReply
             {
-                HasRemoved = flag
+                HasRemoved = hasRemoved
             });
     }
 
@@ -125,39 +125,39 @@ public class SecurityService : GrpcProto.Protos.Security.SecurityBase
 
     public override Task<ChangeUserProfileReply> ChangeUserProfile(ChangeUserProfileRequest request, ServerCallContext context)
     {
-            bool flag = SVSecurity.ChangeUserProfile(request.UserName, request.ProfileName);
+            bool hasChanged = SVSecurity.ChangeUserProfile(request.UserName, request.ProfileName);
             return Task.FromResult(new ChangeUserProfileReply
             {
-                HasChanged = flag
+                HasChanged = hasChanged
             });
     }
 
     public override Task<ChangeUserPasswordReply> ChangeUserPassword(ChangeUserPasswordRequest request, ServerCallContext context)
     {
-            bool flag;
+            bool hasChanged;
             if (string.IsNullOrEmpty(request.Domain))
             {
                 if (string.IsNullOrEmpty(request.OldPassword))
                 {
-                    flag = SVSecurity.ChangeUserPassword(request.UserName, request.NewPassword);
+                    hasChanged = SVSecurity.ChangeUserPassword(request.UserName, request.NewPassword);
                 }
                 else
                 {
-                    flag = SVSecurity.ChangeUserPassword(request.UserName, request.OldPassword, request.NewPassword);
+                    hasChanged = SVSecurity.ChangeUserPassword(request.UserName, request.OldPassword, request.NewPassword);
                 }
             }
             else
             {
                 string DomainPassword = ((request.DomainPassword == "#SV_NULL#") ? null : request.DomainPassword);
                 string Error = "";
-                flag = SecurityHandler.ChangeUserPassword(ref Error, request.UserName, request.OldPassword, request.NewPassword, request.Domain, DomainPassword, false);
+                hasChanged = SecurityHandler.ChangeUserPassword(ref Error, request.UserName, request.OldPassword, request.NewPassword, request.Domain, DomainPassword, false);
                 if (Error == "Domain does not have this user")
                 {
                     ConfigSuite.Security.User user = ProjectSettingsHandler.Users.FirstOrDefault(user => user.Login == request.UserName);
                     if (user != null)
                     {
-                        flag = SVSecurity.ChangeUserPassword(user.Name, request.NewPassword);
-                        if (flag)
+                        hasChanged = SVSecurity.ChangeUserPassword(user.Name, request.NewPassword);
+                        if (hasChanged)
                         {
                             Error = "";
                         }
@@ -172,16 +172,16 @@ public class SecurityService : GrpcProto.Protos.Security.SecurityBase
 
             return Task.FromResult(new ChangeUserPasswordReply
             {
-                HasChanged = flag
+                HasChanged = hasChanged
             });
     }
 
     public override Task<AuditLogReply> AuditLog(AuditLogRequest request, ServerCallContext context)
     {
-            bool flag = AuditHelper.AuditLog(request.UserName, request.Message, request.Action, request.Comment);
+            bool hasLogged = AuditHelper.AuditLog(request.UserName, request.Message, request.Action, request.Comment);
             return Task.FromResult(new AuditLogReply
             {
-                HasLogged = flag
+                HasLogged = hasLogged
             });
     }
 
@@ -235,10 +235,10 @@ public class SecurityService : GrpcProto.Protos.Security.SecurityBase
 
     public override Task<SetInitialUserReply> SetInitialUser(SetInitialUserRequest request, ServerCallContext context)
     {
-            int num = SVSecurity.SetInitialUser(request.UserName);
+            int status = SVSecurity.SetInitialUser(request.UserName);
             return Task.FromResult(new SetInitialUserReply
             {
-                Status = num
+                Status = status
             });
     }
 
