@@ -167,13 +167,13 @@ namespace HistoryEngine
 
             try
             {
-                bool flag;
+                bool createdNew;
                 // One named mutex per connection serialises writes to the same database across
                 // threads and processes. Path separators are replaced so the name is a single
                 // token. With initiallyOwned set to true, a fresh mutex is already owned, and the
                 // wait is needed only when it already existed.
-                writeHistoryItemOnDatabaseMutex = new Mutex(true, databaseATableNameR.ToUpper().Replace(Path.DirectorySeparatorChar.ToString(), "_"), out flag);
-                if (!flag)
+                writeHistoryItemOnDatabaseMutex = new Mutex(true, databaseATableNameR.ToUpper().Replace(Path.DirectorySeparatorChar.ToString(), "_"), out createdNew);
+                if (!createdNew)
                 {
                     writeHistoryItemOnDatabaseMutex.WaitOne();
                 }
@@ -305,11 +305,11 @@ namespace HistoryEngine
                 {
                     var fileName = keyValuePair.Key.Replace("\\", Path.DirectorySeparatorChar.ToString());
 
-                    bool flag;
+                    bool createdNew;
                     // Each file gets its own named mutex, so appends to the same file do not
                     // interleave. The name is upper-cased and separator-free.
-                    fileMutex = new Mutex(true, fileName.Replace(Path.DirectorySeparatorChar.ToString(), "_").ToUpper(), out flag);
-                    if (!flag)
+                    fileMutex = new Mutex(true, fileName.Replace(Path.DirectorySeparatorChar.ToString(), "_").ToUpper(), out createdNew);
+                    if (!createdNew)
                     {
                         fileMutex.WaitOne();
                     }
@@ -463,7 +463,7 @@ namespace HistoryEngine
                 try
                 {
                     var dictionary = new Dictionary<string, List<HistoryEngItem>>();
-                    var flag = false;
+                    var hasValues = false;
 
                     foreach (var kvp2 in kvp.Value)
                     {
@@ -479,7 +479,7 @@ namespace HistoryEngine
                             }
 
                             list.Add(item);
-                            flag = true;
+                            hasValues = true;
                         }
 
                         // Files left with no values after filtering are not added, so the
@@ -494,12 +494,12 @@ namespace HistoryEngine
                     }
 
                     // When every value of an entry was filtered out, nothing is dispatched for it.
-                    if (flag)
+                    if (hasValues)
                     {
-                        var item2 = new KeyValuePair<HistoryItem, Dictionary<string, List<HistoryEngItem>>>(kvp.Key, dictionary);
+                        var filteredEntry = new KeyValuePair<HistoryItem, Dictionary<string, List<HistoryEngItem>>>(kvp.Key, dictionary);
                         // The redundancy and save-trigger checks in DispatchItemSave still apply
                         // to the filtered items.
-                        DispatchItemSave(item2);
+                        DispatchItemSave(filteredEntry);
                     }
                 }
                 catch (Exception) { }
