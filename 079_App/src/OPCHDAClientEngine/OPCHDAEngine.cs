@@ -160,13 +160,13 @@ namespace OPCHDAClientEngine
                         this.RegisterDataChangedHandler(spas);
                     }
                 }
-                string str2 = Kernel.Helpers.Paths.ReturnCompiledGroupName(document2.FullName, document2.Editor.DocDirectory);
+                string groupName = Kernel.Helpers.Paths.ReturnCompiledGroupName(document2.FullName, document2.Editor.DocDirectory);
                 // Each document gets its own transaction number from its load order, which forms
                 // the upper half of its client handles.
-                this._serverTransActionID.Add(str2, num);
+                this._serverTransActionID.Add(groupName, num);
                 lock (this._serverDocument)
                 {
-                    this._serverDocument.Add(str2, document2);
+                    this._serverDocument.Add(groupName, document2);
                 }
                 num++;
             }
@@ -480,13 +480,13 @@ namespace OPCHDAClientEngine
             // Reverses the packing done in Read and InsertReplace: 131077 >> 16 = 2 is the
             // document's transaction number and 131077 & 0xffff = 5 is the item index.
             int key = transactionID >> 0x10;
-            int num2 = transactionID & 0xffff;
+            int itemIndex = transactionID & 0xffff;
             int indexToTag = -1;
             // The entry is taken out as soon as its answer arrives, and the document's inner map
             // is dropped once it is empty. An empty outer map then means every queued read has
             // been answered.
-            ITypeString self = this._serverItemsToRecover[key][num2];
-            this._serverItemsToRecover[key].Remove(num2);
+            ITypeString self = this._serverItemsToRecover[key][itemIndex];
+            this._serverItemsToRecover[key].Remove(itemIndex);
             if (this._serverItemsToRecover[key].Count == 0)
             {
                 this._serverItemsToRecover.Remove(key);
@@ -576,7 +576,7 @@ namespace OPCHDAClientEngine
             {
                 return;
             }
-            bool flag = false;
+            bool vectorGrew = false;
             DynamicVector _vector = _tag as DynamicVector;
             if (_vector != null)
             {
@@ -593,7 +593,7 @@ namespace OPCHDAClientEngine
                 // Growth is remembered so the dynamic-vector update is raised after writing.
                 while (size < valores)
                 {
-                    flag = true;
+                    vectorGrew = true;
                     _vector.Add(false, true);
                     size++;
                 }
@@ -628,7 +628,7 @@ namespace OPCHDAClientEngine
                 }
                 position++;
             }
-            if ((_tag is DynamicVector) && flag)
+            if ((_tag is DynamicVector) && vectorGrew)
             {
                 this.OnUpdateMTVDynamic(tempTag);
             }
@@ -664,16 +664,16 @@ namespace OPCHDAClientEngine
                 return;
             }
             OPCHDADocument document = this._serverDocument[_a];
-            string str2;
+            string commValue;
             if (_tag is ITag)
             {
-                str2 = ((ITag) _tag).Comm.ValueString;
+                commValue = ((ITag) _tag).Comm.ValueString;
             }
             else
             {
-                str2 = ((DynamicVector) _tag).Comm;
+                commValue = ((DynamicVector) _tag).Comm;
             }
-            IHdaURI _comm = new HdaURI(str2);
+            IHdaURI _comm = new HdaURI(commValue);
             string initialTag = _comm.InitialTag;
             string[] itemHandles = new string[1];
             itemHandles[0] = Kernel.Helpers.StringLine.GetElement(_comm.ItemHda, 0, '-');
@@ -711,49 +711,49 @@ namespace OPCHDAClientEngine
             int[] qualities = new int[] { tag.Quality.ValueInt };
             try
             {
-                string str3 = document.contract.OPCHDASerialization.Server;
+                string serverKey = document.contract.OPCHDASerialization.Server;
                 if (document.contract.OPCHDASerialization.RemotePC.Length > 0)
                 {
-                    str3 = str3 + ":" + document.contract.OPCHDASerialization.RemotePC;
+                    serverKey = serverKey + ":" + document.contract.OPCHDASerialization.RemotePC;
                 }
-                if (!this._serverObjects.ContainsKey(str3))
+                if (!this._serverObjects.ContainsKey(serverKey))
                 {
                     return;
                 }
-                OpcHdaClient2 spas = this._serverObjects[str3];
-                bool flag = spas.IsHelperConnected();
-                if (!flag)
+                OpcHdaClient2 spas = this._serverObjects[serverKey];
+                bool isConnected = spas.IsHelperConnected();
+                if (!isConnected)
                 {
                     this.RegisterDataChangedHandler(spas);
-                    flag = spas.IsHelperConnected();
+                    isConnected = spas.IsHelperConnected();
                 }
-                int num5 = 0;
-                if (flag)
+                int handlesResult = 0;
+                if (isConnected)
                 {
-                    num5 = spas.GetItemHandles2(itemHandles, clientHandles, out serverHandles, out errors);
+                    handlesResult = spas.GetItemHandles2(itemHandles, clientHandles, out serverHandles, out errors);
                 }
                 // A failed handle lookup, or no connection at all, disconnects the client so the
                 // next call reconnects through RegisterDataChangedHandler.
-                if (!flag || (num5 != 0))
+                if (!isConnected || (handlesResult != 0))
                 {
-                    RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.System, StringTable.OPCHDAEngine_GetItemHandles_Error + num5.ToString());
+                    RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.System, StringTable.OPCHDAEngine_GetItemHandles_Error + handlesResult.ToString());
                     spas.Disconnect2();
                     return;
                 }
                 if (isSync)
                 {
-                    int num6 = spas.InsertOrReplaceValues(serverHandles, times, values, qualities, out errors);
-                    if (num6 != 0)
+                    int insertResult = spas.InsertOrReplaceValues(serverHandles, times, values, qualities, out errors);
+                    if (insertResult != 0)
                     {
-                        RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.System, StringTable.OPCHDAEngine_Read_Error + num6.ToString());
+                        RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.System, StringTable.OPCHDAEngine_Read_Error + insertResult.ToString());
                     }
                 }
                 else
                 {
-                    int num7 = spas.InsertOrReplaceItems(clientHandles[0], serverHandles, times, values, qualities, out int cancelID, out errors);
-                    if (num7 != 0)
+                    int insertResult = spas.InsertOrReplaceItems(clientHandles[0], serverHandles, times, values, qualities, out int cancelID, out errors);
+                    if (insertResult != 0)
                     {
-                        RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.System, StringTable.OPCHDAEngine_Read_Error + num7.ToString());
+                        RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.System, StringTable.OPCHDAEngine_Read_Error + insertResult.ToString());
                         return;
                     }
                     if ((errors != null) && (errors.Length != 0) && (errors[0] != 0))
@@ -793,7 +793,7 @@ namespace OPCHDAClientEngine
                             return;
                         }
                         AbstractOPCHDA contract = info.contract.OPCHDASerialization;
-                        bool flag = contract.Action == "Read";
+                        bool isRead = contract.Action == "Read";
                         if ((engine == null) || (engine != this))
                         {
                             return;
@@ -815,7 +815,7 @@ namespace OPCHDAClientEngine
                         // Read actions queue their items in _serverItemsToRecover, which the
                         // asynchronous callback drains. Write actions use _unitItems, which is
                         // drained completely below.
-                        Dictionary<int, Dictionary<int, ITypeString>> items = flag ? this._serverItemsToRecover : this._unitItems;
+                        Dictionary<int, Dictionary<int, ITypeString>> items = isRead ? this._serverItemsToRecover : this._unitItems;
                         if (engineTags != null)
                         {
                             for (int i = 0; i < engineTags.Count; i++)
@@ -885,7 +885,7 @@ namespace OPCHDAClientEngine
                                 }
                             }
                         }
-                        if (flag)
+                        if (isRead)
                         {
                             if (this._serverItemsToRecover.TryGetValue(number, out Dictionary<int, ITypeString> toRead))
                             {
@@ -949,7 +949,7 @@ namespace OPCHDAClientEngine
             lock (this._serverDocument)
             {
                 IList<IDocument> list = new OPCHDAEditor().LoadAllDocuments();
-                IList<string> list2 = new List<string>();
+                IList<string> removedKeys = new List<string>();
                 foreach (OPCHDADocument i in this._serverDocument.Values)
                 {
                     if (list.FirstOrDefault<IDocument>(d => d.FullName == i.FullName) == null)
@@ -957,38 +957,38 @@ namespace OPCHDAClientEngine
                         string item = Kernel.Helpers.Paths.ReturnCompiledGroupName(i.FullName, i.Editor.DocDirectory);
                         i.Subscribe(this, false);
                         this.SubscribeEvent(i, false);
-                        list2.Add(item);
+                        removedKeys.Add(item);
                     }
                 }
                 foreach (IDocument document in list)
                 {
                     OPCHDADocument document2 = (OPCHDADocument) document;
-                    string str3 = Kernel.Helpers.Paths.ReturnCompiledGroupName(document2.FullName, document2.Editor.DocDirectory);
-                    if (this._serverDocument.ContainsKey(str3))
+                    string groupName = Kernel.Helpers.Paths.ReturnCompiledGroupName(document2.FullName, document2.Editor.DocDirectory);
+                    if (this._serverDocument.ContainsKey(groupName))
                     {
                         continue;
                     }
                     document2.BuildDll(true);
                     document2.Subscribe(this, true);
-                    string str4 = document2.contract.OPCHDASerialization.Server;
+                    string serverKey = document2.contract.OPCHDASerialization.Server;
                     if (document2.contract.OPCHDASerialization.RemotePC.Length > 0)
                     {
-                        str4 = str4 + ":" + document2.contract.OPCHDASerialization.RemotePC;
+                        serverKey = serverKey + ":" + document2.contract.OPCHDASerialization.RemotePC;
                     }
-                    if (!this._serverObjects.ContainsKey(str4))
+                    if (!this._serverObjects.ContainsKey(serverKey))
                     {
                         lock (this._serverObjects)
                         {
                             OpcHdaClient2 spas = new OpcHdaClient2(document2.GetServer(), document2.GetRemotePC());
-                            this._serverObjects.Add(str4, spas);
+                            this._serverObjects.Add(serverKey, spas);
                             this.RegisterDataChangedHandler(spas);
                         }
                     }
                     // The 0 here is a placeholder, replaced by the renumbering below.
-                    this._serverTransActionID.Add(str3, 0);
-                    this._serverDocument.Add(str3, document2);
+                    this._serverTransActionID.Add(groupName, 0);
+                    this._serverDocument.Add(groupName, document2);
                 }
-                foreach (string key in list2)
+                foreach (string key in removedKeys)
                 {
                     this._serverTransActionID.Remove(key);
                     this._serverDocument.Remove(key);
