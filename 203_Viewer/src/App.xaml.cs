@@ -109,9 +109,9 @@ namespace Viewer
             Assembly result = null;
             try
             {
-                string text = Path.Combine(Paths.InstallPath, assemblyName.Name + ".dll");
-                if (text != null)
-                    result = context.LoadFromAssemblyPath(text);
+                string assemblyPath = Path.Combine(Paths.InstallPath, assemblyName.Name + ".dll");
+                if (assemblyPath != null)
+                    result = context.LoadFromAssemblyPath(assemblyPath);
             }
             catch
             {
@@ -234,10 +234,10 @@ namespace Viewer
                 // Disconnect runs synchronously on the calling thread. Closing the window is
                 // queued on the dispatcher only when Disconnect succeeds, and its result is
                 // returned to the caller.
-                bool flag = m_mainWindow.Disconnect(runtimeRunning: false);
-                if (flag)
+                bool disconnected = m_mainWindow.Disconnect(runtimeRunning: false);
+                if (disconnected)
                     base.Dispatcher.BeginInvoke(new Action(CloseAndShutdown));
-                result = flag;
+                result = disconnected;
             }
             catch (Exception)
             {
