@@ -63,14 +63,14 @@ namespace DriverEditor
             }
 
             // PORT TRAP RECEIVER
-            if (HUw49MptiBl != -1)
+            if (snmpTrapPortReceiver != -1)
             {
                 DriverDocumentProperty portTrapReceiverProp = new DriverDocumentProperty();
                 portTrapReceiverProp.Name = "PortTrapReceiver";
                 portTrapReceiverProp.Type = "int";
-                portTrapReceiverProp.Value = HUw49MptiBl.ToString();
+                portTrapReceiverProp.Value = snmpTrapPortReceiver.ToString();
                 propsDocument.Add(portTrapReceiverProp);
-                HUw49MptiBl = -1;
+                snmpTrapPortReceiver = -1;
             }
 
             // PORT TRAP SENDER

@@ -17,9 +17,9 @@ namespace DriverEditor
     {
         public void ClearExpression()
         {
-            if (C4S49NbMsym != null)
+            if (compiler != null)
             {
-                C4S49NbMsym.Unload();
+                compiler.Unload();
             }
         }
 

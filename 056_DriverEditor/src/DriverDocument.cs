@@ -159,8 +159,6 @@ namespace DriverEditor
 		[DataMember(Name = "SnmpTrapPortReceiver")]
 		private int snmpTrapPortReceiver;
 
-		private int HUw49MptiBl { get => snmpTrapPortReceiver; set => snmpTrapPortReceiver = value; }
-
 		[DataMember(Name = "SnmpTrapPortSender")]
 		private int snmpTrapPortSender;
 
@@ -227,8 +225,6 @@ namespace DriverEditor
 		private static Kernel.Logic.LogicalFactory logicalFactory;
 
 		private Kernel.Logic.ILogicalCompiler compiler;
-
-		private Kernel.Logic.ILogicalCompiler C4S49NbMsym => compiler;
 
 		private List<string> itemNames;
 
