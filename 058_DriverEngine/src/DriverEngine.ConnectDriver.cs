@@ -311,14 +311,14 @@ namespace DriverEngine
                                             // Nested tag groups are recorded once per document,
                                             // with duplicates skipped, besides being attached to
                                             // this driver item.
-                                            if (jjH41AnwaPd.ContainsKey(doc))
+                                            if (tagManagersByDocument.ContainsKey(doc))
                                             {
-                                                tms = jjH41AnwaPd[doc];
+                                                tms = tagManagersByDocument[doc];
                                             }
                                             else
                                             {
                                                 tms = new List<TagManager>();
-                                                jjH41AnwaPd.Add(doc, tms);
+                                                tagManagersByDocument.Add(doc, tms);
                                             }
                                             if (!tms.Contains(ntag))
                                             {

@@ -150,7 +150,7 @@ namespace DriverEngine
             try
             {
                 typeStringsByDocument = new Dictionary<DriverDocument, List<ITypeString>>();
-                jjH41AnwaPd = new Dictionary<DriverDocument, List<TagManager>>();
+                tagManagersByDocument = new Dictionary<DriverDocument, List<TagManager>>();
                 externDlls = new Dictionary<string, DriverExternDll>();
                 QueuedDriverKeys = new List<string>();
                 driverStatuses = new Dictionary<string, DriverStatus>();
@@ -159,7 +159,7 @@ namespace DriverEngine
                 tagsByItem = new Dictionary<object, List<ITag>>();
                 tagManagersByItem = new Dictionary<object, List<TagManager>>();
                 keyNames = new Dictionary<object, string>();
-                WnQ4F8hokiH = new Dictionary<object, DateTime>();
+                lastTimestamps = new Dictionary<object, DateTime>();
                 StagedTimestamps = new Dictionary<object, DateTime>();
                 TagDivisors = new Dictionary<ITag, double>();
                 tagOffsets = new Dictionary<ITag, double>();

@@ -12,7 +12,7 @@ namespace DriverEngine
     public partial class DriverEngine : AbstractEngine
     {
         /// <summary>
-        /// Returns false only when the owner has no entry in WnQ4F8hokiH and the head of its queue
+        /// Returns false only when the owner has no entry in lastTimestamps and the head of its queue
         /// is this itemId; an empty queue or a different head returns true.
         /// </summary>
         private bool HasQueuedItem(int itemId, object owner)
@@ -29,8 +29,8 @@ namespace DriverEngine
                     this.QueuesByOwner.Add(owner, queue);
                 }
             }
-            // Any entry for the owner in WnQ4F8hokiH yields true without the queue being examined.
-            hasQueuedItem = this.WnQ4F8hokiH.ContainsKey(owner);
+            // Any entry for the owner in lastTimestamps yields true without the queue being examined.
+            hasQueuedItem = this.lastTimestamps.ContainsKey(owner);
             if (!hasQueuedItem)
             {
                 lock (this.QueuesByOwner)
@@ -131,14 +131,14 @@ namespace DriverEngine
 
                 // Timers are disposed before removal, and this dictionary is emptied but kept,
                 // unlike the others, which are set to null.
-                if (this.DPI4FM9ay9g != null)
+                if (this.documentTimers != null)
                 {
-                    foreach (KeyValuePair<string, Timer> timer in this.DPI4FM9ay9g)
+                    foreach (KeyValuePair<string, Timer> timer in this.documentTimers)
                     {
                         timer.Value.Dispose();
                     }
 
-                    this.DPI4FM9ay9g.Clear();
+                    this.documentTimers.Clear();
                 }
             }
             catch

@@ -15,13 +15,10 @@ namespace DriverEngine
     public partial class DriverEngine
     {
         // The same caches under the names other parts of the engine use for them.
-        private Dictionary<DriverDocument, List<TagManager>> jjH41AnwaPd { get => tagManagersByDocument; set => tagManagersByDocument = value; }
-        private Dictionary<object, DateTime> WnQ4F8hokiH { get => lastTimestamps; set => lastTimestamps = value; }
         private Dictionary<object, DateTime> PendingWrites => lastTimestamps;
         private Dictionary<object, DateTime> WritingTimestamps => lastTimestamps;
         private Dictionary<object, DateTime> lastConnects4TrySub => lastTimestamps;
         private Dictionary<string, Timer> relatedNodesToStatusEvalTimers => documentTimers;
-        private Dictionary<string, Timer> DPI4FM9ay9g => documentTimers;
 
         /// <summary>
         /// Polls once a second while the document has on-screen auto-read items and passes each

@@ -353,9 +353,9 @@ namespace DriverEngine
                 }
             }
 
-            if (driverDoc == null && jjH41AnwaPd != null)
+            if (driverDoc == null && tagManagersByDocument != null)
             {
-                foreach (KeyValuePair<DriverDocument, List<TagManager>> dtmDic in jjH41AnwaPd)
+                foreach (KeyValuePair<DriverDocument, List<TagManager>> dtmDic in tagManagersByDocument)
                 {
                     if (dtmDic.Value.Contains<ITypeString>(ts))
                     {

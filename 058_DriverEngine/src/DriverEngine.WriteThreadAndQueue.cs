@@ -321,14 +321,14 @@ public partial class DriverEngine : AbstractEngine
                                     // The item is stamped with the current time and this thread's
                                     // turn is released under the same lock. The stamp is replaced
                                     // if one already exists.
-                                    lock (WnQ4F8hokiH)
+                                    lock (lastTimestamps)
                                     {
-                                        if (!WnQ4F8hokiH.ContainsKey(o))
-                                            WnQ4F8hokiH.Add(o, DateTime.Now);
+                                        if (!lastTimestamps.ContainsKey(o))
+                                            lastTimestamps.Add(o, DateTime.Now);
                                         else
                                         {
-                                            WnQ4F8hokiH.Remove(o);
-                                            WnQ4F8hokiH.Add(o, DateTime.Now);
+                                            lastTimestamps.Remove(o);
+                                            lastTimestamps.Add(o, DateTime.Now);
                                         }
                                         DequeueThread(thread.ManagedThreadId, o);
                                     }

@@ -285,14 +285,14 @@ namespace DriverEngine
             #region Limpa os itens do watcher
             // The item is always dropped from the watcher when it was found in one of the maps,
             // whether the write succeeded, failed or had no status.
-            Dictionary<object, DateTime> watcher = WnQ4F8hokiH;
+            Dictionary<object, DateTime> watcher = lastTimestamps;
             lockTaken = false;
             try
             {
                 Monitor.Enter(watcher, ref lockTaken);
-                if (WnQ4F8hokiH.ContainsKey(item))
+                if (lastTimestamps.ContainsKey(item))
                 {
-                    WnQ4F8hokiH.Remove(item);
+                    lastTimestamps.Remove(item);
                 }
             }
             finally
