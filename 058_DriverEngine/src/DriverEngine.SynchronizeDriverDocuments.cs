@@ -61,19 +61,19 @@ namespace DriverEngine
                     }
                 }
 
-                foreach (DynamicVector item2 in dynamicTags)
+                foreach (DynamicVector dynamicTag in dynamicTags)
                 {
-                    if (item2.CommUri.Server == ServerType.Driver.ToString())
+                    if (dynamicTag.CommUri.Server == ServerType.Driver.ToString())
                     {
-                        typeStrings.Add((ITypeString)item2);
+                        typeStrings.Add((ITypeString)dynamicTag);
                     }
                 }
 
-                foreach (TagManager item3 in tagManagers)
+                foreach (TagManager tagManager in tagManagers)
                 {
-                    if (item3.CommUri.Server == ServerType.Driver.ToString())
+                    if (tagManager.CommUri.Server == ServerType.Driver.ToString())
                     {
-                        typeStrings.Add((ITypeString)item3);
+                        typeStrings.Add((ITypeString)tagManager);
                     }
                 }
             }
@@ -81,39 +81,39 @@ namespace DriverEngine
             lock (documentsByName)
             {
                 Dictionary<string, DriverDocument> channelDocuments = new Dictionary<string, DriverDocument>();
-                foreach (DriverDocument item4 in documents)
+                foreach (DriverDocument driverDocument in documents)
                 {
                     // These driver types are treated as outdated: a warning is logged and the
                     // document is skipped, so it is never built, subscribed or started.
-                    if (item4.Type == DriverTypes.Comm || item4.Type == DriverTypes.Tag || item4.Type == DriverTypes.Server || item4.Type == DriverTypes.VirtualServer)
+                    if (driverDocument.Type == DriverTypes.Comm || driverDocument.Type == DriverTypes.Tag || driverDocument.Type == DriverTypes.Server || driverDocument.Type == DriverTypes.VirtualServer)
                     {
-                        string message = string.Format(StringTable.Driver_OldVersion, item4.FullNameDocument);
+                        string message = string.Format(StringTable.Driver_OldVersion, driverDocument.FullNameDocument);
                         RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.Driver, message);
                         continue;
                     }
 
-                    string partialPath = Paths.GetParcialPath(item4.FullName);
+                    string partialPath = Paths.GetParcialPath(driverDocument.FullName);
                     if (!string.IsNullOrEmpty(partialPath))
                     {
                         partialPath = partialPath.Replace("\t", "/");
                     }
-                    if (item4 == null)
+                    if (driverDocument == null)
                     {
                         continue;
                     }
-                    item4.BuildDll(true);
-                    item4.Subscribe(this, true, tagEventsByName);
+                    driverDocument.BuildDll(true);
+                    driverDocument.Subscribe(this, true, tagEventsByName);
                     // A later document with the same FullName replaces the earlier entry instead
                     // of making Add throw.
-                    if (documentsByName.ContainsKey(item4.FullName))
+                    if (documentsByName.ContainsKey(driverDocument.FullName))
                     {
-                        documentsByName.Remove(item4.FullName);
+                        documentsByName.Remove(driverDocument.FullName);
                     }
-                    documentsByName.Add(item4.FullName, item4);
-                    item4.EnableChanged();
+                    documentsByName.Add(driverDocument.FullName, driverDocument);
+                    driverDocument.EnableChanged();
 
                     string status = null;
-                    string channelName = item4.GetChannelName(false);
+                    string channelName = driverDocument.GetChannelName(false);
                     DriverDocument channelDocument = null;
                     // Only the first document of a channel passes its channel document's status;
                     // later ones on the same channel register an empty string, and null is passed
@@ -124,32 +124,32 @@ namespace DriverEngine
                     }
                     else
                     {
-                        channelDocument = GetOrCreateDocument(item4);
+                        channelDocument = GetOrCreateDocument(driverDocument);
                         if (channelDocument != null)
                         {
                             channelDocuments.Add(channelName, channelDocument);
                             status = channelDocument.Status;
                         }
                     }
-                    RegisterDriverStatus(status, item4);
-                    StartDriver(item4, false);
-                    ScheduleRefresh(item4);
+                    RegisterDriverStatus(status, driverDocument);
+                    StartDriver(driverDocument, false);
+                    ScheduleRefresh(driverDocument);
 
                     // Group subscriptions are redone only for documents whose tags changed.
-                    if (item4.IsTagChanged && typeStringsByDocument.TryGetValue(item4, out List<ITypeString> value))
+                    if (driverDocument.IsTagChanged && typeStringsByDocument.TryGetValue(driverDocument, out List<ITypeString> value))
                     {
-                        foreach (ITypeString item5 in value)
+                        foreach (ITypeString typeString in value)
                         {
                             // A TagManager already subscribed for this document is skipped, so it
                             // is not subscribed twice.
-                            if (item5 is TagManager
+                            if (typeString is TagManager
                                 && tagManagersByDocument != null
-                                && tagManagersByDocument.TryGetValue(item4, out List<TagManager> subscribed)
-                                && subscribed.Contains<ITypeString>(item5))
+                                && tagManagersByDocument.TryGetValue(driverDocument, out List<TagManager> subscribed)
+                                && subscribed.Contains<ITypeString>(typeString))
                             {
                                 continue;
                             }
-                            SubscribeCommGroup(item4, item5, partialPath, true, -1);
+                            SubscribeCommGroup(driverDocument, typeString, partialPath, true, -1);
                         }
                     }
                 }
