@@ -9,19 +9,19 @@ namespace DorvaRex
     /// </summary>
     public class Configuration
     {
-        private string sLVc7FG0sqg;
+        private string ip;
 
-        private int b1uc7goxGSE;
+        private int timeout;
 
-        private string ugjc7P8axTK;
+        private string model;
         /// <summary>
         /// PLC IP address
         /// </summary>
-        public string Ip { get => sLVc7FG0sqg; set => sLVc7FG0sqg = value; }
+        public string Ip { get => ip; set => ip = value; }
 
-        public int Timeout { get => b1uc7goxGSE; set => b1uc7goxGSE = value; }
+        public int Timeout { get => timeout; set => timeout = value; }
 
-        public string Model { get => ugjc7P8axTK; set => ugjc7P8axTK = value; }
+        public string Model { get => model; set => model = value; }
 
         public Configuration()
         {

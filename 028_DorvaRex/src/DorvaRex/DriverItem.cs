@@ -9,33 +9,33 @@ namespace DorvaRex
     /// </summary>
     public class DriverItem
     {
-        private string irkc7xq0v0q;
+        private string name;
 
-        private string qelc7rDJ67f;
+        private string tagType;
 
-        private string pXSc7tOXqPa;
+        private string quantity;
 
-        private List<object> FFsc7lkAjsp;
+        private List<object> values;
 
-        private int Ybkc7Bgyaa1;
+        private int status;
         /// <summary>
         /// Name of tag in PLC
         /// </summary>
-        public string Name { get => irkc7xq0v0q; set => irkc7xq0v0q = value; }
+        public string Name { get => name; set => name = value; }
 
         /// <summary>
         /// The DataType of the tag
         /// </summary>
-        public string TagType { get => qelc7rDJ67f; set => qelc7rDJ67f = value; }
+        public string TagType { get => tagType; set => tagType = value; }
 
         /// <summary>
         /// Quantity is held as text, not as a number.
         /// </summary>
-        public string Quantity { get => pXSc7tOXqPa; set => pXSc7tOXqPa = value; }
+        public string Quantity { get => quantity; set => quantity = value; }
 
-        public List<object> Values { get => FFsc7lkAjsp; set => FFsc7lkAjsp = value; }
+        public List<object> Values { get => values; set => values = value; }
 
-        public int Status { get => Ybkc7Bgyaa1; set => Ybkc7Bgyaa1 = value; }
+        public int Status { get => status; set => status = value; }
 
         public DriverItem()
         {
