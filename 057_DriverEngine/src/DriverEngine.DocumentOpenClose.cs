@@ -64,7 +64,7 @@ namespace DriverEngine
                 // away.
                 if (externDll.DriverItemsDic is null || externDll.DriverItemsDic.Count == 0)
                 {
-                    XTEG8WaCE0x(driverKey, externDlls[driverKey]);
+                    DisconnectExternDll(driverKey, externDlls[driverKey]);
                     externDlls.Remove(driverKey);
                     return;
                 }
@@ -89,7 +89,7 @@ namespace DriverEngine
                 // shared by other documents stay loaded.
                 if (externDll.DriverItemsDic.Count == 0)
                 {
-                    XTEG8WaCE0x(driverKey, externDlls[driverKey]);
+                    DisconnectExternDll(driverKey, externDlls[driverKey]);
                     externDlls.Remove(driverKey);
                 }
             }
