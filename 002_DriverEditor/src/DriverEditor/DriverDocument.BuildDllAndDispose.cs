@@ -19,7 +19,7 @@ namespace DriverEditor
         /// </summary>
         public override bool BuildDll(bool isRuntime = false)
         {
-            logicalCompiler = afst6ru32wj.CreateCompiler(true);
+            logicalCompiler = logicalFactory.CreateCompiler(true);
 
             logicalCompiler.GenerateDll = true;
 

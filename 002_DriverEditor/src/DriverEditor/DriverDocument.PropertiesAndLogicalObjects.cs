@@ -78,14 +78,14 @@ public partial class DriverDocument : AbstractDocument, IDriverDocument, IDriver
 	{
 		get
 		{
-			return Orat6NMSaig;
+			return ablegacydriverindex;
 		}
 		set
 		{
-			if (Orat6NMSaig != value)
+			if (ablegacydriverindex != value)
 			{
 				base.SetChanging("ABLegacyDriverIndex");
-				Orat6NMSaig = value;
+				ablegacydriverindex = value;
 				base.SetChanged("ABLegacyDriverIndex");
 			}
 		}
@@ -135,14 +135,14 @@ public partial class DriverDocument : AbstractDocument, IDriverDocument, IDriver
 			{
 				return 1;
 			}
-			return Blot6Yu7kPm;
+			return abtype;
 		}
 		set
 		{
-			if (Blot6Yu7kPm != value)
+			if (abtype != value)
 			{
 				base.SetChanging("ABType");
-				Blot6Yu7kPm = value;
+				abtype = value;
 				base.SetChanged("ABType");
 				// ABType feeds ShowABModel and IsNotABSiemensGE, so both are re-notified.
 				base.SetChanged("ShowABModel");

@@ -5,7 +5,7 @@ using DriverEditor.Objects.Properties;
 using Mementos.Status;
 using Mementos.WriteTrigger;
 using TagUpdateUndo;
-using lTlZfvtDF4q49RuVxKkJ;
+using PropertyChangeUndo;
 
 namespace DriverEditor
 {
@@ -86,7 +86,7 @@ namespace DriverEditor
             // list yields -1.
             arrayIndex = m_oDocument.PropsDocument.IndexOf(property);
 
-            var args = new lTlZfvtDF4q49RuVxKkJ.ChangePropertyMemento(driver, property.Value, arrayIndex);
+            var args = new PropertyChangeUndo.ChangePropertyMemento(driver, property.Value, arrayIndex);
             RecordMemento(args);
         }
         #endregion Events

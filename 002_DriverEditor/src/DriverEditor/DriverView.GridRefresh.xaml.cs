@@ -98,27 +98,27 @@ namespace DriverEditor
                 {
                     if (e.VerticalChange > 0)
                     {
-                        if (e.VerticalOffset > CiatBmy74pj)
+                        if (e.VerticalOffset > lastVerticalOffset)
                         {
                             // Scrolling down by n rows refreshes the n rows that have just come
                             // into view below the viewport. For example, offset 10 to 13 with a
                             // viewport height of 20 refreshes rows 31 to 33.
-                            for (int nRow = CiatBmy74pj + 1; nRow <= e.VerticalOffset; nRow++)
+                            for (int nRow = lastVerticalOffset + 1; nRow <= e.VerticalOffset; nRow++)
                                 RefreshRowComboBoxes((int)(nRow + e.ViewportHeight));
-                            CiatBmy74pj = (int)e.VerticalOffset;
+                            lastVerticalOffset = (int)e.VerticalOffset;
                         }
                     }
                     else if (e.VerticalChange < 0)
                     {
-                        if (e.VerticalOffset < CiatBmy74pj)
+                        if (e.VerticalOffset < lastVerticalOffset)
                         {
                             // Scrolling up refreshes the rows from the old offset through the next
                             // nDelta rows, starting at the old offset rather than the new one. For
                             // example, going from 13 to 10 refreshes rows 13 to 16.
-                            int nDelta = CiatBmy74pj - (int)e.VerticalOffset;
+                            int nDelta = lastVerticalOffset - (int)e.VerticalOffset;
                             for (int nRow = 0; nRow <= nDelta; nRow++)
-                                RefreshRowComboBoxes(nRow + CiatBmy74pj);
-                            CiatBmy74pj = (int)e.VerticalOffset;
+                                RefreshRowComboBoxes(nRow + lastVerticalOffset);
+                            lastVerticalOffset = (int)e.VerticalOffset;
                         }
                     }
                 }

@@ -17,7 +17,7 @@ using Mementos.Port;
 using Mementos.ReadOnly;
 using Mementos.ReadTrigger;
 using Mementos.SubscribeItems;
-using In9yiEtnZU6YVqFebuD7;
+using Mementos.Timeout;
 
 namespace DriverEditor
 {

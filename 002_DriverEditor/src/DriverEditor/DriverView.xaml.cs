@@ -71,7 +71,7 @@ namespace DriverEditor
 
 		private int pendingCount;
 
-		private int CiatBmy74pj;
+		private int lastVerticalOffset;
 
 		private bool isLoading;
 

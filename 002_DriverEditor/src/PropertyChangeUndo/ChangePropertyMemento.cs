@@ -5,7 +5,7 @@ using System.Windows.Controls;
 using DriverEditor.Objects.Properties;
 using DriverEditor;
 
-namespace lTlZfvtDF4q49RuVxKkJ
+namespace PropertyChangeUndo
 {
     /// <summary>
     /// Reverts a change to one document property, addressed by document index and property index.

@@ -102,7 +102,7 @@ namespace Mementos.Port
     }
 }
 
-namespace In9yiEtnZU6YVqFebuD7
+namespace Mementos.Timeout
 {
     class TimeoutMemento : DocumentMemento
     {
