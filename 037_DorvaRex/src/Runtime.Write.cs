@@ -107,12 +107,12 @@ namespace DorvaRex
                         // A missing or non-numeric Quantity means one element. Zero or a negative
                         // number produces an empty list. A count larger than Values makes the
                         // indexing below throw, which the per-item catch reports.
-                        if (!int.TryParse(item.Quantity, out var result2))
+                        if (!int.TryParse(item.Quantity, out var elementCount))
                         {
-                            result2 = 1;
+                            elementCount = 1;
                         }
                         List<string> list = new List<string>();
-                        for (int i = 0; i < result2; i++)
+                        for (int i = 0; i < elementCount; i++)
                         {
                             list.Add(item.Values[i].ToString());
                         }
@@ -136,8 +136,8 @@ namespace DorvaRex
                             try
                             {
                                 Monitor.Enter(dictionary, ref flag);
-                                int num2 = 10;
-                                int num3 = configuration.Timeout + num2;
+                                int waitStep = 10;
+                                int waitBudget = configuration.Timeout + waitStep;
                                 // Only one write per address may be in flight. A newer write waits
                                 // here until the completion handler removes the address's entry.
                                 // With Timeout 1000 the budget is 1010 and drops by 10 per pass,
@@ -146,9 +146,9 @@ namespace DorvaRex
                                 // the old entry is dropped and this write goes ahead anyway.
                                 while (lastReadTimes.ContainsKey(item.Address))
                                 {
-                                    Monitor.Wait(dictionary, 10 + num2);
-                                    num3 -= num2;
-                                    if (num3 <= 0)
+                                    Monitor.Wait(dictionary, 10 + waitStep);
+                                    waitBudget -= waitStep;
+                                    if (waitBudget <= 0)
                                     {
                                         lastReadTimes.Remove(item.Address);
                                         break;
@@ -165,9 +165,9 @@ namespace DorvaRex
                             }
                             if (item.TagType != "BOOL")
                             {
-                                bool flag2 = false;
-                                int num4 = 0;
-                                for (int i = 0; i < result2; i++)
+                                bool anyElementStored = false;
+                                int slcStringOffset = 0;
+                                for (int i = 0; i < elementCount; i++)
                                 {
                                     int index = i;
                                     string text = list[i].ToString();
@@ -181,7 +181,7 @@ namespace DorvaRex
                                                     // For a DINT array with ElementSize 4, element 3
                                                     // lands at byte 12.
                                                     pendingTags[item].SetInt8(index * pendingTags[item].ElementSize.Value, result8);
-                                                    flag2 = true;
+                                                    anyElementStored = true;
                                                 }
                                                 else
                                                 {
@@ -197,7 +197,7 @@ namespace DorvaRex
                                                 if (short.TryParse(text, out var result10))
                                                 {
                                                     pendingTags[item].SetInt16(index * pendingTags[item].ElementSize.Value, result10);
-                                                    flag2 = true;
+                                                    anyElementStored = true;
                                                 }
                                                 else
                                                 {
@@ -210,7 +210,7 @@ namespace DorvaRex
                                                 if (int.TryParse(text, out var result11))
                                                 {
                                                     pendingTags[item].SetInt32(index * pendingTags[item].ElementSize.Value, result11);
-                                                    flag2 = true;
+                                                    anyElementStored = true;
                                                 }
                                                 else
                                                 {
@@ -223,7 +223,7 @@ namespace DorvaRex
                                                 if (float.TryParse(text, out var result7))
                                                 {
                                                     pendingTags[item].SetFloat32(index * pendingTags[item].ElementSize.Value, result7);
-                                                    flag2 = true;
+                                                    anyElementStored = true;
                                                 }
                                                 else
                                                 {
@@ -243,30 +243,30 @@ namespace DorvaRex
                                                     // by ASCII bytes, cut to fit the tag buffer. With a
                                                     // 10-byte buffer and a 12-character text, the length
                                                     // byte is 9 and 9 bytes are copied.
-                                                    int num5;
+                                                    int slcStringLength;
                                                     if (pendingTags[item].GetSize() < text.Length + 1)
                                                     {
-                                                        num5 = pendingTags[item].GetSize() - 1;
+                                                        slcStringLength = pendingTags[item].GetSize() - 1;
                                                     }
                                                     else
                                                     {
-                                                        num5 = text.Length;
+                                                        slcStringLength = text.Length;
                                                     }
                                                     byte[] bytes = Encoding.ASCII.GetBytes(text);
-                                                    pendingTags[item].SetUInt8(num4, Convert.ToByte(num5));
-                                                    for (int k = 0; k < num5; k++)
+                                                    pendingTags[item].SetUInt8(slcStringOffset, Convert.ToByte(slcStringLength));
+                                                    for (int k = 0; k < slcStringLength; k++)
                                                     {
-                                                        pendingTags[item].SetUInt8(num4 + k + 1, bytes[k]);
+                                                        pendingTags[item].SetUInt8(slcStringOffset + k + 1, bytes[k]);
                                                     }
                                                     if (text != null)
                                                     {
-                                                        // num4 advances by length plus one. Each further SLC
+                                                        // slcStringOffset advances by length plus one. Each further SLC
                                                         // string element therefore starts right after the
                                                         // previous one, not at index * ElementSize.
-                                                        num4 += num5 + 1;
+                                                        slcStringOffset += slcStringLength + 1;
                                                     }
                                                 }
-                                                flag2 = true;
+                                                anyElementStored = true;
                                                 continue;
                                             }
                                         case "LINT":
@@ -274,7 +274,7 @@ namespace DorvaRex
                                                 if (long.TryParse(text, out var result5))
                                                 {
                                                     pendingTags[item].SetInt64(index * pendingTags[item].ElementSize.Value, result5);
-                                                    flag2 = true;
+                                                    anyElementStored = true;
                                                 }
                                                 else
                                                 {
@@ -287,7 +287,7 @@ namespace DorvaRex
                                                 if (byte.TryParse(text, out var result9))
                                                 {
                                                     pendingTags[item].SetUInt8(index * pendingTags[item].ElementSize.Value, result9);
-                                                    flag2 = true;
+                                                    anyElementStored = true;
                                                 }
                                                 else
                                                 {
@@ -300,7 +300,7 @@ namespace DorvaRex
                                                 if (ushort.TryParse(text, out var result14))
                                                 {
                                                     pendingTags[item].SetUInt16(index * pendingTags[item].ElementSize.Value, result14);
-                                                    flag2 = true;
+                                                    anyElementStored = true;
                                                 }
                                                 else
                                                 {
@@ -313,7 +313,7 @@ namespace DorvaRex
                                                 if (uint.TryParse(text, out var result4))
                                                 {
                                                     pendingTags[item].SetUInt32(index * pendingTags[item].ElementSize.Value, result4);
-                                                    flag2 = true;
+                                                    anyElementStored = true;
                                                 }
                                                 else
                                                 {
@@ -326,7 +326,7 @@ namespace DorvaRex
                                                 if (ulong.TryParse(text, out var result6))
                                                 {
                                                     pendingTags[item].SetUInt64(index * pendingTags[item].ElementSize.Value, result6);
-                                                    flag2 = true;
+                                                    anyElementStored = true;
                                                 }
                                                 else
                                                 {
@@ -339,7 +339,7 @@ namespace DorvaRex
                                                 if (double.TryParse(text, out var result3))
                                                 {
                                                     pendingTags[item].SetFloat64(index * pendingTags[item].ElementSize.Value, result3);
-                                                    flag2 = true;
+                                                    anyElementStored = true;
                                                 }
                                                 else
                                                 {
@@ -356,18 +356,18 @@ namespace DorvaRex
                                     if (int.TryParse(text, out var result12))
                                     {
                                         pendingTags[item].SetInt32(index * pendingTags[item].ElementSize.Value, result12);
-                                        flag2 = true;
+                                        anyElementStored = true;
                                     }
                                     else
                                     {
                                         sendLogCallback?.Invoke(1, string.Format("Error on write Allen Bradley: The value '{0}' is invalid for type '{1}'", text, "DWORD"));
                                     }
                                 }
-                                // flag2 is set once at least one element was stored. Elements that
+                                // anyElementStored is set once at least one element was stored. Elements that
                                 // failed to parse keep whatever the tag buffer already held, and
                                 // the rest are still sent. If none parsed, status 6 is reported
                                 // and nothing is sent.
-                                if (flag2)
+                                if (anyElementStored)
                                 {
                                     // When the tag has an auto-sync write interval, the buffer is
                                     // only updated here. No explicit write is started and nothing
@@ -433,7 +433,7 @@ namespace DorvaRex
                                 }
                                 int arg = 0;
                                 bool flag5 = false;
-                                for (int l = 0; l < result2; l++)
+                                for (int l = 0; l < elementCount; l++)
                                 {
                                     if (GetPlcFamily(configuration.Model) != PlcFamily.SLC)
                                     {
