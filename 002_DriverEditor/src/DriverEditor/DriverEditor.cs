@@ -186,7 +186,7 @@ namespace DriverEditor
 					return true;
 				}
 				Dictionary<string, List<string>> dictionary = new Dictionary<string, List<string>>();
-				List<DriverDeviceMigrator> list2 = new List<DriverDeviceMigrator>();
+				List<DriverDeviceMigrator> deviceMigrators = new List<DriverDeviceMigrator>();
 				foreach (IDocument item in list)
 				{
 					DriverDocument driverDoc = item as DriverDocument;
@@ -209,12 +209,12 @@ namespace DriverEditor
 						select prop).ToList();
 					// Worksheets of one driver type whose device-level properties are equal in value
 					// and order share one device; a different order yields a separate device.
-					DriverDeviceMigrator driverDeviceMigrator = list2.FirstOrDefault((DriverDeviceMigrator migrator) => migrator.Type == driverDoc.DriverType && migrator.PropsDocument != null && migrator.PropsDocument.SequenceEqual(props));
+					DriverDeviceMigrator driverDeviceMigrator = deviceMigrators.FirstOrDefault((DriverDeviceMigrator migrator) => migrator.Type == driverDoc.DriverType && migrator.PropsDocument != null && migrator.PropsDocument.SequenceEqual(props));
 					if (driverDeviceMigrator == null)
 					{
 						// Device keys are numbered per driver type, so the first device of each
 						// type gets suffix 1, e.g. a third device of one type gets suffix 3.
-						int num = list2.Count((DriverDeviceMigrator migrator) => migrator.Type == driverDoc.DriverType);
+						int num = deviceMigrators.Count((DriverDeviceMigrator migrator) => migrator.Type == driverDoc.DriverType);
 						driverDeviceMigrator = new DriverDeviceMigrator
 						{
 							Type = driverDoc.DriverType,
@@ -222,7 +222,7 @@ namespace DriverEditor
 							PropsDocument = new List<DriverDocumentProperty>(props),
 							DocsConverted = new List<string>()
 						};
-						list2.Add(driverDeviceMigrator);
+						deviceMigrators.Add(driverDeviceMigrator);
 					}
 					driverDeviceMigrator.DocsConverted.Add(driverDoc.FullNameDocument);
 					// The device takes the status of the first worksheet that has a non-empty one.
@@ -231,31 +231,31 @@ namespace DriverEditor
 						driverDeviceMigrator.Status = driverDoc.Status;
 					}
 				}
-				foreach (DriverDeviceMigrator item2 in list2)
+				foreach (DriverDeviceMigrator deviceMigrator in deviceMigrators)
 				{
-					string path2 = System.IO.Path.Combine(Paths.DriverPath, System.IO.Path.Combine(item2.Type, item2.Key));
-					if (!System.IO.Directory.Exists(path2))
+					string deviceFolder = System.IO.Path.Combine(Paths.DriverPath, System.IO.Path.Combine(deviceMigrator.Type, deviceMigrator.Key));
+					if (!System.IO.Directory.Exists(deviceFolder))
 					{
-						System.IO.Directory.CreateDirectory(path2);
+						System.IO.Directory.CreateDirectory(deviceFolder);
 					}
-					CreateDeviceDocument(System.IO.Path.Combine(path2, item2.Key + ".chnl"), item2);
-					foreach (string item3 in item2.DocsConverted)
+					CreateDeviceDocument(System.IO.Path.Combine(deviceFolder, deviceMigrator.Key + ".chnl"), deviceMigrator);
+					foreach (string convertedDoc in deviceMigrator.DocsConverted)
 					{
-						string text3 = System.IO.Path.Combine(Paths.DriverPath, item3 + ".drv");
-						string directoryName = System.IO.Path.GetDirectoryName(text3);
-						if (File.Exists(text3))
+						string oldFilePath = System.IO.Path.Combine(Paths.DriverPath, convertedDoc + ".drv");
+						string directoryName = System.IO.Path.GetDirectoryName(oldFilePath);
+						if (File.Exists(oldFilePath))
 						{
-							string text4 = item3.Replace(item2.Type + System.IO.Path.DirectorySeparatorChar, "");
-							string text5 = System.IO.Path.Combine(path2, text4 + ".drv");
-							string directoryName2 = System.IO.Path.GetDirectoryName(text5);
-							if (!System.IO.Directory.Exists(directoryName2))
+							string relativeName = convertedDoc.Replace(deviceMigrator.Type + System.IO.Path.DirectorySeparatorChar, "");
+							string newFilePath = System.IO.Path.Combine(deviceFolder, relativeName + ".drv");
+							string newDirectory = System.IO.Path.GetDirectoryName(newFilePath);
+							if (!System.IO.Directory.Exists(newDirectory))
 							{
-								System.IO.Directory.CreateDirectory(directoryName2);
+								System.IO.Directory.CreateDirectory(newDirectory);
 							}
 							// Moves the worksheet file itself into the device folder; the
 							// remaining path below the driver type is kept, so subfolders survive
 							// under the device key.
-							File.Move(text3, text5);
+							File.Move(oldFilePath, newFilePath);
 							// The old folder is deleted only when no .drv files remain anywhere
 							// beneath it, so folders still holding unmigrated worksheets stay.
 							if (System.IO.Directory.GetFiles(directoryName, "*.drv", SearchOption.AllDirectories).Length == 0)
@@ -264,10 +264,10 @@ namespace DriverEditor
 							}
 							// The compiled library built from the worksheet's old name is deleted
 							// so it does not remain under the old location.
-							string path4 = System.IO.Path.Combine(Paths.DriverPath, "ValroVo.CustomLogic." + item3 + ".dll");
-							if (File.Exists(path4))
+							string oldDllPath = System.IO.Path.Combine(Paths.DriverPath, "ValroVo.CustomLogic." + convertedDoc + ".dll");
+							if (File.Exists(oldDllPath))
 							{
-								File.Delete(path4);
+								File.Delete(oldDllPath);
 							}
 						}
 					}
@@ -276,7 +276,7 @@ namespace DriverEditor
 				// addresses are what gets saved.
 				Kernel.Tag.TagManager.Init(false, true);
 				IList<ITag> iList = Kernel.Tag.TagManager.RetrieveAllTags(false);
-				List<Kernel.Tag.TagManager> list3 = new List<Kernel.Tag.TagManager>();
+				List<Kernel.Tag.TagManager> rootManagers = new List<Kernel.Tag.TagManager>();
 				for (int i = 0; i < iList.Count; i++)
 				{
 					ITag iTag = iList[i];
@@ -284,7 +284,7 @@ namespace DriverEditor
 					ServerType serverType = ServerType.Driver;
 					if (server == serverType.ToString())
 					{
-						DriverDeviceMigrator devMig = list2.FirstOrDefault((DriverDeviceMigrator migrator) => migrator.DocsConverted.Contains(iTag.CommUri.Group));
+						DriverDeviceMigrator devMig = deviceMigrators.FirstOrDefault((DriverDeviceMigrator migrator) => migrator.DocsConverted.Contains(iTag.CommUri.Group));
 						if (devMig != null)
 						{
 							string[] array = iTag.CommUri.Group.Split(System.IO.Path.DirectorySeparatorChar);
@@ -292,11 +292,11 @@ namespace DriverEditor
 							// device key after, so it is left unchanged.
 							if (array.Length > 1)
 							{
-								string text2 = array[0];
+								string driverType = array[0];
 								string path = string.Join(System.IO.Path.DirectorySeparatorChar.ToString(), array.Skip(1).ToArray());
 								// Inserts the device key after the driver type, e.g. "Type\Sheet"
 								// becomes "Type\Device1\Sheet", matching the new folder layout.
-								iTag.CommUri.Group = text2 + System.IO.Path.DirectorySeparatorChar + devMig.Key + System.IO.Path.DirectorySeparatorChar + path;
+								iTag.CommUri.Group = driverType + System.IO.Path.DirectorySeparatorChar + devMig.Key + System.IO.Path.DirectorySeparatorChar + path;
 								// Writes the rebuilt URI back into the tag's communication value
 								// so the new group is what gets stored.
 								iTag.Comm.Value = iTag.CommUri.Uri;
@@ -309,18 +309,18 @@ namespace DriverEditor
 									{
 										tagManager = ((AbstractTypeString)tagManager).GetParent();
 									}
-									if (!list3.Contains(tagManager))
+									if (!rootManagers.Contains(tagManager))
 									{
-										list3.Add(tagManager);
+										rootManagers.Add(tagManager);
 									}
 								}
 							}
 						}
 					}
 				}
-				foreach (Kernel.Tag.TagManager item4 in list3)
+				foreach (Kernel.Tag.TagManager rootManager in rootManagers)
 				{
-					item4.Save();
+					rootManager.Save();
 				}
 				Kernel.Tag.TagManager.Reset();
 				result = true;
