@@ -38,8 +38,8 @@ namespace TagUpdateUndo
             // InUndoRedo is set around the field copies so the item can tell a restore from a user
             // edit; it is cleared before returning.
             driverItem.InUndoRedo = true;
-            driverItem.Tag = (cell as IDriverItem).Tag;
-            driverItem.OldTag = (cell as IDriverItem).OldTag;
+            driverItem.Tag = cell.Tag;
+            driverItem.OldTag = cell.OldTag;
 
             // Only the fields of the saved type are copied, and the cast assumes the live row is
             // the same type as the clone.

@@ -122,12 +122,12 @@ namespace DriverEditor.Dialogs
                 client.Close();
             }
 
-            ((ComboBox)cbDocuments).ItemsSource = documents;
+            cbDocuments.ItemsSource = documents;
 
             // With no documents nothing is selected, and Confirm then refuses to close the dialog.
             if (documents.Count > 0)
             {
-                ((ComboBox)cbDocuments).SelectedIndex = 0;
+                cbDocuments.SelectedIndex = 0;
             }
             
         }
@@ -716,7 +716,7 @@ namespace DriverEditor.Dialogs
         private bool Confirm(bool deleting)
         {
             // A document must be selected
-            if ((object)((ComboBox)cbDocuments).SelectedItem == null)
+            if (cbDocuments.SelectedItem == null)
                 return false;
 
             // Get tags from grid rows
@@ -752,8 +752,8 @@ namespace DriverEditor.Dialogs
                 // Only tags which don't exist in the selected document
                 bool add;
                 if (!ConfigSuite.RuntimeConfiguration.Program.IsViewer)
-                    add = ((ComboBox)cbDocuments).SelectedItem != null &&
-                        !TagManager.GetManager(((ComboBox)cbDocuments).SelectedItem.ToString(), false).CheckExists(tagName);
+                    add = cbDocuments.SelectedItem != null &&
+                        !TagManager.GetManager(cbDocuments.SelectedItem.ToString(), false).CheckExists(tagName);
                 else
                     add = true;
 
@@ -763,8 +763,8 @@ namespace DriverEditor.Dialogs
 
             // Change value of the selected document
             TagsDocument =
-                ((ComboBox)cbDocuments).SelectedItem != null ?
-                ((ComboBox)cbDocuments).SelectedItem.ToString() :
+                cbDocuments.SelectedItem != null ?
+                cbDocuments.SelectedItem.ToString() :
                 null;
 
             if (ConfigSuite.RuntimeConfiguration.Program.IsViewer)

@@ -95,7 +95,7 @@ namespace Mementos.Port
         public override IMemento<ArrayList> Restore(ArrayList state)
         {
             var mementoState = new PortMemento(index, ((DriverDocument)state[index]).Port);
-            ((DriverDocument)state[index]).Port = (int)memento;
+            ((DriverDocument)state[index]).Port = memento;
             return mementoState;
         }
         #endregion
@@ -118,7 +118,7 @@ namespace Mementos.Timeout
         public override IMemento<ArrayList> Restore(ArrayList state)
         {
             var mementoState = new TimeoutMemento(index, ((DriverDocument)state[index]).Timeout);
-            ((DriverDocument)state[index]).Timeout = (int)memento;
+            ((DriverDocument)state[index]).Timeout = memento;
             return mementoState;
         }
         #endregion
@@ -166,7 +166,7 @@ namespace Mementos.ReadOnly
             // A null stored value in the string-based mementos is written back as null, since the
             // cast to string accepts it.
             var mementoState = new ReadOnlyMemento(index, ((DriverDocument)state[index]).ReadOnlyOnScreen);
-            ((DriverDocument)state[index]).ReadOnlyOnScreen = (bool)memento;
+            ((DriverDocument)state[index]).ReadOnlyOnScreen = memento;
             return mementoState;
         }
         #endregion
