@@ -59,7 +59,7 @@ namespace DriverEngine
                             // with offset 20 is sent as 100.
                             if (tagOffsets.TryGetValue(value, out double min) && double.TryParse(tagValueObj.ToString(), out v))
                             {
-                                tagValueObj = (double)(v - min);
+                                tagValueObj = v - min;
                             }
                             else if (TagDivisors.TryGetValue(value, out double res) && double.TryParse(tagValueObj.ToString(), out double v1) && res != 0)
                             {
@@ -67,9 +67,9 @@ namespace DriverEngine
                                 // magnitude: factor 10 turns 5 into 50, factor -10 turns 5 into
                                 // 0.5. A factor of zero leaves the value unconverted.
                                 if (res > 0)
-                                    tagValueObj = (double)(v1 * res);
+                                    tagValueObj = v1 * res;
                                 else
-                                    tagValueObj = (double)(v1 / Math.Abs(res));
+                                    tagValueObj = v1 / Math.Abs(res);
 
                                 // Word tags are rounded to a whole number only after scaling, so 5
                                 // with factor -2 becomes 2.5, which rounds to 2 under banker's
@@ -101,7 +101,7 @@ namespace DriverEngine
                 // over.
                 if (((IList)msgObj).Count > 0 && assemblyItem.ConfigurationInstance.ContainsKey(workingDrawingDoc.Name))
                 {
-                    object[] writeParams = { assemblyItem.ConfigurationInstance[workingDrawingDoc.Name], (object)msgObj };
+                    object[] writeParams = { assemblyItem.ConfigurationInstance[workingDrawingDoc.Name], msgObj };
                     writeMeth.Invoke(assemblyItem.RuntimeInstance, writeParams);
                 }
             }

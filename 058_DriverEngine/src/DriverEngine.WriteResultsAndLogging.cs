@@ -193,7 +193,7 @@ namespace DriverEngine
                             {
                                 if (tagX != null)
                                 {
-                                    ITag dt = tagX as ITag;
+                                    ITag dt = tagX;
                                     SetTagQuality(dt, (int)QualityCode.Bad);
                                 }
                             }

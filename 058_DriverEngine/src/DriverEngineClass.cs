@@ -68,19 +68,19 @@ namespace DriverEngine
                         if (driverStructures.TryGetValue(h.PlcType, out u))
                         {
                             // Verificando a posição em i
-                            if (((IList<object>)o.Tags).Count > q)
+                            if (o.Tags.Count > q)
                             {
                                 // Nested structures are matched by position: item q of the
                                 // structure definition maps to child q of the tag manager, not by
                                 // member name.
-                                TagManager a = ((IList<object>)o.Tags)[q] as TagManager;
+                                TagManager a = o.Tags[q] as TagManager;
                                 if (a != null)
                                 {
                                     MapStructureToTags(h.PlcType, s, a, p, am);
                                 }
                                 else
                                 {
-                                    AbstractVector n = ((IList<object>)o.Tags)[q] as AbstractVector;
+                                    AbstractVector n = o.Tags[q] as AbstractVector;
                                     if (n != null)
                                     {
                                         List<AbstractTypeString> afq = n.GetTags();
@@ -114,7 +114,7 @@ namespace DriverEngine
                         {
                             // Leaf member: find the child tag or vector whose atomic name equals
                             // the item's member name, ignoring case; only the first match is used.
-                            foreach (object item in (IList<object>)o.Tags)
+                            foreach (object item in o.Tags)
                             {
                                 ITag l = item as ITag;
                                 if (l != null)
