@@ -47,7 +47,7 @@ namespace DorvaRex
                         // Enumerated and count properties become uint. Negative or too-large input
                         // throws OverflowException from Convert.ToUInt32, and text that is not a
                         // number throws FormatException.
-                        t = (uint)Convert.ToUInt32(o);
+                        t = Convert.ToUInt32(o);
                     }
                     break;
                 case 'D':
@@ -80,24 +80,24 @@ namespace DorvaRex
                     }
                     else if (i as string == "Event_State")
                     {
-                        t = (uint)Convert.ToUInt32(o);
+                        t = Convert.ToUInt32(o);
                     }
                     break;
                 case 'F':
                     if (i as string == "Fault_Values")
                     {
-                        t = (uint)Convert.ToUInt32(o);
+                        t = Convert.ToUInt32(o);
                     }
                     break;
                 case 'N':
                     if (i as string == ("Number_Of_States"))
                     {
-                        t = (uint)Convert.ToUInt32(o);
+                        t = Convert.ToUInt32(o);
 
                     }
                     else if (i as string == "Notification_Class" || i as string == ("Notify_Type"))
                     {
-                        t = (uint)Convert.ToUInt32(o);
+                        t = Convert.ToUInt32(o);
 
                     }
                     break;
@@ -118,13 +118,13 @@ namespace DorvaRex
                     }
                     else if (i as string == "Object_Type")
                     {
-                        t = (uint)Convert.ToUInt32(o);
+                        t = Convert.ToUInt32(o);
                     }
                     break;
                 case 'R':
                     if (i as string == ("Reliability"))
                     {
-                        t = (uint)Convert.ToUInt32(o);
+                        t = Convert.ToUInt32(o);
 
                     }
                     break;
@@ -144,7 +144,7 @@ namespace DorvaRex
                 case 'T':
                     if (i as string == ("Time_Delay_Normal"))
                     {
-                        t = (uint)Convert.ToUInt32(o);
+                        t = Convert.ToUInt32(o);
 
                     }
                     else if ((string)i == "Time_Delay")

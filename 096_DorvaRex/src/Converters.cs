@@ -213,12 +213,12 @@ namespace DorvaRex
                     case "dword signed":
                         // The first register of the pair is the high word in big-endian order.
                         // byteSwap selects byte order and in-register swap; see ConvertToInt.
-                        int value1 = (int)ConvertToInt(array[i], array[++i], byteSwap);
+                        int value1 = ConvertToInt(array[i], array[++i], byteSwap);
                         discretes.Add(value1);
                         break;
                     case "dword":
                     case "dword unsigned":
-                        uint value2 = (uint)ConvertToUint(array[i], array[++i], byteSwap);
+                        uint value2 = ConvertToUint(array[i], array[++i], byteSwap);
                         discretes.Add(value2);
                         break;
                     case "string":

@@ -84,7 +84,7 @@ namespace DorvaRex
             }
             // GetFinalIndex keeps the largest end seen so far, so end never shrinks as items are
             // added.
-            end = (ushort)(GetFinalIndex(type, address, qty));
+            end = GetFinalIndex(type, address, qty);
 
             readItems.Add(item);
 

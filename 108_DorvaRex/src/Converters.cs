@@ -186,8 +186,8 @@ namespace DorvaRex
                             string val1 = DecimalToBinary(array[i]);
                             string low = val1.Length > 8 ? val1.Substring(val1.Length - 8, 8) : "0";
                             string high = val1.Length > 8 ? val1.Substring(0, val1.Length - 8) : val1;
-                            int valueLow = (int)BinaryToDecimal(low);
-                            int valueHigh = (int)BinaryToDecimal(high);
+                            int valueLow = BinaryToDecimal(low);
+                            int valueHigh = BinaryToDecimal(high);
                             sChaine += (valueHigh != 0 ? char.ConvertFromUtf32(valueHigh) : "") + (valueLow != 0 ? char.ConvertFromUtf32(valueLow) : "");
                             break;
                         }
