@@ -37,8 +37,7 @@ public partial class DriverEngine : Kernel.Engine.AbstractEngine
 
             if (File.Exists(assemblyPath))
             {
-                var assembly = loadContext.LoadFromAssemblyPath(assemblyPath);
-                return assembly;
+                return loadContext.LoadFromAssemblyPath(assemblyPath);
             }
         }
         catch (Exception e)

@@ -103,8 +103,7 @@ namespace DriverEditor.Util
                 return null;
             else
             {
-                string item = paths[i + 1];
-                return item;
+                return paths[i + 1];
             }
         }
 
@@ -336,8 +335,7 @@ namespace DriverEditor.Util
             // The search goes recursively through subfolders and returns names without extensions,
             // so files with the same name in different folders appear more than once.
             var fileEntries = Directory.EnumerateFiles(path, searchPattern, SearchOption.AllDirectories).Select(filePath => Path.GetFileNameWithoutExtension(filePath)).Where(fileName => fileName != null);
-            var fileNames = fileEntries.ToList();
-            return fileNames;
+            return fileEntries.ToList();
         }
     }
 }
