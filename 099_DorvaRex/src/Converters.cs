@@ -308,8 +308,7 @@ namespace DorvaRex
             }
             string strHex1 = BinaryToHex(strBin1);
             string strHex2 = BinaryToHex(strBin2);
-            string strHex = strHex1 + strHex2;
-            return strHex;
+            return strHex1 + strHex2;
         }
 
         /// <summary>

@@ -288,21 +288,18 @@ namespace DorvaRex
             {
                 Array.Reverse(byteArray);
             }
-            var val = BitConverter.ToSingle(byteArray, 0);
-            return val;
+            return BitConverter.ToSingle(byteArray, 0);
         }
 
         public static short ConvertUshortToShort(ushort val)
         {
             // Convert.ToInt16 with base 2 reads a full 16-character string as two's complement.
             // For example, 65535 gives -1, while shorter strings stay positive.
-            var tmp = BinaryToShort(DecimalToBinary(val));
-            return tmp;
+            return BinaryToShort(DecimalToBinary(val));
         }
         public static int ConvertUintToInt(uint val)
         {
-            var tmp = BinaryToInt(DecimalToBinary(val));
-            return tmp;
+            return BinaryToInt(DecimalToBinary(val));
         }
         public static ushort[] ConvertValuesToUshortArray(List<object> values, int length, string type, string byteSwap)
         {

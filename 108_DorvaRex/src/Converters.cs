@@ -313,8 +313,7 @@ namespace DorvaRex
                 Array.Reverse(bytes);
             }
 
-            float realValue = BitConverter.ToSingle(bytes, 0);
-            return realValue;
+            return BitConverter.ToSingle(bytes, 0);
         }
 
         /// <summary>
@@ -1023,8 +1022,7 @@ namespace DorvaRex
                 }
             }
 
-            ushort result = (ushort)BinaryToDecimal(newBinaryStr);
-            return result;
+            return (ushort)BinaryToDecimal(newBinaryStr);
         }
         #endregion
     }
