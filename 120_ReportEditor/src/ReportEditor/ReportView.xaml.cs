@@ -252,7 +252,7 @@ namespace ReportEditor
         private MouseButtonEventHandler chartClickHandler2;
 
         /// <summary>
-        /// The view's named elements, built in code by InitializeComponent (ReportView.24.xaml.cs).
+        /// The view's named elements, built in code by InitializeComponent (ReportView.InitializeAndDispose.xaml.cs).
         /// They are null until it has run.
         /// </summary>
         internal Grid Grid;
