@@ -143,15 +143,15 @@ namespace RecipeEditor
 
             // The block list is cached across calls and rebuilt only when empty or under unit
             // test, so it must be reset whenever the editor document is replaced.
-            if (Jcx0QbjUaHc == null || ProjectSettingsHandler.IsUnitTest)
-                Jcx0QbjUaHc = oEditor.Document.Blocks.ToList<Block>();
+            if (_Blocks == null || ProjectSettingsHandler.IsUnitTest)
+                _Blocks = oEditor.Document.Blocks.ToList<Block>();
 
             // Lines outside the document are skipped silently, so a grid that runs past the last
             // line colours only the part that exists.
-            if (line < 0 || line >= Jcx0QbjUaHc.Count) //Not valid line
+            if (line < 0 || line >= _Blocks.Count) //Not valid line
                 return;
 
-            block = Jcx0QbjUaHc[line];
+            block = _Blocks[line];
             // GetElementAt is read as an int array of offset in the inline, length, and inline
             // index; an empty array or a negative index means the token has no matching text.
             int[] position = GetElementAt(block, token, true) as int[];
@@ -185,14 +185,14 @@ namespace RecipeEditor
             {
                 // Both flags stay set while the smart file is processed; only the missing-file
                 // branch clears them before it returns.
-                jCB0QZs18ZA = true;
-                XTT0Q38duV1 = true;
+                _LoadOk = true;
+                _SaveOk = true;
 
                 // A hidden RichTextBox without undo holds the data text, so the work never touches
                 // the visible editor or its undo history.
-                BLD0QTSmrtU = new RichTextBox();
-                BLD0QTSmrtU.IsUndoEnabled = false;
-                BLD0QTSmrtU.UndoLimit = 0;
+                _RichTextBox = new RichTextBox();
+                _RichTextBox.IsUndoEnabled = false;
+                _RichTextBox.UndoLimit = 0;
 
                 String sfile = RecipePath;
 
@@ -220,15 +220,15 @@ namespace RecipeEditor
                 TextRange documentTextRange = null;
                 if (!File.Exists(sfile))
                 {
-                    jCB0QZs18ZA = false;
-                    XTT0Q38duV1 = false;
+                    _LoadOk = false;
+                    _SaveOk = false;
                     return;
                 }
 
                 try
                 {
-                    documentTextRange = new TextRange(BLD0QTSmrtU.Document.ContentStart,
-                        BLD0QTSmrtU.Document.ContentEnd);
+                    documentTextRange = new TextRange(_RichTextBox.Document.ContentStart,
+                        _RichTextBox.Document.ContentEnd);
 
                     String text;
                     // The file is read with Encoding.Default, so saving must use a matching
@@ -252,18 +252,18 @@ namespace RecipeEditor
                     // Empty smart items are skipped so they neither colour nor write anything.
                     if (sitem.IsEmpty())
                         continue;
-                    LookForAnchors(BLD0QTSmrtU, sitem, sitem.Anchors.ToList<AnchorItem>(), isSave);
+                    LookForAnchors(_RichTextBox, sitem, sitem.Anchors.ToList<AnchorItem>(), isSave);
                 }
 
                 if (isSave)
                 {
                     // Saving takes place only after every smart item has been applied to the
                     // hidden editor.
-                    WriteWithLock(sfile, documentTextRange.Text, BLD0QTSmrtU);
+                    WriteWithLock(sfile, documentTextRange.Text, _RichTextBox);
                 }
 
                 documentTextRange.ClearAllProperties();
-                BLD0QTSmrtU = null;
+                _RichTextBox = null;
             }
             catch (Exception)
             {

@@ -47,7 +47,7 @@ public partial class RecipeDocument : AbstractDocument, IReferencedObject
         {
             // Any failure clears this flag; only an access denial is logged, other exceptions are
             // swallowed here.
-            XTT0Q38duV1 = false;
+            _SaveOk = false;
             if (ex is UnauthorizedAccessException)
             {
                 Logger.Log(MessageSeverity.Error, new MessageData(StringTable.Warning_NotAuthorizedAcess, Name, ex));
@@ -85,15 +85,15 @@ public partial class RecipeDocument : AbstractDocument, IReferencedObject
 
         // The block list is cached across calls and rebuilt only when empty or under unit tests,
         // so edits to the document after caching are not seen.
-        if (Jcx0QbjUaHc == null || ProjectSettingsHandler.IsUnitTest)
+        if (_Blocks == null || ProjectSettingsHandler.IsUnitTest)
         {
-            Jcx0QbjUaHc = oEditor.Document.Blocks.ToList();
+            _Blocks = oEditor.Document.Blocks.ToList();
         }
 
-        var blockCount = Jcx0QbjUaHc.Count;
+        var blockCount = _Blocks.Count;
         for (var tkn = 0; tkn < blockCount; tkn++)
         {
-            Block block = Jcx0QbjUaHc[tkn];
+            Block block = _Blocks[tkn];
             if (!(block is Paragraph))
             {
                 continue;
@@ -101,7 +101,7 @@ public partial class RecipeDocument : AbstractDocument, IReferencedObject
 
             // Candidate start line is this paragraph's index less the begin offset, e.g. index 12
             // with begin line 2 gives 10.
-            int anchorLine = Jcx0QbjUaHc.IndexOf(block) - begLn;
+            int anchorLine = _Blocks.IndexOf(block) - begLn;
 
             if (!string.IsNullOrEmpty(begAnc))
             {
@@ -149,7 +149,7 @@ public partial class RecipeDocument : AbstractDocument, IReferencedObject
     private object GetCachedBlock(int index, int blockCount)
     {
         // Returns null rather than throwing for any index outside the cached list.
-        return index >= 0 && index < blockCount ? Jcx0QbjUaHc[index] : null;
+        return index >= 0 && index < blockCount ? _Blocks[index] : null;
     }
 
     private void LookForAnchors(object editorElement, SmartItem item, List<AnchorItem> anIt, bool write)
@@ -171,17 +171,17 @@ public partial class RecipeDocument : AbstractDocument, IReferencedObject
             var anchorFound = false;
             if (anIt.Count == 3)
             {
-                if (Jcx0QbjUaHc == null || ProjectSettingsHandler.IsUnitTest)
+                if (_Blocks == null || ProjectSettingsHandler.IsUnitTest)
                 {
-                    Jcx0QbjUaHc = oEditor.Document.Blocks.ToList();
+                    _Blocks = oEditor.Document.Blocks.ToList();
                 }
 
-                var blocksCount = Jcx0QbjUaHc.Count;
+                var blocksCount = _Blocks.Count;
                 // The stored line is tried first; a full scan of every block follows only if that
                 // misses.
                 if (item.Line >= 0 && item.Line < blocksCount)
                 {
-                    LookFirstAnchor(oEditor, item, it, Jcx0QbjUaHc[item.Line], item.Line, anIt, write, ref anchorFound);
+                    LookFirstAnchor(oEditor, item, it, _Blocks[item.Line], item.Line, anIt, write, ref anchorFound);
                 }
 
                 //Another attempt to find it in all the base
@@ -189,7 +189,7 @@ public partial class RecipeDocument : AbstractDocument, IReferencedObject
                 {
                     for (var i = 0; i < blocksCount; i++)
                     {
-                        Block ixBlock = Jcx0QbjUaHc[i];
+                        Block ixBlock = _Blocks[i];
                         LookFirstAnchor(oEditor, item, it, ixBlock, i, anIt, write, ref anchorFound);
                         if (anchorFound)
                         {

@@ -36,11 +36,11 @@ public partial class RecipeDocument : AbstractDocument, IReferencedObject {
 
     // The block list is cached across calls; under unit tests it is rebuilt every time so each
     // test sees its own document.
-    if (Jcx0QbjUaHc == null || ConfigSuite.ProjectSettings.ProjectSettingsHandler.IsUnitTest) {
-      Jcx0QbjUaHc = oEditor.Document.Blocks.ToList();
+    if (_Blocks == null || ConfigSuite.ProjectSettings.ProjectSettingsHandler.IsUnitTest) {
+      _Blocks = oEditor.Document.Blocks.ToList();
     }
 
-    paragraphCount = Jcx0QbjUaHc.Count;
+    paragraphCount = _Blocks.Count;
 
     for (int nParagraph = 0; nParagraph < paragraphCount; ++nParagraph) {
       Block paragraphStart;
@@ -48,7 +48,7 @@ public partial class RecipeDocument : AbstractDocument, IReferencedObject {
       Block paragraphEnd;
 
       string currAnchor;
-      Block paragraph = Jcx0QbjUaHc[nParagraph];
+      Block paragraph = _Blocks[nParagraph];
 
       if (paragraph is not Paragraph textParagraph || textParagraph.Inlines.Count == 0) continue;
 
@@ -63,7 +63,7 @@ public partial class RecipeDocument : AbstractDocument, IReferencedObject {
       if (currAnchor != x.Anchor) continue;
 
       // It's the good anchor
-      nLine = Jcx0QbjUaHc.IndexOf(paragraph) - x.Line;
+      nLine = _Blocks.IndexOf(paragraph) - x.Line;
 
       if (!startAnchor.IsEmpty()) {
         int nStart = nLine + startAnchor.Line;
@@ -75,7 +75,7 @@ public partial class RecipeDocument : AbstractDocument, IReferencedObject {
         } else if (nStart >= paragraphCount) {
           paragraphStart = null;
         } else {
-          paragraphStart = Jcx0QbjUaHc[nStart];
+          paragraphStart = _Blocks[nStart];
         }
 
         if (paragraphStart != null && GetElementAt(paragraphStart, startAnchor.Token, false).ToString() != startAnchor.Anchor) {
@@ -91,7 +91,7 @@ public partial class RecipeDocument : AbstractDocument, IReferencedObject {
         } else if (nEnd >= paragraphCount) {
           paragraphEnd = null;
         } else {
-          paragraphEnd = Jcx0QbjUaHc[nEnd];
+          paragraphEnd = _Blocks[nEnd];
         }
 
         if (paragraphEnd != null && GetElementAt(paragraphEnd, e.Token, false).ToString() != e.Anchor) {

@@ -77,7 +77,7 @@ namespace RecipeEditor
             // The block list is captured once so the helpers read a single copy for the whole
             // pass. It is cleared and set to null before EndInit, so it is valid only inside this
             // call.
-            Jcx0QbjUaHc = oEditor.Document.Blocks.ToList();
+            _Blocks = oEditor.Document.Blocks.ToList();
 
             if (!isClean)
             {
@@ -182,8 +182,8 @@ namespace RecipeEditor
                 }
             }
 
-            Jcx0QbjUaHc.Clear();
-            Jcx0QbjUaHc = null;
+            _Blocks.Clear();
+            _Blocks = null;
             oEditor.EndInit();
         }
         #endregion

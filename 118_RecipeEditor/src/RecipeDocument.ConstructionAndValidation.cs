@@ -22,22 +22,7 @@ namespace RecipeEditor
 {
     public partial class RecipeDocument : AbstractDocument, Kernel.Tag.IReferencedObject
     {
-        // Other names the partial files use for the fields declared in RecipeDocument.cs and
-        // RecipeDocumentMTV.cs.
-        private static char[] OOs0QceRGab { get => _SplitChars; set => _SplitChars = value; }
-        private static char[] odR0Q4lqldO { get => _TrimChars; set => _TrimChars = value; }
-        private List<RcpItem> q360QEmIatF { get => _RecipeItems; set => _RecipeItems = value; }
-        private string FNJ0QqfRWLx { get => _RecipePath; set => _RecipePath = value; }
-        private string sBY0QivtI61 { get => _TriggerSave; set => _TriggerSave = value; }
-        private string bsS0Q5q9KRq { get => _TriggerLoad; set => _TriggerLoad = value; }
-        private bool T8B0QHHSTiQ { get => _RelativePath; set => _RelativePath = value; }
-        private int yeU0QUBHHuF { get => _TypeIndex; set => _TypeIndex = value; }
-        private SmartConfig a0M0QulGVZ6 { get => _SmartConfig; set => _SmartConfig = value; }
-        private PHIObservableCollectionWpf<RcpItem> xwQ0QeUHyJk { get => _RecipeViewItems; set => _RecipeViewItems = value; }
-        private bool? XTT0Q38duV1 { get => _SaveOk; set => _SaveOk = value; }
-        private bool? jCB0QZs18ZA { get => _LoadOk; set => _LoadOk = value; }
-        private EngineInfo fQI0QNuxpRS { get => _EngineInfo; set => _EngineInfo = value; }
-        private FillView xBI0QRKBVRo => FillViewEvent;
+        // Other names the partial files use for fields declared in RecipeDocument.cs.
         private static char[] separators => _TrimChars;
         private static char[] separatorsN => _SplitChars;
 
@@ -45,20 +30,20 @@ namespace RecipeEditor
 
         static RecipeDocument()
         {
-            OOs0QceRGab = ConfigHelper.GetSmartRecipeSepTokens();
-            odR0Q4lqldO = ConfigHelper.SmartRecipeTokens;
+            _SplitChars = ConfigHelper.GetSmartRecipeSepTokens();
+            _TrimChars = ConfigHelper.SmartRecipeTokens;
         }
 
         public RecipeDocument()
         {
             // Fields start empty rather than null so that validation and saving can run on a new
             // document without null checks.
-            q360QEmIatF = new List<RcpItem>();
-            FNJ0QqfRWLx = "";
-            sBY0QivtI61 = "";
-            bsS0Q5q9KRq = "";
-            T8B0QHHSTiQ = true;
-            a0M0QulGVZ6 = new SmartConfig(true);
+            _RecipeItems = new List<RcpItem>();
+            _RecipePath = "";
+            _TriggerSave = "";
+            _TriggerLoad = "";
+            _RelativePath = true;
+            _SmartConfig = new SmartConfig(true);
         }
 
         public override bool Validate(ref List<MessageData> errors, bool detailedValition)
@@ -116,9 +101,9 @@ namespace RecipeEditor
 
             // Validation of item tags depends on this field: 0 checks the RcpItem list, 1 checks
             // the smart items of SmartConfig, and any other value checks neither.
-            if (yeU0QUBHHuF == 0)
+            if (_TypeIndex == 0)
             {
-                foreach (RcpItem item in q360QEmIatF)
+                foreach (RcpItem item in _RecipeItems)
                 {
                     if (!string.IsNullOrEmpty(item.TagName))
                     {
@@ -139,7 +124,7 @@ namespace RecipeEditor
                                     // item Line is 2 and the text says "Item 3".
                                     recipeEditorReference.Line = RecipeItems.IndexOf(item);
                                     errors.Add(new MessageData(string.Format(StringTable.GeneralValidation_Error,
-                                                        string.Format("{0} - {1}", tagEnum.Current.ErrorCode.Key, tagEnum.Current.ErrorCode.Value), string.Format("Item {0}", q360QEmIatF.IndexOf(item) + 1), "Tag Name"),
+                                                        string.Format("{0} - {1}", tagEnum.Current.ErrorCode.Key, tagEnum.Current.ErrorCode.Value), string.Format("Item {0}", _RecipeItems.IndexOf(item) + 1), "Tag Name"),
                                                         FullNameDocument,
                                                         recipeEditorReference));
 
@@ -150,7 +135,7 @@ namespace RecipeEditor
                     }
                 }
             }
-            else if (yeU0QUBHHuF == 1)
+            else if (_TypeIndex == 1)
             {
                 foreach (SmartItem smartItem in SmartConfig.SmartItems)
                 {
@@ -186,8 +171,8 @@ namespace RecipeEditor
 
             // Listeners are notified only after Save has returned; if Save throws, they are not
             // called.
-            if (xBI0QRKBVRo != null)
-                xBI0QRKBVRo.Invoke(this);
+            if (FillViewEvent != null)
+                FillViewEvent.Invoke(this);
         }
 
         protected override void Dispose(bool disposing)
@@ -201,49 +186,49 @@ namespace RecipeEditor
             // straight to the base class.
             if (disposing)
             {
-                if (a0M0QulGVZ6 != null)
+                if (_SmartConfig != null)
                 {
-                    a0M0QulGVZ6.Dispose();
-                    a0M0QulGVZ6 = null;
+                    _SmartConfig.Dispose();
+                    _SmartConfig = null;
                 }
 
-                if (q360QEmIatF != null)
+                if (_RecipeItems != null)
                 {
                     // Each item is disposed and its slot nulled before the list is cleared, so the
                     // list never holds an item that has already been disposed.
-                    for (int i = 0; i < q360QEmIatF.Count; i++)
+                    for (int i = 0; i < _RecipeItems.Count; i++)
                     {
-                        q360QEmIatF[i].Dispose();
-                        q360QEmIatF[i] = null;
+                        _RecipeItems[i].Dispose();
+                        _RecipeItems[i] = null;
                     }
 
-                    q360QEmIatF.Clear();
-                    q360QEmIatF = null;
+                    _RecipeItems.Clear();
+                    _RecipeItems = null;
                 }
 
-                if (xwQ0QeUHyJk != null)
+                if (_RecipeViewItems != null)
                 {
-                    for (int i = 0; i < xwQ0QeUHyJk.Count; i++)
+                    for (int i = 0; i < _RecipeViewItems.Count; i++)
                     {
-                        xwQ0QeUHyJk[i].Dispose();
-                        xwQ0QeUHyJk[i] = null;
+                        _RecipeViewItems[i].Dispose();
+                        _RecipeViewItems[i] = null;
                     }
 
-                    xwQ0QeUHyJk.Clear();
-                    xwQ0QeUHyJk = null;
+                    _RecipeViewItems.Clear();
+                    _RecipeViewItems = null;
                 }
 
-                if (fQI0QNuxpRS != null)
+                if (_EngineInfo != null)
                 {
-                    fQI0QNuxpRS.Dispose();
-                    fQI0QNuxpRS = null;
+                    _EngineInfo.Dispose();
+                    _EngineInfo = null;
                 }
 
-                FNJ0QqfRWLx = null;
-                bsS0Q5q9KRq = null;
-                sBY0QivtI61 = null;
+                _RecipePath = null;
+                _TriggerLoad = null;
+                _TriggerSave = null;
 
-                XTT0Q38duV1 = null;
+                _SaveOk = null;
             }
 
             base.Dispose(disposing);

@@ -117,11 +117,11 @@ namespace RecipeEditor
         {
             List<object> logicalObjects = new List<object>();
 
-            // When yeU0QUBHHuF is 1, only smart items are listed. Otherwise only recipe items are
+            // When _TypeIndex is 1, only smart items are listed. Otherwise only recipe items are
             // listed. The two kinds are never mixed.
-            if (yeU0QUBHHuF == 1)
+            if (_TypeIndex == 1)
             {
-                foreach (SmartItem recipeItem in this.a0M0QulGVZ6.SmartItems)
+                foreach (SmartItem recipeItem in this._SmartConfig.SmartItems)
                 {
                     // Items with a null or empty tag are left out, so every listed object has a
                     // non-empty description.

@@ -34,7 +34,7 @@ namespace RecipeEditor
             {
                 if (string.IsNullOrEmpty(sPath))
                 {
-                    XTT0Q38duV1 = false;
+                    _SaveOk = false;
                     return;
                 }
                 // Backslashes are normalised first so the extension check below looks only at the
@@ -74,7 +74,7 @@ namespace RecipeEditor
                 // Any failure while building the path, creating the folder or serializing is
                 // logged here and not rethrown, so callers see only the flag.
                 RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Database, string.Format(StringTable.RecipeDocument_ErrorProcessingDocument, Name), ex);
-                XTT0Q38duV1 = false;
+                _SaveOk = false;
             }
             finally
             {
@@ -138,7 +138,7 @@ namespace RecipeEditor
                     if (tag != null)
                         sPath = tag.Value.ValueString;
                 }
-                jCB0QZs18ZA = true;
+                _LoadOk = true;
 
                 // resolve the path against the document folder or the project path
                 if (IsRelativePath)
@@ -158,7 +158,7 @@ namespace RecipeEditor
                 // and no tag is touched.
                 if (recipe == null)
                 {
-                    jCB0QZs18ZA = false;
+                    _LoadOk = false;
                     return;
                 }
 
@@ -195,12 +195,12 @@ namespace RecipeEditor
 
                             // The engine info is created once and reused, so every write from this
                             // document carries the same engine and name.
-                            if (fQI0QNuxpRS == null)
+                            if (_EngineInfo == null)
                             {
-                                fQI0QNuxpRS = new EngineInfo(RecipeUtil.RecipeEngine);
-                                fQI0QNuxpRS.Info = Name;
+                                _EngineInfo = new EngineInfo(RecipeUtil.RecipeEngine);
+                                _EngineInfo.Info = Name;
                             }
-                            t.SetValueWithEngineInfo(value, fQI0QNuxpRS);
+                            t.SetValueWithEngineInfo(value, _EngineInfo);
                         }
                     }
                     catch (Exception ex)
@@ -208,7 +208,7 @@ namespace RecipeEditor
                         // One failing tag is logged and clears the flag, but the remaining tags
                         // are still written.
                         RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Database, string.Format(StringTable.RecipeDocument_ErrorProcessingDocument, Name), ex);
-                        jCB0QZs18ZA = false;
+                        _LoadOk = false;
                     }
                 }
                 // This is reached only when a recipe was loaded. Exceptions outside the per-tag
@@ -218,7 +218,7 @@ namespace RecipeEditor
             catch (Exception ex)
             {
                 RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Database, string.Format(StringTable.RecipeDocument_ErrorProcessingDocument, Name), ex);
-                jCB0QZs18ZA = false;
+                _LoadOk = false;
             }
         }
 

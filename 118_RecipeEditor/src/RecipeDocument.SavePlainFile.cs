@@ -16,7 +16,7 @@ namespace RecipeEditor
 		{
 			if (string.IsNullOrEmpty(sPath))
 			{
-				XTT0Q38duV1 = false;
+				_SaveOk = false;
 				return;
 			}
 
@@ -30,18 +30,18 @@ namespace RecipeEditor
 				}
 				else
 				{
-					XTT0Q38duV1 = false;
+					_SaveOk = false;
 					return;
 				}
 
 				if (string.IsNullOrEmpty(sPath))
 				{
-					XTT0Q38duV1 = false;
+					_SaveOk = false;
 					return;
 				}
 			}
 
-			XTT0Q38duV1 = true;
+			_SaveOk = true;
 			if (IsRelativePath)
 			{
 				// The sPath is relative, therefore it must be made absolute
@@ -85,7 +85,7 @@ namespace RecipeEditor
 					Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.Recipe, ConfigSuite.Internationalization.StringTable.RecipeDocument_ErrorFileNotFound, ex);
 					// A tag that fails is logged and skipped, and the loop goes on. The file is
 					// still written with the items that were found.
-					XTT0Q38duV1 = false;
+					_SaveOk = false;
 				}
 			}
 			tEnumerator.Dispose();
@@ -111,7 +111,7 @@ namespace RecipeEditor
 			// Make sure that the file name is fine
 			if (string.IsNullOrEmpty(sFile))
 			{
-				XTT0Q38duV1 = false;
+				_SaveOk = false;
 				return;
 			}
 
@@ -165,7 +165,7 @@ namespace RecipeEditor
 					{
 						var sError = string.Format(ConfigSuite.Internationalization.StringTable.Recipe_Save_Error_Directory, sDir, Name);
 						Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.System, sError);
-						XTT0Q38duV1 = false;
+						_SaveOk = false;
 						return;
 					}
 				}
@@ -184,7 +184,7 @@ namespace RecipeEditor
 			catch (Exception ex)
 			{
 				Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.System, string.Format(ConfigSuite.Internationalization.StringTable.RecipeDocument_ErrorProcessingDocument, Name), ex);
-				XTT0Q38duV1 = false;
+				_SaveOk = false;
 			}
 			finally
 			{

@@ -60,7 +60,7 @@ namespace RecipeEditor
 			Int32 token2 = anchorItems[1].Token;
 			Int32 token3 = anchorItems[2].Token;
 
-			Int32 nLines = Jcx0QbjUaHc.Count;
+			Int32 nLines = _Blocks.Count;
 			if (oBlock is Paragraph)
 			{
 				Int32 i = 0;
@@ -69,7 +69,7 @@ namespace RecipeEditor
 				if (!String.IsNullOrEmpty(anchor1))
 				{
 					Int32 line = init + line1;
-					Block oNewBlock = line >= 0 && line < nLines ? Jcx0QbjUaHc[line] : null;
+					Block oNewBlock = line >= 0 && line < nLines ? _Blocks[line] : null;
 					if (oNewBlock != null)
 					{
 						if (GetElementAt(oNewBlock, token1).ToString() != anchor1)
@@ -80,7 +80,7 @@ namespace RecipeEditor
 				if (!String.IsNullOrEmpty(anchor2))
 				{
 					Int32 line = init + line2;
-					Block oNewBlock = line >= 0 && line < nLines ? Jcx0QbjUaHc[line] : null;
+					Block oNewBlock = line >= 0 && line < nLines ? _Blocks[line] : null;
 					if (oNewBlock != null)
 					{
 						if (GetElementAt(oNewBlock, token2).ToString() != anchor2)
@@ -91,7 +91,7 @@ namespace RecipeEditor
 				if (!String.IsNullOrEmpty(anchor3))
 				{
 					Int32 line = init + line3;
-					Block oNewBlock = line >= 0 && line < nLines ? Jcx0QbjUaHc[line] : null;
+					Block oNewBlock = line >= 0 && line < nLines ? _Blocks[line] : null;
 					if (oNewBlock != null)
 					{
 						if (GetElementAt(oNewBlock, token3).ToString() != anchor3)
@@ -104,7 +104,7 @@ namespace RecipeEditor
 				Int32 nL = properties.Quant2;
 
 				// If init is outside the document, nothing is read or written.
-				Block oBlock2 = i >= 0 && i < nLines ? Jcx0QbjUaHc[i] : null;
+				Block oBlock2 = i >= 0 && i < nLines ? _Blocks[i] : null;
 
 				if (oBlock2 != null)
 				{
@@ -191,7 +191,7 @@ namespace RecipeEditor
 							// Values whose line falls outside the document are skipped.
 							if (contC != 0)
 							{
-								oBlock2 = i + contC >= 0 && i + contC < nLines ? Jcx0QbjUaHc[i + contC] : null;
+								oBlock2 = i + contC >= 0 && i + contC < nLines ? _Blocks[i + contC] : null;
 								if (oBlock2 == null)
 								{
 									continue;
@@ -208,7 +208,7 @@ namespace RecipeEditor
 							{
 								contC = 0;
 								contL++;
-								oBlock2 = i + contL >= 0 && i + contL < nLines ? Jcx0QbjUaHc[i + contL] : null;
+								oBlock2 = i + contL >= 0 && i + contL < nLines ? _Blocks[i + contL] : null;
 							}
 
 							if (oBlock2 == null)
@@ -240,11 +240,11 @@ namespace RecipeEditor
 
 							StringBuilder sb = new StringBuilder(strValue);
 							strValue = "";
-							// The value is cut at its first character found in OOs0QceRGab, so a
+							// The value is cut at its first character found in _SplitChars, so a
 							// separator in the value cannot split the field.
 							for (Int32 n = 0; n < sb.Length; n++)
 							{
-								if (OOs0QceRGab.Contains(sb[n]))
+								if (_SplitChars.Contains(sb[n]))
 								{
 									break;
 								}
@@ -300,7 +300,7 @@ namespace RecipeEditor
 													while (strValue.Length > cantC)
 													{
 														if (run.Text.Length <= indexStart + cantC + 1 ||
-														    OOs0QceRGab.Contains(run.Text[indexStart + cantC + 1]))
+														    _SplitChars.Contains(run.Text[indexStart + cantC + 1]))
 														{
 															cantC++;
 														}
@@ -482,9 +482,9 @@ namespace RecipeEditor
 					Char t = c.Text[i];
 					// A comma starts a token when '.' is a separator, and a period starts one when
 					// ',' is a separator. This lets a number's other decimal mark begin a value.
-					Boolean startsToken = Char.IsLetterOrDigit(t) || odR0Q4lqldO.Contains(t) ||
-					                      (OOs0QceRGab.Contains('.') && t == ',') ||
-					                      (OOs0QceRGab.Contains(',') && t == '.');
+					Boolean startsToken = Char.IsLetterOrDigit(t) || _TrimChars.Contains(t) ||
+					                      (_SplitChars.Contains('.') && t == ',') ||
+					                      (_SplitChars.Contains(',') && t == '.');
 					if (startsToken && !value)
 					{
 						value = true;
@@ -503,7 +503,7 @@ namespace RecipeEditor
 
 					// A separator ends the current token, so only the characters of the matched
 					// token are collected into p.
-					if (OOs0QceRGab.Contains(t))
+					if (_SplitChars.Contains(t))
 					{
 						value = false;
 					}

@@ -49,13 +49,13 @@ namespace RecipeEditor
 
             // The block list is kept between calls and rebuilt only when missing or under unit
             // tests.
-            if (Jcx0QbjUaHc == null || ProjectSettingsHandler.IsUnitTest)
-                Jcx0QbjUaHc = oEditor.Document.Blocks.ToList();
+            if (_Blocks == null || ProjectSettingsHandler.IsUnitTest)
+                _Blocks = oEditor.Document.Blocks.ToList();
 
             do
             {
                 text = null;
-                var paragraph = Jcx0QbjUaHc[line] as Paragraph ;
+                var paragraph = _Blocks[line] as Paragraph ;
                 List<Inline> inlines;
 
                 // A block that is not a paragraph is skipped without being counted, and the

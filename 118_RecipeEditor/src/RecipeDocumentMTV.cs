@@ -14,7 +14,7 @@ namespace RecipeEditor {
         /// <summary>
         /// Backfield for rich text box.
         /// </summary>
-        private RichTextBox BLD0QTSmrtU;
+        private RichTextBox _RichTextBox;
 
         /// <summary>
         /// Backfield for use dynamic handler.
@@ -24,7 +24,7 @@ namespace RecipeEditor {
         /// <summary>
         /// The Blocks List
         /// </summary>
-        private List<Block> Jcx0QbjUaHc;
+        private List<Block> _Blocks;
 
         /// <summary>
         /// The dynamic Handler for Update MTV

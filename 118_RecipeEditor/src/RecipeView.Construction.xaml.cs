@@ -38,33 +38,33 @@ namespace RecipeEditor
 
         public event SelectSmartPropertiesHandler SelectSmartPropertiesEvent;
 
-        private static UpdateRecipeDatagrid joM0jnXt8YY;
-        private static HighlightSmartItem mmg0jKw5hfr;
-        private static SelectSmartItem W9a0jzvpP9t;
+        private static UpdateRecipeDatagrid updateRecipeDatagridHandlers;
+        private static HighlightSmartItem highlightSmartItemHandlers;
+        private static SelectSmartItem selectSmartItemHandlers;
 
-        private SelectDocPropertiesHandler t0g0jSZDBwg => SelectDocPropertiesEvent;
-        private SelectSmartPropertiesHandler vGJ0j6Majr7 => SelectSmartPropertiesEvent;
-        private EventHandler C100h1YPfIq;
-        private MouseButtonEventHandler Rmd0hGe8Phw;
-        private PropertyChangedEventHandler fYG0hPv09mG;
+        private SelectDocPropertiesHandler selectDocPropertiesHandler => SelectDocPropertiesEvent;
+        private SelectSmartPropertiesHandler selectSmartPropertiesHandler => SelectSmartPropertiesEvent;
+        private EventHandler savedHandlers;
+        private MouseButtonEventHandler selectedHandlers;
+        private PropertyChangedEventHandler propertyChangedHandlers;
 
         /// <summary>The recipe document the view edits (its settings, tags and smart configuration).</summary>
-        private RecipeDocument bPO0jDU1QBW;
+        private RecipeDocument recipeDocument;
 
         /// <summary>The targets of the undo steps, which find them by their index in this list.</summary>
-        private ArrayList abk0jXIqfa8;
+        private ArrayList undoTargets;
 
-        private RecipeUndoRedoHistory<ArrayList> cpl0jrQXWdL;
+        private RecipeUndoRedoHistory<ArrayList> undoHistory;
 
         /// <summary>The separators and the extra value characters of a smart recipe's text.</summary>
-        private char[] MAW0jw76QL0;
-        private char[] tK20jBR6vOx;
+        private char[] separatorTokens;
+        private char[] valueTokens;
 
-        private IPropertyContainer Qnn0hts56BJ;
-        private EditorReference uBb0haQfYkB;
-        private RcpItem QYM0j7K8I0c;
-        private RcpItem P6F0jL5Ubjm;
-        private bool L6P0h8UJ6iN;
+        private IPropertyContainer docPropertyContainer;
+        private EditorReference lateHighlight;
+        private RcpItem selectedTag;
+        private RcpItem selectedTagCopy;
+        private bool disposed;
 
         /// <summary>True while the dock shows the document's properties rather than the smart configuration's.</summary>
         internal bool isDocProps;
@@ -72,66 +72,66 @@ namespace RecipeEditor
         /// <summary>The anchor Shift+F, S or T chose (null: the smart's value line).</summary>
         private string anchorType;
 
-        private SizeChangedEventHandler UYC0jCO765V => OnTagsSizeChanged;
-        private EventHandler<DataGridBeginningEditEventArgs> Msa0jWtg4Nv => OnTagBeginningEdit;
-        private EventHandler<DataGridCellEditEndingEventArgs> KbY0jJ08G9X => OnTagCellEditEnding;
-        private SelectedCellsChangedEventHandler qRA0jvE0qrd => OnTagsSelectedCellsChanged;
-        private KeyEventHandler gDG0jOx1DVr => OnTagsPreviewKeyDown;
-        private MouseButtonEventHandler wOS0QzMnabn => TitleflyMouseMove;
+        private SizeChangedEventHandler tagsSizeChangedHandler => OnTagsSizeChanged;
+        private EventHandler<DataGridBeginningEditEventArgs> tagBeginningEditHandler => OnTagBeginningEdit;
+        private EventHandler<DataGridCellEditEndingEventArgs> tagCellEditEndingHandler => OnTagCellEditEnding;
+        private SelectedCellsChangedEventHandler tagsSelectedCellsChangedHandler => OnTagsSelectedCellsChanged;
+        private KeyEventHandler tagsPreviewKeyDownHandler => OnTagsPreviewKeyDown;
+        private MouseButtonEventHandler titleflyMouseMoveHandler => TitleflyMouseMove;
         private RoutedEventHandler rtbLoad => RichTextBox_Loaded;
-        private RoutedEventHandler rtL0j1jVwiw => Dispose;
-        private ContextMenuEventHandler eBY0ja2j2St => SelectMe;
-        private MouseButtonEventHandler fdV0jthv9ik => HandleMouseButton;
-        private SetAnchorValue muf0QDQwvNI => UpdateSmartLineAndAnchors;
-        private WPFHelpers.Utils.AnchorItem bb60QnWuOqV => AddAnchorlessAnchor;
-        private NotifyCollectionChangedEventHandler ORh0joVrHfj => ProcessContentChange;
+        private RoutedEventHandler disposeHandler => Dispose;
+        private ContextMenuEventHandler selectMeHandler => SelectMe;
+        private MouseButtonEventHandler mouseButtonHandler => HandleMouseButton;
+        private SetAnchorValue setAnchorValueHandler => UpdateSmartLineAndAnchors;
+        private WPFHelpers.Utils.AnchorItem anchorItemHandler => AddAnchorlessAnchor;
+        private NotifyCollectionChangedEventHandler contentChangeHandler => ProcessContentChange;
 
         /// <summary>A click in the smart editor selects the smart recipe's item, as the other clicks do.</summary>
-        private void chk0Qk3hSdd() => OnPropertySelected();
+        private void SelectPropertiesOnClick() => OnPropertySelected();
 
         public RecipeView(RecipeDocument document)
         {
             InitializeComponent();
 
-            bPO0jDU1QBW = document;
+            recipeDocument = document;
             DataContext = document;
 
-            MAW0jw76QL0 = ConfigHelper.GetSmartRecipeSepTokens();
-            tK20jBR6vOx = ConfigHelper.SmartRecipeTokens;
+            separatorTokens = ConfigHelper.GetSmartRecipeSepTokens();
+            valueTokens = ConfigHelper.SmartRecipeTokens;
 
-            abk0jXIqfa8 = new ArrayList();
-            abk0jXIqfa8.Add(document);
-            abk0jXIqfa8.Add(RecipeItems);
-            abk0jXIqfa8.Add(ptbPath);
-            abk0jXIqfa8.Add(cBoxSaveMode);
-            abk0jXIqfa8.Add(tpTriggerSave);
-            abk0jXIqfa8.Add(tpTriggerLoad);
-            abk0jXIqfa8.Add(m_oRelative);
-            cpl0jrQXWdL = new RecipeUndoRedoHistory<ArrayList>(abk0jXIqfa8, abk0jXIqfa8.IndexOf(document));
+            undoTargets = new ArrayList();
+            undoTargets.Add(document);
+            undoTargets.Add(RecipeItems);
+            undoTargets.Add(ptbPath);
+            undoTargets.Add(cBoxSaveMode);
+            undoTargets.Add(tpTriggerSave);
+            undoTargets.Add(tpTriggerLoad);
+            undoTargets.Add(m_oRelative);
+            undoHistory = new RecipeUndoRedoHistory<ArrayList>(undoTargets, undoTargets.IndexOf(document));
 
             document.RegisterOnPropertyChanging(ProcessPropertyChanging);
             document.RegisterOnPropertyChanged(ProcessPropertyChanged);
             document.RegisterFillViewEvent(SetData);
             if (document.SmartConfig != null)
-                document.SmartConfig.SmartItems.RegisterOnCollectionChanged(ORh0joVrHfj);
+                document.SmartConfig.SmartItems.RegisterOnCollectionChanged(contentChangeHandler);
             RcpItem.RegisterGetItemIndex(GetItemIndex);
 
-            dgTags.SizeChanged += UYC0jCO765V;
-            dgTags.BeginningEdit += Msa0jWtg4Nv;
-            dgTags.CellEditEnding += KbY0jJ08G9X;
-            dgTags.SelectedCellsChanged += qRA0jvE0qrd;
-            dgTags.PreviewKeyDown += gDG0jOx1DVr;
-            this.PreviewMouseDown += wOS0QzMnabn;
+            dgTags.SizeChanged += tagsSizeChangedHandler;
+            dgTags.BeginningEdit += tagBeginningEditHandler;
+            dgTags.CellEditEnding += tagCellEditEndingHandler;
+            dgTags.SelectedCellsChanged += tagsSelectedCellsChangedHandler;
+            dgTags.PreviewKeyDown += tagsPreviewKeyDownHandler;
+            this.PreviewMouseDown += titleflyMouseMoveHandler;
             rtbSmartEditor.Loaded += rtbLoad;
-            rtbSmartEditor.GotFocus += rtL0j1jVwiw;
-            rtbSmartEditor.ContextMenuOpening += eBY0ja2j2St;
-            rtbSmartEditor.MouseDown += fdV0jthv9ik;
-            rtbSmartEditor.MouseUp += fdV0jthv9ik;
-            rtbSmartEditor.PreviewMouseDown += fdV0jthv9ik;
-            rtbSmartEditor.PreviewMouseUp += fdV0jthv9ik;
+            rtbSmartEditor.GotFocus += disposeHandler;
+            rtbSmartEditor.ContextMenuOpening += selectMeHandler;
+            rtbSmartEditor.MouseDown += mouseButtonHandler;
+            rtbSmartEditor.MouseUp += mouseButtonHandler;
+            rtbSmartEditor.PreviewMouseDown += mouseButtonHandler;
+            rtbSmartEditor.PreviewMouseUp += mouseButtonHandler;
             // Keyed by the document, so each recipe's smart editor answers for its own anchors.
-            Events.RegisterSetAnchorValueEvent(muf0QDQwvNI, document.FullName);
-            Events.RegisterAnchorItemEvent(bb60QnWuOqV, document.FullName);
+            Events.RegisterSetAnchorValueEvent(setAnchorValueHandler, document.FullName);
+            Events.RegisterAnchorItemEvent(anchorItemHandler, document.FullName);
             Events.RegisterGViewEndCompoundDo(EndUndo, document.FullName);
             Events.RegisterGViewBeginCompoundDo(BeginUndo, document.FullName);
 
@@ -142,17 +142,17 @@ namespace RecipeEditor
 
         public IDocument Document
         {
-            get { return bPO0jDU1QBW; }
-            set { bPO0jDU1QBW = value as RecipeDocument; }
+            get { return recipeDocument; }
+            set { recipeDocument = value as RecipeDocument; }
         }
 
         /// <summary>The recipe's settings: the document itself.</summary>
-        private RecipeDocument Settings { get { return bPO0jDU1QBW; } }
+        private RecipeDocument Settings { get { return recipeDocument; } }
 
         public void BeginUndo(bool canStopCompoundDo)
         {
-            if (cpl0jrQXWdL != null)
-                this.cpl0jrQXWdL.BeginCompoundDo();
+            if (undoHistory != null)
+                this.undoHistory.BeginCompoundDo();
         }
 
         private void SetAnchorType(object sender, RoutedEventArgs e)

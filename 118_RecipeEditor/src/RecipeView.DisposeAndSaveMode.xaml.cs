@@ -28,73 +28,73 @@ namespace RecipeEditor
         protected virtual void Dispose(bool disposing) {
             // The flag makes repeated Dispose calls do nothing, so handlers are never unhooked
             // twice and the document is never disposed twice.
-            if (L6P0h8UJ6iN) return;
+            if (disposed) return;
             if (disposing)
             {
-                dgTags.SizeChanged -= UYC0jCO765V;
-                dgTags.BeginningEdit -= Msa0jWtg4Nv;
-                dgTags.CellEditEnding -= KbY0jJ08G9X;
-                dgTags.SelectedCellsChanged -= qRA0jvE0qrd;
-                dgTags.PreviewKeyDown -= gDG0jOx1DVr;
-                this.PreviewMouseDown -= wOS0QzMnabn;
+                dgTags.SizeChanged -= tagsSizeChangedHandler;
+                dgTags.BeginningEdit -= tagBeginningEditHandler;
+                dgTags.CellEditEnding -= tagCellEditEndingHandler;
+                dgTags.SelectedCellsChanged -= tagsSelectedCellsChangedHandler;
+                dgTags.PreviewKeyDown -= tagsPreviewKeyDownHandler;
+                this.PreviewMouseDown -= titleflyMouseMoveHandler;
                 rtbSmartEditor.Loaded -= rtbLoad;
-                rtbSmartEditor.GotFocus -= rtL0j1jVwiw;
+                rtbSmartEditor.GotFocus -= disposeHandler;
 
-                rtbSmartEditor.ContextMenuOpening -= eBY0ja2j2St;
-                rtbSmartEditor.MouseDown -= fdV0jthv9ik;
-                rtbSmartEditor.MouseUp -= fdV0jthv9ik;
-                rtbSmartEditor.PreviewMouseDown -= fdV0jthv9ik;
-                rtbSmartEditor.PreviewMouseUp -= fdV0jthv9ik;
+                rtbSmartEditor.ContextMenuOpening -= selectMeHandler;
+                rtbSmartEditor.MouseDown -= mouseButtonHandler;
+                rtbSmartEditor.MouseUp -= mouseButtonHandler;
+                rtbSmartEditor.PreviewMouseDown -= mouseButtonHandler;
+                rtbSmartEditor.PreviewMouseUp -= mouseButtonHandler;
                 // These registrations are keyed by Document.FullName, so they must be removed
                 // while the document is still set, before it is disposed and nulled below.
-                WPFHelpers.Utils.Events.UnregisterSetAnchorValueEvent(muf0QDQwvNI, Document.FullName, true);
-                WPFHelpers.Utils.Events.UnregisterAnchorItemEvent(bb60QnWuOqV, Document.FullName, true);
+                WPFHelpers.Utils.Events.UnregisterSetAnchorValueEvent(setAnchorValueHandler, Document.FullName, true);
+                WPFHelpers.Utils.Events.UnregisterAnchorItemEvent(anchorItemHandler, Document.FullName, true);
                 WPFHelpers.Utils.Events.UnregisterGViewEndCompoundDoHandlerEvent(EndUndo, Document.FullName, true);
                 WPFHelpers.Utils.Events.UnregisterGViewBeginCompoundDoHandlerEvent(BeginUndo, Document.FullName, true);
                 RcpItem.UnregisterGetItemIndex(GetItemIndex);
-                if (cpl0jrQXWdL != null)
+                if (undoHistory != null)
                 {
-                    cpl0jrQXWdL.Clear();
-                    cpl0jrQXWdL = null;
+                    undoHistory.Clear();
+                    undoHistory = null;
 
                 }
-                if (abk0jXIqfa8 != null)
+                if (undoTargets != null)
                 {
-                    abk0jXIqfa8.Clear();
-                    abk0jXIqfa8 = null;
+                    undoTargets.Clear();
+                    undoTargets = null;
                 }
 
                 // Collection and brush handlers are unhooked before Dispose so that no item calls
                 // back into a disposed view.
-                if (bPO0jDU1QBW != null)
+                if (recipeDocument != null)
                 {
-                    if (bPO0jDU1QBW.SmartConfig != null)
+                    if (recipeDocument.SmartConfig != null)
                     {
-                        bPO0jDU1QBW.SmartConfig.SmartItems.UnregisterOnCollectionChanged(ORh0joVrHfj);
-                        foreach (var smartItem in bPO0jDU1QBW.SmartConfig.SmartItems)
+                        recipeDocument.SmartConfig.SmartItems.UnregisterOnCollectionChanged(contentChangeHandler);
+                        foreach (var smartItem in recipeDocument.SmartConfig.SmartItems)
                         {
                             smartItem.UnregisterBrushEditorEvent(reSetBackgroundColor);
                         }
                     }
-                    bPO0jDU1QBW.UnregisterOnPropertyChanging(ProcessPropertyChanging);
-                    bPO0jDU1QBW.UnregisterOnPropertyChanged(ProcessPropertyChanged);
-                    bPO0jDU1QBW.Dispose();
-                    bPO0jDU1QBW = null;
+                    recipeDocument.UnregisterOnPropertyChanging(ProcessPropertyChanging);
+                    recipeDocument.UnregisterOnPropertyChanged(ProcessPropertyChanged);
+                    recipeDocument.Dispose();
+                    recipeDocument = null;
                 }
-                MAW0jw76QL0 = null;
-                tK20jBR6vOx = null;
+                separatorTokens = null;
+                valueTokens = null;
             }
-            L6P0h8UJ6iN = true;
+            disposed = true;
         }
         private void HandleMouseButton(object sender, MouseButtonEventArgs e)
         {
-            chk0Qk3hSdd();
+            SelectPropertiesOnClick();
         }
         private void cBoxSaveMode_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             // Extension switching applies only when TypeIndex is 0. Other recipe types keep their
             // path unchanged.
-            if (bPO0jDU1QBW.TypeIndex != 0) return;
+            if (recipeDocument.TypeIndex != 0) return;
             string extension, newExtension;
             extension = ptbPath.Text;
             // A leading '@' means the path comes from a tag, so there is no file extension to

@@ -32,7 +32,7 @@ namespace RecipeEditor
         {
             add
             {
-                UpdateRecipeDatagrid current = joM0jnXt8YY;
+                UpdateRecipeDatagrid current = updateRecipeDatagridHandlers;
                 UpdateRecipeDatagrid previous;
                 do
                 {
@@ -40,19 +40,19 @@ namespace RecipeEditor
                     UpdateRecipeDatagrid combined = (UpdateRecipeDatagrid)Delegate.Combine(previous, value);
                     // If another thread replaced the field since it was read, the exchange fails
                     // and the loop retries with the newer list.
-                    current = Interlocked.CompareExchange(ref joM0jnXt8YY, combined, previous);
+                    current = Interlocked.CompareExchange(ref updateRecipeDatagridHandlers, combined, previous);
                 }
                 while (!ReferenceEquals(current, previous));
             }
             remove
             {
-                UpdateRecipeDatagrid current = joM0jnXt8YY;
+                UpdateRecipeDatagrid current = updateRecipeDatagridHandlers;
                 UpdateRecipeDatagrid previous;
                 do
                 {
                     previous = current;
                     UpdateRecipeDatagrid remaining = (UpdateRecipeDatagrid)Delegate.Remove(previous, value);
-                    current = Interlocked.CompareExchange(ref joM0jnXt8YY, remaining, previous);
+                    current = Interlocked.CompareExchange(ref updateRecipeDatagridHandlers, remaining, previous);
                 }
                 while (!ReferenceEquals(current, previous));
             }
@@ -70,7 +70,7 @@ namespace RecipeEditor
 
 		{
 			bool flag;
-			flag = (joM0jnXt8YY == null ? false : (joM0jnXt8YY == handler));
+			flag = (updateRecipeDatagridHandlers == null ? false : (updateRecipeDatagridHandlers == handler));
 			return flag;
 		}
 
@@ -78,7 +78,7 @@ namespace RecipeEditor
 
 		{
 			bool flag;
-			flag = (mmg0jKw5hfr == null ? false : (mmg0jKw5hfr == handler));
+			flag = (highlightSmartItemHandlers == null ? false : (highlightSmartItemHandlers == handler));
 			return flag;
 		}
 
@@ -86,7 +86,7 @@ namespace RecipeEditor
 
 		{
 			bool flag;
-			flag = (W9a0jzvpP9t == null ? false : (W9a0jzvpP9t == handler));
+			flag = (selectSmartItemHandlers == null ? false : (selectSmartItemHandlers == handler));
 			return flag;
 		}
 
@@ -97,9 +97,9 @@ namespace RecipeEditor
 		public static void OnUpdateRecipeDatagrid(int index)
 
 		{
-			if (joM0jnXt8YY != null)
+			if (updateRecipeDatagridHandlers != null)
 			{
-				joM0jnXt8YY(index);
+				updateRecipeDatagridHandlers(index);
 			}
 		}
 
@@ -120,7 +120,7 @@ namespace RecipeEditor
             // The separator's index is converted into a negative offset back from the caret. For
             // example, with text "ab;cd" before the caret, the separator is at 2 of 5, so the
             // offset is 2-5+1 = -2, just after the ';'.
-            selectionStartIndex = textBefore.LastIndexOfAny(MAW0jw76QL0);
+            selectionStartIndex = textBefore.LastIndexOfAny(separatorTokens);
             // A separator right before the caret gives offset 0, and so does no separator at all
             // (-1 equals Length-1 only for empty text). Otherwise -1 yields -Length, the start of
             // the run.
@@ -135,12 +135,12 @@ namespace RecipeEditor
 
             // A separator inside the existing selection becomes the end, measured from the
             // selection start.
-            selectionEndIndex = rtbSmartEditor.Selection.Text.IndexOfAny(MAW0jw76QL0);
+            selectionEndIndex = rtbSmartEditor.Selection.Text.IndexOfAny(separatorTokens);
             TextPointer selectionEnd = rtbSmartEditor.Selection.End;
             if (selectionEndIndex == -1)
             {
                 string textInRun = selectionEnd.GetTextInRun(LogicalDirection.Forward);
-                selectionEndIndex = textInRun.IndexOfAny(MAW0jw76QL0);
+                selectionEndIndex = textInRun.IndexOfAny(separatorTokens);
                 if (selectionEndIndex == -1)
                 {
                     selectionEndIndex = textInRun.Length;
@@ -270,9 +270,9 @@ namespace RecipeEditor
 
                 char c = builder[charIndex];
                 bool isValueChar = char.IsLetterOrDigit(c)
-                    || tK20jBR6vOx.Contains(c)
-                    || (MAW0jw76QL0.Contains('.') && c == ',')
-                    || (MAW0jw76QL0.Contains(',') && c == '.');
+                    || valueTokens.Contains(c)
+                    || (separatorTokens.Contains('.') && c == ',')
+                    || (separatorTokens.Contains(',') && c == '.');
 
                 if (isValueChar && !inColumn)
                 {
@@ -280,7 +280,7 @@ namespace RecipeEditor
                     i++;
                 }
 
-                if (MAW0jw76QL0.Contains(c))
+                if (separatorTokens.Contains(c))
                 {
                     inColumn = false;
                 }

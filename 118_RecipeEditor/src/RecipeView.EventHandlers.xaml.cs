@@ -33,11 +33,11 @@ namespace RecipeEditor
         {
             add
             {
-                fYG0hPv09mG += value;
+                propertyChangedHandlers += value;
             }
             remove
             {
-                fYG0hPv09mG -= value;
+                propertyChangedHandlers -= value;
             }
         }
 
@@ -49,14 +49,14 @@ namespace RecipeEditor
         {
             // The snapshot holds the document's position in the list and a clone of the items, so
             // later edits to the live collection do not alter it.
-            var recipeMemento = new RecipeItemsMemento(abk0jXIqfa8.IndexOf(Document), (Settings.RecipeViewItems.Clone() as PHIObservableCollectionWpf<RcpItem>));
+            var recipeMemento = new RecipeItemsMemento(undoTargets.IndexOf(Document), (Settings.RecipeViewItems.Clone() as PHIObservableCollectionWpf<RcpItem>));
             PushRecipeMemento(recipeMemento);
         }
 
         private void NotifyPropertyChanged(String info) {   
-            if (fYG0hPv09mG != null)
+            if (propertyChangedHandlers != null)
             {
-                fYG0hPv09mG(this, new PropertyChangedEventArgs(info));
+                propertyChangedHandlers(this, new PropertyChangedEventArgs(info));
             }  
         }  
 
@@ -127,7 +127,7 @@ namespace RecipeEditor
         private void RichTextBox_Loaded(object sender, RoutedEventArgs e)
         {
             LoadSmartContent(true);
-            bPO0jDU1QBW.ColorAnchors(false, rtbSmartEditor, null, "");
+            recipeDocument.ColorAnchors(false, rtbSmartEditor, null, "");
         }
 
         /// <summary>
@@ -173,7 +173,7 @@ namespace RecipeEditor
 
                     // The file is read as plain text when forced or when its write time differs
                     // from the stored one; otherwise the stored content is loaded as XAML.
-                    if (blnForce || File.GetLastWriteTime(strPath) != bPO0jDU1QBW.SmartConfig.ModifiedDate)
+                    if (blnForce || File.GetLastWriteTime(strPath) != recipeDocument.SmartConfig.ModifiedDate)
                     {
                         reader = new StreamReader(strPath, Encoding.Default);
                         rtbSmartEditor_artificial.Text = reader.ReadToEnd();
@@ -184,7 +184,7 @@ namespace RecipeEditor
                     else
                     {
                         mem = new MemoryStream();
-                        byResult = Encoding.Default.GetBytes(bPO0jDU1QBW.SmartConfig.SmartContent);
+                        byResult = Encoding.Default.GetBytes(recipeDocument.SmartConfig.SmartContent);
 
                         mem.Write(byResult, 0, byResult.Length);
                         mem.Seek(0, System.IO.SeekOrigin.Begin);
@@ -196,9 +196,9 @@ namespace RecipeEditor
 
                     // Item lines are only fixed up after plain text was read from the file, not
                     // after stored XAML was loaded.
-                    if (blnForce || File.GetLastWriteTime(strPath) != bPO0jDU1QBW.SmartConfig.ModifiedDate)
+                    if (blnForce || File.GetLastWriteTime(strPath) != recipeDocument.SmartConfig.ModifiedDate)
                     {
-                        bPO0jDU1QBW.FixItemsLine(rtbSmartEditor);
+                        recipeDocument.FixItemsLine(rtbSmartEditor);
                     }
                 }
                 catch (Exception)

@@ -84,7 +84,7 @@ namespace RecipeEditor
                         {
                             // Recipe type and save properties variable must be updated.
                             StringLine header = new StringLine(fileName, ProjectSettingsHandler.ExportSeparator[0]);
-                            bPO0jDU1QBW.RecipePath = header.GetElement(0).ToString();
+                            recipeDocument.RecipePath = header.GetElement(0).ToString();
                             cbType.SelectedItem = header.GetElement(1).ToString();
                             string saveModeText = header.GetElement(2).ToString();
                             System.Windows.Controls.ContentControl saveModeItem = cBoxSaveMode.Items.OfType<System.Windows.Controls.ContentControl>().FirstOrDefault(i => i.Content != null && i.Content.ToString() == saveModeText);
@@ -197,18 +197,18 @@ namespace RecipeEditor
             // Update dictionary IsUnique properties output.
 
             // Looks for recipe item with the same name in the recipe list.
-            if (bPO0jDU1QBW.TypeIndex == 1)
+            if (recipeDocument.TypeIndex == 1)
             {
-                foreach (var item in bPO0jDU1QBW.SmartConfig.SmartItems)
+                foreach (var item in recipeDocument.SmartConfig.SmartItems)
                 {
-                    if (bPO0jDU1QBW.SmartConfig.SmartItems.Count(i => i.Tag == item.Tag) > 1)
+                    if (recipeDocument.SmartConfig.SmartItems.Count(i => i.Tag == item.Tag) > 1)
                     {
-                        foreach (var item1 in bPO0jDU1QBW.SmartConfig.SmartItems.Where(i => i.Tag == item.Tag).ToList())
+                        foreach (var item1 in recipeDocument.SmartConfig.SmartItems.Where(i => i.Tag == item.Tag).ToList())
                         {
                             item1.IsUnique = false;
                         }
 
-                        Logger.Log(LogLevel.MessageSeverity.Error, new MessageData(StringTable.Recipe_Error_SameName, bPO0jDU1QBW.Name));
+                        Logger.Log(LogLevel.MessageSeverity.Error, new MessageData(StringTable.Recipe_Error_SameName, recipeDocument.Name));
                         return false;
                     }
                 }
@@ -222,21 +222,21 @@ namespace RecipeEditor
 
         public int UndoCount
         {
-            get { return cpl0jrQXWdL.UndoCount; }
+            get { return undoHistory.UndoCount; }
         }
 
         public int RedoCount
         {
-            get { return cpl0jrQXWdL.RedoCount; }
+            get { return undoHistory.RedoCount; }
         }
 
         public void Undo()
         {
-            if (cpl0jrQXWdL.CanUndo)
+            if (undoHistory.CanUndo)
             {
                 // The memento is taken before Undo pops it. For a non-empty compound, only its
                 // first inner memento is applied.
-                IMemento<ArrayList> memento = cpl0jrQXWdL.PeekUndo();
+                IMemento<ArrayList> memento = undoHistory.PeekUndo();
 
                 if (memento is RecipeCompoundMemento<ArrayList>)
                 {
@@ -246,10 +246,10 @@ namespace RecipeEditor
                     }
                 }
 
-                cpl0jrQXWdL.Undo();
+                undoHistory.Undo();
                 // The dirty flag is cleared after the undo, then the memento is applied to the
                 // view.
-                cpl0jrQXWdL.ClearIsDirty(bPO0jDU1QBW);
+                undoHistory.ClearIsDirty(recipeDocument);
                 SelectMementoItem(memento as RecipeMemento);
             }
             else

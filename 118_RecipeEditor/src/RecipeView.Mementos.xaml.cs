@@ -72,8 +72,8 @@ namespace RecipeEditor
                     {
                         // The item is cloned here so that the later change does not alter the copy
                         // stored for undo.
-                        memento = new RecipeSmartItemChangedMemento(abk0jXIqfa8.IndexOf(Document),
-                            bPO0jDU1QBW.SmartConfig.SmartItems.IndexOf(owner), owner.Clone() as SmartItem);
+                        memento = new RecipeSmartItemChangedMemento(undoTargets.IndexOf(Document),
+                            recipeDocument.SmartConfig.SmartItems.IndexOf(owner), owner.Clone() as SmartItem);
                     }
                 }
                 else if (x.ChildObject is object[])
@@ -111,8 +111,8 @@ namespace RecipeEditor
                     // position is taken inside that owner's list.
                     if (owner != null && ai != null)
                     {
-                        memento = new RecipeAnchorItemChangedMemento(abk0jXIqfa8.IndexOf(Document),
-                            bPO0jDU1QBW.SmartConfig.SmartItems.IndexOf(owner), ai.Clone() as AnchorItem,
+                        memento = new RecipeAnchorItemChangedMemento(undoTargets.IndexOf(Document),
+                            recipeDocument.SmartConfig.SmartItems.IndexOf(owner), ai.Clone() as AnchorItem,
                             owner.Anchors.IndexOf(ai));
                     }
                 }
@@ -123,14 +123,14 @@ namespace RecipeEditor
                     if (x.ChildObject is int)
                     {
                         int index = (int)x.ChildObject;
-                        memento = new RecipeSmartItemsRemoveMemento(abk0jXIqfa8.IndexOf(Document), bPO0jDU1QBW.SmartConfig.SmartItems[index], index);
+                        memento = new RecipeSmartItemsRemoveMemento(undoTargets.IndexOf(Document), recipeDocument.SmartConfig.SmartItems[index], index);
                     }
                 }
                 else if (x.ChangingType == "Add")
                 {
                     // Taking the count before the add gives the index the new item will take. For
                     // example, with 3 items it will land at index 3.
-                    memento = new RecipeSmartItemsAddMemento(abk0jXIqfa8.IndexOf(Document), bPO0jDU1QBW.SmartConfig.SmartItems.Count);
+                    memento = new RecipeSmartItemsAddMemento(undoTargets.IndexOf(Document), recipeDocument.SmartConfig.SmartItems.Count);
                 }
             }
 
@@ -150,18 +150,18 @@ namespace RecipeEditor
         {
             // Changes made while an undo or redo is being applied are not recorded, so replaying a
             // step does not push new steps.
-            if (cpl0jrQXWdL.InUndoRedo)
+            if (undoHistory.InUndoRedo)
             {
                 return;
             }
 
-            cpl0jrQXWdL.Do(memento);
+            undoHistory.Do(memento);
         }
 
         private void SetRecipePathMemento()
         {
-            int i = abk0jXIqfa8.IndexOf(ptbPath);
-            int i2 = abk0jXIqfa8.IndexOf(cBoxSaveMode);
+            int i = undoTargets.IndexOf(ptbPath);
+            int i2 = undoTargets.IndexOf(cBoxSaveMode);
             // A path is treated as absolute only when it does not end in ".rpf".
             bool isAbsolute = !Settings.RecipePath.EndsWith(".rpf");
             PushRecipeMemento(new RecipePathMemento(i, Settings.RecipePath, i2,
@@ -170,7 +170,7 @@ namespace RecipeEditor
 
         private void SetEditingTagMemento(int a)
         {
-            PushRecipeMemento(new RecipeEditingTagMemento(abk0jXIqfa8.IndexOf(RecipeItems),
+            PushRecipeMemento(new RecipeEditingTagMemento(undoTargets.IndexOf(RecipeItems),
                 SelectedTagCopy != null?SelectedTagCopy.TagName:"",a));
         }
 
@@ -179,37 +179,37 @@ namespace RecipeEditor
             if (isAdd)
             {
                 PushRecipeMemento(
-                    new RecipeItemsRemoveMemento(abk0jXIqfa8.IndexOf(RecipeItems), i, RecipeItems[i]));
+                    new RecipeItemsRemoveMemento(undoTargets.IndexOf(RecipeItems), i, RecipeItems[i]));
             }
             else
             {
-                PushRecipeMemento(new RecipeItemsRemoveMemento(abk0jXIqfa8.IndexOf(RecipeItems), i, SelectedTagCopy));
+                PushRecipeMemento(new RecipeItemsRemoveMemento(undoTargets.IndexOf(RecipeItems), i, SelectedTagCopy));
             }
         }
 
         private void SetTriggerSaveMemento()
         {
-            PushRecipeMemento(new RecipeTriggerMemento(abk0jXIqfa8.IndexOf(tpTriggerSave), Settings.TriggerSave));
+            PushRecipeMemento(new RecipeTriggerMemento(undoTargets.IndexOf(tpTriggerSave), Settings.TriggerSave));
         }
 
         private void SetTriggerLoadMemento()
         {
-            PushRecipeMemento(new RecipeTriggerMemento(abk0jXIqfa8.IndexOf(tpTriggerLoad), Settings.TriggerLoad));
+            PushRecipeMemento(new RecipeTriggerMemento(undoTargets.IndexOf(tpTriggerLoad), Settings.TriggerLoad));
         }
 
         private void SetRelativePathMemento()
         {
-            PushRecipeMemento(new RecipeRelativePathMemento(abk0jXIqfa8.IndexOf(m_oRelative), Settings.IsRelativePath));
+            PushRecipeMemento(new RecipeRelativePathMemento(undoTargets.IndexOf(m_oRelative), Settings.IsRelativePath));
         }
 
         private void SetTypeIndexMemento()
         {
-            PushRecipeMemento(new RecipeTypeIndexMemento(abk0jXIqfa8.IndexOf(Document), Settings.TypeIndex));
+            PushRecipeMemento(new RecipeTypeIndexMemento(undoTargets.IndexOf(Document), Settings.TypeIndex));
         }
 
         private void SetSmartItemsMemento()
         {
-            PushRecipeMemento(new RecipeSmartItemsMemento(abk0jXIqfa8.IndexOf(Document), Settings.SmartConfig.Clone() as SmartConfig));
+            PushRecipeMemento(new RecipeSmartItemsMemento(undoTargets.IndexOf(Document), Settings.SmartConfig.Clone() as SmartConfig));
         }
     }
 }

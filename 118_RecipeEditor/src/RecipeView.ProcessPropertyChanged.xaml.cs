@@ -49,22 +49,22 @@ public partial class RecipeView: ScrollViewer {
                     || args.SubPropertyName == "Anchors"
                     || args.SubPropertyName == "SmartItems") {
                 if (smartItem != null) {
-                    bPO0jDU1QBW.ColorAnchors(true, rtbSmartEditor, smartItem, args.ChangedType);
+                    recipeDocument.ColorAnchors(true, rtbSmartEditor, smartItem, args.ChangedType);
                 }
             } else if (args.SubPropertyName == "Anchor" && smartItem != null && anchorItem != null) {
                 if (args.ChangedType == "Remove") {
                     // A removed anchor is cleared by passing a null brush at its absolute line,
                     // which is the anchor line offset by the smart item line.
-                    bPO0jDU1QBW.SetAnchorBackgroundColor(anchorItem.Line + smartItem.Line, null, anchorItem.Token, rtbSmartEditor, false);
+                    recipeDocument.SetAnchorBackgroundColor(anchorItem.Line + smartItem.Line, null, anchorItem.Token, rtbSmartEditor, false);
                 } else {
-                    bool unique = bPO0jDU1QBW.IsAnchorsUnique(smartItem, rtbSmartEditor, true);
+                    bool unique = recipeDocument.IsAnchorsUnique(smartItem, rtbSmartEditor, true);
                     foreach (AnchorItem item in smartItem.Anchors) {
                         if (item.IsEmpty())
                             continue;
                         int line = item.Line + smartItem.Line;
                         // Lime marks a set of anchors that is unique in the editor and yellow one
                         // that is not; empty anchors are left uncoloured.
-                        bPO0jDU1QBW.SetAnchorBackgroundColor(line, unique ? Brushes.Lime : Brushes.Yellow, item.Token, rtbSmartEditor, false);
+                        recipeDocument.SetAnchorBackgroundColor(line, unique ? Brushes.Lime : Brushes.Yellow, item.Token, rtbSmartEditor, false);
                     }
                 }
             }

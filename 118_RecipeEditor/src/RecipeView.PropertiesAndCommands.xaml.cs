@@ -91,10 +91,10 @@ namespace RecipeEditor
         /// </summary>
         public RcpItem SelectedTag
         {
-            get { return QYM0j7K8I0c; }
+            get { return selectedTag; }
             set
             {
-                QYM0j7K8I0c = value;
+                selectedTag = value;
                 NotifyPropertyChanged("SelectedTag");
             }
         }
@@ -104,10 +104,10 @@ namespace RecipeEditor
         /// </summary>
         public RcpItem SelectedTagCopy
         {
-            get { return P6F0jL5Ubjm; }
+            get { return selectedTagCopy; }
             set
             {                
-                P6F0jL5Ubjm = value;
+                selectedTagCopy = value;
                 NotifyPropertyChanged("SelectedTagCopy");
             }
         }
@@ -122,12 +122,12 @@ namespace RecipeEditor
             // controls give up keyboard focus first.
             Keyboard.Focus(this);
 
-            string path = this.bPO0jDU1QBW.RecipePath;
+            string path = this.recipeDocument.RecipePath;
             // A relative recipe path is resolved against the document's folder, so the existence
             // check and file date below use the absolute location.
-            if (this.bPO0jDU1QBW.IsRelativePath)
+            if (this.recipeDocument.IsRelativePath)
             {
-                path = Paths.GetPathAbsolutFromProjectPath(this.bPO0jDU1QBW.RecipePath, this.bPO0jDU1QBW.Folder);
+                path = Paths.GetPathAbsolutFromProjectPath(this.recipeDocument.RecipePath, this.recipeDocument.Folder);
             }
 
             MemoryStream ms=null;
@@ -139,7 +139,7 @@ namespace RecipeEditor
             // The date is taken from the file on disk before the save, and only if the file
             // exists; otherwise ModifiedDate is left unchanged.
             if (Paths.Exists(path))
-                this.bPO0jDU1QBW.SmartConfig.ModifiedDate = File.GetLastWriteTime(path);
+                this.recipeDocument.SmartConfig.ModifiedDate = File.GetLastWriteTime(path);
 
             // The range spans the whole document, so the complete editor content is stored, not
             // only a selection.
@@ -149,7 +149,7 @@ namespace RecipeEditor
             range.Save(ms, DataFormats.Xaml);
 
             // The XAML bytes are turned into a string with the system default encoding.
-            this.bPO0jDU1QBW.SmartConfig.SmartContent = Encoding.Default.GetString(ms.ToArray());
+            this.recipeDocument.SmartConfig.SmartContent = Encoding.Default.GetString(ms.ToArray());
             ms.Close();
             ms.Dispose();
         }
@@ -170,10 +170,10 @@ namespace RecipeEditor
                     // holds at that moment.
                     this.UpdateData();
                     this.Document.Save();
-                    if (this.C100h1YPfIq != null)
-                        this.C100h1YPfIq(this, new EventArgs());
+                    if (this.savedHandlers != null)
+                        this.savedHandlers(this, new EventArgs());
                     // Cleared only after a successful Save or SaveAll; SaveAs leaves it as it is.
-                    this.cpl0jrQXWdL.Clear();
+                    this.undoHistory.Clear();
                 }
                 return;
             }
@@ -184,9 +184,9 @@ namespace RecipeEditor
                 {
                     this.UpdateData();
                     this.Document.Save();
-                    if (this.C100h1YPfIq != null)
-                        this.C100h1YPfIq(this, new EventArgs());
-                    this.cpl0jrQXWdL.Clear();
+                    if (this.savedHandlers != null)
+                        this.savedHandlers(this, new EventArgs());
+                    this.undoHistory.Clear();
                 }
                 return;
             }
@@ -211,8 +211,8 @@ namespace RecipeEditor
                 {
                     this.UpdateData();
                     this.Document.SaveAs();
-                    if (this.C100h1YPfIq != null)
-                        this.C100h1YPfIq(this, new EventArgs());
+                    if (this.savedHandlers != null)
+                        this.savedHandlers(this, new EventArgs());
                 }
                 return;
             }
@@ -259,7 +259,7 @@ namespace RecipeEditor
 
                 // The trailing "\r\n" together with WriteLine leaves an empty line between the
                 // settings block and the tag list.
-                streamWriter.WriteLine(bPO0jDU1QBW.RecipePath + parsFile
+                streamWriter.WriteLine(recipeDocument.RecipePath + parsFile
                                                      + cbType.SelectedItem + parsFile
                                                      + ((ContentControl)cBoxSaveMode.SelectedItem).Content + parsFile
                                                      + tpTriggerSave.NameTag + parsFile

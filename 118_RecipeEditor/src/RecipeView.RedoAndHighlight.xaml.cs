@@ -23,11 +23,11 @@ namespace RecipeEditor
 		public void Redo()
 		{
 			Memento.IMemento<ArrayList> memento = null;
-			if (this.cpl0jrQXWdL.CanRedo)
+			if (this.undoHistory.CanRedo)
 			{
 				// Peek before Redo() so the memento that is about to be reapplied is still
 				// available for selecting its row afterwards.
-				memento = cpl0jrQXWdL.PeekRedo();
+				memento = undoHistory.PeekRedo();
 				if (memento is RecipeCompoundMemento<ArrayList>)
 				{
 					var recipeCompoundMemento = (RecipeCompoundMemento<ArrayList>)memento;
@@ -39,7 +39,7 @@ namespace RecipeEditor
 						memento = recipeCompoundMemento.PeekAt(0);
 					}
 				}
-				this.cpl0jrQXWdL.Redo();
+				this.undoHistory.Redo();
 				this.Document.IsDirty = true;
 				this.SelectMementoItem(memento as RecipeMemento);
 			}
@@ -50,14 +50,14 @@ namespace RecipeEditor
 		{
 			// TypeIndex 0 shows the tag grid and 1 shows smart items; any other value selects
 			// nothing.
-			if (this.bPO0jDU1QBW.TypeIndex == 0)
+			if (this.recipeDocument.TypeIndex == 0)
 			{
 				if (a is RecipeEditingTagMemento)
 				{
 					this.dgTags.SelectedIndex = ((RecipeEditingTagMemento)a).ItemIndex;
 				}
 			}
-			else if (this.bPO0jDU1QBW.TypeIndex == 1)
+			else if (this.recipeDocument.TypeIndex == 1)
 			{
 				if (a is RecipeSmartItemMemento)
 				{
@@ -131,15 +131,15 @@ namespace RecipeEditor
 					// With no smart item handler, or while isDocProps is set, the smart config is
 					// opened first. The reference is kept in Events.LateHighlight to be applied
 					// later.
-					if (mmg0jKw5hfr != null && !this.isDocProps)
+					if (highlightSmartItemHandlers != null && !this.isDocProps)
 					{
-						mmg0jKw5hfr(o);
+						highlightSmartItemHandlers(o);
 					}
 					else
 					{
-						if (this.vGJ0j6Majr7 != null)
+						if (this.selectSmartPropertiesHandler != null)
 						{
-							this.vGJ0j6Majr7(Settings.SmartConfig);
+							this.selectSmartPropertiesHandler(Settings.SmartConfig);
 							isDocProps = false;
 						}
 						Events.LateHighlight = o;
@@ -187,9 +187,9 @@ namespace RecipeEditor
 		public static void OnHighlightSmartItem(EditorReference reference)
 		{
 			// Raising with no subscribers does nothing.
-			if (RecipeView.mmg0jKw5hfr == null)
+			if (RecipeView.highlightSmartItemHandlers == null)
 				return;
-			RecipeView.mmg0jKw5hfr(reference);
+			RecipeView.highlightSmartItemHandlers(reference);
 		}
 		/// <summary>
 		/// Register the HighLightSmartItemEvent
@@ -200,7 +200,7 @@ namespace RecipeEditor
 			// Removing before adding keeps repeated registration of the same handler from invoking
 			// it several times.
 			UnregisterHighlightSmartItemEvent(handler);
-			RecipeView.mmg0jKw5hfr += handler;
+			RecipeView.highlightSmartItemHandlers += handler;
 		}
 		/// <summary>
 		/// Unregister the HighlightSmartitemEvent
@@ -208,15 +208,15 @@ namespace RecipeEditor
 		/// <param name="handler">The method that will handle the event</param>
 		public static void UnregisterHighlightSmartItemEvent(HighlightSmartItem handler)
 		{
-			if (mmg0jKw5hfr == null)
+			if (highlightSmartItemHandlers == null)
 				return;
-			var array = mmg0jKw5hfr.GetInvocationList();
+			var array = highlightSmartItemHandlers.GetInvocationList();
 			for (int i = 0; i < array.Length; i++)
 			{
 				// Handlers are matched by their method, regardless of the target instance.
 				if (array[i].Method == handler.Method)
 				{
-					RecipeView.mmg0jKw5hfr -= handler;
+					RecipeView.highlightSmartItemHandlers -= handler;
 				}
 			}
 		}
@@ -228,9 +228,9 @@ namespace RecipeEditor
 		[SuppressMessage("ReSharper", "DelegateSubtraction")]
 		public static void OnSelectSmartItem(int index)
 		{
-			if (RecipeView.W9a0jzvpP9t == null)
+			if (RecipeView.selectSmartItemHandlers == null)
 				return;
-			RecipeView.W9a0jzvpP9t(index);
+			RecipeView.selectSmartItemHandlers(index);
 		}
 		/// <summary>
 		/// Register the SelectSmartItemEvent
@@ -238,9 +238,9 @@ namespace RecipeEditor
 		/// <param name="handler">The method that will handle the event</param>
 		public static void RegisterSelectSmartItemEvent(SelectSmartItem handler)
 		{
-			if (W9a0jzvpP9t != null)
+			if (selectSmartItemHandlers != null)
 				UnregisterSelectSmartItemEvent(handler);
-			W9a0jzvpP9t += handler;
+			selectSmartItemHandlers += handler;
 		}
 		/// <summary>
 		/// Unregister the SelectSmartItemEvent
@@ -248,14 +248,14 @@ namespace RecipeEditor
 		/// <param name="handler">The method that was handling the event</param>
 		public static void UnregisterSelectSmartItemEvent(SelectSmartItem handler)
 		{
-			if (W9a0jzvpP9t == null)
+			if (selectSmartItemHandlers == null)
 				return;
-			var invocationList = RecipeView.W9a0jzvpP9t.GetInvocationList();
+			var invocationList = RecipeView.selectSmartItemHandlers.GetInvocationList();
 			for (int i = 0; i < invocationList.Length; i++)
 			{
 				if (invocationList[i].Method == handler.Method)
 				{
-					RecipeView.W9a0jzvpP9t -= handler;
+					RecipeView.selectSmartItemHandlers -= handler;
 				}
 			}
 		}

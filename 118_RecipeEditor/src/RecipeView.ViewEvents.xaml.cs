@@ -29,22 +29,22 @@ namespace RecipeEditor
             // delegate between the read and the swap.
             add
             {
-                EventHandler eventHandler = C100h1YPfIq;
+                EventHandler eventHandler = savedHandlers;
                 EventHandler comparand;
                 do
                 {
                     comparand = eventHandler;
-                    eventHandler = System.Threading.Interlocked.CompareExchange(ref C100h1YPfIq, comparand + value, comparand);
+                    eventHandler = System.Threading.Interlocked.CompareExchange(ref savedHandlers, comparand + value, comparand);
                 } while (eventHandler != comparand);
             }
             remove
             {
-                EventHandler eventHandler = C100h1YPfIq;
+                EventHandler eventHandler = savedHandlers;
                 EventHandler comparand;
                 do
                 {
                     comparand = eventHandler;
-                    eventHandler = System.Threading.Interlocked.CompareExchange(ref C100h1YPfIq, comparand - value, comparand);
+                    eventHandler = System.Threading.Interlocked.CompareExchange(ref savedHandlers, comparand - value, comparand);
                 } while (eventHandler != comparand);
             }
         }
@@ -53,50 +53,50 @@ namespace RecipeEditor
         {
             add
             {
-                MouseButtonEventHandler mouseButtonEventHandler = Rmd0hGe8Phw;
+                MouseButtonEventHandler mouseButtonEventHandler = selectedHandlers;
                 MouseButtonEventHandler comparand;
                 do
                 {
                     comparand = mouseButtonEventHandler;
-                    mouseButtonEventHandler = System.Threading.Interlocked.CompareExchange(ref Rmd0hGe8Phw, comparand + value, comparand);
+                    mouseButtonEventHandler = System.Threading.Interlocked.CompareExchange(ref selectedHandlers, comparand + value, comparand);
                 } while (mouseButtonEventHandler != comparand);
             }
             remove
             {
-                MouseButtonEventHandler mouseButtonEventHandler = Rmd0hGe8Phw;
+                MouseButtonEventHandler mouseButtonEventHandler = selectedHandlers;
                 MouseButtonEventHandler comparand;
                 do
                 {
                     comparand = mouseButtonEventHandler;
-                    mouseButtonEventHandler = System.Threading.Interlocked.CompareExchange(ref Rmd0hGe8Phw, comparand - value, comparand);
+                    mouseButtonEventHandler = System.Threading.Interlocked.CompareExchange(ref selectedHandlers, comparand - value, comparand);
                 } while (mouseButtonEventHandler != comparand);
             }
         }
 
         public Kernel.Messages.EditorReference LateHighlight
         {
-            get => uBb0haQfYkB;
+            get => lateHighlight;
             set
             {
-                uBb0haQfYkB = value;
+                lateHighlight = value;
             }
         }
         
         public void OnSelected()
         {
             // Handlers receive the document's property container as sender and null event args.
-            if (Rmd0hGe8Phw == null)
+            if (selectedHandlers == null)
                 return;
 
-            Rmd0hGe8Phw(getPropertyForDoc(), null);
+            selectedHandlers(getPropertyForDoc(), null);
         }
 
         public void OnSelected(Editors.BoolEventArgs e)
         {
-            if (Rmd0hGe8Phw == null)
+            if (selectedHandlers == null)
                 return;
 
-            Rmd0hGe8Phw(getPropertyForDoc(), null);
+            selectedHandlers(getPropertyForDoc(), null);
         }
 
         /// <summary>
@@ -104,10 +104,10 @@ namespace RecipeEditor
         /// </summary>
         public IPropertyContainer getPropertyForDoc()
         {
-            if (Qnn0hts56BJ == null)
-                Qnn0hts56BJ = new RecipeDocProperty((RecipeDocument)((IView)this).Document);
+            if (docPropertyContainer == null)
+                docPropertyContainer = new RecipeDocProperty((RecipeDocument)((IView)this).Document);
             
-            return Qnn0hts56BJ;
+            return docPropertyContainer;
         }
 
         /// <summary>
@@ -148,9 +148,9 @@ namespace RecipeEditor
             // With an anchor, its line is offset by the smart item's line, e.g. anchor line 2
             // under an item at line 10 recolours line 12.
             if (item != null)
-                bPO0jDU1QBW.SetAnchorBackgroundColor(item.Line + sItem.Line, null, item.Token, rtbSmartEditor, false);
+                recipeDocument.SetAnchorBackgroundColor(item.Line + sItem.Line, null, item.Token, rtbSmartEditor, false);
             else if (!string.IsNullOrEmpty(sItem.ValueAnchored))
-                bPO0jDU1QBW.ColorAnchors(true, rtbSmartEditor, sItem, newBrush == null ? "Remove" : "Changed");
+                recipeDocument.ColorAnchors(true, rtbSmartEditor, sItem, newBrush == null ? "Remove" : "Changed");
         }
     }
 }

@@ -31,25 +31,25 @@ namespace RecipeEditor
         /// </summary>
         public static void RegisterUpdateRecipeDatagridEvent(UpdateRecipeDatagrid handler) 
         {
-            if (joM0jnXt8YY != null)
+            if (updateRecipeDatagridHandlers != null)
                 UnregisterUpdateRecipeDatagrid(handler);
-            joM0jnXt8YY += handler;
+            updateRecipeDatagridHandlers += handler;
         }
 
         public static void UnregisterUpdateRecipeDatagrid(UpdateRecipeDatagrid handler)
         {
-            if (joM0jnXt8YY != null)
+            if (updateRecipeDatagridHandlers != null)
             {
                 // A copy of the invocation list is taken up front, so removing entries inside the
                 // loop never changes the array being walked.
-                var invocationList = joM0jnXt8YY.GetInvocationList();
+                var invocationList = updateRecipeDatagridHandlers.GetInvocationList();
                 for (int i = 0; i < invocationList.Length; i++)
                 {
                     var m = invocationList[i];
                     // Matching is by Method and Target, so handlers on other instances of one
                     // class are kept.
                     if (m.Method == handler.Method && Equals(m.Target, handler.Target))
-                        joM0jnXt8YY -= (UpdateRecipeDatagrid)m;
+                        updateRecipeDatagridHandlers -= (UpdateRecipeDatagrid)m;
                     
                 }
             }
@@ -69,7 +69,7 @@ namespace RecipeEditor
             // document properties were showing, and returns without activating the dock.
             if (((RecipeDocument)Document).TypeIndex == 1)
             {
-                if (vGJ0j6Majr7 == null)
+                if (selectSmartPropertiesHandler == null)
                     return;
 
                 if (isDocProps)
@@ -77,7 +77,7 @@ namespace RecipeEditor
                     // Re-raising is skipped when a SmartConfig is already the selected
                     // property-grid instance, which avoids reloading the same panel.
                     if (!(WPFHelpers.Utils.Events.RaiseGetSelectedPGInstance() is SmartConfig))
-                        vGJ0j6Majr7(Settings.SmartConfig);
+                        selectSmartPropertiesHandler(Settings.SmartConfig);
                     isDocProps = false;
                     return;
                 }
@@ -92,8 +92,8 @@ namespace RecipeEditor
                     {
                         dock.Activate();
                         dock.Manager.SelectDocument(dock);
-                        if (t0g0jSZDBwg != null)
-                            t0g0jSZDBwg();
+                        if (selectDocPropertiesHandler != null)
+                            selectDocPropertiesHandler();
                     }
                 }
                 return;
@@ -109,9 +109,9 @@ namespace RecipeEditor
                 {
                     target2.Activate();
                     target2.Manager.SelectDocument(target2);
-                    if (t0g0jSZDBwg != null)
+                    if (selectDocPropertiesHandler != null)
                     {
-                        t0g0jSZDBwg();
+                        selectDocPropertiesHandler();
 
                         // isDocProps is set only when the event actually had a subscriber, so
                         // TypeChange does not later swap panels that were never shown.
@@ -153,9 +153,9 @@ namespace RecipeEditor
         {
             if (((RecipeDocument)Document).TypeIndex == 1)
             {
-                if (this.isDocProps && vGJ0j6Majr7 != null)
+                if (this.isDocProps && selectSmartPropertiesHandler != null)
                 {
-                    vGJ0j6Majr7(this.Settings.SmartConfig);
+                    selectSmartPropertiesHandler(this.Settings.SmartConfig);
                     isDocProps = false;
                 }
             }
@@ -164,9 +164,9 @@ namespace RecipeEditor
                 ((this.Parent as Grid).Parent as RecipeDock).Activate();
                 ((this.Parent as Grid).Parent as RecipeDock).Manager.SelectDocument((this.Parent as Grid).Parent as RecipeDock);
 
-                if (t0g0jSZDBwg != null)
+                if (selectDocPropertiesHandler != null)
                 {
-                    t0g0jSZDBwg();
+                    selectDocPropertiesHandler();
                     isDocProps = true;
                 }
             }

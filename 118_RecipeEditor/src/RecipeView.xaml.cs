@@ -25,8 +25,8 @@ namespace RecipeEditor
         {
             // Ending is skipped when there is no undo object, so this may be called before one
             // exists.
-            if (cpl0jrQXWdL != null)
-                this.cpl0jrQXWdL.EndCompoundDo();
+            if (undoHistory != null)
+                this.undoHistory.EndCompoundDo();
         }
 
         private void UpdateSelectedSmartLine(object sender, RoutedEventArgs e)
@@ -35,9 +35,9 @@ namespace RecipeEditor
             if (smartToSet == null) return;
             // Anchor colouring is switched off around the change and back on afterwards so the
             // highlights match the updated positions.
-            bPO0jDU1QBW.ColorAnchors(true, rtbSmartEditor, null, "");
+            recipeDocument.ColorAnchors(true, rtbSmartEditor, null, "");
             UpdateSmartLineAndAnchors(ref smartToSet);
-            bPO0jDU1QBW.ColorAnchors(false, rtbSmartEditor, null, "");
+            recipeDocument.ColorAnchors(false, rtbSmartEditor, null, "");
             //first refresh datagrid and then back to textbox
             OnUpdateRecipeDatagrid(Settings.SmartConfig.SmartItems.IndexOf(smartToSet as SmartItem));
             // Collapses the selection to its start after the grid refresh so focus returns to the
@@ -99,9 +99,9 @@ namespace RecipeEditor
                 if ((idx == 1 || idx == 2) && string.IsNullOrEmpty(((SmartItem)smartToSet).Anchors[idx - 1].Anchor)) return;
             }
 
-            bPO0jDU1QBW.ColorAnchors(true, rtbSmartEditor, (SmartItem)smartToSet, "");
+            recipeDocument.ColorAnchors(true, rtbSmartEditor, (SmartItem)smartToSet, "");
             AddAnchorlessAnchor(idx, ref smartToSet);
-            bPO0jDU1QBW.ColorAnchors(false, rtbSmartEditor, (SmartItem)smartToSet, "");
+            recipeDocument.ColorAnchors(false, rtbSmartEditor, (SmartItem)smartToSet, "");
             OnUpdateRecipeDatagrid(idx);
         }
 
@@ -143,7 +143,7 @@ namespace RecipeEditor
             anchorItemToAdd = smartItem.Anchors[anchorIndex];
             // All field changes of the anchor are grouped so that one undo reverts the whole
             // insertion.
-            cpl0jrQXWdL.BeginCompoundDo();
+            undoHistory.BeginCompoundDo();
             if (!string.IsNullOrEmpty(anchorText))
             {
                 anchorItemToAdd.Line = anchorLine;
@@ -159,7 +159,7 @@ namespace RecipeEditor
                 anchorItemToAdd.Offset = -1;
             }
             anchorItemToAdd.Anchor = anchorText;
-            cpl0jrQXWdL.EndCompoundDo();
+            undoHistory.EndCompoundDo();
         }
 
         /// <summary>
@@ -172,7 +172,7 @@ namespace RecipeEditor
             if (smartToSet == null) return;
 
             // The clear, line change, anchor shifts and new value form a single undo step.
-            cpl0jrQXWdL.BeginCompoundDo();
+            undoHistory.BeginCompoundDo();
             smartToSet.ValueAnchored = "";
             int refLn = smartToSet.Line;
             smartToSet.Line = GetCurrentLine();
@@ -201,7 +201,7 @@ namespace RecipeEditor
                 }
             }
             smartToSet.ValueAnchored = GetCurrentRecipeVariableName();
-            cpl0jrQXWdL.EndCompoundDo();
+            undoHistory.EndCompoundDo();
         }
     }
 }
