@@ -83,7 +83,7 @@ public partial class RBSDocument : AbstractDocument, IReferencedObject
     {
         if (e.PropertyName == "RuleStatus")
         {
-            d7OTMSdg54K = true;
+            _ruleStatusChanged = true;
         }
         else if (e.PropertyName != "ModeView")
         {
@@ -100,7 +100,7 @@ public partial class RBSDocument : AbstractDocument, IReferencedObject
     /// </summary>
     public override void Save()
     {
-        var status = MRTTMstMduk;
+        var status = BuildStatus;
         if (status == 1)
         {
             base.Save();
@@ -117,12 +117,12 @@ public partial class RBSDocument : AbstractDocument, IReferencedObject
         BuildDll(false);
         // The status listener runs only after the rebuild, so it receives the rule status from the
         // freshly built rules, and the flag is cleared so the next save does not notify again.
-        if (d7OTMSdg54K)
+        if (_ruleStatusChanged)
         {
-            var statusHandler = aESTszFFuon;
+            var statusHandler = RbsUpdateStatusEvent;
             if (statusHandler != null)
                 statusHandler(Path, RulesConfig.RuleStatus);
-            d7OTMSdg54K = false;
+            _ruleStatusChanged = false;
         }
 
         base.Save();
@@ -187,8 +187,8 @@ public partial class RBSDocument : AbstractDocument, IReferencedObject
     public Dictionary<string, string> GetChangedFacts()
     {
         var hashChangedFacts = new Dictionary<string, string>();
-        if (vpaTM446eQx != null)
-            foreach (var fact in vpaTM446eQx.Facts)
+        if (_factsConfig != null)
+            foreach (var fact in _factsConfig.Facts)
                 if (!string.IsNullOrEmpty(fact.OriginalName) && fact.Name != fact.OriginalName)
                     hashChangedFacts.Add(fact.OriginalName, fact.Name);
         return hashChangedFacts;
@@ -196,9 +196,9 @@ public partial class RBSDocument : AbstractDocument, IReferencedObject
 
     public void ResetFactsName()
     {
-        if (vpaTM446eQx == null)
+        if (_factsConfig == null)
             return;
-        foreach (var fact in vpaTM446eQx.Facts)
+        foreach (var fact in _factsConfig.Facts)
             fact.ResetOriginalName();
     }
 }

@@ -25,9 +25,9 @@ namespace RuleBasedSystemEditor
             {
                 bool update = false;
 
-                if (Type == (int)RBSType.RULE && pHcTMO4MYTq != null)
+                if (Type == (int)RBSType.RULE && _rulesConfig != null)
                 {
-                    foreach (Rule item in pHcTMO4MYTq.Rules)
+                    foreach (Rule item in _rulesConfig.Rules)
                     {
                         foreach (RuleExpression expression in item.Expressions)
                         {
@@ -79,13 +79,13 @@ namespace RuleBasedSystemEditor
                         }
                     }
 
-                    // LnYTMLDxqk4 is raised only around this Save call and lowered right after it.
+                    // _isReplacing is raised only around this Save call and lowered right after it.
                     // Keep that order so the flag never stays set once the save is done.
                     if (update)
                     {
-                        LnYTMLDxqk4 = true;
+                        _isReplacing = true;
                         Save();
-                        LnYTMLDxqk4 = false;
+                        _isReplacing = false;
                     }
                 }
             }
@@ -108,12 +108,12 @@ namespace RuleBasedSystemEditor
         #region Build
 
         /// <summary>
-        /// Builds from whichever config matches MRTTMstMduk. It returns false when that config is
+        /// Builds from whichever config matches BuildStatus. It returns false when that config is
         /// null or the status is neither SETS nor RULES.
         /// </summary>
         public override bool BuildDll(bool isRuntime = false)
         {
-            switch (MRTTMstMduk)
+            switch (BuildStatus)
             {
                 case (int)RBSStatus.SETS:
                     if (this.RuleSetsConfig != null)
@@ -143,10 +143,10 @@ namespace RuleBasedSystemEditor
         #region Search Tag
 
         /// <summary>
-        /// Collects tag references for the document type in Y91TM6JqaH3 and, when replace is true,
+        /// Collects tag references for the document type in _type and, when replace is true,
         /// rewrites them to newName in place. The list returned is only what remains after the
         /// clears done during replacing. If anything changed, the document is saved once at the
-        /// end, with LnYTMLDxqk4 raised around the save.
+        /// end, with _isReplacing raised around the save.
         /// </summary>
         public override List<MessageData> GetTagReferences(string searchEntry, bool isCaseSensitive, bool isMatchWholeWord, bool replace, string newName)
         {
@@ -157,11 +157,11 @@ namespace RuleBasedSystemEditor
             // least one reference.
             int next = 0;
             
-            if (Y91TM6JqaH3 == (int)RBSType.SETS)
+            if (_type == (int)RBSType.SETS)
             {
-                if (I2tTMMEgKSM != null)
+                if (_ruleSetsConfig != null)
                 {
-                    this.SearchTags(searchEntry, I2tTMMEgKSM.Enable, list, this.GetEditorReference("Enable"), isCaseSensitive, isMatchWholeWord);
+                    this.SearchTags(searchEntry, _ruleSetsConfig.Enable, list, this.GetEditorReference("Enable"), isCaseSensitive, isMatchWholeWord);
 
                     if (replace && list.Count > next)
                     {
@@ -171,31 +171,31 @@ namespace RuleBasedSystemEditor
                         // tag is replaced by newName.
                         if (list[list.Count - 1].m_Reference is RuleBasedSystemEditorReference reference)
                         {
-                            I2tTMMEgKSM.Enable = ReplaceTagMatch(I2tTMMEgKSM.Enable, reference.Column, reference.Length, searchEntry, isCaseSensitive, isMatchWholeWord, newName);
+                            _ruleSetsConfig.Enable = ReplaceTagMatch(_ruleSetsConfig.Enable, reference.Column, reference.Length, searchEntry, isCaseSensitive, isMatchWholeWord, newName);
                         }
                         list.Clear();
                     }
 
-                    if (!String.IsNullOrEmpty(I2tTMMEgKSM.Trigger))
+                    if (!String.IsNullOrEmpty(_ruleSetsConfig.Trigger))
                     {
-                        this.SearchTags(searchEntry, I2tTMMEgKSM.Trigger, list, this.GetEditorReference("Trigger"), isCaseSensitive, isMatchWholeWord);
+                        this.SearchTags(searchEntry, _ruleSetsConfig.Trigger, list, this.GetEditorReference("Trigger"), isCaseSensitive, isMatchWholeWord);
 
                         if (replace && list.Count > next)
                         {
                             update = true;
                             if (list[list.Count - 1].m_Reference is RuleBasedSystemEditorReference reference)
                             {
-                                I2tTMMEgKSM.Trigger = ReplaceTagMatch(I2tTMMEgKSM.Trigger, reference.Column, reference.Length, searchEntry, isCaseSensitive, isMatchWholeWord, newName);
+                                _ruleSetsConfig.Trigger = ReplaceTagMatch(_ruleSetsConfig.Trigger, reference.Column, reference.Length, searchEntry, isCaseSensitive, isMatchWholeWord, newName);
                             }
                         }
                     }
                 }
             }
-            else if (Y91TM6JqaH3 == (int)RBSType.FACT)
+            else if (_type == (int)RBSType.FACT)
             {
-                if (vpaTM446eQx != null)
+                if (_factsConfig != null)
                 {
-                    foreach (Fact fact in vpaTM446eQx.Facts)
+                    foreach (Fact fact in _factsConfig.Facts)
                     {
                         if (fact.Type == FactType.Tag.ToString())
                         {
@@ -221,26 +221,26 @@ namespace RuleBasedSystemEditor
                     }
                 }
             }
-            else if (Y91TM6JqaH3 == (int)RBSType.RULE)
+            else if (_type == (int)RBSType.RULE)
             {
-                if (pHcTMO4MYTq != null)
+                if (_rulesConfig != null)
                 {
-                    if (!String.IsNullOrEmpty(pHcTMO4MYTq.Trigger))
+                    if (!String.IsNullOrEmpty(_rulesConfig.Trigger))
                     {
-                        this.SearchTags(searchEntry, pHcTMO4MYTq.Trigger, list, this.GetEditorReference("Trigger"), isCaseSensitive, isMatchWholeWord);
+                        this.SearchTags(searchEntry, _rulesConfig.Trigger, list, this.GetEditorReference("Trigger"), isCaseSensitive, isMatchWholeWord);
 
                         if (replace && list.Count > next)
                         {
                             update = true;
                             if (list[list.Count - 1].m_Reference is RuleBasedSystemEditorReference reference)
                             {
-                                pHcTMO4MYTq.Trigger = ReplaceTagMatch(pHcTMO4MYTq.Trigger, reference.Column, reference.Length, searchEntry, isCaseSensitive, isMatchWholeWord, newName);
+                                _rulesConfig.Trigger = ReplaceTagMatch(_rulesConfig.Trigger, reference.Column, reference.Length, searchEntry, isCaseSensitive, isMatchWholeWord, newName);
                             }
                             list.Clear();
                         }
                     }
 
-                    foreach (Rule rule in pHcTMO4MYTq.Rules)
+                    foreach (Rule rule in _rulesConfig.Rules)
                     {
                         foreach (RuleExpression expression in rule.Expressions)
                         {
@@ -255,7 +255,7 @@ namespace RuleBasedSystemEditor
                                 // next field's check sees only its own matches.
                                 expression.Property = '@' + newName;
                                 list.Clear();
-                                ojsTM82lmhL = true;
+                                _needReloadView = true;
                             }
 
                             this.SearchTags(searchEntry, expression.Value, list, this.GetEditorReference("Rule - Value"), isCaseSensitive, isMatchWholeWord);
@@ -266,7 +266,7 @@ namespace RuleBasedSystemEditor
 
                                 expression.Value = '@' + newName;
                                 list.Clear();
-                                ojsTM82lmhL = true;
+                                _needReloadView = true;
                             }
 
                             if (expression.ConditionExpression is IConditionBetween cb)
@@ -279,7 +279,7 @@ namespace RuleBasedSystemEditor
 
                                     cb.ValueBefore = '@' + newName;
                                     list.Clear();
-                                    ojsTM82lmhL = true;
+                                    _needReloadView = true;
                                 }
                             }
                         }
@@ -292,7 +292,7 @@ namespace RuleBasedSystemEditor
                         list.Clear();
                     }
 
-                    foreach (Properties.Action action in pHcTMO4MYTq.Actions)
+                    foreach (Properties.Action action in _rulesConfig.Actions)
                     {
                         switch (action.Type)
                         {
@@ -476,9 +476,9 @@ namespace RuleBasedSystemEditor
             // The save runs once for all changes made above.
             if (update)
             {
-                LnYTMLDxqk4 = true;
+                _isReplacing = true;
                 Save();
-                LnYTMLDxqk4 = false;
+                _isReplacing = false;
             }
 
             return list;
@@ -618,14 +618,14 @@ namespace RuleBasedSystemEditor
         #region Flowchart
 
         /// <summary>
-        /// Rebuilds vfATM3w9NhU from scratch on every call, in a fixed order: expressions, then
+        /// Rebuilds _diagramItems from scratch on every call, in a fixed order: expressions, then
         /// actions, logical operators, flowchart rules and goals. It returns an empty list when
         /// RulesConfig is null. Rules is iterated without a null check, unlike the other
         /// collections.
         /// </summary>
         public List<IDiagramItem> GetFlowchartDiagramItems()
         {
-            vfATM3w9NhU = new List<IDiagramItem>();
+            _diagramItems = new List<IDiagramItem>();
 
             if (this.RulesConfig != null)
             {
@@ -633,7 +633,7 @@ namespace RuleBasedSystemEditor
                 {
                     foreach (RuleExpression expression in rule.Expressions)
                     {
-                        vfATM3w9NhU.Add(expression);
+                        _diagramItems.Add(expression);
                     }
                 }
 
@@ -641,7 +641,7 @@ namespace RuleBasedSystemEditor
                 {
                     foreach (Properties.Action action in this.RulesConfig.Actions)
                     {
-                        vfATM3w9NhU.Add(action);
+                        _diagramItems.Add(action);
                     }
                 }
 
@@ -649,7 +649,7 @@ namespace RuleBasedSystemEditor
                 {
                     foreach (LogicalOperator logicalOperator in this.RulesConfig.LogicalOperators)
                     {
-                        vfATM3w9NhU.Add(logicalOperator);
+                        _diagramItems.Add(logicalOperator);
                     }
                 }
 
@@ -657,7 +657,7 @@ namespace RuleBasedSystemEditor
                 {
                     foreach (FlowchartRule flowchartRule in this.RulesConfig.FlowchartRules)
                     {
-                        vfATM3w9NhU.Add(flowchartRule);
+                        _diagramItems.Add(flowchartRule);
                     }
                 }
 
@@ -665,12 +665,12 @@ namespace RuleBasedSystemEditor
                 {
                     foreach (Goal goal in this.RulesConfig.Goals)
                     {
-                        vfATM3w9NhU.Add(goal);
+                        _diagramItems.Add(goal);
                     }
                 }
             }
 
-            return vfATM3w9NhU;
+            return _diagramItems;
         }
         #endregion
     }

@@ -19,7 +19,7 @@ namespace RuleBasedSystemEditor
             // stays in place.
             if (RulesConfig != null)
             {
-                wZaTMTWud8l = new Dictionary<System.Guid, Kernel.Collections.PHIObservableCollection<SvConnectorInfo>>();
+                _connectorInfos = new Dictionary<System.Guid, Kernel.Collections.PHIObservableCollection<SvConnectorInfo>>();
 
                 if (RulesConfig.Rules != null)
                 {
@@ -32,7 +32,7 @@ namespace RuleBasedSystemEditor
                                 // Indexer assignment, so a repeated expression Id keeps the last
                                 // expression's connectors and does not throw, unlike the Add calls
                                 // below.
-                                wZaTMTWud8l[expression.Id] = expression.ConnectorsTo;
+                                _connectorInfos[expression.Id] = expression.ConnectorsTo;
                             }
                         }
                     }
@@ -44,7 +44,7 @@ namespace RuleBasedSystemEditor
                     {
                         // Add throws ArgumentException if this Id is already in the map, including
                         // an Id taken by a rule expression or another element kind.
-                        wZaTMTWud8l.Add(action.Id, action.ConnectorsTo);
+                        _connectorInfos.Add(action.Id, action.ConnectorsTo);
                     }
                 }
 
@@ -52,7 +52,7 @@ namespace RuleBasedSystemEditor
                 {
                     foreach (LogicalOperator logOp in RulesConfig.LogicalOperators)
                     {
-                        wZaTMTWud8l.Add(logOp.Id, logOp.ConnectorsTo);
+                        _connectorInfos.Add(logOp.Id, logOp.ConnectorsTo);
                     }
                 }
 
@@ -60,7 +60,7 @@ namespace RuleBasedSystemEditor
                 {
                     foreach (FlowchartRule rule in RulesConfig.FlowchartRules)
                     {
-                        wZaTMTWud8l.Add(rule.Id, rule.ConnectorsTo);
+                        _connectorInfos.Add(rule.Id, rule.ConnectorsTo);
                     }
                 }
 
@@ -68,7 +68,7 @@ namespace RuleBasedSystemEditor
                 {
                     foreach (Goal goal in RulesConfig.Goals)
                     {
-                        wZaTMTWud8l.Add(goal.Id, goal.ConnectorsTo);
+                        _connectorInfos.Add(goal.Id, goal.ConnectorsTo);
                     }
                 }
 
@@ -86,21 +86,21 @@ namespace RuleBasedSystemEditor
 
             // Both collections are built lazily on first request; if preparation leaves either
             // null, the method returns null.
-            if (vfATM3w9NhU == null || wZaTMTWud8l == null)
+            if (_diagramItems == null || _connectorInfos == null)
             {
                 PrepareFlowchartCycles();
             }
 
-            if (vfATM3w9NhU != null && wZaTMTWud8l != null)
+            if (_diagramItems != null && _connectorInfos != null)
             {
-                if (eF0TMcYRBdp == null)
+                if (_diagramItemsByPage == null)
                 {
-                    eF0TMcYRBdp = new Dictionary<int, List<IDiagramItem>>();
+                    _diagramItemsByPage = new Dictionary<int, List<IDiagramItem>>();
                 }
 
                 // Computed cycles are cached, and this cache is never cleared here, so later edits
                 // to the flowchart are not reflected in cycles already built.
-                if (!eF0TMcYRBdp.TryGetValue(cycle, out cycleItems))
+                if (!_diagramItemsByPage.TryGetValue(cycle, out cycleItems))
                 {
                     cycleItems = new List<IDiagramItem>();
                     // Cycle 0 holds every element that no element connects to, i.e. the entry
@@ -108,9 +108,9 @@ namespace RuleBasedSystemEditor
                     // quadratically.
                     if (cycle == 0)
                     {
-                        foreach (IDiagramItem item in vfATM3w9NhU)
+                        foreach (IDiagramItem item in _diagramItems)
                         {
-                            IDiagramItem incomeItem = vfATM3w9NhU.FirstOrDefault(c => c.ConnectorsTo.Any(t => t.Id == item.Id));
+                            IDiagramItem incomeItem = _diagramItems.FirstOrDefault(c => c.ConnectorsTo.Any(t => t.Id == item.Id));
                             if (incomeItem == null)
                             {
                                 cycleItems.Add(item);
@@ -122,21 +122,21 @@ namespace RuleBasedSystemEditor
                         // A step index at or beyond the item count returns an empty list that is
                         // not cached. This also stops cyclic flowcharts from being walked
                         // endlessly.
-                        if (cycle >= vfATM3w9NhU.Count)
+                        if (cycle >= _diagramItems.Count)
                         {
                             return cycleItems;
                         }
                         // Cycle N is built only from a cached cycle N-1. If cycles are requested
                         // out of order (e.g. 3 before 2), the result is empty and that empty list
                         // is cached.
-                        if (eF0TMcYRBdp.TryGetValue(cycle - 1, out List<IDiagramItem> oldItems))
+                        if (_diagramItemsByPage.TryGetValue(cycle - 1, out List<IDiagramItem> oldItems))
                         {
                             foreach (IDiagramItem item in oldItems)
                             {
                                 foreach (SvConnectorInfo connector in item.ConnectorsTo)
                                 {
                                     // Connector targets with no matching diagram item are skipped.
-                                    IDiagramItem conItem = vfATM3w9NhU.FirstOrDefault(f => f.Id == connector.Id);
+                                    IDiagramItem conItem = _diagramItems.FirstOrDefault(f => f.Id == connector.Id);
                                     if (conItem != null)
                                     {
                                         // An element reached from several items of the previous
@@ -151,7 +151,7 @@ namespace RuleBasedSystemEditor
                         }
                     }
 
-                    eF0TMcYRBdp.Add(cycle, cycleItems);
+                    _diagramItemsByPage.Add(cycle, cycleItems);
                 }
             }
             return cycleItems;
@@ -159,13 +159,13 @@ namespace RuleBasedSystemEditor
 
         public void InitFlowchartItems()
         {
-            if (vfATM3w9NhU == null)
+            if (_diagramItems == null)
             {
                 PrepareFlowchartCycles();
             }
-            if (vfATM3w9NhU != null)
+            if (_diagramItems != null)
             {
-                foreach (IDiagramItem item in vfATM3w9NhU)
+                foreach (IDiagramItem item in _diagramItems)
                 {
                     // Resets execution flags so a new run can execute every element again; it does
                     // not touch the cycle cache.
@@ -181,13 +181,13 @@ namespace RuleBasedSystemEditor
         {
             List<IDiagramItem> resList = new List<IDiagramItem>();
 
-            if (vfATM3w9NhU != null)
+            if (_diagramItems != null)
             {
                 if (item != null)
                 {
                     // Returns the elements whose outgoing connectors point at the item. A null
                     // item or unprepared map gives an empty list, not null.
-                    resList = vfATM3w9NhU.FindAll(lSrc => lSrc.ConnectorsTo.FirstOrDefault(c => c.Id == item.Id) != null).ToList();
+                    resList = _diagramItems.FindAll(lSrc => lSrc.ConnectorsTo.FirstOrDefault(c => c.Id == item.Id) != null).ToList();
                 }
             }
 

@@ -13,7 +13,7 @@ namespace RuleBasedSystemEditor
 	{
     public RBSDocument()
     {
-      Y91TM6JqaH3 = -1;
+      _type = -1;
     }
 
     /// <summary>
@@ -40,9 +40,9 @@ namespace RuleBasedSystemEditor
     protected override void Dispose(bool disposing)
 		{
 			// A second call returns at once, so the configurations are never disposed twice.
-			if (MwMTMUUpggy)
+			if (_isDisposed)
 				return;
-			if (HL7TMicFy6L)
+			if (_isLoading)
 				return;
 			if (disposing)
 			{
@@ -63,26 +63,26 @@ namespace RuleBasedSystemEditor
 					FactsConfig.Dispose(disposing);
 					FactsConfig = null;
 				}
-				if (vfATM3w9NhU != null)
+				if (_diagramItems != null)
 				{
-					vfATM3w9NhU.Clear();
-					vfATM3w9NhU = null;
+					_diagramItems.Clear();
+					_diagramItems = null;
 				}
-				if (wZaTMTWud8l != null)
+				if (_connectorInfos != null)
 				{
-					wZaTMTWud8l.Clear();
-					wZaTMTWud8l = null;
+					_connectorInfos.Clear();
+					_connectorInfos = null;
 				}
-				if (eF0TMcYRBdp != null)
+				if (_diagramItemsByPage != null)
 				{
-					eF0TMcYRBdp.Clear();
-					eF0TMcYRBdp = null;
+					_diagramItemsByPage.Clear();
+					_diagramItemsByPage = null;
 				}
 			}
       base.Dispose(disposing);
       // Set only after the base class has run its own disposal.
-      MwMTMUUpggy = true;
-      HL7TMicFy6L = false;
+      _isDisposed = true;
+      _isLoading = false;
     }
 
 		public delegate void RbsUpdateStatusHandler(string path, int newStatus);

@@ -23,13 +23,13 @@ namespace RuleBasedSystemEditor
 
             /// <summary>
             /// Only a rule set whose Type is 1 can be advanced; for any other Type this returns
-            /// false whatever KlFTMfoabpx holds.
+            /// false whatever _isAdvancedRuleSet holds.
             /// </summary>
             bool getIsAdvancedRuleSet()
             {
                 if (this.Type == 1)
                 {
-                    return KlFTMfoabpx;
+                    return _isAdvancedRuleSet;
                 }
 
                 return false;
