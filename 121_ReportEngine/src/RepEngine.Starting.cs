@@ -55,7 +55,7 @@ namespace ReportEngine
         /// A paragraph taken over from the html gets no spacing after it, as the report's html
         /// paragraphs have none.
         /// </summary>
-        private static void rl0AWXYdVvR(Paragraph paragraph)
+        private static void RemoveSpacingAfter(Paragraph paragraph)
         {
             var properties = paragraph.ParagraphProperties ?? paragraph.PrependChild(new ParagraphProperties());
             properties.SpacingBetweenLines = new SpacingBetweenLines { After = "0" };

@@ -206,7 +206,7 @@ namespace ReportEngine
                     {
                         firstChild.Append(list[i]);
 
-                        if (list[i] is Paragraph) rl0AWXYdVvR(list[i] as Paragraph);
+                        if (list[i] is Paragraph) RemoveSpacingAfter(list[i] as Paragraph);
                     }
 
                     // The body content is saved before the section properties are appended and the

@@ -17,18 +17,18 @@ namespace ReportEditor
     public partial class ReportDocument : Editors.AbstractDocument, IReferencedObject
     {
         // Set once Dispose has run (see Dispose below).
-        private bool pQd0Xave0oc;
+        private bool isDisposed;
 
         // Released with the document on Dispose.
         private object j2T0rThUava;
 
         /// <summary>
-        /// Runs its cleanup at most once: pQd0Xave0oc is set only after base.Dispose returns, so
+        /// Runs its cleanup at most once: isDisposed is set only after base.Dispose returns, so
         /// later calls do nothing.
         /// </summary>
         protected override void Dispose(bool disposing)
         {
-            if (!pQd0Xave0oc)
+            if (!isDisposed)
             {
                 // Managed objects are released only on an explicit Dispose; a finalizer pass skips
                 // straight to base.Dispose.
@@ -92,7 +92,7 @@ namespace ReportEditor
                     logicalCompiler = null;
                 }
                 base.Dispose(disposing);
-                pQd0Xave0oc = true;
+                isDisposed = true;
             }
         }
 

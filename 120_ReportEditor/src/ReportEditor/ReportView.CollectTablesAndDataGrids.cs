@@ -49,7 +49,7 @@ namespace ReportEditor {
                     if(isDataGrid || table.Tag == null) {
                         if(isDataGrid) {
                             if(table.Tag == null) {
-                                string gridName = "DataGrid" + this.yht0sPAuTdg().ToString();
+                                string gridName = "DataGrid" + this.GetNewDataGridNumber().ToString();
                                 table.Name = gridName;
                                 table.Tag = gridName;
                                 RDataGrid dataGrid = new RDataGrid(table);
@@ -70,7 +70,7 @@ namespace ReportEditor {
                                 }
                             }
                         } else {
-                            int tableId = this.EFt0sGrQQ7H();
+                            int tableId = this.GetNewTableId();
                             string tableName = "Table" + (tableId).ToString();
                             table.Name = tableName;
                             table.Tag = tableName;

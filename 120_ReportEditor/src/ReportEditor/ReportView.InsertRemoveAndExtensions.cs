@@ -31,7 +31,7 @@ namespace ReportEditor
         {
             int tableId;
             if (table == null || table.Name == null || !table.Name.StartsWith("Table") || !int.TryParse(table.Name.Substring(5), out tableId) || reportDocument.TableDictionary.ContainsKey(tableId))
-                tableId = EFt0sGrQQ7H();
+                tableId = GetNewTableId();
             if (table == null)
                 table = NewTable("Table" + tableId);
             if (table.Parent is Figure oldFigure)
@@ -169,7 +169,7 @@ namespace ReportEditor
         /// <summary>
         /// First number n such that "DataGrid" + n names no grid of the report.
         /// </summary>
-        private int yht0sPAuTdg()
+        private int GetNewDataGridNumber()
         {
             int number = 1;
             while (reportDocument.DataGrids.Any(g => g.Name == "DataGrid" + number) || reportDocument.DicDataGrids.ContainsKey("DataGrid" + number))
@@ -180,7 +180,7 @@ namespace ReportEditor
         /// <summary>
         /// First table id that neither TableDictionary nor TableIDToTableVisual holds.
         /// </summary>
-        private int EFt0sGrQQ7H()
+        private int GetNewTableId()
         {
             int tableId = 0;
             while (reportDocument.TableDictionary.ContainsKey(tableId) || reportDocument.TableIDToTableVisual.ContainsKey(tableId))
