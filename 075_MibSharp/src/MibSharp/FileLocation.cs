@@ -75,15 +75,15 @@ namespace MibSharp
                 // Lines are numbered from 1. A line number of 0 still reads the first line,
                 // because the loop below never runs.
                 int num = 1;
-                int num2;
+                int character;
                 // This skips characters up to the target line. A line number of 3 consumes two
                 // newlines before reading. If the file is shorter, the read stops at end of file
                 // and ReadLine returns null.
-                while (num < lineNumber && (num2 = streamReader.Read()) >= 0)
+                while (num < lineNumber && (character = streamReader.Read()) >= 0)
                 {
                     // Only '\n' advances the count, so a '\r' before it is skipped as an ordinary
                     // character.
-                    if (num2 == 10)
+                    if (character == 10)
                     {
                         num++;
                     }

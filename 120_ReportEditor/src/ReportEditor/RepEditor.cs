@@ -115,10 +115,10 @@ public class RepEditor : Editors.AbstractEditor
 
         if (ConfigSuite.Configuration.Version.CompareVersion("0.9") < 0)
         {
-            System.Collections.Generic.IList<Editors.IDocument> list8 = LoadAllDocuments();
-            if (list8 != null && list8.Count > 0)
+            System.Collections.Generic.IList<Editors.IDocument> documents = LoadAllDocuments();
+            if (documents != null && documents.Count > 0)
             {
-                foreach (Editors.IDocument document in list8)
+                foreach (Editors.IDocument document in documents)
                 {
                     base.OnUpdateMigratingDocument(document.FullNameDocument);
                     // Unlike the 0.11 step, this rebuild does not save the document.
@@ -129,31 +129,31 @@ public class RepEditor : Editors.AbstractEditor
 
         if (ConfigSuite.Configuration.Version.CompareVersion("0.11") < 0)
         {
-            System.Collections.Generic.IList<Editors.IDocument> list7 = LoadAllDocuments();
-            if (list7 != null && list7.Count > 0)
+            System.Collections.Generic.IList<Editors.IDocument> documents = LoadAllDocuments();
+            if (documents != null && documents.Count > 0)
             {
-                foreach (Editors.IDocument document5 in list7)
+                foreach (Editors.IDocument document in documents)
                 {
-                    base.OnUpdateMigratingDocument(document5.FullNameDocument);
-                    document5.BuildDll(false);
-                    document5.Save();
+                    base.OnUpdateMigratingDocument(document.FullNameDocument);
+                    document.BuildDll(false);
+                    document.Save();
                 }
             }
         }
 
         if (ConfigSuite.Configuration.Version.CompareVersion("0.15.6") < 0)
         {
-            System.Collections.Generic.IList<Editors.IDocument> list4 = LoadAllDocuments();
-            if (list4 != null && list4.Count > 0)
+            System.Collections.Generic.IList<Editors.IDocument> documents = LoadAllDocuments();
+            if (documents != null && documents.Count > 0)
             {
-                foreach (Editors.IDocument document2 in list4)
+                foreach (Editors.IDocument document in documents)
                 {
-                    base.OnUpdateMigratingDocument(document2.FullNameDocument);
-                    ((ReportDocument)document2).LoadFlowDocumentContent();
+                    base.OnUpdateMigratingDocument(document.FullNameDocument);
+                    ((ReportDocument)document).LoadFlowDocumentContent();
                     // Marked dirty so Save writes the reloaded content even though nothing was
                     // edited.
-                    document2.IsDirty = true;
-                    document2.Save();
+                    document.IsDirty = true;
+                    document.Save();
                 }
             }
         }

@@ -50,31 +50,31 @@ namespace ReportEditor
                             // outer loop moves on to the next inline of the paragraph.
                             try
                             {
-                                using (IEnumerator<Block> enumerator2 = (current as Figure).Blocks.GetEnumerator())
+                                using (IEnumerator<Block> figureBlocks = (current as Figure).Blocks.GetEnumerator())
                                 {
-                                    while (enumerator2.MoveNext())
+                                    while (figureBlocks.MoveNext())
                                     {
-                                        Block current2 = enumerator2.Current;
-                                        if (current2 is Table)
+                                        Block figureBlock = figureBlocks.Current;
+                                        if (figureBlock is Table)
                                         {
-                                            using (IEnumerator<TableRowGroup> enumerator3 = (current2 as Table).RowGroups.GetEnumerator())
+                                            using (IEnumerator<TableRowGroup> rowGroups = (figureBlock as Table).RowGroups.GetEnumerator())
                                             {
-                                                while (enumerator3.MoveNext())
+                                                while (rowGroups.MoveNext())
                                                 {
-                                                    using (IEnumerator<TableRow> enumerator4 = enumerator3.Current.Rows.GetEnumerator())
+                                                    using (IEnumerator<TableRow> rows = rowGroups.Current.Rows.GetEnumerator())
                                                     {
-                                                        while (enumerator4.MoveNext())
+                                                        while (rows.MoveNext())
                                                         {
-                                                            using (IEnumerator<TableCell> enumerator5 = enumerator4.Current.Cells.GetEnumerator())
+                                                            using (IEnumerator<TableCell> cells = rows.Current.Cells.GetEnumerator())
                                                             {
-                                                                while (enumerator5.MoveNext())
+                                                                while (cells.MoveNext())
                                                                 {
-                                                                    using (IEnumerator<Block> enumerator6 = enumerator5.Current.Blocks.GetEnumerator())
+                                                                    using (IEnumerator<Block> cellBlocks = cells.Current.Blocks.GetEnumerator())
                                                                     {
                                                                         Block block;
-                                                                        while (enumerator6.MoveNext())
+                                                                        while (cellBlocks.MoveNext())
                                                                         {
-                                                                            block = enumerator6.Current;
+                                                                            block = cellBlocks.Current;
                                                                             if (block is Paragraph)
                                                                             {
                                                                                 // The recursive call also walks this cell
@@ -91,12 +91,12 @@ namespace ReportEditor
                                                 }
                                             }
                                         }
-                                        else if (current2 is Paragraph)
+                                        else if (figureBlock is Paragraph)
                                         {
                                             // The recursive call walks the figure's paragraphs
                                             // forward from this one, bounded by the same selection
                                             // end.
-                                            RemoveInnerImages(current2 as Paragraph);
+                                            RemoveInnerImages(figureBlock as Paragraph);
                                         }
                                     }
                                 }
@@ -127,16 +127,16 @@ namespace ReportEditor
                 }
                 // Removal runs only after enumeration has finished, because changing
                 // paragraph.Inlines while its enumerator is live would invalidate the enumerator.
-                using (IEnumerator<Inline> enumerator7 = list.GetEnumerator())
+                using (IEnumerator<Inline> imageInlines = list.GetEnumerator())
                 {
-                    while (enumerator7.MoveNext())
+                    while (imageInlines.MoveNext())
                     {
-                        Inline current3 = enumerator7.Current;
+                        Inline imageInline = imageInlines.Current;
                         // Only inlines that are direct children of this paragraph are removed
                         // here. Items found inside a Span fail this check and are skipped.
-                        if (paragraph.Inlines.Contains(current3))
+                        if (paragraph.Inlines.Contains(imageInline))
                         {
-                            string text = (string)((current3 as InlineUIContainer).Child as Image).Name;
+                            string text = (string)((imageInline as InlineUIContainer).Child as Image).Name;
                             // The image name alone decides the kind: a name starting with "Chart"
                             // is looked up as a chart, and any other name is looked up as an
                             // image.
@@ -158,7 +158,7 @@ namespace ReportEditor
                             }
                             // The inline leaves the text even when no matching chart or image is
                             // found in the report data.
-                            paragraph.Inlines.Remove(current3);
+                            paragraph.Inlines.Remove(imageInline);
                         }
                     }
                 }

@@ -94,9 +94,9 @@ namespace ReportEditor.Utils
                             if (obj is Paragraph)
                             {
                                 Inline inline = null;
-                                foreach (var obj2 in ((Paragraph)obj).Inlines)
+                                foreach (var paragraphInline in ((Paragraph)obj).Inlines)
                                 {
-                                    inline = obj2;
+                                    inline = paragraphInline;
                                     if (inline is Figure)
                                         CollectTables(inline as Figure, ref tables, ref tableCnt);
                                 }
