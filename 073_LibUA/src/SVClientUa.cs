@@ -60,11 +60,11 @@ namespace LibUA
                     // 192 is a good value, 0 a bad one, as in the wrapper's reads.
                     if (notifications[i].StatusCode.HasValue && notifications[i].StatusCode.Value != StatusCode.Good)
                     {
-                        tag.Quality.Value = 0;
+                        tag.Quality.Value = (int)EnumQuality.Bad;
                         continue;
                     }
 
-                    tag.Quality.Value = 192;
+                    tag.Quality.Value = (int)EnumQuality.Good;
                     EngineInfo.Info = tag.CommUri.Server + "_" + tag.CommUri.Group;
                     tag.SetValueWithEngineInfo(notifications[i].Value, EngineInfo);
                 }

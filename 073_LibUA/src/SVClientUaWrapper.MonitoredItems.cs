@@ -50,7 +50,7 @@ namespace LibUA
 
 				foreach (ITag tag in lTagsOffline)
 				{
-					tag.Quality.Value = 8;
+					tag.Quality.Value = (int)EnumQuality.NotConnected;
 					string errorMsg = string.Format (StringTable.OPCUAClient_Read_Error, "Server is not connected", sServerPath, tag.CommUri.Item);
 					RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Warning, RuntimeSource.Driver, errorMsg);
 				}

@@ -18,7 +18,7 @@ namespace LibUA
         {
             DataValue[] values = null;
             string OPCAddress = default;
-            string text = default;
+            string message = default;
             try
             {
                 if (!CheckClient())
@@ -38,11 +38,11 @@ namespace LibUA
                         foreach (string document in Documents)
                             UpdateDriverStatusByDocName(5, 1, document);
 
-                    tag.Quality.Value = 0;
+                    tag.Quality.Value = (int)EnumQuality.Bad;
                     // The address is Target alone when Path is empty, otherwise Target/Path.
                     OPCAddress = uaClient.Target + (string.IsNullOrEmpty(uaClient.Path) ? "" : "/" + uaClient.Path);
-                    text = string.Format(StringTable.OPCUAClient_Read_Error, "Server is not connected", OPCAddress, tag.CommUri.Item);
-                    SLogger.Log(ProjectSettings.LogLevel.MessageSeverity.Debug, RuntimeSource.OPCUA_Client, text);
+                    message = string.Format(StringTable.OPCUAClient_Read_Error, "Server is not connected", OPCAddress, tag.CommUri.Item);
+                    SLogger.Log(ProjectSettings.LogLevel.MessageSeverity.Debug, RuntimeSource.OPCUA_Client, message);
                 }
 
                 values = null;
@@ -52,9 +52,9 @@ namespace LibUA
 
                 if (nodeId == null)
                 {
-                    text = string.Format(StringTable.OPCUAClient_Read_Error, item, StringTable.OPCUaClient_InvalidNodeId);
-                    SLogger.Log(ProjectSettings.LogLevel.MessageSeverity.Error, RuntimeSource.OPCUA_Client, text);
-                    tag.Quality.Value = 0;
+                    message = string.Format(StringTable.OPCUAClient_Read_Error, item, StringTable.OPCUaClient_InvalidNodeId);
+                    SLogger.Log(ProjectSettings.LogLevel.MessageSeverity.Error, RuntimeSource.OPCUA_Client, message);
+                    tag.Quality.Value = (int)EnumQuality.Bad;
 
                     if (Documents != null)
                         foreach (string document in Documents)
@@ -75,37 +75,37 @@ namespace LibUA
 
                     if (values[0].StatusCode.HasValue && ((uint)values[0].StatusCode.Value & 0x80000000) != 0)
                     {
-                        tag.Quality.Value = 0;
+                        tag.Quality.Value = (int)EnumQuality.Bad;
                         OPCAddress = uaClient.Target + (string.IsNullOrEmpty(uaClient.Path) ? "" : "/" + uaClient.Path);
-                        text = string.Format(StringTable.OPCUAClient_Read_Error, "Bad status code 0x" + ((uint)values[0].StatusCode.Value).ToString("X8"), OPCAddress, tag.CommUri.Item);
-                        SLogger.Log(ProjectSettings.LogLevel.MessageSeverity.Debug, RuntimeSource.OPCUA_Client, text);
+                        message = string.Format(StringTable.OPCUAClient_Read_Error, "Bad status code 0x" + ((uint)values[0].StatusCode.Value).ToString("X8"), OPCAddress, tag.CommUri.Item);
+                        SLogger.Log(ProjectSettings.LogLevel.MessageSeverity.Debug, RuntimeSource.OPCUA_Client, message);
                         return;
                     }
 
                     // 192 marks a good read. Every failure path sets 0 instead.
-                    tag.Quality.Value = 192;
+                    tag.Quality.Value = (int)EnumQuality.Good;
                     // EngineInfo carries server and group joined by an underscore, e.g. server
                     // "S1" and group "G2" give "S1_G2".
                     uaClient.EngineInfo.Info = tag.CommUri.Server + "_" + tag.CommUri.Group;
                     tag.SetValueWithEngineInfo(values[0].Value, uaClient.EngineInfo);
                     OPCAddress = uaClient.Target + (string.IsNullOrEmpty(uaClient.Path) ? "" : "/" + uaClient.Path);
-                    text = string.Format(StringTable.OPCUAClient_Read, OPCAddress, tag.CommUri.Item, values[0].Value);
-                    SLogger.Log(ProjectSettings.LogLevel.MessageSeverity.Debug, RuntimeSource.OPCUA_Client, text);
+                    message = string.Format(StringTable.OPCUAClient_Read, OPCAddress, tag.CommUri.Item, values[0].Value);
+                    SLogger.Log(ProjectSettings.LogLevel.MessageSeverity.Debug, RuntimeSource.OPCUA_Client, message);
                 }
             }
             catch (Exception ex)
             {
                 // Any exception from the steps above lands here. The tag is set to quality 0 and
                 // each document to status 6.
-                tag.Quality.Value = 0;
+                tag.Quality.Value = (int)EnumQuality.Bad;
 
                 if (Documents != null)
                     foreach (string document in Documents)
                         UpdateDriverStatusByDocName(6, 1, document);
 
                 OPCAddress = uaClient.Target + (string.IsNullOrEmpty(uaClient.Path) ? "" : "/" + uaClient.Path);
-                text = string.Format(StringTable.OPCUAClient_Read_Error, ex.Message, OPCAddress, tag.CommUri.Item);
-                SLogger.Log(ProjectSettings.LogLevel.MessageSeverity.Debug, RuntimeSource.OPCUA_Client, text);
+                message = string.Format(StringTable.OPCUAClient_Read_Error, ex.Message, OPCAddress, tag.CommUri.Item);
+                SLogger.Log(ProjectSettings.LogLevel.MessageSeverity.Debug, RuntimeSource.OPCUA_Client, message);
             }
         }
         /// <summary>
