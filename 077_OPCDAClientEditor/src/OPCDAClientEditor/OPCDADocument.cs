@@ -574,11 +574,11 @@ namespace OPCDAClientEditor
             string[] array = path.Split(System.IO.Path.DirectorySeparatorChar);
             if (array.Length == 0)
                 return path;
-            string text = isFullPath ? Kernel.Helpers.Paths.OPCDAClientPath : "";
+            string rootPath = isFullPath ? Kernel.Helpers.Paths.OPCDAClientPath : "";
             // The first segment of the document name is the channel; for "Chan1\Dev1" the result
             // is "Chan1\Chan1.chnl", rooted at the client path when isFullPath is true.
-            string text2 = System.IO.Path.Combine(array[0], array[0] + ".chnl");
-            return System.IO.Path.Combine(text, text2);
+            string channelFile = System.IO.Path.Combine(array[0], array[0] + ".chnl");
+            return System.IO.Path.Combine(rootPath, channelFile);
         }
 
         public void CopyDeviceValue()

@@ -18,15 +18,15 @@ namespace TagPickerFocusMemento
             _tagName = tagName;
             _index = index;
         }
-        public override IMemento<ArrayList> Restore(ArrayList e)
+        public override IMemento<ArrayList> Restore(ArrayList controls)
         {
-            TagPicker o = (TagPicker)((System.Windows.UIElement)e[_index]);
+            TagPicker picker = (TagPicker)((System.Windows.UIElement)controls[_index]);
             // Captured before the overwrite below, so undoing this returned step brings back the
             // current name.
-            TagFocusMemento p = new TagFocusMemento(_index, o.TPNameTag);
-            o.TPNameTag = (string)_tagName;
-            o.GetFocus();
-            return p;
+            TagFocusMemento redo = new TagFocusMemento(_index, picker.TPNameTag);
+            picker.TPNameTag = (string)_tagName;
+            picker.GetFocus();
+            return redo;
         }
     }
 }

@@ -18,15 +18,15 @@ namespace TagPickerNameMemento
             _tagName = tagName;
             _index = index;
         }
-        public override IMemento<ArrayList> Restore(ArrayList e)
+        public override IMemento<ArrayList> Restore(ArrayList controls)
         {
-            TagPicker o = (TagPicker)((System.Windows.UIElement)e[_index]);
+            TagPicker picker = (TagPicker)((System.Windows.UIElement)controls[_index]);
             // The current name is captured before overwriting, so the returned step reverses this
             // one.
-            TagNameMemento p = new TagNameMemento(_index, o.TPNameTag);
-            o.TPNameTag = (string)_tagName;
-            o.GetFocus();
-            return p;
+            TagNameMemento redo = new TagNameMemento(_index, picker.TPNameTag);
+            picker.TPNameTag = (string)_tagName;
+            picker.GetFocus();
+            return redo;
         }
     }
 }

@@ -18,15 +18,15 @@ namespace TagPickerRestoreMemento
             _tagName = tagName;
             _index = index;
         }
-        public override IMemento<ArrayList> Restore(ArrayList e)
+        public override IMemento<ArrayList> Restore(ArrayList controls)
         {
-            TagPicker o = (TagPicker)((System.Windows.UIElement)e[_index]);
+            TagPicker picker = (TagPicker)((System.Windows.UIElement)controls[_index]);
             // Taken before assignment so the returned step, when restored, puts the present name
             // back, giving redo.
-            TagRestoreMemento p = new TagRestoreMemento(_index, o.TPNameTag);
-            o.TPNameTag = (string)_tagName;
-            o.GetFocus();
-            return p;
+            TagRestoreMemento redo = new TagRestoreMemento(_index, picker.TPNameTag);
+            picker.TPNameTag = (string)_tagName;
+            picker.GetFocus();
+            return redo;
         }
     }
 }
