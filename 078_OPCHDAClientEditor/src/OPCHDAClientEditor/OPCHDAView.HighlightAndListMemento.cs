@@ -75,8 +75,8 @@ public partial class OPCHDAView : Grid, IView, ISelectable, IDisposable, ICommun
     /// </summary>
     public void PushOPCHDAListMemento(OPCHDAItemWrapper itemWrapper, string propertyName)
     {
-        object num = "";
-        int index2 = 0;
+        object propertyValue = "";
+        int rowIndex = 0;
         // Position of the list among the tracked controls, stored in the step so undo can locate
         // the list again.
         int i = TrackedControls.IndexOf((object?)OPCHDAList);
@@ -92,67 +92,67 @@ public partial class OPCHDAView : Grid, IView, ISelectable, IDisposable, ICommun
         {
             case "Item":
             {
-                num = itemWrapper.Item;
+                propertyValue = itemWrapper.Item;
                 break;
             }
             case "ItemType":
             {
-                num = itemWrapper.ItemType;
+                propertyValue = itemWrapper.ItemType;
                 break;
             }
             case "Tag":
             {
-                num = itemWrapper.Tag;
+                propertyValue = itemWrapper.Tag;
                 break;
             }
             case "StartTimeIndex":
             {
-                num = itemWrapper.StartTimeIndex;
+                propertyValue = itemWrapper.StartTimeIndex;
                 break;
             }
             case "EndTimeIndex":
             {
-                num = itemWrapper.EndTimeIndex;
+                propertyValue = itemWrapper.EndTimeIndex;
                 break;
             }
             case "StartTime":
             {
-                num = itemWrapper.StartTime;
+                propertyValue = itemWrapper.StartTime;
                 break;
             }
             case "EndTime":
             {
-                num = itemWrapper.EndTime;
+                propertyValue = itemWrapper.EndTime;
                 break;
             }
             case "Bounds":
             {
-                num = itemWrapper.Bounds;
+                propertyValue = itemWrapper.Bounds;
                 break;
             }
             case "StartTimeDate":
             {
-                num = itemWrapper.StartTimeDate;
+                propertyValue = itemWrapper.StartTimeDate;
                 break;
             }
             case "EndTimeDate":
             {
-                num = itemWrapper.EndTimeDate;
+                propertyValue = itemWrapper.EndTimeDate;
                 break;
             }
             case "ResampleInterval":
             {
-                num = itemWrapper.ResampleInterval;
+                propertyValue = itemWrapper.ResampleInterval;
                 break;
             }
             case "NumValues":
             {
-                num = itemWrapper.NumValues;
+                propertyValue = itemWrapper.NumValues;
                 break;
             }
             case "Sync":
             {
-                num = itemWrapper.Sync;
+                propertyValue = itemWrapper.Sync;
                 break;
             }
             default:
@@ -166,11 +166,11 @@ public partial class OPCHDAView : Grid, IView, ISelectable, IDisposable, ICommun
         {
             if (dataWrapper.Data == itemWrapper)
             {
-                index2 = dataWrapper.Index;
+                rowIndex = dataWrapper.Index;
                 break;
             }
         }
-        var oPCHDAListMemento = new ItemWrapperMemento(i, index2, propertyName, num, STIndex, ETIndex, this);
+        var oPCHDAListMemento = new ItemWrapperMemento(i, rowIndex, propertyName, propertyValue, STIndex, ETIndex, this);
         PushOPCHDAMemento(oPCHDAListMemento);
     }
 }

@@ -221,9 +221,9 @@ namespace OPCHDAClientEditor
         {
             // A change of wrapper Action invalidates every cached host, so the map is cleared; the
             // stored string is only updated while an item is selected.
-            if (ScECqV9jqur != wrapper.Action.ToString() && this.OPCHDAList.SelectedItem != null)
+            if (currentSource != wrapper.Action.ToString() && this.OPCHDAList.SelectedItem != null)
             {
-                ScECqV9jqur = wrapper.Action.ToString();
+                currentSource = wrapper.Action.ToString();
                 this.itemHosts.Clear();
             }
 

@@ -52,8 +52,6 @@ namespace OPCHDAClientEditor
         private string selectedServer;
         private string currentFilter;
         private string currentSource;
-        // The wrapper action the item hosts were built for, under the name UpdateItemHosts reads it by.
-        private string ScECqV9jqur { get => currentSource; set => currentSource = value; }
         private OPCDAClientEditor.Objects.Properties.OPCHDADocProperty docProperties;
         private bool isDirty;
 

@@ -35,27 +35,27 @@ public class OPCHDAItemWrapper : INotifyPropertyChanged
         {
             // Subscribers are added with a compare-and-swap retry, so concurrent add and remove
             // calls do not lose each other.
-            CloneHDAItemDelegate cloneHDAItemDelegate = this.cloneHDAItem;
-            CloneHDAItemDelegate cloneHDAItemDelegate2;
+            CloneHDAItemDelegate current = this.cloneHDAItem;
+            CloneHDAItemDelegate previous;
             do
             {
-                cloneHDAItemDelegate2 = cloneHDAItemDelegate;
-                CloneHDAItemDelegate value2 = (CloneHDAItemDelegate)Delegate.Combine(cloneHDAItemDelegate2, value);
-                cloneHDAItemDelegate = Interlocked.CompareExchange(ref this.cloneHDAItem, value2, cloneHDAItemDelegate2);
+                previous = current;
+                CloneHDAItemDelegate combined = (CloneHDAItemDelegate)Delegate.Combine(previous, value);
+                current = Interlocked.CompareExchange(ref this.cloneHDAItem, combined, previous);
             }
-            while (cloneHDAItemDelegate != cloneHDAItemDelegate2);
+            while (current != previous);
         }
         remove
         {
-            CloneHDAItemDelegate cloneHDAItemDelegate = this.cloneHDAItem;
-            CloneHDAItemDelegate cloneHDAItemDelegate2;
+            CloneHDAItemDelegate current = this.cloneHDAItem;
+            CloneHDAItemDelegate previous;
             do
             {
-                cloneHDAItemDelegate2 = cloneHDAItemDelegate;
-                CloneHDAItemDelegate value2 = (CloneHDAItemDelegate)Delegate.Remove(cloneHDAItemDelegate2, value);
-                cloneHDAItemDelegate = Interlocked.CompareExchange(ref this.cloneHDAItem, value2, cloneHDAItemDelegate2);
+                previous = current;
+                CloneHDAItemDelegate reduced = (CloneHDAItemDelegate)Delegate.Remove(previous, value);
+                current = Interlocked.CompareExchange(ref this.cloneHDAItem, reduced, previous);
             }
-            while (cloneHDAItemDelegate != cloneHDAItemDelegate2);
+            while (current != previous);
         }
     }
 
@@ -699,9 +699,9 @@ public class OPCHDAItemWrapper : INotifyPropertyChanged
             List<string> list = new List<string>();
             // This lists the names of the EnumItemType members in alphabetical order, not in the
             // order they are declared.
-            foreach (int value3 in Enum.GetValues(typeof(Kernel.Helpers.EnumItemType)))
+            foreach (int itemType in Enum.GetValues(typeof(Kernel.Helpers.EnumItemType)))
             {
-                list.Add(Enum.GetName(typeof(Kernel.Helpers.EnumItemType), value3));
+                list.Add(Enum.GetName(typeof(Kernel.Helpers.EnumItemType), itemType));
             }
             list.Sort();
             return list;
@@ -714,27 +714,27 @@ public class OPCHDAItemWrapper : INotifyPropertyChanged
         {
             // Subscribers are added with a compare-and-swap retry, so concurrent changes are not
             // lost.
-            PropertyChangedEventHandler propertyChangedEventHandler = this.propertyChanged;
-            PropertyChangedEventHandler propertyChangedEventHandler2;
+            PropertyChangedEventHandler current = this.propertyChanged;
+            PropertyChangedEventHandler previous;
             do
             {
-                propertyChangedEventHandler2 = propertyChangedEventHandler;
-                PropertyChangedEventHandler value2 = (PropertyChangedEventHandler)Delegate.Combine(propertyChangedEventHandler2, value);
-                propertyChangedEventHandler = Interlocked.CompareExchange(ref this.propertyChanged, value2, propertyChangedEventHandler2);
+                previous = current;
+                PropertyChangedEventHandler combined = (PropertyChangedEventHandler)Delegate.Combine(previous, value);
+                current = Interlocked.CompareExchange(ref this.propertyChanged, combined, previous);
             }
-            while (propertyChangedEventHandler != propertyChangedEventHandler2);
+            while (current != previous);
         }
         remove
         {
-            PropertyChangedEventHandler propertyChangedEventHandler = this.propertyChanged;
-            PropertyChangedEventHandler propertyChangedEventHandler2;
+            PropertyChangedEventHandler current = this.propertyChanged;
+            PropertyChangedEventHandler previous;
             do
             {
-                propertyChangedEventHandler2 = propertyChangedEventHandler;
-                PropertyChangedEventHandler value2 = (PropertyChangedEventHandler)Delegate.Remove(propertyChangedEventHandler2, value);
-                propertyChangedEventHandler = Interlocked.CompareExchange(ref this.propertyChanged, value2, propertyChangedEventHandler2);
+                previous = current;
+                PropertyChangedEventHandler reduced = (PropertyChangedEventHandler)Delegate.Remove(previous, value);
+                current = Interlocked.CompareExchange(ref this.propertyChanged, reduced, previous);
             }
-            while (propertyChangedEventHandler != propertyChangedEventHandler2);
+            while (current != previous);
         }
     }
 
@@ -759,27 +759,27 @@ public class OPCHDAItemWrapper : INotifyPropertyChanged
         {
             // Subscribers are added with a compare-and-swap retry, so concurrent changes are not
             // lost.
-            PropertyChangingEventHandler propertyChangingEventHandler = this.propertyChanging;
-            PropertyChangingEventHandler propertyChangingEventHandler2;
+            PropertyChangingEventHandler current = this.propertyChanging;
+            PropertyChangingEventHandler previous;
             do
             {
-                propertyChangingEventHandler2 = propertyChangingEventHandler;
-                PropertyChangingEventHandler value2 = (PropertyChangingEventHandler)Delegate.Combine(propertyChangingEventHandler2, value);
-                propertyChangingEventHandler = Interlocked.CompareExchange(ref this.propertyChanging, value2, propertyChangingEventHandler2);
+                previous = current;
+                PropertyChangingEventHandler combined = (PropertyChangingEventHandler)Delegate.Combine(previous, value);
+                current = Interlocked.CompareExchange(ref this.propertyChanging, combined, previous);
             }
-            while (propertyChangingEventHandler != propertyChangingEventHandler2);
+            while (current != previous);
         }
         remove
         {
-            PropertyChangingEventHandler propertyChangingEventHandler = this.propertyChanging;
-            PropertyChangingEventHandler propertyChangingEventHandler2;
+            PropertyChangingEventHandler current = this.propertyChanging;
+            PropertyChangingEventHandler previous;
             do
             {
-                propertyChangingEventHandler2 = propertyChangingEventHandler;
-                PropertyChangingEventHandler value2 = (PropertyChangingEventHandler)Delegate.Remove(propertyChangingEventHandler2, value);
-                propertyChangingEventHandler = Interlocked.CompareExchange(ref this.propertyChanging, value2, propertyChangingEventHandler2);
+                previous = current;
+                PropertyChangingEventHandler reduced = (PropertyChangingEventHandler)Delegate.Remove(previous, value);
+                current = Interlocked.CompareExchange(ref this.propertyChanging, reduced, previous);
             }
-            while (propertyChangingEventHandler != propertyChangingEventHandler2);
+            while (current != previous);
         }
     }
 

@@ -43,38 +43,38 @@ namespace OPCHDAClientEditor.Controls
             // the PropertyChanged accessors, work the same way.
             add
             {
-                PropertyChangingEventHandler m_PropertyChangingh;
-                PropertyChangingEventHandler m_PropertyChangingh2;
-                m_PropertyChangingh = m_PropertyChanging;
+                PropertyChangingEventHandler current;
+                PropertyChangingEventHandler previous;
+                current = m_PropertyChanging;
 
                 do
                 {
 
-                    m_PropertyChangingh2 = m_PropertyChangingh;
-                    PropertyChangingEventHandler value2 = (PropertyChangingEventHandler)Delegate.Combine(m_PropertyChangingh2, value);
+                    previous = current;
+                    PropertyChangingEventHandler combined = (PropertyChangingEventHandler)Delegate.Combine(previous, value);
 
-                    m_PropertyChangingh = System.Threading.Interlocked.CompareExchange<PropertyChangingEventHandler>(ref m_PropertyChanging, value2, m_PropertyChangingh2);
+                    current = System.Threading.Interlocked.CompareExchange<PropertyChangingEventHandler>(ref m_PropertyChanging, combined, previous);
                 }
 
-                while (m_PropertyChangingh != m_PropertyChangingh2);
+                while (current != previous);
 
             }
             remove
             {
-                PropertyChangingEventHandler m_PropertyChangingh;
-                PropertyChangingEventHandler m_PropertyChangingh2;
-                m_PropertyChangingh = m_PropertyChanging;
+                PropertyChangingEventHandler current;
+                PropertyChangingEventHandler previous;
+                current = m_PropertyChanging;
 
                 do
                 {
 
-                    m_PropertyChangingh2 = m_PropertyChangingh;
-                    PropertyChangingEventHandler value2 = (PropertyChangingEventHandler)Delegate.Remove(m_PropertyChangingh2, value);
+                    previous = current;
+                    PropertyChangingEventHandler reduced = (PropertyChangingEventHandler)Delegate.Remove(previous, value);
 
-                    m_PropertyChangingh = System.Threading.Interlocked.CompareExchange<PropertyChangingEventHandler>(ref m_PropertyChanging, value2, m_PropertyChangingh2);
+                    current = System.Threading.Interlocked.CompareExchange<PropertyChangingEventHandler>(ref m_PropertyChanging, reduced, previous);
                 }
 
-                while (m_PropertyChangingh != m_PropertyChangingh2);
+                while (current != previous);
 
             }
         }
@@ -96,37 +96,37 @@ namespace OPCHDAClientEditor.Controls
         {
             add
             {
-                PropertyChangedEventHandler m_PropertyChangedh;
-                PropertyChangedEventHandler m_PropertyChangedh2;
-                m_PropertyChangedh = m_PropertyChanged;
+                PropertyChangedEventHandler current;
+                PropertyChangedEventHandler previous;
+                current = m_PropertyChanged;
 
                 do
                 {
 
-                    m_PropertyChangedh2 = m_PropertyChangedh;
-                    PropertyChangedEventHandler value2 = (PropertyChangedEventHandler)Delegate.Combine(m_PropertyChangedh2, value);
+                    previous = current;
+                    PropertyChangedEventHandler combined = (PropertyChangedEventHandler)Delegate.Combine(previous, value);
 
-                    m_PropertyChangedh = System.Threading.Interlocked.CompareExchange<PropertyChangedEventHandler>(ref m_PropertyChanged, value2, m_PropertyChangedh2);
+                    current = System.Threading.Interlocked.CompareExchange<PropertyChangedEventHandler>(ref m_PropertyChanged, combined, previous);
                 }
 
-                while (m_PropertyChangedh != m_PropertyChangedh2);
+                while (current != previous);
             }
             remove
             {
-                PropertyChangedEventHandler m_PropertyChangedh;
-                PropertyChangedEventHandler m_PropertyChangedh2;
-                m_PropertyChangedh = m_PropertyChanged;
+                PropertyChangedEventHandler current;
+                PropertyChangedEventHandler previous;
+                current = m_PropertyChanged;
 
                 do
                 {
 
-                    m_PropertyChangedh2 = m_PropertyChangedh;
-                    PropertyChangedEventHandler value2 = (PropertyChangedEventHandler)Delegate.Remove(m_PropertyChangedh2, value);
+                    previous = current;
+                    PropertyChangedEventHandler reduced = (PropertyChangedEventHandler)Delegate.Remove(previous, value);
 
-                    m_PropertyChangedh = System.Threading.Interlocked.CompareExchange<PropertyChangedEventHandler>(ref m_PropertyChanged, value2, m_PropertyChangedh2);
+                    current = System.Threading.Interlocked.CompareExchange<PropertyChangedEventHandler>(ref m_PropertyChanged, reduced, previous);
                 }
 
-                while (m_PropertyChangedh != m_PropertyChangedh2);
+                while (current != previous);
             }
         }
 
