@@ -83,7 +83,7 @@ namespace OPCUAClientEditor
         {
             m_Server = "";
             m_Target = "";
-            m_Port = 9001;
+            m_Port = ConfigSuite.Configuration.ValroVoPorts.OpcUaServerPort;
             m_SyncWrite = "FALSE";
             m_Enable = "TRUE";
             m_IsAnonymous = true;
@@ -1064,7 +1064,7 @@ namespace OPCUAClientEditor
             {
                 { "OpcServer", "" },
                 { "Target", ""},
-                { "Port", 9001},
+                { "Port", ConfigSuite.Configuration.ValroVoPorts.OpcUaServerPort},
                 { "SyncWrite", "FALSE"},
                 { "SecurityMode", ""},
                 { "SecurityPolicy", ""},
@@ -1409,13 +1409,13 @@ namespace OPCUAClientEditor
 
             if (string.IsNullOrEmpty(m_Status) == false)
             {
-                TagEnumerator enumerator3 = new TagEnumerator(m_Status);
+                TagEnumerator statusEnumerator = new TagEnumerator(m_Status);
 
-                while (enumerator3 != null && enumerator3.MoveNext())
+                while (statusEnumerator != null && statusEnumerator.MoveNext())
                 {
-                    if (enumerator3.Current != null)
+                    if (statusEnumerator.Current != null)
                     {
-                        var result = enumerator3.Current.ErrorCode;
+                        var result = statusEnumerator.Current.ErrorCode;
                         if (result.Key != EnumTagStringErrors.OK)
                         {
                             errors.Add(new MessageData(string.Format(StringTable.GeneralValidation_Error, string.Format("{0} - {1}", result.Key, result.Value), this.Name, "Status"), this.FullNameDocument, this.GetEditorReference("Status")));
@@ -1425,18 +1425,18 @@ namespace OPCUAClientEditor
                     }
                 }
 
-                enumerator3?.Dispose();
-                enumerator3 = null;
+                statusEnumerator?.Dispose();
+                statusEnumerator = null;
             }
             if (string.IsNullOrEmpty(m_StatusRead) == false)
             {
-                TagEnumerator enumerator4 = new TagEnumerator(m_StatusRead);
+                TagEnumerator statusReadEnumerator = new TagEnumerator(m_StatusRead);
 
-                while (enumerator4 != null && enumerator4.MoveNext())
+                while (statusReadEnumerator != null && statusReadEnumerator.MoveNext())
                 {
-                    if (enumerator4.Current != null)
+                    if (statusReadEnumerator.Current != null)
                     {
-                        var result = enumerator4.Current.ErrorCode;
+                        var result = statusReadEnumerator.Current.ErrorCode;
                         if (result.Key != EnumTagStringErrors.OK)
                         {
                             errors.Add(new MessageData(string.Format(StringTable.GeneralValidation_Error, string.Format("{0} - {1}", result.Key, result.Value), this.Name, "StatusRead"), this.FullNameDocument, this.GetEditorReference("StatusRead")));
@@ -1445,18 +1445,18 @@ namespace OPCUAClientEditor
                     }
                 }
 
-                enumerator4?.Dispose();
-                enumerator4 = null;
+                statusReadEnumerator?.Dispose();
+                statusReadEnumerator = null;
             }
             if (string.IsNullOrEmpty(m_StatusWrite) == false)
             {
-                TagEnumerator enumerator5 = new TagEnumerator(m_StatusWrite);
+                TagEnumerator statusWriteEnumerator = new TagEnumerator(m_StatusWrite);
 
-                while (enumerator5 != null && enumerator5.MoveNext())
+                while (statusWriteEnumerator != null && statusWriteEnumerator.MoveNext())
                 {
-                    if (enumerator5.Current != null)
+                    if (statusWriteEnumerator.Current != null)
                     {
-                        var result = enumerator5.Current.ErrorCode;
+                        var result = statusWriteEnumerator.Current.ErrorCode;
                         if (result.Key != EnumTagStringErrors.OK)
                         {
                             errors.Add(new MessageData(string.Format(StringTable.GeneralValidation_Error, string.Format("{0} - {1}", result.Key, result.Value), this.Name, "StatusWrite"), this.FullNameDocument, this.GetEditorReference("StatusWrite")));
@@ -1465,8 +1465,8 @@ namespace OPCUAClientEditor
                     }
                 }
 
-                enumerator5?.Dispose();
-                enumerator5 = null;
+                statusWriteEnumerator?.Dispose();
+                statusWriteEnumerator = null;
             }
             return valid;
         }
@@ -1568,7 +1568,7 @@ namespace OPCUAClientEditor
                 }
                 else
                 {
-                    this.m_Port = 9001;
+                    this.m_Port = ConfigSuite.Configuration.ValroVoPorts.OpcUaServerPort;
                 }
 
                 // The server field is cleared after migration so the split runs only once. Because

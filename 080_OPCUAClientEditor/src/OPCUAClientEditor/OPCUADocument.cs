@@ -140,7 +140,7 @@ namespace OPCUAClientEditor
         {
             m_Server = "";
             m_Target = "";
-            m_Port = 9001;
+            m_Port = ConfigSuite.Configuration.ValroVoPorts.OpcUaServerPort;
             m_SyncWrite = "FALSE";
             m_Enable = "TRUE";
             m_IsAnonymous = true;
@@ -1068,19 +1068,19 @@ namespace OPCUAClientEditor
                 if (view == null)
                     continue;
 
-                OPCUADocument doc2 = view.Document as OPCUADocument;
+                OPCUADocument viewDocument = view.Document as OPCUADocument;
 
-                if (doc2 == null)
+                if (viewDocument == null)
                     continue;
 
                 // ApplyDeviceValue goes through the public setters, which raise change
                 // notifications and may mark the view dirty. The flag is captured here and
                 // restored after the copy.
-                bool isDirty = doc2.IsDirty;
+                bool isDirty = viewDocument.IsDirty;
 
-                this.ApplyDeviceValue(doc2, false);
+                this.ApplyDeviceValue(viewDocument, false);
 
-                doc2.IsDirty = isDirty;
+                viewDocument.IsDirty = isDirty;
             }
         }
 
@@ -1136,7 +1136,7 @@ namespace OPCUAClientEditor
             {
                 { "OpcServer", "" },
                 { "Target", "" },
-                { "Port", 9001 },
+                { "Port", ConfigSuite.Configuration.ValroVoPorts.OpcUaServerPort },
                 { "SyncWrite", "FALSE" },
                 { "SecurityMode", "" },
                 { "SecurityPolicy", "" },
@@ -1284,9 +1284,9 @@ namespace OPCUAClientEditor
 
             var tags = property.Split('\n').ToList<string>();
 
-            foreach (string str in tags)
+            foreach (string tagName in tags)
             {
-                TagEnumerator tenum = new TagEnumerator(str, null);
+                TagEnumerator tenum = new TagEnumerator(tagName, null);
 
                 while (tenum.MoveNext())
                 {
@@ -1383,9 +1383,9 @@ namespace OPCUAClientEditor
 
             for (int index = 0; index < tags.Length; index++)
             {
-                string str = tags[index];
+                string tagName = tags[index];
 
-                this.SearchTags(searchEntry, str.StartsWith('@'.ToString()) ? str : "@" + str, list, this.GetEditorReference("Tags List"), isCaseSensitive, isMatchWholeWord, -1, -1, -1, -1, -1, -1, -1);
+                this.SearchTags(searchEntry, tagName.StartsWith('@'.ToString()) ? tagName : "@" + tagName, list, this.GetEditorReference("Tags List"), isCaseSensitive, isMatchWholeWord, -1, -1, -1, -1, -1, -1, -1);
             }
         }
 
@@ -1682,7 +1682,7 @@ namespace OPCUAClientEditor
                 else
                 {
                     m_Target = splits[0];
-                    m_Port = 9001;
+                    m_Port = ConfigSuite.Configuration.ValroVoPorts.OpcUaServerPort;
                 }
 
                 m_Server = null;

@@ -28,7 +28,7 @@ using SelectedIndexMementos;
 using ExpressionBoolMementos;
 using ExpressionMementos;
 using ReadSettingsUndo;
-using obivNYC6KcnBCStKGD8h;
+using SecurityMementos;
 using CredentialsMementos;
 using StatusMementos;
 using SubscriptionPropertiesUndo;

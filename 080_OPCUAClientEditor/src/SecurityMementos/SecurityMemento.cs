@@ -2,7 +2,7 @@ using System.Collections;
 using MementoBase;
 using OPCUAClientEditor;
 
-namespace obivNYC6KcnBCStKGD8h
+namespace SecurityMementos
 {
     internal class SecurityMemento: DocumentMementoBase
     {

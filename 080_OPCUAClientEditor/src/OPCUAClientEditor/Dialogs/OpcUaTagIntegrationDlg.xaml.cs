@@ -267,7 +267,7 @@ namespace OPCUAClientEditor.Dialogs
         {
             string domain = "127.0.0.1";
             int port;
-            port = 9001;
+            port = ConfigSuite.Configuration.ValroVoPorts.OpcUaServerPort;
 
             try
             {
