@@ -21,10 +21,10 @@ namespace OPCUAClientEngine
         /// </summary>
         public new void Dispose()
         {
-            if (tTR01LROcol != null)
+            if (cancelSource != null)
             {
-                tTR01LROcol.Cancel();
-                tTR01LROcol = null;
+                cancelSource.Cancel();
+                cancelSource = null;
             }
 
             // The reconnect timer is stopped on the wrapper type before any client disconnects, so

@@ -68,14 +68,14 @@ namespace OPCUAClientEngine {
             }
             // Cleared on both normal completion and cancellation, so later EnsureNotCancelled
             // calls become no-ops.
-            this.tTR01LROcol = null;
+            this.cancelSource = null;
         }
 
         private void EnsureNotCancelled() {
-            if (this.tTR01LROcol == null) {
+            if (this.cancelSource == null) {
                 return;
             }
-            this.tTR01LROcol.Token.ThrowIfCancellationRequested();
+            this.cancelSource.Token.ThrowIfCancellationRequested();
         }
 
         private void SubscribeClientItems(SVClientUaWrapper client) {

@@ -83,11 +83,11 @@ namespace OPCUAClientEngine
                 if (tag.CommUri.Server != Kernel.Helpers.ServerType.OpcUA.ToString())
                     return;
 
-                string str = Kernel.Helpers.Paths.ReturnCompiledGroupName(tag.CommUri.Group, WatchedDirectory);
+                string groupName = Kernel.Helpers.Paths.ReturnCompiledGroupName(tag.CommUri.Group, WatchedDirectory);
 
                 // A tag is recorded as monitored only when its compiled group matches this
                 // document's key and SubscribeTag succeeds.
-                if (str == key && SubscribeTag(tag, tag.CommUri))
+                if (groupName == key && SubscribeTag(tag, tag.CommUri))
                 {
                     lock (monitoredTags)
                     {

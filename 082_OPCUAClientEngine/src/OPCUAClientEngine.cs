@@ -34,8 +34,6 @@ namespace OPCUAClientEngine
         Dictionary<ITag, ITagEvent> tagEvents;
         
         CancellationTokenSource cancelSource;
-        // The start's cancellation source under the name the startup and Dispose read it by.
-        CancellationTokenSource tTR01LROcol { get => cancelSource; set => cancelSource = value; }
         CancellationTokenSource tokenSourceStartDelay;
 
         object syncLock = new object();

@@ -234,7 +234,7 @@ namespace OPCUAClientEngine
 
                 if (!OPC.HRESULTS.Succeeded(state.Error))
                 {
-                    tag.Quality.Value = 0;
+                    tag.Quality.Value = (int)EnumQuality.Bad;
 
                     RuntimeLogger.Log((MessageSeverity)MessageSeverity.Debug, RuntimeSource.OPCRead, string.Format(StringTable.OPCGroup_ItemReadError, tag.AtomicName, state.Error));
                     continue;

@@ -119,25 +119,25 @@ namespace OPCUAClientEngine
                         string[] info = ev.Info as string[];
                         if (info == null || info.Length != 2)
                             return;
-                        string str4 = info[1];
+                        string callText = info[1];
                         SVClientUaWrapper svClientUaWrapper;
                         if (!clients.TryGetValue(info[0], out svClientUaWrapper))
                             return;
-                        string[] strArray3 = str4.Split("#", StringSplitOptions.None);
-                        string methodName = str4.Length > 0 ? strArray3[0] : str4;
-                        List<MethodItem> methodItemList1 = svClientUaWrapper.GetMethodInfo(methodName);
+                        string[] callParts = callText.Split("#", StringSplitOptions.None);
+                        string methodName = callText.Length > 0 ? callParts[0] : callText;
+                        List<MethodItem> methodItems = svClientUaWrapper.GetMethodInfo(methodName);
                         // Only the entries accepted by IsMethodTypeZero are counted as input
                         // arguments. That count decides where the output tag names begin.
-                        List<MethodItem> list = methodItemList1.Where(IsMethodTypeZero).ToList();
+                        List<MethodItem> list = methodItems.Where(IsMethodTypeZero).ToList();
                         object[] objArray = new object[list.Count];
                         for (int index = 0; index < objArray.Length; ++index)
                         {
                             // If fewer arguments than inputs are given, the remaining slots stay
                             // null.
-                            if (strArray3.Length <= index + 1)
+                            if (callParts.Length <= index + 1)
                                 continue;
                             string type = list[index].Type;
-                            string fn = strArray3[index + 1];
+                            string fn = callParts[index + 1];
                             if (fn == null)
                                 continue;
                             // A quoted argument is taken literally without its quotes. An unquoted
@@ -160,15 +160,15 @@ namespace OPCUAClientEngine
                             objArray[index] = obj;
                         }
                         List<ITag> outputTags = null;
-                        if (strArray3.Length > list.Count + 1)
+                        if (callParts.Length > list.Count + 1)
                         {
                             outputTags = new List<ITag>();
-                            for (int index1 = list.Count + 1; index1 < strArray3.Length; ++index1)
+                            for (int index1 = list.Count + 1; index1 < callParts.Length; ++index1)
                             {
                                 // Missing or dummy output tags are added as null, so each output
                                 // keeps its position.
                                 ITag ia = null;
-                                string tagName = strArray3[index1];
+                                string tagName = callParts[index1];
                                 if (tagName != null)
                                 {
                                     ITag runtimeTagFromTagName = TagManager.GetRuntimeTagFromTagName(tagName) as ITag;

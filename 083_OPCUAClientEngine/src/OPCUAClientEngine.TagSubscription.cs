@@ -71,7 +71,7 @@ namespace OPCUAClientEngine
             // A tag attached while its channel's client exists but is disconnected starts with
             // quality 8; a channel with no client yet leaves the quality untouched.
             if (clients.ContainsKey(channel) && !clients[channel].IsConnected())
-                i.Quality.Value = 8;
+                i.Quality.Value = (int)EnumQuality.NotConnected;
 
             OPCUAItem item = new OPCUAItem(i, o.Item);
             // Contains relies on OPCUAItem equality; a tag already attached counts as success

@@ -285,7 +285,7 @@ namespace OPCUAClientEngine
 
                 if (OPC.HRESULTS.Succeeded(state.Error) == false)
                 {
-                    Tag.Quality.Value = 0;
+                    Tag.Quality.Value = (int)EnumQuality.Bad;
                     RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Info,
                                         RuntimeSource.OPCItem,
                                         string.Format(StringTable.OPCGroup_ItemReadError,
