@@ -20,9 +20,9 @@ namespace OutputTabs
     /// <summary>
     /// Handles the Click event of the tags filter control.
     /// </summary>
-    /// <param name="e">The <see cref="object"/> instance containing the event data.</param>
-    /// <param name="f">The <see cref="RoutedEventArgs"/> instance containing the event data.</param>
-    private void OnTagsFilterClick(object e, RoutedEventArgs f)
+    /// <param name="sender">The source of the event.</param>
+    /// <param name="e">The <see cref="RoutedEventArgs"/> instance containing the event data.</param>
+    private void OnTagsFilterClick(object sender, RoutedEventArgs e)
     {
 
       // Get values form Dialog
@@ -45,9 +45,9 @@ namespace OutputTabs
     /// <summary>
     /// Shows the driver filter dialog and applies changed driver filters.
     /// </summary>
-    /// <param name="e">The <see cref="object"/> instance containing the event data.</param>
-    /// <param name="f">The <see cref="RoutedEventArgs"/> instance containing the event data.</param>
-    private void EditDriverFilters(object e, RoutedEventArgs f)
+    /// <param name="sender">The source of the event.</param>
+    /// <param name="e">The <see cref="RoutedEventArgs"/> instance containing the event data.</param>
+    private void EditDriverFilters(object sender, RoutedEventArgs e)
     {
 
       // Get values form Dialog
@@ -137,9 +137,9 @@ namespace OutputTabs
     /// <summary>
     /// Handles the change of the source driver all state.
     /// </summary>
-    /// <param name="e">The <see cref="object"/> instance containing the event data.</param>
-    /// <param name="f">The <see cref="DependencyPropertyChangedEventArgs"/> instance containing the event data.</param>
-    private void OnSourceDriverAllChanged(object e, DependencyPropertyChangedEventArgs f)
+    /// <param name="sender">The source of the event.</param>
+    /// <param name="e">The <see cref="DependencyPropertyChangedEventArgs"/> instance containing the event data.</param>
+    private void OnSourceDriverAllChanged(object sender, DependencyPropertyChangedEventArgs e)
     {
       SetChanged(nameof(SourceDriverAll));
     }
@@ -147,9 +147,9 @@ namespace OutputTabs
     /// <summary>
     /// Handles the Click event of the GlobalFilter control.
     /// </summary>
-    /// <param name="e">The <see cref="object"/> instance containing the event data.</param>
-    /// <param name="f">The <see cref="RoutedEventArgs"/> instance containing the event data.</param>
-    private void GlobalFilter_Click(object e, RoutedEventArgs f)
+    /// <param name="sender">The source of the event.</param>
+    /// <param name="e">The <see cref="RoutedEventArgs"/> instance containing the event data.</param>
+    private void GlobalFilter_Click(object sender, RoutedEventArgs e)
     {
       ProjectChanged();
     }

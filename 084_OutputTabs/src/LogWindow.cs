@@ -33,29 +33,29 @@ public partial class LogWindow : WPFHelpers.Controls.DataGridFix, INotifyPropert
         {
             add
             {
-                UpdateRuntimeLoggerDelegate handler = pendingRuntimeUpdate;
-                UpdateRuntimeLoggerDelegate handler2;
+                UpdateRuntimeLoggerDelegate current = pendingRuntimeUpdate;
+                UpdateRuntimeLoggerDelegate previous;
                 // Retry until no other thread replaced the delegate between the read and the
                 // exchange; a mismatch means the combine is redone on the newer value.
                 do
                 {
-                    handler2 = handler;
-                    UpdateRuntimeLoggerDelegate value2 = (UpdateRuntimeLoggerDelegate)Delegate.Combine(handler2, value);
-                    handler = Interlocked.CompareExchange(ref pendingRuntimeUpdate, value2, handler2);
+                    previous = current;
+                    UpdateRuntimeLoggerDelegate combined = (UpdateRuntimeLoggerDelegate)Delegate.Combine(previous, value);
+                    current = Interlocked.CompareExchange(ref pendingRuntimeUpdate, combined, previous);
                 }
-                while (handler != handler2);
+                while (current != previous);
             }
             remove
             {
-                UpdateRuntimeLoggerDelegate handler = pendingRuntimeUpdate;
-                UpdateRuntimeLoggerDelegate handler2;
+                UpdateRuntimeLoggerDelegate current = pendingRuntimeUpdate;
+                UpdateRuntimeLoggerDelegate previous;
                 do
                 {
-                    handler2 = handler;
-                    UpdateRuntimeLoggerDelegate value2 = (UpdateRuntimeLoggerDelegate)Delegate.Remove(handler2, value);
-                    handler = Interlocked.CompareExchange(ref pendingRuntimeUpdate, value2, handler2);
+                    previous = current;
+                    UpdateRuntimeLoggerDelegate reduced = (UpdateRuntimeLoggerDelegate)Delegate.Remove(previous, value);
+                    current = Interlocked.CompareExchange(ref pendingRuntimeUpdate, reduced, previous);
                 }
-                while (handler != handler2);
+                while (current != previous);
             }
         }
         /// <summary>
