@@ -27,18 +27,18 @@ namespace TunnelingEditor
 	/// </summary>
 	public partial class TunView : ScrollViewer, INotifyPropertyChanged
 	{
-		private void CutSelectedItems(DataGrid e)
+		private void CutSelectedItems(DataGrid grid)
 		{
-			CopyToClipboard(e);
+			CopyToClipboard(grid);
 			// Copying comes first because removal changes the selection and the row indices the
 			// copy reads.
-			RemoveSelectedItems(e);
+			RemoveSelectedItems(grid);
 		}
 
-		private void CollectSelectedItems(DataGrid e)
+		private void CollectSelectedItems(DataGrid grid)
 		{
 			var toRemove = new List<TunItem>();
-			foreach (var item in e.SelectedItems)
+			foreach (var item in grid.SelectedItems)
 			{
 				if (item is TunItem)
 				{
@@ -54,20 +54,20 @@ namespace TunnelingEditor
 			RefreshItemRows(false);
 		}
 
-		private void RemoveSelectedItems(DataGrid e)
+		private void RemoveSelectedItems(DataGrid grid)
 		{
-			if (e.SelectedItems.Count > 0)
+			if (grid.SelectedItems.Count > 0)
 			{
-				CollectSelectedItems(e);
+				CollectSelectedItems(grid);
 			}
 		}
 
-		private void RemoveItems(List<TunItem> e)
+		private void RemoveItems(List<TunItem> items)
 		{
 			// Every removal plus the row renumbering forms one compound step, so a single undo
 			// brings back all removed rows.
 			undoHistory.BeginCompoundDo();
-			foreach (var item in e)
+			foreach (var item in items)
 			{
 				document.Items.RemoveAt(document.Items.IndexOf(item));
 			}
@@ -75,7 +75,7 @@ namespace TunnelingEditor
 			undoHistory.EndCompoundDo();
 		}
 
-		private void CopyToClipboard(DataGrid e)
+		private void CopyToClipboard(DataGrid grid)
 		{
 			string[] formats = new string[] { DataFormats.Html, DataFormats.Text, DataFormats.UnicodeText, DataFormats.CommaSeparatedValue };
 			var formatsCollection = new Collection<string>(formats);
@@ -88,22 +88,22 @@ namespace TunnelingEditor
 			int startColumn, endColumn;
 			// Rows and display columns come back sorted; on failure both rows stay -1 and nothing
 			// is copied or written to the clipboard.
-			bool isSelectionFound = TryGetSelectionRange(e, out startColumn, out endColumn, out int startRow, out int endRow);
+			bool isSelectionFound = TryGetSelectionRange(grid, out startColumn, out endColumn, out int startRow, out int endRow);
 			if (!isSelectionFound)
 			{
 				return;
 			}
 
-			DataGridRowClipboardEventArgs e1;
+			DataGridRowClipboardEventArgs rowArgs;
 			for (int i = startRow; i <= endRow; i++)
 			{
 				// Each row is built with the same column range, so every format holds one line per
 				// row.
-				e1 = new DataGridRowClipboardEventArgs(dgTunItem.Items[i] as TunItem, startColumn, endColumn, false);
-				OnCopyingRowClipboardContent(e1);
+				rowArgs = new DataGridRowClipboardEventArgs(dgTunItem.Items[i] as TunItem, startColumn, endColumn, false);
+				OnCopyingRowClipboardContent(rowArgs);
 				foreach (var format in formatsCollection)
 				{
-					format2content[format].Append(e1.FormatClipboardCellValues(format));
+					format2content[format].Append(rowArgs.FormatClipboardCellValues(format));
 				}
 			}
 			ClipboardHelper.GetClipboardContentForHtml(format2content[DataFormats.Html]);
@@ -146,7 +146,7 @@ namespace TunnelingEditor
 			}
 		}
 
-		private bool TryGetSelectionRange(DataGrid e, out int startColumn, out int endColumn, out int startRow, out int endRow)
+		private bool TryGetSelectionRange(DataGrid grid, out int startColumn, out int endColumn, out int startRow, out int endRow)
 		{
 			int rowIndex, lastRowIndex;
 			DataGridCellInfo cellInfo;
@@ -154,14 +154,14 @@ namespace TunnelingEditor
 			endColumn = 2;
 			startRow = -1;
 			endRow = -1;
-			if (e.SelectedCells.Count > 0)
+			if (grid.SelectedCells.Count > 0)
 			{
 				// The first and last selected cells fix the range, and a selection made upward
 				// gives a start after the end, which the swap below undoes.
-				rowIndex = ((CollectionView)e.Items).IndexOf((TunItem)e.SelectedCells[0].Item);
-				lastRowIndex = ((CollectionView)e.Items).IndexOf((TunItem)e.SelectedCells[e.SelectedCells.Count - 1].Item);
+				rowIndex = ((CollectionView)grid.Items).IndexOf((TunItem)grid.SelectedCells[0].Item);
+				lastRowIndex = ((CollectionView)grid.Items).IndexOf((TunItem)grid.SelectedCells[grid.SelectedCells.Count - 1].Item);
 				startRow = rowIndex;
-				cellInfo = e.SelectedCells[0];
+				cellInfo = grid.SelectedCells[0];
 				if (cellInfo.Column.DisplayIndex > 0)
 				{
 					// Display indices are shifted down by one, since the copied range counts from
@@ -169,7 +169,7 @@ namespace TunnelingEditor
 					// column 1.
 					startColumn = cellInfo.Column.DisplayIndex - 1;
 				}
-				cellInfo = e.SelectedCells[e.SelectedCells.Count - 1];
+				cellInfo = grid.SelectedCells[grid.SelectedCells.Count - 1];
 				var lastItem = (TunItem)cellInfo.Item;
 				// The trailing empty row is not part of the copied range
 				if (lastItem.TagLeft == null && lastItem.Direction == TunDirection.Both && lastItem.TagRight == null)

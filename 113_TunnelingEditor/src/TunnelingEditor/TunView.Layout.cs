@@ -127,7 +127,7 @@ namespace TunnelingEditor
 		private sealed class CellValues
 		{
 			public List<string> pasteParts;
-			internal bool j40x6n92Old(TunItem item)
+			internal bool MatchesPasteParts(TunItem item)
 			{
 				// Equals reads pasteParts[0] and [1] before the Count check runs, so fewer than
 				// two parts throws rather than returning false.

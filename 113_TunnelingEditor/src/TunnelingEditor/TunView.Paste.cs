@@ -25,17 +25,17 @@ namespace TunnelingEditor
     public partial class TunView : ScrollViewer, INotifyPropertyChanged
     {
         /// <summary>
-        /// Pastes one tab-separated line into row o. Returns false without changing cells when the
+        /// Pastes one tab-separated line into the given row. Returns false without changing cells when the
         /// row matches an existing item or when both the first and third fields are empty.
         /// </summary>
-        private Boolean PasteRowValues(DataGrid e, int o, string p)
+        private Boolean PasteRowValues(DataGrid grid, int row, string line)
         {
-            var w = new CellValues();
-            w.pasteParts = p.Split('\t').ToList();
+            var cellValues = new CellValues();
+            cellValues.pasteParts = line.Split('\t').ToList();
 
             // The duplicate check runs before the empty-field check, so a duplicate is always
             // logged as an error even when it would otherwise be skipped.
-            bool exists = Settings.InternalItems.Exists(w.j40x6n92Old);
+            bool exists = Settings.InternalItems.Exists(cellValues.MatchesPasteParts);
             if (exists)
             {
                 var message = new StringBuilder();
@@ -46,27 +46,27 @@ namespace TunnelingEditor
 
             // Indexes 0 and 2 are read directly, so a line with fewer than three tab-separated
             // fields throws here.
-            if (w.pasteParts[0] == "" && w.pasteParts[2] == "")
+            if (cellValues.pasteParts[0] == "" && cellValues.pasteParts[2] == "")
             {
                 return false;
             }
 
-            int x = 0;
-            foreach (var z in w.pasteParts)
+            int column = 0;
+            foreach (var part in cellValues.pasteParts)
             {
                 // Only the first three fields are used; they go to grid columns 1 to 3, so column
                 // 0 is never pasted into. Extra fields are ignored.
-                if (x < 3)
+                if (column < 3)
                 {
                     // currentItem2 is set before each cell paste because PasteCellValue writes
                     // into it.
-                    currentItem2 = document.Items[o];
-                    PasteCellValue(e, o, x + 1, z);
+                    currentItem2 = document.Items[row];
+                    PasteCellValue(grid, row, column + 1, part);
                 }
-                x++;
+                column++;
             }
 
-            ((TunItem)dgTunItem.Items[o]).ValidateTunnellingItem();
+            ((TunItem)dgTunItem.Items[row]).ValidateTunnellingItem();
 
             return true;
         }
@@ -75,43 +75,43 @@ namespace TunnelingEditor
         /// Empty values leave the cell untouched, so an empty middle field keeps the current
         /// direction.
         /// </summary>
-        private void PasteCellValue(DataGrid e, int o, int p, string w)
+        private void PasteCellValue(DataGrid grid, int row, int column, string value)
         {
-            if (String.IsNullOrEmpty(w))
+            if (String.IsNullOrEmpty(value))
             {
                 return;
             }
 
             // The template and layout are forced so the cell's visual tree exists before the cell
             // is looked up.
-            e.ApplyTemplate();
-            e.UpdateLayout();
+            grid.ApplyTemplate();
+            grid.UpdateLayout();
 
             // Zelleninfo herausfischen
-            DataGridCell x = MockHelper.Mock.GetCell(e, o, p);
+            DataGridCell cell = MockHelper.Mock.GetCell(grid, row, column);
 
-            if (x == null)
+            if (cell == null)
             {
                 return;
             }
 
-            ContentPresenter y = x.Content as ContentPresenter;
-            y.ApplyTemplate();
-            y.UpdateLayout();
+            ContentPresenter presenter = cell.Content as ContentPresenter;
+            presenter.ApplyTemplate();
+            presenter.UpdateLayout();
 
-            if (y.Content is TunItem)
+            if (presenter.Content is TunItem)
             {
-                currentItem2.TagLeft = (y.Content as TunItem).TagLeft;
-                currentItem2.Direction = (y.Content as TunItem).Direction;
-                currentItem2.TagRight = (y.Content as TunItem).TagRight;
+                currentItem2.TagLeft = (presenter.Content as TunItem).TagLeft;
+                currentItem2.Direction = (presenter.Content as TunItem).Direction;
+                currentItem2.TagRight = (presenter.Content as TunItem).TagRight;
 
             }
             else
             {
                 // A cell without a TunItem gets a fresh item that is also added to the document,
                 // and currentItem2 is reset to empty tags and direction Both.
-                y.Content = new TunItem();
-                document.Items.Add(y.Content as TunItem);
+                presenter.Content = new TunItem();
+                document.Items.Add(presenter.Content as TunItem);
                 currentItem2.TagLeft = "";
                 currentItem2.Direction = TunDirection.Both;
                 currentItem2.TagRight = "";
@@ -119,38 +119,38 @@ namespace TunnelingEditor
 
             // Columns 1 and 3 hold expression boxes for the tags and column 2 holds the direction
             // combo box; other columns are not written.
-            if (p == 1 || p == 3)
+            if (column == 1 || column == 3)
             {
-                ExpressionBox z = MockHelper.Mock.FindVisualChild<ExpressionBox>(y);
+                ExpressionBox expressionBox = MockHelper.Mock.FindVisualChild<ExpressionBox>(presenter);
 
-                if (z != null)
+                if (expressionBox != null)
                 {
-                    z.Focus();
-                    z.Text = w;
+                    expressionBox.Focus();
+                    expressionBox.Text = value;
                 }
 
             }
-            else if (p == 2)
+            else if (column == 2)
             {
-                ComboBox aa = MockHelper.Mock.FindVisualChild<ComboBox>(y);
-                if (aa != null)
+                ComboBox comboBox = MockHelper.Mock.FindVisualChild<ComboBox>(presenter);
+                if (comboBox != null)
                 {
-                    aa.Focus();
-                    aa.SelectedIndex = (int)TunItem.PasteDirectionValue(w);
+                    comboBox.Focus();
+                    comboBox.SelectedIndex = (int)TunItem.PasteDirectionValue(value);
                 }
 
             }
 
-            WPFHelpers.DataGridHelper.GetRow(e, o);
+            WPFHelpers.DataGridHelper.GetRow(grid, row);
 
             // Once the last row has tags after a paste, it is validated and a new empty row is
             // appended.
-            if (o == document.Items.Count - 1)
+            if (row == document.Items.Count - 1)
             {
-                if (HasTags(dgTunItem.Items[o] as TunItem))
+                if (HasTags(dgTunItem.Items[row] as TunItem))
                 {
                     // Eintrag anfügen
-                    ((TunItem)dgTunItem.Items[o]).ValidateTunnellingItem();
+                    ((TunItem)dgTunItem.Items[row]).ValidateTunnellingItem();
                     AddNewItem(false);
                 }
 
@@ -162,51 +162,51 @@ namespace TunnelingEditor
         /// replacing the cell content, then puts the caret right after the inserted text. For
         /// example, caret 3 in "abcdef" with clipboard "XY" gives "abcXYdef" and caret 5.
         /// </summary>
-        private void PasteClipboardIntoEditor(DataGrid e, int o, int p)
+        private void PasteClipboardIntoEditor(DataGrid grid, int row, int column)
         {
-            e.ApplyTemplate();
-            e.UpdateLayout();
+            grid.ApplyTemplate();
+            grid.UpdateLayout();
 
             // Zelleninfo herausfischen
-            DataGridCell w = MockHelper.Mock.GetCell(e, o, p);
+            DataGridCell cell = MockHelper.Mock.GetCell(grid, row, column);
 
-            if (w is null)
+            if (cell is null)
                 return;
 
-            ContentPresenter x = w.Content as ContentPresenter;
-            x.ApplyTemplate();
-            x.UpdateLayout();
+            ContentPresenter presenter = cell.Content as ContentPresenter;
+            presenter.ApplyTemplate();
+            presenter.UpdateLayout();
 
-            ExpressionBox ac = MockHelper.Mock.FindVisualChild<ExpressionBox>(x);
-            if (ac == null)
+            ExpressionBox expressionBox = MockHelper.Mock.FindVisualChild<ExpressionBox>(presenter);
+            if (expressionBox == null)
                 return;
 
-            ac.Focus();
+            expressionBox.Focus();
 
-            var y = new StringBuilder();
+            var text = new StringBuilder();
 
-            string z = Clipboard.GetText();
+            string clipboardText = Clipboard.GetText();
             // Trailing CR and LF characters are removed so a copied line pastes without a line
             // break; text made only of line breaks becomes empty.
-            while (z.EndsWith("\r") || z.EndsWith("\n"))
+            while (clipboardText.EndsWith("\r") || clipboardText.EndsWith("\n"))
             {
-                z = z.Substring(0, z.Length - 1);
+                clipboardText = clipboardText.Substring(0, clipboardText.Length - 1);
             }
 
-            PhiTextBox aa = MockHelper.Mock.FindVisualChild<PhiTextBox>(ac);
+            PhiTextBox phiTextBox = MockHelper.Mock.FindVisualChild<PhiTextBox>(expressionBox);
 
             // Clip board aktuellen Zelleninhalt rausholen
-            y.Append(aa.TextBox.Text, 0, aa.TextBox.Text.Length);
+            text.Append(phiTextBox.TextBox.Text, 0, phiTextBox.TextBox.Text.Length);
 
             // Clip board Inhalt anfügen
-            var ab = aa.TextBox.CaretIndex; // position
-            y.Insert(aa.TextBox.CaretIndex, z);
+            var caretIndex = phiTextBox.TextBox.CaretIndex; // position
+            text.Insert(phiTextBox.TextBox.CaretIndex, clipboardText);
 
-            aa.TextBox.Text = y.ToString();
-            aa.TextBox.CaretIndex = ab + z.Length;
+            phiTextBox.TextBox.Text = text.ToString();
+            phiTextBox.TextBox.CaretIndex = caretIndex + clipboardText.Length;
         }
 
-        private void OnSelectedCellsChanged(object e, SelectedCellsChangedEventArgs o)
+        private void OnSelectedCellsChanged(object sender, SelectedCellsChangedEventArgs e)
         {
             SelectedItem = dgTunItem.CurrentItem;
         }
@@ -215,20 +215,20 @@ namespace TunnelingEditor
         /// Validates the row being left before the current item is switched, and keeps a clone as
         /// the state before editing.
         /// </summary>
-        private void OnCurrentCellChanged(object e, EventArgs o)
+        private void OnCurrentCellChanged(object sender, EventArgs e)
         {
             Editors.Controls.Validation.TagsValidationRules.ValidateScriptTag = false;
 
-            DataGridCellInfo w = dgTunItem.CurrentCell;
+            DataGridCellInfo currentCell = dgTunItem.CurrentCell;
 
-            if (w.Item is TunItem)
+            if (currentCell.Item is TunItem)
             {
                 if (EditingItem != null)
                 {
                     EditingItem.ValidateTunnellingItem();
                 }
 
-                EditingItem = w.Item as TunItem;
+                EditingItem = currentCell.Item as TunItem;
                 EditingItem.selectedColumn = dgTunItem.CurrentColumn.DisplayIndex;
 
                 if (EditingItem != null)
@@ -255,16 +255,16 @@ namespace TunnelingEditor
             }
         }
 
-        private void OnScrollChanged(object e, ScrollChangedEventArgs o)
+        private void OnScrollChanged(object sender, ScrollChangedEventArgs e)
         {
             // Wenns am Ende vom Scrollbalken angekommen ist - alle hinzugefügten Items dazu einfügen.
-            if (o.VerticalChange != 0)
+            if (e.VerticalChange != 0)
             {
                 if (Settings.ItemsToAdd.Count > 0)
                 {
                     // Pending items load only during vertical scrolling within 30 units of the end
                     // of the extent.
-                    if ((o.VerticalOffset + o.ViewportHeight) > o.ExtentHeight - 30) // Wenn es im Ende angekommen ist
+                    if ((e.VerticalOffset + e.ViewportHeight) > e.ExtentHeight - 30) // Wenn es im Ende angekommen ist
                     {
                         if (Settings.InsertNonAddedItems())
                         {
