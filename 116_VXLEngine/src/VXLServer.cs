@@ -263,7 +263,7 @@ namespace VXLEngine
                 // timestamp are left as they were. The call still returns 0 because the item
                 // itself was handled.
                 Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.System, String.Format(ConfigSuite.Internationalization.StringTable.VXLEngine_DataItemError, item.ItemName, valorDado.m_nCodigoErro));
-                item.Tag.Quality.Value = 0;
+                item.Tag.Quality.Value = (int)Kernel.Tag.EnumQuality.Bad;
                 return 0;
             }
 
@@ -430,7 +430,7 @@ namespace VXLEngine
             {
                 // A reported error sets the quality to 0 and still returns 0, as PhiSetData does.
                 Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.System, String.Format(ConfigSuite.Internationalization.StringTable.VXLEngine_DataItemError, item.ItemName, valorDado.m_nCodigoErro));
-                item.Tag.Quality.Value = 0;
+                item.Tag.Quality.Value = (int)Kernel.Tag.EnumQuality.Bad;
                 return 0;
             }
 
