@@ -53,10 +53,10 @@ namespace SvOpcDA
 				result = "Unspecified error";
 				return result;
 			}
-			int num = this.dataBind.OpcSrv.Connect(serverName);
-			if (num != 0)
+			int hresult = this.dataBind.OpcSrv.Connect(serverName);
+			if (hresult != 0)
 			{
-				result = this.dataBind.OpcSrv.GetErrorString(num, 0);
+				result = this.dataBind.OpcSrv.GetErrorString(hresult, 0);
 				return result;
 			}
 			this.opcServer = this.dataBind.OpcSrv;
@@ -266,10 +266,10 @@ namespace SvOpcDA
 				}
 				int cancelId;
 				int[] Errors;
-				int num;
+				int hresult;
 				try
 				{
-					num = group.Write(new int[1]
+					hresult = group.Write(new int[1]
 					{
 						handleServer
 					}, new object[1]
@@ -290,7 +290,7 @@ namespace SvOpcDA
 				}
 				// A return value of 1 (S_FALSE) counts the write as finished here rather than
 				// through the completion callback.
-				if (num == 1)
+				if (hresult == 1)
 				{
 					pendingWrites--;
 				}
@@ -320,8 +320,8 @@ namespace SvOpcDA
 				int error = e.res[i].Error;
 				if (error != 0)
 				{
-					string str = opcServer.GetErrorString(error, 0);
-					FinishWriteEvent?.Invoke(clientHandle, error, str);
+					string message = opcServer.GetErrorString(error, 0);
+					FinishWriteEvent?.Invoke(clientHandle, error, message);
 					continue;
 				}
 				FinishWriteEvent?.Invoke(clientHandle, error, string.Empty);
@@ -467,7 +467,7 @@ namespace SvOpcDA
 						list.AddRange(array);
 					}
 					SvBrowseItem[] browseItems = new SvBrowseItem[list.Count];
-					int num = 0;
+					int browseIndex = 0;
 					foreach (BrowseElement item in list)
 					{
 						SvBrowseItem value = new SvBrowseItem
@@ -477,8 +477,8 @@ namespace SvOpcDA
 							HasChildren = item.HasChildren,
 							IsItem = item.IsItem
 						};
-						browseItems[num] = value;
-						num++;
+						browseItems[browseIndex] = value;
+						browseIndex++;
 					}
 					return browseItems;
 				}
