@@ -172,9 +172,9 @@ namespace OPCUAClientEditor.Dialogs
         /// <summary>
         /// Browses the server lazily, the first time a node is expanded.
         /// </summary>
-        private void TvItems_BeforeExpand(object e, TreeViewCancelEventArgs i)
+        private void TvItems_BeforeExpand(object sender, TreeViewCancelEventArgs e)
         {
-            TreeNode tn = i.Node;
+            TreeNode tn = e.Node;
             RefineTreeNode(tn);
         }
 
@@ -182,9 +182,9 @@ namespace OPCUAClientEditor.Dialogs
         /// Does nothing unless the node's only child is the "fake" placeholder. After one
         /// successful browse the placeholder is gone, so a node is browsed at most once.
         /// </summary>
-        private void RefineTreeNode(TreeNode e)
+        private void RefineTreeNode(TreeNode treeNode)
         {
-            if (this.CheckForFakeNode(e) == false) //refine
+            if (this.CheckForFakeNode(treeNode) == false) //refine
             {
                 return;
             }
@@ -202,13 +202,13 @@ namespace OPCUAClientEditor.Dialogs
 
                 // The placeholder is removed before the real children are added. Without this the
                 // empty "fake" entry would stay in the list.
-                e.Nodes.Clear();
+                treeNode.Nodes.Clear();
 
                 NodeId nodeId;
-                if (e.Tag != null)
+                if (treeNode.Tag != null)
                 {
-                    nodeId = NodeId.TryParse(e.Tag.ToString());
-                    this.RefineReference(e, nodeId);
+                    nodeId = NodeId.TryParse(treeNode.Tag.ToString());
+                    this.RefineReference(treeNode, nodeId);
                 }
             }
             catch
@@ -224,15 +224,15 @@ namespace OPCUAClientEditor.Dialogs
         /// True only for a node whose single child is tagged "fake", which means it has not been
         /// browsed yet.
         /// </summary>
-        private bool CheckForFakeNode(TreeNode e)
+        private bool CheckForFakeNode(TreeNode treeNode)
         {
-            if (e != null)
+            if (treeNode != null)
             {
-                if ((e.Nodes.Count == 1))
+                if ((treeNode.Nodes.Count == 1))
                 {
-                    if ((e.Nodes[0].Tag != null))
+                    if ((treeNode.Nodes[0].Tag != null))
                     {
-                        return e.Nodes[0].Tag.ToString() == "fake";
+                        return treeNode.Nodes[0].Tag.ToString() == "fake";
                     }
                 }
             }
@@ -307,7 +307,7 @@ namespace OPCUAClientEditor.Dialogs
 
                 // ns=0;i=84 is the standard OPC UA Root folder, so the first level lists what sits
                 // directly under Root.
-                this.RefineReference(node, new NodeId(84u));
+                this.RefineReference(node, new NodeId(UAConst.RootFolder));
                 this.tagTree.Nodes.Add(node);
 
                 // Keeps the session alive while the user browses.
@@ -368,7 +368,7 @@ namespace OPCUAClientEditor.Dialogs
         /// Turns browse results into tree nodes and follows continuation points, so servers that
         /// page their replies still give the full list.
         /// </summary>
-        private void RefineReference2(LibUA.Core.BrowseResult[] e, TreeNode i, LibUA.Core.NodeId k)
+        private void RefineReference2(LibUA.Core.BrowseResult[] results, TreeNode parentNode, LibUA.Core.NodeId parentId)
         {
             LibUA.Core.BrowseResult[] browseResults;
             LibUA.Core.BrowseResult browseResult;
@@ -381,10 +381,10 @@ namespace OPCUAClientEditor.Dialogs
             List<byte[]> continuationPoint;
             LibUA.Core.ReferenceDescription reference;
 
-            if (e == null)
+            if (results == null)
                 return;
 
-            browseResults = e;
+            browseResults = results;
             for (j = 0; j < browseResults.Length; j++)
             {
                 browseResult = browseResults[j];
@@ -423,7 +423,7 @@ namespace OPCUAClientEditor.Dialogs
                         node.ImageIndex = 2;
                         node.SelectedImageIndex = 2;
                     }
-                    else if (k.NamespaceIndex == 0 && k.NumericIdentifier == 85)
+                    else if (parentId.NamespaceIndex == 0 && parentId.NumericIdentifier == (uint)UAConst.ObjectsFolder)
                     {
                         node.ImageIndex = 1;
                         node.SelectedImageIndex = 1;
@@ -441,22 +441,22 @@ namespace OPCUAClientEditor.Dialogs
                     fakeNode.Tag = "fake";
                     node.Nodes.Add(fakeNode);
 
-                    i.Nodes.Add(node);
+                    parentNode.Nodes.Add(node);
                     reference_string.Add(reference.DisplayName.Text);
                 }
 
-                // The next page is appended to the same parent node i. Names are de-duplicated
+                // The next page is appended to the same parent node. Names are de-duplicated
                 // only within each page.
                 if (browseResult.ContinuationPoint != null)
                 {
                     continuationPoint = new List<byte[]>() { browseResult.ContinuationPoint };
                     nextResults = this.uaClient.BrowseNext(continuationPoint, false);
-                    this.RefineReference2(nextResults, i, k);
+                    this.RefineReference2(nextResults, parentNode, parentId);
                 }
             }
         }
 
-        private int GetArraySize(LibUA.Core.NodeId e)
+        private int GetArraySize(LibUA.Core.NodeId nodeId)
         {
             LibUA.Core.DataValue dataValue;
             LibUA.Core.DataValue[] dataValue2;
@@ -465,9 +465,9 @@ namespace OPCUAClientEditor.Dialogs
             dataValue = null;
             if (this.uaClient != null)
             {
-                if (e != null)
+                if (nodeId != null)
                 {
-                    dataValue2 = this.uaClient.Read(e);
+                    dataValue2 = this.uaClient.Read(nodeId);
                     if (dataValue2 != null)
                     {
                         if (dataValue2.Length != 0)
@@ -525,11 +525,11 @@ namespace OPCUAClientEditor.Dialogs
                 uncheck_all2(node);
             }
         }
-        private void uncheck_all2(TreeNode e)
+        private void uncheck_all2(TreeNode parent)
         {
-            if (e != null)
+            if (parent != null)
             {
-                foreach (TreeNode node in e.Nodes)
+                foreach (TreeNode node in parent.Nodes)
                 {
                     node.Checked = false;
                     uncheck_all2(node);
@@ -575,147 +575,147 @@ namespace OPCUAClientEditor.Dialogs
         /// children, and variables (icon 2) produce rows. Methods (icon 3) produce nothing. The
         /// list is never null.
         /// </summary>
-        private List<TagIntegrationOpcUaItem> GetItemList(TreeNode e)
+        private List<TagIntegrationOpcUaItem> GetItemList(TreeNode treeNode)
         {
-            List<TagIntegrationOpcUaItem> t = new List<TagIntegrationOpcUaItem>();
+            List<TagIntegrationOpcUaItem> items = new List<TagIntegrationOpcUaItem>();
 
-            if ((e == null) || (this._tags == null))
+            if ((treeNode == null) || (this._tags == null))
             {
-                return t;
+                return items;
             }
-            string q = e.Tag?.ToString().Trim();
-            string w = e.Text.Trim();
+            string itemId = treeNode.Tag?.ToString().Trim();
+            string tagName = treeNode.Text.Trim();
 
-            if ((q == "fake"))
+            if ((itemId == "fake"))
             {
-                return t;
-            }
-
-            w = this.NameToValidTag(w, q);
-            if (w == null)
-            {
-                return t;
+                return items;
             }
 
-            w = this.ConvertStringIntoValidTagName(w);
+            tagName = this.NameToValidTag(tagName, itemId);
+            if (tagName == null)
+            {
+                return items;
+            }
+
+            tagName = this.ConvertStringIntoValidTagName(tagName);
 
             // An unbrowsed folder is browsed here first, so dropping or checking a folder that was
             // never expanded still collects its variables.
-            if (e.ImageIndex == 1 || e.ImageIndex == 0)
+            if (treeNode.ImageIndex == 1 || treeNode.ImageIndex == 0)
             {
-                if (e.Nodes.Count == 1)
+                if (treeNode.Nodes.Count == 1)
                 {
-                    if (e.Nodes[0].Tag != null)
+                    if (treeNode.Nodes[0].Tag != null)
                     {
-                        if (e.Nodes[0].Tag.ToString() == "fake")
+                        if (treeNode.Nodes[0].Tag.ToString() == "fake")
                         {
-                            this.RefineTreeNode(e);
+                            this.RefineTreeNode(treeNode);
                         }
                     }
                 }
 
-                foreach (TreeNode item in e.Nodes)
+                foreach (TreeNode item in treeNode.Nodes)
                 {
-                    t.AddRange(GetItemList(item));
+                    items.AddRange(GetItemList(item));
                 }
             }
             else
-            if (e.ImageIndex == 2 && !string.IsNullOrEmpty(q))
+            if (treeNode.ImageIndex == 2 && !string.IsNullOrEmpty(itemId))
             {
-                int k = 0;
+                int elementCount = 0;
 
                 string type;
-                if (q.Contains('['))
+                if (itemId.Contains('['))
                 {
-                    int j = q.IndexOf('[');
-                    type = this.GetOpcUaNodeDatatype(q.Substring(0, j), out k);
-                    // The tag already names a single element, so k is forced to 1 and exactly one
-                    // row is made, keeping q with its "[n]" suffix.
-                    k = 1;
+                    int j = itemId.IndexOf('[');
+                    type = this.GetOpcUaNodeDatatype(itemId.Substring(0, j), out elementCount);
+                    // The tag already names a single element, so elementCount is forced to 1 and exactly one
+                    // row is made, keeping itemId with its "[n]" suffix.
+                    elementCount = 1;
                 }
                 else
                 {
-                    type = this.GetOpcUaNodeDatatype(q, out k);
+                    type = this.GetOpcUaNodeDatatype(itemId, out elementCount);
                 }
-                string text = this.GetFolder(e);
-                if (k > 0)
+                string folder = this.GetFolder(treeNode);
+                if (elementCount > 0)
                 {
                     // Element rows take the element type, for example "Int32[]" becomes "Int32".
                     type = type.Replace("[]","");
-                    for (int j = 0; j < k; j++)
+                    for (int j = 0; j < elementCount; j++)
                     {
-                        // For q "ns=2;s=Arr" and k = 3, the items are "ns=2;s=Arr[0]" to "[2]",
+                        // For itemId "ns=2;s=Arr" and elementCount = 3, the items are "ns=2;s=Arr[0]" to "[2]",
                         // and the names are "Arr_0_" to "Arr_2_".
-                        string q2 = q.EndsWith(']') ? q : q + "[" + j.ToString() + "]";
-                        string w2 = w.EndsWith('_') ? w : w + "_" + j.ToString() + "_";
+                        string elementItemId = itemId.EndsWith(']') ? itemId : itemId + "[" + j.ToString() + "]";
+                        string elementTagName = tagName.EndsWith('_') ? tagName : tagName + "_" + j.ToString() + "_";
 
-                        w2 = this.NameToValidTag(w2, q2);
+                        elementTagName = this.NameToValidTag(elementTagName, elementItemId);
 
-                        if (w2 != null)
+                        if (elementTagName != null)
                         {
-                            TagIntegrationOpcUaItem r2 = new TagIntegrationOpcUaItem(w2, GetTypeNameByItem(type), q2, type, text);
-                            t.Add(r2);
-                            this._pending.Add(r2);
+                            TagIntegrationOpcUaItem elementTagItem = new TagIntegrationOpcUaItem(elementTagName, GetTypeNameByItem(type), elementItemId, type, folder);
+                            items.Add(elementTagItem);
+                            this._pending.Add(elementTagItem);
                         }
                     }
                 }
                 else
                 {
-                    TagIntegrationOpcUaItem r = new TagIntegrationOpcUaItem(w, GetTypeNameByItem(type), q, type, text);
-                    t.Add(r);
-                    this._pending.Add(r);
+                    TagIntegrationOpcUaItem tagItem = new TagIntegrationOpcUaItem(tagName, GetTypeNameByItem(type), itemId, type, folder);
+                    items.Add(tagItem);
+                    this._pending.Add(tagItem);
                 }
             }
 
-            return t;
+            return items;
         }
 
         /// <summary>
-        /// Returns null for an empty name, and when the name is taken case-insensitively and item q
+        /// Returns null for an empty name, and when the name is taken case-insensitively and the item
         /// is already in the grid or the rows being built, so the same item is not added twice. A taken name with a new
         /// item gets a numbered suffix.
         /// </summary>
-        private string NameToValidTag(string w, string q)
+        private string NameToValidTag(string tagName, string itemId)
         {
-            if (string.IsNullOrEmpty(w))
+            if (string.IsNullOrEmpty(tagName))
             {
                 return null;
             }
 
             if (this._tags == null)
             {
-                return w;
+                return tagName;
             }
 
-            TagIntegrationOpcUaItem TR = this.AllTags().FirstOrDefault(p => p.TagName.ToUpper() == w.ToUpper());
+            TagIntegrationOpcUaItem TR = this.AllTags().FirstOrDefault(p => p.TagName.ToUpper() == tagName.ToUpper());
 
             if (TR == null)
             {
-                return w;
+                return tagName;
             }
 
-            TR = this.AllTags().FirstOrDefault(p => p.Item == q);
+            TR = this.AllTags().FirstOrDefault(p => p.Item == itemId);
 
             if (TR != null)
             {
                 return null;
             }
 
-            return this.GetUniqueTagName(w);
+            return this.GetUniqueTagName(tagName);
         }
 
         /// <summary>
         /// Appends _1, _2 and so on until the name is free. For example, with "Temp" and "Temp_1"
         /// taken, the result is "Temp_2".
         /// </summary>
-        private string GetUniqueTagName(string w)
+        private string GetUniqueTagName(string tagName)
         {
             int i = 1;
-            string candidate = w;
+            string candidate = tagName;
 
             while (this.AllTags().Any(p => p.TagName == candidate))
             {
-                candidate = w + "_" + i.ToString();
+                candidate = tagName + "_" + i.ToString();
                 i++;
             }
             return candidate;
@@ -735,22 +735,22 @@ namespace OPCUAClientEditor.Dialogs
         /// Joins display names up to, but not including, the "Server UA" root. For example,
         /// "Objects\Device\Temp" on Windows.
         /// </summary>
-        private string GetFolder(System.Windows.Forms.TreeNode e)
+        private string GetFolder(System.Windows.Forms.TreeNode treeNode)
         {
-            if ((e == null))
+            if ((treeNode == null))
             {
                 return "";
             }
 
-            if ((e.Parent != null))
+            if ((treeNode.Parent != null))
             {
-                if (!(e.Parent.Text == "Server UA"))
+                if (!(treeNode.Parent.Text == "Server UA"))
                 {
-                    return this.GetFolder(e.Parent) + System.IO.Path.DirectorySeparatorChar + e.Text;
+                    return this.GetFolder(treeNode.Parent) + System.IO.Path.DirectorySeparatorChar + treeNode.Text;
                 }
             }
 
-            return e.Text;
+            return treeNode.Text;
         }
 
         /// <summary>
@@ -802,9 +802,9 @@ namespace OPCUAClientEditor.Dialogs
         /// Maps a .NET type name to a tag type. Any name not listed, including "", falls back to
         /// "Integer".
         /// </summary>
-        private string GetTypeNameByItem(string e)
+        private string GetTypeNameByItem(string typeName)
         {
-            switch (e)
+            switch (typeName)
             {
                 case "Int64":
                 case "UInt16":
@@ -967,29 +967,29 @@ namespace OPCUAClientEditor.Dialogs
         /// Builds a row for an existing tag. The tag type comes from the runtime tag unless that is
         /// a dummy, and otherwise stays "Integer". Returns null when the tag name is empty.
         /// </summary>
-        private TagIntegrationOpcUaItem? DTDataSet2TagItem(TagsListItem e, string i)
+        private TagIntegrationOpcUaItem? DTDataSet2TagItem(TagsListItem listItem, string variableType)
         {
-            string s = "Integer";
-            if ((e == null))
+            string tagType = "Integer";
+            if ((listItem == null))
             {
                 return null;
             }
 
-            if (string.IsNullOrEmpty(e.Tag))
+            if (string.IsNullOrEmpty(listItem.Tag))
             {
                 return null;
             }
 
-            ITag? d_tag = TagManager.GetRuntimeTagFromTagName(e.Tag) as ITag;
+            ITag? d_tag = TagManager.GetRuntimeTagFromTagName(listItem.Tag) as ITag;
             if (d_tag != null)
             {
                 if (!TagManager.IsDummyTag((Kernel.Tag.ITypeString)d_tag))
                 {
-                    s = ((Kernel.Tag.ITypeString)d_tag).StringType;
+                    tagType = ((Kernel.Tag.ITypeString)d_tag).StringType;
                 }
             }
 
-            return new TagIntegrationOpcUaItem(e.Tag, s, e.Item, i, "");
+            return new TagIntegrationOpcUaItem(listItem.Tag, tagType, listItem.Item, variableType, "");
         }
 
         private void btnOK_Click(object sender, System.Windows.RoutedEventArgs e)
