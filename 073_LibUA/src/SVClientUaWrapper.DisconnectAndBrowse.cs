@@ -18,49 +18,49 @@ namespace LibUA
 {
     public partial class SVClientUaWrapper
     {
-        private SecurityPolicy ParseSecurityPolicy(string e)
+        private SecurityPolicy ParseSecurityPolicy(string policyName)
         {
             // Matches by substring, so any name containing a known policy token maps to it;
             // unmatched, empty or unknown names fall back to None.
-            if (e.Contains("Basic256Sha256"))
+            if (policyName.Contains("Basic256Sha256"))
             {
                 return SecurityPolicy.Basic256Sha256;
             }
-            if (e.Contains("Basic128Rsa15"))
+            if (policyName.Contains("Basic128Rsa15"))
             {
                 return SecurityPolicy.Basic128Rsa15;
             }
             // Checked after the two longer names because both contain this substring; testing it
             // first would map a Basic256Sha256 name to Basic256.
-            if (e.Contains("Basic256"))
+            if (policyName.Contains("Basic256"))
             {
                 return SecurityPolicy.Basic256;
             }
             return SecurityPolicy.None;
         }
-        private void MarkTagsLostConnection(string e)
+        private void MarkTagsLostConnection(string nodeText)
         {
             if (lTagsMonitored != null)
             {
-                foreach (var i in lTagsMonitored)
+                foreach (var tag in lTagsMonitored)
                 {
-                    i.Quality.Value = (int)EnumQuality.NotConnected;
-                    var t = string.Format(StringTable.OPCUaClient_LostConnection_Tag, e, i.CommUri.Item, EnumQuality.NotConnected);
-                    RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.OPCUA_Client, t);
+                    tag.Quality.Value = (int)EnumQuality.NotConnected;
+                    var message = string.Format(StringTable.OPCUaClient_LostConnection_Tag, nodeText, tag.CommUri.Item, EnumQuality.NotConnected);
+                    RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.OPCUA_Client, message);
                 }
             }
         }
-        private void RestoreTagQualities(string e)
+        private void RestoreTagQualities(string nodeText)
         {
             if (lTagsMonitored != null)
             {
-                foreach (var t in lTagsMonitored)
+                foreach (var tag in lTagsMonitored)
                 {
                     // Only tags marked BadNotConnected by the lost-connection path are reset to
                     // Good; tags holding any other quality keep it.
-                    if (t.Quality.ValueInt == (int)EnumQuality.NotConnected)
+                    if (tag.Quality.ValueInt == (int)EnumQuality.NotConnected)
                     {
-                        t.Quality.Value = (int)EnumQuality.Good;
+                        tag.Quality.Value = (int)EnumQuality.Good;
                     }
                 }
             }

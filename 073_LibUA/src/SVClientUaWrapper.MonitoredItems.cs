@@ -29,7 +29,7 @@ namespace LibUA
 		/// Timer or manual callback: the state must be a List&lt;ITag&gt;, anything else ends the
 		/// call without reading.
 		/// </summary>
-		private void ReadTagValues(object e)
+		private void ReadTagValues(object state)
 		{
 			
 			Dictionary<ITag, string> lTagsRead = null;
@@ -41,7 +41,7 @@ namespace LibUA
 			// and logged, so consumers see the value as bad instead of stale.
 			if (!uaClient.IsConnected)
 			{
-				List<ITag> lTagsOffline = e as List<ITag>;
+				List<ITag> lTagsOffline = state as List<ITag>;
 
 				if (lTagsOffline == null)
 					return;
@@ -73,7 +73,7 @@ namespace LibUA
 			try
 			{
 
-				List<ITag> lTags = e as List<ITag>;
+				List<ITag> lTags = state as List<ITag>;
 
 				if (lTags == null)
 					return;
@@ -249,8 +249,8 @@ namespace LibUA
 		/// <summary>
 		/// Reads the root folder of the server when the client is connected
 		/// </summary>
-		/// <param name="e">Timer state (not used)</param>
-		private void KeepAliveCallback(object e)
+		/// <param name="state">Timer state (not used)</param>
+		private void KeepAliveCallback(object state)
 		{
 
 		    try

@@ -11,13 +11,13 @@ namespace LibUA
         /// Takes object so it fits a callback or thread-start signature; the argument must be an
         /// SVClientUaWrapper or the casts throw.
         /// </summary>
-        private static void ResubscribeClient(object e)
+        private static void ResubscribeClient(object client)
         {
-            bool isConnected = ((SVClientUaWrapper)e).IsConnected();
+            bool isConnected = ((SVClientUaWrapper)client).IsConnected();
             if (!isConnected)
             {
-                ((SVClientUaWrapper)e).CheckClient();
-                isConnected = ((SVClientUaWrapper)e).IsConnected();
+                ((SVClientUaWrapper)client).CheckClient();
+                isConnected = ((SVClientUaWrapper)client).IsConnected();
             }
             // If the reconnect attempt also failed, leave the client registered and do nothing
             // else.
@@ -34,7 +34,7 @@ namespace LibUA
             {
                 System.Threading.Monitor.Enter(local, ref lockTaken);
 
-                RegisteredClients.Remove((SVClientUaWrapper)e);
+                RegisteredClients.Remove((SVClientUaWrapper)client);
             }
             finally
             {
@@ -45,8 +45,8 @@ namespace LibUA
                 }
             }
 
-            ((SVClientUaWrapper)e).uaClient.lTagsMonitored = ((SVClientUaWrapper)e).lTagsMonitored;
-            ((SVClientUaWrapper)e).Subscribe(((SVClientUaWrapper)e).itemsToSubscribe, null);
+            ((SVClientUaWrapper)client).uaClient.lTagsMonitored = ((SVClientUaWrapper)client).lTagsMonitored;
+            ((SVClientUaWrapper)client).Subscribe(((SVClientUaWrapper)client).itemsToSubscribe, null);
         }
 
         public string GetServerUri()
