@@ -84,7 +84,7 @@ namespace Graphics
             PreviewMouseDown += OnMouseButtonPressed;
             PreviewMouseMove += OnMouseMoveHitTest;
             PreviewKeyUp += HandleKeyUp;
-            LocationChanged += A0WaxaTkAJ;
+            LocationChanged += GDRuntimeView_LocationChanged;
             Closed += GDRuntimeView_Closed;
             SizeChanged += GDRuntimeView_SizeChanged;
         }
@@ -168,27 +168,11 @@ namespace Graphics
                 window.Show();
         }
 
-        /// <summary>The stored screen's parameters applied on the first load (OpenGraphic).</summary>
-        private void ttDaOYafJv(Window window, Dictionary<string, object> parameters) => OpenGraphic(window, parameters);
-
         /// <summary>The dock host of a docked runtime window; a window of this version has none.</summary>
         private Xceed.Wpf.AvalonDock.DockingManager winHost;
 
-        /// <summary>Unregisters an object of the document (Dispose).</summary>
-        private void nefaf3gKE7(IGraphicObject item) => UnRegisterGraphicObject(item);
-
-        /// <summary>Clears the canvas on its own thread (Dispose).</summary>
-        private void Cbra3g7JQO() => ClearPresentationCanvas();
-
-        /// <summary>Source of the system-command hook of a dialog window.</summary>
-        private HwndSource RityLmOQP4
-        {
-            get => _InteropSource2;
-            set => _InteropSource2 = value;
-        }
-
         /// <summary>The window's position is kept as the one a cached window is shown at again.</summary>
-        private void A0WaxaTkAJ(object sender, EventArgs e)
+        private void GDRuntimeView_LocationChanged(object sender, EventArgs e)
         {
             if (WindowState != WindowState.Normal)
                 return;
@@ -197,7 +181,7 @@ namespace Graphics
         }
 
         /// <summary>Closing: dialogs and frameless windows cannot be closed by the user; otherwise the window is closing.</summary>
-        private void dxHaTifEJD(object sender, CancelEventArgs e)
+        private void GDRuntimeView_Closing(object sender, CancelEventArgs e)
         {
             GControlLibrary_Closing(sender, e);
             IsClosing = !e.Cancel;

@@ -124,7 +124,7 @@ namespace Graphics
                     {
                         var dict = dialogProperties;
                         foreach (var kvp in dict)
-                            ttDaOYafJv(kvp.Key, kvp.Value);
+                            OpenGraphic(kvp.Key, kvp.Value);
                     }
                     dialogProperties = null;
                 }
@@ -144,9 +144,9 @@ namespace Graphics
                 {
                     // Only a window shown as a dialog gets the system-command hook that records
                     // user interaction.
-                    RityLmOQP4 = HwndSource.FromHwnd(new WindowInteropHelper(this).Handle);
+                    commandHwndSource = HwndSource.FromHwnd(new WindowInteropHelper(this).Handle);
                     commandHook = new HwndSourceHook(HandleSystemCommand);
-                    RityLmOQP4.AddHook(commandHook);
+                    commandHwndSource.AddHook(commandHook);
                 }
 
                 ProcessAsync();

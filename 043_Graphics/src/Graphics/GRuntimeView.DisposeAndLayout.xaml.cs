@@ -27,13 +27,13 @@ public partial class GRuntimeView : Window, IGWindow
 
             if (disposing)
             {
-                // Each item of the document is passed to nefaf3gKE7 here, while the document is
+                // Each item of the document is passed to UnRegisterGraphicObject here, while the document is
                 // still alive; the document itself is disposed only near the end.
                 if (document != null)
                 {
                     foreach (IGraphicObject item in document.Items)
                     {
-                        nefaf3gKE7(item);
+                        UnRegisterGraphicObject(item);
                     }
                 }
 
@@ -51,16 +51,16 @@ public partial class GRuntimeView : Window, IGWindow
                     hwndSource = null;
                 }
 
-                if (RityLmOQP4 != null)
+                if (commandHwndSource != null)
                 {
                     if (commandHook != null)
                     {
-                        RityLmOQP4.RemoveHook(commandHook);
+                        commandHwndSource.RemoveHook(commandHook);
                         commandHook = null;
                     }
 
-                    RityLmOQP4.Dispose();
-                    RityLmOQP4 = null;
+                    commandHwndSource.Dispose();
+                    commandHwndSource = null;
                 }
 
                 if (graphicObjects != null)
@@ -85,7 +85,7 @@ public partial class GRuntimeView : Window, IGWindow
                 PreviewMouseDown -= OnMouseButtonPressed;
                 PreviewMouseMove -= OnMouseMoveHitTest;
                 PreviewKeyUp -= HandleKeyUp;
-                LocationChanged -= A0WaxaTkAJ;
+                LocationChanged -= GDRuntimeView_LocationChanged;
 
                 if (hotKeyBindings != null)
                 {
@@ -116,7 +116,7 @@ public partial class GRuntimeView : Window, IGWindow
                 if (presentationCanvas != null)
                 {
                     // Canvas children can only be changed on the canvas's dispatcher thread; from
-                    // any other thread the work is handed to Cbra3g7JQO through Dispatcher.Invoke,
+                    // any other thread the work is handed to ClearPresentationCanvas through Dispatcher.Invoke,
                     // which blocks until it finishes.
                     if (presentationCanvas.Dispatcher.CheckAccess())
                     {
@@ -125,7 +125,7 @@ public partial class GRuntimeView : Window, IGWindow
                     }
                     else
                     {
-                        Dispatcher.Invoke(new Action(Cbra3g7JQO));
+                        Dispatcher.Invoke(new Action(ClearPresentationCanvas));
                     }
                 }
 
@@ -203,7 +203,7 @@ public partial class GRuntimeView : Window, IGWindow
 
             isInitialized = true;
 
-            Closing += dxHaTifEJD;
+            Closing += GDRuntimeView_Closing;
 
             presentationCanvas = new Canvas();
             LoadingWait = new LoadingWait();

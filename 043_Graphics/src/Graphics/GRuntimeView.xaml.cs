@@ -115,7 +115,7 @@ namespace Graphics
      
         
         HwndSource? hwndSource;
-        HwndSource? _InteropSource2;
+        HwndSource? commandHwndSource;
         HwndSourceHook? hwndHook;        //Variáveis hook de ações extra
         HwndSourceHook? commandHook;
 
