@@ -8,8 +8,5 @@ namespace Graphics
         // reads them.
         private bool wecMlfTiol;
         private bool isFormLoading;
-
-        // Obfuscated name of the reference-counted tag subscription used by LoadTagProperty.
-        private void sYwM1gOXry(ITagProperty tagProperty) => SubscribeTagProperty(tagProperty);
     }
 }

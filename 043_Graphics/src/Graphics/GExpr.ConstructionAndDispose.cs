@@ -126,7 +126,7 @@ namespace Graphics
         return; 
       }
 
-      sYwM1gOXry(tagProperty);
+      SubscribeTagProperty(tagProperty);
 
     }
     #endregion
