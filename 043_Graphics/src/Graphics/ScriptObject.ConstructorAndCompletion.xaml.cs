@@ -67,7 +67,7 @@ public partial class ScriptObject : UserControl, ITextEditor, INotifyPropertyCha
     {
         scriptTabItems = new List<TabItem>();
         otherTabItems = new List<TabItem>();
-        xei9TvRTEY = "";
+        currentText = "";
         oldTextValue = "";
         delimiters = new[] { ' ', '+', '-', '*', '/', '(', ')', ';', '\r', '\n', '\t', '!' };
         canFireSelectionChangedValue = true;
@@ -124,7 +124,7 @@ public partial class ScriptObject : UserControl, ITextEditor, INotifyPropertyCha
 
     private void OnCompletionComplete(string text)
     {
-        xei9TvRTEY = text;
+        currentText = text;
     }
 
     /// <summary>

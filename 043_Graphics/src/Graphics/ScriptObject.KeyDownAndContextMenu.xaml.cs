@@ -40,7 +40,7 @@ namespace Graphics
                 {
                     // For Ctrl+V and Ctrl+X, the document text is captured as it stands before the
                     // paste or cut changes it.
-                    this.xei9TvRTEY = (sender as ICSharpCode.AvalonEdit.Editing.TextArea).Document.Text;
+                    this.currentText = (sender as ICSharpCode.AvalonEdit.Editing.TextArea).Document.Text;
                 }
 
                 if ((e.Key == System.Windows.Input.Key.Z) && (System.Windows.Input.Keyboard.Modifiers == System.Windows.Input.ModifierKeys.Control))

@@ -48,7 +48,7 @@ namespace Graphics
                     // not overwrite it until hasSnapshot is cleared.
                     if (!hasSnapshot)
                     {
-                        xei9TvRTEY = (sender as ICSharpCode.AvalonEdit.TextEditor).Document.Text;
+                        currentText = (sender as ICSharpCode.AvalonEdit.TextEditor).Document.Text;
                         hasSnapshot = true;
                     }
                 }
@@ -202,7 +202,7 @@ namespace Graphics
 
             // Switching to a view script tab records that tab's text, replacing any earlier
             // snapshot without touching hasSnapshot.
-            xei9TvRTEY = oEditor.Document.Text;
+            currentText = oEditor.Document.Text;
         }
 
         #endregion
