@@ -27,7 +27,7 @@ namespace Graphics
     {
         /// <summary>
         /// Returns the script lines for one object, with any children first. Each object that
-        /// reaches the end is recorded in cUAMssThMA and pushed onto Window.listObjects.
+        /// reaches the end is recorded in RegexObjects and pushed onto Window.listObjects.
         /// </summary>
         private string BuildObjectScript(IGraphicObject obj)
         {
@@ -396,13 +396,13 @@ namespace Graphics
 
             // The lookup is keyed by control type. Each value lists object names joined by '|', so
             // two buttons give "Btn1|Btn2".
-            if (!cUAMssThMA.ContainsKey(objectKey))
+            if (!RegexObjects.ContainsKey(objectKey))
             {
-                cUAMssThMA.Add(objectKey, obj.Name.Text);
+                RegexObjects.Add(objectKey, obj.Name.Text);
             }
             else
             {
-                cUAMssThMA[objectKey] = cUAMssThMA[objectKey] + "|" + obj.Name.Text;
+                RegexObjects[objectKey] = RegexObjects[objectKey] + "|" + obj.Name.Text;
             }
 
             scriptAux2 = "";

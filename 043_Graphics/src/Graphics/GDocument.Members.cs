@@ -63,8 +63,6 @@ namespace Graphics
         [Browsable(false)]
         public Dictionary<string, string> RegexObjects { get; } = new Dictionary<string, string>();
 
-        private Dictionary<string, string> cUAMssThMA => RegexObjects;
-
         /// <summary>Raised when the editor's view must follow a new window size.</summary>
         public event Action WindowResizeEvent;
 
