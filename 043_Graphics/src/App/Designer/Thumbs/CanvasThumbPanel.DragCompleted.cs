@@ -68,7 +68,7 @@ namespace App.Designer.Thumbs
             // that are not polygons or polylines.
             if (group == null || !(GraphicObject is GPolygon || GraphicObject is GPolyLine))
             {
-                ((AbstractGObjectWithPoints)GraphicObject).UpdateLocationAndSize(CurrentLeft, LfR810Regf, true);
+                ((AbstractGObjectWithPoints)GraphicObject).UpdateLocationAndSize(CurrentLeft, CurrentTop, true);
                 UpdatePointTransform(((AbstractGObjectWithPoints)GraphicObject).Points[PointIndex]);
             }
 

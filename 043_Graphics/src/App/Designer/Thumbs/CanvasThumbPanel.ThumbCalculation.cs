@@ -18,7 +18,7 @@ namespace App.Designer.Thumbs
         private void CalculateThumb()
         {
             CurrentLeft = ((GLocation)SavedLocation)._Left;
-            LfR810Regf = ((GLocation)SavedLocation)._Top;
+            CurrentTop = ((GLocation)SavedLocation)._Top;
 
             //check for flipping or Rotation
             bool bChangedTop = (OriginTop != ((AbstractGObjectWithPoints)GraphicObject).getTop());
@@ -167,7 +167,7 @@ namespace App.Designer.Thumbs
 
         private void ShiftForRotation(double diffH, double diffT)
         {
-            LfR810Regf -= diffT * Math.Cos(-RotationAngle);
+            CurrentTop -= diffT * Math.Cos(-RotationAngle);
 
             CurrentLeft = CurrentLeft - diffT * Math.Sin(-RotationAngle);
 
@@ -181,7 +181,7 @@ namespace App.Designer.Thumbs
 
         private void ShiftOrigin(double diffW, double diffL)
         {
-            LfR810Regf -= diffL * Math.Sin(RotationAngle);
+            CurrentTop -= diffL * Math.Sin(RotationAngle);
             CurrentLeft = CurrentLeft - diffL * Math.Cos(RotationAngle);
 
             if(ShapeTranslate ==null)

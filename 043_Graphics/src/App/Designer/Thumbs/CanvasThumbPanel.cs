@@ -55,7 +55,6 @@ namespace App.Designer.Thumbs
         double WidthDelta;
         double CurrentLeft;
         double CurrentTop;
-        double LfR810Regf { get => CurrentTop; set => CurrentTop = value; }
         public object ExtraData;
         object PendingValue;
         object ShapeTranslate;
