@@ -8,7 +8,7 @@ namespace RemovePointUndo
   using Graphics.Objects;
   using Graphics.Objects.Properties;
   using Memento;
-  using UnEFSVLv6LWbHYot1bqP;
+  using PointAddMementos;
   using WPFHelpers;
 
   /// <summary>

@@ -3,7 +3,7 @@ using Graphics.Objects;
 
 using Memento;
 
-namespace BWGIaQLqxvJUavBnQ5oq
+namespace UserObjectBackgroundMementos
 {
     /// <summary>
     /// Undo step that puts a saved background brush back on a top-level object or on a named child

@@ -3,7 +3,7 @@ using Graphics.Mementos;
 using Graphics.Objects.Properties;
 using Memento;
 
-namespace bm8v76zQhbSivArL1Z8
+namespace DocHorizontalScrollMementos
 {
     /// <summary>
     /// Изменено положение горизонтального скролла

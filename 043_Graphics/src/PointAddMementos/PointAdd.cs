@@ -1,4 +1,4 @@
-namespace UnEFSVLv6LWbHYot1bqP
+namespace PointAddMementos
 {
   using System.Collections.Generic;
   using System.Windows;

@@ -6,7 +6,7 @@ using Graphics.Objects.ChartObjects;
 using Graphics.Objects.Properties;
 using Memento;
 
-namespace VAue5hLT30OuR57fXOpE
+namespace ShowCategoriesAsIntMementos
 {
 	/// <summary>
 	/// memento class that stores the state of a specified object and can restore it later

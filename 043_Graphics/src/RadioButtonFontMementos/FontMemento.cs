@@ -4,7 +4,7 @@ using Graphics.Objects.Properties;
 using Memento;
 using System.Collections.Generic;
 
-namespace zetqQCLARAYsSjjkLkoV
+namespace RadioButtonFontMementos
 {
     /// <summary>
     /// Undo step for a radio button's font: family, size, style, weight and text decorations, all

@@ -4,7 +4,7 @@ using Graphics.Objects.Properties;
 using Memento;
 using System.Collections.Generic;
 
-namespace nY42ugLAKb5xiWYg4pcn
+namespace EventFilterMementos
 {
     /// <summary>
     /// Undo record for the alarm's event filter. It restores only the inner EventsFilter collection

@@ -3,7 +3,7 @@ using Graphics.Objects;
 using Graphics.Objects.Properties;
 using SWTB.SymbolFactory.API;
 using System.Collections.Generic;
-namespace iF83tTLBmkGqOomQwkPi {
+namespace MultiTagViewerFontMementos {
 	/// <summary>
 	/// Undo/redo step for a multi-tag viewer's font. Restoring applies the saved font and returns a
 	/// step holding the font it replaced, so undo and redo alternate through the same type.
