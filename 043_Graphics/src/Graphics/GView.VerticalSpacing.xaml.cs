@@ -20,7 +20,7 @@ namespace Graphics
         /// </summary>
         private void DecreaseVerticalSpacing(IGraphicObject oGraphicObject)
         {
-            double num = 0.0;
+            double dHeightSelectedObjects = 0.0;
             List<IGraphicObject> oGraphicObjectList = new List<IGraphicObject>();
             foreach (IGraphicObject oBefore in GetObjectsToAlignResizeOrSpacing())
             {
@@ -35,31 +35,31 @@ namespace Graphics
                 }
                 oGraphicObjectList.Insert(n, oBefore);
                 // Sum of all heights, so the space left over for gaps is the span minus this.
-                num += oBefore.Size._Height;
+                dHeightSelectedObjects += oBefore.Size._Height;
             }
             double top = System.Linq.Enumerable.First<IGraphicObject>(oGraphicObjectList).Location._Top;
             // Example: tops 0, 50 and 100, each 20 high. Span 120, heights 60, two gaps of 30
             // each, minus 10 gives 20.
-            double num1 = (System.Linq.Enumerable.Last<IGraphicObject>(oGraphicObjectList).Location._Top + System.Linq.Enumerable.Last<IGraphicObject>(oGraphicObjectList).Size._Height - top - num) / (double)(this.m_oSelectedObjects.Count - 1) - 10.0;
+            double dSpacing = (System.Linq.Enumerable.Last<IGraphicObject>(oGraphicObjectList).Location._Top + System.Linq.Enumerable.Last<IGraphicObject>(oGraphicObjectList).Size._Height - top - dHeightSelectedObjects) / (double)(this.m_oSelectedObjects.Count - 1) - 10.0;
             // Clamped so the objects are never stacked into each other.
-            if (num1 < 0.0)
-                num1 = 0.0;
+            if (dSpacing < 0.0)
+                dSpacing = 0.0;
             // Running bottom edge. Each later object is placed relative to the one above it.
-            double num2 = System.Linq.Enumerable.First<IGraphicObject>(oGraphicObjectList).Location._Top + System.Linq.Enumerable.First<IGraphicObject>(oGraphicObjectList).Size._Height;
+            double dTopMax = System.Linq.Enumerable.First<IGraphicObject>(oGraphicObjectList).Location._Top + System.Linq.Enumerable.First<IGraphicObject>(oGraphicObjectList).Size._Height;
             // The moves are grouped so one undo restores every object.
             this.m_oUndoRedoHistory.BeginCompoundDo();
             foreach (IGraphicObject oGraphicObject2 in oGraphicObjectList)
             {
                 if (oGraphicObject2 != System.Linq.Enumerable.First<IGraphicObject>(oGraphicObjectList))
                 {
-                    double num3 = num2 + num1;
+                    double dTop = dTopMax + dSpacing;
                     // Point-based objects move through their Location. Other objects move through
                     // their canvas position.
                     if (oGraphicObject2 is AbstractGObjectWithPoints)
-                        oGraphicObject2.Location._Top = num3;
+                        oGraphicObject2.Location._Top = dTop;
                     else
-                        Canvas.SetTop((UIElement)oGraphicObject2.Component, num3);
-                    num2 = num3 + oGraphicObject2.Size._Height;
+                        Canvas.SetTop((UIElement)oGraphicObject2.Component, dTop);
+                    dTopMax = dTop + oGraphicObject2.Size._Height;
                 }
             }
             this.m_oUndoRedoHistory.EndCompoundDo();
@@ -82,19 +82,19 @@ namespace Graphics
                 }
                 oGraphicObjectList.Insert(n, oBefore);
             }
-            double num1 = 0.0;
-            double num2 = System.Linq.Enumerable.First<IGraphicObject>(oGraphicObjectList).Location._Top + System.Linq.Enumerable.First<IGraphicObject>(oGraphicObjectList).Size._Height;
+            double dSpacing = 0.0;
+            double dTopMax = System.Linq.Enumerable.First<IGraphicObject>(oGraphicObjectList).Location._Top + System.Linq.Enumerable.First<IGraphicObject>(oGraphicObjectList).Size._Height;
             this.m_oUndoRedoHistory.BeginCompoundDo();
             foreach (IGraphicObject oGraphicObject1 in oGraphicObjectList)
             {
                 if (oGraphicObject1 != System.Linq.Enumerable.First<IGraphicObject>(oGraphicObjectList))
                 {
-                    double num3 = num2 + num1;
+                    double dTop = dTopMax + dSpacing;
                     if (oGraphicObject1 is AbstractGObjectWithPoints)
-                        oGraphicObject1.Location._Top = num3;
+                        oGraphicObject1.Location._Top = dTop;
                     else
-                        Canvas.SetTop((UIElement)oGraphicObject1.Component, num3);
-                    num2 = num3 + oGraphicObject1.Size._Height;
+                        Canvas.SetTop((UIElement)oGraphicObject1.Component, dTop);
+                    dTopMax = dTop + oGraphicObject1.Size._Height;
                 }
             }
             this.m_oUndoRedoHistory.EndCompoundDo();
@@ -104,19 +104,19 @@ namespace Graphics
         private void AlignBottoms(IGraphicObject oGraphicObject)
         {
             // The bottom edge of the given object is the target. That object itself is not moved.
-            double num1 = oGraphicObject.Location._Top + oGraphicObject.Size._Height;
+            double bottom = oGraphicObject.Location._Top + oGraphicObject.Size._Height;
             this.m_oUndoRedoHistory.BeginCompoundDo();
             foreach (IGraphicObject oGraphicObject1 in GetObjectsToAlignResizeOrSpacing())
             {
                 if (oGraphicObject1 != oGraphicObject)
                 {
-                    double num2 = oGraphicObject1.Size._Height;
+                    double height = oGraphicObject1.Size._Height;
                     // Top is set to target minus own height, so only the position changes and the
                     // size stays the same.
                     if (oGraphicObject1 is AbstractGObjectWithPoints)
-                        oGraphicObject1.Location._Top = num1 - num2;
+                        oGraphicObject1.Location._Top = bottom - height;
                     else
-                        Canvas.SetTop((UIElement)oGraphicObject1.Component, num1 - num2);
+                        Canvas.SetTop((UIElement)oGraphicObject1.Component, bottom - height);
                 }
             }
             this.m_oUndoRedoHistory.EndCompoundDo();
