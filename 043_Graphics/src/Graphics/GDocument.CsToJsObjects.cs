@@ -115,10 +115,10 @@ namespace Graphics
         public string FormatScreenTag(string screenTag)
         {
             // Initialize a string variable to store the first part of the screen tag
-            string str1 = "";
+            string prefix = "";
 
             // Initialize a string variable to store the second part of the screen tag
-            string str2 = "";
+            string suffix = "";
 
             // Find the index of the '.' character in the screenTag
             int dotIndex = screenTag.IndexOf(".");
@@ -149,21 +149,21 @@ namespace Graphics
             else
             {
                 // If neither '[' nor '.' is found, the whole screen tag is the first part
-                str1 = screenTag;
+                prefix = screenTag;
             }
 
             if (endIndex != -1)
             {
                 // Extract the portion of the screenTag before the end index and from the end index on
-                str1 = screenTag.Substring(0, endIndex);
+                prefix = screenTag.Substring(0, endIndex);
                 // Everything from the first separator on is upper-cased, the prefix keeps its
                 // case. Example: "Pump1.level[0]" gives "Pump1#.LEVEL[0]"; "Pump1" with no
                 // separator gives "Pump1#".
-                str2 = screenTag.Substring(endIndex);
+                suffix = screenTag.Substring(endIndex);
             }
 
             // Return the concatenated result
-            return str1 + "#" + str2.ToUpper();
+            return prefix + "#" + suffix.ToUpper();
         }
 
 

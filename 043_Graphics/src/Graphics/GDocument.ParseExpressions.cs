@@ -101,17 +101,17 @@ namespace Graphics
             StringBuilder stringBuilder = new StringBuilder();
             string commentToken = "//";
             // An empty or null script yields no lines, so the first pass appends nothing.
-            string[] array = !string.IsNullOrEmpty(code) ? code.Split('\n') : new string[0];
-            bool flag = false;
-            for (int i = 0; i < array.Length; i++)
+            string[] lines = !string.IsNullOrEmpty(code) ? code.Split('\n') : new string[0];
+            bool inBlockComment = false;
+            for (int i = 0; i < lines.Length; i++)
             {
-                string text = array[i];
-                if (!flag)
+                string text = lines[i];
+                if (!inBlockComment)
                 {
-                    int num = LogicalHelper.GetCommentIndex(text, commentToken);
-                    if (num != -1)
+                    int commentIndex = LogicalHelper.GetCommentIndex(text, commentToken);
+                    if (commentIndex != -1)
                     {
-                        stringBuilder.Append(text.Substring(0, num) + "\n");
+                        stringBuilder.Append(text.Substring(0, commentIndex) + "\n");
                     }
                     else if (text.Contains("/*"))
                     {
@@ -124,7 +124,7 @@ namespace Graphics
                         else
                         {
                             stringBuilder.Append(text.Substring(0, open) + "\n");
-                            flag = true;
+                            inBlockComment = true;
                         }
                     }
                     else
@@ -135,37 +135,37 @@ namespace Graphics
                 else if (text.Contains("*/"))
                 {
                     stringBuilder.Append(text.Substring(text.IndexOf("*/") + 2, text.Length - text.IndexOf("*/") - 2) + "\n");
-                    flag = false;
+                    inBlockComment = false;
                 }
             }
             code = stringBuilder.ToString();
-            string[] array2 = code.Split('\n');
-            int num2 = array2.Length;
-            StringBuilder stringBuilder2 = new StringBuilder();
-            bool flag2 = false;
-            for (int j = 0; j < num2; j++)
+            string[] strippedLines = code.Split('\n');
+            int lineCount = strippedLines.Length;
+            StringBuilder parsedCode = new StringBuilder();
+            bool inComment = false;
+            for (int j = 0; j < lineCount; j++)
             {
-                string line = LogicalUnit.ProcessLineComments(array2[j], ref flag2);
-                stringBuilder2.Append(this.ParseLineWithScreenTagCalls(line, j, ref tags, ref screenTagCalls, 0, false, isMTVModel, floatToString) + "\n");
+                string line = LogicalUnit.ProcessLineComments(strippedLines[j], ref inComment);
+                parsedCode.Append(this.ParseLineWithScreenTagCalls(line, j, ref tags, ref screenTagCalls, 0, false, isMTVModel, floatToString) + "\n");
             }
-            return stringBuilder2.ToString();
+            return parsedCode.ToString();
         }
 
         private string StripCastCalls(string code)
         {
-            string text = "Cast(";
-            string text3 = code;
-            while (text3.Contains(text))
+            string castPrefix = "Cast(";
+            string result = code;
+            while (result.Contains(castPrefix))
             {
-                int num = text3.IndexOf(text) + text.Length;
-                int num2 = text3.IndexOf(",", num);
+                int argStart = result.IndexOf(castPrefix) + castPrefix.Length;
+                int commaIndex = result.IndexOf(",", argStart);
                 // The wrapper is removed up to the first ")" after the first comma. "Cast(x, int)"
                 // becomes "x".
-                int num3 = text3.IndexOf(")", num2) + 1;
-                string text2 = text3.Substring(num, num2 - num);
-                text3 = text3.Substring(0, num - text.Length) + text2 + text3.Substring(num3);
+                int callEnd = result.IndexOf(")", commaIndex) + 1;
+                string argument = result.Substring(argStart, commaIndex - argStart);
+                result = result.Substring(0, argStart - castPrefix.Length) + argument + result.Substring(callEnd);
             }
-            return text3;
+            return result;
         }
     }
 }
