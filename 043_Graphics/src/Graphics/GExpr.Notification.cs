@@ -75,28 +75,28 @@ namespace Graphics
                 // Lock-free add: the combined delegate is swapped in only if the field still holds
                 // the snapshot; otherwise the loop retries with the newer value, so concurrent
                 // subscribers are not lost.
-                PropertyChangedEventHandler propertyChangedEventHandler = propertyChanged;
-                PropertyChangedEventHandler propertyChangedEventHandler2;
+                PropertyChangedEventHandler current = propertyChanged;
+                PropertyChangedEventHandler snapshot;
                 do
                 {
-                    propertyChangedEventHandler2 = propertyChangedEventHandler;
-                    PropertyChangedEventHandler value2 = (PropertyChangedEventHandler)Delegate.Combine(propertyChangedEventHandler2, value);
-                    propertyChangedEventHandler = Interlocked.CompareExchange(ref propertyChanged, value2, propertyChangedEventHandler2);
+                    snapshot = current;
+                    PropertyChangedEventHandler combined = (PropertyChangedEventHandler)Delegate.Combine(snapshot, value);
+                    current = Interlocked.CompareExchange(ref propertyChanged, combined, snapshot);
                 }
-                while (propertyChangedEventHandler != propertyChangedEventHandler2);
+                while (current != snapshot);
             }
             remove
             {
                 // Same compare-and-swap retry as add, using Delegate.Remove instead of Combine.
-                PropertyChangedEventHandler propertyChangedEventHandler = propertyChanged;
-                PropertyChangedEventHandler propertyChangedEventHandler2;
+                PropertyChangedEventHandler current = propertyChanged;
+                PropertyChangedEventHandler snapshot;
                 do
                 {
-                    propertyChangedEventHandler2 = propertyChangedEventHandler;
-                    PropertyChangedEventHandler value2 = (PropertyChangedEventHandler)Delegate.Remove(propertyChangedEventHandler2, value);
-                    propertyChangedEventHandler = Interlocked.CompareExchange(ref propertyChanged, value2, propertyChangedEventHandler2);
+                    snapshot = current;
+                    PropertyChangedEventHandler remaining = (PropertyChangedEventHandler)Delegate.Remove(snapshot, value);
+                    current = Interlocked.CompareExchange(ref propertyChanged, remaining, snapshot);
                 }
-                while (propertyChangedEventHandler != propertyChangedEventHandler2);
+                while (current != snapshot);
             }
         }
 
@@ -129,8 +129,8 @@ namespace Graphics
 
         public void UnregisterOnAcceptExpressionValueEvent(AcceptExpressionValueHandler handler)
         {
-            bool flag = acceptExpressionValueHandler == null;
-            if (!flag)
+            bool noHandlers = acceptExpressionValueHandler == null;
+            if (!noHandlers)
             {
                 Delegate[] invocationList = acceptExpressionValueHandler.GetInvocationList();
 
@@ -140,8 +140,8 @@ namespace Graphics
                     Delegate @delegate = invocationList[i];
                     // Matches on the method only, not the target, so a handler with the same
                     // method on another instance is removed too.
-                    bool flag2 = @delegate.Method == handler.Method;
-                    if (flag2)
+                    bool sameMethod = @delegate.Method == handler.Method;
+                    if (sameMethod)
                     {
                         AcceptExpressionValueEvent -= (AcceptExpressionValueHandler)@delegate;
                     }
@@ -182,10 +182,10 @@ namespace Graphics
             if (propertyChanged != null)
             {
                 Delegate[] invocationList = propertyChanged.GetInvocationList();
-                int num = 0;
-                while (num < invocationList.Length)
+                int i = 0;
+                while (i < invocationList.Length)
                 {
-                    Delegate @delegate = invocationList[num];
+                    Delegate @delegate = invocationList[i];
                     // Compares methods only, so handlers from other instances that share the
                     // method are removed as well.
                     if (@delegate.Method == handler.Method)
@@ -193,7 +193,7 @@ namespace Graphics
                         PropertyChanged -= (PropertyChangedEventHandler)@delegate;
                     }
 
-                    num++;
+                    i++;
                 }
             }
         }
@@ -202,27 +202,27 @@ namespace Graphics
         {
             add
             {
-                PropertyChangingEventHandler propertyChangingEventHandler = propertyChanging;
-                PropertyChangingEventHandler propertyChangingEventHandler2;
+                PropertyChangingEventHandler current = propertyChanging;
+                PropertyChangingEventHandler snapshot;
                 do
                 {
-                    propertyChangingEventHandler2 = propertyChangingEventHandler;
-                    PropertyChangingEventHandler value2 = (PropertyChangingEventHandler)Delegate.Combine(propertyChangingEventHandler2, value);
-                    propertyChangingEventHandler = Interlocked.CompareExchange(ref propertyChanging, value2, propertyChangingEventHandler2);
+                    snapshot = current;
+                    PropertyChangingEventHandler combined = (PropertyChangingEventHandler)Delegate.Combine(snapshot, value);
+                    current = Interlocked.CompareExchange(ref propertyChanging, combined, snapshot);
                 }
-                while (propertyChangingEventHandler != propertyChangingEventHandler2);
+                while (current != snapshot);
             }
             remove
             {
-                PropertyChangingEventHandler propertyChangingEventHandler = propertyChanging;
-                PropertyChangingEventHandler propertyChangingEventHandler2;
+                PropertyChangingEventHandler current = propertyChanging;
+                PropertyChangingEventHandler snapshot;
                 do
                 {
-                    propertyChangingEventHandler2 = propertyChangingEventHandler;
-                    PropertyChangingEventHandler value2 = (PropertyChangingEventHandler)Delegate.Remove(propertyChangingEventHandler2, value);
-                    propertyChangingEventHandler = Interlocked.CompareExchange(ref propertyChanging, value2, propertyChangingEventHandler2);
+                    snapshot = current;
+                    PropertyChangingEventHandler remaining = (PropertyChangingEventHandler)Delegate.Remove(snapshot, value);
+                    current = Interlocked.CompareExchange(ref propertyChanging, remaining, snapshot);
                 }
-                while (propertyChangingEventHandler != propertyChangingEventHandler2);
+                while (current != snapshot);
             }
         }
 
@@ -249,16 +249,16 @@ namespace Graphics
 
         public void UnregisterOnPropertyChanging(PropertyChangingEventHandler handler)
         {
-            bool flag = propertyChanging == null;
-            if (!flag)
+            bool noHandlers = propertyChanging == null;
+            if (!noHandlers)
             {
                 Delegate[] invocationList = propertyChanging.GetInvocationList();
                 int i;
                 for (i = 0; i < invocationList.Length; i++)
                 {
                     Delegate @delegate = invocationList[i];
-                    bool flag2 = @delegate.Method == handler.Method;
-                    if (flag2)
+                    bool sameMethod = @delegate.Method == handler.Method;
+                    if (sameMethod)
                     {
                         PropertyChanging -= (PropertyChangingEventHandler)@delegate;
                     }
