@@ -29,10 +29,10 @@ public partial class ScriptObject : UserControl, ITextEditor, INotifyPropertyCha
         {
             if (value == null) return;
             if (lastObjTabItem == value) return;
-            var i1 = value.Name;
-            if (i1 == "tabItemSCR_OnOpen") return;
-            if (i1 == "tabItemSCR_OnWhile") return;
-            if (i1 == "tabItemSCR_OnClose") return;
+            var tabName = value.Name;
+            if (tabName == "tabItemSCR_OnOpen") return;
+            if (tabName == "tabItemSCR_OnWhile") return;
+            if (tabName == "tabItemSCR_OnClose") return;
             lastObjTabItem = value;
         }
     }

@@ -43,11 +43,11 @@ namespace Graphics
                     oldTextValue = currentText;
                 }
 
-                int num = textArea.Caret.Line;
-                ICSharpCode.AvalonEdit.Document.DocumentLine documentLine = textArea.Document.Lines[num - 1];
+                int caretLine = textArea.Caret.Line;
+                ICSharpCode.AvalonEdit.Document.DocumentLine documentLine = textArea.Document.Lines[caretLine - 1];
                 string lineText = currentText.Substring(documentLine.Offset, documentLine.Length);
-                int num2 = completionOffset - documentLine.Offset;
-                if (IsNotTrailingSpace(lineText, num2))
+                int offsetInLine = completionOffset - documentLine.Offset;
+                if (IsNotTrailingSpace(lineText, offsetInLine))
                 {
                     isEditing = false;
                     return;
