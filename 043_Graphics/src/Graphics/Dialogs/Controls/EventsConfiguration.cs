@@ -194,9 +194,9 @@ namespace Graphics.Dialogs.Controls
 		#region INotifyPropertyChanged Members
 		protected void SetChanged(string name)
 		{
-			if(vp != null)
+			if(propertyChanged != null)
 			{
-				vp(this, new PropertyChangedEventArgs(name));
+				propertyChanged(this, new PropertyChangedEventArgs(name));
 			}
 		}
 
@@ -205,29 +205,29 @@ namespace Graphics.Dialogs.Controls
 			add
 			{
 				System.ComponentModel.PropertyChangedEventHandler original;
-				System.ComponentModel.PropertyChangedEventHandler value2;
-				System.ComponentModel.PropertyChangedEventHandler total = vp;
+				System.ComponentModel.PropertyChangedEventHandler combined;
+				System.ComponentModel.PropertyChangedEventHandler total = propertyChanged;
 				do
 				{
 					original = total;
-					value2 = (System.ComponentModel.PropertyChangedEventHandler)System.Delegate.Combine(original, value);
-					total = System.Threading.Interlocked.CompareExchange(ref vp, value2, original);
+					combined = (System.ComponentModel.PropertyChangedEventHandler)System.Delegate.Combine(original, value);
+					total = System.Threading.Interlocked.CompareExchange(ref propertyChanged, combined, original);
 				} while(total != original);
 			}
 			remove
 			{
 				System.ComponentModel.PropertyChangedEventHandler original;
-				System.ComponentModel.PropertyChangedEventHandler value2;
-				System.ComponentModel.PropertyChangedEventHandler total = vp;
+				System.ComponentModel.PropertyChangedEventHandler remaining;
+				System.ComponentModel.PropertyChangedEventHandler total = propertyChanged;
 				do
 				{
 					original = total;
-					value2 = (System.ComponentModel.PropertyChangedEventHandler)System.Delegate.Remove(original, value);
-					total = System.Threading.Interlocked.CompareExchange(ref vp, value2, original);
+					remaining = (System.ComponentModel.PropertyChangedEventHandler)System.Delegate.Remove(original, value);
+					total = System.Threading.Interlocked.CompareExchange(ref propertyChanged, remaining, original);
 				} while(total != original);
 			}
 		}
-		private System.ComponentModel.PropertyChangedEventHandler vp;
+		private System.ComponentModel.PropertyChangedEventHandler propertyChanged;
 		#endregion
 
 		#region ICloneable Members

@@ -450,31 +450,31 @@ namespace Graphics.Dialogs.Controls
         {
             add
             {
-                PropertyChangedEventHandler propertyChanged;
-                PropertyChangedEventHandler propertyChanged2 = this.propertyChanged;
+                PropertyChangedEventHandler snapshot;
+                PropertyChangedEventHandler current = this.propertyChanged;
                 // The handler is added without a lock: CompareExchange only replaces the delegate
                 // if no other thread changed it meanwhile; otherwise it retries with the newer
                 // value.
                 do
                 {
-                    propertyChanged = propertyChanged2;
-                    PropertyChangedEventHandler value2 = (PropertyChangedEventHandler)Delegate.Combine(propertyChanged, value);
-                    propertyChanged2 = System.Threading.Interlocked.CompareExchange(ref this.propertyChanged, value2, propertyChanged);
+                    snapshot = current;
+                    PropertyChangedEventHandler combined = (PropertyChangedEventHandler)Delegate.Combine(snapshot, value);
+                    current = System.Threading.Interlocked.CompareExchange(ref this.propertyChanged, combined, snapshot);
                 }
-                while ((object)propertyChanged2 != propertyChanged);
+                while ((object)current != snapshot);
             }
             remove
             {
-                PropertyChangedEventHandler propertyChanged;
-                PropertyChangedEventHandler propertyChanged2 = this.propertyChanged;
+                PropertyChangedEventHandler snapshot;
+                PropertyChangedEventHandler current = this.propertyChanged;
                 // Same lock-free retry as add, using Delegate.Remove.
                 do
                 {
-                    propertyChanged = propertyChanged2;
-                    PropertyChangedEventHandler value2 = (PropertyChangedEventHandler)Delegate.Remove(propertyChanged, value);
-                    propertyChanged2 = System.Threading.Interlocked.CompareExchange(ref this.propertyChanged, value2, propertyChanged);
+                    snapshot = current;
+                    PropertyChangedEventHandler remaining = (PropertyChangedEventHandler)Delegate.Remove(snapshot, value);
+                    current = System.Threading.Interlocked.CompareExchange(ref this.propertyChanged, remaining, snapshot);
                 }
-                while ((object)propertyChanged2 != propertyChanged);
+                while ((object)current != snapshot);
             }
         }
 
