@@ -449,10 +449,10 @@ namespace Graphics
                 {
                     // A byte-identical file already in the folder is neither copied nor
                     // re-registered.
-                    var list1 = File.ReadAllBytes(item.Path).ToList();
-                    var list2 = File.ReadAllBytes(dialog.FileName).ToList();
+                    var existingBytes = File.ReadAllBytes(item.Path).ToList();
+                    var newBytes = File.ReadAllBytes(dialog.FileName).ToList();
 
-                    if (list1.SequenceEqual(list2))
+                    if (existingBytes.SequenceEqual(newBytes))
                     {
                         if (show)
                             listBox1.SelectedItem = item;

@@ -48,25 +48,25 @@ namespace PermissionMementos2
             }
             // Capture the current permissions before overwriting them, so the returned snapshot
             // reverses this restore.
-            List<bool> list = new List<bool>();
-            List<long> list2 = new List<long>();
+            List<bool> currentFlags = new List<bool>();
+            List<long> currentUserIds = new List<long>();
             IMemento<List<object>> result;
             if (value.CanEsign.Permissions.Keys.Count > 0)
             {
                 for (int i = 0; i < value.CanEsign.Permissions.Keys.Count; i++)
                 {
-                    list.Add(value.CanEsign.Permissions.Values.ElementAt(i));
-                    list2.Add(value.CanEsign.Permissions.Keys.ElementAt(i));
+                    currentFlags.Add(value.CanEsign.Permissions.Values.ElementAt(i));
+                    currentUserIds.Add(value.CanEsign.Permissions.Keys.ElementAt(i));
                 }
             }
             else
             {
                 // An empty permission set is recorded as the single entry -1 with true; restoring
                 // such a snapshot clears the permissions.
-                list2.Add(-1L);
-                list.Add(true);
+                currentUserIds.Add(-1L);
+                currentFlags.Add(true);
             }
-            result = ((!string.IsNullOrEmpty((string)name)) ? new PermissionsMemento(index, (string)name, list2, list) : new PermissionsMemento(index, list2, list));
+            result = ((!string.IsNullOrEmpty((string)name)) ? new PermissionsMemento(index, (string)name, currentUserIds, currentFlags) : new PermissionsMemento(index, currentUserIds, currentFlags));
             // Only the first id is checked for the empty marker, so userIds must hold at least one
             // entry.
             if (userIds[0] < 0L)
@@ -78,15 +78,15 @@ namespace PermissionMementos2
                 int j;
                 for (j = 0; j < userIds.Count; j++)
                 {
-                    long num = userIds[j];
-                    bool value2 = canEsignFlags[j];
+                    long userId = userIds[j];
+                    bool canEsign = canEsignFlags[j];
                     // Remove then Add so an existing user's flag is replaced instead of Add
                     // throwing on a duplicate key.
                     if (value.CanEsign.Permissions.ContainsKey(userIds[j]))
                     {
-                        value.CanEsign.Permissions.Remove(num);
+                        value.CanEsign.Permissions.Remove(userId);
                     }
-                    value.CanEsign.Permissions.Add(num, value2);
+                    value.CanEsign.Permissions.Add(userId, canEsign);
                 }
                 // Keys present now but absent from the snapshot are removed.
                 foreach (long staleKey in value.CanEsign.Permissions.Keys.Where(k => !userIds.Contains(k)).ToList())

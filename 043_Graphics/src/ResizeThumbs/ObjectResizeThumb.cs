@@ -30,7 +30,7 @@ namespace ResizeThumbs
         private Canvas canvas;
         private DynamicCanvas dynamicCanvas;
         private GLocation thisObjOpos;
-        private GSize s1;
+        private GSize thisObjSize;
         private CenterThumb centerThumb;
         private GNetControl netControl;
         private GLocation thisObjSavedLocation;
@@ -133,7 +133,7 @@ namespace ResizeThumbs
                 ControlThumbList[ControlThumbList.Count - 1].thisObject.Size.DisplayHeightTag.InUndoRedo = true;
 
                 ControlThumbList[ControlThumbList.Count - 1].thisObjOpos = child.Location;
-                ControlThumbList[ControlThumbList.Count - 1].s1 = child.Size;
+                ControlThumbList[ControlThumbList.Count - 1].thisObjSize = child.Size;
                 ControlThumbList[ControlThumbList.Count - 1].thisObjSavedLocation = child.Location.Clone() as GLocation;
                 ControlThumbList[ControlThumbList.Count - 1].thisObjSavedSize = child.Size.Clone() as GSize;
             }
@@ -176,10 +176,10 @@ namespace ResizeThumbs
             #region 현재 Move / Size 된 Control 정보 SAVE
 
             thisObjOpos = thisObject.Location;
-            s1 = thisObject.Size;
+            thisObjSize = thisObject.Size;
 
             thisObjSavedLocation = thisObjOpos.Clone() as GLocation;
-            thisObjSavedSize = s1.Clone() as GSize;
+            thisObjSavedSize = thisObjSize.Clone() as GSize;
 
             // Keeps the canvas from shrinking under the object while it is dragged. It is set back
             // to true in DragCompleted.
@@ -217,7 +217,7 @@ namespace ResizeThumbs
                 ControlThumbList[ControlThumbList.Count - 1].thisObject.Size.DisplayHeightTag.InUndoRedo = true;
 
                 ControlThumbList[ControlThumbList.Count - 1].thisObjOpos = grp.Location;
-                ControlThumbList[ControlThumbList.Count - 1].s1 = grp.Size;
+                ControlThumbList[ControlThumbList.Count - 1].thisObjSize = grp.Size;
                 ControlThumbList[ControlThumbList.Count - 1].thisObjSavedLocation = grp.Location.Clone() as GLocation;
                 ControlThumbList[ControlThumbList.Count - 1].thisObjSavedSize = grp.Size.Clone() as GSize;
             }
@@ -286,9 +286,9 @@ namespace ResizeThumbs
                 v0 = (Vector)Mouse.GetPosition(parentCanvas);
             }
 
-            if (s1 != null)
+            if (thisObjSize != null)
             {
-                p1 = new Point(s1._Width, s1._Height);
+                p1 = new Point(thisObjSize._Width, thisObjSize._Height);
             }
 
             if (thisObjOpos != null)
@@ -503,8 +503,8 @@ namespace ResizeThumbs
 
             // Writes go through the _Width/_Height/_Left/_Top members of the objects captured at
             // drag start, not through the Value properties.
-            s1._Width = newSize.X;
-            s1._Height = newSize.Y;
+            thisObjSize._Width = newSize.X;
+            thisObjSize._Height = newSize.Y;
             thisObjOpos._Left = newLocation.X;
             thisObjOpos._Top = newLocation.Y;
         }
