@@ -28,7 +28,7 @@ namespace Graphics
       if (!ConfigSuite.RuntimeConfiguration.Program.IsRuntime)
       {
         MatchCollection matches = TagManager.ValidSintaxWithATAT.Matches(expression);
-        ILogicalExpr logicalExpr = (ILogicalExpr)null;
+        ILogicalExpr logicalExpr = null;
         try
         {
           // "@@" markers are stripped before the syntax check and compile, so both see the
@@ -105,7 +105,7 @@ namespace Graphics
             if (this.s_oLogicalCompiler != null)
             {
               this.s_oLogicalCompiler.Clear();
-              this.s_oLogicalCompiler = (ILogicalCompiler) null;
+              this.s_oLogicalCompiler = null;
             }
           }
         }
@@ -119,7 +119,7 @@ namespace Graphics
           if (logicalExpr != null)
           {
             ((IDisposable) logicalExpr).Dispose();
-            logicalExpr = (ILogicalExpr) null;
+            logicalExpr = null;
           }
           matches = null;
         }
@@ -153,15 +153,15 @@ namespace Graphics
       {
         ILogicalUnit documentUnit = abstractGobject.DocumentUnit;
         if (documentUnit == null)
-          return (ILogicalCompiler) null;
+          return null;
         compiler.Units.Add(documentUnit);
         return compiler;
       }
       if (viewElement == null)
-        return (ILogicalCompiler) null;
+        return null;
       ILogicalUnit lunit = viewElement.GetDocumentUnit();
       if (lunit == null)
-        return (ILogicalCompiler) null;
+        return null;
       compiler.Units.Add(lunit);
       return compiler;
     }

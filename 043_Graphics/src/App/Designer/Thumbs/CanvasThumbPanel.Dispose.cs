@@ -83,7 +83,7 @@ namespace App.Designer.Thumbs
                     while (StateStack.Count > 0)
                     {
                         StateStack[0].Dispose();
-                        StateStack[0] = (CanvasThumbPanel)null;
+                        StateStack[0] = null;
                         StateStack.RemoveAt(0);
                     }
                     StateStack.Clear();
