@@ -118,11 +118,9 @@ namespace Graphics
 
     private void LoadTagProperty(String tagName)
     {
-      ITagProperty tagProperty = ViewerTagManager.GetTagProperty(tagName, 4, true); 
-      bool flag = tagProperty is null;
-                    
+      ITagProperty tagProperty = ViewerTagManager.GetTagProperty(tagName, (int)PropArrayNames.Quality, true); 
       // An unknown tag name is ignored and nothing is hooked up.
-      if (flag) { 
+      if (tagProperty is null) { 
         return; 
       }
 

@@ -102,13 +102,13 @@ namespace Graphics.Dialogs
             }
             else if(tagType == "Integer" || tagType == "Float")
             {
-                // Property 9 holds the stored minimum and property 10 the stored maximum. When
+                // MinValue holds the stored minimum and MaxValue the stored maximum. When
                 // either fails to parse, the previous InitialMin or InitialMax is kept.
-                if (double.TryParse(ViewerTagManager.GetTagProperty(Edited.Tag, 9).Value.ToString(), out initialMin))
+                if (double.TryParse(ViewerTagManager.GetTagProperty(Edited.Tag, (int)PropArrayNames.MinValue).Value.ToString(), out initialMin))
 
                     Edited.InitialMin = initialMin;
 
-                if (double.TryParse(ViewerTagManager.GetTagProperty(Edited.Tag, 10).Value.ToString(), out initialMax))
+                if (double.TryParse(ViewerTagManager.GetTagProperty(Edited.Tag, (int)PropArrayNames.MaxValue).Value.ToString(), out initialMax))
 
                     Edited.InitialMax = initialMax;
 
