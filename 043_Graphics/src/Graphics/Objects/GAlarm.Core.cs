@@ -20,12 +20,8 @@ namespace Graphics.Objects
         /// Source of the token (eventToken) of the event monitor task; the same source the
         /// refresh is cancelled through on dispose.
         /// </summary>
-        private CancellationTokenSource giRAiplCBL { get => _timeout_cts; set => _timeout_cts = value; }
         private CancellationTokenSource refreshSource { get => _timeout_cts; set => _timeout_cts = value; }
-        private GAlarmItemComparer DMOAntiJmV { get => GAlarmComparer; set => GAlarmComparer = value; }
-        private Dictionary<string, List<string>> DaRCSO32hI { get => _alert; set => _alert = value; }
         private GPropBrush qtvAZAText => lineStyleBrush;
-        private System.Windows.Threading.Dispatcher jv1CagmFrF { get => uiDispatcher; set => uiDispatcher = value; }
 
         /// <summary>
         /// The copy of the history alarms the grid shows (GAlarm.26), released on dispose.

@@ -178,9 +178,9 @@ namespace Graphics.Objects
 
             // Tag lists are cached per lower-cased group name, so each group is resolved only once
             // per object.
-            if ( this.DaRCSO32hI == null )
+            if ( this._alert == null )
             {
-                this.DaRCSO32hI = new Dictionary<string, List<string>>();
+                this._alert = new Dictionary<string, List<string>>();
             }
 
             IList<object> groups = b as IList<object>;
@@ -198,7 +198,7 @@ namespace Graphics.Objects
                 }
                 List<string> tags;
                 string key = v.ToString().ToLower();
-                if ( !this.DaRCSO32hI.TryGetValue( key, out tags ) )
+                if ( !this._alert.TryGetValue( key, out tags ) )
                 {
                     // Group membership comes from the running viewer when it is active, and from
                     // the group definitions otherwise.
@@ -212,7 +212,7 @@ namespace Graphics.Objects
                     }
                     // A null result is cached too, so an unresolvable group is not looked up
                     // again.
-                    this.DaRCSO32hI.Add( key, tags );
+                    this._alert.Add( key, tags );
                 }
                 if ( tags != null )
                 {

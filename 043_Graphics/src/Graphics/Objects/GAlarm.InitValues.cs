@@ -151,17 +151,17 @@ namespace Graphics.Objects
 
             IList<GAlarmItem> alarmItems = BuildAlarmItems(true);
 
-            if (DMOAntiJmV == null)
-                DMOAntiJmV = new GAlarmItemComparer();
+            if (GAlarmComparer == null)
+                GAlarmComparer = new GAlarmItemComparer();
 
             //
             // Unsubscribe alarms
-            foreach (var item in alarmConfiguration.TagConfig.Items.Except(alarmItems, DMOAntiJmV).ToList<GAlarmItem>())
+            foreach (var item in alarmConfiguration.TagConfig.Items.Except(alarmItems, GAlarmComparer).ToList<GAlarmItem>())
                 RemoveTag(item.TagName);
 
             //
             // Subscribe new alarms
-            foreach (var item in alarmItems.Except(alarmConfiguration.TagConfig.Items, DMOAntiJmV).ToList<GAlarmItem>())
+            foreach (var item in alarmItems.Except(alarmConfiguration.TagConfig.Items, GAlarmComparer).ToList<GAlarmItem>())
                 AddTag(item.TagName, false);
 
             //

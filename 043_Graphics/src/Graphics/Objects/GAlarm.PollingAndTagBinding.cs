@@ -61,21 +61,21 @@ public partial class GAlarm : AbstractGObjectWithoutAction, ICloneable, IEventHa
     {
         if (t)
         {
-            if (giRAiplCBL != null)
+            if (_timeout_cts != null)
             {
-                giRAiplCBL.Cancel();
+                _timeout_cts.Cancel();
             }
             // The previous source is cancelled but not awaited, so the old ProcessAsync run may
             // still be finishing while the new one starts.
-            giRAiplCBL = new CancellationTokenSource();
-            eventToken = giRAiplCBL.Token;
+            _timeout_cts = new CancellationTokenSource();
+            eventToken = _timeout_cts.Token;
             Task.Run(ProcessAsync, eventToken);
         }
         else
         {
-            if (giRAiplCBL != null)
+            if (_timeout_cts != null)
             {
-                giRAiplCBL.Cancel();
+                _timeout_cts.Cancel();
             }
         }
     }

@@ -28,7 +28,7 @@ namespace Graphics.Objects
 		/// </summary>
 		public override void Subscribe(IEngine e, bool activate)
 		{
-			jv1CagmFrF = Dispatcher.CurrentDispatcher;
+			uiDispatcher = Dispatcher.CurrentDispatcher;
 			engine = e;
 
 			base.Subscribe(e, activate);

@@ -50,7 +50,7 @@ namespace Graphics.Objects
             }
             catch (OperationCanceledException)
             {
-                giRAiplCBL = null;
+                _timeout_cts = null;
             }
             catch (Exception ex)
             {
@@ -165,7 +165,7 @@ namespace Graphics.Objects
             }
             catch (OperationCanceledException)
             {
-                giRAiplCBL = null;
+                _timeout_cts = null;
             }
             catch (Exception ex)
             {

@@ -38,7 +38,7 @@ namespace Graphics.Objects
             {
                 // A momentary button whose tag already equals its pressed expression keeps its
                 // pressed look on release, so neither background nor border is reset here.
-                bool pressedState = ButtonMomentaryButton.MomentaryButton.Value && !String.IsNullOrEmpty(ButtonMomentaryButton.Pressed.Expr) && fCLDendt5a.Tag.Expression == fCLDendt5a.Pressed.Expression;
+                bool pressedState = ButtonMomentaryButton.MomentaryButton.Value && !String.IsNullOrEmpty(ButtonMomentaryButton.Pressed.Expr) && buttonMomentaryButton.Tag.Expression == buttonMomentaryButton.Pressed.Expression;
                 if (pressedState)
                     return;
 

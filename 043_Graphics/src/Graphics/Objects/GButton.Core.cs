@@ -13,7 +13,6 @@ namespace Graphics.Objects
         private GButtonMomentaryButton _buttonMomentaryButton { get => buttonMomentaryButton; set => buttonMomentaryButton = value; }
         private GButtonMomentaryButton buttonStatusTag { get => buttonMomentaryButton; set => buttonMomentaryButton = value; }
         private GButtonMomentaryButton buttonStateTag { get => buttonMomentaryButton; set => buttonMomentaryButton = value; }
-        private GButtonMomentaryButton fCLDendt5a => buttonMomentaryButton;
 
         // Cache of the _Brushes palette (created on first read).
         private GBrushes _brushes;

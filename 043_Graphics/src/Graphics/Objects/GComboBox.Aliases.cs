@@ -11,13 +11,10 @@ namespace Graphics.Objects
     public partial class GComboBox
     {
         private ComboBox comboBox { get => template; set => template = value; }
-        private ComboBox UGHUTS5CVH => template;
         private ComboBox comboBoxControl => template;
         private ComboBox _combobox => template;
         private ComboBox m_changingComponent => template;
         private GEsignConfig esignConfig { get => esign; set => esign = value; }
-        private GEsignConfig d1SUdpacZT => esign;
-        private GExpr hG1UDoic8c => selectedIndex_;
         private GExpr valueExpression { get => selectedIndex_; set => selectedIndex_ = value; }
 
         private GFont font

@@ -46,25 +46,25 @@ namespace Graphics.Objects
                 isRefreshing = false;
             }
 
-            if (hG1UDoic8c != null && selectedText != null)
+            if (selectedIndex_ != null && selectedText != null)
             {
-                bool hasTagExpression = (hG1UDoic8c.LogicalExpr != null && hG1UDoic8c.LogicalExpr.HasTagExpression)
+                bool hasTagExpression = (selectedIndex_.LogicalExpr != null && selectedIndex_.LogicalExpr.HasTagExpression)
                     || (selectedText.LogicalExpr != null && selectedText.LogicalExpr.HasTagExpression);
                 // Initial values are restored only when neither value is driven by a tag
                 // expression; otherwise live data supplies them.
                 if (!hasTagExpression)
                 {
-                    hG1UDoic8c.Expression = hG1UDoic8c.InitialValue;
+                    selectedIndex_.Expression = selectedIndex_.InitialValue;
                     selectedText.Expression = selectedText.InitialValue;
                     int index;
                     // A non-numeric initial value gives index -1, which clears the selection.
-                    if (!int.TryParse(hG1UDoic8c.InitialValue, out index))
+                    if (!int.TryParse(selectedIndex_.InitialValue, out index))
                         index = -1;
-                    UGHUTS5CVH.SelectedIndex = index;
+                    template.SelectedIndex = index;
                 }
             }
 
-            foreach (ComboBoxItem item in ((ItemsControl)UGHUTS5CVH).Items)
+            foreach (ComboBoxItem item in ((ItemsControl)template).Items)
                 ((Control)item).Foreground = foreground.InitialValue;
             foreground.SelectedBrush = foreground.InitialValue;
             // actionsByName may be null, so it is cleared only when present.
@@ -111,22 +111,22 @@ namespace Graphics.Objects
             {
                 // Captured after the items above are inserted, so it counts the fixed-text items
                 // that exist at activation.
-                itemCount = ((ItemsControl)UGHUTS5CVH).Items.Count;
+                itemCount = ((ItemsControl)template).Items.Count;
                 // Each handler attached here is detached in the deactivate branch; detaching a
                 // newly built delegate works because delegates for the same method and target
                 // compare equal.
-                UGHUTS5CVH.SelectionChanged += new SelectionChangedEventHandler(OnSelectionChanged);
-                ((UIElement)UGHUTS5CVH).PreviewKeyUp += new KeyEventHandler(OnEditorKeyDown);
-                ((UIElement)UGHUTS5CVH).PreviewLostKeyboardFocus += new KeyboardFocusChangedEventHandler(OnKeyboardFocusChanged);
-                ((FrameworkElement)UGHUTS5CVH).Loaded += new RoutedEventHandler(OnLoaded);
+                template.SelectionChanged += new SelectionChangedEventHandler(OnSelectionChanged);
+                ((UIElement)template).PreviewKeyUp += new KeyEventHandler(OnEditorKeyDown);
+                ((UIElement)template).PreviewLostKeyboardFocus += new KeyboardFocusChangedEventHandler(OnKeyboardFocusChanged);
+                ((FrameworkElement)template).Loaded += new RoutedEventHandler(OnLoaded);
 
                 // A configured index expression takes precedence over the selected text; only a
                 // literal integer is applied here, so expression-driven indices are left to live
                 // updates.
-                if (hG1UDoic8c != null && !string.IsNullOrEmpty(hG1UDoic8c.Expr))
+                if (selectedIndex_ != null && !string.IsNullOrEmpty(selectedIndex_.Expr))
                 {
-                    if (!hG1UDoic8c.IsExpression(hG1UDoic8c.Expr) && int.TryParse(hG1UDoic8c.Expr, out int index))
-                        UGHUTS5CVH.SelectedIndex = index;
+                    if (!selectedIndex_.IsExpression(selectedIndex_.Expr) && int.TryParse(selectedIndex_.Expr, out int index))
+                        template.SelectedIndex = index;
                 }
                 else if (selectedText != null && !selectedText.IsExpression(selectedText.Expr))
                 {
@@ -147,12 +147,12 @@ namespace Graphics.Objects
                 runtimeItems.Clear();
                 hookedItems.Clear();
 
-                UGHUTS5CVH.SelectionChanged -= new SelectionChangedEventHandler(OnSelectionChanged);
-                ((UIElement)UGHUTS5CVH).PreviewKeyUp -= new KeyEventHandler(OnEditorKeyDown);
-                ((UIElement)UGHUTS5CVH).PreviewLostKeyboardFocus -= new KeyboardFocusChangedEventHandler(OnKeyboardFocusChanged);
-                ((FrameworkElement)UGHUTS5CVH).Loaded -= new RoutedEventHandler(OnLoaded);
-                UGHUTS5CVH.DropDownOpened -= OnDropDownOpened;
-                ((ItemsControl)UGHUTS5CVH).Items.Clear();
+                template.SelectionChanged -= new SelectionChangedEventHandler(OnSelectionChanged);
+                ((UIElement)template).PreviewKeyUp -= new KeyEventHandler(OnEditorKeyDown);
+                ((UIElement)template).PreviewLostKeyboardFocus -= new KeyboardFocusChangedEventHandler(OnKeyboardFocusChanged);
+                ((FrameworkElement)template).Loaded -= new RoutedEventHandler(OnLoaded);
+                template.DropDownOpened -= OnDropDownOpened;
+                ((ItemsControl)template).Items.Clear();
             }
         }
         #endregion

@@ -19,7 +19,7 @@ namespace Graphics.Objects
         {
             if (Kernel.Helpers.LanguageHelper.IsLanguageEnabled)
             {
-                foreach (ComboBoxItem m in UGHUTS5CVH.ItemContainerGenerator.Items)
+                foreach (ComboBoxItem m in template.ItemContainerGenerator.Items)
                 {
                     string strID;
                     if (itemTexts.TryGetValue(m, out strID))
@@ -51,8 +51,8 @@ namespace Graphics.Objects
                 {
                     // Passes the selected item's content to the signature window as its value
                     // before the window opens.
-                    if ((currItem = UGHUTS5CVH.SelectedItem as ComboBoxItem) != null)
-                        d1SUdpacZT.ValueParam = currItem.Content.ToString();
+                    if ((currItem = template.SelectedItem as ComboBoxItem) != null)
+                        esign.ValueParam = currItem.Content.ToString();
                     // A rejected signature puts back the previous selection, or clears it if
                     // nothing was removed. The flag is cleared first, so the change that rollback
                     // raises skips the signature prompt.
@@ -61,10 +61,10 @@ namespace Graphics.Objects
                         ignoreSelectionChange = false;
                         if (e.RemovedItems.Count > 0)
                         {
-                            UGHUTS5CVH.SelectedItem = e.RemovedItems[0];
+                            template.SelectedItem = e.RemovedItems[0];
                             return;
                         }
-                        UGHUTS5CVH.SelectedItem = null;
+                        template.SelectedItem = null;
                         return;
                     }
                 }
@@ -96,7 +96,7 @@ namespace Graphics.Objects
                 return;
             if (!Kernel.Security.PermissionHandler.CanEditDoAction(this))
                 return;
-            if (selectedText.InUndoRedo || hG1UDoic8c.InUndoRedo)
+            if (selectedText.InUndoRedo || selectedIndex_.InUndoRedo)
                 return;
             // Subscribes once, on first use, before the first run.
             if (!selectionChanged.LogicalUnit.IsSubscribed)
@@ -113,21 +113,21 @@ namespace Graphics.Objects
                 if (!string.IsNullOrEmpty(SelectedIndex.Expr))
                 {
                     // The position in Items, for example 2 for the third entry.
-                    int tmp = UGHUTS5CVH.Items.IndexOf(item);
-                    if (hG1UDoic8c.Expression != tmp.ToString())
+                    int tmp = template.Items.IndexOf(item);
+                    if (selectedIndex_.Expression != tmp.ToString())
                         index = tmp.ToString();
                 }
             }
-            else if (hG1UDoic8c.Expression != "-1")
+            else if (selectedIndex_.Expression != "-1")
                 index = "-1";
 
             if (!string.IsNullOrEmpty(index))
             {
                 // InUndoRedo stays set only around this write, so it is not treated as a user
                 // edit.
-                hG1UDoic8c.InUndoRedo = true;
-                hG1UDoic8c.Expression = index;
-                hG1UDoic8c.InUndoRedo = false;
+                selectedIndex_.InUndoRedo = true;
+                selectedIndex_.Expression = index;
+                selectedIndex_.InUndoRedo = false;
             }
         }
         private void UpdateTextExpression(ComboBoxItem item)
@@ -154,16 +154,16 @@ namespace Graphics.Objects
             {
                 // Each property is assigned only when it differs, which avoids needless layout
                 // updates.
-                if (UGHUTS5CVH.FontFamily != item.FontFamily)
-                    UGHUTS5CVH.FontFamily = item.FontFamily;
-                if (UGHUTS5CVH.FontSize != item.FontSize)
-                    UGHUTS5CVH.FontSize = item.FontSize;
-                if (UGHUTS5CVH.FontStyle != item.FontStyle)
-                    UGHUTS5CVH.FontStyle = item.FontStyle;
-                if (UGHUTS5CVH.FontWeight != item.FontWeight)
-                    UGHUTS5CVH.FontWeight = item.FontWeight;
-                if (UGHUTS5CVH.FontStretch != item.FontStretch)
-                    UGHUTS5CVH.FontStretch = item.FontStretch;
+                if (template.FontFamily != item.FontFamily)
+                    template.FontFamily = item.FontFamily;
+                if (template.FontSize != item.FontSize)
+                    template.FontSize = item.FontSize;
+                if (template.FontStyle != item.FontStyle)
+                    template.FontStyle = item.FontStyle;
+                if (template.FontWeight != item.FontWeight)
+                    template.FontWeight = item.FontWeight;
+                if (template.FontStretch != item.FontStretch)
+                    template.FontStretch = item.FontStretch;
             }
         }
         #endregion

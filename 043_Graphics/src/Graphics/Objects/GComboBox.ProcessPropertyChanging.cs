@@ -48,7 +48,7 @@ namespace Graphics.Objects
             {
                 SetChanging("CBCornerRadius");
             }
-            else if (obj == hG1UDoic8c)
+            else if (obj == selectedIndex_)
             {
                 SetChanging("SelectedIndex");
             }
@@ -64,7 +64,7 @@ namespace Graphics.Objects
             {
                 SetChanging("INumberOfDecimals");
             }
-            else if (obj == d1SUdpacZT)
+            else if (obj == esign)
             {
                 SetChanging("ComboEsign");
             }
@@ -107,9 +107,9 @@ namespace Graphics.Objects
 
             // An empty list skips the whole matching step, so neither the selection nor the text
             // is touched.
-            if (UGHUTS5CVH.Items.Count > 0)
+            if (template.Items.Count > 0)
             {
-                foreach (object o in ((ItemsControl)UGHUTS5CVH).Items)
+                foreach (object o in ((ItemsControl)template).Items)
                 {
                     if (o is System.Windows.Controls.ComboBoxItem)
                     {
@@ -138,33 +138,33 @@ namespace Graphics.Objects
 
                 if (si != null)
                 {
-                    if (UGHUTS5CVH.SelectedItem == null || !UGHUTS5CVH.SelectedItem.Equals(si))
+                    if (template.SelectedItem == null || !template.SelectedItem.Equals(si))
                     {
-                        UGHUTS5CVH.SelectedItem = si;
+                        template.SelectedItem = si;
                     }
 
                     // The matched text is stored as OnOpenValue and also copied to the box's Text.
                     SelectedText.OnOpenValue = text = SelectedText.Expression;
 
-                    if (UGHUTS5CVH.Text != text)
+                    if (template.Text != text)
                     {
-                        UGHUTS5CVH.Text = text;
+                        template.Text = text;
                     }
                 }
                 else if (string.IsNullOrEmpty(selectedText.Expression) || ViewerTagManager.IsRunning)
                 {
-                    UGHUTS5CVH.SelectedIndex = -1;
+                    template.SelectedIndex = -1;
 
-                    if (hG1UDoic8c.Expr != string.Empty)
+                    if (selectedIndex_.Expr != string.Empty)
                     {
                         // The index property is reset to "-1" only when it is bound to an
                         // expression, so it matches the cleared selection.
-                        hG1UDoic8c.Expression = "-1";
+                        selectedIndex_.Expression = "-1";
                     }
 
-                    if (selectedText.Expression != UGHUTS5CVH.Text)
+                    if (selectedText.Expression != template.Text)
                     {
-                        UGHUTS5CVH.Text = selectedText.Expression;
+                        template.Text = selectedText.Expression;
                     }
                 }
 

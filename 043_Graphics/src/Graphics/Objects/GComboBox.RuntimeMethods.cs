@@ -90,7 +90,7 @@ namespace Graphics.Objects
                 SyncSelectionFromEditor(a);
             // Escape throws away the typed text and restores the last committed value.
             if (b.Key == Key.Escape)
-                UGHUTS5CVH.Text = selectedText.Expression;
+                template.Text = selectedText.Expression;
         }
         private void SyncSelectionFromEditor(object a)
         {
@@ -99,8 +99,8 @@ namespace Graphics.Objects
             // An empty expression means nothing is bound, so there is no target to write to.
             if (selectedText.Expr != string.Empty)
                 selectedText.Expression = ((ComboBox)a).Text;
-            if (hG1UDoic8c.Expr != string.Empty)
-                hG1UDoic8c.Expression = "" + ((ComboBox)a).SelectedIndex;
+            if (selectedIndex_.Expr != string.Empty)
+                selectedIndex_.Expression = "" + ((ComboBox)a).SelectedIndex;
         }
 
         public void ClearItemTextDictionary()
@@ -171,14 +171,14 @@ namespace Graphics.Objects
             {
                 // The window brush key is removed before it is added again, because Add fails on a
                 // key that already exists.
-                if (UGHUTS5CVH.Resources.Contains(SystemColors.WindowBrushKey))
-                    UGHUTS5CVH.Resources.Remove(SystemColors.WindowBrushKey);
-                UGHUTS5CVH.Resources.Add(SystemColors.WindowBrushKey, highlightItem.SelectedBrush);
+                if (template.Resources.Contains(SystemColors.WindowBrushKey))
+                    template.Resources.Remove(SystemColors.WindowBrushKey);
+                template.Resources.Add(SystemColors.WindowBrushKey, highlightItem.SelectedBrush);
             }
             temp.BorderThickness = new Thickness(0);
             #endregion
 
-            UGHUTS5CVH.Items.Add(temp);
+            template.Items.Add(temp);
         }
 
         #endregion

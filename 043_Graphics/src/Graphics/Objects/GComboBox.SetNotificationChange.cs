@@ -65,8 +65,8 @@ namespace Graphics.Objects
 
             // Same unregister-then-register pattern as the item headers; the IsSubscribed branch
             // below decides which notification is attached.
-            hG1UDoic8c.RegisterOnPropertyChanging(ProcessPropertyChanging);
-            hG1UDoic8c.UnregisterOnAcceptExpressionValueEvent(AcceptExpression);
+            selectedIndex_.RegisterOnPropertyChanging(ProcessPropertyChanging);
+            selectedIndex_.UnregisterOnAcceptExpressionValueEvent(AcceptExpression);
 
             selectedText.RegisterOnPropertyChanging(ProcessPropertyChanging);
             selectedText.UnregisterOnAcceptExpressionValueEvent(AcceptExpression);
@@ -74,12 +74,12 @@ namespace Graphics.Objects
             // ordinary property changes, so ProcessPropertyChanged is not attached for them.
             if (IsSubscribed)
             {
-                hG1UDoic8c.RegisterOnAcceptExpressionValueEvent(AcceptExpression);
+                selectedIndex_.RegisterOnAcceptExpressionValueEvent(AcceptExpression);
                 selectedText.RegisterOnAcceptExpressionValueEvent(AcceptExpression);
             }
             else
             {
-                hG1UDoic8c.RegisterOnPropertyChanged(ProcessPropertyChanged);
+                selectedIndex_.RegisterOnPropertyChanged(ProcessPropertyChanged);
                 selectedText.RegisterOnPropertyChanged(ProcessPropertyChanged);
             }
 
@@ -142,10 +142,10 @@ namespace Graphics.Objects
             numberOfDecimals.RegisterOnPropertyChanged(ProcessPropertyChanged);
             
             // This member may be null, so its handlers are attached only when it exists.
-            if (this.d1SUdpacZT != null)
+            if (this.esign != null)
             {
-                this.d1SUdpacZT.RegisterOnPropertyChanged(ProcessPropertyChanged);
-                this.d1SUdpacZT.RegisterOnPropertyChanging(ProcessPropertyChanging);
+                this.esign.RegisterOnPropertyChanged(ProcessPropertyChanged);
+                this.esign.RegisterOnPropertyChanging(ProcessPropertyChanging);
             }
 
             return true;

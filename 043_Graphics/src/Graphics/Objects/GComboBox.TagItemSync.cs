@@ -120,7 +120,7 @@ namespace Graphics.Objects
 
 			// Only the first drop-down entry whose Tag equals the item is removed; the loop breaks
 			// at once, so the collection is never enumerated after it changes.
-			foreach (ComboBoxItem cbitem in UGHUTS5CVH.Items)
+			foreach (ComboBoxItem cbitem in template.Items)
 			{
 				if (!(cbitem.Tag is GComboBoxTagItem))
 					continue;
@@ -128,7 +128,7 @@ namespace Graphics.Objects
 				if (!((GComboBoxTagItem)cbitem.Tag).Equals(item))
 					continue;
 
-				UGHUTS5CVH.Items.Remove(cbitem);
+				template.Items.Remove(cbitem);
 				break;
 			}
 		}

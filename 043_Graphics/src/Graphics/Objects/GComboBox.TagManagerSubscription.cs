@@ -294,9 +294,9 @@ namespace Graphics.Objects
 
             // Rebuilding the list can reset the selection, so the index is saved first and
             // restored afterward; this assumes the index is still valid in the rebuilt list.
-            int currentItem = UGHUTS5CVH.SelectedIndex;
+            int currentItem = template.SelectedIndex;
             UpdateGComboBox();
-            UGHUTS5CVH.SelectedIndex = currentItem;
+            template.SelectedIndex = currentItem;
         }
         #endregion
     }

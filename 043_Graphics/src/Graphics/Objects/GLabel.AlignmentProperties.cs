@@ -119,7 +119,7 @@ namespace Graphics.Objects
                 {
                     // With an expression present, the foreground is re-evaluated; a null brush
                     // leaves the current colour unchanged.
-                    var targetBrush = x7XKPBuy6d.ConvertToBrush(true);
+                    var targetBrush = foreground.ConvertToBrush(true);
                     if ((targetBrush != null) == true)
                     {
                         textBox.Foreground = targetBrush;
@@ -165,18 +165,18 @@ namespace Graphics.Objects
                     UpdateLabelStyle();
                 SetChanged(nameof(CornerRadius));
             }
-            else if (obj == x7XKPBuy6d)
+            else if (obj == foreground)
             {
-                textBox.Foreground = x7XKPBuy6d.SelectedBrush;
+                textBox.Foreground = foreground.SelectedBrush;
                 SetChanged(nameof(Foreground));
             }
-            else if (sender == x7XKPBuy6d.Expression)
+            else if (sender == foreground.Expression)
             {
                 // Only a dynamic foreground is evaluated here; a static colour is handled by the
                 // branch above.
-                if (x7XKPBuy6d.IsDynamic)
+                if (foreground.IsDynamic)
                 {
-                    var targetBrush = x7XKPBuy6d.ConvertToBrush(true);
+                    var targetBrush = foreground.ConvertToBrush(true);
                     if (targetBrush != null)
                     {
                         // The text box is always the first child of the Grid, taken from
@@ -191,7 +191,7 @@ namespace Graphics.Objects
                         }
 
                         // Set only after a brush was actually applied.
-                        x7XKPBuy6d.DynamicChanged = true;
+                        foreground.DynamicChanged = true;
                     }
                 }
                 SetChanged("Foreground.Expression");

@@ -33,7 +33,7 @@ namespace Graphics.Objects
                 SetChanging("LCornerRadius");
             else if (obj == background || obj == background.Expression)
                 SetChanging("LBackground");
-            else if (obj == x7XKPBuy6d || obj == x7XKPBuy6d.Expression)
+            else if (obj == foreground || obj == foreground.Expression)
                 SetChanging("LForeground");
             else if (obj == numberOfDecimals)
                 SetChanging("INumberOfDecimals");
@@ -53,8 +53,8 @@ namespace Graphics.Objects
             // nothing raised during validation reaches this label.
             if (!LogicalCompiler.ValidatingApplication)
             {
-                x7XKPBuy6d.RegisterOnPropertyChanged(ProcessPropertyChanged);
-                x7XKPBuy6d.Expression.RegisterOnPropertyChanged(ProcessPropertyChanged);
+                foreground.RegisterOnPropertyChanged(ProcessPropertyChanged);
+                foreground.Expression.RegisterOnPropertyChanged(ProcessPropertyChanged);
 
                 background.RegisterOnPropertyChanged(ProcessPropertyChanged);
                 background.Expression.RegisterOnPropertyChanged(ProcessPropertyChanged);
@@ -75,7 +75,7 @@ namespace Graphics.Objects
                     textWrapping.RegisterOnPropertyChanged(ProcessPropertyChanged);
             }
 
-            x7XKPBuy6d.SetNotificationChanges(IsSubscribed);
+            foreground.SetNotificationChanges(IsSubscribed);
             background.SetNotificationChanges(IsSubscribed);
 
             // Both the displayed text and the link may refer to a tag by a double identifier.
@@ -88,7 +88,7 @@ namespace Graphics.Objects
             {
                 expression.UnregisterOnAcceptExpressionValueEvent(AcceptExpression);
                 url.UnregisterOnAcceptExpressionValueEvent(AcceptExpression);
-                x7XKPBuy6d.Expression.UnregisterOnAcceptExpressionValueEvent(AcceptExpression);
+                foreground.Expression.UnregisterOnAcceptExpressionValueEvent(AcceptExpression);
                 background.Expression.UnregisterOnAcceptExpressionValueEvent(AcceptExpression);
             }
             else
@@ -97,8 +97,8 @@ namespace Graphics.Objects
                 // applied.
                 if (!LogicalCompiler.ValidatingApplication)
                 {
-                    x7XKPBuy6d.RegisterOnPropertyChanging(ProcessPropertyChanging);
-                    x7XKPBuy6d.Expression.RegisterOnPropertyChanging(ProcessPropertyChanging);
+                    foreground.RegisterOnPropertyChanging(ProcessPropertyChanging);
+                    foreground.Expression.RegisterOnPropertyChanging(ProcessPropertyChanging);
 
                     background.RegisterOnPropertyChanging(ProcessPropertyChanging);
                     background.Expression.RegisterOnPropertyChanging(ProcessPropertyChanging);
@@ -117,7 +117,7 @@ namespace Graphics.Objects
                         textWrapping.RegisterOnPropertyChanging(ProcessPropertyChanging);
                 }
 
-                x7XKPBuy6d.Expression.RegisterOnAcceptExpressionValueEvent(AcceptExpression);
+                foreground.Expression.RegisterOnAcceptExpressionValueEvent(AcceptExpression);
                 background.Expression.RegisterOnAcceptExpressionValueEvent(AcceptExpression);
                 expression.RegisterOnAcceptExpressionValueEvent(AcceptExpression);
                 url.RegisterOnAcceptExpressionValueEvent(AcceptExpression);

@@ -10,12 +10,9 @@ namespace Graphics.Objects
     public partial class GMatrixGrid
     {
         private GPropBrush rowHeaderFgd { get => _rowFgd; set => _rowFgd = value; }
-        private GPropBrush PwidGuYHa2 => _rowFgd;
         private GPropEditDouble columnWidth { get => _columnWidth; set => _columnWidth = value; }
-        private GPropEditDouble BAsdHrayUF => _columnWidth;
         private GFont font { get => _font; set => _font = value; }
         private GFont gridFont { get => _font; set => _font = value; }
-        private GFont Dmodeh8kvE => _font;
         private GPropBrush selectionBackground { get => selectedLine; set => selectedLine = value; }
     }
 }

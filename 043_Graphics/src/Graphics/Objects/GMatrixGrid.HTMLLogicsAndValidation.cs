@@ -244,7 +244,7 @@ namespace Graphics.Objects
                 this.columnHeaderBackground.Validate("", ref errors, "ColumnHeaderBackground", this.Name.Text, fileName) &
                 this.columnHeaderFgd.Validate("", ref errors, "ColumnHeaderForeground", this.Name.Text, fileName) &
                 this.rowHeaderBackground.Validate("", ref errors, "RowHeaderBackground", this.Name.Text, fileName) &
-                this.PwidGuYHa2.Validate("", ref errors, "RowHeaderForeground", this.Name.Text, fileName) &
+                this._rowFgd.Validate("", ref errors, "RowHeaderForeground", this.Name.Text, fileName) &
                 this.background.Validate("", ref errors, "Background", this.Name.Text, fileName) &
                 this.foreground.Validate("", ref errors, "Foreground", this.Name.Text, fileName) &
                 this.lineColor.Validate("", ref errors, "LineColor", this.Name.Text, fileName) &

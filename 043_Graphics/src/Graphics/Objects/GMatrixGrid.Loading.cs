@@ -161,7 +161,7 @@ namespace Graphics.Objects {
 			if(style != null) {
 				Setter setter2 = new Setter(Control.BackgroundProperty, rowHeaderBackground.SelectedBrush);
 				style.Setters.Add(setter2);
-				Setter setter1 = new Setter(Control.ForegroundProperty, PwidGuYHa2.SelectedBrush);
+				Setter setter1 = new Setter(Control.ForegroundProperty, _rowFgd.SelectedBrush);
 				style.Setters.Add(setter1);
 				Setter setter4 = new Setter(Control.BorderBrushProperty, Brushes.LightGray);
 				style.Setters.Add(setter4);

@@ -61,7 +61,7 @@ namespace Graphics.Objects
 				SetChanging("RowHeaderBgd");
 			#endregion
 			#region RowHeaderFgd
-			else if (obj == PwidGuYHa2)
+			else if (obj == _rowFgd)
 				SetChanging("RowHeaderFgd");
 			#endregion
 			#region Background
@@ -89,7 +89,7 @@ namespace Graphics.Objects
 				SetChanging("MGRowHeight");
 			#endregion
 			#region ColumnWidth
-			else if (obj == BAsdHrayUF)
+			else if (obj == _columnWidth)
 				SetChanging("MGColumnWidth");
 			#endregion
 			#region ShowGridLines
@@ -97,7 +97,7 @@ namespace Graphics.Objects
 				SetChanging("MGShowGridLines");
 			#endregion
 			#region Font
-			else if (obj == Dmodeh8kvE)
+			else if (obj == _font)
 				SetChanging("MGFont");
 			#endregion
 			#region INumberOfDecimals

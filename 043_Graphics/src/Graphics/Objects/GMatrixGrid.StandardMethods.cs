@@ -62,7 +62,7 @@ namespace Graphics.Objects
             columnHeaderBackground.RegisterOnPropertyChanging(ProcessPropertyChanging); if (IsSubscribed) columnHeaderBackground.SetNotificationChanges(IsSubscribed); columnHeaderBackground.RegisterOnPropertyChanged(ProcessPropertyChanged);
             columnHeaderFgd.RegisterOnPropertyChanging(ProcessPropertyChanging); if (IsSubscribed) columnHeaderFgd.SetNotificationChanges(IsSubscribed); columnHeaderFgd.RegisterOnPropertyChanged(ProcessPropertyChanged);
             rowHeaderBackground.RegisterOnPropertyChanging(ProcessPropertyChanging); if (IsSubscribed) rowHeaderBackground.SetNotificationChanges(IsSubscribed); rowHeaderBackground.RegisterOnPropertyChanged(ProcessPropertyChanged);
-            PwidGuYHa2.RegisterOnPropertyChanging(ProcessPropertyChanging); if (IsSubscribed) PwidGuYHa2.SetNotificationChanges(IsSubscribed); PwidGuYHa2.RegisterOnPropertyChanged(ProcessPropertyChanged);
+            _rowFgd.RegisterOnPropertyChanging(ProcessPropertyChanging); if (IsSubscribed) _rowFgd.SetNotificationChanges(IsSubscribed); _rowFgd.RegisterOnPropertyChanged(ProcessPropertyChanged);
 
             background.RegisterOnPropertyChanging(ProcessPropertyChanging); if (IsSubscribed) background.SetNotificationChanges(IsSubscribed); background.RegisterOnPropertyChanged(ProcessPropertyChanged);
             foreground.RegisterOnPropertyChanging(ProcessPropertyChanging); if (IsSubscribed) foreground.SetNotificationChanges(IsSubscribed); foreground.RegisterOnPropertyChanged(ProcessPropertyChanged);
@@ -72,10 +72,10 @@ namespace Graphics.Objects
 
             rowHeight.RegisterOnPropertyChanging(ProcessPropertyChanging);
             rowHeight.RegisterOnPropertyChanged(ProcessPropertyChanged);
-            BAsdHrayUF.RegisterOnPropertyChanging(ProcessPropertyChanging);
-            BAsdHrayUF.RegisterOnPropertyChanged(ProcessPropertyChanged);
+            _columnWidth.RegisterOnPropertyChanging(ProcessPropertyChanging);
+            _columnWidth.RegisterOnPropertyChanged(ProcessPropertyChanged);
             showGridLines.RegisterOnPropertyChanging(ProcessPropertyChanging); showGridLines.RegisterOnPropertyChanged(ProcessPropertyChanged);
-            Dmodeh8kvE.RegisterOnPropertyChanging(ProcessPropertyChanging); Dmodeh8kvE.RegisterOnPropertyChanged(ProcessPropertyChanged);
+            _font.RegisterOnPropertyChanging(ProcessPropertyChanging); _font.RegisterOnPropertyChanged(ProcessPropertyChanged);
             numberOfDecimals.RegisterOnPropertyChanging(ProcessPropertyChanging); numberOfDecimals.RegisterOnPropertyChanged(ProcessPropertyChanged);
 
             esignConfig.RegisterOnPropertyChanging(ProcessPropertyChanging); esignConfig.RegisterOnPropertyChanged(ProcessPropertyChanged);

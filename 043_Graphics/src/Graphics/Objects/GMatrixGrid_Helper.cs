@@ -86,14 +86,14 @@ namespace Graphics.Objects
 					// While auto size is on, the fixed row height and column width are disabled
 					// because the grid sizes itself.
 					rowHeight.IsEnabled = false;
-					BAsdHrayUF.IsEnabled = false;
+					_columnWidth.IsEnabled = false;
 				}
 				else
 				{
 					dataGrid.RowHeight = rowHeight.Value;
-					dataGrid.ColumnWidth = new DataGridLength(BAsdHrayUF.Value);
+					dataGrid.ColumnWidth = new DataGridLength(_columnWidth.Value);
 					rowHeight.IsEnabled = true;
-					BAsdHrayUF.IsEnabled = true;
+					_columnWidth.IsEnabled = true;
 				}
 				// Setting the grid-wide width does not resize columns that already exist, so each
 				// column is given the new width here.
@@ -138,7 +138,7 @@ namespace Graphics.Objects
 				dataGrid.RowHeaderStyle = BuildRowHeaderStyle();
 				SetChanged("RowHeaderBgd");
 			}
-			else if (o == PwidGuYHa2)
+			else if (o == _rowFgd)
 			{
 				dataGrid.RowHeaderStyle = BuildRowHeaderStyle();
 				SetChanged("RowHeaderFgd");
@@ -148,9 +148,9 @@ namespace Graphics.Objects
 				dataGrid.RowHeight = rowHeight.Value;
 				SetChanged("RowHeight");
 			}
-			else if (o == BAsdHrayUF)
+			else if (o == _columnWidth)
 			{
-				dataGrid.ColumnWidth = new DataGridLength(BAsdHrayUF.Value);
+				dataGrid.ColumnWidth = new DataGridLength(_columnWidth.Value);
 				foreach (DataGridColumn column in dataGrid.Columns)
 				{
 					column.Width = dataGrid.ColumnWidth;
@@ -171,12 +171,12 @@ namespace Graphics.Objects
 				SetLineStyle();
 				SetChanged("ShowGridLines");
 			}
-			else if (o == Dmodeh8kvE)
+			else if (o == _font)
 			{
-				dataGrid.FontFamily = Dmodeh8kvE.GetFontFamily();
-				dataGrid.FontSize = Dmodeh8kvE.Size;
-				dataGrid.FontWeight = Dmodeh8kvE.Bold.GetValueOrDefault() ? System.Windows.FontWeights.Bold : System.Windows.FontWeights.Normal;
-				dataGrid.FontStyle = Dmodeh8kvE.Italic.GetValueOrDefault() ? System.Windows.FontStyles.Italic : System.Windows.FontStyles.Normal;
+				dataGrid.FontFamily = _font.GetFontFamily();
+				dataGrid.FontSize = _font.Size;
+				dataGrid.FontWeight = _font.Bold.GetValueOrDefault() ? System.Windows.FontWeights.Bold : System.Windows.FontWeights.Normal;
+				dataGrid.FontStyle = _font.Italic.GetValueOrDefault() ? System.Windows.FontStyles.Italic : System.Windows.FontStyles.Normal;
 				SetChanged("Font");
 			}
 			else if (o == numberOfDecimals)

@@ -25,11 +25,11 @@ namespace Graphics.Objects
 		/// <param name="dataValue"></param>
 		private void StorePenValue(string tagName, string propertyName, object dataValue)
 		{
-			if (dB4WloUBUR == null)
+			if (_previousSkinOptions == null)
 				return;
 
 			// pen -> property-value
-			Dictionary<IPena, Dictionary<string, string>> thresholds = dB4WloUBUR;
+			Dictionary<IPena, Dictionary<string, string>> thresholds = _previousSkinOptions;
 
 			// The lock is taken on the shared dictionary itself, so other code touching the same
 			// map must lock on this instance to stay consistent.
@@ -37,10 +37,10 @@ namespace Graphics.Objects
 			{
 				// Only the first pen with an exactly matching tag is updated; this lookup is
 				// case-sensitive, unlike SetPenSPC.
-				var pen = dB4WloUBUR.Keys.FirstOrDefault(p => p.Tag == tagName);
+				var pen = _previousSkinOptions.Keys.FirstOrDefault(p => p.Tag == tagName);
 				if (pen != null)
 				{
-					var penParameters = dB4WloUBUR[pen];
+					var penParameters = _previousSkinOptions[pen];
 					// A dictionary created for a null entry is never stored back into the map, so
 					// the value written below is kept only when the pen already has a parameter
 					// dictionary.

@@ -12,7 +12,6 @@ namespace Graphics.Objects
         private Dictionary<IPena, Dictionary<string, string>> _previousSkinOptions;
 
         // Obfuscated name of the pending-pen queue used by the pieces.
-        private Dictionary<IPena, Dictionary<string, string>> dB4WloUBUR { get => _previousSkinOptions; set => _previousSkinOptions = value; }
 
         // The pieces add a pen to the loaded chart under these names; PenaSetCalcules does it
         // (source, subscription, history, scales, SPC lines).

@@ -221,14 +221,14 @@ public partial class GTrend
             return;
         }
 
-        if (dB4WloUBUR == null)
-            dB4WloUBUR = new Dictionary<Microsoft.Research.DynamicDataDisplay.IPena, Dictionary<string, string>>();
+        if (_previousSkinOptions == null)
+            _previousSkinOptions = new Dictionary<Microsoft.Research.DynamicDataDisplay.IPena, Dictionary<string, string>>();
 
         // The queue is locked for the add, and a pen already queued is not added twice.
-        lock (dB4WloUBUR)
+        lock (_previousSkinOptions)
         {
-            if (!dB4WloUBUR.ContainsKey(p))
-                dB4WloUBUR.Add(p, new Dictionary<string, string>());
+            if (!_previousSkinOptions.ContainsKey(p))
+                _previousSkinOptions.Add(p, new Dictionary<string, string>());
         }
     }
 

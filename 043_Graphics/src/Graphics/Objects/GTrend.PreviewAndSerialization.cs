@@ -207,10 +207,10 @@ namespace Graphics.Objects
             }
 
 			// This collection is emptied and released after every load.
-			if (dB4WloUBUR != null)
+			if (_previousSkinOptions != null)
             {
-                dB4WloUBUR.Clear();
-                dB4WloUBUR = null;
+                _previousSkinOptions.Clear();
+                _previousSkinOptions = null;
             }
         }
 		#endregion

@@ -94,9 +94,9 @@ namespace Graphics.Objects
 
             dataGrid.RowHeaderWidth = 20.0;
 
-            dataGrid.FontFamily = Dmodeh8kvE.GetFontFamily();
+            dataGrid.FontFamily = _font.GetFontFamily();
 
-            Dmodeh8kvE.Load(dataGrid);
+            _font.Load(dataGrid);
 
             dataGrid.Margin = new Thickness(0);
 
@@ -116,7 +116,7 @@ namespace Graphics.Objects
             {
                 dataGrid.RowHeight = rowHeight.Value;
 
-                dataGrid.ColumnWidth = BAsdHrayUF.Value;
+                dataGrid.ColumnWidth = _columnWidth.Value;
             }
 
             Panel stackPanel = new StackPanel();

@@ -9,13 +9,11 @@ namespace Graphics.Objects
     public partial class MultiTagViewer
     {
         private bool IsScreenTag;
-        private bool i5q1OGgvor { get => IsScreenTag; set => IsScreenTag = value; }
         private bool isOnSubscribe => IsScreenTag;
         private bool tagResolved { get => isDynamicReload; set => isDynamicReload = value; }
 
         /// <summary>The data source names a dynamic vector (its HTML reload unsubscribes first).</summary>
         private bool isDynamicVectorSource;
-        private bool xex1dhefY0 { get => isDynamicVectorSource; set => isDynamicVectorSource = value; }
 
         private sealed partial class PredicateCache
         {

@@ -116,7 +116,7 @@ namespace Graphics.Objects
                             string path = "";
                             if (TryResolveTag(value, ref path))
                             {
-                                xex1dhefY0 = true;
+                                isDynamicVectorSource = true;
                                 // The cast result is used without a null check, so the resolved
                                 // path is expected to name a DynamicVector.
                                 var dv = mgr.Get(path) as DynamicVector;

@@ -170,7 +170,7 @@ namespace Graphics.Objects
 			{
 				System.Text.StringBuilder result = new StringBuilder(base.HTMLReloadCode);
 
-				if (xex1dhefY0 || isDynamicReload)
+				if (isDynamicVectorSource || isDynamicReload)
 				{
 					// The table is unsubscribed before it is reloaded.
 					result.AppendFormat("\t\t\t\t{0}.Unsubscribe();\n", Name.Text);

@@ -61,7 +61,7 @@ namespace Graphics.Objects
                 {
                     if (t is not ITag tag)
                         return false;
-                    if (lastDot == -1 && i5q1OGgvor)
+                    if (lastDot == -1 && IsScreenTag)
                         return true;
 
                     string name = "";
@@ -73,7 +73,7 @@ namespace Graphics.Objects
                         if (name.EndsWith("]"))
                             name = name.Substring(0, name.LastIndexOf('[')).ToUpper();
                     }
-                    if (i5q1OGgvor)
+                    if (IsScreenTag)
                         name = (Config.DataSource.Split('.')[0] + "." + name).ToUpper();
 
                     string dataSource = Config.DataSource.ToUpper();
@@ -103,7 +103,7 @@ namespace Graphics.Objects
                     }
                 }
 
-                if (i5q1OGgvor)
+                if (IsScreenTag)
                     parentName = (Config.DataSource.Split('.')[0] + (string.IsNullOrEmpty(parentName) ? "" : "." + parentName)).ToUpper();
 
                 string dataSourceName = Config.DataSource.ToUpper();

@@ -69,7 +69,7 @@ namespace Graphics.Objects
 				if (tGType is ITag) {
 					CollectTags(tGType, ref changed);
 				} else if (tGType is AbstractVector) {
-					this.xex1dhefY0 = tGType is DynamicVector;
+					this.isDynamicVectorSource = tGType is DynamicVector;
 					if (tGType is DynamicVector) {
 						// A dynamic vector is collected through its sample rather than the vector
 						// itself.

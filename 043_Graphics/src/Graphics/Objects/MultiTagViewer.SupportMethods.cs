@@ -125,7 +125,7 @@ namespace Graphics.Objects
                         RefreshAllColumns();
                         Config.Count = value;
 
-                        TryRefreshRows(i5q1OGgvor, true, true);
+                        TryRefreshRows(IsScreenTag, true, true);
                         InitializeViewer();
                         IsDirty = true;
                     }

@@ -158,7 +158,7 @@ namespace Graphics.Objects
                 {
                     if (gDoc.ScreenTags.Dic.ContainsKey(tmp))
                     {
-                        i5q1OGgvor = true;
+                        IsScreenTag = true;
                     }
                 }
 

@@ -10,8 +10,6 @@ namespace Graphics.Objects.Properties
         private bool isCommonPropertyEqual = true;
 
         // Obfuscated names used by the pieces.
-        private bool IQ4cur3nd9 { get => isCommonPropertyEqual; set => isCommonPropertyEqual = value; }
-        private GValidatedPropSizeDouble iAlcr15e5V { get => RightValidator; set => RightValidator = value; }
 
         /// <summary>
         /// Change handler of the four side validators and the four side expressions (as

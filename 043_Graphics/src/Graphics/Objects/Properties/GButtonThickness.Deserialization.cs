@@ -24,19 +24,19 @@ namespace Graphics.Objects.Properties
             _lastTop = "";
             _lastBottom = "";
 
-            IQ4cur3nd9 = true;
+            isCommonPropertyEqual = true;
 
             this.pressed = isPressed;
 
             LeftValidator = new GValidatedPropSizeDouble();
-            iAlcr15e5V = new GValidatedPropSizeDouble();
+            RightValidator = new GValidatedPropSizeDouble();
             TopValidator = new GValidatedPropSizeDouble();
             BottomValidator = new GValidatedPropSizeDouble();
 
             // Each validator is seeded from the side's stored field before the expression defaults
             // below read the side values.
             LeftValidator.Value = _Left;
-            iAlcr15e5V.Value = _Right;
+            RightValidator.Value = _Right;
             TopValidator.Value = Top2;
             BottomValidator.Value = _Bottom;
 
@@ -90,9 +90,9 @@ namespace Graphics.Objects.Properties
             {
                 LeftValidator = new GValidatedPropSizeDouble();
             }
-            if (iAlcr15e5V == null)
+            if (RightValidator == null)
             {
-                iAlcr15e5V = new GValidatedPropSizeDouble();
+                RightValidator = new GValidatedPropSizeDouble();
             }
             if (TopValidator == null)
             {
@@ -142,7 +142,7 @@ namespace Graphics.Objects.Properties
             // The validators must hold the stored side values before the expression rewrite below,
             // which reads those sides through Left, Right, Top and Bottom.
             LeftValidator.Value = _Left;
-            iAlcr15e5V.Value = _Right;
+            RightValidator.Value = _Right;
             TopValidator.Value = Top2;
             BottomValidator.Value = _Bottom;
 

@@ -28,10 +28,10 @@ namespace Graphics.Objects.Properties
                 if (!ConfigSuite.RuntimeConfiguration.Program.IsRuntime)
                 {
                     LeftValidator.RegisterOnPropertyChanged(OnTagPropertyChanged);
-                    // iAlcr15e5V takes the right-hand slot among the validators, between
+                    // RightValidator takes the right-hand slot among the validators, between
                     // LeftValidator and TopValidator, and receives the same handler as the other
                     // three.
-                    iAlcr15e5V.RegisterOnPropertyChanged(OnTagPropertyChanged);
+                    RightValidator.RegisterOnPropertyChanged(OnTagPropertyChanged);
                     TopValidator.RegisterOnPropertyChanged(OnTagPropertyChanged);
                     BottomValidator.RegisterOnPropertyChanged(OnTagPropertyChanged);
                 }
@@ -93,7 +93,7 @@ namespace Graphics.Objects.Properties
                 {
                     // NotifyPropertyChanging
                     LeftValidator.RegisterOnPropertyChanging(HandleSelfPropertyChanging);
-                    iAlcr15e5V.RegisterOnPropertyChanging(HandleSelfPropertyChanging);
+                    RightValidator.RegisterOnPropertyChanging(HandleSelfPropertyChanging);
                     TopValidator.RegisterOnPropertyChanging(HandleSelfPropertyChanging);
                     BottomValidator.RegisterOnPropertyChanging(HandleSelfPropertyChanging);
 
@@ -187,13 +187,13 @@ namespace Graphics.Objects.Properties
                     _LeftTag = null;
                 }
 
-                // iAlcr15e5V is released here as the right-side validator, just before _RightTag.
-                if (iAlcr15e5V != null)
+                // RightValidator is released here as the right-side validator, just before _RightTag.
+                if (RightValidator != null)
                 {
-                    iAlcr15e5V.UnregisterOnPropertyChanged(OnTagPropertyChanged);
-                    iAlcr15e5V.UnregisterOnPropertyChanging(HandleSelfPropertyChanging);
-                    iAlcr15e5V.Dispose();
-                    iAlcr15e5V = null;
+                    RightValidator.UnregisterOnPropertyChanged(OnTagPropertyChanged);
+                    RightValidator.UnregisterOnPropertyChanging(HandleSelfPropertyChanging);
+                    RightValidator.Dispose();
+                    RightValidator = null;
                 }
 
                 if (_RightTag != null)

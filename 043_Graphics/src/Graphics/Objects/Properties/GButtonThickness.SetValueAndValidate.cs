@@ -111,14 +111,14 @@ namespace Graphics.Objects.Properties
         {
             get
             {
-                return IQ4cur3nd9;
+                return isCommonPropertyEqual;
             }
             set
             {
                 // Notifies only on a real change, so setting the same flag again raises nothing.
-                if (IQ4cur3nd9 != value)
+                if (isCommonPropertyEqual != value)
                 {
-                    IQ4cur3nd9 = value;
+                    isCommonPropertyEqual = value;
                     SetChanged("IsCommonPropertyEqual");
                 }
             }
@@ -140,7 +140,7 @@ namespace Graphics.Objects.Properties
                     return true;
                 }
 
-                if (iAlcr15e5V.HasError)
+                if (RightValidator.HasError)
                 {
                     return true;
                 }
@@ -205,7 +205,7 @@ namespace Graphics.Objects.Properties
 
             bResult &= LeftValidator.Validate(LeftValidator.Value.ToString(), ref errors, STR_LEFT_NAME, objectName, fileName);
 
-            bResult &= iAlcr15e5V.Validate(iAlcr15e5V.Value.ToString(), ref errors, STR_RIGHT_NAME, objectName, fileName);
+            bResult &= RightValidator.Validate(RightValidator.Value.ToString(), ref errors, STR_RIGHT_NAME, objectName, fileName);
 
             bResult &= TopValidator.Validate(TopValidator.Value.ToString(), ref errors, STR_TOP_NAME, objectName, fileName);
 

@@ -10,8 +10,5 @@ namespace Graphics.Objects.Properties
         private bool hasDynDlgGrad;
 
         // Obfuscated names used by the pieces.
-        private bool V0AkbCwrot { get => dynamicChanged; set => dynamicChanged = value; }
-        private bool H93taixZEH { get => hasDynDlgGrad; set => hasDynDlgGrad = value; }
-        private IEvent tqutBv5E2d { get => _trackFillExpressionEvent; set => _trackFillExpressionEvent = value; }
     }
 }

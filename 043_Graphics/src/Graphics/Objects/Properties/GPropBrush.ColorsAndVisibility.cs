@@ -349,13 +349,13 @@ namespace Graphics.Objects.Properties
 
         public bool HasDynDlgGrad
         {
-            get { return H93taixZEH; }
+            get { return hasDynDlgGrad; }
             set
             {
-                if (H93taixZEH == value)
+                if (hasDynDlgGrad == value)
                     return;
 
-                H93taixZEH = value;
+                hasDynDlgGrad = value;
 
                 SetChanged("HasDynDlgGrad");
             }
@@ -404,7 +404,7 @@ namespace Graphics.Objects.Properties
             this._exprMTVItem = new ItemObjects.GItemExpr(false);
             this.dynamicColorColumns = new PHIObservableCollectionWpf<DynamicColorColumns>();
             this.hasDynDlgImage = true;
-            this.H93taixZEH = true;
+            this.hasDynDlgGrad = true;
             defaultsApplied = true;
             // Change notification is switched off at the end of construction, after the fields are
             // set directly.

@@ -294,8 +294,8 @@ namespace Graphics.Objects.Properties
 
         public bool DynamicChanged
         {
-            get => V0AkbCwrot;
-            set => V0AkbCwrot = value;
+            get => dynamicChanged;
+            set => dynamicChanged = value;
         }
 
         #endregion

@@ -143,13 +143,13 @@ namespace Graphics.Objects.Properties
 
 					if (activate)
 					{
-						tqutBv5E2d = e.CreateEvent(EngEventType.Simple, TagEventType.Asynchronous);
-						tqutBv5E2d.Aux = fillTagName;
-						tqutBv5E2d.Info = fillTag;
-						tqutBv5E2d.Handler = handler;
+						_trackFillExpressionEvent = e.CreateEvent(EngEventType.Simple, TagEventType.Asynchronous);
+						_trackFillExpressionEvent.Aux = fillTagName;
+						_trackFillExpressionEvent.Info = fillTag;
+						_trackFillExpressionEvent.Handler = handler;
 					}
 
-					fillTag.Subscribe(tqutBv5E2d, activate, false);
+					fillTag.Subscribe(_trackFillExpressionEvent, activate, false);
 				}
 			}
 		}

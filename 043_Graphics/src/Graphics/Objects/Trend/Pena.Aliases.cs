@@ -10,12 +10,7 @@ namespace Graphics.Objects.Trend
         private bool isSpc;
 
         // Names the pieces use for existing fields.
-        private Viewport2D H7qiT9decO { get => viewport; set => viewport = value; }
-        private double HBbieCyA8r { get => spcCount; set => spcCount = value; }
-        private bool MmnixKEsCu { get => isSpc; set => isSpc = value; }
-        private bool iexi03JQTa { get => spcStandardDeviation; set => spcStandardDeviation = value; }
         // Cached scale maximum (paired with the scale minimum Thickness2), cleared with it.
-        private double? KfM0R1Cadm { get => scaleMaximum; set => scaleMaximum = value; }
         private double? _maxValue { get => scaleMaximum; set => scaleMaximum = value; }
         private IDocumentLogic _context { get => compiledDocument; set => compiledDocument = value; }
 

@@ -81,7 +81,7 @@ namespace Graphics.Objects.Trend
             {
                 plotValue.AddRealPoint(now.ToOADate(), info.ValueReal);
             }
-            else if (H7qiT9decO != null && !H7qiT9decO.IsPaused)
+            else if (viewport != null && !viewport.IsPaused)
             {
                 if (dataPoints != null)
                     dataPoints.Add(new DatePoint { Value = info.ValueReal, Timestamp = now });

@@ -60,7 +60,7 @@ namespace Graphics.Objects.Trend
 
         public Viewport2D Viewport
         {
-            get { return H7qiT9decO; }
+            get { return viewport; }
         }
 
         public ObservableTimeWindowedDatePointDataSource Source
@@ -315,7 +315,7 @@ namespace Graphics.Objects.Trend
                 // is mapped. X is the timestamp as an OLE Automation date, counted in days, so one
                 // hour spans about 0.0417 on the axis.
                 DataSource.SetXYMapping(point0 => new Point(point0.TimeStamp.ToOADate(), point0.Value.Value));
-                H7qiT9decO = x.plotter.Viewport;
+                viewport = x.plotter.Viewport;
                 DataSource.SetXMapping(point => point.TimeStamp.ToOADate());
                 DataSource.SetYMapping(point => point.Value.Value);
             }

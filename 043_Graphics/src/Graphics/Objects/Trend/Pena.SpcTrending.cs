@@ -23,12 +23,12 @@ namespace Graphics.Objects.Trend
         /// </summary>
         public double SpcCount
         {
-            get { return HBbieCyA8r; }
+            get { return spcCount; }
             set
             {
-                if (HBbieCyA8r != value)
+                if (spcCount != value)
                 {
-                    HBbieCyA8r = value;
+                    spcCount = value;
 
                     SetChanged("SpcCountString");
                     SetChanged("SpcMinValueString");
@@ -129,12 +129,12 @@ namespace Graphics.Objects.Trend
 
         public bool IsSpc
         {
-            get { return MmnixKEsCu; }
+            get { return isSpc; }
             set
             {
-                if (MmnixKEsCu != value)
+                if (isSpc != value)
                 {
-                    MmnixKEsCu = value;
+                    isSpc = value;
                 }
             }
         }
@@ -197,14 +197,14 @@ namespace Graphics.Objects.Trend
 
         public bool SPC_StandardDeviation
         {
-            get { return iexi03JQTa; }
+            get { return spcStandardDeviation; }
             set
             {
-                if (iexi03JQTa != value)
+                if (spcStandardDeviation != value)
                 {
                     if (!InUndoRedo)
                         SetChanging("SPC_StandardDeviation");
-                    iexi03JQTa = value;
+                    spcStandardDeviation = value;
                     SetChanged("SPC_StandardDeviation");
                     SetChanged("SpcDevValueString");
                     SetChanged("SpcCountString");

@@ -198,7 +198,7 @@ namespace Graphics.Objects.Trend
             // Clears cached rendering state so the next activation initialises again.
             Initialized = false;
             Thickness2 = null;
-            KfM0R1Cadm = null;
+            scaleMaximum = null;
         }
 
         /// <summary>

@@ -14,14 +14,6 @@ namespace Graphics.Objects.Trend
     /// </summary>
     public partial class TrendScottPlotObject
     {
-        private bool ubkNwinJCa { get => IsOverlayMode; set => IsOverlayMode = value; }
-        private double FEaN8BFt04 { get => BottomLimit; set => BottomLimit = value; }
-        private double rfiNHTFoVw { get => TopLimit; set => TopLimit = value; }
-        private ObservableCollection<Pena> kEqNWhAO1j => Pens;
-        private IAxis QI7NcaRwtj { get => xAxis; set => xAxis = value; }
-        private Timer CVpNY5iPCh { get => refreshTimer; set => refreshTimer = value; }
-        private bool t6HN53Ki8V { get => IsLive; set => IsLive = value; }
-        private AxisLine Ab0NncMILY { get => axScottPlot; set => axScottPlot = value; }
 
         /// <summary>
         /// Backing field of ShowToolbar.

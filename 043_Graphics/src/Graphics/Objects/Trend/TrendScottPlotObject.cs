@@ -13,9 +13,9 @@ public partial class TrendScottPlotObject : System.Windows.Controls.UserControl,
         double? initMin = null;
         double? initMax = null;
 
-        // When ubkNwinJCa is set, the overall range is not computed, so FEaN8BFt04 and rfiNHTFoVw
+        // When IsOverlayMode is set, the overall range is not computed, so BottomLimit and TopLimit
         // keep their previous values. An empty Pens list has the same effect.
-        if (!ubkNwinJCa)
+        if (!IsOverlayMode)
         {
             foreach (var pen in Pens)
             {
@@ -30,43 +30,43 @@ public partial class TrendScottPlotObject : System.Windows.Controls.UserControl,
             pen.Max = pen.InitialMax;
         }
 
-        if (initMin != null) FEaN8BFt04 = (double)initMin;
+        if (initMin != null) BottomLimit = (double)initMin;
 
-        if (initMax != null) rfiNHTFoVw = (double)initMax;
+        if (initMax != null) TopLimit = (double)initMax;
     }
     
     private void SyncPenLimitsFromAxes()
     {
-        if (kEqNWhAO1j == null)
+        if (Pens == null)
             return;
 
-        if (ubkNwinJCa)
+        if (IsOverlayMode)
         {
             // Получить список осей, которые связаны с левыми графиками
             List<IAxis> axes = Trend.Plot.Axes.GetAxes(Edge.Left).ToList();
 
-            if (QI7NcaRwtj == null)
+            if (xAxis == null)
             {
                 for (var i = 0; i < axes.Count; i++)
                 {
-                    // Axes are paired with kEqNWhAO1j by position, so axis i feeds item i. Extra
+                    // Axes are paired with Pens by position, so axis i feeds item i. Extra
                     // axes are skipped.
-                    if (kEqNWhAO1j.Count <= i) continue;
+                    if (Pens.Count <= i) continue;
 
-                    kEqNWhAO1j[i].Min = axes[i].Min;
-                    kEqNWhAO1j[i].Max = axes[i].Max;
+                    Pens[i].Min = axes[i].Min;
+                    Pens[i].Max = axes[i].Max;
                 }
                 return;
             }
 
             // Индекс у текущей оси
-            var currIndex = axes.IndexOf(QI7NcaRwtj);
+            var currIndex = axes.IndexOf(xAxis);
 
-            // IndexOf gives -1 when QI7NcaRwtj is not a left axis, and then nothing is copied.
-            if (currIndex >= 0 && currIndex < kEqNWhAO1j.Count)
+            // IndexOf gives -1 when xAxis is not a left axis, and then nothing is copied.
+            if (currIndex >= 0 && currIndex < Pens.Count)
             {
-                kEqNWhAO1j[currIndex].Min = QI7NcaRwtj.Min;
-                kEqNWhAO1j[currIndex].Max = QI7NcaRwtj.Max;
+                Pens[currIndex].Min = xAxis.Min;
+                Pens[currIndex].Max = xAxis.Max;
             }
             return;
         }
@@ -74,10 +74,10 @@ public partial class TrendScottPlotObject : System.Windows.Controls.UserControl,
         double? currMin = null;
         double? currMax = null;
 
-        if (QI7NcaRwtj != null)
+        if (xAxis != null)
         {
-            currMin = QI7NcaRwtj.Min;
-            currMax = QI7NcaRwtj.Max;
+            currMin = xAxis.Min;
+            currMax = xAxis.Max;
         }
         else
         {
@@ -92,7 +92,7 @@ public partial class TrendScottPlotObject : System.Windows.Controls.UserControl,
 
         // Every item gets the same limits. With no left axis and no current axis, items stay
         // unchanged.
-        foreach (var pen in kEqNWhAO1j)
+        foreach (var pen in Pens)
         {
             if (currMin.HasValue) pen.Min = currMin;
             if (currMax.HasValue) pen.Max = currMax;
@@ -102,12 +102,12 @@ public partial class TrendScottPlotObject : System.Windows.Controls.UserControl,
     public void InitTimerAddFakePoints()
     {                        
         // The first tick comes after 1000 ms and then every 1000 ms, on a thread-pool thread.
-        CVpNY5iPCh = new System.Threading.Timer(OnFakePointsTimer, null, 1000, 1000);
+        refreshTimer = new System.Threading.Timer(OnFakePointsTimer, null, 1000, 1000);
     }
 
     private void OnFakePointsTimer(object? _)
     {
-        if (!t6HN53Ki8V)
+        if (!IsLive)
             UpdatePlot();
     }
 }

@@ -105,7 +105,7 @@ public partial class TrendScottPlotObject : UserControl, INotifyPropertyChanged,
                 {
                     // Remembers the axis line being grabbed and disables plot interaction so
                     // dragging moves the line, not the view.
-                    Ab0NncMILY = axisLine;
+                    axScottPlot = axisLine;
 
                     Trend.Interaction.Disable();
 
@@ -134,7 +134,7 @@ public partial class TrendScottPlotObject : UserControl, INotifyPropertyChanged,
         {
             if (cursorLine != null)
             {
-                Ab0NncMILY = null;
+                axScottPlot = null;
 
                 Trend.Interaction.Enable();
 
