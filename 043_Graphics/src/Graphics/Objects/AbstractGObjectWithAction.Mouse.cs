@@ -175,7 +175,7 @@ namespace Graphics.Objects
         /// <summary>
         /// Whether the pointer is over the object (MouseWhile runs only then).
         /// </summary>
-        private bool P4crXjQx2G()
+        private bool IsMouseOverComponent()
         {
             return Component != null && Component.IsMouseOver;
         }

@@ -220,7 +220,7 @@ namespace Graphics.Objects
 
          // The held action runs only when this check passes; it is called with the component as
          // sender and no event arguments.
-         if (P4crXjQx2G())
+         if (IsMouseOverComponent())
             MouseWhileHandler(Component, null);
 
          // Таймер обновления действия MouseWhile
@@ -236,7 +236,7 @@ namespace Graphics.Objects
          // returns and the running repeat timer is left as it is.
          if (Mouse.LeftButton != MouseButtonState.Released)
          {
-            if (Mouse.LeftButton != MouseButtonState.Pressed || !P4crXjQx2G())
+            if (Mouse.LeftButton != MouseButtonState.Pressed || !IsMouseOverComponent())
                return;
          }
 

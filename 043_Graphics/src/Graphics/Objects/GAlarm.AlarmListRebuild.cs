@@ -116,7 +116,7 @@ namespace Graphics.Objects
 				// The filter is reapplied after the rebind.
 				ApplyFilter();
 
-				POOs0pHsov(!(alarmConfiguration.AlarmType.SelectedIndex == 3));
+				SetCanUserSortColumns(!(alarmConfiguration.AlarmType.SelectedIndex == 3));
 			}
         }
 

@@ -21,10 +21,9 @@ namespace Graphics.Objects
         /// refresh is cancelled through on dispose.
         /// </summary>
         private CancellationTokenSource refreshSource { get => _timeout_cts; set => _timeout_cts = value; }
-        private GPropBrush qtvAZAText => lineStyleBrush;
 
         /// <summary>
-        /// The copy of the history alarms the grid shows (GAlarm.26), released on dispose.
+        /// The copy of the history alarms the grid shows (GAlarm.TagAndGroupItems.cs), released on dispose.
         /// </summary>
         private ObservableCollection<IOrderedAlarmEvent> alarmSnapshot { get => alarmQueue; set => alarmQueue = value; }
 
@@ -203,7 +202,7 @@ namespace Graphics.Objects
 
         /// <summary>After a re-sort the user may sort the grid's columns, except in the event and
         /// history view, whose rows are merged occurrences.</summary>
-        private void POOs0pHsov(bool canUserSort)
+        private void SetCanUserSortColumns(bool canUserSort)
         {
             alarmGrid.CanUserSortColumns = canUserSort;
         }

@@ -83,7 +83,7 @@ $"\t\t\t\tdocument.getElementById('{tableName}').title = {Kernel.Helpers.Languag
             {
                 if (base.HasError)
                     return true;
-                if (this.qtvAZAText.HasError)
+                if (this.lineStyleBrush.HasError)
                     return true;
                 if (this.alternatedLineStyleBrush.HasError) 
                     return true;
@@ -121,7 +121,7 @@ $"\t\t\t\tdocument.getElementById('{tableName}').title = {Kernel.Helpers.Languag
             // after an earlier check has failed. Switching to && would hide later errors.
             return
                  base.Validate(ref errors, fileName, "")
-                 & qtvAZAText.Validate("", ref errors, "Line Style", this.Name.Text, fileName)
+                 & lineStyleBrush.Validate("", ref errors, "Line Style", this.Name.Text, fileName)
                  & alternatedLineStyleBrush.Validate("", ref errors, "Alternated Line Style", this.Name.Text, fileName)
                  & selectedLineStyleBrush.Validate("", ref errors, "Selected Line Style", this.Name.Text, fileName)
                  & backgroundBrush.Validate("", ref errors, "Background", this.Name.Text, fileName)

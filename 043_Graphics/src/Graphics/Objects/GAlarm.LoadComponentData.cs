@@ -66,12 +66,12 @@ namespace Graphics.Objects
                     }
                 }
                 //Set properties configuration
-                if (qtvAZAText != null && qtvAZAText.SelectedBrush != null)
+                if (lineStyleBrush != null && lineStyleBrush.SelectedBrush != null)
                 {
                     // Set brush property
-                    if (qtvAZAText.SelectedBrush is ImageBrush lineImageBrush && lineImageBrush.ImageSource is BitmapImage bitmapImage3 && bitmapImage3.UriSource == null)
+                    if (lineStyleBrush.SelectedBrush is ImageBrush lineImageBrush && lineImageBrush.ImageSource is BitmapImage bitmapImage3 && bitmapImage3.UriSource == null)
                     {
-                        lineImageBrush.ImageSource = new BitmapImage(new Uri(qtvAZAText.PathPicture));                        
+                        lineImageBrush.ImageSource = new BitmapImage(new Uri(lineStyleBrush.PathPicture));                        
                     }
                 }
 

@@ -97,7 +97,7 @@ namespace Graphics.Objects
         /// <summary>
         /// The control of the object being moved or resized.
         /// </summary>
-        private AdornedControl ymq7lstky5;
+        private AdornedControl DraggedControl;
         private DragMode InteractionMode;
         private Point DragOrigin;
         private Point ElementOrigin;
@@ -246,7 +246,7 @@ namespace Graphics.Objects
         /// <summary>
         /// Takes a placed object off the dashboard (and disposes it when dispose is true).
         /// </summary>
-        private void AQp7r9SjcR(GUserObject userObject, bool dispose)
+        private void RemoveUserObject(GUserObject userObject, bool dispose)
         {
             if (userObject == null)
                 return;
@@ -404,7 +404,7 @@ namespace Graphics.Objects
             Canvas.Dispatcher.Invoke(() =>
             {
                 foreach (GUserObject userObject in new List<GUserObject>(UserObjects))
-                    AQp7r9SjcR(userObject, true);
+                    RemoveUserObject(userObject, true);
             });
         }
 

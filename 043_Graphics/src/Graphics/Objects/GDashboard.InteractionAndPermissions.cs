@@ -35,7 +35,7 @@ public partial class GDashboard : AbstractGObjectWithoutAction
             List<GUserObject> userObjects = new(UserObjects);
             foreach (GUserObject userObject in userObjects)
             {
-                AQp7r9SjcR(userObject, true);
+                RemoveUserObject(userObject, true);
             }
 
             UserObjects.Clear();
@@ -109,8 +109,8 @@ public partial class GDashboard : AbstractGObjectWithoutAction
                 GSize objectSize = SelectedObject.Size;
                 target.X = Math.Clamp(target.X, 0, Math.Max(0, Size._Width - objectSize._Width));
                 target.Y = Math.Clamp(target.Y, 0, Math.Max(0, Size._Height - objectSize._Height));
-                Canvas.SetLeft(ymq7lstky5, target.X);
-                Canvas.SetTop(ymq7lstky5, target.Y);
+                Canvas.SetLeft(DraggedControl, target.X);
+                Canvas.SetTop(DraggedControl, target.Y);
                 ChangeIsDirty(true);
                 break;
 
@@ -171,15 +171,15 @@ public partial class GDashboard : AbstractGObjectWithoutAction
                     case PanelEntry.TopLeft:
                         if (newPosition.X < 0 || newPosition.Y < 0)
                             return;
-                        Canvas.SetLeft(ymq7lstky5, newPosition.X);
-                        Canvas.SetTop(ymq7lstky5, newPosition.Y);
+                        Canvas.SetLeft(DraggedControl, newPosition.X);
+                        Canvas.SetTop(DraggedControl, newPosition.Y);
                         userObject.UpdateSize(scaledSize.X, scaledSize.Y);
                         break;
 
                     case PanelEntry.TopRight:
                         if (ElementOrigin.X + scaledSize.X > Size._Width || newPosition.Y < 0)
                             return;
-                        Canvas.SetTop(ymq7lstky5, newPosition.Y);
+                        Canvas.SetTop(DraggedControl, newPosition.Y);
                         userObject.UpdateSize(scaledSize.X, scaledSize.Y);
                         break;
 
@@ -194,7 +194,7 @@ public partial class GDashboard : AbstractGObjectWithoutAction
                         if (newPosition.X < 0 || ElementOrigin.Y + scaledSize.Y > Size._Height)
                             return;
                         userObject.UpdateSize(scaledSize.X, scaledSize.Y);
-                        Canvas.SetLeft(ymq7lstky5, newPosition.X);
+                        Canvas.SetLeft(DraggedControl, newPosition.X);
                         break;
                 }
 
@@ -211,7 +211,7 @@ public partial class GDashboard : AbstractGObjectWithoutAction
     {
         // The event is left unhandled so that other listeners still receive the button-up.
         if (e != null) e.Handled = false;
-        ymq7lstky5 = null;
+        DraggedControl = null;
         SelectedObject = null;
         InteractionMode = DragMode.None;
         Mouse.OverrideCursor = null;

@@ -81,7 +81,7 @@ namespace Graphics.Objects
             }
 
             SelectedObject = o;
-            ymq7lstky5 = ctrl;
+            DraggedControl = ctrl;
             // Pressing on the adorner body starts a move, not a resize, so it shares the setup of
             // the move handle.
             InteractionMode = DragMode.ShouldMove;
@@ -135,7 +135,7 @@ namespace Graphics.Objects
             }
 
             SelectedObject = o;
-            ymq7lstky5 = ctrl;
+            DraggedControl = ctrl;
             InteractionMode = DragMode.ShouldMove;
 
             DragOrigin = mousePos;
@@ -157,7 +157,7 @@ namespace Graphics.Objects
             // FrameworkElementAdorner; any other parent chain throws.
             AdornedControl ctrl = (((handle.Parent as Panel).Parent as ResizeAdornerContent).Parent as FrameworkElementAdorner).AdornedElement as AdornedControl;
 
-            ymq7lstky5 = ctrl;
+            DraggedControl = ctrl;
 
             GUserObject o = FindUserObject(ctrl.Content as FrameworkElement);
 

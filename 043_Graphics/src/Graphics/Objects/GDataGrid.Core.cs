@@ -49,9 +49,6 @@ namespace Graphics.Objects
 		[DataMember(Name = "LoadDataInBackground", IsRequired = false)]
 		private GPropBool loadDataBackground;
 
-		/// <summary>The header format under its other name.</summary>
-		private GFont scufuBAGId => headerFormat;
-
 		private DataGrid dataGrid;
 		private ObservableCollectionBatch<List<object>> rowBatches;
 		private object syncLock;
@@ -178,7 +175,7 @@ namespace Graphics.Objects
 		private void InitializeSource()
 		{
 			dataGridConfig ??= new GPropDataGridConfig();
-			dataGridConfig.RegisterGetScreenTag(DSQ7zZVO9n);
+			dataGridConfig.RegisterGetScreenTag(GetScreenTagBindings);
 		}
 
 		/// <summary>The choices of the alignment and wrapping settings, in the order the grid maps them.</summary>
@@ -193,7 +190,7 @@ namespace Graphics.Objects
 		}
 
 		/// <summary>The screen's tag bindings (name to tag), or none without a document.</summary>
-		private Dictionary<string, string> DSQ7zZVO9n()
+		private Dictionary<string, string> GetScreenTagBindings()
 		{
 			if (ParentDocument != null && ParentDocument.ScreenTags != null && ParentDocument.ScreenTags.Dic != null)
 				return ParentDocument.ScreenTags.Dic;
@@ -205,14 +202,6 @@ namespace Graphics.Objects
 		{
 			return string.IsNullOrEmpty(filter) ? filter : dataGridConfig.UpdateScreenTagFreeQuery(filter);
 		}
-
-		private string kU9fyHf7Sq(string filter) => ReplaceScreenTags(filter);
-
-		private void QG3ffsnXa6() => UpdateThread();
-
-		private void AVBf7WNQBn() => RefreshData();
-
-		private void FMjfSrVlRr() => RefreshData();
 
 		/// <summary>
 		/// Fills the grid from its source: in the background (rows arrive in batches) when

@@ -68,7 +68,7 @@ namespace Graphics.Objects
                 }
                 BuildColumnStyles();
                 dataGrid.Cursor = Cursors.Wait;
-                loadTask = Task.Run(new Action(QG3ffsnXa6));
+                loadTask = Task.Run(new Action(UpdateThread));
             }
             finally
             {
@@ -99,7 +99,7 @@ namespace Graphics.Objects
                 {
                     string filter, orderBy;
                     orderBy = dataGridConfig.OrderBy;
-                    filter = kU9fyHf7Sq(dataGridConfig.Filter);
+                    filter = ReplaceScreenTags(dataGridConfig.Filter);
                     string columnNames;
                     columnNames = "";
                     if ((Config.Type == 0))

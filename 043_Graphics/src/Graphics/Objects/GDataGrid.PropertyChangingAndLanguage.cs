@@ -32,7 +32,7 @@ namespace Graphics.Objects
             }
             else if (obj == dataGridConfig)
                 SetChanging("DGConfig");
-            else if (obj == scufuBAGId)
+            else if (obj == headerFormat)
                 SetChanging("DGHeaderFormat");
             else if (obj == cellFormat)
                 SetChanging("DGCellFormat");
@@ -94,12 +94,12 @@ namespace Graphics.Objects
             if (Kernel.Logic.LogicalCompiler.ValidatingApplication)
                 return false;
 
-            // dataGridConfig, scufuBAGId and cellFormat are dereferenced without a null check, so
+            // dataGridConfig, headerFormat and cellFormat are dereferenced without a null check, so
             // they must be set before this runs. The other settings may be null.
             dataGridConfig.SetNotificationChanges(true);
             dataGridConfig.RegisterOnPropertyChanged(new PropertyChangedEventHandler(ProcessPropertyChanged));
-            dataGridConfig.RegisterGetScreenTag(DSQ7zZVO9n);
-            scufuBAGId.RegisterOnPropertyChanged(new PropertyChangedEventHandler(ProcessPropertyChanged));
+            dataGridConfig.RegisterGetScreenTag(GetScreenTagBindings);
+            headerFormat.RegisterOnPropertyChanged(new PropertyChangedEventHandler(ProcessPropertyChanged));
             cellFormat.RegisterOnPropertyChanged(new PropertyChangedEventHandler(ProcessPropertyChanged));
             headerTextAlignment?.RegisterOnPropertyChanged(new PropertyChangedEventHandler(ProcessPropertyChanged));
             cellTextAlignment?.RegisterOnPropertyChanged(new PropertyChangedEventHandler(ProcessPropertyChanged));
@@ -119,7 +119,7 @@ namespace Graphics.Objects
                 return false;
 
             dataGridConfig.RegisterOnPropertyChanging(new PropertyChangingEventHandler(ProcessPropertyChanging));
-            scufuBAGId.RegisterOnPropertyChanging(new PropertyChangingEventHandler(ProcessPropertyChanging));
+            headerFormat.RegisterOnPropertyChanging(new PropertyChangingEventHandler(ProcessPropertyChanging));
             cellFormat.RegisterOnPropertyChanging(new PropertyChangingEventHandler(ProcessPropertyChanging));
             headerTextAlignment?.RegisterOnPropertyChanging(new PropertyChangingEventHandler(ProcessPropertyChanging));
             cellTextAlignment?.RegisterOnPropertyChanging(new PropertyChangingEventHandler(ProcessPropertyChanging));
@@ -132,13 +132,13 @@ namespace Graphics.Objects
         }
 
         /// <summary>
-        /// Only the header format (scufuBAGId) and cell format supply font logic. The other
+        /// Only the header format (headerFormat) and cell format supply font logic. The other
         /// settings add no logical units.
         /// </summary>
         public override void GetLogics(IList<Kernel.Logic.ILogicalUnit> units)
         {
             base.GetLogics(units);
-            scufuBAGId.GetLogics(units);
+            headerFormat.GetLogics(units);
             cellFormat.GetLogics(units);
         }
     }

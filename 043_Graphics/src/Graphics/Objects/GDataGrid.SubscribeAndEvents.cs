@@ -14,7 +14,7 @@ namespace Graphics.Objects
         public override void InitializeCacheFunctions()
         {
             base.InitializeCacheFunctions();
-            FMjfSrVlRr();
+            RefreshData();
         }
 
         public override void SetObjectInitValues()
@@ -188,9 +188,9 @@ namespace Graphics.Objects
                     break;
             }
 
-            if (scufuBAGId != null)
+            if (headerFormat != null)
             {
-                scufuBAGId.Subscribe(e, activate);
+                headerFormat.Subscribe(e, activate);
             }
             if (cellFormat != null)
             {
@@ -229,7 +229,7 @@ namespace Graphics.Objects
                     // The grid belongs to the UI thread, so the reload is marshalled through the
                     // dispatcher; Invoke blocks this callback until it finishes, keeping the lock
                     // held for the whole reload.
-                    ((System.Windows.Threading.Dispatcher)DispatcherObject).Invoke(new Action(AVBf7WNQBn));
+                    ((System.Windows.Threading.Dispatcher)DispatcherObject).Invoke(new Action(RefreshData));
                 }
             }
             catch

@@ -71,7 +71,7 @@ namespace Graphics.Objects
         }
 
         /// <summary>The group's canvas takes the group's size (after UpdateLocationAndHelpers).</summary>
-        private void fSwXPYfOuO()
+        private void FitCanvasToSize()
         {
             if (HostCanvas == null)
                 return;
@@ -83,7 +83,7 @@ namespace Graphics.Objects
         /// The children are placed on the group's canvas relative to the group's location (their
         /// own locations are in screen coordinates).
         /// </summary>
-        private void jiAXYSH8g0()
+        private void PlaceChildrenOnCanvas()
         {
             if (HostCanvas == null)
                 return;
@@ -97,13 +97,13 @@ namespace Graphics.Objects
         }
 
         /// <summary>Whether the group's width may change (not while its size is held).</summary>
-        private bool bG2XumBy5Q()
+        private bool CanChangeWidth()
         {
             return CanChangeSizeLocation;
         }
 
         /// <summary>Releases the canvas' children (queued on its dispatcher by Dispose).</summary>
-        private void KUAXNU1mTO()
+        private void ClearCanvasChildren()
         {
             HostCanvas?.Children.Clear();
         }

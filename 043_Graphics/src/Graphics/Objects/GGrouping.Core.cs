@@ -152,7 +152,7 @@ namespace Graphics.Objects
         /// <summary>
         /// A child that bounds the group moved or was resized: the group fits its children again.
         /// </summary>
-        private void HcrXOXuEtX(object sender, PropertyChangedEventArgs e)
+        private void OnChildBoundsChanged(object sender, PropertyChangedEventArgs e)
         {
             UpdateSize();
         }

@@ -57,54 +57,54 @@ namespace Graphics.Objects
             {
                 if (Size != null && Size.Width != null)
                 {
-                    Size.Width.UnregisterCanChanging(bG2XumBy5Q);
+                    Size.Width.UnregisterCanChanging(CanChangeWidth);
                 }
 
-                // The HcrXOXuEtX handlers come off all four objects before any of them is disposed
+                // The OnChildBoundsChanged handlers come off all four objects before any of them is disposed
                 // further down, because the objects themselves are released only at the end of
                 // this block.
                 if (SecondaryObject != null)
                 {
                     if (((AbstractGObject)SecondaryObject).Location != null)
                     {
-                        ((AbstractGObject)SecondaryObject).Location.UnregisterOnPropertyChanged(HcrXOXuEtX);
+                        ((AbstractGObject)SecondaryObject).Location.UnregisterOnPropertyChanged(OnChildBoundsChanged);
                     }
                     if (((AbstractGObject)SecondaryObject).Size != null)
                     {
-                        ((AbstractGObject)SecondaryObject).Size.UnregisterOnPropertyChanged(HcrXOXuEtX);
+                        ((AbstractGObject)SecondaryObject).Size.UnregisterOnPropertyChanged(OnChildBoundsChanged);
                     }
                 }
                 if (PrimaryObject != null)
                 {
                     if (((AbstractGObject)PrimaryObject).Location != null)
                     {
-                        ((AbstractGObject)PrimaryObject).Location.UnregisterOnPropertyChanged(HcrXOXuEtX);
+                        ((AbstractGObject)PrimaryObject).Location.UnregisterOnPropertyChanged(OnChildBoundsChanged);
                     }
                     if (((AbstractGObject)PrimaryObject).Size != null)
                     {
-                        ((AbstractGObject)PrimaryObject).Size.UnregisterOnPropertyChanged(HcrXOXuEtX);
+                        ((AbstractGObject)PrimaryObject).Size.UnregisterOnPropertyChanged(OnChildBoundsChanged);
                     }
                 }
                 if (QuaternaryObject != null)
                 {
                     if (((AbstractGObject)QuaternaryObject).Location != null)
                     {
-                        ((AbstractGObject)QuaternaryObject).Location.UnregisterOnPropertyChanged(HcrXOXuEtX);
+                        ((AbstractGObject)QuaternaryObject).Location.UnregisterOnPropertyChanged(OnChildBoundsChanged);
                     }
                     if (((AbstractGObject)QuaternaryObject).Size != null)
                     {
-                        ((AbstractGObject)QuaternaryObject).Size.UnregisterOnPropertyChanged(HcrXOXuEtX);
+                        ((AbstractGObject)QuaternaryObject).Size.UnregisterOnPropertyChanged(OnChildBoundsChanged);
                     }
                 }
                 if (TertiaryObject != null)
                 {
                     if (((AbstractGObject)TertiaryObject).Location != null)
                     {
-                        ((AbstractGObject)TertiaryObject).Location.UnregisterOnPropertyChanged(HcrXOXuEtX);
+                        ((AbstractGObject)TertiaryObject).Location.UnregisterOnPropertyChanged(OnChildBoundsChanged);
                     }
                     if (((AbstractGObject)TertiaryObject).Size != null)
                     {
-                        ((AbstractGObject)TertiaryObject).Size.UnregisterOnPropertyChanged(HcrXOXuEtX);
+                        ((AbstractGObject)TertiaryObject).Size.UnregisterOnPropertyChanged(OnChildBoundsChanged);
                     }
                 }
 
@@ -136,15 +136,15 @@ namespace Graphics.Objects
                 if (HostCanvas != null)
                 {
                     // BeginInvoke is only queued when the canvas's dispatcher thread is alive and
-                    // in the Running state. Otherwise KUAXNU1mTO is never called, and the canvas
+                    // in the Running state. Otherwise ClearCanvasChildren is never called, and the canvas
                     // reference is dropped in either case.
                     if (HostCanvas.Dispatcher.Thread.IsAlive)
                     {
                         if (HostCanvas.Dispatcher.Thread.ThreadState == System.Threading.ThreadState.Running)
                         {
-                            // BeginInvoke does not wait, so KUAXNU1mTO may run after this method
+                            // BeginInvoke does not wait, so ClearCanvasChildren may run after this method
                             // has returned and the members have been cleared.
-                            HostCanvas.Dispatcher.BeginInvoke(new Action(KUAXNU1mTO));
+                            HostCanvas.Dispatcher.BeginInvoke(new Action(ClearCanvasChildren));
                         }
                     }
                     HostCanvas = null;

@@ -125,16 +125,16 @@ namespace Graphics.Objects
 			Size._Width = ((gSize._Width > width) ? gSize._Width : Math.Ceiling(width));
 			Size._HeightTag.Expression = gSize.Height.Value.ToString();
 			Size._WidthTag.Expression = gSize.Width.Value.ToString();
-			fSwXPYfOuO();
-			jiAXYSH8g0();
-			((AbstractGObject)SecondaryObject)?.Location.RegisterOnPropertyChanged(HcrXOXuEtX);
-			((AbstractGObject)SecondaryObject)?.Size.RegisterOnPropertyChanged(HcrXOXuEtX);
-			((AbstractGObject)PrimaryObject)?.Location.RegisterOnPropertyChanged(HcrXOXuEtX);
-			((AbstractGObject)PrimaryObject)?.Size.RegisterOnPropertyChanged(HcrXOXuEtX);
-			((AbstractGObject)QuaternaryObject)?.Location.RegisterOnPropertyChanged(HcrXOXuEtX);
-			((AbstractGObject)QuaternaryObject)?.Size.RegisterOnPropertyChanged(HcrXOXuEtX);
-			((AbstractGObject)TertiaryObject)?.Location.RegisterOnPropertyChanged(HcrXOXuEtX);
-			((AbstractGObject)TertiaryObject)?.Size.RegisterOnPropertyChanged(HcrXOXuEtX);
+			FitCanvasToSize();
+			PlaceChildrenOnCanvas();
+			((AbstractGObject)SecondaryObject)?.Location.RegisterOnPropertyChanged(OnChildBoundsChanged);
+			((AbstractGObject)SecondaryObject)?.Size.RegisterOnPropertyChanged(OnChildBoundsChanged);
+			((AbstractGObject)PrimaryObject)?.Location.RegisterOnPropertyChanged(OnChildBoundsChanged);
+			((AbstractGObject)PrimaryObject)?.Size.RegisterOnPropertyChanged(OnChildBoundsChanged);
+			((AbstractGObject)QuaternaryObject)?.Location.RegisterOnPropertyChanged(OnChildBoundsChanged);
+			((AbstractGObject)QuaternaryObject)?.Size.RegisterOnPropertyChanged(OnChildBoundsChanged);
+			((AbstractGObject)TertiaryObject)?.Location.RegisterOnPropertyChanged(OnChildBoundsChanged);
+			((AbstractGObject)TertiaryObject)?.Size.RegisterOnPropertyChanged(OnChildBoundsChanged);
 		}
 	}
 }

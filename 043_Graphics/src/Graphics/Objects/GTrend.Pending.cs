@@ -11,11 +11,8 @@ namespace Graphics.Objects
         /// </summary>
         private Dictionary<IPena, Dictionary<string, string>> _previousSkinOptions;
 
-        // Obfuscated name of the pending-pen queue used by the pieces.
-
         // The pieces add a pen to the loaded chart under these names; PenaSetCalcules does it
         // (source, subscription, history, scales, SPC lines).
-        private void RGIPR26gLK(IPena pen) => PenaSetCalcules(pen as Trend.Pena);
         private void InitializePenDynamically(Trend.Pena pen) => PenaSetCalcules(pen);
         private void AddPenToTrend(Trend.Pena pen) => PenaSetCalcules(pen);
     }

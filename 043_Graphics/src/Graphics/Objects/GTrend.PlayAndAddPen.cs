@@ -216,7 +216,7 @@ public partial class GTrend
         // dictionary.
         if (suiteTrend.IsLoaded)
         {
-            RGIPR26gLK(p);
+            PenaSetCalcules(p);
             p.Initialized = true;
             return;
         }

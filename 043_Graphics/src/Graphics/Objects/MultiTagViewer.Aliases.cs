@@ -2,9 +2,9 @@ namespace Graphics.Objects
 {
     /// <summary>
     /// Other names the pieces of the viewer use for its state: whether the data source is a
-    /// screen tag (.15 sets it from the screen tag table, .42 from the document's screen tags;
-    /// .24 and the row refresh read it), whether the tag came from resolving the data source as
-    /// a reference (isDynamicReload, as .4 sets it) and whether it is a dynamic vector.
+    /// screen tag (LoadComponentData sets it from the screen tag table, TagReferences from the document's screen tags;
+    /// MatchColumnTag and the row refresh read it), whether the tag came from resolving the data source as
+    /// a reference (isDynamicReload, as RefreshTagBindings sets it) and whether it is a dynamic vector.
     /// </summary>
     public partial class MultiTagViewer
     {

@@ -9,8 +9,6 @@ namespace Graphics.Objects.Properties
     {
         private bool isCommonPropertyEqual = true;
 
-        // Obfuscated names used by the pieces.
-
         /// <summary>
         /// Change handler of the four side validators and the four side expressions (as
         /// GSliderThickness.Update): an edited numeric expression sets the side's value; a

@@ -8,7 +8,5 @@ namespace Graphics.Objects.Properties
         private bool dynamicChanged;
         // Whether the dynamic dialog offers the gradient page (HasDynDlgGrad).
         private bool hasDynDlgGrad;
-
-        // Obfuscated names used by the pieces.
     }
 }

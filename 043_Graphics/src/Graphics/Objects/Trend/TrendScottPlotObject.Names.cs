@@ -18,12 +18,12 @@ namespace Graphics.Objects.Trend
         /// <summary>
         /// Backing field of ShowToolbar.
         /// </summary>
-        private bool xmdNkCEcap;
+        private bool toolbarShown;
 
         /// <summary>
         /// The toolbar's visibility as ShowToolbar sets it.
         /// </summary>
-        public Visibility ToolbarVisibility => xmdNkCEcap ? Visibility.Visible : Visibility.Collapsed;
+        public Visibility ToolbarVisibility => toolbarShown ? Visibility.Visible : Visibility.Collapsed;
 
         /// <summary>
         /// What Add_Click hands to the dispatcher: the trend and the button pressed.

@@ -13,7 +13,7 @@ namespace Graphics.Objects.Trend
 
         private void Pause_Click(object sender, RoutedEventArgs e) => Pause();
 
-        public bool ShowToolbar { get => xmdNkCEcap; set { if (xmdNkCEcap != value) { xmdNkCEcap = value; RaisePropertyChanged(nameof(ShowToolbar)); RaisePropertyChanged(nameof(ToolbarVisibility)); } } }
+        public bool ShowToolbar { get => toolbarShown; set { if (toolbarShown != value) { toolbarShown = value; RaisePropertyChanged(nameof(ShowToolbar)); RaisePropertyChanged(nameof(ToolbarVisibility)); } } }
 
         public void Add_Click(object sender, RoutedEventArgs e)
         {
