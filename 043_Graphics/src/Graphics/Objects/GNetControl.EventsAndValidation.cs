@@ -164,14 +164,14 @@ namespace Graphics.Objects
 
             // 获取方法
             MethodsConfiguration method = Config.ControlMethods[id];
-            Object obj2;
+            Object returnValue;
 
             // 获取参数
             ParameterInfo[] parameterInfos = method.MethodInfo.GetParameters();
             // One argument slot per declared parameter; unset slots take the parameter type's
             // default value on invocation.
             Object[] parameters = new Object[parameterInfos.Length];
-            obj2 = method.MethodInfo.Invoke(targetObject, parameters);
+            returnValue = method.MethodInfo.Invoke(targetObject, parameters);
             if (string.IsNullOrEmpty(method.ReturnTag))
             {
                 return;
@@ -186,7 +186,7 @@ namespace Graphics.Objects
             }
 
             ITagProperty returnTag = Kernel.Tag.ViewerTagManager.GetTagProperty(pp, 0, true);
-            returnTag.Value = obj2;
+            returnTag.Value = returnValue;
 
             #endregion end 调用网关的对应方法
         }

@@ -152,12 +152,12 @@ namespace Graphics.Objects
 			{
 				// Rounding goes through decimal and then int, so 10.5 becomes 10 (banker's
 				// rounding) and a size beyond the int range throws.
-				double num = (int)Math.Round((decimal)Size.Width.Value.Value, 0);
-				double num2 = (int)Math.Round((decimal)Size.Height.Value.Value, 0);
+				double pixelWidth = (int)Math.Round((decimal)Size.Width.Value.Value, 0);
+				double pixelHeight = (int)Math.Round((decimal)Size.Height.Value.Value, 0);
 				string arg = "style=\"position:absolute; left:{0}px; top:{1}px; width:{2}px; height:{3}px; z-index:{4}; outline:none; {5};\"";
 				// Replace(',', '.') keeps CSS numbers valid under cultures that use a comma as the
 				// decimal separator. Left and top are truncated, not rounded.
-				return string.Format(arg, ((int)Location.Left.Value.Value).ToString(), ((int)Location.Top.Value.Value).ToString(), num.ToString().Replace(',', '.'), num2.ToString().Replace(',', '.'), ZIndex, Background.GetHTML("background", num, num2, ParentDocument?.WebRelativePath));
+				return string.Format(arg, ((int)Location.Left.Value.Value).ToString(), ((int)Location.Top.Value.Value).ToString(), pixelWidth.ToString().Replace(',', '.'), pixelHeight.ToString().Replace(',', '.'), ZIndex, Background.GetHTML("background", pixelWidth, pixelHeight, ParentDocument?.WebRelativePath));
 			}
 		}
 	}

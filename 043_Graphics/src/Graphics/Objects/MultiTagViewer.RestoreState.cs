@@ -171,29 +171,29 @@ namespace Graphics.Objects
 				// and "A" both look up "@A".
 				GeneralTagEnumerator hotgrab = new GeneralTagEnumerator($"@{config.DataSource.Replace("@", "")}", (Dictionary<string, string>)null);
 				ITypeString replacerResult = null;
-				string result0 = null;
-				string result1 = null;
+				string tagName = null;
+				string elementName = null;
 				if (((TagEnumerator)hotgrab).MoveNext())
 				{
 					replacerResult = hotgrab.FindTag(((TagEnumerator)hotgrab).Current);
 					if (replacerResult is ITag)
 					{
-						result0 = $"@{config.DataSource.Replace("@", "")}";
-						index[0] = result0;
+						tagName = $"@{config.DataSource.Replace("@", "")}";
+						index[0] = tagName;
 					}
 					else
 						if (replacerResult is AbstractVector)
 					{
 						AbstractVector vector = replacerResult as AbstractVector;
-						result1 = $"";
+						elementName = $"";
 						int i = 0;
 						vector.Reset();
 						// Each element fills the next slot; elements beyond Number are not
 						// stored.
 						while (i < index.Length && vector.MoveNext())
 						{
-							result1 = ((ITypeString)vector.Current).AtomicName;
-							index[i] = $"@{result1}";
+							elementName = ((ITypeString)vector.Current).AtomicName;
+							index[i] = $"@{elementName}";
 							i++;
 						}
 					}

@@ -70,22 +70,22 @@ namespace Graphics.Objects.ChartObjects
 
             // The legend is rebuilt at most once for any mix of width, height and format changes;
             // the null argument passes no axis brush.
-            bool flag2 = false;
+            bool legendChanged = false;
             if (LegendSize.Width.Value != LegendSize.Width.InitialValue)
             {
                 LegendSize.Width.Value = LegendSize.Width.InitialValue;
-                flag2 = true;
+                legendChanged = true;
             }
             if (LegendSize.Height.Value != LegendSize.Height.InitialValue)
             {
                 LegendSize.Height.Value = LegendSize.Height.InitialValue;
-                flag2 = true;
+                legendChanged = true;
             }
             if (LegendFormat.UpdateInitialValues())
             {
-                flag2 = true;
+                legendChanged = true;
             }
-            if (flag2)
+            if (legendChanged)
             {
                 updateLegend(null);
             }

@@ -140,8 +140,8 @@ namespace Graphics.Objects.Properties
                 // so a combined flag value becomes a comma-separated list of names.
                 if (alarmProperty.ValueInt == 3)
                 {
-                    string text3 = Enum.Format(typeof(AlarmFields), alarmType, "g");
-                    AckCommentary = gAlarm.GetCommentary(Name, text3);
+                    string fieldNames = Enum.Format(typeof(AlarmFields), alarmType, "g");
+                    AckCommentary = gAlarm.GetCommentary(Name, fieldNames);
                 }
 
                 gAlarm.updateAlarm(this, alarmType, eFields, true);
@@ -174,8 +174,8 @@ namespace Graphics.Objects.Properties
 
                 if (alarmProperty.ValueInt == 3)
                 {
-                    string text3 = Enum.Format(typeof(AlarmFields), alarmType, "g");
-                    AckCommentary = gAlarm.GetCommentary(Name, text3);
+                    string fieldNames = Enum.Format(typeof(AlarmFields), alarmType, "g");
+                    AckCommentary = gAlarm.GetCommentary(Name, fieldNames);
                 }
 
                 gAlarm.updateAlarm(this, alarmType, eFields, true);

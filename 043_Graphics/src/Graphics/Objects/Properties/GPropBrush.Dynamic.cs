@@ -32,8 +32,8 @@ namespace Graphics.Objects.Properties
         public string GetScreenTagName(string sTemp, GDocument ParentDocument, IDocumentLogic CompiledObject)
         {
             string result = "";
-            string text = "";
-            int num = -1;
+            string indexText = "";
+            int arrayIndex = -1;
             string originalName = sTemp;
             try
             {
@@ -41,33 +41,33 @@ namespace Graphics.Objects.Properties
                 // yields index 2 while "#Tag.Val[2]" is left unchanged.
                 if (sTemp.Contains("[") && (!sTemp.Contains(".") || sTemp.IndexOf("[") < sTemp.IndexOf(".")))
                 {
-                    int num4 = sTemp.IndexOf("[");
-                    int num3 = sTemp.IndexOf("]");
-                    text = sTemp.Substring(num4 + 1, num3 - num4 - 1);
-                    // If the text between brackets is not an integer, num stays -1 and no index is
+                    int openBracket = sTemp.IndexOf("[");
+                    int closeBracket = sTemp.IndexOf("]");
+                    indexText = sTemp.Substring(openBracket + 1, closeBracket - openBracket - 1);
+                    // If the text between brackets is not an integer, arrayIndex stays -1 and no index is
                     // added to the result.
-                    if (!int.TryParse(text, out num))
+                    if (!int.TryParse(indexText, out arrayIndex))
                     {
-                        num = -1;
+                        arrayIndex = -1;
                     }
-                    sTemp = sTemp.Substring(0, num4) + sTemp.Substring(num3 + 1, sTemp.Length - num3 - 1);
+                    sTemp = sTemp.Substring(0, openBracket) + sTemp.Substring(closeBracket + 1, sTemp.Length - closeBracket - 1);
                 }
 
                 // The screen tag value is read from the "._Name" member, with a leading "#" added
                 // if it is absent.
-                string text4 = sTemp.EndsWith("._Name") ? sTemp : sTemp + "._Name";
-                if (text4[0] != '#')
+                string screenTagPath = sTemp.EndsWith("._Name") ? sTemp : sTemp + "._Name";
+                if (screenTagPath[0] != '#')
                 {
-                    text4 = "#" + text4;
+                    screenTagPath = "#" + screenTagPath;
                 }
 
                 GDocument gDocument = ParentDocument;
                 string index = GetTagNameWithoutParam(originalName);
                 if (index.Contains("[") && (!index.Contains(".") || index.IndexOf("[") < index.IndexOf(".")))
                 {
-                    int num5 = index.IndexOf("[");
-                    int num6 = index.IndexOf("]");
-                    index = index.Substring(0, num5) + index.Substring(num6 + 1, index.Length - num6 - 1);
+                    int indexOpenBracket = index.IndexOf("[");
+                    int indexCloseBracket = index.IndexOf("]");
+                    index = index.Substring(0, indexOpenBracket) + index.Substring(indexCloseBracket + 1, index.Length - indexCloseBracket - 1);
                 }
 
                 if (gDocument != null && gDocument.ScreenTags.Dic.ContainsKey(index))
@@ -77,7 +77,7 @@ namespace Graphics.Objects.Properties
 
                 if (base.IsSubscribed && CompiledObject != null)
                 {
-                    object screenTagValue = CompiledObject.getScreenTagValue(text4);
+                    object screenTagValue = CompiledObject.getScreenTagValue(screenTagPath);
                     if (screenTagValue != null)
                     {
                         // A quoted integer value such as "\"12\"" is unwrapped to 12; any other
@@ -85,17 +85,17 @@ namespace Graphics.Objects.Properties
                         result = System.Text.RegularExpressions.Regex.Replace(screenTagValue.ToString(), "^\"(-?\\d+)\"$", "$1");
                         // The index is appended only when a non-negative index was parsed and the
                         // value is not the "?????" placeholder.
-                        if (num >= 0 && result != "?????")
+                        if (arrayIndex >= 0 && result != "?????")
                         {
                             if (result.Contains("."))
                             {
                                 // The index goes before the first dot, so "Pump.Speed" with index
                                 // 3 becomes "Pump[3].Speed".
-                                result = result.Insert(result.IndexOf("."), "[" + text + "]");
+                                result = result.Insert(result.IndexOf("."), "[" + indexText + "]");
                             }
                             else
                             {
-                                result = result + "[" + text + "]";
+                                result = result + "[" + indexText + "]";
                             }
                         }
                     }

@@ -119,23 +119,23 @@ namespace Graphics.Objects.Properties
         {
             if (_isDynamic && !string.IsNullOrEmpty(_expression.Expression) && dynamicColorColumns != null && dynamicColorColumns.Count > 0)
             {
-                string text = GetHTMLExpressionName(name, property);
-                string text2 = text;
-                int num = 2;
-                while (htmlExprNames.Contains(text2))
+                string baseName = GetHTMLExpressionName(name, property);
+                string exprName = baseName;
+                int nextSuffix = 2;
+                while (htmlExprNames.Contains(exprName))
                 {
-                    text2 = text + num;
-                    num++;
+                    exprName = baseName + nextSuffix;
+                    nextSuffix++;
                 }
-                htmlExprNames.Add(text2);
+                htmlExprNames.Add(exprName);
                 // The expression is known to be non-empty at this point, so the "_default_" branch
                 // is never used here.
-                string text3 = (string.IsNullOrEmpty(_expression.Expression) ? "\"_default_\"" : _expression.Expression).Trim().Trim();
-                text3 = CsToJsObject.RemoveCSharpCast(text3);
-                text3 = "var e = " + text3 + ";";
+                string jsCode = (string.IsNullOrEmpty(_expression.Expression) ? "\"_default_\"" : _expression.Expression).Trim().Trim();
+                jsCode = CsToJsObject.RemoveCSharpCast(jsCode);
+                jsCode = "var e = " + jsCode + ";";
                 string tags;
                 List<string> scriptTagCalls;
-                text3 = parentDocument.ParseWithScreenTagCalls(text3, out tags, out scriptTagCalls, false, false, true);
+                jsCode = parentDocument.ParseWithScreenTagCalls(jsCode, out tags, out scriptTagCalls, false, false, true);
                 if (scriptTagCalls != null)
                 {
                     foreach (string item in scriptTagCalls)
@@ -144,31 +144,31 @@ namespace Graphics.Objects.Properties
                         // Each screen-tag call is rewritten to read through GetTagFromScreenTag.
                         // The text from after the first quote up to and including the first '#'
                         // becomes its argument.
-                        var index1 = new_value.IndexOf("'");
-                        var index2 = new_value.IndexOf('#');
-                        if (index1 >= 0 && index2 >= 0)
+                        var quoteIndex = new_value.IndexOf("'");
+                        var hashIndex = new_value.IndexOf('#');
+                        if (quoteIndex >= 0 && hashIndex >= 0)
                         {
-                            new_value = item.Substring(0, index1) + "GetTagFromScreenTag('" + item.Substring(index1 + 1, index2 - index1) + "') +  ';0')]";
-                            if (text3.Contains(item))
+                            new_value = item.Substring(0, quoteIndex) + "GetTagFromScreenTag('" + item.Substring(quoteIndex + 1, hashIndex - quoteIndex) + "') +  ';0')]";
+                            if (jsCode.Contains(item))
                             {
-                                text3 = text3.Replace(item, new_value);
+                                jsCode = jsCode.Replace(item, new_value);
                             }
-                            else if (text3.Contains(item.Replace("'", "\"")))
+                            else if (jsCode.Contains(item.Replace("'", "\"")))
                             {
-                                text3 = text3.Replace(item.Replace("'", "\""), new_value);
+                                jsCode = jsCode.Replace(item.Replace("'", "\""), new_value);
                             }
                         }
                     }
                 }
-                text3 = text3.TrimEnd('\n');
+                jsCode = jsCode.TrimEnd('\n');
                 // The generated function stops without touching the element when the value is
                 // missing or null.
-                text3 += "\n\t\t\t\tif (e == \"undefined\" || e == undefined || e == \"null\" || e == null)\n\t\t\t\t\treturn;";
-                text3 += "\n\t\t\t\te = ZeroOnLowQuality(e);";
-                string text4 = HTMLExpressions(name, _expression, text3, tags, property, text2, items, isSvgDraw, objectType, colorVariable, customJsCallback);
+                jsCode += "\n\t\t\t\tif (e == \"undefined\" || e == undefined || e == \"null\" || e == null)\n\t\t\t\t\treturn;";
+                jsCode += "\n\t\t\t\te = ZeroOnLowQuality(e);";
+                string html = HTMLExpressions(name, _expression, jsCode, tags, property, exprName, items, isSvgDraw, objectType, colorVariable, customJsCallback);
                 // {REPLACEHERE} stands in for the element name in SVG gradient ids. It can only be
                 // filled here because the suffix svgOptionName is known only to this caller.
-                return text4.Replace("{REPLACEHERE}", name + svgOptionName);
+                return html.Replace("{REPLACEHERE}", name + svgOptionName);
             }
             return "";
         }
@@ -176,15 +176,15 @@ namespace Graphics.Objects.Properties
         public string HTMLExpressions(string name, GExpr expression, string jsCode, string tags, string property, string htmlExprName = null, List<string> items = null, bool isSvgDraw = false, string objectType = "", string colorVariable = "", string customJsCallback = "")
         {
             // Indicator elements are selected by class, all others by id.
-            string text = (name.Contains("_indicator") ? "." : "#");
-            string text2 = "\t\t\tfunction " + htmlExprName + "()\n\t\t\t{\n";
-            text2 = text2 + "\t\t\t\t" + jsCode + "\n";
-            text2 += "\t\t\t\tvar v = new Array();\n";
+            string selectorPrefix = (name.Contains("_indicator") ? "." : "#");
+            string script = "\t\t\tfunction " + htmlExprName + "()\n\t\t\t{\n";
+            script = script + "\t\t\t\t" + jsCode + "\n";
+            script += "\t\t\t\tvar v = new Array();\n";
             for (int i = 0; i < DynamicColors.Count; i++)
             {
-                text2 = text2 + "\t\t\t\tv[" + i + "] =\"" + DynamicColors[i].Value.Replace("\"", "\\\"") + "\";\n";
+                script = script + "\t\t\t\tv[" + i + "] =\"" + DynamicColors[i].Value.Replace("\"", "\\\"") + "\";\n";
             }
-            text2 += "\t\t\t\tvar c = new Array();\n";
+            script += "\t\t\t\tvar c = new Array();\n";
             string str = string.Empty;
             // For outline, each colour gets a 1px ridge prefix, so the result is a whole CSS
             // border value.
@@ -194,46 +194,46 @@ namespace Graphics.Objects.Properties
             }
             for (int j = 0; j < DynamicColors.Count; j++)
             {
-                text2 = text2 + "\t\t\t\tc[" + j + "] = \"" + (isSvgDraw ? ("url(#{REPLACEHERE}Option" + j + ")") : (str + GetSelectedColorHexaWithOpacity(DynamicColors[j].Color, DynamicColors[j].PathPicture))) + "\";\n";
+                script = script + "\t\t\t\tc[" + j + "] = \"" + (isSvgDraw ? ("url(#{REPLACEHERE}Option" + j + ")") : (str + GetSelectedColorHexaWithOpacity(DynamicColors[j].Color, DynamicColors[j].PathPicture))) + "\";\n";
             }
             if (string.IsNullOrEmpty(customJsCallback))
             {
-                text2 += "\t\t\t\tlet setColor = (i) => {\n";
-                text2 = text2 + "\t\t\t\t\t\t$('" + text + name + "')" + (string.IsNullOrEmpty(objectType) ? "" : ".find(\"" + objectType + "\")") + ".css(\"" + property + "\", c[i] );\n";
+                script += "\t\t\t\tlet setColor = (i) => {\n";
+                script = script + "\t\t\t\t\t\t$('" + selectorPrefix + name + "')" + (string.IsNullOrEmpty(objectType) ? "" : ".find(\"" + objectType + "\")") + ".css(\"" + property + "\", c[i] );\n";
                 if (items != null && items.Count > 0)
                 {
                     for (int k = 0; k < items.Count; k++)
                     {
-                        text2 = text2 + "\t\t\t\t\t$('#" + items[k] + "')" + (string.IsNullOrEmpty(objectType) ? "" : ".find(\"" + objectType + "\")") + ".css(\"" + property + "\", c[i] );\n";
+                        script = script + "\t\t\t\t\t$('#" + items[k] + "')" + (string.IsNullOrEmpty(objectType) ? "" : ".find(\"" + objectType + "\")") + ".css(\"" + property + "\", c[i] );\n";
                     }
                 }
                 // This rule targets '#' + name even when the element was selected by class.
                 if (property.ToLower() == "background")
                 {
-                    text2 = text2 + "\t\t\t\t\t\t$('#" + name + "')" + (string.IsNullOrEmpty(objectType) ? "" : ".find(\"" + objectType + "\")") + ".css(\"background-size\", \"100% 100%\");\n";
+                    script = script + "\t\t\t\t\t\t$('#" + name + "')" + (string.IsNullOrEmpty(objectType) ? "" : ".find(\"" + objectType + "\")") + ".css(\"background-size\", \"100% 100%\");\n";
                 }
                 if (colorVariable != "")
                 {
-                    text2 = text2 + "\t\t\t\t\t\t" + colorVariable + " = c[i];\n";
+                    script = script + "\t\t\t\t\t\t" + colorVariable + " = c[i];\n";
                 }
-                text2 += "\t\t\t\t};\n";
+                script += "\t\t\t\t};\n";
             }
             else
             {
-                text2 = text2 + "\t\t\t\tlet colorCallback = " + customJsCallback + ";\n";
-                text2 += "\t\t\t\tlet setColor = (i) => { colorCallback(c[i]); };\n";
+                script = script + "\t\t\t\tlet colorCallback = " + customJsCallback + ";\n";
+                script += "\t\t\t\tlet setColor = (i) => { colorCallback(c[i]); };\n";
             }
             // For plot the colour is returned to the caller instead of being applied to the
             // element. When no value matches, index 0 is used as the fallback colour.
-            string text3 = ((property.ToLower() == "plot") ? "return c[i];" : "setColor(i); return;");
-            string text4 = ((property.ToLower() == "plot") ? "return c[0];" : "setColor(0); return;");
+            string matchAction = ((property.ToLower() == "plot") ? "return c[i];" : "setColor(i); return;");
+            string defaultAction = ((property.ToLower() == "plot") ? "return c[0];" : "setColor(0); return;");
             // A boolean value matches entries written TRUE/1 or FALSE/0, any case for the words.
             // Any other value must equal an entry's text exactly. The first match wins.
-            text2 += $"\r\n            if (typeof(e) === 'boolean') {{\r\n                if (e) {{\r\n                    for (i = 0; i < {DynamicColors.Count}; i++) {{\r\n                        if (v[i].toUpperCase() === 'TRUE' || v[i] === '1') {{\r\n                            {text3}\r\n                        }}\r\n                    }}\r\n                }} else {{\r\n                    for (i = 0; i < {DynamicColors.Count}; i++) {{\r\n                        if (v[i].toUpperCase() === 'FALSE' || v[i] === '0') {{\r\n                            {text3}\r\n                        }}\r\n                    }}\r\n                }}\r\n            }} else {{\r\n                for (i = 0; i < {DynamicColors.Count}; i++) {{\r\n                    if (v[i] === e.toString()) {{\r\n                        {text3}\r\n                    }}\r\n                }}\r\n            }}\r\n\r\n            {text4}\r\n";
+            script += $"\r\n            if (typeof(e) === 'boolean') {{\r\n                if (e) {{\r\n                    for (i = 0; i < {DynamicColors.Count}; i++) {{\r\n                        if (v[i].toUpperCase() === 'TRUE' || v[i] === '1') {{\r\n                            {matchAction}\r\n                        }}\r\n                    }}\r\n                }} else {{\r\n                    for (i = 0; i < {DynamicColors.Count}; i++) {{\r\n                        if (v[i].toUpperCase() === 'FALSE' || v[i] === '0') {{\r\n                            {matchAction}\r\n                        }}\r\n                    }}\r\n                }}\r\n            }} else {{\r\n                for (i = 0; i < {DynamicColors.Count}; i++) {{\r\n                    if (v[i] === e.toString()) {{\r\n                        {matchAction}\r\n                    }}\r\n                }}\r\n            }}\r\n\r\n            {defaultAction}\r\n";
             // The registered key is the function name, with Area added for plot, then '$' and the
             // tag list, e.g. Expr_Box_fill$tags.
-            string text5 = htmlExprName + ((property.ToLower() == "plot") ? "Area" : "") + "$" + tags;
-            return text2 + "\t\t\t}\n\n\t\t\tAddExpressionToList('" + GDocument.ParseAddExpressionTagsStatic(text5) + "');\n\n";
+            string expressionTags = htmlExprName + ((property.ToLower() == "plot") ? "Area" : "") + "$" + tags;
+            return script + "\t\t\t}\n\n\t\t\tAddExpressionToList('" + GDocument.ParseAddExpressionTagsStatic(expressionTags) + "');\n\n";
         }
 
         /// <summary>
@@ -243,43 +243,43 @@ namespace Graphics.Objects.Properties
         /// </summary>
         public static string GetHTMLExpressionName(string name, string property)
         {
-            string text;
+            string exprName;
             if (name.Contains('.'))
             {
-                text = "Expr_" + name.Substring(0, name.IndexOf('.')) + "_" + property.Replace("-", "_").Trim();
+                exprName = "Expr_" + name.Substring(0, name.IndexOf('.')) + "_" + property.Replace("-", "_").Trim();
             }
             else if (name.Contains(" "))
             {
-                text = "Expr_" + name.Substring(0, name.IndexOf(" ")) + "_" + property.Replace("-", "_").Trim();
+                exprName = "Expr_" + name.Substring(0, name.IndexOf(" ")) + "_" + property.Replace("-", "_").Trim();
             }
             else
             {
-                text = "Expr_" + name + "_" + property.Replace("-", "_").Trim();
+                exprName = "Expr_" + name + "_" + property.Replace("-", "_").Trim();
             }
-            return text;
+            return exprName;
         }
 
         public string HTMLDynamicFill(string name, GDocument parent)
         {
-            string text = string.Empty;
+            string code = string.Empty;
             if (parent != null && !string.IsNullOrEmpty(dynamicFillTag))
             {
                 string arg = "DynamicFill" + name;
                 // The tag is given a leading '@' if it lacks one so that Parse treats it as a tag
                 // reference.
-                parent.Parse((dynamicFillTag.StartsWith("@") ? dynamicFillTag : ("@" + dynamicFillTag)), out var text2, false, false);
-                string text3 = arg + "$" + text2;
+                parent.Parse((dynamicFillTag.StartsWith("@") ? dynamicFillTag : ("@" + dynamicFillTag)), out var parsedTag, false, false);
+                string expressionTags = arg + "$" + parsedTag;
                 // Both fill brushes are cast to SolidColorBrush, so any other brush type throws
                 // here. The alpha is written with '.' whatever the culture's decimal mark, e.g.
                 // 0,5 becomes 0.5.
-                string text5 = "rgba(" + ((SolidColorBrush)DynamicFillBackground).Color.R + ", " + ((SolidColorBrush)DynamicFillBackground).Color.G + ", " + ((SolidColorBrush)DynamicFillBackground).Color.B + ", " + ((SolidColorBrush)DynamicFillBackground).Color.ScA.ToString().Replace(",", ".") + ")";
-                string text6 = "rgba(" + ((SolidColorBrush)DynamicFill).Color.R + ", " + ((SolidColorBrush)DynamicFill).Color.G + ", " + ((SolidColorBrush)DynamicFill).Color.B + ", " + ((SolidColorBrush)DynamicFill).Color.ScA.ToString().Replace(",", ".") + ")";
+                string backgroundColor = "rgba(" + ((SolidColorBrush)DynamicFillBackground).Color.R + ", " + ((SolidColorBrush)DynamicFillBackground).Color.G + ", " + ((SolidColorBrush)DynamicFillBackground).Color.B + ", " + ((SolidColorBrush)DynamicFillBackground).Color.ScA.ToString().Replace(",", ".") + ")";
+                string fillColor = "rgba(" + ((SolidColorBrush)DynamicFill).Color.R + ", " + ((SolidColorBrush)DynamicFill).Color.G + ", " + ((SolidColorBrush)DynamicFill).Color.B + ", " + ((SolidColorBrush)DynamicFill).Color.ScA.ToString().Replace(",", ".") + ")";
                 const string tab = "\t\t\t";
-                text = string.Concat(text, tab, name, ".dynamicFillColors = [];\n");
-                text = $"{text}{tab}{name}.dynamicFillColors.push('{text5}');\n";
-                text = $"{text}{tab}{name}.dynamicFillColors.push('{text6}');\n";
-                text = $"{text}{tab}function {arg}()\n";
-                text = $"{text}{tab}{{\n";
+                code = string.Concat(code, tab, name, ".dynamicFillColors = [];\n");
+                code = $"{code}{tab}{name}.dynamicFillColors.push('{backgroundColor}');\n";
+                code = $"{code}{tab}{name}.dynamicFillColors.push('{fillColor}');\n";
+                code = $"{code}{tab}function {arg}()\n";
+                code = $"{code}{tab}{{\n";
                 string n = "";
                 // Explicit minimum and maximum are passed only when tag limits are switched off
                 // explicitly. A null setting leaves them out.
@@ -293,8 +293,8 @@ namespace Graphics.Objects.Properties
                 {
                     var formated = FormatScreenTag(dynamicFillTag.Substring(1));
 
-                    text += tab + $"\tif (ScriptTagValues[GetKey('{formated}')] != undefined)\n";
-                    text += tab
+                    code += tab + $"\tif (ScriptTagValues[GetKey('{formated}')] != undefined)\n";
+                    code += tab
                             + $"\t\t{name}.generateDynamicFill(GetTagFromScreenTag('{formated}'), '{name}'"
                             + $", {dynamicFillOrientation}"
                             + $", {dynamicFillFlip.ToString().ToLower()}"
@@ -302,13 +302,13 @@ namespace Graphics.Objects.Properties
                 }
                 else
                 {
-                    text += tab + "\t" + name + ".generateDynamicFill('" + dynamicFillTag + "', '" + name + "'" + ", " + dynamicFillOrientation + ", " + dynamicFillFlip.ToString().ToLower() + n + ");\n";
+                    code += tab + "\t" + name + ".generateDynamicFill('" + dynamicFillTag + "', '" + name + "'" + ", " + dynamicFillOrientation + ", " + dynamicFillFlip.ToString().ToLower() + n + ");\n";
                 }
-                text += tab + "}\n";
-                text = text + tab + "AddExpressionToList('" + parent.ParseAddExpressionTags(text3) + "');\n";
+                code += tab + "}\n";
+                code = code + tab + "AddExpressionToList('" + parent.ParseAddExpressionTags(expressionTags) + "');\n";
             }
 
-            return text;
+            return code;
         }
     }
 }

@@ -39,20 +39,20 @@ public class GPropEditDouble : AbstractPropertyContainer, ICloneable, IComparabl
             // Compares decimal-digit counts first; the value changes only if the count differs or
             // the digits at that precision differ. Example: 1.25 to 1.250 gives the same count, so
             // nothing is raised.
-            int num = WPFHelpers.Converters.ExponentialToDoubleConverter.getDecimalCount(value, CultureInfo.CurrentCulture);
-            int num2 = WPFHelpers.Converters.ExponentialToDoubleConverter.getDecimalCount(m_value, CultureInfo.CurrentCulture);
-            bool flag = num != num2;
-            if (!flag)
+            int newDecimalCount = WPFHelpers.Converters.ExponentialToDoubleConverter.getDecimalCount(value, CultureInfo.CurrentCulture);
+            int oldDecimalCount = WPFHelpers.Converters.ExponentialToDoubleConverter.getDecimalCount(m_value, CultureInfo.CurrentCulture);
+            bool changed = newDecimalCount != oldDecimalCount;
+            if (!changed)
             {
                 // Formats both values in invariant exponential notation at the shared digit count.
                 // A negative count falls through both branches, so such a value is never written.
-                if (num > 0)
-                    flag = !m_value.ToString("e" + num2, CultureInfo.InvariantCulture).Equals(value.ToString("e" + num, CultureInfo.InvariantCulture));
-                else if (num == 0)
-                    flag = !m_value.ToString().Equals(value.ToString());
+                if (newDecimalCount > 0)
+                    changed = !m_value.ToString("e" + oldDecimalCount, CultureInfo.InvariantCulture).Equals(value.ToString("e" + newDecimalCount, CultureInfo.InvariantCulture));
+                else if (newDecimalCount == 0)
+                    changed = !m_value.ToString().Equals(value.ToString());
             }
 
-            if (!flag)
+            if (!changed)
                 return;
 
             List<MessageData> errors = new();

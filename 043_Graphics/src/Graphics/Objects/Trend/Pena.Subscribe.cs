@@ -286,10 +286,10 @@ namespace Graphics.Objects.Trend
                         Kernel.Tag.ITagProperty maxProperty = Kernel.Tag.ViewerTagManager.GetTagProperty(CompiledTagName, 10, false);
                         if ((object)maxProperty != null)
                         {
-                            double result2;
-                            if (double.TryParse(maxProperty.Value.ToString(), out result2))
+                            double maxResult;
+                            if (double.TryParse(maxProperty.Value.ToString(), out maxResult))
                             {
-                                InitialMax = result2;
+                                InitialMax = maxResult;
                             }
                         }
                     }
