@@ -25,8 +25,7 @@ namespace Graphics.Objects
             {
                 // The getter passes the field by reference, keyed by the element name plus
                 // "_SelectionChanged", so renaming the element changes the key.
-                GLogic logicStub = RetrieveLogic(ref selectionChanged, Name.Text + "_" + "SelectionChanged");
-                return logicStub;
+                return RetrieveLogic(ref selectionChanged, Name.Text + "_" + "SelectionChanged");
             }
 
             set

@@ -86,8 +86,7 @@ namespace Graphics.Objects {
                get {
                     // The offsets are truncated to whole pixels. The z-index is shifted by one, so
                     // a ZIndex of 0 gives "z-index:1".
-                    string style = " style=\"position:absolute; top:" + ((int)Location.Top.Value.Value).ToString() + "px; left:" + ((int)Location.Left.Value.Value).ToString() + "px; z-index:" + (ZIndex + 1).ToString() + ";";
-                    return style;
+                    return " style=\"position:absolute; top:" + ((int)Location.Top.Value.Value).ToString() + "px; left:" + ((int)Location.Left.Value.Value).ToString() + "px; z-index:" + (ZIndex + 1).ToString() + ";";
                }
           }
 

@@ -199,8 +199,7 @@ namespace Graphics.Objects
             }
 
             //List data in order that columns, first being time, and the rest being the values, each one being a list.
-            List<List<object>> list = DataAsList(data, tags);
-            return list;
+            return DataAsList(data, tags);
         }
 
         /// <summary>

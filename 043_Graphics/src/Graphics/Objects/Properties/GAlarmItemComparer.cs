@@ -13,7 +13,6 @@ public class GAlarmItemComparer : IEqualityComparer<GAlarmItem> {
         //Get hash code for the TagName field
         if (x == null) return 0;
         // Null tag names hash to 0, consistent with Equals treating two null names as equal.
-        int hashCode = x.TagName == null ? 0 : x.TagName.GetHashCode();
-        return hashCode;
+        return x.TagName == null ? 0 : x.TagName.GetHashCode();
     }
 }

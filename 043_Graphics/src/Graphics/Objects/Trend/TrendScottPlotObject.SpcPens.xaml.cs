@@ -85,8 +85,7 @@ namespace Graphics.Objects.Trend
                 }
             }
 
-            var yValues = new Double?[] { min, max, avg, sd, ucl, lcl, countY };
-            return yValues;
+            return new Double?[] { min, max, avg, sd, ucl, lcl, countY };
 
         }
 
