@@ -83,16 +83,16 @@ namespace Graphics.Objects
             string result = newValue;
             foreach (var item in results)
             {
-                var i1 = item.Item1;
-                var i2 = item.Item2;
-                if (i2 <= i1)
+                var spanStart = item.Item1;
+                var spanEnd = item.Item2;
+                if (spanEnd <= spanStart)
                 {
                     continue;
                 }
                 // Spans are cut from the unmodified input. Replace then changes every equal
                 // occurrence in result, so two identical expressions are both wrapped on the first
                 // pass.
-                var sourceStr = newValue.Substring(i1, i2 - i1);
+                var sourceStr = newValue.Substring(spanStart, spanEnd - spanStart);
                 if (!wrapped.Add(sourceStr))
                 {
                     continue;
@@ -170,13 +170,13 @@ namespace Graphics.Objects
             string result = newValue;
             foreach (var item in results)
             {
-                var i1 = item.Item1;
-                var i2 = item.Item2;
-                if (i2 <= i1)
+                var spanStart = item.Item1;
+                var spanEnd = item.Item2;
+                if (spanEnd <= spanStart)
                 {
                     continue;
                 }
-                string sourceStr = newValue.Substring(i1, i2 - i1);
+                string sourceStr = newValue.Substring(spanStart, spanEnd - spanStart);
                 if (!wrapped.Add(sourceStr))
                 {
                     continue;

@@ -151,7 +151,7 @@ namespace Graphics.Objects
             {
                 GetObjectStyleHandler old;
                 GetObjectStyleHandler current = this.getStyleHandler;
-                GetObjectStyleHandler value2;
+                GetObjectStyleHandler updated;
                 do
                 {
                     old = current;
@@ -159,22 +159,22 @@ namespace Graphics.Objects
                     // CompareExchange stores it only if the field still holds that snapshot. If
                     // another thread changed the field in between, the loop retries with the newer
                     // value, so no concurrent subscription is lost.
-                    value2 = (GetObjectStyleHandler)Delegate.Combine(old, value);
-                    current = System.Threading.Interlocked.CompareExchange(ref this.getStyleHandler, value2, old);
+                    updated = (GetObjectStyleHandler)Delegate.Combine(old, value);
+                    current = System.Threading.Interlocked.CompareExchange(ref this.getStyleHandler, updated, old);
                 } while (old != current);
             }
             remove
             {
                 GetObjectStyleHandler old;
                 GetObjectStyleHandler current = this.getStyleHandler;
-                GetObjectStyleHandler value2;
+                GetObjectStyleHandler updated;
                 do
                 {
                     old = current;
                     // Same retry loop as the add accessor. Delegate.Remove yields null when the
                     // last handler goes, which leaves the field null again.
-                    value2 = (GetObjectStyleHandler)Delegate.Remove(old, value);
-                    current = System.Threading.Interlocked.CompareExchange(ref this.getStyleHandler, value2, old);
+                    updated = (GetObjectStyleHandler)Delegate.Remove(old, value);
+                    current = System.Threading.Interlocked.CompareExchange(ref this.getStyleHandler, updated, old);
                 } while (old != current);
             }
         }
@@ -255,28 +255,28 @@ namespace Graphics.Objects
             {
                 EventHandler old;
                 EventHandler current = this.renameViewItemHandler;
-                EventHandler value2;
+                EventHandler updated;
                 do
                 {
                     old = current;
                     // Lock-free add with the same compare-and-retry pattern as the style event, so
                     // concurrent subscribers are not dropped.
-                    value2 = (EventHandler)Delegate.Combine(old, value);
-                    current = System.Threading.Interlocked.CompareExchange(ref this.renameViewItemHandler, value2, old);
+                    updated = (EventHandler)Delegate.Combine(old, value);
+                    current = System.Threading.Interlocked.CompareExchange(ref this.renameViewItemHandler, updated, old);
                 } while (old != current);
             }
             remove
             {
                 EventHandler old;
                 EventHandler current = this.renameViewItemHandler;
-                EventHandler value2;
+                EventHandler updated;
                 do
                 {
                     old = current;
                     // Lock-free remove. When the list empties, the field becomes null, and the
                     // null checks below then skip the scan.
-                    value2 = (EventHandler)Delegate.Remove(old, value);
-                    current = System.Threading.Interlocked.CompareExchange(ref this.renameViewItemHandler, value2, old);
+                    updated = (EventHandler)Delegate.Remove(old, value);
+                    current = System.Threading.Interlocked.CompareExchange(ref this.renameViewItemHandler, updated, old);
                 } while (old != current);
             }
         }

@@ -228,25 +228,25 @@ namespace Graphics.Objects
         {
             add
             {
-                PropertyChangedEventHandler handler2;
+                PropertyChangedEventHandler previous;
                 PropertyChangedEventHandler snapshot = propertyChanged;
                 do
                 {
-                    handler2 = snapshot;
-                    PropertyChangedEventHandler value2 = (PropertyChangedEventHandler)Delegate.Combine(handler2, value);
-                    snapshot = System.Threading.Interlocked.CompareExchange(ref propertyChanged, value2, handler2);
-                } while (snapshot != handler2);
+                    previous = snapshot;
+                    PropertyChangedEventHandler updated = (PropertyChangedEventHandler)Delegate.Combine(previous, value);
+                    snapshot = System.Threading.Interlocked.CompareExchange(ref propertyChanged, updated, previous);
+                } while (snapshot != previous);
             }
             remove
             {
-                PropertyChangedEventHandler handler2;
+                PropertyChangedEventHandler previous;
                 PropertyChangedEventHandler snapshot = propertyChanged;
                 do
                 {
-                    handler2 = snapshot;
-                    PropertyChangedEventHandler value2 = (PropertyChangedEventHandler)Delegate.Remove(handler2, value);
-                    snapshot = System.Threading.Interlocked.CompareExchange(ref propertyChanged, value2, handler2);
-                } while (snapshot != handler2);
+                    previous = snapshot;
+                    PropertyChangedEventHandler updated = (PropertyChangedEventHandler)Delegate.Remove(previous, value);
+                    snapshot = System.Threading.Interlocked.CompareExchange(ref propertyChanged, updated, previous);
+                } while (snapshot != previous);
             }
         }
 
@@ -254,25 +254,25 @@ namespace Graphics.Objects
         {
             add
             {
-                PropertyChangingEventHandler handler2;
+                PropertyChangingEventHandler previous;
                 PropertyChangingEventHandler snapshot = propertyChanging;
                 do
                 {
-                    handler2 = snapshot;
-                    PropertyChangingEventHandler value2 = (PropertyChangingEventHandler)Delegate.Combine(handler2, value);
-                    snapshot = System.Threading.Interlocked.CompareExchange(ref propertyChanging, value2, handler2);
-                } while (snapshot != handler2);
+                    previous = snapshot;
+                    PropertyChangingEventHandler updated = (PropertyChangingEventHandler)Delegate.Combine(previous, value);
+                    snapshot = System.Threading.Interlocked.CompareExchange(ref propertyChanging, updated, previous);
+                } while (snapshot != previous);
             }
             remove
             {
-                PropertyChangingEventHandler handler2;
+                PropertyChangingEventHandler previous;
                 PropertyChangingEventHandler snapshot = propertyChanging;
                 do
                 {
-                    handler2 = snapshot;
-                    PropertyChangingEventHandler value2 = (PropertyChangingEventHandler)Delegate.Remove(handler2, value);
-                    snapshot = System.Threading.Interlocked.CompareExchange(ref propertyChanging, value2, handler2);
-                } while (snapshot != handler2);
+                    previous = snapshot;
+                    PropertyChangingEventHandler updated = (PropertyChangingEventHandler)Delegate.Remove(previous, value);
+                    snapshot = System.Threading.Interlocked.CompareExchange(ref propertyChanging, updated, previous);
+                } while (snapshot != previous);
             }
         }
 

@@ -187,7 +187,7 @@ namespace Graphics.Objects.Properties
         }
 
         // -------------------------------------------------------------
-        private PropertyChangedEventHandler ul;
+        private PropertyChangedEventHandler propertyChangedHandler;
 
         // -------------------------------------------------------------
         public event PropertyChangedEventHandler PropertyChanged
@@ -196,15 +196,15 @@ namespace Graphics.Objects.Properties
             {
                 PropertyChangedEventHandler obj;
                 PropertyChangedEventHandler comparand;
-                obj = ul;
-                // Compare-and-swap loop: if another thread replaced ul between the read and the
+                obj = propertyChangedHandler;
+                // Compare-and-swap loop: if another thread replaced propertyChangedHandler between the read and the
                 // swap, the combine is done again on the newer list. This way no subscription is
                 // lost without taking a lock.
                 do
                 {
                     comparand = obj;
-                    PropertyChangedEventHandler value2 = (PropertyChangedEventHandler)Delegate.Combine(comparand, value);
-                    obj = System.Threading.Interlocked.CompareExchange(ref ul, value2, comparand);
+                    PropertyChangedEventHandler updated = (PropertyChangedEventHandler)Delegate.Combine(comparand, value);
+                    obj = System.Threading.Interlocked.CompareExchange(ref propertyChangedHandler, updated, comparand);
                 }
                 while (obj != comparand);
             }
@@ -212,12 +212,12 @@ namespace Graphics.Objects.Properties
             {
                 PropertyChangedEventHandler obj;
                 PropertyChangedEventHandler comparand;
-                obj = ul;
+                obj = propertyChangedHandler;
                 do
                 {
                     comparand = obj;
-                    PropertyChangedEventHandler value2 = (PropertyChangedEventHandler)Delegate.Remove(comparand, value);
-                    obj = System.Threading.Interlocked.CompareExchange(ref ul, value2, comparand);
+                    PropertyChangedEventHandler updated = (PropertyChangedEventHandler)Delegate.Remove(comparand, value);
+                    obj = System.Threading.Interlocked.CompareExchange(ref propertyChangedHandler, updated, comparand);
                 }
                 while (obj != comparand);
             }
@@ -226,8 +226,8 @@ namespace Graphics.Objects.Properties
         // -------------------------------------------------------------
         protected void SetChanged(string prop)
         {
-            if (ul != null)
-                ul(this, new PropertyChangedEventArgs(prop));
+            if (propertyChangedHandler != null)
+                propertyChangedHandler(this, new PropertyChangedEventArgs(prop));
         }
 
         // -------------------------------------------------------------
@@ -235,7 +235,7 @@ namespace Graphics.Objects.Properties
         {
             // Any handler with the same method is removed first, so the list holds at most one
             // entry per method.
-            if (ul != null)
+            if (propertyChangedHandler != null)
             {
                 UnregisterOnPropertyChanged(handler);
                 PropertyChanged += handler;
@@ -247,9 +247,9 @@ namespace Graphics.Objects.Properties
         // -------------------------------------------------------------
         public void UnregisterOnPropertyChanged(PropertyChangedEventHandler handler)
         {
-            if (ul != null)
+            if (propertyChangedHandler != null)
             {
-                Delegate[] l = ul.GetInvocationList();
+                Delegate[] l = propertyChangedHandler.GetInvocationList();
                 for (int i = 0; i < l.Length; i++)
                 {
                     var v = l[i];

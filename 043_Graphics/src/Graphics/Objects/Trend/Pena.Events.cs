@@ -70,7 +70,7 @@ namespace Graphics.Objects.Trend
                     // read and the exchange, CompareExchange returns that newer value, which
                     // differs from d1, and the loop retries on it. No handler added concurrently
                     // is lost.
-                    d2 = System.Threading.Interlocked.CompareExchange<PropertyChangedEventHandler>(ref propertyChangedHandler, (PropertyChangedEventHandler)Delegate.Combine(d1, value as PropertyChangedEventHandler), d1);
+                    d2 = System.Threading.Interlocked.CompareExchange<PropertyChangedEventHandler>(ref propertyChangedHandler, (PropertyChangedEventHandler)Delegate.Combine(d1, value), d1);
                 }
                 while (d1 != d2);
             }
@@ -82,7 +82,7 @@ namespace Graphics.Objects.Trend
                     d1 = propertyChangedHandler;
                     // This is the same retry loop used for removal. Delegate.Remove returns d1
                     // unchanged when the handler is not in the list.
-                    d2 = System.Threading.Interlocked.CompareExchange<PropertyChangedEventHandler>(ref propertyChangedHandler, (PropertyChangedEventHandler)Delegate.Remove(d1, value as PropertyChangedEventHandler), d1);
+                    d2 = System.Threading.Interlocked.CompareExchange<PropertyChangedEventHandler>(ref propertyChangedHandler, (PropertyChangedEventHandler)Delegate.Remove(d1, value), d1);
                 }
                 while (d1 != d2);
             }
@@ -135,7 +135,7 @@ namespace Graphics.Objects.Trend
                 do
                 {
                     d1 = propertyChangingHandler;
-                    d2 = System.Threading.Interlocked.CompareExchange<PropertyChangingEventHandler>(ref propertyChangingHandler, (PropertyChangingEventHandler)Delegate.Combine(d1, value as PropertyChangingEventHandler), d1);
+                    d2 = System.Threading.Interlocked.CompareExchange<PropertyChangingEventHandler>(ref propertyChangingHandler, (PropertyChangingEventHandler)Delegate.Combine(d1, value), d1);
                 }
                 while (d1 != d2);
             }
@@ -145,7 +145,7 @@ namespace Graphics.Objects.Trend
                 do
                 {
                     d1 = propertyChangingHandler;
-                    d2 = System.Threading.Interlocked.CompareExchange<PropertyChangingEventHandler>(ref propertyChangingHandler, (PropertyChangingEventHandler)Delegate.Remove(d1, value as PropertyChangingEventHandler), d1);
+                    d2 = System.Threading.Interlocked.CompareExchange<PropertyChangingEventHandler>(ref propertyChangingHandler, (PropertyChangingEventHandler)Delegate.Remove(d1, value), d1);
                 }
                 while (d1 != d2);
             }
