@@ -21,26 +21,26 @@ namespace Graphics
             Objects.AbstractGObject gObject = currentObject as Objects.AbstractGObject;
             // Only objects with actions and views are written back; for any other object, save
             // changes nothing.
-            if (currentObject is Objects.AbstractGObjectWithAction p2)
+            if (currentObject is Objects.AbstractGObjectWithAction actionObject)
             {
-                p2.MouseDoubleClick.Code = textBoxtabItemOBJ_MouseDoubleClick.Text;
-                p2.MouseDown.Code = textBoxtabItemOBJ_MouseDown.Text;
-                p2.MouseRightDown.Code = textBoxtabItemOBJ_MouseRightDown.Text;
-                p2.MouseRightUp.Code = textBoxtabItemOBJ_MouseRightUp.Text;
-                p2.MouseUp.Code = textBoxtabItemOBJ_MouseUp.Text;
-                p2.MouseWhile.Code = textBoxtabItemOBJ_MouseWhile.Text;
+                actionObject.MouseDoubleClick.Code = textBoxtabItemOBJ_MouseDoubleClick.Text;
+                actionObject.MouseDown.Code = textBoxtabItemOBJ_MouseDown.Text;
+                actionObject.MouseRightDown.Code = textBoxtabItemOBJ_MouseRightDown.Text;
+                actionObject.MouseRightUp.Code = textBoxtabItemOBJ_MouseRightUp.Text;
+                actionObject.MouseUp.Code = textBoxtabItemOBJ_MouseUp.Text;
+                actionObject.MouseWhile.Code = textBoxtabItemOBJ_MouseWhile.Text;
                 // Combo boxes and list boxes share the single SelectionChanged editor.
                 if (gObject is Objects.GComboBox comboBox)
                     comboBox.SelectionChanged.Code = textBoxtabItemOBJ_SelectionChanged.Text;
                 if (gObject is Objects.GListBox listBox)
                     listBox.SelectionChanged.Code = textBoxtabItemOBJ_SelectionChanged.Text;
             }
-            else if (currentObject is GView p3)
+            else if (currentObject is GView view)
             {
                 // A view keeps its scripts on m_oViewElement, not on the view itself.
-                p3.m_oViewElement.OnClose.Code = textBoxtabItemSCR_OnClose.Text;
-                p3.m_oViewElement.OnOpen.Code = textBoxtabItemSCR_OnOpen.Text;
-                p3.m_oViewElement.OnWhile.Code = textBoxtabItemSCR_OnWhile.Text;
+                view.m_oViewElement.OnClose.Code = textBoxtabItemSCR_OnClose.Text;
+                view.m_oViewElement.OnOpen.Code = textBoxtabItemSCR_OnOpen.Text;
+                view.m_oViewElement.OnWhile.Code = textBoxtabItemSCR_OnWhile.Text;
             }
         }
 
