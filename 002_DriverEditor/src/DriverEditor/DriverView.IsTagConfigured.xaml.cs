@@ -129,9 +129,9 @@ namespace DriverEditor
                         else if (oObject is TagManager)
                         {
                             //若前一情况没有查找到子节点的变量，则开始寻找父节点下的管理节点的变量
-                            foreach (var item2 in (oObject as TagManager).Tags)
+                            foreach (var childItem in (oObject as TagManager).Tags)
                             {
-                                ITypeString oTagString = item2 as ITypeString;
+                                ITypeString oTagString = childItem as ITypeString;
 
                                 // Only plain variables are checked directly; other entries fall
                                 // through to the vector and group branches below.
@@ -190,9 +190,9 @@ namespace DriverEditor
                                 {
                                     // Only one level of nested groups is searched; deeper groups
                                     // are skipped because they are not ITag.
-                                    foreach (var item3 in (oTagString as TagManager).Tags)
+                                    foreach (var memberItem in (oTagString as TagManager).Tags)
                                     {
-                                        ITag oTag4 = item3 as ITag;
+                                        ITag oTag4 = memberItem as ITag;
 
                                         if (oTag4 == null)
                                         {

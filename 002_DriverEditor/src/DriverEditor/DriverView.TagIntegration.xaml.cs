@@ -63,7 +63,7 @@ namespace DriverEditor
 				idDriver.Item = item;
 				// Keeps the text after the last '/'. With no '/', LastIndexOf gives -1, so the
 				// whole name is kept.
-				string item2 = tag.Name.ValueString.Remove(0, tag.Name.ValueString.LastIndexOf('/') + 1);
+				string tagName = tag.Name.ValueString.Remove(0, tag.Name.ValueString.LastIndexOf('/') + 1);
 
 				IDriverItem generic = null;
 
@@ -79,7 +79,7 @@ namespace DriverEditor
 					((IDisposable) generic).Dispose();
 				}
 
-				generic = new TagsGridDriverItem(idDriver.Uri, item2);
+				generic = new TagsGridDriverItem(idDriver.Uri, tagName);
 				driverItems.Add(generic);
 				undoRedoHistory.Do(new DriverRemoval.RemoveDriverAction(gridItems.IndexOf(gridTags), generic));
 				m_oDocument.IsDirty = true;
