@@ -413,8 +413,8 @@ namespace DorvaRex
         /// <param name="item">驱动的DriverItem</param>
         public void Driver_ReadFinishEvent(object item)
         {
-            var item2 = ToSvItem(item);
-            if (item2 != null)
+            var svItem = ToSvItem(item);
+            if (svItem != null)
             {
                 ReadFinishHandler handler = ReadFinishEvent;
                 if (handler == null)
@@ -422,7 +422,7 @@ namespace DorvaRex
                     return;
                 }
 
-                handler(item2);
+                handler(svItem);
             }
         }
 
@@ -432,8 +432,8 @@ namespace DorvaRex
         /// <param name="item">驱动的DriverItem</param>
         public void Driver_WriteFinishEvent(object item)
         {
-            var item2 = ToSvItem(item);
-            if (item2 != null)
+            var svItem = ToSvItem(item);
+            if (svItem != null)
             {
                 WriteFinishHandler handler = WriteFinishEvent;
                 if (handler == null)
@@ -441,7 +441,7 @@ namespace DorvaRex
                     return;
                 }
 
-                handler(item2);
+                handler(svItem);
             }
         }
 
