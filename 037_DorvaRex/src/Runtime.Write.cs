@@ -374,23 +374,23 @@ namespace DorvaRex
                                     // is queued.
                                     if (!pendingTags[item].AutoSyncWriteInterval.HasValue)
                                     {
-                                        DriverItem obj2 = item;
-                                        bool flag3 = false;
+                                        DriverItem lockedItem = item;
+                                        bool lockTaken = false;
                                         try
                                         {
                                             // Queueing the value and starting the write share the
                                             // item's lock. Another write to the same item cannot
                                             // slip between the two steps. Only the first value is
                                             // queued, even when several elements were set.
-                                            Monitor.Enter(obj2, ref flag3);
+                                            Monitor.Enter(lockedItem, ref lockTaken);
                                             item.ValuesWrited.Enqueue(list[0]);
                                             pendingTags[item].WriteAsync();
                                         }
                                         finally
                                         {
-                                            if (flag3)
+                                            if (lockTaken)
                                             {
-                                                Monitor.Exit(obj2);
+                                                Monitor.Exit(lockedItem);
                                             }
                                         }
                                     }
@@ -413,26 +413,26 @@ namespace DorvaRex
                                     pendingTags[item].SetInt8(0 * pendingTags[item].ElementSize.Value, b);
                                     if (!pendingTags[item].AutoSyncWriteInterval.HasValue)
                                     {
-                                        DriverItem obj3 = item;
-                                        bool flag4 = false;
+                                        DriverItem lockedItem = item;
+                                        bool lockTaken = false;
                                         try
                                         {
-                                            Monitor.Enter(obj3, ref flag4);
+                                            Monitor.Enter(lockedItem, ref lockTaken);
                                             item.ValuesWrited.Enqueue(list[0]);
                                             pendingTags[item].WriteAsync();
                                         }
                                         finally
                                         {
-                                            if (flag4)
+                                            if (lockTaken)
                                             {
-                                                Monitor.Exit(obj3);
+                                                Monitor.Exit(lockedItem);
                                             }
                                         }
                                     }
                                     continue;
                                 }
                                 int arg = 0;
-                                bool flag5 = false;
+                                bool anyElementStored = false;
                                 for (int l = 0; l < elementCount; l++)
                                 {
                                     if (GetPlcFamily(configuration.Model) != PlcFamily.SLC)
@@ -440,58 +440,58 @@ namespace DorvaRex
                                         // The bit offset is the parsed address plus the element
                                         // counter. A negative result is treated as an invalid
                                         // address and only logged, so that element sets nothing.
-                                        int num6 = ParseTagAddress(item.Address) + arg;
-                                        if (num6 >= 0)
+                                        int bitOffset = ParseTagAddress(item.Address) + arg;
+                                        if (bitOffset >= 0)
                                         {
                                             bool.TryParse(list[arg].ToString(), out var result15);
-                                            pendingTags[item].SetBit(num6, result15);
-                                            flag5 = true;
+                                            pendingTags[item].SetBit(bitOffset, result15);
+                                            anyElementStored = true;
                                         }
                                         else if (item.Address != null)
                                         {
-                                            string text2 = item.Address.Trim().ToUpper().Substring(0, 1);
+                                            string elementKind = item.Address.Trim().ToUpper().Substring(0, 1);
                                             // The first letter of the address picks the word used
                                             // in the log. T gives Timer, C gives Counter, anything
                                             // else gives Control.
-                                            text2 = ((!(text2 == "T")) ? ((!(text2 == "C")) ? "Control" : "Counter") : "Timer");
-                                            object arg2 = text2;
+                                            elementKind = ((!(elementKind == "T")) ? ((!(elementKind == "C")) ? "Control" : "Counter") : "Timer");
+                                            object arg2 = elementKind;
                                             sendLogCallback?.Invoke(1, string.Format("Driver Allen Bradley - Invalid address to write a {0}: '{1}'", arg2, item.Address));
                                         }
                                     }
                                     else if (list.Count > arg)
                                     {
-                                        sbyte b2;
+                                        sbyte byteValue;
                                         // On SLC each boolean element takes its own byte at arg *
                                         // ElementSize. Text that is not "True"/"False" is written
                                         // as 0.
                                         if (bool.TryParse(list[arg].ToString(), out var result16))
                                         {
-                                            b2 = (sbyte)(result16 ? 1 : 0);
+                                            byteValue = (sbyte)(result16 ? 1 : 0);
                                         }
                                         else
                                         {
-                                            b2 = 0;
+                                            byteValue = 0;
                                         }
-                                        pendingTags[item].SetInt8(arg * pendingTags[item].ElementSize.Value, b2);
-                                        flag5 = true;
+                                        pendingTags[item].SetInt8(arg * pendingTags[item].ElementSize.Value, byteValue);
+                                        anyElementStored = true;
                                     }
                                     arg++;
                                 }
-                                if (flag5)
+                                if (anyElementStored)
                                 {
-                                    DriverItem obj4 = item;
-                                    bool flag6 = false;
+                                    DriverItem lockedItem = item;
+                                    bool lockTaken = false;
                                     try
                                     {
-                                        Monitor.Enter(obj4, ref flag6);
+                                        Monitor.Enter(lockedItem, ref lockTaken);
                                         item.ValuesWrited.Enqueue(list[0]);
                                         pendingTags[item].WriteAsync();
                                     }
                                     finally
                                     {
-                                        if (flag6)
+                                        if (lockTaken)
                                         {
-                                            Monitor.Exit(obj4);
+                                            Monitor.Exit(lockedItem);
                                         }
                                     }
                                 }
