@@ -510,14 +510,14 @@ namespace HistoryEditor
                     // LastTimeFrequency holds what was actually stored, not the raw input.
                     _lastTimeFrequency = _timeFrequency;
 
-                    int num;
-                    int.TryParse(value, out num);
+                    int seconds;
+                    int.TryParse(value, out seconds);
 
                     // A value starting with '@' is kept as written. Otherwise it must parse as a
                     // positive integer; anything else, including "0", negatives, empty text or
                     // non-numbers, is stored as "1". Example: "15" stays "15", "abc" becomes "1",
                     // "@Interval" stays "@Interval".
-                    this._timeFrequency = value.StartsWith('@'.ToString()) ? value : num > 0
+                    this._timeFrequency = value.StartsWith('@'.ToString()) ? value : seconds > 0
                         ? value
                         : "1";
                 }
