@@ -64,18 +64,18 @@ namespace HistoryEngine
                     }
                     now += System.TimeSpan.FromMilliseconds(100.0);
                     System.DateTime current = System.DateTime.Now;
-                    int num = (int)(now - current).TotalMilliseconds;
+                    int waitMilliseconds = (int)(now - current).TotalMilliseconds;
                     // Cancellation is checked before deciding whether to wait, so a late tick
                     // still exits promptly.
                     if (cancellationToken.IsCancellationRequested)
                     {
                         return;
                     }
-                    if (num > 0)
+                    if (waitMilliseconds > 0)
                     {
                         // WaitOne returns true when cancellation is signalled, and that ends the
                         // loop.
-                        if (cancellationToken.WaitHandle.WaitOne(num))
+                        if (cancellationToken.WaitHandle.WaitOne(waitMilliseconds))
                         {
                             return;
                         }
@@ -138,8 +138,8 @@ namespace HistoryEngine
                 }
                 if (skipped)
                 {
-                    string text = string.Format(ConfigSuite.Internationalization.StringTable.HistoryManager_OverloadSkip, historyDocument.Name);
-                    RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.System, text);
+                    string message = string.Format(ConfigSuite.Internationalization.StringTable.HistoryManager_OverloadSkip, historyDocument.Name);
+                    RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.System, message);
                 }
                 savedTimestamps[i] = dateTime;
             }
