@@ -43,38 +43,38 @@ namespace GrpcService.Services
 
         public override System.Threading.Tasks.Task<GrpcProto.Protos.CreateAlarmReply> CreateAlarm(GrpcProto.Protos.CreateAlarmRequest request, Grpc.Core.ServerCallContext context)
         {
-            bool flag = AlarmsEditor.Util.AlarmsUtil.Create(request.AlarmName, request.ConnectionItem);
+            bool hasCreated = AlarmsEditor.Util.AlarmsUtil.Create(request.AlarmName, request.ConnectionItem);
             return System.Threading.Tasks.Task.FromResult<GrpcProto.Protos.CreateAlarmReply>(new GrpcProto.Protos.CreateAlarmReply()
             {
-                HasCreated = flag
+                HasCreated = hasCreated
             });
         }
 
         public override System.Threading.Tasks.Task<GrpcProto.Protos.DeleteAlarmReply> DeleteAlarm(GrpcProto.Protos.DeleteAlarmRequest request, Grpc.Core.ServerCallContext context)
         {
-            bool flag = AlarmsEditor.Util.AlarmsUtil.Delete(request.AlarmName);
+            bool hasDeleted = AlarmsEditor.Util.AlarmsUtil.Delete(request.AlarmName);
             return System.Threading.Tasks.Task.FromResult<GrpcProto.Protos.DeleteAlarmReply>(new GrpcProto.Protos.DeleteAlarmReply()
             {
-                HasDeleted = flag
+                HasDeleted = hasDeleted
             });
         }
 
         public override System.Threading.Tasks.Task<GrpcProto.Protos.UpdateTagsAlarmsReply> UpdateTagsAlarms(GrpcProto.Protos.UpdateTagsAlarmsRequest request, Grpc.Core.ServerCallContext context)
         {
             System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<int>> strs = GrpcService.HelpersGrpc.ConvertProtobuf.ConvertUpdateTagProtoToDic(System.Linq.Enumerable.ToList<GrpcProto.Protos.UpdateTagProto>(request.Tags));
-            bool flag = AlarmsEditor.Util.AlarmsUtil.UpdateTags(request.AlarmName, strs, request.NeverDelete, request.DaysToKeep);
+            bool hasUpdated = AlarmsEditor.Util.AlarmsUtil.UpdateTags(request.AlarmName, strs, request.NeverDelete, request.DaysToKeep);
             return System.Threading.Tasks.Task.FromResult<GrpcProto.Protos.UpdateTagsAlarmsReply>(new GrpcProto.Protos.UpdateTagsAlarmsReply()
             {
-                HasUpdated = flag
+                HasUpdated = hasUpdated
             });
         }
 
         public override System.Threading.Tasks.Task<GrpcProto.Protos.RemoveTagsAlarmsReply> RemoveTagsAlarms(GrpcProto.Protos.RemoveTagsAlarmsRequest request, Grpc.Core.ServerCallContext context)
         {
-            bool flag = AlarmsEditor.Util.AlarmsUtil.RemoveTags(request.AlarmName, System.Linq.Enumerable.ToList<string>(request.TagNames));
+            bool hasRemoved = AlarmsEditor.Util.AlarmsUtil.RemoveTags(request.AlarmName, System.Linq.Enumerable.ToList<string>(request.TagNames));
             return System.Threading.Tasks.Task.FromResult<GrpcProto.Protos.RemoveTagsAlarmsReply>(new GrpcProto.Protos.RemoveTagsAlarmsReply()
             {
-                HasRemoved = flag
+                HasRemoved = hasRemoved
             });
         }
     }
