@@ -28,26 +28,26 @@ namespace TagViewerModels
 
         public object GetNode(object o)
         {
-            string text = ((RowStruct)((TreeNode)o).Tag).tagName;
+            string tagName = ((RowStruct)((TreeNode)o).Tag).tagName;
             // Every '.' in the name is removed, not only the leading one, so ".A.B" becomes "AB"
             // before the row type is looked up.
-            if (text.StartsWith('.'.ToString()))
+            if (tagName.StartsWith('.'.ToString()))
             {
-                text = text.Replace('.'.ToString(), "");
+                tagName = tagName.Replace('.'.ToString(), "");
             }
-            int rowStructTypeFromTagName = ViewerTagManager.GetRowStructTypeFromTagName(text);
-            return CreateRow(text, (RowStructType)rowStructTypeFromTagName, (RowStruct)((TreeNode)o).Tag, false, true);
+            int rowStructTypeFromTagName = ViewerTagManager.GetRowStructTypeFromTagName(tagName);
+            return CreateRow(tagName, (RowStructType)rowStructTypeFromTagName, (RowStruct)((TreeNode)o).Tag, false, true);
         }
 
         public object GetNodeWithVectorError(object o)
         {
-            string text = ((RowStruct)((TreeNode)o).Tag).tagName;
-            if (text.StartsWith('.'.ToString()))
+            string tagName = ((RowStruct)((TreeNode)o).Tag).tagName;
+            if (tagName.StartsWith('.'.ToString()))
             {
-                text = text.Replace('.'.ToString(), "");
+                tagName = tagName.Replace('.'.ToString(), "");
             }
             int rowStructTypeFromTagName = UnknownRowType;
-            return CreateRow(text, (RowStructType)rowStructTypeFromTagName, (RowStruct)((TreeNode)o).Tag, false, true);
+            return CreateRow(tagName, (RowStructType)rowStructTypeFromTagName, (RowStruct)((TreeNode)o).Tag, false, true);
         }
 
         public IEnumerable GetChildren(object o)
