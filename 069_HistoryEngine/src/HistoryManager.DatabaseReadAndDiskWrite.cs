@@ -25,9 +25,9 @@ namespace HistoryEngine
 			List<HistoryItem> list = new List<HistoryItem>();
 			// A tag present in DocumentsByName is read from the shared table. A tag that is absent
 			// is read from its own table.
-			var flag = DocumentsByName.TryGetValue(tagName, out var hd);
-			List<object[]> list2 = null;
-			if (flag)
+			var isSingleTableTag = DocumentsByName.TryGetValue(tagName, out var hd);
+			List<object[]> singleTableRows = null;
+			if (isSingleTableTag)
 			{
 				if (hd == null)
 				{
@@ -42,13 +42,13 @@ namespace HistoryEngine
 				{
 					return list;
 				}
-				list2 = manager.GetHistSingleTableItems(hd.TableName, start, end);
+				singleTableRows = manager.GetHistSingleTableItems(hd.TableName, start, end);
 			}
-			if (list2 == null)
+			if (singleTableRows == null)
 			{
 				// The original name is kept for the row query, while tagName may be rewritten into
 				// a valid table name.
-				var text = tagName;
+				var originalTagName = tagName;
 				if (!DatabaseManager.ValidateTableName(tagName))
 				{
 					tagName = DatabaseManager.TagNameToTableName(tagName);
@@ -58,28 +58,28 @@ namespace HistoryEngine
 				// and they are placed ahead of the stored rows.
 				if (end.AddMinutes(2.0) > DateTime.Now)
 				{
-					List<HistoryEngItem> unsavedHistories = GetUnsavedHistories(text);
-					list.AddRange(ConvertItems(text, unsavedHistories, 0L));
+					List<HistoryEngItem> unsavedHistories = GetUnsavedHistories(originalTagName);
+					list.AddRange(ConvertItems(originalTagName, unsavedHistories, 0L));
 				}
-				list.AddRange(manager.GetHistItems(tableName, text, start, end));
+				list.AddRange(manager.GetHistItems(tableName, originalTagName, start, end));
 				return list;
 			}
-			if (list2.Count == 0)
+			if (singleTableRows.Count == 0)
 			{
 				return list;
 			}
-			var valueOrDefault = -1;
-			if (!hd.SingleTableColumnsOrder.TryGetValue("ts", out valueOrDefault) || valueOrDefault < 0)
+			var tsColumn = -1;
+			if (!hd.SingleTableColumnsOrder.TryGetValue("ts", out tsColumn) || tsColumn < 0)
 			{
 				return list;
 			}
-			bool flag2 = hd.DefaultItem != null && hd.DefaultItem.TsFormatIndex != 0;
+			bool hasTsFormat = hd.DefaultItem != null && hd.DefaultItem.TsFormatIndex != 0;
 			// Expected minimum row width: one value column per item with ValueType 1, doubled when
 			// quality is stored, plus 2, plus 1 when a timestamp format is set. For example, 3
 			// such items with quality and a format give 3*2+2+1 = 9 columns. Only the first row is
 			// checked.
-			int num = hd.Items.Count((HistoryEditor.HistoryItem x) => x.ValueType == 1) * (hd.StoreQuality ? 2 : 1) + 2 + (flag2 ? 1 : 0);
-			if (list2[0].Length < num)
+			int minColumnCount = hd.Items.Count((HistoryEditor.HistoryItem x) => x.ValueType == 1) * (hd.StoreQuality ? 2 : 1) + 2 + (hasTsFormat ? 1 : 0);
+			if (singleTableRows[0].Length < minColumnCount)
 			{
 				return list;
 			}
@@ -102,11 +102,11 @@ namespace HistoryEngine
 					{
 						continue;
 					}
-					var num2 = allTag.LastIndexOf("[");
-					if (num2 >= 0)
+					var bracketIndex = allTag.LastIndexOf("[");
+					if (bracketIndex >= 0)
 					{
-						var text2 = allTag.Substring(0, num2);
-						historyItem = hd.Items.FirstOrDefault((HistoryEditor.HistoryItem xx) => xx.TagName == text2);
+						var baseTagName = allTag.Substring(0, bracketIndex);
+						historyItem = hd.Items.FirstOrDefault((HistoryEditor.HistoryItem xx) => xx.TagName == baseTagName);
 					}
 					if (historyItem == null)
 					{
@@ -121,22 +121,22 @@ namespace HistoryEngine
 				foreach (var item in allITags)
 				{
 					// For names containing '/', only the segment after the first '/' is reported.
-					var text3 = item.Name.ValueString.Contains('/') ? item.Name.ValueString.Split('/')[1] : item.Name.ValueString;
-					var text4 = GetTableNameFromTag(item.Name.ValueString).ToLower();
-					var valueOrDefault2 = -1;
-					if (hd.SingleTableColumnsOrder.TryGetValue(text4 + "_value", out valueOrDefault2) && valueOrDefault2 >= 0)
+					var reportedName = item.Name.ValueString.Contains('/') ? item.Name.ValueString.Split('/')[1] : item.Name.ValueString;
+					var columnPrefix = GetTableNameFromTag(item.Name.ValueString).ToLower();
+					var valueColumn = -1;
+					if (hd.SingleTableColumnsOrder.TryGetValue(columnPrefix + "_value", out valueColumn) && valueColumn >= 0)
 					{
-						var valueOrDefault3 = -1;
-						if (!hd.StoreQuality || (hd.SingleTableColumnsOrder.TryGetValue(text4 + "_quality", out valueOrDefault3) && valueOrDefault3 >= 0))
+						var qualityColumn = -1;
+						if (!hd.StoreQuality || (hd.SingleTableColumnsOrder.TryGetValue(columnPrefix + "_quality", out qualityColumn) && qualityColumn >= 0))
 						{
-							foreach (var item2 in list2)
+							foreach (var dataRow in singleTableRows)
 							{
 								list.Add(new HistoryItem
 								{
-									TagName = text3,
-									Timestamp = ((item2[valueOrDefault] is DateTime) ? ((DateTime)item2[valueOrDefault]) : default(DateTime)),
-									Quality = ((hd.StoreQuality && item2.Length > valueOrDefault3 && item2[valueOrDefault3] != null && int.TryParse(item2[valueOrDefault3].ToString(), out var result)) ? result : 192),
-									Value = ((item2.Length > valueOrDefault2 && item2[valueOrDefault2] != null) ? item2[valueOrDefault2].ToString() : "")
+									TagName = reportedName,
+									Timestamp = ((dataRow[tsColumn] is DateTime) ? ((DateTime)dataRow[tsColumn]) : default(DateTime)),
+									Quality = ((hd.StoreQuality && dataRow.Length > qualityColumn && dataRow[qualityColumn] != null && int.TryParse(dataRow[qualityColumn].ToString(), out var result)) ? result : 192),
+									Value = ((dataRow.Length > valueColumn && dataRow[valueColumn] != null) ? dataRow[valueColumn].ToString() : "")
 								});
 							}
 						}
