@@ -314,14 +314,14 @@ namespace WebAppServerApi
             List<string> TagIndexesForUnsubscribe = new List<string>();
             foreach (var s in removedTags)
             {
-                string b = ServiceCommonTypes.Tags.TagKey.FormatTagName(s);
+                string removedName = ServiceCommonTypes.Tags.TagKey.FormatTagName(s);
 
                 foreach (var i in mPropsToWrite.Keys)
                 {
                     // Only indexed vector elements ("NAME[...]") that differ from the removed name
                     // are taken; entries with a ';' are taken only when their name part equals the
                     // removed name and their property index is not 0.
-                    if (i.Equals(b) || !i.StartsWith(b.ToUpper()) || !i.Contains("["))
+                    if (i.Equals(removedName) || !i.StartsWith(removedName.ToUpper()) || !i.Contains("["))
                     {
                         continue;
                     }
@@ -330,7 +330,7 @@ namespace WebAppServerApi
                     {
                         TagIndexesForUnsubscribe.Add(i);
                     }
-                    else if (i.Split(';')[0].Equals(b) && !i.Split(';')[1].Equals("0"))
+                    else if (i.Split(';')[0].Equals(removedName) && !i.Split(';')[1].Equals("0"))
                     {
                         TagIndexesForUnsubscribe.Add(i);
                     }

@@ -138,7 +138,7 @@ namespace OPCHDAClientEngine
             }
             this._serverTransActionID.Clear();
             IList<IDocument> list = new OPCHDAEditor().LoadAllDocuments();
-            int num = 0;
+            int transactionNumber = 0;
             foreach (IDocument document in list)
             {
                 OPCHDADocument document2 = (OPCHDADocument) document;
@@ -163,12 +163,12 @@ namespace OPCHDAClientEngine
                 string groupName = Kernel.Helpers.Paths.ReturnCompiledGroupName(document2.FullName, document2.Editor.DocDirectory);
                 // Each document gets its own transaction number from its load order, which forms
                 // the upper half of its client handles.
-                this._serverTransActionID.Add(groupName, num);
+                this._serverTransActionID.Add(groupName, transactionNumber);
                 lock (this._serverDocument)
                 {
                     this._serverDocument.Add(groupName, document2);
                 }
-                num++;
+                transactionNumber++;
             }
         }
 
