@@ -342,9 +342,9 @@ namespace OPCDAClientEditor
 
             bool result;
             if (bool.TryParse(Enable, out result))
-                ((ILogicalUnit)m_EnableLogic).SourceCode = Enable.ToLower();
+                m_EnableLogic.SourceCode = Enable.ToLower();
             else
-                ((ILogicalUnit)m_EnableLogic).SourceCode = Enable;
+                m_EnableLogic.SourceCode = Enable;
         }
 
         /// <summary>
@@ -356,8 +356,8 @@ namespace OPCDAClientEditor
             if (m_EnableLogic == null)
                 UpdateEnableLogic();
             if (sourceCode != null)
-                ((ILogicalUnit)m_EnableLogic).SourceCode = sourceCode;
-            Enable = ((ILogicalUnit)m_EnableLogic).Execute<bool>(null).ToString();
+                m_EnableLogic.SourceCode = sourceCode;
+            Enable = m_EnableLogic.Execute<bool>(null).ToString();
         }
 
         public ILogicalExpr EnableLogic { get { return m_EnableLogic;  } }
@@ -370,11 +370,11 @@ namespace OPCDAClientEditor
             if (m_EnableLogic is null)
                 UpdateEnableLogic();
 
-            ((ILogicalUnit)m_EnableLogic).Subscribe(eng, new object[]
+            m_EnableLogic.Subscribe(eng, new object[]
             {
                 group,
                 this,
-                ((ILogicalUnit)m_EnableLogic).SourceCode
+                m_EnableLogic.SourceCode
             }, 2, activate);
         }
         #endregion Scripts
@@ -910,7 +910,7 @@ namespace OPCDAClientEditor
 
             UpdateEnableLogic();
 
-            m_LogicalCompiler.Units.Add((ILogicalUnit)m_EnableLogic);
+            m_LogicalCompiler.Units.Add(m_EnableLogic);
             m_LogicalCompiler.Name = Paths.ReturnCompiledGroupName(FullName, base.Editor.DocDirectory);
             m_LogicalCompiler.Path = Folder;
 
@@ -962,13 +962,13 @@ namespace OPCDAClientEditor
 			{
 				if (m_EnableLogic != null)
 				{
-					((IDisposable)m_EnableLogic).Dispose();
+					m_EnableLogic.Dispose();
 					m_EnableLogic = null;
 				}
 
 				if (m_LogicalCompiler != null)
 				{
-					((IDisposable)m_LogicalCompiler).Dispose();
+					m_LogicalCompiler.Dispose();
 					m_LogicalCompiler = null;
 				}
 

@@ -343,7 +343,7 @@ namespace OPCDAClientEditor
 
         public void RenameOpenedTagsGrid ()
 		{
-            TGrid.ForceUpdateGroup ((String) m_oDoc.FullName);
+            TGrid.ForceUpdateGroup (m_oDoc.FullName);
 		}
 
 		#endregion
@@ -575,12 +575,12 @@ namespace OPCDAClientEditor
 			}
 			else if (reference.GetReferenceInfo() == "Enable")
 			{
-				FocusManager.SetFocusedElement(this, (PhiTextBox) BControl.expContent());
+				FocusManager.SetFocusedElement(this, BControl.expContent());
 				BControl.FocusTagExpression();
 			}
 			else if (reference.GetReferenceInfo() == "Sync Write")
 			{
-				FocusManager.SetFocusedElement(this, (PhiTextBox) m_oBCSyncWrite.expContent());
+				FocusManager.SetFocusedElement(this, m_oBCSyncWrite.expContent());
 				m_oBCSyncWrite.FocusTagExpression();
 			}
 			else if (reference.GetReferenceInfo() == "Status")

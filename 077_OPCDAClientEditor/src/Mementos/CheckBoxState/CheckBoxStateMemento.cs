@@ -34,7 +34,7 @@ namespace Mementos.CheckBoxState
 
             // IsChecked.Value throws when the box is in the indeterminate (null) state, so
             // three-state boxes cannot be restored.
-            bool NuevoValor = (bool)(tb.IsChecked.Value);
+            bool NuevoValor = tb.IsChecked.Value;
             // The current value is captured before it is overwritten so the returned step reverses
             // this one.
             CheckBoxStateMemento restorer = new CheckBoxStateMemento(_index, NuevoValor);
