@@ -29,13 +29,13 @@ namespace ActionState
             ComboBoxEditMemento memento = new ComboBoxEditMemento(this.editorIndex, restore.Text);
             // When the DataContext is null, nothing is restored, but the reverse memento is still
             // returned.
-            if ((element is FrameworkElement) && (((FrameworkElement) element).DataContext != null))
+            if ((element is FrameworkElement) && (element.DataContext != null))
             {
-                ((OPCHDAWrapper) ((FrameworkElement) element).DataContext).InUndoRedo = true;
+                ((OPCHDAWrapper) element.DataContext).InUndoRedo = true;
                 // The InUndoRedo flag is raised around the assignment so that the wrapper can tell
                 // this change apart from a user edit.
                 restore.Text = (string)this.storedState;
-                ((OPCHDAWrapper)((FrameworkElement)element).DataContext).InUndoRedo = false;
+                ((OPCHDAWrapper)element.DataContext).InUndoRedo = false;
             }
             return memento;
         }

@@ -27,13 +27,13 @@ namespace ComboBoxTextMementos
             ComboBoxTextMemento memento = new ComboBoxTextMemento(this.editorIndex, restore.Text);
             // With no DataContext, the text is left unchanged, but a reverse memento is still
             // returned.
-            if ((element is FrameworkElement) && (((FrameworkElement) element).DataContext != null))
+            if ((element is FrameworkElement) && (element.DataContext != null))
             {
-                ((OPCHDAWrapper) ((FrameworkElement) element).DataContext).InUndoRedo = true;
+                ((OPCHDAWrapper) element.DataContext).InUndoRedo = true;
                 // InUndoRedo is set around the assignment so that the wrapper can tell this change
                 // apart from a user edit.
                 restore.Text = (string)this.storedState;
-                ((OPCHDAWrapper)((FrameworkElement)element).DataContext).InUndoRedo = false;
+                ((OPCHDAWrapper)element.DataContext).InUndoRedo = false;
             }
             return memento;
         }

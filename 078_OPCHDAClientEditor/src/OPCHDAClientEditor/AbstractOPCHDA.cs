@@ -144,11 +144,11 @@ namespace OPCHDAClientEditor
 
             if (!(bool.TryParse(Enable, out bool tmp)))
             {
-                ((ILogicalUnit)_enableLogic).SourceCode = Enable;
+                _enableLogic.SourceCode = Enable;
                 return;
             }
 
-            ((ILogicalUnit)_enableLogic).SourceCode = Enable.ToLower();
+            _enableLogic.SourceCode = Enable.ToLower();
         }
 
         public ILogicalExpr EnableLogic

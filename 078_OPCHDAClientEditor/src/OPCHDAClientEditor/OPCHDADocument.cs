@@ -558,7 +558,7 @@ namespace OPCHDAClientEditor
 
             for (int count = 0; count < tags.Count; count++)
             {
-                ITag tag = (ITag)tags[count];
+                ITag tag = tags[count];
                 string group_name = tag.CommUri.Group;
                 // The group may carry a path; only its last segment is compared with the document
                 // name.
@@ -577,7 +577,7 @@ namespace OPCHDAClientEditor
 
             for (int count = 0; count < dynamicVec.Count; count++)
             {
-                DynamicVector tag = (DynamicVector)dynamicVec[count];
+                DynamicVector tag = dynamicVec[count];
                 string group_name = tag.CommUri.Group;
                 if (group_name.Contains("\\") || group_name.Contains("/"))
                 {

@@ -37,7 +37,7 @@ public partial class OPCHDAView : Grid, IView, ISelectable, IDisposable, ICommun
             // tested before the general tag case below, which would otherwise catch them.
             case OPCHDAEditorReference when reference.GetReferenceInfo() == "Enable":
             {
-                FocusManager.SetFocusedElement(this, (PhiTextBox)BControl.expContent());
+                FocusManager.SetFocusedElement(this, BControl.expContent());
                 BControl.FocusTagExpression();
                 break;
             }
@@ -79,7 +79,7 @@ public partial class OPCHDAView : Grid, IView, ISelectable, IDisposable, ICommun
         int rowIndex = 0;
         // Position of the list among the tracked controls, stored in the step so undo can locate
         // the list again.
-        int i = TrackedControls.IndexOf((object?)OPCHDAList);
+        int i = TrackedControls.IndexOf(OPCHDAList);
         // A "StartTime" change leaves STIndex and ETIndex as they were, so the step keeps the
         // indexes cached by an earlier call. Every other property first refreshes both from the
         // item.

@@ -71,7 +71,7 @@ namespace OPCHDAClientEditor
 			}
 			else
 			{
-				((WPFHelpers.Controls.TagAutoCompleteBox)m_oTextBoxRemotePC).Text = "localhost";
+				m_oTextBoxRemotePC.Text = "localhost";
 			}
 
 			opcHDAWrapper.Trigger = ((OPCHDADocument)Document).contract.OPCHDASerialization.Trigger;

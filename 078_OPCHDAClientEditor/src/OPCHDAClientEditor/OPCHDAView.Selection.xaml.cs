@@ -243,7 +243,7 @@ namespace OPCHDAClientEditor
 
             // Later hosts are matched to the first still-unmapped list item with the same ItemHda
             // as the host's own data context, so each item keeps one host.
-            foreach (DataWrapper<OPCHDAItemWrapper> itemWrapper in ((IEnumerable) this.OPCHDAList.Items))
+            foreach (DataWrapper<OPCHDAItemWrapper> itemWrapper in this.OPCHDAList.Items)
             {
                 if (!itemHosts.ContainsKey(itemWrapper.Data))
                 {

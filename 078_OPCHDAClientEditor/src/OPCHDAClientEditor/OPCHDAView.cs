@@ -53,7 +53,7 @@ namespace OPCHDAClientEditor
                 // A tag with no parcial path falls back to its atomic name. This assumes the tag
                 // implements ITypeString, otherwise the cast throws.
                 if (string.IsNullOrEmpty(Kernel.Helpers.Paths.GetParcialPath(tag.Name.ValueString)))
-                    mParcialName_ = ((ITypeString)tag).AtomicName;
+                    mParcialName_ = tag.AtomicName;
                 else
                     mParcialName_ = Kernel.Helpers.Paths.GetParcialPath(tag.Name.ValueString);
                 string regularExpr = tag.CommUri.Group.ToUpper();
@@ -84,7 +84,7 @@ namespace OPCHDAClientEditor
                         if (mParcialName_.Equals(nombreParcial_, StringComparison.CurrentCultureIgnoreCase)
                             || (Properties.Contains(".") && mFullName_.Equals(nombreParcial_, StringComparison.CurrentCultureIgnoreCase)))
                         {
-                            OPCHDAItemProperties itemC = new OPCHDAItemProperties(tag.Comm.ValueString, Properties.Contains(".") ? mFullName_ : ((ITypeString)tag).AtomicName);
+                            OPCHDAItemProperties itemC = new OPCHDAItemProperties(tag.Comm.ValueString, Properties.Contains(".") ? mFullName_ : tag.AtomicName);
                             ((OPCHDADocument)Document).contract.OPCHDASerialization.ItemsList.Add(itemC);
                         }
                     }

@@ -30,13 +30,13 @@ namespace RemotePCState
             TextBoxValueMemento memento = new TextBoxValueMemento(this.editorIndex, restore.Valor);
             // Without a DataContext, the value is not restored, but the reverse memento is still
             // returned.
-            if ((element is FrameworkElement) && (((FrameworkElement) element).DataContext != null))
+            if ((element is FrameworkElement) && (element.DataContext != null))
             {
-                ((OPCHDAWrapper) ((FrameworkElement) element).DataContext).InUndoRedo = true;
+                ((OPCHDAWrapper) element.DataContext).InUndoRedo = true;
                 // The InUndoRedo flag brackets the assignment, so the wrapper can tell this change
                 // apart from a user edit.
                 restore.Valor = (string)this.storedState;
-                ((OPCHDAWrapper)((FrameworkElement)element).DataContext).InUndoRedo = false;
+                ((OPCHDAWrapper)element.DataContext).InUndoRedo = false;
             }
             return memento;
         }

@@ -29,13 +29,13 @@ namespace TagPickerMementos
             // returned memento.
             TagPickerMemento memento = new TagPickerMemento(this.editorIndex, restore.TPNameTag);
             // A null DataContext skips the restore, but a reverse memento is still returned.
-            if ((element is FrameworkElement) && (((FrameworkElement) element).DataContext != null))
+            if ((element is FrameworkElement) && (element.DataContext != null))
             {
-                ((OPCHDAWrapper) ((FrameworkElement) element).DataContext).InUndoRedo = true;
+                ((OPCHDAWrapper) element.DataContext).InUndoRedo = true;
                 // InUndoRedo is true only during this assignment, so the wrapper can tell it apart
                 // from a user edit.
                 restore.TPNameTag = (string)this.storedState;
-                ((OPCHDAWrapper)((FrameworkElement)element).DataContext).InUndoRedo = false;
+                ((OPCHDAWrapper)element.DataContext).InUndoRedo = false;
             }
             return memento;
         }

@@ -235,7 +235,7 @@ public class OPCHDAItemWrapper : INotifyPropertyChanged
             // The tag is looked up with an "@" prefix. When it has a manager, its communication
             // address is rebuilt from this document's name, the HDA server type and the new Item
             // value.
-            Kernel.Tag.TagEnumerator tags = new Kernel.Tag.GeneralTagEnumerator("@" + Tag, (Dictionary<string, string>)null);
+            Kernel.Tag.TagEnumerator tags = new Kernel.Tag.GeneralTagEnumerator("@" + Tag, null);
             if (tags.MoveNext())
             {
                 Kernel.Tag.TagManager manager = Kernel.Tag.TagManager.GetManagerFromTagName(tags.Current.MainTag);
@@ -251,7 +251,7 @@ public class OPCHDAItemWrapper : INotifyPropertyChanged
                 uri.Server = Kernel.Helpers.ServerType.OpcHDA.ToString();
                 uri.Item = Item;
                 tag.Comm.Value = uri.Uri;
-                ((IDisposable)uri).Dispose();
+                uri.Dispose();
             }
             tags.Dispose();
         }

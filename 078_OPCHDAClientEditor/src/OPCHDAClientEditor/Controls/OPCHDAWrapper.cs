@@ -304,7 +304,7 @@ namespace OPCHDAClientEditor.Controls
                 if (value.IndexOf('@') == 0)
                 {
                     value = value.Substring(1);
-                    WPFHelpers.Controls.PhiTextBox text = WPFHelpers.WPFHelper.FindVisualChild<WPFHelpers.Controls.PhiTextBox>(((ContentControl)this.View.m_oTagPickerTrigger).Content as Visual);
+                    WPFHelpers.Controls.PhiTextBox text = WPFHelpers.WPFHelper.FindVisualChild<WPFHelpers.Controls.PhiTextBox>(this.View.m_oTagPickerTrigger.Content as Visual);
                     if (text != null)
                     {
                         text.Valor = value;

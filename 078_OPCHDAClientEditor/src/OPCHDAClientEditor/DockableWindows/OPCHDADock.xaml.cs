@@ -95,7 +95,7 @@ namespace OPCHDAClientEditor.DockableWindows
                 // Returns null until CreateView has run or after Dispose.
                 if (this.view != null)
                 {
-                    return (FrameworkElement)view.Container;
+                    return view.Container;
                 }
                 else
                 {
@@ -280,7 +280,7 @@ namespace OPCHDAClientEditor.DockableWindows
             {
                 // The sender is the property container of the current selection, not the dock, and
                 // the mouse arguments are null. Handlers must not read them.
-                Selected(this.view.getPropertyForDoc(), (MouseButtonEventArgs)null);
+                Selected(this.view.getPropertyForDoc(), null);
 
                 // GotFocusEvent is raised only when Selected has at least one subscriber.
                 if (GotFocusEvent != null)

@@ -14,7 +14,7 @@ public class OPCHDAItemProperties : AbstractOPCHDAItem, IOPCHDAItem, Kernel.Tag.
     {
         Kernel.Helpers.IHdaURI uri = new Kernel.Helpers.HdaURI(commURI);
         // Item is read through the ICommURI view of the same parsed address.
-        Item = ((Kernel.Helpers.ICommURI)uri).Item;
+        Item = uri.Item;
         Tag = tagName;
         StartTime = uri.StartDateTagName;
         EndTime = uri.EndDateTagName;
