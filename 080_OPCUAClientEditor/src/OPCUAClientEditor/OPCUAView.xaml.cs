@@ -47,7 +47,7 @@ namespace OPCUAClientEditor
         ///<summary>
         ///Restituisce il frameworkelement contenitore della view
         ///</summary>
-        public FrameworkElement Container { get { return (FrameworkElement)this; } }
+        public FrameworkElement Container { get { return this; } }
         
         ///<summary>
         ///Restituisce o imposta il documento collegato alla view
@@ -617,13 +617,13 @@ namespace OPCUAClientEditor
                 }
                 if (opcUaRef.GetReferenceInfo() == "Enable")
                 {
-                    FocusManager.SetFocusedElement(this, (PhiTextBox)BControl.expContent());
+                    FocusManager.SetFocusedElement(this, BControl.expContent());
                     BControl.FocusTagExpression();
                     return;
                 }
                 if (opcUaRef.GetReferenceInfo() == "Sync Write")
                 {
-                    FocusManager.SetFocusedElement(this, (PhiTextBox)m_oBCSyncWrite.expContent());
+                    FocusManager.SetFocusedElement(this, m_oBCSyncWrite.expContent());
                     m_oBCSyncWrite.FocusTagExpression();
                     return;
                 }
@@ -803,7 +803,7 @@ namespace OPCUAClientEditor
 
                 // A tag that does not exist yet, or exists only as a dummy, is created in the
                 // project before it is mapped.
-                if (specificTag == null || TagManager.IsDummyTag((ITypeString)specificTag))
+                if (specificTag == null || TagManager.IsDummyTag(specificTag))
                 {
                     //Percorso di salvataggio dei tag importati: target del documento + percorso dell'item
                     string directory = string.IsNullOrEmpty(element.Path) ? "" : Path.GetDirectoryName(element.Path);

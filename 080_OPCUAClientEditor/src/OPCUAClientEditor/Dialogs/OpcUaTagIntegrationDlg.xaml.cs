@@ -983,9 +983,9 @@ namespace OPCUAClientEditor.Dialogs
             ITag? d_tag = TagManager.GetRuntimeTagFromTagName(listItem.Tag) as ITag;
             if (d_tag != null)
             {
-                if (!TagManager.IsDummyTag((Kernel.Tag.ITypeString)d_tag))
+                if (!TagManager.IsDummyTag(d_tag))
                 {
-                    tagType = ((Kernel.Tag.ITypeString)d_tag).StringType;
+                    tagType = d_tag.StringType;
                 }
             }
 
