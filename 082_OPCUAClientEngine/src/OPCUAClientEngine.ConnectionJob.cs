@@ -44,22 +44,22 @@ namespace OPCUAClientEngine
                         // is per-document write status.
                         foreach (var tmp in status.Status)
                         {
-                            engine.AddStatusTag(tmp, 0, (IDriverAsDeviceDocument)doc);
+                            engine.AddStatusTag(tmp, 0, doc);
                         }
                         // The read and write dictionaries may be null, and a document may have no
                         // entry in them; both cases are skipped.
                         if (status.StatusReadDic != null)
                         {
-                            if (status.StatusReadDic.TryGetValue((IDriverAsDeviceDocument)doc, out var statusread))
+                            if (status.StatusReadDic.TryGetValue(doc, out var statusread))
                             {
-                                engine.AddStatusTag(statusread, 1, (IDriverAsDeviceDocument)doc);
+                                engine.AddStatusTag(statusread, 1, doc);
                             }
                         }
                         if (status.StatusWriteDic != null)
                         {
-                            if (status.StatusWriteDic.TryGetValue((IDriverAsDeviceDocument)doc, out var statuswrite))
+                            if (status.StatusWriteDic.TryGetValue(doc, out var statuswrite))
                             {
-                                engine.AddStatusTag(statuswrite, 2, (IDriverAsDeviceDocument)doc);
+                                engine.AddStatusTag(statuswrite, 2, doc);
                             }
                         }
                     }

@@ -62,7 +62,7 @@ namespace OPCUAClientEngine
                 lock (documents)
                 {
                     foreach (OPCUADocument document in documents.Values)
-                        ((AbstractDocument)document).Close();
+                        document.Close();
                     documents.Clear();
                 }
                 documents = null;

@@ -67,7 +67,7 @@ namespace OPCUAClientEngine
                 lock (monitoredTags)
                     for (int i = 0; i < monitoredTags.Count; i++)
                     {
-                        ITag tag = monitoredTags[i] as ITag;
+                        ITag tag = monitoredTags[i];
                         if (tag != null)
                         {
                             UnsubscribeTag(tag);

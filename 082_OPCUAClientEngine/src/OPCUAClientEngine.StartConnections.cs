@@ -116,7 +116,7 @@ namespace OPCUAClientEngine
             if (!subscribe)
             {
                 if (tagEvents.TryGetValue(tag, out tagChanged))
-                    tag.Value.Subscribe((IEvent)tagChanged, subscribe, false);
+                    tag.Value.Subscribe(tagChanged, subscribe, false);
                 return;
             }
 
@@ -130,16 +130,16 @@ namespace OPCUAClientEngine
             string channelName = driver.GetChannelName(false);
 
             tagChanged = CreateEvent(EngEventType.Simple, TagEventType.Asynchronous) as ITagEvent;
-            ((IEvent)tagChanged).Id = 3;
-            ((IEvent)tagChanged).Info = new string[] { channelName, itemName };
+            tagChanged.Id = 3;
+            tagChanged.Info = new string[] { channelName, itemName };
 
-            tag.Value.Subscribe((IEvent)tagChanged, subscribe, false);
+            tag.Value.Subscribe(tagChanged, subscribe, false);
 
             // When the tag was already subscribed, the old event is unsubscribed and replaced, so
             // a tag keeps one engine event at a time.
             if (tagEvents.ContainsKey(tag))
             {
-                tag.Value.Subscribe((IEvent)tagEvents[tag], false, false);
+                tag.Value.Subscribe(tagEvents[tag], false, false);
                 tagEvents[tag] = tagChanged;
             }
             else

@@ -160,7 +160,7 @@ namespace OPCUAClientEngine
                     if (error == 1)
                     {
                         item.Tag.Quality.ValueInt = 0;
-                        RuntimeLogger.Log((MessageSeverity)MessageSeverity.Warning, RuntimeSource.System,
+                        RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.System,
                             string.Format(StringTable.OPC_Erro_AdicionarItem, item.ItemName, this.opgroup.Name));
                     }
 
@@ -183,7 +183,7 @@ namespace OPCUAClientEngine
             }
             catch (Exception ex)
             {
-                RuntimeLogger.Log((MessageSeverity)MessageSeverity.Error, RuntimeSource.System, "Add Item Exception -- ", ex);
+                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.System, "Add Item Exception -- ", ex);
             }
         }
 
@@ -236,7 +236,7 @@ namespace OPCUAClientEngine
                 {
                     tag.Quality.Value = (int)EnumQuality.Bad;
 
-                    RuntimeLogger.Log((MessageSeverity)MessageSeverity.Debug, RuntimeSource.OPCRead, string.Format(StringTable.OPCGroup_ItemReadError, tag.AtomicName, state.Error));
+                    RuntimeLogger.Log(MessageSeverity.Debug, RuntimeSource.OPCRead, string.Format(StringTable.OPCGroup_ItemReadError, tag.AtomicName, state.Error));
                     continue;
                 }
 
@@ -262,7 +262,7 @@ namespace OPCUAClientEngine
 
                 item.FromItemChanged = false;
 
-                RuntimeLogger.Log((MessageSeverity)MessageSeverity.Debug, RuntimeSource.OPCRead,
+                RuntimeLogger.Log(MessageSeverity.Debug, RuntimeSource.OPCRead,
                             string.Format(StringTable.OPCGroup_ItemRead, tag.AtomicName, item.ItemName, tag.Value.Value, tag.Timestamp.Value, tag.Quality.Value));
             }
         }
@@ -318,12 +318,12 @@ namespace OPCUAClientEngine
                 int errorNumber = opgroup.Write(serverhandles, values, 1, out cancelId, out errors);
 
                 if (OPC.HRESULTS.Failed(errorNumber))
-                    RuntimeLogger.Log((MessageSeverity)MessageSeverity.Error, RuntimeSource.System,
+                    RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.System,
                         string.Format(StringTable.OPCGroup_InitialWriteError, doc.FullName, opserver.GetErrorString(errorNumber, 0)));
             }
             catch (Exception ex)
             {
-                RuntimeLogger.Log((MessageSeverity)MessageSeverity.Error, RuntimeSource.System,
+                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.System,
                     "Write Exception -- " + string.Format(StringTable.OPCGroup_InitialWriteError, doc.FullName, ex.Message));
             }
         }
@@ -408,7 +408,7 @@ namespace OPCUAClientEngine
                     if (OPC.HRESULTS.Failed(errorNumber))
                     {
                         errorString = opserver.GetErrorString(errorNumber, 0);
-                        RuntimeLogger.Log((MessageSeverity)MessageSeverity.Error, RuntimeSource.OPCWrite,
+                        RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.OPCWrite,
                                     string.Format(StringTable.OPCGroup_WriteError, item.Tag.AtomicName, item.ItemName, errorString));
                     }
 
@@ -420,14 +420,14 @@ namespace OPCUAClientEngine
                 }
 
                 errorString = string.Format(StringTable.OPCDA_WriteError_ServerNotAvailable, Server.ServerName);
-                RuntimeLogger.Log((MessageSeverity)MessageSeverity.Error, RuntimeSource.OPCWrite,
+                RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.OPCWrite,
                             string.Format(StringTable.OPCGroup_WriteError, item.Tag.AtomicName, item.ItemName, errorString));
             }
             catch (Exception ex)
             {
                 if (counted)
                     System.Threading.Interlocked.Decrement(ref syncWrite);
-                RuntimeLogger.Log((MessageSeverity)MessageSeverity.Error,
+                RuntimeLogger.Log(MessageSeverity.Error,
                     RuntimeSource.OPCWrite, "Write Exception -- " +
                     string.Format(StringTable.OPCDAGroup_Exception,
                     item.Tag.AtomicName,
@@ -437,7 +437,7 @@ namespace OPCUAClientEngine
 
             // Also runs after a caught exception, so the trace is logged whether or not the write
             // was sent.
-            RuntimeLogger.Log((MessageSeverity)MessageSeverity.Debug, RuntimeSource.OPCWrite,
+            RuntimeLogger.Log(MessageSeverity.Debug, RuntimeSource.OPCWrite,
                 string.Format(StringTable.OPCGroup_ItemWritten, item.Tag.AtomicName, item.ItemName, item.Tag.Value.ValueString, item.Tag.Timestamp.ValueString, item.Tag.Quality.ValueString));
         }
 
@@ -473,13 +473,13 @@ namespace OPCUAClientEngine
                     OPCUAItem item;
                     item = items[itemHandlerClient];
 
-                    RuntimeLogger.Log((MessageSeverity)MessageSeverity.Debug, RuntimeSource.OPCWrite,
+                    RuntimeLogger.Log(MessageSeverity.Debug, RuntimeSource.OPCWrite,
                         string.Format(StringTable.OPCGroup_ItemWritten, item.Tag.AtomicName, item.ItemName, item.Tag.Value.ValueString, item.Tag.Timestamp.ValueString, item.Tag.Quality.ValueString));
 
                     int error = e.res[index].Error;
 
                     if (error != 0)
-                        RuntimeLogger.Log((MessageSeverity)MessageSeverity.Error, RuntimeSource.OPCWrite, string.Format(StringTable.OPCGroup_WriteError, item.Tag.AtomicName, item.ItemName, opserver.GetErrorString(error, 0)));
+                        RuntimeLogger.Log(MessageSeverity.Error, RuntimeSource.OPCWrite, string.Format(StringTable.OPCGroup_WriteError, item.Tag.AtomicName, item.ItemName, opserver.GetErrorString(error, 0)));
                 }
                 catch (System.ArgumentOutOfRangeException)
                 {
@@ -541,7 +541,7 @@ namespace OPCUAClientEngine
                     Server.GetStatus(out serverState);
                     if (serverState.eServerState != OpcServerState.RUNNING)
                     {
-                        RuntimeLogger.Log((MessageSeverity)MessageSeverity.Warning, RuntimeSource.OPC, string.Format(StringTable.Server_Unavailable, server));
+                        RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.OPC, string.Format(StringTable.Server_Unavailable, server));
                         return;
                     }
 
@@ -550,7 +550,7 @@ namespace OPCUAClientEngine
                 }
                 catch (Exception)
                 {
-                    RuntimeLogger.Log((MessageSeverity)MessageSeverity.Warning, RuntimeSource.OPC, string.Format(StringTable.Server_Unavailable, server));
+                    RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.OPC, string.Format(StringTable.Server_Unavailable, server));
                 }
 
                 return;
@@ -575,7 +575,7 @@ namespace OPCUAClientEngine
             }
             catch (Exception)
             {
-                RuntimeLogger.Log((MessageSeverity)MessageSeverity.Warning, RuntimeSource.OPC, string.Format(StringTable.Server_Unavailable, server));
+                RuntimeLogger.Log(MessageSeverity.Warning, RuntimeSource.OPC, string.Format(StringTable.Server_Unavailable, server));
             }
         }
 

@@ -353,7 +353,7 @@ namespace OPCUAClientEngine
             {
                 // Nothing is checked or reconnected while the document's enable logic evaluates to
                 // false.
-                if (((ILogicalUnit)((OPCUADocument)i).EnableLogic).Execute<Boolean>(null) == false)
+                if (((OPCUADocument)i).EnableLogic.Execute<Boolean>(null) == false)
                     return;
 
                 // Throws if the server was never connected or has gone away; the empty catch below
