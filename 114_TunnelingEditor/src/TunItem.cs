@@ -221,7 +221,7 @@ namespace TunnelingEditor
 
 					if (tagExpressionLeft != null)
 					{
-						(tagExpressionLeft as IDisposable).Dispose();
+						tagExpressionLeft.Dispose();
 					}
 
 					this.originalTagLeft = value;
@@ -263,7 +263,7 @@ namespace TunnelingEditor
 
 					if (tagExpressionRight != null)
 					{
-						(tagExpressionRight as IDisposable).Dispose();
+						tagExpressionRight.Dispose();
 					}
 
 					this.originalTagRight = value;

@@ -108,7 +108,7 @@ namespace TunnelingEditor
 
                         // An insert index past the end of the stored list is clamped to its count,
                         // so a filtered view with fewer rows cannot insert out of range.
-                        if ((object)e is PHINotifyCollectionChangedEventArgs)
+                        if (e is PHINotifyCollectionChangedEventArgs)
                         {
                             /* calculate the new insertion index */
                             index = (((PHINotifyCollectionChangedEventArgs)e).ItemIndex > this.InternalItems.Count) ? this.InternalItems.Count : ((PHINotifyCollectionChangedEventArgs)e).ItemIndex;
@@ -341,9 +341,9 @@ namespace TunnelingEditor
             // lower case; any other expression is passed unchanged.
             if (bool.TryParse(this.Enable, out bVar))
                 // Hardcoded for case insensitive
-                ((ILogicalUnit)this.enableLogic).SourceCode = this.Enable.ToLower();
+                this.enableLogic.SourceCode = this.Enable.ToLower();
             else
-                ((ILogicalUnit)this.enableLogic).SourceCode = this.Enable;
+                this.enableLogic.SourceCode = this.Enable;
         }
 
         /// <summary>
@@ -962,7 +962,7 @@ namespace TunnelingEditor
             GetEnableLogic();
 
             // add the enabling logic
-            compiler.Units.Add((ILogicalUnit)enableLogic);
+            compiler.Units.Add(enableLogic);
 
             this.compiler.Name = sDocName;
             this.compiler.Path = Folder;
@@ -1004,10 +1004,10 @@ namespace TunnelingEditor
 
                     // add the logic units to build the unit
                     if (leftSource)
-                        this.compiler.Units.Add((ILogicalUnit)item.TagExpressionLeft);
+                        this.compiler.Units.Add(item.TagExpressionLeft);
 
                     if (rightSource)
-                        this.compiler.Units.Add((ILogicalUnit)item.TagExpressionRight);
+                        this.compiler.Units.Add(item.TagExpressionRight);
                 }
                 catch (Exception)
                 {
@@ -1095,13 +1095,13 @@ namespace TunnelingEditor
                     /* 4) Local fields cleanup */
                     if (this.enableLogic != null)
                     {
-                        ((IDisposable)this.enableLogic).Dispose();
+                        this.enableLogic.Dispose();
                         this.enableLogic = null;
                     }
 
                     if (this.compiler != null)
                     {
-                        ((IDisposable)this.compiler).Dispose();
+                        this.compiler.Dispose();
                         this.compiler = null;
                     }
 

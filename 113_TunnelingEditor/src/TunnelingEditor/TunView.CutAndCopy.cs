@@ -44,7 +44,7 @@ namespace TunnelingEditor
 				{
 					// Only rows before the last one are collected, so the trailing blank row
 					// survives even when it is selected.
-					if (((CollectionView)dgTunItem.Items).IndexOf(item) < ((CollectionView)dgTunItem.Items).Count - 1)
+					if (dgTunItem.Items.IndexOf(item) < dgTunItem.Items.Count - 1)
 					{
 						toRemove.Add(item as TunItem);
 					}
@@ -158,8 +158,8 @@ namespace TunnelingEditor
 			{
 				// The first and last selected cells fix the range, and a selection made upward
 				// gives a start after the end, which the swap below undoes.
-				rowIndex = ((CollectionView)grid.Items).IndexOf((TunItem)grid.SelectedCells[0].Item);
-				lastRowIndex = ((CollectionView)grid.Items).IndexOf((TunItem)grid.SelectedCells[grid.SelectedCells.Count - 1].Item);
+				rowIndex = grid.Items.IndexOf((TunItem)grid.SelectedCells[0].Item);
+				lastRowIndex = grid.Items.IndexOf((TunItem)grid.SelectedCells[grid.SelectedCells.Count - 1].Item);
 				startRow = rowIndex;
 				cellInfo = grid.SelectedCells[0];
 				if (cellInfo.Column.DisplayIndex > 0)
