@@ -462,7 +462,7 @@ namespace VXLEditor
                 {
                     // The enable reference is focused through the bool control's expression box,
                     // which is cast to PhiTextBox.
-                    FocusManager.SetFocusedElement(this, (PhiTextBox)this.BControl.expContent());
+                    FocusManager.SetFocusedElement(this, this.BControl.expContent());
                     this.BControl.FocusTagExpression();
                 }
                 else if (!string.IsNullOrEmpty(((VXLEditorReference)reference).TagName))

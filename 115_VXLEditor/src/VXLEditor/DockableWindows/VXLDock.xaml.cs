@@ -32,14 +32,14 @@ namespace VXLEditor.DockableWindows
     public IView CreateView(VXLDocument oDocument)
     {
       this.m_oVXLView = new VXLView(oDocument);
-      ((FrameworkElement) this.m_oVXLView).Loaded += new RoutedEventHandler(this.VXLDock_Loaded);
-      ((Panel) this.gridVXL).Children.Add((UIElement) this.m_oVXLView);
+      this.m_oVXLView.Loaded += new RoutedEventHandler(this.VXLDock_Loaded);
+      this.gridVXL.Children.Add(this.m_oVXLView);
       this.m_oVXLView.SelectDocPropertiesEvent += new VXLView.SelectDocPropertiesHandler(this.m_oVXLView_SelectDocPropertiesEvent);
       // Returns this pane, not the inner view, so hosts talk to the dock wrapper.
-      return (IView) this;
+      return this;
     }
 
-    private void VXLDock_Loaded(object oSender, RoutedEventArgs oArgs) => this.OnLoaded((object) this, oArgs);
+    private void VXLDock_Loaded(object oSender, RoutedEventArgs oArgs) => this.OnLoaded(this, oArgs);
 
     private void m_oVXLView_MouseDown(object oSender, MouseButtonEventArgs oArgs)
     {
@@ -50,9 +50,9 @@ namespace VXLEditor.DockableWindows
       this.m_oSelected(oSender, oArgs);
     }
 
-    public FrameworkElement Container => (FrameworkElement) this.m_oVXLView.Container;
+    public FrameworkElement Container => this.m_oVXLView.Container;
 
-    public void UpdateData() => Keyboard.Focus((IInputElement) this.m_oVXLView);
+    public void UpdateData() => Keyboard.Focus(this.m_oVXLView);
 
     public void MenuCommand(string cmd)
     {
@@ -77,7 +77,7 @@ namespace VXLEditor.DockableWindows
     public IDocument Document
     {
       // Returns null before CreateView, while the setter needs the view to exist.
-      get => this.m_oVXLView == null ? (IDocument) null : this.m_oVXLView.Document;
+      get => this.m_oVXLView == null ? null : this.m_oVXLView.Document;
       set => this.m_oVXLView.Document = value;
     }
 
@@ -92,7 +92,7 @@ namespace VXLEditor.DockableWindows
           comparand = oSelected;
           // Lock-free add: retry until no other thread replaced the delegate between the read and
           // the exchange, so no subscriber is lost.
-          oSelected = Interlocked.CompareExchange<MouseButtonEventHandler>(ref this.m_oSelected, (MouseButtonEventHandler) Delegate.Combine((Delegate) comparand, (Delegate) value), comparand);
+          oSelected = Interlocked.CompareExchange<MouseButtonEventHandler>(ref this.m_oSelected, (MouseButtonEventHandler) Delegate.Combine(comparand, value), comparand);
         }
         while (oSelected != comparand);
       }
@@ -105,7 +105,7 @@ namespace VXLEditor.DockableWindows
           comparand = oSelected;
           // Same retry loop as add; removing a handler that is not subscribed leaves the delegate
           // unchanged.
-          oSelected = Interlocked.CompareExchange<MouseButtonEventHandler>(ref this.m_oSelected, (MouseButtonEventHandler) Delegate.Remove((Delegate) comparand, (Delegate) value), comparand);
+          oSelected = Interlocked.CompareExchange<MouseButtonEventHandler>(ref this.m_oSelected, (MouseButtonEventHandler) Delegate.Remove(comparand, value), comparand);
         }
         while (oSelected != comparand);
       }
@@ -126,7 +126,7 @@ namespace VXLEditor.DockableWindows
     public void Highlight(EditorReference reference)
     {
       // Focus is set before highlighting so the highlighted item is shown in the focused view.
-      FocusManager.SetFocusedElement((DependencyObject) this, (IInputElement) this.m_oVXLView);
+      FocusManager.SetFocusedElement(this, this.m_oVXLView);
       this.m_oVXLView.Highlight(reference);
     }
 
@@ -139,7 +139,7 @@ namespace VXLEditor.DockableWindows
         do
         {
           comparand = oLoaded;
-          oLoaded = Interlocked.CompareExchange<EventHandler>(ref this.m_oLoaded, (EventHandler) Delegate.Combine((Delegate) comparand, (Delegate) value), comparand);
+          oLoaded = Interlocked.CompareExchange<EventHandler>(ref this.m_oLoaded, (EventHandler) Delegate.Combine(comparand, value), comparand);
         }
         while (oLoaded != comparand);
       }
@@ -150,7 +150,7 @@ namespace VXLEditor.DockableWindows
         do
         {
           comparand = oLoaded;
-          oLoaded = Interlocked.CompareExchange<EventHandler>(ref this.m_oLoaded, (EventHandler) Delegate.Remove((Delegate) comparand, (Delegate) value), comparand);
+          oLoaded = Interlocked.CompareExchange<EventHandler>(ref this.m_oLoaded, (EventHandler) Delegate.Remove(comparand, value), comparand);
         }
         while (oLoaded != comparand);
       }
@@ -172,7 +172,7 @@ namespace VXLEditor.DockableWindows
         do
         {
           comparand = eventHandler;
-          eventHandler = Interlocked.CompareExchange<EventHandler>(ref this.m_oSaved, (EventHandler) Delegate.Combine((Delegate) comparand, (Delegate) value), comparand);
+          eventHandler = Interlocked.CompareExchange<EventHandler>(ref this.m_oSaved, (EventHandler) Delegate.Combine(comparand, value), comparand);
         }
         while (eventHandler != comparand);
       }
@@ -183,7 +183,7 @@ namespace VXLEditor.DockableWindows
         do
         {
           comparand = eventHandler;
-          eventHandler = Interlocked.CompareExchange<EventHandler>(ref this.m_oSaved, (EventHandler) Delegate.Remove((Delegate) comparand, (Delegate) value), comparand);
+          eventHandler = Interlocked.CompareExchange<EventHandler>(ref this.m_oSaved, (EventHandler) Delegate.Remove(comparand, value), comparand);
         }
         while (eventHandler != comparand);
       }
@@ -195,7 +195,7 @@ namespace VXLEditor.DockableWindows
         return;
       // Raised with the document's property container as sender and null event args, so Selected
       // handlers must accept a null MouseButtonEventArgs.
-      this.m_oSelected((object) this.getPropertyForDoc(), (MouseButtonEventArgs) null);
+      this.m_oSelected(this.getPropertyForDoc(), null);
     }
 
     public void OnSelected(BoolEventArgs e) => this.OnSelected();
@@ -204,10 +204,10 @@ namespace VXLEditor.DockableWindows
     {
       if (this.m_oSaved == null)
         return;
-      this.m_oSaved((object) this, new EventArgs());
+      this.m_oSaved(this, new EventArgs());
     }
 
-    public IPropertyContainer getPropertyForDoc() => (IPropertyContainer) this.m_oVXLView.getPropertyForDoc();
+    public IPropertyContainer getPropertyForDoc() => this.m_oVXLView.getPropertyForDoc();
 
     public void m_oVXLView_SelectDocPropertiesEvent() => this.OnSelected();
 
@@ -229,12 +229,12 @@ namespace VXLEditor.DockableWindows
       // The null check lets Dispose run before CreateView or more than once.
       if (this.m_oVXLView != null)
       {
-        ((FrameworkElement) this.m_oVXLView).Loaded -= new RoutedEventHandler(this.VXLDock_Loaded);
+        this.m_oVXLView.Loaded -= new RoutedEventHandler(this.VXLDock_Loaded);
         // Handlers are detached before the view is disposed so it keeps no reference back to this
         // pane.
         this.m_oVXLView.SelectDocPropertiesEvent -= new VXLView.SelectDocPropertiesHandler(this.m_oVXLView_SelectDocPropertiesEvent);
         this.m_oVXLView.Dispose();
-        this.m_oVXLView = (VXLView) null;
+        this.m_oVXLView = null;
       }
       base.Dispose(true);
     }
