@@ -105,7 +105,7 @@ namespace VXLEngine
             int k1 = this.Id;
             // IndexOf finds the first equal entry, so adding the same item twice gives both the
             // index of the first copy; after Remove, later items keep their old index.
-            int k2 = (int)_items.IndexOf(item);
+            int k2 = _items.IndexOf(item);
 
             // The compact index pairs the group Id with the item's position, so each (Id,
             // position) gives a distinct value: Id 2, position 3 gives (5*6/2)+3 = 18. Id must be

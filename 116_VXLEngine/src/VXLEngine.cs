@@ -208,7 +208,7 @@ namespace VXLEngine
 
             VXLItem item = new VXLItem(tag, commUri.Item);
             // The new item starts with the document's current Action.
-            item.Action = ((AbstractDocument)doc).Action;
+            item.Action = doc.Action;
 
             server.AddItemGroup(group, item);
 
@@ -379,7 +379,7 @@ namespace VXLEngine
             {
                 return;
             }
-            group.DocActionChanged(((AbstractDocument)doc).Action);
+            group.DocActionChanged(doc.Action);
         }
 
         protected override void Stopping()

@@ -423,7 +423,7 @@ namespace VXLEngine
 
             //* Passa o valor do dado pelo callback
             valorDado = new CValorDado();
-            pCallback(ref pDado, (uint)0, ref valorDado);
+            pCallback(ref pDado, 0, ref valorDado);
 
             //* Checa se o valor de dado recebido contem erro
             if (valorDado.m_bDadoComErro)
@@ -530,7 +530,7 @@ namespace VXLEngine
             {
                 // On failure the group is not stored here, so Process and GetGroup will not find
                 // it.
-                Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.System, String.Format(ConfigSuite.Internationalization.StringTable.VXLEngine_AddGroupError, (int)nRetorno));
+                Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.System, String.Format(ConfigSuite.Internationalization.StringTable.VXLEngine_AddGroupError, nRetorno));
                 return false;
             }
 
@@ -576,7 +576,7 @@ namespace VXLEngine
 
                 // The local entry has already been removed, so a failed native add leaves the
                 // local group as it was before.
-                Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.System, String.Format(ConfigSuite.Internationalization.StringTable.VXLEngine_AddItemError, (int)nRetorno));
+                Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.System, String.Format(ConfigSuite.Internationalization.StringTable.VXLEngine_AddItemError, nRetorno));
                 return false;
             }
 
@@ -606,7 +606,7 @@ namespace VXLEngine
             //* Checa se houve erro na remoção
             if (nRetorno != 0)
             {
-                Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.System, String.Format(ConfigSuite.Internationalization.StringTable.VXLEngine_RemoveItemError, (int)nRetorno));
+                Kernel.Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.System, String.Format(ConfigSuite.Internationalization.StringTable.VXLEngine_RemoveItemError, nRetorno));
                 return false;
             }
 
