@@ -45,7 +45,7 @@ namespace SvOpcDA
 		string result = null;
 		try
 		{
-			this.dataBind = new OpcDataBind((Form)null, serverName);
+			this.dataBind = new OpcDataBind(null, serverName);
 			this.forceV2 = forceV2;
 			this.itemDefs = new List<OPCItemDef>();
 			if (this.dataBind.OpcSrv == null)
@@ -430,8 +430,8 @@ namespace SvOpcDA
 						}
 						string[] branchIds;
 						string[] leafIds;
-						this.dataBind.OpcSrv.BrowseOPCItemIDs(OPCDA.OPCBROWSETYPE.OPC_BRANCH, "", (Type)null, OPCDA.OPCACCESSRIGHTS.OPC_READABLE | OPCDA.OPCACCESSRIGHTS.OPC_WRITEABLE, out branchIds);
-						this.dataBind.OpcSrv.BrowseOPCItemIDs(OPCDA.OPCBROWSETYPE.OPC_LEAF, "", (Type)null, OPCDA.OPCACCESSRIGHTS.OPC_READABLE | OPCDA.OPCACCESSRIGHTS.OPC_WRITEABLE, out leafIds);
+						this.dataBind.OpcSrv.BrowseOPCItemIDs(OPCDA.OPCBROWSETYPE.OPC_BRANCH, "", null, OPCDA.OPCACCESSRIGHTS.OPC_READABLE | OPCDA.OPCACCESSRIGHTS.OPC_WRITEABLE, out branchIds);
+						this.dataBind.OpcSrv.BrowseOPCItemIDs(OPCDA.OPCBROWSETYPE.OPC_LEAF, "", null, OPCDA.OPCACCESSRIGHTS.OPC_READABLE | OPCDA.OPCACCESSRIGHTS.OPC_WRITEABLE, out leafIds);
 						List<BrowseElement> elements = new List<BrowseElement>();
 						elements.AddRange(CreateBrowseElements(branchIds, true));
 						elements.AddRange(CreateBrowseElements(leafIds, false));
