@@ -14,13 +14,13 @@ namespace OPCUAClientEngine
 {
     public partial class OPCUAClientEngine : AbstractEngine
     {
-        private void UpdateStatusTags(SVClientUaWrapper o, OPCUAClientEditor.OPCUADocument doc, bool value)
+        private void UpdateStatusTags(SVClientUaWrapper client, OPCUAClientEditor.OPCUADocument doc, bool value)
         {
             string chName = doc.GetChannelName(false);
 
-            // The channel name is computed before this check, so doc must be non-null even when o
+            // The channel name is computed before this check, so doc must be non-null even when client
             // is null.
-            if (o is null) return;
+            if (client is null) return;
 
             if (driverStatuses is null || !driverStatuses.TryGetValue(chName, out DriverStatus driverStatus)) return;
 
@@ -30,9 +30,9 @@ namespace OPCUAClientEngine
             foreach (var tag in driverStatus.Status.ToList())
             {
                 if (value)
-                    o.AddStatusTag(tag, 0, doc);
+                    client.AddStatusTag(tag, 0, doc);
                 else
-                    o.RemoveStatusTag(tag, 0, doc);
+                    client.RemoveStatusTag(tag, 0, doc);
             }
             // The read status tag is looked up per document and passed with index 1, and only when
             // this document has an entry.
@@ -40,18 +40,18 @@ namespace OPCUAClientEngine
                 if (driverStatus.StatusReadDic.TryGetValue(doc, out ITag tagR))
                 {
                     if (value)
-                        o.AddStatusTag(tagR, 1, doc);
+                        client.AddStatusTag(tagR, 1, doc);
                     else
-                        o.RemoveStatusTag(tagR, 1, doc);
+                        client.RemoveStatusTag(tagR, 1, doc);
                 }
             // The write status tag is passed with index 2 both when added and when removed.
             if (driverStatus.StatusWriteDic != null)
                 if (driverStatus.StatusWriteDic.TryGetValue(doc, out ITag tagWF))
                 {
                     if (value)
-                        o.AddStatusTag(tagWF, 2, doc);
+                        client.AddStatusTag(tagWF, 2, doc);
                     else
-                        o.RemoveStatusTag(tagWF, 2, doc);
+                        client.RemoveStatusTag(tagWF, 2, doc);
                 }
         }
 
@@ -98,14 +98,14 @@ namespace OPCUAClientEngine
         }
 
 
-        private void WriteItemValue(SVClientUaWrapper w, OPCUAItem tag, string value)
+        private void WriteItemValue(SVClientUaWrapper client, OPCUAItem tag, string value)
         {
-            if (w == null)
+            if (client == null)
             {
                 return;
             }
 
-            if (tag != null) w.Write(tag.ItemName, tag.Tag, tag.CurrentIndex, value);
+            if (tag != null) client.Write(tag.ItemName, tag.Tag, tag.CurrentIndex, value);
         }
 
 

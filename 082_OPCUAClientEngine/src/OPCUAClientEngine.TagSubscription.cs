@@ -18,12 +18,12 @@ namespace OPCUAClientEngine
 
         #region CUSTOM   
 
-        private bool SubscribeTag(ITag i, ICommURI o)
+        private bool SubscribeTag(ITag tag, ICommURI commUri)
         {
-            if (o.Server != ServerType.OpcUA.ToString())
+            if (commUri.Server != ServerType.OpcUA.ToString())
                 return false;
 
-            OPCUADocument doc = this.FindDocument(o);
+            OPCUADocument doc = this.FindDocument(commUri);
             if (doc == null)
                 return false;
 
@@ -80,12 +80,12 @@ namespace OPCUAClientEngine
 
             //Client is not connected
             if (clientWrappers.ContainsKey(channelName) && !clientWrappers[channelName].IsConnected())
-                i.Quality.Value = Quality.Bad_Communication_Error;
+                tag.Quality.Value = Quality.Bad_Communication_Error;
 
             // Duplicates are detected through List.Contains, so a repeat subscription of the same
             // tag and item is skipped only if OPCUAItem equality matches them; the method still
             // returns true for a repeat.
-            OPCUAItem item = new OPCUAItem(i, o.Item);
+            OPCUAItem item = new OPCUAItem(tag, commUri.Item);
             if (list.Contains(item))
                 return true;
 
@@ -98,7 +98,7 @@ namespace OPCUAClientEngine
             return true;
         }
 
-        private bool UnsubscribeTag(ITag i)
+        private bool UnsubscribeTag(ITag tag)
         {
             bool result = false;
 
@@ -113,7 +113,7 @@ namespace OPCUAClientEngine
 
                 OPCUAItem opcuaItem = list.FirstOrDefault(p =>
                 {
-                    if (p.Tag == i)
+                    if (p.Tag == tag)
                         return true;
                     else
                         return false;
@@ -146,15 +146,15 @@ namespace OPCUAClientEngine
 
                     // The list is searched again after each removal instead of being walked with
                     // an enumerator, because Remove would invalidate that enumerator.
-                    opcuaItem = list.FirstOrDefault(p => p.Tag == i);
+                    opcuaItem = list.FirstOrDefault(p => p.Tag == tag);
                 }
             }
             return result;
         }
 
-        private OPCUADocument FindDocument(ICommURI i)
+        private OPCUADocument FindDocument(ICommURI commUri)
         {
-            string key = Paths.ReturnCompiledGroupName(i.Group, WatchedDirectory);
+            string key = Paths.ReturnCompiledGroupName(commUri.Group, WatchedDirectory);
 
             // An empty or null compiled name means the group cannot be resolved, so the tag is not
             // subscribed.
