@@ -53,11 +53,11 @@ namespace TunnelingEditor.DockableWindows
 			OnLoaded(this, e);
 		}
 
-		private void m_oEditView_Selected(object e, System.Windows.Input.MouseButtonEventArgs o)
+		private void m_oEditView_Selected(object sender, System.Windows.Input.MouseButtonEventArgs e)
 		{
 			// -- redirect event
 			if (m_oSelectedHandler != null)
-				m_oSelectedHandler(e, o);
+				m_oSelectedHandler(sender, e);
         }
 		#region IView Members
 
@@ -138,9 +138,9 @@ namespace TunnelingEditor.DockableWindows
 
 		}
 
-		public void updateFromTo(string p, string newName)
+		public void updateFromTo(string oldName, string newName)
 		{
-			m_oTunView.updateFromTo(p, newName);
+			m_oTunView.updateFromTo(oldName, newName);
 		}
 
 		public void Undo()
