@@ -30,9 +30,9 @@ namespace OutputTabs
         /// Filter predicate for the log view. An entry is shown only when its source's flag is
         /// enabled and ShouldDisplayLog accepts it. Anything that is not a LogDataSet is hidden.
         /// </summary>
-        private bool PassesSourceFilter(object o)
+        private bool PassesSourceFilter(object item)
         {
-            var log = o as LogDataSet;
+            var log = item as LogDataSet;
 
             if (log == null)
                 return false;

@@ -164,16 +164,16 @@ namespace OutputTabs
             e = null;
         }
 
-        private void OnOutputMessageList(List<MessageData> e)
+        private void OnOutputMessageList(List<MessageData> messages)
         {
-            if (e != null)
+            if (messages != null)
             {
                 // Removes each message as it is processed, so the caller's list is always empty
                 // afterwards.
-                while (e.Count > 0)
+                while (messages.Count > 0)
                 {
-                    OnOutputMessage(e[0]);
-                    e.RemoveAt(0);
+                    OnOutputMessage(messages[0]);
+                    messages.RemoveAt(0);
                 }
             }
         }
@@ -536,7 +536,7 @@ namespace OutputTabs
         private static bool versionHeaderWritten;
 
         private static object _syncRoot = new object();
-        private static void WriteEngineeringLog(object e)
+        private static void WriteEngineeringLog(object entry)
         {
             EnsureEngineeringLogFolderExists();
 
@@ -557,7 +557,7 @@ namespace OutputTabs
                     }
                     // The logged time is the time of writing, not the message's own date used for
                     // the grid TimeStamp.
-                    sw.WriteLine(string.Format(StringTable.OutputSaveWithTime, ((ErrorDataSet)e).Description, ((ErrorDataSet)e).File, ((ErrorDataSet)e).Line, ((ErrorDataSet)e).Object, DateTime.Now.ToLongTimeString()));
+                    sw.WriteLine(string.Format(StringTable.OutputSaveWithTime, ((ErrorDataSet)entry).Description, ((ErrorDataSet)entry).File, ((ErrorDataSet)entry).Line, ((ErrorDataSet)entry).Object, DateTime.Now.ToLongTimeString()));
                     sw.WriteLine("---------------------------------------------------------------------------");
                     sw.Close();
                 }
