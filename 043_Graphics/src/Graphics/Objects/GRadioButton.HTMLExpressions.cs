@@ -47,12 +47,12 @@ namespace Graphics.Objects
                         {
                             // The parsed tag list is "$"-separated with a trailing "$"; only the
                             // last entry is used, shaped like "path/name;decimals". For
-                            // "Area/Level;2", d0 is 2 and sd is "Area/Level". An entry without ";"
+                            // "Area/Level;2", decimalCount is 2 and sd is "Area/Level". An entry without ";"
                             // makes LastIndexOf return -1, so the whole entry goes to int.Parse.
                             string[] exprs = textTag.TrimEnd('$').Split('$');
                             string sd = exprs[exprs.Length - 1];
 
-                            int d0 = int.Parse(sd.Substring(sd.LastIndexOf(";") + 1));
+                            int decimalCount = int.Parse(sd.Substring(sd.LastIndexOf(";") + 1));
                             sd = sd.Substring(0, sd.LastIndexOf(";"));
 
                             ITag itag = TagManager.GetITag(sd.Substring(sd.LastIndexOf("/") + 1));
@@ -62,7 +62,7 @@ namespace Graphics.Objects
                             if (itag != null && itag.Type != EnumTagType.Fixpoint)
                             {
                                 result += "\n\t\t\t" + name + ".writeScriptTagExpr = function() {\n";
-                                result += "\t\t\t\tWriteTag(\"" + sd + "\", " + d0 + ", '" + name + "', 'Value');\n";
+                                result += "\t\t\t\tWriteTag(\"" + sd + "\", " + decimalCount + ", '" + name + "', 'Value');\n";
                                 result += "\t\t\t}\n";
                             }
                         }

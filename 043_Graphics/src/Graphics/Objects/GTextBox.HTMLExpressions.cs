@@ -17,14 +17,14 @@ namespace Graphics.Objects
         {
             get
             {
-                string str2 = "var a = " + Expression.Expression + ";";
+                string assignment = "var a = " + Expression.Expression + ";";
                 string str = base.HTMLExpressions;
                 string parsedTags;
                 List<string> screenTags;
                 // Only the out values are used: parsedTags is the '$'-separated list of tags the
                 // expression reads, screenTags the screen tags it refers to. The returned string
                 // is discarded.
-                ParentDocument.ParseWithScreenTagCalls(str2, out parsedTags, out screenTags, false, false, true).TrimEnd('\n');
+                ParentDocument.ParseWithScreenTagCalls(assignment, out parsedTags, out screenTags, false, false, true).TrimEnd('\n');
                 string tagType = GetTagType(Expression.Expression);
                 List<string> triggerFunctions = new List<string>();
 

@@ -337,33 +337,33 @@ namespace Graphics.Objects
         {
             // Every time stamp of pen i is pushed into every other pen, with that pen's last
             // earlier value. Keys added in an early pass are used as sources when that dictionary
-            // later becomes dictionary1. So after the loop every pen holds every time stamp. For
+            // later becomes sourcePen. So after the loop every pen holds every time stamp. For
             // example, pen A at 10:00 and 10:02 and pen B at 10:01 give A 10:01 = A's 10:00 value,
             // and B 10:00 and 10:02 filled from B's earlier values.
             for (int i = 0; i < dictionaryList.Count; i++)
             {
-                var dictionary1 = dictionaryList[i];
+                var sourcePen = dictionaryList[i];
 
                 for (int j = 0; j < dictionaryList.Count; j++)
                 {
                     if (i != j)
                     {
-                        var dictionary2 = dictionaryList[j];
+                        var targetPen = dictionaryList[j];
 
-                        foreach (var keyValue in dictionary1)
+                        foreach (var keyValue in sourcePen)
                         {
                             // Matching is to the millisecond, not by exact key, so two times that
                             // differ only below a millisecond count as the same and no extra row
                             // is added for them.
-                            if (!ContainsMatchingTime(keyValue.Key, dictionary2))
+                            if (!ContainsMatchingTime(keyValue.Key, targetPen))
                             {
                                 // When the pen has no earlier time, this returns the empty string,
                                 // so the gap is filled with "" rather than left out.
-                                string oldValue = FindPreviousValue(keyValue.Key, dictionary2);
+                                string oldValue = FindPreviousValue(keyValue.Key, targetPen);
 
                                 if (oldValue != null)
                                 {
-                                    dictionary2[keyValue.Key] = oldValue;
+                                    targetPen[keyValue.Key] = oldValue;
                                 }
                             }
                         }

@@ -96,12 +96,12 @@ namespace Graphics.Objects
 					// The ItemsSource swap can lose the combo's selection, so the index is read
 					// first and restored after; a cell with nothing selected (-1) stays
 					// unselected.
-					var index2 = combo1.SelectedIndex;
+					var selectedIndex = combo1.SelectedIndex;
 					combo1.ItemsSource = combo.ComboItemsSource;
 
-					if (index2 >= 0)
+					if (selectedIndex >= 0)
 					{
-						combo1.SelectedIndex = index2;
+						combo1.SelectedIndex = selectedIndex;
 					}
 				}
 			}
@@ -160,15 +160,15 @@ namespace Graphics.Objects
 					var combo1 = WPFHelper.FindVisualChild<ComboBox>(cell);
 					if (combo1 == null) continue;
 
-					var index2 = combo1.SelectedIndex;
+					var selectedIndex = combo1.SelectedIndex;
 					// CurrentIndex is set to this grid row's index before ItemsSource is read, so
 					// the source handed to this cell is taken for that row.
 					combo.CurrentIndex = rowtoupdate.GetIndex();
 					combo1.ItemsSource = combo.ComboItemsSource;
 
-					if (index2 >= 0)
+					if (selectedIndex >= 0)
 					{
-						combo1.SelectedIndex = index2;
+						combo1.SelectedIndex = selectedIndex;
 					}
 				}
 			}

@@ -360,11 +360,11 @@ namespace Graphics.Objects.Properties
                     // The same script variable "array" is redeclared for each key; each Add
                     // receives the array built just before it.
                     strHTML = strHTML + ident + "var array = [];\n";
-                    using (var enumerator2 = oList.GetEnumerator())
+                    using (var valueEnumerator = oList.GetEnumerator())
                     {
-                        while (enumerator2.MoveNext())
+                        while (valueEnumerator.MoveNext())
                         {
-                            var elem = enumerator2.Current;
+                            var elem = valueEnumerator.Current;
                             strHTML = strHTML + ident + "array.push('" + System.Web.HttpUtility.JavaScriptStringEncode(elem.ToString().Replace("\\", "/")) + "');\n";
                         }
                     }
