@@ -23,11 +23,6 @@ namespace Graphics.Objects
         private CancellationTokenSource refreshSource { get => _timeout_cts; set => _timeout_cts = value; }
 
         /// <summary>
-        /// The copy of the history alarms the grid shows (GAlarm.TagAndGroupItems.cs), released on dispose.
-        /// </summary>
-        private ObservableCollection<IOrderedAlarmEvent> alarmSnapshot { get => alarmQueue; set => alarmQueue = value; }
-
-        /// <summary>
         /// Delegate types of the calls the viewer hands to its grid's dispatcher.
         /// </summary>
         private static class Callbacks

@@ -297,7 +297,7 @@ namespace Graphics.Objects
                         LastAlarmTime = null;
                     }
 
-                    alarmSnapshot = null;
+                    alarmQueue = null;
                 }
                 // Called whatever the value of disposing, so the base class always gets its own
                 // chance to release resources.

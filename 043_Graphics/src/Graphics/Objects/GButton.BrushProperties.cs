@@ -360,9 +360,9 @@ namespace Graphics.Objects
     public GButtonMomentaryButton ButtonMomentaryButton
     {
 
-      get { return _buttonMomentaryButton; }
+      get { return buttonMomentaryButton; }
 
-      set { _buttonMomentaryButton = value; }
+      set { buttonMomentaryButton = value; }
 
     }
 

@@ -8,12 +8,6 @@ namespace Graphics.Objects
 {
     public partial class GButton
     {
-        // The momentary-button holder is named differently by the pieces; all mean buttonMomentaryButton.
-        private GButtonMomentaryButton momentaryButton { get => buttonMomentaryButton; set => buttonMomentaryButton = value; }
-        private GButtonMomentaryButton _buttonMomentaryButton { get => buttonMomentaryButton; set => buttonMomentaryButton = value; }
-        private GButtonMomentaryButton buttonStatusTag { get => buttonMomentaryButton; set => buttonMomentaryButton = value; }
-        private GButtonMomentaryButton buttonStateTag { get => buttonMomentaryButton; set => buttonMomentaryButton = value; }
-
         // Cache of the _Brushes palette (created on first read).
         private GBrushes _brushes;
 

@@ -226,19 +226,19 @@ namespace Graphics.Objects
 					buttonToggleButton = null;
 				}
 
-				if (buttonStateTag != null)
+				if (buttonMomentaryButton != null)
 				{
 					// Same order as for the toggle tag: unregister the screen tag while the holder
 					// is still reachable.
-					if (buttonStateTag.Tag != null)
+					if (buttonMomentaryButton.Tag != null)
 					{
-						buttonStateTag.Tag.UnregisterScreenTag(new ScreenTags(GetScreenTags));
+						buttonMomentaryButton.Tag.UnregisterScreenTag(new ScreenTags(GetScreenTags));
 					}
 
-					buttonStateTag.UnregisterOnPropertyChanged(ProcessPropertyChanged);
-					buttonStateTag.UnregisterOnPropertyChanging(ProcessPropertyChanging);
-					buttonStateTag.Dispose();
-					buttonStateTag = null;
+					buttonMomentaryButton.UnregisterOnPropertyChanged(ProcessPropertyChanged);
+					buttonMomentaryButton.UnregisterOnPropertyChanging(ProcessPropertyChanging);
+					buttonMomentaryButton.Dispose();
+					buttonMomentaryButton = null;
 				}
 
 				// The timer registers no property handlers, so disposing it is all that is needed.

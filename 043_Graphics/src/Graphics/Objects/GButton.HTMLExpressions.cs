@@ -124,17 +124,17 @@ namespace Graphics.Objects
                     string momentaryCheck = "var isMomentaryPressed = false;";
 
                     // Momentary button
-                    if (momentaryButton.MomentaryButton.Value)
+                    if (buttonMomentaryButton.MomentaryButton.Value)
                     {
                         // The tag reference is turned into a JS expression that yields the tag
                         // key. '#' means a screen tag resolved at runtime, and '@' means a literal
                         // tag name in quotes.
-                        string momentaryTag = momentaryButton.Tag.Expr;
+                        string momentaryTag = buttonMomentaryButton.Tag.Expr;
 
                         if (!string.IsNullOrEmpty(momentaryTag))
                         {
                             if (momentaryTag.StartsWith('#'))
-                                momentaryTag = "GetTagFromScreenTag('" + FormatScreenTag(momentaryButton.Tag.Expression.Substring(1)) + "')";
+                                momentaryTag = "GetTagFromScreenTag('" + FormatScreenTag(buttonMomentaryButton.Tag.Expression.Substring(1)) + "')";
                             else if (momentaryTag.StartsWith('@'))
                                 momentaryTag = "'" + momentaryTag.Substring(1) + "'";
 
@@ -143,7 +143,7 @@ namespace Graphics.Objects
                             // becomes "1.5".
                             string decimalSeparator = System.Threading.Thread.CurrentThread.CurrentCulture.NumberFormat.NumberDecimalSeparator;
 
-                            string pressedValue = momentaryButton.Pressed.Expression;
+                            string pressedValue = buttonMomentaryButton.Pressed.Expression;
                             // An '@' value is read live from the tag cache instead of being used
                             // as a literal.
                             if (pressedValue.StartsWith('@'))
@@ -151,7 +151,7 @@ namespace Graphics.Objects
                             else if (decimalSeparator == ",")
                                 pressedValue = pressedValue.Replace(decimalSeparator, ".");
 
-                            string notPressedValue = momentaryButton.NotPressed.Expression;
+                            string notPressedValue = buttonMomentaryButton.NotPressed.Expression;
                             if (notPressedValue.StartsWith('@'))
                                 notPressedValue = "ScriptTagValues[GetKey('" + notPressedValue.Substring(1) + "')]";
                             else if (decimalSeparator == ",")
@@ -268,9 +268,9 @@ namespace Graphics.Objects
                             // name, not the JS expression built above. A screen tag is re-read
                             // without its '#' and marked so that the key gets a '#' suffix instead
                             // of ";0".
-                            if (momentaryButton.Tag.Expr.StartsWith('#'))
+                            if (buttonMomentaryButton.Tag.Expr.StartsWith('#'))
                             {
-                                momentaryTag = momentaryButton.Tag.Expression.Substring(1);
+                                momentaryTag = buttonMomentaryButton.Tag.Expression.Substring(1);
                                 isScreenTag = true;
                             }
 

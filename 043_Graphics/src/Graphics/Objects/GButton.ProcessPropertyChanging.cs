@@ -30,7 +30,7 @@ namespace Graphics.Objects ;
 				SetChanging(e.PropertyName);
 			else if (obj == buttonToggleButton)
 				SetChanging("ToggleButton");
-			else if (obj == momentaryButton)
+			else if (obj == buttonMomentaryButton)
 				SetChanging("MomentaryButton");
 			else if (obj == cornerRadius)
 				SetChanging("CornerRadius");
@@ -90,14 +90,14 @@ namespace Graphics.Objects ;
 			if (!IsSubscribed)
 				return;
 			
-			if (!momentaryButton.MomentaryButton.Value)
+			if (!buttonMomentaryButton.MomentaryButton.Value)
 				return;
 			
-			pressedValue = FormatValueForTag(momentaryButton.Pressed.Expression);
+			pressedValue = FormatValueForTag(buttonMomentaryButton.Pressed.Expression);
 			
 			// Text of the tag is compared with the formatted pressed value, so both must use the
 			// same separator and decimal count.
-			if (momentaryButton.Tag.Expression == pressedValue)
+			if (buttonMomentaryButton.Tag.Expression == pressedValue)
 			{
 				if (ButtonAction.ButtonType.SelectedValue.Equals("Script"))
 					SyncMouseSubscriptions(false);
@@ -106,11 +106,11 @@ namespace Graphics.Objects ;
 				return;
 			}
 			
-			notPressedValue = FormatValueForTag(momentaryButton.NotPressed.Expression);
+			notPressedValue = FormatValueForTag(buttonMomentaryButton.NotPressed.Expression);
 			
 			// With pressedOnly set, only the pressed state is handled and a released tag value is
 			// ignored.
-			if (momentaryButton.Tag.Expression == notPressedValue && !pressedOnly)
+			if (buttonMomentaryButton.Tag.Expression == notPressedValue && !pressedOnly)
 			{
 				if (ButtonAction.ButtonType.SelectedValue.Equals("Script"))
 					SyncMouseSubscriptions(true);
@@ -123,7 +123,7 @@ namespace Graphics.Objects ;
 		{
 			int decimals, countAfterDecimal = 0;
 			char decimalCharacter;
-			if (momentaryButton.Tag.IsDecimal)
+			if (buttonMomentaryButton.Tag.IsDecimal)
 			{
 				var decimalSeparator = CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator;
 				
@@ -154,7 +154,7 @@ namespace Graphics.Objects ;
 				return ss;
 			}
 			
-			if (momentaryButton.Tag.IsBoolean)
+			if (buttonMomentaryButton.Tag.IsBoolean)
 			{
 				// "false" in any case, "0" and blank text count as false; any other text counts as
 				// true.

@@ -51,7 +51,7 @@ namespace Graphics.Objects
                 fontFormat.RegisterOnPropertyChanged(ProcessPropertyChanged);
                 buttonContentStyle.RegisterOnPropertyChanged(ProcessPropertyChanged);
                 buttonToggleButton.RegisterOnPropertyChanged(ProcessPropertyChanged);
-                buttonStatusTag.RegisterOnPropertyChanged(ProcessPropertyChanged);
+                buttonMomentaryButton.RegisterOnPropertyChanged(ProcessPropertyChanged);
                 textWrapping.RegisterOnPropertyChanged(ProcessPropertyChanged);
                 esignConfig.RegisterOnPropertyChanged(ProcessPropertyChanged);
                 buttonAction.RegisterOnPropertyChanged(ProcessPropertyChanged);
@@ -74,13 +74,13 @@ namespace Graphics.Objects
             mouseOverBrush.SetNotificationChanges(base.IsSubscribed);
             pressedBrush.SetNotificationChanges(base.IsSubscribed);
             buttonToggleButton.SetNotificationChanges(base.IsSubscribed);
-            buttonStatusTag.SetNotificationChanges(base.IsSubscribed);
+            buttonMomentaryButton.SetNotificationChanges(base.IsSubscribed);
             buttonContentStyle.SetNotificationChanges(base.IsSubscribed);
 
             // Both tag editors get the same screen-tag provider, so their pickers list the tags of
             // this screen. This happens on every call, whatever the subscription state.
             buttonToggleButton.Tag.RegisterScreenTag(new GPropEditTag.ScreenTags(GetScreenTags));
-            buttonStatusTag.Tag.RegisterScreenTag(new GPropEditTag.ScreenTags(GetScreenTags));
+            buttonMomentaryButton.Tag.RegisterScreenTag(new GPropEditTag.ScreenTags(GetScreenTags));
 
             buttonAction.SetNotificationChanges(base.IsSubscribed);
             buttonAction.ScreenTagsPicker.SetNotificationChanges(base.IsSubscribed);
@@ -121,7 +121,7 @@ namespace Graphics.Objects
                     fontFormat.RegisterOnPropertyChanging(ProcessPropertyChanging);
                     buttonContentStyle.RegisterOnPropertyChanging(ProcessPropertyChanging);
                     buttonToggleButton.RegisterOnPropertyChanging(ProcessPropertyChanging);
-                    buttonStatusTag.RegisterOnPropertyChanging(ProcessPropertyChanging);
+                    buttonMomentaryButton.RegisterOnPropertyChanging(ProcessPropertyChanging);
                     textWrapping.RegisterOnPropertyChanging(ProcessPropertyChanging);
                     esignConfig.RegisterOnPropertyChanging(ProcessPropertyChanging);
                     buttonAction.RegisterOnPropertyChanging(ProcessPropertyChanging);

@@ -15,7 +15,6 @@ namespace Graphics.Objects
         private ComboBox _combobox => template;
         private ComboBox m_changingComponent => template;
         private GEsignConfig esignConfig { get => esign; set => esign = value; }
-        private GExpr valueExpression { get => selectedIndex_; set => selectedIndex_ = value; }
 
         private GFont font
         {

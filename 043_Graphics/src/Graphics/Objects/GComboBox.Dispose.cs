@@ -174,13 +174,13 @@ namespace Graphics.Objects
                     selectedText.Dispose();
                     selectedText = null;
                 }
-                if (valueExpression != null)
+                if (selectedIndex_ != null)
                 {
-                    valueExpression.UnregisterOnPropertyChanged(new System.ComponentModel.PropertyChangedEventHandler(ProcessPropertyChanged));
-                    valueExpression.UnregisterOnPropertyChanging(new System.ComponentModel.PropertyChangingEventHandler(ProcessPropertyChanging));
-                    valueExpression.UnregisterOnAcceptExpressionValueEvent(new AcceptExpressionValueHandler(AcceptExpression));
-                    valueExpression.Dispose();
-                    valueExpression = null;
+                    selectedIndex_.UnregisterOnPropertyChanged(new System.ComponentModel.PropertyChangedEventHandler(ProcessPropertyChanged));
+                    selectedIndex_.UnregisterOnPropertyChanging(new System.ComponentModel.PropertyChangingEventHandler(ProcessPropertyChanging));
+                    selectedIndex_.UnregisterOnAcceptExpressionValueEvent(new AcceptExpressionValueHandler(AcceptExpression));
+                    selectedIndex_.Dispose();
+                    selectedIndex_ = null;
                 }
                 if (inputEnabled != null)
                 {

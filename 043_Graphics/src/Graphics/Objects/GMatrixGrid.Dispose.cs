@@ -127,12 +127,12 @@ namespace Graphics.Objects
 					dataSource.Dispose();
 					dataSource = null;
 				}
-				if (rowHeaderFgd != null)
+				if (_rowFgd != null)
 				{
-					rowHeaderFgd.UnregisterOnPropertyChanged(ProcessPropertyChanged);
-					rowHeaderFgd.UnregisterOnPropertyChanging(ProcessPropertyChanging);
-					rowHeaderFgd.Dispose();
-					rowHeaderFgd = null;
+					_rowFgd.UnregisterOnPropertyChanged(ProcessPropertyChanged);
+					_rowFgd.UnregisterOnPropertyChanging(ProcessPropertyChanging);
+					_rowFgd.Dispose();
+					_rowFgd = null;
 				}
 				if (columnHeaderBackground != null)
 				{
@@ -148,12 +148,12 @@ namespace Graphics.Objects
 					numberOfDecimals.Dispose();
 					numberOfDecimals = null;
 				}
-				if (gridFont != null)
+				if (_font != null)
 				{
-					gridFont.UnregisterOnPropertyChanged(ProcessPropertyChanged);
-					gridFont.UnregisterOnPropertyChanging(ProcessPropertyChanging);
-					gridFont.Dispose();
-					gridFont = null;
+					_font.UnregisterOnPropertyChanged(ProcessPropertyChanged);
+					_font.UnregisterOnPropertyChanging(ProcessPropertyChanging);
+					_font.Dispose();
+					_font = null;
 				}
 				if (depthIndex != null)
 				{
@@ -198,12 +198,12 @@ namespace Graphics.Objects
 					inputEnable.Dispose();
 					inputEnable = null;
 				}
-				if (selectionBackground != null)
+				if (selectedLine != null)
 				{
-					selectionBackground.UnregisterOnPropertyChanged(ProcessPropertyChanged);
-					selectionBackground.UnregisterOnPropertyChanging(ProcessPropertyChanging);
-					selectionBackground.Dispose();
-					selectionBackground = null;
+					selectedLine.UnregisterOnPropertyChanged(ProcessPropertyChanged);
+					selectedLine.UnregisterOnPropertyChanging(ProcessPropertyChanging);
+					selectedLine.Dispose();
+					selectedLine = null;
 				}
 				if (columnIndex != null)
 				{

@@ -274,9 +274,9 @@ namespace Graphics.Objects
             rowHeaderBackground.ShowDynamic = Visibility.Collapsed;
             rowHeaderBackground.ShowImage = Visibility.Collapsed;
 
-            rowHeaderFgd.SelectedBrush = Brushes.Black;
-            rowHeaderFgd.ShowDynamic = Visibility.Collapsed;
-            rowHeaderFgd.ShowImage = Visibility.Collapsed;
+            _rowFgd.SelectedBrush = Brushes.Black;
+            _rowFgd.ShowDynamic = Visibility.Collapsed;
+            _rowFgd.ShowImage = Visibility.Collapsed;
 
             // Lines default to white on a white background, while every other line uses the
             // alternating beige colour.

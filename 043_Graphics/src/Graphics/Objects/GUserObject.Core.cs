@@ -5,9 +5,6 @@ namespace Graphics.Objects
 {
     public partial class GUserObject
     {
-        /// <summary>True while the template document is being opened (its changes are not edits).</summary>
-        private bool LoadingTemplate => isTemplateOpening;
-
         /// <summary>The editor view that shows this object (object tags dialog).</summary>
         private GView GetParentView()
         {

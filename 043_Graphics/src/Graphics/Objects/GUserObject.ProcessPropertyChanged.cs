@@ -78,7 +78,7 @@ namespace Graphics.Objects
 
                 // While a template loads, background changes are applied but not reported as
                 // edits.
-                if (LoadingTemplate == false)
+                if (isTemplateOpening == false)
                 {
                     SetChanged("Background");
                 }
@@ -97,7 +97,7 @@ namespace Graphics.Objects
 
                 backgroundBrush.CreateGifBackground(ContentControlComponent);
 
-                if (LoadingTemplate == false)
+                if (isTemplateOpening == false)
                 {
                     SetChanged("Background");
                 }

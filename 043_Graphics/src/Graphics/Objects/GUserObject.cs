@@ -75,7 +75,7 @@ namespace Graphics.Objects
                 backgroundBrush = value;
                 // While the template is loading, change notifications are suppressed so restoring
                 // values does not mark the object as edited.
-                if (LoadingTemplate == false)
+                if (isTemplateOpening == false)
                     SetChanged("UserObjectBackground");
             }
             get { return backgroundBrush; }
@@ -127,7 +127,7 @@ namespace Graphics.Objects
                 if (inUndoRedoState == false)
                     SetChanging("ObjectTags");
                 objectTags = value;
-                if (LoadingTemplate == false)
+                if (isTemplateOpening == false)
                     SetChanged("ObjectTags");
             }
             get

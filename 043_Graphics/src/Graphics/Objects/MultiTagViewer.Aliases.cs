@@ -1,16 +1,13 @@
 namespace Graphics.Objects
 {
     /// <summary>
-    /// Other names the pieces of the viewer use for its state: whether the data source is a
-    /// screen tag (LoadComponentData sets it from the screen tag table, TagReferences from the document's screen tags;
-    /// MatchColumnTag and the row refresh read it), whether the tag came from resolving the data source as
-    /// a reference (isDynamicReload, as RefreshTagBindings sets it) and whether it is a dynamic vector.
+    /// The viewer's state: whether the data source is a screen tag (LoadComponentData sets it
+    /// from the screen tag table, TagReferences from the document's screen tags; MatchColumnTag
+    /// and the row refresh read it) and whether it is a dynamic vector.
     /// </summary>
     public partial class MultiTagViewer
     {
         private bool IsScreenTag;
-        private bool isOnSubscribe => IsScreenTag;
-        private bool tagResolved { get => isDynamicReload; set => isDynamicReload = value; }
 
         /// <summary>The data source names a dynamic vector (its HTML reload unsubscribes first).</summary>
         private bool isDynamicVectorSource;

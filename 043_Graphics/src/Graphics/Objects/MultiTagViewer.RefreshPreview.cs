@@ -83,7 +83,7 @@ namespace Graphics.Objects {
                 }
 
                 // When the enumerator finds nothing usable, the raw data source is resolved
-                // directly as a tag reference. tagResolved records which of the two paths supplied
+                // directly as a tag reference. isDynamicReload records which of the two paths supplied
                 // the tag.
                 if (tag == null || vector == null)
                 {
@@ -93,7 +93,7 @@ namespace Graphics.Objects {
                         if (tag != null)
                         {
                             vector = tag as Kernel.Tag.ITypeString;
-                            tagResolved = true;
+                            isDynamicReload = true;
                             string[] path = config.DataSource.Trim().Split('.');
                             if (vector is Kernel.Tag.AbstractVector)
                             {
@@ -117,7 +117,7 @@ namespace Graphics.Objects {
                     }
                 }
                 else
-                    tagResolved = false;
+                    isDynamicReload = false;
             }
 
             bool newVector = false;

@@ -141,7 +141,7 @@ namespace Graphics.Objects
         {
             try
             {
-                if (!TryRefreshRows(isOnSubscribe, true, true)) return;
+                if (!TryRefreshRows(IsScreenTag, true, true)) return;
                 // Rows are locked while subscribing, so other code locking on the same collection
                 // cannot change it mid-enumeration.
                 lock (rows)

@@ -9,11 +9,6 @@ namespace Graphics.Objects.Trend
         private double spcCount;
         private bool isSpc;
 
-        // Names the pieces use for existing fields.
-        // Cached scale maximum (paired with the scale minimum Thickness2), cleared with it.
-        private double? _maxValue { get => scaleMaximum; set => scaleMaximum = value; }
-        private IDocumentLogic _context { get => compiledDocument; set => compiledDocument = value; }
-
         /// <summary>The pen's tag name (the trend objects look pens up by it under these names).</summary>
         public string TagName => Tag;
         public string PenName => Tag;

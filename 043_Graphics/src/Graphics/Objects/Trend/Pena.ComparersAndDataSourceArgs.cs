@@ -59,9 +59,9 @@ namespace Graphics.Objects.Trend {
       tagValue = null;
       descriptionValue = null;
       Thickness2 = null;
-      _maxValue = null;
+      scaleMaximum = null;
       Offset = null;
-      _context = null;
+      compiledDocument = null;
      }
      this.IsDisposed = true;
     }
