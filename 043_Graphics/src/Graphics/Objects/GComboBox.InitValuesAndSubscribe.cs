@@ -60,11 +60,11 @@ namespace Graphics.Objects
                     // A non-numeric initial value gives index -1, which clears the selection.
                     if (!int.TryParse(selectedIndex_.InitialValue, out index))
                         index = -1;
-                    template.SelectedIndex = index;
+                    comboBox.SelectedIndex = index;
                 }
             }
 
-            foreach (ComboBoxItem item in ((ItemsControl)template).Items)
+            foreach (ComboBoxItem item in ((ItemsControl)comboBox).Items)
                 ((Control)item).Foreground = foreground.InitialValue;
             foreground.SelectedBrush = foreground.InitialValue;
             // actionsByName may be null, so it is cleared only when present.
@@ -111,14 +111,14 @@ namespace Graphics.Objects
             {
                 // Captured after the items above are inserted, so it counts the fixed-text items
                 // that exist at activation.
-                itemCount = ((ItemsControl)template).Items.Count;
+                itemCount = ((ItemsControl)comboBox).Items.Count;
                 // Each handler attached here is detached in the deactivate branch; detaching a
                 // newly built delegate works because delegates for the same method and target
                 // compare equal.
-                template.SelectionChanged += new SelectionChangedEventHandler(OnSelectionChanged);
-                ((UIElement)template).PreviewKeyUp += new KeyEventHandler(OnEditorKeyDown);
-                ((UIElement)template).PreviewLostKeyboardFocus += new KeyboardFocusChangedEventHandler(OnKeyboardFocusChanged);
-                ((FrameworkElement)template).Loaded += new RoutedEventHandler(OnLoaded);
+                comboBox.SelectionChanged += new SelectionChangedEventHandler(OnSelectionChanged);
+                ((UIElement)comboBox).PreviewKeyUp += new KeyEventHandler(OnEditorKeyDown);
+                ((UIElement)comboBox).PreviewLostKeyboardFocus += new KeyboardFocusChangedEventHandler(OnKeyboardFocusChanged);
+                ((FrameworkElement)comboBox).Loaded += new RoutedEventHandler(OnLoaded);
 
                 // A configured index expression takes precedence over the selected text; only a
                 // literal integer is applied here, so expression-driven indices are left to live
@@ -126,7 +126,7 @@ namespace Graphics.Objects
                 if (selectedIndex_ != null && !string.IsNullOrEmpty(selectedIndex_.Expr))
                 {
                     if (!selectedIndex_.IsExpression(selectedIndex_.Expr) && int.TryParse(selectedIndex_.Expr, out int index))
-                        template.SelectedIndex = index;
+                        comboBox.SelectedIndex = index;
                 }
                 else if (selectedText != null && !selectedText.IsExpression(selectedText.Expr))
                 {
@@ -147,12 +147,12 @@ namespace Graphics.Objects
                 runtimeItems.Clear();
                 hookedItems.Clear();
 
-                template.SelectionChanged -= new SelectionChangedEventHandler(OnSelectionChanged);
-                ((UIElement)template).PreviewKeyUp -= new KeyEventHandler(OnEditorKeyDown);
-                ((UIElement)template).PreviewLostKeyboardFocus -= new KeyboardFocusChangedEventHandler(OnKeyboardFocusChanged);
-                ((FrameworkElement)template).Loaded -= new RoutedEventHandler(OnLoaded);
-                template.DropDownOpened -= OnDropDownOpened;
-                ((ItemsControl)template).Items.Clear();
+                comboBox.SelectionChanged -= new SelectionChangedEventHandler(OnSelectionChanged);
+                ((UIElement)comboBox).PreviewKeyUp -= new KeyEventHandler(OnEditorKeyDown);
+                ((UIElement)comboBox).PreviewLostKeyboardFocus -= new KeyboardFocusChangedEventHandler(OnKeyboardFocusChanged);
+                ((FrameworkElement)comboBox).Loaded -= new RoutedEventHandler(OnLoaded);
+                comboBox.DropDownOpened -= OnDropDownOpened;
+                ((ItemsControl)comboBox).Items.Clear();
             }
         }
         #endregion

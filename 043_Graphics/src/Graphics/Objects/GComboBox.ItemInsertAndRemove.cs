@@ -13,7 +13,7 @@ namespace Graphics.Objects
     {
         public void InsertRuntimeItems(string itemName, string member, bool isTag, bool isScreenTag)
         {
-            int selectedIndex = template.SelectedIndex;
+            int selectedIndex = comboBox.SelectedIndex;
             GComboBoxRuntimeItem item;
 
             if (isTag)
@@ -73,14 +73,14 @@ namespace Graphics.Objects
 
             // Restores the selection read at the start so inserting does not change what the user
             // picked.
-            template.SelectedIndex = selectedIndex;
+            comboBox.SelectedIndex = selectedIndex;
             isRefreshing = true;
         }
 
         public void RemoveSelectedItem()
         {
-            if (template.SelectedIndex > -1)
-                RemoveItemAt(template.SelectedIndex);
+            if (comboBox.SelectedIndex > -1)
+                RemoveItemAt(comboBox.SelectedIndex);
         }
 
         /// <summary>
@@ -89,10 +89,10 @@ namespace Graphics.Objects
         /// </summary>
         public void RemoveItemAt(int index)
         {
-            if (index > -1 && index < template.Items.Count)
+            if (index > -1 && index < comboBox.Items.Count)
             {
                 ComboItemScope scope = new ComboItemScope();
-                scope.ComboItem = template.Items[index] as ComboBoxItem;
+                scope.ComboItem = comboBox.Items[index] as ComboBoxItem;
 
                 if (scope.ComboItem != null && scope.ComboItem.Tag != null)
                 {
@@ -202,7 +202,7 @@ namespace Graphics.Objects
 
                 // The visual item is removed only after the lists are cleaned, because the lookups
                 // above still need scope.ComboItem.
-                template.Items.RemoveAt(index);
+                comboBox.Items.RemoveAt(index);
                 isRefreshing = true;
             }
         }
@@ -210,7 +210,7 @@ namespace Graphics.Objects
         public void RemoveAllItems()
         {
             // Always removes position 0 until the list is empty, so no index shifts past the end.
-            while (template.Items.Count > 0)
+            while (comboBox.Items.Count > 0)
                 RemoveItemAt(0);
         }
     }

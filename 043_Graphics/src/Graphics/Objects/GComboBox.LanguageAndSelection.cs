@@ -19,7 +19,7 @@ namespace Graphics.Objects
         {
             if (Kernel.Helpers.LanguageHelper.IsLanguageEnabled)
             {
-                foreach (ComboBoxItem m in template.ItemContainerGenerator.Items)
+                foreach (ComboBoxItem m in comboBox.ItemContainerGenerator.Items)
                 {
                     string strID;
                     if (itemTexts.TryGetValue(m, out strID))
@@ -51,7 +51,7 @@ namespace Graphics.Objects
                 {
                     // Passes the selected item's content to the signature window as its value
                     // before the window opens.
-                    if ((currItem = template.SelectedItem as ComboBoxItem) != null)
+                    if ((currItem = comboBox.SelectedItem as ComboBoxItem) != null)
                         esign.ValueParam = currItem.Content.ToString();
                     // A rejected signature puts back the previous selection, or clears it if
                     // nothing was removed. The flag is cleared first, so the change that rollback
@@ -61,10 +61,10 @@ namespace Graphics.Objects
                         ignoreSelectionChange = false;
                         if (e.RemovedItems.Count > 0)
                         {
-                            template.SelectedItem = e.RemovedItems[0];
+                            comboBox.SelectedItem = e.RemovedItems[0];
                             return;
                         }
-                        template.SelectedItem = null;
+                        comboBox.SelectedItem = null;
                         return;
                     }
                 }
@@ -113,7 +113,7 @@ namespace Graphics.Objects
                 if (!string.IsNullOrEmpty(SelectedIndex.Expr))
                 {
                     // The position in Items, for example 2 for the third entry.
-                    int tmp = template.Items.IndexOf(item);
+                    int tmp = comboBox.Items.IndexOf(item);
                     if (selectedIndex_.Expression != tmp.ToString())
                         index = tmp.ToString();
                 }
@@ -154,16 +154,16 @@ namespace Graphics.Objects
             {
                 // Each property is assigned only when it differs, which avoids needless layout
                 // updates.
-                if (template.FontFamily != item.FontFamily)
-                    template.FontFamily = item.FontFamily;
-                if (template.FontSize != item.FontSize)
-                    template.FontSize = item.FontSize;
-                if (template.FontStyle != item.FontStyle)
-                    template.FontStyle = item.FontStyle;
-                if (template.FontWeight != item.FontWeight)
-                    template.FontWeight = item.FontWeight;
-                if (template.FontStretch != item.FontStretch)
-                    template.FontStretch = item.FontStretch;
+                if (comboBox.FontFamily != item.FontFamily)
+                    comboBox.FontFamily = item.FontFamily;
+                if (comboBox.FontSize != item.FontSize)
+                    comboBox.FontSize = item.FontSize;
+                if (comboBox.FontStyle != item.FontStyle)
+                    comboBox.FontStyle = item.FontStyle;
+                if (comboBox.FontWeight != item.FontWeight)
+                    comboBox.FontWeight = item.FontWeight;
+                if (comboBox.FontStretch != item.FontStretch)
+                    comboBox.FontStretch = item.FontStretch;
             }
         }
         #endregion

@@ -89,12 +89,12 @@ namespace Graphics.Objects
 				{
 					// The opening text is written both to the control and to the expression, then
 					// cleared so it applies only once.
-					this.m_changingComponent.Text = this.SelectedText.Expression = this.SelectedText.OnOpenValue;
+					this.comboBox.Text = this.SelectedText.Expression = this.SelectedText.OnOpenValue;
 					this.SelectedText.OnOpenValue = null;
 				}
 
 				// Subscribed on each subscribed load.
-				this.m_changingComponent.DropDownOpened += new EventHandler(this.OnDropDownOpened);
+				this.comboBox.DropDownOpened += new EventHandler(this.OnDropDownOpened);
 			}
 			else if (ContentControlComponent != null)
 			{
@@ -125,13 +125,13 @@ namespace Graphics.Objects
 			switch (this.ItemsList.SelectedIndexVertical)
 			{
 				case 0:
-					((Control)this.m_changingComponent).VerticalContentAlignment = VerticalAlignment.Center;
+					((Control)this.comboBox).VerticalContentAlignment = VerticalAlignment.Center;
 					break;
 				case 1:
-					((Control)this.m_changingComponent).VerticalContentAlignment = VerticalAlignment.Bottom;
+					((Control)this.comboBox).VerticalContentAlignment = VerticalAlignment.Bottom;
 					break;
 				case 2:
-					((Control)this.m_changingComponent).VerticalContentAlignment = VerticalAlignment.Top;
+					((Control)this.comboBox).VerticalContentAlignment = VerticalAlignment.Top;
 					break;
 				default:
 					break;
@@ -140,13 +140,13 @@ namespace Graphics.Objects
 			switch (this.ItemsList.SelectedIndexHorizontal)
 			{
 				case 0:
-					((Control)this.m_changingComponent).HorizontalContentAlignment = HorizontalAlignment.Left;
+					((Control)this.comboBox).HorizontalContentAlignment = HorizontalAlignment.Left;
 					break;
 				case 1:
-					((Control)this.m_changingComponent).HorizontalContentAlignment = HorizontalAlignment.Center;
+					((Control)this.comboBox).HorizontalContentAlignment = HorizontalAlignment.Center;
 					break;
 				case 2:
-					((Control)this.m_changingComponent).HorizontalContentAlignment = HorizontalAlignment.Right;
+					((Control)this.comboBox).HorizontalContentAlignment = HorizontalAlignment.Right;
 					break;
 				default:
 					break;
@@ -159,7 +159,7 @@ namespace Graphics.Objects
 			{
 				// Read-only users can still click the box, so the list is closed again as soon as
 				// it opens.
-				m_changingComponent.IsDropDownOpen = false;
+				comboBox.IsDropDownOpen = false;
 				return;
 			}
 		}
@@ -186,7 +186,7 @@ namespace Graphics.Objects
 		{
 			base.InitializeCacheFunctions();
 
-			int cache = this.m_changingComponent.SelectedIndex;
+			int cache = this.comboBox.SelectedIndex;
 			// Raised around the assignment of SelectedIndex so the selection change made while
 			// restoring can be told apart from a user choice.
 			this.isInitializing = true;
@@ -203,9 +203,9 @@ namespace Graphics.Objects
 			// Then, the item matching the SelectedText
 			else if (this.selectedText.LogicalExpr != null && ((ILogicalUnit)this.selectedText.LogicalExpr).HasTagExpression)
 			{
-				for (int i = 0; i < m_changingComponent.Items.Count; i++)
+				for (int i = 0; i < comboBox.Items.Count; i++)
 				{
-					if (m_changingComponent.Items[i] is ComboBoxItem comboBoxItem)
+					if (comboBox.Items[i] is ComboBoxItem comboBoxItem)
 					{
 						if (comboBoxItem.Content != null)
 						{
@@ -222,12 +222,12 @@ namespace Graphics.Objects
 			// The index comes from the tag-bound index if one exists, else from the first item
 			// whose content text equals the selected text, else the control's own earlier index is
 			// kept. An index that does not parse becomes -1, which clears the selection.
-			this.m_changingComponent.SelectedIndex = cache;
+			this.comboBox.SelectedIndex = cache;
 			this.isInitializing = false;
 
 			// Selection logic is subscribed only when an item is actually selected; with -1
 			// nothing is subscribed.
-			if (this.m_changingComponent.SelectedIndex >= 0)
+			if (this.comboBox.SelectedIndex >= 0)
 			{
 				this.SubscribeSelectionLogic();
 			}

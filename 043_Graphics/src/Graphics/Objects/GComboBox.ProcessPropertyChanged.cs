@@ -71,7 +71,7 @@ namespace Graphics.Objects
                     SetChanged("SelectionChanged");
             }
             else
-                if (a == inputEnabled) { comboBoxControl.IsEditable = inputEnabled.ExpressionBool; SetChanged("InputEnabled"); }
+                if (a == inputEnabled) { comboBox.IsEditable = inputEnabled.ExpressionBool; SetChanged("InputEnabled"); }
             else
                 if (a == esign) SetChanged("Esign");
             else
@@ -82,7 +82,7 @@ namespace Graphics.Objects
                 // and run when the page opens.
                 if (!RuntimeConfiguration.Program.IsRuntime)
                     SetChanged("SelectedIndex");
-                else if (!((FrameworkElement)comboBoxControl).IsLoaded)
+                else if (!((FrameworkElement)comboBox).IsLoaded)
                     AddOnOpenActionToExecute("ProcessSelectedIndexChanged", new Action(HandleSelectedIndexChanged));
                 else
                     ProcessSelectedIndexChanged();
@@ -92,7 +92,7 @@ namespace Graphics.Objects
             {
                 if (!RuntimeConfiguration.Program.IsRuntime)
                     SetChanged("SelectedText");
-                else if (!((FrameworkElement)comboBoxControl).IsLoaded)
+                else if (!((FrameworkElement)comboBox).IsLoaded)
                     AddOnOpenActionToExecute("ProcessSelectedTextChanged", new Action(HandleSelectedTextChanged));
                 else
                     ProcessSelectedTextChanged();
@@ -100,7 +100,7 @@ namespace Graphics.Objects
             else
                 if (a == cornerRadius)
             {
-                if (comboBoxControl != null)
+                if (comboBox != null)
                     UpdateComboBoxStyle();
                 SetChanged("CornerRadius");
             }
@@ -187,9 +187,9 @@ namespace Graphics.Objects
                         // A resource key cannot be added twice, so any existing highlight brush is
                         // removed first. Overriding WindowBrushKey in the control's own resources
                         // recolours only this combo box.
-                        if (((FrameworkElement)comboBoxControl).Resources.Contains(SystemColors.WindowBrushKey))
-                            ((FrameworkElement)comboBoxControl).Resources.Remove(SystemColors.WindowBrushKey);
-                        ((FrameworkElement)comboBoxControl).Resources.Add(SystemColors.WindowBrushKey, e);
+                        if (((FrameworkElement)comboBox).Resources.Contains(SystemColors.WindowBrushKey))
+                            ((FrameworkElement)comboBox).Resources.Remove(SystemColors.WindowBrushKey);
+                        ((FrameworkElement)comboBox).Resources.Add(SystemColors.WindowBrushKey, e);
                         highlightItem.DynamicChanged = true;
                     }
                 }

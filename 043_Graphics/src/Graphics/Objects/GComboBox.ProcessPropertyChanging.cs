@@ -107,9 +107,9 @@ namespace Graphics.Objects
 
             // An empty list skips the whole matching step, so neither the selection nor the text
             // is touched.
-            if (template.Items.Count > 0)
+            if (comboBox.Items.Count > 0)
             {
-                foreach (object o in ((ItemsControl)template).Items)
+                foreach (object o in ((ItemsControl)comboBox).Items)
                 {
                     if (o is System.Windows.Controls.ComboBoxItem)
                     {
@@ -138,22 +138,22 @@ namespace Graphics.Objects
 
                 if (si != null)
                 {
-                    if (template.SelectedItem == null || !template.SelectedItem.Equals(si))
+                    if (comboBox.SelectedItem == null || !comboBox.SelectedItem.Equals(si))
                     {
-                        template.SelectedItem = si;
+                        comboBox.SelectedItem = si;
                     }
 
                     // The matched text is stored as OnOpenValue and also copied to the box's Text.
                     SelectedText.OnOpenValue = text = SelectedText.Expression;
 
-                    if (template.Text != text)
+                    if (comboBox.Text != text)
                     {
-                        template.Text = text;
+                        comboBox.Text = text;
                     }
                 }
                 else if (string.IsNullOrEmpty(selectedText.Expression) || ViewerTagManager.IsRunning)
                 {
-                    template.SelectedIndex = -1;
+                    comboBox.SelectedIndex = -1;
 
                     if (selectedIndex_.Expr != string.Empty)
                     {
@@ -162,9 +162,9 @@ namespace Graphics.Objects
                         selectedIndex_.Expression = "-1";
                     }
 
-                    if (selectedText.Expression != template.Text)
+                    if (selectedText.Expression != comboBox.Text)
                     {
-                        template.Text = selectedText.Expression;
+                        comboBox.Text = selectedText.Expression;
                     }
                 }
 

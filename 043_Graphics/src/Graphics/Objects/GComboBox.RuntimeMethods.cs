@@ -90,7 +90,7 @@ namespace Graphics.Objects
                 SyncSelectionFromEditor(a);
             // Escape throws away the typed text and restores the last committed value.
             if (b.Key == Key.Escape)
-                template.Text = selectedText.Expression;
+                comboBox.Text = selectedText.Expression;
         }
         private void SyncSelectionFromEditor(object a)
         {
@@ -171,14 +171,14 @@ namespace Graphics.Objects
             {
                 // The window brush key is removed before it is added again, because Add fails on a
                 // key that already exists.
-                if (template.Resources.Contains(SystemColors.WindowBrushKey))
-                    template.Resources.Remove(SystemColors.WindowBrushKey);
-                template.Resources.Add(SystemColors.WindowBrushKey, highlightItem.SelectedBrush);
+                if (comboBox.Resources.Contains(SystemColors.WindowBrushKey))
+                    comboBox.Resources.Remove(SystemColors.WindowBrushKey);
+                comboBox.Resources.Add(SystemColors.WindowBrushKey, highlightItem.SelectedBrush);
             }
             temp.BorderThickness = new Thickness(0);
             #endregion
 
-            template.Items.Add(temp);
+            comboBox.Items.Add(temp);
         }
 
         #endregion

@@ -120,7 +120,7 @@ namespace Graphics.Objects
 
 			// Only the first drop-down entry whose Tag equals the item is removed; the loop breaks
 			// at once, so the collection is never enumerated after it changes.
-			foreach (ComboBoxItem cbitem in template.Items)
+			foreach (ComboBoxItem cbitem in comboBox.Items)
 			{
 				if (!(cbitem.Tag is GComboBoxTagItem))
 					continue;
@@ -128,7 +128,7 @@ namespace Graphics.Objects
 				if (!((GComboBoxTagItem)cbitem.Tag).Equals(item))
 					continue;
 
-				template.Items.Remove(cbitem);
+				comboBox.Items.Remove(cbitem);
 				break;
 			}
 		}

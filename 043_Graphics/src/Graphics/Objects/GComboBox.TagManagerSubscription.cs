@@ -294,9 +294,9 @@ namespace Graphics.Objects
 
             // Rebuilding the list can reset the selection, so the index is saved first and
             // restored afterward; this assumes the index is still valid in the rebuilt list.
-            int currentItem = template.SelectedIndex;
+            int currentItem = comboBox.SelectedIndex;
             UpdateGComboBox();
-            template.SelectedIndex = currentItem;
+            comboBox.SelectedIndex = currentItem;
         }
         #endregion
     }

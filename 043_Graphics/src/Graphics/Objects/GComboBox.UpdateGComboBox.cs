@@ -15,21 +15,21 @@ namespace Graphics.Objects
         /// </summary>
         public void UpdateGComboBox()
         {
-            if (_combobox == null)
+            if (comboBox == null)
                 return;
-            var items = _combobox.Items;
+            var items = comboBox.Items;
 
             // Clearing, subscription release and re-adding all run under one lock on the item
             // collection, so the list is rebuilt as a single step.
             lock (items)
             {
                 //all'inizio rimuovo gli items
-                while (_combobox.Items.Count > 0)
+                while (comboBox.Items.Count > 0)
                 {
                     // The first entry is removed on every pass, so the loop drains the list
                     // whatever type each entry has; entries without a GComboBoxTagItem tag are
                     // removed with no other cleanup.
-                    ComboBoxItem tmp = _combobox.Items[0] as ComboBoxItem;
+                    ComboBoxItem tmp = comboBox.Items[0] as ComboBoxItem;
                     if (tmp != null && tmp.Tag != null && tmp.Tag is GComboBoxTagItem)
                     {
                         PropertyNameFilter filter = new PropertyNameFilter();
@@ -79,7 +79,7 @@ namespace Graphics.Objects
                             }
                         }
                     }
-                    _combobox.Items.Remove(tmp);
+                    comboBox.Items.Remove(tmp);
                 }
 
                 // Runtime items are synchronized only when there are tags to match or events still
@@ -110,7 +110,7 @@ namespace Graphics.Objects
 
                 }
 
-                itemCount = _combobox.Items.Count;
+                itemCount = comboBox.Items.Count;
 
                 //aggiungo items collegati a tag
                 if (hookedItems != null)

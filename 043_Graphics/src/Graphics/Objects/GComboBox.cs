@@ -324,7 +324,7 @@ namespace Graphics.Objects
 
 		#region private variables
 
-		private ComboBox template;
+		private ComboBox comboBox;
 		private Grid layoutGrid;
 		private Label captionLabel;
 		public bool OnOpenUpdated = false;
