@@ -67,7 +67,7 @@ namespace Graphics.Objects
             background.SelectedBrush = System.Windows.Media.Brushes.White;
             highlightItem.SelectedBrush = System.Windows.Media.Brushes.Blue;
             highlightItem.ShowImage = Visibility.Collapsed;
-            esignConfig.HasEsign = false;
+            esign.HasEsign = false;
         }
 
         protected override FrameworkElement CreateComponent()

@@ -51,10 +51,10 @@ namespace Graphics.Objects
             }
 
             //E-Sign
-            if (esignConfig == null)
+            if (esign == null)
             {
-                esignConfig = new GEsignConfig();
-                esignConfig.HasEsign = false;
+                esign = new GEsignConfig();
+                esign.HasEsign = false;
             }
 
             if (itemsList != null)

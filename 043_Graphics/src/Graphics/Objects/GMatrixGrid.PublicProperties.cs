@@ -72,11 +72,11 @@ namespace Graphics.Objects
         {
             get
             {
-                return columnWidth;
+                return _columnWidth;
             }
             set
             {
-                columnWidth = value;
+                _columnWidth = value;
             }
         }
 
@@ -137,11 +137,11 @@ namespace Graphics.Objects
         {
             get
             {
-                return font;
+                return _font;
             }
             set
             {
-                font = value;
+                _font = value;
             }
         }
 
@@ -296,7 +296,7 @@ namespace Graphics.Objects
 
             // Rows and columns start at 25 units, the same as the minimum size of the widget.
             rowHeight.Value = 25;
-            columnWidth.Value = 25;
+            _columnWidth.Value = 25;
 
             // Names under which the grid exposes these values as properties.
             selectedValue.PropertyName = "Selected Value";
