@@ -3,12 +3,6 @@ using Graphics.Objects.Properties;
 
 namespace Graphics.Objects
 {
-    public partial class GTab
-    {
-        /// <summary>The handlers of the SelectionChanged event.</summary>
-        private SelectionChangedEventHandler selectionChangedHandler => m_eventHandler;
-    }
-
     /// <summary>
     /// Finds the tab column whose enabled or visibility expression raised a change (comparand).
     /// </summary>

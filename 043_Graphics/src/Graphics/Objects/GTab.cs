@@ -32,7 +32,7 @@ namespace Graphics.Objects
         #region Events
 
         //Selection Changed
-        private SelectionChangedEventHandler m_eventHandler;
+        private SelectionChangedEventHandler selectionChangedHandler;
         public event SelectionChangedEventHandler SelectionChanged
         {
             add
@@ -41,14 +41,14 @@ namespace Graphics.Objects
                 // one, and publish it only if the field still holds what was read. If another
                 // thread swapped the field in between, the loop retries with the newer value, so
                 // no concurrent subscription is lost.
-                SelectionChangedEventHandler handler = this.m_eventHandler;
+                SelectionChangedEventHandler handler = this.selectionChangedHandler;
                 SelectionChangedEventHandler handler2;
                 do
                 {
                     handler2 = handler;
                     // CompareExchange returns the value the field held before the call. When that
                     // equals handler2, the swap succeeded and the loop ends.
-                    handler = Interlocked.CompareExchange(ref this.m_eventHandler, (SelectionChangedEventHandler)System.Delegate.Combine(handler2, value), handler);
+                    handler = Interlocked.CompareExchange(ref this.selectionChangedHandler, (SelectionChangedEventHandler)System.Delegate.Combine(handler2, value), handler);
                 }
                 while ((object)handler != (object)handler2);
             }
@@ -56,14 +56,14 @@ namespace Graphics.Objects
             {
                 // Mirror of add. Delegate.Remove yields null once the last handler is gone, which
                 // leaves the field null, as it starts.
-                SelectionChangedEventHandler handler = this.m_eventHandler;
+                SelectionChangedEventHandler handler = this.selectionChangedHandler;
                 SelectionChangedEventHandler handler2;
                 do
                 {
                     handler2 = handler;
                     // If the handler was never subscribed, Remove returns the same delegate, so
                     // the exchange writes back an unchanged value and the loop ends.
-                    handler = Interlocked.CompareExchange(ref this.m_eventHandler,
+                    handler = Interlocked.CompareExchange(ref this.selectionChangedHandler,
                         (SelectionChangedEventHandler)System.Delegate.Remove(handler2, value), handler);
                 }
                 while ((object)handler != (object)handler2);
