@@ -64,7 +64,7 @@ namespace Graphics.Objects
                 }
             }
 
-            foreach (ComboBoxItem item in ((ItemsControl)comboBox).Items)
+            foreach (ComboBoxItem item in comboBox.Items)
                 ((Control)item).Foreground = foreground.InitialValue;
             foreground.SelectedBrush = foreground.InitialValue;
             // actionsByName may be null, so it is cleared only when present.
@@ -111,14 +111,14 @@ namespace Graphics.Objects
             {
                 // Captured after the items above are inserted, so it counts the fixed-text items
                 // that exist at activation.
-                itemCount = ((ItemsControl)comboBox).Items.Count;
+                itemCount = comboBox.Items.Count;
                 // Each handler attached here is detached in the deactivate branch; detaching a
                 // newly built delegate works because delegates for the same method and target
                 // compare equal.
                 comboBox.SelectionChanged += new SelectionChangedEventHandler(OnSelectionChanged);
-                ((UIElement)comboBox).PreviewKeyUp += new KeyEventHandler(OnEditorKeyDown);
-                ((UIElement)comboBox).PreviewLostKeyboardFocus += new KeyboardFocusChangedEventHandler(OnKeyboardFocusChanged);
-                ((FrameworkElement)comboBox).Loaded += new RoutedEventHandler(OnLoaded);
+                comboBox.PreviewKeyUp += new KeyEventHandler(OnEditorKeyDown);
+                comboBox.PreviewLostKeyboardFocus += new KeyboardFocusChangedEventHandler(OnKeyboardFocusChanged);
+                comboBox.Loaded += new RoutedEventHandler(OnLoaded);
 
                 // A configured index expression takes precedence over the selected text; only a
                 // literal integer is applied here, so expression-driven indices are left to live
@@ -148,11 +148,11 @@ namespace Graphics.Objects
                 hookedItems.Clear();
 
                 comboBox.SelectionChanged -= new SelectionChangedEventHandler(OnSelectionChanged);
-                ((UIElement)comboBox).PreviewKeyUp -= new KeyEventHandler(OnEditorKeyDown);
-                ((UIElement)comboBox).PreviewLostKeyboardFocus -= new KeyboardFocusChangedEventHandler(OnKeyboardFocusChanged);
-                ((FrameworkElement)comboBox).Loaded -= new RoutedEventHandler(OnLoaded);
+                comboBox.PreviewKeyUp -= new KeyEventHandler(OnEditorKeyDown);
+                comboBox.PreviewLostKeyboardFocus -= new KeyboardFocusChangedEventHandler(OnKeyboardFocusChanged);
+                comboBox.Loaded -= new RoutedEventHandler(OnLoaded);
                 comboBox.DropDownOpened -= OnDropDownOpened;
-                ((ItemsControl)comboBox).Items.Clear();
+                comboBox.Items.Clear();
             }
         }
         #endregion

@@ -82,7 +82,7 @@ namespace Graphics.Objects
                 // and run when the page opens.
                 if (!RuntimeConfiguration.Program.IsRuntime)
                     SetChanged("SelectedIndex");
-                else if (!((FrameworkElement)comboBox).IsLoaded)
+                else if (!comboBox.IsLoaded)
                     AddOnOpenActionToExecute("ProcessSelectedIndexChanged", new Action(HandleSelectedIndexChanged));
                 else
                     ProcessSelectedIndexChanged();
@@ -92,7 +92,7 @@ namespace Graphics.Objects
             {
                 if (!RuntimeConfiguration.Program.IsRuntime)
                     SetChanged("SelectedText");
-                else if (!((FrameworkElement)comboBox).IsLoaded)
+                else if (!comboBox.IsLoaded)
                     AddOnOpenActionToExecute("ProcessSelectedTextChanged", new Action(HandleSelectedTextChanged));
                 else
                     ProcessSelectedTextChanged();
@@ -187,9 +187,9 @@ namespace Graphics.Objects
                         // A resource key cannot be added twice, so any existing highlight brush is
                         // removed first. Overriding WindowBrushKey in the control's own resources
                         // recolours only this combo box.
-                        if (((FrameworkElement)comboBox).Resources.Contains(SystemColors.WindowBrushKey))
-                            ((FrameworkElement)comboBox).Resources.Remove(SystemColors.WindowBrushKey);
-                        ((FrameworkElement)comboBox).Resources.Add(SystemColors.WindowBrushKey, e);
+                        if (comboBox.Resources.Contains(SystemColors.WindowBrushKey))
+                            comboBox.Resources.Remove(SystemColors.WindowBrushKey);
+                        comboBox.Resources.Add(SystemColors.WindowBrushKey, e);
                         highlightItem.DynamicChanged = true;
                     }
                 }

@@ -109,7 +109,7 @@ namespace Graphics.Objects
             // is touched.
             if (comboBox.Items.Count > 0)
             {
-                foreach (object o in ((ItemsControl)comboBox).Items)
+                foreach (object o in comboBox.Items)
                 {
                     if (o is System.Windows.Controls.ComboBoxItem)
                     {
