@@ -303,7 +303,7 @@ namespace Kernel.Helpers
             // redundancy off, the caller gets the same address twice and Program.RemoteIP stays as
             // it is.
             string remoteIP = Program.RemoteIP;
-            string item = Program.RemoteIP;
+            string alternateIP = Program.RemoteIP;
             string redundancyInfo = GetRedundancyInfo();
             if (!string.IsNullOrEmpty(redundancyInfo))
             {
@@ -315,18 +315,18 @@ namespace Kernel.Helpers
                 // address is present.
                 if (IsRedundancyEnabled(strArray) && HasRedundancyAddress(strArray))
                 {
-                    string str3 = strArray[1];
-                    string str4 = strArray[2];
-                    string str5 = strArray[3];
-                    string str6 = strArray[4];
-                    remoteIP = str5.Equals("Running", StringComparison.CurrentCultureIgnoreCase) ? str3 : str4;
-                    item = !str5.Equals("Running", StringComparison.CurrentCultureIgnoreCase) ? str3 : str4;
+                    string firstAddress = strArray[1];
+                    string secondAddress = strArray[2];
+                    string status = strArray[3];
+                    string fifthField = strArray[4];
+                    remoteIP = status.Equals("Running", StringComparison.CurrentCultureIgnoreCase) ? firstAddress : secondAddress;
+                    alternateIP = !status.Equals("Running", StringComparison.CurrentCultureIgnoreCase) ? firstAddress : secondAddress;
                     // Only the preferred address is stored globally; the alternate is returned so
                     // the caller can try it next.
                     Program.RemoteIP = remoteIP;
                 }
             }
-            return new ValueTuple<string, string>(remoteIP, item);
+            return new ValueTuple<string, string>(remoteIP, alternateIP);
         }
 
         private static bool HasRedundancyAddress(string[] parts)
