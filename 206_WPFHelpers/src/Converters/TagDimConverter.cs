@@ -15,16 +15,16 @@ namespace WPFHelpers.Converters{
 			// A null value, a null parameter or a non-integer value all end at true, so the entry
 			// stays undimmed.
 			if (value != null){
-				int i1;
-				int i2;
+				int parameterNumber;
+				int valueNumber;
 				if (parameter != null){
-					if (int.TryParse(value.ToString(), out i2)){
+					if (int.TryParse(value.ToString(), out valueNumber)){
 						// "Dyn" is checked before parsing, so it needs the value to be exactly 1
 						// rather than at least a level.
 						if (parameter.ToString() == "Dyn"){
-							return (i2 == 1);
-						} else if (int.TryParse(parameter.ToString(), out i1))
-							return (i2 >= i1);
+							return (valueNumber == 1);
+						} else if (int.TryParse(parameter.ToString(), out parameterNumber))
+							return (valueNumber >= parameterNumber);
 					}
 				}
 			}

@@ -15,14 +15,14 @@ namespace WPFHelpers.Converters{
 		/// <returns>The converted value</returns>
 		public override object Convert(object value, System.Type targetType, object parameter, System.Globalization.CultureInfo culture){
 			if (value != null){
-				int i1;
-				int i2;
+				int parameterNumber;
+				int valueNumber;
 				// Every check must pass before dimming; any null or non-integer input keeps the
 				// normal black foreground.
 				if (parameter != null)
-					if (int.TryParse(parameter.ToString(), out i1))
-						if (int.TryParse(value.ToString(), out i2))
-							if (i2 < i1) {
+					if (int.TryParse(parameter.ToString(), out parameterNumber))
+						if (int.TryParse(value.ToString(), out valueNumber))
+							if (valueNumber < parameterNumber) {
 								// A new brush is built from the colour string on each call that
 								// dims.
 								return new SolidColorBrush((Color)ColorConverter.ConvertFromString("#FFA2A4A5"));
