@@ -20,7 +20,7 @@ namespace Kernel.Clients
         /// </summary>
         public ServiceCommonTypes.Tags.ChangedItemWithTypeServer[]? GetPropertyFromTags(string[] tagNames, byte[] properties)
         {
-            if (IsDisconnected())
+            if (IsServerUnavailable())
             {
                 return null;
             }
@@ -112,7 +112,7 @@ namespace Kernel.Clients
         /// </summary>
         public ChangedItemDownload[]? DownloadAllTags()
         {
-            if (IsDisconnected())
+            if (IsServerUnavailable())
             {
                 return new ChangedItemDownload[] { };
             }
@@ -193,7 +193,7 @@ namespace Kernel.Clients
             string ret;
             try
             {
-                if (!IsDisconnected())
+                if (!IsServerUnavailable())
                 {
                     ret = tagsServer.ChangeTagsNameToValue(new GrpcProto.Protos.ChangeTagsNameToValueRequest { Expr = expr }, deadline: DateTime.UtcNow.AddMilliseconds(60000)).NewExpr;
                 }
@@ -219,7 +219,7 @@ namespace Kernel.Clients
             string ret;
             try
             {
-                if (!IsDisconnected())
+                if (!IsServerUnavailable())
                 {
                     ret = tagsServer.GetFullTagName(new GrpcProto.Protos.GetFullTagNameRequest { TagName = tagName }, deadline: DateTime.UtcNow.AddMilliseconds(60000)).FullName;
                 }
@@ -244,7 +244,7 @@ namespace Kernel.Clients
             string ret;
             try
             {
-                if (!IsDisconnected())
+                if (!IsServerUnavailable())
                 {
                     ret = tagsServer.GetPropertyFromName(new GrpcProto.Protos.GetPropertyFromNameRequest { TagName = tagName }, deadline: DateTime.UtcNow.AddMilliseconds(60000)).PropertyName;
                 }

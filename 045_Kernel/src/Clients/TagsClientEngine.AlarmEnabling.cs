@@ -28,7 +28,7 @@ namespace Kernel.Clients
                 // request is built. The call gets no cancellation token, so only this deadline or
                 // a server reply ends a blocking call. A deadline overrun surfaces as an
                 // RpcException and is logged below.
-                _tagsClient.DisableHiHi(new DisableHiHiRequest() { Tag = tag },
+                tagsServer.DisableHiHi(new DisableHiHiRequest() { Tag = tag },
                     null, DateTime.UtcNow.AddMilliseconds(60000), CancellationToken.None);
             }
             catch (Exception exc)
@@ -48,7 +48,7 @@ namespace Kernel.Clients
             {
                 if (IsServerUnavailable()) return;
 
-                _tagsClient.DisableHi(new DisableHiRequest() { Tag = tag },
+                tagsServer.DisableHi(new DisableHiRequest() { Tag = tag },
                     null, DateTime.UtcNow.AddMilliseconds(60000), CancellationToken.None);
             }
             catch (Exception exc)
@@ -70,7 +70,7 @@ namespace Kernel.Clients
                 // This uses the Ex request so the message and priority go with the alarm.
                 // Google.Protobuf string properties reject null, so a null tag or message throws
                 // here before any network call and is only logged.
-                _tagsClient.EnableDeviationEx(new EnableDeviationExRequest()
+                tagsServer.EnableDeviationEx(new EnableDeviationExRequest()
                 {
                     Tag = tag,
                     Variance = variance,
@@ -97,7 +97,7 @@ namespace Kernel.Clients
 
                 // A null tag makes this assignment throw, and the exception is caught and logged
                 // like an RPC failure.
-                _tagsClient.EnableDeviation(new EnableDeviationRequest()
+                tagsServer.EnableDeviation(new EnableDeviationRequest()
                 {
                     Tag = tag,
                     Variance = variance,
@@ -116,7 +116,7 @@ namespace Kernel.Clients
             {
                 if (IsServerUnavailable()) return;
 
-                _tagsClient.DisableDeviation(new DisableDeviationRequest() { Tag = tag },
+                tagsServer.DisableDeviation(new DisableDeviationRequest() { Tag = tag },
                     null, DateTime.UtcNow.AddMilliseconds(60000), CancellationToken.None);
             }
             catch (Exception exc)
@@ -135,7 +135,7 @@ namespace Kernel.Clients
             {
                 if (IsServerUnavailable()) return;
 
-                _tagsClient.EnableWatchDogEx(new EnableWatchDogExRequest()
+                tagsServer.EnableWatchDogEx(new EnableWatchDogExRequest()
                 {
                     Tag = tag,
                     Time = time,
@@ -157,7 +157,7 @@ namespace Kernel.Clients
             {
                 if (IsServerUnavailable()) return;
 
-                _tagsClient.EnableWatchDog(new EnableWatchDogRequest()
+                tagsServer.EnableWatchDog(new EnableWatchDogRequest()
                 {
                     Tag = tag,
                     Time = time
@@ -175,7 +175,7 @@ namespace Kernel.Clients
             {
                 if (IsServerUnavailable()) return;
 
-                _tagsClient.DisableWatchDog(new DisableWatchDogRequest() { Tag = tag },
+                tagsServer.DisableWatchDog(new DisableWatchDogRequest() { Tag = tag },
                     null, DateTime.UtcNow.AddMilliseconds(60000), CancellationToken.None);
             }
             catch (Exception exc)
@@ -194,7 +194,7 @@ namespace Kernel.Clients
             {
                 if (IsServerUnavailable()) return;
 
-                _tagsClient.EnableFreezeEx(new EnableFreezeExRequest()
+                tagsServer.EnableFreezeEx(new EnableFreezeExRequest()
                 {
                     Tag = tag,
                     Deadband = deadband,
@@ -216,7 +216,7 @@ namespace Kernel.Clients
             {
                 if (IsServerUnavailable()) return;
 
-                _tagsClient.EnableFreeze(new EnableFreezeRequest()
+                tagsServer.EnableFreeze(new EnableFreezeRequest()
                 {
                     Tag = tag,
                     Deadband = deadband,
@@ -235,7 +235,7 @@ namespace Kernel.Clients
             {
                 if (IsServerUnavailable()) return;
 
-                _tagsClient.DisableFreeze(new DisableFreezeRequest() { Tag = tag }, 
+                tagsServer.DisableFreeze(new DisableFreezeRequest() { Tag = tag }, 
                     null, DateTime.UtcNow.AddMilliseconds(60000), CancellationToken.None);
             }
             catch (Exception exc)
@@ -254,7 +254,7 @@ namespace Kernel.Clients
             {
                 if (IsServerUnavailable()) return;
 
-                _tagsClient.EnableBooleanTrueEx(new EnableBooleanTrueExRequest()
+                tagsServer.EnableBooleanTrueEx(new EnableBooleanTrueExRequest()
                 {
                     Tag = tag,
                     Message = message,
@@ -277,7 +277,7 @@ namespace Kernel.Clients
             {
                 if (IsServerUnavailable()) return;
 
-                _tagsClient.EnableBooleanFalseEx(new EnableBooleanFalseExRequest()
+                tagsServer.EnableBooleanFalseEx(new EnableBooleanFalseExRequest()
                 {
                     Tag = tag,
                     Message = message,

@@ -28,7 +28,7 @@ namespace Kernel.Clients
         {
             try
             {
-                if (IsConnectionFailed()) return;
+                if (IsServerUnavailable()) return;
 
                 tagsServer.EnableBooleanTrue(new EnableBooleanTrueRequest { Tag = tag }, deadline: DateTime.UtcNow.AddMilliseconds(60000));
             }
@@ -42,7 +42,7 @@ namespace Kernel.Clients
         {
             try
             {
-                if (IsConnectionFailed()) return;
+                if (IsServerUnavailable()) return;
 
                 tagsServer.EnableBooleanFalse(new EnableBooleanFalseRequest { Tag = tag }, deadline: DateTime.UtcNow.AddMilliseconds(60000));
             }
@@ -56,7 +56,7 @@ namespace Kernel.Clients
         {
             try
             {
-                if (IsConnectionFailed()) return;
+                if (IsServerUnavailable()) return;
 
                 tagsServer.DisableBooleanTrue(new DisableBooleanTrueRequest { Tag = tag }, deadline: DateTime.UtcNow.AddMilliseconds(60000));
             }
@@ -70,7 +70,7 @@ namespace Kernel.Clients
         {
             try
             {
-                if (IsConnectionFailed()) return;
+                if (IsServerUnavailable()) return;
 
                 tagsServer.DisableBooleanFalse(new DisableBooleanFalseRequest { Tag = tag }, deadline: DateTime.UtcNow.AddMilliseconds(60000));
             }
@@ -89,7 +89,7 @@ namespace Kernel.Clients
             List<string> retList = new List<string>();
             try
             {
-                if (IsConnectionFailed()) return retList;
+                if (IsServerUnavailable()) return retList;
 
                 // A null start date leaves the Timestamp unset. A given date is converted to UTC
                 // first, because Timestamp.FromDateTime accepts only Utc-kind values. A null
@@ -114,7 +114,7 @@ namespace Kernel.Clients
             List<string> retList = new List<string>();
             try
             {
-                if (IsConnectionFailed()) return retList;
+                if (IsServerUnavailable()) return retList;
 
                 var ret = tagsServer.GetAllAcknowledgedTags(new GetAllAcknowledgedTagsRequest
                 {
@@ -136,7 +136,7 @@ namespace Kernel.Clients
             List<string> retList = new List<string>();
             try
             {
-                if (IsConnectionFailed()) return retList;
+                if (IsServerUnavailable()) return retList;
 
                 var ret = tagsServer.GetAllNormalizedTags(new GetAllNormalizedTagsRequest
                 {
@@ -161,7 +161,7 @@ namespace Kernel.Clients
         {
             try
             {
-                if (IsConnectionFailed()) return 0;
+                if (IsServerUnavailable()) return 0;
 
                 var ret = tagsServer.GetAlarmedTagsNumber(new GetAlarmedTagsNumberRequest
                 {
@@ -184,7 +184,7 @@ namespace Kernel.Clients
         {
             try
             {
-                if (IsConnectionFailed()) return 0;
+                if (IsServerUnavailable()) return 0;
                 var ret = tagsServer.GetAcknowledgedTagsNumber(new GetAcknowledgedTagsNumberRequest
                 {
                     StartDate = startDate is not null ? Google.Protobuf.WellKnownTypes.Timestamp.FromDateTime(startDate.Value.ToUniversalTime()) : null,
@@ -206,7 +206,7 @@ namespace Kernel.Clients
         {
             try
             {
-                if (IsConnectionFailed()) return 0;
+                if (IsServerUnavailable()) return 0;
 
                 var ret = tagsServer.GetNormalizedTagsNumber(new GetNormalizedTagsNumberRequest
                 {
@@ -234,7 +234,7 @@ namespace Kernel.Clients
             string status = "";
             try
             {
-                if (IsConnectionFailed()) return "";
+                if (IsServerUnavailable()) return "";
 
                 status = tagsServer.GetTagAlarmStatus(new GetTagAlarmStatusRequest { TagName = tagName, AlarmType = type }, deadline: DateTime.UtcNow.AddMilliseconds(60000)).Status;
             }
@@ -253,7 +253,7 @@ namespace Kernel.Clients
         {
             try
             {
-                if (IsConnectionFailed()) return new List<string>();
+                if (IsServerUnavailable()) return new List<string>();
 
                 return tagsServer.GetTagAlarmsByState(new GetTagAlarmsByStateRequest { TagName = tagName, State = state }, deadline: DateTime.UtcNow.AddMilliseconds(60000)).AlarmTypes.ToList();
             }
@@ -269,7 +269,7 @@ namespace Kernel.Clients
         {
             // The connection check sits outside the try here, so an exception it throws is not
             // logged by this method.
-            if (IsConnectionFailed()) return;
+            if (IsServerUnavailable()) return;
             try
             {
                 // Protobuf repeated fields reject null items, so a null types list throws and is
@@ -387,7 +387,7 @@ namespace Kernel.Clients
         {
             try
             {
-                if (IsConnectionFailed()) return;
+                if (IsServerUnavailable()) return;
 
                 tagsServer.StartStopTagSimulation(new StartStopTagSimulationRequest { TagName = tagName, StartSimulation = startSimulation }, deadline: DateTime.UtcNow.AddMilliseconds(60000));
             }
@@ -410,7 +410,7 @@ namespace Kernel.Clients
                     return;
                 }
 
-                if (IsConnectionFailed()) return;
+                if (IsServerUnavailable()) return;
 
                 // No deadline is set, so this call waits as long as the channel allows.
                 tagsServer.RemoveTagCommunication(new RemoveTagCommunicationRequest { TagName = tagName });
@@ -430,7 +430,7 @@ namespace Kernel.Clients
             List<DataWatcherItem> retList = null;
             try
             {
-                if (!IsConnectionFailed())
+                if (!IsServerUnavailable())
                 {
                     if (tagsToImport is null)
                         tagsToImport = new List<string>();

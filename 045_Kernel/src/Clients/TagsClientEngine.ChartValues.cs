@@ -37,7 +37,7 @@ namespace Kernel.Clients
       {
         string[] output;
         #region Simulation
-        if (ExecuteSimulation())
+        if (IsServerUnavailable())
         {
           output = emptyResult;
         }
@@ -64,7 +64,7 @@ namespace Kernel.Clients
 
     public string[] GetChartValuesName(string[] tagNames, int chartType, string serieName)
     {
-      if (ExecuteSimulation()) return emptyResult;
+      if (IsServerUnavailable()) return emptyResult;
 
       Mutex mutex = null;
       try
@@ -169,7 +169,7 @@ namespace Kernel.Clients
       try
       {
         #region Simulation
-        if (ExecuteSimulation())
+        if (IsServerUnavailable())
         {
           output = emptyResult;
         }

@@ -25,9 +25,9 @@ namespace Kernel.Clients
             {
                 // A fresh token source per subscription; cancelling it ends both the tag stream
                 // and the communication stream started below.
-                engine._cancellationTokenSource = new CancellationTokenSource();
+                engine.updateCancellation = new CancellationTokenSource();
 
-                using var serverStream = engine._tagsClient.CheckTagsChangedStream(new GrpcProto.Protos.CheckTagsChangedStreamRequest { Id = ViewerTagManager.Id.ToString() }, cancellationToken: engine._cancellationTokenSource.Token);
+                using var serverStream = engine.tagsServer.CheckTagsChangedStream(new GrpcProto.Protos.CheckTagsChangedStreamRequest { Id = ViewerTagManager.Id.ToString() }, cancellationToken: engine.updateCancellation.Token);
 
                 try
                 {

@@ -18,7 +18,7 @@ namespace Kernel.Clients
         {
             try
             {
-                if (IsDisconnected())
+                if (IsServerUnavailable())
                     return;
                 tagsServer.ChangeTagProperty(new ChangeTagPropertyRequest { PropertyName = propertyName, Value = Convert.ToString(value) ?? "" },
                     deadline: DateTime.UtcNow.AddMilliseconds(60000));
@@ -36,7 +36,7 @@ namespace Kernel.Clients
         {
             try
             {
-                if (IsDisconnected())
+                if (IsServerUnavailable())
                     return;
                 tagsServer.RemoveTagFromDynamicVector(new RemoveTagFromDynamicVectorRequest
                 {
@@ -59,7 +59,7 @@ namespace Kernel.Clients
         {
             try
             {
-                if (IsDisconnected())
+                if (IsServerUnavailable())
                     return;
                 tagsServer.ClearDynamicVector(new ClearDynamicVectorRequest
                 {
@@ -84,7 +84,7 @@ namespace Kernel.Clients
         {
             try
             {
-                if (IsDisconnected())
+                if (IsServerUnavailable())
                     return 0;
                 return tagsServer.DynamicLength(new DynamicLengthRequest { TagName = tagName }, deadline: DateTime.UtcNow.AddMilliseconds(60000)).Length;
             }
@@ -105,7 +105,7 @@ namespace Kernel.Clients
         {
             try
             {
-                if (IsDisconnected())
+                if (IsServerUnavailable())
                     return 0;
                 return tagsServer.GetTagSize(new GetTagSizeRequest { TagName = tagName, Dim = dim }, deadline: DateTime.UtcNow.AddMilliseconds(60000)).TagSize;
             }

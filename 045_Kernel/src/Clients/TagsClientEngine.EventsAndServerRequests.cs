@@ -49,7 +49,7 @@ namespace Kernel.Clients
             {
                 // While an event is alive nothing is sent and false is returned. The second check
                 // further down returns true, because by then the event has already been cleared.
-                if (IsEventAlive())
+                if (isReloading)
                 {
                     returnValue = false;
                     return returnValue;
@@ -117,7 +117,7 @@ namespace Kernel.Clients
                         changedItems[0].Value = tagProp.Value;
                 }
 
-                if (IsEventAlive())
+                if (isReloading)
                     return true;
 
                 ChangedItemProto[] changedItemsProto = new ChangedItemProto[changedItems.Length];

@@ -102,7 +102,7 @@ namespace Kernel.Clients
         {
             try
             {
-                if (!IsSubscriberLocked())
+                if (!IsServerUnavailable())
                 {
                     tagsServer.EnableLoLoEx(new EnableLoLoExRequest() { Tag = tag, Limit = limit, Message = message, Priority = priority }, null, DateTime.UtcNow.AddMilliseconds(60000));
                 }
@@ -119,7 +119,7 @@ namespace Kernel.Clients
         {
             try
             {
-                if (!IsSubscriberLocked())
+                if (!IsServerUnavailable())
                 {
                     tagsServer.EnableLoEx(new EnableLoExRequest() { Tag = tag, Limit = limit, Message = message, Priority = priority }, null, DateTime.UtcNow.AddMilliseconds(60000));
                 }
@@ -134,7 +134,7 @@ namespace Kernel.Clients
         {
             try
             {
-                if (!IsSubscriberLocked())
+                if (!IsServerUnavailable())
                 {
                     tagsServer.EnableHiHiEx(new EnableHiHiExRequest() { Tag = tag, Limit = limit, Message = message, Priority = priority }, null, DateTime.UtcNow.AddMilliseconds(60000));
                 }
@@ -149,7 +149,7 @@ namespace Kernel.Clients
         {
             try
             {
-                if (!IsSubscriberLocked())
+                if (!IsServerUnavailable())
                 {
                     tagsServer.EnableHiEx(new EnableHiExRequest() { Tag = tag, Limit = limit, Message = message, Priority = priority }, null, DateTime.UtcNow.AddMilliseconds(60000));
                 }
@@ -169,7 +169,7 @@ namespace Kernel.Clients
         {
             try
             {
-                if (!IsSubscriberLocked())
+                if (!IsServerUnavailable())
                 {
                     tagsServer.EnableLoLo(new EnableLoLoRequest() { Tag = tag, Limit = limit }, null, DateTime.UtcNow.AddMilliseconds(60000));
                 }
@@ -184,7 +184,7 @@ namespace Kernel.Clients
         {
             try
             {
-                if (!IsSubscriberLocked())
+                if (!IsServerUnavailable())
                 {
                     tagsServer.EnableLo(new EnableLoRequest() { Tag = tag, Limit = limit }, null, DateTime.UtcNow.AddMilliseconds(60000));
                 }
@@ -199,7 +199,7 @@ namespace Kernel.Clients
         {
             try
             {
-                if (!IsSubscriberLocked())
+                if (!IsServerUnavailable())
                 {
                     tagsServer.EnableHiHi(new EnableHiHiRequest() { Tag = tag, Limit = limit }, null, DateTime.UtcNow.AddMilliseconds(60000));
                 }
@@ -214,7 +214,7 @@ namespace Kernel.Clients
         {
             try
             {
-                if (!IsSubscriberLocked())
+                if (!IsServerUnavailable())
                 {
                     tagsServer.EnableHi(new EnableHiRequest() { Tag = tag, Limit = limit }, null, DateTime.UtcNow.AddMilliseconds(60000));
                 }
@@ -232,7 +232,7 @@ namespace Kernel.Clients
         {
             try
             {
-                if (!IsSubscriberLocked())
+                if (!IsServerUnavailable())
                 {
                     tagsServer.DisableLoLo(new DisableLoLoRequest() { Tag = tag }, null, DateTime.UtcNow.AddMilliseconds(60000));
                 }
@@ -247,7 +247,7 @@ namespace Kernel.Clients
         {
             try
             {
-                if (!IsSubscriberLocked())
+                if (!IsServerUnavailable())
                 {
                     tagsServer.DisableLo(new DisableLoRequest() { Tag = tag }, null, DateTime.UtcNow.AddMilliseconds(60000));
                 }

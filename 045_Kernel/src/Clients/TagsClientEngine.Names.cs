@@ -15,33 +15,10 @@ namespace Kernel.Clients
     {
         private bool _isTagsOnline;
 
-        private TagsClient _tagsClient { get => tagsServer; set => tagsServer = value; }
-        private TagsClient communicationToServer { get => tagsServer; set => tagsServer = value; }
-        private bool IsDisposing => isClosing;
-        private CancellationTokenSource _tagsCancellationTokenSource { get => updateCancellation; set => updateCancellation = value; }
-        private CancellationTokenSource _cancellationTokenSource { get => updateCancellation; set => updateCancellation = value; }
-        private CancellationTokenSource streamCancel { get => retrieveTagsCancellation; set => retrieveTagsCancellation = value; }
-
-        private void CreateTagsClient() => CreateClient();
-        private void StopTagsClient() => ReleaseClients();
-        private void ProcessLockingEvents() => SendPropertyChanges();
-        private static long NewGuid() => GetNextSequenceNumber();
-        private bool IsEventAlive() => isReloading;
-
         /// <summary>
         /// No call goes to the runtime while there is no stub or the engine is closing.
         /// </summary>
         private bool IsServerUnavailable() => tagsServer == null || isClosing;
-
-        private bool Connect() => IsServerUnavailable();
-        private bool IsDisconnected() => IsServerUnavailable();
-        private bool IsConnectionFailed() => IsServerUnavailable();
-        private bool IsFakeClient() => IsServerUnavailable();
-        private bool IsSupervisionDisconnected() => IsServerUnavailable();
-        private bool IsSubscriberLocked() => IsServerUnavailable();
-        private bool IsCommonProjectSettingsIncorrect() => IsServerUnavailable();
-        private bool HasExceptionWithStatusCode() => IsServerUnavailable();
-        private bool ExecuteSimulation() => IsServerUnavailable();
 
         /// <summary>
         /// Stops the communication-state stream RegisterCommunicationChanged opened.

@@ -41,7 +41,7 @@ namespace Kernel.Clients
                 // While the supervision link is down no request is made and the empty list below
                 // is returned, the same as for any exception, so callers cannot tell "no
                 // notifications" from "not reachable".
-                if (!IsSupervisionDisconnected())
+                if (!IsServerUnavailable())
                 {
                     var result = tagsServer.GetNotificationsInfo(new GetNotificationsInfoRequest {GroupName = groupName});
 
@@ -75,7 +75,7 @@ namespace Kernel.Clients
                 }
 
                 // Disconnected or failed calls give an empty dictionary, never null.
-                if (!IsSupervisionDisconnected())
+                if (!IsServerUnavailable())
                 {
                     var result = tagsServer.GetNotificationInfo(new GetNotificationInfoRequest
                     {
@@ -113,7 +113,7 @@ namespace Kernel.Clients
                 // Returns the server's error code as is; -1 below is returned locally when
                 // disconnected or when the call throws, so a server that also uses -1 looks the
                 // same.
-                if (!IsSupervisionDisconnected())
+                if (!IsServerUnavailable())
                 {
                     return tagsServer.CreateNotification(new CreateNotificationRequest
                     {
@@ -150,7 +150,7 @@ namespace Kernel.Clients
 
                 // Same result convention as CreateNotification: server error code, or -1 on
                 // disconnection or exception.
-                if (!IsSupervisionDisconnected())
+                if (!IsServerUnavailable())
                 {
                     return tagsServer.DeleteNotification(new DeleteNotificationRequest
                     {
@@ -173,7 +173,7 @@ namespace Kernel.Clients
         {
             try
             {
-                if (!IsSupervisionDisconnected())
+                if (!IsServerUnavailable())
                 {
                     var tagsReply = tagsServer.GetViewerTags(new GetViewerTagsRequest());
 
@@ -202,7 +202,7 @@ namespace Kernel.Clients
         {
             try
             {
-                if (!IsSupervisionDisconnected())
+                if (!IsServerUnavailable())
                 {
                     var reply = this.tagsServer.GetAlarmConfig(new GetAlarmConfigRequest {DocName = docName});
 
@@ -229,7 +229,7 @@ namespace Kernel.Clients
             try
             {
                 // False covers both a server refusal and a local failure.
-                if (!IsSupervisionDisconnected())
+                if (!IsServerUnavailable())
                     return this.tagsServer.SetAlarmConfig(new SetAlarmConfigRequest
                     {
                         DocName = docName,
@@ -251,7 +251,7 @@ namespace Kernel.Clients
         {
             try
             {
-                if (!IsSupervisionDisconnected())
+                if (!IsServerUnavailable())
                 {
                     var reply = tagsServer.GetSaveHist(new GetSaveHistRequest {TagName = tagName});
 
@@ -281,7 +281,7 @@ namespace Kernel.Clients
 
             try
             {
-                if (!IsSupervisionDisconnected())
+                if (!IsServerUnavailable())
                     return tagsServer.SetSaveHist(new SetSaveHistRequest
                     {
                         TagName = tagName,

@@ -20,7 +20,7 @@ namespace Kernel.Clients
 		public ChangedItemWithTypeServer[] GetPropertiesFromTagsBuffer(string[] tagNames)
 		{
 			ChangedItemWithTypeServer[] result = changedItemsWithType;
-			if(!IsCommonProjectSettingsIncorrect())
+			if(!IsServerUnavailable())
 			{
 				result = null;
 				long timerId = -1;
@@ -113,7 +113,7 @@ namespace Kernel.Clients
 			ChangedItemWithTypeServer result = null;
 			try
 			{
-				if(!IsCommonProjectSettingsIncorrect())
+				if(!IsServerUnavailable())
 				{
 					result = Helpers.ProtobufConverter.CovertToChangedItemWithTypeServer(tagsServer.GetPropertyFromTag(
 						new GetPropertyFromTagRequest { TagName = tagName, Property = property },
@@ -134,7 +134,7 @@ namespace Kernel.Clients
 			ChangedItemWithTypeServer[] result = changedItemsWithType;
 			try
 			{
-				if(!IsCommonProjectSettingsIncorrect())
+				if(!IsServerUnavailable())
 				{
 					ChangedItemWithTypeServerProto[] changedItemWithTypeServerProtoItems = tagsServer.GetPropertiesFromTags(
 						new GetPropertiesFromTagsRequest { TagNames = { tagNames } },
@@ -158,7 +158,7 @@ namespace Kernel.Clients
 			ChangedItemWithTypeServer[] result = changedItemsWithType;
 			try
 			{
-				if(!IsCommonProjectSettingsIncorrect())
+				if(!IsServerUnavailable())
 				{
 					// ByteString.CopyFrom throws on a null properties array. That exception is
 					// caught below and yields changedItemsWithType.

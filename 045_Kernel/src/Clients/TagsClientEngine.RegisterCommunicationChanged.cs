@@ -19,14 +19,14 @@ namespace Kernel.Clients
         {
             try
             {
-                // Each call makes a new source, and cancelling streamCancel is how the read loop
+                // Each call makes a new source, and cancelling retrieveTagsCancellation is how the read loop
                 // below is stopped.
-                streamCancel = new CancellationTokenSource();
+                retrieveTagsCancellation = new CancellationTokenSource();
 
                 Metadata? headers = null;
                 DateTime? deadline = null;
-                CancellationToken cancellationToken = streamCancel.Token;
-                using (var streamChecker = communicationToServer.CheckCommunicationChangedStream(new CheckCommunicationChangedStreamRequest { Id = Kernel.Tag.ViewerTagManager.Id.ToString() }, headers, deadline, cancellationToken))
+                CancellationToken cancellationToken = retrieveTagsCancellation.Token;
+                using (var streamChecker = tagsServer.CheckCommunicationChangedStream(new CheckCommunicationChangedStreamRequest { Id = Kernel.Tag.ViewerTagManager.Id.ToString() }, headers, deadline, cancellationToken))
                 {
                     try
                     {

@@ -151,7 +151,7 @@ namespace Kernel.Clients
             List<ChangedItem> rec = new List<ChangedItem>();
             if (request.Count > 1)
             {
-                long guid = NewGuid();
+                long guid = GetNextSequenceNumber();
                 changedItemsByVersion.Add(guid, new List<ChangedItem>());
 
                 using (ThreadingManager getThreads = new ThreadingManager(DoSendSubscribeProperties, "SendSubscribeProperties Thread"))
@@ -385,7 +385,7 @@ namespace Kernel.Clients
             try
             {
                 // While the connection reports a status-code error, the write is skipped.
-                if (!HasExceptionWithStatusCode())
+                if (!IsServerUnavailable())
                 {
                     tagsServer.SetValuesToTagProperties(new SetValuesToTagPropertiesRequest()
                     {

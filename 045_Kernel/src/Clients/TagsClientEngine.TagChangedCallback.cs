@@ -35,7 +35,7 @@ namespace Kernel.Clients
                     return;
                 }
 
-                if (!Connect())
+                if (!IsServerUnavailable())
                 {
                     try
                     {
@@ -105,7 +105,7 @@ namespace Kernel.Clients
 
             try
             {
-                if (Connect())
+                if (IsServerUnavailable())
                 {
                     return;
                 }

@@ -27,7 +27,7 @@ namespace Kernel.Clients
         /// </summary>
         public Dictionary<string, string> RetrieveTagsNameTypeByManager(string managerName, bool flatTags)
         {
-            if (IsDisposing == true) return new Dictionary<string, string>();
+            if (isClosing == true) return new Dictionary<string, string>();
             Mutex mutex = null;
             try
             {
@@ -101,7 +101,7 @@ namespace Kernel.Clients
         public string[] RetrieveDynamicTagsNames(bool retriveDatatype)
         {
             // While disposing, no server call is made and the fallback array is returned.
-            if (IsDisposing == true) return emptyResult;
+            if (isClosing == true) return emptyResult;
             Mutex mutex = null;
             try
             {

@@ -29,7 +29,7 @@ namespace Kernel.Clients
 
             try
             {
-                if (!IsFakeClient())
+                if (!IsServerUnavailable())
                 {
                     result = tagsServer.GetSizePropertyName(new GetSizePropertyNameRequest { TagName = tagName }, null, DateTime.UtcNow.AddMilliseconds(60000)).SizePropName;
                 }
@@ -49,7 +49,7 @@ namespace Kernel.Clients
 
             try
             {
-                if (!IsFakeClient())
+                if (!IsServerUnavailable())
                 {
                     // This can throw when the reply carries no size property. The exception is
                     // caught and null is returned.
@@ -73,7 +73,7 @@ namespace Kernel.Clients
 
             try
             {
-                if (!IsFakeClient())
+                if (!IsServerUnavailable())
                 {
                     result = tagsServer.GetTagValues(new GetTagValuesRequest { TagName = tagName, Members = members }, null, DateTime.UtcNow.AddMilliseconds(60000)).Values.ToArray();
                 }
@@ -93,7 +93,7 @@ namespace Kernel.Clients
 
             try
             {
-                if (!IsFakeClient())
+                if (!IsServerUnavailable())
                 {
                     result = tagsServer.GetTagMembers(new GetTagMembersRequest { TagName = tagName }, null, DateTime.UtcNow.AddMilliseconds(60000)).Members.ToArray();
                 }
@@ -113,7 +113,7 @@ namespace Kernel.Clients
 
             try
             {
-                if (!IsFakeClient())
+                if (!IsServerUnavailable())
                 {
                     result = tagsServer.GetTagType(new GetTagTypeRequest { TagName = tagName }, null, DateTime.UtcNow.AddMilliseconds(60000)).TagType;
                 }
@@ -154,7 +154,7 @@ namespace Kernel.Clients
         /// </summary>
         public List<TagPickerFeederItem> RetrieveFeederItems()
         {
-            if (IsFakeClient())
+            if (IsServerUnavailable())
             {
                 return new List<TagPickerFeederItem>();
             }
@@ -258,7 +258,7 @@ namespace Kernel.Clients
 
             try
             {
-                if (!IsFakeClient())
+                if (!IsServerUnavailable())
                 {
                     // A null type is sent as an empty string because protobuf string fields cannot
                     // hold null.
@@ -284,7 +284,7 @@ namespace Kernel.Clients
 
             try
             {
-                if (!IsFakeClient())
+                if (!IsServerUnavailable())
                 {
 
                     result = tagsServer.GetManagerNameFromTagName(new GetManagerNameFromTagNameRequest { TagName = tagName }, null, DateTime.UtcNow.AddMilliseconds(60000)).ManagerName;
@@ -311,7 +311,7 @@ namespace Kernel.Clients
 
             try
             {
-                if (!IsFakeClient())
+                if (!IsServerUnavailable())
                 {
                     result = tagsServer.GetRowStructTypeFromTagName(new GetRowStructTypeFromTagNameRequest { TagName = tagName }, null, DateTime.UtcNow.AddMilliseconds(60000)).RowStructType;
                 }
@@ -333,7 +333,7 @@ namespace Kernel.Clients
             string[] result = emptyResult;
             try
             {
-                if (!IsFakeClient())
+                if (!IsServerUnavailable())
                 {
                     result = tagsServer.GetChartCategoryTagNames(new GetChartCategoryTagNamesRequest { TagName = tagName }, null, DateTime.UtcNow.AddMilliseconds(60000)).Categories.ToArray();
                 }

@@ -100,14 +100,14 @@ namespace Kernel.Clients
 
             // The locking events run once per call, after the queue has been fully drained,
             // including when the queue was already empty.
-            ProcessLockingEvents();
+            SendPropertyChanges();
         }
 
         public void ChangeTagProperty(Dictionary<string, object> properties)
         {
             try
             {
-                if (IsDisconnected())
+                if (IsServerUnavailable())
                 {
                     return;
                 }
@@ -142,7 +142,7 @@ namespace Kernel.Clients
             int result;
             try
             {
-                if (IsDisconnected())
+                if (IsServerUnavailable())
                 {
                     return -1;
                 }
@@ -178,7 +178,7 @@ namespace Kernel.Clients
         {
             try
             {
-                if (IsDisconnected())
+                if (IsServerUnavailable())
                 {
                     return;
                 }
@@ -201,7 +201,7 @@ namespace Kernel.Clients
             MultiTagViewerRowConfig[] result = null;
             MultiTagViewerConfig newConfig;
 
-            if (IsDisconnected())
+            if (IsServerUnavailable())
                 return null;
 
             try
@@ -260,7 +260,7 @@ namespace Kernel.Clients
             {
                 // Both the disconnected and error paths return the same stored array, so callers
                 // that change it change it for every later fallback.
-                if (IsDisconnected())
+                if (IsServerUnavailable())
                     return emptyResult;
 
                 var client = tagsServer;

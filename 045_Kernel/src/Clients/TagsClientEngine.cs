@@ -248,7 +248,7 @@ namespace Kernel.Clients
                 }
             }
 
-            StopTagsClient();
+            ReleaseClients();
         }
 
         #endregion Public Methods

@@ -32,11 +32,11 @@ namespace Kernel.Clients
             {
                 // Registers at most once: a non-null client skips the whole body, and a null
                 // callback opens no stream.
-                if (_tagsClient == null && callback != null)
+                if (tagsServer == null && callback != null)
                 {
-                    CreateTagsClient();
+                    CreateClient();
 
-                    _tagsCancellationTokenSource = new CancellationTokenSource();
+                    updateCancellation = new CancellationTokenSource();
 
                     // The server keys the stream by this Id, so it is assigned once and reused on
                     // later registrations.
@@ -48,7 +48,7 @@ namespace Kernel.Clients
                     // The call ends when the token source is cancelled; the using disposes it when
                     // the loop exits or throws.
                     using var call =
-                    _tagsClient.CheckTagsChangedStream(new CheckTagsChangedStreamRequest() { Id = ViewerTagManager.Id.ToString() }, null, null, _tagsCancellationTokenSource.Token);
+                    tagsServer.CheckTagsChangedStream(new CheckTagsChangedStreamRequest() { Id = ViewerTagManager.Id.ToString() }, null, null, updateCancellation.Token);
                     await foreach (var response in call.ResponseStream.ReadAllAsync())
                     {
                         List<StateInfoWithTypeServer> listStateInfoWithTypeServer =
