@@ -20,13 +20,13 @@ namespace Kernel.DataBaseHelper
             try
             {
 
-                InitNewConnection(_connectionstring, _assemblyName);
+                OpenConnection(_connectionString, dataSource);
                 // A single one-second pause gives the new connection a chance to open; if it is
                 // still down afterwards, the method skips the work instead of retrying.
-                if (!IsConnected())
+                if (!IsConnectionOpen())
                     System.Threading.Thread.Sleep(1000);
 
-                if (IsConnected() && _connection != null)
+                if (IsConnectionOpen() && _conn != null)
                 {
                     bool lockTaken = false;
                     // The lock is the manager's connection lock, so every call on its connection is
@@ -36,7 +36,7 @@ namespace Kernel.DataBaseHelper
                     {
                         System.Threading.Monitor.Enter(lockObject, ref lockTaken);
 
-                        var cmd = _connection.CreateCommand();
+                        var cmd = _conn.CreateCommand();
                         // The table name and timestamp are put directly into the SQL text, so
                         // tableName must be a plain identifier that the caller controls.
                         var cmd_query = $"DELETE FROM {tableName} WHERE ticks < {timestamp} ";
@@ -71,11 +71,11 @@ namespace Kernel.DataBaseHelper
 
             try
             {
-                InitNewConnection(_connectionstring, _assemblyName);
-                if (!IsConnected())
+                OpenConnection(_connectionString, dataSource);
+                if (!IsConnectionOpen())
                     System.Threading.Thread.Sleep(1000);
 
-                if (IsConnected() && _connection != null)
+                if (IsConnectionOpen() && _conn != null)
                 {
                     bool lockTaken = false;
                     var lockObject = connectionLock;
@@ -83,7 +83,7 @@ namespace Kernel.DataBaseHelper
                     {
                         System.Threading.Monitor.Enter(lockObject, ref lockTaken);
 
-                        var cmd = _connection.CreateCommand();
+                        var cmd = _conn.CreateCommand();
                         cmd.CommandText = query;
                         returnValue = cmd.ExecuteScalar();
                         cmd.Dispose();
@@ -119,7 +119,7 @@ namespace Kernel.DataBaseHelper
             {
                 // With no connection the column is treated as present, so callers do not try to
                 // change the schema.
-                if (_connection == null)
+                if (_conn == null)
                     return true;
                 bool found = false;
                 bool lockTaken = false;
@@ -128,7 +128,7 @@ namespace Kernel.DataBaseHelper
                 {
                     System.Threading.Monitor.Enter(lockObject, ref lockTaken);
 
-                    OleDbConnection oleDbConnection = _connection as OleDbConnection;
+                    OleDbConnection oleDbConnection = _conn as OleDbConnection;
                     if (oleDbConnection != null)
                     {
                         // The restriction array follows OLE DB's catalog, schema, table, column
@@ -152,7 +152,7 @@ namespace Kernel.DataBaseHelper
                     }
                     else
                     {
-                        IDbCommand command = _connection.CreateCommand();
+                        IDbCommand command = _conn.CreateCommand();
                         bool isOdbc = command is OdbcCommand;
                         if (isOdbc)
                         {
@@ -160,7 +160,7 @@ namespace Kernel.DataBaseHelper
                             // that rejects LIMIT ends up in the catch and reports false.
                             command.CommandText = $"SELECT * FROM {tableName} LIMIT 0";
                         }
-                        else if (_assemblyName == "Oracle.ManagedDataAccess.Client")
+                        else if (dataSource == "Oracle.ManagedDataAccess.Client")
                         {
                             // Oracle uses colon-prefixed bind names, and the names here include
                             // the colon. USER_TAB_COLUMNS only sees tables owned by the connected

@@ -43,14 +43,14 @@ namespace Kernel.DataBaseHelper
 
 	  try
 	  {
-		DoSetupOnProvider(this.connectionString, this.providerName);
+		OpenConnection(this.connectionString, this.providerName);
 		// The one-second wait happens once. If the connection is still down after it, nothing is
 		// inserted and -1 is returned without logging.
-		if (!IsConnected())
+		if (!IsConnectionOpen())
 		{
 		  Thread.Sleep(1000);
 		}
-		if (IsConnected() && this.connection != null)
+		if (IsConnectionOpen() && this.connection != null)
 		{
 		  lock (connectionLock)
 		  {
@@ -58,17 +58,17 @@ namespace Kernel.DataBaseHelper
 			{
 			  IDbCommand cmd = this.connection.CreateCommand();
 			  IDbDataParameter parameter = cmd.CreateParameter();
-			  parameter.ParameterName = DbTokenCharacter() + "goalId";
+			  parameter.ParameterName = GetParamPlaceHolderByProvider() + "goalId";
 			  parameter.Value = goalId;
 			  parameter.DbType = DbType.String;
 			  cmd.Parameters.Add(parameter);
 			  IDbDataParameter parameterTimestamp = cmd.CreateParameter();
-			  parameterTimestamp.ParameterName = DbTokenCharacter() + "timestamp";
+			  parameterTimestamp.ParameterName = GetParamPlaceHolderByProvider() + "timestamp";
 			  parameterTimestamp.Value = timestamp;
 			  parameterTimestamp.DbType = DbType.String;
 			  cmd.Parameters.Add(parameterTimestamp);
 			  IDbDataParameter parameterTicks = cmd.CreateParameter();
-			  parameterTicks.ParameterName = DbTokenCharacter() + "ticks";
+			  parameterTicks.ParameterName = GetParamPlaceHolderByProvider() + "ticks";
 			  parameterTicks.Value = ticks;
 			  parameterTicks.DbType = DbType.Int64;
 			  cmd.Parameters.Add(parameterTicks);
@@ -103,18 +103,18 @@ namespace Kernel.DataBaseHelper
 				}
 			  }
 			  IDbDataParameter parameterIsSuccessful = cmd.CreateParameter();
-			  parameterIsSuccessful.ParameterName = DbTokenCharacter() + "isSuccessful";
+			  parameterIsSuccessful.ParameterName = GetParamPlaceHolderByProvider() + "isSuccessful";
 			  parameterIsSuccessful.Value = ((dbType == DbType.Boolean) ? ((object)isSuccessful) : ((object)(isSuccessful ? 1 : 0)));
 			  parameterIsSuccessful.DbType = dbType;
 			  cmd.Parameters.Add(parameterIsSuccessful);
 			  // The {1} slot sits between the column list and VALUES to hold the SQL Server OUTPUT
 			  // clause. The {6} slot ends the statement with the RETURNING form, or nothing.
-			  string queryText = string.Format("INSERT INTO {0} (goalId, timestamp, ticks, isSuccessful) {1} VALUES ({2}, {3}, {4}, {5}) {6}", table, idFieldToken, GetTokenCharacter("goalId"), GetTokenCharacter("timestamp"), GetTokenCharacter("ticks"),
-								  GetTokenCharacter("isSuccessful"), returningToken);
+			  string queryText = string.Format("INSERT INTO {0} (goalId, timestamp, ticks, isSuccessful) {1} VALUES ({2}, {3}, {4}, {5}) {6}", table, idFieldToken, GetParamNameByProvider("goalId"), GetParamNameByProvider("timestamp"), GetParamNameByProvider("ticks"),
+								  GetParamNameByProvider("isSuccessful"), returningToken);
 			  // The id output parameter is added for every engine, even those whose statement
 			  // never fills it.
 			  IDbDataParameter parameterId = cmd.CreateParameter();
-			  parameterId.ParameterName = DbTokenCharacter() + "id";
+			  parameterId.ParameterName = GetParamPlaceHolderByProvider() + "id";
 			  parameterId.DbType = DbType.Int32;
 			  parameterId.Direction = ParameterDirection.Output;
 			  cmd.Parameters.Add(parameterId);
@@ -203,12 +203,12 @@ namespace Kernel.DataBaseHelper
 
 	  try
 	  {
-		DoSetupOnProvider(this.connectionString, this.providerName);
-		if (!IsConnected())
+		OpenConnection(this.connectionString, this.providerName);
+		if (!IsConnectionOpen())
 		{
 		  Thread.Sleep(1000);
 		}
-		if (IsConnected() && this.connection != null)
+		if (IsConnectionOpen() && this.connection != null)
 		{
 		  lock (connectionLock)
 		  {
@@ -219,37 +219,37 @@ namespace Kernel.DataBaseHelper
 
 			  // historyId is expected to be the id returned by InsertGoalHistories for the parent
 			  // entry.
-			  parameter.ParameterName = DbTokenCharacter() + "historyId";
+			  parameter.ParameterName = GetParamPlaceHolderByProvider() + "historyId";
 			  parameter.Value = historyId;
 			  parameter.DbType = DbType.Int32;
 			  cmd.Parameters.Add(parameter);
 
 			  IDbDataParameter parameterStepOrder = cmd.CreateParameter();
-			  parameterStepOrder.ParameterName = DbTokenCharacter() + "stepOrder";
+			  parameterStepOrder.ParameterName = GetParamPlaceHolderByProvider() + "stepOrder";
 			  parameterStepOrder.Value = stepOrder;
 			  parameterStepOrder.DbType = DbType.Int32;
 			  cmd.Parameters.Add(parameterStepOrder);
 
 			  IDbDataParameter parameterStepType = cmd.CreateParameter();
-			  parameterStepType.ParameterName = DbTokenCharacter() + "stepType";
+			  parameterStepType.ParameterName = GetParamPlaceHolderByProvider() + "stepType";
 			  parameterStepType.Value = stepType;
 			  parameterStepType.DbType = DbType.String;
 			  cmd.Parameters.Add(parameterStepType);
 
 			  IDbDataParameter parameterStepDescription = cmd.CreateParameter();
-			  parameterStepDescription.ParameterName = DbTokenCharacter() + "stepDescription";
+			  parameterStepDescription.ParameterName = GetParamPlaceHolderByProvider() + "stepDescription";
 			  parameterStepDescription.Value = stepDescription;
 			  parameterStepDescription.DbType = DbType.String;
 			  cmd.Parameters.Add(parameterStepDescription);
 
 			  IDbDataParameter parameterNextStep = cmd.CreateParameter();
-			  parameterNextStep.ParameterName = DbTokenCharacter() + "nextStep";
+			  parameterNextStep.ParameterName = GetParamPlaceHolderByProvider() + "nextStep";
 			  parameterNextStep.Value = nextStep;
 			  parameterNextStep.DbType = DbType.String;
 			  cmd.Parameters.Add(parameterNextStep);
 
 			  IDbDataParameter parameterFact = cmd.CreateParameter();
-			  parameterFact.ParameterName = DbTokenCharacter() + "fact";
+			  parameterFact.ParameterName = GetParamPlaceHolderByProvider() + "fact";
 			  parameterFact.Value = fact;
 			  parameterFact.DbType = DbType.String;
 			  cmd.Parameters.Add(parameterFact);
@@ -257,8 +257,8 @@ namespace Kernel.DataBaseHelper
 			  string queryText =
 				string.Format(
 				  "INSERT INTO {0} (historyId, stepOrder, stepType, stepDescription, nextStep, fact) VALUES ({1}, {2}, {3}, {4}, {5}, {6})",
-				  table, GetTokenCharacter("historyId"), GetTokenCharacter("stepOrder"), GetTokenCharacter("stepType"), GetTokenCharacter("stepDescription"), GetTokenCharacter("nextStep"),
-				  GetTokenCharacter("fact"));
+				  table, GetParamNameByProvider("historyId"), GetParamNameByProvider("stepOrder"), GetParamNameByProvider("stepType"), GetParamNameByProvider("stepDescription"), GetParamNameByProvider("nextStep"),
+				  GetParamNameByProvider("fact"));
 			  cmd.CommandText = queryText;
 			  // This returns only the provider's row count; no id is requested for path steps.
 			  rowsAffected = cmd.ExecuteNonQuery();

@@ -49,16 +49,16 @@ namespace Kernel.DataBaseHelper
             // run as one unit.
             lock (connectionLock)
             {
-                ConnectToDataBase(_connectionString, dataSource);
+                OpenConnection(_connectionString, dataSource);
 
-                if (!ConnectionStatus())
+                if (!IsConnectionOpen())
                 {
                     // One second is the only grace period; the status is checked once more and
                     // then the call gives up.
                     Thread.Sleep(1000);
                 }
 
-                if (!ConnectionStatus())
+                if (!IsConnectionOpen())
                 {
                     return value;
                 }
@@ -98,7 +98,7 @@ namespace Kernel.DataBaseHelper
                 }
                 catch (Exception ex)
                 {
-                    ExceptionHandler(ex);
+                    Logger_HandleError(ex);
                 }
                 finally
                 {
@@ -129,16 +129,16 @@ namespace Kernel.DataBaseHelper
 
             lock (connectionLock)
             {
-                ConnectToDataBase(_connectionString, dataSource);
+                OpenConnection(_connectionString, dataSource);
 
                 // The wait happens only when no error has been reported yet, so a connection that has
                 // already failed returns at once.
-                if (!ConnectionStatus() && string.IsNullOrEmpty(ConnectionError))
+                if (!IsConnectionOpen() && string.IsNullOrEmpty(ConnectionError))
                 {
                     Thread.Sleep(1000);
                 }
 
-                if (ConnectionStatus())
+                if (IsConnectionOpen())
                 {
                     // When the connection is not up the list comes back empty rather than null.
                     foreach (var tmp in ReadHistory(tableName, start, end, true, false))
@@ -168,7 +168,7 @@ namespace Kernel.DataBaseHelper
         {
             if (_conn == null)
             {
-                ConnectToDataBase(_connectionString, dataSource);
+                OpenConnection(_connectionString, dataSource);
             }
 
             if (_conn != null)
@@ -177,14 +177,14 @@ namespace Kernel.DataBaseHelper
                 // serialised.
                 lock (connectionLock)
                 {
-                    ConnectToDataBase(_connectionString, dataSource);
+                    OpenConnection(_connectionString, dataSource);
 
-                    if (!ConnectionStatus() && string.IsNullOrEmpty(ConnectionError))
+                    if (!IsConnectionOpen() && string.IsNullOrEmpty(ConnectionError))
                     {
                         Thread.Sleep(1000);
                     }
 
-                    if (ConnectionStatus())
+                    if (IsConnectionOpen())
                     {
                         var toReturn = ReadHistory(tableName, start, end, true, true);
 
@@ -208,21 +208,21 @@ namespace Kernel.DataBaseHelper
 
             if (_conn == null)
             {
-                ConnectToDataBase(_connectionString, dataSource);
+                OpenConnection(_connectionString, dataSource);
             }
 
             if (_conn != null)
             {
                 lock (connectionLock)
                 {
-                    ConnectToDataBase(_connectionString, dataSource);
+                    OpenConnection(_connectionString, dataSource);
 
-                    if (!ConnectionStatus())
+                    if (!IsConnectionOpen())
                     {
                         Thread.Sleep(1000);
                     }
 
-                    if (ConnectionStatus())
+                    if (IsConnectionOpen())
                     {
                         foreach (var tmp in ReadHistory(tableName, start, end, false, false))
                         {
@@ -328,7 +328,7 @@ namespace Kernel.DataBaseHelper
             }
             catch (Exception ex)
             {
-                ExceptionHandler(ex);
+                Logger_HandleError(ex);
             }
             finally
             {
@@ -355,14 +355,14 @@ namespace Kernel.DataBaseHelper
         /// </summary>
         public DateTime GetFirstHistoricDate(string tableName)
         {
-            ConnectToDataBase(_connectionString, dataSource);
+            OpenConnection(_connectionString, dataSource);
 
-            if (!ConnectionStatus())
+            if (!IsConnectionOpen())
             {
                 Thread.Sleep(1000);
             }
 
-            if (ConnectionStatus())
+            if (IsConnectionOpen())
             {
                 return ReadFirstHistoricDate(tableName);
             }

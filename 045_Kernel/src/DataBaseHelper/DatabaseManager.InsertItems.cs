@@ -28,12 +28,12 @@ namespace Kernel.DataBaseHelper
                 // at a time on this connection.
                 lock (this.connectionLock)
                 {
-                    if (!IsConnected())
+                    if (!IsConnectionOpen())
                     {
                         // Makes one reconnect attempt with the stored settings; if it still has no
                         // connection, the method returns -1 without running the delete.
-                        Connect(_connectionString, dataSource);
-                        if (!IsConnected()) { return result; }
+                        OpenConnection(_connectionString, dataSource);
+                        if (!IsConnectionOpen()) { return result; }
                     }
 
                     using (var command = this._conn.CreateCommand())
@@ -44,9 +44,9 @@ namespace Kernel.DataBaseHelper
                         // With a null or empty tag the delete covers every tag in the table.
                         if (!string.IsNullOrEmpty(tag))
                         {
-                            var tagParameterName = this.Parameter("tag");
+                            var tagParameterName = GetParamNameByProvider("tag");
                             // The tag goes in as a bound parameter under the provider-specific
-                            // name that Parameter returns.
+                            // name that GetParamNameByProvider returns.
                             command.CommandText = @$"{command.CommandText} AND tagname = {tagParameterName}";
                             var ITagParameter = command.CreateParameter();
                             ITagParameter.ParameterName = tagParameterName;
@@ -62,7 +62,7 @@ namespace Kernel.DataBaseHelper
             catch (Exception ex)
             {
                 // Exceptions are logged and not rethrown; the caller only sees -1.
-                ReportOnEventLog(ex);
+                Logger_HandleError(ex);
             }
             return result;
         }
@@ -145,7 +145,7 @@ namespace Kernel.DataBaseHelper
                 catch (Exception ex)
                 {
                     var description = string.Format(descriptionRetryFormat, tryIndex);
-                    LogMessage(description, MessageSeverity.Warning, RuntimeSource.System);
+                    RuntimeLogger_HandleLog(description, MessageSeverity.Warning, RuntimeSource.System);
                     if (tryIndex == 3)
                     {
                         throw;
@@ -162,7 +162,7 @@ namespace Kernel.DataBaseHelper
         {
             int result = -1;
             // Unlike RemoveItemByTimestamp, this does not try to reconnect.
-            if (!IsConnected()) return result;
+            if (!IsConnectionOpen()) return result;
             try
             {
 
@@ -180,7 +180,7 @@ namespace Kernel.DataBaseHelper
                     var values = IsOracle
                         ? string.Join(", ", item.Select(x => $":T4_{x.ColumnName}"))
                         : string.Join(", ", item.Select(x => $"@{x.ColumnName}"));
-                    var Iid = this.Parameter("id");
+                    var Iid = GetParamNameByProvider("id");
                     var sql = $"INSERT INTO {tableName} (id, {fields}) VALUES ({Iid}, {values})";
                     using (var command = this._conn.CreateCommand())
                     {
@@ -205,7 +205,7 @@ namespace Kernel.DataBaseHelper
                             var IParameter = command.CreateParameter();
                             if(dataSource!="System.Data.Odbc" || ((dataSource=="System.Data.Odbc" || dataSource=="MySQL") && t.DbType != DbType.Decimal))
                                 IParameter.DbType = t.DbType;
-                            IParameter.ParameterName = this.Parameter(name);
+                            IParameter.ParameterName = GetParamNameByProvider(name);
                             IParameter.Value = toValueType(t.DbType, t.ColumnValue);
                             command.Parameters.Add(IParameter);
                         }
@@ -214,7 +214,7 @@ namespace Kernel.DataBaseHelper
                     }
                 }
             }
-            catch (Exception e) { LogMessage("Error on InsertItem: " + e.Message, MessageSeverity.Error, RuntimeSource.Database); }
+            catch (Exception e) { RuntimeLogger_HandleLog("Error on InsertItem: " + e.Message, MessageSeverity.Error, RuntimeSource.Database); }
             return result;
         }
 
@@ -226,7 +226,7 @@ namespace Kernel.DataBaseHelper
         {
             int result = -1;
             // An empty list does nothing and returns -1.
-            if (!IsConnected() || items.Count == 0) return result;
+            if (!IsConnectionOpen() || items.Count == 0) return result;
 
             if (items.Count == 1) return this.InsertItem(tableName, items[0]);
 
@@ -273,10 +273,10 @@ namespace Kernel.DataBaseHelper
                             var inserter = items[index];
                             // The row index is appended to each parameter name so names are unique
                             // across rows, for example @name0, @name1.
-                            var IDbValues = inserter.Select(x => $"{this.Parameter(x.ColumnName)}{index}");
+                            var IDbValues = inserter.Select(x => $"{GetParamNameByProvider(x.ColumnName)}{index}");
                             var values = string.Join(", ", IDbValues);
 
-                            var id = this.Parameter($"id{index}");
+                            var id = GetParamNameByProvider($"id{index}");
                             sqlBuild.AppendLine($"({id}, {values}), ");
 
                             var IIdParameter = command.CreateParameter();
@@ -290,7 +290,7 @@ namespace Kernel.DataBaseHelper
                                 var IParameter = command.CreateParameter();
                                 if(dataSource!="System.Data.Odbc" || ((dataSource=="System.Data.Odbc" || dataSource=="MySQL") && t.DbType != DbType.Decimal))
                                     IParameter.DbType = t.DbType;
-                                IParameter.ParameterName = this.Parameter(t.ColumnName) + index.ToString();
+                                IParameter.ParameterName = GetParamNameByProvider(t.ColumnName) + index.ToString();
                                 IParameter.Value = toValueType(t.DbType, t.ColumnValue);
                                 command.Parameters.Add(IParameter);
                             }
@@ -309,7 +309,7 @@ namespace Kernel.DataBaseHelper
 
                 }
             }
-            catch (Exception e) { LogMessage("Error on InsertItem: " + e.Message, MessageSeverity.Error, RuntimeSource.Database); }
+            catch (Exception e) { RuntimeLogger_HandleLog("Error on InsertItem: " + e.Message, MessageSeverity.Error, RuntimeSource.Database); }
             return result;
         }
 

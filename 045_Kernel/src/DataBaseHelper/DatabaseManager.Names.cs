@@ -17,42 +17,15 @@ namespace Kernel.DataBaseHelper
         /// </summary>
         private string _connectionError;
 
-        private IDbConnection _dbConn { get => _conn; set => _conn = value; }
-        private IDbConnection _connection { get => _conn; set => _conn = value; }
         private IDbConnection connection { get => _conn; set => _conn = value; }
-        private string _connectionstring => _connectionString;
         private string connectionString => _connectionString;
-        private string _serverLogPath => _connectionString;
         // The provider is the data source the project's connection names (PostgresSQL, MySQL,
         // System.Data.Odbc, ...; MicrosoftAccess goes through OLE DB).
-        private string _providerName => dataSource;
         private string providerName => dataSource;
-        private string _assemblyName => dataSource;
 
-        private bool Connect(string connectionString, string provider) => OpenConnection(connectionString, provider);
-        private bool ConnectToDataBase(string connectionString, string provider) => OpenConnection(connectionString, provider);
-        private bool InitializeConnection(string connectionString, string provider) => OpenConnection(connectionString, provider);
-        private bool InitNewConnection(string connectionString, string provider) => OpenConnection(connectionString, provider);
-        private bool DoSetupOnProvider(string connectionString, string provider) => OpenConnection(connectionString, provider);
 
-        private bool IsConnected() => IsConnectionOpen();
-        private bool CheckConnectionStatus() => IsConnectionOpen();
-        private bool ConnectionAvailable() => IsConnectionOpen();
-        private bool ConnectionStatus() => IsConnectionOpen();
-        private bool IsConnectionReady() => IsConnectionOpen();
 
-        private string GetParameterName(string name) => GetParamNameByProvider(name);
-        private string GetTokenCharacter(string name) => GetParamNameByProvider(name);
-        private string Parameter(string name) => GetParamNameByProvider(name);
-        private string DbTokenCharacter() => GetParamPlaceHolderByProvider();
-        private string GetNameForTableColumn(string name) => FormatColumnName(name);
-        private string DataTypeStringForCreation(string type) => ResolveColumnType(type);
 
-        private static void LogException(Exception ex) => Logger_HandleError(ex);
-        private static void ExceptionHandler(Exception ex) => Logger_HandleError(ex);
-        private static void ExceptionManager(Exception ex) => Logger_HandleError(ex);
-        private static void ReportOnEventLog(Exception ex) => Logger_HandleError(ex);
-        private static void LogMessage(string message, ConfigSuite.ProjectSettings.LogLevel.MessageSeverity severity, RuntimeSource source) => RuntimeLogger_HandleLog(message, severity, source);
     
         /// <summary>
         /// State of one OpenConnection attempt, run on the connect worker thread so that a slow

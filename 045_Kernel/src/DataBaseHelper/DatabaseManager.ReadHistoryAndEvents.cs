@@ -23,15 +23,15 @@ namespace Kernel.DataBaseHelper
 
         /// <summary>
         /// Returns rows as object arrays. Timestamps are local DateTime values when tsAsDate is
-        /// true, otherwise local ticks. A null _dbConn yields an empty list.
+        /// true, otherwise local ticks. A null _conn yields an empty list.
         /// </summary>
         public List<object[]> ReadHistory(string tableName, DateTime? start, DateTime? end, bool tsAsDate, bool isSingleTable)
         {
             List<object[]> history = new List<object[]>();
-            if (_dbConn != null)
+            if (_conn != null)
             {
                 // Every query on this connection takes the manager's connection lock, so
-                // commands on the shared _dbConn run one at a time.
+                // commands on the shared _conn run one at a time.
                 lock (connectionLock)
                 {
                     IDbCommand dbcmd = null;
@@ -39,7 +39,7 @@ namespace Kernel.DataBaseHelper
 
                     try
                     {
-                        dbcmd = _dbConn.CreateCommand();
+                        dbcmd = _conn.CreateCommand();
                         string sql = string.Format("SELECT * FROM {0}", tableName);
                         // sqlDebug mirrors the statement with the tick values written in place of
                         // the parameter names, so the debug log shows the actual range queried.
@@ -52,7 +52,7 @@ namespace Kernel.DataBaseHelper
 
                             if (start.HasValue)
                             {
-                                string startDate = GetParameterName("startDate");
+                                string startDate = GetParamNameByProvider("startDate");
                                 // Bounds are converted to UTC ticks to match the stored ts values,
                                 // and rows are turned back to local time after reading.
                                 start = ((DateTime)start).ToUniversalTime();
@@ -80,7 +80,7 @@ namespace Kernel.DataBaseHelper
                                     sqlDebug += " and ";
                                 }
 
-                                string endDate = GetParameterName("endDate");
+                                string endDate = GetParamNameByProvider("endDate");
 
                                 sql += ("ts <= " + endDate);
                                 sqlDebug += ("ts <= " + ((DateTime)end).Ticks);
@@ -161,7 +161,7 @@ namespace Kernel.DataBaseHelper
                             }
                         }
 
-                        LogMessage((string.Format(ConfigSuite.Internationalization.StringTable.History_Debug_Query, sqlDebug, history.Count)), LogLevel.MessageSeverity.Debug, Messages.RuntimeSource.History);
+                        RuntimeLogger_HandleLog((string.Format(ConfigSuite.Internationalization.StringTable.History_Debug_Query, sqlDebug, history.Count)), LogLevel.MessageSeverity.Debug, Messages.RuntimeSource.History);
 
                         reader.Close();
                         reader.Dispose();
@@ -172,9 +172,9 @@ namespace Kernel.DataBaseHelper
                     }
                     catch (Exception ex)
                     {
-                        // Failures go to ExceptionManager and are not rethrown, so callers get
+                        // Failures go to Logger_HandleError and are not rethrown, so callers get
                         // whatever rows were read before the error, possibly none.
-                        ExceptionManager(ex);
+                        Logger_HandleError(ex);
                     }
                     finally
                     {
@@ -203,11 +203,11 @@ namespace Kernel.DataBaseHelper
             // If the first check fails, the connection gets one more check after a one-second
             // wait. After reading, the connection is closed and disposed, so the next call must
             // open it again.
-            OpenConnection(_serverLogPath, _providerName);
-            if (!ConnectionAvailable())
+            OpenConnection(_connectionString, dataSource);
+            if (!IsConnectionOpen())
                 Thread.Sleep(1000);
 
-            if (ConnectionAvailable())
+            if (IsConnectionOpen())
             {
                 foreach (object[] item in ReadEvent(tableName, start, end, true, eventHistFilter))
                 {
@@ -220,8 +220,8 @@ namespace Kernel.DataBaseHelper
                     i.EventTime = (DateTime)item[4];
                     itemList.Add(i);
                 }
-                _dbConn.Close();
-                _dbConn.Dispose();
+                _conn.Close();
+                _conn.Dispose();
             }
             return itemList;
         }
@@ -230,11 +230,11 @@ namespace Kernel.DataBaseHelper
         {
             List<EventItem> itemList = new List<EventItem>();
 
-            OpenConnection(_serverLogPath, _providerName);
-            if (!ConnectionAvailable())
+            OpenConnection(_connectionString, dataSource);
+            if (!IsConnectionOpen())
                 Thread.Sleep(1000);
 
-            if (ConnectionAvailable())
+            if (IsConnectionOpen())
             {
                 foreach (object[] item in ReadEvent(tableName, start, end, false, null))
                 {
@@ -259,20 +259,20 @@ namespace Kernel.DataBaseHelper
 
             try
             {
-                if (_dbConn != null)
+                if (_conn != null)
                 {
                     lock (connectionLock)
                     {
-                        dbcmd = _dbConn.CreateCommand();
+                        dbcmd = _conn.CreateCommand();
 
                         string sql;
                         // The "take first row" syntax differs by provider: LIMIT on PostgreSQL,
                         // rownum on Oracle, and TOP elsewhere.
-                        if (_providerName == "PostgresSQL")
+                        if (dataSource == "PostgresSQL")
                         {
                             sql = string.Format("SELECT ts FROM {0} ORDER BY ts limit 1;", tableName);
                         }
-                        else if (_providerName == "Oracle.ManagedDataAccess.Client")
+                        else if (dataSource == "Oracle.ManagedDataAccess.Client")
                         {
                             sql = string.Format("SELECT ts FROM {0} WHERE rownum = 1 ORDER BY ts", tableName);
                         }
@@ -301,7 +301,7 @@ namespace Kernel.DataBaseHelper
             }
             catch (Exception ex)
             {
-                ExceptionManager(ex);
+                Logger_HandleError(ex);
             }
             finally
             {
@@ -324,13 +324,13 @@ namespace Kernel.DataBaseHelper
         public DateTime GetFirstEventDate(string tableName)
         {
             DateTime firstEventDate = new DateTime();
-            OpenConnection(_serverLogPath, _providerName);
-            if (!ConnectionAvailable())
+            OpenConnection(_connectionString, dataSource);
+            if (!IsConnectionOpen())
             {
                 Thread.Sleep(1000);
             }
 
-            if (ConnectionAvailable())
+            if (IsConnectionOpen())
             {
                 firstEventDate = ReadFirstEventDate(tableName);
             }
@@ -346,11 +346,11 @@ namespace Kernel.DataBaseHelper
 
             try
             {
-                if (_dbConn != null)
+                if (_conn != null)
                 {
                     lock (connectionLock)
                     {
-                        dbcmd = _dbConn.CreateCommand();
+                        dbcmd = _conn.CreateCommand();
                         string top = "";
                         // On Access the row limit goes into the SELECT as TOP, because that engine
                         // has no LIMIT clause.
@@ -368,7 +368,7 @@ namespace Kernel.DataBaseHelper
                             if (start.HasValue)
                             {
                                 start = ((DateTime)start).ToUniversalTime();
-                                string startDate = GetParameterName("startDate");
+                                string startDate = GetParamNameByProvider("startDate");
 
                                 sql += (("ts >= ") + startDate);
 
@@ -387,7 +387,7 @@ namespace Kernel.DataBaseHelper
                                     sql += " and ";
                                 }
 
-                                string endDate = GetParameterName("endDate");
+                                string endDate = GetParamNameByProvider("endDate");
 
                                 sql += ("ts <= " + endDate);
 
@@ -536,7 +536,7 @@ namespace Kernel.DataBaseHelper
             }
             catch (Exception ex)
             {
-                ExceptionManager(ex);
+                Logger_HandleError(ex);
             }
             finally
             {
@@ -560,11 +560,11 @@ namespace Kernel.DataBaseHelper
         public List<AlarmHistItem> GetAlarmItems(string tableName, DateTime? start, DateTime? end)
         {
             List<AlarmHistItem> alarmList = new List<AlarmHistItem>();
-            OpenConnection(_serverLogPath, _providerName);
-            if (!ConnectionAvailable())
+            OpenConnection(_connectionString, dataSource);
+            if (!IsConnectionOpen())
                 Thread.Sleep(500);
 
-            if (ConnectionAvailable())
+            if (IsConnectionOpen())
             {
                 foreach (object[] item in ReadAlarm(tableName, start, end, true))
                 {
@@ -593,8 +593,8 @@ namespace Kernel.DataBaseHelper
                     i.Commentary = item[13].ToString();
                     alarmList.Add(i);
                 }
-                _dbConn.Close();
-                _dbConn.Dispose();
+                _conn.Close();
+                _conn.Dispose();
             }
             return alarmList;
         }
@@ -606,15 +606,15 @@ namespace Kernel.DataBaseHelper
             // shared connection at the same time.
             lock (connectionLock)
             {
-                OpenConnection(_serverLogPath, _providerName);
+                OpenConnection(_connectionString, dataSource);
                 // While the connection is still in the Connecting state, it is polled every 100
                 // ms, up to 50 times, which is at most about 5 seconds.
-                for (int i = 0; !ConnectionAvailable() && _dbConn.State == ConnectionState.Connecting && i < 50; i++)
+                for (int i = 0; !IsConnectionOpen() && _conn.State == ConnectionState.Connecting && i < 50; i++)
                 {
                     Thread.Sleep(100);
                 }
 
-                if (ConnectionAvailable())
+                if (IsConnectionOpen())
                 {
                     // Tag names are queried in batches of at most this many per statement, with
                     // smaller batches on Access. Results from all batches are appended in order.
@@ -645,8 +645,8 @@ namespace Kernel.DataBaseHelper
                             alarmList.Add(i);
                         }
                     }
-                    _dbConn.Close();
-                    _dbConn.Dispose();
+                    _conn.Close();
+                    _conn.Dispose();
                 }
             }
             return alarmList;

@@ -44,13 +44,13 @@ namespace Kernel.DataBaseHelper
             Dictionary<string, string> colNames = new Dictionary<string, string>();
 
             // Initialize a connection to the database
-            InitializeConnection(_connectionString, dataSource);
+            OpenConnection(_connectionString, dataSource);
 
             //Verifica se a conexão está aberta ou se está no período de migração. Se estiver, aguarda
-            if (!IsConnectionReady())
+            if (!IsConnectionOpen())
                 Thread.Sleep(1000);
 
-            if (IsConnectionReady())
+            if (IsConnectionOpen())
             {
                 IDbCommand command = null;
                 IDataReader reader = null;
@@ -105,7 +105,7 @@ namespace Kernel.DataBaseHelper
                 }
                 catch (Exception ex)
                 {
-                    LogException(ex);
+                    Logger_HandleError(ex);
                 }
                 finally
                 {
@@ -130,13 +130,13 @@ namespace Kernel.DataBaseHelper
             Dictionary<string, int> colNames = new Dictionary<string, int>();
 
             // Inicializa uma conexão com o banco de dados
-            InitializeConnection(_connectionString, dataSource);
+            OpenConnection(_connectionString, dataSource);
 
             // Verifica se a conexão está aberta ou se está no período de migração. Se estiver, aguarda
-            if (!IsConnectionReady())
+            if (!IsConnectionOpen())
                 Thread.Sleep(1000);
 
-            if (IsConnectionReady())
+            if (IsConnectionOpen())
             {
                 IDbCommand command = null;
                 IDataReader reader = null;
@@ -189,7 +189,7 @@ namespace Kernel.DataBaseHelper
                 }
                 catch (Exception ex)
                 {
-                    LogException(ex);
+                    Logger_HandleError(ex);
                 }
                 finally
                 {
@@ -252,13 +252,13 @@ namespace Kernel.DataBaseHelper
             var tableData = new List<List<object>>();
 
             // Inicializa uma conexão com o banco de dados
-            InitializeConnection(_connectionString, dataSource);
+            OpenConnection(_connectionString, dataSource);
 
             // Verifica se a conexão está aberta ou se está no período de migração. Se estiver, aguarda
-            if (!IsConnectionReady())
+            if (!IsConnectionOpen())
                 Thread.Sleep(1000);
 
-            if (IsConnectionReady())
+            if (IsConnectionOpen())
             {
                 IDbCommand command = null;
                 IDataReader reader = null;
@@ -310,7 +310,7 @@ namespace Kernel.DataBaseHelper
                         }
                         catch (Exception ex)
                         {
-                            LogException(ex);
+                            Logger_HandleError(ex);
                         }
                         finally
                         {
@@ -453,8 +453,8 @@ namespace Kernel.DataBaseHelper
 
         private string GetColumnNameAndFormat(DataBaseItems column)
         {
-            var columnName = GetNameForTableColumn(column.ColumnName);
-            var columnType = DataTypeStringForCreation(column.ColumnType);
+            var columnName = FormatColumnName(column.ColumnName);
+            var columnType = ResolveColumnType(column.ColumnType);
 
             return columnName + " " + columnType;
         }

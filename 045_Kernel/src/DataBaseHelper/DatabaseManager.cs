@@ -163,10 +163,10 @@ namespace Kernel.DataBaseHelper
             // All calls on one manager are serialized around the shared connection.
             lock (connectionLock)
             {
-                if (!CheckConnectionStatus())
+                if (!IsConnectionOpen())
                 {
                     OpenConnection(_connectionString, _pass);
-                    if (!CheckConnectionStatus())
+                    if (!IsConnectionOpen())
                     {
                         return false;
                     }
@@ -191,12 +191,12 @@ namespace Kernel.DataBaseHelper
             }
             lock (connectionLock)
             {
-                if (!CheckConnectionStatus())
+                if (!IsConnectionOpen())
                 {
                     if (tryConnect)
                     {
                         OpenConnection(_connectionString, _pass);
-                        if (!CheckConnectionStatus())
+                        if (!IsConnectionOpen())
                         {
                             Thread.Sleep(1000);
                         }
@@ -206,7 +206,7 @@ namespace Kernel.DataBaseHelper
                         OpenConnection(_connectionString, _pass);
                     }
 
-                    if (!CheckConnectionStatus()) { return false; }
+                    if (!IsConnectionOpen()) { return false; }
                 }
                 string tableName = prefix + tagName + (string.IsNullOrEmpty(databaseName) ? "" : ("_" + GetSuffix(databaseName)));
                 // insertTogether passes all rows to InsertItems in one call. Otherwise each row
@@ -248,11 +248,11 @@ namespace Kernel.DataBaseHelper
                 try
                 {
                     OpenConnection(_connectionString, _pass);
-                    if (!CheckConnectionStatus())
+                    if (!IsConnectionOpen())
                     {
                         Thread.Sleep(1000);
                     }
-                    if (CheckConnectionStatus())
+                    if (IsConnectionOpen())
                     {
                         // Unlike SaveItem, this always appends "_" and a suffix, taken from the
                         // stored connection key rather than from a parameter.
@@ -296,11 +296,11 @@ namespace Kernel.DataBaseHelper
                 try
                 {
                     OpenConnection(_connectionString, _pass);
-                    if (!CheckConnectionStatus())
+                    if (!IsConnectionOpen())
                     {
                         System.Threading.Thread.Sleep(1000);
                     }
-                    if (CheckConnectionStatus())
+                    if (IsConnectionOpen())
                     {
                         string tableName = prefix + name + "_" + GetSuffix(_databaseConnection);
                         // The new name keeps the old one and appends "_" plus the given suffix.
@@ -357,11 +357,11 @@ namespace Kernel.DataBaseHelper
             }
 
             OpenConnection(_connectionString, _pass);
-            if (!CheckConnectionStatus())
+            if (!IsConnectionOpen())
             {
                 System.Threading.Thread.Sleep(1000);
             }
-            if (!CheckConnectionStatus())
+            if (!IsConnectionOpen())
             {
                 return;
             }
