@@ -36,10 +36,10 @@ namespace Kernel.Tag
 
                 if (CanAddSubscriptions)
                 {
-                    // AddTagPropertyInternal is expected to insert the key into the cache when it
+                    // AddTagProperty is expected to insert the key into the cache when it
                     // returns true; the indexer below throws otherwise, and the catch turns that
                     // into null.
-                    if (!AddTagPropertyInternal(tagKey, syncSubscription))
+                    if (!AddTagProperty(tagKey, syncSubscription))
                         return null;
 
                     return tagProperties[tagKey];
@@ -65,7 +65,7 @@ namespace Kernel.Tag
             {
                 if (CanAddSubscriptions)
                 {
-                    return AddTagPropertiesInternalByIndexes(name, propertiesIndexes);
+                    return DownloadTags(name, propertiesIndexes);
                 }
             }
             catch (Exception e)
@@ -85,7 +85,7 @@ namespace Kernel.Tag
             {
                 if (CanAddSubscriptions)
                 {
-                    return AddTagsPropertiesInternalFromNames(names);
+                    return DownloadTags(names);
                 }
             }
             catch (Exception e)
@@ -105,7 +105,7 @@ namespace Kernel.Tag
             {
                 if (CanAddSubscriptions)
                 {
-                    return AddTagsPropertiesInternalFromNamesAndIndexes(names, properties);
+                    return DownloadTags(names, properties);
                 }
             }
             catch (Exception e)

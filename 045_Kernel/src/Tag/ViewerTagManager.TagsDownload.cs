@@ -202,7 +202,7 @@ namespace Kernel.Tag
                     AddTagToMap(subscribedTagMap, changedItems);
 
                     //Not wait sincronizing
-                    var thread = new Thread(doAddPropertyToSubscribe);
+                    var thread = new Thread(TagsChanged_CallBack);
                     thread.SetApartmentState(ApartmentState.MTA);
                     thread.Priority = ThreadPriority.AboveNormal;
                     thread.Name = "DoAddPropertyToSubscribe Thread";
@@ -246,7 +246,7 @@ namespace Kernel.Tag
                     AddTagToMap(subscribedTagMap, changedItems);
 
                     //Not wait sincronizing
-                    var thread = new Thread(doAddPropertyToSubscribe);
+                    var thread = new Thread(TagsChanged_CallBack);
                     thread.SetApartmentState(ApartmentState.MTA);
                     thread.Priority = ThreadPriority.AboveNormal;
                     thread.Name = "DoAddPropertyToSubscribe Thread";
@@ -279,7 +279,7 @@ namespace Kernel.Tag
                         // unchanged.
                         if (!subscribedTagMap.ContainsKey(tagKey))
                         {
-                            var tagProperty = CreateTagProperty(changedItems[i], tagKey);
+                            var tagProperty = CreateTagPropertyFromChangedItemWithType(changedItems[i], tagKey);
 
                             if (!lockTaken)
                             {

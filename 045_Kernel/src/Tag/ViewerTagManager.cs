@@ -174,7 +174,7 @@ namespace Kernel.Tag
             ((ServiceCommonTypes.Tags.TagKey)c).PropertyIndex);
         if (tagFromTag == null || string.IsNullOrEmpty(tagFromTag.Key))
           return flag;
-        tagProperty = CreateTagProperty(tagFromTag, c);
+        tagProperty = CreateTagPropertyFromChangedItemWithType(tagFromTag, c);
         Monitor.Enter(tagProperties);
         flag = true;
         try
@@ -233,12 +233,6 @@ namespace Kernel.Tag
     private static TagString secondHelper;
 
     // The names the other parts of this class give the same fields.
-    private static bool AddTagPropertyInternal(object tagKey, bool syncSubscription) => AddTagProperty(tagKey, syncSubscription);
-    private static Dictionary<int, ITagProperty> AddTagPropertiesInternalByIndexes(string name, List<byte> indexes) => DownloadTags(name, indexes);
-    private static Dictionary<ServiceCommonTypes.Tags.TagKey, ITagProperty> AddTagsPropertiesInternalFromNames(List<string> names) => DownloadTags(names);
-    private static Dictionary<ServiceCommonTypes.Tags.TagKey, ITagProperty> AddTagsPropertiesInternalFromNamesAndIndexes(List<string> names, List<byte> indexes) => DownloadTags(names, indexes);
-    private static void doAddPropertyToSubscribe(object changedItems) => TagsChanged_CallBack(changedItems);
     private static void UpdateEventProperties(string tag, string alarmType) => RemoveSubscription(tag, (object)alarmType);
-    private static ITagProperty CreateTagProperty(object item, object tagKey) => CreateTagPropertyFromChangedItemWithType(item, tagKey);
   }
 }
