@@ -33,9 +33,9 @@ namespace Kernel
 					bIsReturnValue = true;
 					kvp = m_dLinesToUpdateEvents.ElementAt(i);
 
-					// bIsReturnValue is preset to true on each pass so GetAssignmentLine can
+					// bIsReturnValue is preset to true on each pass so MatchParentheses can
 					// update it through the ref argument.
-					int idx = GetAssignmentLine(lines, kvp.Key, ref bIsReturnValue);
+					int idx = MatchParentheses(lines, kvp.Key, ref bIsReturnValue);
 					if (idx == kvp.Key && kvp.Value.Key == bIsReturnValue)
 					{
 						i++;

@@ -15,10 +15,6 @@ namespace Kernel.Logic
         private bool _isServiceLogic;
         private bool _disposed;
 
-        private Dictionary<string, string> m_tagEnumeratorContext => _nameMap;
-        private ScreenTagExprCallHandler m_screenTagParser => ScreenTagExprCallEvent;
-        private ParseLineHandler m_lineFinalizer => _parseLineHandler;
 
-        private int GetAssignmentLine(string[] code, int index, ref bool matched) => MatchParentheses(code, index, ref matched);
     }
 }

@@ -22,7 +22,7 @@ namespace Kernel.Logic
                 expr = ParsePHIFunctionLibraryLine(expr);
             }
 
-            VectorTagEnumerator tagEnumerator = new VectorTagEnumerator(expr, m_tagEnumeratorContext);
+            VectorTagEnumerator tagEnumerator = new VectorTagEnumerator(expr, _nameMap);
             tagEnumerator.AllowTagInIndex = true;
             // Running difference between replacement and original lengths, so later tag positions,
             // taken from the unmodified text, still land correctly in the edited expr.
@@ -236,9 +236,9 @@ namespace Kernel.Logic
             }
 
             ScreenTagEnumerator[] screenTags;
-            if (!string.IsNullOrEmpty(expr) && m_screenTagParser != null)
+            if (!string.IsNullOrEmpty(expr) && ScreenTagExprCallEvent != null)
             {
-                screenTags = m_screenTagParser.Invoke(expr);
+                screenTags = ScreenTagExprCallEvent.Invoke(expr);
             }
             else
             {
@@ -321,9 +321,9 @@ namespace Kernel.Logic
 
             // An optional finalizer makes the last rewrite, after all tag and screen
             // substitutions.
-            if (m_lineFinalizer != null)
+            if (_parseLineHandler != null)
             {
-                expr = m_lineFinalizer.Invoke(expr);
+                expr = _parseLineHandler.Invoke(expr);
             }
 
             return expr;
