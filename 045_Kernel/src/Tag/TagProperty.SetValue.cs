@@ -22,24 +22,24 @@ namespace Kernel.Tag
         return;
       lock (this)
       {
-        if (tagValue != null && value != null && tagValue.GetType() == value.GetType())
+        if (this.value != null && value != null && this.value.GetType() == value.GetType())
         {
           try
           {
             if (ViewerTagManager.IsRunning)
             {
-              if (changeSource is TagKey)
+              if (this.tag is TagKey)
               {
-                if (propertyId != 0)
+                if (this.propIndex != 0)
                 {
                   // Property 114 is never changed through this path while the viewer is running
                   // with a TagKey source.
-                  if (propertyId == 114)
+                  if (this.propIndex == 114)
                     return;
                 }
-                else if (tagType == EnumTagType.Integer || tagType == EnumTagType.Float)
+                else if (this.type == EnumTagType.Integer || this.type == EnumTagType.Float)
                 {
-                  var sourceName = ((TagKey) changeSource).Name;
+                  var sourceName = ((TagKey) this.tag).Name;
                   var statusTag = ViewerTagManager.GetTagProperty(new TagKey(sourceName, 4), false);
                   if (statusTag != null)
                   {
@@ -49,7 +49,7 @@ namespace Kernel.Tag
                       var maxTag = ViewerTagManager.GetTagProperty(new TagKey(sourceName, 10), false);
                       if (maxTag != null)
                       {
-                        if (tagType == EnumTagType.Integer)
+                        if (this.type == EnumTagType.Integer)
                         {
                           if ((int) value < minTag.ValueInt)
                           {
@@ -93,25 +93,25 @@ namespace Kernel.Tag
             }
             else
             {
-              // The valueChanging veto runs here only when the viewer is not running and
-              // canValidate allows it (a null canValidate counts as allowed).
-              var validate = canValidate == null || canValidate();
-              if (validate && valueChanging != null && !valueChanging(this, propertyId, value))
+              // The propertyChanted veto runs here only when the viewer is not running and
+              // canChangeHandler allows it (a null canChangeHandler counts as allowed).
+              var validate = canChangeHandler == null || canChangeHandler();
+              if (validate && propertyChanted != null && !propertyChanted(this, this.propIndex, value))
                 return;
             }
             // An equal value changes nothing, but clears isPending.
-            if (tagValue.Equals(value))
+            if (this.value.Equals(value))
             {
               isPending = false;
               return;
             }
-            tagValue = value;
+            this.value = value;
             if (eraseClientId)
-              clientId = null;
+              fromViwerId = null;
             // With the viewer running, a change on property 121 whose new integer value is 0 skips
             // SendEvents, but ValueChanged, saving, dependents and the redundant partner are still
             // updated.
-            var sendEvents = !(ViewerTagManager.IsRunning && propertyId == 121 && this.ValueInt == 0);
+            var sendEvents = !(ViewerTagManager.IsRunning && this.propIndex == 121 && this.ValueInt == 0);
             if (sendEvents)
               this.SendEvents();
             this.RaiseValueChanged();
@@ -132,7 +132,7 @@ namespace Kernel.Tag
         object valueRoundOff = null;
         try
         {
-          switch (tagType)
+          switch (this.type)
           {
             case EnumTagType.Integer:
               valueRoundOff = ParserHelper.ConvertToInt(value.ToString());
@@ -210,52 +210,52 @@ namespace Kernel.Tag
           switch (Type)
           {
             case EnumTagType.Integer:
-              // An integer overflow is offered to valueChanging as a double so the handler can
+              // An integer overflow is offered to propertyChanted as a double so the handler can
               // veto it. If the handler throws, the current integer is used instead.
-              if (ex is OverflowException && valueChanging != null)
+              if (ex is OverflowException && propertyChanted != null)
               {
                 try
                 {
-                  if (!valueChanging(this, propertyId, Convert.ToDouble(value)))
+                  if (!propertyChanted(this, this.propIndex, Convert.ToDouble(value)))
                     return;
                 }
                 catch
                 {
-                  valueRoundOff = Convert.ToInt32(intValue);
+                  valueRoundOff = Convert.ToInt32(valInt);
                 }
               }
               else
-                valueRoundOff = Convert.ToInt32(intValue);
+                valueRoundOff = Convert.ToInt32(valInt);
               break;
             case EnumTagType.String:
-              valueRoundOff = stringValue;
+              valueRoundOff = valString;
               break;
             case EnumTagType.Float:
-              valueRoundOff = Convert.ToDouble(realValue);
+              valueRoundOff = Convert.ToDouble(valReal);
               break;
             case EnumTagType.Boolean:
-              valueRoundOff = Convert.ToBoolean(boolValue);
+              valueRoundOff = Convert.ToBoolean(valBool);
               break;
             case EnumTagType.DateTime:
-              valueRoundOff = dateValue;
+              valueRoundOff = valDatetime;
               break;
           }
         }
         if (valueRoundOff == null)
           return;
-        // Unlike the same-type path, converted values are always offered to valueChanging, whether
+        // Unlike the same-type path, converted values are always offered to propertyChanted, whether
         // or not the viewer is running.
-        if (valueChanging != null && !valueChanging(this, propertyId, valueRoundOff))
+        if (propertyChanted != null && !propertyChanted(this, this.propIndex, valueRoundOff))
           return;
-        if (tagValue != null && tagValue.Equals(valueRoundOff))
+        if (this.value != null && this.value.Equals(valueRoundOff))
         {
           isPending = false;
           return;
         }
-        var tagKey = changeSource as TagKey;
+        var tagKey = this.tag as TagKey;
         // This check runs even when the viewer is not running, unlike the one above, and applies
         // the same 9/10 exemptions.
-        if (tagKey != null && (tagType == EnumTagType.Integer || tagType == EnumTagType.Float))
+        if (tagKey != null && (this.type == EnumTagType.Integer || this.type == EnumTagType.Float))
         {
           var name1 = tagKey.Name;
           var tagProperty4 = ViewerTagManager.GetTagProperty(new TagKey(name1, 4), false);
@@ -267,7 +267,7 @@ namespace Kernel.Tag
               var tagProperty2 = ViewerTagManager.GetTagProperty(new TagKey(name1, 10), false);
               if (tagProperty2 != null)
               {
-                if (tagType == EnumTagType.Integer)
+                if (this.type == EnumTagType.Integer)
                 {
                   if ((int) valueRoundOff < tagProperty1.ValueInt)
                   {
@@ -303,9 +303,9 @@ namespace Kernel.Tag
         // The order is: store, send events, raise ValueChanged, save, update dependents, then
         // forward to the partner. sendToRedundant = false allows applying a value that came from
         // the partner without sending it back.
-        tagValue = valueRoundOff;
+        this.value = valueRoundOff;
         if (eraseClientId)
-          clientId = null;
+          fromViwerId = null;
         this.SendEvents();
         this.RaiseValueChanged();
         this.SaveManager(ConfigSuite.RuntimeConfiguration.Program.IsRuntime);

@@ -58,11 +58,11 @@ namespace Kernel.Tag
             }
         }
 
-        public void SetValueFromClient(object value, string clientId)
+        public void SetValueFromClient(object value, string fromViwerId)
         {
             // The client id is stored before SetValue so that the store already knows which client
             // wrote the value.
-            _NeedsSyncFromClientId = clientId;
+            fromViwerId = fromViwerId;
             SetValue(value, false, true);
         }
 
@@ -80,11 +80,11 @@ namespace Kernel.Tag
             {
                 // Float tags always go through ValueReal, so the separator normalisation applies
                 // to every read of Value for that type.
-                if (_Type == EnumTagType.Float)
+                if (this.type == EnumTagType.Float)
                 {
                     return this.ValueReal;
                 }
-                return _Value;
+                return this.value;
             }
         }
 
@@ -126,11 +126,11 @@ namespace Kernel.Tag
                     {
                         // Boolean tags convert directly, so true gives 1.0 and false gives 0.0
                         // without going through the string path.
-                        result = Convert.ToDouble(_Value);
+                        result = Convert.ToDouble(this.value);
                     }
                     else
                     {
-                        string str = _Value.ToString();
+                        string str = this.value.ToString();
                         
                         // Swap the separator toward the current culture's decimal separator before
                         // parsing, so "3,5" and "3.5" both give 3.5 under either culture. A
@@ -158,7 +158,7 @@ namespace Kernel.Tag
                 }
                 catch
                 {
-                    // Any failure, including a null _Value, yields 0.0 instead of throwing, so
+                    // Any failure, including a null this.value, yields 0.0 instead of throwing, so
                     // callers cannot tell a failed conversion from a real zero.
                     result = 0.0;
                 }
@@ -248,14 +248,14 @@ namespace Kernel.Tag
         /// </summary>
         public byte Index
         {
-            get { return _Index; }
-            set { _Index = value; }
+            get { return this.propIndex; }
+            set { this.propIndex = value; }
         }
 
         public object Tag
         {
-            get { return _Tag; }
-            set { _Tag = value; }
+            get { return this.tag; }
+            set { this.tag = value; }
         }
 
         // The handlers are kept in the fields that SetValue calls.

@@ -37,24 +37,6 @@ namespace Kernel.Tag
         bool _NeedsSyncWithRedundantPartner;
 
         // The names the other parts of this class give the same fields.
-        object _Value { get => value; set => this.value = value; }
-        object tagValue { get => value; set => this.value = value; }
-        EnumTagType _Type { get => type; set => type = value; }
-        EnumTagType tagType { get => type; set => type = value; }
-        byte _Index { get => propIndex; set => propIndex = value; }
-        byte propertyId { get => propIndex; set => propIndex = value; }
-        PropertyChangingHandler valueChanging { get => propertyChanted; set => propertyChanted = value; }
-        CanChangingHandler canValidate { get => canChangeHandler; set => canChangeHandler = value; }
-        object _Tag { get => tag; set => tag = value; }
-        object changeSource { get => tag; set => tag = value; }
-        string clientId { get => fromViwerId; set => fromViwerId = value; }
-        string _NeedsSyncFromClientId { get => fromViwerId; set => fromViwerId = value; }
-        int? intValue => valInt;
-        double? realValue => valReal;
-        bool? boolValue => valBool;
-        string stringValue => valString;
-        DateTime? dateValue => valDatetime;
-
         T? getValue<T> () where T : struct
         {
             if (value == null || !(value is T))
