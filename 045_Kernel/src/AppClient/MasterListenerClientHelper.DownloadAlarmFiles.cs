@@ -62,7 +62,7 @@ namespace Kernel.AppClient
                         var itemsDic = ProtobufConverter.ConvertToDicAlarmItems(item.Items);
                         // Copying the event to a local keeps a listener that unsubscribes mid-loop
                         // from causing a null call.
-                        var handler = OnProcessAlarmItemRedundancy;
+                        var handler = OnProcessAlarmItemRedundancyEvent;
                         if (handler != null)
                         {
                             handler(itemsDic);

@@ -35,7 +35,7 @@ namespace Kernel.AppClient
                             var events = ProtobufConverter.ConvertToListEventItems(reply.Items.ToList());
                             // Each reply batch is converted and raised as it arrives, so
                             // subscribers see partial results in order.
-                            OnProcessEventItemRedundancy?.Invoke(events);
+                            OnProcessEventItemRedundancyEvent?.Invoke(events);
                         }
                     }
                     catch

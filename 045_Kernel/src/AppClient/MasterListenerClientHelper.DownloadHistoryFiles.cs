@@ -45,7 +45,7 @@ namespace Kernel.AppClient
                     {
                         // Copying the event to a local first keeps an unsubscribe between the null
                         // check and the call from causing a null invocation.
-                        OnProcessHistItemRedundancyHandler handler = OnHistFileRedundancyItemsReceived;
+                        OnProcessHistItemRedundancyHandler handler = onProcessHistItemRedundancy;
                         if (handler != null)
                         {
                             // Listener exceptions are swallowed here, so a failing subscriber
@@ -88,7 +88,7 @@ namespace Kernel.AppClient
                     }
 
                     //now send items to subscribed listeners
-                    OnProcessHistItemRedundancyHandler handler = OnHistFileRedundancyItemsReceived;
+                    OnProcessHistItemRedundancyHandler handler = onProcessHistItemRedundancy;
                     if (handler != null)
                     {
                         // With no guard here, a listener exception leaves the loop and clears the

@@ -43,7 +43,7 @@ namespace Kernel.AppClient
                             // Sections the converter maps to null are skipped, so subscribers only
                             // receive non-empty results.
                             if (dicSection != null)
-                                OnProcessHistItem?.Invoke(dicSection);
+                                onProcessHistItemRedundancy?.Invoke(dicSection);
                         }
                     }
                     catch

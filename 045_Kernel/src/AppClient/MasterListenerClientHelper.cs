@@ -293,11 +293,6 @@ namespace Kernel.AppClient
         private static OnProcessAlarmItemRedundancyHandler onProcessAlarmItemRedundancy;
         private static OnProcessEventItemRedundancyHandler onProcessEventItemRedundancy;
 
-        // The names the other parts of this class give the same handlers and the same stub.
-        private static OnProcessHistItemRedundancyHandler OnHistFileRedundancyItemsReceived => onProcessHistItemRedundancy;
-        private static OnProcessHistItemRedundancyHandler OnProcessHistItem => onProcessHistItemRedundancy;
-        private static OnProcessAlarmItemRedundancyHandler OnProcessAlarmItemRedundancy => OnProcessAlarmItemRedundancyEvent;
-        private static OnProcessEventItemRedundancyHandler OnProcessEventItemRedundancy => OnProcessEventItemRedundancyEvent;
         #endregion
     }
 }

@@ -28,7 +28,6 @@ namespace Kernel.Clients
     /// </summary>
     static private string[] emptyResult = { };
 
-    private Tags.TagsClient tagsClient { get => tagsServer; set => tagsServer = value; }
     private readonly string mutexName = nameof(TagsClientEngine);
 
     public string[] GetChartValuesName(string tagName, int chartType, string serieName)
@@ -45,7 +44,7 @@ namespace Kernel.Clients
         {
           // The deadline is one minute from now in UTC; a timeout throws and is logged as a
           // warning.
-          output = tagsClient.GetChartValuesName(new GetChartValuesNameRequest()
+          output = tagsServer.GetChartValuesName(new GetChartValuesNameRequest()
           {
             TagName = tagName,
             ChartType = chartType,
@@ -76,7 +75,7 @@ namespace Kernel.Clients
 
         // If the server reports the vector was not initialized, nothing is read and the empty
         // result is returned.
-        if (!tagsClient.InitGetChartValuesNameVector(new InitGetChartValuesNameVectorRequest { TagNames = { tagNames }, ChartType = chartType, SerieName = serieName }, null, DateTime.UtcNow.AddMilliseconds(60000), CancellationToken.None).HasInitialized)
+        if (!tagsServer.InitGetChartValuesNameVector(new InitGetChartValuesNameVectorRequest { TagNames = { tagNames }, ChartType = chartType, SerieName = serieName }, null, DateTime.UtcNow.AddMilliseconds(60000), CancellationToken.None).HasInitialized)
           return emptyResult;
 
         MemoryStream ms = null;
@@ -85,7 +84,7 @@ namespace Kernel.Clients
           ms = new MemoryStream();
 
           byte[] buffer = null;
-          var reply = tagsClient.ReadChartValuesNameVector(new ReadChartValuesNameVectorRequest(), null, DateTime.UtcNow.AddMilliseconds(60000), CancellationToken.None);
+          var reply = tagsServer.ReadChartValuesNameVector(new ReadChartValuesNameVectorRequest(), null, DateTime.UtcNow.AddMilliseconds(60000), CancellationToken.None);
 
           if (reply.FileBytes != null)
           {
@@ -109,7 +108,7 @@ namespace Kernel.Clients
             bufferSize |= buffer[1];
             ms.Write(buffer, 2, bufferSize);
 
-            reply = tagsClient.ReadChartValuesNameVector(new ReadChartValuesNameVectorRequest(), null, DateTime.UtcNow.AddMilliseconds(60000), CancellationToken.None);
+            reply = tagsServer.ReadChartValuesNameVector(new ReadChartValuesNameVectorRequest(), null, DateTime.UtcNow.AddMilliseconds(60000), CancellationToken.None);
             if (reply.FileBytes != null)
             {
               buffer = reply.FileBytes.ToByteArray();
@@ -138,7 +137,7 @@ namespace Kernel.Clients
         {
           // Finalize runs even after a read or deserialize failure, so the server ends the vector
           // transfer before the mutex is released.
-          tagsClient.FinalizeGetChartValuesNameVector(new FinalizeGetChartValuesNameVectorRequest(), null, DateTime.UtcNow.AddMilliseconds(60000), CancellationToken.None);
+          tagsServer.FinalizeGetChartValuesNameVector(new FinalizeGetChartValuesNameVectorRequest(), null, DateTime.UtcNow.AddMilliseconds(60000), CancellationToken.None);
           if (ms != null)
           {
             ms.Close();
@@ -175,7 +174,7 @@ namespace Kernel.Clients
         }
         else
         {
-          output = tagsClient.RetrieveAllManagersNames(new RetrieveAllManagersNamesRequest(), null, DateTime.UtcNow.AddMilliseconds(60000), CancellationToken.None).Managers.ToArray();
+          output = tagsServer.RetrieveAllManagersNames(new RetrieveAllManagersNamesRequest(), null, DateTime.UtcNow.AddMilliseconds(60000), CancellationToken.None).Managers.ToArray();
         }
         #endregion
       }
