@@ -43,20 +43,20 @@ namespace Kernel.DataBaseHelper
 
 	  try
 	  {
-		OpenConnection(this.connectionString, this.providerName);
+		OpenConnection(this._connectionString, this.dataSource);
 		// The one-second wait happens once. If the connection is still down after it, nothing is
 		// inserted and -1 is returned without logging.
 		if (!IsConnectionOpen())
 		{
 		  Thread.Sleep(1000);
 		}
-		if (IsConnectionOpen() && this.connection != null)
+		if (IsConnectionOpen() && this._conn != null)
 		{
 		  lock (connectionLock)
 		  {
 			while (true)
 			{
-			  IDbCommand cmd = this.connection.CreateCommand();
+			  IDbCommand cmd = this._conn.CreateCommand();
 			  IDbDataParameter parameter = cmd.CreateParameter();
 			  parameter.ParameterName = GetParamPlaceHolderByProvider() + "goalId";
 			  parameter.Value = goalId;
@@ -78,7 +78,7 @@ namespace Kernel.DataBaseHelper
 			  // Every engine gets a Boolean for isSuccessful except Oracle, which gets an Int32
 			  // set to 1 or 0 (see the value below).
 			  DbType dbType = DbType.Boolean;
-			  if (this.providerName == "Oracle.ManagedDataAccess.Client")
+			  if (this.dataSource == "Oracle.ManagedDataAccess.Client")
 			  {
 				dbType = DbType.Int32;
 				returningToken += " INTO :insertedId";
@@ -87,7 +87,7 @@ namespace Kernel.DataBaseHelper
 			  {
 				// SQL Server takes OUTPUT INSERTED.ID before VALUES instead of a trailing
 				// RETURNING clause, so the new id comes back as a scalar.
-				if (this.providerName == "System.Data.SqlClient")
+				if (this.dataSource == "System.Data.SqlClient")
 				{
 				  returningToken = "";
 				  idFieldToken = "OUTPUT INSERTED.ID";
@@ -96,7 +96,7 @@ namespace Kernel.DataBaseHelper
 				{
 				  // MySQL and the ODBC MySQL and SQLite connections get no id clause, so the
 				  // insert itself yields only a row count.
-				  if (this.providerName == "MySQL" || IsOdbcMySql() || IsOdbcSqlLite())
+				  if (this.dataSource == "MySQL" || IsOdbcMySql() || IsOdbcSqlLite())
 				  {
 					returningToken = "";
 				  }
@@ -121,7 +121,7 @@ namespace Kernel.DataBaseHelper
 			  cmd.CommandText = queryText;
 
 			  // A null or non-integer scalar from SQL Server becomes -1 rather than a row count.
-			  if (this.providerName == "System.Data.SqlClient")
+			  if (this.dataSource == "System.Data.SqlClient")
 			  {
 				object result = cmd.ExecuteScalar();
 
@@ -144,7 +144,7 @@ namespace Kernel.DataBaseHelper
 
 			  // For PostgreSQL the row count is replaced by the id from the output parameter, but
 			  // only after a non-negative count. If the parse fails, TryParse leaves 0.
-			  if (this.providerName == "PostgresSQL" && parameterId.Value != null)
+			  if (this.dataSource == "PostgresSQL" && parameterId.Value != null)
 			  {
 				if (rowsAffected >= 0)
 				{
@@ -157,7 +157,7 @@ namespace Kernel.DataBaseHelper
 			  if (IsOdbcSqlLite())
 			  {
 				cmd.Dispose();
-				cmd = this.connection.CreateCommand();
+				cmd = this._conn.CreateCommand();
 				cmd.CommandText = "SELECT LAST_INSERT_ROWID()";
 				object lastId = cmd.ExecuteScalar();
 				if (lastId == null || !int.TryParse(lastId.ToString(), out rowsAffected))
@@ -203,18 +203,18 @@ namespace Kernel.DataBaseHelper
 
 	  try
 	  {
-		OpenConnection(this.connectionString, this.providerName);
+		OpenConnection(this._connectionString, this.dataSource);
 		if (!IsConnectionOpen())
 		{
 		  Thread.Sleep(1000);
 		}
-		if (IsConnectionOpen() && this.connection != null)
+		if (IsConnectionOpen() && this._conn != null)
 		{
 		  lock (connectionLock)
 		  {
 			while (true)
 			{
-			  IDbCommand cmd = this.connection.CreateCommand();
+			  IDbCommand cmd = this._conn.CreateCommand();
 			  IDbDataParameter parameter = cmd.CreateParameter();
 
 			  // historyId is expected to be the id returned by InsertGoalHistories for the parent

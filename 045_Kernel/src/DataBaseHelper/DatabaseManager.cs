@@ -31,6 +31,8 @@ namespace Kernel.DataBaseHelper
         private bool _callCloseEvents;
         private int _lifeTimeCounter;
         private string _connectionString;
+        // The provider is the data source the project's connection names (PostgresSQL, MySQL,
+        // System.Data.Odbc, ...; MicrosoftAccess goes through OLE DB).
         public string dataSource;
         private string _pass;
         private string _catalogName;

@@ -9,7 +9,7 @@ using static GrpcProto.Protos.Tags;
 namespace Kernel.Clients
 {
     /// <summary>
-    /// The names the other parts of this class give its fields and helpers.
+    /// The online flag of the tag stream and small helpers for server calls.
     /// </summary>
     public partial class TagsClientEngine
     {

@@ -8,7 +8,7 @@ using Kernel.Messages;
 namespace Kernel.DataBaseHelper
 {
     /// <summary>
-    /// The names the other parts of this class give its fields and helpers.
+    /// The last connection error and the worker that opens a connection.
     /// </summary>
     public partial class DatabaseManager
     {
@@ -17,16 +17,6 @@ namespace Kernel.DataBaseHelper
         /// </summary>
         private string _connectionError;
 
-        private IDbConnection connection { get => _conn; set => _conn = value; }
-        private string connectionString => _connectionString;
-        // The provider is the data source the project's connection names (PostgresSQL, MySQL,
-        // System.Data.Odbc, ...; MicrosoftAccess goes through OLE DB).
-        private string providerName => dataSource;
-
-
-
-
-    
         /// <summary>
         /// State of one OpenConnection attempt, run on the connect worker thread so that a slow
         /// server cannot block the caller for more than the join time.

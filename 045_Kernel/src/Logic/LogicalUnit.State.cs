@@ -6,7 +6,7 @@ using Kernel.Engine;
 namespace Kernel.Logic
 {
     /// <summary>
-    /// The names the other parts of this class give its fields and helpers.
+    /// The error, line, service and disposed state of the unit.
     /// </summary>
     public partial class LogicalUnit
     {
