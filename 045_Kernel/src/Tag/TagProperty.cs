@@ -36,7 +36,6 @@ namespace Kernel.Tag
         bool _IgnoreEventFromClient;
         bool _NeedsSyncWithRedundantPartner;
 
-        // The names the other parts of this class give the same fields.
         T? getValue<T> () where T : struct
         {
             if (value == null || !(value is T))

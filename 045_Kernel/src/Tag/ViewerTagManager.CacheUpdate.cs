@@ -224,7 +224,7 @@ namespace Kernel.Tag
             tagsClient.EnableLoLo(tag, limit, message, priority);
             // Only the overloads with a message and priority refresh the event properties. The
             // limit-only overloads leave them unchanged.
-            UpdateEventProperties(tag, "LoLo");
+            RemoveSubscription(tag, "LoLo");
         }
 
         public static void DisableLoLo(string tag)
@@ -249,7 +249,7 @@ namespace Kernel.Tag
                 return;
 
             tagsClient.EnableLo(tag, limit, message, priority);
-            UpdateEventProperties(tag, "Lo");
+            RemoveSubscription(tag, "Lo");
         }
 
         public static void DisableLo(string tag)

@@ -231,8 +231,5 @@ namespace Kernel.Tag
     private static TagFloat floatTag;
     private static TagInteger firstHelper;
     private static TagString secondHelper;
-
-    // The names the other parts of this class give the same fields.
-    private static void UpdateEventProperties(string tag, string alarmType) => RemoveSubscription(tag, (object)alarmType);
   }
 }
