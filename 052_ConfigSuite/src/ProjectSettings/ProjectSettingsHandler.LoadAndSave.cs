@@ -13,39 +13,40 @@ namespace ConfigSuite.ProjectSettings
   public abstract partial class ProjectSettingsHandler
   {
     /// <summary>
-    /// Rewrites the first element named c in o into two sibling elements, cHeight holding its first
-    /// child's value and cWidth holding its last child's value. Returns true only when both values
-    /// are non-empty; otherwise o is left untouched.
+    /// Rewrites the first element named elementName in xml into two sibling elements,
+    /// elementNameHeight holding its first child's value and elementNameWidth holding its last
+    /// child's value. Returns true only when both values are non-empty; otherwise xml is left
+    /// untouched.
     /// </summary>
-    private static bool AddWidth(object c, ref string o)
+    private static bool AddWidth(object elementName, ref string xml)
     {
-      int num1 = o.IndexOf("<" + (string) c + " xmlns");
-      if (num1 < 0)
+      int elementStart = xml.IndexOf("<" + (string) elementName + " xmlns");
+      if (elementStart < 0)
         return false;
       try
       {
         // If the closing tag is missing, IndexOf gives -1 plus the tag length, so this check
         // cannot catch it; Substring or Parse then throws and the catch returns false.
-        int startIndex = o.IndexOf("</" + (string) c + ">") + ("</" + (string) c + ">").Length;
+        int startIndex = xml.IndexOf("</" + (string) elementName + ">") + ("</" + (string) elementName + ">").Length;
         if (startIndex < 0)
           return false;
-        string str2 = o.Substring(0, num1);
-        string empty1 = o.Substring(startIndex);
-        XElement xelement3 = XElement.Parse(o.Substring(num1, startIndex - num1));
-        string empty2 = "";
-        string empty3 = "";
-        if (xelement3.FirstNode is XElement firstNode1)
-          empty2 = firstNode1.Value;
-        if (xelement3.LastNode is XElement firstNode2)
-          empty3 = firstNode2.Value;
-        if (!string.IsNullOrEmpty(empty2))
+        string textBefore = xml.Substring(0, elementStart);
+        string textAfter = xml.Substring(startIndex);
+        XElement element = XElement.Parse(xml.Substring(elementStart, startIndex - elementStart));
+        string heightValue = "";
+        string widthValue = "";
+        if (element.FirstNode is XElement firstChild)
+          heightValue = firstChild.Value;
+        if (element.LastNode is XElement lastChild)
+          widthValue = lastChild.Value;
+        if (!string.IsNullOrEmpty(heightValue))
         {
-          if (!string.IsNullOrEmpty(empty3))
+          if (!string.IsNullOrEmpty(widthValue))
           {
             // The xmlns attribute of the original element is dropped here, so the new elements
             // take the namespace of their context.
-            string source = str2 + "<" + (string) c + "Height>" + empty2 + "</" + (string) c + "Height><" + (string) c + "Width>" + empty3 + "</" + (string) c + "Width>" + empty1;
-            o = source;
+            string source = textBefore + "<" + (string) elementName + "Height>" + heightValue + "</" + (string) elementName + "Height><" + (string) elementName + "Width>" + widthValue + "</" + (string) elementName + "Width>" + textAfter;
+            xml = source;
             return true;
           }
         }
