@@ -299,9 +299,9 @@ namespace Kernel.Tag
                 {
                     if (_limitAlarmHi != null)
                     {
-                        // The tag-level Dispose(alarm) runs before the alarm's own Dispose. The
+                        // RemoveAlarmProperties(alarm) runs before the alarm's own Dispose. The
                         // field is then set to null so the getter reads false.
-                        Dispose(_limitAlarmHi);
+                        RemoveAlarmProperties(_limitAlarmHi);
                         _limitAlarmHi.Dispose();
                         // Setting the field to null keeps the getter returning false and lets a
                         // later true build a fresh alarm.
@@ -333,9 +333,9 @@ namespace Kernel.Tag
                 {
                     if (_limitAlarmHiHi != null)
                     {
-                        // Release order is tag-level Dispose, then the alarm's Dispose, then
+                        // Release order is RemoveAlarmProperties, then the alarm's Dispose, then
                         // clearing the field.
-                        Dispose(_limitAlarmHiHi);
+                        RemoveAlarmProperties(_limitAlarmHiHi);
                         _limitAlarmHiHi.Dispose();
                         _limitAlarmHiHi = null;
                     }
@@ -364,9 +364,9 @@ namespace Kernel.Tag
                 {
                     if (_limitAlarmLo != null)
                     {
-                        // Release order is tag-level Dispose, then the alarm's Dispose, then
+                        // Release order is RemoveAlarmProperties, then the alarm's Dispose, then
                         // clearing the field.
-                        Dispose(_limitAlarmLo);
+                        RemoveAlarmProperties(_limitAlarmLo);
                         _limitAlarmLo.Dispose();
                         _limitAlarmLo = null;
                     }
@@ -395,9 +395,9 @@ namespace Kernel.Tag
                 {
                     if (_limitAlarmLoLo != null)
                     {
-                        // Release order is tag-level Dispose, then the alarm's Dispose, then
+                        // Release order is RemoveAlarmProperties, then the alarm's Dispose, then
                         // clearing the field.
-                        Dispose(_limitAlarmLoLo);
+                        RemoveAlarmProperties(_limitAlarmLoLo);
                         _limitAlarmLoLo.Dispose();
                         _limitAlarmLoLo = null;
                     }
@@ -424,9 +424,9 @@ namespace Kernel.Tag
                     InitOptional(_deviationAlarm);
                 } else {
                     if (_deviationAlarm != null) {
-                        // Release order is tag-level Dispose, then the alarm's Dispose, then
+                        // Release order is RemoveAlarmProperties, then the alarm's Dispose, then
                         // clearing the field.
-                        Dispose(_deviationAlarm);
+                        RemoveAlarmProperties(_deviationAlarm);
                         _deviationAlarm.Dispose();
                         _deviationAlarm = null;
                     }
@@ -459,9 +459,9 @@ namespace Kernel.Tag
                 {
                     if (_freezeAlarm != null)
                     {
-                        // Release order is tag-level Dispose, then the alarm's Dispose, then
+                        // Release order is RemoveAlarmProperties, then the alarm's Dispose, then
                         // clearing the field.
-                        Dispose(_freezeAlarm);
+                        RemoveAlarmProperties(_freezeAlarm);
                         _freezeAlarm.Dispose();
                         _freezeAlarm = null;
                     }
@@ -492,9 +492,9 @@ namespace Kernel.Tag
                 {
                     if (_watchDogAlarm != null)
                     {
-                        // Release order is tag-level Dispose, then the alarm's Dispose, then
+                        // Release order is RemoveAlarmProperties, then the alarm's Dispose, then
                         // clearing the field.
-                        Dispose(_watchDogAlarm);
+                        RemoveAlarmProperties(_watchDogAlarm);
                         _watchDogAlarm.Dispose();
                         _watchDogAlarm = null;
                     }
@@ -522,9 +522,9 @@ namespace Kernel.Tag
                 }
                 else {
                     if (_enumerationAlarm != null) {
-                        // Release order is tag-level Dispose, then the alarm's Dispose, then
+                        // Release order is RemoveAlarmProperties, then the alarm's Dispose, then
                         // clearing the field.
-                        Dispose(_enumerationAlarm);
+                        RemoveAlarmProperties(_enumerationAlarm);
                         _enumerationAlarm.Dispose();
                         _enumerationAlarm = null;
                     }

@@ -56,7 +56,6 @@ namespace Kernel.Tag
 
         // The names the other parts of this class give the same fields.
         private TagProperty _alarmActive { get => (TagProperty)_tagProperty; set => _tagProperty = value; }
-        private void Dispose(IAlarm alarm) => RemoveAlarmProperties(alarm);
 
         #endregion Other names of the fields
 
