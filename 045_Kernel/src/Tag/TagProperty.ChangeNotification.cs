@@ -168,12 +168,7 @@ namespace Kernel.Tag
         }
 
         /// <summary>
-        /// After a change of value: the tag's quality, timestamp, alarms and retentive copy.
-        /// </summary>
-        private void RaiseValueChanged() => UpdateValueTag();
-
-        /// <summary>
-        /// Nothing besides the tag's alarms and retentive copy (refreshed by RaiseValueChanged)
+        /// Nothing besides the tag's alarms and retentive copy (refreshed by UpdateValueTag)
         /// depends on a property's value.
         /// </summary>
         private void UpdateDependents()
@@ -184,12 +179,6 @@ namespace Kernel.Tag
         /// Marks the new value for the redundant partner; NeedsSync is cleared once it is sent.
         /// </summary>
         private void SendToRedundant() => _NeedsSyncWithRedundantPartner = true;
-
-        /// <summary>
-        /// A value from communication signals its subscribers even when it equals the stored one,
-        /// so that its quality update reaches them.
-        /// </summary>
-        private void EventHandler() => SendEvents();
 
         /// <summary>
         /// 保持值更新

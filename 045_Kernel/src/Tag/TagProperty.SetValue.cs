@@ -114,7 +114,7 @@ namespace Kernel.Tag
             var sendEvents = !(ViewerTagManager.IsRunning && this.propIndex == 121 && this.ValueInt == 0);
             if (sendEvents)
               this.SendEvents();
-            this.RaiseValueChanged();
+            this.UpdateValueTag();
             this.SaveManager(ConfigSuite.RuntimeConfiguration.Program.IsRuntime);
             this.UpdateDependents();
             if (sendToRedundant)
@@ -307,7 +307,7 @@ namespace Kernel.Tag
         if (eraseClientId)
           fromViwerId = null;
         this.SendEvents();
-        this.RaiseValueChanged();
+        this.UpdateValueTag();
         this.SaveManager(ConfigSuite.RuntimeConfiguration.Program.IsRuntime);
         this.UpdateDependents();
         if (sendToRedundant)

@@ -43,17 +43,19 @@ namespace Kernel.Tag
             set
             {
                 // The quality flag is raised only for the length of this setter, so handlers that
-                // run during EventHandler() see it set; it is reset on both exit paths.
+                // run during SendEvents() see it set; it is reset on both exit paths.
                 _UpdateQuality = true;
                 SetValue(value, true, true);
-                // When client events are ignored, the value is still stored but EventHandler() is
+                // When client events are ignored, the value is still stored but SendEvents() is
                 // not called.
                 if (_IgnoreEventFromClient)
                 {
                     _UpdateQuality = false;
                     return;
                 }
-                EventHandler();
+                // A value from communication signals its subscribers even when it equals the
+                // stored one, so that its quality update reaches them.
+                SendEvents();
                 _UpdateQuality = false;
             }
         }
