@@ -396,27 +396,27 @@ public class TagBool : AbstractTag, ITagBool
     {
         get
         {
-            byte b = base.NumParams;
-            int numParams;
+            byte baseParams = base.NumParams;
+            int trueAlarmParams;
             if (valueAlarm == null)
             {
-                numParams = 0;
+                trueAlarmParams = 0;
             }
             else
             {
-                numParams = valueAlarm.NumParams;
+                trueAlarmParams = valueAlarm.NumParams;
             }
-            int b2 = b + numParams;
-            int numParams2;
+            int paramsWithTrueAlarm = baseParams + trueAlarmParams;
+            int falseAlarmParams;
             if (valueAlarmFalse == null)
             {
-                numParams2 = 0;
+                falseAlarmParams = 0;
             }
             else
             {
-                numParams2 = valueAlarmFalse.NumParams;
+                falseAlarmParams = valueAlarmFalse.NumParams;
             }
-            return (byte)(b2 + numParams2);
+            return (byte)(paramsWithTrueAlarm + falseAlarmParams);
         }
     }
 
@@ -495,16 +495,16 @@ public class TagBool : AbstractTag, ITagBool
         {
             return 114;
         }
-        string text = prop.ToUpper().Substring(0, (prop.IndexOf('.') == -1) ? prop.Length : prop.IndexOf('.'));
-        string text2 = ((prop.IndexOf('.') == -1) ? "" : prop.ToUpper().Substring(prop.IndexOf('.') + 1));
-        string text3 = text.ToUpper();
-        if ((text3 == "ALARMTRUE") || (text3 == "TRUE"))
+        string alarmName = prop.ToUpper().Substring(0, (prop.IndexOf('.') == -1) ? prop.Length : prop.IndexOf('.'));
+        string memberName = ((prop.IndexOf('.') == -1) ? "" : prop.ToUpper().Substring(prop.IndexOf('.') + 1));
+        string upperAlarmName = alarmName.ToUpper();
+        if ((upperAlarmName == "ALARMTRUE") || (upperAlarmName == "TRUE"))
         {
             if (valueAlarm == null)
             {
                 return -1;
             }
-            switch (text2)
+            switch (memberName)
             {
             case "ACK":
                 return 99;
@@ -530,13 +530,13 @@ public class TagBool : AbstractTag, ITagBool
                 return -1;
             }
         }
-        if ((text3 == "ALARMFALSE") || (text3 == "FALSE"))
+        if ((upperAlarmName == "ALARMFALSE") || (upperAlarmName == "FALSE"))
         {
             if (valueAlarmFalse == null)
             {
                 return -1;
             }
-            switch (text2)
+            switch (memberName)
             {
             case "ACK":
                 return 109;
@@ -571,10 +571,10 @@ public class TagBool : AbstractTag, ITagBool
     /// </summary>
     public override string GetPropertyName(int index)
     {
-        string text = base.GetPropertyName(index);
-        if (text != "")
+        string baseName = base.GetPropertyName(index);
+        if (baseName != "")
         {
-            return text;
+            return baseName;
         }
         switch (index)
         {
