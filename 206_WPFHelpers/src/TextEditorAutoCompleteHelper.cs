@@ -306,16 +306,16 @@ namespace WPFHelpers
                 {
                     // Rule facts use the text after the last '#' anywhere before the caret, even
                     // across lines or spaces, as the prefix.
-                    var text1 = textArea.Document.Text.Substring(0, textArea.Caret.Offset);
-                    if(text1.Contains('#'))
+                    var factPrefix = textArea.Document.Text.Substring(0, textArea.Caret.Offset);
+                    if(factPrefix.Contains('#'))
                     {
-                        var index = text1.LastIndexOf('#');
+                        var index = factPrefix.LastIndexOf('#');
                         if (index >= 0)
                         {
-                            text1 = text1.Substring(index + 1);
+                            factPrefix = factPrefix.Substring(index + 1);
                             foreach (var item in AutoCompleteHelper.AutoCompleteFacts.Keys)
                             {
-                                if (item.StartsWith(text1))
+                                if (item.StartsWith(factPrefix))
                                 {
                                     completionList.Add(new MyCompletionData("#" + item));
                                 }

@@ -274,11 +274,11 @@ namespace Kernel.Alarm
         DateTime now = DateTime.Now;
         nullable = lastValueReceivedTime();
         DateTime time2 = nullable.Value;
-        long num2 = now.Ticks - time2.Ticks;
+        long elapsedTicks = now.Ticks - time2.Ticks;
 
         // TimeToLevelUp is in seconds and one second is 10^7 ticks, so a value of 5 clears the
         // alarm once more than 50,000,000 ticks have passed since the last accepted value.
-        if (num2 > (TimeToLevelUp.ValueInt * Math.Pow(10.0, 7.0)))
+        if (elapsedTicks > (TimeToLevelUp.ValueInt * Math.Pow(10.0, 7.0)))
 		{
           // Clearing also restarts the timer, so the alarm is not cleared again on every call
           // until a new value is accepted.

@@ -376,12 +376,12 @@ namespace Kernel.Helpers
         public static int[] ConvertToArrayInt(byte[] array)
         {
             int i;
-            int[] array1 = new int[array.Length];
+            int[] result = new int[array.Length];
             for (i = 0; i < array.Length; i++)
             {
-                array1[i] = (System.Convert.ToInt32(array[i]));
+                result[i] = (System.Convert.ToInt32(array[i]));
             }
-            return array1;
+            return result;
         }
         #endregion
 

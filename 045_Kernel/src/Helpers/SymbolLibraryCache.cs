@@ -60,11 +60,11 @@ namespace Kernel.Helpers
 			{
 				string[] directories = Directory.GetDirectories(Paths.SymbolLibraryPath);
 				int i = 0;
-				for (int num = directories.Length; i < num; i++)
+				for (int directoryCount = directories.Length; i < directoryCount; i++)
 				{
 					array = Directory.GetFiles(directories[i]);
 					int j = 0;
-					for (int num2 = array.Length; j < num2; j++)
+					for (int fileCount = array.Length; j < fileCount; j++)
 					{
 						text = array[j];
 						if (text.EndsWith(".xaml", StringComparison.OrdinalIgnoreCase))
@@ -72,8 +72,8 @@ namespace Kernel.Helpers
 							fileStream = new FileStream(text, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
 							try
 							{
-								byte[] array2 = new byte[1024];
-								fileStream.Read(array2, 0, array2.Length);
+								byte[] buffer = new byte[1024];
+								fileStream.Read(buffer, 0, buffer.Length);
 							}
 							finally
 							{

@@ -729,11 +729,11 @@ namespace Kernel.Logic
                     }
                     if (logicalUnit.UnitWarnings != null && logicalUnit.UnitWarnings.Count > 0)
                     {
-                        using (List<ExpressionWarning>.Enumerator enumerator2 = logicalUnit.UnitWarnings.GetEnumerator())
+                        using (List<ExpressionWarning>.Enumerator warningEnumerator = logicalUnit.UnitWarnings.GetEnumerator())
                         {
-                            while (enumerator2.MoveNext())
+                            while (warningEnumerator.MoveNext())
                             {
-                                ExpressionWarning expressionWarning = enumerator2.Current;
+                                ExpressionWarning expressionWarning = warningEnumerator.Current;
                                 MessageData messageData = new MessageData(expressionWarning.Message, logicalUnit.FunctionName,
                                     new ScriptEditorReference(expressionWarning.Line));
                                 Logger.Log(LogLevel.MessageSeverity.Warning, messageData);
