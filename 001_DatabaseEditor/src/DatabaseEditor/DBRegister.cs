@@ -19,9 +19,9 @@ public class DBRegister : IComparable<DBRegister>
         key = key.TrimEnd(' ', '\n', '\r');
 
         // Parse value
-        int ordinal2 = reader.GetOrdinal(cols[1]);
+        int valueOrdinal = reader.GetOrdinal(cols[1]);
         // A database null becomes a plain null rather than DBNull.
-        value = reader.IsDBNull(ordinal2) ? null : reader.GetValue(ordinal2);
+        value = reader.IsDBNull(valueOrdinal) ? null : reader.GetValue(valueOrdinal);
 
         if (q.HasTimeStampCol())
         {

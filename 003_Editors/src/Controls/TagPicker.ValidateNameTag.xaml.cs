@@ -83,15 +83,15 @@ namespace Editors.Controls
                 // The base tag name is taken before any index or member. For "Motor[2].Speed", the
                 // text becomes "Motor[2]" and then "Motor".
                 string text = value;
-                char character1 = '[';
-                if (text.Contains(character1))
+                char bracket = '[';
+                if (text.Contains(bracket))
                 {
                     text = text.Substring(0, text.IndexOf('['));
                 }
 
-                char character2 = '.';
+                char dot = '.';
 
-                if (text.Contains(character2))
+                if (text.Contains(dot))
                 {
                     text = text.Substring(0, text.IndexOf('.'));
                 }

@@ -89,9 +89,9 @@ namespace Editors.Controls
                         ((TagsListItem)this.CurrentItem).Item = evt_args.NewItem;
                 }
             }
-            catch (Exception ex1)
+            catch (Exception ex)
             {
-                MessageData msg = new MessageData(ex1, "TagsGrid");
+                MessageData msg = new MessageData(ex, "TagsGrid");
                 Logger.Log(LogLevel.MessageSeverity.Error, msg);
             }
         }

@@ -164,13 +164,13 @@ namespace Editors.PropertyObjects
 
                 // Whatever ExtractMembers returns is added in category order, so one vector header
                 // can produce several categories.
-                var tags2 = PropChartConfig.ExtractMembers(cs);
-                foreach (var tag2 in tags2) {
+                var memberNames = PropChartConfig.ExtractMembers(cs);
+                foreach (var memberName in memberNames) {
                     // The first category that yields a member name owns its filter set; later
                     // categories with the same upper-cased member keep the earlier filters.
-                    if (!m_dCompleteScreenTags.ContainsKey(tag2.ToString().ToUpper())) 
-                        m_dCompleteScreenTags.Add(tag2.ToString().ToUpper(), FiltersDic); }
-                gh.AddRange(tags2);
+                    if (!m_dCompleteScreenTags.ContainsKey(memberName.ToString().ToUpper())) 
+                        m_dCompleteScreenTags.Add(memberName.ToString().ToUpper(), FiltersDic); }
+                gh.AddRange(memberNames);
 
                 m = gh.ToArray();
             }

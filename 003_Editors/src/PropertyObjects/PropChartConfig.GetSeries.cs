@@ -417,12 +417,12 @@ namespace Editors.PropertyObjects
                                         {
                                             if (kvp.Value != null)
                                             {
-                                                double numValue2 = 0;
+                                                double parsedValue = 0;
                                                 var value = this.subscribeProperty(0, serieIndex, numValue, "@" + kvp.Key.Name, kvp.Value, COLUMN_CATEGORY_TYPE, numberOfDecimals);
                                                 if (value != null)
                                                 {
-                                                    double.TryParse(value.ToString(), out numValue2);
-                                                    numValue = numValue2;
+                                                    double.TryParse(value.ToString(), out parsedValue);
+                                                    numValue = parsedValue;
                                                 }
                                             }
                                         }
@@ -456,10 +456,10 @@ namespace Editors.PropertyObjects
                                 }
                                 if (TagProp2 != null)
                                 {
-                                    double numValue2 = 0;
+                                    double parsedValue = 0;
                                     // The slice value is read through the category column type.
-                                    double.TryParse(this.subscribeProperty(0, serieIndex, numValue, valueTriggerKeyCat, TagProp2, COLUMN_CATEGORY_TYPE, numberOfDecimals).ToString(), out numValue2);
-                                    numValue = numValue2;
+                                    double.TryParse(this.subscribeProperty(0, serieIndex, numValue, valueTriggerKeyCat, TagProp2, COLUMN_CATEGORY_TYPE, numberOfDecimals).ToString(), out parsedValue);
+                                    numValue = parsedValue;
                                 }
                             }
                         }

@@ -382,7 +382,7 @@ namespace Editors.PropertyObjects
         {
             ITag tag = null;
 
-            ITagProperty tagProperty2;
+            ITagProperty tagProperty;
 
             // Every path that cannot resolve a tag returns DateTime.Now instead of failing, so
             // callers always get a usable time.
@@ -413,8 +413,8 @@ namespace Editors.PropertyObjects
                     tagName = tagName.Substring(1);
                 }
 
-                tagProperty2 = ViewerTagManager.GetTagProperty(new ServiceCommonTypes.Tags.TagKey(tagName), false);
-                if (tagProperty2 != null) return tagProperty2.ValueDateTime;
+                tagProperty = ViewerTagManager.GetTagProperty(new ServiceCommonTypes.Tags.TagKey(tagName), false);
+                if (tagProperty != null) return tagProperty.ValueDateTime;
 
                 return DateTime.Now;
             }

@@ -70,13 +70,13 @@ namespace Editors.PropertyObjects
         /// </summary>
         public override void SetValue(object newValue, string propertyName)
         {
-            PropEditEnabled newValue2 = newValue as PropEditEnabled;
-            if (newValue2 is null)
+            PropEditEnabled enabledValue = newValue as PropEditEnabled;
+            if (enabledValue is null)
                 return;
 
             if (propertyName == "IsEnabled")
             {
-                IsEnabled = newValue2.IsEnabled;
+                IsEnabled = enabledValue.IsEnabled;
                 return;
             }
 

@@ -28,17 +28,17 @@ namespace TagsGroupEditor
         {
             // Deep copy: each item is cloned into a fresh instance, so edits to the copy never
             // reach this list. RemovingItemIndex is not copied and starts at -1.
-            AlarmNotification notification1 = new();
+            AlarmNotification copy = new();
             using (var enumerator = alarmNotificationItems.GetEnumerator())
             {
                 while (enumerator.MoveNext())
                 {
                     AlarmNotificationItem notification = enumerator.Current;
-                    notification1.AlarmNotificationItems.Add(notification.Clone() as AlarmNotificationItem);
+                    copy.AlarmNotificationItems.Add(notification.Clone() as AlarmNotificationItem);
                 }
             }
 
-            return notification1;
+            return copy;
         }
 
         public bool CheckAlias(string newAlias)

@@ -182,27 +182,27 @@ namespace TagsEditor
 			// so old and new prefixes compare on the same base.
 			if (filesToRename != null && filesToRename.Count > 0)
 			{
-				string text = Paths.GetFullNameFromPath(oldPath);
-				text = text.Substring(DocDirectory.Length);
-				string text2 = Paths.GetFullNameFromPath(newPath);
-				text2 = text2.Substring(DocDirectory.Length);
-				if (text.StartsWith("\\"))
+				string oldFolder = Paths.GetFullNameFromPath(oldPath);
+				oldFolder = oldFolder.Substring(DocDirectory.Length);
+				string newFolder = Paths.GetFullNameFromPath(newPath);
+				newFolder = newFolder.Substring(DocDirectory.Length);
+				if (oldFolder.StartsWith("\\"))
 				{
-					text = text.Remove(0, 1);
+					oldFolder = oldFolder.Remove(0, 1);
 				}
-				if (text2.StartsWith("\\"))
+				if (newFolder.StartsWith("\\"))
 				{
-					text2 = text2.Remove(0, 1);
+					newFolder = newFolder.Remove(0, 1);
 				}
 				List<string> list = new List<string>();
 				foreach (string item in filesToRename)
 				{
-					string text3 = Paths.GetDocumentFullNameFromPath(item, Path, Extention).Replace("\\", "/");
+					string oldName = Paths.GetDocumentFullNameFromPath(item, Path, Extention).Replace("\\", "/");
 					// Swaps the old folder prefix for the new one, e.g. "A/x" under "A" renamed to
 					// "B" gives "B/x".
-					string text4 = text2 + text3.Remove(0, text.Length);
-					TagManager.RenameManager(text3, text4, isDTE);
-					list.Add(text4);
+					string newName = newFolder + oldName.Remove(0, oldFolder.Length);
+					TagManager.RenameManager(oldName, newName, isDTE);
+					list.Add(newName);
 				}
 				if (isDTE)
 				{

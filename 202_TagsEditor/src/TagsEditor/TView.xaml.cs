@@ -105,27 +105,27 @@ namespace TagsEditor
         /// </summary>
         public DataWrapper<Controls.TagsList.TagWrapper> Insert(object tag, string sTagName)
         {
-            object obj = tag;
-            bool flag = false;
-            if (obj == null && !TagNameSet.Contains(sTagName))
+            object tagObject = tag;
+            bool isNew = false;
+            if (tagObject == null && !TagNameSet.Contains(sTagName))
             {
-                obj = Controls.TagsList.TagWrapper.Allocator.alloc("Integer");
-                ((Kernel.Tag.ITypeString)obj).SetName(document.Manager, sTagName);
-                flag = true;
+                tagObject = Controls.TagsList.TagWrapper.Allocator.alloc("Integer");
+                ((Kernel.Tag.ITypeString)tagObject).SetName(document.Manager, sTagName);
+                isNew = true;
             }
-            if (obj != null)
+            if (tagObject != null)
             {
-                Controls.TagsList.TagWrapper tagWrapper = new Controls.TagsList.TagWrapper(this, obj, flag);
+                Controls.TagsList.TagWrapper tagWrapper = new Controls.TagsList.TagWrapper(this, tagObject, isNew);
                 tagWrapper.RegisterOnCloneTag(new Controls.TagsList.CloneTagDelegate(OnCloneTag));
                 tagWrapper.RegisterGetItemIndex(new Controls.TagsList.TagWrapper.GetItemIndexHandler(GetItemIndex));
-                tagWrapper.IsNew = flag;
+                tagWrapper.IsNew = isNew;
                 if (TagNameSet.Add(tagWrapper.Name))
                 {
                     // The wrapper is built with index 0 and added to the collection directly, not
                     // through ItemsProvider as the single-tag Insert does.
-                    DataWrapper<Controls.TagsList.TagWrapper> obj2 = new DataWrapper<Controls.TagsList.TagWrapper>(0, tagWrapper);
-                    TagList.GetVirtualizingCollection()?.Add(obj2);
-                    return obj2;
+                    DataWrapper<Controls.TagsList.TagWrapper> dataWrapper = new DataWrapper<Controls.TagsList.TagWrapper>(0, tagWrapper);
+                    TagList.GetVirtualizingCollection()?.Add(dataWrapper);
+                    return dataWrapper;
                 }
             }
             return null;

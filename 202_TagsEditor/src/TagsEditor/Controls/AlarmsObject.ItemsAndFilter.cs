@@ -156,31 +156,31 @@ namespace TagsEditor.Controls {
         {
             add
             {
-                System.ComponentModel.PropertyChangedEventHandler handler2;
-                System.ComponentModel.PropertyChangedEventHandler handler = this.propertyChangedHandler;
+                System.ComponentModel.PropertyChangedEventHandler expected;
+                System.ComponentModel.PropertyChangedEventHandler current = this.propertyChangedHandler;
                 // This is a lock-free add. The combined delegate is stored only if the field still
                 // holds the value it was built from; otherwise the loop retries with the newer
                 // value, so concurrent subscribers are not dropped.
                 do
                 {
-                    handler2 = handler;
-                    System.ComponentModel.PropertyChangedEventHandler handler3 = (System.ComponentModel.PropertyChangedEventHandler)System.Delegate.Combine(handler2, value);
-                    handler = System.Threading.Interlocked.CompareExchange(ref this.propertyChangedHandler, handler3, handler2);
+                    expected = current;
+                    System.ComponentModel.PropertyChangedEventHandler updated = (System.ComponentModel.PropertyChangedEventHandler)System.Delegate.Combine(expected, value);
+                    current = System.Threading.Interlocked.CompareExchange(ref this.propertyChangedHandler, updated, expected);
                 }
-                while ((object)handler != (object)handler2);
+                while ((object)current != (object)expected);
             }
             remove
             {
-                System.ComponentModel.PropertyChangedEventHandler handler2;
-                System.ComponentModel.PropertyChangedEventHandler handler = this.propertyChangedHandler;
+                System.ComponentModel.PropertyChangedEventHandler expected;
+                System.ComponentModel.PropertyChangedEventHandler current = this.propertyChangedHandler;
                 // This is a lock-free remove using the same retry rule as add.
                 do
                 {
-                    handler2 = handler;
-                    System.ComponentModel.PropertyChangedEventHandler handler3 = (System.ComponentModel.PropertyChangedEventHandler)System.Delegate.Remove(handler2, value);
-                    handler = System.Threading.Interlocked.CompareExchange(ref this.propertyChangedHandler, handler3, handler2);
+                    expected = current;
+                    System.ComponentModel.PropertyChangedEventHandler updated = (System.ComponentModel.PropertyChangedEventHandler)System.Delegate.Remove(expected, value);
+                    current = System.Threading.Interlocked.CompareExchange(ref this.propertyChangedHandler, updated, expected);
                 }
-                while ((object)handler != (object)handler2);
+                while ((object)current != (object)expected);
             }
         }
 

@@ -374,7 +374,7 @@ namespace TagsEditor.PropertyObjects
             {
                 ((AbstractVector)tagObject).Reset();
                 // Children are collected first and added in one call.
-                var list2 = new List<TagViewModel>();
+                var children = new List<TagViewModel>();
 
                 while (((AbstractVector)tagObject).MoveNext())
                 {
@@ -382,11 +382,11 @@ namespace TagsEditor.PropertyObjects
 
                     if (item.Children != null)
                     {
-                        list2.Add(this.CreateChildItem(current, item));
+                        children.Add(this.CreateChildItem(current, item));
                     }
                 }
 
-                item.Children.AddRange(list2);
+                item.Children.AddRange(children);
 
                 return;
             }

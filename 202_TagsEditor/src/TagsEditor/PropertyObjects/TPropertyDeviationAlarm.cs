@@ -684,15 +684,15 @@ namespace TagsEditor.PropertyObjects
         /// </summary>
         public virtual string GetIsEnabledPropertyName()
         {
-            List<string> stringList1;
+            List<string> boolPropertyNames;
             // The checkbox property is found by type. Exactly one PropBool property,
             // IsDeviationEnabled, must exist, or an empty name is returned.
-            if ((stringList1 = this.GetType().GetProperties().Cast<PropertyInfo>().Where<PropertyInfo>(
+            if ((boolPropertyNames = this.GetType().GetProperties().Cast<PropertyInfo>().Where<PropertyInfo>(
                     (Func<PropertyInfo, bool>) (oProperty => oProperty.PropertyType == typeof(PropBool)))
                 .Select<PropertyInfo, string>((Func<PropertyInfo, string>) (oField => oField.Name)).ToList<string>())
                 .Count != 1)
                 return "";
-            return stringList1[0];
+            return boolPropertyNames[0];
         }
 
         private PropBool _isDeviationEnabled;

@@ -35,23 +35,23 @@ namespace TagsEditor.PropertyObjects
                     // All selected tags agree on this property, so the first descriptor/owner pair
                     // stands in for every tag.
                     KeyValuePair<object, PropertyDescriptor> current = this.PropertyDescriptorsByName[pair.Key].ElementAt(0);
-                    Editors.PropertyObjects.ICommonTagProperty property4 = current.Value.GetValue(current.Key) as Editors.PropertyObjects.ICommonTagProperty;
-                    if (property4 == null)
+                    Editors.PropertyObjects.ICommonTagProperty sharedValue = current.Value.GetValue(current.Key) as Editors.PropertyObjects.ICommonTagProperty;
+                    if (sharedValue == null)
                     {
                         continue;
                     }
-                    property4.IsCommonPropertyEqual = true;
-                    PropertyInfo info2 = this.cachedValue.GetType().GetProperty(pair.Key);
-                    if (info2 == null)
+                    sharedValue.IsCommonPropertyEqual = true;
+                    PropertyInfo cachedProperty = this.cachedValue.GetType().GetProperty(pair.Key);
+                    if (cachedProperty == null)
                     {
                         continue;
                     }
                     // Properties marked IsCommonProperty keep their flag but skip the value copy.
-                    if (Attribute.GetCustomAttributes(info2, typeof(IsCommonPropertyAttribute), true).Length != 0)
+                    if (Attribute.GetCustomAttributes(cachedProperty, typeof(IsCommonPropertyAttribute), true).Length != 0)
                     {
                         continue;
                     }
-                    (info2.GetValue(this.cachedValue, null) as Editors.PropertyObjects.ICommonTagProperty).SetValue(property4, (string)null);
+                    (cachedProperty.GetValue(this.cachedValue, null) as Editors.PropertyObjects.ICommonTagProperty).SetValue(sharedValue, (string)null);
                     Editors.PropertyObjects.ICommonTagProperty common = (Editors.PropertyObjects.ICommonTagProperty)this.commonProperties[pair.Key];
                     // Listeners come off before the value is written and go back on afterwards.
                     // This keeps the bulk update from recording undo steps or being handled as a
@@ -59,7 +59,7 @@ namespace TagsEditor.PropertyObjects
                     // fire twice.
                     common.UnregisterOnPropertyChanged(new PropertyChangedEventHandler(this.HandleItemPropertyChanged));
                     common.UnregisterOnPropertyChanging(new PropertyChangingEventHandler(this.RecordUndoOnPropertyChanging));
-                    common.SetValue(property4, "");
+                    common.SetValue(sharedValue, "");
                     common.RegisterOnPropertyChanging(new PropertyChangingEventHandler(this.RecordUndoOnPropertyChanging));
                     common.RegisterOnPropertyChanged(new PropertyChangedEventHandler(this.HandleItemPropertyChanged));
                 }
@@ -112,18 +112,18 @@ namespace TagsEditor.PropertyObjects
                         continue;
                     }
                     object subObject = descriptor.GetValue(this.cachedValue);
-                    foreach (PropertyDescriptor descriptor2 in TypeDescriptor.GetProperties(subObject.GetType(), new System.Attribute[] { BrowsableAttribute.Yes }))
+                    foreach (PropertyDescriptor subDescriptor in TypeDescriptor.GetProperties(subObject.GetType(), new System.Attribute[] { BrowsableAttribute.Yes }))
                     {
-                        INotifyPropertyChanged subPropertyValue = this.GetSubPropertyValue(subObject, descriptor2) as INotifyPropertyChanged;
+                        INotifyPropertyChanged subPropertyValue = this.GetSubPropertyValue(subObject, subDescriptor) as INotifyPropertyChanged;
                         // If two expandable objects expose a sub-property with the same name, the
                         // later one overwrites the earlier entry.
-                        if (this.nestedProperties.ContainsKey(descriptor2.Name))
+                        if (this.nestedProperties.ContainsKey(subDescriptor.Name))
                         {
-                            this.nestedProperties[descriptor2.Name] = subPropertyValue;
+                            this.nestedProperties[subDescriptor.Name] = subPropertyValue;
                         }
                         else
                         {
-                            this.nestedProperties.Add(descriptor2.Name, subPropertyValue);
+                            this.nestedProperties.Add(subDescriptor.Name, subPropertyValue);
                         }
                     }
                 }
@@ -131,25 +131,25 @@ namespace TagsEditor.PropertyObjects
 
             foreach (KeyValuePair<string, bool?> pair in this.EqualsSubProp)
             {
-                bool? nullable2 = pair.Value;
+                bool? isEqual = pair.Value;
                 // Same equal/unequal split as above, applied to the sub-properties. Equal ones
                 // take the shared value, unequal ones are reset.
-                if (nullable2.HasValue && nullable2.Value)
+                if (isEqual.HasValue && isEqual.Value)
                 {
                     if (!this.nestedProperties.ContainsKey(pair.Key))
                     {
                         continue;
                     }
                     INotifyPropertyChanged subscription = this.Subscriptions[pair.Key];
-                    Editors.PropertyObjects.ICommonTagProperty property3 = subscription.GetType().GetProperty(pair.Key).GetValue(subscription, null) as Editors.PropertyObjects.ICommonTagProperty;
-                    if (property3 != null)
+                    Editors.PropertyObjects.ICommonTagProperty sharedValue = subscription.GetType().GetProperty(pair.Key).GetValue(subscription, null) as Editors.PropertyObjects.ICommonTagProperty;
+                    if (sharedValue != null)
                     {
-                        property3.IsCommonPropertyEqual = true;
+                        sharedValue.IsCommonPropertyEqual = true;
                     }
                     Editors.PropertyObjects.ICommonTagProperty nested = (Editors.PropertyObjects.ICommonTagProperty)this.nestedProperties[pair.Key];
                     nested.UnregisterOnPropertyChanged(new PropertyChangedEventHandler(this.HandleItemPropertyChanged));
                     nested.UnregisterOnPropertyChanging(new PropertyChangingEventHandler(this.RecordUndoOnPropertyChanging));
-                    nested.SetValue(property3, "");
+                    nested.SetValue(sharedValue, "");
                     nested.RegisterOnPropertyChanging(new PropertyChangingEventHandler(this.RecordUndoOnPropertyChanging));
                     nested.RegisterOnPropertyChanged(new PropertyChangedEventHandler(this.HandleItemPropertyChanged));
                 }
