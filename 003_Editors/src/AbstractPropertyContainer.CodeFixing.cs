@@ -110,32 +110,32 @@ namespace Editors
         /// </summary>
         private int[] FindParam(string expression, int start, string searching)
         {
-            int num = expression.IndexOf(searching, start);
-            int num2 = expression.IndexOf('(', num);
-            int num3 = expression.IndexOf(')', num2);
+            int found = expression.IndexOf(searching, start);
+            int opening = expression.IndexOf('(', found);
+            int closing = expression.IndexOf(')', opening);
             // Moves the closing index past a ')' that sits inside a quoted string.
-            num3 = AdjustClosingCharIndex(expression, num2, num3);
-            int nextOpening = expression.IndexOf('(', num2 + 1);
+            closing = AdjustClosingCharIndex(expression, opening, closing);
+            int nextOpening = expression.IndexOf('(', opening + 1);
             // Each '(' found before the current closing index means one more nesting level, so the
             // closing index moves to the next ')'. At most ten such steps are taken.
             for (int attempts = 10; attempts > 0; attempts--)
             {
-                if (nextOpening == -1 || num3 <= nextOpening)
+                if (nextOpening == -1 || closing <= nextOpening)
                 {
                     break;
                 }
-                int nextClosing = expression.IndexOf(')', num3 + 1);
+                int nextClosing = expression.IndexOf(')', closing + 1);
                 if (nextClosing >= 0)
                 {
-                    num3 = nextClosing;
+                    closing = nextClosing;
                 }
                 nextOpening = expression.IndexOf('(', nextOpening + 1);
             }
             return new int[]
             {
-                num,
-                num2,
-                num3
+                found,
+                opening,
+                closing
             };
         }
         /// <summary>
@@ -222,32 +222,32 @@ namespace Editors
                 matchCollection = Regex.Matches(text, string.Format("({0})\\s*.\\s*SetScreen\\s*\\(", objects["IGroupScreen"]));
                 if (matchCollection.Count > 0)
                 {
-                    int num = 0;
+                    int offset = 0;
                     foreach (Match match in matchCollection)
                     {
-                        int num2 = match.Index + num;
-                        int num3 = text.IndexOf("(", num2);
-                        int closingCharIndex = text.GetClosingCharIndex(num3, '(', ')');
-                        string[] array = SplitParameters(text.Substring(num3 + 1, closingCharIndex - num3 - 1));
-                        string str = text.Substring(0, num2);
+                        int callStart = match.Index + offset;
+                        int openParen = text.IndexOf("(", callStart);
+                        int closingIndex = text.GetClosingCharIndex(openParen, '(', ')');
+                        string[] arguments = SplitParameters(text.Substring(openParen + 1, closingIndex - openParen - 1));
+                        string head = text.Substring(0, callStart);
                         // This tail starts at the closing ')', so appending it closes the
                         // rewritten call again.
-                        string str2 = text.Substring(closingCharIndex, text.Length - closingCharIndex);
-                        string str3 = text.Substring(num2, closingCharIndex - num2);
-                        int oldCodeSize = (str + str3).Length;
-                        if (array.Length == 2)
+                        string tail = text.Substring(closingIndex, text.Length - closingIndex);
+                        string oldCall = text.Substring(callStart, closingIndex - callStart);
+                        int oldCodeSize = (head + oldCall).Length;
+                        if (arguments.Length == 2)
                         {
-                            string text2 = array[1].Trim();
+                            string dictionaryArg = arguments[1].Trim();
                             // Only a bare variable is expanded, not a quoted literal. It is
                             // expanded only when keys and values variables with the suffixes are
                             // declared earlier in the text. In that case the call receives the
                             // keys and values as two arguments instead of one dictionary.
-                            if (!Regex.IsMatch(text2, "\\\"[\\w]+\\\"") && str.Contains(text2 + htmlDictionaryKeysSufix) && str.Contains(text2 + htmlDictionaryValuesSufix))
+                            if (!Regex.IsMatch(dictionaryArg, "\\\"[\\w]+\\\"") && head.Contains(dictionaryArg + htmlDictionaryKeysSufix) && head.Contains(dictionaryArg + htmlDictionaryValuesSufix))
                             {
-                                text = str + match.Value + array[0].Trim() + ", " + text2 + ".dicKeys, " + text2 + htmlDictionaryValuesSufix;
+                                text = head + match.Value + arguments[0].Trim() + ", " + dictionaryArg + ".dicKeys, " + dictionaryArg + htmlDictionaryValuesSufix;
                                 int newCodeSize = text.Length;
-                                text += str2;
-                                num += newCodeSize - oldCodeSize;
+                                text += tail;
+                                offset += newCodeSize - oldCodeSize;
                             }
                         }
                     }
@@ -258,39 +258,39 @@ namespace Editors
                 matchCollection = Regex.Matches(text, string.Format("({0})\\s*.\\s*(Add|Filter)\\s*\\(", objects["IMultitagViewer"]));
                 if (matchCollection.Count > 0)
                 {
-                    int num4 = 0;
-                    foreach (Match match3 in matchCollection)
+                    int offset = 0;
+                    foreach (Match match in matchCollection)
                     {
-                        int num5 = match3.Index + num4;
-                        int num6 = text.IndexOf("(", num5);
-                        int closingCharIndex3 = text.GetClosingCharIndex(num6, '(', ')');
-                        string[] array3 = SplitParameters(text.Substring(num6 + 1, closingCharIndex3 - num6 - 1));
-                        string str5 = text.Substring(0, num5);
-                        string str6 = text.Substring(closingCharIndex3, text.Length - closingCharIndex3);
-                        string str7 = text.Substring(num5, closingCharIndex3 - num5);
-                        int num7 = (str5 + str7).Length;
+                        int callStart = match.Index + offset;
+                        int openParen = text.IndexOf("(", callStart);
+                        int closingIndex = text.GetClosingCharIndex(openParen, '(', ')');
+                        string[] arguments = SplitParameters(text.Substring(openParen + 1, closingIndex - openParen - 1));
+                        string head = text.Substring(0, callStart);
+                        string tail = text.Substring(closingIndex, text.Length - closingIndex);
+                        string oldCall = text.Substring(callStart, closingIndex - callStart);
+                        int oldCodeSize = (head + oldCall).Length;
                         int newCodeSize = 0;
-                        switch (array3.Length)
+                        switch (arguments.Length)
                         {
                             case 1:
                             {
-                                string text3 = array3[0].Trim();
+                                string dictionaryArg = arguments[0].Trim();
                                 // A single dictionary argument becomes two arguments: its .dicKeys
                                 // and its .dicValues.
-                                text = str5 + match3.Value + text3 + ".dicKeys, " + text3 + ".dicValues";
+                                text = head + match.Value + dictionaryArg + ".dicKeys, " + dictionaryArg + ".dicValues";
                                 newCodeSize = text.Length;
-                                text += str6;
-                                num4 += newCodeSize - num7;
+                                text += tail;
+                                offset += newCodeSize - oldCodeSize;
                                 break;
                             }
                             case 2:
                             {
-                                string text4 = array3[1].Trim();
-                                text4 = FixCollectionCreationCode(text4);
-                                text = str5 + match3.Value + array3[0] + "," + text4;
+                                string collectionArg = arguments[1].Trim();
+                                collectionArg = FixCollectionCreationCode(collectionArg);
+                                text = head + match.Value + arguments[0] + "," + collectionArg;
                                 newCodeSize = text.Length;
-                                text += str6;
-                                num4 += newCodeSize - num7;
+                                text += tail;
+                                offset += newCodeSize - oldCodeSize;
                                 break;
                             }
                         }
@@ -302,31 +302,31 @@ namespace Editors
                 matchCollection = Regex.Matches(text, string.Format("({0})\\s*.\\s*get_Children\\s*\\(\\s*\\)\\s*.\\s*get_Item\\s*\\(", objects["IGrouping"]));
                 if (matchCollection.Count > 0)
                 {
-                    int num8 = 0;
-                    foreach (Match match4 in matchCollection)
+                    int offset = 0;
+                    foreach (Match match in matchCollection)
                     {
-                        int num9 = match4.Index + num8;
+                        int callStart = match.Index + offset;
                         // ".get_Item" is 9 characters long, so adding 9 lands on its '('.
-                        int num10 = text.IndexOf(".get_Item(", num9) + 9;
-                        int closingCharIndex4 = text.GetClosingCharIndex(num10, '(', ')');
-                        string[] array4 = SplitParameters(text.Substring(num10 + 1, closingCharIndex4 - num10 - 1));
-                        string str8 = text.Substring(0, num9);
+                        int openParen = text.IndexOf(".get_Item(", callStart) + 9;
+                        int closingIndex = text.GetClosingCharIndex(openParen, '(', ')');
+                        string[] arguments = SplitParameters(text.Substring(openParen + 1, closingIndex - openParen - 1));
+                        string head = text.Substring(0, callStart);
                         // This tail starts after the closing ')' because the indexer brackets
                         // replace the call parentheses.
-                        string text5 = text.Substring(closingCharIndex4 + 1, text.Length - (closingCharIndex4 + 1));
-                        string str9 = text.Substring(num9, closingCharIndex4 - num9);
-                        int num11 = (str8 + str9).Length;
-                        if (array4.Length == 1)
+                        string tail = text.Substring(closingIndex + 1, text.Length - (closingIndex + 1));
+                        string oldCall = text.Substring(callStart, closingIndex - callStart);
+                        int oldCodeSize = (head + oldCall).Length;
+                        if (arguments.Length == 1)
                         {
-                            string text6 = array4[0].Trim();
+                            string indexArg = arguments[0].Trim();
                             // The trailing ".get_Item(" of the match becomes "[arg]". For example,
                             // g.get_Children().get_Item(i) turns into g.get_Children()[i].
-                            text = str8 + match4.Value.Replace(".get_Item(", "[" + text6 + "]");
-                            int num12 = text.Length;
-                            text += text5;
+                            text = head + match.Value.Replace(".get_Item(", "[" + indexArg + "]");
+                            int newCodeSize = text.Length;
+                            text += tail;
                             // The old span excludes the ')', but that ')' was also dropped, so one
                             // more character must be subtracted from the offset.
-                            num8 += num12 - num11 - 1;
+                            offset += newCodeSize - oldCodeSize - 1;
                         }
                     }
                 }
@@ -338,21 +338,21 @@ namespace Editors
                 matchCollection = Regex.Matches(text, "(Window|Window[\\s*.Owner]+).OpenGraphic\\s*\\(");
                 if (matchCollection.Count > 0)
                 {
-                    int num13 = 0;
-                    foreach (Match match5 in matchCollection)
+                    int offset = 0;
+                    foreach (Match match in matchCollection)
                     {
-                        int num14 = match5.Index + num13;
-                        int num15 = text.IndexOf("(", num14);
-                        int closingCharIndex5 = text.GetClosingCharIndex(num15, '(', ')');
-                        string[] array5 = SplitParameters(text.Substring(num15 + 1, closingCharIndex5 - num15 - 1));
-                        string str10 = text.Substring(0, num14);
-                        string text7 = text.Substring(closingCharIndex5 + 1, text.Length - (closingCharIndex5 + 1));
-                        string str11 = text.Substring(num14, closingCharIndex5 - num14);
-                        int num16 = (str10 + str11).Length;
-                        if (array5.Length == 2)
+                        int callStart = match.Index + offset;
+                        int openParen = text.IndexOf("(", callStart);
+                        int closingIndex = text.GetClosingCharIndex(openParen, '(', ')');
+                        string[] arguments = SplitParameters(text.Substring(openParen + 1, closingIndex - openParen - 1));
+                        string head = text.Substring(0, callStart);
+                        string tail = text.Substring(closingIndex + 1, text.Length - (closingIndex + 1));
+                        string oldCall = text.Substring(callStart, closingIndex - callStart);
+                        int oldCodeSize = (head + oldCall).Length;
+                        if (arguments.Length == 2)
                         {
-                            string graphicName = array5[0].Trim();
-                            string parameters = array5[1];
+                            string graphicName = arguments[0].Trim();
+                            string parameters = arguments[1];
                             // Quoted literals and ScriptTagValues lookups are passed through
                             // unchanged. Any other second argument is expanded into keys and
                             // values.
@@ -361,56 +361,56 @@ namespace Editors
                                 parameters = parameters + ".dicKeys, " + parameters + htmlDictionaryValuesSufix;
                             }
                             // The tail skipped the old ')', so it is written back here.
-                            text = str10 + match5.Value + graphicName + ", " + parameters + ")";
-                            int num17 = text.Length;
-                            text += text7;
-                            num13 += num17 - num16 - 1;
+                            text = head + match.Value + graphicName + ", " + parameters + ")";
+                            int newCodeSize = text.Length;
+                            text += tail;
+                            offset += newCodeSize - oldCodeSize - 1;
                         }
                     }
                 }
             }
             if (text.Contains("System.Linq.Enumerable.Except(System.String.ctor,") || text.Contains("System.Linq.Enumerable.Except(System.String,"))
             {
-                foreach (string text19 in new string[] { "System.Linq.Enumerable.Except(System.String.ctor,", "System.Linq.Enumerable.Except(System.String," })
+                foreach (string prefix in new string[] { "System.Linq.Enumerable.Except(System.String.ctor,", "System.Linq.Enumerable.Except(System.String," })
                 {
-                    while (text.Contains(text19))
+                    while (text.Contains(prefix))
                     {
-                        int num25 = text.IndexOf(text19) + text19.Length;
+                        int start = text.IndexOf(prefix) + prefix.Length;
                         // The arguments are split on every comma regardless of nesting. The first
                         // two pieces are treated as source and other, and the third as the
                         // comparer.
-                        string[] array9 = text.Substring(num25).Split(new char[]
+                        string[] parts = text.Substring(start).Split(new char[]
                         {
                             ','
                         });
-                        if (array9.Length > 2)
+                        if (parts.Length > 2)
                         {
-                            string newValue = array9[0].Trim() + ".Except(" + array9[1].Trim();
-                            string text20 = array9[2];
-                            int num26 = 0;
-                            for (int j = 0; j < text20.Length; j++)
+                            string newValue = parts[0].Trim() + ".Except(" + parts[1].Trim();
+                            string comparer = parts[2];
+                            int depth = 0;
+                            for (int j = 0; j < comparer.Length; j++)
                             {
-                                if (text20[j] == '(')
+                                if (comparer[j] == '(')
                                 {
-                                    num26++;
+                                    depth++;
                                 }
-                                else if (text20[j] == ')')
+                                else if (comparer[j] == ')')
                                 {
                                     // The first ')' with no matching '(' ends the comparer
                                     // expression.
-                                    if (num26 <= 0)
+                                    if (depth <= 0)
                                     {
-                                        text20 = text20.Substring(0, j).Trim();
+                                        comparer = comparer.Substring(0, j).Trim();
                                         break;
                                     }
-                                    num26--;
+                                    depth--;
                                 }
                             }
                             // An ordinal ignore-case comparer maps to a false flag and any other
                             // comparer maps to true. For example, Except(System.String, a, b,
                             // System.StringComparer.get_OrdinalIgnoreCase()) becomes a.Except(b,
                             // false).
-                            if (text20 == "System.StringComparer.get_OrdinalIgnoreCase()")
+                            if (comparer == "System.StringComparer.get_OrdinalIgnoreCase()")
                             {
                                 newValue += ", false";
                             }
@@ -418,28 +418,28 @@ namespace Editors
                             {
                                 newValue += ", true";
                             }
-                            num26 = 0;
-                            int num27 = -1;
-                            for (int k = num25; k < text.Length; k++)
+                            depth = 0;
+                            int closing = -1;
+                            for (int k = start; k < text.Length; k++)
                             {
                                 if (text[k] == '(')
                                 {
-                                    num26++;
+                                    depth++;
                                 }
                                 else if (text[k] == ')')
                                 {
-                                    if (num26 <= 0)
+                                    if (depth <= 0)
                                     {
-                                        num27 = k;
+                                        closing = k;
                                         break;
                                     }
-                                    num26--;
+                                    depth--;
                                 }
                             }
                             // The text from the unmatched ')' onward is kept, so that ')' closes
                             // the new call. The prefix is gone afterwards, so the while loop
                             // advances.
-                            text = text.Substring(0, num25 - text19.Length) + newValue + text.Substring(num27);
+                            text = text.Substring(0, start - prefix.Length) + newValue + text.Substring(closing);
                         }
                         else
                         {
