@@ -105,19 +105,19 @@ namespace EventsEditor
 
             // Only edit controls with a non-empty Property count as input fields; unbound edit
             // controls do not block the Delete key.
-            List<UIElement> controls1 = WPFHelper.FindAllVisualChildFromTypes<UIElement>(container, new List<Type>(){ typeof(EventsEditor.Controls.EventsEditControl) })
+            List<UIElement> editControls = WPFHelper.FindAllVisualChildFromTypes<UIElement>(container, new List<Type>(){ typeof(EventsEditor.Controls.EventsEditControl) })
                 .Where(x => x != null && !string.IsNullOrEmpty(((EventsEditor.Controls.EventsEditControl)x).Property)).ToList();
 
-            List<UIElement> controls2 = WPFHelper.FindAllVisualChildFromTypes<UIElement>(container, new List<Type>() { typeof(Microsoft.Windows.Controls.DateTimePicker) })
+            List<UIElement> datePickers = WPFHelper.FindAllVisualChildFromTypes<UIElement>(container, new List<Type>() { typeof(Microsoft.Windows.Controls.DateTimePicker) })
                 .Where(x => x != null).ToList();
 
             bool isInEvent = false;
 
             // Delete removes the trigger only when no input field in the selected row has focus,
             // so text editing keeps the Delete key.
-            for(int i = 0; i < controls1.Count; i++)
+            for(int i = 0; i < editControls.Count; i++)
             {
-                isInEvent |= controls1[i].IsFocused;
+                isInEvent |= editControls[i].IsFocused;
                 if (isInEvent) break;
             }
 
@@ -125,10 +125,10 @@ namespace EventsEditor
             {
                 // Date pickers are checked for keyboard focus within as well as their own focus,
                 // because typing happens in an inner part of the picker.
-                for (int i = 0; i < controls2.Count; i++)
+                for (int i = 0; i < datePickers.Count; i++)
                 {
-                    isInEvent |= controls2[i].IsFocused;
-                    isInEvent |= controls2[i].IsKeyboardFocusWithin;
+                    isInEvent |= datePickers[i].IsFocused;
+                    isInEvent |= datePickers[i].IsKeyboardFocusWithin;
                     if (isInEvent) break;
                 }
             }
