@@ -7,7 +7,7 @@ using System.Linq;
 using System.Windows.Controls;
 using System;
 using WPFHelpers.DataVirtualization;
-using jEiUHKaay6M9olTqrToX;
+using TagChanges;
 
 namespace AlarmsEditor
 {

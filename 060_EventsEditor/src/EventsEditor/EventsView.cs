@@ -13,7 +13,7 @@ using EnableMementos;
 using TagTriggerMementos;
 using DeadBandMementos;
 using ConditionTriggerMementos;
-using LjoGgZPrmgLmtP04Oi9n;
+using IntervalTriggerMementos;
 using CalendarDateTimeTriggerMementos;
 
 namespace EventsEditor
@@ -185,7 +185,7 @@ namespace EventsEditor
 		{
 			int triggerIndex = triggerItems.IndexOf (TriggersList);
 			int eventIndex = oEventWrapper.Index;
-			PushEventMemento (new LjoGgZPrmgLmtP04Oi9n.IntervalMemento (triggerIndex, eventIndex,
+			PushEventMemento (new IntervalTriggerMementos.IntervalMemento (triggerIndex, eventIndex,
 			                                                  ((EventIntervalWrapper)oEventWrapper.Wrapper).IntervalTimeTrigger));
 		}
 		public void PushCalendarDateTimeTriggerMemento (EventsWrapper oEventWrapper)

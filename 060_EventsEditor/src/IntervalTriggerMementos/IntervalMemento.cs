@@ -1,4 +1,4 @@
-namespace LjoGgZPrmgLmtP04Oi9n
+namespace IntervalTriggerMementos
 {
 	using EventsEditor.Controls;
 	using EventsEditor.Mementos;

@@ -3,7 +3,7 @@ using AlarmsEditor.Controls;
 using AlarmsEditor.Mementos;
 using WPFHelpers.DataVirtualization;
 
-namespace jEiUHKaay6M9olTqrToX {
+namespace TagChanges {
     /// <summary>
     /// Undo/redo step holding a whole alarm row: its tag, every flag, never-delete-history,
     /// retention days and tag description. A null tag means the row had no tag when this step was
