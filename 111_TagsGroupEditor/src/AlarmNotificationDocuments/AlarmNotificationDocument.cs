@@ -64,7 +64,7 @@ namespace AlarmNotificationDocuments
         private void OnItemsCollectionChanged(object sender, NotifyCollectionChangedEventArgs args)
         {
             IEnumerator enumerator = null;
-            TagsGroupEditor.AlarmNotificationItem alarmNotificationItem2;
+            TagsGroupEditor.AlarmNotificationItem oldItem;
             TagsGroupEditor.AlarmNotificationItem alarmNotificationItem;
             try
             {
@@ -102,14 +102,14 @@ namespace AlarmNotificationDocuments
                 {
                     while (enumerator.MoveNext())
                     {
-                        alarmNotificationItem2 = (enumerator.Current as TagsGroupEditor.AlarmNotificationItem);
-                        if (alarmNotificationItem2 != null)
+                        oldItem = (enumerator.Current as TagsGroupEditor.AlarmNotificationItem);
+                        if (oldItem != null)
                         {
                             // Unregistering uses new delegates to the same method and target;
                             // removal depends on delegate equality, not on the instance passed at
                             // registration.
-                            alarmNotificationItem2.UnregisterOnPropertyChanged(new PropertyChangedEventHandler(this.OnItemPropertyChanged));
-                            alarmNotificationItem2.UnregisterOnPropertyChanging(new PropertyChangingEventHandler(this.OnItemPropertyChanging));
+                            oldItem.UnregisterOnPropertyChanged(new PropertyChangedEventHandler(this.OnItemPropertyChanged));
+                            oldItem.UnregisterOnPropertyChanging(new PropertyChangingEventHandler(this.OnItemPropertyChanging));
                         }
                     }
                 }

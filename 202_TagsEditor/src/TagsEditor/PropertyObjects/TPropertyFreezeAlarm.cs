@@ -435,25 +435,25 @@ namespace TagsEditor.PropertyObjects
       {
         // Lock-free add: retries CompareExchange until no other thread has replaced the delegate
         // between reading it and swapping in the combined one.
-        PropertyChangedEventHandler changedEventHandler1 = this.PropertyChangedEvent;
-        PropertyChangedEventHandler changedEventHandler2;
+        PropertyChangedEventHandler current = this.PropertyChangedEvent;
+        PropertyChangedEventHandler expected;
         do
         {
-          changedEventHandler2 = changedEventHandler1;
-          changedEventHandler1 = Interlocked.CompareExchange<PropertyChangedEventHandler>(ref this.PropertyChangedEvent, changedEventHandler2 + value, changedEventHandler2);
+          expected = current;
+          current = Interlocked.CompareExchange<PropertyChangedEventHandler>(ref this.PropertyChangedEvent, expected + value, expected);
         }
-        while (changedEventHandler1 != changedEventHandler2);
+        while (current != expected);
       }
       remove
       {
-        PropertyChangedEventHandler changedEventHandler1 = this.PropertyChangedEvent;
-        PropertyChangedEventHandler changedEventHandler2;
+        PropertyChangedEventHandler current = this.PropertyChangedEvent;
+        PropertyChangedEventHandler expected;
         do
         {
-          changedEventHandler2 = changedEventHandler1;
-          changedEventHandler1 = Interlocked.CompareExchange<PropertyChangedEventHandler>(ref this.PropertyChangedEvent, changedEventHandler2 - value, changedEventHandler2);
+          expected = current;
+          current = Interlocked.CompareExchange<PropertyChangedEventHandler>(ref this.PropertyChangedEvent, expected - value, expected);
         }
-        while (changedEventHandler1 != changedEventHandler2);
+        while (current != expected);
       }
     }
 
@@ -496,25 +496,25 @@ namespace TagsEditor.PropertyObjects
     {
       add
       {
-        PropertyChangingEventHandler changingEventHandler1 = this.PropertyChangingEvent;
-        PropertyChangingEventHandler changingEventHandler2;
+        PropertyChangingEventHandler current = this.PropertyChangingEvent;
+        PropertyChangingEventHandler expected;
         do
         {
-          changingEventHandler2 = changingEventHandler1;
-          changingEventHandler1 = Interlocked.CompareExchange<PropertyChangingEventHandler>(ref this.PropertyChangingEvent, changingEventHandler2 + value, changingEventHandler2);
+          expected = current;
+          current = Interlocked.CompareExchange<PropertyChangingEventHandler>(ref this.PropertyChangingEvent, expected + value, expected);
         }
-        while (changingEventHandler1 != changingEventHandler2);
+        while (current != expected);
       }
       remove
       {
-        PropertyChangingEventHandler changingEventHandler1 = this.PropertyChangingEvent;
-        PropertyChangingEventHandler changingEventHandler2;
+        PropertyChangingEventHandler current = this.PropertyChangingEvent;
+        PropertyChangingEventHandler expected;
         do
         {
-          changingEventHandler2 = changingEventHandler1;
-          changingEventHandler1 = Interlocked.CompareExchange<PropertyChangingEventHandler>(ref this.PropertyChangingEvent, changingEventHandler2 - value, changingEventHandler2);
+          expected = current;
+          current = Interlocked.CompareExchange<PropertyChangingEventHandler>(ref this.PropertyChangingEvent, expected - value, expected);
         }
-        while (changingEventHandler1 != changingEventHandler2);
+        while (current != expected);
       }
     }
 
