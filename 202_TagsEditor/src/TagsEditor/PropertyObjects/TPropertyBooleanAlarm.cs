@@ -858,7 +858,7 @@ namespace TagsEditor.PropertyObjects
         public List<string> GetPropertiesNamesToEnabled()
         {
             // Lists the names of the public properties whose type implements IEnabledProperties.
-            return GetType().GetProperties().Cast<PropertyInfo>().Where(oProperty => oProperty.PropertyType.GetInterfaces().Contains(typeof(IEnabledProperties))).Select(oProperty => oProperty.Name).ToList();
+            return GetType().GetProperties().Where(oProperty => oProperty.PropertyType.GetInterfaces().Contains(typeof(IEnabledProperties))).Select(oProperty => oProperty.Name).ToList();
         }
 
         /// <summary>
@@ -869,7 +869,7 @@ namespace TagsEditor.PropertyObjects
         {
             // Returns a name only when exactly one public property is of type PropBool. With none,
             // or more than one, it returns an empty string.
-            List<string> oPropertyList = GetType().GetProperties().Cast<PropertyInfo>().Where(oProperty => oProperty.PropertyType == typeof(PropBool)).Select(oProperty => oProperty.Name).ToList();
+            List<string> oPropertyList = GetType().GetProperties().Where(oProperty => oProperty.PropertyType == typeof(PropBool)).Select(oProperty => oProperty.Name).ToList();
 
             if (oPropertyList.Count == 1)
                 return oPropertyList[0];

@@ -673,7 +673,7 @@ namespace TagsEditor.PropertyObjects
         {
             // This lists the public properties whose type is IPropertyEnabled or implements it. These are
             // the properties the enabled state is applied to.
-            return this.GetType().GetProperties().Cast<PropertyInfo>().Where<PropertyInfo>(
+            return this.GetType().GetProperties().Where<PropertyInfo>(
                 (Func<PropertyInfo, bool>) (oProperty =>
                     oProperty.PropertyType.Equals(typeof(IPropertyEnabled))
                     || oProperty.PropertyType.GetInterfaces().Contains(typeof(IPropertyEnabled)))).Select<PropertyInfo, string>((Func<PropertyInfo, string>) (oProperty => oProperty.Name)).ToList<string>();
@@ -687,7 +687,7 @@ namespace TagsEditor.PropertyObjects
             List<string> boolPropertyNames;
             // The checkbox property is found by type. Exactly one PropBool property,
             // IsDeviationEnabled, must exist, or an empty name is returned.
-            if ((boolPropertyNames = this.GetType().GetProperties().Cast<PropertyInfo>().Where<PropertyInfo>(
+            if ((boolPropertyNames = this.GetType().GetProperties().Where<PropertyInfo>(
                     (Func<PropertyInfo, bool>) (oProperty => oProperty.PropertyType == typeof(PropBool)))
                 .Select<PropertyInfo, string>((Func<PropertyInfo, string>) (oField => oField.Name)).ToList<string>())
                 .Count != 1)

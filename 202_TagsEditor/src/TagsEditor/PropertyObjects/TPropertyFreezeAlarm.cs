@@ -636,7 +636,7 @@ namespace TagsEditor.PropertyObjects
     /// </summary>
     public List<string> GetPropertiesNamesToEnabled()
     {
-      return ((IEnumerable<PropertyInfo>) this.GetType().GetProperties()).Where<PropertyInfo>((Func<PropertyInfo, bool>) (oProperty => oProperty.PropertyType.Equals(typeof (IPropertyEnabled)) || oProperty.PropertyType.GetInterfaces().Contains<Type>(typeof (IPropertyEnabled)))).Select<PropertyInfo, string>((Func<PropertyInfo, string>) (oProperty => oProperty.Name)).ToList<string>();
+      return this.GetType().GetProperties().Where<PropertyInfo>((Func<PropertyInfo, bool>) (oProperty => oProperty.PropertyType.Equals(typeof (IPropertyEnabled)) || oProperty.PropertyType.GetInterfaces().Contains<Type>(typeof (IPropertyEnabled)))).Select<PropertyInfo, string>((Func<PropertyInfo, string>) (oProperty => oProperty.Name)).ToList<string>();
     }
 
     /// <summary>
@@ -645,7 +645,7 @@ namespace TagsEditor.PropertyObjects
     /// </summary>
     public virtual string GetIsEnabledPropertyName()
     {
-      List<string> stringList = ((IEnumerable<PropertyInfo>) this.GetType().GetProperties()).Where<PropertyInfo>((Func<PropertyInfo, bool>) (oProperty => oProperty.PropertyType == typeof (PropBool))).Select<PropertyInfo, string>((Func<PropertyInfo, string>) (oProperty => oProperty.Name)).ToList<string>();
+      List<string> stringList = this.GetType().GetProperties().Where<PropertyInfo>((Func<PropertyInfo, bool>) (oProperty => oProperty.PropertyType == typeof (PropBool))).Select<PropertyInfo, string>((Func<PropertyInfo, string>) (oProperty => oProperty.Name)).ToList<string>();
       if (stringList.Count != 1)
         return "";
       return stringList[0];

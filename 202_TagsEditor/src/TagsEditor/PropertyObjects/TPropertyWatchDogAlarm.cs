@@ -694,7 +694,7 @@ namespace TagsEditor.PropertyObjects
         public List<string> GetPropertiesNamesToEnabled()
         {
             // Lists the public properties whose type implements IEnabledProperties.
-            return this.GetType().GetProperties().Cast<PropertyInfo>().Where(oProperty => oProperty.PropertyType.GetInterfaces().Contains(typeof(IEnabledProperties))).Select(oProperty => oProperty.Name).ToList();
+            return this.GetType().GetProperties().Where(oProperty => oProperty.PropertyType.GetInterfaces().Contains(typeof(IEnabledProperties))).Select(oProperty => oProperty.Name).ToList();
         }
 
         /// <summary>
@@ -703,7 +703,7 @@ namespace TagsEditor.PropertyObjects
         /// </summary>
         public virtual string GetIsEnabledPropertyName()
         {
-            var names = this.GetType().GetProperties().Cast<PropertyInfo>()
+            var names = this.GetType().GetProperties()
                 .Where(oProperty => oProperty.PropertyType == typeof(PropBool))
                 .Select(oProperty => oProperty.Name)
                 .ToList();
