@@ -78,8 +78,7 @@ public static System.Windows.Controls.Image CloneImage(System.Windows.Controls.I
         bi.StreamSource = ms1;   //or wherever the source is
         bi.EndInit();
 
-        var imageThumbnail = new System.Windows.Controls.Image { Source = bi };
-        return imageThumbnail;
+        return new System.Windows.Controls.Image { Source = bi };
     }
 
 public static byte[] getImageBytesFromImage(BitmapImage bitmapImage)
@@ -525,8 +524,7 @@ public static byte[] getImageBytesFromImage(BitmapImage bitmapImage)
             var xamlstr = XamlWriter.Save(element);
             var stringReader = new StringReader(xamlstr);
             var xmlReader = XmlReader.Create(stringReader, new XmlReaderSettings());
-            var DeserializedUIElement = (UIElement)XamlReader.Load(xmlReader);
-            return DeserializedUIElement;
+            return (UIElement)XamlReader.Load(xmlReader);
         }
         catch (Exception ex)
         {
@@ -611,8 +609,7 @@ public static void ShowHelp(string ContextID)
         //Kontext-Hilfe statisch behandelt wird
         //Wird beim Releasebuid zur Verfügung gestellt
         //Hierher wird das Help-File zu Release Build geschrieben
-        String fileName = test + @"\Help\Draleno1.chm";
-        return fileName;
+        return test + @"\Help\Draleno1.chm";
     }
 
     #endregion

@@ -33,8 +33,7 @@ namespace NetToolKit {
     public static byte[] String64ToByteArray(string source) 
     { 
      // Throws FormatException when the input is not valid base64.
-     byte[] bytes =  Convert.FromBase64String(source);
-     return bytes; 
+     return Convert.FromBase64String(source);
     } // String64ToByteArray()
 
     /// <summary> 
@@ -47,8 +46,7 @@ namespace NetToolKit {
       if(bytes == null) {return null; }
       // Bytes above 0x7F decode as '?'.
       ASCIIEncoding enc = new ASCIIEncoding();
-      string source = enc.GetString(bytes);
-      return source; 
+      return enc.GetString(bytes);
     } // ByteArrayToString() 
 
 	    /// <summary> 
@@ -59,8 +57,7 @@ namespace NetToolKit {
     public static string ByteArrayTo64String(byte[] bytes) 
     { 
       if(bytes == null) {return null; }
-      string source = Convert.ToBase64String(bytes);
-      return source; 
+      return Convert.ToBase64String(bytes);
     } // ByteArrayTo64String() 
 
 	/// <summary>

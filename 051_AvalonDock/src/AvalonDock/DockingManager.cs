@@ -133,8 +133,7 @@ namespace AvalonDock
                 {
                     // The first "flb" view without a file in Documents is returned whatever path
                     // was asked for. Among DockableContents the same applies to "plb".
-                    IView iview = (IView)d;
-                    return iview;
+                    return (IView)d;
                 }
                 else { continue; }
             }

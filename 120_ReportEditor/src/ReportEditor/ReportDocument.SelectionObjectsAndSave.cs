@@ -391,8 +391,7 @@ namespace ReportEditor
 
          // Round-tripping through XAML builds a separate element tree, so edits to the copy do not
          // reach the editor's document. Only what XamlWriter serializes survives the trip.
-         FlowDocument vResult = (FlowDocument)XamlReader.Load(XmlReader.Create(new StringReader(saved)));
-         return vResult;
+         return (FlowDocument)XamlReader.Load(XmlReader.Create(new StringReader(saved)));
       }
 
       /// <summary>

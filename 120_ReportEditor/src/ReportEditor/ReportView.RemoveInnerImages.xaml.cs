@@ -136,7 +136,7 @@ namespace ReportEditor
                         // here. Items found inside a Span fail this check and are skipped.
                         if (paragraph.Inlines.Contains(imageInline))
                         {
-                            string text = (string)((imageInline as InlineUIContainer).Child as Image).Name;
+                            string text = ((imageInline as InlineUIContainer).Child as Image).Name;
                             // The image name alone decides the kind: a name starting with "Chart"
                             // is looked up as a chart, and any other name is looked up as an
                             // image.
