@@ -50,7 +50,7 @@ namespace ReportEditor
         /// </returns>
         public bool IsNumberingChecked()
         {
-            bool num = true;
+            bool allChecked = true;
             // A selection spanning a newline counts as multi-block; every block from activeIndex
             // to the end of the selection must be a List.
             if (!string.IsNullOrEmpty(rtbReport.Selection.Text) && rtbReport.Selection.Text.Contains("\n"))
@@ -68,16 +68,16 @@ namespace ReportEditor
                         {
                             break;
                         }
-                        List list2 = rtbReport.Document.Blocks.ElementAt(i + activeIndex) as List;
-                        if (list2 == null)
+                        List selectedList = rtbReport.Document.Blocks.ElementAt(i + activeIndex) as List;
+                        if (selectedList == null)
                         {
                             // One non-list block makes the whole range report unnumbered.
                             return false;
                         }
-                        num &= list2.MarkerStyle == TextMarkerStyle.Decimal;
+                        allChecked &= selectedList.MarkerStyle == TextMarkerStyle.Decimal;
                     }
                 }
-                return num;
+                return allChecked;
             }
             // With no multi-line selection, only the single block at activeIndex decides the
             // result.
@@ -101,7 +101,7 @@ namespace ReportEditor
         /// </returns>
         public bool IsBulletChecked()
         {
-            bool num = true;
+            bool allChecked = true;
             // Same rule as numbering, but every checked list must use disc markers.
             if (!string.IsNullOrEmpty(rtbReport.Selection.Text) && rtbReport.Selection.Text.Contains("\n"))
             {
@@ -114,15 +114,15 @@ namespace ReportEditor
                         {
                             break;
                         }
-                        List list2 = rtbReport.Document.Blocks.ElementAt(i + activeIndex) as List;
-                        if (list2 == null)
+                        List selectedList = rtbReport.Document.Blocks.ElementAt(i + activeIndex) as List;
+                        if (selectedList == null)
                         {
                             return false;
                         }
-                        num &= list2.MarkerStyle == TextMarkerStyle.Disc;
+                        allChecked &= selectedList.MarkerStyle == TextMarkerStyle.Disc;
                     }
                 }
-                return num;
+                return allChecked;
             }
             if (activeIndex < 0)
             {

@@ -54,8 +54,8 @@ namespace ReportEditor
                     mouseButtonEventHandler2 = mouseButtonEventHandler;
                     // Delegates are immutable, so + builds a new invocation list. The old list
                     // stays intact for any raise already in progress.
-                    MouseButtonEventHandler value2 = mouseButtonEventHandler2 + value;
-                    mouseButtonEventHandler = Interlocked.CompareExchange(ref chartClickHandler, value2, mouseButtonEventHandler2);
+                    MouseButtonEventHandler combined = mouseButtonEventHandler2 + value;
+                    mouseButtonEventHandler = Interlocked.CompareExchange(ref chartClickHandler, combined, mouseButtonEventHandler2);
                 }
                 while (mouseButtonEventHandler != mouseButtonEventHandler2);
             }
@@ -71,8 +71,8 @@ namespace ReportEditor
                     mouseButtonEventHandler = mouseButtonEventHandler2;
                     // Delegate subtraction removes the last matching occurrence only. A handler
                     // added twice needs two removals.
-                    MouseButtonEventHandler value2 = mouseButtonEventHandler - value;
-                    mouseButtonEventHandler2 = Interlocked.CompareExchange(ref chartClickHandler, value2, mouseButtonEventHandler);
+                    MouseButtonEventHandler remaining = mouseButtonEventHandler - value;
+                    mouseButtonEventHandler2 = Interlocked.CompareExchange(ref chartClickHandler, remaining, mouseButtonEventHandler);
                 }
                 while (mouseButtonEventHandler2 != mouseButtonEventHandler);
             }
@@ -90,8 +90,8 @@ namespace ReportEditor
                 do
                 {
                     mouseButtonEventHandler2 = mouseButtonEventHandler;
-                    MouseButtonEventHandler value2 = mouseButtonEventHandler2 + value;
-                    mouseButtonEventHandler = Interlocked.CompareExchange(ref mouseClickHandler, value2, mouseButtonEventHandler2);
+                    MouseButtonEventHandler combined = mouseButtonEventHandler2 + value;
+                    mouseButtonEventHandler = Interlocked.CompareExchange(ref mouseClickHandler, combined, mouseButtonEventHandler2);
                 }
                 while (mouseButtonEventHandler != mouseButtonEventHandler2);
             }
@@ -103,8 +103,8 @@ namespace ReportEditor
                 do
                 {
                     mouseButtonEventHandler = mouseButtonEventHandler2;
-                    MouseButtonEventHandler value2 = mouseButtonEventHandler - value;
-                    mouseButtonEventHandler2 = Interlocked.CompareExchange(ref mouseClickHandler, value2, mouseButtonEventHandler);
+                    MouseButtonEventHandler remaining = mouseButtonEventHandler - value;
+                    mouseButtonEventHandler2 = Interlocked.CompareExchange(ref mouseClickHandler, remaining, mouseButtonEventHandler);
                 }
                 while (mouseButtonEventHandler2 != mouseButtonEventHandler);
             }
@@ -121,8 +121,8 @@ namespace ReportEditor
                 do
                 {
                     mouseButtonEventHandler2 = mouseButtonEventHandler;
-                    MouseButtonEventHandler value2 = mouseButtonEventHandler2 + value;
-                    mouseButtonEventHandler = Interlocked.CompareExchange(ref imageClickHandler, value2, mouseButtonEventHandler2);
+                    MouseButtonEventHandler combined = mouseButtonEventHandler2 + value;
+                    mouseButtonEventHandler = Interlocked.CompareExchange(ref imageClickHandler, combined, mouseButtonEventHandler2);
                 }
                 while (mouseButtonEventHandler != mouseButtonEventHandler2);
             }
@@ -134,8 +134,8 @@ namespace ReportEditor
                 do
                 {
                     mouseButtonEventHandler = mouseButtonEventHandler2;
-                    MouseButtonEventHandler value2 = mouseButtonEventHandler - value;
-                    mouseButtonEventHandler2 = Interlocked.CompareExchange(ref imageClickHandler, value2, mouseButtonEventHandler);
+                    MouseButtonEventHandler remaining = mouseButtonEventHandler - value;
+                    mouseButtonEventHandler2 = Interlocked.CompareExchange(ref imageClickHandler, remaining, mouseButtonEventHandler);
                 }
                 while (mouseButtonEventHandler2 != mouseButtonEventHandler);
 
@@ -154,8 +154,8 @@ namespace ReportEditor
                 do
                 {
                     mouseButtonEventHandler2 = mouseButtonEventHandler;
-                    MouseButtonEventHandler value2 = mouseButtonEventHandler2 + value;
-                    mouseButtonEventHandler = Interlocked.CompareExchange(ref chartClickHandler2, value2, mouseButtonEventHandler2);
+                    MouseButtonEventHandler combined = mouseButtonEventHandler2 + value;
+                    mouseButtonEventHandler = Interlocked.CompareExchange(ref chartClickHandler2, combined, mouseButtonEventHandler2);
                 }
                 while (mouseButtonEventHandler != mouseButtonEventHandler2);
             }
@@ -167,8 +167,8 @@ namespace ReportEditor
                 do
                 {
                     mouseButtonEventHandler = mouseButtonEventHandler2;
-                    MouseButtonEventHandler value2 = mouseButtonEventHandler - value;
-                    mouseButtonEventHandler2 = Interlocked.CompareExchange(ref chartClickHandler2, value2, mouseButtonEventHandler);
+                    MouseButtonEventHandler remaining = mouseButtonEventHandler - value;
+                    mouseButtonEventHandler2 = Interlocked.CompareExchange(ref chartClickHandler2, remaining, mouseButtonEventHandler);
                 }
                 while (mouseButtonEventHandler2 != mouseButtonEventHandler);
             }
