@@ -469,11 +469,11 @@ namespace RuleBasedSystemEditor.Helper
             var c = oParam as Dictionary<string, Tuple<Expression, List<object>>>;
             if (c != null)
             {
-                foreach (var item2 in c)
+                foreach (var entry in c)
                 {
-                    Expression expr = item2.Value.Item1;
-                    var values = item2.Value.Item2;
-                    if ((item2.Key == null) || (expr == null))
+                    Expression expr = entry.Value.Item1;
+                    var values = entry.Value.Item2;
+                    if ((entry.Key == null) || (expr == null))
                     {
                         continue;
                     }
@@ -488,12 +488,12 @@ namespace RuleBasedSystemEditor.Helper
                     }
                     bool val = (bool)obj;
 
-                    foreach (var item3 in values.OfType<AssertionValue>())
+                    foreach (var assertionValue in values.OfType<AssertionValue>())
                     {
                         // All variables of one AssertionValue share a new Guid, which marks them
                         // as one group.
                         var guid = Guid.NewGuid();
-                        foreach (var keyValue in item3.Variables)
+                        foreach (var keyValue in assertionValue.Variables)
                         {
                             var keyString = keyValue.Key;
                             var keyVal = keyValue.Value;
@@ -525,19 +525,19 @@ namespace RuleBasedSystemEditor.Helper
                 var advancedParam = oParam as List<List<AssertionParam>>;
                 if (advancedParam != null)
                 {
-                    foreach (var all2 in advancedParam)
+                    foreach (var paramGroup in advancedParam)
                     {
                         var guid = Guid.NewGuid();
-                        foreach (var item3 in all2)
+                        foreach (var assertionParam in paramGroup)
                         {
                             // Each inner list becomes one group. The parameters are cloned so the
                             // source objects keep their own Guid.
-                            var assertionExp = item3.Clone();
+                            var assertionExp = assertionParam.Clone();
                             assertionExp.Guid = guid;
                             item.AssertionsResult.Add(assertionExp);
-                            if (!knownparameters.Contains(item3.Name))
+                            if (!knownparameters.Contains(assertionParam.Name))
                             {
-                                knownparameters.Add(item3.Name);
+                                knownparameters.Add(assertionParam.Name);
                             }
                         }
                     }
@@ -545,11 +545,11 @@ namespace RuleBasedSystemEditor.Helper
             }
 
             // The parameters handled below have names that this run did not produce.
-            var all3 = item.AssertionParams.Where(ap => !knownparameters.Contains(ap.Name)).ToList();
-            foreach (var item5 in all3)
+            var unknownParams = item.AssertionParams.Where(ap => !knownparameters.Contains(ap.Name)).ToList();
+            foreach (var unknownParam in unknownParams)
             {
                 // A name and value pair already in the results is not added again.
-                if (item.AssertionsResult.FirstOrDefault(a => (a.Name == item5.Name) && (a.Value == item5.Value)) != null)
+                if (item.AssertionsResult.FirstOrDefault(a => (a.Name == unknownParam.Name) && (a.Value == unknownParam.Value)) != null)
                 {
                     continue;
                 }
@@ -557,7 +557,7 @@ namespace RuleBasedSystemEditor.Helper
                 bool addParam = false;
                 // A parameter is kept when any other member of its Guid group has a matching
                 // result.
-                var sameGroup = item.AssertionParams.Where(ap => (ap.Guid == item5.Guid) && (ap.Name != item5.Name)).ToList();
+                var sameGroup = item.AssertionParams.Where(ap => (ap.Guid == unknownParam.Guid) && (ap.Name != unknownParam.Name)).ToList();
                 if (sameGroup.Count != 0)
                 {
                     foreach (var other in sameGroup)
@@ -576,9 +576,9 @@ namespace RuleBasedSystemEditor.Helper
                     {
                         // On an assertion conditional expression, a parameter with no group gets
                         // one clone for each result with a different name.
-                        foreach (var result in item.AssertionsResult.Where(a => a.Name != item5.Name).ToList())
+                        foreach (var result in item.AssertionsResult.Where(a => a.Name != unknownParam.Name).ToList())
                         {
-                            var assertionExp = item5.Clone();
+                            var assertionExp = unknownParam.Clone();
                             assertionExp.Guid = result.Guid;
                             item.AssertionsResult.Add(assertionExp);
                         }
@@ -592,7 +592,7 @@ namespace RuleBasedSystemEditor.Helper
 
                 if (addParam)
                 {
-                    item.AssertionsResult.Add(item5.Clone());
+                    item.AssertionsResult.Add(unknownParam.Clone());
                 }
             }
         }
