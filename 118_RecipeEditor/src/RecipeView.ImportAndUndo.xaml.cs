@@ -203,9 +203,9 @@ namespace RecipeEditor
                 {
                     if (recipeDocument.SmartConfig.SmartItems.Count(i => i.Tag == item.Tag) > 1)
                     {
-                        foreach (var item1 in recipeDocument.SmartConfig.SmartItems.Where(i => i.Tag == item.Tag).ToList())
+                        foreach (var sameTagItem in recipeDocument.SmartConfig.SmartItems.Where(i => i.Tag == item.Tag).ToList())
                         {
-                            item1.IsUnique = false;
+                            sameTagItem.IsUnique = false;
                         }
 
                         Logger.Log(LogLevel.MessageSeverity.Error, new MessageData(StringTable.Recipe_Error_SameName, recipeDocument.Name));

@@ -160,11 +160,11 @@ namespace RecipeEditor
 
         private void SetRecipePathMemento()
         {
-            int i = undoTargets.IndexOf(ptbPath);
-            int i2 = undoTargets.IndexOf(cBoxSaveMode);
+            int pathIndex = undoTargets.IndexOf(ptbPath);
+            int saveModeIndex = undoTargets.IndexOf(cBoxSaveMode);
             // A path is treated as absolute only when it does not end in ".rpf".
             bool isAbsolute = !Settings.RecipePath.EndsWith(".rpf");
-            PushRecipeMemento(new RecipePathMemento(i, Settings.RecipePath, i2,
+            PushRecipeMemento(new RecipePathMemento(pathIndex, Settings.RecipePath, saveModeIndex,
                 isAbsolute ? RecipeSaveMode.XML : RecipeSaveMode.File));
         }
 

@@ -251,8 +251,8 @@ namespace RuleBasedSystemEditor.Helper
                             diagnostic.Severity == DiagnosticSeverity.Error);
 
 
-                    string s1 = string.Format(StringTable.RBS_RuleSet_Dll_Error, docNameSlashed);
-                    RuntimeHelper.Log(docNameSlashed, isBasicRule, LogLevel.MessageSeverity.Error, s1);
+                    string message = string.Format(StringTable.RBS_RuleSet_Dll_Error, docNameSlashed);
+                    RuntimeHelper.Log(docNameSlashed, isBasicRule, LogLevel.MessageSeverity.Error, message);
 
                     foreach (Diagnostic diagnostic in failures)
                     {

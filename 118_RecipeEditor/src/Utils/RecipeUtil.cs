@@ -961,13 +961,13 @@ namespace RecipeEditor.Utils
                     while (enumerator.MoveNext())
                     {
                         string current = enumerator.Current;
-                        string s1 = current.Replace("\\", "/");
-                        if (s1.Contains("/"))
+                        string fileName = current.Replace("\\", "/");
+                        if (fileName.Contains("/"))
                         {
-                            s1 = s1.Split('/')[s1.Split('/').Length - 1];
+                            fileName = fileName.Split('/')[fileName.Split('/').Length - 1];
                         }
 
-                        if (s1.Equals(RecipeFile, StringComparison.CurrentCultureIgnoreCase) ||
+                        if (fileName.Equals(RecipeFile, StringComparison.CurrentCultureIgnoreCase) ||
                             current.Replace("\\", "/").Equals(RecipeFile.Replace("\\", "/"),
                                 StringComparison.CurrentCultureIgnoreCase))
                         {

@@ -136,9 +136,9 @@ namespace ReportEditor
 					// Only public instance properties whose ShowOnTagViewer attribute has Show set
 					// are offered.
 					PropertyInfo[] props = myType.GetProperties (System.Reflection.BindingFlags.Instance | BindingFlags.Public);
-					for (int i1 = 0; i1 < props.Length; i1++)
+					for (int propIndex = 0; propIndex < props.Length; propIndex++)
 					{
-						PropertyInfo prop = props[i1];
+						PropertyInfo prop = props[propIndex];
 						ShowOnTagViewerAttribute tag_att = AttibuteHelpers.GetCustomAttribute<ShowOnTagViewerAttribute> (myType, prop, true);
 						if (tag_att == null || !tag_att.Show)
 							continue;

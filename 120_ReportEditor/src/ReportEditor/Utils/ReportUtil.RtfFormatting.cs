@@ -46,22 +46,22 @@ namespace ReportEditor.Utils
             string align = "";
             if (reportInfo.tablesInfo != null && reportInfo.tablesInfo.Aligns.Count > 0)
             {
-                int i2 = 0;
+                int rowIndex = 0;
                 for (int k = 0; k < ls.Count; k++)
                 {
                     if (completeTable[k])
                     {
-                        if (reportInfo.tablesInfo.Aligns.Count > i2 && reportInfo.tablesInfo.Aligns[i2] != "Left")
+                        if (reportInfo.tablesInfo.Aligns.Count > rowIndex && reportInfo.tablesInfo.Aligns[rowIndex] != "Left")
                         {
-                            if (reportInfo.tablesInfo.Aligns[i2] == "Center")
+                            if (reportInfo.tablesInfo.Aligns[rowIndex] == "Center")
                                 align = "\\trqc";
-                            else if (reportInfo.tablesInfo.Aligns[i2] == "Right")
+                            else if (reportInfo.tablesInfo.Aligns[rowIndex] == "Right")
                                 align = "\\trqr";
                             // Only \trql is replaced, so a row written without \trql is left
                             // unaligned.
                             ls[k] = ls[k].Replace("\\trql", align);
                         }
-                        i2++;
+                        rowIndex++;
                     }
                 }
             }
