@@ -101,13 +101,13 @@ public partial class RBSDocument : AbstractDocument, IReferencedObject
     public override void Save()
     {
         var status = BuildStatus;
-        if (status == 1)
+        if (status == DocumentStatus.FACT)
         {
             base.Save();
             return;
         }
 
-        if (status == 7)
+        if (status == DocumentStatus.NA)
         {
             TryResetAssertions();
             base.Save();

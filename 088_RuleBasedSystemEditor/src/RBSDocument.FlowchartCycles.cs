@@ -202,7 +202,7 @@ namespace RuleBasedSystemEditor
             List<SvConnectorsTo> retCollection = null;
             // Returns null unless Type and ModeView are both 1. Inside this branch Rules, Actions
             // and the other collections are iterated without null checks.
-            if (Type == 1 &&
+            if (Type == (int)RBSType.RULE &&
                 RulesConfig != null && RulesConfig.ModeView == 1)
             {
                 retCollection = new List<SvConnectorsTo>();

@@ -27,7 +27,7 @@ namespace RuleBasedSystemEditor
             /// </summary>
             bool getIsAdvancedRuleSet()
             {
-                if (this.Type == 1)
+                if (this.Type == (int)RBSType.RULE)
                 {
                     return _isAdvancedRuleSet;
                 }

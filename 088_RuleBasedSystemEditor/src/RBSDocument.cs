@@ -51,7 +51,7 @@ namespace RuleBasedSystemEditor
 			get
 			{
 				// True only for documents of Type 2 whose Name is not "Fact".
-				return Type == 2 && Name != "Fact";
+				return Type == (int)RBSType.FACT && Name != "Fact";
 			}
 		}
 
@@ -70,25 +70,25 @@ namespace RuleBasedSystemEditor
 
 				_type = value;
 
-				if (_type == 1)
+				if (_type == (int)RBSType.RULE)
 				{
 					RulesConfig = new Properties.RulesConfig();
 
 				}
 
-				if (_type == 3)
+				if (_type == (int)Kernel.Helpers.RbsTypes.Assertions)
 				{
                     AssertionsConfig = new Properties.AssertionsConfig();
 
 				}
 
-				if (_type == 2)
+				if (_type == (int)RBSType.FACT)
 				{
                     FactsConfig = new Properties.FactsConfig();
 
 				}
 
-				if (_type == 0)
+				if (_type == (int)RBSType.SETS)
 				{
                     RuleSetsConfig = new Properties.RuleSetsConfig();
 
@@ -112,10 +112,10 @@ namespace RuleBasedSystemEditor
 			{
 				// Type is read here, so assign Type before Status, or the forced value follows the
 				// old Type.
-				if (Type == 0)
+				if (Type == (int)RBSType.SETS)
 					value = 0;
 
-				if (Type == 2)
+				if (Type == (int)RBSType.FACT)
 					value = 1;
 
 				// An unchanged value returns early, so neither SetChanged nor RbsUpdateStatusEvent
@@ -210,7 +210,7 @@ namespace RuleBasedSystemEditor
 		{
 			get
 			{
-				return Type == 1;
+				return Type == (int)RBSType.RULE;
 			}
 		}
 
