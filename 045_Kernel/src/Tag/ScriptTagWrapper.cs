@@ -198,7 +198,7 @@ namespace Kernel.Tag
             if (string.IsNullOrEmpty(this.ConfiguredTag))
             {
                 RuntimeLogger.Log(LogLevel.MessageSeverity.CriticalError, RuntimeSource.Graphics, StringTable.ScriptTagWrapper_OldDllVersion);
-                return (string) null;
+                return null;
             }
             ITagProperty subscribedProperty = this.GetSubscribedProperty((int) this._prop);
             if (subscribedProperty == null)

@@ -65,10 +65,10 @@ namespace ConfigSuite.ProjectSettings
         XmlDictionaryReader reader = XmlDictionaryReader.CreateTextReader(file, new XmlDictionaryReaderQuotas());
         CurrentProjectSetting = (ProjectSettings) new DataContractSerializer(typeof (ProjectSettings)).ReadObject(reader);
         reader.Close();
-        reader = (XmlDictionaryReader) null;
+        reader = null;
         file.Close();
         file.Dispose();
-        file = (Stream) null;
+        file = null;
         ProjectSettingsHandler.sProjectFile = sProjectFile;
         ProjectSettingsStartedHandler settingsStartedEvent = ev;
         if (settingsStartedEvent == null)
@@ -86,7 +86,7 @@ namespace ConfigSuite.ProjectSettings
       ProjectSettingsHandler.sProjectFile = sProjectFile;
       // Listeners are dropped before the first save, so creating a project raises no started
       // event.
-      ev = (ProjectSettingsStartedHandler) null;
+      ev = null;
       Configuration.Version.VersionError = false;
       ProjectSettingsHandler.saveProjectSettings();
     }
@@ -121,7 +121,7 @@ namespace ConfigSuite.ProjectSettings
         XmlDictionaryWriter xmlDictionaryWriter = XmlDictionaryWriter.CreateTextWriter((Stream) output);
         new DataContractSerializer(typeof (ProjectSettings)).WriteObject((XmlWriter) xmlDictionaryWriter, (object) ProjectSettingsHandler.CurrentProjectSetting);
         xmlDictionaryWriter.Close();
-        xmlDictionaryWriter = (XmlDictionaryWriter) null;
+        xmlDictionaryWriter = null;
         output.Close();
         output.Dispose();
         // Cleared only after the writer and stream are closed; if the write throws, Changed stays
@@ -187,12 +187,12 @@ namespace ConfigSuite.ProjectSettings
 
     public static void CloseProjectSettings(bool saveProject)
     {
-      ProjectSettingsHandler.ev = (ProjectSettingsStartedHandler) null;
+      ProjectSettingsHandler.ev = null;
       if (ProjectSettingsHandler.CurrentProjectSetting == null)
         return;
       if (saveProject)
         ProjectSettingsHandler.saveProjectSettings();
-      ProjectSettingsHandler.CurrentProjectSetting = (ProjectSettings) null;
+      ProjectSettingsHandler.CurrentProjectSetting = null;
     }
 
     /// <summary>

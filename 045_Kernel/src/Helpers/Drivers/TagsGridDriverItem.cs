@@ -331,8 +331,8 @@ namespace Kernel.Helpers.Drivers
             if (disposing)
             {
                 // After disposal Item returns null and Tag returns "".
-                this._tag = (string)null;
-                this._item = (string)null;
+                this._tag = null;
+                this._item = null;
             }
             this.disposed = true;
         }
