@@ -49,14 +49,12 @@ namespace FunctionLibrary
         {
             // Documents match by name only, case-sensitively; two documents sharing a name count
             // as the same.
-            bool res = item.Name.Equals(Document.Name);
-            return res;
+            return item.Name.Equals(Document.Name);
         }
 
         private bool IsCurrentDocument(IDocument item)
         {
-            bool res = item.Name.Equals(Document.Name);
-            return res;
+            return item.Name.Equals(Document.Name);
         }
 
         private void OnExport()

@@ -96,8 +96,7 @@ namespace Kernel.AppClient
                             // The concatenated payloads form a single protobuf-net serialized
                             // HistoryItem array, so the stream must be rewound to the start before
                             // deserializing.
-                            var historyContent = Serializer.Deserialize<HistoryItem[]>(historyData);
-                            return historyContent;
+                            return Serializer.Deserialize<HistoryItem[]>(historyData);
                         }
                     }
                     catch (Exception ex)
@@ -208,8 +207,7 @@ namespace Kernel.AppClient
                         if (historyData != null)
                         {
                             historyData.Seek(0, SeekOrigin.Begin);
-                            var historyContent = Serializer.Deserialize<HistoryItem[]>(historyData);
-                            return historyContent;
+                            return Serializer.Deserialize<HistoryItem[]>(historyData);
                         }
                     }
                     catch (Exception ex)

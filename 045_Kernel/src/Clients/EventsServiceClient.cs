@@ -82,8 +82,7 @@ namespace Kernel.Clients
 
         public bool GetTriggerStatus(string name, string alias)
         {
-            bool result = Client.GetTriggerStatus(new GetTriggerStatusRequest { Name = name, Alias = alias }).Success;
-            return result;
+            return Client.GetTriggerStatus(new GetTriggerStatusRequest { Name = name, Alias = alias }).Success;
         }
 
         public bool CreateTrigger(string name)

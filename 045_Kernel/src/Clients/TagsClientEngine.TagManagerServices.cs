@@ -99,8 +99,7 @@ namespace Kernel.Clients
                             // The stream is rewound so protobuf-net reads the collected payload
                             // from its start.
                             ms.Seek(0, SeekOrigin.Begin);
-                            string[] tagsNames = Serializer.Deserialize<string[]>(ms);
-                            return tagsNames;
+                            return Serializer.Deserialize<string[]>(ms);
                         }
                     }
                     catch (Exception ex)
@@ -210,8 +209,7 @@ namespace Kernel.Clients
                         if (ms != null)
                         {
                             ms.Seek(0, SeekOrigin.Begin);
-                            string[] tagsNames = Serializer.Deserialize<string[]>(ms);
-                            return tagsNames;
+                            return Serializer.Deserialize<string[]>(ms);
                         }
                     }
                     catch (Exception ex)

@@ -56,8 +56,7 @@ public class HistoryTagValues
             // Unspecified; a negative or out-of-range Timestamp throws
             // ArgumentOutOfRangeException. For example, 864000000000 ticks gives one day after
             // DateTime.MinValue.
-            var date = new DateTime(_timestamp);
-            return date;
+            return new DateTime(_timestamp);
         }
         set
         {

@@ -300,8 +300,7 @@ namespace Kernel.Helpers
             string sPartCode = string.IsNullOrEmpty((string)partCode) ? "RuntimeLog" : "RemoteLog_" + (string)partCode;
 
             string today = t.ToString(format);
-            string filePath = Path.Combine(path, $"{sPartCode}_{today}.{"txt"}");
-            return filePath;
+            return Path.Combine(path, $"{sPartCode}_{today}.{"txt"}");
         }
 
         /// <summary>

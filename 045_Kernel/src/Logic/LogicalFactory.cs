@@ -224,13 +224,11 @@ namespace Kernel.Logic
 		}
 		public ILogicalExpr CreateGExprItem(string parentObjectName)
 		{
-			var u = new GLogicalExprItem(parentObjectName);
-			return u;
+			return new GLogicalExprItem(parentObjectName);
 		}
 		public ILogicalExpr CreateGExprItem(string parentObjectName, string serviceName)
 		{
-			var u = new GLogicalExprItem(parentObjectName,serviceName);
-			return u;
+			return new GLogicalExprItem(parentObjectName,serviceName);
 		}
 		public void Dispose()
 		{

@@ -64,8 +64,7 @@ namespace Kernel.Tag
         /// </summary>
         public ScreenTagItem CreateMember(string tag, int pos, string screenTagType)
         {
-            ScreenTagItem item = new ScreenTagItem(tag, pos, screenTagType, _isRbsFact);
-            return item;
+            return new ScreenTagItem(tag, pos, screenTagType, _isRbsFact);
         }
 
         #region properties

@@ -292,8 +292,7 @@ namespace ConfigSuite.Security
 				return this.Password.CompareTo(EncodePassword(sPassword)) == 0;
 			try
 			{
-				bool ret = SecurityHelper.IsValidePassword(ref error, this.Login, sPassword);
-				return ret;
+				return SecurityHelper.IsValidePassword(ref error, this.Login, sPassword);
 			}
 			catch (Exception e)
 			{

@@ -46,15 +46,13 @@ namespace Kernel.Helpers.Drivers
                 // of them.
                 string st1 = StringLine.GetElement(item1.TemplateItem, this.templateIndex, '¨');
                 string st2 = StringLine.GetElement(item2.TemplateItem, this.templateIndex, '¨');
-                int res = this.templateAscending ? String.Compare(st1, st2) : -String.Compare(st1, st2);
-                return res;
+                return this.templateAscending ? String.Compare(st1, st2) : -String.Compare(st1, st2);
             }
             else
             {
                 // Rows that reach this line are either both tagged or both blank; with two blank
                 // tags, a null tag is compared without throwing.
-                int result = this.templateAscending ? String.Compare(item1.Tag, item2.Tag) : -String.Compare(item1.Tag, item2.Tag);
-                return result;
+                return this.templateAscending ? String.Compare(item1.Tag, item2.Tag) : -String.Compare(item1.Tag, item2.Tag);
             }
             
         }
