@@ -223,9 +223,9 @@ namespace ConfigSuite.Configuration
         {
             if (CompareVersion("4.0.2.100") < 0 && ProjectSettingsHandler.CurrentProjectSetting != null && ProjectSettingsHandler.WebPort == 80)
             {
-                ProjectSettingsHandler.WebPort = 9003;
+                ProjectSettingsHandler.WebPort = ValroVoPorts.WebPort;
                 // Each change is recorded in the caller's list so it can be shown to the user.
-                string item = string.Format(StringTable.Migrate_WebPort, 9003);
+                string item = string.Format(StringTable.Migrate_WebPort, ValroVoPorts.WebPort);
                 logs.Add(item);
             }
         }

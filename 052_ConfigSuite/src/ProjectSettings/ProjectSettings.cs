@@ -489,7 +489,7 @@ namespace ConfigSuite.ProjectSettings
 
 		// Port for OPC UA TCP Connections
 		[DataMember(Name = "OpcUaServerPort", Order = 1)]
-		int m_OpcUaServerPort = 9001;
+		int m_OpcUaServerPort = Configuration.ValroVoPorts.OpcUaServerPort;
 
 		// Possible security modes for OPC UA Server
 		// None / All
@@ -1400,7 +1400,7 @@ namespace ConfigSuite.ProjectSettings
 			if (m_ModeOfOperation == null) m_ModeOfOperation = 0;
 			if (m_IsLocalTagServer == null) m_IsLocalTagServer = true;
 			// WebPort is a non-nullable int, so 0 stands for "not saved" and becomes 9003.
-			if (m_WebPort == 0) m_WebPort = 9003;
+			if (m_WebPort == 0) m_WebPort = Configuration.ValroVoPorts.WebPort;
 		}
 
 		private void user_PropertyChanged(object sender, PropertyChangedEventArgs e)

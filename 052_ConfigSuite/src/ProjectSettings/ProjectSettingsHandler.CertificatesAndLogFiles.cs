@@ -94,7 +94,7 @@ namespace ConfigSuite.ProjectSettings
         {
             // 9003 is the port reported while nothing is loaded; no range check is made on set, so
             // any int is stored as given.
-            get { return (CurrentProjectSetting == null) ? 9003 : CurrentProjectSetting.WebPort; }
+            get { return (CurrentProjectSetting == null) ? Configuration.ValroVoPorts.WebPort : CurrentProjectSetting.WebPort; }
             set {
                 // Like the other unguarded setters, this throws if no setting is loaded, because
                 // the comparison reads the current setting's port.

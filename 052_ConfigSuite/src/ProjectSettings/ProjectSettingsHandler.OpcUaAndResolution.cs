@@ -115,7 +115,7 @@ namespace ConfigSuite.ProjectSettings
             get
             {
                 // A stored port of zero or below reads as 9001.
-                if (CurrentProjectSetting == null || CurrentProjectSetting.getOpcUaServerPort() <= 0) { return 9001; }
+                if (CurrentProjectSetting == null || CurrentProjectSetting.getOpcUaServerPort() <= 0) { return Configuration.ValroVoPorts.OpcUaServerPort; }
                 return CurrentProjectSetting.getOpcUaServerPort();
             }
 

@@ -155,7 +155,7 @@ namespace ZentaDex.Libs
                     // the key is removed so the loop skips it.
                     if (properties.TryGetValue(nameof(EmailSetting.SmtpClientPort), out string smtpClientPort) && string.IsNullOrEmpty(smtpClientPort))
                     {
-                        emailSetting.SmtpClientPort = 587;
+                        emailSetting.SmtpClientPort = EmailSetting.DefaultSmtpClientPort;
                         properties.Remove(nameof(EmailSetting.SmtpClientPort));
                     }
 

@@ -21,7 +21,7 @@ namespace ConfigSuite.ProjectSettings.Classes
         /// The port is kept as text; the default is the string "9004".
         /// </summary>
         [DataMember(Name = "TargetPort")]
-        private string _targetPort = 9004.ToString();
+        private string _targetPort = Configuration.ValroVoPorts.RemoteToolsPort.ToString();
 
         [DataMember(Name = "TargetUser")]
         private string _targetUser = "";
