@@ -13,43 +13,37 @@ namespace WebAppServerApi.Controllers
         [HttpPost("Compare1")]
         public int Compare1([FromBody] SVStringModel model)
         {
-            var res = ZentaDex.Libs.SVString.Compare(model.StrA, model.StrB);
-            return res;
+            return ZentaDex.Libs.SVString.Compare(model.StrA, model.StrB);
         }
 
         [HttpPost("Compare2")]
         public int Compare2([FromBody] SVStringModel model)
         {
-            var res = ZentaDex.Libs.SVString.Compare(model.StrA, model.StrB, model.IgnoreCase);
-            return res;
+            return ZentaDex.Libs.SVString.Compare(model.StrA, model.StrB, model.IgnoreCase);
         }
 
         [HttpPost("Compare3")]
         public int Compare3([FromBody] SVStringModel model)
         {
-            var res = ZentaDex.Libs.SVString.Compare(model.StrA, model.IndexA, model.StrB, model.IndexB, model.Length);
-            return res;
+            return ZentaDex.Libs.SVString.Compare(model.StrA, model.IndexA, model.StrB, model.IndexB, model.Length);
         }
 
         [HttpPost("Compare4")]
         public int Compare4([FromBody] SVStringModel model)
         {
-            var res = ZentaDex.Libs.SVString.Compare(model.StrA, model.IndexA, model.StrB, model.IndexB, model.Length, model.IgnoreCase);
-            return res;
+            return ZentaDex.Libs.SVString.Compare(model.StrA, model.IndexA, model.StrB, model.IndexB, model.Length, model.IgnoreCase);
         }
 
         [HttpPost("CompareOrdinal1")]
         public int CompareOrdinal1([FromBody] SVStringModel model)
         {
-            var res = ZentaDex.Libs.SVString.CompareOrdinal(model.StrA, model.StrB);
-            return res;
+            return ZentaDex.Libs.SVString.CompareOrdinal(model.StrA, model.StrB);
         }
 
         [HttpPost("CompareOrdinal2")]
         public int CompareOrdinal2([FromBody] SVStringModel model)
         {
-            var res = ZentaDex.Libs.SVString.CompareOrdinal(model.StrA, model.IndexA, model.StrB, model.IndexB, model.Length);
-            return res;
+            return ZentaDex.Libs.SVString.CompareOrdinal(model.StrA, model.IndexA, model.StrB, model.IndexB, model.Length);
         }
 
         [HttpPost("Concat1")]
@@ -81,8 +75,7 @@ namespace WebAppServerApi.Controllers
             var arg0 = JsonHelper.GetValue(model.Arg0);
             var arg1 = JsonHelper.GetValue(model.Arg1);
 
-            var res = ZentaDex.Libs.SVString.Concat(arg0, arg1);
-            return res;
+            return ZentaDex.Libs.SVString.Concat(arg0, arg1);
         }
 
         [HttpPost("Concat3")]
@@ -92,8 +85,7 @@ namespace WebAppServerApi.Controllers
             var arg1 = JsonHelper.GetValue(model.Arg1);
             var arg2 = JsonHelper.GetValue(model.Arg2);
 
-            var res = ZentaDex.Libs.SVString.Concat(arg0, arg1, arg2);
-            return res;
+            return ZentaDex.Libs.SVString.Concat(arg0, arg1, arg2);
         }
 
         [HttpPost("Concat4")]
@@ -104,22 +96,19 @@ namespace WebAppServerApi.Controllers
             var arg2 = JsonHelper.GetValue(model.Arg2);
             var arg3 = JsonHelper.GetValue(model.Arg3);
 
-            var res = ZentaDex.Libs.SVString.Concat(arg0, arg1, arg2, arg3);
-            return res;
+            return ZentaDex.Libs.SVString.Concat(arg0, arg1, arg2, arg3);
         }
 
         [HttpPost("Copy")]
         public string Copy([FromBody] SVStringModel model)
         {
-            var res = ZentaDex.Libs.SVString.Copy(model.StrA);
-            return res;
+            return ZentaDex.Libs.SVString.Copy(model.StrA);
         }
 
         [HttpPost("Equals")]
         public bool Equals([FromBody] SVStringModel model)
         {
-            var res = ZentaDex.Libs.SVString.Equals(model.StrA, model.StrB);
-            return res;
+            return ZentaDex.Libs.SVString.Equals(model.StrA, model.StrB);
         }
 
         [HttpPost("Format1")]
@@ -128,8 +117,7 @@ namespace WebAppServerApi.Controllers
             if (model.Arg0 != null)
             {
                 var arg0 = JsonHelper.GetValue(model.Arg0);
-                var res = ZentaDex.Libs.SVString.Format(model.Format, arg0);
-                return res;
+                return ZentaDex.Libs.SVString.Format(model.Format, arg0);
             }
             if (model.Args != null)
             {
@@ -138,8 +126,7 @@ namespace WebAppServerApi.Controllers
                 {
                     args[i] = JsonHelper.GetValue(model.Args[i]);
                 }
-                var res = ZentaDex.Libs.SVString.Format(model.Format, args);
-                return res;
+                return ZentaDex.Libs.SVString.Format(model.Format, args);
             }
 
             return ZentaDex.Libs.SVString.Format(model.Format, "");
@@ -151,8 +138,7 @@ namespace WebAppServerApi.Controllers
             var arg0 = JsonHelper.GetValue(model.Arg0);
             var arg1 = JsonHelper.GetValue(model.Arg1);
 
-            var res = ZentaDex.Libs.SVString.Format(model.Format, arg0, arg1);
-            return res;
+            return ZentaDex.Libs.SVString.Format(model.Format, arg0, arg1);
         }
 
         [HttpPost("Format3")]
@@ -162,36 +148,31 @@ namespace WebAppServerApi.Controllers
             var arg1 = JsonHelper.GetValue(model.Arg1);
             var arg2 = JsonHelper.GetValue(model.Arg2);
 
-            var res = ZentaDex.Libs.SVString.Format(model.Format, arg0, arg1, arg2);
-            return res;
+            return ZentaDex.Libs.SVString.Format(model.Format, arg0, arg1, arg2);
         }
 
         [HttpPost("Intern")]
         public string Intern([FromBody] SVStringModel model)
         {
-            var res = ZentaDex.Libs.SVString.Intern(model.StrA);
-            return res;
+            return ZentaDex.Libs.SVString.Intern(model.StrA);
         }
 
         [HttpPost("IsInterned")]
         public string IsInterned([FromBody] SVStringModel model)
         {
-            var res = ZentaDex.Libs.SVString.IsInterned(model.StrA);
-            return res;
+            return ZentaDex.Libs.SVString.IsInterned(model.StrA);
         }
 
         [HttpPost("IsNullOrEmpty")]
         public bool IsNullOrEmpty([FromBody] SVStringModel model)
         {
-            var res = ZentaDex.Libs.SVString.IsNullOrEmpty(model.StrA);
-            return res;
+            return ZentaDex.Libs.SVString.IsNullOrEmpty(model.StrA);
         }
 
         [HttpPost("IsNullOrWhiteSpace")]
         public bool IsNullOrWhiteSpace([FromBody] SVStringModel model)
         {
-            var res = ZentaDex.Libs.SVString.IsNullOrWhiteSpace(model.StrA);
-            return res;
+            return ZentaDex.Libs.SVString.IsNullOrWhiteSpace(model.StrA);
         }
 
         [HttpPost("Join1")]
@@ -219,22 +200,19 @@ namespace WebAppServerApi.Controllers
             {
                 value[i] = model.Value[i];
             }
-            var res = ZentaDex.Libs.SVString.Join(model.Separator, value, model.StartIndex, model.Count);
-            return res;
+            return ZentaDex.Libs.SVString.Join(model.Separator, value, model.StartIndex, model.Count);
         }
 
         [HttpPost("Clone")]
         public object Clone([FromBody] SVStringModel model)
         {
-            var res = ZentaDex.Libs.SVString.Clone(model.StrA);
-            return res;
+            return ZentaDex.Libs.SVString.Clone(model.StrA);
         }
 
         [HttpPost("Contains")]
         public bool Contains([FromBody] SVStringModel model)
         {
-            var res = ZentaDex.Libs.SVString.Contains(model.StrA, model.StrB);
-            return res;
+            return ZentaDex.Libs.SVString.Contains(model.StrA, model.StrB);
         }
 
         [HttpPost("CopyTo")]
@@ -260,169 +238,145 @@ namespace WebAppServerApi.Controllers
         [HttpPost("EndsWith")]
         public bool EndsWith([FromBody] SVStringModel model)
         {
-            var res = ZentaDex.Libs.SVString.EndsWith(model.StrA, model.StrB);
-            return res;
+            return ZentaDex.Libs.SVString.EndsWith(model.StrA, model.StrB);
         }
 
         [HttpPost("GetHashCode")]
         public int GetHashCode([FromBody] SVStringModel model)
         {
-            var res = ZentaDex.Libs.SVString.GetHashCode(model.StrA);
-            return res;
+            return ZentaDex.Libs.SVString.GetHashCode(model.StrA);
         }
 
         [HttpPost("IndexOf1")]
         public int IndexOf1([FromBody] IndexModel model)
         {
-            var res = ZentaDex.Libs.SVString.IndexOf(model.Source, model.Value);
-            return res;
+            return ZentaDex.Libs.SVString.IndexOf(model.Source, model.Value);
         }
 
         [HttpPost("IndexOf2")]
         public int IndexOf2([FromBody] IndexModel model)
         {
-            var res = ZentaDex.Libs.SVString.IndexOf(model.Source, model.Value, model.StartIndex);
-            return res;
+            return ZentaDex.Libs.SVString.IndexOf(model.Source, model.Value, model.StartIndex);
         }
 
         [HttpPost("IndexOf3")]
         public int IndexOf3([FromBody] IndexModel model)
         {
-            var res = ZentaDex.Libs.SVString.IndexOf(model.Source, model.Value, model.StartIndex, model.Count);
-            return res;
+            return ZentaDex.Libs.SVString.IndexOf(model.Source, model.Value, model.StartIndex, model.Count);
         }
 
         [HttpPost("IndexOfAny1")]
         public int IndexOfAny1([FromBody] IndexModel model)
         {
-            var res = ZentaDex.Libs.SVString.IndexOfAny(model.Source, model.AnyOf);
-            return res;
+            return ZentaDex.Libs.SVString.IndexOfAny(model.Source, model.AnyOf);
         }
 
         [HttpPost("IndexOfAny2")]
         public int IndexOfAny2([FromBody] IndexModel model)
         {
-            var res = ZentaDex.Libs.SVString.IndexOfAny(model.Source, model.AnyOf, model.StartIndex);
-            return res;
+            return ZentaDex.Libs.SVString.IndexOfAny(model.Source, model.AnyOf, model.StartIndex);
         }
 
         [HttpPost("IndexOfAny3")]
         public int IndexOfAny3([FromBody] IndexModel model)
         {
-            var res = ZentaDex.Libs.SVString.IndexOfAny(model.Source, model.AnyOf, model.StartIndex, model.Count);
-            return res;
+            return ZentaDex.Libs.SVString.IndexOfAny(model.Source, model.AnyOf, model.StartIndex, model.Count);
         }
 
         [HttpPost("Insert")]
         public string InsertString([FromBody] SourceModel model)
         {
-            var res = ZentaDex.Libs.SVString.Insert(model.Source, model.StartIndex, model.Value);
-            return res;
+            return ZentaDex.Libs.SVString.Insert(model.Source, model.StartIndex, model.Value);
         }
 
         [HttpPost("IsNormalized")]
         public bool IsNormalized([FromBody] SourceModel model)
         {
-            var res = ZentaDex.Libs.SVString.IsNormalized(model.Source);
-            return res;
+            return ZentaDex.Libs.SVString.IsNormalized(model.Source);
         }
 
         [HttpPost("LastIndexOf1")]
         public int LastIndexOf1([FromBody] SourceModel model)
         {
-            var res = ZentaDex.Libs.SVString.LastIndexOf(model.Source, model.Value);
-            return res;
+            return ZentaDex.Libs.SVString.LastIndexOf(model.Source, model.Value);
         }
 
         [HttpPost("LastIndexOf2")]
         public int LastIndexOf2([FromBody] SourceModel model)
         {
-            var res = ZentaDex.Libs.SVString.LastIndexOf(model.Source, model.Value, model.StartIndex);
-            return res;
+            return ZentaDex.Libs.SVString.LastIndexOf(model.Source, model.Value, model.StartIndex);
         }
 
         [HttpPost("LastIndexOf3")]
         public int LastIndexOf3([FromBody] SourceModel model)
         {
-            var res = ZentaDex.Libs.SVString.LastIndexOf(model.Source, model.Value, model.StartIndex, model.Count);
-            return res;
+            return ZentaDex.Libs.SVString.LastIndexOf(model.Source, model.Value, model.StartIndex, model.Count);
         }
 
         [HttpPost("LastIndexOfAny1")]
         public int LastIndexOfAny1([FromBody] SourceModel model)
         {
-            var res = ZentaDex.Libs.SVString.LastIndexOfAny(model.Source, model.AnyOf);
-            return res;
+            return ZentaDex.Libs.SVString.LastIndexOfAny(model.Source, model.AnyOf);
         }
 
         [HttpPost("LastIndexOfAny2")]
         public int LastIndexOfAny2([FromBody] SourceModel model)
         {
-            var res = ZentaDex.Libs.SVString.LastIndexOfAny(model.Source, model.AnyOf, model.StartIndex);
-            return res;
+            return ZentaDex.Libs.SVString.LastIndexOfAny(model.Source, model.AnyOf, model.StartIndex);
         }
 
         [HttpPost("LastIndexOfAny3")]
         public int LastIndexOfAny3([FromBody] SourceModel model)
         {
-            var res = ZentaDex.Libs.SVString.LastIndexOfAny(model.Source, model.AnyOf, model.StartIndex, model.Count);
-            return res;
+            return ZentaDex.Libs.SVString.LastIndexOfAny(model.Source, model.AnyOf, model.StartIndex, model.Count);
         }
 
         [HttpPost("Normalize")]
         public string Normalize([FromBody] SourceModel model)
         {
-            var res = ZentaDex.Libs.SVString.Normalize(model.Source);
-            return res;
+            return ZentaDex.Libs.SVString.Normalize(model.Source);
         }
 
         [HttpPost("PadLeft1")]
         public string PadLeft1([FromBody] SourceModel model)
         {
-            var res = ZentaDex.Libs.SVString.PadLeft(model.Source, model.TotalWidth);
-            return res;
+            return ZentaDex.Libs.SVString.PadLeft(model.Source, model.TotalWidth);
         }
 
         [HttpPost("PadLeft2")]
         public string PadLeft2([FromBody] SourceModel model)
         {
-            var res = ZentaDex.Libs.SVString.PadLeft(model.Source, model.TotalWidth, model.PaddingChar);
-            return res;
+            return ZentaDex.Libs.SVString.PadLeft(model.Source, model.TotalWidth, model.PaddingChar);
         }
 
         [HttpPost("PadRight1")]
         public string PadRight1([FromBody] SourceModel model)
         {
-            var res = ZentaDex.Libs.SVString.PadRight(model.Source, model.TotalWidth);
-            return res;
+            return ZentaDex.Libs.SVString.PadRight(model.Source, model.TotalWidth);
         }
 
         [HttpPost("PadRight2")]
         public string PadRight2([FromBody] SourceModel model)
         {
-            var res = ZentaDex.Libs.SVString.PadRight(model.Source, model.TotalWidth, model.PaddingChar);
-            return res;
+            return ZentaDex.Libs.SVString.PadRight(model.Source, model.TotalWidth, model.PaddingChar);
         }
 
         [HttpPost("Remove1")]
         public string Remove1([FromBody] SourceModel model)
         {
-            var res = ZentaDex.Libs.SVString.Remove(model.Source, model.StartIndex);
-            return res;
+            return ZentaDex.Libs.SVString.Remove(model.Source, model.StartIndex);
         }
 
         [HttpPost("Remove2")]
         public string Remove2([FromBody] SourceModel model)
         {
-            var res = ZentaDex.Libs.SVString.Remove(model.Source, model.StartIndex, model.Count);
-            return res;
+            return ZentaDex.Libs.SVString.Remove(model.Source, model.StartIndex, model.Count);
         }
 
         [HttpPost("Replace")]
         public string Replace([FromBody] SourceModel model)
         {
-            var res = ZentaDex.Libs.SVString.Replace(model.Source, model.OldValue, model.NewValue);
-            return res;
+            return ZentaDex.Libs.SVString.Replace(model.Source, model.OldValue, model.NewValue);
         }
 
         [HttpPost("Split1")]
@@ -442,22 +396,19 @@ namespace WebAppServerApi.Controllers
         [HttpPost("StartsWith")]
         public bool StartsWith([FromBody] SourceModel model)
         {
-            var res = ZentaDex.Libs.SVString.StartsWith(model.Source, model.Value);
-            return res;
+            return ZentaDex.Libs.SVString.StartsWith(model.Source, model.Value);
         }
 
         [HttpPost("Substring1")]
         public string Substring1([FromBody] SourceModel model)
         {
-            var res = ZentaDex.Libs.SVString.Substring(model.Source, model.StartIndex);
-            return res;
+            return ZentaDex.Libs.SVString.Substring(model.Source, model.StartIndex);
         }
 
         [HttpPost("Substring2")]
         public string Substring2([FromBody] SourceModel model)
         {
-            var res = ZentaDex.Libs.SVString.Substring(model.Source, model.StartIndex, model.Len);
-            return res;
+            return ZentaDex.Libs.SVString.Substring(model.Source, model.StartIndex, model.Len);
         }
 
         [HttpPost("ToCharArray1")]
@@ -477,43 +428,37 @@ namespace WebAppServerApi.Controllers
         [HttpPost("ToLowerInvariant")]
         public string ToLowerInvariant([FromBody] SourceModel model)
         {
-            var res = ZentaDex.Libs.SVString.ToLowerInvariant(model.Source);
-            return res;
+            return ZentaDex.Libs.SVString.ToLowerInvariant(model.Source);
         }
 
         [HttpPost("ToLower")]
         public string ToLower([FromBody] SourceModel model)
         {
-            var res = ZentaDex.Libs.SVString.ToLower(model.Source);
-            return res;
+            return ZentaDex.Libs.SVString.ToLower(model.Source);
         }
 
         [HttpPost("ToUpperInvariant")]
         public string ToUpperInvariant([FromBody] SourceModel model)
         {
-            var res = ZentaDex.Libs.SVString.ToUpperInvariant(model.Source);
-            return res;
+            return ZentaDex.Libs.SVString.ToUpperInvariant(model.Source);
         }
 
         [HttpPost("ToUpper")]
         public string ToUpper([FromBody] SourceModel model)
         {
-            var res = ZentaDex.Libs.SVString.ToUpper(model.Source);
-            return res;
+            return ZentaDex.Libs.SVString.ToUpper(model.Source);
         }
 
         [HttpPost("ToString")]
         public string ToString([FromBody] SourceModel model)
         {
-            var res = ZentaDex.Libs.SVString.ToString(JsonHelper.GetValue(model.SourceObject));
-            return res;
+            return ZentaDex.Libs.SVString.ToString(JsonHelper.GetValue(model.SourceObject));
         }
 
         [HttpPost("Trim1")]
         public string Trim1([FromBody] SourceModel model)
         {
-            var res = ZentaDex.Libs.SVString.Trim(model.Source);
-            return res;
+            return ZentaDex.Libs.SVString.Trim(model.Source);
         }
 
         [HttpPost("Trim2")]
@@ -524,8 +469,7 @@ namespace WebAppServerApi.Controllers
             {
                 chars[i] = model.TrimChars[i][0];
             }
-            var res = ZentaDex.Libs.SVString.Trim(model.Source, chars);
-            return res;
+            return ZentaDex.Libs.SVString.Trim(model.Source, chars);
         }
 
         [HttpPost("TrimEnd")]
@@ -536,8 +480,7 @@ namespace WebAppServerApi.Controllers
             {
                 chars[i] = model.TrimChars[i][0];
             }
-            var res = ZentaDex.Libs.SVString.TrimEnd(model.Source, chars);
-            return res;
+            return ZentaDex.Libs.SVString.TrimEnd(model.Source, chars);
         }
 
         [HttpPost("TrimStart")]
@@ -548,22 +491,19 @@ namespace WebAppServerApi.Controllers
             {
                 chars[i] = model.TrimChars[i][0];
             }
-            var res = ZentaDex.Libs.SVString.TrimStart(model.Source, chars);
-            return res;
+            return ZentaDex.Libs.SVString.TrimStart(model.Source, chars);
         }
 
         [HttpPost("GetType")]
         public Type GetType([FromBody] SourceModel model)
         {
-            var res = ZentaDex.Libs.SVString.GetType(model.Source);
-            return res;
+            return ZentaDex.Libs.SVString.GetType(model.Source);
         }
 
         [HttpPost("GetTypeCode")]
         public TypeCode GetTypeCode([FromBody] SourceModel model)
         {
-            var res = ZentaDex.Libs.SVString.GetTypeCode(model.Source);
-            return res;
+            return ZentaDex.Libs.SVString.GetTypeCode(model.Source);
         }
     }
 }
