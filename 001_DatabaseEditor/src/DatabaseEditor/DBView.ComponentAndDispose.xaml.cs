@@ -23,7 +23,7 @@ namespace DatabaseEditor
             {
                 if ((cbConnectionItem.SelectedItem ?? "").ToString() == Settings.ConnectionItem)
                     return;
-                if (!((IEnumerable<object>)ProjectSettingsHandler.DataBaseConnections.Keys).Contains(cbConnectionItem.SelectedItem ?? ""))
+                if (!ProjectSettingsHandler.DataBaseConnections.Keys.Contains(cbConnectionItem.SelectedItem ?? ""))
                     return;
             }
 

@@ -157,7 +157,7 @@ namespace DatabaseEditor
             }
             if (reference.GetReferenceInfo() == "Enable")
             {
-                FocusManager.SetFocusedElement(this, (PhiTextBox)BControl.expContent());
+                FocusManager.SetFocusedElement(this, BControl.expContent());
                 BControl.FocusTagExpression();
                 return;
             }

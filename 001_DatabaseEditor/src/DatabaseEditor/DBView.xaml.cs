@@ -145,7 +145,7 @@ namespace DatabaseEditor
             int index = controls.IndexOf(m_oComboboxActions);
             // The enum is cast to int and then boxed, because the memento holds a selected index
             // as an object.
-            ComboBoxSelectedIndexMementos.ComboBoxSelectedIndexMemento oMemento = new ComboBoxSelectedIndexMementos.ComboBoxSelectedIndexMemento(index, (object)(int)document.Action);
+            ComboBoxSelectedIndexMementos.ComboBoxSelectedIndexMemento oMemento = new ComboBoxSelectedIndexMementos.ComboBoxSelectedIndexMemento(index, (int)document.Action);
             ApplyMemento(oMemento);
         }
         private void PushEnableMemento()
@@ -219,7 +219,7 @@ namespace DatabaseEditor
                 history.Do(oMemento);
                 // This is called only after a step has actually been recorded, never during undo
                 // or redo.
-                history.ClearIsDirty((IDocument)document);
+                history.ClearIsDirty(document);
             }
         }
 

@@ -124,7 +124,7 @@ namespace ComboBoxSelectedIndexMementos
         public ComboBoxSelectedIndexMemento(int controlIndex, Object value)
         {
             _controlIndex = controlIndex;
-            _value = (Object)value;
+            _value = value;
         }
         public override IMemento<ArrayList> Restore(ArrayList controls)
         {
@@ -221,7 +221,7 @@ namespace DbQueryConfigMementos
             DbQueryConfigMemento memento = new DbQueryConfigMemento(_controlIndex, config.QueryType,
                                                         config.ConfigColumn1, config.ConfigColumn2,
                                                         config.ConfigColumn3, config.ConfigColumn4);
-            config.QueryType = (int)_QueryType;
+            config.QueryType = _QueryType;
             config.ConfigColumn1 = _Column1;
             config.ConfigColumn2 = _Column2;
             config.ConfigColumn3 = _Column3;
