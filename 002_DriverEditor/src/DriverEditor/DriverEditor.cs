@@ -300,14 +300,14 @@ namespace DriverEditor
 								// Writes the rebuilt URI back into the tag's communication value
 								// so the new group is what gets stored.
 								iTag.Comm.Value = iTag.CommUri.Uri;
-								TagManager tagManager = ((ITypeString)iTag).GetParent();
+								TagManager tagManager = iTag.GetParent();
 								if (tagManager != null)
 								{
 									// Climbs to the root manager, since saving happens per root
 									// and each root is saved only once.
-									while (((AbstractTypeString)tagManager).GetParent() != null)
+									while (tagManager.GetParent() != null)
 									{
-										tagManager = ((AbstractTypeString)tagManager).GetParent();
+										tagManager = tagManager.GetParent();
 									}
 									if (!rootManagers.Contains(tagManager))
 									{

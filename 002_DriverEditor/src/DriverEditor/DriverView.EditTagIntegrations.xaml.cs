@@ -95,7 +95,7 @@ namespace DriverEditor
             foreach (IDriverItem item in removedItems)
             {
                 // A clone is stored, as RemoveItems does, so undo adds the row back.
-                undoRedoHistory.Do(new DriverAddition.AddDriverAction(gridItems.IndexOf(gridTags), ((ICloneable)item).Clone() as IDriverItem));
+                undoRedoHistory.Do(new DriverAddition.AddDriverAction(gridItems.IndexOf(gridTags), item.Clone() as IDriverItem));
                 driverItems.Remove(item);
             }
 
@@ -136,7 +136,7 @@ namespace DriverEditor
                     indexes = new List<int>();
                     indexes.Add(driverItems.IndexOf(driverItem));
                     RemoveSelectedItems(indexes, true);
-                    ((IDisposable)driverItem).Dispose();
+                    driverItem.Dispose();
                 }
 
                 driverItem = new TagsGridDriverItem(commUri.Uri, tagName);

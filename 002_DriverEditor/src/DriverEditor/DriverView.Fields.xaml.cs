@@ -169,9 +169,9 @@ namespace DriverEditor
             var dataOfflevel = GetGrid();
             if (dataOfflevel != null)
             {
-                ((DataGrid)dataOfflevel).SelectedCellsChanged += OnSelectedCellsChanged;
-                ((DataGrid)dataOfflevel).BeginningEdit += OnBeginningEdit;
-                ((DataGrid)dataOfflevel).CellEditEnding += OnCellEditEnding;
+                dataOfflevel.SelectedCellsChanged += OnSelectedCellsChanged;
+                dataOfflevel.BeginningEdit += OnBeginningEdit;
+                dataOfflevel.CellEditEnding += OnCellEditEnding;
             }
 
             RegisterRefreshEvent(RefreshDocument);

@@ -36,7 +36,7 @@ public partial class DriverView
 
         // The cell is looked up by display index, so reordered columns still resolve to the cell
         // the user sees.
-        if (MockHelper.Mock.GetCell((DataGrid)focusedGrid, currentRowIndex, focusedGrid.CurrentColumn.DisplayIndex) is not DataGridCell cell)
+        if (MockHelper.Mock.GetCell(focusedGrid, currentRowIndex, focusedGrid.CurrentColumn.DisplayIndex) is not DataGridCell cell)
         {
             return;
         }
@@ -56,7 +56,7 @@ public partial class DriverView
             if (e.Key == Key.F3)
             {
                 cell.IsEditing = false;
-                ((DataGrid)gridTags).CancelEdit();
+                gridTags.CancelEdit();
                 return;
             }
 
@@ -204,7 +204,7 @@ public partial class DriverView
 
             // If the cell's editing control already has focus, the key reaches it directly and
             // must not be injected again.
-            if (((ContentControl)cell).Content is not ContentPresenter toHandle)
+            if (cell.Content is not ContentPresenter toHandle)
             {
                 return;
             }

@@ -40,7 +40,7 @@ namespace DriverEditor
             // which field wins when one key contains another.
             if (reference.GetReferenceInfo().Contains("Enable"))
             {
-               System.Windows.Input.FocusManager.SetFocusedElement(this, (IInputElement)BControl.expContent());
+               System.Windows.Input.FocusManager.SetFocusedElement(this, BControl.expContent());
                BControl.FocusTagExpression();
                return;
             }

@@ -70,14 +70,14 @@ namespace DriverEditor
 
                     // A dummy tag means the name was not found; the name is retried without a
                     // leading "@" before falling back to container searches.
-                    if (TagManager.IsDummyTag((ITypeString)oTag) && oItem.Tag.StartsWith("@"))
+                    if (TagManager.IsDummyTag(oTag) && oItem.Tag.StartsWith("@"))
                     {
                         oTag = oManager.GetTag(oItem.Tag.Substring(1), false);
                     }
 
                     // Still a dummy tag: the name may refer to a vector or a variable group rather
                     // than a single variable, so their children are searched instead.
-                    if (TagManager.IsDummyTag((ITypeString)oTag))
+                    if (TagManager.IsDummyTag(oTag))
                     {
                         if (oObject is DynamicVector)
                         {

@@ -224,7 +224,7 @@ namespace DriverEditor
                         // A clone of the item is stored, so undo can re-add the row as it was
                         // before removal.
                         undoRedoHistory.Do(
-                            new DriverAddition.AddDriverAction(gridItems.IndexOf(dataGrid), ((ICloneable)item).Clone() as IDriverItem));
+                            new DriverAddition.AddDriverAction(gridItems.IndexOf(dataGrid), item.Clone() as IDriverItem));
                     }
 
                     driverItems.RemoveAt(index);

@@ -82,7 +82,7 @@ namespace DriverEditor
             // survives before server, group and item are set.
             ICommURI emptyUri = new CommURI("");
             tag.CommUri.Uri = emptyUri.Uri;
-            ((IDisposable)emptyUri).Dispose();
+            emptyUri.Dispose();
 
             ICommURI commUri = BuildCommUri(driverItem);
             tag.CommUri.Server = commUri.Server;
@@ -97,7 +97,7 @@ namespace DriverEditor
                 managersToSave.Add(manager.Name, manager);
             }
 
-            ITypeString typeString = (ITypeString)tag;
+            ITypeString typeString = tag;
             // The Contains check keeps each tag in the refresh list only once.
             if (!tagsToUpdateView.Contains(typeString))
             {

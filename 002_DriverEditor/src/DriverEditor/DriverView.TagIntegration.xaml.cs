@@ -76,7 +76,7 @@ namespace DriverEditor
 					List<int> added = new List<int>();
 					added.Add(driverItems.IndexOf(generic));
 					RemoveSelectedItems(added, true);
-					((IDisposable) generic).Dispose();
+					generic.Dispose();
 				}
 
 				generic = new TagsGridDriverItem(idDriver.Uri, tagName);

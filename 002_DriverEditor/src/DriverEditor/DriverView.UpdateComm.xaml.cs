@@ -71,10 +71,10 @@ namespace DriverEditor
 						}
 
 						ITag dummyTag = oTagMngr.GetTag(oItem.Tag, false);
-						if (TagManager.IsDummyTag((ITypeString)dummyTag) && oItem.Tag.StartsWith(beforeTag))
+						if (TagManager.IsDummyTag(dummyTag) && oItem.Tag.StartsWith(beforeTag))
 							dummyTag = oTagMngr.GetTag(oItem.Tag.Substring(1), false);
 
-						if (!TagManager.IsDummyTag((ITypeString)dummyTag))
+						if (!TagManager.IsDummyTag(dummyTag))
 						{
 							// An indexed element gets its own comm, so a dynamic vector parent
 							// loses its vector-wide comm to keep the two from clashing.
@@ -106,7 +106,7 @@ namespace DriverEditor
 									element.Comm.Value = "";
 									element.CommUri.Uri = emptyUri.Uri;
 								}
-								((IDisposable)emptyUri).Dispose();
+								emptyUri.Dispose();
 							}
 
 							ICommURI commUri = BuildCommUri(oItem);
@@ -120,9 +120,9 @@ namespace DriverEditor
 							if (!managersToSave.ContainsKey(oTagMngr.Name))
 								managersToSave.Add(oTagMngr.Name, oTagMngr);
 
-							if (!tagsToUpdateView.Contains((ITypeString)dynamicVector))
+							if (!tagsToUpdateView.Contains(dynamicVector))
 							{
-								tagsToUpdateView.Add((ITypeString)dynamicVector);
+								tagsToUpdateView.Add(dynamicVector);
 							}
 						}
 						else if (foundTag is TagManager)

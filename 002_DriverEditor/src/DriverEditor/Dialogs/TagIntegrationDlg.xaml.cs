@@ -74,7 +74,7 @@ namespace DriverEditor.Dialogs
             // Adding events
             if (!ConfigSuite.RuntimeConfiguration.Program.IsViewer || Error == 0)
             {
-                ((System.Windows.UIElement)dgItems).PreviewKeyDown += new KeyEventHandler(dgItems_PreviewKeyDown);
+                dgItems.PreviewKeyDown += new KeyEventHandler(dgItems_PreviewKeyDown);
                 (this.dgItems as DataGrid).BeginningEdit += new EventHandler<DataGridBeginningEditEventArgs>(TagIntegrationDlg_BeginningEdit);
             }
         }
@@ -518,7 +518,7 @@ namespace DriverEditor.Dialogs
                     if (TagsCollection.Count > 0)
                     {
                         DataTable table = ToDataTable(TagsCollection);
-                        ((DataGrid)this.dgItems).ItemsSource = table.DefaultView;
+                        this.dgItems.ItemsSource = table.DefaultView;
                     }
 
                     tbNumberOfTags.Text = TagsCollection.Count + " tags";
@@ -678,7 +678,7 @@ namespace DriverEditor.Dialogs
             }
 
             // Add column in grid
-            ((DataGrid)this.dgItems).Columns.Add(d);
+            this.dgItems.Columns.Add(d);
 
 
         }
@@ -720,7 +720,7 @@ namespace DriverEditor.Dialogs
                 return false;
 
             // Get tags from grid rows
-            foreach (DataRowView row in ((DataGrid)dgItems).Items)
+            foreach (DataRowView row in dgItems.Items)
             {
                 bool selected = false;
                 string tagName = "";
@@ -738,8 +738,8 @@ namespace DriverEditor.Dialogs
                         tagName = row.Row.ItemArray[n].ToString();
                     else if (n == 2)
                         tagType = row.Row.ItemArray[n].ToString();
-                    else if (((DataGrid)dgItems).Columns[n].Header != null)
-                        comm.Add(((DataGrid)dgItems).Columns[n].Header.ToString(), row.Row.ItemArray[n].ToString());
+                    else if (dgItems.Columns[n].Header != null)
+                        comm.Add(dgItems.Columns[n].Header.ToString(), row.Row.ItemArray[n].ToString());
 
                     // Only selected rows are read when creating
                     if (!deleting && !selected)
@@ -825,7 +825,7 @@ namespace DriverEditor.Dialogs
             hda_settings = null;
 
             this.dgItems.BeginningEdit -= new EventHandler<DataGridBeginningEditEventArgs>(TagIntegrationDlg_BeginningEdit);
-            ((System.Windows.UIElement)dgItems).PreviewKeyDown -= new System.Windows.Input.KeyEventHandler(dgItems_PreviewKeyDown);
+            dgItems.PreviewKeyDown -= new System.Windows.Input.KeyEventHandler(dgItems_PreviewKeyDown);
             this.Close();
 
 
