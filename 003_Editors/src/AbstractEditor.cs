@@ -295,10 +295,10 @@ namespace Editors
                 {
                     o.Comm.Value = "";
                     o.CommUri.Uri = comm.Uri;
-                    ((ITypeString)o).GetParent().Save();
+                    o.GetParent().Save();
                 }
             }
-            ((IDisposable)comm).Dispose();
+            comm.Dispose();
         }
 
         /// <summary>Gets the editor icon.</summary>

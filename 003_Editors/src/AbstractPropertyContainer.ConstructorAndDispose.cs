@@ -54,7 +54,7 @@ public partial class AbstractPropertyContainer : IPropertyContainer, INotifyProp
 				// and stops the rest of the cleanup.
 				for (int i = 0; i < logicalUnits.Count; i++)
 				{
-					((IDisposable)logicalUnits[i]).Dispose();
+					(logicalUnits[i]).Dispose();
 					logicalUnits[i] = null;
 				}
 				logicalUnits.Clear();
@@ -64,7 +64,7 @@ public partial class AbstractPropertyContainer : IPropertyContainer, INotifyProp
 			{
 				for (int j = 0; j < logicalExprs.Count; j++)
 				{
-					((IDisposable)logicalExprs[j]).Dispose();
+					(logicalExprs[j]).Dispose();
 					logicalExprs[j] = null;
 				}
 				logicalExprs.Clear();

@@ -63,7 +63,7 @@ namespace Editors {
                 // properties do not rebuild the list.
                 if (this.items == null) {
                     this.items = new List<object>();
-                    this.items.AddRange((IEnumerable<object>) PropertyWrapper.CreateItemsList(this));
+                    this.items.AddRange(PropertyWrapper.CreateItemsList(this));
                 }
 
                 return this.items;
@@ -95,13 +95,13 @@ namespace Editors {
                     // Expressions are also held in logicalUnits (AddExpr adds them there), so each
                     // is subscribed once under its index here and again under its logicalUnits
                     // index below.
-                    ILogicalUnit exprUnit = (ILogicalUnit) logicalExprs[index];
-                    exprUnit.Subscribe(e, (object) this, index, activate);
+                    ILogicalUnit exprUnit = logicalExprs[index];
+                    exprUnit.Subscribe(e, this, index, activate);
                     // On activation an expression runs immediately when the flag is set, or when
                     // it has no screen-tag expression and this container is not an IMtvItem;
                     // deactivation never executes.
-                    if (activate && (this.ExecuteExprOnSubscribe || (!exprUnit.HasScreenTagExpression && !((object) this is IMtvItem))))
-                        exprUnit.Execute((object[]) null);
+                    if (activate && (this.ExecuteExprOnSubscribe || (!exprUnit.HasScreenTagExpression && !(this is IMtvItem))))
+                        exprUnit.Execute(null);
                 }
             }
 
@@ -117,7 +117,7 @@ namespace Editors {
 
             int unitCount = logicalUnits.Count;
             for (int index = 0; index < unitCount; ++index)
-                logicalUnits[index].Subscribe(e, (object) this, index, activate);
+                logicalUnits[index].Subscribe(e, this, index, activate);
         }
 
         public void AddUnit(ILogicalUnit unit) {
@@ -165,8 +165,8 @@ namespace Editors {
             if (this.logicalUnits == null)
                 return;
 
-            if (this.logicalUnits.Contains((ILogicalUnit) expr))
-                this.logicalUnits.Remove((ILogicalUnit) expr);
+            if (this.logicalUnits.Contains(expr))
+                this.logicalUnits.Remove(expr);
         }
 
         /// <summary>

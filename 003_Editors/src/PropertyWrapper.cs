@@ -50,7 +50,7 @@ namespace Editors {
 			}
 
 			// Sort by order
-			var SortedEnumerable = Sorted.Cast<PropertyWrapper>().OrderBy(oProp => ((PropertyWrapper)oProp).Order);
+			var SortedEnumerable = Sorted.Cast<PropertyWrapper>().OrderBy(oProp => oProp.Order);
 			return SortedEnumerable.ToList<object>();
 		}
 

@@ -361,7 +361,7 @@ namespace Editors.Controls
         /// <returns></returns>
         public string GetElementName(object elem)
         {
-            return (string) GetElementValue(elem, "Name");
+            return GetElementValue(elem, "Name");
         }
 
         /// <summary>
@@ -371,7 +371,7 @@ namespace Editors.Controls
         /// <returns></returns>
         public string GetElementId(object elem)
         {
-            return (string) GetElementValue(elem, "ItemID");
+            return GetElementValue(elem, "ItemID");
         }
 
         /// <summary>
@@ -448,7 +448,7 @@ namespace Editors.Controls
             var itm = item as ListBoxItem;
             if (itm != null)
             {
-                var itemText = ((ContentControl)itm).Content;
+                var itemText = itm.Content;
 
                 if (itemText != null)
                 {

@@ -156,7 +156,7 @@ namespace Editors.Controls
                 // the stores are saved.
                 if (CheckErrors(errorItems)) // discard changes and reload tagmanagers
                 {
-                    UndoChanges((List<object>)WPFHelpers.MockHelper.Mock.notification.updateCommItems);
+                    UndoChanges(WPFHelpers.MockHelper.Mock.notification.updateCommItems);
                 }
             }
 

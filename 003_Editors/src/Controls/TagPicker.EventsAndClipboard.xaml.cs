@@ -152,24 +152,24 @@ namespace Editors.Controls
         private void CutCmdExecuted(object a, ExecutedRoutedEventArgs b)
         {
             StringBuilder sb = new StringBuilder();
-            sb.Append(((PhiTextBox)ptbTagName).TextBox.SelectedText);
+            sb.Append(ptbTagName.TextBox.SelectedText);
             // The selection goes to the clipboard as text; cutting then removes only the selected
             // part from the text box.
-            Clipboard.SetData(DataFormats.Text, (object)sb);
-            ((PhiTextBox)ptbTagName).TextBox.SelectedText = string.Empty;
+            Clipboard.SetData(DataFormats.Text, sb);
+            ptbTagName.TextBox.SelectedText = string.Empty;
         }
 
         private void CopyCmdExecuted(object a, ExecutedRoutedEventArgs b)
         {
-            var selectedText = ((PhiTextBox)ptbTagName).TextBox.SelectedText;
+            var selectedText = ptbTagName.TextBox.SelectedText;
             StringBuilder sb = new StringBuilder();
             sb.Append(selectedText);
-            Clipboard.SetData(DataFormats.Text, (object)sb);
+            Clipboard.SetData(DataFormats.Text, sb);
         }
 
         public void CutCmdCanExecute(object sender, CanExecuteRoutedEventArgs e)
         {
-            PhiTextBox aubTag = (PhiTextBox)ptbTagName;
+            PhiTextBox aubTag = ptbTagName;
             if (aubTag.TextBox != null)
             {
                 // Cut is only enabled when some text is selected; if TextBox is null, CanExecute
@@ -196,7 +196,7 @@ namespace Editors.Controls
             StringBuilder sb = new StringBuilder();
             string clipboardText = Clipboard.GetText();
 
-            PhiTextBox aubTag = (PhiTextBox)ptbTagName;
+            PhiTextBox aubTag = ptbTagName;
             // The caret position is read before the text is replaced, because setting Text moves
             // the caret.
             int iIndex = aubTag.TextBox.CaretIndex;
@@ -211,7 +211,7 @@ namespace Editors.Controls
 
         private void ContextMenu_CopyCmdExecuted(object sender, RoutedEventArgs e)
         {
-            PhiTextBox aubTag = (PhiTextBox)ptbTagName;
+            PhiTextBox aubTag = ptbTagName;
             searchTag(aubTag.TextBox.SelectedText, e);
         }
     }

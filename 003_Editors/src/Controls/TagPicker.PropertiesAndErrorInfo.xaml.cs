@@ -114,7 +114,7 @@ namespace Editors.Controls
             {
                 // Reads the dependency property value so it works when the control sits inside a
                 // DataTemplate.
-                return (bool)GetAcceptReservedWords(this);
+                return GetAcceptReservedWords(this);
             }
             set
             {

@@ -89,7 +89,7 @@ namespace Editors.Controls
                 }
                 m_oTag = oTag;
                 m_sTagName = m_oTag.Name.ValueString;
-                m_oTagAux = (ITag) ((ICloneable) m_oTag).Clone();
+                m_oTagAux = (ITag) m_oTag.Clone();
                 InitializeTagViewer();
                 base.DataContext = m_oProperties;
                 foreach (var sProperty in CommURI.Servers)
@@ -341,13 +341,13 @@ namespace Editors.Controls
                     {
                         ICommURI oCommuri = new CommURI("");
                         m_oTagAux.Comm.Value = oCommuri.Uri;
-                        ((IDisposable)oCommuri).Dispose();
+                        oCommuri.Dispose();
                         oCommuri = null;
                     }
                 }
                 if (m_oServerTypes.Contains(ServerType.PI.ToString()) && !ConfigHelper.HasPIInstalled)
                     m_oServerTypes.RemoveAt(m_oServerTypes.IndexOf(ServerType.PI.ToString()));
-                ((IDisposable)oCommURICopy).Dispose();
+                oCommURICopy.Dispose();
                 oCommURICopy = null;
                 return m_oServerTypes;
             }
@@ -390,7 +390,7 @@ namespace Editors.Controls
             ScriptVar MinRange;
             ScriptVar MaxRange;
 
-            if (ReferenceEquals(oProp, ((ITag)oTag).InitialValue))
+            if (ReferenceEquals(oProp, oTag.InitialValue))
             {
                 MaxRange = (ScriptVar)oTag.MaxValue.ValueReal;
                 MinRange = (ScriptVar)oTag.MinValue.ValueReal;

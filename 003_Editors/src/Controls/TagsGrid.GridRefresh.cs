@@ -154,7 +154,7 @@ namespace Editors.Controls
             }
             if (nCommUri != null)
             {
-                ((IDisposable)nCommUri).Dispose();
+                nCommUri.Dispose();
                 nCommUri = null;
             }
         }

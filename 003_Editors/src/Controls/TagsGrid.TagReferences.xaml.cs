@@ -44,7 +44,7 @@ namespace Editors.Controls
 
                 uri = new CommURI(string.Empty);
                 tag.CommUri.Uri = uri.Uri;
-                ((IDisposable)uri).Dispose();
+                uri.Dispose();
 
                 commUri = GetCommUriFromTagList(t);
                 tag.CommUri.Server = commUri.Server;

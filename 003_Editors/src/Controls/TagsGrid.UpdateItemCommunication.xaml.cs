@@ -148,7 +148,7 @@ namespace Editors.Controls
                                         element.CommUri.Uri = emptyUri.Uri;
                                     }
 
-                                    ((IDisposable)emptyUri).Dispose();
+                                    emptyUri.Dispose();
                                 }
 
                                 ICommURI commUri = GetCommUriFromTagList(item);

@@ -94,7 +94,7 @@ namespace Editors.Controls
 		/// </summary>
 		public bool Equals(TagsListErrorItem other)
 		{
-			return other != null && Tag != null && Tag.Equals((object)other.Tag);
+			return other != null && Tag != null && Tag.Equals(other.Tag);
 		}
 
 		public void Dispose()

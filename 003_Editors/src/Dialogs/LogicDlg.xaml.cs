@@ -320,7 +320,7 @@ namespace Editors.Dialogs
             aux.Name = header.Replace(" ", "");
             aux.Click += ContextMenuItem_Click;
 
-            ((ContextMenu)ContextMenu).Items.Add(aux);
+            ContextMenu.Items.Add(aux);
 
             return aux;
         }
@@ -426,7 +426,7 @@ namespace Editors.Dialogs
                     tagComposition = TagManager.FormatName(tagComposition);
                 }
 
-                VectorGeneralTagEnumerator enumerator = new VectorGeneralTagEnumerator(tagComposition, (Dictionary<string, string>)null);
+                VectorGeneralTagEnumerator enumerator = new VectorGeneralTagEnumerator(tagComposition, null);
 
                 if (enumerator.MoveNext())
                 {

@@ -576,7 +576,7 @@ namespace Editors.PropertyObjects
             {
                 DynamicColors = new PHIObservableCollectionWpf<DynamicColorColumns>();
             }
-            ((PropBrush) newGeneral).DynamicColors.SetCollection((Collection<DynamicColorColumns>)DynamicColors);
+            ((PropBrush) newGeneral).DynamicColors.SetCollection(DynamicColors);
 
             return newGeneral;
         }

@@ -347,7 +347,7 @@ namespace Editors.PropertyObjects
             }
             else
             {
-                GeneralTagEnumerator tagEnumerator = new GeneralTagEnumerator(_tagName, (Dictionary<string, string>)null);
+                GeneralTagEnumerator tagEnumerator = new GeneralTagEnumerator(_tagName, null);
                 if (tagEnumerator.MoveNext())
                 {
                     ITypeString found = tagEnumerator.FindTag(tagEnumerator.Current);

@@ -39,7 +39,7 @@ namespace Editors.Controls.Driver
             _objectIndex = comm.ObjectIndex;
             _instance = comm.Instance;
             _propertyIndex = comm.PropertyIndex;
-            _item = ((ICommURI)comm).Item;
+            _item = comm.Item;
 
             // Pass false so the PropertyIndex read from the URI is kept and only the property list
             // is loaded.

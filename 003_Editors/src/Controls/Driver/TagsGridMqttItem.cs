@@ -27,7 +27,7 @@ namespace Editors.Controls.Driver
             _item = tmpCommURI.Item;
             _tag = tagName;
             _topic = tmpCommURI.Topic;
-            _qos = (byte)tmpCommURI.QoS;
+            _qos = tmpCommURI.QoS;
             _retain = tmpCommURI.Retain;
         }
 

@@ -36,7 +36,7 @@ namespace Editors.Controls.Driver
             this._type = driverURI.Type;
             this._typeTrap = driverURI.TypeTrap;
             this._oid = driverURI.Oid;
-            this._item = ((ICommURI)driverURI).Item;
+            this._item = driverURI.Item;
         }
         
         public String Tag
