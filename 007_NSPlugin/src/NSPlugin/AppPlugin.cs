@@ -312,7 +312,7 @@ namespace NSPlugin
                     return false;
                 }
 
-                ITagProperty access_tag = tagValues[(int)access_index];
+                ITagProperty access_tag = tagValues[access_index];
                 if (access_tag == null || access_tag.ValueInt == TagAccessNone)
                 {
                     return false;
