@@ -34,7 +34,7 @@ namespace DorvaRex
                     {
                         // Family 1 reads each BOOL element as a whole byte at bitNumber *
                         // ElementSize, not as a single bit.
-                        value = (object)tag.GetInt8((int)(bitNumber * tag.ElementSize));
+                        value = tag.GetInt8((int)(bitNumber * tag.ElementSize));
                         item.Values.Add(value);
                         continue;
                     }
@@ -58,7 +58,7 @@ namespace DorvaRex
                         continue;
                     }
 
-                    value = (object)tag.GetBit(addr);
+                    value = tag.GetBit(addr);
                     item.Values.Add(value);
                 }
             }
@@ -72,34 +72,34 @@ namespace DorvaRex
                         case "DINT":
                             // Element n starts at n * ElementSize. With 4-byte DINT elements,
                             // index 2 is read at byte 8.
-                            value = (object)tag.GetInt32((int)(index * tag.ElementSize));
+                            value = tag.GetInt32((int)(index * tag.ElementSize));
                             break;
                         case "LINT":
-                            value = (object)tag.GetInt64((int)(index * tag.ElementSize));
+                            value = tag.GetInt64((int)(index * tag.ElementSize));
                             break;
                         case "REAL":
-                            value = (object)tag.GetFloat32((int)(index * tag.ElementSize));
+                            value = tag.GetFloat32((int)(index * tag.ElementSize));
                             break;
                         case "SINT":
-                            value = (object)tag.GetInt8((int)(index * tag.ElementSize));
+                            value = tag.GetInt8((int)(index * tag.ElementSize));
                             break;
                         case "UINT":
-                            value = (object)tag.GetUInt16((int)(index * tag.ElementSize));
+                            value = tag.GetUInt16((int)(index * tag.ElementSize));
                             break;
                         case "LREAL":
-                            value = (object)tag.GetFloat64((int)(index * tag.ElementSize));
+                            value = tag.GetFloat64((int)(index * tag.ElementSize));
                             break;
                         case "USINT":
-                            value = (object)tag.GetUInt8((int)(index * tag.ElementSize));
+                            value = tag.GetUInt8((int)(index * tag.ElementSize));
                             break;
                         case "DWORD":
-                            value = (object)tag.GetInt32((int)(index * tag.ElementSize));
+                            value = tag.GetInt32((int)(index * tag.ElementSize));
                             break;
                         case "UDINT":
-                            value = (object)tag.GetUInt32((int)(index * tag.ElementSize));
+                            value = tag.GetUInt32((int)(index * tag.ElementSize));
                             break;
                         case "ULINT":
-                            value = (object)tag.GetUInt64((int)(index * tag.ElementSize));
+                            value = tag.GetUInt64((int)(index * tag.ElementSize));
                             break;
                         case "STRING":
                             if (GetPlcFamily(configuration.Model) == 1)
@@ -116,11 +116,11 @@ namespace DorvaRex
                                     offset += characters + 1;
                             }
                             else
-                                value = (object)tag.GetString((int)(index * tag.ElementSize));
+                                value = tag.GetString((int)(index * tag.ElementSize));
                             break;
                         default:
                             // Any type not listed above is read as a signed 16-bit value.
-                            value = (object)tag.GetInt16((int)(index * tag.ElementSize));
+                            value = tag.GetInt16((int)(index * tag.ElementSize));
                             break;
                     }
 
