@@ -184,7 +184,7 @@ namespace FunctionLibrary
                     {
                         foreach (var oDocument in oDocuments)
                         {
-                            this.OnUpdateMigratingDocument(((IDocument)oDocument).FullNameDocument);
+                            this.OnUpdateMigratingDocument(oDocument.FullNameDocument);
                             FunctionLibraryDocument dcct = (oDocument as FunctionLibraryDocument);
                             if (dcct == null)
                                 continue;

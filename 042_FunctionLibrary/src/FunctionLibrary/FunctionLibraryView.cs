@@ -135,7 +135,7 @@ namespace FunctionLibrary
         [Editors.HidePropertyAttribute()]
         public IDocument Document
         {
-            get { return (IDocument)document; }
+            get { return document; }
             set { document = (FunctionLibraryDocument)value; }
         }
 
