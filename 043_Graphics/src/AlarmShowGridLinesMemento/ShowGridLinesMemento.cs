@@ -53,7 +53,7 @@ namespace AlarmShowGridLinesMemento
                 oldMemento = new ShowGridLinesMemento(m_Index, m_GroupName, oldValue);
 
             ((GAlarm)IGrcObject).ShowGridLines.InUndoRedo = true;
-            ((GAlarm)IGrcObject).ShowGridLines.Value = (bool)m_NewValue;
+            ((GAlarm)IGrcObject).ShowGridLines.Value = m_NewValue;
             ((GAlarm)IGrcObject).ShowGridLines.InUndoRedo = false;
 
             return oldMemento;

@@ -33,11 +33,11 @@ namespace BlockInDashboardsMementos
             Memento.IMemento<List<object>> memento = new BlockInDashboardsMemento(m_symbolIndex, oldValue);
 
             //we do the undo/redo command
-            ((Editors.AbstractPropertyContainer)prop).InUndoRedo = true;
+            prop.InUndoRedo = true;
             // The value was read first for the reverse record; setting before reading would lose
             // the value being replaced.
             prop.BlockInDashboards.Value = m_oldValue;
-            ((Editors.AbstractPropertyContainer)prop).InUndoRedo = false;
+            prop.InUndoRedo = false;
 
             return memento;
         }

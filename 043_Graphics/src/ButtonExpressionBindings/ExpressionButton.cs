@@ -30,7 +30,7 @@ namespace ButtonExpressionBindings
                 // Stays empty if the dispatcher call throws, and becomes null when the button has
                 // no expression.
                 string TextTMP = "";
-                ((DispatcherObject)button.Component).Dispatcher.Invoke(() =>
+                button.Component.Dispatcher.Invoke(() =>
                 {
                     try
                     {
@@ -49,7 +49,7 @@ namespace ButtonExpressionBindings
                 // the calling thread.
                 if (!ConfigSuite.ProjectSettings.ProjectSettingsHandler.IsUnitTest)
                 {
-                    ((DispatcherObject)button.Component).Dispatcher.Invoke(() => { TextInvoke(value); });
+                    button.Component.Dispatcher.Invoke(() => { TextInvoke(value); });
                 }
                 else
                 {
@@ -100,7 +100,7 @@ namespace ButtonExpressionBindings
                 {
                     // This getter reads the child control on the dispatcher thread, like the
                     // setter, to avoid a cross-thread access exception.
-                    var dispatcher = ((DispatcherObject)button.Component).Dispatcher;
+                    var dispatcher = button.Component.Dispatcher;
                     if (!dispatcher.CheckAccess())
                         return dispatcher.Invoke(() => FontColor);
                     if (button.Component is UniformGrid && (button.Component as UniformGrid).Children.Count > 0)
@@ -126,7 +126,7 @@ namespace ButtonExpressionBindings
             }
             set
             {
-                ((DispatcherObject)button.Component).Dispatcher.Invoke(() =>
+                button.Component.Dispatcher.Invoke(() =>
                 {
                     try
                     {
@@ -147,7 +147,7 @@ namespace ButtonExpressionBindings
             get
             {
                 bool? Checked = false;
-                var dispatcher = ((DispatcherObject)button.Component).Dispatcher;
+                var dispatcher = button.Component.Dispatcher;
                 if (!dispatcher.CheckAccess())
                     return dispatcher.Invoke(() => IsChecked);
                 if (button.Component is UniformGrid && (button.Component as UniformGrid).Children.Count > 0)
@@ -165,7 +165,7 @@ namespace ButtonExpressionBindings
             }
             set
             {
-                ((DispatcherObject)button.Component).Dispatcher.Invoke(() =>
+                button.Component.Dispatcher.Invoke(() =>
                 {
                     // The state is set only when the button is configured as a toggle button and
                     // its first child really is a ToggleButton; otherwise the assignment is
@@ -175,7 +175,7 @@ namespace ButtonExpressionBindings
                         && (button.Component as UniformGrid).Children.Count > 0
                         && ((button.Component as UniformGrid).Children[0]) is ToggleButton)
                     {
-                        (((button.Component as UniformGrid).Children[0]) as ToggleButton).IsChecked = (bool?)value;
+                        (((button.Component as UniformGrid).Children[0]) as ToggleButton).IsChecked = value;
                     }
                 });
             }

@@ -33,11 +33,11 @@ namespace CanResizeMementos
             Memento.IMemento<List<object>> memento = new CanResizeMemento(m_symbolIndex, oldValue);
 
             //we do the undo/redo command
-            ((Editors.AbstractPropertyContainer)prop).InUndoRedo = true;
+            prop.InUndoRedo = true;
             // The reverse record was built from the value read first; setting before reading would
             // store the restored value in it.
             prop.CanResize.Value = m_oldValue;
-            ((Editors.AbstractPropertyContainer)prop).InUndoRedo = false;
+            prop.InUndoRedo = false;
 
             return memento;
         }

@@ -83,7 +83,7 @@ namespace DataGridMementos
             ((GDataGrid)graphicObject).Config.TagError = ((PropDataGridConfig)config).TagError;
             ((GDataGrid)graphicObject).Config.GridLinesVisibility = ((PropDataGridConfig)config).GridLinesVisibility;
 
-            ((GDataGrid)graphicObject).Config.Columns.SetCollection((Collection<DataGridColumn>)((PropDataGridConfig)config).Columns);
+            ((GDataGrid)graphicObject).Config.Columns.SetCollection(((PropDataGridConfig)config).Columns);
 
             ((GDataGrid)graphicObject).Config.SetNotificationChanges(true);
             ((GDataGrid)graphicObject).Config.InUndoRedo = false;

@@ -75,7 +75,7 @@ namespace Graphics
                             viewElement = (GViewElement)graphic;
                         }
                     }
-                    ((IObjectSecurity)graphic).ParentSecurity = this;
+                    graphic.ParentSecurity = this;
                 }
             }
             // Handlers are wired after the name map and the parent security are rebuilt.
@@ -122,7 +122,7 @@ namespace Graphics
                             UpdateGrouping(graphic);
                         }
                     }
-                    ((IObjectSecurity)graphic).ParentSecurity = this;
+                    graphic.ParentSecurity = this;
                 }
             }
         }

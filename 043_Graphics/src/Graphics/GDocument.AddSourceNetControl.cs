@@ -168,7 +168,7 @@ namespace Graphics
 
 			graphicObject.RegisterAcceptGraphicObjectNameHandler(new AcceptGraphicObjectNameHandler(AcceptGraphicObjectName));
 
-			((IObjectSecurity)graphicObject).ParentSecurity = this;
+			graphicObject.ParentSecurity = this;
 
             if (string.IsNullOrEmpty(graphicObject.Name.Text))
             {

@@ -128,7 +128,7 @@ public partial class GDocument : AbstractDocument, IGDocumentWrapper, IGraphicSe
     {
         var isInitialized = false;
         obj.ResetFunctionNames();
-        ((IPropertyContainer)obj).GetLogics(this.logicalCompiler.Units);
+        obj.GetLogics(this.logicalCompiler.Units);
 
         if (this.addSourceNetControl(obj, (LogicalCompilerScript)this.logicalCompiler))
         {

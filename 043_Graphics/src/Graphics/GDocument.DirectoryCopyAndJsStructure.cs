@@ -111,7 +111,7 @@ namespace Graphics
                 {
                     if (tag is ITag)
                     {
-                        if (((ITag)tag).Type == EnumTagType.DateTime)
+                        if (tag.Type == EnumTagType.DateTime)
                         {
                             expression = expression.Insert(startPos, "ReformatDate(");
                             // Plus 2 places the closing text after ")]", giving

@@ -48,7 +48,7 @@ namespace Graphics
             var oCur = objectsByName.ElementAt(0);
             IGraphicObject oObj = oCur.Value;
             objectsByName.Remove(oCur.Key);
-            ((IDisposable)oObj).Dispose();
+            oObj.Dispose();
           }
           objectsByName.Clear();
           objectsByName = null;
@@ -64,7 +64,7 @@ namespace Graphics
             {
               graphicObjects[i].UnregisterOnPropertyChanged(new(OnSubordinatePropertyChanged));
               graphicObjects[i].UnregisterAcceptGraphicObjectNameHandler(new(AcceptGraphicObjectName));
-              ((IDisposable)graphicObjects[i]).Dispose();
+              (graphicObjects[i]).Dispose();
               graphicObjects[i] = null;
             }
           }

@@ -199,7 +199,7 @@ namespace Graphics
                         // dotted path from the outermost parent down, stopping before the root; if
                         // resolution fails tagName stays empty.
                         var fullTag = tagText.StartsWith("@") ? tagText : "@" + tagText;
-                        var tagEnumerator = new GeneralTagEnumerator(fullTag, (Dictionary<string, string>)null);
+                        var tagEnumerator = new GeneralTagEnumerator(fullTag, null);
 
                         if (tagEnumerator.MoveNext())
                         {

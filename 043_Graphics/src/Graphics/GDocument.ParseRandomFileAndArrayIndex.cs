@@ -189,7 +189,7 @@ namespace Graphics
 
                         // When the selected index is bound to a tag expression, the generated code
                         // writes the new index back to that tag.
-                        if (m.SelectedIndex.LogicalExpr != null && ((ILogicalUnit)m.SelectedIndex.LogicalExpr).HasTagExpression)
+                        if (m.SelectedIndex.LogicalExpr != null && m.SelectedIndex.LogicalExpr.HasTagExpression)
                         {
                             string c2;
                             string si = m.ParentDocument.Parse(m.SelectedIndex.Expression, out c2, false, false);

@@ -176,7 +176,7 @@ namespace Graphics
             for (int index = graphicObjects.Count - 1; index >= 0; index--)
             {
                 IGraphicObject graphicObject = graphicObjects[index];
-                if (!(graphicObject is GViewElement) && !RuntimeViewObjectsOrder.Contains(((IPropertyGridHelper)graphicObject).PGName))
+                if (!(graphicObject is GViewElement) && !RuntimeViewObjectsOrder.Contains(graphicObject.PGName))
                     graphicObjects.RemoveAt(index);
             }
 

@@ -519,7 +519,7 @@ namespace Graphics
         public override EditorReference GetEditorReference()
         {
             // The reference names the whole document, with no function name.
-            return new GraphicEditorReference(FullNameDocument, (string)null);
+            return new GraphicEditorReference(FullNameDocument, null);
         }
 
         /// <summary>

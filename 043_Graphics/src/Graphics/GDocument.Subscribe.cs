@@ -179,7 +179,7 @@ namespace Graphics
                     // When the height is bound to a tag expression, a numeric expression text is
                     // applied as the opening height. Text that does not parse, such as a tag name,
                     // leaves the height unchanged. For example, the text 600 sets _Height to 600.
-                    if ((WindowSize.DisplayHeightTag.LogicalExpr != null) && ((ILogicalUnit)WindowSize.DisplayHeightTag.LogicalExpr).HasTagExpression)
+                    if ((WindowSize.DisplayHeightTag.LogicalExpr != null) && WindowSize.DisplayHeightTag.LogicalExpr.HasTagExpression)
                     {
                         ScriptVar screenHeight = ScriptTagWrapper.Default.Value;
                         // Text equal to the default script tag value is not applied.
@@ -189,7 +189,7 @@ namespace Graphics
                                 WindowSize._Height = h;
                         }
                     }
-                    if ((WindowSize.DisplayWidthTag.LogicalExpr != null) && ((ILogicalUnit)WindowSize.DisplayWidthTag.LogicalExpr).HasTagExpression)
+                    if ((WindowSize.DisplayWidthTag.LogicalExpr != null) && WindowSize.DisplayWidthTag.LogicalExpr.HasTagExpression)
                     {
                         ScriptVar screenWidth = ScriptTagWrapper.Default.Value;
                         if (!screenWidth.ToString().Equals(WindowSize.DisplayWidthTag.Expression))

@@ -85,7 +85,7 @@ namespace Graphics
                     // The tree is compiled before subscribing, so the subscription sees compiled
                     // state.
                     CompileObjectTree(m_oGO, DocLogic);
-                    ((IPropertyContainer)m_oGO).Subscribe(eng, activate);
+                    m_oGO.Subscribe(eng, activate);
                     // Pumping the message loop after each object keeps the screen responsive while
                     // a long list activates.
                     RunMessageLoop();
@@ -102,7 +102,7 @@ namespace Graphics
                     {
                         if (m_oGO is GViewElement)
                         {
-                            ((IPropertyContainer)m_oGO).Subscribe(eng, activate);
+                            m_oGO.Subscribe(eng, activate);
                             continue;
                         }
 
@@ -135,7 +135,7 @@ namespace Graphics
                         // Objects without a component are not unsubscribed.
                         if (m_oGO.Component != null)
                         {
-                            ((IPropertyContainer)m_oGO).Subscribe(eng, activate);
+                            m_oGO.Subscribe(eng, activate);
                         }
                     }
                 }

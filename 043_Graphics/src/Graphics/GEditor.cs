@@ -533,7 +533,7 @@ namespace Graphics
                         // from being saved.
                         try
                         {
-                            ((IDisposable)allDocuments[count]).Dispose();
+                            (allDocuments[count]).Dispose();
                         }
                         catch
                         {

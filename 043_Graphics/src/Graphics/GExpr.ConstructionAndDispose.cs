@@ -80,7 +80,7 @@ namespace Graphics
 
           _lexpr.UnregisterOnPropertyChanged(new PropertyChangedEventHandler(ProcessPropertyChanged));
 
-          ((IDisposable)_lexpr).Dispose();
+          _lexpr.Dispose();
           _lexpr = null;
         }
 

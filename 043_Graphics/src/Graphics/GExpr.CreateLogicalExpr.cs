@@ -87,11 +87,11 @@ namespace Graphics
 
             // Any tag the vector enumerator finds makes the text an expression; only when that
             // first tag reports an error does the screen-tag scan decide instead.
-            m_bIsExpression = ((TagEnumerator)Tags).MoveNext();
+            m_bIsExpression = Tags.MoveNext();
             ScreenTagEnumerator screenTags = new ScreenTagEnumerator(sTemp, sTagDef, false);
             if (m_bIsExpression)
             {
-                var Error = ((TagEnumerator)Tags).Current.ErrorCode;
+                var Error = Tags.Current.ErrorCode;
                 if (Error.Key != EnumTagStringErrors.NoError)
                     m_bIsExpression = screenTags.MoveNext();
             }
@@ -158,11 +158,11 @@ namespace Graphics
             // recreated; otherwise the expression's own id is adopted.
             if (_id != null)
             {
-                ((ILogicalUnit)expr).Id = this._id;
+                expr.Id = this._id;
             }
             else
             {
-                _id = ((ILogicalUnit)expr).Id;
+                _id = expr.Id;
             }
 
             GLogicalUnit glut = expr as GLogicalUnit;

@@ -81,8 +81,8 @@ namespace Graphics
 
                 // An expression not yet subscribed has no result. Runtime shows the stored text
                 // and the editor shows the expression's source.
-                if (!((ILogicalUnit)_lexpr).IsSubscribed)
-                    return ConfigSuite.RuntimeConfiguration.Program.IsRuntime ? _expr : ((ILogicalUnit)_lexpr).SourceCode;
+                if (!_lexpr.IsSubscribed)
+                    return ConfigSuite.RuntimeConfiguration.Program.IsRuntime ? _expr : _lexpr.SourceCode;
 
                 // While any tag bound to the expression has a ValueInt other than 192, dashes are
                 // shown and no result is given.
@@ -134,7 +134,7 @@ namespace Graphics
                 {
                     // With a live expression, editing writes to the bound tag instead of the text,
                     // and only when the user may act on the container.
-                    if (_lexpr != null && ((ILogicalUnit)_lexpr).IsSubscribed)
+                    if (_lexpr != null && _lexpr.IsSubscribed)
                     {
                         if (!PermissionHandler.CanEditDoAction(Container as IObjectSecurity))
                             return;
@@ -179,7 +179,7 @@ namespace Graphics
                             // property, for example "Pump1_Width".
                             sExpr = string.Format("{0}_{1}", OGraphicObject.Name.Text, cachedText);
 
-                            if (((IObjectSecurity)OGraphicObject).ParentSecurity is IDocument ODocument)
+                            if (OGraphicObject.ParentSecurity is IDocument ODocument)
                                 sDocumentName = ODocument.FullNameDocument;
                         }
                     }
@@ -240,8 +240,8 @@ namespace Graphics
 
                             if (LogicalGUnit != null)
                             {
-                                ((LogicalUnit)LogicalGUnit).UnregisterScreenTagExprCall(GetScreenTagEnumerators);
-                                ((LogicalUnit)LogicalGUnit).UnregisterIsScreenTagExprCall(MatchesScreenTag);
+                                LogicalGUnit.UnregisterScreenTagExprCall(GetScreenTagEnumerators);
+                                LogicalGUnit.UnregisterIsScreenTagExprCall(MatchesScreenTag);
                             }
 
                             _container.RemoveExpr(_lexpr);

@@ -48,7 +48,7 @@ namespace Graphics
                             // the tag itself and not one of its members.
                             if (new ServiceCommonTypes.Tags.TagKey(Kernel.Tag.ViewerTagManager.GetPropertyFromName(tag)).PropertyIndex == 0)
                             {
-                                ServiceCommonTypes.Tags.TagKey tk = new ServiceCommonTypes.Tags.TagKey(tag, (byte)116);
+                                ServiceCommonTypes.Tags.TagKey tk = new ServiceCommonTypes.Tags.TagKey(tag, 116);
                                 tp = Kernel.Tag.ViewerTagManager.GetTagProperty(tk, false);
 
                                 if (tp != null)
@@ -251,7 +251,7 @@ namespace Graphics
             isActive = true;
             if (this._lexpr != null)
             {
-                ((Kernel.Logic.ILogicalUnit)this._lexpr).Id = this._id;
+                this._lexpr.Id = this._id;
                 // Property-change forwarding is wired only at runtime, not in the editor.
                 if (ConfigSuite.RuntimeConfiguration.Program.IsRuntime)
                 {
@@ -261,7 +261,7 @@ namespace Graphics
                 // logical unit.
                 if (string.IsNullOrEmpty(this.m_sFunctionName))
                 {
-                    this.m_sFunctionName = ((Kernel.Logic.ILogicalUnit)this._lexpr).FunctionName;
+                    this.m_sFunctionName = this._lexpr.FunctionName;
                 }
             }
             else

@@ -528,7 +528,7 @@ namespace Graphics
             }
 
             // Each failure adds one message that refers the editor back to the named object.
-            errors.Add(new MessageData(string.Format(StringTable.GeneralValidation_Error, Error, objectName, propertyName), fileName, new GraphicEditorReference(objectName, 1, (string)null)));
+            errors.Add(new MessageData(string.Format(StringTable.GeneralValidation_Error, Error, objectName, propertyName), fileName, new GraphicEditorReference(objectName, 1, null)));
             return false;
         }
     }

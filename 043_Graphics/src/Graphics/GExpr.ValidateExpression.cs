@@ -118,7 +118,7 @@ namespace Graphics
           // The temporary expression is disposed even when validation throws.
           if (logicalExpr != null)
           {
-            ((IDisposable) logicalExpr).Dispose();
+            logicalExpr.Dispose();
             logicalExpr = null;
           }
           matches = null;

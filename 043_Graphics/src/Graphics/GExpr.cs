@@ -357,7 +357,7 @@ namespace Graphics
                         if (_lexpr == null)
                         {
                             _lexpr = createExpr();
-                            ((ILogicalUnit)_lexpr).SourceCode = _expr;
+                            _lexpr.SourceCode = _expr;
 
                             if (ConfigSuite.RuntimeConfiguration.Program.IsRuntime)
                             {
@@ -375,7 +375,7 @@ namespace Graphics
                         _lexpr.AssignValueToFirstTag = _assignValueToFirstTag = CanAssingValueToTag(_expr, this);
                         _lexpr.AcceptStringConstants = acceptStringConstants;
                         _lexpr.AcceptNumericConstants = acceptNumericConstants;
-                        ((ILogicalUnit)_lexpr).AddressesITag = AddressesITag;
+                        _lexpr.AddressesITag = AddressesITag;
 
                         GLogicalUnit logicalUnit = _lexpr as GLogicalUnit;
 
@@ -507,7 +507,7 @@ namespace Graphics
             if (IsDecimal && (value.Contains('E') || value.Contains('e')))
             {
                 ExponentialToDoubleConverter converter = new ExponentialToDoubleConverter();
-                this._lexpr.Write((object)converter.ConvertBack(value, typeof(double), null, System.Threading.Thread.CurrentThread.CurrentCulture).ToString());
+                this._lexpr.Write(converter.ConvertBack(value, typeof(double), null, System.Threading.Thread.CurrentThread.CurrentCulture).ToString());
             }
             else if (ExpressionGeneric is ScriptVar)
             {
@@ -534,10 +534,10 @@ namespace Graphics
             }
             else
             {
-                this._lexpr.Write((object)value);
+                this._lexpr.Write(value);
             }
 
-            ((ILogicalUnit)_lexpr).Execute(new object[0]);
+            _lexpr.Execute(new object[0]);
 
             // A new delegate over the same method compares equal, so this removes the handler
             // added above; if Write or Execute throws, this line is never reached and the handler

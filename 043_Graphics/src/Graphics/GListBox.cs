@@ -32,7 +32,7 @@ namespace Graphics
                                 Tooltip.UpdateLanguageExpression(Tooltip.Expression);
                             }
 
-                            if (!((ILogicalUnit)Tooltip.LogicalExpr).HasTagExpression)
+                            if (!Tooltip.LogicalExpr.HasTagExpression)
                                 code += "\t\t\t\tdocument.getElementById('" + name + "').title = " + LanguageHelper.GetHtmlLanguegeValue(Tooltip.Expression, true);
                         }
                     }

@@ -890,13 +890,13 @@ namespace Graphics
                     {
                         s_oLogicalCompiler.Clear();
 
-                        ((IDisposable)s_oLogicalCompiler).Dispose();
+                        s_oLogicalCompiler.Dispose();
                         s_oLogicalCompiler = null;
                     }
 
                     if (_lunit != null)
                     {
-                        ((IDisposable)_lunit).Dispose();
+                        _lunit.Dispose();
                         _lunit = null;
                     }
 

@@ -41,7 +41,7 @@ namespace Graphics
 						}
 						else
 						{
-							Canvas.SetTop((UIElement)gobj.Component, top);
+							Canvas.SetTop(gobj.Component, top);
 							gobj.Location._Top = top;
 						}
 					}
@@ -71,7 +71,7 @@ namespace Graphics
 						}
 						else
 						{
-							Canvas.SetLeft((UIElement)gobj.Component, right - gobj.Size._Width);
+							Canvas.SetLeft(gobj.Component, right - gobj.Size._Width);
 							gobj.Location._Left = right - gobj.Size._Width;
 						}
 					}
@@ -104,7 +104,7 @@ namespace Graphics
 						}
 						else
 						{
-							Canvas.SetLeft((UIElement)gobj.Component, left);
+							Canvas.SetLeft(gobj.Component, left);
 							gobj.Location._Left = left;
 						}
 					}
@@ -130,7 +130,7 @@ namespace Graphics
 						}
 						else
 						{
-							Canvas.SetLeft((UIElement)gobj.Component, oGraphicObject.Location._Left);
+							Canvas.SetLeft(gobj.Component, oGraphicObject.Location._Left);
 							gobj.Location._Left = oGraphicObject.Location._Left;
 						}
 					}
@@ -155,7 +155,7 @@ namespace Graphics
 						}
 						else
 						{
-							Canvas.SetTop((UIElement)gobj.Component, oGraphicObject.Location._Top);
+							Canvas.SetTop(gobj.Component, oGraphicObject.Location._Top);
 							gobj.Location._Top = oGraphicObject.Location._Top;
 						}
 					}

@@ -63,7 +63,7 @@ public partial class GView
             // updated.
             if (oObject is not AbstractGObjectWithPoints)
             {
-                System.Windows.Controls.Canvas.SetLeft((System.Windows.UIElement)oObject.Component, dLeft);
+                System.Windows.Controls.Canvas.SetLeft(oObject.Component, dLeft);
             }
 
             oObject.Location._Left = dLeft;
@@ -122,7 +122,7 @@ public partial class GView
 
             if (oObject is not AbstractGObjectWithPoints)
             {
-                System.Windows.Controls.Canvas.SetLeft((System.Windows.UIElement)oObject.Component, dLeft);
+                System.Windows.Controls.Canvas.SetLeft(oObject.Component, dLeft);
             }
 
             oObject.Location._Left = dLeft;

@@ -37,7 +37,7 @@ namespace Graphics
             {
                 // Clones are serialized rather than the live objects, and every selected object
                 // must implement ICloneable or the cast throws.
-                object oClone = ((ICloneable)oObj).Clone();
+                object oClone = oObj.Clone();
                 oData.AddGraphicObject((IGraphicObject)oClone);
             }
             new DataContractSerializer(oData.GetType()).WriteObject(oWriter, oData);
@@ -88,7 +88,7 @@ namespace Graphics
             m_oSelectedObjects = m_oSelectedObjects.OrderBy(obj => obj.ZIndex).ToList();
             foreach (IGraphicObject oObj in m_oSelectedObjects)
             {
-                object oClone = ((ICloneable)oObj).Clone();
+                object oClone = oObj.Clone();
                 oData.AddGraphicObject((IGraphicObject)oClone);
             }
             int iReference = 0;

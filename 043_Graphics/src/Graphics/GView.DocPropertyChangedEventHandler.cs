@@ -200,10 +200,10 @@ namespace Graphics
                         {
                             // Objects not under the scroll viewer in the visual tree are skipped,
                             // because TransformToAncestor throws for them.
-                            if (scroll.IsAncestorOf((Visual)m_oSelectedObjects[i].Component))
+                            if (scroll.IsAncestorOf(m_oSelectedObjects[i].Component))
                             {
-                                transforms[i] = ((Visual)m_oSelectedObjects[i].Component).TransformToAncestor(scroll);
-                                rects[i] = transforms[i].TransformBounds(new Rect(new Point(0, 0), ((UIElement)m_oSelectedObjects[i].Component).RenderSize));
+                                transforms[i] = (m_oSelectedObjects[i].Component).TransformToAncestor(scroll);
+                                rects[i] = transforms[i].TransformBounds(new Rect(new Point(0, 0), (m_oSelectedObjects[i].Component).RenderSize));
                                 llitleft[i] = left + rects[i].Left;
                                 llitup[i] = top + rects[i].Top;
 

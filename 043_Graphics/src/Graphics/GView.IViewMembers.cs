@@ -143,7 +143,7 @@ namespace Graphics
                     _oGraphicsDocProperty = new GraphicsDocProperty((GDocument)Document);
                     _oGraphicsDocProperty.Cache.SetNotificationChanges(true);
                     _oGraphicsDocProperty.Cache.RegisterOnPropertyChanged(DocPropertyChangedEventHandler);
-                    ((AbstractPropertyContainer)_oGraphicsDocProperty).RegisterOnPropertyChanging(GView_PropertyChanging);
+                    _oGraphicsDocProperty.RegisterOnPropertyChanging(GView_PropertyChanging);
                     // m_oGraphicsArray may not exist yet when the document properties are first
                     // requested, so it is created here on demand.
                     if (m_oGraphicsArray == null) 

@@ -27,7 +27,7 @@ namespace Graphics
             {
                 if (oObject is GMatrixGrid || oObject is GAlarm || oObject is MultiTagViewer)
                 {
-                    ((UIElement)oObject.Component).PreviewMouseWheel += new MouseWheelEventHandler(Component_PreviewMouseWheel);
+                    oObject.Component.PreviewMouseWheel += new MouseWheelEventHandler(Component_PreviewMouseWheel);
                 }
                 else if (oObject is GGrouping)
                 {
@@ -40,7 +40,7 @@ namespace Graphics
                 }
                 else if (oObject is GTrend)
                 {
-                    ((UIElement)oObject.Component).PreviewMouseWheel += new MouseWheelEventHandler(Component_PreviewMouseWheel);
+                    oObject.Component.PreviewMouseWheel += new MouseWheelEventHandler(Component_PreviewMouseWheel);
                 }
                 else
                 {

@@ -237,7 +237,7 @@ namespace Graphics
                 }
                 else if (oGO is GGrouping)
                 {
-                    graphicObject = ((ICloneable)oGO).Clone() as AbstractGObject;
+                    graphicObject = oGO.Clone() as AbstractGObject;
 
                     if (graphicObject.Component is ContentControl content && content.Content is Canvas contentCanvas)
                     {

@@ -80,8 +80,8 @@ namespace Graphics
                 // Point-based shapes are not repositioned through Canvas attached properties here.
                 if (!(graphicObject is AbstractGObjectWithPoints))
                 {
-                    Canvas.SetLeft((UIElement)graphicObject.Component, graphicObject.Location._Left);
-                    Canvas.SetTop((UIElement)graphicObject.Component, graphicObject.Location._Top);
+                    Canvas.SetLeft(graphicObject.Component, graphicObject.Location._Left);
+                    Canvas.SetTop(graphicObject.Component, graphicObject.Location._Top);
                 }
 
                 if (!changed)
@@ -107,14 +107,14 @@ namespace Graphics
         /// </summary>
         private void RemoveObject(IGraphicObject obj, int zIndex = -1)
         {
-            topCanvas.Children.Remove((UIElement)obj.Component);
+            topCanvas.Children.Remove(obj.Component);
 
             int zDoceent = m_oGraphicsArray.IndexOf(this.Document);
             int index = this.m_oGraphicsArray.IndexOf(obj);
 
             // The clone is taken before any removal so the undo step keeps the shape's state as it
             // was on the canvas.
-            var clone = ((ICloneable)obj).Clone();
+            var clone = obj.Clone();
 
             if (clone is AbstractGObject)
             {
@@ -176,13 +176,13 @@ namespace Graphics
                     // если группа является родителем объекта
                     if (group == obj.ParentGroup)
                     {
-                        group.RemoveChild((IGraphicObject)obj);
+                        group.RemoveChild(obj);
                     }
                     else
                     {
                         // The children are copied into a new list, so the recursion never iterates
                         // the group's own collection.
-                        this.RemoveGroupItems(new List<object>((IEnumerable<object>)group.GetAllChildren()), obj);
+                        this.RemoveGroupItems(new List<object>(group.GetAllChildren()), obj);
                     }
                 }
             }

@@ -82,7 +82,7 @@ namespace Graphics
 			IGraphicObject tempSelected = null;
 			m_oUndoRedoHistory.InUndoRedo = true;
 
-			if (((System.Collections.ObjectModel.Collection<object>)m_oCommonProperties.SelectedItems).Count > 1)
+			if (m_oCommonProperties.SelectedItems.Count > 1)
 			{
 				if (!m_oCommonProperties.Undo())
 				{
@@ -151,7 +151,7 @@ namespace Graphics
 			IGraphicObject tempSelected = null;
 			m_oUndoRedoHistory.InUndoRedo = true;
 
-			if (((System.Collections.ObjectModel.Collection<object>)m_oCommonProperties.SelectedItems).Count > 1)
+			if (m_oCommonProperties.SelectedItems.Count > 1)
 			{
 				if (!m_oCommonProperties.Redo())
 				{

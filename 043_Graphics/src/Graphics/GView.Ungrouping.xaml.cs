@@ -137,7 +137,7 @@ namespace Graphics
 
                     iIndex++;
 
-                    topCanvas.Children.Add((UIElement)oCloneObject.Component);
+                    topCanvas.Children.Add(oCloneObject.Component);
 
                     RegisterObjectPreviewMouseWheelEvent(oCloneObject);
 

@@ -40,7 +40,7 @@ namespace Graphics
             double top = System.Linq.Enumerable.First<IGraphicObject>(oGraphicObjectList).Location._Top;
             // Example: tops 0, 50 and 100, each 20 high. Span 120, heights 60, two gaps of 30
             // each, minus 10 gives 20.
-            double dSpacing = (System.Linq.Enumerable.Last<IGraphicObject>(oGraphicObjectList).Location._Top + System.Linq.Enumerable.Last<IGraphicObject>(oGraphicObjectList).Size._Height - top - dHeightSelectedObjects) / (double)(this.m_oSelectedObjects.Count - 1) - 10.0;
+            double dSpacing = (System.Linq.Enumerable.Last<IGraphicObject>(oGraphicObjectList).Location._Top + System.Linq.Enumerable.Last<IGraphicObject>(oGraphicObjectList).Size._Height - top - dHeightSelectedObjects) / (this.m_oSelectedObjects.Count - 1) - 10.0;
             // Clamped so the objects are never stacked into each other.
             if (dSpacing < 0.0)
                 dSpacing = 0.0;
@@ -58,7 +58,7 @@ namespace Graphics
                     if (oGraphicObject2 is AbstractGObjectWithPoints)
                         oGraphicObject2.Location._Top = dTop;
                     else
-                        Canvas.SetTop((UIElement)oGraphicObject2.Component, dTop);
+                        Canvas.SetTop(oGraphicObject2.Component, dTop);
                     dTopMax = dTop + oGraphicObject2.Size._Height;
                 }
             }
@@ -93,7 +93,7 @@ namespace Graphics
                     if (oGraphicObject1 is AbstractGObjectWithPoints)
                         oGraphicObject1.Location._Top = dTop;
                     else
-                        Canvas.SetTop((UIElement)oGraphicObject1.Component, dTop);
+                        Canvas.SetTop(oGraphicObject1.Component, dTop);
                     dTopMax = dTop + oGraphicObject1.Size._Height;
                 }
             }
@@ -116,7 +116,7 @@ namespace Graphics
                     if (oGraphicObject1 is AbstractGObjectWithPoints)
                         oGraphicObject1.Location._Top = bottom - height;
                     else
-                        Canvas.SetTop((UIElement)oGraphicObject1.Component, bottom - height);
+                        Canvas.SetTop(oGraphicObject1.Component, bottom - height);
                 }
             }
             this.m_oUndoRedoHistory.EndCompoundDo();

@@ -152,7 +152,7 @@ namespace Graphics
         {
             // This reads the backing field directly, bypassing the getter that creates and names
             // it, so it can throw before Name has been read once.
-            get { return ((GValidatedPropEdit)m_Name).Text; }
+            get { return m_Name.Text; }
         }
 
         /// <summary>

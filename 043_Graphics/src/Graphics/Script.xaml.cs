@@ -20,7 +20,7 @@ namespace Graphics
         {
             // Re-picking the view already shown returns here, which also keeps the change handlers
             // from being registered a second time on the same scripts.
-            if (currentObject == (object)oView)
+            if (currentObject == oView)
             {
                 return;
             }

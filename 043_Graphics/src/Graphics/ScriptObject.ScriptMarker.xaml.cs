@@ -69,7 +69,7 @@ namespace Graphics
             ICSharpCode.AvalonEdit.TextEditor editor = (ICSharpCode.AvalonEdit.TextEditor)sender;
             // Focus moving into the completion popup, its list items or the editor's own text area
             // is not a real exit, so nothing is checked or saved.
-            if ((object)e.NewFocus == completionWindow)
+            if (e.NewFocus == completionWindow)
             {
                 return;
             }
@@ -77,7 +77,7 @@ namespace Graphics
             {
                 return;
             }
-            if ((object)e.NewFocus == editor.TextArea)
+            if (e.NewFocus == editor.TextArea)
             {
                 return;
             }
@@ -145,7 +145,7 @@ namespace Graphics
 
         private void OnScriptMarkerFocusChanged(object sender, KeyboardFocusChangedEventArgs e)
         {
-            if ((object)e.NewFocus == completionWindow)
+            if (e.NewFocus == completionWindow)
             {
                 return;
             }

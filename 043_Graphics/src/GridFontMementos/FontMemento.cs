@@ -83,11 +83,11 @@ namespace GridFontMementos
                                                                                                new FontMemento(headerData,
                                                                                                                                          graphicIndex, (string)childName, currFont.Family, currFont.Size, currFont.Style, currFont.Weight, currFont.TextDecorations));
             (headerData? ((GDataGrid)graph).HeaderFormat : ((GDataGrid)graph).CellFormat).InUndoRedo = true;
-            (headerData? ((GDataGrid)graph).HeaderFormat : ((GDataGrid)graph).CellFormat).Family = (string)prevFamily;
+            (headerData? ((GDataGrid)graph).HeaderFormat : ((GDataGrid)graph).CellFormat).Family = prevFamily;
             (headerData? ((GDataGrid)graph).HeaderFormat : ((GDataGrid)graph).CellFormat).Size = prevSize;
-            (headerData? ((GDataGrid)graph).HeaderFormat : ((GDataGrid)graph).CellFormat).Style = (string)prevStyle;
+            (headerData? ((GDataGrid)graph).HeaderFormat : ((GDataGrid)graph).CellFormat).Style = prevStyle;
             (headerData? ((GDataGrid)graph).HeaderFormat : ((GDataGrid)graph).CellFormat).Weight = prevWeight;
-            (headerData? ((GDataGrid)graph).HeaderFormat : ((GDataGrid)graph).CellFormat).TextDecorations = (string)prevTextDecors;
+            (headerData? ((GDataGrid)graph).HeaderFormat : ((GDataGrid)graph).CellFormat).TextDecorations = prevTextDecors;
             (headerData? ((GDataGrid)graph).HeaderFormat : ((GDataGrid)graph).CellFormat).InUndoRedo = false;
 
             // The caller stores this as the opposite step: restoring it puts back the font this

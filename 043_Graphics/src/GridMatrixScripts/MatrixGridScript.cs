@@ -33,7 +33,7 @@ namespace GridMatrixScripts
                 {
                 // -1 means no DataGrid was found or no cell is selected.
                 int col = -1;
-                DataGrid _helper = WPFHelper.FindVisualChild<DataGrid>((Visual)((AbstractGObject)gridObject).Component);
+                DataGrid _helper = WPFHelper.FindVisualChild<DataGrid>(((AbstractGObject)gridObject).Component);
                 if (_helper != null)
                 {
                     if (_helper.SelectedCells.Count > 0)
@@ -48,9 +48,9 @@ namespace GridMatrixScripts
             }
             set
             {
-                ((DispatcherObject)((AbstractGObject)gridObject).Component).Dispatcher.Invoke(new Action(() =>
+                (((AbstractGObject)gridObject).Component).Dispatcher.Invoke(new Action(() =>
                 {
-                    DataGrid _helper = WPFHelper.FindVisualChild<DataGrid>((Visual)((AbstractGObject)gridObject).Component);
+                    DataGrid _helper = WPFHelper.FindVisualChild<DataGrid>(((AbstractGObject)gridObject).Component);
                     if (_helper != null)
                     {
                         int row = 0;
@@ -82,7 +82,7 @@ namespace GridMatrixScripts
                 return (int)((DispatcherObject)((AbstractGObject)gridObject).Component).Dispatcher.Invoke(new Func<int>(() =>
                 {
                 int res=-1;
-                DataGrid _helper = WPFHelper.FindVisualChild<DataGrid>((Visual)((AbstractGObject)gridObject).Component);
+                DataGrid _helper = WPFHelper.FindVisualChild<DataGrid>(((AbstractGObject)gridObject).Component);
                 // A row expression on the grid takes precedence over the selection; a non-numeric
                 // expression yields 0, since TryParse zeroes its output on failure.
                 if (string.IsNullOrEmpty(((GMatrixGrid)gridObject).RowIndex.Expr))
@@ -114,8 +114,8 @@ namespace GridMatrixScripts
             }
             set
             {
-                ((DispatcherObject)((AbstractGObject)gridObject).Component).Dispatcher.Invoke(new Action(()=> {
-                    DataGrid _helper = WPFHelper.FindVisualChild<DataGrid>((Visual)((AbstractGObject)gridObject).Component);
+                (((AbstractGObject)gridObject).Component).Dispatcher.Invoke(new Action(()=> {
+                    DataGrid _helper = WPFHelper.FindVisualChild<DataGrid>(((AbstractGObject)gridObject).Component);
                         if (_helper != null)
                         {
                             int col = 0;

@@ -41,7 +41,7 @@ namespace LabelExpressionUndo
             // is taken as the label.
             if (gO is GGrouping grouping && !string.IsNullOrEmpty((string)fObjectName))
             {
-                gO = (IGraphicObject)grouping.FindChildByName((string)fObjectName);
+                gO = grouping.FindChildByName((string)fObjectName);
             }
 
             // The live GExpr; its text is copied into the returned record before being replaced,

@@ -180,7 +180,7 @@ namespace MultiTagViewerScripts
             if (_component.IsSubscribed)
             {
                 // Only the upper bound is checked; a negative index is passed through.
-                if (columnIndex < ((Collection<MultiTagViewerItem>)((MultiTagViewer)_component).Config.ColumnsFields).Count)
+                if (columnIndex < (((MultiTagViewer)_component).Config.ColumnsFields).Count)
                 {
                     ((MultiTagViewer)_component).SetColumnVisibility(columnIndex, false);
                     MultiTagViewerItem col = ((MultiTagViewer)_component).Config.ColumnsFields[columnIndex];
@@ -210,7 +210,7 @@ namespace MultiTagViewerScripts
             if (_component.IsSubscribed)
             {
                 // Same bound and expression handling as HideColumn, with visible set to true.
-                if (columnIndex < ((Collection<MultiTagViewerItem>)((MultiTagViewer)_component).Config.ColumnsFields).Count)
+                if (columnIndex < (((MultiTagViewer)_component).Config.ColumnsFields).Count)
                 {
                     ((MultiTagViewer)_component).SetColumnVisibility(columnIndex, true);
                     MultiTagViewerItem col = ((MultiTagViewer)_component).Config.ColumnsFields[columnIndex];

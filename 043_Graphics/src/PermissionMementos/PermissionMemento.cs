@@ -75,11 +75,11 @@ namespace PermissionMementos
             {
                 for (int j = 0; j < this.CanEditPermissionsOldKeys.Count; j++)
                 {
-                    long key = (long)this.CanEditPermissionsOldKeys[j];
-                    bool value = (bool)this.CanEditPermissionsOldValues[j];
+                    long key = this.CanEditPermissionsOldKeys[j];
+                    bool value = this.CanEditPermissionsOldValues[j];
                     // An existing key is removed before adding, because adding a key that is
                     // already there throws.
-                    if (graphicComp.CanEditDoAction.Permissions.ContainsKey((long)this.CanEditPermissionsOldKeys[j]))
+                    if (graphicComp.CanEditDoAction.Permissions.ContainsKey(this.CanEditPermissionsOldKeys[j]))
                         graphicComp.CanEditDoAction.Permissions.Remove(key);
                     graphicComp.CanEditDoAction.Permissions.Add(key, value);
                 }

@@ -148,7 +148,7 @@ namespace PointAddMementos
       }
 
       // With no view above the shape, selection is left unchanged.
-      var grView = WPFHelper.GetVisualParent<GView>((Visual)targetObject.Component);
+      var grView = WPFHelper.GetVisualParent<GView>(targetObject.Component);
 
       // Selection is reset only for the first object of a compound step and only when the shape is
       // not already selected.

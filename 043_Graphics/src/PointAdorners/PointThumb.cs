@@ -57,7 +57,7 @@ namespace PointAdorners
 
             if (!_isInitialized)
             {
-                ((AbstractGObjectWithPoints)_gObject).Points.CollectionChanged += OnPointsCollectionChanged;
+                _gObject.Points.CollectionChanged += OnPointsCollectionChanged;
                 _gObject.Location.RegisterOnPropertyChanged(OnModelPropertyChanged);
                 _gObject.Size.RegisterOnPropertyChanged(OnModelPropertyChanged);
 
@@ -184,9 +184,9 @@ namespace PointAdorners
                 {
                     // The index is checked against the current vertex count because the list may
                     // have shrunk since this thumb was created.
-                    if (i.PointIndex >= 0 && i.PointIndex < ((AbstractGObjectWithPoints)_gObject).Points.Count) //defend
+                    if (i.PointIndex >= 0 && i.PointIndex < _gObject.Points.Count) //defend
                     {
-                        i.UpdatePointTransform(((AbstractGObjectWithPoints)_gObject).Points[i.PointIndex]);
+                        i.UpdatePointTransform(_gObject.Points[i.PointIndex]);
                     }
                 }
             }

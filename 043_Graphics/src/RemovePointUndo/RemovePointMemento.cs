@@ -137,7 +137,7 @@ namespace RemovePointUndo
       targetObject = (AbstractGObjectWithPoints)((AbstractGObjectWithPoints)targetObject).RemovePoint(m_chainedObjectIndex, targetObject.Component);
 
       // The shape may not be in a view; with no visual parent the selection step is skipped.
-      var grView = WPFHelper.GetVisualParent<GView>((Visual)targetObject.Component);
+      var grView = WPFHelper.GetVisualParent<GView>(targetObject.Component);
 
       // Only the first step of a compound undo resets the selection, and only when the shape is
       // not already selected.

@@ -25,7 +25,7 @@ namespace ScriptWrappers
                 string v = "";
                 // Invoke blocks the calling script until the UI thread runs this, so v is set
                 // before it is returned.
-                f.Component.Dispatcher.Invoke((Action)(() =>
+                f.Component.Dispatcher.Invoke((() =>
                 {
                     try
                     {
@@ -44,7 +44,7 @@ namespace ScriptWrappers
             }
             set {
 
-                this.f.Component.Dispatcher.Invoke((Action)(() =>
+                this.f.Component.Dispatcher.Invoke((() =>
                 {
                     try
                     {
@@ -74,7 +74,7 @@ namespace ScriptWrappers
 
         void IVideoPlayer.Play()
         {
-            this.f.Component.Dispatcher.Invoke((Action)(() =>
+            this.f.Component.Dispatcher.Invoke((() =>
             {
                 try
                 {
@@ -94,7 +94,7 @@ namespace ScriptWrappers
 
         void IVideoPlayer.Pause()
         {
-            this.f.Component.Dispatcher.Invoke((Action)(() =>
+            this.f.Component.Dispatcher.Invoke((() =>
             {
                 try
                 {
@@ -112,7 +112,7 @@ namespace ScriptWrappers
 
         void IVideoPlayer.Stop()
         {
-            this.f.Component.Dispatcher.Invoke((Action)(() =>
+            this.f.Component.Dispatcher.Invoke((() =>
             {
                 try
                 {

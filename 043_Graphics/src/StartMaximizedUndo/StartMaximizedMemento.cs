@@ -27,7 +27,7 @@ namespace StartMaximizedUndo
             GraphicsDocProperty graphicDocggraphicObj = (GraphicsDocProperty)GraphicObjList[_indexInMemento];
 
             // The cast requires Value to hold a bool; any other value throws here.
-            bool propValOld = (bool)graphicDocggraphicObj.StartMaximized.Value;
+            bool propValOld = graphicDocggraphicObj.StartMaximized.Value;
 
             // The flag keeps the write below from being recorded as a new user change.
             graphicDocggraphicObj.InUndoRedo = true;

@@ -23,7 +23,7 @@ namespace TagsMementos
             this.graphicsElementIndex = graphicsElementIndex;
             // Stores the given collection itself, not a copy; Restore passes it a fresh CloneItems
             // result so the live list is never shared.
-            this.tagsCollection = (PHIObservableCollectionWpf<TagToSet>)collection;
+            this.tagsCollection = collection;
         }
 
         public SetTagsMemento(int graphicsElementIndex, string childObjectName, PHIObservableCollectionWpf<TagToSet> collection) : this(graphicsElementIndex, collection)

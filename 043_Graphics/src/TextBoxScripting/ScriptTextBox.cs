@@ -72,7 +72,7 @@ internal class ScriptTextBox : ScriptRotatableObject, ITextBox, IAbstractGObject
                     {
                         if (((GTextBox)gObject).HasEsign())
                         {
-                            if (!Graphics.Helpers.EsignHelper.ShowEsignWindow((ConfigSuite.Security.IObjectSecurity)gObject, ""))
+                            if (!Graphics.Helpers.EsignHelper.ShowEsignWindow(gObject, ""))
                                 return;
                         }
                     }

@@ -108,7 +108,7 @@ namespace TextEditMementos
             // The caret and selection come from the editor of the enclosing view; without one, the
             // stored values are carried over unchanged so the reverse step still has something to
             // restore.
-            var gView = WPFHelper.GetVisualParent<GView>((Visual)comp.Component);
+            var gView = WPFHelper.GetVisualParent<GView>(comp.Component);
             if (gView != null)
                 memento = new ViewScriptMemento(param, (string)eventName, changedEventData, gView.ScriptView.CaretPos, gView.ScriptView.SelectionStart, gView.ScriptView.SelectionLength);
             else
@@ -231,7 +231,7 @@ namespace TextEditMementos
         /// </summary>
         public void RestoreScriptSelection(IGraphicObject comp)
         {
-            var view = WPFHelper.GetVisualParent<GView>((Visual)comp.Component);
+            var view = WPFHelper.GetVisualParent<GView>(comp.Component);
             // An element outside any view has no editor, so only the script text is restored.
             if (view == null)
                 return;

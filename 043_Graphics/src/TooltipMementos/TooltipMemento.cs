@@ -68,7 +68,7 @@ namespace TooltipMementos
       TooltipMemento mm = new TooltipMemento(_objId, p.Expression, _grpName);
 
       // Undo
-      p.Expression = (string)_oldText;
+      p.Expression = _oldText;
 
       // Undo close
       p.InUndoRedo = false;

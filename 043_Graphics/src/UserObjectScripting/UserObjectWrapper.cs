@@ -45,7 +45,7 @@ namespace UserObjectScripting
                 if (newWidth < 0)
                 {
                     string text;
-                    if ((object)((AbstractGObject)userObject).ParentDocument == null)
+                    if (((AbstractGObject)userObject).ParentDocument == null)
                     {
                         text = "";
                     }
@@ -59,7 +59,7 @@ namespace UserObjectScripting
                     ((AbstractGObject)userObject).Component.Width = 0;
                 }
 
-                if ((object)((AbstractGObject)userObject).Component == null)
+                if (((AbstractGObject)userObject).Component == null)
                 {
                     return;
                 }
@@ -120,7 +120,7 @@ namespace UserObjectScripting
                 if (newHeight < 0)
                 {
                     string text;
-                    if ((object)((AbstractGObject)userObject).ParentDocument == null)
+                    if (((AbstractGObject)userObject).ParentDocument == null)
                     {
                         text = "";
                     }
@@ -134,7 +134,7 @@ namespace UserObjectScripting
                     ((AbstractGObject)userObject).Component.Height = 0;
                 }
 
-                if ((object)((AbstractGObject)userObject).Component == null)
+                if (((AbstractGObject)userObject).Component == null)
                 {
                     return;
                 }

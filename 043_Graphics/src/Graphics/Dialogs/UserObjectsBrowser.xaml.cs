@@ -428,7 +428,7 @@ namespace Graphics.Dialogs
             foreach (IGraphicObject child in selectedObject.Items)
                 if (!(child is GViewElement))
                 {
-                    children.Add(((ICloneable)child).Clone() as IGraphicObject);
+                    children.Add(child.Clone() as IGraphicObject);
                 }
 
             if (selectedObject.IncludeBackground)

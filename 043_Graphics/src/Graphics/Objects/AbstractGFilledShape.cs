@@ -70,7 +70,7 @@ namespace Graphics.Objects
         [AttributeDescription("Description_ThicknessBorder")]
         [AttributeCategory("Category_Configuration")]
         [AttributeDisplayName("DisplayName_Thickness")]
-        [OrderCategory((short)2)]
+        [OrderCategory(2)]
         public GThickness Thickness
         {
             get => _thickness;
@@ -79,7 +79,7 @@ namespace Graphics.Objects
 
         [AttributeCategory("Category_Configuration")]
         [AttributeDisplayName("DisplayName_FillColor")]
-        [OrderCategory((short)3)]
+        [OrderCategory(3)]
         public GPropBrush Fill
         {
             get => _fill;
@@ -88,7 +88,7 @@ namespace Graphics.Objects
 
         [AttributeCategory("Category_Configuration")]
         [AttributeDisplayName("DisplayName_BorderColor")]
-        [OrderCategory((short)4)]
+        [OrderCategory(4)]
         public GPropBrush Stroke
         {
             get => _stroke;
@@ -97,7 +97,7 @@ namespace Graphics.Objects
 
         [AttributeCategory("Category_Configuration")]
         [AttributeDisplayName("DisplayName_LineStyle")]
-        [OrderCategory((short)5)]
+        [OrderCategory(5)]
         public GPropCombo LineStyle
         {
             get => _lineStyle;

@@ -25,7 +25,7 @@ namespace Graphics.Objects
 
 			if (_component != null)
 			{
-				ToolTipService.SetShowOnDisabled((System.Windows.DependencyObject)this.Component, true);
+				ToolTipService.SetShowOnDisabled(this.Component, true);
 				_component.Name = name.Text;
 
 				if (!string.IsNullOrEmpty(tooltipExpression.Expression))

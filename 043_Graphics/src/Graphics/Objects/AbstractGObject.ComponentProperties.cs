@@ -291,7 +291,7 @@ namespace Graphics.Objects
 		[AttributeDisplayName("DisplayName_Draggable")]
 		[AttributeDescription("Description_Draggable")]
 		[AttributeCategory("Category_Info")]
-		[OrderCategory((short)3)]
+		[OrderCategory(3)]
 		public GPropBool Draggable
 		{
 			get
@@ -304,7 +304,7 @@ namespace Graphics.Objects
 			}
 		}
 
-		[OrderCategory((short)82)]
+		[OrderCategory(82)]
 		[AttributeDescription("Description_IsEnabled")]
 		[AttributeCategory("Category_Configuration")]
 		[AttributeDisplayName("DisplayName_IsEnabled")]

@@ -97,7 +97,7 @@ public abstract partial class AbstractGObject : AbstractPropertyContainer
             // the set_IsEnabled(false) call.
             if (this.isEnabled.LogicalExpr != null)
             {
-                if (((ILogicalUnit)this.isEnabled.LogicalExpr).HasTagExpression)
+                if (this.isEnabled.LogicalExpr.HasTagExpression)
                 {
                     return sb.ToString();
                 }

@@ -210,7 +210,7 @@ namespace Graphics.Objects
             {
                 // The initial value is read as a nullable bool; with no initial value the current
                 // expression and component state are kept.
-                bool? v6 = (bool?)isEnabled.InitialValue;
+                bool? v6 = isEnabled.InitialValue;
                 if (v6.HasValue)
                 {
                     // The expression is rewritten to the literal TRUE or FALSE so it agrees with
@@ -222,7 +222,7 @@ namespace Graphics.Objects
 
             if(isVisible != null)
             {
-                bool? visible = (bool?)isVisible.InitialValue;
+                bool? visible = isVisible.InitialValue;
                 if (visible.HasValue)
                 {
                     isVisible.Expression = visible.Value ? "TRUE" : "FALSE";

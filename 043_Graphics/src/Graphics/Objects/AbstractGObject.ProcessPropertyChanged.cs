@@ -70,7 +70,7 @@ namespace Graphics.Objects
 				if (!Kernel.Security.PermissionHandler.CanEditDoAction(this))
 					return;
 
-				((UIElement)_component).IsEnabled = !base.IsSubscribed || isEnabled.ExpressionBool;
+				_component.IsEnabled = !base.IsSubscribed || isEnabled.ExpressionBool;
 
 				// For a Grid control the first child follows the enabled state, and a Label second
 				// child is hidden while enabled and shown while disabled; combo boxes always keep
@@ -98,9 +98,9 @@ namespace Graphics.Objects
 				// Visibility only follows its value when subscribed; otherwise the element is
 				// always shown.
 				if (base.IsSubscribed)
-					((UIElement)_component).Visibility = VisibilityValue;
+					_component.Visibility = VisibilityValue;
 				else
-					((UIElement)_component).Visibility = Visibility.Visible;
+					_component.Visibility = Visibility.Visible;
 
 				SetChanged("IsVisible");
 			}
@@ -113,7 +113,7 @@ namespace Graphics.Objects
 				{
 					// on doit forcer le change de HeightTag si changement de Height par animatedtag.start
 					// le followshape était ainsi mal positionné lors de l'exécution
-					if (size._HeightTag.LogicalExpr != null && ((ILogicalUnit)size._HeightTag.LogicalExpr).HasTagExpression)
+					if (size._HeightTag.LogicalExpr != null && size._HeightTag.LogicalExpr.HasTagExpression)
 						size.Height.Value = ((GSize)sender).Height.Value;
 					else if (!size.InUndoRedo)
 						size._HeightTag.Expression = size._Height.ToString("F0");
@@ -123,7 +123,7 @@ namespace Graphics.Objects
 				}
 				else if (e.PropertyName == "Width")
 				{
-					if (size._WidthTag.LogicalExpr != null && ((ILogicalUnit)size._WidthTag.LogicalExpr).HasTagExpression)
+					if (size._WidthTag.LogicalExpr != null && size._WidthTag.LogicalExpr.HasTagExpression)
 						size.Width.Value = ((GSize)sender).Width.Value;
 					else if (!size.InUndoRedo)
 						size._WidthTag.Expression = size._Width.ToString("F0");
@@ -142,7 +142,7 @@ namespace Graphics.Objects
 				if (e.PropertyName == "Left")
 				{
 					// obligé pour que l'affichage se fasse correctement (flowdocument)
-					if (location._LeftTag.LogicalExpr != null && ((ILogicalUnit)location._LeftTag.LogicalExpr).HasTagExpression)
+					if (location._LeftTag.LogicalExpr != null && location._LeftTag.LogicalExpr.HasTagExpression)
 						location.Left.Value = ((GLocation)sender).Left.Value;
 					else if (!location._LeftTag.InUndoRedo && location._LeftTag.Expression != location._Left.ToString("F0"))
 						location._LeftTag.Expression = location._Left.ToString("F0");
@@ -153,7 +153,7 @@ namespace Graphics.Objects
 				if (e.PropertyName == "Top")
 				{
 					// obligé pour que l'affichage se fasse correctement (flowdocument)
-					if (location._TopTag.LogicalExpr != null && ((ILogicalUnit)location._TopTag.LogicalExpr).HasTagExpression)
+					if (location._TopTag.LogicalExpr != null && location._TopTag.LogicalExpr.HasTagExpression)
 						location.Top.Value = ((GLocation)sender).Top.Value;
 					else if (!location._TopTag.InUndoRedo && location._TopTag.Expression != location._Top.ToString("F0"))
 						location._TopTag.Expression = location._Top.ToString("F0");

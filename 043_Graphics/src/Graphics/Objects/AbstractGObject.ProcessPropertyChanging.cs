@@ -153,7 +153,7 @@ namespace Graphics.Objects
             {
                 // With several objects selected, the error is reported only when this property
                 // holds the same value on all of them. Otherwise the entry is accepted.
-                bMultipleSelected = ((GView)((System.Windows.Controls.ContentControl)(GraphicsDock)ParentDocument.Editor.Container.ActiveView).Content).HasMultipleObjectsSelected;
+                bMultipleSelected = ((GView)((GraphicsDock)ParentDocument.Editor.Container.ActiveView).Content).HasMultipleObjectsSelected;
                 if (!bMultipleSelected || property.IsCommonPropertyEqual)
                 {
                     m_sError = ex.Message;

@@ -203,10 +203,10 @@ namespace Graphics.Objects
                 // missing or false, and the state property with id 4 is below 192. Both lookups
                 // use the resolved viewer tag name.
                 ITagProperty validatedProp =
-                    ViewerTagManager.GetTagProperty(new TagKey(tagKey.Name, (byte)116), false);
+                    ViewerTagManager.GetTagProperty(new TagKey(tagKey.Name, 116), false);
                 if (validatedProp == null || !validatedProp.ValueBool)
                 {
-                    ITagProperty stateProp = ViewerTagManager.GetTagProperty(new TagKey(tagKey.Name, (byte)4), false);
+                    ITagProperty stateProp = ViewerTagManager.GetTagProperty(new TagKey(tagKey.Name, 4), false);
                     if (stateProp != null && stateProp.ValueInt < 192)
                         isGValid = true;
                 }

@@ -137,40 +137,40 @@ namespace Graphics.Objects
                   foreach (UIElement view in panel.Children)
                   {
                      if (_downHandler != null)
-                        ((UIElement)view).RemoveHandler(UIElement.MouseLeftButtonDownEvent, _downHandler);
+                        view.RemoveHandler(UIElement.MouseLeftButtonDownEvent, _downHandler);
 
                      if (_rightUpHandler != null)
-                        ((UIElement)view).RemoveHandler(UIElement.MouseRightButtonUpEvent, _rightUpHandler);
+                        view.RemoveHandler(UIElement.MouseRightButtonUpEvent, _rightUpHandler);
 
                      if (_upHandler != null)
-                        ((UIElement)view).RemoveHandler(UIElement.MouseLeftButtonUpEvent, _upHandler);
+                        view.RemoveHandler(UIElement.MouseLeftButtonUpEvent, _upHandler);
 
                      if (_rightDownHandler != null)
-                        ((UIElement)view).RemoveHandler(UIElement.MouseRightButtonDownEvent, _rightDownHandler);
+                        view.RemoveHandler(UIElement.MouseRightButtonDownEvent, _rightDownHandler);
 
                      // The double-click handler is bound to the general MouseDownEvent, so it is
                      // removed from that event and not from a left- or right-button event.
                      if (_doubleClickHandler != null)
-                        ((UIElement)view).RemoveHandler(UIElement.MouseDownEvent, _doubleClickHandler);
+                        view.RemoveHandler(UIElement.MouseDownEvent, _doubleClickHandler);
                   }
                }
             }
             else
             {
                if (_downHandler != null)
-                  ((UIElement)_component).RemoveHandler(UIElement.MouseLeftButtonDownEvent, _downHandler);
+                  _component.RemoveHandler(UIElement.MouseLeftButtonDownEvent, _downHandler);
 
                if (_rightUpHandler != null)
-                  ((UIElement)_component).RemoveHandler(UIElement.MouseRightButtonUpEvent, _rightUpHandler);
+                  _component.RemoveHandler(UIElement.MouseRightButtonUpEvent, _rightUpHandler);
 
                if (_upHandler != null)
-                  ((UIElement)_component).RemoveHandler(UIElement.MouseLeftButtonUpEvent, _upHandler);
+                  _component.RemoveHandler(UIElement.MouseLeftButtonUpEvent, _upHandler);
 
                if (_rightDownHandler != null)
-                  ((UIElement)_component).RemoveHandler(UIElement.MouseRightButtonDownEvent, _rightDownHandler);
+                  _component.RemoveHandler(UIElement.MouseRightButtonDownEvent, _rightDownHandler);
 
                if (_doubleClickHandler != null)
-                  ((UIElement)_component).RemoveHandler(UIElement.MouseDownEvent, _doubleClickHandler);
+                  _component.RemoveHandler(UIElement.MouseDownEvent, _doubleClickHandler);
             }
 
             _downHandler = null;

@@ -336,7 +336,7 @@ namespace Graphics.Objects
                             if (o != null)
                             {
                                 // The click is passed on only to objects that are enabled.
-                                if (((AbstractGObjectWithAction)o).IsEnabled.ExpressionBool == true)
+                                if (o.IsEnabled.ExpressionBool == true)
                                     o.MouseUpHandler(this.hitTestResult.VisualHit, e);
                             }
                             // Cleared after use so that a later release never acts on a stale hit

@@ -63,7 +63,7 @@ namespace Graphics.Objects
                         // The index is computed inside the lock so no other insert or removal can
                         // shift the list between finding the position and inserting.
                         pos = GetInsertIndex(e);
-                        alarms.Insert(pos, (IOrderedAlarmEvent)e);
+                        alarms.Insert(pos, e);
                     }
                     return pos;
                 }

@@ -74,7 +74,7 @@ namespace Graphics.Objects
                     tagEnumerator.Current.ErrorCode.Key == Kernel.Tag.EnumTagStringErrors.NoError)
                 {
                     using (Kernel.Tag.GeneralTagEnumerator tagEnumeratorX =
-                            new(expression, (System.Collections.Generic.Dictionary<string, string>)null))
+                            new(expression, null))
                     {
                         tagResult = tagEnumeratorX.FindTag(tagEnumerator.Current) as ITag;
                     }

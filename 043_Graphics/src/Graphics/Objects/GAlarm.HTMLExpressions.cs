@@ -422,7 +422,7 @@ namespace Graphics.Objects
                 // ready block.
                 if (Tooltip.LogicalExpr != null)
                 {
-                    if (((ILogicalUnit)Tooltip.LogicalExpr).HasTagExpression)
+                    if (Tooltip.LogicalExpr.HasTagExpression)
                     {
                         html += HTMLToolTipCode;
                     }

@@ -107,7 +107,7 @@ namespace Graphics.Objects
                     exprName = string.Empty;
 
                     if (SelectedGridIndex.LogicalExpr != null &&
-                        ((ILogicalUnit)SelectedGridIndex.LogicalExpr).HasTagExpression)
+                        SelectedGridIndex.LogicalExpr.HasTagExpression)
                     {
                         exprName = "Expr_" + Name.Text + "_SelectedIndex";
 

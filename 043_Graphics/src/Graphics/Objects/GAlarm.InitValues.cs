@@ -180,7 +180,7 @@ namespace Graphics.Objects
             {
                 // Only a row identifier with no tag-driven logical expression is reset to its
                 // initial value; a tag-driven one keeps its current expression.
-                if (selectedGridIndex.LogicalExpr == null || !((ILogicalUnit)selectedGridIndex.LogicalExpr).HasTagExpression)
+                if (selectedGridIndex.LogicalExpr == null || !selectedGridIndex.LogicalExpr.HasTagExpression)
                 {
                     selectedGridIndex.Expression = selectedGridIndex.InitialValue;
                 }

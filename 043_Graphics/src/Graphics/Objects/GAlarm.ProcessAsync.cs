@@ -207,7 +207,7 @@ namespace Graphics.Objects
             {
                 try
                 {
-                    VMAlarm processingAlarm = new VMAlarm((IUserEvent)Event, new VMAlarm.AlarmHandler(Owner.DispatchAlarm), Owner.alarmConfiguration.AlarmDates);
+                    VMAlarm processingAlarm = new VMAlarm(Event, new VMAlarm.AlarmHandler(Owner.DispatchAlarm), Owner.alarmConfiguration.AlarmDates);
                     bool inRange = true;
                     // Only selected index 3 filters by date; every other alarm type lets the event
                     // through with inRange left true.
@@ -251,7 +251,7 @@ namespace Graphics.Objects
                     }
                     // A hit here returns without calling Dispose, unlike the ContainsItem branch
                     // below.
-                    if (Owner.alarmEvents.Contains((IOrderedAlarmEvent)processingAlarm))
+                    if (Owner.alarmEvents.Contains(processingAlarm))
                         return;
                     // A second membership test through ExtensionObservableCollection.ContainsItem;
                     // on a match the new alarm is disposed so each event enters the list and the
@@ -265,7 +265,7 @@ namespace Graphics.Objects
                     // the same order; a negative index means no history entry is made.
                     int insertIndex = Owner.AddAlarm(processingAlarm);
                     if (insertIndex >= 0)
-                        Owner.historyAlarms.Insert(insertIndex, (IOrderedAlarmEvent)processingAlarm);
+                        Owner.historyAlarms.Insert(insertIndex, processingAlarm);
                 }
                 catch
                 {

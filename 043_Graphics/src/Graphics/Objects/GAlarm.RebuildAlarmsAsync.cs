@@ -26,7 +26,7 @@ namespace Graphics.Objects
             {
                 // The empty catch swallows any exception from the rebuild or the dispatch; callers
                 // never see a failure.
-                await ((DispatcherObject)Component).Dispatcher.BeginInvoke(() =>
+                await Component.Dispatcher.BeginInvoke(() =>
                 {
                     // Checked when the callback runs, not when queued, so a cancellation raised
                     // while it waits in the dispatcher queue still skips the rebuild.

@@ -247,7 +247,7 @@ namespace Graphics.Objects
             // from the TagManager by the item's TagName.
             if (Kernel.Tag.ViewerTagManager.IsRunning)
             {
-                fields = (int)this.alarmService.GetAlarmConfiguration(screenTag);
+                fields = this.alarmService.GetAlarmConfiguration(screenTag);
             }
             else
             {

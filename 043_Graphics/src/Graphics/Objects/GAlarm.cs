@@ -182,7 +182,7 @@ namespace Graphics.Objects
         [AttributeTooltip("PropertyGrid_Config_AlarmConfiguration")]
         [AttributeCategory("Category_Configuration")]
         [ExpandableObject]
-        [OrderCategory((short)1)]
+        [OrderCategory(1)]
         public GAlarmPropertiesConfiguration AlarmConfiguration
         {
             get { return alarmConfiguration; }
@@ -400,7 +400,7 @@ namespace Graphics.Objects
         }
 
         [AttributeCategory("Category_Configuration")]
-        [OrderCategory((short)3)]
+        [OrderCategory(3)]
         [AttributeTooltip("PropertyGrid_Config_ShowGridLines")]
         [AttributeDescription("Description_ShowGridLines")]
         [AttributeDisplayName("DisplayName_ShowGridLines")]
@@ -445,7 +445,7 @@ namespace Graphics.Objects
         [AttributeTooltip("PropertyGrid_Config_Esign")]
         [AttributeDisplayName("DisplayName_Esign")]
         [AttributeDescription("Description_Esign")]
-        [OrderCategory((short)3)]
+        [OrderCategory(3)]
         public GEsignConfig Esign
         {
             get { return esignConfig; }

@@ -77,7 +77,7 @@ namespace Graphics.Objects
 
         [AttributeCategory("Category_Configuration")]
         [AttributeDisplayName("DisplayName_SrcFile")]
-        [OrderCategory((short)1)]
+        [OrderCategory(1)]
         public GBitmapConfig Source
         {
             get => _source;
@@ -87,7 +87,7 @@ namespace Graphics.Objects
         [AttributeCategory("Category_Configuration")]
         [AttributeDisplayName("DisplayName_Stretch")]
         [AttributeDescription("Description_Stretch")]
-        [OrderCategory((short)2)]
+        [OrderCategory(2)]
         public GPropCombo Stretch
         {
             get => _stretch;
@@ -98,7 +98,7 @@ namespace Graphics.Objects
         [AttributeDisplayName("DisplayName_GifAutoPlay")]
         [AttributeDescription("Description_GifAutoPlay")]
         [AttributeTooltip("PropertyGrid_Config_GIFAutoPlay")]
-        [OrderCategory((short)3)]
+        [OrderCategory(3)]
         public GPropBool GIFAutoPlay
         {
             get => _gifAutoPlay;
@@ -108,7 +108,7 @@ namespace Graphics.Objects
         [AttributeCategory("Category_Configuration")]
         [AttributeDisplayName("DisplayName_GifRepeatBehavior")]
         [AttributeDescription("Description_GifRepeatBehavior")]
-        [OrderCategory((short)4)]
+        [OrderCategory(4)]
         public GRepeatBehavior GIFRepeatBehavior
         {
             get => _gifRepeatBehavior;

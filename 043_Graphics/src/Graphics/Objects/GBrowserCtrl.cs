@@ -43,7 +43,7 @@ namespace Graphics.Objects
         [AttributeCategory("Category_Configuration")]
         [AttributeDisplayName("DisplayName_Browser_url")]
         [AttributeDescription("Description_Browser_url")]
-        [OrderCategory((short)1)]
+        [OrderCategory(1)]
         public GExpr Url
         {
             get => _url;

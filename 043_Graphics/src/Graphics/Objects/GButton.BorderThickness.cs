@@ -23,7 +23,7 @@ namespace Graphics.Objects
 
       // The control's own BorderThickness is set too, but only when the element is a ButtonBase.
       if (!(buttonElement is ButtonBase b)) return;
-      ((Control)b).BorderThickness = t;
+      b.BorderThickness = t;
     }
 
     public Thickness GetBorderThickness(bool pressed) {

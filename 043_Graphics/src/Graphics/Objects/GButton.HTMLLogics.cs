@@ -101,7 +101,7 @@ namespace Graphics.Objects
                             Tooltip.UpdateLanguageExpression(Tooltip.Expression);
                         }
                         // Tooltips bound to a tag expression are left out of translation.
-                        if (!((ILogicalUnit)Tooltip.LogicalExpr).HasTagExpression)
+                        if (!Tooltip.LogicalExpr.HasTagExpression)
                         {
                             langCode += "\t\t\t\tdocument.getElementById('" + edit + "').title = " + LanguageHelper.GetHtmlLanguegeValue(Tooltip.Expression, true);
                         }

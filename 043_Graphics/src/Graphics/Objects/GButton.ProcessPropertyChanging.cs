@@ -72,7 +72,7 @@ namespace Graphics.Objects ;
 	        GView visuParent = default;
 	        
 			// Without a GView parent there is no undo grouping and the call does nothing.
-			visuParent = WPFHelper.GetVisualParent<GView>((Visual)Component);
+			visuParent = WPFHelper.GetVisualParent<GView>(Component);
 	        if (visuParent is null)
 		        return;
 			if (begin)
@@ -225,10 +225,10 @@ namespace Graphics.Objects ;
 			if (Component is null)
 				return;
 			
-			if (((DispatcherObject)Component).Dispatcher is not {})
+			if (Component.Dispatcher is not {})
 				return;
 			
-			((DispatcherObject)Component).Dispatcher.Invoke(new Action(EnsureMouseWhileSubscribed));
+			Component.Dispatcher.Invoke(new Action(EnsureMouseWhileSubscribed));
 		}
 
 		private DictionaryOfScreenTags GetScreenTags()

@@ -18,7 +18,7 @@ namespace Graphics.Objects {
 
       // Apply the initial text only when no tag drives the expression; a tag-bound expression gets
       // its value from the engine instead.
-      if (expression != null && (expression.LogicalExpr == null || !((ILogicalUnit) expression.LogicalExpr).HasTagExpression))
+      if (expression != null && (expression.LogicalExpr == null || !expression.LogicalExpr.HasTagExpression))
         expression.Expression = expression.InitialValue;
 
       foregroundBrush.SelectedBrush = foregroundBrush.InitialValue;
@@ -28,7 +28,7 @@ namespace Graphics.Objects {
       // Only a toggle button has a checked state, and it is preset only when no tag drives it.
       if (control != null)
         if (ButtonToggleButton.Tag != null)
-          if (ButtonToggleButton.Tag.LogicalExpr == null || !((ILogicalUnit) ButtonToggleButton.Tag.LogicalExpr).HasTagExpression) {
+          if (ButtonToggleButton.Tag.LogicalExpr == null || !ButtonToggleButton.Tag.LogicalExpr.HasTagExpression) {
             bool val;
 
             // An initial value that is not "true" or "false" starts the button unchecked.

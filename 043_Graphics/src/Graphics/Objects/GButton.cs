@@ -116,7 +116,7 @@ namespace Graphics.Objects {
 			// IMPLEMENTAZIONE FORMATTAZIONE TESTO FONT ->
 			//Fonts
 			this.fontFormat.Load((this.buttonElement as System.Windows.Controls.Primitives.ButtonBase));
-			((Control)(this.buttonElement as System.Windows.Controls.Primitives.ButtonBase)).FontFamily = fontFormat.GetFontFamily();
+			((this.buttonElement as System.Windows.Controls.Primitives.ButtonBase)).FontFamily = fontFormat.GetFontFamily();
 
 			// The toggle tag can only be edited when toggle mode is on.
 			this.ButtonToggleButton.Tag.IsEnabled = this.ButtonToggleButton.ToggleButton.Value;
@@ -126,28 +126,28 @@ namespace Graphics.Objects {
 			// Press, release and hover handlers are attached only in the running panel, never in
 			// the designer.
 			if (ConfigSuite.RuntimeConfiguration.Program.IsRuntime) {
-				((System.Windows.UIElement)this.buttonElement).PreviewMouseDown += this.OnMousePressed;
+				this.buttonElement.PreviewMouseDown += this.OnMousePressed;
 
-				((System.Windows.UIElement)this.buttonElement).PreviewMouseUp += this.RefreshVisualState;
-				((System.Windows.UIElement)this.buttonElement).MouseLeave += this.OnMouseLeave;
-				((System.Windows.UIElement)this.buttonElement).MouseEnter += this.OnMouseOverChanged;
+				this.buttonElement.PreviewMouseUp += this.RefreshVisualState;
+				this.buttonElement.MouseLeave += this.OnMouseLeave;
+				this.buttonElement.MouseEnter += this.OnMouseOverChanged;
 			}
 
 			this.layoutGrid = new UniformGrid();
-			((Panel)this.layoutGrid).Background = (Brush)converter.ConvertFromString("#01FFFFFF");
+			this.layoutGrid.Background = (Brush)converter.ConvertFromString("#01FFFFFF");
 
 			// The LayoutUpdated hook is attached only when the object is subscribed and running.
 			// LayoutUpdated fires on every layout pass, so OnLoaded can run many times.
 			if (base.IsSubscribed) {
 				if (ConfigSuite.RuntimeConfiguration.Program.IsRuntime) {
-					((System.Windows.UIElement)this.layoutGrid).LayoutUpdated += this.OnLoaded;
+					this.layoutGrid.LayoutUpdated += this.OnLoaded;
 				}
 			}
 			
 			//Prende le proprietà in modo dinamico
-			((FrameworkElement)this.layoutGrid).SizeChanged += this.OnSizeChanged;
+			this.layoutGrid.SizeChanged += this.OnSizeChanged;
 
-			((Panel)this.layoutGrid).Children.Add(this.buttonElement);
+			this.layoutGrid.Children.Add(this.buttonElement);
 			return this.layoutGrid;
 		}
 		System.Windows.Style BuildButtonStyle(Nullable<Thickness> borderThickness, Nullable<Thickness> borderPressedThickness, Nullable<CornerRadius> cornerRadiui, Brush borderBrush) {
@@ -173,7 +173,7 @@ namespace Graphics.Objects {
 					if (trigger.Property.Name == "IsPressed" && !borderPressedThickness.HasValue) {
 						foreach (Setter setter in trigger.Setters) {
 							if (setter.Property.Name == "BorderThickness") {
-								borderPressedThickness = (Thickness)((Setter)setter).Value;
+								borderPressedThickness = (Thickness)(setter).Value;
 							}
 						}
 					}

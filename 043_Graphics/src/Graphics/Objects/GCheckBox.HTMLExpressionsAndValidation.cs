@@ -161,7 +161,7 @@ namespace Graphics.Objects
 
                 // Tooltip code is emitted here only for tag-driven tooltips. Static tooltips are
                 // set through HTMLLanguageCode.
-                if (Tooltip.LogicalExpr != null && ((ILogicalUnit)Tooltip.LogicalExpr).HasTagExpression)
+                if (Tooltip.LogicalExpr != null && Tooltip.LogicalExpr.HasTagExpression)
                 {
                     html += HTMLToolTipCode;
                 }
@@ -225,7 +225,7 @@ namespace Graphics.Objects
                         Tooltip.UpdateLanguageExpression(Tooltip.Expression);
                     }
 
-                    if (!((ILogicalUnit)Tooltip.LogicalExpr).HasTagExpression)
+                    if (!Tooltip.LogicalExpr.HasTagExpression)
                     {
                         code += "\t\t\t\tdocument.getElementById('lbl" + objectName + "').title = " + LanguageHelper.GetHtmlLanguegeValue(Tooltip.Expression, true);
                     }

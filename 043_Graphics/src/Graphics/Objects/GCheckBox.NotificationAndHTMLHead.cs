@@ -196,7 +196,7 @@ namespace Graphics.Objects
                 string angle = string.Empty;
 
                 //Rotation
-                ILogicalUnit unit = (ILogicalUnit)this.GAngle.Angle.LogicalExpr;
+                ILogicalUnit unit = this.GAngle.Angle.LogicalExpr;
                 // A rotation tag that parses to a non-empty expression makes the angle come from
                 // generated JavaScript; otherwise the dynamic part is 0.
                 if (this.ParentDocument.ParseExpression(this.GAngle.Angle.Tag) != "")

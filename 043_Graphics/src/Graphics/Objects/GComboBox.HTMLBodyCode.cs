@@ -175,7 +175,7 @@ namespace Graphics.Objects
             {
                 // Inserting just before the final character keeps the right-to-left direction
                 // inside the style attribute's closing quote.
-                HTMLCBText = "\t\t\t\t<option id=\"opt" + i + comboboxId + "\" " + GetLegendStyle.Insert(GetLegendStyle.Length - 1, reverseOpt) + " value='" + i + "'>" + "@" + ((AbstractTypeString)(DynamicVector)ta).AtomicName + "</option>\n";
+                HTMLCBText = "\t\t\t\t<option id=\"opt" + i + comboboxId + "\" " + GetLegendStyle.Insert(GetLegendStyle.Length - 1, reverseOpt) + " value='" + i + "'>" + "@" + ((DynamicVector)ta).AtomicName + "</option>\n";
                 emitWindowLoad = true;
                 if (dynamicNames == null)
                 {
@@ -193,7 +193,7 @@ namespace Graphics.Objects
                 TagManager.GetAllITags(ta, ITagList);
                 for (int j = 0; j < ITagList.Count; j++)
                 {
-                    HTMLCBText = "\t\t\t\t<option id=\"opt" + i + comboboxId + "\" " + GetLegendStyle.Insert(GetLegendStyle.Length - 1, reverseOpt) + "value='" + i + "'>" + "@" + ((ITypeString)ITagList[j]).AtomicName + "</option>\n";
+                    HTMLCBText = "\t\t\t\t<option id=\"opt" + i + comboboxId + "\" " + GetLegendStyle.Insert(GetLegendStyle.Length - 1, reverseOpt) + "value='" + i + "'>" + "@" + (ITagList[j]).AtomicName + "</option>\n";
                     oubtHTMLCBItem += HTMLCBText;
                     i++;
                 }

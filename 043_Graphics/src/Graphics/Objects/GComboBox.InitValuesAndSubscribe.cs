@@ -65,7 +65,7 @@ namespace Graphics.Objects
             }
 
             foreach (ComboBoxItem item in comboBox.Items)
-                ((Control)item).Foreground = foreground.InitialValue;
+                item.Foreground = foreground.InitialValue;
             foreground.SelectedBrush = foreground.InitialValue;
             // actionsByName may be null, so it is cleared only when present.
             if (actionsByName != null)

@@ -125,13 +125,13 @@ namespace Graphics.Objects
 			switch (this.ItemsList.SelectedIndexVertical)
 			{
 				case 0:
-					((Control)this.comboBox).VerticalContentAlignment = VerticalAlignment.Center;
+					this.comboBox.VerticalContentAlignment = VerticalAlignment.Center;
 					break;
 				case 1:
-					((Control)this.comboBox).VerticalContentAlignment = VerticalAlignment.Bottom;
+					this.comboBox.VerticalContentAlignment = VerticalAlignment.Bottom;
 					break;
 				case 2:
-					((Control)this.comboBox).VerticalContentAlignment = VerticalAlignment.Top;
+					this.comboBox.VerticalContentAlignment = VerticalAlignment.Top;
 					break;
 				default:
 					break;
@@ -140,13 +140,13 @@ namespace Graphics.Objects
 			switch (this.ItemsList.SelectedIndexHorizontal)
 			{
 				case 0:
-					((Control)this.comboBox).HorizontalContentAlignment = HorizontalAlignment.Left;
+					this.comboBox.HorizontalContentAlignment = HorizontalAlignment.Left;
 					break;
 				case 1:
-					((Control)this.comboBox).HorizontalContentAlignment = HorizontalAlignment.Center;
+					this.comboBox.HorizontalContentAlignment = HorizontalAlignment.Center;
 					break;
 				case 2:
-					((Control)this.comboBox).HorizontalContentAlignment = HorizontalAlignment.Right;
+					this.comboBox.HorizontalContentAlignment = HorizontalAlignment.Right;
 					break;
 				default:
 					break;
@@ -193,7 +193,7 @@ namespace Graphics.Objects
 			this.UpdateGComboBox();
 
 			// First, the SelectedIndex
-			if (this.selectedIndex.LogicalExpr != null && ((ILogicalUnit)this.selectedIndex.LogicalExpr).HasTagExpression)
+			if (this.selectedIndex.LogicalExpr != null && this.selectedIndex.LogicalExpr.HasTagExpression)
 			{
 				if (!int.TryParse(this.selectedIndex.Expression, out cache))
 				{
@@ -201,7 +201,7 @@ namespace Graphics.Objects
 				}
 			}
 			// Then, the item matching the SelectedText
-			else if (this.selectedText.LogicalExpr != null && ((ILogicalUnit)this.selectedText.LogicalExpr).HasTagExpression)
+			else if (this.selectedText.LogicalExpr != null && this.selectedText.LogicalExpr.HasTagExpression)
 			{
 				for (int i = 0; i < comboBox.Items.Count; i++)
 				{

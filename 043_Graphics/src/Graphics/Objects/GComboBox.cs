@@ -157,7 +157,7 @@ namespace Graphics.Objects
 			}
 		}
 
-		[OrderCategory((short)4)]
+		[OrderCategory(4)]
 		[AttributeTooltip("PropertyGrid_Config_NumberOfDecimals")]
 		[AttributeDescription("Description_NumberOfDecimals")]
 		[AttributeCategory("Category_Configuration")]
@@ -168,7 +168,7 @@ namespace Graphics.Objects
 			set { numberOfDecimals = value; }
 		}
 
-		[OrderCategory((short)5)]
+		[OrderCategory(5)]
 		[AttributeTooltip("PropertyGrid_Config_Esign")]
 		[AttributeDescription("Description_Esign")]
 		[AttributeDisplayName("DisplayName_Esign")]

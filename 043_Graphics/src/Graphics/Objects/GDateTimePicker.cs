@@ -62,7 +62,7 @@ namespace Graphics.Objects
         [AttributeDisplayName("DisplayName_SelectedValue")]
         [AttributeDescription("Description_DateTimePicker_SelectedValue")]
         [AttributeTooltip("PropertyGrid_Config_DateTimePicker_SelectedValue")]
-        [OrderCategory((short)1)]
+        [OrderCategory(1)]
         public GExpr SelectedValue
         {
             get => _selectedValue;
@@ -71,7 +71,7 @@ namespace Graphics.Objects
 
         [AttributeCategory("Category_Configuration")]
         [AttributeDisplayName("DisplayName_TimePicker")]
-        [OrderCategory((short)2)]
+        [OrderCategory(2)]
         public GPropBool TimePicker
         {
             get => _timePicker;
@@ -80,7 +80,7 @@ namespace Graphics.Objects
 
         [AttributeCategory("Category_Configuration")]
         [AttributeDisplayName("DisplayName_TextAlign")]
-        [OrderCategory((short)3)]
+        [OrderCategory(3)]
         public GPropCombo TextAlign
         {
             get => _textAlign;
@@ -137,7 +137,7 @@ namespace Graphics.Objects
                 return;
             _picker.Value = DateTime.TryParse(_selectedValue.Expression, CultureInfo.CurrentCulture, DateTimeStyles.None, out DateTime value)
                 ? value
-                : (DateTime?)null;
+                : null;
         }
 
         /// <summary>

@@ -79,7 +79,7 @@ namespace Graphics.Objects
         [AttributeDisplayName("GGroupScreen_Display_HorizontalScroll")]
         [AttributeDescription("GGroupScreen_Description_HorizontalScroll")]
         [AttributeCategory("Category_Configuration")]
-        [OrderCategory((short)3)]
+        [OrderCategory(3)]
         public GPropBool HorizontalScroll
         {
             get => m_bHorizontalScroll;
@@ -90,7 +90,7 @@ namespace Graphics.Objects
         [AttributeDisplayName("GGroupScreen_Display_VerticalScroll")]
         [AttributeDescription("GGroupScreen_Description_VerticalScroll")]
         [AttributeCategory("Category_Configuration")]
-        [OrderCategory((short)4)]
+        [OrderCategory(4)]
         public GPropBool VerticalScroll
         {
             get => m_bVerticalScroll;
@@ -102,7 +102,7 @@ namespace Graphics.Objects
         /// </summary>
         [AttributeDisplayName("DisplayName_InitialScreen")]
         [AttributeCategory("Category_Configuration")]
-        [OrderCategory((short)1)]
+        [OrderCategory(1)]
         public GValidatedPropCombo InitialScreenList
         {
             get => initialScreenList;
@@ -115,7 +115,7 @@ namespace Graphics.Objects
         [AttributeDisplayName("GGroupScreen_Display_SelectedScreen")]
         [AttributeDescription("GGroupScreen_Description_SelectedScreen")]
         [AttributeCategory("Category_Configuration")]
-        [OrderCategory((short)2)]
+        [OrderCategory(2)]
         public GExpr SelectedScreen
         {
             get => selectedScreen;
@@ -123,7 +123,7 @@ namespace Graphics.Objects
         }
 
         [AttributeCategory("Category_Info")]
-        [OrderCategory((short)6)]
+        [OrderCategory(6)]
         [AttributeDisplayName("DisplayName_Cache")]
         [AttributeDescription("Description_Cache")]
         [AttributeTooltip("PropertyGrid_Info_Cache")]

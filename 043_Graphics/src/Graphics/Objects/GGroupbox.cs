@@ -62,7 +62,7 @@ namespace Graphics.Objects
 
         [AttributeCategory("Category_Configuration")]
         [AttributeDisplayName("DisplayName_Text")]
-        [OrderCategory((short)1)]
+        [OrderCategory(1)]
         public GExpr Expression
         {
             get => _expression;
@@ -71,7 +71,7 @@ namespace Graphics.Objects
 
         [AttributeCategory("Category_Configuration")]
         [AttributeDisplayName("DisplayName_Font")]
-        [OrderCategory((short)2)]
+        [OrderCategory(2)]
         public GFont Format
         {
             get => _format;
@@ -80,7 +80,7 @@ namespace Graphics.Objects
 
         [AttributeCategory("Category_Configuration")]
         [AttributeDisplayName("DisplayName_Thickness")]
-        [OrderCategory((short)3)]
+        [OrderCategory(3)]
         public GThickness Thickness
         {
             get => _thickness;
@@ -89,7 +89,7 @@ namespace Graphics.Objects
 
         [AttributeCategory("Category_Configuration")]
         [AttributeDisplayName("DisplayName_CornerRadius")]
-        [OrderCategory((short)4)]
+        [OrderCategory(4)]
         public GCornerRadius CornerRadius
         {
             get => _cornerRadius;

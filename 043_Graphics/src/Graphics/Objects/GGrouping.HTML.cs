@@ -164,7 +164,7 @@ namespace Graphics.Objects
                         Tooltip.UpdateLanguageExpression(Tooltip.Expression);
                     }
                     // Tooltips that hold a tag expression get no language title statement here.
-                    if (!((ILogicalUnit)Tooltip.LogicalExpr).HasTagExpression)
+                    if (!Tooltip.LogicalExpr.HasTagExpression)
                     {
                         htmlLanguageExpr = htmlLanguageExpr + "\t\t\t\tdocument.getElementById('" + name + "').title = " +
                             LanguageHelper.GetHtmlLanguegeValue(Tooltip.Expression, true);

@@ -66,9 +66,9 @@ namespace Graphics.Objects
                 // The Contains check keeps a repeated Subscribe from adding the same component
                 // twice, which WPF would reject because an element can have only one visual
                 // parent.
-                if (!HostCanvas.Children.Contains((UIElement)_object.Component))
+                if (!HostCanvas.Children.Contains(_object.Component))
                 {
-                    HostCanvas.Children.Add((UIElement)_object.Component);
+                    HostCanvas.Children.Add(_object.Component);
                 }
 
                 _object.Subscribe(e, activate);

@@ -159,7 +159,7 @@ namespace Graphics.Objects
                             // The style handler is removed before each child is disposed. Null
                             // slots are skipped, so the list may hold null entries.
                             childItems[i].UnregisterGetObjectStyle(Gobj_GetObjectStyleEvent);
-                            ((IDisposable)childItems[i]).Dispose();
+                            (childItems[i]).Dispose();
                             childItems[i] = null;
                         }
                     }
@@ -169,22 +169,22 @@ namespace Graphics.Objects
 
                 if (SecondaryObject != null)
                 {
-                    ((IDisposable)SecondaryObject).Dispose();
+                    SecondaryObject.Dispose();
                     SecondaryObject = null;
                 }
                 if (QuaternaryObject != null)
                 {
-                    ((IDisposable)QuaternaryObject).Dispose();
+                    QuaternaryObject.Dispose();
                     QuaternaryObject = null;
                 }
                 if (PrimaryObject != null)
                 {
-                    ((IDisposable)PrimaryObject).Dispose();
+                    PrimaryObject.Dispose();
                     PrimaryObject = null;
                 }
                 if (TertiaryObject != null)
                 {
-                    ((IDisposable)TertiaryObject).Dispose();
+                    TertiaryObject.Dispose();
                     TertiaryObject = null;
                 }
             }

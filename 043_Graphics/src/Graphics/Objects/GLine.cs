@@ -58,7 +58,7 @@ namespace Graphics.Objects
         [AttributeDescription("Description_ThicknessLinePolyline")]
         [AttributeCategory("Category_Configuration")]
         [AttributeDisplayName("DisplayName_Thickness")]
-        [OrderCategory((short)2)]
+        [OrderCategory(2)]
         public GThickness Thickness
         {
             get => _thickness;
@@ -67,7 +67,7 @@ namespace Graphics.Objects
 
         [AttributeCategory("Category_Configuration")]
         [AttributeDisplayName("DisplayName_BorderColor")]
-        [OrderCategory((short)3)]
+        [OrderCategory(3)]
         public GPropBrush Stroke
         {
             get => _stroke;
@@ -76,7 +76,7 @@ namespace Graphics.Objects
 
         [AttributeCategory("Category_Configuration")]
         [AttributeDisplayName("DisplayName_LineStyle")]
-        [OrderCategory((short)4)]
+        [OrderCategory(4)]
         public GPropCombo LineStyle
         {
             get => _lineStyle;
@@ -86,7 +86,7 @@ namespace Graphics.Objects
         [AttributeCategory("Category_Configuration")]
         [AttributeDisplayName("DisplayName_LinePosition")]
         [AttributeDescription("Description_LinePosition")]
-        [OrderCategory((short)1)]
+        [OrderCategory(1)]
         public GLinePosition LinePosition
         {
             get => _linePosition ??= new GLinePosition();

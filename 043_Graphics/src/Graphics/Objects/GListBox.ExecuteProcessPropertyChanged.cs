@@ -50,7 +50,7 @@ namespace Graphics.Objects
                 // only flagged as changed.
                 if (ConfigSuite.RuntimeConfiguration.Program.IsRuntime)
                 {
-                    if (((FrameworkElement)m_oListBox).IsLoaded)
+                    if (m_oListBox.IsLoaded)
                         ProcessSelectedIndexChanged();
                     else
                         AddOnOpenActionToExecute(PROCESS_SELECTED_INDEX, () => ProcessSelectedIndexChanged());
@@ -65,7 +65,7 @@ namespace Graphics.Objects
             {
                 if (ConfigSuite.RuntimeConfiguration.Program.IsRuntime)
                 {
-                    if (((FrameworkElement)m_oListBox).IsLoaded)
+                    if (m_oListBox.IsLoaded)
                         ProcessSelectedTextChanged();
                     else
                         AddOnOpenActionToExecute(PROCESS_SELECTED_TEXT, () => ProcessSelectedTextChanged());

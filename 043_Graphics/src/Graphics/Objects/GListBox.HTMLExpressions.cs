@@ -187,7 +187,7 @@ namespace Graphics.Objects
 
 				if (Tooltip.LogicalExpr != null)
 				{
-					if (((ILogicalUnit)Tooltip.LogicalExpr).HasTagExpression)
+					if (Tooltip.LogicalExpr.HasTagExpression)
 						html += HTMLToolTipCode;
 					else if (LanguageHelper.IsLanguageEnabled && !string.IsNullOrEmpty(Tooltip.Expression))
 						optionTexts += string.Format("\t\t\t\tdocument.getElementById('{0}').title = {1}", Name.Text, LanguageHelper.GetHtmlLanguegeValue(Tooltip.Expression, true));

@@ -23,9 +23,9 @@ namespace Graphics.Objects
             {
                 // Every item is first reset to the plain background so only one entry ever shows
                 // the highlight colour.
-                for (var i = 0; i < ((ListBox)m_oListBox).Items.Count; i++)
-                    ((ListBoxItem)(((ListBox)m_oListBox).Items[i])).Background = _background.SelectedBrush;
-                ((ListBox)m_oListBox).SelectedItem = null;
+                for (var i = 0; i < m_oListBox.Items.Count; i++)
+                    ((ListBoxItem)(m_oListBox.Items[i])).Background = _background.SelectedBrush;
+                m_oListBox.SelectedItem = null;
                 lbi.Background = _highlightItem.SelectedBrush;
             }
         }

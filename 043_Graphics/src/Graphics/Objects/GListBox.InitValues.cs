@@ -18,26 +18,26 @@ namespace Graphics.Objects
         public override void InitializeCacheFunctions()
         {
             base.InitializeCacheFunctions();
-            int nPrevValue = ((ListBox)m_oListBox).SelectedIndex;
+            int nPrevValue = m_oListBox.SelectedIndex;
             // Set while the selection is rewritten so handlers can tell the change comes from
             // initialisation, not the operator.
             _resetingCache = true;
             UpdateGListBox();
 
-            if (m_exprSelectedIndex.LogicalExpr != null && ((ILogicalUnit)m_exprSelectedIndex.LogicalExpr).HasTagExpression)
+            if (m_exprSelectedIndex.LogicalExpr != null && m_exprSelectedIndex.LogicalExpr.HasTagExpression)
             {
                 // A non-numeric bound index selects nothing; the -1 is not checked against the
                 // item count.
                 if (!int.TryParse(m_exprSelectedIndex.Expression, out nPrevValue))
                     nPrevValue = -1; //deselect all
             }
-            else if (m_exprSelectedText.LogicalExpr != null && ((ILogicalUnit)m_exprSelectedText.LogicalExpr).HasTagExpression)
+            else if (m_exprSelectedText.LogicalExpr != null && m_exprSelectedText.LogicalExpr.HasTagExpression)
             {
                 // Only the first item whose content text equals the bound text exactly is taken;
                 // with no match the previous index stays.
-                for (int n = 0; n < ((ListBox)m_oListBox).Items.Count; n++)
+                for (int n = 0; n < m_oListBox.Items.Count; n++)
                 {
-                    ListBoxItem item = ((ListBox)m_oListBox).Items[n] as ListBoxItem;
+                    ListBoxItem item = m_oListBox.Items[n] as ListBoxItem;
                     if (item != null && item.Content != null && item.Content.ToString() == m_exprSelectedText.Expression)
                     {
                         nPrevValue = n;
@@ -46,12 +46,12 @@ namespace Graphics.Objects
                 }
             }
 
-            ((ListBox)m_oListBox).SelectedIndex = nPrevValue;
+            m_oListBox.SelectedIndex = nPrevValue;
             _resetingCache = false;
 
             // Runs the selection-changed action only when something is selected, after the flag is
             // cleared.
-            if (((ListBox)m_oListBox).SelectedIndex >= 0)
+            if (m_oListBox.SelectedIndex >= 0)
                 ExecuteSelecionChanged();
         }
 
@@ -71,8 +71,8 @@ namespace Graphics.Objects
 
             if (m_exprSelectedIndex != null && m_exprSelectedText != null)
             {
-                bool indexHasTag = m_exprSelectedIndex.LogicalExpr != null && ((ILogicalUnit)m_exprSelectedIndex.LogicalExpr).HasTagExpression;
-                bool textHasTag = m_exprSelectedText.LogicalExpr != null && ((ILogicalUnit)m_exprSelectedText.LogicalExpr).HasTagExpression;
+                bool indexHasTag = m_exprSelectedIndex.LogicalExpr != null && m_exprSelectedIndex.LogicalExpr.HasTagExpression;
+                bool textHasTag = m_exprSelectedText.LogicalExpr != null && m_exprSelectedText.LogicalExpr.HasTagExpression;
 
                 // Initial values are restored only when neither expression is bound to a tag.
                 if (!indexHasTag && !textHasTag)
@@ -81,13 +81,13 @@ namespace Graphics.Objects
                     m_exprSelectedText.Expression = m_exprSelectedText.InitialValue;
 
                     if (int.TryParse(m_exprSelectedIndex.InitialValue, out int value))
-                        ((ListBox)m_oListBox).SelectedIndex = value;
+                        m_oListBox.SelectedIndex = value;
                     else
-                        ((ListBox)m_oListBox).SelectedIndex = -1; //deselect all
+                        m_oListBox.SelectedIndex = -1; //deselect all
                 }
             }
 
-            foreach (ListBoxItem item in ((ListBox)m_oListBox).Items)
+            foreach (ListBoxItem item in m_oListBox.Items)
             {
                 item.Foreground = _foreground.InitialValue;
             }

@@ -18,9 +18,9 @@ namespace Graphics.Objects
         public void RemoveItemAt(int index)
         {
             if (index <= -1) return;
-            if (index < ((ItemsControl)m_oListBox).Items.Count)
+            if (index < m_oListBox.Items.Count)
             {
-                var cbItem = ((ItemsControl)m_oListBox).Items[index] as ListBoxItem;
+                var cbItem = m_oListBox.Items[index] as ListBoxItem;
                 if (cbItem != null && cbItem.Tag != null)
                 {
                     if (cbItem.Tag is GListBoxTagItem property)
@@ -121,7 +121,7 @@ namespace Graphics.Objects
                         _itemTextDictionary.Remove(cbItem);
                     }
                 }
-                ((ItemsControl)m_oListBox).Items.RemoveAt(index);
+                m_oListBox.Items.RemoveAt(index);
 
                 hasChanhedItemsFromScript = true;
             }
@@ -133,7 +133,7 @@ namespace Graphics.Objects
         /// </summary>
         public void RemoveAllItems()
         {
-            while (((ItemsControl) m_oListBox).Items.Count > 0)
+            while (m_oListBox.Items.Count > 0)
             {
                 RemoveItemAt(0);
             }

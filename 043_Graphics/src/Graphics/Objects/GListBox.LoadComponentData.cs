@@ -191,7 +191,7 @@ namespace Graphics.Objects
                 }
                 if (SelectedText.OnOpenValue != null)
                 {
-                    ((ListBox)m_oListBox).SelectedItem = SelectedText.Expression = SelectedText.OnOpenValue;
+                    m_oListBox.SelectedItem = SelectedText.Expression = SelectedText.OnOpenValue;
                     SelectedText.OnOpenValue = null;
                 }
             }
@@ -214,13 +214,13 @@ namespace Graphics.Objects
             switch (ItemsList.SelectedIndexHorizontal)
             {
                 case 0:
-                    ((ListBox)m_oListBox).HorizontalContentAlignment = HorizontalAlignment.Left;
+                    m_oListBox.HorizontalContentAlignment = HorizontalAlignment.Left;
                     break;
                 case 1:
-                    ((ListBox)m_oListBox).HorizontalContentAlignment = HorizontalAlignment.Center;
+                    m_oListBox.HorizontalContentAlignment = HorizontalAlignment.Center;
                     break;
                 case 2:
-                    ((ListBox)m_oListBox).HorizontalContentAlignment = HorizontalAlignment.Right;
+                    m_oListBox.HorizontalContentAlignment = HorizontalAlignment.Right;
                     break;
             }
             // Vertical indices map 0 to center, 1 to bottom and 2 to top, not in top-to-bottom
@@ -228,13 +228,13 @@ namespace Graphics.Objects
             switch (ItemsList.SelectedIndexVertical)
             {
                 case 0:
-                    ((ListBox)m_oListBox).VerticalContentAlignment = VerticalAlignment.Center;
+                    m_oListBox.VerticalContentAlignment = VerticalAlignment.Center;
                     break;
                 case 1:
-                    ((ListBox)m_oListBox).VerticalContentAlignment = VerticalAlignment.Bottom;
+                    m_oListBox.VerticalContentAlignment = VerticalAlignment.Bottom;
                     break;
                 case 2:
-                    ((ListBox)m_oListBox).VerticalContentAlignment = VerticalAlignment.Top;
+                    m_oListBox.VerticalContentAlignment = VerticalAlignment.Top;
                     break;
             }
         }

@@ -25,7 +25,7 @@ namespace Graphics.Objects
 
             // Captured before any branch so the selection can be put back at the end for every id
             // except 0, whose branch applies the configured selection.
-            int iSelectedIndex = ((ListBox)m_oListBox).SelectedIndex;
+            int iSelectedIndex = m_oListBox.SelectedIndex;
 
             if (ev.Id == 0)
             {
@@ -34,7 +34,7 @@ namespace Graphics.Objects
                 if (string.IsNullOrEmpty(SelectedIndex.Expression) == false
                     && (Convert.ToInt32(m_exprSelectedIndex.Expression) >= 0 || string.IsNullOrEmpty(SelectedText.Expression)))
                 {
-                    ((ListBox)m_oListBox).SelectedIndex = Convert.ToInt32(m_exprSelectedIndex.Expression) >= 0 ? Convert.ToInt32(m_exprSelectedIndex.Expression) : -1;
+                    m_oListBox.SelectedIndex = Convert.ToInt32(m_exprSelectedIndex.Expression) >= 0 ? Convert.ToInt32(m_exprSelectedIndex.Expression) : -1;
                 }
                 else if (string.IsNullOrEmpty(SelectedText.Expression) == false)
                 {
@@ -43,7 +43,7 @@ namespace Graphics.Objects
             }
             else if (ev.Id == 1)
             {
-                ItemCollection ic = ((ListBox)m_oListBox).Items;
+                ItemCollection ic = m_oListBox.Items;
 
                 bool lockWasTaken = false;
                 try
@@ -65,7 +65,7 @@ namespace Graphics.Objects
                         // are ignored.
                         if (m_deDynamicEvents.ContainsKey(rtItem))
                         {
-                            ListBoxItem li = ((ListBox)m_oListBox).Items.Cast<ListBoxItem>().FirstOrDefault(matcher.MatchesItemTag);
+                            ListBoxItem li = m_oListBox.Items.Cast<ListBoxItem>().FirstOrDefault(matcher.MatchesItemTag);
 
                             if (li != null)
                             {
@@ -99,7 +99,7 @@ namespace Graphics.Objects
                 UpdateGListBox();
             }
 
-            if (ev.Id != 0) ((ListBox)m_oListBox).SelectedIndex = iSelectedIndex;
+            if (ev.Id != 0) m_oListBox.SelectedIndex = iSelectedIndex;
         }
 
         #endregion

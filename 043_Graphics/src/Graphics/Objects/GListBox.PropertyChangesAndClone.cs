@@ -21,7 +21,7 @@ namespace Graphics.Objects
             {
                 if (DispatcherObject != null)
                 {
-                    ((System.Windows.Threading.Dispatcher)DispatcherObject).BeginInvoke((Action)delegate ()
+                    ((System.Windows.Threading.Dispatcher)DispatcherObject).BeginInvoke(delegate ()
                         {
                             ExecuteProcessPropertyChanged(obj, e);
                         }

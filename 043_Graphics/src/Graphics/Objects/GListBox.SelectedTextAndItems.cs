@@ -18,7 +18,7 @@ namespace Graphics.Objects
         public void SetSelectedText()
         {
             ITagProperty tagProperty = null;
-            ListBox listBox = (ListBox)m_oListBox;
+            ListBox listBox = m_oListBox;
 
             // Take the selected text from the bound Tag while running
             if (ViewerTagManager.IsRunning && m_exprSelectedText.Expr != "")

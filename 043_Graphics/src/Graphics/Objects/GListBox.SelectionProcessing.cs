@@ -88,7 +88,7 @@ namespace Graphics.Objects
             // because Add throws on a key that is already present.
             if (_highlightItem.SelectedBrush != null)
             {
-                var resources = ((System.Windows.FrameworkElement)m_oListBox).Resources;
+                var resources = m_oListBox.Resources;
 
                 if (resources.Contains(System.Windows.SystemColors.WindowBrushKey))
                     resources.Remove(System.Windows.SystemColors.WindowBrushKey);
@@ -98,7 +98,7 @@ namespace Graphics.Objects
 
             l_oItem.BorderThickness = new System.Windows.Thickness(0);
 
-            ((System.Windows.Controls.ItemsControl)m_oListBox).Items.Add(l_oItem);
+            m_oListBox.Items.Add(l_oItem);
         }
 
         private void ProcessSelectedIndexChanged()
@@ -120,8 +120,8 @@ namespace Graphics.Objects
                     // lies below the item count, so a value past the last item keeps the old
                     // expression.
                     if (tag != null
-                        && m_exprSelectedIndex.Expression != ((System.Windows.Controls.Primitives.Selector)m_oListBox).SelectedIndex.ToString()
-                        && ((System.Windows.Controls.ItemsControl)m_oListBox).Items.Count > tag.ValueInt)
+                        && m_exprSelectedIndex.Expression != m_oListBox.SelectedIndex.ToString()
+                        && m_oListBox.Items.Count > tag.ValueInt)
                     {
                         m_exprSelectedIndex.Expression = tag.ValueString;
                     }
@@ -132,7 +132,7 @@ namespace Graphics.Objects
                 // FormatException is raised.
                 checkEsignOnChanged = false;
 
-                ((System.Windows.Controls.Primitives.Selector)m_oListBox).SelectedIndex = Convert.ToInt32(m_exprSelectedIndex.Expression) < 0 ? -1 : Convert.ToInt32(m_exprSelectedIndex.Expression);
+                m_oListBox.SelectedIndex = Convert.ToInt32(m_exprSelectedIndex.Expression) < 0 ? -1 : Convert.ToInt32(m_exprSelectedIndex.Expression);
 
                 checkEsignOnChanged = true;
             }
@@ -177,7 +177,7 @@ namespace Graphics.Objects
 
             if (checkEsignOnChanged && ProjectSettingsHandler.AuditEnabled && HasEsign())
             {
-                var item = ((System.Windows.Controls.Primitives.Selector)m_oListBox).SelectedItem as System.Windows.Controls.ListBoxItem;
+                var item = m_oListBox.SelectedItem as System.Windows.Controls.ListBoxItem;
 
                 if (item != null)
                 {
@@ -194,9 +194,9 @@ namespace Graphics.Objects
                     // The previous item is restored when there was one; otherwise the selection is
                     // cleared.
                     if (e.RemovedItems.Count > 0)
-                        ((System.Windows.Controls.Primitives.Selector)m_oListBox).SelectedItem = e.RemovedItems[0];
+                        m_oListBox.SelectedItem = e.RemovedItems[0];
                     else
-                        ((System.Windows.Controls.Primitives.Selector)m_oListBox).SelectedItem = null;
+                        m_oListBox.SelectedItem = null;
 
                     return;
                 }

@@ -75,7 +75,7 @@ namespace Graphics.Objects {
             string sselectedIndex = "";
             if (lbi != null) {
                 if (!String.IsNullOrEmpty(SelectedIndex.Expr)) {
-                    int idx = ((System.Windows.Controls.ItemsControl)m_oListBox).Items.IndexOf(lbi);
+                    int idx = m_oListBox.Items.IndexOf(lbi);
                     // Writes only on an actual change, so reselecting the same row does not touch
                     // the expression.
                     if (m_exprSelectedIndex.Expression != idx.ToString()) {
@@ -101,7 +101,7 @@ namespace Graphics.Objects {
             if(lbi == null) {
                 return;
             }
-            System.Windows.Controls.Control oListBox = (System.Windows.Controls.Control)m_oListBox;
+            System.Windows.Controls.Control oListBox = m_oListBox;
             // The list box takes its font from the selected item. When all five font properties
             // already match, it returns early to avoid redundant property sets.
             if (oListBox.FontFamily == lbi.FontFamily

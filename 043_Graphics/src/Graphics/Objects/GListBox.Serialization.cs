@@ -81,14 +81,14 @@ namespace Graphics.Objects
         {
             if (LanguageHelper.IsLanguageEnabled)
             {
-                foreach (object current in ((ItemsControl)m_oListBox).ItemContainerGenerator.Items)
+                foreach (object current in m_oListBox.ItemContainerGenerator.Items)
                 {
                     ListBoxItem c = (ListBoxItem)current;
                     string item;
                     // Only containers recorded in _itemTextDictionary are translated. Any other
                     // item keeps its current content.
                     if (_itemTextDictionary.TryGetValue(c, out item))
-                        ((ContentControl)c).Content = LanguageHelper.GetLanguageValue(item);
+                        c.Content = LanguageHelper.GetLanguageValue(item);
                 }
 
                 base.UpdateLanguageChanged();
@@ -208,7 +208,7 @@ namespace Graphics.Objects
                 _foreground = new Properties.GPropBrush();
 
                 if (m_oListBox != null)
-                    _foreground.SelectedBrush = ((System.Windows.Controls.Control)m_oListBox).Foreground;
+                    _foreground.SelectedBrush = m_oListBox.Foreground;
                 else
                     _foreground.SelectedBrush = Brushes.Black;
             }
@@ -224,7 +224,7 @@ namespace Graphics.Objects
                 _background = new Properties.GPropBrush();
 
                 if (m_oListBox != null)
-                    _background.SelectedBrush = ((System.Windows.Controls.Control)m_oListBox).Background;
+                    _background.SelectedBrush = m_oListBox.Background;
                 else
                     _background.SelectedBrush = Brushes.White;
             }

@@ -57,16 +57,16 @@ namespace Graphics.Objects
             {
                 // Records how many entries exist after the configured ones are in, so entries
                 // added at runtime can be told apart by position.
-                _runtimeItemsInitialIndex = ((ItemsControl)m_oListBox).Items.Count;
-                ((Selector)m_oListBox).SelectionChanged += m_oListBox_SelectionChanged;
-                ((FrameworkElement)m_oListBox).Loaded += m_oListBox_Loaded;
+                _runtimeItemsInitialIndex = m_oListBox.Items.Count;
+                m_oListBox.SelectionChanged += m_oListBox_SelectionChanged;
+                m_oListBox.Loaded += m_oListBox_Loaded;
                 // A preset index wins over a preset text. The index is applied only when it is a
                 // plain integer; expression values are left to be handled elsewhere.
                 if (m_exprSelectedIndex != null && !string.IsNullOrEmpty(m_exprSelectedIndex.Expr))
                 {
                     if (!m_exprSelectedIndex.IsExpression(m_exprSelectedIndex.Expr) && int.TryParse(m_exprSelectedIndex.Expr, out int selectedIndex))
                     {
-                        ((Selector)m_oListBox).SelectedIndex = selectedIndex;
+                        m_oListBox.SelectedIndex = selectedIndex;
                     }
                 }
                 else if (m_exprSelectedText != null && !m_exprSelectedText.IsExpression(m_exprSelectedText.Expr))
@@ -96,9 +96,9 @@ namespace Graphics.Objects
                 _removedRuntimeItems.Clear();
             if (_runtimeItems != null)
                 _runtimeItems.Clear();
-            ((Selector)m_oListBox).SelectionChanged -= m_oListBox_SelectionChanged;
-            ((FrameworkElement)m_oListBox).Loaded -= m_oListBox_Loaded;
-            ((ItemsControl)m_oListBox).Items.Clear();
+            m_oListBox.SelectionChanged -= m_oListBox_SelectionChanged;
+            m_oListBox.Loaded -= m_oListBox_Loaded;
+            m_oListBox.Items.Clear();
         }
 
         //========================================================================================================================

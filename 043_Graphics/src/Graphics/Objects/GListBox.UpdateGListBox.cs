@@ -16,7 +16,7 @@ namespace Graphics.Objects
         {
             if (m_oListBox == null) return;
             var c = 0;
-            var GlistBoxCollection = ((ItemsControl) m_oListBox).Items;
+            var GlistBoxCollection = m_oListBox.Items;
 
             lock (GlistBoxCollection)
             {

@@ -412,18 +412,18 @@ namespace Graphics.Objects
                 m_oListBox = new ListBox();
                 m_oLabel = new Label();
 
-                ((Panel)m_oGrid).Children.Add((ListBox) m_oListBox);
+                ((Panel)m_oGrid).Children.Add(m_oListBox);
                 ((Panel)m_oGrid).Children.Add((Label) m_oLabel);
             }
 
             if (Foreground is not null)
-                ((ListBox) m_oListBox).Foreground = Foreground.SelectedBrush;
+                m_oListBox.Foreground = Foreground.SelectedBrush;
             if (Background is not null)
             {
-                ((ListBox)m_oListBox).Background = Background.SelectedBrush;
+                m_oListBox.Background = Background.SelectedBrush;
                 // Runs after the background brush is assigned, so an animated background is built
                 // on top of the plain brush.
-                Background.CreateGifBackground((FrameworkElement)m_oListBox);
+                Background.CreateGifBackground(m_oListBox);
             }
 
             // Called after the brushes are set so the new style and item container style are
@@ -442,10 +442,10 @@ namespace Graphics.Objects
         {
             if(m_oListBox != null)
             {
-                ((FrameworkElement)m_oListBox).Style = new System.Windows.Style();
+                m_oListBox.Style = new System.Windows.Style();
 
-                ((ItemsControl)m_oListBox).ItemContainerStyle = CreateListBoxItemStyle();
-                ((FrameworkElement)m_oListBox).ApplyTemplate();
+                m_oListBox.ItemContainerStyle = CreateListBoxItemStyle();
+                m_oListBox.ApplyTemplate();
             }
         }
 

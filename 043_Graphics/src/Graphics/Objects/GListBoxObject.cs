@@ -105,7 +105,7 @@ namespace Graphics.Objects
 
             // The selection is saved here and restored at the end because rebuilding the list can
             // move it.
-            originalIndex = ((Selector)m_oListBox!).SelectedIndex;
+            originalIndex = (m_oListBox!).SelectedIndex;
 
             if (isTag)
             {
@@ -157,7 +157,7 @@ namespace Graphics.Objects
                 itemHashCode.Index = _runtimeItems.Count;
                 _runtimeItems.Add(itemHashCode, false);
             }
-            ((Selector)m_oListBox).SelectedIndex = originalIndex;
+            m_oListBox.SelectedIndex = originalIndex;
             hasChanhedItemsFromScript = true;
         }
 
@@ -167,9 +167,9 @@ namespace Graphics.Objects
         public void RemoveSelectedItem()
         {
             // SelectedIndex is -1 when nothing is selected, and then nothing is removed.
-            if (((Selector)m_oListBox!).SelectedIndex > -1)
+            if ((m_oListBox!).SelectedIndex > -1)
             {
-                RemoveItemAt(((Selector)m_oListBox!).SelectedIndex);
+                RemoveItemAt((m_oListBox!).SelectedIndex);
             }
         }
     }

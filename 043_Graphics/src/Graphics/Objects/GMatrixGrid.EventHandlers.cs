@@ -31,20 +31,20 @@ namespace Graphics.Objects
 				foreach (object[] item in item_row.List)
 				{
 					string valstring = item[0] as string;
-					TagKey tagKey = new TagKey(valstring, (byte)0);
+					TagKey tagKey = new TagKey(valstring, 0);
 					// Cells whose tag has no current value are skipped and keep their previous
 					// text and cell object.
 					if (!tagValues.ContainsKey(tagKey))
 						continue;
 
 					bool hideValue = false;
-					var readAlways = ViewerTagManager.GetTagProperty(new TagKey(valstring, (byte)116), false);
+					var readAlways = ViewerTagManager.GetTagProperty(new TagKey(valstring, 116), false);
 					// The value is hidden when property 116 is not set true and property 4 exists
 					// with any value other than 192. A missing property 4 leaves the value
 					// visible.
 					if (readAlways == null || !readAlways.ValueBool)
 					{
-						var access = ViewerTagManager.GetTagProperty(new TagKey(valstring, (byte)4), false);
+						var access = ViewerTagManager.GetTagProperty(new TagKey(valstring, 4), false);
 						if (access != null && access.ValueInt != 192)
 							hideValue = true;
 					}

@@ -88,17 +88,17 @@ namespace Graphics.Objects
         {
             // Each index is checked for null down to its logical expression before the cast, so an
             // unset index is skipped instead of throwing.
-            if (depthIndex != null && depthIndex.LogicalExpr != null && ((ILogicalUnit)depthIndex.LogicalExpr).HasTagExpression)
+            if (depthIndex != null && depthIndex.LogicalExpr != null && depthIndex.LogicalExpr.HasTagExpression)
             {
                 ApplyDepthTagSizes();
             }
 
-            if (columnIndex != null && columnIndex.LogicalExpr != null && ((ILogicalUnit)columnIndex.LogicalExpr).HasTagExpression)
+            if (columnIndex != null && columnIndex.LogicalExpr != null && columnIndex.LogicalExpr.HasTagExpression)
             {
                 SelectCellFromExpressions();
             }
 
-            if (rowIndex != null && rowIndex.LogicalExpr != null && ((ILogicalUnit)rowIndex.LogicalExpr).HasTagExpression)
+            if (rowIndex != null && rowIndex.LogicalExpr != null && rowIndex.LogicalExpr.HasTagExpression)
             {
                 UpdateExpressionsFromSelection();
             }

@@ -109,7 +109,7 @@ public override void SetObjectInitValues()
 {
  base.SetObjectInitValues();
  if (dataGrid != null) dataGrid.UnselectAllCells();
- if (dataGrid != null) ((MultiSelector)dataGrid).UnselectAll();
+ if (dataGrid != null) dataGrid.UnselectAll();
  // The tag name and z-order are only touched when the current tag differs from the data source's
  // initial value. This avoids a redundant z-order update on every initialisation.
  if (CurrentTagName != dataSource.InitialValue)

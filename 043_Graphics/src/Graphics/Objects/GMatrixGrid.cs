@@ -234,7 +234,7 @@ namespace Graphics.Objects
         /// The OrderCategory values place the configuration entries in the grid as Data Source,
         /// then Column, Row and Depth Index, then Selected Value.
         /// </summary>
-        [OrderCategory((short)1)]
+        [OrderCategory(1)]
         [AttributeTooltip("PropertyGrid_Config_DataSource")]
         [AttributeDisplayName("DisplayName_DataSource")]
         [AttributeCategory("Category_Configuration")]
@@ -255,7 +255,7 @@ namespace Graphics.Objects
         [AttributeDescription("Description_ColumnIndex")]
         [AttributeDisplayName("DisplayName_ColumnIndex")]
         [AttributeTooltip("PropertyGrid_Config_ColumnIndex")]
-        [OrderCategory((short)3)]
+        [OrderCategory(3)]
         public GExpr ColumnIndex
         {
             get
@@ -268,7 +268,7 @@ namespace Graphics.Objects
             }
         }
 
-        [OrderCategory((short)4)]
+        [OrderCategory(4)]
         [AttributeCategory("Category_Configuration")]
         [AttributeDescription("Description_RowIndex")]
         [AttributeDisplayName("DisplayName_RowIndex")]
@@ -288,7 +288,7 @@ namespace Graphics.Objects
         [AttributeTooltip("PropertyGrid_Config_DepthIndex")]
         [AttributeDescription("Description_DepthIndex")]
         [AttributeDisplayName("DisplayName_DepthIndex")]
-        [OrderCategory((short)5)]
+        [OrderCategory(5)]
         [AttributeCategory("Category_Configuration")]
         public GExpr DepthIndex
         {
@@ -302,7 +302,7 @@ namespace Graphics.Objects
             }
         }
 
-        [OrderCategory((short)6)]
+        [OrderCategory(6)]
         [AttributeCategory("Category_Configuration")]
         [AttributeDescription("Description_SelectedValue")]
         [AttributeDisplayName("DisplayName_SelectedValue")]

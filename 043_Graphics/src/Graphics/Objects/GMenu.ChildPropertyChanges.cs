@@ -36,7 +36,7 @@ namespace Graphics.Objects
 			}
 			else if (sender == fontFormat)
 			{
-				((Control)m_oMenu).FontFamily = fontFormat.GetFontFamily();
+				m_oMenu.FontFamily = fontFormat.GetFontFamily();
 				// The font family is set first, then the rest of the format is loaded; items are
 				// rebuilt so they pick up the new font.
 				fontFormat.Load(m_oMenu);
@@ -46,7 +46,7 @@ namespace Graphics.Objects
 			}
 			else if (sender == backgroundBrush)
 			{
-				((Control)m_oMenu).Background = backgroundBrush.SelectedBrush;
+				m_oMenu.Background = backgroundBrush.SelectedBrush;
 				backgroundBrush.CreateGifBackground(m_oMenu);
 				PaintHeader();
 				SetChanged("Background");
@@ -71,7 +71,7 @@ namespace Graphics.Objects
 					Brush brush = backgroundBrush.ConvertToBrush(true);
 					if (brush != null)
 					{
-						((Control)m_oMenu).Background = brush;
+						m_oMenu.Background = brush;
 						backgroundBrush.CreateGifBackground(m_oMenu);
 						PaintHeader();
 						backgroundBrush.DynamicChanged = true;
@@ -86,7 +86,7 @@ namespace Graphics.Objects
 					Brush foreground = foregroundBrush.ConvertToBrush(true);
 					if (foreground != null)
 					{
-						((Control)m_oMenu).Foreground = foreground;
+						m_oMenu.Foreground = foreground;
 						PaintHeader();
 						foregroundBrush.DynamicChanged = true;
 					}
@@ -116,19 +116,19 @@ namespace Graphics.Objects
 				if (orientationCombo.SelectedValue == StringTable.GMenuOrientation_Vertical)
 				{
 					FrameworkElementFactory frameworkElementFactory = new FrameworkElementFactory(typeof(StackPanel));
-					frameworkElementFactory.SetValue(StackPanel.OrientationProperty, (object)System.Windows.Controls.Orientation.Vertical);
-					frameworkElementFactory.SetValue(FrameworkElement.HorizontalAlignmentProperty, (object)HorizontalAlignment.Left);
+					frameworkElementFactory.SetValue(StackPanel.OrientationProperty, System.Windows.Controls.Orientation.Vertical);
+					frameworkElementFactory.SetValue(FrameworkElement.HorizontalAlignmentProperty, HorizontalAlignment.Left);
 					frameworkElementFactory.SetValue(Panel.BackgroundProperty, Brushes.Transparent);
-					((ItemsControl)m_oMenu).ItemsPanel = new ItemsPanelTemplate(frameworkElementFactory);
-					((FrameworkElement)m_oMenu).HorizontalAlignment = HorizontalAlignment.Left;
+					m_oMenu.ItemsPanel = new ItemsPanelTemplate(frameworkElementFactory);
+					m_oMenu.HorizontalAlignment = HorizontalAlignment.Left;
 				}
 				else
 				{
 					FrameworkElementFactory frameworkElementFactory2 = new FrameworkElementFactory(typeof(StackPanel));
-					frameworkElementFactory2.SetValue(StackPanel.OrientationProperty, (object)System.Windows.Controls.Orientation.Horizontal);
-					frameworkElementFactory2.SetValue(FrameworkElement.VerticalAlignmentProperty, (object)VerticalAlignment.Top);
+					frameworkElementFactory2.SetValue(StackPanel.OrientationProperty, System.Windows.Controls.Orientation.Horizontal);
+					frameworkElementFactory2.SetValue(FrameworkElement.VerticalAlignmentProperty, VerticalAlignment.Top);
 					frameworkElementFactory2.SetValue(Panel.BackgroundProperty, Brushes.Transparent);
-					((ItemsControl)m_oMenu).ItemsPanel = new ItemsPanelTemplate(frameworkElementFactory2);
+					m_oMenu.ItemsPanel = new ItemsPanelTemplate(frameworkElementFactory2);
 				}
 				// A new items panel drops the old item containers, so the items are rebuilt
 				// afterwards.

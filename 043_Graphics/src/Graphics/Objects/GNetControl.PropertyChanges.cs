@@ -41,7 +41,7 @@ namespace Graphics.Objects
                             byte[] t = null;
                             if (ConfigSuite.RuntimeConfiguration.Program.IsRemote)
                             {
-                                System.IO.Stream br = new RStream(PathBrowse, (Kernel.Clients.FileServiceClients)null, false);
+                                System.IO.Stream br = new RStream(PathBrowse, null, false);
                                 t = new byte[br.Length];
                                 br.Read(t, 0, (int)br.Length);
                                 br.Close();
@@ -113,8 +113,8 @@ namespace Graphics.Objects
                         {
                             ((ComboBox)oWrapper.wfHost.Child).ItemHeight = (nComboBoxHeight - 6);
                         }
-                        ((Control)(ComboBox)oWrapper.wfHost.Child).Height = (nComboBoxHeight);
-                        ((Control)(ComboBox)oWrapper.wfHost.Child).Width = (Convert.ToInt32(Size._Width));
+                        ((ComboBox)oWrapper.wfHost.Child).Height = (nComboBoxHeight);
+                        ((ComboBox)oWrapper.wfHost.Child).Width = (Convert.ToInt32(Size._Width));
                     }
                     else if (oWrapper.wfHost.Child is ListBox)
                     {

@@ -54,7 +54,7 @@ namespace Graphics.Objects
         [AttributeDescription("Description_ThicknessLinePolyline")]
         [AttributeCategory("Category_Configuration")]
         [AttributeDisplayName("DisplayName_Thickness")]
-        [OrderCategory((short)2)]
+        [OrderCategory(2)]
         public GThickness Thickness
         {
             get => _thickness;
@@ -63,7 +63,7 @@ namespace Graphics.Objects
 
         [AttributeCategory("Category_Configuration")]
         [AttributeDisplayName("DisplayName_BorderColor")]
-        [OrderCategory((short)3)]
+        [OrderCategory(3)]
         public GPropBrush Stroke
         {
             get => _stroke;
@@ -72,7 +72,7 @@ namespace Graphics.Objects
 
         [AttributeCategory("Category_Configuration")]
         [AttributeDisplayName("DisplayName_LineStyle")]
-        [OrderCategory((short)4)]
+        [OrderCategory(4)]
         public GPropCombo LineStyle
         {
             get => _lineStyle;

@@ -103,7 +103,7 @@ namespace Graphics.Objects
         [AttributeDescription("Description_ThicknessBorder")]
         [AttributeCategory("Category_Configuration")]
         [AttributeDisplayName("DisplayName_Thickness")]
-        [OrderCategory((short)2)]
+        [OrderCategory(2)]
         public GThickness Thickness
         {
             get
@@ -161,7 +161,7 @@ namespace Graphics.Objects
         //##############################################################
         [DataMember(Name="LineStyle")]
         private GPropCombo _LineStyle = new GPropCombo();
-        [OrderCategory((short)1)]
+        [OrderCategory(1)]
         [AttributeCategory("Category_Configuration")]
         [AttributeDisplayName("DisplayName_LineStyle")]
         [AttributeDescription("Description_LineStyle")]
@@ -774,7 +774,7 @@ namespace Graphics.Objects
                     if (Tooltip.LogicalExpr == null)
                         Tooltip.UpdateLanguageExpression(Tooltip.Expression);
 
-                    if (!((ILogicalUnit)Tooltip.LogicalExpr).HasTagExpression)
+                    if (!Tooltip.LogicalExpr.HasTagExpression)
                         script += "\t\t\t\tdocument.getElementById('" + objectName + "').lastChild.textContent = " + Kernel.Helpers.LanguageHelper.GetHtmlLanguegeValue(Tooltip.Expression, true);
                 }
                 return script;
@@ -992,7 +992,7 @@ namespace Graphics.Objects
                 // Tooltip
                 if (Tooltip.LogicalExpr != null)
                 {
-                    if (((ILogicalUnit)Tooltip.LogicalExpr).HasTagExpression)
+                    if (Tooltip.LogicalExpr.HasTagExpression)
                     {
                         script += HTMLToolTipCode;
                     }
@@ -1041,10 +1041,10 @@ namespace Graphics.Objects
             if (Fill.IsFillDynamic) _polygon.Fill = Fill.GenerateDynamicFill(ParentDocument, CompiledObject);
 
             // Ubicacion dinamica?
-            bool leftDynamic = Location._LeftTag.LogicalExpr != null && ((ILogicalUnit)Location._LeftTag.LogicalExpr).HasTagExpression;
+            bool leftDynamic = Location._LeftTag.LogicalExpr != null && Location._LeftTag.LogicalExpr.HasTagExpression;
             // When either coordinate is tag-driven and both expressions parse as numbers, the
             // shape is placed at that initial position.
-            if (leftDynamic || (Location._TopTag.LogicalExpr != null && ((ILogicalUnit)Location._TopTag.LogicalExpr).HasTagExpression))
+            if (leftDynamic || (Location._TopTag.LogicalExpr != null && Location._TopTag.LogicalExpr.HasTagExpression))
             {
                 double y, x;
                 if (double.TryParse(Location._LeftTag.Expression, out x) && double.TryParse(Location._TopTag.Expression, out y))

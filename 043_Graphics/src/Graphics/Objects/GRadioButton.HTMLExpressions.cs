@@ -126,7 +126,7 @@ namespace Graphics.Objects
                     {
                         exprValue = ValueIfSelected2.Expression;
 
-                        TagEnumerator tagEnumerator = new GeneralTagEnumerator(ValueIfSelected2.Expression, (Dictionary<string, string>)null);
+                        TagEnumerator tagEnumerator = new GeneralTagEnumerator(ValueIfSelected2.Expression, null);
                         while (tagEnumerator.MoveNext())
                         {
                             ITagItem tagItem = tagEnumerator.Current;
@@ -147,7 +147,7 @@ namespace Graphics.Objects
                         Expression.Container = this;
                     }
 
-                    var funcCode = ParentDocument.GetJsCodeByFunctionName(GenerateCsToJsFunctionName(((ILogicalUnit)Expression.LogicalExpr).FunctionName), false, null);
+                    var funcCode = ParentDocument.GetJsCodeByFunctionName(GenerateCsToJsFunctionName(Expression.LogicalExpr.FunctionName), false, null);
                     funcCode = funcCode.Substring(funcCode.IndexOf('=') + 1).Trim().TrimEnd(';');
 
                     result += "\t\t\t\tvar tagValue = " + funcCode + ";\n";
@@ -215,7 +215,7 @@ namespace Graphics.Objects
                 }
 
                 // The tooltip script is added only when the tooltip depends on a tag.
-                if (Tooltip.LogicalExpr != null && ((ILogicalUnit)Tooltip.LogicalExpr).HasTagExpression)
+                if (Tooltip.LogicalExpr != null && Tooltip.LogicalExpr.HasTagExpression)
                 {
                     result += HTMLToolTipCode;
                 }

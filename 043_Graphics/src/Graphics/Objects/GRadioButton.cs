@@ -108,7 +108,7 @@ namespace Graphics.Objects
                 // to the literal "0" plus the fixed angle.
                 if (getRef != "")
                 {
-                    getTag = ParentDocument.GetJsCodeByFunctionName(GenerateCsToJsFunctionName(((Kernel.Logic.ILogicalUnit)GAngle.Angle.LogicalExpr).FunctionName), false, null);
+                    getTag = ParentDocument.GetJsCodeByFunctionName(GenerateCsToJsFunctionName(GAngle.Angle.LogicalExpr.FunctionName), false, null);
                     // The fetched function text is expected in the form "name = expression;";
                     // everything after the first '=' is kept and the trailing ';' dropped, so only
                     // the expression is inlined. With no '=' in it, IndexOf gives -1 and the whole

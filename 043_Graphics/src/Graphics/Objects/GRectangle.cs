@@ -20,7 +20,7 @@ namespace Graphics.Objects
 
         [AttributeCategory("Category_Configuration")]
         [AttributeDisplayName("DisplayName_CornerRadius")]
-        [OrderCategory((short)6)]
+        [OrderCategory(6)]
         public GCornerRadius CornerRadius
         {
             get => cornerRadius ??= new GCornerRadius();

@@ -41,7 +41,7 @@ namespace Graphics.Objects
                 foregroundBrush = new GPropBrush();
                 // Utilizzato per disegnare uno slider nell'area di editor
                 if (sliderElement != null)
-                    foregroundBrush.SelectedBrush = ((Slider)sliderElement).Foreground;
+                    foregroundBrush.SelectedBrush = sliderElement.Foreground;
                 else
                     foregroundBrush.SelectedBrush = Brushes.Black;
             }
@@ -61,8 +61,8 @@ namespace Graphics.Objects
                 // Utilizzato per disegnare uno slider nell'area di editor
                 if (sliderElement != null)
                 {
-                    backgroundBrush.SelectedBrush = ((Slider)sliderElement).Background;
-                    Background.CreateGifBackground((Slider)sliderElement);
+                    backgroundBrush.SelectedBrush = sliderElement.Background;
+                    Background.CreateGifBackground(sliderElement);
                 }
                 else
                 {
@@ -184,8 +184,8 @@ namespace Graphics.Objects
                     var back = backgroundBrush.ConvertToBrush(true);
                     if (back != null)
                     {
-                        ((Slider)sliderElement).Background = back;
-                        backgroundBrush.CreateGifBackground((Slider)sliderElement);
+                        sliderElement.Background = back;
+                        backgroundBrush.CreateGifBackground(sliderElement);
                         backgroundBrush.DynamicChanged = true;
                     }
                 }

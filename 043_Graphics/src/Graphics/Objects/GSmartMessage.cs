@@ -60,7 +60,7 @@ namespace Graphics.Objects
 
         [AttributeCategory("Category_Configuration")]
         [AttributeDisplayName("DisplayName_Expression")]
-        [OrderCategory((short)1)]
+        [OrderCategory(1)]
         public GExpr Expression
         {
             get => _expression;
@@ -71,7 +71,7 @@ namespace Graphics.Objects
         [AttributeDisplayName("DisplayName_SmartMessageConfig")]
         [AttributeDescription("Description_SmartMessageConfig")]
         [AttributeTooltip("PropertyGrid_Config_SmartMessageConfig")]
-        [OrderCategory((short)2)]
+        [OrderCategory(2)]
         public GPropSmartMessageSettings Config
         {
             get => _config;
@@ -80,7 +80,7 @@ namespace Graphics.Objects
 
         [AttributeCategory("Category_Configuration")]
         [AttributeDisplayName("DisplayName_Font")]
-        [OrderCategory((short)3)]
+        [OrderCategory(3)]
         public GFont Format
         {
             get => _format;

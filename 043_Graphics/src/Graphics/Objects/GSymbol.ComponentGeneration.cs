@@ -64,7 +64,7 @@ namespace Graphics.Objects
             gsymbol.BackgroundColor = this.BackgroundColor.Clone() as GPropBrush;
             gsymbol.FillColor = this.FillColor.Clone() as GPropBrush;
             gsymbol.Stretch = this.Stretch.Clone() as GPropCombo;
-            return (object) gsymbol;
+            return gsymbol;
         }
 
         public override string getIndex()
@@ -79,7 +79,7 @@ namespace Graphics.Objects
 
         public FrameworkElement generateComponent()
         {
-            FrameworkElement child = (FrameworkElement) null;
+            FrameworkElement child = null;
             if (!string.IsNullOrEmpty(this.symbolConfig.SelectedSymbolPath))
             {
                 // Builds the library path by plain concatenation with a backslash; only the file
@@ -132,7 +132,7 @@ namespace Graphics.Objects
             // The placeholder uses the same stretch as the Viewbox so it fills the box the same
             // way a real symbol would.
             image.Stretch = ConvertToStretch(this.stretchSymbolCombo.SelectedIndex);
-            image.Source = (ImageSource) bitmapImage;
+            image.Source = bitmapImage;
             return image;
         }
 
@@ -151,12 +151,12 @@ namespace Graphics.Objects
             }
             catch (Exception ex)
             {
-                MessageData messageData = new MessageData(string.Format(StringTable.Symbol_NotExist, (object) ex.Message), "GSymbol");
+                MessageData messageData = new MessageData(string.Format(StringTable.Symbol_NotExist, ex.Message), "GSymbol");
                 RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, messageData);
             }
 
             xmlReader = XmlReader.Create(path);
-            XElement xelement = (XElement) null;
+            XElement xelement = null;
             bool flag = false;
             xmlReader.MoveToContent();
 
@@ -179,9 +179,9 @@ namespace Graphics.Objects
             SymbolExtraction api = new SymbolExtraction();
             // While subscribed, a dynamic fill brush is evaluated to its current value so the
             // recolour uses live data rather than the configured brush.
-            string s = ((object) this.fillBrush.SelectedBrush).ToString();
+            string s = this.fillBrush.SelectedBrush.ToString();
             if (this.IsSubscribed && this.fillBrush.IsDynamic)
-                s = ((object) this.fillBrush.ConvertToBrush(true)).ToString();
+                s = (this.fillBrush.ConvertToBrush(true)).ToString();
             // The flip attribute is merged before recolouring, so the recoloured element keeps the
             // flip.
             MergeAttribute(this.GetFlipAttribute(), xelement);
@@ -194,13 +194,13 @@ namespace Graphics.Objects
             StringBuilder output = new StringBuilder();
             using (StringWriter stringWriter = new StringWriter(output))
             {
-                xelement.Save((TextWriter) stringWriter, SaveOptions.None);
+                xelement.Save(stringWriter, SaveOptions.None);
                 string elementText = output.ToString();
                 // Tag="{x:Null}" is rewritten to an empty Tag before the text is parsed again by
                 // XamlReader.
                 if (elementText.Contains("Tag=\"{x:Null}\""))
                     elementText = elementText.Replace("Tag=\"{x:Null}\"", "Tag=\"\"");
-                xmlReader = XmlReader.Create((TextReader) new StringReader(elementText));
+                xmlReader = XmlReader.Create(new StringReader(elementText));
                 FrameworkElement frameworkElement = XamlReader.Load(xmlReader) as FrameworkElement;
                 // The background brush is applied only when the root is a Canvas and recolouring
                 // is active; with colour mode 0 the symbol's own background stays.

@@ -63,7 +63,7 @@ namespace Graphics.Objects
 
         [AttributeCategory("Category_Configuration")]
         [AttributeDisplayName("DisplayName_ColorMode")]
-        [OrderCategory((short)2)]
+        [OrderCategory(2)]
         public GPropCombo ColorMode
         {
             get => colorModeCombo;
@@ -72,7 +72,7 @@ namespace Graphics.Objects
 
         [AttributeCategory("Category_Configuration")]
         [AttributeDisplayName("DisplayName_Flip")]
-        [OrderCategory((short)3)]
+        [OrderCategory(3)]
         public GPropCombo Flip
         {
             get => flipCombo;

@@ -46,22 +46,22 @@ namespace Graphics.Objects
 
             if (obj.Equals(symbolConfig))
             {
-                ((Viewbox)symbolViewbox).Child = (UIElement)getChild();
+                ((Viewbox)symbolViewbox).Child = getChild();
                 SetChanged("Config");
             }
             else if (obj.Equals(fillBrush))
             {
-                ((Viewbox)symbolViewbox).Child = (UIElement)getChild();
+                ((Viewbox)symbolViewbox).Child = getChild();
                 SetChanged("FillColor");
             }
             else if (obj.Equals(backgroundBrush))
             {
-                ((Viewbox)symbolViewbox).Child = (UIElement)getChild();
+                ((Viewbox)symbolViewbox).Child = getChild();
                 SetChanged("BackgroundColor");
             }
             else if (obj == colorModeCombo)
             {
-                ((Viewbox)symbolViewbox).Child = (UIElement)getChild();
+                ((Viewbox)symbolViewbox).Child = getChild();
 
                 // Index 0 turns off the brush editors, and any other index turns them on.
                 if (colorModeCombo.SelectedIndex == 0)
@@ -77,7 +77,7 @@ namespace Graphics.Objects
             }
             else if (obj == flipCombo)
             {
-                ((Viewbox)symbolViewbox).Child = (UIElement)getChild();
+                ((Viewbox)symbolViewbox).Child = getChild();
                 SetChanged("Flip");
             }
             else if (e.PropertyName == "SelectedIndex")
@@ -117,7 +117,7 @@ namespace Graphics.Objects
                 // always reported.
                 if (fillBrush.IsDynamic)
                 {
-                    ((Viewbox)symbolViewbox).Child = (UIElement)getChild();
+                    ((Viewbox)symbolViewbox).Child = getChild();
                 }
 
                 SetChanged("FillColor.Expression");
@@ -126,7 +126,7 @@ namespace Graphics.Objects
             {
                 if (backgroundBrush.IsDynamic)
                 {
-                    ((Viewbox)symbolViewbox).Child = (UIElement)getChild();
+                    ((Viewbox)symbolViewbox).Child = getChild();
                 }
 
                 SetChanged("Background.Expression");

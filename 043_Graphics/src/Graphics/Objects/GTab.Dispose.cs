@@ -174,7 +174,7 @@ namespace Graphics.Objects
                 // document releases itself.
                 if (runtimeView.Document != null)
                 {
-                  ((IDisposable)runtimeView.Document).Dispose();
+                  runtimeView.Document.Dispose();
                 }
                 runtimeView.Dispose();
               }
@@ -213,7 +213,7 @@ namespace Graphics.Objects
       disposed = true;
     }
 
-    private Boolean SearchVisual(IGraphicObject graphicObject) { return (object)graphicObject == this; }
+    private Boolean SearchVisual(IGraphicObject graphicObject) { return graphicObject == this; }
     #endregion
   }
 }

@@ -48,7 +48,7 @@ namespace Graphics.Objects
                 // Without a tab control, the foreground falls back to black so the property always
                 // holds a brush.
                 if (m_oTab != null)
-                    foregroundBrush.SelectedBrush = ((Control)m_oTab).Foreground;
+                    foregroundBrush.SelectedBrush = m_oTab.Foreground;
                 else
                     foregroundBrush.SelectedBrush = System.Windows.Media.Brushes.Black;
             }
@@ -66,7 +66,7 @@ namespace Graphics.Objects
                 backgroundBrush = new GPropBrush();
 
                 if (m_oTab != null)
-                    backgroundBrush.SelectedBrush = ((Control)m_oTab).Background;
+                    backgroundBrush.SelectedBrush = m_oTab.Background;
                 else
                     backgroundBrush.SelectedBrush = System.Windows.Media.Brushes.Black;
             }
@@ -140,7 +140,7 @@ namespace Graphics.Objects
         public void setVisibility(int index, bool isVisible)
         {
             // An index at or past the item count is ignored.
-            if (((CollectionView)m_oTab.Items).Count > index)
+            if (m_oTab.Items.Count > index)
             {
                 TabItem item = m_oTab.Items[index] as TabItem;
 
@@ -181,7 +181,7 @@ namespace Graphics.Objects
             int selectedIndex = -1;
 
             // look for the first visible tab
-            for (int i = 0; i < ((CollectionView)m_oTab.Items).Count; i++)
+            for (int i = 0; i < m_oTab.Items.Count; i++)
             {
                 TabItem item = m_oTab.Items[i] as TabItem;
 
@@ -233,7 +233,7 @@ namespace Graphics.Objects
                 return false;
             }
 
-            if (((CollectionView)m_oTab.Items).Count <= index)
+            if (m_oTab.Items.Count <= index)
             {
                 return false;
             }
@@ -259,7 +259,7 @@ namespace Graphics.Objects
 
         public void setIsEnabled(int index, bool isEnabled)
         {
-            if (((CollectionView)m_oTab.Items).Count > index)
+            if (m_oTab.Items.Count > index)
             {
                 TabItem item = m_oTab.Items[index] as TabItem;
 
@@ -283,7 +283,7 @@ namespace Graphics.Objects
         /// <returns></returns>
         private bool IsItemEnabledAt(int index)
         {
-            if (index < ((CollectionView)m_oTab.Items).Count)
+            if (index < m_oTab.Items.Count)
             {
                 var item = m_oTab.Items[index] as TabItem;
 

@@ -126,7 +126,7 @@ namespace Graphics.Objects
                 // tag.
                 if (parsedTags != string.Empty && Expression.LogicalExpr != null)
                 {
-                    string valueCode = ParentDocument.GetJsCodeByFunctionName(GenerateCsToJsFunctionName(((ILogicalUnit)Expression.LogicalExpr).FunctionName), false, null);
+                    string valueCode = ParentDocument.GetJsCodeByFunctionName(GenerateCsToJsFunctionName(Expression.LogicalExpr.FunctionName), false, null);
                     // Keeps only the right-hand side of the generated "var a = ...;" statement, so
                     // the result can be placed inside a larger expression.
                     valueCode = valueCode.Substring(valueCode.IndexOf('=') + 1).Trim().TrimEnd(';');
@@ -155,7 +155,7 @@ namespace Graphics.Objects
 
                 #region Tooltip
 
-                if (Tooltip.LogicalExpr != null && ((ILogicalUnit)Tooltip.LogicalExpr).HasTagExpression)
+                if (Tooltip.LogicalExpr != null && Tooltip.LogicalExpr.HasTagExpression)
                 {
                     str += HTMLToolTipCode;
                 }

@@ -46,7 +46,7 @@ namespace Graphics.Objects
 		/// <summary>
 		/// Определяет, сколько цифр после запятой выводить в значении переменной.
 		/// </summary>
-		[OrderCategory((short)5)]
+		[OrderCategory(5)]
 		[AttributeCategory("Category_Configuration")]
 		[AttributeDescription("Description_NumberOfDecimals")]
 		[AttributeDisplayName("DisplayName_NumberOfDecimals")]

@@ -32,7 +32,7 @@ namespace Graphics.Objects
 
                 if (Tooltip.LogicalExpr != null)
                 {
-                    if (((ILogicalUnit)Tooltip.LogicalExpr).HasTagExpression)
+                    if (Tooltip.LogicalExpr.HasTagExpression)
                     {
                         // A tag-driven tooltip uses HTMLToolTipCode and adds no ready handler
                         // here, so readyScriptAdded stays false and the default handler below is

@@ -31,7 +31,7 @@ namespace Graphics.Objects
                 // points.
                 if (dpd != null)
                 {
-                    ((ObservableDataSource<ITimedDataPoint>)pena.Source).Collection.Add(new DatePoint(){Value = dpd.ValueReal, Timestamp = DateTime.Now});
+                    pena.Source.Collection.Add(new DatePoint(){Value = dpd.ValueReal, Timestamp = DateTime.Now});
                     pena.PointsToAdd.Add(new DatePoint(){Value = dpd.ValueReal, Timestamp = DateTime.Now});
                 }
 

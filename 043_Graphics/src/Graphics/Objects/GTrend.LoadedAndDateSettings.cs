@@ -152,7 +152,7 @@ namespace Graphics.Objects
 				// Marks the chart as waiting until ApplyDateSettings has run on the dispatcher,
 				// after the current load work has finished.
 				suiteTrend.trendObject.WaitingTagChanges = true;
-				System.Windows.Threading.Dispatcher.CurrentDispatcher.BeginInvoke((Action)ApplyDateSettings);
+				System.Windows.Threading.Dispatcher.CurrentDispatcher.BeginInvoke(ApplyDateSettings);
 			}
 			StartUpdateThread();
 			suiteTrend.Loaded -= OnTrendLoaded;

@@ -111,14 +111,14 @@ namespace Graphics.Objects
             }
             else if (sender == Size)
             {
-                ((FrameworkElement)suiteTrend).Width = Size._Width;
-                ((FrameworkElement)suiteTrend).Height = Size._Height;
-                ((FrameworkElement)contentGrid).Width = Size._Width;
-                ((FrameworkElement)contentGrid).Height = Size._Height;
+                suiteTrend.Width = Size._Width;
+                suiteTrend.Height = Size._Height;
+                contentGrid.Width = Size._Width;
+                contentGrid.Height = Size._Height;
             }
             else if (sender == backgroundBrush)
             {
-                ((Control)suiteTrend).Background = backgroundBrush.SelectedBrush;
+                suiteTrend.Background = backgroundBrush.SelectedBrush;
                 // The GIF background is created after the plain brush is set, which lets it take
                 // effect on top of that brush.
                 backgroundBrush.CreateGifBackground(suiteTrend);
@@ -137,7 +137,7 @@ namespace Graphics.Objects
                     // only when a brush was actually applied.
                     if (brush != null && suiteTrend != null)
                     {
-                        ((Control)suiteTrend).Background = brush;
+                        suiteTrend.Background = brush;
                         backgroundBrush.DynamicChanged = true;
                     }
                 }
@@ -146,8 +146,8 @@ namespace Graphics.Objects
             }
             else if (sender == plotAreaBrush)
             {
-                ((Microsoft.Research.DynamicDataDisplay.Plotter)suiteTrend.trendObject.Plotter).CentralGrid.Background = plotAreaBrush.SelectedBrush;
-                plotAreaBrush.CreateGifBackground(((Microsoft.Research.DynamicDataDisplay.Plotter)suiteTrend.trendObject.Plotter).CentralGrid);
+                suiteTrend.trendObject.Plotter.CentralGrid.Background = plotAreaBrush.SelectedBrush;
+                plotAreaBrush.CreateGifBackground(suiteTrend.trendObject.Plotter.CentralGrid);
                 SetChanged("PlotAreaBrush");
 
                 return;
@@ -162,7 +162,7 @@ namespace Graphics.Objects
                     // because CentralGrid is reached through both of them.
                     if (brush != null && suiteTrend != null && suiteTrend.trendObject != null && suiteTrend.trendObject.Plotter != null)
                     {
-                        ((Microsoft.Research.DynamicDataDisplay.Plotter)suiteTrend.trendObject.Plotter).CentralGrid.Background = brush;
+                        suiteTrend.trendObject.Plotter.CentralGrid.Background = brush;
                         plotAreaBrush.DynamicChanged = true;
                     }
                 }

@@ -97,7 +97,7 @@ namespace Graphics.Objects
                 if (pena.ShowInLegend != pena.InitialShowLegend)
                     SetPenaShowLegend(pena.OriginalTag, pena.InitialShowLegend);
 
-                ((ObservableDataSource<ITimedDataPoint>)pena.Source).Collection.Clear();
+                pena.Source.Collection.Clear();
                 // PointsToAdd may be null, so it is cleared only when present.
                 if (pena.PointsToAdd != null)
                     pena.PointsToAdd.Clear();
@@ -112,21 +112,21 @@ namespace Graphics.Objects
 
             if (TrendDefinitions.InitialShowMultipleScales)
             {
-                if (!((Plotter2D)suiteTrend.trendObject.Plotter).Viewport.ShowMultipleScales)
+                if (!suiteTrend.trendObject.Plotter.Viewport.ShowMultipleScales)
                     suiteTrend.trendObject.ShowMultipleScales = true;
             }
-            else if (((Plotter2D)suiteTrend.trendObject.Plotter).Viewport.ShowMultipleScales)
+            else if (suiteTrend.trendObject.Plotter.Viewport.ShowMultipleScales)
                 suiteTrend.trendObject.ShowMultipleScales = false;
 
-            if (TrendDefinitions.InitialDuration != ((Plotter2D)suiteTrend.trendObject.Plotter).Viewport.Duration)
-                ((Plotter2D)suiteTrend.trendObject.Plotter).Viewport.Duration = TrendDefinitions.InitialDuration;
+            if (TrendDefinitions.InitialDuration != suiteTrend.trendObject.Plotter.Viewport.Duration)
+                suiteTrend.trendObject.Plotter.Viewport.Duration = TrendDefinitions.InitialDuration;
             if (suiteTrend.trendObject.CursorColor != System.Windows.Media.Brushes.Black)
                 suiteTrend.trendObject.CursorColor = System.Windows.Media.Brushes.Black;
             // HasInitScales is cleared and the initial fit timer disposed before the explicit time
             // fit below, which takes its place.
             suiteTrend.trendObject.HasInitScales = false;
             suiteTrend.trendObject.DisposeInitialFitTimer();
-            ((Plotter2D)suiteTrend.trendObject.Plotter).FitTimeToView();
+            suiteTrend.trendObject.Plotter.FitTimeToView();
         }
     }
 }

@@ -33,7 +33,7 @@ namespace Graphics.Objects
                 suiteTrend.LoadContextMenu();
                 suiteTrend.trendObject.Plotter.IsLoadedIntensionally = wasLoadedIntensionally;
                 suiteTrend.trendObject.Plotter.MouseNavigation.Loaded += AttachMouseHandlers;
-                ((Plotter2D)suiteTrend.trendObject.Plotter).Viewport.InitialDuration = TrendDefinitions.InitialDuration;
+                suiteTrend.trendObject.Plotter.Viewport.InitialDuration = TrendDefinitions.InitialDuration;
                 suiteTrend.trendObject.g_userDefDuration = TrendDefinitions.InitialDuration;
                 suiteTrend.Loaded += OnTrendLoaded;
 
@@ -100,7 +100,7 @@ namespace Graphics.Objects
                         {
                             initialDateTag.Subscribe(startEvent, activate, false);
                             initialDate = initialDateTag.ValueDateTime;
-                            ((Plotter2D)suiteTrend.trendObject.Plotter).Viewport.AxisChanged = true;
+                            suiteTrend.trendObject.Plotter.Viewport.AxisChanged = true;
                         }
                     }
                     else
@@ -111,7 +111,7 @@ namespace Graphics.Objects
                             // A fixed date must match the project date format exactly; on failure
                             // the start stays at now minus the duration and a warning is logged.
                             initialDate = System.DateTime.ParseExact(tagInitialDate, format, System.Threading.Thread.CurrentThread.CurrentCulture);
-                            ((Plotter2D)suiteTrend.trendObject.Plotter).Viewport.AxisChanged = true;
+                            suiteTrend.trendObject.Plotter.Viewport.AxisChanged = true;
                         }
                         catch (Exception e1)
                         {
@@ -145,7 +145,7 @@ namespace Graphics.Objects
                                 initialDate = endDateTag.ValueDateTime - TrendDefinitions.InitialDuration;
                             else
                                 initialDate = default(System.DateTime);
-                            ((Plotter2D)suiteTrend.trendObject.Plotter).Viewport.AxisChanged = true;
+                            suiteTrend.trendObject.Plotter.Viewport.AxisChanged = true;
                         }
                     }
                     else
@@ -158,7 +158,7 @@ namespace Graphics.Objects
                                 initialDate = endDate - TrendDefinitions.InitialDuration;
                             else
                                 initialDate = default(System.DateTime);
-                            ((Plotter2D)suiteTrend.trendObject.Plotter).Viewport.AxisChanged = true;
+                            suiteTrend.trendObject.Plotter.Viewport.AxisChanged = true;
                         }
                         catch (Exception e1)
                         {

@@ -102,7 +102,7 @@ namespace Graphics.Objects
                 System.Threading.Monitor.Enter(penas, ref lockEntered);
                 foreach (Pena p in suiteTrend.trendObject.Penas)
                 {
-                    ((ObservableDataSource<ITimedDataPoint>)p.Source).Collection.Clear();
+                    p.Source.Collection.Clear();
                 }
             }
             finally

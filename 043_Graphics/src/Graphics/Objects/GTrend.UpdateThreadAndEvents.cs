@@ -207,8 +207,8 @@ namespace Graphics.Objects
         {
             // The handlers go on the navigation element's parent, so they see events before the
             // navigation does and can mark them handled.
-            Mouse.AddMouseMoveHandler(((FrameworkElement)suiteTrend.trendObject.Plotter.MouseNavigation).Parent, OnPlotMouseMove);
-            Mouse.AddPreviewMouseDownHandler(((FrameworkElement)suiteTrend.trendObject.Plotter.MouseNavigation).Parent, OnPreviewMouseDown);
+            Mouse.AddMouseMoveHandler(suiteTrend.trendObject.Plotter.MouseNavigation.Parent, OnPlotMouseMove);
+            Mouse.AddPreviewMouseDownHandler(suiteTrend.trendObject.Plotter.MouseNavigation.Parent, OnPreviewMouseDown);
         }
 
         private void HandleDataSourceChanged(DataSourceChangedArgs e)
@@ -288,7 +288,7 @@ namespace Graphics.Objects
         /// Gets the Converter for the object.
         /// </summary>
         [AttributeHelper.AttributeDescription("Description_GTrend_Converter")]
-        [AttributeHelper.OrderCategory((short)9999)]
+        [AttributeHelper.OrderCategory(9999)]
         [AttributeHelper.AttributeCategory("Category_Converter")]
         public GTrendConverter Converter => converter;
 
@@ -297,7 +297,7 @@ namespace Graphics.Objects
         /// </summary>
         [AttributeHelper.AttributeDescription("Description_TrendDefinitions")]
         [AttributeHelper.AttributeDisplayName("DisplayName_TrendDefinitions")]
-        [AttributeHelper.OrderCategory((short)1)]
+        [AttributeHelper.OrderCategory(1)]
         [AttributeHelper.AttributeCategory("Category_Configuration")]
         [AttributeHelper.AttributeTooltip("PropertyGrid_Config_TrendConfiguration")]
         public GTrendDefinitions TrendDefinitions
@@ -312,7 +312,7 @@ namespace Graphics.Objects
         /// <summary>
         /// Gets or sets the trend shown settings form
         /// </summary>
-        [AttributeHelper.OrderCategory((short)2)]
+        [AttributeHelper.OrderCategory(2)]
         [AttributeHelper.AttributeDisplayName("DisplayName_TrendShownSettings")]
         [AttributeHelper.AttributeDescription("Description_TrendShownSettings")]
         [AttributeHelper.AttributeTooltip("PropertyGrid_Config_TrendCustomizeArea")]

@@ -138,7 +138,7 @@ namespace Graphics.Objects
                         // The cast assumes InitialPens is a Collection<Pena>. If the runtime type
                         // differs, an InvalidCastException is thrown while the property is being
                         // read.
-                        IEnumerator<Pena> PenIterator = ((Collection<Pena>)trendDefinitions.InitialPens).GetEnumerator();
+                        IEnumerator<Pena> PenIterator = trendDefinitions.InitialPens.GetEnumerator();
                         // The try/finally disposes the enumerator even if building an option
                         // throws. This is what a foreach would expand to.
                         try

@@ -139,7 +139,7 @@ namespace Graphics.Objects
             if (trendDefinitions.StartCursor)
                 trendObject.SetCursor(TrendDefinitions.InitialDuration.Divide(90));
 
-            ((FrameworkElement)trendObject).Loaded += OnPlotLoaded;
+            trendObject.Loaded += OnPlotLoaded;
         }
 
         #endregion Methods
@@ -154,7 +154,7 @@ namespace Graphics.Objects
                 return;
             }
 
-            ((FrameworkElement)trendObject).Loaded -= OnPlotLoaded;
+            trendObject.Loaded -= OnPlotLoaded;
             try
             {
                 trendObject.InitTimerAddFakePoints();

@@ -59,7 +59,7 @@ namespace Graphics.Objects
             // ones.
             if (string.IsNullOrWhiteSpace(tag))
             {
-                strInvalid = string.Format(StringTable.Trend_EmptyPenParameter, tag, ((FrameworkElement)trendObject).Name);
+                strInvalid = string.Format(StringTable.Trend_EmptyPenParameter, tag, trendObject.Name);
                 RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.Graphics, strInvalid);
                 return null;
             }
@@ -69,7 +69,7 @@ namespace Graphics.Objects
 
             if (penToReturn == null)
             {
-                strError = string.Format(StringTable.Trend_InvalidParameter, tag, ((FrameworkElement)trendObject).Name);
+                strError = string.Format(StringTable.Trend_InvalidParameter, tag, trendObject.Name);
                 RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.Graphics, strError);
             }
 

@@ -98,8 +98,8 @@ namespace Graphics.Objects
             }
             else if (sender == Size)
             {
-                ((FrameworkElement)trendObject).Width = Size._Width;
-                ((FrameworkElement)trendObject).Height = Size._Height;
+                trendObject.Width = Size._Width;
+                trendObject.Height = Size._Height;
                 base.ProcessPropertyChanged(sender, e);
             }
             else if (sender == backgroundBrush)

@@ -70,13 +70,13 @@ namespace Graphics.Objects
             // The loop walks the WPF panel children and the Children model list by the same index,
             // so both collections must stay in the same order and the list must have at least as
             // many entries as the panel.
-            for (int i = 0; i < ((Panel)canvas).Children.Count; i++)
+            for (int i = 0; i < canvas.Children.Count; i++)
             {
                 // Each child is handled on its own, so a child whose visual tree has an unexpected
                 // shape is logged and skipped while the remaining children are still rescaled.
                 try
                 {
-                    UIElement child = ((Panel)canvas).Children[i];
+                    UIElement child = canvas.Children[i];
 
                     if (Children[i] is GLabel)
                     {

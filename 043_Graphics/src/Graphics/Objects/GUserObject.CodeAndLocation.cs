@@ -29,7 +29,7 @@ namespace Graphics.Objects
 				}
 			}
 
-			obj.RegisterGetObjectStyle((GetObjectStyleHandler)Gobj_GetObjectStyleEvent);
+			obj.RegisterGetObjectStyle(Gobj_GetObjectStyleEvent);
 		}
 
 		/// <summary>
@@ -55,7 +55,7 @@ namespace Graphics.Objects
 			}
 					
 			// The cast yields a delegate equal to the one registered, so unregistering matches it.
-			obj.UnregisterGetObjectStyle((GetObjectStyleHandler)Gobj_GetObjectStyleEvent); 
+			obj.UnregisterGetObjectStyle(Gobj_GetObjectStyleEvent); 
 		}
 
 		public Style Gobj_GetObjectStyleEvent(string styleName)
@@ -207,7 +207,7 @@ namespace Graphics.Objects
 
 				UpdateLocation(obj, leftMod, topMod, widthDifference, heightDifference);
 
-				canvas.Children.Add((UIElement)obj.Component);
+				canvas.Children.Add(obj.Component);
 				childObjects.Add(obj);
 			}
 		}

@@ -195,7 +195,7 @@ namespace Graphics.Objects {
                 // Security is propagated to every child, and each child must implement
                 // IObjectSecurity or the cast throws.
                 foreach (IGraphicObject element in this.Children) {
-                    ((IObjectSecurity)element).ParentSecurity = this.ParentSecurity;
+                    element.ParentSecurity = this.ParentSecurity;
                 }
 
             }

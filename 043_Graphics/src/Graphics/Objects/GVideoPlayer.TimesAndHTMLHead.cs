@@ -165,7 +165,7 @@ namespace Graphics.Objects
                 }
                 // A tooltip that depends on tags uses the tag-driven tooltip code. Otherwise the
                 // localized text is fixed, so it is set once when the document is ready.
-                if (((ILogicalUnit)Tooltip.LogicalExpr).HasTagExpression)
+                if (Tooltip.LogicalExpr.HasTagExpression)
                 {
                     ret += this.HTMLToolTipCode;
                 }
@@ -234,7 +234,7 @@ namespace Graphics.Objects
             }
             if (this.portEditor != null)
             {
-                ((Editors.AbstractPropertyContainer)this.portEditor).Dispose();
+                this.portEditor.Dispose();
                 this.portEditor = null;
             }
             if (this.enableAudioProperty != null)

@@ -50,7 +50,7 @@ namespace Graphics.Objects
             // property values may depend on it.
             if (OwnerContainer is IGraphicObject)
             {
-                ((IGraphicObject)OwnerContainer).ParentSecurity = (IGraphicSecurity)GetObjectsParentDocument();
+                ((IGraphicObject)OwnerContainer).ParentSecurity = GetObjectsParentDocument();
                 ((IGraphicObject)OwnerContainer).StartSecurity();
             }
 
@@ -193,7 +193,7 @@ namespace Graphics.Objects
                         }
                     }
                     if (allGroupScreens && SubPropertyDescriptors.ContainsKey("InitialScreenList"))
-                        ((GValidatedPropCombo)value).RegisterOnAcceptOptionValue((AcceptOptionValueHandler)CanSetScreenFor);
+                        ((GValidatedPropCombo)value).RegisterOnAcceptOptionValue(CanSetScreenFor);
                 }
                 else if (value is GPropCache)
                 {

@@ -32,7 +32,7 @@ namespace Graphics.Objects
                 ret.tagProperties = new List<ITagProperty>();
                 foreach (ITagProperty mcl in tagProperties)
                 {
-                    ret.tagProperties.Add(((ICloneable)mcl).Clone() as TagProperty);
+                    ret.tagProperties.Add(mcl.Clone() as TagProperty);
                 }
                 ret.RowHeight = RowHeight.Clone() as GPropEditDoubleMinMax;
                 ret.Font = Font.Clone() as GFont;

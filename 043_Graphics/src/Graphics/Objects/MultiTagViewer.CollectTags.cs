@@ -52,7 +52,7 @@ namespace Graphics.Objects
                                 // reaches Count, later entries are still counted but dropped.
                                 if (rows.Count < Config.Count || !Config.UseCount)
                                 {
-                                    rows.Add((ITypeString)vect.getSample(), Config.StartIndex);
+                                    rows.Add(vect.getSample(), Config.StartIndex);
                                 }
                             }
                             currentIndex++;

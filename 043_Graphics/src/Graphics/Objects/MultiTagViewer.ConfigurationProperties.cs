@@ -242,7 +242,7 @@ public partial class MultiTagViewer : AbstractObjectWithItems, ICloneable, IEven
                 continue;
             // The grid can have fewer columns than the configuration. In that case the remaining
             // headers are left unchanged rather than indexed out of range.
-            if (((DataGridFix)dataGrid).Columns.Count <= i)
+            if (dataGrid.Columns.Count <= i)
                 break;
             // Headers are matched to grid columns by position, so column i must correspond to the
             // i-th entry in ColumnsFields. Doubling each underscore stops WPF from treating it as
@@ -250,7 +250,7 @@ public partial class MultiTagViewer : AbstractObjectWithItems, ICloneable, IEven
             // dropping it.
             var cln = (config.ColumnsFields).ElementAt(i);
 
-            ((DataGridFix)dataGrid).Columns[i].Header = Kernel.Helpers.LanguageHelper.GetLanguageValue(cln.Header).Replace("_", "__");
+            dataGrid.Columns[i].Header = Kernel.Helpers.LanguageHelper.GetLanguageValue(cln.Header).Replace("_", "__");
         }
 
         base.UpdateLanguageChanged();

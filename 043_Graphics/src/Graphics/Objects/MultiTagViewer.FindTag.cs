@@ -78,7 +78,7 @@ namespace Graphics.Objects
             else if (args is TagManager)
             {
                 TagManager manager = (TagManager)args;
-                IList<object> tags = (IList<object>)manager.Tags;
+                IList<object> tags = manager.Tags;
                 int[] struct_dyna = new int[3];
                 for (int index = 0; index < tags.Count; index++)
                 {

@@ -201,7 +201,7 @@ namespace Graphics.Objects
 					// and subscribed, and only when it differs, so the write does not trigger an
 					// endless round of notifications.
 					if (IsSubscribed && dataGrid.SelectedItem != null && selectedGridIndexExpr.LogicalExpr != null
-						&& ((ILogicalUnit)selectedGridIndexExpr.LogicalExpr).IsSubscribed)
+						&& selectedGridIndexExpr.LogicalExpr.IsSubscribed)
 					{
 						string index = ((MultiTagViewerRow)dataGrid.SelectedItem).Index.ToString();
 						if (index != selectedGridIndexExpr.Expression)

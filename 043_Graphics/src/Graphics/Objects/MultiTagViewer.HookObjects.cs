@@ -126,7 +126,7 @@ namespace Graphics.Objects
             if (!IsSubscribed)
                 return;
 
-            if (!Kernel.Security.PermissionHandler.CanEditDoAction((IObjectSecurity)this))
+            if (!Kernel.Security.PermissionHandler.CanEditDoAction(this))
                 return;
 
             ComboBox combo = sender as ComboBox;
@@ -179,7 +179,7 @@ namespace Graphics.Objects
 
         private void TextBoxView_MouseDown(object sender, MouseEventArgs e)
         {
-            if (!Kernel.Security.PermissionHandler.CanEditDoAction((IObjectSecurity)this))
+            if (!Kernel.Security.PermissionHandler.CanEditDoAction(this))
                 return;
 
             var element = sender as FrameworkElement;
@@ -219,7 +219,7 @@ namespace Graphics.Objects
 
         private void TextBoxView_MouseDoubleClick(object sender, MouseEventArgs e)
         {
-            if (!Kernel.Security.PermissionHandler.CanEditDoAction((IObjectSecurity)this))
+            if (!Kernel.Security.PermissionHandler.CanEditDoAction(this))
                 return;
 
             var element = sender as FrameworkElement;

@@ -234,7 +234,7 @@ namespace Graphics.Objects
 
             // A single brush is shared by the cell and the control inside it.
             SolidColorBrush sine = new SolidColorBrush(y);
-            ((Control)target).Background = sine;
+            target.Background = sine;
 
             Control t = FindDescendantControl(target);
             if (t == null)

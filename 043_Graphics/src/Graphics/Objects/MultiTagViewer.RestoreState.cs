@@ -169,13 +169,13 @@ namespace Graphics.Objects
 				index[0] = "";
 				// Any '@' is stripped from the data source and one is put back in front, so "@@A"
 				// and "A" both look up "@A".
-				GeneralTagEnumerator hotgrab = new GeneralTagEnumerator($"@{config.DataSource.Replace("@", "")}", (Dictionary<string, string>)null);
+				GeneralTagEnumerator hotgrab = new GeneralTagEnumerator($"@{config.DataSource.Replace("@", "")}", null);
 				ITypeString replacerResult = null;
 				string tagName = null;
 				string elementName = null;
-				if (((TagEnumerator)hotgrab).MoveNext())
+				if (hotgrab.MoveNext())
 				{
-					replacerResult = hotgrab.FindTag(((TagEnumerator)hotgrab).Current);
+					replacerResult = hotgrab.FindTag(hotgrab.Current);
 					if (replacerResult is ITag)
 					{
 						tagName = $"@{config.DataSource.Replace("@", "")}";
@@ -198,7 +198,7 @@ namespace Graphics.Objects
 						}
 					}
 				}
-				((Kernel.Tag.TagEnumerator)(hotgrab)).Dispose();
+				((hotgrab)).Dispose();
 				hotgrab = null;
 			}
 			else

@@ -62,7 +62,7 @@ namespace Graphics.Objects
                                             Image cellImage = WPFHelper.FindVisualChild<System.Windows.Controls.Image>(dataGridCell);
                                             if (cellImage != null)
                                             {
-                                                cellImage.Source = (System.Windows.Media.ImageSource)rowItm.Value.ConvertToImageSource();
+                                                cellImage.Source = rowItm.Value.ConvertToImageSource();
                                                 // Only one cell per row holds this column, so once
                                                 // its image is set the remaining items of the row
                                                 // need not be checked.

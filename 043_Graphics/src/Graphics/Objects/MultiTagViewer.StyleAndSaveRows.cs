@@ -27,7 +27,7 @@ namespace Graphics.Objects
                     lineStyleBrush.SelectedBrush = System.Windows.Media.Brushes.White;
 
                     alternatedLineStyleBrush.ShowImage = System.Windows.Visibility.Hidden;
-                    alternatedLineStyleBrush.SelectedBrush = (System.Windows.Media.Brush)System.Windows.Media.Brushes.Beige;
+                    alternatedLineStyleBrush.SelectedBrush = System.Windows.Media.Brushes.Beige;
 
                     selectedLineStyleBrush.ShowImage = System.Windows.Visibility.Hidden;
                     selectedLineStyleBrush.SelectedBrush = System.Windows.SystemColors.HighlightBrush;

@@ -58,29 +58,29 @@ namespace Graphics.Objects
 			{
 				// An expression whose source is exactly "val" is not subscribed.
 				if (((ItemObjects.GItemText)item.GraphicObject).Text.LogicalExpr != null
-					&& ((ILogicalUnit)((ItemObjects.GItemText)item.GraphicObject).Text.LogicalExpr).SourceCode != "val")
+					&& (((ItemObjects.GItemText)item.GraphicObject).Text.LogicalExpr).SourceCode != "val")
 					SubscribeExpression(((ItemObjects.GItemText)item.GraphicObject).Text.LogicalExpr, activate, item, this, aux, 0, line);
 			}
 			else if (item.GraphicObject is ItemObjects.GItemButton)
 			{
 				if (((ItemObjects.GItemButton)item.GraphicObject).Text.LogicalExpr != null
-					&& ((ILogicalUnit)((ItemObjects.GItemButton)item.GraphicObject).Text.LogicalExpr).SourceCode != "val")
+					&& (((ItemObjects.GItemButton)item.GraphicObject).Text.LogicalExpr).SourceCode != "val")
 					SubscribeExpression(((ItemObjects.GItemButton)item.GraphicObject).Text.LogicalExpr, activate, item, this, aux, 0, line);
 			}
 			else if (item.GraphicObject is ItemObjects.GItemImage)
 			{
 				if (((ItemObjects.GItemImage)item.GraphicObject).DynamicImages.DynamicExpression.LogicalExpr != null
-					&& ((ILogicalUnit)((ItemObjects.GItemImage)item.GraphicObject).DynamicImages.DynamicExpression.LogicalExpr).SourceCode != "val")
+					&& (((ItemObjects.GItemImage)item.GraphicObject).DynamicImages.DynamicExpression.LogicalExpr).SourceCode != "val")
 					SubscribeExpression(((ItemObjects.GItemImage)item.GraphicObject).DynamicImages.DynamicExpression.LogicalExpr, activate, item, this, aux, 1, line);
 			}
 			else if (item.GraphicObject is ItemObjects.GItemCheckBox)
 			{
 				if (((ItemObjects.GItemCheckBox)item.GraphicObject).Text.LogicalExpr != null
-					&& ((ILogicalUnit)((ItemObjects.GItemCheckBox)item.GraphicObject).Text.LogicalExpr).SourceCode != "val")
+					&& (((ItemObjects.GItemCheckBox)item.GraphicObject).Text.LogicalExpr).SourceCode != "val")
 					SubscribeExpression(((ItemObjects.GItemCheckBox)item.GraphicObject).Text.LogicalExpr, activate, item, this, aux, 0, line);
 
 				if (((ItemObjects.GItemCheckBox)item.GraphicObject).Value.LogicalExpr != null
-					&& ((ILogicalUnit)((ItemObjects.GItemCheckBox)item.GraphicObject).Value.LogicalExpr).SourceCode != "val")
+					&& (((ItemObjects.GItemCheckBox)item.GraphicObject).Value.LogicalExpr).SourceCode != "val")
 					SubscribeExpression(((ItemObjects.GItemCheckBox)item.GraphicObject).Value.LogicalExpr, activate, item, this, aux, 0, line);
 			}
 			else if (item.GraphicObject is ItemObjects.GItemComboBox)
@@ -101,9 +101,9 @@ namespace Graphics.Objects
 				// whitespace trimmed.
 				if (comboBox.SelectedItem.LogicalExpr != null && comboBox.SelectedIndex.LogicalExpr != null)
 				{
-					string selectedItemSource = ((ILogicalUnit)comboBox.SelectedItem.LogicalExpr).SourceCode.Trim();
+					string selectedItemSource = comboBox.SelectedItem.LogicalExpr.SourceCode.Trim();
 					concurrentFields = !string.IsNullOrEmpty(selectedItemSource)
-						&& selectedItemSource == ((ILogicalUnit)comboBox.SelectedIndex.LogicalExpr).SourceCode.Trim();
+						&& selectedItemSource == comboBox.SelectedIndex.LogicalExpr.SourceCode.Trim();
 				}
 
 				// When the fields clash, neither selection field is subscribed. The warning is
@@ -116,11 +116,11 @@ namespace Graphics.Objects
 				else
 				{
 					if (comboBox.SelectedItem.LogicalExpr != null
-						&& ((ILogicalUnit)comboBox.SelectedItem.LogicalExpr).SourceCode != "val")
+						&& comboBox.SelectedItem.LogicalExpr.SourceCode != "val")
 						SubscribeExpression(comboBox.SelectedItem.LogicalExpr, activate, item, this, aux, 3, line);
 
 					if (comboBox.SelectedIndex.LogicalExpr != null
-						&& ((ILogicalUnit)comboBox.SelectedIndex.LogicalExpr).SourceCode != "val")
+						&& comboBox.SelectedIndex.LogicalExpr.SourceCode != "val")
 						SubscribeExpression(comboBox.SelectedIndex.LogicalExpr, activate, item, this, aux, 2, line);
 				}
 			}
@@ -177,7 +177,7 @@ namespace Graphics.Objects
 			if (eventsByItemKey == null)
 				eventsByItemKey = new Dictionary<string, List<IEvent>>();
 
-			string tagName = ((ILogicalUnit)expr).SourceCode;
+			string tagName = expr.SourceCode;
 
 			ITagProperty[] properties = expr.GetTagProperties(new object[] { line });
 			// If the expression yields no tag properties for this line, the viewer's tag manager
@@ -189,7 +189,7 @@ namespace Graphics.Objects
 			for (int i = 0; i < properties.Length; i++)
 			{
 				var property = properties[i];
-				CreateTagEvent(((ILogicalUnit)expr).SourceCode, activate, item, aux, attributeType, ref tagEvents, property);
+				CreateTagEvent(expr.SourceCode, activate, item, aux, attributeType, ref tagEvents, property);
 			}
 
 			// If nothing was subscribed, no dictionary entry is created. A later deactivation then

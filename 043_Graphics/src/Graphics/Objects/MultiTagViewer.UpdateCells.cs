@@ -88,7 +88,7 @@ namespace Graphics.Objects
             // tried before giving up.
             if (p == null) 
             {
-                ((UIElement)dataGrid).UpdateLayout();
+                dataGrid.UpdateLayout();
                 p = WPFHelper.FindVisualChild<System.Windows.Controls.Primitives.DataGridCellsPresenter>(el);
             }
             if (p == null) return;
@@ -104,7 +104,7 @@ namespace Graphics.Objects
                 var f = rowResolver.Current;
                 if (f.Value == null || f.Value.Prop == null)
                     return;
-                txt.Text = ((MultiTagViewerRowItemWrapper)f.Value).Prop.ValueString;
+                txt.Text = f.Value.Prop.ValueString;
                 return;
             }
             // An expression of "----" leaves the cell text as it is.
@@ -119,12 +119,12 @@ namespace Graphics.Objects
 
             // Expressions that use "val" or "index" are evaluated for this cell's item and row
             // index; any other expression is shown as its literal text.
-            if (((Kernel.Logic.ILogicalUnit)itemText.Text.LogicalExpr).SourceCode.Contains("val"))
+            if (itemText.Text.LogicalExpr.SourceCode.Contains("val"))
             {
                 txt.Text = itemText.Text.ExecuteExpression((txt.Tag as MultiTagViewerRowItemWrapper).Prop.Type, (txt.Tag as MultiTagViewerRowItemWrapper).Prop, rowResolver.Index).ToString();
                 return;
             }
-            if (((Kernel.Logic.ILogicalUnit)itemText.Text.LogicalExpr).SourceCode.Contains("index"))
+            if (itemText.Text.LogicalExpr.SourceCode.Contains("index"))
             {
                 txt.Text = itemText.Text.ExecuteExpression((txt.Tag as MultiTagViewerRowItemWrapper).Prop.Type, (txt.Tag as MultiTagViewerRowItemWrapper).Prop, rowResolver.Index).ToString();
                 return;

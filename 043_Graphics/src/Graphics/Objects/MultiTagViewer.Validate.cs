@@ -90,7 +90,7 @@ namespace Graphics.Objects
                 text = text.Substring(0, text.IndexOf('['));
             }
 
-            if ((object)ParentDocument != null && ParentDocument.ScreenTags.Dic.ContainsKey(text))
+            if (ParentDocument != null && ParentDocument.ScreenTags.Dic.ContainsKey(text))
             {
                 value = ParentDocument.ScreenTags.Dic[text];
             }
@@ -106,7 +106,7 @@ namespace Graphics.Objects
             {
                 // Only the first tag in the text is checked. If it cannot be read or IsValid is
                 // false, the method falls through to the error text below.
-                if ((object)ParentDocument != null && screenTagEnumerator.MoveNext() && screenTagEnumerator.Current.IsValid(ParentDocument.ScreenTags.Dic))
+                if (ParentDocument != null && screenTagEnumerator.MoveNext() && screenTagEnumerator.Current.IsValid(ParentDocument.ScreenTags.Dic))
                 {
                     KeyValuePair<EnumTagStringErrors, string> keyValuePair = screenTagEnumerator.Current.ErrorCode;
                     if (keyValuePair.Key == default(EnumTagStringErrors))

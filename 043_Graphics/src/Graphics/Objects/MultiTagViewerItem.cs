@@ -532,7 +532,7 @@ namespace Graphics.Objects
                 return false;
 
             if (GraphicObject != null && item.GraphicObject != null)
-                return ((IComparable)GraphicObject).CompareTo(item.GraphicObject) == 0;
+                return GraphicObject.CompareTo(item.GraphicObject) == 0;
 
             return GraphicObject == item.GraphicObject;
         }
@@ -1039,7 +1039,7 @@ namespace Graphics.Objects
         public void GetLogics(IList<ILogicalUnit> units)
         {
             if (GraphicObject != null)
-                ((IPropertyContainer)GraphicObject).GetLogics(units);
+                GraphicObject.GetLogics(units);
         }
 
         /// <summary>

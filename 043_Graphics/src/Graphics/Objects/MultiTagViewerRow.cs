@@ -270,8 +270,8 @@ namespace Graphics.Objects
                     {
                         IEvent ev = eng.CreateEvent(EngEventType.Simple, TagEventType.Asynchronous);
                         ev.Info = i.Value.MultiTagItem.InternalPath;
-                        ev.Id = (int)i.Value.Prop.Index;
-                        ev.Handler = (IEventHandler)i.Value;
+                        ev.Id = i.Value.Prop.Index;
+                        ev.Handler = i.Value;
                         i.Value.Prop.Subscribe(ev, true, false);
 
                         this.m_events.Add(i.Key, new KeyValuePair<ITagProperty, IEvent>(i.Value.Prop, ev));

@@ -1027,7 +1027,7 @@ namespace Graphics.Objects
                     // the tag's value string; otherwise the background expression is executed with
                     // its own expression text as the source.
                     if (MultiTagItem.BackgroundDynamicSource.Expression.Equals("val")
-                        || (MultiTagItem.BackgroundDynamicSource.LogicalExpr != null && ((Kernel.Logic.ILogicalUnit)MultiTagItem.BackgroundDynamicSource.LogicalExpr).SourceCode.Equals("val")))
+                        || (MultiTagItem.BackgroundDynamicSource.LogicalExpr != null && MultiTagItem.BackgroundDynamicSource.LogicalExpr.SourceCode.Equals("val")))
                     {
                         expr = ((GItemText)MultiTagItem.GraphicObject).Text;
                         source = Prop.ValueString;
@@ -1092,11 +1092,11 @@ namespace Graphics.Objects
             // A quality value is reported as not good only when the override tag for the same name
             // is absent or false and a quality tag exists whose integer value differs from 192; a
             // missing quality tag counts as good.
-            Kernel.Tag.ITagProperty overrideProp = Kernel.Tag.ViewerTagManager.GetTagProperty(new TagKey(tagKey.Name, (byte)116), false);
+            Kernel.Tag.ITagProperty overrideProp = Kernel.Tag.ViewerTagManager.GetTagProperty(new TagKey(tagKey.Name, 116), false);
             if (overrideProp != null && overrideProp.ValueBool)
                 return false;
 
-            Kernel.Tag.ITagProperty qualityProp = Kernel.Tag.ViewerTagManager.GetTagProperty(new TagKey(tagKey.Name, (byte)4), false);
+            Kernel.Tag.ITagProperty qualityProp = Kernel.Tag.ViewerTagManager.GetTagProperty(new TagKey(tagKey.Name, 4), false);
             return qualityProp != null && qualityProp.ValueInt != 192;
         }
 
@@ -1226,7 +1226,7 @@ namespace Graphics.Objects
             {
                 if (MultiTagItem.GraphicObject != null)
                 {
-                    ((Editors.IPropertyContainer)MultiTagItem.GraphicObject).Subscribe(eng, activate);
+                    MultiTagItem.GraphicObject.Subscribe(eng, activate);
 
                     // Quality is subscribed only when the item is bound to a Value path, which
                     // keeps quality subscriptions limited to value columns.

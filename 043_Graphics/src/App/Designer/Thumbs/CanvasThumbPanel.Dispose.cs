@@ -46,17 +46,17 @@ namespace App.Designer.Thumbs
                 }
                 if (SavedLocation != null)
                 {
-                    ((Editors.AbstractPropertyContainer)SavedLocation).Dispose();
+                    SavedLocation.Dispose();
                     SavedLocation = null;
                 }
                 if (SavedSize != null)
                 {
-                    ((Editors.AbstractPropertyContainer)SavedSize).Dispose();
+                    SavedSize.Dispose();
                     SavedSize = null;
                 }
                 if (boundPosition != null)
                 {
-                    ((Editors.AbstractPropertyContainer)boundPosition).Dispose();
+                    boundPosition.Dispose();
                     boundPosition = null;
                 }
                 if (SavedPoints != null)
@@ -66,7 +66,7 @@ namespace App.Designer.Thumbs
                     while (SavedPoints.Count > 0)
                     {
                         SavedPoints[0].Dispose();
-                        SavedPoints[0] = (Graphics.Objects.Properties.GPosition)null;
+                        SavedPoints[0] = null;
                         SavedPoints.RemoveAt(0);
                     }
                     SavedPoints.Clear();
@@ -93,7 +93,7 @@ namespace App.Designer.Thumbs
                 // torn down.
                 if (contextBackup != null)
                 {
-                    ((System.Threading.Timer)contextBackup).Dispose();
+                    contextBackup.Dispose();
                     contextBackup = null;
                 }
                 layoutRoot = null;
@@ -105,7 +105,7 @@ namespace App.Designer.Thumbs
         }
         private void AdjustPanelLayout()
         {
-            ((Graphics.GView)view).AdjustPanel();
+            view.AdjustPanel();
         }
         private void DetachEventHandlers()
         {

@@ -33,7 +33,7 @@ namespace App.Designer.Thumbs
             if (contextBackup != null)
             {
                 isPointMode = false;
-                ((Timer)contextBackup).Dispose();
+                contextBackup.Dispose();
                 contextBackup = null;
             }
 
@@ -75,9 +75,9 @@ namespace App.Designer.Thumbs
             ((AbstractGObject)GraphicObject).RegisterEvents();
             // Undo/redo is recorded only when the owner's data context is a GView; otherwise the
             // edit is not recorded.
-            if ((((FrameworkElement)OwnerElement).DataContext is GView))
+            if ((OwnerElement.DataContext is GView))
             {
-                ((GView)((FrameworkElement)OwnerElement).DataContext).BeginCompoundDo();
+                ((GView)(OwnerElement).DataContext).BeginCompoundDo();
 
                 // The order of these entries is the layout passed to CreateThumbUndoRedo: point
                 // index, bound position, saved location, pending translate.
@@ -94,7 +94,7 @@ namespace App.Designer.Thumbs
                 CreatePointUndoRedo();
                 ApplyUndoRedo();
 
-                ((GView)((FrameworkElement)OwnerElement).DataContext).EndCompoundDo();
+                ((GView)(OwnerElement).DataContext).EndCompoundDo();
             }
 
             ((AbstractGObject)GraphicObject).Location.Top.InUndoRedo = false;
@@ -116,7 +116,7 @@ namespace App.Designer.Thumbs
             // starts without one.
             if (adorner != null)
             {
-                adornerLayer = AdornerLayer.GetAdornerLayer((Visual)canvas);
+                adornerLayer = AdornerLayer.GetAdornerLayer(canvas);
                 if (adornerLayer != null)
                     adornerLayer.Remove((Adorner)adorner);
                 adorner = null;
@@ -124,10 +124,10 @@ namespace App.Designer.Thumbs
 
             // For lines, the sizing and moving flags on the view are cleared when the data
             // context is a GView.
-            if (GraphicObject is GLine && ((FrameworkElement)OwnerElement).DataContext is GView)
+            if (GraphicObject is GLine && OwnerElement.DataContext is GView)
             {
-                ((GView)((FrameworkElement)OwnerElement).DataContext).Sizing = false;
-                ((GView)((FrameworkElement)OwnerElement).DataContext).Moving = false;
+                ((GView)(OwnerElement).DataContext).Sizing = false;
+                ((GView)(OwnerElement).DataContext).Moving = false;
             }
         }
         //--------------------------------------------------------------------
@@ -155,16 +155,16 @@ namespace App.Designer.Thumbs
 
             // Clamp the horizontal step so the point stays between -ActualWidth and 2 *
             // ActualWidth; e.g. width 500, X 950, a 80 gives a = 50 and the point stops at 1000.
-            if ((((TranslateTransform)ExtraData).X + a > ((FrameworkElement)canvas).ActualWidth * 2))
-                a = (((FrameworkElement)canvas).ActualWidth) * 2 - ((TranslateTransform)ExtraData).X;
-            else if ((((TranslateTransform)ExtraData).X + a < -((FrameworkElement)canvas).ActualWidth))
-                a = -((FrameworkElement)canvas).ActualWidth - ((TranslateTransform)ExtraData).X;
+            if ((((TranslateTransform)ExtraData).X + a > canvas.ActualWidth * 2))
+                a = (canvas.ActualWidth) * 2 - ((TranslateTransform)ExtraData).X;
+            else if ((((TranslateTransform)ExtraData).X + a < -canvas.ActualWidth))
+                a = -canvas.ActualWidth - ((TranslateTransform)ExtraData).X;
 
             // Vertical counterpart of the clamp above, using the canvas height.
-            if (((TranslateTransform)ExtraData).Y + b > ((FrameworkElement)canvas).ActualHeight * 2)
-                b = (((FrameworkElement)canvas).ActualHeight) * 2 - ((TranslateTransform)ExtraData).Y;
-            else if (((TranslateTransform)ExtraData).Y + b < -((FrameworkElement)canvas).ActualHeight)
-                b = -((FrameworkElement)canvas).ActualHeight - ((TranslateTransform)ExtraData).Y;
+            if (((TranslateTransform)ExtraData).Y + b > canvas.ActualHeight * 2)
+                b = (canvas.ActualHeight) * 2 - ((TranslateTransform)ExtraData).Y;
+            else if (((TranslateTransform)ExtraData).Y + b < -canvas.ActualHeight)
+                b = -canvas.ActualHeight - ((TranslateTransform)ExtraData).Y;
 
             // The new thumb position is the current translate offset plus the clamped step.
             Point point = new Point(((TranslateTransform)((TransformGroup)RenderTransform).Children[0]).X + a, ((TranslateTransform)((TransformGroup)RenderTransform).Children[0]).Y + b);
@@ -177,7 +177,7 @@ namespace App.Designer.Thumbs
             // The thumb offset is in unzoomed units, so it is scaled by the zoom level, shifted by
             // 2 and offset by the object location before snapping; e.g. X 10 at zoom 1.5 with left
             // 100 gives 117 before snapping.
-            Point p = ((GView)view).SnapPointToGrid(new Point((point.X * zoomLevel) + 2 + ((AbstractGObject)GraphicObject).Location._Left,
+            Point p = view.SnapPointToGrid(new Point((point.X * zoomLevel) + 2 + ((AbstractGObject)GraphicObject).Location._Left,
                                   (point.Y * zoomLevel) + 2 + ((AbstractGObject)GraphicObject).Location._Top));
 
             ((TranslateTransform)ExtraData).X = p.X;
@@ -213,21 +213,21 @@ namespace App.Designer.Thumbs
         private void CacheRotation()
         {
             // Caching the transform origin lets later code rotate around the same pivot.
-            PivotPoint = ((UIElement)OwnerElement).RenderTransformOrigin;
+            PivotPoint = OwnerElement.RenderTransformOrigin;
 
-            if (((UIElement)OwnerElement).RenderTransform is TransformGroup)
+            if (OwnerElement.RenderTransform is TransformGroup)
             {
                 // With a TransformGroup, the first child is expected to be the rotation and the
                 // second the translation; a child of another type gives null.
-                backgroundBrush = ((TransformGroup)((UIElement)OwnerElement).RenderTransform).Children[0] as RotateTransform;
+                backgroundBrush = ((TransformGroup)(OwnerElement).RenderTransform).Children[0] as RotateTransform;
 
-                ShapeTranslate = ((TransformGroup)((UIElement)OwnerElement).RenderTransform).Children[1] as TranslateTransform;
+                ShapeTranslate = ((TransformGroup)(OwnerElement).RenderTransform).Children[1] as TranslateTransform;
                 // A clone keeps the starting translation unchanged while the live transform moves.
                 PendingValue = ((TranslateTransform)ShapeTranslate).Clone();
             }
             else
             {
-                backgroundBrush = ((UIElement)OwnerElement).RenderTransform as RotateTransform;
+                backgroundBrush = OwnerElement.RenderTransform as RotateTransform;
             }
             // Without a rotation, the angle is zero and no further work is done.
             if (backgroundBrush == null)

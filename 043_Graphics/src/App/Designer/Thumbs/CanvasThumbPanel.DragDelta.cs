@@ -53,7 +53,7 @@ namespace App.Designer.Thumbs
             else if (GraphicObject is GLine line)
             {
                 CanvasThumbPanel thumb = sender as CanvasThumbPanel;
-                GPosition thumbPosition = (GPosition)thumb.boundPosition;
+                GPosition thumbPosition = thumb.boundPosition;
                 double? thumbX = thumbPosition.X.Value;
                 // The first point of a line moves freely. Any other thumb counts as the second end
                 // and snaps. A match needs both X and Y to be equal.
@@ -70,7 +70,7 @@ namespace App.Designer.Thumbs
                 }
                 else
                 {
-                    Point snapped = ComputeSnappedPoint((Canvas)canvas);
+                    Point snapped = ComputeSnappedPoint(canvas);
                     // The snapped point is absolute, so the thumb is moved by its distance from
                     // Points[1].
                     double offsetX = snapped.X - line.Points[1]._X;
@@ -88,7 +88,7 @@ namespace App.Designer.Thumbs
                 if (points.Count > 0)
                 {
                     CanvasThumbPanel thumb = sender as CanvasThumbPanel;
-                    GPosition thumbPosition = (GPosition)thumb.boundPosition;
+                    GPosition thumbPosition = thumb.boundPosition;
                     double? thumbX = thumbPosition.X.Value;
                     // Only the last vertex of a polygon or polyline follows the route. The other
                     // vertices take the scaled drag.
@@ -101,7 +101,7 @@ namespace App.Designer.Thumbs
 
                     if (isLastPoint)
                     {
-                        Point routePoint = ComputeRoutePoint(polyLine != null, (Canvas)canvas);
+                        Point routePoint = ComputeRoutePoint(polyLine != null, canvas);
                         double? lastX = points[points.Count - 1].X.Value;
                         double offsetX = routePoint.X - lastX.Value;
                         double? lastY = points[points.Count - 1].Y.Value;
@@ -115,7 +115,7 @@ namespace App.Designer.Thumbs
                 }
             }
 
-            ((GView)view).AdjustPanel();
+            view.AdjustPanel();
             e.Handled = true;
         }
 

@@ -17,8 +17,8 @@ namespace App.Designer.Thumbs
         /// </summary>
         private void CalculateThumb()
         {
-            CurrentLeft = ((GLocation)SavedLocation)._Left;
-            CurrentTop = ((GLocation)SavedLocation)._Top;
+            CurrentLeft = SavedLocation._Left;
+            CurrentTop = SavedLocation._Top;
 
             //check for flipping or Rotation
             bool bChangedTop = (OriginTop != ((AbstractGObjectWithPoints)GraphicObject).getTop());
@@ -26,8 +26,8 @@ namespace App.Designer.Thumbs
             bool bChangedHeight = (SavedHeightPoint != ((AbstractGObjectWithPoints)GraphicObject).getHeightPoint());
             bool bChangedWidth = (SavedWidthPoint != ((AbstractGObjectWithPoints)GraphicObject).getWidthPoint());
 
-            HeightDelta = ((AbstractGObjectWithPoints)GraphicObject).getHeight() - ((GSize)SavedSize)._Height;
-            WidthDelta = ((AbstractGObjectWithPoints)GraphicObject).getWidth() - ((GSize)SavedSize)._Width;
+            HeightDelta = ((AbstractGObjectWithPoints)GraphicObject).getHeight() - SavedSize._Height;
+            WidthDelta = ((AbstractGObjectWithPoints)GraphicObject).getWidth() - SavedSize._Width;
 
             // A moved top edge means a flip or rotation moved the origin, so the rotated shift is
             // used. A pure height change is only applied when the top stayed put, which keeps the
@@ -73,8 +73,8 @@ namespace App.Designer.Thumbs
         /// </summary>
         private void ComputeRotatedPosition(out double Xpos, out double Ypos)
         {
-            Xpos = ((GLocation)SavedLocation)._Left;
-            Ypos = ((GLocation)SavedLocation)._Top;
+            Xpos = SavedLocation._Left;
+            Ypos = SavedLocation._Top;
 
             bool bChangedTop = (OriginTop != ((AbstractGObjectWithPoints)GraphicObject).getTop());
             bool bChangedLeft = (OriginLeft != ((AbstractGObjectWithPoints)GraphicObject).getLeft());
@@ -224,7 +224,7 @@ namespace App.Designer.Thumbs
 
             try
             {
-                if (sender == (object)((AbstractGObjectWithPoints)GraphicObject).Points[PointIndex])
+                if (sender == ((AbstractGObjectWithPoints)GraphicObject).Points[PointIndex])
                     UpdatePointTransform(sender as GPosition);
             }
             catch

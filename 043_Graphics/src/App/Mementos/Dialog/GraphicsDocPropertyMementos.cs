@@ -28,7 +28,7 @@ namespace App.Mementos.Dialog
       // Read before the write below, so the returned memento holds the pre-restore value.
       bool restoreState = p.Dialog.Value;
 
-      ((Editors.AbstractPropertyContainer)p).InUndoRedo = true;
+      p.InUndoRedo = true;
 
       // The inverse memento is built before the assignment, while restoreState still holds the old
       // value.
@@ -36,7 +36,7 @@ namespace App.Mementos.Dialog
       // The write happens only while InUndoRedo is true.
       p.Dialog.Value = this.state;
 
-      ((Editors.AbstractPropertyContainer)p).InUndoRedo = false;
+      p.InUndoRedo = false;
       return m;
     }
   }
@@ -64,12 +64,12 @@ namespace App.Mementos.TaskBar
       // Captured before the write so the returned step can reverse it.
       bool restoreState = p.ShowInTaskBar.Value;
 
-      ((Editors.AbstractPropertyContainer)p).InUndoRedo = true;
+      p.InUndoRedo = true;
 
       IMemento<List<object>> m = new TaskBarMemento(parentIndex, restoreState);
       p.ShowInTaskBar.Value = this.state;
 
-      ((Editors.AbstractPropertyContainer)p).InUndoRedo = false;
+      p.InUndoRedo = false;
       return m;
     }
   }
@@ -97,12 +97,12 @@ namespace App.Mementos.SingleWindow
       // Captured before the write so the returned step can reverse it.
       bool restoreState = p.SingleWindow.Value;
 
-      ((Editors.AbstractPropertyContainer)p).InUndoRedo = true;
+      p.InUndoRedo = true;
 
       IMemento<List<object>> m = new SingleWindowMemento(parentIndex, restoreState);
       p.SingleWindow.Value = this.state;
 
-      ((Editors.AbstractPropertyContainer)p).InUndoRedo = false;
+      p.InUndoRedo = false;
       return m;
     }
   }
@@ -130,12 +130,12 @@ namespace App.Mementos.FullScreen
       // Captured before the write so the returned step can reverse it.
       bool restoreState = p.FullScreen.Value;
 
-      ((Editors.AbstractPropertyContainer)p).InUndoRedo = true;
+      p.InUndoRedo = true;
 
       IMemento<List<object>> m = new FullScreenMemento(parentIndex, restoreState);
       p.FullScreen.Value = this.state;
 
-      ((Editors.AbstractPropertyContainer)p).InUndoRedo = false;
+      p.InUndoRedo = false;
       return m;
     }
   }
@@ -163,12 +163,12 @@ namespace App.Mementos.HeaderButtons
       // Captured before the write so the returned step can reverse it.
       bool restoreState = p.ShowHeaderButtons.Value;
 
-      ((Editors.AbstractPropertyContainer)p).InUndoRedo = true;
+      p.InUndoRedo = true;
 
       IMemento<List<object>> m = new HeaderButtonsMemento(parentIndex, restoreState);
       p.ShowHeaderButtons.Value = this.state;
 
-      ((Editors.AbstractPropertyContainer)p).InUndoRedo = false;
+      p.InUndoRedo = false;
       return m;
     }
   }
@@ -196,12 +196,12 @@ namespace App.Mementos.Move
       // Captured before the write so the returned step can reverse it.
       bool restoreState = p.Move.Value;
 
-      ((Editors.AbstractPropertyContainer)p).InUndoRedo = true;
+      p.InUndoRedo = true;
 
       IMemento<List<object>> m = new MoveMemento(parentIndex, restoreState);
       p.Move.Value = this.state;
 
-      ((Editors.AbstractPropertyContainer)p).InUndoRedo = false;
+      p.InUndoRedo = false;
       return m;
     }
   }
@@ -236,7 +236,7 @@ namespace App.Mementos.WindowSettings
       GraphicsDocProperty.GraphicWindowStartupLocation sLocation = (GraphicsDocProperty.GraphicWindowStartupLocation)p.WindowLocationSetting.SelectedIndex;
       GraphicsDocProperty.GraphicWindowStyle style = (GraphicsDocProperty.GraphicWindowStyle)p.WindowStyle.SelectedIndex;
 
-      ((Editors.AbstractPropertyContainer)p).InUndoRedo = true;
+      p.InUndoRedo = true;
 
       IMemento<List<object>> m = new WindowSettingsMemento(parentIndex, rMode, sLocation, style);
       // Writes the enums back as indexes. A value outside the list's range would select nothing
@@ -245,7 +245,7 @@ namespace App.Mementos.WindowSettings
       p.WindowLocationSetting.SelectedIndex = (int)this.sLocation;
       p.WindowStyle.SelectedIndex = (int)this.style;
 
-      ((Editors.AbstractPropertyContainer)p).InUndoRedo = false;
+      p.InUndoRedo = false;
       return m;
     }
   }
@@ -278,7 +278,7 @@ namespace App.Mementos.Background
       // memento restores. A null Background throws here.
       GraphicsMemento s = new BackgroundMemento(parentIndex, background.Clone(), backgroundPicture);
 
-      var gView = WPFHelpers.WPFHelper.GetVisualParent<GView>((System.Windows.Media.Visual)p.ViewElement.Component);
+      var gView = WPFHelpers.WPFHelper.GetVisualParent<GView>(p.ViewElement.Component);
 
       p.InUndoRedo = true;
       // The URI is written before the brush, both inside the InUndoRedo window.

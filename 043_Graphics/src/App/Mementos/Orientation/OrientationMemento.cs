@@ -77,14 +77,14 @@ namespace App.Mementos.Orientation
             // The current selected index is saved before it is overwritten, so the returned step
             // can redo or undo this restore.
             if (string.IsNullOrEmpty((String)gChildName))
-                currentmemento = new OrientationMemento(index, (int)prop.SelectedIndex);
+                currentmemento = new OrientationMemento(index, prop.SelectedIndex);
             else
-                currentmemento = new OrientationMemento(index, (String)gChildName, (int)prop.SelectedIndex);
+                currentmemento = new OrientationMemento(index, (String)gChildName, prop.SelectedIndex);
 
             // SelectedIndex is written only while InUndoRedo is set, so the change is flagged as
             // coming from undo or redo.
             prop.InUndoRedo = true;
-            prop.SelectedIndex = (int)value;
+            prop.SelectedIndex = value;
             prop.InUndoRedo = false;
             return currentmemento;
         }

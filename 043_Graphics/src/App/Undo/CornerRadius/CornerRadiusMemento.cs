@@ -33,10 +33,10 @@ namespace App.Undo.CornerRadius
 
             if (go == null) return null;
 
-            var fi = ((object)go).GetType().GetProperty("CornerRadius", typeof(GCornerRadius));
+            var fi = go.GetType().GetProperty("CornerRadius", typeof(GCornerRadius));
             GCornerRadius corner;
             if (fi != null &&
-                (corner = fi.GetValue((object)go) as GCornerRadius) != null)
+                (corner = fi.GetValue(go) as GCornerRadius) != null)
             {
                 // The flag is set here while the value is restored, and lowered again afterwards,
                 // so the next change to this corner runs with it cleared.

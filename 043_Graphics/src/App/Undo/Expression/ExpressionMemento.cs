@@ -37,10 +37,10 @@ namespace App.Undo.Expression
 
             // Reflection finds any object with an Expression property of type GExpr; objects
             // without it give null, so no step is recorded.
-            var fi = ((object)go).GetType().GetProperty("Expression", typeof(GExpr));
+            var fi = go.GetType().GetProperty("Expression", typeof(GExpr));
             GExpr expr;
             if (fi != null &&
-                (expr = fi.GetValue((object)go) as GExpr) != null)
+                (expr = fi.GetValue(go) as GExpr) != null)
             {
                 // The flag is raised before the redo step reads the current text and lowered after
                 // the assignment, so the assignment is not recorded as a new step.

@@ -39,10 +39,10 @@ namespace App.Undo.FillBrush
             GPropBrush brush = ((GEllipse)graphicObject).Fill;
             IMemento<List<object>> memento;
             if (string.IsNullOrEmpty((string) _memberName))
-                memento = (IMemento<List<object>>) new FillBrushMemento(_objIndex, 
+                memento = new FillBrushMemento(_objIndex, 
                                                       brush.Clone() as GPropBrush);
             else
-                memento = (IMemento<List<object>>) new FillBrushMemento(_objIndex, (string) _memberName, 
+                memento = new FillBrushMemento(_objIndex, (string) _memberName, 
                                                                           brush.Clone() as GPropBrush);
             {
                 brush.InUndoRedo = true;

@@ -60,10 +60,10 @@ namespace App.Undo.Font
 
             // Only objects with a Format property of type GFont are handled; any other object
             // returns null and the undo chain stops there.
-            var fi = ((object)go).GetType().GetProperty("Format", typeof(GFont));
+            var fi = go.GetType().GetProperty("Format", typeof(GFont));
             GFont font;
             if (fi != null &&
-                (font = fi.GetValue((object)go) as GFont) != null)
+                (font = fi.GetValue(go) as GFont) != null)
             {
                 font.InUndoRedo = true;
 

@@ -44,9 +44,9 @@ internal sealed class LinePositionMemento : GraphicsMemento
             // The returned record keeps the member name only when one was given, so redo reaches
             // the same child of the group.
             if (string.IsNullOrEmpty((string)_memberName))
-                memento = (IMemento<List<object>>)new LinePositionMemento(_objIndex, linePosition.Clone() as GLinePosition);
+                memento = new LinePositionMemento(_objIndex, linePosition.Clone() as GLinePosition);
             else
-                memento = (IMemento<List<object>>)new LinePositionMemento(_objIndex, (string)_memberName, linePosition.Clone() as GLinePosition);
+                memento = new LinePositionMemento(_objIndex, (string)_memberName, linePosition.Clone() as GLinePosition);
             {
                 ((GLine)graphicObject).InUndoRedo = true;
                 ((GLine)graphicObject).LinePosition.InUndoRedo = true;

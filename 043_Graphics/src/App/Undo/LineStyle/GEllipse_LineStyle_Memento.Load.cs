@@ -41,9 +41,9 @@ namespace App.Undo.LineStyle
           int selectedIndex = ((GEllipse) graphicObject).LineStyle.SelectedIndex;
           IMemento<List<object>> memento;
           if (string.IsNullOrEmpty((string) this._memberName))
-            memento = (IMemento<List<object>>) new LineStyleMemento(this._objIndex, selectedIndex);
+            memento = new LineStyleMemento(this._objIndex, selectedIndex);
           else
-            memento = (IMemento<List<object>>) new LineStyleMemento(this._objIndex, (string) this._memberName, selectedIndex);
+            memento = new LineStyleMemento(this._objIndex, (string) this._memberName, selectedIndex);
           {
             ((GEllipse) graphicObject).LineStyle.InUndoRedo = true;
             ((GEllipse) graphicObject).LineStyle.SelectedIndex = this._value;

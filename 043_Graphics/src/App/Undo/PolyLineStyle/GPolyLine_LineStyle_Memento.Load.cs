@@ -42,9 +42,9 @@ namespace App.Undo.PolyLineStyle
           int selectedIndex = ((GPolyLine) graphicObject).LineStyle.SelectedIndex;
           IMemento<List<object>> memento;
           if (string.IsNullOrEmpty((string) this._memberName))
-            memento = (IMemento<List<object>>) new PolyLineStyleMemento(this._objIndex, selectedIndex);
+            memento = new PolyLineStyleMemento(this._objIndex, selectedIndex);
           else
-            memento = (IMemento<List<object>>) new PolyLineStyleMemento(this._objIndex, (string) this._memberName, selectedIndex);
+            memento = new PolyLineStyleMemento(this._objIndex, (string) this._memberName, selectedIndex);
           {
             ((GPolyLine) graphicObject).LineStyle.InUndoRedo = true;
             ((GPolyLine) graphicObject).LineStyle.SelectedIndex = this._value;

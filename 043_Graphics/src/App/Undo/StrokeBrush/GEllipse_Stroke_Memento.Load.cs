@@ -39,9 +39,9 @@ namespace App.Undo.StrokeBrush
             GPropBrush stroke = ((GEllipse) graphicObject).Stroke;
             IMemento<List<object>> memento;
             if (string.IsNullOrEmpty((string) this._memberName))
-                memento = (IMemento<List<object>>) new StrokeBrushMemento(this._objIndex, stroke.Clone() as GPropBrush);
+                memento = new StrokeBrushMemento(this._objIndex, stroke.Clone() as GPropBrush);
             else
-                memento = (IMemento<List<object>>) new StrokeBrushMemento(this._objIndex, (string) this._memberName, stroke.Clone() as GPropBrush);
+                memento = new StrokeBrushMemento(this._objIndex, (string) this._memberName, stroke.Clone() as GPropBrush);
             {
                 stroke.InUndoRedo = true;
                 // The stored value is applied to the existing brush object rather than replacing

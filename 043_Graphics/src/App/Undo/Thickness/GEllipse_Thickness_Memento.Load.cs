@@ -41,9 +41,9 @@ internal sealed class ThicknessMemento :
           double thickness = ((GEllipse) graphicObject).Thickness.Thickness;
           IMemento<List<object>> memento;
           if (string.IsNullOrEmpty((string) this._memberName))
-            memento = (IMemento<List<object>>) new ThicknessMemento(this._objIndex, thickness);
+            memento = new ThicknessMemento(this._objIndex, thickness);
           else
-            memento = (IMemento<List<object>>) new ThicknessMemento(this._objIndex, (string) this._memberName, thickness);
+            memento = new ThicknessMemento(this._objIndex, (string) this._memberName, thickness);
           {
             ((GEllipse) graphicObject).Thickness.InUndoRedo = true;
             ((GEllipse) graphicObject).Thickness.Thickness = this._value;

@@ -76,7 +76,7 @@ namespace App.Undo.ZOrder
 			}
 
 			//Cambio el padre de la grafica
-			_document.ChangeItemParent((IGraphicObject)item, this.indexTarget - originalIndex);
+			_document.ChangeItemParent(item, this.indexTarget - originalIndex);
 			((AbstractGObject)item).RefreshZIndex();
 
 			// A single selected object is refreshed too, so its adorner stays in step with the new

@@ -94,7 +94,7 @@ namespace Graphics.Objects.Adorners
             if (this.adorner is null)
                 return;
 
-            ((UIElement)this.adorner).Visibility = Visibility.Hidden;
+            this.adorner.Visibility = Visibility.Hidden;
         }
 
         /// <summary>

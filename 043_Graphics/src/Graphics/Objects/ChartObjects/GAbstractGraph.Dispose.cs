@@ -34,12 +34,12 @@ namespace Graphics.Objects.ChartObjects
         {
           if (this.chartConfig != null)
           {
-            ((AbstractPropertyContainer) this.chartConfig).UnregisterOnPropertyChanged(new PropertyChangedEventHandler(this.ProcessPropertyChanged));
-            ((AbstractPropertyContainer) this.chartConfig).UnregisterOnPropertyChanging(new PropertyChangingEventHandler(this.ProcessPropertyChanging));
+            this.chartConfig.UnregisterOnPropertyChanged(new PropertyChangedEventHandler(this.ProcessPropertyChanged));
+            this.chartConfig.UnregisterOnPropertyChanging(new PropertyChangingEventHandler(this.ProcessPropertyChanging));
             // Screen-tag callbacks are detached separately from the property-change handlers.
             this.chartConfig.UnregisterGetScreenTag(new GPropChartConfig.ScreenTags(this.GetScreenTags));
             this.chartConfig.UnregisterScreenTagChangedEvent(new GPropChartConfig.ScreenTagChanged(this.Config_ScreenTagChangedEvent));
-            ((AbstractPropertyContainer) this.chartConfig).Dispose();
+            this.chartConfig.Dispose();
             this.chartConfig = null;
           }
           if (this.titleExpression != null)
@@ -135,7 +135,7 @@ namespace Graphics.Objects.ChartObjects
       if (this.disposed)
         return;
       // Each legend item must be a LegendItem; any other entry would fail the cast.
-      IEnumerator<object> enumerator = ((System.Collections.ObjectModel.Collection<object>)this._chart.LegendItems).GetEnumerator();
+      IEnumerator<object> enumerator = this._chart.LegendItems.GetEnumerator();
       try
       {
         while (enumerator.MoveNext())

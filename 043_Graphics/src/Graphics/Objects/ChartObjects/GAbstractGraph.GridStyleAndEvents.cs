@@ -79,7 +79,7 @@ namespace Graphics.Objects.ChartObjects
             if (Kernel.Logic.LogicalCompiler.ValidatingApplication)
                 return true;
 
-            ((Editors.AbstractPropertyContainer)Config).RegisterOnPropertyChanged(ProcessPropertyChanged);
+            Config.RegisterOnPropertyChanged(ProcessPropertyChanged);
 
             Title.RegisterOnPropertyChanged(ProcessPropertyChanged);
             TitleFormat.RegisterOnPropertyChanged(ProcessPropertyChanged);
@@ -105,7 +105,7 @@ namespace Graphics.Objects.ChartObjects
             if (ConfigSuite.RuntimeConfiguration.Program.IsRuntime)
                 return true;
 
-            ((Editors.AbstractPropertyContainer)Config).RegisterOnPropertyChanging(ProcessPropertyChanging);
+            Config.RegisterOnPropertyChanging(ProcessPropertyChanging);
 
             Title.RegisterOnPropertyChanging(ProcessPropertyChanging);
             TitleFormat.RegisterOnPropertyChanging(ProcessPropertyChanging);

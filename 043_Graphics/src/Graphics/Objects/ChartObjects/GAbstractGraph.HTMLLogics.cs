@@ -49,7 +49,7 @@ namespace Graphics.Objects.ChartObjects
                 // wrapped so poor data quality is marked.
                 if (s_title != "")
                 {
-                    l_title = ParentDocument.GetJsCodeByFunctionName(GenerateCsToJsFunctionName(((ILogicalUnit)Title.LogicalExpr).FunctionName), false, null);
+                    l_title = ParentDocument.GetJsCodeByFunctionName(GenerateCsToJsFunctionName(Title.LogicalExpr.FunctionName), false, null);
                     // Takes the text after the first '=' and drops the trailing semicolon, e.g.
                     // "var v = a + b;" gives "a + b".
                     l_title = l_title.Substring(l_title.IndexOf('=') + 1).Trim().TrimEnd(';');

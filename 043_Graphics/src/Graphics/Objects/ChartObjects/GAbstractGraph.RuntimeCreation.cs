@@ -28,7 +28,7 @@ namespace Graphics.Objects.ChartObjects
                 // A title bound to a tag expression is left as is, because its live value replaces
                 // the text at runtime; only a static title, or one with no logical expression,
                 // goes back to its initial text.
-                if (titleExpression.LogicalExpr == null || !((ILogicalUnit)titleExpression.LogicalExpr).HasTagExpression)
+                if (titleExpression.LogicalExpr == null || !titleExpression.LogicalExpr.HasTagExpression)
                 {
                     titleExpression.Expression = titleExpression.InitialValue;
                     UpdateTitle();
@@ -116,13 +116,13 @@ namespace Graphics.Objects.ChartObjects
             // Pending configuration messages are written once and then cleared, so a later
             // Subscribe does not log them again. Each entry must be an object array holding a
             // severity at index 0 and a message string at index 1.
-            if (Config.ToLog != null && ((List<object>)Config.ToLog).Count > 0)
+            if (Config.ToLog != null && Config.ToLog.Count > 0)
             {
-                foreach (object[] array in (List<object>)Config.ToLog)
+                foreach (object[] array in Config.ToLog)
                 {
                     RuntimeLogger.Log((ConfigSuite.ProjectSettings.LogLevel.MessageSeverity)array[0], RuntimeSource.System, (string)array[1]);
                 }
-                ((List<object>)Config.ToLog).Clear();
+                Config.ToLog.Clear();
             }
 
             if (Config.AxisBrush != null && Config.AxisBrush.IsDynamic)

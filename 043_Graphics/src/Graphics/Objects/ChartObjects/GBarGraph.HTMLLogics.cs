@@ -151,7 +151,7 @@ public partial class GBarGraph : GAbstractGraph
 						{
 							// Tags that cannot be resolved, or that have no parent, are skipped,
 							// and they add no point to the series.
-							if (TagManager.GetITag(tag) is ITag tagObject && ((ITypeString)tagObject).GetParent() is { })
+							if (TagManager.GetITag(tag) is ITag tagObject && tagObject.GetParent() is { })
 							{
 								ParentDocument.Parse(tag, out string subscribe, true, false);
 								subscribes += subscribe;

@@ -63,7 +63,7 @@ namespace Graphics.Objects.ChartObjects
 
             Chart chart;
             // The component is either the chart itself or a content control that hosts the chart.
-            if (!((object)_component is System.Windows.Controls.DataVisualization.Charting.Chart))
+            if (!(_component is System.Windows.Controls.DataVisualization.Charting.Chart))
             {
                 chart = (Chart)((System.Windows.Controls.ContentControl)_component).Content;
             }
@@ -230,7 +230,7 @@ namespace Graphics.Objects.ChartObjects
                 return;
             }
 
-            ObservableCollection<KeyValuePair<string, double>> observableCollection2 = ((DataPointSeries)(DataPointSingleSeriesWithAxes)chart2.Series[serieNumber2]).ItemsSource as ObservableCollection<KeyValuePair<string, double>>;
+            ObservableCollection<KeyValuePair<string, double>> observableCollection2 = ((DataPointSingleSeriesWithAxes)chart2.Series[serieNumber2]).ItemsSource as ObservableCollection<KeyValuePair<string, double>>;
             List<KeyValuePair<object, object>> rawPoints2 = ((DataPointSeries)chart2.Series[serieNumber2]).ItemsSource as List<KeyValuePair<object, object>>;
 
             if (obj.ToString() == "Vector_Index_Category")

@@ -39,7 +39,7 @@ namespace Graphics.Objects.ChartObjects
                     if (item.ItemsSource is ObservableCollection<KeyValuePair<DateTime, double>>)
                     {
                         var datasource = (ObservableCollection<KeyValuePair<
-                             DateTime, double>>)((DataPointSeries)item).ItemsSource;
+                             DateTime, double>>)(item).ItemsSource;
 
                         foreach (var data in datasource)
                         {
@@ -56,7 +56,7 @@ namespace Graphics.Objects.ChartObjects
                 if (item.ItemsSource is ObservableCollection<KeyValuePair<string, double>>)
                 {
                     var datasource = (ObservableCollection<KeyValuePair<
-                         string, double>>)((DataPointSeries)item).ItemsSource;
+                         string, double>>)(item).ItemsSource;
 
                     foreach (var data in datasource)
                     {
@@ -71,7 +71,7 @@ namespace Graphics.Objects.ChartObjects
                 // fail to parse are ignored and do not move the bounds.
                 if (item.ItemsSource is List<KeyValuePair<object, object>>)
                 {
-                    var datasource = (List<KeyValuePair<object, object>>)((DataPointSeries)item).ItemsSource;
+                    var datasource = (List<KeyValuePair<object, object>>)(item).ItemsSource;
 
                     foreach (var data in datasource)
                     {

@@ -357,10 +357,10 @@ namespace Graphics.Objects.ChartObjects
                 return;
 
             // LegendItems must be an ObservableCollection<object>, or this cast throws.
-            if (((ObservableCollection<object>)xChart.Series[indexSerie].LegendItems).Count <= indexItem)
+            if ((xChart.Series[indexSerie].LegendItems).Count <= indexItem)
                 return;
 
-            LegendItem legendItem = ((ObservableCollection<object>)xChart.Series[indexSerie].LegendItems)[indexItem] as LegendItem;
+            LegendItem legendItem = (xChart.Series[indexSerie].LegendItems)[indexItem] as LegendItem;
 
             if (tag.Type.Equals(EnumTagType.Float))
             {
@@ -570,7 +570,7 @@ namespace Graphics.Objects.ChartObjects
 
                             // A tag is scripted only when it exists and has a parent. Otherwise
                             // the value is the literal 0.
-                            if (tag != null && ((ITypeString)tag).GetParent() != null)
+                            if (tag != null && tag.GetParent() != null)
                             {
                                 ParentDocument.Parse(tagName, out parsed, true, false);
                                 sub += parsed;

@@ -118,7 +118,7 @@ namespace Graphics.Objects.ChartObjects
                             // Only the first tag the enumerator finds is used. A vector gives one
                             // tick per element, an ordinary tag gives one tick, and anything else
                             // gives none.
-                            VectorGeneralTagEnumerator enumerator = new VectorGeneralTagEnumerator(category.Header, (Dictionary<string, string>)null);
+                            VectorGeneralTagEnumerator enumerator = new VectorGeneralTagEnumerator(category.Header, null);
                             if (enumerator.MoveNext())
                             {
                                 object found = enumerator.FindTag(enumerator.Current);
@@ -226,7 +226,7 @@ namespace Graphics.Objects.ChartObjects
                             if (memberName.StartsWith('@'))
                             {
                                 ITag tag = TagManager.GetITag(memberName);
-                                if (tag != null && ((ITypeString)tag).GetParent() != null)
+                                if (tag != null && tag.GetParent() != null)
                                 {
                                     ParentDocument.Parse(memberName, out tagsList, true, false);
                                     subscribeTag += tagsList;

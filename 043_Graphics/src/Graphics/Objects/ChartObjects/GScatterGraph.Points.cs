@@ -339,12 +339,12 @@ namespace Graphics.Objects.ChartObjects
                             exponentialConverter = new WPFHelpers.Converters.ExponentialToDoubleConverter();
                         }
                         // Bij een waarde met een float hebben we af te ronden op een bepaald aantal decimalen.
-                        tagValue = (String)exponentialConverter.Convert(tag.ValueReal, typeof(double), NumberOfDecimals.Value, System.Threading.Thread.CurrentThread.CurrentCulture).ToString();
-                        ((LegendItem)chart.Series[serieIndex].LegendItems[dataPointIndex]).Content = (object)tagValue.ToString();
+                        tagValue = exponentialConverter.Convert(tag.ValueReal, typeof(double), NumberOfDecimals.Value, System.Threading.Thread.CurrentThread.CurrentCulture).ToString();
+                        ((LegendItem)chart.Series[serieIndex].LegendItems[dataPointIndex]).Content = tagValue.ToString();
                     }
                     else
                     {
-                        ((LegendItem)chart.Series[serieIndex].LegendItems[dataPointIndex]).Content = (object)tag.ValueScript.ToString();
+                        ((LegendItem)chart.Series[serieIndex].LegendItems[dataPointIndex]).Content = tag.ValueScript.ToString();
                     }
                 }
             }
@@ -429,7 +429,7 @@ namespace Graphics.Objects.ChartObjects
                             bool isFloat = HasFloatTag(Config.Series[x].Values);
                             // This reads _chart.Series[x] when _chart holds this series, and the
                             // chartSeries entry otherwise.
-                            DataPointSeries styleSeries = (_chart != null && _chart.Series != null && _chart.Series.Count > x) ? (DataPointSeries)_chart.Series[x] : (DataPointSeries)chartSeries[x];
+                            DataPointSeries styleSeries = (_chart != null && _chart.Series != null && _chart.Series.Count > x) ? (DataPointSeries)_chart.Series[x] : chartSeries[x];
                             Style style = Editors.PropertyObjects.PropChartConfig.GetDataPointStyleWithMarker(styleSeries, Config.Series[x].Color, isFloat, NumberOfDecimals.Value);
 
                             // The same style object is assigned to both the chartSeries entry and

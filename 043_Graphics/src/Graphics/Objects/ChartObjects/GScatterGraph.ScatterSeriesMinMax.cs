@@ -43,7 +43,7 @@ namespace Graphics.Objects.ChartObjects
             {
                 if (noCriteria)
                 {
-                    IEnumerator<KeyValuePair<double, double>> enumeratorY = (((DataPointSeries)s).ItemsSource as ObservableCollection<KeyValuePair<double, double>>).GetEnumerator();
+                    IEnumerator<KeyValuePair<double, double>> enumeratorY = (s.ItemsSource as ObservableCollection<KeyValuePair<double, double>>).GetEnumerator();
                     try
                     {
                         while (enumeratorY.MoveNext())
@@ -69,7 +69,7 @@ namespace Graphics.Objects.ChartObjects
                 }
                 else
                 {
-                    IEnumerator<KeyValuePair<string, double>> enumeratorNY = (((DataPointSeries)s).ItemsSource as ObservableCollection<KeyValuePair<string, double>>).GetEnumerator();
+                    IEnumerator<KeyValuePair<string, double>> enumeratorNY = (s.ItemsSource as ObservableCollection<KeyValuePair<string, double>>).GetEnumerator();
                     try
                     {
                         while (enumeratorNY.MoveNext())

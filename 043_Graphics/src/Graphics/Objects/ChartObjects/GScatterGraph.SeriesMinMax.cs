@@ -56,7 +56,7 @@ namespace Graphics.Objects.ChartObjects
                         ObservableCollection<KeyValuePair<object, object>> pairs;
                         double strValue;
 
-                        pairs = ((DataPointSeries)ptSeries).ItemsSource as ObservableCollection<KeyValuePair<object, object>>;
+                        pairs = ptSeries.ItemsSource as ObservableCollection<KeyValuePair<object, object>>;
                         foreach (KeyValuePair<Object, Object> pair in pairs)
                         {
                             // The value and the key are parsed separately, so a pair whose key is
@@ -101,7 +101,7 @@ namespace Graphics.Objects.ChartObjects
                         ObservableCollection<KeyValuePair<string, double>> pairs;
                         double strValue;
 
-                        pairs = ((DataPointSeries)ptSeries).ItemsSource as ObservableCollection<KeyValuePair<string, double>>;
+                        pairs = ptSeries.ItemsSource as ObservableCollection<KeyValuePair<string, double>>;
                         foreach (KeyValuePair<string, double> pair in pairs)
                         {
                             double pairValue = pair.Value;
@@ -139,7 +139,7 @@ namespace Graphics.Objects.ChartObjects
                     {
                         ObservableCollection<KeyValuePair<double, double>> pairs;
 
-                        pairs = ((DataPointSeries)ptSeries).ItemsSource as ObservableCollection<KeyValuePair<double, double>>;
+                        pairs = ptSeries.ItemsSource as ObservableCollection<KeyValuePair<double, double>>;
                         foreach (KeyValuePair<double, double> pair in pairs)
                         {
                             double pairValue = pair.Value;

@@ -100,7 +100,7 @@ namespace Graphics.Objects.ChartObjects
         /// </summary>
         private void RefreshChart()
         {
-            if (_chart == null || !((FrameworkElement)_chart).IsLoaded)
+            if (_chart == null || !_chart.IsLoaded)
             {
                 return;
             }

@@ -91,7 +91,7 @@ namespace Graphics.Objects.ChartObjects {
 
             isReloading = true;
 
-            chartSeries = Config.GetSeries((int)Config.SubType.SelectedIndex, NumberOfDecimals.Value);
+            chartSeries = Config.GetSeries(Config.SubType.SelectedIndex, NumberOfDecimals.Value);
 
             // Captured on the calling thread so the background loop can marshal style changes back
             // to the UI thread; cleared again when the reload is finalized.
@@ -150,7 +150,7 @@ namespace Graphics.Objects.ChartObjects {
 
         public override void UpdateSeries()
         {
-            chartSeries = Config.GetSeries((int)Config.SubType.SelectedIndex, NumberOfDecimals.Value);
+            chartSeries = Config.GetSeries(Config.SubType.SelectedIndex, NumberOfDecimals.Value);
         }
 
         #region Private Methods
@@ -176,7 +176,7 @@ namespace Graphics.Objects.ChartObjects {
             isReloading = false;
 
             if (chartSeries == null)
-                chartSeries = Config.GetSeries((int)Config.SubType.SelectedIndex, NumberOfDecimals.Value);
+                chartSeries = Config.GetSeries(Config.SubType.SelectedIndex, NumberOfDecimals.Value);
 
             // When the counts match, the existing chart series are reused and only their sources
             // are swapped; otherwise the fetched series are configured as new ones and finish

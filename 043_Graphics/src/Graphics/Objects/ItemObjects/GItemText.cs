@@ -1108,7 +1108,7 @@ namespace Graphics.Objects.ItemObjects
 
                 if (Text.LogicalExpr != null)
                 {
-                    string code = ((ILogicalUnit)Text.LogicalExpr).ParsedCode;
+                    string code = Text.LogicalExpr.ParsedCode;
                     string errorMsg = "";
 
                     // The compiled code read above is overwritten; the script is always rebuilt
@@ -1133,7 +1133,7 @@ namespace Graphics.Objects.ItemObjects
                     if (functionName != null)
                     {
                         functionName = functionName.Substring(functionName.IndexOf(' ')).Trim();
-                        functions.Add(new CsToJsObject(GenerateCsToJsFunctionName(functionName), code, Text.LogicalExpr.AssignValueToFirstTag, ((ILogicalUnit)Text.LogicalExpr).RetType));
+                        functions.Add(new CsToJsObject(GenerateCsToJsFunctionName(functionName), code, Text.LogicalExpr.AssignValueToFirstTag, Text.LogicalExpr.RetType));
                     }
                 }
 

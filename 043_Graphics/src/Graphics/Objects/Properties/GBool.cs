@@ -325,9 +325,9 @@ namespace Graphics.Objects.Properties
                     sbError.Append(error.Error);
                 }
 
-                ((IDisposable)logExpr).Dispose();
+                logExpr.Dispose();
                 logExpr = null;
-                ((IDisposable)compiler).Dispose();
+                compiler.Dispose();
                 compiler = null;
                 fact.Dispose();
                 fact = null;

@@ -52,7 +52,7 @@ namespace Graphics.Objects.Properties
             if (field == value)
                 return;
             field = value;
-            if (tag != null && (tag.LogicalExpr == null || !((ILogicalUnit)tag.LogicalExpr).HasTagExpression))
+            if (tag != null && (tag.LogicalExpr == null || !tag.LogicalExpr.HasTagExpression))
                 tag.Expression = value.ToString("F0");
             SetChanged(name);
         }

@@ -554,7 +554,7 @@ namespace Graphics.Objects.Properties
             }
             else
             {
-                style = ((FontStyleConverter)new FontStyleConverter()).ConvertToString(ctr.FontStyle);
+                style = (new FontStyleConverter()).ConvertToString(ctr.FontStyle);
             }
             if (weight > 0)
             {
@@ -617,7 +617,7 @@ namespace Graphics.Objects.Properties
             }
 
             //freeze signifies that we cannot modify the TextDecorations so this TextDecorations is more efficient
-            ((System.Windows.Freezable)ctr.TextDecorations).Freeze();
+            ctr.TextDecorations.Freeze();
             ///end set decorations
 
             if (family != null)
@@ -646,7 +646,7 @@ namespace Graphics.Objects.Properties
             }
             else
             {
-                style = ((FontStyleConverter)new FontStyleConverter()).ConvertToString(ctr.FontStyle);
+                style = (new FontStyleConverter()).ConvertToString(ctr.FontStyle);
             }
 
             if (weight > 0)

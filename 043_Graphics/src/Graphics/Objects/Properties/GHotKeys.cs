@@ -281,7 +281,7 @@ namespace Graphics.Objects.Properties
 			// DisplayHKKey indexer.
 			if(!vr.IsValid)
 			{
-				_error = ((System.Object)vr.ErrorContent).ToString();
+				_error = vr.ErrorContent.ToString();
 				Logger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, new MessageData(_error, "HotKey_" + _displayedFile));
 				return;
 			}
@@ -526,7 +526,7 @@ namespace Graphics.Objects.Properties
 					}
 					else
 					{
-						errors.Add(new MessageData(string.Format(StringTable.GeneralValidation_Error, ((System.Object)vr.ErrorContent).ToString(), objectName, propertyName), fileName));
+						errors.Add(new MessageData(string.Format(StringTable.GeneralValidation_Error, vr.ErrorContent.ToString(), objectName, propertyName), fileName));
 						_hasError = true;
 					}
 					

@@ -106,7 +106,7 @@ namespace Graphics.Objects.Properties
 				// instances are removed too.
 				if (del.Method == handler.Method)
 				{
-					getScreenTag -= (ScreenTags)del;
+					getScreenTag -= del;
 				}
 			}
 		}

@@ -80,7 +80,7 @@ namespace Graphics.Objects.Properties
 					// The previous animator is disposed before a new one is created.
 					if (_brushAnimator != null)
 					{
-						((Animator) _brushAnimator).Dispose();
+						_brushAnimator.Dispose();
 						_brushAnimator = null;
 					}
 					var anim = await BrushAnimator.CreateAsync(new Uri(path, UriKind.Absolute), RepeatBehavior.Forever);
@@ -91,7 +91,7 @@ namespace Graphics.Objects.Properties
 						((Panel) element).Background = _brushAnimator.Brush;
 					else if (element is Shape)
 						((Shape) element).Fill = _brushAnimator.Brush;
-					((Animator) _brushAnimator).Play();
+					_brushAnimator.Play();
 				}
 			}
 			catch (Exception)

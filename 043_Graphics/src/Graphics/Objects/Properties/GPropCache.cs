@@ -50,7 +50,7 @@ namespace Graphics.Objects.Properties
 			{
 				// Compared by reference: assigning the same instance raises no change
 				// notification.
-				if ((object)isEnable == value)
+				if (isEnable == value)
 				{
 					return;
 				}
@@ -71,7 +71,7 @@ namespace Graphics.Objects.Properties
 			}
 			set
 			{
-				if ((object)options == value)
+				if (options == value)
 				{
 					return;
 				}
@@ -92,7 +92,7 @@ namespace Graphics.Objects.Properties
 			}
 			set
 			{
-				if ((object)instances == value)
+				if (instances == value)
 				{
 					return;
 				}
@@ -113,7 +113,7 @@ namespace Graphics.Objects.Properties
 			}
 			set
 			{
-				if ((object)preCachedList == value)
+				if (preCachedList == value)
 				{
 					return;
 				}

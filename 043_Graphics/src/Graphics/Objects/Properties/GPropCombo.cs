@@ -283,7 +283,7 @@ namespace Graphics.Objects.Properties
         {
             GPropCombo comp = obj as GPropCombo;
 
-            if ((object)comp == null)
+            if (comp == null)
                 return 1;
 
             if (comp.SelectedIndex == SelectedIndex)
@@ -300,7 +300,7 @@ namespace Graphics.Objects.Properties
         {
             GPropCombo objectToDuplicate = newValue as GPropCombo;
 
-            if ((object)objectToDuplicate == null)
+            if (objectToDuplicate == null)
                 return;
 
             switch (propertyName)

@@ -224,7 +224,7 @@ public class GPropEditDouble : AbstractPropertyContainer, ICloneable, IComparabl
     {
         if (obj == null) return 1;
         GPropEditDouble p = obj as GPropEditDouble;
-        if ((object)p != null)
+        if (p != null)
         { if (p.Value != Value) return 1; }
         else return 1;
         return 0;

@@ -498,7 +498,7 @@ namespace Graphics.Objects.Properties
 						if( _LeftTag.Container != null && _LeftTag.Container.IsSubscribed )
 						{
 							GViewElement element = _LeftTag.Container as GViewElement;
-							if( element != null && (object)element.Component is ButtonBase )
+							if( element != null && element.Component is ButtonBase )
 							{
 								ButtonBase button = (object)element.Component as ButtonBase;
 								Thickness border = button.BorderThickness;
@@ -574,7 +574,7 @@ namespace Graphics.Objects.Properties
 						if( _RightTag.Container != null && _RightTag.Container.IsSubscribed )
 						{
 							GViewElement element = _RightTag.Container as GViewElement;
-							if( element != null && (object)element.Component is ButtonBase )
+							if( element != null && element.Component is ButtonBase )
 							{
 								ButtonBase button = (object)element.Component as ButtonBase;
 								Thickness border = button.BorderThickness;
@@ -633,7 +633,7 @@ namespace Graphics.Objects.Properties
 						if( _TopTag.Container != null && _TopTag.Container.IsSubscribed )
 						{
 							GViewElement element = _TopTag.Container as GViewElement;
-							if( element != null && (object)element.Component is ButtonBase )
+							if( element != null && element.Component is ButtonBase )
 							{
 								ButtonBase button = (object)element.Component as ButtonBase;
 								Thickness border = button.BorderThickness;
@@ -694,7 +694,7 @@ namespace Graphics.Objects.Properties
 						if( _BottomTag.Container != null && _BottomTag.Container.IsSubscribed )
 						{
 							GViewElement element = _BottomTag.Container as GViewElement;
-							if( element != null && (object)element.Component is ButtonBase )
+							if( element != null && element.Component is ButtonBase )
 							{
 								ButtonBase button = (object)element.Component as ButtonBase;
 								Thickness border = button.BorderThickness;
@@ -879,7 +879,7 @@ namespace Graphics.Objects.Properties
 			GSliderThickness thickness;
 
 			thickness = obj as GSliderThickness;
-			if( (object)thickness == null )
+			if( thickness == null )
 				return 1;
 			
 			if( thickness._Left == _Left )
@@ -899,7 +899,7 @@ namespace Graphics.Objects.Properties
 			GSliderThickness thickness;
 
 			thickness = newValue as GSliderThickness;
-			if( (object)thickness == null )
+			if( thickness == null )
 				return;
 
 			if( propertyName == STR_LEFT_NAME )
@@ -981,13 +981,13 @@ namespace Graphics.Objects.Properties
 		{
 			// The size objects are not data members, and the serializer runs no constructor, so
 			// they are always null here and are rebuilt.
-			if( (object)_leftSize == null )
+			if( _leftSize == null )
 				_leftSize = new GValidatedPropSizeDouble();
-			if( (object)_rightSize == null )
+			if( _rightSize == null )
 				_rightSize = new GValidatedPropSizeDouble();
-			if( (object)_topSize == null )
+			if( _topSize == null )
 				_topSize = new GValidatedPropSizeDouble();
-			if( (object)_bottomSize == null )
+			if( _bottomSize == null )
 				_bottomSize = new GValidatedPropSizeDouble();
 
 			if( _LeftTag == null )
@@ -1159,7 +1159,7 @@ namespace Graphics.Objects.Properties
             {
                 if ( disposing )
                 {
-                    if ( (object)_leftSize != null )
+                    if ( _leftSize != null )
                     {
                         _leftSize.UnregisterOnPropertyChanged( new PropertyChangedEventHandler( Update ) );
                         _leftSize.UnregisterOnPropertyChanging( new PropertyChangingEventHandler( PropertyChanging ) );
@@ -1183,7 +1183,7 @@ namespace Graphics.Objects.Properties
                         _LeftTag = null;
                     }
 
-                    if ( (object)_rightSize != null )
+                    if ( _rightSize != null )
                     {
                         _rightSize.UnregisterOnPropertyChanged( new PropertyChangedEventHandler( Update ) );
                         _rightSize.UnregisterOnPropertyChanging( new PropertyChangingEventHandler( PropertyChanging ) );
@@ -1205,7 +1205,7 @@ namespace Graphics.Objects.Properties
                         _RightTag = null;
                     }
 
-                    if ( (object)_topSize != null )
+                    if ( _topSize != null )
                     {
                         _topSize.UnregisterOnPropertyChanged( new PropertyChangedEventHandler( Update ) );
                         _topSize.UnregisterOnPropertyChanging( new PropertyChangingEventHandler( PropertyChanging ) );
@@ -1227,7 +1227,7 @@ namespace Graphics.Objects.Properties
                         _TopTag = null;
                     }
 
-                    if ( (object)_bottomSize != null )
+                    if ( _bottomSize != null )
                     {
                         _bottomSize.UnregisterOnPropertyChanged( new PropertyChangedEventHandler( Update ) );
                         _bottomSize.UnregisterOnPropertyChanging( new PropertyChangingEventHandler( PropertyChanging ) );

@@ -130,13 +130,13 @@ namespace Graphics.Objects.Properties
             // implies tag and dynamic implies vector. A TagManager never counts as a tag.
             if (m_Expr.Expression.StartsWith('@'.ToString()))
             {
-                GeneralTagEnumerator etEnumerator = new GeneralTagEnumerator(m_Expr.Expression, (Dictionary<string, string>)null);
+                GeneralTagEnumerator etEnumerator = new GeneralTagEnumerator(m_Expr.Expression, null);
                 if (etEnumerator.MoveNext())
                 {
                     var res = etEnumerator.Current.ErrorCode;
                     if (res.Key == EnumTagStringErrors.NoError)
                     {
-                        ITypeString tag = (ITypeString)etEnumerator.FindTag(etEnumerator.Current);
+                        ITypeString tag = etEnumerator.FindTag(etEnumerator.Current);
                         m_bAddressTag = tag != null && !(tag is TagManager);
                         m_bAddressVector = m_bAddressTag && tag is AbstractVector;
                         m_bIsDynamicVector = m_bAddressVector && tag is DynamicVector;
@@ -239,13 +239,13 @@ namespace Graphics.Objects.Properties
             }
             else if (m_Expr.Expression.StartsWith('@'.ToString()))
             {
-                GeneralTagEnumerator etEnumerator = new GeneralTagEnumerator(m_Expr.Expression, (Dictionary<string, string>)null);
+                GeneralTagEnumerator etEnumerator = new GeneralTagEnumerator(m_Expr.Expression, null);
                 if (etEnumerator.MoveNext())
                 {
                     var res = etEnumerator.Current.ErrorCode;
                     if (res.Key == EnumTagStringErrors.NoError)
                     {
-                        ITypeString tag = (ITypeString)etEnumerator.FindTag(etEnumerator.Current);
+                        ITypeString tag = etEnumerator.FindTag(etEnumerator.Current);
                         m_bAddressTag = tag != null && !(tag is TagManager);
                         m_bAddressVector = (m_bAddressTag && tag is AbstractVector) ? true : false;
                         m_bIsDynamicVector = (m_bAddressVector && tag is DynamicVector);
@@ -586,13 +586,13 @@ namespace Graphics.Objects.Properties
         {
             if (m_Expr.Expression.StartsWith('@'.ToString()))
             {
-                GeneralTagEnumerator etEnumerator = new GeneralTagEnumerator(m_Expr.Expression, (Dictionary<string, string>)null);
+                GeneralTagEnumerator etEnumerator = new GeneralTagEnumerator(m_Expr.Expression, null);
                 if (etEnumerator.MoveNext())
                 {
                     var res = etEnumerator.Current.ErrorCode;
                     if (res.Key == EnumTagStringErrors.NoError)
                     {
-                        ITypeString tag = (ITypeString)etEnumerator.FindTag(etEnumerator.Current);
+                        ITypeString tag = etEnumerator.FindTag(etEnumerator.Current);
                         m_bAddressTag = tag != null && !(tag is TagManager);
                         m_bAddressVector = m_bAddressTag && tag is AbstractVector;
                         m_bIsDynamicVector = m_bAddressVector && tag is DynamicVector;

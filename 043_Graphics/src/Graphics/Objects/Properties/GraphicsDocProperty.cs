@@ -766,7 +766,7 @@ namespace Graphics.Objects.Properties
 					// back as the expression text, rounded with "F0" (812.6 becomes "813"). That
 					// rewrite is skipped during undo or redo so the restored expression is not
 					// overwritten.
-					if (m_WindowSize._HeightTag.LogicalExpr != null && ((ILogicalUnit)m_WindowSize._HeightTag.LogicalExpr).HasTagExpression)
+					if (m_WindowSize._HeightTag.LogicalExpr != null && m_WindowSize._HeightTag.LogicalExpr.HasTagExpression)
 					{
 						m_WindowSize.Height.Value = ((GSize)sender).Height.Value;
 					}
@@ -782,7 +782,7 @@ namespace Graphics.Objects.Properties
 					{
 						// Same rule as for height: a tag-bound width keeps its expression, and a
 						// plain width becomes its "F0" text unless an undo or redo is running.
-						if (m_WindowSize._WidthTag.LogicalExpr != null && ((ILogicalUnit)m_WindowSize._WidthTag.LogicalExpr).HasTagExpression)
+						if (m_WindowSize._WidthTag.LogicalExpr != null && m_WindowSize._WidthTag.LogicalExpr.HasTagExpression)
 						{
 							m_WindowSize.Width.Value = ((GSize)sender).Width.Value;
 						}
@@ -838,7 +838,7 @@ namespace Graphics.Objects.Properties
 						// Left and top follow the same rule as the size: a tag-bound coordinate
 						// keeps its expression, and a plain one becomes its "F0" text outside undo
 						// or redo.
-						if (m_WindowLocation._LeftTag.LogicalExpr != null && ((ILogicalUnit)m_WindowLocation._LeftTag.LogicalExpr).HasTagExpression)
+						if (m_WindowLocation._LeftTag.LogicalExpr != null && m_WindowLocation._LeftTag.LogicalExpr.HasTagExpression)
 						{
 							m_WindowLocation.Left.Value = ((GLocation)sender).Left.Value;
 						}
@@ -852,7 +852,7 @@ namespace Graphics.Objects.Properties
 					else
 						if (e.PropertyName == "Top")
 						{
-							if (m_WindowLocation._TopTag.LogicalExpr != null && ((ILogicalUnit)m_WindowLocation._TopTag.LogicalExpr).HasTagExpression)
+							if (m_WindowLocation._TopTag.LogicalExpr != null && m_WindowLocation._TopTag.LogicalExpr.HasTagExpression)
 							{
 								m_WindowLocation.Top.Value = ((GLocation)sender).Top.Value;
 							}

@@ -84,7 +84,7 @@ namespace Graphics.Objects.Properties
         /// </summary>
         [Microsoft.Windows.Controls.PropertyGrid.Attributes.ExpandableObject]
         [System.ComponentModel.TypeConverter(typeof(ExpandableObjectConverter))]
-        [OrderCategory((short)3)]
+        [OrderCategory(3)]
         [AttributeCategory("Category_Info")]
         [AttributeDisplayName("DisplayName_Size")]
         [AttributeDescription("Description_SizeValue")]
@@ -100,7 +100,7 @@ namespace Graphics.Objects.Properties
             }
         }
 
-        [OrderCategory((short)2)]
+        [OrderCategory(2)]
         [AttributeCategory("Category_Configuration")]
         [AttributeDisplayName("DisplayName_BlockInDashboards")]
         [AttributeDescription("Description_BlockInDashboards")]
@@ -111,7 +111,7 @@ namespace Graphics.Objects.Properties
             set { m_bBlockInDashboards = value; SetChanged("BlockInDashboards"); }
         }
 
-        [OrderCategory((short)2)]
+        [OrderCategory(2)]
         [AttributeCategory("Category_Configuration")]
         [AttributeDisplayName("DisplayName_IncludeBackground")]
         [AttributeDescription("Description_IncludeBackground")]
@@ -122,7 +122,7 @@ namespace Graphics.Objects.Properties
             set { m_bIncludeBackground = value; SetChanged("IncludeBackground"); }
         }
 
-        [OrderCategory((short)3)]
+        [OrderCategory(3)]
         [AttributeCategory("Category_Configuration")]
         [AttributeDisplayName("DisplayName_CanResize")]
         [AttributeDescription("Description_CanResize")]
@@ -133,7 +133,7 @@ namespace Graphics.Objects.Properties
             set { m_bCanResize = value; SetChanged("CanResize"); }
         }
 
-        [OrderCategory((short)4)]
+        [OrderCategory(4)]
         [AttributeCategory("Category_Configuration")]
         [AttributeDisplayName("DisplayName_ObjectTags")]
         [AttributeDescription("Description_ObjectTags")]

@@ -128,7 +128,7 @@ public class ScriptChart : ScriptAbstracGObject, IChart
                 // the finally block.
                 _gObject.UpdatingProperties = true;
                 var bc = new BrushConverter();
-                var d = (((TypeConverter)bc).ConvertFromString(value) as SolidColorBrush);
+                var d = (bc.ConvertFromString(value) as SolidColorBrush);
                 if (_gObject.Config.BackgroundColor.SelectedBrush.IsFrozen)
                     _gObject.Config.BackgroundColor.SelectedBrush = new SolidColorBrush(d.Color);
                 else

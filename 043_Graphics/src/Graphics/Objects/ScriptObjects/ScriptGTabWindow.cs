@@ -38,7 +38,7 @@ namespace Graphics.Objects.ScriptObjects
 
                 if (wnd == null)
                 {
-                    FrameworkElement parent = ((FrameworkElement)_View).Parent as FrameworkElement;
+                    FrameworkElement parent = _View.Parent as FrameworkElement;
 
                     // Walks logical parents upward and stops at the first IGWindow, so the nearest
                     // one wins; returns null when none is found.
@@ -112,7 +112,7 @@ namespace Graphics.Objects.ScriptObjects
             {
                 // Reports the view's declared Width, which is NaN when no explicit size was set,
                 // not its rendered size.
-                return ((FrameworkElement)_View).Width;
+                return _View.Width;
             }
             // Width and Height setters ignore the value, so scripts cannot resize a tab.
             set
@@ -125,7 +125,7 @@ namespace Graphics.Objects.ScriptObjects
         {
             get
             {
-                return ((FrameworkElement)_View).Height;
+                return _View.Height;
             }
             set
             {

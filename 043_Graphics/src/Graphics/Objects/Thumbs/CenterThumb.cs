@@ -86,9 +86,9 @@ public class CenterThumb:Thumb
 
    contentControl=DataContext as ContentControl;
 
-   Component=((FrameworkElement)contentControl).Tag as AbstractGObjectWithActionRotatable;
+   Component=contentControl.Tag as AbstractGObjectWithActionRotatable;
 
-   canvas=((FrameworkElement)contentControl).Parent as Canvas;
+   canvas=contentControl.Parent as Canvas;
 
    gui=UIHelper.FindVisualAncestorByType<GView>(canvas);
 
@@ -112,7 +112,7 @@ public class CenterThumb:Thumb
    // Opens a compound undo step only if none is open. It is closed in DragCompleted only when one
    // is open.
    if(((FrameworkElement)contentControl).DataContext is GView && !((GView)((FrameworkElement)contentControl).DataContext).IsCompoundindDo)
-    ((GView)((FrameworkElement)contentControl).DataContext).BeginCompoundDo();
+    ((GView)(contentControl).DataContext).BeginCompoundDo();
 
    CaTmp=Component.Clone() as AbstractGObjectWithActionRotatable;
 
@@ -312,9 +312,9 @@ public class CenterThumb:Thumb
 
    if(contentControl!=null)
     {
-     if(((FrameworkElement)contentControl).DataContext is GView)
+     if(contentControl.DataContext is GView)
       {
-       GView view=(GView)((FrameworkElement)contentControl).DataContext;
+       GView view=(GView)(contentControl).DataContext;
 
        List<object> ls=new ();
        ls.Add(cenTmp);

@@ -91,7 +91,7 @@ namespace Graphics.Objects.Thumbs {
                 return;
             }
 
-            this.rotatableObject = ((FrameworkElement)this.designerItem).Tag as AbstractGObjectWithActionRotatable;
+            this.rotatableObject = this.designerItem.Tag as AbstractGObjectWithActionRotatable;
             
             // Angle changes during the drag are flagged as undo/redo so each mouse move does not
             // record its own undo step; a single step is created on completion.
@@ -147,10 +147,10 @@ namespace Graphics.Objects.Thumbs {
                 // 12.6 give 43.
                 this.rotatableObject.GAngle.DoubleAngle = initialAngle + Math.Round(angle, 0);
 
-                this.rotateTransform.Angle = ((AbstractGObjectWithActionRotatable)((FrameworkElement)this.designerItem).Tag).GAngle.DoubleAngle;
-                ((AbstractGObjectWithActionRotatable)((FrameworkElement)this.designerItem).Tag).GAngle.DisplayAngle.InUndoRedo = false;
-                ((AbstractGObjectWithActionRotatable)((FrameworkElement)this.designerItem).Tag).SetChanged("DoubleAngle");
-                ((FrameworkElement)this.designerItem).InvalidateMeasure();
+                this.rotateTransform.Angle = ((AbstractGObjectWithActionRotatable)(this.designerItem).Tag).GAngle.DoubleAngle;
+                ((AbstractGObjectWithActionRotatable)(this.designerItem).Tag).GAngle.DisplayAngle.InUndoRedo = false;
+                ((AbstractGObjectWithActionRotatable)(this.designerItem).Tag).SetChanged("DoubleAngle");
+                this.designerItem.InvalidateMeasure();
 
                 // Listeners are told on each step so side panels track the live angle.
                 if (AdjustPanelEvent != null) {
@@ -162,8 +162,8 @@ namespace Graphics.Objects.Thumbs {
         private void RotateThumb_DragCompleted(object sender, DragCompletedEventArgs e) {
             // The undo entry stores the angle from before the drag so undo returns the object to
             // it.
-            if (((FrameworkElement)this.designerItem).DataContext is GView) {
-                ((GView)((FrameworkElement)this.designerItem).DataContext).CreateThumbUndoRedo(
+            if (this.designerItem.DataContext is GView) {
+                ((GView)(this.designerItem).DataContext).CreateThumbUndoRedo(
                     this.rotatableObject, new List<object>() { this.initialAngle }, this);
             }
 
@@ -202,7 +202,7 @@ namespace Graphics.Objects.Thumbs {
         private void UpdateVisibility() {
             if (this.rotatableObject != null)
             {
-                ((UIElement)this.rotatePointMarker).Opacity = (!this.centerMarker.Visible) ? 0.0 : 1.0;
+                this.rotatePointMarker.Opacity = (!this.centerMarker.Visible) ? 0.0 : 1.0;
                 this.rotatePointMarker.Background = Brushes.Azure;
 
                 // The thumb is hidden together with the marker so it cannot be dragged while the

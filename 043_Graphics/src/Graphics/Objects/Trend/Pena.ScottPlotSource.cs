@@ -246,7 +246,7 @@ namespace Graphics.Objects.Trend
         {
             // The handler reacts only to the pen's own colour object, so notifications from any
             // other sender are ignored.
-            if(sender != (object)GPenColor)
+            if(sender != GPenColor)
                 return;
 
             // The as cast gives null when the selected brush is not a SolidColorBrush, so PenColor

@@ -272,7 +272,7 @@ namespace Graphics.Objects.Trend
         public void UpdateSpcFromUpdateOnDuration(DateTime startDate, DateTime endDate, Dispatcher dispatcher)
         {
             bool isInitial = true;
-            foreach (DatePoint datePoint in ((ObservableDataSource<ITimedDataPoint>)Source).Collection)
+            foreach (DatePoint datePoint in Source.Collection)
             {
                 if (datePoint is VirtualDatePoint) continue;
                 if (isInitial)

@@ -54,7 +54,7 @@ namespace Graphics.Objects.Trend
 
                 // Fallback path: when the name did not resolve directly, it is read as a screen
                 // tag whose value names the real tag at run time.
-                if ((object)foundTag == null)
+                if (foundTag == null)
                 {
                     // Normalises to the "#<name>._Name" form, e.g. "Pump1" becomes "#Pump1._Name",
                     // and "#Pump1._Name" stays as is.
@@ -81,7 +81,7 @@ namespace Graphics.Objects.Trend
                         // for "@" alone.
                         string text = "";
 
-                        if ((object)screenTagWrapper != null)
+                        if (screenTagWrapper != null)
                         {
                             text = Convert.ToString(this.CompiledObject.getScreenTagValue(screenTagName));
                         }
@@ -95,13 +95,13 @@ namespace Graphics.Objects.Trend
 
                         using (Kernel.Tag.GeneralTagEnumerator generalTagEnumerator = new Kernel.Tag.GeneralTagEnumerator(string.Concat("@", text), null))
                         {
-                            if (((Kernel.Tag.TagEnumerator)generalTagEnumerator).MoveNext())
+                            if (generalTagEnumerator.MoveNext())
                             {
-                                KeyValuePair<Kernel.Tag.EnumTagStringErrors, string> code = ((Kernel.Tag.TagEnumerator)generalTagEnumerator).Current.ErrorCode;
+                                KeyValuePair<Kernel.Tag.EnumTagStringErrors, string> code = generalTagEnumerator.Current.ErrorCode;
 
                                 if (code.Key == Kernel.Tag.EnumTagStringErrors.NoError)
                                 {
-                                    foundTag = generalTagEnumerator.FindTag(((Kernel.Tag.TagEnumerator)generalTagEnumerator).Current) as Kernel.Tag.ITag;
+                                    foundTag = generalTagEnumerator.FindTag(generalTagEnumerator.Current) as Kernel.Tag.ITag;
                                     IsValidPena = true;
                                     isReady = true;
                                     // Foundtag is only dereferenced after the enumerator reports
@@ -144,7 +144,7 @@ namespace Graphics.Objects.Trend
 
             ITagProperty tagProperty = getPenaTagProperty();
 
-            if ((object)tagProperty == null)
+            if (tagProperty == null)
             {
                 return;
             }
@@ -253,9 +253,9 @@ namespace Graphics.Objects.Trend
             {
                 penaTagProperty = getPenaTagProperty();
 
-                if ((object)penaTagProperty != null)
+                if (penaTagProperty != null)
                 {
-                    if ((object)tagEvent != null)
+                    if (tagEvent != null)
                     {
                         penaTagProperty.Subscribe(tagEvent, false, false);
                         isActivated = false;
@@ -274,7 +274,7 @@ namespace Graphics.Objects.Trend
                         // Integer and real tags take their limits from tag properties 9 and 10;
                         // values that fail to parse leave the previous limits.
                         Kernel.Tag.ITagProperty minProperty = Kernel.Tag.ViewerTagManager.GetTagProperty(CompiledTagName, 9, false);
-                        if ((object)minProperty != null)
+                        if (minProperty != null)
                         {
                             double result;
                             if (double.TryParse(minProperty.Value.ToString(), out result))
@@ -284,7 +284,7 @@ namespace Graphics.Objects.Trend
                         }
 
                         Kernel.Tag.ITagProperty maxProperty = Kernel.Tag.ViewerTagManager.GetTagProperty(CompiledTagName, 10, false);
-                        if ((object)maxProperty != null)
+                        if (maxProperty != null)
                         {
                             double maxResult;
                             if (double.TryParse(maxProperty.Value.ToString(), out maxResult))
@@ -303,7 +303,7 @@ namespace Graphics.Objects.Trend
             OnDataSourceChanged(e);
 
             penaTagProperty = getPenaTagProperty();
-            if ((object)penaTagProperty == null)
+            if (penaTagProperty == null)
             {
                 return;
             }

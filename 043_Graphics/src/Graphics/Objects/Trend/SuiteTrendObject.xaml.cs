@@ -498,7 +498,7 @@ namespace Graphics.Objects.Trend
 
                         source.Collection.RemoveAt(0);
 
-                        ((IDisposable)point).Dispose();
+                        point.Dispose();
 
                         // Pumps the dispatcher between removals so a long trim does not freeze the
                         // screen.
@@ -540,7 +540,7 @@ namespace Graphics.Objects.Trend
                     {
                         source.Collection.Remove(point);
 
-                        ((IDisposable)point).Dispose();
+                        point.Dispose();
                     }
 
                     WPFHelper.DoEvents();
@@ -702,7 +702,7 @@ namespace Graphics.Objects.Trend
                 }
 
                 if (tmpValues.Count > 0)
-                    ((ObservableDataSource<ITimedDataPoint>)pena.Source).AppendMany(tmpValues);
+                    pena.Source.AppendMany(tmpValues);
 
                 // The pending list is emptied only when the pen is initialized and has points;
                 // otherwise the points wait for a later pass.

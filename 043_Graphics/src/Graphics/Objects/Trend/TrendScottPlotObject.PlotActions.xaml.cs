@@ -61,13 +61,13 @@ namespace Graphics.Objects.Trend
 
         private void OnRemoveCursorRequested(IPlotControl a) => RemoveCursor();
 
-        private bool MatchesCursorColor(PropertyInfo a) => a.GetValue((object)this, (object[])null).ToString().Equals(this.cursorColor.ToString());
+        private bool MatchesCursorColor(PropertyInfo a) => a.GetValue(this, (object[])null).ToString().Equals(this.cursorColor.ToString());
 
         private void FocusStartDateTextBox()
         {
             // The inner text box is looked up once and cached. Later calls reuse it.
             if (this.startDateTextBox == null)
-                this.startDateTextBox = WPFHelpers.WPFHelper.FindVisualChild<TextBox>((Visual)this.oStartDataTimePicker);
+                this.startDateTextBox = WPFHelpers.WPFHelper.FindVisualChild<TextBox>(this.oStartDataTimePicker);
             TextBox startTextBox = this.startDateTextBox;
             if (startTextBox == null)
                 return;

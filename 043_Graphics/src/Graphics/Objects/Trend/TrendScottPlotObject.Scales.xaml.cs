@@ -222,7 +222,7 @@ namespace Graphics.Objects.Trend
                 {
                     if (subpen.ScottPlotSource == null)
                         continue;
-                    if ((object)subpen.ScottPlotSource.SignalXY != null)
+                    if (subpen.ScottPlotSource.SignalXY != null)
                         subpen.ScottPlotSource.SignalXY.Axes.YAxis = signal.Axes.YAxis;
                 }
             }
@@ -261,12 +261,12 @@ namespace Graphics.Objects.Trend
             }
             else if (pena.ScottPlotSource != null)
             {
-                if ((object)pena.ScottPlotSource.YAxis != null)
+                if (pena.ScottPlotSource.YAxis != null)
                 {
                     // Each pen after the first may own a left axis added in multiple scale mode;
                     // removing it here keeps the chart from collecting empty axes each time the
                     // mode is toggled.
-                    Trend.Plot.Axes.Remove((ScottPlot.IAxis)pena.ScottPlotSource.YAxis);
+                    Trend.Plot.Axes.Remove(pena.ScottPlotSource.YAxis);
                 }
             }
 
@@ -281,7 +281,7 @@ namespace Graphics.Objects.Trend
                 {
                     if (spc.ScottPlotSource == null)
                         continue;
-                    if ((object)spc.ScottPlotSource.SignalXY != null)
+                    if (spc.ScottPlotSource.SignalXY != null)
                         spc.ScottPlotSource.SignalXY.Axes.YAxis = Trend.Plot.Axes.Left;
                 }
             }

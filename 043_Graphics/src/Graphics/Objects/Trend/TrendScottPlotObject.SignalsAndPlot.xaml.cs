@@ -152,7 +152,7 @@ namespace Graphics.Objects.Trend
                                     // The displayed value is pushed to the UI thread
                                     // asynchronously; each pen gets its own context so queued
                                     // calls do not share a target.
-                                    this.Dispatcher.BeginInvoke((Action)l.UpdateCursorValue);
+                                    this.Dispatcher.BeginInvoke(l.UpdateCursorValue);
                                 }
                             }
                         }

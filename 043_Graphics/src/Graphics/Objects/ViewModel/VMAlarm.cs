@@ -131,7 +131,7 @@ namespace Graphics.Objects.ViewModel
       _alarmTypeIndex = iAlarmType;
 
       if (OriginalMessage != null) {
-        _message = (ITagProperty)((ICloneable)OriginalMessage).Clone();
+        _message = (ITagProperty)(OriginalMessage).Clone();
       }
 
       Initialize(handler, alarmDates);
@@ -220,7 +220,7 @@ namespace Graphics.Objects.ViewModel
         }
 
         if (_alarm != null) {
-          ((IDisposable)_alarm).Dispose();
+          _alarm.Dispose();
           _alarm = null;
         }
 
@@ -230,7 +230,7 @@ namespace Graphics.Objects.ViewModel
         }
 
         if (_event != null) {
-          ((IDisposable)_event).Dispose();
+          _event.Dispose();
           _event = null;
         }
 
@@ -560,7 +560,7 @@ namespace Graphics.Objects.ViewModel
       get
       {
         if (AlarmItem != null) {
-          return Enum.Format(typeof(AlarmFields), (object)AlarmType, "g");
+          return Enum.Format(typeof(AlarmFields), AlarmType, "g");
         }
 
         return Alarm?.Type;
@@ -1074,7 +1074,7 @@ namespace Graphics.Objects.ViewModel
       }
 
       if (obj is GAlarmItem) {
-        if (obj == (object)AlarmItem) {
+        if (obj == AlarmItem) {
           return 0;
         }
 
@@ -1082,7 +1082,7 @@ namespace Graphics.Objects.ViewModel
       }
 
       if (obj is Kernel.Alarm.IUserEvent) {
-        if (obj == (object)Event) {
+        if (obj == Event) {
           return 0;
         }
 

@@ -483,7 +483,7 @@ namespace Graphics.Objects.Properties.BrushControl
         private void OnPropertyChanged(string propertyName)
         {
             if (this.propertyChangedHandler != null)
-                this.propertyChangedHandler((object)this, new PropertyChangedEventArgs(propertyName));
+                this.propertyChangedHandler(this, new PropertyChangedEventArgs(propertyName));
         }
 
         public void RegisterOnPropertyChanged(PropertyChangedEventHandler handler)
