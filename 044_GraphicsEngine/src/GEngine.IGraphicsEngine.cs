@@ -24,7 +24,7 @@ namespace GraphicsEngine
             // their initial values instead of being rebuilt.
             if (groupscreen.Cache.IsEnable.Value && groupscreen.ContentControl != null)
             {
-                var scrollViewer = ((ContentControl)groupscreen.ContentControl).Content as ScrollViewer;
+                var scrollViewer = groupscreen.ContentControl.Content as ScrollViewer;
                 var tabRuntimeView = scrollViewer?.Content as GTabRuntimeView;
                 var gDocument = tabRuntimeView?.Document as GDocument;
 

@@ -166,8 +166,8 @@ namespace GraphicsEngine
                                 foreach (var aux in items)
                                 {
                                     var gtab = aux as GTab;
-                                    GraphicsManager.InitTabItem((System.Windows.Controls.TabControl)gtab.m_oTab,
-                                        ((Selector)gtab.m_oTab).SelectedItem as TabItem, true, false);
+                                    GraphicsManager.InitTabItem(gtab.m_oTab,
+                                        gtab.m_oTab.SelectedItem as TabItem, true, false);
                                 }
                             }
 
@@ -194,7 +194,7 @@ namespace GraphicsEngine
             // The freshly built content is stored under the name the display call may have
             // rewritten, so the next open finds it.
             if (screen.Cache.IsEnable.Value && screen.ContentControl != null)
-                screen.AddCachedWindow(screenName, ((ContentControl)screen.ContentControl).Content);
+                screen.AddCachedWindow(screenName, screen.ContentControl.Content);
             // The load counts as a match if the names are equal or the full name ends with the
             // requested path using forward slashes, e.g. "Area\Pump" matches ".../Area/Pump";
             // otherwise a centred not-found message replaces the content.
@@ -300,10 +300,10 @@ namespace GraphicsEngine
                 // cleaned recursively, so nested open screens are dropped from the list too.
                 if (((GGroupScreen) oitem).ContentControl != null)
                 {
-                    if (((ContentControl) ((GGroupScreen) oitem).ContentControl).Content is ScrollViewer)
+                    if ((((GGroupScreen) oitem).ContentControl).Content is ScrollViewer)
                     {
-                        var content = ((ContentControl) ((ScrollViewer)
-                            ((ContentControl) ((GGroupScreen) oitem).ContentControl).Content)
+                        var content = (((ScrollViewer)
+                            (((GGroupScreen) oitem).ContentControl).Content)
                             ).Content as GTabRuntimeView;
                         if (content != null)
                             CleanOpenedScreens(content.Document as GDocument);

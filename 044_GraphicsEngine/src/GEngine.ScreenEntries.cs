@@ -22,8 +22,8 @@ namespace GraphicsEngine
         {
             var opener = new ViewOpener();
             opener.View = screen.DisplayView(ref screenName, this);
-            ((AbstractDocument)opener.View).Subscribe(this, true);
-            GEngineHelper.AddOnOpenActionToExecute(((AbstractDocument)opener.View).FullName, new Action(opener.OpenDocument));
+            opener.View.Subscribe(this, true);
+            GEngineHelper.AddOnOpenActionToExecute(opener.View.FullName, new Action(opener.OpenDocument));
             opener.View.SubscribeObjects(this, true);
 
             // Collects group screens from the view first; those nested in user objects are

@@ -30,7 +30,7 @@ public partial class GraphicsManager{
         /*Check whether the document is already shown by one of the views containing this tab*/
         if (!string.IsNullOrEmpty(DocName))
         {
-            object parent = VisualTreeHelper.GetParent((DependencyObject)gTab.Component);
+            object parent = VisualTreeHelper.GetParent(gTab.Component);
             // The walk continues to the visual root even after a match, so every enclosing
             // GTabRuntimeView is checked.
             while (parent != null)

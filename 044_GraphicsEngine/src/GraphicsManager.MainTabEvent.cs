@@ -79,8 +79,8 @@ namespace GraphicsEngine
                     // cached and its objects are closed or reset to initial values instead of
                     // being torn down through OnTabChanged.
                     if (oTab.Cache != null && oTab.Cache.IsEnable.Value &&
-                        (oCViewer = ((ContentControl)oLastTab).Content as ScrollViewer) is not null &&
-                        (oRView = ((ContentControl)oCViewer).Content as GTabRuntimeView) is not null &&
+                        (oCViewer = oLastTab.Content as ScrollViewer) is not null &&
+                        (oRView = oCViewer.Content as GTabRuntimeView) is not null &&
                         (gDoc = oRView.Document as GDocument) is not null)
                     {
                         oRView.IsCached = true;
@@ -119,8 +119,8 @@ namespace GraphicsEngine
             // alone prepares the new page.
             if (oTab.Cache == null || !oTab.Cache.IsEnable.Value)
                 return;
-            if ((oCViewer = ((ContentControl)oCurTab).Content as ScrollViewer) is null ||
-                (oRView = ((ContentControl)oCViewer).Content as GTabRuntimeView) is null)
+            if ((oCViewer = oCurTab.Content as ScrollViewer) is null ||
+                (oRView = oCViewer.Content as GTabRuntimeView) is null)
                 return;
             if (oRView.Document is GDocument)
                 ProcessTabActivation(oTab, oCurTab);

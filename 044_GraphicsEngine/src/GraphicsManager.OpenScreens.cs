@@ -43,7 +43,7 @@ namespace GraphicsEngine
                 if (tab.m_oTab == null)
                     return;
 
-                foreach (object tabItem in ((ItemsControl)tab.m_oTab).Items)
+                foreach (object tabItem in tab.m_oTab.Items)
                 {
                     ScrollViewer scrollViewer = ((TabItem)tabItem).Content as ScrollViewer;
                     if (scrollViewer == null)
@@ -102,7 +102,7 @@ namespace GraphicsEngine
             // Screen given by the initial screen list
             if (string.IsNullOrEmpty(screenName))
             {
-                GPropCombo initialScreenList = (GPropCombo)groupScreen.InitialScreenList;
+                GPropCombo initialScreenList = groupScreen.InitialScreenList;
                 if (initialScreenList.SelectedIndex != 0)
                     screenName = initialScreenList.SelectedValue;
             }
@@ -399,7 +399,7 @@ namespace GraphicsEngine
                // unchanged.
                if (((runtimeEngine.actualView != null) && !runtimeEngine.actualView.IsClosing))
                {
-                  view.Owner = (Window)((GEngine)GetEngine).actualView;
+                  view.Owner = ((GEngine)GetEngine).actualView;
                }
             }
             else

@@ -52,7 +52,7 @@ namespace GraphicsEngine
                 // prepared, and the continue skips the visit and group handling for it.
                 if (oTab != null && ((GTab)c).Cache.IsEnable.Value && oTab.m_oTab != null)
                 {
-                    ScrollViewer oView = ((TabControl)oTab.m_oTab).SelectedContent as ScrollViewer;
+                    ScrollViewer oView = oTab.m_oTab.SelectedContent as ScrollViewer;
                     if (oView != null && oView.Content is GTabRuntimeView oTabViewLocal)
                     {
                         GDocument oTabDocument = oTabViewLocal.Document as GDocument;
@@ -76,7 +76,7 @@ namespace GraphicsEngine
                 if (oContent == null)
                     continue;
 
-                ScrollViewer oGroupView = ((ContentControl)oContent).Content as ScrollViewer;
+                ScrollViewer oGroupView = oContent.Content as ScrollViewer;
                 if (oGroupView == null)
                     continue;
 
@@ -92,7 +92,7 @@ namespace GraphicsEngine
             // The refresh is queued under the document's full name and may run during the pending
             // actions executed next.
             GEngineHelper.AddOnOpenActionToExecute(
-                ((AbstractDocument)oHolder.Document).FullName,
+                oHolder.Document.FullName,
                 oHolder.RefreshDocument);
             GEngineHelper.ExecutePendingActions();
 

@@ -22,7 +22,7 @@ namespace GraphicsEngine
             {
                 return;
             }
-            CollectionView items = (CollectionView) ((ItemsControl) sender).Items;
+            CollectionView items = ((ItemsControl) sender).Items;
             // An event for an item that no longer belongs to this tab control is ignored, but an
             // empty collection lets it through.
             if (!items.IsEmpty && !items.Contains(itemThatChanged))
@@ -67,7 +67,7 @@ namespace GraphicsEngine
             {
                 ((GEngine) engine).UnhookUpdateMTVDynamic(_iItem as MultiTagViewer);
             }
-            ((AbstractDocument) iDocument).Subscribe(engine, false);
+            iDocument.Subscribe(engine, false);
             // Recurse into nested tabs so their pages stop updating too; passing false closes
             // their view elements and drops their subscriptions.
             SubscribeDocument(iDocument, false);
@@ -171,7 +171,7 @@ namespace GraphicsEngine
                 {
                     tabRuntimeView.SetOpenPending();
                 }
-                ((AbstractDocument) document).Subscribe(engine, true);
+                document.Subscribe(engine, true);
                 // A view that already has a parent gets its refresh queued as an on-open action,
                 // keyed by the document's FullName.
                 if (tabRuntimeView.GetParent() is not null)
@@ -204,7 +204,7 @@ namespace GraphicsEngine
                 {
                     ((GEngine) engine).UnhookUpdateMTVDynamic(_iItem as MultiTagViewer);
                 }
-                ((AbstractDocument) document).Subscribe(engine, false);
+                document.Subscribe(engine, false);
             }
             SubscribeDocument(document, bEnable);
         }
