@@ -20,7 +20,7 @@ namespace Kernel
 					return;
 				}
 
-				string minText = sl.GetElement((int)base.NumParams);
+				string minText = sl.GetElement(base.NumParams);
 				if (this is TagInteger)
 				{
 					int parsedMin;

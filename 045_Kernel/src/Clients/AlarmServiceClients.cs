@@ -45,7 +45,7 @@ namespace Kernel.Clients
                        .CheckEventsStream(new CheckEventsStreamRequest
                        {
                            ClientId = $"{ViewerTagManager.Id}-{alarmName}"
-                       }, (Metadata)null, cancellationToken: default(CancellationToken)))
+                       }, null, cancellationToken: default(CancellationToken)))
             {
                 try
                 {

@@ -211,7 +211,7 @@ namespace Kernel.Clients
                     if (!reply.HasError)
                         return reply.Config == null
                             ? null
-                            : ((IEnumerable<string>) reply.Config).ToList();
+                            : reply.Config.ToList();
                 }
             }
             catch (Exception e)
@@ -259,7 +259,7 @@ namespace Kernel.Clients
                     if (!reply.HasError)
                         return reply.Config == null
                             ? null
-                            : ((IEnumerable<string>) reply.Config).ToList();
+                            : reply.Config.ToList();
                 }
             }
             catch (Exception e)

@@ -260,7 +260,7 @@ namespace Kernel.Clients
 
                     if (ViewerTagManager.IsRunning)
                     {
-                        prop = ViewerTagManager.GetTagProperty(proto.Key, (int)proto.PropertyIndex, false);
+                        prop = ViewerTagManager.GetTagProperty(proto.Key, proto.PropertyIndex, false);
                     }
                     else
                     {

@@ -153,7 +153,7 @@ namespace Kernel.Clients
                                 continue;
                             }
 
-                            property = ViewerTagManager.GetTagProperty(item.Key, (int)item.PropertyIndex, false);
+                            property = ViewerTagManager.GetTagProperty(item.Key, item.PropertyIndex, false);
 
                             if (property == null)
                             {

@@ -23,7 +23,7 @@ namespace Kernel.Clients
                     // The deadline is 60000 ms, so the call is abandoned 60 seconds after it
                     // starts. A timeout surfaces as an exception, which is logged below, and the
                     // method returns false.
-                    return tagsServer.CreateTagDocument(request, (Grpc.Core.Metadata)null, System.DateTime.UtcNow.AddMilliseconds(60000d), default(System.Threading.CancellationToken)).HasCreated;
+                    return tagsServer.CreateTagDocument(request, null, System.DateTime.UtcNow.AddMilliseconds(60000d), default(System.Threading.CancellationToken)).HasCreated;
                 }
             }
             catch (System.Exception ex)
@@ -49,7 +49,7 @@ namespace Kernel.Clients
                     request.Type = type;
                     // Uses the same 60-second deadline as Create. The result reflects only what
                     // the service reports in HasCreated.
-                    return tagsServer.CreateTag(request, (Grpc.Core.Metadata)null, System.DateTime.UtcNow.AddMilliseconds(60000d), default(System.Threading.CancellationToken)).HasCreated;
+                    return tagsServer.CreateTag(request, null, System.DateTime.UtcNow.AddMilliseconds(60000d), default(System.Threading.CancellationToken)).HasCreated;
                 }
             }
             catch (System.Exception ex)
@@ -76,7 +76,7 @@ namespace Kernel.Clients
                         Dim1 = dim1,
                         Dim2 = dim2,
                         Dim3 = dim3
-                    }, (Grpc.Core.Metadata)null, new DateTime?(DateTime.UtcNow.AddMilliseconds(60000d)), default(System.Threading.CancellationToken)).HasCreated;
+                    }, null, new DateTime?(DateTime.UtcNow.AddMilliseconds(60000d)), default(System.Threading.CancellationToken)).HasCreated;
                 }
             }
             catch (Exception ex)
@@ -99,7 +99,7 @@ namespace Kernel.Clients
                         DocName = docName,
                         TagName = tagName,
                         Type = type
-                    }, (Grpc.Core.Metadata)null, default, default).HasCreated;
+                    }, null, default, default).HasCreated;
                 }
             }
             catch (System.Exception)
@@ -118,7 +118,7 @@ namespace Kernel.Clients
                     request.TagName = tagName;
                     // Returns the service's HasDeleted flag. Exceptions, including the 60-second
                     // deadline, are logged and give false.
-                    return tagsServer.DeleteTag(request, (Grpc.Core.Metadata)null, System.DateTime.UtcNow.AddMilliseconds(60000d), default(System.Threading.CancellationToken)).HasDeleted;
+                    return tagsServer.DeleteTag(request, null, System.DateTime.UtcNow.AddMilliseconds(60000d), default(System.Threading.CancellationToken)).HasDeleted;
                 }
             }
             catch (System.Exception ex)
@@ -141,7 +141,7 @@ namespace Kernel.Clients
                         from x in tagsServer.GetCommunicationInfo(new GrpcProto.Protos.GetCommunicationInfoRequest
                         {
                             TagName = tagName
-                        }, (Grpc.Core.Metadata)null, default, default).Info
+                        }, null, default, default).Info
                         select x).ToList<string>();
                 }
             }
@@ -162,7 +162,7 @@ namespace Kernel.Clients
                         from x in tagsServer.GetSimulationInfo(new GrpcProto.Protos.GetSimulationInfoRequest
                         {
                             TagName = tagName
-                        }, (Grpc.Core.Metadata)null, default, default).Info
+                        }, null, default, default).Info
                         select x).ToList<string>();
                 }
             }
@@ -181,7 +181,7 @@ namespace Kernel.Clients
                         from x in tagsServer.GetHistoryInfo(new GrpcProto.Protos.GetHistoryInfoRequest
                         {
                             TagName = tagName
-                        }, (Grpc.Core.Metadata)null, default, default).Info
+                        }, null, default, default).Info
                         select x).ToList<string>();
                 }
             }
@@ -200,7 +200,7 @@ namespace Kernel.Clients
                         from x in tagsServer.GetAlarmHistoryInfo(new GrpcProto.Protos.GetAlarmHistoryInfoRequest
                         {
                             TagName = tagName
-                        }, (Grpc.Core.Metadata)null, default, default).Info
+                        }, null, default, default).Info
                         select x).ToList<string>();
                 }
             }
@@ -219,7 +219,7 @@ namespace Kernel.Clients
                         from x in tagsServer.GetAlarmInfo(new GrpcProto.Protos.GetAlarmInfoRequest
                         {
                             TagName = tagName
-                        }, (Grpc.Core.Metadata)null, default, default).Info
+                        }, null, default, default).Info
                         select x).ToList<string>();
                 }
             }
@@ -238,7 +238,7 @@ namespace Kernel.Clients
                         from x in tagsServer.GetTriggersInfo(new GrpcProto.Protos.GetTriggersInfoRequest
                         {
                             TagName = tagName
-                        }, (Grpc.Core.Metadata)null, default, default).Info
+                        }, null, default, default).Info
                         select x).ToList<string>();
                 }
             }
@@ -269,7 +269,7 @@ namespace Kernel.Clients
                         from x in tagsServer.GetListOfTags(new GrpcProto.Protos.GetListOfTagsRequest
                         {
                             DocName = docName
-                        }, (Grpc.Core.Metadata)null, default(System.Nullable<System.DateTime>), default(System.Threading.CancellationToken)).Tags
+                        }, null, default(System.Nullable<System.DateTime>), default(System.Threading.CancellationToken)).Tags
                         select x).ToList<string>();
                 }
             }
@@ -299,7 +299,7 @@ namespace Kernel.Clients
                         {
                             GroupName = groupName,
                             ShowError = showError
-                        }, (Grpc.Core.Metadata)null, default, default).Tags
+                        }, null, default, default).Tags
                         select x).ToList<string>();
                 }
             }
@@ -320,7 +320,7 @@ namespace Kernel.Clients
                         from x in tagsServer.GetTagsFromGroupId(new GrpcProto.Protos.GetTagsFromGroupIdRequest
                         {
                             GroupId = groupId
-                        }, (Grpc.Core.Metadata)null, default, default).Tags
+                        }, null, default, default).Tags
                         select x).ToList<string>();
                 }
             }
@@ -343,7 +343,7 @@ namespace Kernel.Clients
                             TagToCopy = tagToCopy,
                             TagToPaste = tagToPaste,
                             CopyAllProperties = copyAllProperties
-                            }, (Grpc.Core.Metadata)null, default(System.Nullable<System.DateTime>),
+                            }, null, default(System.Nullable<System.DateTime>),
                         default(CancellationToken)).Error;
                 }
             }
@@ -369,7 +369,7 @@ namespace Kernel.Clients
                     return tagsServer.CreateTagsGroup(new GrpcProto.Protos.CreateTagsGroupRequest
                     {
                         GroupName = groupName
-                    }, (Grpc.Core.Metadata)null, default(DateTime?),default(CancellationToken)).Created;
+                    }, null, default(DateTime?),default(CancellationToken)).Created;
                 }
             }
             catch (System.Exception)
@@ -397,7 +397,7 @@ namespace Kernel.Clients
                     return tagsServer.DeleteTagsGroup(new GrpcProto.Protos.DeleteTagsGroupRequest
                     {
                         GroupName = groupName
-                    }, (Grpc.Core.Metadata)null, default(DateTime?),default(CancellationToken)).Deleted; 
+                    }, null, default(DateTime?),default(CancellationToken)).Deleted; 
                 }
             }
             catch (System.Exception)
@@ -429,7 +429,7 @@ namespace Kernel.Clients
                     {
                         GroupName = groupName,
                         TagsName = { tagsName }
-                    }, (Grpc.Core.Metadata)null, default(DateTime?),default(CancellationToken)).Added;
+                    }, null, default(DateTime?),default(CancellationToken)).Added;
                 }
             }
             catch (System.Exception)
@@ -458,7 +458,7 @@ namespace Kernel.Clients
                     {
                         GroupName = groupName,
                         TagsName = { tagsName }
-                    }, (Grpc.Core.Metadata)null, default(DateTime?),default(CancellationToken)).Removed;
+                    }, null, default(DateTime?),default(CancellationToken)).Removed;
                 }
             }
             catch (System.Exception)

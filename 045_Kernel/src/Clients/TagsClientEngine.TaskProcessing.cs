@@ -59,7 +59,7 @@ namespace Kernel.Clients
                     var receivedEvents = _receivedEvents;
                     lock (receivedEvents)
                     {
-                        evt = (IEvent)receivedEvents.First.Value;
+                        evt = receivedEvents.First.Value;
                         receivedEvents.RemoveFirst();
                     }
                     if (evt != null)

@@ -370,7 +370,7 @@ namespace Kernel.Collections
         public object Clone()
         {
             object instance = Activator.CreateInstance(this.GetType())!;
-            ((PHIObservableCollection<T>)instance).SetCollection((System.Collections.ObjectModel.Collection<T>)this);
+            ((PHIObservableCollection<T>)instance).SetCollection(this);
             return instance;
         }
 

@@ -190,7 +190,7 @@ namespace Kernel.DataBaseHelper
                             {
                                 if (long.TryParse(item.ColumnValue.ToString(), out var parsed))
                                 {
-                                    item.ColumnValue = (object)parsed;
+                                    item.ColumnValue = parsed;
                                 }
                             }
 

@@ -25,87 +25,87 @@ namespace Kernel.Helpers
                 // underlying value, not declaration order.
                 case Kernel.eDriverBacnetTypes.Accumulator:
                     return System.Linq.Enumerable.Cast<Kernel.eDriverBacnetAccumulatorProperties>(
-                        (System.Collections.IEnumerable)System.Enum.GetValues(typeof(Kernel.eDriverBacnetAccumulatorProperties)));
+                        System.Enum.GetValues(typeof(Kernel.eDriverBacnetAccumulatorProperties)));
                 case Kernel.eDriverBacnetTypes.Analog_Input:
                     return System.Linq.Enumerable.Cast<Kernel.eDriverBacnetAnalogInputProperties>(
-                        (System.Collections.IEnumerable)System.Enum.GetValues(typeof(Kernel.eDriverBacnetAnalogInputProperties)));
+                        System.Enum.GetValues(typeof(Kernel.eDriverBacnetAnalogInputProperties)));
                 case Kernel.eDriverBacnetTypes.Analog_Output:
                     return System.Linq.Enumerable.Cast<Kernel.eDriverBacnetAnalogOutputProperties>(
-                        (System.Collections.IEnumerable)System.Enum.GetValues(typeof(Kernel.eDriverBacnetAnalogOutputProperties)));
+                        System.Enum.GetValues(typeof(Kernel.eDriverBacnetAnalogOutputProperties)));
                 case Kernel.eDriverBacnetTypes.Analog_Value:
                     return System.Linq.Enumerable.Cast<Kernel.eDriverBacnetAnalogValueProperties>(
-                        (System.Collections.IEnumerable)System.Enum.GetValues(typeof(Kernel.eDriverBacnetAnalogValueProperties)));
+                        System.Enum.GetValues(typeof(Kernel.eDriverBacnetAnalogValueProperties)));
                 case Kernel.eDriverBacnetTypes.Averaging:
                     return System.Linq.Enumerable.Cast<Kernel.eDriverBacnetAveragingProperties>(
-                        (System.Collections.IEnumerable)System.Enum.GetValues(typeof(Kernel.eDriverBacnetAveragingProperties)));
+                        System.Enum.GetValues(typeof(Kernel.eDriverBacnetAveragingProperties)));
                 case Kernel.eDriverBacnetTypes.Binary_Input:
                     return System.Linq.Enumerable.Cast<Kernel.eDriverBacnetBinaryInputProperties>(
-                        (System.Collections.IEnumerable)System.Enum.GetValues(typeof(Kernel.eDriverBacnetBinaryInputProperties)));
+                        System.Enum.GetValues(typeof(Kernel.eDriverBacnetBinaryInputProperties)));
                 case Kernel.eDriverBacnetTypes.Binary_Output:
                     return System.Linq.Enumerable.Cast<Kernel.eDriverBacnetBinaryOutputProperties>(
-                        (System.Collections.IEnumerable)System.Enum.GetValues(typeof(Kernel.eDriverBacnetBinaryOutputProperties)));
+                        System.Enum.GetValues(typeof(Kernel.eDriverBacnetBinaryOutputProperties)));
                 case Kernel.eDriverBacnetTypes.Binary_Value:
                     return System.Linq.Enumerable.Cast<Kernel.eDriverBacnetBinaryValueProperties>(
-                        (System.Collections.IEnumerable)System.Enum.GetValues(typeof(Kernel.eDriverBacnetBinaryValueProperties)));
+                        System.Enum.GetValues(typeof(Kernel.eDriverBacnetBinaryValueProperties)));
                 case Kernel.eDriverBacnetTypes.Calendar:
                     return System.Linq.Enumerable.Cast<Kernel.eDriverBacnetCalendarProperties>(
-                        (System.Collections.IEnumerable)System.Enum.GetValues(typeof(Kernel.eDriverBacnetCalendarProperties)));
+                        System.Enum.GetValues(typeof(Kernel.eDriverBacnetCalendarProperties)));
                 case Kernel.eDriverBacnetTypes.Command:
                     return System.Linq.Enumerable.Cast<Kernel.eDriverBacnetCommandProperties>(
-                        (System.Collections.IEnumerable)System.Enum.GetValues(typeof(Kernel.eDriverBacnetCommandProperties)));
+                        System.Enum.GetValues(typeof(Kernel.eDriverBacnetCommandProperties)));
                 case Kernel.eDriverBacnetTypes.Device:
                     return System.Linq.Enumerable.Cast<Kernel.eDriverBacnetDeviceProperties>(
-                        (System.Collections.IEnumerable)System.Enum.GetValues(typeof(Kernel.eDriverBacnetDeviceProperties)));
+                        System.Enum.GetValues(typeof(Kernel.eDriverBacnetDeviceProperties)));
                 case Kernel.eDriverBacnetTypes.Event_Enrollment:
                     return System.Linq.Enumerable.Cast<Kernel.eDriverBacnetEventEnrollmentProperties>(
-                        (System.Collections.IEnumerable)System.Enum.GetValues(typeof(Kernel.eDriverBacnetEventEnrollmentProperties)));
+                        System.Enum.GetValues(typeof(Kernel.eDriverBacnetEventEnrollmentProperties)));
                 // File, Group, Loop, Program and Trend_Log differ from the other cases only in
                 // line wrapping; the behaviour is the same.
                 case Kernel.eDriverBacnetTypes.File:
-                    return System.Linq.Enumerable.Cast<Kernel.eDriverBacnetFileProperties>((System.Collections.IEnumerable)System.Enum.GetValues(
+                    return System.Linq.Enumerable.Cast<Kernel.eDriverBacnetFileProperties>(System.Enum.GetValues(
                         typeof(Kernel.eDriverBacnetFileProperties)));
                 case Kernel.eDriverBacnetTypes.Group:
-                    return System.Linq.Enumerable.Cast<Kernel.eDriverBacnetGroupProperties>((System.Collections.IEnumerable)System.Enum.GetValues(
+                    return System.Linq.Enumerable.Cast<Kernel.eDriverBacnetGroupProperties>(System.Enum.GetValues(
                         typeof(Kernel.eDriverBacnetGroupProperties)));
                 case Kernel.eDriverBacnetTypes.Life_Safety_Point:
                     return System.Linq.Enumerable.Cast<Kernel.eDriverBacnetLifeSafetyPointProperties>(
-                        (System.Collections.IEnumerable)System.Enum.GetValues(typeof(Kernel.eDriverBacnetLifeSafetyPointProperties)));
+                        System.Enum.GetValues(typeof(Kernel.eDriverBacnetLifeSafetyPointProperties)));
                 case Kernel.eDriverBacnetTypes.Life_Safety_Zone:
                     return System.Linq.Enumerable.Cast<Kernel.eDriverBacnetLifeSafetyZoneProperties>(
-                        (System.Collections.IEnumerable)System.Enum.GetValues(typeof(Kernel.eDriverBacnetLifeSafetyZoneProperties)));
+                        System.Enum.GetValues(typeof(Kernel.eDriverBacnetLifeSafetyZoneProperties)));
                 case Kernel.eDriverBacnetTypes.Loop:
-                    return System.Linq.Enumerable.Cast<Kernel.eDriverBacnetLoopProperties>((System.Collections.IEnumerable)System.Enum.GetValues(
+                    return System.Linq.Enumerable.Cast<Kernel.eDriverBacnetLoopProperties>(System.Enum.GetValues(
                         typeof(Kernel.eDriverBacnetLoopProperties)));
                 case Kernel.eDriverBacnetTypes.Multi_State_Input:
                     return System.Linq.Enumerable.Cast<Kernel.eDriverBacnetMultiStateInputProperties>(
-                        (System.Collections.IEnumerable)System.Enum.GetValues(typeof(Kernel.eDriverBacnetMultiStateInputProperties)));
+                        System.Enum.GetValues(typeof(Kernel.eDriverBacnetMultiStateInputProperties)));
                 case Kernel.eDriverBacnetTypes.Multi_State_Output:
                     return System.Linq.Enumerable.Cast<Kernel.eDriverBacnetMultiStateOutputProperties>(
-                        (System.Collections.IEnumerable)System.Enum.GetValues(typeof(Kernel.eDriverBacnetMultiStateOutputProperties)));
+                        System.Enum.GetValues(typeof(Kernel.eDriverBacnetMultiStateOutputProperties)));
                 case Kernel.eDriverBacnetTypes.Multi_State_Value:
                     return System.Linq.Enumerable.Cast<Kernel.eDriverBacnetMultiStateValueProperties>(
-                        (System.Collections.IEnumerable)System.Enum.GetValues(typeof(Kernel.eDriverBacnetMultiStateValueProperties)));
+                        System.Enum.GetValues(typeof(Kernel.eDriverBacnetMultiStateValueProperties)));
                 case Kernel.eDriverBacnetTypes.Notification_Class:
                     return System.Linq.Enumerable.Cast<Kernel.eDriverBacnetNotificationClassProperties>(
-                        (System.Collections.IEnumerable)System.Enum.GetValues(typeof(Kernel.eDriverBacnetNotificationClassProperties)));
+                        System.Enum.GetValues(typeof(Kernel.eDriverBacnetNotificationClassProperties)));
                 case Kernel.eDriverBacnetTypes.Program:
-                    return System.Linq.Enumerable.Cast<Kernel.eDriverBacnetProgramProperties>((System.Collections.IEnumerable)System.Enum.GetValues(
+                    return System.Linq.Enumerable.Cast<Kernel.eDriverBacnetProgramProperties>(System.Enum.GetValues(
                         typeof(Kernel.eDriverBacnetProgramProperties)));
                 case Kernel.eDriverBacnetTypes.Pulse_Converter:
                     return System.Linq.Enumerable.Cast<Kernel.eDriverBacnetPulseConverterProperties>(
-                        (System.Collections.IEnumerable)System.Enum.GetValues(typeof(Kernel.eDriverBacnetPulseConverterProperties)));
+                        System.Enum.GetValues(typeof(Kernel.eDriverBacnetPulseConverterProperties)));
                 case Kernel.eDriverBacnetTypes.Schedule:
                     return System.Linq.Enumerable.Cast<Kernel.eDriverBacnetScheduleProperties>(
-                        (System.Collections.IEnumerable)System.Enum.GetValues(typeof(Kernel.eDriverBacnetScheduleProperties)));
+                        System.Enum.GetValues(typeof(Kernel.eDriverBacnetScheduleProperties)));
                 case Kernel.eDriverBacnetTypes.Trend_Log:
-                    return System.Linq.Enumerable.Cast<Kernel.eDriverBacnetTrendLogProperties>((System.Collections.IEnumerable)System.Enum.GetValues(
+                    return System.Linq.Enumerable.Cast<Kernel.eDriverBacnetTrendLogProperties>(System.Enum.GetValues(
                         typeof(Kernel.eDriverBacnetTrendLogProperties)));
             }
             // Unknown or unlisted object types get the Analog_Input property list rather than null
             // or an exception, so a caller cannot tell an unmapped type from a real Analog_Input
             // request.
             return System.Linq.Enumerable.Cast<Kernel.eDriverBacnetAnalogInputProperties>(
-                (System.Collections.IEnumerable)System.Enum.GetValues(typeof(Kernel.eDriverBacnetAnalogInputProperties)));
+                System.Enum.GetValues(typeof(Kernel.eDriverBacnetAnalogInputProperties)));
         }
     }
 }

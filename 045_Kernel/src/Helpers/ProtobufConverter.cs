@@ -243,7 +243,7 @@ namespace Kernel.Helpers
                     itemProto.Value = item.Value.ToString();
                 }
                 itemProto.Key = item.Key;
-                itemProto.PropertyIndex = (int)item.PropertyIndex;
+                itemProto.PropertyIndex = item.PropertyIndex;
                 itemProto.EventHashCode = item.EventHashCode;
             }
             return itemProto;

@@ -227,7 +227,7 @@ namespace Kernel.Logic
                     var eTag = ViewerTagManager.GetTagProperty(tagFull, -1 /*Index*/, false);
                     if (eTag != null)
                     {
-                        indexPosForTest = (int)eTag.Index;
+                        indexPosForTest = eTag.Index;
                     }
                     else
                     {

@@ -111,7 +111,7 @@ namespace Kernel.Logic
                             if (bracketIndex > 0)
                             {
                                 tagName = tagName.Substring(0, bracketIndex);
-                                GeneralTagEnumerator tagEnumerator = new GeneralTagEnumerator("@" + tagName, (Dictionary<string, string>)null);
+                                GeneralTagEnumerator tagEnumerator = new GeneralTagEnumerator("@" + tagName, null);
                                 if (tagEnumerator.MoveNext())
                                 {
                                     KeyValuePair<EnumTagStringErrors, string> error = tagEnumerator.Current.ErrorCode;

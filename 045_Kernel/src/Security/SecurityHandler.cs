@@ -1039,7 +1039,7 @@ namespace Kernel.Security
                 if (hookKey == Keys.LWin || hookKey == Keys.RWin || hookKey == Keys.Tab && altKey ||
                     hookKey == Keys.Space && altKey || hookKey == Keys.Escape && altKey ||
                     hookKey == Keys.Escape && controlKey && !shiftKey)
-                    return (IntPtr)1;
+                    return 1;
 
                 switch (hookKey)
                 {
@@ -1053,7 +1053,7 @@ namespace Kernel.Security
                     case Keys.Apps:
                     case Keys.LMenu:
                     case Keys.RMenu:
-                        return (IntPtr)1;
+                        return 1;
                     default:
                         break;
                 }
@@ -1066,12 +1066,12 @@ namespace Kernel.Security
                     hookKey >= Keys.MediaNextTrack && hookKey <= Keys.LaunchApplication2 ||
                     hookKey >= Keys.ProcessKey && hookKey <= Keys.OemClear)
                 {
-                    return (IntPtr)1;
+                    return 1;
                 }
 
                 if (hookKey == Keys.Delete && controlKey && altKey)
                 {
-                    return (IntPtr)1;
+                    return 1;
                 }
             }
 

@@ -147,27 +147,27 @@ namespace Kernel.Tag
             // property that already exists is reused only if its type matches the slot type.
             // Otherwise a fresh TagProperty replaces it. The lookup goes through IndexOf because
             // AddProperty returns the key, not the list position.
-            this._value = (TagProperty)(_properties[_propertyKeys.IndexOf((byte)AddProperty((byte)0, this._value, this.Type))]);
+            this._value = (TagProperty)(_properties[_propertyKeys.IndexOf((byte)AddProperty(0, this._value, this.Type))]);
             this._value.RegisterOnChanging(UpdateQuality);
             this._nameProperty = new TagNameProperty(this);
-            AddProperty((byte)1, this._nameProperty);
-            this._description = (TagProperty)(_properties[_propertyKeys.IndexOf((byte)AddProperty((byte)2, this._description, EnumTagType.String))]);
-            this._timestamp = (TagProperty)(_properties[_propertyKeys.IndexOf((byte)AddProperty((byte)3, this._timestamp, EnumTagType.DateTime))]);
+            AddProperty(1, this._nameProperty);
+            this._description = (TagProperty)(_properties[_propertyKeys.IndexOf((byte)AddProperty(2, this._description, EnumTagType.String))]);
+            this._timestamp = (TagProperty)(_properties[_propertyKeys.IndexOf((byte)AddProperty(3, this._timestamp, EnumTagType.DateTime))]);
             this._timestamp.ValueDateTime = System.DateTime.Now;
-            this._quality = (TagProperty)(_properties[_propertyKeys.IndexOf((byte)AddProperty((byte)4, this._quality, EnumTagType.Integer))]);
+            this._quality = (TagProperty)(_properties[_propertyKeys.IndexOf((byte)AddProperty(4, this._quality, EnumTagType.Integer))]);
             // A new tag starts with quality 192. UpdateQualityTimestamp also restores this value
             // whenever Value is written at runtime.
             this._quality.ValueInt = (int)EnumQuality.Good;
-            this._retentiveValue = (TagProperty)(_properties[_propertyKeys.IndexOf((byte)AddProperty((byte)5, this._retentiveValue, EnumTagType.Boolean))]);
+            this._retentiveValue = (TagProperty)(_properties[_propertyKeys.IndexOf((byte)AddProperty(5, this._retentiveValue, EnumTagType.Boolean))]);
             // Key 116 sits outside the 0..8 range. GetPropertyIndex and GetPropertyName use the
             // same number, so all three places must change together.
-            this._valueOnBadQuality = (TagProperty)(_properties[_propertyKeys.IndexOf((byte)AddProperty((byte)116, this._valueOnBadQuality, EnumTagType.Boolean))]);
-            this._comm = (TagProperty)(_properties[_propertyKeys.IndexOf((byte)AddProperty((byte)6, this._comm, EnumTagType.String))]);
-            this._initialValue = (TagProperty)(_properties[_propertyKeys.IndexOf((byte)AddProperty((byte)7, this._initialValue, this.Type))]);
+            this._valueOnBadQuality = (TagProperty)(_properties[_propertyKeys.IndexOf((byte)AddProperty(116, this._valueOnBadQuality, EnumTagType.Boolean))]);
+            this._comm = (TagProperty)(_properties[_propertyKeys.IndexOf((byte)AddProperty(6, this._comm, EnumTagType.String))]);
+            this._initialValue = (TagProperty)(_properties[_propertyKeys.IndexOf((byte)AddProperty(7, this._initialValue, this.Type))]);
             // This has to run after key 7 is added. It copies the initial value into Value, so a
             // new or deserialized tag starts at its configured initial value.
             this.Value.Value = this.InitialValue.Value;
-            this._opcAccess = (TagProperty)(_properties[_propertyKeys.IndexOf((byte)AddProperty((byte)8, this._opcAccess, EnumTagType.Integer))]);
+            this._opcAccess = (TagProperty)(_properties[_propertyKeys.IndexOf((byte)AddProperty(8, this._opcAccess, EnumTagType.Integer))]);
         }
 
         /// <summary>

@@ -343,7 +343,7 @@ namespace Kernel.Tag
                 try
                 {
                     // if object is vector => take sample
-                    tag = (ITypeString)((AbstractVector)tag).getSample();
+                    tag = ((AbstractVector)tag).getSample();
                 }
                 catch
                 {

@@ -353,7 +353,7 @@ namespace Kernel.Tag
                 }
                 if (this.Property != null)
                 {
-                    ITagProperty subscribedProperty = this.GetSubscribedProperty((int) this.Property.Index);
+                    ITagProperty subscribedProperty = this.GetSubscribedProperty(this.Property.Index);
                     if (subscribedProperty != null)
                     {
                         subscribedProperty.ValueScript = value;
@@ -406,7 +406,7 @@ namespace Kernel.Tag
             {
                 if (this._tag == null)
                 {
-                    this._tag = new TagProperty((object) propIndex);
+                    this._tag = new TagProperty(propIndex);
                     this._tag.SetType(EnumTagType.String);
                     this._tag.Value = this.ConfiguredTag.Substring(1, this.ConfiguredTag.Length - 2);
                 }

@@ -289,7 +289,7 @@ namespace Kernel.Tag {
 			try {
 				ScriptVar var = new ScriptVar();
 				var.scriptVarType = typeof(int);
-				var.var = (Object)value;
+				var.var = value;
 				return var;
 			}
 			catch (Exception ex) {
@@ -309,7 +309,7 @@ namespace Kernel.Tag {
 			try {
 				ScriptVar var = new ScriptVar();
 				var.scriptVarType = typeof(short);
-				var.var = (Object)value;
+				var.var = value;
 				return var;
 			}
 			catch (Exception ex) {
@@ -327,7 +327,7 @@ namespace Kernel.Tag {
 			try {
 				ScriptVar var = new ScriptVar();
 				var.scriptVarType = typeof(long);
-				var.var = (Object)value;
+				var.var = value;
 				return var;
 			}
 			catch (Exception ex) {
@@ -345,7 +345,7 @@ namespace Kernel.Tag {
 			try {
 				ScriptVar var = new ScriptVar();
 				var.scriptVarType = typeof(float);
-				var.var = (Object)value;
+				var.var = value;
 				return var;
 			}
 			catch (Exception ex) {
@@ -363,7 +363,7 @@ namespace Kernel.Tag {
 			try {
 				ScriptVar var = new ScriptVar();
 				var.scriptVarType = typeof(double);
-				var.var = (Object)value;
+				var.var = value;
 				return var;
 			}
 			catch (Exception ex) {
@@ -381,7 +381,7 @@ namespace Kernel.Tag {
 			try {
 				ScriptVar var = new ScriptVar();
 				var.scriptVarType = typeof(uint);
-				var.var = (Object)value;
+				var.var = value;
 				return var;
 			}
 			catch (Exception ex) {
@@ -399,7 +399,7 @@ namespace Kernel.Tag {
 			try {
 				ScriptVar var = new ScriptVar();
 				var.scriptVarType = typeof(ushort);
-				var.var = (Object)value;
+				var.var = value;
 				return var;
 			}
 			catch (Exception ex) {
@@ -417,7 +417,7 @@ namespace Kernel.Tag {
 			try {
 				ScriptVar var = new ScriptVar();
 				var.scriptVarType = typeof(ulong);
-				var.var = (Object)value;
+				var.var = value;
 				return var;
 			}
 			catch (Exception ex) {
@@ -435,7 +435,7 @@ namespace Kernel.Tag {
 			try {
 				ScriptVar var = new ScriptVar();
 				var.scriptVarType = typeof(DateTime);
-				var.var = (Object)value;
+				var.var = value;
 				return var;
 			}
 			catch (Exception ex) {
@@ -471,7 +471,7 @@ namespace Kernel.Tag {
 			try {
 				ScriptVar var = new ScriptVar();
 				var.scriptVarType = typeof(bool);
-				var.var = (Object)value;
+				var.var = value;
 				return var;
 			}
 			catch (Exception ex) {
@@ -489,7 +489,7 @@ namespace Kernel.Tag {
 			try {
 				ScriptVar var = new ScriptVar();
 				var.scriptVarType = typeof(char);
-				var.var = (Object)value;
+				var.var = value;
 				return var;
 			}
 			catch (Exception ex) {
@@ -509,7 +509,7 @@ namespace Kernel.Tag {
 			try {
 				if (obj is ScriptVar)
 					return value.CompareTo(((ScriptVar)obj).var);
-				return value.CompareTo((Object)obj);
+				return value.CompareTo(obj);
 			}
 			catch (Exception) {
 				// Every failed comparison gives "greater", including comparisons between

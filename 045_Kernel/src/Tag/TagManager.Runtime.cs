@@ -543,7 +543,7 @@ namespace Kernel.Tag
                     continue;
                 try
                 {
-                    target.Value(null, new NotifyCollectionChangedEventArgs(action, (IList)new List<object> { accepted }));
+                    target.Value(null, new NotifyCollectionChangedEventArgs(action, new List<object> { accepted }));
                 }
                 catch (Exception e)
                 {
@@ -1686,7 +1686,7 @@ namespace Kernel.Tag
         {
             if (!(TagFactory.CreateTag(EnumTagType.String) is ITag tag))
                 return;
-            ((ITypeString)tag).SetName(null, StringTable.TagManager_InvalidTag);
+            tag.SetName(null, StringTable.TagManager_InvalidTag);
             tag.Value.Value = "?????";
             tag.Quality.Value = 0;
             s_dummyTag = tag;

@@ -19,7 +19,7 @@ namespace Kernel.Tag
       {
         flag = true;//vSuccess
       }
-      _minValue = (TagProperty)GetProperty(AddProperty((byte)9, _minValue, Type));//oPropMinValue
+      _minValue = (TagProperty)GetProperty(AddProperty(9, _minValue, Type));//oPropMinValue
       if (flag)//vSuccess
       {
         if (Type == EnumTagType.Float)
@@ -41,7 +41,7 @@ namespace Kernel.Tag
       {
         flag = true;//vSuccess
       }
-      _maxValue = (TagProperty)GetProperty(AddProperty((byte)10, _maxValue, Type));//oPropMaxValue
+      _maxValue = (TagProperty)GetProperty(AddProperty(10, _maxValue, Type));//oPropMaxValue
       if (flag)//vSuccess
       {
         if (Type == EnumTagType.Float)
@@ -55,9 +55,9 @@ namespace Kernel.Tag
       }
 
       flag = false;//vSuccess
-      _engUnits = (TagProperty)GetProperty(AddProperty((byte)11,_engUnits, EnumTagType.String));//oPropEU
+      _engUnits = (TagProperty)GetProperty(AddProperty(11,_engUnits, EnumTagType.String));//oPropEU
 
-      _setPoint = (TagProperty)GetProperty(AddProperty((byte)115, _setPoint, EnumTagType.String));//oPropSP
+      _setPoint = (TagProperty)GetProperty(AddProperty(115, _setPoint, EnumTagType.String));//oPropSP
       // A setpoint that is null or empty is reset to 0, so later use of the setpoint always finds
       // a value.
       if (string.IsNullOrEmpty(_setPoint.ValueString))//oPropSP
@@ -208,7 +208,7 @@ namespace Kernel.Tag
 
       // The SimScale property is created last, and changes to it are routed to
       // AlarmActiveChanging.
-      _alarmActive = (TagProperty)GetProperty(AddProperty((byte)114, _alarmActive, EnumTagType.Boolean));//oPropSimScale
+      _alarmActive = (TagProperty)GetProperty(AddProperty(114, _alarmActive, EnumTagType.Boolean));//oPropSimScale
       _alarmActive.RegisterOnChanging(new PropertyChangingHandler(AlarmActiveChanging));//oPropSimScale.OnChanging
     }
   }

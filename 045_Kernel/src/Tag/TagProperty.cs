@@ -64,7 +64,7 @@ namespace Kernel.Tag
         {
             get
             {
-                return (int?)getValue<int> ();
+                return getValue<int> ();
             }
             set
             {
@@ -76,7 +76,7 @@ namespace Kernel.Tag
         {
             get
             {
-                return (double?)getValue<double> ();
+                return getValue<double> ();
             }
             set
             {
@@ -88,7 +88,7 @@ namespace Kernel.Tag
         {
             get
             {
-                return (bool?)getValue<bool> ();
+                return getValue<bool> ();
             }
             set
             {
@@ -116,7 +116,7 @@ namespace Kernel.Tag
         {
             get
             {
-                return (DateTime?)getValue<DateTime> ();
+                return getValue<DateTime> ();
             }
             set
             {

@@ -39,7 +39,7 @@ namespace Kernel.Tag
             // Stores the tag without recording the version, so the first Tag access looks the name
             // up again unless SavedVersion is zero.
             _reference = tag;
-            _name = (string)tag.Name.ValueString;
+            _name = tag.Name.ValueString;
         }
 
 

@@ -182,7 +182,7 @@ namespace Kernel.Tag
           tagProperties.Add((ServiceCommonTypes.Tags.TagKey)c, tagProperty);
           // Property index 0 of a viewer tag is only held locally and is never subscribed on the
           // service. Every other property and every non-viewer tag is subscribed.
-          if (((ServiceCommonTypes.Tags.TagKey)c).PropertyIndex != (byte)0
+          if (((ServiceCommonTypes.Tags.TagKey)c).PropertyIndex != 0
               || !IsViewerTag(((ServiceCommonTypes.Tags.TagKey)c).Name))
             tagsClient.AddPropertyToSubscribe(((ServiceCommonTypes.Tags.TagKey)c).Name,
               ((ServiceCommonTypes.Tags.TagKey)c).PropertyIndex, d);
@@ -204,7 +204,7 @@ namespace Kernel.Tag
         if (flag)
           Monitor.Exit(tagProperties);
         if (tagProperty != null
-            && ((ServiceCommonTypes.Tags.TagKey)c).PropertyIndex == (byte)0
+            && ((ServiceCommonTypes.Tags.TagKey)c).PropertyIndex == 0
             && IsViewerTag(((ServiceCommonTypes.Tags.TagKey)c).Name))
         {
           // The retentive store is tried first. If it returns null, property index 7 of the same
@@ -213,7 +213,7 @@ namespace Kernel.Tag
           if (value == null)
           {
             ITagProperty savedProperty = GetTagProperty(new ServiceCommonTypes.Tags.TagKey(((ServiceCommonTypes.Tags.TagKey)
-                c).Name, (byte)7), false);
+                c).Name, 7), false);
             if (savedProperty != null)
               value = savedProperty.Value;
           }

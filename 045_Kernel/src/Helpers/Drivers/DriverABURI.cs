@@ -18,14 +18,14 @@ namespace Kernel.Helpers.Drivers
         {
             get
             {
-                return StringLine.GetElement(this.Item, (int)0, '¨');
+                return StringLine.GetElement(this.Item, 0, '¨');
             }
             set
             {
                 // The old value is read before writing so that change notification fires only on a
                 // real change.
                 bool changed = (this.Address != value);
-                this.Item = StringLine.SetElement(this.Item, (int)0, value, '¨');
+                this.Item = StringLine.SetElement(this.Item, 0, value, '¨');
                 if (changed)
                 {
                     this.SetChanged("Address");
@@ -37,12 +37,12 @@ namespace Kernel.Helpers.Drivers
         {
             get
             {
-                return StringLine.GetElementInt(this.Item, (int)1, '¨');
+                return StringLine.GetElementInt(this.Item, 1, '¨');
             }
             set
             {
                 bool changed = (this.TagTypeIndex != value);
-                this.Item = StringLine.SetElementInt(this.Item, (int)1, value, '¨');
+                this.Item = StringLine.SetElementInt(this.Item, 1, value, '¨');
                 if (changed)
                 {
                     // Change is reported under "DataTypeIndex", not the property name; listeners
@@ -56,12 +56,12 @@ namespace Kernel.Helpers.Drivers
         {
             get
             {
-                return StringLine.GetElementInt(this.Item, (int)2, '¨');
+                return StringLine.GetElementInt(this.Item, 2, '¨');
             }
             set
             {
                 bool changed = (this.SimulationTypeIndex != value);
-                this.Item = StringLine.SetElementInt(this.Item, (int)2, value, '¨');
+                this.Item = StringLine.SetElementInt(this.Item, 2, value, '¨');
                 if (changed)
                 {
                     this.SetChanged("SimulationTypeIndex");
@@ -73,12 +73,12 @@ namespace Kernel.Helpers.Drivers
         {
             get
             {
-                return StringLine.GetElementBool(this.Item, (int)3, '¨');
+                return StringLine.GetElementBool(this.Item, 3, '¨');
             }
             set
             {
                 bool changed = (this.IsABLegacy != value);
-                this.Item = StringLine.SetElementBool(this.Item, (int)3, value, '¨');
+                this.Item = StringLine.SetElementBool(this.Item, 3, value, '¨');
                 if (changed)
                 {
                     this.SetChanged("IsABLegacy");
@@ -90,12 +90,12 @@ namespace Kernel.Helpers.Drivers
         {
             get
             {
-                return StringLine.GetElement(this.Item, (int)4, '¨');
+                return StringLine.GetElement(this.Item, 4, '¨');
             }
             set
             {
                 bool changed = (this.Quantity != value);
-                this.Item = StringLine.SetElement(this.Item, (int)4, value, '¨');
+                this.Item = StringLine.SetElement(this.Item, 4, value, '¨');
                 if (changed)
                 {
                     this.SetChanged("Quantity");

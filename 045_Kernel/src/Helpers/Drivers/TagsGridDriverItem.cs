@@ -32,7 +32,7 @@ namespace Kernel.Helpers.Drivers
         {
             this._tag = tagName;
             // Only the Item part of the parsed URI is kept.
-            this._item = ((ICommURI)new CommURI(commURI)).Item;
+            this._item = (new CommURI(commURI)).Item;
         }
 
         public string Tag
@@ -214,7 +214,7 @@ namespace Kernel.Helpers.Drivers
         {
             if (this._onchangingHandler == null)
                 return;
-            this._onchangingHandler((object)this, new PropertyChangingEventArgs(prop));
+            this._onchangingHandler(this, new PropertyChangingEventArgs(prop));
         }
 
         /// <summary>
@@ -280,7 +280,7 @@ namespace Kernel.Helpers.Drivers
         {
             if (this._onchangedHandler == null)
                 return;
-            this._onchangedHandler((object)this, new PropertyChangedEventArgs(prop));
+            this._onchangedHandler(this, new PropertyChangedEventArgs(prop));
         }
 
         public void RegisterOnPropertyChanged(PropertyChangedEventHandler handler)
@@ -312,7 +312,7 @@ namespace Kernel.Helpers.Drivers
         /// undo state stay behind. Since the new item has no handlers, setting its properties
         /// raises no events.
         /// </summary>
-        public object Clone() => (object)new TagsGridDriverItem("")
+        public object Clone() => new TagsGridDriverItem("")
         {
             Tag = this.Tag,
             Item = this.Item
@@ -321,7 +321,7 @@ namespace Kernel.Helpers.Drivers
         public void Dispose()
         {
             this.Dispose(true);
-            GC.SuppressFinalize((object)this);
+            GC.SuppressFinalize(this);
         }
 
         protected virtual void Dispose(bool disposing)
@@ -340,6 +340,6 @@ namespace Kernel.Helpers.Drivers
         /// <summary>
         /// True when the Item parsed from the tag's communication URI differs from this row's Item.
         /// </summary>
-        public bool hasChangeConfig(ITag tag) => !((ICommURI)new CommURI(tag.Comm.ValueString)).Item.Equals(this.Item);
+        public bool hasChangeConfig(ITag tag) => !(new CommURI(tag.Comm.ValueString)).Item.Equals(this.Item);
     }
 }
