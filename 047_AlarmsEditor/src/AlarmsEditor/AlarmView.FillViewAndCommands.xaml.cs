@@ -182,7 +182,7 @@ namespace AlarmsEditor
                 }
 
             }
-            ((CollectionView)AlarmsListBox.Items).Refresh();
+            AlarmsListBox.Items.Refresh();
         }
 
         public bool CanSave()

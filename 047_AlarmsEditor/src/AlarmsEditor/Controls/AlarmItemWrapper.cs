@@ -446,7 +446,7 @@ namespace AlarmsEditor.Controls
                 // raw text with the default EnumTagType.
                 LogLevel.MessageSeverity severity = LogLevel.MessageSeverity.Error;
                 string format = StringTable.Alarm_ErrorTag;
-                string name = tag != null ? ((ITypeString)tag).AtomicName : Tag;
+                string name = tag != null ? tag.AtomicName : Tag;
                 EnumTagType type = tag != null ? tag.Type : default(EnumTagType);
                 // GetView() must not be null here, or logging throws.
                 Logger.Log(severity, new MessageData(string.Format(format, name, type), GetView().Document.FullNameDocument, null, GetView().Document.Path, new AlarmEditorReference(Id)));

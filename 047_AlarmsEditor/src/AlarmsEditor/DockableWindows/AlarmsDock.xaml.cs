@@ -73,7 +73,7 @@ public partial class AlarmsDock : DockableContent, IView, ISelectable, IDisposab
 	{
 		alarmView = new AlarmView(oDocument);
 		alarmView.SelectDocPropertiesEvent += AlarmView_SelectDocProperties;
-		((FrameworkElement)alarmView).Loaded += AlarmView_Loaded;
+		alarmView.Loaded += AlarmView_Loaded;
 		alarmView.Selected += AlarmView_Selected;
 		// Hooked so later document refreshes repopulate the view, and FillView is then called once
 		// directly so the first content appears without waiting for a refresh.
@@ -355,7 +355,7 @@ public partial class AlarmsDock : DockableContent, IView, ISelectable, IDisposab
 		// references back to this dock.
 		if (alarmView != null)
 		{
-			((FrameworkElement)alarmView).Loaded -= AlarmView_Loaded;
+			alarmView.Loaded -= AlarmView_Loaded;
 			alarmView.Selected -= AlarmView_Selected;
 			alarmView.SelectDocPropertiesEvent -= AlarmView_SelectDocProperties;
 			alarmView.Dispose();
