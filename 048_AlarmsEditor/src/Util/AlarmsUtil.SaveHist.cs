@@ -201,13 +201,13 @@ namespace AlarmsEditor.Util
                     {
                         // Both casts assume the boolean alarm objects implement IAlarmEnabled; if
                         // not, the cast throws out of the method.
-                        if (((IAlarmEnabled)tgBool.BooleanAlarm).IsEnabled.ValueBool)
+                        if (tgBool.BooleanAlarm.IsEnabled.ValueBool)
                         {
                             alarmTypes.Add(0);
                             fields |= AlarmFields.True;
                         }
 
-                        if (((IAlarmEnabled)tgBool.BooleanAlarmFalse).IsEnabled.ValueBool)
+                        if (tgBool.BooleanAlarmFalse.IsEnabled.ValueBool)
                         {
                             alarmTypes.Add(1);
                             fields |= AlarmFields.False;
