@@ -86,7 +86,7 @@ namespace AlarmsEngine
             // stay referenced by the alarm manager.
             foreach (IDocument curDoc in fileNames)
             {
-                ((IDisposable)curDoc).Dispose();
+                curDoc.Dispose();
             }
             fileNames.Clear();
 
@@ -289,13 +289,13 @@ namespace AlarmsEngine
 
             if (namedTag == null) return;
 
-            parent = ((ITypeString)namedTag).GetParent();
+            parent = namedTag.GetParent();
 
             // The parent chain is climbed to the root manager, whose name selects the .alm
             // document.
-            while (parent != null && ((AbstractTypeString)parent).GetParent() != null)
+            while (parent != null && parent.GetParent() != null)
             {
-                parent = ((AbstractTypeString)parent).GetParent();
+                parent = parent.GetParent();
             }
 
             if (parent == null) return;
@@ -528,7 +528,7 @@ namespace AlarmsEngine
                 if (currentVar is ITagNumeric)
                 {
                     TagManager tagManager = ((ITagNumeric)currentVar).GetParent();
-                    if (tagManager != null && ((AbstractTypeString)tagManager).GetParent() != null)
+                    if (tagManager != null && tagManager.GetParent() != null)
                     {
                         // The parent tag name is the last '/' segment of the manager name. It is
                         // set only when the manager is nested, not at root level.
@@ -547,7 +547,7 @@ namespace AlarmsEngine
                 else if (currentVar is ITagBool)
                 {
                     TagManager tagManager = ((ITagBool)currentVar).GetParent();
-                    if (tagManager != null && ((AbstractTypeString)tagManager).GetParent() != null)
+                    if (tagManager != null && tagManager.GetParent() != null)
                     {
                         string name = tagManager.Name.Split('/')[tagManager.Name.Split('/').Length - 1];
                         ((AbstractAlarm)((ITagBool)currentVar).BooleanAlarm).SetParentTag(name);
@@ -567,7 +567,7 @@ namespace AlarmsEngine
 
         private void prepareTagManager(TagManager oTag, Dictionary<string, List<string>> groupsJoined)
         {
-            foreach (object currentVar in (IList<object>)oTag.Tags)
+            foreach (object currentVar in oTag.Tags)
             {
                 if (currentVar is ITagNumeric)
                 {
@@ -681,11 +681,11 @@ namespace AlarmsEngine
 
             if (updateConfig)
             {
-                TagManager parent = tag != null ? ((ITypeString)tag).GetParent() : null;
+                TagManager parent = tag != null ? tag.GetParent() : null;
 
-                while (parent != null && ((AbstractTypeString)parent).GetParent() != null)
+                while (parent != null && parent.GetParent() != null)
                 {
-                    parent = ((AbstractTypeString)parent).GetParent();
+                    parent = parent.GetParent();
                 }
 
                 if (parent != null)
@@ -915,7 +915,7 @@ namespace AlarmsEngine
             monitoredAlarm.GroupString = m_pAlarmManager.GetTagGroup(monitoredAlarm.TagName, groupsJoined);
             // Only alarms whose state is above zero are re-announced; inactive ones just get their
             // group refreshed.
-            if (((IAlarm)monitoredAlarm).AlarmState.ValueInt > 0)
+            if (monitoredAlarm.AlarmState.ValueInt > 0)
             {
                 m_pAlarmManager.onAlarmEvent((IAlarm)((IAlarm)monitoredAlarm), alarmType);
             }
