@@ -118,8 +118,8 @@ namespace ConfigSuite.ProjectSettings
         // FileMode.Create truncates the existing file first, so a failure part-way through the
         // write leaves it incomplete.
         FileStream output = new FileStream(sProjectFile, FileMode.Create);
-        XmlDictionaryWriter xmlDictionaryWriter = XmlDictionaryWriter.CreateTextWriter((Stream) output);
-        new DataContractSerializer(typeof (ProjectSettings)).WriteObject((XmlWriter) xmlDictionaryWriter, (object) ProjectSettingsHandler.CurrentProjectSetting);
+        XmlDictionaryWriter xmlDictionaryWriter = XmlDictionaryWriter.CreateTextWriter(output);
+        new DataContractSerializer(typeof (ProjectSettings)).WriteObject((XmlWriter) xmlDictionaryWriter, ProjectSettingsHandler.CurrentProjectSetting);
         xmlDictionaryWriter.Close();
         xmlDictionaryWriter = null;
         output.Close();

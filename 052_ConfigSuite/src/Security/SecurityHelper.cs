@@ -733,7 +733,7 @@ namespace ConfigSuite.Security
                     // message available.
                     p = ChangePassword(ref error, oldPassword, newPassword, u);
 
-                    ((Principal)u).Dispose();
+                    u.Dispose();
                 }
                 else
                 {
