@@ -385,7 +385,7 @@ namespace DatabaseEditor
                 }
                 // The compiler is cleared and disposed whether or not compilation succeeded.
                 comp.Clear();
-                ((IDisposable)comp).Dispose();
+                comp.Dispose();
                 comp = null;
 
                 #endregion

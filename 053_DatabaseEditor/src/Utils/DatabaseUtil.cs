@@ -473,12 +473,12 @@ public class DatabaseUtil
 
                 // This climbs to the top-level ancestor, because tags are saved through their root
                 // and not individually.
-                var parent = ((ITypeString)runtimeTag).GetParent();
+                var parent = runtimeTag.GetParent();
                 //Recorro al antecesor de mi padre hasta que ya no tenga bisabuelo.
                 //Asi recorro hasta obtener elabuelo(ROOT) o padre ROOT para poder guardar ese elemento.	
-                while (parent is not null && ((AbstractTypeString)parent).GetParent() is not null)
+                while (parent is not null && parent.GetParent() is not null)
                 {
-                    parent = ((AbstractTypeString)parent).GetParent();
+                    parent = parent.GetParent();
                 }
 
                 //Si el antecesor es el RootTag lo guardo
@@ -601,12 +601,12 @@ public class DatabaseUtil
 
                 // As in AppendTagsToDatabase, the root ancestor is found and collected once so it
                 // can be saved.
-                var parent = ((ITypeString)runtimeTag).GetParent();
+                var parent = runtimeTag.GetParent();
                 //Recorro al antecesor de mi padre hasta que ya no tenga bisabuelo.
                 //Asi recorro hasta obtener elabuelo(ROOT) o padre ROOT para poder guardar ese elemento.	
-                while (parent is not null && ((AbstractTypeString)parent).GetParent() is not null)
+                while (parent is not null && parent.GetParent() is not null)
                 {
-                    parent = ((AbstractTypeString)parent).GetParent();
+                    parent = parent.GetParent();
                 }
 
                 //Si el antecesor es el RootTag lo guardo
