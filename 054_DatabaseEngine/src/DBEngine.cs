@@ -343,7 +343,7 @@ namespace DatabaseEngine
             // for example when an item was never subscribed, nothing is unsubscribed.
             oneTouchRequestEvent = _timedQueries.FirstOrDefault(delegate(IEvent e)
             {
-                return e.Info == (object)DI;
+                return e.Info == DI;
             });
             if (oneTouchRequestEvent != null)
             {
