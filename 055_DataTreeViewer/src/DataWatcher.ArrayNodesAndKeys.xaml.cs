@@ -84,7 +84,7 @@ namespace DataTreeViewer
                             // is running. When it is stopped, the event is just disposed.
                             if (tagData != null && IsRunTimeRunning())
                             {
-                                tagData.Subscribe((Kernel.Tag.IEvent)tagEvent, false, false);
+                                tagData.Subscribe(tagEvent, false, false);
                             }
                         }
                         catch (Exception ex)
@@ -94,7 +94,7 @@ namespace DataTreeViewer
                             Helpers.RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, Messages.RuntimeSource.DataWatcher,
                                 "Data Watcher Remove Item -- ", ex);
                         }
-                        ((IDisposable)tagEvent).Dispose();
+                        tagEvent.Dispose();
                     }
 
                     // Clearing and nulling tagEvent makes a second pass over the same row skip it.
@@ -169,13 +169,13 @@ namespace DataTreeViewer
                                             }
                                             if (tagData != null && IsRunTimeRunning())
                                             {
-                                                tagData.Subscribe((Kernel.Tag.IEvent)tagEvent, false, false);
+                                                tagData.Subscribe(tagEvent, false, false);
                                             }
                                         }
                                         catch (Exception)
                                         {
                                         }
-                                        ((IDisposable)tagEvent).Dispose();
+                                        tagEvent.Dispose();
                                     }
 
                                     row.tagEvent.Clear();

@@ -66,14 +66,14 @@ namespace DataTreeViewer
               {
                 // Unsubscribing needs the runtime process; when it is gone the event is still
                 // disposed below, so the list is always emptied.
-                dynamicVector.Subscribe((IEvent)o, false, false);
+                dynamicVector.Subscribe(o, false, false);
               }
             }
             catch(Exception ex)
             {
               RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Warning, RuntimeSource.Database, "Data Watcher Tag Property Update -- ", ex);
             }
-            ((IDisposable)o).Dispose();
+            o.Dispose();
             i++;
           }
           // Cleared and then replaced below, so a failure after this point leaves an empty list
@@ -95,10 +95,10 @@ namespace DataTreeViewer
         {
           // Each event carries the row as Info so the handler can find which row to refresh.
           valEvt = (ITagEvent)eventFactory.CreateEvent(default(EngEventType), default(TagEventType));
-          ((IEvent)valEvt).Info = rowData;
-          ((IEvent)valEvt).Handler = this;
+          valEvt.Info = rowData;
+          valEvt.Handler = this;
           valEvt.Tag = value_prop.Tag;
-          value_prop.Subscribe((IEvent)valEvt, true, false);
+          value_prop.Subscribe(valEvt, true, false);
           rowData.tagEvent.Add(valEvt);
           // Seeds the displayed value at once instead of waiting for the first change
           // notification.
@@ -108,20 +108,20 @@ namespace DataTreeViewer
         if (comm_prop != null)
         {
           var descEvt = (ITagEvent)eventFactory.CreateEvent(default(EngEventType), default(TagEventType));
-          ((IEvent)descEvt).Info = rowData;
-          ((IEvent)descEvt).Handler = this;
+          descEvt.Info = rowData;
+          descEvt.Handler = this;
           descEvt.Tag = comm_prop.Tag;
-          comm_prop.Subscribe((IEvent)descEvt, true, false);
+          comm_prop.Subscribe(descEvt, true, false);
           rowData.tagEvent.Add(descEvt);
         }
 
         if (qual_prop != null)
         {
           var qualEvt = (ITagEvent)eventFactory.CreateEvent(default(EngEventType), default(TagEventType));
-          ((IEvent)qualEvt).Info = rowData;
-          ((IEvent)qualEvt).Handler = this;
+          qualEvt.Info = rowData;
+          qualEvt.Handler = this;
           qualEvt.Tag = qual_prop.Tag;
-          qual_prop.Subscribe((IEvent)qualEvt, true, false);
+          qual_prop.Subscribe(qualEvt, true, false);
           rowData.tagEvent.Add(qualEvt);
         }
       }
@@ -169,14 +169,14 @@ namespace DataTreeViewer
                     else
                       prop = ViewerTagManager.GetTagProperty(tagEvent.Tag.ToString(), false);
                     if (prop != null)
-                      prop.Subscribe((IEvent)tagEvent, false, false);
+                      prop.Subscribe(tagEvent, false, false);
                   }
                   catch (Exception)
                   {
                     // unsubscribing is best effort
                   }
                 }
-                ((IDisposable)tagEvent).Dispose();
+                tagEvent.Dispose();
               }
               // A list that exists but is empty is left in place; only a filled list is cleared
               // and nulled.

@@ -63,7 +63,7 @@ namespace DataTreeViewer
             AddTagRows(items);
             tree.RefreshItens();
 
-            ((System.Windows.Controls.ListBox)tree).ScrollIntoView(tree.Rows.Last());
+            tree.ScrollIntoView(tree.Rows.Last());
         }
 
         /// <summary>
