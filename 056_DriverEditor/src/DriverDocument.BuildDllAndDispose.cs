@@ -30,7 +30,7 @@ namespace DriverEditor
             // The enable logic is rebuilt and added first on every call, so the compiler always
             // holds it even when only loading.
             this.CreateEnableLogic();
-            compiler.Units.Add((ILogicalUnit)this.enableLogic);
+            compiler.Units.Add(this.enableLogic);
 
             if (this.Type == DriverTypes.MultiPath)
             {
@@ -39,7 +39,7 @@ namespace DriverEditor
                     // Each logic unit is made sure to exist before its value, read again from
                     // the dictionary, is added to the compiler.
                     this.EnsurePropsLogic(oArguments.Key);
-                    compiler.Units.Add((ILogicalUnit)this.propsDocumentLogics[oArguments.Key]);
+                    compiler.Units.Add(this.propsDocumentLogics[oArguments.Key]);
                 }
             }
 
@@ -99,9 +99,9 @@ namespace DriverEditor
                     // main Tag links has been created on DynamicVector.InitializeCommonParametersJoin
                     if (this.Type == DriverTypes.LOGICDRIVER && !string.IsNullOrEmpty((oParent.GetParent() as AbstractTypeString).StringType))
                     {
-                        if (!lTagsResult.Contains((ITypeString)oParent.GetParent()))
+                        if (!lTagsResult.Contains(oParent.GetParent()))
                         {
-                            lTagsResult.Add((ITypeString)oParent.GetParent());
+                            lTagsResult.Add(oParent.GetParent());
                         }
                     }
                     else

@@ -550,9 +550,9 @@ namespace DriverEditor
                                 {
                                     // Names that start with '@' are used without it; other names
                                     // get their group's name as a prefix with a dot.
-                                    string text = ((ITypeString)t).AtomicName.StartsWith(complete.ToString()) ?
-                                                 ((ITypeString)t).AtomicName.Substring(1) :
-                                                 tm.AtomicName + "." + ((ITypeString)t).AtomicName;
+                                    string text = t.AtomicName.StartsWith(complete.ToString()) ?
+                                                 t.AtomicName.Substring(1) :
+                                                 tm.AtomicName + "." + t.AtomicName;
 
                                     SearchTags(searchEntry, complete.ToString() + text, list, GetEditorReference("Driver Tags List", text), isCaseSensitive, isMatchWholeWord);
                                 }
@@ -568,9 +568,9 @@ namespace DriverEditor
                             t.CommUri.Group != null &&
                             t.CommUri.Group == DriverType + @"\" + Name)
                         {
-                            string text = ((ITypeString)t).AtomicName.StartsWith(complete.ToString()) ?
-                                          ((ITypeString)t).AtomicName.Substring(1) :
-                                          ts.AtomicName + "." + ((ITypeString)t).AtomicName;
+                            string text = t.AtomicName.StartsWith(complete.ToString()) ?
+                                          t.AtomicName.Substring(1) :
+                                          ts.AtomicName + "." + t.AtomicName;
 
                             SearchTags(searchEntry, complete.ToString() + text, list, GetEditorReference("Driver Tags List", text), isCaseSensitive, isMatchWholeWord);
                         }
@@ -586,9 +586,9 @@ namespace DriverEditor
                 {
                     // The Modbus URI built here is not read again below.
                     DriverModbusURI duri = new DriverModbusURI(t.CommUri.Uri);
-                    string text = ((ITypeString)t).AtomicName.StartsWith(complete.ToString()) ?
-                                  ((ITypeString)t).AtomicName.Substring(1) :
-                                  ((ITypeString)t).AtomicName;
+                    string text = t.AtomicName.StartsWith(complete.ToString()) ?
+                                  t.AtomicName.Substring(1) :
+                                  t.AtomicName;
 
                     SearchTags(searchEntry, complete.ToString() + text, list, GetEditorReference("Tags List", text), isCaseSensitive, isMatchWholeWord);
                 }

@@ -44,14 +44,14 @@ namespace DriverEditor
                 // lowercased before compiling. Any other text is compiled exactly as typed.
                 if (!bool.TryParse(Enable, out var en))
                 {
-                    ((ILogicalUnit)enableExpr).SourceCode = Enable;
+                    enableExpr.SourceCode = Enable;
                 }
                 else
                 {
-                    ((ILogicalUnit)enableExpr).SourceCode = Enable.ToLower();
+                    enableExpr.SourceCode = Enable.ToLower();
                 }
 
-                compilerDll.Units.Add((ILogicalUnit)enableExpr);
+                compilerDll.Units.Add(enableExpr);
 
                 // Empty text and plain true or false hold no tag references, so the tag scan is
                 // skipped for them. They are still compiled.
@@ -92,9 +92,9 @@ namespace DriverEditor
                     if (propsValue == null)
                         continue;
 
-                    ((ILogicalUnit)propsExpr).SourceCode = propsValue;
+                    propsExpr.SourceCode = propsValue;
 
-                    compilerDll.Units.Add((ILogicalUnit)propsExpr);
+                    compilerDll.Units.Add(propsExpr);
 
                     if (string.IsNullOrEmpty(propsValue) || propsValue.ToUpper().Equals("TRUE") || propsValue.ToUpper().Equals("FALSE"))
                         continue;
@@ -238,11 +238,11 @@ namespace DriverEditor
                 foreach (var item in propsDocumentLogics)
                 {
                     EnsurePropsLogic(item.Key);
-                    compiler.Units.Add((ILogicalUnit)propsDocumentLogics[item.Key]);
+                    compiler.Units.Add(propsDocumentLogics[item.Key]);
                 }
             }
 
-            compiler.Units.Add((ILogicalUnit)enableLogic);
+            compiler.Units.Add(enableLogic);
 
             // Name and Path are set only on this path, because this compile is tied to the
             // driver's name and folder.
