@@ -78,7 +78,7 @@ namespace DriverEngine
                             if (driverDoc.IsTagChanged)
                                 SubscribeCommGroup(driverDoc, s, driverDoc.Name, false, -1);
 
-                            typeStringsByDocument[driverDoc].Remove((ITypeString)s);
+                            typeStringsByDocument[driverDoc].Remove(s);
                         }
 
                         if (typeStrings.Contains(childItem))
@@ -133,11 +133,11 @@ namespace DriverEngine
                             // appended to it.
                             if (!typeStringsByDocument.ContainsKey(newdoc))
                             {
-                                typeStringsByDocument.Add(newdoc, new List<ITypeString>() { (ITypeString)s });
+                                typeStringsByDocument.Add(newdoc, new List<ITypeString>() { s });
                             }
                             else
                             {
-                                typeStringsByDocument[newdoc].Add((ITypeString)s);
+                                typeStringsByDocument[newdoc].Add(s);
                             }
 
                             string groupKey = newdoc.GetDriverKey();

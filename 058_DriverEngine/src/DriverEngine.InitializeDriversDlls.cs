@@ -108,7 +108,7 @@ public partial class DriverEngine : Kernel.Engine.AbstractEngine
 
         List<string>
             ap = JsonHelper
-                .GetOrderOfItemsProperties(((AbstractDocument)doc).FullName); // This is the property order saved in particular driver
+                .GetOrderOfItemsProperties(doc.FullName); // This is the property order saved in particular driver
 
         // Tags are bound before the configuration is built, even when this document is later
         // skipped as already configured.
@@ -120,7 +120,7 @@ public partial class DriverEngine : Kernel.Engine.AbstractEngine
         // already present.
         if (externDlls.ContainsKey(d))
         {
-            if (driverDll.ConfigurationInstance.ContainsKey(((AbstractDocument)doc).Name))
+            if (driverDll.ConfigurationInstance.ContainsKey(doc.Name))
                 return;
 
             object documentConfiguration = assembly.CreateInstance("DorvaRex.Configuration");
@@ -141,7 +141,7 @@ public partial class DriverEngine : Kernel.Engine.AbstractEngine
                 }
             }
 
-            driverDll.ConfigurationInstance.Add(((AbstractDocument)doc).Name, documentConfiguration);
+            driverDll.ConfigurationInstance.Add(doc.Name, documentConfiguration);
             return;
         }
 
@@ -150,7 +150,7 @@ public partial class DriverEngine : Kernel.Engine.AbstractEngine
             return;
 
         ValueTuple<bool, string> at = JsonHelper.CheckStructureInfo(
-            JsonHelper.GetJsonDoc(((AbstractDocument)doc).FullName)); // Properties can change their type from save to save
+            JsonHelper.GetJsonDoc(doc.FullName)); // Properties can change their type from save to save
 
         if (at.Item1)
         {
@@ -194,7 +194,7 @@ public partial class DriverEngine : Kernel.Engine.AbstractEngine
         // point is reached when the key is not yet in externDlls.
         driverDll.ConfigurationInstance = new Dictionary<string, object>
         {
-            { ((AbstractDocument)doc).Name, configuration }
+            { doc.Name, configuration }
         };
 
         object runtime = assembly.CreateInstance("DorvaRex.Runtime");

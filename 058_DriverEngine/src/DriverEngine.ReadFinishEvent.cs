@@ -97,7 +97,7 @@ namespace DriverEngine
                                 }
                                 else
                                 {
-                                    tagPath = ((ITypeString)pathTag).AtomicName;
+                                    tagPath = pathTag.AtomicName;
                                 }
                             }
                             else
@@ -298,7 +298,7 @@ namespace DriverEngine
                     }
                     else
                     {
-                        groupName = ((ITypeString)runner.TargetTag).AtomicName;
+                        groupName = runner.TargetTag.AtomicName;
                     }
 
                     RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.Driver, string.Format(StringTable.DriverExternDll_ReadFinished, groupName, objectsValues[index]));

@@ -75,14 +75,14 @@ namespace DriverEngine
                                 // with factor -2 becomes 2.5, which rounds to 2 under banker's
                                 // rounding.
                                 if (value.Type == EnumTagType.Integer && double.TryParse(tagValueObj.ToString(), out v))
-                                    tagValueObj = (object)Math.Round(v, 0);
+                                    tagValueObj = Math.Round(v, 0);
                             }
 
                             vals.Add(tagValueObj);
 
                             if (IsDriverGroupPath(value.CommUri.Group))
                             {
-                                string ss = ((ITypeString)value).AtomicName;
+                                string ss = value.AtomicName;
                                 if (value.Name.ValueString.Contains("/")) ss = value.Name.ValueString.Split('/')[1];
                                 RuntimeLogger.Log(LogLevel.MessageSeverity.Error, Kernel.Messages.RuntimeSource.Driver, string.Format(StringTable.DriverExternDll_ReadWrite, workingDrawingDoc.Name, ss, value.Value.Value));
                             }
@@ -128,7 +128,7 @@ namespace DriverEngine
                         {
                             if (t.Value.HasEventsSubscribedByClients())
                             {
-                                lTagReadFromDriver.Add((ITagComm)t);
+                                lTagReadFromDriver.Add(t);
                             }
                         }
                     }
@@ -153,7 +153,7 @@ namespace DriverEngine
                                 {
                                     if (t.Value.HasEventsSubscribedByClients())
                                     {
-                                        lTagReadFromDriver.Add((ITagComm)ts);
+                                        lTagReadFromDriver.Add(ts);
                                         break;
                                     }
                                 }

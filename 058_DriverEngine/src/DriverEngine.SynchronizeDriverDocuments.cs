@@ -57,7 +57,7 @@ namespace DriverEngine
                 {
                     if (item.CommUri.Server == ServerType.Driver.ToString())
                     {
-                        typeStrings.Add((ITypeString)item);
+                        typeStrings.Add(item);
                     }
                 }
 
@@ -65,7 +65,7 @@ namespace DriverEngine
                 {
                     if (dynamicTag.CommUri.Server == ServerType.Driver.ToString())
                     {
-                        typeStrings.Add((ITypeString)dynamicTag);
+                        typeStrings.Add(dynamicTag);
                     }
                 }
 
@@ -73,7 +73,7 @@ namespace DriverEngine
                 {
                     if (tagManager.CommUri.Server == ServerType.Driver.ToString())
                     {
-                        typeStrings.Add((ITypeString)tagManager);
+                        typeStrings.Add(tagManager);
                     }
                 }
             }

@@ -88,7 +88,7 @@ namespace DriverEngine
                 {
                     string groupName = TargetTag.Name.ValueString.Contains("/")
                         ? TargetTag.Name.ValueString.Split('/')[1]
-                        : ((ITypeString)TargetTag).AtomicName;
+                        : TargetTag.AtomicName;
                     RuntimeLogger.Log(LogLevel.MessageSeverity.Warning, RuntimeSource.Driver, string.Format(StringTable.DriverExternDll_ReadFinished, groupName, Value));
                 }
                 return Task.CompletedTask;

@@ -33,7 +33,7 @@ namespace DriverEngine
                 {
                     // The log name is the part after the first slash when the name holds one,
                     // otherwise the atomic name; a name "Drv/Motor1/Speed" logs as "Motor1".
-                    t = (d.Name.ValueString.Contains("/")) ? d.Name.ValueString.Split('/')[1] : ((ITypeString)d).AtomicName;
+                    t = (d.Name.ValueString.Contains("/")) ? d.Name.ValueString.Split('/')[1] : d.AtomicName;
                     RuntimeLogger.Log(MessageSeverity.Debug, RuntimeSource.Driver, string.Format(ConfigSuite.Internationalization.StringTable.DriverExternDll_ReadFinished, t, i));
                 }
             }
@@ -119,7 +119,7 @@ namespace DriverEngine
                                 ITag l = item as ITag;
                                 if (l != null)
                                 {
-                                    if (!((ITypeString)l).AtomicName.Equals(h.Member, StringComparison.OrdinalIgnoreCase))
+                                    if (!l.AtomicName.Equals(h.Member, StringComparison.OrdinalIgnoreCase))
                                     {
                                         continue;
                                     }
@@ -130,7 +130,7 @@ namespace DriverEngine
                                         l.SetValueWithEngineInfo(s, engineInfo);
                                         if (p == true)
                                         {
-                                            string a = (l.Name.ValueString.Contains("/")) ? l.Name.ValueString.Split('/')[1] : ((ITypeString)l).AtomicName;
+                                            string a = (l.Name.ValueString.Contains("/")) ? l.Name.ValueString.Split('/')[1] : l.AtomicName;
                                             RuntimeLogger.Log(MessageSeverity.Debug, RuntimeSource.Driver, string.Format(ConfigSuite.Internationalization.StringTable.DriverExternDll_ReadFinished, a, s));
                                         }
                                     }
@@ -145,7 +145,7 @@ namespace DriverEngine
                                     break;
                                 }
                                 AbstractVector n = item as AbstractVector;
-                                if ((n != null) && (((AbstractTypeString)n).AtomicName.Equals(h.Member, StringComparison.OrdinalIgnoreCase)))
+                                if ((n != null) && (n.AtomicName.Equals(h.Member, StringComparison.OrdinalIgnoreCase)))
                                 {
                                     List<AbstractTypeString> afq = n.GetTags();
                                     foreach (AbstractTypeString ag in afq)
@@ -159,7 +159,7 @@ namespace DriverEngine
                                                 ai.SetValueWithEngineInfo(ah, engineInfo);
                                                 if (p == true)
                                                 {
-                                                    string aj = (ai.Name.ValueString.Contains("/")) ? ai.Name.ValueString.Split('/')[1] : ((ITypeString)ai).AtomicName;
+                                                    string aj = (ai.Name.ValueString.Contains("/")) ? ai.Name.ValueString.Split('/')[1] : ai.AtomicName;
                                                     RuntimeLogger.Log(MessageSeverity.Debug, RuntimeSource.Driver, string.Format(ConfigSuite.Internationalization.StringTable
                                                             .DriverExternDll_ReadFinished, aj, ah));
                                                 }

@@ -276,7 +276,7 @@ public partial class DriverEngine : AbstractEngine
 			{
 				// For a name holding '/', the text after the first '/' is used, e.g. "A/B/C" gives
 				// "B".
-				return objAsITag.Name.ValueString.Contains("/") ? objAsITag.Name.ValueString.Split('/')[1] : ((ITypeString)objAsITag).AtomicName;
+				return objAsITag.Name.ValueString.Contains("/") ? objAsITag.Name.ValueString.Split('/')[1] : objAsITag.AtomicName;
 			}
 
 			if (commTag is TagManager commTagManager)
