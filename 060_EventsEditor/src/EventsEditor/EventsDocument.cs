@@ -505,7 +505,7 @@ namespace EventsEditor
         // The dispatcher call sits in its own method, so that GetTagReferences runs on Linux.
         private void SaveAndFillViewOnDispatcher()
         {
-            Dispatcher.CurrentDispatcher.Invoke((Action)delegate ()
+            Dispatcher.CurrentDispatcher.Invoke(delegate ()
             {
                 //Ya unit test derrière
                 if (ProjectSettingsHandler.IsUnitTest)
@@ -727,7 +727,7 @@ namespace EventsEditor
                 return;
             }
 
-            ((ILogicalUnit)eventsList.EventsHeader.EnableLogic).Subscribe(eng, this, 2, activate);
+            eventsList.EventsHeader.EnableLogic.Subscribe(eng, this, 2, activate);
         }
 
 
@@ -763,7 +763,7 @@ namespace EventsEditor
                 // A constant Enable is evaluated directly. Otherwise the last computed result is
                 // parsed, and a missing or unparsable result gives false.
                 if (eventsList.EventsHeader.EnableLogic.IsStringConstant)
-                    return ((ILogicalUnit)eventsList.EventsHeader.EnableLogic).Execute<bool>();
+                    return eventsList.EventsHeader.EnableLogic.Execute<bool>();
 
                 if (eventsList.EventsHeader.EnableLogic.LastResult != null)
                     bool.TryParse(eventsList.EventsHeader.EnableLogic.LastResult.ToString(), out result);
@@ -774,7 +774,7 @@ namespace EventsEditor
 
         public bool EnableChanged()
         {
-            return ((ILogicalUnit)eventsList.EventsHeader.EnableLogic).Execute<bool>();
+            return eventsList.EventsHeader.EnableLogic.Execute<bool>();
         }
 
         /// <summary>
@@ -792,7 +792,7 @@ namespace EventsEditor
             myCompiler.GenerateDll = false;
 
             eventsList.EventsHeader.UpdateEnableLogic(nameDoc);
-            myCompiler.Units.Add((ILogicalUnit)EnableLogic);
+            myCompiler.Units.Add(EnableLogic);
 
             //Enable property
             if (detailedValition && !string.IsNullOrEmpty(eventsList.EventsHeader.Enable)
@@ -849,7 +849,7 @@ namespace EventsEditor
                 //Tag Trigger IEvent
                 if (evt is IEventTagTrigger)
                 {
-                    myCompiler.Units.Add((ILogicalUnit)((IEventTagTrigger)evt).TagTriggerExpression);
+                    myCompiler.Units.Add(((IEventTagTrigger)evt).TagTriggerExpression);
 
                     if (detailedValition && !string.IsNullOrEmpty(((IEventTagTrigger)evt).TagTrigger))
                     {
@@ -876,7 +876,7 @@ namespace EventsEditor
 
                 if (evt is IEventConditionTrigger)
                 {
-                    myCompiler.Units.Add((ILogicalUnit)((IEventConditionTrigger)evt).ConditionTriggerExpression);
+                    myCompiler.Units.Add(((IEventConditionTrigger)evt).ConditionTriggerExpression);
 
                     if (detailedValition && !string.IsNullOrEmpty(((IEventConditionTrigger)evt).ConditionTrigger)
                         && !((IEventConditionTrigger)evt).ConditionTrigger.ToUpper().Equals("TRUE") && !((IEventConditionTrigger)evt).ConditionTrigger.ToUpper().Equals("FALSE"))
@@ -942,7 +942,7 @@ namespace EventsEditor
             triggersCompiler.GenerateDll = true;
             nameDoc = Paths.ReturnCompiledGroupName(FullName, base.Editor.DocDirectory);
             eventsList.EventsHeader.UpdateEnableLogic(nameDoc);
-            triggersCompiler.Units.Add((ILogicalUnit)eventsList.EventsHeader.EnableLogic);
+            triggersCompiler.Units.Add(eventsList.EventsHeader.EnableLogic);
             i = 0;
             while (i < eventsList._eventsSerialization.Count)
             {
@@ -952,13 +952,13 @@ namespace EventsEditor
                 if (evt is EventTagTrigger)
                 {
                     ((EventTagTrigger)evt).TagTriggerExpression = logicalFactory.CreateExpr(nameDoc + "_Trigger" + i.ToString(), false);
-                    ((ILogicalUnit)((EventTagTrigger)evt).TagTriggerExpression).SourceCode = ((EventTagTrigger)evt).TagTrigger;
+                    (((EventTagTrigger)evt).TagTriggerExpression).SourceCode = ((EventTagTrigger)evt).TagTrigger;
                     objFromTag = ((EventTagTrigger)evt).TagTriggerExpression;
                 }
                 else if (evt is EventCondition)
                 {
                     ((EventCondition)evt).ConditionTriggerExpression = logicalFactory.CreateExpr(nameDoc + "_Condition" + i.ToString(), false);
-                    ((ILogicalUnit)((EventCondition)evt).ConditionTriggerExpression).SourceCode = ((EventCondition)evt).ConditionTrigger;
+                    (((EventCondition)evt).ConditionTriggerExpression).SourceCode = ((EventCondition)evt).ConditionTrigger;
                     objFromTag = ((EventCondition)evt).ConditionTriggerExpression;
                 }
                 // An expression action gets its own unit and may sit alongside a trigger unit for
@@ -969,7 +969,7 @@ namespace EventsEditor
                     evt.LogicalExpression.SourceCode = evt.Expression;
                 }
                 if (objFromTag != null)
-                    triggersCompiler.Units.Add((ILogicalUnit)objFromTag);
+                    triggersCompiler.Units.Add(objFromTag);
                 if (evt.LogicalExpression != null)
                     triggersCompiler.Units.Add(evt.LogicalExpression);
                 i++;
@@ -984,7 +984,7 @@ namespace EventsEditor
                 {
                     nameDoc = Paths.ReturnCompiledGroupName(evtDoc.FullName, evtDoc.Editor.DocDirectory);
                     evtDoc.eventsList.EventsHeader.UpdateEnableLogic(nameDoc);
-                    triggersCompiler.Units.Add((ILogicalUnit)evtDoc.eventsList.EventsHeader.EnableLogic);
+                    triggersCompiler.Units.Add(evtDoc.eventsList.EventsHeader.EnableLogic);
 
                     int j = 0;
                     while (j < evtDoc.eventsList._eventsSerialization.Count)
@@ -994,13 +994,13 @@ namespace EventsEditor
                         if (evt2 is EventTagTrigger)
                         {
                             ((EventTagTrigger)evt2).TagTriggerExpression = logicalFactory.CreateExpr(nameDoc + "_Trigger" + j.ToString(), false);
-                            ((ILogicalUnit)((EventTagTrigger)evt2).TagTriggerExpression).SourceCode = ((EventTagTrigger)evt2).TagTrigger;
+                            (((EventTagTrigger)evt2).TagTriggerExpression).SourceCode = ((EventTagTrigger)evt2).TagTrigger;
                             objFromTag = ((EventTagTrigger)evt2).TagTriggerExpression;
                         }
                         else if (evt2 is EventCondition)
                         {
                             ((EventCondition)evt2).ConditionTriggerExpression = logicalFactory.CreateExpr(nameDoc + "_Condition" + j.ToString(), false);
-                            ((ILogicalUnit)((EventCondition)evt2).ConditionTriggerExpression).SourceCode = ((EventCondition)evt2).ConditionTrigger;
+                            (((EventCondition)evt2).ConditionTriggerExpression).SourceCode = ((EventCondition)evt2).ConditionTrigger;
                             objFromTag = ((EventCondition)evt2).ConditionTriggerExpression;
                         }
                         if (evt2.ActionTypeIndex == (int)EventActionTypes.Expressions)
@@ -1009,7 +1009,7 @@ namespace EventsEditor
                             evt2.LogicalExpression.SourceCode = evt2.Expression;
                         }
                         if (objFromTag != null)
-                            triggersCompiler.Units.Add((ILogicalUnit)objFromTag);
+                            triggersCompiler.Units.Add(objFromTag);
                         if (evt2.LogicalExpression != null)
                             triggersCompiler.Units.Add(evt2.LogicalExpression);
                         j++;

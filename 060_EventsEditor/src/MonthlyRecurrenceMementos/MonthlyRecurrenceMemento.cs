@@ -52,8 +52,8 @@ namespace MonthlyRecurrenceMementos
                                                                                             cal.MthlyTypeWrapper is CalendarMonthlyOn ? ((CalendarMonthlyOn)cal.MthlyTypeWrapper).Occurence_Days : "",
                                                                                             cal.MthlyTypeWrapper is CalendarMonthlyOn ? ((CalendarMonthlyOn)cal.MthlyTypeWrapper).Occurence_On : "");
 
-            cal.rdTpMonthlyDays = (int)_oldDay;
-            cal.rdTpMonthlyOn = (int)_oldOn;
+            cal.rdTpMonthlyDays = _oldDay;
+            cal.rdTpMonthlyOn = _oldOn;
             // When both modes are cleared, the calendar is told to reset to mode zero. Only then
             // is the wrapper type checked below.
             if ((int)_oldDay == 0 && (int)_oldOn == 0)
@@ -63,12 +63,12 @@ namespace MonthlyRecurrenceMementos
             // strings for the other mode are ignored.
             if (cal.MthlyTypeWrapper is CalendarMonthlyDays)
             {
-                ((CalendarMonthlyDays)cal.MthlyTypeWrapper).ParseStrSelectedDays((string)_oldDays);
+                ((CalendarMonthlyDays)cal.MthlyTypeWrapper).ParseStrSelectedDays(_oldDays);
             }
             else if (cal.MthlyTypeWrapper is CalendarMonthlyOn)
             {
-                ((CalendarMonthlyOn)cal.MthlyTypeWrapper).ParseOccurrenceDaysStr((string)_oldOccDays);
-                ((CalendarMonthlyOn)cal.MthlyTypeWrapper).ParseOccurrenceOnStr((string)_oldOccOn);
+                ((CalendarMonthlyOn)cal.MthlyTypeWrapper).ParseOccurrenceDaysStr(_oldOccDays);
+                ((CalendarMonthlyOn)cal.MthlyTypeWrapper).ParseOccurrenceOnStr(_oldOccOn);
             }
 
             return currentState;

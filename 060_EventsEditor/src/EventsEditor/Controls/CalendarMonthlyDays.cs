@@ -78,7 +78,7 @@ namespace EventsEditor.Controls
       // The event has to be stored before SelectedDays is read on the next line, because that
       // getter reaches through eventProperties. Swapping these two steps would dereference a null
       // field.
-      eventProperties = (IEvent)m_Event;
+      eventProperties = m_Event;
       // parse the string by commas
       ParseStrSelectedDays(SelectedDays);
     }

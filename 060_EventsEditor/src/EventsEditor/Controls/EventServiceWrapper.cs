@@ -43,7 +43,7 @@ namespace EventsEditor.Controls
                 if (string.Compare(value ?? string.Empty, EventServiceTrigger) == 0)
                     return;
                 SetChanging("ServiceTrigger");
-                (((IEvent)m_Event)).Service = (((string)(value)));(((IEvent)m_Event)).TriggerAction = (EventServiceTrigger);SetChanged("EventActionTxtBlck");SetChanged("EventServiceTrigger");
+                (((IEvent)m_Event)).Service = (((value)));(((IEvent)m_Event)).TriggerAction = (EventServiceTrigger);SetChanged("EventActionTxtBlck");SetChanged("EventServiceTrigger");
             }
         }
 

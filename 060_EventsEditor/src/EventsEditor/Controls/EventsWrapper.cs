@@ -83,7 +83,7 @@ namespace EventsEditor.Controls
 
             // Type and action values are read from the given event, which must implement both
             // IEvent and ITypeString or the cast throws.
-            EventType = ((ITypeString)(IEvent)data).StringType;
+            EventType = ((IEvent)data).StringType;
             EventActionType = ((IEvent)data).ActionType;
             EventActionTypeIndex = ((IEvent)data).ActionTypeIndex;
 
@@ -346,7 +346,7 @@ namespace EventsEditor.Controls
                 }
                 else if (EventType.CompareTo(StringTable.ListEvent_ComboCalendar) == 0)
                 {
-                    _wrapper = new EventCalendarWrapper((IEvent)SelectedCalendarTrg, _eventsView);
+                    _wrapper = new EventCalendarWrapper(SelectedCalendarTrg, _eventsView);
 
                     // A calendar whose three monthly radio values are all 0 starts with the Dl
                     // option selected. This gives the editor exactly one active choice.

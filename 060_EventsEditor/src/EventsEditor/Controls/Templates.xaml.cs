@@ -34,7 +34,7 @@ namespace EventsEditor.Controls
             this.currentTextBox = WPFHelper.FindVisualChild<PhiTextBox>((sender as Control).Parent as Visual);
             Editors.Dialogs.LogicDlg logicDlg = new Editors.Dialogs.LogicDlg("Trigger")
             {
-                SourceCode = ((TagAutoCompleteBox) this.currentTextBox).Text
+                SourceCode = this.currentTextBox.Text
             };
             logicDlg.Owner = Application.Current.MainWindow;
             logicDlg.WindowStartupLocation = WindowStartupLocation.CenterOwner;
@@ -67,12 +67,12 @@ namespace EventsEditor.Controls
                 // A ValidationError needs a binding expression as its binding in error;
                 // MarkInvalid and ClearInvalid take the base expression of the same binding.
                 BindingExpression bindingExpression =
-                    System.Windows.Data.BindingOperations.GetBindingExpression((DependencyObject) this.currentTextBox,
+                    System.Windows.Data.BindingOperations.GetBindingExpression(this.currentTextBox,
                         PhiTextBox.ValorProperty);
                 BindingExpressionBase beb =
-                    System.Windows.Data.BindingOperations.GetBindingExpressionBase((DependencyObject) this.currentTextBox,
+                    System.Windows.Data.BindingOperations.GetBindingExpressionBase(this.currentTextBox,
                         PhiTextBox.ValorProperty);
-                var validationError = new ValidationError(new ExceptionValidationRule(), (object) bindingExpression);
+                var validationError = new ValidationError(new ExceptionValidationRule(), bindingExpression);
                 if (((Editors.Dialogs.LogicDlg) sender).resultVerify)
                     Validation.ClearInvalid(beb);
                 else

@@ -61,7 +61,7 @@ namespace EventsEditor.EventKernel
                 // assigned here must implement IDisposable or Dispose throws.
                 if (m_TagTriggerExpression != null)
                 {
-                    ((IDisposable)m_TagTriggerExpression).Dispose();
+                    m_TagTriggerExpression.Dispose();
                     m_TagTriggerExpression = null;
                 }
             }
