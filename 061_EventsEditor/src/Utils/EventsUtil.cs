@@ -69,7 +69,7 @@ namespace EventsEditor.Utils
                 if (type == 0)
                 {
                     ITag tag = TagManager.GetRuntimeTagFromTagName(parameter) as ITag;
-                    if (tag == null || TagManager.IsDummyTag((Kernel.Tag.ITypeString)tag))
+                    if (tag == null || TagManager.IsDummyTag(tag))
                     {
                         string message = string.Format(StringTable.SVEvent_SaveEvent_InvalidParameter, "parameter", "contains reserved words or invalid characters");
                         RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.System, message);
