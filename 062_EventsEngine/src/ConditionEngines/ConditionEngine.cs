@@ -49,7 +49,7 @@ internal class ConditionEngine : AbstractEventEngine
         if (GetConditionExpression() == null)
             return GetConditionResultValue();
 
-        var cond = ((ILogicalUnit)GetConditionExpression()).Execute<bool>(null);
+        var cond = (GetConditionExpression()).Execute<bool>(null);
         // ConditionTrue is only changed on a transition, so repeated true results add this engine
         // once rather than on every check.
         if (cond == GetConditionResultValue())
@@ -68,23 +68,23 @@ internal class ConditionEngine : AbstractEventEngine
     public override void Subscribe(IEngine e, object o, int s, bool t)
     {
         base.Subscribe(e, o, s, t);
-        if (GetConditionExpression() != null) ((ILogicalUnit)GetConditionExpression()).Subscribe(e, o, s, t);
+        if (GetConditionExpression() != null) (GetConditionExpression()).Subscribe(e, o, s, t);
     }
     
     public override void AddLogics()
     {
         base.AddLogics();
-        if (GetConditionExpression() != null) EvEngine.Logics.Units.Add((ILogicalUnit)GetConditionExpression());
+        if (GetConditionExpression() != null) EvEngine.Logics.Units.Add(GetConditionExpression());
     }
 
     public override void RemoveLogics()
     {
         base.RemoveLogics();
-        if (GetConditionExpression() != null) EvEngine.Logics.Units.Remove((ILogicalUnit)GetConditionExpression());
+        if (GetConditionExpression() != null) EvEngine.Logics.Units.Remove(GetConditionExpression());
     }
 
     /// <summary>
     /// Assumes an expression is present; a null expression makes this getter throw.
     /// </summary>
-    public override string ReasonExecuted => ConfigSuite.Internationalization.StringTable.Trigger_Reason_Condition + ((ILogicalUnit)GetConditionExpression()).SourceCode;
+    public override string ReasonExecuted => ConfigSuite.Internationalization.StringTable.Trigger_Reason_Condition + (GetConditionExpression()).SourceCode;
 }

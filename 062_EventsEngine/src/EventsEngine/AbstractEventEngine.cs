@@ -146,17 +146,17 @@ public abstract class AbstractEventEngine : IEventEngine
 	private bool TagTriggerActive()
 	{
 		GeneralTagEnumerator generalTagEnumerator = new GeneralTagEnumerator(((EventTagTrigger)(object)_ev).TagTrigger.ToString(), null);
-		if (!((TagEnumerator)generalTagEnumerator).MoveNext())
+		if (!generalTagEnumerator.MoveNext())
 		{
 			return false;
 		}
-		KeyValuePair<EnumTagStringErrors, string> errorCode = ((TagEnumerator)generalTagEnumerator).Current.ErrorCode;
+		KeyValuePair<EnumTagStringErrors, string> errorCode = generalTagEnumerator.Current.ErrorCode;
 		// A non-zero error key means the tag string did not resolve, so the trigger does not fire.
 		if (errorCode.Key != 0)
 		{
 			return false;
 		}
-		ITagItem tagItem = ((TagEnumerator)generalTagEnumerator).Current;
+		ITagItem tagItem = generalTagEnumerator.Current;
 		TagProperty tagProperty = tagItem.Prop as TagProperty;
 		// Walks down the member chain until a TagProperty is found; if none exists, the trigger
 		// always fires.
@@ -226,7 +226,7 @@ public abstract class AbstractEventEngine : IEventEngine
 			num = eventsDocument.eventsList.EventsSerialization.IndexOf(CurrentEvent);
 			text = ReasonExecuted;
 		}
-		string aditionalMessage = string.Format(StringTable.Trigger_Engine_Debug, ((AbstractDocument)eventsDocument).Name, num, text);
+		string aditionalMessage = string.Format(StringTable.Trigger_Engine_Debug, eventsDocument.Name, num, text);
 		RuntimeLogger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Debug, RuntimeSource.Trigger, aditionalMessage);
 	}
 

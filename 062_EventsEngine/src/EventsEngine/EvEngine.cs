@@ -100,7 +100,7 @@ public class EvEngine : AbstractEngine
             if (!events.BuildDll(true))
                 RuntimeLogger.Log(LogLevel.MessageSeverity.Error, RuntimeSource.Trigger, string.Format(StringTable.AssemblyLoadError, Logics.CompilerFile, events.Name));
             _documents.Add(events);
-            Logics.Units.Add((ILogicalUnit)events.EnableLogic);
+            Logics.Units.Add(events.EnableLogic);
 
             List<IEvent> list = events.eventsList.EventsSerialization;
             for (int i = 0; i < list.Count; i++)
