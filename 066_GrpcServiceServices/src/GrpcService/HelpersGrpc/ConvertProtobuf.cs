@@ -156,7 +156,7 @@ namespace GrpcService.HelpersGrpc
                         returner.Value = item.Value.ToString();
                     // PropertyIndex is widened to the int field of the message.
                     // CovertToChangedItem narrows it back to a byte.
-                    returner.PropertyIndex = (int)item.PropertyIndex;
+                    returner.PropertyIndex = item.PropertyIndex;
                     returner.IsDynamicTagSize = item.IsDynamicTagSize;
                 }
             }
@@ -203,7 +203,7 @@ namespace GrpcService.HelpersGrpc
 
                 returner.ViewerId = item.ViewerId.ToString();
 
-                returner.PropertyIndex = (int)item.PropertyIndex;
+                returner.PropertyIndex = item.PropertyIndex;
                 returner.EventHashCode = item.EventHashCode;
             }
             return returner;
