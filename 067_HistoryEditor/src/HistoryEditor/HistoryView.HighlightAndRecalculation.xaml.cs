@@ -29,7 +29,7 @@ namespace HistoryEditor
 			        // instead of a grid row.
 			        if (reference1.Info.Equals("Enable"))
 			        {
-				        FocusManager.SetFocusedElement(this, (IInputElement)(PhiTextBox)(object)this.EnableControl.expContent());
+				        FocusManager.SetFocusedElement(this, (PhiTextBox)(object)this.EnableControl.expContent());
 				        this.EnableControl.FocusTagExpression();
 				        this.EnableControl.Focus();
 			        }
@@ -37,7 +37,7 @@ namespace HistoryEditor
 			        {
 				        if (reference1.Info.Equals("Trigger"))
 				        {
-					        FocusManager.SetFocusedElement(this, (IInputElement) this.m_oTagPickerTrigger.GetTextObj());
+					        FocusManager.SetFocusedElement(this, this.m_oTagPickerTrigger.GetTextObj());
 					        this.m_oTagPickerTrigger.GetTextObj().SelectAll();
 					        this.m_oTagPickerTrigger.GetTextObj().Focus();
 				        }

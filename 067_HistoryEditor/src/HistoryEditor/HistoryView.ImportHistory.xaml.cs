@@ -228,7 +228,7 @@ namespace HistoryEditor
                     string fileName = openFile.FileName.Split('\\').Last();
 
                     Kernel.Helpers.Logger.Log(MessageSeverity.Error, new Kernel.Messages.MessageData(string.Format(ConfigSuite.Internationalization.StringTable.History_ImportFail, fileName) + versionMessage,
-                                                                            Document.Name, (string)null,
+                                                                            Document.Name, null,
                                                                             Document.Path));
                 }
 

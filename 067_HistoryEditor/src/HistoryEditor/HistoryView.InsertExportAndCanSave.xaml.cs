@@ -187,7 +187,7 @@ namespace HistoryEditor {
                       this.Document.Name,
                       exception);
 
-                Logger.Log((LogLevel.MessageSeverity)
+                Logger.Log(
                     LogLevel.MessageSeverity.Info, message);
             }
         }
@@ -234,7 +234,7 @@ namespace HistoryEditor {
                     MessageBoxImage.Warning);
 
                 Logger
-                    .Log((LogLevel.MessageSeverity)
+                    .Log(
                     LogLevel.MessageSeverity.Info,
                     new MessageData(
                     StringTable.HistoryView_DuplicatedTags,
@@ -249,7 +249,7 @@ namespace HistoryEditor {
                     MessageBoxImage.Warning);
 
                 Logger
-                    .Log((LogLevel.MessageSeverity)
+                    .Log(
                     LogLevel.MessageSeverity.Info,
                     new MessageData(
                     StringTable.HistoryView_DuplicatedTags,
@@ -264,7 +264,7 @@ namespace HistoryEditor {
                     MessageBoxImage.Warning);
 
                 Logger
-                    .Log((LogLevel.MessageSeverity)
+                    .Log(
                     LogLevel.MessageSeverity.Info,
                     new MessageData(
                     StringTable.Hist_Error_SameName,
@@ -293,7 +293,7 @@ namespace HistoryEditor {
                     MessageBoxImage.Warning);
 
                 Logger
-                    .Log((LogLevel.MessageSeverity)
+                    .Log(
                     LogLevel.MessageSeverity.Info,
                     new MessageData(
                     StringTable.HistoryView_SaveAs_Error,

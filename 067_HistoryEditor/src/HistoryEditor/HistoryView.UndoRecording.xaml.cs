@@ -222,7 +222,7 @@ namespace HistoryEditor {
             // in HistoryItems; if the item is not in HistoryItems the index is -1.
             int itemIndex = HistoryItems.IndexOf(c);
             TagNameMementos.TagNameMemento memento = new TagNameMementos.TagNameMemento(
-                itemList.IndexOf((object)dgHistoryItems),
+                itemList.IndexOf(dgHistoryItems),
                 itemIndex,
                 c.TagName
             );
@@ -233,7 +233,7 @@ namespace HistoryEditor {
             // Settings shared by the whole document are keyed by the DefaultItem's position in
             // itemList rather than by a row, whichever item raised the event.
             NeverDeleteMementos.NeverDeleteMemento memento = new NeverDeleteMementos.NeverDeleteMemento(
-                itemList.IndexOf((object)document.DefaultItem),
+                itemList.IndexOf(document.DefaultItem),
                 c.NeverDeleteHistory
             );
             RecordMemento(memento);
@@ -241,7 +241,7 @@ namespace HistoryEditor {
 
         internal void RecordSaveToDisk(HistoryItem c) {
             SaveToDiskMementos.SaveToDiskMemento memento = new SaveToDiskMementos.SaveToDiskMemento(
-                itemList.IndexOf((object)document.DefaultItem),
+                itemList.IndexOf(document.DefaultItem),
                 c.SaveToDisk
             );
             RecordMemento(memento);
@@ -249,7 +249,7 @@ namespace HistoryEditor {
 
         internal void RecordDaysToKeep(HistoryItem c) {
             DaysToKeepMementos.DaysToKeepMemento memento = new DaysToKeepMementos.DaysToKeepMemento(
-                itemList.IndexOf((object)document.DefaultItem),
+                itemList.IndexOf(document.DefaultItem),
                 c.DaysToKeep
             );
             RecordMemento(memento);
@@ -257,7 +257,7 @@ namespace HistoryEditor {
 
         internal void RecordTimeFrequency(HistoryItem c) {
             TimeFrequencyMementos.TimeFrequencyMemento memento = new TimeFrequencyMementos.TimeFrequencyMemento(
-                itemList.IndexOf((object)document.DefaultItem),
+                itemList.IndexOf(document.DefaultItem),
                 c.TimeFrequency
             );
 
@@ -268,7 +268,7 @@ namespace HistoryEditor {
             // Like TagName, the dead band is kept per row, so it records the grid and row indices
             // instead of DefaultItem.
             TagChangeDeadBandMementos.TagChangeDeadBandMemento memento = new TagChangeDeadBandMementos.TagChangeDeadBandMemento(
-                itemList.IndexOf((object)dgHistoryItems),
+                itemList.IndexOf(dgHistoryItems),
                 HistoryItems.IndexOf(c),
                 c.TagChangeDeadBand
             );
@@ -280,7 +280,7 @@ namespace HistoryEditor {
             // Takes the value from Document.Enable, not from the sending item, since the handler
             // passes no item here.
             BoolExpressionMementos.BoolExpressionMemento memento = new BoolExpressionMementos.BoolExpressionMemento(
-                itemList.IndexOf((object)EnableControl),
+                itemList.IndexOf(EnableControl),
                 Document.Enable
             );
             RecordMemento(memento);
@@ -288,7 +288,7 @@ namespace HistoryEditor {
 
         internal void RecordIsOnTagChanged(HistoryItem c) {
             IsOnTagChangedMementos.IsOnTagChangedMemento memento = new IsOnTagChangedMementos.IsOnTagChangedMemento(
-                itemList.IndexOf((object)document.DefaultItem),
+                itemList.IndexOf(document.DefaultItem),
                 c.IsOnTagChanged
             );
             RecordMemento(memento);
@@ -296,7 +296,7 @@ namespace HistoryEditor {
 
         internal void RecordIsTimeFrequency(HistoryItem c) {
             IsTimeFrequencyMementos.IsTimeFrequencyMemento memento = new IsTimeFrequencyMementos.IsTimeFrequencyMemento(
-                itemList.IndexOf((object)document.DefaultItem),
+                itemList.IndexOf(document.DefaultItem),
                 c.IsTimeFrequency
             );
 
@@ -305,7 +305,7 @@ namespace HistoryEditor {
 
         internal void RecordIsTrigger(HistoryItem c) {
             IsTriggerMementos.IsTriggerMemento memento = new IsTriggerMementos.IsTriggerMemento(
-                itemList.IndexOf((object)document.DefaultItem),
+                itemList.IndexOf(document.DefaultItem),
                 c.IsTrigger
             );
             RecordMemento(memento);

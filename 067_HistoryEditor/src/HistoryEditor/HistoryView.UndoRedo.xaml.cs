@@ -109,7 +109,7 @@ namespace HistoryEditor {
                 } else {
                     // With no selection, the view count minus two is used. With 5 rows in the view
                     // this removes index 3. Fewer than two rows removes nothing.
-                    int itemCount = ((CollectionView)dgHistoryItems.Items).Count;
+                    int itemCount = dgHistoryItems.Items.Count;
                     if(itemCount > 1) {
                         lstIndices.Add(itemCount - 2);
                     }
@@ -137,7 +137,7 @@ namespace HistoryEditor {
                 undoHistory.EndCompoundDo();
                 // A refresh failure is ignored so the cleanup and validation below still run.
                 try {
-                    ((CollectionView)dgHistoryItems.Items).Refresh();
+                    dgHistoryItems.Items.Refresh();
                 } catch { }
 
                 // The document is marked changed, and tables are rechecked at start, only if at
@@ -166,7 +166,7 @@ namespace HistoryEditor {
                 document.IsDirty = true;
                 // After undoing, the memento history decides whether the document really differs
                 // from its saved state, which may clear the flag set just above.
-                undoHistory.ClearIsDirty((IDocument)document);
+                undoHistory.ClearIsDirty(document);
 
                 ValidateItems(null);
             }
