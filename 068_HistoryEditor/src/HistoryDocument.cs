@@ -1041,13 +1041,13 @@ namespace HistoryEditor
 
                 if (m_Compiler != null)
                 {
-                    ((IDisposable)m_Compiler).Dispose();
+                    m_Compiler.Dispose();
                     m_Compiler = null;
                 }
 
                 if (m_EnableLogic != null)
                 {
-                    ((IDisposable)m_EnableLogic).Dispose();
+                    m_EnableLogic.Dispose();
                     m_EnableLogic = null;
                 }
 

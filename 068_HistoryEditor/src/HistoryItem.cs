@@ -788,10 +788,10 @@ namespace HistoryEditor
                 else
                     tagPath = string.Format("{0}{1}", '@', value);
 
-                var tagEnumerator = new GeneralTagEnumerator(tagPath, (Dictionary<string, string>)null);
+                var tagEnumerator = new GeneralTagEnumerator(tagPath, null);
 
                 // If no tag matches, the item is marked invalid and TagName is left as it was.
-                if (!((TagEnumerator)tagEnumerator).MoveNext())
+                if (!tagEnumerator.MoveNext())
                 {
                     IsValid = false;
                     return;
@@ -799,14 +799,14 @@ namespace HistoryEditor
 
                 // Validity is refreshed even when the name has not changed, so re-entering the
                 // same name re-checks it.
-                IsValid = ((TagEnumerator)tagEnumerator).Current.IsValid;
+                IsValid = tagEnumerator.Current.IsValid;
 
                 if (TagName == value)
                     return;
 
                 TagName = value;
 
-                object newItem = tagEnumerator.FindTag(((TagEnumerator)tagEnumerator).Current);
+                object newItem = tagEnumerator.FindTag(tagEnumerator.Current);
 
                 // Vector and manager tags are still accepted, but a warning is logged.
                 if (newItem is AbstractVector || newItem is TagManager)

@@ -1479,7 +1479,7 @@ namespace HistoryEditor.Utils
                         // The event reports the requested type, the stored table name and quality
                         // flag. The cast to bool throws if the document's StoreQuality is null, so
                         // that value must always be set once the document is saved.
-                        UpdateTableTypeEvent?.Invoke(docName, type, histDoc.TableName, (bool)histDoc.StoreQuality);
+                        UpdateTableTypeEvent?.Invoke(docName, type, histDoc.TableName, histDoc.StoreQuality);
                     }
                     return true;
                 }
