@@ -74,7 +74,7 @@ namespace HistoryEngine
                     {
                         // Passing false removes each subscription made for a property event, using
                         // the mapped event as the handle.
-                        v.Key.Subscribe((IEvent)v.Value, false, false);
+                        v.Key.Subscribe(v.Value, false, false);
                     }
                 }
 

@@ -209,7 +209,7 @@ namespace HistoryEngine
             internal bool ValueIsTargetDocument(KeyValuePair<string, HistoryDocument> i)
             {
                 // This is a reference comparison, not a name comparison.
-                return (object)i.Value == TargetDocument;
+                return i.Value == TargetDocument;
             }
         }
 
