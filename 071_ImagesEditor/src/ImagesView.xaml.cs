@@ -125,7 +125,7 @@ namespace ImagesEditor
 			if (dock == null)
 				return;
 
-			((ManagedContent)dock).Activate();
+			dock.Activate();
 			((ManagedContent)dock).Manager.SelectDocument((ManagedContent)dock);
 
 			if (SelectDocPropertiesEvent != null)
@@ -283,7 +283,7 @@ namespace ImagesEditor
 			get
 			{
 				if (this.Document != null)
-					return ((Editors.IDocument)Document).Folder;
+					return Document.Folder;
 				return Kernel.Helpers.Paths.ImagesPath;
 			}
 		}
