@@ -36,7 +36,7 @@ namespace App.OpcHdaClient
 				{
 					// Locking on the helper keeps a timer-driven reconnect and an explicit
 					// Subscribe call from connecting or registering the callback at the same time.
-					Monitor.Enter((object)o, ref lockTaken);
+					Monitor.Enter(o, ref lockTaken);
 					// The timer is created only on the first call; later calls, including those
 					// made by the timer itself, reuse it, so only one timer ever runs per
 					// instance.
@@ -46,7 +46,7 @@ namespace App.OpcHdaClient
 						// The timer first fires after 1000 ms and then every 15000 ms, carrying
 						// the callback and target so a lost connection can be re-subscribed with
 						// the same handler.
-						reconnectTimer = new Timer(new TimerCallback(OnReconnectTimer), (object)state, 1000, 15000);
+						reconnectTimer = new Timer(new TimerCallback(OnReconnectTimer), state, 1000, 15000);
 					}
 					// An empty or null result means the connection succeeded; any other text is
 					// the error message, and the callback is then left unregistered.
@@ -60,7 +60,7 @@ namespace App.OpcHdaClient
 				finally
 				{
 					if (lockTaken)
-						Monitor.Exit((object)o);
+						Monitor.Exit(o);
 				}
 			}
 			catch (Exception ex)
