@@ -86,7 +86,7 @@ namespace RuleBasedSystemEditor.Helper
             if (typeTag != null)
             {
                 // Scalar tags report their own type string.
-                return ((ITypeString)typeTag).StringType;
+                return typeTag.StringType;
             }
 
             if (tag is AbstractVector)
@@ -96,7 +96,7 @@ namespace RuleBasedSystemEditor.Helper
                 var vectSample2 = (((AbstractVector) tag).getSample() as ITag);
                 if (vectSample2 != null)
                 {
-                    return ((ITypeString) vectSample2).StringType;
+                    return vectSample2.StringType;
                 }
             }
 
@@ -198,63 +198,63 @@ namespace RuleBasedSystemEditor.Helper
                             case "Hi":
                                 if (numTag.LimitAlarmHi != null)
                                 {
-                                    if (((IAlarm)numTag.LimitAlarmHi).AlarmState != null)
+                                    if (numTag.LimitAlarmHi.AlarmState != null)
                                     {
-                                        result = ((IAlarm)numTag.LimitAlarmHi).AlarmState.ValueString;
+                                        result = numTag.LimitAlarmHi.AlarmState.ValueString;
                                     }
                                 }
                                 break;
                             case "Lo":
                                 if (numTag.LimitAlarmLo != null)
                                 {
-                                    if (((IAlarm)numTag.LimitAlarmLo).AlarmState != null)
+                                    if (numTag.LimitAlarmLo.AlarmState != null)
                                     {
-                                        result = ((IAlarm)numTag.LimitAlarmLo).AlarmState.ValueString;
+                                        result = numTag.LimitAlarmLo.AlarmState.ValueString;
                                     }
                                 }
                                 break;
                             case "HiHi":
                                 if (numTag.LimitAlarmHiHi != null)
                                 {
-                                    if (((IAlarm)numTag.LimitAlarmHiHi).AlarmState != null)
+                                    if (numTag.LimitAlarmHiHi.AlarmState != null)
                                     {
-                                        result = ((IAlarm)numTag.LimitAlarmHiHi).AlarmState.ValueString;
+                                        result = numTag.LimitAlarmHiHi.AlarmState.ValueString;
                                     }
                                 }
                                 break;
                             case "LoLo":
                                 if (numTag.LimitAlarmLoLo != null)
                                 {
-                                    if (((IAlarm)numTag.LimitAlarmLoLo).AlarmState != null)
+                                    if (numTag.LimitAlarmLoLo.AlarmState != null)
                                     {
-                                        result = ((IAlarm)numTag.LimitAlarmLoLo).AlarmState.ValueString;
+                                        result = numTag.LimitAlarmLoLo.AlarmState.ValueString;
                                     }
                                 }
                                 break;
                             case "Freeze":
                                 if (numTag.FreezeAlarm != null)
                                 {
-                                    if (((IAlarm)numTag.FreezeAlarm).AlarmState != null)
+                                    if (numTag.FreezeAlarm.AlarmState != null)
                                     {
-                                        result = ((IAlarm)numTag.FreezeAlarm).AlarmState.ValueString;
+                                        result = numTag.FreezeAlarm.AlarmState.ValueString;
                                     }
                                 }
                                 break;
                             case "WatchDog":
                                 if (numTag.WatchDogAlarm != null)
                                 {
-                                    if (((IAlarm)numTag.WatchDogAlarm).AlarmState != null)
+                                    if (numTag.WatchDogAlarm.AlarmState != null)
                                     {
-                                        result = ((IAlarm)numTag.WatchDogAlarm).AlarmState.ValueString;
+                                        result = numTag.WatchDogAlarm.AlarmState.ValueString;
                                     }
                                 }
                                 break;
                             case "Deviation":
                                 if (numTag.DeviationAlarm != null)
                                 {
-                                    if (((IAlarm)numTag.DeviationAlarm).AlarmState != null)
+                                    if (numTag.DeviationAlarm.AlarmState != null)
                                     {
-                                        result = ((IAlarm)numTag.DeviationAlarm).AlarmState.ValueString;
+                                        result = numTag.DeviationAlarm.AlarmState.ValueString;
                                     }
                                 }
                                 break;
@@ -269,9 +269,9 @@ namespace RuleBasedSystemEditor.Helper
                             {
                                 if (boolTag.BooleanAlarm != null)
                                 {
-                                    if (((IAlarm)boolTag.BooleanAlarm).AlarmState != null)
+                                    if (boolTag.BooleanAlarm.AlarmState != null)
                                     {
-                                        result = ((IAlarm)boolTag.BooleanAlarm).AlarmState.ValueString;
+                                        result = boolTag.BooleanAlarm.AlarmState.ValueString;
                                     }
                                 }
                             }
@@ -279,9 +279,9 @@ namespace RuleBasedSystemEditor.Helper
                             {
                                 if (boolTag.BooleanAlarmFalse != null)
                                 {
-                                    if (((IAlarm)boolTag.BooleanAlarmFalse).AlarmState != null)
+                                    if (boolTag.BooleanAlarmFalse.AlarmState != null)
                                     {
-                                        result = ((IAlarm)boolTag.BooleanAlarmFalse).AlarmState.ValueString;
+                                        result = boolTag.BooleanAlarmFalse.AlarmState.ValueString;
                                     }
                                 }
                             }

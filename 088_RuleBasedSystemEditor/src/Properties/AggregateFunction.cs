@@ -126,7 +126,7 @@ namespace RuleBasedSystemEditor.Properties
                 if (evalStr.Contains("@"))
                     evalStr = TagManager.ChangeTagsNameToValue(evalStr);
                 if (evalStr.Contains("#") && oParam != null)
-                    evalStr = TagManager.ThreatRbsFact(listAssertions != null ? (object)listAssertions : oParam, evalStr);
+                    evalStr = TagManager.ThreatRbsFact(listAssertions != null ? listAssertions : oParam, evalStr);
                 var databaseManager = new DatabaseManager(ConnectionItem);
                 result = databaseManager.ExecuteQuery(evalStr, runtimeSource);
                 databaseManager.Close();

@@ -270,7 +270,7 @@ namespace RuleBasedSystemEditor.Properties
         protected void SetChanged(string prop)
         {
             if (PropertyChanged != null)
-                PropertyChanged((object)this, new PropertyChangedEventArgs(prop));
+                PropertyChanged(this, new PropertyChangedEventArgs(prop));
         }
 
         public void RegisterOnPropertyChanged(PropertyChangedEventHandler handler)
@@ -311,7 +311,7 @@ namespace RuleBasedSystemEditor.Properties
             if (this.PropertyChanging == null)
                 return;
             
-            PropertyChanging((object)this, args);
+            PropertyChanging(this, args);
         }
 
         protected void SetChanging(PHINotifyCollectionChangingEventArgs args)
@@ -319,7 +319,7 @@ namespace RuleBasedSystemEditor.Properties
             if (this.PropertyChanging == null)
                 return;
             
-            PropertyChanging((object)this, args);
+            PropertyChanging(this, args);
         }
 
         public void RegisterOnPropertyChanging(PropertyChangingEventHandler handler)
