@@ -175,39 +175,39 @@ namespace SharedRunTimeLibrary
                             }
                             // Only the nine fields tested here are carried; any other flag set in
                             // Fields is ignored.
-                            if (AlarmUtils.IsChecked((AlarmFields)item.Fields, AlarmFields.LoLo))
+                            if (AlarmUtils.IsChecked(item.Fields, AlarmFields.LoLo))
                             {
                                 bitmasks.Add(AlarmFields.LoLo);
                             }
-                            if (AlarmUtils.IsChecked((AlarmFields)item.Fields, AlarmFields.Lo))
+                            if (AlarmUtils.IsChecked(item.Fields, AlarmFields.Lo))
                             {
                                 bitmasks.Add(AlarmFields.Lo);
                             }
-                            if (AlarmUtils.IsChecked((AlarmFields)item.Fields, AlarmFields.Hi))
+                            if (AlarmUtils.IsChecked(item.Fields, AlarmFields.Hi))
                             {
                                 bitmasks.Add(AlarmFields.Hi);
                             }
-                            if (AlarmUtils.IsChecked((AlarmFields)item.Fields, AlarmFields.HiHi))
+                            if (AlarmUtils.IsChecked(item.Fields, AlarmFields.HiHi))
                             {
                                 bitmasks.Add(AlarmFields.HiHi);
                             }
-                            if (AlarmUtils.IsChecked((AlarmFields)item.Fields, AlarmFields.Deviation))
+                            if (AlarmUtils.IsChecked(item.Fields, AlarmFields.Deviation))
                             {
                                 bitmasks.Add(AlarmFields.Deviation);
                             }
-                            if (AlarmUtils.IsChecked((AlarmFields)item.Fields, AlarmFields.Freeze))
+                            if (AlarmUtils.IsChecked(item.Fields, AlarmFields.Freeze))
                             {
                                 bitmasks.Add(AlarmFields.Freeze);
                             }
-                            if (AlarmUtils.IsChecked((AlarmFields)item.Fields, AlarmFields.WatchDog))
+                            if (AlarmUtils.IsChecked(item.Fields, AlarmFields.WatchDog))
                             {
                                 bitmasks.Add(AlarmFields.WatchDog);
                             }
-                            if (AlarmUtils.IsChecked((AlarmFields)item.Fields, AlarmFields.True))
+                            if (AlarmUtils.IsChecked(item.Fields, AlarmFields.True))
                             {
                                 bitmasks.Add(AlarmFields.True);
                             }
-                            if (AlarmUtils.IsChecked((AlarmFields)item.Fields, AlarmFields.False))
+                            if (AlarmUtils.IsChecked(item.Fields, AlarmFields.False))
                             {
                                 bitmasks.Add(AlarmFields.False);
                             }
