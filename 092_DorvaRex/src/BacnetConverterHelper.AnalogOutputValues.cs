@@ -30,7 +30,7 @@ namespace DorvaRex
                 case "Notification_Class":
                     // Convert.ToUInt32 throws on negative, fractional-string or out-of-range input
                     // rather than returning null.
-                    return (object)Convert.ToUInt32(value);
+                    return Convert.ToUInt32(value);
 
                 case "Deadband":
                 case "Low_Limit":
@@ -41,10 +41,10 @@ namespace DorvaRex
                 case "Max_Pres_Value":
                 case "Min_Pres_Value":
                 case "Relinquish_Default":
-                    return (object)Convert.ToSingle(value);
+                    return Convert.ToSingle(value);
 
                 case "Out_Of_Service":
-                    return (object)Convert.ToBoolean(value);
+                    return Convert.ToBoolean(value);
 
                 case "Description":
                 case "Device_Type":
@@ -61,7 +61,7 @@ namespace DorvaRex
                 case "Acked_Transitions":
                     // The text is handed to BacnetBitString.Parse as is, so it must already be in
                     // the form that parser accepts.
-                    return (object)BacnetBitString.Parse(value.ToString());
+                    return BacnetBitString.Parse(value.ToString());
 
                 default:
                     return null;

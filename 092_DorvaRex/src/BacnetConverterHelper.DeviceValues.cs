@@ -64,18 +64,18 @@ namespace DorvaRex
                 case "Time_Synchronization_Interval":
                     // Convert.ToUInt32 throws OverflowException for negative input such as -1, and
                     // FormatException for non-numeric text.
-                    return (object) System.Convert.ToUInt32(value);
+                    return System.Convert.ToUInt32(value);
 
                 case "Utc_Offset":
                 case "System_Status":
                     // These two may be negative, so they use a signed conversion; -60 stays -60.
-                    return (object) System.Convert.ToInt32(value);
+                    return System.Convert.ToInt32(value);
 
                 case "Align_Intervals":
                 case "Daylight_Savings_Status":
                     // Convert.ToBoolean accepts only "True" or "False" text, ignoring case;
                     // numbers map nonzero to true.
-                    return (object) System.Convert.ToBoolean(value);
+                    return System.Convert.ToBoolean(value);
 
                 default:
                     return null;

@@ -29,7 +29,7 @@ public partial class BacnetConverterHelper {
         case "Operation_Expected":
         case "Maintenance_Required":
             // Convert.ToUInt32 throws OverflowException for negatives, e.g. -1.
-            return (object)System.Convert.ToUInt32(value);
+            return System.Convert.ToUInt32(value);
         case "Member_Of":
         case "Description":
         case "Device_Type":
@@ -44,18 +44,18 @@ public partial class BacnetConverterHelper {
         case "Event_Message_Texts_Config":
             return value.ToString();
         case "Time_Delay":
-            return (object)System.Convert.ToInt32(value);
+            return System.Convert.ToInt32(value);
         case "Present_Value":
         case "Tracking_Value":
-            return (object)System.Convert.ToSingle(value);
+            return System.Convert.ToSingle(value);
         case "Out_Of_Service":
-            return (object)System.Convert.ToBoolean(value);
+            return System.Convert.ToBoolean(value);
         case "Status_Flags":
         case "Event_Enable":
         case "Acked_Transitions":
             // Parses the value's text form, so a bit string given as text passes through
             // unchanged.
-            return (object)BacnetBitString.Parse(value.ToString());
+            return BacnetBitString.Parse(value.ToString());
         default:
             return null;
         }

@@ -568,7 +568,7 @@ namespace DorvaRex
                                         // True, and an empty array above as Boolean False. Any
                                         // other bytes are written as decimal digits with no
                                         // separator.
-                                        if (vals3.Length == 1 && vals3[0] == (byte)0x2f)
+                                        if (vals3.Length == 1 && vals3[0] == 0x2f)
                                         {
                                             r += @"<Boolean>True</Boolean>";
                                         }
