@@ -735,13 +735,13 @@ namespace DorvaRex
             // the value out again reverses all four bytes: 0x1234, 0x5678 becomes 0x78563412. The
             // uint is widened to long because base-2 conversion has no uint overload.
             if (type == "uint")
-                result = Convert.ToString((long)BitConverter.ToUInt32(bytes, 0), 2);
+                result = Convert.ToString(BitConverter.ToUInt32(bytes, 0), 2);
             else if (type == "int")
                 result = Convert.ToString(BitConverter.ToInt32(bytes, 0), 2);
             else if (type == "float")
                 result = FloatToBinary(BitConverter.ToSingle(bytes, 0));
             else
-                result = Convert.ToString((long)BitConverter.ToUInt32(bytes, 0), 2);
+                result = Convert.ToString(BitConverter.ToUInt32(bytes, 0), 2);
 
             // Padding to 32 digits lets callers always split at character 16.
             while (result.Length < 32)

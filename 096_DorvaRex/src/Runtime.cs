@@ -197,7 +197,7 @@ namespace DorvaRex
             Connection = null;
             if (master != null)
             {
-                ((IDisposable)master).Dispose();
+                master.Dispose();
             }
             master = null;
             if (driverConfig != null)
@@ -306,7 +306,7 @@ namespace DorvaRex
                             // One zero is added per unit reported by AddWrite before the item's
                             // own values, and all of these go to the device as one write array
                             // starting at GetStartWriteAddress.
-                            holdingValues.Add((ushort)0);
+                            holdingValues.Add(0);
                         }
 
                         if (item.IoParam.ToLower() == "holdingregister")
