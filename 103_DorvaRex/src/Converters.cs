@@ -627,7 +627,7 @@ namespace DorvaRex
             {
                 // The uint is widened to long so Convert.ToString prints its unsigned bits rather
                 // than a signed form.
-                result = Convert.ToString((long)BitConverter.ToUInt32(tabByte, 0), 2);
+                result = Convert.ToString(BitConverter.ToUInt32(tabByte, 0), 2);
             }
             while (result.Length < 32)
             {
