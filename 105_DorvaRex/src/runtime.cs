@@ -460,80 +460,80 @@ namespace DorvaRex
 										// of range, for example 300 for a byte. Either exception
 										// fails the whole batch with return 3.
 										pb.Value = (bool)dI.Values[0];
-										plcTagList.Add((PlcTag)pb);
+										plcTagList.Add(pb);
 										break;
 
 									case SOFTDATATYPE_BYTE:
 										PlcTagByte pby = new PlcTagByte(TagAddress, new ItemAddress(tagAccessType), SOFTDATATYPE_BYTE);
 										pby.Value = Convert.ToByte(dI.Values[0]);
-										plcTagList.Add((PlcTag)pby);
+										plcTagList.Add(pby);
 										break;
 
 									case SOFTDATATYPE_USINT:
 										PlcTagUSInt puint = new PlcTagUSInt(TagAddress, new ItemAddress(tagAccessType), SOFTDATATYPE_USINT);
 										puint.Value = Convert.ToByte(dI.Values[0]);
-										plcTagList.Add((PlcTag)puint);
+										plcTagList.Add(puint);
 										break;
 
 									case SOFTDATATYPE_SINT:
 										PlcTagSInt ppsint = new PlcTagSInt(TagAddress, new ItemAddress(tagAccessType), SOFTDATATYPE_SINT);
 										ppsint.Value = Convert.ToSByte(dI.Values[0]);
-										plcTagList.Add((PlcTag)ppsint);
+										plcTagList.Add(ppsint);
 										break;
 
 									case SOFTDATATYPE_INT:
 										PlcTagInt ppint = new PlcTagInt(TagAddress, new ItemAddress(tagAccessType), SOFTDATATYPE_INT);
 										ppint.Value = Convert.ToInt16(dI.Values[0]);
-										plcTagList.Add((PlcTag)ppint);
+										plcTagList.Add(ppint);
 										break;
 
 									case SOFTDATATYPE_WORD:
 										PlcTagWord ppword = new PlcTagWord(TagAddress, new ItemAddress(tagAccessType), SOFTDATATYPE_WORD);
 										ppword.Value = Convert.ToUInt16(dI.Values[0]);
-										plcTagList.Add((PlcTag)ppword);
+										plcTagList.Add(ppword);
 										break;
 
 									case SOFTDATATYPE_UINT:
 										PlcTagUInt ppuint = new PlcTagUInt(TagAddress, new ItemAddress(tagAccessType), SOFTDATATYPE_UINT);
 										ppuint.Value = Convert.ToUInt16(dI.Values[0]);
-										plcTagList.Add((PlcTag)ppuint);
+										plcTagList.Add(ppuint);
 										break;
 
 									case SOFTDATATYPE_DINT:
 										PlcTagDInt ppdint = new PlcTagDInt(TagAddress, new ItemAddress(tagAccessType), SOFTDATATYPE_DINT);
 										ppdint.Value = Convert.ToInt32(dI.Values[0]);
-										plcTagList.Add((PlcTag)ppdint);
+										plcTagList.Add(ppdint);
 										break;
 
 									case SOFTDATATYPE_DWORD:
 										PlcTagDWord ppdword = new PlcTagDWord(TagAddress, new ItemAddress(tagAccessType), SOFTDATATYPE_DWORD);
 										ppdword.Value = Convert.ToUInt32(dI.Values[0]);
-										plcTagList.Add((PlcTag)ppdword);
+										plcTagList.Add(ppdword);
 										break;
 
 									case SOFTDATATYPE_UDINT:
 										PlcTagUDInt ppudint = new PlcTagUDInt(TagAddress, new ItemAddress(tagAccessType), SOFTDATATYPE_UDINT);
 										ppudint.Value = Convert.ToUInt32(dI.Values[0]);
-										plcTagList.Add((PlcTag)ppudint);
+										plcTagList.Add(ppudint);
 										break;
 
 									case SOFTDATATYPE_REAL:
 										PlcTagReal ppreal = new PlcTagReal(TagAddress, new ItemAddress(tagAccessType), SOFTDATATYPE_REAL);
 										ppreal.Value = Convert.ToSingle(dI.Values[0]);
-										plcTagList.Add((PlcTag)ppreal);
+										plcTagList.Add(ppreal);
 										break;
 
 									case SOFTDATATYPE_LREAL:
 										PlcTagLReal pplreal = new PlcTagLReal(TagAddress, new ItemAddress(tagAccessType), SOFTDATATYPE_LREAL);
 										pplreal.Value = Convert.ToDouble(dI.Values[0]);
-										plcTagList.Add((PlcTag)pplreal);
+										plcTagList.Add(pplreal);
 										break;
 
 									case SOFTDATATYPE_STRING:
 										//0xFE here means maximum string length
 										PlcTagString ps = new PlcTagString(TagAddress, new ItemAddress(tagAccessType), SOFTDATATYPE_STRING, 0xFE);
 										ps.Value = dI.Values[0].ToString();
-										plcTagList.Add((PlcTag)ps);
+										plcTagList.Add(ps);
 										break;
 
 									// A type with no case here gets status 9 and is not sent.
