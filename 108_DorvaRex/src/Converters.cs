@@ -217,11 +217,11 @@ namespace DorvaRex
         /// </summary>
         public static string GetHexaFromUshorts(ushort valUshort1, ushort valUshort2, string byteSwap)
         {
-            string str1 = Convert.ToString((int)valUshort1, 2);
+            string str1 = Convert.ToString(valUshort1, 2);
             while (str1.Length < 16)
                 str1 = "0" + str1;
 
-            string str2 = Convert.ToString((int)valUshort2, 2);
+            string str2 = Convert.ToString(valUshort2, 2);
             while (str2.Length < 16)
                 str2 = "0" + str2;
 
@@ -643,7 +643,7 @@ namespace DorvaRex
 
             if ((string)type == "uint")
             {
-                num = Convert.ToString((long)BitConverter.ToUInt32(bytes, 0), 2);
+                num = Convert.ToString(BitConverter.ToUInt32(bytes, 0), 2);
             }
             else if ((string)type == "int")
             {
@@ -656,7 +656,7 @@ namespace DorvaRex
             }
             else
             {
-                num = Convert.ToString((long)BitConverter.ToUInt32(bytes, 0), 2);
+                num = Convert.ToString(BitConverter.ToUInt32(bytes, 0), 2);
             }
 
             while (num.Length < 32)
