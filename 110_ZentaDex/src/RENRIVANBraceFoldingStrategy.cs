@@ -32,7 +32,7 @@ namespace ZentaDex
 		public override IEnumerable<NewFolding> CreateNewFoldings(TextDocument document,out int firstErrorOffset)
 		{
 			firstErrorOffset = -1;
-			return CreateNewFoldings((ITextSource)document);
+			return CreateNewFoldings(document);
 		}
 		public IEnumerable<NewFolding> CreateNewFoldings(ITextSource document)
 		{

@@ -91,7 +91,7 @@ namespace ZentaDex.Libs
                 {
                     // The handler's result is cast straight to LoginError, so the int returned to
                     // scripts is that enum's underlying value.
-                    error = (LoginError)SecurityHandler.Login(sLogin, sPassword, domainUser, domainPassword, true);
+                    error = SecurityHandler.Login(sLogin, sPassword, domainUser, domainPassword, true);
                     // Runs only after a real login attempt, so the failed-attempt count checked
                     // here always includes the attempt just made.
                     SecurityHelper.CheckBlockLoginTries(SecurityHandler.FailedLoginAttempts);

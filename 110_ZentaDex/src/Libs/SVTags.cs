@@ -1283,7 +1283,7 @@ namespace ZentaDex.Libs
         "ZentaDex_SVTags_GetBit1")]
         public static bool GetBit(uint operand, int bitPosition)
         {
-            ulong op1 = (ulong)operand;
+            ulong op1 = operand;
             // The shift is done on an int, and C# uses only the low five bits of the count, so a
             // bitPosition of 32 behaves like 0 and 33 like 1. At position 31, 1 << 31 is
             // int.MinValue, and casting it to ulong sign-extends it to 0xFFFFFFFF80000000. Because

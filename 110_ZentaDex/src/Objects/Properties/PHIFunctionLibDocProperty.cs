@@ -14,7 +14,7 @@ public class PHIFunctionLibDocProperty : GenericDocProperty
 	/// Passes the document on as IDocument to the base sheet.
 	/// </summary>
 	public PHIFunctionLibDocProperty(ZentaDexDocument doc)
-		: base((IDocument)doc)
+		: base(doc)
 	{
 	}
 }
