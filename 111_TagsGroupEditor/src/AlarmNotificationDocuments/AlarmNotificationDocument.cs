@@ -19,7 +19,7 @@ namespace AlarmNotificationDocuments
         /// changing and changed for undo.
         /// </summary>
         public AlarmNotificationDocument(TagsGroupEditor.TagsGroupDocument document)
-            : base((IDocument)document)
+            : base(document)
         {
             this.alarmNotification = new TagsGroupEditor.AlarmNotification();
             // The freshly created instance is replaced at once; the panel always wraps the
@@ -46,7 +46,7 @@ namespace AlarmNotificationDocuments
             return false;
         }
         [AttributeDisplayName("DisplayName_AlarmNotification")]
-        [OrderCategory((short)8)]
+        [OrderCategory(8)]
         [AttributeCategory("Category_Configuration")]
         [AttributeDescription("Description_AlarmNotification")]
         [AttributeTooltip("PropertyGrid_Config_AlarmsNotification")]

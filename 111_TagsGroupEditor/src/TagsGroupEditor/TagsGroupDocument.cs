@@ -133,7 +133,7 @@ public class TagsGroupDocument : AbstractDocument, IReferencedObject
 		// Saves once after all renames, and only if something was replaced.
 		if (flag)
 		{
-			Dispatcher.CurrentDispatcher.Invoke((Action)delegate
+			Dispatcher.CurrentDispatcher.Invoke(delegate
 			{
 				Save();
 			});
