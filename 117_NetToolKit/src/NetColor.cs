@@ -261,7 +261,7 @@ public class NetColor
                 ret = ret + ((char)(temp + '0')).ToString();
             else
                 ret = ret + ((char)(temp - 10 + 'A')).ToString();
-            hexint = hexint - (int)temp;
+            hexint = hexint - temp;
             i++;
         }
         // Digits were collected least significant first, so they are reversed into normal order.

@@ -596,7 +596,7 @@ public static byte[] getImageBytesFromImage(BitmapImage bitmapImage)
 public static void ShowHelp(string ContextID)
     {
         var hlp = GetHelpFileName();
-        System.Windows.Forms.Help.ShowHelp((System.Windows.Forms.Control)null, hlp, System.Windows.Forms.HelpNavigator.TopicId, ContextID);
+        System.Windows.Forms.Help.ShowHelp(null, hlp, System.Windows.Forms.HelpNavigator.TopicId, ContextID);
     }
 
     public static String GetHelpFileName()

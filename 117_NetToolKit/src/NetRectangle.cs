@@ -343,8 +343,8 @@ namespace NetToolKit {
             if (rcBase.IsEmpty == true)
                 return(rcBase);
 			// find heights and widths
-			int nBlankWidth = (int) (rcBase.Width/numberOfVertical);
-			int nBlankHeight = (int) (rcBase.Height/numberOfHoriz);
+			int nBlankWidth = (rcBase.Width/numberOfVertical);
+			int nBlankHeight = (rcBase.Height/numberOfHoriz);
 
 			Rectangle rcRet = new Rectangle(new Point(0,0), new Size(nBlankWidth, nBlankHeight));
             // we find the spot by seeing how many blocks away from the left/top the spot will be
@@ -382,21 +382,21 @@ namespace NetToolKit {
 
 				case (System.Drawing.ContentAlignment.TopCenter):
 					// we need to move the rect vertically down
-					refInnerRect.Location = new System.Drawing.PointF(refInnerRect.Left, (float) nPadding);
+					refInnerRect.Location = new System.Drawing.PointF(refInnerRect.Left, nPadding);
 					break;
 
 				case (System.Drawing.ContentAlignment.TopRight):
 					dx = (OutterRect.Right - refInnerRect.Right) - nPadding;
-					refInnerRect.Location = new System.Drawing.PointF(refInnerRect.Left + dx, (float) nPadding);
+					refInnerRect.Location = new System.Drawing.PointF(refInnerRect.Left + dx, nPadding);
 					break;
 
 				case (System.Drawing.ContentAlignment.MiddleLeft):
-					refInnerRect.Location = new System.Drawing.PointF((float) nPadding, refInnerRect.Top);
+					refInnerRect.Location = new System.Drawing.PointF(nPadding, refInnerRect.Top);
 					break;
 
 				case (System.Drawing.ContentAlignment.BottomLeft):
 					dy = (OutterRect.Bottom - refInnerRect.Bottom) - nPadding;
-					refInnerRect.Location = new System.Drawing.PointF((float) nPadding, refInnerRect.Top + dy);
+					refInnerRect.Location = new System.Drawing.PointF(nPadding, refInnerRect.Top + dy);
 					break;
 
 				case (System.Drawing.ContentAlignment.BottomCenter):
