@@ -71,7 +71,7 @@ namespace RecipeEditor
 				}
 			}
 
-			var tEnumerator = new GeneralTagEnumerator(sbTags.ToString(), (Dictionary<string, string>)null);
+			var tEnumerator = new GeneralTagEnumerator(sbTags.ToString(), null);
 			var rRecipe = new Recipe();
 			while (tEnumerator.MoveNext())
 			{

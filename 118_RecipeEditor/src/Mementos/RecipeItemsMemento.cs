@@ -30,7 +30,7 @@ namespace RecipeEditor.Mementos
 			if (m_iRecipeDocumentIndex > -1)
 			{
 				recipeDocument2 = (target[m_iRecipeDocumentIndex] as RecipeDocument);
-				if ((object)recipeDocument2 != null)
+				if (recipeDocument2 != null)
 				{
 					recipeDocument2.InUndoRedo = true;
 				}
@@ -38,7 +38,7 @@ namespace RecipeEditor.Mementos
 			// Contents are replaced in the existing collection rather than swapping the instance,
 			// so bound views keep their reference.
 			recipeDocument.RecipeViewItems.SetCollection(m_cItems);
-			if ((object)recipeDocument2 != null)
+			if (recipeDocument2 != null)
 			{
 				recipeDocument2.InUndoRedo = false;
 			}

@@ -21,7 +21,7 @@ namespace RecipeEditor.Mementos
 
 		public override IMemento<ArrayList> Restore(ArrayList target)
 		{
-			bool? isChecked = ((ToggleButton)(CheckBox)target[m_iRelativePathIndex]).IsChecked;
+			bool? isChecked = ((CheckBox)target[m_iRelativePathIndex]).IsChecked;
 			// IsChecked is read with Value, so a checkbox in the indeterminate (null) state throws
 			// here.
 			IMemento<ArrayList> result = new RecipeRelativePathMemento(m_iRelativePathIndex, isChecked.Value);
@@ -32,14 +32,14 @@ namespace RecipeEditor.Mementos
 			if (m_iRecipeDocumentIndex > -1)
 			{
 				recipeDocument = (target[m_iRecipeDocumentIndex] as RecipeDocument);
-				if ((object)recipeDocument != null)
+				if (recipeDocument != null)
 				{
 					recipeDocument.InUndoRedo = true;
 				}
 			}
-			((ToggleButton)(CheckBox)target[m_iRelativePathIndex]).IsChecked = RelativePath;
+			((CheckBox)target[m_iRelativePathIndex]).IsChecked = RelativePath;
 			// Cleared only if it was set; a missing or non-document slot leaves nothing to reset.
-			if ((object)recipeDocument != null)
+			if (recipeDocument != null)
 			{
 				recipeDocument.InUndoRedo = false;
 			}

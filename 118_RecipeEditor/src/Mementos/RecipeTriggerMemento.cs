@@ -32,7 +32,7 @@ namespace RecipeEditor.Mementos
 			if (m_iRecipeDocumentIndex > -1)
 			{
 				recipeDocument = (target[m_iRecipeDocumentIndex] as RecipeDocument);
-				if ((object)recipeDocument != null)
+				if (recipeDocument != null)
 				{
 					recipeDocument.InUndoRedo = true;
 				}
@@ -40,7 +40,7 @@ namespace RecipeEditor.Mementos
 			tagPicker.TPNameTag = m_tagPicker;
 			// Focus is moved to the restored picker so the change is visible to the user.
 			tagPicker.GetFocus();
-			if ((object)recipeDocument != null)
+			if (recipeDocument != null)
 			{
 				recipeDocument.InUndoRedo = false;
 			}

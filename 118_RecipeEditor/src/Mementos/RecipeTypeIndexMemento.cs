@@ -30,13 +30,13 @@ namespace RecipeEditor.Mementos
 			if (m_iRecipeDocumentIndex > -1)
 			{
 				recipeDocument2 = (target[m_iRecipeDocumentIndex] as RecipeDocument);
-				if ((object)recipeDocument2 != null)
+				if (recipeDocument2 != null)
 				{
 					recipeDocument2.InUndoRedo = true;
 				}
 			}
 			recipeDocument.TypeIndex = m_iTypeIndex;
-			if ((object)recipeDocument2 != null)
+			if (recipeDocument2 != null)
 			{
 				recipeDocument2.InUndoRedo = false;
 			}

@@ -622,7 +622,7 @@ namespace RecipeEditor.Utils
 
                         // Tags that are unknown at runtime, or that are dummy tags, are skipped
                         // with a warning. The recipe is still created with the remaining tags.
-                        if (tag == null || TagManager.IsDummyTag((ITypeString) tag))
+                        if (tag == null || TagManager.IsDummyTag(tag))
                         {
                             var msg = string.Format(StringTable.SVRecipe_AppendTags_InvalidTag,
                                 "SVRecipe.CreateRecipe", tagName, recipeName);
@@ -789,7 +789,7 @@ namespace RecipeEditor.Utils
                 {
                     var tag = TagManager.GetRuntimeTagFromTagName(tagName) as ITag;
 
-                    if (tag is null || TagManager.IsDummyTag((ITypeString) tag))
+                    if (tag is null || TagManager.IsDummyTag(tag))
                     {
                         var msg = string.Format(StringTable.SVRecipe_AppendTags_InvalidTag,
                             "SVRecipe.AppendTagsToRecipe", tagName, recipeName);

@@ -276,7 +276,7 @@ namespace RecipeEditor.Objects.Properties
                 // The editor's own argument type is passed through as a plain
                 // PropertyChangedEventArgs, so listeners that know it can read the extra action
                 // text.
-                this.mvarOnPropertyChanged(this, (System.ComponentModel.PropertyChangedEventArgs)e);
+                this.mvarOnPropertyChanged(this, e);
             }
         }
 
