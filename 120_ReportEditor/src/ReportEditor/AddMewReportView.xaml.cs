@@ -19,7 +19,7 @@ namespace ReportEditor
 
             if (me.GetReferenceInfo() == "Enable")
             {
-                System.Windows.Input.FocusManager.SetFocusedElement(this, (WPFHelpers.Controls.PhiTextBox)BControl.expContent());
+                System.Windows.Input.FocusManager.SetFocusedElement(this, BControl.expContent());
                 BControl.FocusTagExpression();
                 ObjToFocus = BControl;
             }

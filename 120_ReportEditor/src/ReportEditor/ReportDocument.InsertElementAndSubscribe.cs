@@ -158,7 +158,7 @@ namespace ReportEditor
 		public void EnableChanged()
 		{
 			// The bool result is stored as its string form, "True" or "False".
-			Enabled = ((ILogicalUnit) enableLogicExpr).Execute<bool>(null).ToString();
+			Enabled = enableLogicExpr.Execute<bool>(null).ToString();
 		}
 		#endregion Event Handlers
 
@@ -173,7 +173,7 @@ namespace ReportEditor
 			}
 			if (enableLogicExpr != null)
 			{
-				((ILogicalUnit) enableLogicExpr).Subscribe(eng, new object[] {null, this}, 2, activate);
+				enableLogicExpr.Subscribe(eng, new object[] {null, this}, 2, activate);
 			}
 		}
 

@@ -113,7 +113,7 @@ namespace ReportEditor {
             // The enable logic is refreshed before its unit is added to the new compiler.
             UpdateEnableLogic();
 
-            logicalCompiler.Units.Add((ILogicalUnit)this.enableLogicExpr);
+            logicalCompiler.Units.Add(this.enableLogicExpr);
             logicalCompiler.Name = this.Name;
             logicalCompiler.Path = this.Folder;
             if (isRuntime) {

@@ -259,9 +259,9 @@ namespace ReportEditor
             if (enableLogicExpr == null)
                 enableLogicExpr = logicalFactory.CreateExpr(Paths.ReturnCompiledGroupName(this.FullName, base.Editor.DocDirectory) + "_Enable",false);
             if (Boolean.TryParse(Enable, out status))                   // "TRUE" "FALSE"
-                ((ILogicalUnit)enableLogicExpr).SourceCode = Enable.ToLower();
+                enableLogicExpr.SourceCode = Enable.ToLower();
             else
-                ((ILogicalUnit)enableLogicExpr).SourceCode = Enable;
+                enableLogicExpr.SourceCode = Enable;
         }
 
         public ILogicalExpr EnableLogic         { get { return enableLogicExpr; } }

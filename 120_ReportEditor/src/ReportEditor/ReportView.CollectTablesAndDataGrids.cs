@@ -37,7 +37,7 @@ namespace ReportEditor {
                 return tables;
             }
             // Only the first block of the figure is checked for a table.
-            table = ((AnchoredBlock)figure).Blocks.FirstBlock as Table;
+            table = figure.Blocks.FirstBlock as Table;
             if(table != null) {
                 // A table counts as a data grid only when its CellSpacing is within 1e-5 of
                 // 0.123456; the tolerance lets a spacing that went through double rounding still
@@ -120,7 +120,7 @@ namespace ReportEditor {
         /// <returns>返回一个DataGrid集合对象</returns>
         private List<RDataGrid> CollectDataGrids(Figure figure) {
             List<RDataGrid> dataGrids = new List<RDataGrid>();
-            Table table = ((AnchoredBlock)figure).Blocks.FirstBlock as Table;
+            Table table = figure.Blocks.FirstBlock as Table;
             if(table != null) {
                 if((table.Tag).ToString().ToLower().StartsWith("datagrid")) {
                     foreach(RDataGrid dataGrid in this.reportDocument.DataGrids) {

@@ -58,7 +58,7 @@ namespace ReportEditor
                 lookup.chart = chart;
                 // hoverChart becomes null when no chart in the document matches, and RemoveChart
                 // is then called with null.
-                hoverChart = Enumerable.FirstOrDefault<ReportEditor.Objects.RChart>((IEnumerable<ReportEditor.Objects.RChart>) reportDocument.Charts, new Func<ReportEditor.Objects.RChart, bool>(lookup.MatchesChartName));
+                hoverChart = Enumerable.FirstOrDefault<ReportEditor.Objects.RChart>(reportDocument.Charts, new Func<ReportEditor.Objects.RChart, bool>(lookup.MatchesChartName));
                 RemoveChart(hoverChart);
               }
               undoManager.EndCompoundDo();
@@ -152,7 +152,7 @@ namespace ReportEditor
             colorDialog.CustomColors = ProjectSettingsHandler.IntRGBList.ToArray();
             // Sets the UI culture so the Windows Forms dialog uses the application's language.
             Thread.CurrentThread.CurrentUICulture = InternationalizationHelper.GetCulture();
-            WPFHelpers.MockHelper.Mock.notification.colorDlgWF = (System.Windows.Forms.ColorDialog) colorDialog;
+            WPFHelpers.MockHelper.Mock.notification.colorDlgWF = colorDialog;
             if (WPFHelpers.MockHelper.Mock.notification.ColorWFShowDialog() == System.Windows.Forms.DialogResult.Cancel)
             {
               // Cancelling still marks the report as changed.
@@ -167,17 +167,17 @@ namespace ReportEditor
             System.Drawing.Color color = colorDialog.Color;
             // Each channel is read into an int and cast back to byte. Alpha is kept, so a colour
             // with A = 128 makes semi-transparent text.
-            int a = (int) color.A;
+            int a = color.A;
             color = colorDialog.Color;
-            int r = (int) color.R;
+            int r = color.R;
             color = colorDialog.Color;
-            int g = (int) color.G;
+            int g = color.G;
             color = colorDialog.Color;
-            int b = (int) color.B;
+            int b = color.B;
             ((ReportDocument) Document).FontColor = new SolidColorBrush(System.Windows.Media.Color.FromArgb((byte) a, (byte) r, (byte) g, (byte) b));
             // The colour goes only on the current selection; FontColor keeps the most recent
             // choice.
-            this.rtbReport.Selection.ApplyPropertyValue(TextElement.ForegroundProperty, (object) ((ReportDocument) Document).FontColor);
+            this.rtbReport.Selection.ApplyPropertyValue(TextElement.ForegroundProperty, ((ReportDocument) Document).FontColor);
             reportDocument.IsDirty = true;
             this.rtbReport.Focus();
             return;

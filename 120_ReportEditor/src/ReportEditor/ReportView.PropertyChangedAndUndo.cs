@@ -137,7 +137,7 @@ namespace ReportEditor
       if (this.undoManager.CanUndo)
       {
         this.undoManager.Undo();
-        this.undoManager.ClearIsDirty((IDocument) this.reportDocument);
+        this.undoManager.ClearIsDirty(this.reportDocument);
         // With nothing left to undo, the next key press is treated as the first edit again.
         if (!this.undoManager.CanUndo)
           this.firstKeyDown = true;

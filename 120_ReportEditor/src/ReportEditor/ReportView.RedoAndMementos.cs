@@ -245,7 +245,7 @@ namespace ReportEditor
             // Changes raised while undo or redo is running are not recorded, so replaying a step
             // does not add new history entries.
             if (undoManager.InUndoRedo == false)
-                undoManager.Do((IMemento<ArrayList>)oEvent);
+                undoManager.Do(oEvent);
         }
 
         public EditorReference LateHighlight

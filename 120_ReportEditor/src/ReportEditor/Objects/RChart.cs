@@ -85,13 +85,13 @@ namespace ReportEditor.Objects
         public void SetNotificationChanges()
         {
             this.Config.SetNotificationChanges();
-            ((PropChartConfig)config).RegisterOnPropertyChanged(new System.ComponentModel.PropertyChangedEventHandler(this.ProcessPropertyChanged));
-            ((PropChartConfig)config).RegisterOnPropertyChanging(new System.ComponentModel.PropertyChangingEventHandler(this.ProcessPropertyChanging));
+            config.RegisterOnPropertyChanged(new System.ComponentModel.PropertyChangedEventHandler(this.ProcessPropertyChanged));
+            config.RegisterOnPropertyChanging(new System.ComponentModel.PropertyChangingEventHandler(this.ProcessPropertyChanging));
             size.SetNotificationChange();
-            ((GSize)size).RegisterOnPropertyChanged(new System.ComponentModel.PropertyChangedEventHandler(this.ProcessPropertyChanged));
-            ((GSize)size).RegisterOnPropertyChanging(new System.ComponentModel.PropertyChangingEventHandler(this.ProcessPropertyChanging));
-            ((PropEdit)title).RegisterOnPropertyChanged(new System.ComponentModel.PropertyChangedEventHandler(this.ProcessPropertyChanged));
-            ((PropEdit)title).RegisterOnPropertyChanging(new System.ComponentModel.PropertyChangingEventHandler(this.ProcessPropertyChanging));
+            size.RegisterOnPropertyChanged(new System.ComponentModel.PropertyChangedEventHandler(this.ProcessPropertyChanged));
+            size.RegisterOnPropertyChanging(new System.ComponentModel.PropertyChangingEventHandler(this.ProcessPropertyChanging));
+            title.RegisterOnPropertyChanged(new System.ComponentModel.PropertyChangedEventHandler(this.ProcessPropertyChanged));
+            title.RegisterOnPropertyChanging(new System.ComponentModel.PropertyChangingEventHandler(this.ProcessPropertyChanging));
         }
 
         /// <summary>
@@ -102,12 +102,12 @@ namespace ReportEditor.Objects
         public void UnsetNotificationChanges()
         {
             this.Config.UnsetNotificationChanges();
-            ((PropChartConfig)config).UnregisterOnPropertyChanging(new System.ComponentModel.PropertyChangingEventHandler(this.ProcessPropertyChanging));
-            ((PropChartConfig)config).UnregisterOnPropertyChanged(new System.ComponentModel.PropertyChangedEventHandler(this.ProcessPropertyChanged));
-            ((GSize)size).UnregisterOnPropertyChanged(new System.ComponentModel.PropertyChangedEventHandler(this.ProcessPropertyChanged));
-            ((GSize)size).UnregisterOnPropertyChanging(new System.ComponentModel.PropertyChangingEventHandler(this.ProcessPropertyChanging));
-            ((PropEdit)title).UnregisterOnPropertyChanged(new System.ComponentModel.PropertyChangedEventHandler(this.ProcessPropertyChanged));
-            ((PropEdit)title).UnregisterOnPropertyChanging(new System.ComponentModel.PropertyChangingEventHandler(this.ProcessPropertyChanging));
+            config.UnregisterOnPropertyChanging(new System.ComponentModel.PropertyChangingEventHandler(this.ProcessPropertyChanging));
+            config.UnregisterOnPropertyChanged(new System.ComponentModel.PropertyChangedEventHandler(this.ProcessPropertyChanged));
+            size.UnregisterOnPropertyChanged(new System.ComponentModel.PropertyChangedEventHandler(this.ProcessPropertyChanged));
+            size.UnregisterOnPropertyChanging(new System.ComponentModel.PropertyChangingEventHandler(this.ProcessPropertyChanging));
+            title.UnregisterOnPropertyChanged(new System.ComponentModel.PropertyChangedEventHandler(this.ProcessPropertyChanged));
+            title.UnregisterOnPropertyChanging(new System.ComponentModel.PropertyChangingEventHandler(this.ProcessPropertyChanging));
         }
 
         #region Properties
@@ -241,7 +241,7 @@ namespace ReportEditor.Objects
             if (disposing)
             {
                 if (this.Config != null) { this.Config.Dispose(); this.Config = null; }
-                if (this.Size != null) {((Graphics.Objects.Properties.GSize)this.Size).Dispose(); this.Size = null; }
+                if (this.Size != null) {this.Size.Dispose(); this.Size = null; }
                 if (this.Title != null) { this.Title.Dispose(); this.Title = null; }
                 if (this.Name != null) { this.Name = null; }
             }

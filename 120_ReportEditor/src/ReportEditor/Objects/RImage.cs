@@ -546,17 +546,17 @@ namespace ReportEditor.Objects
                 }
                 if (_Source != null)
                 {
-                    ((AbstractPropertyContainer)_Source).Dispose();
+                    _Source.Dispose();
                     _Source = null;
                 }
                 if (_Size != null)
                 {
-                    ((AbstractPropertyContainer)_Size).Dispose();
+                    _Size.Dispose();
                     _Size = null;
                 }
                 if (_Stretch != null)
                 {
-                    ((AbstractPropertyContainer)_Stretch).Dispose();
+                    _Stretch.Dispose();
                     _Stretch = null;
                 }
                 _Name = null;

@@ -143,8 +143,8 @@ namespace ReportEditor.Util
                         // Both sizes are cast to GValidatedPropEditDouble and read through
                         // Value.Value, so a different property type or an empty value throws and
                         // ends in InvalidDataException.
-                        img.Width = ((GValidatedPropEditDouble)iChart.Size.Width).Value.Value;
-                        img.Height = ((GValidatedPropEditDouble)iChart.Size.Height).Value.Value;
+                        img.Width = iChart.Size.Width.Value.Value;
+                        img.Height = iChart.Size.Height.Value.Value;
 
                         img.Name = iChart.Name;
                         img.MinWidth = 0.1234567;

@@ -151,7 +151,7 @@ namespace ReportEditor.Utils
 
             try
             {
-                ((DispatcherObject)Application.Current).Dispatcher.Invoke(new Action(renderer.LoadReport));
+                Application.Current.Dispatcher.Invoke(new Action(renderer.LoadReport));
             }
             catch (Exception e)
             {

@@ -25,13 +25,13 @@ internal class NumberOfColumnsMemento(int richTextBoxIndex, PropEditInt columnsE
         KeyValuePair<int, DocumentTable> tableDict = (items[tableDictionaryIndex] as Dictionary<int, DocumentTable>).FirstOrDefault(IsTaggedTable);
         RTable table = new RTable(tableDict.Value);
         // Reads the current count before anything changes, so the returned step can restore it.
-        int value = ((PropEditInt)table.NumberOfColumns).Value;
+        int value = table.NumberOfColumns.Value;
 
         // Built before the swap so it holds the current document copy and column count.
         NumberOfColumnsMemento memento = new NumberOfColumnsMemento(richTextBoxIndex, columnsEditor.Clone() as PropEditInt, value, ((ReportDocument)(object)reportView.Document).CopyFlowDocument(), reportView, selectedTable, tableDictionaryIndex, tableTag);
 
         reportView._selectedTable = selectedTable;
-        ((PropEditInt)reportView._selectedTable.NumberOfColumns).Value = columnCount;
+        reportView._selectedTable.NumberOfColumns.Value = columnCount;
         richTextBox.Document = document;
         // The dictionary is refreshed after the document swap so its tables belong to the new
         // document; the selected table is then rebuilt from the entry with the same key.
