@@ -594,7 +594,7 @@ namespace ReportEngine
             var trigger = reportDocument.Trigger;
             if (trigger.StartsWith(prefix))
                 trigger = trigger.Substring(1);
-            var generalTagEnumerator = new GeneralTagEnumerator("@" + trigger, (Dictionary<string, string>)null);
+            var generalTagEnumerator = new GeneralTagEnumerator("@" + trigger, null);
             TagManager tagManager = null;
             if (generalTagEnumerator.MoveNext())
             {
@@ -706,7 +706,7 @@ namespace ReportEngine
             var tagName = tagPath;
             if (tagName.StartsWith("@"))
                 tagName = tagName.Substring(1);
-            var generalTagEnumerator = new GeneralTagEnumerator("@" + tagName, (Dictionary<string, string>)null);
+            var generalTagEnumerator = new GeneralTagEnumerator("@" + tagName, null);
             TagManager tagManager = null;
             object tagObject = null;
             var count = 0;
