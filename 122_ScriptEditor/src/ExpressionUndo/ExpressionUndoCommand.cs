@@ -32,7 +32,7 @@ namespace ExpressionUndo
         {
             // The index must be valid in views, and that view's BControl must be a BoolControl, or
             // the cast throws.
-            BoolControl control = (BoolControl)((SView)views[viewIndex]).BControl;
+            BoolControl control = ((SView)views[viewIndex]).BControl;
             // Capture the current expression before replacing it; the returned step applies it
             // back, which makes each undo redoable.
             ExpressionUndoCommand previous = new ExpressionUndoCommand(viewIndex, control.BCExpression);

@@ -1557,13 +1557,13 @@ namespace ScriptEditor
 
                 if (enableLogic != null)
                 {
-                    ((IDisposable)enableLogic).Dispose();
+                    enableLogic.Dispose();
                     enableLogic = null;
                 }
 
                 if (compiler != null)
                 {
-                    ((IDisposable)compiler).Dispose();
+                    compiler.Dispose();
                     compiler = null;
                 }
 
