@@ -41,7 +41,7 @@ namespace InitialValueMementos
             {
                 // Here a missing selection is allowed: with no selected row, the property
                 // selection is left as is.
-                DataWrapper<TagWrapper> selected = (DataWrapper<TagWrapper>)wrapper.View.TagList.SelectedItem;
+                DataWrapper<TagWrapper> selected = wrapper.View.TagList.SelectedItem;
                 if (selected != null && selected.Data != wrapper)
                     bOldViewSortMode = true;
 

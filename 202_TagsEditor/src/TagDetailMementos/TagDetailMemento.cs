@@ -49,7 +49,7 @@ namespace TagDetailMementos {
             var formerTag = new TagDetailMemento(index, t.Name, t.Dimension, t.Size1, t.Size2, t.Size3, affectedTag);
 
             t.Index = index;
-            t.Name = (string)name;
+            t.Name = name;
             t.Dimension = dimension;
             t.Size1 = size1;
             t.Size2 = size2;
@@ -61,12 +61,12 @@ namespace TagDetailMementos {
                 formerTag.description = tag.Description.ValueString;
 
                 if(this.commURI != null) {
-                    Kernel.Helpers.ICommURI commURI = new Kernel.Helpers.CommURI((String)this.commURI);
+                    Kernel.Helpers.ICommURI commURI = new Kernel.Helpers.CommURI(this.commURI);
                     tag.Comm.Value = commURI.Uri;
                 }
 
                 if(description != null) {
-                    tag.Description.ValueString = (string)description;
+                    tag.Description.ValueString = description;
                 }
             }
             // Clears the selection so the view does not keep a stale selected item.

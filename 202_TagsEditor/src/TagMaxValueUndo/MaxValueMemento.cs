@@ -33,7 +33,7 @@ namespace TagMaxValueUndo
 
             // Compared before the write: an unchanged value also forces the selected property to
             // be reset.
-            bool isSelected = ((object)tag.MaxValue.Value).Equals(maxValue);
+            bool isSelected = tag.MaxValue.Value.Equals(maxValue);
             tag.MaxValue.Value = maxValue;
 
             // A different selected row also forces the reset; the edited row is always reselected

@@ -33,7 +33,7 @@ namespace TagMinValueUndo
 
             // Compared before the write: an unchanged value also forces the selected property to
             // be reset.
-            bool isSelected = ((object)tag.MinValue.Value).Equals(minValue);
+            bool isSelected = tag.MinValue.Value.Equals(minValue);
             tag.MinValue.Value = minValue;
 
             // A different selected row also forces the reset; the edited row is always reselected

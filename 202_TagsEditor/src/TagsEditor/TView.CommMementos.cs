@@ -58,7 +58,7 @@ namespace TagsEditor
                 return; // забить на undoredo
 
             if (!undoHistory.InUndoRedo)
-                undoHistory.Do((Memento.IMemento<VirtualizingCollection<TagWrapper>>)memento);
+                undoHistory.Do(memento);
         }
 
         #endregion
@@ -113,10 +113,10 @@ namespace TagsEditor
                 // again from the manager's tag at that row's index.
                 if (Wrapper.Name == null && TagList.SelectedItem is DataWrapper<TagWrapper>)
                 {
-                    if (((DataWrapper<TagWrapper>)TagList.SelectedItem).Index >= 0)
+                    if (TagList.SelectedItem.Index >= 0)
                     {
                         // Создаем. 
-                        Wrapper = new TagWrapper(this, ((Document as TDocument).Manager.Tags)[((DataWrapper<TagWrapper>)TagList.SelectedItem).Index]);
+                        Wrapper = new TagWrapper(this, ((Document as TDocument).Manager.Tags)[TagList.SelectedItem.Index]);
                     }
                 }
 

@@ -60,8 +60,8 @@ namespace TagsEditor
                 }
                 if (docProperty != null)
                 {
-                    ((AbstractPropertyContainer)docProperty).UnregisterOnPropertyChanged(TPropertyChanged);
-                    ((AbstractPropertyContainer)docProperty).Dispose();
+                    docProperty.UnregisterOnPropertyChanged(TPropertyChanged);
+                    docProperty.Dispose();
                     docProperty = null;
                 }
                 if (undoHistory != null)

@@ -33,7 +33,7 @@ namespace TagsEditor
 
 		public TagWrapper GetTag(int index)
 		{
-			if (TagList == null || ((CollectionView) TagList.Items).Count <= index)
+			if (TagList == null || TagList.Items.Count <= index)
 				return null;
 			var w = TagList.Items[index] as DataWrapper<TagWrapper>;
 			if (w == null)
@@ -48,7 +48,7 @@ namespace TagsEditor
 			// Unless forced, reselecting the tag that is already selected does nothing.
 			if (TagList.SelectedItem != null && !forced)
 			{
-				if (TagList.SelectedItem is DataWrapper<TagWrapper> && ((DataWrapper<TagWrapper>) TagList.SelectedItem).Data == item)
+				if (TagList.SelectedItem is DataWrapper<TagWrapper> && TagList.SelectedItem.Data == item)
 					return;
 			}
 
@@ -133,8 +133,8 @@ namespace TagsEditor
 			if (document == null || document.Manager == null || tag == null)
 				return;
 			TagManager parent = tag as TagManager ?? tag.GetParent();
-			while (parent != null && ((AbstractTypeString)parent).GetParent() != null)
-				parent = ((AbstractTypeString)parent).GetParent();
+			while (parent != null && parent.GetParent() != null)
+				parent = parent.GetParent();
 			if (parent != null && string.Equals(parent.Name, document.Manager.Name, StringComparison.OrdinalIgnoreCase))
 				Dispatcher.BeginInvoke(new Action(() => FillView(true)));
 		}

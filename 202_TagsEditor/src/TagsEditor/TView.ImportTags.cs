@@ -64,7 +64,7 @@ namespace TagsEditor
                         TagManager manager = abstractTag.Parent;
                         if (manager == null)
                             continue;
-                        while (((AbstractTypeString)manager).GetParent() != null)
+                        while (manager.GetParent() != null)
                             manager = (TagManager)((AbstractTypeString)manager).GetParent();
                         // Can return null, so after the loop aDocument is null when no tag
                         // matched.
@@ -74,7 +74,7 @@ namespace TagsEditor
                     }
                     // With no alarm document found, the alarm view is filled with an empty alarm
                     // list.
-                    AlarmView.FillView((IList<object>)clone.Tags, aDocument != null ? aDocument.Alarms : new List<AlarmItem>());
+                    AlarmView.FillView(clone.Tags, aDocument != null ? aDocument.Alarms : new List<AlarmItem>());
                     AlarmView.RegisterItemsPropertyChanged(AlarmsPropertyChanged);
                     AlarmView.RegisterItemsPropertyChanging(AlarmsPropertyChanging);
                     document.IsDirty = importExport.DialogResult;
@@ -90,9 +90,9 @@ namespace TagsEditor
                     int index = 0;
                     // Finds which imported tags go in: new names always, names already present
                     // only when overwriting is on.
-                    while (index < ((IList<object>)clone.Tags).Count)
+                    while (index < clone.Tags.Count)
                     {
-                        object tag = ((IList<object>)clone.Tags)[index];
+                        object tag = clone.Tags[index];
                         // Names are compared upper-cased on both sides, so a tag that differs only
                         // in case counts as an existing tag.
                         int tagIndex = tagNames.IndexOf(((ITypeString)tag).AtomicName.ToUpper());

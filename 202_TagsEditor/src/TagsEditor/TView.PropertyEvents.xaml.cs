@@ -29,7 +29,7 @@ namespace TagsEditor
             {
                 var index = TagList.SelectedItem == null
                     ? -1
-                    : ((DataWrapper<TagWrapper>)TagList.SelectedItem).Index;
+                    : TagList.SelectedItem.Index;
 
                 PushCommDynamicMemento(index, t1Arr.DynURI.Tag);
             }
@@ -153,13 +153,13 @@ namespace TagsEditor
             var virtualizingCollection = TagList.GetVirtualizingCollection();
             if (virtualizingCollection is null)
             {
-                ((System.Windows.UIElement)TagList).Focus();
+                TagList.Focus();
                 return;
             }
 
             if (AlarmView.SelectedItem is null)
             {
-                ((System.Windows.UIElement)TagList).Focus();
+                TagList.Focus();
                 return;
             }
 
@@ -169,22 +169,22 @@ namespace TagsEditor
 
             if (item is null)
             {
-                ((System.Windows.UIElement)TagList).Focus();
+                TagList.Focus();
                 return;
             }
 
             // The item can exist in the data yet be filtered out of the view; its view index is
             // needed for focusing.
-            if (((System.Windows.Data.CollectionView)TagList.Items).IndexOf(item) < 0)
+            if (TagList.Items.IndexOf(item) < 0)
             {
-                ((System.Windows.UIElement)TagList).Focus();
+                TagList.Focus();
                 return;
             }
 
             // Set only around the programmatic selection below and cleared right after it.
             isDirty = true;
 
-            TagList.SetFocusTagName(((System.Windows.Data.CollectionView)TagList.Items).IndexOf(item), false);
+            TagList.SetFocusTagName(TagList.Items.IndexOf(item), false);
 
             SelectPropertyForTag(item.Data, true);
 
@@ -192,7 +192,7 @@ namespace TagsEditor
 
             isDirty = false;
 
-            ((System.Windows.UIElement)TagList).Focus();
+            TagList.Focus();
         }
         #endregion
     }

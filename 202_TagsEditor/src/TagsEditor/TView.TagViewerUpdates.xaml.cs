@@ -23,7 +23,7 @@ namespace TagsEditor {
             TagWrapper selectedTag = null;
 
             // Sobe até o gerenciador raiz da tag que disparou o evento
-            TagManager manager = ((ITypeString)oTag).GetParent();
+            TagManager manager = oTag.GetParent();
             while (manager.GetParent() != null) manager = manager.GetParent();
 
             // Só trata tags do documento carregado nesta view
@@ -31,7 +31,7 @@ namespace TagsEditor {
 
             // The enumerator is keyed by "@" plus the atomic name; a DynamicVector is cast to its
             // own type so its own AtomicName is used.
-            TagEnumerator tgi = new TagEnumerator((oTag is DynamicVector) ? "@" + ((DynamicVector)oTag).AtomicName : "@" + ((ITypeString)oTag).AtomicName, null);
+            TagEnumerator tgi = new TagEnumerator((oTag is DynamicVector) ? "@" + ((DynamicVector)oTag).AtomicName : "@" + oTag.AtomicName, null);
 
             if (tgi.MoveNext()) {
                 // Procura a linha da view que contém a tag principal
@@ -78,7 +78,7 @@ namespace TagsEditor {
 
                 // Atualiza a propriedade exibida se a tag está selecionada na view ativa
                 if (Document.Editor.Container.ActiveView.Document == Document && selectedTag == SelectedTag()) {
-                    getPropertyForTagObject(((ICloneable)oTag).Clone(), ((TDocument)Document).IsDTE);
+                    getPropertyForTagObject(oTag.Clone(), ((TDocument)Document).IsDTE);
                     SetSelectedProperty(selectedTag, false);
                 }
             }

@@ -166,7 +166,7 @@ namespace TagsEditor
                     // uses.
                     if (HasTagErrors())
                     {
-                        document.SaveAs((IList<IndexTagWrapper>)indexTagWrappers, ViewItems);
+                        document.SaveAs(indexTagWrappers, ViewItems);
                     }
                     break;
             }
@@ -180,7 +180,7 @@ namespace TagsEditor
             {
                 // Large lists (1000 rows or more) show a progress popup. The popup is closed after
                 // the try block on every path, including a caught exception.
-                if (((System.Windows.Data.CollectionView)TagList.Items).Count >= 1000)
+                if (TagList.Items.Count >= 1000)
                 {
                     ProgressBarPopup.Start(StringTable.ProgressBar_SavingTags, 0d, 0d, true);
                 }
@@ -192,7 +192,7 @@ namespace TagsEditor
                     {
                         // A data-type editor left with no members asks TagManager to delete that
                         // type. The save only goes on if that call succeeds.
-                        if (((System.Windows.Data.CollectionView)TagList.Items).Count == 0)
+                        if (TagList.Items.Count == 0)
                         {
                             isSaved = Kernel.Tag.TagManager.OnDeleteUDT(document.Path);
                         }
@@ -225,7 +225,7 @@ namespace TagsEditor
                                 UpdateAlarmHistoryDocument();
                             }
                             _ = TagList.SelectedIndex;
-                            document.Save((IList<IndexTagWrapper>)indexTagWrappers, ViewItems, true);
+                            document.Save(indexTagWrappers, ViewItems, true);
                             // Undo history and pending name changes are cleared only after a save
                             // that succeeded, so a failed save can still be undone.
                             if (document.IsSaved)
@@ -235,7 +235,7 @@ namespace TagsEditor
                                 if (item != null)
                                 {
                                     SetSelectedProperty(item.Data, true);
-                                    ((System.Windows.UIElement)TagList).Focus();
+                                    TagList.Focus();
                                 }
                                 ChangedTagNameSet.Clear();
                                 (System.Windows.Application.Current?.MainWindow as IViewContainer)?.UpdateNumberOfTags();

@@ -247,8 +247,8 @@ namespace TagsEditor
 
             aux.Remove(0, aux.Length);
             // Commas in names become "|", so a name cannot be split when the separator is a comma.
-            aux.Append(((AbstractTypeString)tag).AtomicName.Replace(",", "|"));
-            aux.Append(_separator + ((AbstractTypeString)tag).StringType);
+            aux.Append(tag.AtomicName.Replace(",", "|"));
+            aux.Append(_separator + tag.StringType);
             aux.Append(_separator + "True");
             aux.Append(_separator + tag.Comm);
             // A dynamic vector's parent row is always one-dimensional with size "0" and empty
@@ -269,7 +269,7 @@ namespace TagsEditor
 
             // Each structure type is recorded once, as the UDT path plus the type name plus ".dt".
             // Exporting 50 instances of the same type still adds a single entry.
-            string udtName = Paths.UDTPath + ((AbstractTypeString)a).StringType + ".dt";
+            string udtName = Paths.UDTPath + a.StringType + ".dt";
             if (!udts.Contains(udtName))
                 udts.Add(udtName);
 
@@ -283,7 +283,7 @@ namespace TagsEditor
             // must write it out before the next saveTag call.
             aux.Remove(0, aux.Length);
             aux.Append(assetName);
-            aux.Append(_separator + ((AbstractTypeString)a).StringType);
+            aux.Append(_separator + a.StringType);
             aux.Append(_separator + isDynamic);
             aux.Append(_separator + comm);
             aux.Append(_separator + dimension);
@@ -296,7 +296,7 @@ namespace TagsEditor
         {
             aux.Remove(0, aux.Length);
             aux.Append(Paths.GetParcialPath(a.Name.ValueString).Replace(",", "|"));
-            aux.Append(_separator + ((ITypeString)a).StringType);
+            aux.Append(_separator + a.StringType);
             aux.Append(_separator + isDynamic);
             aux.Append(_separator + comm);
             aux.Append(_separator + dimension);
@@ -310,8 +310,8 @@ namespace TagsEditor
                 aux.Append(_separator + aux2.IsLimitAlarmHiEnabled);
                 if (aux2.IsLimitAlarmHiEnabled)
                 {
-                    aux.Append(_separator + ((IAlarm)aux2.LimitAlarmHi).MessageString);
-                    aux.Append(_separator + ((IAlarm)aux2.LimitAlarmHi).PriorityInt);
+                    aux.Append(_separator + aux2.LimitAlarmHi.MessageString);
+                    aux.Append(_separator + aux2.LimitAlarmHi.PriorityInt);
                     aux.Append(_separator + aux2.LimitAlarmHi.Limit.Value);
                 }
                 else
@@ -320,8 +320,8 @@ namespace TagsEditor
                 aux.Append(_separator + aux2.IsLimitAlarmHiHiEnabled);
                 if (aux2.IsLimitAlarmHiHiEnabled)
                 {
-                    aux.Append(_separator + ((IAlarm)aux2.LimitAlarmHiHi).MessageString);
-                    aux.Append(_separator + ((IAlarm)aux2.LimitAlarmHiHi).PriorityInt);
+                    aux.Append(_separator + aux2.LimitAlarmHiHi.MessageString);
+                    aux.Append(_separator + aux2.LimitAlarmHiHi.PriorityInt);
                     aux.Append(_separator + aux2.LimitAlarmHiHi.Limit.Value);
                 }
                 else
@@ -330,8 +330,8 @@ namespace TagsEditor
                 aux.Append(_separator + aux2.IsLimitAlarmLoEnabled);
                 if (aux2.IsLimitAlarmLoEnabled)
                 {
-                    aux.Append(_separator + ((IAlarm)aux2.LimitAlarmLo).MessageString);
-                    aux.Append(_separator + ((IAlarm)aux2.LimitAlarmLo).PriorityInt);
+                    aux.Append(_separator + aux2.LimitAlarmLo.MessageString);
+                    aux.Append(_separator + aux2.LimitAlarmLo.PriorityInt);
                     aux.Append(_separator + aux2.LimitAlarmLo.Limit.Value);
                 }
                 else
@@ -340,8 +340,8 @@ namespace TagsEditor
                 aux.Append(_separator + aux2.IsLimitAlarmLoLoEnabled);
                 if (aux2.IsLimitAlarmLoLoEnabled)
                 {
-                    aux.Append(_separator + ((IAlarm)aux2.LimitAlarmLoLo).MessageString);
-                    aux.Append(_separator + ((IAlarm)aux2.LimitAlarmLoLo).PriorityInt);
+                    aux.Append(_separator + aux2.LimitAlarmLoLo.MessageString);
+                    aux.Append(_separator + aux2.LimitAlarmLoLo.PriorityInt);
                     aux.Append(_separator + aux2.LimitAlarmLoLo.Limit.Value);
                 }
                 else
@@ -350,8 +350,8 @@ namespace TagsEditor
                 aux.Append(_separator + aux2.IsDeviationAlarmEnabled);
                 if (aux2.IsDeviationAlarmEnabled)
                 {
-                    aux.Append(_separator + ((IAlarm)aux2.DeviationAlarm).MessageString);
-                    aux.Append(_separator + ((IAlarm)aux2.DeviationAlarm).PriorityInt);
+                    aux.Append(_separator + aux2.DeviationAlarm.MessageString);
+                    aux.Append(_separator + aux2.DeviationAlarm.PriorityInt);
                     aux.Append(_separator + aux2.DeviationAlarm.TimeToLevelUp.Value);
                     aux.Append(_separator + aux2.DeviationAlarm.Variance.Value);
                 }
@@ -361,10 +361,10 @@ namespace TagsEditor
                 aux.Append(_separator + aux2.IsFreezeAlarmEnabled);
                 if (aux2.IsFreezeAlarmEnabled)
                 {
-                    aux.Append(_separator + ((IAlarm)aux2.FreezeAlarm).MessageString);
-                    aux.Append(_separator + ((IAlarm)aux2.FreezeAlarm).PriorityInt);
+                    aux.Append(_separator + aux2.FreezeAlarm.MessageString);
+                    aux.Append(_separator + aux2.FreezeAlarm.PriorityInt);
                     aux.Append(_separator + aux2.FreezeAlarm.DeadBand.Value);
-                    aux.Append(_separator + ((IWatchDogAlarm)aux2.FreezeAlarm).Time.Value);
+                    aux.Append(_separator + aux2.FreezeAlarm.Time.Value);
                 }
                 else
                     appendSeparators(ref aux, 4);
@@ -372,8 +372,8 @@ namespace TagsEditor
                 aux.Append(_separator + aux2.IsWatchDogAlarmEnabled);
                 if (aux2.IsWatchDogAlarmEnabled)
                 {
-                    aux.Append(_separator + ((IAlarm)aux2.WatchDogAlarm).MessageString);
-                    aux.Append(_separator + ((IAlarm)aux2.WatchDogAlarm).PriorityInt);
+                    aux.Append(_separator + aux2.WatchDogAlarm.MessageString);
+                    aux.Append(_separator + aux2.WatchDogAlarm.PriorityInt);
                     aux.Append(_separator + aux2.WatchDogAlarm.Time.Value);
                 }
                 else
@@ -404,8 +404,8 @@ namespace TagsEditor
                     aux.Append(_separator + aux3.IsBooleanAlarmTrueEnabled);
                     if (aux3.IsBooleanAlarmTrueEnabled)
                     {
-                        aux.Append(_separator + ((IAlarm)aux3.BooleanAlarm).MessageString);
-                        aux.Append(_separator + ((IAlarm)aux3.BooleanAlarm).PriorityInt);
+                        aux.Append(_separator + aux3.BooleanAlarm.MessageString);
+                        aux.Append(_separator + aux3.BooleanAlarm.PriorityInt);
                     }
                     else
                         appendSeparators(ref aux, 2);
@@ -413,8 +413,8 @@ namespace TagsEditor
                     aux.Append(_separator + aux3.IsBooleanAlarmFalseEnabled);
                     if (aux3.IsBooleanAlarmFalseEnabled)
                     {
-                        aux.Append(_separator + ((IAlarm)aux3.BooleanAlarmFalse).MessageString);
-                        aux.Append(_separator + ((IAlarm)aux3.BooleanAlarmFalse).PriorityInt);
+                        aux.Append(_separator + aux3.BooleanAlarmFalse.MessageString);
+                        aux.Append(_separator + aux3.BooleanAlarmFalse.PriorityInt);
                     }
                     else
                         appendSeparators(ref aux, 2);

@@ -542,8 +542,8 @@ namespace TagsEditor
                     // "@." in exported alarm messages stands for "#" and is changed back on
                     // import; the same applies to every alarm message below.
                     string limHiMsg = l.GetElement(9).Replace("@.", "#");
-                    ((IAlarm)tagNumeric.LimitAlarmHi).MessageString = limHiMsg;
-                    ((IAlarm)tagNumeric.LimitAlarmHi).PriorityInt = l.GetElementInt(10);
+                    tagNumeric.LimitAlarmHi.MessageString = limHiMsg;
+                    tagNumeric.LimitAlarmHi.PriorityInt = l.GetElementInt(10);
                     // Limits are read as integers, so any fractional part of an exported limit is
                     // not kept.
                     tagNumeric.LimitAlarmHi.Limit.Value = l.GetElementInt(11);
@@ -554,8 +554,8 @@ namespace TagsEditor
                 {
                     tagNumeric.IsLimitAlarmHiHiEnabled = true;
                     string limHiHiMsg = l.GetElement(13).Replace("@.", "#");
-                    ((IAlarm)tagNumeric.LimitAlarmHiHi).MessageString = limHiHiMsg;
-                    ((IAlarm)tagNumeric.LimitAlarmHiHi).PriorityInt = l.GetElementInt(14);
+                    tagNumeric.LimitAlarmHiHi.MessageString = limHiHiMsg;
+                    tagNumeric.LimitAlarmHiHi.PriorityInt = l.GetElementInt(14);
                     tagNumeric.LimitAlarmHiHi.Limit.Value = l.GetElementInt(15);
                 }
 
@@ -564,8 +564,8 @@ namespace TagsEditor
                 {
                     tagNumeric.IsLimitAlarmLoEnabled = true;
                     string limLoMsg = l.GetElement(17).Replace("@.", "#");
-                    ((IAlarm)tagNumeric.LimitAlarmLo).MessageString = limLoMsg;
-                    ((IAlarm)tagNumeric.LimitAlarmLo).PriorityInt = l.GetElementInt(18);
+                    tagNumeric.LimitAlarmLo.MessageString = limLoMsg;
+                    tagNumeric.LimitAlarmLo.PriorityInt = l.GetElementInt(18);
                     tagNumeric.LimitAlarmLo.Limit.Value = l.GetElementInt(19);
                 }
 
@@ -574,8 +574,8 @@ namespace TagsEditor
                 {
                     tagNumeric.IsLimitAlarmLoLoEnabled = true;
                     string limLoLoMsg = l.GetElement(21).Replace("@.", "#");
-                    ((IAlarm)tagNumeric.LimitAlarmLoLo).MessageString = limLoLoMsg;
-                    ((IAlarm)tagNumeric.LimitAlarmLoLo).PriorityInt = l.GetElementInt(22);
+                    tagNumeric.LimitAlarmLoLo.MessageString = limLoLoMsg;
+                    tagNumeric.LimitAlarmLoLo.PriorityInt = l.GetElementInt(22);
                     tagNumeric.LimitAlarmLoLo.Limit.Value = l.GetElementInt(23);
                 }
 
@@ -584,8 +584,8 @@ namespace TagsEditor
                 {
                     tagNumeric.IsDeviationAlarmEnabled = true;
                     string devMsg = l.GetElement(25).Replace("@.", "#");
-                    ((IAlarm)tagNumeric.DeviationAlarm).MessageString = devMsg;
-                    ((IAlarm)tagNumeric.DeviationAlarm).PriorityInt = l.GetElementInt(26);
+                    tagNumeric.DeviationAlarm.MessageString = devMsg;
+                    tagNumeric.DeviationAlarm.PriorityInt = l.GetElementInt(26);
                     tagNumeric.DeviationAlarm.TimeToLevelUp.Value = l.GetElementInt(27);
                     tagNumeric.DeviationAlarm.Variance.Value = l.GetElementInt(28);
                 }
@@ -595,10 +595,10 @@ namespace TagsEditor
                 {
                     tagNumeric.IsFreezeAlarmEnabled = true;
                     string freezeMsg = l.GetElement(30).Replace("@.", "#");
-                    ((IAlarm)tagNumeric.FreezeAlarm).MessageString = freezeMsg;
-                    ((IAlarm)tagNumeric.FreezeAlarm).PriorityInt = l.GetElementInt(31);
+                    tagNumeric.FreezeAlarm.MessageString = freezeMsg;
+                    tagNumeric.FreezeAlarm.PriorityInt = l.GetElementInt(31);
                     tagNumeric.FreezeAlarm.DeadBand.Value = l.GetElementInt(32);
-                    ((IWatchDogAlarm)tagNumeric.FreezeAlarm).Time.Value = l.GetElementInt(33);
+                    tagNumeric.FreezeAlarm.Time.Value = l.GetElementInt(33);
                 }
 
                 //Watchdog alarm
@@ -606,8 +606,8 @@ namespace TagsEditor
                 {
                     tagNumeric.IsWatchDogAlarmEnabled = true;
                     string watchDogMsg = l.GetElement(35).Replace("@.", "#");
-                    ((IAlarm)tagNumeric.WatchDogAlarm).MessageString = watchDogMsg;
-                    ((IAlarm)tagNumeric.WatchDogAlarm).PriorityInt = l.GetElementInt(36);
+                    tagNumeric.WatchDogAlarm.MessageString = watchDogMsg;
+                    tagNumeric.WatchDogAlarm.PriorityInt = l.GetElementInt(36);
                     tagNumeric.WatchDogAlarm.Time.Value = l.GetElementInt(37);
                 }
 
@@ -637,16 +637,16 @@ namespace TagsEditor
                 {
                     tagBool.IsBooleanAlarmTrueEnabled = true;
                     string boolTrueAlMsg = l.GetElement(39).Replace("@.", "#");
-                    ((IAlarm)tagBool.BooleanAlarm).MessageString = boolTrueAlMsg;
-                    ((IAlarm)tagBool.BooleanAlarm).PriorityInt = l.GetElementInt(40);
+                    tagBool.BooleanAlarm.MessageString = boolTrueAlMsg;
+                    tagBool.BooleanAlarm.PriorityInt = l.GetElementInt(40);
                 }
 
                 if (l.GetElement(41).ToUpper() == "TRUE")
                 {
                     tagBool.IsBooleanAlarmFalseEnabled = true;
                     string boolFalseAlMsg = l.GetElement(42).Replace("@.", "#");
-                    ((IAlarm)tagBool.BooleanAlarmFalse).MessageString = boolFalseAlMsg;
-                    ((IAlarm)tagBool.BooleanAlarmFalse).PriorityInt = l.GetElementInt(43);
+                    tagBool.BooleanAlarmFalse.MessageString = boolFalseAlMsg;
+                    tagBool.BooleanAlarmFalse.PriorityInt = l.GetElementInt(43);
                 }
             }
 

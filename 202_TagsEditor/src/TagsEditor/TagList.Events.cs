@@ -50,7 +50,7 @@ namespace TagsEditor
                     {
                         // Position in the list's collection view, which can differ from the
                         // wrapper's own Index used in the other branch.
-                        i = ((CollectionView)TagList.Items).IndexOf(item);
+                        i = TagList.Items.IndexOf(item);
                         break;
                     }
                 }
@@ -59,7 +59,7 @@ namespace TagsEditor
             {
                 i = TagList.SelectedItem == null
                     ? -1
-                    : ((DataWrapper<Controls.TagsList.TagWrapper>)TagList.SelectedItem).Index;
+                    : TagList.SelectedItem.Index;
             }
 
             switch (e.PropertyName)
@@ -129,7 +129,7 @@ namespace TagsEditor
 
                 case "Freeze":
                     // Two cases: FreezeAlarm is not created yet or it is ready to be pushed
-                    if (((ITagNumeric)tag).FreezeAlarm is null || ((Kernel.Alarm.IWatchDogAlarm)((ITagNumeric)tag).FreezeAlarm).CanPush)
+                    if (((ITagNumeric)tag).FreezeAlarm is null || (((ITagNumeric)tag).FreezeAlarm).CanPush)
                     {
                         PushTagFreezeMemento(tag as ITagNumeric, i, -1);
                     }

@@ -322,7 +322,7 @@ namespace TagsEditor
             OnMessageMementos.OnMessageMemento oMemento;
             oMemento = new OnMessageMementos.OnMessageMemento(
                 iIndex,
-                ((ITag)oTag).Name.ValueString.Split('/')[1],
+                oTag.Name.ValueString.Split('/')[1],
                 oTag.OnMsg.ValueString);
             PushTagMemento(oMemento);
         }
@@ -335,7 +335,7 @@ namespace TagsEditor
         {
             TagOffMessageUndo.OffMessageMemento oMemento;
             oMemento = new TagOffMessageUndo.OffMessageMemento(iIndex,
-                ((ITag)oTag).Name.ValueString.Split('/')[1],
+                oTag.Name.ValueString.Split('/')[1],
                 oTag.OffMsg.ValueString);
             PushTagMemento(oMemento);
         }
@@ -352,7 +352,7 @@ namespace TagsEditor
         {
             TagMinValueUndo.MinValueMemento oMemento;
             oMemento = new TagMinValueUndo.MinValueMemento(iIndex,
-                ((ITag)oTag).Name.ValueString.Split('/')[1],
+                oTag.Name.ValueString.Split('/')[1],
                 oTag.MinValue.Value);
             PushTagMemento(oMemento);
         }
@@ -365,7 +365,7 @@ namespace TagsEditor
         {
             TagMaxValueUndo.MaxValueMemento oMemento;
             oMemento = new TagMaxValueUndo.MaxValueMemento(iIndex,
-                ((ITag)oTag).Name.ValueString.Split('/')[1],
+                oTag.Name.ValueString.Split('/')[1],
                 oTag.MaxValue.ValueReal);
             PushTagMemento(oMemento);
         }
@@ -381,7 +381,7 @@ namespace TagsEditor
         {
             TagEngUnitsUndo.EngUnitsMemento oMemento;
             oMemento = new TagEngUnitsUndo.EngUnitsMemento(iIndex,
-                ((ITag)oTag).Name.ValueString.Split('/')[1],
+                oTag.Name.ValueString.Split('/')[1],
                 oTag.EngUnits.ValueString);
             PushTagMemento(oMemento);
         }
@@ -397,7 +397,7 @@ namespace TagsEditor
         {
             TagSetPointUndo.SetPointMemento oMemento;
             oMemento = new TagSetPointUndo.SetPointMemento(iIndex,
-                ((ITag)oTag).Name.ValueString.Split('/')[1],
+                oTag.Name.ValueString.Split('/')[1],
                 oTag.SetPoint.ValueString);
             PushTagMemento(oMemento);
         }

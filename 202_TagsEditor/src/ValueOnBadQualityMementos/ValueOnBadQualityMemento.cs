@@ -45,7 +45,7 @@ namespace ValueOnBadQualityMementos
             // dereferenced only when a row is selected.
             if (wrapper.View.CanReselectInUndoRedo)
             {
-                if (wrapper.View.TagList.SelectedItem == null || ((DataWrapper<TagWrapper>)wrapper.View.TagList.SelectedItem).Data != wrapper)
+                if (wrapper.View.TagList.SelectedItem == null || wrapper.View.TagList.SelectedItem.Data != wrapper)
                     bOldViewSortMode = true;
 
                 if (bOldViewSortMode)

@@ -280,13 +280,13 @@ namespace TagsEditor.PropertyObjects
                 enumerator = new GeneralTagEnumerator(
                     "@" + item.DisplayName.Replace('@'.ToString(), string.Empty),
                     ((ITypeString)this.TagObject).GetParent(),
-                    (Dictionary<string, string>)null);
+                    null);
             }
             else
             {
                 enumerator = new GeneralTagEnumerator(
                     "@" + item.DisplayName.Replace('@'.ToString(), string.Empty),
-                    (Dictionary<string, string>)null);
+                    null);
             }
 
             item.ClearAllChildren(false);
@@ -425,7 +425,7 @@ namespace TagsEditor.PropertyObjects
 
             if (tagObject is TagManager)
             {
-                item = new TagViewModel(((ITypeString)tagObject).AtomicName, parent, ((AbstractTypeString)(tagObject as TagManager)).StringType);
+                item = new TagViewModel(((ITypeString)tagObject).AtomicName, parent, ((tagObject as TagManager)).StringType);
                 item.ItemType = EnumTagViewModelType.DataType;
                 if (((TagManager)tagObject).Tags.Count > 0)
                 {
@@ -460,7 +460,7 @@ namespace TagsEditor.PropertyObjects
             // nodes never load children.
             if (item.Children != null)
             {
-                if (((Collection<TagViewModel>)item.Children).Count > 0)
+                if (item.Children.Count > 0)
                 {
                     item.RegisterOnItemExpanded(this.TagViewOnItemExpanded);
                     item.RegisterOnItemCollapsed(this.TagViewOnItemExpanded);

@@ -304,13 +304,13 @@ namespace TagsEditor.PropertyObjects
         {
             // Compares by reference against the alarm's own property objects to tell which one
             // changed. Changes made on the tag side are mirrored into the editor fields here.
-            if (oTagProperty == ((IAlarm)Alarm).Priority)
+            if (oTagProperty == Alarm.Priority)
                 m_nPriority.Value = Convert.ToInt32(oValue);
 
-            else if (oTagProperty == ((IAlarm)Alarm).Message)
+            else if (oTagProperty == Alarm.Message)
                 m_sMessage.Text = oValue.ToString();
 
-            else if (oTagProperty == ((IAlarmEnabled)Alarm).IsEnabled)
+            else if (oTagProperty == Alarm.IsEnabled)
                 m_bIsEnabled.Value = Convert.ToBoolean(oValue);
 
             return true;
@@ -581,7 +581,7 @@ namespace TagsEditor.PropertyObjects
                             m_oTag.IsBooleanAlarmTrueEnabled = false;
 
                         m_oTag.IsBooleanAlarmTrueEnabled = true;
-                        ((IAlarmEnabled)m_oTag.BooleanAlarm).IsEnabled.ValueBool = true;
+                        m_oTag.BooleanAlarm.IsEnabled.ValueBool = true;
                     }
                     //Alarmes de false
                     else if ((m_eAlarm == AlarmFields.False) && (m_oTag != null) &&
@@ -591,7 +591,7 @@ namespace TagsEditor.PropertyObjects
                             m_oTag.IsBooleanAlarmFalseEnabled = false;
 
                         m_oTag.IsBooleanAlarmFalseEnabled = true;
-                        ((IAlarmEnabled)m_oTag.BooleanAlarmFalse).IsEnabled.ValueBool = true;
+                        m_oTag.BooleanAlarmFalse.IsEnabled.ValueBool = true;
                     }
 
                     // Runs after the tag flag is on, so Alarm is non-null. InitProperty then
@@ -615,13 +615,13 @@ namespace TagsEditor.PropertyObjects
 
                     //Alarmes de True
                     if ((m_eAlarm == AlarmFields.True) && (m_oTag != null) &&
-                        ((IAlarmEnabled)m_oTag.BooleanAlarm).IsEnabled.ValueBool)
+                        m_oTag.BooleanAlarm.IsEnabled.ValueBool)
                     {
                         m_oTag.IsBooleanAlarmTrueEnabled = false;
                     }
                     //Alarmes de false
                     else if ((m_eAlarm == AlarmFields.False) && (m_oTag != null) &&
-                             ((IAlarmEnabled)m_oTag.BooleanAlarmFalse).IsEnabled.ValueBool)
+                             m_oTag.BooleanAlarmFalse.IsEnabled.ValueBool)
                     {
                         m_oTag.IsBooleanAlarmFalseEnabled = false;
                     }

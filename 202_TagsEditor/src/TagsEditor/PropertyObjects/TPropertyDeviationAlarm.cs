@@ -26,7 +26,7 @@ namespace TagsEditor.PropertyObjects
         {
             this._isDeviationEnabled = new PropBool();
             this.InitializeProperties();
-            ((AbstractPropertyContainer)this._isDeviationEnabled).PropertyChanged += HandlePropertyChanged;
+            this._isDeviationEnabled.PropertyChanged += HandlePropertyChanged;
         }
 
         /// <summary>
@@ -43,10 +43,10 @@ namespace TagsEditor.PropertyObjects
             // alarm as on. Otherwise it keeps the default of a new PropBool.
             if (this._tag.IsDeviationAlarmEnabled)
             {
-                this._isDeviationEnabled.Value = ((IAlarmEnabled)this.GetDeviationAlarm()).IsEnabled.ValueBool;
+                this._isDeviationEnabled.Value = (this.GetDeviationAlarm()).IsEnabled.ValueBool;
             }
             InitializeProperties();
-            ((AbstractPropertyContainer)this._isDeviationEnabled).PropertyChanged += HandlePropertyChanged;
+            this._isDeviationEnabled.PropertyChanged += HandlePropertyChanged;
         }
 
         /// <summary>
@@ -65,11 +65,11 @@ namespace TagsEditor.PropertyObjects
             // later casts and subscriptions expect it to be set.
             if (_deviationVariance == null)
             {
-                if (((ITypeString)_tag).StringType == EnumTagType.Float.ToString())
+                if (_tag.StringType == EnumTagType.Float.ToString())
                 {
                     _deviationVariance = new PropEditDoubleEnabled();
                 }
-                else if (((ITypeString)_tag).StringType == EnumTagType.Integer.ToString())
+                else if (_tag.StringType == EnumTagType.Integer.ToString())
                 {
                     _deviationVariance = new PropEditIntEnabled();
                 }
@@ -77,13 +77,13 @@ namespace TagsEditor.PropertyObjects
                 // is first created. It is never written back to the alarm from here.
                 if (GetDeviationAlarm() != null)
                 {
-                    if (((ITypeString)_tag).StringType == EnumTagType.Float.ToString())
+                    if (_tag.StringType == EnumTagType.Float.ToString())
                     {
-                        ((PropEditDouble)(PropEditDoubleEnabled)_deviationVariance).Value = GetDeviationAlarm().Variance.ValueReal;
+                        ((PropEditDoubleEnabled)_deviationVariance).Value = GetDeviationAlarm().Variance.ValueReal;
                     }
-                    else if (((ITypeString)_tag).StringType == EnumTagType.Integer.ToString())
+                    else if (_tag.StringType == EnumTagType.Integer.ToString())
                     {
-                        ((PropEditInt)(PropEditIntEnabled)_deviationVariance).Value = GetDeviationAlarm().Variance.ValueInt;
+                        ((PropEditIntEnabled)_deviationVariance).Value = GetDeviationAlarm().Variance.ValueInt;
                     }
                 }
             }
@@ -93,23 +93,23 @@ namespace TagsEditor.PropertyObjects
                 _deviationTimeToLevelUp = new PropEditIntEnabled();
                 if (GetDeviationAlarm() != null && GetDeviationAlarm().TimeToLevelUp != null)
                 {
-                    ((PropEditInt)_deviationTimeToLevelUp).Value = GetDeviationAlarm().TimeToLevelUp.ValueInt;
+                    _deviationTimeToLevelUp.Value = GetDeviationAlarm().TimeToLevelUp.ValueInt;
                 }
             }
             else if (GetDeviationAlarm() != null && GetDeviationAlarm().TimeToLevelUp != null)
             {
-                GetDeviationAlarm().TimeToLevelUp.ValueInt = ((PropEditInt)_deviationTimeToLevelUp).Value;
+                GetDeviationAlarm().TimeToLevelUp.ValueInt = _deviationTimeToLevelUp.Value;
             }
 
             if (_deviationPriority == null)
             {
                 _deviationPriority = new PropEditIntEnabled();
-                if (GetDeviationAlarm() != null && ((IAlarm)GetDeviationAlarm()).Priority != null)
+                if (GetDeviationAlarm() != null && (GetDeviationAlarm()).Priority != null)
                 {
                     ((PropEditInt)_deviationPriority).Value = ((IAlarm)GetDeviationAlarm()).Priority.ValueInt;
                 }
             }
-            else if (GetDeviationAlarm() != null && ((IAlarm)GetDeviationAlarm()).Priority != null)
+            else if (GetDeviationAlarm() != null && (GetDeviationAlarm()).Priority != null)
             {
                 ((IAlarm)GetDeviationAlarm()).Priority.ValueInt = ((PropEditInt)_deviationPriority).Value;
             }
@@ -119,7 +119,7 @@ namespace TagsEditor.PropertyObjects
                 // Reserved words are allowed in the alarm message text. The else branch sets the
                 // flag again for a message editor that was assigned from outside.
                 _deviationMessage = new PropEditEnabled() { AcceptReservedWords = true };
-                if (GetDeviationAlarm() != null && ((IAlarm)GetDeviationAlarm()).Message != null)
+                if (GetDeviationAlarm() != null && (GetDeviationAlarm()).Message != null)
                 {
                     ((PropEdit)_deviationMessage).Text = ((IAlarm)GetDeviationAlarm()).Message.ValueString;
                 }
@@ -127,16 +127,16 @@ namespace TagsEditor.PropertyObjects
             else
             {
                 _deviationMessage.AcceptReservedWords = true;
-                if (GetDeviationAlarm() != null && ((IAlarm)GetDeviationAlarm()).Message != null)
+                if (GetDeviationAlarm() != null && (GetDeviationAlarm()).Message != null)
                 {
                     ((IAlarm)GetDeviationAlarm()).Message.ValueString = ((PropEdit)_deviationMessage).Text;
                 }
             }
 
             ((INotifyPropertyChanged) _deviationVariance).PropertyChanged += HandlePropertyChanged;
-            ((AbstractPropertyContainer) _deviationPriority).PropertyChanged += HandlePropertyChanged;
-            ((AbstractPropertyContainer) _deviationTimeToLevelUp).PropertyChanged += HandlePropertyChanged;
-            ((AbstractPropertyContainer) _deviationMessage).PropertyChanged += HandlePropertyChanged;
+            _deviationPriority.PropertyChanged += HandlePropertyChanged;
+            _deviationTimeToLevelUp.PropertyChanged += HandlePropertyChanged;
+            _deviationMessage.PropertyChanged += HandlePropertyChanged;
 
             // These alarm-side callbacks carry changes made on the tag's alarm back into the
             // editor fields. That keeps the two sides in step in both directions.
@@ -144,8 +144,8 @@ namespace TagsEditor.PropertyObjects
             {
                 GetDeviationAlarm().Variance.RegisterOnChanging(HandlePropertyChangingAlarm);
                 GetDeviationAlarm().TimeToLevelUp.RegisterOnChanging(HandlePropertyChangingAlarm);
-                ((IAlarmEnabled)GetDeviationAlarm()).IsEnabled.RegisterOnChanging(HandlePropertyChangingAlarm);
-                ((IAlarm)GetDeviationAlarm()).RegisterOnChanged(HandlePropertyAlarmChanged);
+                (GetDeviationAlarm()).IsEnabled.RegisterOnChanging(HandlePropertyChangingAlarm);
+                (GetDeviationAlarm()).RegisterOnChanged(HandlePropertyAlarmChanged);
             }
 
             // Every editor field is enabled or disabled as a group to match the checkbox, so none
@@ -198,7 +198,7 @@ namespace TagsEditor.PropertyObjects
                 // setter then updates only the editor side.
                 if (this.GetDeviationAlarm() != null)
                 {
-                    ((IAlarmEnabled)this.GetDeviationAlarm()).IsEnabled.ValueBool = value.Value;
+                    (this.GetDeviationAlarm()).IsEnabled.ValueBool = value.Value;
                 }
                 this.SetChanged(nameof(IsDeviationEnabled));
             }
@@ -218,13 +218,13 @@ namespace TagsEditor.PropertyObjects
                     // The variance setter needs the runtime type that matches the tag: int for
                     // ULONG, double for REAL. A REAL value whose nullable Value is empty throws on
                     // .Value.
-                    if (((ITypeString)_tag).StringType == EnumTagType.Integer.ToString())
+                    if (_tag.StringType == EnumTagType.Integer.ToString())
                     {
-                        this.GetDeviationAlarm().Variance.ValueInt = ((PropEditInt)(PropEditIntEnabled)value).Value;
+                        this.GetDeviationAlarm().Variance.ValueInt = ((PropEditIntEnabled)value).Value;
                     }
-                    if (((ITypeString)_tag).StringType == EnumTagType.Float.ToString())
+                    if (_tag.StringType == EnumTagType.Float.ToString())
                     {
-                        this.GetDeviationAlarm().Variance.ValueReal = ((PropEditDouble)(PropEditDoubleEnabled)value).Value.Value;
+                        this.GetDeviationAlarm().Variance.ValueReal = ((PropEditDoubleEnabled)value).Value.Value;
                     }
                 }
                 this.SetChanged("DeviationVariance");
@@ -242,7 +242,7 @@ namespace TagsEditor.PropertyObjects
                 _deviationTimeToLevelUp = value;
                 if (this.GetDeviationAlarm() != null)
                 {
-                    GetDeviationAlarm().TimeToLevelUp.ValueInt = ((PropEditInt)value).Value;
+                    GetDeviationAlarm().TimeToLevelUp.ValueInt = value.Value;
                 }
                 this.SetChanged("DeviationTimeToLevelUp");
             }
@@ -283,9 +283,9 @@ namespace TagsEditor.PropertyObjects
         private void DisableProperties()
         {
             ((INotifyPropertyChanged) _deviationVariance).PropertyChanged -= this.HandlePropertyChanged;
-            ((AbstractPropertyContainer) _deviationTimeToLevelUp).PropertyChanged -= this.HandlePropertyChanged;
-            ((AbstractPropertyContainer) _deviationMessage).PropertyChanged -= this.HandlePropertyChanged;
-            ((AbstractPropertyContainer) _deviationPriority).PropertyChanged -= this.HandlePropertyChanged;
+            _deviationTimeToLevelUp.PropertyChanged -= this.HandlePropertyChanged;
+            _deviationMessage.PropertyChanged -= this.HandlePropertyChanged;
+            _deviationPriority.PropertyChanged -= this.HandlePropertyChanged;
             this._deviationVariance.IsEnabled = false;
             this._deviationTimeToLevelUp.IsEnabled = false;
             this._deviationMessage.IsEnabled = false;
@@ -332,7 +332,7 @@ namespace TagsEditor.PropertyObjects
                                 if (this._tag != null)
                                 {
                                     this._tag.IsDeviationAlarmEnabled = true;
-                                    ((IAlarmEnabled) this._tag.DeviationAlarm).IsEnabled.ValueBool = true;
+                                    this._tag.DeviationAlarm.IsEnabled.ValueBool = true;
                                 }
                                 this.InitializeProperties();
                                 return;
@@ -354,7 +354,7 @@ namespace TagsEditor.PropertyObjects
                                 // it straight from the tag, not through GetDeviationAlarm.
                                 if (this._tag.DeviationAlarm != null)
                                 {
-                                    ((IAlarmEnabled)this._tag.DeviationAlarm).IsEnabled.ValueBool = false;
+                                    this._tag.DeviationAlarm.IsEnabled.ValueBool = false;
                                 }
                             }
                             return;
@@ -384,7 +384,7 @@ namespace TagsEditor.PropertyObjects
                     this.SetChanged("DeviationTimeToLevelUp");
                     if(GetDeviationAlarm() != null)
                     {
-                        GetDeviationAlarm().TimeToLevelUp.ValueInt = ((PropEditInt) this._deviationTimeToLevelUp).Value;
+                        GetDeviationAlarm().TimeToLevelUp.ValueInt = this._deviationTimeToLevelUp.Value;
                     }
                     return;
                 }
@@ -396,13 +396,13 @@ namespace TagsEditor.PropertyObjects
                 {
                     // As in the setter, the variance type is picked from the tag type. For any
                     // other tag type the alarm is left unchanged.
-                    if(((ITypeString)_tag).StringType == EnumTagType.Integer.ToString())
+                    if(_tag.StringType == EnumTagType.Integer.ToString())
                     {
-                        GetDeviationAlarm().Variance.ValueInt = ((PropEditInt) (PropEditIntEnabled) this._deviationVariance).Value;
+                        GetDeviationAlarm().Variance.ValueInt = ((PropEditIntEnabled) this._deviationVariance).Value;
                     }
-                    if (((ITypeString)_tag).StringType == EnumTagType.Float.ToString())
+                    if (_tag.StringType == EnumTagType.Float.ToString())
                     {
-                        GetDeviationAlarm().Variance.ValueReal = ((PropEditDouble) (PropEditDoubleEnabled) this._deviationVariance).Value.Value;
+                        GetDeviationAlarm().Variance.ValueReal = ((PropEditDoubleEnabled) this._deviationVariance).Value.Value;
                     }
                     return;
                 }
@@ -420,10 +420,10 @@ namespace TagsEditor.PropertyObjects
             switch (propertyName)
             {
                 case "Message":
-                    ((PropEdit)this._deviationMessage).Text = value.ToString();
+                    this._deviationMessage.Text = value.ToString();
                     break;
                 case "Priority":
-                    ((PropEditInt)this._deviationPriority).Value = Convert.ToInt32(value);
+                    this._deviationPriority.Value = Convert.ToInt32(value);
                     break;
             }
             return true;
@@ -437,30 +437,30 @@ namespace TagsEditor.PropertyObjects
         /// </summary>
         private bool HandlePropertyChangingAlarm(ITagProperty property, int index, object value)
         {
-            if (property == ((IAlarmEnabled)this.GetDeviationAlarm()).IsEnabled)
+            if (property == (this.GetDeviationAlarm()).IsEnabled)
             {
-                ((PropBool)this._isDeviationEnabled).Value = Convert.ToBoolean(value);
+                this._isDeviationEnabled.Value = Convert.ToBoolean(value);
                 return true;
             }
             if (property == this.GetDeviationAlarm().Variance)
             {
                 // Variance is converted according to the tag type. For a tag that is neither REAL
                 // nor ULONG, the change is accepted without touching the editor.
-                if (((ITypeString)_tag).StringType == EnumTagType.Float.ToString())
+                if (_tag.StringType == EnumTagType.Float.ToString())
                 {
-                    ((PropEditDouble)(PropEditDoubleEnabled)this._deviationVariance).Value = Convert.ToDouble(value);
+                    ((PropEditDoubleEnabled)this._deviationVariance).Value = Convert.ToDouble(value);
                     return true;
                 }
 
-                if (((ITypeString)_tag).StringType == EnumTagType.Integer.ToString())
+                if (_tag.StringType == EnumTagType.Integer.ToString())
                 {
-                    ((PropEditInt)(PropEditIntEnabled)this._deviationVariance).Value = Convert.ToInt32(value);
+                    ((PropEditIntEnabled)this._deviationVariance).Value = Convert.ToInt32(value);
                 }
                 return true;
             }
             if (property == this.GetDeviationAlarm().TimeToLevelUp)
             {
-                ((PropEditInt)this._deviationTimeToLevelUp).Value = Convert.ToInt32(value);
+                this._deviationTimeToLevelUp.Value = Convert.ToInt32(value);
             }
             return true;
         }
@@ -588,10 +588,10 @@ namespace TagsEditor.PropertyObjects
             TPropertyDeviationAlarm clone = (TPropertyDeviationAlarm) Activator.CreateInstance(this.GetType());
             clone.IsDeviationEnabled = this.IsDeviationEnabled.Clone() as PropBool;
             clone.DeviationVariance = ((ICloneable)this.DeviationVariance).Clone() as IPropertyEnabled;
-            clone.DeviationTimeToLevelUp = ((PropEditInt)this.DeviationTimeToLevelUp).Clone() as PropEditIntEnabled;
-            clone.DeviationMessage = ((PropEdit)this.DeviationMessage).Clone() as PropEditEnabled;
-            clone.DeviationPriority = ((PropEditInt)this.DeviationPriority).Clone() as PropEditIntEnabled;
-            return (object)clone;
+            clone.DeviationTimeToLevelUp = this.DeviationTimeToLevelUp.Clone() as PropEditIntEnabled;
+            clone.DeviationMessage = this.DeviationMessage.Clone() as PropEditEnabled;
+            clone.DeviationPriority = this.DeviationPriority.Clone() as PropEditIntEnabled;
+            return clone;
         }
 
         /// <summary>
@@ -608,16 +608,16 @@ namespace TagsEditor.PropertyObjects
             if (p.IsDeviationEnabled.CompareTo(this.IsDeviationEnabled) != 0)
                 return 1;
 
-            if (((PropEdit)p.DeviationMessage).CompareTo(this.DeviationMessage) != 0)
+            if (p.DeviationMessage.CompareTo(this.DeviationMessage) != 0)
                 return 1;
 
-            if (((PropEditInt)p.DeviationPriority).CompareTo(this.DeviationPriority) != 0)
+            if (p.DeviationPriority.CompareTo(this.DeviationPriority) != 0)
                 return 1;
 
             if (((IComparable)p.DeviationVariance).CompareTo(DeviationVariance) != 0)
                 return 1;
 
-            if (((PropEditInt)p.DeviationTimeToLevelUp).CompareTo(this.DeviationTimeToLevelUp) != 0)
+            if (p.DeviationTimeToLevelUp.CompareTo(this.DeviationTimeToLevelUp) != 0)
                 return 1;
 
             return 0;
@@ -645,11 +645,11 @@ namespace TagsEditor.PropertyObjects
             else if (propertyName == "DeviationVariance")
             {
                 // Variance is copied through the editor type that matches this object's tag.
-                if (((ITypeString)_tag).StringType == EnumTagType.Integer.ToString())
+                if (_tag.StringType == EnumTagType.Integer.ToString())
                 {
                     ((PropEditInt) (PropEditIntEnabled) this._deviationVariance).SetValue((object) source._deviationVariance, "Value");
                 }
-                if (((ITypeString)_tag).StringType == EnumTagType.Float.ToString())
+                if (_tag.StringType == EnumTagType.Float.ToString())
                 {
                     ((PropEditDouble) (PropEditDoubleEnabled) this._deviationVariance).SetValue((object) source._deviationVariance, "Value");
                 }
@@ -674,9 +674,9 @@ namespace TagsEditor.PropertyObjects
             // This lists the public properties whose type is IPropertyEnabled or implements it. These are
             // the properties the enabled state is applied to.
             return this.GetType().GetProperties().Where<PropertyInfo>(
-                (Func<PropertyInfo, bool>) (oProperty =>
+                (oProperty =>
                     oProperty.PropertyType.Equals(typeof(IPropertyEnabled))
-                    || oProperty.PropertyType.GetInterfaces().Contains(typeof(IPropertyEnabled)))).Select<PropertyInfo, string>((Func<PropertyInfo, string>) (oProperty => oProperty.Name)).ToList<string>();
+                    || oProperty.PropertyType.GetInterfaces().Contains(typeof(IPropertyEnabled)))).Select<PropertyInfo, string>((oProperty => oProperty.Name)).ToList<string>();
         }
 
         /// <summary>
@@ -688,8 +688,8 @@ namespace TagsEditor.PropertyObjects
             // The checkbox property is found by type. Exactly one PropBool property,
             // IsDeviationEnabled, must exist, or an empty name is returned.
             if ((boolPropertyNames = this.GetType().GetProperties().Where<PropertyInfo>(
-                    (Func<PropertyInfo, bool>) (oProperty => oProperty.PropertyType == typeof(PropBool)))
-                .Select<PropertyInfo, string>((Func<PropertyInfo, string>) (oField => oField.Name)).ToList<string>())
+                    (oProperty => oProperty.PropertyType == typeof(PropBool)))
+                .Select<PropertyInfo, string>((oField => oField.Name)).ToList<string>())
                 .Count != 1)
                 return "";
             return boolPropertyNames[0];
@@ -798,7 +798,7 @@ namespace TagsEditor.PropertyObjects
         public virtual void Dispose()
         {
             this.Dispose(true);
-            GC.SuppressFinalize((object) this);
+            GC.SuppressFinalize(this);
         }
 
         /// <summary>
@@ -815,20 +815,20 @@ namespace TagsEditor.PropertyObjects
                 // resolve the alarm. If the flag is already off, no unregistering happens here.
                 if (GetDeviationAlarm() != null)
                 {
-                    ((IAlarm) GetDeviationAlarm()).UnregisterOnChanged(HandlePropertyAlarmChanged);
+                    (GetDeviationAlarm()).UnregisterOnChanged(HandlePropertyAlarmChanged);
                     GetDeviationAlarm().Variance.UnregisterOnChanging(HandlePropertyChangingAlarm);
                     GetDeviationAlarm().TimeToLevelUp.UnregisterOnChanging(HandlePropertyChangingAlarm);
-                    ((IAlarmEnabled) GetDeviationAlarm()).IsEnabled.UnregisterOnChanging(HandlePropertyChangingAlarm);
+                    (GetDeviationAlarm()).IsEnabled.UnregisterOnChanging(HandlePropertyChangingAlarm);
                 }
-                ((AbstractPropertyContainer) _isDeviationEnabled).Dispose();
+                _isDeviationEnabled.Dispose();
                 _isDeviationEnabled = null;
-                ((IDisposable) _deviationVariance).Dispose();
+                _deviationVariance.Dispose();
                 _deviationVariance = null;
-                ((AbstractPropertyContainer) _deviationTimeToLevelUp).Dispose();
+                _deviationTimeToLevelUp.Dispose();
                 _deviationTimeToLevelUp = null;
-                ((AbstractPropertyContainer) _deviationMessage).Dispose();
+                _deviationMessage.Dispose();
                 _deviationMessage = null;
-                ((AbstractPropertyContainer) _deviationPriority).Dispose();
+                _deviationPriority.Dispose();
                 _deviationPriority = null;
             }
             _disposed = true;

@@ -27,7 +27,7 @@ public class TPropertyLimitAlarmLo : TPropertyLimitAlarm
             // Alarm is null for an object made with the parameterless constructor; then only the
             // local value changes and nothing reaches the tag.
             if (Alarm != null)
-                ((IAlarmEnabled)Alarm).IsEnabled.ValueBool = value.Value;
+                Alarm.IsEnabled.ValueBool = value.Value;
 
             // The change is raised after the alarm is written, so listeners see the alarm already
             // updated.
@@ -69,7 +69,7 @@ public class TPropertyLimitAlarmLo : TPropertyLimitAlarm
             m_sMessage = value;
             if (Alarm != null)
             {
-                ((IAlarm)Alarm).Message.ValueString = value.Text;
+                Alarm.Message.ValueString = value.Text;
             }
 
             SetChanged("LimitLoMessage");
@@ -89,7 +89,7 @@ public class TPropertyLimitAlarmLo : TPropertyLimitAlarm
             m_nPriority = value;
             if (Alarm != null)
             {
-                ((IAlarm)Alarm).Priority.ValueInt = value.Value;
+                Alarm.Priority.ValueInt = value.Value;
             }
 
             SetChanged("LimitLoPriority");

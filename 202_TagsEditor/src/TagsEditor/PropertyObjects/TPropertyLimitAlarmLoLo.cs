@@ -27,7 +27,7 @@ public class TPropertyLimitAlarmLoLo : TPropertyLimitAlarm
             // With no bound alarm, as after the parameterless constructor, the edit stays local to
             // this object.
             if (Alarm != null)
-                ((IAlarmEnabled)Alarm).IsEnabled.ValueBool = value.Value;
+                Alarm.IsEnabled.ValueBool = value.Value;
 
             // The name raised must equal the property name, or the grid will not refresh this row.
             SetChanged("IsLimitLoLoEnabled");
@@ -66,7 +66,7 @@ public class TPropertyLimitAlarmLoLo : TPropertyLimitAlarm
         {
             m_sMessage = value;
             if (Alarm != null)
-                ((IAlarm)Alarm).Message.ValueString = value.Text;
+                Alarm.Message.ValueString = value.Text;
 
             SetChanged("LimitLoLoMessage");
         }
@@ -84,7 +84,7 @@ public class TPropertyLimitAlarmLoLo : TPropertyLimitAlarm
         {
             m_nPriority = value;
             if (Alarm != null)
-                ((IAlarm)Alarm).Priority.ValueInt = value.Value;
+                Alarm.Priority.ValueInt = value.Value;
 
             SetChanged("LimitLoLoPriority");
         }

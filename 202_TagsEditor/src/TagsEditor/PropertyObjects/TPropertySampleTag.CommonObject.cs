@@ -51,7 +51,7 @@ namespace TagsEditor.PropertyObjects
                     {
                         continue;
                     }
-                    (cachedProperty.GetValue(this.cachedValue, null) as Editors.PropertyObjects.ICommonTagProperty).SetValue(sharedValue, (string)null);
+                    (cachedProperty.GetValue(this.cachedValue, null) as Editors.PropertyObjects.ICommonTagProperty).SetValue(sharedValue, null);
                     Editors.PropertyObjects.ICommonTagProperty common = (Editors.PropertyObjects.ICommonTagProperty)this.commonProperties[pair.Key];
                     // Listeners come off before the value is written and go back on afterwards.
                     // This keeps the bulk update from recording undo steps or being handled as a

@@ -52,14 +52,14 @@ namespace TagsEditor.PropertyObjects
 			}
 			set
 			{
-				m_InitialValue = (object)value;
+				m_InitialValue = value;
 				if ((m_InitialValue is PropDateTime))
 				{
-					m_Tag.InitialValue.Value = (object)((PropDateTime)m_InitialValue).Value;
+					m_Tag.InitialValue.Value = ((PropDateTime)m_InitialValue).Value;
 				}
 				else if ((m_InitialValue is PropBool))
 				{
-					m_Tag.InitialValue.Value = (object)((PropBool)m_InitialValue).Value;
+					m_Tag.InitialValue.Value = ((PropBool)m_InitialValue).Value;
 				}
 				else if ((m_InitialValue is ValidatedPropEditInt))
 				{
@@ -71,7 +71,7 @@ namespace TagsEditor.PropertyObjects
 				}
 				else if ((m_InitialValue is PropEdit))
 				{
-					m_Tag.InitialValue.Value = (object)((PropEdit)m_InitialValue).Text;
+					m_Tag.InitialValue.Value = ((PropEdit)m_InitialValue).Text;
 				}
 				SetChanged("InitialValue");
 			}
@@ -180,7 +180,7 @@ namespace TagsEditor.PropertyObjects
 			set
 			{
 				m_bValueOnBadQuality = value;
-				m_Tag.ValueOnBadQuality.Value = (object)m_bValueOnBadQuality.Value;
+				m_Tag.ValueOnBadQuality.Value = m_bValueOnBadQuality.Value;
 				SetChanged("ValueOnBadQuality");
 			}
 		}
@@ -205,27 +205,27 @@ namespace TagsEditor.PropertyObjects
 
 			if ((oValue is int))
 			{
-				m_InitialValue = (ValidatedPropEditInt)new ValidatedPropEditInt();
-				((PropEditInt)((ValidatedPropEditInt)m_InitialValue)).Value = (int)oValue;
+				m_InitialValue = new ValidatedPropEditInt();
+				(((ValidatedPropEditInt)m_InitialValue)).Value = (int)oValue;
 			}
 			else if ((oValue is double))
 			{
-				m_InitialValue = (ValidatedPropEditDouble)new ValidatedPropEditDouble();
-				((PropEditDouble)((ValidatedPropEditDouble)m_InitialValue)).Value = (double?)oValue;
+				m_InitialValue = new ValidatedPropEditDouble();
+				(((ValidatedPropEditDouble)m_InitialValue)).Value = (double?)oValue;
 			}
 			else if ((oValue is DateTime))
 			{
-				m_InitialValue = (PropDateTime)new PropDateTime();
+				m_InitialValue = new PropDateTime();
 				((PropDateTime)m_InitialValue).Value = (DateTime)oValue;
 			}
 			else if ((oValue is bool))
 			{
-				m_InitialValue = (PropBool)new PropBool();
+				m_InitialValue = new PropBool();
 				((PropBool)m_InitialValue).Value = (bool)oValue;
 			}
 			else
 			{
-				m_InitialValue = (PropEdit)new PropEdit();
+				m_InitialValue = new PropEdit();
 				((PropEdit)m_InitialValue).ShowAcPopup = false;
 				//Seta o property name das propriedades para que cada uma tenha seu nome, ex:Initial value, Reference
 				((PropEdit)m_InitialValue).PropertyName = "InitialValue";
@@ -371,7 +371,7 @@ namespace TagsEditor.PropertyObjects
 				// InitialValue setter.
 				if (sender is PropEdit)
 				{
-					m_Tag.InitialValue.Value = (object)((PropEdit)m_InitialValue).Text;
+					m_Tag.InitialValue.Value = ((PropEdit)m_InitialValue).Text;
 				}
 				else if (sender is PropBool)
 				{
@@ -383,19 +383,19 @@ namespace TagsEditor.PropertyObjects
 				}
 				else if (sender is ValidatedPropEditInt)
 				{
-					m_Tag.InitialValue.ValueInt = ((PropEditInt)((ValidatedPropEditInt)m_InitialValue)).Value;
+					m_Tag.InitialValue.ValueInt = (((ValidatedPropEditInt)m_InitialValue)).Value;
 				}
 				else if (sender is ValidatedPropEditDouble)
 				{
 					// Value is a double?, so an empty double editor throws
 					// InvalidOperationException here.
-					m_Tag.InitialValue.ValueReal = ((PropEditDouble)((ValidatedPropEditDouble)m_InitialValue)).Value.Value;
+					m_Tag.InitialValue.ValueReal = (((ValidatedPropEditDouble)m_InitialValue)).Value.Value;
 				}
 			}
 			else if (sender == m_Description)
 			{
 				SetChanged("Description");
-				m_Tag.Description.Value = (object)m_Description.Text;
+				m_Tag.Description.Value = m_Description.Text;
 			}
 			else if (sender == m_pcOpcAccess)
 			{
@@ -595,17 +595,17 @@ namespace TagsEditor.PropertyObjects
 				{
 					((PropBool)m_InitialValue).Value = (bool)newValue;
 				}
-				else if ((m_InitialValue is ValidatedPropEditDouble) && newValue is double && ((PropEditDouble)((ValidatedPropEditDouble)m_InitialValue)).Value != (double)newValue)
+				else if ((m_InitialValue is ValidatedPropEditDouble) && newValue is double && (((ValidatedPropEditDouble)m_InitialValue)).Value != (double)newValue)
 				{
-                    ((PropEditDouble)((ValidatedPropEditDouble)m_InitialValue)).Value = (double?)newValue;
+                    (((ValidatedPropEditDouble)m_InitialValue)).Value = (double?)newValue;
 				}
 				else if ((m_InitialValue is ValidatedPropEditInt) && newValue is int)
 				{
 					// Assigning only when the value differs avoids raising a grid PropertyChanged
 					// that would write the same value back into the tag.
-					if (((PropEditInt)((ValidatedPropEditInt)m_InitialValue)).Value != (int)newValue)
+					if ((((ValidatedPropEditInt)m_InitialValue)).Value != (int)newValue)
 					{
-						((PropEditInt)((ValidatedPropEditInt)m_InitialValue)).Value = (int)newValue;
+						(((ValidatedPropEditInt)m_InitialValue)).Value = (int)newValue;
 					}					
 				}
 
@@ -751,7 +751,7 @@ namespace TagsEditor.PropertyObjects
 					{
 						m_Comm.Tag.Comm.UnregisterOnChanging(new PropertyChangingHandler(Tag_Description_OnChanging));
 					}
-					((AbstractPropertyContainer)m_Comm).Dispose();
+					m_Comm.Dispose();
 					m_Comm = null;
 				}
 				#endregion
@@ -794,7 +794,7 @@ namespace TagsEditor.PropertyObjects
 				#region OpcAccess
 				if (m_pcOpcAccess != null)
 				{
-					((AbstractPropertyContainer)m_pcOpcAccess).Dispose();
+					m_pcOpcAccess.Dispose();
 					m_pcOpcAccess = null;
 				}
 				#endregion
@@ -807,21 +807,21 @@ namespace TagsEditor.PropertyObjects
 
 				if (m_bRetentiveValue != null)
 				{
-					((AbstractPropertyContainer)m_bRetentiveValue).Dispose();
+					m_bRetentiveValue.Dispose();
 					m_bRetentiveValue = null;
 				}
 
 	            #region IsViewerTag
 	            if (m_bIsViewerTag != null)
 	            {
-	                ((AbstractPropertyContainer)m_bIsViewerTag).Dispose();
+	                m_bIsViewerTag.Dispose();
 	                m_bIsViewerTag = null;
 	            }            
 	            #endregion
 
 				if (m_bValueOnBadQuality != null)
 				{
-					((AbstractPropertyContainer)m_bValueOnBadQuality).Dispose();
+					m_bValueOnBadQuality.Dispose();
 					m_bValueOnBadQuality = null;
 				}
 

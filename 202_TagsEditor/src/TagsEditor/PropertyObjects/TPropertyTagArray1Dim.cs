@@ -154,12 +154,12 @@ namespace TagsEditor.PropertyObjects
 
                 if (m_TagArray != null)
                 {
-                    parentTag = ((AbstractTypeString)m_TagArray).GetParent();
+                    parentTag = m_TagArray.GetParent();
                     // Walks up to the topmost parent, the one whose own parent is null; an array
                     // with no parent counts as not a data type.
-                    while (parentTag != null && ((AbstractTypeString)parentTag).GetParent() != null)
+                    while (parentTag != null && parentTag.GetParent() != null)
                     {
-                        parentTag = ((AbstractTypeString)parentTag).GetParent();
+                        parentTag = parentTag.GetParent();
                     }
                 }
                 if (parentTag == null)
@@ -365,16 +365,16 @@ namespace TagsEditor.PropertyObjects
             System.Collections.Generic.IList<ITag> flatTags;
             string alarmSettingsName;
             // An empty array has no sample to take the name from, so no name is given.
-            if (m_TagArray == null || ((AbstractVector)m_TagArray).Count == 0)
+            if (m_TagArray == null || m_TagArray.Count == 0)
             {
                 return null;
             }
 
-            obj = ((AbstractVector)m_TagArray).getSample();
+            obj = m_TagArray.getSample();
             if (obj is ITag)
             {
                 // A plain tag sample gives its atomic name as the settings name.
-                return ((ITypeString)(ITag)obj).AtomicName;
+                return ((ITag)obj).AtomicName;
             }
 
             manager = obj as TagManager;
@@ -402,16 +402,16 @@ namespace TagsEditor.PropertyObjects
         public override Kernel.Messages.EditorReference GetEditorReference()
         {
             string parent;
-            if (m_TagArray != null && ((AbstractTypeString)m_TagArray).GetParent() != null)
+            if (m_TagArray != null && m_TagArray.GetParent() != null)
             {
-                parent = ((AbstractTypeString)m_TagArray).GetParent().Name;
+                parent = m_TagArray.GetParent().Name;
             }
             else
             {
                 // An array without a parent is referenced with an empty parent name.
                 parent = "";
             }
-            return new Kernel.Messages.TagEditorReference(parent, ((AbstractTypeString)m_TagArray).AtomicName, false);
+            return new Kernel.Messages.TagEditorReference(parent, m_TagArray.AtomicName, false);
         }
 
         public override string getIndex()

@@ -44,7 +44,7 @@ namespace TagsEditor.PropertyObjects
                 if (value is ValidatedPropEditDouble)
                     (m_Tag as ITagNumeric).MaxValue.Value = (m_MaxValue as ValidatedPropEditDouble).Value;
                 else if (value is ValidatedPropEditInt)
-                    (m_Tag as ITagNumeric).MaxValue.Value = (int)(m_MaxValue as ValidatedPropEditInt).Value;
+                    (m_Tag as ITagNumeric).MaxValue.Value = (m_MaxValue as ValidatedPropEditInt).Value;
 
                 SetChanged("MaxValue");
             }
@@ -70,7 +70,7 @@ namespace TagsEditor.PropertyObjects
                     (m_Tag as ITagNumeric).MinValue.Value = (m_MinValue as ValidatedPropEditDouble).Value;
                 else if (value is ValidatedPropEditInt)
 
-                    (m_Tag as ITagNumeric).MinValue.Value = (int)(m_MinValue as ValidatedPropEditInt).Value;
+                    (m_Tag as ITagNumeric).MinValue.Value = (m_MinValue as ValidatedPropEditInt).Value;
 
                 SetChanged("MinValue");
             }

@@ -391,7 +391,7 @@ namespace TagsEditor.PropertyObjects
                     if (this.tag != null)
                     {
                         this.tag.IsWatchDogAlarmEnabled = true;
-                        ((Kernel.Alarm.IAlarmEnabled)this.tag.WatchDogAlarm).IsEnabled.ValueBool = true;
+                        this.tag.WatchDogAlarm.IsEnabled.ValueBool = true;
                     }
 
                     this.AddProperty();
@@ -413,7 +413,7 @@ namespace TagsEditor.PropertyObjects
 
                         if (this.tag.WatchDogAlarm != null)
                         {
-                            ((Kernel.Alarm.IAlarmEnabled)this.tag.WatchDogAlarm).IsEnabled.ValueBool = false;
+                            this.tag.WatchDogAlarm.IsEnabled.ValueBool = false;
                         }
                     }
                 }
