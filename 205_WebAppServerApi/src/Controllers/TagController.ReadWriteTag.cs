@@ -203,7 +203,7 @@ namespace WebAppServerApi.Controllers
                 }
             }
 
-            if (((IComparable)prop).CompareTo(value) != 0)
+            if (prop.CompareTo(value) != 0)
             {
                 tagEvent.Set();
             }

@@ -62,7 +62,7 @@ public partial class TagController : ControllerBase
                             {
                                 ITag? parentTag = TagManager.GetRuntimeTagFromTagName(tagName.Substring(0, tagName.LastIndexOf('.'))) as ITag;
 
-                                if (parentTag != null && !TagManager.IsDummyTag((ITypeString)parentTag))
+                                if (parentTag != null && !TagManager.IsDummyTag(parentTag))
                                 {
                                     tagPropertyName = propertyName;
                                     tagPropInd = tagPropInd2;

@@ -50,7 +50,7 @@ public class MatrixGridHelper
             {
                 // A dynamic vector is sized through its Vector1Dim view, giving the same list
                 // layout as a fixed vector.
-                MatrixGridConfig = new MatrixGridConfig(1, ((Vector1Dim)dynamicVector).Size1.ValueInt, 1, -1);
+                MatrixGridConfig = new MatrixGridConfig(1, dynamicVector.Size1.ValueInt, 1, -1);
             }
             else if (TVal is Vector2Dim matrix)
             {

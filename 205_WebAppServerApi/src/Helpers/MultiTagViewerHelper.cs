@@ -123,7 +123,7 @@ namespace WebAppServerApi.Helpers
                     for (int j = 0; j < tagPropertiesClone.Count; j++)
                     {
                         List<Kernel.Tag.ITagProperty> tags = tagPropertiesClone[j];
-                        string name = (string)(object)((Kernel.Tag.ITag)tags[i].Tag).Name.Value;
+                        string name = (string)((Kernel.Tag.ITag)tags[i].Tag).Name.Value;
                         name = name.Replace("\\", "/");
 
                         if (name.Contains('/'))

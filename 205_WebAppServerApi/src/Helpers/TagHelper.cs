@@ -415,9 +415,9 @@ namespace WebAppServerApi.Helpers
 
                 // A dynamic vector's size is served from Size1 only when the requested property
                 // index equals Size1's own index.
-                if (vect != null && properties[i] == ((Vector1Dim)vect).Size1.Index)
+                if (vect != null && properties[i] == vect.Size1.Index)
                 {
-                    prop = ((Vector1Dim)vect).Size1;
+                    prop = vect.Size1;
                 }
 
                 if (prop == null)
@@ -431,7 +431,7 @@ namespace WebAppServerApi.Helpers
                         runtimeTag = t as ITag;
                     }
 
-                    if (runtimeTag != null && !Kernel.Tag.TagManager.IsDummyTag((ITypeString)runtimeTag))
+                    if (runtimeTag != null && !Kernel.Tag.TagManager.IsDummyTag(runtimeTag))
                     {
                         prop = runtimeTag.GetProperty(properties[i]);
 
@@ -458,7 +458,7 @@ namespace WebAppServerApi.Helpers
 
                         if (t is AbstractVector)
                         {
-                            changedItems[i].Value = TagManager.GetVectorFullName((AbstractTypeString)(t as DynamicVector));
+                            changedItems[i].Value = TagManager.GetVectorFullName((t as DynamicVector));
                         }
                         else if (t is TagManager)
                         {
