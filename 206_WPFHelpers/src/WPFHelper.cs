@@ -423,7 +423,7 @@ namespace WPFHelpers
 
         // Freezing lets the image be used from threads other than the one that created it.
         ss.Freeze();
-        ((IDisposable)bitmap).Dispose();
+        bitmap.Dispose();
         bitmap = null;
 
         return ss;

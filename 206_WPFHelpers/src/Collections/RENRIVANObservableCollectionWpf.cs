@@ -235,7 +235,7 @@ namespace WPFHelpers.Collections
                                 ((ListCollectionView)context.Target).CommitEdit();
                             }
 
-                            ((CollectionView)(ListCollectionView)context.Target).Refresh();
+                            ((ListCollectionView)context.Target).Refresh();
                         }
                     }
                     else if (context.Target is CollectionView)
@@ -421,7 +421,7 @@ namespace WPFHelpers.Collections
                             {
                                 ((ListCollectionView)context.Target).CommitEdit();
 
-                                ((CollectionView)(ListCollectionView)context.Target).Refresh();
+                                ((ListCollectionView)context.Target).Refresh();
                             }
                         }
                     }
@@ -516,7 +516,7 @@ namespace WPFHelpers.Collections
                     // it throws InvalidCastException. A null item never matches.
                     IComparable current = (IComparable)iEnumerator.Current;
 
-                    if ((((object)item) != null) && item.CompareTo(current) == 0)
+                    if (((item) != null) && item.CompareTo(current) == 0)
                     {
                         return true;
                     }
@@ -559,7 +559,7 @@ namespace WPFHelpers.Collections
             if (collection != null)
             {
                 // The notice carries the source list, not the clones that were added.
-                OnCollectionChangedMultiItem(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Add, (System.Collections.IList)collection));
+                OnCollectionChangedMultiItem(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Add, collection));
             }
         }
 

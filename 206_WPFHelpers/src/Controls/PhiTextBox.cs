@@ -541,7 +541,7 @@ namespace WPFHelpers.Controls
         {
             get
             {
-                return (bool)PhiTextBox.GetAcceptReservedWords(this);
+                return PhiTextBox.GetAcceptReservedWords(this);
             }
             set
             {
@@ -593,7 +593,7 @@ namespace WPFHelpers.Controls
         {
             get
             {
-                return (bool)PhiTextBox.GetAcceptNullValue(this);
+                return PhiTextBox.GetAcceptNullValue(this);
             }
             set
             {
@@ -642,7 +642,7 @@ namespace WPFHelpers.Controls
         {
             get
             {
-                return (bool)PhiTextBox.GetKeepOldName(this);
+                return PhiTextBox.GetKeepOldName(this);
             }
             set
             {

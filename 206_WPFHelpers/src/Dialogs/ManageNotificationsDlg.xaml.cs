@@ -267,7 +267,7 @@ namespace WPFHelpers.Dialogs
                     else
                     {
                         // An existing item was edited, refresh the list so the changes show up
-                        ((CollectionView)lbItens.Items).Refresh();
+                        lbItens.Items.Refresh();
                     }
 
                     // Show selected in the list if was a new one OR we are editing some using list double click
@@ -316,7 +316,7 @@ namespace WPFHelpers.Dialogs
                     else
                     {
                         // An existing item was edited, refresh the list so the changes show up
-                        ((CollectionView)lbItens.Items).Refresh();
+                        lbItens.Items.Refresh();
                     }
 
                     // Show selected in the list if was a new one OR we are editing some using list double click

@@ -71,7 +71,7 @@ namespace WPFHelpers.Dialogs
             if (IsRunning == false)
                 return;
 
-            popupWindow.Dispatcher.Invoke((Action)(() =>
+            popupWindow.Dispatcher.Invoke((() =>
             {
                 ProgressBarPopup.popupWindow.Value++;
 
@@ -229,7 +229,7 @@ namespace WPFHelpers.Dialogs
         {
             // Setting DialogResult on the window's own thread ends its ShowDialog, which lets the
             // popup thread run to completion.
-            popupWindow?.Dispatcher.Invoke((Action)(() =>
+            popupWindow?.Dispatcher.Invoke((() =>
             {
                 popupWindow.DialogResult = true;
             }));

@@ -355,7 +355,7 @@ namespace Suite.Dialogs
         public static bool Insert(Window owner, Dictionary<string, List<string>> dbcItems)
         {
             DataConnectionDialog dcd = new DataConnectionDialog();
-            new DataConnectionConfiguration((string)null).LoadConfiguration(dcd);
+            new DataConnectionConfiguration(null).LoadConfiguration(dcd);
             if (Mock.notification.DataConnectionDialogShow(dcd) != System.Windows.Forms.DialogResult.OK)
             {
                 return false;
@@ -726,7 +726,7 @@ namespace Suite.Dialogs
                         {
                             string errorImport = ". " + StringTable.ImportFailed_Version;
                             string fileName = fileDlgWF.FileName.Split('\\').Last();
-                            MessageData versionMsg = new MessageData(string.Format(StringTable.Alarm_ImportFail, fileName) + errorImport, "", (string)null, "");
+                            MessageData versionMsg = new MessageData(string.Format(StringTable.Alarm_ImportFail, fileName) + errorImport, "", null, "");
                             Kernel.Helpers.Logger.Log(ConfigSuite.ProjectSettings.LogLevel.MessageSeverity.Error, versionMsg);
                             break;
                         }
