@@ -246,7 +246,7 @@ namespace ScriptEngine
                         continue;
                     SDocument service = _services[condition.Key];
                     _nextRun[condition.Key] = now.AddMilliseconds(service.Interval);
-                    if (IsEnabled(service) && condition.Value.Execute<bool>((object[])null))
+                    if (IsEnabled(service) && condition.Value.Execute<bool>(null))
                         Execute(service);
                 }
             }
@@ -262,7 +262,7 @@ namespace ScriptEngine
         {
             ILogicalUnit logic;
             if (_logics.TryGetValue(service.Name, out logic))
-                logic.Execute((object[])null);
+                logic.Execute(null);
         }
     }
 }
