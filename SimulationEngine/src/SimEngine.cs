@@ -150,7 +150,7 @@ namespace SimulationEngine
             if (item.Tag.Type == EnumTagType.Integer || item.Tag.Type == EnumTagType.Boolean)
                 value = Math.Round(value);
 
-            item.Tag.Value.ValueComm = item.Tag.Type == EnumTagType.Boolean ? (object)(value != 0) : value;
+            item.Tag.Value.ValueComm = item.Tag.Type == EnumTagType.Boolean ? (value != 0) : value;
             item.Tag.Quality.Value = (int)EnumQuality.Good;
         }
 
