@@ -266,7 +266,7 @@ namespace Microsoft.Research.DynamicDataDisplay
             if (Dispatcher.CheckAccess())
                 Refresh();
             else
-                Dispatcher.BeginInvoke((Action)Refresh);
+                Dispatcher.BeginInvoke(Refresh);
         }
 
         /// <summary>Scales the points to the element: X over the time window, Y over the values.</summary>
