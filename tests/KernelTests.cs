@@ -53,6 +53,46 @@ namespace Tests
 			}
 		}
 
+		/// <summary>
+		/// A value a viewer writes (SetValueFromClient) reaches a subscribing engine with the
+		/// viewer's id in FromViewerId, which the gRPC tags engine stamps on the change it sends.
+		/// </summary>
+		[Fact]
+		public void AValueFromAViewerCarriesTheViewersIdToItsSubscribers()
+		{
+			try
+			{
+				StartRuntime("Level");
+				ITagProperty level = TagManager.GetRuntimeTagPropertyFromTagName("Level");
+				var engine = new ViewerIdProbe();
+				IEvent ev = engine.CreateEvent(EngEventType.Simple, TagEventType.Asynchronous);
+				ev.Handler = engine;
+				ev.Info = level;
+				level.Subscribe(ev, true, false);
+
+				string viewer = Guid.NewGuid().ToString();
+				level.SetValueFromClient(5, viewer);
+				Assert.Equal(new[] { viewer }, engine.Seen);
+			}
+			finally
+			{
+				CloseRuntime();
+			}
+		}
+
+		/// <summary>Engine that reads the change as it is set, as the gRPC tags engine's SetEvent does.</summary>
+		private sealed class ViewerIdProbe : AbstractEngine, IEventHandler
+		{
+			public readonly List<string> Seen = new List<string>();
+			public override string EngineName => "ViewerIdProbe";
+			public void ProcessEvent(IEvent ev) { }
+			public override bool SetEvent(IEvent ev)
+			{
+				Seen.Add(((ITagProperty)ev.Info).FromViewerId);
+				return false;
+			}
+		}
+
 		/// <summary>The tag's own change check (TagNumeric.ValueChanging) refuses a value outside its limits.</summary>
 		[Fact]
 		public void AValueOutsideTheTagsLimitsIsRefused()

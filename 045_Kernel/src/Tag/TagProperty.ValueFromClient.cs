@@ -60,11 +60,11 @@ namespace Kernel.Tag
             }
         }
 
-        public void SetValueFromClient(object value, string fromViwerId)
+        public void SetValueFromClient(object value, string clientId)
         {
             // The client id is stored before SetValue so that the store already knows which client
             // wrote the value.
-            fromViwerId = fromViwerId;
+            fromViwerId = clientId;
             SetValue(value, false, true);
         }
 
